@@ -1,0 +1,23 @@
+namespace IxvoTran.Common.WebForms
+{
+    /// <summary>
+    /// Specifies client-side script library to use.
+    /// </summary>
+    public enum ClientScriptMode
+    {
+        /// <summary>
+        /// Use Microsoft Ajax Framework.
+        /// </summary>
+        MsAjax,
+
+        /// <summary>
+        /// Use jQuery.
+        /// </summary>
+        JQuery,
+
+        /// <summary>
+        /// Use standalone JavaScript.
+        /// </summary>
+        StandAlone
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.ObjectModel;
+using System.Xaml;
+using System.Windows.Media;
+
+namespace IxvoTran.Mapping.Wpf
+{
+/// <summary>
+/// Provides a collection for map layers, notifies about adding or removal of layers
+/// </summary>
+	public class LayerList : ObservableCollection<Layer<Color, XamlPalette>>
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using System.Windows;
+
+namespace A
+{
+	/// <summary>
+	/// Dictionary from keys to bool flags, with no added members.
+	/// </summary>
+	internal class PBO<O> : Dictionary<O, bool>
+	{
+	}
+}

@@ -1,0 +1,19 @@
+using IxvoTran.Diagramming.Wpf;
+
+namespace A
+{
+    internal class DQQ : System.Collections.IComparer
+    {
+        public DQQ()
+        {
+        }
+        public int Compare(object x, object y)
+        {
+            DiagramItem diagramItem = x as DiagramItem;
+            DiagramItem diagramItem2 = y as DiagramItem;
+            // Subtraction could overflow only for extreme indices. Non-DiagramItem arguments end
+            // in a NullReferenceException.
+            return diagramItem.RuntimeIndex - diagramItem2.RuntimeIndex;
+        }
+    }
+}

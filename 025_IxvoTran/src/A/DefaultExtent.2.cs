@@ -1,0 +1,1 @@
+namespace A{internal static class DefaultExtent{public const double Value=150d;}}

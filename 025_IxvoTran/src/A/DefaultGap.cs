@@ -1,0 +1,1 @@
+namespace A{internal static class DefaultGap{public const double Value=55d;}}

@@ -1,0 +1,2 @@
+namespace A{internal delegate void DiagramItemHandler(IxvoTran.Diagramming.Wpf.
+DiagramItem item);}

@@ -1,0 +1,2 @@
+namespace A{internal interface IGraphContributor{void Contribute(IGraphBuilder
+ builder);}}

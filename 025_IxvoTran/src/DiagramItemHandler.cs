@@ -1,0 +1,6 @@
+using IxvoTran.Diagramming.Wpf;
+
+/// <summary>
+/// A handler invoked with the affected diagram item.
+/// </summary>
+internal delegate void DiagramItemHandler(DiagramItem item);

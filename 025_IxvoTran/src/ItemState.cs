@@ -1,0 +1,17 @@
+/// <summary>
+/// Values are ordinal; inserting one shifts the integers of later states.
+/// </summary>
+internal enum ItemState
+{
+	Normal,
+
+	Hovered,
+
+	Pressed,
+
+	Selected,
+
+	Active,
+
+	Locked
+}

@@ -1,0 +1,26 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Identifies node auto-resize strategies.
+	/// </summary>
+	public enum AutoResize
+	{
+		/// <summary>
+		/// No auto-resize.
+		/// </summary>
+		None = 0,
+
+		/// <summary>
+		/// Resize right and down if needed.
+		/// </summary>
+		/// <remarks>
+		/// This mode never decreases the node size.
+		/// </remarks>
+		RightAndDown = 1,
+
+		/// <summary>
+		/// Resize in arbitrary directions.
+		/// </summary>
+		AllDirections = 2
+	}
+}

@@ -1,0 +1,15 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies the frame style of table cells.
+	/// </summary>
+	public enum CellFrameStyle
+	{
+		/// <summary>
+		/// None is 0, so default(CellFrameStyle) equals None.
+		/// </summary>
+		None = 0,
+		Simple = 1,
+		System3D = 2
+	}
+}

@@ -1,0 +1,350 @@
+using System;
+using System.ComponentModel;
+using System.Threading;
+using System.Windows;
+using System.Windows.Documents;
+
+namespace IxvoTran.Diagramming.Wpf
+{
+    public abstract partial class DiagramBase : FrameworkElement, IDocumentPaginatorSource
+    {
+        [Category("Undo"),
+         Description("Raised when an action is stored into undo history queue.")]
+        public event EventHandler<UndoEventArgs> ActionRecorded
+        {
+            // Every event here keeps its handlers in its own field and updates that field through
+            // the atomic add and remove helpers rather than a compiler-generated field.
+            add { AddHandlerAtomic(ref dme, value); }
+            remove { RemoveHandlerAtomic(ref dme, value); }
+        }
+
+        [Category("Undo"),
+         Description("Raised when an action is about to be saved in undo history.")]
+        public event EventHandler<UndoValidationEventArgs> ActionRecording
+        {
+            add { AddHandlerAtomic(ref dmf, value); }
+            remove { RemoveHandlerAtomic(ref dmf, value); }
+        }
+
+        [Category("Undo"),
+         Description("Raised when an action is redone.")]
+        public event EventHandler<UndoEventArgs> ActionRedone
+        {
+            add { AddHandlerAtomic(ref dmg, value); }
+            remove { RemoveHandlerAtomic(ref dmg, value); }
+        }
+
+        [Category("Undo"),
+         Description("Raised when an action is undone.")]
+        public event EventHandler<UndoEventArgs> ActionUndone
+        {
+            add { AddHandlerAtomic(ref dmh, value); }
+            remove { RemoveHandlerAtomic(ref dmh, value); }
+        }
+
+        [Category("Miscellaneous"),
+         Description("Raised when the diagram's visual tree has been arranged.")]
+        public event EventHandler Arranged
+        {
+            add { AddHandlerAtomic(ref dmi, value); }
+            remove { RemoveHandlerAtomic(ref dmi, value); }
+        }
+
+        [Category("Miscellaneous"),
+         Description("Raised when the diagram starts loading data from a file.")]
+        public event EventHandler BeginLoad
+        {
+            add { AddHandlerAtomic(ref dmj, value); }
+            remove { RemoveHandlerAtomic(ref dmj, value); }
+        }
+
+        [Category("Property Changed"),
+         Description("Raised when the document size changes.")]
+        public event EventHandler BoundsChanged
+        {
+            add { AddHandlerAtomic(ref dmk, value); }
+            remove { RemoveHandlerAtomic(ref dmk, value); }
+        }
+
+        [Category("Tables"),
+        Description("Raised when a table cell is clicked.")]
+        public event EventHandler<CellEventArgs> CellClicked
+        {
+            add { AddHandlerAtomic(ref dml, value); }
+            remove { RemoveHandlerAtomic(ref dml, value); }
+        }
+
+        [Category("Tables"),
+         Description("Raised when a table cell is double-clicked.")]
+        public event EventHandler<CellEventArgs> CellDoubleClicked
+        {
+            add { AddHandlerAtomic(ref dmm, value); }
+            remove { RemoveHandlerAtomic(ref dmm, value); }
+        }
+
+        [Category("In-place Edit"),
+         Description("Raised when the text of a cell is edited in-place by a user.")]
+        public event EventHandler<EditCellTextEventArgs> CellTextEdited
+        {
+            add { AddHandlerAtomic(ref dmn, value); }
+            remove { RemoveHandlerAtomic(ref dmn, value); }
+        }
+
+        [Category("In-place Edit"),
+         Description("Lets you prevent users from editing the text of a cell.")]
+        public event EventHandler<CellValidationEventArgs> CellTextEditing
+        {
+            add { AddHandlerAtomic(ref dmo, value); }
+            remove { RemoveHandlerAtomic(ref dmo, value); }
+        }
+
+        [Category("Mouse"),
+         Description("Raised when a user clicks an unoccupied area inside the Diagram.")]
+        public event EventHandler<DiagramEventArgs> Clicked
+        {
+            add { AddHandlerAtomic(ref dmp, value); }
+            remove { RemoveHandlerAtomic(ref dmp, value); }
+        }
+
+        [Category("Miscellaneous"),
+         Description("Raised when the user opens diagram's ContextMenu.")]
+        public event EventHandler<CancelEventArgs> ContextMenuOpening
+        {
+            add { AddHandlerAtomic(ref dmq, value); }
+            remove { RemoveHandlerAtomic(ref dmq, value); }
+        }
+
+        [Category("Nodes"),
+         Description("Raised when a node is added to a ContainerNode, either programmatically or by the user.")]
+        public event EventHandler<ContainerChildEventArgs> ContainerChildAdded
+        {
+            add { AddHandlerAtomic(ref dmr, value); }
+            remove { RemoveHandlerAtomic(ref dmr, value); }
+        }
+
+        [Category("Nodes"),
+         Description("Raised when a node is removed from a ContainerNode, either programmatically or by the user.")]
+        public event EventHandler<ContainerChildEventArgs> ContainerChildRemoved
+        {
+            add { AddHandlerAtomic(ref dms, value); }
+            remove { RemoveHandlerAtomic(ref dms, value); }
+        }
+
+        [Category("Nodes"),
+         Description("A validation event raised to let you prevent users from adding child nodes to a container.")]
+        public event EventHandler<ContainerChildEventArgs> ContainerChildAdding
+        {
+            add { AddHandlerAtomic(ref dmt, value); }
+            remove { RemoveHandlerAtomic(ref dmt, value); }
+        }
+
+        [Category("Nodes"),
+         Description("A validation event raised to let you prevent users from removing child nodes from a container.")]
+        public event EventHandler<ContainerChildEventArgs> ContainerChildRemoving
+        {
+            add { AddHandlerAtomic(ref dmu, value); }
+            remove { RemoveHandlerAtomic(ref dmu, value); }
+        }
+
+        [Category("Miscellaneous"),
+         Description("Raised when the user folds a container by clicking the arrow-up button in the container's caption bar.")]
+        public event EventHandler<NodeEventArgs> ContainerFolded
+        {
+            add { AddHandlerAtomic(ref dmv, value); }
+            remove { RemoveHandlerAtomic(ref dmv, value); }
+        }
+
+        [Category("Miscellaneous"),
+         Description("Raised when the user unfolds a container by clicking the arrow-down button in the container's caption bar.")]
+        public event EventHandler<NodeEventArgs> ContainerUnfolded
+        {
+            add { AddHandlerAtomic(ref dmw, value); }
+            remove { RemoveHandlerAtomic(ref dmw, value); }
+        }
+
+        [Category("Miscellaneous"),
+         Description("Raised when the user changes current page of a PagedContainerNode.")]
+        public event EventHandler<NodeEventArgs> ContainerPageChanged
+        {
+            add { AddHandlerAtomic(ref dmx, value); }
+            remove { RemoveHandlerAtomic(ref dmx, value); }
+        }
+
+        [Category("Miscellaneous"),
+         Description("Raised when a ControlNode is cloned. Use this event to copy the hosted control's properties you need.")]
+        public event EventHandler<CopyHostedControlEventArgs> CopyHostedControl
+        {
+            add { AddHandlerAtomic(ref dmy, value); }
+            remove { RemoveHandlerAtomic(ref dmy, value); }
+        }
+
+        /// <summary>
+        /// Adds a handler without a lock. If another thread swaps the field between the read and
+        /// the write, CompareExchange fails and returns the newer value. The loop then combines
+        /// again from that value, so concurrent adds never drop each other's handlers. Adding the
+        /// same handler twice registers it twice.
+        /// </summary>
+        private static void AddHandlerAtomic<T>(ref T field, T value) where T : Delegate
+        {
+            T current = field;
+            T seen;
+            do
+            {
+                seen = current;
+                // Combining with a null field yields just the new handler, so the first
+                // subscription needs no special case.
+                T combined = (T)Delegate.Combine(seen, value);
+                current = Interlocked.CompareExchange(ref field, combined, seen);
+            } while (!ReferenceEquals(current, seen));
+        }
+
+        /// <summary>
+        /// Removes a handler with the same retry loop as AddHandlerAtomic, so a remove racing with
+        /// an add or another remove is not lost.
+        /// </summary>
+        private static void RemoveHandlerAtomic<T>(ref T field, T value) where T : Delegate
+        {
+            T current = field;
+            T seen;
+            do
+            {
+                seen = current;
+                // Removing the last handler leaves the field null. Removing a handler that is not
+                // registered returns the same list, so the exchange just writes back what was
+                // already there. If the handler appears more than once, only its last occurrence
+                // is removed.
+                T reduced = (T)Delegate.Remove(seen, value);
+                current = Interlocked.CompareExchange(ref field, reduced, seen);
+            } while (!ReferenceEquals(current, seen));
+        }
+
+        /// <summary>
+        /// drg's handler runs before this instance's handler. When drg is this instance, the
+        /// handler runs only once. drg must not be null, or the first call throws before the local
+        /// handler runs.
+        /// </summary>
+        internal void ForwardTableRowResized(CellEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnTableRowResized(a);
+            }
+            OnTableRowResized(a);
+        }
+        /// <summary>
+        /// Both calls receive the same argument object. Anything drg's handlers set on it, such as
+        /// a validation result, is already visible when this instance's handlers run.
+        /// </summary>
+        internal void ForwardTableColumnResizing(CellValidationEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnTableColumnResizing(a);
+            }
+            OnTableColumnResizing(a);
+        }
+        internal void ForwardTableColumnResized(CellEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnTableColumnResized(a);
+            }
+            OnTableColumnResized(a);
+        }
+        internal void ForwardTreeCollapsed(NodeEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnTreeCollapsed(a);
+            }
+            OnTreeCollapsed(a);
+        }
+        internal void ForwardTreeExpanded(NodeEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnTreeExpanded(a);
+            }
+            OnTreeExpanded(a);
+        }
+        /// <summary>
+        /// As with the other validation forwards, drg's handlers decide first on the shared
+        /// arguments, and this instance's handlers see their outcome.
+        /// </summary>
+        internal void ForwardTreeItemTextEditing(TreeItemValidationEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnTreeItemTextEditing(a);
+            }
+            OnTreeItemTextEditing(a);
+        }
+        /// <summary>
+        /// The link validation arguments are shared the same way, so this instance's handlers can
+        /// read or override what drg's handlers decided.
+        /// </summary>
+        internal void ForwardValidateAnchorPoint(LinkValidationEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnValidateAnchorPoint(a);
+            }
+            OnValidateAnchorPoint(a);
+        }
+        /// <summary>
+        /// This method forwards to OnZoomChanged on drg and then on this instance.
+        /// </summary>
+        internal void RelayGeneralNotification(EventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnZoomChanged(a);
+            }
+            OnZoomChanged(a);
+        }
+        internal void ForwardZoomFactorChanged(EventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnZoomFactorChanged(a);
+            }
+            OnZoomFactorChanged(a);
+        }
+        /// <summary>
+        /// Whatever drg's handlers set on the arguments is kept for this instance's handlers, since
+        /// the same object is passed to both.
+        /// </summary>
+        internal void ForwardInstantiateItem(InstantiateItemEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnInstantiateItem(a);
+            }
+            OnInstantiateItem(a);
+        }
+        /// <summary>
+        /// This method forwards to OnItemDescriptionChanged on drg and then on this instance.
+        /// </summary>
+        internal void RelayGeneralEvent(EventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnItemDescriptionChanged(a);
+            }
+            OnItemDescriptionChanged(a);
+        }
+        /// <summary>
+        /// drg's handlers see the link shape arguments first, and this instance's handlers receive
+        /// the same object after them.
+        /// </summary>
+        internal void ForwardSetSelfLoopShape(LinkShapeEventArgs a)
+        {
+            if (drg != this)
+            {
+                drg.OnSetSelfLoopShape(a);
+            }
+            OnSetSelfLoopShape(a);
+        }
+
+    }
+}

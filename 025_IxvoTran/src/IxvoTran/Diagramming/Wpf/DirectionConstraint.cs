@@ -1,0 +1,15 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies direction constraints.
+	/// </summary>
+	public enum DirectionConstraint
+	{
+		None = 0,
+		/// <summary>
+		/// Horizontal and Vertical are exclusive values, not flags; 3 names no member.
+		/// </summary>
+		Horizontal = 1,
+		Vertical = 2
+	}
+}

@@ -1,0 +1,14 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies how the alignment grid is drawn.
+	/// </summary>
+	public enum GridStyle
+	{
+		/// <summary>
+		/// Points is 0, so default(GridStyle) equals Points.
+		/// </summary>
+		Points = 0,
+		Lines = 1
+	}
+}

@@ -1,0 +1,7 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Creates a data item for a link.
+	/// </summary>
+	public delegate object InstantiateLinkData(DiagramLink link);
+}

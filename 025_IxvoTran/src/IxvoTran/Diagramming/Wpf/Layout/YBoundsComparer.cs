@@ -1,0 +1,188 @@
+namespace IxvoTran.Diagramming.Wpf.Layout
+{
+    using System;
+    using System.Collections;
+    using System.Windows;
+
+    /// <summary>
+    /// Make comparison of the coordinates X,Y of the BoundsRectangle.
+    /// 
+    /// Sorting by the coordinate Y.
+    /// </summary>
+    internal class YBoundsComparer : IComparer
+    {
+
+        private SortOrder _sortOrder;
+
+        public YBoundsComparer()
+        {
+            _sortOrder = SortOrder.Ascending;
+        }
+
+        public YBoundsComparer(SortOrder sortOrder)
+        {
+            _sortOrder = sortOrder;
+        }
+
+        public int Compare(object x, object y)
+        {
+            if (x == y)
+                return 0;
+
+            if (x == null)
+                return -1;
+
+            if (y == null)
+                return 1;
+
+            if (!(x is ShapeNode) && !(x is InfoArray) && !(x is Rect) && !(x is CoupleObjectBounds))
+                return -1;
+
+            if (!(y is ShapeNode) && !(y is InfoArray) && !(y is Rect) && !(y is CoupleObjectBounds))
+                return -1;
+
+            Rect rect1;
+            Rect rect2;
+
+            if (x is ShapeNode)
+                rect1 = ((x as ShapeNode).Bounds);
+            else if (x is InfoArray)
+                rect1 = ((x as InfoArray).Bounds);
+            else if (x is Rect)
+                rect1 = ((Rect)x);
+            else
+                rect1 = ((CoupleObjectBounds)x).Bounds;
+
+            if (y is ShapeNode)
+                rect2 = ((y as ShapeNode).Bounds);
+            else if (y is InfoArray)
+                rect2 = ((y as InfoArray).Bounds);
+            else if (y is Rect)
+                rect2 = ((Rect)y);
+            else
+                rect2 = ((CoupleObjectBounds)y).Bounds;
+
+            // Coordinates are rounded to two decimals, so rows that differ only by floating-point
+            // noise count as the same row and are then ordered by X.
+            double XCoord1 = Math.Round(rect1.X, 2);
+            double XCoord2 = Math.Round(rect2.X, 2);
+            double YCoord1 = Math.Round(rect1.Y, 2);
+            double YCoord2 = Math.Round(rect2.Y, 2);
+
+            if (_sortOrder == SortOrder.Ascending)
+            {
+                if (YCoord1 == YCoord2)
+                    return Comparer.Default.Compare(XCoord1, XCoord2);
+                else
+                    return Comparer.Default.Compare(YCoord1, YCoord2);
+            }
+            else
+            {
+                // In descending mode only Y is reversed. Items in the same row still sort by
+                // ascending X.
+                if (YCoord1 == YCoord2)
+                    return Comparer.Default.Compare(XCoord1, XCoord2);
+                else
+                    return Comparer.Default.Compare(YCoord2, YCoord1);
+            }
+        }
+        public enum SortOrder
+        {
+            Ascending,
+            Descending
+        }
+    }
+
+    /// <summary>
+    /// Mke comparison of the coordinates X,Y of the BoundsRectangle.
+    /// 
+    /// Sorting by the coordinate X.
+    /// </summary>
+    internal class XBoundsComparer : IComparer
+    {
+
+        private SortOrder _sortOrder;
+
+        public XBoundsComparer()
+        {
+            _sortOrder = SortOrder.Ascending;
+        }
+
+        public XBoundsComparer(SortOrder sortOrder)
+        {
+            _sortOrder = sortOrder;
+        }
+
+        /// <summary>
+        /// The parameters are named in swapped order, but x here is still the first argument: rect1
+        /// is built from y, the first argument.
+        /// </summary>
+        public int Compare(object y, object x)
+        {
+            if (y == x)
+                return 0;
+
+            if (y == null)
+                return -1;
+
+            if (x == null)
+                return 1;
+
+            if (!(y is ShapeNode) && !(y is InfoArray) && !(y is Rect) && !(y is CoupleObjectBounds))
+                return -1;
+
+            if (!(x is ShapeNode) && !(x is InfoArray) && !(x is Rect) && !(x is CoupleObjectBounds))
+                return -1;
+
+            Rect rect1;
+            Rect rect2;
+
+            if (y is ShapeNode)
+                rect1 = ((y as ShapeNode).Bounds);
+            else if (y is InfoArray)
+                rect1 = ((y as InfoArray).Bounds);
+            else if (y is Rect)
+                rect1 = ((Rect)y);
+            else
+                rect1 = ((CoupleObjectBounds)y).Bounds;
+
+            if (x is ShapeNode)
+                rect2 = ((x as ShapeNode).Bounds);
+            else if (x is InfoArray)
+                rect2 = ((x as InfoArray).Bounds);
+            else if (x is Rect)
+                rect2 = ((Rect)x);
+            else
+                rect2 = ((CoupleObjectBounds)x).Bounds;
+
+            double YCoord1 = Math.Round(rect1.Y, 2);
+            double YCoord2 = Math.Round(rect2.Y, 2);
+            double XCoord1 = Math.Round(rect1.X, 2);
+            double XCoord2 = Math.Round(rect2.X, 2);
+
+            if (_sortOrder == SortOrder.Ascending)
+            {
+
+                // Items that share an X (to two decimals) sort by ascending Y in both modes. Only
+                // X is reversed in descending mode.
+                if (XCoord1 == XCoord2)
+                    return Comparer.Default.Compare(YCoord1, YCoord2);
+                else
+                    return Comparer.Default.Compare(XCoord1, XCoord2);
+            }
+            else
+            {
+                if (XCoord1 == XCoord2)
+                    return Comparer.Default.Compare(YCoord1, YCoord2);
+                else
+                    return Comparer.Default.Compare(XCoord2, XCoord1);
+            }
+        }
+        public enum SortOrder
+        {
+            Ascending,
+            Descending
+        }
+    }
+
+}

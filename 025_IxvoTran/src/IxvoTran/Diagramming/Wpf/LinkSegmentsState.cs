@@ -1,0 +1,14 @@
+using System.Windows;
+using IxvoTran.Drawing;
+
+namespace IxvoTran.Diagramming.Wpf
+{
+    /// <summary>
+    /// Saved control points of a link, plus whether its cascade starts horizontally.
+    /// </summary>
+    internal class LinkSegmentsState
+    {
+        public PointCollection ControlPoints;
+        public bool CascadeStartHorizontal;
+    }
+}

@@ -1,0 +1,16 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies link shapes.
+	/// </summary>
+	public enum LinkShape
+	{
+		/// <summary>
+		/// Bezier is 0, not Polyline, so default(LinkShape) equals Bezier.
+		/// </summary>
+		Bezier = 0,
+		Polyline = 1,
+		Cascading = 2,
+		Spline = 3
+	}
+}

@@ -1,0 +1,14 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies visual effects shown during modification.
+	/// </summary>
+	public enum ModificationEffect
+	{
+		/// <summary>
+		/// None is 0, so default(ModificationEffect) equals None.
+		/// </summary>
+		None = 0,
+		MoveShades = 1
+	}
+}

@@ -1,0 +1,15 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies orientation.
+	/// </summary>
+	public enum Orientation
+	{
+		/// <summary>
+		/// Auto is 0 here; in Layout.Orientation 0 is Vertical instead.
+		/// </summary>
+		Auto = 0,
+		Horizontal = 1,
+		Vertical = 2
+	}
+}

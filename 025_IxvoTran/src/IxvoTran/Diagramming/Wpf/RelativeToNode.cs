@@ -1,0 +1,15 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies to which part of a node a position is relative.
+	/// </summary>
+	public enum RelativeToNode
+	{
+		/// <summary>
+		/// Edge is 0, so default(RelativeToNode) equals Edge.
+		/// </summary>
+		Edge = 0,
+		Corner = 1,
+		Center = 2
+	}
+}

@@ -1,0 +1,6 @@
+using System.Windows;
+using IxvoTran.Diagramming.Wpf;
+
+namespace IxvoTran.Diagramming.Wpf
+{
+}

@@ -1,0 +1,15 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies how links connect to tables.
+	/// </summary>
+	public enum TableConnectionStyle
+	{
+		Table = 0,
+		Rows = 1,
+		/// <summary>
+		/// Both is its own value 2, not Table | Rows, which is 1.
+		/// </summary>
+		Both = 2
+	}
+}

@@ -1,0 +1,14 @@
+namespace IxvoTran.Diagramming.Wpf
+{
+	/// <summary>
+	/// Specifies how links connect to tree view nodes.
+	/// </summary>
+	public enum TreeViewConnectionStyle
+	{
+		/// <summary>
+		/// Node is 0, so default(TreeViewConnectionStyle) equals Node.
+		/// </summary>
+		Node = 0,
+		Items = 1
+	}
+}

@@ -1,0 +1,16 @@
+namespace IxvoTran.Layout
+{
+	/// <summary>
+	/// Specifies base layout kinds.
+	/// </summary>
+	public enum BaseLayout
+	{
+		Layered = 0,
+		Grid = 1,
+		Custom = 2,
+		/// <summary>
+		/// Cascading is 3, placed after Custom, so Custom is not the last value.
+		/// </summary>
+		Cascading = 3
+	}
+}

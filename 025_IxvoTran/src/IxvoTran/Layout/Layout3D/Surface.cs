@@ -1,0 +1,16 @@
+namespace IxvoTran.Layout.Layout3D
+{
+	/// <summary>
+	/// Specifies surfaces for 3D layout.
+	/// </summary>
+	public enum Surface
+	{
+		Sphere = 0,
+		Cone = 1,
+		Cylinder = 2,
+		/// <summary>
+		/// Unspecified is 3, so default(Surface) is Sphere, not Unspecified.
+		/// </summary>
+		Unspecified = 3
+	}
+}

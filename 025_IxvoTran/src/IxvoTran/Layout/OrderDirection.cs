@@ -1,0 +1,17 @@
+namespace IxvoTran.Layout
+{
+	/// <summary>
+	/// Specifies order directions.
+	/// </summary>
+	public enum OrderDirection
+	{
+		Leftward = 0,
+		Rightward = 1,
+		Upward = 2,
+		Downward = 3,
+		/// <summary>
+		/// NotSpecified is 4, so default(OrderDirection) is Leftward, not NotSpecified.
+		/// </summary>
+		NotSpecified = 4
+	}
+}

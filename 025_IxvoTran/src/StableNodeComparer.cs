@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using IxvoTran.Diagramming;
+
+/// <summary>
+/// Every tag must be a NodeLayerData. A larger Low/High midpoint sorts first, and equal midpoints
+/// fall back to Order only when stableSort is set.
+/// </summary>
+internal class StableNodeComparer : IComparer<NodeLayout>
+{
+	private bool stableSort;
+	public StableNodeComparer(bool stableSort)
+	{
+		this.stableSort = stableSort;
+	}
+
+	public int Compare(NodeLayout x, NodeLayout y)
+	{
+		NodeLayerData first = x.tag as NodeLayerData;
+		NodeLayerData second = y.tag as NodeLayerData;
+		double firstCenter = (first.Low + first.High) / 2.0;
+		double secondCenter = (second.Low + second.High) / 2.0;
+		if (Math.Abs(firstCenter - secondCenter) < double.Epsilon)
+		{
+			if (!stableSort)
+			{
+				return 0;
+			}
+			return first.Order.CompareTo(second.Order);
+		}
+		if (firstCenter < secondCenter)
+		{
+			return 1;
+		}
+		return -1;
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace IxvoTran.Spreadsheet
+{
+	/// <summary>
+	/// Compares names ignoring letter case, by default under the invariant culture.
+	/// </summary>
+	internal class CaseInsensitiveComparer : IEqualityComparer<string>
+	{
+		private CultureInfo cultureInfo;
+
+		#region IEqualityComparer<string> Members
+
+
+		public CaseInsensitiveComparer()
+			: this(CultureInfo.InvariantCulture)
+		{
+		}
+
+		public CaseInsensitiveComparer(CultureInfo cultureInfo)
+		{
+			this.cultureInfo = cultureInfo;
+		}
+
+		public bool Equals(string x, string y)
+		{
+			return (cultureInfo.CompareInfo.Compare(x, y, CompareOptions.IgnoreCase) == 0);
+		}
+
+		public int GetHashCode(string obj)
+		{
+			// Hashing lower-cases with the same culture as Equals so that names differing only in
+			// case land in the same bucket. A null name throws here.
+			return obj.ToLower(cultureInfo).GetHashCode();
+		}
+
+		#endregion
+	}
+}

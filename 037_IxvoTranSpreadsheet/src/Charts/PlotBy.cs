@@ -1,0 +1,18 @@
+namespace IxvoTran.Spreadsheet.Charts
+{
+    /// <summary>
+    ///  Vertical axis breakdown grouping.
+    /// </summary>
+    public enum PlotBy
+    {
+        /// <summary>
+        /// By rows.
+        /// </summary>
+        Row,
+
+        /// <summary>
+        /// By columns.
+        /// </summary>
+        Column
+    }
+}

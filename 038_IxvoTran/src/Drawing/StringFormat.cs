@@ -1,0 +1,125 @@
+namespace IxvoTran.Drawing
+{
+	/// <summary>
+	/// Specifies text layout information - such as alignment, wrap text option, etc.
+	/// </summary>
+	public class StringFormat
+	{
+		private HorizontalAlignment horzAlign;
+		private VerticalAlignment vertAlign;
+		private bool wrapText;
+		private bool clipText;
+
+		/// <summary>
+		/// Gets the default format.
+		/// </summary>
+		public static readonly StringFormat Default;
+
+		/// <summary>
+		/// Initializes the default format.
+		/// </summary>
+		static StringFormat()
+		{
+			// The shared default uses left/top alignment with wrapping and clipping on; because it
+			// is a mutable instance, any change to it affects every caller that uses it.
+			Default = new StringFormat()
+			{
+				HorizontalAlignment = HorizontalAlignment.Left,
+				VerticalAlignment = VerticalAlignment.Top,
+				WrapText = true,
+				ClipText = true,
+			};
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="StringFormat"/> class.
+		/// </summary>
+		public StringFormat()
+		{
+			// HorizontalAlignment and VerticalAlignment start as Left and Top, which are the first
+			// enum values, so a new instance equals Default.
+			wrapText = true;
+			clipText = true;
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="StringFormat"/> class from an existing instance.
+		/// </summary>
+		public StringFormat(StringFormat format)
+		{
+			this.HorizontalAlignment = format.HorizontalAlignment;
+			this.VerticalAlignment = format.VerticalAlignment;
+			this.WrapText = format.WrapText;
+			this.ClipText = format.ClipText;
+		}
+
+		/// <summary>
+		/// Compares the current instance with another.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			if (obj is StringFormat fmt)
+			{
+				return (HorizontalAlignment == fmt.HorizontalAlignment &&
+					VerticalAlignment == fmt.VerticalAlignment &&
+					WrapText == fmt.WrapText &&
+					ClipText == fmt.ClipText);
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Returns the hash code for a <see cref="StringFormat"/> instance.
+		/// </summary>
+		public override int GetHashCode()
+		{
+			// Uses the reference-based hash, so two formats that are equal by value can still have
+			// different hash codes; keep this in mind before using it as a dictionary or set key.
+			return base.GetHashCode();
+		}
+
+		/// <summary>
+		/// Returns a copy of the current instance.
+		/// </summary>
+		public StringFormat Clone()
+		{
+			return new StringFormat(this);
+		}
+
+		/// <summary>
+		/// Gets or sets the horizontal alignment of the text.
+		/// </summary>
+		public HorizontalAlignment HorizontalAlignment
+		{
+			get { return horzAlign; }
+			set { horzAlign = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the vertical alignment of the text.
+		/// </summary>
+		public VerticalAlignment VerticalAlignment
+		{
+			get { return vertAlign; }
+			set { vertAlign = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets a value indicating whether long words may be wrapped accross multiple lines.
+		/// </summary>
+		public bool WrapText
+		{
+			get { return wrapText; }
+			set { wrapText = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets a value indicating whether text is clipped when it is outside the drawing area.
+		/// </summary>
+		public bool ClipText
+		{
+			get { return clipText; }
+			set { clipText = value; }
+		}
+	}
+}

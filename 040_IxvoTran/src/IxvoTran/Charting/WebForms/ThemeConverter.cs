@@ -1,0 +1,726 @@
+using System;
+using System.Collections.Generic;
+using System.Web.Script.Serialization;
+using System.Globalization;
+using BrushSerialization;
+
+namespace IxvoTran.Charting.WebForms
+{
+	/// <summary>
+	/// Provides streaming serialization and descrialization facility for theme instances.
+	/// </summary>
+	public class ThemeConverter : JavaScriptConverter
+	{
+		/// <summary>
+		/// Gets an object that represents the collection of types supported by the converter
+		/// </summary>
+		public override IEnumerable<Type> SupportedTypes
+		{
+			// A new list is built on each call, so callers cannot change the set of supported
+			// types through the returned list.
+			get { return new List<Type>(new Type[] { typeof(Theme) }); }
+		}
+
+		/// <summary>
+		/// Deserializes a theme instance
+		/// </summary>
+		/// <param name="dictionary">An  dictionary containing the data that is to be deserialized.</param>
+		/// <param name="type">The type that will be used to initialize the deserialized instance </param>
+		/// <param name="serializer">The serializer that called this method</param>
+		/// <returns>Theme instance.</returns>
+		public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)
+		{
+			// The theme starts with its defaults. Each key that is missing or null leaves its
+			// default in place, so a partial dictionary only overrides the keys it carries.
+			Theme theme = new Theme();
+			if (dictionary.ContainsKey("AxisLabelsBrush"))
+			{
+				if (dictionary["AxisLabelsBrush"] != null)
+				{
+					// A nested brush arrives as a raw dictionary, not a Brush. Serializing it back
+					// to JSON and deserializing it as Brush lets the serializer's registered
+					// converters rebuild the concrete brush. Every brush-valued key below uses the
+					// same round trip.
+					theme.AxisLabelsBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["AxisLabelsBrush"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisLabelsFontName"))
+			{
+				if (dictionary["AxisLabelsFontName"] != null)
+				{
+					theme.AxisLabelsFontName = dictionary["AxisLabelsFontName"].ToString();
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisLabelsFontSize"))
+			{
+				if (dictionary["AxisLabelsFontSize"] != null)
+				{
+					// A number can arrive as an int, a decimal or a string. The invariant culture
+					// makes a string such as "1.5" parse the same way whatever culture the server
+					// runs under.
+					theme.AxisLabelsFontSize = Convert.ToSingle(dictionary["AxisLabelsFontSize"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisLabelsFontStyle"))
+			{
+				if (dictionary["AxisLabelsFontStyle"] != null)
+				{
+					// FontStyle is a flags enum, so the integer may combine values. For example, 3
+					// means Bold (1) together with Italic (2).
+					theme.AxisLabelsFontStyle = (System.Drawing.FontStyle)Convert.ToInt32(
+						dictionary["AxisLabelsFontStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisStroke"))
+			{
+				if (dictionary["AxisStroke"] != null)
+				{
+					theme.AxisStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["AxisStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisStrokeDashStyle"))
+			{
+				if (dictionary["AxisStrokeDashStyle"] != null)
+				{
+					// The dash style travels as its integer value, matching the number that
+					// JavaScriptSerializer writes for an enum in Serialize.
+					theme.AxisStrokeDashStyle = (System.Drawing.Drawing2D.DashStyle)Convert.ToInt32(
+						dictionary["AxisStrokeDashStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisStrokeThickness"))
+			{
+				if (dictionary["AxisStrokeThickness"] != null)
+				{
+					theme.AxisStrokeThickness = Convert.ToSingle(dictionary["AxisStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisTitleBrush"))
+			{
+				if (dictionary["AxisTitleBrush"] != null)
+				{
+					theme.AxisTitleBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["AxisTitleBrush"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisTitleFontName"))
+			{
+				if (dictionary["AxisTitleFontName"] != null)
+				{
+					theme.AxisTitleFontName = dictionary["AxisTitleFontName"].ToString();
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisTitleFontSize"))
+			{
+				if (dictionary["AxisTitleFontSize"] != null)
+				{
+					theme.AxisTitleFontSize = Convert.ToSingle(dictionary["AxisTitleFontSize"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("AxisTitleFontStyle"))
+			{
+				if (dictionary["AxisTitleFontStyle"] != null)
+				{
+					theme.AxisTitleFontStyle = (System.Drawing.FontStyle)Convert.ToInt32(
+						dictionary["AxisTitleFontStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("DataLabelsBrush"))
+			{
+				if (dictionary["DataLabelsBrush"] != null)
+				{
+					theme.DataLabelsBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["DataLabelsBrush"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("DataLabelsFontName"))
+			{
+				if (dictionary["DataLabelsFontName"] != null)
+				{
+					theme.DataLabelsFontName = dictionary["DataLabelsFontName"].ToString();
+				}
+			}
+
+			if (dictionary.ContainsKey("DataLabelsFontSize"))
+			{
+				if (dictionary["DataLabelsFontSize"] != null)
+				{
+					theme.DataLabelsFontSize = Convert.ToSingle(dictionary["DataLabelsFontSize"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			// The key check and the null check are combined in one condition here, with the same
+			// effect as the nested form used elsewhere.
+			if (dictionary.ContainsKey("DataLabelsFontStyle") && dictionary["DataLabelsFontStyle"] != null)
+			{
+				theme.DataLabelsFontStyle = (System.Drawing.FontStyle)Convert.ToInt32(
+					dictionary["DataLabelsFontStyle"], CultureInfo.InvariantCulture);
+			}
+
+			if (dictionary.ContainsKey("GridColor1"))
+			{
+				if (dictionary["GridColor1"] != null)
+				{
+					// The grid colors travel as text and must be in a form ParseColor accepts.
+					// Serialize writes them with FormatColorAsRgba, so the two helpers must stay
+					// in step.
+					theme.GridColor1 = ConversionHelper.ParseColor(dictionary["GridColor1"].ToString());
+				}
+			}
+
+			if (dictionary.ContainsKey("GridColor2"))
+			{
+				if (dictionary["GridColor2"] != null)
+				{
+					theme.GridColor2 = ConversionHelper.ParseColor(dictionary["GridColor2"].ToString());
+				}
+			}
+
+			if (dictionary.ContainsKey("GridLineColor"))
+			{
+				if (dictionary["GridLineColor"] != null)
+				{
+					theme.GridLineColor = ConversionHelper.ParseColor(dictionary["GridLineColor"].ToString());
+				}
+			}
+
+			if (dictionary.ContainsKey("GridLineStyle"))
+			{
+				if (dictionary["GridLineStyle"] != null)
+				{
+					theme.GridLineStyle = (System.Drawing.Drawing2D.DashStyle)Convert.ToInt32(
+						dictionary["GridLineStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("GridLineThickness"))
+			{
+				if (dictionary["GridLineThickness"] != null)
+				{
+					theme.GridLineThickness = Convert.ToSingle(dictionary["GridLineThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("HighlightStroke"))
+			{
+				if (dictionary["HighlightStroke"] != null)
+				{
+					theme.HighlightStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["HighlightStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("HighlightStrokeDashStyle"))
+			{
+				if (dictionary["HighlightStrokeDashStyle"] != null)
+				{
+					theme.HighlightStrokeDashStyle = (System.Drawing.Drawing2D.DashStyle)Convert.ToInt32(
+						dictionary["HighlightStrokeDashStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("HighlightStrokeThickness"))
+			{
+				if (dictionary["HighlightStrokeThickness"] != null)
+				{
+					theme.HighlightStrokeThickness = Convert.ToSingle(dictionary["HighlightStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("LegendBackground"))
+			{
+				if (dictionary["LegendBackground"] != null)
+				{
+					theme.LegendBackground = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["LegendBackground"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("LegendBorderStroke"))
+			{
+				if (dictionary["LegendBorderStroke"] != null)
+				{
+					theme.LegendBorderStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["LegendBorderStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("LegendBorderStrokeDashStyle"))
+			{
+				if (dictionary["LegendBorderStrokeDashStyle"] != null)
+				{
+					theme.LegendBorderStrokeDashStyle = (System.Drawing.Drawing2D.DashStyle)Convert.ToInt32(
+						dictionary["LegendBorderStrokeDashStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("LegendBorderStrokeThickness"))
+			{
+				if (dictionary["LegendBorderStrokeThickness"] != null)
+				{
+					theme.LegendBorderStrokeThickness = Convert.ToSingle(
+						dictionary["LegendBorderStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("LegendTitleBrush"))
+			{
+				if (dictionary["LegendTitleBrush"] != null)
+				{
+					theme.LegendTitleBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["LegendTitleBrush"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("LegendTitleFontName"))
+			{
+				if (dictionary["LegendTitleFontName"] != null)
+				{
+					theme.LegendTitleFontName = dictionary["LegendTitleFontName"].ToString();
+				}
+			}
+
+			if (dictionary.ContainsKey("LegendTitleFontSize"))
+			{
+				if (dictionary["LegendTitleFontSize"] != null)
+				{
+					theme.LegendTitleFontSize = Convert.ToSingle(dictionary["LegendTitleFontSize"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("LegendTitleFontStyle"))
+			{
+				if (dictionary["LegendTitleFontStyle"] != null)
+				{
+					theme.LegendTitleFontStyle = (System.Drawing.FontStyle)Convert.ToInt32(
+						dictionary["LegendTitleFontStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("PlotBackground"))
+			{
+				if (dictionary["PlotBackground"] != null)
+				{
+					theme.PlotBackground = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["PlotBackground"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("PlotBorderStroke"))
+			{
+				if (dictionary["PlotBorderStroke"] != null)
+				{
+					theme.PlotBorderStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["PlotBorderStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("PlotBorderStrokeDashStyle"))
+			{
+				if (dictionary["PlotBorderStrokeDashStyle"] != null)
+				{
+					theme.PlotBorderStrokeDashStyle = (System.Drawing.Drawing2D.DashStyle)Convert.ToInt32(
+						dictionary["PlotBorderStrokeDashStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("PlotBorderStrokeThickness"))
+			{
+				if (dictionary["PlotBorderStrokeThickness"] != null)
+				{
+					theme.PlotBorderStrokeThickness = Convert.ToSingle(dictionary["PlotBorderStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("CommonSeriesFills"))
+			{
+				if (dictionary["CommonSeriesFills"] != null)
+				{
+					// The whole array goes through one serialize and deserialize round trip, so
+					// every element must be a valid brush. An empty array gives an empty list
+					// rather than leaving the default.
+					theme.CommonSeriesFills = serializer.Deserialize<List<IxvoTran.Drawing.Brush>>(serializer.Serialize(
+						dictionary["CommonSeriesFills"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("CommonSeriesStrokes"))
+			{
+				if (dictionary["CommonSeriesStrokes"] != null)
+				{
+					theme.CommonSeriesStrokes = serializer.Deserialize<List<IxvoTran.Drawing.Brush>>(serializer.Serialize(
+						dictionary["CommonSeriesStrokes"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("CommonSeriesStrokeThicknesses"))
+			{
+				if (dictionary["CommonSeriesStrokeThicknesses"] != null)
+				{
+					// Thicknesses are read as doubles, so both integer and fractional JSON numbers
+					// are accepted.
+					theme.CommonSeriesStrokeThicknesses = serializer.Deserialize<List<double>>(serializer.Serialize(
+						dictionary["CommonSeriesStrokeThicknesses"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("CommonSeriesStrokeDashStyles"))
+			{
+				if (dictionary["CommonSeriesStrokeDashStyles"] != null)
+				{
+					// The dash styles in the array are integers, as Serialize writes them, and are
+					// turned back into DashStyle values.
+					theme.CommonSeriesStrokeDashStyles = serializer.Deserialize<List<System.Drawing.Drawing2D.DashStyle>>(serializer.Serialize(
+						dictionary["CommonSeriesStrokeDashStyles"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("SeriesFills"))
+			{
+				if (dictionary["SeriesFills"] != null)
+				{
+					// The cast requires the value to be a JSON array, which JavaScriptSerializer
+					// delivers as an ArrayList. Any other shape throws InvalidCastException.
+					System.Collections.ArrayList valueSeriesFills = (System.Collections.ArrayList)dictionary["SeriesFills"];
+					theme.SeriesFills = new List<List<IxvoTran.Drawing.Brush>>();
+					// Each inner array becomes one list, and the outer order is kept. Index j of
+					// the result matches index j of the input, so [[a,b],[c]] yields two lists of
+					// two and one brushes. An empty outer array yields an empty, non-null list.
+					for (int j = 0; j < valueSeriesFills.Count; j++)
+					{
+						theme.SeriesFills.Add(serializer.Deserialize<List<IxvoTran.Drawing.Brush>>(serializer.Serialize(
+							valueSeriesFills[j])));
+					}
+				}
+			}
+
+			if (dictionary.ContainsKey("SeriesStrokes"))
+			{
+				if (dictionary["SeriesStrokes"] != null)
+				{
+					System.Collections.ArrayList valueSeriesStrokes = (System.Collections.ArrayList)dictionary["SeriesStrokes"];
+					theme.SeriesStrokes = new List<List<IxvoTran.Drawing.Brush>>();
+					for (int j = 0; j < valueSeriesStrokes.Count; j++)
+					{
+						theme.SeriesStrokes.Add(serializer.Deserialize<List<IxvoTran.Drawing.Brush>>(serializer.Serialize(
+							valueSeriesStrokes[j])));
+					}
+				}
+			}
+
+			if (dictionary.ContainsKey("SeriesStrokeDashStyles"))
+			{
+				if (dictionary["SeriesStrokeDashStyles"] != null)
+				{
+					System.Collections.ArrayList valueSeriesStrokeDashStyles = (System.Collections.ArrayList)dictionary["SeriesStrokeDashStyles"];
+					theme.SeriesStrokeDashStyles = new List<List<System.Drawing.Drawing2D.DashStyle>>();
+					for (int j = 0; j < valueSeriesStrokeDashStyles.Count; j++)
+					{
+						theme.SeriesStrokeDashStyles.Add(serializer.Deserialize<List<System.Drawing.Drawing2D.DashStyle>>(serializer.Serialize(
+							valueSeriesStrokeDashStyles[j])));
+					}
+				}
+			}
+
+			if (dictionary.ContainsKey("SeriesStrokeThicknesses"))
+			{
+				if (dictionary["SeriesStrokeThicknesses"] != null)
+				{
+					System.Collections.ArrayList valueSeriesStrokeThicknesses = (System.Collections.ArrayList)dictionary["SeriesStrokeThicknesses"];
+					theme.SeriesStrokeThicknesses = new List<List<double>>();
+					for (int j = 0; j < valueSeriesStrokeThicknesses.Count; j++)
+					{
+						theme.SeriesStrokeThicknesses.Add(serializer.Deserialize<List<double>>(serializer.Serialize(
+							valueSeriesStrokeThicknesses[j])));
+					}
+				}
+			}
+
+			if (dictionary.ContainsKey("SubtitleBrush"))
+			{
+				if (dictionary["SubtitleBrush"] != null)
+				{
+					theme.SubtitleBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["SubtitleBrush"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("SubtitleFontName") && dictionary["SubtitleFontName"] != null)
+			{
+				theme.SubtitleFontName = dictionary["SubtitleFontName"].ToString();
+			}
+
+			if (dictionary.ContainsKey("SubtitleFontSize"))
+			{
+				if (dictionary["SubtitleFontSize"] != null)
+				{
+					theme.SubtitleFontSize = Convert.ToSingle(dictionary["SubtitleFontSize"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("SubtitleFontStyle"))
+			{
+				if (dictionary["SubtitleFontStyle"] != null)
+				{
+					theme.SubtitleFontStyle = (System.Drawing.FontStyle)Convert.ToInt32(
+						dictionary["SubtitleFontStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("TitleBrush"))
+			{
+				if (dictionary["TitleBrush"] != null)
+				{
+					theme.TitleBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["TitleBrush"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("TitleFontName"))
+			{
+				if (dictionary["TitleFontName"] != null)
+				{
+					theme.TitleFontName = dictionary["TitleFontName"].ToString();
+				}
+			}
+
+			if (dictionary.ContainsKey("TitleFontSize"))
+			{
+				if (dictionary["TitleFontSize"] != null)
+				{
+					theme.TitleFontSize = Convert.ToSingle(dictionary["TitleFontSize"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("TitleFontStyle"))
+			{
+				if (dictionary["TitleFontStyle"] != null)
+				{
+					theme.TitleFontStyle = (System.Drawing.FontStyle)Convert.ToInt32(
+						dictionary["TitleFontStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("UniformSeriesFill"))
+			{
+				if (dictionary["UniformSeriesFill"] != null)
+				{
+					theme.UniformSeriesFill = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["UniformSeriesFill"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("UniformSeriesStroke"))
+			{
+				if (dictionary["UniformSeriesStroke"] != null)
+				{
+					theme.UniformSeriesStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["UniformSeriesStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("UniformSeriesStrokeDashStyle"))
+			{
+				if (dictionary["UniformSeriesStrokeDashStyle"] != null)
+				{
+					theme.UniformSeriesStrokeDashStyle = (System.Drawing.Drawing2D.DashStyle)Convert.ToInt32(
+						dictionary["UniformSeriesStrokeDashStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("UniformSeriesStrokeThickness"))
+			{
+				if (dictionary["UniformSeriesStrokeThickness"] != null)
+				{
+					theme.UniformSeriesStrokeThickness = Convert.ToSingle(
+						dictionary["UniformSeriesStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("WidgetBrush"))
+			{
+				if (dictionary["WidgetBrush"] != null)
+				{
+					theme.WidgetBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["WidgetBrush"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("WidgetFontName"))
+			{
+				if (dictionary["WidgetFontName"] != null)
+				{
+					theme.WidgetFontName = dictionary["WidgetFontName"].ToString();
+				}
+			}
+
+			if (dictionary.ContainsKey("WidgetFontSize"))
+			{
+				if (dictionary["WidgetFontSize"] != null)
+				{
+					theme.WidgetFontSize = Convert.ToSingle(dictionary["WidgetFontSize"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("WidgetFontStyle"))
+			{
+				if (dictionary["WidgetFontStyle"] != null)
+				{
+					theme.WidgetFontStyle = (System.Drawing.FontStyle)Convert.ToInt32(
+						dictionary["WidgetFontStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+			// Keys that are not checked above are ignored, so unknown or extra entries in the
+			// dictionary do no harm.
+			return theme;
+		}
+
+		/// <summary>
+		/// Builds a dictionary representing an instance
+		/// </summary>
+		/// <param name="obj">The instance that is to be serialized</param>
+		/// <param name="serializer">The serializer that called this method</param>
+		/// <returns>Dictionary that represents an instance.</returns>
+		public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer)
+		{
+			// Dictionary.Add throws on a duplicate key, so each key may be added only once. Key
+			// names must match the strings Deserialize looks up, or the value is lost on the way
+			// back.
+			IDictionary<string, object> dictionary = new Dictionary<string, object>();
+			// Only Theme is listed in SupportedTypes, so the serializer hands only themes to this
+			// method. Any other object would throw InvalidCastException here.
+			Theme theme = (Theme)obj;
+			// Brushes are stored as objects, and the serializer writes them through its own
+			// conversion. A null brush is emitted as null, which Deserialize skips.
+			dictionary.Add("AxisLabelsBrush", theme.AxisLabelsBrush);
+			dictionary.Add("AxisLabelsFontName", theme.AxisLabelsFontName);
+			dictionary.Add("AxisLabelsFontSize", theme.AxisLabelsFontSize);
+			// The enum is stored as is. JavaScriptSerializer writes it as its integer value, which
+			// is what Deserialize reads with Convert.ToInt32.
+			dictionary.Add("AxisLabelsFontStyle", theme.AxisLabelsFontStyle);
+			dictionary.Add("AxisStroke", theme.AxisStroke);
+			dictionary.Add("AxisStrokeDashStyle", theme.AxisStrokeDashStyle);
+			dictionary.Add("AxisStrokeThickness", theme.AxisStrokeThickness);
+			dictionary.Add("AxisTitleBrush", theme.AxisTitleBrush);
+			dictionary.Add("AxisTitleFontName", theme.AxisTitleFontName);
+			dictionary.Add("AxisTitleFontSize", theme.AxisTitleFontSize);
+			dictionary.Add("AxisTitleFontStyle", theme.AxisTitleFontStyle);
+			// The series collections are written only when they are set. When one is absent,
+			// Deserialize leaves the corresponding default on the rebuilt theme.
+			if (theme.CommonSeriesFills != null)
+			{
+				dictionary.Add("CommonSeriesFills", theme.CommonSeriesFills);
+			}
+
+			if (theme.CommonSeriesStrokeDashStyles != null)
+			{
+				dictionary.Add("CommonSeriesStrokeDashStyles", theme.CommonSeriesStrokeDashStyles);
+			}
+
+			if (theme.CommonSeriesStrokes != null)
+			{
+				dictionary.Add("CommonSeriesStrokes", theme.CommonSeriesStrokes);
+			}
+
+			if (theme.CommonSeriesStrokeThicknesses != null)
+			{
+				dictionary.Add("CommonSeriesStrokeThicknesses", theme.CommonSeriesStrokeThicknesses);
+			}
+
+			dictionary.Add("DataLabelsBrush", theme.DataLabelsBrush);
+			dictionary.Add("DataLabelsFontName", theme.DataLabelsFontName);
+			dictionary.Add("DataLabelsFontSize", theme.DataLabelsFontSize);
+			dictionary.Add("DataLabelsFontStyle", theme.DataLabelsFontStyle);
+			dictionary.Add("GaugeBackground", theme.GaugeBackground);
+			dictionary.Add("GaugeFontName", theme.GaugeFontName);
+			dictionary.Add("GaugeFontSize", theme.GaugeFontSize);
+			dictionary.Add("GaugeFontStyle", theme.GaugeFontStyle);
+			dictionary.Add("GaugePointerBackground", theme.GaugePointerBackground);
+			dictionary.Add("GaugePointerStroke", theme.GaugePointerStroke);
+			dictionary.Add("GaugePointerStrokeThickness", theme.GaugePointerStrokeThickness);
+			dictionary.Add("GaugeScaleBackground", theme.GaugeScaleBackground);
+			dictionary.Add("GaugeScaleStroke", theme.GaugeScaleStroke);
+			dictionary.Add("GaugeScaleStrokeThickness", theme.GaugeScaleStrokeThickness);
+			dictionary.Add("GaugeStroke", theme.GaugeStroke);
+			dictionary.Add("GaugeStrokeThickness", theme.GaugeStrokeThickness);
+			dictionary.Add("GaugeTickBackground", theme.GaugeTickBackground);
+			dictionary.Add("GaugeTickStroke", theme.GaugeTickStroke);
+			dictionary.Add("GaugeTickStrokeThickness", theme.GaugeTickStrokeThickness);
+			// Colors are written as rgba text rather than as objects so that the browser can use
+			// them directly and ParseColor can read them back.
+			dictionary.Add("GridColor1", ConversionHelper.FormatColorAsRgba(theme.GridColor1));
+			dictionary.Add("GridColor2", ConversionHelper.FormatColorAsRgba(theme.GridColor2));
+			dictionary.Add("GridLineColor", ConversionHelper.FormatColorAsRgba(theme.GridLineColor));
+			dictionary.Add("GridLineStyle", theme.GridLineStyle);
+			dictionary.Add("GridLineThickness", theme.GridLineThickness);
+			dictionary.Add("HighlightStroke", theme.HighlightStroke);
+			dictionary.Add("HighlightStrokeDashStyle", theme.HighlightStrokeDashStyle);
+			dictionary.Add("HighlightStrokeThickness", theme.HighlightStrokeThickness);
+			dictionary.Add("LegendBackground", theme.LegendBackground);
+			dictionary.Add("LegendBorderStroke", theme.LegendBorderStroke);
+			dictionary.Add("LegendBorderStrokeDashStyle", theme.LegendBorderStrokeDashStyle);
+			dictionary.Add("LegendBorderStrokeThickness", theme.LegendBorderStrokeThickness);
+			dictionary.Add("LegendTitleBrush", theme.LegendTitleBrush);
+			dictionary.Add("LegendTitleFontName", theme.LegendTitleFontName);
+			dictionary.Add("LegendTitleFontSize", theme.LegendTitleFontSize);
+			dictionary.Add("LegendTitleFontStyle", theme.LegendTitleFontStyle);
+			dictionary.Add("PlotBackground", theme.PlotBackground);
+			dictionary.Add("PlotBorderStroke", theme.PlotBorderStroke);
+			dictionary.Add("PlotBorderStrokeDashStyle", theme.PlotBorderStrokeDashStyle);
+			dictionary.Add("PlotBorderStrokeThickness", theme.PlotBorderStrokeThickness);
+			// The nested series lists are written as arrays of arrays, which is the shape
+			// Deserialize expects when it casts them to ArrayList.
+			if (theme.SeriesFills != null)
+			{
+				dictionary.Add("SeriesFills", theme.SeriesFills);
+			}
+
+			if (theme.SeriesStrokeDashStyles != null)
+			{
+				dictionary.Add("SeriesStrokeDashStyles", theme.SeriesStrokeDashStyles);
+			}
+
+			if (theme.SeriesStrokes != null)
+			{
+				dictionary.Add("SeriesStrokes", theme.SeriesStrokes);
+			}
+
+			if (theme.SeriesStrokeThicknesses != null)
+			{
+				dictionary.Add("SeriesStrokeThicknesses", theme.SeriesStrokeThicknesses);
+			}
+
+			dictionary.Add("SubtitleBrush", theme.SubtitleBrush);
+			dictionary.Add("SubtitleFontName", theme.SubtitleFontName);
+			dictionary.Add("SubtitleFontSize", theme.SubtitleFontSize);
+			dictionary.Add("SubtitleFontStyle", theme.SubtitleFontStyle);
+			dictionary.Add("TitleBrush", theme.TitleBrush);
+			dictionary.Add("TitleFontName", theme.TitleFontName);
+			dictionary.Add("TitleFontSize", theme.TitleFontSize);
+			dictionary.Add("TitleFontStyle", theme.TitleFontStyle);
+			dictionary.Add("UniformSeriesFill", theme.UniformSeriesFill);
+			dictionary.Add("UniformSeriesStroke", theme.UniformSeriesStroke);
+			dictionary.Add("UniformSeriesStrokeDashStyle", theme.UniformSeriesStrokeDashStyle);
+			dictionary.Add("UniformSeriesStrokeThickness", theme.UniformSeriesStrokeThickness);
+			dictionary.Add("WidgetBrush", theme.WidgetBrush);
+			dictionary.Add("WidgetFontName", theme.WidgetFontName);
+			dictionary.Add("WidgetFontSize", theme.WidgetFontSize);
+			dictionary.Add("WidgetFontStyle", theme.WidgetFontStyle);
+			return dictionary;
+		}
+	}
+}

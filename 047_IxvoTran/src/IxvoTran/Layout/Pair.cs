@@ -1,0 +1,103 @@
+namespace IxvoTran.Layout
+{
+    using System;
+    using System.Collections;
+
+    /// <summary>
+    /// Holds two objects, and also lists both in PairElements when built with values. The setters
+    /// do not update that list.
+    /// </summary>
+    public class Pair : IComparable
+    {
+        private object first;
+
+        private object second;
+
+        private ArrayList elements;
+
+        public ArrayList PairElements => this.elements;
+
+        public object FirstObject
+        {
+            get
+            {
+                return this.first;
+            }
+            set
+            {
+                this.first = value;
+            }
+        }
+
+        public object SecondObject
+        {
+            get
+            {
+                return this.second;
+            }
+            set
+            {
+                this.second = value;
+            }
+        }
+
+        public Pair()
+        {
+            this.first = null;
+            this.second = null;
+            this.elements = new ArrayList();
+        }
+
+        public Pair(object obj1, object obj2)
+        {
+            this.first = obj1;
+            this.second = obj2;
+            this.elements = new ArrayList();
+            this.elements.Add(this.first);
+            this.elements.Add(this.second);
+        }
+
+        /// <summary>
+        /// Returns 1 when both members are the same references and 0 otherwise. It never returns a
+        /// negative value.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            if (obj is Pair)
+            {
+                Pair pair = (Pair)obj;
+                if (this.first == pair.first && this.second == pair.second)
+                {
+                    return 1;
+                }
+                return 0;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Uses member equality, so a null first member throws.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+            if (this.GetType() != obj.GetType())
+            {
+                return false;
+            }
+            Pair pair = (Pair)obj;
+            return this.first.Equals(pair.first) && this.second.Equals(pair.second);
+        }
+
+        /// <summary>
+        /// The hash is symmetric, so swapped pairs hash alike but are not Equal.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return this.first.GetHashCode() + this.second.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,1187 @@
+using System;
+using System.Collections.Generic;
+using IxvoTran.Graphs;
+using System.Collections;
+using System.Linq;
+using System.Threading.Tasks;
+using IxvoTran.Layout;
+using Microsoft.Maui.Graphics;
+using IxvoTran.Drawing;
+
+internal class PartitionLayoutEngine
+{
+  private IDiagramModel diagram;
+
+  private PartitionLayoutSettings settings;
+
+  public bool Layout(IDiagramModel diagram, PartitionLayoutSettings settings)
+  {
+    return this.LayoutCore(diagram, settings, (List<NodeCollection>) null, (ProgressCallback) null);
+  }
+
+  public bool Layout(IDiagramModel diagram, PartitionLayoutSettings settings, ProgressCallback callback)
+  {
+    return this.LayoutCore(diagram, settings, (List<NodeCollection>) null, callback);
+  }
+
+  /// <summary>
+  /// Synchronous version of LayoutPartitionsAsync.
+  /// </summary>
+  public bool LayoutCore(IDiagramModel diagram, PartitionLayoutSettings settings, List<NodeCollection> list, ProgressCallback callback)
+  {
+    this.diagram = diagram;
+    this.settings = settings;
+    Dictionary<ITreeMapNode, ItemCollection> dictionary = new Dictionary<ITreeMapNode, ItemCollection>();
+    List<ItemCollection> clusters = (List<ItemCollection>) null;
+    PartitionMethod method = settings.PartitionMethod;
+    switch (method)
+    {
+      case PartitionMethod.LinkDensity:
+        clusters = this.PartitionByLinkDensity(dictionary);
+        break;
+      case PartitionMethod.BiconnectedComponents:
+        clusters = this.PartitionByBiconnectedComponents(dictionary);
+        break;
+      case PartitionMethod.ShortestPath:
+        clusters = this.PartitionByShortestPath(dictionary);
+        break;
+      case PartitionMethod.Custom:
+        if (list == null)
+          return false;
+        if (list.Count == 0)
+          return true;
+        clusters = new List<ItemCollection>();
+        foreach (NodeCollection nodes in list)
+        {
+          Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+          Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+          PartitionLayoutEngine.BuildSubgraph(diagram, nodes, dictionary1, dictionary2);
+          ItemCollection cluster = new ItemCollection();
+          foreach (ITreeMapNode node in dictionary1.Values)
+          {
+            cluster.Append(node);
+            dictionary[node] = cluster;
+          }
+          foreach (IConnectorLink link in dictionary2.Values)
+            cluster.Append(link);
+          clusters.Add(cluster);
+        }
+        break;
+    }
+    if (clusters == null)
+      return false;
+    ItemCollection items = new ItemCollection();
+    items.AddRange(this.diagram.nodes);
+    items.AddRange(this.diagram.layers);
+    this.ArrangeClusters(items, clusters, dictionary, 0);
+    return true;
+  }
+
+  /// <summary>A version of Layout that runs async.</summary>
+  public Task<bool> LayoutAsync(IDiagramModel diagram, PartitionLayoutSettings settings, ProgressCallback callback)
+  {
+    return this.LayoutPartitionsAsync(diagram, settings, (List<NodeCollection>) null, callback);
+  }
+
+  /// <summary>
+  /// Partitions the graph and arranges the partitions asynchronously.
+  /// </summary>
+  public async Task<bool> LayoutPartitionsAsync(IDiagramModel diagram, PartitionLayoutSettings settings, List<NodeCollection> list, ProgressCallback callback)
+  {
+    this.diagram = diagram;
+    this.settings = settings;
+    Dictionary<ITreeMapNode, ItemCollection> nodeClusters = new Dictionary<ITreeMapNode, ItemCollection>();
+    List<ItemCollection> clusters = (List<ItemCollection>) null;
+    PartitionMethod method = settings.PartitionMethod;
+    switch (method)
+    {
+      case PartitionMethod.LinkDensity:
+        clusters = this.PartitionByLinkDensity(nodeClusters);
+        break;
+      case PartitionMethod.BiconnectedComponents:
+        clusters = this.PartitionByBiconnectedComponents(nodeClusters);
+        break;
+      case PartitionMethod.ShortestPath:
+        clusters = this.PartitionByShortestPath(nodeClusters);
+        break;
+      case PartitionMethod.Custom:
+        if (list == null)
+          return false;
+        if (list.Count == 0)
+          return true;
+        clusters = new List<ItemCollection>();
+        foreach (NodeCollection nodes in list)
+        {
+          Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+          Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+          PartitionLayoutEngine.BuildSubgraph(diagram, nodes, dictionary1, dictionary2);
+          ItemCollection cluster = new ItemCollection();
+          foreach (ITreeMapNode node in dictionary1.Values)
+          {
+            cluster.Append(node);
+            nodeClusters[node] = cluster;
+          }
+          foreach (IConnectorLink link in dictionary2.Values)
+            cluster.Append(link);
+          clusters.Add(cluster);
+        }
+        break;
+    }
+    if (clusters == null)
+      return false;
+    ItemCollection items = new ItemCollection();
+    foreach (IAnnotatedElement element in this.diagram.nodes)
+      items.Append(element);
+    foreach (IAnnotatedElement element in this.diagram.layers)
+      items.Append(element);
+    return await this.ArrangeClustersAsync(items, clusters, nodeClusters, 0);
+  }
+
+  private List<ItemCollection> PartitionByShortestPath(Dictionary<ITreeMapNode, ItemCollection> nodeClusters)
+  {
+    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+    IxvoTran.Graphs.Graph graph = GraphBuilder.BuildGraph(this.diagram, dictionary1, dictionary2);
+    // Trees are cut with PartitionTree by size; other graphs get a target part count of vertex
+    // count / PartitionSize using integer division, so 100 vertices with PartitionSize 25 ask for
+    // 4 parts, and fewer vertices than PartitionSize ask for 0.
+    IxvoTran.Graphs.Set<IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex>> set = !graph.IsTree() ? graph.Partition(graph.Vertices.Count / this.settings.PartitionSize, 320, this.settings.Tolerance) : graph.PartitionTree(this.settings.PartitionSize);
+    List<ItemCollection> clusters = new List<ItemCollection>();
+    foreach (IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex> set2 in set)
+    {
+      ItemCollection cluster = new ItemCollection();
+      clusters.Add(cluster);
+      foreach (IxvoTran.Graphs.Vertex vertex in set2)
+      {
+        ITreeMapNode node = dictionary1[vertex];
+        cluster.Append(node);
+        nodeClusters[node] = cluster;
+      }
+    }
+    // Only links whose two ends fall in the same cluster join that cluster; links between clusters
+    // are handled later through the cluster graph. Every link end must already be in nodeClusters,
+    // or the lookup throws.
+    foreach (IConnectorLink link in this.diagram.layers)
+    {
+      ItemCollection cluster1 = nodeClusters[link.Origin];
+      ItemCollection cluster2 = nodeClusters[link.Destination];
+      if (cluster1 == cluster2)
+        cluster1.Append(link);
+    }
+    return clusters;
+  }
+
+  private List<ItemCollection> PartitionByLinkDensity(Dictionary<ITreeMapNode, ItemCollection> nodeClusters)
+  {
+    IxvoTran.Graphs.Set<ITreeMapNode> set1 = new IxvoTran.Graphs.Set<ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+    IxvoTran.Graphs.Graph graph = GraphBuilder.BuildGraph(this.diagram, dictionary1, dictionary2);
+    // A tree has no dense subgraphs to find, so it is split by shortest path instead.
+    if (graph.IsTree())
+      return this.PartitionByShortestPath(nodeClusters);
+    List<IxvoTran.Graphs.Graph> graphList = graph.HighlyConnectedSubgraphs();
+    List<ItemCollection> clusters = new List<ItemCollection>();
+    foreach (IxvoTran.Graphs.Graph graph1 in graphList)
+    {
+      ItemCollection cluster = new ItemCollection();
+      clusters.Add(cluster);
+      foreach (IxvoTran.Graphs.Vertex vertex in graph1.Vertices)
+      {
+        ITreeMapNode node = dictionary1[vertex];
+        // A node can be in more than one highly connected subgraph; it stays in the first cluster
+        // that takes it, and set1 records that it is taken.
+        if (!set1.Contains(node))
+        {
+          cluster.Append(node);
+          nodeClusters[node] = cluster;
+          set1.Add(node);
+        }
+      }
+    }
+    foreach (IConnectorLink link in this.diagram.layers)
+    {
+      ItemCollection cluster1 = nodeClusters[link.Origin];
+      ItemCollection cluster2 = nodeClusters[link.Destination];
+      if (cluster1 == cluster2)
+        cluster1.Append(link);
+    }
+    return clusters;
+  }
+
+  private List<ItemCollection> PartitionByBiconnectedComponents(Dictionary<ITreeMapNode, ItemCollection> nodeClusters)
+  {
+    // When Enabled is set, a component of four or more vertices may take nodes back from clusters
+    // made earlier (see below).
+    bool flag1 = this.settings.Enabled;
+    IxvoTran.Graphs.Set<ITreeMapNode> set1 = new IxvoTran.Graphs.Set<ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+    IxvoTran.Graphs.Graph graph1 = GraphBuilder.BuildGraph(this.diagram, dictionary1, dictionary2);
+    if (graph1.IsTree())
+      return this.PartitionByShortestPath(nodeClusters);
+    BlockCutpointGraph blockCutpointGraph = new BlockCutpointGraph(graph1);
+    List<IxvoTran.Graphs.Graph> graphList = new List<IxvoTran.Graphs.Graph>();
+    List<IxvoTran.Graphs.Vertex> vertexList = new List<IxvoTran.Graphs.Vertex>();
+    foreach (IxvoTran.Graphs.Vertex vertex in ((IxvoTran.Graphs.Graph) blockCutpointGraph).Vertices)
+    {
+      if (blockCutpointGraph.IsBnode(vertex))
+      {
+        IxvoTran.Graphs.Graph block = blockCutpointGraph.GetBlock(vertex);
+        // Blocks of one or two vertices are only bridges or single links, so only larger blocks
+        // become clusters of their own.
+        if (block.Vertices.Count > 2)
+        {
+          graphList.Add(block);
+          vertexList.Add(vertex);
+        }
+      }
+    }
+    List<ItemCollection> clusters = new List<ItemCollection>();
+    foreach (IxvoTran.Graphs.Graph graph2 in graphList)
+    {
+      ItemCollection cluster = new ItemCollection();
+      clusters.Add(cluster);
+      foreach (IxvoTran.Graphs.Vertex vertex in graph2.Vertices)
+      {
+        // Block vertices are copies; vertexCopyToOrigMap leads back to the vertex of graph1, which
+        // dictionary1 maps to a diagram node.
+        ITreeMapNode node = dictionary1[graph2.vertexCopyToOrigMap[vertex]];
+        if (!set1.Contains(node))
+        {
+          cluster.Append(node);
+          nodeClusters[node] = cluster;
+          set1.Add(node);
+        }
+      }
+    }
+    // Removing the large blocks leaves the small blocks and cut points, which fall into connected
+    // components that each become one more cluster.
+    foreach (IxvoTran.Graphs.Vertex vertex in vertexList)
+      ((IxvoTran.Graphs.Graph) blockCutpointGraph).RemoveVertex(vertex);
+    foreach (IxvoTran.Graphs.Graph connectedComponent in ((IxvoTran.Graphs.Graph) blockCutpointGraph).GetConnectedComponents())
+    {
+      ItemCollection cluster1 = new ItemCollection();
+      foreach (IxvoTran.Graphs.Vertex vertex in connectedComponent.Vertices)
+      {
+        if (!blockCutpointGraph.IsCnode(vertex))
+        {
+          IxvoTran.Graphs.Graph block = blockCutpointGraph.GetBlock(vertex);
+          foreach (IxvoTran.Graphs.Vertex key in block.Vertices)
+          {
+            ITreeMapNode node = dictionary1[block.vertexCopyToOrigMap[key]];
+            if (set1.Contains(node))
+            {
+              // A node already placed is skipped, unless this component is large enough and
+              // Enabled is set, in which case it is moved out of its earlier cluster into this
+              // one.
+              if (flag1 && connectedComponent.Vertices.Count >= 4 && nodeClusters[node] != cluster1)
+                nodeClusters[node].RemoveItem(node);
+              else
+                continue;
+            }
+            cluster1.Append(node);
+            nodeClusters[node] = cluster1;
+            set1.Add(node);
+          }
+        }
+      }
+      if (cluster1.Count > 0)
+        clusters.Add(cluster1);
+    }
+    IxvoTran.Graphs.Set<ItemCollection> set2 = new IxvoTran.Graphs.Set<ItemCollection>();
+    foreach (ItemCollection cluster in clusters)
+    {
+      // Clusters larger than PartitionSize * Tolerance are split again; with PartitionSize 10 and
+      // Tolerance 1.5, a cluster of 16 or more items is split.
+      if (cluster.Count > this.settings.PartitionSize * this.settings.Tolerance)
+        set2.Add(cluster);
+    }
+    // set2 is filled before the loop, so clusters can be removed from and added to the list here
+    // without changing what is being iterated.
+    foreach (ItemCollection cluster in set2)
+    {
+      Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary3 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+      Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary4 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+      IxvoTran.Graphs.Graph graph2 = PartitionLayoutEngine.BuildSubgraph(this.diagram, cluster, dictionary3, dictionary4);
+      // Non-tree clusters ask for count / PartitionSize parts, with count / 4 passed as the second
+      // argument; a cluster of 40 with PartitionSize 10 asks for 4 parts and passes 10.
+      IxvoTran.Graphs.Set<IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex>> set3 = !graph2.IsTree() ? graph2.Partition(cluster.Count / this.settings.PartitionSize, cluster.Count / 4, this.settings.Tolerance) : graph2.PartitionTree(this.settings.PartitionSize);
+      clusters.Remove(cluster);
+      foreach (IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex> set4 in set3)
+      {
+        ItemCollection cluster2 = new ItemCollection();
+        clusters.Add(cluster2);
+        foreach (IxvoTran.Graphs.Vertex key in set4)
+        {
+          ITreeMapNode node = dictionary3[key];
+          cluster2.Append(node);
+          nodeClusters[node] = cluster2;
+        }
+      }
+    }
+    // Links are assigned only after all splitting is done, so each link goes to the final cluster
+    // of its ends.
+    foreach (IConnectorLink link in this.diagram.layers)
+    {
+      ItemCollection cluster1 = nodeClusters[link.Origin];
+      ItemCollection cluster2 = nodeClusters[link.Destination];
+      if (cluster1 == cluster2)
+        cluster1.Append(link);
+    }
+    return clusters;
+  }
+
+  /// <summary>
+  /// Groups every node with exactly one link together with its neighbour and that link; all other
+  /// nodes each form a group of one. nodeGroups maps each node to its group.
+  /// </summary>
+  private List<ItemCollection> GroupLeafNodes(ItemCollection items, Dictionary<ITreeMapNode, ItemCollection> nodeGroups)
+  {
+    List<ItemCollection> groups = new List<ItemCollection>();
+    PartitionLayoutEngine.NodesFirstComparer comparer = new PartitionLayoutEngine.NodesFirstComparer();
+    IxvoTran.Graphs.Set<IAnnotatedElement> set = new IxvoTran.Graphs.Set<IAnnotatedElement>();
+    foreach (IAnnotatedElement element in items)
+    {
+      ITreeMapNode node = element as ITreeMapNode;
+      // The set keeps a node from being taken twice, both as a leaf and as a neighbour.
+      if (node != null && node.styleInfo.Count + node.OutLinkSet.Count == 1 && !set.Contains(element))
+      {
+        IConnectorLink link = (IConnectorLink) null;
+        ITreeMapNode neighbour = (ITreeMapNode) null;
+        // A link in styleInfo leads to its Origin, a link in OutLinkSet to its Destination.
+        if (node.styleInfo.Count > 0)
+        {
+          link = (IConnectorLink) node.styleInfo[0];
+          neighbour = link.Origin;
+        }
+        else
+        {
+          link = (IConnectorLink) node.OutLinkSet[0];
+          neighbour = link.Destination;
+        }
+        ItemCollection cluster = (ItemCollection) null;
+        foreach (ItemCollection candidate in groups)
+        {
+          if (candidate.HasItem((IAnnotatedElement) neighbour))
+          {
+            cluster = candidate;
+            break;
+          }
+        }
+        if (cluster == null)
+        {
+          (cluster = new ItemCollection()).Append((IAnnotatedElement) neighbour);
+          set.Add((IAnnotatedElement) neighbour);
+          groups.Add(cluster);
+          nodeGroups[neighbour] = cluster;
+        }
+        cluster.Append((IAnnotatedElement) link);
+        cluster.Append((IAnnotatedElement) node);
+        set.Add((IAnnotatedElement) link);
+        set.Add((IAnnotatedElement) node);
+        nodeGroups[node] = cluster;
+      }
+    }
+    foreach (IAnnotatedElement element in items)
+    {
+      ITreeMapNode node = element as ITreeMapNode;
+      if (node != null && !set.Contains(element))
+      {
+        ItemCollection cluster = new ItemCollection();
+        cluster.Append((IAnnotatedElement) node);
+        groups.Add(cluster);
+        nodeGroups[node] = cluster;
+      }
+    }
+    // Nodes are sorted before links in each group.
+    foreach (ItemCollection cluster in groups)
+      cluster.SortBy((IComparer) comparer);
+    return groups;
+  }
+
+  /// <summary>
+  /// Builds a graph from the specified nodes and the diagram links between them.
+  /// </summary>
+  private static IxvoTran.Graphs.Graph BuildSubgraph(
+    IDiagramModel diagram,
+    CollectionBase collectionBase,
+    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1,
+    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2)
+  {
+    IxvoTran.Graphs.Graph graph = new IxvoTran.Graphs.Graph();
+    Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex> dictionary = new Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex>();
+    // Only links with both ends in the given nodes become edges; all edges weigh 1.
+    foreach (ITreeMapNode node in collectionBase)
+    {
+      IxvoTran.Graphs.Vertex key = new IxvoTran.Graphs.Vertex();
+      graph.Vertices.Add(key);
+      dictionary1[key] = node;
+      dictionary[node] = key;
+    }
+    foreach (IConnectorLink link in diagram.layers)
+    {
+      if (dictionary.ContainsKey(link.Origin) && dictionary.ContainsKey(link.Destination))
+      {
+        IxvoTran.Graphs.Vertex source = dictionary[link.Origin];
+        IxvoTran.Graphs.Vertex target = dictionary[link.Destination];
+        IxvoTran.Graphs.Edge edge = graph.AddEdge(source, target);
+        dictionary2[edge] = link;
+        edge.Weight = 1.0;
+      }
+    }
+    return graph;
+  }
+
+  /// <summary>
+  /// Builds a graph from the nodes and links in the specified collection.
+  /// </summary>
+  private static IxvoTran.Graphs.Graph BuildItemGraph(
+    ItemCollection items,
+    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1,
+    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2)
+  {
+    IxvoTran.Graphs.Graph graph = new IxvoTran.Graphs.Graph();
+    Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex> dictionary = new Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex>();
+    // Nodes are added in a first pass so every link in the second pass can find both ends.
+    foreach (IAnnotatedElement element in items)
+    {
+      ITreeMapNode node = element as ITreeMapNode;
+      if (node != null)
+      {
+        IxvoTran.Graphs.Vertex key = new IxvoTran.Graphs.Vertex();
+        graph.Vertices.Add(key);
+        dictionary1[key] = node;
+        dictionary[node] = key;
+      }
+    }
+    foreach (IAnnotatedElement element in items)
+    {
+      IConnectorLink link = element as IConnectorLink;
+      if (link != null && dictionary.ContainsKey(link.Origin) && dictionary.ContainsKey(link.Destination))
+      {
+        IxvoTran.Graphs.Vertex source = dictionary[link.Origin];
+        IxvoTran.Graphs.Vertex target = dictionary[link.Destination];
+        IxvoTran.Graphs.Edge edge = graph.AddEdge(source, target);
+        dictionary2[edge] = link;
+        edge.Weight = 1.0;
+      }
+    }
+    return graph;
+  }
+
+  /// <summary>
+  /// Synchronous version of ArrangeClustersAsync.
+  /// </summary>
+  private int ArrangeClusters(ItemCollection items, List<ItemCollection> clusters, Dictionary<ITreeMapNode, ItemCollection> nodeClusters, int stage)
+  {
+    Dictionary<ItemCollection, ITreeMapNode> dictionary1 = new Dictionary<ItemCollection, ITreeMapNode>();
+    ItemCollection clusterGraph = new ItemCollection();
+    EdgeCollection2 createdLinks = new EdgeCollection2();
+    foreach (ItemCollection cluster in clusters)
+    {
+      if (cluster.Count != 0)
+      {
+        if (stage == 0)
+        {
+          // Stage 0 tries Fallback first, then the tree layout, and only if both decline runs
+          // FinalStage. Stage 1 is the nested pass over the cluster graph.
+          if (!this.RunFallback(cluster) && !this.RunSecondStage(cluster))
+            this.RunFinalStage(cluster);
+        }
+        else if (stage == 1)
+        {
+          this.RunThirdStage(cluster);
+        }
+        foreach (IAnnotatedElement element in cluster)
+        {
+          element.Refresh();
+          if (element is IConnectorLink)
+            ((IConnectorLink) element).Modified = true;
+        }
+        // With UseCompaction the bounds are made square, so a later rotation of the cluster stays
+        // inside the space reserved for it.
+        ITreeMapNode clusterNode = this.diagram.NodeAt(this.GetCollectionBounds(cluster, this.settings.UseCompaction));
+        dictionary1[cluster] = clusterNode;
+        clusterGraph.Append(clusterNode);
+      }
+    }
+    Dictionary<IConnectorLink, List<IConnectorLink>> dictionary2 = new Dictionary<IConnectorLink, List<IConnectorLink>>();
+    IxvoTran.Graphs.Set<IConnectorLink> set = new IxvoTran.Graphs.Set<IConnectorLink>();
+    foreach (IAnnotatedElement element in items)
+    {
+      IConnectorLink link = element as IConnectorLink;
+      if (link != null)
+      {
+        ItemCollection sourceCluster = nodeClusters[link.Origin];
+        ItemCollection targetCluster = nodeClusters[link.Destination];
+        ITreeMapNode sourceNode = dictionary1[sourceCluster];
+        ITreeMapNode targetNode = dictionary1[targetCluster];
+        if (sourceCluster != targetCluster)
+        {
+          EdgeCollection2 existing = this.FindLinksBetween(sourceNode, targetNode);
+          IConnectorLink clusterLink;
+          if (existing.Count == 0)
+          {
+            clusterLink = this.diagram.CreateConnector(sourceNode, targetNode);
+            clusterGraph.Append((IAnnotatedElement) clusterLink);
+            createdLinks.Append(clusterLink);
+            dictionary2[clusterLink] = new List<IConnectorLink>();
+          }
+          else
+            clusterLink = existing[0];
+          dictionary2[clusterLink].Add(link);
+          // When the connector already exists in the other direction, the link is recorded in set
+          // as running against it, so its fanned points are reversed later.
+          if (clusterLink.Origin == targetNode)
+            set.Add(link);
+        }
+      }
+    }
+    foreach (IConnectorLink clusterLink in dictionary2.Keys)
+    {
+      List<IConnectorLink> list = dictionary2[clusterLink];
+      // flag1 stays true when all gathered links share one origin, flag2 when they share one
+      // destination; the connector end is then moved onto that node so the layout sees where the
+      // links really meet.
+      bool flag1 = true;
+      bool flag2 = true;
+      for (int index = 0; index < list.Count - 1; ++index)
+      {
+        if (list[index].Origin != list[index + 1].Origin)
+          flag1 = false;
+        if (list[index].Destination != list[index + 1].Destination)
+          flag2 = false;
+        if (!flag1 && !flag2)
+          break;
+      }
+      if (flag1)
+      {
+        clusterLink.Points.First = list[0].Origin.position;
+        clusterLink.Modified = true;
+      }
+      if (flag2)
+      {
+        clusterLink.Points.Last = list[0].Destination.position;
+        clusterLink.Modified = true;
+      }
+      if (clusterLink.Modified)
+        ((IAnnotatedElement) clusterLink).Relocate();
+    }
+    // With ShowProgress, leaf clusters in the cluster graph are grouped with their one neighbour
+    // and the cluster graph is arranged again at stage 1; otherwise FirstStage lays it out
+    // directly.
+    if (stage == 0 && this.settings.ShowProgress)
+    {
+      Dictionary<ITreeMapNode, ItemCollection> dictionary3 = new Dictionary<ITreeMapNode, ItemCollection>();
+      this.ArrangeClusters(clusterGraph, this.GroupLeafNodes(clusterGraph, dictionary3), dictionary3, 1);
+    }
+    else
+      this.RunFirstStage(clusterGraph);
+    foreach (IAnnotatedElement element in clusterGraph)
+    {
+      element.Refresh();
+      if (element is IConnectorLink)
+        ((IConnectorLink) element).Modified = true;
+    }
+    foreach (ItemCollection cluster in clusters)
+    {
+      if (cluster.Count != 0)
+        this.OffsetToNode(cluster, dictionary1[cluster]);
+    }
+    if (this.settings.UseCompaction)
+    {
+      foreach (ItemCollection cluster in clusters)
+      {
+        if (cluster.Count != 0)
+        {
+          ITreeMapNode clusterNode = dictionary1[cluster];
+          Microsoft.Maui.Graphics.Point center = clusterNode.position;
+          List<IConnectorLink> links = new List<IConnectorLink>();
+          foreach (IConnectorLink clusterLink in this.GetIncidentLinks(clusterNode))
+            links.AddRange((IEnumerable<IConnectorLink>) dictionary2[clusterLink]);
+          double num1 = double.MaxValue;
+          double num2 = 0.0;
+          bool flag1 = false;
+          // Tries 36 turns, 0 to 350 degrees in steps of 10, each plain and mirrored, and keeps
+          // the one giving the shortest total length of links leaving the cluster. A tie keeps the
+          // earlier, unmirrored choice.
+          for (int index = 0; index < 36; ++index)
+          {
+            double num3 = this.MeasureRotatedLinkLength(cluster, links, center, false, (double) index * 10.0);
+            if (num1 > num3)
+            {
+              num1 = num3;
+              num2 = (double) index * 10.0;
+              flag1 = false;
+            }
+            double num4 = this.MeasureRotatedLinkLength(cluster, links, center, true, (double) index * 10.0);
+            if (num1 > num4)
+            {
+              num1 = num4;
+              num2 = (double) index * 10.0;
+              flag1 = true;
+            }
+          }
+          this.RotateCollection(cluster, center, flag1, num2);
+        }
+      }
+    }
+    foreach (ItemCollection cluster in clusters)
+    {
+      foreach (IAnnotatedElement element in cluster)
+        element.Relocate();
+    }
+    int num5 = 0;
+    // Only connectors made here fan out their links; each connector holds at least one link, since
+    // it is made for one.
+    foreach (IConnectorLink clusterLink in createdLinks)
+    {
+      List<IConnectorLink> list = dictionary2[clusterLink];
+      foreach (IConnectorLink link in list)
+      {
+        ((IAnnotatedElement) link).Refresh();
+        link.Modified = true;
+      }
+      List<IConnectorLink> sorted = new List<IConnectorLink>((IEnumerable<IConnectorLink>) list);
+      if (sorted.Count > 1)
+        sorted.Sort((IComparer<IConnectorLink>) new EdgeAngleComparer(set, clusterLink));
+      // Links are spread across the connector 5 * Scale apart, centred on it: with 3 links and
+      // Scale 1, offsets are -5, 0 and 5.
+      double d1 = 5.0 * this.settings.Scale;
+      double d2 = -d1 * (double) (sorted.Count - 1) / 2.0;
+      foreach (IConnectorLink link in sorted)
+      {
+        List<Microsoft.Maui.Graphics.Point> list1 = new List<Microsoft.Maui.Graphics.Point>((IEnumerable<Microsoft.Maui.Graphics.Point>) clusterLink.Points);
+        bool flag1 = set.Contains(link);
+        double a1 = 0.0;
+        double a2 = 0.0;
+        Microsoft.Maui.Graphics.Point point = IxvoTran.Empty.Point;
+        // Both ends are pulled in along the connector by 10 * Scale, but never below a third of
+        // the end segment: a 30 long segment at Scale 1 becomes 20, a 12 long one becomes 4.
+        IxvoTran.Geometry.CartesianToPolar(list1[1], list1[0], ref a1, ref a2);
+        double d3 = Math.Max(a2 / 3.0, a2 - 10.0 * this.settings.Scale);
+        IxvoTran.Geometry.PolarToCartesian(list1[1], a1, d3, ref point);
+        list1[0] = point;
+        IxvoTran.Geometry.CartesianToPolar(list1[list1.Count - 2], list1[list1.Count - 1], ref a1, ref a2);
+        double d4 = Math.Max(a2 / 3.0, a2 - 10.0 * this.settings.Scale);
+        IxvoTran.Geometry.PolarToCartesian(list1[list1.Count - 2], a1, d4, ref point);
+        list1[list1.Count - 1] = point;
+        // The offset is taken at right angles to the last segment's direction.
+        double num1 = a1 - 90.0;
+        ((IAnnotatedElement) link).Refresh();
+        link.Modified = true;
+        // Flagged links take the shortened connector path as is; others keep their own end points
+        // and get the offset path as inner points, inserted backwards for links running against
+        // the connector.
+        if (((IAnnotatedElement) link).isFlagged)
+        {
+          link.Points.Clear();
+          link.Points.AddRange((ICollection) list1);
+          if (flag1)
+            link.Points.Reverse();
+        }
+        else
+        {
+          link.Points.RemoveRange(1, link.Points.Count - 2);
+          for (int index = 0; index < list1.Count; ++index)
+          {
+            Microsoft.Maui.Graphics.Point a3 = IxvoTran.Empty.Point;
+            IxvoTran.Geometry.PolarToCartesian(list1[index], num1, d2, ref a3);
+            if (flag1)
+              link.Points.Insert(1, a3);
+            else
+              link.Points.Insert(index + 1, a3);
+          }
+        }
+        ((IAnnotatedElement) link).Relocate();
+        ++num5;
+        d2 += d1;
+      }
+    }
+    foreach (IAnnotatedElement element in clusterGraph)
+    {
+      ITreeMapNode node = element as ITreeMapNode;
+      if (node != null)
+        this.diagram.RemoveNode(node);
+      else if (element is IConnectorLink link)
+        this.diagram.RemoveConnector(link);
+    }
+    // Returns the number of links that were fanned out.
+    return num5;
+  }
+
+  /// <summary>
+  /// A version of ArrangeClusters that runs async.
+  /// </summary>
+  private async Task<bool> ArrangeClustersAsync(ItemCollection collection, List<ItemCollection> clusters, Dictionary<ITreeMapNode, ItemCollection> nodeCollectionMapping, int index)
+  {
+    Dictionary<ItemCollection, ITreeMapNode> collectionMapping = new Dictionary<ItemCollection, ITreeMapNode>();
+    ItemCollection clusterGraph = new ItemCollection();
+    EdgeCollection2 createdLinks = new EdgeCollection2();
+    List<Task<bool>> morphisms = new List<Task<bool>>();
+    foreach (ItemCollection cluster in clusters)
+    {
+      if (cluster.Count != 0)
+      {
+        switch (index)
+        {
+          case 0:
+            if (!this.RunFallback(cluster) && !this.RunSecondStage(cluster))
+            {
+              morphisms.Add(this.RunStrategyAsync(cluster));
+              break;
+            }
+            break;
+          case 1:
+            this.RunThirdStage(cluster);
+            break;
+        }
+        // The awaited strategy tasks are gathered in one list, so tasks already finished are
+        // awaited again with each later cluster.
+        await Task.WhenAll<bool>((IEnumerable<Task<bool>>) morphisms);
+      }
+    }
+    foreach (ItemCollection cluster in clusters)
+    {
+      if (cluster.Count == 0)
+        continue;
+      foreach (IAnnotatedElement element in cluster)
+      {
+        element.Refresh();
+        if (element is IConnectorLink)
+          ((IConnectorLink) element).Modified = true;
+      }
+      ITreeMapNode clusterNode = this.diagram.NodeAt(this.GetCollectionBounds(cluster, this.settings.UseCompaction));
+      collectionMapping[cluster] = clusterNode;
+      clusterGraph.Append(clusterNode);
+    }
+    Dictionary<IConnectorLink, List<IConnectorLink>> edges = new Dictionary<IConnectorLink, List<IConnectorLink>>();
+    IxvoTran.Graphs.Set<IConnectorLink> set = new IxvoTran.Graphs.Set<IConnectorLink>();
+    foreach (IAnnotatedElement element in collection)
+    {
+      if (element is IConnectorLink link)
+      {
+        ItemCollection cluster1 = nodeCollectionMapping[link.Origin];
+        ItemCollection cluster2 = nodeCollectionMapping[link.Destination];
+        ITreeMapNode k1 = collectionMapping[cluster1];
+        ITreeMapNode k2 = collectionMapping[cluster2];
+        if (cluster1 != cluster2)
+        {
+          EdgeCollection2 existing = this.FindLinksBetween(k1, k2);
+          IConnectorLink clusterLink;
+          if (existing.Count == 0)
+          {
+            clusterLink = this.diagram.CreateConnector(k1, k2);
+            clusterGraph.Append((IAnnotatedElement) clusterLink);
+            createdLinks.Append(clusterLink);
+            edges[clusterLink] = new List<IConnectorLink>();
+          }
+          else
+            clusterLink = existing[0];
+          edges[clusterLink].Add(link);
+          if (clusterLink.Origin == k2)
+            set.Add(link);
+        }
+      }
+    }
+    foreach (IConnectorLink key in edges.Keys)
+    {
+      List<IConnectorLink> links = edges[key];
+      bool flag1 = true;
+      bool flag2 = true;
+      for (int index1 = 0; index1 < links.Count - 1; ++index1)
+      {
+        if (links[index1].Origin != links[index1 + 1].Origin)
+          flag1 = false;
+        if (links[index1].Destination != links[index1 + 1].Destination)
+          flag2 = false;
+        if (!flag1 && !flag2)
+          break;
+      }
+      if (flag1)
+      {
+        key.Points.First = links[0].Origin.position;
+        key.Modified = true;
+      }
+      if (flag2)
+      {
+        key.Points.Last = links[0].Destination.position;
+        key.Modified = true;
+      }
+      if (key.Modified)
+        ((IAnnotatedElement) key).Relocate();
+    }
+    // Same as the synchronous path: with ShowProgress the cluster graph is rearranged at stage 1
+    // through the synchronous ArrangeClusters.
+    if (index == 0 && this.settings.ShowProgress)
+    {
+      Dictionary<ITreeMapNode, ItemCollection> dictionary = new Dictionary<ITreeMapNode, ItemCollection>();
+      this.ArrangeClusters(clusterGraph, this.GroupLeafNodes(clusterGraph, dictionary), dictionary, 1);
+    }
+    else
+      this.RunFirstStage(clusterGraph);
+    foreach (IAnnotatedElement element in clusterGraph)
+    {
+      element.Refresh();
+      if (element is IConnectorLink)
+        ((IConnectorLink) element).Modified = true;
+    }
+    foreach (ItemCollection cluster in clusters)
+    {
+      if (cluster.Count != 0)
+        this.OffsetToNode(cluster, collectionMapping[cluster]);
+    }
+    if (this.settings.UseCompaction)
+    {
+      foreach (ItemCollection cluster in clusters)
+      {
+        if (cluster.Count != 0)
+        {
+          ITreeMapNode clusterNode = collectionMapping[cluster];
+          Microsoft.Maui.Graphics.Point center = clusterNode.position;
+          List<IConnectorLink> links = new List<IConnectorLink>();
+          foreach (IConnectorLink key in this.GetIncidentLinks(clusterNode))
+            links.AddRange((IEnumerable<IConnectorLink>) edges[key]);
+          double num1 = double.MaxValue;
+          double num2 = 0.0;
+          bool flag = false;
+          for (int index1 = 0; index1 < 36; ++index1)
+          {
+            double num3 = this.MeasureRotatedLinkLength(cluster, links, center, false, (double) index1 * 10.0);
+            if (num1 > num3)
+            {
+              num1 = num3;
+              num2 = (double) index1 * 10.0;
+              flag = false;
+            }
+            double num4 = this.MeasureRotatedLinkLength(cluster, links, center, true, (double) index1 * 10.0);
+            if (num1 > num4)
+            {
+              num1 = num4;
+              num2 = (double) index1 * 10.0;
+              flag = true;
+            }
+          }
+          this.RotateCollection(cluster, center, flag, num2);
+        }
+      }
+    }
+    foreach (ItemCollection cluster in clusters)
+    {
+      foreach (IAnnotatedElement element in cluster)
+        element.Relocate();
+    }
+    int num5 = 0;
+    foreach (IConnectorLink clusterLink in createdLinks)
+    {
+      List<IConnectorLink> bundled = edges[clusterLink];
+      foreach (IConnectorLink link in bundled)
+      {
+        ((IAnnotatedElement) link).Refresh();
+        link.Modified = true;
+      }
+      List<IConnectorLink> sorted = new List<IConnectorLink>((IEnumerable<IConnectorLink>) bundled);
+      if (sorted.Count > 1)
+        sorted.Sort((IComparer<IConnectorLink>) new EdgeAngleComparer(set, clusterLink));
+      double d1 = 5.0 * this.settings.Scale;
+      double d2 = -d1 * (double) (sorted.Count - 1) / 2.0;
+      foreach (IConnectorLink link in sorted)
+      {
+        List<Microsoft.Maui.Graphics.Point> list = new List<Microsoft.Maui.Graphics.Point>((IEnumerable<Microsoft.Maui.Graphics.Point>) clusterLink.Points);
+        bool flag1 = set.Contains(link);
+        double a1 = 0.0;
+        double a2 = 0.0;
+        Microsoft.Maui.Graphics.Point point = IxvoTran.Empty.Point;
+        IxvoTran.Geometry.CartesianToPolar(list[1], list[0], ref a1, ref a2);
+        double y1 = Math.Max(a2 / 3.0, a2 - 10.0 * this.settings.Scale);
+        IxvoTran.Geometry.PolarToCartesian(list[1], a1, y1, ref point);
+        list[0] = point;
+        IxvoTran.Geometry.CartesianToPolar(list[list.Count - 2], list[list.Count - 1], ref a1, ref a2);
+        double y2 = Math.Max(a2 / 3.0, a2 - 10.0 * this.settings.Scale);
+        IxvoTran.Geometry.PolarToCartesian(list[list.Count - 2], a1, y2, ref point);
+        list[list.Count - 1] = point;
+        double angle = a1 - 90.0;
+        ((IAnnotatedElement) link).Refresh();
+        link.Modified = true;
+        if (((IAnnotatedElement) link).isFlagged)
+        {
+          link.Points.Clear();
+          link.Points.AddRange((ICollection) list);
+          if (flag1)
+            link.Points.Reverse();
+        }
+        else
+        {
+          link.Points.RemoveRange(1, link.Points.Count - 2);
+          for (int index1 = 0; index1 < list.Count; ++index1)
+          {
+            Microsoft.Maui.Graphics.Point p = IxvoTran.Empty.Point;
+            IxvoTran.Geometry.PolarToCartesian(list[index1], angle, d2, ref p);
+            if (flag1)
+              link.Points.Insert(1, p);
+            else
+              link.Points.Insert(index1 + 1, p);
+          }
+        }
+        ((IAnnotatedElement) link).Relocate();
+        ++num5;
+        d2 += d1;
+      }
+    }
+    foreach (IAnnotatedElement element in clusterGraph)
+    {
+      if (element is ITreeMapNode node)
+        this.diagram.RemoveNode(node);
+      else if (element is IConnectorLink link)
+        this.diagram.RemoveConnector(link);
+    }
+    return true;
+  }
+
+  /// <summary>
+  /// Returns the links connected to the specified node.
+  /// </summary>
+  private EdgeCollection2 GetIncidentLinks(ITreeMapNode node)
+  {
+    EdgeCollection2 links = new EdgeCollection2();
+    links.AddRange(node.styleInfo);
+    links.AddRange(node.OutLinkSet);
+    return links;
+  }
+
+  /// <summary>Performs a tree layout.</summary>
+  private bool RunSecondStage(ItemCollection items)
+  {
+    NodeCollection nodes = new NodeCollection();
+    foreach (IAnnotatedElement element in items)
+    {
+      if (element is ITreeMapNode node)
+        nodes.Append(node);
+    }
+    // The tree layout runs only when the cluster's nodes form a tree and SecondStage is set; false
+    // lets the caller fall through to the next step.
+    if (!PartitionLayoutEngine.BuildSubgraph(this.diagram, nodes, new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>(), new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>()).IsTree() || this.settings.SecondStage == null)
+      return false;
+    return this.settings.SecondStage(this.diagram, items);
+  }
+
+  private bool RunThirdStage(ItemCollection items)
+  {
+    // Like RunSecondStage, but the graph uses only links held in the collection.
+    if (!PartitionLayoutEngine.BuildItemGraph(items, new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>(), new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>()).IsTree() || this.settings.ThirdStage == null)
+      return false;
+    return this.settings.ThirdStage(this.diagram, items);
+  }
+
+  private bool RunFinalStage(ItemCollection items)
+  {
+    if (this.settings.FinalStage == null)
+      return false;
+    return this.settings.FinalStage(this.diagram, items);
+  }
+
+  private async Task<bool> RunStrategyAsync(ItemCollection items)
+  {
+    if (this.settings.Strategy == null)
+      return false;
+    return await this.settings.Strategy(this.diagram, items);
+  }
+
+  private bool RunFallback(ItemCollection items)
+  {
+    if (this.settings.Fallback == null)
+      return false;
+    return this.settings.Fallback(this.diagram, items);
+  }
+
+  private bool RunFirstStage(ItemCollection items)
+  {
+    if (this.settings.FirstStage == null)
+      return false;
+    return this.settings.FirstStage(this.diagram, items);
+  }
+
+  private void OffsetToNode(ItemCollection items, ITreeMapNode target)
+  {
+    // Only node bounds count, so link points outside them do not shift the center.
+    Microsoft.Maui.Graphics.Rect r = this.GetCollectionBounds(items, false);
+    Microsoft.Maui.Graphics.Point p = this.GetCenter(r);
+    Microsoft.Maui.Graphics.Point position = target.position;
+    double num1 = position.X - p.X;
+    double num2 = position.Y - p.Y;
+    foreach (IAnnotatedElement element in items)
+    {
+      switch (element)
+      {
+        case ITreeMapNode node:
+          node.Bounds = node.Bounds.Offset(num1, num2);
+          continue;
+        case IConnectorLink link:
+          for (int index = 0; index < link.Points.Count; ++index)
+          {
+            Microsoft.Maui.Graphics.Point point = link.Points[index];
+            point.X += num1;
+            point.Y += num2;
+            link.Points[index] = point;
+          }
+          continue;
+        default:
+          continue;
+      }
+    }
+  }
+
+  private Microsoft.Maui.Graphics.Point GetCenter(Microsoft.Maui.Graphics.Rect r)
+  {
+    return new Microsoft.Maui.Graphics.Point(r.X + r.Width / 2.0, r.Y + r.Height / 2.0);
+  }
+
+  /// <summary>
+  /// With square set, the shorter side grows equally on both sides: 100 by 40 becomes 100 by 100,
+  /// 30 added above and below. Empty input gives an empty rectangle.
+  /// </summary>
+  private Microsoft.Maui.Graphics.Rect GetCollectionBounds(ItemCollection items, bool square)
+  {
+    if (items.Count == 0)
+      return IxvoTran.Empty.Rect;
+    Microsoft.Maui.Graphics.Rect r = items[0].GetBounds2();
+    foreach (IAnnotatedElement element in items)
+    {
+      if (element is ITreeMapNode)
+        r = Microsoft.Maui.Graphics.Rect.Union(r, element.GetBounds2());
+    }
+    if (square)
+    {
+      if (r.Width > r.Height)
+        r = r.Inflate(0.0, (r.Width - r.Height) / 2.0);
+      else
+        r = r.Inflate((r.Height - r.Width) / 2.0, 0.0);
+    }
+    return r;
+  }
+
+  /// <summary>
+  /// Finds links either way between two nodes, out-links of node1 first.
+  /// </summary>
+  private EdgeCollection2 FindLinksBetween(ITreeMapNode node1, ITreeMapNode node2)
+  {
+    EdgeCollection2 links = new EdgeCollection2();
+    foreach (IConnectorLink link in node1.OutLinkSet)
+    {
+      if (link.Destination == node2)
+        links.Append(link);
+    }
+    foreach (IConnectorLink link in node1.styleInfo)
+    {
+      if (link.Origin == node2)
+        links.Append(link);
+    }
+    return links;
+  }
+
+  /// <summary>
+  /// Calculates the total length of a set of links if they
+  /// are rotated by the specified angle.
+  /// </summary>
+  /// <returns>The sum of the lengths of all links in <c>links</c>, if they were rotated by <c>angle</c>.</returns>
+  private double MeasureRotatedLinkLength(
+    ItemCollection items,
+    List<IConnectorLink> links,
+    Microsoft.Maui.Graphics.Point center,
+    bool mirror,
+    double angle)
+  {
+    // Only the end inside the cluster is moved; the outer end stays, matching how the whole
+    // cluster would later be turned around center.
+    IxvoTran.Graphs.Set<ITreeMapNode> set = new IxvoTran.Graphs.Set<ITreeMapNode>();
+    foreach (IAnnotatedElement element in items)
+    {
+      ITreeMapNode node = element as ITreeMapNode;
+      if (node != null)
+        set.Add(node);
+    }
+    double num = 0.0;
+    foreach (IConnectorLink link in links)
+    {
+      bool flag = set.Contains(link.Origin);
+      Microsoft.Maui.Graphics.Point inner = flag ? link.Origin.position : link.Destination.position;
+      Microsoft.Maui.Graphics.Point outer = flag ? link.Destination.position : link.Origin.position;
+      // Mirroring flips X about the vertical line through center, before rotation, as
+      // TransformPoint does.
+      if (mirror)
+      {
+        double num1 = inner.X - center.X;
+        inner.X = center.X - num1;
+      }
+      MauiMatrix mauiMatrix = new MauiMatrix();
+      mauiMatrix.RotateAt(angle, center);
+      Microsoft.Maui.Graphics.Point[] points = new Microsoft.Maui.Graphics.Point[1]
+      {
+        inner
+      };
+      mauiMatrix.TransformPoints((IList<Microsoft.Maui.Graphics.Point>) points);
+      Microsoft.Maui.Graphics.Point rotated = points[0];
+      num += IxvoTran.Utilities.Distance(rotated, outer);
+    }
+    return num;
+  }
+
+  /// <summary>
+  /// Nodes keep their size and are recentred on the turned position; link points are all turned.
+  /// </summary>
+  private void RotateCollection(ItemCollection items, Microsoft.Maui.Graphics.Point center, bool mirror, double angle)
+  {
+    foreach (IAnnotatedElement element in items)
+    {
+      ITreeMapNode node = element as ITreeMapNode;
+      if (node != null)
+      {
+        Microsoft.Maui.Graphics.Point point = PartitionLayoutEngine.TransformPoint(node.position, center, mirror, angle);
+        Microsoft.Maui.Graphics.Rect bounds = node.Bounds;
+        bounds.X = point.X - bounds.Width / 2.0;
+        bounds.Y = point.Y - bounds.Height / 2.0;
+        node.Bounds = bounds;
+      }
+      else if (element is IConnectorLink link)
+      {
+        for (int index = 0; index < link.Points.Count; ++index)
+          link.Points[index] = PartitionLayoutEngine.TransformPoint(link.Points[index], center, mirror, angle);
+      }
+    }
+  }
+
+  private static Microsoft.Maui.Graphics.Point TransformPoint(
+    Microsoft.Maui.Graphics.Point point,
+    Microsoft.Maui.Graphics.Point center,
+    bool mirror,
+    double angle)
+  {
+    if (mirror)
+    {
+      double num = point.X - center.X;
+      point.X = center.X - num;
+    }
+    MauiMatrix mauiMatrix = new MauiMatrix();
+    mauiMatrix.RotateAt(angle, center);
+    Microsoft.Maui.Graphics.Point[] points = new Microsoft.Maui.Graphics.Point[1]
+    {
+      point
+    };
+    mauiMatrix.TransformPoints((IList<Microsoft.Maui.Graphics.Point>) points);
+    return points[0];
+  }
+
+  /// <summary>
+  /// Orders nodes before links; otherwise elements compare equal.
+  /// </summary>
+  private class NodesFirstComparer : IComparer
+  {
+    public int Compare(object a, object b)
+    {
+      int num1 = a is ITreeMapNode ? 0 : 1;
+      int num2 = b is ITreeMapNode ? 0 : 1;
+      return num1.CompareTo(num2);
+    }
+  }
+}

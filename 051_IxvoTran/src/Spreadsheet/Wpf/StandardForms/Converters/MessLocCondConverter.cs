@@ -1,0 +1,32 @@
+using System;
+using System.Globalization;
+using System.Text;
+using System.Windows.Data;
+
+namespace IxvoTran.Spreadsheet.Wpf.StandardForms.Converters
+{
+    /// <summary>
+    /// Converts the <see cref="Encoding"/> class to string and back.
+    /// </summary>
+    internal class MessLocCondConverter : IValueConverter
+    {
+        /// <summary>
+        /// The value must be a non-null Encoding. It is shown by its EncodingName.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            Encoding encoding = (Encoding)value;
+            return encoding.EncodingName;
+        }
+
+        /// <summary>
+        /// The string is passed to Encoding.GetEncoding, which throws ArgumentException for names
+        /// it does not recognise.
+        /// </summary>
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            Encoding encoding = Encoding.GetEncoding((String)value);
+            return encoding;
+        }
+    }
+}

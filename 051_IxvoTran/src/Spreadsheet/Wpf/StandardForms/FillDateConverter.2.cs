@@ -1,0 +1,27 @@
+using System;
+using System.Windows.Data;
+using System.Windows;
+
+namespace IxvoTran.Spreadsheet.Wpf.StandardForms
+{
+	/// <summary>
+	/// Option-button converter: it returns true when the bound FillDate equals the parameter, and
+	/// ConvertBack returns the parameter.
+	/// </summary>
+	internal class FillDateConverter : IValueConverter
+	{
+		public FillDateConverter() { }
+
+		public object Convert(Object value, Type targetType,
+			Object parameter, System.Globalization.CultureInfo culture)
+		{
+			return (FillDate)parameter == (FillDate)value;				
+		}
+
+		public object ConvertBack(Object value, Type targetType,
+			Object parameter, System.Globalization.CultureInfo culture)		
+		{
+			return (FillDate)parameter;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Resources
+{
+    class AssemblyInfoAttribute : Attribute
+    {
+        public AssemblyInfoAttribute(string str)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxvoTran.Common {
+	using System;
+
+	class AssemblyInfoAttribute : Attribute {
+		public AssemblyInfoAttribute ( string str ) {}
+	}
+}

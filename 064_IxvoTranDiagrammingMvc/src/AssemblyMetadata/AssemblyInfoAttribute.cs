@@ -1,0 +1,9 @@
+using System;
+
+namespace AssemblyMetadata
+{
+    class AssemblyInfoAttribute : Attribute
+    {
+        public AssemblyInfoAttribute(string str) { }
+    }
+}

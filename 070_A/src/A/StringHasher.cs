@@ -1,0 +1,25 @@
+namespace A
+{
+	/// <summary>
+	/// Hashes the string by UTF-16 code unit.
+	/// </summary>
+	internal sealed class StringHasher
+	{
+		internal static uint ComputeHash(string text)
+		{
+			uint num = 0u;
+			if (text != null)
+			{
+				num = 2166136261u;
+				for (int i = 0; i < text.Length; i++)
+				{
+					char c = text[i];
+					// Uint multiplication wraps modulo 2^32 in an unchecked context.
+					num = ((uint)c ^ num) * 16777619u;
+				}
+			}
+			// Null yields 0, while an empty string yields the starting value, so the two differ.
+			return num;
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using System.IO;
+using System.Runtime.CompilerServices;
+
+namespace IxvoTran.Mapping
+{
+	/// <summary>
+	/// Polyline record followed by Z range, one Z per point, M range and one measure per point, in
+	/// that order.
+	/// </summary>
+	internal class PolyLineZ : PolyLine
+	{
+		public double ZMin;
+		public double ZMax;
+		public double[] ZArray;
+		public double MMin;
+		public double MMax;
+		public double[] Measures;
+
+		public PolyLineZ(int id, BinaryReader reader) : base(id, reader)
+		{
+			ZMin = reader.ReadDouble();
+			ZMax = reader.ReadDouble();
+			ZArray = SerializationHelper.ReadDoubleArray(NumPoints, reader);
+			MMin = reader.ReadDouble();
+			MMax = reader.ReadDouble();
+			Measures = SerializationHelper.ReadDoubleArray(NumPoints, reader);
+		}
+
+		public override void SaveTo(BinaryWriter writer)
+		{
+			base.SaveTo(writer);
+
+			writer.Write(ZMin);
+			writer.Write(ZMax);
+			SerializationHelper.WriteDoubleArray(ZArray, writer);
+			writer.Write(MMin);
+			writer.Write(MMax);
+			SerializationHelper.WriteDoubleArray(Measures, writer);
+		}
+
+		public override ShapeType Type
+		{
+			get { return ShapeType.PolyLineZ; }
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using IxvoTran.Common;
+
+namespace IxvoTran.Svg
+{
+    /// <summary>
+    /// None is zero, so default(TokenKind) and uninitialized fields read as None.
+    /// </summary>
+    enum TokenKind
+    {
+        None,
+        Number,
+        Command,
+        Separator,
+        End
+    }
+}

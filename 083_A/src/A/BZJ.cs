@@ -1,0 +1,29 @@
+using System;
+using System.Windows;
+using IxvoTran.Scheduling.Wpf;
+
+namespace A
+{
+    /// <summary>
+    /// Day cell marked as today.
+    /// </summary>
+    internal class BZJ : VZJ
+    {
+        public BZJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime date)
+                : base(calendar, parent, date, null, TimeUnit.Day)
+        {
+        }
+
+        /// <summary>
+        /// Relies on the base presenter being a CellPresenter; a different type makes the cast
+        /// yield null and the next line throw.
+        /// </summary>
+        public override FrameworkElement KF()
+        {
+            CellPresenter presenter = base.KF() as CellPresenter;
+            presenter.StyleKey = "todayCell";
+            presenter.IsToday = true;
+            return presenter;
+        }
+    }
+}

@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Globalization;
+using IxvoTran.Scheduling;
+using IxvoTran.Scheduling.Wpf;
+using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
+
+namespace A
+{
+    /// <summary>
+    /// Week-range view. PF builds one day cell per date, and the start and end of the view come
+    /// from the first and last cells.
+    /// </summary>
+    internal class DSJ : XSJ
+    {
+        private DateTime date;
+
+        internal int J = 0;
+        private List<MSJ> children;
+        
+        private CalendarCellPresenter presenter;
+        private Resource reference;
+
+        public DSJ(Calendar calendar, MSJ parent, DateTime date, Resource reference)
+            : base(calendar, parent)
+        {
+            this.date = date;
+            this.reference = reference;
+
+            J = 0;
+            children = new List<MSJ>();
+        }
+
+        internal void DB(object sender, DZJ e)
+        {
+            if (presenter != null)
+                presenter.VJ();
+        }
+                
+        public override void VF(WZJ type, object sender)
+        {
+            if (presenter != null)
+            {
+                presenter.XJ(type, sender);
+                foreach (CellPresenter child in presenter.ChildrenElements)
+                    if (child.Cell != null)
+                        child.Cell.VF(type, sender);
+            }
+        }
+                
+        public override List<FrameworkElement> DF(Item item)
+        {
+            var result = new List<FrameworkElement>();
+            foreach (FrameworkElement element in presenter.ItemCollection)
+            {
+                if ((element as ItemPresenter).Item == item)
+                {
+                    result.Add(element);
+                }
+            }
+                
+            return result;
+        }
+
+        public override List<FrameworkElement> WF()
+        {
+            var result = new List<FrameworkElement>();
+            foreach (FrameworkElement element in presenter.ItemCollection)
+                result.Add(element);
+
+            foreach (FrameworkElement element in presenter.HiddenItemCollection)
+                result.Add(element);
+
+            return result;
+        }
+        
+        public override List<FrameworkElement> MF()
+        {
+            return new List<FrameworkElement>() { presenter.ChildrenGrid };
+        }
+
+        /// <summary>
+        /// With no cells yet, the range is MinValue to MaxValue, so range checks pass instead of
+        /// failing.
+        /// </summary>
+        public override DateTime HF()
+        {
+            return children.Count == 0 ? DateTime.MinValue : children[0].HF();
+        }
+
+        public override DateTime QF()
+        {
+            return children.Count == 0 ? DateTime.MaxValue : children[children.Count - 1].QF();
+        }
+
+        public override DateTime LF()
+        {
+            var style = Calendar.WeekRangeSettings.ViewStyle;
+            // Each step of the vertical scroll bar moves one week, so the visible start is the
+            // first cell plus 7 days per step.
+            return children[0].HF() + TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
+        }
+
+        /// <summary>
+        /// In month style the visible end is VisibleRows weeks past the first cell, shifted by the
+        /// scroll weeks, and clamped to the last cell. For example, 6 rows gives index 42, which is
+        /// lowered to Count-1 when there are fewer cells.
+        /// </summary>
+        public override DateTime YF()
+        {
+            if (Calendar.WeekRangeSettings.ViewStyle == WeekRangeViewStyle.Month)
+            {
+                int n = Calendar.WeekRangeSettings.VisibleRows * 7;
+                if (n > children.Count - 1)
+                    n = children.Count - 1;
+
+                DateTime result = children[n].HF() +
+                    TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
+
+                if (result > children[children.Count - 1].HF())
+                    result = children[children.Count - 1].HF();
+
+                return result;
+            }
+
+            return children[0].HF() + TimeSpan.FromDays(
+				(int)(Calendar.GetVScrollBar.Value + 1) * 7);
+        }
+        
+        public override FrameworkElement KF()
+        {
+            presenter = new CalendarCellPresenter(Calendar, this);
+            
+            return presenter;
+        }
+        
+        public override List<MSJ> Children
+        {
+            get { return children; }
+        }
+        
+        public override int RowCount
+        {
+            get { return J; }
+        }
+
+        /// <summary>
+        /// Steps back day by day from Calendar.Date to the culture's first day of the week. When
+        /// weekends are grouped and the week starts on the second weekend day, it goes back one
+        /// more day so the weekend pair stays together.
+        /// </summary>
+        public override void PF()
+        {
+            children = new List<MSJ>();
+            WeekRangeSettings settings = Calendar.WeekRangeSettings;
+            DateTimeFormatInfo format = Calendar.JG();
+
+            DateTime start = Calendar.Date;
+            while (start.DayOfWeek != format.FirstDayOfWeek)
+                start -= GSJ.I;
+
+            if (format.FirstDayOfWeek == Calendar.SecondWeekendDay && settings.GroupWeekends)
+                start -= GSJ.I;
+
+            // The loop bound is inclusive, so the cell for EndDate's day is created too.
+            int days = (int)(Calendar.EndDate - start).TotalDays;
+            for (int i = 0; i <= days; i++)
+                children.Add(new VZJ(Calendar, this, start + GSJ.BJ(i), reference, TimeUnit.Day));
+        }
+        
+        public Resource Reference
+        {
+            get { return reference; }
+        }
+
+        public override System.Windows.Controls.Orientation Orientation
+        {
+            get { return System.Windows.Controls.Orientation.Horizontal; }
+        }
+        
+        public override System.Windows.Controls.Orientation ItemOrientation
+        {
+            get { return System.Windows.Controls.Orientation.Horizontal; }
+        }
+
+        public override void XF(System.Collections.ICollection items)
+        {
+            if (presenter == null)
+                return;
+			
+			// Walks backwards so that removing an entry does not shift the indexes still to be
+			// visited. The element is removed from the grid and from the item list, and the active
+			// tool is cleared.
+			foreach (Item item in items)
+            {                
+                for (int i = presenter.ItemCollection.Count - 1; i >= 0; i--)
+				{
+                    if (XB((presenter.ItemCollection[i] as ItemPresenter).Item, item))
+				    {
+					    presenter.ChildrenGrid.Children.Remove(presenter.ItemCollection[i]);
+					    bool result = presenter.ItemCollection.Remove(presenter.ItemCollection[i]);
+					    
+					    Calendar.Tool = null;
+ 				    }				
+			    }
+            }
+        }
+        
+        public override void SF(OSJ visitor)
+        {
+            visitor.K(this);
+        }
+        
+        /// <summary>
+        /// With no item, the presenter is told the clicked time. With an item, it is told the
+        /// item's end time.
+        /// </summary>
+        public override bool EF(DateTime dateTime, Resource resource, Item item)
+        {
+			if (item == null)
+			{
+                presenter.HJ(dateTime);
+			}
+            else
+			{
+                presenter.HJ(item.EndTime);
+			}
+            
+			return true;
+        }
+
+        internal CalendarCellPresenter Presenter 
+        {
+            get { return presenter; }
+            set { presenter = value; }
+        }
+    }
+}

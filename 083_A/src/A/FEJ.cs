@@ -1,0 +1,91 @@
+using IxvoTran.Scheduling;
+using System.Windows;
+
+namespace A
+{
+    /// <summary>
+    /// Visitor that rebuilds views by calling PF, but only for view kinds whose flag is set in the
+    /// mask.
+    /// </summary>
+    internal class FEJ : OSJ
+    {
+        private IEJ flags;
+
+        public FEJ(IEJ flags)
+        {
+            this.flags = flags;
+        }
+
+        public void J(VZJ view)
+        {
+            if ((flags & IEJ.I) > 0)
+				view.PF();
+        }
+
+        public void V(MEJ view)
+        {
+            if ((flags & IEJ.V) > 0)
+				view.PF();
+        }
+
+        public void W(DEJ view)
+        {
+            if ((flags & IEJ.W) > 0)
+				view.PF();
+        }
+        
+        public void K(DSJ view)
+        {
+            if ((flags & IEJ.K) > 0)
+				view.PF();
+        }
+        
+        public void P(WEJ view)
+        {
+            if ((flags & IEJ.P) > 0)
+				view.PF();
+        }
+
+        public void U(XZJ view)
+        {
+            if ((flags & IEJ.U) > 0)
+				view.PF();
+        }
+
+        public void O(REJ view)
+        {
+            if ((flags & IEJ.O) > 0)
+				view.PF();
+        }
+
+        public void IJ(SEJ view)
+        {
+            if ((flags & IEJ.IJ) > 0)
+				view.PF();
+        }
+        
+        public void JJ(ZEJ view)
+        {
+            if ((flags & IEJ.JJ) > 0)
+				view.PF();
+        }
+        
+        public void FJ(PEJ view)
+        {
+            if ((flags & IEJ.FJ) > 0)
+				view.PF();
+        }
+        
+        public void BJ(KEJ view)
+        {
+            if ((flags & IEJ.BJ) > 0)
+				view.PF();
+        }
+        
+        public void AJ(VEJ view)
+        {
+            if ((flags & IEJ.AJ) > 0)
+                view.PF();
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using IxvoTran.Scheduling;
+using IxvoTran.Scheduling.Wpf;
+using System.Globalization;
+using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
+
+namespace A
+{
+    internal sealed class KSJ
+    {
+        private KSJ() { }
+
+        /// <summary>
+        /// Builds the root view for the given mode, with no parent and no resource. An unlisted
+        /// mode returns null.
+        /// </summary>
+        public static MSJ I(CalendarView type, Calendar parent, DateTime date)
+        {
+            switch (type)
+            {
+                case CalendarView.MonthRange:
+                    return new XZJ(parent, null, date);
+					
+                case CalendarView.SingleMonth:					
+					return new DEJ(parent, (MSJ)null, date);
+
+                case CalendarView.WeekRange:
+                    return new DSJ(parent, null, date, null);
+
+                case CalendarView.List:
+                    return new REJ(parent, null, date);
+
+                case CalendarView.Timetable:
+                    return new SEJ(parent, null);
+
+				case CalendarView.ResourceView:
+                    return new PEJ(parent, null);                    
+			}
+            
+            return null;
+        }
+    }
+}

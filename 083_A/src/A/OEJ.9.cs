@@ -1,0 +1,1548 @@
+using IxvoTran.Scheduling.Wpf;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace A
+{
+	internal sealed partial class OEJ : TEJ
+	{
+		/// <summary>
+		/// Builds every default style, seals it and stores it on a new OEJ held in GJ. GJ is
+		/// replaced at the start of each call, so calling this again discards the styles built
+		/// earlier and builds a fresh set. Most blocks below follow one pattern: create a Style,
+		/// add setters, Seal it, then store it on GJ before the local variable is reused for the
+		/// next style.
+		/// </summary>
+		private static void VA()
+		{
+			// This must stay first. Every block below ends by storing its style on GJ, and a null
+			// GJ would throw NullReferenceException at the first of those stores.
+			GJ = new OEJ();
+			// The four font sizes used throughout. In WPF units of 1/96 inch they are 12 → 9 pt,
+			// 13 → 9.75 pt, 16 → 12 pt and 18 → 13.5 pt. num4 (18) is used by one style only, the
+			// one stored in GJ.CJ.
+			double num = 12.0;
+			double num2 = 13.0;
+			double num3 = 16.0;
+			double num4 = 18.0;
+			// One FontFamily object is shared by every CalendarStyle built below, so changing this
+			// line changes the typeface of all of them.
+			FontFamily fontFamily = new FontFamily(LZJ.J(22653));
+			// Palette shared by all styles. brush is near-white (250,250,250) and is the usual
+			// background and fill. brush2 is dark grey (33,33,33) and is the usual text colour.
+			// brush3 is blue (0,0,205) and is used with white text (brush4) for the strong header
+			// blocks.
+			Brush brush = UB(Color.FromRgb(250, 250, 250));
+			Brush brush2 = UB(Color.FromRgb(33, 33, 33));
+			Brush brush3 = UB(Color.FromRgb(0, 0, 205));
+			Brush brush4 = UB(Color.FromRgb(255, 255, 255));
+			// brush5 (139,0,139) is used only as the background and fill of the style stored in
+			// GJ.FB. brush9 (255,0,255) is used only for the borders and lines of the styles
+			// stored in GJ.NB and GJ.GB.
+			Brush brush5 = UB(Color.FromRgb(139, 0, 139));
+			// brush6 (0,255,255) is the cyan used for highlighted blocks. Lines 36, 968 and 1214
+			// also depend on it: line 36 takes the same object, and lines 968 and 1214 cast it to
+			// SolidColorBrush and read its colour.
+			Brush brush6 = UB(Color.FromRgb(0, 255, 255));
+			// brush7 (26,26,26) is the text colour for the cyan blocks. brush8 (0,128,128) is the
+			// teal text colour of the 13-size blocks and the border colour of the styles stored in
+			// GJ.FB and GJ.BB.
+			Brush brush7 = UB(Color.FromRgb(26, 26, 26));
+			Brush brush8 = UB(Color.FromRgb(0, 128, 128));
+			Brush brush9 = UB(Color.FromRgb(255, 0, 255));
+			// brush10 (211,211,211) is the light grey used for nearly every border and line. Every
+			// style holds this same object, so any change made to it reaches all of them at once.
+			// brush11 (169,169,169) is a mid grey used only as text colour in the styles stored in
+			// GJ.LJ and GJ.YJ.
+			Brush brush10 = UB(Color.FromRgb(211, 211, 211));
+			Brush brush11 = UB(Color.FromRgb(169, 169, 169));
+			// This Color repeats brush6's RGB by value rather than reading it from brush6. If the
+			// colour on line 28 is changed, this line must be changed with it, or the "now"
+			// brushes will drift from the cyan blocks.
+			Color color = Color.FromRgb(0, 255, 255);
+			// Both colours passed here share cyan's RGB and differ only in alpha. The first is 0
+			// (fully transparent) and the second is 130 of 255, about 51% opaque.
+			Brush targetBackground = TUJ.U(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
+			// This is the same object as brush6, not a copy, because brushes are reference types.
+			Brush targetBackground2 = brush6;
+			// Built with the same arguments as targetBackground on line 35, but it is a separate
+			// object. The timetable style uses the first object and the three timeline styles use
+			// this one.
+			Brush targetBackground3 = TUJ.U(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
+			// Month view settings, stored in GJ.WJ.
+			Style style = new Style(typeof(MonthSettings));
+			// The two header flags are combined with bitwise OR, so the title and the month
+			// buttons are both enabled. Dropping either flag removes that part only.
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.HeaderStylesProperty, MonthHeaderStyles.Title | MonthHeaderStyles.MonthButtons));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.ShowDayOfWeekProperty, true));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.WeekHeaderStyleProperty, MonthWeekHeaderStyle.None));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.ShowPaddingDaysProperty, true));
+			// Heights and widths are given as plain integers. The main header (24) is taller than
+			// the sub-header (16). The week-number column width (16) matches the one set on line
+			// 345 for the week-range view.
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.MainHeaderHeightProperty, 24));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.SubHeaderHeightProperty, 16));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.WeekNumbersHeaderWidthProperty, 16));
+			// The same string id (22789) is used for the month-range title on line 279, so the two
+			// titles share one format.
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.TitleFormatProperty, LZJ.J(22789)));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.DayOfWeekFormatProperty, DayOfWeekFormat.Abbreviated));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.WeekHeaderFormatProperty, LZJ.J(22689)));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.RotateWeekHeaderTextsProperty, false));
+			// Zero leading and zero trailing weeks, so only the month's own weeks are laid out.
+			// The padding days from line 42 still fill the partial first and last weeks.
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.LeadingWeekCountProperty, 0));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.TrailingWeekCountProperty, 0));
+			style.Setters.Add(new System.Windows.Setter(MonthSettings.CellLayoutProperty, MonthCellLayout.Grid));
+			// After Seal the style is read-only, and adding or changing a setter throws
+			// InvalidOperationException. Any change to a default has to be made above this call.
+			style.Seal();
+			GJ.WJ = style;
+			// Stored in GJ.PJ: 12-size dark text on near-white, with a 1-unit margin all round and
+			// no border. The content margin of 0,0,1,1 pulls the content in by one unit on the
+			// right and bottom only.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			// A 1-unit margin on every side leaves a 2-unit gap between two neighbours that both
+			// use this style.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0, 0.0, 1.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.PJ = style;
+			// Stored in GJ.HJ: 16-size white text on blue, with no margin, no content margin and
+			// no border. The same look is used for the styles stored in GJ.BF, GJ.KF, GJ.HF and
+			// GJ.DB.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			// Background and fill both use brush3, so the whole block is blue. The grey border
+			// brushes have no visible effect here because the border thickness on line 90 is 0.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.HJ = style;
+			// Stored in GJ.QJ: 13-size teal text on near-white with no border. Foreground is added
+			// last here. The order of setters does not matter because each setter targets a
+			// different property.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Seal();
+			GJ.QJ = style;
+			// Cell settings stored in GJ.MJ. The block at line 350 (GJ.OJ) has identical values
+			// but builds a separate Style object. The block at line 569 (GJ.DF) differs only in
+			// the first-day-of-month format.
+			style = new Style(typeof(CellSettings));
+			// All three formats use the same string id (22705), so the first day of a month, the
+			// first day of a year and ordinary days are formatted alike.
+			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfMonthFormatProperty, LZJ.J(22705)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfYearFormatProperty, LZJ.J(22705)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.GeneralFormatProperty, LZJ.J(22705)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.HeaderPositionProperty, Position.Top));
+			// A header size of 20 with the header at the top. The same 20 is used at lines 355 and
+			// 574.
+			style.Setters.Add(new System.Windows.Setter(CellSettings.HeaderSizeProperty, 20));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.RotateHeaderProperty, false));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.ShowTodayProperty, true));
+			style.Seal();
+			GJ.MJ = style;
+			// Stored in GJ.XJ: 12-size grid cell with a 1-unit border on every side.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			// The right and bottom margins of -1 pair with the 1-unit border on line 146. Each
+			// cell reaches one unit into its right and bottom neighbour, so two touching borders
+			// fall on the same unit and show as one 1-unit line rather than two. If the border
+			// thickness is changed, these margins must change with it to keep that overlap.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.XJ = style;
+			// Stored in GJ.KJ: 13-size header row with only a bottom line.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			// A Thickness is left, top, right, bottom, so 0,0,0,1 draws only a 1-unit bottom edge.
+			// The four side brushes still apply, but only the bottom one is visible.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.KJ = style;
+			// Stored in GJ.LJ: the same overlapping 1-unit grid cell as GJ.XJ, but with mid-grey
+			// text and transparent lines and fill.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush11));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			// Brushes.Transparent is a shared, frozen WPF brush, so it can sit in a sealed style
+			// alongside the other brushes. Line and fill are transparent here while the background
+			// stays near-white.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, Brushes.Transparent));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, Brushes.Transparent));
+			style.Seal();
+			GJ.LJ = style;
+			// Stored in GJ.YJ: mid-grey 13-size header with a bottom line and a 2-unit bottom
+			// margin.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush11));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			// The 2-unit bottom margin adds space below the 1-unit bottom border from line 215.
+			// This is the only CalendarStyle in the method with a positive bottom-only margin.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 2.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, Brushes.Transparent));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, Brushes.Transparent));
+			style.Seal();
+			GJ.YJ = style;
+			// Stored in GJ.UJ: cyan grid cell with the same -1 right and bottom overlap as GJ.XJ,
+			// and near-black text.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			// Background, line and fill are all the brush6 object, so every part of the block is
+			// the same cyan.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Seal();
+			GJ.UJ = style;
+			// Stored in GJ.SJ: cyan 13-size header with only a bottom border.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Seal();
+			GJ.SJ = style;
+			// Month-range settings, stored in GJ.EJ.
+			style = new Style(typeof(MonthRangeSettings));
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.HeaderHeightProperty, 24));
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.HeaderStylesProperty, MonthRangeHeaderStyles.Title | MonthRangeHeaderStyles.Buttons));
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.MonthSpacingProperty, new Thickness(0.0)));
+			// Two months per row times two visible rows gives 4 months on screen. That equals
+			// NumberOfMonths (4) and ScrollInterval (4), so one scroll step moves by exactly one
+			// screenful. Change these four values together to keep them matched.
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.MonthsPerRowProperty, 2));
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.NumberOfMonthsProperty, 4));
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.ScrollIntervalProperty, 4));
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.TitleFormatProperty, LZJ.J(22789)));
+			// The separator string id 22710 is also used by the week-range title on line 340.
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.TitleSeparatorProperty, LZJ.J(22710)));
+			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.VisibleRowsProperty, 2));
+			style.Seal();
+			GJ.EJ = style;
+			// Stored in GJ.ZJ: the same as GJ.PJ except that the content margin is 0 on every
+			// side.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.ZJ = style;
+			// Stored in GJ.CJ: white text on blue at size 18, the largest in the method, with a
+			// 1-unit margin.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.CJ = style;
+			// Week-range settings, stored in GJ.TJ.
+			style = new Style(typeof(WeekRangeSettings));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.TimePeriodHeaderHeightProperty, 24));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.DayNamesHeaderHeightProperty, 20));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.DayOfWeekFormatProperty, DayOfWeekFormat.Abbreviated));
+			// With weekends grouped, the separator on line 335 (id 22717) is the one used in the
+			// grouped weekend title.
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.GroupWeekendsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.GroupWeekendsTitleSeparatorProperty, LZJ.J(22717)));
+			// An explicit null here means the style supplies null for this brush instead of
+			// leaving the property at its registered default.
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.OddMonthsBrushProperty, null));
+			// A height of 0 for the reference header, beside 24 for the time-period header and 20
+			// for the day-name header.
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.ReferenceHeaderHeightProperty, 0));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.ShowDayOfWeekProperty, true));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.TitleFormatProperty, LZJ.J(22720)));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.TitleSeparatorProperty, LZJ.J(22710)));
+			// One week per row, with 5 visible rows and 1 visible column, gives 5 weeks on screen.
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.ViewStyleProperty, WeekRangeViewStyle.WeekPerRow));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.VisibleColumnsProperty, 1));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.VisibleRowsProperty, 5));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.WeekHeaderPositionProperty, MonthWeekHeaderStyle.None));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.WeekNumbersHeaderWidthProperty, 16));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.WeekHeaderFormatProperty, LZJ.J(22689)));
+			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
+			style.Seal();
+			GJ.TJ = style;
+			// Cell settings stored in GJ.OJ. The values are the same as GJ.MJ at line 124, but
+			// this is a separate Style object.
+			style = new Style(typeof(CellSettings));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfMonthFormatProperty, LZJ.J(22705)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfYearFormatProperty, LZJ.J(22705)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.GeneralFormatProperty, LZJ.J(22705)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.HeaderPositionProperty, Position.Top));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.HeaderSizeProperty, 20));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.RotateHeaderProperty, false));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.ShowTodayProperty, true));
+			style.Seal();
+			GJ.OJ = style;
+			// Stored in GJ.IF: the same values as GJ.XJ, the 12-size grid cell with the -1 right
+			// and bottom overlap.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.IF = style;
+			// Stored in GJ.JF: the same values as GJ.KJ, a 13-size row with only a bottom border.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.JF = style;
+			// Stored in GJ.FF: like GJ.PJ but with no outer margin. It keeps the 0,0,1,1 content
+			// margin and has no border.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0, 0.0, 1.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.FF = style;
+			// Stored in GJ.BF: 16-size white on blue, like GJ.HJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.BF = style;
+			// Stored in GJ.AF. The block at line 475 (GJ.NF) sets exactly the same values into a
+			// separate Style object. Changing one does not change the other.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.AF = style;
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.NF = style;
+			// Stored in GJ.GF: cyan grid cell with the -1 right and bottom overlap, like GJ.UJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Seal();
+			GJ.GF = style;
+			// Stored in GJ.RF: cyan 13-size header with only a bottom border, like GJ.SJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Seal();
+			GJ.RF = style;
+			// List view settings, stored in GJ.VF.
+			style = new Style(typeof(ListViewSettings));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.CellUnitsProperty, TimeUnit.Day));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.EnableSnappingProperty, false));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.EnableVirtualItemSpaceProperty, false));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.FreeDragProperty, false));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.GroupHeaderSizeProperty, 0));
+			// The two header flags are combined with OR, so both the overall header and the
+			// per-cell headers are enabled.
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.HeaderStylesProperty, ListViewHeaderStyles.Header | ListViewHeaderStyles.HeaderPerCell));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.ItemOrientationProperty, Orientation.Horizontal));
+			// 14 cells in total with 7 visible at once, so two screens' worth. ScrollStep 1 moves
+			// one cell at a time, so covering the second screen takes 7 steps.
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.NumberOfCellsProperty, 14));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.OddWeeksBrushProperty, null));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.OrientationProperty, Orientation.Horizontal));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.RotateHeaderTextsProperty, false));
+			// Group header texts are set to rotate while ordinary header texts are not (line 555).
+			// The group header itself is hidden by line 558 and has size 0 from line 549.
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.RotateGroupHeaderTextsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.ScrollStepProperty, 1));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.ShowGroupHeaderProperty, false));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.ShowNavigationButtonsProperty, false));
+			// Snapping is turned off on line 546, but a snap unit of one second is still supplied.
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.SnapUnitProperty, TimeUnit.Second));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.SnapUnitCountProperty, 1));
+			// A total lane count of 0 is passed as is.
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.TotalLaneCountProperty, 0));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.TitleFormatProperty, LZJ.J(22821)));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.VisibleCellsProperty, 7));
+			// The list header (36) is taller than the 20 used by the cell headers on line 574.
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.HeaderSizeProperty, 36));
+			style.Setters.Add(new System.Windows.Setter(ListViewSettings.VisibleColumnsProperty, 1));
+			style.Seal();
+			GJ.VF = style;
+			// Cell settings stored in GJ.DF. The first-day-of-month format uses id 22844, while
+			// the other two formats keep 22705 as in GJ.MJ and GJ.OJ.
+			style = new Style(typeof(CellSettings));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfMonthFormatProperty, LZJ.J(22844)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfYearFormatProperty, LZJ.J(22705)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.GeneralFormatProperty, LZJ.J(22705)));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.HeaderPositionProperty, Position.Top));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.HeaderSizeProperty, 20));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.RotateHeaderProperty, false));
+			style.Setters.Add(new System.Windows.Setter(CellSettings.ShowTodayProperty, true));
+			style.Seal();
+			GJ.DF = style;
+			// Stored in GJ.WF: a 1-unit border on all sides, with only the right margin at -1.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			// Only the right margin is -1, so side-by-side cells share a vertical line. Stacked
+			// cells keep two bottom/top lines because the bottom margin stays 0.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.WF = style;
+			// Stored in GJ.MF: 13-size row with only a bottom border, like GJ.KJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.MF = style;
+			// Stored in GJ.XF: a full 1-unit border with no outer margin, so neighbouring borders
+			// do not overlap. The content is inset one unit on the right and bottom.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0, 0.0, 1.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.XF = style;
+			// Stored in GJ.KF: 16-size white on blue, like GJ.HJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.KF = style;
+			// Stored in GJ.PF: 13-size teal text on near-white with no border, like GJ.QJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.PF = style;
+			// Stored in GJ.HF: 16-size white on blue, like GJ.HJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.HF = style;
+			// Stored in GJ.QF: cyan grid cell with the -1 right and bottom overlap, like GJ.UJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Seal();
+			GJ.QF = style;
+			// Stored in GJ.LF: cyan 13-size header with only a bottom border, like GJ.SJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Seal();
+			GJ.LF = style;
+			// Timetable settings, stored in GJ.YF.
+			style = new Style(typeof(TimetableSettings));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.EnableCollisionsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.EnableDayItemsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.EnableSnappingProperty, false));
+			// The end of the shown range. Its start is set on line 799, and the two values should
+			// be changed together.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.EndTimeProperty, 1440));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ExpandActiveItemOnProperty, ItemAction.None));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.GeneralFormatProperty, LZJ.J(22748)));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.GroupHoursProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.HeaderDateFormatProperty, LZJ.J(22859)));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ItemOffsetProperty, 0));
+			// At most 4 all-day items are laid out.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.MaxAllDayItemsProperty, 4));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.NJ, 20));
+			// Items are never drawn smaller than 15, the same minimum used by the resource view on
+			// line 1099.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.MinItemSizeProperty, 15));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.MinuteFormatProperty, MinuteFormat.LeadingZero));
+			// NowBrush is the brush6 object itself, while NowFillBrush is the brush built from
+			// alpha 0 to 130 on line 35. Both follow the cyan of line 28 only if line 34 is kept
+			// equal to it.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.NowBrushProperty, targetBackground2));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.NowFillBrushProperty, targetBackground));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.OrientationProperty, Orientation.Vertical));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ReverseGroupingProperty, false));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.RotateHeaderTextsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.RotateTimelineTextsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ScrollStepProperty, 1));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.SecondTimelineOffsetProperty, 1));
+			// Alignment is written fully qualified, as IxvoTran.Alignment, instead of relying on
+			// the using directives.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.SecondTimelinePositionProperty, IxvoTran.Alignment.None));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.SelectWholeDayOnHeaderClickProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ShowAMProperty, false));
+			// The current time is not shown in the timetable, although its brushes are still set
+			// above. The timeline styles below set ShowCurrentTime to true.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ShowCurrentTimeProperty, false));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ShowDayHeaderProperty, false));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.BJ, false));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ShowItemSpansProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ShowMinutesInHourHeadersProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ShowNavigationButtonsProperty, false));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.GJ, false));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ShowPaddingProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ShowWorkTimeProperty, true));
+			// Snapping is off on line 766, but a one-second snap unit is still supplied.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.SnapUnitProperty, TimeUnit.Second));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.SnapUnitCountProperty, 1));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.StartTimeProperty, 0));
+			// Twelve-hour format is on while ShowAM is off (line 787).
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.TwelveHourFormatProperty, true));
+			// Work time runs from 8:00 (line 802) to 17:00, a 9-hour span. The start must stay
+			// before the end for the span to be positive.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.WorkTimeEndProperty, TimeSpan.FromHours(17.0)));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.WorkTimeStartProperty, TimeSpan.FromHours(8.0)));
+			// Cell size 25 against a timeline size of 45 on line 809. The main header and
+			// sub-header are both 24.
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.CellSizeProperty, 25));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ColumnBandSizeProperty, 0));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.DayHeaderMinSizeProperty, 20));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.AJ, 20));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.MainHeaderSizeProperty, 24));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.SubHeaderSizeProperty, 24));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.TimelineSizeProperty, 45));
+			style.Seal();
+			GJ.YF = style;
+			// Stored in GJ.SF: a full 1-unit border with no margin and no overlap. The style
+			// stored in GJ.TF at line 904 has the same values.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.SF = style;
+			// Stored in GJ.EF: a full 1-unit border with a 2-unit content margin, so the content
+			// sits 2 units in from every edge.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(2.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.EF = style;
+			// Stored in GJ.ZF: 16-size white on blue with a 2-unit content margin.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(2.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.ZF = style;
+			// Stored in GJ.CF: 13-size teal with a 2-unit content margin and no border.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(2.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.CF = style;
+			// Stored in GJ.TF: the same values as GJ.SF, but a separate Style object.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.TF = style;
+			// Stored in GJ.OF: 16-size white on blue with a 2-unit content margin, like GJ.ZF.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(2.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.OF = style;
+			// Stored in GJ.IB: grid cell with the -1 right and bottom overlap and a translucent
+			// cyan body.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			// The explicit cast throws InvalidCastException if brush6 is not a SolidColorBrush.
+			// Line 28 must therefore keep producing a solid brush. Reading the colour back from
+			// brush6 lets the tint follow line 28 without repeating its RGB.
+			SolidColorBrush solidColorBrush = (SolidColorBrush)brush6;
+			// Alpha 150 of 255 is about 59% opaque, with brush6's RGB. Background, line and fill
+			// each get their own new brush object with the same colour.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush.Color.R, solidColorBrush.Color.G, solidColorBrush.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush.Color.R, solidColorBrush.Color.G, solidColorBrush.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush.Color.R, solidColorBrush.Color.G, solidColorBrush.Color.B))));
+			style.Seal();
+			GJ.IB = style;
+			// Item settings, stored in GJ.JB.
+			style = new Style(typeof(ItemSettings));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.CapIncompleteSegmentsProperty, false));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.W, true));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.HeaderSizeProperty, 20));
+			// A move band of 5 against a resize band of 0.
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.MoveBandSizeProperty, 5));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.ResizeBandSizeProperty, 0));
+			// Padding of 2 on every side takes 4 units of width and 4 of height from each item.
+			// With Size 18 on line 981, that leaves 14 units across.
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.PaddingProperty, new Thickness(2.0, 2.0, 2.0, 2.0)));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.SizeProperty, 18));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.ShowItemEffectProperty, false));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.ItemsVisibleProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.V, true));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.ShowContinuationArrowsProperty, true));
+			// The more-items cue is off, while the continuation arrows and the recurrence and
+			// reminder icons are on.
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.ShowMoreItemsCueProperty, false));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.ShowRecurrenceExceptionIconsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.ShowRecurrenceIconsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.ShowReminderIconsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.UseExtendedStylesProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ItemSettings.J, true));
+			style.Seal();
+			GJ.JB = style;
+			// Stored in GJ.FB: white text on the 139,0,139 background with teal (brush8) borders
+			// and line. This is the only use of brush5.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush8));
+			// Fill and line are added in a different order from the other blocks. That has no
+			// effect because each setter targets its own property.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush5));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush5));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush8));
+			style.Seal();
+			GJ.FB = style;
+			// Stored in GJ.BB: near-black text on cyan with teal borders and line, and a 1-unit
+			// margin all round.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush8));
+			style.Seal();
+			GJ.BB = style;
+			// Stored in GJ.NB: white text on cyan with 255,0,255 borders and line. The style
+			// stored in GJ.GB at line 1063 uses the same colours but near-black text.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush9));
+			style.Seal();
+			GJ.NB = style;
+			// Stored in GJ.GB: like GJ.NB but with brush7 text.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush9));
+			style.Seal();
+			GJ.GB = style;
+			// Resource view settings, stored in GJ.RB.
+			style = new Style(typeof(ResourceViewSettings));
+			// Snapping is on here, unlike the list view (line 546) and the timetable (line 766).
+			// The one-second unit from line 1093 therefore applies.
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.EnableSnappingProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.ExpandableRowsProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.ExpandActiveItemOnProperty, ItemAction.None));
+			// LineStyle.Dotted is assigned through the property P as it stands.
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.P, LineStyle.Dotted));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.GroupRowHeaderProperty, true));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.SnapUnitCountProperty, 1));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.SnapUnitProperty, TimeUnit.Second));
+			// Two timelines. Three timeline settings styles are built below, for year, month and
+			// day units.
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.TimelinesProperty, 2));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.ViewStyleProperty, ResourceViewStyle.Lanes));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.TickSizeProperty, 7));
+			// Cell size 50, lane size 26, row header 80 and tick size 7. These are independent
+			// sizes, and none is derived from another here.
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.CellSizeProperty, 50));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.LaneSizeProperty, 26));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.MinItemSizeProperty, 15));
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.RowHeaderSizeProperty, 80));
+			// One visible row.
+			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.VisibleRowsProperty, 1));
+			style.Seal();
+			GJ.RB = style;
+			// Stored in GJ.VB: a full 1-unit border with no margin and no content margin.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.VB = style;
+			// Stored in GJ.DB: 16-size white on blue, like GJ.HJ.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.DB = style;
+			// Stored in GJ.WB: left and bottom borders only (1,0,0,1). The style stored in GJ.MB
+			// at line 1173 has the same values as a separate object.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			// Left and bottom edges only. A row of these shows a line between neighbours without a
+			// right edge on the last cell, and a bottom line under each row.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.WB = style;
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0, 0.0, 0.0, 1.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Seal();
+			GJ.MB = style;
+			// Stored in GJ.XB: no border and a translucent cyan body, like GJ.IB without the -1
+			// overlap and the border.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			// Same cast and rule as line 968: brush6 must stay a SolidColorBrush, or this throws
+			// InvalidCastException.
+			SolidColorBrush solidColorBrush2 = (SolidColorBrush)brush6;
+			// Alpha 150 of 255, about 59%. Three separate brush objects are created, all with the
+			// same colour.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush2.Color.R, solidColorBrush2.Color.G, solidColorBrush2.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush2.Color.R, solidColorBrush2.Color.G, solidColorBrush2.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush2.Color.R, solidColorBrush2.Color.G, solidColorBrush2.Color.B))));
+			style.Seal();
+			GJ.XB = style;
+			// Timeline settings with a unit of one year, stored in GJ.KB. The blocks at lines 1253
+			// and 1286 repeat this with month and day units and their own format ids.
+			style = new Style(typeof(TimelineSettings));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(20798)));
+			// All three timeline styles share the brush6 object and the targetBackground3 object,
+			// so a change to either object shows in all three.
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, targetBackground2));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, targetBackground3));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.ShowCurrentTimeProperty, true));
+			// Every timeline band is 24 high, the same as the other main headers in this method.
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.SizeProperty, 24));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitProperty, TimeUnit.Year));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitCountProperty, 1));
+			style.Seal();
+			GJ.KB = style;
+			// Stored in GJ.PB: 16-size white on blue, aligned left, with a 3-unit content margin
+			// and no border. Line, fill and background are all blue.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			// Left alignment sets these header styles apart from every other style in the method,
+			// which are all centred. Together with the 3-unit content margin, the text starts 3
+			// units from the left edge.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(3.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.PB = style;
+			// Timeline settings with a unit of one month, stored in GJ.HB.
+			style = new Style(typeof(TimelineSettings));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(22780)));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, targetBackground2));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, targetBackground3));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.ShowCurrentTimeProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.SizeProperty, 24));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitProperty, TimeUnit.Month));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitCountProperty, 1));
+			style.Seal();
+			GJ.HB = style;
+			// Stored in GJ.QB: the same values as GJ.PB.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(3.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.QB = style;
+			// Timeline settings with a unit of one day, stored in GJ.LB.
+			style = new Style(typeof(TimelineSettings));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(14052)));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, targetBackground2));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, targetBackground3));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.ShowCurrentTimeProperty, true));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.SizeProperty, 24));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitProperty, TimeUnit.Day));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitCountProperty, 1));
+			style.Seal();
+			GJ.LB = style;
+			// Stored in GJ.YB: like GJ.PB and GJ.QB except that the line brush is the grey brush10
+			// rather than blue.
+			style = new Style(typeof(CalendarStyle));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(3.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Seal();
+			GJ.YB = style;
+		}
+	}
+}

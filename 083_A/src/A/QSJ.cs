@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media.Imaging;
+
+namespace A
+{
+	internal static class QSJ
+	{
+		private static Dictionary<string, BitmapImage> cache;
+
+		static QSJ()
+		{
+			QSJ.cache = new Dictionary<string, BitmapImage>();
+		}
+
+		/// <summary>
+		/// Loads each name only once. The lock keeps two threads from both adding the same key,
+		/// which would make Dictionary.Add throw.
+		/// </summary>
+		public static BitmapImage J(string name)
+		{
+			lock (typeof(QSJ))
+			{
+				BitmapImage bitmapImage = null;
+				if (QSJ.cache.TryGetValue(name, out bitmapImage))
+				{
+					return bitmapImage;
+				}
+				bitmapImage = HSJ.V(name);
+				QSJ.cache.Add(name, bitmapImage);
+				return bitmapImage;
+			}
+		}
+	}
+}

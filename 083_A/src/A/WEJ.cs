@@ -1,0 +1,218 @@
+namespace A {
+	using System;
+	using System.Collections.Generic;
+	using System.Globalization;
+	using System.Windows;
+	using System.Windows.Controls;
+	using IxvoTran.Scheduling;
+	using IxvoTran.Scheduling.Wpf;
+
+	/// <summary>
+	/// Week-range cell holding one child column per resource, or a single resource-less column when
+	/// the calendar supplies no resources. Date bounds, row counts and title come from the first
+	/// and last columns.
+	/// </summary>
+	class WEJ : XSJ
+	{
+    	public WEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime startTime)
+       	 : base(calendar, parent)
+    	{
+        	// Only the date part is kept, so every column starts at midnight of the given day.
+        	_startTime = startTime.Date;
+        	// -1 means no explicit visible column count; VisibleColumnCount then falls back to the
+        	// calendar's value.
+        	_visibleColumnCount = -1;
+        	PF();
+    	}
+		/// <summary>
+		/// Single date when the first and last visible dates are equal, otherwise "start +
+		/// separator + end", each formatted with the title format and trimmed.
+		/// </summary>
+		private string GetTitle()
+    	{
+        	WeekRangeSettings settings = Calendar.WeekRangeSettings;
+        	DateTimeFormatInfo format = Calendar.JG();
+
+        	DateTime startTime = LF();
+        	DateTime endTime = YF();
+
+        	string str = "";
+        	if (startTime != endTime)
+        	{
+            	str = startTime.ToString(settings.TitleFormat, format).Trim() +
+				settings.TitleSeparator + 
+				endTime.ToString(settings.TitleFormat, format).Trim();
+        	}
+        	else
+        	{
+            	str = startTime.ToString(settings.TitleFormat, format).Trim();
+        	}
+        	return str;
+    	}
+		/// <summary>
+		/// A column counts as visible when its index lies between the horizontal scroll position
+		/// and that position plus VisibleColumnCount minus one, inclusive. A cell not in the list
+		/// has index -1 and is never visible.
+		/// </summary>
+		public override bool IB(MSJ cell)
+    	{
+        	int index = _columns.IndexOf(cell);
+
+        	int visColumnStart = (int)ScrollPosition.X;
+        	int visColumnEnd = (int)(ScrollPosition.X + VisibleColumnCount - 1);
+
+        	if (index >= visColumnStart && index <= visColumnEnd)
+            	return true;
+
+        	return false;
+    	}
+		public override void SF(OSJ visitor)
+    	{
+        	visitor.P(this);
+    	}
+		public override FrameworkElement KF()
+    	{
+        	return base.KF();
+    	}
+		/// <summary>
+		/// Rebuilds all columns. Each column gets -1 rows (its own default) and this cell's current
+		/// visible column count.
+		/// </summary>
+		public override void PF()
+    	{
+        	WeekRangeSettings set = Calendar.WeekRangeSettings;
+        	_columns = new List<MSJ>();
+
+        	System.Collections.ICollection resources = Calendar.GV();
+        	MSJ cell = null;
+        	// A null resource collection still yields one column with a null resource, so the view
+        	// never ends up with zero columns from this path.
+        	if (resources == null)
+        	{
+            	_columns.Add(cell = new DSJ(Calendar, this, _startTime, null));
+            	cell.FB(-1, _visibleColumnCount);
+            	return;
+        	}
+        	foreach (Resource res in resources)
+        	{
+            	_columns.Add(cell = new DSJ(Calendar, this, _startTime, res));
+            	cell.FB(-1, _visibleColumnCount);
+        	}
+    	}
+		/// <summary>
+		/// Start and visible-start bounds come from the first column, end bounds from the last;
+		/// with no columns they widen to MinValue and MaxValue.
+		/// </summary>
+		public override DateTime HF()
+    	{
+        	if (_columns == null || _columns.Count == 0)
+            	return DateTime.MinValue;
+        	return _columns[0].HF();
+    	}
+		public override DateTime TF()
+    	{
+        	if (_columns == null || _columns.Count == 0)
+        		return base.TF();
+        	return _columns[0].TF();
+    	}
+		public override DateTime OF()
+    	{
+        	if (_columns == null || _columns.Count == 0)
+            	return base.OF();
+
+        	return _columns[_columns.Count - 1].OF();
+    	}
+		public override DateTime QF()
+    	{
+        	if (_columns == null || _columns.Count == 0)
+            	return DateTime.MaxValue;
+        	return _columns[_columns.Count - 1].QF();
+    	}
+		/// <summary>
+		/// Only the first column is asked, so all columns are expected to cover the same dates.
+		/// </summary>
+		public override bool JB(DateTime date)
+    	{
+        	if (_columns == null || _columns.Count == 0)
+            	return false;
+
+        	return _columns[0].JB(date);
+    	}
+		public override DateTime LF()
+    	{
+        	if (_columns == null || _columns.Count == 0)
+            	return DateTime.MinValue;
+
+       		return _columns[0].LF();
+    	}
+		public override DateTime YF()
+    	{
+        	if (_columns == null || _columns.Count == 0)
+            	return DateTime.MaxValue;
+
+        	return _columns[_columns.Count - 1].YF();
+    	}
+		/// <summary>
+		/// The column count is stored here, while each child gets -1 so it keeps its own column
+		/// default and only the row count is passed down.
+		/// </summary>
+		public override void FB(int rowCount, int columnCount)
+    	{
+        	base.FB(rowCount, columnCount);
+
+        	_visibleColumnCount = columnCount;
+        	foreach (MSJ column in _columns)
+        	{
+           		column.FB(rowCount, -1);
+        	}
+    	}
+		public override System.Collections.Generic.List<MSJ> Children
+    	{
+        	get { return _columns; }
+    	}
+		public override int RowCount
+    	{
+        	get 
+        	{
+            	if (_columns == null || _columns.Count == 0) 
+               	 return 0; 
+            	return _columns[0].RowCount; 
+        	}
+    	}
+		public override int ColumnCount
+    	{
+        	get 
+        	{
+            	if (_columns == null)
+                	return 0;
+
+            	return _columns.Count; 
+        	}
+    	}
+		/// <summary>
+		/// Unlike the other members, this one does not check _columns for null.
+		/// </summary>
+		public override int VisibleRowCount
+    	{
+        	get 
+        	{
+            	if (_columns.Count > 0) 
+                	return _columns[0].VisibleRowCount; 
+			
+            	return 0;
+        	}
+    	}
+		public override int VisibleColumnCount
+    	{
+        	get 
+        	{
+            	if (_visibleColumnCount != -1)
+                	return _visibleColumnCount;
+            	return Calendar.FG();
+        	}
+    	}
+		private int _visibleColumnCount;
+    	private DateTime _startTime;
+    	private List<MSJ> _columns = new List<MSJ>();
+	}
+}

@@ -1,0 +1,701 @@
+using System.Collections;
+using System.Globalization;
+using System.Windows.Markup;
+using System.Drawing.Drawing2D;
+using System;
+using System.Windows;
+using System.Windows.Media;
+using System.Drawing;
+using Point = System.Windows.Point;
+namespace A
+{
+    static class GdiConverter
+    {
+        public static bool IsVisible(Visual visual)
+        {
+            if (!(visual is UIElement))
+            {
+                return true;
+            }
+            return (visual as UIElement).Visibility == Visibility.Visible;
+        }
+        /// <summary>
+        /// Starts at zero. Until scale is set, ClipImage builds a zero-sized bitmap, and the Bitmap
+        /// constructor rejects that.
+        /// </summary>
+        static double scaleValue = 0.0;
+        static Transform scaleTransformValue = Transform.Identity;
+        static IxvoTran.Diagramming.Wpf.HatchStyle? drawingBrushReplacement;
+        /// <summary>
+        /// Gets the XAML of the drawing of a visual.
+        /// </summary>
+        public static string GetXaml(Visual visual)
+        {
+            // Any serialization failure gives an empty string rather than an exception.
+            string str = "";
+            try
+            {
+                str = XamlWriter.Save(VisualTreeHelper.GetDrawing(visual));
+            }
+            catch (Exception)
+            {
+                str = "";
+            }
+            return str;
+        }
+        public static System.Drawing.Image ClipImage(System.Drawing.Image image, GraphicsPath clipPath, System.Drawing.RectangleF bounds, System.Drawing.Color transparentColor)
+        {
+            return GdiConverter.ClipImage(image, new System.Drawing.Region(clipPath), bounds, transparentColor);
+        }
+        public static System.Drawing.Image ClipImage(System.Drawing.Image image, Region clipRegion, System.Drawing.RectangleF bounds, System.Drawing.Color transparentColor)
+        {
+            Bitmap bitmap = null;
+            System.Drawing.RectangleF rectangle = System.Drawing.Rectangle.Empty;
+            System.Drawing.Color value = System.Drawing.Color.Empty;
+            // A null region or empty bounds returns an unclipped copy, so the caller always owns
+            // and disposes the result.
+            if (clipRegion == null)
+            {
+                return image.Clone() as System.Drawing.Image;
+            }
+            if (bounds.IsEmpty)
+            {
+                return image.Clone() as System.Drawing.Image;
+            }
+            // The clip bitmap is rendered at twice the export scale, so bounds of 10,20,50,40 with
+            // scale 1 give a 100 by 80 bitmap whose origin is at 20,40.
+            float num = (float)scale * 2f;
+            rectangle = GdiConverter.ScaleRectangle(num, bounds);
+            // Width and height are truncated to whole pixels. A bounds rectangle that scales to
+            // under one pixel makes the Bitmap constructor throw.
+            bitmap = new Bitmap((int)rectangle.Width, (int)rectangle.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                using (System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix())
+                {
+                    matrix.Scale(num, num);
+                    // The region is scaled first and then shifted by the scaled origin, so the
+                    // clip lines up with a bitmap whose top-left corner is the scaled bounds
+                    // corner. Swapping the two steps would shift by unscaled amounts. This mutates
+                    // the caller's region.
+                    clipRegion.Transform(matrix);
+                    clipRegion.Translate(-rectangle.Left, -rectangle.Top);
+                    graphics.SetClip(clipRegion, CombineMode.Intersect);
+                    graphics.DrawImage(image, 0f, 0f, rectangle.Width, rectangle.Height);
+                }
+            }
+            // After the transparent color is keyed out, any pixel that is still partly transparent
+            // and pure black is also cleared. This catches antialiased clip edges that
+            // MakeTransparent leaves behind.
+            bitmap.MakeTransparent(transparentColor);
+            for (int i = 0; i < bitmap.Width; i++)
+            {
+                int j = 0;
+                while (j < bitmap.Height)
+                {
+                    value = bitmap.GetPixel(i, j);
+                    if (value.A < 255)
+                    {
+                        if (value.R == 0 && value.G == 0 && value.B == 0)
+                        {
+                            bitmap.SetPixel(i, j, System.Drawing.Color.Transparent);
+                        }
+                    }
+                    j++;
+                }
+            }
+            return bitmap;
+        }
+        /// <summary>
+        /// Gets or sets the uniform scale applied to shapes during export.
+        /// </summary>
+        public static double scale
+        {
+            get
+            {
+                return scaleValue;
+            }
+            set
+            {
+                scaleValue = value;
+                // The transform is rebuilt on every set so that scaleTransform always matches
+                // scale.
+                scaleTransformValue = new ScaleTransform(scaleValue, scaleValue);
+            }
+        }
+        /// <summary>
+        /// Gets the transform that corresponds to the uniform scale applied to shapes during export.
+        /// </summary>
+        public static Transform scaleTransform
+        {
+            get
+            {
+                return scaleTransformValue;
+            }
+        }
+        /// <summary>
+        /// Gets or sets the hatch style used in place of drawing brushes.
+        /// </summary>
+        internal static IxvoTran.Diagramming.Wpf.HatchStyle? DrawingBrushReplacement
+        {
+            get
+            {
+                return drawingBrushReplacement;
+            }
+            set
+            {
+                drawingBrushReplacement = value;
+            }
+        }
+        /// <summary>
+        /// Only the top-left and bottom-right corners are mapped, which is exact for a pure uniform
+        /// scale. For example, factor 2 turns 1,1,3,3 into 2,2,6,6.
+        /// </summary>
+        public static System.Drawing.RectangleF ScaleRectangle(float factor, System.Drawing.RectangleF rect)
+        {
+            System.Drawing.PointF[] points = null;
+            using (System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix())
+            {
+                matrix.Scale(factor, factor);
+                points = new System.Drawing.PointF[]
+                           {
+                    new System.Drawing.PointF(rect.Left, rect.Top),
+                    new System.Drawing.PointF(rect.Right, rect.Bottom)
+                           };
+                matrix.TransformPoints(points);
+            }
+            return System.Drawing.RectangleF.FromLTRB(points[0].X, points[0].Y, points[1].X, points[1].Y);
+        }
+        /// <summary>
+        /// Unlike the overload above, this one clips by the target's current clip with black as the
+        /// key color, and the factor is supplied by the caller.
+        /// </summary>
+        public static System.Drawing.Image ClipImage(System.Drawing.Image image, System.Drawing.RectangleF bounds, Graphics target, float factor)
+        {
+            Bitmap bitmap = null;
+            System.Drawing.RectangleF rectangle = System.Drawing.Rectangle.Empty;
+            // Graphics.Clip returns a copy, so transforming it below leaves the target's clip
+            // unchanged.
+            Region value = target.Clip;
+            System.Drawing.Color value2 = System.Drawing.Color.Empty;
+            if (value == null)
+            {
+                return image.Clone() as System.Drawing.Image;
+            }
+            // An unbounded clip would clip nothing, so the image is copied unchanged.
+            if (value.IsInfinite(target))
+            {
+                return image.Clone() as System.Drawing.Image;
+            }
+            if (bounds.IsEmpty)
+            {
+                return image.Clone() as System.Drawing.Image;
+            }
+            rectangle = GdiConverter.ScaleRectangle(factor, bounds);
+            bitmap = new Bitmap((int)rectangle.Width, (int)rectangle.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
+                matrix.Scale(factor, factor);
+                value.Transform(matrix);
+                value.Translate(-rectangle.Left, -rectangle.Top);
+                graphics.SetClip(value, CombineMode.Intersect);
+                graphics.DrawImage(image, 0f, 0f, rectangle.Width, rectangle.Height);
+            }
+            bitmap.MakeTransparent(System.Drawing.Color.Black);
+            for (int i = 0; i < bitmap.Width; i++)
+            {
+                int j = 0;
+                while (j < bitmap.Height)
+                {
+                    value2 = bitmap.GetPixel(i, j);
+                    if (value2.A < 255)
+                    {
+                        if (value2.R == 0 && value2.G == 0)
+                        {
+                            if (value2.B == 0)
+                            {
+                                bitmap.SetPixel(i, j, System.Drawing.Color.Transparent);
+                            }
+                        }
+                    }
+                    j++;
+                }
+            }
+            return bitmap;
+        }
+        public static System.Drawing.Image ResizeImage(System.Drawing.Image image, int newWidth, int newHeight)
+        {
+            int width = image.Width;
+            int height = image.Height;
+            Bitmap bitmap = new Bitmap(newWidth, newHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            Graphics graphics = Graphics.FromImage(bitmap);
+            // The background is cleared to red before drawing, so any area the image leaves
+            // uncovered stays red. The 24-bit format drops alpha.
+            graphics.Clear(System.Drawing.Color.Red);
+            graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+            graphics.DrawImage(image, new System.Drawing.Rectangle(0, 0, newWidth, newHeight), new System.Drawing.Rectangle(0, 0, width, height), GraphicsUnit.Pixel);
+            graphics.Dispose();
+            return bitmap;
+        }
+        /// <summary>
+        /// Treats the arc as circular and uses only radiusX; radiusY and rotationAngle are ignored.
+        /// </summary>
+        public static void CalculateArc(Point start, Point end, bool isLargeArc, bool isCounterclockwise, double radiusX, double radiusY, double rotationAngle, out Point center, out double startAngle, out double sweepAngle)
+        {
+            Point point = new Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
+            Vector vector = end - start;
+            double length = vector.Length / 2.0;
+            Vector vector2 = (isLargeArc == !isCounterclockwise) ? new Vector(-vector.Y, vector.X) : new Vector(vector.Y, -vector.X);
+            vector2.Normalize();
+            // This yields NaN when the half chord is longer than radiusX.
+            double num = Math.Sqrt(radiusX * radiusX - length * length);
+            center = point + num * vector2;
+            startAngle = Math.Atan2(start.Y - center.Y, start.X - center.X);
+            sweepAngle = Math.Atan2(end.Y - center.Y, end.X - center.X);
+            if (isLargeArc)
+            {
+                startAngle = 6.2831853071795862 - startAngle;
+                sweepAngle = 6.2831853071795862 - sweepAngle;
+            }
+            // Note that multiplying by 360/pi gives twice the degree value.
+            startAngle = startAngle * 360.0 / 3.1415926535897931;
+            sweepAngle = Math.Abs(sweepAngle * 360.0 / 3.1415926535897931) - Math.Abs(startAngle);
+        }
+        public static void CalculateEllipticalArc(Point start, Point end, bool isLargeArc, bool isCounterclockwise, double radiusX, double radiusY, double rotationAngle, out Point center, out double startAngle, out double sweepAngle)
+        {
+            // Rotating and then squeezing x by radiusY/radiusX turns the ellipse into a circle of
+            // radius radiusY. The center is found in that space and mapped back by the inverse
+            // matrix.
+            System.Windows.Media.Matrix matrix = default(System.Windows.Media.Matrix);
+            matrix.Rotate(-rotationAngle);
+            matrix.Scale(radiusY / radiusX, 1.0);
+            start = matrix.Transform(start);
+            end = matrix.Transform(end);
+            Point point = new Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
+            Vector vector = end - start;
+            double length = vector.Length / 2.0;
+            Vector vector2;
+            if (isLargeArc == isCounterclockwise)
+            {
+                vector2 = new Vector(-vector.Y, vector.X);
+            }
+            else
+            {
+                vector2 = new Vector(vector.Y, -vector.X);
+            }
+            vector2.Normalize();
+            double num = radiusY * radiusY - length * length;
+            double num2;
+            // If the chord is longer than the diameter, the distance to the center is clamped to
+            // zero, so the center sits at the chord midpoint.
+            if (num > 0.0)
+            {
+                num2 = Math.Sqrt(num);
+            }
+            else
+            {
+                num2 = 0.0;
+            }
+            double num3 = num2;
+            Point point2 = point + num3 * vector2;
+            double num4 = Math.Atan2(start.Y - point2.Y, start.X - point2.X);
+            double num5 = Math.Atan2(end.Y - point2.Y, end.X - point2.X);
+            // When the raw angle difference disagrees with the large-arc flag, one angle is moved
+            // by a full turn so the sweep covers the other side.
+            if (isLargeArc == (Math.Abs(num5 - num4) < 3.1415926535897931))
+            {
+                if (num4 < num5)
+                {
+                    num4 += 6.2831853071795862;
+                }
+                else
+                {
+                    num5 += 6.2831853071795862;
+                }
+            }
+            // The start angle is taken before the counterclockwise wrap, then normalized to 0..360
+            // below.
+            startAngle = (num4 * 180.0 / 3.1415926535897931 % 360.0);
+            if (isCounterclockwise)
+            {
+                num4 = ((num4 < 0.0) ? (6.2831853071795862 - Math.Abs(num4)) : num4);
+                num5 = ((num5 < 0.0) ? (6.2831853071795862 - Math.Abs(num5)) : num5);
+            }
+            sweepAngle = ((num5 - num4) * 180.0 / 3.1415926535897931 % 360.0);
+            startAngle = ((startAngle < 0.0) ? (360.0 - Math.Abs(startAngle)) : startAngle);
+            if (!isCounterclockwise)
+            {
+                sweepAngle = ((sweepAngle < 0.0) ? (360.0 - Math.Abs(sweepAngle)) : sweepAngle);
+            }
+            matrix.Invert();
+            center = matrix.Transform(point2);
+        }
+        public static System.Drawing.RectangleF ToRectangleF(Rect rect)
+        {
+            // Rounding to 15 decimals removes tiny double noise before narrowing to float.
+            return new System.Drawing.RectangleF((float)Math.Round(rect.Left, 15), (float)Math.Round(rect.Top, 15), (float)Math.Round(rect.Width, 15), (float)Math.Round(rect.Height, 15));
+        }
+        public static System.Drawing.Color ToDrawingColor(System.Windows.Media.Color color)
+        {
+            return System.Drawing.Color.FromArgb((int)color.A, (int)color.R, (int)color.G, (int)color.B);
+        }
+        public static System.Drawing.Point ToDrawingPoint(Point point)
+        {
+            // Coordinates are truncated toward zero, not rounded: 2.7 becomes 2 and -2.7 becomes
+            // -2.
+            return new System.Drawing.Point((int)point.X, (int)point.Y);
+        }
+        public static System.Drawing.PointF ToPointF(Point point)
+        {
+            return new System.Drawing.PointF((float)Math.Round(point.X, 15), (float)Math.Round(point.Y, 15));
+        }
+        public static System.Drawing.Point[] ToDrawingPoints(Point[] points)
+        {
+            ArrayList arrayList = new ArrayList();
+            foreach (Point point in points)
+            {
+                arrayList.Add(ToDrawingPoint(point));
+            }
+            return arrayList.ToArray(typeof(System.Drawing.Point)) as System.Drawing.Point[];
+        }
+        public static System.Drawing.PointF[] ToPointFArray(Point[] points)
+        {
+            ArrayList arrayList = new ArrayList();
+            foreach (Point point in points)
+            {
+                arrayList.Add(ToPointF(point));
+            }
+            return arrayList.ToArray(typeof(System.Drawing.PointF)) as System.Drawing.PointF[];
+        }
+        public static System.Drawing.Brush ToDrawingBrush(System.Windows.Media.Brush brush)
+        {
+            return GdiConverter.ToDrawingBrush(brush, Rect.Empty, Transform.Identity);
+        }
+        public static System.Drawing.Brush ToDrawingBrush(System.Windows.Media.Brush brush, Rect bounds, Transform transform)
+        {
+            if (brush == null)
+            {
+                return null;
+            }
+            System.Drawing.Brush result = null;
+            if (brush is SolidColorBrush)
+            {
+                result = new SolidBrush(GdiConverter.ToDrawingColor((brush as SolidColorBrush).Color));
+            }
+            else if (brush is System.Windows.Media.LinearGradientBrush)
+            {
+                System.Windows.Media.LinearGradientBrush linearGradientBrush = brush as System.Windows.Media.LinearGradientBrush;
+                if (linearGradientBrush != null)
+                {
+                    bool absolute = linearGradientBrush.MappingMode == BrushMappingMode.Absolute;
+                    // Relative start and end points are resolved against the transformed bounds.
+                    // With an empty bounds the result is meaningless, so callers should pass real
+                    // bounds for relative brushes.
+                    bounds.Transform(transform.Value);
+                    Point startPoint = absolute
+                        ? linearGradientBrush.StartPoint
+                        : new Point(bounds.X + linearGradientBrush.StartPoint.X * bounds.Width, bounds.Y + linearGradientBrush.StartPoint.Y * bounds.Height);
+                    Point endPoint = absolute
+                        ? linearGradientBrush.EndPoint
+                        : new Point(bounds.X + linearGradientBrush.EndPoint.X * bounds.Width, bounds.Y + linearGradientBrush.EndPoint.Y * bounds.Height);
+                    GradientStopCollection gradientStops = linearGradientBrush.GradientStops;
+                    // Only the first and last stops are kept. Intermediate stops are dropped and
+                    // the blend is reset to the default. An empty stop collection throws.
+                    System.Drawing.Color firstColor = GdiConverter.ToDrawingColor(gradientStops[0].Color);
+                    System.Drawing.Color lastColor = GdiConverter.ToDrawingColor(gradientStops[gradientStops.Count - 1].Color);
+                    result = new System.Drawing.Drawing2D.LinearGradientBrush(GdiConverter.ToPointF(startPoint), GdiConverter.ToPointF(endPoint), firstColor, lastColor);
+                    (result as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend();
+                }
+            }
+            else if (brush is RadialGradientBrush)
+            {
+                RadialGradientBrush radialGradientBrush = (RadialGradientBrush)brush;
+                GradientStopCollection gradientStops = radialGradientBrush.GradientStops;
+                int stopCount = gradientStops.Count;
+                Rect rect = bounds;
+                if (rect.IsEmpty)
+                {
+                    // A 100 by 100 placeholder ellipse is used when no bounds are given.
+                    rect = new Rect(0.0, 0.0, 100.0, 100.0);
+                }
+                rect.Transform(transform.Value);
+                GraphicsPath path = new GraphicsPath();
+                path.AddEllipse(GdiConverter.ToRectangleF(rect));
+                PathGradientBrush pathGradientBrush = new PathGradientBrush(path);
+                pathGradientBrush.CenterColor = GdiConverter.ToDrawingColor(gradientStops[0].Color);
+                pathGradientBrush.SurroundColors = new System.Drawing.Color[] { GdiConverter.ToDrawingColor(gradientStops[stopCount - 1].Color) };
+                // GradientOrigin and Center are passed through in the brush's own coordinates,
+                // without mapping to the ellipse.
+                pathGradientBrush.FocusScales = GdiConverter.ToPointF(radialGradientBrush.GradientOrigin);
+                pathGradientBrush.CenterPoint = GdiConverter.ToPointF(radialGradientBrush.Center);
+                // With more than two stops the full stop list replaces the center and surround
+                // colors.
+                if (stopCount > 2)
+                {
+                    ColorBlend colorBlend = new ColorBlend();
+                    colorBlend.Colors = new System.Drawing.Color[stopCount];
+                    colorBlend.Positions = new float[stopCount];
+                    for (int i = 0; i < stopCount; i++)
+                    {
+                        colorBlend.Colors[i] = GdiConverter.ToDrawingColor(gradientStops[i].Color);
+                        colorBlend.Positions[i] = (float)gradientStops[i].Offset;
+                    }
+                    pathGradientBrush.InterpolationColors = colorBlend;
+                }
+                result = pathGradientBrush;
+            }
+            else if (brush is DrawingBrush)
+            {
+                if (GdiConverter.DrawingBrushReplacement.HasValue)
+                {
+                    // The replacement value is cast directly to the GDI+ hatch enum, so both enums
+                    // must share numeric values.
+                    System.Drawing.Drawing2D.HatchStyle hatchStyle = (System.Drawing.Drawing2D.HatchStyle)GdiConverter.DrawingBrushReplacement.Value;
+                    return new HatchBrush(hatchStyle, System.Drawing.Color.White, System.Drawing.Color.Black);
+                }
+                System.Drawing.Color color = System.Drawing.Color.Black;
+                DrawingBrush drawingBrush = brush as DrawingBrush;
+                // The pen of a single geometry drawing sets the color. Because this is not the
+                // group branch, it then falls into the else below and throws.
+                if (drawingBrush.Drawing is GeometryDrawing)
+                {
+                    color = GdiConverter.ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen).Color;
+                }
+                if (drawingBrush.Drawing is DrawingGroup)
+                {
+                    foreach (System.Windows.Media.Drawing drawing in (drawingBrush.Drawing as DrawingGroup).Children)
+                    {
+                        if (drawing is GeometryDrawing)
+                        {
+                            System.Windows.Media.Pen pen = (drawing as GeometryDrawing).Pen;
+                            if (pen != null)
+                            {
+                                color = GdiConverter.ToDrawingPen(pen).Color;
+                                break;
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    throw new Exception(string.Format(SBQ.K(134), brush.GetType()));
+                }
+                // The chosen pen color is used at alpha 50 as a translucent solid fill.
+                color = System.Drawing.Color.FromArgb(50, color);
+                result = new SolidBrush(color);
+            }
+            else
+            {
+                Type type = brush.GetType();
+                string format = SBQ.K(134);
+                string message = string.Format(format, type);
+                throw new Exception(message);
+            }
+            return result;
+        }
+        public static System.Drawing.Pen ToDrawingPen(System.Windows.Media.Pen pen)
+        {
+            if (pen == null)
+            {
+                return null;
+            }
+            System.Drawing.Pen result;
+            if (!(pen.Brush is SolidColorBrush))
+            {
+                // A null pen brush yields a brush-less GDI+ pen constructor call, which throws.
+                result = new System.Drawing.Pen(GdiConverter.ToDrawingBrush(pen.Brush));
+            }
+            else
+            {
+                result = new System.Drawing.Pen(GdiConverter.ToDrawingColor((pen.Brush as SolidColorBrush).Color));
+            }
+            result.Width = (float)pen.Thickness;
+            result.DashStyle = GdiConverter.ToDrawingDashStyle(pen.DashStyle);
+            return result;
+        }
+        public static System.Drawing.Pen ToDrawingPen(System.Windows.Media.Pen pen, Rect bounds, Transform transform)
+        {
+            if (pen == null)
+            {
+                return null;
+            }
+            System.Drawing.Pen result;
+            if (!(pen.Brush is SolidColorBrush))
+            {
+                result = new System.Drawing.Pen(GdiConverter.ToDrawingBrush(pen.Brush, bounds, transform));
+            }
+            else
+            {
+                result = new System.Drawing.Pen(GdiConverter.ToDrawingColor((pen.Brush as SolidColorBrush).Color));
+            }
+            // Thickness is scaled by the length the transform gives to a unit vertical vector. For
+            // example, a ScaleTransform of 2 turns a 1.5 pen into width 3.
+            result.Width = (float)(pen.Thickness * GdiConverter.GetScaleFactor(transform));
+            result.DashStyle = GdiConverter.ToDrawingDashStyle(pen.DashStyle);
+            return result;
+        }
+        /// <summary>
+        /// Only the five predefined WPF dash styles are recognized, and any custom dash array falls
+        /// back to solid.
+        /// </summary>
+        private static System.Drawing.Drawing2D.DashStyle ToDrawingDashStyle(System.Windows.Media.DashStyle dashStyle)
+        {
+            if (DashStyles.Solid.Equals(dashStyle))
+            {
+                return System.Drawing.Drawing2D.DashStyle.Solid;
+            }
+            if (DashStyles.Dash.Equals(dashStyle))
+            {
+                return System.Drawing.Drawing2D.DashStyle.Dash;
+            }
+            if (DashStyles.Dot.Equals(dashStyle))
+            {
+                return System.Drawing.Drawing2D.DashStyle.Dot;
+            }
+            if (DashStyles.DashDot.Equals(dashStyle))
+            {
+                return System.Drawing.Drawing2D.DashStyle.DashDot;
+            }
+            if (DashStyles.DashDotDot.Equals(dashStyle))
+            {
+                return System.Drawing.Drawing2D.DashStyle.DashDotDot;
+            }
+            return System.Drawing.Drawing2D.DashStyle.Solid;
+        }
+        private static double GetScaleFactor(Transform transform)
+        {
+            Point point = transform.Transform(new Point(0.0, 0.0));
+            Point point2 = transform.Transform(new Point(0.0, 1.0));
+            double num = point.X - point2.X;
+            double num2 = point.Y - point2.Y;
+            return Math.Sqrt(num * num + num2 * num2);
+        }
+        public static System.Drawing.Drawing2D.Matrix ToDrawingMatrix(System.Windows.Media.Matrix matrix)
+        {
+            return new System.Drawing.Drawing2D.Matrix((float)matrix.M11, (float)matrix.M12, (float)matrix.M21, (float)matrix.M22, (float)matrix.OffsetX, (float)matrix.OffsetY);
+        }
+        public static System.Drawing.Drawing2D.Matrix ToDrawingMatrix(Transform transform)
+        {
+            return GdiConverter.ToDrawingMatrix((transform == null) ? System.Windows.Media.Matrix.Identity : transform.Value);
+        }
+        public static GraphicsPath[] ToGraphicsPaths(GeometryDrawing drawing, Transform transform)
+        {
+            return GdiConverter.ToGraphicsPaths(drawing.Geometry, transform);
+        }
+        public static GraphicsPath[] ToGraphicsPaths(Geometry geometry, Transform transform)
+        {
+            GraphicsPath path = new GraphicsPath();
+            Point point = new Point(0.0, 0.0);
+            Point point2 = new Point(0.0, 0.0);
+            ArrayList arrayList = new ArrayList();
+            if (geometry is RectangleGeometry)
+            {
+                // Rectangles are flattened and then match none of the branches below, so they
+                // reach the unsupported-geometry exception.
+                geometry = geometry.GetFlattenedPathGeometry();
+            }
+            if (geometry is EllipseGeometry)
+            {
+                EllipseGeometry ellipseGeometry = geometry as EllipseGeometry;
+                path.AddEllipse(GdiConverter.ToRectangleF(ellipseGeometry.Bounds));
+                if (transform != null)
+                {
+                    path.Transform(GdiConverter.ToDrawingMatrix(transform));
+                }
+                arrayList.Add(path);
+            }
+            else if (geometry is LineGeometry)
+            {
+                LineGeometry lineGeometry = geometry as LineGeometry;
+                path.AddLine(GdiConverter.ToPointF(lineGeometry.StartPoint), GdiConverter.ToPointF(lineGeometry.EndPoint));
+                if (transform != null)
+                {
+                    path.Transform(GdiConverter.ToDrawingMatrix(transform));
+                }
+                arrayList.Add(path);
+            }
+            else if (geometry is PathGeometry || geometry is StreamGeometry)
+            {
+                // Stream geometries are parsed from their invariant-culture path markup to get
+                // figures.
+                PathFigureCollection figures = (geometry is PathGeometry) ? (geometry as PathGeometry).Figures : PathFigureCollection.Parse(geometry.ToString(CultureInfo.InvariantCulture));
+                foreach (PathFigure figure in figures)
+                {
+                    point = figure.StartPoint;
+                    foreach (PathSegment segment in figure.Segments)
+                    {
+                        if (segment is LineSegment)
+                        {
+                            point2 = (segment as LineSegment).Point;
+                            path.AddLine(GdiConverter.ToPointF(point), GdiConverter.ToPointF(point2));
+                            point = point2;
+                        }
+                        else if (segment is PolyLineSegment)
+                        {
+                            PolyLineSegment polyLineSegment = segment as PolyLineSegment;
+                            ArrayList arrayList2 = new ArrayList();
+                            arrayList2.Add(point);
+                            arrayList2.AddRange(polyLineSegment.Points);
+                            System.Drawing.PointF[] points = GdiConverter.ToPointFArray(arrayList2.ToArray(typeof(Point)) as Point[]);
+                            // The current point is prepended and the points are added as a closed
+                            // polygon, so the last point connects back to the start.
+                            path.AddPolygon(points);
+                            point = polyLineSegment.Points[polyLineSegment.Points.Count - 1];
+                        }
+                        else if (segment is ArcSegment)
+                        {
+                            ArcSegment arcSegment = segment as ArcSegment;
+                            Point center = new Point(0.0, 0.0);
+                            double startAngle = 0.0;
+                            double sweepAngle = 0.0;
+                            GdiConverter.CalculateEllipticalArc(point, arcSegment.Point, arcSegment.IsLargeArc, arcSegment.SweepDirection == SweepDirection.Counterclockwise, arcSegment.Size.Width, arcSegment.Size.Height, arcSegment.RotationAngle, out center, out startAngle, out sweepAngle);
+                            Rect arcBounds = new Rect(center.X - arcSegment.Size.Width, center.Y - arcSegment.Size.Height, arcSegment.Size.Width * 2.0, arcSegment.Size.Height * 2.0);
+                            path.AddArc(GdiConverter.ToRectangleF(arcBounds), (float)startAngle, (float)sweepAngle);
+                            point = arcSegment.Point;
+                        }
+                        else if (segment is BezierSegment)
+                        {
+                            BezierSegment bezierSegment = segment as BezierSegment;
+                            path.AddBezier(GdiConverter.ToPointF(point), GdiConverter.ToPointF(bezierSegment.Point1), GdiConverter.ToPointF(bezierSegment.Point2), GdiConverter.ToPointF(bezierSegment.Point3));
+                            point = bezierSegment.Point3;
+                        }
+                        else if (segment is PolyBezierSegment)
+                        {
+                            PointCollection points2 = (segment as PolyBezierSegment).Points;
+                            int index = 0;
+                            // Points are consumed in groups of three. Any remaining one or two
+                            // points are ignored.
+                            while (index < points2.Count - 2)
+                            {
+                                path.AddBezier(GdiConverter.ToPointF(point), GdiConverter.ToPointF(points2[index]), GdiConverter.ToPointF(points2[index + 1]), GdiConverter.ToPointF(points2[index + 2]));
+                                point = points2[index + 2];
+                                index += 3;
+                            }
+                        }
+                        else
+                        {
+                            throw new Exception(SBQ.K(217));
+                        }
+                    }
+                    // Each figure becomes its own path, transformed separately, and a fresh path
+                    // is started for the next figure.
+                    if (transform != null)
+                    {
+                        path.Transform(GdiConverter.ToDrawingMatrix(transform));
+                    }
+                    arrayList.Add(path);
+                    path = new GraphicsPath();
+                }
+            }
+            else
+            {
+                throw new Exception(string.Format(SBQ.K(262), geometry.GetType()));
+            }
+            return (GraphicsPath[])arrayList.ToArray(typeof(GraphicsPath));
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using ValmeZo;
+using DevExpress.Xpf.PivotGrid;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace BellaLin
+{
+    /// <summary>
+    /// Each listed value maps to exactly one target, and any other value throws
+    /// ArgumentOutOfRangeException instead of falling back to a default.
+    /// </summary>
+    [StandardModule]
+    public sealed class ExtensionesDePivotTableTotalsLocation
+    {
+        public static FieldRowTotalsLocation ToFieldRowTotalsLocation(PivotTableRowTotalsLocation location)
+        {
+            FieldRowTotalsLocation c;
+            PivotTableRowTotalsLocation d = location;
+            switch (d)
+            {
+                case PivotTableRowTotalsLocation.None:
+                    {
+                        c = FieldRowTotalsLocation.Near;
+                        break;
+                    }
+
+                case PivotTableRowTotalsLocation.Near:
+                    {
+                        c = FieldRowTotalsLocation.Far;
+                        break;
+                    }
+
+                case PivotTableRowTotalsLocation.Far:
+                    {
+                        c = FieldRowTotalsLocation.Tree;
+                        break;
+                    }
+
+                default:
+                    {
+                        throw new System.ArgumentOutOfRangeException(nameof(location));
+                    }
+            }
+
+            return c;
+        }
+
+        /// <summary>
+        /// Only None and Far are listed here, so every other column value throws
+        /// ArgumentOutOfRangeException.
+        /// </summary>
+        public static FieldColumnTotalsLocation ToFieldColumnTotalsLocation(PivotTableColumnTotalsLocation location)
+        {
+            FieldColumnTotalsLocation c;
+            PivotTableColumnTotalsLocation d = location;
+            switch (d)
+            {
+                case PivotTableColumnTotalsLocation.None:
+                    {
+                        c = FieldColumnTotalsLocation.Near;
+                        break;
+                    }
+
+                case PivotTableColumnTotalsLocation.Far:
+                    {
+                        c = FieldColumnTotalsLocation.Far;
+                        break;
+                    }
+
+                default:
+                    {
+                        throw new System.ArgumentOutOfRangeException(nameof(location));
+                    }
+            }
+
+            return c;
+        }
+    }
+}

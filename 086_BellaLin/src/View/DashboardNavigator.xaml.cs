@@ -1,0 +1,10 @@
+namespace BellaLin.View;
+
+/// <summary>
+/// Views shown by the dashboard navigator.
+/// </summary>
+public enum DashboardNavigatorViews
+{
+	Catalog,
+	Reports
+}

@@ -1,0 +1,10 @@
+namespace BellaLin.View;
+
+/// <summary>
+/// Views in the business item properties editor.
+/// </summary>
+public enum ViewsPanelUserBusinessItemProperties
+{
+	General,
+	Format
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace A
+{
+    /// <summary>
+    /// Only fields can carry this, such as enumeration values.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    class EIC : Attribute
+    {
+        public EIC(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>
+        /// Setter allows changing the label after construction.
+        /// </summary>
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,340 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading.Tasks;
+
+[Access(LayoutMode.Manual)]
+internal interface IGridSizing
+{
+	void SetRowCount(int p0);
+
+	void SetColumnCount(int p0);
+
+	int GetRowCount();
+
+	int GetColumnCount();
+
+	void SetRowHeight(int p0, float p1);
+
+	void SetColumnWidth(int p0, float p1);
+
+	float GetRowHeight(int p0);
+
+	float GetColumnWidth(int p0);
+
+	void SetDefaultRowHeight(float p0);
+
+	void SetDefaultColumnWidth(float p0);
+}
+
+[Access(LayoutMode.Manual)]
+internal interface ILayoutItem
+{
+	RectangleF GetBounds();
+
+	void Invalidate();
+
+	void Refresh();
+
+	IDictionary Traits { get; }
+
+	float Weight { get; }
+
+	IDictionary RuntimeData { get; }
+
+	bool IsVirtual { get; set; }
+}
+
+/// <summary>
+/// Nodes are comparable, so collections of them can be sorted or searched by order.
+/// </summary>
+[Access(LayoutMode.Manual)]
+internal interface ILayoutNode : ILayoutItem, IComparable<ILayoutNode>
+{
+	RectangleF Bounds { get; set; }
+
+	LayoutLinkCollection OutLinks { get; }
+
+	LayoutLinkCollection InLinks { get; }
+
+	PointF Center { get; set; }
+
+	ILayoutNode Master { get; }
+
+	LayoutNodeCollection Subordinates { get; }
+
+	string DebugId { get; }
+}
+
+internal enum Orientation2
+{
+	Horizontal = 0,
+	Vertical = 1,
+}
+
+internal enum EdgeSide
+{
+	Start = 0,
+	End = 1,
+}
+
+[Access(LayoutMode.Manual)]
+internal interface IGraphHolder
+{
+	IGraph GetGraph();
+}
+
+[Access(LayoutMode.Manual)]
+internal enum LinkStyle
+{
+	Straight = 0,
+	Curved = 1,
+}
+
+[Access(LayoutMode.Manual)]
+internal interface ILayoutLink : IRouteProvider, ILayoutItem
+{
+	void SetPoints(ArrayList p0);
+
+	ILayoutNode GetOtherEnd(ILayoutNode p0);
+
+	bool Intersects(RectangleF p0);
+
+	ILayoutNode Origin { get; }
+
+	ILayoutNode Destination { get; }
+
+	PointList Points { get; set; }
+
+	bool IsModified { get; set; }
+
+	int UseCounter { get; set; }
+
+	object Mark { get; set; }
+}
+
+internal enum LayoutMode
+{
+	Manual = 0,
+	Automatic = 1,
+	Hybrid = 2,
+}
+
+[Access(LayoutMode.Hybrid)]
+internal interface IGraphVisitor
+{
+	void VisitNode(TreeNode p0);
+
+	void VisitLink(ILayoutLink p0);
+}
+
+[Access(LayoutMode.Hybrid)]
+internal delegate void NodeVisitAction(TreeNode node, TreeVisitor visitor);
+
+internal enum LinkKind
+{
+	Default = 0,
+}
+
+/// <summary>
+/// Returns true when the items meet the condition within the given graph.
+/// </summary>
+[Access(LayoutMode.Manual)]
+internal delegate bool LinkPredicate(IGraph graph, LayoutItemCollection items);
+
+/// <summary>
+/// Asynchronous counterpart of LinkPredicate, with the same arguments.
+/// </summary>
+internal delegate Task<bool> LinkPredicateAsync(IGraph graph, LayoutItemCollection items);
+
+[Access(LayoutMode.Manual)]
+internal enum RouteMode
+{
+	Direct = 0,
+	Routed = 1,
+}
+
+internal delegate void LinkAction(ILayoutLink link);
+
+internal enum ShapeKind
+{
+	Rectangle = 0,
+	Ellipse = 1,
+	Diamond = 2,
+	Triangle = 3,
+	Hexagon = 4,
+	Pentagon = 5,
+	Star = 6,
+	Custom = 7,
+}
+
+[Access(LayoutMode.Manual)]
+internal delegate void ProgressCallback(int current, int total);
+
+/// <summary>
+/// These are flags. Each value is a separate bit, so Bordered | Dashed = 3 sets both.
+/// </summary>
+[Access(LayoutMode.Manual)]
+[Flags()]
+internal enum LinkOptions
+{
+	Bordered = 1,
+	Dashed = 2,
+	Shadowed = 4,
+	Selected = 8,
+}
+
+[Access(LayoutMode.Manual)]
+internal enum Anchor
+{
+	Top = 0,
+	Bottom = 1,
+	Left = 2,
+	Right = 3,
+	Center = 4,
+}
+
+[Access(LayoutMode.Manual)]
+internal interface ILayoutPlacer
+{
+	bool TryPlace(ILayoutNode p0, TreeLayoutSettings p1);
+
+	bool TryPlaceWithProgress(ILayoutNode p0, TreeLayoutSettings p1, ProgressCallback p2);
+}
+
+internal enum ZOrder
+{
+	Back = 0,
+	Middle = 1,
+	Front = 2,
+}
+
+internal delegate void ItemAction(IxvoTran.Diagramming.DiagramItem item);
+
+internal enum Priority
+{
+	Low = 0,
+	Normal = 1,
+	High = 2,
+	Urgent = 3,
+	Critical = 4,
+	Deferred = 5,
+	Idle = 6,
+}
+
+internal enum Phase
+{
+	Start = 0,
+	Run = 1,
+	Pause = 2,
+	Resume = 3,
+	Stop = 4,
+	Reset = 5,
+	Complete = 6,
+}
+
+internal enum Command2
+{
+	Open = 0,
+	Close = 1,
+	Save = 2,
+	Undo = 3,
+	Redo = 4,
+	Cut = 5,
+	Copy = 6,
+	Paste = 7,
+	Delete = 8,
+	Select = 9,
+	Rename = 10,
+}
+
+internal enum Quality
+{
+	Draft = 0,
+	Low = 1,
+	Medium = 2,
+	High = 3,
+}
+
+internal interface ICollectionSource
+{
+	event EventHandler<CollectionChangedArgs> CollectionChanged;
+}
+
+/// <summary>
+/// Contains error messages used when parsing queries.
+/// </summary>
+internal static class ErrorMessages
+{
+	/// <summary>
+	/// The first four messages end in a space, so the detail text is appended directly after them.
+	/// </summary>
+	public const string WrongSequence = "Wrong sequence: ";
+
+	public const string IncorrectQuerySyntax = "Incorrect query syntax: ";
+
+	public const string NoQueryToExecute = "No query to be executed.";
+
+	public const string ProblemAtPosition = "problem at position: ";
+
+	public const string ErrorInQueryPart = "Error in the following part of the query: ";
+}
+
+/// <summary>
+/// ReadWrite is Read | Write (1 | 2 = 3). Test with HasFlag or a mask rather than equality when
+/// values are combined.
+/// </summary>
+[Flags()]
+internal enum Permissions
+{
+	None = 0,
+	Read = 1,
+	Write = 2,
+	ReadWrite = 3,
+}
+
+internal enum WrapMode2
+{
+	Off = 0,
+	Word = 1,
+	Character = 2,
+}
+
+internal enum Status
+{
+	Pending = 0,
+	Running = 1,
+	Done = 2,
+	Failed = 3,
+	Cancelled = 4,
+}
+
+internal delegate void ItemChangedHandler(object sender, PropertyChangeArgs e);
+
+internal interface IDiagramBridge
+{
+	/// <summary>
+	/// The five flags are positional. Their meaning is set by the implementation, so pass them in
+	/// the declared order.
+	/// </summary>
+	ILayoutNode AddNode(IxvoTran.Diagramming.DiagramNode p0, bool p1, bool p2, bool p3, bool p4, bool p5);
+
+	ILayoutLink AddLink(IxvoTran.Diagramming.DiagramLink p0, bool p1, bool p2, bool p3, bool p4, bool p5);
+
+	void SetLayoutEnabled(bool p0);
+
+	LayoutNodeCollection Nodes { get; }
+
+	LayoutLinkCollection Links { get; }
+
+	IDictionary Items { get; }
+
+	List<ILayoutLink> IgnoredLinks { get; }
+
+	/// <summary>
+	/// Maps a link to the list of links grouped under it. These go together with IgnoredLinks
+	/// above.
+	/// </summary>
+	Dictionary<ILayoutLink, List<ILayoutLink>> IgnoredLinksMap { get; }
+}

@@ -1,0 +1,20 @@
+using Windows.Foundation;
+
+namespace IxvoTran.Diagramming
+{
+	internal class PointerInfo
+	{
+		public PointerInfo(uint id, Point location)
+		{
+			Id = id;
+			Location = location;
+		}
+
+		/// <summary>
+		/// Id and Location are set only by the constructor. Offset can change afterwards.
+		/// </summary>
+		public uint Id { get; private set; }
+		public Point Location { get; private set; }
+		public Point Offset { get; set; }
+	}
+}

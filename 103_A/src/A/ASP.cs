@@ -1,0 +1,17 @@
+using System.Windows;
+
+namespace         A
+{
+    internal enum ASP
+    {
+        W,
+
+        P,
+
+        U,
+
+        I,
+
+        O
+    }
+}

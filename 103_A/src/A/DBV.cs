@@ -1,0 +1,31 @@
+using IxvoTran.Spreadsheet.Wpf.Expressions;
+
+namespace A
+{
+
+    /// <summary>
+    /// Stands for an omitted operand or argument, such as a skipped function argument. Evaluating
+    /// it gives null.
+    /// </summary>
+    class DBV : ExpressionTreeNode
+    {
+        public DBV()
+        {
+        }
+
+        protected override ExpressionTreeNode Create()
+        {
+            return new DBV();
+        }
+
+        internal override void Accept(UBV visitor)
+        {
+            visitor.VisitEmptyOperand(this);
+        }
+
+        public override object Evaluate(EvaluationContext context)
+        {
+            return null;
+        }
+    }
+}

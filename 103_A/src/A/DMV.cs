@@ -1,0 +1,77 @@
+using System;
+using IxvoTran.Spreadsheet.Wpf.Charts;
+using IxvoTran.Spreadsheet.Wpf;
+using windows = System.Windows;
+using media = System.Windows.Media;
+using wpfChart = IxvoTran.Charting.Wpf.Chart;
+using wpfCharts = IxvoTran.Charting.Wpf;
+
+namespace A;
+
+/// <summary>
+/// Builds pie and donut series, with exploded slices and labels drawn inside the slices.
+/// </summary>
+internal class DMV : GWV
+{
+    public DMV(Chart V) : base(V)
+    {
+    }
+
+    /// <inheritdoc />
+    protected internal override void O(wpfChart V)
+    {
+        base.O(V);
+    }
+
+    /// <inheritdoc />
+    protected override wpfCharts.ChartSeries P(wpfChart V, Series K)
+    {
+        wpfCharts.PieSeries pieSeries = new wpfCharts.PieSeries();
+        pieSeries.PieType = SMV.K(base.Chart.Type);
+        double[] values = JQ(K);
+        pieSeries.Data = new media::DoubleCollection(values);
+        // Exploded types detach every slice by the same offset of 10, one entry per data value.
+        if (base.Chart.Type == ChartType.PieExploded || base.Chart.Type == ChartType.DonutExploded)
+        {
+            pieSeries.DetachedSlicesList = new media::DoubleCollection();
+            foreach (double value in pieSeries.Data)
+            {
+                pieSeries.DetachedSlicesList.Add(10.0);
+            }
+        }
+
+        string[] labels = VQ(K);
+        // Inner labels are set only when label text exists for the series.
+        if (labels != null)
+        {
+            pieSeries.InnerLabel = labels;
+            pieSeries.InnerLabelType = wpfCharts.LabelType.Value;
+        }
+
+        ((wpfCharts::ChartSeries)pieSeries).LabelFontFamily = new media::FontFamily(base.Chart.FontName);
+        ((wpfCharts::ChartSeries)pieSeries).LabelFontSize = Utilities.GetPixelsFromPoints(base.Chart.FontSize);
+        ((wpfCharts::ChartSeries)pieSeries).LabelFontWeight = (base.Chart.FontBold ? windows::FontWeights.Bold : windows::FontWeights.Normal);
+        ((wpfCharts::ChartSeries)pieSeries).LabelFontStyle = (base.Chart.FontItalic ? windows::FontStyles.Italic : windows::FontStyles.Normal);
+        return pieSeries;
+    }
+
+    /// <inheritdoc />
+    protected override void QQ(Series V, wpfCharts.ChartSeries K, int J)
+    {
+        base.QQ(V, K, J);
+        // A fill set on the series gives one brush for the whole pie; otherwise each slice gets a
+        // generated colour.
+        if (V.Fill != null)
+        {
+            K.Fills.Add(V.Fill);
+            return;
+        }
+
+        // One colour per chart series is added, taken from JO by index and series count, not one
+        // per data value.
+        for (int i = 0; i < base.Chart.Series.Count; i++)
+        {
+            K.Fills.Add(new media::SolidColorBrush(base.Chart.JO(i, base.Chart.Series.Count)));
+        }
+    }
+}

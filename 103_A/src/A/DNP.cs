@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using System.Windows;
+
+namespace         A
+{
+    internal interface DNP<W> : IEnumerable<W>
+    {
+        W this[int index] { get; set; }
+        
+        int Count { get; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using IxvoTran.Spreadsheet.Wpf;
+
+namespace A
+{
+    internal class EGZ : VWA
+    {
+        private bool option;
+
+        protected internal EGZ(WorkbookView view, BRZ context, bool option)
+            : base(view, context)
+        {
+            this.option = option;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using IxvoTran.Spreadsheet.Wpf.Expressions;
+
+namespace A
+{
+	internal class HBV : ExpressionTreeNode
+	{
+		private string identifier;
+
+		public HBV(string identifier)
+		{
+			this.identifier = identifier;
+		}
+
+		protected override ExpressionTreeNode Create()
+		{
+			return new HBV(this.identifier);
+		}
+
+		internal override void QQ(UBV visitor)
+		{
+			visitor.CQ(this);
+		}
+
+		public override object Evaluate(EvaluationContext context)
+		{
+			// The name is resolved against the context each time the node is evaluated, so the
+			// result follows the current context.
+			return context.EvaluateIdentifier(context, this.identifier);
+		}
+
+		public string Identifier
+		{
+			get
+			{
+				return this.identifier;
+			}
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System.Windows;
+
+namespace         A
+{
+    internal enum HQP
+    {
+        W,
+
+        P,
+
+        U,
+    }    
+}

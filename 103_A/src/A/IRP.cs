@@ -1,0 +1,9 @@
+using System.Windows;
+
+namespace         A
+{
+    internal enum IRP
+    {
+        W
+    }
+}

@@ -1,0 +1,43 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+using IxvoTran.Spreadsheet.Wpf;
+
+namespace A
+{
+	/// <summary>
+	/// Draws a dotted dark orange outline around the range currently being edited in place.
+	/// </summary>
+	class InplaceRangeFeedback : TWA
+	{
+		private Pen pen;
+
+		public InplaceRangeFeedback()
+		{
+			// The pen is built once and frozen so every draw call can reuse it.
+			pen = new Pen(Brushes.DarkOrange, 2);
+			pen.DashStyle = DashStyles.Dot;
+			pen.Freeze();
+		}
+		
+		public void Draw(BRZ view)
+		{
+			Worksheet worksheet = view.Worksheet;
+			DrawingContext context = XA();
+
+			CellRef range = view.InplaceRangeCurrent;
+			if (CellRef.K(range, null))
+			{
+				Rect rect = view.AX(range);
+				// Shrinking by one keeps the 2-unit outline inside the range rectangle.
+				rect.Width -= 1;
+				rect.Height -= 1;
+				context.DrawRectangle(null, pen, rect);
+			}
+
+			// The context is closed even when there is no range to outline.
+			context.Close();
+		}
+	}
+}

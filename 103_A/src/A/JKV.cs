@@ -1,0 +1,65 @@
+namespace A
+{
+    using System;
+    using System.ComponentModel;
+    using System.Windows;
+    using System.Windows.Documents;
+
+    /// <summary>
+    /// Attached PagePadding property that is kept in sync with
+    /// System.Windows.Documents.FlowDocument.PagePadding.
+    /// </summary>
+    static class JKV
+    {
+        public static readonly DependencyProperty PagePaddingProperty =
+            DependencyProperty.RegisterAttached(
+                            "Pagepadding",
+                            typeof(Thickness),
+                            typeof(JKV),
+                            new UIPropertyMetadata(
+                                new Thickness(double.NegativeInfinity),
+                                PagePaddingPropertyChanged)
+                            );
+
+        public static Thickness GetPagePadding(DependencyObject obj)
+        {
+            return (Thickness)obj.GetValue(PagePaddingProperty);
+        }
+
+        public static void SetPagePadding(DependencyObject obj, Thickness value)
+        {
+            obj.SetValue(PagePaddingProperty, value);
+        }
+
+        static void PagePaddingPropertyChanged(DependencyObject dpobj, DependencyPropertyChangedEventArgs e)
+        {
+            FlowDocument FlowDoc = dpobj as FlowDocument;
+
+            if (FlowDoc == null)
+            {
+                return;
+            }
+
+            DependencyPropertyDescriptor desc =
+                DependencyPropertyDescriptor.FromProperty(
+                        FlowDocument.PagePaddingProperty,
+                        typeof(FlowDocument)
+                        );
+            // The handler is removed before writing so the write does not re-enter it, and so
+            // repeated changes never register it twice.
+            desc.RemoveValueChanged(FlowDoc, FlowDocumentChanged);
+
+            FlowDoc.PagePadding = (Thickness)e.NewValue;
+            desc.AddValueChanged(FlowDoc, FlowDocumentChanged);
+        }
+
+        /// <summary>
+        /// Runs when anything else changes PagePadding and writes the attached value back, so the
+        /// attached value always wins.
+        /// </summary>
+        public static void FlowDocumentChanged(object sender, EventArgs e)
+        {
+            ((FlowDocument)sender).PagePadding = (Thickness)GetPagePadding((FlowDocument)sender);
+        }
+    }
+}

@@ -1,0 +1,162 @@
+using IxvoTran.Spreadsheet.Wpf;
+using IxvoTran.Spreadsheet.Wpf.Expressions;
+
+namespace A
+{
+    /// <summary>
+    /// Checks whether two formulas are copies of each other: the same structure, with every
+    /// reference moved by one shared offset.
+    /// </summary>
+    class MBV
+    {
+        public MBV()
+        {
+        }
+
+        //
+        // returns true if trees are with the same shape 
+        // and all cell references between them differ with same horizontal and vertical distance
+        //
+        public bool Equal(ExpressionTreeNode tree1, ExpressionTreeNode tree2)
+        {
+            // The first pair of references that differ fixes the offset. Every later pair must
+            // match that offset.
+            XBV<int> distance = null;
+            return Equal(tree1, tree2, ref distance);
+        }
+
+        //
+        // returns the distance between references or null if trees are not equal
+        // it is assumed they have the same shape and all cell references
+        // between them differ with same horizontal and vertical distance
+        //
+        public XBV<int> GetDistance(ExpressionTreeNode tree1, ExpressionTreeNode tree2)
+        {
+            XBV<int> distance = null;
+            Equal(tree1, tree2, ref distance);
+            return distance;
+        }
+
+        /// <summary>
+        /// Sets distance to null whenever it returns false. When every pair of references is
+        /// identical, distance can stay null even though the trees are equal.
+        /// </summary>
+        private bool Equal(ExpressionTreeNode tree1, ExpressionTreeNode tree2, ref XBV<int> distance)
+        {
+            if (tree1.GetType() != tree2.GetType())
+            {
+                distance = null;
+                return false;
+            }
+
+            if (tree1 is VBV)
+            {
+                CellRef cellRef1 = ((VBV)tree1).CellRef;
+                CellRef cellRef2 = ((VBV)tree2).CellRef;
+
+                if (cellRef1 != cellRef2)
+                {
+                    // References on different sheets, or ranges of different size, cannot belong
+                    // to one copied formula.
+                    if (!IxvoTran.Spreadsheet.Wpf.Utilities.SameName(cellRef1.SheetRef, cellRef2.SheetRef)
+                                || cellRef1.Width != cellRef2.Width || cellRef1.Height != cellRef2.Height)
+                    {
+                        distance = null;
+                        return false;
+                    }
+
+                    // Example: A1 against C4 gives a dx of 2 and a dy of 3.
+                    int dx = cellRef2.Left - cellRef1.Left;
+                    int dy = cellRef2.Top - cellRef1.Top;
+
+                    if (distance == null)
+                        distance = new XBV<int>(dx, dy);
+                    else if (distance.DX != dx || distance.DY != dy)
+                    {
+                        distance = null;
+                        return false;
+                    }
+                }
+            }
+            else if (tree1 is NBV)
+            {
+                NBV num1 = (NBV)tree1;
+                NBV num2 = (NBV)tree2;
+
+                if (!num1.Value.Equals(num2.Value))
+                {
+                    distance = null;
+                    return false;
+                }
+            }
+            else if (tree1 is HBV)
+            {
+                HBV id1 = (HBV)tree1;
+                HBV id2 = (HBV)tree2;
+
+                if (!IxvoTran.Spreadsheet.Wpf.Utilities.SameName(id1.Identifier, id2.Identifier))
+                {
+                    distance = null;
+                    return false;
+                }
+            }
+            else if (tree1 is KBV)
+            {
+                // matrices are always equal
+            }
+            else if (tree1 is CBV)
+            {
+                CBV op1 = (CBV)tree1;
+                CBV op2 = (CBV)tree2;
+
+                if (op1.Op != op2.Op)
+                {
+                    distance = null;
+                    return false;
+                }
+            }
+            else if (tree1 is TBV)
+            {
+                TBV op1 = (TBV)tree1;
+                TBV op2 = (TBV)tree2;
+
+                if (op1.Op != op2.Op)
+                {
+                    distance = null;
+                    return false;
+                }
+            }
+            else if (tree1 is DBV)
+            {
+            }
+            else if (tree1 is BBV)
+            {
+                BBV f1 = (BBV)tree1;
+                BBV f2 = (BBV)tree2;
+
+                // The names are upper-cased, so calls that differ only in letter case count as
+                // equal.
+                if (f1.Name != f2.Name)
+                {
+                    distance = null;
+                    return false;
+                }
+            }
+
+            if (tree1.Children.Count != tree2.Children.Count)
+            {
+                distance = null;
+                return false;
+            }
+
+            for (int i = 0; i < tree1.Children.Count; i++)
+                if (!Equal(tree1.Children[i], tree2.Children[i], ref distance))
+                {
+                    distance = null;
+                    return false;
+                }
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace A;
+
+/// <summary>
+/// Internal enumeration with three members.
+/// </summary>
+internal enum QCV
+{
+    V,
+    K,
+    J
+}

@@ -1,0 +1,22 @@
+using System;
+using IxvoTran.Charting.Wpf;
+
+namespace         A
+{
+    /// <summary>
+    /// Marks a chart type enum member with its pie type.
+    /// </summary>
+    internal class RLP : Attribute
+    {
+        public RLP(PieType type)
+        {
+            PieType = type;
+        }
+
+        public PieType PieType
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Windows;
+using System.Windows.Media;
+
+namespace A
+{
+    internal class SheetBackgroundVisual : TWA
+    {
+        public void DrawBackgrounds(BRZ endCol, double endX, double endY, NKA ViewModel)
+        {
+            var dc = XA();
+            var cellsColl = ViewModel.CellInfo;
+            foreach (var arr in cellsColl.Values)
+            {
+                foreach (var crd in arr)
+                {
+                    if (crd.Style.IsBackgroundSet)
+                    {
+                        // A frozen copy is drawn, so later changes to the style's brush do not
+                        // alter this drawing.
+                        var brush = crd.Style.Background.GetAsFrozen() as Brush;
+                        dc.DrawRectangle(brush, null, crd.Rect);
+                    }
+                }
+            }
+            // Closing the context commits the rectangles; nothing drawn above shows until then.
+            dc.Close();
+        }
+    }
+}

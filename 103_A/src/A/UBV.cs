@@ -1,0 +1,65 @@
+using IxvoTran.Spreadsheet.Wpf;
+using IxvoTran.Spreadsheet.Wpf.Expressions;
+
+namespace A
+{
+    /// <summary>
+    /// Base visitor. Each Visit method simply goes on to the node's children, so a subclass only
+    /// overrides the node kinds it needs.
+    /// </summary>
+    abstract class UBV
+    {
+        protected UBV()
+        {
+        }
+
+        /// <summary>
+        /// Every descent into children goes through here, which lets a subclass keep track of the
+        /// current ancestors.
+        /// </summary>
+        protected virtual void Iterate(ExpressionTreeNode expr)
+        {
+            expr.AcceptChildren(this);
+        }
+
+        public virtual void VisitReference(VBV binaryExpression)
+        {
+            Iterate(binaryExpression);
+        }
+
+        public virtual void VisitNumber(NBV numberExpression)
+        {
+            Iterate(numberExpression);
+        }
+
+        public virtual void VisitIdentifier(HBV identifierExpression)
+        {
+            Iterate(identifierExpression);
+        }
+
+        public virtual void VisitMatrix(KBV matrixExpression)
+        {
+            Iterate(matrixExpression);
+        }
+
+        public virtual void VisitBinaryOperation(CBV binaryExpression)
+        {
+            Iterate(binaryExpression);
+        }
+
+        public virtual void VisitUnaryOperation(TBV unaryExpression)
+        {
+            Iterate(unaryExpression);
+        }
+
+        public virtual void VisitEmptyOperand(DBV emptyOp)
+        {
+            Iterate(emptyOp);
+        }
+
+        public virtual void VisitFunction(BBV functionExpression)
+        {
+            Iterate(functionExpression);
+        }
+    }
+}

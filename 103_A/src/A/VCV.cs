@@ -1,0 +1,10 @@
+namespace A;
+
+/// <summary>
+/// Internal enumeration with two members that selects the HCV conversion mode.
+/// </summary>
+internal enum VCV
+{
+    V,
+    K
+}

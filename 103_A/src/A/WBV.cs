@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using IxvoTran.Spreadsheet.Wpf;
+using IxvoTran.Spreadsheet.Wpf.Expressions;
+
+namespace A
+{
+    /// <summary>
+    /// Walks a parse tree and builds the matching expression tree. The parent of the current node
+    /// is kept on a stack.
+    /// </summary>
+    class WBV : CWV<ParseTreeNode>
+    {
+        private Stack<ExpressionTreeNode> treeNodeStack_;
+        private ExpressionTreeNode treeNode_;
+        private IFormatProvider format_;
+
+        public WBV(IFormatProvider formater)
+        {
+            treeNodeStack_ = new Stack<ExpressionTreeNode>();
+            format_ = formater;
+        }
+
+        public override bool TraverseNode(ParseTreeNode ptn)
+        {
+            ExpressionTreeNode node = null;
+            bool doNotDescend = false;
+            bool alreadyCreated = false;
+
+            // A null parse node marks a missing operand and becomes an empty-operand leaf.
+            if (ptn == null)
+            {
+                node = new DBV();
+                doNotDescend = true;
+            }
+            else
+            {
+                switch (ptn.Token.Type)
+                {
+                    case HWV.IDENTIFIER:
+                        node = new BBV(ptn.Token.Text);
+                        break;
+
+                    case HWV.CELL:
+                        node = new VBV(new CellRef(ptn.Token.Text));
+                        break;
+
+                    // The two endpoint tokens are consumed here to form a single range reference,
+                    // so their nodes are not visited.
+                    case HWV.INTERVAL:
+                        node = new VBV(CellRef.FromRange(ptn.Children[0].Token.Text, ptn.Children[1].Token.Text, null));
+                        doNotDescend = true;
+                        break;
+
+                    // A sheet-qualified reference is built in one step from the sheet name and the
+                    // cell, range or name that follows it. Its children are not visited.
+                    case HWV.SHEET_REF:
+                        ParseTreeNode sheetNode = ptn.Children[0];
+                        ParseTreeNode cellNode = ptn.Children[1];
+                        string sheetName = sheetNode.Token.Text;
+
+                        if (cellNode.Token.Type == HWV.INTERVAL)
+                        {
+                            node = new VBV(IxvoTran.Spreadsheet.Wpf.CellRef.FromRange(cellNode.Children[0].Token.Text, cellNode.Children[1].Token.Text, sheetName));
+                        }
+                        else if (cellNode.Token.Type == HWV.REFERENCE)
+                        {
+                            node = new HBV(cellNode.Token.Text);
+                        }
+                        else
+                        {
+                            node = new VBV(new IxvoTran.Spreadsheet.Wpf.CellRef(
+                                new IxvoTran.Spreadsheet.Wpf.CellIndex(cellNode.Token.Text), sheetName));
+                        }
+
+                        doNotDescend = true;
+                        break;
+
+                    case HWV.INT:
+                        // The number is parsed with the supplied format provider, so the decimal
+                        // separator depends on the culture in use.
+                        node = new NBV(new Number(double.Parse(ptn.Token.Text, format_)));
+                        break;
+
+                    case HWV.FLOAT:
+                        node = new NBV(new Number(double.Parse(ptn.Token.Text, format_)));
+                        break;
+
+                    case HWV.STRING:
+                        node = new NBV(new Text(ptn.Token.Text));
+                        break;
+
+                    case HWV.REFERENCE:
+                        node = new HBV(ptn.Token.Text);
+                        break;
+
+                    case HWV.CUSTOM_DATA:
+                        node = new HBV(ptn.Token.Text);
+                        break;
+
+                    case HWV.EQUAL:
+                        node = new CBV(ZBV.Equal);
+                        break;
+
+                    case HWV.NOT_EQUAL:
+                        node = new CBV(ZBV.NotEqual);
+                        break;
+
+                    case HWV.GREATER:
+                        node = new CBV(ZBV.Greater);
+                        break;
+
+                    case HWV.GREATER_EQUAL:
+                        node = new CBV(ZBV.GreaterEqual);
+                        break;
+
+                    case HWV.LESS:
+                        node = new CBV(ZBV.Less);
+                        break;
+
+                    case HWV.LESS_EQUAL:
+                        node = new CBV(ZBV.LessEqual);
+                        break;
+
+                    case HWV.MULTIPLY:
+                        node = new CBV(ZBV.Multiplication);
+                        break;
+
+                    case HWV.DIVIDE:
+                        node = new CBV(ZBV.Division);
+                        break;
+
+                    case HWV.POWER:
+                        node = new CBV(ZBV.Powering);
+                        break;
+
+                    case HWV.CONCATENATION:
+                        node = new CBV(ZBV.Concatenation);
+                        break;
+
+                    case HWV.INTERSECTION:
+                        node = new CBV(ZBV.Intersection);
+                        break;
+
+                    // A minus sign with one child is negation, and with two it is subtraction.
+                    // Plus is handled the same way below.
+                    case HWV.NEGATE:
+                        if (ptn.Children.Count == 1)
+                            node = new TBV(JBV.NEGATE);
+                        else
+                            node = new CBV(ZBV.Subtraction);
+                        break;
+
+                    case HWV.PLUS:
+                        if (ptn.Children.Count == 1)
+                            node = new TBV(JBV.UNARY_PLUS);
+                        else
+                            node = new CBV(ZBV.Addition);
+                        break;
+
+                    case HWV.PERCENT_OP:
+                        node = new TBV(JBV.POSTFIX);
+                        break;
+
+                    // The number of rows is the child count, and the number of columns is taken
+                    // from the first row. An empty matrix literal gets 0 columns.
+                    case HWV.MATRIX:
+                        int rows = ptn.Children.Count;
+                        int cols = 0;
+                        if (rows > 0)
+                            cols = ptn.Children[0].Children.Count;
+                        node = new KBV(cols, rows);
+                        break;
+
+                    // A row separator adds no node. Its children are attached straight to the
+                    // current matrix, which keeps the cells flat in row order.
+                    case HWV.SEMICOLON:
+                        node = treeNode_; // ignore node, use parent
+                        alreadyCreated = true;
+                        break;
+
+                    default:
+                        break;
+                }
+            }
+
+            // Token types that are not handled return false, so that whole subtree is skipped.
+            if (node == null)
+                return false;
+
+            if (ptn != null)
+            {
+                if (ptn.Enclosed)
+                    node.Enclosed = true;
+            }
+
+            // The parent is pushed even when no node was added. This keeps every TraverseNode call
+            // matched by one pop in LeaveNode.
+            if (treeNode_ != null)
+            {
+                if (!alreadyCreated)
+                    treeNode_.Children.Add(node);
+
+                treeNodeStack_.Push(treeNode_);
+            }
+
+            treeNode_ = node;
+            // Leaves and nodes that were built in full return false, so their parse children are
+            // not turned into nodes a second time.
+            return !doNotDescend;
+        }
+
+        public override void LeaveNode(ParseTreeNode ptn)
+        {
+            if (treeNodeStack_.Count > 0)
+                treeNode_ = treeNodeStack_.Pop();
+        }
+
+        /// <summary>
+        /// After the traversal finishes, this holds the root, because every pop brings back the
+        /// parent.
+        /// </summary>
+        public ExpressionTreeNode Tree
+        {
+            get
+            { return treeNode_; }
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using IxvoTran.Spreadsheet.Wpf.Expressions;
+
+namespace A
+{
+    /// <summary>
+    /// Represents an array constant in an evaluation tree.
+    /// </summary>
+    internal class WKV : OKV
+    {
+        private int columns;
+        private int rows;
+
+        public WKV(int columns, int rows)
+        {
+            this.columns = columns;
+            this.rows = rows;
+        }
+
+        protected override OKV VF()
+        {
+            return new WKV(this.columns, this.rows);
+        }
+
+        public override void CF(AKV visitor)
+        {
+            visitor.XF(this);
+        }
+
+        public override object LF(YOV evaluator)
+        {
+            Base[,] values = new Base[this.columns, this.rows];
+            for (int n = 0; n < Children.Count; n++)
+                values[n % this.columns, n / this.columns] = evaluator.ToValueOrNull<Base>(Children[n]);
+
+            return new ZIV(values);
+        }
+
+        public int Columns
+        {
+            get
+            {
+                return this.columns;
+            }
+        }
+
+        public int Rows
+        {
+            get
+            {
+                return this.rows;
+            }
+        }
+    }
+}

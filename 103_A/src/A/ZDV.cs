@@ -1,0 +1,9 @@
+namespace A;
+
+/// <summary>
+/// Internal enumeration with a single member.
+/// </summary>
+internal enum ZDV
+{
+    V
+}

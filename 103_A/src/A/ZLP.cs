@@ -1,0 +1,23 @@
+using System;
+using IxvoTran.Charting.Wpf;
+
+namespace         A
+{
+    /// <summary>
+    /// Marks a chart type enum member with the bar orientation that PLP.W returns.
+    /// </summary>
+    internal class ZLP : Attribute
+    {
+        public ZLP(BarType type)
+        {
+            BarType = type;
+        }
+
+        public BarType BarType
+        {
+            get;
+            set;
+        }
+    }
+
+}

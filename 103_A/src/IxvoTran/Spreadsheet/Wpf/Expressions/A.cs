@@ -1,0 +1,2 @@
+using System.Runtime.Versioning;
+namespace IxvoTran.Spreadsheet.Wpf.Expressions { internal sealed partial class FormulaEvaluator : IExpressionEvaluator { private static FormulaParser parser; private static Error[] errors; private static System.Collections.Generic.Dictionary<string, FormulaEvaluator.FunctionInfo> functions; private static System.Collections.Generic.Dictionary<char, int> operatorPrecedence; private static int[] numericTable; private static string[] nameTable; } } 

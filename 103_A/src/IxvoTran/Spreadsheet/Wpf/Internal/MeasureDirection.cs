@@ -1,0 +1,11 @@
+namespace IxvoTran.Spreadsheet.Wpf.Internal
+{
+    /// <summary>
+    /// Axis along which a unit conversion measures.
+    /// </summary>
+    internal enum MeasureDirection
+    {
+        Horizontal,
+        Vertical
+    }
+}

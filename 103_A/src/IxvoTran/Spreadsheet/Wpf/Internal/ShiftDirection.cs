@@ -1,0 +1,14 @@
+namespace IxvoTran.Spreadsheet.Wpf.Internal
+{
+    /// <summary>
+    /// Direction cells move after insertion or deletion.
+    /// </summary>
+    internal enum ShiftDirection
+    {
+        None,
+        Left,
+        Up,
+        Right,
+        Down
+    }
+}

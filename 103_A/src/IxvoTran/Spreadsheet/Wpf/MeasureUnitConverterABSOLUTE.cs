@@ -1,0 +1,67 @@
+namespace IxvoTran.Spreadsheet.Wpf
+{
+	using System;
+
+#if DEVELOP_WPF
+	using IxvoTran.Spreadsheet;
+	using IxvoTran.Spreadsheet.WpfViews;
+	using IxvoTran.Spreadsheet.Shapes.WpfViews;
+#endif
+	
+	internal class MeasureUnitConverterABSOLUTE : HCV
+    {
+        public MeasureUnitConverterABSOLUTE()
+		{ }
+
+		public bool V(MeasureUnit source, MeasureUnit destination)
+		{
+			return destination.Type == QCV.V;
+		}
+
+		public double K(MeasureUnit source, MeasureUnit destination, double amount, 
+			VCV helper, object context)
+		{
+			if (destination.Type != QCV.V)
+				throw new InvalidOperationException(AMV.K(34197));
+
+			double dpi = (helper == VCV.ToHorizontal) ? dpiX(context) : dpiY(context);
+			return (source.Amount / dpi) * amount / destination.Amount;
+		}
+
+		public bool J(MeasureUnit source, MeasureUnit destination)
+		{
+			return destination.Type == QCV.V;
+		}
+
+		public double W(MeasureUnit source, MeasureUnit destination, double amount,
+			VCV helper, object context)
+		{
+			if (destination.Type != QCV.V)
+				throw new InvalidOperationException(AMV.K(34197));
+
+			double dpi = (helper == VCV.ToHorizontal) ? dpiX(context) : dpiY(context);
+			return amount * dpi * destination.Amount / source.Amount;
+		}
+
+		private double dpiX(object context)
+		{
+			if (context is NCV)
+			{
+				return ((NCV)context).DpiX;
+			}
+
+			return 96;
+		}
+        
+		private double dpiY(object context)
+		{
+			if (context is NCV)
+			{
+				return ((NCV)context).DpiY;
+			}
+
+			return 96;
+		}
+
+    }
+}

@@ -1,0 +1,21 @@
+namespace DorsaVel.Controls
+{
+  /// <summary>
+  /// Cualquier panel que se abra desde el ribbon tiene que implementar IPanelAbrir
+  /// </summary>
+  public interface IPanelAbrir
+  {
+    /// <summary>
+    /// Command that reopens an entry from the recent files list.
+    /// </summary>
+    Comando AbrirRecienteCommand { get; set; }
+  }
+
+  /// <summary>
+  /// Panels opened from the ribbon that also keep a typed recent files list.
+  /// </summary>
+  public interface IOpenPanel<T> : IPanelAbrir where T : Common.RecentFile
+  {
+    Common.RecentFileCollection<T> RecentFileCollection { get; }
+  }
+}

@@ -1,0 +1,6 @@
+namespace DorsaVel.Paneles
+{
+    public partial class PanelActionLog
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using ValmeZo;
+
+namespace DorsaVel.Reports {
+    public interface IBusinessItemReceiver {
+        void RecibirObjeto(ICommonBusinessItem o);
+    }
+}

@@ -1,0 +1,65 @@
+namespace IxvoTran.Charting.ThreeD {
+  /// <summary>
+  /// A text label in 3D space, placed by two corners and drawn either by default text rendering or
+  /// by DrawLabel.
+  /// </summary>
+  public class Label3D : Model3D {
+    private Point3D topRight;
+    private Point3D bottomLeft;
+    private string text;
+    private System.Drawing.Font font;
+    private float rotationAngle;
+
+    public Point3D TopRight {
+      get {
+        return topRight;
+      }
+      set {
+        topRight = value;
+      }
+    } // TopRight
+
+    public Point3D BottomLeft {
+      get {
+        return bottomLeft;
+      }
+      set {
+        bottomLeft = value;
+      }
+    } // BottomLeft
+
+    public string Text {
+      get {
+        return text;
+      }
+      set {
+        text = value;
+      }
+    } // Text
+
+    public System.Drawing.Font Font {
+      get {
+        return font;
+      }
+      set {
+        font = value;
+      }
+    } // Font
+
+    public float RotationAngle {
+      get {
+        return rotationAngle;
+      }
+      set {
+        rotationAngle = value;
+      }
+    } // RotationAngle
+
+    /// <summary>
+    /// When set, replaces the built-in drawing; it receives the projected bounds, normalized so
+    /// width and height are never negative.
+    /// </summary>
+    public Label3D.DrawLabelDelegate DrawLabel;
+    public delegate void DrawLabelDelegate( System.Drawing.RectangleF bounds );
+  }
+}

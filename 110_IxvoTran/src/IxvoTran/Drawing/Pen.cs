@@ -1,0 +1,61 @@
+using Color = Xamarin.Forms.Color;
+
+
+namespace IxvoTran.Drawing
+{
+	public class Pen
+	{
+		public Pen(Color color)
+		{
+			Color = color;
+			// Width 1 matches the two-argument constructor's usual call; Unit stays Pixel, the
+			// enum's zero value.
+			Width = 1;
+		}
+
+		public Pen(Color color, double width)
+		{
+			this.Color = color;
+			this.Width = width;
+		}
+
+		public Pen(Color color, double width, PenUnit unit)
+		{
+			this.Color = color;
+			this.Width = width;
+			this.Unit = unit;
+		}
+
+		public Pen(Brush brush, double width)
+		{
+			this.Brush = brush;
+			this.Width = width;
+		}
+
+		/// <summary>
+		/// Unit is not copied, so a Dip pen clones as a Pixel pen; DashPattern is shared by
+		/// reference.
+		/// </summary>
+		public Pen Clone()
+		{
+			return new Pen(this.Color, this.Width)
+			{
+				Brush = this.Brush,
+				DashStyle = this.DashStyle,
+				DashPattern = this.DashPattern
+			};
+		}
+
+		public double Width { get; set; }
+
+		public Xamarin.Forms.Color Color { get; set; }
+
+		public Brush Brush { get; set; }
+
+		public DashStyle DashStyle { get; set; }
+
+		public double[] DashPattern { get; set; }
+
+		public PenUnit Unit { get; set; }
+	}
+}

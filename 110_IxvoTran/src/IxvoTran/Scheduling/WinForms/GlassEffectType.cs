@@ -1,0 +1,3 @@
+namespace IxvoTran.Scheduling.WinForms
+{
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace LockedNodesTooltip
+{
+    public partial class App : System.Windows.Application
+    {
+    }
+}

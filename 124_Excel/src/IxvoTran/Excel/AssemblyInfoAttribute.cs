@@ -1,0 +1,9 @@
+using System;
+
+namespace IxvoTran.Excel
+{
+	internal class AssemblyInfoAttribute : Attribute {
+		public AssemblyInfoAttribute(string str) {
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using IxvoTran.Charting.Controls;
+using IxvoTran.Common;
+using IxvoTran.Common.iOS;
+using Xamarin.Forms;
+
+namespace IxvoTran.Charting.iOS
+{
+	public static class Platform
+	{
+		/// <summary>
+		/// Sets the flag before the shared common layer is initialized.
+		/// </summary>
+		public static void Init()
+		{
+			Initialized = true;
+			IxvoTran.Common.iOS.Platform.Init();
+		}
+
+		public static bool Initialized { get; private set; }
+	}
+}

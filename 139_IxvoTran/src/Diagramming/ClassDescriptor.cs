@@ -1,0 +1,41 @@
+using System;
+using System.Windows;
+
+
+namespace IxvoTran.Diagramming
+{
+	/// <summary>
+	/// An immutable record tying a type to an identifier and a version number.
+	/// </summary>
+	internal class ClassDescriptor
+	{
+		private Type _classType;
+		private string _classId;
+		private int _classVersion;
+
+		public ClassDescriptor(
+			Type classType,
+			string classId,
+			int classVersion)
+		{
+			_classType = classType;
+			_classId = classId;
+			_classVersion = classVersion;
+		}
+
+		public Type ClassType
+		{
+			get { return _classType; }
+		}
+
+		public string ClassId
+		{
+			get { return _classId; }
+		}
+
+		public int ClassVersion
+		{
+			get { return _classVersion; }
+		}
+	}
+}

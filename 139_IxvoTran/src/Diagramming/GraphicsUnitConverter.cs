@@ -1,0 +1,41 @@
+using System;
+using System.Reflection;
+using System.ComponentModel;
+using System.Globalization;
+
+namespace IxvoTran.Diagramming
+{
+	internal class GraphicsUnitConverter : TypeConverter
+	{
+		public override bool CanConvertFrom(ITypeDescriptorContext context,
+			Type sourceType)
+		{
+			return sourceType == typeof(string);
+		}
+
+		public override bool CanConvertTo(ITypeDescriptorContext context,
+			Type destinationType)
+		{
+			// The destination type is tested with the base CanConvertFrom, which accepts string
+			// among others.
+			return base.CanConvertFrom(destinationType);
+		}
+
+		public override object ConvertFrom(ITypeDescriptorContext context,
+			CultureInfo culture, object value)
+		{
+			string s = (string)value;
+			// The string must exactly match a public static field name such as "Inch"; an unknown
+			// name leaves fi null and GetValue throws.
+			FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+			object result = fi.GetValue(null);
+			return result;
+		}
+
+		public override object ConvertTo(ITypeDescriptorContext context,
+			CultureInfo culture, object value, Type destinationType)
+		{
+			return ((GraphicsUnit)value).Name;
+		}
+	}
+}

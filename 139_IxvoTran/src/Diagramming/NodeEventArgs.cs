@@ -1,0 +1,134 @@
+using System;
+using System.Windows;
+
+namespace IxvoTran.Diagramming
+{
+	/// <summary>
+	/// Provides information about events that refer to a node.
+	/// </summary>
+	public class NodeEventArgs : System.EventArgs
+	{
+		/// <summary>
+		/// Left at its default when a constructor without a MouseButton parameter is used.
+		/// </summary>
+		private MouseButton mouseButton;
+		private DiagramNode node;
+		private Point mousePosition;
+		/// <summary>
+		/// AdjustmentHandles.None is used whenever no handle is involved, including the
+		/// mouse-button and position-only constructors.
+		/// </summary>
+		private AdjustmentHandles adjustmentHandle;
+
+		/// <summary>
+		/// Initializes a new instance of the NodeEventArgs class.
+		/// </summary>
+		/// <param name="node"></param>
+		public NodeEventArgs(DiagramNode node)
+			: this(node, new Point(), AdjustmentHandles.None)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the NodeEventArgs class.
+		/// </summary>
+		/// <param name="node"></param>
+		/// <param name="mousePosition"></param>
+		/// <param name="adjustmentHandle"></param>
+		public NodeEventArgs(DiagramNode node, Point mousePosition, AdjustmentHandles adjustmentHandle)
+		{
+			this.node = node;
+			this.mousePosition = mousePosition;
+			this.adjustmentHandle = adjustmentHandle;
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the NodeEventArgs class.
+		/// </summary>
+		/// <param name="node"></param>
+		/// <param name="mouseButton"></param>
+		/// <param name="mousePosition"></param>
+		public NodeEventArgs(DiagramNode node, MouseButton mouseButton, Point mousePosition)
+		{
+			// This overload always reports AdjustmentHandles.None because a button event is not
+			// tied to a handle being dragged.
+			this.node = node;
+			this.mouseButton = mouseButton;
+			this.mousePosition = mousePosition;
+			this.adjustmentHandle = AdjustmentHandles.None;
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the NodeEventArgs class.
+		/// </summary>
+		/// <param name="node"></param>
+		/// <param name="mousePosition"></param>
+		public NodeEventArgs(DiagramNode node, Point mousePosition)
+		{
+			// mouseButton keeps its default here, so a handler should not rely on MouseButton for
+			// events built with this overload.
+			this.node = node;
+			this.mousePosition = mousePosition;
+			this.adjustmentHandle = AdjustmentHandles.None;
+		}
+
+		/// <summary>
+		/// Gets the node this event refers to.
+		/// </summary>
+		public DiagramNode Node
+		{
+			get { return node; }
+		}
+
+		/// <summary>
+		/// Gets the mouse position in client coordinates, in case the event
+		/// was triggered by mouse activity.
+		/// </summary>
+		public Point MousePosition
+		{
+			// Settable so a handler can change the reported position after the event was created.
+			get { return mousePosition; }
+			set { mousePosition = value; }
+		}
+
+		/// <summary>
+		/// Gets the adjustment handle being manipulated, in case this event
+		/// was fired during modification of an adjustment handle.
+		/// </summary>
+		public AdjustmentHandles AdjustmentHandle
+		{
+			get { return adjustmentHandle; }
+			set { adjustmentHandle = value; }
+		}
+
+		/// <summary>
+		/// Gets the pressed/released mouse button in case this event was 
+		/// triggered by mouse activity.
+		/// </summary>
+		public MouseButton MouseButton
+		{
+			get { return mouseButton; }
+		}
+	}
+
+    /// <summary>
+    /// Provides information about events that refer to a virtual node. 
+    /// </summary>
+    public class VirtualNodeEventArgs : NodeEventArgs
+    {
+        /// <summary>
+        /// Uses the node-only constructor, so MousePosition is the default point and
+        /// AdjustmentHandle is None.
+        /// </summary>
+        public VirtualNodeEventArgs(DiagramNode node, object dataItem)
+            : base(node)
+        {
+            DataItem = dataItem;
+        }
+
+        /// <summary>
+        /// Gets the data item associated with the virtual node.
+        /// </summary>
+        public object DataItem { get; set; }
+    }
+}

@@ -1,0 +1,115 @@
+using System;
+using System.Collections;
+using System.Windows;
+using IxvoTran.Graphs;
+using System.Collections.Generic;
+
+namespace IxvoTran.Layout
+{
+	/// <summary>
+	/// Orders by Y, then X on a tie; coordinates are rounded to 2 decimals so that tiny float
+	/// differences count as equal.
+	/// </summary>
+	internal class YBoundsComparer : IComparer<object>
+	{
+		#region Fields
+
+		private SortOrder _sortOrder;
+
+		#endregion
+
+		#region Enums
+
+		public enum SortOrder
+		{
+			Ascending,
+			Descending
+		}
+
+		#endregion
+
+		#region Constructors
+
+		public YBoundsComparer()
+		{
+			_sortOrder = SortOrder.Ascending;
+		}
+
+		public YBoundsComparer(SortOrder sortOrder)
+		{
+			_sortOrder = sortOrder;
+		}
+
+		#endregion
+
+		#region IComparer Members
+
+		public int Compare(object x, object y)
+		{
+			if (x == y)
+				return 0;
+
+			if (x == null)
+				return -1;
+
+			if (y == null)
+				return 1;
+
+			if ((!(y is Rect)) && (!(y is InfoArray)) && (!(y is Rect) && !(y is INode)))
+				return -1;
+
+			if ((!(x is Rect)) && (!(x is InfoArray)) && (!(x is Rect) && !(x is INode)))
+				return -1;
+
+			// firstb is taken from y, so Ascending compares y against x and actually sorts by
+			// descending Y.
+			Rect firstb;
+			if (y is INode)
+				firstb = (y as INode).Bounds;
+			else if (y is InfoArray)
+				firstb = (y as InfoArray).Bounds;
+			else if (y is Rect)
+				firstb = (Rect)y;
+			else if (y is Rect)
+				firstb = (Rect)y;
+			else
+				firstb = Rect.Empty;
+
+			Rect secondb;
+			if (x is INode)
+				secondb = (x as INode).Bounds;
+			else if (x is InfoArray)
+				secondb = (x as InfoArray).Bounds;
+			else if (x is Rect)
+				secondb = (Rect)x;
+			else if (x is Rect)
+				secondb = (Rect)x;
+			else
+				secondb = Rect.Empty;
+
+			//round
+			double xFirst = Math.Round(firstb.X, 2);
+			double xSecond = Math.Round(secondb.X, 2);
+			double yFirst = Math.Round(firstb.Y, 2);
+			double ySecond = Math.Round(secondb.Y, 2);
+
+			if (_sortOrder == SortOrder.Ascending)
+			{
+				if (yFirst == ySecond)
+					return Comparer<object>.Default.Compare(xFirst, xSecond);
+				else
+					return Comparer<object>.Default.Compare(yFirst, ySecond);
+			}
+			else
+			{
+				// The X tie-break has the same order in both modes, so it always runs right to
+				// left.
+				if (yFirst == ySecond)
+					return Comparer<object>.Default.Compare(xFirst, xSecond);
+				else
+					return Comparer<object>.Default.Compare(ySecond, yFirst);
+			}
+		}
+		#endregion
+	}
+}

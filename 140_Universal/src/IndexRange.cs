@@ -1,0 +1,7 @@
+/// <summary>
+/// Plain pair of integer indices; nothing here enforces Start &lt;= End.
+/// </summary>
+internal struct IndexRange
+{
+    public int Start, End;
+}

@@ -1,0 +1,49 @@
+namespace A
+{
+    using System;
+    using System.Windows;
+    using System.ComponentModel;
+    using System.ComponentModel.Design.Serialization;
+    using IxvoTran.Reporting.Wpf;
+    using System.Globalization;
+    using System.Reflection;
+
+    class GraphicsUnitConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string);
+        }
+
+        public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+        {
+            // Asks the base class about conversion from the destination type, not conversion to
+            // it.
+            return base.CanConvertFrom(destinationType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            string name = (string)value;
+            // The text must exactly match a public static field name on GraphicsUnit; an unknown
+            // name makes GetField return null, which then throws.
+            return typeof(GraphicsUnit).GetField(value.ToString()).GetValue(null);
+        }
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            return ((GraphicsUnit)value).Name;
+        }
+
+        public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+        {
+            return true;
+        }
+
+        public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
+        {
+            // The standard values shown in a property grid come from GraphicsUnit.J.
+            return GraphicsUnit.J();
+        }
+    }
+}

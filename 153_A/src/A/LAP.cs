@@ -1,0 +1,32 @@
+namespace A
+{
+    using System.Windows;
+    using System.Windows.Media;
+
+    /// <summary>
+    /// Puts a single DrawingVisual into the WPF element tree as this element's only child.
+    /// </summary>
+    internal class LAP : FrameworkElement
+    {
+        private DrawingVisual visual;
+
+        public LAP(DrawingVisual visual)
+        {
+            this.visual = visual;
+        }
+
+        protected override Visual GetVisualChild(int index)
+        {
+            // The index is ignored, because exactly one child is reported.
+            return this.visual;
+        }
+
+        protected override int VisualChildrenCount
+        {
+            get
+            {
+                return 1;
+            }
+        }
+    }
+}

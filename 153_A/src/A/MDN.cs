@@ -1,0 +1,12 @@
+namespace A
+{
+    /// <summary>
+    /// Lookup contract for resources found by name.
+    /// </summary>
+    internal interface MDN
+    {
+        bool J(string name);
+
+        object O(string name);
+    }
+}

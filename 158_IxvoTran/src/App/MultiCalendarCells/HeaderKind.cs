@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace App.MultiCalendarCells
+{
+	/// <summary>
+	/// Tells the header parts of a cell apart.
+	/// </summary>
+	internal enum HeaderKind
+	{
+		Header,
+		Subheader,
+		DayHeader,
+		InfoHeader
+	};
+}

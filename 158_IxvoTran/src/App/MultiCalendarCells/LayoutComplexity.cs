@@ -1,0 +1,14 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace App.MultiCalendarCells
+{
+	/// <summary>
+	/// Chooses between the simple and the complex layout pass.
+	/// </summary>
+	internal enum LayoutComplexity
+	{
+		Simple,
+		Complex
+	};
+}

@@ -1,0 +1,9 @@
+namespace IxvoTran.Scheduling.Silverlight
+{
+	internal enum LineStyle
+	{
+		Invisible,
+		Dotted,
+		Solid
+	}
+}

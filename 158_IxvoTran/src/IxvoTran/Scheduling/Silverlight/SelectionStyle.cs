@@ -1,0 +1,8 @@
+namespace IxvoTran.Scheduling.Silverlight
+{
+	internal enum SelectionStyle
+	{
+		None,
+		FocusFrame
+	}
+}

@@ -1,0 +1,8 @@
+namespace IxvoTran.Scheduling.Silverlight
+{
+	internal enum SnapType
+	{
+		ToPrevious,
+		ToNext
+	}
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace CustomTimetableHeader
+{
+	public partial class App : Application
+	{
+	}
+}

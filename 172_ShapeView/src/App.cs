@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ShapeView
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using System.Windows;
+
+namespace ThinNodeRouteTest;
+
+public partial class App : Application
+{
+}

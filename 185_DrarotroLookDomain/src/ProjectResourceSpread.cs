@@ -1,0 +1,35 @@
+namespace Drarotro.Look.Domain
+{
+   using System;
+
+using System.CodeDom.Compiler;
+
+   /// <summary>
+   ///  ProjectResourceSpread Properties
+   /// </summary>
+   [GeneratedCode("LookT4", "1.0")]
+   public class ProjectResourceSpread
+   { 
+      
+           
+
+      public Int32? ProjectObjectId { get; set; }
+      
+           
+
+      public Int32? ResourceObjectId { get; set; }
+      
+           
+
+      public DateTime? StartDate { get; set; }
+      
+           
+
+      public DateTime? EndDate { get; set; }
+      
+           
+
+      public String PeriodType { get; set; }
+      
+   }
+}
