@@ -49,7 +49,7 @@ class Crc32 : HashAlgorithm
 
 	protected override void HashCore(byte[] array, int ibStart, int cbSize)
 	{
-		this.currentCrc = CalculateHash(this.table, this.currentCrc, array, ibStart, cbSize);
+		this.currentCrc = CalculateHash(this.table, this.currentCrc, array, ibStart, ibStart + cbSize);
 	}
 
 	protected override byte[] HashFinal()
