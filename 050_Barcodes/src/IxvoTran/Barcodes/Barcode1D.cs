@@ -498,8 +498,8 @@ namespace IxvoTran.Barcodes
             double barcodeLeft = canvas.MillimeterToUnitPos(0);
             double barsTop = canvas.MillimeterToUnitPos(0);
 
-            Code128Encoder encoder = new Code128Encoder();
-            int[] code128synchronized = encoder.Encode(barcode);
+            Code128 encoder = new Code128();
+            int[] code128synchronized = encoder.GetCodePoints(barcode);
 
             LeftGuardBar(canvas, ref barcodeLeft);
 

@@ -429,7 +429,7 @@ namespace IxvoTran.Barcodes
 				msg[i] = data[i] & 0xff;
 			
 			// calc error correction code
-			var rm = new ReedMuller();
+			var rm = new ReedSolomonEncoder();
 			// The last e entries of msg are read back as the error-correction codewords, so the
 			// result depends on this call writing them into msg.
 			rm.Encode(msg, e);
