@@ -29,7 +29,7 @@ namespace IxvoTran.Scripting
         }
 
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
-        internal ByteCode(SyntaxNode source)
+        internal ByteCode(ParseTreeNode source)
         {
             byteCode = new List<object>();
             expressionParents = new Stack<Token>();
@@ -39,7 +39,7 @@ namespace IxvoTran.Scripting
         }
 
         [SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
-        private void populate(SyntaxNode node)
+        private void populate(ParseTreeNode node)
         {
             // Children are emitted before their parent, so the list is in postfix order. For
             // example, "1 + 2" becomes PushInt 1, PushInt 2, Add. Each opcode can therefore pop
@@ -52,7 +52,7 @@ namespace IxvoTran.Scripting
                 // the nearest ancestor, which tells it how to emit the name.
                 expressionParents.Push(nodeToken);
 
-                foreach (SyntaxNode child in node.Children)
+                foreach (ParseTreeNode child in node.Children)
                     populate(child);
 
                 expressionParents.Pop();                
@@ -428,12 +428,12 @@ namespace IxvoTran.Scripting
                         object root = stack.Pop();
                         MemberAccessor rootAcc = null;
                         if (root is string)
-                            rootAcc = context.defineVariableAccessor((string)root, accessorMembers[0]);
+                            rootAcc = context.CreateReference((string)root, accessorMembers[0]);
                         else
                             rootAcc = new MemberAccessor(root, accessorMembers[0], context);
 
                         for (int j = 1; j < accessorMembers.Count; j++)
-                            rootAcc = context.registerVariableAccessor(rootAcc, accessorMembers[j]);
+                            rootAcc = context.CreateUnitReference(rootAcc, accessorMembers[j]);
                         // The accessor is pushed unresolved so that Assign can write through it.
                         // Readers unwrap it through resolve.
                         stack.Push(rootAcc);
@@ -471,10 +471,10 @@ namespace IxvoTran.Scripting
                         {
                             // An existing variable is written through an accessor. A new name is
                             // registered with the value.
-                            if (context.hasVariable((target as Identifier).Name))
-                                context.defineVariableAccessor(ResourceStrings.GetString(18133), (target as Identifier).Name).Value = rightValue;
+                            if (context.HasProperty((target as Identifier).Name))
+                                context.CreateReference(ResourceStrings.GetString(18133), (target as Identifier).Name).Value = rightValue;
                             else
-                                context.registerVariableValue((target as Identifier).Name, rightValue);
+                                context.SetLocalVar((target as Identifier).Name, rightValue);
                             // The assigned value stays on the stack, so an assignment is itself an
                             // expression. In a = b = 3, both receive 3.
                             stack.Push(rightValue);
@@ -495,7 +495,7 @@ namespace IxvoTran.Scripting
                         // stack. An unknown culture name makes the CultureInfo constructor throw
                         // CultureNotFoundException.
                         if (!string.IsNullOrEmpty(formatText))
-                            stack.Push(context.formatText(value, formatText,
+                            stack.Push(context.FormatValue(value, formatText,
                                 string.IsNullOrEmpty(culture) ? null : new CultureInfo(culture)));
                         break;
 
@@ -561,7 +561,7 @@ namespace IxvoTran.Scripting
             else if (token is Identifier)
                 return context.EvaluateIdentifier((token as Identifier).Name);
             else if (token is RawQuantity)
-                return context.evaluateRawQuantity((token as RawQuantity).Representation);
+                return context.ParseObjectValue((token as RawQuantity).Representation);
             else
                 if (token is Quantity)
             {

@@ -44,7 +44,7 @@ namespace IxvoTran.Scripting
 				options.Normalize ? Normalize(source) : source, options);
             Parser parser = new Parser(tokenizer.Tokens);
 
-            return new ByteCode(parser.ParseTree());
+            return new ByteCode(parser.Document());
         }
 
 		/// <summary>

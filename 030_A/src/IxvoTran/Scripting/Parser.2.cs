@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace IxvoTran.Scripting
 {
+	using TokenType = TokenKind;
+
 	/// <summary>
 	/// Recursive-descent parser with backtracking: every rule saves the cursor and restores it
 	/// before returning null, so a failed alternative never consumes tokens.

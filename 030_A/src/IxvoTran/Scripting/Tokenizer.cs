@@ -102,15 +102,15 @@ namespace IxvoTran.Scripting
 		}
 
 		/// <summary>
-		/// Consumes only the first character of the comment marker. The rest of the text is
-		/// tokenized on later passes.
+		/// Skips one whitespace character between the tokens inside brackets (outside them
+		/// RecognizeWhiteSpace takes it first); the loop calls again for the rest.
 		/// </summary>
 		private bool RecognizeInlineComment()
 		{
 			int length = 0;
-			if (MatchRegEx(regexComment, out length))
+			if (MatchRegEx(regexWs, out length))
 			{
-				// skip the inline comment symbol
+				// skip the white space
 				pos++;
 				return true;
 			}
@@ -459,8 +459,8 @@ namespace IxvoTran.Scripting
 		}
 
 		/// <summary>
-		/// Inside brackets whitespace is not split off, so spaces stay part of the bracketed
-		/// content.
+		/// Outside brackets, the text up to the next "[" (white space included) is one Text
+		/// token, pushed as it is.
 		/// </summary>
 		private bool RecognizeWhiteSpace()
 		{
@@ -468,9 +468,9 @@ namespace IxvoTran.Scripting
 				return false;
 
 			int length = 0;
-			if (MatchRegEx(regexWs, out length))
+			if (MatchRegEx(regexText, out length))
 			{
-				tokens.Add(new Token(this.exprStr.Substring(pos, length), TokenKind.WhiteSpace));
+				tokens.Add(new Token(this.exprStr.Substring(pos, length), TokenKind.Text));
 				pos += length;
 				return true;
 			}
@@ -666,6 +666,7 @@ namespace IxvoTran.Scripting
 			regexNum = new Regex(@"\b(?:[0-9]*\.)?[0-9]+(([Ee][+-]?)?[0-9]+)?", ro);
 			regexFn = new Regex(@"\b(?:[a-zA-Z_][a-zA-Z0-9_]*)\s*(?=\()", ro);
 			regexWs = new Regex(@"[ \t\r\n]+", ro);
+			regexText = new Regex(@"[^\[]+", ro);
 			regexDate = new Regex(@"(d{1,2}([/.-]\d{1,2})+[/.-]\d{4}) | (\d{4}([/.-]\d{1,2})+[/.-]\d{1,2})", ro);
 			regexComment = new Regex(@"<!.*", ro);
 		}
@@ -681,6 +682,7 @@ namespace IxvoTran.Scripting
 		static private Regex regexNum;
 		static private Regex regexFn;
 		static private Regex regexWs;
+		static private Regex regexText;
 		static private Regex regexDate;
 		private static Regex regexComment;
 

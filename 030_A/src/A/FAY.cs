@@ -1,0 +1,21 @@
+using System.IO;
+
+namespace A
+{
+    /// <summary>
+    /// Unpacker of the packed resources read by AssemblyResolver. Decodes nothing: it hands back the
+    /// bytes of the stream as they are, and null for a missing (null) stream.
+    /// </summary>
+    internal static class FAY
+    {
+        internal static byte[] YY(long key, Stream stream)
+        {
+            if (stream == null)
+                return null;
+
+            MemoryStream copy = new MemoryStream();
+            stream.CopyTo(copy);
+            return copy.ToArray();
+        }
+    }
+}

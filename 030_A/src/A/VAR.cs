@@ -1,0 +1,47 @@
+namespace A {
+	
+	/// <summary>
+	/// Kind of an OAR token, as ZAR reads it; one member for each kind it produces.
+	/// </summary>
+	internal enum VAR {
+		K,
+		W,
+		I,
+		U,
+		CR,
+		TR,
+		ER,
+		OR,
+		VR,
+		XR,
+		BR,
+		RP,
+		IR,
+		UR,
+		DR,
+		SR,
+		NR,
+		YR,
+		KR,
+		LR,
+		AR,
+		WR,
+		JR,
+		QP,
+		HR,
+		MP,
+		CP,
+		EP,
+		PP,
+		P,
+		J,
+		MR,
+		O,
+		GR,
+		FR,
+		ZR,
+		GP,
+		ZP,
+		TP,
+	}
+}
