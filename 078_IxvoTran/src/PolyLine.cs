@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using IxvoTran.Mapping;
+using InvalidDataException = IxvoTran.Mapping.InvalidDataException;
 
 /// <summary>
 /// One or more parts stored as a flat point array plus start indices. Rings holds one list per

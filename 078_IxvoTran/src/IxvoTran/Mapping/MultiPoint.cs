@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using IxvoTran.Mapping;
+using InvalidDataException = IxvoTran.Mapping.InvalidDataException;
 
 /// <summary>
 /// A set of points read from one binary record, with a shared bounding rectangle used for label

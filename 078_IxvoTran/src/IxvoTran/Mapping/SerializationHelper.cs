@@ -2,9 +2,9 @@ using System.IO;
 
 namespace IxvoTran.Mapping
 {
-	internal class SerializationHelper
+	internal class BinaryArrayIO
 	{
-		public static Point[] ReadPointArray(int numPoints, BinaryReader reader)
+		public static Point[] ReadPoints(int numPoints, BinaryReader reader)
 		{
 			CheckCount(numPoints, 2 * sizeof(double), reader);
 			var points = new Point[numPoints];
@@ -14,7 +14,7 @@ namespace IxvoTran.Mapping
 			return points;
 		}
 
-		public static int[] ReadIntArray(int numValues, BinaryReader reader)
+		public static int[] ReadInt32s(int numValues, BinaryReader reader)
 		{
 			CheckCount(numValues, sizeof(int), reader);
 			var values = new int[numValues];
@@ -24,7 +24,7 @@ namespace IxvoTran.Mapping
 			return values;
 		}
 
-		public static double[] ReadDoubleArray(int numValues, BinaryReader reader)
+		public static double[] ReadDoubles(int numValues, BinaryReader reader)
 		{
 			CheckCount(numValues, sizeof(double), reader);
 			var values = new double[numValues];
@@ -53,19 +53,19 @@ namespace IxvoTran.Mapping
 		/// Writes only the elements, with no count; the caller writes the count first so the reader
 		/// can size the array.
 		/// </summary>
-		public static void WritePointArray(Point[] points, BinaryWriter writer)
+		public static void WritePoints(Point[] points, BinaryWriter writer)
 		{
 			for (int k = 0; k < points.Length; k++)
 				points[k].SaveTo(writer);
 		}
 
-		public static void WriteIntArray(int[] values, BinaryWriter writer)
+		public static void WriteInt32s(int[] values, BinaryWriter writer)
 		{
 			for (int k = 0; k < values.Length; k++)
 				writer.Write(values[k]);
 		}
 
-		public static void WriteDoubleArray(double[] values, BinaryWriter writer)
+		public static void WriteDoubles(double[] values, BinaryWriter writer)
 		{
 			for (int k = 0; k < values.Length; k++)
 				writer.Write(values[k]);
