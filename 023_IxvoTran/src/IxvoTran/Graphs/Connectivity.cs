@@ -78,10 +78,10 @@ namespace IxvoTran.Graphs
 			// Each undirected edge becomes two opposite arcs of capacity 1, so the max flow
 			// between the two points equals the number of edge-disjoint paths, which is the size
 			// of their minimum edge cut.
-			Network mf = network.MaxFlow( nw_v_A, nw_v_B );
+			network.MaxFlow( nw_v_A, nw_v_B );
 
 			Set<Edge> max_flow_edges = new Set<Edge>();
-			foreach( Edge e in mf.Edges )
+			foreach( Edge e in network.Edges )
 			{
 				if( e.Flow == e.Capacity )
 					max_flow_edges.Add( e );
@@ -89,11 +89,9 @@ namespace IxvoTran.Graphs
 			Set<Edge> original_edges = new Set<Edge>();
 			foreach( Edge e in max_flow_edges )
 			{
-				// Saturated arcs come from the flow network, so each is mapped back to the network
-				// arc and then to its graph edge; both arcs of one edge map to the same edge, so
-				// the set keeps it once.
-				Edge gr_e = mf.GetOriginalEdge( e );
-				original_edges.Add( nw2graph_edges[gr_e] );
+				// Each saturated arc is mapped to its graph edge; both arcs of one edge map to the
+				// same edge, so the set keeps it once.
+				original_edges.Add( nw2graph_edges[e] );
 			}
 
 			// The cut edges are removed only to find the components and are added back before

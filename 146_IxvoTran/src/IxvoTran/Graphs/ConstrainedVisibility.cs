@@ -65,11 +65,11 @@ namespace IxvoTran.Graphs
 
 				Vertex pathVertex = vpathToVertex[path];
 
-				Face leftFace = stgLeftFace(edge);
-				Face rightFace = stgRightFace(edge);
+				Face leftFace = LeftFace(edge);
+				Face rightFace = RightFace(edge);
 
-				Vertex origVertex = d.vertexForFace[leftFace];
-				Vertex destVertex = d.vertexForFace[rightFace];
+				Vertex origVertex = d.faceToVertex[leftFace];
+				Vertex destVertex = d.faceToVertex[rightFace];
 
 				// Two edges of the same v-path share left and right faces, so the adjacency checks
 				// stop duplicate edges from being added.

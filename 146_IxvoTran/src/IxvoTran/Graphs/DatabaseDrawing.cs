@@ -471,7 +471,7 @@ namespace IxvoTran.Graphs
 		{
 			// Both halves point into the new vertex, or both point out of it, so the vertex turns
 			// the path's direction around.
-			Vertex newVertex = planarGraph.SplitEdge(edge);     // Type: 1, Rule: 3b
+			Vertex newVertex = planarGraph.SubdivideEdge(edge);     // Type: 1, Rule: 3b
 
 			// Update mappings
 			Edge edge1 = newVertex.Edges[0];

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using System.Windows;
-using IxvoTran.Diagramming;
 namespace IxvoTran.Graphs
 {
 	public class GridDrawing
@@ -114,7 +113,7 @@ namespace IxvoTran.Graphs
 			{
 				Vertex copyVertex = planarCopy.vertexOrigToCopyMap[origVertex];
 				// With horizontal set, the x and y axes are swapped.
-				vertexPoints[origVertex] = horizontal ? new Point((double)yCoord[copyVertex], (double)xOffset[copyVertex]) : new Point(xOffset[copyVertex], yCoord[copyVertex]);
+				vertexPoints[origVertex] = horizontal ? new Point(yCoord[copyVertex], xOffset[copyVertex]) : new Point(xOffset[copyVertex], yCoord[copyVertex]);
 			}
 			if (recordVirtualPositions)
 			{
@@ -124,9 +123,9 @@ namespace IxvoTran.Graphs
 					foreach (Edge e in piece.Value)
 					{
 						Vertex end = e.Origin;
-						vertexPoints[end] = horizontal ? new Point((double)yCoord[end], (double)xOffset[end]) : new Point(xOffset[end], yCoord[end]);
+						vertexPoints[end] = horizontal ? new Point(yCoord[end], xOffset[end]) : new Point(xOffset[end], yCoord[end]);
 						end = e.Destination;
-						vertexPoints[end] = horizontal ? new Point((double)yCoord[end], (double)xOffset[end]) : new Point(xOffset[end], yCoord[end]);
+						vertexPoints[end] = horizontal ? new Point(yCoord[end], xOffset[end]) : new Point(xOffset[end], yCoord[end]);
 					}
 			}
 		}

@@ -98,7 +98,7 @@ namespace IxvoTran.Graphs
 			// Edges the conversion reversed had their points computed in the other direction, so
 			// the list is flipped back to run from the original origin.
 			foreach (Edge e in graph.Edges)
-				if (planar.Conversion.origEdges.Contains(e))
+				if (planar.Conversion.ReversedEdges.Contains(e))
 					edgePoints[e].Reverse();
 
 			// revert changes to matching edges

@@ -24,8 +24,8 @@ namespace IxvoTran.Graphs
             foreach (Vertex v in stGraph.Vertices)
             {
                 Tile tile = new Tile();
-                tile.left = this.X[dual.faceToVertex[LeftFace(v)].index];
-                tile.right = this.X[dual.faceToVertex[RightFace(v)].index];
+                tile.left = this.X[d.faceToVertex[LeftFace(v)].index];
+                tile.right = this.X[d.faceToVertex[RightFace(v)].index];
 
                 tile.top = this.Y[v.index];
                 tile.bottom = this.Y[v.index];
@@ -38,8 +38,8 @@ namespace IxvoTran.Graphs
             foreach (Edge e in stGraph.Edges)
             {
                 Tile tile = new Tile();
-                tile.left = this.X[dual.faceToVertex[LeftFace(e)].index];
-                tile.right = this.X[dual.faceToVertex[RightFace(e)].index];
+                tile.left = this.X[d.faceToVertex[LeftFace(e)].index];
+                tile.right = this.X[d.faceToVertex[RightFace(e)].index];
 
                 tile.top = this.Y[Orig(e).index];
                 tile.bottom = this.Y[Dest(e).index];
@@ -48,11 +48,11 @@ namespace IxvoTran.Graphs
             }
 
             // Face tiles have zero width: they sit at the X given to the face's dual vertex.
-            foreach (Face f in dual.faces)
+            foreach (Face f in d.faces)
             {
                 Tile tile = new Tile();
-                tile.left = this.X[dual.faceToVertex[f].index];
-                tile.right = this.X[dual.faceToVertex[f].index];
+                tile.left = this.X[d.faceToVertex[f].index];
+                tile.right = this.X[d.faceToVertex[f].index];
 
                 tile.top = this.Y[Orig(f).index];
                 tile.bottom = this.Y[Dest(f).index];

@@ -91,7 +91,7 @@ namespace IxvoTran.Graphs
 						//Get index for the created vertex-exchange-vertex
 						Vertex vertex = new Vertex();
 						vertex.layer = layer;
-						vertices.Add(vertex);
+						this.vertices.Add(vertex);
 						createdLayers[layer].Add(vertex);
 						//Apply vertex transformations for producing VertexExchange vertices
 						Vertex v0 = iLayer[i];

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using IxvoTran.Diagramming;
 namespace IxvoTran.Graphs
 {
 	/// <summary>
@@ -23,8 +22,8 @@ namespace IxvoTran.Graphs
 			{
 				HSegment vertexSegment = new HSegment();
 				vertexSegment.y = Y[v.index];
-				float x1 = X[embedding.FaceFromDart[LeftDart(v)].index];
-				float x2 = X[embedding.FaceFromDart[RightDart(v)].index];
+				float x1 = X[d.faceToVertex[LeftFace(v)].index];
+				float x2 = X[d.faceToVertex[RightFace(v)].index];
 				vertexSegment.x1 = Math.Min(x1, x2);
 				// Subtracting one keeps the segment inside the span between its left and right
 				// faces.
@@ -35,7 +34,7 @@ namespace IxvoTran.Graphs
 			foreach (Edge edge in stGraph.Edges)
 			{
 				VSegment edgeSegment = new VSegment();
-				edgeSegment.x = X[embedding.FaceFromDart[LeftDart(edge)].index];
+				edgeSegment.x = X[d.faceToVertex[LeftFace(edge)].index];
 				// y2 comes from the origin and y1 from the destination.
 				edgeSegment.y2 = Y[Orig(edge).index];
 				edgeSegment.y1 = Y[Dest(edge).index];

@@ -13,3 +13,38 @@ namespace Microsoft.Collections.Generic
 
 	delegate bool TreeWalkAction<T>(TreeSet<T>.Node node);
 }
+
+namespace Microsoft.Collections.Generic
+{
+	/// <summary>
+	/// A sorted set kept as a red-black tree; the set itself is the framework's SortedSet.
+	/// </summary>
+	class TreeSet<T> : System.Collections.Generic.SortedSet<T>
+	{
+		public TreeSet()
+		{
+		}
+
+		public TreeSet(System.Collections.Generic.IComparer<T> comparer)
+			: base(comparer)
+		{
+		}
+
+		/// <summary>
+		/// A node of the tree as a walk over it sees it.
+		/// </summary>
+		internal class Node
+		{
+			public T Item;
+			public Node Left;
+			public Node Right;
+			public bool IsRed;
+
+			public Node(T item)
+			{
+				Item = item;
+				IsRed = true;
+			}
+		}
+	}
+}
