@@ -32,7 +32,7 @@ internal class ArcOperator : GeometryOperator
 
     internal override void Visit(GeometryVisitor visitor)
     {
-        visitor.ArcTo(X, Y, A);
+        visitor.ArcTo(FirstNumber, SecondNumber, ThirdNumber);
     }
 }
 
@@ -64,7 +64,7 @@ internal class EllipseOperator : GeometryOperator
     internal override void Visit(GeometryVisitor visitor)
     {
         // Ellipse passes all six values, while an arc passes only X, Y and A.
-        visitor.Ellipse(X, Y, A, B, C, D);
+        visitor.Ellipse(FirstNumber, SecondNumber, ThirdNumber, FourthNumber, FifthNumber, SixthNumber);
     }
 }
 
@@ -99,6 +99,6 @@ internal class EllipticalArcOperator : GeometryOperator
     {
         // Argument order differs from the other shapes: A and B come before X and Y here, so
         // swapping fields in storage changes the drawn arc.
-        visitor.EllipticalArcTo(A, B, X, Y, C, D);
+        visitor.EllipticalArcTo(ThirdNumber, FourthNumber, FirstNumber, SecondNumber, FifthNumber, SixthNumber);
     }
 }

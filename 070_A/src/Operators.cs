@@ -6,20 +6,20 @@ using IxvoTran.Vsx;
             internal LineToOperator(GeometryContext root)
                 : base(root) { }
 
-            internal override IxvoTran.Vsx.GeometryStorage __n8b9794607bbcacfe485db95b(GeometryContext a) // Clone
+            internal override IxvoTran.Vsx.GeometryStorage CloneStorage(GeometryContext a) // Clone
             {
                 // The clone is built on the given context, not on this step's root.
                 LineToOperator clone = new(a);
-                clone.fb(this);
+                clone.CopyFrom(this);
                 return clone;
             }
 
-            internal override string __n54f6c2c8befae0d0c8ac7725() // GetTagName
+            internal override string XmlName() // GetTagName
             {
                 return ResourceStrings.GetString(29358);
             }
 
-            internal override void WriteOpcode(System.IO.BinaryWriter w)
+            internal override void WriteTag(System.IO.BinaryWriter w)
             {
                 // One-byte code written when the step is saved. Each step type writes its own
                 // value: 4 here, 5 for MoveTo, 6 for polyline.
@@ -28,7 +28,7 @@ using IxvoTran.Vsx;
 
             internal override void Visit(IxvoTran.Vsx.GeometryVisitor a)
             {
-                a.LineTo(X, Y);
+                a.LineTo(FirstNumber, SecondNumber);
             }
         }
 
@@ -37,26 +37,26 @@ using IxvoTran.Vsx;
             internal MoveToOperator(GeometryContext root)
                 : base(root) { }
 
-            internal override IxvoTran.Vsx.GeometryStorage __n8b9794607bbcacfe485db95b(GeometryContext a) // Clone
+            internal override IxvoTran.Vsx.GeometryStorage CloneStorage(GeometryContext a) // Clone
             {
                 MoveToOperator clone = new(a);
-                clone.fb(this);
+                clone.CopyFrom(this);
                 return clone;
             }
 
-            internal override string __n54f6c2c8befae0d0c8ac7725() // GetTagName
+            internal override string XmlName() // GetTagName
             {
                 return ResourceStrings.GetString(28918);
             }
 
-            internal override void WriteOpcode(System.IO.BinaryWriter w)
+            internal override void WriteTag(System.IO.BinaryWriter w)
             {
                 w.Write((byte)5);
             }
 
             internal override void Visit(IxvoTran.Vsx.GeometryVisitor a)
             {
-                a.MoveTo(X, Y);
+                a.MoveTo(FirstNumber, SecondNumber);
             }
         }
 
@@ -65,25 +65,25 @@ using IxvoTran.Vsx;
             internal PolylineOperator(GeometryContext root)
                 : base(root) { }
 
-            internal override IxvoTran.Vsx.GeometryStorage __n8b9794607bbcacfe485db95b(GeometryContext a) // Clone
+            internal override IxvoTran.Vsx.GeometryStorage CloneStorage(GeometryContext a) // Clone
             {
                 PolylineOperator clone = new(a);
-                clone.fb(this);
+                clone.CopyFrom(this);
                 return clone;
             }
 
-            internal override string __n54f6c2c8befae0d0c8ac7725() // GetTagName
+            internal override string XmlName() // GetTagName
             {
                 return ResourceStrings.GetString(28851);
             }
 
-            internal override void WriteOpcode(System.IO.BinaryWriter w)
+            internal override void WriteTag(System.IO.BinaryWriter w)
             {
                 w.Write((byte)6);
             }
 
             /// <summary>
-            /// Points are parsed and scaled once, then cached. OnDataChanged clears the cache so
+            /// Points are parsed and scaled once, then cached. ResetCache clears the cache so
             /// the next Visit parses again from the formula.
             /// </summary>
             double[] _points = null;
@@ -183,12 +183,12 @@ using IxvoTran.Vsx;
 
                 // The polyline ends at this step's own X and Y. The cached values are the points
                 // passed along with it.
-                v.PolylineTo(X, Y, _points);
+                v.PolylineTo(FirstNumber, SecondNumber, _points);
             }
 
-            internal override void __nbc07fdc0d074166add6118ab() // OnDataChanged
+            internal override void ResetCache() // OnDataChanged
             {
-                base.__nbc07fdc0d074166add6118ab();
+                base.ResetCache();
                 // Forces the next Visit to parse the points again, so the cached values always
                 // reflect the current formula.
                 _points = null;

@@ -46,7 +46,7 @@ namespace IxvoTran.Vsx
             // in the new context.
             var res = new Geometry(context);
             foreach (var op in this.Operators)
-                res.Operators.Add((GeometryOperator)op.ConvertToType(context));
+                res.Operators.Add((GeometryOperator)op.CloneStorage(context));
 
             // The flag values are passed through ResolveValue so the clone holds its own values.
             res.noShowValue = ModelUtils.ResolveValue(this.noShowValue);
@@ -238,7 +238,7 @@ namespace IxvoTran.Vsx
             this.cachedNoLine = null;
 
             foreach(var op in this.Operators)
-                op.ClearValueCache();
+                op.ResetCache();
 
         }
 

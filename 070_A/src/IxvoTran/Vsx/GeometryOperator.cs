@@ -8,7 +8,7 @@ public abstract class GeometryOperator : GeometryStorage
 	/// Each operator calls back the GeometryVisitor method that matches its kind. Being internal
 	/// abstract, it can only be overridden inside this assembly.
 	/// </summary>
-	internal abstract void Accept(GeometryVisitor visitor);
+	internal abstract void Visit(GeometryVisitor visitor);
 	internal GeometryOperator(GeometryContext context)
         : base(context)
     {

@@ -43,17 +43,17 @@ public class GeometryStorage
     /// Only raw values are copied. The clone starts with an empty number cache and evaluates
     /// against newContext.
     /// </summary>
-    internal virtual GeometryStorage Clone(GeometryContext newContext)
+    internal virtual GeometryStorage CloneStorage(GeometryContext newContext)
     {
         var copy = new GeometryStorage(newContext);
-        copy.CopyValuesFrom(this);
+        copy.CopyFrom(this);
         return copy;
     }
     /// <summary>
     /// Cached numbers are left as they were. If this instance has already evaluated them, call
     /// ResetCache so the new values are used.
     /// </summary>
-    internal void CopyValuesFrom(GeometryStorage source)
+    internal void CopyFrom(GeometryStorage source)
     {
         firstValue = ModelUtils.ResolveValue(source.firstValue);
         secondValue = ModelUtils.ResolveValue(source.secondValue);
@@ -102,7 +102,7 @@ public class GeometryStorage
     /// </summary>
     internal void WriteValuesToXml(XmlElement element)
     {
-        var typeName = GetTypeName();
+        var typeName = XmlName();
         if (!string.IsNullOrEmpty(typeName))
         {
             element.SetAttribute(ResourceStrings.GetString(28771), typeName);
@@ -115,7 +115,7 @@ public class GeometryStorage
         ModelUtils.WriteXmlValue(element, ResourceStrings.GetString(30012), fifthValue);
         ModelUtils.WriteXmlValue(element, ResourceStrings.GetString(29972), sixthValue);
     }
-    internal virtual string GetTypeName()
+    internal virtual string XmlName()
     {
         return string.Empty;
     }
@@ -134,7 +134,7 @@ public class GeometryStorage
     /// </summary>
     internal void WriteBinary(BinaryWriter writer)
     {
-        WriteExtraBinary(writer);
+        WriteTag(writer);
         ModelUtils.WriteValue(writer, firstValue);
         ModelUtils.WriteValue(writer, secondValue);
         ModelUtils.WriteValue(writer, thirdValue);
@@ -142,7 +142,7 @@ public class GeometryStorage
         ModelUtils.WriteValue(writer, fifthValue);
         ModelUtils.WriteValue(writer, sixthValue);
     }
-    internal virtual void WriteExtraBinary(BinaryWriter writer)
+    internal virtual void WriteTag(BinaryWriter writer)
     {
     }
     /// <summary>
@@ -210,7 +210,7 @@ public class GeometryStorage
     /// Matching uses ToUpper with the current culture, so case does not matter. An unrecognized
     /// name returns null instead of throwing. A match evaluates and caches that number.
     /// </summary>
-    internal object GetValueByName(string name)
+    internal object GetElementValue(string name)
     {
         var upperName = name.ToUpper();
         if (upperName == ResourceStrings.GetString(30878))
@@ -250,7 +250,7 @@ public class GeometryStorage
         {
             if (!firstNumber.HasValue)
             {
-                firstNumber = Convert.ToDouble(context.__nffdd50dda2e596e1a951fe52(firstValue), CultureInfo.InvariantCulture);
+                firstNumber = Convert.ToDouble(context.Evaluate(firstValue), CultureInfo.InvariantCulture);
             }
             
             return firstNumber.Value;
@@ -266,7 +266,7 @@ public class GeometryStorage
         {
             if (!secondNumber.HasValue)
             {
-                secondNumber = Convert.ToDouble(context.__nffdd50dda2e596e1a951fe52(secondValue), CultureInfo.InvariantCulture);
+                secondNumber = Convert.ToDouble(context.Evaluate(secondValue), CultureInfo.InvariantCulture);
             }
             
             return secondNumber.Value;
@@ -282,7 +282,7 @@ public class GeometryStorage
         {
             if (!thirdNumber.HasValue)
             {
-                thirdNumber = Convert.ToDouble(context.__nffdd50dda2e596e1a951fe52(thirdValue), CultureInfo.InvariantCulture);
+                thirdNumber = Convert.ToDouble(context.Evaluate(thirdValue), CultureInfo.InvariantCulture);
             }
             
             return thirdNumber.Value;
@@ -302,7 +302,7 @@ public class GeometryStorage
         {
             if (!fourthNumber.HasValue)
             {
-                fourthNumber = Convert.ToDouble(context.__nffdd50dda2e596e1a951fe52(fourthValue), CultureInfo.InvariantCulture);
+                fourthNumber = Convert.ToDouble(context.Evaluate(fourthValue), CultureInfo.InvariantCulture);
             }
             
             return fourthNumber.Value;
@@ -318,7 +318,7 @@ public class GeometryStorage
         {
             if (!fifthNumber.HasValue)
             {
-                fifthNumber = Convert.ToDouble(context.__nffdd50dda2e596e1a951fe52(fifthValue), CultureInfo.InvariantCulture);
+                fifthNumber = Convert.ToDouble(context.Evaluate(fifthValue), CultureInfo.InvariantCulture);
             }
             
             return fifthNumber.Value;
@@ -334,7 +334,7 @@ public class GeometryStorage
         {
             if (!sixthNumber.HasValue)
             {
-                sixthNumber = Convert.ToDouble(context.__nffdd50dda2e596e1a951fe52(sixthValue), CultureInfo.InvariantCulture);
+                sixthNumber = Convert.ToDouble(context.Evaluate(sixthValue), CultureInfo.InvariantCulture);
             }
             
             return sixthNumber.Value;

@@ -63,7 +63,7 @@ public abstract class GeometryVisitor
         // reordering the list changes the path.
         foreach (GeometryOperator geometryOperator in geometry.Operators)
         {
-            geometryOperator.Accept(this);
+            geometryOperator.Visit(this);
         }
     }
 }

@@ -192,7 +192,7 @@ namespace IxvoTran.Vsx
             }
         }
 
-        internal object ReadValue(XmlNode valueNode)
+        internal object GetColorValue(XmlNode valueNode)
         {
             object value = ModelUtils.ParseXmlNode(valueNode);
             if (value == null)
@@ -215,7 +215,7 @@ namespace IxvoTran.Vsx
                 return PlatformHelper.CreateColor(s);
         }
 
-        internal void WriteValue(XmlElement element, string name, object value)
+        internal void SetAttributeValue(XmlElement element, string name, object value)
         {
             if (value is TColor)
             {
@@ -228,7 +228,7 @@ namespace IxvoTran.Vsx
 
         }
 
-        internal object ReadColorOrValue(XmlElement element, string valueName)
+        internal object GetColorAttribute(XmlElement element, string valueName)
         {
             XmlNode valueNode = element.SelectSingleNode(valueName);
             // The named child must exist. Its type attribute "color" is the marker that WriteValue
@@ -242,11 +242,11 @@ namespace IxvoTran.Vsx
             return ModelUtils.SelectXmlValue(element, valueName);
         }
 
-        internal void WriteBinaryValue(BinaryWriter writer, object value)
+        internal void WriteColorValue(BinaryWriter writer, object value)
         {
             if (value is TColor)
             {
-                // Tag byte 6 marks a color. ReadBinaryValue checks for this tag before delegating,
+                // Tag byte 6 marks a color. GetColorValue(BinaryReader) checks for this tag before delegating,
                 // so the writer and reader must use the same value.
                 writer.Write((byte)6);
                 ModelUtils.WriteNullableString(writer, PlatformHelper.ToString((TColor)value));
@@ -255,7 +255,7 @@ namespace IxvoTran.Vsx
                 ModelUtils.WriteValue(writer, value);
         }
 
-        internal object ReadBinaryValue(BinaryReader reader)
+        internal object GetColorValue(BinaryReader reader)
         {
             byte typeId = reader.ReadByte();
 
