@@ -609,6 +609,19 @@ class TransformHelper
 		}
 	}
 
+	// The element classes call these members under the names below; they are the ones above.
+	public static Matrix GetMatrix(SvgElement se, bool includeMasks, bool onlyMasks) => BuildMatrix(se, includeMasks, onlyMasks);
+	public static Matrix GetTransform(SvgElement se, bool includeMasks, bool onlyMasks) => BuildMatrix(se, includeMasks, onlyMasks);
+	public static Matrix GetTransforms(SvgElement se, bool includeMasks, bool onlyMasks) => BuildMatrix(se, includeMasks, onlyMasks);
+	public static Matrix GetCombinedTransform(SvgElement se, bool includeMasks, bool onlyMasks) => BuildMatrix(se, includeMasks, onlyMasks);
+	public static Matrix SvgMatrix(SvgElement se, bool includeMasks, bool onlyMasks) => BuildMatrix(se, includeMasks, onlyMasks);
+	public static Matrix qi(SvgElement se, bool includeMasks, bool onlyMasks) => BuildMatrix(se, includeMasks, onlyMasks);
+	public static Pen AdjustPen(SvgElement se, Pen p) => ScalePenForTransform(se, p);
+	public static Pen qm(Matrix m, Pen p) => ScalePen(m, p);
+	public void ExtractFromStyle(string trans, bool fromSvg) => ParseTransformAttribute(trans, fromSvg);
+	public void ParseTransformation(string trans) => ParseStyleTransforms(trans);
+	public void SetTextMechanics() => ApplyTransformCommands();
+
 	#region Matrices
 
 	/// <summary>

@@ -362,8 +362,8 @@ namespace IxvoTran.Animations
 			// otherwise the raw delta is returned. From 10 to 20 at 0.25 gives 12.5.
 			if (Options.FromValue != null)
 				if (Options.ToValue != null)
-					result = (Convert.ToDouble(Options.FromValue, System.Globalization.CultureInfo.InvariantCulture) +
-						result * (Convert.ToDouble(Options.ToValue, System.Globalization.CultureInfo.InvariantCulture) - Convert.ToDouble(Options.FromValue, System.Globalization.CultureInfo.InvariantCulture)));
+					result = (System.Convert.ToDouble(Options.FromValue, System.Globalization.CultureInfo.InvariantCulture) +
+						result * (System.Convert.ToDouble(Options.ToValue, System.Globalization.CultureInfo.InvariantCulture) - System.Convert.ToDouble(Options.FromValue, System.Globalization.CultureInfo.InvariantCulture)));
 
 			return (float)result;
 		}

@@ -39,7 +39,7 @@ namespace IxvoTran.Drawing
 		/// </summary>
 		public void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
-			info.AddValue("Representation", SerializeData());
+			info.AddValue("SolidBrushRepresentation", SerializeData());
 		}
 
 		/// <summary>

@@ -69,7 +69,7 @@ namespace IxvoTran.Drawing
 		/// </summary>
 		public void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
-			info.AddValue("Representation", SerializeData());
+			info.AddValue("TextureBrushRepresentation", SerializeData());
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.IO;
-using IxvoTran.Common;
 using IxvoTran.Drawing;
 
 namespace A

@@ -97,7 +97,7 @@ int i = str.IndexOf(imageStr);
 if (i > -1)
 tmpStr = tmpStr.Substring(i + imageStr.Length);
 try {
-MemoryStream mem = new MemoryStream(Convert.FromBase64String(tmpStr), false); //parse from string to memStream.
+MemoryStream mem = new MemoryStream(System.Convert.FromBase64String(tmpStr), false); //parse from string to memStream.
 Image image = Image.FromStream(mem); //parse from memStream to image.
 return image;
 } catch {

@@ -1,4 +1,3 @@
-using IxvoTran.Common;
 
 namespace IxvoTran.Svg
 {

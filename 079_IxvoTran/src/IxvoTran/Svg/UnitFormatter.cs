@@ -919,7 +919,7 @@ namespace IxvoTran.Svg
                 // not an empty string.
                 System.IO.MemoryStream buff = new System.IO.MemoryStream();
                 img.Save(buff, System.Drawing.Imaging.ImageFormat.Png);
-                return Convert.ToBase64String(buff.ToArray());
+                return System.Convert.ToBase64String(buff.ToArray());
             }
             catch (Exception err)
             {
