@@ -66,7 +66,7 @@ internal class OpcPackage
             {
                 System.Xml.Linq.XDocument doc = obj as System.Xml.Linq.XDocument;
                 System.IO.Stream docStream = archive.GetZipStream( entry);
-                DocumentSaver.SerializeXML( doc, docStream);
+                DocumentSaver.Save( doc, docStream);
                 docStream.Close();
             }
 

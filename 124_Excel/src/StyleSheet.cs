@@ -59,7 +59,7 @@ internal class StyleSheet
 		XDocument xdoc = new XDocument(
 						new XDeclaration("1.0", "UTF-8", "yes"));
 		WriteContent(xdoc, context);
-		DocumentSaver.SaveXmlFile(xdoc, stream);
+		DocumentSaver.Save(xdoc, stream);
 	}
 
 	/// <summary>

@@ -464,10 +464,10 @@ namespace IxvoTran.DataBinding
 
 						if (targetProp == null)
 							targetProp = new ReflectedPropertyDescriptor(target.GetType(), tm);
-						// Image-typed members are accessed through IndexerWrapper rather than as
+						// Image-typed members are accessed through ImagePropertyDescriptor rather than as
 						// plain properties.
 						if (targetProp.PropertyType == typeof(Image))
-							targetProp = new IndexerWrapper(target.GetType(), tm);
+							targetProp = new ImagePropertyDescriptor(target.GetType(), tm);
 
 						// Relation mappings without a linked tracker are skipped; only value
 						// mappings work without one.
@@ -641,7 +641,7 @@ namespace IxvoTran.DataBinding
 					if (targetProp != null)
 					{
 						if (targetProp.PropertyType == typeof(Image))
-							targetProp = new IndexerWrapper(current.GetType(), tm);
+							targetProp = new ImagePropertyDescriptor(current.GetType(), tm);
 
 						if (bp.PropertyType == PropertyType.Value)
 						{

@@ -154,7 +154,7 @@ namespace IxvoTran.Excel
             {
                 if (Rgb != null)
                 {
-                    iCol = serializer.IndexedColors.GetColorIndex(Rgb.Value);
+                    iCol = serializer.IndexedColors.AddColor(Rgb.Value);
                 }
             }
 

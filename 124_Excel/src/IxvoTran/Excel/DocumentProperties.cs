@@ -76,7 +76,7 @@ namespace IxvoTran.Excel
                 root.Add(new XElement(XmlNamespaces.Dc + StringResources.Lookup(20107), Title));
 
             document.Add(root);
-            DocumentSaver.SerializeDocument(document, output);
+            DocumentSaver.Save(document, output);
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace IxvoTran.Excel
                 new XDeclaration(StringResources.Lookup(20440), StringResources.Lookup(20435), StringResources.Lookup(20429)));
 
             WriteDrawingElement(document, context);
-            DocumentSaver.SerializeDocument(document, output);
+            DocumentSaver.Save(document, output);
         }
 
         /// <summary>

@@ -216,7 +216,7 @@ namespace IxvoTran.Excel
 			// part; the embed attribute takes the id of that relationship, found by the image path
 			// relative to the drawing.
 			System.Uri picSourceUri = xmlns.GetUri(Source);
-			OpcPartPackage drawingFile = xmlns.Package.GetFile(xmlns.GetUri(drawing));
+			OpcPartPackage drawingFile = xmlns.Package.GetPart(xmlns.GetUri(drawing));
 			System.Uri relativeUri = PackageUtils.GetRelativeUri(picSourceUri, drawingFile.Uri);
 			PackageRelationship pictureFile = drawingFile.FindRelationship(relativeUri);
 

@@ -103,7 +103,7 @@ namespace IxvoTran.Excel
 			}
 
 			foreach (Text item in this.Items)
-				item.Serialize(si, context);
+				item.Save(si, context);
 
 			parent.Add(si);
 			return si;

@@ -412,6 +412,7 @@ internal static class DocumentSaver
 	{
 		StreamWriter writer = new StreamWriter(stream);
 		document.Save(writer);
+		writer.Flush();
 	}
 }
 

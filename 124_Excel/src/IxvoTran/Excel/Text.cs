@@ -67,12 +67,12 @@ namespace IxvoTran.Excel
 		}
 
 		#region SaveData
-		internal virtual XElement SaveT(XElement parent, SerializationContext context)
+		internal virtual XElement Save(XElement parent, SerializationContext context)
 		{
-			return SaveT(parent, XmlNamespaces.Main + "t", context);
+			return Save(parent, XmlNamespaces.Main + "t", context);
 		}
 
-		internal virtual XElement SaveT(XElement parent, XName name, SerializationContext context)
+		internal virtual XElement Save(XElement parent, XName name, SerializationContext context)
 		{
 			XElement xt = new XElement(name, Value);
 

@@ -125,7 +125,7 @@ namespace IxvoTran.Excel
 			}
 
 			xdoc.Add(xworkbook);
-			DocumentSaver.SaveXmlFile(xdoc, stream);
+			DocumentSaver.Save(xdoc, stream);
 		}
 
 		/// <summary>

@@ -47,7 +47,7 @@ namespace IxvoTran.Excel
             );
 
             WriteSheetXml( doc, context);
-            DocumentSaver.SerializeXML( doc, stream);
+            DocumentSaver.Save( doc, stream);
         }
 
         internal void WriteSheetXml(XDocument doc, SerializationContext context)
@@ -221,11 +221,11 @@ namespace IxvoTran.Excel
                                 skipRange = true;
                                 break;
                             }
-                            else if (context.Options.IntersectingMergeCellsHandling == IntersectingMergeCellsHandling.Throw)
+                            else if (context.Options.IntersectingMergeCellsHandling == IntersectingMergeCellsHandling.Default)
                             {
                                 if (context.Options.ThrowOnError)
                                 {
-                                    // An exception is thrown only when both the Throw option and
+                                    // An exception is thrown only when both the Default handling and
                                     // ThrowOnError are set. Otherwise the overlapping range is
                                     // dropped quietly.
                                     throw new System.InvalidOperationException("Intersection merge ranges");

@@ -1,0 +1,33 @@
+namespace IxvoTran.DataBinding
+{
+	/// <summary>
+	/// Enumerates types of object properties.
+	/// </summary>
+	public enum PropertyType
+	{
+		/// <summary>
+		/// Storage type for primitive values.
+		/// </summary>
+		Value,
+
+		/// <summary>
+		/// Storage type for a single object reference.
+		/// </summary>
+		Reference,
+
+		/// <summary>
+		/// Storage type for a single collection.
+		/// </summary>
+		Collection,
+
+		/// <summary>
+		/// Many to one relation between object and its collection.
+		/// </summary>
+		ManyToOne,
+
+		/// <summary>
+		/// Many to many relation between objects.
+		/// </summary>
+		ManyToMany
+	}
+}
