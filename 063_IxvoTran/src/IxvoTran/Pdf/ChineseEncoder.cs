@@ -119,7 +119,8 @@ namespace IxvoTran.Pdf
             
 			get
 			{
-				// Every constructor already sets cj, so this only covers a cleared field.
+				// The codepage constructors leave cj to this getter: names such as
+				// chinese-traditional or UniGB-UCS2-H are no .NET encoding names and throw here.
 				if(cj==null)
 					cj=System.Text.Encoding.GetEncoding(ci);
 				return cj;
@@ -205,9 +206,6 @@ namespace IxvoTran.Pdf
 					ce="{0, 95, 1000, 231, 325, 631, 632, 633, 634, 635, 636, 637, 638, 815, 846}";
 					break;
 			}//switch
-			// Names such as gb2312 resolve on .NET 8 only after CodePagesEncodingProvider is
-			// registered, otherwise GetEncoding throws.
-			cj = System.Text.Encoding.GetEncoding(ci);
 		}
 
 		/// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using IxvoTran.Pdf.Encodings;
 using System.Text;
 using System.Collections.Generic;
 
@@ -27,7 +26,7 @@ namespace IxvoTran.Pdf
 				// The descendant is registered with the page's fonts and objects so that it gets
 				// its own ID, which the parent dictionary refers to.
 				DescendantFont = new OrientalFont( font, _page, true, e );
-				Page._fonts.Add( DescendantFont );
+				Page._fonts.AddFont( DescendantFont );
 				Page.AddObject( DescendantFont );
 
 				// GetCMap returns null for encodings not treated as composite, and the document

@@ -3,7 +3,6 @@ using System.Text;
 using System.Drawing;
 using IxvoTran.Drawing;
 using System.Drawing.Drawing2D;
-using IxvoTran.Pdf.Encodings;
 using System.IO;
 
 namespace IxvoTran.Pdf

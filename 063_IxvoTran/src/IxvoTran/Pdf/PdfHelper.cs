@@ -291,13 +291,13 @@ namespace IxvoTran.Pdf
 				#endregion
 							
 				#region Formatting position/dimensions area ...					
-				// Coordinates are multiplied by the current unit and user scale before writing,
-				// e.g. 10 with a scale of 0.75 gives 7.5.
+				// Coordinates are written as they are: the page matrix ("cm") already scales them by
+				// the unit and user scale.
 				case 2:
 				{
 					// This pattern formats the argument to a numeric float 
 					op = (Tools.IsNumber(arg))?
-							string.Format(_numformat, "{0}", Convert.ToDouble(arg) * this.Scale) :
+							string.Format(_numformat, "{0}", Convert.ToDouble(arg)) :
 							arg.ToString();
 					break;
 				}

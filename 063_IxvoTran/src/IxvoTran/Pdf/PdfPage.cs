@@ -15,7 +15,7 @@ namespace IxvoTran.Pdf
 		public readonly RectangleF _cropRect = RectangleF.Empty;
 		public Hashtable ImageHash = new();
 		public Hashtable HatchHash = new();
-		public PdfFontHash _fonts = new();
+		public FontCollection _fonts = new();
 		private Matrix m_PageTransform = Globals.DefaultTransform2;
 
 		public PdfPage(PdfDocument doc, RectangleF pageRect)
@@ -129,7 +129,7 @@ namespace IxvoTran.Pdf
 				// Oriental encodings need the OrientalFont subclass.
 				pdfFont = PdfFont.IsFontOriental(encoder) ? new OrientalFont(font, this, false, encoder) : new PdfFont(font, this, encoder);
 				pdfFont.FontName = fontName;
-				_fonts.Add(pdfFont);
+				_fonts.AddFont(pdfFont);
 				AddObject(pdfFont);
 			}
 			return pdfFont;

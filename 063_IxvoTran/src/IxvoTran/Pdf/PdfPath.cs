@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Xml.Serialization;
 using IxvoTran.Geometry.Geometry2D;
-using IxvoTran.Common;
 
 namespace IxvoTran.Pdf
 {
@@ -184,9 +183,8 @@ namespace IxvoTran.Pdf
 
 		public PdfPath(GraphicsPath path, Pen pen, PdfPage page, bool CreatedDirectly) : base(PdfObjectTypeEnum.Path, page) {
 			m_CreatedDirectly = CreatedDirectly;
-			// A zero pen width is written as 1, and the width is then divided by the global scale.
+			// A zero pen width is written as 1; the page matrix scales the width like the path.
 			m_PenWidth = pen.Width == 0 ? 1 : pen.Width;
-			m_PenWidth /= Globals.Scale;
 			penColor = Tools.ColorFromPen(pen);
 			penStyle = pen.DashStyle;
 			if (penStyle == DashStyle.Custom) {
@@ -209,7 +207,7 @@ namespace IxvoTran.Pdf
 					Globals.Graphics.GetClipPathString(false),
 					string.Format(Globals.Helper, "{0:MTX} cm\r\n", Globals.Graphics.Transform),
 					GraphicsState == null ? "" : String.Format("/{0} gs\r\n", GraphicsState.Name),
-					IsFill ? "0 w\r\n" : String.Format(Globals.Helper, "{0:U} w\r\n", PenWidth * Globals.Graphics.UserScale),
+					IsFill ? "0 w\r\n" : String.Format(Globals.Helper, "{0:U} w\r\n", PenWidth),
 					IsFill ? "" : Tools.DashStyle2String(penStyle, dashPattern, dashOffset, PenWidth),
 					IsFill ? "" : String.Format(Globals.Helper, "{0:SCLR}\r\n", this.penColor),
 					IsFill ? (IsGradient) ? String.Format("/Pattern cs\r\n/{0} scn\r\n", Pattern.Name) : string.Format(Globals.Helper, "{0:CLR}\r\n", this.fillColor) : "",

@@ -12,7 +12,7 @@ namespace IxvoTran.Pdf
 		private readonly PdfShading Shading;
 
 		public PdfPattern(PdfObject _parent, Image image, GraphicsPath path)
-			: this(_parent, null, path) {
+			: this(_parent, (Brush)null, path) {
 			// This runs after the brush constructor has finished, so TilingImage is only set here
 			// for textures.
 			if ((Parent as PdfPath).bType == BrushTypeEnum.Texture) {
