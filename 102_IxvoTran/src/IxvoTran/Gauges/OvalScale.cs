@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using IxvoTran.Drawing;
-using IxvoTran.Drawing.SystemDrawing;
 using SystemPen = System.Drawing.Pen;
 using SystemBrush = System.Drawing.SolidBrush;
 using SystemMatrix = System.Drawing.Drawing2D.Matrix;

@@ -66,7 +66,7 @@ namespace IxvoTran.Gauges
 			// ParsePath does not act on still split the data.
 			transitionRegex = new Regex(@"([M|A|Z|H|V|L|C|S|Q|T|E])", RegexOptions.Compiled);
 			// ParseCoordinates splits each match on ',' and expects exactly two numbers from it.
-			parametersRegex = new Regex(@"(\-)?\d*\.?\d*");
+			parametersRegex = new Regex(@"(\-)?\d*\.?\d+\s*,\s*(\-)?\d*\.?\d+");
 			// Greedy: one match spans from the first '<' to the last '>' in the text.
 			commandsRegex = new Regex(@"(\<.*\>)");
 
@@ -91,7 +91,7 @@ namespace IxvoTran.Gauges
         public PathFigure(string data)
         {
             // ParseData resets this to false, so a parsed figure is closed only if its data
-            // contains E.
+            // contains E or Z.
             IsClosed = true;
             ParseData(data);
         }
@@ -180,6 +180,17 @@ namespace IxvoTran.Gauges
 		}
 
 		/// <summary>
+		/// Draws the fill and then the outline of this figure on the surface, in the figure's own
+		/// coordinates, without its paint events.
+		/// </summary>
+		/// <param name="g">Graphics surface to draw on.</param>
+		internal virtual void Draw(IGraphics g)
+		{
+			PaintFill(g);
+			PaintStroke(g);
+		}
+
+		/// <summary>
 		/// Renders this figure to the specified graphics surface.
 		/// </summary>
 		/// <param name="g">Graphics surface to render to.</param>
@@ -202,10 +213,11 @@ namespace IxvoTran.Gauges
 			foreach (var segment in this.Segments)
 				currPoint = segment.ComputePoint(path, currPoint, renderStroke);
 
-            // Relativize replaces the path with one sized to RenderSize. It is applied only when
-            // the caller asks for it and the figure uses relative coordinates.
-            if (relative && this.RelativeCoordinates)
-                path = Utils.Relativize(path, RenderSize);
+            // Relativize stretches a relative figure's path over the unit square, or over
+            // RenderSize when the caller asks for absolute units, so shapes given in any units
+            // (a needle from 0 to 6) fill the element.
+            if (this.RelativeCoordinates)
+                path = Utils.Relativize(path, relative ? RenderSize : new SizeF(1, 1));
 
             if (IsClosed)
                 path.CloseAllFigures();
@@ -298,10 +310,12 @@ namespace IxvoTran.Gauges
 			// new figure
 			if(command == "M")
 			{
-				// Data without coordinates throws IndexOutOfRangeException here. The same holds
-				// for L, and C needs at least three points.
+				// Data without coordinates throws IndexOutOfRangeException here, and C needs at
+				// least three points. Further points after M are lines to them.
 				var point = ParseCoordinates(data);
 				this.StartPoint = point[0];
+				for (int i = 1; i < point.Length; i++)
+					this.Segments.Add(new LineSegment(point[i], true));
 				return;
 			}
 
@@ -309,9 +323,8 @@ namespace IxvoTran.Gauges
             {
                 var point = ParseCoordinates(data);
 
-				var segment = new LineSegment();
-				segment.Point = point[0];
-				this.Segments.Add(segment);
+				foreach (var p in point)
+					this.Segments.Add(new LineSegment(p, true));
                 return;
             }
 
@@ -348,7 +361,7 @@ namespace IxvoTran.Gauges
 				this.Segments.Add(segment);
 				return;
 			}
-			if(command == "E")
+			if(command == "E" || command == "Z")
 			{
 				// end of figure
 				this.IsClosed = true;

@@ -62,7 +62,7 @@ namespace IxvoTran.Gauges
 
             graphics.Transform = transform;
 
-            SolidBrush brush = new SolidBrush(Foreground);
+            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Foreground);
             // CreateFont returns null for sizes below 0.01 pixels, and then nothing is drawn.
             using (Font font = CreateFont(fontSize))
             {

@@ -203,7 +203,7 @@ namespace IxvoTran.Gauges
 
             graphics.Transform = ApplyFullTransform(graphics.Transform);
 
-            SolidBrush brush = new SolidBrush(Foreground);
+            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Foreground);
             using (Font font = CreateFont(FontSize))
             {
                 if (font != null)

@@ -96,7 +96,7 @@ namespace IxvoTran.Gauges.WinForms
 					string caption = "Evaluation";
 					// A new font and brush are made on every paint and are not disposed here.
 					Font font = new Font("Arial", 10, FontStyle.Bold);
-					Brush brush = new SolidBrush(Color.FromArgb(105, Color.Black));
+					System.Drawing.Brush brush = new System.Drawing.SolidBrush(Color.FromArgb(105, Color.Black));
 					float height = e.Graphics.MeasureString(caption, font).Height;
 					e.Graphics.DrawString(caption, font, brush, 0, 0);
 				}

@@ -1,0 +1,7 @@
+namespace IxvoTran.Gauges
+{
+	/// <summary>
+	/// Handler for value changes carrying a value of type T, which can be any type.
+	/// </summary>
+	public delegate void ValueChangedEventHandler<T>(object sender, ValueChangedEventArgs<T> e);
+}
