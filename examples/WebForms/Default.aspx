@@ -1,0 +1,15 @@
+<%@ Page Language="C#" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <title>WebForms examples</title>
+</head>
+<body>
+    <h1>WebForms examples</h1>
+    <p>One page per control, served by fastcgi-mono-server4 behind nginx (<code>./serve</code>).</p>
+    <ul>
+        <li><a href="ZoomControl.aspx">ZoomControl</a> (IxvoTran.Common.WebForms)</li>
+        <li><a href="Map.aspx">MapView</a> (IxvoTran.Mapping.WebForms)</li>
+    </ul>
+</body>
+</html>
