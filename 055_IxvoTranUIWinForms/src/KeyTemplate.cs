@@ -68,7 +68,7 @@ namespace IxvoTran.UI.WinForms
 		/// Overwrites all seven style properties, including the constructor defaults, with the
 		/// values read from the document.
 		/// </summary>
-		internal virtual void LoadAppearance(XmlDocument e)
+		internal virtual void Read(XmlDocument e)
 		{
 			Background = XmlStyleParser.ReadGradientBrush("Background", e);
 			HoverBackground = XmlStyleParser.ReadGradientBrush("HoverBackground", e);

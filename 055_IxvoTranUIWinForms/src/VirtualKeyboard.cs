@@ -15,6 +15,9 @@ using System.Windows.Forms;
 using System.Xml;
 using Timer = System.Windows.Forms.Timer;
 using LicenseManager = IxvoTran.Licensing.LicenseManager;
+using Pen = System.Drawing.Pen;
+using Brush = System.Drawing.Brush;
+using SolidBrush = System.Drawing.SolidBrush;
 
 namespace IxvoTran.UI.WinForms
 {

@@ -84,7 +84,7 @@ internal class DockGuideForm : Form
 
     #region private properties
     private DockControl dockControl;
-    private DockHandlerType handlerType;
+    private DockHandlerType handlerType = DockHandlerType.RightWithoutMarker;
     #endregion
     #region Windows Form Designer generated code
     /// <summary>

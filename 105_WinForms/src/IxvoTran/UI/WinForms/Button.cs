@@ -140,7 +140,7 @@ namespace IxvoTran.UI.WinForms
 
             // When the pointer comes back while the button is pressed, repeating resumes. The
             // delay counter is not reset, so repeats may begin on the next tick.
-            if ((State & ButtonState.Pressed) > 0)
+            if ((State & ButtonStates.Pressed) > 0)
             {
                 repeatClickTimer.Start();
             }
@@ -150,7 +150,7 @@ namespace IxvoTran.UI.WinForms
         {
             base.OnMouseLeave(e);
 
-            if ((State & ButtonState.Pressed) > 0)
+            if ((State & ButtonStates.Pressed) > 0)
             {
                 repeatClickTimer.Stop();
             }

@@ -185,6 +185,55 @@ namespace IxvoTran.UI.WinForms {
 		}
 
 		/// <summary>
+		/// Lays out the panel tree from this panel down. A split panel sizes its two halves and a
+		/// dock window its tabs and content; this base passes the call to the child panels.
+		/// </summary>
+		internal virtual void RecalculateLayout()
+		{
+			foreach (Control c in Controls)
+				if (c is DockPanel)
+					(c as DockPanel).RecalculateLayout();
+		}
+
+		/// <summary>
+		/// Redoes the docking of the panels from this panel down.
+		/// </summary>
+		internal virtual void InvalidateLayout()
+		{
+			foreach (Control c in Controls)
+				if (c is DockPanel)
+					(c as DockPanel).InvalidateLayout();
+		}
+
+		/// <summary>
+		/// Recomputes the measure bounds of the panels from this panel down.
+		/// </summary>
+		internal virtual void RefreshMeasures()
+		{
+			foreach (Control c in Controls)
+				if (c is DockPanel)
+					(c as DockPanel).RefreshMeasures();
+		}
+
+		/// <summary>
+		/// Called when the panel's host has given it new bounds; lays the panel out again.
+		/// </summary>
+		internal virtual void OnLayoutRefresh()
+		{
+			RecalculateLayout();
+		}
+
+		/// <summary>
+		/// Called when the display settings change.
+		/// </summary>
+		internal virtual void OnDisplayReset()
+		{
+			foreach (Control c in Controls)
+				if (c is DockPanel)
+					(c as DockPanel).OnDisplayReset();
+		}
+
+		/// <summary>
 		/// Gets or sets the size to measurate for <b>DockPanel</b>.
 		/// </summary>
 		public Size MeasureSize

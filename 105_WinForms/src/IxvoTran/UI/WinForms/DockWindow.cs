@@ -1291,7 +1291,7 @@ namespace IxvoTran.UI.WinForms
 
 		#region layout recalculation
 
-		void RecalculateLayout()
+		internal override void RecalculateLayout()
 		{
 			// While the dock control suspends layout, tab bounds are not rebuilt. Other code reads
 			// the items dictionary by key, so it must still hold every item.

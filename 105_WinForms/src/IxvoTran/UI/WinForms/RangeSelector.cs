@@ -10,6 +10,7 @@ using IxvoTran.Common;
 
 using Brush = IxvoTran.Drawing.Brush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
+using Pen = System.Drawing.Pen;
 
 namespace IxvoTran.UI.WinForms
 {
@@ -748,7 +749,7 @@ namespace IxvoTran.UI.WinForms
                              new PointF(r.X + r.Width, r.Y),
                              new PointF(r.X + r.Width, r.Y + r.Height) };
 
-            using (System.Drawing.Brush br = btn.CreatePrimaryBrush())
+            using (System.Drawing.Brush br = btn.GetForegroundBrush())
             {
                 e.Graphics.FillPolygon(br, pts);
 
@@ -774,7 +775,7 @@ namespace IxvoTran.UI.WinForms
                             new PointF(r.X, r.Y),
                              new PointF(r.X, r.Y+r.Height) };
 
-            using (System.Drawing.Brush br = btn.CreatePrimaryBrush())
+            using (System.Drawing.Brush br = btn.GetForegroundBrush())
             {
                 e.Graphics.FillPolygon(br, pts);
 

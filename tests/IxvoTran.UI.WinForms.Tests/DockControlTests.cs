@@ -1,0 +1,137 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using IxvoTran.UI.WinForms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace IxvoTran.UI.WinForms.Tests
+{
+	public class DockControlTests : IDisposable
+	{
+		readonly Form form = new Form { ClientSize = new Size(800, 600), StartPosition = FormStartPosition.Manual, Location = new Point(0, 0) };
+		readonly DockControl dock = new DockControl();
+
+		public DockControlTests()
+		{
+			((Control)dock).Dock = DockStyle.Fill;
+			form.Controls.Add(dock);
+			form.Show();
+		}
+
+		public void Dispose()
+		{
+			form.Dispose();
+		}
+
+		DockItem Add(string header, DockStyle side)
+		{
+			DockItem item = new DockItem { Header = header, Content = new TextBox(), DockStyle = side, Size = new Size(150, 120) };
+			dock.Items.Add(item);
+			return item;
+		}
+
+		static Rectangle ScreenBounds(Control control)
+		{
+			return control.RectangleToScreen(control.ClientRectangle);
+		}
+
+		[Fact]
+		public void WindowDocksFloatsAndDocksBack()
+		{
+			DockItem item = Add("Tools", DockStyle.Left);
+			DockWindow window = item.DockWindow;
+			Rectangle root = ScreenBounds(dock.RootPanel);
+			Assert.Equal(root.Left, ScreenBounds(window).Left);
+			Assert.Equal(150, window.Width);
+			Assert.Same(window, item.Content.Parent);
+			Assert.True(dock.TabbedDocument.Left > window.Right);
+
+			dock.Dock(window, DockWindowMode.FloatingWindow);
+			Form frame = window.FindForm();
+			Assert.NotSame(form, frame);
+			Assert.True(frame.Visible);
+			Assert.Equal(DockWindowMode.DOCKED, item.WindowMode);
+			Assert.Equal(0, dock.TabbedDocument.Left);
+
+			dock.Dock(window, DockWindowMode.Docked);
+			Assert.Same(form, window.FindForm());
+			Assert.True(frame.IsDisposed || !frame.Visible);
+			Assert.Equal(root.Left, ScreenBounds(window).Left);
+		}
+
+		[Fact]
+		public void AutoHiddenWindowSlidesOutOfItsEdge()
+		{
+			DockItem item = Add("Tools", DockStyle.Right);
+			dock.OnItemWindowModeChanged(item.DockWindow, DockWindowMode.AUTOHIDE);
+
+			DockWindow strip = item.DockWindow;
+			Assert.Equal(DockWindowMode.AUTOHIDE, item.WindowMode);
+			Assert.IsType<DockContainer>(strip.Parent);
+			Assert.True(ScreenBounds(strip).Left >= ScreenBounds(dock.RootPanel).Right);
+			Assert.Null(item.Content.Parent);
+
+			dock.ShowAutoHideItem(item);
+			Form popup = item.Content.FindForm();
+			Assert.IsType<AutoHideForm>(popup);
+			Assert.True(popup.Visible);
+
+			dock.HideAutoHideItem();
+			Assert.False(popup.Visible);
+			Assert.Same(strip, item.DockWindow);
+		}
+
+		[Fact]
+		public void CloseAsksHandlersAndRemovesTheItem()
+		{
+			DockItem item = Add("Tools", DockStyle.Bottom);
+			DockWindow window = item.DockWindow;
+			bool keep = true;
+			DockItem closed = null;
+			dock.ItemClosing += (sender, e) => e.Cancel = keep;
+			dock.ItemClosed += (sender, e) => closed = e.Item;
+
+			dock.Close(window, null);
+			Assert.Contains(item, dock.Items);
+			Assert.Null(closed);
+
+			keep = false;
+			dock.Close(window, null);
+			Assert.DoesNotContain(item, dock.Items);
+			Assert.Same(item, closed);
+			Assert.Null(window.Parent);
+			Assert.Equal(dock.RootPanel.ClientSize, dock.TabbedDocument.Size);
+		}
+
+		[Fact]
+		public void DraggedWindowDocksWhereItIsDropped()
+		{
+			DockItem item = Add("Tools", DockStyle.Left);
+			DockWindow window = item.DockWindow;
+
+			// A drag from the title bar floats the window; a drop on the right edge guide docks it
+			// at the right.
+			dock.DetachItem(window, null, new Point(10, 5));
+			Assert.NotSame(form, window.FindForm());
+			Rectangle root = ScreenBounds(dock.RootPanel);
+			Point rightGuide = new Point(root.Right - 23, root.Top + root.Height / 2);
+			dock.DragMove(rightGuide);
+			dock.DragDrop(rightGuide);
+
+			Assert.Same(form, window.FindForm());
+			Assert.Equal(root.Right, ScreenBounds(window).Right);
+
+			// The middle of the centre guide over the document adds the window's item as a tab.
+			dock.DetachItem(window, null, new Point(10, 5));
+			Rectangle document = ScreenBounds(dock.TabbedDocument);
+			Assert.Equal(root, document);
+			Point center = new Point(document.Left + document.Width / 2, document.Top + document.Height / 2);
+			dock.DragMove(center);
+			dock.DragDrop(center);
+			Assert.Same(dock.TabbedDocument, item.DockWindow);
+			Assert.Equal(DockWindowMode.TABBED, item.WindowMode);
+		}
+	}
+}
