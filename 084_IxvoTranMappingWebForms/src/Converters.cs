@@ -16,8 +16,7 @@ namespace IxvoTran.Mapping.WebForms
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(PointF), typeof(Point),
-                    typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(PointF), typeof(Point)
                 });
             }
         }
@@ -68,8 +67,7 @@ namespace IxvoTran.Mapping.WebForms
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(Rectangle),
-                    typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(Rectangle)
                 });
             }
         }
@@ -113,7 +111,7 @@ namespace IxvoTran.Mapping.WebForms
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(Brush), typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(Brush)
                 });
             }
         }
@@ -160,8 +158,7 @@ namespace IxvoTran.Mapping.WebForms
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(LatLong),
-                    typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(LatLong)
                 });
             }
         }
@@ -197,8 +194,7 @@ namespace IxvoTran.Mapping.WebForms
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(LatLongRect),
-                    typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(LatLongRect)
                 });
             }
         }
@@ -241,8 +237,7 @@ namespace Codec
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(Layer<Color, GdiPalette>),
-                    typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(Layer<Color, GdiPalette>)
                 });
             }
         }
@@ -303,8 +298,7 @@ namespace Codec
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(Rect),
-                    typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(Rect)
                 });
             }
         }
@@ -351,8 +345,7 @@ namespace Codec
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(Size),
-                    typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(Size)
                 });
             }
         }
@@ -394,8 +387,7 @@ namespace Codec
             {
                 return new System.Collections.Generic.List<Type>(new Type[]
                 {
-                    typeof(MapView),
-                    typeof(System.Collections.Generic.IDictionary<string, object>)
+                    typeof(MapView)
                 });
             }
         }
@@ -433,7 +425,7 @@ namespace Codec
             // Only one of two disjoint key sets is written: road-map mode sends tile, scroll and
             // zoom-factor state, and every other mode sends center, zoom-level and slippy-layer
             // state.
-            if (map.ClientSideMode == SlippyMapMode.ROADMAP)
+            if (map.ClientSideMode == ClientSideMode.GdiMap)
             {
                 json.Add("serviceLocation", map.ServiceLocation);
                 json.Add("imageLocation", map.ImageLocation);

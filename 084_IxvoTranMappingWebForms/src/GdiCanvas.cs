@@ -17,7 +17,7 @@ namespace IxvoTran.Mapping.WebForms
 		public Graphics Graphics;
 		Pen pen;
 		SolidBrush brush;
-		Point zoomPos; 
+		System.Drawing.Point zoomPos; 
 		public double ZoomFactor;
 		public Matrix Transform;
 
@@ -36,7 +36,7 @@ namespace IxvoTran.Mapping.WebForms
 		/// </summary>
 		/// <param name="graphics">Graphics object to draw in.</param>
 		/// <param name="zoomOffset">Offset subtracted from the device positions of text.</param>
-		public GdiCanvas(Graphics graphics, Point zoomOffset)
+		public GdiCanvas(Graphics graphics, System.Drawing.Point zoomOffset)
 		{
 			this.Graphics = graphics;
 			this.zoomPos = zoomOffset;

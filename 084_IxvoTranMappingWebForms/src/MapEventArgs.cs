@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Xml.Serialization;
-using IxvoTran.Drawing.WebForms;
 using Type = System.Type;
 
 namespace IxvoTran.Mapping.WebForms
@@ -16,7 +15,7 @@ namespace IxvoTran.Mapping.WebForms
 		/// is stored as given.
 		/// </summary>
 		private MapElement element;
-		private Point position;
+		private System.Drawing.Point position;
         private MouseButton button;
 
         /// <summary>
@@ -24,7 +23,7 @@ namespace IxvoTran.Mapping.WebForms
         /// </summary>
         /// <param name="mapElement">The source of the event - a MapNode or a MapLink object.</param>
         /// <param name="button">Mouse button that triggered the event.</param>
-        public MapEventArgs(MapElement mapElement, Point position, MouseButton button) 
+        public MapEventArgs(MapElement mapElement, System.Drawing.Point position, MouseButton button) 
 		{
 			// Assignment goes through the setters so any logic later added there also runs on
 			// construction; the order of the three assignments has no effect.
@@ -45,7 +44,7 @@ namespace IxvoTran.Mapping.WebForms
 		/// <summary>
 		/// Gets the click position.
 		/// </summary>
-        public Point Position
+        public System.Drawing.Point Position
 		{
 			// Point is a value type, so callers receive a copy and changing it does not alter the
 			// stored position.

@@ -589,7 +589,7 @@ namespace IxvoTran.Mapping.WebForms
                 string script = StringTable.GetString(1257);
                 string src;
 
-                if (ClientSideMode != ClientSideMode.Default)
+                if (ClientSideMode != ClientSideMode.GdiMap)
                     src = SlippyClientScriptLocation;
                 else
                     src = ClientScriptLocation;
@@ -599,7 +599,7 @@ namespace IxvoTran.Mapping.WebForms
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), this.UniqueID + "_mapCS", main);
             }
 
-            if (ClientSideMode == ClientSideMode.Default)
+            if (ClientSideMode == ClientSideMode.GdiMap)
             {
                 StringBuilder sb = new StringBuilder();
 
@@ -757,7 +757,7 @@ namespace IxvoTran.Mapping.WebForms
                 ser.MaxJsonLength = int.MaxValue;
                 ser.RegisterConverters(new JavaScriptConverter[] {
                         new RectConverter(),
-                        new Codec.PointConverter(),
+                        new IxvoTran.Mapping.WebForms.PointConverter(),
                         new Codec.SizeConverter(),
                         new LatLongConverter(),
                         new LatLongRectConverter(),
@@ -1049,7 +1049,7 @@ namespace IxvoTran.Mapping.WebForms
                 layer.ClearCache();
                 DrawImagesLayer(ViewBounds, layer);
                 string name = String.Format("{0}_zoom_{1}_layer_{2}", Path.GetFileNameWithoutExtension(getMapLayerName(layer)), zoomFactor.ToString(), layerIndex);
-                string loc = FixDirectoryName(ImageLocation == "" ? HttpContext.Current.Server.MapPath("/images") : ImageLocation) + Path.AltDirectorySeparatorChar + name;
+                string loc = FixDirectoryName(ImageLocation == "" ? HttpContext.Current.Server.MapPath("/images") : ImageLocation) + Path.DirectorySeparatorChar + name;
                 if (Directory.Exists(loc))
                     Directory.Delete(loc, true);
                 if (!Directory.Exists(loc))
@@ -1069,9 +1069,9 @@ namespace IxvoTran.Mapping.WebForms
                             tile.X = col * tile.Width;
 
                             string file = TileFilePrefix + "x" + row + "x" + col +
-                                                GetMimeTypeExtension(imgCodInf.FilenameExtension);
+                                                GetMimeTypeExtension(imgCodInf.MimeType);
 
-                            string physicalFile = loc + Path.AltDirectorySeparatorChar + file;
+                            string physicalFile = loc + Path.DirectorySeparatorChar + file;
                             if (!File.Exists(physicalFile))
                             {
                                 bool isFirst = !isValid && row == 0 && col == 0;
@@ -1114,7 +1114,7 @@ namespace IxvoTran.Mapping.WebForms
                     layer.ClearCache();
                     DrawImagesLayer(ViewBounds, layer);
                     string name = String.Format("{0}_zoom_{1}_layer_{2}", Path.GetFileNameWithoutExtension(getMapLayerName(layer)), zoomFactor.ToString(), layers.IndexOf(layer));
-                    string loc = FixDirectoryName(ImageLocation == "" ? HttpContext.Current.Server.MapPath("/images") : ImageLocation) + Path.AltDirectorySeparatorChar + name;
+                    string loc = FixDirectoryName(ImageLocation == "" ? HttpContext.Current.Server.MapPath("/images") : ImageLocation) + Path.DirectorySeparatorChar + name;
                     if (Directory.Exists(loc) && overwrite )
                         Directory.Delete(loc, true);
                      
@@ -1135,9 +1135,9 @@ namespace IxvoTran.Mapping.WebForms
                                 tile.X = col * tile.Width;
 
                                 string file = TileFilePrefix + "x" + row + "x" + col +
-                                                    GetMimeTypeExtension(imgCodInf.FilenameExtension);
+                                                    GetMimeTypeExtension(imgCodInf.MimeType);
 
-                                string physicalFile = loc + Path.AltDirectorySeparatorChar + file;
+                                string physicalFile = loc + Path.DirectorySeparatorChar + file;
                                 if (!File.Exists(physicalFile))
                                 {
                                     bool isFirst = !isValid && row == 0 && col == 0;
@@ -1174,7 +1174,7 @@ namespace IxvoTran.Mapping.WebForms
                 {
                     for (int col = 0; col < tileCols; col++)
                     {
-                        string file = TileFilePrefix + "x" + row + "x" + col + GetMimeTypeExtension(imgCodInf.FilenameExtension);
+                        string file = TileFilePrefix + "x" + row + "x" + col + GetMimeTypeExtension(imgCodInf.MimeType);
                         string src = HttpUtility.UrlPathEncode(imagesDirectory + "/" + file);
                         imagesLayer.Add(src);
                     }
@@ -1273,7 +1273,11 @@ namespace IxvoTran.Mapping.WebForms
             PointF pt2 = new PointF(rect.Right, rect.Bottom);
 
             PointF[] tp = { pt1, pt2 };
-            graph.TransformPoints(System.Drawing.Drawing2D.CoordinateSpace.World, System.Drawing.Drawing2D.CoordinateSpace.Device, tp);
+            // Through the inverted world transform: Mono's libgdiplus leaves
+            // Graphics.TransformPoints between coordinate spaces undone.
+            System.Drawing.Drawing2D.Matrix deviceToWorld = graph.Transform;
+            deviceToWorld.Invert();
+            deviceToWorld.TransformPoints(tp);
             pt1 = tp[0];
             pt2 = tp[1];
 
@@ -1283,7 +1287,7 @@ namespace IxvoTran.Mapping.WebForms
         /// <summary>
         /// Transforms a client point into a map point, without performing HitTesting.
         /// </summary>
-        public IxvoTran.Mapping.WebForms.Point ClientToMap(System.Drawing.Point point)
+        public IxvoTran.Mapping.Point ClientToMap(System.Drawing.Point point)
         {
             System.Drawing.Drawing2D.Matrix transform = RenderingTransform();
             PointF[] pts = new PointF[] { new PointF(point.X, point.Y) };
@@ -1295,7 +1299,7 @@ namespace IxvoTran.Mapping.WebForms
         /// Calculates a device point from a map layer point.
         /// </summary>
         /// <param name="point">The map point to calculate device point for. </param>
-        public System.Drawing.Point MapToClient(IxvoTran.Mapping.WebForms.Point point)
+        public System.Drawing.Point MapToClient(IxvoTran.Mapping.Point point)
         {
             System.Drawing.Drawing2D.Matrix transform = DrawingTransform(layers[0], ViewBounds, TileBounds);
             PointF[] pts = new PointF[] { GdiCanvas.ToPointF(point) };
@@ -1306,7 +1310,7 @@ namespace IxvoTran.Mapping.WebForms
         /// <summary>
         /// Scrolls the map to the specified point.
         /// </summary>
-        public void ScrollTo(IxvoTran.Mapping.WebForms.Point point)
+        public void ScrollTo(IxvoTran.Mapping.Point point)
         {
             ScrollTo(point.Y, point.X);
         }
@@ -1319,7 +1323,7 @@ namespace IxvoTran.Mapping.WebForms
             if (layers.Count == 0) return;
 
             System.Drawing.Point pt1 = new System.Drawing.Point(ViewBounds.Width / 2, ViewBounds.Height / 2);
-            System.Drawing.Point pt2 = MapToClient(new IxvoTran.Mapping.WebForms.Point(longitude, latitude));
+            System.Drawing.Point pt2 = MapToClient(new IxvoTran.Mapping.Point(longitude, latitude));
 
             scrollX = scrollX + pt2.X - pt1.X;
             scrollY = scrollY + pt2.Y - pt1.Y;

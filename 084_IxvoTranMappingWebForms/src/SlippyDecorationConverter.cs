@@ -22,7 +22,7 @@ namespace IxvoTran.Mapping.WebForms
       get
       {
         return new List<Type>(new Type[] {
-          typeof(SlippyDecoration), typeof(System.Collections.Generic.IDictionary<string, object>) });
+          typeof(SlippyDecoration) });
       }
     }
 
@@ -53,7 +53,7 @@ namespace IxvoTran.Mapping.WebForms
             PointF ptf = serializer.Deserialize<PointF>(serializer.Serialize(dictionary["offset"]));
             // The offset is read as floats and truncated toward zero, so 2.7 and -2.7 become 2 and
             // -2.
-            deco.Offset = new Point((int)ptf.X, (int)ptf.Y);
+            deco.Offset = new System.Drawing.Point((int)ptf.X, (int)ptf.Y);
           }
         }
         if (dictionary.ContainsKey("visible"))
@@ -97,7 +97,7 @@ namespace IxvoTran.Mapping.WebForms
           if (dictionary["offset"] != null)
           {
             PointF ptf = serializer.Deserialize<PointF>(serializer.Serialize(dictionary["offset"]));
-            deco.Offset = new Point((int)ptf.X, (int)ptf.Y);
+            deco.Offset = new System.Drawing.Point((int)ptf.X, (int)ptf.Y);
           }
         }
         if (dictionary.ContainsKey("visible"))
@@ -145,7 +145,7 @@ namespace IxvoTran.Mapping.WebForms
           if (dictionary["offset"] != null)
           {
             PointF ptf = serializer.Deserialize<PointF>(serializer.Serialize(dictionary["offset"]));
-            deco.Offset = new Point((int)ptf.X, (int)ptf.Y);
+            deco.Offset = new System.Drawing.Point((int)ptf.X, (int)ptf.Y);
           }
         }
         if (dictionary.ContainsKey("visible"))

@@ -21,7 +21,7 @@ namespace IxvoTran.Mapping.WebForms
       get
       {
         return new List<Type>(new Type[] {
-          typeof(SlippyLayer), typeof(System.Collections.Generic.IDictionary<string, object>) });
+          typeof(SlippyLayer) });
       }
     }
 

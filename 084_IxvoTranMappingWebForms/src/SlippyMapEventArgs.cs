@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Design;
 using System.Drawing;
 using IxvoTran.Drawing;
-using IxvoTran.Drawing.WebForms;
 
 namespace IxvoTran.Mapping.WebForms
 {
@@ -16,7 +15,7 @@ namespace IxvoTran.Mapping.WebForms
         /// the same pointer spot in different spaces and are not converted here.
         /// </summary>
         private LatLong location;
-        private Point position;
+        private System.Drawing.Point position;
         private SlippyDecoration decoration;
         private MouseButton button;
 
@@ -27,7 +26,7 @@ namespace IxvoTran.Mapping.WebForms
         /// <param name="position">Position of the mouse pointer, in device coordinates, that triggered the event.</param>
         /// <param name="decoration">The decoration that was under the mouse pointer.</param>
         /// <param name="button">Mouse button that triggered the event.</param>
-        public SlippyMapEventArgs(LatLong location, Point position, SlippyDecoration decoration, MouseButton button)
+        public SlippyMapEventArgs(LatLong location, System.Drawing.Point position, SlippyDecoration decoration, MouseButton button)
         {
             // Each value is kept exactly as passed, so a null decoration stays null when no
             // decoration was under the pointer.
@@ -51,7 +50,7 @@ namespace IxvoTran.Mapping.WebForms
 		/// <summary>
 		/// Gets the clicked point.
 		/// </summary>
-        public Point Position
+        public System.Drawing.Point Position
         {
             // Point is copied on get, so editing the result leaves this record unchanged.
             get { return position; }

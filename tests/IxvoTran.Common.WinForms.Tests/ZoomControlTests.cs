@@ -19,6 +19,7 @@ namespace IxvoTran.Common.WinForms.Tests
 			public float GetScrollX() { return ScrollX; }
 			public void SetScrollY(float scrollY) { }
 			public float GetScrollY() { return 0; }
+			public void ScrollTo(float x, float y) { }
 			public bool IsDrawing { get; set; }
 		}
 

@@ -15,7 +15,7 @@ namespace IxvoTran.Mapping.WinForms
         /// Constructs a GdiCanvas instance.
         /// </summary>
         /// <param name="graphics">The underlying Graphics object for this canvas.</param>
-        public GdiCanvas(Graphics graphics, Point zoomOffset)
+        public GdiCanvas(Graphics graphics, System.Drawing.Point zoomOffset)
         {
             // The Graphics and zoomOffset given here are used by every drawing call. Transform and
             // ZoomFactor must be assigned before drawing. The drawing methods call Transform
@@ -32,7 +32,7 @@ namespace IxvoTran.Mapping.WinForms
         /// In device pixels; it is subtracted from device coordinates in DrawString and
         /// UpdateLabel.
         /// </summary>
-        Point zoomOffset;
+        System.Drawing.Point zoomOffset;
         double zoomFactor;
         Matrix transform;
 
@@ -480,7 +480,7 @@ namespace IxvoTran.Mapping.WinForms
         /// <returns></returns>
         List<string> GetTextGroups(string text)
         {
-            string[] words = text.Split(" ");
+            string[] words = text.Split(' ');
 
             List<string> groups = new List<string>();
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using IxvoTran.Mapping;
 using IxvoTran.Common.WinForms;
+using IxvoTran.Diagramming.WinForms;
 using IxvoTran.Licensing;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
@@ -31,7 +32,7 @@ namespace IxvoTran.Mapping.WinForms
 
         MapElement lastHoverElement;
         System.Windows.Forms.Timer clickTimer;
-        ObservableCollection<Layer<Color, GdiPalette>> layers;
+        System.Collections.ObjectModel.ObservableCollection<Layer<Color, GdiPalette>> layers;
         double shiftX;
         double shiftY;
         System.Drawing.Point prevPoint;
@@ -371,7 +372,7 @@ namespace IxvoTran.Mapping.WinForms
             // paint.
             if (mapLocation != null)
             {
-                PointF mpCenterPoint = GdiCanvas.GetPoint(mapLocation);
+                PointF mpCenterPoint = GdiCanvas.ToPointF(mapLocation);
                 PointF after = GetOffset(Transform(layers[0]), mpCenterPoint);
 
                 shiftX -= after.X;
@@ -774,12 +775,15 @@ namespace IxvoTran.Mapping.WinForms
             PointF screen2 = new PointF(clipBounds.Right, clipBounds.Bottom);
             PointF[] screenPoints = new PointF[] { screen1, screen2 };
 
-            // transform from physical to world
-            graphics.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, screenPoints);
+            // transform from physical to world, through the inverted world transform (Mono's
+            // libgdiplus leaves Graphics.TransformPoints between coordinate spaces undone)
+            Matrix deviceToWorld = graphics.Transform;
+            deviceToWorld.Invert();
+            deviceToWorld.TransformPoints(screenPoints);
             screen1 = screenPoints[0];
             screen2 = screenPoints[1];
 
-            return new Rect(GdiCanvas.GetPoint(screen1), GdiCanvas.GetPoint(screen2));
+            return new Rect(GdiCanvas.ToPoint(screen1), GdiCanvas.ToPoint(screen2));
         }
 
         /// <summary>
@@ -862,7 +866,7 @@ namespace IxvoTran.Mapping.WinForms
             Matrix mapTransform = GetInverseTransform();
             PointF[] ptf = { new PointF(point.X, point.Y) };
             mapTransform.TransformPoints(ptf);
-            return GdiCanvas.GetPoint(ptf[0]);
+            return GdiCanvas.ToPoint(ptf[0]);
         }
 
         /// <summary>
@@ -871,7 +875,7 @@ namespace IxvoTran.Mapping.WinForms
         public System.Drawing.Point MapToClient(Point point)
         {
             Matrix mapTransform = Transform();
-            PointF[] ptf = { GdiCanvas.GetPoint(point) };
+            PointF[] ptf = { GdiCanvas.ToPointF(point) };
             mapTransform.TransformPoints(ptf);
             return new System.Drawing.Point((int)ptf[0].X, (int)ptf[0].Y);
         }
@@ -981,7 +985,7 @@ namespace IxvoTran.Mapping.WinForms
         [Category("Data")]
         [Description("A list of Layer objects rendered together in the map view.")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public ObservableCollection<Layer<Color, GdiPalette>> Layers
+        public System.Collections.ObjectModel.ObservableCollection<Layer<Color, GdiPalette>> Layers
         {
             get { return layers; }
         }
@@ -1100,7 +1104,7 @@ namespace IxvoTran.Mapping.WinForms
                 new PointF(rectangle.Right, rectangle.Bottom)
             };
             transform.TransformPoints(ptf);
-            return new Rect(GdiCanvas.GetPoint(ptf[0]), GdiCanvas.GetPoint(ptf[1]));
+            return new Rect(GdiCanvas.ToPoint(ptf[0]), GdiCanvas.ToPoint(ptf[1]));
         }
 
         void IZoomTarget.SetZoomLevel(float zoom)
@@ -1180,7 +1184,7 @@ namespace IxvoTran.Mapping.WinForms
         /// Called by InertiaAnimator on each step of the inertia pan. It moves the map and street
         /// labels the same way as a mouse drag.
         /// </summary>
-        void IMapPannable.Scroll(Vector shift)
+        void IMapPannable.Pan(Vector shift)
         {
             double dx = shift.X, dy = shift.Y;
             this.shiftX += dx;

@@ -23,6 +23,8 @@ namespace IxvoTran.Diagramming.WinForms
 
 		void SetScrollY(float scrollY);
 		float GetScrollY();
+
+		void ScrollTo(float x, float y);
 		/// <summary>
 		/// IsDrawing is settable so the ruler can flag drawing state on the target.
 		/// </summary>
