@@ -75,10 +75,10 @@ namespace IxvoTran.Charting.WinForms
 						case LineType.Polyline:
 							seriesRenderer = new AreaRenderer(sers);
 							break;
-						case LineType.StepLine:
+						case LineType.Step:
 							seriesRenderer = new StepAreaRenderer(sers);
 							break;
-						case LineType.BezierCurve:
+						case LineType.Curve:
 							seriesRenderer = new CurveAreaRenderer(sers);
 							break;
 					}

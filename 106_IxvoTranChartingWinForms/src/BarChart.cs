@@ -31,9 +31,9 @@ namespace IxvoTran.Charting.WinForms
 			{
 				case BarLayout.SideBySide:
 					return new BarRenderer(series) { HorizontalBars = horizBars };
-				case BarLayout.Stacked:
+				case BarLayout.Stack:
 					return new BarStackRenderer(series) { HorizontalBars = horizBars };
-				case BarLayout.Overlapped:
+				case BarLayout.Overlay:
 					return new BarOverlayRenderer(series) { HorizontalBars = horizBars };
 			}
 

@@ -38,9 +38,9 @@ namespace IxvoTran.Charting.WinForms
 			{
 				case BarLayout.SideBySide:
 					return new BarRenderer3D(series);
-				case BarLayout.Stacked:
+				case BarLayout.Stack:
 					return new BarStackRenderer3D(series);
-				case BarLayout.Overlapped:
+				case BarLayout.Overlay:
 					return new BarOverlayRenderer3D(series);
 			}
 

@@ -89,7 +89,7 @@ namespace IxvoTran.Charting.WinForms
 		/// </summary>
 		protected override RenderContext CreateRenderContext(IGraphics graphics, Rectangle clipRect)
 		{
-			return new SeriesChartRenderContext(this, new RectD(clipRect))
+			return new ChartRenderContext(this, new RectD(clipRect))
 			{
 				Graphics = graphics
 			};
@@ -99,7 +99,7 @@ namespace IxvoTran.Charting.WinForms
 		/// Removes each data-bound series from the current Series list; a series that is absent
 		/// from it is simply skipped by the collection.
 		/// </summary>
-		internal override void OnBindingRemove()
+		internal override void _observableCollectionDataCleanup()
 		{
 			if (DataBoundSeries.Count > 0)
 			{
@@ -114,7 +114,7 @@ namespace IxvoTran.Charting.WinForms
 		/// Adding a series that is already present adds it twice, since ObservableCollection allows
 		/// duplicates.
 		/// </summary>
-		internal override void OnBindingAdd()
+		internal override void _observableCollectionUserGenRefresh()
 		{
 			if (DataBoundSeries.Count > 0)
 			{

@@ -44,7 +44,7 @@ namespace IxvoTran.Charting.WinForms
 			LayoutPanel.Children.Add(TitlePanel);
 
 			SubtitlePanel = new TextComponent();
-			SubtitlePanel.StyleHint = TextStyleHint.Subheader;
+			SubtitlePanel.StyleHint = TextStyleHint.Subtitle;
 			SubtitlePanel.HorizontalAlignment = LayoutAlignment.Stretch;
 			LayoutPanel.Children.Add(SubtitlePanel);
 
@@ -827,7 +827,7 @@ namespace IxvoTran.Charting.WinForms
 
 			return fields[i];
 		}
-		internal override void UpdateDataBinding()
+		internal override void _observableCollectionDataProcess()
 		{
 			// The list is cleared first so a rebuild or a null DataSource never leaves series from
 			// an earlier binding.

@@ -10,6 +10,9 @@ using IxvoTran.Licensing;
 using IxvoTran.Pdf;
 using IxvoTran.Svg;
 using ComponentModel = System.ComponentModel;
+using Brush = System.Drawing.Brush;
+using Pen = System.Drawing.Pen;
+using SolidBrush = System.Drawing.SolidBrush;
 
 namespace IxvoTran.Charting.WinForms
 {
@@ -94,7 +97,7 @@ namespace IxvoTran.Charting.WinForms
 
             LayoutPanel = new IxvoTran.Charting.Components.StackPanel
             {
-                Orientation = IxvoTran.Charting.Components.Orientation.Horizontal,
+                Orientation = IxvoTran.Charting.Components.Orientation.Vertical,
                 HorizontalAlignment = IxvoTran.Charting.Components.LayoutAlignment.Stretch,
                 VerticalAlignment = IxvoTran.Charting.Components.LayoutAlignment.Stretch
             };
@@ -190,7 +193,7 @@ namespace IxvoTran.Charting.WinForms
         /// </summary>
         public void DataBind()
         {
-            if (disableDataBind)
+            if (dataSourceApplied)
                 return;
 
             _observableCollectionDataCleanup();
@@ -591,7 +594,7 @@ namespace IxvoTran.Charting.WinForms
 
                 CursorHint cursorHint = interactionController.GetCursorHint(e.X, e.Y);
 
-                if (cursorHint != CursorHint.Default)
+                if (cursorHint != CursorHint.DontChange)
                     hint = cursorHint;
             }
             else
@@ -618,7 +621,7 @@ namespace IxvoTran.Charting.WinForms
                 }
             }
 
-            if (hint != CursorHint.Default)
+            if (hint != CursorHint.DontChange)
                 Cursor = GetCursorFromCursorHint(hint);
         }
 
@@ -637,22 +640,22 @@ namespace IxvoTran.Charting.WinForms
             if (component != null)
                 return component.GetCursorHint(x, y);
 
-            return CursorHint.Default;
+            return CursorHint.DontChange;
         }
 
         internal Cursor GetCursorFromCursorHint(CursorHint cursorHint)
         {
             switch (cursorHint)
             {
-                case CursorHint.HorizontalScroll:
+                case CursorHint.HorizontalResize:
                     return Cursors.SizeWE;
-                case CursorHint.VerticalScroll:
+                case CursorHint.VerticalResize:
                     return Cursors.SizeNS;
-                case CursorHint.Grab:
+                case CursorHint.Move:
                     return Cursors.SizeAll;
-                case CursorHint.Arrow:
+                case CursorHint.Pointer:
                     return Cursors.Arrow;
-                case CursorHint.Prohibited:
+                case CursorHint.Disallow:
                     return Cursors.No;
             }
 
@@ -702,7 +705,7 @@ namespace IxvoTran.Charting.WinForms
             RectangleF bkRect = new RectangleF((PointF)bkLocation, size);
 
             Brush bkBrush = ToolTip.Brush != null ? ToolTip.Brush.CreateGdiBrush(bkRect) : new SolidBrush(Color.White);
-            Brush textBrush = ToolTip.Brush != null ? ToolTip.Brush.CreateGdiBrush(bkRect) : new SolidBrush(Color.Black);
+            Brush textBrush = ToolTip.TextBrush != null ? ToolTip.TextBrush.CreateGdiBrush(bkRect) : new SolidBrush(Color.Black);
             Pen bkPen = ToolTip.Pen != null ? ToolTip.Pen.CreateGdiPen(g) : new Pen(Color.Black);
             g.FillRectangle(bkBrush, bkRect);
             g.DrawRectangle(bkPen, bkRect);
@@ -758,7 +761,7 @@ namespace IxvoTran.Charting.WinForms
         private ComponentAnimation animation;
         private bool legendPositionDirty = true;
         private bool allowZoom = true;
-        internal bool disableDataBind = true;
+        internal bool dataSourceApplied = true;
         private string licenseKey = "";
 
         /// <summary>

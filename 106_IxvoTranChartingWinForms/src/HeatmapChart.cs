@@ -149,7 +149,7 @@ namespace IxvoTran.Charting.WinForms
         /// </summary>
         public HeatmapLayout HeatmapLayout
         {
-            get { return renderer != null ? renderer.HeatmapLayout : HeatmapLayout.TopLeftToBottomRight; }
+            get { return renderer != null ? renderer.HeatmapLayout : HeatmapLayout.Grid; }
             set
             {
                 if (renderer != null)
@@ -168,7 +168,7 @@ namespace IxvoTran.Charting.WinForms
         /// </summary>
         public HeatmapInterpolation Interpolation
         {
-            get { return renderer != null ? renderer.Interpolation : HeatmapInterpolation.Blurred; }
+            get { return renderer != null ? renderer.Interpolation : HeatmapInterpolation.Accumulative; }
             set
             {
                 if (renderer != null)

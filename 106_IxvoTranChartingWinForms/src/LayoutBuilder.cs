@@ -209,8 +209,8 @@ namespace IxvoTran.Charting.WinForms
                 }
                 plot.GridRow = 1;
                 plot.GridColumn = 1;
-                plot.VerticalAlignment = LayoutAlignment.Fill;
-                plot.HorizontalAlignment = LayoutAlignment.Fill;
+                plot.VerticalAlignment = LayoutAlignment.Stretch;
+                plot.HorizontalAlignment = LayoutAlignment.Stretch;
                 panel.Children.Add(plot);
                 if (top != null && top.Length > 0)
                 {
@@ -339,8 +339,8 @@ namespace IxvoTran.Charting.WinForms
             {
                 StackPanel panel = new StackPanel();
                 panel.Orientation = IxvoTran.Charting.Components.Orientation.Vertical;
-                panel.HorizontalAlignment = LayoutAlignment.Fill;
-                panel.VerticalAlignment = LayoutAlignment.Fill;
+                panel.HorizontalAlignment = LayoutAlignment.Stretch;
+                panel.VerticalAlignment = LayoutAlignment.Stretch;
                 // Top axes, then plots, then bottom axes are stacked in that order, so the axes
                 // sit above and below all plots; plots must not be null, while either axis array
                 // may be.
@@ -414,8 +414,8 @@ namespace IxvoTran.Charting.WinForms
             {
                 StackPanel panel = new StackPanel();
                 panel.Orientation = IxvoTran.Charting.Components.Orientation.Horizontal;
-                panel.VerticalAlignment = LayoutAlignment.Fill;
-                panel.HorizontalAlignment = LayoutAlignment.Fill;
+                panel.VerticalAlignment = LayoutAlignment.Stretch;
+                panel.HorizontalAlignment = LayoutAlignment.Stretch;
                 // Left axes, then plots, then right axes are placed side by side in that order;
                 // plots must not be null.
                 if (left != null)

@@ -33,16 +33,16 @@ namespace IxvoTran.Charting.WinForms
 			return plot;
 		}
 
-		internal override void ClearBoundSeries()
+		internal override void _observableCollectionDataCleanup()
 		{
 			// Only one series is drawn, so clearing bound data leaves the chart with no series.
 			this.Series = null;
 		}
 
-		internal override void BindBoundSeries()
+		internal override void _observableCollectionUserGenRefresh()
 		{
 			// Only the first bound series is used and any others are ignored. With none bound,
-			// Series keeps its current value, which is null after ClearBoundSeries.
+			// Series keeps its current value, which is null after _observableCollectionDataCleanup.
 			if (DataBoundSeries.Count > 0)
 				this.Series = DataBoundSeries[0];
 		}

@@ -34,7 +34,7 @@ namespace IxvoTran.Charting.WinForms
 			return plot;
 		}
 
-		internal override void ClearBoundSeries()
+		internal override void _observableCollectionDataCleanup()
 		{
 			// Removes only the data-bound series, so series added by hand stay in the collection.
 			if (DataBoundSeries.Count > 0)
@@ -44,7 +44,7 @@ namespace IxvoTran.Charting.WinForms
 			}
 		}
 
-		internal override void BindBoundSeries()
+		internal override void _observableCollectionUserGenRefresh()
 		{
 			if (DataBoundSeries.Count > 0)
 			{

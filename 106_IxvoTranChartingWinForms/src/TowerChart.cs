@@ -25,18 +25,18 @@ namespace IxvoTran.Charting.WinForms
 			this.LegendRenderer.ShowSeriesElements = true;
 		}
 
-		internal override void ClearBoundSeries()
+		internal override void _observableCollectionDataCleanup()
 		{
 			// Both sides are cleared, so with no bound data the chart shows no series.
 			LeftSeries = null;
 			RightSeries = null;
 		}
 
-		internal override void BindBoundSeries()
+		internal override void _observableCollectionUserGenRefresh()
 		{
 			// The first bound series goes to the left side and the second to the right; any
 			// further series are ignored. With only one bound series, RightSeries stays null after
-			// ClearBoundSeries.
+			// _observableCollectionDataCleanup.
 			if (DataBoundSeries.Count > 0)
 				LeftSeries = DataBoundSeries[0];
 

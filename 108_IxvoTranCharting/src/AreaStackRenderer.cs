@@ -4,9 +4,6 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using IxvoTran.Geometry;
 using IxvoTran.Charting.Components;
-using IxvoTran.Charting.Labels;
-using IxvoTran.Charting.Serialization2;
-using IxvoTran.Serialization;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Linq;
@@ -110,13 +107,13 @@ namespace IxvoTran.Charting
 			{
 				EnumVisibleStackPointsRelativeTo(context, marker, (int range, int index, PointF point, PointF? relpoint) =>
 				{
-					if (ama(Series[range], LabelKinds.InnerLabel))
+					if (CanShowLabel(Series[range], LabelKinds.InnerLabel))
 					{
 						TextRenderer.DrawLabelAtPoint(Series[range], index,
 							point, LabelKinds.InnerLabel);
 					}
 	
-					if (ama(Series[range], LabelKinds.OuterLabel))
+					if (CanShowLabel(Series[range], LabelKinds.OuterLabel))
 					{
 						// Screen Y grows downward, so the outer label sits 14 pixels above the
 						// point.

@@ -86,16 +86,16 @@ namespace IxvoTran.Charting
                 {
                     // With a Plot2D source, every plot axis in the dragged direction is zoomed.
                     // The plot's zoom state is toggled before the new range is applied.
-                    axes.AddRange(Vertical ? plot.YAxes(renderContext) : plot.XAxes(renderContext));
+                    axes.AddRange(Vertical ? plot.GetYAxes(renderContext) : plot.GetXAxes(renderContext));
 
-                    if (plot.zoomController.IsZoomedOut)
+                    if (plot.zoomHistory.IsZoomedOut)
                     {
-                        plot.zoomController.ZoomIn(axes);
-                        plot.zoomController.IsZoomedOut = false;
+                        plot.zoomHistory.PushZoomedState(axes);
+                        plot.zoomHistory.IsZoomedOut = false;
                     }
                     else
                     {
-                        plot.zoomController.ZoomOut(axes);
+                        plot.zoomHistory.PushAxisRanges(axes);
                     }
                 }
             }

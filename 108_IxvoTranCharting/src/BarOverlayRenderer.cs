@@ -33,14 +33,14 @@ namespace IxvoTran.Charting
 		/// Builds the layout for a single-bar cluster from the overlay value range measured in
 		/// MeasureDataRange, with as many slots as the first series has points.
 		/// </summary>
-		BarLayout BarClusterInfo( RenderContext context )
+		BarMetrics BarClusterInfo( RenderContext context )
 		{
 			double valueRange = this.maxOverlayValue - this.minOverlayValue;
 			// A zero or negative range (all values equal) is replaced by 1 so the layout never
 			// divides by zero.
 			if (valueRange <= 0) valueRange = 1; // this happens with flat line only!
 		
-			return new BarLayout( this.GetPrimaryAxis(context), 1,
+			return new BarMetrics( this.GetPrimaryAxis(context), 1,
 										this.Series[0].Size,
 										valueRange,
 										this.GetDomainExtent(context), 1, this.BarSpacingRatio );
@@ -60,7 +60,7 @@ namespace IxvoTran.Charting
 			// cached locals
 			Axis xAxis = context.GetXAxis(this), yAxis = context.GetYAxis(this);
 
-			BarLayout info = BarClusterInfo(context);
+			BarMetrics info = BarClusterInfo(context);
 
 			// Compute the size (width or height) of a single overlay
 			float width = info.barWidth;

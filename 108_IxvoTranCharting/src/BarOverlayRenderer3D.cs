@@ -36,7 +36,7 @@ namespace IxvoTran.Charting
 			this.EnumVisibleOverlays( context, true,
 				( seriesIndex, dataIndex, point, oppositeDirection ) =>
 				{
-					Point3D[] block = context.Delta3DPointsForRectangle(point,
+					Point3D[] block = context.RectToPoints3D(point,
 						seriesIndex * 40, seriesIndex * 40 + 20 );
 
 					Label3D layerTag = new Label3D();

@@ -30,15 +30,15 @@ namespace IxvoTran.Charting
 		/// Builds spacing metrics from the value range stored by the last MeasureDataRange call, so
 		/// that call must come first.
 		/// </summary>
-		private BarLayout CreateBarLayout(RenderContext context)
+		private BarMetrics CreateBarLayout(RenderContext context)
 		{
 			double axisValueLength = axisRangeMax - axisRangeMin;
-			// A range of zero or less falls back to 1, matching MeasureDataRange, so BarLayout
+			// A range of zero or less falls back to 1, matching MeasureDataRange, so BarMetrics
 			// never scales by zero.
 			if (axisValueLength <= 0)
 				axisValueLength = 1;
 
-			return new BarLayout(
+			return new BarMetrics(
 				GetPrimaryAxis(context), Series.Count, Series[0].Size,
 				axisValueLength, GetDomainExtent(context),
 				SameIndexSpacingRatio, BarSpacingRatio);
@@ -62,7 +62,7 @@ namespace IxvoTran.Charting
 			Axis baseAxis = context.GetXAxis(this);
 			Axis inverseAxis = context.GetYAxis(this);
 
-			BarLayout layout = CreateBarLayout(context);
+			BarMetrics layout = CreateBarLayout(context);
 
 			EnumVisiblePoints(context,
 				delegate(int seriesIndex, int dataIndex, PointF location)
@@ -564,15 +564,15 @@ namespace IxvoTran.Charting
 	} // BarRenderer
 } // IxvoTran.Charting
 
-// Bar spacing and width metrics
-internal struct BarLayout
+// Bar spacing and width metrics (named apart from the BarLayout enum, which the charts expose)
+internal struct BarMetrics
 {
 	public float barWidth;
 	public float sameIndexGap;
 	public float barSpacing;
 	public float startOffset;
 
-	public BarLayout(
+	public BarMetrics(
 		IxvoTran.Charting.Axis axis, int seriesCount, int dataCount,
 		double axisValueLength, double axisPixelLength,
 		double sameIndexRatio, double barSpacingRatio)

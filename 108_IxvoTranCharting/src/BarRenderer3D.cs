@@ -23,7 +23,7 @@ namespace IxvoTran.Charting
 				{
 					// The bar rectangle becomes a box with depth 0 to 20; corners 0 and 1 give its
 					// opposite corners.
-					Point3D[] corners = context.TransformToAbsolute3D(bounds, 0, 20);
+					Point3D[] corners = context.RectToPoints3D(bounds, 0, 20);
 
 					Label3D label3d = new Label3D();
 					// The label plane sits slightly in front of the cuboid's face so the face does

@@ -40,7 +40,7 @@ namespace IxvoTran.Charting
         /// Builds the bar geometry from the measured stack span. A zero or negative span (all
         /// stacks equal, or nothing measured) becomes 1, so the layout never divides by zero.
         /// </summary>
-        BarLayout GetRenderInfo(RenderContext context)
+        BarMetrics GetRenderInfo(RenderContext context)
         {
             double barsRange = this.stackMax - this.stackMin;
             if (barsRange <= 0)
@@ -48,7 +48,7 @@ namespace IxvoTran.Charting
             // The bar count comes from the first series only, so every series is expected to hold
             // as many points as the first. With no series the layout still gets one bar.
             int bars = this.Series.Count > 0 ? this.Series[0].Size : 1;
-            return new BarLayout(
+            return new BarMetrics(
                   this.GetPrimaryAxis(context)
                 , 1
                 , bars

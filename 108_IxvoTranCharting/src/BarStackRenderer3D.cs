@@ -30,7 +30,7 @@ namespace IxvoTran.Charting
                 (seriesIndex, dataIndex, bounds, oppositeDirection) =>
                 {
                     // Build the cuboid model
-                    Point3D[] points = context.GetCuboid(bounds, 0, 20);
+                    Point3D[] points = context.RectToPoints3D(bounds, 0, 20);
                     Label3D label = new Label3D();
                     // The label is placed slightly in front of the cuboid's front face (z =
                     // -0.01), so the text is not hidden by the face drawn at z = 0.

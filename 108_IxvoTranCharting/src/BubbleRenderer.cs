@@ -6,22 +6,7 @@ using System.Drawing;
 
 namespace IxvoTran.Charting
 {
-    /// <summary>
-    /// Specifies how labels are displayed in bubble charts.
-    /// </summary>
-    public enum BubbleLabelAlignment
-    {
-        /// <summary>Labels are displayed in the middle of the bubbles.</summary>
-        Middle,
-        /// <summary>Labels are displayed on the left of the bubbles.</summary>
-        Left,
-        /// <summary>Labels are displayed on the right of the bubbles.</summary>
-        Right,
-        /// <summary>Labels are displayed above the bubbles.</summary>
-        Above,
-        /// <summary>Labels are displayed below the bubbles.</summary>
-        Below,
-    }
+    // BubbleLabelAlignment stands in BubbleLabelAlignment.cs (Center, as the controls name it).
 
     /// <summary>
     /// Renders bubbles.
@@ -66,7 +51,7 @@ namespace IxvoTran.Charting
                         // Draw labels
                         if (this.CanShowLabel(this.Series[seriesIndex], LabelKinds.InnerLabel))
                         {
-                            if (this.innerLabelAlignment == BubbleLabelAlignment.Middle)
+                            if (this.innerLabelAlignment == BubbleLabelAlignment.Center)
                             {
                                 renderer.DrawLabelAtPoint(this.Series[seriesIndex], dataIndex, point,
                                     LabelKinds.InnerLabel);

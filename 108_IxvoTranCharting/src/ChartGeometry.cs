@@ -410,7 +410,6 @@ internal static class ChartGeometry
 		SortedFormats.Add(@"y", DateTimeFormat.YearDateTime);
 		SortedFormats.Add(@"f", DateTimeFormat.FullDateTime);
 		SortedFormats.Add(@"", DateTimeFormat.CustomDateTime);
-		SortedFormats.Add(@"", DateTimeFormat.None);
 
 		string returnValue = "";
 

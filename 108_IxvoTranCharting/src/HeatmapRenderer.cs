@@ -7,6 +7,10 @@ using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.Linq;
 using IxvoTran.Drawing;
+using PathGradientBrush = System.Drawing.Drawing2D.PathGradientBrush;
+using LinearGradientBrush = System.Drawing.Drawing2D.LinearGradientBrush;
+using SolidBrush = System.Drawing.SolidBrush;
+using Pen = System.Drawing.Pen;
 
 namespace IxvoTran.Charting
 {
@@ -331,7 +335,7 @@ namespace IxvoTran.Charting
             if (Series == null || Series.Count == 0)
                 return 0.0;
 
-            if (interpolation == HeatmapInterpolation.None)
+            if (interpolation == HeatmapInterpolation.Accumulative)
             {
                 // Sum the contributions of all points within their radius
                 double totalIntensity = 0;

@@ -317,7 +317,7 @@ namespace IxvoTran.Charting
                 foreach (var s in renderer.EnumSeries())
                 {
                     if (s == series)
-                        return renderer.all.DomainDimension;
+                        return renderer.RangeCalculator.DomainDimension;
                 }
             }
 

@@ -2,7 +2,6 @@ namespace IxvoTran.Charting
 {
     using System;
     using System.Collections.Generic;
-    using IxvoTran.Charting.Events;
 
     /// <summary>
     /// Represents a series that contains data for a chart in which the items are three-dimensional points.

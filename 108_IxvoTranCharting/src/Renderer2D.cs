@@ -1,5 +1,4 @@
 using IxvoTran.Charting.Components;
-using IxvoTran.Collections;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -222,7 +221,7 @@ namespace IxvoTran.Charting
                     // passed on.
                     if (isSorted)
                         process(p, i, GetPixel(x, xAxis, y, yAxis, context.Component));
-                    else if (rangeAxis.InRange(YDomain ? y : x, rangeTolerance))
+                    else if (rangeAxis.IsInRangeWithTolerance(YDomain ? y : x, rangeTolerance))
                         process(p, i, GetPixel(x, xAxis, y, yAxis, context.Component));
                 }
             }

@@ -37,9 +37,9 @@ namespace IxvoTran.Charting
 		private EventHandler dataChanged;
 
 		/// <summary>
-		/// Holds the range requests that DomainDimension reads.
+		/// Reads the series' values along the domain dimension and finds their ranges.
 		/// </summary>
-		internal SeriesRangeCalculator requests = new SeriesRangeCalculator();
+		internal SeriesRangeCalculator RangeCalculator = new SeriesRangeCalculator();
 
 		/// <summary>
 		/// Creates a new renderer with default properties.
@@ -172,8 +172,8 @@ namespace IxvoTran.Charting
 		/// </summary>
 		protected internal virtual void SetToolTip(string text, PointD location, RenderContext context)
 		{
-			this.ToolTip.Text = text;
-			this.ToolTip.Position = location;
+			ToolTip.Text = text;
+			ToolTip.Position = location;
 
 			context.drawTooltip = true;
 		}
@@ -484,7 +484,7 @@ namespace IxvoTran.Charting
 		public int DomainDimension(Series series)
 		{
 			// The series argument is ignored, so every series gets the same value.
-			return requests.DomainDimension;
+			return RangeCalculator.DomainDimension;
 		}
 
 		/// <summary>

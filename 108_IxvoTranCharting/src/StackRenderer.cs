@@ -445,17 +445,17 @@ namespace IxvoTran.Charting
 			{
 				if (yAxis.MinValue == null)
 				{
-					yAxis.MeasuredMinValue = Math.Min(yAxis.MeasuredMinValue, MinYData(0));
+					yAxis.MeasuredMinValue = Math.Min(yAxis.MeasuredMinValue, RangeCalculator.GetMinY(Series[0]));
 				}
 
 				if (yAxis.MaxValue == null)
 				{
-					yAxis.MeasuredMaxValue = Math.Max(yAxis.MeasuredMaxValue, MaxYData(0));
+					yAxis.MeasuredMaxValue = Math.Max(yAxis.MeasuredMaxValue, RangeCalculator.GetMaxY(Series[0]));
 				}
 
 				if (xAxis.MinValue == null)
 				{
-					xAxis.MeasuredMinValue = Math.Min(xAxis.MeasuredMinValue, MinXData(0));
+					xAxis.MeasuredMinValue = Math.Min(xAxis.MeasuredMinValue, RangeCalculator.GetMinX(Series[0]));
 				}
 
 				if (xAxis.MaxValue == null)
@@ -467,17 +467,17 @@ namespace IxvoTran.Charting
 			{
 				if (xAxis.MinValue == null)
 				{
-					xAxis.MeasuredMinValue = Math.Min(xAxis.MeasuredMinValue, MinXData(0));
+					xAxis.MeasuredMinValue = Math.Min(xAxis.MeasuredMinValue, RangeCalculator.GetMinX(Series[0]));
 				}
 
 				if (xAxis.MaxValue == null)
 				{
-					xAxis.MeasuredMaxValue = Math.Max(xAxis.MeasuredMaxValue, MaxXData(0));
+					xAxis.MeasuredMaxValue = Math.Max(xAxis.MeasuredMaxValue, RangeCalculator.GetMaxX(Series[0]));
 				}
 
 				if (yAxis.MinValue == null)
 				{
-					yAxis.MeasuredMinValue = Math.Min(yAxis.MeasuredMinValue, MinYData(0));
+					yAxis.MeasuredMinValue = Math.Min(yAxis.MeasuredMinValue, RangeCalculator.GetMinY(Series[0]));
 				}
 
 				if (yAxis.MaxValue == null)
@@ -503,11 +503,11 @@ namespace IxvoTran.Charting
 			{
 				if (yAxis.MinValue == null)
 				{
-					yAxis.MeasuredMinValue = Math.Min(yAxis.MeasuredMinValue, MinYData(0));
+					yAxis.MeasuredMinValue = Math.Min(yAxis.MeasuredMinValue, RangeCalculator.GetMinY(Series[0]));
 				}
 				if (yAxis.MaxValue == null)
 				{
-					yAxis.MeasuredMaxValue = Math.Max(yAxis.MeasuredMaxValue, MaxYData(0));
+					yAxis.MeasuredMaxValue = Math.Max(yAxis.MeasuredMaxValue, RangeCalculator.GetMaxY(Series[0]));
 				}
 				if (xAxis.MinValue == null)
 				{
@@ -522,11 +522,11 @@ namespace IxvoTran.Charting
 			{
 				if (xAxis.MinValue == null)
 				{
-					xAxis.MeasuredMinValue = Math.Min(xAxis.MeasuredMinValue, MinXData(0));
+					xAxis.MeasuredMinValue = Math.Min(xAxis.MeasuredMinValue, RangeCalculator.GetMinX(Series[0]));
 				}
 				if (xAxis.MaxValue == null)
 				{
-					xAxis.MeasuredMaxValue = Math.Max(xAxis.MeasuredMaxValue, MaxXData(0));
+					xAxis.MeasuredMaxValue = Math.Max(xAxis.MeasuredMaxValue, RangeCalculator.GetMaxX(Series[0]));
 				}
 				if (yAxis.MinValue == null)
 				{

@@ -1983,15 +1983,15 @@ namespace IxvoTran.Charting
 		/// Static colours are set once when the type is first used, before any instance initializer
 		/// or constructor reads them.
 		/// </summary>
-		static Color INVERSE_GRAY = Converter.ToColor("80;80;80");
-		static Color DARK_GRAY = Converter.ToColor("64;64;64");
-		static Color WHITE = Converter.ToColor("255;255;255");
-		static Color MEDIUM_GRAY = Converter.ToColor("208;208;208");
-		static Color LIGHT_GRAY = Converter.ToColor("240;240;240");
-		static Color BLACK = Converter.ToColor("0;0;0");
-		static Color MEDIUM_BLUE = Converter.ToColor("48;48;128");
-		static Color DARK_RED = Converter.ToColor("128;0;64");
-		static Color BRICK = Converter.ToColor("176;0;0");
+		static Color INVERSE_GRAY = Converter.ToColor("#FF505050");
+		static Color DARK_GRAY = Converter.ToColor("#FF404040");
+		static Color WHITE = Converter.ToColor("#FFFFFFFF");
+		static Color MEDIUM_GRAY = Converter.ToColor("#FFD0D0D0");
+		static Color LIGHT_GRAY = Converter.ToColor("#FFF0F0F0");
+		static Color BLACK = Converter.ToColor("#FF000000");
+		static Color MEDIUM_BLUE = Converter.ToColor("#FF303080");
+		static Color DARK_RED = Converter.ToColor("#FF800040");
+		static Color BRICK = Converter.ToColor("#FFB00000");
 
 		/// <summary>
 		/// True only while LoadFrom is assigning settings. FirePropertyChanged checks it.

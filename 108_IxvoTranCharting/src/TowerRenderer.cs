@@ -115,10 +115,10 @@ namespace IxvoTran.Charting
 			
 			switch (Layout)
 			{
-				case TowerLayout.Bilateral:
+				case TowerLayout.Interleave:
 					switch (SegmentShape)
 					{
-						case TowerSegmentShape.Trapezoid:
+						case TowerSegmentShape.Triangle:
 							DrawTowerTrapezoids(context, drawAction);
 							break;
 						case TowerSegmentShape.Rectangle:
@@ -129,7 +129,7 @@ namespace IxvoTran.Charting
 				case TowerLayout.Stack:
 					switch (SegmentShape)
 					{
-						case TowerSegmentShape.Trapezoid:
+						case TowerSegmentShape.Triangle:
 							DrawStackTrapezoids(context, drawAction);
 							break;
 						case TowerSegmentShape.Rectangle:
@@ -140,7 +140,7 @@ namespace IxvoTran.Charting
 				case TowerLayout.Timeline:
 					switch (SegmentShape)
 					{
-						case TowerSegmentShape.Trapezoid:
+						case TowerSegmentShape.Triangle:
 							DrawTimelineTrapezoids(context, drawAction);
 							break;
 						case TowerSegmentShape.Rectangle:
@@ -686,11 +686,11 @@ namespace IxvoTran.Charting
 					{
 						if (seg.Left)
 						{
-							// In the Bilateral layout, left segments grow away from the left edge,
+							// In the Interleave layout, left segments grow away from the left edge,
 							// so inner labels are anchored on the box's left side. In the other
 							// layouts, left segments grow leftward from the middle, so inner
 							// labels are anchored on the right side.
-							if (Layout == TowerLayout.Bilateral)
+							if (Layout == TowerLayout.Interleave)
 							{
 								var first = new PointF(box.Left, middleY);
 								textRenderer.DrawRightFromPoint(seg.Series, i, first, LabelKinds.InnerLabel);
@@ -704,7 +704,7 @@ namespace IxvoTran.Charting
 						}
 						else
 						{
-							if (Layout == TowerLayout.Bilateral)
+							if (Layout == TowerLayout.Interleave)
 							{
 								var second = new PointF(box.Right, middleY);
 								textRenderer.DrawLeftFromPoint(seg.Series, i, second, LabelKinds.InnerLabel);

@@ -5,6 +5,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 using IxvoTran.Drawing;
+using Brush = System.Drawing.Brush;
+using Pen = System.Drawing.Pen;
 
 #endregion Using Directives
 
@@ -68,7 +70,7 @@ namespace IxvoTran.Charting
 
 			if (ShowCoordinates)
 			{
-				axis.EnumerateLabels(PinLabels, delegate(double value, long labelIndex)
+				axis.EnumerateTicks(PinLabels, delegate(double value, long labelIndex)
 				{
 					string label = FormatLabel(currentIndex++, value, context);
 					SizeF labelSize = context.Graphics.MeasureString(label, labelFont, int.MaxValue, StringFormat.GenericTypographic);
@@ -96,10 +98,10 @@ namespace IxvoTran.Charting
 						bool fullSeries = SeriesIsSorted(series);
 
 						int firstVisibleSeriesIndex = fullSeries ?
-							SeriesSampler.FindFirstInRange(series, axis, SeriesSampler.GetXValue) : 0;
+							labelTextCache.FindFirstInRange(series, axis, labelTextCache.GetXValue) : 0;
 
 						int lastVisibleSeriesIndex = fullSeries ?
-							SeriesSampler.FindLastInRange(series, axis, SeriesSampler.GetXValue) : series.Size - 1;
+							labelTextCache.FindLastInRange(series, axis, labelTextCache.GetXValue) : series.Size - 1;
 
 						// Widens the visible range by one point on each side, clamped to 0 and
 						// Size - 1, so that labels of points just outside the axis range are
@@ -110,7 +112,7 @@ namespace IxvoTran.Charting
 
 						for (int i = start; i <= end; i++)
 						{
-							double value = SeriesSampler.GetXValue(series, i);
+							double value = labelTextCache.GetXValue(series, i);
 
 							// An unsorted series is scanned in full, so each value is checked
 							// against the axis range; a sorted one is already bounded by start and
@@ -165,7 +167,7 @@ namespace IxvoTran.Charting
 			if (ShowCoordinates)
 			{
 				float longestLabel = 0f;
-				axis.EnumerateLabels(PinLabels, delegate(double value, long index)
+				axis.EnumerateTicks(PinLabels, delegate(double value, long index)
 				{
 					int currentIndex = valueIndex++;
 					string label = FormatLabel(currentIndex, value, context);
@@ -210,17 +212,17 @@ namespace IxvoTran.Charting
 							bool fullSeries = SeriesIsSorted(ser);
 
 							int firstVisibleSeriesIndex = fullSeries ?
-								SeriesSampler.FindFirstInRange(ser, axis, SeriesSampler.GetXValue) : 0;
+								labelTextCache.FindFirstInRange(ser, axis, labelTextCache.GetXValue) : 0;
 
 							int lastVisibleSeriesIndex = fullSeries ?
-								SeriesSampler.FindLastInRange(ser, axis, SeriesSampler.GetXValue) : ser.Size - 1;
+								labelTextCache.FindLastInRange(ser, axis, labelTextCache.GetXValue) : ser.Size - 1;
 
 							int start = firstVisibleSeriesIndex - 1 > 0 ? firstVisibleSeriesIndex - 1 : 0;
 							int end = lastVisibleSeriesIndex + 1 < ser.Size ? lastVisibleSeriesIndex + 1 : ser.Size - 1;
 
 							for (int i = start; i <= end; i++)
 							{
-								double value = SeriesSampler.GetXValue(ser, i);
+								double value = labelTextCache.GetXValue(ser, i);
 
 								if (fullSeries || axis.InRange(value))
 								{
@@ -307,7 +309,7 @@ namespace IxvoTran.Charting
 			{
 				Pen pen = EffectivePen(context);
 
-				axis.EnumerateLabels(PinLabels, delegate(double value, long x)
+				axis.EnumerateTicks(PinLabels, delegate(double value, long x)
 				{
 					PointF pValue = new PointF((float)value, 0);
 					PointF p1, p2;

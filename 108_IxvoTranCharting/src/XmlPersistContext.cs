@@ -831,7 +831,7 @@ namespace IxvoTran.Charting
 			if (element == null)
 				return new Thickness();
 
-			string[] thicknessVal = element.Value.Split(',');
+			string[] thicknessVal = element.Value.Split(';');
 			return new Thickness()
 			{
 				Left = Converter.ToSingle(thicknessVal[0].Trim()),

@@ -118,7 +118,7 @@ namespace IxvoTran.Charting
 
       if (this.ShowCoordinates)
       {
-        axis.MapAnnotationValues(this.PinLabels, (value, dimension) =>
+        axis.EnumerateTicks(this.PinLabels, (value, dimension) =>
         {
           // The running index is passed so FormatLabel sees the same label positions here as
           // RenderCoordinateLabels does when it draws them.
@@ -223,7 +223,7 @@ namespace IxvoTran.Charting
       {				
         var tickPen = EffectivePen( context );
 
-        axis.MapAnnotationValues( this.PinLabels, ( value, dimension ) =>
+        axis.EnumerateTicks( this.PinLabels, ( value, dimension ) =>
         {
           var point = new PointF( 0, (float)value );
 		
@@ -258,7 +258,7 @@ namespace IxvoTran.Charting
         float maxLabelWidth = 0;
         accumulatedWidth += LabelPadding;
 
-        axis.MapAnnotationValues( this.PinLabels, ( value, dimension ) =>
+        axis.EnumerateTicks( this.PinLabels, ( value, dimension ) =>
         {
           // labelIndex is reset in Draw, so the indexes restart at 0 on each draw, as they do in
           // Measure.

@@ -2,6 +2,7 @@ using IxvoTran.Drawing;
 using System;
 using System.Drawing;
 using System.Linq;
+using SolidBrush = System.Drawing.SolidBrush;
 
 namespace IxvoTran.Charting
 {
@@ -106,18 +107,18 @@ namespace IxvoTran.Charting
         end = t;
       }
 
-      var axes = Vertical ? plot.OrdinateAxes( renderContext ) : plot.AbscissaAxes( renderContext );
+      var axes = Vertical ? plot.GetYAxes( renderContext ) : plot.GetXAxes( renderContext );
 
-      // After a zoom-out the axes are first reset to their defaults, so this zoom starts from the
-      // full range. Otherwise the current range is saved so it can be restored later.
-      if (plot.AxisMinMaxHistory.IsZoomedOut)
+      // After a zoom-out the history is collapsed to the unzoomed ranges, so one restore returns to the
+      // full view. Otherwise the current range is saved so it can be restored later.
+      if (plot.zoomHistory.IsZoomedOut)
       {
-        plot.AxisMinMaxHistory.ResetToDefaults( axes );
-        plot.AxisMinMaxHistory.IsZoomedOut = false;
+        plot.zoomHistory.PushZoomedState( axes );
+        plot.zoomHistory.IsZoomedOut = false;
       }
-      else plot.AxisMinMaxHistory.SaveCurrent( axes );
+      else plot.zoomHistory.PushAxisRanges( axes );
 
-      double minDiff = plot.GetMinimumAxisRange( );
+      double minDiff = plot.Tolerance( );
 
       // Zooming stops once any axis range is already below the plot's minimum, so repeated drags
       // cannot shrink the range without limit. The history entry saved above is still kept.

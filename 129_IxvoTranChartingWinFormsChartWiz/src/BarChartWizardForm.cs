@@ -11,6 +11,7 @@ using System.Windows.Forms;
 
 namespace IxvoTran.Charting.WinForms.ChartWizard
 {
+	using ToolTip = System.Windows.Forms.ToolTip;
 	public partial class BarChartWizardForm : Form
 	{
 		/// <summary>

@@ -12,6 +12,7 @@ using System.Drawing;
 
 namespace IxvoTran.Charting.WinForms.ChartWizard
 {
+	using ToolTip = System.Windows.Forms.ToolTip;
     /// <summary>
     /// PieChart wizard.
     /// </summary>

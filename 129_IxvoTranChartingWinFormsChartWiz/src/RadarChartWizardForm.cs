@@ -15,6 +15,7 @@ using IxvoTran.Charting.WinForms;
 
 namespace IxvoTran.Charting.WinForms.ChartWizard
 {
+	using ToolTip = System.Windows.Forms.ToolTip;
 	public partial class RadarChartWizardForm : Form
 	{
 		RadarChartSettings settings;

@@ -45,5 +45,33 @@ namespace IxvoTran.Charting.WinForms.Properties {
                 resourceCulture = value;
             }
         }
+        
+        /// <summary>
+        ///   The image of the zoom-reset button. The .resx with the images is absent, so this is a blank
+        ///   placeholder.
+        /// </summary>
+        internal static global::System.Drawing.Bitmap ZoomReset {
+            get {
+                return new global::System.Drawing.Bitmap(16, 16);
+            }
+        }
+        
+        /// <summary>
+        ///   The image of the zoom-out button (blank placeholder, as ZoomReset).
+        /// </summary>
+        internal static global::System.Drawing.Bitmap ZoomOut {
+            get {
+                return new global::System.Drawing.Bitmap(16, 16);
+            }
+        }
+        
+        /// <summary>
+        ///   The image of the zoom cursor (blank placeholder, as ZoomReset).
+        /// </summary>
+        internal static global::System.Drawing.Bitmap zoom {
+            get {
+                return new global::System.Drawing.Bitmap(32, 32);
+            }
+        }
     }
 }

@@ -38,9 +38,9 @@ namespace IxvoTran.Charting.Components
 			{
 				_content.Measure(maxWidth, maxHeight, context);
 				DesiredWidth = 2 * _padding + 2 * _borderThickness +
-				  _content.GetDesiredWidth();
+				  _content.GetOuterDesiredWidth();
 				DesiredHeight = 2 * _padding + 2 * _borderThickness +
-				  _content.GetDesiredHeight();
+				  _content.GetOuterDesiredHeight();
 			}
 			else
 			{

@@ -34,8 +34,8 @@ namespace IxvoTran.Charting.Components
 				if (content.Visibility != Visibility.Collapsed)
 				{
 					content.Measure(maxWidth, maxHeight, context);
-					DesiredWidth = 2 * padding + content.GetMeasuredWidth();
-					DesiredHeight = 2 * padding + content.GetMeasuredHeight();
+					DesiredWidth = 2 * padding + content.GetOuterDesiredWidth();
+					DesiredHeight = 2 * padding + content.GetOuterDesiredHeight();
 					return;
 				}
 			}

@@ -182,7 +182,7 @@ namespace IxvoTran.Charting.Components {
 
 		public virtual Component HitTest(double x, double y) {
 			if (visibility != Visibility.Visible) return null;
-			if (HitTestVisibility == HitTestVisibility.None) return null;
+			if (HitTestVisibility == HitTestVisibility.Hidden) return null;
 			// The bounds are exclusive, so a point exactly on an edge or at zero misses. x and y
 			// are in this component's local coordinates.
 			if (x > 0 && y > 0 &&

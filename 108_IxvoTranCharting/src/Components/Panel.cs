@@ -152,7 +152,7 @@ namespace IxvoTran.Charting.Components
 		{
 			c.Measure(maxWidth, maxHeight, context);
 			return new DesiredSize(
-				c.GetMeasuredWidth(), c.GetMeasuredHeight());
+				c.GetOuterDesiredWidth(), c.GetOuterDesiredHeight());
 		}
 	}
 }

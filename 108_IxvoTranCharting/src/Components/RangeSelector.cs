@@ -441,14 +441,14 @@ namespace IxvoTran.Charting.Components
 
                     // With an axes source every axis of the plot in this direction is driven
                     // together, not just the selector's own axis.
-                    if (plot.AxesSource.IsZoomedOut)
+                    if (plot.zoomHistory.IsZoomedOut)
                     {
-                        plot.AxesSource.RemoveInteractionPadding(axes);
-                        plot.AxesSource.IsZoomedOut = false;
+                        plot.zoomHistory.PushZoomedState(axes);
+                        plot.zoomHistory.IsZoomedOut = false;
                     }
                     else
                     {
-                        plot.AxesSource.AddInteractionPadding(axes);
+                        plot.zoomHistory.PushAxisRanges(axes);
                     }
                 }
                 else

@@ -4,7 +4,6 @@ using IxvoTran.Drawing;
 using IxvoTran.Gauges;
 using Brush = IxvoTran.Drawing.Brush;
 using Color = System.Drawing.Color;
-using Font = IxvoTran.Drawing.Font;
 
 namespace IxvoTran.Charting.Gauges
 {

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using IxvoTran.Charting.WinForms;
+using Xunit;
+using Brush = IxvoTran.Drawing.Brush;
+using SolidBrush = IxvoTran.Drawing.SolidBrush;
+
+namespace IxvoTran.Charting.WinForms.Tests
+{
+	public class ChartTests
+	{
+		static readonly Color Ink = Color.FromArgb(0, 0, 255);
+
+		static bool IsInk(Color c)
+		{
+			return c.B > 200 && c.R < 80 && c.G < 80;
+		}
+
+		static int CountInk(Bitmap bitmap, Func<Color, bool> test)
+		{
+			int count = 0;
+			for (int y = 0; y < bitmap.Height; y++)
+				for (int x = 0; x < bitmap.Width; x++)
+					if (test(bitmap.GetPixel(x, y)))
+						count++;
+			return count;
+		}
+
+		static T Styled<T>(T chart) where T : Chart
+		{
+			chart.Size = new Size(400, 300);
+			chart.Plot.SeriesStyle = new UniformSeriesStyle(new SolidBrush(Ink), new SolidBrush(Ink), 3, DashStyle.Solid);
+			return chart;
+		}
+
+		static ObservableCollection<Series> XY(params double[] ys)
+		{
+			List<double> xs = new List<double>();
+			for (int i = 0; i < ys.Length; i++)
+				xs.Add(i + 1);
+			return new ObservableCollection<Series> { new Series2D(xs, ys, null) { Title = "S" } };
+		}
+
+		public static IEnumerable<object[]> ChartTypes()
+		{
+			yield return new object[] { "Line" };
+			yield return new object[] { "Area" };
+			yield return new object[] { "Bar" };
+			yield return new object[] { "Bar3D" };
+			yield return new object[] { "Scatter" };
+			yield return new object[] { "Bubble" };
+			yield return new object[] { "Candlestick" };
+			yield return new object[] { "Pie" };
+			yield return new object[] { "Radar" };
+			yield return new object[] { "Funnel" };
+			yield return new object[] { "Heatmap" };
+		}
+
+		static Chart Create(string type)
+		{
+			switch (type)
+			{
+				case "Line": return Styled(new LineChart { Series = XY(3, 5, 4, 7) });
+				case "Area": return Styled(new AreaChart { Series = XY(3, 5, 4, 7) });
+				case "Bar": return Styled(new BarChart { Series = new ObservableCollection<Series> { new BarSeries(new double[] { 3, 5, 4 }, null, null) } });
+				case "Bar3D": return Styled(new BarChart3D { Series = new ObservableCollection<Series> { new BarSeries(new double[] { 3, 5, 4 }, null, null) } });
+				case "Scatter": return Styled(new ScatterChart { Series = XY(3, 5, 4, 7) });
+				case "Bubble": return Styled(new BubbleChart { Series = new ObservableCollection<Series> { new Series3D(new double[] { 1, 2, 3 }, new double[] { 3, 5, 4 }, new double[] { 10, 15, 20 }, null) } });
+				case "Candlestick": return Styled(new CandlestickChart { Series = new ObservableCollection<Series> { new StockPriceSeries(new[] { new StockPrice(3, 5, 2, 6), new StockPrice(5, 4, 3, 7), new StockPrice(4, 6, 3, 8) }) } });
+				case "Pie": return Styled(new PieChart { Series = new PieSeries(new double[] { 40, 30, 30 }, null, null) });
+				case "Radar": return Styled(new RadarChart { Series = XY(3, 5, 4, 7) });
+				case "Funnel": return Styled(new FunnelChart { Series = new SimpleSeries(new double[] { 50, 30, 10 }, null) });
+				default: return Styled(new HeatmapChart { Series = new ObservableCollection<Series> { new HeatmapSeries(new[] { new HeatmapPoint(1, 1, 5, 2), new HeatmapPoint(3, 2, 9, 2), new HeatmapPoint(2, 4, 2, 2) }) } });
+			}
+		}
+
+		[Theory]
+		[MemberData(nameof(ChartTypes))]
+		public void EachChartTypeDrawsItsSeries(string type)
+		{
+			using (Chart chart = Create(type))
+			using (Bitmap image = chart.CreateImage(400, 300))
+			{
+				image.Save("/tmp/chart-" + type + ".png");
+				Assert.True(CountInk(image, IsInk) > 100, type + " drew no series");
+			}
+		}
+	}
+}
