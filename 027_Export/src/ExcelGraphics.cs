@@ -324,7 +324,7 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
         Worksheet worksheet = document.Workbook.Worksheets.Add("Sheet1");
 
         PageSetupSettings pageSetup = new PageSetupSettings();
-        pageSetup.Orientation = PageOrientation == PageOrientation.Portrait ? IxvoTran.Excel.PageOrientation.Landscape : IxvoTran.Excel.PageOrientation.Portrait;
+        pageSetup.Orientation = PageOrientation == PageOrientation.Portrait ? IxvoTran.Excel.PageOrientation.Portrait : IxvoTran.Excel.PageOrientation.Landscape;
         pageSetup.PaperSize = IxvoTran.Excel.PaperSize.A4;
         worksheet.PageSetup = pageSetup;
 
@@ -623,7 +623,7 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
         StringItem stringItem = textInfo.Value;
         Cell cell = worksheet.Cell(startColumn, startRow);
         cell.Value = stringItem;
-        cell.Type = CellType.Text;
+        cell.Type = CellType.String;
         // An empty string does not merge, so an empty text element never swallows neighbouring
         // cells that other elements may use.
         if (!string.IsNullOrEmpty(stringItem.ToString()))
@@ -764,7 +764,7 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
             if (brush1 != null)
             {
                 Gradient gradient = new Gradient();
-                gradient.GradientType = GradientType.FromCorner;
+                gradient.GradientType = GradientType.Path;
 
                 bool isColor = false;
                 // Reading InterpolationColors can fail or return no colours. In that case the
@@ -940,9 +940,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
             case DashStyle.Dot:
                 return LineStyle.Dotted;
             case DashStyle.DashDotDot:
-                return LineStyle.DashedDotDotted;
+                return LineStyle.DashDotDot;
             case DashStyle.DashDot:
-                return LineStyle.DashDotted;
+                return LineStyle.DashDot;
             default:
                 // solid
                 if (width >= 0 && width < 1)

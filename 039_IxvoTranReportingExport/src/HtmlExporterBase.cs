@@ -10,6 +10,12 @@ using System.Text;
 using System.IO;
 using System.Net;
 using IxvoTran.Text;
+using Pen = System.Drawing.Pen;
+using Brush = System.Drawing.Brush;
+using SolidBrush = System.Drawing.SolidBrush;
+using LinearGradientBrush = System.Drawing.Drawing2D.LinearGradientBrush;
+using HatchBrush = System.Drawing.Drawing2D.HatchBrush;
+using PathGradientBrush = System.Drawing.Drawing2D.PathGradientBrush;
 
 namespace IxvoTran.Reporting.Export
 {

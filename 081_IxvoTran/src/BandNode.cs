@@ -155,7 +155,7 @@ internal class BandNode : LayoutNode
 
 		// Each page gets its own cloned item, so per-page filtering never touches the source
 		// band's children. The owners stay the source's report and parent.
-		ReportItem copyItem = reportItem.Clone(context.Report);
+		ReportItem copyItem = reportItem.Run(context.Report);
 	
 		copyItem.SetOwners(reportItem.Report, reportItem.Parent);
 

@@ -80,7 +80,7 @@ internal class DataRangeNode : ReportItemNode
 
 			HeaderNode.Bounds = rect;
 			HeaderNode.DesignBounds = rect;
-			HeaderNode.PlaceBand(context);
+			HeaderNode.ArrangeSection(context);
 		}
 
 		if((FooterNode != null) && (Nodes.Count > 0))
@@ -91,7 +91,7 @@ internal class DataRangeNode : ReportItemNode
 
 			FooterNode.Bounds = rect;
 			FooterNode.DesignBounds = rect;
-			FooterNode.PlaceBand(context);
+			FooterNode.ArrangeSection(context);
 		}
 
 	}

@@ -2,6 +2,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using IxvoTran.Reporting;
 using IxvoTran.Drawing;
+using Pen = System.Drawing.Pen;
+using SolidBrush = System.Drawing.SolidBrush;
 
 /// <summary>
 /// Container of report items that flows its children and can place siblings side by side in a

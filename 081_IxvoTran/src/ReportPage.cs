@@ -89,7 +89,7 @@ internal class ReportPage : LayoutNode
 		cr.Offset = offset;
 	}
 
-	protected override void Advance(LayoutContext cr)
+	protected override void BeginPlace(LayoutContext cr)
 	{
 		// Worked example: an 850x1100 page with 50 on each margin, a 40 header and a 30 footer
 		// gives 750 x (1100 - 100 - 70) = 750 x 930.
@@ -97,7 +97,7 @@ internal class ReportPage : LayoutNode
 			DesignBounds.Width - (margin.Left + margin.Right),
 			DesignBounds.Height - (margin.Top + margin.Bottom + HeaderHeight + FooterHeight));
 
-		base.Advance(cr);
+		base.BeginPlace(cr);
 	}
 
 	protected override void Complete(LayoutContext context)
@@ -359,14 +359,14 @@ internal class ReportPage : LayoutNode
 		instanceCount++;
 
 		// pad the content area, so that it is adjusted according to the headers & footers
-		copy.Advance(context);
+		copy.BeginPlace(context);
 
 		return copy;
 	}
 
-	public override void LayoutDone(LayoutContext context, LayoutNode child)
+	public override void RemoveFromParent(LayoutContext context, LayoutNode child)
 	{
-		base.LayoutDone(context, child);
+		base.RemoveFromParent(context, child);
 		instanceCount--;
 	}
 

@@ -24,7 +24,7 @@ internal class ReportPieSeries : IxvoTran.Charting.PieSeries
     public override string GetLabel(int slice, IxvoTran.Charting.LabelKinds kind)
     {
         if (kind == IxvoTran.Charting.LabelKinds.InnerLabel && 
-            pieChartRef.InnerLabelType == LabelType.Percents &&
+            pieChartRef.InnerLabelType == IxvoTran.Charting.LabelType.Percents &&
             Data != null)
         {
             // For example, values 1 and 3 give 1/4 = 0.25 for slice 0. A zero sum yields NaN or
@@ -32,7 +32,7 @@ internal class ReportPieSeries : IxvoTran.Charting.PieSeries
             return (Data[slice] / valuesSum).ToString(StringTable.zs(12887));
         }
         if (kind == IxvoTran.Charting.LabelKinds.OuterLabel && 
-            pieChartRef.OuterLabelType == LabelType.Percents &&
+            pieChartRef.OuterLabelType == IxvoTran.Charting.LabelType.Percents &&
             Data != null)
         {
             return (Data[slice] / valuesSum).ToString(StringTable.zs(12887));

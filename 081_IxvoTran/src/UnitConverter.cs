@@ -111,11 +111,11 @@ static class UnitConverter
     public static Dimension ConvertDimensionUnits(
         Dimension value, GraphicsUnit source, GraphicsUnit destination)
     {
-        // Only World-unit parts are converted; other units are kept as set.
-        if (value.WidthUnit == GraphicsUnit.World)
+        // Only Document-unit parts are converted; other units are kept as set.
+        if (value.WidthUnit == MeasureUnit.Document)
             value.Width = ConvertLength(value.Width, source, destination);
 
-        if (value.HeightUnit == GraphicsUnit.World)
+        if (value.HeightUnit == MeasureUnit.Document)
             value.Height = ConvertLength(value.Height, source, destination);
 
         return value;
@@ -127,10 +127,10 @@ static class UnitConverter
     public static Location ConvertLocationUnits(
         Location value, GraphicsUnit source, GraphicsUnit destination)
     {
-        if (value.XUnit == GraphicsUnit.World)
+        if (value.XUnit == MeasureUnit.Document)
             value.X = ConvertLength(value.X, source, destination);
 
-        if (value.YUnit == GraphicsUnit.World)
+        if (value.YUnit == MeasureUnit.Document)
             value.Y = ConvertLength(value.Y, source, destination);
 
         return value;

@@ -86,9 +86,9 @@ internal static class UnitConverter
   public static Dimension ConvertDimensionUnits(Dimension dimension, GraphicsUnit from, GraphicsUnit to)
   {
 	// Relative measures are fractions of the parent, so only absolute parts depend on the unit.
-	if (dimension.WidthUnit == MeasureUnit.Absolute)
+	if (dimension.WidthUnit == MeasureUnit.Document)
 	  dimension.Width = ConvertSingle(dimension.Width, from, to);
-	if (dimension.HeightUnit == MeasureUnit.Absolute)
+	if (dimension.HeightUnit == MeasureUnit.Document)
 	  dimension.Height = ConvertSingle(dimension.Height, from, to);
 
 	return dimension;
@@ -99,9 +99,9 @@ internal static class UnitConverter
   /// </summary>
   public static Location ConvertLocationUnits(Location location, GraphicsUnit from, GraphicsUnit to)
   {
-	if (location.XUnit == MeasureUnit.Absolute)
+	if (location.XUnit == MeasureUnit.Document)
 	  location.X = ConvertSingle(location.X, from, to);
-	if (location.YUnit == MeasureUnit.Absolute)
+	if (location.YUnit == MeasureUnit.Document)
 	  location.Y = ConvertSingle(location.Y, from, to);
 
 	return location;

@@ -127,7 +127,7 @@ public class DataBinderTests
 
 		main.AddProperty("Pets", "Items", PropertyType.Collection, petTracker);
 		main.AddProperty("PetId", "Favourite", PropertyType.ManyToOne, petTracker);
-		main.TargetContext = "0/";
+		main.TargetContext = "0-";
 		main.AddProperty("Name", "Label");
 		binder.LoadSourceData("report");
 
@@ -136,7 +136,7 @@ public class DataBinderTests
 		Assert.Same(petCards[1], card.Favourite);
 		Assert.Equal(new object[] { petCards[1], petCards[0] }, card.Items);
 		Assert.Same(people[0].Pets, card.LoadedFrom);
-		// "0/Label" reaches the card's first item, the dog's card, after the collection was filled.
+		// "0-Label" reaches the card's first item, the dog's card, after the collection was filled.
 		Assert.Equal(new[] { "cat", "Ann" }, petCards.ConvertAll(p => p.Label));
 
 		DataBinder noType = new DataBinder(false);

@@ -46,27 +46,32 @@ namespace BarcodeSupport
 			brush.Dispose();
 		}
 
+		public void DrawChar(double x, double y, char c)
+		{
+			DrawString(x, y, c.ToString());
+		}
+
 		/// <summary>
-		/// The function draws a character.
+		/// The function draws a text.
 		/// </summary>
 		/// <param name="x">Double value of X-coordinate of the string upper left vertex.</param>
 		/// <param name="y">Double value of Y-coordinate of the string upper left vertex.</param>
-		/// <param name="c">Char symbol to be drawn.</param>
-		public void DrawChar(double x, double y, char c)
+		/// <param name="s">Text to be drawn.</param>
+		public void DrawString(double x, double y, string s)
 		{		
 			SolidBrush foreBrush = new SolidBrush(this.foreColor);
 			StringFormat format = new StringFormat();
 			format.LineAlignment = StringAlignment.Near;
-			// x is the centre of the character horizontally and y its top.
+			// x is the centre of the text horizontally and y its top.
 			format.Alignment = StringAlignment.Center;
 			if (this.autoSize)
 			{
 				// Truncates rather than rounds, unlike DrawRect.
-				graphics.DrawString(c.ToString(), this.font, foreBrush, (int)x, (int)y, format);
+				graphics.DrawString(s, this.font, foreBrush, (int)x, (int)y, format);
 			}
 			else
 			{
-				graphics.DrawString(c.ToString(), this.font, foreBrush, (float)x, (float)y, format);
+				graphics.DrawString(s, this.font, foreBrush, (float)x, (float)y, format);
 			}
 			foreBrush.Dispose();
 		}
@@ -74,7 +79,7 @@ namespace BarcodeSupport
 		/// <summary>
 		/// Converts a position in millimeters to pixels.
 		/// </summary>
-		public double MillimeterToPixelPos(double millimeters)
+		public double MillimeterToUnitPos(double millimeters)
 		{
 			millimeters = graphics.DpiX * millimeters / 25.4;
 			if (!this.autoSize)
@@ -87,7 +92,7 @@ namespace BarcodeSupport
 		/// <summary>
 		/// Converts a size in millimeters to pixels.
 		/// </summary>
-		public double MillimeterToPixelSize(double millimeters)
+		public double MillimeterToUnitSize(double millimeters)
 		{
 			millimeters = graphics.DpiX * millimeters / 25.4;
 			if (this.autoSize)

@@ -4,9 +4,9 @@ namespace IxvoTran.DataBinding
 	{
 		/// <summary>
 		/// Separates the parts of a target path: numeric parts index a collection, others name
-		/// properties.
+		/// properties. A report's data range builds paths such as "2-Text" and "2--1-Text".
 		/// </summary>
-		private const string contextIndices = "/";
+		private const string contextIndices = "-";
 
 		/// <summary>
 		/// The member holding an item's child collection; as a source member it stands for the

@@ -603,12 +603,12 @@ namespace IxvoTran.DataBinding
 				{
 					string tm = bp.TargetMember;
 					object current = target;
-					// A target member with the context-indices marker is a '/'-separated path:
+					// A target member with the context-indices marker is a '-'-separated path:
 					// numeric parts index a collection and others name properties; the last part
 					// is the member to set.
 					if (tm.Contains(contextIndices))
 					{
-						string[] indices = tm.Split('/');
+						string[] indices = tm.Split(new char[] { contextIndices[0] }, StringSplitOptions.RemoveEmptyEntries);
 						tm = indices[indices.Length - 1];
 						for (int m = 0; m < indices.Length - 1; m++)
 						{
@@ -734,6 +734,33 @@ namespace IxvoTran.DataBinding
 													mt.Add(foreignTgt[idx]);
 												}
 											}
+										}
+									}
+									break;
+
+								case PropertyType.LongProperty:
+									{
+										// Master-detail: the target's items become the linked
+										// tracker's targets of the source item's related rows, and
+										// the target learns those rows as its data.
+										IList related = sourceProp.GetValue(source) as IList;
+										IList targetItems = GetPropertyDescriptor(current, big).GetValue(current) as IList;
+										if (related == null || targetItems == null)
+											throw new InvalidCastException(sourceProp.Name + " does not represent a collection");
+
+										targetItems.Clear();
+										foreach (object row in related)
+										{
+											int idx = IndexOf(row, foreignSrc);
+											if (idx != -1)
+												targetItems.Add(foreignTgt[idx]);
+										}
+
+										BindingTarget targetItem = current as BindingTarget;
+										if (targetItem != null)
+										{
+											targetItem.CollectionLoaded(targetItems);
+											targetItem.CollectionLoaded(targetItems, related);
 										}
 									}
 									break;

@@ -28,6 +28,12 @@ namespace IxvoTran.DataBinding
 		/// <summary>
 		/// Many to many relation between objects.
 		/// </summary>
-		ManyToMany
+		ManyToMany,
+
+		/// <summary>
+		/// Master-detail relation: the target's Items get the linked tracker's targets of the
+		/// source item's related rows, and the target (a BindingTarget) is told those rows.
+		/// </summary>
+		LongProperty
 	}
 }

@@ -267,9 +267,9 @@ namespace IxvoTran.Reporting
 		/// set, no master-detail relation is set and a data source exists; master-detail charts are
 		/// bound in BindDataSources.
 		/// </summary>
-		internal override ReportItem CreateReportInstance(Report rep)
+		internal override ReportItem Run(Report rep)
 		{
-			AxesChart instance = (AxesChart)Clone();
+			AxesChart instance = (AxesChart)CloneChart();
 
 			bool create_tracker = false;
 

@@ -48,7 +48,7 @@ namespace IxvoTran.Reporting
 			topLabelsFields = other.topLabelsFields;
 		}
 	
-		internal override Chart CreateCopy()
+		internal override Chart CloneChart()
 		{
 			return new BarChart(this);
 		}
@@ -120,7 +120,7 @@ namespace IxvoTran.Reporting
 				Legend.Content.Add(barRenderer);
 		}
 
-		internal override Plot createPlot()
+		internal override Plot CreatePlot()
 		{
 			// The 3D bar renderer needs a Plot3D, so changing BarType resets the layout and both
 			// the plot and the renderer are rebuilt.
@@ -129,9 +129,9 @@ namespace IxvoTran.Reporting
 			return new Plot2D();
 		}
 
-		internal override ReportItem AssignTo(Report report)
+		internal override ReportItem Run(Report report)
 		{
-			BarChart copy = (BarChart)base.AssignTo(report);
+			BarChart copy = (BarChart)base.Run(report);
 
 			// determine if the data for the chart comes from database
 			if (string.IsNullOrEmpty(MasterDetailRelation) && !string.IsNullOrEmpty(dataFields) && 
@@ -163,7 +163,7 @@ namespace IxvoTran.Reporting
 
 				ConfigureTracker(tracker1, this);
 				tracker.AddProperty(
-					MasterDetailRelation, "DataGetter", PropertyType.InnerTracker, 
+					MasterDetailRelation, "DataGetter", PropertyType.Collection, 
 					tracker1);
 			}
 		}

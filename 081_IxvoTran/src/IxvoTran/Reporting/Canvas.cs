@@ -59,7 +59,7 @@ namespace IxvoTran.Reporting
 				this.DataField = serializationContext.ReadString("DataField", elmItem);
 		}
 
-		internal override ReportItem CreateCopyInstance(Report copyReport)
+		internal override ReportItem Run(Report copyReport)
 		{
 			return new Canvas(this);
 		}

@@ -740,7 +740,7 @@ namespace IxvoTran.Reporting
 			};
 			// Only the first row is stretched, so the chart fills the grid height; columns are
 			// added below only for a side legend.
-			LayoutGrid.Rows[0].LengthType = Charting.Components.LengthType.Stretch;
+			LayoutGrid.Rows[0].LengthType = Charting.Components.LengthType.Relative;
 			LayoutGrid.Children.Add(ChartPanel);
 			columnsPanel.Children.Add(LayoutGrid);
 

@@ -120,7 +120,7 @@ namespace IxvoTran.Reporting
 			}
 		}
 
-		internal override ReportItem DuplicateImpl (Report parent)
+		internal override ReportItem Run(Report parent)
 		{ 
 			return new ControlWrapper (this); 
 		}

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
 using System.Drawing;
+using Brush = IxvoTran.Drawing.Brush;
 
 namespace IxvoTran.Reporting
 {
@@ -65,7 +66,7 @@ namespace IxvoTran.Reporting
 			: base(prototype)
 		{
 			// A prototype copy starts with no items and no data source; header and footer are
-			// attached by xClone. Border and brush references are shared with the prototype, not
+			// attached by Run. Border and brush references are shared with the prototype, not
 			// duplicated.
 			items = new List<ReportItem>();
 			dataSource = null;
@@ -244,7 +245,7 @@ namespace IxvoTran.Reporting
 				footer.ApplyAction(method);
 		}
 
-		internal override ReportItem xClone(Report report)
+		internal override ReportItem Run(Report report)
 		{
 			DataRange result = null;
 			// BindDataSources sets cloned when this range has a master-detail relation. The copy
@@ -276,11 +277,11 @@ namespace IxvoTran.Reporting
 
 			if (header != null)
 			{
-				result.Header = header.xClone(report) as DataRangeSection;
+				result.Header = header.Run(report) as DataRangeSection;
 			}
 			if (footer != null)
 			{
-				result.Footer = footer.xClone(report) as DataRangeSection;
+				result.Footer = footer.Run(report) as DataRangeSection;
 			}
 
 			return result;
@@ -290,7 +291,7 @@ namespace IxvoTran.Reporting
 		{
 			DataSourceTracker tracker = sender as DataSourceTracker;
 			// A new delegate with the same target and method compares equal, so this unsubscribes
-			// the handler added in xClone. Each tracker feeds this range once.
+			// the handler added in Run. Each tracker feeds this range once.
 			tracker.BindComplete -= new EventHandler(
 				onResultCollectionBinded);
 			resultCollection = tracker.SourceItems;
@@ -443,7 +444,7 @@ namespace IxvoTran.Reporting
 
 		internal override void ResetLayout()
 		{
-			// Clearing cloned makes the next xClone run a full data bind again.
+			// Clearing cloned makes the next Run a full data bind again.
 			cloned = false;
 
 			if (header != null)
@@ -528,7 +529,7 @@ namespace IxvoTran.Reporting
 
 			// Each instance gets its own fresh clones of the template items for this report.
 			foreach (ReportItem item in items)
-				container.Items.Add(item.xClone(report));
+				container.Items.Add(item.Run(report));
 
 			return container;
 		}
@@ -750,13 +751,13 @@ namespace IxvoTran.Reporting
 		{
 		}
 
-		internal override ReportItem xClone(Report report)
+		internal override ReportItem Run(Report report)
 		{
 			DataRangeSection result = new DataRangeSection(this);
 
 			// Each child is cloned individually for the target report.
 			foreach (ReportItem item in Items)
-				result.Items.Add(item.xClone(report));
+				result.Items.Add(item.Run(report));
 
 			SortItems();
 			return result;

@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 
 using IxvoTran.Reporting;
 using IxvoTran.Drawing;
+using Pen = System.Drawing.Pen;
 
 namespace IxvoTran.Reporting
 {
@@ -94,7 +95,7 @@ namespace IxvoTran.Reporting
         /// ownerRoot is not used; the copy takes every field from this item through the copy
         /// constructor.
         /// </summary>
-        internal override ReportItem copy(Report ownerRoot)
+        internal override ReportItem Run(Report ownerRoot)
         {
             return new Ellipse(this);
         }

@@ -122,12 +122,12 @@ namespace IxvoTran.Reporting
 				item.ApplyAction(action);
 		}
 
-		internal override ReportItem import(Report source)
+		internal override ReportItem Run(Report source)
 		{
 			var clone = new ItemContainer(this);
 
 			foreach (ReportItem item in _items)
-				clone.Items.Add(item.import(source));
+				clone.Items.Add(item.Run(source));
 
 			SortItems();
 
@@ -146,7 +146,7 @@ namespace IxvoTran.Reporting
 				for (int i = 0; i < _items.Count; ++i)
 				{
 					ReportItem item = _items[i];
-					LayoutNode obj = new RangeFormattingObject(this, parent, i == (_items.Count - 1));
+					LayoutNode obj = new ReportItemNode2(item, parent, i == (_items.Count - 1));
 					item.CreateVisibleWrapper(obj);
 				}
 

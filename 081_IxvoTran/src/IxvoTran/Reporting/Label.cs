@@ -642,7 +642,7 @@ namespace IxvoTran.Reporting
             }
         }
 
-		internal override ReportItem CloneSelf(Report report)
+		internal override ReportItem Run(Report report)
 		{
 			return new Label(this);
 		}

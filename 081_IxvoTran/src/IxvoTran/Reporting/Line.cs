@@ -119,7 +119,7 @@ namespace IxvoTran.Reporting
             }
 		}
 
-        internal override ReportItem Copy(Report report)
+        internal override ReportItem Run(Report report)
         {
             return new Line(this);
         }

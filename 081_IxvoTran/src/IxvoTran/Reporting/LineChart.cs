@@ -142,14 +142,14 @@ namespace IxvoTran.Reporting
             }
         }
 
-        internal override Chart CreateInstance()
+        internal override Chart CloneChart()
         {
             return new LineChart(this);
         }
 
-        internal override ReportItem CreateElement(Report report)
+        internal override ReportItem Run(Report report)
         {
-            LineChart lineChart = (LineChart)base.CreateElement(report);
+            LineChart lineChart = (LineChart)base.Run(report);
 
             // If data columns are specified and master detail relation is not used 
             bool onlyOneDBColumn = false;
@@ -204,7 +204,7 @@ namespace IxvoTran.Reporting
                 ConfigureTracker(tracker, this);
                 // This links the child tracker to the parent tracker through the relation
                 // expression, so the points come from the rows related to the parent.
-                parent.AddProperty(this.MasterDetailRelation, StringTable.zs(14335), PropertyType.Expression, tracker);
+                parent.AddProperty(this.MasterDetailRelation, StringTable.zs(14335), PropertyType.Collection, tracker);
             }
         }
 

@@ -162,7 +162,7 @@ namespace IxvoTran.Reporting
 		{
 			Page clone = new Page(this);
 			foreach (ReportItem item in items)
-				clone.Items.Add(item._cloneUsingParent(parent));
+				clone.Items.Add(item.Run(parent));
 
 			clone.reorderDefaultFields();
 

@@ -34,7 +34,7 @@ namespace IxvoTran.Reporting
 		{
 		}
 
-		internal override ReportItem _cloneUsingParent(Report parent)
+		internal override ReportItem Run(Report parent)
 		{
 			return new PageBreak(this);
 		}

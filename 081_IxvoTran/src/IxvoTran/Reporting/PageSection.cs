@@ -55,13 +55,13 @@ namespace IxvoTran.Reporting
 		}
 
 
-		internal override ReportItem _cloneUsingParent(Report parent)
+		internal override ReportItem Run(Report parent)
 		{
 			PageSection clone = new PageSection(this);
 			// Each child is cloned against the new report parent, so no child of the copy is
 			// shared with the source section.
 			foreach (ReportItem item in Items)
-				clone.Items.Add(item._cloneUsingParent(parent));
+				clone.Items.Add(item.Run(parent));
 
 			SortItems();
 

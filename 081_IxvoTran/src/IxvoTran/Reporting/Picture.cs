@@ -319,7 +319,7 @@ namespace IxvoTran.Reporting
     }
 
     /// <exclude/>
-    override internal ReportItem Duplicate(Report report)
+    override internal ReportItem Run(Report report)
     {
       return new Picture(this);
     }
@@ -330,7 +330,7 @@ namespace IxvoTran.Reporting
 		  if (Visible == false)
 			  return null;
 
-      return new PictureRenderer(this, parent);
+      return new PictureNode(this, parent);
     }
 
 		/// <exclude/>

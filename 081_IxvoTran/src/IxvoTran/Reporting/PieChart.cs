@@ -105,7 +105,7 @@ namespace IxvoTran.Reporting
 
 		#endregion
 		
-		internal override Chart Clone()
+		internal override Chart CloneChart()
 		{
 			return new PieChart(this);
 		}
@@ -146,9 +146,9 @@ namespace IxvoTran.Reporting
 		/// a DataSource, the copy is filled from its own binder. Otherwise the copy gets the fixed
 		/// Data and label lists.
 		/// </summary>
-		internal override ReportItem DoMakeCopy(Report root)
+		internal override ReportItem Run(Report root)
 		{			
-			PieChart cClone = Clone() as PieChart;
+			PieChart cClone = CloneChart() as PieChart;
 				
 			if (string.IsNullOrEmpty(MasterDetailRelation) == true && string.IsNullOrEmpty(pieDataField) == false)
 			{

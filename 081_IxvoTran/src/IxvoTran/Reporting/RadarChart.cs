@@ -116,7 +116,7 @@ namespace IxvoTran.Reporting
                 framedPlot.DefaultAxis.MaxValue = itnnnMaxValue;
 
 			// RadarType.Radar draws a polygonal grid. Any other type draws a circular one.
-			framedPlot.GridType = itnnnRadarType == RadarType.Radar ? RadarGridType.Polygonal : RadarGridType.Circular;
+			framedPlot.GridType = itnnnRadarType == RadarType.Radar ? RadarGridType.Spiderweb : RadarGridType.Radar;
 			framedPlot.Padding = 0;
 
 			// Plot is assigned before the renderers because they are added through
@@ -160,7 +160,7 @@ namespace IxvoTran.Reporting
 			ChartPanel.Children.Add(framedPlot);
 		}
 
-		internal override Chart Clone()
+		internal override Chart CloneChart()
 		{
 			return new RadarChart(this);
 		}
@@ -169,9 +169,9 @@ namespace IxvoTran.Reporting
 		/// Produces the copy that gets rendered. With no master/detail relation but DataFields and
 		/// a DataSource, the copy is filled from its own binder. Otherwise it gets the fixed lists.
 		/// </summary>
-		internal override ReportItem DoMakeCopy(Report root)
+		internal override ReportItem Run(Report root)
 		{
-			RadarChart rChart = Clone() as RadarChart;
+			RadarChart rChart = CloneChart() as RadarChart;
 				
 			if (string.IsNullOrEmpty(MasterDetailRelation) == true && string.IsNullOrEmpty(radarDataFields) == false)
 			{

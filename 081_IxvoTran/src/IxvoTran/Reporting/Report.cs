@@ -442,15 +442,15 @@ namespace IxvoTran.Reporting {
 			// All pages clear their previous run output before any page runs, so items carried
 			// over from an earlier Run never mix with the new results.
 			foreach (Page page in this.pages) {
-				page.ClearRunnedItems();
+				page.ClearLayoutState();
 			}
 			// Run2 is a second pass over the produced pages and starts only after every page has
 			// run, so it can rely on the whole run output existing.
 			foreach (Page page in this.pages) {
-				this.pagesLayout.Add(page.Run(this));
+				this.pagesLayout.Add(page.CloneForReport(this));
 			}
 			foreach (Page page in this.pagesLayout) {
-				page.Run2(this);
+				page.InitializeItems(this);
 			}
 
 			// Notify any interested party that the report is ready
@@ -538,7 +538,7 @@ namespace IxvoTran.Reporting {
 			PageLayoutBuilder builder = new PageLayoutBuilder(this);
 
 			foreach (Page page in this.pagesLayout) {
-				page.Measure(builder, margin, defaultPageOrientation);
+				page.BuildLayout(builder, margin, defaultPageOrientation);
 			}
 			return builder;
 		}
@@ -590,7 +590,7 @@ namespace IxvoTran.Reporting {
 					// The first delegate converts each page's border and the second is applied to
 					// each item, so every length stored in the old unit is rewritten in the new
 					// one.
-					page.ConvertMeasureUnits(
+					page.Traverse(
 						delegate(Page p) { UnitConverter.ConvertBorderUnits(p.Border, oldMeasureUnit, measureUnit); },
 						delegate(ReportItem item) {
 							// A line is positioned by its two end points and its stroke width

@@ -175,10 +175,10 @@ namespace IxvoTran.Reporting {
 		internal void SetPageInfo(LayoutContext reportState) {
 			// The context yields zero-based positions; one is added so the stored page and item
 			// numbers start at 1.
-			pageCurrent = reportState.PageCurrent(this) + 1;
+			pageCurrent = reportState.GetRootChildIndex(this) + 1;
 			pageCount = reportState.PageCount;
-			rangeItemCurrent = reportState.RangeItemCurrent(this) + 1;
-			rangeItemCount = reportState.RangeItemCount(this);
+			rangeItemCurrent = reportState.GetSourceIndex(this) + 1;
+			rangeItemCount = reportState.GetSourceSiblingCount(this);
 		}
 
 		internal virtual void ResetLayout() {}

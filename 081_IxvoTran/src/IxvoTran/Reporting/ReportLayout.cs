@@ -5,6 +5,8 @@ using System.Drawing.Drawing2D;
 
 using IxvoTran.Licensing;
 using IxvoTran.Drawing;
+using Brush = System.Drawing.Brush;
+using SolidBrush = System.Drawing.SolidBrush;
 
 namespace IxvoTran.Reporting
 {
@@ -107,7 +109,7 @@ namespace IxvoTran.Reporting
                 (LayoutNode item, object v) => { item.PlaceHeaderFooter(layoutContext); return true; }, null, true);
 
             // Closes the last page before Commit runs over the finished tree.
-            builder.EndPage();
+            builder.BuildIndex();
 
 			m_result.Visit<object>(
 				(LayoutNode item, object v) =>

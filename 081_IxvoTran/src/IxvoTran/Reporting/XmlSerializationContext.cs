@@ -1622,7 +1622,7 @@ namespace IxvoTran.Reporting
 
 						break;
 					case "TextureBrush":
-						brush = new TextureBrush(null)
+						brush = new TextureBrush((Image)null)
 						{
 							WrapMode = (WrapMode)ReadEnum("WrapMode", brushElement),
 							Image = ReadImage("Image", brushElement)

@@ -73,9 +73,9 @@ namespace IxvoTran.Reporting
 		/// </summary>
 		public static Dimension Convert(Dimension value, GraphicsUnit from, GraphicsUnit to)
 		{
-			if (value.WidthUnit == MeasureUnit.Absolute)
+			if (value.WidthUnit == MeasureUnit.Document)
 				value.Width = Convert(value.Width, from, to);
-			if (value.HeightUnit == MeasureUnit.Absolute)
+			if (value.HeightUnit == MeasureUnit.Document)
 				value.Height = Convert(value.Height, from, to);
 
 			return value;
@@ -83,9 +83,9 @@ namespace IxvoTran.Reporting
 
 		public static Location Convert(Location value, GraphicsUnit from, GraphicsUnit to)
 		{
-			if (value.XUnit == MeasureUnit.Absolute)
+			if (value.XUnit == MeasureUnit.Document)
 				value.X = Convert(value.X, from, to);
-			if (value.YUnit == MeasureUnit.Absolute)
+			if (value.YUnit == MeasureUnit.Document)
 				value.Y = Convert(value.Y, from, to);
 
 			return value;

@@ -50,7 +50,7 @@ namespace IxvoTran.Reporting
 					x = rect.Left;
 					y = rect.Top;
 					break;
-				case ImageAlign.BotLeft:
+				case ImageAlign.BottomLeft:
 					x = rect.Left;
 					y = rect.Bottom - h;
 					break;
@@ -58,7 +58,7 @@ namespace IxvoTran.Reporting
 					x = rect.Right - w;
 					y = rect.Top;
 					break;
-				case ImageAlign.BotRight:
+				case ImageAlign.BottomRight:
 					x = rect.Right - w;
 					y = rect.Bottom - h;
 					break;
@@ -66,25 +66,25 @@ namespace IxvoTran.Reporting
 					x = (rect.Right + rect.Left - w) / 2;
 					y = (rect.Bottom + rect.Top - h) / 2;
 					break;
-				case ImageAlign.XCenter:
+				case ImageAlign.TopCenter:
 					x = rect.X + rect.Width / 2 - w / 2;
 					y = rect.Y;
 					break;
-				case ImageAlign.XCenterBot:
+				case ImageAlign.BottomCenter:
 					x = rect.X + rect.Width / 2 - w / 2;
 					y = rect.Bottom - h;
 					break;
-				case ImageAlign.YCentLeft:
+				case ImageAlign.MiddleLeft:
 					x = rect.X;
 					y = rect.Y + rect.Height / 2 - h / 2;
 					break;
-				case ImageAlign.YCenRight:
+				case ImageAlign.MiddleRight:
 					x = rect.Right - w;
 					y = rect.Y + rect.Height / 2 - h / 2;
 					break;
 				// Fits the image into rect keeping its aspect ratio and centres it along the axis
 				// with slack. A zero-height rect leaves x, y at zero and the natural size.
-				case ImageAlign.Proportional:
+				case ImageAlign.Fit:
 					float xy = rect.Bottom - rect.Top;
 					float ax = rect.Right - rect.Left;
 
@@ -118,13 +118,13 @@ namespace IxvoTran.Reporting
 						}
 					}
 					break;
-				case ImageAlign.Streched:
+				case ImageAlign.Stretch:
 					w = rect.Right - rect.Left;
 					h = rect.Bottom - rect.Top;
 					x = rect.Left;
 					y = rect.Top;
 					break;
-				case ImageAlign.Tiled:
+				case ImageAlign.Tile:
 					x = rect.Left;
 					y = rect.Top;
 					// One extra column and row cover the partial tile at the edge; tiles may
@@ -140,7 +140,7 @@ namespace IxvoTran.Reporting
 
 			// Both branches rotate about pivot with translate, rotate, translate, then reverse the
 			// same steps after drawing.
-			if (pictAlign != ImageAlign.Tiled)
+			if (pictAlign != ImageAlign.Tile)
 			{
 				if (rotationAngle != 0)
 				{

@@ -383,7 +383,7 @@ namespace IxvoTran.Reporting.WinForms
             PrintDocument doc = Document;
             // Margins and orientation are read before the printer changes, because replacing
             // DefaultPageSettings below discards them.
-            Margins      margins   = doc.DefaultPageSettings.Margins;
+            System.Drawing.Printing.Margins margins = doc.DefaultPageSettings.Margins;
             bool         bIsLandscape = doc.DefaultPageSettings.Landscape;
 
             doc.PrinterSettings.PrinterName = item.Text;

@@ -5,6 +5,9 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using IxvoTran.Drawing;
+using Brush = System.Drawing.Brush;
+using SolidBrush = System.Drawing.SolidBrush;
+using Pen = System.Drawing.Pen;
 
 namespace IxvoTran.Reporting.WinForms
 {

@@ -62,7 +62,7 @@ namespace IxvoTran.Reporting.WinForms
 				float top = ReportPrinter.ConvertUnits(settings.Margins.Top / 100.0f, GraphicsUnit.Inch, report.MeasureUnit);
 				float right = ReportPrinter.ConvertUnits(settings.Margins.Right / 100.0f, GraphicsUnit.Inch, report.MeasureUnit);
 				float bottom = ReportPrinter.ConvertUnits(settings.Margins.Bottom / 100.0f, GraphicsUnit.Inch, report.MeasureUnit);
-				Margins margins = new Margins((int)left, (int)right, (int)top, (int)bottom);
+				Margins margins = new Margins((int)left, (int)top, (int)right, (int)bottom);
 
 				layout = report.Layout(size, margins, settings.Landscape ?
 					PageOrientation.Landscape :

@@ -28,7 +28,7 @@ namespace IxvoTran.Reporting.WinForms
             canvas = new ReportCanvas();
 			this.scrollView.ScrollableControl = canvas;
 
-			this.canvas.PageLayout = PageLayout.Pages1;
+			this.canvas.PageLayout = PageLayout.One;
             this.canvas.FitPage = true;
             this.canvas.Paint += new PaintEventHandler(canvas_Paint);
 			// Does nothing until a Report is set, because UpdateUI returns early while
@@ -104,22 +104,22 @@ namespace IxvoTran.Reporting.WinForms
 
 		void OnSinglePageClick(object sender, EventArgs e)
 		{
-			SetPageLayout( PageLayout.Pages1 ); // Pages1 = Singlepage
+			SetPageLayout( PageLayout.One ); // One = Singlepage
 		}
 
 		void OnSinglePagesClick(object sender, EventArgs e)
 		{
-			SetPageLayout( PageLayout.Pages2 );
+			SetPageLayout( PageLayout.Two );
 		}
 
 		void OnFourPagesClick(object sender, EventArgs e)
 		{
-			SetPageLayout( PageLayout.Pages4 );
+			SetPageLayout( PageLayout.Two2 );
 		}
 
 		void OnSixPagesClick(object sender, EventArgs e)
 		{
-			SetPageLayout( PageLayout.Pages6 );
+			SetPageLayout( PageLayout.Three );
 		}
 
 		void OnFitPageClick(object sender, EventArgs e)

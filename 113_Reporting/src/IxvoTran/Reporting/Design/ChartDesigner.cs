@@ -3,6 +3,7 @@ using System.Drawing.Drawing2D;
 using IxvoTran.Reporting;
 using IxvoTran.Drawing;
 using IxvoTran.Charting;
+using Pen = System.Drawing.Pen;
 
 
 namespace IxvoTran.Reporting.Design

@@ -60,7 +60,7 @@ namespace IxvoTran.Reporting.Design
 			vScrollBarPanel.Width = vScrollBar.Width;
 			vScrollBarPanel.Controls.Add(vScrollBar);
 
-			label = new Label();
+			label = new System.Windows.Forms.Label();
 			label.Cursor = Cursors.Default;
 			label.Dock = DockStyle.Bottom;
 			label.Size = new Size(vScrollBar.Width, hScrollBar.Height);
@@ -585,11 +585,11 @@ namespace IxvoTran.Reporting.Design
 		{
 			IDesignerHost host = DesignerHost;
 			if(host == null)
-				return Location.Empty;
+				return IxvoTran.Reporting.Location.Empty;
 
 			ReportItemDesigner designer = host.GetDesigner(item) as ReportItemDesigner;
 			if(designer == null)
-				return Location.Empty;
+				return IxvoTran.Reporting.Location.Empty;
 
 			return designer.DocumentLocation;
 		}
@@ -1525,7 +1525,7 @@ namespace IxvoTran.Reporting.Design
 			
 			if(boundsProperty == null)
 			{
-				return Location.Empty;
+				return IxvoTran.Reporting.Location.Empty;
 			}
 
 			RectangleF bounds = (RectangleF)boundsProperty.GetValue(item);
@@ -2974,7 +2974,7 @@ namespace IxvoTran.Reporting.Design
         private VScrollBar vScrollBar;
         private bool vScrollBarVisible;
         private Panel vScrollBarPanel;
-        private Label label;
+        private System.Windows.Forms.Label label;
 
         private bool selecting;
         private Point initialSelectionPoint;

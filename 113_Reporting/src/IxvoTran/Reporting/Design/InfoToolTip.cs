@@ -6,7 +6,7 @@ using System.Drawing;
 namespace IxvoTran.Reporting.Design
 {
 	[ToolboxItem(false)]
-	internal class InfoToolTip : Label
+	internal class InfoToolTip : System.Windows.Forms.Label
 	{
 		public InfoToolTip()
 		{

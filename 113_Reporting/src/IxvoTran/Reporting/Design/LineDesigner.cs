@@ -257,9 +257,9 @@ namespace IxvoTran.Reporting.Design
                 {
                     Location p = StartPoint;
                     p.X += xoffset;
-                    p.XUnit = MeasureUnit.Px;
+                    p.XUnit = MeasureUnit.Document;
                     p.Y += yoffset;
-                    p.YUnit = MeasureUnit.Px;
+                    p.YUnit = MeasureUnit.Document;
 
                     if (SnapToGrid)
                     {
@@ -275,9 +275,9 @@ namespace IxvoTran.Reporting.Design
                 {
                     Location p = EndPoint;
                     p.X += xoffset;
-                    p.XUnit = MeasureUnit.Px;
+                    p.XUnit = MeasureUnit.Document;
                     p.Y += yoffset;
-                    p.YUnit = MeasureUnit.Px;
+                    p.YUnit = MeasureUnit.Document;
 
                     if (SnapToGrid)
                     {
@@ -408,7 +408,7 @@ namespace IxvoTran.Reporting.Design
 
                     // A percent X is turned into an absolute value using the parent's width. For
                     // example, 25% of a 200-wide parent gives X = 50. Y is never scaled.
-                    if (location.XUnit == MeasureUnit.Percent || location.XUnit == MeasureUnit.ContainerPercent)
+                    if (location.XUnit == MeasureUnit.Percent || location.XUnit == MeasureUnit.PercentRemainder)
                     {
                         IComponent parent = Parent;
                         if (parent != null)
@@ -432,7 +432,7 @@ namespace IxvoTran.Reporting.Design
                     // The setter converts X back to a percent only when the stored value was a
                     // percent, keeping the stored unit. A parent width of 0 produces infinity or
                     // NaN. YUnit is always kept from the old value.
-                    if (oldValue.XUnit == MeasureUnit.Percent || oldValue.XUnit == MeasureUnit.ContainerPercent)
+                    if (oldValue.XUnit == MeasureUnit.Percent || oldValue.XUnit == MeasureUnit.PercentRemainder)
                     {
                         IComponent parent = Parent;
                         if (parent != null)
@@ -465,7 +465,7 @@ namespace IxvoTran.Reporting.Design
                 {
                     location = (Location)pd.GetValue(Component);
 
-                    if (location.XUnit == MeasureUnit.Percent || location.XUnit == MeasureUnit.ContainerPercent)
+                    if (location.XUnit == MeasureUnit.Percent || location.XUnit == MeasureUnit.PercentRemainder)
                     {
                         IComponent parent = Parent;
                         if (parent != null)
@@ -486,7 +486,7 @@ namespace IxvoTran.Reporting.Design
                 if (pd != null && pd.PropertyType == typeof(Location))
                 {
                     Location oldValue = (Location)pd.GetValue(Component);
-                    if (oldValue.XUnit == MeasureUnit.Percent || oldValue.XUnit == MeasureUnit.ContainerPercent)
+                    if (oldValue.XUnit == MeasureUnit.Percent || oldValue.XUnit == MeasureUnit.PercentRemainder)
                     {
                         IComponent parent = Parent;
                         if (parent != null)

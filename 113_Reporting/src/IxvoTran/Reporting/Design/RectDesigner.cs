@@ -867,8 +867,8 @@ namespace IxvoTran.Reporting.Design
 				Reporting.Location xlocation = 
 					(this.Component as Reporting.ReportItem).Location;
 
-				if (xlocation.XUnit == MeasureUnit.Percentage ||
-					xlocation.XUnit == MeasureUnit.Auto)
+				if (xlocation.XUnit == MeasureUnit.Percent ||
+					xlocation.XUnit == MeasureUnit.PercentRemainder)
 				{
 					IComponent parentSection = this.Parent;
 					if (parentSection != null)	
@@ -890,7 +890,7 @@ namespace IxvoTran.Reporting.Design
 				Reporting.Dimension dim = 
 					(this.Component as Reporting.ReportItem).Size ?? this.Report.DefaultItemSize;
 
-				if (dim.WidthUnit == MeasureUnit.Percentage)
+				if (dim.WidthUnit == MeasureUnit.Percent)
 				{
 					IComponent parentSection = this.Parent;
 					if (parentSection != null)	
@@ -904,7 +904,7 @@ namespace IxvoTran.Reporting.Design
 						}
 					}
 				}
-				else if (dim.WidthUnit == MeasureUnit.Auto)
+				else if (dim.WidthUnit == MeasureUnit.PercentRemainder)
 				{
 					IComponent parentSection = this.Parent;
 					if (parentSection != null)	
@@ -935,8 +935,8 @@ namespace IxvoTran.Reporting.Design
 					Reporting.Location newlocation = new Reporting.Location(value.X, value.Y);
 
 					Reporting.Location currentlocation = (Reporting.Location)prp.GetValue(this.Component);
-					if (currentlocation.XUnit == MeasureUnit.Percentage ||
-						currentlocation.XUnit == MeasureUnit.Auto)
+					if (currentlocation.XUnit == MeasureUnit.Percent ||
+						currentlocation.XUnit == MeasureUnit.PercentRemainder)
 					{
 						// The setter resolves percentages against ResizeParentRef while the getter
 						// uses Parent, so a subclass that overrides ResizeParentRef converts in
@@ -978,7 +978,7 @@ namespace IxvoTran.Reporting.Design
                     if (!currentsize.HasValue)
                         currentsize = Report.DefaultItemSize;
 
-					if (currentsize.Value.WidthUnit == MeasureUnit.Percentage)
+					if (currentsize.Value.WidthUnit == MeasureUnit.Percent)
 					{
 						IComponent parentSection = this.ResizeParentRef;
 						if (parentSection != null)	
@@ -993,7 +993,7 @@ namespace IxvoTran.Reporting.Design
 							}
 						}
 					}
-					else if (currentsize.Value.WidthUnit == MeasureUnit.Auto)
+					else if (currentsize.Value.WidthUnit == MeasureUnit.PercentRemainder)
 					{
 						IComponent parentSection = this.ResizeParentRef;
 						if (parentSection != null)	

@@ -633,7 +633,7 @@ namespace IxvoTran.Reporting.Design
 				return;
 			}
 
-			rootDesigner.DeletePage();
+			rootDesigner.RemovePage();
 		}
 
 		private void toolToggleGrid_Click(object sender, EventArgs e)

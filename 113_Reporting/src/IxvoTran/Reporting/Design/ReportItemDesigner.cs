@@ -1,4 +1,7 @@
 using IxvoTran.Drawing;
+using SolidBrush = System.Drawing.SolidBrush;
+using Brush = System.Drawing.Brush;
+using Pen = System.Drawing.Pen;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;

@@ -49,7 +49,7 @@ namespace IxvoTran.Reporting.Design
 
             // Only Formula parameters get the painted icon. PaintValue does not check the type
             // itself and relies on this gate.
-            return param.Type == ReportParameterType.Formula;
+            return param.Type == ReportParameterType.Expression;
         }
 
         public override void PaintValue(PaintValueEventArgs e)
@@ -74,13 +74,13 @@ namespace IxvoTran.Reporting.Design
             // Picks the sub-editor by parameter type. Any other type gets None, which shows no
             // edit button. EditValue must dispatch the same way, or the style shown would not
             // match the editor invoked.
-            if (param.Type == ReportParameterType.String)
+            if (param.Type == ReportParameterType.Text)
                 return stringEditor.GetEditStyle(context);
             else if (param.Type == ReportParameterType.Boolean)
                 return boolEditor.GetEditStyle(context);
             else if (param.Type == ReportParameterType.Date)
                 return dateTimeEditor.GetEditStyle(context);
-            else if (param.Type == ReportParameterType.Formula)
+            else if (param.Type == ReportParameterType.Expression)
                 return expressionEditor.GetEditStyle(context);
 
             return UITypeEditorEditStyle.None;
@@ -94,13 +94,13 @@ namespace IxvoTran.Reporting.Design
 
             // Same type dispatch as GetEditStyle. Types without a sub-editor return the value
             // unchanged.
-            if (param.Type == ReportParameterType.String)
+            if (param.Type == ReportParameterType.Text)
                 return stringEditor.EditValue(context, provider, value);
             else if (param.Type == ReportParameterType.Boolean)
                 return boolEditor.EditValue(context, provider, value);
             else if (param.Type == ReportParameterType.Date)
                 return dateTimeEditor.EditValue(context, provider, value);
-            else if (param.Type == ReportParameterType.Formula)
+            else if (param.Type == ReportParameterType.Expression)
                 return expressionEditor.EditValue(context, provider, value);
 
             return value;

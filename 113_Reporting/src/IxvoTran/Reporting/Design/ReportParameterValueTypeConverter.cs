@@ -36,7 +36,7 @@ namespace IxvoTran.Reporting.Design
                 ReportParameter parameter = context.Instance as ReportParameter;
                 if (parameter != null)
                 {
-                    return parameter.Type != ReportParameterType.Object;
+                    return parameter.Type != ReportParameterType.Unknown;
                 }
             }
             return base.CanConvertFrom(context, sourceType);
@@ -69,16 +69,16 @@ namespace IxvoTran.Reporting.Design
                     {
                         case ReportParameterType.Integer:
                             return System.Convert.ToInt32(value, culture);
-                        case ReportParameterType.Float:
+                        case ReportParameterType.Double:
                             return System.Convert.ToDouble(value, culture);
                         // String and Color values are stored as the text itself, with no parsing.
-                        case ReportParameterType.String:
+                        case ReportParameterType.Text:
                             return s;
-                        case ReportParameterType.Bool:
+                        case ReportParameterType.Boolean:
                             return System.Convert.ToBoolean(value, culture);
                         case ReportParameterType.Date:
                             return System.Convert.ToDateTime(value, culture);
-                        case ReportParameterType.Color:
+                        case ReportParameterType.Expression:
                             return s;
                     }
                 }
@@ -108,7 +108,7 @@ namespace IxvoTran.Reporting.Design
                 ReportParameter parameter = context.Instance as ReportParameter;
                 if (parameter != null)
                 {
-                    return parameter.Type != ReportParameterType.Object;
+                    return parameter.Type != ReportParameterType.Unknown;
                 }
             }
             return base.CanConvertTo(context, destinationType);
@@ -145,15 +145,15 @@ namespace IxvoTran.Reporting.Design
                     {
                         case ReportParameterType.Integer:
                             return System.Convert.ToString((int)value, culture);
-                        case ReportParameterType.Float:
+                        case ReportParameterType.Double:
                             return System.Convert.ToString((double)value, culture);
-                        case ReportParameterType.String:
+                        case ReportParameterType.Text:
                             return value as string;
-                        case ReportParameterType.Bool:
+                        case ReportParameterType.Boolean:
                             return System.Convert.ToString((bool)value, culture);
                         case ReportParameterType.Date:
                             return System.Convert.ToString((DateTime)value, culture);
-                        case ReportParameterType.Color:
+                        case ReportParameterType.Expression:
                             return value as string;
                     }
                 }

@@ -18,7 +18,7 @@ namespace IxvoTran.Reporting.Design
 {
     [ToolboxItem(false)]
     [ToolboxItemFilter("IxvoTran.Reporting.Design", ToolboxItemFilterType.Allow)]
-    internal partial class ReportRootDesigner : ComponentDesigner, IRootDesigner, IToolboxUser, ViewNotifier, PropertyCache, IDesignerViewProviderService
+    internal partial class ReportRootDesigner : ComponentDesigner, IRootDesigner, IToolboxUser, INotifyService, IPropertyCacheService, IDesignerViewProviderService
     {
         static object designerResourceLock = new object();
         DesignerTransaction designerTransaction;
@@ -274,7 +274,7 @@ namespace IxvoTran.Reporting.Design
             get { return currentSelection; }
         }
 
-        public ReportDesignerPane Editor
+        public ReportDesignerEditor Editor
         {
             get { return designerView; }
         }
@@ -392,14 +392,14 @@ namespace IxvoTran.Reporting.Design
         [DesignOnly(true)]
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        protected IReportView TransformService
+        protected ITransformService TransformService
         {
             get
             {
                 if (transformService != null)
                     return transformService;
 
-                transformService = GetService(typeof(IReportView)) as IReportView;
+                transformService = GetService(typeof(ITransformService)) as ITransformService;
                 return transformService;
             }
         }
@@ -419,7 +419,7 @@ namespace IxvoTran.Reporting.Design
         private IMenuCommandService menuService;
         private IToolboxService toolboxService;
         private IDesignerSerializationService serializationService;
-        private IReportView transformService;
+        private ITransformService transformService;
 
         public ReportRootDesigner()
             : base()
@@ -459,7 +459,7 @@ namespace IxvoTran.Reporting.Design
                 if (designerView != null)
                 {
                     if (host != null)
-                        host.RemoveService(typeof(IReportView));
+                        host.RemoveService(typeof(ITransformService));
 
                     if (host != null)
                         host.LoadComplete -= new EventHandler(Host_LoadComplete);
@@ -470,7 +470,7 @@ namespace IxvoTran.Reporting.Design
                     designerView.View.MeasureUnitChanged -= new EventHandler(View_MeasureUnitChanged);
                     designerView.View.Layout -= new LayoutEventHandler(View_Layout);
 
-                    designerView.Detach();
+                    designerView.DetachHandlers();
                     designerView.Dispose();
                 }
 
@@ -499,8 +499,8 @@ namespace IxvoTran.Reporting.Design
 
                 if (host != null)
                 {
-                    host.RemoveService(typeof(ViewNotifier));
-                    host.RemoveService(typeof(PropertyCache));
+                    host.RemoveService(typeof(INotifyService));
+                    host.RemoveService(typeof(IPropertyCacheService));
                     host.RemoveService(typeof(IDesignerViewProviderService));
                 }
             }
@@ -639,6 +639,10 @@ namespace IxvoTran.Reporting.Design
             {
                 host.Activated += new EventHandler(Host_Activated);
                 host.LoadComplete += new EventHandler(Host_LoadComplete);
+                // Dispose removes these services again.
+                host.AddService(typeof(INotifyService), this);
+                host.AddService(typeof(IPropertyCacheService), this);
+                host.AddService(typeof(IDesignerViewProviderService), this);
             }
 
             DesignerVerb wizard = new PageVerb(
@@ -740,6 +744,16 @@ namespace IxvoTran.Reporting.Design
         }
 
         /// <summary>
+        /// Once the report is loaded, the view's scroll range and drawing are brought up to date.
+        /// </summary>
+        private void Host_LoadComplete(object sender, EventArgs e)
+        {
+            UpdateScrolling();
+            if (designerView != null)
+                designerView.Invalidate();
+        }
+
+        /// <summary>
         /// Repaints the view except while the designer is loading or pasting, or when there is no
         /// view. This keeps bulk operations from repainting on every change.
         /// </summary>
@@ -758,7 +772,7 @@ namespace IxvoTran.Reporting.Design
             if (pastingComponents)
                 return;
 
-            designerView.InvalidateAll();
+            designerView.Invalidate();
         }
 
         private void OnScrollChanged(EventArgs e)
@@ -1072,9 +1086,9 @@ namespace IxvoTran.Reporting.Design
                                         if (locProp != null)
                                         {
                                             float offset = 0;
-                                            IReportView view = TransformService;
+                                            ITransformService view = TransformService;
                                             if (view != null)
-                                                offset = view.DeviceToDocument(15f);
+                                                offset = view.ClientToDocument(15f);
 
                                             IxvoTran.Reporting.Location location =
                                                 (IxvoTran.Reporting.Location) locProp.GetValue(obj);
@@ -1098,7 +1112,7 @@ namespace IxvoTran.Reporting.Design
                 // before this point leaves the flag set.
                 dt.Commit();
                 pastingComponents = false;
-                designerView.InvalidateAll();
+                designerView.Invalidate();
             }
         }
 
@@ -1949,7 +1963,7 @@ namespace IxvoTran.Reporting.Design
             // two items as equal makes Add throw for the duplicate key.
             SortedList<IComponent, IComponent> items =
                 new SortedList<IComponent, IComponent>(
-                    new ReportItemLeftComparer(Report, ReportPage, selectionService));
+                    new ReportItemXComparer(Report, ReportPage, DesignerHost));
             foreach (IComponent component in selectionService.GetSelectedComponents())
                 items.Add(component, component);
 
@@ -2040,7 +2054,7 @@ namespace IxvoTran.Reporting.Design
             List<IComponent> sorted = new List<IComponent>();
             foreach (IComponent component in selectionService.GetSelectedComponents())
                 sorted.Add(component);
-            sorted.Sort(new ReportItemLeftComparer(Report, ReportPage, selectionService));
+            sorted.Sort(new ReportItemXComparer(Report, ReportPage, DesignerHost));
             // This is the primary item's position in left-to-right order. Each other item moves by
             // one grid step per position it stands away from the primary, so the gaps widen evenly
             // on both sides while the primary stays fixed.
@@ -2119,7 +2133,7 @@ namespace IxvoTran.Reporting.Design
             List<IComponent> sorted = new List<IComponent>();
             foreach (IComponent component in selectionService.GetSelectedComponents())
                 sorted.Add(component);
-            sorted.Sort(new ReportItemLeftComparer(Report, ReportPage, selectionService));
+            sorted.Sort(new ReportItemXComparer(Report, ReportPage, DesignerHost));
             int dat = sorted.IndexOf(primaryComponent);
 
             using (DesignerTransaction dt =
@@ -2193,7 +2207,7 @@ namespace IxvoTran.Reporting.Design
             List<IComponent> sorted = new List<IComponent>();
             foreach (IComponent component in selectionService.GetSelectedComponents())
                 sorted.Add(component);
-            sorted.Sort(new ReportItemLeftComparer(Report, ReportPage, selectionService));
+            sorted.Sort(new ReportItemXComparer(Report, ReportPage, DesignerHost));
             int dat = sorted.IndexOf(primaryComponent);
 
             using (DesignerTransaction dt =
@@ -2282,7 +2296,7 @@ namespace IxvoTran.Reporting.Design
             List<IComponent> sorted = new List<IComponent>();
             foreach (IComponent component in selectionService.GetSelectedComponents())
                 sorted.Add(component);
-            sorted.Sort(new ReportItemTopComparer(Report, ReportPage, selectionService));
+            sorted.Sort(new ReportItemYComparer(Report, ReportPage, DesignerHost));
 
             float totalDistance = 0;
             float startY = 0;
@@ -2369,7 +2383,7 @@ namespace IxvoTran.Reporting.Design
             List<IComponent> sorted = new List<IComponent>();
             foreach (IComponent component in selectionService.GetSelectedComponents())
                 sorted.Add(component);
-            sorted.Sort(new ReportItemTopComparer(Report, ReportPage, selectionService));
+            sorted.Sort(new ReportItemYComparer(Report, ReportPage, DesignerHost));
             int dat = sorted.IndexOf(primaryComponent);
 
             using (DesignerTransaction dt =
@@ -2443,7 +2457,7 @@ namespace IxvoTran.Reporting.Design
             List<IComponent> sorted = new List<IComponent>();
             foreach (IComponent component in selectionService.GetSelectedComponents())
                 sorted.Add(component);
-            sorted.Sort(new ReportItemTopComparer(Report, ReportPage, selectionService));
+            sorted.Sort(new ReportItemYComparer(Report, ReportPage, DesignerHost));
             int dat = sorted.IndexOf(primaryComponent);
 
             using (DesignerTransaction dt =
@@ -2518,7 +2532,7 @@ namespace IxvoTran.Reporting.Design
             List<IComponent> sorted = new List<IComponent>();
             foreach (IComponent component in selectionService.GetSelectedComponents())
                 sorted.Add(component);
-            sorted.Sort(new ReportItemTopComparer(Report, ReportPage, selectionService));
+            sorted.Sort(new ReportItemYComparer(Report, ReportPage, DesignerHost));
             int dat = sorted.IndexOf(primaryComponent);
 
             using (DesignerTransaction dt =
@@ -2927,20 +2941,20 @@ namespace IxvoTran.Reporting.Design
 
         /// <summary>
         /// Creates the pane once, copies the tray options into it and publishes its view as the
-        /// IReportView service that TransformService reads.
+        /// ITransformService service that TransformService reads.
         /// </summary>
         private void SetupViewObject()
         {
             if (designerView == null)
             {
-                designerView = new ReportDesignerPane(this);
+                designerView = new ReportDesignerEditor(this);
                 designerView.ShowTrayLargeIcons = showTrayLargeIcons;
                 designerView.TrayAutoArrange = trayAutoArrange;
                 designerView.TrayHeight = trayHeight;
 
                 IDesignerHost host = DesignerHost;
                 if (host != null)
-                    host.AddService(typeof(IReportView), designerView.View);
+                    host.AddService(typeof(ITransformService), designerView.View);
 
                 designerView.View.ZoomFactorChanged += new EventHandler(View_ZoomFactorChanged);
                 designerView.View.PageBoundsChanged += new EventHandler(View_PageBoundsChanged);
@@ -3033,7 +3047,7 @@ namespace IxvoTran.Reporting.Design
         private ICollection currentSelection;
         private MenuCommand[] designerMenuItems;
 
-        ReportDesignerPane designerView;
+        ReportDesignerEditor designerView;
         #endregion
 
         #region IDesignerViewProviderService Members
@@ -3089,7 +3103,7 @@ namespace IxvoTran.Reporting.Design
             // An empty size means the page cannot be measured yet, and the scroll range is left
             // unchanged.
             if (size != SizeF.Empty)
-                designerView.View.UpdateScrolling(size);
+                designerView.View.UpdateScrollbars(size);
         }
 
         private void View_ScrollChanged(object sender, EventArgs e)
@@ -3119,10 +3133,10 @@ namespace IxvoTran.Reporting.Design
 
         void IToolboxUser.ToolPicked(System.Drawing.Design.ToolboxItem tool)
         {
-            designerView.View.OnToolPicked(tool);
+            designerView.View.InvokeToolboxItem(tool);
         }
 
-        public object GetServiceInstance(Type serviceType)
+        public object ExternalGetService(Type serviceType)
         {
             return GetService(serviceType);
         }

@@ -269,7 +269,7 @@ namespace IxvoTran.Reporting.Design
 				componentChange.OnComponentChanging(parent, propSize);
 				// Width is 100 Screen units and height 8 points. CreateItems divides the same 100
 				// units among the fields.
-				propSize.SetValue(parent, new IxvoTran.Reporting.Dimension(100, MeasureUnit.Screen, 8, MeasureUnit.Point));
+				propSize.SetValue(parent, new IxvoTran.Reporting.Dimension(100, MeasureUnit.Percent, 8, MeasureUnit.Document));
 				componentChange.OnComponentChanged(parent, propSize, null, null);
 			}
 		}
@@ -343,7 +343,7 @@ namespace IxvoTran.Reporting.Design
 					componentChange.OnComponentChanging(dataRange, propLocation);
 					// With a header, the range moves 8 points down, which is the height
 					// ResizeComponent gives the header.
-					propLocation.SetValue(dataRange, new IxvoTran.Reporting.Location(0, MeasureUnit.Screen, section == null ? 0 : 8, MeasureUnit.Point));
+					propLocation.SetValue(dataRange, new IxvoTran.Reporting.Location(0, MeasureUnit.Percent, section == null ? 0 : 8, MeasureUnit.Document));
 					componentChange.OnComponentChanged(dataRange, propLocation, null, null);
 				}
 
@@ -436,14 +436,14 @@ namespace IxvoTran.Reporting.Design
 						// Set its location.
 						componentChange.OnComponentChanging(item, itemLocation);
 						itemLocation.SetValue(item,
-							new IxvoTran.Reporting.Location(x, MeasureUnit.Screen, 0, MeasureUnit.Point));
+							new IxvoTran.Reporting.Location(x, MeasureUnit.Percent, 0, MeasureUnit.Document));
 						componentChange.OnComponentChanged(item, itemLocation, null, null);
 
 						// Set its size.
 						componentChange.OnComponentChanging(item, itemSize);
 						// Height is three grid cells in points; a grid height of 8 gives 24.
 						itemSize.SetValue(item,
-							new IxvoTran.Reporting.Dimension(propWidth, MeasureUnit.Screen, 3*gridSize.Height, MeasureUnit.Point));
+							new IxvoTran.Reporting.Dimension(propWidth, MeasureUnit.Percent, 3*gridSize.Height, MeasureUnit.Document));
 						componentChange.OnComponentChanged(item, itemSize, null, null);
 					}
 

@@ -1,0 +1,11 @@
+namespace IxvoTran.Reporting
+{
+	/// <summary>
+	/// Specifies how the bars of a bar chart are drawn.
+	/// </summary>
+	public enum BarType
+	{
+		TwoD,
+		ThreeD
+	}
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Reader of the part's hidden string table, looked up by number. The table's resource is not
+/// part of the sources, so this reader decodes nothing: every lookup gives an empty string.
+/// </summary>
+internal static class StringTable
+{
+	public static string GetString(int id)
+	{
+		return string.Empty;
+	}
+
+	public static string zs(int id)
+	{
+		return string.Empty;
+	}
+}
