@@ -186,6 +186,22 @@ namespace IxvoTran.Gauges.Tests
 		}
 
 		[Fact]
+		public void MiddleTicksStandBetweenMajorTicksAndMinorTicksBetweenThem()
+		{
+			OvalScale scale = new OvalScale();
+			scale.MiddleTickSettings.Count = 2;
+			scale.MinorTickSettings.Count = 5;
+			var ticks = Ticks(scale);
+			// Majors every 10, a middle tick in each major interval, 4 minors in each half: the
+			// minor step is a fifth of the middle interval, not of the major one.
+			Assert.Equal(11, ticks.Count(t => t.Settings.TickType == TickType.Major));
+			Assert.Equal(Enumerable.Range(0, 10).Select(i => i * 10 + 5f),
+				ticks.Where(t => t.Settings.TickType == TickType.Middle).Select(t => t.RawValue));
+			Assert.Equal(80, ticks.Count(t => t.Settings.TickType == TickType.Minor));
+			Assert.Equal(1, ticks.First(t => t.Settings.TickType == TickType.Minor).RawValue, 3);
+		}
+
+		[Fact]
 		public void PathDataDrawsPolylinesAndClosesOnZ()
 		{
 			// The tick rectangle: M, then L with one point each, closed by z.

@@ -6,8 +6,8 @@ using System.Text;
 namespace IxvoTran.Drawing
 {
 	/// <summary>
-	/// Defines a brush that blends from a center color to a surrounding color over the ellipse
-	/// inscribed in the filled area.
+	/// Defines a brush that blends from a center color to a surrounding color over a path, by
+	/// default the ellipse inscribed in the filled area.
 	/// </summary>
 	[Serializable]
 	public class PathGradientBrush : Brush
@@ -16,6 +16,8 @@ namespace IxvoTran.Drawing
 		private Color centerColor;
 		private PointF centerPoint = new PointF(0.5f, 0.5f);
 		private ColorBlend interpolationColors;
+		[NonSerialized]
+		private GraphicsPath path;
 
 		/// <summary>
 		/// Creates new instance from string representation.
@@ -39,6 +41,8 @@ namespace IxvoTran.Drawing
 		{
 			PathGradientBrush result = new PathGradientBrush(surroundingColor, centerColor);
 			result.centerPoint = centerPoint;
+			if (path != null)
+				result.path = (GraphicsPath)path.Clone();
 			if (interpolationColors != null)
 			{
 				result.interpolationColors = new ColorBlend();
@@ -82,16 +86,25 @@ namespace IxvoTran.Drawing
 		}
 
 		/// <summary>
-		/// Creates a GDI+ path gradient over the ellipse inscribed in the rectangle.
+		/// Creates a GDI+ path gradient over <see cref="Path"/> stretched to the rectangle, or
+		/// over the ellipse inscribed in the rectangle when no path is set.
 		/// </summary>
 		public override System.Drawing.Brush CreateGdiBrush(RectangleF rc)
 		{
 			if (rc.Width < 1) rc.Width = 1;
 			if (rc.Height < 1) rc.Height = 1;
 
-			using (GraphicsPath path = new GraphicsPath())
+			using (GraphicsPath path = this.path != null ? (GraphicsPath)this.path.Clone() : new GraphicsPath())
 			{
-				path.AddEllipse(rc);
+				if (this.path != null)
+				{
+					using (Matrix stretch = new Matrix(rc.Width, 0, 0, rc.Height, rc.X, rc.Y))
+						path.Transform(stretch);
+				}
+				else
+				{
+					path.AddEllipse(rc);
+				}
 				System.Drawing.Drawing2D.PathGradientBrush brush = new System.Drawing.Drawing2D.PathGradientBrush(path);
 				brush.CenterColor = centerColor;
 				brush.SurroundColors = new Color[] { surroundingColor };
@@ -129,6 +142,16 @@ namespace IxvoTran.Drawing
 		{
 			get { return centerPoint; }
 			set { centerPoint = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the outline of the gradient relative to the filled area, as CenterPoint is:
+		/// (0, 0) to (1, 1) spans it. Null for the ellipse inscribed in the filled area.
+		/// </summary>
+		public GraphicsPath Path
+		{
+			get { return path; }
+			set { path = value; }
 		}
 
 		/// <summary>

@@ -25,9 +25,9 @@ namespace IxvoTran.Charting.Gauges
 		/// </summary>
 		internal Brush GetPointerBrush(Pointer pointer)
 		{
-			// A Bar pointer gets the radial brush. Every other shape gets the vertical linear
-			// gradient.
-			if (pointer.Shape == PointerShape.Bar)
+			// An Ellipse pointer gets the radial brush. Every other shape gets the vertical linear
+			// gradient, as Pointer.DefaultFill gives them.
+			if (pointer.Shape == PointerShape.Ellipse)
 			{
 				return normalPointerBrush;
 			}

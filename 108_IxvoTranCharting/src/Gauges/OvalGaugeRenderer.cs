@@ -9,6 +9,7 @@ using IxvoTran.Scripting;
 using IxvoTran.Gauges;
 using Pen = IxvoTran.Drawing.Pen;
 using Brush = IxvoTran.Drawing.Brush;
+using LengthType = IxvoTran.Gauges.LengthType;
 
 namespace IxvoTran.Charting.Gauges
 {

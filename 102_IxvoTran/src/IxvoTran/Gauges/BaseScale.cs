@@ -23,6 +23,7 @@ namespace IxvoTran.Gauges
 		ObservableCollection<Pointer> pointers;
 		ObservableCollection<Range> ranges;
 		MajorTickSettings majorTickSettings;
+		MiddleTickSettings middleTickSettings;
 		MinorTickSettings minorTickSettings;
 		float minValue;
 		float maxValue = 100;
@@ -54,6 +55,7 @@ namespace IxvoTran.Gauges
 			Pointers = new ObservableCollection<Pointer>();
 			Ranges = new ObservableCollection<Range>();
 			MajorTickSettings = new MajorTickSettings();
+			MiddleTickSettings = new MiddleTickSettings();
 			MinorTickSettings = new MinorTickSettings();
 			EndInit();
 		}
@@ -342,7 +344,7 @@ namespace IxvoTran.Gauges
 
 		/// <summary>
 		/// Makes the ticks and labels anew from the tick settings: major ticks over the whole
-		/// range, minor ticks between them.
+		/// range, middle ticks between them and minor ticks between those.
 		/// </summary>
 		internal void BuildTicks()
 		{
@@ -371,6 +373,8 @@ namespace IxvoTran.Gauges
 				Stack<TickSettings> levels = new Stack<TickSettings>();
 				if (MinorTickSettings != null)
 					levels.Push(MinorTickSettings);
+				if (MiddleTickSettings != null)
+					levels.Push(MiddleTickSettings);
 				levels.Push(MajorTickSettings);
 				CreateTicksAndLabels(levels, min, max, MaxValue, true, true);
 
@@ -862,6 +866,23 @@ namespace IxvoTran.Gauges
 					return;
 				SwapSettings(majorTickSettings, value);
 				majorTickSettings = value;
+				BuildTicks();
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the settings of the middle ticks.
+		/// </summary>
+		[Description("The settings of the middle ticks.")]
+		public MiddleTickSettings MiddleTickSettings
+		{
+			get { return middleTickSettings; }
+			set
+			{
+				if (middleTickSettings == value)
+					return;
+				SwapSettings(middleTickSettings, value);
+				middleTickSettings = value;
 				BuildTicks();
 			}
 		}

@@ -10,6 +10,17 @@ namespace IxvoTran.Gauges
 		/// Absolute lengths are in fixed units; relative lengths scale with the gauge face size.
 		/// </summary>
 		Absolute,
-		Relative
+		Relative,
+
+		/// <summary>
+		/// The name the chart gauge renderers use for <see cref="Absolute"/>: a length in pixels.
+		/// </summary>
+		Pixel = Absolute,
+
+		/// <summary>
+		/// The name the chart gauge renderers use for <see cref="Relative"/>: a percentage of the
+		/// gauge face size.
+		/// </summary>
+		Percent = Relative
 	}
 }
