@@ -278,7 +278,7 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 		SerializationOptions excelOptions = new SerializationOptions();
 		// Text cells are merged independently, so regions from different shapes can overlap. This
 		// option makes the library move an overlapping merge region instead of rejecting it.
-		excelOptions.IntersectingMergeCellsHandling = IntersectingMergeCellsHandling.MoveMergeRegion;
+		excelOptions.IntersectingMergeCellsHandling = IntersectingMergeCellsHandling.Fix;
 
 		doc.Save(stream, excelOptions);
 	}
@@ -658,7 +658,7 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 			else
 			{
 				Gradient g = new Gradient();
-				g.GradientType = GradientType.Circle;
+				g.GradientType = GradientType.Path;
 				// success stays false when the preset blend is empty or unreadable. The fallback
 				// then uses the centre colour at 0 and the first surround colour at 1.
 				bool success = false;

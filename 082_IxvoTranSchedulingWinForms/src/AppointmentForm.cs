@@ -601,7 +601,7 @@ namespace IxvoTran.Scheduling.WinForms
                     this.endDatePicker.Value = endTime;
                 }
 
-                if (item.Reminder != null && item.Reminder.Type == ReminderType.Sound)
+                if (item.Reminder != null && item.Reminder.Type == ReminderType.Leading)
                 {
                     this.remindMeBox.Checked = true;
                     TimeSpan reminderTime = this.item.Reminder.TimeInterval;
@@ -810,7 +810,7 @@ namespace IxvoTran.Scheduling.WinForms
             applyRecurrence = this.ApplyRecurrenceChanges(app);
 
             // in case if only start/end were changed for an occurrence, but not whole pattern
-            if (!applyRecurrence && app.RecurrenceState != RecurrenceState.NotRecurring && applyItem)
+            if (!applyRecurrence && app.RecurrenceState != RecurrenceState.None && applyItem)
                 app.Recurrence.MarkException(app, false);
 
             schedule.ExecuteCommand(recurrenceCommand);
@@ -939,11 +939,11 @@ namespace IxvoTran.Scheduling.WinForms
                 }
                 else
                 {
-                    if (app.Reminder.Type != ReminderType.Sound)
+                    if (app.Reminder.Type != ReminderType.Leading)
                     {
                         // An existing reminder of another type is switched to sound, since this
                         // form only handles sound reminders.
-                        app.Reminder.Type = ReminderType.Sound;
+                        app.Reminder.Type = ReminderType.Leading;
                         result = true;
                     }
 

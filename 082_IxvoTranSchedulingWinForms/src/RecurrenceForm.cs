@@ -403,11 +403,11 @@ public class RecurrenceForm : System.Windows.Forms.Form
 
 		// daily
 		if (radioButtonDaily1.Checked)
-			rec.DailyRecurrence = DailyRecurrence.RecurEveryXDays;
+			rec.DailyRecurrence = DailyRecurrence.ByDayInterval;
 		if (radioButtonDaily2.Checked)
-			rec.DailyRecurrence = DailyRecurrence.EveryWeekday;
+			rec.DailyRecurrence = DailyRecurrence.EveryWorkday;
 		if (radioButtonDaily3.Checked)
-			rec.DailyRecurrence = DailyRecurrence.EveryWeekendDay;
+			rec.DailyRecurrence = DailyRecurrence.EveryWeekend;
 		// Days, Weeks, weekdays, interval and range are written for every pattern, not only the
 		// selected one.
 		rec.Days = (int)numericUpDownEvery.Value;
@@ -438,9 +438,9 @@ public class RecurrenceForm : System.Windows.Forms.Form
 
 		// monthly
 		if (radioButtonMonth1.Checked)
-			rec.MonthlyRecurrence = MonthlyRecurrence.OnDayOfEveryXMonths;
+			rec.MonthlyRecurrence = MonthlyRecurrence.ByDayNumber;
 		if (radioButtonMonth2.Checked)
-			rec.MonthlyRecurrence = MonthlyRecurrence.OnOccurrencesOfWeekday;
+			rec.MonthlyRecurrence = MonthlyRecurrence.ByDayType;
 		// DayOfMonth, Occurrence and Day are shared by the monthly and yearly rows. Only the
 		// selected pattern writes them, so hidden controls cannot overwrite the chosen values.
 		if (radioButtonMonthly.Checked)
@@ -460,9 +460,9 @@ public class RecurrenceForm : System.Windows.Forms.Form
 
 		// yearly
 		if (radioButtonYear1.Checked)
-			rec.YearlyRecurrence = YearlyRecurrence.RecurOnceEveryXYears;
+			rec.YearlyRecurrence = YearlyRecurrence.SpecificDate;
 		if (radioButtonYear2.Checked)
-			rec.YearlyRecurrence = YearlyRecurrence.RecurOnceOnOccurrenceOfDay;
+			rec.YearlyRecurrence = YearlyRecurrence.ByDayType;
 		if (radioButtonYearly.Checked)
 		{
 			if (radioButtonYear1.Checked)
@@ -490,11 +490,11 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		rec.NumOccurrences = (int)numericUpDownOccurences.Value;
 
 		if (radioButtonRadioNoEnd.Checked)
-			rec.RecurrenceEnd = RecurrenceEnd.NoEndDate;
+			rec.RecurrenceEnd = RecurrenceEnd.Never;
 		if (radioButtonRadioAfter.Checked)
-			rec.RecurrenceEnd = RecurrenceEnd.EndAfterXOccurrences;
+			rec.RecurrenceEnd = RecurrenceEnd.NumOccurrences;
 		if (radioButtonRadioEnd.Checked)
-			rec.RecurrenceEnd = RecurrenceEnd.EndAfterSpecifiedDate;
+			rec.RecurrenceEnd = RecurrenceEnd.EndDate;
 
 		userRecurrence = rec;
 	}
@@ -612,13 +612,13 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		// daily
 		switch (userRecurrence.DailyRecurrence)
 		{
-			case DailyRecurrence.RecurEveryXDays:
+			case DailyRecurrence.ByDayInterval:
 				radioButtonDaily1.Checked = true;
 				break;
-			case DailyRecurrence.EveryWeekday:
+			case DailyRecurrence.EveryWorkday:
 				radioButtonDaily2.Checked = true;
 				break;
-			case DailyRecurrence.EveryWeekendDay:
+			case DailyRecurrence.EveryWeekend:
 				radioButtonDaily3.Checked = true;
 				break;
 		}
@@ -647,10 +647,10 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		// monthly
 		switch (userRecurrence.MonthlyRecurrence)
 		{
-			case MonthlyRecurrence.OnDayOfEveryXMonths:
+			case MonthlyRecurrence.ByDayNumber:
 				radioButtonMonth1.Checked = true;
 				break;
-			case MonthlyRecurrence.OnOccurrencesOfWeekday:
+			case MonthlyRecurrence.ByDayType:
 				radioButtonMonth2.Checked = true;
 				break;
 		}
@@ -664,10 +664,10 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		// year
 		switch (userRecurrence.YearlyRecurrence)
 		{
-			case YearlyRecurrence.RecurOnceEveryXYears:
+			case YearlyRecurrence.SpecificDate:
 				radioButtonYear1.Checked = true;
 				break;
-			case YearlyRecurrence.RecurOnceOnOccurrenceOfDay:
+			case YearlyRecurrence.ByDayType:
 				radioButtonYear2.Checked = true;
 				break;
 		}
@@ -686,13 +686,13 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		numericUpDownOccurences.Value = userRecurrence.NumOccurrences;
 		switch (userRecurrence.RecurrenceEnd)
 		{
-			case RecurrenceEnd.NoEndDate:
+			case RecurrenceEnd.Never:
 				radioButtonRadioNoEnd.Checked = true;
 				break;
-			case RecurrenceEnd.EndAfterXOccurrences:
+			case RecurrenceEnd.NumOccurrences:
 				radioButtonRadioAfter.Checked = true;
 				break;
-			case RecurrenceEnd.EndAfterSpecifiedDate:
+			case RecurrenceEnd.EndDate:
 				radioButtonRadioEnd.Checked = true;
 				break;
 		}
@@ -719,7 +719,7 @@ public class RecurrenceForm : System.Windows.Forms.Form
 			long weeks = diff / partTicks;
 			String w =  weeks == 1 ? (localizationInfo != null) ? localizationInfo.WeekValue : "Week" :
 				(localizationInfo != null) ? localizationInfo.WeeksValue : "Weeks";
-			comboBoxDuration.Text = Convert.ToString(weeks) + " " + w;
+			comboBoxDuration.Text = System.Convert.ToString(weeks) + " " + w;
 			return;
 		}
 
@@ -732,7 +732,7 @@ public class RecurrenceForm : System.Windows.Forms.Form
             String d = days == 1 ? (localizationInfo != null) ? localizationInfo.DayValue : "Day" :
                 (localizationInfo != null) ? localizationInfo.DaysValue : "Days";
 
-			comboBoxDuration.Text = Convert.ToString(days) + " " + d;
+			comboBoxDuration.Text = System.Convert.ToString(days) + " " + d;
 			return;
 		}
 
@@ -745,7 +745,7 @@ public class RecurrenceForm : System.Windows.Forms.Form
 			String h = hours == 1 ?  (localizationInfo != null) ? localizationInfo.HourValue : "Hour" :
                 (localizationInfo != null) ? localizationInfo.HoursValue : "Hours";
 
-			comboBoxDuration.Text = Convert.ToString(hours) + " " + h;
+			comboBoxDuration.Text = System.Convert.ToString(hours) + " " + h;
 			return;
 		}
 
@@ -755,7 +755,7 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		long minutes = diff / partTicks;
 		String m = minutes == 1 ? (localizationInfo != null) ? localizationInfo.MinuteValue : "Minute" :
 			(localizationInfo != null) ? localizationInfo.MinutesValue : "Minutes";
-		comboBoxDuration.Text = Convert.ToString(minutes) + " " + m;
+		comboBoxDuration.Text = System.Convert.ToString(minutes) + " " + m;
 	}
 
 	/// <summary>
@@ -889,7 +889,7 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		// rebuilt text has single spaces, which UpdateDuration needs because it splits on single
 		// spaces.
 		comboBoxDuration.Text =
-			Convert.ToString(i) + " " + add;
+			System.Convert.ToString(i) + " " + add;
 
 		UpdateDuration();
 	}

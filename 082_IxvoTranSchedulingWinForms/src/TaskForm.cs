@@ -135,7 +135,7 @@ namespace IxvoTran.Scheduling.WinForms
 				if (task.Reminder == null)
 				{
 					Reminder reminder = new Reminder();
-					reminder.Type = ReminderType.Message;
+					reminder.Type = ReminderType.Exact;
 					reminder.Time = remindTime;
 					task.Reminder = reminder;
 				}
@@ -143,8 +143,8 @@ namespace IxvoTran.Scheduling.WinForms
 				{
 					// An existing reminder object is kept and converted to a message reminder
 					// rather than replaced.
-					if (task.Reminder.Type != ReminderType.Message)
-						task.Reminder.Type = ReminderType.Message;
+					if (task.Reminder.Type != ReminderType.Exact)
+						task.Reminder.Type = ReminderType.Exact;
 					if (task.Reminder.Time != remindTime)
 						task.Reminder.Time = remindTime;
 				}
@@ -193,7 +193,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 				// Only message reminders are shown. Any other reminder leaves the box unchecked,
 				// and saving then removes it.
-				if (this.task.Reminder != null && this.task.Reminder.Type == ReminderType.Message)
+				if (this.task.Reminder != null && this.task.Reminder.Type == ReminderType.Exact)
 				{
 					this.chRemind.Checked = true;
 					this.dtTime.Value = this.task.Reminder.Time;

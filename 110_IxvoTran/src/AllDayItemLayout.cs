@@ -16,7 +16,7 @@ internal class AllDayItemLayout :
 	{
 	}
 
-	protected override IList<ItemLayout2<ScheduledItemEntry>> CreateLayout(
+	protected override IList<ItemLayout2<ScheduledItemEntry>> Process(
 		IList<ScheduledItemEntry> source,
 		IList<CellItem> dates,
 		bool enableSnapping,

@@ -245,7 +245,7 @@ using IxvoTran.Scheduling.WinForms;
 					// changes both.
 					BlackTheme.instance6.timetableSettings.HourFormat = StringResources.GetString(32807);
 					BlackTheme.instance6.timetableSettings.ShowMinutesInHourHeaders = IxvoTran.Scheduling.WinForms.State.Enabled;
-					BlackTheme.instance6.timetableSettings.SecondTimelineStyle = IxvoTran.Alignment.None;
+					BlackTheme.instance6.timetableSettings.SecondTimelineStyle = IxvoTran.Scheduling.Alignment.None;
 					BlackTheme.instance6.timetableSettings.SecondTimelineOffset = 1;
 					BlackTheme.instance6.timetableSettings.ShowCurrentTime = IxvoTran.Scheduling.WinForms.State.Disabled;
 					BlackTheme.instance6.timetableSettings.NowColor = System.Drawing.Color.FromArgb(255, 255, 0, 0);

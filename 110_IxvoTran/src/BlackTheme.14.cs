@@ -6,33 +6,8 @@ using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WinForms;
 
 
-/// <summary>
-/// Keeping the theme off the designer toolbox means it can only be reached through the static Black
-/// property.
-/// </summary>
-[ToolboxItem(false)]
-internal sealed class BlackTheme : Theme
+internal sealed partial class BlackTheme : Theme
 {
-    private static BlackTheme instance;
-
-    private TimetableSettings timetableSettings;
-
-    public static Theme Black
-    {
-        get
-        {
-            return instance;
-        }
-    }
-
-    public override TimetableSettings TimetableSettings
-    {
-        get
-        {
-            return timetableSettings;
-        }
-    }
-
     /// <summary>
     /// Fills the shared theme's timetable settings in one pass. The method only writes through the
     /// static field and never assigns it, so that field must already hold a theme object before
@@ -146,7 +121,7 @@ internal sealed class BlackTheme : Theme
         instance.timetableSettings.RotateTimelineTexts = State.Enabled;
         instance.timetableSettings.ScrollStep = 1;
         instance.timetableSettings.SecondTimelineOffset = 1;
-        instance.timetableSettings.SecondTimelineStyle = IxvoTran.Alignment.None;
+        instance.timetableSettings.SecondTimelineStyle = IxvoTran.Scheduling.Alignment.None;
         instance.timetableSettings.SelectWholeDayOnHeaderClick = State.Enabled;
         instance.timetableSettings.ShowAM = State.Enabled;
         instance.timetableSettings.ShowCurrentTime = State.Disabled;

@@ -155,7 +155,7 @@ internal sealed partial class BlackTheme : Theme
 		instance2.timetableSettings.RotateTimelineTexts = State.Enabled;
 		instance2.timetableSettings.ScrollStep = 1;
 		instance2.timetableSettings.SecondTimelineOffset = 1;
-		instance2.timetableSettings.SecondTimelineStyle = IxvoTran.Alignment.None;
+		instance2.timetableSettings.SecondTimelineStyle = IxvoTran.Scheduling.Alignment.None;
 		instance2.timetableSettings.SelectWholeDayOnHeaderClick =
 			State.Enabled;
 		instance2.timetableSettings.ShowAM = State.Enabled;

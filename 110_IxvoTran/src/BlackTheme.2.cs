@@ -287,7 +287,7 @@ internal sealed partial class BlackTheme : Theme
 		// The second timeline offset has no effect while SecondTimelineStyle is None on the next
 		// line.
 		BlackTheme.Instance.timetableSettings.SecondTimelineOffset = 1;
-		BlackTheme.Instance.timetableSettings.SecondTimelineStyle = Alignment.None;
+		BlackTheme.Instance.timetableSettings.SecondTimelineStyle = IxvoTran.Scheduling.Alignment.None;
 		BlackTheme.Instance.timetableSettings.SelectWholeDayOnHeaderClick = State.Enabled;
 		BlackTheme.Instance.timetableSettings.ShowAM = State.Enabled;
 		BlackTheme.Instance.timetableSettings.ShowCurrentTime = State.Disabled;

@@ -108,7 +108,7 @@ internal sealed partial class BlackTheme : Theme
             RotateTimelineTexts = State.Enabled,
             ScrollStep = 1,
             SecondTimelineOffset = 1,
-            SecondTimelineStyle = Alignment.None,
+            SecondTimelineStyle = IxvoTran.Scheduling.Alignment.None,
             SelectWholeDayOnHeaderClick = State.Enabled,
             ShowAM = State.Enabled,
             ShowCurrentTime = State.Disabled,

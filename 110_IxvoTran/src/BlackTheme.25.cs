@@ -3,68 +3,8 @@ using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WinForms;
 using System.ComponentModel;
 
- /// <summary>
- /// ToolboxItem(false) keeps this class out of the Windows Forms designer toolbox. The class is
- /// sealed and exposes only the two settings objects.
- /// </summary>
- [ToolboxItem(false)] 
- sealed class BlackTheme : Theme
+ sealed partial class BlackTheme : Theme
  {
-
-  /// <summary>
-  /// The one shared instance of this theme. It is assigned only in the static constructor, so every
-  /// reader sees the same settings objects, and a change to them affects every consumer of the
-  /// theme.
-  /// </summary>
-  static BlackTheme instance4;
-  MonthRangeSettings monthRangeSettings;
-  ItemSettings itemSettings;
-
-  #region Static Constructor
-
-  /// <summary>
-  /// The static constructor creates the single instance before either initializer runs, because
-  /// both initializers write through instance4 and would dereference null otherwise. The .NET
-  /// runtime runs it at most once per app domain, before any static member of the class is first
-  /// used.
-  /// </summary>
-  static BlackTheme ( )
-  {
-	instance4 = new BlackTheme ();
-
-   // Initialization of MonthRangeSettings object.
-
-   InitMonthRangeSettings2 ();
-
-   // Initialization of ItemSettings object.
-
-   InitItemSettings2 ();
-
-  }
-
-  #endregion // Static Constructor
-
-  #region Properties
-  
-  /// <summary>
-  /// This returns the object built in InitMonthRangeSettings2. Callers get that shared object
-  /// itself rather than a copy, so any assignment made through it changes the theme for all users.
-  /// </summary>
-  public override MonthRangeSettings MonthRangeSettings
-  {
-   get { return this.monthRangeSettings; }
-  }
-
-  /// <summary>
-  /// This returns the object built in InitItemSettings2. The same sharing rule applies as for
-  /// MonthRangeSettings.
-  /// </summary>
-  public override ItemSettings ItemSettings
-  {
-   get { return this.itemSettings; }
-  }
-
-  #endregion //Properties
 
   #region Initializers
 

@@ -294,7 +294,7 @@ internal sealed partial class BlackTheme : Theme
 		instance4.timetableSettings.TwelveHourFormat = State.Enabled;
 		instance4.timetableSettings.ShowMinutesInHourHeaders = State.Enabled;
 		// With no second timeline, SecondTimelineOffset has no visible effect.
-		instance4.timetableSettings.SecondTimelineStyle = IxvoTran.Alignment.None;
+		instance4.timetableSettings.SecondTimelineStyle = IxvoTran.Scheduling.Alignment.None;
 		instance4.timetableSettings.SecondTimelineOffset = 1;
 		instance4.timetableSettings.ShowCurrentTime = State.Enabled;
 		// Both the current-time line and its fill use the same orange so the marker stands out

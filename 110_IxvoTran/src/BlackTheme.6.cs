@@ -251,7 +251,7 @@ internal sealed partial class BlackTheme : Theme
 		// time text share one format. Keep them in step when changing either.
 		instance5.timetableSettings.HourFormat = StringResources.GetString(27628);
 		instance5.timetableSettings.ShowMinutesInHourHeaders = State.Enabled;
-		instance5.timetableSettings.SecondTimelineStyle = Alignment.None;
+		instance5.timetableSettings.SecondTimelineStyle = IxvoTran.Scheduling.Alignment.None;
 		instance5.timetableSettings.SecondTimelineOffset = 1;
 		instance5.timetableSettings.ShowCurrentTime = State.Disabled;
 		instance5.timetableSettings.NowColor = Color.FromArgb(255, 255, 0, 0);

@@ -380,7 +380,7 @@ internal sealed partial class BlackTheme : Theme
 	/// <summary>
 	/// Creates the one BlackTheme instance and fills in each group of settings in turn.
 	/// </summary>
-	private static void InitializeTheme()
+	private static void InitializeDefaults()
 	{
 		// Every initializer below writes through instance5, so it has to be assigned first;
 		// calling any of them earlier would dereference a null field.

@@ -42,7 +42,7 @@ internal sealed partial class BlackTheme : Theme
 
 	ItemSettings itemSettings = null;
 
-	SelectionStyle selectionStyle = null;
+	SelectionStyle selectionStyle;
 
 	State itemsVisibleState;
 
@@ -53,7 +53,7 @@ internal sealed partial class BlackTheme : Theme
 	State tertiaryState;
 
 	// generic styles
-	ControlAppearance controlAppearance = null;
+	ControlAppearance controlAppearance;
 
 	ControlStyle controlStyle = null;
 

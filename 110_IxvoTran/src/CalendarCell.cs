@@ -188,7 +188,7 @@ class CalendarCell : ViewElementBase
         // handlers included.
         if (headerBounds.Width > 0 &&
             headerBounds.Height > 0
-            && !Equals(settings.HeaderPosition, Position.Hide))
+            && !Equals(settings.HeaderPosition, Position.None))
         {
             string headerText = GetCellText(from, settings);
 
@@ -441,13 +441,13 @@ class CalendarCell : ViewElementBase
     /// <param name="visitor">The visitor to accept.</param>
     public override void Accept(ElementVisitor visitor)
     {
-        visitor.Visit(this);
+        visitor.VisitDayView(this);
     }
 
     /// <summary>
     /// Updates the internal fields of the chunk object.
     /// </summary>
-    public override void UpdateChunk()
+    public override void UpdateLayout()
     {
         Rectangle bounds = ClientBounds;
         CellSettings settings = Calendar.CellSettings;

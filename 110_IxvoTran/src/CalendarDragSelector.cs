@@ -18,7 +18,7 @@ internal sealed class CalendarDragSelector : CalendarTool
       this.initialSelection = calendar.Selection.Save();
 	}
 
-    public void ExtendSelection(HitTestArgs ht)
+    public void UpdateDrag(HitTestArgs ht)
     {
       Selection sel = calendar.Selection;
       DateTime start = ht.ExactDate;
@@ -133,7 +133,7 @@ internal sealed class CalendarDragSelector : CalendarTool
         Canceled(this, EventArgs.Empty);
     }
 
-    public void RaiseCompleted(Point at)
+    public void Complete(Point at)
     {
       if (Completed != null)
         Completed(this, EventArgs.Empty);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
+using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WinForms;
 using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 
@@ -99,7 +100,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
             vScrollerFlat.Dock = vScroller.Dock;
             vScrollerFlat.Visible = vScroller.Visible;
             vScrollerFlat.Size = vScroller.Size;
-						vScrollerFlat.Scroll +=new EventHandler<System.Windows.Forms.ScrollEventArgs>(OnScroll);
+						vScrollerFlat.Scroll +=new ScrollEventHandler(OnScroll);
 						vScrollerFlat.Draw +=new EventHandler<IxvoTran.UI.WinForms.ScrollBarDrawEventArgs>(OnDrawVScroll);
             calendar.Controls.Add(vScrollerFlat);
 
@@ -119,7 +120,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
             hScrollerFlat.Dock = hScroller.Dock;
             hScrollerFlat.Visible = hScroller.Visible;
             hScrollerFlat.Size = hScroller.Size;
-						hScrollerFlat.Scroll +=new EventHandler<System.Windows.Forms.ScrollEventArgs>(OnScroll);
+						hScrollerFlat.Scroll +=new ScrollEventHandler(OnScroll);
 						hScrollerFlat.Draw +=new EventHandler<IxvoTran.UI.WinForms.ScrollBarDrawEventArgs>(OnDrawHScroll);
 
             scrollLabel = new Label();
@@ -230,7 +231,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 				// shows either the standard or the flat buttons and scroll bars, depending on the appearance
         public void ApplyAppearance()
         {
-            if (calendar.ControlAppearance == ControlAppearance.Flat)
+            if (calendar.ControlAppearance == ControlAppearance.Custom)
             {
 							leftButton.Visible = IsLeftButtonVisible;
 							rightButton.Visible = IsRightButtonVisible;
@@ -320,7 +321,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
                 hScrollerVisible = false;
                 scrollPanel.Visible = IsHScrollerVisible;
 
-                if (calendar.ControlAppearance == ControlAppearance.Flat)
+                if (calendar.ControlAppearance == ControlAppearance.Custom)
                 {
 	                vScroller.Visible = IsVScrollerVisible;
   	              hScroller.Visible = IsHScrollerVisible;
@@ -436,7 +437,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
                 hScrollerVisible = visibleColumns < columns ? true : false;
                 scrollPanel.Visible = IsHScrollerVisible;
                 
-                if (calendar.ControlAppearance == ControlAppearance.Flat)
+                if (calendar.ControlAppearance == ControlAppearance.Custom)
                 {
 	                vScroller.Visible = IsVScrollerVisible;
   	              hScroller.Visible = IsHScrollerVisible;
@@ -543,23 +544,20 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
             {
                 // Month arrows are not shown in the linear cell layout; year arrows do not depend
                 // on the layout.
-                if ((((int)monthSettings.HeaderStyle) & (int)MonthHeaderStyle.MonthArrows) > 0 && 
+                if ((((int)monthSettings.HeaderStyle) & (int)MonthHeaderStyles.MonthButtons) > 0 && 
 									monthSettings.CellLayout != MonthCellLayout.Linear)
                 {
                     leftRightButtons = true;
                 }
-                if ((((int)monthSettings.HeaderStyle) & (int)MonthHeaderStyle.YearArrows) > 0)
+                if ((((int)monthSettings.HeaderStyle) & (int)MonthHeaderStyles.YearButtons) > 0)
                 {
                     fastLeftRightButtons = true;
                 }
             }
-            else if (headerView == CalendarView.Months)
+            else if (headerView == CalendarView.MonthRange)
             {
                 // Any one of the arrow header styles is enough to show the fast buttons.
-                if ((settingsMonthRange.HeaderStyle & (MonthRangeHeaderStyle.MonthNameNumericArrows |
-                    MonthRangeHeaderStyle.MonthNameTextArrows |
-                    MonthRangeHeaderStyle.YearNumericArrows | 
-                    MonthRangeHeaderStyle.YearTextArrows)) > 0)
+                if ((settingsMonthRange.HeaderStyle & MonthRangeHeaderStyles.Buttons) > 0)
                 {
                     fastLeftRightButtons = true;
                 }
@@ -630,7 +628,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 							fastRightButtonVisible = false;
 						}
 
-            if (calendar.ControlAppearance == ControlAppearance.Flat)
+            if (calendar.ControlAppearance == ControlAppearance.Custom)
             {
                 fastLeftButton.Visible = IsFastLeftButtonVisible;
                 fastRightButton.Visible = IsFastRightButtonVisible;
@@ -709,7 +707,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
     	        rightButtonVisible = false;
 						}
 
-            if ( calendar.ControlAppearance == ControlAppearance.Flat )
+            if ( calendar.ControlAppearance == ControlAppearance.Custom )
             {
                 leftButton.Visible = IsLeftButtonVisible;
                 rightButton.Visible = IsRightButtonVisible;
@@ -908,7 +906,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 									// most one day change happens per call.
 									if ( top )
 									{
-										settings.Dates.Offset( TimeSpanFactory.NegativeOneDay );
+										settings.Dates.SubtractFromItems( TimeSpanFactory.NegativeOneDay );
 										// Recalculate runs before UpdateScroll so the new dates
 										// are laid out before the position is applied.
 										calendar.Recalculate( UpdateType.Full, CellTypeFlags.TimetableCells );
@@ -922,7 +920,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 									}
 									else if ( bottom )
 									{
-										settings.Dates.Offset( TimeSpanFactory.OneDay );
+										settings.Dates.SubtractFromItems( TimeSpanFactory.OneDay );
 										calendar.Recalculate( UpdateType.Full, CellTypeFlags.TimetableCells );
 
 										UpdateScroll( vScroller, 0 );
@@ -939,7 +937,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 
 									if ( leftDayChange )
 									{
-										settings.Dates.Offset( TimeSpanFactory.NegativeOneDay );
+										settings.Dates.SubtractFromItems( TimeSpanFactory.NegativeOneDay );
 										calendar.Recalculate( UpdateType.Full, CellTypeFlags.TimetableCells );
 
 										UpdateScroll( hScroller, hScroller.Maximum - hScroller.LargeChange + 1 );
@@ -948,7 +946,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 									}
 									else if ( rightDayChange )
 									{
-										settings.Dates.Offset( TimeSpanFactory.OneDay );
+										settings.Dates.SubtractFromItems( TimeSpanFactory.OneDay );
 										calendar.Recalculate( UpdateType.Full, CellTypeFlags.TimetableCells );
 
 										UpdateScroll( hScroller, 0 );
@@ -998,7 +996,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 				{
 					// Reads the same bar that ApplyAppearance shows for this appearance, so the
 					// viewport matches what is on screen.
-					if ( calendar.ControlAppearance == ControlAppearance.Flat )
+					if ( calendar.ControlAppearance == ControlAppearance.Custom )
 					{
 						return vScroller.Width;
 					}
@@ -1009,7 +1007,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 				// returns the height of the scrollbar. depends on scroll bar type
 				private int GetScrollBarHeight()
 				{
-					if ( calendar.ControlAppearance == ControlAppearance.Flat )
+					if ( calendar.ControlAppearance == ControlAppearance.Custom )
 					{
 						return hScroller.Height;
 					}
@@ -1163,13 +1161,13 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 								// and 4 become 2 and 3.
 								nudeCollection.Add( tempDate - TimeSpanFactory.FromDays( settings.ScrollStep ) );
 							}
-							settings.Dates.Notify = false;
+							settings.Dates.AutoSort = false;
 							settings.Dates.Clear();
 							foreach ( DateTime t in nudeCollection )
 							{
 								settings.Dates.Add( t );
 							}
-							settings.Dates.Notify = true;
+							settings.Dates.AutoSort = true;
 
 							DateTime dd = DateTime.MinValue;
 							if ( settings.Dates.Count > 0 )
@@ -1222,13 +1220,13 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
 							{
 								nudeCollection.Add( tempDate + TimeSpanFactory.FromDays( settings.ScrollStep ) );
 							}
-							settings.Dates.Notify = false;
+							settings.Dates.AutoSort = false;
 							settings.Dates.Clear();
 							foreach ( DateTime t in nudeCollection )
 							{
 								settings.Dates.Add( t );
 							}
-							settings.Dates.Notify = true;
+							settings.Dates.AutoSort = true;
 
 							DateTime dd = DateTime.MinValue;
 							if ( settings.Dates.Count > 0 )

@@ -30,7 +30,7 @@ internal sealed class ColumnResizeTool : CalendarTool
 		}
 	}
 
-	public void HandleMouseDown(HitTestArgs args)
+	public void UpdateDrag(HitTestArgs args)
 	{
 		// Start point and size are kept only on the first call, so later mouse-downs in the same
 		// drag measure from the original anchor.
@@ -51,7 +51,7 @@ internal sealed class ColumnResizeTool : CalendarTool
 		Resize(false);
 	}
 
-	public void RaiseCanceled()
+	public void Cancel()
 	{
 		if (Canceled != null)
 			Canceled(this, EventArgs.Empty);
@@ -60,7 +60,7 @@ internal sealed class ColumnResizeTool : CalendarTool
 	/// <summary>
 	/// Applies the final mouse position to the settings and then raises Completed.
 	/// </summary>
-	public void UpdateMouse(Point e)
+	public void Complete(Point e)
 	{
 		endPoint = e;
 		Resize(true);
@@ -73,7 +73,7 @@ internal sealed class ColumnResizeTool : CalendarTool
 	/// Draws columns - 1 separators using the count and spacing from the last Resize; before any
 	/// Resize both are zero and nothing is drawn.
 	/// </summary>
-	public void DrawColumnGuides(IxvoTran.Drawing.IGraphics g)
+	public void Draw(IxvoTran.Drawing.IGraphics g)
 	{
 		Rectangle r = calendar.Root.ContentsBounds;
 

@@ -10,6 +10,7 @@ using IxvoTran.Drawing;
 using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WinForms;
 using IxvoTran.UI.WinForms;
+using SolidBrush = System.Drawing.SolidBrush;
 
 [ItemViewer(typeof(ProxyItemViewer))]
 class ProxyItem : Item

@@ -21,11 +21,11 @@ class DateStyleConverter : TypeConverter
 
 	public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
 	{
-		if(destinationType == typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor) && value is IxvoTran.Scheduling.WinForms.DateStyle)
+		if(destinationType == typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor) && value is IxvoTran.Scheduling.DateStyle)
 		{
 			// Only the public parameterless constructor is looked up, so the designer emits a bare
 			// "new DateStyle()" and property values are serialized separately.
-			ConstructorInfo ci = typeof(IxvoTran.Scheduling.WinForms.DateStyle).GetConstructor(System.Type.EmptyTypes);
+			ConstructorInfo ci = typeof(IxvoTran.Scheduling.DateStyle).GetConstructor(System.Type.EmptyTypes);
 
 			if(ci != null)
 			{

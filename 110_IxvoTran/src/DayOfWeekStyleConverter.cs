@@ -21,11 +21,11 @@ class DayOfWeekStyleConverter : TypeConverter
 
 	public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
 	{
-		if(destinationType == typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor) && value is IxvoTran.Scheduling.WinForms.DayOfWeekStyle)
+		if(destinationType == typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor) && value is IxvoTran.Scheduling.DayOfWeekStyle)
 		{
 			// Same pattern as DateStyleConverter: the designer recreates the weekday style through
 			// its parameterless constructor, then sets its properties one by one.
-			ConstructorInfo ci = typeof(IxvoTran.Scheduling.WinForms.DayOfWeekStyle).GetConstructor(System.Type.EmptyTypes);
+			ConstructorInfo ci = typeof(IxvoTran.Scheduling.DayOfWeekStyle).GetConstructor(System.Type.EmptyTypes);
 
 			if(ci != null)
 			{

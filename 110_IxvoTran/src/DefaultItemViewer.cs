@@ -53,13 +53,13 @@ internal sealed class DefaultItemViewer : IItemViewer
 		e.borderPen = null;
 		e.cachedPath = null;
 
-		// The three RaiseDrawItem calls bracket the default painting in the order Background,
-		// Borders, Contents; handlers rely on that order to draw over or under the defaults.
-		calendar.RaiseDrawItem(item, e, ItemDrawStage.Background);
+		// The three ApplyItemEffects calls bracket the default painting in the order Presenter,
+		// Background, Contents; effects rely on that order to draw over or under the defaults.
+		calendar.ApplyItemEffects(item, e, ItemDrawStage.Presenter);
 
 		if(drawError) painter.FillBackground(rect, e.fillBrushValue);
 
-		calendar.RaiseDrawItem(item, e, ItemDrawStage.Borders);
+		calendar.ApplyItemEffects(item, e, ItemDrawStage.Background);
 	
 		if(context.IsHorizontal)
 		{
@@ -114,7 +114,7 @@ internal sealed class DefaultItemViewer : IItemViewer
 			}
 		}
 
-		calendar.RaiseDrawItem(item, e, ItemDrawStage.Contents);
+		calendar.ApplyItemEffects(item, e, ItemDrawStage.Contents);
 
 		// Disposal happens here, so any brush, pen or path a handler stored in e must not be used
 		// after the Contents stage.
@@ -288,15 +288,15 @@ internal sealed class DefaultItemViewer : IItemViewer
 		e.borderPen = null;
 		e.cachedPath = null;
 
-		calendar.RaiseDrawItem(item, e, ItemDrawStage.Background);
+		calendar.ApplyItemEffects(item, e, ItemDrawStage.Presenter);
 		
 		if(drawError) painter.FillBackground(rect, e.fillBrushValue);
 
-		calendar.RaiseDrawItem(item, e, ItemDrawStage.Borders);
+		calendar.ApplyItemEffects(item, e, ItemDrawStage.Background);
 		
 		if(drawError) painter.DrawBorder(rect, style);
 		
-		calendar.RaiseDrawItem(item, e, ItemDrawStage.Contents);
+		calendar.ApplyItemEffects(item, e, ItemDrawStage.Contents);
 
 		if(e.fillBrushValue != null) e.fillBrushValue.Dispose();
 		if(e.borderPen != null) e.borderPen.Dispose();
@@ -319,7 +319,7 @@ internal sealed class DefaultItemViewer : IItemViewer
 		iconRect.Height -= 2;
 
 		// draw recurrence icon
-		if(item.RecurrenceState != RecurrenceState.NotRecurring)
+		if(item.RecurrenceState != RecurrenceState.None)
 		{
 			Bitmap icon = null;
 			bool draw = false;

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WinForms;
 
 internal sealed class ElementFactory {

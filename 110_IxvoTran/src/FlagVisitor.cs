@@ -1,3 +1,6 @@
+using IxvoTran.Scheduling;
+using IxvoTran.Scheduling.WinForms;
+
 /// <summary>
 /// Marks elements by calling Visit when their kind's flag is in the target set. Each visit method
 /// checks a single flag.

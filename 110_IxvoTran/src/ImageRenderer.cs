@@ -180,7 +180,7 @@ internal sealed class ImageRenderer
             // tile the clip rect using the background image
             for (float left = dx; left < bounds.Right; left += imageDrawWidth)
                 for (float top = dy; top < bounds.Bottom; top += imageDrawHeight)
-                    g.DrawImage(image, new Rectangle((int)left, (int)top, (int)imageDrawWidth, (int)imageDrawHeight), 0, 0, image.Width, image.Height, IxvoTran.Drawing.GraphicsUnit.Pixel, imageAttributes);
+                    g.DrawImage(image, new Rectangle((int)left, (int)top, (int)imageDrawWidth, (int)imageDrawHeight), 0, 0, image.Width, image.Height, System.Drawing.GraphicsUnit.Pixel, imageAttributes);
         }
         else
         {
@@ -188,7 +188,7 @@ internal sealed class ImageRenderer
             Rectangle qq = new Rectangle(
                 (int)(bounds.X + imageLeft), (int)(bounds.Y + imageTop), (int)imageDrawWidth, (int)imageDrawHeight);
             g.DrawImage(
-                image, qq, 0, 0, image.Width, image.Height, IxvoTran.Drawing.GraphicsUnit.Pixel, imageAttributes);
+                image, qq, 0, 0, image.Width, image.Height, System.Drawing.GraphicsUnit.Pixel, imageAttributes);
         }
     }
 

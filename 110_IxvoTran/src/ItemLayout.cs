@@ -257,8 +257,8 @@ internal class ItemLayout : ItemLayoutBase
                                 break;
 
                             // Widths are summed here for both orientations, including vertical.
-                            float length = rules[i].Bounds.Width;
-                            ruleLength += length;
+                            float cellLength = rules[i].Bounds.Width;
+                            ruleLength += cellLength;
                         }
 
                         if (i > rules.Count - 1)

@@ -26,7 +26,7 @@ class ItemLayout3 : ItemLayoutBase
 	/// Returns null when orientation is unspecified, there are no cells, item size is not positive,
 	/// or no visible item starts in a visible cell.
 	/// </summary>
-	public IList<ItemLayout2<T>> Layout<T>(IList<T> items, IList<CellItem> cells) where T : ILayoutItem
+	public IList<ItemLayout2<T>> ArrangeItems<T>(IList<T> items, IList<CellItem> cells) where T : ILayoutItem
 	{
 		if (orientation == Orientation.Unspecified)
 			return null;

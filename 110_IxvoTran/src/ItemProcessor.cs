@@ -451,7 +451,7 @@ internal class ItemRenderer
 		// neighbouring entry. They are skipped when printing.
 		if (!context.IsPrinting)
 		{
-			if (_calendar.ItemSettings.ShadowStyle != ItemShadowStyle.None)
+			if (_calendar.ItemSettings.ShadowStyle != ShadowStyle.None)
 			{
 				foreach (ItemLayout2<ScheduledItemEntry> ci in processed)
 				{

@@ -16,13 +16,13 @@ internal class ItemRecurrenceCommand : Command
 	/// </summary>
 	protected internal override bool Execute()
 	{
-		this.item.Recurrence.rr(this.item, this.redo);
+		this.item.Recurrence.MarkOccurrenceException(this.item, this.redo);
 		return true;
 	}
 
 	protected internal override void Undo()
 	{
-		this.item.Recurrence.rs(this.item);
+		this.item.Recurrence.RemoveException(this.item);
 	}
 
 	/// <summary>
@@ -30,6 +30,6 @@ internal class ItemRecurrenceCommand : Command
 	/// </summary>
 	protected internal override void Redo()
 	{
-		this.item.Recurrence.rr(this.item, this.redo);
+		this.item.Recurrence.MarkOccurrenceException(this.item, this.redo);
 	}
 }

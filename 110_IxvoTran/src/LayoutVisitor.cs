@@ -1,3 +1,6 @@
+using IxvoTran.Scheduling;
+using IxvoTran.Scheduling.WinForms;
+
 /// <summary>
 /// Runs the layout again on elements whose kind flag is in the target set, mapping flags the same
 /// way as FlagVisitor but without the resource-row exclusion.

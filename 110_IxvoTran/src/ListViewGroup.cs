@@ -75,7 +75,7 @@ internal class ListViewGroup : ViewElementBase {
 
 		// Cell backgrounds are painted in two passes: unselected cells first, then selected ones,
 		// so selected backgrounds end up on top. The pass number is read by
-		// isAppropriateBackgroundCell and is reset to 0 afterwards, so other callers see every
+		// IsChildVisible and is reset to 0 afterwards, so other callers see every
 		// overlapping cell.
 		for (int i = 1; i <= 2; i++) {
 			currentGridPass = i;
@@ -90,7 +90,7 @@ internal class ListViewGroup : ViewElementBase {
 		}
 	}
 
-	public override bool isAppropriateBackgroundCell (ViewElement bounds) {
+	public override bool IsChildVisible (ViewElement bounds) {
 		if (bounds.GetEndTime() <= this.GetRangeStart())
 			return false;
 		if (bounds.GetStartTime() >= this.GetRangeEnd())
@@ -98,9 +98,9 @@ internal class ListViewGroup : ViewElementBase {
 		// Pass 0, outside painting, accepts every cell that overlaps the visible range.
 		switch (currentGridPass) {
 			case 1:
-				return !Calendar.Selection.intersect(bounds.GetStartTime(), bounds.GetEndTime());
+				return !Calendar.Selection.HasRangeOverlap(bounds.GetStartTime(), bounds.GetEndTime());
 			case 2:
-				return Calendar.Selection.intersect(bounds.GetStartTime(), bounds.GetEndTime());
+				return Calendar.Selection.HasRangeOverlap(bounds.GetStartTime(), bounds.GetEndTime());
 		}
 		return true;
 	}
@@ -278,11 +278,11 @@ internal class ListViewGroup : ViewElementBase {
 		base.SetRange(from, to);
 	}
 
-	override public void setToDirty (ElementVisitor what) {
-		what.resetListView(this);
+	override public void Accept (ElementVisitor what) {
+		what.VisitTimeline(this);
 	} 
 
-	public override void doLayout () {
+	public override void UpdateLayout () {
 		Rectangle nonContent = ClientBounds;
 
 		ListViewSettings settings = Calendar.ListViewSettings;

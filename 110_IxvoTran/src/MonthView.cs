@@ -56,7 +56,7 @@ internal class MonthView : ViewElementBase
 		if (headerBounds.Width > 0 && headerBounds.Height > 0)
 		{
 			string headerText = "";
-			if ((mv.HeaderStyle & MonthHeaderStyles.MainHeader) > 0)
+			if ((mv.HeaderStyle & MonthHeaderStyles.Title) > 0)
 				headerText = date.ToString(mv.TitleFormat, dfi).Trim();
 
 			headerText = Calendar.GetCustomText(CalendarTextElements.MonthMainHeader,
@@ -78,7 +78,7 @@ internal class MonthView : ViewElementBase
 				// Navigation buttons sit at both ends of the header, so the title is moved right
 				// by one button plus two offsets and narrowed by twice that. A button size of 0 or
 				// one larger than the header means the header height minus the offsets.
-				if ((mv.HeaderStyle & MonthHeaderStyles.NavigationButtons) > 0 && Calendar.CurrentView != 0
+				if ((mv.HeaderStyle & MonthHeaderStyles.MonthButtons) > 0 && Calendar.CurrentView != 0
 					&& mv.CellLayout != MonthCellLayout.Linear)
 				{
 					int offset = Calendar.ButtonOffset;
@@ -95,7 +95,7 @@ internal class MonthView : ViewElementBase
 
 				// View buttons take space in the same way and stack with the navigation buttons.
 				// The same rule is repeated in HitTest so both report the same title area.
-				if ((mv.HeaderStyle & MonthHeaderStyles.ViewButtons) > 0 && Calendar.CurrentView != 0)
+				if ((mv.HeaderStyle & MonthHeaderStyles.YearButtons) > 0 && Calendar.CurrentView != 0)
 				{
 					int offset = Calendar.ButtonOffset;
 					int buttonSize = Calendar.ButtonSize;
@@ -513,7 +513,7 @@ internal class MonthView : ViewElementBase
 		}
 	}
 
-	public override bool ShouldPaintChild(ViewElement child)
+	public override bool IsChildVisible(ViewElement child)
 	{
 		switch (displayListMode)
 		{
@@ -555,7 +555,7 @@ internal class MonthView : ViewElementBase
 		if (headerBounds.Contains(p))
 		{
 			Rectangle titleBounds = headerBounds;
-			if ((ms.HeaderStyle & MonthHeaderStyles.NavigationButtons) > 0 &&
+			if ((ms.HeaderStyle & MonthHeaderStyles.MonthButtons) > 0 &&
 				Calendar.CurrentView != 0 &&
 				ms.CellLayout != MonthCellLayout.Linear)
 			{
@@ -571,7 +571,7 @@ internal class MonthView : ViewElementBase
 				titleBounds.Width -= 2 * shift;
 			}
 
-			if ((ms.HeaderStyle & MonthHeaderStyles.ViewButtons) > 0 && Calendar.CurrentView != 0)
+			if ((ms.HeaderStyle & MonthHeaderStyles.YearButtons) > 0 && Calendar.CurrentView != 0)
 			{
 				int offset = Calendar.ButtonOffset;
 				int buttonSize = Calendar.ButtonSize;
@@ -695,7 +695,7 @@ internal class MonthView : ViewElementBase
 
 	public override void Accept(ElementVisitor visitor)
 	{
-		visitor.VisitMonthView(this);
+		visitor.VisitSingleMonth(this);
 	}
 
 	/// <summary>

@@ -38,19 +38,19 @@ internal sealed class PainterItemViewer : IItemViewer
         drawContext.cachedPath = null;
         drawContext.enabled = enableDefaultRendering;
 
-        // The three OnRenderItem calls bracket the fill and the border so a handler can draw
+        // The three ApplyItemEffects calls bracket the fill and the border so a handler can draw
         // before the fill, between fill and border, and after the border.
         if (enableDefaultRendering)
         {
-            calendar.OnRenderItem(context.Item, drawContext, ItemDrawStage.Before);
+            calendar.ApplyItemEffects(context.Item, drawContext, ItemDrawStage.Presenter);
 
             painter.FillHeader(bounds, drawContext.fillBrushValue);
 
-            calendar.OnRenderItem(context.Item, drawContext, ItemDrawStage.Header);
+            calendar.ApplyItemEffects(context.Item, drawContext, ItemDrawStage.Background);
 
             painter.DrawHeaderBorder(bounds, style);
 
-            calendar.OnRenderItem(context.Item, drawContext, ItemDrawStage.After);
+            calendar.ApplyItemEffects(context.Item, drawContext, ItemDrawStage.Contents);
         }
 
         // These objects are disposed here even if a handler replaced them, so a handler must not
@@ -126,7 +126,7 @@ internal sealed class PainterItemViewer : IItemViewer
         if (enableDefaultRendering)
         {
             // In design time, a fixed resource string is drawn instead of the item text.
-            if (Calendar.designTime)
+            if (calendar.IsDesignMode)
             {
                 painter.DrawHeaderText(StringResources.GetString(10988), bounds, context.Style);
             }

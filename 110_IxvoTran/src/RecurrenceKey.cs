@@ -21,7 +21,7 @@ sealed class RecurrenceKey
         // state.
         trueItem = item;
 
-        if (Equals(item.RecurrenceState, RecurrenceState.NotRecurring))
+        if (Equals(item.RecurrenceState, RecurrenceState.None))
         {
             this.item = item;
             // -1 marks a non-recurring item and never matches a real occurrence index.
@@ -53,7 +53,7 @@ sealed class RecurrenceKey
         }
 
         // Non-recurring items match only by reference to the stored item.
-        if (Equals(item.RecurrenceState, RecurrenceState.NotRecurring))
+        if (Equals(item.RecurrenceState, RecurrenceState.None))
         {
             return (object)this.item == (object)item;
         }

@@ -43,7 +43,7 @@ internal sealed class ResourceDragOperation :
         this.resizing = false;
     }
 
-    public void TrackMouse(HitTestArgs e)
+    public void UpdateDrag(HitTestArgs e)
     {
         // The first tracked point fixes the drag origin; each later point only moves the end.
         if (resizing == false)
@@ -150,7 +150,7 @@ internal sealed class ResourceDragOperation :
         }
     }
 
-    public void RaiseCanceled()
+    public void Cancel()
     {
         if (canceled != null)
             canceled(this, EventArgs.Empty);
@@ -160,7 +160,7 @@ internal sealed class ResourceDragOperation :
     /// The release point becomes the final end so the committed change matches where the button
     /// came up.
     /// </summary>
-    public void FinishDrag(Point where)
+    public void Complete(Point where)
     {
         resizeEnd = where;
         AdjustResize(true);
@@ -169,7 +169,7 @@ internal sealed class ResourceDragOperation :
             completed(this, EventArgs.Empty);
     }
 
-    public void DrawFeedback(IxvoTran.Drawing.IGraphics canvas)
+    public void Draw(IxvoTran.Drawing.IGraphics canvas)
     {
         if (resizingRows)
         {

@@ -22,7 +22,7 @@ internal class ResourceLanesLayout : ItemRenderer
 		this.shift = listShift;
 	}
 
-	protected override IList<ItemLayout2<ScheduledItemEntry>> ProcessBounds(
+	protected override IList<ItemLayout2<ScheduledItemEntry>> Process(
 		IList<ScheduledItemEntry> items,
 		IList<CellItem> parts,
 		bool useBounds,
@@ -258,7 +258,7 @@ internal class ResourceLanesLayout : ItemRenderer
                     int index = Calendar.Schedule.Items.IndexOf(item);
                     TimeSpan itemStart = item.StartTime.TimeOfDay;
                     TimeSpan itemEnd = item.EndTime.TimeOfDay;
-                    Calendar.CustomDraw(
+                    Calendar.RaiseCustomDrawItemElement(
                         CustomDrawElements.ItemMoveBand,
                         style,
                         moveRectangle,
@@ -285,7 +285,7 @@ internal class ResourceLanesLayout : ItemRenderer
                         int index = Calendar.Schedule.Items.IndexOf(item);
                         TimeSpan itemStart = item.StartTime.TimeOfDay;
                         TimeSpan itemEnd = item.EndTime.TimeOfDay;
-                        Calendar.CustomDraw(
+                        Calendar.RaiseCustomDrawItemElement(
                             CustomDrawElements.ItemStartResizeBand,
                             style,
                             startResizeRect,
@@ -309,7 +309,7 @@ internal class ResourceLanesLayout : ItemRenderer
                         int index = Calendar.Schedule.Items.IndexOf(item);
                         TimeSpan itemStart = item.StartTime.TimeOfDay;
                         TimeSpan itemEnd = item.EndTime.TimeOfDay;
-                        Calendar.CustomDraw(
+                        Calendar.RaiseCustomDrawItemElement(
                             CustomDrawElements.ItemEndResizeBand,
                             style,
                             endResizeRect,
@@ -502,7 +502,7 @@ internal class ResourceLanesLayout : ItemRenderer
 
 	public override bool FindItemPosition(Item item, IList<ScheduledItemEntry> items, IList<CellItem> parts, bool useBounds, ref int position)
 	{
-		IList<ItemLayout2<ScheduledItemEntry>> ppl = this.ProcessBounds(items, parts, useBounds, true);
+		IList<ItemLayout2<ScheduledItemEntry>> ppl = this.Process(items, parts, useBounds, true);
 		if (ppl == null)
 			return false;
 
@@ -522,7 +522,7 @@ internal class ResourceLanesLayout : ItemRenderer
 	
     public override int GetMaxItemExtent(IList<ScheduledItemEntry> items, IList<CellItem> parts, bool useBounds, int oldCount)
 	{
-		IList<ItemLayout2<ScheduledItemEntry>> ppl = this.ProcessBounds(items, parts, useBounds, true);
+		IList<ItemLayout2<ScheduledItemEntry>> ppl = this.Process(items, parts, useBounds, true);
 		if (ppl == null) return oldCount;
 
 		int maxLane = 0;

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using IxvoTran.Drawing;
 using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WinForms;
+using Pen = System.Drawing.Pen;
+using SolidBrush = System.Drawing.SolidBrush;
 
 internal sealed class ResourceReorderTool : CalendarTool
 {
@@ -26,7 +28,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 		calendar = owner;
 	}
 
-	public void BeginDrag(HitTestArgs state)
+	public void UpdateDrag(HitTestArgs state)
 	{
 		// Only the first call of a drag captures the resource and its index. Later calls are
 		// ignored while a resource is held, so the index always refers to the position before any
@@ -43,7 +45,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 		}
 	}
 
-	public void RaiseCanceled()
+	public void Cancel()
 	{
 		if (canceled != null)
 			canceled(this, EventArgs.Empty);
@@ -88,7 +90,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 		return null;
 	}
 
-	public void DropResourceAt(Point dropTarget)
+	public void Complete(Point dropTarget)
 	{
 		this.dropTarget = dropTarget;
 		Resource resourceAtDropTarget = calendar.GetResourceAt(dropTarget);
@@ -97,7 +99,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 		// belongs to a different collection and cancels the drag.
 		if (resourceAtDropTarget == null || resourceAtDropTarget.GetType() != resource.GetType())
 		{
-			RaiseCanceled();
+			Cancel();
 			return;
 		}
 
@@ -105,7 +107,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 		// nor the secondary grouping.
 		if (resourceCollection == null)
 		{
-			RaiseCanceled();
+			Cancel();
 			return;
 		}
 
@@ -115,7 +117,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 		// unchanged and is reported as a cancel.
 		if (resourceAtDropTargetIndex == -1 || resourceAtDropTargetIndex == currentResourceIndex)
 		{
-			RaiseCanceled();
+			Cancel();
 			return;
 		}
 
@@ -284,7 +286,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 			completed(this, EventArgs.Empty);
 	}
 
-	public void DrawDropIndicator(IGraphics g)
+	public void Draw(IGraphics g)
 	{
 		Rectangle contentsBounds = calendar.Root.ContentsBounds;
 
@@ -328,7 +330,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 						float cellLeft = calendar.TimetableSettings.ColumnBandSize + contentsBounds.X + i * cellSize;
 						if (cellLeft <= dropTarget.X && cellLeft + cellSize >= dropTarget.X)
 						{
-							using (Pen pen = calendar.TimetableSettings.CreateDropIndicatorPen())
+							using (Pen pen = calendar.TimetableSettings.CreateReorderPen())
 							{
 								if (cellLeft <= dropTarget.X && dropTarget.X < cellLeft + cellSize / 2)
 								{
@@ -351,7 +353,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 						float cellTop = calendar.TimetableSettings.ColumnBandSize + contentsBounds.Y + i * cellSize;
 						if (cellTop <= dropTarget.Y && cellTop + cellSize >= dropTarget.Y)
 						{
-							using (Pen pen = calendar.TimetableSettings.CreateDropIndicatorPen())
+							using (Pen pen = calendar.TimetableSettings.CreateReorderPen())
 							{
 								if (cellTop <= dropTarget.Y && dropTarget.Y < cellTop + cellSize / 2)
 								{
@@ -370,10 +372,10 @@ internal sealed class ResourceReorderTool : CalendarTool
 		{
 			if (resourceTypeForResourceAtDropTargetInIndex != calendar.SecondaryGroupType)
 			{
-				Rectangle currentResourceHeaderCell = calendar.Root.GetLayoutElementBounds(CalendarElement.ResourceViewHeader, currentResourceIndex, 0, 1, 0);
-				Rectangle resourceAtDropTargetHeaderCell = calendar.Root.GetLayoutElementBounds(CalendarElement.ResourceViewHeader, resourceAtDropTargetIndex, 0, 1, 0);
+				Rectangle currentResourceHeaderCell = calendar.Root.GetElementBounds(CalendarElement.ResourceViewHeader, currentResourceIndex, 0, 1, 0);
+				Rectangle resourceAtDropTargetHeaderCell = calendar.Root.GetElementBounds(CalendarElement.ResourceViewHeader, resourceAtDropTargetIndex, 0, 1, 0);
 
-				Rectangle resourceAtDropTargetCell = calendar.Root.GetLayoutElementBounds(CalendarElement.ResourceViewCell, resourceAtDropTargetIndex);
+				Rectangle resourceAtDropTargetCell = calendar.Root.GetElementBounds(CalendarElement.ResourceViewCell, resourceAtDropTargetIndex);
 
 				int resourceAtDropTargetTotalHeight = resourceAtDropTargetHeaderCell.Height + resourceAtDropTargetCell.Height;
 
@@ -384,7 +386,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 					resourceAtDropTargetTotalHeight = resourceAtDropTargetHeaderCell.Height;
 				}
 
-				using (Pen pen = calendar.ResourceViewSettings.CreateDropIndicatorPen())
+				using (Pen pen = calendar.ResourceViewSettings.CreateReorderIndicatorPen())
 				{
 					// Alpha 25 black gives a light shade over the dragged header.
 					using (SolidBrush brush = new SolidBrush(Color.FromArgb(25, 0, 0, 0)))
@@ -407,7 +409,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 			else
 			{
 				// The shaded header comes from the secondary header level.
-				Rectangle currentResourceHeaderCell = calendar.Root.GetLayoutElementBounds(CalendarElement.ResourceViewHeader, currentResourceIndex, 0, 2, 0);
+				Rectangle currentResourceHeaderCell = calendar.Root.GetElementBounds(CalendarElement.ResourceViewHeader, currentResourceIndex, 0, 2, 0);
 
 				int resourceAtDropTargetCollectionCount = calendar.CurrentResourceCollection.Count;
 				// Each group block spans Count + 1 rows, so the target's row repeats every Count +
@@ -416,10 +418,10 @@ internal sealed class ResourceReorderTool : CalendarTool
 
 				for (int i = 0; i < resourceAtDropTargetCollectionCount; i++, rowIndex += resourceAtDropTargetCollectionCount + 1)
 				{
-					Rectangle resourceAtDropTargetHeaderCell = calendar.Root.GetLayoutElementBounds(CalendarElement.ResourceViewCell, rowIndex);
+					Rectangle resourceAtDropTargetHeaderCell = calendar.Root.GetElementBounds(CalendarElement.ResourceViewCell, rowIndex);
 					int resourceAtDropTargetHeight = resourceAtDropTargetHeaderCell.Height;
 
-					using (Pen pen = calendar.ResourceViewSettings.CreateDropIndicatorPen())
+					using (Pen pen = calendar.ResourceViewSettings.CreateReorderIndicatorPen())
 					{
 						using (SolidBrush brush = new SolidBrush(Color.FromArgb(25, 0, 0, 0)))
 						{

@@ -76,7 +76,7 @@ internal static class ScheduleHelpers
     /// rules. Any unit not listed returns the date unchanged instead of throwing.
     /// </summary>
     public static DateTime AddTimeUnits(DateTime date, int count,
-        TimeUnit unit, Calendar calendar)
+        TimeUnit unit, System.Globalization.Calendar calendar)
     {
         switch (unit)
         {

@@ -97,7 +97,7 @@ internal sealed class SelectionDragTool : CalendarTool
 		}
 	}
     
-	public void ApplySelection(HitTestArgs e)
+	public void UpdateDrag(HitTestArgs e)
 	{
 		Selection sel = widget.Selection;
 
@@ -210,7 +210,7 @@ internal sealed class SelectionDragTool : CalendarTool
 			onCanceled(this, EventArgs.Empty);
 	}
 
-	public void CompleteDrag(Point location)
+	public void Complete(Point location)
 	{
 		if (onCompleted != null)
 			onCompleted(this, EventArgs.Empty);

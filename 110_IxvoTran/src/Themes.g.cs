@@ -1191,7 +1191,7 @@ internal sealed class ConfigurableTheme : Theme
 			if (node.SelectSingleNode(StringResources.GetString(46692)) != null)
 				timetableSettings.SecondTimelineOffset = context.ReadInt(StringResources.GetString(46692), node);
 			if (node.SelectSingleNode(StringResources.GetString(46596)) != null)
-				timetableSettings.SecondTimelineStyle = (Alignment) context.ReadEnum(StringResources.GetString(46596), node);
+				timetableSettings.SecondTimelineStyle = (IxvoTran.Scheduling.Alignment) context.ReadEnum(StringResources.GetString(46596), node);
 			if (node.SelectSingleNode(StringResources.GetString(46651)) != null)
 				timetableSettings.SelectWholeDayOnHeaderClick = (State) context.ReadEnum(StringResources.GetString(46651), node);
 			if (node.SelectSingleNode(StringResources.GetString(45535)) != null)

@@ -13,7 +13,7 @@ internal class TimetableItemLayout : ItemRenderer
 	{
 	}
 
-	protected override IList<ItemLayout2<ScheduledItemEntry>> CreateLayout(
+	protected override IList<ItemLayout2<ScheduledItemEntry>> Process(
 		IList<ScheduledItemEntry> source,
 		IList<CellItem> dates,
 		bool enableSnapping,
@@ -123,7 +123,7 @@ internal class TimetableItemLayout : ItemRenderer
 				this.spanMaskRect.Height = bounds.Height;
 		}
 
-		IList<ItemLayout2<ScheduledItemEntry>> items = CreateLayout(
+		IList<ItemLayout2<ScheduledItemEntry>> items = Process(
 			source,
 			dates,
 			enableSnapping,

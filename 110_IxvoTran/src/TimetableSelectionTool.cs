@@ -41,7 +41,7 @@ internal sealed class TimetableSelectionTool : CalendarTool
 		return origDate;
 	}
 
-	public void UpdateSelection(HitTestArgs res)
+	public void UpdateDrag(HitTestArgs res)
 	{
 		Selection selection = m_calendar.Selection;
 		TimetableSettings tSettings =

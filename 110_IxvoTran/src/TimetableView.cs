@@ -411,7 +411,7 @@ internal class TimetableView : ViewElementBase
                 // A second timeline aligned Near is not drawn, so cues are tested on the first
                 // timeline only in that case. This mirrors DrawTimelines.
                 bool testFirst = true;
-                if (secondTimelineBounds.Width > 0 && secondTimelineBounds.Height > 0 && settings.SecondTimelineStyle == IxvoTran.Alignment.Near)
+                if (secondTimelineBounds.Width > 0 && secondTimelineBounds.Height > 0 && settings.SecondTimelineStyle == IxvoTran.Scheduling.Alignment.Near)
                 {
                     testFirst = false;
                 }
@@ -422,7 +422,7 @@ internal class TimetableView : ViewElementBase
                 }
             }
 
-            if (!context.ShouldStop && secondTimelineBounds.Width > 0 && secondTimelineBounds.Height > 0 && settings.SecondTimelineStyle != IxvoTran.Alignment.Near)
+            if (!context.ShouldStop && secondTimelineBounds.Width > 0 && secondTimelineBounds.Height > 0 && settings.SecondTimelineStyle != IxvoTran.Scheduling.Alignment.Near)
             {
                 HitTestMoreItemsCue(secondTimelineBounds, point, context);
             }
@@ -477,7 +477,7 @@ internal class TimetableView : ViewElementBase
                 bool showCues = true;
                 // When the second timeline has area but is aligned Near, the main timeline shows
                 // no cues.
-                if (secondTimelineBounds.Width > 0 && secondTimelineBounds.Height > 0 && settings.SecondTimelineStyle == IxvoTran.Alignment.Near)
+                if (secondTimelineBounds.Width > 0 && secondTimelineBounds.Height > 0 && settings.SecondTimelineStyle == IxvoTran.Scheduling.Alignment.Near)
                 {
                     showCues = false;
                 }
@@ -486,7 +486,7 @@ internal class TimetableView : ViewElementBase
             }
         }
 
-        if (secondTimelineBounds.Width > 0 && secondTimelineBounds.Height > 0 && settings.SecondTimelineStyle != IxvoTran.Alignment.Near)
+        if (secondTimelineBounds.Width > 0 && secondTimelineBounds.Height > 0 && settings.SecondTimelineStyle != IxvoTran.Scheduling.Alignment.Near)
         {
             DrawTimeline(context, secondTimelineBounds, painter, settings.SecondTimelineOffset, true);
         }
@@ -1563,7 +1563,7 @@ internal class TimetableView : ViewElementBase
                 area.Height -= timelineSize;
             }
 
-            if (settings.SecondTimelineStyle != IxvoTran.Alignment.Near)
+            if (settings.SecondTimelineStyle != IxvoTran.Scheduling.Alignment.Near)
             {
                 secondSize = size;
                 if (settings.IsVertical)
@@ -1575,7 +1575,7 @@ internal class TimetableView : ViewElementBase
 
                     // XOR: Far alignment puts the second timeline on the right, and right-to-left
                     // mirrors that.
-                    if (Calendar.IsRightToLeft ^ settings.SecondTimelineStyle == IxvoTran.Alignment.Far)
+                    if (Calendar.IsRightToLeft ^ settings.SecondTimelineStyle == IxvoTran.Scheduling.Alignment.Far)
                     {
                         secondTimelineBounds = new Rectangle(area.Right - secondSize, area.Y, secondSize, area.Height);
                         area.Width -= secondSize;
@@ -1594,7 +1594,7 @@ internal class TimetableView : ViewElementBase
                         secondSize = area.Height;
                     }
 
-                    if (settings.SecondTimelineStyle == IxvoTran.Alignment.Far)
+                    if (settings.SecondTimelineStyle == IxvoTran.Scheduling.Alignment.Far)
                     {
                         secondTimelineBounds = new Rectangle(area.X, area.Bottom - secondSize, area.Width, secondSize);
                         area.Height -= secondSize;

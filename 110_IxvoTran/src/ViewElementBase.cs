@@ -170,7 +170,7 @@ internal abstract class ViewElementBase : ViewElement {
         }
         // Arrow hits have no flag of this kind, so each ancestor on the way up adds its own offset
         // to Bounds.
-        if ((hitInfo.Result & (HitResult.ForwardArrow | HitResult.BackwardArrow)) > 0)
+        if ((hitInfo.Result & (HitTestResult.ForwardArrow | HitTestResult.BackwardArrow)) > 0)
             hitInfo.Bounds = ToRootBounds(this, hitInfo.Bounds);
     }
 

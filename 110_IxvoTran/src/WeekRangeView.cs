@@ -84,7 +84,7 @@ class WeekRangeView : ViewElementBase
         DateTime end = GetRangeEnd();
 
         String text = "";
-        if ((settings.HeaderStyle & HeaderStyle.PeriodBounds) > 0)
+        if ((settings.HeaderStyle & WeekRangeHeaderStyle.Title) > 0)
         {
             if (start != end)
             {
@@ -138,10 +138,10 @@ class WeekRangeView : ViewElementBase
     public override void Accept(
         ElementVisitor visitor)
     {
-        visitor.VisitWeekRangeView(this);
+        visitor.VisitWeekRange(this);
     }
 
-    public override void Arrange()
+    public override void UpdateLayout()
     {
         Rectangle bounds = ClientBounds;
         WeekRangeSettings settings = Calendar.WeekRangeSettings;
@@ -161,7 +161,7 @@ class WeekRangeView : ViewElementBase
             -style.BorderRightWidth, -style.BorderBottomWidth);
 
         headerBounds = Rectangle.Empty;
-        if (((settings.HeaderStyle & HeaderStyle.PeriodBounds) > 0) &&
+        if (((settings.HeaderStyle & WeekRangeHeaderStyle.Title) > 0) &&
             (font != null))
         {
             int height = settings.TimePeriodHeaderHeight;

@@ -137,7 +137,7 @@ internal class WeekRangeView2 : ViewElementBase {
             } else {
                 headerBounds = _dayNamesHeaderBounds;
             }
-            if (headerBounds.Width > 0 && headerBounds.Height > 0 && settings.HeaderShadowStyle != IxvoTran.Scheduling.WinForms.ShadowStyle.None) {
+            if (headerBounds.Width > 0 && headerBounds.Height > 0 && settings.HeaderShadowStyle != IxvoTran.Scheduling.ShadowStyle.None) {
                 // The shadow is clipped so it never draws over the header itself, and the result
                 // stays inside the clip that was already active. The old clip is put back after
                 // drawing.
@@ -153,7 +153,7 @@ internal class WeekRangeView2 : ViewElementBase {
         }
         // Items are painted after the cells and the header shadow so they appear above both.
         if (_itemRenderer != null) {
-            System.Collections.Generic.List<ScheduledItemEntry> entries = Calendar.GetItemEntries(GetStartTime(), GetEndTime(), _resource);
+            System.Collections.Generic.List<ScheduledItemEntry> entries = Calendar.GetTimetableItems(GetStartTime(), GetEndTime(), _resource);
             foreach (System.Collections.Generic.List<CellItem> row in _cellItems) {
                 _itemRenderer.PaintItems(painter, entries, row, true, context);
             }
@@ -174,14 +174,14 @@ internal class WeekRangeView2 : ViewElementBase {
             return "";
         }
     }
-    public override bool ShouldPaintChild(ViewElement child) {
-        bool result = base.ShouldPaintChild(child);
+    public override bool IsChildVisible(ViewElement child) {
+        bool result = base.IsChildVisible(child);
         if (result) {
             switch (_paintPass) {
             case 1:
-                return !Calendar.Selection.IsSelected(child.GetStartTime(), child.GetEndTime());
+                return !Calendar.Selection.HasRangeOverlap(child.GetStartTime(), child.GetEndTime());
             case 2:
-                return Calendar.Selection.IsSelected(child.GetStartTime(), child.GetEndTime());
+                return Calendar.Selection.HasRangeOverlap(child.GetStartTime(), child.GetEndTime());
             }
         }
         return result;
@@ -214,7 +214,7 @@ internal class WeekRangeView2 : ViewElementBase {
             return;
         }
         if (context.TestItems && _itemRenderer != null) {
-            System.Collections.Generic.List<ScheduledItemEntry> entries = Calendar.GetItemEntries(GetStartTime(), GetEndTime(), _resource);
+            System.Collections.Generic.List<ScheduledItemEntry> entries = Calendar.GetTimetableItems(GetStartTime(), GetEndTime(), _resource);
             foreach (System.Collections.Generic.List<CellItem> row in _cellItems) {
                 // Each item row's bounds are the union of its cells. Only rows that contain the
                 // point go to the item renderer, and the first item found ends the search.
@@ -243,7 +243,7 @@ internal class WeekRangeView2 : ViewElementBase {
     }
     public override void CollectItems(IxvoTran.Scheduling.ItemCollection items) {
         if (_itemRenderer != null) {
-            System.Collections.Generic.List<ScheduledItemEntry> entries = Calendar.GetItemEntries(GetStartTime(), GetEndTime(), _resource);
+            System.Collections.Generic.List<ScheduledItemEntry> entries = Calendar.GetTimetableItems(GetStartTime(), GetEndTime(), _resource);
             foreach (System.Collections.Generic.List<CellItem> row in _cellItems) {
                 _itemRenderer.CollectItems(entries, row, true, items);
             }
@@ -255,7 +255,7 @@ internal class WeekRangeView2 : ViewElementBase {
         if (_cellRanges == null || _itemRenderer == null) {
             return base.FindItemBounds(item);
         }
-        System.Collections.Generic.List<ScheduledItemEntry> entries = Calendar.GetItemEntries(GetStartTime(), GetEndTime(), _resource);
+        System.Collections.Generic.List<ScheduledItemEntry> entries = Calendar.GetTimetableItems(GetStartTime(), GetEndTime(), _resource);
         System.Drawing.Rectangle bounds = System.Drawing.Rectangle.Empty;
         foreach (System.Collections.Generic.List<CellItem> row in _cellItems) {
             if (_itemRenderer.FindItemBounds(item, entries, row, true, ref bounds)) {
@@ -268,7 +268,7 @@ internal class WeekRangeView2 : ViewElementBase {
         base.SetRange(start, end);
     }
     public override void Accept(ElementVisitor visitor) {
-        visitor.VisitWeekRangeView(this);
+        visitor.VisitYear(this);
     }
     public override void UpdateLayout() {
         System.Drawing.Rectangle bounds = ClientBounds;
@@ -594,7 +594,7 @@ internal class WeekRangeView2 : ViewElementBase {
         // Matching month styles are sorted by priority and layered in ascending order. Each one
         // wraps the style so far, so higher priorities are applied last.
         System.Collections.SortedList styles = new System.Collections.SortedList();
-        foreach (IxvoTran.Scheduling.WinForms.DateStyle dateStyle in Calendar.MonthStyles) {
+        foreach (IxvoTran.Scheduling.DateStyle dateStyle in Calendar.MonthStyles) {
             if (dateStyle.From <= _date && _date <= dateStyle.To) {
                 styles[dateStyle.Priority] = dateStyle.Style;
             }
@@ -609,7 +609,7 @@ internal class WeekRangeView2 : ViewElementBase {
         System.DateTime start = GetStartTime();
         // The Default style uses 7 cells per row. Other styles count 3 rows per 7 days, with rows
         // of 2 cells, or 3 cells when the row touches the weekend.
-        if (Calendar.WeekRangeSettings.ViewStyle == IxvoTran.Scheduling.WinForms.WeekRangeViewStyle.Default) {
+        if (Calendar.WeekRangeSettings.ViewStyle == IxvoTran.Scheduling.WinForms.WeekRangeViewStyle.WeekPerRow) {
             return index / 7;
         }
         int weeks = index / 7;
@@ -636,7 +636,7 @@ internal class WeekRangeView2 : ViewElementBase {
     private int GetFirstCellOfRow(int row) {
         int index = 0;
         System.DateTime start = GetStartTime();
-        if (Calendar.WeekRangeSettings.ViewStyle == IxvoTran.Scheduling.WinForms.WeekRangeViewStyle.Default) {
+        if (Calendar.WeekRangeSettings.ViewStyle == IxvoTran.Scheduling.WinForms.WeekRangeViewStyle.WeekPerRow) {
             return row * 7;
         }
         // This is the reverse of GetRowOfCell. Whole groups of 3 rows add 7 days each, then each

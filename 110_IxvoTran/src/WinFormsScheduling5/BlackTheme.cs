@@ -4,8 +4,6 @@ using System.Drawing;
 using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WinForms;
 
-namespace WinFormsScheduling5
-{
 	sealed partial class BlackTheme : Theme
 	{
 		/// <summary>
@@ -372,4 +370,3 @@ namespace WinFormsScheduling5
 		instance6.resourceViewSettings.RowTitleFormat=StringResources.GetString( 36264);
 		}
 	}
-}

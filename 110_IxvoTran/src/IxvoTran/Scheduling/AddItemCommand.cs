@@ -29,8 +29,8 @@ namespace IxvoTran.Scheduling
 		/// <returns>A boolean value indicating whether the command was processed.</returns>
 		protected internal override bool Execute()
 		{
-			// Always reports success, so the command is recorded whatever wg does.
-			Schedule.wg(_item, _index);
+			// Always reports success, so the command is recorded whatever InsertItem does.
+			Schedule.InsertItem(_item, _index);
 			return true;
 		}
 
@@ -41,7 +41,7 @@ namespace IxvoTran.Scheduling
 		protected internal override void Undo()
 		{
 			// Passes the same item and index given at construction.
-			Schedule.wi(_item, _index);
+			Schedule.RemoveItem(_item, _index);
 		}
 
 		/// <summary>
@@ -50,7 +50,7 @@ namespace IxvoTran.Scheduling
 		protected internal override void Redo()
 		{
 			// Redo repeats the same call as Execute.
-			Schedule.wg(_item, _index);
+			Schedule.InsertItem(_item, _index);
 		}
 
 		private Item _item;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Xml;
 using System.IO;
-using IxvoTran.Collections;
 
 namespace IxvoTran.Scheduling
 {

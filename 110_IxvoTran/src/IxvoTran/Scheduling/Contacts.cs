@@ -10,7 +10,6 @@ namespace IxvoTran.Scheduling
 	using System.Xml;
 	using System.Globalization;
 
-	using IxvoTran.Collections;
 	using IxvoTran.Json;
 
 	/// <summary>

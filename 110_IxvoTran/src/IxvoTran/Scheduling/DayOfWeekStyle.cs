@@ -50,7 +50,7 @@ namespace IxvoTran.Scheduling
                 if (value == null)
                     throw new ArgumentNullException(
                         "style",
-                        string.Format(Resources.ExNullArgument, "Style"));
+                        string.Format(Resources.ta(Resources.sv), "Style"));
 
                 style = value;
             }

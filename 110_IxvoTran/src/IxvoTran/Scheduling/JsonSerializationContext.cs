@@ -51,7 +51,7 @@ namespace IxvoTran.Scheduling
         /// <include file='Doc/Common.xml' path='Common/docs/JsonSerializationContext/Ctor/*'/>
         public JsonSerializationContext(Schedule schedule, int fileVersion)
         {
-            inplaceResources = false;
+            inplaceImages = false;
 
             this.schedule = schedule;
             this.fileVersion = fileVersion;

@@ -90,8 +90,8 @@ namespace IxvoTran.Scheduling
 				this.mainHeaderRow.Height > 0)
 			{
 				bool drawn = false;
-				if (Calendar.atj())
-					drawn = Calendar.atm(WinForms.CustomDrawElements.ListViewMainHeader,
+				if (Calendar.HasDrawingListeners())
+					drawn = Calendar.CustomDrawElement(WinForms.CustomDrawElements.ListViewMainHeader,
 						style, mainHeaderRow, "", args.Target,
 						0, date, TimeSpan.Zero, TimeSpan.Zero);
 
@@ -104,8 +104,8 @@ namespace IxvoTran.Scheduling
 						settings.MainHeaderFormat))
 						text = date.ToString(
 							settings.MainHeaderFormat,
-							Calendar.arf()).Trim();					
-					text = Calendar.atv(WinForms.CalendarTextElements.ListViewMainHeader, text,
+							Calendar.GetDateTimeFormat()).Trim();					
+					text = Calendar.CustomizeElementText(WinForms.CalendarTextElements.ListViewMainHeader, text,
 						0, date, TimeSpan.Zero, TimeSpan.Zero);
 
 					// For rotated text the rectangle's width and height are swapped before
@@ -121,8 +121,8 @@ namespace IxvoTran.Scheduling
 					}
 				}
 
-				if (Calendar.atk())
-					Calendar.atn(WinForms.CustomDrawElements.ListViewMainHeader,
+				if (Calendar.HasDrawListeners())
+					Calendar.RaiseCustomDrawElement(WinForms.CustomDrawElements.ListViewMainHeader,
 						style, mainHeaderRow, "", args.Target,
 						0, date, TimeSpan.Zero, TimeSpan.Zero);
 			}
@@ -133,8 +133,8 @@ namespace IxvoTran.Scheduling
 				this.footerRow.Height > 0)
 			{
 				bool drawn = false;
-				if (Calendar.atj())
-					drawn = Calendar.atm(WinForms.CustomDrawElements.ListViewFooter,
+				if (Calendar.HasDrawingListeners())
+					drawn = Calendar.CustomDrawElement(WinForms.CustomDrawElements.ListViewFooter,
 						style, footerRow, "", args.Target,
 						0, date, TimeSpan.Zero, TimeSpan.Zero);
 
@@ -147,8 +147,8 @@ namespace IxvoTran.Scheduling
 						settings.FooterFormat))
 						text = date.ToString(
 							settings.FooterFormat,
-							Calendar.arf()).Trim();					
-					text = Calendar.atv(WinForms.CalendarTextElements.ListViewFooter, text,
+							Calendar.GetDateTimeFormat()).Trim();					
+					text = Calendar.CustomizeElementText(WinForms.CalendarTextElements.ListViewFooter, text,
 						0, date, TimeSpan.Zero, TimeSpan.Zero);
 
 					if (settings.RotateHeaderTexts == WinForms.State.Disabled)
@@ -162,8 +162,8 @@ namespace IxvoTran.Scheduling
 					}
 				}
 
-				if (Calendar.atk())
-					Calendar.atn(WinForms.CustomDrawElements.ListViewFooter,
+				if (Calendar.HasDrawListeners())
+					Calendar.RaiseCustomDrawElement(WinForms.CustomDrawElements.ListViewFooter,
 						style, footerRow, "", args.Target,
 						0, date, TimeSpan.Zero, TimeSpan.Zero);
 			}
@@ -174,8 +174,8 @@ namespace IxvoTran.Scheduling
 				this.headerRow.Height > 0)
 			{
 				bool drawn = false;
-				if (Calendar.atj())
-					drawn = Calendar.atm(WinForms.CustomDrawElements.ListViewHeader,
+				if (Calendar.HasDrawingListeners())
+					drawn = Calendar.CustomDrawElement(WinForms.CustomDrawElements.ListViewHeader,
 						style, headerRow, "", args.Target, 0,
 						DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
 
@@ -242,13 +242,13 @@ namespace IxvoTran.Scheduling
 
 						string text = "";
 						if ((settings.HeaderStyle &
-							WinForms.ListViewHeaderStyles.Header) > 0)
+							WinForms.ListViewHeaderStyles.Title) > 0)
 							text = date.ToString(
 								settings.TitleFormat,
-								Calendar.arf()).Trim();						
+								Calendar.GetDateTimeFormat()).Trim();						
 						// The cell index passed on is viewPos + myi, an absolute position rather
 						// than one relative to the visible slots.
-						text = Calendar.atv(WinForms.CalendarTextElements.ListViewHeader, text,
+						text = Calendar.CustomizeElementText(WinForms.CalendarTextElements.ListViewHeader, text,
 							viewPos + myi, date, TimeSpan.Zero, TimeSpan.Zero);
 
 						// cellBoundsCopy holds real screen orientation and is used for fills,
@@ -263,16 +263,15 @@ namespace IxvoTran.Scheduling
 						}
 
 						bool drawn2 = false;
-						if (Calendar.atj())
-							drawn2 = Calendar.atm(WinForms.CustomDrawElements.ListViewHeaderCell,
+						if (Calendar.HasDrawingListeners())
+							drawn2 = Calendar.CustomDrawElement(WinForms.CustomDrawElements.ListViewHeaderCell,
 								style, cellBoundsCopy, text, args.Target,
 								viewPos + myi, date, TimeSpan.Zero, TimeSpan.Zero);
 
 						if (!drawn2)
 						{
 							if ((settings.HeaderStyle &
-								(WinForms.ListViewHeaderStyles.Rows |
-								WinForms.ListViewHeaderStyles.Columns)) > 0)
+								WinForms.ListViewHeaderStyles.SubheaderPerCell) > 0)
 							{
 								p.FillHeaderBackground(cellBoundsCopy, style, args.FillBrush);
 								p.DrawHeaderBorder(cellBoundsCopy, style);
@@ -298,15 +297,15 @@ namespace IxvoTran.Scheduling
 
 						}
 
-						if (Calendar.atk())
-							Calendar.atn(WinForms.CustomDrawElements.ListViewHeaderCell,
+						if (Calendar.HasDrawListeners())
+							Calendar.RaiseCustomDrawElement(WinForms.CustomDrawElements.ListViewHeaderCell,
 								style, cellBoundsCopy, text, args.Target,
 								viewPos + myi, date, TimeSpan.Zero, TimeSpan.Zero);
 					}
 				}
 
-				if (Calendar.atk())
-					Calendar.atn(WinForms.CustomDrawElements.ListViewHeader,
+				if (Calendar.HasDrawListeners())
+					Calendar.RaiseCustomDrawElement(WinForms.CustomDrawElements.ListViewHeader,
 						style, headerRow, "", args.Target, 0,
 						DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
 			}
@@ -373,8 +372,8 @@ namespace IxvoTran.Scheduling
 
 
 					bool drawn = false;
-					if (Calendar.atj())
-						drawn = Calendar.atm(WinForms.CustomDrawElements.ListViewSubHeader,
+					if (Calendar.HasDrawingListeners())
+						drawn = Calendar.CustomDrawElement(WinForms.CustomDrawElements.ListViewSubHeader,
 							style, boundsCopy, "", args.Target,
 							myi, cellStart, TimeSpan.Zero, TimeSpan.Zero);
 
@@ -384,8 +383,8 @@ namespace IxvoTran.Scheduling
 						p.DrawHeaderBorder(boundsCopy, style);
 					}
 
-					if (Calendar.atk())
-						Calendar.atn(WinForms.CustomDrawElements.ListViewSubHeader,
+					if (Calendar.HasDrawListeners())
+						Calendar.RaiseCustomDrawElement(WinForms.CustomDrawElements.ListViewSubHeader,
 							style, boundsCopy, "", args.Target,
 							myi, cellStart, TimeSpan.Zero, TimeSpan.Zero);
 					
@@ -553,14 +552,14 @@ namespace IxvoTran.Scheduling
 
 							string text = date.ToString(
 								settings.SubTitleFormat,
-								Calendar.arf()).Trim();							
+								Calendar.GetDateTimeFormat()).Trim();							
 							// With this special format the text becomes the first character of the
 							// date formatted with another resource format.
 							if (settings.SubTitleFormat == StringResources.GetString(20617))
 								text = date.ToString(
 									StringResources.GetString(20580),
-									Calendar.arf())[0].ToString();							
-							text = Calendar.atv(WinForms.CalendarTextElements.ListViewSubHeader,
+									Calendar.GetDateTimeFormat())[0].ToString();							
+							text = Calendar.CustomizeElementText(WinForms.CalendarTextElements.ListViewSubHeader,
 								text, myj, date, TimeSpan.Zero, TimeSpan.Zero);
 
 							newCell = ScheduleHelpers.ClampRectangleToCenter(newCell,
@@ -570,8 +569,8 @@ namespace IxvoTran.Scheduling
 								-style.HeaderBorderBottomWidth);
 
 							drawn = false;
-							if (Calendar.atj())
-								drawn = Calendar.atm(WinForms.CustomDrawElements.ListViewSubHeaderCell,
+							if (Calendar.HasDrawingListeners())
+								drawn = Calendar.CustomDrawElement(WinForms.CustomDrawElements.ListViewSubHeaderCell,
 									style, boundsCopy, text, args.Target,
 									myj, date, TimeSpan.Zero, TimeSpan.Zero);
 
@@ -589,8 +588,8 @@ namespace IxvoTran.Scheduling
 									p.DrawHeaderTextRotated(text, newCell, style);
 							}
 
-							if (Calendar.atk())
-								Calendar.atn(WinForms.CustomDrawElements.ListViewSubHeaderCell,
+							if (Calendar.HasDrawListeners())
+								Calendar.RaiseCustomDrawElement(WinForms.CustomDrawElements.ListViewSubHeaderCell,
 									style, boundsCopy, text, args.Target,
 									myj, date, TimeSpan.Zero, TimeSpan.Zero);
 						}
@@ -736,7 +735,7 @@ namespace IxvoTran.Scheduling
 
 		public override void Accept(ElementVisitor v)
 		{
-			v.Visit(this);
+			v.VisitList(this);
 		}
 
 		/// <summary>
@@ -744,7 +743,7 @@ namespace IxvoTran.Scheduling
 		/// header, footer, header, sub-header. Each one shrinks what is left, and the remainder
 		/// becomes the contents. Changing the order changes which strip sits on the outside.
 		/// </summary>
-		public override void RecomputeBounds()
+		public override void UpdateLayout()
 		{			
 			Rectangle bounds = ClientBounds;
 			WinForms.ListViewSettings settings = Calendar.ListViewSettings;
@@ -953,7 +952,7 @@ namespace IxvoTran.Scheduling
             this.subheaderRow = Rectangle.Empty;
 			int subheaderSize = settings.SubHeaderSize;
 			if ((settings.HeaderStyle &
-				WinForms.ListViewHeaderStyles.SubHeader) > 0 &&
+				WinForms.ListViewHeaderStyles.Subheader) > 0 &&
 				subheaderSize > 0)
 			{
 				if (settings.IsVertical)
@@ -1081,7 +1080,7 @@ namespace IxvoTran.Scheduling
 			children = new ElementList();
 
 			WinForms.ListViewSettings settings = Calendar.ListViewSettings;
-			ICollection resources = Calendar.aul();
+			ICollection resources = Calendar.GetGroupCollection();
 			if (resources == null)
 			{
 				ListViewGroup c = new ListViewGroup(Calendar, this,
@@ -1288,7 +1287,7 @@ namespace IxvoTran.Scheduling
 				if (settings.IsVertical)
 					return settings.NumberOfCells;
 				else
-					return Calendar.avi();
+					return Calendar.GetGroupCount();
 			}
 		}
 
@@ -1300,7 +1299,7 @@ namespace IxvoTran.Scheduling
 				if (settings.IsHorizontal)
 					return settings.NumberOfCells;
 				else
-					return Calendar.avi();
+					return Calendar.GetGroupCount();
 			}
 		}
 
@@ -1314,7 +1313,7 @@ namespace IxvoTran.Scheduling
 				if (settings.IsVertical)
 					return settings.RealVisibleCells;
 				else
-					return Calendar.avj();
+					return Calendar.GetClampedListColumnCount();
 			}
 		}
 
@@ -1328,7 +1327,7 @@ namespace IxvoTran.Scheduling
 				if (settings.IsHorizontal)
 					return settings.RealVisibleCells;
 				else
-					return Calendar.avj();
+					return Calendar.GetClampedListColumnCount();
 			}
 		}
 

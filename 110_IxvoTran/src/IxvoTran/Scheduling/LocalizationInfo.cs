@@ -1465,6 +1465,24 @@ namespace IxvoTran.Scheduling
 		}
 
 		/// <summary>
+		/// Gets or sets the pattern that appends the end-date and time-of-day parts to the
+		/// description of a recurrence; {0} receives the part.
+		/// </summary>
+		public string RecurrenceStringPattern
+		{
+			get{ return (string)(table["RecurrenceStringPattern"] == null ? ", {0}" : table["RecurrenceStringPattern"]); }
+			set
+			{
+				if(value == "")
+				{
+					table.Remove("RecurrenceStringPattern");
+					return;
+				}
+				table["RecurrenceStringPattern"] = value;
+			}
+		}
+
+		/// <summary>
 		/// Gets or sets the duration caption.
 		/// </summary>
 		public string DurationCaption

@@ -128,7 +128,7 @@ namespace IxvoTran.Scheduling
 					painter.DrawHeaderBorder(header, style);
 
 					Rectangle textRc = header;
-					if ((settings.HeaderStyle & (MonthRangeHeaderStyles.PreviousButton | MonthRangeHeaderStyles.NextButton)) > 0)
+					if ((settings.HeaderStyle & MonthRangeHeaderStyles.Buttons) > 0)
 					{
 						int offset = Calendar.ButtonOffset;
 						int size = Calendar.ButtonSize;
@@ -191,7 +191,7 @@ namespace IxvoTran.Scheduling
 			{
 				// get the first button rectangle
 				Rectangle rc = header;
-				if ((Calendar.MonthRangeSettings.HeaderStyle & (MonthRangeHeaderStyles.PreviousButton | MonthRangeHeaderStyles.NextButton)) > 0)
+				if ((Calendar.MonthRangeSettings.HeaderStyle & MonthRangeHeaderStyles.Buttons) > 0)
 				{
 					int offset = Calendar.ButtonOffset;
 					int size = Calendar.ButtonSize;
@@ -217,7 +217,7 @@ namespace IxvoTran.Scheduling
 
 		public override void Accept(ElementVisitor visitor)
 		{
-			visitor.Visit(this);
+			visitor.VisitMonthRange(this);
 		}
 
 		public override void UpdateLayout()
@@ -248,7 +248,7 @@ namespace IxvoTran.Scheduling
 			// calculate the header rectangle
 			header = Rectangle.Empty;
 
-			if (settings.HeaderStyle != MonthRangeHeaderStyles.Nothing && font != null)
+			if (settings.HeaderStyle != MonthRangeHeaderStyles.None && font != null)
 			{
 				int headerHeight = settings.HeaderHeight;
 				if (headerHeight == 0)

@@ -70,7 +70,7 @@ namespace IxvoTran.Scheduling
 							else
 							{
 								s.Append("every ");
-								s.Append(Convert.ToString(Days));
+								s.Append(System.Convert.ToString(Days));
 								s.Append(" days");
 							}
 							break;
@@ -88,7 +88,7 @@ namespace IxvoTran.Scheduling
 					if (Weeks > 1)
 					{
 						s.Append("every ");
-						s.Append(Convert.ToString(Weeks));
+						s.Append(System.Convert.ToString(Weeks));
 						s.Append(" weeks on ");
 					}
 
@@ -131,9 +131,9 @@ namespace IxvoTran.Scheduling
 					{
 						case MonthlyRecurrence.ByDayNumber:
 							s.Append("Day ");
-							s.Append(Convert.ToString(DayOfMonth));
+							s.Append(System.Convert.ToString(DayOfMonth));
 							s.Append(" of every ");
-							s.Append(Convert.ToString(Months));
+							s.Append(System.Convert.ToString(Months));
 							s.Append(" month(s)");
 							break;
 						case MonthlyRecurrence.ByDayType:
@@ -142,7 +142,7 @@ namespace IxvoTran.Scheduling
 							s.Append(" ");
 							s.Append(dayTypes[(int)dayType]);
 							s.Append(" of every ");
-							s.Append(Convert.ToString(Months));
+							s.Append(System.Convert.ToString(Months));
 							s.Append(" month(s)");
 							break;
 					}
@@ -154,7 +154,7 @@ namespace IxvoTran.Scheduling
 							s.Append("Every ");
 							s.Append(info.MonthNames[monthOfYear - 1]);
 							s.Append(" ");
-							s.Append(Convert.ToString(DayOfMonth));
+							s.Append(System.Convert.ToString(DayOfMonth));
 							break;
 						case YearlyRecurrence.ByDayType:
 							s.Append("The ");
@@ -178,25 +178,25 @@ namespace IxvoTran.Scheduling
 
 						if (intervalDays != 0)
 						{
-							s.Append(Convert.ToString(intervalDays));
+							s.Append(System.Convert.ToString(intervalDays));
 							s.Append(" days");
 						}
 						if (hours != 0)
 						{
 							s.Append(" ");
-							s.Append(Convert.ToString(hours));
+							s.Append(System.Convert.ToString(hours));
 							s.Append(" hours");
 						}
 						if (minutes != 0)
 						{
 							s.Append(" ");
-							s.Append(Convert.ToString(minutes));
+							s.Append(System.Convert.ToString(minutes));
 							s.Append(" minutes");
 						}
 						if (seconds != 0)
 						{
 							s.Append(" ");
-							s.Append(Convert.ToString(seconds));
+							s.Append(System.Convert.ToString(seconds));
 							s.Append(" seconds");
 						}
 					}

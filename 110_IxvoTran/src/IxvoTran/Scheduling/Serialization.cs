@@ -394,7 +394,7 @@ namespace IxvoTran.Scheduling
 			else
 			{
 				WriteBool(true, writer);
-				WriteString(style.GetXmlStyle(), writer);
+				WriteString(style.SerializeDefinition(), writer);
 			}
 		}
 
@@ -916,7 +916,7 @@ namespace IxvoTran.Scheduling
 
             string serialized = ReadString(reader);
             IxvoTran.Drawing.Brush brush = 
-                IxvoTran.Drawing.Brush.Deserialize(serialized);
+                (IxvoTran.Drawing.Brush)IxvoTran.Drawing.Brush.Deserialize(serialized);
 
 			return brush;
 		}

@@ -22,6 +22,11 @@ namespace IxvoTran.Scheduling
 	{
 		#region Fields
 
+		// Carried for the XML and JSON formats, which write and read them; this platform's
+		// drawing doesn't use them.
+		internal float? fixedPixelSize;
+		internal float? HeaderTextAngle_;
+
 		private Style cascadeStyle;
 
 		private Font font;
@@ -625,7 +630,7 @@ namespace IxvoTran.Scheduling
 			// An empty segment means no own brush, matching SerializeDefinition, which writes
 			// nothing for null.
 			if ( values[ index ].Length != 0 )
-				this.brush = Brush.Deserialize( values[ index ] );
+				this.brush = (Brush)Brush.Deserialize( values[ index ] );
 			else
 				this.brush = null;
 			index++;
@@ -754,7 +759,7 @@ namespace IxvoTran.Scheduling
 			index++;
 
 			if ( values[ index ].Length != 0 )
-				this.headerBrush = Brush.Deserialize( values[ index ] );
+				this.headerBrush = (Brush)Brush.Deserialize( values[ index ] );
 			else
 				this.headerBrush = null;
 			index++;

@@ -41,6 +41,15 @@ namespace IxvoTran.UI.WinForms
         /// <summary>Occurs when Value changes.</summary>
         public event EventHandler ValueChanged;
 
+        /// <summary>Occurs when a part of the bar is painted by its owner; the hosted platform
+        /// bar paints itself, so only a derived bar that draws its own parts raises it.</summary>
+        public event EventHandler<ScrollBarDrawEventArgs> Draw;
+
+        protected virtual void OnDraw(ScrollBarDrawEventArgs e)
+        {
+            Draw?.Invoke(this, e);
+        }
+
         protected virtual void OnScroll(ScrollEventArgs e)
         {
             Scroll?.Invoke(this, e);

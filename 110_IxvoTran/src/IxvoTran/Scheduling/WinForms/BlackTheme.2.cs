@@ -6,8 +6,6 @@
   using IxvoTran.Scheduling.WinForms;
   using IxvoTran.UI;
   using SolidBrush = IxvoTran.Drawing.SolidBrush;
-namespace IxvoTran.Scheduling.WinForms
-{
     /// <summary>
     /// Provides access to the settings of the black theme.
     /// </summary>
@@ -441,4 +439,3 @@ namespace IxvoTran.Scheduling.WinForms
             settings.VisibleRows = 5;
         }
     }
-}

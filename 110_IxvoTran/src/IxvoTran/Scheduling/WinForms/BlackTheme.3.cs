@@ -3,8 +3,6 @@ using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WinForms;
 using IxvoTran.Drawing;
 
-namespace IxvoTran.Scheduling.WinForms
-{
     internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
     {
         /// <summary>
@@ -276,4 +274,3 @@ namespace IxvoTran.Scheduling.WinForms
             BlackTheme.instance3.monthRangeSettings.VisibleRows = 2;
         }
     }
-}

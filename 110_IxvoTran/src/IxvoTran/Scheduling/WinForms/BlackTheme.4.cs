@@ -1,5 +1,5 @@
-namespace IxvoTran.Scheduling.WinForms
-{
+using IxvoTran.Scheduling;
+using IxvoTran.Scheduling.WinForms;
 	using System.Drawing;
 	using IxvoTran.Drawing;
 	using SolidBrush = IxvoTran.Drawing.SolidBrush;
@@ -381,4 +381,3 @@ namespace IxvoTran.Scheduling.WinForms
 			instance3.weekRangeConfig.VisibleRows = 5;
 		}
 	}
-}

@@ -1,11 +1,11 @@
+using IxvoTran.Scheduling;
+using IxvoTran.Scheduling.WinForms;
 using System.Drawing;
 using System.CodeDom;
 using System.Data;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-namespace IxvoTran.Scheduling.WinForms
-{
 	sealed internal partial class BlackTheme : Theme
 	{
 		/// <summary>
@@ -380,4 +380,3 @@ namespace IxvoTran.Scheduling.WinForms
 			instance4.controlStyle.HScrollBarHeight = SystemInformation.HorizontalScrollBarHeight;
 		}
 	}
-}

@@ -1,3 +1,5 @@
+using IxvoTran.Scheduling;
+using IxvoTran.Scheduling.WinForms;
 using System;
 using System.Drawing;
 using System.Drawing.Design;
@@ -7,8 +9,6 @@ using System.Windows.Forms;
 using IxvoTran.Licensing;
 using IxvoTran.Drawing;
 
-namespace IxvoTran.Scheduling.WinForms
-{
     internal sealed partial class BlackTheme : Theme
     {
         #region Construction
@@ -362,4 +362,3 @@ namespace IxvoTran.Scheduling.WinForms
 
         #endregion
     }
-}

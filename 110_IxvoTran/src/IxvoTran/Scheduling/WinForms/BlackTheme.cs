@@ -4,8 +4,6 @@ using IxvoTran.Scheduling.WinForms;
 using IxvoTran.Scheduling;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
 
-namespace IxvoTran.Scheduling.WinForms
-{
 	sealed partial class BlackTheme : Theme
 	{
 		/// <summary>
@@ -372,4 +370,3 @@ namespace IxvoTran.Scheduling.WinForms
 			Instance.resourceViewSettings = rvSettings;
 		}
 	}
-}

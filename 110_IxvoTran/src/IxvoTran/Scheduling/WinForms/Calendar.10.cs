@@ -23,25 +23,25 @@ namespace IxvoTran.Scheduling.WinForms
 			// All ten bindings are created before any is configured. The Tracker links further
 			// down refer to bindings set up in later blocks (exceptions refer to items, items
 			// refer to styles and tasks), so the creation has to come first.
-			this.tokenStyle = binder.AddSimpleBinding(this.dataSource,
-        this.stylesDataMember);
-			this.cachedViewState8 = binder.AddSimpleBinding(this.dataSource,
-        this.brushesDataMember);
-			this.cachedViewState6 = binder.AddSimpleBinding(this.dataSource,
-        this.remindersDataMember);
-			this.cachedViewState2 = binder.AddSimpleBinding(this.dataSource,
-        this.tasksDataMember);
-			this.cachedViewState3 = binder.AddSimpleBinding(this.dataSource,
+			this.cachedViewState7 = binder.AddSimpleBinding(this.dataSourceValue,
+        this.locationMember);
+			this.cachedViewState8 = binder.AddSimpleBinding(this.dataSourceValue,
+        this.categoryMember);
+			this.cachedViewState6 = binder.AddSimpleBinding(this.dataSourceValue,
+        this.contactMember);
+			this.cachedViewState2 = binder.AddSimpleBinding(this.dataSourceValue,
+        this.endDateMember);
+			this.cachedViewState3 = binder.AddSimpleBinding(this.dataSourceValue,
         this.contactsDataMember);
-			this.cachedViewState4 = binder.AddSimpleBinding(this.dataSource,
-        this.locationsDataMember);
-			this.cachedViewState5 = binder.AddSimpleBinding(this.dataSource,
-        this.resourcesDataMember);
-			this.cachedViewState1 = binder.AddSimpleBinding(this.dataSource,
+			this.cachedViewState4 = binder.AddSimpleBinding(this.dataSourceValue,
+        this.descriptionMember);
+			this.cachedViewState5 = binder.AddSimpleBinding(this.dataSourceValue,
+        this.resourceMember);
+			this.cachedViewState1 = binder.AddSimpleBinding(this.dataSourceValue,
         this.itemsDataMember);
 			this.cachedViewState9 =
-        binder.AddSimpleBinding(this.dataSource, this.exceptionsDataMember);
-			this.cachedViewState10 = binder.AddSimpleBinding(this.dataSource,
+        binder.AddSimpleBinding(this.dataSourceValue, this.recurrenceExceptionsDataMember);
+			this.cachedViewState10 = binder.AddSimpleBinding(this.dataSourceValue,
         this.recurrencesDataMember);
 
 			// One out variable is shared by every TryGetValue below. It is read only inside the
@@ -50,16 +50,16 @@ namespace IxvoTran.Scheduling.WinForms
 			DataBinding.BoundProperty property;
 			// Styles go first because the item binding links several of its properties to this
 			// binding.
-			if (this.tokenStyle != null)
+			if (this.cachedViewState7 != null)
 			{
 				// DestinationItems is set before SetItemType and before the mappings are added,
 				// and every block below keeps that same order.
-				this.tokenStyle.DestinationItems = this.CollectItemStyles();
-				this.tokenStyle.SetItemType(typeof(Style));
+				this.cachedViewState7.DestinationItems = this.CollectItemStyles();
+				this.cachedViewState7.SetItemType(typeof(Style));
 				// When the user mapping is empty, the default mapping below is used. When it has
 				// any entries, the user mapping replaces the defaults completely and nothing is
 				// merged.
-				if (this.lm_tokenStyle.Count == 0)
+				if (this.locationProperties.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -138,17 +138,17 @@ namespace IxvoTran.Scheduling.WinForms
             StringResources.GetString(27212), PropertyType.Value));
 					// The defaults take effect only while the user mapping is empty, so adding a
 					// single custom mapping means every needed field must be supplied again.
-					this.tokenStyle.AddSimpleBindings(tempBinding);
+					this.cachedViewState7.AddSimpleBindings(tempBinding);
 					// The id field is the first argument of the first entry above. If that entry
 					// is changed, this has to change with it.
-					this.tokenStyle.IdField = StringResources.GetString(27053);
+					this.cachedViewState7.IdField = StringResources.GetString(27053);
 				}
 				else
 				{
 					// The user mapping brings its own IdField. It is copied as is, so it is only
 					// right if the user set it to match one of the user's entries.
-					this.tokenStyle.AddSimpleBindings(this.lm_tokenStyle);
-					this.tokenStyle.IdField = this.lm_tokenStyle.IdField;
+					this.cachedViewState7.AddSimpleBindings(this.locationProperties);
+					this.cachedViewState7.IdField = this.locationProperties.IdField;
 				}
 			}
 
@@ -158,7 +158,7 @@ namespace IxvoTran.Scheduling.WinForms
 				// bindings attach their brush property to this one.
 				this.cachedViewState8.DestinationItems = this.CollectCustomBrushes();
 				this.cachedViewState8.SetItemType(typeof(CustomBrushes));
-				if (this.lm_tokenBrushes.Count == 0)
+				if (this.categoryProperties.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -173,8 +173,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState8.AddSimpleBindings(this.lm_tokenBrushes);
-					this.cachedViewState8.IdField = this.lm_tokenBrushes.IdField;
+					this.cachedViewState8.AddSimpleBindings(this.categoryProperties);
+					this.cachedViewState8.IdField = this.categoryProperties.IdField;
 				}
 			}
 
@@ -184,7 +184,7 @@ namespace IxvoTran.Scheduling.WinForms
 			{
 				this.cachedViewState6.DestinationItems = this.CollectReminders();
 				this.cachedViewState6.SetItemType(typeof(Reminder));
-				if (this.lm_remStyle.Count == 0)
+				if (this.contactProperties.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -203,8 +203,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState6.AddSimpleBindings(this.lm_remStyle);
-					this.cachedViewState6.IdField = this.lm_remStyle.IdField;
+					this.cachedViewState6.AddSimpleBindings(this.contactProperties);
+					this.cachedViewState6.IdField = this.contactProperties.IdField;
 				}
 			}
 
@@ -215,7 +215,7 @@ namespace IxvoTran.Scheduling.WinForms
 				// the active schedule's collections.
 				this.cachedViewState2.DestinationItems = this.activeSchedule.Tasks;
 				this.cachedViewState2.SetItemType(typeof(Task));
-				if (this.lm_taskStyle.Count == 0)
+				if (this.endDateProperties.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -268,8 +268,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState2.AddSimpleBindings(this.lm_taskStyle);
-					this.cachedViewState2.IdField = this.lm_taskStyle.IdField;
+					this.cachedViewState2.AddSimpleBindings(this.endDateProperties);
+					this.cachedViewState2.IdField = this.endDateProperties.IdField;
 				}
 				// The links run after both branches, so a custom user mapping gets them too, as
 				// long as it contains a property under the same key. If the key is missing,
@@ -290,7 +290,7 @@ namespace IxvoTran.Scheduling.WinForms
 			{
 				this.cachedViewState3.DestinationItems = this.activeSchedule.Contacts;
 				this.cachedViewState3.SetItemType(typeof(Contact));
-				if (this.lm_contactStyle.Count == 0)
+				if (this.contactsPropertyMap.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -323,8 +323,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState3.AddSimpleBindings(this.lm_contactStyle);
-					this.cachedViewState3.IdField = this.lm_contactStyle.IdField;
+					this.cachedViewState3.AddSimpleBindings(this.contactsPropertyMap);
+					this.cachedViewState3.IdField = this.contactsPropertyMap.IdField;
 				}
 				// This is skipped when brushes are not bound. The property stays mapped, but it is
 				// not linked to anything.
@@ -338,7 +338,7 @@ namespace IxvoTran.Scheduling.WinForms
 			{
 				this.cachedViewState4.DestinationItems = this.activeSchedule.Locations;
 				this.cachedViewState4.SetItemType(typeof(Location));
-				if (this.lm_locationStyle.Count == 0)
+				if (this.descriptionProperties.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -367,8 +367,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState4.AddSimpleBindings(this.lm_locationStyle);
-					this.cachedViewState4.IdField = this.lm_locationStyle.IdField;
+					this.cachedViewState4.AddSimpleBindings(this.descriptionProperties);
+					this.cachedViewState4.IdField = this.descriptionProperties.IdField;
 				}
 				if (this.cachedViewState8 != null &&
           this.cachedViewState4.Properties.TryGetValue(
@@ -380,7 +380,7 @@ namespace IxvoTran.Scheduling.WinForms
 			{
 				this.cachedViewState5.DestinationItems = this.activeSchedule.Resources;
 				this.cachedViewState5.SetItemType(typeof(Resource));
-				if (this.lm_resourceStyle.Count == 0)
+				if (this.resourceProperties.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -399,8 +399,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState5.AddSimpleBindings(this.lm_resourceStyle);
-					this.cachedViewState5.IdField = this.lm_resourceStyle.IdField;
+					this.cachedViewState5.AddSimpleBindings(this.resourceProperties);
+					this.cachedViewState5.IdField = this.resourceProperties.IdField;
 				}
 				if (this.cachedViewState8 != null &&
           this.cachedViewState5.Properties.TryGetValue(
@@ -414,12 +414,12 @@ namespace IxvoTran.Scheduling.WinForms
 				// Appointment. The type is applied even when the user mapping has no entries,
 				// which lets a custom type keep the default field list.
 				this.cachedViewState1.DestinationItems = this.BuildItemsWithExceptions();
-				if (this.lm_appStyle.DestinationItemType == null)
+				if (this.itemsPropertyMap.DestinationItemType == null)
         {
 					this.cachedViewState1.SetItemType(typeof(Appointment)); }
 				else {
-					this.cachedViewState1.SetItemType(this.lm_appStyle.DestinationItemType); }
-				if (this.lm_appStyle.Count == 0)
+					this.cachedViewState1.SetItemType(this.itemsPropertyMap.DestinationItemType); }
+				if (this.itemsPropertyMap.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -487,8 +487,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState1.AddSimpleBindings(this.lm_appStyle);
-					this.cachedViewState1.IdField = this.lm_appStyle.IdField;
+					this.cachedViewState1.AddSimpleBindings(this.itemsPropertyMap);
+					this.cachedViewState1.IdField = this.itemsPropertyMap.IdField;
 				}
 				// Each item link depends on the target binding being present. When contacts,
 				// locations, resources, tasks, styles or reminders are not bound, only the
@@ -509,26 +509,26 @@ namespace IxvoTran.Scheduling.WinForms
           this.cachedViewState1.Properties.TryGetValue(StringResources.GetString(39453),
               out property)) {
 					property.Tracker = this.cachedViewState2; }
-				if (this.tokenStyle != null &&
+				if (this.cachedViewState7 != null &&
           this.cachedViewState1.Properties.TryGetValue(StringResources.GetString(39587),
               out property)) {
-					property.Tracker = this.tokenStyle; }
-				if (this.tokenStyle != null &&
+					property.Tracker = this.cachedViewState7; }
+				if (this.cachedViewState7 != null &&
           this.cachedViewState1.Properties.TryGetValue(StringResources.GetString(39537),
               out property)) {
-					property.Tracker = this.tokenStyle; }
+					property.Tracker = this.cachedViewState7; }
 				if (this.cachedViewState6 != null &&
           this.cachedViewState1.Properties.TryGetValue(StringResources.GetString(38002),
               out property)) {
 					property.Tracker = this.cachedViewState6; }
-				if (this.tokenStyle != null &&
+				if (this.cachedViewState7 != null &&
           this.cachedViewState1.Properties.TryGetValue(StringResources.GetString(34348),
               out property)) {
-					property.Tracker = this.tokenStyle; }
-				if (this.tokenStyle != null &&
+					property.Tracker = this.cachedViewState7; }
+				if (this.cachedViewState7 != null &&
           this.cachedViewState1.Properties.TryGetValue(StringResources.GetString(33229),
               out property)) {
-					property.Tracker = this.tokenStyle; }
+					property.Tracker = this.cachedViewState7; }
 			}
 
 			// Exceptions are bound after items because each exception links back to its item
@@ -539,7 +539,7 @@ namespace IxvoTran.Scheduling.WinForms
 				// Exceptions use a factory and not a fixed item type. This is the only binding
 				// configured this way.
 				this.cachedViewState9.SetItemFactory(new RecurrenceExceptionFactory());
-				if (this.lm_exceptionStyle.Count == 0)
+				if (this.recurrenceExceptionsPropertyMap.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -556,8 +556,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState9.AddSimpleBindings(this.lm_exceptionStyle);
-					this.cachedViewState9.IdField = this.lm_exceptionStyle.IdField;
+					this.cachedViewState9.AddSimpleBindings(this.recurrenceExceptionsPropertyMap);
+					this.cachedViewState9.IdField = this.recurrenceExceptionsPropertyMap.IdField;
 				}
 				// An exception can only be linked when the item binding exists. Without it,
 				// exceptions load with an unresolved owner.
@@ -573,7 +573,7 @@ namespace IxvoTran.Scheduling.WinForms
 			{
 				this.cachedViewState10.DestinationItems = this.CollectRecurrences();
 				this.cachedViewState10.SetItemType(typeof(Recurrence));
-				if (this.lm_recurrenceStyle.Count == 0)
+				if (this.recurrencesPropertyMap.Count == 0)
 				{
 					List<DataBinding.BoundProperty> tempBinding =
             new List<DataBinding.BoundProperty>();
@@ -626,8 +626,8 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					this.cachedViewState10.AddSimpleBindings(this.lm_recurrenceStyle);
-					this.cachedViewState10.IdField = this.lm_recurrenceStyle.IdField;
+					this.cachedViewState10.AddSimpleBindings(this.recurrencesPropertyMap);
+					this.cachedViewState10.IdField = this.recurrencesPropertyMap.IdField;
 				}
 				// This uses 34947 to match the second argument of the ManyToOne entry above. If
 				// 34965 were used instead, the link would never be found.

@@ -16,7 +16,7 @@ namespace IxvoTran.Scheduling.WinForms
     /// <summary>
     /// Represents a calendar and scheduling component.
     /// </summary>
-    public partial class Calendar : Control, ISupportInitialize
+    public partial class Calendar : Control, System.ComponentModel.ISupportInitialize
     {
         /// <summary>
         /// Enumerates all reminders owned by the schedule's items.

@@ -8,8 +8,6 @@ using System.Security.Permissions;
 using System.Reflection;
 
 using IxvoTran.Common.WinForms;
-using IxvoTran.Scheduling.WinForms.Internal;
-using IxvoTran.Scheduling.WinForms.Composed;
 
 namespace IxvoTran.Scheduling.WinForms
 {
@@ -35,7 +33,7 @@ namespace IxvoTran.Scheduling.WinForms
 			}
 
 			HitTestContext info = new HitTestContext(activeDrag == null);
-			gridHost.GetHitInfo(location, info);
+			gridHost.HitTest(location, info);
 			
 			Item hoverItem = null;
 			// The item is created only after a suspended drag has moved off its anchor date. It is
@@ -497,7 +495,7 @@ namespace IxvoTran.Scheduling.WinForms
 			// The grid host is null until the control is set up.
 			if (gridHost == null)
 				return;
-			gridHost.EnsureDateIsVisible(gridHost.GetRangeStartDate(), gridHost.GetRangeEndDate());
+			gridHost.SetRange(gridHost.GetRangeStart(), gridHost.GetRangeEnd());
 			this.RefreshView(UpdateType.Layout, CellTypeFlags.All);
 		}
 
@@ -516,11 +514,11 @@ namespace IxvoTran.Scheduling.WinForms
 				switch (kf)
 				{
 					case Keys.Home:
-						SetSelectionRange(gridHost.GetRangeStartDate(), gridHost.GetFirstCellEndDate());
+						SetSelectionRange(gridHost.GetRangeStart(), gridHost.GetFirstCellEndDate());
 						return true;
 
 					case Keys.End:
-						SetSelectionRange(gridHost.GetLastCellStartDate(), gridHost.GetRangeEndDate());
+						SetSelectionRange(gridHost.GetLastCellStartDate(), gridHost.GetRangeEnd());
 						return true;
 
 					case Keys.PageUp:
@@ -535,7 +533,7 @@ namespace IxvoTran.Scheduling.WinForms
 						// Without a selection anchor the key is still consumed, but nothing moves.
 						if (resizeEndDate != DateTime.MinValue)
 						{
-							TimeSpan forwardBy = this.viewSettings.GetDefaultKeyScrollAmount(
+							TimeSpan forwardBy = this.viewSettings.GetSnapOffset(
 								resizeEndDate, kf, arrowKey, gridHost.ContentsBounds, this.RightToLeft);
 
 							this.MoveSelection(forwardBy);
@@ -649,7 +647,7 @@ namespace IxvoTran.Scheduling.WinForms
 								case 2:
 								{
 									activeSchedule.Items.Remove(item.Recurrence.Master);
-									this.itemSelection.RemoveNoChange(item.Recurrence.Master);
+									this.itemSelection.RemoveItemEntries(item.Recurrence.Master);
 									OnItemDeleted(new ItemEventArgs(item.Recurrence.Master));
 									RefreshVirtualLayout();
 									break;
@@ -687,9 +685,9 @@ namespace IxvoTran.Scheduling.WinForms
 			base.OnRightToLeftChanged (e);
 			// Scroll bars dock on the leading side, so the layout is rebuilt.
 			if (IsRightToLeft)
-				this.scrollBars.SetScrollbarDocking(DockStyle.Left);
+				this.scrollBars.SetDock(DockStyle.Left);
 			else
-				this.scrollBars.SetScrollbarDocking(DockStyle.Right);
+				this.scrollBars.SetDock(DockStyle.Right);
 			this.RefreshView(UpdateType.Rebuild, CellTypeFlags.All);
 		}
 
@@ -846,7 +844,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 		void OnLayoutChanged(object sender, EventArgs e)
 		{
-			scrollBars.UpdateLayout();
+			scrollBars.LayoutScrollBars();
 			this.Update();
 		}
 
@@ -1053,7 +1051,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 		void OnRecurrenceReset(object sender, ItemEventArgs e)
 		{
-			itemSelection.RemoveNoChange(e.Item);
+			itemSelection.RemoveItemEntries(e.Item);
 		}
 
 		void OnItemTimeChanged(object sender, ItemTimeEventArgs e)
@@ -1140,7 +1138,7 @@ namespace IxvoTran.Scheduling.WinForms
 					// removed.
 					if (item.RecurrenceState == RecurrenceState.Master)
 						pass = true;
-					else if (item.RecurrenceState == RecurrenceState.Normal)
+					else if (item.RecurrenceState == RecurrenceState.None)
 					{
 						foreach (Contact contact in contacts)
 						{
@@ -1158,7 +1156,7 @@ namespace IxvoTran.Scheduling.WinForms
 				{
 					if (item.RecurrenceState == RecurrenceState.Master)
 						pass = true;
-					else if (item.RecurrenceState == RecurrenceState.Normal)
+					else if (item.RecurrenceState == RecurrenceState.None)
 					{
 						foreach (Location location in locations)
 						{
@@ -1176,7 +1174,7 @@ namespace IxvoTran.Scheduling.WinForms
 				{
 					if (item.RecurrenceState == RecurrenceState.Master)
 						pass = true;
-					else if (item.RecurrenceState == RecurrenceState.Normal)
+					else if (item.RecurrenceState == RecurrenceState.None)
 					{
 						foreach (Resource resource in resources)
 						{
@@ -1194,7 +1192,7 @@ namespace IxvoTran.Scheduling.WinForms
 				{
 					if (item.RecurrenceState == RecurrenceState.Master)
 						pass = true;
-					else if (item.RecurrenceState == RecurrenceState.Normal)
+					else if (item.RecurrenceState == RecurrenceState.None)
 					{
 						foreach (Task task in tasks)
 						{
@@ -1236,14 +1234,14 @@ namespace IxvoTran.Scheduling.WinForms
 
 			// Secondary auto-scroll is tried only when primary auto-scroll did nothing. Either
 			// way, a synthetic left-button move keeps the drag in step with the scrolled content.
-			bool autoscrolled = scrollBars.AutoScrollPrimary(point);
+			bool autoscrolled = scrollBars.ScrollIfNearEdge(point);
 			if (autoscrolled)
 			{
 				OnMouseMove(new MouseEventArgs(
 					MouseButtons.Left,
 					1, point.X, point.Y, 0));
 			}
-			else if (scrollBars.AutoScrollSecondary(point))
+			else if (scrollBars.ChangeDateAtEdge(point))
 			{
 				OnMouseMove(new MouseEventArgs(
 					MouseButtons.Left,

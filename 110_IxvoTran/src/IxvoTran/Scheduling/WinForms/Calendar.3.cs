@@ -114,7 +114,7 @@ namespace IxvoTran.Scheduling.WinForms
 			// and the anchor range is applied first so the selection extends from it.
 			if (!IsShiftDown)
 			{
-				all = start;
+				anchorDate = start;
 				resizeStartDate = end;
 			}
 
@@ -129,9 +129,9 @@ namespace IxvoTran.Scheduling.WinForms
 				tool = new SelectionDragTool(this, true);
 
 			if (IsShiftDown)
-				tool.UpdateSelection(new HitTestArgs(all, resizeStartDate, all, false, Point.Empty, selection.Resource, selection.ResourcePath, -1));
+				tool.UpdateDrag(new HitTestArgs(anchorDate, resizeStartDate, anchorDate, false, Point.Empty, selection.Resource, selection.ResourcePath, -1));
 
-			tool.UpdateSelection(new HitTestArgs(resizeEndDate, lastClickDate, resizeEndDate, false, Point.Empty, selection.Resource, selection.ResourcePath, -1));
+			tool.UpdateDrag(new HitTestArgs(resizeEndDate, lastClickDate, resizeEndDate, false, Point.Empty, selection.Resource, selection.ResourcePath, -1));
 			tool.Complete(Point.Empty);
 		}
 
@@ -1323,7 +1323,7 @@ namespace IxvoTran.Scheduling.WinForms
 		/// <returns>List lane</returns>
 		public int GetListLaneAt(Point point)
 		{
-			if (listViewSettings.Orientation == ListOrientation.Vertical)
+			if (listViewSettings.Orientation == Orientation.Vertical)
 			{
 				Rectangle
 					cell = GetElementBounds(CalendarElement.Cell, 0);

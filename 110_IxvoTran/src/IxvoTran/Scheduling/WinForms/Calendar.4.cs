@@ -1,6 +1,5 @@
 using IxvoTran.Drawing;
 using IxvoTran.Licensing;
-using IxvoTran.Scheduling.Serialization;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +16,9 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
+using Brush = System.Drawing.Brush;
+using SolidBrush = System.Drawing.SolidBrush;
+using HorizontalAlignment = System.Windows.Forms.HorizontalAlignment;
 
 namespace IxvoTran.Scheduling.WinForms
 {
@@ -49,7 +51,7 @@ namespace IxvoTran.Scheduling.WinForms
 					calendarView, this, Rectangle.Empty, currentDate);
 				// For the whole content, the new element gets the same row and column counts as
 				// the live view before its bounds are set.
-				cl.SetClientSize(gridHost.RowCount, gridHost.ColumnCount);
+				cl.OnScroll(gridHost.RowCount, gridHost.ColumnCount);
 				cl.Bounds = r;
 			}
 
@@ -80,7 +82,7 @@ namespace IxvoTran.Scheduling.WinForms
 			g.FillRectangle(b, r);
 			b.Dispose();
 
-			cl.Draw(new RenderContext(new IxvoTran.Drawing.GdiGraphics(g)));
+			cl.PaintChildren(new RenderContext(new IxvoTran.Drawing.GdiGraphics(g)));
 			g.Dispose();
 
 			return bmp;
@@ -194,7 +196,7 @@ namespace IxvoTran.Scheduling.WinForms
 		/// <returns>True if the arrangement of the control changed</returns>
 		public bool UpdateLayout()
 		{
-			// Update reports whether the arrangement changed. Restore runs afterwards whatever
+			// RefreshScrollers reports whether the arrangement changed. The buttons are updated whatever
 			// that result was.
 			bool result = RefreshScrollState();
 			RefreshScrollBars();
@@ -207,7 +209,7 @@ namespace IxvoTran.Scheduling.WinForms
 		/// <returns>True if the arrangement of the control changed</returns>
 		private bool RefreshScrollState()
 		{
-			return scrollBars.Update();
+			return scrollBars.RefreshScrollers();
 		}
 
 		/// <summary>
@@ -215,7 +217,7 @@ namespace IxvoTran.Scheduling.WinForms
 		/// </summary>
 		private void RefreshScrollBars()
 		{
-			scrollBars.Restore();
+			scrollBars.UpdateNavigationButtons();
 		}
 
 		/// <summary>
@@ -279,7 +281,7 @@ namespace IxvoTran.Scheduling.WinForms
 			// 0. With horizontal orientation only hPos is kept.
 			if (IsVirtualListView)
 			{
-				if (listViewSettings.Orientation == System.Windows.Forms.Orientation.Horizontal)
+				if (listViewSettings.Orientation == Orientation.Horizontal)
 					vPos = 0;
 				else
 					hPos = 0;
@@ -338,7 +340,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 		private void ShowItemEditor(Item item, bool committing)
 		{
-			Rectangle bounds = gridHost.GetItemBounds(item);
+			Rectangle bounds = gridHost.FindItemBounds(item);
 			Rectangle loc = GetViewBounds();
 			bounds.Offset(loc.X, loc.Y);
 			if (bounds.Equals(Rectangle.Empty))
@@ -1142,7 +1144,7 @@ namespace IxvoTran.Scheduling.WinForms
 		private HashSet<Item> GetGroupedItems()
 		{
 			// With no grouping this returns null, and callers then use every item.
-			if (groupType == GroupType.NoGrouping)
+			if (groupType == GroupType.None)
 				return null;
 
 			// The set is cached until ClearGroupedItemsCache resets it to null. Until then,
@@ -1454,13 +1456,13 @@ namespace IxvoTran.Scheduling.WinForms
 				case 0: return GetGroupCollectionOf(this.GroupType, contactType);
 				case 1:
 					{
-						if (RealSecondaryGroupType != GroupType.NoGrouping)
+						if (RealSecondaryGroupType != GroupType.None)
 							return GetGroupCollectionOf(SecondaryGroupType, customSecondaryGroupType);
 						else return null;
 					}
 				case 2: 
 					{
-						if (RealTertiaryGroupType != GroupType.NoGrouping)
+						if (RealTertiaryGroupType != GroupType.None)
 							return GetGroupCollectionOf(TertiaryGroupType, customTertiaryGroupType);
 						else return null;
 					}

@@ -570,18 +570,17 @@ namespace IxvoTran.Scheduling.WinForms
 
 			// The action is a set of flags, and a match on any one requested flag is enough to
 			// allow it.
-			if ((action & ItemAction.Time) > 0)
+			if ((action & ItemAction.Move) > 0)
 			{
-				if (_le.Action == DragAction.EditStart ||
-					_le.Action == DragAction.EditTime)
+				if (_le.Action == DragAction.Cut ||
+					_le.Action == DragAction.Copy)
 					return true;
 			}
 
-			if ((action & ItemAction.Edit) > 0 && _le.Action == DragAction.EditItem)
+			if ((action & ItemAction.ResizeStart) > 0 && _le.Action == DragAction.ChangeStart)
 				return true;
 
-			// Delete is reported as allowed only while the drag action is Cancel.
-			if ((action & ItemAction.Delete) > 0 && _le.Action == DragAction.Cancel)
+			if ((action & ItemAction.ResizeEnd) > 0 && _le.Action == DragAction.ChangeEnd)
 				return true;
 
 			return false;
@@ -1464,7 +1463,7 @@ namespace IxvoTran.Scheduling.WinForms
 		{
 			// With no grid host attached, the range change is not reported anywhere.
 			if (gridHost != null)
-				gridHost.ScrollPositionChanged(visibleStart, visibleEnd);
+				gridHost.SetRange(visibleStart, visibleEnd);
 		}
 
 		#endregion
@@ -1700,7 +1699,7 @@ namespace IxvoTran.Scheduling.WinForms
 				if (!IsVirtualListView)
 					return 0;
 
-				if (listViewSettings.Orientation == ListViewOrientation.Vertical)
+				if (listViewSettings.Orientation == Orientation.Vertical)
 					return scrollBars.VScrollPos;
 
 				return scrollBars.HScrollPos;
@@ -1710,7 +1709,7 @@ namespace IxvoTran.Scheduling.WinForms
 				if (!IsVirtualListView)
 					return;
 
-				if (listViewSettings.Orientation == ListViewOrientation.Vertical)
+				if (listViewSettings.Orientation == Orientation.Vertical)
 					scrollBars.VScrollPosNoMove = value;
 				else
 					scrollBars.HScrollPosNoMove = value;

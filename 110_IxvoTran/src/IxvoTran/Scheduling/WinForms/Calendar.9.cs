@@ -12,14 +12,11 @@ using System.Data.OleDb;
 using System.Reflection;
 using System.Drawing.Design;
 using System.Windows.Forms;
-using IxvoTran.Scheduling.Localization;
 using IxvoTran.Common;
 using IxvoTran.Scheduling.DataBinding;
 using IxvoTran.Drawing;
 using IxvoTran.Scheduling.WinForms.Design;
 using IxvoTran.Scheduling;
-using IxvoTran.UI.Theming;
-using IxvoTran.Internals.WinForms;
 
 namespace IxvoTran.Scheduling.WinForms
 {

@@ -14,6 +14,7 @@ using IxvoTran.Drawing;
 using IxvoTran.Scheduling.DataBinding;
 using IxvoTran.Licensing;
 using System.Windows.Forms.Design;
+using SolidBrush = System.Drawing.SolidBrush;
 
 namespace IxvoTran.Scheduling.WinForms
 {
@@ -48,30 +49,6 @@ namespace IxvoTran.Scheduling.WinForms
         private EventHandler<ItemMouseEventArgs> itemClickHandler;
         private EventHandler<ItemConfirmEventArgs> itemConfirmHandler;
         private EventHandler<RecurringItemConfirmEventArgs> recurringItemConfirmHandler;
-        private EventHandler<ItemEventArgs> itemDeletedHandler;
-        private EventHandler<ItemConfirmEventArgs> itemInplaceEditStartingHandler;
-        private EventHandler<ItemEditConfirmEventArgs> itemInplaceEditEndingHandler;
-        private EventHandler<ItemEventArgs> itemInplaceEditedHandler;
-        private EventHandler<ItemConfirmEventArgs> itemCreatingHandler;
-        private EventHandler<ItemEventArgs> itemCreatedHandler;
-        private EventHandler<ItemConfirmEventArgs> itemPastingHandler;
-        private EventHandler<ItemEventArgs> itemPastedHandler;
-        private EventHandler<ItemConfirmEventArgs> itemCloningHandler;
-        private EventHandler<ItemEventArgs> itemClonedHandler;
-        private EventHandler<ItemModifyConfirmEventArgs> itemModifyingHandler;
-        private EventHandler<ItemModifiedEventArgs> itemModifiedHandler;
-        private EventHandler<ItemEventArgs> itemModificationCanceledHandler;
-        private EventHandler<ItemEventArgs> itemCreationCanceledHandler;
-        private EventHandler<DateEventArgs> monthHeaderClickHandler;
-        private EventHandler<DateEventArgs> monthWeekHeaderClickHandler;
-        private EventHandler<DateEventArgs> monthRangeHeaderClickHandler;
-        private EventHandler<DateEventArgs> listViewHeaderClickHandler;
-        private EventHandler<DateEventArgs> weekRangeHeaderClickHandler;
-        private EventHandler<DateEventArgs> timetableColumnHeaderClickHandler;
-        private EventHandler<DrawEventArgs> itemDrawingHandler;
-        private EventHandler beginItemDrawingHandler;
-        private EventHandler endItemDrawingHandler;
-        private EventHandler<DrawEventArgs> drawingHandler;
         private EventHandler<DrawEventArgs> drawHandler;
         private EventHandler<CalendarTextEventArgs> customTextHandler;
         private EventHandler<ItemTooltipEventArgs> itemTooltipHandler;
@@ -259,7 +236,7 @@ namespace IxvoTran.Scheduling.WinForms
 		{
 			// This is read once, in the constructor. LicenseManager.UsageMode reports Designtime
 			// while a designer is creating the control.
-			designMode = LicenseManager.UsageMode == LicenseUsageMode.Designtime;
+			designMode = System.ComponentModel.LicenseManager.UsageMode == LicenseUsageMode.Designtime;
 
             SetStyle(ControlStyles.UserPaint, true);
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
@@ -381,9 +358,9 @@ namespace IxvoTran.Scheduling.WinForms
             timetableSettings.InternalSettingsChanged += OnInvalidateRequested;
             // Notify is switched off only around this single Add and restored straight after, so
             // the initial date is added without raising change notifications.
-            timetableSettings.Dates.Notify = false;
+            timetableSettings.Dates.AutoSort = false;
             timetableSettings.Dates.Add(currentDate);
-            timetableSettings.Dates.Notify = true;
+            timetableSettings.Dates.AutoSort = true;
             resourceViewSettings = new ResourceViewSettings(this);
             resourceViewSettings.InternalSettingsChanged += OnInvalidateRequested;
             itemSettings = new ItemSettings(this);
@@ -636,7 +613,7 @@ namespace IxvoTran.Scheduling.WinForms
             // The grid draws in its own coordinates, with its origin at the top-left of the view
             // bounds.
             graphics.TranslateTransform(gridRect.X, gridRect.Y);
-            gridHost.Draw(new global::RenderContext(graphics));
+            gridHost.PaintChildren(new global::RenderContext(graphics));
 
             // The active drag is drawn after the grid and in the same translated coordinates, so
             // it appears on top of the cells.
@@ -701,11 +678,11 @@ namespace IxvoTran.Scheduling.WinForms
             else
             {
                 grid = global::ElementFactory.Create(calendarView, this, Rectangle.Empty, currentDate);
-                grid.SetDimensions(gridHost.RowCount, gridHost.ColumnCount);
+                grid.OnScroll(gridHost.RowCount, gridHost.ColumnCount);
                 grid.Bounds = contentBounds;
             }
 
-            grid.Draw(new global::RenderContext(graphics));
+            grid.PaintChildren(new global::RenderContext(graphics));
 
 			// This undoes the offset applied at the start of the method.
 			graphics.TranslateTransform(-gridRect.X, -gridRect.Y);

@@ -489,7 +489,17 @@ namespace IxvoTran.Scheduling.WinForms
         /// <summary>
         /// Display time intervals as rows and resources as columns, like a timetable.
         /// </summary>
-        Lanes
+        Lanes,
+
+        /// <summary>
+        /// Each lane of a resource row spans the row's whole height; rows are always expanded.
+        /// </summary>
+        Timeline,
+
+        /// <summary>
+        /// Rows always show their group row headers and can't be collapsed.
+        /// </summary>
+        Join
     };
 
 

@@ -1275,7 +1275,7 @@ namespace IxvoTran.Scheduling.WinForms
             // HourFormat and GeneralFormat further down both read resource 42875.
             timetableSettings.HourFormat = StringResources.GetString(42875);
             timetableSettings.ShowMinutesInHourHeaders = State.Enabled;
-            timetableSettings.SecondTimelineStyle = IxvoTran.Alignment.None;
+            timetableSettings.SecondTimelineStyle = IxvoTran.Scheduling.Alignment.None;
             timetableSettings.SecondTimelineOffset = 1;
             timetableSettings.ShowCurrentTime = State.Disabled;
             timetableSettings.NowColor = System.Drawing.Color.FromArgb(255, 255, 0, 0);

@@ -1158,7 +1158,7 @@ namespace IxvoTran.Scheduling.WinForms
         /// </summary>
         public bool RequiresRedraw
         {
-            get { return orig.ItemModificationStyle != Calendar.CopyStyle.Static; }
+            get { return orig.ItemModificationStyle != ItemModificationStyle.Transparent; }
         }
 
         /// <summary>

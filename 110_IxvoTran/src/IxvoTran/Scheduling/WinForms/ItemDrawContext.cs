@@ -13,7 +13,7 @@ namespace IxvoTran.Scheduling.WinForms
 		private Item item;
 		private IxvoTran.Drawing.IGraphics graphics;
 		private Rectangle bounds;
-		private IxvoTran.Scheduling.WinForms.Style style;
+		private IxvoTran.Scheduling.Style style;
 		private bool isAllDayEvent;
 		private bool isHorizontal;
 		private bool startsHere;
@@ -30,7 +30,7 @@ namespace IxvoTran.Scheduling.WinForms
 			Item item,
 			IxvoTran.Drawing.IGraphics graphics,
 			Rectangle bounds,
-			IxvoTran.Scheduling.WinForms.Style style,
+			IxvoTran.Scheduling.Style style,
 			bool isAllDayEvent,
 			bool isHorizontal,
 			bool startsHere,
@@ -609,7 +609,7 @@ namespace IxvoTran.Scheduling.WinForms
 		/// <summary>
 		/// Gets the item style.
 		/// </summary>
-		public IxvoTran.Scheduling.WinForms.Style Style
+		public IxvoTran.Scheduling.Style Style
 		{
 			get { return style; }
 		}

@@ -125,7 +125,7 @@ namespace IxvoTran.Scheduling.WinForms
 				String text = this.Calendar.GetResourceHeaderText(Resource);
 
 				if (settings.EnableRowTitleFormat == IxvoTran.Scheduling.WinForms.State.Enabled)
-					text = settings.RowFormat.FormatResource(this.Resource);
+					text = settings.RowFormat.Format(this.Resource);
 
 				text = this.Calendar.GetElementText(
 					IxvoTran.Scheduling.WinForms.CalendarTextElements.ResourceViewRowHeader,
@@ -214,7 +214,7 @@ namespace IxvoTran.Scheduling.WinForms
 						String text = this.Calendar.GetResourceHeaderText(this.Resource);
 
 						if (settings.EnableRowTitleFormat == IxvoTran.Scheduling.WinForms.State.Enabled)
-							text = settings.RowFormat.FormatResource(this.Resource);
+							text = settings.RowFormat.Format(this.Resource);
 
 						text = this.Calendar.GetElementText(
 							IxvoTran.Scheduling.WinForms.CalendarTextElements.ResourceViewRowHeader,
@@ -1210,7 +1210,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 		public override void Accept(ElementVisitor visitor)
 		{
-			visitor.VisitResourceRow(this);
+			visitor.VisitAgenda(this);
 		}
 
 		/// <summary>

@@ -61,9 +61,9 @@ namespace IxvoTran.Scheduling.WinForms
 				DrawTopTimeline(context, fx); 
 				fx.DrawHeaderBorder(topTimelineBounds, st);
 
-				if (Calendar.atk())
+				if (Calendar.HasDrawListeners())
 				{
-					Calendar.atn(CustomDrawElements.ResourceViewTimeline, s, topTimelineBounds, "", fx.Target, 0, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
+					Calendar.RaiseCustomDrawElement(CustomDrawElements.ResourceViewTimeline, s, topTimelineBounds, "", fx.Target, 0, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
 				}
 
 			} // if top visible 
@@ -73,9 +73,9 @@ namespace IxvoTran.Scheduling.WinForms
 				Style st = settings.MiddleTimelineSettings.Style;
 				bool custom = false;
 
-				if (Calendar.atj())
+				if (Calendar.HasDrawingListeners())
 				{
-					custom = Calendar.atm(CustomDrawElements.ResourceViewTimeline, s, middleTimelineBounds, "", fx.Target, 1, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
+					custom = Calendar.CustomDrawElement(CustomDrawElements.ResourceViewTimeline, s, middleTimelineBounds, "", fx.Target, 1, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
 				}
 				if (!custom)
 				{
@@ -84,9 +84,9 @@ namespace IxvoTran.Scheduling.WinForms
 					fx.DrawHeaderBorder(middleTimelineBounds, st);
 				}
 
-				if (Calendar.atk())
+				if (Calendar.HasDrawListeners())
 				{
-					Calendar.atn(CustomDrawElements.ResourceViewTimeline, s, middleTimelineBounds, "", fx.Target, 1, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
+					Calendar.RaiseCustomDrawElement(CustomDrawElements.ResourceViewTimeline, s, middleTimelineBounds, "", fx.Target, 1, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
 				}
 
 			} // if middle visible 
@@ -96,9 +96,9 @@ namespace IxvoTran.Scheduling.WinForms
 				Style st = settings.BottomTimelineSettings.Style;
 				bool custom = false;
 
-				if (Calendar.atj())
+				if (Calendar.HasDrawingListeners())
 				{
-					custom = Calendar.atm(CustomDrawElements.ResourceViewTimeline, s, bottomTimelineBounds, "", fx.Target, 2, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
+					custom = Calendar.CustomDrawElement(CustomDrawElements.ResourceViewTimeline, s, bottomTimelineBounds, "", fx.Target, 2, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
 				}
 				if (!custom)
 				{
@@ -113,16 +113,16 @@ namespace IxvoTran.Scheduling.WinForms
 					fx.DrawLine(bottomTimelineBounds.Left + prh, bottomTimelineBounds.Bottom - pth, bottomTimelineBounds.Right - prh - 1, bottomTimelineBounds.Bottom - pth, st); 
 				}
 
-				if (Calendar.atk())
+				if (Calendar.HasDrawListeners())
 				{
-					Calendar.atn(CustomDrawElements.ResourceViewTimeline, s, bottomTimelineBounds, "", fx.Target, 2, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
+					Calendar.RaiseCustomDrawElement(CustomDrawElements.ResourceViewTimeline, s, bottomTimelineBounds, "", fx.Target, 2, DateTime.MinValue, TimeSpan.Zero, TimeSpan.Zero);
 				}
 
 			} // if bottom visible 
 
 			#endregion
 		} 
-		public override Rectangle __nc52c5cb159fd21bc7eede5ba(CalendarElement element, int index)
+		public override Rectangle GetElementBounds(CalendarElement element, int index)
 		{
 			if (element == CalendarElement.ResourceViewBottomTimeline)
 			{
@@ -137,17 +137,17 @@ namespace IxvoTran.Scheduling.WinForms
 				return ViewElementBase.ToRootBounds(this, topTimelineBounds);
 			}
 
-			return base.__nc52c5cb159fd21bc7eede5ba(element, index);
+			return base.GetElementBounds(element, index);
 		}
 
-		public override Rectangle __nc52c5cb159fd21bc7eede5ba(CalendarElement element, int index, int column, int level, int row)
+		public override Rectangle GetElementBounds(CalendarElement element, int index, int column, int level, int row)
 		{
 			if (level == 0)
 			{
-				return __nc52c5cb159fd21bc7eede5ba(element, index); 
+				return GetElementBounds(element, index); 
 			}
 
-			return base.__nc52c5cb159fd21bc7eede5ba(element, index, column, level, row);
+			return base.GetElementBounds(element, index, column, level, row);
 		}
 
 		private void DrawTimeline(RenderContext context, Painter painter, TimelineSettings timeline, TimelineKind kind, Rectangle area, bool fitLeadingText, bool showSubTicks, int subTickSize)
@@ -157,7 +157,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 			ResourceViewSettings settings = Calendar.ResourceViewSettings;
 			TimelineSettings bts = settings.BottomTimelineSettings;
-			System.Globalization.Calendar cal = Calendar.arg();
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 			Style style = timeline.Style;
 
 			DateTime paStart = GetRangeStart();
@@ -391,13 +391,13 @@ namespace IxvoTran.Scheduling.WinForms
 				Rectangle curRect = tickRects[i];
 				DateTime curTick = tickStarts[i];
 				
-				string tickText = curTick.ToString(timeline.Format, Calendar.arf()).Trim();
-				tickText = Calendar.atv(CalendarTextElements.ResourceViewTimeline, tickText, (int)kind, curTick, TimeSpan.Zero, tickEnds[i] - curTick);
+				string tickText = curTick.ToString(timeline.Format, Calendar.GetDateTimeFormat()).Trim();
+				tickText = Calendar.CustomizeElementText(CalendarTextElements.ResourceViewTimeline, tickText, (int)kind, curTick, TimeSpan.Zero, tickEnds[i] - curTick);
 
 				bool custom = false;
-				if (Calendar.atj())
+				if (Calendar.HasDrawingListeners())
 				{
-					custom = Calendar.atm(CustomDrawElements.ResourceViewTimelineCell, style, curRect, tickText, painter.Target, (int)kind, curTick, TimeSpan.Zero, tickEnds[i] - curTick);
+					custom = Calendar.CustomDrawElement(CustomDrawElements.ResourceViewTimelineCell, style, curRect, tickText, painter.Target, (int)kind, curTick, TimeSpan.Zero, tickEnds[i] - curTick);
 				}
 				// Custom drawing still suppresses text for a whole span only for the cell that
 				// starts it; the other cells in the span draw nothing of their own.
@@ -414,9 +414,9 @@ namespace IxvoTran.Scheduling.WinForms
 					painter.DrawHeaderText(tickText, spanRect, style);
 				}
 
-				if (Calendar.atk())
+				if (Calendar.HasDrawListeners())
 				{
-					Calendar.atn(CustomDrawElements.ResourceViewTimelineCell, style, curRect, tickText, painter.Target, (int)kind, curTick, TimeSpan.Zero, tickEnds[i] - curTick);
+					Calendar.RaiseCustomDrawElement(CustomDrawElements.ResourceViewTimelineCell, style, curRect, tickText, painter.Target, (int)kind, curTick, TimeSpan.Zero, tickEnds[i] - curTick);
 				}
 			}
 
@@ -426,8 +426,8 @@ namespace IxvoTran.Scheduling.WinForms
 				DateTime tickBegin = TimelineHelper.SubtractTimeUnits(paBase, timeline.Unit, timeline.UnitCount, cal);
 				tickBegin = TimelineHelper.PreviousVisibleTime(tickBegin, settings, timeline.Unit, timeline.UnitCount, cal);
 
-				string tickText = tickBegin.ToString(timeline.Format, Calendar.arf()).Trim();
-				tickText = Calendar.atv(CalendarTextElements.ResourceViewTimeline, tickText, (int)kind, tickBegin, TimeSpan.Zero, paBase - tickBegin);
+				string tickText = tickBegin.ToString(timeline.Format, Calendar.GetDateTimeFormat()).Trim();
+				tickText = Calendar.CustomizeElementText(CalendarTextElements.ResourceViewTimeline, tickText, (int)kind, tickBegin, TimeSpan.Zero, paBase - tickBegin);
 				
 				Rectangle boundsRect;
 
@@ -510,9 +510,9 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 
 				bool custom = false;
-				if (Calendar.atj())
+				if (Calendar.HasDrawingListeners())
 				{
-					custom = Calendar.atm(CustomDrawElements.ResourceViewTimelineCell, style, boundsRect, tickText, painter.Target, (int)kind, tickBegin, TimeSpan.Zero, paBase - tickBegin);
+					custom = Calendar.CustomDrawElement(CustomDrawElements.ResourceViewTimelineCell, style, boundsRect, tickText, painter.Target, (int)kind, tickBegin, TimeSpan.Zero, paBase - tickBegin);
 				}
 				if (!custom)
 				{
@@ -640,9 +640,9 @@ namespace IxvoTran.Scheduling.WinForms
 					oldRegion.Dispose();
 				}
 
-				if (Calendar.atk())
+				if (Calendar.HasDrawListeners())
 				{
-					Calendar.atn(CustomDrawElements.ResourceViewTimelineCell, style, boundsRect, tickText, painter.Target, (int)kind, tickBegin, TimeSpan.Zero, paBase - tickBegin);
+					Calendar.RaiseCustomDrawElement(CustomDrawElements.ResourceViewTimelineCell, style, boundsRect, tickText, painter.Target, (int)kind, tickBegin, TimeSpan.Zero, paBase - tickBegin);
 				}
 			}
 			#endregion
@@ -708,7 +708,7 @@ namespace IxvoTran.Scheduling.WinForms
 		{
 			ResourceViewSettings ps = Calendar.ResourceViewSettings;
 			TimelineSettings ts = ps.BottomTimelineSettings;
-			System.Globalization.Calendar cal = Calendar.arg();
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 
 			DateTime paStart = GetScrolledStart();
 
@@ -743,7 +743,7 @@ namespace IxvoTran.Scheduling.WinForms
 		}
 		#endregion
 		#region IxvoTran.FX
-		public override bool __n41ada064598cacdc267014e0(ViewElement element)
+		public override bool IsChildVisible(ViewElement element)
 		{
 			if (element.Bounds.Width == 0 && element.Bounds.Height == 0) return false;
 			ResourceViewSettings vs = Calendar.ResourceViewSettings;
@@ -790,12 +790,12 @@ namespace IxvoTran.Scheduling.WinForms
 		}
 		#endregion
 
-		public override void __nff8c0dca41cfb35f2bafe21d(ElementVisitor visitor)
+		public override void Accept(ElementVisitor visitor)
 		{
-			visitor.__nb50c70715eb4c08cb9cacfe3(this);
+			visitor.VisitResourceView(this);
 		} 
 
-		public override void __n7251274eafa01bbf49e54d46()
+		public override void UpdateLayout()
 		{
 			#region IxvoTran.FX
 			Rectangle bounds = ClientBounds;
@@ -910,7 +910,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 			ResourceViewSettings settings = Calendar.ResourceViewSettings;
 			TimelineSettings bts = settings.BottomTimelineSettings;
-			System.Globalization.Calendar cal = Calendar.arg();
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 
 			DateTime bsStart = GetStartTime();
 			DateTime paEnd = GetEndTime();
@@ -1042,7 +1042,7 @@ namespace IxvoTran.Scheduling.WinForms
 			var vs = Calendar.ResourceViewSettings;
 			var resList = new ElementList();
 			
-			System.Collections.ICollection resources = Calendar.auo(0);
+			System.Collections.ICollection resources = Calendar.GetGroupsByLevel(0);
 			if (resources != null)
 			{
 				ViewElement last = null;
@@ -1067,7 +1067,7 @@ namespace IxvoTran.Scheduling.WinForms
 			rows = resList;
 
 			var ts = vs.BottomTimelineSettings;
-			var cal = Calendar.arg();
+			var cal = Calendar.GetCalendar();
 
 			startTime = vs.StartDate;
 			startTime = TimelineHelper.RoundUpToUnit(startTime, ts.Unit, ts.UnitCount, cal);
@@ -1180,7 +1180,7 @@ namespace IxvoTran.Scheduling.WinForms
 		public override DateTime GetRangeStart()
 		{
 			DateTime t = GetScrolledStart();
-			System.Globalization.Calendar cal = Calendar.arg();
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 			return TimelineHelper.ComputeVisibleStart(t, Calendar.ResourceViewSettings, GetStartTime(), cal);
 		}
 		#endregion
@@ -1190,7 +1190,7 @@ namespace IxvoTran.Scheduling.WinForms
 			ResourceViewSettings vs = Calendar.ResourceViewSettings;
 
 			TimelineSettings ts = vs.BottomTimelineSettings;
-			System.Globalization.Calendar cal = Calendar.arg();
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 
 			DateTime bsStart = GetStartTime();
 			DateTime bsBase = TimelineHelper.AddTimeUnits(bsStart, ts.Unit, ts.UnitCount, cal);
@@ -1210,7 +1210,7 @@ namespace IxvoTran.Scheduling.WinForms
 		public override DateTime GetRangeEnd()
 		{
 			DateTime t = GetScrolledEnd();
-			System.Globalization.Calendar cal = Calendar.arg();
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 			var resSettings = Calendar.ResourceViewSettings;
 			var calendarStart = GetStartTime();
 			return TimelineHelper.ComputeVisibleStart(t, resSettings, calendarStart, cal);
@@ -1224,7 +1224,7 @@ namespace IxvoTran.Scheduling.WinForms
 			if (item == null && (GetRangeStart() <= date && date <= GetRangeEnd())) return false;
 
 			ResourceViewSettings vs = Calendar.ResourceViewSettings;
-			System.Globalization.Calendar cal = Calendar.arg();
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 			DateTime cc = GetStartTime();
 			long smallStep = vs.ScrollStep.Ticks;
 
@@ -1279,7 +1279,7 @@ namespace IxvoTran.Scheduling.WinForms
 		{
 
 			ResourceViewSettings vs = Calendar.ResourceViewSettings;
-			System.Globalization.Calendar cal = Calendar.arg();
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 			DateTime cc = GetStartTime();
 			long smallStep = vs.ScrollStep.Ticks;
 
@@ -1411,7 +1411,7 @@ namespace IxvoTran.Scheduling.WinForms
 				}
 				else
 				{
-					System.Collections.ICollection r = Calendar.aul();
+					System.Collections.ICollection r = Calendar.GetGroupCollection();
 					if (r != null) return r.Count;
 
 					return 0;
@@ -1448,7 +1448,7 @@ namespace IxvoTran.Scheduling.WinForms
 				{
 					int rr = vs.VisibleRows;
 
-					System.Collections.ICollection r = Calendar.aul();
+					System.Collections.ICollection r = Calendar.GetGroupCollection();
 					int rc = 0;
 					if (r != null) rc = r.Count;
 

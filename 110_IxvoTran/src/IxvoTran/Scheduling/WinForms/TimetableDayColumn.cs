@@ -71,7 +71,7 @@ namespace IxvoTran.Scheduling.WinForms
 				string headerText;
 
 				if (Calendar.IsGrouped &&
-					tts.ReverseGrouping == ReverseGrouping.Disabled)
+					tts.ReverseGrouping == State.Disabled)
 				{
 					headerText = Calendar.GetResourceText(resource);
 				}
@@ -194,7 +194,7 @@ namespace IxvoTran.Scheduling.WinForms
 				Rectangle rc = mainHeader;
 				rc = Rectangle.Union(rc, wholeDayHeader);
 
-				if (rc.Width > 0 && rc.Height > 0 && tts.HeaderShadowStyle != HeaderShadowStyle.None)
+				if (rc.Width > 0 && rc.Height > 0 && tts.HeaderShadowStyle != ShadowStyle.None)
 				{
 					Rectangle rClip = ClientBounds;
 					// The clip is enlarged so the shadow, which falls outside the header, can
@@ -233,7 +233,7 @@ namespace IxvoTran.Scheduling.WinForms
 						rc.Height = 10;
 					}
 
-					if (rc.Width > 0 && rc.Height > 0 && tts.HeaderShadowStyle != HeaderShadowStyle.None)
+					if (rc.Width > 0 && rc.Height > 0 && tts.HeaderShadowStyle != ShadowStyle.None)
 					{
 						Rectangle rClip = ClientBounds;
 						rClip.Inflate(1, 1);
@@ -742,7 +742,7 @@ namespace IxvoTran.Scheduling.WinForms
 					e.Bounds = ToRootBounds(this, rc);
 
 					if (resource != null &&
-						tts.ReverseGrouping == ReverseGrouping.Disabled)
+						tts.ReverseGrouping == State.Disabled)
 						e.Text = Calendar.GetResourceText(resource);
 					else
 						e.Text = interval.Date.ToString(tts.HeaderDateFormat, Calendar.GetCulture()).Trim();
@@ -910,9 +910,9 @@ namespace IxvoTran.Scheduling.WinForms
 			return base.FindItemBounds(item);
 		}
 
-		public override void OnPaginate(ElementVisitor p)
+		public override void Accept(ElementVisitor p)
 		{
-			p.OnTimetable(this);
+			p.VisitDayHeader(this);
 		}
 
 		public override void Visit()
@@ -1016,7 +1016,7 @@ namespace IxvoTran.Scheduling.WinForms
 			wholeDayLayout[0].Bounds = rcWD;
 		}
 
-		public override void Resize()
+		public override void UpdateLayout()
 		{
 			Rectangle bounds = ClientBounds;
 
@@ -1258,7 +1258,7 @@ namespace IxvoTran.Scheduling.WinForms
 			return interval + TimeSpanFactory.FromMinutes(tts.RealEndTime);
 		}
 
-		public override bool IsVisible(DateTime date)
+		public override bool ContainsDate(DateTime date)
 		{
 			// Seconds are dropped, so a time inside the last minute of the range still counts as
 			// visible.

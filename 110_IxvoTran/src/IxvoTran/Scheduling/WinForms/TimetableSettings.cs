@@ -1,6 +1,5 @@
 using System;
 using IxvoTran.Drawing;
-using IxvoTran.Scheduling.Localization;
 using System.Globalization;
 using System.ComponentModel;
 using System.Drawing;
@@ -100,24 +99,24 @@ namespace IxvoTran.Scheduling.WinForms
             {
                 // Dates starts empty here. GetSnapOffset returns zero while it is empty.
                 this.dates = new DateCollection();
-                this.dates.Changed += OnDatesChanged;
+                this.dates.DatesCollPropChanged += OnDatesChanged;
 
                 // Each style is built on the matching theme style and is then hooked to
                 // OnStyleChanged, so any change to it triggers a repaint.
                 style = new Style(
-                    Calendar.Theme.TimetableSettings.Style);
+                    Calendar.GetTheme().TimetableSettings.Style);
                 style.Changed += OnStyleChanged;
 
                 cellStyle = new Style(
-                    Calendar.Theme.TimetableSettings.CellStyle);
+                    Calendar.GetTheme().TimetableSettings.CellStyle);
                 cellStyle.Changed += OnStyleChanged;
 
                 workTimeCellStyle = new Style(
-                    Calendar.Theme.TimetableSettings.WorkTimeCellStyle);
+                    Calendar.GetTheme().TimetableSettings.WorkTimeCellStyle);
                 workTimeCellStyle.Changed += OnStyleChanged;
 
                 timelineStyle = new Style(
-                    Calendar.Theme.TimetableSettings.TimelineStyle);
+                    Calendar.GetTheme().TimetableSettings.TimelineStyle);
                 timelineStyle.Changed += OnStyleChanged;
                 // The theme can be swapped later, and OnThemeChanged re-points the cascade of all
                 // four styles to the new theme's styles.
@@ -303,16 +302,16 @@ namespace IxvoTran.Scheduling.WinForms
             if (Calendar != null)
             {
                 style.SetCascadeStyle(
-                    Calendar.Theme.TimetableSettings.Style);
+                    Calendar.GetTheme().TimetableSettings.Style);
 
                 cellStyle.SetCascadeStyle(
-                    Calendar.Theme.TimetableSettings.CellStyle);
+                    Calendar.GetTheme().TimetableSettings.CellStyle);
 
                 workTimeCellStyle.SetCascadeStyle(
-                    Calendar.Theme.TimetableSettings.WorkTimeCellStyle);
+                    Calendar.GetTheme().TimetableSettings.WorkTimeCellStyle);
 
                 timelineStyle.SetCascadeStyle(
-                    Calendar.Theme.TimetableSettings.TimelineStyle);
+                    Calendar.GetTheme().TimetableSettings.TimelineStyle);
             }
         }
 
@@ -378,7 +377,7 @@ namespace IxvoTran.Scheduling.WinForms
                 // attaches the original, so it keeps inheriting unset attributes.
                 if (Calendar != null)
                     style.SetCascadeStyle(
-                        Calendar.Theme.TimetableSettings.Style);
+                        Calendar.GetTheme().TimetableSettings.Style);
 
                 style.Changed += OnStyleChanged;
 
@@ -439,7 +438,7 @@ namespace IxvoTran.Scheduling.WinForms
                 timelineStyle = value;
                 if (Calendar != null)
                     timelineStyle.SetCascadeStyle(
-                        Calendar.Theme.TimetableSettings.TimelineStyle);
+                        Calendar.GetTheme().TimetableSettings.TimelineStyle);
 
                 timelineStyle.Changed += OnStyleChanged;
 
@@ -494,7 +493,7 @@ namespace IxvoTran.Scheduling.WinForms
                 cellStyle = value;
                 if (Calendar != null)
                     cellStyle.SetCascadeStyle(
-                        Calendar.Theme.TimetableSettings.CellStyle);
+                        Calendar.GetTheme().TimetableSettings.CellStyle);
 
                 cellStyle.Changed += OnStyleChanged;
 
@@ -549,7 +548,7 @@ namespace IxvoTran.Scheduling.WinForms
                 workTimeCellStyle = value;
                 if (Calendar != null)
                     workTimeCellStyle.SetCascadeStyle(
-                        Calendar.Theme.TimetableSettings.WorkTimeCellStyle);
+                        Calendar.GetTheme().TimetableSettings.WorkTimeCellStyle);
 
                 workTimeCellStyle.Changed += OnStyleChanged;
 
@@ -600,7 +599,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return timelineSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.TimelineSize;
+                    return Calendar.GetTheme().TimetableSettings.TimelineSize;
 
                 return 40;
             }
@@ -669,7 +668,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return timelinePadding;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.TimelinePadding;
+                    return Calendar.GetTheme().TimetableSettings.TimelinePadding;
 
                 return 10;
             }
@@ -735,7 +734,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return mainHeaderSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.MainHeaderSize;
+                    return Calendar.GetTheme().TimetableSettings.MainHeaderSize;
 
                 return 24;
             }
@@ -801,7 +800,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return subHeaderSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.SubHeaderSize;
+                    return Calendar.GetTheme().TimetableSettings.SubHeaderSize;
 
                 return 0;
             }
@@ -863,7 +862,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return cellSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.CellSize;
+                    return Calendar.GetTheme().TimetableSettings.CellSize;
 
                 return 25;
             }
@@ -925,7 +924,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return dayHeaderBrush;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.DayHeaderBrush;
+                    return Calendar.GetTheme().TimetableSettings.DayHeaderBrush;
 
                 return null;
             }
@@ -981,7 +980,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return infoHeaderBrush;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.InfoHeaderBrush;
+                    return Calendar.GetTheme().TimetableSettings.InfoHeaderBrush;
 
                 return null;
             }
@@ -1037,7 +1036,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return startTime;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.StartTime;
+                    return Calendar.GetTheme().TimetableSettings.StartTime;
 
                 return 0;
             }
@@ -1120,7 +1119,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return endTime;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.EndTime;
+                    return Calendar.GetTheme().TimetableSettings.EndTime;
 
                 return 24 * 60;
             }
@@ -1205,7 +1204,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return cellTime;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.CellTime;
+                    return Calendar.GetTheme().TimetableSettings.CellTime;
 
                 return TimeSpan.FromMinutes(30);
             }
@@ -1287,7 +1286,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return workTimeStartHour;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.WorkTimeStartHour;
+                    return Calendar.GetTheme().TimetableSettings.WorkTimeStartHour;
 
                 return 8;
             }
@@ -1356,7 +1355,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return workTimeEndHour;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.WorkTimeEndHour;
+                    return Calendar.GetTheme().TimetableSettings.WorkTimeEndHour;
 
                 return 17;
             }
@@ -1432,7 +1431,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return minuteFormat;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.MinuteFormat;
+                    return Calendar.GetTheme().TimetableSettings.MinuteFormat;
 
                 return WinForms.MinuteFormat.LeadingZero;
             }
@@ -1488,7 +1487,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showAM;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowAM;
+                    return Calendar.GetTheme().TimetableSettings.ShowAM;
 
                 return State.Enabled;
             }
@@ -1541,7 +1540,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return twelveHourFormat;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.TwelveHourFormat;
+                    return Calendar.GetTheme().TimetableSettings.TwelveHourFormat;
 
                 return State.Enabled;
             }
@@ -1596,7 +1595,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return hourFormat;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.HourFormat;
+                    return Calendar.GetTheme().TimetableSettings.HourFormat;
 
                 return null;
             }
@@ -1665,7 +1664,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showMinutesInHourHeaders;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowMinutesInHourHeaders;
+                    return Calendar.GetTheme().TimetableSettings.ShowMinutesInHourHeaders;
 
                 return State.Enabled;
             }
@@ -1727,7 +1726,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return secondTimelineStyle;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.SecondTimelineStyle;
+                    return Calendar.GetTheme().TimetableSettings.SecondTimelineStyle;
 
                 return Alignment.None;
             }
@@ -1789,7 +1788,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return secondTimelineOffset;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.SecondTimelineOffset;
+                    return Calendar.GetTheme().TimetableSettings.SecondTimelineOffset;
 
                 return 1;
             }
@@ -1855,7 +1854,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showCurrentTime;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowCurrentTime;
+                    return Calendar.GetTheme().TimetableSettings.ShowCurrentTime;
 
                 return State.Disabled;
             }
@@ -1911,7 +1910,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return extendedCurrentTimeMarker;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ExtendedCurrentTimeMarker;
+                    return Calendar.GetTheme().TimetableSettings.ExtendedCurrentTimeMarker;
 
                 return State.Disabled;
             }
@@ -1966,7 +1965,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return nowColor;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.NowColor;
+                    return Calendar.GetTheme().TimetableSettings.NowColor;
 
                 return Color.Orange;
             }
@@ -2019,7 +2018,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return nowFillColor;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.NowFillColor;
+                    return Calendar.GetTheme().TimetableSettings.NowFillColor;
 
                 return Color.Orange;
             }
@@ -2117,7 +2116,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return visibleColumns;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.VisibleColumns;
+                    return Calendar.GetTheme().TimetableSettings.VisibleColumns;
 
                 return 1;
             }
@@ -2181,7 +2180,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showDayHeader;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowDayHeader;
+                    return Calendar.GetTheme().TimetableSettings.ShowDayHeader;
 
                 return State.Disabled;
             }
@@ -2237,7 +2236,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showInfoHeader;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowInfoHeader;
+                    return Calendar.GetTheme().TimetableSettings.ShowInfoHeader;
 
                 return State.Disabled;
             }
@@ -2292,7 +2291,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return dayHeaderMinSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.DayHeaderMinSize;
+                    return Calendar.GetTheme().TimetableSettings.DayHeaderMinSize;
 
                 return 20;
             }
@@ -2355,7 +2354,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return infoHeaderSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.InfoHeaderSize;
+                    return Calendar.GetTheme().TimetableSettings.InfoHeaderSize;
 
                 return 20;
             }
@@ -2419,7 +2418,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return maxAllDayItems;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.MaxAllDayItems;
+                    return Calendar.GetTheme().TimetableSettings.MaxAllDayItems;
 
                 return 4;
             }
@@ -2480,7 +2479,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return allowResizeColumns;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.AllowResizeColumns;
+                    return Calendar.GetTheme().TimetableSettings.AllowResizeColumns;
 
                 return State.Enabled;
             }
@@ -2536,7 +2535,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return headerDateFormat;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.HeaderDateFormat;
+                    return Calendar.GetTheme().TimetableSettings.HeaderDateFormat;
 
                 return "d";
             }
@@ -2607,7 +2606,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return minColumnSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.MinColumnSize;
+                    return Calendar.GetTheme().TimetableSettings.MinColumnSize;
 
                 return 20;
             }
@@ -2671,7 +2670,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return minItemSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.MinItemSize;
+                    return Calendar.GetTheme().TimetableSettings.MinItemSize;
 
                 return 15;
             }
@@ -2736,7 +2735,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return maxItemSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.MaxItemSize;
+                    return Calendar.GetTheme().TimetableSettings.MaxItemSize;
 
                 return 50;
             }
@@ -2797,7 +2796,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return columnBandSize;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ColumnBandSize;
+                    return Calendar.GetTheme().TimetableSettings.ColumnBandSize;
 
                 return 5;
             }
@@ -2861,7 +2860,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showNavigationButtons;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowNavigationButtons;
+                    return Calendar.GetTheme().TimetableSettings.ShowNavigationButtons;
 
                 return State.Disabled;
             }
@@ -2916,7 +2915,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showMoreItemsCue;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowMoreItemsCue;
+                    return Calendar.GetTheme().TimetableSettings.ShowMoreItemsCue;
 
                 return State.Enabled;
             }
@@ -2972,7 +2971,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return headerShadowStyle;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.HeaderShadowStyle;
+                    return Calendar.GetTheme().TimetableSettings.HeaderShadowStyle;
 
                 return ShadowStyle.None;
             }
@@ -3025,7 +3024,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return headerShadowColor;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.HeaderShadowColor;
+                    return Calendar.GetTheme().TimetableSettings.HeaderShadowColor;
 
                 return Color.FromArgb(100, 0, 0, 0);
             }
@@ -3084,7 +3083,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return headerShadowOffset;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.HeaderShadowOffset;
+                    return Calendar.GetTheme().TimetableSettings.HeaderShadowOffset;
 
                 return 3;
             }
@@ -3149,7 +3148,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return orientation;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.Orientation;
+                    return Calendar.GetTheme().TimetableSettings.Orientation;
 
                 return WinForms.Orientation.Vertical;
             }
@@ -3205,7 +3204,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return rotateHeaderTexts;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.RotateHeaderTexts;
+                    return Calendar.GetTheme().TimetableSettings.RotateHeaderTexts;
 
                 return State.Enabled;
             }
@@ -3261,7 +3260,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return rotateTimelineTexts;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.RotateTimelineTexts;
+                    return Calendar.GetTheme().TimetableSettings.RotateTimelineTexts;
 
                 return State.Enabled;
             }
@@ -3317,7 +3316,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return useZoom;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.UseZoom;
+                    return Calendar.GetTheme().TimetableSettings.UseZoom;
 
                 return State.Disabled;
             }
@@ -3372,7 +3371,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return zoomFactor;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ZoomFactor;
+                    return Calendar.GetTheme().TimetableSettings.ZoomFactor;
 
                 return 100;
             }
@@ -3436,7 +3435,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return generalFormat;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.GeneralFormat;
+                    return Calendar.GetTheme().TimetableSettings.GeneralFormat;
 
                 return "G";
             }
@@ -3503,7 +3502,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return groupHours;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.GroupHours;
+                    return Calendar.GetTheme().TimetableSettings.GroupHours;
 
                 return State.Enabled;
             }
@@ -3556,7 +3555,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return groupHourCount;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.GroupHourCount;
+                    return Calendar.GetTheme().TimetableSettings.GroupHourCount;
 
                 return 1;
             }
@@ -3610,7 +3609,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showWorkTime;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowWorkTime;
+                    return Calendar.GetTheme().TimetableSettings.ShowWorkTime;
 
                 return State.Enabled;
             }
@@ -3661,7 +3660,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return selectWholeDayOnHeaderClick;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.SelectWholeDayOnHeaderClick;
+                    return Calendar.GetTheme().TimetableSettings.SelectWholeDayOnHeaderClick;
 
                 return State.Enabled;
             }
@@ -3717,7 +3716,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return scrollStep;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ScrollStep;
+                    return Calendar.GetTheme().TimetableSettings.ScrollStep;
 
                 return 1;
             }
@@ -3779,7 +3778,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return reverseGrouping;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ReverseGrouping;
+                    return Calendar.GetTheme().TimetableSettings.ReverseGrouping;
 
                 return State.Disabled;
             }
@@ -3835,7 +3834,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showPadding;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowPadding;
+                    return Calendar.GetTheme().TimetableSettings.ShowPadding;
 
                 return State.Enabled;
             }
@@ -3891,7 +3890,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return enableSnapping;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.EnableSnapping;
+                    return Calendar.GetTheme().TimetableSettings.EnableSnapping;
 
                 return State.Disabled;
             }
@@ -3947,7 +3946,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return snapInterval;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.SnapInterval;
+                    return Calendar.GetTheme().TimetableSettings.SnapInterval;
 
                 return TimeSpan.FromMinutes(30);
             }
@@ -4028,7 +4027,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return expandActiveItemOn;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ExpandActiveItemOn;
+                    return Calendar.GetTheme().TimetableSettings.ExpandActiveItemOn;
 
                 return ItemAction.None;
             }
@@ -4081,7 +4080,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return enableDayItems;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.EnableDayItems;
+                    return Calendar.GetTheme().TimetableSettings.EnableDayItems;
 
                 return State.Enabled;
             }
@@ -4135,7 +4134,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return showItemSpans;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ShowItemSpans;
+                    return Calendar.GetTheme().TimetableSettings.ShowItemSpans;
 
                 return State.Enabled;
             }
@@ -4191,7 +4190,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return itemOffset;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ItemOffset;
+                    return Calendar.GetTheme().TimetableSettings.ItemOffset;
 
                 return 0;
             }
@@ -4257,7 +4256,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return enableAutoDayChange;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.EnableAutoDayChange;
+                    return Calendar.GetTheme().TimetableSettings.EnableAutoDayChange;
 
                 return State.Disabled;
             }
@@ -4310,7 +4309,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return enableCollisions;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.EnableCollisions;
+                    return Calendar.GetTheme().TimetableSettings.EnableCollisions;
 
                 return State.Enabled;
             }
@@ -4360,7 +4359,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return enableWorkOnWeekends;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.EnableWorkOnWeekends;
+                    return Calendar.GetTheme().TimetableSettings.EnableWorkOnWeekends;
 
                 return State.Disabled;
             }
@@ -4410,7 +4409,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return allowReorderResources;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.AllowReorderResources;
+                    return Calendar.GetTheme().TimetableSettings.AllowReorderResources;
 
                 return State.Disabled;
             }
@@ -4460,7 +4459,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return reorderIndicatorColor;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ReorderIndicatorColor;
+                    return Calendar.GetTheme().TimetableSettings.ReorderIndicatorColor;
 
                 return Color.Black;
             }
@@ -4510,7 +4509,7 @@ namespace IxvoTran.Scheduling.WinForms
                     return reorderIndicatorWidth;
 
                 if (Calendar != null)
-                    return Calendar.Theme.TimetableSettings.ReorderIndicatorWidth;
+                    return Calendar.GetTheme().TimetableSettings.ReorderIndicatorWidth;
 
                 return 1;
             }
@@ -4556,9 +4555,9 @@ namespace IxvoTran.Scheduling.WinForms
         /// <summary>
         /// Creates a new Pen on each call. The caller owns it and must dispose of it.
         /// </summary>
-        internal Pen CreateReorderPen()
+        internal System.Drawing.Pen CreateReorderPen()
         {
-            return new Pen(ReorderIndicatorColor, ReorderIndicatorWidth);
+            return new System.Drawing.Pen(ReorderIndicatorColor, ReorderIndicatorWidth);
         }
 
         internal bool IsHorizontal

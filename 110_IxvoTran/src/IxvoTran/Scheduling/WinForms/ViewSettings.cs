@@ -65,6 +65,6 @@ namespace IxvoTran.Scheduling.WinForms
         /// Returns the offset to snap a time to, taking modifier keys, dragging and right-to-left
         /// into account.
         /// </summary>
-        internal abstract TimeSpan GetSnapOffset(DateTime at, WindForms.Keys modifierKeys, bool dragging, Drawing.Rectangle bounds, WindForms.RightToLeft rtl);
+        internal abstract TimeSpan GetSnapOffset(DateTime at, WindForms.Keys modifierKeys, bool dragging, System.Drawing.Rectangle bounds, WindForms.RightToLeft rtl);
     }
 }

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Xml;
+using IxvoTran.Scheduling;
+using Xunit;
+
+public class SerializationTests
+{
+    static Schedule CreateSchedule()
+    {
+        if (!Schedule.IsClassRegistered(typeof(TestItem)))
+            Schedule.RegisterItemClass(typeof(TestItem), "test", 1);
+        Schedule schedule = new Schedule();
+        TestItem item = new TestItem { StartTime = new DateTime(2026, 1, 5, 9, 0, 0), EndTime = new DateTime(2026, 1, 5, 10, 0, 0) };
+        schedule.Items.Add(item);
+        item.Recurrence = new Recurrence
+        {
+            Pattern = RecurrencePattern.Weekly, Weeks = 2, DaysOfWeek = DaysOfWeek.Tuesday | DaysOfWeek.Friday,
+            StartDate = new DateTime(2026, 1, 5), RecurrenceEnd = RecurrenceEnd.NumOccurrences, NumOccurrences = 7
+        };
+        return schedule;
+    }
+
+    static void AssertSameSeries(Schedule loaded)
+    {
+        Recurrence r = Assert.IsType<TestItem>(Assert.Single(loaded.Items)).Recurrence;
+        Assert.Equal(RecurrencePattern.Weekly, r.Pattern);
+        Assert.Equal(DaysOfWeek.Tuesday | DaysOfWeek.Friday, r.DaysOfWeek);
+        Assert.Equal(7, r.GenerateItems(new DateTime(2026, 1, 1), new DateTime(2027, 1, 1)).Count);
+    }
+
+    [Fact]
+    public void ScheduleRoundTripsThroughXmlJsonAndBinary()
+    {
+        XmlDocument document = new XmlDocument();
+        CreateSchedule().SaveToXml(document);
+        Schedule fromXml = new Schedule();
+        fromXml.LoadFromXml(document);
+        AssertSameSeries(fromXml);
+
+        Schedule fromJson = new Schedule();
+        fromJson.LoadFromJson(CreateSchedule().SaveToJson());
+        AssertSameSeries(fromJson);
+
+        MemoryStream stream = new MemoryStream();
+        CreateSchedule().SaveToStream(stream);
+        stream.Position = 0;
+        Schedule fromBinary = new Schedule();
+        fromBinary.LoadFromStream(stream);
+        AssertSameSeries(fromBinary);
+    }
+}
