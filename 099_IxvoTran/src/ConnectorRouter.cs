@@ -1,3 +1,5 @@
+using IxvoTran.Diagramming;
+
 internal class ConnectorRouter {
     internal IGraph Diagram;
     internal LayoutNodeCollection Nodes;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Threading.Tasks;
+using IxvoTran.Diagramming;
 
 [Access(LayoutMode.Manual)]
 internal interface IGridSizing

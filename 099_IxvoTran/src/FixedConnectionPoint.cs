@@ -122,7 +122,7 @@ internal class FixedConnectionPoint : ConnectionPoint
 	public override bool CalculateIntersections() { return false; }
 
 	internal override PointF GetFixedPoint(
-		Priority priority,
+		IxvoTran.Diagramming.Priority priority,
 		bool ignoreRules)
 	{
 		return position;

@@ -1,3 +1,4 @@
+using IxvoTran.Layout;
 using IxvoTran.Layout.Layout3D;
 
 /// <summary>

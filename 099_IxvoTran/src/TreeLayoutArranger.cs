@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using IxvoTran.Diagramming.Layout;
 
 [Access(LayoutMode.None)]
 internal class TreeLayoutArranger

@@ -41,6 +41,7 @@ public class ItemEventArgs : EventArgs
 	public DiagramItem Item
 	{
 		get { return item; }
+		internal set { item = value; }
 	}
 
 	/// <summary>
@@ -49,6 +50,7 @@ public class ItemEventArgs : EventArgs
 	public int Index
 	{
 		get { return index; }
+		internal set { index = value; }
 	}
 
 }

@@ -107,6 +107,99 @@ namespace IxvoTran.Graphs
 			return new PointF(x[gridPoint.X - minX], y[gridPoint.Y - minY]);
 		}
 
+		/// <summary>
+		///  Spreads the grid out: every grid point's distance from the top-left grid point is
+		///  multiplied by spacing + 1, so spacing empty columns and rows lie between any two used
+		///  ones and edges get room to pass beside the vertices. Column and row sizes start at one
+		///  unit again.
+		/// </summary>
+		public void Refine(int spacing)
+		{
+			int factor = spacing + 1;
+			Transform(p => new Point(minX + (p.X - minX) * factor, minY + (p.Y - minY) * factor));
+		}
+
+		/// <summary>
+		///  Removes the columns and rows that hold no vertex and no edge point, so the drawing
+		///  takes no more space than its points need. Column and row sizes start at one unit again.
+		/// </summary>
+		public void RefineSpace()
+		{
+			SortedSet<int> usedX = new SortedSet<int>();
+			SortedSet<int> usedY = new SortedSet<int>();
+			foreach (Point p in AllPoints())
+			{
+				usedX.Add(p.X);
+				usedY.Add(p.Y);
+			}
+
+			Dictionary<int, int> newX = new Dictionary<int, int>();
+			Dictionary<int, int> newY = new Dictionary<int, int>();
+			int index = 0;
+			foreach (int value in usedX)
+				newX[value] = minX + index++;
+			index = 0;
+			foreach (int value in usedY)
+				newY[value] = minY + index++;
+
+			Transform(p => new Point(newX[p.X], newY[p.Y]));
+		}
+
+		/// <summary>
+		///  Returns the coordinates of a point an edge passes through: the position of the
+		///  edge's end vertex when the point is that vertex's grid point, else the position of the
+		///  grid point. The gaps are the widths of the lanes beside the vertices the edge runs in;
+		///  a bend in a column or row of a vertex stays in the lane's middle, half a gap from the
+		///  vertex's column or row line.
+		/// </summary>
+		public PointF GetEdgePointPosition(Point gridPoint, Edge edge, float hGap, float vGap)
+		{
+			PointF position = GetPosition(gridPoint);
+			Point origin, destination;
+			bool atOrigin = vertexPoints.TryGetValue(edge.Origin, out origin) && origin.Equals(gridPoint);
+			bool atDestination = vertexPoints.TryGetValue(edge.Destination, out destination) && destination.Equals(gridPoint);
+			if (atOrigin || atDestination)
+				return position;
+
+			foreach (Point vertexPoint in vertexPoints.Values)
+			{
+				if (vertexPoint.Equals(gridPoint))
+				{
+					// A bend that shares a grid point with another vertex is moved into the lane
+					// beside it.
+					return new PointF(position.X + hGap / 2, position.Y + vGap / 2);
+				}
+			}
+			return position;
+		}
+
+		private void Transform(Func<Point, Point> map)
+		{
+			List<Vertex> vertices = new List<Vertex>(vertexPoints.Keys);
+			foreach (Vertex v in vertices)
+				vertexPoints[v] = map(vertexPoints[v]);
+
+			foreach (List<Point> points in edgePoints.Values)
+				for (int i = 0; i < points.Count; i++)
+					points[i] = map(points[i]);
+
+			int maxX = minX - 1, maxY = minY - 1;
+			foreach (Point p in AllPoints())
+			{
+				maxX = Math.Max(maxX, p.X);
+				maxY = Math.Max(maxY, p.Y);
+			}
+
+			columns = maxX - minX + 1;
+			rows = maxY - minY + 1;
+			x = new float[columns];
+			y = new float[rows];
+			for (int i = 0; i < columns; i++)
+				x[i] = i;
+			for (int j = 0; j < rows; j++)
+				y[j] = j;
+		}
+
 		private IEnumerable<Point> AllPoints()
 		{
 			foreach (Point p in vertexPoints.Values)

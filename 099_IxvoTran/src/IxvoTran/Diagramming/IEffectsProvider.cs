@@ -1,0 +1,21 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace IxvoTran.Diagramming
+{
+	/// <summary>
+	/// Renders the bitmap effects a diagram draws under or over its items (see EffectsProvider).
+	/// </summary>
+	public interface IEffectsProvider
+	{
+		/// <summary>
+		/// Returns a blurred shadow image of the specified outline, or null for an empty outline.
+		/// </summary>
+		Bitmap GenerateShadow(Diagram diagram, GraphicsPath path, int blurRadius, IxvoTran.Drawing.Brush brush);
+
+		/// <summary>
+		/// Returns an embossed image of the specified outline, or null for an empty outline.
+		/// </summary>
+		Bitmap GenerateEmboss(Diagram diagram, GraphicsPath path);
+	}
+}
