@@ -27,14 +27,14 @@ namespace IxvoTran.Spreadsheet
             this.initialElement = quadrant;
         }
 
-        protected internal override void OnGridMouseDown(Point gridLocation, MouseButtons button)
+        protected internal override void OnMouseDown(Point gridLocation, MouseButtons button)
         {
-            base.OnGridMouseDown(gridLocation, button);
+            base.OnMouseDown(gridLocation, button);
         }
 
-        protected internal override void OnGridMouseMove(Point gridLocation)
+        protected internal override void OnMouseMove(Point gridLocation)
         {
-            base.OnGridMouseMove(gridLocation);
+            base.OnMouseMove(gridLocation);
 
             Rectangle dragArea = this.View.GetRangeRect(this.initialRange.Left, this.initialRange.Top, this.initialRange.Right,
                 this.initialRange.Bottom, this.initialElement);
@@ -142,9 +142,9 @@ namespace IxvoTran.Spreadsheet
             this.View.Invalidate();
         }
 
-        protected internal override void OnGridMouseUp(Point gridLocation, MouseButtons button)
+        protected internal override void OnMouseUp(Point gridLocation, MouseButtons button)
         {
-            base.OnGridMouseUp(gridLocation, button);
+            base.OnMouseUp(gridLocation, button);
 
             if (this.fillUntil != null)
             {
@@ -207,14 +207,14 @@ namespace IxvoTran.Spreadsheet
             this.View.Invalidate();
         }
 
-        protected internal override void OnGridCancel()
+        protected internal override void CancelInteraction()
         {
-            base.OnGridCancel();
+            base.CancelInteraction();
 
             this.View.Invalidate();
         }
 
-        protected internal override void OnPaint(Graphics gx, Rectangle clipRect)
+        protected internal override void DrawExtraGraphics(Graphics gx, Rectangle clipRect)
         {
             GraphicsContainer containerState = gx.BeginContainer();
 
@@ -279,7 +279,7 @@ namespace IxvoTran.Spreadsheet
             gx.EndContainer(containerState);
         }
 
-        protected internal override CursorHint GetGridCursorHint(Point gridLocation)
+        protected internal override CursorHint DecideCursor(Point gridLocation)
         {
             return CursorHint.AutoFill;
         }

@@ -1,6 +1,5 @@
 using System;
 
-using IxvoTran.Common;
 
 
 namespace IxvoTran.Spreadsheet

@@ -15,6 +15,7 @@ using Rectangle = System.Drawing.Rectangle;
 
 namespace IxvoTran.Spreadsheet
 {
+	using Text = IxvoTran.Spreadsheet.Expressions.Text;
 	/// <include file='doc.xml' path='doc/class[@name="BinaryContext"]/desc/*'/>
 	public partial class BinaryContext
 	{

@@ -368,7 +368,7 @@ namespace IxvoTran.Spreadsheet
 									{
 										for (int j = 0; j < repeat; j++)
 										{
-											sheet.Cells[startColumn, startRow].SetData(data, 0, 0, allowMerge: true, allowFormatting: true);
+											sheet.Cells[startColumn, startRow].SetData(data, 0, 0, false, true);
 											startColumn++;
 										}
 									}
@@ -579,7 +579,7 @@ namespace IxvoTran.Spreadsheet
 				val = reTimeFix3.Replace(val, "");
 			}
 
-			sheet.Cells[startColumn, startRow].SetData(val, 0, 0, allowMerge: true, allowFormatting: true);
+			sheet.Cells[startColumn, startRow].SetData(val, 0, 0, false, true);
 		}
 		#endregion Process cell
 
@@ -1226,11 +1226,11 @@ namespace IxvoTran.Spreadsheet
 				string[] valuePerCondition = condtionText.Split(new string[] { "cell-content()", "cell-content-is-text()" }, StringSplitOptions.None);
 				if (valuePerCondition[1][0] == '<')
 				{
-					validation.Operator = (valuePerCondition[1][1] == '=') ? ComparisonOperator.LessOrEqual : ComparisonOperator.LessThan;
+					validation.Operator = (valuePerCondition[1][1] == '=') ? ComparisonOperator.LessThanOrEqual : ComparisonOperator.LessThan;
 				}
 				else if (valuePerCondition[1][0] == '>')
 				{
-					validation.Operator = (valuePerCondition[1][1] == '=') ? ComparisonOperator.GreaterOrEqual : ComparisonOperator.GreaterThan;
+					validation.Operator = (valuePerCondition[1][1] == '=') ? ComparisonOperator.GreaterThanOrEqual : ComparisonOperator.GreaterThan;
 				}
 				else if (valuePerCondition[1].StartsWith("!", StringComparison.InvariantCulture))
 				{
@@ -1460,11 +1460,11 @@ namespace IxvoTran.Spreadsheet
 
 				if (stringValue[0] == '<')
 				{
-					format.Operator = (stringValue.Length > 1 && stringValue[1] == '=') ? ComparisonOperator.LessOrEqual : ComparisonOperator.LessThan;
+					format.Operator = (stringValue.Length > 1 && stringValue[1] == '=') ? ComparisonOperator.LessThanOrEqual : ComparisonOperator.LessThan;
 				}
 				else if (stringValue[0] == '>')
 				{
-					format.Operator = (stringValue.Length > 1 && stringValue[1] == '=') ? ComparisonOperator.GreaterOrEqual : ComparisonOperator.GreaterThan;
+					format.Operator = (stringValue.Length > 1 && stringValue[1] == '=') ? ComparisonOperator.GreaterThanOrEqual : ComparisonOperator.GreaterThan;
 				}
 				else if (stringValue.StartsWith("!", StringComparison.InvariantCulture))
 				{
@@ -1902,7 +1902,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			if (orientation != null)
 			{
-				if (orientation == Orientation.Vertical && chart.Type == ChartType.Unknown)
+				if (orientation == Orientation.Vertical && chart.Type == ChartType.Column)
 				{
 					chart.Type = ChartType.Bar;
 				}
@@ -2052,15 +2052,15 @@ namespace IxvoTran.Spreadsheet
 									bool boolV = false;
 									if (double.TryParse(val, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out valV))
 									{
-										criteriaValue.Add(new AutoFilterValue(valV, val, FilterValueType.DoubleType, targetWorkbook.Localization));
+										criteriaValue.Add(new AutoFilterValue(valV, val, AutoFilterValue.TypeNumber, targetWorkbook.Localization));
 									}
 									else if (bool.TryParse(val, out boolV))
 									{
-										criteriaValue.Add(new AutoFilterValue(boolV ? 1 : 0, val, FilterValueType.DoubleType, targetWorkbook.Localization));
+										criteriaValue.Add(new AutoFilterValue(boolV ? 1 : 0, val, AutoFilterValue.TypeNumber, targetWorkbook.Localization));
 									}
 									else
 									{
-										criteriaValue.Add(new AutoFilterValue(val, val, FilterValueType.StringType, targetWorkbook.Localization));
+										criteriaValue.Add(new AutoFilterValue(val, val, AutoFilterValue.TypeString, targetWorkbook.Localization));
 									}
 								}
 							}
@@ -2154,7 +2154,7 @@ namespace IxvoTran.Spreadsheet
 									// Create the criteria string we need to pass.
 									if (filter.Criteria1 == null)
 									{
-										filter.Operator = (actItem.Parent.Name == oNsTable + "and") ? AutoFilterOperator.AND : AutoFilterOperator.OR;
+										filter.Operator = (actItem.Parent.Name == oNsTable + "and") ? AutoFilterOperator.And : AutoFilterOperator.Or;
 										filter.Criteria1 = csFilter;
 									}
 									else

@@ -16,7 +16,7 @@ namespace IxvoTran.Spreadsheet
 		private bool? fontStrikeout;
 		private bool? superscript;
 		private bool? subscript;
-		private Drawing.Color? color;
+		private Drawing::Color? color;
 
 
 		public CalcTextStyle()
@@ -141,7 +141,7 @@ namespace IxvoTran.Spreadsheet
 			set { subscript = value; }
 		}		
 
-		public Drawing.Color? Color
+		public Drawing::Color? Color
 		{
 			get { return color; }
 			set { color = value; }

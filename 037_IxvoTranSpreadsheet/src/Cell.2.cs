@@ -15,6 +15,17 @@ namespace IxvoTran.Spreadsheet
         int width;
         int height;
 
+        // Without gdi32 (Mono on Linux/macOS) the buffer is a managed bitmap drawn through
+        // Graphics, the render path printing uses.
+        System.Drawing.Bitmap managed;
+
+        private OffscreenContext(System.Drawing.Bitmap managed)
+        {
+            this.managed = managed;
+            this.width = managed.Width;
+            this.height = managed.Height;
+        }
+
         /// <summary>
         /// Creates a new compatible bitmap of the requested size; its contents start undefined
         /// until something is drawn.
@@ -62,6 +73,8 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public static OffscreenContext Create(System.Drawing.Graphics graphics, int width, int height)
         {
+            if (width > 0 && height > 0 && !Interop.IsAvailable)
+                return new OffscreenContext(new System.Drawing.Bitmap(width, height));
             if (width <= 0 || height <= 0)
                 return null;
 
@@ -98,6 +111,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public void Dispose()
         {
+            if (managed != null) { managed.Dispose(); managed = null; }
             if (context != IntPtr.Zero)
             {
                 if (bitmap != IntPtr.Zero)
@@ -137,11 +151,15 @@ namespace IxvoTran.Spreadsheet
 
         public IRenderTarget CreateRenderTarget()
         {
+            if (managed != null)
+                return new GraphicsRenderTarget(System.Drawing.Graphics.FromImage(managed));
             return new DeviceContextRenderTarget(context);
         }
 
         public System.Drawing.Graphics CreateGraphics()
         {
+            if (managed != null)
+                return System.Drawing.Graphics.FromImage(managed);
             if (context == IntPtr.Zero)
                 throw new InvalidOperationException("New instance of Offscreen must be created before using it.");
 
@@ -155,6 +173,8 @@ namespace IxvoTran.Spreadsheet
 
         public bool CopyFrom(OffscreenContext source, int x, int y)
         {
+            if (managed != null)
+                return CopyFrom(source, x, y, source.width, source.height, 0, 0);
             if (context == IntPtr.Zero)
                 throw new InvalidOperationException("New instance of Offscreen must be created before using it.");
 
@@ -166,6 +186,12 @@ namespace IxvoTran.Spreadsheet
 
         public bool CopyFrom(OffscreenContext source, int x, int y, int width, int height, int sx, int sy)
         {
+            if (managed != null)
+            {
+                using (var g = System.Drawing.Graphics.FromImage(managed))
+                    g.DrawImage(source.managed, new System.Drawing.Rectangle(x, y, width, height), sx, sy, width, height, System.Drawing.GraphicsUnit.Pixel);
+                return true;
+            }
             if (context == IntPtr.Zero)
                 throw new InvalidOperationException("New instance of Offscreen must be created before using it.");
 
@@ -195,6 +221,7 @@ namespace IxvoTran.Spreadsheet
 
         public void Draw(System.Drawing.Graphics target, int x, int y)
         {
+            if (managed != null) { target.DrawImageUnscaled(managed, x, y); return; }
             if (context == IntPtr.Zero)
                 throw new InvalidOperationException("New instance of Offscreen must be created before using it.");
 
@@ -311,7 +338,7 @@ namespace IxvoTran.Spreadsheet
             int objRow = obj.FromRow;
 
             // anchoring to worksheet origin
-            if (obj.Anchor == ObjectAnchor.ToWorksheet)
+            if (obj.Anchor == ObjectAnchor.ToPage)
             {
                 // Anchoring to the worksheet measures from cell (0, 0), so the object keeps its
                 // place on the sheet whatever FromColumn and FromRow hold.

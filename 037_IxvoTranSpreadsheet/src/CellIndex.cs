@@ -61,9 +61,9 @@ namespace IxvoTran.Spreadsheet
 
                 if (match != null && match.Index == 0 && match.Success && match.Length == reference.Length)
                 {
-                    column = GetColumnIndex(match.Groups["col"].Value);
+                    column = GetColumnIndex(match.Groups["col"].Value.TrimStart('$'));
                     columnAbsolute = match.Groups["c_abs"].Value == "$";
-                    row = Int32.Parse(match.Groups["row"].Value) - 1;
+                    row = Int32.Parse(match.Groups["row"].Value.TrimStart('$')) - 1;
                     rowAbsolute = match.Groups["r_abs"].Value == "$";
 
                     // to support Excel 2007 XLSX files

@@ -57,22 +57,22 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// Handles the mouse release.
 		/// </summary>
-		protected internal override void MouseReleased(Point location, MouseButtons button)
+		protected internal override void OnMouseDown(Point location, MouseButtons button)
 		{
 			// Only a left-button release ends the drag.
 			if (button != MouseButtons.Left)
 				return;
 
-			base.MouseReleased(location, button);
+			base.OnMouseDown(location, button);
 			View.Invalidate();
 		}
 
 		/// <summary>
 		/// Handles the mouse move event.
 		/// </summary>
-		protected internal override void MouseMove(Point location)
+		protected internal override void OnMouseMove(Point location)
 		{
-			base.MouseMove(location);
+			base.OnMouseMove(location);
 
 			Cell cell = View.GetNearestCellAt(location);
 			targetColumn = cell.Column;
@@ -84,9 +84,9 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// Moves the selected cells to the target location.
 		/// </summary>
-		protected internal override void Cancel(Point location, MouseButtons button)
+		protected internal override void OnMouseUp(Point location, MouseButtons button)
 		{
-			base.Cancel(location, button);
+			base.OnMouseUp(location, button);
 
 			Rectangle bounds = CurrentBounds;
 			View.Selection.Set(bounds.Left, bounds.Top, bounds.Right, bounds.Bottom);
@@ -124,9 +124,9 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// Handles the abort of the interaction.
 		/// </summary>
-		protected internal override void Aborted()
+		protected internal override void CancelInteraction()
 		{
-			base.Aborted();
+			base.CancelInteraction();
 			View.Invalidate();
 		}
 
@@ -135,7 +135,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		/// <param name="graphics">The graphics object to draw upon.</param>
 		/// <param name="clip">The clipping bounds for the <b>Graphics</b>.</param>
-		protected internal override void DrawAfter(Graphics graphics, Rectangle clip)
+		protected internal override void DrawExtraGraphics(Graphics graphics, Rectangle clip)
 		{
 			if (!IsInteracting)
 				return;
@@ -176,7 +176,7 @@ namespace IxvoTran.Spreadsheet
 		/// Gets the cursor that should be used when the mouse is moved
 		/// over the specified location.
 		/// </summary>
-		protected internal override CursorHint GetCursor(Point location)
+		protected internal override CursorHint DecideCursor(Point location)
 		{
 			return CursorHint.Move;
 		}

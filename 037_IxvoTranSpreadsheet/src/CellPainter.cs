@@ -393,8 +393,8 @@ namespace IxvoTran.Spreadsheet
 			bool outsideTextMeasurer = false;
 			if (textMeasurer == null)
 			{
-				textMeasurer = new DeviceContextTextMeasurer(
-					(int)context.DpiX, (int)context.DpiY);
+				textMeasurer = Interop.IsAvailable ? (ITextMeasurer)new DeviceContextTextMeasurer(
+					(int)context.DpiX, (int)context.DpiY) : new GraphicsTextMeasurer(System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)));
 				outsideTextMeasurer = true;
 			}
 

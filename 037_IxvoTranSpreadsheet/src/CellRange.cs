@@ -316,7 +316,7 @@ namespace IxvoTran.Spreadsheet
 					}
 				}
 
-				Worksheet.UpdateCells(movedCells, updatedCells);
+				Worksheet.UpdateCells(movedCells, updatedCells, null);
 
 				Worksheet.RaiseCellsInserted(
 					CellRef, direction, plainBrushes, rectBrushes,
@@ -414,7 +414,7 @@ namespace IxvoTran.Spreadsheet
 					}
 				}
 
-				Worksheet.UpdateCells(movedCells, updatedCells);
+				Worksheet.UpdateCells(movedCells, updatedCells, null);
 				Worksheet.RaiseCellsInserted(
 					CellRef, direction, plainBrushes, rectBrushes,
 					borderLeft, borderTop, null, null);

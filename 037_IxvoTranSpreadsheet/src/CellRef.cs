@@ -161,7 +161,7 @@ namespace IxvoTran.Spreadsheet
 			PrecomputeHashCode();
 		}
 
-		public CellRef(CellIndex cellIndex) : this(cellIndex, null) { }
+		public CellRef(CellIndex cellIndex) : this(cellIndex, (string)null) { }
 
 		public CellRef(CellIndex cellIndex, string sheetRef)
 		{

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using IxvoTran.Common;
 using IxvoTran.Spreadsheet.Expressions;
 using Drawing = System.Drawing;
 

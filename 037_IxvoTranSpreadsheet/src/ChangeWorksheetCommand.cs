@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using IxvoTran.Common;
 
 namespace IxvoTran.Spreadsheet
 {

@@ -53,16 +53,16 @@ namespace IxvoTran.Spreadsheet
                     return number <= first.Value;
 
                 case ComparisonOperator.GreaterThan:
-                    if (second == null)
+                    if (first == null)
                         return false;    
 
-                    return number > second.Value;
+                    return number > first.Value;
 
                 case ComparisonOperator.GreaterThanOrEqual:
-                    if (second == null)
+                    if (first == null)
                         return false;
 
-                    return number >= second.Value;
+                    return number >= first.Value;
 
                 default: return false;
             }

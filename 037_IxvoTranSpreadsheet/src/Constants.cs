@@ -71,5 +71,24 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public static int MaxOutlineLevel = 7;
         #endregion
+
+        #region Tooltip window (Win32 commctrl)
+        internal const string TOOLTIPS_CLASS = "tooltips_class32";
+        internal const int TTS_NOANIMATE = 0x10;
+        internal const int TTS_NOFADE = 0x20;
+        internal const int WM_SETFONT = 0x0030;
+        internal const int TTM_SETDELAYTIME = 0x0403;
+        internal const int TTM_TRACKACTIVATE = 0x0411;
+        internal const int TTM_TRACKPOSITION = 0x0412;
+        internal const int TTM_SETTIPBKCOLOR = 0x0413;
+        internal const int TTM_SETTIPTEXTCOLOR = 0x0414;
+        internal const int TTM_SETMAXTIPWIDTH = 0x0418;
+        internal const int TTM_SETMARGIN = 0x041A;
+        internal const int TTDT_AUTOMATIC = 0;
+        internal const int TTDT_RESHOW = 1;
+        internal const int TTDT_AUTOPOP = 2;
+        internal const int TTDT_INITIAL = 3;
+        #endregion
     }
 }
+

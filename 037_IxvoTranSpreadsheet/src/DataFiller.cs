@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
-using IxvoTran.Common;
 using IxvoTran.Spreadsheet.Expressions;
 
 namespace IxvoTran.Spreadsheet
 {
+	using Text = IxvoTran.Spreadsheet.Expressions.Text;
     internal sealed class DataFiller
     {
         public DataFiller() { }

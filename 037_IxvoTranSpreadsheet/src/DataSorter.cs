@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Spreadsheet.Expressions;
-using IxvoTran.Spreadsheet.Commands;
 using System.Globalization;
 using System.Diagnostics.CodeAnalysis;
 
 namespace IxvoTran.Spreadsheet
 {
+	using Text = IxvoTran.Spreadsheet.Expressions.Text;
     /// <summary>
     /// Provides functionality for sorting rows/columns of data.
     /// </summary>

@@ -9,6 +9,7 @@ using static IxvoTran.Spreadsheet.Interop;
 
 namespace IxvoTran.Spreadsheet
 {
+	using Rectangle = System.Drawing.Rectangle;
 	internal sealed class DeviceContext
 		: IDeviceContext, IDisposable
 	{
@@ -47,7 +48,8 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public DeviceContext(int? dpix, int? dpiy)
 		{
-			_hDC = Interop.CreateCompatibleDC(IntPtr.Zero);
+			// Without gdi32 (Mono on Linux/macOS) there is no DC; MeasureString measures with GDI+.
+			_hDC = Interop.IsAvailable ? Interop.CreateCompatibleDC(IntPtr.Zero) : IntPtr.Zero;
 			_ownHandle = true;
 			CachedFonts = new Dictionary<CachedFont, IntPtr>();
 			CachedFontFamilies = new Dictionary<string, FontFamily>();
@@ -77,6 +79,8 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public void Dispose()
 		{
+			if (_hDC == IntPtr.Zero && !Interop.IsAvailable)
+				return;
 			if (_oldFont != null)
 			{
 				Interop.SelectObject(_hDC, _oldFont.Value);
@@ -145,6 +149,12 @@ namespace IxvoTran.Spreadsheet
 
 		public Size MeasureString(string s, string fontName, float fontSize, FontStyle fontStyle, int maxWidth, bool wrapText)
 		{
+			if (_hDC == IntPtr.Zero && !Interop.IsAvailable)
+			{
+				using (var managedFont = new Font(fontName, fontSize, fontStyle, GraphicsUnit.Point))
+					return System.Windows.Forms.TextRenderer.MeasureText(s ?? "", managedFont, new Size(maxWidth, int.MaxValue),
+						wrapText ? System.Windows.Forms.TextFormatFlags.WordBreak : System.Windows.Forms.TextFormatFlags.SingleLine);
+			}
 			if (_hDC == IntPtr.Zero)
 				throw new InvalidOperationException("Unable to measure text.");
 

@@ -13,12 +13,12 @@ namespace IxvoTran.Spreadsheet
     /// Holds a sheet's pictures, charts and cell notes. List order is stacking order: index 0 is at
     /// the back and the last index is at the front.
     /// </summary>
-    public class Drawing
+    public class WorksheetDrawing
     {
         Worksheet worksheet;
         DrawingCollection objects;
 
-        internal Drawing(Worksheet worksheet)
+        internal WorksheetDrawing(Worksheet worksheet)
         {
             this.worksheet = worksheet;
             objects = new DrawingCollection(worksheet.Workbook);

@@ -1574,7 +1574,7 @@ namespace IxvoTran.Spreadsheet
 				xformattingRule.SetAttributeValue("sqref", (rang.TopLeft?.ToString() + ":" + rang.BottomRight?.ToString()));
 				XElement condEle = new XElement(main + "cfRule");
 
-				if (cf.Type == ConditionalFormattingType.MinMax)
+				if (cf.Type == ConditionalFormatType.CellValue)
 				{
 					condEle.Add(new XAttribute("type", "cellIs"));
 					string operatorType = "";
@@ -2285,9 +2285,9 @@ namespace IxvoTran.Spreadsheet
 						// Blank entries set the blank attribute on filters instead of adding a
 						// filter. Date values become day groups built from the value's day, month
 						// and year.
-						if (av.Type == AutoFilterValue.ValueType.Blank)
+						if (av.Type == AutoFilterValue.TypeEmpty)
 							blank = true;
-						else if (av.Type != AutoFilterValue.ValueType.Date)
+						else if (av.Type != AutoFilterValue.TypeNumber)
 						{
 							XElement filter1 = new XElement(main + "filter", new XAttribute("val", av.DisplayValue));
 							xfilters.Add(filter1);

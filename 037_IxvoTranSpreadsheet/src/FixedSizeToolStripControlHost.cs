@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using IxvoTran.Common;
 using System.Drawing;
 
 namespace IxvoTran.Spreadsheet

@@ -4,15 +4,15 @@ using IxvoTran.Spreadsheet.Expressions;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Drawing;
-using IxvoTran.Common;
 
 namespace IxvoTran.Spreadsheet
 {
+	using Text = IxvoTran.Spreadsheet.Expressions.Text;
 	internal static class FormatHelper
 	{
 		static Regex rxPlaceholder = new Regex("{[^0-9{}(?i:argb)]*}");
 		static Regex rxReducePlaceholders = new Regex("{[^{]*}");
-		static Regex rxColumnPlaceholders = new Regex(@"(?<!\\){(?!\d+(:[\w\d\.\,\E\-]+)?}).*?}");
+		static Regex rxColumnPlaceholders = new Regex(@"(?<!\\){(?!\d+(:[\w\d\.\,E\-]+)?}).*?}");
 
 		static readonly Regex rxDatePattern = new Regex(
 			@"y{1,5}|M{1,5}|d{1,5}|t{2}",

@@ -7,6 +7,8 @@ using System.Windows.Forms;
 
 namespace IxvoTran.Spreadsheet
 {
+	using SolidBrush = System.Drawing.SolidBrush;
+	using Pen = System.Drawing.Pen;
     /// <summary>
     /// Provides 2D <see cref="System.Drawing.Graphics"/> surface for rendering spreadsheet elements.
     /// </summary>
@@ -112,7 +114,7 @@ namespace IxvoTran.Spreadsheet
         }
 
         /// <inheritdoc/>
-        public void FillRectangle(Brush brush, Rectangle rect)
+        public void FillRectangle(System.Drawing.Brush brush, Rectangle rect)
         {
             graphics.FillRectangle(brush, rect);
         }

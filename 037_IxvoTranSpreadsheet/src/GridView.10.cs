@@ -12,17 +12,17 @@ using System.Windows.Forms.Design;
 using System.Xml.Serialization;
 
 
-using IResolution = IxvoTran.Reporting.IResolution;
+using IResolution = IxvoTran.Spreadsheet.IResolution;
 
 using IxvoTran.Drawing;
 
-using RectangleF = IxvoTran.Drawing.RectangleF;
-using PointF = IxvoTran.Drawing.PointF;
-using SizeF = IxvoTran.Drawing.SizeF;
-using Region = IxvoTran.Drawing.Region;
-using Image = IxvoTran.Drawing.Image;
-using StringFormatFlags = IxvoTran.Drawing.StringFormatFlags;
-using GraphicsPath = IxvoTran.Drawing.GraphicsPath;
+using RectangleF = System.Drawing.RectangleF;
+using PointF = System.Drawing.PointF;
+using SizeF = System.Drawing.SizeF;
+using Region = System.Drawing.Region;
+using Image = System.Drawing.Image;
+using StringFormatFlags = System.Drawing.StringFormatFlags;
+using GraphicsPath = System.Drawing.Drawing2D.GraphicsPath;
 using Exception = System.Exception;
 
 namespace IxvoTran.Spreadsheet
@@ -337,14 +337,14 @@ namespace IxvoTran.Spreadsheet
 
 			public void Repaint(System.Drawing.Graphics graphics)
 			{
-				cgu(graphics, cgt.ClientRectangle);
+				Paint(graphics, cgt.ClientRectangle);
 			}
 
 			public void Repaint(
 				System.Drawing.Graphics graphics, 
 				Rectangle invalidRect)
 			{
-				cgu(graphics, invalidRect);
+				Paint(graphics, invalidRect);
 			}
 		}
 
@@ -981,45 +981,45 @@ namespace IxvoTran.Spreadsheet
 
 		void cfr(object sender, KeyEventArgs e)
 		{
-			// Escape and unmodified F4 call cbm(false). Enter calls cbm(true). The checks are
+			// Escape and unmodified F4 call CloseDropDown(false). Enter calls CloseDropDown(true). The checks are
 			// independent, so only the matching key acts.
 			if (e.KeyCode == Keys.Escape)
 			{
-				cbm(false); 
+				CloseDropDown(false); 
 			}
 
 			if (e.KeyCode == Keys.Enter)
 			{
-				cbm(true);
+				CloseDropDown(true);
 			}
 
 			if (e.KeyCode == Keys.F4 && e.Modifiers == Keys.None)
 			{
-				cbm(false);
+				CloseDropDown(false);
 			}
 		}
 
 		void cfo(object sender, EventArgs e)
 		{
-			// Depends on bxn.Selected: when it is set, cbl runs; otherwise cbm(false) is called.
+			// Depends on bxn.Selected: when it is set, cbl runs; otherwise CloseDropDown(false) is called.
 			if (bxn.Selected)
 			{
-				cbl();
+				OpenItemListBox();
 			}
 			else
 			{
-				cbm(false);
+				CloseDropDown(false);
 			}
 		}
 
 		void cfq(object sender, MouseEventArgs e)
 		{
-			cbm(true);
+			CloseDropDown(true);
 		}
 
 		void cfp(object sender, EventArgs e)
 		{
-			cbm(false);
+			CloseDropDown(false);
 		}
 
 		/// <summary>

@@ -299,7 +299,7 @@ namespace IxvoTran.Spreadsheet
                 g.DrawLine(gridPen, fixedColWidth, 0, fixedColWidth, groupColHeight - 1);
                 g.DrawLine(gridPen, r.Right, 0, r.Right, groupColHeight - 1);
 
-                var outlinePainter = new GroupOutlinePainter(this, g, gridPen, fixedColPen, fixedColBrush, bzj);
+                var outlinePainter = new dn(this, g, gridPen, fixedColPen, fixedColBrush, bzj);
 				outlinePainter.PaintColumnOutlines(firstVisibleCol, lastVisibleCol, colWidths);
 
 				r = Rectangle.FromLTRB(0, groupColHeight, groupRowWidth, Math.Min(curY, clientBnd.Bottom));
@@ -764,7 +764,7 @@ namespace IxvoTran.Spreadsheet
 			}
 
             if (bxz != null)
-				bxz.UpdatePainter(g, clipRect);
+				bxz.DrawExtraGraphics(g, clipRect);
 
 			if (!IsLicensed && !bzl)
 			{

@@ -1,4 +1,3 @@
-using IxvoTran.Common;
 using IxvoTran.Drawing;
 using IxvoTran.Zip;
 using System;
@@ -27,7 +26,7 @@ namespace IxvoTran.Spreadsheet
 
 
 			// A handler that consumes the key suppresses all built-in handling below.
-			if (RaiseKeyDown(e.KeyCode, e.Shift, e.Control, e.Alt))
+			if (ProcessNavigationKey(e.KeyCode, e.Shift, e.Control, e.Alt))
 			{
 				e.Handled = true;
 				return;
@@ -40,7 +39,7 @@ namespace IxvoTran.Spreadsheet
 
 				// Shift reverses the direction of travel, and Tab moves along the row instead of
 				// down the column.
-				Cell next = FindNextCell( bwn, !e.Shift, e.KeyCode == Keys.Tab );
+				Cell next = GetAdvanced( bwn, !e.Shift, e.KeyCode == Keys.Tab );
 
 				if ( next != null )
 				{
@@ -166,7 +165,7 @@ namespace IxvoTran.Spreadsheet
 
 					if ( canChange )
 					{
-						using ( TrackChangesCommand command = StartTrackChangesCommand() )
+						using ( TrackChangesCommand command = TrackChangesIfPossible() )
 						{
 							try
 							{
@@ -236,7 +235,7 @@ namespace IxvoTran.Spreadsheet
 
 					if ( canChange )
 					{
-						using ( TrackChangesCommand command = StartTrackChangesCommand() )
+						using ( TrackChangesCommand command = TrackChangesIfPossible() )
 						{
 							try
 							{
@@ -435,7 +434,7 @@ namespace IxvoTran.Spreadsheet
 			if ( !canChange )
 				return;
 
-			using ( TrackChangesCommand command = StartTrackChangesCommand() )
+			using ( TrackChangesCommand command = TrackChangesIfPossible() )
 			{
 				// BeginInit and EndInit bracket the bulk write. The catch swallows the failure
 				// after undoing it, so EndInit is still reached.

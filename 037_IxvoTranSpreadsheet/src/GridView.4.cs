@@ -199,7 +199,7 @@ namespace IxvoTran.Spreadsheet
 			int row = obj.FromRow;
 			// Objects anchored to the spreadsheet measure their offsets from cell (0, 0) rather
 			// than from their own cell.
-			if (obj.Anchor == ObjectAnchor.ToSpreadsheet)
+			if (obj.Anchor == ObjectAnchor.ToPage)
 			{
 				column = 0;
 				row = 0;
@@ -263,7 +263,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			int column = obj.FromColumn;
 			int row = obj.FromRow;
-			if (obj.Anchor == ObjectAnchor.ToSpreadsheet)
+			if (obj.Anchor == ObjectAnchor.ToPage)
 			{
 				column = 0;
 				row = 0;
@@ -746,7 +746,7 @@ namespace IxvoTran.Spreadsheet
 				}
 			}
 
-			CloseItemListBox();
+			CloseDropDown(false);
 		}
 
 		#region inplace edit
@@ -1013,14 +1013,14 @@ namespace IxvoTran.Spreadsheet
 				if (confirmed)
 				{
 					// try to save the edit results
-					using (TrackChangesCommand command = StartTrackChangesCommand())
+					using (TrackChangesCommand command = TrackChangesIfPossible())
 					{
 						try
 						{
 							if (changedObj is string)
 								editedProxy.SetEditedText(changed);
 							else if (editedProxy is Cell)
-								(editedProxy as Cell).SetData(changedObj);
+								(editedProxy as Cell).SetData(changedObj, 0, 0);
 						}
 						catch
 						{
@@ -1115,76 +1115,76 @@ namespace IxvoTran.Spreadsheet
 							CellRef newTargetRange = null;
 							if (targetMove)
 							{
-								newTargetRange = NavigateLeft(
+								newTargetRange = MoveLeft(
 									e.Shift, e.Control, currentCell, targetRange, out target);
 							}
 							else if (targetMoveRight)
 							{
-								newTargetRange = NavigateRight(
+								newTargetRange = MoveRight(
 									e.Shift, e.Control, currentCell, targetRange, out target);
 							}
 							else if (targetMoveUp)
 							{
-								newTargetRange = NavigateUp(
+								newTargetRange = MoveUp(
 									e.Shift, e.Control, currentCell, targetRange, out target);
 							}
 							else if (targetMoveDown)
 							{
-								newTargetRange = NavigateDown(
+								newTargetRange = MoveDown(
 									e.Shift, e.Control, currentCell, targetRange, out target);
 							}
 							else if (targetMoveHome)
 							{
-								newTargetRange = NavigateHome(
+								newTargetRange = MoveHome(
 									e.Shift, e.Control, currentCell, targetRange, out target);
 							}
 							else if (targetMoveEnd)
 							{
-								newTargetRange = NavigateEnd(
+								newTargetRange = MoveEnd(
 									e.Shift, e.Control, currentCell, targetRange, out target);
 							}
 							else if (targetPageUp)
 							{
 								if (e.Shift)
 								{
-									newTargetRange = PageLeftRange(currentCell, targetRange);
+									newTargetRange = ExtendSelectionPageLeft(currentCell, targetRange);
 								}
 								else
 								{
-									newTargetRange = PageLeft(currentCell, false, out target);
+									newTargetRange = PageLeftCore(currentCell, false, out target);
 								}
 							}
 							else if (targetPageUp2)
 							{
 								if (e.Shift)
 								{
-									newTargetRange = PageUpRange(currentCell, targetRange);
+									newTargetRange = ExtendSelectionPageUp(currentCell, targetRange);
 								}
 								else
 								{
-									newTargetRange = PageUp(currentCell, false, out target);
+									newTargetRange = PageUpCore(currentCell, false, out target);
 								}
 							}
 							else if (targetPageDown)
 							{
 								if (e.Shift)
 								{
-									newTargetRange = PageRightRange(currentCell, targetRange);
+									newTargetRange = ExtendSelectionPageRight(currentCell, targetRange);
 								}
 								else
 								{
-									newTargetRange = PageRight(currentCell, false, out target);
+									newTargetRange = PageRightCore(currentCell, false, out target);
 								}
 							}
 							else if (targetPageDown2)
 							{
 								if (e.Shift)
 								{
-									newTargetRange = PageDownRange(currentCell, targetRange);
+									newTargetRange = ExtendSelectionPageDown(currentCell, targetRange);
 								}
 								else
 								{
-									newTargetRange = PageDown(currentCell, false, out target);
+									newTargetRange = PageDownCore(currentCell, false, out target);
 								}
 							}
 
@@ -1197,7 +1197,7 @@ namespace IxvoTran.Spreadsheet
 					if (!inputHandled)
 					{
 						EndEdit(true);
-						ProcessContentNavigation(
+						ProcessNavigationKey(
 							e.KeyCode, e.Shift, e.Control, e.Alt);
 					}
 				}
@@ -1405,7 +1405,7 @@ namespace IxvoTran.Spreadsheet
 		private void OpenItemListBox()
 		{
 			// Closing first keeps a single list open when this is called repeatedly.
-			CloseItemListBox();
+			CloseDropDown(false);
 
 			bxn.Selected = true;
 			bxp.Visible = true;

@@ -21,7 +21,7 @@ namespace IxvoTran.Spreadsheet
 						// The assignment runs inside a change-tracking command. If setting Data
 						// throws, the command is undone so partial changes are rolled back, and
 						// the exception is swallowed.
-						using (IxvoTran.Spreadsheet.TrackChangesCommand command = ccs())
+						using (IxvoTran.Spreadsheet.TrackChangesCommand command = TrackChangesIfPossible())
 						{
 							try
 							{
@@ -423,7 +423,7 @@ namespace IxvoTran.Spreadsheet
 				{
 					if (alt)
 					{
-						selection = this.cch(bwn, this.Selection.Ranges[0]);
+						selection = this.GetCellColumnRefInRange(bwn, this.Selection.Ranges[0]);
 					}
 					else
 					{
@@ -480,7 +480,7 @@ namespace IxvoTran.Spreadsheet
 				if (target != null)
 				{
 					newActiveCell = target;
-					selection = this.cdn(target.CellRef);
+					selection = this.GetEffectiveAnchorSelection(target.CellRef);
 				}
 			}
 			else
@@ -489,7 +489,7 @@ namespace IxvoTran.Spreadsheet
 				// A -1 result is treated as the active cell not lying on the selection's left
 				// side, so the left edge is extended. Otherwise the far right edge shrinks toward
 				// the active cell and may cross it.
-				if (this.cdh(selection, activeCell) == -1)
+				if (this.GetColPrevEdge(selection, activeCell) == -1)
 				{
 					Cell found = this.FindDataCellLeft(bwd.Cells[selection.Left, activeCell.Row]);
 					selection = this.UnionMergedCells(System.Math.Min(found.Column, selection.Left), selection.Top, System.Math.Max(found.Column, selection.Right), selection.Bottom);
@@ -513,10 +513,10 @@ namespace IxvoTran.Spreadsheet
 				int right = 0;
 				int top = 0;
 				int bottom = 0;
-				int index = this.cdh(selection, activeCell);
+				int index = this.GetColPrevEdge(selection, activeCell);
 				if (index == -1)
 				{
-					CellRef union = this.cdj(selection);
+					CellRef union = this.GetEffectiveColPrevSelection(selection);
 					left = union.Left;
 					top = union.Top;
 					right = union.Right;
@@ -547,11 +547,11 @@ namespace IxvoTran.Spreadsheet
 			}
 			if (followLead)
 			{
-				this.bzz(new int?(selection.Left), scrollRow);
+				this.EnsureVisible(new int?(selection.Left), scrollRow);
 			}
 			else
 			{
-				this.bzz(new int?(selection.Right), scrollRow);
+				this.EnsureVisible(new int?(selection.Right), scrollRow);
 			}
 			return selection;
 		}
@@ -586,13 +586,13 @@ namespace IxvoTran.Spreadsheet
 				if (target != null)
 				{
 					newActiveCell = target;
-					selection = this.cdn(target.CellRef);
+					selection = this.GetEffectiveAnchorSelection(target.CellRef);
 				}
 			}
 			else
 			if (jump)
 			{
-				if (this.cdf(selection, activeCell) == -1)
+				if (this.GetColNextEdge(selection, activeCell) == -1)
 				{
 					Cell found = this.FindDataCellRight(bwd.Cells[selection.Right, activeCell.Row]);
 					selection = this.UnionMergedCells(System.Math.Min(found.Column, selection.Left), selection.Top, System.Math.Max(found.Column, selection.Right), selection.Bottom);
@@ -615,10 +615,10 @@ namespace IxvoTran.Spreadsheet
 				int top = 0;
 				int right = 0;
 				int bottom = 0;
-				int index = this.cdf(selection, activeCell);
+				int index = this.GetColNextEdge(selection, activeCell);
 				if (index == -1)
 				{
-					CellRef union = this.cdl(selection);
+					CellRef union = this.GetEffectiveColNextSelection(selection);
 					left = union.Left;
 					top = union.Top;
 					right = union.Right;
@@ -645,11 +645,11 @@ namespace IxvoTran.Spreadsheet
 			}
 			if (followLead)
 			{
-				this.bzz(new int?(selection.Right), scrollRow);
+				this.EnsureVisible(new int?(selection.Right), scrollRow);
 			}
 			else
 			{
-				this.bzz(new int?(selection.Left), scrollRow);
+				this.EnsureVisible(new int?(selection.Left), scrollRow);
 			}
 			return selection;
 		}
@@ -682,13 +682,13 @@ namespace IxvoTran.Spreadsheet
 				if (target != null)
 				{
 					newActiveCell = target;
-					selection = this.cdn(target.CellRef);
+					selection = this.GetEffectiveAnchorSelection(target.CellRef);
 				}
 			}
 			else
 			if (jump)
 			{
-				if (this.cdi(selection, activeCell) == -1)
+				if (this.GetRowPrevEdge(selection, activeCell) == -1)
 				{
 					Cell found = this.FindDataCellUp(bwd.Cells[activeCell.Column, selection.Top]);
 					selection = this.UnionMergedCells(selection.Left, System.Math.Min(selection.Top, found.Row), selection.Right, System.Math.Max(selection.Bottom, found.Row));
@@ -709,10 +709,10 @@ namespace IxvoTran.Spreadsheet
 				int top = 0;
 				int right = 0;
 				int bottom = 0;
-				int index = this.cdi(selection, activeCell);
+				int index = this.GetRowPrevEdge(selection, activeCell);
 				if (index == -1)
 				{
-					CellRef union = this.cdk(selection);
+					CellRef union = this.GetEffectiveRowPrevSelection(selection);
 					left = union.Left;
 					top = union.Top;
 					right = union.Right;
@@ -741,11 +741,11 @@ namespace IxvoTran.Spreadsheet
 			}
 			if (followLead)
 			{
-				this.bzz(scrollColumn, new int?(selection.Top));
+				this.EnsureVisible(scrollColumn, new int?(selection.Top));
 			}
 			else
 			{
-				this.bzz(scrollColumn, new int?(selection.Bottom));
+				this.EnsureVisible(scrollColumn, new int?(selection.Bottom));
 			}
 			return selection;
 		}
@@ -780,13 +780,13 @@ namespace IxvoTran.Spreadsheet
 				if (target != null)
 				{
 					newActiveCell = target;
-					selection = this.cdn(target.CellRef);
+					selection = this.GetEffectiveAnchorSelection(target.CellRef);
 				}
 			}
 			else
 			if (jump)
 			{
-				if (this.cdg(selection, activeCell) == -1)
+				if (this.GetRowNextEdge(selection, activeCell) == -1)
 				{
 					Cell found = this.FindDataCellDown(bwd.Cells[activeCell.Column, selection.Bottom]);
 					selection = this.UnionMergedCells(selection.Left, System.Math.Min(found.Row, selection.Top), selection.Right, System.Math.Max(found.Row, selection.Bottom));
@@ -807,10 +807,10 @@ namespace IxvoTran.Spreadsheet
 				int top = 0;
 				int right = 0;
 				int bottom = 0;
-				int index = this.cdg(selection, activeCell);
+				int index = this.GetRowNextEdge(selection, activeCell);
 				if (index == -1)
 				{
-					CellRef union = this.cdm(selection);
+					CellRef union = this.GetEffectiveRowNextSelection(selection);
 					left = union.Left;
 					top = union.Top;
 					right = union.Right;
@@ -837,11 +837,11 @@ namespace IxvoTran.Spreadsheet
 			}
 			if (followLead)
 			{
-				this.bzz(scrollColumn, new int?(selection.Bottom));
+				this.EnsureVisible(scrollColumn, new int?(selection.Bottom));
 			}
 			else
 			{
-				this.bzz(scrollColumn, new int?(selection.Top));
+				this.EnsureVisible(scrollColumn, new int?(selection.Top));
 			}
 			return selection;
 		}
@@ -885,16 +885,16 @@ namespace IxvoTran.Spreadsheet
 			{
 				scrollColumn = new int?(selection.Right);
 			}
-			this.bzz(scrollColumn, new int?(selection.Top));
+			this.EnsureVisible(scrollColumn, new int?(selection.Top));
 			// When the target is inside the frozen area, scrolling is reset to zero so the
 			// unfrozen part starts at its origin.
 			if (selection.Left < bwd.FrozenColumnCount)
 			{
-				this.cdo(0);
+				this.SetScrollX(0);
 			}
 			if (selection.Top < bwd.FrozenRowCount)
 			{
-				this.cdp(0);
+				this.SetScrollY(0);
 			}
 			return selection;
 		}
@@ -925,7 +925,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				scrollColumn = new int?(selection.Left);
 			}
-			this.bzz(scrollColumn, new int?(selection.Bottom));
+			this.EnsureVisible(scrollColumn, new int?(selection.Bottom));
 			return selection;
 		}
 	
@@ -958,7 +958,7 @@ namespace IxvoTran.Spreadsheet
 				// offset keeps the active cell's distance from the top of the view, so after the
 				// page scroll the new active row is at the same screen position. Example: active
 				// row at 300 px with bwh 200 keeps 100 px below the new scroll.
-				int offset = this.GetScrollFromRow(this.ccl(activeCell.Row)) - bwh;
+				int offset = this.GetScrollFromRow(this.GetVisibleRowInRange(activeCell.Row)) - bwh;
 				int scroll = 0;
 				int top = this.EffectiveColumnHeaderHeight + this.GetFrozenRowHeight();
 				// The row one client height above the scrollable top becomes the new top. A result
@@ -972,10 +972,10 @@ namespace IxvoTran.Spreadsheet
 				{
 					scroll = 0;
 				}
-				this.cdp(scroll);
+				this.SetScrollY(scroll);
 				row = this.GetRowFromScroll(bwh + offset);
 			}
-			row = this.ccl(row);
+			row = this.GetVisibleRowInRange(row);
 			newActiveCell = bwd.Cells[activeCell.Column, row];
 			return newActiveCell.CellRef;
 		}
@@ -1008,12 +1008,12 @@ namespace IxvoTran.Spreadsheet
 			}
 			else
 			{
-				int offset = this.GetScrollFromRow(this.ccl(activeCell.Row)) - bwh;
-				this.cdp(this.GetScrollFromRow(System.Math.Min(bwd.RowCount, endRow) - 1));
+				int offset = this.GetScrollFromRow(this.GetVisibleRowInRange(activeCell.Row)) - bwh;
+				this.SetScrollY(this.GetScrollFromRow(System.Math.Min(bwd.RowCount, endRow) - 1));
 				// Clamps to the last row so the kept offset cannot point past the sheet.
 				row = System.Math.Min(bwd.RowCount - 1, this.GetRowFromScroll(bwh + offset));
 			}
-			row = this.ccl(row);
+			row = this.GetVisibleRowInRange(row);
 			newActiveCell = bwd.Cells[activeCell.Column, row];
 			return newActiveCell.CellRef;
 		}
@@ -1044,7 +1044,7 @@ namespace IxvoTran.Spreadsheet
 			}
 			else
 			{
-				int offset = this.GetScrollFromColumn(this.cck(activeCell.Column)) - bwg;
+				int offset = this.GetScrollFromColumn(this.GetVisibleColumnInRange(activeCell.Column)) - bwg;
 				int scroll = 0;
 				int left = this.EffectiveRowHeaderWidth + this.GetFrozenColumnWidth();
 				int pageColumn = this.GetColumnAt(left - (base.ClientRectangle.Width - left));
@@ -1056,10 +1056,10 @@ namespace IxvoTran.Spreadsheet
 				{
 					scroll = 0;
 				}
-				this.cdo(scroll);
+				this.SetScrollX(scroll);
 				column = this.GetColumnFromScroll(bwg + offset);
 			}
-			column = this.cck(column);
+			column = this.GetVisibleColumnInRange(column);
 			newActiveCell = bwd.Cells[column, activeCell.Row];
 			return newActiveCell.CellRef;
 		}
@@ -1090,11 +1090,11 @@ namespace IxvoTran.Spreadsheet
 			}
 			else
 			{
-				int offset = this.GetScrollFromColumn(this.cck(activeCell.Column)) - bwg;
-				this.cdo(this.GetScrollFromColumn(System.Math.Min(bwd.ColumnCount, endColumn) - 1));
+				int offset = this.GetScrollFromColumn(this.GetVisibleColumnInRange(activeCell.Column)) - bwg;
+				this.SetScrollX(this.GetScrollFromColumn(System.Math.Min(bwd.ColumnCount, endColumn) - 1));
 				column = System.Math.Min(bwd.ColumnCount - 1, this.GetColumnFromScroll(bwg + offset));
 			}
-			column = this.cck(column);
+			column = this.GetVisibleColumnInRange(column);
 			newActiveCell = bwd.Cells[column, activeCell.Row];
 			return newActiveCell.CellRef;
 		}
@@ -1105,24 +1105,24 @@ namespace IxvoTran.Spreadsheet
 			// Scrolling is skipped when the first row is already shown, so the selection grows
 			// without moving the view.
 			bool atTop = this.FirstRow == 0;
-			if (this.cdi(selection, activeCell) == -1)
+			if (this.GetRowPrevEdge(selection, activeCell) == -1)
 			{
 				// offset records how far the moving edge is from the scroll position. If that edge
 				// was visible, the new scroll keeps it at the same screen place. Otherwise the
 				// view snaps to it.
 				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Top) - bwh);
 				bool visible = this.FirstRow <= selection.Top && !(selection.Top > endRow);
-				int top = System.Math.Max(0, this.cci(selection.Top, false));
+				int top = System.Math.Max(0, this.GetCellRelPos(selection.Top, false));
 				selection = this.UnionMergedCells(selection.Left, top, selection.Right, selection.Bottom);
 				if (!atTop)
 				{
 					if (visible)
 					{
-						this.cdp(this.GetScrollFromRow(selection.Top) - offset);
+						this.SetScrollY(this.GetScrollFromRow(selection.Top) - offset);
 					}
 					else
 					{
-						this.cdp(this.GetScrollFromRow(selection.Top));
+						this.SetScrollY(this.GetScrollFromRow(selection.Top));
 					}
 				}
 			}
@@ -1130,7 +1130,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Bottom) - bwh);
 				bool visible = this.FirstRow <= selection.Bottom && !(selection.Bottom > endRow);
-				int bottom = System.Math.Max(0, this.cci(selection.Bottom, false));
+				int bottom = System.Math.Max(0, this.GetCellRelPos(selection.Bottom, false));
 				// The moving edge is the bottom. If a page up carries it above the active row, the
 				// selection flips so it spans from the new row down to the active row.
 				if (bottom < activeCell.Row)
@@ -1140,11 +1140,11 @@ namespace IxvoTran.Spreadsheet
 					{
 						if (visible)
 						{
-							this.cdp(this.GetScrollFromRow(selection.Top) - offset);
+							this.SetScrollY(this.GetScrollFromRow(selection.Top) - offset);
 						}
 						else
 						{
-							this.cdp(this.GetScrollFromRow(selection.Top));
+							this.SetScrollY(this.GetScrollFromRow(selection.Top));
 						}
 					}
 				}
@@ -1155,11 +1155,11 @@ namespace IxvoTran.Spreadsheet
 					{
 						if (visible)
 						{
-							this.cdp(this.GetScrollFromRow(selection.Bottom) - offset);
+							this.SetScrollY(this.GetScrollFromRow(selection.Bottom) - offset);
 						}
 						else
 						{
-							this.cdp(this.GetScrollFromRow(selection.Bottom));
+							this.SetScrollY(this.GetScrollFromRow(selection.Bottom));
 						}
 					}
 				}
@@ -1171,11 +1171,11 @@ namespace IxvoTran.Spreadsheet
 		{
 			int endRow = this.FirstRow + this.VisibleRows;
 			bool atEnd = endRow >= bwd.RowCount;
-			if (this.cdg(selection, activeCell) == -1)
+			if (this.GetRowNextEdge(selection, activeCell) == -1)
 			{
 				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Bottom) - bwh);
 				bool visible = this.FirstRow <= selection.Bottom && !(selection.Bottom > endRow);
-				int bottom = this.cci(selection.Bottom, true);
+				int bottom = this.GetCellRelPos(selection.Bottom, true);
 				// A -1 from cci means there is no page boundary below, so the edge clamps to the
 				// last row.
 				if (bottom == -1)
@@ -1187,11 +1187,11 @@ namespace IxvoTran.Spreadsheet
 				{
 					if (visible)
 					{
-						this.cdp(this.GetScrollFromRow(selection.Bottom) - offset);
+						this.SetScrollY(this.GetScrollFromRow(selection.Bottom) - offset);
 					}
 					else
 					{
-						this.cdp(this.GetScrollFromRow(selection.Bottom));
+						this.SetScrollY(this.GetScrollFromRow(selection.Bottom));
 					}
 				}
 			}
@@ -1199,7 +1199,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Top) - bwh);
 				bool visible = this.FirstRow <= selection.Top && !(selection.Top > endRow);
-				int top = this.cci(selection.Top, true);
+				int top = this.GetCellRelPos(selection.Top, true);
 				if (top == -1)
 				{
 					top = bwd.RowCount - 1;
@@ -1213,11 +1213,11 @@ namespace IxvoTran.Spreadsheet
 					{
 						if (visible)
 						{
-							this.cdp(this.GetScrollFromRow(selection.Bottom) - offset);
+							this.SetScrollY(this.GetScrollFromRow(selection.Bottom) - offset);
 						}
 						else
 						{
-							this.cdp(this.GetScrollFromRow(selection.Bottom));
+							this.SetScrollY(this.GetScrollFromRow(selection.Bottom));
 						}
 					}
 				}
@@ -1228,11 +1228,11 @@ namespace IxvoTran.Spreadsheet
 					{
 						if (visible)
 						{
-							this.cdp(this.GetScrollFromRow(selection.Top) - offset);
+							this.SetScrollY(this.GetScrollFromRow(selection.Top) - offset);
 						}
 						else
 						{
-							this.cdp(this.GetScrollFromRow(selection.Top));
+							this.SetScrollY(this.GetScrollFromRow(selection.Top));
 						}
 					}
 				}
@@ -1244,21 +1244,21 @@ namespace IxvoTran.Spreadsheet
 		{
 			int endColumn = this.FirstColumn + this.VisibleColumns;
 			bool atStart = this.FirstColumn == 0;
-			if (this.cdh(selection, activeCell) == -1)
+			if (this.GetColPrevEdge(selection, activeCell) == -1)
 			{
 				int offset = System.Math.Max(0, this.GetScrollFromColumn(selection.Left) - bwg);
 				bool visible = this.FirstColumn <= selection.Left && !(selection.Left > endColumn);
-				int left = System.Math.Max(0, this.ccj(selection.Left, false));
+				int left = System.Math.Max(0, this.GetCellRelPosX(selection.Left, false));
 				selection = this.UnionMergedCells(left, selection.Top, selection.Right, selection.Bottom);
 				if (!atStart)
 				{
 					if (visible)
 					{
-						this.cdo(this.GetScrollFromColumn(selection.Left) - offset);
+						this.SetScrollX(this.GetScrollFromColumn(selection.Left) - offset);
 					}
 					else
 					{
-						this.cdo(this.GetScrollFromColumn(selection.Left));
+						this.SetScrollX(this.GetScrollFromColumn(selection.Left));
 					}
 				}
 			}
@@ -1266,7 +1266,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				int offset = System.Math.Max(0, this.GetScrollFromColumn(selection.Right) - bwg);
 				bool visible = this.FirstColumn <= selection.Right && !(selection.Right > endColumn);
-				int right = System.Math.Max(0, this.ccj(selection.Right, false));
+				int right = System.Math.Max(0, this.GetCellRelPosX(selection.Right, false));
 				// The moving right edge crossed left of the active column, so the range is rebuilt
 				// from it to the active column.
 				if (right < activeCell.Column)
@@ -1276,11 +1276,11 @@ namespace IxvoTran.Spreadsheet
 					{
 						if (visible)
 						{
-							this.cdo(this.GetScrollFromColumn(selection.Left) - offset);
+							this.SetScrollX(this.GetScrollFromColumn(selection.Left) - offset);
 						}
 						else
 						{
-							this.cdo(this.GetScrollFromColumn(selection.Left));
+							this.SetScrollX(this.GetScrollFromColumn(selection.Left));
 						}
 					}
 				}
@@ -1291,11 +1291,11 @@ namespace IxvoTran.Spreadsheet
 					{
 						if (visible)
 						{
-							this.cdo(this.GetScrollFromColumn(selection.Right) - offset);
+							this.SetScrollX(this.GetScrollFromColumn(selection.Right) - offset);
 						}
 						else
 						{
-							this.cdo(this.GetScrollFromColumn(selection.Right));
+							this.SetScrollX(this.GetScrollFromColumn(selection.Right));
 						}
 					}
 				}

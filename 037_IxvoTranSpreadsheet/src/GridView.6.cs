@@ -4,7 +4,6 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using IxvoTran.Spreadsheet.Formulas;
 using Clip = System.Windows.Forms.Clipboard;
 
 namespace IxvoTran.Spreadsheet
@@ -401,15 +400,15 @@ namespace IxvoTran.Spreadsheet
                 Rectangle cellRect = GetEditorCellRect();
                 if (inputValidation.ShowInputMessage && (!string.IsNullOrEmpty(inputValidation.InputTitle) || !string.IsNullOrEmpty(inputValidation.InputMessage)))
                 {
-                    ShowResizeTooltipAt(cellRect.Left + (cellRect.Width / 2), cellRect.Bottom + 4, inputValidation.InputTitle, inputValidation.InputMessage);
+                    ShowToolTip(cellRect.Left + (cellRect.Width / 2), cellRect.Bottom + 4, inputValidation.InputTitle, inputValidation.InputMessage);
                 }
                 else
                 {
-                    HideInputMessage();
+                    HideToolTip();
                 }
             }
             else
-                HideInputMessage();
+                HideToolTip();
 
         }
 

@@ -9,7 +9,6 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using IxvoTran.Charting;
-using IxvoTran.Data;
 
 namespace IxvoTran.Spreadsheet
 {
@@ -24,7 +23,7 @@ namespace IxvoTran.Spreadsheet
 		/// <returns></returns>
 		public float GetPixelsF(Measure measure)
 		{
-			return (float)measure.ConvertTo(MeasureUnit.Pixel, dpi).Amount;
+			return (float)measure.ConvertTo(MeasureUnit.Pixel, DpiContext).Amount;
 		}
 
 		/// <summary>
@@ -35,7 +34,7 @@ namespace IxvoTran.Spreadsheet
 		/// <returns></returns>
 		public Measure GetUnits(Measure measure, MeasureUnit unit)
 		{
-			return measure.ConvertTo(unit, dpi);
+			return measure.ConvertTo(unit, DpiContext);
 		}
 
 		/// <summary>
@@ -45,11 +44,11 @@ namespace IxvoTran.Spreadsheet
 		/// <returns></returns>
 		public int Scale(int value)
 		{
-			if (spreadsheet == null)
+			if (bwd == null)
 				return value;
 			// Truncates toward zero. With zoom 1.5, a value of 7 gives 10. With zoom 0.5, a value
 			// of 1 gives 0.
-			return (int)(value * spreadsheet.ZoomFactor);
+			return (int)(value * bwd.ZoomFactor);
 		}
 
 		/// <summary>
@@ -59,11 +58,11 @@ namespace IxvoTran.Spreadsheet
 		/// <returns></returns>
 		public float Scale(float value)
 		{
-			if (spreadsheet == null)
+			if (bwd == null)
 				return value;
 			// The product is truncated to an integer although the result is float. With zoom 1.5,
 			// a value of 7 gives 10, not 10.5.
-			return (int)(value * spreadsheet.ZoomFactor);
+			return (int)(value * bwd.ZoomFactor);
 		}
 
 		/// <summary>
@@ -73,18 +72,18 @@ namespace IxvoTran.Spreadsheet
 		/// <returns></returns>
 		public float Unscale(float value)
 		{
-			if (spreadsheet == null)
+			if (bwd == null)
 				return value;
 			// Unscale(Scale(x)) can differ from x because Scale truncates. With zoom 1.5, 7 scales
 			// to 10 and unscales to about 6.67.
-			return value / spreadsheet.ZoomFactor;
+			return value / bwd.ZoomFactor;
 		}
 
 		private void SetScrollX(int value)
 		{
 			// Negative values are ignored rather than clamped, and no event is raised. Values
 			// above the upper bound still reach ScrollX, which clamps them.
-			if (scrollX == value)
+			if (bwg == value)
 				return;
 			if (value < 0)
 				return;
@@ -96,7 +95,7 @@ namespace IxvoTran.Spreadsheet
 
 		private void SetScrollY(int value)
 		{
-			if (scrollY == value)
+			if (bwh == value)
 				return;
 			if (value < 0)
 				return;
@@ -114,27 +113,27 @@ namespace IxvoTran.Spreadsheet
 			switch (hint)
 			{
 				case CursorHint.CounterDiagonalResize:
-					return resizeCursor2;
+					return byl;
 				case CursorHint.DiagonalResize:
-					return resizeCursor;
+					return byk;
 				case CursorHint.Disallow:
-					return disallowCursor;
+					return bye;
 				case CursorHint.HorizontalResize:
-					return resizeHCursor;
+					return byg;
 				case CursorHint.HorizontalSplit:
-					return splitHCursor;
+					return byi;
 				case CursorHint.Move:
-					return moveCursor;
+					return byf;
 				case CursorHint.Pointer:
-					return pointerCursor;
+					return byd;
 				case CursorHint.VerticalResize:
-					return resizeVCursor;
+					return byh;
 				case CursorHint.VerticalSplit:
-					return splitVCursor;
+					return byj;
 				case CursorHint.AutoFill:
-					return autoFillCursor;
+					return bym;
 				case CursorHint.Hyperlink:
-					return hyperlinkCursor;
+					return byn;
 				default:
 					// Unknown hints fall back to the control's current cursor.
 					return Cursor;
@@ -161,12 +160,12 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public void StopAutoScroll()
 		{
-			if (autoScrollTimer != null)
+			if (bzb != null)
 			{
 				// The timer is disabled before the reference is dropped, so a pending tick cannot
 				// keep scrolling.
-				autoScrollTimer.Enabled = false;
-				autoScrollTimer = null;
+				bzb.Enabled = false;
+				bzb = null;
 			}
 		}
 
@@ -176,9 +175,9 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="level">The level.</param>
 		public void ToggleColumnOutline(int level)
 		{
-			if (spreadsheet == null)
+			if (bwd == null)
 				return;
-			IEnumerable<Outline> outlines = spreadsheet.GetColumnRootOutlines();
+			IEnumerable<Outline> outlines = bwd.GetColumnRootOutlines();
 
 			// Repaint is suspended while the recursion changes many columns, so the view repaints
 			// once. The event is raised only after the suspension ends.
@@ -200,19 +199,19 @@ namespace IxvoTran.Spreadsheet
 					// The column right after the group is the one flagged as collapsed or
 					// expanded. A group that ends at the last column has no such column, so the
 					// flag is skipped.
-					if (outline.End < spreadsheet.Columns.Count - 1)
-						spreadsheet.Columns[outline.End + 1].IsCollapsedInternal = false;
-					spreadsheet.ExpandColumnOutline(outline);
+					if (outline.End < bwd.Columns.Count - 1)
+						bwd.Columns[outline.End + 1].IsCollapsedInternal = false;
+					bwd.ExpandColumnOutline(outline);
 					ToggleColumnOutline(level, outline.SubOutlines);
 				}
 				else
 				{
-					if (outline.End < spreadsheet.Columns.Count - 1)
-						spreadsheet.Columns[outline.End + 1].IsCollapsedInternal = true;
+					if (outline.End < bwd.Columns.Count - 1)
+						bwd.Columns[outline.End + 1].IsCollapsedInternal = true;
 
 					// The whole Start..End span is hidden in one range operation, including any
 					// nested sub-outlines.
-					spreadsheet.Columns[outline.Start, outline.End].IsHidden = true;
+					bwd.Columns[outline.Start, outline.End].IsHidden = true;
 				}
 			}
 		}
@@ -223,9 +222,9 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="level">The level.</param>
 		public void ToggleRowOutline(int level)
 		{
-			if (spreadsheet == null)
+			if (bwd == null)
 				return;
-			IEnumerable<Outline> outlines = spreadsheet.GetRowRootOutlines();
+			IEnumerable<Outline> outlines = bwd.GetRowRootOutlines();
 
 			// Suspends repaint so that hiding or expanding many rows produces a single refresh.
 			using (SuspendRepaint())
@@ -244,17 +243,17 @@ namespace IxvoTran.Spreadsheet
 				{
 					// The flag lives on the row after the group. A group ending at the last row
 					// has none, and the index would be out of range.
-					if (outline.End < spreadsheet.Rows.Count - 1)
-						spreadsheet.Rows[outline.End + 1].IsCollapsedInternal = false;
-					spreadsheet.ExpandRowOutline(outline);
+					if (outline.End < bwd.Rows.Count - 1)
+						bwd.Rows[outline.End + 1].IsCollapsedInternal = false;
+					bwd.ExpandRowOutline(outline);
 					ToggleRowOutline(level, outline.SubOutlines);
 				}
 				else
 				{
-					if (outline.End < spreadsheet.Rows.Count - 1)
-						spreadsheet.Rows[outline.End + 1].IsCollapsedInternal = true;
+					if (outline.End < bwd.Rows.Count - 1)
+						bwd.Rows[outline.End + 1].IsCollapsedInternal = true;
 
-					spreadsheet.Rows[outline.Start, outline.End].IsHidden = true;
+					bwd.Rows[outline.Start, outline.End].IsHidden = true;
 				}
 			}
 		}
@@ -265,14 +264,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnActiveCellChanged(EventArgs e)
 		{
-			if (ActiveCellChanged != null)
-				ActiveCellChanged(this, e);
+			if (bup != null)
+				bup(this, e);
 		}
 
 		protected virtual void OnCellSelectionChanged(EventArgs e)
 		{
-			if (CellSelectionChanged != null)
-				CellSelectionChanged(this, e);
+			if (buq != null)
+				buq(this, e);
 		}
 
 		internal void RaiseCellSelectionChanged()
@@ -282,44 +281,44 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnCellClicked(GenericMouseEventArgs<Cell> e)
 		{
-			if (CellClicked != null)
-				CellClicked(this, e);
+			if (bur != null)
+				bur(this, e);
 		}
 
 		protected virtual void OnObjectClicked(GenericMouseEventArgs<InteractiveObject> e)
 		{
-			if (ObjectClicked != null)
-				ObjectClicked(this, e);
+			if (bus != null)
+				bus(this, e);
 		}
 
 		protected virtual void OnColumnClicked(IndexMouseEventArgs e)
 		{
-			if (ColumnClicked != null)
-				ColumnClicked(this, e);
+			if (but != null)
+				but(this, e);
 		}
 
 		protected virtual void OnRowClicked(IndexMouseEventArgs e)
 		{
-			if (RowClicked != null)
-				RowClicked(this, e);
+			if (buu != null)
+				buu(this, e);
 		}
 
 		protected virtual void OnScrollXChanged(EventArgs e)
 		{
-			if (ScrollXChanged != null)
-				ScrollXChanged(this, e);
+			if (buv != null)
+				buv(this, e);
 		}
 
 		protected virtual void OnScrollYChanged(EventArgs e)
 		{
-			if (ScrollYChanged != null)
-				ScrollYChanged(this, e);
+			if (buw != null)
+				buw(this, e);
 		}
 
 		protected virtual void OnInplaceEditStarting(InplaceEditValidationEventArgs e)
 		{
-			if (InplaceEditStarting != null)
-				InplaceEditStarting(this, e);
+			if (bux != null)
+				bux(this, e);
 		}
 
 		public bool ConfirmInplaceEditStarting(IInplaceEditable item, out Control control)
@@ -334,14 +333,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnInplaceEditStarted(InplaceEditEventArgs e)
 		{
-			if (InplaceEditStarted != null)
-				InplaceEditStarted(this, e);
+			if (buy != null)
+				buy(this, e);
 		}
 
 		protected virtual void OnInplaceEditEnding(InplaceEditValidationEventArgs e)
 		{
-			if (InplaceEditEnding != null)
-				InplaceEditEnding(this, e);
+			if (buz != null)
+				buz(this, e);
 		}
 
 		public bool ConfirmInplaceEditEnding(IInplaceEditable item, Control editControl, bool accepted)
@@ -353,14 +352,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnInplaceEditEnded(InplaceEditEventArgs e)
 		{
-			if (InplaceEditEnded != null)
-				InplaceEditEnded(this, e);
+			if (bva != null)
+				bva(this, e);
 		}
 
 		protected virtual void OnRequestWorksheet(RequestWorksheetEventArgs e)
 		{
-			if (RequestWorksheet != null)
-				RequestWorksheet(this, e);
+			if (bvb != null)
+				bvb(this, e);
 		}
 
 		public void RaiseRequestWorksheet(Worksheet worksheet)
@@ -375,14 +374,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectStartModifying(ObjectInteractionValidationEventArgs e)
 		{
-			if (ObjectStartModifying != null)
-				ObjectStartModifying(this, e);
+			if (bvc != null)
+				bvc(this, e);
 		}
 
 		protected virtual void OnObjectModifying(ObjectInteractionValidationEventArgs e)
 		{
-			if (ObjectModifying != null)
-				ObjectModifying(this, e);
+			if (bvd != null)
+				bvd(this, e);
 		}
 
 		public bool RaiseObjectModifying(InteractiveObject obj, InteractionState state, bool starting)
@@ -408,8 +407,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectModified(ObjectInteractionEventArgs e)
 		{
-			if (ObjectModified != null)
-				ObjectModified(this, e);
+			if (bve != null)
+				bve(this, e);
 		}
 
 		public void RaiseObjectModified(InteractiveObject obj, Point mousePosition, AdjustmentHandles adjustmentHandle)
@@ -419,8 +418,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectModifyCancelled(ObjectInteractionEventArgs e)
 		{
-			if (ObjectModifyCancelled != null)
-				ObjectModifyCancelled(this, e);
+			if (bvf != null)
+				bvf(this, e);
 		}
 
 		public void RaiseObjectModifyCancelled(InteractiveObject obj, InteractionState state)
@@ -430,8 +429,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectSelecting(ObjectInteractionValidationEventArgs e)
 		{
-			if (ObjectSelecting != null)
-				ObjectSelecting(this, e);
+			if (bvg != null)
+				bvg(this, e);
 		}
 
 		public bool RaiseObjectSelecting(InteractiveObject obj, Point mousePosition)
@@ -443,8 +442,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectSelected(ObjectEventArgs e)
 		{
-			if (ObjectSelected != null)
-				ObjectSelected(this, e);
+			if (bvh != null)
+				bvh(this, e);
 		}
 
 		public void RaiseObjectSelected(InteractiveObject obj)
@@ -454,8 +453,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectDeselected(ObjectEventArgs e)
 		{
-			if (ObjectDeselected != null)
-				ObjectDeselected(this, e);
+			if (bvi != null)
+				bvi(this, e);
 		}
 
 		public void RaiseObjectDeselected(InteractiveObject obj)
@@ -465,8 +464,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectDeleting(ObjectValidationEventArgs e)
 		{
-			if (ObjectDeleting != null)
-				ObjectDeleting(this, e);
+			if (bvj != null)
+				bvj(this, e);
 		}
 
 		public bool ConfirmObjectDeleting(InteractiveObject obj)
@@ -478,8 +477,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectDeleted(ObjectEventArgs e)
 		{
-			if (ObjectDeleted != null)
-				ObjectDeleted(this, e);
+			if (bvk != null)
+				bvk(this, e);
 		}
 
 		public void RaiseObjectDeleted(InteractiveObject obj)
@@ -489,8 +488,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnHyperlinkClicked(CellEventArgs e)
 		{
-			if (HyperlinkClicked != null)
-				HyperlinkClicked(this, e);
+			if (bvl != null)
+				bvl(this, e);
 		}
 
 		internal void RaiseHyperlinkClicked(Cell cell)
@@ -500,76 +499,76 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnGroupExpanded(ColumnEventArgs e)
 		{
-			if (ColumnGroupExpanded != null)
-				ColumnGroupExpanded(this, e);
+			if (bvo != null)
+				bvo(this, e);
 		}
 
 		internal void RaiseColumnGroupExpanded(int column)
 		{
-			OnColumnGroupExpanded(new ColumnEventArgs(spreadsheet.Columns[column]));
+			OnColumnGroupExpanded(new ColumnEventArgs(bwd.Columns[column]));
 		}
 
 		protected virtual void OnColumnGroupCollapsed(ColumnEventArgs e)
 		{
-			if (ColumnGroupCollapsed != null)
-				ColumnGroupCollapsed(this, e);
+			if (bvp != null)
+				bvp(this, e);
 		}
 
 		internal void RaiseColumnGroupCollapsed(int column)
 		{
-			OnColumnGroupCollapsed(new ColumnEventArgs(spreadsheet.Columns[column]));
+			OnColumnGroupCollapsed(new ColumnEventArgs(bwd.Columns[column]));
 		}
 
 		protected virtual void OnRowGroupCollapsed(RowEventArgs e)
 		{
-			if (RowGroupCollapsed != null)
-				RowGroupCollapsed(this, e);
+			if (bvr != null)
+				bvr(this, e);
 		}
 
 		internal void RaiseRowGroupCollapsed(int row)
 		{
-			OnRowGroupCollapsed(new RowEventArgs(spreadsheet.Rows[row]));
+			OnRowGroupCollapsed(new RowEventArgs(bwd.Rows[row]));
 		}
 
 		protected virtual void OnRowGroupExpanded(RowEventArgs e)
 		{
-			if (RowGroupExpanded != null)
-				RowGroupExpanded(this, e);
+			if (bvq != null)
+				bvq(this, e);
 		}
 
 		internal void RaiseRowGroupExpanded(int row)
 		{
-			OnRowGroupExpanded(new RowEventArgs(spreadsheet.Rows[row]));
+			OnRowGroupExpanded(new RowEventArgs(bwd.Rows[row]));
 		}
 
 		protected virtual void OnColumnOutlineLevelToggled(OutlineEventArgs e)
 		{
-			if (ColumnOutlineLevelToggled != null)
-				ColumnOutlineLevelToggled(this, e);
+			if (bvm != null)
+				bvm(this, e);
 		}
 
 		protected virtual void OnRowOutlineLevelToggled(OutlineEventArgs e)
 		{
-			if (RowOutlineLevelToggled != null)
-				RowOutlineLevelToggled(this, e);
+			if (bvn != null)
+				bvn(this, e);
 		}
 
 		protected virtual void OnDrawColumn(DrawColumnEventArgs e)
 		{
-			if (DrawColumn != null)
-				DrawColumn(this, e);
+			if (bvs != null)
+				bvs(this, e);
 		}
 
 		protected virtual void OnDrawRow(DrawRowEventArgs e)
 		{
-			if (DrawRow != null)
-				DrawRow(this, e);
+			if (bvt != null)
+				bvt(this, e);
 		}
 
 		protected virtual void OnColumnsResized(ColumnRangeEventArgs e)
 		{
-			if (ColumnsResized != null)
-				ColumnsResized(this, e);
+			if (bvu != null)
+				bvu(this, e);
 		}
 
 		internal void RaiseColumnsResized(ColumnRange columnRange)
@@ -579,8 +578,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowsResized(RowRangeEventArgs e)
 		{
-			if (RowsResized != null)
-				RowsResized(this, e);
+			if (bvv != null)
+				bvv(this, e);
 		}
 
 		internal void RaiseRowsResized(RowRange rowRange)
@@ -590,8 +589,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnsMoved(ColumnRangeEventArgs e)
 		{
-			if (ColumnsMoved != null)
-				ColumnsMoved(this, e);
+			if (bvw != null)
+				bvw(this, e);
 		}
 
 		internal void RaiseColumnsMoved(ColumnRange columnRange)
@@ -601,8 +600,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowsMoved(RowRangeEventArgs e)
 		{
-			if (RowsMoved != null)
-				RowsMoved(this, e);
+			if (bvx != null)
+				bvx(this, e);
 		}
 
 		internal void RaiseRowsMoved(RowRange rowRange)
@@ -612,8 +611,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnsMoving(ColumnRangeMovingEventArgs e)
 		{
-			if (ColumnsMoving != null)
-				ColumnsMoving(this, e);
+			if (bvy != null)
+				bvy(this, e);
 		}
 
 		internal bool RaiseColumnsMoving(ColumnRange columnRange, bool initial, out bool abort)
@@ -627,8 +626,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowsMoving(RowRangeMovingEventArgs e)
 		{
-			if (RowsMoving != null)
-				RowsMoving(this, e);
+			if (bvz != null)
+				bvz(this, e);
 		}
 
 		internal bool RaiseRowsMoving(RowRange rowRange, bool initial, out bool abort)
@@ -641,8 +640,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnsResizing(ColumnRangeResizingEventArgs e)
 		{
-			if (ColumnsResizing != null)
-				ColumnsResizing(this, e);
+			if (bwa != null)
+				bwa(this, e);
 		}
 
 		internal bool RaiseColumnsResizing(ColumnRange columnRange, bool initial, out bool abort, ref Measure width)
@@ -658,8 +657,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowsResizing(RowRangeResizingEventArgs e)
 		{
-			if (RowsResizing != null)
-				RowsResizing(this, e);
+			if (bwb != null)
+				bwb(this, e);
 		}
 
 		internal bool RaiseRowsResizing(RowRange rowRange, bool initial, out bool abort, ref Measure height)
@@ -703,11 +702,11 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				return spreadsheet;
+				return bwd;
 			}
 			set
 			{
-				if (spreadsheet == value)
+				if (bwd == value)
 					return;
 
 				// Any open in-place editor is closed without accepting its value before the
@@ -716,99 +715,99 @@ namespace IxvoTran.Spreadsheet
 
 				// Every handler must be detached from the old worksheet. Otherwise it would keep
 				// calling into this view and keep the view alive.
-				if (spreadsheet != null)
+				if (bwd != null)
 				{
-					spreadsheet.CellsClearing -= spreadsheet_CellsClearing;
-					spreadsheet.CellUpdated -= spreadsheet_CellUpdated;
-					spreadsheet.ObjectUpdated -= spreadsheet_ObjectUpdated;
-					spreadsheet.InitializationCompleted -= spreadsheet_InitializationCompleted;
-					spreadsheet.CellsUpdated -= spreadsheet_CellRangeEdited;
-					spreadsheet.CellsMerged -= spreadsheet_CellRangeMerged;
-					spreadsheet.CellsInserted -= spreadsheet_CellsInserted;
-					spreadsheet.CellsRemoved -= spreadsheet_CellsRemoved;
-					spreadsheet.CellStyleChanged -= spreadsheet_CellStyleChanged;
-					spreadsheet.NotifyRowStyleChanged -= spreadsheet_NotifyRowStyleChanged;
-					spreadsheet.NotifyColumnStyleChanged -= spreadsheet_NotifyColumnStyleChanged;
-					spreadsheet.ColumnChanged -= spreadsheet_ColumnChanged;
-					spreadsheet.RowChanged -= spreadsheet_RowChanged;
-					spreadsheet.ColumnsInserted -= spreadsheet_ColumnsInserted;
-					spreadsheet.ColumnsRemoved -= spreadsheet_ColumnsRemoved;
-					spreadsheet.RowsInserted -= spreadsheet_RowsInserted;
-					spreadsheet.RowsRemoved -= spreadsheet_RowsRemoved;
-					spreadsheet.PropertyValueChanged -= spreadsheet_ChangePropertyValued;
-					spreadsheet.ObjectAdded -= spreadsheet_ObjectAdded;
-					spreadsheet.ObjectChanged -= spreadsheet_ObjectChanged;
-					spreadsheet.ObjectRemoved -= spreadsheet_ObjectRemoved;
-					spreadsheet.AutoFilterChanged -= spreadsheet_AutoFilterChanged;
+					bwd.CellsClearing -= spreadsheet_CellsClearing;
+					bwd.CellUpdated -= spreadsheet_CellUpdated;
+					bwd.ObjectUpdated -= spreadsheet_ObjectUpdated;
+					bwd.InitializationCompleted -= spreadsheet_InitializationCompleted;
+					bwd.CellsUpdated -= spreadsheet_CellRangeEdited;
+					bwd.CellsMerged -= spreadsheet_CellRangeMerged;
+					bwd.CellsInserted -= spreadsheet_CellsInserted;
+					bwd.CellsRemoved -= spreadsheet_CellsRemoved;
+					bwd.CellStyleChanged -= spreadsheet_CellStyleChanged;
+					bwd.NotifyRowStyleChanged -= spreadsheet_NotifyRowStyleChanged;
+					bwd.NotifyColumnStyleChanged -= spreadsheet_NotifyColumnStyleChanged;
+					bwd.ColumnChanged -= spreadsheet_ColumnChanged;
+					bwd.RowChanged -= spreadsheet_RowChanged;
+					bwd.ColumnsInserted -= spreadsheet_ColumnsInserted;
+					bwd.ColumnsRemoved -= spreadsheet_ColumnsRemoved;
+					bwd.RowsInserted -= spreadsheet_RowsInserted;
+					bwd.RowsRemoved -= spreadsheet_RowsRemoved;
+					bwd.PropertyValueChanged -= spreadsheet_ChangePropertyValued;
+					bwd.ObjectAdded -= spreadsheet_ObjectAdded;
+					bwd.ObjectChanged -= spreadsheet_ObjectChanged;
+					bwd.ObjectRemoved -= spreadsheet_ObjectRemoved;
+					bwd.AutoFilterChanged -= spreadsheet_AutoFilterChanged;
 					// The measurer is bound to a specific worksheet, so it is disposed with the
 					// old sheet and recreated for the new one.
-					measurer.Dispose();
+					bwe.Dispose();
 				}
 
-				spreadsheet = value;
+				bwd = value;
 
-				if (spreadsheet != null)
+				if (bwd != null)
 				{
-					measurer = new WorksheetMeasurer(spreadsheet, dpi, null);
-					spreadsheet.CellsClearing += spreadsheet_CellsClearing;
-					spreadsheet.CellUpdated += spreadsheet_CellUpdated;
-					spreadsheet.ObjectUpdated += spreadsheet_ObjectUpdated;
-					spreadsheet.InitializationCompleted += spreadsheet_InitializationCompleted;
-					spreadsheet.CellsUpdated += spreadsheet_CellRangeEdited;
-					spreadsheet.CellsMerged += spreadsheet_CellRangeMerged;
-					spreadsheet.CellsInserted += spreadsheet_CellsInserted;
-					spreadsheet.CellsRemoved += spreadsheet_CellsRemoved;
-					spreadsheet.CellStyleChanged += spreadsheet_CellStyleChanged;
-					spreadsheet.NotifyRowStyleChanged += spreadsheet_NotifyRowStyleChanged;
-					spreadsheet.NotifyColumnStyleChanged += spreadsheet_NotifyColumnStyleChanged;
-					spreadsheet.ColumnChanged += spreadsheet_ColumnChanged;
-					spreadsheet.RowChanged += spreadsheet_RowChanged;
-					spreadsheet.ColumnsInserted += spreadsheet_ColumnsInserted;
-					spreadsheet.ColumnsRemoved += spreadsheet_ColumnsRemoved;
-					spreadsheet.RowsInserted += spreadsheet_RowsInserted;
-					spreadsheet.RowsRemoved += spreadsheet_RowsRemoved;
-					spreadsheet.PropertyValueChanged += spreadsheet_ChangePropertyValued;
-					spreadsheet.ObjectAdded += spreadsheet_ObjectAdded;
-					spreadsheet.ObjectChanged += spreadsheet_ObjectChanged;
-					spreadsheet.ObjectRemoved += spreadsheet_ObjectRemoved;
-					spreadsheet.AutoFilterChanged += spreadsheet_AutoFilterChanged;
+					bwe = new WorksheetMeasurer(bwd, DpiContext, null);
+					bwd.CellsClearing += spreadsheet_CellsClearing;
+					bwd.CellUpdated += spreadsheet_CellUpdated;
+					bwd.ObjectUpdated += spreadsheet_ObjectUpdated;
+					bwd.InitializationCompleted += spreadsheet_InitializationCompleted;
+					bwd.CellsUpdated += spreadsheet_CellRangeEdited;
+					bwd.CellsMerged += spreadsheet_CellRangeMerged;
+					bwd.CellsInserted += spreadsheet_CellsInserted;
+					bwd.CellsRemoved += spreadsheet_CellsRemoved;
+					bwd.CellStyleChanged += spreadsheet_CellStyleChanged;
+					bwd.NotifyRowStyleChanged += spreadsheet_NotifyRowStyleChanged;
+					bwd.NotifyColumnStyleChanged += spreadsheet_NotifyColumnStyleChanged;
+					bwd.ColumnChanged += spreadsheet_ColumnChanged;
+					bwd.RowChanged += spreadsheet_RowChanged;
+					bwd.ColumnsInserted += spreadsheet_ColumnsInserted;
+					bwd.ColumnsRemoved += spreadsheet_ColumnsRemoved;
+					bwd.RowsInserted += spreadsheet_RowsInserted;
+					bwd.RowsRemoved += spreadsheet_RowsRemoved;
+					bwd.PropertyValueChanged += spreadsheet_ChangePropertyValued;
+					bwd.ObjectAdded += spreadsheet_ObjectAdded;
+					bwd.ObjectChanged += spreadsheet_ObjectChanged;
+					bwd.ObjectRemoved += spreadsheet_ObjectRemoved;
+					bwd.AutoFilterChanged += spreadsheet_AutoFilterChanged;
 				}
 
-				if (spreadsheet != null)
+				if (bwd != null)
 				{
 					// The active cell resets to the top-left cell of the new sheet. A selection is
 					// created only if none exists.
-					activeCell = spreadsheet.Cells[0, 0];
+					bwn = bwd.Cells[0, 0];
 					if (Selection.IsEmpty)
-						SetCellSelection(activeCell);
+						SetCellSelection(bwn);
 				}
 				else
 				{
-					activeCell = null;
+					bwn = null;
 					Selection.Clear();
 					Selection.ClearObjects();
 				}
 
 				// The caches, scroll bars, viewport and editor are refreshed in this order because
 				// later steps read the cached layout.
-				InvalidateCaches();
+				ClearIntCache();
 				AdjustScrollBars(false);
 				ValidateViewport(true);
 				AdjustEditor();
-				toolTipCoordinator.Repaint();
+				bzf.Repaint();
 			}
 		}
 
 		private void spreadsheet_CellsClearing(object sender, CellsEventArgs e)
 		{
 			// This handler has no effect beyond its guard.
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
 		}
 
 		void spreadsheet_CellUpdated(object sender, CellStorageEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
 
 			// A null storage means there is no cell content to refresh, so the tooltip update is
@@ -816,21 +815,21 @@ namespace IxvoTran.Spreadsheet
 			if (e.CellStorage == null)
 				return;
 
-			toolTipCoordinator.Repaint();
+			bzf.Repaint();
 		}
 
 		void spreadsheet_ObjectUpdated(object sender, ObjectEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
 			Invalidate();
 		}
 
 		void spreadsheet_InitializationCompleted(object sender, EventArgs e)
 		{
-			foreach (var button in autoFilterButtons)
+			foreach (var button in bxq)
 				button.Invalidate();
-			InvalidateCaches();
+			ClearIntCache();
 			ValidateScrollX();
 			ValidateScrollY();
 			AdjustScrollBars(true);
@@ -838,45 +837,45 @@ namespace IxvoTran.Spreadsheet
 			AdjustEditor();
 			// Scroll offsets are pulled back in range after loading, in case the sheet now has
 			// fewer columns or rows than the current offset.
-			if (scrollX >= spreadsheet.ColumnCount)
-				SetScrollX(spreadsheet.ColumnCount - 1);
-			if (scrollY >= spreadsheet.RowCount)
-				SetScrollY(spreadsheet.RowCount - 1);
-			toolTipCoordinator.Repaint();
+			if (bwg >= bwd.ColumnCount)
+				SetScrollX(bwd.ColumnCount - 1);
+			if (bwh >= bwd.RowCount)
+				SetScrollY(bwd.RowCount - 1);
+			bzf.Repaint();
 		}
 
 		private void spreadsheet_CellRangeEdited(object sender, CellRangeEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
 
-			toolTipCoordinator.Repaint(e.CellRef.Left, e.CellRef.Top, e.CellRef.Right, e.CellRef.Bottom);
+			bzf.Repaint(e.CellRef.Left, e.CellRef.Top, e.CellRef.Right, e.CellRef.Bottom);
 		}
 
 		private void spreadsheet_CellRangeMerged(object sender, CellRangeEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
 
 			// A merge can swallow the active cell. Storing the validated cell keeps ActiveCell
 			// pointing at the merged range's anchor.
-			activeCell = EffectiveActiveCell;
+			bwn = EffectiveActiveCell;
 			AdjustScrollBars(true);
 			AdjustEditor();
 		}
 
 		private void spreadsheet_CellsInserted(object sender, CellsInsertedEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
-			toolTipCoordinator.Repaint();
+			bzf.Repaint();
 		}
 
 		private void spreadsheet_CellsRemoved(object sender, CellsRemovedEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
-			toolTipCoordinator.Repaint();
+			bzf.Repaint();
 		}
 
 		/// <summary>
@@ -886,12 +885,12 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">The event arguments</param>
 		private void spreadsheet_CellStyleChanged(object sender, StyleChangedEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
 
 			AdjustScrollBars(true);
 			LayoutDockedControls();
-			toolTipCoordinator.Repaint();
+			bzf.Repaint();
 		}
 
 		/// <summary>
@@ -901,15 +900,15 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">the event arguments</param>
 		private void spreadsheet_NotifyRowStyleChanged(object sender, EventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
 			ValidateScrollX();
 			ValidateScrollY();
 			AdjustScrollBars(true);
 			ValidateEffectiveActiveCell();
 			LayoutDockedControls();
-			InvalidateCaches();
-			toolTipCoordinator.Repaint();
+			ClearIntCache();
+			bzf.Repaint();
 		}
 
 		/// <summary>
@@ -919,15 +918,15 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">The event arguments</param>
 		private void spreadsheet_NotifyColumnStyleChanged(object sender, EventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
 			ValidateScrollX();
 			ValidateScrollY();
 			AdjustScrollBars(true);
 			ValidateEffectiveActiveCell();
 			LayoutDockedControls();
-			InvalidateCaches();
-			toolTipCoordinator.Repaint();
+			ClearIntCache();
+			bzf.Repaint();
 		}
 
 		/// <summary>
@@ -937,9 +936,9 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">The event describing how the column was changed</param>
 		private void spreadsheet_ColumnChanged(object sender, ColumnChangedEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
-			InvalidateCaches();
+			ClearIntCache();
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
@@ -952,9 +951,9 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">Describes how the row was changed</param>
 		private void spreadsheet_RowChanged(object sender, RowChangedEventArgs e)
 		{
-			if (spreadsheet.IsInitializing)
+			if (bwd.IsInitializing)
 				return;
-			InvalidateCaches();
+			ClearIntCache();
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
@@ -969,14 +968,14 @@ namespace IxvoTran.Spreadsheet
 		{
 			// These steps run even during initialization, so the caches and scroll offsets match
 			// the new column count right away. Only the tooltip refresh is deferred.
-			InvalidateCaches();
+			ClearIntCache();
 			ValidateScrollX();
 			ValidateScrollY();
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
-			if (!spreadsheet.IsInitializing)
-				toolTipCoordinator.Repaint();
+			if (!bwd.IsInitializing)
+				bzf.Repaint();
 		}
 
 		/// <summary>
@@ -986,14 +985,14 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">Information how the columns were updated</param>
 		private void spreadsheet_ColumnsRemoved(object sender, ColumnsRemovedEventArgs e)
 		{
-			InvalidateCaches();
+			ClearIntCache();
 			ValidateScrollX();
 			ValidateScrollY();
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
-			if (!spreadsheet.IsInitializing)
-				toolTipCoordinator.Repaint();
+			if (!bwd.IsInitializing)
+				bzf.Repaint();
 		}
 
 		/// <summary>
@@ -1003,14 +1002,14 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">Information how the row was updated</param>
 		private void spreadsheet_RowsInserted(object sender, RowsEventArgs e)
 		{
-			InvalidateCaches();
+			ClearIntCache();
 			ValidateScrollX();
 			ValidateScrollY();
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
-			if (!spreadsheet.IsInitializing)
-				toolTipCoordinator.Repaint();
+			if (!bwd.IsInitializing)
+				bzf.Repaint();
 		}
 
 		/// <summary>
@@ -1020,14 +1019,14 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">Information how the row was updated</param>
 		private void spreadsheet_RowsRemoved(object sender, RowsRemovedEventArgs e)
 		{
-			InvalidateCaches();
+			ClearIntCache();
 			ValidateScrollX();
 			ValidateScrollY();
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
-			if (!spreadsheet.IsInitializing)
-				toolTipCoordinator.Repaint();
+			if (!bwd.IsInitializing)
+				bzf.Repaint();
 		}
 
 		/// <summary>
@@ -1045,12 +1044,12 @@ namespace IxvoTran.Spreadsheet
 				e.PropertyName == Worksheet.StylePropertyName ||
 				e.PropertyName == Worksheet.MergedRangePropertyName)
 			{
-				InvalidateCaches();
+				ClearIntCache();
 				AdjustScrollBars(false);
 				ValidateEffectiveActiveCell();
 				AdjustEditor();
-				if (!spreadsheet.IsInitializing)
-					toolTipCoordinator.Repaint();
+				if (!bwd.IsInitializing)
+					bzf.Repaint();
 			}
 			else if (e.PropertyName == Worksheet.ImagesPropertyName)
 			{
@@ -1058,8 +1057,8 @@ namespace IxvoTran.Spreadsheet
 			}
 			else if (e.PropertyName == Worksheet.ConditionalFormatsPropertyName || e.PropertyName == Worksheet.DataBindingsPropertyName)
 			{
-				if (!spreadsheet.IsInitializing)
-					toolTipCoordinator.Repaint();
+				if (!bwd.IsInitializing)
+					bzf.Repaint();
 			}
 		}
 
@@ -1071,12 +1070,12 @@ namespace IxvoTran.Spreadsheet
 		private void spreadsheet_ObjectChanged(object sender, ObjectChangedEventArgs e)
 		{
 			Invalidate();
-			if (!spreadsheet.IsInitializing)
+			if (!bwd.IsInitializing)
 			{
 				// Only a boolean Tag of true requests a tooltip refresh. A null or non-boolean Tag
 				// skips it.
 				if (e.Tag is bool && ((bool)e.Tag))
-					this.toolTipCoordinator.Repaint();
+					this.bzf.Repaint();
 			}
 		}
 
@@ -1091,7 +1090,7 @@ namespace IxvoTran.Spreadsheet
 		private void spreadsheet_AutoFilterChanged(object sender, AutoFilterChangedEventArgs e)
 		{
 			ValidateEffectiveActiveCell();
-			foreach (var button in autoFilterButtons)
+			foreach (var button in bxq)
 				button.Invalidate();
 			Invalidate();
 		}
@@ -1110,13 +1109,13 @@ namespace IxvoTran.Spreadsheet
 		[Browsable(false)]
 		public CultureInfo Locale
 		{
-			get { return locale; }
+			get { return bwf; }
 			set
 			{
-				if (locale == value)
+				if (bwf == value)
 					return;
-				locale = value;
-				toolTipCoordinator.Repaint();
+				bwf = value;
+				bzf.Repaint();
 			}
 		}
 
@@ -1127,23 +1126,23 @@ namespace IxvoTran.Spreadsheet
 		[DefaultValue(0)]
 		public int ScrollX
 		{
-			get { return scrollX; }
+			get { return bwg; }
 			set
 			{
 				// Clamps to [0, ColumnCount - 1], so callers may pass any value. With 20 columns,
 				// 25 becomes 19 and -3 becomes 0. Reading ColumnCount requires a worksheet to be
 				// assigned.
-				value = Math.Min(spreadsheet.ColumnCount - 1, Math.Max(0, value));
+				value = Math.Min(bwd.ColumnCount - 1, Math.Max(0, value));
 				// The comparison happens after clamping, so a request that clamps to the current
 				// offset causes no cache invalidation, relayout or repaint.
-				if (scrollX == value)
+				if (bwg == value)
 					return;
-				scrollX = value;
-				InvalidateCaches();
+				bwg = value;
+				ClearIntCache();
 				AdjustScrollBars(false);
 				ValidateEffectiveActiveCell();
 				AdjustEditor();
-				toolTipCoordinator.RepaintFromScroll();
+				bzf.RepaintFromScroll();
 				// Repaints synchronously so the scrolled content appears at once rather than on
 				// the next paint message.
 				Update();
@@ -1157,20 +1156,20 @@ namespace IxvoTran.Spreadsheet
 		[DefaultValue(0)]
 		public int ScrollY
 		{
-			get { return scrollY; }
+			get { return bwh; }
 			set
 			{
 				// Clamps to [0, RowCount - 1]. With 100 rows, 150 becomes 99. Reading RowCount
 				// requires a worksheet to be assigned.
-				value = Math.Min(spreadsheet.RowCount - 1, Math.Max(0, value));
-				if (scrollY == value)
+				value = Math.Min(bwd.RowCount - 1, Math.Max(0, value));
+				if (bwh == value)
 					return;
-				scrollY = value;
-				InvalidateCaches();
+				bwh = value;
+				ClearIntCache();
 				AdjustScrollBars(false);
 				ValidateEffectiveActiveCell();
 				AdjustEditor();
-				toolTipCoordinator.RepaintFromScroll();
+				bzf.RepaintFromScroll();
 				Update();
 			}
 		}
@@ -1185,9 +1184,9 @@ namespace IxvoTran.Spreadsheet
 			{
 				// The value is computed lazily from scrollX and cached. InvalidateCaches must
 				// clear it whenever the scroll position or the layout changes.
-				if (firstColumn == null)
-					firstColumn = GetColumnFromScroll(scrollX);
-				return firstColumn.Value;
+				if (bwi == null)
+					bwi = GetColumnFromScroll(bwg);
+				return bwi.Value;
 			}
 		}
 
@@ -1199,9 +1198,9 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (firstRow == null)
-					firstRow = GetRowFromScroll(scrollY);
-				return firstRow.Value;
+				if (bwj == null)
+					bwj = GetRowFromScroll(bwh);
+				return bwj.Value;
 			}
 		}
 
@@ -1209,17 +1208,17 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (visibleColumns == null)
+				if (bwk == null)
 				{
 					// GetColumnAt returning -1 is taken to mean the sheet ends before the right
 					// edge, so every remaining column counts as visible.
 					int lastColumnIndex = GetColumnAt(ClientRectangle.Right);
-					if (lastColumnIndex == -1 && spreadsheet != null)
-						visibleColumns = spreadsheet.Columns.Count - FirstColumn;
+					if (lastColumnIndex == -1 && bwd != null)
+						bwk = bwd.Columns.Count - FirstColumn;
 					else
-						visibleColumns = (lastColumnIndex - FirstColumn) + 1;
+						bwk = (lastColumnIndex - FirstColumn) + 1;
 				}
-				return visibleColumns.Value;
+				return bwk.Value;
 			}
 		}
 
@@ -1227,35 +1226,35 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (visibleRows == null)
+				if (bwl == null)
 				{
 					// A result of -1 means the rows run out before the bottom edge. In that case
 					// the count becomes all rows from FirstRow onward.
 					int lastRowIndex = GetRowAt(ClientRectangle.Bottom);
-					if (lastRowIndex == -1 && spreadsheet != null)
-						visibleRows = spreadsheet.Rows.Count - FirstRow;
+					if (lastRowIndex == -1 && bwd != null)
+						bwl = bwd.Rows.Count - FirstRow;
 					else
-						visibleRows = (lastRowIndex - FirstRow) + 1;
+						bwl = (lastRowIndex - FirstRow) + 1;
 				}
-				return visibleRows.Value;
+				return bwl.Value;
 			}
 		}
 
 		[Browsable(false)]
 		public Cell ActiveCell
 		{
-			get { return activeCell; }
+			get { return bwn; }
 			set
 			{
-				if (activeCell != null)
+				if (bwn != null)
 				{
 					// Both the old and the new active-cell bounds are invalidated, so the
 					// highlight is erased from one cell and drawn on the other.
 					Invalidate(GetActiveCellInvalidateBounds());
 				}
-				activeCell = value;
+				bwn = value;
 
-				if (activeCell != null)
+				if (bwn != null)
 				{
 					Invalidate(GetActiveCellInvalidateBounds());
 				}
@@ -1271,24 +1270,24 @@ namespace IxvoTran.Spreadsheet
 
 		public bool ShowActiveCell
 		{
-			get { return showActiveCell; }
+			get { return bwo; }
 			set
 			{
-				if (showActiveCell == value)
+				if (bwo == value)
 					return;
-				showActiveCell = value;
+				bwo = value;
 				Invalidate(GetActiveCellInvalidateBounds());
 			}
 		}
 
 		public bool ShowAutoFilterRange
 		{
-			get { return showAutoFilterRange; }
+			get { return bwq; }
 			set
 			{
-				if (showAutoFilterRange == value)
+				if (bwq == value)
 					return;
-				showAutoFilterRange = value;
+				bwq = value;
 				Invalidate();
 			}
 		}
@@ -1299,17 +1298,17 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public Cell EffectiveActiveCell
 		{
-			get { return GetValidActiveCell(activeCell); }
+			get { return GetValidActiveCell(bwn); }
 		}
 
 		internal Cell InplaceRangeOriginCell
 		{
-			get { return inplaceRangeOrigin; }
+			get { return bwv; }
 		}
 
 		internal CellRef InplaceRangeCurrent
 		{
-			get { return inplaceRangeCurrent; }
+			get { return bww; }
 		}
 
 		[Category("Tooltips")]
@@ -1317,14 +1316,14 @@ namespace IxvoTran.Spreadsheet
 		[Description("Specifies if tooltips are displayed when mouse hovers over a cell.")]
 		public bool ShowToolTips
 		{
-			get { return showToolTips; }
+			get { return bxr; }
 			set
 			{
-				showToolTips = value;
+				bxr = value;
 				// The tooltip component is not touched during disposal, since it may already be
 				// released.
-				if (!disposing)
-					toolTip.Active = showToolTips;
+				if (!Disposing)
+					bxs.Active = bxr;
 			}
 		}
 
@@ -1333,15 +1332,15 @@ namespace IxvoTran.Spreadsheet
 		[Description("Gets or sets the delay for tooltips in milliseconds.")]
 		public int ToolTipDelay
 		{
-			get { return toolTip.AutomaticDelay; }
-			set { toolTip.AutomaticDelay = value; }
+			get { return bxs.AutomaticDelay; }
+			set { bxs.AutomaticDelay = value; }
 		}
 
 		[Category("Tooltips")]
 		[Description("The ToolTip control used to display tool tips.")]
-		public ToolTip ToolTipControl
+		public System.Windows.Forms.ToolTip ToolTipControl
 		{
-			get { return toolTip; }
+			get { return bxs; }
 		}
 
 		[Category("Behavior")]
@@ -1349,12 +1348,12 @@ namespace IxvoTran.Spreadsheet
 		[DefaultValue(true)]
 		public bool ShowResizeHeaderToolTips
 		{
-			get { return showResizeHeaderToolTips; }
+			get { return bxv; }
 			set
 			{
-				showResizeHeaderToolTips = value;
-				if (!disposing)
-					resizeToolTip.Active = showResizeHeaderToolTips;
+				bxv = value;
+				if (!Disposing)
+					bxt.Active = bxv;
 			}
 		}
 
@@ -1363,12 +1362,12 @@ namespace IxvoTran.Spreadsheet
 		[DefaultValue("Width: {0}")]
 		public string ResizeColumnToolTipFormat
 		{
-			get { return resizeColumnToolTipFormat; }
+			get { return bxw; }
 			set
 			{
-				if (resizeColumnToolTipFormat == value)
+				if (bxw == value)
 					return;
-				resizeColumnToolTipFormat = value;
+				bxw = value;
 			}
 		}
 		#endregion

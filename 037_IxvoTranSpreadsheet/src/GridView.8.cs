@@ -43,7 +43,7 @@ namespace IxvoTran.Spreadsheet
 
 				this.bxc = value;
 				// The header size has changed here, so the layout is refreshed before the repaint.
-				this.cdd();
+				this.ClearIntCache();
 				this.bzf.RepaintFromScroll();
 			}
 		}
@@ -81,7 +81,7 @@ namespace IxvoTran.Spreadsheet
 					return;
 
 				this.bxe = value;
-				this.cdd();
+				this.ClearIntCache();
 				this.bzf.RepaintFromScroll();
 			}
 		}
@@ -123,7 +123,7 @@ namespace IxvoTran.Spreadsheet
 					if (this.bwd.Rows.IsHidden(lastRow))
 						lastRow = this.bwd.Rows.GetPrevious(lastRow);
 
-					var visible = this.bwd.RowStorage.Where(rs => rs.RowIndex >= firstRow && rs.RowIndex <= lastRow);
+					var visible = this.bwd.RowStorage.Where(rs => rs.Index >= firstRow && rs.Index <= lastRow);
 
 					// The row number text is measured first as a floor, then any custom row title
 					// in range can widen it.
@@ -152,7 +152,7 @@ namespace IxvoTran.Spreadsheet
 					return;
 
 				this.bxf = value;
-				this.cdd();
+				this.ClearIntCache();
 				this.bzf.RepaintFromScroll();
 			}
 		}

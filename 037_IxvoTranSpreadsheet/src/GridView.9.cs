@@ -1,6 +1,4 @@
-using IxvoTran.Common;
 using IxvoTran.Drawing;
-using IxvoTran.Editors;
 using IxvoTran.Licensing;
 using Microsoft.Win32;
 using System;

@@ -9,140 +9,140 @@ namespace IxvoTran.Spreadsheet
 {
 	internal partial class GridView : Control
 	{
-		bool suppressUpdates;
-		Selection selection;
-		int updateCount;
-		bool selectionUpdating;
-		Brush highlightBrush;
-		Brush focusBrush;
-		EventHandler activeWorksheetChanged;
-		EventHandler zoomChanged;
-		EventHandler<GenericMouseEventArgs<Cell>> cellClicked;
-		EventHandler<GenericMouseEventArgs<InteractiveObject>> objectClicked;
-		EventHandler<IndexMouseEventArgs> columnHeaderClicked;
-		EventHandler<IndexMouseEventArgs> rowHeaderClicked;
-		EventHandler scrolled;
-		EventHandler viewportChanged;
-		EventHandler<InplaceEditValidationEventArgs> inplaceEditStarting;
-		EventHandler<InplaceEditEventArgs> inplaceEditStarted;
-		EventHandler<InplaceEditValidationEventArgs> inplaceEditEnding;
-		EventHandler<InplaceEditEventArgs> inplaceEditEnded;
-		EventHandler<RequestWorksheetEventArgs> requestWorksheet;
-		EventHandler<ObjectInteractionValidationEventArgs> objectMoveStarting;
-		EventHandler<ObjectInteractionValidationEventArgs> objectResizeStarting;
-		EventHandler<ObjectInteractionEventArgs> objectMoved;
-		EventHandler<ObjectInteractionEventArgs> objectResized;
-		EventHandler<ObjectInteractionValidationEventArgs> objectModifying;
-		EventHandler<ObjectEventArgs> objectCreated;
-		EventHandler<ObjectEventArgs> objectSelected;
-		EventHandler<ObjectValidationEventArgs> objectDeleting;
-		EventHandler<ObjectEventArgs> objectDeleted;
-		EventHandler<CellEventArgs> activeCellChanged;
-		EventHandler<OutlineEventArgs> outlineExpanded;
-		EventHandler<OutlineEventArgs> outlineCollapsed;
-		EventHandler<ColumnEventArgs> columnAutoFitting;
-		EventHandler<ColumnEventArgs> columnAutoFitted;
-		EventHandler<RowEventArgs> rowAutoFitting;
-		EventHandler<RowEventArgs> rowAutoFitted;
-		EventHandler<DrawColumnEventArgs> drawColumnHeader;
-		EventHandler<DrawRowEventArgs> drawRowHeader;
-		EventHandler<ColumnRangeEventArgs> columnsMoved;
-		EventHandler<RowRangeEventArgs> rowsMoved;
-		EventHandler<ColumnRangeEventArgs> columnsResized;
-		EventHandler<RowRangeEventArgs> rowsResized;
-		EventHandler<ColumnRangeMovingEventArgs> columnsMoving;
-		EventHandler<RowRangeMovingEventArgs> rowsMoving;
-		EventHandler<ColumnRangeResizingEventArgs> columnsResizing;
-		EventHandler<RowRangeResizingEventArgs> rowsResizing;
-		Worksheet worksheet;
-		WorksheetMeasurer measurer;
-		CultureInfo culture;
-		int scrollColumn;
-		int scrollRow;
-		int? hoverColumn;
-		int? hoverRow;
-		int? resizeIndex;
-		int? moveIndex;
-		int? dropIndex;
-		Cell hoverCell;
-		bool allowEdit;
-		bool allowSelection;
-		bool allowResize;
-		IInplaceEditable inplaceEditable;
-		Control inplaceControl;
-		TextBoxBase inplaceTextBox;
-		Panel inplacePanel;
-		Cell editedCell;
-		CellRef editedCellRef;
-		int editSelectionStart;
-		int editSelectionLength;
-		bool editCommitting;
-		bool editCancelled;
-		bool editModified;
-		bool showColumnHeaders;
-		bool showRowHeaders;
-		int columnHeaderHeight;
-		int rowHeaderWidth;
-		int? resizedColumn;
-		int? resizedRow;
-		int? movedColumn;
-		int? movedRow;
-		bool allowMoveColumns;
-		bool allowMoveRows;
-		bool allowResizeObjects;
-		StateButton stateButton;
-		Region clipRegion;
-		ListBox autoFilterList;
-		List<AutoFilterButton> autoFilterButtons;
-		bool showToolTips;
-		ToolTip toolTip;
-		ToolTip validationToolTip;
-		ToolTip hintToolTip;
-		bool showValidationToolTips;
-		string editTextHint;
-		string editRangeHint;
-		bool mouseCaptured;
-		Interaction interaction;
-		int clickCount;
-		Point mouseDownPoint;
-		Worksheet interactionWorksheet;
-		Cursor defaultCursor;
-		Cursor disallowedCursor;
-		Cursor moveCursor;
-		Cursor resizeColumnCursor;
-		Cursor resizeRowCursor;
-		Cursor horizontalSplitCursor;
-		Cursor verticalSplitCursor;
-		Cursor resizeNwseCursor;
-		Cursor resizeNeswCursor;
-		Cursor selectCursor;
-		Cursor linkCursor;
-		int handleSize;
-		IxvoTran.Drawing.Brush handleBrush;
-		Color handlePenColor;
-		int outlineButtonSize;
-		int outlineLineWidth;
-		Color outlineColor;
-		Color linkColor;
-		Color disabledColor;
-		Scroller scroller;
-		bool autoScrollEnabled;
-		int scrollDeltaX;
-		int scrollDeltaY;
-		Timer scrollTimer;
-		CellAnnotation hoverAnnotation;
-		Point annotationPoint;
-		Timer annotationTimer;
-		Drawer drawer;
-		Painter painter;
-		bool antiAlias;
-		bool showFormulas;
-		Font headerFont;
-		List<VisibleOutline> visibleOutlines;
-		bool designMode;
-		bool initialized;
-		string statusText;
-		IContainer components;
+		bool buj;
+		Selection buk;
+		int bul;
+		bool bum;
+		Brush bun;
+		Brush buo;
+		EventHandler bup;
+		EventHandler buq;
+		EventHandler<GenericMouseEventArgs<Cell>> bur;
+		EventHandler<GenericMouseEventArgs<InteractiveObject>> bus;
+		EventHandler<IndexMouseEventArgs> but;
+		EventHandler<IndexMouseEventArgs> buu;
+		EventHandler buv;
+		EventHandler buw;
+		EventHandler<InplaceEditValidationEventArgs> bux;
+		EventHandler<InplaceEditEventArgs> buy;
+		EventHandler<InplaceEditValidationEventArgs> buz;
+		EventHandler<InplaceEditEventArgs> bva;
+		EventHandler<RequestWorksheetEventArgs> bvb;
+		EventHandler<ObjectInteractionValidationEventArgs> bvc;
+		EventHandler<ObjectInteractionValidationEventArgs> bvd;
+		EventHandler<ObjectInteractionEventArgs> bve;
+		EventHandler<ObjectInteractionEventArgs> bvf;
+		EventHandler<ObjectInteractionValidationEventArgs> bvg;
+		EventHandler<ObjectEventArgs> bvh;
+		EventHandler<ObjectEventArgs> bvi;
+		EventHandler<ObjectValidationEventArgs> bvj;
+		EventHandler<ObjectEventArgs> bvk;
+		EventHandler<CellEventArgs> bvl;
+		EventHandler<OutlineEventArgs> bvm;
+		EventHandler<OutlineEventArgs> bvn;
+		EventHandler<ColumnEventArgs> bvo;
+		EventHandler<ColumnEventArgs> bvp;
+		EventHandler<RowEventArgs> bvq;
+		EventHandler<RowEventArgs> bvr;
+		EventHandler<DrawColumnEventArgs> bvs;
+		EventHandler<DrawRowEventArgs> bvt;
+		EventHandler<ColumnRangeEventArgs> bvu;
+		EventHandler<RowRangeEventArgs> bvv;
+		EventHandler<ColumnRangeEventArgs> bvw;
+		EventHandler<RowRangeEventArgs> bvx;
+		EventHandler<ColumnRangeMovingEventArgs> bvy;
+		EventHandler<RowRangeMovingEventArgs> bvz;
+		EventHandler<ColumnRangeResizingEventArgs> bwa;
+		EventHandler<RowRangeResizingEventArgs> bwb;
+		Worksheet bwd;
+		WorksheetMeasurer bwe;
+		CultureInfo bwf;
+		int bwg;
+		int bwh;
+		int? bwi;
+		int? bwj;
+		int? bwk;
+		int? bwl;
+		int? bwm;
+		Cell bwn;
+		bool bwo;
+		bool bwp;
+		bool bwq;
+		IInplaceEditable bwr;
+		Control bws;
+		TextBoxBase bwt;
+		Panel bwu;
+		Cell bwv;
+		CellRef bww;
+		int bwx;
+		int bwy;
+		bool bwz;
+		bool bxa;
+		bool bxb;
+		bool bxc;
+		bool bxd;
+		int bxe;
+		int bxf;
+		int? bxg;
+		int? bxh;
+		int? bxi;
+		int? bxj;
+		bool bxk;
+		bool bxl;
+		bool bxm;
+		StateButton bxn;
+		Region bxo;
+		ListBox bxp;
+		List<AutoFilterButton> bxq;
+		bool bxr;
+		ToolTip bxs;
+		ToolTip bxt;
+		ToolTip bxu;
+		bool bxv;
+		string bxw;
+		string bxx;
+		bool bxy;
+		Interaction bxz;
+		int bya;
+		Point byb;
+		Worksheet byc;
+		Cursor byd;
+		Cursor bye;
+		Cursor byf;
+		Cursor byg;
+		Cursor byh;
+		Cursor byi;
+		Cursor byj;
+		Cursor byk;
+		Cursor byl;
+		Cursor bym;
+		Cursor byn;
+		int byo;
+		IxvoTran.Drawing.Brush byp;
+		Color byr;
+		int bys;
+		int byt;
+		Color byu;
+		Color byv;
+		Color byw;
+		Scroller byx;
+		bool byy;
+		int byz;
+		int bza;
+		Timer bzb;
+		CellAnnotation bzc;
+		Point bzd;
+		Timer bze;
+		RepaintQueue bzf;
+		dp bzg;
+		bool bzh;
+		bool bzi;
+		Font bzj;
+		List<VisibleOutline> bzk;
+		bool bzl;
+		bool bzm;
+		string bzo;
+		IContainer bzp;
 
 		internal Color[] CellRangeColors = new Color[] {
 			Color.DarkOrange,
@@ -161,16 +161,16 @@ namespace IxvoTran.Spreadsheet
 
 		/// <summary>
 		/// The constructor creates the hidden helper controls, tooltips, cursors and drawing
-		/// helpers. It then wires up the selection last, after everything its handlers may touch
+		/// helpers. It then wires up the buk last, after everything its handlers may touch
 		/// already exists.
 		/// </summary>
 		public GridView()
 		{
-			InitializeComponent();
+			cfn();
 
 			// The DesignMode property cannot be relied on inside a constructor because no site has
 			// been assigned yet, so design time is detected through LicenseManager instead.
-			designMode = (LicenseManager.UsageMode ==
+			bzl = (LicenseManager.UsageMode ==
 				LicenseUsageMode.Designtime);
 
 			DoubleBuffered = true;
@@ -189,127 +189,127 @@ namespace IxvoTran.Spreadsheet
 			// The state button and the auto-filter list are created once and kept hidden. They are
 			// added as child controls so they can be shown and positioned on demand without being
 			// rebuilt.
-			stateButton = new StateButton();
-			stateButton.Visible = false;
-			stateButton.StateChanged += Evh_StateButton_StateChanged;
-			Controls.Add(stateButton);
+			bxn = new StateButton();
+			bxn.Visible = false;
+			bxn.StateChanged += cfo;
+			Controls.Add(bxn);
 
-			autoFilterButtons = new List<AutoFilterButton>();
-			autoFilterList = new ListBox();
-			autoFilterList.Visible = false;
+			bxq = new List<AutoFilterButton>();
+			bxp = new ListBox();
+			bxp.Visible = false;
 			// The filter list reacts to losing focus, mouse release and keys, which covers every
 			// way a user can leave or pick from the drop-down.
-			autoFilterList.LostFocus += Evh_List_LostFocus;
-			autoFilterList.MouseUp += Evh_List_MouseUp;
-			autoFilterList.KeyDown += Evh_List_KeyDown;
-			Controls.Add(autoFilterList);
+			bxp.LostFocus += cfp;
+			bxp.MouseUp += cfq;
+			bxp.KeyDown += cfr;
+			Controls.Add(bxp);
 
-			showToolTips = true;
-			toolTip = new ToolTip();
+			bxr = true;
+			bxs = new ToolTip();
 			// Each tooltip's Active flag mirrors its show flag, so the stored setting and the
 			// tooltip start out consistent.
-			toolTip.Active = showToolTips;
+			bxs.Active = bxr;
 
-			showValidationToolTips = true;
-			validationToolTip = new ToolTip();
+			bxv = true;
+			bxt = new ToolTip();
 			// Fading is turned off so validation messages appear and disappear immediately while
 			// editing.
-			validationToolTip.UseFading = false;
-			validationToolTip.Active = showValidationToolTips;
+			bxt.UseFading = false;
+			bxt.Active = bxv;
 
 			// An alpha of 100 out of 255 gives roughly 39% opacity, so the cells stay visible
 			// under the resize and move indicators.
 			ResizeIndicatorBrush = new SolidBrush(Color.FromArgb(100, Color.Black));
 			MoveIndicatorBrush = new SolidBrush(Color.FromArgb(100, Color.Black));
 
-			hintToolTip = new ToolTip();
-			hintToolTip.UseFading = false;
+			bxu = new ToolTip();
+			bxu.UseFading = false;
 
-			this.editTextHint = "Double-click or hit Enter to edit the text.";
+			this.bxw = "Double-click or hit Enter to edit the text.";
 			// The {0} placeholder is filled in with the action word by string formatting before
 			// display.
-			this.editRangeHint = "Double-click or hit Enter to {0} the range.";
+			this.bxx = "Double-click or hit Enter to {0} the range.";
 
 			// apply default cursors
 
-			this.defaultCursor = Cursors.Arrow;
-			this.disallowedCursor = Cursors.No;
-			this.moveCursor = Cursors.SizeAll;
-			this.resizeColumnCursor = Cursors.SizeWE;
-			this.resizeRowCursor = Cursors.SizeNS;
-			this.horizontalSplitCursor = Cursors.HSplit;
-			this.verticalSplitCursor = Cursors.VSplit;
-			this.resizeNwseCursor = Cursors.SizeNWSE;
-			this.resizeNeswCursor = Cursors.SizeNESW;
-			this.selectCursor = Cursors.Cross;
-			this.linkCursor = Cursors.Hand;
+			this.byd = Cursors.Arrow;
+			this.bye = Cursors.No;
+			this.byf = Cursors.SizeAll;
+			this.byg = Cursors.SizeWE;
+			this.byh = Cursors.SizeNS;
+			this.byi = Cursors.HSplit;
+			this.byj = Cursors.VSplit;
+			this.byk = Cursors.SizeNWSE;
+			this.byl = Cursors.SizeNESW;
+			this.bym = Cursors.Cross;
+			this.byn = Cursors.Hand;
 
 			// apply default appearance attributes
 
-			this.handleSize = 7;
-			this.handleBrush = GridView.byq;
-			this.handlePenColor = Color.Black;
-			this.outlineButtonSize = 13;
-			this.outlineLineWidth = 2;
-			this.outlineColor = Color.Black;
-			this.linkColor = Color.Blue;
-			this.disabledColor = Color.Gray;
+			this.byo = 7;
+			this.byp = GridView.byq;
+			this.byr = Color.Black;
+			this.bys = 13;
+			this.byt = 2;
+			this.byu = Color.Black;
+			this.byv = Color.Blue;
+			this.byw = Color.Gray;
 
-			this.showColumnHeaders = true;
-			this.showRowHeaders = true;
-			this.columnHeaderHeight = 0;
-			this.rowHeaderWidth = 0;
-			this.allowMoveColumns = true;
-			this.allowMoveRows = true;
-			this.allowResizeObjects = true;
-			this.allowEdit = true;
-			this.allowSelection = true;
-			this.allowResize = true;
+			this.bxc = true;
+			this.bxd = true;
+			this.bxe = 0;
+			this.bxf = 0;
+			this.bxk = true;
+			this.bxl = true;
+			this.bxm = true;
+			this.bwo = true;
+			this.bwp = true;
+			this.bwq = true;
 
-			this.scroller = new Scroller(this);
+			this.byx = new Scroller(this);
 
-			this.autoScrollEnabled = true;
+			this.byy = true;
 			this.ScrollZoneSize = 8;
-			this.antiAlias = true;
-			this.showFormulas = false;
+			this.bzh = true;
+			this.bzi = false;
 
-			this.drawer = new Drawer(this);
-			this.drawer.Completed += Evh_Drawer_Completed;
-			this.painter = new Painter(this);
+			this.bzf = new RepaintQueue(this);
+			this.bzf.Completed += cfs;
+			this.bzg = new dp(this);
 
 			// Assigning through the Selection property happens before the handlers are attached,
-			// so creating the selection raises no Changed or Updating callbacks here.
+			// so creating the buk raises no Changed or Updating callbacks here.
 			this.Selection = new Selection(this);
-			Selection.Changed += Evh_Selection_Changed;
-			Selection.Updating += Evh_Selection_Updating;
+			Selection.Changed += cft;
+			Selection.Updating += cfu;
 		}
 
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
-				if (components != null)
+				if (bzp != null)
 				{
-					components.Dispose();
-					drawer.Dispose();
-					validationToolTip.Dispose();
-					hintToolTip.Dispose();
-					toolTip.Dispose();
+					bzp.Dispose();
+					bzf.Dispose();
+					bxt.Dispose();
+					bxu.Dispose();
+					bxs.Dispose();
 
 					// The clip region may never have been created, so it is disposed only when
 					// present and then nulled to prevent a second dispose.
-					if (clipRegion != null)
+					if (bxo != null)
 					{
-						clipRegion.Dispose();
-						clipRegion = null;
+						bxo.Dispose();
+						bxo = null;
 					}
 
 					// The header font is also optional. It is cleared after disposal for the same
 					// reason.
-					if (headerFont != null)
+					if (bzj != null)
 					{
-						headerFont.Dispose();
-						headerFont = null;
+						bzj.Dispose();
+						bzj = null;
 					}
 				}
 			}
@@ -320,10 +320,10 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			base.OnSizeChanged(e);
-			// The viewport must reflect the new size before the repaint, otherwise the drawer
+			// The viewport must reflect the new size before the repaint, otherwise the bzf
 			// renders with the previous bounds.
 			UpdateViewport();
-			drawer.RepaintFromScroll();
+			bzf.RepaintFromScroll();
 		}
 
 		protected override void OnFontChanged(EventArgs e)
@@ -332,10 +332,10 @@ namespace IxvoTran.Spreadsheet
 
 			// The header font is disposed and cleared whenever Font changes, so nothing keeps
 			// drawing with a font built from the old value.
-			if (this.headerFont != null)
+			if (this.bzj != null)
 			{
-				this.headerFont.Dispose();
-				this.headerFont = null;
+				this.bzj.Dispose();
+				this.bzj = null;
 			}
 		}
 	}

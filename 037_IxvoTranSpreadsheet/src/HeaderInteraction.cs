@@ -70,9 +70,9 @@ namespace IxvoTran.Spreadsheet
 		/// </param>
 		/// <param name="button">The mouse button that is pressed.
 		/// </param>
-		protected internal override void MmouseDown(Point pt, MouseButtons button)
+		protected internal override void OnMouseDown(Point pt, MouseButtons button)
 		{
-			base.MmouseDown(pt, button);
+			base.OnMouseDown(pt, button);
 
 			mouseDownPoint = pt;
 			resized = false;
@@ -113,9 +113,9 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		/// <param name="pt">Screen coordinates of the mouse cursor in pixels.
 		/// </param>
-		protected internal override void MmouseMove(Point pt)
+		protected internal override void OnMouseMove(Point pt)
 		{
-			base.MmouseMove(pt);
+			base.OnMouseMove(pt);
 			View.Invalidate(indicator);
 
 			int diff = column ? pt.Y - mouseDownPoint.Y : pt.X - mouseDownPoint.X;
@@ -155,7 +155,7 @@ namespace IxvoTran.Spreadsheet
 			
 				// A handler that reports modified ends the interaction at once.
 				if (modified)
-					Stop();
+					CancelInteraction();
 			}
 			else
 			{
@@ -209,7 +209,7 @@ namespace IxvoTran.Spreadsheet
 						firstMove, out modified);
 
 				if (modified)
-					Stop();
+					CancelInteraction();
 			}
 
 			// Only the first event raised after mouse down reports firstMove as true.
@@ -225,9 +225,9 @@ namespace IxvoTran.Spreadsheet
 		/// </param>
 		/// <param name="button">The mouse button that is released.
 		/// </param>
-		protected internal override void MmouseUp(Point pt, MouseButtons button)
+		protected internal override void OnMouseUp(Point pt, MouseButtons button)
 		{
-			base.MmouseUp(pt, button);
+			base.OnMouseUp(pt, button);
 
 			int diff = (int)View.Unscale(column ? pt.Y - mouseDownPoint.Y : pt.X - mouseDownPoint.X);
 			if (Math.Abs(diff) > 0)
@@ -429,7 +429,7 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="g">The <see cref="Graphics"/> object to paint
 		/// on.</param>
 		/// <param name="bounds">The bounds of the invalidated area.</param>
-		protected internal override void Paint(Graphics g, Rectangle bounds)
+		protected internal override void DrawExtraGraphics(Graphics g, Rectangle bounds)
 		{
 			if (indicator.IsEmpty)
 				return;
@@ -448,7 +448,7 @@ namespace IxvoTran.Spreadsheet
 		/// </param>
 		/// <returns>The <see cref="CursorHint"/> value for the specified
 		/// point.</returns>
-		protected internal override CursorHint Cursor(Point pt)
+		protected internal override CursorHint DecideCursor(Point pt)
 		{
 			// A veto from the last raised event overrides every other cursor.
 			if (!resizeIsAllowed)
@@ -484,15 +484,15 @@ namespace IxvoTran.Spreadsheet
 			else if (result == HeaderHitTestResult.Inside && View.Selection.IsRowSelected(coordIndex))
 				return CursorHint.Move;
 
-			return base.Cursor(pt);
+			return base.DecideCursor(pt);
 		}
 
 		/// <summary>
 		/// Stops the interaction.
 		/// </summary>
-		protected internal override void Stop()
+		protected internal override void CancelInteraction()
 		{
-			base.Stop();
+			base.CancelInteraction();
 			View.HideResizeToolTip();
 			View.Invalidate(indicator);
 		}

@@ -91,7 +91,37 @@ namespace IxvoTran.Spreadsheet
         /// <summary>
         /// Data matches one of the specified criteria.
         /// </summary>
-        OneOf
+        OneOf,
+
+        /// <summary>
+        /// Data is outside the minimum and maximum values of the criteria.
+        /// </summary>
+        NotBetween,
+
+        /// <summary>
+        /// Text contains the criteria text.
+        /// </summary>
+        Contain,
+
+        /// <summary>
+        /// Text does not contain the criteria text.
+        /// </summary>
+        NotContain,
+
+        /// <summary>Names used by the WinForms dialogs (080).</summary>
+        EqualTo = Equal,
+        NotEqualTo = NotEqual,
+        GreaterThanOrEqualTo = GreaterThanOrEqual,
+        LessThanOrEqualTo = LessThanOrEqual,
+
+        /// <summary>
+        /// Rules of the conditional format dialog (080) the model does not evaluate: a date
+        /// before or after the criteria, the top N items or percent.
+        /// </summary>
+        DateBefore = NotContain + 1,
+        DateAfter = NotContain + 2,
+        Top10Items = NotContain + 3,
+        Top10Percent = NotContain + 4
     }
 
 

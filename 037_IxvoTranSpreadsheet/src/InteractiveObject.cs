@@ -542,5 +542,15 @@ namespace IxvoTran.Spreadsheet
 		{
 		}
 		#endregion
+
+		/// <summary>
+		/// The handles of an object, as indexed by the grid view's hit test: the corners clockwise
+		/// from the top-left, the edge midpoints top, right, bottom, left, then the body.
+		/// </summary>
+		internal enum Handles
+		{
+			None = AdjustmentHandles.None,
+			Body = AdjustmentHandles.Move
+		}
 	}
 }

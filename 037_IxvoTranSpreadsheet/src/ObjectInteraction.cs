@@ -34,9 +34,9 @@ namespace IxvoTran.Spreadsheet
         /// <summary>
         /// Handles the BeginInteractionEvent.
         /// </summary>
-        protected internal override void OnBeginInteraction(Point pt, MouseButtons buttons)
+        protected internal override void OnMouseDown(Point pt, MouseButtons buttons)
         {
-            base.OnBeginInteraction(pt, buttons);
+            base.OnMouseDown(pt, buttons);
 
             // Only the first begin event of a gesture records the press, so later calls cannot
             // move the drag origin.
@@ -47,9 +47,9 @@ namespace IxvoTran.Spreadsheet
             }
         }
 
-        protected internal override void OnContinueInteraction(Point pt)
+        protected internal override void OnMouseMove(Point pt)
         {
-            base.OnContinueInteraction(pt);
+            base.OnMouseMove(pt);
 
             if (!IsInteracting)
                 return;
@@ -108,9 +108,9 @@ namespace IxvoTran.Spreadsheet
         /// <summary>
         /// Handles the EndInteractionEvent.
         /// </summary>
-        protected internal override void OnEndInteraction(Point pt, MouseButtons buttons)
+        protected internal override void OnMouseUp(Point pt, MouseButtons buttons)
         {
-            base.OnEndInteraction(pt, buttons);
+            base.OnMouseUp(pt, buttons);
 
             if (resize != null)
             {
@@ -177,7 +177,7 @@ namespace IxvoTran.Spreadsheet
         /// <summary>
         /// Handles the GetInteractionCursorEvent.
         /// </summary>
-        protected internal override CursorHint OnGetInteractionCursor(Point pt)
+        protected internal override CursorHint DecideCursor(Point pt)
         {
             // While a drag is active, the resize state's cursor takes priority over the fixed one
             // below.
@@ -201,14 +201,14 @@ namespace IxvoTran.Spreadsheet
                 case 5:
                 case 7: return CursorHint.HorizontalResize;
                 case 8: return CursorHint.Move;
-                default: return base.OnGetInteractionCursor(pt);
+                default: return base.DecideCursor(pt);
             }
         }
 
         /// <summary>
         /// Handles the CancelInteractionEvent.
         /// </summary>
-        protected internal override void OnCancelInteraction()
+        protected internal override void CancelInteraction()
         {
             if (resize != null)
             {
@@ -219,7 +219,7 @@ namespace IxvoTran.Spreadsheet
                 resize = null;
             }
 
-            base.OnCancelInteraction();
+            base.CancelInteraction();
         }
     }
 }

@@ -18,9 +18,9 @@ namespace IxvoTran.Spreadsheet
 		/// Only the left button acts; one click can hit a level button and then, independently, a
 		/// group's collapse button.
 		/// </summary>
-		protected internal override void OnMouse1Down(Point pt, MouseButtons button)
+		protected internal override void OnMouseDown(Point pt, MouseButtons button)
 		{
-			base.OnMouse1Down(pt, button);
+			base.OnMouseDown(pt, button);
 
 			if (button != MouseButtons.Left)
 				return;

@@ -13,6 +13,12 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// Cells are searched for in the direction opposite to <see cref="Forward"/>, moving upwards, or to the left in a <see cref="Worksheet.Range"/>.
 		/// </summary>
-		Backward
+		Backward,
+
+		/// <summary>Name used by the WinForms dialogs (080).</summary>
+		Forwards = Forward,
+
+		/// <summary>Name used by the WinForms dialogs (080).</summary>
+		Backwards = Backward
 	}
 }

@@ -66,14 +66,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected abstract Cell OriginCell { get;  }
 
-		protected internal override void Start(Point location, MouseButtons button)
+		protected internal override void OnMouseDown(Point location, MouseButtons button)
 		{
 			// Only a left-button press on an existing cell starts a selection; any other press
 			// leaves the interaction unstarted.
 			if (this.anchorCell == null || button != MouseButtons.Left)
 				return;
 
-			base.Start(location, button);
+			base.OnMouseDown(location, button);
 
 			this.selecting = false;
 			this.firstMouseDown = location;
@@ -155,9 +155,9 @@ namespace IxvoTran.Spreadsheet
 			}
 		}
 
-		protected internal override void ProcessMove(Point location)
+		protected internal override void OnMouseMove(Point location)
 		{
-			base.ProcessMove(location);
+			base.OnMouseMove(location);
 
 			// A move event at exactly the press point does not count as a drag, so a plain click
 			// stays a click and can still follow a hyperlink.

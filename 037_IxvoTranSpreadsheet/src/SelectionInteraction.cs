@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
 using System;
-using IxvoTran.Spreadsheet.Commands;
 
 namespace IxvoTran.Spreadsheet
 {
@@ -28,11 +27,11 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		/// <param name="location">Interaction initialization location.</param>
 		/// <param name="button">Specifies which mouse button was pressed.</param>
-		protected internal override void Start(
+		protected internal override void OnMouseDown(
 			Point location,
 			MouseButtons button)
 		{
-			base.Start(location, button);
+			base.OnMouseDown(location, button);
 
 			if (this.IsInteracting)
 			{
@@ -74,11 +73,11 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		/// <param name="location">Interaction ending location.</param>
 		/// <param name="button">Specifies which mouse button was released.</param>
-		protected internal override void End(
+		protected internal override void OnMouseUp(
 			Point location,
 			MouseButtons button)
 		{
-			base.End(location, button);
+			base.OnMouseUp(location, button);
 
             // Only a click without drag or long press follows hyperlinks.
             if (!IsSelecting)
@@ -138,13 +137,13 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// Aborts the interaction if it's active.
 		/// </summary>
-		protected internal override void Abort()
+		protected internal override void CancelInteraction()
 		{
 			View.Selection.EndSelection();
 			View.RaiseCellSelectionChanged();
 		}
 
-		protected internal override CursorHint GetCursorHint(Point location)
+		protected internal override CursorHint DecideCursor(Point location)
 		{
             if (!IsSelecting)
             {
@@ -162,7 +161,7 @@ namespace IxvoTran.Spreadsheet
                 }
             }
 
-			return base.GetCursorHint(location);
+			return base.DecideCursor(location);
 		}
 
         protected override void SelectAll(int columns, int rows)

@@ -13,6 +13,12 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// Range elements are sorted horizontally. Changing it to another value results in sorting data elements vertically.
 		/// </summary>
-		LeftToRight
+		LeftToRight,
+
+		/// <summary>Name used by the WinForms dialogs (080): rows are sorted, top to bottom.</summary>
+		Rows = TopToBottom,
+
+		/// <summary>Name used by the WinForms dialogs (080): columns are sorted, left to right.</summary>
+		Columns = LeftToRight
 	}
 }

@@ -5,6 +5,7 @@ using IxvoTran.Drawing;
 
 namespace IxvoTran.Spreadsheet
 {
+	using SolidBrush = IxvoTran.Drawing.SolidBrush;
 	/// <summary>
 	/// Represents a cell style.
 	/// </summary>

@@ -454,7 +454,7 @@ namespace IxvoTran.Spreadsheet
 									int cx = vertical ? 0 : index2;
 									int cy = vertical ? index2 : 0;
 
-									PlainRegion p = PlainRegion.OffsetAndClip(bt, cx, cy);
+									PlainRegion p = PlainRegion.OffsetAndClip(bt, cx, cy, null);
 
 									if (newRegions != null)
 										newRegions.Add(p);
@@ -526,7 +526,7 @@ namespace IxvoTran.Spreadsheet
 										modified = true;
 									}
 
-									PlainRegion p = PlainRegion.OffsetAndClip(bt, index2, 0);
+									PlainRegion p = PlainRegion.OffsetAndClip(bt, index2, 0, null);
 
 									if (newRegions != null)
 										newRegions.Add(p);

@@ -110,6 +110,8 @@ namespace IxvoTran.Spreadsheet
 			}
 		}
 
+		internal bool InComposite => compositeLevel > 0;
+
 		internal bool CanUndo
 		{ 
 			get { return lastCommandIndex >= 0; }

@@ -224,7 +224,7 @@ namespace IxvoTran.Spreadsheet
 			// corner.
 			Rectangle bounds = new Rectangle(0, 0, (int)frame.Width, (int)frame.Height);
 			CellPainter cellPainter = new CellPainter(worksheet, renderContext);
-			bounds = cellPainter.Prepare(bounds);
+			bounds = cellPainter.Prepare(bounds, null);
 			renderContext.ContentClip = bounds;
 
 			// When only some pages are wanted, the layout is advanced without painting until
@@ -251,7 +251,7 @@ namespace IxvoTran.Spreadsheet
 				renderContext.LastColumn = GetLastPageColumn(firstColumn);
 				renderContext.LastRow = GetLastPageRow(firstRow);
 
-				cellPainter.Prepare(bounds);
+				cellPainter.Prepare(bounds, null);
 			}
 
 			e.Graphics.TranslateTransform(frame.Left, frame.Top);
@@ -259,11 +259,11 @@ namespace IxvoTran.Spreadsheet
 			System.Drawing.Drawing2D.SmoothingMode smoothingMode = e.Graphics.SmoothingMode;
 			e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 			GraphicsRenderTarget renderTarget = new GraphicsRenderTarget(e.Graphics, false);
-			cellPainter.Paint(renderTarget);
+			cellPainter.Paint(renderTarget, null);
 			if (EnableObjects)
 			{
 				DrawingPainter drawingPainter = new DrawingPainter(worksheet, renderContext);
-				drawingPainter.Paint(renderTarget, bounds);
+				drawingPainter.Paint(renderTarget, bounds, null);
 			}
 			e.Graphics.SmoothingMode = smoothingMode;
 			e.Graphics.Restore(graphicsState);

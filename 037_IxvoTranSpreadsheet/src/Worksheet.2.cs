@@ -24,6 +24,15 @@ namespace IxvoTran.Spreadsheet
 	public class Worksheet : ICanTrackChanges, IHasName, System.ComponentModel.ISupportInitialize,
 		INotifyPropertyValueChanged, System.ComponentModel.INotifyPropertyChanged
 	{
+		// Names of the PropertyValueChanged notifications the grid view reacts to.
+		internal const string HeightPropertyName = "DefaultRowHeight";
+		internal const string WidthPropertyName = "DefaultColumnWidth";
+		internal const string HiddenPropertyName = "Visible";
+		internal const string StylePropertyName = "Style";
+		internal const string MergedRangePropertyName = "CellRange";
+		internal const string ImagesPropertyName = "Images";
+		internal const string ConditionalFormatsPropertyName = "ConditionalFormats";
+		internal const string DataBindingsPropertyName = "DataBindings";
 		#region Constructors
 
 		internal Worksheet(Workbook workbook)
@@ -42,7 +51,7 @@ namespace IxvoTran.Spreadsheet
 
 			styles = new StyleCollection(this);
 
-			drawing = new Drawing(this);
+			drawing = new WorksheetDrawing(this);
 
 			changedCellRefs = new HashSet<CellRef>();
 			changedCells = new HashSet<CellStorage>();
@@ -2848,7 +2857,7 @@ namespace IxvoTran.Spreadsheet
 		/// Gets the collection of images and link buttons in this worksheet.
 		/// </summary>
 		[System.ComponentModel.Browsable(false)]
-		public Drawing Drawing { get { return drawing; } }
+		public WorksheetDrawing Drawing { get { return drawing; } }
 
 		#endregion
 
@@ -3006,7 +3015,7 @@ namespace IxvoTran.Spreadsheet
 		Measure defaultRowHeight;
 
 		StyleCollection styles;
-		Drawing drawing;
+		WorksheetDrawing drawing;
 
 		int suspendCounter;
 		bool initializing;

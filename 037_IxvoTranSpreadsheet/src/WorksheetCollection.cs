@@ -1,4 +1,3 @@
-using IxvoTran.Spreadsheet.Resources;
 using System;
 
 namespace IxvoTran.Spreadsheet

@@ -460,7 +460,7 @@ namespace IxvoTran.Spreadsheet
             AdjustVScroll();
         }
 
-        private void AdjustScrollBars()
+        internal void AdjustScrollBars()
         {
             AdjustHScroll();
             AdjustVScroll();

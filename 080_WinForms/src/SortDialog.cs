@@ -1,21 +1,21 @@
-using IxvoTran.Spreadsheet.WinForms.SortForm;
+using static IxvoTran.Spreadsheet.WinForms.SortForm;
 
 /// <summary>
 /// Dialog for selecting a <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/>.
 /// </summary>
 internal partial class SortDialog : System.Windows.Forms.Form
 {
-	private System.ComponentModel.BindingList<IxvoTran.Spreadsheet.WinForms.SortForm.ac> fieldList;
+	private System.ComponentModel.BindingList<IxvoTran.Spreadsheet.WinForms.SortForm.SortItem> fieldList;
 
 	/// <summary>
 	/// Initializes a new instance showing the specified list of <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> objects.
 	/// </summary>
 	/// <param name="parameters">A list of text / value pairs represented by <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> objects.</param>
-	public SortDialog(System.Collections.Generic.IList<IxvoTran.Spreadsheet.WinForms.SortForm.ac> parameters)
+	public SortDialog(System.Collections.Generic.IList<IxvoTran.Spreadsheet.WinForms.SortForm.SortItem> parameters)
 	{
 		InitializeComponent();
 		// The binding list wraps the caller's list, so the combo box shows the caller's entries.
-		fieldList = new System.ComponentModel.BindingList<IxvoTran.Spreadsheet.WinForms.SortForm.ac>(parameters);
+		fieldList = new System.ComponentModel.BindingList<IxvoTran.Spreadsheet.WinForms.SortForm.SortItem>(parameters);
 		fieldComboBox.DataSource = fieldList;
 		fieldComboBox.DisplayMember = ResourceStrings.GetString(12891);
 		// SelectedIndex 0 needs at least one entry in the list; an empty list makes this
@@ -26,11 +26,11 @@ internal partial class SortDialog : System.Windows.Forms.Form
 	/// <summary>
 	/// Gets the selected <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> object.
 	/// </summary>
-	public ac SelectedField
+	public SortItem SelectedField
 	{
 		get
 		{
-			return fieldComboBox.SelectedItem as ac;
+			return fieldComboBox.SelectedItem as SortItem;
 		}
 	}
 
@@ -64,9 +64,9 @@ internal partial class SortDialog : System.Windows.Forms.Form
 			brush2 = new System.Drawing.SolidBrush(comboBox.ForeColor);
 		}
 		e.Graphics.FillRectangle(brush, e.Bounds);
-		ac field = comboBox.Items[e.Index] as ac;
+		SortItem field = comboBox.Items[e.Index] as SortItem;
 		// Draws with the form's font, not the combo box font.
-		e.Graphics.DrawString(field.bbl, this.Font, brush2, e.Bounds);
+		e.Graphics.DrawString(field.Text, this.Font, brush2, e.Bounds);
 		// Brushes are created per draw call, so both are disposed here.
 		brush2.Dispose();
 		brush.Dispose();

@@ -1,5 +1,4 @@
 using System;
-using IxvoTran.Common;
 
 namespace IxvoTran.Spreadsheet.Charts
 {

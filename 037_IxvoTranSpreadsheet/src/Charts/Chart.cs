@@ -12,6 +12,7 @@ using IxvoTran.Spreadsheet.Expressions;
 
 namespace IxvoTran.Spreadsheet.Charts
 {
+	using Text = IxvoTran.Spreadsheet.Expressions.Text;
 	/// <summary>
 	/// Represents a chart in a worksheet.
 	/// </summary>
@@ -148,7 +149,7 @@ namespace IxvoTran.Spreadsheet.Charts
 
 		internal override void OnPropertyChanged(string propertyName, object oldValue, object newValue)
 		{
-			if (propertyName == nameof(Margin) || propertyName == nameof(Border))
+			if (propertyName == "Margin" || propertyName == "Border")
 				InvalidateChart();
 
 			base.OnPropertyChanged(propertyName, oldValue, newValue);
@@ -432,7 +433,7 @@ namespace IxvoTran.Spreadsheet.Charts
 
 			// The first grid row is star-sized, so the plot takes all height left after the axis
 			// row below.
-			plotGrid.Rows[0].LengthType = IxvoTran.Charting.Components.LengthType.Star;
+			plotGrid.Rows[0].LengthType = IxvoTran.Charting.Components.LengthType.Relative;
 			plotGrid.Children.Add(chartPanel);
 			headerStackPanel.Children.Add(plotGrid);
 
@@ -969,7 +970,7 @@ namespace IxvoTran.Spreadsheet.Charts
 				case ChartType.Bubble:
 					plotRenderer = new IxvoTran.Charting.BubbleRenderer(chartSeries)
 					{
-						LabelAlignment = IxvoTran.Charting.BubbleLabelAlignment.AlignCenter,
+						LabelAlignment = IxvoTran.Charting.BubbleLabelAlignment.Center,
 					};
 					break;
 				case ChartType.ColumnOverlayed:
@@ -985,7 +986,7 @@ namespace IxvoTran.Spreadsheet.Charts
 				case ChartType.Heatmap:
 					plotRenderer = new IxvoTran.Charting.HeatmapRenderer(chartSeries)
 					{
-						HeatmapLayout = IxvoTran.Charting.HeatmapLayout.Interpolate
+						HeatmapLayout = IxvoTran.Charting.HeatmapLayout.Smooth
 					};
 					break;
 				default:
@@ -1039,7 +1040,7 @@ namespace IxvoTran.Spreadsheet.Charts
 			{
 				chartPlot = new IxvoTran.Charting.RadarPlot()
 				{
-					GridType = IxvoTran.Charting.RadarGridType.AxisCurves,
+					GridType = IxvoTran.Charting.RadarGridType.Radar,
 					StartAngle = -90,
 				};
 
@@ -1086,8 +1087,8 @@ namespace IxvoTran.Spreadsheet.Charts
 				chartPlot = new IxvoTran.Charting.Plot2D();
 				var towerRenderer = new IxvoTran.Charting.TowerRenderer(null, null)
 				{
-					Layout = IxvoTran.Charting.TowerLayout.Aligned,
-                    SegmentShape = IxvoTran.Charting.TowerSegmentShape.Rhombus,
+					Layout = IxvoTran.Charting.TowerLayout.Interleave,
+                    SegmentShape = IxvoTran.Charting.TowerSegmentShape.Rectangle,
                     SeriesPadding = 4,
                     Margins = new IxvoTran.Charting.Margins(10, 10, 10, 10)
                 };
@@ -1402,7 +1403,7 @@ namespace IxvoTran.Spreadsheet.Charts
 					var serie = new IxvoTran.Charting.StockPriceSeries(values)
 					{
 						Title = Resources.DefaultDataSeriesName,
-						DateTimeFormat = IxvoTran.Charting.DateTimeFormat.DateMonth,
+						DateTimeFormat = IxvoTran.Charting.DateTimeFormat.MonthDateTime,
 					};
 					chartSeries.Add(serie);
 				}
@@ -1930,13 +1931,13 @@ namespace IxvoTran.Spreadsheet.Charts
 		{
 			switch (shape)
 			{
-				case MarkShape.Circle:
+				case Charts.MarkShape.Circle:
 					return IxvoTran.Charting.ScatterType.Circle;
-				case MarkShape.Rhombus:
-					return IxvoTran.Charting.ScatterType.Rhombus;
-				case MarkShape.Square:
-					return IxvoTran.Charting.ScatterType.Rectangle;
-				case MarkShape.Triangle:
+				case Charts.MarkShape.Rhombus:
+					return IxvoTran.Charting.ScatterType.Diamond;
+				case Charts.MarkShape.Square:
+					return IxvoTran.Charting.ScatterType.Square;
+				case Charts.MarkShape.Triangle:
 					return IxvoTran.Charting.ScatterType.Triangle;
 				default: //None
 					return IxvoTran.Charting.ScatterType.None;

@@ -24,7 +24,7 @@ namespace IxvoTran.Spreadsheet.Charts
 		private string fName;
 		private string fValues;
 		private string fLabels;
-		private Brush fill;
+		private IxvoTran.Drawing.Brush fill;
 		private Color? lineColor;
 		private Measure lineSize;
 		private DashStyle? lineStyle;
@@ -366,7 +366,7 @@ namespace IxvoTran.Spreadsheet.Charts
 		/// <summary>
 		/// Gets or sets the fill of the data points in the series.
 		/// </summary>
-		public Brush Fill
+		public IxvoTran.Drawing.Brush Fill
 		{
 			get { return fill; }
 			set

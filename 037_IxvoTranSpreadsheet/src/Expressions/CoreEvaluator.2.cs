@@ -26,11 +26,11 @@ namespace IxvoTran.Spreadsheet.Expressions
 			// indexes. For example, index 1 pairs 900 with "CM". The values are in descending
 			// order, so a greedy conversion can repeatedly take the largest value that still fits.
 			// For example, 1994 becomes M (1000), CM (900), XC (90), IV (4).
-			values = new int[] { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };
+			romanValues = new int[] { 1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1 };
 			// The subtractive pairs (CM, CD, XC, XL, IX, IV) sit between the single letters so the
 			// greedy walk emits them in place of four repeated letters. For example, 4 becomes IV
 			// rather than IIII.
-			rns = new string[] { "M", "CM", "D", "CD", "C", "XC", "L", "XL", "X", "IX", "V", "IV", "I" };
+			romanNumerals = new string[] { "M", "CM", "D", "CD", "C", "XC", "L", "XL", "X", "IX", "V", "IV", "I" };
 
 			// This maps each single numeral letter to its value for parsing, and holds only
 			// uppercase letters. Dictionary.Add throws on a duplicate key, so each letter may
@@ -1866,8 +1866,8 @@ namespace IxvoTran.Spreadsheet.Expressions
 		internal static readonly Sequence trues;
 		internal static readonly Error[] errors;
 
-		internal static int[] values;
-		internal static string[] rns;
+		internal static int[] romanValues;
+		internal static string[] romanNumerals;
 		internal static Dictionary<char, int> char_to_int;
 
 		internal static Dictionary<string, Internal> imap;

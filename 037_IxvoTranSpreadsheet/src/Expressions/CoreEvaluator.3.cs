@@ -12,12 +12,11 @@ namespace IxvoTran.Spreadsheet.Expressions
 	{
 		#region Function table
 
-		private static void RegisterFunction(gw function)
+		private static void Add(Internal function)
         {
-			functions.Add(function.Name, function);
+			imap.Add(function.Name, function);
         }
 
-		private static System.Collections.Generic.Dictionary<string, gw> functions;
         #endregion Function table
 
         /// <inheritdoc/>
@@ -36,7 +35,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 				case "false": return Logical.False;
 			}
 
-			foreach (Error error in Errors)
+			foreach (Error error in errors)
             {
 				// The name is matched against each error's text with case kept, unlike the
 				// lowercased check for true and false.
@@ -55,7 +54,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			return null;
         }
 
-		private string FormatValue(object value)
+		private string ToConcatenateString(object value)
         {
 			if (value == null || value is Blank)
 				return "";
@@ -73,25 +72,25 @@ namespace IxvoTran.Spreadsheet.Expressions
 			return value.ToString();
         }
 		private static Error[] Errors;
-		private hg GetDimensions(object operand, EvaluationContext context)
+		private RangeSize GetRangeSize(object operand, EvaluationContext context)
         {
 			if (operand is Reference)
 			{
 				var cellRef = ((Reference)operand).Value;
-				return new hg(cellRef.Width, cellRef.Height);
+				return new RangeSize(cellRef.Width, cellRef.Height);
 			}
 
 			if (operand is Matrix)
 			{
 				var m = (Matrix)operand;
-				return new hg(m.Columns, m.Rows);
+				return new RangeSize(m.Columns, m.Rows);
 			}
 
 			// A single value counts as a 1 by 1 range.
-			return new hg(1, 1);
+			return new RangeSize(1, 1);
         }
 
-		private Base GetElement(object operand, EvaluationContext context, int column, int row)
+		private Base GetBaseValue(object operand, EvaluationContext context, int column, int row)
 		{
 			if (operand is Reference)
 			{

@@ -32,8 +32,8 @@ namespace IxvoTran.Spreadsheet.Expressions
 			// Lookup in the signature table and the switch both use the upper-cased name, so
 			// formulas may spell functions in any case.
 			string funcName = name.ToUpper();
-			FunctionSignature signature;
-			if (!signatures.TryGetValue(funcName, out signature))
+			Internal signature;
+			if (!imap.TryGetValue(funcName, out signature))
 				return null;
 
 			// Arity is checked against the signature before any argument is evaluated, so a wrong
@@ -3126,7 +3126,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 					// An omitted or empty weekend pattern falls back to the default seven-day
 					// pattern.
 					if (workweekSeq == null || workweekSeq.Length == 0)
-						workweekSeq = defaultWorkweek;
+						workweekSeq = trues;
 
 					if (workweekSeq.Length != 7)
 						return Error.Value.WithMessage("Wrong parameter type in '{0}' function.", funcName);
@@ -3648,14 +3648,14 @@ namespace IxvoTran.Spreadsheet.Expressions
 					{
 						char ch = roman[i];
 						int value;
-						if (!romanDigits.TryGetValue(ch, out value))
+						if (!char_to_int.TryGetValue(ch, out value))
 							return Error.Value.WithMessage("Invalid Roman numeral '{0}'.", text);
 
 						int nextValue = 0;
 						if (i < roman.Length - 1)
 						{
 							char next = roman[i + 1];
-							if (!romanDigits.TryGetValue(next, out nextValue))
+							if (!char_to_int.TryGetValue(next, out nextValue))
 								return Error.Value.WithMessage("Invalid Roman numeral '{0}'.", text);
 
 							if (nextValue > value)

@@ -14,17 +14,17 @@ namespace IxvoTran.Spreadsheet.Expressions
 	{
 		#region Core functions
 
-		private class fn
+		internal class Internal
 		{
-			private fn()
+			private Internal()
 			{
-				Params = new List<param>();
+				Params = new List<Param>();
 				EvaluateParams = true;
 				PropagatesErrors = true;
 				StrictAggregate = true;
 			}
 
-			public fn(string name)
+			public Internal(string name)
 				: this()
 			{
 				Name = name;
@@ -32,20 +32,20 @@ namespace IxvoTran.Spreadsheet.Expressions
 				MaxParams = Constants.MaxFunctionParams;
 			}
 
-			public fn(string name, int minParams)
+			public Internal(string name, int minparams)
 				: this()
 			{
 				Name = name;
-				MinParams = minParams;
+				MinParams = minparams;
 				MaxParams = Constants.MaxFunctionParams;
 			}
 
-			public fn(string name, int minParams, int maxParams)
+			public Internal(string name, int minparams, int maxparams)
 				: this()
 			{
 				Name = name;
-				MinParams = minParams;
-				MaxParams = maxParams;
+				MinParams = minparams;
+				MaxParams = maxparams;
 			}
 
 			public string Name { get; private set; }
@@ -54,7 +54,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 			public int MaxParams { get; private set; }
 
-			public List<param> Params { get; set; }
+			public List<Param> Params { get; set; }
 
 			public bool IsInvariant { get; set; }
 			public bool IsVolatile { get; set; }
@@ -66,9 +66,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 			public bool StrictAggregate { get; set; }
 		}
 
-		private class param
+		internal class Param
 		{
-			public param()
+			public Param()
 			{
 				IsScalar = true;
 			}
@@ -81,7 +81,6 @@ namespace IxvoTran.Spreadsheet.Expressions
 			public bool IsScalar { get; set; }
 		}
 
-		private static Dictionary<string, fn> cache;
 
 		#endregion
 
@@ -215,18 +214,18 @@ namespace IxvoTran.Spreadsheet.Expressions
 			}
 		}
 
-		private class ArgList : IEnumerable<Base>
+		private class ValueAggregator : IEnumerable<Base>
 		{
 			private List<object> formulas;
 			private IEnumerable<Base> enumerable;
 			private int? countOfFormulas = null;
 			private int? countOfAll = null;
 
-			public ArgList(IList values, EvaluationContext context)
+			public ValueAggregator(IList values, EvaluationContext context)
 				: this(values, context, 0, values.Count, null)
 			{ }
 
-			public ArgList(IList values, EvaluationContext context, int from, int to)
+			public ValueAggregator(IList values, EvaluationContext context, int from, int to)
 				: this(values, context, from, to, null)
 			{ }
 
@@ -234,7 +233,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			/// Arguments in [from, to) are evaluated once, eagerly; null results are dropped. The
 			/// enumeration of values stays lazy and runs again each time it is enumerated.
 			/// </summary>
-			public ArgList(IList values, EvaluationContext context, int from, int to, Type targetType)
+			public ValueAggregator(IList values, EvaluationContext context, int from, int to, Type targetType)
 			{
 				this.formulas = new List<object>(to + 1 - from);
 
@@ -410,7 +409,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 		#region Evaluation
 
-		private object GetDatabase(EvaluationContext context, List<object> args, string functionName)
+		private object GetDatabaseValues(EvaluationContext context, List<object> args, string functionName)
 		{
 			CriterialProvider criterialProvider = new CriterialProvider(args[0], context);
 
@@ -488,11 +487,11 @@ namespace IxvoTran.Spreadsheet.Expressions
 			return criterialProvider.GetFieldIndex(((Text)field).Value, context);
 		}
 
-		private object EvaluateFunction(EvaluationContext context, fn fn, IList paramValues, int currentParamIdx)
+		private object GetParameter(EvaluationContext context, Internal fn, IList paramValues, int currentParamIdx)
 		{
 			string funcName = fn.Name;
 			object param = paramValues[currentParamIdx];
-			param p = null;
+			Param p = null;
 
 			Type expType = null, expElementType = null;
 			object defaultValue = null, missingValue = null;
@@ -516,7 +515,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			// element type.
 			if (expType == Types.Sequence)
 			{
-				return new Sequence(new ArgList(paramValues, context, currentParamIdx, currentParamIdx + 1, expElementType));
+				return new Sequence(new ValueAggregator(paramValues, context, currentParamIdx, currentParamIdx + 1, expElementType));
 			}
 
 			if (expType == Types.Matrix)
@@ -614,7 +613,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			}
 		}
 
-		private static partial class SpreadSheetSubTotalFunctions
+		private static partial class FunctionHelper
 		{
 			/// <summary>
 			/// Codes 101 to 111 map to the same functions as 1 to 11.
@@ -625,7 +624,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 				{
 					case (1):
 					case 101:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Average(values);
+						return CoreEvaluator.FunctionHelper.Average(values);
 					case 2:
 					case 102:
 						return new Number(values.Count);
@@ -634,28 +633,28 @@ namespace IxvoTran.Spreadsheet.Expressions
 						return new Number(values.Count);
 					case 4:
 					case 104:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Max(values);
+						return CoreEvaluator.FunctionHelper.Max(values);
 					case 5:
 					case 105:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Min(values);
+						return CoreEvaluator.FunctionHelper.Min(values);
 					case 6:
 					case 106:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Product(values);
+						return CoreEvaluator.FunctionHelper.Product(values);
 					case 7:
 					case 107:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Stdev(functionName, values);
+						return CoreEvaluator.FunctionHelper.Stdev(functionName, values);
 					case 8:
 					case 108:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Stdevp(values);
+						return CoreEvaluator.FunctionHelper.Stdevp(values);
 					case 9:
 					case 109:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Sum(values);
+						return CoreEvaluator.FunctionHelper.Sum(values);
 					case 10:
 					case 110:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Var(functionName, values);
+						return CoreEvaluator.FunctionHelper.Var(functionName, values);
 					case 11:
 					case 111:
-						return CoreEvaluator.SpreadSheetSubTotalFunctions.Varp(functionName, values);
+						return CoreEvaluator.FunctionHelper.Varp(functionName, values);
 
 					default:
 						return Error.NA;
@@ -745,9 +744,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 		/// <returns></returns>
 		public static bool IsInvariant(string name)
 		{
-			fn func;
+			Internal func;
 			// Names are looked up upper-cased, which makes the check case insensitive.
-			if (!cache.TryGetValue(name.ToUpper(), out func))
+			if (!imap.TryGetValue(name.ToUpper(), out func))
 				return false;
 
 			return func.IsInvariant;
@@ -761,8 +760,8 @@ namespace IxvoTran.Spreadsheet.Expressions
 		/// <returns></returns>
 		public static bool IsVolatile(string name)
 		{
-			fn func;
-			if (!cache.TryGetValue(name.ToUpper(), out func))
+			Internal func;
+			if (!imap.TryGetValue(name.ToUpper(), out func))
 				return false;
 
 			return func.IsVolatile;
@@ -776,8 +775,8 @@ namespace IxvoTran.Spreadsheet.Expressions
 		/// <returns></returns>
 		public static bool IsDynamic(string name)
 		{
-			fn func;
-			if (!cache.TryGetValue(name.ToUpper(), out func))
+			Internal func;
+			if (!imap.TryGetValue(name.ToUpper(), out func))
 				return false;
 
 			return func.IsDynamic;
@@ -792,7 +791,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		public static bool IsCustom(string name)
 		{
 			// This lookup uses the name as given, without upper-casing.
-			return !cache.ContainsKey(name);
+			return !imap.ContainsKey(name);
 		}
 
 		#endregion
@@ -836,7 +835,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			return -1;
 		}
 
-		private static int WeekNumber(DateTime dt, DayOfWeek startOfWeek, System.Globalization.Calendar calendar)
+		private static int WeekOfYear(DateTime dt, DayOfWeek startOfWeek, System.Globalization.Calendar calendar)
 		{
 			// check if the week we __start__ in has 4+ days this year
 			// if not, use next date/week for calculations

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
-using IxvoTran.Spreadsheet.Evaluation;
-using IxvoTran.Spreadsheet.Formulas;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {
 	internal sealed partial class CoreEvaluator : IExpressionEvaluator
     {
-        private static partial class Statistics
+        private static partial class FunctionHelper
         {
             /// <summary>
             /// Implement STDEVA.
@@ -30,7 +28,7 @@ namespace IxvoTran.Spreadsheet.Expressions
                 // Functions.Stdev is ever called.
                 if (values.Count < 2)
                 {
-                    return Error.NA.WithMessage(Strings.Strings.StatisticsFunctionMinTwoArguments, functionName);
+                    return Error.NA.WithMessage(Strings.StatisticsFunctionMinTwoArguments, functionName);
                 }
                 else
                 {
@@ -43,7 +41,7 @@ namespace IxvoTran.Spreadsheet.Expressions
                     {
                         // A DivideByZeroException from Functions.Stdev becomes #DIV/0! instead of
                         // escaping the evaluator.
-                        return Error.Div0.WithMessage(Strings.Strings.AverageCalculation);
+                        return Error.Div0.WithMessage(Strings.AverageCalculation);
                     }
                 }
 			}
@@ -170,7 +168,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 				// An empty set gives #DIV/0!, because sum / count would otherwise produce NaN.
 				if (count == 0)
 				{
-					return Error.Div0.WithMessage(Strings.Strings.AverageCalculation);
+					return Error.Div0.WithMessage(Strings.AverageCalculation);
 				}
 				else
 				{
@@ -179,7 +177,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			}
 
             [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Reviewed")]
-            private static Numeric CreateNumeric(double a, Type b)
+            internal static Numeric FromDouble(double a, Type b)
             {
                 // Maps the type back to its Numeric wrapper; an unlisted type yields null, so
                 // callers must handle a null result.
@@ -268,12 +266,12 @@ namespace IxvoTran.Spreadsheet.Expressions
             }
 		}
 
-        private struct Size
+        private struct RangeSize
         {
             private int width;
             private int height;
 
-            public Size(int width, int height)
+            public RangeSize(int width, int height)
             {
                 this.Width = width;
                 this.Height = height;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using IxvoTran.Spreadsheet.Functions;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {
@@ -21,7 +20,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		/// <summary>
 		///  Maps function name to a specific function.
 		/// </summary>
-		static Dictionary<string, FunctionInfo> functions;
+		static Dictionary<string, Internal> functions;
 
 		/// <summary>
 		///  Maps binary operator char to an operator code.

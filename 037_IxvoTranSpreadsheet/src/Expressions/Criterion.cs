@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using System.Globalization;
 using System;
+using System.Linq;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {

@@ -1,6 +1,4 @@
 using System;
-using IxvoTran.Spreadsheet.Evaluation;
-using IxvoTran.Spreadsheet.Formulas;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {

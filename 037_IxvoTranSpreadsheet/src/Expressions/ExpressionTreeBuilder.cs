@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using IxvoTran.Spreadsheet.Formulas;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {

@@ -1,4 +1,3 @@
-using IxvoTran.Spreadsheet.Formulas;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {

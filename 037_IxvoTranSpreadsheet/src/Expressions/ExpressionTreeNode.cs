@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using IxvoTran.Spreadsheet.Evaluation;
-using IxvoTran.Spreadsheet.Formulas;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {

@@ -1,4 +1,3 @@
-using IxvoTran.Spreadsheet.Evaluation;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {

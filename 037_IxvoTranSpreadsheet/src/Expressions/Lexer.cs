@@ -12,22 +12,22 @@ namespace IxvoTran.Spreadsheet.Expressions
 	{
 		static Lexer()
 		{
-			var defaultOptions = RegexOptions.None;
+			var defaultOptions = RegexOptions.IgnoreCase;
 #if DEBUG_refpatterns
 			defaultOptions |= RegexOptions.Debug;
 #else
 			defaultOptions |= RegexOptions.Compiled;
 #endif
 			s_quotedSheetName = new Regex("^('((?!').)+'|'((?!!).)+'?!|'((?!\\.).)+'?\\.)", defaultOptions);
-			s_sheetRef = new Regex(@"^(([_A-Z0-9]|([+]?[0-9]*\.[0-9]+([Ee][+-]?[0-9+]+)?)|([0-9]+))|[\u007F-\U0010FFFF])+ ?!", defaultOptions);
+			s_sheetRef = new Regex(@"^((?<Unqouted>((([_A-Z0-9]|([+]?[0-9]*\.[0-9]+([Ee][+-]?[0-9+]+)?)|([0-9]+))|[\u007F-\uFFFF])+))|'(?<Qouted>([^']|'')+)') ?!", defaultOptions);
 			s_functionCall = new Regex(@"^((?<Unqouted>[_A-Z][_A-Z0-9.]*)|`(?<Qouted>(\\`|[^`])+)`)(?=[ \t]*[(])", defaultOptions);
 			s_identifier = new Regex(@"^([_A-Z]+)(?![ \t]*[(])", defaultOptions);
 			s_string = new Regex(@"^""[^""]*""", defaultOptions);
 			s_constants = new Regex(@"^[0-9]+", defaultOptions);
 			s_error = new Regex(@"^#((N/A)|(NAME[?])|(NULL[!])|(NUM!)|(VALUE!)|([R]EF!)|([D]IV/0!))", defaultOptions);
-			s_cellRef0 = new Regex(@"^[A-Z]+[1-9]+[0-9]*(?![\d($@ \t])", defaultOptions);
+			s_cellRef0 = new Regex(@"^\$?[A-Z]+\$?[1-9][0-9]*(?![\w($@])", defaultOptions);
 			s_cellRef1 = new Regex(@"^[A-Z]+[\$][0-9]+", defaultOptions);
-			s_columnRef = new Regex(@"^[\$]?[A-Z]+(?![a-zA-Z1-9]+)", defaultOptions);
+			s_columnRef = new Regex(@"^[\$]?[A-Z]+(?![a-zA-Z1-9]+|[ \t]*[(])", defaultOptions);
 			s_rowRef = new Regex(@"^[\$][1-9][0-9]*(?![a-zA-Z_1-9]+)", defaultOptions);
 			s_separatorsCache = new Dictionary<string, Regex>();
 			s_ws = new Regex(@"^[ \t\r\n]+", defaultOptions);
@@ -59,6 +59,15 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 			if (!m_firstRun)
 			{
+				// The leading "=" of a formula is kept as text but is not a token.
+				if (m_pos == 0 && Match('='))
+				{
+					AddToken(new Token("=", TokenType.Special, m_pos));
+					m_pos++;
+					m_firstRun = true;
+					return true;
+				}
+
 				int sheetNameLength;
 				if (Match(s_quotedSheetName, out sheetNameLength))
 				{
@@ -265,7 +274,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 		private Match Match(Regex regex)
 		{
-			Match match = regex.Match(m_input, m_pos);
+			Match match = regex.Match(m_input, m_pos, m_input.Length - m_pos);
 
 			if (match == null)
 				return null;
@@ -792,7 +801,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			defaultOptions |= RegexOptions.Compiled;
 #endif
 			regex = new Regex(
-				string.Format(@"^[+]?(((([+-]?[0-9]+{0}[0-9]*)|({0}[0-9]+)|([0-9]+)))([Ee][+-]?[0-9+]+)?)", Regex.Escape(decimalSeparator)),
+				string.Format(@"^(((([0-9]+{0}[0-9]*)|({0}[0-9]+)|([0-9]+)))([Ee][+-]?[0-9+]+)?)", Regex.Escape(decimalSeparator)),
 				defaultOptions);
 			s_separatorsCache.Add(decimalSeparator, regex);
 

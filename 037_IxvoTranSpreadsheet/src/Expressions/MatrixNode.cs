@@ -1,5 +1,3 @@
-using IxvoTran.Spreadsheet.Evaluation;
-using IxvoTran.Spreadsheet.Formulas;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {

@@ -1,6 +1,4 @@
 using System;
-using IxvoTran.Spreadsheet.Evaluation;
-using IxvoTran.Spreadsheet.Formulas;
 
 namespace IxvoTran.Spreadsheet.Expressions
 {
@@ -56,7 +54,7 @@ namespace IxvoTran.Spreadsheet.Expressions
             catch (OverflowException)
             {
                 // Arithmetic overflow surfaces as #NUM! instead of an exception.
-                return Error.Num.WithMessage(Strings.Strings.NumberTooBig);
+                return Error.Num.WithMessage(Strings.NumberTooBig);
             }
         }
 
@@ -75,7 +73,7 @@ namespace IxvoTran.Spreadsheet.Expressions
             }
             catch (OverflowException)
             {
-                return Error.Num.WithMessage(Strings.Strings.NumberTooBig);
+                return Error.Num.WithMessage(Strings.NumberTooBig);
             }
         }
 
@@ -265,7 +263,7 @@ namespace IxvoTran.Spreadsheet.Expressions
             }
             catch (OverflowException)
             {
-                return Error.Num.WithMessage(Strings.Strings.NumberTooBig);
+                return Error.Num.WithMessage(Strings.NumberTooBig);
             }
         }
 
@@ -284,7 +282,7 @@ namespace IxvoTran.Spreadsheet.Expressions
             }
             catch (OverflowException)
             {
-                return Error.Num.WithMessage(Strings.Strings.NumberTooBig);
+                return Error.Num.WithMessage(Strings.NumberTooBig);
             }
         }
 

@@ -41,6 +41,17 @@ namespace IxvoTran.Spreadsheet.Properties
         ///   Overrides the current thread's CurrentUICulture property for all
         ///   resource lookups using this strongly typed resource class.
         /// </summary>
+        // The resource set is named through the hidden string table and no part holds it; a
+        // missing set gives null instead of throwing, so the images are absent.
+        private static object GetObjectOrNull(string name, global::System.Globalization.CultureInfo culture) {
+            try {
+                return ResourceManager.GetObject(name, culture);
+            }
+            catch (global::System.Resources.MissingManifestResourceException) {
+                return null;
+            }
+        }
+        
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Globalization.CultureInfo Culture {
             get {
@@ -57,21 +68,21 @@ namespace IxvoTran.Spreadsheet.Properties
             get {
                 // The cast throws if the stored resource is not a Bitmap. A missing resource
                 // yields null.
-                object obj = ResourceManager.GetObject(ig.fkn(49427), epy);
+                object obj = GetObjectOrNull(ig.fkn(49427), epy);
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
         
         internal static global::System.Drawing.Bitmap fx {
             get {
-                object obj = ResourceManager.GetObject(ig.fkn(49422), epy);
+                object obj = GetObjectOrNull(ig.fkn(49422), epy);
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }
         
         internal static global::System.Drawing.Bitmap up {
             get {
-                object obj = ResourceManager.GetObject(ig.fkn(49419), epy);
+                object obj = GetObjectOrNull(ig.fkn(49419), epy);
                 return ((global::System.Drawing.Bitmap)(obj));
             }
         }

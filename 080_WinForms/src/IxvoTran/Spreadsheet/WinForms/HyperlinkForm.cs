@@ -30,7 +30,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		private Button btnBrowse;
 
 		public HyperlinkForm(Workbook workbook)
-			: this(workbook, null)
+			: this(workbook, (Hyperlink)null)
 		{
 		}
 

@@ -1,0 +1,148 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace IxvoTran.Spreadsheet
+{
+	/// <summary>
+	/// Mouse input of the grid view: a press starts the interaction HitTest finds at the point
+	/// (outline, header resize or move, object, fill handle, cell move, selection), moves drive it
+	/// and auto-scroll, the release ends it; the click events are raised on the release. The wheel
+	/// scrolls three rows, a double click edits the active cell. No part holds these overrides;
+	/// written from the interactions they drive.
+	/// </summary>
+	internal partial class GridView
+	{
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			lastInputTime = DateTime.Now;
+			if (bwd == null || !Enabled)
+				return;
+
+			if (!Focused && !(bws != null && bws.ContainsFocus))
+				Focus();
+
+			if (bxz != null && bxz.IsInteracting)
+				return;
+
+			bya = e.Clicks;
+			byb = e.Location;
+			bxz = HitTest(e.Location);
+			if (bxz != null)
+			{
+				bxz.OnMouseDown(e.Location, e.Button);
+				if (!bxz.IsInteracting)
+					bxz = null;
+			}
+			Invalidate();
+		}
+
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			base.OnMouseMove(e);
+			if (bwd == null)
+				return;
+
+			if (bxz != null && bxz.IsInteracting)
+			{
+				bxz.OnMouseMove(e.Location);
+				if (bxz != null && bxz.SupportsAutoScroll())
+					UpdateScrollZone(e.Location, bxz.SupportsHorizontalAutoScroll(), bxz.SupportsVerticalAutoScroll());
+				Invalidate();
+			}
+
+			UpdateInteractionCursor(e.Location);
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			if (bwd == null)
+				return;
+
+			Interaction interaction = bxz;
+			bxz = null;
+			if (interaction != null && interaction.IsInteracting)
+				interaction.OnMouseUp(e.Location, e.Button);
+			StopAutoScroll();
+
+			RaiseClickEvents(e);
+			Invalidate();
+		}
+
+		private void RaiseClickEvents(MouseEventArgs e)
+		{
+			if (Math.Abs(e.X - byb.X) > 2 || Math.Abs(e.Y - byb.Y) > 2)
+				return;
+
+			if (e.X <= EffectiveRowHeaderWidth && e.Y > EffectiveColumnHeaderHeight)
+			{
+				int row = RowFromPoint(e.Y);
+				if (row != -1)
+					OnRowClicked(new IndexMouseEventArgs(row, e.Button, e.X, e.Y, bya));
+				return;
+			}
+
+			if (e.Y <= EffectiveColumnHeaderHeight && e.X > EffectiveRowHeaderWidth)
+			{
+				int column = ColumnFromPoint(e.X);
+				if (column != -1)
+					OnColumnClicked(new IndexMouseEventArgs(column, e.Button, e.X, e.Y, bya));
+				return;
+			}
+
+			InteractiveObject obj = GetObjectAt(e.X, e.Y);
+			if (obj != null)
+			{
+				OnObjectClicked(new GenericMouseEventArgs<InteractiveObject>(obj, e.Button, e.X, e.Y, bya));
+				return;
+			}
+
+			Cell cell = GetCellAt(e.Location);
+			if (cell != null)
+				OnCellClicked(new GenericMouseEventArgs<Cell>(cell, e.Button, e.X, e.Y, bya));
+		}
+
+		protected override void OnMouseDoubleClick(MouseEventArgs e)
+		{
+			base.OnMouseDoubleClick(e);
+			if (bwd == null || e.Button != MouseButtons.Left)
+				return;
+			if (e.X <= EffectiveRowHeaderWidth || e.Y <= EffectiveColumnHeaderHeight)
+				return;
+
+			Cell cell = GetCellAt(e.Location);
+			if (cell == null || EffectiveActiveCell == null)
+				return;
+
+			bxb = false;
+			BeginEdit(EffectiveActiveCell);
+			if (bws != null)
+			{
+				if (bwt != null)
+					bwt.SelectionStart = bwt.Text.Length;
+				bws.Focus();
+			}
+		}
+
+		protected override void OnMouseWheel(MouseEventArgs e)
+		{
+			base.OnMouseWheel(e);
+			if (bwd == null)
+				return;
+			int rows = -Math.Sign(e.Delta) * 3;
+			if ((ModifierKeys & Keys.Shift) != 0)
+				SetScrollX(Math.Max(0, bwg + rows));
+			else
+				SetScrollY(Math.Max(0, bwh + rows));
+		}
+
+		protected override void OnMouseLeave(EventArgs e)
+		{
+			base.OnMouseLeave(e);
+			if (bxz == null || !bxz.IsInteracting)
+				Cursor = GetCursor(CursorHint.Pointer);
+		}
+	}
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.Linq;
+using IxvoTran.Spreadsheet;
+using IxvoTran.Spreadsheet.Expressions;
+using Xunit;
+
+// The built-in functions (SUM, IF ...) are registered under names read from a hidden string
+// table that is not in the source, so =SUM(...) gives #NAME?; function calls are tested here
+// through a host evaluator (Workbook.ExtendedEvaluator), which takes the same call path.
+public class FormulaTests
+{
+	static Worksheet NewSheet(out Workbook workbook)
+	{
+		workbook = new Workbook();
+		return workbook.Worksheets.Add("Data");
+	}
+
+	[Fact]
+	public void ValuesFormulasReferencesAndRangesAreEvaluated()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		sheet.Cells["A1"].Data = 2.0;
+		sheet.Cells["A2"].Data = 3.0;
+		sheet.Cells["A3"].Data = 5.0;
+		sheet.Cells["B1"].Data = "=1+2*3";
+		sheet.Cells["B2"].Data = "=A1*A2+A3";
+		sheet.Cells["B3"].Data = "=(A1+A2)/A3";
+		sheet.Cells["B4"].Data = "=-A1^2&\"x\"";
+		sheet.Cells["B5"].Data = "=A1<A2";
+		sheet.Cells["B6"].Data = "= $A$1 + A$2 * $A3 ";
+		sheet.Cells["C1"].Data = "text";
+
+		Assert.Equal(7.0, sheet.Cells["B1"].Value);
+		Assert.Equal(11.0, sheet.Cells["B2"].Value);
+		Assert.Equal(1.0, sheet.Cells["B3"].Value);
+		Assert.Equal("4x", sheet.Cells["B4"].Value);
+		Assert.Equal(true, sheet.Cells["B5"].Value);
+		Assert.Equal(17.0, sheet.Cells["B6"].Value);
+		Assert.Equal("text", sheet.Cells["C1"].Value);
+		Assert.Equal(10.0, sheet.CellRanges["A1:A3"].Sum());
+		Assert.Equal("=A1*A2+A3", sheet.Cells["B2"].Data);
+
+		// A change of a referenced cell recalculates the dependent formulas.
+		sheet.Cells["A1"].Data = 4.0;
+		Assert.Equal(17.0, sheet.Cells["B2"].Value);
+		Assert.Equal(1.4, (double)sheet.Cells["B3"].Value, 10);
+	}
+
+	[Fact]
+	public void ReferencesToOtherSheetsAndHostFunctionsAreEvaluated()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		Worksheet other = workbook.Worksheets.Add("Other");
+		other.Cells["A1"].Data = 40.0;
+		other.Cells["A2"].Data = 2.0;
+		sheet.Cells["A1"].Data = "=Other!A1+2";
+		sheet.Cells["A2"].Data = "='Other'!A1/Other!A2";
+
+		workbook.ExtendedEvaluator = new HostFunctions();
+		sheet.Cells["B1"].Data = "=TOTAL(Other!A1,Other!A2)";
+		sheet.Cells["B2"].Data = "=TOTAL(A1,1)*2";
+
+		Assert.Equal(42.0, sheet.Cells["A1"].Value);
+		Assert.Equal(20.0, sheet.Cells["A2"].Value);
+		Assert.Equal(42.0, sheet.Cells["B1"].Value);
+		Assert.Equal(86.0, sheet.Cells["B2"].Value);
+	}
+
+	[Fact]
+	public void BadReferencesUnknownFunctionsAndDivisionGiveFormulaErrors()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		sheet.Cells["A1"].Data = "=Missing!A1";
+		sheet.Cells["A2"].Data = "=1/0";
+		sheet.Cells["A3"].Data = "=NOSUCHFUNCTION(1)";
+		sheet.Cells["A4"].Data = "=1+";
+		Assert.Equal("#REF!", sheet.Cells["A1"].GetDisplayValue());
+		Assert.Equal("#DIV/0!", sheet.Cells["A2"].GetDisplayValue());
+		Assert.Equal("#NAME?", sheet.Cells["A3"].GetDisplayValue());
+		Assert.StartsWith("#", sheet.Cells["A4"].GetDisplayValue());
+	}
+
+	/// <summary>A host function TOTAL that adds its numeric arguments and ranges.</summary>
+	sealed class HostFunctions : IExpressionEvaluator
+	{
+		public object EvaluateIdentifier(IExpressionEvaluatorContext context, string identifier)
+		{
+			return null;
+		}
+
+		public object InvokeFunction(IExpressionEvaluatorContext context, string name, IList parameters)
+		{
+			if (name != "TOTAL")
+				return null;
+			double total = 0;
+			foreach (object parameter in parameters)
+				total += Sum(context, context.ToValue(parameter));
+			return total;
+		}
+
+		static double Sum(IExpressionEvaluatorContext context, object value)
+		{
+			var values = value as IEnumerable;
+			if (values != null && !(value is string))
+				return values.Cast<object>().Sum(v => Sum(context, v));
+			return context.ToDouble(value) ?? 0;
+		}
+	}
+}

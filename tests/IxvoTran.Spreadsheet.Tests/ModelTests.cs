@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using IxvoTran.Spreadsheet;
+using Xunit;
+
+public class ModelTests
+{
+	static Worksheet NewTable(out Workbook workbook)
+	{
+		workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "Item";
+		sheet.Cells["B1"].Data = "Amount";
+		string[] items = { "Pen", "Book", "Lamp", "Desk" };
+		double[] amounts = { 3, 12, 7, 25 };
+		for (int i = 0; i < items.Length; i++)
+		{
+			sheet.Cells[0, i + 1].Data = items[i];
+			sheet.Cells[1, i + 1].Data = amounts[i];
+		}
+		return sheet;
+	}
+
+	static object[] Column(Worksheet sheet, int column, int first, int last)
+	{
+		return Enumerable.Range(first, last - first + 1).Select(r => sheet.Cells[column, r].Value).ToArray();
+	}
+
+	[Fact]
+	public void SortOrdersRowsByAKey()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewTable(out workbook);
+		var options = new SortOptions { Direction = SortDirection.TopToBottom };
+		options.Keys.Add(new SortKey(1) { Order = SortOrder.Descending });
+		Assert.True(sheet.CellRanges["A2:B5"].Sort(options));
+		Assert.Equal(new object[] { 25.0, 12.0, 7.0, 3.0 }, Column(sheet, 1, 1, 4));
+		Assert.Equal(new object[] { "Desk", "Book", "Lamp", "Pen" }, Column(sheet, 0, 1, 4));
+
+		options = new SortOptions();
+		options.Keys.Add(new SortKey(0));
+		Assert.True(sheet.CellRanges["A2:B5"].Sort(options));
+		Assert.Equal(new object[] { "Book", "Desk", "Lamp", "Pen" }, Column(sheet, 0, 1, 4));
+	}
+
+	[Fact]
+	public void AutoFilterHidesRowsThatDoNotMatch()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewTable(out workbook);
+		CellRange range = sheet.CellRanges["A1:B5"];
+		Assert.True(range.AutoFilter());
+		Assert.NotNull(sheet.AutoFilter);
+		range.AutoFilter(1, ">5", AutoFilterOperator.And, null, true);
+		Assert.True(sheet.Rows.IsHidden(1));   // Pen 3
+		Assert.False(sheet.Rows.IsHidden(2));  // Book 12
+		Assert.False(sheet.Rows.IsHidden(3));  // Lamp 7
+		Assert.False(sheet.Rows.IsHidden(4));  // Desk 25
+
+		sheet.AutoFilter.ShowAllData();
+		Assert.False(sheet.Rows.IsHidden(1));
+	}
+
+	[Fact]
+	public void ConditionalFormatAppliesItsStyleWhenTheConditionHolds()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewTable(out workbook);
+		IConditionalFormat format = sheet.CellRanges["B2:B5"].Style.ConditionalFormats.Add(
+			ConditionalFormatType.CellValue, ComparisonOperator.GreaterThan, "10", null);
+		format.Style.FontBold = true;
+
+		Assert.True(format.Check(workbook, sheet.Cells["B3"], sheet.Cells["B3"].Value));
+		Assert.False(format.Check(workbook, sheet.Cells["B2"], sheet.Cells["B2"].Value));
+		Assert.True(sheet.Cells["B3"].GetStyle().FontBold);
+		Assert.NotEqual(true, sheet.Cells["B2"].GetStyle().FontBold);
+
+		IConditionalFormat expression = sheet.Cells["A2"].Style.ConditionalFormats.Add(
+			ConditionalFormatType.Expression, ComparisonOperator.Equal, "=B2<5", null);
+		Assert.True(expression.Check(workbook, sheet.Cells["A2"], sheet.Cells["A2"].Value));
+	}
+
+	[Fact]
+	public void DataValidationAcceptsOnlyAllowedInput()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewTable(out workbook);
+		IValidation whole = sheet.CellRanges["B2:B5"].Validation;
+		whole.Type = ValidationType.WholeNumber;
+		whole.Operator = ComparisonOperator.Between;
+		whole.First = "1";
+		whole.Second = "100";
+		IValidation b2 = sheet.Cells["B2"].GetValidation();
+		Assert.Equal(ValidationType.WholeNumber, b2.Type);
+		Assert.True(Validator.Validate(b2, workbook, sheet.Cells["B2"], "50"));
+		Assert.False(Validator.Validate(b2, workbook, sheet.Cells["B2"], "500"));
+		Assert.False(Validator.Validate(b2, workbook, sheet.Cells["B2"], "2.5"));
+
+		IValidation list = sheet.Cells["C2"].Validation;
+		list.Type = ValidationType.List;
+		list.Operator = ComparisonOperator.OneOf;
+		list.First = "=A2:A5";
+		IValidation c2 = sheet.Cells["C2"].GetValidation();
+		Assert.Equal(ValidationType.List, c2.Type);
+		Assert.True(Validator.Validate(c2, workbook, sheet.Cells["C2"], "Lamp"));
+		Assert.False(Validator.Validate(c2, workbook, sheet.Cells["C2"], "Chair"));
+	}
+
+	[Fact]
+	public void MergedCellsAreReportedAndUnmerged()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewTable(out workbook);
+		Assert.True(sheet.CellRanges["D1:E2"].Merge());
+		CellRange merged = sheet.GetMergedCell(sheet.Cells["E2"]);
+		Assert.NotNull(merged);
+		Assert.Equal(3, merged.Left);
+		Assert.Equal(1, merged.Bottom);
+		Assert.Single(sheet.MergedCells);
+
+		sheet.Unmerge("D1:E2");
+		Assert.Null(sheet.GetMergedCell(sheet.Cells["E2"]));
+	}
+
+	[Fact]
+	public void FindReplaceAndUndo()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewTable(out workbook);
+		Cell found = workbook.Find("Lamp", sheet.Cells["A1"], FindWithin.Worksheet, LookIn.Value, SearchOrder.ByRows, SearchDirection.Forward, false, false);
+		Assert.NotNull(found);
+		Assert.Equal(new[] { 0, 3 }, new[] { found.Column, found.Row });
+		Assert.Equal(1, workbook.ReplaceAll("Lamp", "Light", sheet, FindWithin.Worksheet, false, false));
+		Assert.Equal("Light", sheet.Cells["A4"].Value);
+
+		using (workbook.StartChangeOperation(sheet))
+			sheet.Cells["B2"].Data = 99.0;
+		Assert.Equal(99.0, sheet.Cells["B2"].Value);
+		workbook.Undo();
+		Assert.Equal(3.0, sheet.Cells["B2"].Value);
+	}
+}
