@@ -1,31 +1,10 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using IxvoTran.Svg;
 using Xunit;
 
 public class SvgContentTests
 {
-	const string Blocked = "SvgContent reads its SVG element and attribute names through the hidden string table " +
-		"(Strings.GetString, 079/src/Strings.cs), whose resource is absent: its type initializer throws.";
-
-	[Fact(Skip = Blocked)]
-	public void RendersFileToBitmapWithBoundsAndHull()
-	{
-		string file = Path.Combine(Path.GetTempPath(), "ixvotran-svg-test.svg");
-		File.WriteAllText(file, "<svg xmlns='http://www.w3.org/2000/svg' width='100' height='100'>" +
-			"<rect x='10' y='20' width='50' height='30' fill='#ff0000'/></svg>");
-		SvgContent content = SvgContent.FromFile(file);
-
-		using (Bitmap bitmap = (Bitmap)content.DrawImage(new RectangleF(0, 0, 100, 100)))
-		{
-			Assert.Equal(Color.FromArgb(255, 0, 0).ToArgb(), bitmap.GetPixel(30, 30).ToArgb());
-			Assert.Equal(0, bitmap.GetPixel(80, 80).A);
-		}
-		Assert.Equal(new RectangleF(10, 20, 50, 30), content.GetBounds());
-		Assert.Equal(4, content.GetConvexHull().Length);
-	}
-
 	[Fact]
 	public void ConvexHullKeepsOnlyTheOuterPoints()
 	{

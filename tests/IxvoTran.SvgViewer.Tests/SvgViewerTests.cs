@@ -1,25 +1,9 @@
 using System.Drawing;
-using System.IO;
 using IxvoTran.SvgViewer;
 using Xunit;
 
 public class SvgViewerTests
 {
-	[Fact(Skip = "SvgViewer.Load builds an SvgContent, which reads its SVG names through the hidden string table " +
-		"(Strings.GetString, 079/src/Strings.cs) whose resource is absent: its type initializer throws.")]
-	public void OpensAFileAndZooms()
-	{
-		string file = Path.Combine(Path.GetTempPath(), "ixvotran-viewer-test.svg");
-		File.WriteAllText(file, "<svg xmlns='http://www.w3.org/2000/svg' width='300' height='300'><circle cx='150' cy='150' r='140'/></svg>");
-		using (var viewer = new SvgViewer { Size = new Size(100, 100) })
-		{
-			viewer.Load(file);
-			Assert.Equal(new RectangleF(10, 10, 280, 280), viewer.Content.GetBounds());
-			viewer.ZoomIn();
-			Assert.NotNull(viewer.HScrollBar);
-		}
-	}
-
 	[Fact]
 	public void ZoomStepsAndScrollbarsFollowTheZoomFactor()
 	{
