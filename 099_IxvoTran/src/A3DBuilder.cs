@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Geometry.Geometry2D;
 using IxvoTran.Graphs;
+using Point = System.Drawing.Point;
+using PointF = System.Drawing.PointF;
 using Convert = IxvoTran.Geometry.Geometry2D.Convert;
 
 /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Collections;
+using AssistantParentType = IxvoTran.Layout.AssistantType;
 
 /// <summary>
 /// Performs a layout of hierarchical tree structure.

@@ -72,6 +72,7 @@ internal enum Orientation2
 {
 	Horizontal = 0,
 	Vertical = 1,
+	Unspecified = 2,
 }
 
 internal enum EdgeSide
@@ -91,6 +92,13 @@ internal enum LinkStyle
 {
 	Straight = 0,
 	Curved = 1,
+	// Names the layout engines read the direction of a layout under (Straight = forward).
+	Default = 0,
+	Forwards = 0,
+	TopToBottom = 0,
+	LeftToRight = 0,
+	Backwards = 1,
+	BottomToTop = 1,
 }
 
 [Access(LayoutMode.Manual)]
@@ -120,6 +128,10 @@ internal enum LayoutMode
 	Manual = 0,
 	Automatic = 1,
 	Hybrid = 2,
+	Default = 3,
+	Internal = 4,
+	None = 5,
+	Public = 6,
 }
 
 [Access(LayoutMode.Hybrid)]
@@ -136,6 +148,7 @@ internal delegate void NodeVisitAction(TreeNode node, TreeVisitor visitor);
 internal enum LinkKind
 {
 	Default = 0,
+	None = 1,
 }
 
 /// <summary>
@@ -154,6 +167,15 @@ internal enum RouteMode
 {
 	Direct = 0,
 	Routed = 1,
+	// Names the layout engines read the orientation of a layout under; the values are those of
+	// IxvoTran.Diagramming.Layout.Orientation (Vertical = 0, Horizontal = 1), which the layouts cast.
+	Vertical = 0,
+	Portrait = 0,
+	TopToBottom = 0,
+	Top = 0,
+	Horizontal = 1,
+	Landscape = 1,
+	LeftToRight = 1,
 }
 
 internal delegate void LinkAction(ILayoutLink link);
@@ -168,6 +190,17 @@ internal enum ShapeKind
 	Pentagon = 5,
 	Star = 6,
 	Custom = 7,
+	// Runtime data keys of the flowchart grouping (GroupUtils, ConnectorRouter).
+	Down = 8,
+	Right = 9,
+	Up = 10,
+	Left = 11,
+	LinkedTo = 12,
+	InLinks = 13,
+	OutLinks = 14,
+	InLinksAndPreferLeft = 15,
+	InLinksAndPreferRight = 16,
+	OutLinksAndPreferRight = 17,
 }
 
 [Access(LayoutMode.Manual)]
@@ -184,6 +217,17 @@ internal enum LinkOptions
 	Dashed = 2,
 	Shadowed = 4,
 	Selected = 8,
+	// Names the tree layouts read the growth direction under (the values of TreeLayoutDirections:
+	// down 1, up 2, right 4, left 8). TreeLayoutEngine tests its mask names for the reversed
+	// growth (up, left), which it lays out with negative distances.
+	Down = 1,
+	Bottom = 1,
+	Up = 2,
+	Top = 2,
+	TopToBottom = 2,
+	Right = 4,
+	Left = 8,
+	LeftToRight = 8,
 }
 
 [Access(LayoutMode.Manual)]
@@ -194,6 +238,14 @@ internal enum Anchor
 	Left = 2,
 	Right = 3,
 	Center = 4,
+	// Names the tree layouts read the child order (balance) under.
+	None = 0,
+	DepthFirst = 5,
+	BreadthFirst = 6,
+	Radial = 7,
+	CustomBreadthFirst = 8,
+	Balanced = 9,
+	RightLeaning = 10,
 }
 
 [Access(LayoutMode.Manual)]
@@ -209,6 +261,9 @@ internal enum ZOrder
 	Back = 0,
 	Middle = 1,
 	Front = 2,
+	// Sides an assistant node is placed on by the tree layout.
+	Left = 3,
+	Right = 4,
 }
 
 internal delegate void ItemAction(IxvoTran.Diagramming.DiagramItem item);
@@ -233,6 +288,9 @@ internal enum Phase
 	Stop = 4,
 	Reset = 5,
 	Complete = 6,
+	Basic = 7,
+	Label = 8,
+	Other = 9,
 }
 
 internal enum Command2
@@ -293,6 +351,10 @@ internal enum Permissions
 	Read = 1,
 	Write = 2,
 	ReadWrite = 3,
+	// Parts of a scroll bar (ScrollBarManipulator).
+	Normal = 0,
+	Dir1 = 1,
+	Dir2 = 2,
 }
 
 internal enum WrapMode2

@@ -52,7 +52,7 @@ internal class GraphLayoutHelper
 			gridLayout.Arrange(diagram, gridLayPara);
 		}
 
-		if (IxvoTran.Layout.BaseLayout.Tree == layoutType)
+		if (IxvoTran.Layout.BaseLayout.Layered == layoutType)
 		{
 			LayeredLayoutSolver treeLayout = new LayeredLayoutSolver();
 			HierarchicalLayoutSettings treeLayPara = new HierarchicalLayoutSettings(options.GraphOrientation, options.LayerDistance, options.NodeDistance, options.Margins);
@@ -732,7 +732,7 @@ internal class GraphLayoutHelper
 							// count goes up and linkj is dropped from the local copy. Restarting
 							// at j = 0 rescans the shortened list. Only the copy in v shrinks;
 							// layoutInfoHt keeps every entry.
-							if (linkj.IntersectsRect(newRec2))
+							if (linkj.Intersects(newRec2))
 							{
 								count++;
 								v.Remove(infoj);
@@ -789,7 +789,7 @@ internal class GraphLayoutHelper
 								continue;
 							}
 
-							if (linkj.IntersectsRect(newRec2))
+							if (linkj.Intersects(newRec2))
 							{
 								v.Remove(infoj);
 								j = 0;
@@ -852,7 +852,7 @@ internal class GraphLayoutHelper
 								// offsets so their order across the corridor follows their
 								// crossing. Swaps under one unit are ignored in X, to avoid
 								// jitter.
-								if (linkj.IntersectsRect(newRec4))
+								if (linkj.Intersects(newRec4))
 								{
 									lowerX = clK.GetHeadDistance(emblish, StringDecoder.Lookup(34207));
 									if (lowerX != prevHeadX && Math.Abs(lowerX - prevHeadX) >= 1f)
@@ -924,7 +924,7 @@ internal class GraphLayoutHelper
 									continue;
 								}
 
-								if (linkj.IntersectsRect(newRec4))
+								if (linkj.Intersects(newRec4))
 								{
 									lowerY = clK.GetHeadDistance(emblish, StringDecoder.Lookup(34166));
 									// Unlike the X pass, there is no one-unit threshold here, so

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using IxvoTran.Graphs;
+using PointF = System.Drawing.PointF;
 using System.Collections;
 using System.Collections.Generic;
 

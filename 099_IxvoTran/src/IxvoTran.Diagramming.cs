@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Graphs;
+using PointF = System.Drawing.PointF;
 
 internal class GraphLayoutRunner
 {

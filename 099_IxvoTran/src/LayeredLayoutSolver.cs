@@ -3,7 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Graphs;
+using PointF = System.Drawing.PointF;
 using IxvoTran.Layout;
+using LayoutDirection = LinkStyle;
 
 /// <summary>
 /// Implements a layered layout according to Sugiyama et.al.
@@ -144,12 +146,12 @@ internal class LayeredLayoutSolver
 
 		foreach (var node in context.Nodes)
 		{
-			options.Statistics.FindInnerNodeSlots(node);
+			options.Statistics.RecordNode(node);
 		}
 
 		foreach (var link in context.Links)
 		{
-			options.Statistics.FindInnerLinkSlots(link);
+			options.Statistics.RecordLink(link);
 		}
 
 		options.Statistics.LayerCount = this.Layers.Count;
@@ -176,7 +178,7 @@ internal class LayeredLayoutSolver
 					// Reversed links were routed from the other end, so their points are flipped.
 					if (currLink.IsReversed)
 						list.Reverse();
-					currLink.Link.Route(list);
+					currLink.Link.SetPoints(list);
 				}
 			}
 		}

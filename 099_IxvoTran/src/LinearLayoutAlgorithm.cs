@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Graphs;
+using PointF = System.Drawing.PointF;
 
 /// <summary>
 /// Places all nodes in one row or column in topological order and gives every link four points.

@@ -61,6 +61,16 @@ internal class LinkBehavior
 
     public virtual void OnPointDragged(DiagramLink link, int index, PointF pt, InteractionState state) { }
 
+    /// <summary>
+    /// Tells whether a control point of the link may be dragged to where the interaction put it;
+    /// any point may by default. Written from its override in CascadeLinkRouter and its caller
+    /// InteractionState, which asks before moving the point.
+    /// </summary>
+    public virtual bool ShouldApplyAdjustment(DiagramLink link, int segment)
+    {
+        return true;
+    }
+
     public virtual void OnAdjusted(DiagramLink link)
     {
     }
@@ -86,8 +96,9 @@ internal class LinkBehavior
         // combined path so joins between pieces are stroked together.
         float millimeter = Constants.GetMillimeter(link.MeasureUnit) / 3;
         // A link with no parent diagram never draws crossings.
-        var crosses = link.Parent != null ? link.Parent.LinkCrossings : LinkCrossings.None;
-        if (link.DrawCrossings == false || crosses == LinkCrossings.None)
+        // LinkCrossings.Straight (the default) is the style without crossing decorations.
+        var crosses = link.Parent != null ? link.Parent.LinkCrossings : LinkCrossings.Straight;
+        if (link.DrawCrossings == false || crosses == LinkCrossings.Straight)
         {
             // draw whole link as single polyline
             if (link.Parent != null && link.Parent.RoundedLinks)

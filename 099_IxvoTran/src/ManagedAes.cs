@@ -122,7 +122,9 @@ sealed class ManagedAes : SymmetricAlgorithm
     static byte[] GenerateRandomBytes(int count)
     {
         byte[] data = new byte[count];
-        RandomNumberGenerator.Fill(data);
+        // RandomNumberGenerator.Fill is not in .NET Framework; an instance fills the array the same way.
+        using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+            rng.GetBytes(data);
         return data;
     }
 

@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Threading.Tasks;
 using IxvoTran.Geometry;
 using IxvoTran.Graphs;
+using PointF = System.Drawing.PointF;
 using IxvoTran.Layout;
 
 /// <summary>

@@ -73,8 +73,8 @@ internal class RadialTreeLayout : ILayoutPlacer
 			case LinkOptions.Left: normalizedAngle = 0; break;
 		}
 		
-		root.SetData(THETA_RANGE, normalizedAngle);
-		root.SetData(THETA_RANGE + 1, normalizedAngle + 360);
+		root.SetTag(THETA_RANGE, normalizedAngle);
+		root.SetTag(THETA_RANGE + 1, normalizedAngle + 360);
 
 		int levels = _balancer.TreeLevels.Count;
 		int processedLevels = 0;
@@ -161,8 +161,8 @@ internal class RadialTreeLayout : ILayoutPlacer
 			if (childList.Count == 0) 
 				continue;
 
-			double min = (double)parentNode.GetData(THETA_RANGE);
-			double max = (double)parentNode.GetData(THETA_RANGE + 1);
+			double min = (double)parentNode.GetTag(THETA_RANGE);
+			double max = (double)parentNode.GetTag(THETA_RANGE + 1);
 
 			double startAngle;
 			double angleStep;
@@ -179,7 +179,7 @@ internal class RadialTreeLayout : ILayoutPlacer
 				if (childList.Count == 1)
 				{
 					angleStep = 0;
-					startAngle = (double)parentNode.GetData(THETA_RANGE + 2);
+					startAngle = (double)parentNode.GetTag(THETA_RANGE + 2);
 				}
 				else
 				{
@@ -196,7 +196,7 @@ internal class RadialTreeLayout : ILayoutPlacer
 
 				// move the current node from (0; 0) to its new place
 				childNode.Center = new PointF(deltax, deltay);
-				childNode.SetData(THETA_RANGE + 2, startAngle);
+				childNode.SetTag(THETA_RANGE + 2, startAngle);
 
 				// increment angle by the next value
 				startAngle += angleStep;
@@ -253,9 +253,9 @@ internal class RadialTreeLayout : ILayoutPlacer
 					rightNeighbor = nextLevel[rightIndex++];
 				} while (rightNeighbor.Children.Count == 0);
 
-				double min = (double)leftNeighbor.GetData(THETA_RANGE + 2);
-				double center = (double)k_thChild.GetData(THETA_RANGE + 2);
-				double max = (double)rightNeighbor.GetData(THETA_RANGE + 2);
+				double min = (double)leftNeighbor.GetTag(THETA_RANGE + 2);
+				double center = (double)k_thChild.GetTag(THETA_RANGE + 2);
+				double max = (double)rightNeighbor.GetTag(THETA_RANGE + 2);
 				if (rotateMin) min -= 360;
 				if (rotateMax) max += 360;
 
@@ -296,8 +296,8 @@ internal class RadialTreeLayout : ILayoutPlacer
 					maxTmp -= 0.001;
 				}
 
-				k_thChild.SetData(THETA_RANGE, Math.Min(minTmp, maxTmp));
-				k_thChild.SetData(THETA_RANGE + 1, Math.Max(minTmp, maxTmp));
+				k_thChild.SetTag(THETA_RANGE, Math.Min(minTmp, maxTmp));
+				k_thChild.SetTag(THETA_RANGE + 1, Math.Max(minTmp, maxTmp));
 			}
 		}
 	}

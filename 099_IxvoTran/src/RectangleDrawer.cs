@@ -1,5 +1,6 @@
 using System.Drawing;
 using IxvoTran.Drawing;
+using Pen = System.Drawing.Pen;
 
 static class RectangleDrawer
 {

@@ -4,14 +4,14 @@ internal class SegmentInfo
 {
     #region Vars
 
-    public ILayoutLink Path;
-    public string Key;
-    public int StartXIndex;
-    public int StartYIndex;
-    public int EndXIndex;
-    public int EndYIndex;
-    public bool IsSelfLoop;
-    public string SelfLoopKey;
+    public ILayoutLink _link;
+    public string _type;
+    public int _begIdxX;
+    public int _begIdxY;
+    public int _endIdxX;
+    public int _endIdxY;
+    public bool _isCycle;
+    public string _layoutType;
 
     #endregion
 
@@ -24,20 +24,20 @@ internal class SegmentInfo
     /// </summary>
     public SegmentInfo(ILayoutLink link, string type)
     {
-        Path = link;
-        Key = type;
+        _link = link;
+        _type = type;
         int count = link.Points.Count;
-        StartXIndex = 0;
-        StartYIndex = 0;
-        EndXIndex = count;
-        EndYIndex = count;
-        if (Path.Points[0].X != Path.Points[1].X) StartXIndex = 1;
-        if (Path.Points[0].Y != Path.Points[1].Y) StartYIndex = 1;
-        if (Path.Points[Path.Points.Count - 1].X != Path.Points[Path.Points.Count - 2].X) EndXIndex = count - 1;
-        if (Path.Points[Path.Points.Count - 1].Y != Path.Points[Path.Points.Count - 2].Y) EndYIndex = count - 1;
+        _begIdxX = 0;
+        _begIdxY = 0;
+        _endIdxX = count;
+        _endIdxY = count;
+        if (_link.Points[0].X != _link.Points[1].X) _begIdxX = 1;
+        if (_link.Points[0].Y != _link.Points[1].Y) _begIdxY = 1;
+        if (_link.Points[_link.Points.Count - 1].X != _link.Points[_link.Points.Count - 2].X) _endIdxX = count - 1;
+        if (_link.Points[_link.Points.Count - 1].Y != _link.Points[_link.Points.Count - 2].Y) _endIdxY = count - 1;
 
         // res1 and res2 are compared as objects, by reference. Two null results also count as
-        // equal, which marks a self loop with a null SelfLoopKey.
+        // equal, which marks a self loop with a null _layoutType.
         if ((object)link.Origin == (object)link.Destination)
         {
             object res1 = null; object res2 = null;
@@ -45,8 +45,8 @@ internal class SegmentInfo
             OrthogonalRouter2.IsNearEdge(link, false, out res2);
             if (res1 == res2)
             {
-                IsSelfLoop = true;
-                SelfLoopKey = (string)res1;
+                _isCycle = true;
+                _layoutType = (string)res1;
             }
          }
     }
@@ -59,12 +59,12 @@ internal class SegmentInfo
     /// requested coordinate of the first one inside the rectangle. Any coordinate other than "X"
     /// returns Y.
     /// </summary>
-    public float GetFirstIntersectCoordinate(RectangleF emptySs, string coordinate)
+    public float GetHeadDistance(RectangleF emptySs, string coordinate)
     {
         // get margin points to begin with
-        for (int i = 1; i < Path.Points.Count - 1; i++)
+        for (int i = 1; i < _link.Points.Count - 1; i++)
         {
-            PointF aPoint = Path.Points[i];
+            PointF aPoint = _link.Points[i];
             if (RectGeometry.RectContainsPointTolerant(emptySs, aPoint))
             {
                 if (coordinate == "X") return aPoint.X;
@@ -72,7 +72,7 @@ internal class SegmentInfo
             }
         }
         // in case it didnt return
-        PointF bPoint = Path.Points[Path.Points.Count-1];
+        PointF bPoint = _link.Points[_link.Points.Count-1];
         if (RectGeometry.RectContainsPointTolerant(emptySs, bPoint))
         {
             if (coordinate == "X") return bPoint.X;
@@ -80,7 +80,7 @@ internal class SegmentInfo
         }
 
         // and again
-        PointF aPoint1 = Path.Points[0];
+        PointF aPoint1 = _link.Points[0];
         if (RectGeometry.RectContainsPointTolerant(emptySs, aPoint1))
         {
             if (coordinate == "X") return aPoint1.X;

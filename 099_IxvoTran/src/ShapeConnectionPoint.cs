@@ -31,7 +31,7 @@ class ShapeConnectionPoint : ConnectionPoint
 		// instead. This needs at least three points, otherwise the outside center is returned.
 		if (!ShapeNode.ContainsPoint(center))
 		{
-			PointList centralPolyline = ShapeNode.GetCentralPolyline();
+			var centralPolyline = ShapeNode.GetCentralPolyline();
 			if (centralPolyline != null && centralPolyline.Count > 2)
 			{
 				Polygon polygon = new Polygon(centralPolyline);

@@ -3,7 +3,6 @@ using IxvoTran.Drawing;
 using System.Drawing;
 
 using Image = System.Drawing.Image;
-using Rectangle = IxvoTran.Drawing.Rectangle;
 
 /// <summary>
 /// Holds a table's row, column and cell collections together with a row and column index and a

@@ -69,7 +69,7 @@ internal sealed class TableScrollManipulator : Manipulator
         ScrollIconRenderer scrollRenderer = Renderers.ScrollIconRenderer;
         // When the custom renderer returns true it has drawn the arrows itself, so the default
         // drawing is skipped.
-        if (scrollRenderer != null && scrollRenderer.fxp(tableNode, g, areasBounds))
+        if (scrollRenderer != null && scrollRenderer.DrawIcons(tableNode, g, areasBounds))
             return;
 
         using (SolidBrush enabledBrush = new SolidBrush(Color.FromArgb(220, 220, 220)))

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Drawing;
+using Brush = System.Drawing.Brush;
+using Pen = System.Drawing.Pen;
 
 class Tile
 {

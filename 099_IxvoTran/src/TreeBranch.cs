@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Base of the branch tree. Measure must run before PlaceChildren, which uses the measured spans.
+/// Base of the branch tree. MeasureBreadth must run before PlaceChildren, which uses the measured spans.
 /// </summary>
 internal abstract class TreeBranch
 {
@@ -18,7 +18,7 @@ internal abstract class TreeBranch
 		to.parentBranch = this;
 	}
 
-	internal abstract float Measure(float padding, float space, RouteMode lo);
+	internal abstract float MeasureBreadth(float padding, float space, RouteMode lo);
 	internal abstract float PlaceChildren(float v, float width, float space, RouteMode lo);
 
 	protected float contentSpan;

@@ -247,16 +247,16 @@ internal class TreeLayout2
                 if (child.AssistantPosition == ZOrder.Left)
                 {
                     if (sortOnlyChildren)
-                        child.azz(leftLevel + 1);
+                        child.SetLevel(leftLevel + 1);
                     else
-                        child.azz(Math.Max(leftLevel, rightLevel) + 1);
+                        child.SetLevel(Math.Max(leftLevel, rightLevel) + 1);
                 }
                 else if (child.AssistantPosition == ZOrder.Right)
                 {
                     if (sortOnlyChildren)
-                        child.azz(rightLevel + 1);
+                        child.SetLevel(rightLevel + 1);
                     else
-                        child.azz(maxLevel + 1);
+                        child.SetLevel(maxLevel + 1);
                 }
             }
             else
@@ -265,7 +265,7 @@ internal class TreeLayout2
                 // before them.
                 if (childLevel == -1)
                     childLevel = Math.Max(leftLevel, rightLevel) + 1;
-                child.azz(childLevel);
+                child.SetLevel(childLevel);
             }
 
             int subtreeLevel = FillTreeLevels(child, sortOnlyChildren);

@@ -70,7 +70,7 @@ internal class TreeLayoutArranger
 		order = ResetOrder(root);
 
 		TreeBranch arrseg = BuildRootBranch(root);
-		float w = arrseg.Measure(settings.BranchPadding, settings.LinkPadding, settings.Orientation);
+		float w = arrseg.MeasureBreadth(settings.BranchPadding, settings.LinkPadding, settings.Orientation);
 		// Starts at half the measured breadth so the tree is centred on the root's axis.
 		arrseg.PlaceChildren(w / 2, 0, settings.NodeDistance, settings.Orientation);
 

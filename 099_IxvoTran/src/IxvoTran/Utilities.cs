@@ -36,6 +36,25 @@ namespace IxvoTran
 		}
 
 		/// <summary>
+		/// Creates a pen that strokes with a brush, of the given width in document units, with
+		/// the same thin-line rule as the color overload. Written from its caller MapCanvas, which
+		/// outlines map shapes with its override brush.
+		/// </summary>
+		public static System.Drawing.Pen NewPen(System.Drawing.Brush brush, float width, IGraphics graphics)
+		{
+			if (width > 0)
+			{
+				PointF[] pts = new PointF[] { new PointF(0, 0), new PointF(width, 0) };
+				graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, pts);
+				float deviceWidth = Math.Abs(pts[1].X - pts[0].X);
+				if (deviceWidth < 1)
+					width = 0;
+			}
+
+			return new System.Drawing.Pen(brush, width);
+		}
+
+		/// <summary>
 		/// Converts a point in document units to device pixels, rounded to whole pixels.
 		/// </summary>
 		public static Point DocToDevice(IGraphics graphics, PointF point)

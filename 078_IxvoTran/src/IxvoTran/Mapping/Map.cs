@@ -35,6 +35,36 @@ namespace IxvoTran.Mapping
 		}
 
 		/// <summary>
+		/// Creates a map from a shapefile and, when asked, its attribute table; labelField names
+		/// the column that gives each shape its label.
+		/// </summary>
+		public static Map FromFile(string fileName, bool loadDatabase, string labelField)
+		{
+			Map map = new Map();
+			map.LoadFromFile(fileName, loadDatabase, labelField);
+			return map;
+		}
+
+		/// <summary>
+		/// Creates a map from a street map document (OpenStreetMap XML).
+		/// </summary>
+		public static Map FromXml(string fileName)
+		{
+			Map map = new Map();
+			map.LoadFromXml(fileName);
+			return map;
+		}
+
+		/// <summary>
+		/// Gets a copy of the map's bounding box; the same as <see cref="Bounds"/>, under the name
+		/// the diagram's map node uses.
+		/// </summary>
+		public Rect BoundingBox
+		{
+			get { return Bounds; }
+		}
+
+		/// <summary>
 		/// Gets the shapes in file order.
 		/// </summary>
 		public ObservableCollection<Shape> Shapes { get; private set; }

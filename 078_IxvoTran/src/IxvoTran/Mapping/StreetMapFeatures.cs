@@ -6,7 +6,7 @@ namespace IxvoTran.Mapping
 	/// The pens and brushes of street map features, shared by all street map layers; the values
 	/// are platform pen and brush objects.
 	/// </summary>
-	public static class StreetMapFeatures
+	public static partial class StreetMapFeatures
 	{
 		public static Dictionary<MapFeature, object> StreetMapPens;
 

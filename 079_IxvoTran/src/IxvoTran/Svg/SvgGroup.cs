@@ -55,5 +55,38 @@ namespace IxvoTran.Svg
 			get { return content; }
 			set { content = value; }
 		}
+
+		/// <summary>
+		/// Tells whether the group stands for a diagram node. A group drawn as an open stroke (its
+		/// first visible element a line, a polyline or a path with no fill) stands for a link, whose
+		/// route is that element's path; any other group, an empty one too, stands for a node.
+		/// </summary>
+		public bool IsNode()
+		{
+			var elements = container.GetFlatVisibleElements();
+			if (elements.Count == 0)
+				return true;
+
+			SvgElement first = elements[0];
+			if (first is SvgLine || first is SvgPolyline)
+				return false;
+
+			return !(first is SvgPath && first.Brush == null);
+		}
+
+		/// <summary>
+		/// Gets the text of the group's text elements, joined by one space.
+		/// </summary>
+		public string GetText()
+		{
+			var texts = new System.Collections.Generic.List<string>();
+			foreach (SvgElement element in container.GetFlatVisibleElements())
+			{
+				if (element is SvgText)
+					texts.Add(((SvgText)element).GetText());
+			}
+
+			return string.Join(" ", texts);
+		}
 	}
 }

@@ -1,6 +1,8 @@
 namespace IxvoTran.Diagramming
 {
-	// Joined from 025_IxvoTran/src/IxvoTran/Diagramming/Wpf/Anchoring.cs (other platform's copy).
+	// Joined from 025_IxvoTran/src/IxvoTran/Diagramming/Wpf/Anchoring.cs (other platform's copy),
+	// with the None value the WinForms GridRouter compares with (end points taken from the
+	// anchor points without keeping or reassigning the links' own anchors).
 	/// <summary>
 	/// Determines a <see cref="DiagramNode"/> behavior when a new linkpoint is introduced.
 	/// </summary>
@@ -20,6 +22,8 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Indicates that node anchors will be reassigned.
 		/// </summary>
-		Reassign = 2
+		Reassign = 2,
+
+		None = 3
 	}
 }

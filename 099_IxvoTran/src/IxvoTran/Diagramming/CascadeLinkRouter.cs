@@ -57,7 +57,7 @@ namespace IxvoTran.Diagramming
             bool reset = false;
             // Dragging an end point so that the dominant axis of the span changes re-derives the
             // start direction and redistributes all bends. AdjustPoints is skipped in that case.
-            if (link.CascadeOrientation == Orientation.Automatic)
+            if (link.CascadeOrientation == Orientation.Auto)
                 if ((adjusted == 0 || adjusted == points.Count - 1) &&
                     ((link.CascadeStartHorizontal && Math.Abs(deltaX) < Math.Abs(deltaY)) ||
                      (!link.CascadeStartHorizontal && Math.Abs(deltaX) > Math.Abs(deltaY))))
@@ -70,7 +70,7 @@ namespace IxvoTran.Diagramming
 
             // reverse the orientation when the 2nd or next-to-last handle is dragged across its neighbor
             float xc = (movedTo.X - state.StartPoint.X), yc = (movedTo.Y - state.StartPoint.Y);
-            if (link.CascadeOrientation == Orientation.Automatic)
+            if (link.CascadeOrientation == Orientation.Auto)
             {
                 bool reverseOrientation = false;
                 if (adjusted == 1)
@@ -338,17 +338,18 @@ namespace IxvoTran.Diagramming
         {
             PointCollection points = link.Points;
 
-            bool updateStart = (anchoring == Anchoring.Both) || (link.OriginAnchor == -1);
+            // Anchoring.Reassign stands for both ends here: this assembly's Anchoring has no Both.
+            bool updateStart = (anchoring == Anchoring.Reassign) || (link.OriginAnchor == -1);
             // An end point is reset when anchoring applies to both ends or when that end has no
             // anchor point, recorded as -1.
             if (updateStart)
                 points[0] = link.OriginConnection.GetInitialPoint();
 
-            bool updateDestination = (anchoring == Anchoring.Both || link.DestinationAnchor == -1);
+            bool updateDestination = (anchoring == Anchoring.Reassign || link.DestinationAnchor == -1);
             if (updateDestination)
                 points[points.Count - 1] = link.DestinationConnection.GetInitialPoint();
 
-            if (link.CascadeOrientation == Orientation.Automatic)
+            if (link.CascadeOrientation == Orientation.Auto)
                 link.CascadeStartHorizontal = Math.Abs(points[0].X - points[points.Count - 1].X) > 
                     Math.Abs(points[0].Y - points[points.Count - 1].Y);
             else if (link.CascadeOrientation == Orientation.Horizontal)
@@ -430,7 +431,7 @@ namespace IxvoTran.Diagramming
             float deltaY = p.Y - points[0].Y;
 
             link.CascadeStartHorizontal = o == Orientation.Horizontal ||
-                (o == Orientation.Automatic && Math.Abs(deltaX) > Math.Abs(deltaY));
+                (o == Orientation.Auto && Math.Abs(deltaX) > Math.Abs(deltaY));
 
             ApplyCascadeDirection(link, deltaX, deltaY);
         }

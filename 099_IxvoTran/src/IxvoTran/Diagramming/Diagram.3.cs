@@ -574,7 +574,7 @@ namespace IxvoTran.Diagramming
 							Owner.UpdateSpatialIndex();
 							Func<DiagramItem, DiagramItem> key = IdentityKeys.RectDescKey ??
 								(IdentityKeys.RectDescKey = IdentityKeys.Instance.SelectRectDesc);
-							sortedEnumerator = Owner.spatialIndex.GetItemsInRect(rect)
+							sortedEnumerator = Owner.spatialIndex.GetItemsIntersecting(rect)
 								.OrderByDescending(key, new DiagramItemComparer(Owner)).GetEnumerator();
 							state = -3;
 						}
@@ -928,7 +928,7 @@ namespace IxvoTran.Diagramming
 							RectangleF rectangleF = RectangleF.FromLTRB(center.X - radius, center.Y - radius, center.X + radius, center.Y + radius);
 							Func<DiagramItem, DiagramItem> key = IdentityKeys.NearDescKey ??
 								(IdentityKeys.NearDescKey = IdentityKeys.Instance.SelectNearDesc);
-							sortedEnumerator = Owner.spatialIndex.GetItemsInRect(rectangleF)
+							sortedEnumerator = Owner.spatialIndex.GetItemsIntersecting(rectangleF)
 								.OrderByDescending(key, new DiagramItemComparer(Owner)).GetEnumerator();
 							state = -3;
 						}
@@ -1112,7 +1112,7 @@ namespace IxvoTran.Diagramming
 							Owner.UpdateSpatialIndex();
 							Func<DiagramItem, DiagramItem> key = IdentityKeys.RectAscKey ??
 								(IdentityKeys.RectAscKey = IdentityKeys.Instance.SelectRectAsc);
-							sortedEnumerator = Owner.spatialIndex.GetItemsInRect(rect)
+							sortedEnumerator = Owner.spatialIndex.GetItemsIntersecting(rect)
 								.OrderBy(key, new DiagramItemComparer(Owner)).GetEnumerator();
 							state = -3;
 						}
@@ -1300,7 +1300,7 @@ namespace IxvoTran.Diagramming
 						if (Owner.EnableSpatialIndex)
 						{
 							Owner.UpdateSpatialIndex();
-							itemsEnumerator = Owner.spatialIndex.GetItemsInRect(rect).GetEnumerator();
+							itemsEnumerator = Owner.spatialIndex.GetItemsIntersecting(rect).GetEnumerator();
 							state = -3;
 						}
 						else

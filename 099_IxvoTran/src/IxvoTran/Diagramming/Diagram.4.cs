@@ -3,45 +3,18 @@ using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
 using System.Xml;
-using IxvoTran.Common;
 
 namespace IxvoTran.Diagramming
 {
  public partial class Diagram : DiagramBase, IItemFactory, IPersists
  {
-  private static class SharedStateHolder
-  {
-   public static StateStore Primary;
-   public static StateStore Secondary;
-  }
+  // A private SharedStateHolder (two static fields of a StateStore type that stands in no
+  // source and that nothing read) was here; it is not kept.
 
-  /// <summary>
-  /// Saves asynchronously this diagram to a file with the specified name.
-  /// </summary>
-  /// <param name="file">The name of the file.</param>
-  /// <returns>A task object that represents the asynchronous operation.</returns>
-  public async Task SaveToFileAsync(string file)
-  {
-   // By default the origin is moved to the top-left of the bounding rectangle, so parts at
-   // negative coordinates are kept.
-   await SaveToFileAsync(file, true);
-  }
-
-  /// <summary>
-  /// Saves asynchronously this diagram to a file with a specified name.
-  /// </summary>
-  /// <param name="file">The name of the file.</param>
-  /// <param name="moveToOrigin">A value of <b>true</b> indicates that the 
-  /// origin of the diagram coordinates will be moved to the top-left corner 
-  /// of its bounding rectangle; otherwise any parts extending into the negative 
-  /// quadrant of the coordinate space will not be saved.</param>
-  /// <returns>A task object that represents the asynchronous operation.</returns>
-  public async Task SaveToFileAsync(string file, bool moveToOrigin)
-  {
-   // Clone runs on the calling thread before Task.Run. The background save therefore works on a
-   // snapshot, and edits made while it runs do not reach the output.
-   await Task.Run(new CloneWorker { Path = file, Option = moveToOrigin, SaveTarget = Clone() }.SaveToFileInternal);
-  }
+  // SaveToFileAsync(string) and SaveToFileAsync(string, bool) stand in Diagram.cs too, whose
+  // pair saves through SaveToStreamAsync like SaveToFile and LoadFromFileAsync do; this pair
+  // (a clone saved on a worker thread through CloneWorker) was the duplicate definition and is
+  // not kept.
 
   /// <summary>
   /// Serializes asynchronously the diagram to an XML file 

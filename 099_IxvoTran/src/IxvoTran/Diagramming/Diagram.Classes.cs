@@ -39,7 +39,7 @@ namespace IxvoTran.Diagramming
 		public static void RegisterClass(Type type, string classId, int classVersion, string typeName)
 		{
 			RegisterClass(type, classId, classVersion);
-			Style.TypeMap[classId] = typeName;
+			IxvoTran.Diagramming.Style.TypeMap[classId] = typeName;
 		}
 
 		/// <summary>
@@ -126,11 +126,22 @@ namespace IxvoTran.Diagramming
 			{
 				case 1: return new ShapeNode(this);
 				case 2: return new DiagramLink(this);
+				case 3: return new TableNode(this);
+				case 4: return new ContainerNode(this);
 				case 6: return new ShapeConnectionPoint();
 				case 7: return new TableConnectionPoint();
+				case 8: return new TreeViewConnectionPoint();
 				case 9: return new DiagramItemCollection();
 				case 10: return new DiagramNodeCollection();
 				case 11: return new DiagramLinkCollection();
+				case 12: return new SvgNode(this);
+				case 13: return new TreeViewNode(this);
+				case 14: return new MapNode(this);
+				case 15: return new PointCollection(0);
+				case 23: return new CompositeNode(this);
+				case 16: return new VisioNode(this);
+				case 17: return new BarcodeNode(this);
+				case 18: return new FreeFormNode(this);
 				case 26: return new Shape(null, System.Drawing.Drawing2D.FillMode.Winding);
 				case 27: return new ShapeData(0);
 				case 28: return new LineTemplate(0, 0, 0, 0);
@@ -141,7 +152,14 @@ namespace IxvoTran.Diagramming
 				case 37: return new AnchorPointCollection();
 				case 38: return new AnchorPattern();
 				case 42: return new FixedConnectionPoint(null, false, PointF.Empty);
+				case 21: return new VideoNode(this);
+				case 22: return new PagedContainerNode(this);
 				case 47: return new CellContent();
+				case 48: return new Lanes.Style();
+				case 49: return new Lanes.Header();
+				case 50: return new CellGrid(Font, new StringFormat());
+				case 51: return new Lanes.Grid(this);
+				case 57: return new MapContent();
 				default: return null;
 			}
 		}

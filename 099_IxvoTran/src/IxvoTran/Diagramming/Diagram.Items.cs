@@ -83,6 +83,9 @@ namespace IxvoTran.Diagramming
 			if (item == null || items.Contains(item))
 				return;
 			AddItemInternal(item);
+			if (undoManager != null && undoManager.UndoEnabled && !isLoading && !isRestoring)
+				undoManager.RecordCommand(new Commands.AddItemCmd(item));
+			modified = true;
 			var handler = itemAddedHandler;
 			if (handler != null)
 				handler(this, new ItemEventArgs(item));
@@ -102,6 +105,7 @@ namespace IxvoTran.Diagramming
 				item.LayerIndex = activeLayer;
 
 			items.Add(item, false);
+			spatialIndexDirty = true;
 			DiagramNode node = item as DiagramNode;
 			if (node != null)
 				nodes.Add(node, false);
@@ -172,7 +176,11 @@ namespace IxvoTran.Diagramming
 		{
 			if (item == null || !items.Contains(item))
 				return;
-			InternalRemove(item, raiseEvents);
+			if (undoManager != null && undoManager.UndoEnabled && !isLoading && !isRestoring)
+				undoManager.ExecuteCommand(new Commands.RemoveItemCmd(item));
+			else
+				InternalRemove(item, raiseEvents);
+			modified = true;
 			var handler = itemRemovedHandler;
 			if (raiseEvents && handler != null)
 				handler(this, new ItemEventArgs(item));
@@ -230,6 +238,7 @@ namespace IxvoTran.Diagramming
 				item.MasterGroup.Detach((DiagramNode)item);
 
 			items.Remove(item, false);
+			spatialIndexDirty = true;
 			if (sortedItems != null)
 				sortedItems.Remove(item);
 		}

@@ -12,11 +12,11 @@ using System.Threading.Tasks;
 using IxvoTran.Diagramming.Animations;
 using IxvoTran.Diagramming.Components;
 using IxvoTran.Diagramming.Effects;
-using IxvoTran.Diagramming.Expressions;
 using IxvoTran.Diagramming.Lanes;
 using IxvoTran.Diagramming.Manipulators;
 using IxvoTran.Drawing;
 using IxvoTran.Graphs;
+using PointF = System.Drawing.PointF;
 
 namespace IxvoTran.Diagramming
 {

@@ -92,6 +92,18 @@ namespace IxvoTran.Diagramming
 			get { return parent != null ? parent.MeasureUnit : MeasureUnit.Millimeter; }
 		}
 
+		internal int runtimeIndex = -1;
+
+		/// <summary>
+		/// Gets the position of the item in the order the diagram last saved its items in (nodes
+		/// first, then links), by which saved references name it.
+		/// </summary>
+		[Browsable(false)]
+		public int RuntimeIndex
+		{
+			get { return runtimeIndex; }
+		}
+
 		internal ulong uniqueId;
 
 		/// <summary>
@@ -759,6 +771,101 @@ namespace IxvoTran.Diagramming
 
 		#endregion
 
+		#region Manipulators
+
+		private List<Manipulators.Manipulator> manipulators;
+
+		/// <summary>
+		/// Gets the manipulators of the item: the buttons, scroll bars and other controls drawn
+		/// on it that handle the mouse themselves.
+		/// </summary>
+		[Browsable(false)]
+		public IList<Manipulators.Manipulator> Manipulators
+		{
+			get
+			{
+				if (manipulators == null)
+					manipulators = new List<Manipulators.Manipulator>();
+				return manipulators;
+			}
+		}
+
+		/// <summary>
+		/// Adds a manipulator to the item.
+		/// </summary>
+		internal void AddManipulator(Manipulators.Manipulator manipulator)
+		{
+			if (!Manipulators.Contains(manipulator))
+				Manipulators.Add(manipulator);
+			Repaint();
+		}
+
+		/// <summary>
+		/// Removes a manipulator from the item.
+		/// </summary>
+		internal void RemoveManipulator(Manipulators.Manipulator manipulator)
+		{
+			if (manipulators != null)
+				manipulators.Remove(manipulator);
+			Repaint();
+		}
+
+		/// <summary>
+		/// Drops the manipulators a copy took from its original.
+		/// </summary>
+		internal void ResetManipulators()
+		{
+			manipulators = null;
+		}
+
+		/// <summary>
+		/// Returns the enabled manipulator at a point in diagram coordinates, or null. Points are
+		/// handed to manipulators that draw in local coordinates in the node's unrotated frame.
+		/// </summary>
+		public Manipulators.Manipulator HitTestManipulators(PointF point)
+		{
+			if (manipulators == null)
+				return null;
+			DiagramNode node = this as DiagramNode;
+			for (int i = manipulators.Count - 1; i >= 0; i--)
+			{
+				Manipulators.Manipulator manipulator = manipulators[i];
+				if (!manipulator.IsEnabled)
+					continue;
+				PointF local = manipulator.DrawsInLocalCoordinates() && node != null ?
+					node.TransformPointToNodeCoordinates(point) : point;
+				if (manipulator.HitTest(local) || manipulator.NeedsMouseMessages(local))
+					return manipulator;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Draws the item's manipulators, in the node's rotated frame for those that draw in local
+		/// coordinates.
+		/// </summary>
+		internal void DrawManipulators(IGraphics graphics)
+		{
+			if (manipulators == null || manipulators.Count == 0)
+				return;
+			DiagramNode node = this as DiagramNode;
+			foreach (Manipulators.Manipulator manipulator in manipulators)
+			{
+				var state = graphics.Save();
+				if (manipulator.DrawsInLocalCoordinates() && node != null && node.RotationAngle != 0)
+				{
+					PointF c = node.GetCenter();
+					graphics.TranslateTransform(c.X, c.Y);
+					graphics.RotateTransform(node.RotationAngle);
+					graphics.TranslateTransform(-c.X, -c.Y);
+				}
+				manipulator.Draw(graphics);
+				graphics.Restore(state);
+			}
+		}
+
+		#endregion
+
 		#region State and properties (undo)
 
 		/// <summary>
@@ -891,6 +998,7 @@ namespace IxvoTran.Diagramming
 			copy.subordinateGroup = null;
 			copy.masterGroup = null;
 			copy.effectiveFont = null;
+			copy.manipulators = null;
 			return copy;
 		}
 
@@ -926,7 +1034,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Writes the item's settings.
 		/// </summary>
-		internal virtual void SaveTo(BinaryWriter writer, PersistContext context)
+		protected internal virtual void SaveTo(BinaryWriter writer, PersistContext context)
 		{
 			context.SaveBrush(brush);
 			context.SavePen(pen);
@@ -954,7 +1062,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Reads what SaveTo wrote.
 		/// </summary>
-		internal virtual void LoadFrom(BinaryReader reader, PersistContext context)
+		protected internal virtual void LoadFrom(BinaryReader reader, PersistContext context)
 		{
 			brush = context.LoadBrush();
 			pen = context.LoadPen();
@@ -995,7 +1103,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Writes the item's settings under its XML element.
 		/// </summary>
-		internal virtual void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal virtual void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			context.WriteBrush(brush, "Brush", xmlElement);
 			context.WritePen(pen, "Pen", xmlElement);
@@ -1022,9 +1130,19 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Reads the properties of a custom item from a document of the older XML format that
+		/// DiagramLoader reads, where an item's element is positioned at the reader. The item
+		/// classes of the library have their own records in that format, so the base reads
+		/// nothing; a custom item class overrides it to read what its own version wrote.
+		/// </summary>
+		internal virtual void LoadObsolete(XmlReader reader, System.Collections.SortedList brushes, DiagramLoader loader)
+		{
+		}
+
+		/// <summary>
 		/// Reads what SaveToXml wrote.
 		/// </summary>
-		internal virtual void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal virtual void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			brush = context.ReadBrush("Brush", xmlElement);
 			pen = context.ReadPen("Pen", xmlElement);
@@ -1053,7 +1171,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Writes the item's settings into its JSON object.
 		/// </summary>
-		internal virtual void SaveToJson(JsonObject obj, JsonPersistContext context)
+		protected internal virtual void SaveToJson(JsonObject obj, JsonPersistContext context)
 		{
 			if (brush != null)
 				obj.Add("brush", context.WriteBrush(brush));
@@ -1079,7 +1197,7 @@ namespace IxvoTran.Diagramming
 			obj.Add("zIndex", zIndex);
 			obj.Add("layerIndex", layerIndex);
 			if (id is string)
-				obj.Add("id", (string)id);
+				obj.Add("userId", (string)id);
 			if (tag is string)
 				obj.Add("tag", (string)tag);
 		}
@@ -1087,7 +1205,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Reads what SaveToJson wrote.
 		/// </summary>
-		internal virtual void LoadFromJson(JsonObject obj, JsonPersistContext context)
+		protected internal virtual void LoadFromJson(JsonObject obj, JsonPersistContext context)
 		{
 			if (obj.GetValue("brush") != null)
 				brush = context.ReadBrush(obj["brush"]);
@@ -1122,8 +1240,10 @@ namespace IxvoTran.Diagramming
 				zIndex = (int)obj["zIndex"];
 			if (obj.GetValue("layerIndex") != null)
 				layerIndex = (int)obj["layerIndex"];
-			if (obj.GetValue("id") != null)
-				id = (string)obj["id"];
+			// "id" is the number JsonPersistContext saves the item under; the item's own Id is
+			// kept under another key.
+			if (obj.GetValue("userId") != null)
+				id = (string)obj["userId"];
 			if (obj.GetValue("tag") != null)
 				tag = (string)obj["tag"];
 		}

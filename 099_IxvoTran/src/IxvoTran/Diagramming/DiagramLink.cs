@@ -21,7 +21,7 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Represents an oriented connection between two diagram nodes.
 	/// </summary>
-	public class DiagramLink : DiagramItem
+	public partial class DiagramLink : DiagramItem
 	{
 		#region Construction
 
@@ -63,6 +63,30 @@ namespace IxvoTran.Diagramming
 		{
 			Init();
 			SetOriginConnection(origin.CreateConnectionPoint(this, origin.GetCenter(), false));
+			SetDestinationConnection(new FixedConnectionPoint(this, true, endPoint));
+			UpdatePosFromOrgAndDest();
+		}
+
+		/// <summary>
+		/// Initializes a new link from a point that is not on a node to a node.
+		/// </summary>
+		public DiagramLink(Diagram parent, PointF startPoint, DiagramNode destination)
+			: base(parent)
+		{
+			Init();
+			SetOriginConnection(new FixedConnectionPoint(this, false, startPoint));
+			SetDestinationConnection(destination.CreateConnectionPoint(this, destination.GetCenter(), true));
+			UpdatePosFromOrgAndDest();
+		}
+
+		/// <summary>
+		/// Initializes a new link between two points that are not on nodes.
+		/// </summary>
+		public DiagramLink(Diagram parent, PointF startPoint, PointF endPoint)
+			: base(parent)
+		{
+			Init();
+			SetOriginConnection(new FixedConnectionPoint(this, false, startPoint));
 			SetDestinationConnection(new FixedConnectionPoint(this, true, endPoint));
 			UpdatePosFromOrgAndDest();
 		}
@@ -544,18 +568,6 @@ namespace IxvoTran.Diagramming
 				Parent.LinkRouter.RouteLink(this, originConnection, destinationConnection, false);
 		}
 
-		/// <summary>
-		/// Returns the segments of the link, each as a pair of points (or the four control points
-		/// of a Bézier segment).
-		/// </summary>
-		internal List<PointCollection> CreateSegmentList()
-		{
-			List<PointCollection> result = new List<PointCollection>();
-			for (int i = 0; i < segmentCount; i++)
-				result.Add(Behavior.GetSegment(this, i));
-			return result;
-		}
-
 		#endregion
 
 		#region Arrowheads
@@ -725,6 +737,29 @@ namespace IxvoTran.Diagramming
 			set { textStyle = value; Repaint(); }
 		}
 
+		private StringAlignment textAlignment = StringAlignment.Center;
+		private HandlesStyle handlesStyle = HandlesStyle.SquareHandles;
+
+		/// <summary>
+		/// Gets or sets the horizontal alignment of the link's text about the point it is drawn
+		/// at.
+		/// </summary>
+		public StringAlignment TextAlignment
+		{
+			get { return textAlignment; }
+			set { textAlignment = value; Repaint(); }
+		}
+
+		/// <summary>
+		/// Gets or sets how the handles of the selected link look; with
+		/// <see cref="IxvoTran.Diagramming.HandlesStyle.Invisible"/> none are drawn.
+		/// </summary>
+		public HandlesStyle HandlesStyle
+		{
+			get { return handlesStyle; }
+			set { handlesStyle = value; Repaint(); }
+		}
+
 		public bool AllowMoveStart
 		{
 			get { return allowMoveStart; }
@@ -846,6 +881,8 @@ namespace IxvoTran.Diagramming
 
 			if (options.EnableText && text.Length > 0)
 				DrawText(graphics);
+			if (options.EnableText)
+				DrawLabels(graphics);
 		}
 
 		/// <summary>
@@ -858,7 +895,7 @@ namespace IxvoTran.Diagramming
 			using (System.Drawing.Brush brush = EffectiveTextBrush.CreateGdiBrush(GetBounds()))
 			using (StringFormat format = new StringFormat())
 			{
-				format.Alignment = StringAlignment.Center;
+				format.Alignment = textAlignment;
 				format.LineAlignment = textStyle == LinkTextStyle.Center ? StringAlignment.Center : StringAlignment.Far;
 				graphics.DrawString(text, EffectiveFont, brush, middle, format);
 			}
@@ -879,7 +916,7 @@ namespace IxvoTran.Diagramming
 
 		public override void DrawHandles(IGraphics graphics, HandlesVisualStyle style, RenderOptions options)
 		{
-			if (!ShowsHandles())
+			if (!ShowsHandles() || handlesStyle == HandlesStyle.Invisible)
 				return;
 			float size = Parent != null ? Parent.AdjustmentHandlesSize : 2;
 			IxvoTran.Drawing.Brush fill = style != null && style.HandleBrush != null ?
@@ -1013,7 +1050,7 @@ namespace IxvoTran.Diagramming
 			return 2;
 		}
 
-		internal override void SaveTo(BinaryWriter writer, PersistContext context)
+		protected internal override void SaveTo(BinaryWriter writer, PersistContext context)
 		{
 			base.SaveTo(writer, context);
 			writer.Write((int)shape);
@@ -1039,7 +1076,7 @@ namespace IxvoTran.Diagramming
 			context.SaveObject(destinationConnection);
 		}
 
-		internal override void LoadFrom(BinaryReader reader, PersistContext context)
+		protected internal override void LoadFrom(BinaryReader reader, PersistContext context)
 		{
 			base.LoadFrom(reader, context);
 			shape = (LinkShape)reader.ReadInt32();
@@ -1077,7 +1114,7 @@ namespace IxvoTran.Diagramming
 				destinationConnection.AddLinkToNode();
 		}
 
-		internal override void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal override void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			base.SaveToXml(xmlElement, context);
 			context.WriteEnum(shape, "Shape", xmlElement);
@@ -1093,6 +1130,8 @@ namespace IxvoTran.Diagramming
 			context.WriteFloat(intermediateShapeSize, "IntermediateShapeSize", xmlElement);
 			context.WriteString(text, "Text", xmlElement);
 			context.WriteEnum(textStyle, "TextStyle", xmlElement);
+			context.WriteEnum(textAlignment, "TextAlignment", xmlElement);
+			context.WriteEnum(handlesStyle, "HandlesStyle", xmlElement);
 			context.WriteBool(dynamic, "Dynamic", xmlElement);
 			context.WriteBool(autoRoute, "AutoRoute", xmlElement);
 			context.WriteBool(retainForm, "RetainForm", xmlElement);
@@ -1102,7 +1141,94 @@ namespace IxvoTran.Diagramming
 			context.WriteInt(DestinationAnchor, "DestinationAnchor", xmlElement);
 		}
 
-		internal override void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal override void SaveToJson(JsonObject obj, JsonPersistContext context)
+		{
+			base.SaveToJson(obj, context);
+			obj.Add("shape", (int)shape);
+			obj.Add("segmentCount", segmentCount);
+			System.Collections.ArrayList coordinates = new System.Collections.ArrayList();
+			foreach (PointF p in points.GetArray())
+			{
+				coordinates.Add((double)p.X);
+				coordinates.Add((double)p.Y);
+			}
+			obj.Add("points", new JsonValue(coordinates));
+			if (headShape != null)
+				obj.Add("headShape", headShape.Id);
+			if (baseShape != null)
+				obj.Add("baseShape", baseShape.Id);
+			if (intermediateShape != null)
+				obj.Add("intermediateShape", intermediateShape.Id);
+			obj.Add("headShapeSize", headShapeSize);
+			obj.Add("baseShapeSize", baseShapeSize);
+			obj.Add("intermediateShapeSize", intermediateShapeSize);
+			if (text != null)
+				obj.Add("text", text);
+			obj.Add("textStyle", (int)textStyle);
+			obj.Add("textAlignment", (int)textAlignment);
+			obj.Add("dynamic", dynamic);
+			obj.Add("autoRoute", autoRoute);
+			obj.Add("retainForm", retainForm);
+			// The ends are saved as the numbers their nodes are saved under; a loose end has none.
+			if (Origin != null)
+				obj.Add("origin", context.WriteItemId(Origin));
+			if (Destination != null)
+				obj.Add("destination", context.WriteItemId(Destination));
+			obj.Add("originAnchor", OriginAnchor);
+			obj.Add("destinationAnchor", DestinationAnchor);
+		}
+
+		protected internal override void LoadFromJson(JsonObject obj, JsonPersistContext context)
+		{
+			base.LoadFromJson(obj, context);
+			if (obj.GetValue("shape") != null)
+				shape = (LinkShape)(int)obj["shape"];
+			if (obj.GetValue("segmentCount") != null)
+				segmentCount = (int)obj["segmentCount"];
+			if (obj.GetValue("points") != null)
+			{
+				System.Collections.ArrayList coordinates = obj["points"].ToArrayList();
+				PointCollection loaded = new PointCollection(0);
+				for (int i = 0; i + 1 < coordinates.Count; i += 2)
+					loaded.Add(new PointF(JsonPersistContext.ToSingle(coordinates[i]), JsonPersistContext.ToSingle(coordinates[i + 1])));
+				points = loaded;
+			}
+			headShape = obj.GetValue("headShape") != null ? IxvoTran.Diagramming.Shape.FromId((string)obj["headShape"]) : null;
+			baseShape = obj.GetValue("baseShape") != null ? IxvoTran.Diagramming.Shape.FromId((string)obj["baseShape"]) : null;
+			intermediateShape = obj.GetValue("intermediateShape") != null ? IxvoTran.Diagramming.Shape.FromId((string)obj["intermediateShape"]) : null;
+			if (obj.GetValue("headShapeSize") != null)
+				headShapeSize = (float)obj["headShapeSize"];
+			if (obj.GetValue("baseShapeSize") != null)
+				baseShapeSize = (float)obj["baseShapeSize"];
+			if (obj.GetValue("intermediateShapeSize") != null)
+				intermediateShapeSize = (float)obj["intermediateShapeSize"];
+			text = obj.GetValue("text") != null ? (string)obj["text"] : "";
+			if (obj.GetValue("textStyle") != null)
+				textStyle = (LinkTextStyle)(int)obj["textStyle"];
+			if (obj.GetValue("textAlignment") != null)
+				textAlignment = (StringAlignment)(int)obj["textAlignment"];
+			if (obj.GetValue("dynamic") != null)
+				dynamic = (bool)obj["dynamic"];
+			if (obj.GetValue("autoRoute") != null)
+				autoRoute = (bool)obj["autoRoute"];
+			if (obj.GetValue("retainForm") != null)
+				retainForm = (bool)obj["retainForm"];
+
+			DiagramNode origin = obj.GetValue("origin") != null ? context.ReadItemId((int)obj["origin"]) as DiagramNode : null;
+			DiagramNode destination = obj.GetValue("destination") != null ? context.ReadItemId((int)obj["destination"]) as DiagramNode : null;
+			SetOriginConnection(origin != null ?
+				origin.CreateConnectionPoint(this, StartPoint, false) : new FixedConnectionPoint(this, false, StartPoint));
+			SetDestinationConnection(destination != null ?
+				destination.CreateConnectionPoint(this, EndPoint, true) : new FixedConnectionPoint(this, true, EndPoint));
+			if (obj.GetValue("originAnchor") != null)
+				SetOriginAnchorIndex((int)obj["originAnchor"]);
+			if (obj.GetValue("destinationAnchor") != null)
+				SetDestinationAnchorIndex((int)obj["destinationAnchor"]);
+			if (originConnection != null) originConnection.SaveEndRelative();
+			if (destinationConnection != null) destinationConnection.SaveEndRelative();
+		}
+
+		protected internal override void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			base.LoadFromXml(xmlElement, context);
 			shape = (LinkShape)context.ReadEnum("Shape", xmlElement, LinkShape.Polyline);
@@ -1113,14 +1239,16 @@ namespace IxvoTran.Diagramming
 				foreach (XmlNode node in context.SelectNodes(pointsElement, "Point"))
 					loaded.Add(context.ReadPointF((XmlElement)node));
 			points = loaded;
-			headShape = Shape.FromId(context.ReadString("HeadShape", xmlElement));
-			baseShape = Shape.FromId(context.ReadString("BaseShape", xmlElement));
-			intermediateShape = Shape.FromId(context.ReadString("IntermediateShape", xmlElement));
+			headShape = IxvoTran.Diagramming.Shape.FromId(context.ReadString("HeadShape", xmlElement));
+			baseShape = IxvoTran.Diagramming.Shape.FromId(context.ReadString("BaseShape", xmlElement));
+			intermediateShape = IxvoTran.Diagramming.Shape.FromId(context.ReadString("IntermediateShape", xmlElement));
 			headShapeSize = context.ReadFloat("HeadShapeSize", xmlElement);
 			baseShapeSize = context.ReadFloat("BaseShapeSize", xmlElement);
 			intermediateShapeSize = context.ReadFloat("IntermediateShapeSize", xmlElement);
 			text = context.ReadString("Text", xmlElement);
 			textStyle = (LinkTextStyle)context.ReadEnum("TextStyle", xmlElement, LinkTextStyle.Center);
+			textAlignment = (StringAlignment)context.ReadEnum("TextAlignment", xmlElement, StringAlignment.Center);
+			handlesStyle = (HandlesStyle)context.ReadEnum("HandlesStyle", xmlElement, HandlesStyle.SquareHandles);
 			dynamic = context.ReadBool("Dynamic", xmlElement);
 			autoRoute = context.ReadBool("AutoRoute", xmlElement);
 			retainForm = context.ReadBool("RetainForm", xmlElement);

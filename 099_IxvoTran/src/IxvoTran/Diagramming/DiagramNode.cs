@@ -18,7 +18,7 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Base class of the nodes of a diagram: items with bounds that links connect.
 	/// </summary>
-	public abstract class DiagramNode : DiagramItem
+	public abstract partial class DiagramNode : DiagramItem
 	{
 		#region Construction
 
@@ -281,6 +281,20 @@ namespace IxvoTran.Diagramming
 			PointF[] corners = InternalUtils.RectangleToPoints(bounds);
 			InternalUtils.RotatePoints(corners, GetCenter(), rotationAngle);
 			return corners;
+		}
+
+		/// <summary>
+		/// Returns the point of the node's top outline at a fraction of its width (0 at the left
+		/// side, 1 at the right), where a vertical line from above meets the outline. Written from
+		/// its caller CascadeLinkRouter, which starts and ends the legs of a self-loop there.
+		/// </summary>
+		internal PointF GetPoint(float fraction)
+		{
+			RectangleF b = bounds;
+			float x = b.Left + b.Width * fraction;
+			PointF above = GetAbsolutePos(new PointF(x, b.Top - b.Height));
+			PointF middle = GetAbsolutePos(new PointF(x, b.Top + b.Height / 2));
+			return GetIntersection(above, middle);
 		}
 
 		/// <summary>
@@ -675,9 +689,18 @@ namespace IxvoTran.Diagramming
 
 		#region State and properties (undo)
 
+		/// <summary>
+		/// Creates the empty state record that SaveState fills; derived nodes return a record
+		/// with room for their own state.
+		/// </summary>
+		internal virtual DiagramNodeState CreateNodeState()
+		{
+			return new DiagramNodeState();
+		}
+
 		public override DiagramItemState SaveState()
 		{
-			DiagramNodeState state = new DiagramNodeState();
+			DiagramNodeState state = CreateNodeState();
 			SaveState(state);
 			state.bounds = bounds;
 			state.anchorPattern = anchorPattern;
@@ -765,7 +788,7 @@ namespace IxvoTran.Diagramming
 
 		#region Persistence
 
-		internal override void SaveTo(BinaryWriter writer, PersistContext context)
+		protected internal override void SaveTo(BinaryWriter writer, PersistContext context)
 		{
 			base.SaveTo(writer, context);
 			context.SaveRectF(bounds);
@@ -781,7 +804,7 @@ namespace IxvoTran.Diagramming
 			context.SaveAnchorPattern(anchorPattern);
 		}
 
-		internal override void LoadFrom(BinaryReader reader, PersistContext context)
+		protected internal override void LoadFrom(BinaryReader reader, PersistContext context)
 		{
 			base.LoadFrom(reader, context);
 			bounds = context.LoadRectF();
@@ -797,7 +820,7 @@ namespace IxvoTran.Diagramming
 			anchorPattern = context.LoadAnchorPattern();
 		}
 
-		internal override void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal override void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			base.SaveToXml(xmlElement, context);
 			context.WriteRectangleF(bounds, "Bounds", xmlElement);
@@ -814,7 +837,7 @@ namespace IxvoTran.Diagramming
 				context.WriteString(anchorPattern.Id, "AnchorPattern", xmlElement);
 		}
 
-		internal override void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal override void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			base.LoadFromXml(xmlElement, context);
 			bounds = context.ReadRectangleF("Bounds", xmlElement);
@@ -831,7 +854,7 @@ namespace IxvoTran.Diagramming
 				anchorPattern = AnchorPattern.FromId(context.ReadString("AnchorPattern", xmlElement));
 		}
 
-		internal override void SaveToJson(JsonObject obj, JsonPersistContext context)
+		protected internal override void SaveToJson(JsonObject obj, JsonPersistContext context)
 		{
 			base.SaveToJson(obj, context);
 			obj.Add("bounds", context.WriteRectangleF(bounds));
@@ -846,7 +869,7 @@ namespace IxvoTran.Diagramming
 				obj.Add("anchorPattern", anchorPattern.Id);
 		}
 
-		internal override void LoadFromJson(JsonObject obj, JsonPersistContext context)
+		protected internal override void LoadFromJson(JsonObject obj, JsonPersistContext context)
 		{
 			base.LoadFromJson(obj, context);
 			if (obj.GetValue("bounds") != null)

@@ -16,6 +16,20 @@ namespace IxvoTran.Diagramming
 		{
 		}
 
+		/// <summary>
+		/// The point GetIntersection returns: the node has no border to intersect.
+		/// </summary>
+		private static readonly PointF emptyPoint = PointF.Empty;
+
+		/// <summary>
+		/// The node is never saved (each diagram creates its own), so it takes the class id of
+		/// the base node kind it stands for.
+		/// </summary>
+		internal override int GetClassId()
+		{
+			return 1;
+		}
+
 		#region Drawing
 
 		/// <summary>

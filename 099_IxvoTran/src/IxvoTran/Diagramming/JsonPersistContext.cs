@@ -16,7 +16,7 @@ namespace IxvoTran.Diagramming
 	/// Holds the state of a diagram being saved to or loaded from JSON and converts the values of
 	/// its items.
 	/// </summary>
-	public class JsonPersistContext : JsonContext
+	public partial class JsonPersistContext : JsonContext
 	{
 		private static Dictionary<string, string> typeMap = new Dictionary<string, string>();
 

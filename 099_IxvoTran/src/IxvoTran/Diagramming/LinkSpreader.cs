@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using IxvoTran.Graphs;
+using PointF = System.Drawing.PointF;
 
 namespace IxvoTran.Diagramming
 {

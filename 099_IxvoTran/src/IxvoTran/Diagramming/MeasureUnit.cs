@@ -21,7 +21,7 @@ namespace IxvoTran.Diagramming
         /// directly.
         /// </summary>
         static readonly bool isBlazorClient =
-            Type.GetType("BlazorJSRuntime.JSRuntime, IxvoTran.Drawing.Multiplatform.Blazor") != null;
+            System.Type.GetType("BlazorJSRuntime.JSRuntime, IxvoTran.Drawing.Multiplatform.Blazor") != null;
 
         /// <summary>
         /// Set only for units that map directly onto a GDI+ GraphicsUnit. When null, ApplyTo uses
@@ -387,6 +387,19 @@ namespace IxvoTran.Diagramming
         public static bool operator !=(MeasureUnit a, MeasureUnit b)
         {
             return !(a == b);
+        }
+
+        /// <summary>
+        /// Converts a value to a specified unit of measure, without a conversion context (device
+        /// units then assume 96 dpi).
+        /// </summary>
+        /// <param name="value">Value to convert.</param>
+        /// <param name="targetUnit">Unit of measure to convert to.</param>
+        /// <returns>Converted value.</returns>
+        public double Convert(double value, MeasureUnit targetUnit)
+        {
+            // Added for the callers in Constants.cs, which convert fixed sizes without a context.
+            return Convert(value, targetUnit, null, Axis.X);
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using global::System.Runtime.Serialization;
 using global::System.Runtime.Serialization.Formatters.Binary;
 using global::System.Security.Cryptography;
 using global::System.Xml;
-using global::IxvoTran.Common;
 using global::IxvoTran.Diagramming;
 using global::IxvoTran.Drawing;
 using global::IxvoTran.Svg;
@@ -1092,7 +1091,15 @@ namespace IxvoTran.Diagramming
             // old reading instructions
             byte code = 0;
 
-            if (value is string)
+            if (value == null)
+            {
+                // A null tag (most items have none) is written as its own code with no payload;
+                // the formatter branch below cannot take null (mend: the type tests below read
+                // value.GetType()).
+                code = 16;
+                writer.Write(code);
+            }
+            else if (value is string)
             {
                 // optimize string storage
                 code = 1;
@@ -1225,6 +1232,11 @@ namespace IxvoTran.Diagramming
             if (fileVersion > 23)
             {
                 byte code = reader.ReadByte();
+                if (code == 16)
+                {
+                    // Written for a null tag.
+                    return null;
+                }
                 if (code == 1)
                 {
                     return reader.ReadString();

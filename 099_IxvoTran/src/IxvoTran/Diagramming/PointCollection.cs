@@ -242,6 +242,35 @@ namespace IxvoTran.Diagramming
 			return new PointCollection(array);
 		}
 
+		/// <summary>
+		/// Returns a new PointCollection without the redundant points of this one: points equal
+		/// to the one before them, and inner points that lie on the straight line between their
+		/// neighbours. The first and the last point are always kept. Written from its caller
+		/// LinkSpreader, which simplifies a spread route before giving it to a Bézier link.
+		/// </summary>
+		public PointCollection Optimize()
+		{
+			List<PointF> result = new List<PointF>();
+			for (int i = 0; i < Count; i++)
+			{
+				PointF p = this[i];
+				if (result.Count > 0 && Math.Abs(result[result.Count - 1].X - p.X) < 0.0001f &&
+					Math.Abs(result[result.Count - 1].Y - p.Y) < 0.0001f && i < Count - 1)
+					continue;
+				// Drops the previous point when it lies on the line from the one before it to p.
+				if (result.Count >= 2)
+				{
+					PointF a = result[result.Count - 2], b = result[result.Count - 1];
+					float cross = (b.X - a.X) * (p.Y - a.Y) - (b.Y - a.Y) * (p.X - a.X);
+					float dot = (b.X - a.X) * (p.X - b.X) + (b.Y - a.Y) * (p.Y - b.Y);
+					if (Math.Abs(cross) < 0.0001f && dot >= 0)
+						result.RemoveAt(result.Count - 1);
+				}
+				result.Add(p);
+			}
+			return new PointCollection(result);
+		}
+
 		#endregion
 
 		#region Indexer

@@ -77,6 +77,70 @@ namespace IxvoTran.Diagramming
 			set { allowMultipleSelection = value; }
 		}
 
+		private SelectionStyle selectionStyle = SelectionStyle.SelectionHandles;
+		private bool includeItemsIfIntersect;
+		private bool setsDirtyFlag;
+		private bool extendMode;
+
+		/// <summary>
+		/// Gets or sets how selected items are marked: by their handles, or by a frame drawn
+		/// around each of them.
+		/// </summary>
+		/// <remarks>
+		/// Hides the item style of <see cref="DiagramItem.Style"/>, which a selection does not
+		/// use; written from the fluent SelectionExtensions.Style, which sets a SelectionStyle.
+		/// </remarks>
+		public new SelectionStyle Style
+		{
+			get { return selectionStyle; }
+			set
+			{
+				selectionStyle = value;
+				if (Parent != null)
+					Parent.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets whether a selection rectangle drawn by the user selects the items it
+		/// intersects, and not only the items it contains.
+		/// </summary>
+		public bool IncludeItemsIfIntersect
+		{
+			get { return includeItemsIfIntersect; }
+			set { includeItemsIfIntersect = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets whether changing the selection marks the diagram as modified
+		/// (<see cref="Diagram.Dirty"/>).
+		/// </summary>
+		public bool SetsDirtyFlag
+		{
+			get { return setsDirtyFlag; }
+			set { setsDirtyFlag = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets whether a selection rectangle drawn by the user adds the items it finds
+		/// to the selection instead of replacing it.
+		/// </summary>
+		public bool ExtendMode
+		{
+			get { return extendMode; }
+			set { extendMode = value; }
+		}
+
+		/// <summary>
+		/// Returns whether a rectangle the user drew selects an item, following
+		/// <see cref="IncludeItemsIfIntersect"/>.
+		/// </summary>
+		internal bool SelectsInRect(RectangleF rect, DiagramItem item)
+		{
+			RectangleF bounds = item.GetBounds();
+			return includeItemsIfIntersect ? rect.IntersectsWith(bounds) : rect.Contains(bounds);
+		}
+
 		/// <summary>
 		/// Gets whether the selection is a rectangle the user draws rather than the diagram's
 		/// selection.
@@ -126,6 +190,8 @@ namespace IxvoTran.Diagramming
 			item.SetSelected(true);
 			RecalcRect();
 			item.Repaint();
+			if (setsDirtyFlag && Parent != null)
+				Parent.Dirty = true;
 		}
 
 		/// <summary>
@@ -152,6 +218,8 @@ namespace IxvoTran.Diagramming
 			item.SetSelected(false);
 			item.Repaint();
 			RecalcRect();
+			if (setsDirtyFlag && Parent != null)
+				Parent.Dirty = true;
 			return true;
 		}
 

@@ -66,7 +66,7 @@ namespace IxvoTran.Diagramming
 
 		private static readonly Dictionary<string, Shape> catalog = new Dictionary<string, Shape>();
 		private static readonly List<Shape> catalogOrder = new List<Shape>();
-		private static bool catalogReady;
+		private static volatile bool catalogReady;
 
 		/// <summary>
 		/// Returns the catalog shape with the specified id, or null.
@@ -108,12 +108,34 @@ namespace IxvoTran.Diagramming
 			catalog[shape.id] = shape;
 		}
 
+		private static readonly object catalogLock = new object();
+		private static bool catalogLoading;
+
+		/// <summary>
+		/// Registers the predefined shapes on first use. Another thread asking meanwhile waits
+		/// until the catalog is complete (without the lock it could see a half-filled catalog and
+		/// get null for a predefined id); a lookup from the registration itself, on the same
+		/// thread, returns at once.
+		/// </summary>
 		private static void EnsureCatalog()
 		{
 			if (catalogReady)
 				return;
-			catalogReady = true;
-			PredefinedShapes.Register();
+			lock (catalogLock)
+			{
+				if (catalogReady || catalogLoading)
+					return;
+				catalogLoading = true;
+				try
+				{
+					PredefinedShapes.Register();
+				}
+				finally
+				{
+					catalogLoading = false;
+					catalogReady = true;
+				}
+			}
 		}
 
 		#endregion

@@ -1,6 +1,5 @@
 using System.Drawing;
 
-using IxvoTran.Diagramming.Serialization;
 using IxvoTran.Drawing;
 
 namespace IxvoTran.Diagramming

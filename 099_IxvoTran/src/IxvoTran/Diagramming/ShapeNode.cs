@@ -331,6 +331,14 @@ namespace IxvoTran.Diagramming
 					graphics.Restore(state);
 				}
 
+				if (options.EnableImages)
+				{
+					var contentState = graphics.Save();
+					graphics.SetClip(path, CombineMode.Intersect);
+					DrawContent(graphics, options, bounds);
+					graphics.Restore(contentState);
+				}
+
 				if (!transparent)
 				{
 					using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
@@ -346,6 +354,14 @@ namespace IxvoTran.Diagramming
 
 			if (options.EnableText && text.Length > 0)
 				DrawText(graphics);
+		}
+
+		/// <summary>
+		/// Draws what a derived node shows inside its shape (an SVG drawing, a barcode, a map),
+		/// over the fill and under the outline and text, clipped to the shape.
+		/// </summary>
+		internal virtual void DrawContent(IGraphics graphics, RenderOptions options, RectangleF bounds)
+		{
 		}
 
 		/// <summary>
@@ -447,7 +463,7 @@ namespace IxvoTran.Diagramming
 			return 1;
 		}
 
-		internal override void SaveTo(BinaryWriter writer, PersistContext context)
+		protected internal override void SaveTo(BinaryWriter writer, PersistContext context)
 		{
 			base.SaveTo(writer, context);
 			context.SaveShape(shape);
@@ -469,7 +485,7 @@ namespace IxvoTran.Diagramming
 			writer.Write((int)customDraw);
 		}
 
-		internal override void LoadFrom(BinaryReader reader, PersistContext context)
+		protected internal override void LoadFrom(BinaryReader reader, PersistContext context)
 		{
 			base.LoadFrom(reader, context);
 			shape = context.LoadShape();
@@ -489,7 +505,7 @@ namespace IxvoTran.Diagramming
 			customDraw = (CustomDraw)reader.ReadInt32();
 		}
 
-		internal override void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal override void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			base.SaveToXml(xmlElement, context);
 			context.WriteString(shape != null ? shape.Id : "", "Shape", xmlElement);
@@ -504,7 +520,7 @@ namespace IxvoTran.Diagramming
 			context.WriteBool(transparent, "Transparent", xmlElement);
 		}
 
-		internal override void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal override void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			base.LoadFromXml(xmlElement, context);
 			shape = Shape.FromId(context.ReadString("Shape", xmlElement)) ?? Shapes.Rectangle;
@@ -518,7 +534,7 @@ namespace IxvoTran.Diagramming
 			transparent = context.ReadBool("Transparent", xmlElement);
 		}
 
-		internal override void SaveToJson(JsonObject obj, JsonPersistContext context)
+		protected internal override void SaveToJson(JsonObject obj, JsonPersistContext context)
 		{
 			base.SaveToJson(obj, context);
 			obj.Add("shape", shape != null ? shape.Id : "");
@@ -527,7 +543,7 @@ namespace IxvoTran.Diagramming
 			obj.Add("transparent", transparent);
 		}
 
-		internal override void LoadFromJson(JsonObject obj, JsonPersistContext context)
+		protected internal override void LoadFromJson(JsonObject obj, JsonPersistContext context)
 		{
 			base.LoadFromJson(obj, context);
 			if (obj.GetValue("shape") != null)

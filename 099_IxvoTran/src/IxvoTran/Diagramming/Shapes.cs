@@ -1,4 +1,3 @@
-using IxvoTran.Diagramming.Serialization;
 
 namespace IxvoTran.Diagramming
 {

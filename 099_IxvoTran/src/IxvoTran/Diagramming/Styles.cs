@@ -1,3 +1,5 @@
+using IxvoTran.Diagramming.Components;
+
 namespace IxvoTran.Diagramming
 {
 	/// <summary>

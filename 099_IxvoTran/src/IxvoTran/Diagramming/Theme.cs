@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 using IxvoTran.Json;
-using IxvoTran.Common;
 using IxvoTran.Diagramming;
 
 namespace IxvoTran.Diagramming

@@ -12,13 +12,13 @@ public class UndoEventArgs : EventArgs
     /// Set once in the constructor and exposed read-only, so every handler of the same event sees
     /// the same command.
     /// </summary>
-    private Command cmd;
+    private Commands.Command cmd;
 
     /// <summary>
     /// Initializes a new instance of the UndoEventArgs class.
     /// </summary>
     /// <param name="command">A command.</param>
-    public UndoEventArgs(Command command)
+    public UndoEventArgs(Commands.Command command)
     {
         this.cmd = command;
     }
@@ -26,7 +26,7 @@ public class UndoEventArgs : EventArgs
     /// <summary>
     /// Gets the command associated with this undo action.
     /// </summary>
-    public Command Command
+    public Commands.Command Command
     {
         get { return cmd; }
     }
@@ -46,7 +46,7 @@ public class UndoValidationEventArgs : UndoEventArgs
     /// Initializes a new instance of the UndoValidationEventArgs class.
     /// </summary>
     /// <param name="command">A command.</param>
-    public UndoValidationEventArgs(Command command) : base(command)
+    public UndoValidationEventArgs(Commands.Command command) : base(command)
     {
     }
 

@@ -9,7 +9,7 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// A two-dimensional vector, used to simplify calculations on link points.
 	/// </summary>
-	internal struct Vector
+	public struct Vector
 	{
 		private float cx;
 		private float cy;
@@ -56,6 +56,25 @@ namespace IxvoTran.Diagramming
 			float length = Length;
 			cx /= length;
 			cy /= length;
+		}
+
+		/// <summary>
+		/// Returns the vector turned a right angle to the right of its direction, as seen on
+		/// the screen (whose y axis points down). Written from its caller GraphicsPathBuilder,
+		/// which finds the center of an arc on one side of its chord.
+		/// </summary>
+		internal static Vector Right(Vector v)
+		{
+			return new Vector(-v.cy, v.cx);
+		}
+
+		/// <summary>
+		/// Returns the vector turned a right angle to the left of its direction, as seen on the
+		/// screen.
+		/// </summary>
+		internal static Vector Left(Vector v)
+		{
+			return new Vector(v.cy, -v.cx);
 		}
 
 		public static Vector operator -(Vector v)

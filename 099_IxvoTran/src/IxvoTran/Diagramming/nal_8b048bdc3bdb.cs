@@ -8,6 +8,8 @@ using System.Xml;
 using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+using IxvoTran.Diagramming.Manipulators;
+using IxvoTran.Diagramming.Components;
 
 namespace IxvoTran.Diagramming
 {
@@ -192,7 +194,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets the position of the label for paint assuming system of coordinates with aligned Y axis.
 		/// </summary>
-		internal override PointF GetPaintPosition()
+		internal override PointF GetLocation()
 		{
 			switch(relativeTo)
 			{

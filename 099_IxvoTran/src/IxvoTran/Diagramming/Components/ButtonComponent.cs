@@ -213,7 +213,7 @@ namespace IxvoTran.Diagramming.Components
 			if (obj.GetValue(JsonKeys.ImageList) != null)
 			{
 				imageList = new List<Image>();
-				foreach (string image in obj[JsonKeys.ImageList].ToArrayList())
+				foreach (IxvoTran.Json.JsonValue image in obj[JsonKeys.ImageList].ToArrayList())
 				{
 					Image img = context.ReadImage(image);
 					if (img != null)

@@ -127,7 +127,7 @@ namespace IxvoTran.Diagramming.Components
 				// which shifts later images to lower indices.
 				if (this.checkedImageList == null)
 					this.checkedImageList = new List<Image>();
-				foreach (string name in obj[StringDecoder.Lookup(10459)].ToArrayList())
+				foreach (JsonValue name in obj[StringDecoder.Lookup(10459)].ToArrayList())
 				{
 					Image image = context.ReadImage(name);
 					if (image != null)

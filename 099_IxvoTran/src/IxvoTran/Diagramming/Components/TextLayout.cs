@@ -1,6 +1,5 @@
 using System;
 using IxvoTran.Drawing;
-using IxvoTran.Diagramming.Renderers;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Text;
@@ -354,10 +353,10 @@ namespace IxvoTran.Diagramming.Components
                 selectionEnd = swap;
             }
 
-            SolidBrush textBrush = new SolidBrush(color);
-            SolidBrush selectBrush = new SolidBrush(selectBkColor);
+            System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(color);
+            System.Drawing.SolidBrush selectBrush = new System.Drawing.SolidBrush(selectBkColor);
 
-            Pen carretPen = Utilities.NewPen(Color.Black, 0, graphics);
+            System.Drawing.Pen carretPen = Utilities.NewPen(Color.Black, 0, graphics);
             float fontHeight = metrics.GetFontHeight();
 
             PointF carret = layoutSpace.Location;

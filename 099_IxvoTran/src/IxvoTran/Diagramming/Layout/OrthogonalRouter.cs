@@ -351,7 +351,7 @@ namespace IxvoTran.Diagramming.Layout
 				Margins = Margins,
 				NodeDistance = NodeDistance,
 				LayerDistance = LayerDistance,
-				GraphDirection = (LinkStyle)Direction,
+				GraphDirection = (global::LinkStyle)Direction,
 				GraphOrientation = (RouteMode)Orientation,
 				RandomSeed = RandomSeed,
 				StartOrientation = StartOrientation,

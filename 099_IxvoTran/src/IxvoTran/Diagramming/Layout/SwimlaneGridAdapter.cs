@@ -67,7 +67,7 @@ namespace IxvoTran.Diagramming.Layout
         {
             // The index and size go through unconverted, so they must use the grid's own indexing
             // and units.
-            grid.SetRowHeight(row, height);
+            grid.SetRowHeight(row, (float)height);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         public void __n689eb917eb0b146d1063f216(int column, double width)
         {
-            grid.SetColumnWidth(column, width);
+            grid.SetColumnWidth(column, (float)width);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace IxvoTran.Diagramming.Layout
         public void __n0c9f7be7687e1dd140a43c90(double margin)
         {
             // The margin goes through unchanged. The adapter applies no limit to it.
-            grid.SetLeftMargin(margin);
+            grid.SetLeftMargin((float)margin);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         public void __ne2e31b1d987f9a3de785b7c9(double margin)
         {
-            grid.SetTopMargin(margin);
+            grid.SetTopMargin((float)margin);
         }
 	}
 }

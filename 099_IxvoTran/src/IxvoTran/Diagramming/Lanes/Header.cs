@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using IxvoTran.Json;
+
+namespace IxvoTran.Diagramming.Lanes
+{
+	/// <summary>
+	/// A row or column header of a lane grid: its title, its size across the grid (a row's
+	/// height, a column's width) and its style. Written from its callers (Lanes.Grid, Diagram's
+	/// class registry, which registers it as "LaneHeader", and HeaderEventArgs), after the header
+	/// of 139's Silverlight lane grid.
+	/// </summary>
+	public class Header : IPersists
+	{
+		private string title = "";
+		private float size;
+		private Style style;
+		private bool rotateTitle;
+		internal Grid grid;
+
+		/// <summary>
+		/// Initializes a new header with no title.
+		/// </summary>
+		public Header()
+			: this("")
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new header with the specified title.
+		/// </summary>
+		public Header(string title)
+		{
+			this.title = title ?? "";
+			size = 40;
+			style = new Style();
+			style.Changed += OnStyleChanged;
+		}
+
+		private void OnStyleChanged(object sender, EventArgs e)
+		{
+			if (grid != null)
+				grid.OnAppearanceChanged();
+		}
+
+		/// <summary>
+		/// Gets or sets the text shown in the header.
+		/// </summary>
+		public string Title
+		{
+			get { return title; }
+			set { title = value ?? ""; if (grid != null) grid.OnAppearanceChanged(); }
+		}
+
+		/// <summary>
+		/// Gets or sets the size of the lane across the grid: the height of a row, the width of a
+		/// column.
+		/// </summary>
+		public float Size
+		{
+			get { return size; }
+			set { size = Math.Max(0, value); if (grid != null) grid.OnLayoutChanged(); }
+		}
+
+		/// <summary>
+		/// Gets or sets the width of the header: the width of its column for a column header,
+		/// the width of all row headers for a row header.
+		/// </summary>
+		public float Width
+		{
+			get { return grid == null || grid.IsColumnHeader(this) ? size : grid.RowHeadersWidth; }
+			set
+			{
+				if (grid == null || grid.IsColumnHeader(this))
+					Size = value;
+				else
+					grid.RowHeadersWidth = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the height of the header: the height of its row for a row header, the
+		/// height of all column headers for a column header.
+		/// </summary>
+		public float Height
+		{
+			get { return grid != null && grid.IsColumnHeader(this) ? grid.ColumnHeadersHeight : size; }
+			set
+			{
+				if (grid != null && grid.IsColumnHeader(this))
+					grid.ColumnHeadersHeight = value;
+				else
+					Size = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the appearance of the header.
+		/// </summary>
+		public Style Style
+		{
+			get { return style; }
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException("value");
+				style.Changed -= OnStyleChanged;
+				style = value;
+				style.Changed += OnStyleChanged;
+				if (grid != null)
+					grid.OnAppearanceChanged();
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets whether the title of a row header is drawn rotated.
+		/// </summary>
+		public bool RotateTitle
+		{
+			get { return rotateTitle; }
+			set { rotateTitle = value; if (grid != null) grid.OnAppearanceChanged(); }
+		}
+
+		/// <summary>
+		/// Gets the grid the header belongs to.
+		/// </summary>
+		public Grid Grid
+		{
+			get { return grid; }
+		}
+
+		internal JsonObject SaveToJson(JsonPersistContext context)
+		{
+			JsonObject obj = new JsonObject();
+			obj.Add("title", title);
+			obj.Add("size", size);
+			obj.Add("rotateTitle", rotateTitle);
+			JsonObject styleObj = new JsonObject();
+			style.hus(styleObj, context);
+			obj.Add("style", styleObj);
+			return obj;
+		}
+
+		internal void LoadFromJson(JsonObject obj, JsonPersistContext context)
+		{
+			if (obj.GetValue("title") != null)
+				title = (string)obj["title"];
+			if (obj.GetValue("size") != null)
+				size = (float)(double)obj["size"];
+			if (obj.GetValue("rotateTitle") != null)
+				rotateTitle = (bool)obj["rotateTitle"];
+			if (obj.GetValue("style") != null)
+				style.hut(obj["style"] as JsonObject, context);
+		}
+
+		int IPersists.GetClassId()
+		{
+			return 49;
+		}
+
+		void IPersists.SaveTo(BinaryWriter writer, PersistContext context)
+		{
+			writer.Write(title);
+			writer.Write(size);
+			writer.Write(rotateTitle);
+			context.SaveReference(this, style, 1);
+		}
+
+		void IPersists.LoadFrom(BinaryReader reader, PersistContext context)
+		{
+			title = reader.ReadString();
+			size = reader.ReadSingle();
+			rotateTitle = reader.ReadBoolean();
+			context.LoadReference(this);
+		}
+
+		void IPersists.SetReference(int refId, object target, PersistContext context)
+		{
+			Style loaded = target as Style;
+			if (refId == 1 && loaded != null)
+			{
+				style.Changed -= OnStyleChanged;
+				style = loaded;
+				style.Changed += OnStyleChanged;
+			}
+		}
+	}
+}

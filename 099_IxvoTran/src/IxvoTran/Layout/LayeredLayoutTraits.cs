@@ -1,0 +1,12 @@
+namespace IxvoTran.Layout
+{
+	// Joined from 139_IxvoTran/src/IxvoTran.Diagramming.Silverlight.cs (other platform's copy).
+	/// <summary>
+	/// Keys of the layout traits (DiagramItem.LayoutTraits) read by the layered layout.
+	/// </summary>
+	public enum LayeredLayoutTraits
+	{
+		/// <summary>The layer a node is placed in (an int) when custom layers are enabled.</summary>
+		Layer
+	}
+}
