@@ -3,6 +3,8 @@ using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
 using IxvoTran.Diagramming.WinForms;
 using IxvoTran.Diagramming.WinForms.Controllers;
+using Pen = System.Drawing.Pen;
+using SolidBrush = System.Drawing.SolidBrush;
 
 class MoveSelectionController : SinglePointerController
 {

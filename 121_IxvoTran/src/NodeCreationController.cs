@@ -3,6 +3,7 @@ using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
 using IxvoTran.Diagramming.WinForms;
 using IxvoTran.Diagramming.WinForms.Controllers;
+using NodeHandleType = IxvoTran.Diagramming.AdjustmentHandles;
 
 class NodeCreationController :
 	SinglePointerController

@@ -5,6 +5,7 @@ using IxvoTran.Drawing;
 using System.Drawing;
 using IxvoTran.Geometry.Geometry2D;
 using Convert = IxvoTran.Geometry.Geometry2D.Convert;
+using NodeHandleType = IxvoTran.Diagramming.AdjustmentHandles;
 
 /// <summary>
 /// Provides functionality for rotating and scaling diagram nodes.

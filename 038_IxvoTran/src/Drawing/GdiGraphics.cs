@@ -937,13 +937,60 @@ namespace IxvoTran.Drawing
 
 		public void TransformPoints(CoordinateSpace destSpace, CoordinateSpace srcSpace, Point[] pts)
 		{
-			graphics.TransformPoints(destSpace, srcSpace, pts);
+			if (!IsMono)
+			{
+				graphics.TransformPoints(destSpace, srcSpace, pts);
+				return;
+			}
+			PointF[] points = Array.ConvertAll(pts, p => (PointF)p);
+			TransformPoints(destSpace, srcSpace, points);
+			for (int i = 0; i < pts.Length; i++)
+				pts[i] = Point.Round(points[i]);
 		}
 
 		public void TransformPoints(CoordinateSpace destSpace, CoordinateSpace srcSpace, PointF[] pts)
 		{
-			graphics.TransformPoints(destSpace, srcSpace, pts);
+			if (!IsMono)
+			{
+				graphics.TransformPoints(destSpace, srcSpace, pts);
+				return;
+			}
+			// libgdiplus (Mono) leaves the points as they are, so the world (Transform) and page
+			// (PageUnit, PageScale) transforms are applied here.
+			if (destSpace == srcSpace || pts.Length == 0)
+				return;
+			using (Matrix toDevice = GetMatrix(srcSpace))
+			using (Matrix fromDevice = GetMatrix(destSpace))
+			{
+				fromDevice.Invert();
+				toDevice.Multiply(fromDevice, MatrixOrder.Append);
+				toDevice.TransformPoints(pts);
+			}
 		}
+
+		/// <summary>
+		/// Returns the matrix from a coordinate space to device pixels.
+		/// </summary>
+		private Matrix GetMatrix(CoordinateSpace space)
+		{
+			Matrix matrix = space == CoordinateSpace.World ? graphics.Transform : new Matrix();
+			if (space != CoordinateSpace.Device)
+			{
+				float unitX, unitY;
+				switch (graphics.PageUnit)
+				{
+					case GraphicsUnit.Point: unitX = graphics.DpiX / 72; unitY = graphics.DpiY / 72; break;
+					case GraphicsUnit.Inch: unitX = graphics.DpiX; unitY = graphics.DpiY; break;
+					case GraphicsUnit.Document: unitX = graphics.DpiX / 300; unitY = graphics.DpiY / 300; break;
+					case GraphicsUnit.Millimeter: unitX = graphics.DpiX / 25.4f; unitY = graphics.DpiY / 25.4f; break;
+					default: unitX = unitY = 1; break;
+				}
+				matrix.Scale(unitX * graphics.PageScale, unitY * graphics.PageScale, MatrixOrder.Append);
+			}
+			return matrix;
+		}
+
+		private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
 
 		public void MultiplyTransform(Matrix matrix, MatrixOrder order)
 		{

@@ -456,6 +456,14 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Asks the views to redraw a part of the diagram; an empty rectangle redraws all of it.
 		/// </summary>
+		public void Invalidate(object view, RectangleF rect)
+		{
+			Invalidate(rect);
+		}
+
+		/// <summary>
+		/// Asks the views to redraw a part of the diagram; an empty rectangle redraws all of it.
+		/// </summary>
 		public void Invalidate(RectangleF rect)
 		{
 			var handler = dog;

@@ -145,9 +145,10 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
-		/// Raises NodeCreated for a node the user drew.
+		/// Raises NodeCreated for a node the user drew (also for nodes a view creates from a
+		/// drop, as the WinForms samples do).
 		/// </summary>
-		internal void RaiseCreated(DiagramNode node)
+		public void RaiseCreated(DiagramNode node)
 		{
 			var handler = nodeCreatedHandler;
 			if (handler != null)
@@ -157,7 +158,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Raises LinkCreated for a link the user drew.
 		/// </summary>
-		internal void RaiseCreated(DiagramLink link)
+		public void RaiseCreated(DiagramLink link)
 		{
 			var handler = linkCreatedHandler;
 			if (handler != null)

@@ -143,6 +143,12 @@ namespace IxvoTran.Diagramming
 			startPoint = currentPoint = point;
 			diagram.Interaction = this;
 
+			// The WinForms view's creation controllers start their new node or link with Modify:
+			// an item that is not in the diagram yet is being created.
+			if (action == global::IxvoTran.Diagramming.Action.Modify &&
+				(currentItem is DiagramNode || currentItem is DiagramLink) && !diagram.Items.Contains(currentItem))
+				action = global::IxvoTran.Diagramming.Action.Create;
+
 			if (action == global::IxvoTran.Diagramming.Action.Create)
 			{
 				DiagramNode node = currentItem as DiagramNode;

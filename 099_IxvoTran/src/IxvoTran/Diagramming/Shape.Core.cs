@@ -106,7 +106,17 @@ namespace IxvoTran.Diagramming
 			else
 				catalogOrder.Add(shape);
 			catalog[shape.id] = shape;
+
+			EventHandler handler = ShapeAdded;
+			if (handler != null)
+				handler(shape, EventArgs.Empty);
 		}
+
+		/// <summary>
+		/// Raised when a shape is added to the catalog (the shape tool bars of the WinForms view
+		/// redraw their buttons).
+		/// </summary>
+		public static event EventHandler ShapeAdded;
 
 		private static readonly object catalogLock = new object();
 		private static bool catalogLoading;

@@ -9,6 +9,10 @@ using IxvoTran.Drawing;
 
 namespace IxvoTran.Diagramming.WinForms
 {
+	using DrawItemEventArgs = System.Windows.Forms.DrawItemEventArgs;
+	using DrawItemEventHandler = System.Windows.Forms.DrawItemEventHandler;
+	using SolidBrush = System.Drawing.SolidBrush;
+
 	/// <summary>
 	/// A list view control that hosts DiagramItems and supports drag-and-drop to DiagramView.
 	/// </summary>

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using IxvoTran.Diagramming.Components;
 
 namespace IxvoTran.Diagramming.WinForms
 {

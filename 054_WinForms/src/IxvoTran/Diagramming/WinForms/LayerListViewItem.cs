@@ -9,6 +9,9 @@ using System.Windows.Forms;
 
 namespace IxvoTran.Diagramming.WinForms
 {
+	using Brush = System.Drawing.Brush;
+	using Pen = System.Drawing.Pen;
+
 	/// <summary>
 	/// Represents a control that shows information about a layer and
 	/// provides buttons for altering the layer's properties.

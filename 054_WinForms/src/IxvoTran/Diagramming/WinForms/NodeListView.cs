@@ -6,10 +6,13 @@ using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing;
-using IxvoTran.Diagramming.Design;
 
 namespace IxvoTran.Diagramming.WinForms
 {
+	using DrawItemEventArgs = System.Windows.Forms.DrawItemEventArgs;
+	using DrawItemEventHandler = System.Windows.Forms.DrawItemEventHandler;
+	using SolidBrush = System.Drawing.SolidBrush;
+
     /// <summary>
     /// A list box with IxvoTran.Diagramming.DiagramNode objects.
     /// </summary>

@@ -51,7 +51,7 @@ namespace IxvoTran.Diagramming.WinForms
 
 			// Arrowhead shapes are left out of the default list. Only the private overload can
 			// skip them.
-			AddShapes(Shape.Shapes, true);
+			AddShapes(new ShapeCollection(Shape.Shapes), true);
 		}
 
 		protected override void OnMeasureItem(MeasureItemEventArgs e)
@@ -60,7 +60,7 @@ namespace IxvoTran.Diagramming.WinForms
 			base.OnMeasureItem (e);
 		}
 
-		protected override void OnDrawItem(DrawItemEventArgs e)
+		protected override void OnDrawItem(System.Windows.Forms.DrawItemEventArgs e)
 		{
 			base.OnDrawItem (e);
 

@@ -115,6 +115,22 @@ namespace IxvoTran.Diagramming.Lanes
 		}
 
 		/// <summary>
+		/// Gets whether the header is one of the grid's row headers.
+		/// </summary>
+		public bool IsRowHeader
+		{
+			get { return grid != null && grid.RowHeaders.Contains(this); }
+		}
+
+		/// <summary>
+		/// Gets whether the header is one of the grid's column headers.
+		/// </summary>
+		public bool IsColumnHeader
+		{
+			get { return grid != null && grid.IsColumnHeader(this); }
+		}
+
+		/// <summary>
 		/// Gets or sets whether the title of a row header is drawn rotated.
 		/// </summary>
 		public bool RotateTitle

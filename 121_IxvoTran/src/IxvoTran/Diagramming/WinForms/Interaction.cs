@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using IxvoTran.Diagramming;
 using IxvoTran.Diagramming.WinForms;
 using IxvoTran.Drawing;
+using Pen = System.Drawing.Pen;
 
 namespace IxvoTran.Diagramming.WinForms
 {

@@ -8,6 +8,7 @@ using IxvoTran.Common.WinForms;
 using IxvoTran.Geometry;
 using IxvoTran.Drawing;
 using System.Collections.Specialized;
+using IxvoTran.Diagramming.Components;
 
 namespace IxvoTran.Diagramming.WinForms
 {

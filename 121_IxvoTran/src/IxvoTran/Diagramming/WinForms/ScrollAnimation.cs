@@ -23,7 +23,7 @@ namespace IxvoTran.Diagramming.WinForms
         /// </summary>
         /// <param name="diagramView">The DiagramView that will be scrolled.</param>
         /// <param name="options">Animation options.</param>
-        public ScrollAnimation(Common.WinForms.IZoomTarget diagramView, AnimationOptions options)
+        public ScrollAnimation(IZoomTarget diagramView, AnimationOptions options)
             : base(null, options)
         {
             DiagramView = diagramView;

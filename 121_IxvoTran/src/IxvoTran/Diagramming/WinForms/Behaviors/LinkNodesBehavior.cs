@@ -38,7 +38,7 @@ namespace IxvoTran.Diagramming.WinForms.Behaviors
 			DiagramNode node = Diagram.GetNodeAt(point);
 
 			// The user may want to resize the node instead of drawing the link
-			if (((DiagramView.ModifierKeyActions.GetValue(ModifierKeyAction.OverrideBehavior)
+			if (((DiagramView.ModifierKeyActions.ToKeys(ModifierKeyAction.OverrideBehavior)
 				& Control.ModifierKeys)) == 0)
 			{
 				AdjustmentHandle handle = item != null && Diagram.IsItemInteractive(item)

@@ -1,6 +1,5 @@
 using IxvoTran.Drawing;
 using IxvoTran.Geometry;
-using IxvoTran.Geometry.WinForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,14 +10,12 @@ using System.Reflection;
 using IxvoTran.Diagramming.Layout;
 using System.ComponentModel;
 using System.ComponentModel.Design;
-using IxvoTran.WinForms;
 using IxvoTran.Diagramming;
-using IxvoTran.Diagramming.Serialization;
 using IxvoTran.Diagramming.WinForms;
-using IxvoTran.Diagramming.WinForms.Manipulators;
 using IxvoTran.Common.WinForms;
 using IxvoTran.Diagramming.Manipulators;
 using IxvoTran.Diagramming.WinForms.Controllers;
+using NodeHandleType = IxvoTran.Diagramming.AdjustmentHandles;
 
 namespace IxvoTran.Diagramming.WinForms.Controllers
 {
@@ -106,6 +103,15 @@ namespace IxvoTran.Diagramming.WinForms.Controllers
 		}
 
 		internal virtual bool IsItemAdjustment()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Returns whether the view keeps sending the pointer's moves to the controller even when
+		/// the pointer leaves the view.
+		/// </summary>
+		internal virtual bool ForceTrackPointer()
 		{
 			return false;
 		}

@@ -1,0 +1,26 @@
+using IxvoTran.Diagramming;
+
+namespace IxvoTran.Diagramming.WinForms.Behaviors
+{
+	/// <summary>
+	/// Draws shape nodes on empty space and links from a node to another one (the view's
+	/// default behavior, Behavior.LinkShapes).
+	/// </summary>
+	/// <remarks>Written from its callers: the view creates it for Behavior.LinkShapes, and the
+	/// sample behaviors (187) derive from it and override CreateNode.</remarks>
+	public class LinkShapesBehavior : LinkNodesBehavior
+	{
+		protected internal LinkShapesBehavior(DiagramView diagramView)
+			: base(diagramView)
+		{
+		}
+
+		/// <summary>
+		/// Creates a ShapeNode instance to be drawn.
+		/// </summary>
+		protected internal override DiagramNode CreateNode()
+		{
+			return new ShapeNode(Diagram);
+		}
+	}
+}
