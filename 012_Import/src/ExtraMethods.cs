@@ -87,8 +87,8 @@ internal class Measure : IEquatable<Measure>
 					Trim();
 
 				// The array index is taken as the unit id, so the order of suffixes must match the
-				// MeasureUnit ids. For example, "12cm" matches index 3 and yields the unit with id
-				// 3 and amount 12.
+				// MeasureUnit ids. For example, "12cm" matches index 9 and yields the unit with id
+				// 9 (Centimeter) and amount 12.
 				unit = MeasureUnit.FromId(i);
 
 				break;
@@ -285,14 +285,14 @@ internal class Measure : IEquatable<Measure>
 	{ 
 		"", // ID_NONE
 		"", // ID_CUSTOM
-		"pxl", // ID_PIXEL
-		"cm", // ID_CENTIMETER
-		"dpid", // ID_DISPLAY_PIXEL
-		"" , // ID_DISPLAY_DOT,
-		"in", // ID_INCH
-		"mil", // ID_MILIMETER
-		"" , // ID_PERCENTAGE
+		"px", // ID_PIXEL
 		"pt", // ID_POINT
+		"in", // ID_INCH
+		"" , // ID_DOCUMENT,
+		"mm", // ID_MILIMETER
+		"dip", // ID_WPF_POINT
+		"" , // ID_PERCENTAGE
+		"cm", // ID_CENTIMETER
 	};
 }
 

@@ -8,7 +8,7 @@ using IxvoTran.Diagramming;
 using IxvoTran.Diagramming.Import;
 using IxvoTran.Drawing;
 using IxvoTran.Zip;
-using Matrix = IxvoTran.Drawing.Matrix;
+using Matrix = System.Drawing.Drawing2D.Matrix;
 
 internal class FillBrushFactory
 {

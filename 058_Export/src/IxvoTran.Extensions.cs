@@ -8,6 +8,12 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.Xml;
 using IxvoTran.Drawing;
+using Pen = System.Drawing.Pen;
+using Brush = System.Drawing.Brush;
+using SolidBrush = System.Drawing.SolidBrush;
+using LinearGradientBrush = System.Drawing.Drawing2D.LinearGradientBrush;
+using PathGradientBrush = System.Drawing.Drawing2D.PathGradientBrush;
+using HatchBrush = System.Drawing.Drawing2D.HatchBrush;
 
 internal static class GdiExtensions
 {
@@ -264,7 +270,7 @@ internal static class GdiExtensions
 		switch (ut)
 		{ 
 			case GraphicsUnit.Pixel:
-				normSize = fntArg.Size / MeasureGraphics.PixelsPerInch;
+				normSize = fntArg.Size / MeasureGraphics.CreationTicks;
 				break;
 			case GraphicsUnit.Inch:
 				normSize = fntArg.Size;

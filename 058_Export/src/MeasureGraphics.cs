@@ -10,6 +10,8 @@ using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.Text;
 using System.Globalization;
+using Pen = System.Drawing.Pen;
+using Brush = System.Drawing.Brush;
 
 internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 {
@@ -60,13 +62,13 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 	/// </summary>
 	internal float ToInches(double v)
 	{
-		return (float)measureUnit.Convert(v, MeasureUnit.Inch);
+		return (float)measureUnit.Convert(v, MeasureUnit.Inch, null);
 	}
 
 	internal float ToMeasureUnits(double v, GraphicsUnit g)
 	{
 		return (float)measureUnit.Convert(
-			v, MeasureUnit.FromGraphicsUnit(g));
+			v, MeasureUnit.FromGraphicsUnit(g), null);
 	}
 
 	/// <summary>
@@ -189,7 +191,7 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 	}
 
 	internal void ExportText(XmlElement root, RectangleF r, int layer,
-		GdiExtensions.TextRenderFunc<XmlElement, Brush, RectangleF, string, Font,
+		GdiExtensions.Function<XmlElement, Brush, RectangleF, string, Font,
 			Matrix, StringFormat, RectangleF, int, DrawingPrimitive, string> textFormatter)
 	{
 		// Adapts the text formatter to the emitter shape ExportFiltered expects, so only Text
@@ -208,7 +210,7 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 	}
 
 	internal void ExportImage(XmlElement root, RectangleF r, int layer,
-		GdiExtensions.ImageRenderFunc<Bitmap, RectangleF, int, RectangleF,
+		GdiExtensions.Function<Bitmap, RectangleF, int, RectangleF,
 			DrawingPrimitive, string> imageFormatter)
 	{
 		Func<XmlElement, RectangleF, int, DrawingPrimitive, string> f =
@@ -224,7 +226,7 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 	}
 
 	internal void ExportShape(XmlElement root, RectangleF r, int layer,
-		GdiExtensions.ShapeRenderFunc<XmlElement, Brush, Pen, GraphicsPath, RectangleF,
+		GdiExtensions.Function<XmlElement, Brush, Pen, GraphicsPath, RectangleF,
 			Matrix, RectangleF, int, DrawingPrimitive, string> shapeFormatter)
 	{
 		// The lambda's own node, rc and l are not used; root, r and layer come from this method,

@@ -103,11 +103,11 @@ namespace IxvoTran.Diagramming.Export
             pdfDoc.KeepPostScriptCompatibility = DisableTextClipping;
 
             // Select orientation
-            if (PageOrientation == IxvoTran.Pdf.PageOrientation.Automatic)
+            if (PageOrientation == IxvoTran.Pdf.PageOrientation.Auto)
             {
                 pdfDoc.Orientation =
                     pdfDoc.DocumentRect.Width > pdfDoc.DocumentRect.Height ?
-                    IxvoTran.Pdf.PageOrientation.Landscape : IxvoTran.Pdf.PageOrientation.Portait;
+                    IxvoTran.Pdf.PageOrientation.Landscape : IxvoTran.Pdf.PageOrientation.Portrait;
             }
             else
             {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
-internal sealed class ResourceStrings
+internal sealed partial class ResourceStrings
 {
 	public static string GetString(int id) => StringTable.Instance.GetString(id);
 	public static string Decrypt(int dataId1)

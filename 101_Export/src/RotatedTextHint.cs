@@ -3,6 +3,8 @@ using IxvoTran.Text;
 using System.Drawing;
 using System.Xml;
 using System.Drawing.Text;
+using Pen = System.Drawing.Pen;
+using Brush = System.Drawing.Brush;
 
 /// <summary>
 /// Carries what is needed to place one rotated text: the XML node, its bounds, its text and shape

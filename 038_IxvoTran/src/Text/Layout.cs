@@ -135,6 +135,146 @@ namespace IxvoTran.Text
 			}
 		}
 
+		/// <summary>
+		/// Lays the text out in the polygon: each line takes the part of its band that lies inside
+		/// the polygon at both the band's top and bottom, words wrap at that width, and lines that
+		/// run out of the polygon are dropped. The lines are aligned in their parts as the options
+		/// say; Draw offsets them by the polygon's bounding box.
+		/// </summary>
+		public void LayoutInPolygon(Text text, PointF[] polygon, LayoutOptions options, IGraphics graphics, Font font)
+		{
+			float left = float.MaxValue, top = float.MaxValue, right = float.MinValue, bottom = float.MinValue;
+			foreach (PointF p in polygon)
+			{
+				left = Math.Min(left, p.X);
+				top = Math.Min(top, p.Y);
+				right = Math.Max(right, p.X);
+				bottom = Math.Max(bottom, p.Y);
+			}
+			this.rect = polygon.Length > 0 ? RectangleF.FromLTRB(left, top, right, bottom) : RectangleF.Empty;
+			this.font = font;
+			this.lineHeight = text.Height > 0 ? text.Height : graphics.GetFontHeight(font);
+
+			float height = FillPolygon(text, polygon, options, 0);
+			if (options.LineAlignment == StringAlignment.Near || height >= rect.Height)
+				return;
+
+			// Moved down, the bands are of other widths: keep the move only when every line still fits.
+			int count = lines.Count;
+			bool clipped = needsClip;
+			float offset = options.LineAlignment == StringAlignment.Center ?
+				(rect.Height - height) / 2 : rect.Height - height;
+			FillPolygon(text, polygon, options, offset);
+			if (lines.Count < count || needsClip != clipped)
+				FillPolygon(text, polygon, options, 0);
+		}
+
+		/// <summary>
+		/// Fills the lines from the band at y (from the bounding box's top) down and returns the
+		/// height they take.
+		/// </summary>
+		private float FillPolygon(Text text, PointF[] polygon, LayoutOptions options, float y)
+		{
+			lines.Clear();
+			needsClip = false;
+
+			List<float> spans = new List<float>();
+			float start = y;
+			Line line = NextPolygonLine(polygon, options, ref y, spans);
+
+			foreach (Word word in text.Words)
+			{
+				if (line == null)
+				{
+					needsClip = true;
+					break;
+				}
+
+				if (word.IsLineBreak)
+				{
+					line = NextPolygonLine(polygon, options, ref y, spans);
+					continue;
+				}
+
+				if (!word.IsWhitespace && !options.NoWrap && line.Segments.Count > 0 &&
+					line.Width + word.Width > spans[spans.Count - 1])
+				{
+					TrimEnd(line);
+					line = NextPolygonLine(polygon, options, ref y, spans);
+					if (line == null)
+					{
+						needsClip = true;
+						break;
+					}
+				}
+
+				AddSegment(line, word, word.Value, word.Width);
+			}
+
+			for (int i = 0; i < lines.Count; i++)
+			{
+				Line l = lines[i];
+				if (l.Width > spans[i])
+					needsClip = true;
+				if (options.Alignment == StringAlignment.Center)
+					l.X += (spans[i] - l.Width) / 2;
+				else if (options.Alignment == StringAlignment.Far)
+					l.X += spans[i] - l.Width;
+			}
+
+			return lines.Count > 0 ? lines[lines.Count - 1].Y + lineHeight - start : 0;
+		}
+
+		/// <summary>
+		/// Starts a line in the first band from y down that has room inside the polygon, or returns
+		/// null when no band fits in the bounding box any more.
+		/// </summary>
+		private Line NextPolygonLine(PointF[] polygon, LayoutOptions options, ref float y, List<float> spans)
+		{
+			while (y + lineHeight <= rect.Height || (lines.Count == 0 && options.FirstLineAlwaysFits && y < rect.Height))
+			{
+				float l1, r1, l2, r2;
+				float band = Math.Min(lineHeight, rect.Height - y);
+				bool inside = GetPolygonSpan(polygon, rect.Y + y + band * 0.01f, out l1, out r1) &
+					GetPolygonSpan(polygon, rect.Y + y + band * 0.99f, out l2, out r2);
+				float left = Math.Max(l1, l2), right = Math.Min(r1, r2);
+				if (inside && right > left)
+				{
+					Line line = new Line();
+					line.X = left - rect.X;
+					line.Y = y;
+					lines.Add(line);
+					spans.Add(right - left);
+					y += lineHeight;
+					return line;
+				}
+				y += lineHeight;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Gets the leftmost and rightmost crossings of the horizontal line at y with the
+		/// polygon's edges; returns false when it crosses none.
+		/// </summary>
+		private static bool GetPolygonSpan(PointF[] polygon, float y, out float left, out float right)
+		{
+			left = float.MaxValue;
+			right = float.MinValue;
+			for (int i = 0; i < polygon.Length; i++)
+			{
+				PointF a = polygon[i];
+				PointF b = polygon[(i + 1) % polygon.Length];
+				if ((a.Y <= y && b.Y > y) || (b.Y <= y && a.Y > y))
+				{
+					float x = a.X + (y - a.Y) * (b.X - a.X) / (b.Y - a.Y);
+					left = Math.Min(left, x);
+					right = Math.Max(right, x);
+				}
+			}
+			return right >= left;
+		}
+
 		private static void AddSegment(Line line, Word word, string value, float width)
 		{
 			Segment s = new Segment();

@@ -14,7 +14,7 @@ namespace IxvoTran
 	/// Drawing helpers shared by the diagram items: pens sized in document units and conversions
 	/// between document (world) and device coordinates of a graphics.
 	/// </summary>
-	internal static class Utilities
+	public static class Utilities
 	{
 		/// <summary>
 		/// Creates a pen of the given width in document units. A width that would be thinner than
@@ -326,6 +326,27 @@ namespace IxvoTran
 			float t = ((p.X - a.X) * dx + (p.Y - a.Y) * dy) / len2;
 			t = Math.Max(0, Math.Min(1, t));
 			return Distance(p, new PointF(a.X + t * dx, a.Y + t * dy));
+		}
+
+		/// <summary>
+		/// Returns the text without its styled-text markup (ShapeNode.PlainText,
+		/// TableNode.CaptionPlainText, TableNode.Cell.PlainText).
+		/// </summary>
+		internal static string GetPlainText(string text, Font font)
+		{
+			if (string.IsNullOrEmpty(text))
+				return text;
+			IxvoTran.Text.StyledText styledText = new IxvoTran.Text.StyledText();
+			IGraphics graphics = Diagram.CreateGraphics(MeasureUnit.Pixel);
+			try
+			{
+				styledText.Setup(text, graphics, font);
+			}
+			finally
+			{
+				graphics.Dispose();
+			}
+			return styledText.PlainText;
 		}
 
 		/// <summary>

@@ -94,6 +94,30 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Gets the bounding box of the arc's ellipse, in percents of the node rectangle.
+		/// </summary>
+		public RectangleF Bounds
+		{
+			get { return new RectangleF(x, y, w, h); }
+		}
+
+		/// <summary>
+		/// Gets the start angle of the arc, in degrees.
+		/// </summary>
+		public float StartAngle
+		{
+			get { return a; }
+		}
+
+		/// <summary>
+		/// Gets the sweep angle of the arc, in degrees.
+		/// </summary>
+		public float SweepAngle
+		{
+			get { return s; }
+		}
+
+		/// <summary>
 		/// Returns the ellipse's bounding box mapped into the node rectangle.
 		/// </summary>
 		private RectangleF GetArcRect(RectangleF rect, float imageZoom)

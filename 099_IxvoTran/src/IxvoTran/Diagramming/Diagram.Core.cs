@@ -154,6 +154,44 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Converts the diagram's coordinates to the specified unit of measure and makes it the
+		/// diagram's MeasureUnit. Ported from the WPF copy (025 Diagram.2.cs), geometry only.
+		/// </summary>
+		public void ChangeUnit(MeasureUnit newUnit)
+		{
+			MeasureUnit oldUnit = MeasureUnit;
+			if (oldUnit == newUnit)
+				return;
+
+			foreach (DiagramNode node in Nodes)
+				node.SetBounds(oldUnit.Convert(node.Bounds, newUnit, null), false, false);
+
+			foreach (DiagramLink link in Links)
+			{
+				PointCollection coll = link.ControlPoints;
+				for (int i = 0; i < coll.Count; ++i)
+					coll[i] = oldUnit.Convert(coll[i], newUnit, null);
+
+				// The ends keep the converted end points (fixed ends) or their place on the
+				// converted nodes.
+				if (link.OriginConnection != null)
+					link.OriginConnection.SaveEndRelative();
+				if (link.DestinationConnection != null)
+					link.DestinationConnection.SaveEndRelative();
+
+				link.HeadShapeSize = (float)oldUnit.Convert(link.HeadShapeSize, newUnit);
+				link.BaseShapeSize = (float)oldUnit.Convert(link.BaseShapeSize, newUnit);
+				link.IntermediateShapeSize = (float)oldUnit.Convert(link.IntermediateShapeSize, newUnit);
+				link.UpdateFromPoints(false);
+			}
+
+			Bounds = oldUnit.Convert(Bounds, newUnit, null);
+
+			// Set last: the conversions above read the old unit.
+			MeasureUnit = newUnit;
+		}
+
+		/// <summary>
 		/// Gets or sets the default font of the items.
 		/// </summary>
 		public Font Font
@@ -178,6 +216,15 @@ namespace IxvoTran.Diagramming
 		{
 			get { return backBrush; }
 			set { backBrush = value; Invalidate(); }
+		}
+
+		/// <summary>
+		/// Gets the brush the background is painted with: BackBrush, or the diagram style's brush.
+		/// </summary>
+		[Browsable(false)]
+		public IxvoTran.Drawing.Brush EffectiveBackBrush
+		{
+			get { return backBrush ?? (diagramStyle != null ? diagramStyle.Brush : null); }
 		}
 
 		/// <summary>
@@ -235,6 +282,26 @@ namespace IxvoTran.Diagramming
 		{
 			get { return theme; }
 			set { theme = value; Invalidate(); }
+		}
+
+		/// <summary>
+		/// Gets the style of the diagram's shape nodes: the one its theme holds for ShapeNode,
+		/// registered there (in a new theme when the diagram has none) when first asked for.
+		/// </summary>
+		public ShapeNodeStyle ShapeNodeStyle
+		{
+			get
+			{
+				if (theme == null)
+					theme = new Theme();
+				ShapeNodeStyle style = theme.GetStyle(typeof(ShapeNode)) as ShapeNodeStyle;
+				if (style == null)
+				{
+					style = new ShapeNodeStyle();
+					theme.RegisterStyle(typeof(ShapeNode), style);
+				}
+				return style;
+			}
 		}
 
 		/// <summary>

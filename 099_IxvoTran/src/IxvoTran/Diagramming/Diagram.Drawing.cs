@@ -39,6 +39,14 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Measures a text laid out within the specified width, in the diagram's unit.
+		/// </summary>
+		public SizeF MeasureString(string text, Font font, int maxWidth, StringFormat format)
+		{
+			return MeasureString(text, font, maxWidth, format, measureUnit);
+		}
+
+		/// <summary>
 		/// Measures a text laid out within the specified width, in the specified unit.
 		/// </summary>
 		public static SizeF MeasureString(string text, Font font, int maxWidth, StringFormat format, MeasureUnit unit)
@@ -355,7 +363,7 @@ namespace IxvoTran.Diagramming
 			if (enableLanes && laneGrid != null)
 				laneGrid.Draw(graphics, area);
 
-			if (showGrid)
+			if (showGrid && options.EnableGrid)
 				DrawGrid(graphics, inner);
 		}
 

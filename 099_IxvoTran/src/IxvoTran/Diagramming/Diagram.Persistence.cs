@@ -493,7 +493,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Numbers the items in the order SaveToJson writes them: nodes first, then links.
 		/// </summary>
-		private void UpdateRuntimeIndices()
+		public void UpdateRuntimeIndices()
 		{
 			int index = 0;
 			foreach (DiagramNode node in nodes)
@@ -695,7 +695,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Places the labels of the links after loading.
 		/// </summary>
-		private void ArrangeLinkLabels()
+		public void ArrangeLinkLabels()
 		{
 			foreach (DiagramLink link in links)
 				foreach (LinkLabel label in link.Labels)

@@ -139,6 +139,17 @@ namespace IxvoTran.Diagramming
 		private float shadowOffsetY;
 		private float opacity;
 		private DiagramItemStyle style;
+		private string text = "";
+
+		/// <summary>
+		/// Gets or sets the text of the item. Items that draw their text (ShapeNode, DiagramLink,
+		/// FreeFormNode) override it with their own; the importers set it through DiagramItem.
+		/// </summary>
+		public virtual string Text
+		{
+			get { return text; }
+			set { text = value ?? ""; Repaint(); }
+		}
 
 		/// <summary>
 		/// Gets or sets the brush that fills the item; null takes it from the style.

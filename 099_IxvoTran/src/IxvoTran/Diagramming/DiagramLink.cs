@@ -203,11 +203,13 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
-		/// Returns the node one of the ends is attached to, the origin first.
+		/// Returns the node of an end that stands at a fixed point (FixedConnectionPoint.Node):
+		/// none, so Origin and Destination read null for such an end. Reading Origin here would
+		/// call back into FixedConnectionPoint.Node without end.
 		/// </summary>
 		internal DiagramNode GetNode()
 		{
-			return Origin ?? Destination;
+			return null;
 		}
 
 		/// <summary>
@@ -722,7 +724,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets or sets the text of the link.
 		/// </summary>
-		public string Text
+		public override string Text
 		{
 			get { return text; }
 			set { text = value ?? ""; Repaint(); }
@@ -814,6 +816,14 @@ namespace IxvoTran.Diagramming
 		public override RectangleF GetBounds()
 		{
 			return points.Count > 0 ? Behavior.GetBounds(this, false) : RectangleF.Empty;
+		}
+
+		/// <summary>
+		/// Returns the link's bounds, widened by its pen when withPen is set.
+		/// </summary>
+		public RectangleF GetBounds(bool withPen)
+		{
+			return points.Count > 0 ? Behavior.GetBounds(this, withPen) : RectangleF.Empty;
 		}
 
 		public override RectangleF GetRepaintRect(bool includeConnected)

@@ -589,6 +589,57 @@ namespace IxvoTran.Diagramming
 			get { return MasterGroup != null ? MasterGroup.MainItem : null; }
 		}
 
+		/// <summary>
+		/// Gets or sets how the node's text is aligned; nodes that lay out their own text
+		/// (ShapeNode, TreeViewNode) override it with their own.
+		/// </summary>
+		public virtual StringFormat TextFormat
+		{
+			get { return textFormat ?? StringFormat.GenericDefault; }
+			set { textFormat = value; Repaint(); }
+		}
+
+		private StringFormat textFormat;
+
+		/// <summary>
+		/// Attaches the node to the specified master node at the specified point of its bounds,
+		/// through the master's subordinate group, so that the node follows the master.
+		/// </summary>
+		public bool AttachTo(DiagramNode node, AttachToNode attachType)
+		{
+			if (node == null)
+				return false;
+
+			Group group = node.SubordinateGroup ?? new Group(node.Parent, node);
+			switch (attachType)
+			{
+				case AttachToNode.TopLeft:
+					return group.AttachToCorner(this, 0);
+				case AttachToNode.TopRight:
+					return group.AttachToCorner(this, 1);
+				case AttachToNode.BottomRight:
+					return group.AttachToCorner(this, 2);
+				case AttachToNode.BottomLeft:
+					return group.AttachToCorner(this, 3);
+				case AttachToNode.TopCenter:
+					return group.AttachToSideMiddle(this, 0);
+				case AttachToNode.MiddleRight:
+					return group.AttachToSideMiddle(this, 1);
+				case AttachToNode.BottomCenter:
+					return group.AttachToSideMiddle(this, 2);
+				case AttachToNode.MiddleLeft:
+					return group.AttachToSideMiddle(this, 3);
+			}
+
+			// Proportional: the node keeps its place and size in percents of the master's bounds.
+			RectangleF master = node.Bounds;
+			if (master.Width == 0 || master.Height == 0)
+				return false;
+			return group.AttachProportional(this,
+				(bounds.X - master.X) * 100 / master.Width, (bounds.Y - master.Y) * 100 / master.Height,
+				bounds.Width * 100 / master.Width, bounds.Height * 100 / master.Height);
+		}
+
 		#endregion
 
 		#region Handles
@@ -682,6 +733,18 @@ namespace IxvoTran.Diagramming
 					graphics.DrawRectangle(pen, r.X, r.Y, r.Width, r.Height);
 				}
 			}
+			graphics.Restore(state);
+		}
+
+		/// <summary>
+		/// Draws the node with the top-left corner of its bounds at the origin of the graphics
+		/// surface (the exporters draw each node into a surface of its own).
+		/// </summary>
+		public virtual void DrawLocal(IGraphics graphics, RenderOptions options)
+		{
+			var state = graphics.Save();
+			graphics.TranslateTransform(-bounds.X, -bounds.Y);
+			Draw(graphics, options);
 			graphics.Restore(state);
 		}
 

@@ -109,6 +109,29 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Creates a link between two points that are not on nodes and adds it to the diagram.
+		/// </summary>
+		public DiagramLink CreateDiagramLink(PointF origin, PointF destination)
+		{
+			DiagramLink link = new DiagramLink(diagram, origin, destination);
+			diagram.Items.Add(link);
+			if (diagram.RouteLinks)
+				link.Route();
+			return link;
+		}
+
+		/// <summary>
+		/// Creates an SVG node with the specified bounds and adds it to the diagram.
+		/// </summary>
+		public SvgNode CreateSvgNode(RectangleF bounds)
+		{
+			SvgNode node = new SvgNode(diagram);
+			node.Bounds = bounds;
+			diagram.Items.Add(node);
+			return node;
+		}
+
+		/// <summary>
 		/// Creates a group with the specified master item.
 		/// </summary>
 		public Group CreateGroup(DiagramItem mainItem)

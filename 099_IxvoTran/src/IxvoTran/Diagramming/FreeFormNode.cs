@@ -111,7 +111,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets or sets the text shown in the middle of the node.
 		/// </summary>
-		public string Text
+		public override string Text
 		{
 			get { return text; }
 			set { text = value ?? ""; Repaint(); }

@@ -28,6 +28,8 @@ namespace IxvoTran.Diagramming
 		float scrollY;
 		MeasureUnit measureUnit;
 		RectangleF visibleRect;
+		HyperLinkStyle hyperLinkStyle;
+		bool enableGrid;
 
 		/// <summary>
 		/// A message the view draws over the diagram; set by the view.
@@ -51,6 +53,7 @@ namespace IxvoTran.Diagramming
 			targetView = null;
 			measureUnit = MeasureUnit.Millimeter;
 			visibleRect = RectangleF.Empty;
+			enableGrid = true;
 		}
 
 		[DefaultValue(typeof(RenderTarget), "Display")]
@@ -165,6 +168,26 @@ namespace IxvoTran.Diagramming
 		{
 			get { return visibleRect; }
 			set { visibleRect = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets which part of an item activates its hyperlink in the target.
+		/// </summary>
+		[DefaultValue(typeof(HyperLinkStyle), "None")]
+		public HyperLinkStyle HyperLinkStyle
+		{
+			get { return hyperLinkStyle; }
+			set { hyperLinkStyle = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets whether the diagram's grid is drawn (when the diagram shows it).
+		/// </summary>
+		[DefaultValue(true)]
+		public bool EnableGrid
+		{
+			get { return enableGrid; }
+			set { enableGrid = value; }
 		}
 
 		internal object TargetView

@@ -23,6 +23,7 @@ namespace IxvoTran.Diagramming
 		private ElementTemplate[] outline;
 		private ElementTemplate[] decorations;
 		private ElementTemplate[] textArea;
+		private ShapeDecoration[] shapeDecorations;
 		private FillMode fillMode;
 		private string id;
 		private string displayName;
@@ -60,6 +61,17 @@ namespace IxvoTran.Diagramming
 
 			if (this.id != "")
 				UpdateID(this);
+		}
+
+		/// <summary>
+		/// Initializes a new shape with decorations and filled decorations, and adds it to the
+		/// catalog when the id is not empty.
+		/// </summary>
+		public Shape(ElementTemplate[] outline, ElementTemplate[] decorations, FillMode fillMode,
+			string id, ShapeDecoration[] shapeDecorations)
+			: this(outline, decorations, null, fillMode, id)
+		{
+			this.shapeDecorations = shapeDecorations;
 		}
 
 		#region Catalog
@@ -192,6 +204,14 @@ namespace IxvoTran.Diagramming
 		public ElementTemplate[] Decorations
 		{
 			get { return decorations; }
+		}
+
+		/// <summary>
+		/// Gets the filled figures drawn on top of the outline, or null.
+		/// </summary>
+		public ShapeDecoration[] ShapeDecorations
+		{
+			get { return shapeDecorations; }
 		}
 
 		/// <summary>

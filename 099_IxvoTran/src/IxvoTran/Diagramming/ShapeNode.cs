@@ -142,7 +142,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets or sets the text of the node.
 		/// </summary>
-		public string Text
+		public override string Text
 		{
 			get { return text; }
 			set { text = value ?? ""; Repaint(); }
@@ -151,7 +151,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets or sets how the text is aligned in the node.
 		/// </summary>
-		public StringFormat TextFormat
+		public override StringFormat TextFormat
 		{
 			get { return textFormat; }
 			set { textFormat = value; Repaint(); }
@@ -209,6 +209,15 @@ namespace IxvoTran.Diagramming
 		{
 			get { return enableStyledText; }
 			set { enableStyledText = value; Repaint(); }
+		}
+
+		/// <summary>
+		/// Gets the text without its formatting tags when EnableStyledText is set.
+		/// </summary>
+		[Browsable(false)]
+		public string PlainText
+		{
+			get { return enableStyledText ? Utilities.GetPlainText(text, EffectiveFont) : text; }
 		}
 
 		/// <summary>

@@ -44,6 +44,7 @@ namespace IxvoTran.Diagramming
 			private string toolTip = "";
 			private string hyperLink = "";
 			private Thickness textPadding;
+			private Font font;
 			internal bool covered;
 
 			/// <summary>
@@ -209,6 +210,29 @@ namespace IxvoTran.Diagramming
 			public bool Covered
 			{
 				get { return covered; }
+			}
+
+			/// <summary>
+			/// Gets or sets the font of the cell's text; null takes the table's font.
+			/// </summary>
+			public Font Font
+			{
+				get { return font; }
+				set { font = value; Repaint(); }
+			}
+
+			/// <summary>
+			/// Gets the text without its formatting tags when the table's EnableStyledText is set.
+			/// </summary>
+			[Browsable(false)]
+			public string PlainText
+			{
+				get
+				{
+					if (table == null || !table.EnableStyledText)
+						return text;
+					return Utilities.GetPlainText(text, font ?? table.EffectiveFont);
+				}
 			}
 
 			private void Repaint()
@@ -1073,6 +1097,24 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Gets the brush of the caption text: CaptionBrush, or the node's text brush.
+		/// </summary>
+		[Browsable(false)]
+		public IxvoTran.Drawing.Brush EffectiveCaptionBrush
+		{
+			get { return captionBrush ?? EffectiveTextBrush; }
+		}
+
+		/// <summary>
+		/// Gets the caption without its formatting tags when EnableStyledText is set.
+		/// </summary>
+		[Browsable(false)]
+		public string CaptionPlainText
+		{
+			get { return enableStyledText ? Utilities.GetPlainText(caption, EffectiveFont) : caption; }
+		}
+
+		/// <summary>
 		/// Gets the brush the caption is filled with: the node's, its style's, or none.
 		/// </summary>
 		[Browsable(false)]
@@ -1887,7 +1929,7 @@ namespace IxvoTran.Diagramming
 								Math.Max(0, cellRect.Width - padding.Width), Math.Max(0, cellRect.Height - padding.Height));
 							IxvoTran.Drawing.Brush textBrush = cell.TextBrush ?? defaultTextBrush;
 							using (System.Drawing.Brush brush = textBrush.CreateGdiBrush(textRect))
-								graphics.DrawString(cell.Text, font, brush, textRect, cell.TextFormat);
+								graphics.DrawString(cell.Text, cell.Font ?? font, brush, textRect, cell.TextFormat);
 						}
 
 						switch (cellFrameStyle)

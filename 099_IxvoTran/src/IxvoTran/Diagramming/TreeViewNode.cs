@@ -232,7 +232,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets or sets how the items' text is aligned.
 		/// </summary>
-		public StringFormat TextFormat
+		public override StringFormat TextFormat
 		{
 			get { return textFormat; }
 			set { textFormat = value ?? new StringFormat(); Repaint(); }

@@ -606,7 +606,7 @@ namespace IxvoTran.Diagramming.Export
 
             // The measuring graphics reads this namespace manager when it writes primitives for
             // nodes that are not ShapeNodes.
-            MeasureGraphics.ml = namespaceManager;
+            MeasureGraphics.NamespaceManager = namespaceManager;
 
             XmlDocument pageXML1 = GetTemplatePageXMLDocument(1);
             XmlElement shapes = pageXML1.CreateElement(Strings.Lookup(11863));
@@ -826,7 +826,7 @@ namespace IxvoTran.Diagramming.Export
                     SetProperty(Strings.Lookup(11692), Strings.Lookup(11694), element);
                     SetProperty(Strings.Lookup(11664), Strings.Lookup(11673), element);
                     SetProperty(Strings.Lookup(11655), Strings.Lookup(11694), element);
-                    graphics.nc(element, node.Bounds, idNode, new Func<XmlElement, RectangleF, int, DrawingPrimitive, string>[]
+                    graphics.ExportAll(element, node.Bounds, idNode, new Func<XmlElement, RectangleF, int, DrawingPrimitive, string>[]
                     {
                         ExportPath,
                         ExportPath,
@@ -1037,7 +1037,7 @@ namespace IxvoTran.Diagramming.Export
 
             return string.Format(culture, DrawingPrimitive.ResourceString4, shapeIdCounter++, idNode, VISIO_SCHEMA, width, height, pinX, pinY,
                                                   locPinX, locPinY, GdiExtensions.SanitizeText(text),
-                                                  SetFillColor(brush is System.Drawing.SolidBrush ? (brush as System.Drawing.SolidBrush).Color : Color.Black), GdiExtensions.GetFontSizeIn(font, MeasureGraphics.mn),
+                                                  SetFillColor(brush is System.Drawing.SolidBrush ? (brush as System.Drawing.SolidBrush).Color : Color.Black), GdiExtensions.GetFontSizeIn(font, MeasureGraphics.ExportUnit),
                                                   font.Name, GdiExtensions.ToFormatStyle(format), GdiExtensions.GetStyleFlags(font), 1f, GdiExtensions.IsNull(primitive) ? Strings.Lookup(10849) : primitive.MarkerIndex.ToString(culture));
         }
 
@@ -1160,8 +1160,8 @@ namespace IxvoTran.Diagramming.Export
             // the output.
             bounds = diagram.MeasureUnit.Convert(bounds, MeasureUnit.WpfPoint, null);
             cropArea = diagram.MeasureUnit.Convert(cropArea, MeasureUnit.WpfPoint, null);
-            RectangleF imageBounds = cropArea.IsEmpty ? InternalUtils.ImageRect(imageAlignRects, bounds, new Size(image.Width, image.Height)) :
-                InternalUtils.ImageRect(IxvoTran.Drawing.ImageAlign.Fit, new RectangleF(cropArea.Location, new SizeF(Math.Min(cropArea.Width, image.Width), Math.Min(cropArea.Height, image.Height))), new Size(image.Width, image.Height));
+            RectangleF imageBounds = cropArea.IsEmpty ? GdiExtensions.AlignImageRect(imageAlignRects, bounds, new Size(image.Width, image.Height)) :
+                GdiExtensions.AlignImageRect(IxvoTran.Drawing.ImageAlign.Fit, new RectangleF(cropArea.Location, new SizeF(Math.Min(cropArea.Width, image.Width), Math.Min(cropArea.Height, image.Height))), new Size(image.Width, image.Height));
             bounds = MeasureUnit.WpfPoint.Convert(bounds, MeasureUnit.Inch, null);
             imageBounds = MeasureUnit.WpfPoint.Convert(imageBounds, MeasureUnit.Inch, null);
             // Without a crop area, offsets are relative to the shape bounds. With one, left is

@@ -1,6 +1,6 @@
 using Xml = System.Xml;
 using IxvoTran.Zip;
-using static IxvoTran.Diagramming.Export.Visio.Strings;
+using static Strings;
 
 namespace IxvoTran.Diagramming.Export.Visio
 {
