@@ -56,6 +56,11 @@ internal sealed class StringDecoder
 		return StringTable.Instance.Find(a);
 	}
 
+	public static string Lookup(int a)
+	{
+		return GetString(a);
+	}
+
 	public static string DecodeString(int a)
 	{
 		char[] chars = "2\x0015.\0%".ToCharArray();
