@@ -23,16 +23,7 @@ namespace IxvoTran
 		/// </summary>
 		public static System.Drawing.Pen NewPen(Color color, float width, IGraphics graphics)
 		{
-			if (width > 0)
-			{
-				PointF[] pts = new PointF[] { new PointF(0, 0), new PointF(width, 0) };
-				graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, pts);
-				float deviceWidth = Math.Abs(pts[1].X - pts[0].X);
-				if (deviceWidth < 1)
-					width = 0;
-			}
-
-			return new System.Drawing.Pen(color, width);
+			return new System.Drawing.Pen(color, PenWidth(width, graphics));
 		}
 
 		/// <summary>
@@ -41,6 +32,15 @@ namespace IxvoTran
 		/// outlines map shapes with its override brush.
 		/// </summary>
 		public static System.Drawing.Pen NewPen(System.Drawing.Brush brush, float width, IGraphics graphics)
+		{
+			return new System.Drawing.Pen(brush, PenWidth(width, graphics));
+		}
+
+		/// <summary>
+		/// Returns the pen width for a width in document units: 0 (one pixel) where it would be
+		/// thinner than one device pixel.
+		/// </summary>
+		private static float PenWidth(float width, IGraphics graphics)
 		{
 			if (width > 0)
 			{
@@ -51,7 +51,7 @@ namespace IxvoTran
 					width = 0;
 			}
 
-			return new System.Drawing.Pen(brush, width);
+			return width;
 		}
 
 		/// <summary>
@@ -267,7 +267,7 @@ namespace IxvoTran
 			return BezierPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t);
 		}
 
-		private static PointF BezierPoint(PointF p0, PointF p1, PointF p2, PointF p3, float t)
+		internal static PointF BezierPoint(PointF p0, PointF p1, PointF p2, PointF p3, float t)
 		{
 			float u = 1 - t;
 			float a = u * u * u, b = 3 * u * u * t, c = 3 * u * t * t, d = t * t * t;

@@ -136,12 +136,8 @@ namespace IxvoTran.Diagramming
 
 		public override void DrawShadow(IGraphics graphics, RenderOptions options)
 		{
-			if (!options.EnableShadows || (ShadowOffsetX == 0 && ShadowOffsetY == 0) || Brush == null)
-				return;
-			RectangleF bounds = Bounds;
-			bounds.Offset(ShadowOffsetX, ShadowOffsetY);
-			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
-				graphics.FillRectangle(brush, bounds);
+			if (Brush != null)
+				DrawBoundsShadow(graphics, options);
 		}
 
 		#region IComponentHost

@@ -645,35 +645,12 @@ namespace IxvoTran.Diagramming
 
 		#region Drawing
 
-		private GraphicsPath CreateFramePath(RectangleF rect)
-		{
-			GraphicsPath path = new GraphicsPath();
-			if (shape == SimpleShape.RoundedRectangle && rect.Width > 0 && rect.Height > 0)
-			{
-				float arc = Parent != null ?
-					Constants.GetRoundRectArc(Parent.MeasureUnit, Parent.RoundRectFactor) : 4;
-				arc = Math.Min(arc, Math.Min(rect.Width, rect.Height) / 2);
-				if (arc > 0)
-				{
-					float d = arc * 2;
-					path.AddArc(rect.X, rect.Y, d, d, 180, 90);
-					path.AddArc(rect.Right - d, rect.Y, d, d, 270, 90);
-					path.AddArc(rect.Right - d, rect.Bottom - d, d, d, 0, 90);
-					path.AddArc(rect.X, rect.Bottom - d, d, d, 90, 90);
-					path.CloseFigure();
-					return path;
-				}
-			}
-			path.AddRectangle(rect);
-			return path;
-		}
-
 		/// <summary>
 		/// Returns the outline of the container's frame in diagram coordinates.
 		/// </summary>
 		internal GraphicsPath GetOutlinePath()
 		{
-			GraphicsPath path = CreateFramePath(Bounds);
+			GraphicsPath path = CreateFramePath(shape, Bounds);
 			if (RotationAngle != 0)
 				using (Matrix m = new Matrix())
 				{
@@ -695,7 +672,7 @@ namespace IxvoTran.Diagramming
 				graphics.TranslateTransform(-c.X, -c.Y);
 			}
 
-			using (GraphicsPath frame = CreateFramePath(bounds))
+			using (GraphicsPath frame = CreateFramePath(shape, bounds))
 			{
 				if (options.EnableInterior)
 				{
@@ -788,7 +765,7 @@ namespace IxvoTran.Diagramming
 				graphics.RotateTransform(RotationAngle);
 				graphics.TranslateTransform(-c.X, -c.Y);
 			}
-			using (GraphicsPath path = CreateFramePath(bounds))
+			using (GraphicsPath path = CreateFramePath(shape, bounds))
 			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
 				graphics.FillPath(brush, path);
 			graphics.Restore(state);

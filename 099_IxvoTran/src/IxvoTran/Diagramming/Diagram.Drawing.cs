@@ -347,7 +347,7 @@ namespace IxvoTran.Diagramming
 					graphics.FillRectangle(brush, area);
 
 			RectangleF inner = RectangleF.Intersect(area, bounds);
-			IxvoTran.Drawing.Brush back = backBrush ?? (diagramStyle != null ? diagramStyle.Brush : null);
+			IxvoTran.Drawing.Brush back = EffectiveBackBrush;
 			if (back != null && inner.Width > 0 && inner.Height > 0)
 				using (System.Drawing.Brush brush = back.CreateGdiBrush(bounds))
 					graphics.FillRectangle(brush, inner);

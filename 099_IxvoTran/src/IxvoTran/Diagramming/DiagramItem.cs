@@ -139,11 +139,10 @@ namespace IxvoTran.Diagramming
 		private float shadowOffsetY;
 		private float opacity;
 		private DiagramItemStyle style;
-		private string text = "";
+		internal string text = "";
 
 		/// <summary>
-		/// Gets or sets the text of the item. Items that draw their text (ShapeNode, DiagramLink,
-		/// FreeFormNode) override it with their own; the importers set it through DiagramItem.
+		/// Gets or sets the text of the item. ShapeNode, DiagramLink and FreeFormNode draw it.
 		/// </summary>
 		public virtual string Text
 		{

@@ -103,7 +103,6 @@ namespace IxvoTran.Diagramming
 			allowMoveStart = allowMoveEnd = true;
 			cascadeOrientation = Orientation.Auto;
 			cascadeStartHorizontal = true;
-			text = "";
 			textStyle = LinkTextStyle.Center;
 			drawCrossings = true;
 			adjustmentHandleIndex = -1;
@@ -712,7 +711,6 @@ namespace IxvoTran.Diagramming
 
 		#region Text and other settings
 
-		private string text;
 		private LinkTextStyle textStyle;
 		private bool allowMoveStart;
 		private bool allowMoveEnd;
@@ -720,15 +718,6 @@ namespace IxvoTran.Diagramming
 		private float crossingRadius;
 		private CustomDraw customDraw;
 		private bool autoSnapToNode;
-
-		/// <summary>
-		/// Gets or sets the text of the link.
-		/// </summary>
-		public override string Text
-		{
-			get { return text; }
-			set { text = value ?? ""; Repaint(); }
-		}
 
 		/// <summary>
 		/// Gets or sets where the link's text is drawn.
@@ -884,7 +873,7 @@ namespace IxvoTran.Diagramming
 					if (intermediateShape != null)
 						for (int i = 0; i < segmentCount; i++)
 							Behavior.DrawSegmentArrow(graphics, intermediateShape, intermediateShapeSize,
-								this, points, shape == LinkShape.Bezier ? i : i, hp,
+								this, points, i, hp,
 								intermediateBrush ?? fill, null, false);
 				}
 			}

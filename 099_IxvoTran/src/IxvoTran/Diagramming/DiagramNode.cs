@@ -748,6 +748,47 @@ namespace IxvoTran.Diagramming
 			graphics.Restore(state);
 		}
 
+		/// <summary>
+		/// Draws the shadow of the node's bounds (nodes drawn as plain rectangles).
+		/// </summary>
+		internal void DrawBoundsShadow(IGraphics graphics, RenderOptions options)
+		{
+			if (!options.EnableShadows || (ShadowOffsetX == 0 && ShadowOffsetY == 0))
+				return;
+			RectangleF bounds = Bounds;
+			bounds.Offset(ShadowOffsetX, ShadowOffsetY);
+			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
+				graphics.FillRectangle(brush, bounds);
+		}
+
+		/// <summary>
+		/// Returns the outline of a frame of the given shape (a rectangle, or a rectangle with
+		/// rounded corners) around a rectangle; ContainerNode, TableNode and TreeViewNode draw
+		/// their frames and shadows along it.
+		/// </summary>
+		internal GraphicsPath CreateFramePath(SimpleShape shape, RectangleF rect)
+		{
+			GraphicsPath path = new GraphicsPath();
+			if (shape == SimpleShape.RoundedRectangle && rect.Width > 0 && rect.Height > 0)
+			{
+				float arc = Parent != null ?
+					Constants.GetRoundRectArc(Parent.MeasureUnit, Parent.RoundRectFactor) : 4;
+				arc = Math.Min(arc, Math.Min(rect.Width, rect.Height) / 2);
+				if (arc > 0)
+				{
+					float d = arc * 2;
+					path.AddArc(rect.X, rect.Y, d, d, 180, 90);
+					path.AddArc(rect.Right - d, rect.Y, d, d, 270, 90);
+					path.AddArc(rect.Right - d, rect.Bottom - d, d, d, 0, 90);
+					path.AddArc(rect.X, rect.Bottom - d, d, d, 90, 90);
+					path.CloseFigure();
+					return path;
+				}
+			}
+			path.AddRectangle(rect);
+			return path;
+		}
+
 		#endregion
 
 		#region State and properties (undo)

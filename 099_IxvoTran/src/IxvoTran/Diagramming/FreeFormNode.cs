@@ -22,7 +22,6 @@ namespace IxvoTran.Diagramming
 		private List<PointF> points;
 		private bool closed;
 		private bool convertToShape;
-		private string text = "";
 		private bool updatingBounds;
 
 		/// <summary>
@@ -106,15 +105,6 @@ namespace IxvoTran.Diagramming
 		{
 			get { return convertToShape; }
 			set { convertToShape = value; }
-		}
-
-		/// <summary>
-		/// Gets or sets the text shown in the middle of the node.
-		/// </summary>
-		public override string Text
-		{
-			get { return text; }
-			set { text = value ?? ""; Repaint(); }
 		}
 
 		/// <summary>

@@ -443,18 +443,10 @@ namespace IxvoTran.Diagramming
 					node.SetBounds(new RectangleF(b.Location, size), false, false);
 				}
 				FreeFormNode freeForm = node as FreeFormNode;
-				if (freeForm == null || freeForm.Points.Count == 0)
-				{
-					diagram.Nodes.Add(node);
-					if (diagram.SelectAfterCreate)
-						diagram.Selection.Change(node);
-					diagram.RaiseCreated(node);
-				}
-				else
-				{
-					diagram.Nodes.Add(node);
-					diagram.RaiseCreated(node);
-				}
+				diagram.Nodes.Add(node);
+				if ((freeForm == null || freeForm.Points.Count == 0) && diagram.SelectAfterCreate)
+					diagram.Selection.Change(node);
+				diagram.RaiseCreated(node);
 				return;
 			}
 

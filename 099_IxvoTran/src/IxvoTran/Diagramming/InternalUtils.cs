@@ -335,18 +335,6 @@ namespace IxvoTran.Diagramming
 		#region Bézier curves
 
 		/// <summary>
-		/// Returns the point at parameter t (0..1) of a cubic Bézier segment.
-		/// </summary>
-		private static PointF BezierPoint(PointF p0, PointF p1, PointF p2, PointF p3, float t)
-		{
-			float u = 1 - t;
-			float a = u * u * u, b = 3 * u * u * t, c = 3 * u * t * t, d = t * t * t;
-			return new PointF(
-				a * p0.X + b * p1.X + c * p2.X + d * p3.X,
-				a * p0.Y + b * p1.Y + c * p2.Y + d * p3.Y);
-		}
-
-		/// <summary>
 		/// Returns <paramref name="steps"/> + 1 points along the Bézier segment that starts at
 		/// index <paramref name="start"/> of the control points.
 		/// </summary>
@@ -387,7 +375,7 @@ namespace IxvoTran.Diagramming
 			for (int i = 0; i <= steps; i++)
 			{
 				float t = (float)i / steps;
-				float d = Utilities.Distance(point, BezierPoint(bezier[0], bezier[1], bezier[2], bezier[3], t));
+				float d = Utilities.Distance(point, Utilities.BezierPoint(bezier[0], bezier[1], bezier[2], bezier[3], t));
 				if (d < best)
 				{
 					best = d;

@@ -41,7 +41,6 @@ namespace IxvoTran.Diagramming
 		private void Init(Diagram parent)
 		{
 			shape = (parent != null ? parent.DefaultShape : null) ?? Shapes.Rectangle;
-			text = "";
 			textFormat = new StringFormat();
 			textFormat.Alignment = StringAlignment.Center;
 			textFormat.LineAlignment = StringAlignment.Center;
@@ -65,7 +64,6 @@ namespace IxvoTran.Diagramming
 		private bool allowFlip;
 		private bool rotateText;
 		private bool rotateImage;
-		private string text;
 		private StringFormat textFormat;
 		private Image image;
 		private string imageUrl;
@@ -137,15 +135,6 @@ namespace IxvoTran.Diagramming
 		{
 			get { return rotateImage; }
 			set { rotateImage = value; Repaint(); }
-		}
-
-		/// <summary>
-		/// Gets or sets the text of the node.
-		/// </summary>
-		public override string Text
-		{
-			get { return text; }
-			set { text = value ?? ""; Repaint(); }
 		}
 
 		/// <summary>

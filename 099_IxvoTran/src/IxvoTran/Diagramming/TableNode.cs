@@ -1763,32 +1763,6 @@ namespace IxvoTran.Diagramming
 
 		#region Drawing
 
-		/// <summary>
-		/// Returns the outline of the table's frame in its unrotated frame.
-		/// </summary>
-		private GraphicsPath CreateFramePath(RectangleF rect)
-		{
-			GraphicsPath path = new GraphicsPath();
-			if (shape == SimpleShape.RoundedRectangle && rect.Width > 0 && rect.Height > 0)
-			{
-				float arc = Parent != null ?
-					Constants.GetRoundRectArc(Parent.MeasureUnit, Parent.RoundRectFactor) : 4;
-				arc = Math.Min(arc, Math.Min(rect.Width, rect.Height) / 2);
-				if (arc > 0)
-				{
-					float d = arc * 2;
-					path.AddArc(rect.X, rect.Y, d, d, 180, 90);
-					path.AddArc(rect.Right - d, rect.Y, d, d, 270, 90);
-					path.AddArc(rect.Right - d, rect.Bottom - d, d, d, 0, 90);
-					path.AddArc(rect.X, rect.Bottom - d, d, d, 90, 90);
-					path.CloseFigure();
-					return path;
-				}
-			}
-			path.AddRectangle(rect);
-			return path;
-		}
-
 		public override void Draw(IGraphics graphics, RenderOptions options)
 		{
 			if (customDraw == CustomDraw.Full)
@@ -1808,7 +1782,7 @@ namespace IxvoTran.Diagramming
 				graphics.TranslateTransform(-c.X, -c.Y);
 			}
 
-			using (GraphicsPath frame = CreateFramePath(bounds))
+			using (GraphicsPath frame = CreateFramePath(shape, bounds))
 			using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
 			{
 				if (options.EnableInterior)
@@ -1976,7 +1950,7 @@ namespace IxvoTran.Diagramming
 				graphics.RotateTransform(RotationAngle);
 				graphics.TranslateTransform(-c.X, -c.Y);
 			}
-			using (GraphicsPath path = CreateFramePath(bounds))
+			using (GraphicsPath path = CreateFramePath(shape, bounds))
 			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
 				graphics.FillPath(brush, path);
 			graphics.Restore(state);

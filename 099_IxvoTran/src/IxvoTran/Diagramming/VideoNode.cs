@@ -94,12 +94,7 @@ namespace IxvoTran.Diagramming
 
 		public override void DrawShadow(IGraphics graphics, RenderOptions options)
 		{
-			if (!options.EnableShadows || (ShadowOffsetX == 0 && ShadowOffsetY == 0))
-				return;
-			RectangleF bounds = Bounds;
-			bounds.Offset(ShadowOffsetX, ShadowOffsetY);
-			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
-				graphics.FillRectangle(brush, bounds);
+			DrawBoundsShadow(graphics, options);
 		}
 
 		internal override int GetClassId()

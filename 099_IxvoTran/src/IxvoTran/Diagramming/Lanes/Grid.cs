@@ -36,10 +36,7 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			this.diagram = diagram;
 			Font font = diagram != null ? diagram.Font : SystemFonts.DefaultFont;
-			StringFormat format = new StringFormat();
-			format.Alignment = StringAlignment.Center;
-			format.LineAlignment = StringAlignment.Center;
-			cells = new CellGrid(font, format);
+			cells = new CellGrid(font, CenterFormat());
 			cells.CellChanged += (s, e) => OnAppearanceChanged();
 		}
 

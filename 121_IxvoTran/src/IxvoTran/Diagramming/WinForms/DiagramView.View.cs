@@ -460,11 +460,6 @@ namespace IxvoTran.Diagramming.WinForms
 			RaiseViewChanged(EventArgs.Empty);
 		}
 
-		void IZoomTarget.ScrollTo(float x, float y)
-		{
-			ScrollTo(x, y);
-		}
-
 		/// <summary>
 		/// Gets or sets whether the view scrolls when an item is dragged near its edge.
 		/// </summary>

@@ -7,20 +7,13 @@ namespace IxvoTran.Diagramming.WinForms.Behaviors
 	/// default behavior, Behavior.LinkShapes).
 	/// </summary>
 	/// <remarks>Written from its callers: the view creates it for Behavior.LinkShapes, and the
-	/// sample behaviors (187) derive from it and override CreateNode.</remarks>
+	/// sample behaviors (187) derive from it and override CreateNode (LinkNodesBehavior's
+	/// creates shape nodes).</remarks>
 	public class LinkShapesBehavior : LinkNodesBehavior
 	{
 		protected internal LinkShapesBehavior(DiagramView diagramView)
 			: base(diagramView)
 		{
-		}
-
-		/// <summary>
-		/// Creates a ShapeNode instance to be drawn.
-		/// </summary>
-		protected internal override DiagramNode CreateNode()
-		{
-			return new ShapeNode(Diagram);
 		}
 	}
 }
