@@ -84,7 +84,6 @@ namespace IxvoTran.Charting.WinForms.Tests
 			using (Chart chart = Create(type))
 			using (Bitmap image = chart.CreateImage(400, 300))
 			{
-				image.Save("/tmp/chart-" + type + ".png");
 				Assert.True(CountInk(image, IsInk) > 100, type + " drew no series");
 			}
 		}

@@ -71,7 +71,6 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 			return value.ToString();
         }
-		private static Error[] Errors;
 		private RangeSize GetRangeSize(object operand, EvaluationContext context)
         {
 			if (operand is Reference)

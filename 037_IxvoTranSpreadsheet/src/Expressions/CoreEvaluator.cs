@@ -18,11 +18,6 @@ namespace IxvoTran.Spreadsheet.Expressions
 		static Error[] missingSheetErrors;
 
 		/// <summary>
-		///  Maps function name to a specific function.
-		/// </summary>
-		static Dictionary<string, Internal> functions;
-
-		/// <summary>
 		///  Maps binary operator char to an operator code.
 		/// </summary>
 		static Dictionary<char, int> binaryOperators;

@@ -668,7 +668,6 @@ namespace IxvoTran.Scripting
 			regexWs = new Regex(@"[ \t\r\n]+", ro);
 			regexText = new Regex(@"[^\[]+", ro);
 			regexDate = new Regex(@"(d{1,2}([/.-]\d{1,2})+[/.-]\d{4}) | (\d{4}([/.-]\d{1,2})+[/.-]\d{1,2})", ro);
-			regexComment = new Regex(@"<!.*", ro);
 		}
 
 		private List<Token> tokens;
@@ -684,7 +683,6 @@ namespace IxvoTran.Scripting
 		static private Regex regexWs;
 		static private Regex regexText;
 		static private Regex regexDate;
-		private static Regex regexComment;
 
 		public List<Token> Tokens
 		{

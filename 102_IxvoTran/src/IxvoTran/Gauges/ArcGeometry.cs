@@ -25,16 +25,8 @@ namespace IxvoTran.Gauges
 			float startFrom, float startTo, float endFrom, float endTo,
 			float length, bool isVertical)
 		{
-			if (isVertical)
-				return CreateBand(new PointF[] {
-					new PointF(left + startFrom, top + length), new PointF(left + endFrom, top),
-					new PointF(left + endTo, top), new PointF(left + startTo, top + length) },
-					true, true, true, true);
-
-			return CreateBand(new PointF[] {
-				new PointF(left, top + startFrom), new PointF(left + length, top + endFrom),
-				new PointF(left + length, top + endTo), new PointF(left, top + startTo) },
-				true, true, true, true);
+			return CreateFillGeometry(left, top, startFrom, startTo, endFrom, endTo,
+				length, isVertical, true, true, true, true);
 		}
 
 		/// <summary>
@@ -66,7 +58,7 @@ namespace IxvoTran.Gauges
 			float innerStart, float outerStart, float innerEnd, float outerEnd,
 			float startAngle, float endAngle)
 		{
-			return CreateArcBand(cx, cy, innerStart, outerStart, innerEnd, outerEnd,
+			return CreateArc2(cx, cy, innerStart, outerStart, innerEnd, outerEnd,
 				startAngle, endAngle, true, true, true, true);
 		}
 
@@ -76,15 +68,6 @@ namespace IxvoTran.Gauges
 		/// endOuter. The flags choose which of its sides are stroked.
 		/// </summary>
 		internal static PathFigure CreateArc2(float cx, float cy,
-			float startInner, float startOuter, float endInner, float endOuter,
-			float startAngle, float endAngle,
-			bool capStart, bool capEnd, bool strokeInside, bool strokeOutside)
-		{
-			return CreateArcBand(cx, cy, startInner, startOuter, endInner, endOuter,
-				startAngle, endAngle, capStart, capEnd, strokeInside, strokeOutside);
-		}
-
-		private static PathFigure CreateArcBand(float cx, float cy,
 			float startInner, float startOuter, float endInner, float endOuter,
 			float startAngle, float endAngle,
 			bool capStart, bool capEnd, bool strokeInside, bool strokeOutside)

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
 
 namespace IxvoTran.Gauges
@@ -38,9 +37,7 @@ namespace IxvoTran.Gauges
 				}
 			}
 
-			Matrix saved = Utils.ob(graphics);
 			graphics.DrawImage(cache, 0, 0, width, height);
-			Utils.oc(graphics, saved);
 		}
 
 		internal override void OnInvalidated(EventArgs e)

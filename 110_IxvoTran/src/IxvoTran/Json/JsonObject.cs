@@ -24,13 +24,9 @@ namespace IxvoTran.Json
 		/// </summary>
 		public void Add(string name, object value)
 		{
-			JsonValue json = value as JsonValue;
-			if (json == null && value != null)
-				json = new JsonValue(value);
-
 			if (!values.ContainsKey(name))
 				names.Add(name);
-			values[name] = json;
+			values[name] = Wrap(value);
 		}
 
 		/// <summary>

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+// ItemsChangedEventArgs carries the action of the item collection (Collections.cs) as it is.
+using CollectionAction = IxvoTran.Scheduling.NotifyCollectionChangedAction;
 
 namespace IxvoTran.Scheduling
 {

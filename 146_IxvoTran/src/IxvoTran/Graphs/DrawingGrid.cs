@@ -53,14 +53,7 @@ namespace IxvoTran.Graphs
 				maxX = maxY = -1;
 			}
 
-			columns = maxX - minX + 1;
-			rows = maxY - minY + 1;
-			x = new float[columns];
-			y = new float[rows];
-			for (int i = 0; i < columns; i++)
-				x[i] = i;
-			for (int j = 0; j < rows; j++)
-				y[j] = j;
+			ResetCells(maxX, maxY);
 		}
 
 		/// <summary>
@@ -190,6 +183,15 @@ namespace IxvoTran.Graphs
 				maxY = Math.Max(maxY, p.Y);
 			}
 
+			ResetCells(maxX, maxY);
+		}
+
+		/// <summary>
+		///  Sizes the grid from (minX, minY) to (maxX, maxY); every column and row starts one unit
+		///  wide.
+		/// </summary>
+		private void ResetCells(int maxX, int maxY)
+		{
 			columns = maxX - minX + 1;
 			rows = maxY - minY + 1;
 			x = new float[columns];

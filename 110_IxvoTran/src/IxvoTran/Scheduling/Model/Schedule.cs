@@ -772,19 +772,8 @@ namespace IxvoTran.Scheduling
 				return;
 
 			if (ItemsChanged != null)
-				ItemsChanged(this, new ItemsChangedEventArgs(ToCollectionAction(e.Action), e.NewItems, e.OldItems));
+				ItemsChanged(this, new ItemsChangedEventArgs(e.Action, e.NewItems, e.OldItems));
 			OnChanged(EventArgs.Empty);
-		}
-
-		private static CollectionAction ToCollectionAction(NotifyCollectionChangedAction action)
-		{
-			switch (action)
-			{
-				case NotifyCollectionChangedAction.Add: return CollectionAction.Add;
-				case NotifyCollectionChangedAction.Remove: return CollectionAction.Remove;
-				case NotifyCollectionChangedAction.Replace: return CollectionAction.Replace;
-				default: return CollectionAction.Reset;
-			}
 		}
 
 		private void OnTasksChanged(object sender, NotifyCollectionChangedEventArgs<Task> e)
