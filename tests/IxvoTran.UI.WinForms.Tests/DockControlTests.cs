@@ -83,6 +83,47 @@ namespace IxvoTran.UI.WinForms.Tests
 			Assert.Same(strip, item.DockWindow);
 		}
 
+		static void WaitFor(Func<bool> done)
+		{
+			for (int i = 0; i < 300 && !done(); i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+		}
+
+		[Fact]
+		public void AutoHiddenWindowShowsItsContentSlidesBackAndDocksAtItsSize()
+		{
+			DockItem item = Add("Log", DockStyle.Bottom);
+			int height = item.DockWindow.Height;
+			dock.OnItemWindowModeChanged(item.DockWindow, DockWindowMode.AUTOHIDE);
+			DockWindow strip = item.DockWindow;
+
+			// Hovering the tab slides the window out with its content.
+			Rectangle tab = ScreenBounds(strip);
+			Cursor.Position = new Point(tab.X + 5, tab.Y + tab.Height / 2);
+			WaitFor(() => item.Content.FindForm() is AutoHideForm);
+			Form popup = item.Content.FindForm();
+			Assert.IsType<AutoHideForm>(popup);
+			Assert.True(popup.Visible);
+			Assert.True(item.Content.Visible);
+			Assert.True(item.Content.Width > 0 && item.Content.Height > 0);
+
+			// Away from it, the window slides back and the tab takes its item again.
+			Cursor.Position = new Point(400, 100);
+			WaitFor(() => !popup.Visible && item.Content.Parent == null);
+			Assert.False(popup.Visible);
+			Assert.Null(item.Content.Parent);
+			Assert.Same(strip, item.DockWindow);
+
+			// Docked again, as its title bar pin does, it has the height it had.
+			dock.Dock(strip, DockWindowMode.Docked);
+			Assert.Same(form, item.Content.FindForm());
+			Assert.True(item.Content.Visible);
+			Assert.Equal(height, item.DockWindow.Height);
+		}
+
 		[Fact]
 		public void CloseAsksHandlersAndRemovesTheItem()
 		{

@@ -17,7 +17,7 @@ namespace IxvoTran.UI.WinForms
 	/// where it goes. Windows are dragged by their title bar or tab and dropped on the docking
 	/// guides shown meanwhile, or moved with their title bar buttons and context menu.
 	/// </summary>
-	public class DockControl : DockPanel
+	public class DockControl : DockPanel, IMessageFilter
 	{
 		/// <summary>
 		/// The version written with a saved layout.
@@ -141,6 +141,7 @@ namespace IxvoTran.UI.WinForms
 			autoHideTimer = new Timer();
 			autoHideTimer.Interval = 200;
 			autoHideTimer.Tick += OnAutoHideTimer;
+			Application.AddMessageFilter(this);
 
 			dragTimer = new Timer();
 			dragTimer.Interval = 15;
@@ -170,6 +171,7 @@ namespace IxvoTran.UI.WinForms
 			if (disposing)
 			{
 				autoHideTimer.Dispose();
+				Application.RemoveMessageFilter(this);
 				dragTimer.Dispose();
 				HideGuides();
 				if (autoHideForm != null)
@@ -803,11 +805,12 @@ namespace IxvoTran.UI.WinForms
 			}
 
 			Point location = window.IsHandleCreated ? window.PointToScreen(Point.Empty) : Point.Empty;
-			Size size = window.Size;
+			// An auto-hide tab strip's size is not the item's: its items keep the size they had.
+			Size size = window.WindowMode == DockWindowMode.AUTOHIDE ? Size.Empty : window.Size;
 			RemoveFromHost(window);
 			foreach (DockItem item in window.Items)
 			{
-				if (!size.IsEmpty && mode != DockWindowMode.AUTOHIDE)
+				if (!size.IsEmpty)
 					item.Size = size;
 				item.OldDockStyle = side;
 			}
@@ -1145,6 +1148,7 @@ namespace IxvoTran.UI.WinForms
 			autoHideItem = item;
 			autoHideForm.DockWindow.DockStyle = item.DockWindow.DockStyle;
 			autoHideForm.DockWindow.Items.Add(item);
+			autoHideForm.ApplyDockLayout();
 			autoHideForm.ShowAutoHide(FindForm());
 		}
 
@@ -1168,7 +1172,10 @@ namespace IxvoTran.UI.WinForms
 		private void OnAutoHideTimer(object sender, EventArgs e)
 		{
 			Point mouse = Control.MousePosition;
-			if (autoHideItem != null && autoHideForm.Visible)
+			// The popup hides itself at the end of its slide back.
+			if (autoHideItem != null && !autoHideForm.Visible)
+				HideAutoHideItem();
+			if (autoHideItem != null)
 			{
 				if (autoHideSplitterDown)
 				{
@@ -1184,16 +1191,8 @@ namespace IxvoTran.UI.WinForms
 				bool overPopup = autoHideForm.Bounds.Contains(mouse);
 				DockWindow strip = autoHideItem.DockWindow;
 				bool overTab = strip != null && strip.RectangleToScreen(strip.ClientRectangle).Contains(mouse);
-				if (suspendAutoHide)
-				{
-					// A click outside the popup ends the hold a click inside it started.
-					if (Control.MouseButtons != MouseButtons.None && !overPopup && !overTab)
-						HideAutoHideItem();
-				}
-				else if (!overPopup && !overTab)
-				{
-					HideAutoHideItem();
-				}
+				if (autoHideForm.IsShowing && !overPopup && !overTab && !suspendAutoHide)
+					autoHideForm.BeginHide();
 				return;
 			}
 
@@ -1211,6 +1210,25 @@ namespace IxvoTran.UI.WinForms
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// A click inside the popup, which gives it the focus, holds it out; a click on another
+		/// part of the form slides it back.
+		/// </summary>
+		bool IMessageFilter.PreFilterMessage(ref Message m)
+		{
+			// WM_LBUTTONDOWN, WM_RBUTTONDOWN, WM_MBUTTONDOWN
+			if ((m.Msg == 0x201 || m.Msg == 0x204 || m.Msg == 0x207) && autoHideItem != null && autoHideForm.IsShowing)
+			{
+				Control target = Control.FromHandle(m.HWnd);
+				Form form = target == null || target == autoHideItem.DockWindow ? null : target.FindForm();
+				if (form == autoHideForm)
+					suspendAutoHide = true;
+				else if (form != null && form == FindForm())
+					autoHideForm.BeginHide();
+			}
+			return false;
 		}
 
 		#endregion
