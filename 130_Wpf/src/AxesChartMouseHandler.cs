@@ -69,6 +69,13 @@ class AxesChartMouseHandler
 	}
 
 	/// <summary>
+	/// Called when the chart is double-clicked.
+	/// </summary>
+	protected internal virtual void OnMouseDoubleClick(MouseEventArgs e)
+	{
+	}
+
+	/// <summary>
 	/// Restores the handler to its initial state.
 	/// </summary>
 	internal void ResetDrag()

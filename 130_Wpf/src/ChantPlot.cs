@@ -103,7 +103,7 @@ internal class AxesShiftTool : AxesChartMouseHandler
 
 	protected internal override void BeginDrag(Point eventData, MouseButton buttonPressed)
 	{
-		Rect plotArea = Chart.ActualPlotArea;
+		Rect plotArea = Chart._plotAreaRect;
 
 		// boundaries.
 		if (!plotArea.Contains(eventData.X, eventData.Y))

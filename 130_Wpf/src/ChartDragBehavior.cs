@@ -56,9 +56,9 @@ internal class ChartDragBehavior : AxesChartMouseHandler
 
 		// This guards against adding the same element twice, which WPF would reject because an
 		// element can have only one parent.
-		if (!Chart.plotAreaContents.Children.Contains(selectedLine))
+		if (!Chart._plotAreaCanvas.Children.Contains(selectedLine))
 		{
-			Chart.plotAreaContents.Children.Add(selectedLine);
+			Chart._plotAreaCanvas.Children.Add(selectedLine);
 		}
 
 		UpdateCursorToMove();
@@ -106,9 +106,9 @@ internal class ChartDragBehavior : AxesChartMouseHandler
 		if (DragStartPoint == null || selectedLine == null)
 			return;
 
-		if (Chart.plotAreaContents.Children.Contains(selectedLine))
+		if (Chart._plotAreaCanvas.Children.Contains(selectedLine))
 		{
-			Chart.plotAreaContents.Children.Remove(selectedLine);
+			Chart._plotAreaCanvas.Children.Remove(selectedLine);
 			selectedLine = null;
 		}
 

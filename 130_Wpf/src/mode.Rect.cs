@@ -10,7 +10,7 @@ internal class ZoomSelectionTool : AxesChartMouseHandler
     protected internal override void BeginDrag(Point location, MouseButton button)
     {
         base.BeginDrag(location, button);
-        System.Windows.Rect area = Chart.modeArea;
+        System.Windows.Rect area = Chart._plotAreaRect;
 
         // A press outside the plot area starts no selection and leaves the band as it was.
         if (area.Contains(location.X, location.Y) == false)
@@ -37,7 +37,7 @@ internal class ZoomSelectionTool : AxesChartMouseHandler
         if (Chart.rect == null || Chart.rect.Visibility == Visibility.Collapsed)
             return;
 
-        System.Windows.Rect r = Chart.modeArea;
+        System.Windows.Rect r = Chart._plotAreaRect;
         System.Windows.Rect re = System.Windows.Rect.Empty;
 
         if (r.Contains(location))
@@ -85,7 +85,7 @@ internal class ZoomSelectionTool : AxesChartMouseHandler
             return;
 
         Chart.rect.Visibility = Visibility.Collapsed;
-        System.Windows.Rect r = Chart.modeArea;
+        System.Windows.Rect r = Chart._plotAreaRect;
 
         // Clamps the pointer to the plot area on the axis that matters, truncated to whole pixels.
         if (Chart.Horizontal)
@@ -110,9 +110,9 @@ internal class ZoomSelectionTool : AxesChartMouseHandler
     {
         base.HandleMouseMove(e);
     }
-    protected internal override void mouseHover(MouseEventArgs e)
+    protected internal override void HandleMouseLeave(MouseEventArgs e)
     {
-        base.mouseHover(e);
+        base.HandleMouseLeave(e);
     }
 
     void draw() { }

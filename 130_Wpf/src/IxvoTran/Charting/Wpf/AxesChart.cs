@@ -18,11 +18,11 @@ using Shapes = System.Windows.Shapes;
 
 namespace IxvoTran.Charting.Wpf
 {
-	#region PropertyMetada3D
-	internal class PropertyMetadata3D : System.Windows.PropertyMetadata
+	#region ChartPropertyMetadata
+	internal class ChartPropertyMetadata : System.Windows.PropertyMetadata
 	{
 		#region Constructors
-		public PropertyMetadata3D(object defaultValue, System.Windows.PropertyChangedCallback propertyChangedCallback, bool rebuild, string propertyName)
+		public ChartPropertyMetadata(object defaultValue, System.Windows.PropertyChangedCallback propertyChangedCallback, bool rebuild, string propertyName)
 			: base(defaultValue, propertyChangedCallback)
 		{
 			Rebuild = rebuild;
@@ -315,7 +315,7 @@ namespace IxvoTran.Charting.Wpf
 				return;
 			}
 
-			if (!this.Chart.ContainsPoint(mousePosition)) return;
+			if (!this.Chart.IsInPlotAreaRect(mousePosition)) return;
 
 			// The start point is set directly, so every left press inside the chart restarts the
 			// drag from the new position.
@@ -342,7 +342,7 @@ namespace IxvoTran.Charting.Wpf
 			// over the chart and is reset when outside.
 			if ( _poly == null || interactionStartPoint == null)
             {
-                if (this.Chart.ContainsPoint(mousePosition))
+                if (this.Chart.IsInPlotAreaRect(mousePosition))
                     ChangeCursor();
                 else if (interactionStartPoint == null)
                 {
@@ -357,8 +357,8 @@ namespace IxvoTran.Charting.Wpf
 
 			// The neighbours are looked up from the original press position, not the current mouse
 			// position, so the preview stays anchored to the dragged point's neighbours.
-			Nullable<Point> prevPoint = this.Chart.getPrevPoint(interactionStartPoint.Value);
-			Nullable<Point> nextPoint = this.Chart.getNextPoint(interactionStartPoint.Value);
+			Nullable<Point> prevPoint = this.Chart.GetDataPoint(interactionStartPoint.Value);
+			Nullable<Point> nextPoint = this.Chart.GetOppositeScreenPoint(interactionStartPoint.Value);
 
 			_poly.Points = preparePoints(prevPoint, mousePosition, nextPoint);
 			_poly.UpdateLayout();
@@ -377,7 +377,7 @@ namespace IxvoTran.Charting.Wpf
 
 			// Data is updated from the start point to the release point before the chart is
 			// redrawn.
-			this.Chart.updateData(interactionStartPoint.Value, mousePosition);
+			this.Chart.OnSetNewLineCoordinates(interactionStartPoint.Value, mousePosition);
             this.Chart.UpdateChart();
 
 			interactionStartPoint = null;
@@ -524,12 +524,12 @@ namespace IxvoTran.Charting.Wpf
 			if (mouseButton != MouseButton.Left)
 			{
 				CancelDrag();
-				this.Chart.zoomPreview.Visibility = Visibility.Collapsed;
+				this.Chart.rect.Visibility = Visibility.Collapsed;
 				return;
 			}
 
-			if (this.Chart.zoomPreview != null)
-				this.Chart.zoomPreview.Visibility = Visibility.Visible;
+			if (this.Chart.rect != null)
+				this.Chart.rect.Visibility = Visibility.Visible;
 		}
 
 		protected internal override void OnMouseMove(Point mousePosition)
@@ -537,7 +537,7 @@ namespace IxvoTran.Charting.Wpf
 			base.OnMouseMove(mousePosition);
 
 			// Nothing is drawn unless a selection preview is visible.
-			if (this.Chart.zoomPreview == null || this.Chart.zoomPreview.Visibility == Visibility.Collapsed) return;
+			if (this.Chart.rect == null || this.Chart.rect.Visibility == Visibility.Collapsed) return;
 
 			Rect plotArea = this.Chart._plotAreaRect;
 			Rect rect = Rect.Empty;
@@ -569,15 +569,15 @@ namespace IxvoTran.Charting.Wpf
 
 			// The preview is positioned through its margin, so its placement is relative to the
 			// container's top-left.
-			if (this.Chart.zoomPreview != null && this.Chart.zoomPreview.Visibility == Visibility.Visible)
+			if (this.Chart.rect != null && this.Chart.rect.Visibility == Visibility.Visible)
 			{
 				Thickness margin = new Thickness();
 				margin.Left = rect.X;
 				margin.Top = rect.Y;
 
-				this.Chart.zoomPreview.Margin = margin;
-				this.Chart.zoomPreview.Width = rect.Width;
-				this.Chart.zoomPreview.Height = rect.Height;
+				this.Chart.rect.Margin = margin;
+				this.Chart.rect.Width = rect.Width;
+				this.Chart.rect.Height = rect.Height;
 			}
 		}
 
@@ -586,9 +586,9 @@ namespace IxvoTran.Charting.Wpf
 			if (interactionStartPoint == null) return;
 
 			// A release without a visible preview does not zoom.
-			if (this.Chart.zoomPreview == null || this.Chart.zoomPreview.Visibility == Visibility.Collapsed) return;
+			if (this.Chart.rect == null || this.Chart.rect.Visibility == Visibility.Collapsed) return;
 
-			this.Chart.zoomPreview.Visibility = Visibility.Collapsed;
+			this.Chart.rect.Visibility = Visibility.Collapsed;
 
 
 			Rect plotArea = this.Chart._plotAreaRect;

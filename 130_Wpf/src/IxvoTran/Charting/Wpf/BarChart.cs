@@ -107,9 +107,9 @@ namespace IxvoTran.Charting.Wpf
 			return bindedValue;
 		}
 
-		internal override void ApplyBarLayout ()
+		internal override void ArrangeAxesAndGrid ()
 		{
-			base.ApplyBarLayout ();
+			base.ArrangeAxesAndGrid ();
 			// Axes are set up after the base layout has run, horizontal then vertical then
 			// opposing.
 			InitializeHorizontalAxis ();
@@ -117,13 +117,13 @@ namespace IxvoTran.Charting.Wpf
 			InitializeOpposingAxis ();
 		}
 
-		internal override void ReorderSeriesLayers ()
+		internal override void ArrangeSeriesOrder ()
 		{
 			// Layers are positioned against the axis, so nothing is reordered until it exists.
-			if (xAxis == null)
+			if (HorizontalAxis == null)
 				return;
 
-			base.ReorderSeriesLayers ();
+			base.ArrangeSeriesOrder ();
 
 			// If first series is line and it appears after bar series, it is drawn over them
 			// This makes bar appear behind line
@@ -155,54 +155,54 @@ namespace IxvoTran.Charting.Wpf
 
 		private void InitializeVerticalAxis ()
 		{
-			BarChartLayouts.ShowCategoryAxis (this);
-			BarChartLayouts.ShowLinearAxis (this);
+			BarChartLayouts.PreCalculateYAxis (this);
+			BarChartLayouts.PostCalculateYAxis (this);
 		}
 
 		private void InitializeHorizontalAxis ()
 		{
-			BarChartLayouts.ShowVerticalBarAxis (this);
-			BarChartLayouts.ShowVerticalLineAxis (this);
+			BarChartLayouts.PreCalculateXAxis (this);
+			BarChartLayouts.PostCalculateXAxis (this);
 		}
 
 		private void InitializeLineStripes ()
 		{
-			BarChartLayouts.ShowHorizontalLineStripes (this);
-			BarChartLayouts.ShowVerticalLineStripes (this);
-			BarChartLayouts.ShowLineStripes (this);
+			BarChartLayouts.PreCalculateXBarSpace (this);
+			BarChartLayouts.CalculateXBarSpace (this);
+			BarChartLayouts.PostCalculateXBarSpace (this);
 		}
 
 		private void InitializeBarStripes ()
 		{
-			BarChartLayouts.ShowHorizontalBarStripes (this);
-			BarChartLayouts.ShowVerticalBarStripes (this);
+			BarChartLayouts.PreCalculateYBarSpace (this);
+			BarChartLayouts.PostCalculateYBarSpace (this);
 		}
 
 		private void InitializeCandlestickStripes ()
 		{
-			BarChartLayouts.ShowVerticalCandlestickStripes (this);
-			BarChartLayouts.ShowHorizontalCandlestickStripes (this);
+			BarChartLayouts.PreCalculateCandlestickSpace (this);
+			BarChartLayouts.PostCalculateCandlestickSpace (this);
 		}
 
 		private void InitializeOpposingAxis ()
 		{
-			BarChartLayouts.ShowOpposingBarAxis (this);
-			BarChartLayouts.ShowOpposingCandlestickAxis (this);
+			BarChartLayouts.PreCalculateX2Axis (this);
+			BarChartLayouts.PostCalculateX2Axis (this);
 		}
 
-		internal override void RenderSeries ()
+		internal override void DrawSeries ()
 		{
-			base.RenderSeries ();
+			base.DrawSeries ();
 
 			// Bars are drawn before candlesticks, and line labels are refreshed last.
 			foreach (var series in Series.OfType<BarSeries> ().ToList ())
 			{
-				BarChartLayouts.DrawBarSeries (this, series);
+				BarChartLayouts.CalculateBarSeriesPoints (this, series);
 			}
 
 			foreach (var series in Series.OfType<CandlestickSeries> ().ToList ())
 			{
-				BarChartLayouts.DrawCandlestickSeries (this, series);
+				BarChartLayouts.CalculateCandlestickSeriesPoints (this, series);
 			}
 
 			foreach (var series in Series.OfType<LineSeries> ().ToList ())
@@ -211,20 +211,20 @@ namespace IxvoTran.Charting.Wpf
 				{
 					// Labels are cleared each pass so they are rebuilt from LabelPath or from the
 					// series data, never accumulated.
-					series.labelText.Clear ();
+					series.LabelTexts.Clear ();
 					if (!string.IsNullOrEmpty (series.LabelPath))
 					{
-						BarChartLayouts.SetDataLabelsFromDataSource (this, series);
+						BarChartLayouts.CalculateLineSeriesPoints (this, series);
 					}
 					else
 					{
-						series.OnDataChanged ();
+						series.LoadLabelTexts ();
 					}
 				}
 			}
 		}
 
-		internal override double ComputeUpperBound (List<double> divisions, StackingMode axis)
+		internal override double GetMaximumValue (List<double> divisions, StackingMode axis)
 		{
 			// Empty divisions or no series give a bound of 0 before any indexing into divisions.
 			if (divisions.Count == 0)
@@ -329,7 +329,7 @@ namespace IxvoTran.Charting.Wpf
 			return divisions[divisions.Count - 1];
 		}
 
-		internal override double ComputeLowerBound (List<double> divisions, StackingMode axis)
+		internal override double GetMinimumValue (List<double> divisions, StackingMode axis)
 		{
 			if (divisions.Count == 0)
 			{

@@ -210,7 +210,7 @@ namespace IxvoTran.Charting.Wpf
 		public override ChartHitTestResult3D HitTest(Point p)
 		{
 			ChartHitTestResult3D baseResult = base.HitTest(p);
-			RayMeshGeometry3DHitTestResult result = baseResult.MeshHitResult;
+			RayMeshGeometry3DHitTestResult result = baseResult._3DResult;
 
 			if (result != null)
 			{
@@ -241,10 +241,10 @@ namespace IxvoTran.Charting.Wpf
 		{
 			base.BuildSeries(name, b);
 
-			double x1 = XAxisSettings.calculatedInterval;
-			double x2 = XAxisSettings.calculatedMinValue;
-			double y1 = YAxisSettings.calculatedInterval;
-			double y2 = YAxisSettings.calculatedMinValue;
+			double x1 = XAxisSettings.calculatedMinValue;
+			double x2 = XAxisSettings.calculatedMaxValue;
+			double y1 = YAxisSettings.calculatedMinValue;
+			double y2 = YAxisSettings.calculatedMaxValue;
 
 			// In the vertical layouts, x1 and y1 end up as the lower ends of the X and Y ranges,
 			// and x2 and y2 as the upper ends. The start of the calculated X range moves down by
@@ -268,8 +268,8 @@ namespace IxvoTran.Charting.Wpf
 						if(Series[i] is BarSeries)
 						{
 							BarSeries bs = Series[i] as BarSeries;
-							if(bs.YValues.Count > maxSize)
-								maxSize = bs.YValues.Count;
+							if(bs.YData.Count > maxSize)
+								maxSize = bs.YData.Count;
 						}
 					}
 
@@ -286,17 +286,17 @@ namespace IxvoTran.Charting.Wpf
 						for (int j = 0; j < Series.Count; j++)
 						{
 							BarSeries bs = Series[j] as BarSeries;
-							if (bs.YValues.Count > i)
+							if (bs.YData.Count > i)
 							{
-								if (bs.YValues[i] > 0)
+								if (bs.YData[i] > 0)
 								{
 									hasPosValues = true;
 								}
-								if (bs.YValues[i] < 0)
+								if (bs.YData[i] < 0)
 								{
 									hasNegValues = true;
 								}
-								currentValuesSum += Math.Abs(bs.YValues[i]);
+								currentValuesSum += Math.Abs(bs.YData[i]);
 							}
 						}
 
@@ -338,8 +338,8 @@ namespace IxvoTran.Charting.Wpf
 						if (Series[i] is BarSeries)
 						{
 							BarSeries bs = Series[i] as BarSeries;
-							if (bs.XValues.Count > maxSize)
-								maxSize = bs.XValues.Count;
+							if (bs.XData.Count > maxSize)
+								maxSize = bs.XData.Count;
 						}
 					}
 
@@ -355,17 +355,17 @@ namespace IxvoTran.Charting.Wpf
 						for (int j = 0; j < Series.Count; j++)
 						{
 							BarSeries bs = Series[j] as BarSeries;
-							if (bs.XValues.Count > i)
+							if (bs.XData.Count > i)
 							{
-								if (bs.XValues[i] > 0)
+								if (bs.XData[i] > 0)
 								{
 									hasPosValues = true;
 								}
-								if (bs.XValues[i] < 0)
+								if (bs.XData[i] < 0)
 								{
 									hasNegValues = true;
 								}
-								currentValuesSum += Math.Abs(bs.XValues[i]);
+								currentValuesSum += Math.Abs(bs.XData[i]);
 							}
 						}
 
@@ -390,38 +390,38 @@ namespace IxvoTran.Charting.Wpf
 
 			// Z has no computed spacing here. Its upper end is the number of depth slots: one per
 			// series when series are placed in rows, otherwise one.
-			ZAxisSettings.calculatedInterval = 0;
+			ZAxisSettings.calculatedMinValue = 0;
 			if (BarType3D == BarType3D.VerticalInColumn || BarType3D == BarType3D.HorizontalInColumn)
 			{
-				ZAxisSettings.calculatedMinValue = Math.Max(Series.Count, 1);
+				ZAxisSettings.calculatedMaxValue = Math.Max(Series.Count, 1);
 			}
 			else
 			{
-				ZAxisSettings.calculatedMinValue = 1;
+				ZAxisSettings.calculatedMaxValue = 1;
 			}
 
 			bool isVerticalType = BarType3D == BarType3D.Vertical || BarType3D == BarType3D.VerticalInColumn || BarType3D == BarType3D.VerticalStack;
 			// Each calculated end is replaced only while the user has not set the matching axis
 			// limit. A set MinValue or MaxValue keeps its value.
 			if(double.IsNaN(XAxisSettings.MinValue))
-				XAxisSettings.calculatedInterval = x1;
+				XAxisSettings.calculatedMinValue = x1;
 			if(double.IsNaN(XAxisSettings.MaxValue))
 			{
-				XAxisSettings.calculatedMinValue = x2;
+				XAxisSettings.calculatedMaxValue = x2;
 				// The category axis gets one more interval at its upper end, which mirrors the
 				// step taken off its lower end above. For vertical types that axis is X.
 				if(isVerticalType)
-					XAxisSettings.calculatedMinValue += XAxisSettings.Interval;
+					XAxisSettings.calculatedMaxValue += XAxisSettings.Interval;
 			}
 			if(double.IsNaN(YAxisSettings.MinValue))
-				YAxisSettings.calculatedInterval = y1;
+				YAxisSettings.calculatedMinValue = y1;
 			if(double.IsNaN(YAxisSettings.MaxValue))
 			{
-				YAxisSettings.calculatedMinValue = y2;
+				YAxisSettings.calculatedMaxValue = y2;
 				// For horizontal types the category axis is Y, so Y gets the extra interval at its
 				// upper end.
 				if(!isVerticalType)
-					YAxisSettings.calculatedMinValue += YAxisSettings.Interval;
+					YAxisSettings.calculatedMaxValue += YAxisSettings.Interval;
 			}
 		}
 		
@@ -443,7 +443,7 @@ namespace IxvoTran.Charting.Wpf
 				if (Series[i] is BarSeries)
 				{
 					BarSeries bar = Series[i] as BarSeries;
-					int numElementsToDraw = Math.Min(bar.XValues.Count, bar.YValues.Count);
+					int numElementsToDraw = Math.Min(bar.XData.Count, bar.YData.Count);
 
 					neededModelsNum += numElementsToDraw;
 				}
@@ -471,7 +471,7 @@ namespace IxvoTran.Charting.Wpf
 
 					// A series only draws as many bars as its shorter value list allows, and the
 					// next series starts its slots right after those.
-					int numElementsToDraw = Math.Min(bar.XValues.Count, bar.YValues.Count);
+					int numElementsToDraw = Math.Min(bar.XData.Count, bar.YData.Count);
 					startIndex += numElementsToDraw;
 				}
 			}
@@ -482,7 +482,7 @@ namespace IxvoTran.Charting.Wpf
 
 		void DrawBarSeries(BarSeries bar, int startIndex)
 		{
-			int numElementsToDraw = Math.Min(bar.XValues.Count, bar.YValues.Count);
+			int numElementsToDraw = Math.Min(bar.XData.Count, bar.YData.Count);
 
 			int series_Index = Series.IndexOf(bar);
 			// Widths above 1 are capped at 1, so a bar never spreads past its own interval.
@@ -512,8 +512,8 @@ namespace IxvoTran.Charting.Wpf
 
 				for (int i = 0; i < numElementsToDraw; i++)
 				{
-					double x = bar.XValues[i] - XAxisSettings.Interval / 2 + series_Index * seriesPlaceWidth + shifting;
-					double y = bar.YValues[i];
+					double x = bar.XData[i] - XAxisSettings.Interval / 2 + series_Index * seriesPlaceWidth + shifting;
+					double y = bar.YData[i];
 					double z = zValue;
 					DrawBar(new Point3D(x, y, z), depth, modelHeight, bar, i, startIndex);
 				}
@@ -536,8 +536,8 @@ namespace IxvoTran.Charting.Wpf
 
 				for (int i = 0; i < numElementsToDraw; i++)
 				{
-					double x = bar.XValues[i] - XAxisSettings.Interval / 2 + shifting;
-					double y = bar.YValues[i];
+					double x = bar.XData[i] - XAxisSettings.Interval / 2 + shifting;
+					double y = bar.YData[i];
 					// Each series sits in its own unit-deep row along Z, selected by its index.
 					double z = series_Index + zValue;
 					DrawBar(new Point3D(x, y, z), depth, modelHeight, bar, i, startIndex);
@@ -558,24 +558,24 @@ namespace IxvoTran.Charting.Wpf
 
 				for (int i = 0; i < numElementsToDraw; i++)
 				{
-					double x = bar.XValues[i] - XAxisSettings.Interval / 2 + shifting;
+					double x = bar.XData[i] - XAxisSettings.Interval / 2 + shifting;
 					//includes values of the rest series
-					double y = bar.YValues[i];
+					double y = bar.YData[i];
 					// A stacked bar's end is its own value moved outward by the absolute values of
 					// the earlier series at the same index. The direction follows the sign the
 					// value has reached so far. With earlier values 2 and 3 and its own value 4,
 					// the bar ends at 9.
 					for (int j = 0; j < series_Index; j++)
 					{
-						if (Series[j] is BarSeries && (Series[j] as BarSeries).YValues.Count > i)
+						if (Series[j] is BarSeries && (Series[j] as BarSeries).YData.Count > i)
 						{
 							if (y > 0)
 							{
-								y += Math.Abs((Series[j] as BarSeries).YValues[i]);
+								y += Math.Abs((Series[j] as BarSeries).YData[i]);
 							}
 							else
 							{
-								y -= Math.Abs((Series[j] as BarSeries).YValues[i]);
+								y -= Math.Abs((Series[j] as BarSeries).YData[i]);
 							}
 						}
 					}
@@ -601,10 +601,10 @@ namespace IxvoTran.Charting.Wpf
 
 				for (int i = 0; i < numElementsToDraw; i++)
 				{
-					double x = bar.XValues[i];
+					double x = bar.XData[i];
 					// In the horizontal layouts, the side-by-side shift is applied along Y instead
 					// of X.
-					double y = bar.YValues[i] - YAxisSettings.Interval / 2 + series_Index * seriesPlaceWidth + shifting;
+					double y = bar.YData[i] - YAxisSettings.Interval / 2 + series_Index * seriesPlaceWidth + shifting;
 					double z = zValue;
 					DrawBar(new Point3D(x, y, z), depth, modelHeight, bar, i, startIndex);
 				}
@@ -625,8 +625,8 @@ namespace IxvoTran.Charting.Wpf
 
 				for (int i = 0; i < numElementsToDraw; i++)
 				{
-					double x = bar.XValues[i];
-					double y = bar.YValues[i] - YAxisSettings.Interval / 2 + shifting;
+					double x = bar.XData[i];
+					double y = bar.YData[i] - YAxisSettings.Interval / 2 + shifting;
 					double z = series_Index + zValue;
 					DrawBar(new Point3D(x, y, z), depth, modelHeight, bar, i, startIndex);
 				}
@@ -647,21 +647,21 @@ namespace IxvoTran.Charting.Wpf
 				for (int i = 0; i < numElementsToDraw; i++)
 				{
 					//includes values of the rest series
-					double x = bar.XValues[i];
-					double y = bar.YValues[i] - YAxisSettings.Interval / 2 + shifting;
+					double x = bar.XData[i];
+					double y = bar.YData[i] - YAxisSettings.Interval / 2 + shifting;
 					// This is the horizontal stack, built the same way as the vertical one but
 					// along X.
 					for (int j = 0; j < series_Index; j++)
 					{
-						if (Series[j] is BarSeries && (Series[j] as BarSeries).XValues.Count > i)
+						if (Series[j] is BarSeries && (Series[j] as BarSeries).XData.Count > i)
 						{
 							if (x > 0)
 							{
-								x += Math.Abs((Series[j] as BarSeries).XValues[i]);
+								x += Math.Abs((Series[j] as BarSeries).XData[i]);
 							}
 							else
 							{
-								x -= Math.Abs((Series[j] as BarSeries).XValues[i]);
+								x -= Math.Abs((Series[j] as BarSeries).XData[i]);
 							}
 						}
 					}
@@ -714,11 +714,11 @@ namespace IxvoTran.Charting.Wpf
 				{
 					// In stacked layouts a bar starts where the earlier series end. That is its
 					// end position minus its own value. In other layouts it starts at zero.
-					offset = position.Y - bar.YValues[barIndex];
+					offset = position.Y - bar.YData[barIndex];
 				}
 				else
 				{
-					offset = position.X - bar.XValues[barIndex];
+					offset = position.X - bar.XData[barIndex];
 				}
 			}
 			// With back sides rendered, the start of the bar moves by a small fixed amount.
@@ -740,7 +740,7 @@ namespace IxvoTran.Charting.Wpf
 				double yc = y >= 0 ? offset : y;
 
 				var turnedSideCorners = TransformToModel(new Point3D(x + currDepth / 2, yc, z + currModelHeight / 2));
-				double xSide = ScaleToModel(XAxisSettings.calculatedInterval + currDepth, XAxisSettings, false);
+				double xSide = ScaleToModel(XAxisSettings.calculatedMinValue + currDepth, XAxisSettings, false);
 				double zSide = ScaleToModel(currModelHeight, ZAxisSettings, false);
 				// The radius follows the smaller of the two cross-section extents, so the cylinder
 				// fits inside the bar's footprint.
@@ -773,11 +773,11 @@ namespace IxvoTran.Charting.Wpf
 				double xc = x >= 0 ? offset : x;
 
 				var turnedSideCorners = TransformToModel(new Point3D(xc, y + currDepth / 2, z + currModelHeight / 2));
-				double ySide = ScaleToModel(YAxisSettings.calculatedInterval + currDepth, YAxisSettings, false);
+				double ySide = ScaleToModel(YAxisSettings.calculatedMinValue + currDepth, YAxisSettings, false);
 				double zSide = ScaleToModel(currModelHeight, ZAxisSettings, false);
-				double radiusSide = ySide < zSide ? ScaleToModel(YAxisSettings.calculatedInterval + currDepth / 2, YAxisSettings, false) : ScaleToModel(currModelHeight / 2, ZAxisSettings, false);
+				double radiusSide = ySide < zSide ? ScaleToModel(YAxisSettings.calculatedMinValue + currDepth / 2, YAxisSettings, false) : ScaleToModel(currModelHeight / 2, ZAxisSettings, false);
 
-				double cornerRadius = ySide < zSide ? ScaleToModel(YAxisSettings.calculatedInterval + currDepth * Math.Min(CornerRadius3D / 2, 0.5), YAxisSettings, false) : ScaleToModel(currModelHeight * Math.Min(CornerRadius3D / 2, 0.5), ZAxisSettings, false);
+				double cornerRadius = ySide < zSide ? ScaleToModel(YAxisSettings.calculatedMinValue + currDepth * Math.Min(CornerRadius3D / 2, 0.5), YAxisSettings, false) : ScaleToModel(currModelHeight * Math.Min(CornerRadius3D / 2, 0.5), ZAxisSettings, false);
 				double vertexFrequency = 13;
 				double edgeLengthDesired = radiusSide / vertexFrequency * MeshFaceSize;
 
@@ -789,7 +789,7 @@ namespace IxvoTran.Charting.Wpf
 			geometry.TextureCoordinates = texcoords;
 			geometry.TriangleIndices = triangles;
 
-			Brush brush = bar.GetBrush(barIndex);
+			Brush brush = bar.GetFill(barIndex);
 			DiffuseMaterial material = new DiffuseMaterial(brush);
 
 			// A new model is inserted at this bar's slot only when no model is there yet.
@@ -812,10 +812,10 @@ namespace IxvoTran.Charting.Wpf
 			// value comes from X.
 			Bar point = new Bar()
 			{
-				seriesIndex = Series.IndexOf(bar),
+				_seriesIndex = Series.IndexOf(bar),
 				_barIndex = barIndex,
-				barValue = bar.YValues[barIndex],
-				barBrush = bar.GetBrush(barIndex)
+				_value = bar.YData[barIndex],
+				_fill = bar.GetFill(barIndex)
 			};
 
 			chartBars.Add(point);
@@ -850,11 +850,11 @@ namespace IxvoTran.Charting.Wpf
 			{
 				if (BarType3D == BarType3D.VerticalStack)
 				{
-					offset = position.Y - bar.YValues[barIndex];
+					offset = position.Y - bar.YData[barIndex];
 				}
 				else
 				{
-					offset = position.X - bar.XValues[barIndex];
+					offset = position.X - bar.XData[barIndex];
 				}
 			}
 			if (RenderBackSides)
@@ -868,9 +868,9 @@ namespace IxvoTran.Charting.Wpf
 				double y = position.Y;
 				double z = position.Z + zMove;
 
-				double xa = ScaleToModel(XAxisSettings.calculatedInterval + currDepth, XAxisSettings, false);
+				double xa = ScaleToModel(XAxisSettings.calculatedMinValue + currDepth, XAxisSettings, false);
 				double za = ScaleToModel(currModelHeight, ZAxisSettings, false);
-				double ya = ScaleToModel(YAxisSettings.calculatedInterval + Math.Abs(y) - Math.Abs(offset), YAxisSettings, false);
+				double ya = ScaleToModel(YAxisSettings.calculatedMinValue + Math.Abs(y) - Math.Abs(offset), YAxisSettings, false);
 				double yb = ScaleToModel(offset, YAxisSettings, false);
 
 				if (this.RoundCornerType != RoundCornerType.None)
@@ -1111,10 +1111,10 @@ namespace IxvoTran.Charting.Wpf
 
 				// This is the horizontal counterpart. The value runs along X, so lengths come from
 				// |x| minus |offset|.
-				double xa = ScaleToModel(XAxisSettings.calculatedInterval + Math.Abs(x) - Math.Abs(offset), XAxisSettings, false);
+				double xa = ScaleToModel(XAxisSettings.calculatedMinValue + Math.Abs(x) - Math.Abs(offset), XAxisSettings, false);
 				double xb = ScaleToModel(offset, XAxisSettings, false);
 				double za = ScaleToModel(currModelHeight, ZAxisSettings, false);
-				double ya = ScaleToModel(YAxisSettings.calculatedInterval + currDepth, YAxisSettings, false);
+				double ya = ScaleToModel(YAxisSettings.calculatedMinValue + currDepth, YAxisSettings, false);
 
 				if (this.RoundCornerType != RoundCornerType.None)
 				{
@@ -1320,7 +1320,7 @@ namespace IxvoTran.Charting.Wpf
 			geometry.TextureCoordinates = texcoords;
 			geometry.Positions = positions;
 
-			Brush brush = bar.GetBrush(barIndex);
+			Brush brush = bar.GetFill(barIndex);
 			DiffuseMaterial material = new DiffuseMaterial(brush);
 
 			if (SelectableMeshes.Children.Count <= startIndex + barIndex)
@@ -1339,10 +1339,10 @@ namespace IxvoTran.Charting.Wpf
 
 			Bar point = new Bar()
 			{
-				seriesIndex = Series.IndexOf(bar),
+				_seriesIndex = Series.IndexOf(bar),
 				_barIndex = barIndex,
-				barValue = bar.YValues[barIndex],
-				barBrush = bar.GetBrush(barIndex)
+				_value = bar.YData[barIndex],
+				_fill = bar.GetFill(barIndex)
 			};
 
 			chartBars.Add(point);
@@ -1365,14 +1365,14 @@ namespace IxvoTran.Charting.Wpf
 			// The Y ground plane is drawn when GroundLevelY is set, when zero falls strictly
 			// inside the Y range, or when there is no grid. Otherwise the axis walls already mark
 			// the edge.
-			if (!double.IsNaN(GroundLevelY) || ((YAxisSettings.calculatedInterval < groundLevelY && YAxisSettings.calculatedMinValue > groundLevelY) || GridType == GridType.None))
+			if (!double.IsNaN(GroundLevelY) || ((YAxisSettings.calculatedMinValue < groundLevelY && YAxisSettings.calculatedMaxValue > groundLevelY) || GridType == GridType.None))
 			{
 				drawGrid = true;
 				//draw rectangle parallel to xz, at the ground level
-				cornersS[0] = TransformToModel(new Point3D(XAxisSettings.calculatedInterval, groundLevelY, 0));
-				cornersS[1] = TransformToModel(new Point3D(XAxisSettings.calculatedInterval, groundLevelY, grdDepth));
-				cornersS[2] = TransformToModel(new Point3D(XAxisSettings.calculatedMinValue, groundLevelY, grdDepth));
-				cornersS[3] = TransformToModel(new Point3D(XAxisSettings.calculatedMinValue, groundLevelY, 0));
+				cornersS[0] = TransformToModel(new Point3D(XAxisSettings.calculatedMinValue, groundLevelY, 0));
+				cornersS[1] = TransformToModel(new Point3D(XAxisSettings.calculatedMinValue, groundLevelY, grdDepth));
+				cornersS[2] = TransformToModel(new Point3D(XAxisSettings.calculatedMaxValue, groundLevelY, grdDepth));
+				cornersS[3] = TransformToModel(new Point3D(XAxisSettings.calculatedMaxValue, groundLevelY, 0));
 
 				// The plane is lifted by the grid thickness and given twice that thickness, so it
 				// sits centered over the ground level.
@@ -1381,44 +1381,44 @@ namespace IxvoTran.Charting.Wpf
 				cornersS[2].Y += grd;
 				cornersS[3].Y += grd;
 
-				BarChartLayouts.AddGridPlane(this, cornersS[0], cornersS[1], cornersS[2], cornersS[3], grid, StringResources.GetResource(9590), grd * 2, false);
+				Utilities.FillMeshGeometry3D(this, cornersS[0], cornersS[1], cornersS[2], cornersS[3], grid, StringResources.GetResource(9590), grd * 2, false);
 
 				Point3D cornerD = new Point3D(cornersS[1].X, cornersS[1].Y - grd * 2, cornersS[1].Z);
 				Point3D cornerE = new Point3D(cornersS[2].X, cornersS[2].Y - grd * 2, cornersS[2].Z);
-				BarChartLayouts.AddGridPlane(this, cornersS[2], cornersS[1], cornerD, cornerE, grid, StringResources.GetResource(9518), 0.0, false);
+				Utilities.FillMeshGeometry3D(this, cornersS[2], cornersS[1], cornerD, cornerE, grid, StringResources.GetResource(9518), 0.0, false);
 
 
 				cornerD = new Point3D(cornersS[2].X, cornersS[2].Y - grd * 2, cornersS[2].Z);
 				cornerE = new Point3D(cornersS[3].X, cornersS[3].Y - grd * 2, cornersS[3].Z);
-				BarChartLayouts.AddGridPlane(this, cornersS[3], cornersS[2], cornerD, cornerE, grid, StringResources.GetResource(9527), GetEffectiveWidth(), false);
+				Utilities.FillMeshGeometry3D(this, cornersS[3], cornersS[2], cornerD, cornerE, grid, StringResources.GetResource(9527), GetEffectiveWidth(), false);
 			}
 
 			double groundLevelX = double.IsNaN(GroundLevelX) ? 0 : GroundLevelX;
 			// This is the same rule for a plane parallel to YZ at the X ground level.
-			if (!double.IsNaN(GroundLevelX) || ((XAxisSettings.calculatedInterval < groundLevelX && XAxisSettings.calculatedMinValue > groundLevelX) || GridType == GridType.None))
+			if (!double.IsNaN(GroundLevelX) || ((XAxisSettings.calculatedMinValue < groundLevelX && XAxisSettings.calculatedMaxValue > groundLevelX) || GridType == GridType.None))
 			{
 				drawGrid = true;
 				//draw rectangle parallel to yz, at the ground level
-				cornersS[0] = TransformToModel(new Point3D(groundLevelX, YAxisSettings.calculatedInterval, 0));
-				cornersS[1] = TransformToModel(new Point3D(groundLevelX, YAxisSettings.calculatedMinValue, 0));
-				cornersS[2] = TransformToModel(new Point3D(groundLevelX, YAxisSettings.calculatedMinValue, grdDepth));
-				cornersS[3] = TransformToModel(new Point3D(groundLevelX, YAxisSettings.calculatedInterval, grdDepth));
+				cornersS[0] = TransformToModel(new Point3D(groundLevelX, YAxisSettings.calculatedMinValue, 0));
+				cornersS[1] = TransformToModel(new Point3D(groundLevelX, YAxisSettings.calculatedMaxValue, 0));
+				cornersS[2] = TransformToModel(new Point3D(groundLevelX, YAxisSettings.calculatedMaxValue, grdDepth));
+				cornersS[3] = TransformToModel(new Point3D(groundLevelX, YAxisSettings.calculatedMinValue, grdDepth));
 
 				cornersS[0].X += grd;
 				cornersS[1].X += grd;
 				cornersS[2].X += grd;
 				cornersS[3].X += grd;
 
-				BarChartLayouts.AddGridPlane(this, cornersS[0], cornersS[1], cornersS[2], cornersS[3], grid, StringResources.GetResource(9527), grd * 2, false);
+				Utilities.FillMeshGeometry3D(this, cornersS[0], cornersS[1], cornersS[2], cornersS[3], grid, StringResources.GetResource(9527), grd * 2, false);
 
 				Point3D cornerD = new Point3D(cornersS[2].X - grd * 2, cornersS[2].Y, cornersS[2].Z);
 				Point3D cornerE = new Point3D(cornersS[3].X - grd * 2, cornersS[3].Y, cornersS[3].Z);
-				BarChartLayouts.AddGridPlane(this, cornersS[3], cornersS[2], cornerD, cornerE, grid, StringResources.GetResource(9518), 0.0, false);
+				Utilities.FillMeshGeometry3D(this, cornersS[3], cornersS[2], cornerD, cornerE, grid, StringResources.GetResource(9518), 0.0, false);
 
 
 				cornerD = new Point3D(cornersS[1].X - grd * 2, cornersS[1].Y, cornersS[1].Z);
 				cornerE = new Point3D(cornersS[2].X - grd * 2, cornersS[2].Y, cornersS[2].Z);
-				BarChartLayouts.AddGridPlane(this, cornersS[2], cornersS[1], cornerD, cornerE, grid, StringResources.GetResource(9590), GetEffectiveHeight(), false);
+				Utilities.FillMeshGeometry3D(this, cornersS[2], cornersS[1], cornerD, cornerE, grid, StringResources.GetResource(9590), GetEffectiveHeight(), false);
 			}
 
 			if(drawGrid)

@@ -178,7 +178,7 @@ namespace IxvoTran.Charting.Wpf
                         // cursor does not change when capture moves to it.
                         SetupShapeBehavior(newBubble);
 
-                        _assetsPanel.Children.Add(newBubble);
+                        _plotAreaCanvas.Children.Add(newBubble);
                         // Capturing the mouse on the copy routes MouseMove and MouseUp to it even
                         // when the pointer leaves the bubble or the chart.
                         newBubble.CaptureMouse();
@@ -195,8 +195,8 @@ namespace IxvoTran.Charting.Wpf
         {
             Ellipse ellipse = dragBubble.Shape as Ellipse;
 
-            Canvas.SetLeft(ellipse, e.GetPosition(_assetsPanel).X - dragBubble.Diameter / 2);
-            Canvas.SetTop(ellipse, e.GetPosition(_assetsPanel).Y - dragBubble.Diameter / 2);
+            Canvas.SetLeft(ellipse, e.GetPosition(_plotAreaCanvas).X - dragBubble.Diameter / 2);
+            Canvas.SetTop(ellipse, e.GetPosition(_plotAreaCanvas).Y - dragBubble.Diameter / 2);
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace IxvoTran.Charting.Wpf
             ellipse.MouseMove -= OnDragBubbleMouseMove;
             ellipse.MouseUp -= OnDragBubbleMouseUp;
             ellipse.ReleaseMouseCapture();
-            _assetsPanel.Children.Remove(ellipse);
+            _plotAreaCanvas.Children.Remove(ellipse);
             // Clearing this re-enables drag starts in OnChartPreviewMouseDown.
             clickedBubble = null;
         }
@@ -279,7 +279,7 @@ namespace IxvoTran.Charting.Wpf
         /// </summary>
         internal override void RedrawBubbles()
         {
-            if (_assetsPanel == null)    
+            if (_plotAreaCanvas == null)    
                 return;
 
             base.RedrawBubbles();
@@ -351,8 +351,8 @@ namespace IxvoTran.Charting.Wpf
                 {
                     BubbleSeries series = Series[i] as BubbleSeries;
 
-                    Axis xAxis = series.GetXAxis(this);
-                    Axis yAxis = series.GetYAxis(this);
+                    Axis xAxis = series.ActualXAxis(this);
+                    Axis yAxis = series.ActualYAxis(this);
 
                     int numPts = Math.Min(series.XData.Count, series.YData.Count);
                     if (numPts == 0)
@@ -363,7 +363,7 @@ namespace IxvoTran.Charting.Wpf
                     double minSize = series.SizeData != null ? series.SizeData.Min() : 1;
                     double maxSize = series.SizeData != null ? series.SizeData.Max() : 3;
 
-                    Rect bounds = _bounds;
+                    Rect bounds = _plotAreaRect;
 
                     Brush fill = series.GetFill(i);
                     Brush stroke = series.GetStroke(i);
@@ -388,7 +388,7 @@ namespace IxvoTran.Charting.Wpf
                             width = Math.Sqrt((maxBubbleSize * maxBubbleSize - minBubbleSize * minBubbleSize) / (maxSize - minSize) * (size - minSize) + minBubbleSize * minBubbleSize);
                         }
 
-                        Point point = PointToCoords(
+                        Point point = NormalizePoint(
                             new Point(
                                 series.XData[j], 
                                 series.YData[j]), xAxis, yAxis);
@@ -444,7 +444,7 @@ namespace IxvoTran.Charting.Wpf
 
                         Canvas.SetTop(shape, top - width / 2);
 
-                        _assetsPanel.Children.Add(shape);
+                        _plotAreaCanvas.Children.Add(shape);
                     }
                 }
             }
@@ -477,10 +477,10 @@ namespace IxvoTran.Charting.Wpf
                     double maxSize = series.SizeData != null ? series.SizeData.Max() : 3;
                     for (int j = 0; j < numPts; j++)
                     {
-                        Axis xAxis = series.GetXAxis(this);
-                        Axis yAxis = series.GetYAxis(this);
+                        Axis xAxis = series.ActualXAxis(this);
+                        Axis yAxis = series.ActualYAxis(this);
 
-                        Point point = PointToCoords(
+                        Point point = NormalizePoint(
                             new Point(
                                 series.XData[j], 
                                 series.YData[j]), xAxis, yAxis);
@@ -569,7 +569,7 @@ namespace IxvoTran.Charting.Wpf
                             Canvas.SetTop(border, point.Y - labelSize.Height / 2 - width / 2 - labelSize.Height);
                         }
 
-                        _assetsPanel.Children.Add(border);
+                        _plotAreaCanvas.Children.Add(border);
                     }
                 }
             }

@@ -162,7 +162,7 @@ namespace IxvoTran.Charting.Wpf
         /// <param name="yAxis">The Y axis of the series.</param>
         public BubbleSeries(Axis xAxis, Axis yAxis) : base(xAxis, yAxis)
         {
-            // Both constructors must create the same working collections, because ClearState and
+            // Both constructors must create the same working collections, because ResetSeriesData and
             // the chart use them without null checks.
             labelTexts = new List<string>();
             dataPoints = new List<Point>();
@@ -189,9 +189,9 @@ namespace IxvoTran.Charting.Wpf
 		/// Empties the cached label and point data, keeping the list instances, so references held
 		/// elsewhere stay valid.
 		/// </summary>
-		internal override void ClearState()
+		internal override void ResetSeriesData()
 		{
-			base.ClearState();
+			base.ResetSeriesData();
             labelTexts.Clear();
             dataPoints.Clear();
             sizedPoints.Clear();

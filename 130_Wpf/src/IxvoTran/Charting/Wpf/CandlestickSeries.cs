@@ -23,7 +23,7 @@ namespace IxvoTran.Charting.Wpf
                 "Values",
                 typeof(IList<StockPrice>),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(null, ValuesPropertyChanged));
+                new PropertyMetadata(null, OnDataPropertyChanged));
 
         /// <summary>
         /// Identifies the CandleWidth dependency property.
@@ -33,7 +33,7 @@ namespace IxvoTran.Charting.Wpf
                 "CandleWidth",
                 typeof(double),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(20.0, ValuesPropertyChanged));
+                new PropertyMetadata(20.0, OnDataPropertyChanged));
 
         /// <summary>
         /// The TopLabels dependency property.
@@ -43,7 +43,7 @@ namespace IxvoTran.Charting.Wpf
                 "TopLabels",
                 typeof(IList),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(new ArrayList(), ValuesPropertyChanged));
+                new PropertyMetadata(new ArrayList(), OnDataPropertyChanged));
 
         /// <summary>
         /// The TopLabelType dependency property.
@@ -53,7 +53,7 @@ namespace IxvoTran.Charting.Wpf
                 "TopLabelType",
                 typeof(LabelType),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(LabelType.Empty, ValuesPropertyChanged));
+                new PropertyMetadata(LabelType.Empty, OnDataPropertyChanged));
 
         /// <summary>
         /// The TopLabelOffset dependency property.
@@ -63,7 +63,7 @@ namespace IxvoTran.Charting.Wpf
                 "TopLabelOffset",
                 typeof(double),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(5.0, ValuesPropertyChanged));
+                new PropertyMetadata(5.0, OnDataPropertyChanged));
 
         /// <summary>
         /// The InnerLabel dependency property.
@@ -73,7 +73,7 @@ namespace IxvoTran.Charting.Wpf
                 "InnerLabels",
                 typeof(IList),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(new ArrayList(), ValuesPropertyChanged));
+                new PropertyMetadata(new ArrayList(), OnDataPropertyChanged));
 
         /// <summary>
         /// The InnerLabelType dependency property.
@@ -83,7 +83,7 @@ namespace IxvoTran.Charting.Wpf
                 "InnerLabelType",
                 typeof(LabelType),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(LabelType.Empty, ValuesPropertyChanged));
+                new PropertyMetadata(LabelType.Empty, OnDataPropertyChanged));
 
         /// <summary>
         /// The TopLabelPath dependency property.
@@ -93,7 +93,7 @@ namespace IxvoTran.Charting.Wpf
                 "TopLabelPath",
                 typeof(string),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(string.Empty, ValuesPropertyChanged));
+                new PropertyMetadata(string.Empty, OnDataPropertyChanged));
 
         /// <summary>
         /// The InnerLabelPath dependency property.
@@ -103,7 +103,7 @@ namespace IxvoTran.Charting.Wpf
                 "InnerLabelPath",
                 typeof(string),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(string.Empty, ValuesPropertyChanged));
+                new PropertyMetadata(string.Empty, OnDataPropertyChanged));
 
         /// <summary>
         /// The TopLabelFormatProperty dependency property.
@@ -113,7 +113,7 @@ namespace IxvoTran.Charting.Wpf
                 "TopLabelFormat",
                 typeof(string),
                 typeof(CandlestickSeries),
-                new PropertyMetadata("{0:#.00}", ValuesPropertyChanged));
+                new PropertyMetadata("{0:#.00}", OnDataPropertyChanged));
 
         /// <summary>
         /// The InnerLabelFormat dependency property.
@@ -123,7 +123,7 @@ namespace IxvoTran.Charting.Wpf
                 "InnerLabelFormat",
                 typeof(string),
                 typeof(CandlestickSeries),
-                new PropertyMetadata("{0:#.00}", ValuesPropertyChanged));
+                new PropertyMetadata("{0:#.00}", OnDataPropertyChanged));
 
         /// <summary>
         /// The DateFormat dependency property.
@@ -133,7 +133,7 @@ namespace IxvoTran.Charting.Wpf
                 "DateFormat",
                 typeof(string),
                 typeof(CandlestickSeries),
-                new PropertyMetadata("MM.dd.yy", ValuesPropertyChanged));
+                new PropertyMetadata("MM.dd.yy", OnDataPropertyChanged));
 
         /// <summary>
         /// The FallingPriceBrush dependency property.
@@ -143,7 +143,7 @@ namespace IxvoTran.Charting.Wpf
                 "FallingPriceBrush",
                 typeof(Brush),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(Brushes.OrangeRed, ValuesPropertyChanged));
+                new PropertyMetadata(Brushes.OrangeRed, OnDataPropertyChanged));
 
         /// <summary>
         /// The RisingPriceBrush dependency property.
@@ -153,7 +153,7 @@ namespace IxvoTran.Charting.Wpf
                 "RisingPriceBrush",
                 typeof(Brush),
                 typeof(CandlestickSeries),
-                new PropertyMetadata(Brushes.LawnGreen, ValuesPropertyChanged));
+                new PropertyMetadata(Brushes.LawnGreen, OnDataPropertyChanged));
 
         /// <summary>
         /// Holds bar shapes rendered by this series.
@@ -314,7 +314,7 @@ namespace IxvoTran.Charting.Wpf
         /// </summary>
         public IList<StockPrice> Values
         {
-            // Changing this property calls ValuesPropertyChanged. Changes inside the list itself
+            // Changing this property calls OnDataPropertyChanged. Changes inside the list itself
             // do not raise that callback.
             get { return (IList<StockPrice>)GetValue(ValuesProperty); }
             set { SetValue(ValuesProperty, value); }
@@ -325,7 +325,7 @@ namespace IxvoTran.Charting.Wpf
         /// </summary>
         public double CandleWidth
         {
-            // Default 20.0. Any change goes through ValuesPropertyChanged, like every property of
+            // Default 20.0. Any change goes through OnDataPropertyChanged, like every property of
             // this series.
             get { return (double)GetValue(CandleWidthProperty); }
             set { SetValue(CandleWidthProperty, value); }
@@ -456,7 +456,7 @@ namespace IxvoTran.Charting.Wpf
         public Brush FallingPriceBrush
         {
             // Default Brushes.OrangeRed, a frozen shared brush. Changes trigger
-            // ValuesPropertyChanged.
+            // OnDataPropertyChanged.
             get { return (Brush)GetValue(FallingPriceBrushProperty); }
             set { SetValue(FallingPriceBrushProperty, value); }
         }

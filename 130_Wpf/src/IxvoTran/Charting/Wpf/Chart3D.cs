@@ -14,6 +14,7 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Threading;
 using IxvoTran.Licensing;
+using LicenseManager = IxvoTran.Licensing.LicenseManager;
 
 namespace IxvoTran.Charting.Wpf
 {

@@ -23,7 +23,7 @@ namespace IxvoTran.Charting.Wpf
                     {
                         LineSeries line = value as LineSeries;
                         if (line.ScatterType != ScatterType.None)
-                            return line.GetMarkerFill(0);
+                            return line.GetScatterFill(0);
                     }
                 }
 

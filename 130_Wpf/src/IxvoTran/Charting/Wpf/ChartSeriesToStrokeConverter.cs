@@ -22,7 +22,7 @@ namespace IxvoTran.Charting.Wpf
                     {
                         LineSeries line = value as LineSeries;
                         if (line.ScatterType != ScatterType.None)
-                            return line.GetMarkerStroke(0);
+                            return line.GetScatterStroke(0);
                     }
                 }
                 // Otherwise the stroke at index 0 represents the whole series.

@@ -41,8 +41,9 @@ namespace IxvoTran.Charting.Wpf
         /// <param name="l2">Line2.</param>
         /// <param name="crossingPoint">Crossing point.</param>
         /// <returns>If the lines are crossing then true, else false. When they are parallel also returns false.</returns>
-        internal static bool LinesCrossing(Pointer l1, Pointer l2, Point crossingPoint)
+        internal static bool LinesCrossing(Pointer l1, Pointer l2, out Point crossingPoint)
         {
+            crossingPoint = new Point();
             bool parallel = false;
             double s1, s2, t, f;
 

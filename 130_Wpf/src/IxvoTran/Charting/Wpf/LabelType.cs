@@ -28,6 +28,10 @@ namespace IxvoTran.Charting.Wpf
         /// <summary>
         /// Use the sum of all data points.
         /// </summary>
-        Percents
+        Percents,
+
+        Values,
+
+        None
     }
 }

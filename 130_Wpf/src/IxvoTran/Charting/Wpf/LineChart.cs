@@ -130,7 +130,7 @@ namespace IxvoTran.Charting.Wpf
 				}
 			}
 
-			if ((axisType == StackingMode.Y) && hasStackedSeries)
+			if ((axisType == StackingMode.Vertical) && hasStackedSeries)
 			{
 
 				double result = double.NegativeInfinity;
@@ -140,9 +140,9 @@ namespace IxvoTran.Charting.Wpf
 				bool sumPositiveSeries = (values[values.Count - 1] > 0);
 				foreach (AxesSeries iterator in allSeries)
 				{
-					if (iterator.Points.Count > maxNumberOfPoints)
+					if (iterator.yData.Count > maxNumberOfPoints)
 					{
-						maxNumberOfPoints = iterator.Points.Count;
+						maxNumberOfPoints = iterator.yData.Count;
 					}
 				}
 				// Series shorter than the longest one simply contribute nothing at the missing
@@ -153,15 +153,15 @@ namespace IxvoTran.Charting.Wpf
 					double sum = 0;
 					foreach (AxesSeries iterator in allSeries)
 					{
-						if (iterator.Points.Count > index)
+						if (iterator.yData.Count > index)
 						{
 							// In positive mode a point adds only when above zero; otherwise every
 							// point adds, so an all-negative chart gets the largest signed total.
 							if ((sumPositiveSeries &&
-								(iterator.Points[index] > 0)) ||
+								(iterator.yData[index] > 0)) ||
 								!sumPositiveSeries)
 							{
-								sum += iterator.Points[index];
+								sum += iterator.yData[index];
 							}
 						}
 					}
@@ -196,7 +196,7 @@ namespace IxvoTran.Charting.Wpf
 				}
 			}
 
-			if ((axisType == StackingMode.Y) && hasStackedSeries)
+			if ((axisType == StackingMode.Vertical) && hasStackedSeries)
 			{
 				// Starting at positive infinity means the result stays infinite when every series
 				// is empty.
@@ -208,9 +208,9 @@ namespace IxvoTran.Charting.Wpf
 				bool sumNegativeSeries = (values[0] < 0);
 				foreach (AxesSeries iterator in allSeries)
 				{
-					if (iterator.Points.Count > maxNumberOfPoints)
+					if (iterator.yData.Count > maxNumberOfPoints)
 					{
-						maxNumberOfPoints = iterator.Points.Count;
+						maxNumberOfPoints = iterator.yData.Count;
 					}
 				}
 				for (int index = 0; index < maxNumberOfPoints; ++index)
@@ -218,13 +218,13 @@ namespace IxvoTran.Charting.Wpf
 					double sum = 0;
 					foreach (AxesSeries iterator in allSeries)
 					{
-						if (iterator.Points.Count > index)
+						if (iterator.yData.Count > index)
 						{
 							if ((sumNegativeSeries &&
-								(iterator.Points[index] < 0)) ||
+								(iterator.yData[index] < 0)) ||
 								(!sumNegativeSeries))
 							{
-								sum += iterator.Points[index];
+								sum += iterator.yData[index];
 							}
 						}
 					}
@@ -262,7 +262,7 @@ namespace IxvoTran.Charting.Wpf
 			{
 				if (lineSeries != null)
 				{
-					lineSeries.DataLabels.Clear();
+					lineSeries.LabelTexts.Clear();
 					// Labelled line series go through the bar layout path so their points line up
 					// with categories; others compute their plot points directly.
 					if (!string.IsNullOrEmpty(lineSeries.LabelPath))
@@ -271,7 +271,7 @@ namespace IxvoTran.Charting.Wpf
 					}
 					else
 					{
-						lineSeries.CalculatePlotPoints();
+						lineSeries.LoadLabelTexts();
 					}
 				}
 			}

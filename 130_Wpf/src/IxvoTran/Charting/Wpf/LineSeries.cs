@@ -415,7 +415,7 @@ namespace IxvoTran.Charting.Wpf
             "ScatterType",
             typeof(ScatterType),
             typeof(LineSeries),
-            new PropertyMetadata(ScatterType.None, Update));
+            new PropertyMetadata(ScatterType.None, OnDataPropertyChanged));
 
         /// <summary>Identifies the ScatterSize dependency property.</summary>
         public static readonly DependencyProperty ScatterSizeProperty =
@@ -423,7 +423,7 @@ namespace IxvoTran.Charting.Wpf
            "ScatterSize",
            typeof(double),
            typeof(LineSeries),
-           new PropertyMetadata(10d, Update));
+           new PropertyMetadata(10d, OnDataPropertyChanged));
 
         /// <summary>Identifies the LabelsProperty; </summary>
         public static readonly DependencyProperty LabelsProperty =
@@ -431,7 +431,7 @@ namespace IxvoTran.Charting.Wpf
             "Labels",
             typeof(System.Collections.IList),
             typeof(LineSeries),
-            new PropertyMetadata(new System.Collections.ArrayList(), Update));
+            new PropertyMetadata(new System.Collections.ArrayList(), OnDataPropertyChanged));
 
         /// <summary>Identifies the LabelPath dependency property.</summary>
         public static readonly DependencyProperty LabelPathProperty =
@@ -439,7 +439,7 @@ namespace IxvoTran.Charting.Wpf
             "LabelPath",
             typeof(string),
             typeof(LineSeries),
-            new PropertyMetadata(string.Empty, Update));
+            new PropertyMetadata(string.Empty, OnDataPropertyChanged));
 
         /// <summary>
         /// Identifies the ScatterStrokeThicknessProperty dependency property.
@@ -449,7 +449,7 @@ namespace IxvoTran.Charting.Wpf
             "ScatterStrokeThickness",
             typeof(double),
             typeof(LineSeries),
-            new PropertyMetadata(1d, Update));
+            new PropertyMetadata(1d, OnDataPropertyChanged));
 
         /// <summary>Identifies the Curve dependency property.</summary>
         public static DependencyProperty CurveProperty =
@@ -457,7 +457,7 @@ namespace IxvoTran.Charting.Wpf
             "BarForms",
             typeof(bool),
             typeof(LineSeries),
-            new PropertyMetadata(false, Update));
+            new PropertyMetadata(false, OnDataPropertyChanged));
 
         #region Backing Stores
 
@@ -509,7 +509,7 @@ namespace IxvoTran.Charting.Wpf
             "LabelOffset",
             typeof(double),
             typeof(LineSeries),
-            new PropertyMetadata(10d, Update));
+            new PropertyMetadata(10d, OnDataPropertyChanged));
 
         #endregion
     }

@@ -298,7 +298,7 @@ public class PieChart3D : Chart3D
     public override ChartHitTestResult3D HitTest(Point p)
     {
         ChartHitTestResult3D result = base.HitTest(p);
-        RayMeshGeometry3DHitTestResult hit3D = result.MeshHitTestResult;
+        RayMeshGeometry3DHitTestResult hit3D = result._3DResult;
         if (hit3D != null)
             if (hit3D.MeshHit != null)
             {
@@ -525,7 +525,7 @@ public class PieChart3D : Chart3D
             // PieSlice.
             if (SelectableMeshes.Children.Count <= sliceIndex + i)
             {
-                DiffuseMaterial material = new DiffuseMaterial(series3D.GetDataBrush(i));
+                DiffuseMaterial material = new DiffuseMaterial(series3D.GetFill(i));
                 GeometryModel3D model = new GeometryModel3D(grid, material);
 
                 if (RenderBackSides)
@@ -543,7 +543,7 @@ public class PieChart3D : Chart3D
             p.StartAngle = angle;
             p.Percentage = percent;
             p.Value = series3D.Data[i];
-            p.Fill = series3D.GetDataBrush(i);
+            p.Fill = series3D.GetFill(i);
 
             slices3D.Add(p);
 
@@ -593,7 +593,7 @@ public class PieChart3D : Chart3D
     {
         base.UpdateDataLabels(propertyName);
         // A ChartType change does not recreate the labels.
-        if (propertyName == nameof(ChartType))
+        if (propertyName == "ChartType")
             return;
 
         innerLabels.Clear();

@@ -116,19 +116,19 @@ namespace IxvoTran.Charting.Wpf
 
 			// Inner arc end points lie on the ellipse scaled by innerRadiusRatio; a ratio of 0
 			// collapses them to the centre, giving a plain pie wedge.
-			Point arcStart = UIHelper.GetElliptical(
+			Point arcStart = Utilities.ComputeCartesianCoordinate(
 				this.startAngle, this.innerRadiusRatio * this.radiusX, this.innerRadiusRatio * this.radiusY);
 			arcStart.Offset(this.center.X, this.center.Y);
 
-			Point arcEnd = UIHelper.GetElliptical(
+			Point arcEnd = Utilities.ComputeCartesianCoordinate(
 				this.startAngle + this.sweepAngle, this.radiusX * this.innerRadiusRatio, this.radiusY * this.innerRadiusRatio);
 			arcEnd.Offset(this.center.X, this.center.Y);
 
-			Point pieceStart = UIHelper.GetElliptical(
+			Point pieceStart = Utilities.ComputeCartesianCoordinate(
 				this.startAngle, this.radiusX, this.radiusY);
 			pieceStart.Offset(this.center.X, this.center.Y);
 
-			Point pieceEnd = UIHelper.GetElliptical(
+			Point pieceEnd = Utilities.ComputeCartesianCoordinate(
 				this.startAngle + this.sweepAngle, this.radiusX, this.radiusY);
 			pieceEnd.Offset(this.center.X, this.center.Y);
 
@@ -155,7 +155,7 @@ namespace IxvoTran.Charting.Wpf
 
 				// Every point is shifted along the slice's bisecting angle so the slice moves
 				// straight out from the centre.
-				Point mid = UIHelper.GetElliptical(
+				Point mid = Utilities.ComputeCartesianCoordinate(
 					   this.startAngle + this.sweepAngle / 2, offsetX, offsetY);
 				arcEnd.Offset(mid.X, mid.Y);
 				arcStart.Offset(mid.X, mid.Y);

@@ -154,9 +154,9 @@ namespace IxvoTran.Charting.Wpf
 				Axis xAxis = theSeries.ActualXAxis(chart);
 				Axis yAxis = theSeries.ActualYAxis(chart);
 
-				for (int j = 0; j < theSeries.TBLabels.Count; j++)
+				for (int j = 0; j < theSeries.LabelBlocks.Count; j++)
 				{
-					TextBlock tbLabel = theSeries.TBLabels[j];
+					TextBlock tbLabel = theSeries.LabelBlocks[j];
 					Point p = chart.NormalizePoint((Point)tbLabel.Tag, xAxis, yAxis);
 					Size size = Utilities.CalculateLabelSize(tbLabel);
 
@@ -308,13 +308,13 @@ namespace IxvoTran.Charting.Wpf
 		/// </summary>
 		static bool PointIsOut(Point p, Axis xAxis, Axis yAxis)
 		{
-			double xd = xAxis.interval;
-			double yd = yAxis.interval;
+			double xd = xAxis.calculatedInterval;
+			double yd = yAxis.calculatedInterval;
 			// return false if the point is visible
-			if (p.X >= xAxis.intervals[0] - xd &&
-					p.X <= xAxis.intervals[xAxis.intervals.Count - 1] + xd &&
-					p.Y >= yAxis.intervals[0] - yd &&
-					p.Y <= yAxis.intervals[yAxis.intervals.Count - 1] + yd)
+			if (p.X >= xAxis.labelValues[0] - xd &&
+					p.X <= xAxis.labelValues[xAxis.labelValues.Count - 1] + xd &&
+					p.Y >= yAxis.labelValues[0] - yd &&
+					p.Y <= yAxis.labelValues[yAxis.labelValues.Count - 1] + yd)
 				return false;
 			else
 				return true;
@@ -339,7 +339,7 @@ namespace IxvoTran.Charting.Wpf
 
 				Line line = new Line();
 				line._stroke = theSeries.GetStroke(0);
-				line._curve = theSeries.Curve;
+				line.isSmooth = theSeries.Curve;
 				// With any chart effect the fill is wrapped in the glass overlay.
 				if (chart.ChartEffect == ChartEffect.None)
 					line._fill = theSeries.GetFill(0);
@@ -355,36 +355,36 @@ namespace IxvoTran.Charting.Wpf
 				line._strokeMiterLimit = theSeries.StrokeMiterLimit;
 				line._strokeStartLineCap = theSeries.StrokeStartLineCap;
 
-				line._seriesIndex = i;
+				line.seriesIndex = i;
 				line.Effect = theSeries.Effect;
 
-				line.strokelessPoints = new PointCollection();
+				line.bufferPoints = new PointCollection();
 				// Capacity only. The counts are reserved up front, and the collections stay empty
 				// until the loops below.
-				PointCollection points = new PointCollection(theSeries.cartPoints.Count + theSeries.cartBottomPoints.Count);
-				PointCollection topPoints = new PointCollection(theSeries.cartPoints.Count);
-				PointCollection bottomPoints = new PointCollection(theSeries.cartBottomPoints.Count);
+				PointCollection points = new PointCollection(theSeries.ValuePoints.Count + theSeries.DrawnPoints.Count);
+				PointCollection topPoints = new PointCollection(theSeries.ValuePoints.Count);
+				PointCollection bottomPoints = new PointCollection(theSeries.DrawnPoints.Count);
 
-				for (int j = 0; j < theSeries.cartPoints.Count; j++)
+				for (int j = 0; j < theSeries.ValuePoints.Count; j++)
 				{
-					Point p = chart.NormalizePoint(theSeries.cartPoints[j], xAxis, yAxis);
+					Point p = chart.NormalizePoint(theSeries.ValuePoints[j], xAxis, yAxis);
 					points.Add(p);
 					topPoints.Add(p);
 				}
-				for (int j = 0; j < theSeries.cartBottomPoints.Count; j++)
+				for (int j = 0; j < theSeries.DrawnPoints.Count; j++)
 				{
-					Point p = chart.NormalizePoint(theSeries.cartBottomPoints[j], xAxis, yAxis);
+					Point p = chart.NormalizePoint(theSeries.DrawnPoints[j], xAxis, yAxis);
 					points.Add(p);
 					bottomPoints.Add(p);
 				}
 
-				line._dataPoints = new PointCollection(theSeries.cartPoints);
-				line._points = points;
-				line._topPoints = topPoints;
-				line._bottomPoints = bottomPoints;
-				line._lineType = chart.LineType;
+				line.pathPoints = new PointCollection(theSeries.ValuePoints);
+				line.shapePoints = points;
+				line.upperPoints = topPoints;
+				line.lowerPoints = bottomPoints;
+				line.lineType = chart.LineType;
 				// The series keeps the converted outline for later use.
-				theSeries.points = points;
+				theSeries.PointBuffer = points;
 
 				// LineType.None still prepares the points but draws no line shape.
 				if (chart.LineType != LineType.None)
@@ -439,16 +439,16 @@ namespace IxvoTran.Charting.Wpf
 			// Calculates y value of cross point
 			if (chart.YAxes.Count > 0)
 			{
-				double yMinValue = chart.YAxes[0].intervals[0];
-				double yMaxValue = chart.YAxes[0].intervals[chart.YAxes[0].intervals.Count - 1];
+				double yMinValue = chart.YAxes[0].labelValues[0];
+				double yMaxValue = chart.YAxes[0].labelValues[chart.YAxes[0].labelValues.Count - 1];
 
 				//  number between 0 and 1 depending on its position between min and max value
 				double percent = (chart._axesCrossPoint.Y - yMinValue) / (yMaxValue - yMinValue);
 
 				// the lowest y value of the series
-				yMinValue = yAxis.intervals[0];
+				yMinValue = yAxis.labelValues[0];
 				// the highest y value of the series
-				yMaxValue = yAxis.intervals[yAxis.intervals.Count - 1];
+				yMaxValue = yAxis.labelValues[yAxis.labelValues.Count - 1];
 				//the value of the cross in relative to the series
 
 				double val = (yMaxValue - yMinValue) * percent + yMinValue;
@@ -464,13 +464,13 @@ namespace IxvoTran.Charting.Wpf
 		{
 			if (chart.XAxes.Count > 0)
 			{
-				double xMinValue = chart.XAxes[0].intervals[0];
-				double xMaxValue = chart.XAxes[0].intervals[chart.XAxes[0].intervals.Count - 1];
+				double xMinValue = chart.XAxes[0].labelValues[0];
+				double xMaxValue = chart.XAxes[0].labelValues[chart.XAxes[0].labelValues.Count - 1];
 
 				double percent = (chart._axesCrossPoint.X - xMinValue) / (xMaxValue - xMinValue);
 
-				xMinValue = xAxis.intervals[0];
-				xMaxValue = xAxis.intervals[xAxis.intervals.Count - 1];
+				xMinValue = xAxis.labelValues[0];
+				xMaxValue = xAxis.labelValues[xAxis.labelValues.Count - 1];
 
 				double val = (xMaxValue - xMinValue) * percent + xMinValue;
 				return val;
@@ -509,14 +509,14 @@ namespace IxvoTran.Charting.Wpf
 				if (theSeries.MinCountOfDataPairs == 0)
 					return;
 
-				theSeries.cartPoints = new List<Point>();
-				theSeries.cartBottomPoints = new List<Point>();
+				theSeries.ValuePoints = new List<Point>();
+				theSeries.DrawnPoints = new List<Point>();
 
 				for (int j = 0; j < theSeries.MinCountOfDataPairs; j++)
 				{
 					Point p = new Point(theSeries.xData[j], theSeries.yData[j]);
 					if (!PointIsOut(p, xAxis, yAxis))
-						theSeries.cartPoints.Add(p);
+						theSeries.ValuePoints.Add(p);
 				}
 
 				if (prevCartPoints.Count > 0)
@@ -529,11 +529,11 @@ namespace IxvoTran.Charting.Wpf
 					for (int j = prevCartPoints.Count - 1; j >= 0; j--)
 					{ // going from down to up
 						Point prevP = prevCartPoints[j];
-						Point p1 = theSeries.cartPoints[j];
+						Point p1 = theSeries.ValuePoints[j];
 						// Example: previous y 3 and own y 2 give a drawn y of 5.
 						p1.Y += prevP.Y;
-						theSeries.cartPoints[j] = p1;
-						theSeries.cartBottomPoints.Add(prevP);
+						theSeries.ValuePoints[j] = p1;
+						theSeries.DrawnPoints.Add(prevP);
 					}
 				}
 				else
@@ -543,18 +543,18 @@ namespace IxvoTran.Charting.Wpf
 					// the right-to-left order.
 					double first = theSeries.xData[0];
 					double last = theSeries.xData[theSeries.xData.Count - 1];
-					theSeries.cartBottomPoints.Add(new Point(last, crossY));
-					theSeries.cartBottomPoints.Add(new Point(first, crossY));
+					theSeries.DrawnPoints.Add(new Point(last, crossY));
+					theSeries.DrawnPoints.Add(new Point(first, crossY));
 				}
 
 				// The list is shared, not copied. The next series reads these already stacked
 				// points.
-				prevCartPoints = theSeries.cartPoints;
+				prevCartPoints = theSeries.ValuePoints;
 				theSeries.Scatters.Clear();
 				// Create scatters - Each scatter represent a data point
 				if (!theSeries.ScatterIsEmpty)
 				{
-					for (int j = 0; j < theSeries.cartPoints.Count; j++)
+					for (int j = 0; j < theSeries.ValuePoints.Count; j++)
 					{
 						Scatter s = new Scatter();
 
@@ -567,30 +567,30 @@ namespace IxvoTran.Charting.Wpf
 							s._stroke = stroke;
 
 						s._strokeThickness = theSeries.ScatterStrokeThickness;
-						s._center = theSeries.cartPoints[j];
+						s._center = theSeries.ValuePoints[j];
 						s._scatterSize = theSeries.ScatterSize;
 						s._scatterType = theSeries.ScatterType;
 						theSeries.Scatters.Add(s);
 					}
 				}
 
-				theSeries.TBLabels.Clear();
+				theSeries.LabelBlocks.Clear();
 				// Create texblocks - Each textbox represent a label
-				if (theSeries.labels.Count > 0)
+				if (theSeries.LabelTexts.Count > 0)
 				{
-					for (int j = 0; j < theSeries.cartPoints.Count; j++)
+					for (int j = 0; j < theSeries.ValuePoints.Count; j++)
 					{
-						if (theSeries.labels.Count <= j)
+						if (theSeries.LabelTexts.Count <= j)
 							break;
 
-						TextBlock tbLabel = Utilities.CreateLabel(theSeries.labels[j].ToString(),
+						TextBlock tbLabel = Utilities.CreateLabel(theSeries.LabelTexts[j].ToString(),
 							theSeries.LabelFontFamily, theSeries.LabelFontSize,
 							theSeries.LabelFontStyle, theSeries.LabelFontWeight,
 							theSeries.LabelForeground);
 
 						// Hold the geometry coordinates (without transformation)
-						tbLabel.Tag = theSeries.cartPoints[j];
-						theSeries.TBLabels.Add(tbLabel);
+						tbLabel.Tag = theSeries.ValuePoints[j];
+						theSeries.LabelBlocks.Add(tbLabel);
 					}
 				}
 			}
@@ -609,8 +609,8 @@ namespace IxvoTran.Charting.Wpf
 			if (theSeries.Visibility == Visibility.Collapsed)
 				return;
 
-			theSeries.cartPoints = new List<Point>();
-			theSeries.cartBottomPoints = new List<Point>();
+			theSeries.ValuePoints = new List<Point>();
+			theSeries.DrawnPoints = new List<Point>();
 
 			Axis xAxis = theSeries.ActualXAxis(chart);
 			Axis yAxis = theSeries.ActualYAxis(chart);
@@ -619,12 +619,12 @@ namespace IxvoTran.Charting.Wpf
 			{
 				Point p = new Point(theSeries.xData[i], theSeries.yData[i]);
 				if (!PointIsOut(p, xAxis, yAxis))
-					theSeries.cartPoints.Add(p);
+					theSeries.ValuePoints.Add(p);
 			}
 
 			if (!theSeries.ScatterIsEmpty)
 				PrepareScatter(theSeries);
-			if (theSeries.labels.Count > 0)
+			if (theSeries.LabelTexts.Count > 0)
 				PrepareLabels(theSeries);
 		}
 
@@ -646,32 +646,32 @@ namespace IxvoTran.Charting.Wpf
 			if (theSeries.MinCountOfDataPairs == 0)
 				return;
 
-			theSeries.cartPoints = new List<Point>();
-			theSeries.cartBottomPoints = new List<Point>();
+			theSeries.ValuePoints = new List<Point>();
+			theSeries.DrawnPoints = new List<Point>();
 
 			for (int i = 0; i < theSeries.MinCountOfDataPairs; i++)
 			{
 				Point p = new Point(theSeries.xData[i], theSeries.yData[i]);
 				if (!PointIsOut(p, xAxis, yAxis))
-					theSeries.cartPoints.Add(p);
+					theSeries.ValuePoints.Add(p);
 			}
 
 			LineSeries prevSeries = theSeries;
 			if (seriesIndex > 0)
 				prevSeries = series[seriesIndex - 1];
-			double first = theSeries.cartPoints[0].X;
-			double last = theSeries.cartPoints[theSeries.cartPoints.Count - 1].X;
+			double first = theSeries.ValuePoints[0].X;
+			double last = theSeries.ValuePoints[theSeries.ValuePoints.Count - 1].X;
 
 			// Calculates the vertical coordinate of the cross point in relation to the series
 			double crossY = GetCrossY(chart, yAxis);
 
 			// Last then first, so the outline returns right to left along the baseline.
-			theSeries.cartBottomPoints.Add(new Point(last, crossY));
-			theSeries.cartBottomPoints.Add(new Point(first, crossY));
+			theSeries.DrawnPoints.Add(new Point(last, crossY));
+			theSeries.DrawnPoints.Add(new Point(first, crossY));
 
 			if (!theSeries.ScatterIsEmpty)
 				PrepareScatter(theSeries);
-			if (theSeries.labels.Count > 0)
+			if (theSeries.LabelTexts.Count > 0)
 				PrepareLabels(theSeries);
 		}
 
@@ -682,7 +682,7 @@ namespace IxvoTran.Charting.Wpf
 		internal static void PrepareScatter(LineSeries theSeries)
 		{
 			theSeries.Scatters.Clear();
-			for (int i = 0; i < theSeries.cartPoints.Count; i++)
+			for (int i = 0; i < theSeries.ValuePoints.Count; i++)
 			{
 				Scatter s = new Scatter();
 				Brush fill = theSeries.GetScatterFill(i);
@@ -694,7 +694,7 @@ namespace IxvoTran.Charting.Wpf
 					s._stroke = stroke;
 
 				s._strokeThickness = theSeries.ScatterStrokeThickness;
-				s._center = theSeries.cartPoints[i];
+				s._center = theSeries.ValuePoints[i];
 				s._scatterSize = theSeries.ScatterSize;
 				s._scatterType = theSeries.ScatterType;
 				theSeries.Scatters.Add(s);
@@ -707,19 +707,19 @@ namespace IxvoTran.Charting.Wpf
 		/// </summary>
 		internal static void PrepareLabels(LineSeries theSeries)
 		{
-			theSeries.TBLabels.Clear();
-			for (int i = 0; i < theSeries.cartPoints.Count; i++)
+			theSeries.LabelBlocks.Clear();
+			for (int i = 0; i < theSeries.ValuePoints.Count; i++)
 			{
-				if (theSeries.labels.Count <= i)
+				if (theSeries.LabelTexts.Count <= i)
 					break;
 
-				TextBlock tbLabel = Utilities.CreateLabel(theSeries.labels[i].ToString(),
+				TextBlock tbLabel = Utilities.CreateLabel(theSeries.LabelTexts[i].ToString(),
 					theSeries.LabelFontFamily, theSeries.LabelFontSize,
 					theSeries.LabelFontStyle, theSeries.LabelFontWeight,
 					theSeries.LabelForeground);
 				// Hold the geometry coordinates (without transformation)
-				tbLabel.Tag = theSeries.cartPoints[i];
-				theSeries.TBLabels.Add(tbLabel);
+				tbLabel.Tag = theSeries.ValuePoints[i];
+				theSeries.LabelBlocks.Add(tbLabel);
 			}
 		}
 
@@ -739,13 +739,13 @@ namespace IxvoTran.Charting.Wpf
 				Axis xAxis = theSeries.ActualXAxis(chart);
 				Axis yAxis = theSeries.ActualYAxis(chart);
 
-				if (theSeries.TBLabels.Count > 0)
+				if (theSeries.LabelBlocks.Count > 0)
 				{
-					foreach (TextBlock tb in theSeries.TBLabels)
+					foreach (TextBlock tb in theSeries.LabelBlocks)
 					{
 						Point p = (Point)tb.Tag;
-						if (p.X < xAxis.intervals[0] || p.X > xAxis.intervals[xAxis.intervals.Count - 1] ||
-								p.Y < yAxis.intervals[0] || p.Y > yAxis.intervals[yAxis.intervals.Count - 1])
+						if (p.X < xAxis.labelValues[0] || p.X > xAxis.labelValues[xAxis.labelValues.Count - 1] ||
+								p.Y < yAxis.labelValues[0] || p.Y > yAxis.labelValues[yAxis.labelValues.Count - 1])
 							continue;
 
 						Point location = new Point(0, 0);
@@ -782,7 +782,7 @@ namespace IxvoTran.Charting.Wpf
 			foreach (object item in collectionView)
 			{
 				if (series.LabelPath != string.Empty)
-					series.labels.Add(Utilities.GetLineLabelPathValue(item, series.LabelPath));
+					series.LabelTexts.Add(Utilities.GetLineLabelPathValue(item, series.LabelPath));
 			}
 		}
 
@@ -889,9 +889,9 @@ namespace IxvoTran.Charting.Wpf
 
 					// if the Series is 3rdParty, implement here
 					double progress = 0;
-					if (theSeries.progress.Count > index)
+					if (theSeries._progress.Count > index)
 						//clamp it from 0 to 1
-						progress = Math.Min(1, Math.Max(0, theSeries.progress[index]));
+						progress = Math.Min(1, Math.Max(0, theSeries._progress[index]));
 
 					Bar bar = new Bar();
 					bar._value = value;
@@ -1181,7 +1181,7 @@ namespace IxvoTran.Charting.Wpf
 					if (xAxis == null || yAxis == null)
 						return;
 
-					double intervalWith = theSeries.BarWidth * xAxis.interval;
+					double intervalWith = theSeries.BarWidth * xAxis.calculatedInterval;
 
 					theSeries.Index = index;
 					theSeries.barCartRects.Clear();
@@ -1195,7 +1195,7 @@ namespace IxvoTran.Charting.Wpf
 						double x = theSeries.xData[i];
 						// Bars are centred half an interval left of x. Example: x 3, interval 1
 						// and width 0.8 give a left edge of 3 - 0.5 - 0.4 = 2.1.
-						double left = x - xAxis.interval / 2;
+						double left = x - xAxis.calculatedInterval / 2;
 						left -= intervalWith / 2;
 						r.Left = left;
 						r.Width = intervalWith;
@@ -1227,7 +1227,7 @@ namespace IxvoTran.Charting.Wpf
 						if (xAxis == null || yAxis == null)
 							continue;
 
-						double intervalWith = intervalFactor * xAxis.interval;
+						double intervalWith = intervalFactor * xAxis.calculatedInterval;
 
 						// The group width is split evenly between the visible series.
 						double signelBarWith = intervalWith / count;
@@ -1247,7 +1247,7 @@ namespace IxvoTran.Charting.Wpf
 
 							double indent = (signelBarWith - barWidth) / 2;
 
-							double left = x - xAxis.interval / 2;
+							double left = x - xAxis.calculatedInterval / 2;
 
 							left = left - intervalWith / 2;
 							// Example: interval 1, factor 0.8 and 2 series give slots of 0.4.
@@ -1289,7 +1289,7 @@ namespace IxvoTran.Charting.Wpf
 					theSeries.Index = index;
 					theSeries.barCartRects.Clear();
 
-					double barWidth = theSeries.BarWidth * xAxis.interval;
+					double barWidth = theSeries.BarWidth * xAxis.calculatedInterval;
 
 					// check many times for overlaying 
 					barWidth = barWidth / Math.Pow(2, theSeries.Index);
@@ -1302,7 +1302,7 @@ namespace IxvoTran.Charting.Wpf
 						double value = theSeries.yData[i];
 						double x = theSeries.xData[i];
 
-						double left = x - xAxis.interval / 2;
+						double left = x - xAxis.calculatedInterval / 2;
 
 						r.Left = left - barWidth / 2;
 						r.Width = barWidth;
@@ -1348,7 +1348,7 @@ namespace IxvoTran.Charting.Wpf
 					if (xAxis == null || yAxis == null)
 						continue;
 
-					double intervalWith = intervalFactor * xAxis.interval;
+					double intervalWith = intervalFactor * xAxis.calculatedInterval;
 
 					theSeries.Index = index;
 					theSeries.barCartRects.Clear();
@@ -1363,7 +1363,7 @@ namespace IxvoTran.Charting.Wpf
 						double value = theSeries.yData[i];
 						double x = theSeries.xData[i];
 
-						double left = x - xAxis.interval / 2;
+						double left = x - xAxis.calculatedInterval / 2;
 
 						r.Left = left - barWidth / 2;
 						r.Width = barWidth;
@@ -1433,7 +1433,7 @@ namespace IxvoTran.Charting.Wpf
 
 					// Horizontal bars use the Y interval for thickness and run along X from the
 					// cross X.
-					double intervalWith = theSeries.BarWidth * yAxis.interval;
+					double intervalWith = theSeries.BarWidth * yAxis.calculatedInterval;
 
 					theSeries.Index = index;
 					theSeries.barCartRects.Clear();
@@ -1445,7 +1445,7 @@ namespace IxvoTran.Charting.Wpf
 						CRect r = new CRect();
 						double value = theSeries.yData[i];
 						double x = theSeries.xData[i];
-						double top = value - yAxis.interval / 2;
+						double top = value - yAxis.calculatedInterval / 2;
 						// Top in data space is the upper edge, so it lies above the centre line.
 						// Example: y 3, interval 1 and thickness 0.8 give 3 - 0.5 + 0.4 = 2.9.
 						top += intervalWith / 2;
@@ -1475,7 +1475,7 @@ namespace IxvoTran.Charting.Wpf
 
 						if (xAxis == null || yAxis == null)
 							continue;
-						double intervalWith = intervalFactor * yAxis.interval;
+						double intervalWith = intervalFactor * yAxis.calculatedInterval;
 
 						double signelBarWith = intervalWith / count;
 
@@ -1494,7 +1494,7 @@ namespace IxvoTran.Charting.Wpf
 
 							double indent = (signelBarWith - barWidth) / 2;
 
-							double top = value - yAxis.interval / 2;
+							double top = value - yAxis.calculatedInterval / 2;
 
 							top = top + intervalWith / 2;
 							// Series step downward in Y, mirroring the vertical layout's step to
@@ -1536,7 +1536,7 @@ namespace IxvoTran.Charting.Wpf
 					theSeries.barCartRects.Clear();
 
 					// x & y changed !!
-					double barWidth = theSeries.BarWidth * yAxis.interval;
+					double barWidth = theSeries.BarWidth * yAxis.calculatedInterval;
 
 					// check many times for overlaying 
 					barWidth = barWidth / Math.Pow(2, theSeries.Index);
@@ -1549,7 +1549,7 @@ namespace IxvoTran.Charting.Wpf
 						double value = theSeries.yData[i];
 						double x = theSeries.xData[i];
 
-						double top = value - yAxis.interval / 2;
+						double top = value - yAxis.calculatedInterval / 2;
 
 						r.Top = top + barWidth / 2;
 						r.Height = barWidth;
@@ -1593,7 +1593,7 @@ namespace IxvoTran.Charting.Wpf
 					if (xAxis == null || yAxis == null)
 						continue;
 
-					double intervalWith = intervalFactor * yAxis.interval;
+					double intervalWith = intervalFactor * yAxis.calculatedInterval;
 
 					theSeries.Index = index;
 					theSeries.barCartRects.Clear();
@@ -1608,7 +1608,7 @@ namespace IxvoTran.Charting.Wpf
 						double value = theSeries.yData[i];
 						double x = theSeries.xData[i];
 
-						double top = value - yAxis.interval / 2;
+						double top = value - yAxis.calculatedInterval / 2;
 
 						r.Top = top + barWidth / 2;
 						r.Height = barWidth;
@@ -1676,18 +1676,18 @@ namespace IxvoTran.Charting.Wpf
 				Axis xAxis = theSeries.ActualXAxis(chart);
 				Axis yAxis = theSeries.ActualYAxis(chart);
 
-				theSeries.TBInnerLabels.Clear();
-				theSeries.TBTopLabels.Clear();
+				theSeries.innerLabelBlocks.Clear();
+				theSeries.topLabelBlocks.Clear();
 
 				for (int i = 0; i < theSeries.barCartRects.Count; i++)
 				{
-					if (theSeries.innerLabels.Count > i)
+					if (theSeries.innerLabelTexts.Count > i)
 					{
 						CRect r = theSeries.barCartRects[i];
 						// Inner anchor at the bar centre. Top minus half the height is the middle
 						// because Top is the upper value.
 						Point p = new Point(r.Left + r.Width / 2, r.Top - r.Height / 2);
-						var tb = CreateLabel(theSeries.innerLabels[i],
+						var tb = CreateLabel(theSeries.innerLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
@@ -1695,7 +1695,7 @@ namespace IxvoTran.Charting.Wpf
 						theSeries.LabelForeground);
 						tb.Tag = p;
 
-						theSeries.TBInnerLabels.Add(tb);
+						theSeries.innerLabelBlocks.Add(tb);
 
 						Size size = Utilities.CalculateLabelSize(tb);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
@@ -1709,7 +1709,7 @@ namespace IxvoTran.Charting.Wpf
 						labelsBBox = Rect.Union(r1, labelsBBox);
 					}
 
-					if (theSeries.topLabels.Count > i)
+					if (theSeries.topLabelTexts.Count > i)
 					{
 						CRect r = theSeries.barCartRects[i];
 						Point p = new Point();
@@ -1737,14 +1737,14 @@ namespace IxvoTran.Charting.Wpf
 							else
 								p = new Point(r.Left + r.Width / 2, r.BottomRight.Y);
 						}
-						var tb2 = CreateLabel(theSeries.topLabels[i],
+						var tb2 = CreateLabel(theSeries.topLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 							theSeries.LabelForeground);
 						tb2.Tag = p;
-						theSeries.TBTopLabels.Add(tb2);
+						theSeries.topLabelBlocks.Add(tb2);
 
 						Size size = Utilities.CalculateLabelSize(tb2);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
@@ -1775,7 +1775,7 @@ namespace IxvoTran.Charting.Wpf
 				Axis xAxis = theSeries.ActualXAxis(chart);
 				Axis yAxis = theSeries.ActualYAxis(chart);
 
-				foreach (TextBlock tbLabel in theSeries.TBInnerLabels)
+				foreach (TextBlock tbLabel in theSeries.innerLabelBlocks)
 				{
 					Point p = (Point)tbLabel.Tag;
 					p = chart.NormalizePoint(p, xAxis, yAxis);
@@ -1799,7 +1799,7 @@ namespace IxvoTran.Charting.Wpf
 						chart.AddFrameworkElement(tbLabel, p.X, p.Y);
 				}
 
-				foreach (TextBlock tbLabel in theSeries.TBTopLabels)
+				foreach (TextBlock tbLabel in theSeries.topLabelBlocks)
 				{
 					Point p = (Point)tbLabel.Tag;
 
@@ -1863,7 +1863,7 @@ namespace IxvoTran.Charting.Wpf
 					series.InnerLabelType == LabelType.CustomText)
 					Utilities.ReadDataBoundInnerLabels(chart, series);
 				else
-					series.ReadInnerLabels(chart.BarType);
+					series.BuildInnerLabels(chart.BarType);
 			}
 			if (series.TopLabelType != LabelType.Empty)
 			{
@@ -1872,7 +1872,7 @@ namespace IxvoTran.Charting.Wpf
 				series.TopLabelType == LabelType.CustomText)
 					Utilities.ReadDataBoundTopLabels(chart, series);
 				else
-					series.ReadTopLabels(chart.BarType);
+					series.BuildTopLabels(chart.BarType);
 			}
 		}
 		/// <summary>
@@ -1880,7 +1880,7 @@ namespace IxvoTran.Charting.Wpf
 		/// </summary>
 		internal static void ReadDataBoundInnerLabels(AxesChart chart, BarSeries series)
 		{
-			series.innerLabels.Clear();
+			series.innerLabelTexts.Clear();
 
 			System.Windows.Data.CollectionView collectionView = (System.Windows.Data.CollectionView)System.Windows.Data.CollectionViewSource.GetDefaultView(chart.DataSource);
 
@@ -1888,12 +1888,12 @@ namespace IxvoTran.Charting.Wpf
 				return;
 
 			foreach (object item in collectionView)
-				series.innerLabels.Add(Utilities.GetInnerLabelPathValue(item, series));
+				series.innerLabelTexts.Add(Utilities.GetInnerLabelPathValue(item, series));
 		}
 
 		internal static void ReadDataBoundInnerLabels(AxesChart chart, CandlestickSeries series)
 		{
-			series.innerLabels.Clear();
+			series.innerLabelTexts.Clear();
 
 			System.Windows.Data.CollectionView collectionView = (System.Windows.Data.CollectionView)System.Windows.Data.CollectionViewSource.GetDefaultView(chart.DataSource);
 
@@ -1901,7 +1901,7 @@ namespace IxvoTran.Charting.Wpf
 				return;
 
 			foreach (object item in collectionView)
-				series.innerLabels.Add(Utilities.GetInnerLabelPathValue(item, series));
+				series.innerLabelTexts.Add(Utilities.GetInnerLabelPathValue(item, series));
 		}
 
 		/// <summary>
@@ -1923,7 +1923,7 @@ namespace IxvoTran.Charting.Wpf
 
 		internal static void ReadDataBoundTopLabels(AxesChart chart, BarSeries series)
 		{
-			series.topLabels.Clear();
+			series.topLabelTexts.Clear();
 
 			System.Windows.Data.CollectionView collectionView = (System.Windows.Data.CollectionView)System.Windows.Data.CollectionViewSource.GetDefaultView(chart.DataSource);
 
@@ -1931,12 +1931,12 @@ namespace IxvoTran.Charting.Wpf
 				return;
 
 			foreach (object item in collectionView)
-				series.topLabels.Add(Utilities.GetTopLabelPathValue(item, series));
+				series.topLabelTexts.Add(Utilities.GetTopLabelPathValue(item, series));
 		}
 
 		internal static void ReadDataBoundTopLabels(AxesChart chart, CandlestickSeries series)
 		{
-			series.topLabels.Clear();
+			series.topLabelTexts.Clear();
 
 			System.Windows.Data.CollectionView collectionView = (System.Windows.Data.CollectionView)System.Windows.Data.CollectionViewSource.GetDefaultView(chart.DataSource);
 
@@ -1944,7 +1944,7 @@ namespace IxvoTran.Charting.Wpf
 				return;
 
 			foreach (object item in collectionView)
-				series.topLabels.Add(Utilities.GetTopLabelPathValue(item, series));
+				series.topLabelTexts.Add(Utilities.GetTopLabelPathValue(item, series));
 		}
 
 		internal static string GetTopLabelPathValue(object item, BarSeries series)
@@ -2001,16 +2001,16 @@ namespace IxvoTran.Charting.Wpf
 					continue;
 
 				theSeries.Index = index;
-				theSeries.candleCartRects.Clear();
+				theSeries.candleElements.Clear();
 
 				int countV = theSeries.Values == null ? 0 : theSeries.Values.Count;
 				// Starting one interval before the first x lets the first missing position land on
 				// the first x or on the axis start.
-				double lastX = theSeries.xData.Count > 0 ? theSeries.xData[0] : xAxis.intervals[0];
-				lastX -= xAxis.interval;
+				double lastX = theSeries.xData.Count > 0 ? theSeries.xData[0] : xAxis.labelValues[0];
+				lastX -= xAxis.calculatedInterval;
 				for (int i = 0; i < countV; i++)
 				{
-					double x = theSeries.xData.Count > i ? theSeries.xData[i] : lastX + xAxis.interval;
+					double x = theSeries.xData.Count > i ? theSeries.xData[i] : lastX + xAxis.calculatedInterval;
 
 					CandleRect r = new CandleRect()
 					{
@@ -2022,7 +2022,7 @@ namespace IxvoTran.Charting.Wpf
 						Close = theSeries.Values[i].Close
 					};
 
-					theSeries.candleCartRects.Add(r);
+					theSeries.candleElements.Add(r);
 					lastX = x;
 				}
 				
@@ -2051,17 +2051,17 @@ namespace IxvoTran.Charting.Wpf
 				Axis xAxis = theSeries.ActualXAxis(chart);
 				Axis yAxis = theSeries.ActualYAxis(chart);
 
-				theSeries.candlesticks.Clear();
+				theSeries.renderedCandles.Clear();
 				int index = 0;
 
-				for (int j = 0; j < theSeries.candleCartRects.Count; j++)
+				for (int j = 0; j < theSeries.candleElements.Count; j++)
 				{
-					CandleRect r = theSeries.candleCartRects[j];
+					CandleRect r = theSeries.candleElements[j];
 
 					double left = chart._plotAreaRect.Left;
 					double top = chart._plotAreaRect.Top;
 
-					double tickWidth = xAxis.interval * theSeries.CandleWidth;
+					double tickWidth = xAxis.calculatedInterval * theSeries.CandleWidth;
 
 					// Screen Y grows downward, so High gives the smaller Y (the top) and Low the
 					// larger Y. Height is therefore low minus high.
@@ -2075,7 +2075,7 @@ namespace IxvoTran.Charting.Wpf
 					double distanceWidth = theSeries.CandleWidth;
 					double tX = chart.NormalizeDouble(r.Position, xAxis) - distanceWidth / 2 + left;
 
-					Candlestick candle = new Candlestick();
+					CandleVisual candle = new CandleVisual();
 					candle.snapToPixel = chart.SnapsToDevicePixels;
 					candle.open = tY_o;
 					candle.close = tY_c;
@@ -2125,7 +2125,7 @@ namespace IxvoTran.Charting.Wpf
 					candle.cRect = r;
 					candle.Effect = theSeries.Effect;
 
-					theSeries.candlesticks.Add(candle);
+					theSeries.renderedCandles.Add(candle);
 
 					FrameworkElement fe = candle.CreateShape();
 					if (theSeries.ToolTipType == ToolTipType.ChartData)
@@ -2163,17 +2163,17 @@ namespace IxvoTran.Charting.Wpf
 				Axis xAxis = theSeries.ActualXAxis(chart);
 				Axis yAxis = theSeries.ActualYAxis(chart);
 
-				theSeries.TBInnerLabels.Clear();
-				theSeries.TBTopLabels.Clear();
+				theSeries.innerLabelBlocks.Clear();
+				theSeries.topLabelBlocks.Clear();
 
-				for (int i = 0; i < theSeries.candleCartRects.Count; i++)
+				for (int i = 0; i < theSeries.candleElements.Count; i++)
 				{
-					if (theSeries.innerLabels.Count > i)
+					if (theSeries.innerLabelTexts.Count > i)
 					{
-						CandleRect r = theSeries.candleCartRects[i];
+						CandleRect r = theSeries.candleElements[i];
 						// Inner label anchor midway between open and close.
 						Point p = new Point(r.Position, r.Open + (r.Close - r.Open) / 2);
-						var tb = CreateLabel(theSeries.innerLabels[i],
+						var tb = CreateLabel(theSeries.innerLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
@@ -2182,7 +2182,7 @@ namespace IxvoTran.Charting.Wpf
 
 						tb.Tag = p;
 
-						theSeries.TBInnerLabels.Add(tb);
+						theSeries.innerLabelBlocks.Add(tb);
 
 						Size size = Utilities.CalculateLabelSize(tb);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
@@ -2196,12 +2196,12 @@ namespace IxvoTran.Charting.Wpf
 						labelsBBox = Rect.Union(r1, labelsBBox);
 					}
 
-					if (theSeries.topLabels.Count > i)
+					if (theSeries.topLabelTexts.Count > i)
 					{
-						CandleRect r = theSeries.candleCartRects[i];
+						CandleRect r = theSeries.candleElements[i];
 						Point p = new Point(r.Position, r.High);
 
-						var tb2 = CreateLabel(theSeries.topLabels[i],
+						var tb2 = CreateLabel(theSeries.topLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
@@ -2209,7 +2209,7 @@ namespace IxvoTran.Charting.Wpf
 						theSeries.LabelForeground);
 
 						tb2.Tag = p;
-						theSeries.TBTopLabels.Add(tb2);
+						theSeries.topLabelBlocks.Add(tb2);
 
 						Size size = Utilities.CalculateLabelSize(tb2);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
@@ -2241,7 +2241,7 @@ namespace IxvoTran.Charting.Wpf
 				Axis xAxis = theSeries.ActualXAxis(chart);
 				Axis yAxis = theSeries.ActualYAxis(chart);
 
-				foreach (TextBlock tbLabel in theSeries.TBInnerLabels)
+				foreach (TextBlock tbLabel in theSeries.innerLabelBlocks)
 				{
 					Point p = (Point)tbLabel.Tag;
 					p = chart.NormalizePoint(p, xAxis, yAxis);
@@ -2265,7 +2265,7 @@ namespace IxvoTran.Charting.Wpf
 						chart.AddFrameworkElement(tbLabel, p.X, p.Y);
 				}
 
-				foreach (TextBlock tbLabel in theSeries.TBTopLabels)
+				foreach (TextBlock tbLabel in theSeries.topLabelBlocks)
 				{
 					Point p = (Point)tbLabel.Tag;
 					bool positiveValue = true;
@@ -2316,7 +2316,7 @@ namespace IxvoTran.Charting.Wpf
 					series.InnerLabelType == LabelType.CustomText)
 					Utilities.ReadDataBoundInnerLabels(chart, series);
 				else
-					series.ReadInnerLabels(chart.BarType);
+					series.BuildInnerLabels(chart.BarType);
 			}
 			if (series.TopLabelType != LabelType.Empty)
 			{
@@ -2325,7 +2325,7 @@ namespace IxvoTran.Charting.Wpf
 				series.TopLabelType == LabelType.CustomText)
 					Utilities.ReadDataBoundTopLabels(chart, series);
 				else
-					series.ReadTopLabels(chart.BarType);
+					series.BuildTopLabels(chart.BarType);
 			}
 		}
 		#endregion
@@ -3146,12 +3146,14 @@ namespace IxvoTran.Charting.Wpf
 					inRoundedCorners = false;
 			}
 
-			// Surface chart has no rounded corners
+			// Surface chart has no rounded corners (SurfaceChart stands in no part of this build)
+#if SURFACE_CHART
 			if (sender is SurfaceChart)
 			{
 				halfRoundedCorners = false;
 				inRoundedCorners = false;
 			}
+#endif
 
 			// LineChart3D value can be negative
 			// and thuss radius

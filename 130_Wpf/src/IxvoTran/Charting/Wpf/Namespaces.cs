@@ -1,0 +1,13 @@
+// The assembly's binding, collection and data namespaces, imported by AxesChart.cs and
+// EllipseInfo.cs; none of their types is used by the files here.
+namespace IxvoTran.Charting.Wpf.Bindings
+{
+}
+
+namespace IxvoTran.Charting.Wpf.Collections
+{
+}
+
+namespace IxvoTran.Charting.Wpf.Data
+{
+}

@@ -1,0 +1,11 @@
+namespace IxvoTran.Charting.Wpf
+{
+	/// <summary>
+	/// The order in which pie labels are visited.
+	/// </summary>
+	public enum Order
+	{
+		Right,
+		Reverse
+	}
+}

@@ -1,0 +1,10 @@
+namespace IxvoTran.Charting.Wpf
+{
+	/// <summary>
+	/// The scale of an axis.
+	/// </summary>
+	public enum ScaleType
+	{
+		Linear
+	}
+}
