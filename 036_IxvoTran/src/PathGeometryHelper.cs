@@ -3,6 +3,7 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Media;
 using IxvoTran.Svg;
+using PathDescriptorEntry = IxvoTran.Svg.PathDecriptorData;
 
 internal class PathGeometryHelper
 {

@@ -78,9 +78,8 @@ internal class SvgRenderer
 		{
 			if (element.Brush != null)
 			{
-				// The element's "nonzero" value is mapped to EvenOdd and every other value to
-				// Nonzero.
-				if (element.FillRule == "nonzero")
+				// "evenodd" fills alternately; every other value is the nonzero winding rule.
+				if (element.FillRule == "evenodd")
 					path.FillRule = FillRule.EvenOdd;
 				else
 					path.FillRule = FillRule.Nonzero;

@@ -4,6 +4,7 @@ using System.Windows.Media;
 using System.Text;
 using System.Collections;
 using IxvoTran.Svg;
+using Svg = IxvoTran.Svg;
 
 /// <summary>
 /// Turns transform attribute and style text into a list of commands on the element, then folds them
@@ -190,7 +191,7 @@ class SvgTransformHandler
             string[] splittedCommands = sb.ToString().Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
             // Inheritance from the root Svg container is skipped, and it's done only when
             // includeParent is set.
-            if (includeParent && (this.activeElm.Container != null) && !(this.activeElm.Container is Svg) && (this.activeElm.Container.TransformCommands != null))
+            if (includeParent && (this.activeElm.Container != null) && !(this.activeElm.Container is IxvoTran.Svg.Svg) && (this.activeElm.Container.TransformCommands != null))
             {
                 this.activeElm.TransformCommands.AddRange(this.activeElm.Container.TransformCommands);
             }
@@ -229,14 +230,14 @@ class SvgTransformHandler
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
         // The substring drops the 7-character command prefix and the trailing ')'; values are
         // separated by commas only, after whitespace is removed.
-        string[] values = StringHelper.RemoveWhiteSpace(commandStr.Substring(7, commandStr.Length - 8)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] values = PathParser.Normalize(commandStr.Substring(7, commandStr.Length - 8)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         return new Matrix(Conversions.ParseSingle(values[0]), Conversions.ParseSingle(values[1]), Conversions.ParseSingle(values[2]), Conversions.ParseSingle(values[3]), Conversions.ParseSingle(values[4]), Conversions.ParseSingle(values[5]));
     }
 
     private float[] GetRotate(string commandStr)
     {
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
-        string[] values = StringHelper.RemoveWhiteSpace(commandStr.Substring(10, commandStr.Length - 11)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] values = PathParser.Normalize(commandStr.Substring(10, commandStr.Length - 11)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         float x = Conversions.ParseSingle(values[0]);
         float y = 0f;
         // A single value is copied into the second slot, so scale(2) becomes 2,2.
@@ -250,7 +251,7 @@ class SvgTransformHandler
     private float[] GetScale(string commandStr)
     {
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
-        string[] values = StringHelper.RemoveWhiteSpace(commandStr.Substring(6, commandStr.Length - 7)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] values = PathParser.Normalize(commandStr.Substring(6, commandStr.Length - 7)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         float x = Conversions.ParseSingle(values[0]);
         float y = 0f;
         if (values.Length == 1)
@@ -265,7 +266,7 @@ class SvgTransformHandler
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
         // With one value the array has length 1; with more, index 2 is written, which needs three
         // or more values or it throws.
-        string[] values = StringHelper.RemoveWhiteSpace(commandStr.Substring(7, commandStr.Length - 8)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] values = PathParser.Normalize(commandStr.Substring(7, commandStr.Length - 8)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         float[] floatVals = new float[values.Length];
         floatVals[0] = Conversions.ParseSingle(values[0]);
         if (floatVals.Length > 1)
@@ -279,13 +280,13 @@ class SvgTransformHandler
     private float GetSkewX(string commandStr)
     {
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
-        return Conversions.ParseSingle(StringHelper.RemoveWhiteSpace(commandStr.Substring(6, commandStr.Length - 7)));
+        return Conversions.ParseSingle(PathParser.Normalize(commandStr.Substring(6, commandStr.Length - 7)));
     }
 
     private float GetSkewY(string commandStr)
     {
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
-        return Conversions.ParseSingle(StringHelper.RemoveWhiteSpace(commandStr.Substring(6, commandStr.Length - 7)));
+        return Conversions.ParseSingle(PathParser.Normalize(commandStr.Substring(6, commandStr.Length - 7)));
     }
     #endregion
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Media;
 using IxvoTran.Svg;
+using AnchorMode = A.AnchorKind;
 
 /// <summary>
 /// Lays out and draws the spans of text components.

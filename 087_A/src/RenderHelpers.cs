@@ -54,7 +54,7 @@ internal static class RenderHelpers
             return;
         }
 
-        PixelBitmap writer = new PixelBitmap(bitmap.PixelWidth, bitmap.PixelHeight);
+        A.PngImage writer = new A.PngImage(bitmap.PixelWidth, bitmap.PixelHeight);
         int[] pixels = new int[bitmap.PixelWidth * bitmap.PixelHeight];
         int stride = 4 * bitmap.PixelWidth;
         bitmap.CopyPixels(pixels, stride, 0);
@@ -73,7 +73,7 @@ internal static class RenderHelpers
             writer.SetPixel(x, y, (byte)r, (byte)g, (byte)b, (byte)a);
         }
 
-        Stream imageStream = writer.GetStream();
+        Stream imageStream = writer.Save();
         byte[] raw = new byte[imageStream.Length];
         // The whole stream is read at once from position 0. This assumes GetStream returns a
         // stream that is positioned at its start.

@@ -1,5 +1,6 @@
 using System;
 using System.IO.Compression;
+using A;
 using System.Collections.Generic;
 using IxvoTran.Excel.Wpf;
 
@@ -12,6 +13,8 @@ class WriteContext
 	int fonts;
 	int fills;
 	int borders;
+	int drawings;
+	int charts;
 	OpcPackage package;
 	StyleSheet stylesheet;
 	SharedStringTable stringTable;
@@ -49,6 +52,16 @@ class WriteContext
 	public int NextBorderId()
 	{
 		return ++borders;
+	}
+
+	public int NextDrawingId()
+	{
+		return ++drawings;
+	}
+
+	public int NextChartId()
+	{
+		return ++charts;
 	}
 
 	/// <summary>

@@ -7,7 +7,11 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.ComponentModel;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	[System.ComponentModel.EditorBrowsableAttribute(EditorBrowsableState.Never)]
 	public class ArcArea : Control

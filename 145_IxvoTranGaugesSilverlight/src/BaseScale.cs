@@ -12,8 +12,14 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using GaugeGeometry;
 using IxvoTran.Licensing;
+using LicenseManager = IxvoTran.Licensing.LicenseManager;
+using Tick = TickMarker;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Represents an abstract Scale.
@@ -27,15 +33,15 @@ namespace IxvoTran.Gauges.Silverlight
 		/// <summary>
 		/// Refreshes the component.
 		/// </summary>
-		internal abstract void RenderScale();
-		internal abstract Size MeasurePointer(Pointer owner, Size availableRange);
+		internal abstract void UpdateScalePath();
+		internal abstract Size GetPointerSize(Pointer owner, Size availableRange);
 		internal abstract void ArrangePointer(Pointer owner);
-		internal abstract Size MeasureTick(Tick tick, Size availableRange);
+		internal abstract Size GetTickSize(Tick tick, Size availableRange);
 		internal abstract void ArrangeTick(Tick tick);
 		internal abstract void ArrangeTickLabel(TickLabel label);
-		internal abstract Size MeasureRange(Range range, Size availableRange);
+		internal abstract Size GetRangeSize(Range range, Size availableRange);
 		internal abstract System.Windows.Media.Geometry GetRangeGeometry(Range range);
-		internal abstract double ResolveLength(Length value);
+		internal abstract double GetLengthInAxis(Length value);
 
 		/// <summary>
 		/// Static initializers run in source order, so this field must stay above every Register
@@ -863,6 +869,22 @@ namespace IxvoTran.Gauges.Silverlight
             set { this.SetValue(PointerAnimationSpeedRatioProperty, value); }
         }
 
+        /// <summary>
+        /// Identifies the PointerAnimationDecelerationRatio dependency property.
+        /// </summary>
+        public static readonly DependencyProperty PointerAnimationDecelerationRatioProperty =
+                            DependencyProperty.Register("PointerAnimationDecelerationRatio", typeof(double), thisType,
+                                new PropertyMetadata((double)0));
+
+        /// <summary>
+        /// Gets or sets the part of the pointers animation spent slowing down (0 to 1).
+        /// </summary>
+        public double PointerAnimationDecelerationRatio
+        {
+            get { return (double)GetValue(PointerAnimationDecelerationRatioProperty); }
+            set { this.SetValue(PointerAnimationDecelerationRatioProperty, value); }
+        }
+
         #endregion
 		
 		#region DefaultPointerStyle
@@ -1338,7 +1360,7 @@ namespace IxvoTran.Gauges.Silverlight
 
 		private void RefreshScale()
 		{
-			RenderScale();
+			UpdateScalePath();
 		}
 
 		#endregion
@@ -1389,7 +1411,7 @@ namespace IxvoTran.Gauges.Silverlight
 		/// An absolute length is taken as is. A relative length is a percentage of the overall
 		/// length, so 25 of 200 gives 50.
 		/// </summary>
-		internal static double ToAbsoluteLength(Length value, double pointerOverallLength)
+		internal static double GetAbsoluteValue(Length value, double pointerOverallLength)
 		{
 			if (value.Type == LengthType.Absolute)
 				return value.Value;

@@ -4,7 +4,11 @@ using System.Windows;
 using System;
 using System.ComponentModel;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight {
+#else
+namespace IxvoTran.Gauges.Wpf {
+#endif
 	/// <summary>
 	/// Represents a panel that positions child elements in the center of the panel.
 	/// </summary>
@@ -20,7 +24,7 @@ namespace IxvoTran.Gauges.Silverlight {
 			// height. For example, 300x200 gives 200x200. If one dimension is infinite, the other
 			// sets the side.
 			double d = Math.Min(availableSize.Width, availableSize.Height);
-			foreach (var child in this.Children)
+			foreach (UIElement child in this.Children)
 				if (child != null)
 					child.Measure(new Size(d, d));
 
@@ -35,7 +39,7 @@ namespace IxvoTran.Gauges.Silverlight {
 		/// <param name="finalSize">The final area within the parent that this object should use to arrange itself and its children.</param>
 		protected override Size ArrangeOverride(Size finalSize) {
 			double d = Math.Min(finalSize.Width, finalSize.Height);
-			foreach (var child in this.Children)
+			foreach (UIElement child in this.Children)
 				if (child != null)
 					child.Arrange(new Rect(finalSize.Width / 2 - d / 2, finalSize.Height / 2 - d / 2, d, d));
 

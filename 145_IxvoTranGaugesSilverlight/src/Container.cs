@@ -2,7 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Grid that mirrors its ActualWidth and ActualHeight into dependency properties, so bindings

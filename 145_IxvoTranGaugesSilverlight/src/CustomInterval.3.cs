@@ -1,4 +1,8 @@
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
     public partial class CustomInterval
     {

@@ -1,4 +1,8 @@
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Function type used to translate gauge values to positions on the gauge face.

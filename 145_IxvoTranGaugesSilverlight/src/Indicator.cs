@@ -7,7 +7,11 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Collections.Specialized;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight {
+#else
+namespace IxvoTran.Gauges.Wpf {
+#endif
 	/// <summary>
 	/// Represents an indicator composed of multiple states.
 	/// </summary>
@@ -35,7 +39,7 @@ namespace IxvoTran.Gauges.Silverlight {
 			CustomInterval state = null;
 			if (States != null) {
 				foreach (var s in States)
-					if (s.Contains(Value)) {
+					if (s.IsWithinRange(Value)) {
 						state = s;
 						break;
 					}

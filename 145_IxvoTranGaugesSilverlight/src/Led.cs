@@ -4,7 +4,11 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight {
+#else
+namespace IxvoTran.Gauges.Wpf {
+#endif
 	/// <summary>
 	/// Represents a LED with customizable glow color.
 	/// </summary>

@@ -2,7 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Converts values between Length and string, byte, int, float etc. types.

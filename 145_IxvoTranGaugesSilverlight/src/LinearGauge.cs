@@ -3,7 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using GaugeGeometry;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Represents a linear gauge or scale which consists of a single axis.

@@ -2,7 +2,11 @@ using System;
 using System.Windows;
 using GaugeGeometry;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Represents settings for the minor ticks of a linear gauge.

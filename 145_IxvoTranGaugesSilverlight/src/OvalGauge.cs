@@ -2,7 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Represents an oval gauge or scale which consists of a single axis.

@@ -3,7 +3,11 @@ using System.Windows;
 using System.Windows.Data;
 using System.Globalization;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	public class PercentConverter : IValueConverter
 	{

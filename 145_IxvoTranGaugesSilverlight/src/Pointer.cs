@@ -1,4 +1,8 @@
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	using System.Windows;
 	using System.Windows.Controls;
@@ -65,7 +69,7 @@ namespace IxvoTran.Gauges.Silverlight
 				// The scale resolves the relative PointerWidth and PointerHeight against its own
 				// geometry and returns the size the pointer takes; that size is returned as is,
 				// whatever the template measures.
-				constraint = scale.UpdatePointerSize(this, constraint);
+				constraint = scale.GetPointerSize(this, constraint);
 				var size = base.MeasureOverride(constraint);
 				
 				return constraint;
@@ -83,7 +87,7 @@ namespace IxvoTran.Gauges.Silverlight
 			{
 				// The scale places and rotates the pointer for the current value, offset and
 				// alignment before the template is arranged.
-				scale.TransformPointer(this);
+				scale.ArrangePointer(this);
 			}
 
 			HasValueChanged = false;

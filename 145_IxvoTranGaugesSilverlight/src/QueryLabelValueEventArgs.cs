@@ -1,6 +1,10 @@
 using System;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Provides data for the AxisBase.QueryLabelValue event.

@@ -5,7 +5,11 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Represents a range element that provides visual style to a linear or radial gauge scale.
@@ -129,7 +133,7 @@ namespace IxvoTran.Gauges.Silverlight
 			{
 				// On a scale, the scale decides the size and its adjusted constraint is reported
 				// as the desired size. Without a scale, normal control measuring applies.
-				constraint = scale.MeasureRange(this, constraint);
+				constraint = scale.GetRangeSize(this, constraint);
 				Size result = base.MeasureOverride(constraint); 
 				return constraint;
 			}
@@ -296,6 +300,46 @@ namespace IxvoTran.Gauges.Silverlight
 		private static void OnAutoSizeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			(d as Range).UpdatePathData();
+		}
+
+		/// <summary>
+		/// Identify the dependency properties that choose which edges of the range band are
+		/// stroked: the start and end caps and the inner and outer sides (all by default).
+		/// </summary>
+		public static readonly DependencyProperty CapStartProperty =
+			DependencyProperty.Register("CapStart", typeof(bool), thisType, new PropertyMetadata(true, OnAutoSizeChanged));
+
+		public static readonly DependencyProperty CapEndProperty =
+			DependencyProperty.Register("CapEnd", typeof(bool), thisType, new PropertyMetadata(true, OnAutoSizeChanged));
+
+		public static readonly DependencyProperty StrokeInsideProperty =
+			DependencyProperty.Register("StrokeInside", typeof(bool), thisType, new PropertyMetadata(true, OnAutoSizeChanged));
+
+		public static readonly DependencyProperty StrokeOutsideProperty =
+			DependencyProperty.Register("StrokeOutside", typeof(bool), thisType, new PropertyMetadata(true, OnAutoSizeChanged));
+
+		public bool CapStart
+		{
+			get { return (bool)GetValue(CapStartProperty); }
+			set { SetValue(CapStartProperty, value); }
+		}
+
+		public bool CapEnd
+		{
+			get { return (bool)GetValue(CapEndProperty); }
+			set { SetValue(CapEndProperty, value); }
+		}
+
+		public bool StrokeInside
+		{
+			get { return (bool)GetValue(StrokeInsideProperty); }
+			set { SetValue(StrokeInsideProperty, value); }
+		}
+
+		public bool StrokeOutside
+		{
+			get { return (bool)GetValue(StrokeOutsideProperty); }
+			set { SetValue(StrokeOutsideProperty, value); }
 		}
 
         /// <summary>

@@ -1,4 +1,8 @@
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// Shape used to draw a tick. Custom requires a supplied geometry. Arrow1 is meant for circular

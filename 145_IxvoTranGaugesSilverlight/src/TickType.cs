@@ -1,4 +1,8 @@
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
 	/// <summary>
 	/// The different kinds of ticks on a gauge

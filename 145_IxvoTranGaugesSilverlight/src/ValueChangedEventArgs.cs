@@ -1,6 +1,10 @@
 using System;
 
+#if SILVERLIGHT
 namespace IxvoTran.Gauges.Silverlight
+#else
+namespace IxvoTran.Gauges.Wpf
+#endif
 {
     /// <summary>
     /// Provides information for the gauges value changed events. Contains

@@ -3,7 +3,11 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 
+#if SILVERLIGHT
 namespace IxvoTran.Mapping.Silverlight
+#else
+namespace IxvoTran.Mapping.Wpf
+#endif
 {
 	/// <summary>
 	/// Represents a cyrcle decoration.
@@ -40,7 +44,7 @@ namespace IxvoTran.Mapping.Silverlight
 			Canvas.SetLeft(path, this.Longitude);
 			Canvas.SetTop(path, this.Latitude);
 
-			double radius = presenter.LengthToWorld(Radius);
+			double radius = presenter.ToWorldDistance(Radius);
 			path.Data = new EllipseGeometry()
 			{
 				RadiusX = radius,
@@ -62,19 +66,19 @@ namespace IxvoTran.Mapping.Silverlight
 			LayerPresenter presenter = canvas as LayerPresenter;
 			if (presenter == null) return;
 
-			System.Windows.Point point = presenter.WorldToDevice(
+			System.Windows.Point point = presenter.ToViewPoint(
 				new IxvoTran.Mapping.Point(this.Longitude, this.Latitude));
 			// Places the label 3 pixels below the bottom of the circle; a radius of 10 puts its
 			// top 13 pixels below the centre.
 			point.Y += Radius + 3;
 
-			canvas.SetTextAlignment(TextAlignment.Center, TextAlignment.Upper);
+			canvas.SetTextAlignment(TextAlignment.Center, TextAlignment.Near);
 			canvas.DrawString(
-				this.Label,
-				presenter.DeviceToWorld(point),
+				this.Label.Text,
+				presenter.ToMapPoint(point),
 				null,
-				this.FontName,
-				this.FontSize);
+				this.Label.FontName,
+				this.Label.FontSize);
 		}
 
 		/// <summary>
@@ -89,7 +93,7 @@ namespace IxvoTran.Mapping.Silverlight
 			Canvas.SetLeft(path, this.Longitude);
 			Canvas.SetTop(path, this.Latitude);
 
-			double radius = presenter.LengthToWorld(Radius);
+			double radius = presenter.ToWorldDistance(Radius);
 			path.Data = new EllipseGeometry()
 			{
 				RadiusX = radius,

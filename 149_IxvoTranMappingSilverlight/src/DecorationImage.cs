@@ -1,7 +1,11 @@
 using System.Windows;
 using System.Windows.Media.Imaging;
 
+#if SILVERLIGHT
 namespace IxvoTran.Mapping.Silverlight
+#else
+namespace IxvoTran.Mapping.Wpf
+#endif
 {
 	/// <summary>
 	/// Represents an image that is drawn on a geographical location.
@@ -104,11 +108,11 @@ namespace IxvoTran.Mapping.Silverlight
             // wait for the bitmap to be loaded silverlight
             if (this.Image.PixelWidth == 0)
             {
-                this.Image.ImageOpened += (s, e) => this.DrawLabel(canvas);
+                this.Image.DownloadCompleted += (s, e) => this.DrawLabel(canvas);
             }
             else
             {
-                var pos = presenter.WorldToDevice(new Point(this.Longitude, this.Latitude));
+                var pos = presenter.ToViewPoint(new Point(this.Longitude, this.Latitude));
                 // Places the label horizontally on the image centre and three pixels below its
                 // bottom edge, in device pixels, before converting back to world.
                 pos.X += this.Image.PixelWidth / 2 - this.PivotX;
@@ -116,14 +120,14 @@ namespace IxvoTran.Mapping.Silverlight
 
                 canvas.SetTextAlignment(
                    TextAlignment.Center,
-                   TextAlignment.Left);
+                   TextAlignment.Near);
 
                 canvas.DrawString(
-                    this.Label,
-                    presenter.DeviceToWorld(pos),
+                    this.Label.Text,
+                    presenter.ToMapPoint(pos),
                     null,
-                    this.FontName,
-                    this.FontSize);
+                    this.Label.FontName,
+                    this.Label.FontSize);
             }    
 		}
 

@@ -1,8 +1,14 @@
 using System.Windows.Media;
 using System.Windows.Markup;
 
+#if SILVERLIGHT
 namespace IxvoTran.Mapping.Silverlight
 {
+#else
+namespace IxvoTran.Mapping
+{
+	using IxvoTran.Mapping.Wpf;
+#endif
 	/// <summary>
 	/// Displays background decorations for the MapView control.
 	/// </summary>

@@ -1,7 +1,11 @@
 using System;
 using System.Windows.Media;
 
+#if SILVERLIGHT
 namespace IxvoTran.Mapping.Silverlight
+#else
+namespace IxvoTran.Mapping.Wpf
+#endif
 {
 	/// <summary>
 	/// Contains data about a layer event.

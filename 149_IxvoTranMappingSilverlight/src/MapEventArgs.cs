@@ -1,8 +1,14 @@
 using System;
 using System.Windows.Input;
+#if SILVERLIGHT
 using IxvoTran.Mapping.Silverlight;
+#endif
 
+#if SILVERLIGHT
 namespace IxvoTran.Mapping.Silverlight
+#else
+namespace IxvoTran.Mapping.Wpf
+#endif
 {
 	/// <summary>
 	/// Provides data about a map event.

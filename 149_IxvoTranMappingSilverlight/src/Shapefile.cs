@@ -1,4 +1,8 @@
+#if SILVERLIGHT
 namespace IxvoTran.Mapping.Silverlight
+#else
+namespace IxvoTran.Mapping.Wpf
+#endif
 {
 	/// <summary>
 	/// Specifies a user interaction (such as panning the map or selecting elements).

@@ -3,7 +3,11 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 
+#if SILVERLIGHT
 namespace IxvoTran.Mapping.Silverlight
+#else
+namespace IxvoTran.Mapping.Wpf
+#endif
 {
 	/// <summary>
 	/// Used to convert Boolean values to visibility state.

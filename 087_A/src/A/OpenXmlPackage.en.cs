@@ -10,18 +10,18 @@ namespace A
     /// <summary>
     /// Represents an instance of an Open XML package.
     /// </summary>
-    class OpenXmlPackage
+    class OpcPackage
     {
-        private Dictionary<Uri, OpenXmlPart> mParts;
-        private Dictionary<string, OpenXmlRelationship> mRelationships;
+        private Dictionary<Uri, OpcPart> mParts;
+        private Dictionary<string, OpcRelationship> mRelationships;
 
         /// <summary>
         /// Initializes new instance of Open XML package.
         /// </summary>
-        public OpenXmlPackage()
+        public OpcPackage()
         {
-            this.mParts = new Dictionary<Uri, OpenXmlPart>();
-            this.mRelationships = new Dictionary<string, OpenXmlRelationship>();
+            this.mParts = new Dictionary<Uri, OpcPart>();
+            this.mRelationships = new Dictionary<string, OpcRelationship>();
         }
 
         /// <summary>
@@ -75,11 +75,11 @@ namespace A
                 if (item.GetRelationships().Count() > 0)
                 {
                     //collect relationships from the part
-                    Uri p = XmlHelper.Collapse(
-                        XmlHelper.GetDirectory(item.Uri), "_rels");
+                    Uri p = UriHelper.AppendToUri(
+                        UriHelper.GetParentUri(item.Uri), "_rels/");
 
                     string relationshipName = p.ToString() +
-                        XmlHelper.GetFileName(item.Uri) + ".rels";
+                        UriHelper.GetFileName(item.Uri) + ".rels";
 
                     var relationships = this.CreateRelationships(
                             item.GetRelationships());
@@ -97,7 +97,7 @@ namespace A
                 if (doc != null)
                 {
                     var writer = mPackage.GetZipStream(entryName);
-                    ContentTypes.SerializeTo(doc, writer);
+                    DocumentSaver.Save(doc, writer);
                     writer.Close();
                 }
                 Stream s = val as Stream;
@@ -120,7 +120,7 @@ namespace A
         }
 
         private XDocument CreateRelationships(
-            IEnumerable<OpenXmlRelationship> relationships)
+            IEnumerable<OpcRelationship> relationships)
         {
             XDeclaration declaration =
                 new XDeclaration("1.0", "utf-8", "yes");
@@ -154,13 +154,13 @@ namespace A
                 new XElement(
                     XmlNamespaces.ContentTypes + "Default",
                     new XAttribute("Extension", "rels"),
-                    new XAttribute("ContentType", XmlContentTypes.Rels)));
+                    new XAttribute("ContentType", ContentTypes.Rels)));
 
             root.Add(
                 new XElement(
                     XmlNamespaces.ContentTypes + "Default",
                     new XAttribute("Extension", "xml"),
-                    new XAttribute("ContentType", XmlContentTypes.Xml)));
+                    new XAttribute("ContentType", ContentTypes.Xml)));
 
             foreach (var item in this.mParts)
             {
@@ -185,10 +185,10 @@ namespace A
         /// <param name="uri">The URI of the part.</param>
         /// <param name="contentType">The content type of the part.</param>
         /// <returns>The created part.</returns>
-        public OpenXmlPart AddPart(Uri uri, string contentType)
+        public OpcPart CreatePart(Uri uri, string contentType)
         {
             // Adding the same URI twice throws, because dictionary keys must be unique.
-            var part = new OpenXmlPart(uri, contentType);
+            var part = new OpcPart(uri, contentType);
             this.mParts.Add(uri, part);
             return part;
         }
@@ -198,9 +198,9 @@ namespace A
         /// </summary>
         /// <param name="uri">The URI of the requested part.</param>
         /// <returns>The requested part, or null if such part doesn't exist.</returns>
-        public OpenXmlPart GetPart(Uri uri)
+        public OpcPart GetPart(Uri uri)
         {
-            OpenXmlPart part = null;
+            OpcPart part = null;
             if (this.mParts.TryGetValue(uri, out part))
                 return part;
             return null;
@@ -212,7 +212,7 @@ namespace A
         /// <param name="uri">URI of the target part.</param>
         /// <param name="relationshipType">Type of the relationship.</param>
         /// <returns>The added relationship.</returns>
-        public OpenXmlRelationship AddRelationship(Uri uri, string relationshipType)
+        public OpcRelationship AddRelationship(Uri uri, string relationshipType)
         {
             //generate id
             int index = 0;
@@ -222,7 +222,7 @@ namespace A
                 id = string.Format("rid{0}", ++index);
             } while (this.mRelationships.ContainsKey(id));
 
-            var relationship = new OpenXmlRelationship(
+            var relationship = new OpcRelationship(
                 id, uri, relationshipType);
             this.mRelationships.Add(id, relationship);
             return relationship;
@@ -233,9 +233,9 @@ namespace A
         /// </summary>
         /// <param name="id">The Id of the relationship.</param>
         /// <returns>The requested relationship, or null if there isn't such.</returns>
-        public OpenXmlRelationship GetRelationship(string id)
+        public OpcRelationship GetRelationship(string id)
         {
-            OpenXmlRelationship relationship = null;
+            OpcRelationship relationship = null;
             if (this.mRelationships.TryGetValue(id, out relationship))
                 return relationship;
             return null;

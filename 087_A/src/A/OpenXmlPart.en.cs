@@ -8,24 +8,24 @@ namespace A
     /// <summary>
     /// Represents a part in Open XML package.
     /// </summary>
-    class OpenXmlPart
+    class OpcPart
     {
         private MemoryStream mStream;
-        private Dictionary<string, OpenXmlRelationship> mRelationships;
+        private Dictionary<string, OpcRelationship> mRelationships;
 
         /// <summary>
         /// Initializes new instance of Open XML part.
         /// </summary>
         /// <param name="uri">The URI of the part.</param>
         /// <param name="contentType">The content type of the part.</param>
-        public OpenXmlPart(Uri uri, string contentType)
+        public OpcPart(Uri uri, string contentType)
         {
             this.Uri = uri;
             this.ContentType = contentType;
 
             this.mStream = new MemoryStream();
             this.mRelationships =
-                new Dictionary<string, OpenXmlRelationship>();
+                new Dictionary<string, OpcRelationship>();
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace A
         /// <param name="uri">URI of the target part.</param>
         /// <param name="relationshipType">Type of the relationship.</param>
         /// <returns>The added relationship.</returns>
-        public OpenXmlRelationship AddRelationship(Uri uri, string relationshipType)
+        public OpcRelationship AddRelationship(Uri uri, string relationshipType)
         {
             //generate id
             int index = 0;
@@ -53,7 +53,7 @@ namespace A
                 id = string.Format("rid{0}", ++index);
             } while (this.mRelationships.ContainsKey(id));
 
-            var relationship = new OpenXmlRelationship(
+            var relationship = new OpcRelationship(
                 id, uri, relationshipType);
             this.mRelationships.Add(id, relationship);
             return relationship;
@@ -62,7 +62,7 @@ namespace A
         /// <summary>
         /// Gets all relationship of a part.
         /// </summary>
-        public IEnumerable<OpenXmlRelationship> GetRelationships()
+        public IEnumerable<OpcRelationship> GetRelationships()
         {
             return this.mRelationships.Values;
         }
@@ -72,7 +72,7 @@ namespace A
         /// </summary>
         /// <param name="uri">The target URI of the relationship to search for.</param>
         /// <returns>The requested relationship, or null if there isn't such.</returns>
-        public OpenXmlRelationship GetRelationship(Uri uri)
+        public OpcRelationship GetRelationship(Uri uri)
         {
             // Returns null when no relationship targets the URI, since the default pair has a null
             // value.

@@ -5,7 +5,7 @@ namespace A
     /// <summary>
     /// Represents a logical connection between general parts in OpenXML package.
     /// </summary>
-    class OpenXmlRelationship
+    class OpcRelationship
     {
         /// <summary>
         /// Initializes new instance of this class.
@@ -13,7 +13,7 @@ namespace A
         /// <param name="id">The relationship id.</param>
         /// <param name="targetUri">Target URI.</param>
         /// <param name="relationshipType">Type of the relationship.</param>
-        public OpenXmlRelationship(string id, Uri targetUri, string relationshipType)
+        public OpcRelationship(string id, Uri targetUri, string relationshipType)
         {
             this.Id = id;
             this.TargetUri = targetUri;

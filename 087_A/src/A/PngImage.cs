@@ -134,7 +134,7 @@ internal class PngImage {
 			OnError (StringTable.Get (3761));
 			result = null;
 		} else {
-			result = JVY.NY (data, width, height);
+			result = PngEncoder.Encode (data, width, height);
 		}
 
 		return result;

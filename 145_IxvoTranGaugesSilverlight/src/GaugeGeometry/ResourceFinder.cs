@@ -15,7 +15,11 @@ internal static class ResourceFinder
 {
     public static object FindResource(string name)
     {
+#if SILVERLIGHT
         FrameworkElement root = Application.Current.RootVisual as FrameworkElement;
+#else
+        FrameworkElement root = Application.Current.MainWindow;
+#endif
         if (root != null)
         {
             object resource = root.FindResourceInElement(name);
@@ -30,7 +34,11 @@ internal static class ResourceFinder
         System.Windows.Resources.StreamResourceInfo sr = Application.GetResourceStream(uri);
         string xaml = new StreamReader(sr.Stream).ReadToEnd();
         // The bundled dictionary is reloaded and parsed on every call that reaches this point.
+#if SILVERLIGHT
         ResourceDictionary dict = (ResourceDictionary)XamlReader.Load(xaml);
+#else
+        ResourceDictionary dict = (ResourceDictionary)XamlReader.Parse(xaml);
+#endif
         return dict[name];
     }
 

@@ -135,7 +135,7 @@ namespace IxvoTran.Svg
             {
                 // The first Svg's ViewBox is used when it is not empty; otherwise the bounds of
                 // all visible content are used.
-                if (!RectHelper.IsEmptyRect(svgList[0].ViewBox))
+                if (!GeometryHelper.IsEmptyRect(svgList[0].ViewBox))
                     return svgList[0].ViewBox;
             }
 
@@ -313,8 +313,8 @@ namespace IxvoTran.Svg
                 (clone as SvgText).SpanElements = (copyTo as SvgText).SpanElements;
 
             clone.CloneAttributes = referencedElement.Attributes;
-            var copier = new ElementStyler(clone);
-            copier.CopyAttributesToElement(clone);
+            var copier = new SvgAttributeParser(clone);
+            copier.ParseClone(clone);
 
             clone.Id = referencedElement.Id;
             clone.TransformCommands = referencedElement.TransformCommands;
@@ -327,9 +327,9 @@ namespace IxvoTran.Svg
                 // transform is applied first, then the referenced element's, and the use element's
                 // two matrices last.
                 Matrix transf = clone.Path.Transform.Value;
-                transf.Append(TransformHelper.ComputeMatrix(copyTo, false, false));
-                transf.Append(TransformHelper.ComputeMatrix(referencedElement, false, false));
-                transf.Append(TransformHelper.ComputeMatrix(referencedElement, true, true));
+                transf.Append(SvgTransformHandler.ComputeMatrix(copyTo, false, false));
+                transf.Append(SvgTransformHandler.ComputeMatrix(referencedElement, false, false));
+                transf.Append(SvgTransformHandler.ComputeMatrix(referencedElement, true, true));
 
                 clone.Path.Transform = new MatrixTransform(transf);
             }
@@ -348,7 +348,7 @@ namespace IxvoTran.Svg
 
             // When the use element lacks this attribute, the clone is forced visible and added to
             // VisibleElements, whatever its source's visibility.
-            if (!SvgHelper.HasAttribute(referenced, StringTable.GetString(22200)))
+            if (!SvgHelper.HasAttribute(referenced, ResourceStrings.GetString(22200)))
             {
                 clone.Visible = true;
                 sourceContent.VisibleElements.Add(clone);
@@ -374,7 +374,7 @@ namespace IxvoTran.Svg
 
             if (element.Name == Literals.Use)
             {
-                var referencedId = element.GetAttribute(StringTable.GetString(22252));
+                var referencedId = element.GetAttribute(ResourceStrings.GetString(22252));
 
                 // The value needs at least one character, because Substring(1) throws on an empty
                 // string. For "#a" the lookup id is "a".
@@ -733,7 +733,7 @@ namespace IxvoTran.Svg
                 if (!e.Visible || !(e is SvgText))
                     continue;
 
-                TextRenderer text = new TextRenderer(element);
+                TextLayoutRenderer text = new TextLayoutRenderer(element);
                 text.RenderTextSpans(context, e);
             }
         }
@@ -752,7 +752,7 @@ namespace IxvoTran.Svg
                     && e.MarkerMid == null && e.Marker == null)
                     continue;
 
-                MarkerRenderer.DrawMarkers(context, e);
+                PathGeometryHelper.DrawMarkers(context, e);
             }
         }
 
@@ -802,7 +802,7 @@ namespace IxvoTran.Svg
                     continue;
 
                 var matrix = orgTransfom;
-                var transf = TransformHelper.ComputeMatrix(sourceContent, true, false);
+                var transf = SvgTransformHandler.ComputeMatrix(sourceContent, true, false);
 
                 PathGeometry clipGeo = new PathGeometry();
 
@@ -917,7 +917,7 @@ namespace IxvoTran.Svg
         private void SetSvgWithGroup(SvgContent content, SvgContainer svgGroup)
         {
             List<SvgElement> ve = new List<SvgElement>();
-            ve.AddRange(svgGroup.GetRootElements());
+            ve.AddRange(svgGroup.GetFlatVisibleElements());
 
             var svg = svgGroup.Parent.Clone();
             svg.PreserveWhitespace = content.PreserveWhitespace;

@@ -4,6 +4,7 @@ using System.Xml;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Ink;
+using PathDescriptorEntry = IxvoTran.Svg.PathDecriptorData;
 
 namespace IxvoTran.Svg
 {

@@ -5,6 +5,7 @@ using System.Xml;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Ink;
+using PathDescriptorEntry = IxvoTran.Svg.PathDecriptorData;
 
 namespace IxvoTran.Svg
 {
@@ -56,7 +57,7 @@ namespace IxvoTran.Svg
         {
             PathGeometry result = new PathGeometry();
 
-            itemsPoints = PathDataParser.Trim(itemsPoints);
+            itemsPoints = PathParser.Normalize(itemsPoints);
             // Coordinates are split on commas only and taken in x,y pairs, and an odd trailing
             // value is dropped. "0,0,10,0,10,10" gives three points.
             string[] pointItems = itemsPoints.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);

@@ -5,6 +5,7 @@ using System.Xml;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Ink;
+using PathDescriptorEntry = IxvoTran.Svg.PathDecriptorData;
 
 namespace IxvoTran.Svg
 {
@@ -56,7 +57,7 @@ namespace IxvoTran.Svg
         {
             PathGeometry result = new PathGeometry();
 
-            itemPoints = PathDataParser.Trim(itemPoints);
+            itemPoints = PathParser.Normalize(itemPoints);
             // Split on commas only, with values paired as x,y.
             string[] keyItems = itemPoints.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 

@@ -154,8 +154,8 @@ namespace IxvoTran.Svg
             commands.Add(String.Format(CultureInfo.InvariantCulture, " L {0},{1}", X, Y + ry));
             commands.Add(String.Format(CultureInfo.InvariantCulture, " A {0},{1} {2} {3} {4} {5} {6}", rx, ry, 0, 0, 1, X + rx, Y + 0));
 
-            PathDataParser geometry = new PathDataParser();
-            return geometry.CreatePath(commands.ToArray(), this);
+            PathParser geometry = new PathParser();
+            return geometry.Parse(commands.ToArray(), this);
         }
 
 

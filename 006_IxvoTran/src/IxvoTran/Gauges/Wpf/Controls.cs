@@ -85,7 +85,7 @@ internal class TickMarker : System.Windows.Controls.ContentControl
 		{
 			// The scale positions the tick before the base arrange runs, so any placement it sets
 			// applies to this arrange pass.
-			scale.OnArrangeOverride1(this);
+			scale.ArrangeTick(this);
 		}
 		return base.ArrangeOverride(finalSize);
 	}
@@ -238,7 +238,7 @@ namespace IxvoTran.Gauges.Wpf
 				// The font size is clamped to at least 1, so a tiny gauge or a zero or negative
 				// result from the scale never yields an unusable font size. For example, a
 				// computed 0.4 becomes 1.
-				this.ActualFontSize = Math.Max(1, scale.GetAbsoluteFontSize(settings.FontSize));
+				this.ActualFontSize = Math.Max(1, scale.GetLengthInAxis(settings.FontSize));
 			}
 
 			return base.MeasureOverride(availableSize);
@@ -257,7 +257,7 @@ namespace IxvoTran.Gauges.Wpf
 			{
 				// The scale places the label before the base arrange runs. A label with no scale
 				// is arranged like plain content.
-				scale.OnArrangeOverride2(this);
+				scale.ArrangeTickLabel(this);
 			}
 			return base.ArrangeOverride(finalSize);
 		}

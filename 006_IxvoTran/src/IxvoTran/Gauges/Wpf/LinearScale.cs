@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
+using ScaleTick = TickMarker;
 
 namespace IxvoTran.Gauges.Wpf
 {
@@ -42,7 +43,7 @@ namespace IxvoTran.Gauges.Wpf
         /// </summary>
         private static void OnLeftChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            AdjustTransform(d, false, true);
+            InvalidateScale(d, false, true);
         }
 
         /// <summary>
@@ -63,7 +64,7 @@ namespace IxvoTran.Gauges.Wpf
 
         private static void OnTopChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            AdjustTransform(d, false, true);
+            InvalidateScale(d, false, true);
         }
 
         /// <summary>
@@ -83,7 +84,7 @@ namespace IxvoTran.Gauges.Wpf
 
         private static void OnScaleLengthChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            AdjustTransform(d, false, true);
+            InvalidateScale(d, false, true);
         }
 
         /// <summary>
@@ -107,7 +108,7 @@ namespace IxvoTran.Gauges.Wpf
         /// </summary>
         private static void OnOrientationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            AdjustTransform(d as LinearScale, false, true);
+            InvalidateScale(d as LinearScale, false, true);
         }
 
         /// <summary>
@@ -127,7 +128,7 @@ namespace IxvoTran.Gauges.Wpf
 
         private static void OnScaleAlignmentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            AdjustTransform(d, false, true);
+            InvalidateScale(d, false, true);
         }
 
         static LinearScale()
@@ -384,13 +385,13 @@ namespace IxvoTran.Gauges.Wpf
         /// </summary>
         internal override void ArrangePointer(Pointer pointer)
         {
-            bool animated = pointer.IsAnimated && pointer.HasValueChanged && TryGetAnimationDuration();
+            bool animated = pointer.IsAnimated && pointer.HasValueChanged && CanAnimate();
 
             System.Windows.Size actual = pointer.DesiredSize;
             // A horizontal pointer is drawn rotated 90 degrees, so its laid-out extent swaps width
             // and height.
             System.Windows.Size size = new Size(actual.Height, actual.Width);
-            double value = this.ValueToScale(pointer.Value);
+            double value = this.ApplyFunction(pointer.Value);
             double distance = ScalePointToPointVector(value);
             Point origin = GetTickPoint(pointer.PointerOffset, pointer.Alignment, value, IsVertical ? actual : size);
 
@@ -742,10 +743,10 @@ namespace IxvoTran.Gauges.Wpf
             System.Windows.Size size = new System.Windows.Size();
             // Range ends are clamped to the scale, so a range extending past the ends is drawn
             // only over the visible part.
-            double localMin = ValueToScale(range.MinValue);
+            double localMin = ApplyFunction(range.MinValue);
             if (localMin < this.MinValue)
                 localMin = this.MinValue;
-            double localMax = ValueToScale(range.MaxValue);
+            double localMax = ApplyFunction(range.MaxValue);
             if (localMax > this.MaxValue)
                 localMax = this.MaxValue;
             double dMin = ScalePointToPointVector(localMin);

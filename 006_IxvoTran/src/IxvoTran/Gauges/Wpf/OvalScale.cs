@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
+using ScaleTick = TickMarker;
 namespace IxvoTran.Gauges.Wpf;
 public class OvalScale:BaseScale
 {
@@ -28,7 +29,7 @@ set =>SetValue(ScaleRelativeRadiusProperty,value);
 }
 private static void ScaleRelativeRadiusPropertyChanged(DependencyObject sender,DependencyPropertyChangedEventArgs e)
 {
-BaseScale.ad(sender,true,true);
+BaseScale.InvalidateScale(sender,true,true);
 }
 public Point ScaleRelativeCenter
 {
@@ -37,7 +38,7 @@ set =>SetValue(ScaleRelativeCenterProperty,value);
 }
 private static void ScaleRelativeCenterPropertyChanged(DependencyObject sender,DependencyPropertyChangedEventArgs e)
 {
-BaseScale.ad(sender,true,true);
+BaseScale.InvalidateScale(sender,true,true);
 }
 public Length Offset
 {
@@ -46,7 +47,7 @@ set =>SetValue(OffsetProperty,value);
 }
 private static void OffsetPropertyChanged(DependencyObject sender,DependencyPropertyChangedEventArgs e)
 {
-BaseScale.ad(sender,true,true);
+BaseScale.InvalidateScale(sender,true,true);
 }
 public double StartAngle
 {
@@ -55,7 +56,7 @@ set =>SetValue(StartAngleProperty,value);
 }
 private static void StartAnglePropertyChanged(DependencyObject sender,DependencyPropertyChangedEventArgs e)
 {
-BaseScale.ad(sender,false,true);
+BaseScale.InvalidateScale(sender,false,true);
 }
 public double EndAngle
 {
@@ -64,7 +65,7 @@ set =>SetValue(EndAngleProperty,value);
 }
 private static void EndAnglePropertyChanged(DependencyObject sender,DependencyPropertyChangedEventArgs e)
 {
-BaseScale.ad(sender,false,true);
+BaseScale.InvalidateScale(sender,false,true);
 }
 public bool AnimateThroughSmallerArc
 {
@@ -91,7 +92,7 @@ foreach(Pointer pointer in Pointers)
 if((pointer.RenderTransform is TransformGroup group)&&(group.Children.Count==2)&&(group.Children[0]is TranslateTransform)&&(group.Children[1]is RotateTransform))
 {
 RotateTransform rotate=group.Children[1]as RotateTransform;
-double value=af(pointer.Value);
+double value=ApplyFunction(pointer.Value);
 double angle=GetAngleFromValue(value);
 // Clearing the animation first is required: while an animation holds AngleProperty, a plain
 // assignment would not show.
@@ -262,7 +263,7 @@ return result;
 }
 private double ResolveLength(Length length)
 {
-return ae(length,radius);
+return GetAbsoluteValue(length,radius);
 }
 /// <summary>
 /// The result is a point on the angle 0 line. Callers rotate it by the angle about the center.
@@ -310,7 +311,7 @@ private double GetDistanceFromCenter(Point point)
 {
 return Math.Sqrt(Math.Pow(point.X-center.X,2)+Math.Pow(point.Y-center.Y,2));
 }
-internal override void UpdateArcPath()
+internal override void UpdateScalePath()
 {
 // Without a template or the named path, there is nothing to draw the arc into.
 Path arcPath=(Template is not null)?Template.FindName(ResourceStrings.GetString(9667),this)as Path:null;
@@ -326,9 +327,9 @@ arcPath.Data=GeometryFactory.CreateArcBand(center.X,center.Y,outerRadius-startWi
 /// <summary>
 /// Radial lengths resolve against half the smaller side, not against the radius.
 /// </summary>
-internal override double GetRadialLength(Length length)
+internal override double GetLengthInAxis(Length length)
 {
-return ae(length,halfExtent);
+return GetAbsoluteValue(length,halfExtent);
 }
 internal override Size GetPointerSize(Pointer pointer,Size size)
 {
@@ -336,9 +337,9 @@ return new Size(ResolveLength(pointer.PointerWidth),ResolveLength(pointer.Pointe
 }
 internal override void ArrangePointer(Pointer pointer)
 {
-bool animate=(pointer.IsAnimated&&pointer.HasValueChanged)&&at();
+bool animate=(pointer.IsAnimated&&pointer.HasValueChanged)&&CanAnimate();
 double offset=ResolveLength(pointer.PointerOffset);
-double value=af(pointer.Value);
+double value=ApplyFunction(pointer.Value);
 double angle=GetAngleFromValue(value);
 // The existing group is reused only when it has the expected shape. This lets the animation start
 // from the needle's current on-screen angle. Any other case rebuilds the transform and jumps
@@ -465,11 +466,11 @@ internal override Size GetRangeSize(Range range,Size size)
 {
 return measuredSize;
 }
-internal override Geometry CreateRangeGeometry(Range range)
+internal override Geometry GetRangeGeometry(Range range)
 {
 Size emptySize=new Size();
-double minValue=af(range.MinValue);
-double maxValue=af(range.MaxValue);
+double minValue=ApplyFunction(range.MinValue);
+double maxValue=ApplyFunction(range.MaxValue);
 double startAngle=GetAngleFromValue(minValue);
 double endAngle=GetAngleFromValue(maxValue);
 double startWidth=0;

@@ -7,7 +7,7 @@ namespace IxvoTran.Mapping.Wpf
 /// <summary>
 /// Provides a collection for map layers, notifies about adding or removal of layers
 /// </summary>
-	public class LayerList : ObservableCollection<Layer<Color, XamlPalette>>
+	public class LayerList : System.Collections.ObjectModel.ObservableCollection<Layer<Color, XamlPalette>>
 	{
 	}
 }

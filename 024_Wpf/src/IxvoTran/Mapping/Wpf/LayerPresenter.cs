@@ -57,8 +57,9 @@ namespace IxvoTran.Mapping.Wpf
                     IxvoTran.Mapping.Wpf.LayerPresenter.PresenterByLayer.Remove(((IxvoTran.Mapping.Layer<System.Windows.Media.Color, XamlPalette>)(e.OldValue)));
                 }
                 IxvoTran.Mapping.DecorationLayer oldDecoLayer = (e.OldValue as IxvoTran.Mapping.DecorationLayer);
-                if ((oldDecoLayer != null)) {
-                    oldDecoLayer.Decorations.CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(layerPresenter.OnDecorationsChanged);
+                // The core's Decorations list notifies only where it is an observable collection.
+                if ((oldDecoLayer != null) && (oldDecoLayer.Decorations is System.Collections.Specialized.INotifyCollectionChanged)) {
+                    ((System.Collections.Specialized.INotifyCollectionChanged)(oldDecoLayer.Decorations)).CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(layerPresenter.OnDecorationsChanged);
                 }
             }
             // The redraw happens before the new layer is registered. It does nothing until the
@@ -68,8 +69,8 @@ namespace IxvoTran.Mapping.Wpf
                 LayerPresenter.PresenterByLayer[((IxvoTran.Mapping.Layer<System.Windows.Media.Color, XamlPalette>)(e.NewValue))] = layerPresenter;
             }
             IxvoTran.Mapping.DecorationLayer decoLayer = (e.NewValue as IxvoTran.Mapping.DecorationLayer);
-            if ((decoLayer != null)) {
-                decoLayer.Decorations.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(layerPresenter.OnDecorationsChanged);
+            if ((decoLayer != null) && (decoLayer.Decorations is System.Collections.Specialized.INotifyCollectionChanged)) {
+                ((System.Collections.Specialized.INotifyCollectionChanged)(decoLayer.Decorations)).CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(layerPresenter.OnDecorationsChanged);
             }
         }
         
@@ -554,11 +555,11 @@ namespace IxvoTran.Mapping.Wpf
         }
         
         internal double ToWorldDistance(double pixels) {
-            return (pixels / this.GetPixelSize());
+            return (pixels * this.GetPixelSize());
         }
         
         internal double ToScreenDistance(double units) {
-            return (units * this.GetPixelSize());
+            return (units / this.GetPixelSize());
         }
         
         internal System.Windows.Point ToViewPoint(IxvoTran.Mapping.Point p) {
@@ -581,6 +582,129 @@ namespace IxvoTran.Mapping.Wpf
         
         internal void AddElement(System.Windows.UIElement element) {
             _container.Add(element);
+        }
+        
+        /// <summary>
+        /// Street-map features have no style table in the WPF build: their lines take the
+        /// palette's line colour.
+        /// </summary>
+        public void SetPen(IxvoTran.Mapping.MapFeature penKey, bool isBorderPen) {
+            this.SetLineColor();
+        }
+        
+        /// <summary>
+        /// Street-map areas take the palette's first fill colour.
+        /// </summary>
+        public void SetBrush(IxvoTran.Mapping.MapFeature brushKey) {
+            this.SetFillColor(0);
+        }
+        
+        /// <summary>
+        /// Draws a label in the box UpdateLabel gave it, turned by its angle about the box centre.
+        /// A label without a box is not drawn.
+        /// </summary>
+        public void DrawLabel(IxvoTran.Mapping.Label label) {
+            if (string.IsNullOrEmpty(label.Text) || !label.Visible || label.BoundingBox == null) {
+                return;
+            }
+            int count = _container.Count;
+            this.SetTextAlignment(IxvoTran.Mapping.TextAlignment.Center, IxvoTran.Mapping.TextAlignment.Center);
+            this.DrawString(label.Text, label.BoundingBox.GetCenter(), null, label.FontName, label.FontSize);
+            if (label.Rotate && _container.Count > count) {
+                System.Windows.Controls.TextBlock text = (System.Windows.Controls.TextBlock)_container[count];
+                text.RenderTransformOrigin = new System.Windows.Point(0.5, 0.5);
+                text.RenderTransform = new System.Windows.Media.TransformGroup() {
+                        Children = new System.Windows.Media.TransformCollection(new System.Windows.Media.Transform[] {
+                                    text.RenderTransform,
+                                    new System.Windows.Media.RotateTransform(label.RotationAngle),
+                                }),
+                    };
+            }
+        }
+        
+        /// <summary>
+        /// Measures a shape's label and stores its box, in map units, in Label.BoundingBox: centred
+        /// on the shape, or starting at it for a point. A label that has a box keeps it.
+        /// </summary>
+        public IxvoTran.Mapping.Rect UpdateLabel(IxvoTran.Mapping.Shape shape) {
+            IxvoTran.Mapping.Label label = shape.Label;
+            if (label.BoundingBox != null) {
+                return label.BoundingBox;
+            }
+            System.Windows.Controls.TextBlock text = new System.Windows.Controls.TextBlock();
+            text.Text = label.Text;
+            text.FontFamily = new System.Windows.Media.FontFamily(label.FontName);
+            text.FontSize = System.Math.Max(0.005, (label.FontSize * this.GetPixelSize()));
+            text.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+            double width = text.DesiredSize.Width;
+            double height = text.DesiredSize.Height;
+            IxvoTran.Mapping.Point anchor = shape.GetCenter();
+            if (shape is IxvoTran.Mapping.Point) {
+                label.BoundingBox = new IxvoTran.Mapping.Rect(anchor.X, anchor.Y - height, anchor.X + width, anchor.Y);
+            }
+            else {
+                label.BoundingBox = new IxvoTran.Mapping.Rect(anchor.X - width / 2, anchor.Y - height / 2, anchor.X + width / 2, anchor.Y + height / 2);
+            }
+            return label.BoundingBox;
+        }
+        
+        /// <summary>
+        /// Slides a shape's label along the shape's points to the place that overlaps the
+        /// obstacles least, nearest the label's first place among equals; true when that place
+        /// overlaps none.
+        /// </summary>
+        public bool ArrangeLabel(IxvoTran.Mapping.Shape shape, System.Collections.Generic.List<IxvoTran.Mapping.Rect> obstacles) {
+            IxvoTran.Mapping.Label label = shape.Label;
+            IxvoTran.Mapping.Point origin = label.BoundingBox.GetCenter();
+            IxvoTran.Mapping.Point best = origin;
+            double bestOverlap = double.MaxValue;
+            double bestDistance = double.MaxValue;
+            foreach (IxvoTran.Mapping.Point candidate in shape.GetPoints()) {
+                IxvoTran.Mapping.Rect box = label.BoundingBox.Clone();
+                box.SetCenter(candidate);
+                if (label.Rotate) {
+                    box = this.GetRotatedBounds(box, (float)label.RotationAngle);
+                }
+                double overlap = 0;
+                foreach (IxvoTran.Mapping.Rect obstacle in obstacles) {
+                    if (box.Intersects(obstacle)) {
+                        IxvoTran.Mapping.Rect common = box.Intersect(obstacle);
+                        overlap += common.Width * common.Height;
+                    }
+                }
+                double distance = candidate.Distance(origin);
+                if (overlap < bestOverlap || (overlap == bestOverlap && distance < bestDistance)) {
+                    best = candidate;
+                    bestOverlap = overlap;
+                    bestDistance = distance;
+                }
+            }
+            label.BoundingBox.SetCenter(best);
+            return bestOverlap == 0;
+        }
+        
+        /// <summary>
+        /// The axis-aligned box of a rectangle turned by angle degrees about its centre; for angle
+        /// 0 the rectangle itself.
+        /// </summary>
+        public IxvoTran.Mapping.Rect GetRotatedBounds(IxvoTran.Mapping.Rect rect, float angle) {
+            if (angle == 0) {
+                return rect;
+            }
+            System.Windows.Media.Matrix rotation = System.Windows.Media.Matrix.Identity;
+            IxvoTran.Mapping.Point center = rect.GetCenter();
+            rotation.RotateAt(angle, center.X, center.Y);
+            System.Windows.Point[] corners = new System.Windows.Point[] {
+                    new System.Windows.Point(rect.XMin, rect.YMin),
+                    new System.Windows.Point(rect.XMax, rect.YMin),
+                    new System.Windows.Point(rect.XMax, rect.YMax),
+                    new System.Windows.Point(rect.XMin, rect.YMax),
+                };
+            rotation.Transform(corners);
+            System.Windows.Rect bounds = new System.Windows.Rect(corners[0], corners[2]);
+            bounds.Union(corners[1]);
+            bounds.Union(corners[3]);
+            return new IxvoTran.Mapping.Rect(bounds.Left, bounds.Top, bounds.Right, bounds.Bottom);
         }
     }
 }

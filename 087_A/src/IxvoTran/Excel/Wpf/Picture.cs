@@ -1,4 +1,5 @@
 using System;
+using A;
 using System.Linq;
 using System.Text;
 using System.Windows.Media;

@@ -132,7 +132,7 @@ namespace IxvoTran.Excel.Wpf
 			}
 
 			foreach (var item in Items)
-				item.ToXml(si, state);
+				item.AppendXml(si, state);
 
 			parent.Add(si);
 

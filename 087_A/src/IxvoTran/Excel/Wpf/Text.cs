@@ -36,12 +36,12 @@ namespace IxvoTran.Excel.Wpf
 
 		#region internal
 
-		internal virtual XElement Save(XElement root, WriteContext sc)
+		internal virtual XElement AppendXml(XElement root, WriteContext sc)
 		{
-			return Save(root, XmlNamespaces.Main + "t", sc);
+			return AppendXml(root, XmlNamespaces.Main + "t", sc);
 		}
 
-		internal virtual XElement Save(XElement root, XName tag, WriteContext sc)
+		internal virtual XElement AppendXml(XElement root, XName tag, WriteContext sc)
 		{
 			XElement t = new XElement(tag, Value);
 			// Leading or trailing whitespace needs xml:space="preserve" or readers may trim it; "a

@@ -1,4 +1,6 @@
 using System;
+using A;
+using PartType = A.ContentTypes;
 using System.Xml.Linq;
 using System.IO;
 using System.IO.Compression;
