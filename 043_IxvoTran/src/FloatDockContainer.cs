@@ -42,19 +42,19 @@ class FloatDockContainer : DockContainer
     /// <summary>
     /// The copy shares the same parent window reference rather than getting a new window.
     /// </summary>
-    internal override DockElement CreateCopy()
+    internal override DockElement CreateClone()
     {
         FloatDockContainer _Container = new FloatDockContainer();
-        this.CopyTo(_Container);
+        this.CopyFrom(_Container);
 
         return _Container;
     }
 
-    internal override void CopyTo(DockElement obj)
+    internal override void CopyFrom(DockElement obj)
     {
         // Base copies the common state; the cast assumes the target is a FloatDockContainer, and
         // any other type throws here.
-        base.CopyTo(obj);
+        base.CopyFrom(obj);
         ((obj as FloatDockContainer)).ParentWindow = this.ParentWindow;
     }
 }

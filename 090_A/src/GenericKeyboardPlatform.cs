@@ -10,8 +10,9 @@ using System.Windows.Input;
 using System.Windows.Media;
 using IxvoTran.UI.Wpf;
 using Keyboard = System.Windows.Input.Keyboard;
+using Key = System.Windows.Input.Key;
 
-internal class GenericKeyboardPlatform : KeyboardPlatform
+internal partial class GenericKeyboardPlatform : KeyboardPlatform
 {
     /// <inheritdoc/>
     public override CultureInfo Culture

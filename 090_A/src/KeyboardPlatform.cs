@@ -99,6 +99,24 @@ internal abstract class KeyboardPlatform
 	internal virtual void SaveMacLocale(string name)
 	{ }
 
+	internal virtual void SetCulture(System.Globalization.CultureInfo culture)
+	{ }
+
+	internal virtual void SendToVirtualKeyboard(bool isShift, bool isCaps, bool isAlt, bool isCtrl, byte key)
+	{ }
+
+	internal virtual void SendKeyPress(byte key)
+	{ }
+
+	internal virtual void SendKeyUp(byte key)
+	{ }
+
+	internal virtual void SendString(string text)
+	{ }
+
+	internal virtual void Clear()
+	{ }
+
 	public virtual void SendChar(char key)
 	{ }
 

@@ -148,7 +148,7 @@ namespace IxvoTran.UI.Wpf
 				if (e.Key == Key.System && e.SystemKey == Key.F4) return;
 			// cells exists only after OnApplyTemplate, so key handling relies on the template
 			// having been applied.
-			cells[(int)CurrentView].HandleKeyDown(e);
+			cells[(int)CurrentView].KeyProcessing(e);
 		}
 
 		protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
@@ -515,14 +515,14 @@ namespace IxvoTran.UI.Wpf
 
 			Storyboard transition = new Storyboard();
 
-			GridElementHelper.AnimateElementProperty(transition, newViewFadeIn, viewToke, new PropertyPath(OpacityProperty));
-			GridElementHelper.AnimateElementProperty(transition, prevViewFadeOut, prevToken, new PropertyPath(OpacityProperty));
+			GridElementHelper.AddAnimation(transition, newViewFadeIn, viewToke, new PropertyPath(OpacityProperty));
+			GridElementHelper.AddAnimation(transition, prevViewFadeOut, prevToken, new PropertyPath(OpacityProperty));
 
-			GridElementHelper.AnimateElementProperty(transition, newViewScaleXIn, viewToke, new PropertyPath("RenderTransform.ScaleX"));
-			GridElementHelper.AnimateElementProperty(transition, newViewScaleYIn, viewToke, new PropertyPath("RenderTransform.ScaleY"));
+			GridElementHelper.AddAnimation(transition, newViewScaleXIn, viewToke, new PropertyPath("RenderTransform.ScaleX"));
+			GridElementHelper.AddAnimation(transition, newViewScaleYIn, viewToke, new PropertyPath("RenderTransform.ScaleY"));
 
-			GridElementHelper.AnimateElementProperty(transition, prevViewScaleXOut, prevToken, new PropertyPath("RenderTransform.ScaleX"));
-			GridElementHelper.AnimateElementProperty(transition, prevViewScaleYOut, prevToken, new PropertyPath("RenderTransform.ScaleY"));
+			GridElementHelper.AddAnimation(transition, prevViewScaleXOut, prevToken, new PropertyPath("RenderTransform.ScaleX"));
+			GridElementHelper.AddAnimation(transition, prevViewScaleYOut, prevToken, new PropertyPath("RenderTransform.ScaleY"));
 			// dateUpdate is cleared only by Completed, so header clicks and cell selections are
 			// ignored until the zoom animation finishes.
 			this.dateUpdate = true;

@@ -25,7 +25,7 @@ namespace IxvoTran.UI.Wpf
             }
             else if (parameter != null && (string)parameter == "1")
             {
-                return (colorMode == ColorEditorMode.ShowDefaultColors) ? Visibility.Collapsed : Visibility.Visible;
+                return (colorMode == ColorEditorMode.ShowBasicColors) ? Visibility.Collapsed : Visibility.Visible;
             }
             else
             {

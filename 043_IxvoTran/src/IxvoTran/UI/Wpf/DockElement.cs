@@ -113,7 +113,7 @@ public abstract class DockElement : ItemsControl {
                 DockElement element = (item as DockElement).CreateClone();
                 target.Items.Add(element);
             } else if (item is DockItem) {
-                DockItem di = (item as DockItem).DoClone();
+                DockItem di = (item as DockItem).Clone();
                 target.Items.Add(di);
             } else {
                 DependencyObject elem = this.ItemContainerGenerator.ContainerFromItem(item);
@@ -123,7 +123,7 @@ public abstract class DockElement : ItemsControl {
                         target.Items.Add(element);
                     }
                     if (elem is DockItem) {
-                        DockItem di = (elem as DockItem).DoClone();
+                        DockItem di = (elem as DockItem).Clone();
                         target.Items.Add(di);
                     }
                 }
@@ -371,7 +371,7 @@ public abstract class DockElement : ItemsControl {
     internal ItemsControl ItemsControl {
         get {
             if (this.itemsControl != null)
-                return itemsControl;
+                return this.itemsControl;
 
             ItemsControl itemsControl = DockHelpers.FindOwnerItemsControl(this);
             if (itemsControl != null) {

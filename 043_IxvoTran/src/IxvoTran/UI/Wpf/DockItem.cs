@@ -64,7 +64,7 @@ namespace IxvoTran.UI.Wpf
                     // captured mouse input.
                     ReleaseMouseCapture();
 
-                    _dockControl.fg(_window, _window.SelectedIndex, _clickedOffset);
+                    _dockControl.DoHostFloat(_window, _window.SelectedIndex, _clickedOffset);
                 }
             }
         }

@@ -292,9 +292,9 @@ namespace IxvoTran.UI.Wpf
 				element.ContainerRect = allowedRect;
 				// GetRelativeRect is read after ContainerRect is set, because its values are
 				// relative to the current remaining rectangle.
-				CustomRect relativeRect = element.GetRelativeRect();
-				double minWidth = element.GetDefaultMinSize(Orientation.Horizontal);
-				double minHeight = element.GetDefaultMinSize(Orientation.Vertical);
+				CustomRect relativeRect = element.GetHostContainerSize();
+				double minWidth = element.GetMinWidthBasedOnOrientation(Orientation.Horizontal);
+				double minHeight = element.GetMinWidthBasedOnOrientation(Orientation.Vertical);
 
 				// The docked size is never below the element's default minimum before the overflow
 				// checks below.
@@ -307,7 +307,7 @@ namespace IxvoTran.UI.Wpf
 					// 3, so each slot is (500 - 8) / 3 = 164.
 					if (minWidth + relativeRect.Width > allowedRect.Width)
 					{
-						int columns = element.GetChildDocumentRowOReColumnCount(Orientation.Horizontal);
+						int columns = element.GetItemsMaxNestingBasedOnOrientation(Orientation.Horizontal);
 						int count = (int)(relativeRect.Left) + columns;
 						double realWidth = (allowedRect.Width - (count - 1) * spacing) / count;
 						dockSize.Width = Math.Max(0, realWidth * columns + (columns - 1) * spacing);
@@ -320,7 +320,7 @@ namespace IxvoTran.UI.Wpf
 				{
 					if (minHeight + relativeRect.Height > allowedRect.Height)
 					{
-						int rows = element.GetChildDocumentRowOReColumnCount(Orientation.Vertical);
+						int rows = element.GetItemsMaxNestingBasedOnOrientation(Orientation.Vertical);
 						int count = (int)(relativeRect.Top) + rows;
 						double realHeight = (allowedRect.Height - (count - 1) * spacing) / count;
 						dockSize.Height = Math.Max(0, realHeight * rows + (rows - 1) * spacing);
@@ -386,9 +386,9 @@ namespace IxvoTran.UI.Wpf
 				DockElement element = documentChildren[i];
 
 				element.ContainerRect = allowedRect;
-				CustomRect relativeRect = element.GetRelativeRect();
-				double minWidth = element.GetDefaultMinSize(Orientation.Horizontal);
-				double minHeight = element.GetDefaultMinSize(Orientation.Vertical);
+				CustomRect relativeRect = element.GetHostContainerSize();
+				double minWidth = element.GetMinWidthBasedOnOrientation(Orientation.Horizontal);
+				double minHeight = element.GetMinWidthBasedOnOrientation(Orientation.Vertical);
 
 				if (currentInstance.TabDocumentLayout == Orientation.Horizontal)
 				{
@@ -402,7 +402,7 @@ namespace IxvoTran.UI.Wpf
 					{
 						if (minWidth + relativeRect.Width > allowedRect.Width)
 						{
-							int columns = element.GetChildDocumentRowOReColumnCount(Orientation.Horizontal);
+							int columns = element.GetItemsMaxNestingBasedOnOrientation(Orientation.Horizontal);
 							int count = (int)(relativeRect.Left) + columns;
 							double newWidth = (allowedRect.Width - (count - 1) * spacing) / count;
 							realWidth = Math.Max(0, newWidth * columns + (columns - 1) * spacing);
@@ -425,7 +425,7 @@ namespace IxvoTran.UI.Wpf
 					{
 						if (minHeight + relativeRect.Height > allowedRect.Height)
 						{
-							int rows = element.GetChildDocumentRowOReColumnCount(Orientation.Vertical);
+							int rows = element.GetItemsMaxNestingBasedOnOrientation(Orientation.Vertical);
 							int count = (int)(relativeRect.Top) + rows;
 							double newHeight = (allowedRect.Height - (count - 1) * spacing) / count;
 							realHeight = Math.Max(0, newHeight * rows + (rows - 1) * spacing);
@@ -671,9 +671,9 @@ namespace IxvoTran.UI.Wpf
 				// ContainerRect is updated before GetRelativeRect so the relative values match the
 				// space left for this child and the ones after it.
 				element.ContainerRect = allowedRect;
-				CustomRect relativeRect = element.GetRelativeRect();
-				double minWidth = element.GetDefaultMinSize(Orientation.Horizontal);
-				double minHeight = element.GetDefaultMinSize(Orientation.Vertical);
+				CustomRect relativeRect = element.GetHostContainerSize();
+				double minWidth = element.GetMinWidthBasedOnOrientation(Orientation.Horizontal);
+				double minHeight = element.GetMinWidthBasedOnOrientation(Orientation.Vertical);
 
 				if ((ItemsControl as DockContainer).Orientation == Orientation.Horizontal)
 				{
@@ -683,7 +683,7 @@ namespace IxvoTran.UI.Wpf
 					{
 						if (minWidth + relativeRect.Width > allowedRect.Width)
 						{
-							int columns = element.GetChildDocumentRowOReColumnCount(Orientation.Horizontal);
+							int columns = element.GetItemsMaxNestingBasedOnOrientation(Orientation.Horizontal);
 							int count = (int)(relativeRect.Left) + columns;
 							double newWidth = (allowedRect.Width - (count - 1) * spacing) / count;
 							realWidth = Math.Max(0, newWidth * columns + (columns - 1) * spacing);
@@ -704,7 +704,7 @@ namespace IxvoTran.UI.Wpf
 					{
 						if (minHeight + relativeRect.Height > allowedRect.Height)
 						{
-							int rows = element.GetChildDocumentRowOReColumnCount(Orientation.Vertical);
+							int rows = element.GetItemsMaxNestingBasedOnOrientation(Orientation.Vertical);
 							int count = (int)(relativeRect.Top) + rows;
 							double newHeight = (allowedRect.Height - (count - 1) * spacing) / count;
 							realHeight = Math.Max(0, newHeight * rows + (rows - 1) * spacing);

@@ -7,14 +7,14 @@ namespace IxvoTran.UI.Wpf
     /// </summary>
     class ScrollEventArgs : EventArgs
     {
-        ArrowDirection direction; 
+        ScrollDirection direction; 
 
-        public ScrollEventArgs(ArrowDirection direction)
+        public ScrollEventArgs(ScrollDirection direction)
         {
             this.direction = direction;
         }
 
-        public ArrowDirection Direction
+        public ScrollDirection Direction
         {
             get
             {

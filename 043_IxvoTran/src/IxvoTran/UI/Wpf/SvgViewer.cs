@@ -11,6 +11,7 @@ using IxvoTran.Svg;
 
 using System.Reflection;
 using IxvoTran.Licensing;
+using LicenseManager = IxvoTran.Licensing.LicenseManager;
 
 namespace IxvoTran.UI.Wpf
 {

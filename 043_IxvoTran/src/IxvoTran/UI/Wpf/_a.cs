@@ -7,10 +7,11 @@ namespace IxvoTran.UI.Wpf
 		Horizontal = 0,
 		Vertical = 1
 	}
-	internal enum SelectionMode
+	public enum SelectionMode
 	{
 		Single = 0,
-		Multiple = 1
+		Multiple = 1,
+		Jagged = 2
 	}
 	[Flags]
 	internal enum AnchorSides

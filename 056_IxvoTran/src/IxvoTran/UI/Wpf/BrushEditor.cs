@@ -90,7 +90,7 @@ namespace IxvoTran.UI.Wpf
 			typeof(BrushEditor), new PropertyMetadata(""));
 
 		private TextBlock tbBrushText;
-		private TabControl tcEditorTabs;
+		private System.Windows.Controls.TabControl tcEditorTabs;
 		private ComboBox cbCurrentBrush;
 		private Button btnAddStop;
 		private Button btnRemoveStop;
@@ -129,7 +129,7 @@ namespace IxvoTran.UI.Wpf
 		public override void OnApplyTemplate()
 		{
 			cbCurrentBrush = GetTemplateChild("_currentBrush") as ComboBox;
-			tcEditorTabs = GetTemplateChild("_editorTabs") as TabControl;
+			tcEditorTabs = GetTemplateChild("_editorTabs") as System.Windows.Controls.TabControl;
 			cbGradientStops = GetTemplateChild(ResourceStrings.GetString(26667)) as ComboBox;
 			cbColorPicker = GetTemplateChild("_colorPicker") as ComboBox;
 			btnAddStop = GetTemplateChild("_btnAddStop") as Button;

@@ -81,9 +81,9 @@ namespace IxvoTran.UI.Wpf
 
         internal static readonly DependencyProperty ValueFormatProperty =
             DependencyProperty.Register("ValueFormat",
-                                        typeof(ProcessStage),
+                                        typeof(NumericValueFormat),
                                         typeof(NumericUpDown),
-                                        new PropertyMetadata(ProcessStage.General, new PropertyChangedCallback(OnFormatChangedCallback)));
+                                        new PropertyMetadata(NumericValueFormat.Numeric, new PropertyChangedCallback(OnFormatChangedCallback)));
 
         public static readonly DependencyProperty TextAlignmentProperty =
             DependencyProperty.Register("TextAlignment",
@@ -466,9 +466,9 @@ namespace IxvoTran.UI.Wpf
             set { SetValue(IsEditableProperty, value); }
         }
 
-        internal ProcessStage ValueFormat
+        internal NumericValueFormat ValueFormat
         {
-            get { return (ProcessStage)GetValue(ValueFormatProperty); }
+            get { return (NumericValueFormat)GetValue(ValueFormatProperty); }
             set { SetValue(ValueFormatProperty, value); }
         }
 

@@ -1,0 +1,16 @@
+/// <summary>
+/// The part's table of hidden strings, looked up by number. Its resource isn't in the project
+/// (hidden strings), so this decodes nothing: it hands back the number it is given, as text.
+/// </summary>
+internal static class StringTable
+{
+    internal static string Get(int id)
+    {
+        return id.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    internal static string vu(int id)
+    {
+        return Get(id);
+    }
+}
