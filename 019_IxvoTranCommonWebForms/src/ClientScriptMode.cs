@@ -18,6 +18,11 @@ namespace IxvoTran.Common.WebForms
         /// <summary>
         /// Use standalone JavaScript.
         /// </summary>
-        StandAlone
+        StandAlone,
+
+        /// <summary>
+        /// Use no client-side script library.
+        /// </summary>
+        NoScript
     }
 }

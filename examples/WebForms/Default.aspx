@@ -10,6 +10,8 @@
     <ul>
         <li><a href="ZoomControl.aspx">ZoomControl</a> (IxvoTran.Common.WebForms)</li>
         <li><a href="Map.aspx">MapView</a> (IxvoTran.Mapping.WebForms)</li>
+        <li><a href="Chart.aspx">LineChart</a> (IxvoTran.Charting.WebForms)</li>
+        <li><a href="Gauge.aspx">OvalGauge, LinearGauge</a> (IxvoTran.Gauges.WebForms)</li>
     </ul>
 </body>
 </html>

@@ -10,7 +10,7 @@ namespace BrushSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new[] { typeof(Font), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new[] { typeof(Font) }); }
         }
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)
         {

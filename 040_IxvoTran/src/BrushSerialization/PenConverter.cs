@@ -12,7 +12,7 @@ namespace BrushSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new Type[] { typeof(Pen), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new Type[] { typeof(Pen) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)

@@ -13,7 +13,7 @@ namespace BrushSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new Type[] { typeof(PointF), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new Type[] { typeof(PointF) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)

@@ -16,7 +16,7 @@ namespace BrushSerialization
 		{
 			get
 			{
-				return new List<Type>(new Type[] { typeof(ColorStop), typeof(IDictionary<string, object>) });
+				return new List<Type>(new Type[] { typeof(ColorStop) });
 			}
 		}
 

@@ -69,7 +69,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new Type[] { typeof(PointF), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new Type[] { typeof(PointF) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)
@@ -97,7 +97,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new Type[] { typeof(Size), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new Type[] { typeof(Size) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)
@@ -125,7 +125,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new Type[] { typeof(Thickness), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new Type[] { typeof(Thickness) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)

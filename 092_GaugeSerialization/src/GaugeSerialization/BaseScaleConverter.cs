@@ -20,7 +20,7 @@ namespace GaugeSerialization
       {
          get
          {
-            return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.BaseScale), typeof(IDictionary<string, object>) });
+            return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.BaseScale) });
          }
       }
 

@@ -28,7 +28,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new Type[] { typeof(Brush), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new Type[] { typeof(Brush) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)

@@ -22,7 +22,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new Type[] { typeof(ColorStop), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new Type[] { typeof(ColorStop) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)

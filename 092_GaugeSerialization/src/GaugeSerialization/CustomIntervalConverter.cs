@@ -15,7 +15,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new[] { typeof(CustomInterval), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new[] { typeof(CustomInterval) }); }
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace GaugeSerialization
 	}
 	
 	
-	internal sealed class VisualElementConverter : JavaScriptConverter
+	internal class VisualElementConverter : JavaScriptConverter
 	{
 		// Methods
 		public VisualElementConverter()
@@ -37,7 +37,7 @@ namespace GaugeSerialization
 		public override IEnumerable<Type> SupportedTypes { get 
 		{
 			// The serializer uses this converter for VisualElement and its subclasses.
-			return new List<Type>(new Type[] { typeof(VisualElement), typeof(IDictionary<string, object>) });
+			return new List<Type>(new Type[] { typeof(VisualElement) });
 		} }
 
 		// Methods
@@ -85,7 +85,7 @@ namespace GaugeSerialization
 		// Properties
 		public override IEnumerable<Type> SupportedTypes { get 
 		{
-			return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.WebForms.LinearGauge), typeof(IDictionary<string, object>) });
+			return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.WebForms.LinearGauge) });
 		} }
 
 		// Methods
@@ -148,7 +148,7 @@ namespace GaugeSerialization
 		// Properties
 		public override IEnumerable<Type> SupportedTypes { get 
 		{
-			return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.WebForms.OvalGauge), typeof(IDictionary<string, object>) });
+			return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.WebForms.OvalGauge) });
 		} }
 
 		// Methods

@@ -17,7 +17,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new Type[] { typeof(Length), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new Type[] { typeof(Length) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)

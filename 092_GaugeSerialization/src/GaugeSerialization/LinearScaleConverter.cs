@@ -22,7 +22,7 @@ namespace GaugeSerialization
       {
          get
          {
-            return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.LinearScale), typeof(IDictionary<string, object>) });
+            return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.LinearScale) });
          }
       }
 

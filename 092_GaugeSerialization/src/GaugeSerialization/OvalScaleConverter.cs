@@ -23,7 +23,7 @@ namespace GaugeSerialization
       {
          get
          {
-            return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.OvalScale), typeof(IDictionary<string, object>) });
+            return new List<Type>(new Type[] { typeof(IxvoTran.Gauges.OvalScale) });
          }
       }
 

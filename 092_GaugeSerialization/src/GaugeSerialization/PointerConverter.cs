@@ -15,7 +15,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new[] { typeof(Pointer), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new[] { typeof(Pointer) }); }
         }
 
         /// <summary>

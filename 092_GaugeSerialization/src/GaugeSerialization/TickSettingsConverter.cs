@@ -15,7 +15,7 @@ namespace GaugeSerialization
     {
         public override IEnumerable<Type> SupportedTypes
         {
-            get { return new List<Type>(new[] { typeof(TickSettings), typeof(IDictionary<string, object>) }); }
+            get { return new List<Type>(new[] { typeof(TickSettings) }); }
         }
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)

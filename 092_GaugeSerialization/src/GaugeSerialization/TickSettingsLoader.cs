@@ -6,6 +6,7 @@ using System.Web.Script.Serialization;
 using IxvoTran;
 using IxvoTran.Drawing;
 using IxvoTran.Gauges;
+using Alignment = IxvoTran.Gauges.Alignment;
 
 namespace GaugeSerialization
 {

@@ -33,6 +33,7 @@ namespace IxvoTran.Gauges
 		IxvoTran.Drawing.Brush fill;
 		IxvoTran.Drawing.Pen stroke;
 		DisplayType showMaxValueTick = DisplayType.Auto;
+		ObservableCollection<CustomInterval> customIntervals = new ObservableCollection<CustomInterval>();
 
 		/// <summary>
 		/// Gets the level of ticks these settings are for.
@@ -228,6 +229,16 @@ namespace IxvoTran.Gauges
 		{
 			get { return showMaxValueTick; }
 			set { if (showMaxValueTick != value) { showMaxValueTick = value; OnChanged(); } }
+		}
+
+		/// <summary>
+		/// Gets the value ranges whose ticks take a fill, stroke and label color of their own.
+		/// </summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		[Description("The value ranges whose ticks take their own colors.")]
+		public ObservableCollection<CustomInterval> CustomIntervals
+		{
+			get { return customIntervals; }
 		}
 
 		/// <summary>

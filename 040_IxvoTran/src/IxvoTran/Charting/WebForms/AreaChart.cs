@@ -189,7 +189,7 @@ namespace IxvoTran.Charting.WebForms
         {
             // The converters must be registered before the base parse, which uses them to rebuild
             // the plot's renderers.
-            ConverterRegistry.RegisterConverters(Converters.ToArray());
+            serializer.RegisterConverters(ConvertersInOrder());
             var parameters = base.FromJson(json);
 
             // The base parse replaces the renderers, so the field is pointed again at the one at

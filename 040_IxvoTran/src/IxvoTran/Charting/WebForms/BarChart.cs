@@ -237,7 +237,7 @@ namespace IxvoTran.Charting.WebForms
         /// </summary>
         public override Dictionary<string, object> FromJson(string json)
         {
-            ConverterRegistry.RegisterConverters(Converters.ToArray());
+            serializer.RegisterConverters(ConvertersInOrder());
 
             var parameters = base.FromJson(json);
 

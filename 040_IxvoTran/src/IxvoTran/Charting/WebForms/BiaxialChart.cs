@@ -486,7 +486,7 @@ namespace IxvoTran.Charting.WebForms
         {
             // Converters must be registered before base.FromJson runs, so that nested objects in
             // the saved data are turned into chart types while the base class reads them.
-            ConverterRegistry.RegisterConverters(Converters.ToArray());
+            serializer.RegisterConverters(ConvertersInOrder());
             
             Dictionary<string, object> result = base.FromJson(json);
             

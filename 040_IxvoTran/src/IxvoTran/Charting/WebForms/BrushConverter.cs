@@ -31,7 +31,7 @@ namespace IxvoTran.Charting.WebForms
 			{
 				// Listing IDictionary as well lets the serializer call this converter for raw
 				// dictionary values, not just brush types.
-				return new List<Type>(new Type[] {typeof(Brush), typeof(IDictionary<string, object>)});
+				return new List<Type>(new Type[] {typeof(Brush)});
 			}
 		}
 

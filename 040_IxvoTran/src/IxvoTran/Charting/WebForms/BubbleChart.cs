@@ -8,7 +8,6 @@ namespace IxvoTran.Charting.WebForms
 	using IxvoTran.Charting;
 	using System.Collections.ObjectModel;
 	using System.ComponentModel;
-	using IxvoTran.Common.Collections.Specialized;
 	
 	#region BubbleChart
 
@@ -113,7 +112,7 @@ namespace IxvoTran.Charting.WebForms
     {
       // The converters are registered before calling base.FromJson, so chart-specific types are
       // recognised while the JSON is read.
-      ConverterRegistry.RegisterConverters(Converters.ToArray());
+      serializer.RegisterConverters(ConvertersInOrder());
       var chartInfo = base.FromJson(json);
       // Reading the JSON can rebuild the plot's renderers, so the typed field is taken again from
       // the first renderer. This cast throws if that renderer is not a BubbleRenderer.

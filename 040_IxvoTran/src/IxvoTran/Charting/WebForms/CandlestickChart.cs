@@ -7,7 +7,6 @@ namespace IxvoTran.Charting.WebForms
   using IxvoTran.Charting;
   using System.Collections.ObjectModel;
   using System.ComponentModel;
-  using IxvoTran.Common.Collections.Specialized;
 	
   #region CandlestickChart
 
@@ -95,7 +94,7 @@ namespace IxvoTran.Charting.WebForms
     public override Dictionary<string, object> FromJson(string json)
     {
       // Candlestick converters must be registered before base.FromJson reads the state.
-      ConverterRegistry.RegisterConverters(Converters.ToArray());
+      serializer.RegisterConverters(ConvertersInOrder());
       var chartInfo = base.FromJson(json);
       // After loading, the first series renderer of the plot replaces the cached one. A different
       // renderer type there makes the cast throw, and an empty list makes the index throw.

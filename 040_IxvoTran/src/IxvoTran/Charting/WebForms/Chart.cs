@@ -526,7 +526,7 @@ namespace IxvoTran.Charting.WebForms
 
 			// The converters are registered before deserializing so nested values such as themes
 			// and margins arrive as typed objects.
-			serializer.RegisterConverters(Converters.ToArray());
+			serializer.RegisterConverters(ConvertersInOrder());
 			// A key that is missing or null leaves the current property value untouched. The
 			// exception is PlotImageLocation, below.
 			Dictionary<string, object> props = serializer.Deserialize<Dictionary<string, object>>(json);

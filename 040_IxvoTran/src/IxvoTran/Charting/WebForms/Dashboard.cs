@@ -1,8 +1,5 @@
 using BrushSerialization;
 using IxvoTran.Charting.Components;
-using IxvoTran.Charting.Layouting;
-using IxvoTran.Charting.Axes;
-using IxvoTran.Charting.Renderers;
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -471,7 +468,7 @@ namespace IxvoTran.Charting.WebForms
             idObjects = new Dictionary<int, object>();
 
             // Register all converters
-            serializer.RegisterConverters(Converters.ToArray());
+            serializer.RegisterConverters(ConvertersInOrder());
             Dictionary<string, object> v = serializer.Deserialize<Dictionary<string, object>>(json);
 
             // Set all items from the result table to the dashboard
@@ -566,7 +563,7 @@ namespace IxvoTran.Charting.WebForms
         {
 
             // Register all converters
-            serializer.RegisterConverters(Converters.ToArray());
+            serializer.RegisterConverters(ConvertersInOrder());
             return serializer.Serialize(this);
         }
 
@@ -581,6 +578,26 @@ namespace IxvoTran.Charting.WebForms
             serializer = new JavaScriptSerializer(new TypeResolver(customTypeIds));
             serializer.RecursionLimit = 10000;
             serializer.MaxJsonLength = int.MaxValue;
+        }
+
+        /// <summary>
+        /// Gets the converters in the order the serializer is to try them, those of derived types
+        /// first. .NET's JavaScriptSerializer looks for a converter of an object's own type, then
+        /// of its base types; Mono's takes the first registered converter whose type the object
+        /// derives from, so there a converter of a base type registered first would take the
+        /// objects of all the types derived from it.
+        /// </summary>
+        internal JavaScriptConverter[] ConvertersInOrder()
+        {
+            return Converters.OrderByDescending(c => c.SupportedTypes.Max(t => BaseTypeCount(t))).ToArray();
+        }
+
+        static int BaseTypeCount(Type type)
+        {
+            int count = 0;
+            for (Type t = type.BaseType; t != null; t = t.BaseType)
+                count++;
+            return count;
         }
 
         /// <summary>
@@ -703,7 +720,7 @@ namespace IxvoTran.Charting.WebForms
         {
             if (this.DesignMode) return;
 
-            output.Write("<input type=hidden name=\"{0}\" value=\"{1}\" />", this.ClientID, this.ToJson());
+            output.Write("<input type=hidden name=\"{0}\" value=\"{1}\" />", this.ClientID, HttpUtility.HtmlAttributeEncode(this.ToJson()));
         }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)

@@ -159,7 +159,7 @@ namespace IxvoTran.Charting.WebForms
         {
             // Converters have to be registered before the base parse so custom types in the JSON
             // are recreated by them.
-            ConverterRegistry.RegisterConverters(Converters.ToArray());
+            serializer.RegisterConverters(ConvertersInOrder());
             Dictionary<string, object> retDict = base.FromJson(json);
 
             // A Plot entry that is missing or null keeps the current plot.

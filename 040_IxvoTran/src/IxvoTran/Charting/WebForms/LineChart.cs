@@ -100,9 +100,9 @@ namespace IxvoTran.Charting.WebForms
 
                     switch (LR_Type)
                     {
-                        case WebForms.LineType.Polyline: LR_Renderer = new LineRenderer(series); break;
-                        case WebForms.LineType.Step: LR_Renderer = new StepRenderer(series); break;
-                        case WebForms.LineType.Curve: LR_Renderer = new CurveRenderer(series); break;
+                        case Charting.LineType.Polyline: LR_Renderer = new LineRenderer(series); break;
+                        case Charting.LineType.Step: LR_Renderer = new StepRenderer(series); break;
+                        case Charting.LineType.Curve: LR_Renderer = new CurveRenderer(series); break;
                     }
 
                     // Inserted at index 0 because FromJson reads the line renderer back from
@@ -116,7 +116,7 @@ namespace IxvoTran.Charting.WebForms
         {
             // Converters must be registered before base parsing so the saved renderer can be
             // rebuilt.
-            serializer.RegisterConverters(Converters.ToArray());
+            serializer.RegisterConverters(ConvertersInOrder());
 
             var dict = base.FromJson(json);
 

@@ -277,7 +277,7 @@ namespace IxvoTran.Charting.WebForms
 			#region check null converters
 			// Converters are registered before base.FromJson runs so that the plot and its
 			// renderers in the JSON can be turned back into typed objects.
-			serializer.RegisterConverters (Converters.ToArray ());
+			serializer.RegisterConverters (ConvertersInOrder ());
 			#endregion
 			Dictionary<string, object> dict = base.FromJson (json);
 
@@ -839,7 +839,7 @@ namespace IxvoTran.Charting.WebForms
 			#region check null converters
 			// Converters are registered before base.FromJson runs so that the plot and its
 			// renderers in the JSON can be turned back into typed objects.
-			serializer.RegisterConverters (Converters.ToArray ());
+			serializer.RegisterConverters (ConvertersInOrder ());
 			#endregion
 			Dictionary<string, object> dict = base.FromJson (json);
 

@@ -91,7 +91,7 @@ namespace IxvoTran.Charting.WebForms
 		{
 			// Converters must be registered before the base parse, or nested renderers come back
 			// as plain dictionaries.
-			serializer.RegisterConverters(Converters.ToArray());
+			serializer.RegisterConverters(ConvertersInOrder());
 
 			Dictionary<string, object> result = base.FromJson(json);
 			// The base parse replaces the plot contents, so the cached renderer is refreshed from

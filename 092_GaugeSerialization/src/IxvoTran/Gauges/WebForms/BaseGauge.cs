@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using IxvoTran.Common.WebForms;
 using IxvoTran.Licensing;
 using GaugeSerialization;
+using LicenseManager = IxvoTran.Licensing.LicenseManager;
 
 namespace IxvoTran.Gauges.WebForms
 {
@@ -115,7 +116,7 @@ namespace IxvoTran.Gauges.WebForms
             // 150.7 becomes 150, and a 50% width becomes 50px. The span also carries the same
             // options string as the outer div.
             output.Write(@"<span id=""{0}_message"" style=""border-style:none;width:{1}px;height:{2}px;background-color: inherit;position: absolute;z-index:10;text-align:center;overflow:hidden;white-space:nowrap;text-overflow:ellipsis;"" data-args=""{3}""></span>",
-                this.ClientID, (int)this.Width.Value, (int)this.Height.Value, GetClientOptions());
+                this.ClientID, (int)this.Width.Value, (int)this.Height.Value, System.Web.HttpUtility.HtmlAttributeEncode(GetClientOptions()));
         }
         #endregion
 

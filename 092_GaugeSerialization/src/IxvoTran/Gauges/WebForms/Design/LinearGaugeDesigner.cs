@@ -1,6 +1,8 @@
 using System.ComponentModel.Design;
 using System.IO;
 using System.Web.UI;
+using BaseActionList = IxvoTran.UI.WebForms.Design.BaseViewActionList;
+using BaseGaugeDesigner = IxvoTran.UI.WebForms.Design.BaseDesigner;
 
 namespace IxvoTran.Gauges.WebForms.Design
 {

@@ -1,4 +1,5 @@
 using System.ComponentModel.Design;
+using BaseActionList = IxvoTran.UI.WebForms.Design.BaseViewActionList;
 
 namespace IxvoTran.Gauges.WebForms.Design
 {
