@@ -1,3 +1,7 @@
+#if MAUI
+using Colors = Microsoft.Maui.Graphics.Colors;
+
+#endif
 namespace IxvoTran.Drawing
 {
     /// <summary>

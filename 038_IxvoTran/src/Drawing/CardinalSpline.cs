@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if MAUI
+using Microsoft.Maui.Graphics;
+using Rectangle = Microsoft.Maui.Graphics.Rect;
+#else
 using Xamarin.Forms;
+#endif
 
 namespace IxvoTran.Drawing
 {

@@ -1,5 +1,3 @@
-using Xamarin.Forms;
-
 namespace IxvoTran.Drawing
 {
 	/// <summary>

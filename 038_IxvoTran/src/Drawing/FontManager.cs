@@ -27,7 +27,7 @@ namespace IxvoTran.Drawing
 			// Only a SkiaCanvasEx can take a registered typeface. Other canvases, or names that
 			// were never registered, are left unchanged.
 			if (g is SkiaCanvasEx gx && fonts.ContainsKey(name))
-				gx.UseFont(fonts[name]);
+				gx.SetTypeface(fonts[name]);
 		}
 
 		/// <summary>

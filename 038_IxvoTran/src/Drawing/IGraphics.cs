@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+#if MAUI
+using Microsoft.Maui.Graphics;
+using Rectangle = Microsoft.Maui.Graphics.Rect;
+#else
 using Xamarin.Forms;
+#endif
 
 namespace IxvoTran.Drawing
 {

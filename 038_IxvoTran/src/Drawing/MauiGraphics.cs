@@ -218,7 +218,7 @@ namespace IxvoTran.Drawing
 
                 // The whole accumulated matrix is written rather than the increment, so
                 // currentState must already hold the combined result.
-                bitmapExportCanvas.SetMatrix(this.currentState.GetMatrix3x2());
+                bitmapExportCanvas.SetStateMatrix(this.currentState.GetMatrix3x2());
             }
         }
 
@@ -233,7 +233,7 @@ namespace IxvoTran.Drawing
                 // The cast requires a MauiMatrix; the instance is stored as is, so later
                 // transforms on this context also change the caller's matrix object.
                 this.currentState = (MauiMatrix)m;
-                bitmapExportCanvas.SetMatrix(this.currentState.GetMatrix3x2());
+                bitmapExportCanvas.SetStateMatrix(this.currentState.GetMatrix3x2());
             }
         }
 
@@ -319,7 +319,7 @@ namespace IxvoTran.Drawing
             var bitmapExportCanvas = this.GetBitmapExportCanvas();
             // Measurement needs the Skia font paint; without a Skia export canvas the result is
             // always zero size and zero counts.
-            SKPaint paint = bitmapExportCanvas?.GetFontPaint();
+            SKPaint paint = bitmapExportCanvas?.GetCanvasFontPaint();
             if (paint == null)
                 return new Size(0, 0);
 
@@ -438,7 +438,7 @@ namespace IxvoTran.Drawing
                 {
                     stops.Add(
                         new PaintGradientStop(
-                            (float)pathBrush.Position(i),
+                            (float)pathBrush.Positions[i],
                             pathBrush.Colors[i]
                         )
                     );
@@ -829,7 +829,7 @@ namespace IxvoTran.Drawing
 
             // The typeface must be registered on the Skia canvas before the font paint is read, or
             // measurement and layout would use another face.
-            FontManager.AddTypefaceIfNeeded(GetBitmapExportCanvas(), font.Name);
+            FontManager.Apply(GetBitmapExportCanvas(), font.Name);
             return fontSize;
         }
 
@@ -1010,7 +1010,7 @@ namespace IxvoTran.Drawing
 
             // draw with our LayoutLines implementation, using the canvas font paint
             // to get the correct typeface
-            SKPaint paint = bitmapExportCanvas.GetFontPaint();
+            SKPaint paint = bitmapExportCanvas.GetCanvasFontPaint();
             // Without a font paint nothing is drawn.
             if (paint == null)
                 return;
@@ -1288,7 +1288,7 @@ namespace IxvoTran.Drawing
         /// </summary>
         public void DrawCurve(Pen pen, Point[] points)
         {
-            CardinalSpline curve = new CardinalSpline(points);
+            CardinalSpline curve = new CardinalSpline(new List<Point>(points));
             curve.Draw(this, pen);
         }
 

@@ -111,7 +111,7 @@ namespace IxvoTran.Drawing
 		/// <returns>The transformed <see cref="Point"/>.</returns>
 		public Point TransformPoint(Point point)
 		{
-			var p = point.ToPointF();
+			var p = point.GetPointF();
 			p = p.TransformBy(m);
 			return p.ToMauiPoint();
 		}
@@ -124,7 +124,7 @@ namespace IxvoTran.Drawing
 		/// <returns>A new rectangle that bounds the retangle that represents the path after the geometric transformation represented by this <see cref="MauiMatrix"/> has been applied to it.</returns>
 		public Rect TransformRect(Rect rect)
 		{
-			var p1 = rect.Location.ToPointF();
+			var p1 = rect.Location.GetPointF();
 			var p2 = new Microsoft.Maui.Graphics.PointF((float)rect.Right, (float)rect.Bottom);
 
 			p1 = p1.TransformBy(m);

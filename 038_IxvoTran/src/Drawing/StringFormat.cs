@@ -1,3 +1,7 @@
+#if MAUI
+using Microsoft.Maui.Graphics;
+
+#endif
 namespace IxvoTran.Drawing
 {
 	/// <summary>
@@ -102,6 +106,26 @@ namespace IxvoTran.Drawing
 		{
 			get { return vertAlign; }
 			set { vertAlign = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the horizontal alignment as a <see cref="StringAlignment"/> (near, center,
+		/// far: left, center, right).
+		/// </summary>
+		public StringAlignment Alignment
+		{
+			get { return (StringAlignment)horzAlign; }
+			set { horzAlign = (HorizontalAlignment)value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the vertical alignment as a <see cref="StringAlignment"/> (near, center,
+		/// far: top, center, bottom).
+		/// </summary>
+		public StringAlignment LineAlignment
+		{
+			get { return (StringAlignment)vertAlign; }
+			set { vertAlign = (VerticalAlignment)value; }
 		}
 
 		/// <summary>

@@ -1,7 +1,12 @@
 using System;
 
 using IxvoTran.Drawing;
+#if MAUI
+using Microsoft.Maui.Graphics;
+using Rectangle = Microsoft.Maui.Graphics.Rect;
+#else
 using Xamarin.Forms;
+#endif
 
 namespace IxvoTran
 {
@@ -105,6 +110,22 @@ namespace IxvoTran
 		public static double Radians(double angle)
 		{
 			return angle / 180 * Math.PI;
+		}
+
+		/// <summary>
+		/// Gets the number of units of the given kind in one inch, taking pixels at 96 per inch.
+		/// </summary>
+		public static double UnitsPerInch(GraphicsUnit unit)
+		{
+			switch (unit)
+			{
+				case GraphicsUnit.Point: return 72.0;
+				case GraphicsUnit.Inch: return 1.0;
+				case GraphicsUnit.Document: return 300.0;
+				case GraphicsUnit.Millimeter: return 25.4;
+				case GraphicsUnit.Centimeter: return 2.54;
+				default: return 96.0;
+			}
 		}
 		
 		/// <summary>

@@ -1,6 +1,10 @@
 using System;
 
+#if MAUI
+using Microsoft.Maui.Graphics;
+#else
 using Xamarin.Forms;
+#endif
 
 namespace IxvoTran.Drawing
 {

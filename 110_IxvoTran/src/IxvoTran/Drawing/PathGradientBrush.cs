@@ -1,3 +1,9 @@
+#if MAUI
+using Color = Microsoft.Maui.Graphics.Color;
+#else
+using Color = Xamarin.Forms.Color;
+#endif
+
 namespace IxvoTran.Drawing
 {
 	/// <summary>
@@ -15,7 +21,7 @@ namespace IxvoTran.Drawing
 
 		public double[] Positions { get; set; }
 
-		public Xamarin.Forms.Color[] Colors { get; set; }
+		public Color[] Colors { get; set; }
 
 		#region Brush implementation
 
@@ -68,7 +74,7 @@ namespace IxvoTran.Drawing
 			return true;
 		}
 
-		public override Xamarin.Forms.Color ToColor()
+		public override Color ToColor()
 		{
 			return Colors[0];
 		}

@@ -1,4 +1,8 @@
+#if MAUI
+using Color = Microsoft.Maui.Graphics.Color;
+#else
 using Color = Xamarin.Forms.Color;
+#endif
 
 
 namespace IxvoTran.Drawing
@@ -48,7 +52,7 @@ namespace IxvoTran.Drawing
 
 		public double Width { get; set; }
 
-		public Xamarin.Forms.Color Color { get; set; }
+		public Color Color { get; set; }
 
 		public Brush Brush { get; set; }
 
@@ -57,5 +61,13 @@ namespace IxvoTran.Drawing
 		public double[] DashPattern { get; set; }
 
 		public PenUnit Unit { get; set; }
+
+		public LineJoin LineJoin { get; set; }
+
+		public double MiterLimit { get; set; } = 10;
+#if MAUI
+
+		public Microsoft.Maui.Graphics.LineCap StartCap { get; set; }
+#endif
 	}
 }

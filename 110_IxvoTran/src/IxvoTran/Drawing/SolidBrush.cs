@@ -1,13 +1,19 @@
+#if MAUI
+using Color = Microsoft.Maui.Graphics.Color;
+#else
+using Color = Xamarin.Forms.Color;
+#endif
+
 namespace IxvoTran.Drawing
 {
 	public class SolidBrush : Brush
 	{
-		public SolidBrush(Xamarin.Forms.Color color)
+		public SolidBrush(Color color)
 		{
 			Color = color;
 		}
 
-		public Xamarin.Forms.Color Color { get; set; }
+		public Color Color { get; set; }
 
 		#region Brush implementation
 
@@ -34,7 +40,7 @@ namespace IxvoTran.Drawing
 			return Color == solid.Color;
 		}
 
-		public override Xamarin.Forms.Color ToColor()
+		public override Color ToColor()
 		{
 			return Color;
 		}

@@ -2,9 +2,18 @@
 // which derives from it, and the persistence code of 110 and 099 that calls it): converts the
 // GDI+ values (colors, fonts, images, IxvoTran.Drawing brushes) and enums and general objects to
 // and from JSON values.
+// The MAUI.Graphics build (net10.0, symbol MAUI) converts the MAUI colors, the MAUI flavour's
+// IxvoTran.Drawing brushes, pens and fonts, and MAUI images instead.
 using System;
+#if MAUI
+using Microsoft.Maui.Graphics;
+using Brush = IxvoTran.Drawing.Brush;
+using Font = IxvoTran.Drawing.Font;
+using Pen = IxvoTran.Drawing.Pen;
+#else
 using System.Drawing;
 using System.Drawing.Imaging;
+#endif
 using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -29,6 +38,219 @@ namespace IxvoTran.Json
 		/// </summary>
 		protected bool inplaceImages = true;
 
+#if MAUI
+		/// <summary>
+		/// Writes a color as "#AARRGGBB"; null as a null value.
+		/// </summary>
+		public virtual JsonValue WriteColor(Color color)
+		{
+			if (color == null)
+				return new JsonValue(null);
+			return color.ToArgbHex(true);
+		}
+
+		/// <summary>
+		/// Reads a color written by WriteColor ("#AARRGGBB" or "#RRGGBB") or a color name; an empty
+		/// value gives null.
+		/// </summary>
+		public virtual Color ReadColor(JsonValue value)
+		{
+			string text = (string)value;
+			if (string.IsNullOrEmpty(text))
+				return null;
+			return text[0] == '#' ? Color.FromArgb(text) : Color.Parse(text);
+		}
+
+		private JsonValue WriteColors(Color[] colors)
+		{
+			System.Collections.ArrayList list = new System.Collections.ArrayList();
+			foreach (Color color in colors)
+				list.Add(WriteColor(color));
+			return new JsonValue(list);
+		}
+
+		private Color[] ReadColors(JsonValue value)
+		{
+			System.Collections.ArrayList list = value.ToArrayList();
+			Color[] colors = new Color[list.Count];
+			for (int i = 0; i < colors.Length; i++)
+				colors[i] = ReadColor((JsonValue)list[i]);
+			return colors;
+		}
+
+		private static JsonValue WriteDoubles(double[] values)
+		{
+			return new JsonValue(values == null ? new System.Collections.ArrayList() : new System.Collections.ArrayList(values));
+		}
+
+		private static double[] ReadDoubles(JsonValue value)
+		{
+			System.Collections.ArrayList list = value.ToArrayList();
+			double[] values = new double[list.Count];
+			for (int i = 0; i < values.Length; i++)
+				values[i] = (double)(JsonValue)list[i];
+			return values;
+		}
+
+		/// <summary>
+		/// Writes a brush as an object naming its kind ("type") with its colors and stops.
+		/// </summary>
+		public virtual JsonValue WriteBrush(Brush brush)
+		{
+			if (brush == null)
+				return new JsonValue(null);
+
+			JsonObject obj = new JsonObject();
+			obj.Add("type", brush.GetType().Name);
+			if (brush is SolidBrush solid)
+			{
+				obj.Add("color", WriteColor(solid.Color));
+			}
+			else if (brush is LinearGradientBrush linear)
+			{
+				obj.Add("colors", WriteColors(linear.Colors));
+				obj.Add("positions", WriteDoubles(linear.Positions));
+				obj.Add("angle", linear.Angle);
+			}
+			else if (brush is PathGradientBrush path)
+			{
+				obj.Add("colors", WriteColors(path.Colors));
+				obj.Add("positions", WriteDoubles(path.Positions));
+			}
+			else if (brush is HatchBrush hatch)
+			{
+				obj.Add("foreColor", WriteColor(hatch.ForegroundColor));
+				obj.Add("backColor", WriteColor(hatch.BackgroundColor));
+			}
+			else if (brush is TextureBrush texture)
+			{
+				obj.Add("image", WriteImage(texture.Image));
+			}
+			return obj;
+		}
+
+		/// <summary>
+		/// Reads a brush written by WriteBrush.
+		/// </summary>
+		public virtual Brush ReadBrush(JsonValue value)
+		{
+			JsonObject obj = value as JsonObject;
+			if (obj == null)
+				return null;
+
+			switch ((string)obj["type"])
+			{
+				case "SolidBrush":
+					return new SolidBrush(ReadColor(obj["color"]));
+				case "LinearGradientBrush":
+					Color[] colors = ReadColors(obj["colors"]);
+					return new LinearGradientBrush(colors[0], colors[colors.Length - 1], (double)obj["angle"])
+					{
+						Colors = colors,
+						Positions = ReadDoubles(obj["positions"])
+					};
+				case "PathGradientBrush":
+					return new PathGradientBrush(new MauiGraphicsPath())
+					{
+						Colors = ReadColors(obj["colors"]),
+						Positions = ReadDoubles(obj["positions"])
+					};
+				case "HatchBrush":
+					return new HatchBrush(ReadColor(obj["foreColor"]), ReadColor(obj["backColor"]));
+				case "TextureBrush":
+					return new TextureBrush(ReadImage(obj["image"]));
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Writes a pen as an object with its color, width, dash style and brush.
+		/// </summary>
+		public virtual JsonValue WritePen(Pen pen)
+		{
+			if (pen == null)
+				return new JsonValue(null);
+
+			JsonObject obj = new JsonObject();
+			obj.Add("color", WriteColor(pen.Color));
+			obj.Add("width", pen.Width);
+			obj.Add("dashStyle", (int)pen.DashStyle);
+			obj.Add("brush", WriteBrush(pen.Brush));
+			return obj;
+		}
+
+		/// <summary>
+		/// Reads a pen written by WritePen.
+		/// </summary>
+		public virtual Pen ReadPen(JsonValue value)
+		{
+			JsonObject obj = value as JsonObject;
+			if (obj == null)
+				return null;
+
+			return new Pen(ReadColor(obj["color"]), (double)obj["width"])
+			{
+				DashStyle = (DashStyle)(int)obj["dashStyle"],
+				Brush = ReadBrush(obj.GetValue("brush"))
+			};
+		}
+
+		/// <summary>
+		/// Writes a font as an object with its name, size, style and unit.
+		/// </summary>
+		public virtual JsonValue WriteFont(Font font)
+		{
+			if (font == null)
+				return new JsonValue(null);
+
+			JsonObject obj = new JsonObject();
+			obj.Add("name", font.Name);
+			obj.Add("size", font.Size);
+			obj.Add("style", (int)font.Style);
+			obj.Add("unit", (int)font.Unit);
+			return obj;
+		}
+
+		/// <summary>
+		/// Reads a font written by WriteFont; without a unit the size is in points.
+		/// </summary>
+		public virtual Font ReadFont(JsonObject value)
+		{
+			if (value == null)
+				return null;
+
+			GraphicsUnit unit = value.GetValue("unit") != null ? (GraphicsUnit)(int)value["unit"] : GraphicsUnit.Point;
+			return new Font((string)value["name"], (double)value["size"], (FontStyle)(int)value["style"], unit);
+		}
+
+		/// <summary>
+		/// Writes an image as base64 PNG data.
+		/// </summary>
+		public virtual JsonValue WriteImage(IImage image)
+		{
+			if (image == null)
+				return new JsonValue(null);
+
+			using (MemoryStream stream = new MemoryStream())
+			{
+				image.Save(stream, ImageFormat.Png);
+				return System.Convert.ToBase64String(stream.ToArray());
+			}
+		}
+
+		/// <summary>
+		/// Reads an image written by WriteImage.
+		/// </summary>
+		public virtual IImage ReadImage(JsonValue value)
+		{
+			string data = (string)value;
+			if (string.IsNullOrEmpty(data))
+				return null;
+
+			using (MemoryStream stream = new MemoryStream(System.Convert.FromBase64String(data)))
+				return Microsoft.Maui.Graphics.Skia.SkiaImage.FromStream(stream);
+		}
+#else
 		/// <summary>
 		/// Writes a color as "#AARRGGBB" text; an empty color is written as null.
 		/// </summary>
@@ -154,6 +376,7 @@ namespace IxvoTran.Json
 			return Image.FromStream(stream);
 		}
 
+#endif
 		/// <summary>
 		/// Writes an enum value as an object with its type and its name.
 		/// </summary>

@@ -4,7 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
+#if WPF
+namespace IxvoTran.Json.Wpf
+#else
 namespace IxvoTran.Json
+#endif
 {
 	/// <summary>
 	/// Represents a JSON object.

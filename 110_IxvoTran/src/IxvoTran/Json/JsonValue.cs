@@ -6,7 +6,11 @@ using System.Collections;
 using System.Globalization;
 using System.Text;
 
+#if WPF
+namespace IxvoTran.Json.Wpf
+#else
 namespace IxvoTran.Json
+#endif
 {
 	/// <summary>
 	/// Represents a JSON value: null, a boolean, a number, a string, a date, an array or (as

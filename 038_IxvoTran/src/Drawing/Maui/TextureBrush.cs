@@ -1,0 +1,37 @@
+using Microsoft.Maui.Graphics;
+
+namespace IxvoTran.Drawing
+{
+	/// <summary>
+	/// A brush of the MAUI.Graphics flavour that tiles an image.
+	/// </summary>
+	public class TextureBrush : Brush
+	{
+		public TextureBrush(IImage image)
+		{
+			Image = image;
+		}
+
+		public IImage Image { get; set; }
+
+		public override Brush Clone()
+		{
+			return new TextureBrush(Image);
+		}
+
+		public override bool Equals(Brush other)
+		{
+			return other is TextureBrush texture && texture.Image == Image;
+		}
+
+		public override int GetHashCode()
+		{
+			return Image == null ? 0 : Image.GetHashCode();
+		}
+
+		public override Color ToColor()
+		{
+			return Microsoft.Maui.Graphics.Colors.Transparent;
+		}
+	}
+}
