@@ -540,7 +540,7 @@ namespace IxvoTran.UI.WebForms
           LoadProperties(XmlGen.PROPERTIES, componentElement, context);
 
         // Load the items
-        foreach (XmlElement element in componentElement.SelectNodes("Item"))
+        foreach (XmlElement element in componentElement.SelectNodes(XmlGen.ITEMS + "/Item"))
         {
           AccordionItem item = new AccordionItem();
           AccordionItem newItem = item.LoadFromXml(element, context);

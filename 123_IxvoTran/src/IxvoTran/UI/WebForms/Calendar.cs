@@ -1051,7 +1051,7 @@ namespace IxvoTran.UI.WebForms
                         GetCustomAttributes(typeof(Licensing.ReleaseDateAttribute), false)[0]).ToDateTime(),
                     new string[] { "LICENSE_PRODUCT_ID_PLACEHOLDER", "LICENSE_KEY_PLACEHOLDER" })
                     ==
-                    Licensing.KeyValidity.ValidKey;
+                    Licensing.KeyValidity.Valid;
             }
         }
         #endregion

@@ -766,7 +766,7 @@ namespace IxvoTran.UI.WebForms
 			else
 				node = document.DocumentElement[XmlNames.TopNode];
 
-			int format = Resources.ValueConverter.ParseInt32(node.GetAttribute(XmlNames.FormatVersion));
+			int format = App.About.ValueConverter.ParseInt32(node.GetAttribute(XmlNames.FormatVersion));
 			XmlPersistContext context = new XmlPersistContext(this, document, format);
 			// EndLoad is raised even when reading throws, so handlers that pair BeginLoad with
 			// EndLoad stay balanced.

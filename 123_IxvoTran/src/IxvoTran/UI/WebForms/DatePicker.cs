@@ -144,7 +144,7 @@ namespace IxvoTran.UI.WebForms
             if (!string.IsNullOrEmpty(Label) && LabelPosition != TabAlignment.None)
             {
                 controlStyle.AddAttributesToRender(writer);
-                writer.AddStyleAttribute(HtmlTextWriterStyle.LineHeight, "normal");
+                writer.AddStyleAttribute("line-height", "normal");
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, cssClass);
                 writer.RenderBeginTag(HtmlTextWriterTag.Span);
             }
@@ -162,7 +162,7 @@ namespace IxvoTran.UI.WebForms
             if (DesignMode)
             {
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, cssClass);
-                writer.AddStyleAttribute(HtmlTextWriterStyle.LineHeight, "normal");
+                writer.AddStyleAttribute("line-height", "normal");
                 writer.RenderBeginTag(HtmlTextWriterTag.Span);
             }
 

@@ -387,6 +387,9 @@ namespace IxvoTran.UI.WebForms
             return content.ToString();
         }
 
+        // The name of the element that holds the saved layout.
+        const string PersistElementName = "DockControl";
+
         /// <summary>
         /// The element is appended under the existing root if there is one, otherwise it becomes
         /// the root. The version written here is read back by LoadFromXml.
@@ -444,7 +447,7 @@ namespace IxvoTran.UI.WebForms
                 if (loadProperties)
                     LoadProperties("IxvoTran.UI.Layout.LayoutManager", root, context);
 
-                foreach (XmlElement node in root.SelectNodes("win"))
+                foreach (XmlElement node in root.SelectNodes("Windows/win"))
                 {
                     DockWindow window = new DockWindow();
                     Window win = window.LoadFromXml(node, context);

@@ -162,7 +162,7 @@ namespace IxvoTran.UI.WebForms
 				if (LabelPosition != TabAlignment.None)
 				{
 					style.AddAttributesToRender(writer);
-					writer.AddStyleAttribute(HtmlTextWriterStyle.LineHeight, "normal");
+					writer.AddStyleAttribute("line-height", "normal");
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, cssClass);
 					writer.RenderBeginTag(HtmlTextWriterTag.Span);
 				}

@@ -723,6 +723,11 @@ namespace IxvoTran.UI.WebForms
             OnValueChanged(new ValueChangedEventArgs<string>(oldValue, Value));
         }
 
+        // The names of the component's element, its format attribute and its properties element.
+        const string componentElementName = "MaskTextBox";
+        const string componentFormatAttributeName = "format";
+        const string MaskTextBoxElementName = "Properties";
+
         /// <summary>
         /// Saves the component as an XML document to the specified file.
         /// </summary>
@@ -1114,9 +1119,9 @@ namespace IxvoTran.UI.WebForms
                     return Value;
 
                 int valueIndex = 0;
-                var field = propertyValueField; 
+                var @field = propertyValueField; 
 
-                foreach (var ch in field)
+                foreach (var ch in @field)
                 {
                     if (ch == PromptChar)
                         result += ch.ToString();

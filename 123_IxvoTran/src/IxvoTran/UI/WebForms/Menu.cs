@@ -736,7 +736,7 @@ namespace IxvoTran.UI.WebForms
 				if (loadProperties)
 					LoadProperties("Properties", parent, context);
 
-				foreach (XmlElement node in parent.SelectNodes("MenuItem"))
+				foreach (XmlElement node in parent.SelectNodes("Items/MenuItem"))
 				{
 					MenuItem item = new MenuItem();
 					item.LoadFromXml(node, context);

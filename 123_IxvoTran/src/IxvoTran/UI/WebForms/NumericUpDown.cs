@@ -137,15 +137,15 @@ namespace IxvoTran.UI.WebForms
                             StringBuilder sb = new StringBuilder();
                             while (digits > 0)
                             {
-                                sb.Append("O");
+                                sb.Append("0");
                                 digits--;
                             }
 
-                            numValue = Value.Value.ToString($"N{sb.ToString()}", format);
+                            numValue = Value.Value.ToString("#,0." + sb, format);
                         }
                         else
                         {
-                            numValue = Value.Value.ToString("O", this.Culture);
+                            numValue = Value.Value.ToString("#,0", this.Culture);
                         }
                     }
                     break;
@@ -156,7 +156,7 @@ namespace IxvoTran.UI.WebForms
                     numValue = (Value.Value / 100).ToString("P", format);
                     break;
                 default:
-                    numValue = Value.Value.ToString("O", this.Culture);
+                    numValue = Value.Value.ToString("#,0", this.Culture);
                     break;
             }
 

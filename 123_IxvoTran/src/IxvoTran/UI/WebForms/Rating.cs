@@ -322,9 +322,9 @@ namespace IxvoTran.UI.WebForms
             descriptor.AddProperty("locNormalItemImageUrl",
                 ResolveClientUrl(GetItemUrl(Tier.One)));
             descriptor.AddProperty("locActiveItemImageUrl",
-                ResolveClientUrl(GetItemUrl(Tier.Three)));
-            descriptor.AddProperty("locSelectedItemImageUrl",
                 ResolveClientUrl(GetItemUrl(Tier.Two)));
+            descriptor.AddProperty("locSelectedItemImageUrl",
+                ResolveClientUrl(GetItemUrl(Tier.Three)));
             descriptor.AddProperty("locActiveSelectedItemImageUrl",
                 ResolveClientUrl(GetItemUrl(Tier.Four)));
 
@@ -502,7 +502,7 @@ namespace IxvoTran.UI.WebForms
                 if (loadProperties)
                     LoadProperties("Properties", ratingCtrl, ctx);
 
-                foreach (XmlElement xml in ratingCtrl.SelectNodes("RatingItem"))
+                foreach (XmlElement xml in ratingCtrl.SelectNodes("Items/RatingItem"))
                 {
                     RatingItem ri = new RatingItem();
                     RatingItem loadedRatingItem = ri.LoadFromXml(xml, ctx);

@@ -293,7 +293,7 @@ namespace IxvoTran.UI.WebForms
 			if (isThumbnailsHorizontal)
 			{
 				className += "slideshow_wrap";
-				writer.AddStyleAttribute(HtmlTextWriterStyle.HorizontalAlign, "Center");
+				writer.AddStyleAttribute(HtmlTextWriterStyle.TextAlign, "Center");
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Left, "0px");
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Width, ThumbnailsWidth.ToString());
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, Height.ToString());

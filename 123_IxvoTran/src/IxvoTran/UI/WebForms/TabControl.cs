@@ -1214,7 +1214,7 @@ namespace IxvoTran.UI.WebForms
 					return;
 
 				this.licenseKey = value;
-				LicenseManager.AddLicense(value);
+				IxvoTran.Licensing.LicenseManager.AddLicense(value);
 			}
 		}
 
@@ -1231,7 +1231,7 @@ namespace IxvoTran.UI.WebForms
 			{
 				// The executing assembly must carry a ReleaseDateAttribute. Indexing [0] throws
 				// when it is absent.
-				KeyValidity error = LicenseManager.CheckLicense(
+				KeyValidity error = IxvoTran.Licensing.LicenseManager.CheckLicense(
 					((ReleaseDateAttribute)Assembly.GetExecutingAssembly().
 						GetCustomAttributes(typeof(ReleaseDateAttribute), false)[0]).ToDateTime(),
 						new string[] { "IxvoTran.UI.WebForms", "IxvoTran.UI.WebForms.TabControl" });

@@ -1021,7 +1021,7 @@ namespace IxvoTran.UI.WebForms
 
 				licenseKey = value;
 
-				LicenseManager.AddLicense(value);
+				IxvoTran.Licensing.LicenseManager.AddLicense(value);
 			}
 		}
 
@@ -1032,7 +1032,7 @@ namespace IxvoTran.UI.WebForms
 				ReleaseDateAttribute rd = (ReleaseDateAttribute)Assembly.GetExecutingAssembly().GetCustomAttributes(
 					typeof(ReleaseDateAttribute), false)[0];
 
-				return LicenseManager.CheckLicense(
+				return IxvoTran.Licensing.LicenseManager.CheckLicense(
 					rd.ToDateTime(),
 					new string[] { "LICENSE_PRODUCT_ID_1", "LICENSE_PRODUCT_ID_2" }) == KeyValidity.Valid;
 			}

@@ -50,21 +50,19 @@ namespace IxvoTran.UI.WebForms
 
         private string GetItemsToDelete()
         {
-            // Builds a JavaScript array literal of the child window client IDs, parsed later by
-            // JavaScriptSerializer. Two windows give "new Array('a','b')"; with none the result is
-            // "new Array()".
-            StringBuilder result = new StringBuilder("new Array(");
+            // Builds a JSON array of the child window client IDs, parsed later by
+            // JavaScriptSerializer. Two windows give "['a','b']"; with none the result is "[]".
+            StringBuilder result = new StringBuilder("[");
             foreach (Window window in childWindows)
             {
                 result.AppendFormat("'{0}'", window.ClientID);
                 result.Append(",");
             }
-            // The builder always starts with "new Array(", so this length test is always true; the
-            // character removed is the trailing comma after the last ID, or the opening
-            // parenthesis itself when there are no windows.
+            // Only a builder holding IDs is longer than "["; the character removed is the
+            // trailing comma after the last ID.
             if (result.Length > 1)
                 result.Remove(result.Length - 1, 1);
-            result.Append(")");
+            result.Append("]");
 
             return result.ToString();
         }
@@ -836,7 +834,7 @@ namespace IxvoTran.UI.WebForms
             else
                 rootNode = document.DocumentElement["CUI"];
 
-            int format = ResourceStrings.FormatParser.ParseInt32(rootNode.GetAttribute("binVersion"));
+            int format = App.About.ValueConverter.ParseInt32(rootNode.GetAttribute("binVersion"));
 
             XmlPersistContext context = new XmlPersistContext(this, document, format);
 

@@ -15,6 +15,17 @@ namespace IxvoTran.UI.WebForms
     public class XmlPersistContext
     {
         public static int LatestFormat = 1;
+
+        /// <summary>
+        /// Parses a saved format number; a format newer than LatestFormat can't be read.
+        /// </summary>
+        internal static int CheckSchemaVersion(string version)
+        {
+            int format = ValueConverter.ParseInt32(version);
+            if (format > LatestFormat)
+                throw new FileLoadException("The format " + format + " is newer than this version reads.");
+            return format;
+        }
         #region Construction
         public XmlPersistContext(WebControl control, XmlDocument document, int fileVersion)
         {

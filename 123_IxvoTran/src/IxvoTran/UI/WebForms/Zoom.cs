@@ -281,6 +281,9 @@ namespace IxvoTran.UI.WebForms
 			document.Save(fileName);
 		}
 
+		// The name of the element that holds the saved properties.
+		const string kRootPropertyName = "Properties";
+
 		/// <summary>
 		/// Saves the current component state to an XML document.
 		/// </summary>
@@ -687,6 +690,9 @@ namespace IxvoTran.UI.WebForms
 		#endregion
 
 		#region License stuff
+		// The products whose keys license the control.
+		static readonly string[] LicenseId = { "IxvoTran.UI.WebForms", "IxvoTran.UI.WebForms.Zoom" };
+
 		internal bool IsLicenseValid
 		{
 			get

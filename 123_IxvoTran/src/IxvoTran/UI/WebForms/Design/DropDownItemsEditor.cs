@@ -28,9 +28,9 @@ namespace IxvoTran.UI.WebForms.Design
             {
                 ctrl = (DropDown)this.Context.Instance;
             }
-            else if (this.Context is AccordionViewActionList)
+            else if (this.Context is DropDownViewActionList)
             {
-                ctrl = (DropDown)((AccordionViewActionList)this.Context).Component;
+                ctrl = (DropDown)((DropDownViewActionList)this.Context).Component;
             }
 
             if (ctrl != null)

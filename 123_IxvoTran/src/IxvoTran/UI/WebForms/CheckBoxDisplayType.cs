@@ -1,0 +1,11 @@
+namespace IxvoTran.UI.WebForms
+{
+    /// <summary>
+    /// Specifies how a CheckBox is rendered.
+    /// </summary>
+    public enum CheckBoxDisplayType
+    {
+        CheckBox,
+        RadioButton
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxvoTran.UI.WebForms.Design
+{
+    /// <summary>
+    /// Designer of the WindowHost control: previews it as a host whose children are edited as templates.
+    /// </summary>
+    public class WindowHostDesigner : BaseHostDesigner
+    {
+    }
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Specialized;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// UI.aspx on the WebForms example site: the controls render with the properties the page sets,
+// and a posted click or selection raises the control's server event, whose handler writes the
+// result label. The client scripts are absent, so the tests post the fields the scripts would.
+public class UIPageTests : IClassFixture<WebFormsHost>
+{
+    readonly WebFormsHost host;
+
+    public UIPageTests(WebFormsHost host)
+    {
+        this.host = host;
+    }
+
+    [Fact]
+    public void ControlsRenderTheirProperties()
+    {
+        string page = host.Get("UI.aspx");
+        Assert.Contains("<input class=\"e-content\" value=\"OK\" type=\"submit\"", page);
+        Assert.Contains("class=\"e-Standard e-linkbutton \" href=\"#\" id=\"linkButton\"", page);
+        Assert.Contains("<a class=\"link\" href=\"#\">Save</a>", page);
+        Assert.Contains("<span class=\"title\">Advanced</span>", page);
+        Assert.Contains("<li title=\"\" class=\"IxvoTran-DropDown-Item\"><span>Green</span></li>", page);
+        Assert.Contains("<label for=\"checkBox\">Subscribe</label>", page);
+        Assert.Contains("class=\"checkbox mf-radiobutton mf-Standard state-unchecked", page);
+        Assert.Contains("<input class=\"input\" type=\"text\" value=\"Ada\"", page);
+        Assert.Contains("line-height:22px;height:22px;\">5.00</span>", page);
+        Assert.Contains(">___-____</span>", page);
+        Assert.Contains("\"locActiveItemImageUrl\":\"images/active.png\"", page);
+    }
+
+    [Fact]
+    public void PostBacksRaiseServerEvents()
+    {
+        string page = host.Get("UI.aspx");
+
+        // A click runs __doPostBack, which sets the page's __EVENTTARGET field to the button.
+        string clicked = page.Replace("id=\"__EVENTTARGET\" value=\"\"", "id=\"__EVENTTARGET\" value=\"okButton\"");
+        Assert.Contains(">Clicked: OK<", host.PostBack("UI.aspx", clicked, new NameValueCollection()));
+
+        string help = Regex.Match(page, "<li id=\"([0-9a-f-]{36})\"><table[^>]*>\\s*<tr>\\s*<td[^>]*></td><td><a class=\"link\" href=\"#\">Help<").Groups[1].Value;
+        Assert.Contains(">Menu item: Help<", PostBack(page, "hiddenmenu",
+            "{\"Items\":[{\"itemClicked\":{\"id\":\"" + help + "\"}}]}"));
+
+        Assert.Contains(">Tab: Advanced<", PostBack(page, "PostBackTriggertabs",
+            "{\"TabsPlusAlien\":[{\"SortChange\":{\"from\":0,\"to\":1}}],\"Tabs\":[],\"SelectedIndex\":1}"));
+
+        double noon = (new DateTime(2026, 8, 1, 12, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        Assert.Contains(">Date: 2026-08-01<", PostBack(page, "stat$calendar$state",
+            "{\"Enabled\":true,\"AutoPostBack\":false,\"SelectionMode\":0,\"CalendarStyle\":15,\"Date\":" + noon + ",\"Selection\":[]}"));
+
+        Assert.Contains(">Selected: Green<", PostBack(page, "DropDown_Value_dropDown",
+            "{\"enabled\":true,\"autoPostBack\":false,\"autoComplete\":false,\"submitOnEnter\":false,\"selectedIndex\":1}"));
+
+        Assert.Contains(">Subscribe: Checked<", PostBack(page, "$checkBox_State",
+            "{\"enabled\":true,\"autoPostBack\":false,\"submitOnEnter\":false,\"triState\":false,\"state\":1}"));
+    }
+
+    [Fact]
+    public void WindowStopsAtTheHiddenStringPool()
+    {
+        WebException e = Assert.Throws<WebException>(() => host.Get("UIHidden.aspx"));
+        using (var reader = new System.IO.StreamReader(e.Response.GetResponseStream()))
+            Assert.Contains("App.About.StringPool..cctor", reader.ReadToEnd());
+    }
+
+    string PostBack(string page, string field, string value)
+    {
+        return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });
+    }
+}

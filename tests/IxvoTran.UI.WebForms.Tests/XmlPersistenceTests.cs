@@ -1,0 +1,37 @@
+using System.Xml;
+using IxvoTran.UI.WebForms;
+using Xunit;
+
+// SaveToXml writes a control's items under an "Items" element; LoadFromXml reads them back.
+public class XmlPersistenceTests
+{
+    [Fact]
+    public void MenuAndRatingLoadTheItemsTheySaved()
+    {
+        Menu menu = new Menu();
+        MenuItem file = new MenuItem();
+        file.Title = "File";
+        MenuItem open = new MenuItem();
+        open.Title = "Open";
+        file.Children.Add(open);
+        menu.Items.Add(file);
+        XmlDocument document = new XmlDocument();
+        menu.SaveToXml(document);
+
+        Menu loadedMenu = new Menu();
+        loadedMenu.LoadFromXml(document);
+        Assert.Equal(1, loadedMenu.Items.Count);
+        Assert.Equal("File", loadedMenu.Items[0].Title);
+        Assert.Equal("Open", loadedMenu.Items[0].Children[0].Title);
+
+        Rating rating = new Rating();
+        rating.Items.Add(new RatingItem());
+        rating.Items.Add(new RatingItem());
+        document = new XmlDocument();
+        rating.SaveToXml(document);
+
+        Rating loadedRating = new Rating();
+        loadedRating.LoadFromXml(document);
+        Assert.Equal(2, loadedRating.Items.Count);
+    }
+}
