@@ -92,7 +92,7 @@ public static class Extensions
         {
             Device.iOS => iOS,
             Device.Android => android,
-            Device.WinPhone or Device.Windows => winPhone,
+            Device.UWP => winPhone,
             _ => default,
         };
     }

@@ -4,8 +4,16 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using IxvoTran.Charting.Components;
 using IxvoTran.Drawing;
+#if XAMARIN
+using Rectangle = Xamarin.Forms.Rectangle;
+using Orientation = IxvoTran.Charting.Components.Orientation;
+#endif
 
+#if XAMARIN
+namespace IxvoTran.Charting.Controls
+#else
 namespace IxvoTran.Charting.WinForms
+#endif
 {
 	/// <summary>Represents an abstract base for charts with two axes.</summary>
 	/// <remarks>
@@ -89,7 +97,11 @@ namespace IxvoTran.Charting.WinForms
 		/// </summary>
 		protected override RenderContext CreateRenderContext(IGraphics graphics, Rectangle clipRect)
 		{
+#if XAMARIN
+			return new ChartRenderContext(this, clipRect)
+#else
 			return new ChartRenderContext(this, new RectD(clipRect))
+#endif
 			{
 				Graphics = graphics
 			};
@@ -99,7 +111,11 @@ namespace IxvoTran.Charting.WinForms
 		/// Removes each data-bound series from the current Series list; a series that is absent
 		/// from it is simply skipped by the collection.
 		/// </summary>
+#if XAMARIN
+		internal override void BeginDataBind()
+#else
 		internal override void _observableCollectionDataCleanup()
+#endif
 		{
 			if (DataBoundSeries.Count > 0)
 			{
@@ -114,7 +130,11 @@ namespace IxvoTran.Charting.WinForms
 		/// Adding a series that is already present adds it twice, since ObservableCollection allows
 		/// duplicates.
 		/// </summary>
+#if XAMARIN
+		internal override void EndDataBind()
+#else
 		internal override void _observableCollectionUserGenRefresh()
+#endif
 		{
 			if (DataBoundSeries.Count > 0)
 			{

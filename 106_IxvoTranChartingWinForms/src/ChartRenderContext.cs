@@ -1,5 +1,12 @@
 using IxvoTran.Charting;
+#if XAMARIN
+using IxvoTran.Charting.Controls;
+#elif MAUI
+using IxvoTran.Charting.Blazor;
+using RectD = Microsoft.Maui.Graphics.Rect;
+#else
 using IxvoTran.Charting.WinForms;
+#endif
 
 // Render context that takes its axes from a biaxial chart.
 internal class ChartRenderContext : RenderContext

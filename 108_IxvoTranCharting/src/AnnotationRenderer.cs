@@ -42,11 +42,19 @@ namespace IxvoTran.Charting
 
                         // The order is fill, then border, then text, so the label is drawn on top
                         // of its box.
+#if MAUI || XAMARIN
+                        var brush = EffectiveFill(series, dataPoint, context);
+#else
                         using (var brush = EffectiveFill(series, dataPoint, context).CreateGdiBrush(rectangle))
+#endif
                         {
                             context.Graphics.FillRectangle(brush, rectangle);
                         }
+#if MAUI || XAMARIN
+                        Pen pen = EffectiveStrokePen(series, dataPoint, context);
+#else
                         using (System.Drawing.Pen pen = EffectiveStrokePen(series, dataPoint, context).CreateGdiPen(context.Graphics))
+#endif
                         {
                             context.Graphics.DrawRectangle(pen, screenPoint.X - size.Width / 2, screenPoint.Y - size.Height / 2, size.Width, size.Height);
                         }

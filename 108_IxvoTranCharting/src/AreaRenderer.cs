@@ -70,14 +70,22 @@ namespace IxvoTran.Charting
                     // is used unchanged.
                     if (AreaOpacity < 1.0)
                     {
+#if MAUI || XAMARIN
+                        Brush brush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(index, 0, context), AreaOpacity);
+#else
                         using (System.Drawing.Brush brush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(index, 0, context), AreaOpacity).CreateGdiBrush(bounds))
+#endif
                         {
                             context.Graphics.FillPolygon(brush, points.ToArray());
                         }
                     }
                     else
                     {
+#if MAUI || XAMARIN
+                        Brush brush = EffectiveFill(index, 0, context);
+#else
                         using (System.Drawing.Brush brush = EffectiveFill(index, 0, context).CreateGdiBrush(bounds))
+#endif
                         {
                             context.Graphics.FillPolygon(brush, points.ToArray());
                         }
@@ -87,7 +95,11 @@ namespace IxvoTran.Charting
                     points.RemoveAt(points.Count - 1);
 					points.RemoveAt(points.Count - 1);
 
+#if MAUI || XAMARIN
+                    Pen pen = EffectiveStrokePen(index, 0, context);
+#else
                     using (System.Drawing.Pen pen = EffectiveStrokePen(index, 0, context).CreateGdiPen(context.Graphics))
+#endif
                     {
                         context.Graphics.DrawLines(pen, points.ToArray());
                     }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
+#if !MAUI && !XAMARIN
 using IxvoTran.Geometry;
+#endif
 using IxvoTran.Charting.Components;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -86,19 +88,27 @@ namespace IxvoTran.Charting
 					bounds.Y = Math.Min(point.Y, bounds.Y);
 				}
 
-				foreach (System.Drawing.PointF point in polygon)
+				foreach (PointF point in polygon)
 				{
-					if (!bounds.Contains(new System.Drawing.PointF((float)point.X, (float)point.Y)))
+					if (!bounds.Contains(new PointF((float)point.X, (float)point.Y)))
 					{
 						bounds.Width = Math.Max((float)(point.X - bounds.X), bounds.Width);
 						bounds.Height = Math.Max((float)(point.Y - bounds.Y), bounds.Height);
 					}
 				}
 
+#if MAUI || XAMARIN
+				var brush = this.EffectiveFill(range, 0, context);
+#else
 				using (var brush = this.EffectiveFill(range, 0, context).CreateGdiBrush(bounds))
+#endif
 					context.Graphics.FillPolygon(brush, polygon);
 
+#if MAUI || XAMARIN
+				var gdiPen = this.EffectiveStrokePen(range, 0, context);
+#else
 				using (var gdiPen = this.EffectiveStrokePen(range, 0, context).CreateGdiPen(context.Graphics))
+#endif
 					context.Graphics.DrawPolygon(gdiPen, polygon);
 			});
 

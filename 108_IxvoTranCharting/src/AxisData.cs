@@ -1,10 +1,14 @@
 namespace IxvoTran.Charting
 {
     using System;
+#if !MAUI && !XAMARIN
     using System.Drawing;
+#endif
     using IxvoTran.Drawing;
+#if !MAUI && !XAMARIN
     using Brush = IxvoTran.Drawing.Brush;
     using SolidBrush = IxvoTran.Drawing.SolidBrush;
+#endif
 
     /// <summary>
     /// Represent class aggregating information for x-, y- and y2-axis.

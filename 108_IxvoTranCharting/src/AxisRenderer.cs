@@ -156,7 +156,7 @@ namespace IxvoTran.Charting
 		/// <summary>
 		/// Gets the axis renderer font, or the font of the current theme if not set.
 		/// </summary>
-		protected internal System.Drawing.Font EffectiveLabelFont(RenderContext context)
+		protected internal Font EffectiveLabelFont(RenderContext context)
 		{
 			TextStyle ts = context.TextStyle(TextStyleHint.AxisLabels);
 			// The fallback order is the renderer's own setting, then the theme, then a built-in
@@ -165,14 +165,25 @@ namespace IxvoTran.Charting
 			// When LabelFontSize is unset, the theme's FontSize must have a value, or .Value
 			// throws. The same holds for FontStyle.
 			double fontSize = LabelFontSize.HasValue ? LabelFontSize.Value : ts.FontSize.Value;
-			System.Drawing.FontStyle fontStyle = LabelFontStyle.HasValue ? LabelFontStyle.Value : ts.FontStyle.Value;
+			FontStyle fontStyle = LabelFontStyle.HasValue ? LabelFontStyle.Value : ts.FontStyle.Value;
 			// A new Font is returned on every call, and the caller must dispose it.
-			return new System.Drawing.Font(fontName, (float)fontSize, fontStyle);
+#if XAMARIN
+			return GdiNames.CreateFont(fontName, (float)fontSize, fontStyle);
+#else
+			return new Font(fontName, (float)fontSize, fontStyle);
+#endif
 		}
 
 		/// <summary>
 		/// Gets the axis renderer label brush, or the brush of the current theme if not set.
 		/// </summary>
+#if MAUI || XAMARIN
+		protected internal Brush EffectiveLabelBrush(RenderContext context)
+		{
+			TextStyle ts = context.TextStyle(TextStyleHint.AxisLabels);
+			return LabelBrush ?? ts.TextBrush;
+		}
+#else
 		protected internal System.Drawing.Brush EffectiveLabelBrush(RenderContext context)
 		{
 			TextStyle ts = context.TextStyle(TextStyleHint.AxisLabels);
@@ -180,29 +191,42 @@ namespace IxvoTran.Charting
 			return (LabelBrush ?? ts.TextBrush)
 				.CreateGdiBrush(RectangleF.Empty);
 		}
+#endif
 
 		/// <summary>
 		/// Gets the axis renderer font, or the font of the current theme if not set.
 		/// </summary>
-		protected internal System.Drawing.Font EffectiveTitleFont(RenderContext context)
+		protected internal Font EffectiveTitleFont(RenderContext context)
 		{
 			TextStyle ts = context.TextStyle(TextStyleHint.AxisTitle);
 			// This follows the same fallback order as the label font, using the AxisTitle style.
 			string fontName = TitleFontName ?? ts.FontName ?? StringResources.GetString(18580);
 			double fontSize = TitleFontSize.HasValue ? TitleFontSize.Value : ts.FontSize.Value;
-			System.Drawing.FontStyle fontStyle = TitleFontStyle.HasValue ? TitleFontStyle.Value : ts.FontStyle.Value;
-			return new System.Drawing.Font(fontName, (float)fontSize, fontStyle);
+			FontStyle fontStyle = TitleFontStyle.HasValue ? TitleFontStyle.Value : ts.FontStyle.Value;
+#if XAMARIN
+			return GdiNames.CreateFont(fontName, (float)fontSize, fontStyle);
+#else
+			return new Font(fontName, (float)fontSize, fontStyle);
+#endif
 		}
 
 		/// <summary>
 		/// Gets the axis renderer title brush, or the brush of the current theme if not set.
 		/// </summary>
+#if MAUI || XAMARIN
+		protected internal Brush EffectiveTitleBrush(RenderContext context)
+		{
+			TextStyle ts = context.TextStyle(TextStyleHint.AxisTitle);
+			return TitleBrush ?? ts.TextBrush;
+		}
+#else
 		protected internal System.Drawing.Brush EffectiveTitleBrush(RenderContext context)
 		{
 			TextStyle ts = context.TextStyle(TextStyleHint.AxisTitle);
 			return (TitleBrush ?? ts.TextBrush)
 				.CreateGdiBrush(RectangleF.Empty);
 		}
+#endif
 
 		IxvoTran.Drawing.Brush labelBrush;
 		/// <summary>
@@ -254,11 +278,11 @@ namespace IxvoTran.Charting
 			}
 		}
 
-		System.Drawing.FontStyle? labelFontStyle;
+		FontStyle? labelFontStyle;
 		/// <summary>
 		/// Gets or sets the font style used to render the labels.
 		/// </summary>
-		public System.Drawing.FontStyle? LabelFontStyle
+		public FontStyle? LabelFontStyle
 		{
 			get { return labelFontStyle; }
 			set
@@ -334,11 +358,11 @@ namespace IxvoTran.Charting
 			}
 		}
 
-		System.Drawing.FontStyle? titleFontStyle;
+		FontStyle? titleFontStyle;
 		/// <summary>
 		/// Gets or sets the font style used to render the title.
 		/// </summary>
-		public System.Drawing.FontStyle? TitleFontStyle
+		public FontStyle? TitleFontStyle
 		{
 			get { return titleFontStyle; }
 			set
@@ -415,6 +439,15 @@ namespace IxvoTran.Charting
         /// <summary>
         /// Gets the pen used to render the axis.
         /// </summary>
+#if MAUI || XAMARIN
+        protected internal Pen EffectivePen(RenderContext context)
+        {
+            return new Pen(EffectiveAxisStroke(context), EffectiveAxisStrokeThickness(context))
+            {
+                DashStyle = EffectiveAxisDashStyle(context)
+            };
+        }
+#else
         protected internal System.Drawing.Pen EffectivePen(RenderContext context)
         {
             // A new Pen is returned on every call, and the caller must dispose it.
@@ -424,6 +457,7 @@ namespace IxvoTran.Charting
                 DashStyle = EffectiveAxisDashStyle(context)
             };
         }
+#endif
 
 		/// <summary>
 		/// Obtains axes brush in use by the renderer.

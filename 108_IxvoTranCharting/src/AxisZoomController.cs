@@ -143,7 +143,13 @@ namespace IxvoTran.Charting
             // cross-axis size.
             double max = System.Math.Min(start, end);
             double min = System.Math.Max(start, end);
+#if XAMARIN
+            var br = new SolidBrush(Color.FromArgb(100, Color.White));
+#elif MAUI
+            var br = new SolidBrush(Microsoft.Maui.Graphics.Colors.White.WithAlpha(100 / 255f));
+#else
             using (var br = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(100, System.Drawing.Color.White)))
+#endif
             {
                 if (Vertical)
                 {

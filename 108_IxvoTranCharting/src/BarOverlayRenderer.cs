@@ -2,7 +2,9 @@ namespace IxvoTran.Charting
 {
 	using System;
 	using System.Collections.ObjectModel;
+#if !MAUI && !XAMARIN
 	using System.Drawing;
+#endif
 
 	// Implements a bar overlay chart renderer
 	// Overlays are drawn in a back-to-front order.
@@ -278,10 +280,18 @@ namespace IxvoTran.Charting
 					( int seriesIndex, int dataIndex, RectangleF bounds, bool oppositeDirection ) =>
 					{
 						// Fill the data point
+#if MAUI || XAMARIN
+						Brush b = this.EffectiveFill(seriesIndex, dataIndex, context);
+#else
 						using (Brush b = this.EffectiveFill(seriesIndex, dataIndex, context).CreateGdiBrush(bounds))
+#endif
 							grx.FillRectangle(b, bounds);
 
+#if MAUI || XAMARIN
+						Pen p = this.EffectiveStrokePen(seriesIndex, dataIndex, context);
+#else
 						using (System.Drawing.Pen p = this.EffectiveStrokePen(seriesIndex, dataIndex, context).CreateGdiPen(grx))
+#endif
 							grx.DrawRectangle( p, bounds );
 
 						this.DrawBarLabels( context, seriesIndex, dataIndex, bounds, textRenderer, oppositeDirection );
@@ -496,8 +506,12 @@ namespace IxvoTran.Charting
 
 							if (this.ShowHighlight)
 							{
+#if MAUI || XAMARIN
+								context.Graphics.DrawRectangle(context.CreateHighlightPen(), bounds);
+#else
 								using (System.Drawing.Pen p = context.CreateHighlightPen())
 									context.Graphics.DrawRectangle(p, bounds);
+#endif
 							}
 
 							if (this.CanShowLabel( this.Series[seriesIndex], LabelKinds.ToolTip ) && this.ShowToolTips)

@@ -2,7 +2,9 @@ using System.Collections.ObjectModel;
 
 namespace IxvoTran.Charting
 {
+#if !MAUI && !XAMARIN
     using System.Drawing;
+#endif
 
     using IxvoTran.Charting.ThreeD;
 

@@ -316,6 +316,10 @@ namespace IxvoTran.Charting
 				EnumVisibleBars(context,
 				(series, dataIndex, bounds, oppositeDirection) =>
 				{
+#if MAUI || XAMARIN
+					graphics.FillRectangle(EffectiveFill(series, dataIndex, context), bounds);
+					graphics.DrawRectangle(EffectiveStrokePen(series, dataIndex, context), bounds);
+#else
 					using (var brush = EffectiveFill(series, dataIndex, context)
 						.CreateGdiBrush(bounds))
 					{
@@ -327,6 +331,7 @@ namespace IxvoTran.Charting
 					{
 						graphics.DrawRectangle(pen, bounds);
 					}
+#endif
 
 					DrawBarLabels(context, series, dataIndex, bounds, renderer, oppositeDirection);
 				});
@@ -532,7 +537,11 @@ namespace IxvoTran.Charting
 
 						if (ShowHighlight)
 						{
+#if MAUI || XAMARIN
+							var hlPen = context.CreateHighlightPen();
+#else
 							using (var hlPen = context.CreateHighlightPen())
+#endif
 							{
 								context.Graphics.DrawRectangle(hlPen, bounds);
 							}

@@ -1,5 +1,7 @@
 using IxvoTran.Charting.Components;
+#if !MAUI && !XAMARIN
 using IxvoTran.Common.WinForms;
+#endif
 using System;
 using System.Collections.ObjectModel;
 using System.Drawing;
@@ -88,7 +90,7 @@ namespace IxvoTran.Charting
                                 // Horizontal bar with no origin: the part runs left from curr to
                                 // the next stacked point. The innermost part runs all the way to x
                                 // = 0 of the component.
-                                float currPartLen = next.HasValue ? curr.X - next.Value.X : curr.X;
+                                var currPartLen = next.HasValue ? curr.X - next.Value.X : curr.X;
                                 RectangleF bounds = new RectangleF(curr.X - currPartLen, curr.Y - renderInfo.barWidth / 2, currPartLen, renderInfo.barWidth);
                                 process(seriesIndex, dataIndex, bounds, false);
                             }
@@ -97,7 +99,7 @@ namespace IxvoTran.Charting
                                 // Vertical bar with no origin: the part runs down from curr to the
                                 // next stacked point. The innermost part runs to the bottom edge
                                 // of the component.
-                                float currPartLen = next.HasValue ? next.Value.Y - curr.Y : (float)component.ActualHeight - curr.Y;
+                                var currPartLen = next.HasValue ? next.Value.Y - curr.Y : (float)component.ActualHeight - curr.Y;
                                 RectangleF bounds = new RectangleF(curr.X - renderInfo.barWidth / 2, curr.Y, renderInfo.barWidth, currPartLen);
                                 process(seriesIndex, dataIndex, bounds, false);
                             }
@@ -313,7 +315,7 @@ namespace IxvoTran.Charting
                                     // With rotation, label widths plus 4 px gaps are summed across
                                     // all bars, not taken as a maximum. The sum can therefore grow
                                     // with the number of points.
-                                    maxOuterLabelWidth += measuredWidth.Width + 4;
+                                    maxOuterLabelWidth += (float)(measuredWidth.Width + 4);
                                 }
                             }
                         }
@@ -370,9 +372,17 @@ namespace IxvoTran.Charting
                 this.EnumVisibleStackBars(context,
                     (seriesIndex, dataIndex, bounds, oppositeDirection) =>
                     {
+#if MAUI || XAMARIN
+                        Brush brush = this.EffectiveFill(seriesIndex, dataIndex, context);
+#else
                         using (Brush brush = this.EffectiveFill(seriesIndex, dataIndex, context).CreateGdiBrush(bounds))
+#endif
                             graphics.FillRectangle(brush, bounds);
+#if MAUI || XAMARIN
+                        Pen pen = this.EffectiveStrokePen(seriesIndex, dataIndex, context);
+#else
                         using (Pen pen = this.EffectiveStrokePen(seriesIndex, dataIndex, context).CreateGdiPen(graphics))
+#endif
                             graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 
                         // Labels are drawn inside the same callback as the bars. A later part can
@@ -450,7 +460,7 @@ namespace IxvoTran.Charting
                 {
                     // Per-part outer labels sit beside the part: above it for horizontal bars, to
                     // its right for vertical bars.
-                    var boundsCopy = Offset(bounds, 0, -bounds.Height);
+                    var boundsCopy = Offset(bounds, 0, (float)-bounds.Height);
 
                     if (!this.OuterLabelRotation.HasValue)
                     {
@@ -466,7 +476,7 @@ namespace IxvoTran.Charting
                 }
                 else
                 {
-                    var boundsCopy = Offset(bounds, bounds.Width, 0);
+                    var boundsCopy = Offset(bounds, (float)bounds.Width, 0);
 
                     if (!this.OuterLabelRotation.HasValue)
                     {
@@ -486,14 +496,14 @@ namespace IxvoTran.Charting
             // The labels of all series are laid out in a row beyond that last part's bounds.
             if (this.stackOuterLabels && seriesIndex == this.Series.Count - 1) // last series
             {
-                float textSize = renderer.LabelFont.Size;
+                var textSize = renderer.LabelFont.Size;
 
                 if (this.HorizontalBars)
                 {
                     // Labels advance rightward. Each rotated label is centered at half its
                     // measured width, followed by a 4 px gap. Unrotated labels use font size + 4
                     // per step.
-                    float left = bounds.Right + 4;
+                    var left = bounds.Right + 4;
 
                     for (int i = 0; i < this.Series.Count; i++)
                     {
@@ -523,7 +533,7 @@ namespace IxvoTran.Charting
                 {
                     // Labels advance upward from above the bar top. Unrotated labels start half a
                     // font size higher because DrawLabelAtPoint centers the text on the point.
-                    float top = OuterLabelRotation.HasValue ?
+                    var top = OuterLabelRotation.HasValue ?
                         bounds.Top - 4 :
                         bounds.Top - textSize / 2 - 4;
 
@@ -636,7 +646,11 @@ namespace IxvoTran.Charting
 
                                 if (this.ShowHighlight)
                                 {
+#if MAUI || XAMARIN
+                                    Pen pen = context.CreateHighlightPen();
+#else
                                     using (Pen pen = context.CreateHighlightPen())
+#endif
                                         context.Graphics.DrawRectangle(pen, bounds);
                                 }
 

@@ -1,5 +1,7 @@
 using IxvoTran.Charting.Components;
+#if !MAUI && !XAMARIN
 using IxvoTran.Common.WinForms;
+#endif
 using System;
 using System.Collections.ObjectModel;
 using System.Drawing;
@@ -42,10 +44,18 @@ namespace IxvoTran.Charting
                     {
                         // Draw bubbles
                         float size = (float)(this.Series[seriesIndex].GetValue(dataIndex, 2) * 2);
+#if MAUI || XAMARIN
+                        graphics.FillEllipse(this.EffectiveFill(seriesIndex, dataIndex, context), point.X - size / 2, point.Y - size / 2, size, size);
+#else
                         using (Brush brush = this.EffectiveFill(seriesIndex, dataIndex, context).CreateGdiBrush(new RectangleF(
                         point.X - size / 2, point.Y - size / 2, size, size)))
                             graphics.FillEllipse(brush, point.X - size / 2, point.Y - size / 2, size, size);
+#endif
+#if MAUI || XAMARIN
+                        Pen pen = this.EffectiveStrokePen(seriesIndex, dataIndex, context);
+#else
                         using (Pen pen = this.EffectiveStrokePen(seriesIndex, dataIndex, context).CreateGdiPen(graphics))
+#endif
                             graphics.DrawEllipse(pen, point.X - size / 2, point.Y - size / 2, size, size);
 
                         // Draw labels
@@ -254,7 +264,11 @@ namespace IxvoTran.Charting
 
                                 if (this.ShowHighlight)
                                 {
+#if MAUI || XAMARIN
+                                    Pen pen = context.CreateHighlightPen();
+#else
                                     using (Pen pen = context.CreateHighlightPen())
+#endif
                                         context.Graphics.DrawEllipse(pen, point.X - size / 2,
                                             point.Y - size / 2, size, size);
                                 }

@@ -4,8 +4,10 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using IxvoTran.Drawing;
 using System.Drawing.Drawing2D;
+#if !MAUI && !XAMARIN
 using Brush = IxvoTran.Drawing.Brush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Charting
 {
@@ -178,8 +180,16 @@ namespace IxvoTran.Charting
 				{
 					// Brush and pen are created and disposed per candle because the fill depends
 					// on each point's rise or fall.
+#if MAUI || XAMARIN
+					var brush = EffectiveFill(i, j, context);
+#else
 					using (var brush = EffectiveFill(i, j, context).CreateGdiBrush(bounds))
+#endif
+#if MAUI || XAMARIN
+					var pen = EffectiveStrokePen(i, j, context);
+#else
 					using (var pen = EffectiveStrokePen(i, j, context).CreateGdiPen(context.Graphics))
+#endif
 					{
 						graphics.FillRectangle(brush, bounds);
 						graphics.DrawRectangle(pen, bounds);
@@ -270,7 +280,11 @@ namespace IxvoTran.Charting
 							t = true;
 							if (this.ShowHighlight)
 							{
+#if MAUI || XAMARIN
+								var pen = context.CreateHighlightPen();
+#else
 								using (var pen = context.CreateHighlightPen())
+#endif
 									context.Graphics.DrawRectangle(pen, bounds);
 							}
 
@@ -348,7 +362,7 @@ namespace IxvoTran.Charting
             SeriesStyle defaultStyle = SearchStyle(a => a.Fill(seriesIndex, dataIndex) != null, context);
             // When no style supplies a fill, candles fall back to a white body.
             if (defaultStyle == null)
-                return new SolidBrush(System.Drawing.Color.White);
+                return new SolidBrush(Color.White);
 
             return defaultStyle.Fill(seriesIndex, dataIndex);
 		}

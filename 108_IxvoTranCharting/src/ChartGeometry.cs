@@ -64,13 +64,21 @@ internal static class ChartGeometry
 		return new PointF(rect.X + rect.Width / 2.0f, rect.Y + rect.Height / 2.0f);
 	}
 
-	internal static System.Drawing.Drawing2D.GraphicsPath CreateRotatedPath(RectangleF rect, PointF center, double angleInDegrees)
+	internal static GraphicsPath CreateRotatedPath(RectangleF rect, PointF center, double angleInDegrees)
 	{
-		System.Drawing.Drawing2D.GraphicsPath boundingPath = new System.Drawing.Drawing2D.GraphicsPath();
+#if XAMARIN
+		GraphicsPath boundingPath = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
+		GraphicsPath boundingPath = new GraphicsPath();
+#endif
 
 		boundingPath.AddRectangle(rect);
 
-		System.Drawing.Drawing2D.Matrix rotator = new System.Drawing.Drawing2D.Matrix();
+#if XAMARIN
+		Matrix rotator = IxvoTran.Drawing.GraphicsFactory.CreateMatrix();
+#else
+		Matrix rotator = new Matrix();
+#endif
 		// The angle is in degrees and is cast to float for Matrix.
 		rotator.RotateAt((float)angleInDegrees, center);
 		boundingPath.Transform(rotator);
@@ -229,7 +237,11 @@ internal static class ChartGeometry
 			return new RectangleF(0, 0, 0, 0);
 		else
 		{
+#if XAMARIN
+			GraphicsPath gPath = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
 			GraphicsPath gPath = new GraphicsPath();
+#endif
 			gPath.AddLines(points.ToArray());
 			RectangleF bRect = gPath.GetBounds();
 			gPath.Dispose();
@@ -245,12 +257,30 @@ internal static class ChartGeometry
 		if (brush is IxvoTran.Drawing.SolidBrush)
 		{
 			IxvoTran.Drawing.SolidBrush solid = (IxvoTran.Drawing.SolidBrush)brush;
+#if XAMARIN
+			return new IxvoTran.Drawing.SolidBrush(solid.Color.MultiplyAlpha(alpha));
+#endif
 			return new IxvoTran.Drawing.SolidBrush(Color.FromArgb(
 				(int)(solid.Color.A * alpha),
 				(int)(solid.Color.R),
 				(int)(solid.Color.G),
 				(int)(solid.Color.B)));
 		}
+#if MAUI || XAMARIN
+		else if (brush is IxvoTran.Drawing.LinearGradientBrush)
+		{
+			// The brush is cloned so that the caller's brush keeps its colors.
+			IxvoTran.Drawing.LinearGradientBrush lgb = (IxvoTran.Drawing.LinearGradientBrush)brush.Clone();
+			lgb.Colors = lgb.Colors.Select(c => c.WithAlpha((float)(c.Alpha * alpha))).ToArray();
+			return lgb;
+		}
+		else if (brush is IxvoTran.Drawing.PathGradientBrush)
+		{
+			IxvoTran.Drawing.PathGradientBrush pgb = (IxvoTran.Drawing.PathGradientBrush)brush.Clone();
+			pgb.Colors = pgb.Colors.Select(c => c.WithAlpha((float)(c.Alpha * alpha))).ToArray();
+			return pgb;
+		}
+#else
 		else if (brush is IxvoTran.Drawing.LinearGradientBrush)
 		{
 			// The brush is cloned so that the caller's brush keeps its colors.
@@ -284,6 +314,7 @@ internal static class ChartGeometry
 
 			return pgb;
 		}
+#endif
 
 		return null;
 	}
@@ -309,7 +340,7 @@ internal static class ChartGeometry
 			};
 	}
 
-	public static System.Drawing.Drawing2D.GraphicsPath CreateRoundedRectPath(double x,
+	public static GraphicsPath CreateRoundedRectPath(double x,
 		double y,
 		double width,
 		double height,
@@ -318,7 +349,11 @@ internal static class ChartGeometry
 		double bottomRight,
 		double bottomLeft)
 	{
-		System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
+#if XAMARIN
+		GraphicsPath path = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
+		GraphicsPath path = new GraphicsPath();
+#endif
 
 		try
 		{

@@ -5,7 +5,9 @@ namespace IxvoTran.Charting
 	using System.Collections;
 	using System.Text;
 	using System.IO;
+#if !MAUI && !XAMARIN
 	using System.Drawing;
+#endif
 	using System.Drawing.Imaging;
 
 	/// <summary>
@@ -371,6 +373,9 @@ namespace IxvoTran.Charting
 		public static string FromImageV4(Image val)
 		{
 			MemoryStream stream = new MemoryStream();
+#if MAUI || XAMARIN
+            val.Save(stream);
+#else
             try
             {
                 val.Save(stream, val.RawFormat);
@@ -379,6 +384,7 @@ namespace IxvoTran.Charting
             {
                 val.Save(stream, ImageFormat.Bmp);
             }
+#endif
             return FromStreamV4(stream);
 		}
 
@@ -397,6 +403,9 @@ namespace IxvoTran.Charting
         {
             MemoryStream stream = new MemoryStream();
 
+#if MAUI || XAMARIN
+            val.Save(stream);
+#else
             try
             {
                 val.Save(stream, val.RawFormat);
@@ -405,6 +414,7 @@ namespace IxvoTran.Charting
             {
                 val.Save(stream, ImageFormat.Png);
             }
+#endif
 
             // GetBuffer returns the whole internal buffer, which can be longer than the stream
             // length.

@@ -45,7 +45,11 @@ namespace IxvoTran.Charting
                     (float)(list[0].X),
 					(float)area.ActualHeight);
 
+#if XAMARIN
+				var path = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
 				var path = new GraphicsPath();
+#endif
 				path.AddCurve(list.ToArray());
 				path.AddLine(lastPoint, lastPointRight);
 				path.AddLine(lastPointRight, firstPointLeft);
@@ -56,14 +60,22 @@ namespace IxvoTran.Charting
 				// it is used as is.
 				if (AreaOpacity < 1)
 				{
+#if MAUI || XAMARIN
+					var fillBrush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(i, 0, context), AreaOpacity);
+#else
 					using (var fillBrush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(i, 0, context), AreaOpacity).CreateGdiBrush(bounds))
+#endif
 					{
 						context.Graphics.FillPath(fillBrush, path);
 					}
 				}
 				else
 				{
+#if MAUI || XAMARIN
+					var fillBrush = EffectiveFill(i, 0, context);
+#else
 					using (var fillBrush = EffectiveFill(i, 0, context).CreateGdiBrush(bounds))
+#endif
 					{
 						context.Graphics.FillPath(fillBrush, path);
 					}
@@ -71,7 +83,11 @@ namespace IxvoTran.Charting
 
 				// Only the curve itself is outlined. The vertical sides and the bottom edge get no
 				// border.
+#if MAUI || XAMARIN
+				var borderPen = EffectiveStrokePen(i, 0, context);
+#else
 				using (var borderPen = EffectiveStrokePen(i, 0, context).CreateGdiPen(context.Graphics))
+#endif
 				{
 					context.Graphics.DrawCurve(borderPen, list.ToArray());
 				}

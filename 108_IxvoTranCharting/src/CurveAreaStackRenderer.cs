@@ -30,7 +30,11 @@ namespace IxvoTran.Charting
 
 			EnumVisibleStackRanges(context, delegate (int i, List<PointF> lower, List<PointF> upper)
 			{
+#if XAMARIN
+				var path = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
 				var path = new GraphicsPath();
+#endif
 				path.AddCurve(lower.ToArray());
 
 				// The first series in the stack fills down to the bottom of the component. Each
@@ -61,10 +65,18 @@ namespace IxvoTran.Charting
 				}
 
 				path.CloseFigure();
+#if MAUI || XAMARIN
+				var brush = EffectiveFill(i, 0, context);
+#else
 				using (var brush = EffectiveFill(i, 0, context).CreateGdiBrush(path.GetBounds()))
+#endif
 					context.Graphics.FillPath(brush, path);
 				// Only the lower curve of each band is stroked.
+#if MAUI || XAMARIN
+				var pen = EffectiveStrokePen(i, 0, context);
+#else
 				using (var pen = EffectiveStrokePen(i, 0, context).CreateGdiPen(context.Graphics))
+#endif
 					context.Graphics.DrawCurve(pen, lower.ToArray());
 				path.Dispose();
 			});

@@ -24,7 +24,11 @@ namespace IxvoTran.Charting
 			// on top of the lines.
 			EnumVisibleRanges(context, (series, points) =>
 			{
+#if MAUI || XAMARIN
+				var pen = EffectiveStrokePen(series, 0, context);
+#else
 				using (var pen = EffectiveStrokePen(series, 0, context).CreateGdiPen(context.Graphics))
+#endif
 					context.Graphics.DrawCurve(pen, points.ToArray());
 			});
 

@@ -112,12 +112,20 @@ namespace IxvoTran.Charting
                 EnumSegments(context, delegate (int i, List<PointF> pts)
                 {
                     RectangleF bb = ChartGeometry.GetPointsBounds(pts);
+#if MAUI || XAMARIN
+                    Brush fill = EffectiveFill(0, i, context);
+#else
                     using (Brush fill = EffectiveFill(0, i, context).CreateGdiBrush(bb))
+#endif
                     {
                         context.Graphics.FillPolygon(
                             fill, pts.ToArray());
                     }
+#if MAUI || XAMARIN
+                    Pen pen = EffectiveStrokePen(0, i, context);
+#else
                     using (Pen pen = EffectiveStrokePen(0, i, context).CreateGdiPen(context.Graphics))
+#endif
                     {
                         context.Graphics.DrawPolygon(
                             pen, pts.ToArray());
@@ -155,7 +163,11 @@ namespace IxvoTran.Charting
                         found = true;
                         if (ShowHighlight)
                         {
+#if MAUI || XAMARIN
+                            Pen customPen = context.CreateHighlightPen();
+#else
                             using (Pen customPen = context.CreateHighlightPen())
+#endif
                             {
                                 context.Graphics.DrawPolygon(
                                     customPen, pts.ToArray());

@@ -7,10 +7,12 @@ using System.Drawing.Imaging;
 using System.Drawing.Text;
 using System.Linq;
 using IxvoTran.Drawing;
+#if !MAUI && !XAMARIN
 using PathGradientBrush = System.Drawing.Drawing2D.PathGradientBrush;
 using LinearGradientBrush = System.Drawing.Drawing2D.LinearGradientBrush;
 using SolidBrush = System.Drawing.SolidBrush;
 using Pen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Charting
 {

@@ -1,6 +1,5 @@
 using IxvoTran.Drawing;
 using Xamarin.Forms;
-using Brush = IxvoTran.Drawing.Brush;
 
 namespace IxvoTran.Charting
 {

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using IxvoTran.Common;
 using IxvoTran.Drawing;
-using Brush = IxvoTran.Drawing.Brush;
 
 namespace IxvoTran.Charting
 {

@@ -104,6 +104,13 @@ namespace IxvoTran.Charting
             // box.
             var bounds = new RectangleF(0, 0, (float)DesiredWidth, (float)DesiredHeight);
             
+#if MAUI || XAMARIN
+            context.Graphics.FillRectangle(EffectiveFill(context), bounds);
+
+            var pen = EffectiveBorderPen(context);
+            if (pen != null)
+                context.Graphics.DrawRectangle(pen, bounds);
+#else
             using (var bgBrush = EffectiveFill(context).CreateGdiBrush(bounds))
                 context.Graphics.FillRectangle(bgBrush, bounds);
             
@@ -111,13 +118,19 @@ namespace IxvoTran.Charting
             if (pen != null)
                 using(var gdiPen = pen.CreateGdiPen(context.Graphics))
                     context.Graphics.DrawRectangle(gdiPen, bounds);
+#endif
             
             // This centred, no-wrap, no-clip format is used only for the title. Items are drawn
             // with GenericTypographic.
             var fmt = new StringFormat(StringFormat.GenericTypographic);
             fmt.Alignment = StringAlignment.Center;
             fmt.LineAlignment = StringAlignment.Center;
+#if MAUI || XAMARIN
+            fmt.WrapText = false;
+            fmt.ClipText = false;
+#else
             fmt.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.NoClip;
+#endif
 
             if (ShowTitle)
             {
@@ -125,7 +138,11 @@ namespace IxvoTran.Charting
                     Title, titleFont, (int)DesiredWidth, 
                     StringFormat.GenericTypographic);
 
+#if MAUI || XAMARIN
+                var brush = EffectiveTitleBrush(context);
+#else
                 using (var brush = EffectiveTitleBrush(context))
+#endif
                     context.Graphics.DrawString(
                         Title, titleFont, brush, 
                         new RectangleF(
@@ -198,11 +215,16 @@ namespace IxvoTran.Charting
                             renderer.EffectiveStrokeThickness(seriesCount, itt, context),
                             rectangle.Width / 4 );
                         
+#if MAUI || XAMARIN
+                        context.Graphics.FillRectangle(fillBrush, rectangle);
+                        context.Graphics.DrawRectangle(new Pen(strokeBrush, strokeThickness), rectangle);
+#else
                         using (var brush2 = fillBrush.CreateGdiBrush(rectangle))
                             context.Graphics.FillRectangle(brush2, rectangle);
 
                         using (var pen2 = new System.Drawing.Pen(strokeBrush.CreateGdiBrush(rectangle), (float)strokeThickness)) 
                             context.Graphics.DrawRectangle(pen2, rectangle);
+#endif
 
                         context.Graphics.DrawString(
                             label, font, brush, labelPos, StringFormat.GenericTypographic);
@@ -238,14 +260,18 @@ namespace IxvoTran.Charting
                     seriesCount++;
                 }
 
+#if !MAUI && !XAMARIN
                 // The label font and brush are created once per renderer and disposed after all of
                 // its series are drawn.
                 font.Dispose();
                 brush.Dispose();
+#endif
             }
 
+#if !MAUI && !XAMARIN
             fmt.Dispose();
             titleFont.Dispose();
+#endif
         }
 
         /// <summary>
@@ -334,7 +360,9 @@ namespace IxvoTran.Charting
 					x += prevX;
 					y = Math.Max(y, prevY);
 				}
+#if !MAUI && !XAMARIN
 				labelFont.Dispose();
+#endif
 			}
 
 			if (ShowTitle)
@@ -342,7 +370,9 @@ namespace IxvoTran.Charting
 				Font titleFont = EffectiveTitleFont(context);
 				SizeF titleSize = context.Graphics.MeasureString(
 					this.title, titleFont, (int)maxWidth, StringFormat.GenericTypographic);
+#if !MAUI && !XAMARIN
 				titleFont.Dispose();
+#endif
 
 				// The title height and one Padding gap are added to the height. The width is at
 				// least the title width.
@@ -406,7 +436,11 @@ namespace IxvoTran.Charting
 			FontStyle fontStyle = this.TitleFontStyle != null ?
 				this.TitleFontStyle.Value : defatul.FontStyle.Value;
 
+#if XAMARIN
+			return GdiNames.CreateFont(fontName, (float)fontSize, fontStyle);
+#else
 			return new Font(fontName, (float)fontSize, fontStyle);
+#endif
 		}
 
 
@@ -414,6 +448,20 @@ namespace IxvoTran.Charting
 		/// Gets the effective brush, with which the title shall be
 		/// drawn (this is either the defined  title brush or the default one).
 		/// </summary>
+#if MAUI || XAMARIN
+		protected Brush EffectiveTitleBrush(RenderContext context)
+		{
+            TextStyle defatul = context.TextStyle(TextStyleHint.LegendTitle);
+			return this.TitleBrush ?? defatul.TextBrush;
+		}
+#else
+#if MAUI || XAMARIN
+		protected Brush EffectiveTitleBrush(RenderContext context)
+		{
+            TextStyle defatul = context.TextStyle(TextStyleHint.LegendTitle);
+			return this.TitleBrush ?? defatul.TextBrush;
+		}
+#else
 		protected System.Drawing.Brush EffectiveTitleBrush(RenderContext context)
 		{
             TextStyle defatul = context.TextStyle(TextStyleHint.LegendTitle);
@@ -422,6 +470,8 @@ namespace IxvoTran.Charting
 			// caller disposes the returned brush.
 			return mbrush.CreateGdiBrush(RectangleF.Empty);
 		}
+#endif
+#endif
 
 		/// <summary>
 		/// Gets or sets the brush for the Title of the LegendRenderer.
@@ -564,8 +614,12 @@ namespace IxvoTran.Charting
 			if (brush == null)
 				return null;
 
+#if MAUI || XAMARIN
+			var pen = new graph.Pen(brush, EffectiveBorderStrokeThickness(context));
+#else
 			var pen = new graph.Pen(brush);
 			pen.Width = (float)EffectiveBorderStrokeThickness(context);
+#endif
 			pen.DashStyle = EffectiveStrokeDashStyle(context);
 
 			return pen;

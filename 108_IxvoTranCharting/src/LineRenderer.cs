@@ -25,6 +25,16 @@ namespace IxvoTran.Charting
 			// Line segments are drawn before labels so the labels paint on top of the lines.
 			EnumVisiblePointPairs(context, (seriesIndex, dataIndex, start, end) =>
 			{
+#if MAUI || XAMARIN
+				var pen = EffectiveStrokePen(seriesIndex, dataIndex, context);
+				{
+					// Round caps fill the joints where consecutive segments meet at an angle.
+#if MAUI
+					pen.StartCap = Microsoft.Maui.Graphics.LineCap.Round;
+#endif
+					context.Graphics.DrawLine(pen, start, end);
+				}
+#else
 				using (var pen = EffectiveStrokePen(seriesIndex, dataIndex, context)
 					.CreateGdiPen(context.Graphics))
 				{
@@ -32,6 +42,7 @@ namespace IxvoTran.Charting
 					pen.StartCap = pen.EndCap = System.Drawing.Drawing2D.LineCap.Round;
 					context.Graphics.DrawLine(pen, start, end);
 				}
+#endif
 			});
 
 			// The finally block disposes the text renderer even if drawing a label throws.

@@ -4,7 +4,9 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using IxvoTran.Charting.Components;
 using IxvoTran.Drawing;
+#if !MAUI && !XAMARIN
 using Pen = IxvoTran.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Charting
 {
@@ -131,8 +133,8 @@ namespace IxvoTran.Charting
                 // of slice i.
                 float start = plot.StartAngle;
                 float minDetachDistance = float.MaxValue;
-                float x = boundsEmphasized.X + boundsEmphasized.Width / 2;
-                float y = boundsEmphasized.Y + boundsEmphasized.Height / 2;
+                var x = boundsEmphasized.X + boundsEmphasized.Width / 2;
+                var y = boundsEmphasized.Y + boundsEmphasized.Height / 2;
 
                 // Compute the maximum detach offset that makes sense.
                 for (int i = 0; i < sweepAngles.Length; i++)
@@ -143,13 +145,25 @@ namespace IxvoTran.Charting
                         // A one-degree arc on the emphasized bounds yields a point on the circle
                         // along the slice bisector, which gives the outward direction of the
                         // detach offset.
+#if MAUI || XAMARIN
+#if XAMARIN
+                        var slicePath = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
+                        var slicePath = new GraphicsPath();
+#endif
+#else
                         using var slicePath = new GraphicsPath();
+#endif
                         if (boundsEmphasized.Width > 0 && boundsEmphasized.Height > 0)
                             slicePath.AddArc(boundsEmphasized, start, 1);
 
                         // With empty bounds no arc is added, so the slice adds no limit to the
                         // detach distance.
+#if MAUI || XAMARIN
+                        if (slicePath.PathPoints.Count == 0)
+#else
                         if (slicePath.PathData.Points.Length == 0)
+#endif
                         {
                             slicePath.Dispose();
                             continue;
@@ -341,12 +355,20 @@ namespace IxvoTran.Charting
                     context, 
                     (i, rect, diameter, startAngle, sweepAngle, path) =>
                     {
+#if MAUI || XAMARIN
+                        Brush brush = EffectiveFill(0, i, context);
+#else
                         using (System.Drawing.Brush brush = EffectiveFill(0, i, context).CreateGdiBrush(rect))
+#endif
                             context.Graphics.FillPath(brush, path);
 
+#if MAUI || XAMARIN
+                        context.Graphics.DrawPath(EffectiveStrokePen(0, i, context), path);
+#else
                         using (var pen = EffectiveStrokePen(0, i, context)
                             .CreateGdiPen(context.Graphics))
                             context.Graphics.DrawPath(pen, path);
+#endif
 
                         var middle = ChartGeometry.GetCenter(rect);
                         var middleAngle = startAngle + sweepAngle / 2;
@@ -354,7 +376,11 @@ namespace IxvoTran.Charting
                         if (CanShowLabel(Series, LabelKinds.InnerLabel)
                             && !string.IsNullOrEmpty(Series.GetLabel(i, LabelKinds.InnerLabel)))
                         {
+#if XAMARIN
+                            var matrix = IxvoTran.Drawing.GraphicsFactory.CreateMatrix();
+#else
                             var matrix = new Matrix();
+#endif
 
                             // Rotating a point shifted along +X about the center by the mid-angle
                             // moves it onto the slice bisector; with a width of 300 the label sits
@@ -410,8 +436,12 @@ namespace IxvoTran.Charting
                     done = true;
                     if (ShowHighlight)
                     {
+#if MAUI || XAMARIN
+                        context.Graphics.DrawPath(context.CreateHighlightPen(), path);
+#else
                         using (System.Drawing.Pen pen = context.CreateHighlightPen())
                             context.Graphics.DrawPath(pen, path);
+#endif
                     }
 
                     if (CanShowLabel(Series, LabelKinds.ToolTip) && ShowToolTips)
@@ -421,7 +451,11 @@ namespace IxvoTran.Charting
                         {
                             var middle = ChartGeometry.GetCenter(rect);
                             var middleAngle = startAngle + sweepAngle / 2;
+#if XAMARIN
+                            var matrix = IxvoTran.Drawing.GraphicsFactory.CreateMatrix();
+#else
                             var matrix = new Matrix();
+#endif
 
                             matrix.RotateAt(middleAngle, middle);
 
@@ -480,12 +514,31 @@ namespace IxvoTran.Charting
         /// </summary>
         private GraphicsPath CreatePath(int dataIndex, RectangleF rect, float diameter, float startAngle, float sweepAngle)
         {
+#if XAMARIN
+            GraphicsPath path = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
             GraphicsPath path = new GraphicsPath();
+#endif
             if (diameter <= 0 || rect.Width <= 0 || rect.Height <= 0 || sweepAngle <= 0)
                 return path;
 
             if (Doughnut)
             {
+#if MAUI || XAMARIN
+                // The ring segment: the outer arc backwards from the slice end, a line to the
+                // inner arc's start, and the inner arc (half the diameter, inset by a quarter)
+                // forwards.
+                path.AddArc(rect.X, rect.Y, diameter, diameter, startAngle + sweepAngle, -sweepAngle);
+                path.AddArc(
+                    rect.X + diameter / 4,
+                    rect.Y + diameter / 4,
+                    diameter / 2,
+                    diameter / 2,
+                    startAngle,
+                    sweepAngle);
+
+                path.CloseFigure();
+#else
                 // This inner arc, at half the diameter and inset by a quarter on each side, is
                 // added only to capture its first point, then the path is cleared.
                 path.AddArc(
@@ -522,6 +575,7 @@ namespace IxvoTran.Charting
                     sweepAngle);
 
                 path.CloseFigure();
+#endif
             }
             else
             {

@@ -1,10 +1,14 @@
 using System.Collections.Generic;
 using IxvoTran.Charting;
+#if !MAUI && !XAMARIN
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
+#endif
 using IxvoTran.Drawing;
 using System.ComponentModel.Design;
+#if !MAUI && !XAMARIN
 using Pen = IxvoTran.Drawing.Pen;
+#endif
 using IxvoTran.Charting.Design;
 
 namespace IxvoTran.Charting

@@ -7,13 +7,19 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
+#if !MAUI && !XAMARIN
 using Pen = IxvoTran.Drawing.Pen;
 using Brush = IxvoTran.Drawing.Brush;
+#endif
 using System.Drawing.Design;
+#if !MAUI && !XAMARIN
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
+#endif
 using System.ComponentModel.Design;
+#if !MAUI && !XAMARIN
 using System.Windows.Forms.VisualStyles;
+#endif
 using IxvoTran.Charting.Components;
 using IxvoTran.Charting;
 using IxvoTran.Charting.Design;
@@ -167,17 +173,25 @@ namespace IxvoTran.Charting
             Brush bgndBrush = EffectiveFill(context);
             if (bgndBrush != null)
             {
+#if MAUI || XAMARIN
+                context.Graphics.FillRectangle(bgndBrush, plotBounds);
+#else
                 context.Graphics.FillRectangle(
                     bgndBrush.CreateGdiBrush(plotBounds),
                     plotBounds);
+#endif
             }
 
             Pen borderPen = EffectiveBorder(context);
             if (borderPen != null)
             {
+#if MAUI || XAMARIN
+                context.Graphics.DrawRectangle(borderPen, plotBounds);
+#else
                 context.Graphics.DrawRectangle(
                     borderPen.CreateGdiPen(context.Graphics),
                     plotBounds);
+#endif
             }
         }
 

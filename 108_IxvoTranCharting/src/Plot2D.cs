@@ -1,8 +1,10 @@
 namespace IxvoTran.Charting
 {
     using System.Collections.Generic;
+#if !MAUI && !XAMARIN
     using System.Drawing;
     using System.Drawing.Drawing2D;
+#endif
     using System.Linq;
     using IxvoTran.Charting.Components;
 
@@ -164,7 +166,11 @@ namespace IxvoTran.Charting
                 if (axis.Origin.HasValue)
                 {
                     float x = (float)axis.MapValueToPixelX(axis.Origin.Value, this.ActualWidth);
+#if MAUI || XAMARIN
+                    context.Graphics.DrawLine(new Pen(Color.Black), x, 0, x, this.ActualHeight);
+#else
                     context.Graphics.DrawLine(Pens.Black, x, 0, x, (float)this.ActualHeight);
+#endif
                 }
             }
 
@@ -173,7 +179,11 @@ namespace IxvoTran.Charting
                 if (axis.Origin.HasValue)
                 {
                     float y = (float)axis.MapValueToPixelY(axis.Origin.Value, this.ActualHeight);
+#if MAUI || XAMARIN
+                    context.Graphics.DrawLine(new Pen(Color.Black), 0, y, this.ActualWidth, y);
+#else
                     context.Graphics.DrawLine(Pens.Black, 0, y, (float)this.ActualWidth, y);
+#endif
                 }
             }
         }
@@ -219,7 +229,11 @@ namespace IxvoTran.Charting
             if (xaxis != null && yaxis != null)
             {
                 // The pen is disposed once both directions have been drawn.
+#if MAUI || XAMARIN
+                var pen = new Pen(this.GetGridLineColor(context), (float)this.GetGridLineThickness(context));
+#else
                 using (var pen = new Pen(this.GetGridLineColor(context), (float)this.GetGridLineThickness(context)))
+#endif
                 {
                     pen.DashStyle = this.GetGridLineStyle(context);
 
@@ -258,11 +272,16 @@ namespace IxvoTran.Charting
                 Color color0 = GetGridColor(0, context), color1 = GetGridColor(1, context);
 
                 // compute mixed color
+#if XAMARIN
+                Color colorMix = new Color((color0.R + color1.R) / 2, (color0.G + color1.G) / 2,
+                    (color0.B + color1.B) / 2, (color0.A + color1.A) / 2);
+#else
                 int alpha = (color0.A + color1.A) / 2;
                 int r = (color0.R + color1.R) / 2;
                 int g = (color0.G + color1.G) / 2;
                 int b = (color0.B + color1.B) / 2;
                 Color colorMix = Color.FromArgb(alpha, r, g, b);
+#endif
 
                 var brush0 = new SolidBrush(color0);
                 var brush1 = new SolidBrush(color1);
@@ -448,7 +467,7 @@ namespace IxvoTran.Charting
         /// <summary>
         /// Gets or sets the color of the grid lines.
         /// </summary>
-        public System.Drawing.Color? GridLineColor
+        public Color? GridLineColor
         {
             // A null value means the theme value is used. The setters for these grid style
             // properties do not trigger a redraw.
@@ -468,7 +487,7 @@ namespace IxvoTran.Charting
         /// <summary>
         /// Gets or sets the line style of the grid.
         /// </summary>
-        public System.Drawing.Drawing2D.DashStyle? GridLineStyle
+        public DashStyle? GridLineStyle
         {
             get { return this.gridLineStyle; }
             set { this.gridLineStyle = value; }
@@ -477,7 +496,7 @@ namespace IxvoTran.Charting
         /// <summary>
         /// Gets or sets the color of the background in odd areas.
         /// </summary>
-        public System.Drawing.Color? GridColor1
+        public Color? GridColor1
         {
             get { return this.gridColor1; }
             set { this.gridColor1 = value; }
@@ -486,7 +505,7 @@ namespace IxvoTran.Charting
         /// <summary>
         /// Gets or sets the color of the background in even areas.
         /// </summary>
-        public System.Drawing.Color? GridColor2
+        public Color? GridColor2
         {
             get { return this.gridColor2; }
             set { this.gridColor2 = value; }
@@ -516,11 +535,11 @@ namespace IxvoTran.Charting
         GridType gridType = GridType.None;
         bool pinGrid = false;
 
-        private System.Drawing.Color? gridLineColor;
+        private Color? gridLineColor;
         private double? gridLineThickness;
-        private System.Drawing.Drawing2D.DashStyle? gridLineStyle;
-        private System.Drawing.Color? gridColor1;
-        private System.Drawing.Color? gridColor2;
+        private DashStyle? gridLineStyle;
+        private Color? gridColor1;
+        private Color? gridColor2;
         bool allowPan = true;
 
         /// <summary>

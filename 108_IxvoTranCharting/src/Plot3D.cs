@@ -1,7 +1,9 @@
 namespace IxvoTran.Charting
 {
+#if !MAUI && !XAMARIN
     using System.Drawing;
     using System.Drawing.Drawing2D;
+#endif
     using System.Linq;
     using IxvoTran.Charting.ThreeD;
     using IxvoTran.Drawing;

@@ -2,7 +2,9 @@ namespace IxvoTran.Charting
 {
     using System;
     using System.Collections.Generic;
+#if !MAUI && !XAMARIN
     using System.Drawing;
+#endif
 
     /// <summary>
     /// Represents a series that contains data for a chart in which the items are points.

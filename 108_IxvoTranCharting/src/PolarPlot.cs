@@ -1,7 +1,9 @@
 namespace IxvoTran.Charting
 {
     using System.Collections.ObjectModel;
+#if !MAUI && !XAMARIN
     using System.Drawing;
+#endif
     using IxvoTran.Charting.Components;
 
     /// <summary>

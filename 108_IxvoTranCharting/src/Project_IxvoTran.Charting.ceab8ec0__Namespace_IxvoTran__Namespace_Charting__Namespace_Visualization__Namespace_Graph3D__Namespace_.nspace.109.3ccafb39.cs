@@ -155,7 +155,11 @@ namespace IxvoTran.Charting
     /// </summary>
     double? StrokeThickness(int seriesIndex, int dataIndex);
 
+#if MAUI || XAMARIN
+    DashStyle? StrokeDashStyle(
+#else
     System.Drawing.Drawing2D.DashStyle? StrokeDashStyle(
+#endif
         int seriesIndex, int dataIndex);
   }
 }

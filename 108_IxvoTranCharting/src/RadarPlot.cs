@@ -161,12 +161,21 @@ namespace IxvoTran.Charting
 			// setup brushes for the background colors:
 			Brush color1 = null,
 					color2 = null;
+#if MAUI
+			if (GridColor1 != null)
+			{
+				color1 = new SolidBrush(GridColor1);
+				if (GridColor2 != null)
+					color2 = new SolidBrush(GridColor2);
+			}
+#else
 			if (GridColor1.HasValue)
 			{
 				color1 = new SolidBrush(GridColor1.Value);
 				if (GridColor2.HasValue)
 					color2 = new SolidBrush(GridColor2.Value);
 			}
+#endif
 
 			// get pen for gridlines
 			Pen axisPen = AxisOptions.EffectivePen(context);
@@ -181,7 +190,11 @@ namespace IxvoTran.Charting
 				if (GridType == RadarGridType.Radar)
 				{
 					// connect last point with the first
+#if XAMARIN
+					GraphicsPath p = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
 					GraphicsPath p = new GraphicsPath();
+#endif
 					p.AddLines(divisionLine.ToArray());
 					p.AddLine(divisionLine[divisionLine.Count - 1], divisionLine[0]);
 
@@ -251,7 +264,11 @@ namespace IxvoTran.Charting
 						point.X -= size2.Width / 2f;
 						point.Y -= size2.Height / 2f;
 
+#if MAUI || XAMARIN
+						Brush brush = AxisOptions.EffectiveLabelBrush(context);
+#else
 						using (Brush brush = AxisOptions.EffectiveLabelBrush(context))
+#endif
 							context.Graphics.DrawString(text, labelFont, brush, point);
 					}
 				}

@@ -97,9 +97,13 @@ namespace IxvoTran.Charting
 					if (points.Count <= 0)
 						return;
 
+#if MAUI || XAMARIN
+					var outlinePen = EffectiveStrokePen(seriesIndex, 0, context);
+#else
 					using (System.Drawing.Pen outlinePen = 
 						EffectiveStrokePen(seriesIndex, 0, context)
 							.CreateGdiPen(context.Graphics))
+#endif
 					{
 						// connect last point with first point:
 						points.Add(points[0]);
@@ -110,9 +114,13 @@ namespace IxvoTran.Charting
 						// Zero or negative opacity skips the fill; the outline is still drawn.
 						if (AreaOpacity > 0)
 						{
+#if MAUI || XAMARIN
+							var areaBrush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(seriesIndex, 0, context), AreaOpacity);
+#else
 							using (System.Drawing.Brush areaBrush = 
 								ChartGeometry.ScaleBrushOpacity(EffectiveFill(seriesIndex, 0, context), AreaOpacity)
 									.CreateGdiBrush(ChartGeometry.GetPointsBounds(points)))
+#endif
 							{
 								// fill the inner region with opacity:
 								context.Graphics.FillPolygon(areaBrush, points.ToArray());
@@ -222,8 +230,12 @@ namespace IxvoTran.Charting
 						// Closes the outline for the highlight, like Draw; it changes only this
 						// callback's own list.
 						points.Add(points[0]);
+#if MAUI || XAMARIN
+						context.Graphics.DrawLines(context.CreateHighlightPen(), points.ToArray());
+#else
 						using (System.Drawing.Pen pen = context.CreateHighlightPen())
 							context.Graphics.DrawLines(pen, points.ToArray());
+#endif
 					}
 
 					if (CanShowLabel(Series[seriesIndex], LabelKinds.ToolTip))

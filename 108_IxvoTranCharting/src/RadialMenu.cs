@@ -1,3 +1,5 @@
+extern alias IxvoTranCommon;
+
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -104,8 +106,8 @@ namespace IxvoTran.Charting
 				Rectangle itemBounds = new Rectangle();
 				// The centre of the item is placed on the ellipse, so half its size is subtracted
 				// to get the top-left corner.
-				itemBounds.X = midX + r1 * Math.Cos(itA.ToRad()) - mItems[i].ItemSize.Width / 2;
-				itemBounds.Y = midY + r2 * Math.Sin(itA.ToRad()) - mItems[i].ItemSize.Height / 2;
+				itemBounds.X = midX + r1 * Math.Cos(IxvoTranCommon::IxvoTran.Utilities.Radians(itA)) - mItems[i].ItemSize.Width / 2;
+				itemBounds.Y = midY + r2 * Math.Sin(IxvoTranCommon::IxvoTran.Utilities.Radians(itA)) - mItems[i].ItemSize.Height / 2;
 				itemBounds.Width = mItems[i].ItemSize.Width;
 				itemBounds.Height = mItems[i].ItemSize.Height;
 
@@ -168,11 +170,11 @@ namespace IxvoTran.Charting
 
 			// Only iOS and Android add the item as a child. On any other platform it is tracked in
 			// mItems but never shown.
-			if(PlatformProvider.PlatformType == PlatformType.iOS)
+			if(PlatformProvider.PlatformType == PlatformType.IOS)
 				Children.Add(newMenuItem as View);
 
 			if (PlatformProvider.PlatformType == PlatformType.Android)
-				Children.Add(newMenuItem as Image);
+				Children.Add(newMenuItem as Xamarin.Forms.Image);
 			
 			UpdateLayout();
 			return newMenuItem;

@@ -5,6 +5,7 @@ using IxvoTran.Drawing;
 
 namespace IxvoTran.Charting
 {
+#if !MAUI && !XAMARIN
     /// <summary>
     /// Represents a structure that specifies the size and location of a rectangle using floating-point coordinates.
     /// </summary>
@@ -105,6 +106,7 @@ namespace IxvoTran.Charting
             return true;
         }
     }
+#endif
 
     /// <summary>
     /// Holds the drawing surface, component, theme and clip area used while rendering.
@@ -277,11 +279,25 @@ namespace IxvoTran.Charting
             };
         }
 
+#if MAUI || XAMARIN
+        internal Pen CreateHighlightPen()
+        {
+            return ((Plot)Component).CreateHighlightPen(this);
+        }
+#else
+#if MAUI || XAMARIN
+        internal Pen CreateHighlightPen()
+        {
+            return ((Plot)Component).CreateHighlightPen(this);
+        }
+#else
         internal System.Drawing.Pen CreateHighlightPen()
         {
             // Assumes the component is a Plot; the cast throws for any other component.
             return ((Plot)Component).CreateHighlightPen(this).CreateGdiPen((IGraphics)null);
         }
+#endif
+#endif
 
         /// <summary>
         /// Gets whether tooltips are drawn.

@@ -739,7 +739,11 @@ namespace IxvoTran.Charting
 
                             if (ShowHighlight)
                             {
+#if MAUI || XAMARIN
+                                Pen p1 = context.CreateHighlightPen();
+#else
                                 using (Pen p1 = context.CreateHighlightPen())
+#endif
                                     context.Graphics.DrawArc(p1, new RectangleF(
                                         pt.X - 5, pt.Y - 5,
                                         10, 10), 0, 360);
@@ -764,12 +768,12 @@ namespace IxvoTran.Charting
 
         internal float GetCenterX(RectangleF rect)
         {
-            return (rect.Left + rect.Right) / 2;
+            return (float)(rect.Left + rect.Right) / 2;
         }
 
         internal float GetCenterY(RectangleF rect)
         {
-            return (rect.Top + rect.Bottom) / 2;
+            return (float)(rect.Top + rect.Bottom) / 2;
         }
     }
 }

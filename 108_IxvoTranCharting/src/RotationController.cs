@@ -3,7 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Timers;
 using IxvoTran.Charting.Components;
+#if !MAUI && !XAMARIN
 using IxvoTran.Geometry.Geometry2D;
+#endif
 
 namespace IxvoTran.Charting
 {
@@ -57,13 +59,19 @@ namespace IxvoTran.Charting
 			// coordinates as x and y.
 			PointF center = new PointF((float)plot.ActualWidth / 2, (float)plot.ActualHeight / 2);
             
+#if MAUI || XAMARIN
+            double tmp1 = 0;
+            double tmp2 = 0;
+            IxvoTran.Geometry.CartesianToPolar(center, new PointD(x, y), ref tmp1, ref tmp2);
+#else
             float tmp1 = 0;
             float tmp2 = 0;
             IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(center, new PointF((float)x, (float)y), ref tmp1, ref tmp2);
+#endif
             // Stores the plot angle plus the pointer's polar angle at press, so OnMouseMove can
             // set StartAngle = startAngle - current angle and the plot turns by the pointer's
             // angular change from the press.
-            startAngle = plot.StartAngle + tmp1;
+            startAngle = (float)(plot.StartAngle + tmp1);
 
             if (EnableAnimation)
             {
@@ -92,10 +100,16 @@ namespace IxvoTran.Charting
 
             PointF center = new PointF((float)plot.ActualWidth / 2, (float)plot.ActualHeight / 2);
 
+#if MAUI || XAMARIN
+            double tmp1 = 0;
+            double tmp2 = 0;
+            IxvoTran.Geometry.CartesianToPolar(center, new PointD(x, y), ref tmp1, ref tmp2);
+#else
             float tmp1 = 0;
             float tmp2 = 0;
             IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(center, new PointF((float)x, (float)y), ref tmp1, ref tmp2);
-            plot.StartAngle = startAngle - tmp1;
+#endif
+            plot.StartAngle = (float)(startAngle - tmp1);
             // Rotation changes only the layout, so invalidating it makes the plot redraw at the
             // new angle.
             plot.InvalidateLayout();

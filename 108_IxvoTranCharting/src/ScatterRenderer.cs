@@ -3,7 +3,9 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
+#if !MAUI && !XAMARIN
 using Color = System.Drawing.Color;
+#endif
 
 namespace IxvoTran.Charting
 {
@@ -61,11 +63,19 @@ namespace IxvoTran.Charting
 
 						// The gradient bounds start at the point itself rather than at the
 						// marker's top-left corner.
+#if MAUI || XAMARIN
+						var fill = this.EffectiveFill(seriesIndex, dataIndex, context);
+#else
 						using (var fill = this.EffectiveFill(seriesIndex, dataIndex, context).CreateGdiBrush(
 							new RectangleF(it.X, it.Y, s, s)))
+#endif
 						{
+#if MAUI || XAMARIN
+							var stroke = this.EffectiveStrokePen(seriesIndex, dataIndex, context);
+#else
 							using (var stroke = this.EffectiveStrokePen(seriesIndex, dataIndex, context)
 								.CreateGdiPen(context.Graphics))
+#endif
 							{
 								PointF[] arr;
 								switch (this.Shape)
@@ -95,8 +105,9 @@ namespace IxvoTran.Charting
 
 					// Runs even when Shape is None, so labels still show for points that have no
 					// marker.
-					textRenderer.DrawLabelAtPoint(
-						this.Series[seriesIndex], dataIndex, it, LabelKinds.InnerLabel);
+					if (ShowScatterLabels)
+						textRenderer.DrawLabelAtPoint(
+							this.Series[seriesIndex], dataIndex, it, LabelKinds.InnerLabel);
 				});
 			}
 			finally
@@ -364,6 +375,27 @@ namespace IxvoTran.Charting
 				}
 			}
 		}
+
+		/// <summary>
+		/// Gets or sets whether the markers' inner labels are drawn.
+		/// </summary>
+		public bool ShowScatterLabels
+		{
+			get
+			{
+				return showScatterLabels;
+			}
+			set
+			{
+				if (showScatterLabels != value)
+				{
+					showScatterLabels = value;
+					this.OnPropertyChanged("ShowScatterLabels");
+				}
+			}
+		}
+
+		bool showScatterLabels = true;
 
 		/// <summary>
 		/// Gets or sets the marker shape used by the scater renderer.

@@ -89,13 +89,17 @@ namespace IxvoTran.Charting
 		/// <summary>
 		/// Returns the <see cref="System.Drawing.Drawing2D.DashStyle"/> used to draw the line of the series.
 		/// </summary>
+#if MAUI || XAMARIN
+		protected DashStyle EffectiveStrokeDashStyle(int seriesIndex, int dataIndex, RenderContext context)
+#else
 		protected System.Drawing.Drawing2D.DashStyle EffectiveStrokeDashStyle(int seriesIndex, int dataIndex, RenderContext context)
+#endif
 		{
 			var style = this.SearchStyle(
 				style => style.StrokeDashStyle(seriesIndex, dataIndex).HasValue, context);
 
-			return style != null ? style.StrokeDashStyle(seriesIndex, dataIndex).Value :
-				System.Drawing.Drawing2D.DashStyle.Solid;
+			// Solid (0 in both flavours' DashStyle) when no style sets one.
+			return style != null ? style.StrokeDashStyle(seriesIndex, dataIndex).Value : default;
 		}
 
 		/// <summary>
@@ -363,7 +367,7 @@ namespace IxvoTran.Charting
 		/// <summary>
 		/// Returns a <see cref="System.Drawing.Font"/> which may be used to draw the data labels of the series.
 		/// </summary>
-		protected internal System.Drawing.Font EffectiveLabelFont(RenderContext context)
+		protected internal Font EffectiveLabelFont(RenderContext context)
 		{
 			var style = context.TextStyle(TextStyleHint.DataLabels);
 			// Fallback chain: renderer value, then text style, then Verdana.
@@ -375,12 +379,46 @@ namespace IxvoTran.Charting
 			FontStyle fontStyle = this.LabelFontStyle.HasValue ?
 				this.LabelFontStyle.Value : style.FontStyle.Value;
 
-			return new System.Drawing.Font(fontName, (float)fontSize, fontStyle);
+#if XAMARIN
+			return GdiNames.CreateFont(fontName, (float)fontSize, fontStyle);
+#else
+			return new Font(fontName, (float)fontSize, fontStyle);
+#endif
 		}
 
 		/// <summary>
 		/// Returns a <see cref="System.Drawing.Brush"/> which is used to draw the data labels of the series.
 		/// </summary>
+#if MAUI || XAMARIN
+		protected internal Brush EffectiveLabelBrush(RenderContext context)
+		{
+			var style = context.TextStyle(TextStyleHint.DataLabels);
+			return this.labelBrush ?? style.TextBrush;
+		}
+
+		protected internal Brush EffectiveLabelBackground(RenderContext context)
+		{
+			return context.TextStyle(TextStyleHint.DataLabels).Background;
+		}
+
+		protected internal Pen EffectiveLabelBorderPen(RenderContext context)
+		{
+			var style = context.TextStyle(TextStyleHint.DataLabels);
+			if (style.BorderStroke != null)
+			{
+				var pen = new Pen(style.BorderStroke, 1);
+
+				if (style.BorderStrokeThickness != null)
+					pen.Width = style.BorderStrokeThickness.Value;
+
+				if (style.BorderStrokeDashStyle != null)
+					pen.DashStyle = style.BorderStrokeDashStyle.Value;
+
+				return pen;
+			}
+			return null;
+		}
+#else
 		protected internal System.Drawing.Brush EffectiveLabelBrush(RenderContext context)
 		{
 			var style = context.TextStyle(TextStyleHint.DataLabels);
@@ -421,6 +459,7 @@ namespace IxvoTran.Charting
 			}
 			return null;
 		}
+#endif
 
 		/// <summary>
 		/// Creates a new TextRenderer object.

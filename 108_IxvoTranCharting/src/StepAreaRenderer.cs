@@ -78,15 +78,23 @@ namespace IxvoTran.Charting
                 // unchanged.
                 if (AreaOpacity < 1)
                 {
+#if MAUI || XAMARIN
+                    Brush areaBrush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(s, 0, context), AreaOpacity);
+#else
                     using (Brush areaBrush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(s, 0, context), AreaOpacity).CreateGdiBrush(
                         pointsBounds))
+#endif
                     {
                         context.Graphics.FillPolygon(areaBrush, points.ToArray());
                     }
                 }
                 else
                 {
+#if MAUI || XAMARIN
+                    Brush areaBrush = EffectiveFill(s, 0, context);
+#else
                     using (Brush areaBrush = EffectiveFill(s, 0, context).CreateGdiBrush(pointsBounds))
+#endif
                     {
                         context.Graphics.FillPolygon(areaBrush, points.ToArray());
                     }
@@ -97,7 +105,11 @@ namespace IxvoTran.Charting
                 points.RemoveAt(points.Count - 1); // remove |
                 points.RemoveAt(points.Count - 1); // remove --
 
+#if MAUI || XAMARIN
+                Pen p = EffectiveStrokePen(s, 0, context);
+#else
                 using (Pen p = EffectiveStrokePen(s, 0, context).CreateGdiPen(context.Graphics))
+#endif
                 {
                     context.Graphics.DrawLines(p, points.ToArray());
                 }

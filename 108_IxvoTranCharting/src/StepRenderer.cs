@@ -31,7 +31,11 @@ namespace IxvoTran.Charting
 			{
 				PointF middlePoint = new PointF(pointB.X, pointA.Y);
 
+#if MAUI || XAMARIN
+				Pen pen = EffectiveStrokePen(s, i, context);
+#else
 				using (Pen pen = EffectiveStrokePen(s, i, context).CreateGdiPen(context.Graphics))
+#endif
 				{
 					context.Graphics.DrawLine(pen, pointA, middlePoint);
 					context.Graphics.DrawLine(pen, middlePoint, pointB);

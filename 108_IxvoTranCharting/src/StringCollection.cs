@@ -9,7 +9,9 @@ namespace IxvoTran.Charting
 	/// </summary>
 	[
 	TypeConverterAttribute(typeof(IxvoTran.Charting.Design.StringCollectionConverter)),
+#if !MAUI && !XAMARIN
 	EditorAttribute(typeof(IxvoTran.Charting.Design.NoEditor), typeof(System.Drawing.Design.UITypeEditor))
+#endif
 	]
 	public class StringCollection : System.Collections.CollectionBase
 	{

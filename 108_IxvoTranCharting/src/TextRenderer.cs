@@ -305,7 +305,11 @@ namespace IxvoTran.Charting
                 format.Alignment = alignment;
                 format.LineAlignment = lineAlignment;
 
+#if XAMARIN
+                Matrix r = IxvoTran.Drawing.GraphicsFactory.CreateMatrix();
+#else
                 Matrix r = new Matrix();
+#endif
                 // A -90 degree rotation about the rectangle centre makes the text read from bottom
                 // to top while the label stays over the same area.
                 r.RotateAt(-90, pivot);
@@ -314,7 +318,11 @@ namespace IxvoTran.Charting
                 // coordinates, and then any existing page or zoom transform.
                 r.Multiply(g.Transform, MatrixOrder.Append);
 
+#if MAUI || XAMARIN
+                g.SetTransform(r);
+#else
                 g.Transform = r;
+#endif
 
                 int pad = 5;
                 // The bounds are rotated by +90 degrees, the opposite of the drawing rotation, so
@@ -559,14 +567,22 @@ namespace IxvoTran.Charting
                 format.Alignment = StringAlignment.Center;
                 format.LineAlignment = StringAlignment.Center;
 
+#if XAMARIN
+                Matrix r = IxvoTran.Drawing.GraphicsFactory.CreateMatrix();
+#else
                 Matrix r = new Matrix();
+#endif
                 // The rotation pivots on pos, so the centred text turns in place around its
                 // anchor.
                 r.RotateAt((float)angle, pos);
 
                 r.Multiply(graph.Transform, MatrixOrder.Append);
 
+#if MAUI || XAMARIN
+                graph.SetTransform(r);
+#else
                 graph.Transform = r;
+#endif
 
                 if (background != null || borderPen != null)
                 {
@@ -590,6 +606,7 @@ namespace IxvoTran.Charting
             // The renderer disposes the font, brushes and pen it was given, so the caller must not
             // keep using them afterwards. Setting each to null makes a second Dispose call do
             // nothing.
+#if !MAUI && !XAMARIN
             if (font != null)
             {
                 font.Dispose();
@@ -610,6 +627,7 @@ namespace IxvoTran.Charting
                 borderPen.Dispose();
                 borderPen = null;
             }
+#endif
         }
 
         private Font font;

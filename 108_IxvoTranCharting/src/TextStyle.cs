@@ -1,7 +1,9 @@
 using IxvoTran.Drawing;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+#if !MAUI && !XAMARIN
 using Brush = IxvoTran.Drawing.Brush;
+#endif
 
 namespace IxvoTran.Charting
 {
@@ -19,7 +21,11 @@ namespace IxvoTran.Charting
             // stay null, and a null background or border means none is set.
             FontName = "Arial";
             FontSize = 15;
+#if MAUI || XAMARIN
+            FontStyle = IxvoTran.Drawing.FontStyle.Regular;
+#else
             FontStyle = System.Drawing.FontStyle.Regular;
+#endif
             TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
         }
 

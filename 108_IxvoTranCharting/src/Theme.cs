@@ -4,8 +4,10 @@ using IxvoTran.Drawing;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using System.Drawing;
+#if !MAUI && !XAMARIN
 using Brush = IxvoTran.Drawing.Brush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Charting
 {
@@ -1874,7 +1876,7 @@ namespace IxvoTran.Charting
 		/// Specifies the style of font used to draw text in gauges.
 		/// </summary>
 		[Category("Appearance"),
-		DefaultValue(typeof(System.Drawing.FontStyle), "Regular"),
+		DefaultValue(typeof(FontStyle), "Regular"),
 		Description("Specifies the style of font used to draw text in gauges.")]
 		public FontStyle GaugeFontStyle
 		{

@@ -1,5 +1,7 @@
 using System.Drawing;
+#if !MAUI && !XAMARIN
 using System.Windows.Forms;
+#endif
 using IxvoTran.Drawing;
 
 namespace IxvoTran.Charting
@@ -58,7 +60,7 @@ namespace IxvoTran.Charting
     /// <summary>
     /// Gets or sets the text font used to draw the tooltip text.
     /// </summary>
-    public static System.Drawing.Font Font { get; set; }
+    public static Font Font { get; set; }
 
     /// <summary>
     /// Gets or sets the brush used to fill the tooltip's background.

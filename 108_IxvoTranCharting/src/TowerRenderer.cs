@@ -671,10 +671,18 @@ namespace IxvoTran.Charting
 					int i = seg.DataIndex;
 					RectangleF box = ChartGeometry.GetPointsBounds(points);
 
+#if MAUI || XAMARIN
+					Brush brush = EffectiveFill(leftSeries, i, context);
+#else
 					using (Brush brush = EffectiveFill(leftSeries, i, context).CreateGdiBrush(box))
+#endif
 						context.Graphics.FillPolygon(brush, points.ToArray());
 
+#if MAUI || XAMARIN
+					Pen pen = EffectiveStrokePen(0, i, context);
+#else
 					using (Pen pen = EffectiveStrokePen(0, i, context).CreateGdiPen(context.Graphics))
+#endif
 						context.Graphics.DrawPolygon(pen, points.ToArray());
 
 					// Every polygon starts with its base point and then the point straight above
@@ -760,7 +768,11 @@ namespace IxvoTran.Charting
 
 						if (ShowHighlight)
 						{
+#if MAUI || XAMARIN
+							Pen highlightPen = context.CreateHighlightPen();
+#else
 							using (Pen highlightPen = context.CreateHighlightPen())
+#endif
 								context.Graphics.DrawPolygon(highlightPen, points.ToArray());
 						}
 

@@ -2,8 +2,10 @@ using System.Drawing;
 
 using IxvoTran.Drawing;
 
+#if !MAUI && !XAMARIN
 using Brush = IxvoTran.Drawing.Brush;
 using DashStyle = System.Drawing.Drawing2D.DashStyle;
+#endif
 
 namespace IxvoTran.Charting
 {

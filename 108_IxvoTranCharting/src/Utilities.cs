@@ -15,8 +15,8 @@ namespace IxvoTran
 		/// </summary>
 		public static float Distance(PointF pt1, PointF pt2)
 		{
-			float dx = pt1.X - pt2.X;
-			float dy = pt1.Y - pt2.Y;
+			var dx = pt1.X - pt2.X;
+			var dy = pt1.Y - pt2.Y;
 			return (float)Math.Sqrt(dx * dx + dy * dy);
 		}
 
@@ -26,8 +26,8 @@ namespace IxvoTran
 		/// </summary>
 		public static float DistToRect(PointF point, RectangleF rect)
 		{
-			float dx = Math.Max(Math.Max(rect.Left - point.X, 0), point.X - rect.Right);
-			float dy = Math.Max(Math.Max(rect.Top - point.Y, 0), point.Y - rect.Bottom);
+			var dx = Math.Max(Math.Max(rect.Left - point.X, 0), point.X - rect.Right);
+			var dy = Math.Max(Math.Max(rect.Top - point.Y, 0), point.Y - rect.Bottom);
 			return (float)Math.Sqrt(dx * dx + dy * dy);
 		}
 
@@ -74,6 +74,7 @@ namespace IxvoTran
 		/// <summary>
 		/// Draws an image in a rectangle, placed as the alignment says.
 		/// </summary>
+#if !MAUI && !XAMARIN
 		public static void DrawImage(IGraphics graphics, Image image, Rectangle rect, ImageAlign align)
 		{
 			float w = image.Width;
@@ -122,5 +123,6 @@ namespace IxvoTran
 
 			graphics.DrawImage(image, x, y, w, h);
 		}
+#endif
 	}
 }

@@ -305,7 +305,11 @@ namespace IxvoTran.Charting
 		/// </summary>
 		public static explicit operator System.Drawing.PointF (Vector vector)
 		{
+#if MAUI || XAMARIN
+			return new System.Drawing.PointF((float)vector._x, (float)vector._y);
+#else
 			return (System.Drawing.PointF)new PointD(vector._x, vector._y);
+#endif
 		}
 
 
@@ -323,9 +327,15 @@ namespace IxvoTran.Charting
 		/// </summary>
 		public static System.Drawing.PointF operator + (Vector vector, System.Drawing.PointF point)
 		{
+#if MAUI || XAMARIN
+			return new System.Drawing.PointF(
+				(float)(point.X + vector._x),
+				(float)(point.Y + vector._y));
+#else
 			return (System.Drawing.PointF)new PointD(
 				point.X + vector._x,
 				point.Y + vector._y);
+#endif
 		}
 
 

@@ -5,8 +5,10 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 using IxvoTran.Drawing;
+#if !MAUI && !XAMARIN
 using Brush = System.Drawing.Brush;
 using Pen = System.Drawing.Pen;
+#endif
 
 #endregion Using Directives
 
@@ -75,7 +77,7 @@ namespace IxvoTran.Charting
 					string label = FormatLabel(currentIndex++, value, context);
 					SizeF labelSize = context.Graphics.MeasureString(label, labelFont, int.MaxValue, StringFormat.GenericTypographic);
 					if (labelSize.Height > maxLabelHeight)
-						maxLabelHeight = labelSize.Height;
+						maxLabelHeight = (float)labelSize.Height;
 				});
 			}
 
@@ -133,7 +135,7 @@ namespace IxvoTran.Charting
 										labelSize = ChartGeometry.RotateSize(labelSize, LabelRotationAngle);
 
 									if (labelSize.Height > maxLabelHeight)
-										maxLabelHeight = labelSize.Height;
+										maxLabelHeight = (float)labelSize.Height;
 								}
 							}
 						}
@@ -175,18 +177,22 @@ namespace IxvoTran.Charting
 					PointF pValue = new PointF((float)value, 0);
 					SizeF labelSize = context.Graphics.MeasureString(label, labelFont, int.MaxValue, StringFormat.GenericTypographic);
 					if (labelSize.Height > longestLabel)
-						longestLabel = labelSize.Height;
+						longestLabel = (float)labelSize.Height;
 
 					PointF pLabel = new PointF(
 						(float)axis.MapValueToPixelX(pValue.X, this.ActualWidth), (float)yloc);
 
 					// Centres the label on its tick. Labels whose left edge is past the right edge
 					// are skipped, but labels overflowing on the left are still drawn.
-					float labelXPos = pLabel.X - labelSize.Width / 2;
+					float labelXPos = (float)(pLabel.X - labelSize.Width / 2);
 					if (labelXPos > ActualWidth)
 						return;
 
+#if MAUI || XAMARIN
+					Brush brush = EffectiveLabelBrush(context);
+#else
 					using (Brush brush = EffectiveLabelBrush(context))
+#endif
 						g.DrawString(label, labelFont, brush, new PointF(labelXPos, pLabel.Y));
 				});
 
@@ -237,13 +243,17 @@ namespace IxvoTran.Charting
 											labelSize = ChartGeometry.RotateSize(labelSize, LabelRotationAngle);
 
 										if (labelSize.Height > longestLabel)
-											longestLabel = labelSize.Height;
+											longestLabel = (float)labelSize.Height;
 
 										PointF pValue = new PointF((float)value, 0);
 										PointF pLabel = new PointF(
 											(float)axis.MapValueToPixelX(pValue.X, this.ActualWidth), (float)yloc);
 
+#if MAUI || XAMARIN
+										Brush brush = EffectiveLabelBrush(context);
+#else
 										using (Brush brush = EffectiveLabelBrush(context))
+#endif
 										{
 											if (LabelRotationAngle == 0)
 											{
@@ -257,7 +267,7 @@ namespace IxvoTran.Charting
 												// at yloc instead of straddling it.
 												rp.Y += labelSize.Height / 2;
 
-												Matrix m = g.Transform.Clone();
+												Matrix m = (Matrix)g.Transform.Clone();
 												m.RotateAt((float)LabelRotationAngle, rp);
 
 												// The graphics state is saved before the transform
@@ -265,7 +275,11 @@ namespace IxvoTran.Charting
 												// rotation does not carry over to later labels or
 												// ticks.
 												GraphicsState backUp = g.Save();
+#if MAUI || XAMARIN
+												g.SetTransform(m);
+#else
 												g.Transform = m;
+#endif
 
 												StringFormat format = new StringFormat(StringFormat.GenericTypographic);
 												format.LineAlignment = format.Alignment = StringAlignment.Center;
@@ -293,8 +307,8 @@ namespace IxvoTran.Charting
 				Font font = EffectiveTitleFont(context);
 				SizeF titleSize = context.Graphics.MeasureString(axis.Title, font, int.MaxValue, StringFormat.GenericTypographic);
 				float x = (float)ActualWidth / 2;
-				x = x - titleSize.Width / 2;
-				titleHeight = titleSize.Height;
+				x = (float)(x - titleSize.Width / 2);
+				titleHeight = (float)titleSize.Height;
 				g.DrawString(axis.Title, font, 
 					EffectiveTitleBrush(context), new PointF(x, (float)yloc));
 
@@ -356,7 +370,11 @@ namespace IxvoTran.Charting
 
 			IGraphics g = context.Graphics;
 
+#if MAUI || XAMARIN
+			Pen pen = EffectivePen(context);
+#else
 			using (Pen pen = EffectivePen(context))
+#endif
 			{
 				if (this.PlotBottomSide)
 					g.DrawLine(pen, 0, 0, (float)ActualWidth, 0);

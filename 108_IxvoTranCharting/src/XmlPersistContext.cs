@@ -164,21 +164,21 @@ namespace IxvoTran.Charting
 
 		public XElement WriteSizeF(SizeF size, String elementName, XElement parentElement)
 		{
-			string serialized = Converter.FromSingle(size.Width) + "," + Converter.FromSingle(size.Height);
+			string serialized = Converter.FromSingle((float)size.Width) + "," + Converter.FromSingle((float)size.Height);
 			return AddChildElement(elementName, parentElement, serialized);
 		}
 
 		public XElement WriteRectangleF(RectangleF rectangle, String elementName, XElement parentElement)
 		{
-			string serialized = Converter.FromSingle(rectangle.X) + "," + Converter.FromSingle(rectangle.Y) + "," +
-				Converter.FromSingle(rectangle.Width) + "," + Converter.FromSingle(rectangle.Height);
+			string serialized = Converter.FromSingle((float)rectangle.X) + "," + Converter.FromSingle((float)rectangle.Y) + "," +
+				Converter.FromSingle((float)rectangle.Width) + "," + Converter.FromSingle((float)rectangle.Height);
 			return AddChildElement(elementName, parentElement, serialized);
 		}
 
 		public XElement WriteThickness(Thickness thickness, string elementName, XElement parentElement)
 		{
-			string serialized = Converter.FromSingle(thickness.Left) + ";" + Converter.FromSingle(thickness.Top) + ";" +
-				Converter.FromSingle(thickness.Right) + ";" + Converter.FromSingle(thickness.Bottom);
+			string serialized = Converter.FromSingle((float)thickness.Left) + ";" + Converter.FromSingle((float)thickness.Top) + ";" +
+				Converter.FromSingle((float)thickness.Right) + ";" + Converter.FromSingle((float)thickness.Bottom);
 
 			return AddChildElement(elementName, parentElement, serialized);
 		}
@@ -200,7 +200,7 @@ namespace IxvoTran.Charting
 
 		private string SerializePoint(PointF point)
 		{
-			return Converter.FromSingle(point.X) + ", " + Converter.FromSingle(point.Y);
+			return Converter.FromSingle((float)point.X) + ", " + Converter.FromSingle((float)point.Y);
 		}
 
 		private string Serialize(IxvoTran.Charting.Point3D point)
@@ -273,6 +273,47 @@ namespace IxvoTran.Charting
 				element.Add(new XAttribute("type", "Solid"));
 				WriteColor(solid.Color, "color", element);
 			}
+#if MAUI || XAMARIN
+			// The MAUI brushes hold their gradients as color and position arrays: the first and
+			// last color are the two linear colors, the arrays the color blend.
+			else if (brush is IxvoTran.Drawing.LinearGradientBrush linear)
+			{
+				element.Add(new XAttribute("type", "Linear"));
+				WriteFloat((float)linear.Angle, "angle", element);
+				WriteColor(linear.Colors[0], "linearColor1", element);
+				WriteColor(linear.Colors[linear.Colors.Length - 1], "linearColor2", element);
+
+				if (linear.Positions != null)
+				{
+					XElement colorBlend = AddChildElement("ColorBlend", element);
+					WriteFloatArray(Array.ConvertAll(linear.Positions, p => (float)p), "positions", "position", colorBlend);
+					WriteColorArray(linear.Colors, "colors", "color", colorBlend);
+				}
+			}
+#if MAUI
+			else if (brush is IxvoTran.Drawing.HatchBrush hatch)
+			{
+				element.Add(new XAttribute("type", "Hatch"));
+				WriteColor(hatch.ForegroundColor, "foregroundColor", element);
+				WriteColor(hatch.BackgroundColor, "backgroundColor", element);
+			}
+#endif
+			else if (brush is IxvoTran.Drawing.PathGradientBrush path)
+			{
+				element.Add(new XAttribute("type", "Path"));
+				XElement colorBlend = AddChildElement("Blend", element);
+				if (path.Positions != null)
+					WriteFloatArray(Array.ConvertAll(path.Positions, p => (float)p), "positions", "position", colorBlend);
+				WriteColorArray(path.Colors, "colors", "color", colorBlend);
+			}
+#if MAUI
+			else if (brush is IxvoTran.Drawing.TextureBrush texture)
+			{
+				element.Add(new XAttribute("type", "Texture"));
+				WriteImage(texture.Image, "Image", element);
+			}
+#endif
+#else
 			else if (brush is IxvoTran.Drawing.LinearGradientBrush)
 			{
 				IxvoTran.Drawing.LinearGradientBrush linear = brush as IxvoTran.Drawing.LinearGradientBrush;
@@ -328,6 +369,7 @@ namespace IxvoTran.Charting
 				WriteEnum(texture.WrapMode, "wrapMode", element);
 				WriteImage(texture.Image, "Image", element);
 			}
+#endif
 		}
 
 		public XElement WriteFloatArray(float[] array, string elementName, string subElementName, XElement parentElement)
@@ -363,6 +405,15 @@ namespace IxvoTran.Charting
 
 			WriteBrush(pen.Brush, "brush", element);
 			WriteColor(pen.Color, "color", element);
+#if MAUI || XAMARIN
+			// A MAUI pen has no compound lines or dash offset.
+			if (pen.DashPattern != null)
+				WriteFloatArray(Array.ConvertAll(pen.DashPattern, d => (float)d), "dashPattern", "value", element);
+			WriteEnum(pen.DashStyle, "dashStyle", element);
+			WriteEnum(pen.LineJoin, "lineJoin", element);
+			WriteFloat((float)pen.MiterLimit, "miterLimit", element);
+			WriteFloat((float)pen.Width, "width", element);
+#else
 			WriteFloatArray(pen.CompoundArray, "compoundArray", "value", element);
 			WriteFloat(pen.DashOffset, "dashOffset", element);
 			WriteFloatArray(pen.DashPattern, "dashPattern", "value", element);
@@ -370,6 +421,7 @@ namespace IxvoTran.Charting
 			WriteEnum(pen.LineJoin, "lineJoin", element);
 			WriteFloat(pen.MiterLimit, "miterLimit", element);
 			WriteFloat(pen.Width, "width", element);
+#endif
 
 			return element;
 		}
@@ -382,13 +434,15 @@ namespace IxvoTran.Charting
 			XElement element = AddChildElement(elementName, parentElement);
 
 			WriteString(font.Name, "name", element);
-			WriteFloat(font.Size, "size", element);
+			WriteFloat((float)font.Size, "size", element);
 			WriteEnum(font.Unit, "unit", element);
 			WriteBool(font.Bold, "bold", element);
 			WriteBool(font.Italic, "italic", element);
 			WriteBool(font.Underline, "underline", element);
 			WriteBool(font.Strikeout, "strikeout", element);
+#if !MAUI && !XAMARIN
 			WriteInt(font.GdiCharSet, "gdiCharSet", element);
+#endif
 
 			return element;
 		}
@@ -470,9 +524,15 @@ namespace IxvoTran.Charting
 			XElement element = AddChildElement(elementName, parentElement);
 			
 			WriteEnum(stringFormat.Alignment, "alignment", element);
+#if MAUI || XAMARIN
+			// GDI+'s NoWrap (0x1000) and NoClip (0x4000) flags.
+			WriteInt((stringFormat.WrapText ? 0 : 0x1000) | (stringFormat.ClipText ? 0 : 0x4000), "formatFlags", element);
+			WriteEnum(stringFormat.LineAlignment, "lineAlignment", element);
+#else
 				WriteEnum(stringFormat.FormatFlags, "formatFlags", element);
 			WriteEnum(stringFormat.LineAlignment, "lineAlignment", element);
 			WriteEnum(stringFormat.Trimming, "trimming", element);
+#endif
 
 			return element;
 		}
@@ -799,7 +859,7 @@ namespace IxvoTran.Charting
 		{
 			XElement element = parentElement.Element(elementName);
 			if (element == null)
-				return SizeF.Empty;
+				return new SizeF();
 
 			string[] sizeVal = element.Value.Split(',');
 			return new SizeF
@@ -813,7 +873,7 @@ namespace IxvoTran.Charting
 		{
 			XElement element = parentElement.Element(elementName);
 			if (element == null)
-				return RectangleF.Empty;
+				return new RectangleF();
 
 			string[] rectVal = element.Value.Split(',');
 			return new RectangleF
@@ -845,12 +905,12 @@ namespace IxvoTran.Charting
 		{
 			XElement element = parentElement.Element(elementName);
 			if (element == null)
-				return PointF.Empty;
+				return new PointF();
 
 			return ReadPointF(element);
 		}
 
-		public System.Drawing.PointF ReadPointF(XElement element)
+		public PointF ReadPointF(XElement element)
 		{
 			if (!string.IsNullOrEmpty(element.Value))
 				return DeserializePoint(element.Value);
@@ -859,7 +919,7 @@ namespace IxvoTran.Charting
 			XAttribute yAtt = element.Attribute("y");
 
 			if (xAtt == null || yAtt == null)
-				return PointF.Empty;
+				return new PointF();
 
 			float x = Converter.ToSingle(xAtt.Value);
 			float y = Converter.ToSingle(yAtt.Value);
@@ -963,6 +1023,50 @@ namespace IxvoTran.Charting
 					actualBrush = new IxvoTran.Drawing.SolidBrush(Color.Empty);
 					((IxvoTran.Drawing.SolidBrush)actualBrush).Color = ReadColor("color", element);
 					break;
+#if MAUI || XAMARIN
+				case "Linear":
+				{
+					var linear = new IxvoTran.Drawing.LinearGradientBrush(
+						ReadColor("linearColor1", element), ReadColor("linearColor2", element), ReadFloat("angle", element));
+					XElement colorBlend = element.Element("ColorBlend");
+					if (colorBlend != null)
+					{
+						linear.Positions = Array.ConvertAll(ReadFloatArray("positions", "position", colorBlend), p => (double)p);
+						linear.Colors = ReadColorArray("colors", "color", colorBlend);
+					}
+					actualBrush = linear;
+					break;
+				}
+#if MAUI
+				case "Hatch":
+					actualBrush = new IxvoTran.Drawing.HatchBrush(
+						ReadColor("foregroundColor", element), ReadColor("backgroundColor", element));
+					break;
+#endif
+				case "Path":
+				{
+#if XAMARIN
+					var path = new IxvoTran.Drawing.PathGradientBrush(IxvoTran.Drawing.GraphicsFactory.CreatePath());
+#else
+					var path = new IxvoTran.Drawing.PathGradientBrush(new MauiGraphicsPath());
+#endif
+					XElement blend = element.Element("Blend");
+					if (blend != null)
+					{
+						float[] positions = ReadFloatArray("positions", "position", blend);
+						if (positions != null)
+							path.Positions = Array.ConvertAll(positions, p => (double)p);
+						path.Colors = ReadColorArray("colors", "color", blend);
+					}
+					actualBrush = path;
+					break;
+				}
+#if MAUI
+				case "Texture":
+					actualBrush = new IxvoTran.Drawing.TextureBrush(ReadImage("Image", element));
+					break;
+#endif
+#else
 				case "Linear":
 					actualBrush = new IxvoTran.Drawing.LinearGradientBrush(Color.Empty, Color.Empty, 0f);
 					((IxvoTran.Drawing.LinearGradientBrush)actualBrush).Angle = ReadFloat("angle", element);
@@ -1021,6 +1125,7 @@ namespace IxvoTran.Charting
 					((IxvoTran.Drawing.TextureBrush)actualBrush).WrapMode = (WrapMode)ReadEnum("wrapMode", element);
 					((IxvoTran.Drawing.TextureBrush)actualBrush).Image = ReadImage("Image", element);
 					break;
+#endif
 			}
 
 			return actualBrush;
@@ -1068,10 +1173,16 @@ namespace IxvoTran.Charting
 			pen.Brush = ReadBrush("brush", element);
 			pen.Color = ReadColor("color", element);
 
+#if MAUI || XAMARIN
+			float[] dashPattern = ReadFloatArray("dashPattern", "value", element);
+			if (dashPattern != null)
+				pen.DashPattern = Array.ConvertAll(dashPattern, d => (double)d);
+#else
 			pen.CompoundArray = ReadFloatArray("compoundArray", "value", element);
 			pen.DashOffset = ReadFloat("dashOffset", element);
 
 			pen.DashPattern = ReadFloatArray("dashPattern", "value", element);
+#endif
 
 			pen.DashStyle = (DashStyle)ReadEnum("dashStyle", element);
 			pen.LineJoin = (LineJoin)ReadEnum("lineJoin", element);
@@ -1083,7 +1194,11 @@ namespace IxvoTran.Charting
 
 		public Font ReadFont(String elementName, XElement parentElement)
 		{
+#if XAMARIN
+			return ReadFont(elementName, parentElement, Font.Default);
+#else
 			return ReadFont(elementName, parentElement, null);
+#endif
 		}
 
 		public Font ReadFont(String elementName, XElement parentElement, Font defaultFont)
@@ -1112,7 +1227,13 @@ namespace IxvoTran.Charting
 			if (strikeout)
 				style |= FontStyle.Strikeout;
 
+#if XAMARIN
+			return GdiNames.CreateFont(name, size, style);
+#elif MAUI
+			return new Font(name, size, style, gu);
+#else
 			return new Font(name, size, style, gu, gdiCharSet);
+#endif
 		}
 
 		public object ReadEnum(String elementName, XElement parentElement)
@@ -1212,9 +1333,16 @@ namespace IxvoTran.Charting
 
 			StringFormat format = new StringFormat();
 			format.Alignment = (StringAlignment)ReadEnum("alignment", element);
+#if MAUI || XAMARIN
+			int flags = ReadInt("formatFlags", element);
+			format.WrapText = (flags & 0x1000) == 0;
+			format.ClipText = (flags & 0x4000) == 0;
+			format.LineAlignment = (StringAlignment)ReadEnum("lineAlignment", element);
+#else
 			format.FormatFlags = (StringFormatFlags)ReadEnum("formatFlags", element);
 			format.LineAlignment = (StringAlignment)ReadEnum("lineAlignment", element);
 			format.Trimming = (StringTrimming)ReadEnum("trimming", element);
+#endif
 
 			return format;
 		}

@@ -134,6 +134,34 @@ namespace IxvoTran.Charting
       this.zlstr = zAxisLabelsXPath;
     }
 
+    /// <summary>
+    /// Takes the data from an XDocument (the charts' XML DataSource), read as an XmlDocument.
+    /// </summary>
+    public XmlSeries(
+      System.Xml.Linq.XDocument document,
+      string xDataXPath,
+      string yDataXPath,
+      string zDataXPath,
+      string innerLabelsXPath,
+      string outerLabelsXPath,
+      string tooltipsXPath,
+      string xAxisLabelsXPath,
+      string yAxisLabelsXPath,
+      string zAxisLabelsXPath
+    )
+      : this(ToXmlDocument(document), xDataXPath, yDataXPath, zDataXPath, innerLabelsXPath,
+        outerLabelsXPath, tooltipsXPath, xAxisLabelsXPath, yAxisLabelsXPath, zAxisLabelsXPath)
+    {
+    }
+
+    static XmlDocument ToXmlDocument(System.Xml.Linq.XDocument document)
+    {
+      XmlDocument result = new XmlDocument();
+      using (XmlReader reader = document.CreateReader())
+        result.Load(reader);
+      return result;
+    }
+
     XmlSeries(XmlNodeList dataX,
       XmlNodeList dataY,
       XmlNodeList dataZ,

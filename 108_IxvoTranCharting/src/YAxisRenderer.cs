@@ -267,11 +267,15 @@ namespace IxvoTran.Charting
 
           SizeF size = graphics.MeasureString( label, labelFont, int.MaxValue, StringFormat.GenericTypographic );
           if (size.Width > maxLabelWidth)
-            maxLabelWidth = size.Width;
+            maxLabelWidth = (float)size.Width;
 
           float y = (float)axis.MapValueToPixelY( point.Y, ActualHeight );
 
+#if MAUI || XAMARIN
+          Brush labelBrush = EffectiveLabelBrush( context );
+#else
           using (Brush labelBrush = EffectiveLabelBrush( context ))
+#endif
           {
             PointF location;
             // On the left side labels are right-aligned against the ticks, measured from the axis
@@ -340,13 +344,13 @@ namespace IxvoTran.Charting
               // labelWidth is the unrotated width of the widest label and sets the width of each
               // label's layout rectangle, so LabelAlignment works within a shared column.
               if (size.Width > labelWidth)
-                labelWidth = size.Width;
+                labelWidth = (float)size.Width;
               
               if (LabelRotationAngle != 0)
                 size = ChartGeometry.RotateSize(size, LabelRotationAngle);
 
               if (size.Width > longestLabel)
-                longestLabel = size.Width;
+                longestLabel = (float)size.Width;
 
 							// Each label is centred vertically on its y value through the
 							// rectangle below, whose top is offset by half the label height.
@@ -367,9 +371,18 @@ namespace IxvoTran.Charting
               // replaces the horizontal one with LabelAlignment, leaving only the vertical one
               // centred.
               format.Alignment = this.LabelAlignment;
+#if MAUI || XAMARIN
+              format.ClipText = false;
+              format.WrapText = false;
+#else
               format.FormatFlags = StringFormatFlags.NoClip | StringFormatFlags.NoWrap;
+#endif
 
+#if MAUI || XAMARIN
+              Brush labelBrush = EffectiveLabelBrush(context);
+#else
               using (Brush labelBrush = EffectiveLabelBrush(context))
+#endif
               {
                 RectangleF rect = new RectangleF(location.X, location.Y - labelSize.Height / 2, labelWidth,
                   labelSize.Height);
@@ -385,13 +398,17 @@ namespace IxvoTran.Charting
                   // turn in place without changing their row.
                   rotationCenter.X += longestLabel / 2;
 
-                  Matrix m = graphics.Transform.Clone();
+                  Matrix m = (Matrix)graphics.Transform.Clone();
                   m.RotateAt((float)LabelRotationAngle, rotationCenter);
 
                   // The state is saved before the transform is replaced and restored afterwards,
                   // so the rotation does not carry over to the next label.
                   GraphicsState state = graphics.Save();
+#if MAUI || XAMARIN
+                  graphics.SetTransform(m);
+#else
                   graphics.Transform = m;
+#endif
 
                   graphics.DrawString(local, labelFont, labelBrush, rect, format);
 
@@ -441,7 +458,11 @@ namespace IxvoTran.Charting
       Axis axis = EffectiveAxis(context);
 			var graphics = context.Graphics;			
       
+#if MAUI || XAMARIN
+			var foreground = this.EffectivePen( context );
+#else
 			using ( var foreground = this.EffectivePen( context ) )
+#endif
       {
         if (PlotLeftSide)
           graphics.DrawLine( foreground, (float)ActualWidth, 0, (float)ActualWidth, (float)ActualHeight );

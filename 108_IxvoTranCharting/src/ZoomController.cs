@@ -2,7 +2,9 @@ using IxvoTran.Drawing;
 using System;
 using System.Drawing;
 using System.Linq;
+#if !MAUI && !XAMARIN
 using SolidBrush = System.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Charting
 {
@@ -148,8 +150,12 @@ namespace IxvoTran.Charting
       double start = Math.Min(startCoord, endCoord);
       double end = Math.Max(startCoord, endCoord);
 
+#if MAUI || XAMARIN
+      SolidBrush shade = new SolidBrush(Color.FromArgb(100, Color.White));
+#else
       using (SolidBrush shade = new SolidBrush(
-        System.Drawing.Color.FromArgb(100, System.Drawing.Color.White)))
+        Color.FromArgb(100, Color.White)))
+#endif
       {
         if (Vertical)
           graphics.FillRectangle(shade, 0,

@@ -30,11 +30,19 @@ namespace IxvoTran.Charting
 						for (int i = 0; i < paths.Count; i++)
 						{
 							// All sectors of a series use element 0's stroke and fill.
+#if MAUI || XAMARIN
+							Pen strokePen = EffectiveStrokePen(seriesIndex, 0, context);
+#else
 							using (System.Drawing.Pen strokePen = EffectiveStrokePen(seriesIndex, 0, context).CreateGdiPen(context.Graphics))
+#endif
 							{
 								if (AreaOpacity > 0)
 								{
+#if MAUI || XAMARIN
+									Brush fillBrush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(seriesIndex, 0, context), AreaOpacity);
+#else
 									using (System.Drawing.Brush fillBrush = ChartGeometry.ScaleBrushOpacity(EffectiveFill(seriesIndex, 0, context), AreaOpacity).CreateGdiBrush(paths[i].GetBounds()))
+#endif
 									{
 										context.Graphics.FillPath(fillBrush, paths[i]);
 									}
@@ -99,7 +107,11 @@ namespace IxvoTran.Charting
 
 						float arcStart = radarPlot.StartAngle + angleDelta * j;
 
+#if XAMARIN
+						GraphicsPath gp = IxvoTran.Drawing.GraphicsFactory.CreatePath();
+#else
 						GraphicsPath gp = new GraphicsPath();
+#endif
 						// A zero or negative radius yields an empty path, which is still added to
 						// keep indices aligned.
 						if (radius > 0)
@@ -150,7 +162,11 @@ namespace IxvoTran.Charting
 
 						if (ShowHighlight)
 						{
+#if MAUI || XAMARIN
+							var hl = context.CreateHighlightPen();
+#else
 							using (System.Drawing.Pen hl = context.CreateHighlightPen())
+#endif
 							{
 								// The hit index must be below the series size, or the path lookup
 								// throws.

@@ -24,6 +24,9 @@ public class BarChart : BiaxialChart
     private double? outerLabelRotation;
     private double? innerLabelRotation;
 
+    // The constructor that the framework's component activator uses for <BarChart />: it takes
+    // a component's services through its constructor and needs one to be marked among several.
+    [Microsoft.Extensions.DependencyInjection.ActivatorUtilitiesConstructor]
     public BarChart()
         : this(BarLayout.SideBySide)
     {
@@ -57,7 +60,7 @@ public class BarChart : BiaxialChart
             {
                 HorizontalBars = horizontalBars
             },
-            BarLayout.Overlap => new BarOverlayRenderer(series)
+            BarLayout.Overlay => new BarOverlayRenderer(series)
             {
                 HorizontalBars = horizontalBars
             },

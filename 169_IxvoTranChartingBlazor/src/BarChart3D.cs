@@ -17,6 +17,8 @@ public class BarChart3D : BiaxialChart
     private Renderer2D renderer;
     private BarLayout barLayout;
 
+    // The constructor that the framework's component activator uses (see BarChart).
+    [Microsoft.Extensions.DependencyInjection.ActivatorUtilitiesConstructor]
     public BarChart3D()
         : this(BarLayout.SideBySide)
     {
@@ -44,7 +46,7 @@ public class BarChart3D : BiaxialChart
         {
             BarLayout.SideBySide => new BarRenderer3D(series),
             BarLayout.Stack => new BarStackRenderer3D(series),
-            BarLayout.Overlap => new BarOverlayRenderer3D(series),
+            BarLayout.Overlay => new BarOverlayRenderer3D(series),
             _ => null
         };
     }

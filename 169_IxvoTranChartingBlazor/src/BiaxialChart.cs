@@ -8,6 +8,8 @@ using Drawing;
 using Licensing;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
+using HorizontalAlignment = Microsoft.Maui.Graphics.HorizontalAlignment;
+using Orientation = IxvoTran.Charting.Components.Orientation;
 
 /// <summary>
 /// Base for charts with one X and one Y axis. Grid layout: the Y axis and Y range selector go in
@@ -103,7 +105,7 @@ public abstract class BiaxialChart : Chart
 
     protected override RenderContext CreateRenderContext(
         Drawing.IGraphics graphics, Microsoft.Maui.Graphics.Rect clipRect)
-        => new BiaxialRenderContext(this, clipRect)
+        => new ChartRenderContext(this, clipRect)
         {
             Graphics = graphics
         };
@@ -299,7 +301,7 @@ public abstract class BiaxialChart : Chart
     /// </summary>
     [DefaultValue(true)]
     [Parameter]
-    public bool ShowScatterLabels
+    public virtual bool ShowScatterLabels
     {
         get => showScatterLabels;
 
@@ -493,13 +495,14 @@ public abstract class BiaxialChart : Chart
     [Parameter]
     public HorizontalAlignment YLabelAlignment
     {
-        get => yAxisRenderers[0].LabelAlignment;
+        // HorizontalAlignment and StringAlignment share their values (Left/Near, Center, Right/Far).
+        get => (HorizontalAlignment)yAxisRenderers[0].LabelAlignment;
         
         set
         {
             foreach (var axisRenderer in yAxisRenderers)
             {
-                axisRenderer.LabelAlignment = value;
+                axisRenderer.LabelAlignment = (StringAlignment)value;
             }
         }
     }

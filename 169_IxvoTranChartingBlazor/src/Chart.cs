@@ -14,6 +14,7 @@ using Component = IxvoTran.Charting.Components.Component;
 using FontStyle = IxvoTran.Drawing.FontStyle;
 using IGraphics = IxvoTran.Drawing.IGraphics;
 using Panel = IxvoTran.Charting.Components.Panel;
+using Orientation = IxvoTran.Charting.Components.Orientation;
 
 #nullable enable
 
@@ -53,7 +54,7 @@ namespace IxvoTran.Charting.Blazor
 			LayoutPanel.Children.Add(titleComp);
 
 			subtitleComp = new TextComponent();
-			subtitleComp.StyleHint = TextStyleHint.SubTitle;
+			subtitleComp.StyleHint = TextStyleHint.Subtitle;
 			subtitleComp.HorizontalAlignment = LayoutAlignment.Center;
 			LayoutPanel.Children.Add(subtitleComp);
 
@@ -1053,6 +1054,28 @@ namespace IxvoTran.Charting.Blazor
 		{
 			dataBoundSeriesCreated = false;
 			OnDataSourceChanged();
+		}
+
+		private bool dataBoundSeriesCreated;
+
+		// A renderer, a series or a layout setting of the chart changed: the chart is laid out
+		// and painted again (after binding its data, for Rebind).
+		internal void InvalidateChart() => InvalidateLayout(RootPanel);
+
+		internal void Update() => InvalidateLayout(RootPanel);
+
+		internal void Rebind()
+		{
+			DataBind();
+			InvalidateLayout(RootPanel);
+		}
+
+		/// <summary>
+		/// The data source or its fields changed: the chart is laid out and painted again.
+		/// </summary>
+		private void OnDataSourceChanged()
+		{
+			InvalidateLayout(RootPanel);
 		}
 	}
 }

@@ -103,6 +103,37 @@ namespace IxvoTran.Charting.Blazor
         {
         }
 
+        // Steps of binding the charts to their data source, which the charts override: the series
+        // built from the data, and taking the ones built before out of the chart and the new ones
+        // in.
+        internal virtual void CreateSeriesFromData()
+        {
+        }
+
+        internal virtual void CutDataBoundSeries()
+        {
+        }
+
+        internal virtual void PasteDataBoundSeries()
+        {
+        }
+
+        internal virtual void ResetSeriesReferences()
+        {
+        }
+
+        internal virtual void AssignSeriesReferences()
+        {
+        }
+
+        internal virtual void ClearChartBinding()
+        {
+        }
+
+        internal virtual void RestoreChartBinding()
+        {
+        }
+
         /// <summary>
         /// Updates the component structure of the control, to reflect component settings.
         /// </summary>
@@ -302,7 +333,7 @@ namespace IxvoTran.Charting.Blazor
                 Point p = hit.RootToLocal(location);
                 if (mController != null)
                 {
-                    mController.OnPointerDown(p.X, p.Y);
+                    mController.OnMouseDown(p.X, p.Y);
                 }
             }
         }
@@ -325,12 +356,12 @@ namespace IxvoTran.Charting.Blazor
                 // coordinates local to their component.
                 if (mController is LegendController)
                 {
-                    mController.OnPointerMove(location.X, location.Y);
+                    mController.OnMouseMove(location.X, location.Y);
                     return;
                 }
 
                 pos = mController.Component.RootToLocal(location);
-                mController.OnPointerMove(pos.X, pos.Y);
+                mController.OnMouseMove(pos.X, pos.Y);
 
                 return;
             }
@@ -444,7 +475,7 @@ namespace IxvoTran.Charting.Blazor
 
             if (mController != null) {
                 Point pnt = mController.Component.RootToLocal(location);
-                mController.OnPointerUp(pnt.X, pnt.Y);
+                mController.OnMouseUp(pnt.X, pnt.Y);
 
                 // The running animation is kept so the next press can stop it. Clearing
                 // mController ends pointer capture for later moves.
@@ -699,9 +730,9 @@ namespace IxvoTran.Charting.Blazor
             RadialGradientPaint radialPaint = new RadialGradientPaint(
                 new List<PaintGradientStop>
                 {
-                    new PaintGradientStop(0.00f, Colors.White.WithOpacity(175)),
-                    new PaintGradientStop(0.50f, Colors.White.WithOpacity(64)),
-                    new PaintGradientStop(1.00f, Colors.White.WithOpacity(0)),
+                    new PaintGradientStop(0.00f, Colors.White.WithAlpha(175 / 255f)),
+                    new PaintGradientStop(0.50f, Colors.White.WithAlpha(64 / 255f)),
+                    new PaintGradientStop(1.00f, Colors.White.WithAlpha(0 / 255f)),
                 }.ToArray());
 
             radialPaint.Center = new Point(.5, .5);

@@ -85,7 +85,7 @@ namespace IxvoTran.Charting.Blazor
 				IxvoTran.Charting.PolarPlot plot = Plot as IxvoTran.Charting.PolarPlot;
 				if (plot != null)
 				{
-					plot.StartAngle = value;
+					plot.StartAngle = (float)value;
 				}
 				// Rebinds even when the value is unchanged or no polar plot exists.
 				Rebind();
@@ -162,7 +162,7 @@ namespace IxvoTran.Charting.Blazor
 				PieRenderer pie = this.pie;
 				// Unlike StartAngle, this setter does not call Rebind.
 				if (pie != null)
-					pie.DetachOffset = value;
+					pie.DetachOffset = (float)value;
 			}
 		}
 

@@ -376,7 +376,7 @@ namespace IxvoTran.Charting.Blazor
             set
             {
                 if (Plot is PolarPlot)
-                    ((PolarPlot)Plot).StartAngle = value;
+                    ((PolarPlot)Plot).StartAngle = (float)value;
 
                 // Redraws on every set, even when the value is unchanged or the plot is not a
                 // PolarPlot.

@@ -96,7 +96,7 @@ namespace IxvoTran.Charting.Blazor
         /// </summary>
         [DefaultValue(true)]
         [Parameter]
-        public bool ShowScatterLabels
+        public override bool ShowScatterLabels
         {
             get { return renderer.ShowScatterLabels; }
             set { renderer.ShowScatterLabels = value; }

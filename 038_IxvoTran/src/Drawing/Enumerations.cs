@@ -140,6 +140,18 @@ namespace IxvoTran.Drawing
       /// Over an editable text area.
       /// </summary>
       EditText                = 12,
+      // The pointer cursors that the Blazor dashboard (169) maps to CSS cursor names.
+      Hand                    = 13,
+      NESW                    = 14,
+      NWSE                    = 15,
+      NotPermitted            = 16,
+      Prohibited              = 17,
+      SizeEastWest            = 18,
+      SizeNSEW                = 19,
+      Default                 = 20,
+      Pan                     = 21,
+      SizeNorthSouth          = 22,
+      Text                    = 23,
    }
    #endregion
 

@@ -151,9 +151,9 @@ namespace IxvoTran.Drawing
             if (destinationType == typeof(string))
             {
                 // Consistency check for uniformity
-                if (Utilities.AreClose(thickness.Left, thickness.Top) &&
-                    Utilities.AreClose(thickness.Top, thickness.Right) &&
-                    Utilities.AreClose(thickness.Right, thickness.Bottom))
+                if (DoubleUtils.AreClose(thickness.Left, thickness.Top) &&
+                    DoubleUtils.AreClose(thickness.Top, thickness.Right) &&
+                    DoubleUtils.AreClose(thickness.Right, thickness.Bottom))
                 {
                     return string.Format(
                         CultureInfo.InvariantCulture,

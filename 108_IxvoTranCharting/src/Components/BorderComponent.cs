@@ -2,9 +2,11 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
+#if !MAUI && !XAMARIN
 using Brush = IxvoTran.Drawing.Brush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
 using Pen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Charting.Components
 {
@@ -100,6 +102,18 @@ namespace IxvoTran.Charting.Components
 			if (_borderBrush != null)
 			{
 				// Compute the path
+#if MAUI || XAMARIN
+				var path = ChartGeometry.CreateRoundedRectPath(
+				  0, 0, ActualWidth, ActualHeight,
+				  _cornerRadiusTopLeft, _cornerRadiusTopRight,
+				  _cornerRadiusBottomRight, _cornerRadiusBottomLeft);
+				{
+					// Stroke it - once using the brush and once with a dark outline; a MAUI pen
+					// has no inset alignment and strokes along the path's centre.
+					graphics.DrawPath(new Pen(_borderBrush, _borderThickness), path);
+					graphics.DrawPath(new Pen(Color.FromArgb(28, 38, 50), 0.0f), path);
+				}
+#else
 				using (var path = ChartGeometry.CreateRoundedRectPath(
 				  0, 0, ActualWidth, ActualHeight,
 				  _cornerRadiusTopLeft, _cornerRadiusTopRight,
@@ -124,6 +138,7 @@ namespace IxvoTran.Charting.Components
 					  new Pen(Color.FromArgb(28, 38, 50), 0.0f))
 						graphics.DrawPath(pen, path);
 				}
+#endif
 			}
 		}
 

@@ -1,6 +1,9 @@
 using System;
 #if XAMARIN
 using Xamarin.Forms;
+#elif MAUI
+using Size = Microsoft.Maui.Graphics.Size;
+using Rectangle = Microsoft.Maui.Graphics.Rect;
 #endif
 using IxvoTran.Drawing;
 

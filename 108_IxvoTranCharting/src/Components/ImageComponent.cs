@@ -39,9 +39,15 @@ namespace IxvoTran.Charting.Components
 			// The image is drawn into the arranged size truncated to whole pixels, placed
 			// according to ImageAlign.
 			if (image != null)
+#if MAUI || XAMARIN
+				context.Graphics.DrawImage(image,
+					new RectD(0, 0, (int)ActualWidth, (int)ActualHeight),
+					ImageAlign, 0, new PointD());
+#else
 				Utilities.DrawImage(context.Graphics, image, 
 					new Rectangle(0, 0, (int)ActualWidth, (int)ActualHeight), 
 					ImageAlign);
+#endif
 		}
 
 		/// <summary>
@@ -82,7 +88,7 @@ namespace IxvoTran.Charting.Components
 						// The new location is stored before loading, so it stays set even if
 						// loading fails.
 						location = value;
-						image = System.Drawing.Image.FromFile(location);
+						image = Image.FromFile(location);
 					}
 					catch (System.IO.IOException e)
 					{

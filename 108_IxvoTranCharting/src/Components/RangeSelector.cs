@@ -3,12 +3,16 @@ namespace IxvoTran.Charting.Components
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+#if !MAUI && !XAMARIN
     using System.Drawing;
+#endif
     using System.Text;
     using IxvoTran.Charting;
     using IxvoTran.Drawing;
+#if !MAUI && !XAMARIN
     using Brush = IxvoTran.Drawing.Brush;
     using SolidBrush = IxvoTran.Drawing.SolidBrush;
+#endif
 
     /// <summary>
     /// A strip that shows the whole value span and a thumb for the part the axis currently
@@ -279,12 +283,20 @@ namespace IxvoTran.Charting.Components
                 // Drawn in local coordinates; the render context is expected to have translated
                 // the origin to the component.
                 var boundingRect = new RectangleF(0, 0, (float)ActualWidth, (float)ActualHeight);
+#if MAUI || XAMARIN
+                context.Graphics.FillRectangle(Brush, boundingRect);
+#else
                 using var brush = Brush.CreateGdiBrush(boundingRect);
                 context.Graphics.FillRectangle(brush, boundingRect);
+#endif
             }
 
             var selectionRect = GetSelectionRect();
+#if MAUI || XAMARIN
+            var thumbBrush = ThumbBrush;
+#else
             using (var thumbBrush = ThumbBrush.CreateGdiBrush(selectionRect))
+#endif
             {
                 context.Graphics.FillRectangle(thumbBrush, selectionRect);
             }
@@ -303,7 +315,11 @@ namespace IxvoTran.Charting.Components
 
             // The gradient is sized to the selection, not the handle, so both handles share one
             // continuous brush.
+#if MAUI || XAMARIN
+            var handleBrush = HandleBrush;
+#else
             using (var handleBrush = HandleBrush.CreateGdiBrush(selectionRect))
+#endif
             {
                 context.Graphics.FillRectangle(handleBrush, handleRect1);
                 context.Graphics.FillRectangle(handleBrush, handleRect2);

@@ -1,11 +1,15 @@
 namespace IxvoTran.Charting.Components
 {
     using System.ComponentModel;
+#if !MAUI && !XAMARIN
     using System.Drawing;
+#endif
     using System.Text;
     using IxvoTran.Charting;
     using IxvoTran.Drawing;
+#if !MAUI && !XAMARIN
     using Brush = IxvoTran.Drawing.Brush;
+#endif
 
     public class TextComponent : Component
     {
@@ -132,7 +136,11 @@ namespace IxvoTran.Charting.Components
         /// <param name="context">The context.</param>
         public override void Measure(double maxWidth, double maxHeight, RenderContext context)
         {
+#if MAUI || XAMARIN
+            var font = CreateFont(context);
+#else
             using (var font = CreateFont(context))
+#endif
             {
                 var g = context.Graphics;
                 // Measured on one line with typographic format so the size matches the unwrapped,
@@ -150,16 +158,29 @@ namespace IxvoTran.Charting.Components
         public override void Draw(RenderContext context)
         {
             IGraphics g = context.Graphics;
+#if MAUI || XAMARIN
+            var font = CreateFont(context);
+#else
             using (var font = CreateFont(context))
+#endif
             {
+#if MAUI || XAMARIN
+                var brush = CreateBrush(context);
+#else
                 using (var brush = CreateBrush(context))
+#endif
                 {
                     g.DrawString(Text, font, brush, new RectangleF(0, 0, (float)ActualWidth, (float)ActualHeight),
                         new StringFormat(StringFormat.GenericTypographic)
                         {
                             Alignment = StringAlignment.Center,
                             LineAlignment = StringAlignment.Center,
+#if MAUI || XAMARIN
+                            ClipText = false,
+                            WrapText = false,
+#else
                             FormatFlags = StringFormatFlags.NoClip | StringFormatFlags.NoWrap,
+#endif
                         });
                 }
             }
@@ -178,13 +199,31 @@ namespace IxvoTran.Charting.Components
             // Value throws.
             double fs = FontSize.HasValue ? FontSize.Value : style.FontSize.Value;
             FontStyle fontStyle = FontStyle.HasValue ? FontStyle.Value : style.FontStyle.Value;
+#if XAMARIN
+            return GdiNames.CreateFont(fn, (float)fs, fontStyle);
+#else
             return new Font(fn, (float)fs, fontStyle);
+#endif
         }
 
         /// <summary>
         /// Creates the brush.
         /// </summary>
         /// <param name="context">The context.</param>
+#if MAUI || XAMARIN
+        private Brush CreateBrush(RenderContext context)
+        {
+            TextStyle style = context.TextStyle(StyleHint);
+            return this.textBrush ?? style.TextBrush;
+        }
+#else
+#if MAUI || XAMARIN
+        private Brush CreateBrush(RenderContext context)
+        {
+            TextStyle style = context.TextStyle(StyleHint);
+            return this.textBrush ?? style.TextBrush;
+        }
+#else
         private System.Drawing.Brush CreateBrush(RenderContext context)
         {
             TextStyle style = context.TextStyle(StyleHint);
@@ -193,5 +232,7 @@ namespace IxvoTran.Charting.Components
             // to.
             return textBrush.CreateGdiBrush(RectangleF.Empty);
         }
+#endif
+#endif
     }
 }

@@ -7,6 +7,7 @@ using CGRect = Xamarin.Forms.Rectangle;
 using CGSize = Xamarin.Forms.Size;
 using IxvoTran.Charting.Components;
 using IxvoTran.Drawing;
+using Orientation = IxvoTran.Charting.Components.Orientation;
 
 namespace IxvoTran.Charting.Controls
 {
@@ -352,8 +353,8 @@ namespace IxvoTran.Charting.Controls
       [System.ComponentModel.DefaultValue(Xamarin.Forms.FontAttributes.None)]
       public Nullable<Xamarin.Forms.FontAttributes> TitleFontStyle
       {
-         get { return MainTitle.FontStyle; }
-         set { MainTitle.FontStyle = value; }
+         get { return GdiNames.ToFontAttributes(MainTitle.FontStyle); }
+         set { MainTitle.FontStyle = GdiNames.ToFontStyle(value); }
       }
 
       /// <summary>
@@ -440,8 +441,8 @@ namespace IxvoTran.Charting.Controls
       [System.ComponentModel.DefaultValue(Xamarin.Forms.FontAttributes.None)]
       public Nullable<Xamarin.Forms.FontAttributes> SubtitleFontStyle
       {
-         get { return SubTitle.FontStyle; }
-         set { SubTitle.FontStyle = value; }
+         get { return GdiNames.ToFontAttributes(SubTitle.FontStyle); }
+         set { SubTitle.FontStyle = GdiNames.ToFontStyle(value); }
       }
 
       /// <summary>
@@ -716,7 +717,7 @@ namespace IxvoTran.Charting.Controls
       /// the same length. Example: X ["Date"] with Y ["Sales", "Cost"] gives two series that both
       /// use "Date", while X ["A", "B"] with Y ["C"] throws.
       /// </summary>
-      internal override void RebuildSeries()
+      internal override void DataBindCore()
       {
          // Cleared before any check, so a null DataSource or a thrown exception leaves no series
          // from the previous build.
@@ -787,7 +788,7 @@ namespace IxvoTran.Charting.Controls
 
          // Not reached on the null-source return or on a throw, so in those cases the series stay
          // marked as not bound.
-         dataBound = true;
+         suppressDataBind = true;
       }
 
       /// <summary>
@@ -821,7 +822,7 @@ namespace IxvoTran.Charting.Controls
             this.dataSource = value;
             // Only marks the series stale; unlike the data field setters, it does not call
             // Invalidate.
-            this.dataBound = false;
+            this.suppressDataBind = false;
          }
       }
 
@@ -847,7 +848,7 @@ namespace IxvoTran.Charting.Controls
             this.xDataFields = value;
             // value must be non-null, because its CollectionChanged is subscribed at once.
             this.xDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -890,7 +891,7 @@ namespace IxvoTran.Charting.Controls
 
             this.yDataFields = value;
             this.yDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -931,7 +932,7 @@ namespace IxvoTran.Charting.Controls
 
             this.zDataFields = value;
             this.zDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -972,7 +973,7 @@ namespace IxvoTran.Charting.Controls
 
             this.innerLabelsDataFields = value;
             this.innerLabelsDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -1013,7 +1014,7 @@ namespace IxvoTran.Charting.Controls
 
             this.outerLabelsDataFields = value;
             this.outerLabelsDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -1054,7 +1055,7 @@ namespace IxvoTran.Charting.Controls
 
             this.toolTipsDataFields = value;
             this.toolTipsDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -1095,7 +1096,7 @@ namespace IxvoTran.Charting.Controls
 
             this.xAxisLabelsDataFields = value;
             this.xAxisLabelsDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -1136,7 +1137,7 @@ namespace IxvoTran.Charting.Controls
 
             this.yAxisLabelsDataFields = value;
             this.yAxisLabelsDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -1177,7 +1178,7 @@ namespace IxvoTran.Charting.Controls
 
             this.zAxisLabelsDataFields = value;
             this.zAxisLabelsDataFields.CollectionChanged += DataFields_CollectionChanged;
-            this.dataBound = false;
+            this.suppressDataBind = false;
 
             this.Invalidate();
          }
@@ -1205,7 +1206,7 @@ namespace IxvoTran.Charting.Controls
       /// </summary>
       private void DataFields_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
       {
-         dataBound = false;
+         suppressDataBind = false;
 
          Invalidate();
       }

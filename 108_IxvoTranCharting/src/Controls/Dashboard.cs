@@ -1,3 +1,5 @@
+extern alias IxvoTranCommon;
+
 using System;
 using System.Linq;
 using System.ComponentModel;
@@ -362,7 +364,7 @@ namespace IxvoTran.Charting.Controls
 
 			Point componentSpaceLocation = component.RootToLocal(location);
 			if (interactionController != null)
-				interactionController.OnTouchDown(
+				interactionController.OnMouseDown(
 					componentSpaceLocation.X, componentSpaceLocation.Y);
 		}
 
@@ -388,14 +390,14 @@ namespace IxvoTran.Charting.Controls
 				// controllers, which get component-local ones.
 				if (interactionController is LegendController)
 				{
-					interactionController.OnTouchMove(location.X, location.Y);
+					interactionController.OnMouseMove(location.X, location.Y);
 					return;
 				}
 
 			    Point componentSpaceLocation = 
 					interactionController.Component.RootToLocal(location);
 
-				interactionController.OnTouchMove(
+				interactionController.OnMouseMove(
 					componentSpaceLocation.X, componentSpaceLocation.Y);
 				return;
 			}
@@ -499,7 +501,7 @@ namespace IxvoTran.Charting.Controls
 			    Point componentSpaceLocation = 
                     interactionController.Component.RootToLocal(location);
 
-				interactionController.OnTouchUp(
+				interactionController.OnMouseUp(
 					componentSpaceLocation.X, componentSpaceLocation.Y);
 
 				// The controller is released on touch up, but any animation it started is kept so
@@ -721,7 +723,7 @@ namespace IxvoTran.Charting.Controls
 			if (g == null)
 				return point;
 
-			return Utilities.DeviceToDoc(g, point);
+			return IxvoTranCommon::IxvoTran.Utilities.DeviceToDoc(g, point);
 		}
 
 		internal Rectangle DeviceToDoc(Rectangle rect)
@@ -730,7 +732,7 @@ namespace IxvoTran.Charting.Controls
 			if (g == null)
 				return rect;
 
-			return Utilities.DeviceToDoc(g, rect);
+			return IxvoTranCommon::IxvoTran.Utilities.DeviceToDoc(g, rect);
 		}
 
 		// Returns a graphics object whose DPI is scaled to match that of the device.

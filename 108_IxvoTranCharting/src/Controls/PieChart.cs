@@ -19,7 +19,6 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
 #elif XAMARIN
 using Xamarin.Forms;
-using PointerEventArgs = Xamarin.Forms.TouchEventArgs;
 using IxvoTran.Common;
 #elif JAVA
 #elif UWP
@@ -57,12 +56,12 @@ namespace IxvoTran.Charting.Controls
             return new PolarPlot();
         }
 
-        internal override void ClearSeries()
+        internal override void BeginDataBind()
         {
             this.Series = null;
         }
 
-        internal override void FillSeries()
+        internal override void EndDataBind()
         {
             if (this.DataBoundSeries.Count > 0)
             {
@@ -121,7 +120,7 @@ namespace IxvoTran.Charting.Controls
             set
             {
                 if (Plot is PolarPlot polarPlot)
-                    polarPlot.StartAngle = value;
+                    polarPlot.StartAngle = (float)value;
             }
         }
 
@@ -181,7 +180,7 @@ namespace IxvoTran.Charting.Controls
             set
             {
                 if (pieRenderer != null)
-                    pieRenderer.DetachOffset = value;
+                    pieRenderer.DetachOffset = (float)value;
             }
         }
 

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 #if XAMARIN
 using Xamarin.Forms;
-using PointerEventArgs = Xamarin.Forms.TouchEventArgs;
 using IxvoTran.Common;
 #endif
 
@@ -42,7 +41,7 @@ namespace IxvoTran.Charting.Controls
             return new RadarPlot();
         }
 
-        internal override void ClearSeries()
+        internal override void BeginDataBind()
         {
             if (this.DataBoundSeries.Count > 0)
             {
@@ -51,7 +50,7 @@ namespace IxvoTran.Charting.Controls
             }
         }
 
-        internal override void FillSeries()
+        internal override void EndDataBind()
         {
             if (this.DataBoundSeries.Count > 0)
             {
@@ -398,7 +397,7 @@ namespace IxvoTran.Charting.Controls
             set
             {
                 if (Plot is PolarPlot polarPlot)
-                    polarPlot.StartAngle = value;
+                    polarPlot.StartAngle = (float)value;
             }
         }
 

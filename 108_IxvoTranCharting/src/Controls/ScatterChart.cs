@@ -17,7 +17,6 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
 #elif XAMARIN
 using Xamarin.Forms;
-using PointerEventArgs = Xamarin.Forms.TouchEventArgs;
 using IxvoTran.Common;
 #elif JAVA
 #elif UWP

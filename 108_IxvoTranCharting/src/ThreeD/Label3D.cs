@@ -1,3 +1,7 @@
+#if !MAUI && !XAMARIN
+using RectangleF = System.Drawing.RectangleF;
+#endif
+
 namespace IxvoTran.Charting.ThreeD {
   /// <summary>
   /// A text label in 3D space, placed by two corners and drawn either by default text rendering or
@@ -7,7 +11,11 @@ namespace IxvoTran.Charting.ThreeD {
     private Point3D topRight;
     private Point3D bottomLeft;
     private string text;
+#if MAUI || XAMARIN
+    private Font font;
+#else
     private System.Drawing.Font font;
+#endif
     private float rotationAngle;
 
     public Point3D TopRight {
@@ -37,7 +45,11 @@ namespace IxvoTran.Charting.ThreeD {
       }
     } // Text
 
+#if MAUI || XAMARIN
+    public Font Font {
+#else
     public System.Drawing.Font Font {
+#endif
       get {
         return font;
       }
@@ -60,6 +72,6 @@ namespace IxvoTran.Charting.ThreeD {
     /// width and height are never negative.
     /// </summary>
     public Label3D.DrawLabelDelegate DrawLabel;
-    public delegate void DrawLabelDelegate( System.Drawing.RectangleF bounds );
+    public delegate void DrawLabelDelegate( RectangleF bounds );
   }
 }

@@ -1,3 +1,7 @@
+#if !MAUI && !XAMARIN
+using RectangleF = System.Drawing.RectangleF;
+#endif
+
 namespace IxvoTran.Charting.ThreeD {
   /// <summary>
   /// Screen-space form of a Label3D: its two corners after projection, used for depth sorting and
@@ -64,7 +68,7 @@ namespace IxvoTran.Charting.ThreeD {
       float width = (float)System.Math.Abs(bottomRight.X - topLeft.X);
       float height = (float)System.Math.Abs(bottomRight.Y - topLeft.Y);
       if (Label.DrawLabel != null) {
-        Label.DrawLabel(System.Drawing.RectangleF.FromLTRB(
+        Label.DrawLabel(RectangleF.FromLTRB(
           (float)System.Math.Min(topLeft.X, bottomRight.X),
           (float)System.Math.Min(topLeft.Y, bottomRight.Y),
           (float)System.Math.Max(topLeft.X, bottomRight.X),
@@ -72,6 +76,34 @@ namespace IxvoTran.Charting.ThreeD {
         return;
       }
       IxvoTran.Drawing.IGraphics graphics = context.Graphics;
+#if XAMARIN
+      object state = graphics.Save();
+      // The frame uses the measured text size, not the projected size, so rotation pivots around
+      // the text itself; the rotation replaces the transform, as in the GDI+ flavour.
+      SizeF textSize = graphics.MeasureString(Label.Text, Label.Font, width, new IxvoTran.Drawing.StringFormat());
+      RectangleF frame = new RectangleF(topLeft.X, topLeft.Y, textSize.Width, textSize.Height);
+      if (Label.RotationAngle != 0f) {
+        graphics.ResetTransform();
+        graphics.RotateTransformAt(Label.RotationAngle, frame.Center);
+      }
+      graphics.DrawRectangle(new IxvoTran.Drawing.Pen(Color.Black, 2), frame);
+      graphics.DrawString(Label.Text, Label.Font, Label.Brush, topLeft.X, topLeft.Y);
+      graphics.Restore(state);
+#elif MAUI
+      object state = graphics.Save();
+      // The frame uses the measured text size, not the projected size, so rotation pivots around
+      // the text itself.
+      Microsoft.Maui.Graphics.Size textSize = graphics.MeasureString(Label.Text, Label.Font, width, new IxvoTran.Drawing.StringFormat());
+      Microsoft.Maui.Graphics.Rect frame = new Microsoft.Maui.Graphics.Rect(topLeft.X, topLeft.Y, textSize.Width, textSize.Height);
+      if (Label.RotationAngle != 0f) {
+        IxvoTran.Drawing.MauiMatrix rotation = new IxvoTran.Drawing.MauiMatrix();
+        rotation.RotateAt(Label.RotationAngle, frame.Center);
+        graphics.SetTransform(rotation);
+      }
+      graphics.DrawRectangle(new IxvoTran.Drawing.Pen(Microsoft.Maui.Graphics.Colors.Black, 2), frame);
+      graphics.DrawString(Label.Text, Label.Font, Label.Brush, topLeft.X, topLeft.Y);
+      graphics.Restore(state);
+#else
       float left = (float)topLeft.X;
       float top = (float)topLeft.Y;
       // Brush origin and area follow the top-left corner, so gradients line up with the label.
@@ -95,6 +127,7 @@ namespace IxvoTran.Charting.ThreeD {
       graphics.DrawRectangle(new System.Drawing.Pen(System.Drawing.Color.Black, 2), frame);
       graphics.DrawString(Label.Text, Label.Font, textBrush, left, top);
       graphics.Restore(state);
+#endif
     } // DrawAsProjection
   }
 }

@@ -6,7 +6,11 @@ namespace IxvoTran.Charting.ThreeD {
     private IxvoTran.Drawing.Brush brush;
 
     public Model3D() {
+#if MAUI || XAMARIN
+      Brush = new IxvoTran.Drawing.SolidBrush(Color.White);
+#else
       Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
+#endif
     } // Model3D
 
     public Model3D(IxvoTran.Drawing.Brush brush) {

@@ -13,8 +13,13 @@ namespace IxvoTran.Charting.ThreeD {
 
     public Polygon3D() {
       Points = new System.Collections.Generic.List<Point3D>();
+#if MAUI || XAMARIN
+      Brush = new IxvoTran.Drawing.SolidBrush(Color.White);
+      Pen = new IxvoTran.Drawing.Pen(Color.Black);
+#else
       Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
       Pen = new IxvoTran.Drawing.Pen(System.Drawing.Color.Black);
+#endif
     } // Polygon3D
 
     /// <summary>
@@ -27,6 +32,17 @@ namespace IxvoTran.Charting.ThreeD {
 
     public void DrawAsProjection(RenderContext context) {
       IxvoTran.Drawing.IGraphics graphics = context.Graphics;
+#if MAUI || XAMARIN
+      PointD[] polygon = System.Linq.Enumerable.ToArray( System.Linq.Enumerable.Select( Points, (Point3D point) => new PointD( point.X, point.Y ) ) );
+      if (Brush != null)
+        graphics.FillPolygon(CreateShadedBrush(Brush), polygon);
+      if (Pen != null) {
+        // Round joins keep sharp corners from spiking at wide pen widths.
+        IxvoTran.Drawing.Pen roundPen = Pen.Clone();
+        roundPen.LineJoin = IxvoTran.Drawing.LineJoin.Round;
+        graphics.DrawPolygon(roundPen, polygon);
+      }
+#else
       // Z is dropped; points are assumed to be projected already.
       System.Drawing.PointF[] polygon = System.Linq.Enumerable.ToArray( System.Linq.Enumerable.Select( Points, (Point3D point) => new System.Drawing.PointF( (float)point.X, (float)point.Y ) ) );
       if (Brush != null) {
@@ -42,6 +58,7 @@ namespace IxvoTran.Charting.ThreeD {
           graphics.DrawPolygon(gdiPen, polygon);
         }
       }
+#endif
     } // DrawAsProjection
 
     /// <summary>
@@ -120,6 +137,45 @@ namespace IxvoTran.Charting.ThreeD {
       }
     } // ComputeShading
 
+#if MAUI || XAMARIN
+#if MAUI
+    private Color Shade(Color color) {
+      // Alpha is kept; only RGB is scaled.
+      return new Color((float)(color.Red * shading), (float)(color.Green * shading), (float)(color.Blue * shading), color.Alpha);
+    } // Shade
+#else
+    private Color Shade(Color color) {
+      return new Color(color.R * shading, color.G * shading, color.B * shading, color.A);
+    } // Shade
+#endif
+
+    private Color[] ShadeColors(Color[] colors) {
+      for (int i = 0; i < colors.Length; i++)
+        colors[i] = Shade(colors[i]);
+      return colors;
+    } // ShadeColors
+
+    private IxvoTran.Drawing.Brush CreateShadedBrush(IxvoTran.Drawing.Brush source) {
+      // Brushes are cloned before shading so the shared source brush stays unchanged; types not
+      // listed here are used without shading.
+      if (shading >= 1)
+        return source;
+      IxvoTran.Drawing.Brush result = source.Clone();
+      if (result is IxvoTran.Drawing.SolidBrush solid)
+        solid.Color = Shade(solid.Color);
+#if MAUI
+      if (result is IxvoTran.Drawing.HatchBrush hatch) {
+        hatch.BackgroundColor = Shade(hatch.BackgroundColor);
+        hatch.ForegroundColor = Shade(hatch.ForegroundColor);
+      }
+#endif
+      if (result is IxvoTran.Drawing.LinearGradientBrush linear)
+        linear.Colors = ShadeColors((Color[])linear.Colors.Clone());
+      if (result is IxvoTran.Drawing.PathGradientBrush path)
+        path.Colors = ShadeColors((Color[])path.Colors.Clone());
+      return result;
+    } // CreateShadedBrush
+#else
     private System.Drawing.Color Shade(System.Drawing.Color color) {
       // Alpha is kept; only RGB is scaled.
       return System.Drawing.Color.FromArgb((int)color.A, (int)(color.R * shading), (int)(color.G * shading), (int)(color.B * shading));
@@ -193,6 +249,7 @@ namespace IxvoTran.Charting.ThreeD {
       }
       return result.CreateGdiBrush(bounds);
     } // CreateShadedBrush
+#endif
 
     public System.Collections.Generic.List<Point3D> Points {
       get {

@@ -1,5 +1,9 @@
 using System;
+#if MAUI
 using Microsoft.Maui.Graphics;
+#else
+using Xamarin.Forms;
+#endif
 
 namespace IxvoTran.Drawing
 {

@@ -1,10 +1,14 @@
 using System;
+#if MAUI
 using Microsoft.Maui.Graphics;
+#else
+using Xamarin.Forms;
+#endif
 
 namespace IxvoTran.Drawing
 {
 	/// <summary>
-	/// A two-dimensional vector over a MAUI point, for the spline arithmetic of
+	/// A two-dimensional vector over a point, for the spline arithmetic of
 	/// <see cref="CardinalSpline"/>.
 	/// </summary>
 	internal struct Vector

@@ -1,3 +1,5 @@
+using System;
+
 namespace IxvoTran.Drawing
 {
     /// <summary>
