@@ -25,6 +25,12 @@ namespace IxvoTran.Charting.WinForms.Tests
 			OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, (int)to.X, (int)to.Y, 0));
 		}
 
+		public void Click(PointF at)
+		{
+			OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0));
+			OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0));
+		}
+
 		public void Hover(PointF at)
 		{
 			OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, (int)at.X, (int)at.Y, 0));
@@ -116,6 +122,10 @@ namespace IxvoTran.Charting.WinForms.Tests
 				chart.Drag(Pixel(chart, 3, 30), Pixel(chart, 2, 30));
 				Assert.Equal(min + 1, chart.XAxis.EffectiveMinValue, 1);
 				Assert.Equal(max + 1, chart.XAxis.EffectiveMaxValue, 1);
+				// The release may start a glide on a timer thread; a press stops it, as a user's
+				// next press would, and a tick already running is let finish.
+				chart.Click(Pixel(chart, 2, 30));
+				System.Threading.Thread.Sleep(50);
 				chart.ResetZoom();
 				chart.XAxis.MinValue = chart.XAxis.MaxValue = null;
 				chart.CreateImage(400, 300).Dispose();
