@@ -1,7 +1,7 @@
 namespace ValmeZo
 {
     /// <summary>
-    /// None is value 0, so an unset mode means no authentication rather than Authenticated.
+    /// None is value 0, so an unset mode means no authentication rather than Authenticate.
     /// </summary>
     public enum AuthorizationMode
     {
@@ -12,10 +12,10 @@ namespace ValmeZo
         /// <summary>
         /// The controller redefines the authorized attribute and specifies that any user can perform the action.
         /// </summary>
-        AllowAnonymous,
+        Anonymous,
         /// <summary>
         /// The controller redefines the authorized attribute and specifies that is mandatory authenticate a user.
         /// </summary>
-        Authenticated
+        Authenticate
     }
 }

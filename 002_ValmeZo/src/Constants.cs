@@ -39,6 +39,7 @@ namespace ValmeZo
         Error,
         Warning,
         Question,
+        YesNoQuestion,
         WarningQuestion
     }
 

@@ -212,6 +212,9 @@ namespace ValmeZo
         [ExtensionDescription("Zip", "*.zip|*.zipx")]
         zip,
 
+        [ExtensionDescription("Zip", "*.zip")]
+        ExcelZIP,
+
         /// <summary>
         /// Backup file extension
         /// </summary>

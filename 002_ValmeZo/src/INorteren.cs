@@ -1,5 +1,6 @@
 using Sydadex.API.Norteren;
 using Sydadex.Sql;
+using ValmeZo.NorterenAPI;
 
 namespace ValmeZo
 {

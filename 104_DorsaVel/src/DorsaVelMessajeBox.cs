@@ -178,7 +178,7 @@ namespace DorsaVel
         }
         private void CopyMessageText()
         {
-            SystemClipboard.Copy(SydadexMessage.Message);
+            SystemClipboard.Copy(SydadexMessage.Text);
         }
 
         public Comando ShowExceptionDetailsCommand

@@ -23,7 +23,7 @@ namespace TalteTix
             return VentanaBase.Create(PanelRegisteredJobsManagement.Create(true));
         }
 
-        public override string ThemePaletteName
+        public override string ThemePaleteName
         {
             get { return PredefinedThemePalettes.RedWine.Name; }
         }

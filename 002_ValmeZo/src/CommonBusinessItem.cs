@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    [SDL("BUSINESS ITEM")]
+    public class CommonBusinessItem : ICommonBusinessItem
+    {
+        public string Name { get; set; }
+        public IExpression Definition { get; set; }
+        public ICatalog Catalog { get; set; }
+        public IEnumerable<IBusinessItem> Items { get; set; }
+        public IColumnFormatWeb Format { get; set; }
+
+        public override string ToString() => Name;
+    }
+}

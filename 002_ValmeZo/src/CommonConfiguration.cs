@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using System.IO;
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    /// <summary>
+    /// The settings every application reads: connections, registered servers, language, updates.
+    /// </summary>
+    [SDL("COMMON CONFIGURATION")]
+    public class CommonConfiguration
+    {
+        public IEnumerable<IDataSource> Connections { get; set; }
+        public IEnumerable<RegisteredServer> Servers { get; set; }
+        public Languages InterfaceLanguage { get; set; }
+        public bool AutoUpdate { get; set; }
+
+        static FileInfo File => new FileInfo(Path.Combine(Config.Directory.FullName, "Common.config"));
+
+        public static CommonConfiguration Load() => File.Exists ? File.SydadexDeserialize<CommonConfiguration>() : new CommonConfiguration();
+
+        public void Save() => System.IO.File.WriteAllText(File.FullName, this.SydadexSerialize());
+    }
+}

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.Data.Common;
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    public static class ExtensionesDeEngineContext
+    {
+        /// <summary>
+        /// The rows of a query run on the context's connection, each a dictionary by column name.
+        /// </summary>
+        public static List<Dictionary<string, object>> ExecuteQuery(this EngineContext engine, string sql)
+        {
+            var rows = new List<Dictionary<string, object>>();
+            using (var cn = engine.OpenConnection())
+            using (var cmd = cn.CreateCommand())
+            {
+                cmd.CommandText = sql;
+                using (var r = cmd.ExecuteReader())
+                    while (r.Read())
+                    {
+                        var row = new Dictionary<string, object>();
+                        for (int i = 0; i < r.FieldCount; i++) row[r.GetName(i)] = r.IsDBNull(i) ? null : r.GetValue(i);
+                        rows.Add(row);
+                    }
+            }
+            return rows;
+        }
+
+        public static int ExecuteNonQuery(this EngineContext engine, string sql)
+        {
+            using (var cn = engine.OpenConnection())
+            using (var cmd = cn.CreateCommand())
+            {
+                cmd.CommandText = sql;
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
+        static DbConnection OpenConnection(this EngineContext engine)
+        {
+            if (engine?.Connection == null) throw new SydadexException(Language.Literals.ConnectionToTheDatabase);
+            var cn = engine.Connection.CreateConnection();
+            cn.Open();
+            return cn;
+        }
+
+        /// <summary>
+        /// A context whose queries go to the catalog's data source and read its names.
+        /// </summary>
+        public static EngineContext EngineContext(this ICommonCatalog catalog) =>
+            new EngineContext { Connection = catalog.DataSource, Catalogs = new[] { catalog } };
+
+        public static EngineContext NewEngineContext(this IDataSource dataSource) => new EngineContext { Connection = dataSource };
+    }
+}

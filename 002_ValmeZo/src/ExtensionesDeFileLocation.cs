@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.IO;
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    public static class ExtensionesDeFileLocation
+    {
+        static readonly Dictionary<string, FileStream> Locks = new Dictionary<string, FileStream>();
+
+        /// <summary>
+        /// Keeps a local file open for reading only, so no other process writes it while the
+        /// document is open. Nothing for a null location, a server file or a missing file.
+        /// </summary>
+        public static void LockFileIfIsLocal(this IFileLocation location)
+        {
+            var path = (location as FileLocation)?.Localizator;
+            if (path == null || !File.Exists(path)) return;
+            lock (Locks)
+                if (!Locks.ContainsKey(path))
+                    Locks[path] = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
+        }
+
+        public static void UnLockFileIfIsLocal(this IFileLocation location)
+        {
+            var path = (location as FileLocation)?.Localizator;
+            if (path == null) return;
+            lock (Locks)
+                if (Locks.TryGetValue(path, out var stream))
+                {
+                    stream.Dispose();
+                    Locks.Remove(path);
+                }
+        }
+    }
+}

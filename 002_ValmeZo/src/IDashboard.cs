@@ -1,0 +1,9 @@
+namespace ValmeZo
+{
+    /// <summary>
+    /// A report (dashboard) of sheets and panels.
+    /// </summary>
+    public interface IDashboard
+    {
+    }
+}

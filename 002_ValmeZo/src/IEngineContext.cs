@@ -1,0 +1,9 @@
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    public interface IEngineContext
+    {
+        IDataSource Connection { get; set; }
+    }
+}

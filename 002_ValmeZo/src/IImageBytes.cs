@@ -1,0 +1,9 @@
+namespace ValmeZo
+{
+    /// <summary>
+    /// An image kept as its bytes.
+    /// </summary>
+    public interface IImageBytes
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ValmeZo
+{
+    /// <summary>
+    /// A panel of a sheet.
+    /// </summary>
+    public interface IPanel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace ValmeZo
+{
+    /// <summary>
+    /// The files a user opened lately.
+    /// </summary>
+    public interface IRecentFileCollection
+    {
+    }
+}

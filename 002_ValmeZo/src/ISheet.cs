@@ -1,0 +1,9 @@
+namespace ValmeZo
+{
+    /// <summary>
+    /// A sheet of a report.
+    /// </summary>
+    public interface ISheet
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    [SDL("USER")]
+    public interface IUser : IUserBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    [SDL("USER GROUP")]
+    public interface IUserGroup : IUserBase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ValmeZo
+{
+    public class MarkdownSection
+    {
+        public string SectionNumber { get; set; }
+    }
+}

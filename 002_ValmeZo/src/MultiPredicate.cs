@@ -1,0 +1,11 @@
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    /// <summary>
+    /// Filters joined together.
+    /// </summary>
+    public class MultiPredicate : PredicateBase
+    {
+    }
+}

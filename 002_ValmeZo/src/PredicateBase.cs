@@ -1,0 +1,11 @@
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    /// <summary>
+    /// A filter of a query.
+    /// </summary>
+    public abstract class PredicateBase
+    {
+    }
+}

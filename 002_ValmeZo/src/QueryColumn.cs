@@ -1,0 +1,11 @@
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    /// <summary>
+    /// A column of a query.
+    /// </summary>
+    public class QueryColumn
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Sydadex.Sql
+{
+    public enum AccessType
+    {
+        None,
+        Read,
+        Write
+    }
+}

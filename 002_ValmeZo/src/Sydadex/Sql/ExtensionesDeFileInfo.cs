@@ -1,0 +1,41 @@
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+
+namespace Sydadex.Sql
+{
+    public static class ExtensionesDeFileInfo
+    {
+        public static void WriteAllBytes(this FileInfo file, byte[] bytes) => File.WriteAllBytes(file.FullName, bytes);
+
+        public static void WriteBytes(this FileInfo file, byte[] bytes) => File.WriteAllBytes(file.FullName, bytes);
+
+        public static void WriteText(this FileInfo file, string text) => File.WriteAllText(file.FullName, text);
+
+        /// <summary>
+        /// Extracts a zip file into a folder, replacing files of the same name.
+        /// </summary>
+        public static void UnzipToDirectory(this FileInfo zip, DirectoryInfo dir)
+        {
+            using (var archive = ZipFile.OpenRead(zip.FullName))
+                foreach (var e in archive.Entries.Where(e => e.Name.Length > 0))
+                {
+                    var target = new FileInfo(Path.Combine(dir.FullName, e.FullName.Replace('\\', '/')));
+                    target.Directory.Create();
+                    e.ExtractToFile(target.FullName, true);
+                }
+        }
+
+        /// <summary>
+        /// The text of an embedded resource whose name ends with the given one.
+        /// </summary>
+        public static string GetStringResource(this Assembly assembly, string name)
+        {
+            var full = assembly.GetManifestResourceNames().FirstOrDefault(n => n == name || n.EndsWith("." + name))
+                ?? throw new FileNotFoundException(name);
+            using (var r = new StreamReader(assembly.GetManifestResourceStream(full)))
+                return r.ReadToEnd();
+        }
+    }
+}

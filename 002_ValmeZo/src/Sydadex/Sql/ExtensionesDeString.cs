@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace Sydadex.Sql
+{
+    public static class ExtensionesDeString
+    {
+        public static bool IsNullOrEmpty(this string s) => string.IsNullOrEmpty(s);
+
+        public static bool IsNotNullOrEmpty(this string s) => !string.IsNullOrEmpty(s);
+
+        /// <summary>
+        /// Equal ignoring case (and culture); two nulls are equal.
+        /// </summary>
+        public static bool EsIgualA(this string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Puts a name between brackets when it needs them (it isn't a plain identifier) and isn't
+        /// already bracketed.
+        /// </summary>
+        public static string EncorchetaSiToca(this string name)
+        {
+            if (name == null || name.StartsWith("[") && name.EndsWith("]")) return name;
+            return Regex.IsMatch(name, "^[A-Za-z_][A-Za-z0-9_]*$") ? name : "[" + name.Replace("]", "]]") + "]";
+        }
+
+        public static IExpression ToExpression(this string text, ICatalog catalog = null) =>
+            text == null ? null : new Lambda.ExpressionParser(text, catalog).Parse();
+
+        /// <summary>
+        /// Trims blanks, tabs and line breaks at both ends.
+        /// </summary>
+        public static string TrimAllWhitespace(this string s) => s?.Trim(' ', '\t', '\r', '\n');
+
+        public static string[] Lineas(this string s) => (s ?? "").Replace("\r\n", "\n").Split('\n');
+
+        public static string JoinLines(this IEnumerable<string> lines) => string.Join(Environment.NewLine, lines);
+
+        public static string IfIsNull(this string s, string value) => s ?? value;
+
+        public static double ToDouble(this string s) => double.Parse(s, CultureInfo.InvariantCulture);
+
+        public static string GetFormat(this string format, params object[] args) => string.Format(format, args);
+
+        /// <summary>
+        /// Marks a text that is not to be translated; it is returned as it is.
+        /// </summary>
+        public static string NoTranslate(this string s) => s;
+
+        public static string Left(this string s, int length) => s == null || s.Length <= length ? s : s.Substring(0, length);
+
+        public static string MD5(this string s)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+                return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("x2")));
+        }
+
+        public static string AddFinalPointIfMissing(this string s) =>
+            s.IsNullOrEmpty() || s.TrimEnd().EndsWith(".") || s.TrimEnd().EndsWith("?") || s.TrimEnd().EndsWith("!") ? s : s.TrimEnd() + ".";
+
+        /// <summary>
+        /// The text with a line of dashes of its length below it.
+        /// </summary>
+        public static string Underlined(this string s) => s + Environment.NewLine + new string('-', s.Length);
+
+        public static string AddCrLf(this string s) => s + Environment.NewLine;
+
+        public static string TrimStartingSlash(this string s) => s?.TrimStart('/');
+
+        /// <summary>
+        /// Splits at each occurrence of a separator text.
+        /// </summary>
+        public static string[] Split(this string s, string separator) => s.Split(new[] { separator }, StringSplitOptions.None);
+
+        public static Uri ToUri(this string s) => s.IsNullOrEmpty() ? null : new Uri(s, UriKind.RelativeOrAbsolute);
+
+        /// <summary>
+        /// A base64 text of gzip data, unzipped; any other text as it is.
+        /// </summary>
+        public static string TryUnzip(this string s)
+        {
+            if (s.IsNullOrEmpty()) return s;
+            try
+            {
+                var bytes = Convert.FromBase64String(s);
+                using (var gz = new GZipStream(new MemoryStream(bytes), CompressionMode.Decompress))
+                using (var r = new StreamReader(gz, Encoding.UTF8))
+                    return r.ReadToEnd();
+            }
+            catch (FormatException) { return s; }
+            catch (InvalidDataException) { return s; }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Sydadex.Sql
+{
+    /// <summary>
+    /// A resource of a catalog's API, under its route.
+    /// </summary>
+    [SDL("API RESOURCE")]
+    public interface IApiResource
+    {
+    }
+}

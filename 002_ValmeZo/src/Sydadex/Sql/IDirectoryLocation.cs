@@ -1,0 +1,7 @@
+namespace Sydadex.Sql
+{
+    [SDL("DIRECTORY LOCATION", SerializationModes.SimpleValue)]
+    public interface IDirectoryLocation : ILocation
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Sydadex.Sql
+{
+    [SDL("FILE LOCATION", SerializationModes.SimpleValue)]
+    public interface IFileLocation : ILocation
+    {
+    }
+}

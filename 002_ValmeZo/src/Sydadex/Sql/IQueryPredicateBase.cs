@@ -1,0 +1,9 @@
+namespace Sydadex.Sql
+{
+    /// <summary>
+    /// A condition a query's rows must meet.
+    /// </summary>
+    public interface IQueryPredicateBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Sydadex.Sql
+{
+    /// <summary>
+    /// Marks a class that only holds static members (resources, helpers).
+    /// </summary>
+    public interface IStatic
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Sydadex.Sql
+{
+    public enum SerializationModes
+    {
+        Default,
+        SimpleValue,
+        Light,
+        Batch
+    }
+}

@@ -1,0 +1,10 @@
+namespace Sydadex.Sql
+{
+    public enum SerializationPriorities
+    {
+        Lowest,
+        Low,
+        Default,
+        AuthorizationVM
+    }
+}

@@ -1,0 +1,10 @@
+namespace Sydadex.Sql
+{
+    /// <summary>
+    /// The Sydadex server a catalog's queries go through instead of a direct connection.
+    /// </summary>
+    [SDL("SERVER ENDPOINTS")]
+    public class ServerEndpoints
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Sydadex.Sql
+{
+    public enum SqlDialect
+    {
+        SqlServer,
+        Generic
+    }
+}

@@ -1,0 +1,11 @@
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    /// <summary>
+    /// The text of an expression being edited, with what it names.
+    /// </summary>
+    public class SydadexExpression
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DorsaVel.Controls
+{
+    /// <summary>
+    /// An item of a PaginaView.
+    /// </summary>
+    public interface IPaginaViewItem
+    {
+    }
+}

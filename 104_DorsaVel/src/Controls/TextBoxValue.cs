@@ -1,0 +1,41 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DorsaVel.Controls
+{
+    /// <summary>
+    /// A text box that shows an object (Value): its DisplayMemberPath member, or its text.
+    /// </summary>
+    public class TextBoxValue : TextBox
+    {
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(nameof(Value), typeof(object), typeof(TextBoxValue),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ValueChanged((TextBoxValue)d, e)));
+        public static readonly DependencyProperty DisplayMemberPathProperty = DependencyProperty.Register(nameof(DisplayMemberPath), typeof(string), typeof(TextBoxValue),
+            new FrameworkPropertyMetadata(null, (d, e) => ValueChanged((TextBoxValue)d, e)));
+
+        public object Value { get => GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
+        public string DisplayMemberPath { get => (string)GetValue(DisplayMemberPathProperty); set => SetValue(DisplayMemberPathProperty, value); }
+
+        /// <summary>
+        /// Set while the value is being taken from the typed text, so the text isn't rewritten.
+        /// </summary>
+        protected bool IsUpdatingValueFromText { get; set; }
+
+        public static void ValueChanged(TextBoxValue tb, DependencyPropertyChangedEventArgs e) => tb.OnValueChanged(e);
+
+        protected virtual void OnValueChanged(DependencyPropertyChangedEventArgs e)
+        {
+            if (!IsUpdatingValueFromText) Text = TextoDelValue();
+        }
+
+        /// <summary>
+        /// The text that shows the value.
+        /// </summary>
+        protected virtual string TextoDelValue()
+        {
+            if (Value == null) return string.Empty;
+            if (string.IsNullOrEmpty(DisplayMemberPath)) return Value.ToString();
+            return Value.GetType().GetProperty(DisplayMemberPath)?.GetValue(Value)?.ToString() ?? string.Empty;
+        }
+    }
+}

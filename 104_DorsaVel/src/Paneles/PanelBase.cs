@@ -1,0 +1,70 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DorsaVel.Paneles
+{
+    /// <summary>
+    /// The content of a dialog window (VentanaBase): a title, OK and Cancel buttons, a start size,
+    /// and the model it edits. EstablecerViewModel reads the panel's [ModelProperty] properties from
+    /// the model and binds the panel to a copy of the model (or to the model itself); GuardarCambios
+    /// writes both back.
+    /// </summary>
+    public class PanelBase : UserControl
+    {
+        public string Titulo { get; }
+        public string HelpId { get; }
+        public bool IsWidthSizable { get; set; } = true;
+        public bool IsHeightSizable { get; set; } = true;
+        public bool MostrarBtnAceptar { get; set; } = true;
+        public bool MostrarBtnCancelar { get; set; } = true;
+        public bool AcceptIconVisible { get; set; } = true;
+        public Size StartSize { get; set; } = Size.Empty;
+        public object Modelo { get; private set; }
+
+        public PanelBase() { }
+
+        public PanelBase(string titulo, string helpId = null)
+        {
+            Titulo = titulo;
+            HelpId = helpId;
+        }
+
+        PropertyInfo[] ModelProperties() =>
+            GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .Where(p => p.GetCustomAttribute<ModelPropertyAttribute>() != null).ToArray();
+
+        /// <summary>
+        /// Edits a model: with directo the panel binds to the model itself, else to a copy that
+        /// GuardarCambios writes back.
+        /// </summary>
+        public void EstablecerViewModel(object modelo, bool directo = false)
+        {
+            Modelo = modelo;
+            foreach (var p in ModelProperties())
+            {
+                var mp = modelo?.GetType().GetProperty(p.Name);
+                if (mp != null && mp.CanRead && p.CanWrite) p.SetValue(this, mp.GetValue(modelo));
+            }
+            DataContext = directo ? modelo : new ViewModelClon<object>(modelo, this);
+        }
+
+        /// <summary>
+        /// Saves the edits into the model; false keeps the window open.
+        /// </summary>
+        public virtual bool GuardarCambios()
+        {
+            (DataContext as ViewModelClon<object>)?.Apply();
+            if (Modelo != null)
+                foreach (var p in ModelProperties())
+                {
+                    var mp = Modelo.GetType().GetProperty(p.Name);
+                    if (mp != null && mp.CanWrite && p.CanRead) mp.SetValue(Modelo, p.GetValue(this));
+                }
+            return true;
+        }
+
+        public static bool MostrarVentana(PanelBase panel) => VentanaBase.MostrarVentana(panel);
+    }
+}

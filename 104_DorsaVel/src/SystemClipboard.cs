@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace DorsaVel
+{
+    public static class SystemClipboard
+    {
+        public static void Copy(string text)
+        {
+            if (text != null) Clipboard.SetText(text);
+        }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for DevExpress WPF (see DevExpress.Wpf.csproj): called types and members only.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace DevExpress.Xpf.Bars
+{
+    public class BarItem : FrameworkContentElement, ICommandSource
+    {
+        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register(nameof(Content), typeof(object), typeof(BarItem));
+        public static readonly DependencyProperty GlyphProperty = DependencyProperty.Register(nameof(Glyph), typeof(ImageSource), typeof(BarItem));
+        public static readonly DependencyProperty LargeGlyphProperty = DependencyProperty.Register(nameof(LargeGlyph), typeof(ImageSource), typeof(BarItem));
+        public static readonly DependencyProperty CommandProperty = DependencyProperty.Register(nameof(Command), typeof(ICommand), typeof(BarItem));
+        public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(BarItem));
+        public static readonly DependencyProperty IsVisibleProperty = DependencyProperty.Register(nameof(IsVisible), typeof(bool), typeof(BarItem), new PropertyMetadata(true));
+        public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register(nameof(IsEnabled), typeof(bool), typeof(BarItem), new PropertyMetadata(true));
+
+        public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
+        public ImageSource Glyph { get => (ImageSource)GetValue(GlyphProperty); set => SetValue(GlyphProperty, value); }
+        public ImageSource LargeGlyph { get => (ImageSource)GetValue(LargeGlyphProperty); set => SetValue(LargeGlyphProperty, value); }
+        public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
+        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
+        public IInputElement CommandTarget => null;
+        public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
+        public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
+
+        public event ItemClickEventHandler ItemClick;
+
+        /// <summary>
+        /// Raises ItemClick and runs the command, as a click on the item's link does.
+        /// </summary>
+        public void PerformClick()
+        {
+            ItemClick?.Invoke(this, new ItemClickEventArgs(this));
+            if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
+        }
+    }
+
+    public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
+
+    public class ItemClickEventArgs : RoutedEventArgs
+    {
+        public ItemClickEventArgs(BarItem item) => Item = item;
+        public BarItem Item { get; }
+    }
+
+    public class BarButtonItem : BarItem { }
+
+    public class BarItemSeparator : BarItem { }
+
+    public class BarStaticItem : BarItem { }
+
+    public class BarCheckItem : BarItem
+    {
+        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register(nameof(IsChecked), typeof(bool?), typeof(BarCheckItem), new PropertyMetadata(false));
+        public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
+    }
+
+    public class BarLinkContainerItem : BarItem
+    {
+        public System.Collections.ObjectModel.ObservableCollection<BarItem> Items { get; } = new System.Collections.ObjectModel.ObservableCollection<BarItem>();
+    }
+
+    public class BarSubItem : BarLinkContainerItem { }
+
+    public class BarSplitButtonItem : BarItem
+    {
+        public static readonly DependencyProperty PopupControlProperty = DependencyProperty.Register(nameof(PopupControl), typeof(object), typeof(BarSplitButtonItem));
+        public object PopupControl { get => GetValue(PopupControlProperty); set => SetValue(PopupControlProperty, value); }
+    }
+
+    public class BarSplitCheckItem : BarSplitButtonItem
+    {
+        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register(nameof(IsChecked), typeof(bool?), typeof(BarSplitCheckItem), new PropertyMetadata(false));
+        public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
+    }
+
+    public class PopupMenu : ContextMenu
+    {
+    }
+
+    public class BarManager : Control
+    {
+        /// <summary>
+        /// Whether bar items must have unique names.
+        /// </summary>
+        public static bool CheckBarItemNames { get; set; } = true;
+    }
+}
