@@ -14,6 +14,7 @@
         <li><a href="Diagram.aspx">DiagramView</a> (IxvoTran.Diagramming.WebForms; stops at the diagram core's hidden table)</li>
         <li><a href="Chart.aspx">LineChart</a> (IxvoTran.Charting.WebForms)</li>
         <li><a href="Gauge.aspx">OvalGauge, LinearGauge</a> (IxvoTran.Gauges.WebForms)</li>
+        <li><a href="Scheduling.aspx">Calendar</a> (IxvoTran.Scheduling.WebForms; stops at its hidden string table)</li>
     </ul>
 </body>
 </html>

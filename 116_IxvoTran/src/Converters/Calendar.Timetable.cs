@@ -37,7 +37,7 @@ namespace Converters
 				now = this.columns[i].Date;
 				// Work-time shading applies only when ShowWorkTime is enabled, and on weekend days
 				// only if EnableWorkOnWeekends is also enabled.
-				flag = ((this.settings.ShowWorkTime == IxvoTran.Scheduling.WebForms.State.Enabled) && (!Calendar.IsWeekend(now) || (this.settings.EnableWorkOnWeekends == IxvoTran.Scheduling.WebForms.State.Enabled)));
+				flag = ((this.settings.ShowWorkTime == State.Enabled) && (!Calendar.IsWeekend(now) || (this.settings.EnableWorkOnWeekends == State.Enabled)));
 				writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(33164));
 				if (Calendar.IsDesignMode)
 				{
@@ -84,14 +84,14 @@ namespace Converters
 					if (((flag && (workTimeStartHour.Ticks < time.Ticks)) && ((time2.Ticks >= workTimeStartHour.Ticks) && (time2.Ticks < time.Ticks))) || ((flag && (workTimeStartHour.Ticks > time.Ticks)) && ((time2.Ticks >= workTimeStartHour.Ticks) || (time2.Ticks < time.Ticks))))
 					{
 						writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42709));
-						this.settings.WorkTimeCellStyle.ApplyStyle(writer);
-						this.settings.WorkTimeCellStyle.ApplyBorders(writer, BorderSide.All);
+						this.settings.WorkTimeCellStyle.RenderBrush(writer);
+						this.settings.WorkTimeCellStyle.RenderBorderSide(writer, BorderSide.All);
 					}
 					else
 					{
 						writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42726));
-						this.settings.CellStyle.ApplyStyle(writer);
-						this.settings.CellStyle.ApplyBorders(writer, BorderSide.All);
+						this.settings.CellStyle.RenderBrush(writer);
+						this.settings.CellStyle.RenderBorderSide(writer, BorderSide.All);
 					}
 					writer.RenderBeginTag(HtmlTextWriterTag.Div);
 					writer.RenderEndTag();
@@ -133,7 +133,7 @@ namespace Converters
 		private void RenderTimeline(HtmlTextWriter writer)
 		{
 			var time3 = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.RealEndTime);
-			if (this.settings.GroupHours == IxvoTran.Scheduling.WebForms.State.Enabled)
+			if (this.settings.GroupHours == State.Enabled)
 			{
 				if (this.cellsAlignToHour)
 				{
@@ -165,20 +165,20 @@ namespace Converters
 						{
 							writer.AddStyleAttribute(StringTable.GetString(3082), ColorTranslator.ToHtml(this.settings.TimelineTicksColor));
 						}
-						this.settings.TimelineStyle.ApplyStyleAndBorders(writer, BorderSide.None, true, true, false, true, true);
+						this.settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, false, true, true);
 						if (this.Calendar.ShowToolTips)
 						{
-							writer.AddAttribute(HtmlTextWriterAttribute.Title, d.ToString(DateFormatInfo.LongTimePattern, DateFormatInfo));
+							writer.AddAttribute(HtmlTextWriterAttribute.Title, d.ToString(DateFormat.LongTimePattern, DateFormat));
 						}
-						this.settings.TimelineStyle.ApplyTextStyle(writer);
+						this.settings.TimelineStyle.AddTextColorAttribute(writer);
 						writer.RenderBeginTag(HtmlTextWriterTag.Td);
-						if (this.settings.TwelveHourFormat == IxvoTran.Scheduling.WebForms.State.Enabled)
+						if (this.settings.TwelveHourFormat == State.Enabled)
 						{
-							writer.Write(d.ToString(StringTable.GetString(42766), DateFormatInfo).Trim());
+							writer.Write(d.ToString(StringTable.GetString(42766), DateFormat).Trim());
 						}
 						else
 						{
-							writer.Write(d.ToString(StringTable.GetString(42771), DateFormatInfo).Trim());
+							writer.Write(d.ToString(StringTable.GetString(42771), DateFormat).Trim());
 						}
 						writer.RenderEndTag();
 						if (num2 > 0)
@@ -203,11 +203,11 @@ namespace Converters
 					{
 						flag2 = false;
 						var d = new DateTime(time2.Ticks);
-						this.settings.TimelineStyle.ApplyStyleAndBorders(writer, BorderSide.None, true, true, false, true, true);
+						this.settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, false, true, true);
 						// The AM/PM mark goes on the first cell of hour 0 or 12 in twelve-hour
 						// mode, found by checking that the previous cell fell in a different hour.
 						// It also goes on the very first cell when ShowAM is enabled.
-						if (((this.settings.TwelveHourFormat == IxvoTran.Scheduling.WebForms.State.Enabled) && (((time2 - this.settings.CellTime).Hours != time2.Hours) && ((time2.Hours == 0) || (time2.Hours == 12)))) || ((time2 == IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime)) && (this.settings.ShowAM == IxvoTran.Scheduling.WebForms.State.Enabled)))
+						if (((this.settings.TwelveHourFormat == State.Enabled) && (((time2 - this.settings.CellTime).Hours != time2.Hours) && ((time2.Hours == 0) || (time2.Hours == 12)))) || ((time2 == IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime)) && (this.settings.ShowAM == State.Enabled)))
 						{
 							flag2 = true;
 							writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42776));
@@ -230,14 +230,14 @@ namespace Converters
 						}
 						if (this.Calendar.ShowToolTips)
 						{
-							writer.AddAttribute(HtmlTextWriterAttribute.Title, d.ToString(DateFormatInfo.LongTimePattern, DateFormatInfo));
+							writer.AddAttribute(HtmlTextWriterAttribute.Title, d.ToString(DateFormat.LongTimePattern, DateFormat));
 						}
 						writer.AddStyleAttribute(HtmlTextWriterStyle.Width, this.settings.CellSize.ToString());
 						writer.RenderBeginTag(HtmlTextWriterTag.Td);
 						if (flag2)
 						{
 							// The mark is formatted with the invariant culture, so it does not
-							// depend on DateFormatInfo.
+							// depend on DateFormat.
 							writer.Write(d.ToString(StringTable.GetString(42785), CultureInfo.InvariantCulture.DateTimeFormat).Trim());
 						}
 						else
@@ -257,13 +257,13 @@ namespace Converters
 							{
 								writer.AddStyleAttribute(StringTable.GetString(3082), ColorTranslator.ToHtml(this.settings.TimelineTicksColor));
 							}
-							this.settings.TimelineStyle.ApplyStyleAndBorders(writer, BorderSide.None, true, true, false, true, true);
+							this.settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, false, true, true);
 							if (this.Calendar.ShowToolTips)
 							{
-								writer.AddAttribute(HtmlTextWriterAttribute.Title, new DateTime().AddTicks(time2.Ticks).ToString(DateFormatInfo.LongTimePattern, DateFormatInfo));
+								writer.AddAttribute(HtmlTextWriterAttribute.Title, new DateTime().AddTicks(time2.Ticks).ToString(DateFormat.LongTimePattern, DateFormat));
 							}
 							writer.RenderBeginTag(HtmlTextWriterTag.Td);
-							if (this.settings.ShowMinutesInHourHeaders == IxvoTran.Scheduling.WebForms.State.Enabled)
+							if (this.settings.ShowMinutesInHourHeaders == State.Enabled)
 							{
 								writer.Write(this.FormatTimeLabel(new DateTime(time2.Ticks)));
 							}
@@ -303,13 +303,13 @@ namespace Converters
 				{
 					writer.AddStyleAttribute(StringTable.GetString(3082), ColorTranslator.ToHtml(this.settings.TimelineTicksColor));
 				}
-				this.settings.TimelineStyle.ApplyStyleAndBorders(writer, BorderSide.None, true, true, false, true, true);
+				this.settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, false, true, true);
 				if (this.Calendar.ShowToolTips)
 				{
-					writer.AddAttribute(HtmlTextWriterAttribute.Title, date.ToString(DateFormatInfo.LongTimePattern, DateFormatInfo));
+					writer.AddAttribute(HtmlTextWriterAttribute.Title, date.ToString(DateFormat.LongTimePattern, DateFormat));
 				}
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
-				writer.Write(date.ToString(this.settings.GeneralFormat, DateFormatInfo).Trim());
+				writer.Write(date.ToString(this.settings.GeneralFormat, DateFormat).Trim());
 				writer.RenderEndTag();
 				time = time.Add(this.settings.CellTime);
 				date = new DateTime(time.Ticks);

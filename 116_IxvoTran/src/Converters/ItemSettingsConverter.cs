@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Web.UI.WebControls;
 using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WebForms;
+using IxvoTran.Drawing;
 using Style = IxvoTran.Scheduling.Style;
 
 namespace Converters
@@ -64,7 +65,7 @@ namespace Converters
                 }
                 // Only ShowMoreItemsCue.None is sent, as false. Every other cue value is left for
                 // the client default.
-                if (itemSettings.ShowMoreItemsCue == ShowMoreItemsCue.None)
+                if (itemSettings.ShowMoreItemsCue == State.Disabled)
                 {
                     result.Add("ShowMoreItemsCue", false);
                 }

@@ -11,7 +11,7 @@ namespace Converters
             {
                 // Builds the cell against the whole context range, not the column's own time
                 // range.
-                return Context.Owner.BuildGroupedItemCell(span.k().item, Context.RangeStart, Context.RangeEnd, Context.Owner.columns[ColumnIndex].Resource, ColumnIndex);
+                return Context.Owner.BuildGroupedItemCell(span.GetKey().item, Context.RangeStart, Context.RangeEnd, Context.Owner.columns[ColumnIndex].Resource, ColumnIndex);
             }
             internal ItemCell<ItemSpan<ItemKey<Item, DateTime>, DateTime>, DateTime> OffsetItemStart(ItemSpan<ItemKey<Item, DateTime>, DateTime> span)
             {
@@ -26,9 +26,9 @@ namespace Converters
             {
                 // The item must overlap the span from the column start to this cell's end, and
                 // also pass the resource group filter. Either failing returns false.
-                if (Context.Owner.RangesOverlap(cell.l().k().itemStart, cell.l().itemEnd, Context.Owner.columns[ColumnIndex].StartTime, cell.colEnd))
+                if (Context.Owner.RangesOverlap(cell.GetSpan().GetKey().itemStart, cell.GetSpan().itemEnd, Context.Owner.columns[ColumnIndex].StartTime, cell.colEnd))
                 {
-                    return Context.Owner.MatchesGroupFilter(cell.l().k().item, Context.Owner.columns[ColumnIndex].Resource);
+                    return Context.Owner.MatchesGroupFilter(cell.GetSpan().GetKey().item, Context.Owner.columns[ColumnIndex].Resource);
                 }
 
                 return false;
@@ -37,7 +37,7 @@ namespace Converters
             {
                 // Unlike ResolveItem, this uses the column start and the cell end rather than the
                 // context range, and it calls the ungrouped builder.
-                return Context.Owner.BuildItemCell(cell.l().k().item, Context.Owner.columns[ColumnIndex].StartTime, cell.colEnd, Context.Owner.columns[ColumnIndex].Resource, ColumnIndex);
+                return Context.Owner.BuildItemCell(cell.GetSpan().GetKey().item, Context.Owner.columns[ColumnIndex].StartTime, cell.colEnd, Context.Owner.columns[ColumnIndex].Resource, ColumnIndex);
             }
         }
 

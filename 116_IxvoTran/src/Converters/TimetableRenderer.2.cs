@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Windows.Forms;
 using System.Web.UI.HtmlControls;
 
-using IxvoTran.Drawing.WebControls;
 using IxvoTran.Drawing;
 using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WebForms;
@@ -30,7 +29,7 @@ namespace Converters
                 // Attributes and styles added here are picked up by the next RenderBeginTag, which
                 // is the Td. They must come before it, or they would land on a later tag.
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, "mf-scheduling-timeline-handler");
-                settings.TimelineStyle.ApplyTo(writer);
+                settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, true, true, true);
 
                 // An empty Unit has Value 0, so it gets no explicit height and uses the
                 // stylesheet's height.
@@ -38,7 +37,7 @@ namespace Converters
                     writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.TimelineSize.ToString());
 
                 // The right border is left off.
-                settings.TimelineStyle.ApplyBorders(
+                settings.TimelineStyle.RenderBorderSide(
                     writer,
                     BorderSide.Left | BorderSide.Top | BorderSide.Bottom);
 
@@ -80,9 +79,9 @@ namespace Converters
             // The brush applies only while the day header is shown. The top border below is
             // applied either way.
             if (settings.ShowDayHeader == State.Enabled)
-                settings.MainHeaderStyle.Brush.ApplyTo(writer);
+                settings.MainHeaderStyle.Brush.AddAttributesToRender(writer);
 
-            settings.MainHeaderStyle.Borders.ApplyTo(
+            settings.MainHeaderStyle.Borders.AddStyleAttributes(
                 writer, BorderSide.Top);
                       
             writer.RenderBeginTag(HtmlTextWriterTag.Td);

@@ -32,7 +32,7 @@ namespace Converters
             // below.
             if (this.dayCount > 0)
             {
-                if (this.settings.ReverseGrouping == IxvoTran.Scheduling.WebForms.State.Enabled)
+                if (this.settings.ReverseGrouping == IxvoTran.Scheduling.State.Enabled)
                 {
                     // Reversed layout: one outer cell spans all dateCount date rows and holds a
                     // nested table with one row per group. With dateCount 3, this cell has rowspan
@@ -57,8 +57,8 @@ namespace Converters
                         writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42859));
                         writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                         writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(26255));
-                        this.settings.GroupHeaderStyle.ApplyStyle(writer);
-                        groupText = this.Calendar.GetGroupTitle(this.GetGroupItem(i));
+                        this.settings.GroupHeaderStyle.AddAttributesToRender(writer, IxvoTran.Scheduling.BorderSide.None, true, true, true, true, true);
+                        groupText = this.Calendar.GetHeaderText(this.GroupResourceAt(i));
                         writer.RenderBeginTag(HtmlTextWriterTag.Th);
                         // A null or empty group title is replaced by a fixed string, so the header
                         // cell is never left without content.
@@ -78,7 +78,7 @@ namespace Converters
                         // cells to the layout.
                         if (i == 0)
                         {
-                            if (this.settings.ShowDayHeader == IxvoTran.Scheduling.WebForms.State.Enabled)
+                            if (this.settings.ShowDayHeader == IxvoTran.Scheduling.State.Enabled)
                             {
                                 // In design mode the first group row holds only the group header.
                                 if (!this.Calendar.IsDesignMode)
@@ -101,18 +101,18 @@ namespace Converters
                                         {
                                             writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                                             writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(26255));
-                                            this.settings.MainHeaderStyle.ApplyStyle(writer);
+                                            this.settings.MainHeaderStyle.AddAttributesToRender(writer, IxvoTran.Scheduling.BorderSide.None, true, true, true, true, true);
                                             date = this.settings.Dates[x].Value;
-                                            headerText = date.ToString(this.settings.HeaderDateFormat, this.Calendar.GetFormatProvider());
+                                            headerText = date.ToString(this.settings.HeaderDateFormat, this.Calendar.GetCulture());
                                             // The tooltip uses the long date pattern of
-                                            // DateFormatInfo, while the visible text uses
+                                            // DateFormat, while the visible text uses
                                             // HeaderDateFormat with the calendar's format
                                             // provider. The two can differ in both pattern and
                                             // culture.
                                             if (this.Calendar.ShowToolTips)
                                             {
                                                 date = this.settings.Dates[x].Value;
-                                                writer.AddAttribute(HtmlTextWriterAttribute.Title, date.ToString(this.DateFormatInfo.LongDatePattern, this.DateFormatInfo));
+                                                writer.AddAttribute(HtmlTextWriterAttribute.Title, date.ToString(this.DateFormat.LongDatePattern, this.DateFormat));
                                             }
 
                                             if (this.dayCount > 0)
@@ -145,7 +145,7 @@ namespace Converters
                                     for (int column = 0; column < this.columnCount; column++)
                                     {
                                         writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-                                        this.settings.HeaderCellStyle.ApplyCellStyle(writer);
+                                        this.settings.HeaderCellStyle.RenderBorders(writer);
                                         writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(33470));
                                         writer.RenderBeginTag(HtmlTextWriterTag.Td);
                                         // A column that has header items renders only those for
@@ -154,7 +154,7 @@ namespace Converters
                                         if (this.columns[column].HeaderItems != null && this.columns[column].HeaderItems.Count > 0)
                                         {
                                             List<HeaderItem> shownItems = this.columns[column].HeaderItems.Where(
-                                                item => item.IsSelected()).ToList();
+                                                item => item.ItemVisibleInCell).ToList();
                                             for (int index = 0; index < shownItems.Count; index++)
                                             {
                                                 if (shownItems.Count > index)
@@ -177,12 +177,12 @@ namespace Converters
                                             if (this.columns[column].HeaderItems != null)
                                             {
                                                 List<HeaderItem> hiddenItems = this.columns[column].HeaderItems.Where(
-                                                    item => item.IsFlagged()).ToList();
+                                                    item => item.ItemVisibleInCell).ToList();
                                                 for (int pass = 0; pass < this.columnCount; pass++)
                                                 {
                                                     for (int index = 0; index < hiddenItems.Count; index++)
                                                     {
-                                                        hiddenItems[index].IsShown = false;
+                                                        hiddenItems[index].IsVisible = false;
                                                         hiddenItems[index].Item.Visible = false;
                                                     }
                                                 }
@@ -213,7 +213,7 @@ namespace Converters
                                     {
                                         writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                                         writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(43033));
-                                        this.settings.HeaderCellStyle.ApplyCellStyle(writer);
+                                        this.settings.HeaderCellStyle.RenderBorders(writer);
                                         writer.RenderBeginTag(HtmlTextWriterTag.Td);
                                         writer.Write(StringTable.GetString(31540));
                                         writer.RenderEndTag();
@@ -249,13 +249,13 @@ namespace Converters
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42897));
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(26255));
-                this.settings.MainHeaderStyle.ApplyStyle(writer);
+                this.settings.MainHeaderStyle.AddAttributesToRender(writer, IxvoTran.Scheduling.BorderSide.None, true, true, true, true, true);
                 date = this.settings.Dates[dateIndex].Value;
-                headerText = date.ToString(this.settings.HeaderDateFormat, this.Calendar.GetFormatProvider());
+                headerText = date.ToString(this.settings.HeaderDateFormat, this.Calendar.GetCulture());
                 if (this.Calendar.ShowToolTips)
                 {
                     date = this.settings.Dates[dateIndex].Value;
-                    writer.AddAttribute(HtmlTextWriterAttribute.Title, date.ToString(this.DateFormatInfo.LongDatePattern, this.DateFormatInfo));
+                    writer.AddAttribute(HtmlTextWriterAttribute.Title, date.ToString(this.DateFormat.LongDatePattern, this.DateFormat));
                 }
 
                 // The date header spans one column per group, so it lines up above the group
@@ -275,7 +275,7 @@ namespace Converters
                 {
                     if (dateIndex == 0)
                     {
-                        if (this.settings.ShowDayHeader == IxvoTran.Scheduling.WebForms.State.Enabled)
+                        if (this.settings.ShowDayHeader == IxvoTran.Scheduling.State.Enabled)
                         {
                             if (!this.Calendar.IsDesignMode)
                             {
@@ -284,7 +284,7 @@ namespace Converters
                                 // dayCount is zero.
                                 if (this.dayCount > 0)
                                 {
-                                    if (this.settings.ReverseGrouping != IxvoTran.Scheduling.WebForms.State.Enabled)
+                                    if (this.settings.ReverseGrouping != IxvoTran.Scheduling.State.Enabled)
                                     {
                                         writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42859));
                                         writer.AddAttribute(HtmlTextWriterAttribute.Rowspan, this.dateCount.ToString());
@@ -307,8 +307,8 @@ namespace Converters
                                             {
                                                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                                                 writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(26255));
-                                                this.settings.GroupHeaderStyle.ApplyStyle(writer);
-                                                groupText = this.Calendar.GetGroupTitle(this.GetGroupItem(x));
+                                                this.settings.GroupHeaderStyle.AddAttributesToRender(writer, IxvoTran.Scheduling.BorderSide.None, true, true, true, true, true);
+                                                groupText = this.Calendar.GetHeaderText(this.GroupResourceAt(x));
                                                 // In this layout the tooltip is the group title
                                                 // itself, even when it is empty.
                                                 if (this.Calendar.ShowToolTips)
@@ -348,7 +348,7 @@ namespace Converters
                                 for (int column = 0; column < this.columnCount; column++)
                                 {
                                     writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-                                    this.settings.HeaderCellStyle.ApplyCellStyle(writer);
+                                    this.settings.HeaderCellStyle.RenderBorders(writer);
                                     writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(33470));
                                     writer.RenderBeginTag(HtmlTextWriterTag.Td);
                                     // In this layout, items are chosen with IsLinked, and the
@@ -358,7 +358,7 @@ namespace Converters
                                     if (this.columns[column].HeaderItems != null && this.columns[column].HeaderItems.Count > 0)
                                     {
                                         List<HeaderItem> shownItems = this.columns[column].HeaderItems.Where(
-                                            item => item.IsLinked()).ToList();
+                                            item => item.ItemVisibleInCell).ToList();
                                         for (int index = 0; index < shownItems.Count; index++)
                                         {
                                             if (shownItems.Count > index)
@@ -375,12 +375,12 @@ namespace Converters
                                         if (this.columns[column].HeaderItems != null)
                                         {
                                             List<HeaderItem> hiddenItems = this.columns[column].HeaderItems.Where(
-                                                item => item.IsBound()).ToList();
+                                                item => item.ItemVisibleInCell).ToList();
                                             for (int pass = 0; pass < this.columnCount; pass++)
                                             {
                                                 for (int index = 0; index < hiddenItems.Count; index++)
                                                 {
-                                                    hiddenItems[index].IsShown = false;
+                                                    hiddenItems[index].IsVisible = false;
                                                     hiddenItems[index].Item.Visible = false;
                                                 }
                                             }
@@ -415,7 +415,7 @@ namespace Converters
                             {
                                 writer.AddStyleAttribute(HtmlTextWriterStyle.Height, (100 / this.columns.Count) + StringTable.GetString(12294));
                                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-                                this.settings.HeaderCellStyle.ApplyCellStyle(writer);
+                                this.settings.HeaderCellStyle.RenderBorders(writer);
                                 writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(43033));
                                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
                                 writer.Write(StringTable.GetString(31540));

@@ -35,14 +35,14 @@ namespace Converters {
             // Attributes and styles queued with AddAttribute and AddStyleAttribute go on the next
             // RenderBeginTag. That is why each one is written just before the tag it belongs to.
             writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(43052));
-            settings.Style.ApplyStyle(writer);
+            settings.Style.RenderBrush(writer);
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
             RenderTimelineTable(writer);
             writer.RenderEndTag();
             if (!Calendar.IsLicensed) {
                 // The notice is written inside the inner positioned div, after the timeline, and
                 // before the two wrapper divs close.
-                Calendar.RenderLicenseNotice(writer);
+                Calendar.RenderTrialNotice(writer);
                 writer.RenderEndTag();
                 writer.RenderEndTag();
             }
@@ -64,13 +64,13 @@ namespace Converters {
             // zero or negative size drops the whole column.
             if (settings.TimelineSize.Value > 0.0 || settings.TimelineSize.IsEmpty) {
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(41743));
-                settings.TimelineStyle.ApplyStyle(writer);
+                settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, true, true, true);
                 // An empty size gives the cell no width style, so the stylesheet decides its
                 // width.
                 if (settings.TimelineSize.Value > 0.0) {
                     writer.AddStyleAttribute(HtmlTextWriterStyle.Width, settings.TimelineSize.ToString());
                 }
-                settings.TimelineStyle.ApplyBorders(writer, BorderSide.Left | BorderSide.Top | BorderSide.Right);
+                settings.TimelineStyle.RenderBorderSide(writer, BorderSide.Left | BorderSide.Top | BorderSide.Right);
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
                 // The expand/collapse link appears only when day headers are shown, because it
                 // toggles them. Its class reflects the current HeaderExpanded state.
@@ -109,10 +109,10 @@ namespace Converters {
             // The filler cell takes the main header background only when the day header row
             // exists. Its top border is always applied.
             if (settings.ShowDayHeader == State.Enabled) {
-                settings.MainHeaderStyle.Brush.ApplyBackground(writer);
+                settings.MainHeaderStyle.Brush.AddAttributesToRender(writer);
             }
 
-            settings.MainHeaderStyle.Borders.Apply(writer, BorderSide.Top);
+            settings.MainHeaderStyle.Borders.AddStyleAttributes(writer, BorderSide.Top);
             writer.RenderBeginTag(HtmlTextWriterTag.Td);
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
             writer.Write(StringTable.GetString(31540));
@@ -159,7 +159,7 @@ namespace Converters {
                     // One cell per column. HeaderCellStyle is applied before the class attribute,
                     // and both land on the same td.
                     for (int column = 0; column < columnCount; column++) {
-                        settings.HeaderCellStyle.ApplyStyle(writer);
+                        settings.HeaderCellStyle.RenderBrush(writer);
                         writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(33470));
                         writer.RenderBeginTag(HtmlTextWriterTag.Td);
                         // A column without header items still gets a placeholder cell, so the row
@@ -168,7 +168,7 @@ namespace Converters {
                             if (columns[column].HeaderItems.Count > 0) {
                                 // Only Control items are rendered here. Other header item types
                                 // are not written in this row.
-                                List<HeaderItem> controlItems = columns[column].HeaderItems.Where(item => item.HeaderType == HeaderType.Control).ToList();
+                                List<HeaderItem> controlItems = columns[column].HeaderItems.Where(item => item.ItemVisibleInCell).ToList();
                                 for (int index = 0; index < controlItems.Count; index++) {
                                     if (controlItems.Count > index) {
                                         controlItems[index].Render(writer, Calendar);
@@ -177,7 +177,7 @@ namespace Converters {
                             }
                             else {
                                 writer.Write(StringTable.GetString(31540));
-                                List<HeaderItem> otherItems = columns[column].HeaderItems.Where(item => item.HeaderType != HeaderType.Control).ToList();
+                                List<HeaderItem> otherItems = columns[column].HeaderItems.Where(item => !item.ItemVisibleInCell).ToList();
                                 for (int pass = 0; pass < columnCount; pass++) {
                                     for (int index = 0; index < otherItems.Count; index++) {
                                         otherItems[index].IsVisible = false;
@@ -201,7 +201,7 @@ namespace Converters {
                 }
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                 for (int column = 0; column < columnCount; column++) {
-                    settings.HeaderCellStyle.ApplyStyle(writer);
+                    settings.HeaderCellStyle.RenderBrush(writer);
                     writer.RenderBeginTag(HtmlTextWriterTag.Td);
                     writer.Write(StringTable.GetString(31540));
                     writer.RenderEndTag();
@@ -230,12 +230,12 @@ namespace Converters {
                     for (int day = 0; day<dayCount; day++) {
                         for (int date = 0; date<dateCount; date++) {
                             writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(26255));
-                            settings.GroupHeaderStyle.ApplyHeaderStyle(writer);
+                            settings.GroupHeaderStyle.RenderBorders(writer);
                             // The visible text uses HeaderDateFormat with the calendar culture.
-                            // The tooltip uses the long date pattern of DateTimeFormat2.
+                            // The tooltip uses the long date pattern of DateFormat.
                             text = settings.Dates[date].Value.ToString(settings.HeaderDateFormat, Calendar.GetCulture());
                             if (Calendar.ShowToolTips) {
-                                writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[date].Value.ToString(DateTimeFormat2.LongDatePattern, DateTimeFormat2));
+                                writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[date].Value.ToString(DateFormat.LongDatePattern, DateFormat));
                             }
                             if (settings.GroupHeaderSize.Value > 0.0) {
                                 writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.GroupHeaderSize.ToString());
@@ -255,10 +255,10 @@ namespace Converters {
             writer.RenderBeginTag(HtmlTextWriterTag.Tr);
             for (int date = 0; date<dateCount; date++) {
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(26255));
-                settings.MainHeaderStyle.ApplyHeaderStyle(writer);
+                settings.MainHeaderStyle.RenderBorders(writer);
                 text = settings.Dates[date].Value.ToString(settings.HeaderDateFormat, Calendar.GetCulture());
                 if (Calendar.ShowToolTips) {
-                    writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[date].Value.ToString(DateTimeFormat2.LongDatePattern, DateTimeFormat2));
+                    writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[date].Value.ToString(DateFormat.LongDatePattern, DateFormat));
                 }
                 // Colspan is written only for a positive day count. With zero days, each date
                 // takes one column.

@@ -21,7 +21,7 @@ namespace Converters
 			// gives 2 cells with colspan 3 here, or 6 cells below.
 			if ((dayCount > 0))
 			{
-				if ((settings.ReverseGrouping == IxvoTran.Scheduling.WebForms.State.Enabled))
+				if ((settings.ReverseGrouping == IxvoTran.Scheduling.State.Enabled))
 				{
 					// Attributes and styles queue on the writer and attach to the next
 					// RenderBeginTag, so each must be added before the tag it belongs to.
@@ -30,17 +30,17 @@ namespace Converters
 
 					for (int i = 0; (i < dayCount); i++)
 					{
-						header = Calendar.GetHeaderText(GetHeaderItem(i));
+						header = Calendar.GetHeaderText(GroupResourceAt(i));
 
 						// Render date
 						writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(26255));
-						settings.MainHeaderStyle.Apply(writer, IxvoTran.Scheduling.BorderSide.All, true, true, true, true, true);
+						settings.MainHeaderStyle.AddAttributesToRender(writer, IxvoTran.Scheduling.BorderSide.All, true, true, true, true, true);
 
 						if (Calendar.ShowToolTips)
 						{
 							// Dates is indexed by the day index here, so it must hold at least
 							// dayCount entries.
-							writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[i].Value.ToString(DateFormatInfo.LongDatePattern, DateFormatInfo));
+							writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[i].Value.ToString(DateFormat.LongDatePattern, DateFormat));
 						}
 
 						if ((dayCount > 0))
@@ -53,7 +53,7 @@ namespace Converters
 							writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.MainHeaderSize.ToString());
 						}
 
-						settings.MainHeaderStyle.Apply(writer);
+						settings.MainHeaderStyle.RenderBorders(writer);
 
 						writer.RenderBeginTag(HtmlTextWriterTag.Th);
 
@@ -86,17 +86,17 @@ namespace Converters
 			{
 				for (int i = 0; (i < dayCount); i++)
 				{
-					header = Calendar.GetHeaderText(GetHeaderItem(i));
+					header = Calendar.GetHeaderText(GroupResourceAt(i));
 
 					// Render date
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(26255));
-					settings.GroupHeaderStyle.Apply(writer);
+					settings.GroupHeaderStyle.RenderBorders(writer);
 
 					if (Calendar.ShowToolTips)
 					{
 						// Dates is indexed by the date index here, so it must hold at least
 						// dateCount entries.
-						writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[j].Value.ToString(DateFormatInfo.LongDatePattern, DateFormatInfo));
+						writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[j].Value.ToString(DateFormat.LongDatePattern, DateFormat));
 					}
 
 					if ((settings.GroupHeaderSize.Value > 0))
@@ -156,7 +156,7 @@ namespace Converters
 				writer.AddAttribute(HtmlTextWriterAttribute.Title, BuildDateHeader(true));
 			}
 
-			settings.ButtonStyle.Margins.Apply(writer);
+			settings.ButtonStyle.Margins.AddMarginStyle(writer);
 
 			// Empty sizes add no style, so the size falls to the stylesheet.
 			if (!settings.ButtonStyle.Size.Height.IsEmpty)
@@ -176,8 +176,8 @@ namespace Converters
 				// Next button: background
 				writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(25092));
 
-				settings.ButtonStyle.ApplyBorders(writer);
-				settings.ButtonStyle.Brush.Apply(writer);
+				settings.ButtonStyle.RenderBorders(writer);
+				settings.ButtonStyle.Brush.AddAttributesToRender(writer);
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
 
 				// Next button: image
@@ -214,7 +214,7 @@ namespace Converters
 				writer.AddAttribute(HtmlTextWriterAttribute.Title, BuildDateHeader(false));
 			}
 
-			settings.ButtonStyle.Margins.Apply(writer);
+			settings.ButtonStyle.Margins.AddMarginStyle(writer);
 
 			if (!settings.ButtonStyle.Size.Height.IsEmpty)
 			{
@@ -233,8 +233,8 @@ namespace Converters
 				// Previous button: background
 				writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(25092));
 
-				settings.ButtonStyle.ApplyBorders(writer);
-				settings.ButtonStyle.Brush.Apply(writer);
+				settings.ButtonStyle.RenderBorders(writer);
+				settings.ButtonStyle.Brush.AddAttributesToRender(writer);
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
 
 				// Previous button: image
@@ -288,8 +288,8 @@ namespace Converters
 							writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(43171));
 							writer.AddAttribute(HtmlTextWriterAttribute.Valign, StringTable.GetString(5622));
 
-							settings.TimelineStyle.ApplyAppearance(writer);
-							settings.TimelineStyle.ApplyBorderSides(writer, IxvoTran.Scheduling.BorderSide.Left | IxvoTran.Scheduling.BorderSide.Right | IxvoTran.Scheduling.BorderSide.Bottom);
+							settings.TimelineStyle.AddAttributesToRender(writer, IxvoTran.Scheduling.BorderSide.None, true, true, true, true, true);
+							settings.TimelineStyle.RenderBorderSide(writer, IxvoTran.Scheduling.BorderSide.Left | IxvoTran.Scheduling.BorderSide.Right | IxvoTran.Scheduling.BorderSide.Bottom);
 
 							// An unset size adds no width style, so the cell width comes from the
 							// stylesheet.

@@ -8,7 +8,7 @@ using System.Web;
 using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WebForms;
 using System.Collections;
-using Orientation = IxvoTran.Scheduling.WebForms.Orientation;
+using Orientation = IxvoTran.Scheduling.Orientation;
 
 namespace Converters
 {

@@ -23,14 +23,14 @@ namespace Converters
                 allDayItems = Calendar.Schedule.GetAllItems(rangeStart, rangeEnd);
 
                 //Filter Display
-                if (Calendar.RealFilterType != FilterType.None)
+                if (Calendar.RealFilterType != GroupType.None)
                     firstItems = GetItemsByStart(GetFilteredItems(rangeStart, rangeEnd));
                 else
                     firstItems = GetItemsByStart(allDayItems);
 
                 // With the day header hidden, every item starting in this column is marked
                 // invisible.
-                if (settings.ShowDayHeader == TimedayViewHeaderDisplay.Hide)
+                if (settings.ShowDayHeader == State.Disabled)
                 {    
                     for (int j = 0, k = firstItems.Count; j < k; j++) 
                         firstItems[j].Visible = false;
@@ -77,7 +77,7 @@ namespace Converters
 
                 //We must show the header in order the editor to work (the day header editor) see defaultSettings for timetable
                 if (!hasHeaderItems)
-                    if (columns[i].HeaderItems != null && columns[i].HeaderItems.Where(j => j.Visible == true).ToList().Count > 0)
+                    if (columns[i].HeaderItems != null && columns[i].HeaderItems.Where(j => j.Item.Visible == true).ToList().Count > 0)
                         hasHeaderItems = true;
                 columns[i].StartTime = GetDateTimeFromTime(columns[i].Date, settings.StartTime);
                 columns[i].EndTime = GetDateTimeFromTime(columns[i].Date, settings.RealEndTime);
@@ -102,7 +102,7 @@ namespace Converters
 
                 // The second pass uses the timetable window rather than the calendar day, and
                 // groups items by end time.
-                if (Calendar.RealFilterType != FilterType.None)
+                if (Calendar.RealFilterType != GroupType.None)
                     secondItems = GetItemsByEnd(GetFilteredItems(timetableStart, timetableEnd));
                 else
                     secondItems = GetItemsByEnd(allDayItems);

@@ -492,19 +492,19 @@ namespace Converters
 
     private String FormatTimeLabel(DateTime date)
     {
-      IxvoTran.Scheduling.WebForms.MinuteFormat f = settings.MinuteFormat;
+      MinuteFormat f = settings.MinuteFormat;
       switch (f)
       {
-        case default(IxvoTran.Scheduling.WebForms.MinuteFormat):
+        case default(MinuteFormat):
           // Minutes is the minute part of the time of day. "00" pads it, so 5 becomes "05".
           TimeSpan ts = new TimeSpan(date.Ticks);
           int min = ts.Minutes;
           return min.ToString("00").Trim();
-        case IxvoTran.Scheduling.WebForms.MinuteFormat.Colons:
-          return date.ToString(":mm", calendarTimezoneCultureInfo).Trim();
+        case MinuteFormat.Colons:
+          return date.ToString(":mm", DateFormat).Trim();
         default:
           // The standard "m" format gives the month and day pattern of the culture.
-          return date.ToString("m", calendarTimezoneCultureInfo).Trim();
+          return date.ToString("m", DateFormat).Trim();
       }
     }
 
@@ -522,7 +522,7 @@ namespace Converters
         {
           // Each shown date is moved back by ScrollStep days. The dates are joined with " - " and
           // there is no separator after the last one.
-          sb.Append(settings.Dates[i].Value.AddDays(-1 * settings.ScrollStep).ToString(calendarTimezoneCultureInfo.LongDatePattern, calendarTimezoneCultureInfo));
+          sb.Append(settings.Dates[i].Value.AddDays(-1 * settings.ScrollStep).ToString(DateFormat.LongDatePattern, DateFormat));
           sb.Append(i != settings.Dates.Count - 1 ? " - " : string.Empty);
         }
       }
@@ -531,7 +531,7 @@ namespace Converters
         for (int i = 0; i < settings.Dates.Count; i++)
         {
           // Each shown date is moved forward by ScrollStep days.
-          sb.Append(settings.Dates[i].Value.AddDays(settings.ScrollStep).ToString(calendarTimezoneCultureInfo.LongDatePattern, calendarTimezoneCultureInfo));
+          sb.Append(settings.Dates[i].Value.AddDays(settings.ScrollStep).ToString(DateFormat.LongDatePattern, DateFormat));
           sb.Append(i != settings.Dates.Count - 1 ? " - " : string.Empty);
         }
       }

@@ -60,7 +60,7 @@ namespace Converters
 
 			internal bool MatchesCellIndex(HeaderItem cell)
 			{
-				return cell.CellIndex == TargetCellIndex && cell.Selected;
+				return cell.CellIndex == TargetCellIndex && cell.ItemVisibleInCell;
 			}
 		}
 
@@ -115,32 +115,32 @@ namespace Converters
 
 			internal bool IsCellSelected(HeaderItem cell)
 			{
-				return cell.Selected;
+				return cell.ItemVisibleInCell;
 			}
 
 			internal bool IsCellFlagged(HeaderItem cell)
 			{
-				return cell.Selected;
+				return cell.ItemVisibleInCell;
 			}
 
 			internal bool IsCellLinked(HeaderItem cell)
 			{
-				return cell.Selected;
+				return cell.ItemVisibleInCell;
 			}
 
 			internal bool IsCellBound(HeaderItem cell)
 			{
-				return cell.Selected;
+				return cell.ItemVisibleInCell;
 			}
 
 			internal bool IsCellPrimary(HeaderItem cell)
 			{
-				return cell.Selected;
+				return cell.ItemVisibleInCell;
 			}
 
 			internal bool IsCellMarkedCheck(HeaderItem cell)
 			{
-				return cell.Selected;
+				return cell.ItemVisibleInCell;
 			}
 
 			internal TimedItem<Item, double> ToTimedItem(Item item)
@@ -310,7 +310,7 @@ namespace Converters
 
 			internal bool IsCellActive(HeaderItem cell)
 			{
-				return cell.Selected;
+				return cell.ItemVisibleInCell;
 			}
 
 			/// <summary>
@@ -337,7 +337,7 @@ namespace Converters
 
 			internal bool IsCellEnabled(HeaderItem cell)
 			{
-				return cell.Selected;
+				return cell.ItemVisibleInCell;
 			}
 
 			/// <summary>
@@ -367,7 +367,7 @@ namespace Converters
 
 			internal bool MatchesIndexedCell(HeaderItem cell)
 			{
-				return cell.CellIndex == TargetCellIndex && cell.Selected;
+				return cell.CellIndex == TargetCellIndex && cell.ItemVisibleInCell;
 			}
 		}
 

@@ -6,6 +6,7 @@ using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.WebForms;
 using System.Globalization;
 using System.Text;
+using Calendar = IxvoTran.Scheduling.WebForms.Calendar;
 
 namespace Converters
 {
@@ -268,8 +269,8 @@ namespace Converters
 			{
 				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
-				settings.TimelineStyle.AddStyleAttributes(writer);
-				settings.TimelineStyle.AddBorderAttributes(writer, BorderSide.Top | BorderSide.Right | BorderSide.Bottom);
+				settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, true, true, true);
+				settings.TimelineStyle.RenderBorderSide(writer, BorderSide.Top | BorderSide.Right | BorderSide.Bottom);
 				// An empty size has value zero, so no height is written and the stylesheet's
 				// height applies.
 				if (settings.TimelineSize.Value > 0)

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Security.Permissions;
 using IxvoTran.Scheduling.WebForms;
+using Calendar = IxvoTran.Scheduling.WebForms.Calendar;
 
 namespace IxvoTran.Scheduling
 {
@@ -340,7 +341,7 @@ namespace IxvoTran.Scheduling
 		            this.location = new Location();
 
 		            if (IsTrackingViewState)
-		                Calendar.TrackItem(location);
+		                Calendar.TrackState(location);
 		        }
 
 		        return this.location;
@@ -356,7 +357,7 @@ namespace IxvoTran.Scheduling
 		            this.task = new Task();
 
 		            if (IsTrackingViewState)
-		                Calendar.TrackItem(task);
+		                Calendar.TrackState(task);
 		        }
 
 		        return task;
@@ -378,7 +379,7 @@ namespace IxvoTran.Scheduling
 					attendees = new ResourceCollection<Contact>();
 					attendees.Changed += new EventHandler(OnAttendeesChanged);
 					if(IsTrackingViewState)
-						Calendar.TrackItem(attendees);
+						Calendar.TrackState(attendees);
 				}
 				
 				return attendees; 
@@ -398,7 +399,7 @@ namespace IxvoTran.Scheduling
 					resources = new ResourceCollection<Resource>();
 					resources.Changed += new EventHandler(OnResourcesChanged);
 					if(IsTrackingViewState)
-						Calendar.TrackItem(resources);
+						Calendar.TrackState(resources);
 				}
 				return resources; 
 			}
@@ -420,7 +421,7 @@ namespace IxvoTran.Scheduling
 					if(location != null)
 					{
 						if(!location.IsTrackingViewState)
-							Calendar.TrackItem(location);
+							Calendar.TrackState(location);
 					}
 				}
 					
@@ -449,7 +450,7 @@ namespace IxvoTran.Scheduling
 					if(task != null)
 					{
 						if(!task.IsTrackingViewState)
-							Calendar.TrackItem(task);
+							Calendar.TrackState(task);
 					}
 				}
 				
@@ -998,7 +999,7 @@ namespace IxvoTran.Scheduling
 				base.LoadViewState(state);
 
 				val = ViewState["style"];
-				if(val != null)	Calendar.LoadItemViewState(this.Style, val); 
+				if(val != null)	Calendar.LoadState(this.Style, val); 
 
 				val = ViewState["reminder"];
 				if(val != null)
@@ -1020,20 +1021,20 @@ namespace IxvoTran.Scheduling
 					}
 					// Unregistered or unconstructable types fall back to a plain Reminder.
 					if(this.Reminder == null) this.Reminder = new Reminder();
-					Calendar.LoadItemViewState(this.Reminder, val);
+					Calendar.LoadState(this.Reminder, val);
 				}
 
 				val = ViewState["resources"];	
-				if(val != null)	Calendar.LoadItemViewState(Resources, val); 
+				if(val != null)	Calendar.LoadState(Resources, val); 
 				
 				val = ViewState["location"];	
-				if(val != null)	Calendar.LoadItemViewState( GetLocationInternal, val); 
+				if(val != null)	Calendar.LoadState( GetLocationInternal, val); 
 
 				val = ViewState["task"];	
-				if(val != null)	Calendar.LoadItemViewState(GetTaskInternal, val); 
+				if(val != null)	Calendar.LoadState(GetTaskInternal, val); 
 
 				val = ViewState["attendees"];	
-				if(val != null)	Calendar.LoadItemViewState(Contacts, val); 
+				if(val != null)	Calendar.LoadState(Contacts, val); 
 			}
 		}
 
@@ -1065,11 +1066,11 @@ namespace IxvoTran.Scheduling
 			if(tag != null) ViewState["Tag"] = tag;
 
 			// allow a collection to save changes
-			Calendar.SaveItemViewState(attendees, ViewState, "attendees");
-			Calendar.SaveItemViewState(location, ViewState, "location");
-			Calendar.SaveItemViewState(resources, ViewState, "resources");
-			Calendar.SaveItemViewState(style, ViewState, "style");
-			Calendar.SaveItemViewState(task, ViewState, "task");
+			Calendar.SaveState(attendees, ViewState, "attendees");
+			Calendar.SaveState(location, ViewState, "location");
+			Calendar.SaveState(resources, ViewState, "resources");
+			Calendar.SaveState(style, ViewState, "style");
+			Calendar.SaveState(task, ViewState, "task");
 
 			IStateManager reminderState = reminder;
 			object reminderViewState = null;
@@ -1105,12 +1106,12 @@ namespace IxvoTran.Scheduling
 		public override void TrackViewState()
 		{
 			base.TrackViewState ();
-			Calendar.TrackItem(location);
-			Calendar.TrackItem(attendees);
-			Calendar.TrackItem(style);
-			Calendar.TrackItem(task);
-			Calendar.TrackItem(resources);
-			Calendar.TrackItem(reminder);
+			Calendar.TrackState(location);
+			Calendar.TrackState(attendees);
+			Calendar.TrackState(style);
+			Calendar.TrackState(task);
+			Calendar.TrackState(resources);
+			Calendar.TrackState(reminder);
 		}
 		#endregion
 

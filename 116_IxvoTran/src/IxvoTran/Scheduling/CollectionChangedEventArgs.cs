@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Converters;
+using CollectionChangedAction = System.Collections.Specialized.NotifyCollectionChangedAction;
 
 namespace IxvoTran.Scheduling
 {

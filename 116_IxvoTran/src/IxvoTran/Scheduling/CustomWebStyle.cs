@@ -3,13 +3,13 @@ using System.Web.UI.WebControls;
 
 namespace IxvoTran.Scheduling
 {
-	internal sealed class CustomWebStyle : Style
+	internal sealed class CustomWebStyle : System.Web.UI.WebControls.Style
 	{
 		/// <summary>
 		/// MergeWith only copies properties not already set here, so a new instance takes every set
 		/// property of cloneFrom.
 		/// </summary>
-		public CustomWebStyle(Style cloneFrom)
+		public CustomWebStyle(System.Web.UI.WebControls.Style cloneFrom)
 		{
 			this.MergeWith(cloneFrom);
 		}

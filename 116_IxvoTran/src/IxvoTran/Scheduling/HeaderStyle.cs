@@ -10,6 +10,7 @@ namespace IxvoTran.Scheduling
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using Converters;
+	using IxvoTran.Drawing;
 
 	/// <summary>
 	/// Header style that adds font, text alignment, text color and text margins to the inherited
@@ -18,6 +19,8 @@ namespace IxvoTran.Scheduling
 	/// </summary>
 	public class HeaderStyle : Style
 	{
+        // The field separator of ToSerializedString, which LoadFromSerializedString splits on.
+        internal const string separator = "|";
         internal System.Web.UI.WebControls.Style _innerStyle = null;
 		private Thickness _textMargins = null;
 		private TextAlignment _textAlignment = TextAlignment.Unspecified;

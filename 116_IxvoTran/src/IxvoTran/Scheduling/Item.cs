@@ -595,7 +595,7 @@ namespace IxvoTran.Scheduling
 				{
 					recurrence.TrackViewState();
 				}
-				Calendar.RestoreState(recurrence, rec);
+				Calendar.LoadState(recurrence, rec);
 
 				// also copy exceptions
 				RecurrenceException[] exceptions = new RecurrenceException[recurrence.Exceptions.Count];
@@ -665,9 +665,9 @@ namespace IxvoTran.Scheduling
 			_isTrackingViewState = true;
 			// _viewState may still be null here; the ViewState getter starts tracking a bag
 			// created later, because the flag is set just above.
-			Calendar.Track(_viewState);
+			Calendar.TrackState(_viewState);
 			if (this.RecurrenceState == RecurrenceState.Master)
-				Calendar.Track(recurrence);
+				Calendar.TrackState(recurrence);
 		}
 		#endregion
 	}

@@ -151,7 +151,7 @@ namespace IxvoTran.Scheduling
                             }
                         }
 
-                        IxvoTran.Scheduling.WebForms.Calendar.LoadItemStatus(
+                        IxvoTran.Scheduling.WebForms.Calendar.LoadState(
                             _item, pair.Second);
                     }
                     else
@@ -162,7 +162,7 @@ namespace IxvoTran.Scheduling
                                 _item.TrackViewState();
                             }
                         }
-                        IxvoTran.Scheduling.WebForms.Calendar.LoadItemStatus(_item, savedValue);
+                        IxvoTran.Scheduling.WebForms.Calendar.LoadState(_item, savedValue);
                     }
                 }
             }
@@ -218,8 +218,8 @@ namespace IxvoTran.Scheduling
             // starts tracking.
             isModified = true;
 
-            IxvoTran.Scheduling.WebForms.Calendar.MakeTracking(_viewState);
-            IxvoTran.Scheduling.WebForms.Calendar.MakeTracking(_item);
+            IxvoTran.Scheduling.WebForms.Calendar.TrackState(_viewState);
+            IxvoTran.Scheduling.WebForms.Calendar.TrackState(_item);
         }
     }
 

@@ -333,7 +333,7 @@ namespace IxvoTran.Scheduling
             // The flag is set first so that a bag created later by the ViewState getter starts
             // tracking as well.
             isModified = true;
-            IxvoTran.Scheduling.WebForms.Calendar.MakeTracking(_viewState);
+            IxvoTran.Scheduling.WebForms.Calendar.TrackState(_viewState);
         }
 
         StateBag _viewState;

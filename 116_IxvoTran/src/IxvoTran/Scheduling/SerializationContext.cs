@@ -1,4 +1,5 @@
 using System;
+using IxvoTran.Scheduling.Localization;
 
 namespace IxvoTran.Scheduling
 {
@@ -45,7 +46,7 @@ namespace IxvoTran.Scheduling
 			// Callers never receive null: a class name neither path can build stops the load with
 			// an error naming that class.
 			if (item == null)
-				throw new InvalidOperationException(String.Format(SR.GetString("InvalidItemLoaded"), classFullName));
+				throw new InvalidOperationException(String.Format(Strings.InvalidItemLoaded, classFullName));
 			return item;
 		}
 
@@ -65,7 +66,7 @@ namespace IxvoTran.Scheduling
 				resource = schedule.CreateResource(classFullName);
 
 			if (resource == null)
-				throw new InvalidOperationException(String.Format(SR.GetString("InvalidResourceLoaded"), classFullName));
+				throw new InvalidOperationException(String.Format(Strings.InvalidResourceLoaded, classFullName));
 			return resource;
 		}
 

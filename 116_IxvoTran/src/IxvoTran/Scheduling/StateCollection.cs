@@ -5,6 +5,7 @@ using System.Linq;
 
 using System.Diagnostics;
 using System.Web.UI;
+using CollectionChangedAction = System.Collections.Specialized.NotifyCollectionChangedAction;
 
 namespace IxvoTran.Scheduling
 {
@@ -106,9 +107,9 @@ namespace IxvoTran.Scheduling
 				// Tracking starts before the state is loaded, so the item is in the same tracking
 				// mode as items added while the collection tracks.
 				if(trackViewState)
-					IxvoTran.Scheduling.WebForms.Calendar.CallTrackViewState(item as IStateManager);
+					IxvoTran.Scheduling.WebForms.Calendar.TrackState(item as IStateManager);
 
-				IxvoTran.Scheduling.WebForms.Calendar.CallLoadViewState(item as IStateManager, state);
+				IxvoTran.Scheduling.WebForms.Calendar.LoadState(item as IStateManager, state);
 				// Loaded items are appended to whatever the list already holds. Nothing is cleared
 				// first and no add events are raised.
 				items.Add(item);

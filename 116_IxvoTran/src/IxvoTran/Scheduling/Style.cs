@@ -11,6 +11,7 @@ using System.Web.UI.Design;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Converters;
+using IxvoTran.Drawing;
 
 namespace IxvoTran.Scheduling
 {
@@ -224,7 +225,7 @@ namespace IxvoTran.Scheduling
 			if (!Brush.Color.IsEmpty)
 				backgroundStyle.AppendFormat("background-color: {0};", ColorTranslator.ToHtml(Brush.Color));
 
-			if (Brush.Attachment != BackgroundAttachment.NotSet)
+			if (Brush.Attachment != BackgroundAttachment.None)
 			{
 				backgroundStyle.AppendFormat("background-attachment: {0};",
 					Brush.Attachment.ToString().ToLowerInvariant());

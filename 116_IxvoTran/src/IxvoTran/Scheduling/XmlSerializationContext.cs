@@ -1,4 +1,6 @@
 using Converters;
+using IxvoTran.Drawing;
+using IxvoTran.Scheduling.Localization;
 using IxvoTran.Scheduling;
 using System;
 using System.Collections;

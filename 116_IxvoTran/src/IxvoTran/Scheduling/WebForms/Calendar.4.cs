@@ -44,22 +44,22 @@ namespace IxvoTran.Scheduling.WebForms
 					// Every view stores its settings under this one ViewState key, so only the
 					// settings of the view current at this moment survive the request. The value
 					// read back is handed to whichever view is current at restore time.
-					StoreSettings(_monthSettings, ViewState, Converters.StringTable.GetString(25032));
+					SaveState(_monthSettings, ViewState, Converters.StringTable.GetString(25032));
 					break;
 				case CalendarView.Timetable:
-					StoreSettings(_timetableSettings, ViewState, Converters.StringTable.GetString(25032));
+					SaveState(_timetableSettings, ViewState, Converters.StringTable.GetString(25032));
 					break;
 				case CalendarView.WeekRange:
-					StoreSettings(_weekRangeSettings, ViewState, Converters.StringTable.GetString(25032));
+					SaveState(_weekRangeSettings, ViewState, Converters.StringTable.GetString(25032));
 					break;
 				case CalendarView.List:
-					StoreSettings(_listViewSettings, ViewState, Converters.StringTable.GetString(25032));
+					SaveState(_listViewSettings, ViewState, Converters.StringTable.GetString(25032));
 					break;
 				case CalendarView.MonthRange:
-					StoreSettings(_monthRangeSettings, ViewState, Converters.StringTable.GetString(25032));
+					SaveState(_monthRangeSettings, ViewState, Converters.StringTable.GetString(25032));
 					break;
 				case CalendarView.ResourceView:
-					StoreSettings(_resourceViewSettings, ViewState, Converters.StringTable.GetString(25032));
+					SaveState(_resourceViewSettings, ViewState, Converters.StringTable.GetString(25032));
 					break;
 			}
 		}
@@ -85,22 +85,22 @@ namespace IxvoTran.Scheduling.WebForms
 			switch (CurrentView)
 			{
 				case CalendarView.SingleMonth:
-					LoadSettings(MonthSettings, state);
+					LoadState(MonthSettings, state);
 					break;
 				case CalendarView.Timetable:
-					LoadSettings(TimetableSettings, state);
+					LoadState(TimetableSettings, state);
 					break;
 				case CalendarView.WeekRange:
-					LoadSettings(WeekRangeSettings, state);
+					LoadState(WeekRangeSettings, state);
 					break;
 				case CalendarView.List:
-					LoadSettings(ListViewSettings, state);
+					LoadState(ListViewSettings, state);
 					break;
 				case CalendarView.MonthRange:
-					LoadSettings(MonthRangeSettings, state);
+					LoadState(MonthRangeSettings, state);
 					break;
 				case CalendarView.ResourceView:
-					LoadSettings(ResourceViewSettings, state);
+					LoadState(ResourceViewSettings, state);
 					break;
 			}
 		}

@@ -230,7 +230,7 @@ namespace IxvoTran.Scheduling.WebForms
 			new Converters.TimeSpanJsonConverter(), 
 			new Converters.StyleConverter2(), 
 			new Converters.ItemSettingsConverter(), 
-			new Converters.JsonConverter5() });
+			new ResourceConverter() });
 
 		    descriptor.AddProperty("id", ClientID);
 		    // The callback reference lets the client script call back to this control on the

@@ -46,7 +46,7 @@ namespace IxvoTran.Scheduling.WebForms
 					// later edits would be lost from view state.
 					if (IsTrackingViewState)
 						((IStateManager)_commonStyle).TrackViewState();
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 
 				return _commonStyle;
@@ -83,7 +83,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_headerStyle.Changed += OnStyleChanged;
 					if (IsTrackingViewState)
 						((IStateManager)_headerStyle).TrackViewState();
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 
 				return _headerStyle;
@@ -135,7 +135,7 @@ namespace IxvoTran.Scheduling.WebForms
 				else
 				{
 					this.ViewState["HeaderSize"] = value;
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 			}
 		}
@@ -169,7 +169,7 @@ namespace IxvoTran.Scheduling.WebForms
 				else
 				{
 					this.ViewState["HeaderPos"] = value;
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 			}
 		}
@@ -207,7 +207,7 @@ namespace IxvoTran.Scheduling.WebForms
 				else
 				{
 					this.ViewState["GeneralFmt"] = value;
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 			}
 		}
@@ -243,7 +243,7 @@ namespace IxvoTran.Scheduling.WebForms
 				else
 				{
 					this.ViewState["FirstDayOfMonthFmt"] = value;
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 			}
 		}
@@ -277,7 +277,7 @@ namespace IxvoTran.Scheduling.WebForms
 				else
 				{
 					this.ViewState["FirstDayOfYearFmt"] = value;
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 			}
 		}
@@ -315,7 +315,7 @@ namespace IxvoTran.Scheduling.WebForms
 				else
 				{
 					this.ViewState["ShowToday"] = value;
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 			}
 		}
@@ -352,7 +352,7 @@ namespace IxvoTran.Scheduling.WebForms
 				else
 				{
 					this.ViewState["TodayFillColor"] = value;
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 			}
 		}
@@ -387,7 +387,7 @@ namespace IxvoTran.Scheduling.WebForms
 				else
 				{
 					this.ViewState["TodayColor"] = value;
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 			}
 		}
@@ -430,11 +430,11 @@ namespace IxvoTran.Scheduling.WebForms
 				{
 					// Unlike HeaderSize, clearing the margin still raises a layout change.
 					ViewState.Remove("Margin");
-					OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 					return;
 				}
 				ViewState["Margin"] = value;
-				OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Layout);
+				OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 			}
 		}
 
@@ -480,7 +480,7 @@ namespace IxvoTran.Scheduling.WebForms
 
 		void OnStyleChanged(object sender, EventArgs e)
 		{
-			OnCalendarStyleChanged(ChangeSources.Settings, UpdateKind.Style);
+			OnViewChanged(ChangeSources.Settings, UpdateKind.Style);
 		}
 
 		#region ICloneable Members

@@ -181,7 +181,7 @@ namespace IxvoTran.Scheduling.WebForms {
 		  if(state != null) {
 			LoadViewState(state);
 			
-			object [] items = this.State[Converters.StringResources.GetString(31594)] as object[];
+			object [] items = this.State[Converters.StringTable.GetString(31594)] as object[];
 			if (items != null) {
 				object[] sel = null;
 				Item item = null;
@@ -222,7 +222,7 @@ namespace IxvoTran.Scheduling.WebForms {
 
                 // values.Length is always above zero here, so this check never skips the write.
                 if (values.Length > 0)
-                    this.State[Converters.StringResources.GetString(31594)] = values;
+                    this.State[Converters.StringTable.GetString(31594)] = values;
             }
 
             // Returns null when no State was ever touched, so nothing is written to the page.

@@ -4,6 +4,7 @@ using System.Security.Permissions;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using IxvoTran.Scheduling.Localization;
 
 namespace IxvoTran.Scheduling.WebForms
 {

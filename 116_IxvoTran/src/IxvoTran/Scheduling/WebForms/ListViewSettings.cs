@@ -6,6 +6,8 @@ namespace IxvoTran.Scheduling.WebForms
     using System.Web.UI;
     using System.ComponentModel;
     using System.Web.UI.WebControls;
+    using Style = IxvoTran.Scheduling.Style;
+    using Orientation = IxvoTran.Scheduling.Orientation;
 
 
     /// <summary>
@@ -113,7 +115,7 @@ namespace IxvoTran.Scheduling.WebForms
                         ((IStateManager)cellSettings).TrackViewState();
 
                     // Creating the object counts as a view change, so the calendar re-renders.
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Render);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Render);
                 }
 
                 return cellSettings;
@@ -152,7 +154,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_commonStyle).TrackViewState();
 
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Render);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Render);
                 }
 
                 return _commonStyle;
@@ -191,7 +193,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_mainHeaderStyle).TrackViewState();
 
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Render);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Render);
                 }
 
                 return _mainHeaderStyle;
@@ -231,7 +233,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_groupHeaderStyle).TrackViewState();
 
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Render);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Render);
                 }
 
                 return _groupHeaderStyle;
@@ -268,7 +270,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_buttonStyle).TrackViewState();
 
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Render);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Render);
                 }
 
                 return _buttonStyle;
@@ -309,7 +311,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_evenWeeksFillColor).TrackViewState();
 
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Render);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Render);
                 }
 
                 return _evenWeeksFillColor;
@@ -319,7 +321,7 @@ namespace IxvoTran.Scheduling.WebForms
                 _evenWeeksFillColor = value;
                 // Assigning a new background raises a Background update. Lazy creation in the
                 // getter raises a Render update instead.
-                OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Background);
+                OnViewChanged(ChangeSources.ListView, UpdateKind.Background);
             }
         }
 
@@ -357,7 +359,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_oddWeeksFillColor).TrackViewState();
 
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Render);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Render);
                 }
 
                 return _oddWeeksFillColor;
@@ -367,7 +369,7 @@ namespace IxvoTran.Scheduling.WebForms
                 _oddWeeksFillColor = value;
                 // Assigning a new background raises a Background update, the same as for even
                 // weeks.
-                OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Background);
+                OnViewChanged(ChangeSources.ListView, UpdateKind.Background);
             }
         }
 
@@ -412,7 +414,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["CellSpacing"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -445,7 +447,7 @@ namespace IxvoTran.Scheduling.WebForms
                 {
                     ViewState["MaxItems"] = value;
                     // Item count changes notify with UpdateKind.Items, not Initialize.
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Items);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Items);
                 }
             }
         }
@@ -486,7 +488,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["TitleFormat"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -515,7 +517,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["CellUnits"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -543,7 +545,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["ShowNavigationButtons"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -571,7 +573,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["HeaderStyle"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -610,7 +612,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["GroupHeaderSize"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -645,7 +647,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["VisibleCells"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -677,7 +679,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["NumberOfCells"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -711,7 +713,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["MainHeaderSize"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -739,7 +741,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["Orientation"] = value;
-                    OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Initialize);
+                    OnViewChanged(ChangeSources.ListView, UpdateKind.Initialize);
                 }
             }
         }
@@ -751,7 +753,7 @@ namespace IxvoTran.Scheduling.WebForms
         /// </summary>
         private void OnStyleChanged(object sender, EventArgs e)
         {
-            OnViewSettingsChanged(ChangeSources.ListView, UpdateKind.Render);
+            OnViewChanged(ChangeSources.ListView, UpdateKind.Render);
         }
 
         /// <summary>
@@ -760,7 +762,7 @@ namespace IxvoTran.Scheduling.WebForms
         /// </summary>
         private void OnCellSettingsChanged(object sender, CellSettingsChangedEventArgs e)
         {
-            OnViewSettingsChanged(e.UpdateType, e.CellTypes);
+            OnViewChanged(e.UpdateType, e.CellTypes);
         }
 
     

@@ -1198,7 +1198,7 @@ namespace IxvoTran.Scheduling.WebForms {
         /// </summary>
         public void TrackViewState() {
             _tracking = true;
-            Calendar.ApplyCopyRules(_viewState);
+            Calendar.TrackState(_viewState);
         }
         /// <summary>
         /// Read by IsTrackingViewState and by the ViewState getter when the bag is first created.

@@ -97,7 +97,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_commonStyle).TrackViewState();
 
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Default);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Default);
                 }
                 return _commonStyle;
             }
@@ -130,7 +130,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_mainHeaderStyle).TrackViewState();
 
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Default);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Default);
                 }
                 return _mainHeaderStyle;
             }
@@ -163,7 +163,7 @@ namespace IxvoTran.Scheduling.WebForms
                     if (IsTrackingViewState)
                         ((IStateManager)_buttonsStyle).TrackViewState();
 
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Default);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Default);
                 }
                 return _buttonsStyle;
             }
@@ -205,7 +205,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["HeaderStyle"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -235,7 +235,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["MaxItems"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -273,7 +273,7 @@ namespace IxvoTran.Scheduling.WebForms
                     }
 
                     ViewState["TitleFormat"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -302,7 +302,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["HeaderSpacing"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -328,7 +328,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["TitleSeparator"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -360,7 +360,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["VisibleRows"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -392,7 +392,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["HeaderHeight"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -423,7 +423,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["MonthsPerRow"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -454,7 +454,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["NumberOfMonths"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -483,7 +483,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["MonthSpacing"] = value;
-                    PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Full);
+                    OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Full);
                 }
             }
         }
@@ -498,7 +498,7 @@ namespace IxvoTran.Scheduling.WebForms
         /// </summary>
         void OnStyleChanged(object sender, EventArgs e)
         {
-            PageUpdateNeeded(ChangeSources.LayoutChanged, UpdateKind.Default);
+            OnViewChanged(ChangeSources.LayoutChanged, UpdateKind.Default);
         }
 
         #endregion

@@ -232,7 +232,7 @@ namespace IxvoTran.Scheduling.WebForms
 					{
 						((IStateManager)_commonStyle).TrackViewState();
 					}
-					Invalidate(ChangeSources.Layout, UpdateKind.Style);
+					OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
 				}
 				return _commonStyle;
 			}
@@ -260,7 +260,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_mainHeaderStyle).TrackViewState();
                     }
-                    Invalidate(ChangeSources.Layout, UpdateKind.Style);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
                 }
                 return _mainHeaderStyle;
 			}
@@ -299,7 +299,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_dayNamesHeaderStyle).TrackViewState();
                     }
-                    Invalidate(ChangeSources.Layout, UpdateKind.Style);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
                 }
                 return _dayNamesHeaderStyle;
 			}
@@ -338,7 +338,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_weekNumbersHeaderStyle).TrackViewState();
                     }
-                    Invalidate(ChangeSources.Layout, UpdateKind.Style);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
                 }
                 return _weekNumbersHeaderStyle;
 			}
@@ -376,7 +376,7 @@ namespace IxvoTran.Scheduling.WebForms
 					{
 						((IStateManager)paddingDaysStyle).TrackViewState();
 					}
-					Invalidate(ChangeSources.Layout, UpdateKind.Style);
+					OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
 				}
 				return paddingDaysStyle;
 			}
@@ -413,7 +413,7 @@ namespace IxvoTran.Scheduling.WebForms
 					{
 						((IStateManager)paddingDaysHeaderStyle).TrackViewState();
 					}
-					Invalidate(ChangeSources.Layout, UpdateKind.Style);
+					OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
 				}
 				return paddingDaysHeaderStyle;
 			}
@@ -451,7 +451,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_buttonsStyle).TrackViewState();
                     }
-                    Invalidate(ChangeSources.Layout, UpdateKind.Style);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
                 }
                 return _buttonsStyle;
 			}
@@ -494,7 +494,7 @@ namespace IxvoTran.Scheduling.WebForms
 					{
 						((IStateManager)daySettings).TrackViewState();
 					}
-					Invalidate(ChangeSources.Layout, UpdateKind.Style);
+					OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
 				}
 				return daySettings;
 			}
@@ -545,7 +545,7 @@ namespace IxvoTran.Scheduling.WebForms
                     return;
                 }
 				ViewState["PartialMainHeaderHeightKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -576,7 +576,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialDaySpacingKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -610,7 +610,7 @@ namespace IxvoTran.Scheduling.WebForms
                 }
 
                 ViewState["PartialHeaderStyleKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -645,7 +645,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialMaxItemsKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -675,7 +675,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialDayNamesHeaderKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -707,7 +707,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialDayOfWeekFormatKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -750,7 +750,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialTitleFormatKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -783,7 +783,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialDayNamesHeaderHeightKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -814,7 +814,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialShowPaddingItemsKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -843,7 +843,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialShowPaddingDaysKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -871,7 +871,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialHideTrailingWeeksKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -900,7 +900,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialWeekHeaderStyleKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -931,7 +931,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialWeekNumbersHeaderWidthKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -965,7 +965,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 				ViewState["PartialHeaderSpacingKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -999,7 +999,7 @@ namespace IxvoTran.Scheduling.WebForms
                 }
 
                 ViewState["PartialLeadingWeekCountKey"] = value;
-                Invalidate(ChangeSources.Layout, UpdateKind.Property);
+                OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -1039,7 +1039,7 @@ namespace IxvoTran.Scheduling.WebForms
                 }
 
                 ViewState["PartialTrailingWeekCountKey"] = value;
-                Invalidate(ChangeSources.Layout, UpdateKind.Property);
+                OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -1068,7 +1068,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 			    ViewState["PartialWeekHeaderFormatKey"] = value;
-				Invalidate(ChangeSources.Layout, UpdateKind.Property);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.Property);
 			}
 		}
 
@@ -1077,7 +1077,7 @@ namespace IxvoTran.Scheduling.WebForms
         /// </summary>
         private void OnStyleChanged(object sender, EventArgs e)
         {
-            Invalidate(ChangeSources.Layout, UpdateKind.Style);
+            OnViewChanged(ChangeSources.Layout, UpdateKind.Style);
         }
 
         /// <summary>
@@ -1085,7 +1085,7 @@ namespace IxvoTran.Scheduling.WebForms
         /// </summary>
         private void OnCellSettingsChanged(object sender, CellSettingsChangedEventArgs e)
         {
-            Invalidate(e.UpdateType, e.CellTypes);
+            OnViewChanged(e.UpdateType, e.CellTypes);
         }
         /// <summary>
         /// Restores the settings bag first, then feeds each saved sub-style state back into its

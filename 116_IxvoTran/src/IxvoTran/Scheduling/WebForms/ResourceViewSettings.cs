@@ -106,7 +106,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_commonStyle.Changed += new EventHandler(OnStyleChanged);
 					if (base.IsTrackingViewState)
 						((IStateManager)_commonStyle).TrackViewState();
-					SettingsChanged(ChangeSources.Settings, UpdateKind.Refresh);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Refresh);
 				}
 				return _commonStyle;
 			}
@@ -141,7 +141,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_mainHeaderStyle.Changed += new EventHandler(OnStyleChanged);
 					if (base.IsTrackingViewState)
 						((IStateManager)_mainHeaderStyle).TrackViewState();
-					SettingsChanged(ChangeSources.Settings, UpdateKind.Appearance);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Appearance);
 				}
 				return _mainHeaderStyle;
 			}
@@ -175,7 +175,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_groupHeaderStyle.Changed += new EventHandler(OnStyleChanged);
 					if (base.IsTrackingViewState)
 						((IStateManager)_groupHeaderStyle).TrackViewState();
-					SettingsChanged(ChangeSources.Settings, UpdateKind.Appearance);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Appearance);
 				}
 				return _groupHeaderStyle;
 			}
@@ -209,7 +209,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_gridStyle.Changed += new EventHandler(OnStyleChanged);
 					if (base.IsTrackingViewState)
 						((IStateManager)_gridStyle).TrackViewState();
-					SettingsChanged(ChangeSources.Settings, UpdateKind.Appearance);
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Appearance);
 				}
 				return _gridStyle;
 			}
@@ -257,7 +257,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["GroupHeaderSize"] = value;
-                    SettingsChanged(ChangeSources.Settings, UpdateKind.Layout);
+                    OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
                 }
 			}
 		}
@@ -291,7 +291,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["VisibleCells"] = value;
-                    SettingsChanged(ChangeSources.Settings, UpdateKind.Layout);
+                    OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
                 }
 			}
 		}
@@ -326,7 +326,7 @@ namespace IxvoTran.Scheduling.WebForms
                 else
                 {
                     ViewState["Timelines"] = value;
-                    SettingsChanged(ChangeSources.Settings, UpdateKind.Layout);
+                    OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
                 }
 			}
 		}
@@ -421,7 +421,7 @@ namespace IxvoTran.Scheduling.WebForms
 		/// </summary>
 		private void OnStyleChanged(object sender, EventArgs e)
 		{
-			SettingsChanged(ChangeSources.Settings, UpdateKind.Refresh);
+			OnViewChanged(ChangeSources.Settings, UpdateKind.Refresh);
 		}
 
 #region View State Managament

@@ -62,15 +62,15 @@ namespace IxvoTran.Scheduling.WebForms
 
 				// Each property is written only when it differs from its default, so the client
 				// must assume these same defaults for every key that is absent.
-				if ( recurrence.DailyRecurrence != RecurrenceDaily.EveryWeekday )
+				if ( recurrence.DailyRecurrence != DailyRecurrence.EveryWorkday )
 					result.Add( StringTable.GetString( 24754 ), recurrence.DailyRecurrence );
-				if ( recurrence.Day != RecurrenceDayOfWeek.Sunday )
+				if ( recurrence.Day != DayOfWeekType.Sunday )
 					result.Add( StringTable.GetString( 6795 ), recurrence.Day );
 				if ( recurrence.DayOfMonth != 1 )
 					result.Add( StringTable.GetString( 7634 ), recurrence.DayOfMonth );
 				if ( recurrence.Days != 1 )
 					result.Add( StringTable.GetString( 7625 ), recurrence.Days );
-				if ( recurrence.DaysOfWeek != EnumDaysOfWeek.None )
+				if ( recurrence.DaysOfWeek != DaysOfWeek.None )
 					result.Add( StringTable.GetString( 7666 ), recurrence.DaysOfWeek );
 				// EndDate and StartDate are compared with DateTime.Today at serialization time, so
 				// a date equal to today's date is left out and the client must fill in its own
@@ -80,7 +80,7 @@ namespace IxvoTran.Scheduling.WebForms
 				// Interval goes out as fractional hours, for example 90 minutes becomes 1.5.
 				if ( recurrence.Interval != TimeSpans.FromHours( 1 ) )
 					result.Add( StringTable.GetString( 7744 ), recurrence.Interval.TotalHours );
-				if ( recurrence.MonthlyRecurrence != RecurrenceMonthly.DayOfMonth )
+				if ( recurrence.MonthlyRecurrence != MonthlyRecurrence.ByDayNumber )
 					result.Add( StringTable.GetString( 24785 ), recurrence.MonthlyRecurrence );
 				// MonthOfYear is 1-based here but sent 0-based, so January (1) is omitted and
 				// December (12) is sent as 11.
@@ -90,7 +90,7 @@ namespace IxvoTran.Scheduling.WebForms
 					result.Add( StringTable.GetString( 7687 ), recurrence.Months );
 				if ( recurrence.NumOccurrences != 10 )
 					result.Add( StringTable.GetString( 7787 ), recurrence.NumOccurrences );
-				if ( recurrence.Occurrence != RecurrenceOccurrence.First )
+				if ( recurrence.Occurrence != Occurrence.First )
 					result.Add( StringTable.GetString( 7723 ), recurrence.Occurrence );
 				if ( recurrence.Pattern != RecurrencePattern.Weekly )
 					result.Add( StringTable.GetString( 7571 ), recurrence.Pattern );
@@ -100,7 +100,7 @@ namespace IxvoTran.Scheduling.WebForms
 					result.Add( StringTable.GetString( 7761 ), Calendar.Format( recurrence.StartDate ) );
 				if ( recurrence.Weeks != 1 )
 					result.Add( StringTable.GetString( 7655 ), recurrence.Weeks );
-				if ( recurrence.YearlyRecurrence != RecurrenceYearly.DayOfMonth )
+				if ( recurrence.YearlyRecurrence != YearlyRecurrence.SpecificDate )
 					result.Add( StringTable.GetString( 24820 ), recurrence.YearlyRecurrence );
 
                 // Only exceptions with IsDeleted set are sent; other exceptions never reach the
@@ -300,7 +300,7 @@ namespace IxvoTran.Scheduling.WebForms
                     json.Add( StringTable.GetString( 823 ), task.Reminder );
                 if ( task.StartDate != DateTime.MinValue )
                     json.Add( StringTable.GetString( 7761 ), Calendar.Format( task.StartDate ) );
-                if ( task.Status != Status.NotStarted )
+                if ( task.Status != TaskStatus.NotStarted )
                     json.Add( StringTable.GetString( 12418 ), task.Status );
                 if ( !string.IsNullOrEmpty( task.Subject ) )
                     json.Add( StringTable.GetString( 690 ), task.Subject );

@@ -71,7 +71,7 @@ namespace IxvoTran.Scheduling.WebForms
 					if (IsTrackingViewState)
 						((IStateManager)_headerStyle).TrackViewState();
 
-					InvalidateView(
+					OnViewChanged(
 						Converters.ChangeSources.View,
 						Converters.UpdateKind.StyleCreated);
 				}
@@ -98,7 +98,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 
 				_unit = value;
-				InvalidateView(
+				OnViewChanged(
 					Converters.ChangeSources.View,
 					Converters.UpdateKind.TimelineUnit);
 			}
@@ -120,7 +120,7 @@ namespace IxvoTran.Scheduling.WebForms
 
 				_unitCount = value;
 
-				InvalidateView(
+				OnViewChanged(
 					Converters.ChangeSources.View,
 					Converters.UpdateKind.TimelineUnitCount);
 			}
@@ -140,7 +140,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 
 				_size = value;
-				InvalidateView(
+				OnViewChanged(
 					Converters.ChangeSources.View,
 					Converters.UpdateKind.TimelineUnitCount);
 			}
@@ -177,7 +177,7 @@ namespace IxvoTran.Scheduling.WebForms
 
 				_format = value;
 
-				InvalidateView(
+				OnViewChanged(
 					Converters.ChangeSources.View,
 					Converters.UpdateKind.TimelineUnit);
 			}
@@ -272,7 +272,7 @@ namespace IxvoTran.Scheduling.WebForms
 
 		private void OnStyleChanged(object sender, EventArgs e)
 		{
-			InvalidateView(
+			OnViewChanged(
 				Converters.ChangeSources.View,
 				Converters.UpdateKind.StyleChanged);
 		}

@@ -34,7 +34,7 @@ namespace IxvoTran.Scheduling.WebForms
 			// A cell time of -1 tick marks "not set". The CellTime getter then reports the
 			// 30-minute default, and ShouldSerializeCellTime reports nothing to persist.
 			_cellTime = new TimeSpan(-1);
-			UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+			OnViewChanged(ChangeSources.Display, UpdateKind.All);
 		}
 
 		#region Default appearance
@@ -58,7 +58,7 @@ namespace IxvoTran.Scheduling.WebForms
 					// to the new style during this request would be lost from view state.
 					if(IsTrackingViewState) ((IStateManager)_commonStyle).TrackViewState();
 
-					UpdateCalendar(ChangeSources.Display, UpdateKind.Cell);
+					OnViewChanged(ChangeSources.Display, UpdateKind.Cell);
 				}
 				return _commonStyle;
 			}
@@ -92,7 +92,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_mainHeaderStyle.Changed += OnStyleChanged;
 					if(IsTrackingViewState) ((IStateManager)_mainHeaderStyle).TrackViewState();
 
-					UpdateCalendar(ChangeSources.Display, UpdateKind.Cell);
+					OnViewChanged(ChangeSources.Display, UpdateKind.Cell);
 				}
 				return _mainHeaderStyle;
 			}
@@ -125,7 +125,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_groupHeaderStyle.Changed += OnStyleChanged;
 					if(IsTrackingViewState) ((IStateManager)_groupHeaderStyle).TrackViewState();
 
-					UpdateCalendar(ChangeSources.Display, UpdateKind.Cell);
+					OnViewChanged(ChangeSources.Display, UpdateKind.Cell);
 				}
 				return _groupHeaderStyle; 
 			}
@@ -158,7 +158,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_cellStyle.Changed += OnStyleChanged;
 					if(IsTrackingViewState) ((IStateManager)_cellStyle).TrackViewState();
 
-					UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+					OnViewChanged(ChangeSources.Display, UpdateKind.All);
 				}
 				return _cellStyle; 
 			}
@@ -191,7 +191,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_headerCellStyle.Changed += OnStyleChanged;
 					if(IsTrackingViewState) ((IStateManager)_headerCellStyle).TrackViewState();
 
-					UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+					OnViewChanged(ChangeSources.Display, UpdateKind.All);
 				}
 				return _headerCellStyle; 
 			}
@@ -224,7 +224,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_timelineStyle.Changed += OnStyleChanged;
 					if(IsTrackingViewState) ((IStateManager)_timelineStyle).TrackViewState();
 
-					UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+					OnViewChanged(ChangeSources.Display, UpdateKind.All);
 				}
 				return _timelineStyle; 
 			}
@@ -257,7 +257,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_workTimeCellStyle.Changed += OnStyleChanged;
 					if(IsTrackingViewState) ((IStateManager)_workTimeCellStyle).TrackViewState();
 
-					UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+					OnViewChanged(ChangeSources.Display, UpdateKind.All);
 				}
 				return _workTimeCellStyle; 
 			}
@@ -290,7 +290,7 @@ namespace IxvoTran.Scheduling.WebForms
 					_buttonstyle.Changed += OnStyleChanged;
 					if(IsTrackingViewState) ((IStateManager)_buttonstyle).TrackViewState();
 
-					UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+					OnViewChanged(ChangeSources.Display, UpdateKind.All);
 				}
 				return _buttonstyle;
 			}
@@ -390,7 +390,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["MainHeaderSize"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -422,7 +422,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["DayHeaderSize"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -455,7 +455,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["GroupHeaderSize"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -488,7 +488,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["TimelineSize"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -523,7 +523,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["CellSize"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -557,7 +557,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["ColumnBandSize"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -604,7 +604,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["HeaderDateFormat"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 	
@@ -647,7 +647,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["GeneralFormat"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 	
@@ -678,7 +678,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["TwelveHourFormat"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 		
@@ -707,7 +707,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["ShowDayHeader"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -738,7 +738,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["ShowNavigationButtons"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -767,7 +767,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["ShowExpandButton"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -802,7 +802,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["StartTime"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -839,7 +839,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["EndTime"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -903,7 +903,7 @@ namespace IxvoTran.Scheduling.WebForms
 				if(_cellTime == accurateToSecond) return;
 				
 				_cellTime = accurateToSecond;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -942,7 +942,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["GroupHours"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -971,7 +971,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["ShowWorkTime"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -997,7 +997,7 @@ namespace IxvoTran.Scheduling.WebForms
 				// reports it after any assignment. It triggers a Rebuild instead of a Display
 				// update.
 				ViewState["EnableWorkOnWeekends"] = value;
-				UpdateCalendar(ChangeSources.Rebuild, UpdateKind.All);
+				OnViewChanged(ChangeSources.Rebuild, UpdateKind.All);
 			}
 		}
 
@@ -1026,7 +1026,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["ShowAM"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -1055,7 +1055,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["ShowMinutesInHourHeaders"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -1089,7 +1089,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["WorkTimeStartHour"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -1124,7 +1124,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["WorkTimeEndHour"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -1155,7 +1155,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["ClockAbbreviationColor"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -1183,7 +1183,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["TimelineTicksColor"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -1214,7 +1214,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["MinuteFormat"] = value;
-				UpdateCalendar(ChangeSources.Rebuild, UpdateKind.All);
+				OnViewChanged(ChangeSources.Rebuild, UpdateKind.All);
 			}
 		}
 
@@ -1245,7 +1245,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["ReverseGrouping"] = value;
-				UpdateCalendar(ChangeSources.Layout, UpdateKind.All);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.All);
 			}
 		}
 
@@ -1278,7 +1278,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["ScrollStep"] = value;
-				UpdateCalendar(ChangeSources.Navigation, UpdateKind.All);
+				OnViewChanged(ChangeSources.Navigation, UpdateKind.All);
 			}
 		}
 
@@ -1313,7 +1313,7 @@ namespace IxvoTran.Scheduling.WebForms
 					return;
 				}
 
-				UpdateCalendar(ChangeSources.Layout, UpdateKind.All);
+				OnViewChanged(ChangeSources.Layout, UpdateKind.All);
 			}
 		}
 	
@@ -1345,7 +1345,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["MaxAllDayItems"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 		
@@ -1376,7 +1376,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 
 				ViewState["HeaderExpanded"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 
 		}
@@ -1405,7 +1405,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				
 				ViewState["Orientation"] = value;
-				UpdateCalendar(ChangeSources.Display, UpdateKind.All);
+				OnViewChanged(ChangeSources.Display, UpdateKind.All);
 			}
 		}
 
@@ -1518,7 +1518,7 @@ namespace IxvoTran.Scheduling.WebForms
 		/// </summary>
 		private void OnStyleChanged(object sender, EventArgs e)
 		{
-			UpdateCalendar(ChangeSources.Display, UpdateKind.Cell);
+			OnViewChanged(ChangeSources.Display, UpdateKind.Cell);
 		}
 
 		#region IStateManager interface implementation

@@ -111,7 +111,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_commonStyle).TrackViewState();
                     }
-                    Update(ChangeSources.Layout, UpdateKind.Common);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Common);
                 }
                 return _commonStyle;
             }
@@ -143,7 +143,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_mainHeaderStyle).TrackViewState();
                     }
-                    Update(ChangeSources.Layout, UpdateKind.Common);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Common);
                 }
                 return _mainHeaderStyle;
             }
@@ -175,7 +175,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_dayNamesHeaderStyle).TrackViewState();
                     }
-                    Update(ChangeSources.Layout, UpdateKind.Common);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Common);
                 }
                 return _dayNamesHeaderStyle;
             }
@@ -208,7 +208,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_evenMonthsFillColor).TrackViewState();
                     }
-                    Update(ChangeSources.Layout, UpdateKind.Common);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Common);
                 }
                 return _evenMonthsFillColor;
             }
@@ -218,7 +218,7 @@ namespace IxvoTran.Scheduling.WebForms
                 // view-state tracking. Assigning null makes the next read create a new default
                 // instance.
                 _evenMonthsFillColor = value;
-                Update(ChangeSources.Layout, UpdateKind.Any);
+                OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
             }
         }
 
@@ -249,7 +249,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)_oddMonthsFillColor).TrackViewState();
                     }
-                    Update(ChangeSources.Layout, UpdateKind.Common);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Common);
                 }
                 return _oddMonthsFillColor;
             }
@@ -259,7 +259,7 @@ namespace IxvoTran.Scheduling.WebForms
                 // view-state tracking. Assigning null makes the next read create a new default
                 // instance.
                 _oddMonthsFillColor = value;
-                Update(ChangeSources.Layout, UpdateKind.Any);
+                OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
             }
         }
 
@@ -290,7 +290,7 @@ namespace IxvoTran.Scheduling.WebForms
                     {
                         ((IStateManager)daySettings).TrackViewState();
                     }
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 return daySettings;
             }
@@ -327,7 +327,7 @@ namespace IxvoTran.Scheduling.WebForms
                         throw new ArgumentException("MainHeaderHeight must be 0 or higher");
 
                     ViewState["MainHeaderHeight"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("MainHeaderHeight");
@@ -355,7 +355,7 @@ namespace IxvoTran.Scheduling.WebForms
                 if (value != -1 && value != 0)
                 {
                     ViewState["DaySpacing"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("DaySpacing");
@@ -381,7 +381,7 @@ namespace IxvoTran.Scheduling.WebForms
                     value != WeekRangeHeaderStyle.Title)
                 {
                     ViewState["HeaderStyle"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("HeaderStyle");
@@ -404,7 +404,7 @@ namespace IxvoTran.Scheduling.WebForms
                 if (value != -1 && value != 5)
                 {
                     ViewState["VisibleRows"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("VisibleRows");
@@ -430,7 +430,7 @@ namespace IxvoTran.Scheduling.WebForms
                 if (value != -1 && value != 0)
                 {
                     ViewState["MaxItems"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("MaxItems");
@@ -455,7 +455,7 @@ namespace IxvoTran.Scheduling.WebForms
                     value != WeekRangeViewStyle.WeekPerRow)
                 {
                     ViewState["ViewStyle"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("ViewStyle");
@@ -480,7 +480,7 @@ namespace IxvoTran.Scheduling.WebForms
                     value != State.Enabled)
                 {
                     ViewState["DayNamesHeader"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("DayNamesHeader");
@@ -505,7 +505,7 @@ namespace IxvoTran.Scheduling.WebForms
                     value != DayOfWeekFormat.Abbreviated)
                 {
                     ViewState["DayOfWeekFormat"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("DayOfWeekFormat");
@@ -529,7 +529,7 @@ namespace IxvoTran.Scheduling.WebForms
                 if (!string.IsNullOrEmpty(value) && value != " - ")
                 {
                     ViewState["TitleSeparator"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                 {
@@ -563,7 +563,7 @@ namespace IxvoTran.Scheduling.WebForms
                     }
 
                     ViewState["TitleFormat"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                 {
@@ -592,7 +592,7 @@ namespace IxvoTran.Scheduling.WebForms
                         throw new ArgumentException("DayNamesHeaderHeight must be 0 or higher");
 
                     ViewState["DayNamesHeaderHeight"] = value;
-                    Update(ChangeSources.Layout, UpdateKind.Any);
+                    OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
                 }
                 else
                     ViewState.Remove("DayNamesHeaderHeight");
@@ -627,12 +627,12 @@ namespace IxvoTran.Scheduling.WebForms
         /// </summary>
         private void OnStyleChanged(object sender, EventArgs e)
         {
-            Update(ChangeSources.Layout, UpdateKind.Common);
+            OnViewChanged(ChangeSources.Layout, UpdateKind.Common);
         }
 
         private void OnCellSettingsChanged(object sender, CellSettingsChangedEventArgs e)
         {
-            Update(e.UpdateType, e.CellTypes);
+            OnViewChanged(e.UpdateType, e.CellTypes);
         }
 
         public override void LoadViewState(object savedState)
