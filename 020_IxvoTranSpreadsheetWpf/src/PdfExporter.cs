@@ -25,6 +25,8 @@ using WindowsPoint = System.Windows.Point;
 
 namespace IxvoTran.Spreadsheet.Wpf
 {
+	using Drawing = System.Windows.Media.Drawing;
+	using Geometry = System.Windows.Media.Geometry;
 	/// <summary>
 	/// Exports worksheets to PDF format. The properties of this class can be
 	/// used to change the export settings.

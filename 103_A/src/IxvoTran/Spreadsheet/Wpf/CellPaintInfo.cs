@@ -69,7 +69,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				var value = this.Value;
 				// General alignment follows spreadsheet convention: text and formatted text go
 				// left, everything else, including null values, goes right.
-				if (alignment == HorizontalAlignment.General)
+				if (alignment == HorizontalAlignment.Default)
 				{
 					if (value is Expressions.Text || value is FormattedText)
 						alignment = HorizontalAlignment.Left;
@@ -86,7 +86,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 			get
 			{
 				var alignment = this.Style.VerticalAlignment.Value;
-				if (alignment == VerticalAlignment.General)
+				if (alignment == VerticalAlignment.Default)
 				{
 					// General vertical alignment is drawn at the bottom of the cell.
 					alignment = VerticalAlignment.Bottom;

@@ -7,6 +7,7 @@ using System.Windows;
 
 namespace IxvoTran.Spreadsheet.Wpf
 {
+	using Expression = IxvoTran.Spreadsheet.Wpf.Expressions.Expression;
     /// <summary>
     /// Per-cell state: typed input (formulaData), parsed expression, last computed value, error
     /// text, annotation, hyperlink and cached display strings.
@@ -59,7 +60,8 @@ namespace IxvoTran.Spreadsheet.Wpf
             {
                 formattedValues[index] = FormatHelper.Format(
                     Value, format, Locale, forEdit);
-                FormatColor = FormatHelper.LastColor;
+                var lastColor = FormatHelper.LastColor;
+                FormatColor = lastColor.HasValue ? Color.FromArgb(lastColor.Value.A, lastColor.Value.R, lastColor.Value.G, lastColor.Value.B) : (Color?)null;
             }
             else if (Value != null)
                 formattedValues[index] = Value.ToString();

@@ -13,6 +13,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 		/// The number of columns in a worksheet. This constant is read-only. 
 		/// </summary>
 		public static readonly int MaxColumn = 1024;
+		public static readonly int MaxExcelColumn = 16384;
 
 		/// <summary>
 		/// Max column letter

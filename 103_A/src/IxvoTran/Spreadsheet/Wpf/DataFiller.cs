@@ -5,6 +5,8 @@ using IxvoTran.Spreadsheet.Wpf.Expressions;
 
 namespace IxvoTran.Spreadsheet.Wpf
 {
+	using Rectangle = System.Drawing.Rectangle;
+	using Text = IxvoTran.Spreadsheet.Wpf.Expressions.Text;
 	internal sealed class DataFiller
 	{
 		public DataFiller()
@@ -114,9 +116,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 								if((o != null) && (o is Numeric) && !(o is Logical))
 								{
 									Numeric n = o as Numeric;
-									DateTime dt = n.ToDateTime(worksheet.Locale);
+									DateTime dt = ((IConvertible)n).ToDateTime(worksheet.Locale);
 									
-									double currentValue = n.ToDouble(worksheet.Locale);
+									double currentValue = ((IConvertible)n).ToDouble(worksheet.Locale);
 									int iterationCounter = 1;
 									DateTime currentDate = dt;
 									for(int i = start + 1; i <= end; i++)

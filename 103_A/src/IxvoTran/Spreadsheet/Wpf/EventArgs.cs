@@ -1,4 +1,3 @@
-using IxvoTran.Spreadsheet.Formulas;
 using System;
 using System.Collections.Generic;
 

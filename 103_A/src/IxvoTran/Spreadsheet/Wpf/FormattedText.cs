@@ -209,7 +209,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 						sb.Append("[n]");
 					if (r.Brush != null)
 					{
-						Color? c = Utilities.GetBrushColor(r.Brush);
+						Color? c = Utilities.ColorFromBrush(r.Brush);
 						if (c != null)
 							sb.AppendFormat(invariant, "[c='{0}']", ColorTranslator.ToHtml(c.Value));
 					}

@@ -124,7 +124,7 @@ namespace IxvoTran.Spreadsheet.Wpf
                     Paragraph par = EnsureParagraph();
                     par.Inlines.Clear();
                     if (!string.IsNullOrEmpty(value))
-                        par.Inlines.Add(new Run(value));
+                        par.Inlines.Add(new System.Windows.Documents.Run(value));
                 }
                 finally
                 {

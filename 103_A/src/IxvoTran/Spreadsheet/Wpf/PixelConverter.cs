@@ -26,7 +26,7 @@ namespace IxvoTran.Spreadsheet.Wpf
                 throw new System.InvalidOperationException("Invalid target measurement unit");
 
             // Horizontal values use the X resolution; any other axis uses the Y resolution.
-            double dpi = axis == Axis.Horizontal ? ResolutionX(param) : ResolutionY(param);
+            double dpi = axis == Axis.X ? ResolutionX(param) : ResolutionY(param);
 
             // The value is divided by dpi and scaled by the ratio of unit amounts: 96 at 96 dpi
             // with both amounts 1 gives 1.
@@ -50,7 +50,7 @@ namespace IxvoTran.Spreadsheet.Wpf
             if (sourceUnit.Type != MeasureUnitType.Logical)
                 throw new System.InvalidOperationException("Invalid source measurement unit");
 
-            double dpi = axis == Axis.Horizontal ? ResolutionX(param) : ResolutionY(param);
+            double dpi = axis == Axis.X ? ResolutionX(param) : ResolutionY(param);
 
             // Inverse of ConvertTo: 1 at 96 dpi with both amounts 1 gives 96.
             return value * dpi * sourceUnit.Amount / targetUnit.Amount;

@@ -88,8 +88,8 @@ namespace IxvoTran.Spreadsheet.Wpf
             DefaultStyle.FontStrikeout = false;
             DefaultStyle.TextBrush = Brushes.Black;
 
-            DefaultStyle.HorizontalAlignment = HorizontalAlignment.Default;
-            DefaultStyle.VerticalAlignment = VerticalAlignment.Default;
+            DefaultStyle.HorizontalAlignment = Wpf.HorizontalAlignment.Default;
+            DefaultStyle.VerticalAlignment = Wpf.VerticalAlignment.Default;
             DefaultStyle.WrapText = false;
 
             // The indent is zero and each of the four paddings is 1.5 points. So the left edge of

@@ -7,6 +7,7 @@ using IxvoTran.Graphs;
 
 namespace IxvoTran.Spreadsheet.Wpf
 {
+	using Rectangle = System.Drawing.Rectangle;
 	/// <summary>
 	/// Stores styles for worksheet cells.
 	/// </summary>

@@ -67,7 +67,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				{
 					case XText value:
 
-						node.Inlines.Add(new Run(value.Value));
+						node.Inlines.Add(new System.Windows.Documents.Run(value.Value));
 
 						break;
 					case XElement element:

@@ -68,7 +68,7 @@ internal static class TextProperty
 		{
 			if (xNode is XText)
 			{
-				span.Inlines.Add(new Run(((XText)xNode).Value));
+				span.Inlines.Add(new System.Windows.Documents.Run(((XText)xNode).Value));
 			}
 			else if (xNode is XElement)
 			{

@@ -140,6 +140,8 @@ namespace IxvoTran.Spreadsheet.Wpf
             }
         }
 
+        internal bool InComposite => compositeIndex > 0;
+
         internal bool CanUndo
         {
             get

@@ -16,6 +16,8 @@ using System.Xml.Linq;
 
 namespace IxvoTran.Spreadsheet.Wpf
 {
+	using Expression = IxvoTran.Spreadsheet.Wpf.Expressions.Expression;
+	using Text = IxvoTran.Spreadsheet.Wpf.Expressions.Text;
     /// <summary>
     /// Used internally.
     /// </summary>

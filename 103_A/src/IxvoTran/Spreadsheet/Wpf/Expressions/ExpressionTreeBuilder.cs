@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using IxvoTran.Spreadsheet.Expressions;
+using IxvoTran.Spreadsheet.Wpf.Expressions;
 
 namespace IxvoTran.Spreadsheet.Wpf.Expressions
 {

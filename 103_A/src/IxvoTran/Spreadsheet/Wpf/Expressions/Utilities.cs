@@ -1,4 +1,5 @@
 using System;
+using static IxvoTran.Spreadsheet.Wpf.Expressions.HiddenStrings;
 using System.Globalization;
 
 namespace IxvoTran.Spreadsheet.Wpf.Expressions

@@ -66,7 +66,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 			{
 				if (node is XText)
 				{
-					inline.Inlines.Add(new Run(((XText)node).Value));
+					inline.Inlines.Add(new System.Windows.Documents.Run(((XText)node).Value));
 					continue;
 				}
 				else if (node is XElement)

@@ -1,6 +1,6 @@
 using System;
 
-namespace IxvoTran.Spreadsheet.Wpf.Expressions.Types
+namespace IxvoTran.Spreadsheet.Wpf.Expressions
 {
 	/// <summary>
 	/// Base of all formula value types. Conversions between formula types return Error.Value when a
