@@ -26,6 +26,34 @@ public class DiagramWebFormsTests : IClassFixture<WebFormsHost>
             Assert.Contains("StringDecoder+StringTable..cctor", reader.ReadToEnd());
     }
 
+    // 163's Controls sample and 044's custom node sample: their views make their Diagram when the
+    // page builds its controls, and stop there too.
+    [Theory]
+    [InlineData("Controls/Default.aspx")]
+    [InlineData("CustomNode/Default.aspx")]
+    public void SamplePagesStopAtTheCoresHiddenTable(string page)
+    {
+        WebException e = Assert.Throws<WebException>(() => host.Get(page));
+        using (StreamReader reader = new StreamReader(e.Response.GetResponseStream()))
+            Assert.Contains("StringDecoder+StringTable..cctor", reader.ReadToEnd());
+    }
+
+    // A node the core can make without a diagram goes to the client as its converter writes it
+    // (keys read from 141's hidden table are numbers; the free-form node's own keys are plain).
+    [Fact]
+    public void FreeFormNodesBecomeTheirClientJson()
+    {
+        IxvoTran.Diagramming.FreeFormNode node = new IxvoTran.Diagramming.FreeFormNode();
+        node.Points.Add(new PointF(1, 2));
+        node.Points.Add(new PointF(3, 4.5f));
+        node.Points.Add(new PointF(0, 4.5f));
+
+        IDictionary<string, object> json = new FreeFormNodeConverter(null).Serialize(node, new JavaScriptSerializer());
+        Assert.Equal("1,2 3,4.5 0,4.5", json["Points"]);
+        Assert.Equal(false, json["Closed"]);
+        Assert.Equal("IxvoTran.Diagramming.FreeFormNode", json["__type"]);
+    }
+
     // The converters are called as the view's serializer calls them; their dictionaries are
     // written with a plain serializer (under Mono a serializer holding a converter that also
     // claims IDictionary<string, object>, as BrushConverter registers ColorStopConverter, hands

@@ -42,6 +42,16 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Initializes a new empty pattern and registers it under the specified id (the web
+		/// converter fills its points after creating it).
+		/// </summary>
+		public AnchorPattern(string patternId)
+			: this()
+		{
+			SetPatternId(patternId);
+		}
+
+		/// <summary>
 		/// Initializes a new pattern and registers it under the specified id.
 		/// </summary>
 		public AnchorPattern(AnchorPoint[] points, string patternId)

@@ -17,6 +17,8 @@ namespace IxvoTran.Diagramming
 		private bool allowOutgoing;
 		private int column;
 		private object tag;
+		private MarkStyle markStyle = MarkStyle.Cross;
+		private Color color;
 
 		/// <summary>
 		/// Initializes a new point at (x, y) that accepts incoming and outgoing links.
@@ -84,6 +86,25 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Gets or sets the mark drawn at the point (025's copy: a cross by default); the web
+		/// views hand it to their client, which draws the marks.
+		/// </summary>
+		public MarkStyle MarkStyle
+		{
+			get { return markStyle; }
+			set { markStyle = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the color of the point's mark; an empty color draws it black.
+		/// </summary>
+		public Color Color
+		{
+			get { return color; }
+			set { color = value; }
+		}
+
+		/// <summary>
 		/// Returns the point's position in the specified node rectangle.
 		/// </summary>
 		public PointF GetPos(RectangleF nodeRect)
@@ -95,7 +116,7 @@ namespace IxvoTran.Diagramming
 
 		public AnchorPoint Clone()
 		{
-			return new AnchorPoint(x, y, allowIncoming, allowOutgoing) { column = column, tag = tag };
+			return new AnchorPoint(x, y, allowIncoming, allowOutgoing) { column = column, tag = tag, markStyle = markStyle, color = color };
 		}
 
 		int IPersists.GetClassId()

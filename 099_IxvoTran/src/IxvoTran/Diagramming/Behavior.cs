@@ -24,5 +24,16 @@ namespace IxvoTran.Diagramming
 		LinkTreeViews = 14,
 		SelectOnly = 17,
 		Magnify = 18,
+		// The web view's behaviors (141's DiagramWebAdapter and InteractivityExtender, 163's
+		// page): the client draws and links the nodes they name, then the server creates them.
+		LinkedControls = 19,
+		DrawSvgNodes = 20,
+		LinkSvgNodes = 21,
+		DrawFreeForms = 22,
+		LinkFreeForms = 23,
+		DrawFreeShapes = 24,
+		LinkFreeShapes = 25,
+		FixedLayout = 26,
+		AddContainerNode = 27,
 	}
 }

@@ -20,6 +20,17 @@ namespace IxvoTran.Diagramming
 	{
 		private ComponentBase root;
 		private ComponentBase focusedComponent;
+		private bool clipToOutline = true;
+
+		/// <summary>
+		/// Gets or sets whether the node's components are clipped to the node's bounds when
+		/// drawn (the web converters carry it to their client).
+		/// </summary>
+		public bool ClipToOutline
+		{
+			get { return clipToOutline; }
+			set { clipToOutline = value; Repaint(); }
+		}
 		private readonly Dictionary<object, System.Threading.Timer> timers =
 			new Dictionary<object, System.Threading.Timer>();
 
@@ -126,7 +137,8 @@ namespace IxvoTran.Diagramming
 			{
 				root.Arrange(new RectangleF(0, 0, bounds.Width, bounds.Height), graphics);
 				var clip = graphics.Save();
-				graphics.IntersectClip(bounds);
+				if (clipToOutline)
+					graphics.IntersectClip(bounds);
 				graphics.TranslateTransform(bounds.X, bounds.Y);
 				root.Draw(graphics, options);
 				graphics.Restore(clip);

@@ -399,6 +399,24 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Gets the brush of the caption text: CaptionBrush, or the node's text brush (as
+		/// TableNode's).
+		/// </summary>
+		[Browsable(false)]
+		public IxvoTran.Drawing.Brush EffectiveCaptionBrush
+		{
+			get { return captionBrush ?? EffectiveTextBrush; }
+		}
+
+		/// <summary>
+		/// Returns the container that holds the node, or null (025's copy).
+		/// </summary>
+		public static ContainerNode GetContainer(DiagramNode node)
+		{
+			return node != null ? node.Container : null;
+		}
+
+		/// <summary>
 		/// Gets or sets the brush the caption bar is filled with; null leaves it unfilled.
 		/// </summary>
 		public IxvoTran.Drawing.Brush CaptionBackBrush
@@ -696,7 +714,7 @@ namespace IxvoTran.Diagramming
 				if (caption.Length > 0 && captionRect.Height > 0 && options.EnableText)
 				{
 					RectangleF textRect = GetTextBounds();
-					IxvoTran.Drawing.Brush textBrush = captionBrush ?? EffectiveTextBrush;
+					IxvoTran.Drawing.Brush textBrush = EffectiveCaptionBrush;
 					using (System.Drawing.Brush brush = textBrush.CreateGdiBrush(textRect))
 						graphics.DrawString(caption, EffectiveFont, brush, textRect, captionFormat);
 				}

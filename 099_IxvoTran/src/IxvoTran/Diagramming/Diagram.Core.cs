@@ -224,7 +224,7 @@ namespace IxvoTran.Diagramming
 		[Browsable(false)]
 		public IxvoTran.Drawing.Brush EffectiveBackBrush
 		{
-			get { return backBrush ?? (diagramStyle != null ? diagramStyle.Brush : null); }
+			get { return backBrush ?? (diagramStyle != null ? diagramStyle.BackBrush ?? diagramStyle.Brush : null); }
 		}
 
 		/// <summary>

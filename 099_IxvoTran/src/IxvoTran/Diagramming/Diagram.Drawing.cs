@@ -167,7 +167,7 @@ namespace IxvoTran.Diagramming
 			}
 			foreach (DiagramItem item in selection.Items)
 			{
-				HandlesVisualStyle style = item is DiagramLink ? linkHandlesStyle :
+				HandlesVisualStyle style = item.Locked ? DisabledHandlesStyle : item is DiagramLink ? linkHandlesStyle :
 					(item == activeItem ? resizeHandlesStyle : adjustmentHandlesStyle);
 				if (item.Visible)
 					item.DrawHandles(graphics, style, options);
@@ -249,6 +249,8 @@ namespace IxvoTran.Diagramming
 			DiagramNode node = item as DiagramNode;
 			if (node != null && options.EnableEffects)
 				ApplyEffects(graphics, node, options);
+			if (node != null)
+				node.DrawLabels(graphics);
 			item.DrawManipulators(graphics);
 			graphics.Restore(state);
 		}
@@ -320,6 +322,11 @@ namespace IxvoTran.Diagramming
 			DiagramNodeStyle style = node.Style as DiagramNodeStyle;
 			if (style != null)
 				effects.AddRange(style.Effects);
+			if (diagramStyle != null)
+				effects.AddRange(diagramStyle.NodeEffects);
+			foreach (NodeEffect effect in node.Effects)
+				if (effect != null)
+					effects.Add(effect);
 			if (effects.Count == 0 && !(enableEmbossEffects && effectsProvider != null))
 				return;
 
@@ -442,6 +449,32 @@ namespace IxvoTran.Diagramming
 				g.TranslateTransform(-area.X, -area.Y);
 				RenderOptions options = new RenderOptions();
 				options.Scale = scale;
+				options.VisibleRect = area;
+				Draw(new GdiGraphics(g), options, area, false);
+			}
+			return bitmap;
+		}
+
+		/// <summary>
+		/// Returns an image of a part of the diagram sized as <paramref name="imageRect"/>, drawn
+		/// at a zoom factor in percents with the specified options (the web views' image tiles).
+		/// </summary>
+		public Bitmap CreateImage(RectangleF area, Rectangle imageRect, float zoomFactor, RenderOptions options)
+		{
+			int width = Math.Max(1, imageRect.Width);
+			int height = Math.Max(1, imageRect.Height);
+			Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+			if (area.Width <= 0 || area.Height <= 0)
+				return bitmap;
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				g.Clear(Color.White);
+				g.SmoothingMode = SmoothingMode.AntiAlias;
+				g.TextRenderingHint = TextRenderingHint.AntiAlias;
+				g.ScaleTransform(width / area.Width, height / area.Height);
+				g.TranslateTransform(-area.X, -area.Y);
+				options = options ?? new RenderOptions();
+				options.Scale = zoomFactor / 100;
 				options.VisibleRect = area;
 				Draw(new GdiGraphics(g), options, area, false);
 			}

@@ -287,6 +287,20 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Raises NodeClicked or LinkClicked for an item the user clicked (the web views report
+		/// clicks on their images this way).
+		/// </summary>
+		public void RaiseClicked(DiagramItem item, MouseButton button, PointF mousePosition)
+		{
+			DiagramNode node = item as DiagramNode;
+			if (node != null && nodeClickedHandler != null)
+				nodeClickedHandler(this, new NodeEventArgs(node, button, mousePosition));
+			DiagramLink link = item as DiagramLink;
+			if (link != null && linkClickedHandler != null)
+				linkClickedHandler(this, new LinkEventArgs(link, mousePosition, button));
+		}
+
+		/// <summary>
 		/// Raises NodeModified after the user moved or resized a node.
 		/// </summary>
 		public void RaiseModified(DiagramNode node, PointF mousePosition, AdjustmentHandles handle)

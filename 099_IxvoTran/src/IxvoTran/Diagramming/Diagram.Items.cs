@@ -296,6 +296,15 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Returns the topmost item at the point, leaving out locked items when
+		/// <paramref name="excludeLocked"/> is set (025's copy), or null.
+		/// </summary>
+		public DiagramItem GetItemAt(PointF point, bool excludeLocked)
+		{
+			return GetItemAt(point, item => !excludeLocked || !item.Locked);
+		}
+
+		/// <summary>
 		/// Returns the topmost node at the point, or null.
 		/// </summary>
 		public DiagramNode GetNodeAt(PointF point)

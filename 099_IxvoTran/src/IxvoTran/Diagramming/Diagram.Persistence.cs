@@ -212,6 +212,39 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Returns the diagram as XML text, as its Base64 form or, for CompressedXml, as the
+		/// GZip-compressed XML in Base64 (ported from 025's Diagram.SaveToString); saving clears
+		/// Modified only when <paramref name="clearDirty"/> is set.
+		/// </summary>
+		public string SaveToString(SaveToStringFormat format, bool clearDirty)
+		{
+			bool wasModified = modified;
+			string xml = SaveToString();
+			if (!clearDirty)
+				modified = wasModified;
+			if (format == SaveToStringFormat.Xml)
+				return xml;
+			using (MemoryStream stream = new MemoryStream())
+			{
+				if (format == SaveToStringFormat.CompressedXml)
+				{
+					using (System.IO.Compression.GZipStream zip = new System.IO.Compression.GZipStream(
+						stream, System.IO.Compression.CompressionMode.Compress, true))
+					{
+						byte[] bytes = Encoding.UTF8.GetBytes(xml);
+						zip.Write(bytes, 0, bytes.Length);
+					}
+				}
+				else
+				{
+					byte[] bytes = Encoding.UTF8.GetBytes(xml);
+					stream.Write(bytes, 0, bytes.Length);
+				}
+				return Convert.ToBase64String(stream.ToArray());
+			}
+		}
+
+		/// <summary>
 		/// Saves the diagram into an XML document: its settings, layers and items.
 		/// </summary>
 		public void SaveToXml(XmlDocument document)
@@ -318,7 +351,18 @@ namespace IxvoTran.Diagramming
 		public void LoadFromString(string xml)
 		{
 			XmlDocument document = new XmlDocument();
-			document.LoadXml(xml);
+			if (xml.TrimStart().StartsWith("<"))
+				document.LoadXml(xml);
+			else
+			{
+				// The Base64 forms SaveToString(SaveToStringFormat, bool) writes; GZip data starts
+				// with the bytes 1F 8B.
+				byte[] bytes = Convert.FromBase64String(xml);
+				using (Stream stream = bytes.Length > 1 && bytes[0] == 0x1F && bytes[1] == 0x8B ?
+					(Stream)new System.IO.Compression.GZipStream(new MemoryStream(bytes), System.IO.Compression.CompressionMode.Decompress) :
+					new MemoryStream(bytes))
+					document.Load(stream);
+			}
 			LoadFromXml(document);
 		}
 

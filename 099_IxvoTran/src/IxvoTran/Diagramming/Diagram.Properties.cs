@@ -599,6 +599,45 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Gets or sets how the handles of the selected items other than the active one look
+		/// (the web views' name for the adjustment handles style).
+		/// </summary>
+		public HandlesVisualStyle SelectedItemHandlesStyle
+		{
+			get { return adjustmentHandlesStyle; }
+			set { adjustmentHandlesStyle = value ?? new HandlesVisualStyle(); adjustmentHandlesStyle.EnsureInitialized(); Invalidate(); }
+		}
+
+		/// <summary>
+		/// Gets or sets how the handles of the active item look.
+		/// </summary>
+		public HandlesVisualStyle ActiveItemHandlesStyle
+		{
+			get { return resizeHandlesStyle; }
+			set { resizeHandlesStyle = value ?? new HandlesVisualStyle(); resizeHandlesStyle.EnsureInitialized(); Invalidate(); }
+		}
+
+		/// <summary>
+		/// Gets or sets how the handles of selected locked items look.
+		/// </summary>
+		public HandlesVisualStyle DisabledHandlesStyle
+		{
+			get
+			{
+				if (disabledHandlesStyle == null)
+				{
+					disabledHandlesStyle = new HandlesVisualStyle();
+					disabledHandlesStyle.HandleBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(200, 200, 200));
+					disabledHandlesStyle.EnsureInitialized();
+				}
+				return disabledHandlesStyle;
+			}
+			set { disabledHandlesStyle = value; Invalidate(); }
+		}
+
+		private HandlesVisualStyle disabledHandlesStyle;
+
+		/// <summary>
 		/// Gets or sets the handles of new links.
 		/// </summary>
 		public HandlesStyle LinkHandlesStyle

@@ -396,6 +396,17 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Disposes the font EffectiveFont made from the style settings; a new one is made when
+		/// it is needed again.
+		/// </summary>
+		internal void ReleaseEffectiveFont()
+		{
+			if (effectiveFont != null)
+				effectiveFont.Dispose();
+			effectiveFont = null;
+		}
+
+		/// <summary>
 		/// Called when the item's font changes, so that derived items can lay their text out again.
 		/// </summary>
 		internal virtual void OnFontChanged()

@@ -282,6 +282,16 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Adds a label to the link (the web converters add the labels they read this way).
+		/// </summary>
+		public void AddLabel(LinkLabel label)
+		{
+			label.Link = this;
+			Labels.Add(label);
+			Repaint();
+		}
+
+		/// <summary>
 		/// Draws the link's labels.
 		/// </summary>
 		internal void DrawLabels(IxvoTran.Drawing.IGraphics graphics)

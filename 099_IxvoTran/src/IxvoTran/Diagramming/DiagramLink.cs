@@ -155,6 +155,17 @@ namespace IxvoTran.Diagramming
 			SetDestinationConnection(connection);
 		}
 
+		/// <summary>
+		/// Sets both ends of the link at once and places the link between them (the web view
+		/// connects the links the client draws this way).
+		/// </summary>
+		public void SetOrgAndDest(ConnectionPoint origin, ConnectionPoint destination)
+		{
+			SetOriginConnection(origin);
+			SetDestinationConnection(destination);
+			UpdatePosFromOrgAndDest();
+		}
+
 		private void SetOriginConnection(ConnectionPoint connection)
 		{
 			if (originConnection != null && originConnection.Node != null)
@@ -929,7 +940,9 @@ namespace IxvoTran.Diagramming
 					if (!Behavior.IsAnchorVisible(this, i))
 						continue;
 					RectangleF r = new RectangleF(points[i].X - size / 2, points[i].Y - size / 2, size, size);
-					using (System.Drawing.Brush brush = fill.CreateGdiBrush(r))
+					IxvoTran.Drawing.Brush pointFill = i > 0 && i < points.Count - 1 && style != null &&
+						style.ControlPointBrush != null ? style.ControlPointBrush : fill;
+					using (System.Drawing.Brush brush = pointFill.CreateGdiBrush(r))
 						Behavior.DrawBox(graphics, brush, pen, r, i);
 				}
 			}

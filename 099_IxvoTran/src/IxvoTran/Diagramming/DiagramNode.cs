@@ -712,12 +712,20 @@ namespace IxvoTran.Diagramming
 				graphics.TranslateTransform(-c.X, -c.Y);
 			}
 
-			if (style != null && style.DashPen != null)
+			if (style != null && style.HatchBrush != null && handlesStyle == HandlesStyle.HatchFrame)
+			{
+				using (System.Drawing.Brush hatch = style.HatchBrush.CreateGdiBrush(bounds))
+				using (System.Drawing.Pen frame = new System.Drawing.Pen(hatch, size / 2))
+					graphics.DrawRectangle(frame, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+			}
+			else if (style != null && style.DashPen != null)
 				using (System.Drawing.Pen frame = style.DashPen.CreateGdiPen())
 					graphics.DrawRectangle(frame, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 
-			IxvoTran.Drawing.Brush fill = style != null && style.HandleBrush != null ?
-				style.HandleBrush : new IxvoTran.Drawing.SolidBrush(Color.White);
+			bool patterned = handlesStyle == HandlesStyle.HatchHandles || handlesStyle == HandlesStyle.HatchHandles2 ||
+				handlesStyle == HandlesStyle.HatchHandles3;
+			IxvoTran.Drawing.Brush fill = style != null && patterned && style.PatternBrush != null ? style.PatternBrush :
+				style != null && style.HandleBrush != null ? style.HandleBrush : new IxvoTran.Drawing.SolidBrush(Color.White);
 			IxvoTran.Drawing.Pen outline = style != null && style.HandlePen != null ?
 				style.HandlePen : new IxvoTran.Drawing.Pen(Color.Black, 0);
 			using (System.Drawing.Pen pen = outline.CreateGdiPen())
@@ -885,6 +893,8 @@ namespace IxvoTran.Diagramming
 			copy.outgoingLinks = new DiagramLinkCollection();
 			copy.constraints = constraints.Clone();
 			copy.container = null;
+			copy.effects = effects != null ? new List<NodeEffect>(effects) : null;
+			copy.labels = null;
 			return copy;
 		}
 

@@ -4,7 +4,8 @@ namespace IxvoTran.Diagramming
 {
 	// Joined from 139_IxvoTran/src/Diagramming/Diagram.cs (the Silverlight Factory), ported to
 	// GDI+; CreateGroup is written from its WinForms caller (DiagramLoader). The table and
-	// container overloads of the 139 copy join once TableNode and ContainerNode stand here.
+	// container overloads are the 139 copy's (Silverlight/Factory.cs); CreateTreeViewNode is
+	// written after them for its web caller (141's DiagramWebAdapter).
 	/// <summary>
 	/// Creates items and adds them to a diagram.
 	/// </summary>
@@ -58,6 +59,80 @@ namespace IxvoTran.Diagramming
 		public ShapeNode CreateShapeNode(RectangleF bounds, Shape shape)
 		{
 			return CreateShapeNode(bounds.X, bounds.Y, bounds.Width, bounds.Height, shape);
+		}
+
+		/// <summary>
+		/// Creates a table node with the specified bounds and adds it to the diagram.
+		/// </summary>
+		public TableNode CreateTableNode(float x, float y, float width, float height)
+		{
+			TableNode node = new TableNode(diagram);
+			node.Bounds = new RectangleF(x, y, width, height);
+			diagram.Items.Add(node);
+			return node;
+		}
+
+		public TableNode CreateTableNode(PointF location, SizeF size)
+		{
+			return CreateTableNode(location.X, location.Y, size.Width, size.Height);
+		}
+
+		public TableNode CreateTableNode(RectangleF bounds)
+		{
+			return CreateTableNode(bounds.X, bounds.Y, bounds.Width, bounds.Height);
+		}
+
+		/// <summary>
+		/// Creates a table node with the specified bounds, columns and rows and adds it to the
+		/// diagram.
+		/// </summary>
+		public TableNode CreateTableNode(float x, float y, float width, float height, int columns, int rows)
+		{
+			TableNode node = CreateTableNode(x, y, width, height);
+			node.RedimTable(columns, rows);
+			return node;
+		}
+
+		public TableNode CreateTableNode(PointF location, SizeF size, int columns, int rows)
+		{
+			return CreateTableNode(location.X, location.Y, size.Width, size.Height, columns, rows);
+		}
+
+		public TableNode CreateTableNode(RectangleF bounds, int columns, int rows)
+		{
+			return CreateTableNode(bounds.X, bounds.Y, bounds.Width, bounds.Height, columns, rows);
+		}
+
+		/// <summary>
+		/// Creates a container node with the specified bounds and adds it to the diagram.
+		/// </summary>
+		public ContainerNode CreateContainerNode(float x, float y, float width, float height)
+		{
+			ContainerNode node = new ContainerNode(diagram);
+			node.Bounds = new RectangleF(x, y, width, height);
+			diagram.Items.Add(node);
+			return node;
+		}
+
+		public ContainerNode CreateContainerNode(PointF location, SizeF size)
+		{
+			return CreateContainerNode(location.X, location.Y, size.Width, size.Height);
+		}
+
+		public ContainerNode CreateContainerNode(RectangleF bounds)
+		{
+			return CreateContainerNode(bounds.X, bounds.Y, bounds.Width, bounds.Height);
+		}
+
+		/// <summary>
+		/// Creates a tree view node with the specified bounds and adds it to the diagram.
+		/// </summary>
+		public TreeViewNode CreateTreeViewNode(RectangleF bounds)
+		{
+			TreeViewNode node = new TreeViewNode(diagram);
+			node.Bounds = bounds;
+			diagram.Items.Add(node);
+			return node;
 		}
 
 		/// <summary>

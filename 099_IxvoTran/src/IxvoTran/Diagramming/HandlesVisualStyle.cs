@@ -46,6 +46,49 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Gets or sets the brush of the frame drawn around nodes whose HandlesStyle is HatchFrame.
+		/// </summary>
+		public IxvoTran.Drawing.Brush HatchBrush
+		{
+			get { return hatchBrush; }
+			set { hatchBrush = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the brush that fills the handles of nodes whose HandlesStyle is one of the
+		/// HatchHandles styles.
+		/// </summary>
+		public IxvoTran.Drawing.Brush PatternBrush
+		{
+			get { return patternBrush; }
+			set { patternBrush = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the brush of the handles of a link's inner control points; null fills
+		/// them with HandleBrush.
+		/// </summary>
+		public IxvoTran.Drawing.Brush ControlPointBrush
+		{
+			get { return controlPointBrush; }
+			set { controlPointBrush = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the brush of the rotation handle, which the web views' client draws.
+		/// </summary>
+		public IxvoTran.Drawing.Brush RotationHandleBrush
+		{
+			get { return rotationHandleBrush; }
+			set { rotationHandleBrush = value; }
+		}
+
+		private IxvoTran.Drawing.Brush hatchBrush;
+		private IxvoTran.Drawing.Brush patternBrush;
+		private IxvoTran.Drawing.Brush controlPointBrush;
+		private IxvoTran.Drawing.Brush rotationHandleBrush;
+
+		/// <summary>
 		/// Gives each setting left unset its default: a light gray fill (about 59% opaque, so
 		/// what lies under a handle stays visible), a black hairline outline, and a black dashed
 		/// frame.

@@ -72,6 +72,32 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Gets or sets whether the label takes part in the automatic arrangement of labels that
+		/// the web views' client performs (139's copy).
+		/// </summary>
+		public bool AutoArrange
+		{
+			get { return autoArrange; }
+			set { autoArrange = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the position along the link, as a share of its length from 0 to 1, that
+		/// SetLinkLengthPosition stores (in the horizontal offset, as 139's copy does).
+		/// </summary>
+		public float LengthFactor
+		{
+			get { return OffsetX; }
+			set
+			{
+				OffsetX = value;
+				InvalidateLayout();
+			}
+		}
+
+		private bool autoArrange;
+
+		/// <summary>
 		/// Creates a copy of the label, on the same link.
 		/// </summary>
 		public LinkLabel Clone()

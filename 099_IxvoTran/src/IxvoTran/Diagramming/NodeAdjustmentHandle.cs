@@ -18,6 +18,14 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Initializes a new handle of the specified type.
+		/// </summary>
+		public NodeAdjustmentHandle(NodeHandleType handleType)
+			: this((AdjustmentHandles)handleType)
+		{
+		}
+
+		/// <summary>
 		/// Gets the kind of the handle.
 		/// </summary>
 		public AdjustmentHandles Handle

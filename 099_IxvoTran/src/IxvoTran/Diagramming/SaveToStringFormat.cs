@@ -15,6 +15,11 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// The XML text itself.
 		/// </summary>
-		Xml
+		Xml,
+
+		/// <summary>
+		/// The XML text compressed with GZip and encoded as Base64 (ported from 025's copy).
+		/// </summary>
+		CompressedXml
 	}
 }

@@ -44,6 +44,8 @@ namespace IxvoTran.Diagramming
 			private string toolTip = "";
 			private string hyperLink = "";
 			private Thickness textPadding;
+			private Thickness? imagePadding;
+			private string imageUrl = "";
 			private Font font;
 			internal bool covered;
 
@@ -135,6 +137,24 @@ namespace IxvoTran.Diagramming
 			{
 				get { return image; }
 				set { image = value; Repaint(); }
+			}
+
+			/// <summary>
+			/// Gets or sets the space between the cell's border and its image.
+			/// </summary>
+			public Thickness? ImagePadding
+			{
+				get { return imagePadding; }
+				set { imagePadding = value; Repaint(); }
+			}
+
+			/// <summary>
+			/// Gets or sets the URL of the cell's image, which the web views' client loads.
+			/// </summary>
+			public string ImageUrl
+			{
+				get { return imageUrl; }
+				set { imageUrl = value ?? ""; }
 			}
 
 			/// <summary>
@@ -1527,6 +1547,19 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Returns the rectangle of a cell of this table together with the cells it spans, or an
+		/// empty rectangle for a cell of another table (139's copy).
+		/// </summary>
+		internal RectangleF GetSpannedCellRect(Cell cell)
+		{
+			for (int row = 0; row < rows.Count; row++)
+				for (int column = 0; column < columns.Count; column++)
+					if (this[column, row] == cell)
+						return GetSpannedCellRect(row, column);
+			return RectangleF.Empty;
+		}
+
+		/// <summary>
 		/// Returns the rectangle of a cell together with the cells it spans.
 		/// </summary>
 		public RectangleF GetSpannedCellRect(int row, int column)
@@ -1894,7 +1927,16 @@ namespace IxvoTran.Diagramming
 								graphics.FillRectangle(brush, cellRect);
 
 						if (cell.Image != null && options.EnableImages)
-							Utilities.DrawImage(graphics, cell.Image, cellRect, cell.ImageAlign);
+						{
+							RectangleF imageRect = cellRect;
+							if (cell.ImagePadding.HasValue)
+							{
+								Thickness padding = cell.ImagePadding.Value;
+								imageRect = new RectangleF(imageRect.X + padding.Left, imageRect.Y + padding.Top,
+									imageRect.Width - padding.Width, imageRect.Height - padding.Height);
+							}
+							Utilities.DrawImage(graphics, cell.Image, imageRect, cell.ImageAlign);
+						}
 
 						if (cell.Text.Length > 0 && options.EnableText)
 						{

@@ -29,6 +29,10 @@ namespace IxvoTran.Diagramming
 		private object tag;
 		private bool expanded = true;
 		private float indent = -1;
+		private float height;
+		private IxvoTran.Drawing.Brush brush;
+		private string imageUrl = "";
+		internal int rowIndex = -1;
 		internal TreeViewItem parentItem;
 		internal TreeViewNode node;
 		private DiagramLinkCollection incomingLinks = new DiagramLinkCollection();
@@ -67,6 +71,9 @@ namespace IxvoTran.Diagramming
 			tag = prototype.tag;
 			expanded = prototype.expanded;
 			indent = prototype.indent;
+			height = prototype.height;
+			brush = prototype.brush;
+			imageUrl = prototype.imageUrl;
 			foreach (TreeViewItem child in prototype.children)
 				children.Add(new TreeViewItem(child));
 		}
@@ -215,6 +222,33 @@ namespace IxvoTran.Diagramming
 		{
 			get { return textBrush; }
 			set { textBrush = value; Repaint(); }
+		}
+
+		/// <summary>
+		/// Gets or sets the height of the item's line; 0 takes the height of its font.
+		/// </summary>
+		public float Height
+		{
+			get { return height; }
+			set { height = Math.Max(0, value); Repaint(); }
+		}
+
+		/// <summary>
+		/// Gets or sets the brush the item's line is filled with, or null.
+		/// </summary>
+		public IxvoTran.Drawing.Brush Brush
+		{
+			get { return brush; }
+			set { brush = value; Repaint(); }
+		}
+
+		/// <summary>
+		/// Gets or sets the URL of the item's icon, which the web views' client loads.
+		/// </summary>
+		public string ImageUrl
+		{
+			get { return imageUrl; }
+			set { imageUrl = value ?? ""; }
 		}
 
 		/// <summary>

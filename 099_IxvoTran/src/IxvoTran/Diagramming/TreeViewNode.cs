@@ -162,6 +162,17 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
+		/// Numbers the items in the order GetAllItems returns them, from 0 (139's copy; the web
+		/// views' client refers to items by these row indices).
+		/// </summary>
+		public void SetRowIndices()
+		{
+			List<TreeViewItem> items = GetAllItems();
+			for (int i = 0; i < items.Count; i++)
+				items[i].rowIndex = i;
+		}
+
+		/// <summary>
 		/// Expands all items of the tree.
 		/// </summary>
 		public void ExpandAll()
@@ -361,6 +372,8 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		private float GetItemHeight(TreeViewItem item)
 		{
+			if (item.Height > 0)
+				return item.Height;
 			Font font = item.Font ?? EffectiveFont;
 			float height = InternalUtils.ConvertUnits(font.GetHeight(96), MeasureUnit.Pixel, MeasureUnit);
 			return height + itemSpacing;
@@ -468,7 +481,7 @@ namespace IxvoTran.Diagramming
 			return true;
 		}
 
-		private RectangleF GetButtonRect(RectangleF itemRect)
+		internal RectangleF GetButtonRect(RectangleF itemRect)
 		{
 			float size = buttonSize > 0 ? buttonSize : itemRect.Height * 0.6f;
 			return new RectangleF(itemRect.X + (indentation - size) / 2,
@@ -637,6 +650,10 @@ namespace IxvoTran.Diagramming
 					y += height;
 					if (itemRect.Bottom < area.Top || itemRect.Top > area.Bottom)
 						continue;
+
+					if (item.Brush != null && options.EnableInterior)
+						using (System.Drawing.Brush fill = item.Brush.CreateGdiBrush(itemRect))
+							graphics.FillRectangle(fill, itemRect);
 
 					RectangleF button = GetButtonRect(itemRect);
 					float textLeft = itemRect.X + indentation;

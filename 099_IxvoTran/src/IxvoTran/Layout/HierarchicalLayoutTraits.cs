@@ -7,6 +7,8 @@ namespace IxvoTran.Layout
 	public enum HierarchicalLayoutTraits
 	{
 		/// <summary>The level a node is placed on (an int).</summary>
-		Level
+		Level,
+		/// <summary>The shape of a node's links, for the web views' client layout.</summary>
+		LinkStyle
 	}
 }

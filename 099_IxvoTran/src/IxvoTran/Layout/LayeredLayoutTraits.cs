@@ -7,6 +7,8 @@ namespace IxvoTran.Layout
 	public enum LayeredLayoutTraits
 	{
 		/// <summary>The layer a node is placed in (an int) when custom layers are enabled.</summary>
-		Layer
+		Layer,
+		/// <summary>The shape of a node's links, for the web views' client layout.</summary>
+		LinkStyle
 	}
 }

@@ -7,6 +7,8 @@ namespace IxvoTran.Layout
 	public enum SpringLayoutTraits
 	{
 		/// <summary>Keeps a node at its position (a bool).</summary>
-		Frozen
+		Frozen,
+		/// <summary>The kind of a link (its spring), for the web views' client layout.</summary>
+		LinkType
 	}
 }

@@ -9,6 +9,10 @@ namespace IxvoTran.Layout
 		/// <summary>The lane a node is placed in (an int).</summary>
 		Lane,
 		/// <summary>The order of a node within its lane (an int).</summary>
-		SortOrder
+		SortOrder,
+		/// <summary>The phase of a node, for the web views' client layout.</summary>
+		PhaseType,
+		/// <summary>Whether the node keeps its bounds, for the web views' client layout.</summary>
+		RetainBounds
 	}
 }

@@ -7,6 +7,8 @@ namespace IxvoTran.Layout
 	public enum TreeLayoutTraits
 	{
 		/// <summary>Marks a node as an assistant (a bool, an int or an AssistantType).</summary>
-		Assistant
+		Assistant,
+		/// <summary>The shape of the links from a node to its children, for the web views' client layout.</summary>
+		LinkStyle
 	}
 }

@@ -45,7 +45,7 @@ namespace App.DiagramWeb
                     TableNode table = (TableNode)control.Diagram.Nodes[nodeIndex];
                     int row = ((IConvertible)dictionary[ResourceStrings.GetString(5210)]).ToInt32(System.Globalization.CultureInfo.InvariantCulture);
                     int col = ((IConvertible)dictionary[ResourceStrings.GetString(5223)]).ToInt32(System.Globalization.CultureInfo.InvariantCulture);
-                    CellPosition cell = new CellPosition(table[row, col], row, col);
+                    CellPosition cell = new CellPosition(table[col, row], col, row);
                     control.CellTextChanged(new Triplet(cell, dictionary[ResourceStrings.GetString(5180)].ToString(), dictionary[ResourceStrings.GetString(5195)].ToString()));
                 }
                 else if (functionType == ResourceStrings.GetString(2444) || functionType == ResourceStrings.GetString(2562))
@@ -110,7 +110,7 @@ namespace App.DiagramWeb
                 new ThicknessConverter(), 
                 new FontConverter(control.Diagram.MeasureUnit),
                 new DiagramViewConverter(),
-                new DiagramItemConverter(control),
+                new IxvoTran.Diagramming.WebForms.DiagramItemConverter(control),
                 new DiagramLinkConverter(control),
                 new DiagramNodeConverter(control),
                 new ShapeNodeConverter(control),

@@ -660,7 +660,7 @@ namespace App.DiagramWeb {
                         if (node is TreeViewNode) {
                             foreach (KeyValuePair<object, object> entry in properties) {
                                 if (entry.Key is TreeViewItem) {
-                                    ((TreeViewItem)entry.Key).Image = view.Images[(int)properties[entry.Key]];
+                                    ((TreeViewItem)entry.Key).Icon = view.Images[(int)properties[entry.Key]];
                                 }
                             }
                         }

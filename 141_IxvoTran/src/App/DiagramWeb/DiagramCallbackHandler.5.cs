@@ -122,7 +122,7 @@ namespace App.DiagramWeb
                 serializer.RegisterConverters(new JavaScriptConverter[] { new DiagramStyleConverter(diagramView.Diagram.MeasureUnit) });
                 serializer.RegisterConverters(new JavaScriptConverter[] { new DiagramItemStyleConverter(diagramView.Diagram.MeasureUnit) });
 
-                serializer.RegisterConverters(new JavaScriptConverter[] { new DiagramItemConverter(diagramView), new DiagramNodeConverter(diagramView), new ShapeNodeConverter(diagramView), new TableNodeConverter(diagramView), new ContainerNodeConverter(diagramView), new SvgNodeConverter(diagramView), new FreeFormNodeConverter(diagramView), new CompositeNodeConverter(diagramView), new ControlNodeConverter(diagramView), new VideoNodeConverter(diagramView), new TreeViewNodeConverter(diagramView) });
+                serializer.RegisterConverters(new JavaScriptConverter[] { new IxvoTran.Diagramming.WebForms.DiagramItemConverter(diagramView), new DiagramNodeConverter(diagramView), new ShapeNodeConverter(diagramView), new TableNodeConverter(diagramView), new ContainerNodeConverter(diagramView), new SvgNodeConverter(diagramView), new FreeFormNodeConverter(diagramView), new CompositeNodeConverter(diagramView), new ControlNodeConverter(diagramView), new VideoNodeConverter(diagramView), new TreeViewNodeConverter(diagramView) });
 
                 // Should be the last one
                 if (r.Converters != null)

@@ -231,7 +231,7 @@ namespace App.DiagramWeb {
                 freeFormNode.UpdateFromPoints();
 
                 if (view.Behavior == global::IxvoTran.Diagramming.Behavior.DrawFreeShapes || view.Behavior == global::IxvoTran.Diagramming.Behavior.LinkFreeShapes) {
-                    global::IxvoTran.Diagramming.ShapeNode shapeNode = freeFormNode.StandardShapeReplacement(view.Diagram.FreeFormTargets, view.Diagram.DefaultShape);
+                    global::IxvoTran.Diagramming.ShapeNode shapeNode = freeFormNode.MatchShape(view.Diagram.FreeFormTargets, view.Diagram.DefaultShape);
                     view.Diagram.Nodes.Add(shapeNode);
                     view.SetupItemBehavior(shapeNode);
                 } else {
@@ -407,11 +407,11 @@ namespace App.DiagramWeb {
                     oldText = ((global::IxvoTran.Diagramming.TableNode)item).Caption;
                     ((global::IxvoTran.Diagramming.TableNode)item).Caption = newText;
                 } else {
-                    global::IxvoTran.Diagramming.TableNode.Cell cell = ((global::IxvoTran.Diagramming.TableNode)item)[row, column];
+                    global::IxvoTran.Diagramming.TableNode.Cell cell = ((global::IxvoTran.Diagramming.TableNode)item)[column, row];
                     oldText = cell.Text;
                     cell.Text = newText;
 
-                    CellPosition cellPosition = new CellPosition(cell, row, column);
+                    CellPosition cellPosition = new CellPosition(cell, column, row);
                     view.SetCellTextChanged(new global::System.Web.UI.Triplet(cellPosition, oldText, newText));
 
                     return true;
@@ -424,8 +424,8 @@ namespace App.DiagramWeb {
                     oldText = ((global::IxvoTran.Diagramming.TreeViewNode)item).Caption;
                     ((global::IxvoTran.Diagramming.TreeViewNode)item).Caption = newText;
                 } else {
-                    oldText = ((global::IxvoTran.Diagramming.TreeViewNode)item).GetFlatItemList()[row].Label;
-                    ((global::IxvoTran.Diagramming.TreeViewNode)item).GetFlatItemList()[row].Label = newText;
+                    oldText = ((global::IxvoTran.Diagramming.TreeViewNode)item).GetAllItems()[row].Text;
+                    ((global::IxvoTran.Diagramming.TreeViewNode)item).GetAllItems()[row].Text = newText;
                 }
             } else if (item.GetType() == typeof(global::IxvoTran.Diagramming.FreeFormNode)) {
                 oldText = ((global::IxvoTran.Diagramming.FreeFormNode)item).Text;
@@ -645,15 +645,15 @@ namespace App.DiagramWeb {
             string clickedItem = postData[view.ClickedItemFieldId];
             if (!string.IsNullOrEmpty(clickedItem)) {
                 string[] parts = clickedItem.Split(':');
-                view.ZIndex = global::IxvoTran.Convert.ToInt32(parts[0]);
-                view.Column = global::IxvoTran.Convert.ToInt32(parts[1]);
-                view.Row = global::IxvoTran.Convert.ToInt32(parts[2]);
+                view.ZIndex = global::System.Convert.ToInt32(parts[0], global::System.Globalization.CultureInfo.InvariantCulture);
+                view.Column = global::System.Convert.ToInt32(parts[1], global::System.Globalization.CultureInfo.InvariantCulture);
+                view.Row = global::System.Convert.ToInt32(parts[2], global::System.Globalization.CultureInfo.InvariantCulture);
                 view.DiagramViewClickedPart = (global::IxvoTran.Diagramming.WebForms.DiagramView.ClickedPart)global::System.Enum.Parse(typeof(global::IxvoTran.Diagramming.WebForms.DiagramView.ClickedPart), parts[3]);
 
                 // get the button
                 string clickedButton = postData[view.ClickedButtonFieldId];
                 if (!string.IsNullOrEmpty(clickedButton)) {
-                    view.Button = (global::IxvoTran.Convert.ToInt32(clickedButton) == 2) ? global::IxvoTran.Diagramming.MouseButton.Right :
+                    view.Button = (global::System.Convert.ToInt32(clickedButton, global::System.Globalization.CultureInfo.InvariantCulture) == 2) ? global::IxvoTran.Diagramming.MouseButton.Right :
                         global::IxvoTran.Diagramming.MouseButton.Left;
                 } else {
                     view.Button = global::IxvoTran.Diagramming.MouseButton.Left;

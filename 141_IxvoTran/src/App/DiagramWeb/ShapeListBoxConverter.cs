@@ -116,7 +116,7 @@ namespace App.DiagramWeb
 				else
 				{
 					// The registered shapes are copied into an array before enumeration.
-					shapesSet = new Shape[Shape.Shapes.Count];
+					shapesSet = new Shape[Shape.Shapes.Length];
 					
 					Shape.Shapes.CopyTo(shapesSet, 0);
 				}	

@@ -44,9 +44,9 @@ namespace App.DiagramWeb
 			res.Add("tag", value.Tag);
 			// The rectangle comes from the owning node, so items of another node get wrong
 			// positions.
-			res.Add("rect", item.GetItemRect(value));
-			res.Add("label", value.Label);
-			res.Add("labelColor", value.LabelBrush);
+			res.Add("rect", item.GetItemBounds(value));
+			res.Add("label", value.Text);
+			res.Add("labelColor", value.TextBrush);
 			res.Add("height", value.Height);
 			res.Add("expanded", value.Expanded);
 

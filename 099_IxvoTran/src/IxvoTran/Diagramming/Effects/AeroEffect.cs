@@ -5,7 +5,7 @@ using System.IO;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
 
-namespace IxvoTran.Diagramming.Effects
+namespace IxvoTran.Diagramming
 {
 	/// <summary>
 	/// Gives a node a light inner outline and a soft shade around it. Written after the

@@ -25,8 +25,13 @@ namespace IxvoTran.Diagramming.Lanes
 		private CellGrid cells;
 		private float leftMargin;
 		private float topMargin;
-		private float columnHeadersHeight = 8;
-		private float rowHeadersWidth = 8;
+		private float[] columnHeadersHeights = { 8 };
+		private float[] rowHeadersWidths = { 8 };
+		private float minHeaderSize = 40;
+		private string topLeftAreaText = "";
+		private bool hookHeaders;
+		private bool headersOnTop = true;
+		private bool allowResizeHeaders = true;
 		private Style topLeftAreaStyle = new Style();
 
 		/// <summary>
@@ -66,19 +71,20 @@ namespace IxvoTran.Diagramming.Lanes
 		#region Rows and columns
 
 		/// <summary>
-		/// Gets the column headers, left to right.
+		/// Gets the column headers, left to right; adding to or removing from it adds or removes
+		/// columns.
 		/// </summary>
-		public System.Collections.ObjectModel.ReadOnlyCollection<Header> ColumnHeaders
+		public HeaderCollection ColumnHeaders
 		{
-			get { return columnHeaders.AsReadOnly(); }
+			get { return new HeaderCollection(this, columnHeaders, true); }
 		}
 
 		/// <summary>
-		/// Gets the row headers, top to bottom.
+		/// Gets the row headers, top to bottom; adding to or removing from it adds or removes rows.
 		/// </summary>
-		public System.Collections.ObjectModel.ReadOnlyCollection<Header> RowHeaders
+		public HeaderCollection RowHeaders
 		{
-			get { return rowHeaders.AsReadOnly(); }
+			get { return new HeaderCollection(this, rowHeaders, false); }
 		}
 
 		/// <summary>
@@ -235,7 +241,13 @@ namespace IxvoTran.Diagramming.Lanes
 		/// </summary>
 		public void ResizeColumnHeaderHeights(int level, float delta)
 		{
-			ColumnHeadersHeight = columnHeadersHeight + delta;
+			if (level > 0 && level < columnHeadersHeights.Length)
+			{
+				columnHeadersHeights[level] = Math.Max(0, columnHeadersHeights[level] + delta);
+				OnLayoutChanged();
+			}
+			else
+				ColumnHeadersHeight = ColumnHeadersHeight + delta;
 		}
 
 		/// <summary>
@@ -243,7 +255,13 @@ namespace IxvoTran.Diagramming.Lanes
 		/// </summary>
 		public void ResizeRowHeaderWidths(int level, float delta)
 		{
-			RowHeadersWidth = rowHeadersWidth + delta;
+			if (level > 0 && level < rowHeadersWidths.Length)
+			{
+				rowHeadersWidths[level] = Math.Max(0, rowHeadersWidths[level] + delta);
+				OnLayoutChanged();
+			}
+			else
+				RowHeadersWidth = RowHeadersWidth + delta;
 		}
 
 		/// <summary>
@@ -356,8 +374,25 @@ namespace IxvoTran.Diagramming.Lanes
 		/// </summary>
 		public float ColumnHeadersHeight
 		{
-			get { return columnHeadersHeight; }
-			set { columnHeadersHeight = Math.Max(0, value); OnLayoutChanged(); }
+			get { return Sum(columnHeadersHeights); }
+			set { columnHeadersHeights = Resize(columnHeadersHeights, value); OnLayoutChanged(); }
+		}
+
+		/// <summary>
+		/// Gets or sets the heights of the levels of column headers, top to bottom; their sum is
+		/// ColumnHeadersHeight (139's copy nests headers in levels; the headers of this grid are on
+		/// the first level, their SubHeaders on the next ones).
+		/// </summary>
+		public float[] ColumnHeadersHeights
+		{
+			get { return columnHeadersHeights; }
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException("value");
+				columnHeadersHeights = value;
+				OnLayoutChanged();
+			}
 		}
 
 		/// <summary>
@@ -365,8 +400,102 @@ namespace IxvoTran.Diagramming.Lanes
 		/// </summary>
 		public float RowHeadersWidth
 		{
-			get { return rowHeadersWidth; }
-			set { rowHeadersWidth = Math.Max(0, value); OnLayoutChanged(); }
+			get { return Sum(rowHeadersWidths); }
+			set { rowHeadersWidths = Resize(rowHeadersWidths, value); OnLayoutChanged(); }
+		}
+
+		/// <summary>
+		/// Gets or sets the widths of the levels of row headers, left to right; their sum is
+		/// RowHeadersWidth.
+		/// </summary>
+		public float[] RowHeadersWidths
+		{
+			get { return rowHeadersWidths; }
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException("value");
+				rowHeadersWidths = value;
+				OnLayoutChanged();
+			}
+		}
+
+		private static float Sum(float[] levels)
+		{
+			float sum = 0;
+			foreach (float level in levels)
+				sum += level;
+			return sum;
+		}
+
+		/// <summary>
+		/// Returns the level sizes with their sum changed to <paramref name="total"/>: the last
+		/// level takes the difference.
+		/// </summary>
+		private static float[] Resize(float[] levels, float total)
+		{
+			total = Math.Max(0, total);
+			if (levels.Length <= 1)
+				return new float[] { total };
+			float[] result = (float[])levels.Clone();
+			float others = Sum(result) - result[result.Length - 1];
+			result[result.Length - 1] = Math.Max(0, total - others);
+			return result;
+		}
+
+		/// <summary>
+		/// Gets or sets the smallest width of the column headers; setting it widens the narrower
+		/// ones (139's copy). Values of 0 or less are ignored.
+		/// </summary>
+		public float MinHeaderSize
+		{
+			get { return minHeaderSize; }
+			set
+			{
+				if (value <= 0 || value == minHeaderSize)
+					return;
+				minHeaderSize = value;
+				foreach (Header header in columnHeaders)
+					if (header.Size < minHeaderSize)
+						header.Size = minHeaderSize;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the text drawn in the corner where the row and column headers meet.
+		/// </summary>
+		public string TopLeftAreaText
+		{
+			get { return topLeftAreaText; }
+			set { topLeftAreaText = value ?? ""; OnAppearanceChanged(); }
+		}
+
+		/// <summary>
+		/// Gets or sets whether the headers stay in view when the web views' client scrolls the
+		/// diagram.
+		/// </summary>
+		public bool HookHeaders
+		{
+			get { return hookHeaders; }
+			set { hookHeaders = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets whether the web views' client draws the headers over the diagram's items.
+		/// </summary>
+		public bool HeadersOnTop
+		{
+			get { return headersOnTop; }
+			set { headersOnTop = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets whether the user may resize the headers.
+		/// </summary>
+		public bool AllowResizeHeaders
+		{
+			get { return allowResizeHeaders; }
+			set { allowResizeHeaders = value; }
 		}
 
 		/// <summary>
@@ -380,7 +509,7 @@ namespace IxvoTran.Diagramming.Lanes
 
 		private float ColumnLeft(int column)
 		{
-			float x = leftMargin + rowHeadersWidth;
+			float x = leftMargin + RowHeadersWidth;
 			for (int i = 0; i < column; i++)
 				x += columnHeaders[i].Size;
 			return x;
@@ -388,7 +517,7 @@ namespace IxvoTran.Diagramming.Lanes
 
 		private float RowTop(int row)
 		{
-			float y = topMargin + columnHeadersHeight;
+			float y = topMargin + ColumnHeadersHeight;
 			for (int i = 0; i < row; i++)
 				y += rowHeaders[i].Size;
 			return y;
@@ -409,10 +538,10 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			int column = columnHeaders.IndexOf(header);
 			if (column >= 0)
-				return new RectangleF(ColumnLeft(column), topMargin, header.Size, columnHeadersHeight);
+				return new RectangleF(ColumnLeft(column), topMargin, header.Size, ColumnHeadersHeight);
 			int row = rowHeaders.IndexOf(header);
 			if (row >= 0)
-				return new RectangleF(leftMargin, RowTop(row), rowHeadersWidth, header.Size);
+				return new RectangleF(leftMargin, RowTop(row), RowHeadersWidth, header.Size);
 			return RectangleF.Empty;
 		}
 
@@ -485,8 +614,14 @@ namespace IxvoTran.Diagramming.Lanes
 				}
 			}
 
-			if (rowHeadersWidth > 0 && columnHeadersHeight > 0)
-				topLeftAreaStyle.Draw(graphics, new RectangleF(leftMargin, topMargin, rowHeadersWidth, columnHeadersHeight));
+			RectangleF topLeft = new RectangleF(leftMargin, topMargin, RowHeadersWidth, ColumnHeadersHeight);
+			if (topLeft.Width > 0 && topLeft.Height > 0)
+			{
+				topLeftAreaStyle.Draw(graphics, topLeft);
+				if (topLeftAreaText.Length > 0)
+					using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Color.Black))
+						graphics.DrawString(topLeftAreaText, font, brush, topLeft, CenterFormat());
+			}
 			using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(Color.Black))
 			{
 				foreach (Header header in columnHeaders)
@@ -506,16 +641,23 @@ namespace IxvoTran.Diagramming.Lanes
 				return;
 			if (!rotate)
 			{
-				graphics.DrawString(header.Title, font, textBrush, rect, CenterFormat());
+				using (System.Drawing.SolidBrush titleBrush = TitleBrush(header))
+					graphics.DrawString(header.Title, font, titleBrush ?? textBrush, rect, CenterFormat());
 				return;
 			}
 			var state = graphics.Save();
 			PointF center = new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
 			graphics.TranslateTransform(center.X, center.Y);
 			graphics.RotateTransform(-90);
-			graphics.DrawString(header.Title, font, textBrush,
-				new RectangleF(-rect.Height / 2, -rect.Width / 2, rect.Height, rect.Width), CenterFormat());
+			using (System.Drawing.SolidBrush titleBrush = TitleBrush(header))
+				graphics.DrawString(header.Title, font, titleBrush ?? textBrush,
+					new RectangleF(-rect.Height / 2, -rect.Width / 2, rect.Height, rect.Width), CenterFormat());
 			graphics.Restore(state);
+		}
+
+		private static System.Drawing.SolidBrush TitleBrush(Header header)
+		{
+			return header.TitleColor.IsEmpty ? null : new System.Drawing.SolidBrush(header.TitleColor);
 		}
 
 		private static StringFormat CenterFormat()
@@ -591,8 +733,8 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			obj.Add("leftMargin", leftMargin);
 			obj.Add("topMargin", topMargin);
-			obj.Add("columnHeadersHeight", columnHeadersHeight);
-			obj.Add("rowHeadersWidth", rowHeadersWidth);
+			obj.Add("columnHeadersHeight", ColumnHeadersHeight);
+			obj.Add("rowHeadersWidth", RowHeadersWidth);
 			System.Collections.ArrayList columns = new System.Collections.ArrayList();
 			foreach (Header header in columnHeaders)
 				columns.Add(header.SaveToJson(context));
@@ -618,9 +760,9 @@ namespace IxvoTran.Diagramming.Lanes
 			if (obj.GetValue("topMargin") != null)
 				topMargin = (float)(double)obj["topMargin"];
 			if (obj.GetValue("columnHeadersHeight") != null)
-				columnHeadersHeight = (float)(double)obj["columnHeadersHeight"];
+				ColumnHeadersHeight = (float)(double)obj["columnHeadersHeight"];
 			if (obj.GetValue("rowHeadersWidth") != null)
-				rowHeadersWidth = (float)(double)obj["rowHeadersWidth"];
+				RowHeadersWidth = (float)(double)obj["rowHeadersWidth"];
 			ColumnCount = 0;
 			RowCount = 0;
 			if (obj.GetValue("columns") != null)
@@ -651,8 +793,8 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			writer.Write(leftMargin);
 			writer.Write(topMargin);
-			writer.Write(columnHeadersHeight);
-			writer.Write(rowHeadersWidth);
+			writer.Write(ColumnHeadersHeight);
+			writer.Write(RowHeadersWidth);
 			writer.Write(columnHeaders.Count);
 			writer.Write(rowHeaders.Count);
 			int id = 10;
@@ -670,8 +812,8 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			leftMargin = reader.ReadSingle();
 			topMargin = reader.ReadSingle();
-			columnHeadersHeight = reader.ReadSingle();
-			rowHeadersWidth = reader.ReadSingle();
+			ColumnHeadersHeight = reader.ReadSingle();
+			RowHeadersWidth = reader.ReadSingle();
 			loadedColumns = reader.ReadInt32();
 			int rows = reader.ReadInt32();
 			columnHeaders.Clear();

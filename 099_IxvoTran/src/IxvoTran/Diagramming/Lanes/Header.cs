@@ -18,6 +18,9 @@ namespace IxvoTran.Diagramming.Lanes
 		private float size;
 		private Style style;
 		private bool rotateTitle;
+		private Color titleColor;
+		private ResizeType resizeType;
+		private HeaderCollection subHeaders;
 		internal Grid grid;
 
 		/// <summary>
@@ -56,12 +59,67 @@ namespace IxvoTran.Diagramming.Lanes
 
 		/// <summary>
 		/// Gets or sets the size of the lane across the grid: the height of a row, the width of a
-		/// column.
+		/// column. The sub-headers follow the change as ResizeType says.
 		/// </summary>
 		public float Size
 		{
 			get { return size; }
-			set { size = Math.Max(0, value); if (grid != null) grid.OnLayoutChanged(); }
+			set
+			{
+				float old = size;
+				size = Math.Max(0, value);
+				ResizeSubHeaders(old);
+				if (grid != null)
+					grid.OnLayoutChanged();
+			}
+		}
+
+		private void ResizeSubHeaders(float old)
+		{
+			if (subHeaders == null || subHeaders.Count == 0 || old == size)
+				return;
+			if (resizeType == ResizeType.Proportional && old > 0)
+			{
+				foreach (Header header in subHeaders)
+					header.Size = header.size * size / old;
+			}
+			else
+			{
+				Header last = subHeaders[subHeaders.Count - 1];
+				last.Size = last.size + size - old;
+			}
+		}
+
+		/// <summary>
+		/// Gets the headers nested in this one, which divide its lane (the web views' client draws
+		/// them; this grid lays out the top level).
+		/// </summary>
+		public HeaderCollection SubHeaders
+		{
+			get
+			{
+				if (subHeaders == null)
+					subHeaders = new HeaderCollection();
+				return subHeaders;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets how the sub-headers follow a change of the header's size.
+		/// </summary>
+		public ResizeType ResizeType
+		{
+			get { return resizeType; }
+			set { resizeType = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the color of the title; an empty color draws it black.
+		/// </summary>
+		public Color TitleColor
+		{
+			get { return titleColor; }
+			set { titleColor = value; if (grid != null) grid.OnAppearanceChanged(); }
 		}
 
 		/// <summary>

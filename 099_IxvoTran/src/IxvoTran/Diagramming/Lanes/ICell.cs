@@ -10,5 +10,10 @@ namespace IxvoTran.Diagramming.Lanes
 		/// Has a setter, so a cell's Style can be replaced after construction.
 		/// </summary>
 		Style Style { get; set; }
+
+		/// <summary>
+		/// Gets or sets the text of the cell.
+		/// </summary>
+		string Text { get; set; }
 	}
 }

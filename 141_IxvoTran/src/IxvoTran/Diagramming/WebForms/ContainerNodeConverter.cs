@@ -199,7 +199,7 @@ namespace IxvoTran.Diagramming.WebForms
 		public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer)
 		{
 			// register the converters for the types used by the ContainerNode class
-			serializer.RegisterConverters(new JavaScriptConverter[] { new SizeFConverter() });
+			serializer.RegisterConverters(new JavaScriptConverter[] { new App.DiagramWeb.SizeFConverter() });
 
 			// this will serialize properties defined in DiagramNode
 			IDictionary<string, object> dictionary = base.Serialize(obj, serializer);

@@ -61,7 +61,7 @@ namespace IxvoTran.Diagramming.WebForms
 		/// </summary>
 		///<param name="writer">The writer to write data to.</param>
 		///<param name="context">Information about diagram items that are transferred to/from the archive.</param>
-		protected override void SaveTo(BinaryWriter writer, PersistContext context)
+		protected internal override void SaveTo(BinaryWriter writer, PersistContext context)
 		{
 			base.SaveTo(writer, context);
 			// Must stay after the base data and match the read order in LoadFrom.
@@ -75,7 +75,7 @@ namespace IxvoTran.Diagramming.WebForms
 		/// </summary>
 		///<param name="reader">The reader to read data from.</param>
 		///<param name="context">Information about diagram items that are transferred to/from the archive.</param>
-		protected override void LoadFrom(BinaryReader reader, PersistContext context)
+		protected internal override void LoadFrom(BinaryReader reader, PersistContext context)
 		{
 			base.LoadFrom(reader, context);
 			// Reads in exactly the order SaveTo wrote: base fields first, then Template.
@@ -87,7 +87,7 @@ namespace IxvoTran.Diagramming.WebForms
 		/// </summary>
 		///<param name="xmlElement">The XML element that the data is written to.</param>
 		///<param name="context">Information about diagram items that are transferred to/from the archive.</param>
-		protected override void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal override void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			base.SaveToXml(xmlElement, context);
 			// XML also stores HandlesStyle, so a loaded node can end up with a frame other than
@@ -101,7 +101,7 @@ namespace IxvoTran.Diagramming.WebForms
 		/// </summary>
 		///<param name="xmlElement">The XML element which contains the data.</param>
 		///<param name="context">Information about diagram items that are transferred to/from the archive.</param>
-		protected override void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
+		protected internal override void LoadFromXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			base.LoadFromXml(xmlElement, context);
 			// The cast expects the stored value to be a valid HandlesStyle name, as written by
@@ -115,7 +115,7 @@ namespace IxvoTran.Diagramming.WebForms
 		/// </summary>
 		///<param name="obj">The JSON object that the data is written to.</param>
 		///<param name="context">Information about diagram items that are transferred to/from the archive.</param>
-		protected override void SaveToJson(IxvoTran.Json.JsonObject obj, JsonPersistContext context)
+		protected internal override void SaveToJson(IxvoTran.Json.JsonObject obj, JsonPersistContext context)
 		{
 			base.SaveToJson(obj, context);
 			// Text is written here next to Template so that LoadFromJson can restore it.
@@ -128,7 +128,7 @@ namespace IxvoTran.Diagramming.WebForms
 		/// </summary>
 		///<param name="obj">The JSON object that contains the data.</param>
 		///<param name="context">Information about diagram items that are transferred to/from the archive.</param>
-		protected override void LoadFromJson(IxvoTran.Json.JsonObject obj, JsonPersistContext context)
+		protected internal override void LoadFromJson(IxvoTran.Json.JsonObject obj, JsonPersistContext context)
 		{
 			base.LoadFromJson(obj, context);
 

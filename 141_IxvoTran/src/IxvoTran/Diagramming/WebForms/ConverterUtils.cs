@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Text;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Globalization;
@@ -9,7 +11,8 @@ namespace IxvoTran.Diagramming.WebForms
 {
 	/// <summary>
 	/// Value conversions shared by the JSON converters: colors as the client's CSS strings, images
-	/// as base64 PNG, font sizes between the diagram's measure unit and points.
+	/// as base64 PNG, text as base64 UTF-8, point lists as text, font sizes between the diagram's
+	/// measure unit and points, and the JSON names of AutoJson properties.
 	/// </summary>
 	internal static class ConverterUtils
 	{
@@ -52,6 +55,111 @@ namespace IxvoTran.Diagramming.WebForms
 		public static string PenToHex(IxvoTran.Drawing.Pen pen)
 		{
 			return pen != null ? ColorToHex(pen.Color) : null;
+		}
+
+		/// <summary>
+		/// The color of a solid brush as <see cref="ColorToString(Color)"/> writes it; null for no
+		/// brush or another kind of brush.
+		/// </summary>
+		public static string ColorToString(IxvoTran.Drawing.Brush brush)
+		{
+			IxvoTran.Drawing.SolidBrush solid = brush as IxvoTran.Drawing.SolidBrush;
+			return solid != null ? ColorToString(solid.Color) : null;
+		}
+
+		/// <summary>
+		/// The color of a solid brush as "#rrggbb", as HTML attributes take it.
+		/// </summary>
+		public static string ColorToHTML(IxvoTran.Drawing.Brush brush)
+		{
+			return BrushToHex(brush);
+		}
+
+		/// <summary>
+		/// A brush for the client: a solid brush as its color string, any other brush as itself,
+		/// for the serializer's BrushConverter.
+		/// </summary>
+		public static object SerializeBrush(IxvoTran.Drawing.Brush brush)
+		{
+			IxvoTran.Drawing.SolidBrush solid = brush as IxvoTran.Drawing.SolidBrush;
+			return solid != null ? ColorToString(solid.Color) : (object)brush;
+		}
+
+		/// <summary>
+		/// The pen's color as <see cref="ColorToString(Color)"/> writes it; null for no pen.
+		/// </summary>
+		public static string PenToString(IxvoTran.Drawing.Pen pen)
+		{
+			return pen != null ? ColorToString(pen.Color) : null;
+		}
+
+		/// <summary>
+		/// The brush a pen draws with (a solid brush of its color when it has none); null for no
+		/// pen.
+		/// </summary>
+		public static IxvoTran.Drawing.Brush PenToBrush(IxvoTran.Drawing.Pen pen)
+		{
+			if (pen == null)
+				return null;
+			return pen.Brush ?? new IxvoTran.Drawing.SolidBrush(pen.Color);
+		}
+
+		/// <summary>
+		/// Text as Base64 of its UTF-8 bytes.
+		/// </summary>
+		public static string Base64Encode(string text)
+		{
+			return Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
+		}
+
+		/// <summary>
+		/// Reads what <see cref="Base64Encode"/> writes.
+		/// </summary>
+		public static string Base64Decode(string text)
+		{
+			return Encoding.UTF8.GetString(Convert.FromBase64String(text));
+		}
+
+		/// <summary>
+		/// Points as "x,y" pairs separated by spaces.
+		/// </summary>
+		public static string xPointToString(List<PointF> points)
+		{
+			StringBuilder text = new StringBuilder();
+			foreach (PointF point in points)
+			{
+				if (text.Length > 0)
+					text.Append(' ');
+				text.Append(point.X.ToString(CultureInfo.InvariantCulture));
+				text.Append(',');
+				text.Append(point.Y.ToString(CultureInfo.InvariantCulture));
+			}
+			return text.ToString();
+		}
+
+		/// <summary>
+		/// Reads what <see cref="xPointToString"/> writes.
+		/// </summary>
+		public static List<PointF> xPointFromString(string text)
+		{
+			List<PointF> points = new List<PointF>();
+			foreach (string pair in text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] xy = pair.Split(',');
+				points.Add(new PointF(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+			}
+			return points;
+		}
+
+		/// <summary>
+		/// The JSON name of a property marked AutoJson: its name with the first letter in lower
+		/// case, as the client's names are.
+		/// </summary>
+		public static string GetJsonPropertyName(string propertyName)
+		{
+			if (string.IsNullOrEmpty(propertyName))
+				return propertyName;
+			return char.ToLowerInvariant(propertyName[0]) + propertyName.Substring(1);
 		}
 
 		static string ColorToHex(Color color)

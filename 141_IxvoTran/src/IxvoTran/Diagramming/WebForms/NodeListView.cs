@@ -216,7 +216,7 @@ namespace IxvoTran.Diagramming.WebForms
             IGraphics graphics = new IxvoTran.Drawing.GdiGraphics(g);
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
-            graphics.FillRectangle(new SolidBrush(BackColor == Color.Empty ? Color.White : BackColor), graphics.ClipBounds);
+            graphics.FillRectangle(new System.Drawing.SolidBrush(BackColor == Color.Empty ? Color.White : BackColor), graphics.ClipBounds);
 
             Font font = new Font(Font.Name, (float)fontSize);
 
@@ -227,7 +227,7 @@ namespace IxvoTran.Diagramming.WebForms
             StringFormat format = new StringFormat(StringFormatFlags.NoWrap);
             format.LineAlignment = StringAlignment.Center;
 
-            graphics.DrawString(str, font, new SolidBrush(ForeColor == Color.Empty ? Color.Black : ForeColor), r1, format);
+            graphics.DrawString(str, font, new System.Drawing.SolidBrush(ForeColor == Color.Empty ? Color.Black : ForeColor), r1, format);
 
             node.DrawShadow(graphics, renderOptions);
             node.Draw(graphics, renderOptions);

@@ -118,13 +118,13 @@ namespace IxvoTran.Diagramming.WebForms
 								if (parentIndex == -1)
 									((TreeViewNode)result).RootItems.Add(item);
 								else
-									result.GetFlatItemList().Find(delegate(TreeViewItem parent) { return parent == items[parentIndex]; }).Children.Add(item);
+									result.GetAllItems().Find(delegate(TreeViewItem parent) { return parent == items[parentIndex]; }).Children.Add(item);
 							}
 						}
 						if (attr1.ContainsKey("label"))
 						{
 							if (attr1["label"] != null)
-								item.Label = attr1["label"].ToString();
+								item.Text = attr1["label"].ToString();
 						}
 						if (attr1.ContainsKey("image-url"))
 						{
@@ -151,7 +151,7 @@ namespace IxvoTran.Diagramming.WebForms
 						else if (attr1.ContainsKey("image"))
 						{
 							if (attr1["image"] != null)
-								item.Image = ConverterUtils.Base64ToImage(attr1["image"].ToString());
+								item.Icon = ConverterUtils.Base64ToImage(attr1["image"].ToString());
 						}
 						if (attr1.ContainsKey("tag"))
 						{
@@ -161,12 +161,12 @@ namespace IxvoTran.Diagramming.WebForms
 						if (attr1.ContainsKey("label-font"))
 						{
 							if (attr1["label-font"] != null)
-								item.LabelFont = (Font)serializer.Deserialize(serializer.Serialize(attr1["label-font"]), typeof(Font));
+								item.Font = (Font)serializer.Deserialize(serializer.Serialize(attr1["label-font"]), typeof(Font));
 						}
 						if (attr1.ContainsKey("label-brush"))
 						{
 							if (attr1["label-brush"] != null)
-								item.LabelBrush = new IxvoTran.Drawing.SolidBrush(ConverterUtils.StringToColor(attr1["label-brush"].ToString()));
+								item.TextBrush = new IxvoTran.Drawing.SolidBrush(ConverterUtils.StringToColor(attr1["label-brush"].ToString()));
 						}
 						if (attr1.ContainsKey("brush"))
 						{
@@ -201,7 +201,7 @@ namespace IxvoTran.Diagramming.WebForms
 					ArrayList itemsList = (ArrayList)dictionary["items"];
 					// Updates are applied to existing items found by row-index, so no items are
 					// created or re-parented here.
-					IList<TreeViewItem> flatList = result.GetFlatItemList();
+					IList<TreeViewItem> flatList = result.GetAllItems();
 					for (int i = 0; i < itemsList.Count; i++)
 					{
 						Dictionary<string, object> dict = serializer.Deserialize<Dictionary<string, object>>(serializer.Serialize(itemsList[i]));
@@ -209,8 +209,8 @@ namespace IxvoTran.Diagramming.WebForms
 						TreeViewItem item = flatList[(int)dict["row-index"]];
 
 						item.Tag = dict["tag"];
-						item.Label = dict["label"].ToString();
-						item.LabelBrush = (IxvoTran.Drawing.Brush)serializer.Deserialize(serializer.Serialize(dict["label-brush"]), typeof(IxvoTran.Drawing.Brush));
+						item.Text = dict["label"].ToString();
+						item.TextBrush = (IxvoTran.Drawing.Brush)serializer.Deserialize(serializer.Serialize(dict["label-brush"]), typeof(IxvoTran.Drawing.Brush));
 						item.Height = Convert.ToSingle(dict["height"], CultureInfo.InvariantCulture);
 						item.Expanded = (bool)dict["expanded"];
 					}
@@ -298,20 +298,20 @@ namespace IxvoTran.Diagramming.WebForms
 				Dictionary<string, object> dict = new Dictionary<string, object>();
 				dict.Add("parent-index", parentIndex);
 				dict.Add("tag", item.Tag);
-				dict.Add("label", item.Label);
+				dict.Add("label", item.Text);
 				dict.Add("height", item.Height);
 				dict.Add("expanded", item.Expanded);
 				dict.Add("image-url", item.ImageUrl);
 				dict.Add("brush", item.Brush);
-				dict.Add("label-brush", ConverterUtils.ColorToHTML(item.LabelBrush));
-				dict.Add("label-font", item.LabelFont);
+				dict.Add("label-brush", ConverterUtils.ColorToHTML(item.TextBrush));
+				dict.Add("label-font", item.Font);
 
-				if (item.Image != null)
+				if (item.Icon != null)
 				{
 					if (view != null && view.Images != null)
-						dict.Add("image-index", view.Images.IndexOf(item.Image));
+						dict.Add("image-index", view.Images.IndexOf(item.Icon));
 					else
-						dict.Add("image", ConverterUtils.ImageToBase64(item.Image));
+						dict.Add("image", ConverterUtils.ImageToBase64(item.Icon));
 				}
 				serializedItems.Add(dict);
 				// Recursing right after adding the parent is what makes Count - 1 point at that
