@@ -31,8 +31,8 @@ internal class AlignmentGuide : UIElement
 
         // Snapping to device pixels keeps a one-pixel guide sharp instead of blurred across two
         // pixel rows.
-        point1 = Utilities.SnapToDevicePixel(point1, this);
-        point2 = Utilities.SnapToDevicePixel(point2, this);
+        point1 = IxvoTran.Utilities.SnapToDevicePixel(point1, this);
+        point2 = IxvoTran.Utilities.SnapToDevicePixel(point2, this);
 
         drawingContext.DrawLine(LinePen, point1, point2);
     }
@@ -59,7 +59,7 @@ internal class AlignmentGuide : UIElement
     {
         get
         {
-            Point result = SourceNode.Bounds.TopLeft();
+            Point result = SourceNode.Bounds.TopLeft;
             // A horizontal guide keeps the node's X and pins Y to the shared coordinate; a
             // vertical guide does the opposite.
             if (IsHorizontal)
@@ -75,7 +75,7 @@ internal class AlignmentGuide : UIElement
     {
         get
         {
-            Point result = TargetItem.GetBounds().TopLeft();
+            Point result = TargetItem.GetBounds().TopLeft;
             if (IsHorizontal)
                 result.Y = LineCoordinate;
             else

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using IxvoTran.Graphs;
 using IxvoTran.Layout;
+using Graph = IxvoTran.Graphs.Graph;
 
 internal static class LayerAssigner
 {

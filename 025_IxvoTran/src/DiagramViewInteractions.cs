@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using IxvoTran.Diagramming.Wpf;
+using MouseButton = IxvoTran.Diagramming.Wpf.MouseButton;
 
 /// <summary>
 /// Routes view mouse input to one label for editing or moving it.

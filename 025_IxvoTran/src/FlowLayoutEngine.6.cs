@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using IxvoTran.Diagramming;
 using IxvoTran.Layout;
 using Point = System.Windows.Point;
 using Rect = System.Windows.Rect;

@@ -1,4 +1,5 @@
 using System;
+using IxvoTran.Diagramming;
 using IxvoTran.Layout;
 using System.Collections;
 using System.Collections.Generic;

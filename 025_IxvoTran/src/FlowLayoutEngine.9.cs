@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using System.Windows;
-using IxvoTran.Collections;
 using IxvoTran.Diagramming;
 using IxvoTran.Graphs;
 using IxvoTran.Layout;
+using Size = System.Windows.Size;
 
 /*
  * Contains utility comparers and other helper classes

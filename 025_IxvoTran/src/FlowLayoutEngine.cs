@@ -1,3 +1,4 @@
+using IxvoTran.Diagramming;
 using IxvoTran.Layout;
 using System;
 using System.Collections;

@@ -2,6 +2,7 @@ using System.Windows;
 using IxvoTran.Graphs;
 using IxvoTran.Diagramming;
 using IxvoTran.Layout;
+using Size = System.Windows.Size;
 
 /// <summary>
 /// Options read by GridLayoutEngine.Arrange; both constructors set UseLongestPath to true and

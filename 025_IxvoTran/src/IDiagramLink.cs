@@ -2,6 +2,7 @@
 
 using System.Collections;
 using System.Windows;
+using IxvoTran.Layout;
 
 #endregion
 

@@ -7,5 +7,16 @@ internal enum ItemKind
 
 	Alternate,
 
-	Extended
+	Extended,
+
+	// The kinds below are the ones the Marker annotations of the layout engine name.
+	Default,
+
+	None,
+
+	Layout,
+
+	Cartesian,
+
+	Spherical
 }

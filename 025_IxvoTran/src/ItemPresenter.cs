@@ -43,10 +43,10 @@ internal class ItemPresenter : UIElement
             uiOverlay = new ContainerPresenter(container, catchRendererExceptions);
 
         if (item is TreeViewNode treeView)
-            uiOverlay = new TreeViewPresenter(treeView);
+            uiOverlay = new TreeViewOverlay(treeView);
 
         if (item is TableNode tableNode)
-            uiOverlay = new TableNodePanel(tableNode);
+            uiOverlay = new TableOverlay(tableNode);
 
         if (uiOverlay != null)
         {
@@ -225,7 +225,7 @@ internal class ItemPresenter : UIElement
 
     internal void PropagateState(bool selected)
     {
-        ContainerPresenter?.UpdateAutoHandlesVisibility(selected);
+        ContainerPresenter?.UpdateRenderers(selected);
     }
 
     private void OnItemVisualInvalidated(object sender, EventArgs e)
@@ -276,9 +276,9 @@ internal class ItemPresenter : UIElement
     private bool ProvidesPlaceholder()
     {
         if (VisualParent is DiagramPresenter dp)
-            return dp.ProvidePlaceholder;
+            return dp.IsActiveView();
         else if (VisualParent is ContainerPresenter cp)
-            return cp.ProvidePlaceholder;
+            return cp.IsInteractive();
 
         // With no known parent presenter, no placeholder is provided.
         return false;
@@ -306,7 +306,7 @@ internal class ItemPresenter : UIElement
         {
             // Rotate presenter and overlay with the diagram item's angle.
             var bounds2 = new Rect(bounds.Size);
-            var pt = Utilities.Center(bounds2);
+            var pt = IxvoTran.Utilities.Center(bounds2);
             RenderTransform = new RotateTransform(angle, pt.X, pt.Y);
             // The overlay gets the opposite angle so its content stays upright inside the rotated
             // presenter; both rotate about the centre of the local rect, e.g. 100x40 bounds rotate

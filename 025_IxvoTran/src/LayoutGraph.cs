@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using IxvoTran.Diagramming;
+using IxvoTran.Diagramming.Layout;
 using IxvoTran.Geometry2D;
 
 /// <summary>

@@ -4,6 +4,8 @@ using System.Windows;
 using IxvoTran.Geometry2D;
 using IxvoTran.Graphs;
 using Convert = IxvoTran.Geometry2D.Convert;
+using Size = System.Windows.Size;
+using Point = System.Windows.Point;
 
 internal class LinkAngleComparer : IComparer<IDiagramLink>
 {

@@ -1,3 +1,4 @@
+using IxvoTran.Diagramming;
 /// <summary>
 /// Builds right-angled routes for connectors from the positions of their end nodes. Most route
 /// methods first build points from a geometric first node (upper, left, or the chosen source). They

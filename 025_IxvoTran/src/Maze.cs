@@ -121,7 +121,7 @@ internal class RoutingGrid : GridBase
 			if (diagram.EnableSpatialIndex)
 			{
 				items = new DiagramItemCollection();
-				foreach (var item in diagram.GetItemsInArea(bounds))
+				foreach (var item in diagram.GetItemsInRect(bounds))
 					items.Add(item);
 			}
 			else
@@ -273,8 +273,8 @@ internal class RoutingGrid : GridBase
 					// two link terminals is a member of this container,
 					// we should not treat the container as an obstacle,
 					// cause this would lead to awfull routed links.
-					bool originMember = container.ContainsRecursively(skip.Origin);
-					bool destMember = container.ContainsRecursively(skip.Destination);
+					bool originMember = container.IsAncestorOf(skip.Origin);
+					bool destMember = container.IsAncestorOf(skip.Destination);
 					// A container is treated as an obstacle only when both terminals are inside it
 					// or both are outside it. In that case only its border is blocked, so links
 					// can still be routed inside it.

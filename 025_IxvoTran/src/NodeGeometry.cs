@@ -1,4 +1,5 @@
 using System.Windows;
+using IxvoTran.Layout;
 
 /// <summary>
 /// Maps node bounds to anchor points and extents along or across the flow direction; "side" follows

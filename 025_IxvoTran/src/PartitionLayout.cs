@@ -8,6 +8,7 @@ using System.Windows.Media;
 using IxvoTran.Graphs;
 using IxvoTran.Layout;
 using Convert = IxvoTran.Geometry2D.Convert;
+using Point = System.Windows.Point;
 
 /// <summary>
 /// Splits a diagram into groups and lays each one out, then collapses each group into a placeholder

@@ -1,9 +1,10 @@
+extern alias common;
 using System;
 using System.Collections.Generic;
 using IxvoTran.Diagramming.Wpf;
 using System.Windows;
 using System.Collections;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 
 namespace A {
 

@@ -1,3 +1,4 @@
+extern alias common;
 using IxvoTran.Graphs;
 using System;
 using System.Collections;
@@ -978,7 +979,7 @@ namespace A
 		/// This overload writes back only nodes, passing the animation settings along; links are
 		/// not updated.
 		/// </summary>
-		public void RE(bool option, IxvoTran.Animations.AnimationOptions animationOptions, System.Collections.Generic.List<IxvoTran.Animations.Animation> animations)
+		public void RE(bool option, common::IxvoTran.Animations.AnimationOptions animationOptions, System.Collections.Generic.List<common::IxvoTran.Animations.Animation> animations)
 		{
 			nodes.ForEach((TF node) => (node as ZOE).RKE(option, Offset.X, Offset.Y, animationOptions, animations));
 		}

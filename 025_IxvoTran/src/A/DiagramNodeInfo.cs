@@ -1,8 +1,9 @@
+extern alias common;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Collections;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 using IxvoTran.Diagramming.Wpf;
 using System.Windows.Media.Media3D;
 
@@ -391,7 +392,7 @@ namespace A
                     // stay put add nothing to the list.
                     if (resizeOptions.FromValue != resizeOptions.ToValue || oldBounds.Width != bounds.Width || oldBounds.Height != bounds.Height)
                     {
-                        animations.Add(new IxvoTran.Animations.Animation(node, resizeOptions,
+                        animations.Add(new common::IxvoTran.Animations.Animation(node, resizeOptions,
                         delegate(Animation animation, double progress)
                         {
                             System.Windows.Point from = (System.Windows.Point)animation.Options.FromValue;
@@ -422,7 +423,7 @@ namespace A
                     if (moveOptions.FromValue != moveOptions.ToValue)
                     {
                         animations.Add(new Animation(node, moveOptions,
-                            delegate(IxvoTran.Animations.Animation animation, double progress)
+                            delegate(common::IxvoTran.Animations.Animation animation, double progress)
                             {
                                 System.Windows.Point from = (System.Windows.Point)animation.Options.FromValue;
                                 System.Windows.Point to = (System.Windows.Point)animation.Options.ToValue;

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Windows.Media.Media3D;
 
@@ -27,7 +28,7 @@ namespace A
         {
         }
 
-        public virtual void EQQ(bool flag, double first, double second, IxvoTran.Animations.AnimationOptions options, System.Collections.Generic.List<IxvoTran.Animations.Animation> animations)
+        public virtual void EQQ(bool flag, double first, double second, common::IxvoTran.Animations.AnimationOptions options, System.Collections.Generic.List<common::IxvoTran.Animations.Animation> animations)
         {
         }
 

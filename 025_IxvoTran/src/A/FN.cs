@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -66,7 +67,7 @@ namespace A
         /// The base does nothing, so a subclass that does not override this adds no animation for
         /// its vertex.
         /// </summary>
-        public virtual void ACQ(bool resize, double offsetX, double offsetY, IxvoTran.Animations.AnimationOptions animationOptions, List<IxvoTran.Animations.Animation> animations)
+        public virtual void ACQ(bool resize, double offsetX, double offsetY, common::IxvoTran.Animations.AnimationOptions animationOptions, List<common::IxvoTran.Animations.Animation> animations)
         {
         }
 
@@ -332,7 +333,7 @@ namespace A
         /// animation, or a move-and-resize animation, from previousBounds to bounds plus the
         /// offset. The animation is queued only when something actually changes.
         /// </summary>
-        public override void ACQ(bool resize, double offsetX, double offsetY, IxvoTran.Animations.AnimationOptions animationOptions, List<IxvoTran.Animations.Animation> animations)
+        public override void ACQ(bool resize, double offsetX, double offsetY, common::IxvoTran.Animations.AnimationOptions animationOptions, List<common::IxvoTran.Animations.Animation> animations)
         {
             if (link != null)
             {
@@ -345,7 +346,7 @@ namespace A
                 {
                     double dx = bounds.Left - previousBounds.Left + offsetX;
                     double dy = bounds.Top - previousBounds.Top + offsetY;
-                    IxvoTran.Animations.AnimationOptions options = new IxvoTran.Animations.AnimationOptions();
+                    common::IxvoTran.Animations.AnimationOptions options = new common::IxvoTran.Animations.AnimationOptions();
                     options.Duration = animationOptions.Duration;
                     options.AnimationType = animationOptions.AnimationType;
                     options.EasingType = animationOptions.EasingType;
@@ -362,20 +363,20 @@ namespace A
                     // This skips a no-op animation. A size change alone still animates even when
                     // the position stays the same.
                     if (options.FromValue != options.ToValue || (previousBounds.Width != bounds.Width || previousBounds.Height != bounds.Height))
-                        animations.Add(new IxvoTran.Animations.Animation(node, options, new IxvoTran.Animations.UpdateCallback(state.Update)));
+                        animations.Add(new common::IxvoTran.Animations.Animation(node, options, new common::IxvoTran.Animations.UpdateCallback(state.Update)));
                 }
                 else
                 {
                     double dx = bounds.Left - previousBounds.Left + offsetX;
                     double dy = bounds.Top - previousBounds.Top + offsetY;
-                    IxvoTran.Animations.AnimationOptions options = new IxvoTran.Animations.AnimationOptions();
+                    common::IxvoTran.Animations.AnimationOptions options = new common::IxvoTran.Animations.AnimationOptions();
                     options.Duration = animationOptions.Duration;
                     options.AnimationType = animationOptions.AnimationType;
                     options.EasingType = animationOptions.EasingType;
                     options.FromValue = new System.Windows.Point(previousBounds.X, previousBounds.Y);
                     options.ToValue = new System.Windows.Point(previousBounds.X + dx, previousBounds.Y + dy);
                     if (options.FromValue != options.ToValue)
-                        animations.Add(new IxvoTran.Animations.Animation(node, options, new IxvoTran.Animations.UpdateCallback(OnMoveAnimationUpdate)));
+                        animations.Add(new common::IxvoTran.Animations.Animation(node, options, new common::IxvoTran.Animations.UpdateCallback(OnMoveAnimationUpdate)));
                 }
                 // The baseline advances as soon as animations are queued, before they run.
                 previousBounds = bounds;
@@ -758,7 +759,7 @@ namespace A
         /// <summary>
         /// Moves the node linearly. At progress 0.5 from (0,0) to (100,40), it sits at (50,20).
         /// </summary>
-        private void OnMoveAnimationUpdate(IxvoTran.Animations.Animation animation, double progress)
+        private void OnMoveAnimationUpdate(common::IxvoTran.Animations.Animation animation, double progress)
         {
             System.Windows.Point from = (System.Windows.Point)animation.Options.FromValue;
             System.Windows.Point to = (System.Windows.Point)animation.Options.ToValue;
@@ -781,7 +782,7 @@ namespace A
             /// Interpolates position and size together. At progress 0.5 from 100x50 to 200x50, the
             /// width is 150.
             /// </summary>
-            internal void Update(IxvoTran.Animations.Animation animation, double progress)
+            internal void Update(common::IxvoTran.Animations.Animation animation, double progress)
             {
                 System.Windows.Point from = (System.Windows.Point)animation.Options.FromValue;
                 System.Windows.Point to = (System.Windows.Point)animation.Options.ToValue;

@@ -1,4 +1,5 @@
-using IxvoTran.Animations;
+extern alias common;
+using common::IxvoTran.Animations;
 using IxvoTran.Diagramming.Wpf;
 using System;
 using System.Collections;

@@ -1,9 +1,10 @@
+extern alias common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media.Media3D;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 using IxvoTran.Diagramming.Wpf;
 using IxvoTran.Diagramming.Wpf.Layout;
 

@@ -1,6 +1,7 @@
+extern alias common;
 using System.Collections.Generic;
 using System.Windows;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 using IxvoTran.Geometry2D;
 
 namespace A

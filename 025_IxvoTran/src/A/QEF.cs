@@ -1,10 +1,11 @@
+extern alias common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using IxvoTran.Diagramming.Wpf;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 
 namespace A {
 

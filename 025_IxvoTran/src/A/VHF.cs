@@ -1,9 +1,10 @@
+extern alias common;
 using System.Collections.Generic;
 using System.Collections;
 using IxvoTran.Geometry2D;
 using System.Windows;
 using IxvoTran.Diagramming.Wpf;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 
 namespace A {
 	/// <summary>

@@ -1,3 +1,4 @@
+extern alias common;
 /*
  * Wraps diagram nodes, and single control points of links, as layout vertices that a layout
  * algorithm reads and moves. A vertex is set up by one of the YQF overloads. VSX then gathers its
@@ -274,7 +275,7 @@ namespace A {
         /// Animated form of SIX. Instead of moving the node, it appends Animation objects to the
         /// animations list for the caller to run. A control-point vertex is still updated at once.
         /// </summary>
-        public override void SIX(bool resize, double dx, double dy, IxvoTran.Animations.AnimationOptions animationOptions, List<IxvoTran.Animations.Animation> animations) {
+        public override void SIX(bool resize, double dx, double dy, common::IxvoTran.Animations.AnimationOptions animationOptions, List<common::IxvoTran.Animations.Animation> animations) {
             if (this.diagramLink != null) {
                 this.diagramLink.ControlPoints[this.controlPointIndex] = new Point(this.bounds.Location.X + dx, this.bounds.Location.Y + dy);
                 this.diagramLink.UpdateFromPoints();
@@ -287,7 +288,7 @@ namespace A {
                 double fromHeight = this.previousBounds.Height;
                 double left = this.bounds.Left - this.previousBounds.Left + dx;
                 double top = this.bounds.Top - this.previousBounds.Top + dy;
-                IxvoTran.Animations.AnimationOptions options = new IxvoTran.Animations.AnimationOptions {
+                common::IxvoTran.Animations.AnimationOptions options = new common::IxvoTran.Animations.AnimationOptions {
                     Duration = animationOptions.Duration,
                     AnimationType = animationOptions.AnimationType,
                     EasingType = animationOptions.EasingType,
@@ -297,7 +298,7 @@ namespace A {
                 // An animation is added only if the position changes or the size changes. An
                 // identical rectangle adds nothing.
                 if (!object.Equals(options.FromValue, options.ToValue) || ((this.previousBounds.Width != this.bounds.Width) || (this.previousBounds.Height != this.bounds.Height))) {
-                    animations.Add(new IxvoTran.Animations.Animation(this.diagramNode, options, delegate (IxvoTran.Animations.Animation animation, double progress) {
+                    animations.Add(new common::IxvoTran.Animations.Animation(this.diagramNode, options, delegate (common::IxvoTran.Animations.Animation animation, double progress) {
                         Point from = (Point)animation.Options.FromValue;
                         Point to = (Point)animation.Options.ToValue;
                         // Linear interpolation of position and size. For example, at progress 0.5
@@ -310,7 +311,7 @@ namespace A {
             } else {
                 double offsetX = this.bounds.Left - this.previousBounds.Left + dx;
                 double offsetY = this.bounds.Top - this.previousBounds.Top + dy;
-                IxvoTran.Animations.AnimationOptions moveOptions = new IxvoTran.Animations.AnimationOptions {
+                common::IxvoTran.Animations.AnimationOptions moveOptions = new common::IxvoTran.Animations.AnimationOptions {
                     Duration = animationOptions.Duration,
                     AnimationType = animationOptions.AnimationType,
                     EasingType = animationOptions.EasingType
@@ -319,7 +320,7 @@ namespace A {
                 moveOptions.ToValue = new Point(this.previousBounds.X + offsetX, this.previousBounds.Y + offsetY);
                 // A move animation is added only when the position actually changes.
                 if (!object.Equals(moveOptions.FromValue, moveOptions.ToValue)) {
-                    animations.Add(new IxvoTran.Animations.Animation(this.diagramNode, moveOptions, new IxvoTran.Animations.UpdateCallback(this.OnMoveAnimationUpdate)));
+                    animations.Add(new common::IxvoTran.Animations.Animation(this.diagramNode, moveOptions, new common::IxvoTran.Animations.UpdateCallback(this.OnMoveAnimationUpdate)));
                 }
             }
             // Updated before any animation has run, so a later call measures from the target
@@ -664,7 +665,7 @@ namespace A {
         /// Move-animation callback. It linearly interpolates between the option points, so progress
         /// 0.5 from (0,0) to (10,20) passes (5,10) to FSF.
         /// </summary>
-        private void OnMoveAnimationUpdate(IxvoTran.Animations.Animation animation, double progress) {
+        private void OnMoveAnimationUpdate(common::IxvoTran.Animations.Animation animation, double progress) {
             Point from = (Point)animation.Options.FromValue;
             Point to = (Point)animation.Options.ToValue;
             double x = from.X + ((to.X - from.X) * progress);

@@ -959,7 +959,7 @@ namespace IxvoTran
 			path.Transform = new MatrixTransform(rotation);
 		}
 
-		public static PathFigure AddLines(PathFigure pf, Point[] point)
+		public static PathFigure AddLines(PathFigure pf, params Point[] point)
 		{
 			pf.StartPoint = point[0];
 			for (int i = 1, count = point.Length; i < count; i++)

@@ -3,8 +3,15 @@ using System.Linq;
 using IxvoTran.Graphs;
 using System.Windows;
 using System.Collections.Generic;
+#if WPF
+using Point = System.Windows.Point;
+#endif
 
+#if WPF
+namespace IxvoTran.Diagramming.Wpf
+#else
 namespace IxvoTran.Diagramming
+#endif
 {
 	/// <summary>
 	/// Represents a router that finds the shortest routes to link links.
@@ -65,6 +72,23 @@ namespace IxvoTran.Diagramming
 		{
 			RouteLinks(diagram.Links);
 		}
+
+#if WPF
+		/// <summary>
+		/// Routes a single link; the WPF diagram passes the link's end connections, which the
+		/// link holds already.
+		/// </summary>
+		public bool RouteLink(DiagramLink link, ConnectionPoint originConnection, ConnectionPoint destinationConnection, bool nowCreating)
+		{
+			return RouteLink(link);
+		}
+
+		DiagramLinkCollection ILinkRouter.RouteLinks(DiagramLinkCollection links)
+		{
+			RouteLinks(links);
+			return links;
+		}
+#endif
 
 		/// <summary>
 		/// Routes a set of links
@@ -461,6 +485,9 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Holds a link's route between tile search and point assignment in RouteLinks.
 	/// </summary>
+#if !WPF
+	// The WPF build takes these helpers from 025 (PathDescriptor.cs, PositionComparer.cs,
+	// NeighborComparer.cs in IxvoTran/Diagramming/Wpf).
 	internal class PathDescriptor
 	{
 		public DiagramLink link;
@@ -627,4 +654,5 @@ namespace IxvoTran.Diagramming
 			return 0.0f;
 		}
 	}
+#endif
 }

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using IxvoTran.Geometry2D;
 using Convert = IxvoTran.Geometry2D.Convert;
+using Point = System.Windows.Point;
 
 namespace IxvoTran.Layout
 {

@@ -2,7 +2,6 @@ namespace IxvoTran.Layout
 {
 	using Graphs;
 	using IxvoTran.Geometry2D;
-	using IxvoTran.Layouts;
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
@@ -10,6 +9,7 @@ namespace IxvoTran.Layout
 	using System.Windows;
 	using System.Windows.Media;
 	using Convert = IxvoTran.Geometry2D.Convert;
+	using Point = System.Windows.Point;
 
 	/// <summary>
 	/// Provides basic support for arranging diagram segments using a modular approach.

@@ -22,17 +22,17 @@ namespace IxvoTran.Layout
             items = other.items.Clone() as ArrayList;
         }
 
-        public bool ContainsNode(Node2 node)
+        public bool ContainsNode(INode node)
         {
-            foreach (Node2 n in nodes)
+            foreach (INode n in nodes)
                 if (n.Equals(node))
                     return true;
             return false;
         }
 
-        public bool ContainsLink(Link2 link)
+        public bool ContainsLink(ILink link)
         {
-            foreach (Link2 l in links)
+            foreach (ILink l in links)
                 if (l.Equals(link))
                     return true;
             return false;
@@ -112,10 +112,10 @@ namespace IxvoTran.Layout
         {
             double w = 0;
             if (withNodes)
-                foreach (Node2 node in nodes)
+                foreach (INode node in nodes)
                     w += node.Weight;
             if (withLinks)
-                foreach (Link2 link in links)
+                foreach (ILink link in links)
                     w += link.Weight;
             return w;
         }
@@ -124,7 +124,7 @@ namespace IxvoTran.Layout
         /// Link and node are appended as a pair, link first, so items keeps the order in which the
         /// path visits them.
         /// </summary>
-        internal void Add(Link2 link, Node2 node)
+        internal void Add(ILink link, INode node)
         {
             links.Add(link);
             items.Add(link);
@@ -136,7 +136,7 @@ namespace IxvoTran.Layout
         /// <summary>
         /// Adds a node with no link before it, as at the start of a path.
         /// </summary>
-        internal void Add(Node2 node)
+        internal void Add(INode node)
         {
             nodes.Add(node);
             items.Add(node);

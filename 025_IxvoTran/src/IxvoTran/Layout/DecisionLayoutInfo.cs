@@ -1,5 +1,6 @@
 using IxvoTran.Graphs;
 using System.Windows;
+using Size = System.Windows.Size;
 namespace IxvoTran.Layout
 {
 	/// <summary>

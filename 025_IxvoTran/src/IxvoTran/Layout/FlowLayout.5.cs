@@ -1,7 +1,6 @@
 using IxvoTran.Common;
 using IxvoTran.Common.Wpf;
 using IxvoTran.Diagramming;
-using IxvoTran.Diagramming.Collections;
 using IxvoTran.Diagramming.Layout;
 using System;
 using System.Collections;

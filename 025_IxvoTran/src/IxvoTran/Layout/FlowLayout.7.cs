@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using IxvoTran.Diagramming.Layout;
 using System.Collections;
-using ExternalTables;
 
 namespace IxvoTran.Layout
 {

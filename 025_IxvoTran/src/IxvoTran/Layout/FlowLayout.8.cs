@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using IxvoTran.Layout.Information;
 
 namespace IxvoTran.Layout
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Collections.Generic;
-using IxvoTran.Drawing;
 
 namespace IxvoTran.Layout
 {

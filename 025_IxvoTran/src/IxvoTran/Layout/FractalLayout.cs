@@ -4,7 +4,6 @@ namespace IxvoTran.Layout
 	using System.Collections.Generic;
 	using System.Diagnostics.CodeAnalysis;
 	using System.Windows;
-	using IxvoTran.Collections.Specialized;
 
 	using System.Collections.Generic;
 	using IxvoTran.Graphs;

@@ -3,7 +3,6 @@ namespace IxvoTran.Layout
 	using System.Collections.Generic;
 	using System.Diagnostics.CodeAnalysis;
     using System.Windows;
-	using IxvoTran.Collections.Specialized;
 
 	using Graphs = IxvoTran.Graphs;
 	using IxvoTran.Graphs;

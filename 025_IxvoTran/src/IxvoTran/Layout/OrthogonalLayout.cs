@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using IxvoTran.Collections;
 using IxvoTran.Diagramming.Wpf;
 using IxvoTran.Graphs;
 

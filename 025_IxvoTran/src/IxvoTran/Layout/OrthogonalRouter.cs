@@ -7,7 +7,6 @@ namespace IxvoTran.Layout
 	using Diagramming.Wpf.Layout;
 	using Graphs;
 	using Math = System.Math;
-	using Orientation = Diagramming.Wpf.Orientation;
 	using Point = System.Windows.Point;
 
  
@@ -521,8 +520,8 @@ namespace IxvoTran.Layout
 		//bend the links 
 		private void BendLink(
 			bool fixStartpts,
-			Orientation startOrientation,
-			Orientation endOrientation,
+			Diagramming.Wpf.Orientation startOrientation,
+			Diagramming.Wpf.Orientation endOrientation,
 			RoutingOptions routingOptions,
 			ILink link,
 			ArrayList AllSpaces)
@@ -541,13 +540,13 @@ namespace IxvoTran.Layout
 			{
 				if (!fixStartpts)
 				{
-					if (startOrientation == Orientation.Horizontal )
+					if (startOrientation == Diagramming.Wpf.Orientation.Horizontal )
 						SetNearestPoint ( link, true, true );
-					if (startOrientation == Orientation.Vertical )
+					if (startOrientation == Diagramming.Wpf.Orientation.Vertical )
 						SetNearestPoint ( link, false, true );
-					if (endOrientation == Orientation.Horizontal )
+					if (endOrientation == Diagramming.Wpf.Orientation.Horizontal )
 						SetNearestPoint ( link, true, false );
-					if (endOrientation == Orientation.Vertical )
+					if (endOrientation == Diagramming.Wpf.Orientation.Vertical )
 						SetNearestPoint ( link, false, false );
 				}
 

@@ -1,3 +1,4 @@
+using PathList = PathCollection;
 using System;
 using System.Collections;
 using System.Collections.Generic;

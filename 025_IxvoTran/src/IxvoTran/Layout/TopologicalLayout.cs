@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using IxvoTran.Graphs;
+using Point = System.Windows.Point;
+using Size = System.Windows.Size;
 
 namespace IxvoTran.Layout
 {

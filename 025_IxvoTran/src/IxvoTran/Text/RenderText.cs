@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Media.TextFormatting;
-using IxvoTran.Graphs.Generic;
 using IxvoTran.Barcodes;
 
 namespace IxvoTran.Text

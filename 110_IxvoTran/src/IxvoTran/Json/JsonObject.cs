@@ -44,6 +44,14 @@ namespace IxvoTran.Json
 		}
 
 		/// <summary>
+		/// Gives the named values of the object as a dictionary.
+		/// </summary>
+		public static explicit operator Dictionary<string, JsonValue>(JsonObject obj)
+		{
+			return obj.values;
+		}
+
+		/// <summary>
 		/// Gets the value with the specified name, or null when it is missing or a JSON null.
 		/// </summary>
 		public JsonValue GetValue(string name)

@@ -79,7 +79,7 @@ namespace IxvoTran.Diagramming.Wpf
 			double w = points[points.Count - 1].X - points[0].X;
 			double hh = points[points.Count - 1].Y - points[0].Y;
 
-			if (link.CascadeOrientation == Orientation.Automatic)
+			if (link.CascadeOrientation == Orientation.Auto)
 			{
 				// link's shape tends to be wide => horizontal start
 				if (h == 0 || h == points.Count - 1)
@@ -100,7 +100,7 @@ namespace IxvoTran.Diagramming.Wpf
 			double dCurX = current.X - ist.StartPoint.X;
 			double dCurY = current.Y - ist.StartPoint.Y;
 
-			if (link.CascadeOrientation == Orientation.Automatic)
+			if (link.CascadeOrientation == Orientation.Auto)
 			{
 				bool orthSwap = false;	// whether orientation has to be switched
 
@@ -395,15 +395,15 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			PointCollection points = link.Points;
 
-			bool initFirst = keepAnchorsPos == Anchoring.SetToDefault || link.OriginAnchor == -1;
+			bool initFirst = keepAnchorsPos == Anchoring.Reassign || link.OriginAnchor == -1;
             if (initFirst)
                 points[0] = link.OriginConnection.GetInitialPoint();
 
-			bool initLast = keepAnchorsPos == Anchoring.SetToDefault || link.DestinationAnchor == -1;
+			bool initLast = keepAnchorsPos == Anchoring.Reassign || link.DestinationAnchor == -1;
             if (initLast)
                 points[points.Count - 1] = link.DestinationConnection.GetInitialPoint();
 
-			if (link.CascadeOrientation == Orientation.Automatic)
+			if (link.CascadeOrientation == Orientation.Auto)
 				link.CascadeStartHorizontal = Math.Abs(points[0].X - points[points.Count - 1].X) > 
 					Math.Abs(points[0].Y - points[points.Count - 1].Y);
 			else if (link.CascadeOrientation == Orientation.Horizontal)
@@ -505,7 +505,7 @@ namespace IxvoTran.Diagramming.Wpf
 			Vector toMove = newEndPoint - first;
 			link.CascadeStartHorizontal =
 				startOrientation == Orientation.Horizontal || 
-				(startOrientation == Orientation.Automatic &&
+				(startOrientation == Orientation.Auto &&
 				Math.Abs(toMove.X) > Math.Abs(toMove.Y));
 			ArrangePrpSegments(link, toMove.X, toMove.Y);
 		}

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
-using IxvoTran.Geometry.Wpf;
 using IxvoTran.Graphs;
+using Point = System.Windows.Point;
 
 namespace IxvoTran.Diagramming.Wpf
 {

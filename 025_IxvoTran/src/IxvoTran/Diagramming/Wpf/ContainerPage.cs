@@ -1,4 +1,3 @@
-using IxvoTran.Diagramming.Collections;
 using IxvoTran.Json.Wpf;
 using System.Collections;
 using System.Xml;

@@ -7,6 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using IxvoTran.Graphs;
+using Size = System.Windows.Size;
+using Visibility = System.Windows.Visibility;
 
 
 /// <include file='Doc/Presenter_doc.xml' path='doc/class[@name="ContainerPresenter"]/*'/>
@@ -424,12 +426,12 @@ public class ContainerPresenter : Panel, IDisposable
 		if (vScroll != null) return;
 
 		vScroll = new ScrollBar();
-		vScroll.Orientation = Orientation.Vertical;
+		vScroll.Orientation = System.Windows.Controls.Orientation.Vertical;
 		vScroll.Visibility = Visibility.Visible;
 		AddVisualChild(vScroll);
 
 		hScroll = new ScrollBar();
-		hScroll.Orientation = Orientation.Horizontal;
+		hScroll.Orientation = System.Windows.Controls.Orientation.Horizontal;
 		hScroll.Visibility = System.Windows.Visibility.Visible;
 		AddVisualChild(hScroll);
 

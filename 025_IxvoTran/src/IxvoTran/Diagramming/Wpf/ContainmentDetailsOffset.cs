@@ -77,7 +77,6 @@ namespace IxvoTran.Diagramming.Wpf
 				case AttachToNode.BottomCenter:
 					return Utilities.BottomCenter(rect);
 
-				case AttachToNode.Center:
 				// Unknown values fall back to the center.
 				default:
 					return Utilities.Center(rect);

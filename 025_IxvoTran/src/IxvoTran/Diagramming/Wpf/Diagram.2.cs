@@ -657,13 +657,13 @@ namespace IxvoTran.Diagramming.Wpf
 			textFormatter.FitToRect(
 				styledText, textBounds, layoutOptions, textAttributes);
 
-			TextDrawContext context = new TextDrawContext(
+			IxvoTran.Text.DrawTextHint context = new IxvoTran.Text.DrawTextHint(
 				graphics, textAttributes, textBrush);
 
 			textFormatter.DrawText(0, 0, new RectChangedHandler(DrawTextLine), context);
 		}
 
-		private void DrawTextLine(string text, Rect rect, TextDrawContext context)
+		private void DrawTextLine(string text, Rect rect, IxvoTran.Text.DrawTextHint context)
 		{
 			DrawingHelpers.DrawTextAtPoint(context.Graphics, text, context.TextAttributes, context.Brush, rect.Location);
 		}
@@ -678,7 +678,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <param name="viewport">The viewport part of the diagram that is visible and needs to be rendered (pass null to disable clipping).</param>
 		protected internal virtual void DrawGrid(DrawingContext graphics, Rect? viewport)
 		{
-			if (!isFocused || exportOptions.RenderTarget != RenderTarget.Image)
+			if (!isFocused || exportOptions.RenderTarget != RenderTarget.Display)
 				return;
 
 			double pixelSize = GraphicsUnit.Pixel.Convert(1, MeasureUnit);
@@ -723,7 +723,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 			// Draw grid
 			Pen p;
-			if (gridVisualStyle == GridType.Dots)
+			if (gridVisualStyle == GridStyle.Points)
 			{
 				p = CreatePen(gridPen.Brush);
 
@@ -1015,7 +1015,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <param name="minimizeLinkLength">Automatically changes link geometry in order to achieve smaller length.</param>
 		public void Compact(Orientation orientation, double padding, bool minimizeLinkLength)
 		{
-			DiagramCompactor compacter = new DiagramCompactor(this);
+			Compacter compacter = new Compacter(this);
 			compacter.Compact(orientation, padding, minimizeLinkLength);
 		}
 

@@ -1,4 +1,3 @@
-using IxvoTran.Diagramming.Export.Processors;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -41,9 +41,8 @@ namespace IxvoTran.Diagramming.Wpf
 		/// Initializes a new instance of the DiagramNodeAdapter class.
 		/// </summary>
 		internal DiagramNodeAdapter(Diagram d) :
-			base(false)
+			base()
 		{
-			resetState(null);
 			handlesStyle = d.AdapterHandlesStyle;
 
 			MouseInputMode = MouseInputMode.HandledByDiagram;
@@ -51,7 +50,7 @@ namespace IxvoTran.Diagramming.Wpf
 			adapterCreated = true;
 		}
 
-		public DiagramNodeAdapter(Diagram parent, bvv.UIElement item) : base(false)
+		public DiagramNodeAdapter(Diagram parent, bvv.UIElement item) : base()
 		{
 			control = item;
 
@@ -59,7 +58,6 @@ namespace IxvoTran.Diagramming.Wpf
 			bvv.UIElement elementUIElement = Control as bvv.UIElement;
 			Diagram.SetDiagramItem(elementUIElement, this);
 
-			resetState(null);
 			handlesStyle = parent == null ? HandlesStyle.SquareHandles : parent.AdapterHandlesStyle;
 
 			MouseInputMode = MouseInputMode.HandledByDiagram;
@@ -67,7 +65,7 @@ namespace IxvoTran.Diagramming.Wpf
 			adapterCreated = true;
 		}
 
-		public DiagramNodeAdapter(bvv.UIElement item) : this(null, item)
+		public DiagramNodeAdapter(bvv.UIElement item) : this((Diagram)null, item)
 		{
 		}
 
@@ -94,7 +92,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 		internal override void initBaseSize()
 		{
-			baseSize = Diagram.wpfUnit.Convert(new bvv.Rect(0, 0, 20, 20), Diagram.defaultUnit);
+			baseSize = Diagram.wpfUnit.Convert(new bvv.Rect(0, 0, 20, 20), Diagram.defaultUnit).Size;
 		}
 
 		/// <summary>
@@ -125,11 +123,11 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			switch (sizeSyncMode)
 			{
-				case SizeSyncMode.SizeToFit:
+				case SizeSyncMode.Measure:
 				{
-					if (e.NewSize != baseSize.Size)
+					if (e.NewSize != Bounds.Size)
 					{
-						var bounds = baseSize;
+						var bounds = Bounds;
 						bounds.Width = e.NewSize.Width;
 						bounds.Height = e.NewSize.Height;
 						Bounds = bounds;
@@ -274,7 +272,7 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			switch (sizeSyncMode)
 			{
-				case SizeSyncMode.SizeToFit:
+				case SizeSyncMode.Measure:
 					control.Measure(availableSize);
 					return control.DesiredSize;
 

@@ -51,7 +51,7 @@ namespace IxvoTran.Diagramming.Wpf
 		bool m_designMode;
 		LicenseWatermark m_signature;
 		ReleaseDateAttribute m_releaseDate;
-		TouchInputHandler m_multitouchManager = new TouchInputHandler();
+		InputDispatcher m_multitouchManager = new InputDispatcher();
 		internal bool suppressInvalidation;
 
 		DiagramView m_activeView;
@@ -758,7 +758,7 @@ namespace IxvoTran.Diagramming.Wpf
 				? ComputeViewport()
 				: (Rect?)null;
 
-			m_diagram.gridLayer.Draw(drawingContext, ScrollX, ScrollY, viewport);
+			m_diagram.gridLayer.Render(drawingContext, ScrollX, ScrollY, viewport);
 
 			drawingContext.Pop();
 		}
@@ -901,7 +901,7 @@ namespace IxvoTran.Diagramming.Wpf
 			if (source is Control)
 			{
 				ControlNode cd = Diagram.GetDiagramItem(source) as ControlNode;
-				if (cd != null && cd.MouseInputMode == MouseInputMode.Control)
+				if (cd != null && cd.MouseInputMode == MouseInputMode.HandledByDiagram)
 					return false;
 
 				return true;
@@ -1223,7 +1223,7 @@ namespace IxvoTran.Diagramming.Wpf
 			if (m_diagram?.LayoutPending == true)
 				Dispatcher.BeginInvoke(
 					DispatcherPriority.Render,
-					new Action(InvalidateArrange));
+					new System.Action(InvalidateArrange));
 
 			m_updatingScroll = false;
 		}
@@ -1250,7 +1250,7 @@ namespace IxvoTran.Diagramming.Wpf
 			if (m_diagram?.LayoutPending == true)
 				Dispatcher.BeginInvoke(
 					DispatcherPriority.Render,
-					new Action(InvalidateArrange));
+					new System.Action(InvalidateArrange));
 
 			m_updatingScroll = false;
 		}

@@ -19,14 +19,15 @@ using System.Printing;
 
 using GC = IxvoTran.Diagramming.Wpf.DiagramNodeCollection;
 using IxvoTran.Common.Wpf;
-using IxvoTran.Diagramming.Wpf.Serialization;
 using IxvoTran.Licensing;
 
 using IxvoTran.Barcodes;
 using IxvoTran.Diagramming.Wpf.Layout;
-using IxvoTran.Diagramming.Wpf.Automation;
 using IxvoTran.Diagramming.Wpf.Lanes;
 using IxvoTran.Graphs;
+using Point = System.Windows.Point;
+using Size = System.Windows.Size;
+using Style = System.Windows.Style;
 using System.Windows.Media.Effects;
 
 namespace IxvoTran.Diagramming.Wpf

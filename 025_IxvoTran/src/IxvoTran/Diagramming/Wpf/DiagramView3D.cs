@@ -293,7 +293,7 @@ namespace IxvoTran.Diagramming.Wpf
 				// Updates replace Children[1] and expect the translation there.
 				RotateTransform3D rotationTransform = new RotateTransform3D(
 					finalSceneRotation, new Point3D(0, 0, 0));
-				TranslateTransform3D translateTransform = new TranslateTransform3D(GetPosition3D(node));
+				TranslateTransform3D translateTransform = new TranslateTransform3D((Vector3D)GetPosition3D(node));
 
 				Transform3DGroup group = new Transform3DGroup();
 				group.Children.Add(rotationTransform);
@@ -338,7 +338,7 @@ namespace IxvoTran.Diagramming.Wpf
 				model.BackMaterial = IsNodeRenderedOnBothSides(node) ? material : null;
 
 				Transform3DGroup modelGroup = model.Transform as Transform3DGroup;
-				TranslateTransform3D translateTransform = new TranslateTransform3D(GetPosition3D(node));
+				TranslateTransform3D translateTransform = new TranslateTransform3D((Vector3D)GetPosition3D(node));
 				// Index 1 is the translation added in CreateDiagramItemModel. The rotation at
 				// index 0 keeps following finalSceneRotation.
 				modelGroup.Children[1] = translateTransform;
@@ -350,7 +350,7 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				DiagramNode node = item as DiagramNode;
 				Transform3DGroup modelGroup = models[node].Transform as Transform3DGroup;
-				TranslateTransform3D translateTransform = new TranslateTransform3D(GetPosition3D(node));
+				TranslateTransform3D translateTransform = new TranslateTransform3D((Vector3D)GetPosition3D(node));
 				modelGroup.Children[1] = translateTransform;
 			}
 		}
@@ -377,7 +377,7 @@ namespace IxvoTran.Diagramming.Wpf
 			// compute distances to camera and use the difference for scaling
 			double t1Thickness = linkThickness;
 			double t2Thickness = linkThickness;
-			if (LinkScalingMode == ScalingMode.Project)
+			if (LinkScalingMode == ScalingMode.Scale)
 			{
 				double dist1 = Get3DDistance(cameraPos, triangle1);
 				double dist2 = Get3DDistance(cameraPos, triangle2);

@@ -10,9 +10,6 @@ using Windows.Foundation;
 
 using IxvoTran.Diagramming.Wpf;
 using IxvoTran.Diagramming.Wpf.Commands;
-using IxvoTran.Diagramming.Wpf.LayoutManagers;
-using IxvoTran.Drawing;
-using IxvoTran.UI;
 
 namespace IxvoTran.Diagramming.Wpf
 {

@@ -13,6 +13,9 @@ namespace IxvoTran.Diagramming.Wpf
         /// </summary>
         private static readonly Size SmallSize = new Size(0.001, 0.001);
 
+        // Where the link end is; the file uses it without declaring it.
+        private Point absolutePosition;
+
         /// <summary>
         /// Initializes the ConnectionPoint object.
         /// </summary>
@@ -107,7 +110,7 @@ namespace IxvoTran.Diagramming.Wpf
         /// <summary>
         /// Returns the position of the point.
         /// </summary>
-        internal override Point GetAnchoredPoint(AnchorPosition anchor, bool useRotation)
+        internal Point GetAnchoredPoint(AnchorPosition anchor, bool useRotation)
         {
             return absolutePosition;	//dummy's have no biases to apply
         }
@@ -115,7 +118,7 @@ namespace IxvoTran.Diagramming.Wpf
         /// <summary>
         /// Returns the specified point unchanged.
         /// </summary>
-        internal override Point ChooseBestPosition(Point p, bool alignToBorder, bool alignToAnchorPoint)
+        internal Point ChooseBestPosition(Point p, bool alignToBorder, bool alignToAnchorPoint)
         {
             return p;
         }
@@ -123,7 +126,7 @@ namespace IxvoTran.Diagramming.Wpf
         /// <summary>
         /// Enumerates the position of the point.
         /// </summary>
-        internal override IEnumerable<Point> EnumSidePoints()
+        internal IEnumerable<Point> EnumSidePoints()
         {
             yield return absolutePosition;
         }

@@ -156,7 +156,7 @@ namespace IxvoTran.Diagramming.Wpf
 			if (Utilities.PointInRect(point, iconRect))
 			{
 				var diagram = Item.Parent;
-				if (diagram.ExpandButtonAction == ExpandButtonAction.ExpandCollapseSubtree)
+				if (diagram.ExpandButtonAction == ExpandButtonAction.ExpandTreeBranch)
 				{
 					// The expand or collapse and its event are bracketed by the undo manager's
 					// start and end calls, so the whole subtree change is recorded as one step.

@@ -113,7 +113,7 @@ namespace IxvoTran.Diagramming.Wpf
     /// </summary>
     internal interface IDiagramView
 	{
-		ForegroundLayer ForegroundLayer
+		DiagramLaneLayer ForegroundLayer
 		{
 			get;
 		}

@@ -3,8 +3,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml;
-using IxvoTran.Diagramming.Json;
-using IxvoTran.Diagramming.Wpf.Animations;
 using IxvoTran.Json.Wpf;
 
 namespace IxvoTran.Diagramming.Wpf

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using IxvoTran.Diagramming.Wpf.Adorners;
-using IxvoTran.Diagramming.Wpf.Dynamics;
 
 namespace IxvoTran.Diagramming.Wpf
 {

@@ -17,7 +17,7 @@ namespace IxvoTran.Diagramming.Wpf
 	/// <summary>
 	/// Provides methods and data useful in initializing diagram items from JSON.
 	/// </summary>
-	public class JsonPersistContext : JsonContext
+	public partial class JsonPersistContext : JsonContext
 	{
 		/// <summary>
 		/// Provides a mapping between currently used clsId's and short JSON type identifiers.
@@ -1232,7 +1232,7 @@ namespace IxvoTran.Diagramming.Wpf
 			if (obj.GetValue("strokeThickness") != null)
 				SetStyleValue(s, type, "BorderThickness", StrokeThicknessFromPixel(obj["strokeThickness"]));
 			if (obj.GetValue("strokeDashStyle") != null)
-				SetStyleValue(s, type, "StrokeDashStyle", ReadEnum(obj["strokeDashStyle"]));
+				SetStyleValue(s, type, "StrokeDashStyle", ReadDashStyle(obj["strokeDashStyle"]));
 			if (obj.GetValue("textColor") != null) //Shape
 				SetStyleValue(s, type, "TextBrush", ReadBrushColor(obj["textColor"]));
 			if (obj.GetValue("textFont") != null) //Shape
@@ -1260,7 +1260,7 @@ namespace IxvoTran.Diagramming.Wpf
 			else
 				SetStyleValue(s, type, "LinkPenWidth", 1.0);
 			if (obj.GetValue("dashStyle") != null) //LinkShape
-				SetStyleValue(s, type, "LinkDashStyle", ReadEnum(obj["dashStyle"]));
+				SetStyleValue(s, type, "LinkDashStyle", ReadDashStyle(obj["dashStyle"]));
 
 			return s;
 		}

@@ -7,8 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using IxvoTran.Drawing;
 using IxvoTran.Graphs;
+using Point = System.Windows.Point;
 
 namespace IxvoTran.Diagramming.Wpf
 {

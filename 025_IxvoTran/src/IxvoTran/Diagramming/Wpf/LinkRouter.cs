@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using IxvoTran.Graphs;
+using Point = System.Windows.Point;
 
 namespace IxvoTran.Diagramming.Wpf
 {

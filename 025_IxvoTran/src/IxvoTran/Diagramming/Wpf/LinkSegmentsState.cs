@@ -1,5 +1,4 @@
 using System.Windows;
-using IxvoTran.Drawing;
 
 namespace IxvoTran.Diagramming.Wpf
 {

@@ -152,7 +152,7 @@ namespace IxvoTran.Diagramming.Wpf
 			return false;
 		}
 
-		public void DrawText(double offsetX, double offsetY, RectChangedHandler drawWord, ajw context)
+		public void DrawText(double offsetX, double offsetY, RectChangedHandler drawWord, DrawTextHint context)
 		{
 			if (this.text == null)
 				return;

@@ -34,7 +34,7 @@ namespace IxvoTran.Diagramming.Wpf
 			this.turnCost = turnCost;
 			this.uBendMaxLen = uBendMaxLen;
 
-			if (granularity == Granularity.Coarse)
+			if (granularity == Granularity.CoarseGrained)
 			{
 				this.Eval = EvalCoarse;
 				this.Predict = PredictCoarse;
@@ -74,7 +74,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 			tree.root.UpdateNeighborLists();
 
-			if (granularity == Granularity.Coarse)
+			if (granularity == Granularity.CoarseGrained)
 			{
 				tree.MergeLeafNodes();
 			}

@@ -99,7 +99,7 @@ namespace IxvoTran.Diagramming.Wpf
 				return;
 
 			scrollBar = new ScrollBar();
-			scrollBar.Orientation = Orientation.Vertical;
+			scrollBar.Orientation = System.Windows.Controls.Orientation.Vertical;
 			scrollBar.Visibility = System.Windows.Visibility.Visible;
 
 			if (node.Parent != null)

@@ -76,8 +76,8 @@ namespace IxvoTran.Diagramming.Wpf
 			// A third of a millimetre in the link's unit serves as the pen thickness above which a
 			// path geometry is built.
 			double round = Constants.GetMillimeter(link.MeasureUnit) / 3;
-			LinkCrossings cr = link.Parent != null ? link.Parent.LinkCrossings : LinkCrossings.None;
-			if (!link.DrawCrossings || cr == LinkCrossings.None)
+			LinkCrossings cr = link.Parent != null ? link.Parent.LinkCrossings : LinkCrossings.Straight;
+			if (!link.DrawCrossings || cr == LinkCrossings.Straight)
 			{
 				if (link.Parent != null && link.Parent.RoundedLinks)
 					DrawRoundedPolyline(graphics, p, pts.GetArray(), link.Parent.RoundedLinksRadius, true, round, null);

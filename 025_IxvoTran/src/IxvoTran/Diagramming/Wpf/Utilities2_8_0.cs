@@ -8,7 +8,6 @@ using System.Windows.Resources;
 using IxvoTran.Common.Wpf;
 using System.Windows.Markup;
 using System.Windows.Interop;
-using IxvoTran.Svg.Wpf;
 using IxvoTran.Scripting;
 #if !TRIAL
 using IxvoTran.Licensing;

@@ -12,10 +12,10 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
     /// Draws a new node with a single pointer. Validation, preview and commit are handled by the
     /// InteractionState created on pointer down.
     /// </summary>
-    internal class CreateNodeController : SinglePointerController
+    internal class CreateSelectionController : SinglePointerController
     {
 
-        public CreateNodeController(Diagram diagram)
+        public CreateSelectionController(Diagram diagram)
         {
             Diagram = diagram;
             startPoint = new Point();

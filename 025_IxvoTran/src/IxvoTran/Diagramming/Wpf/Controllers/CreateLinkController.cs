@@ -2,6 +2,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
 {
 	using System;
 	using System.Windows;
+	using Action = IxvoTran.Diagramming.Wpf.Action;
     using System.Windows.Threading;
 
 	/// <summary>

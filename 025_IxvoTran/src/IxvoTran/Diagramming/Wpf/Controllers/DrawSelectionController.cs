@@ -2,6 +2,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
 {
 	using System;
 	using System.Windows;
+	using Action = IxvoTran.Diagramming.Wpf.Action;
 
 	/// <summary>
 	/// Controlls the process of drawing the selection rectangle.

@@ -172,7 +172,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
 
             lastPosition = midPoint;
 
-            if (Diagram.AutoResize != ResizingAction.None)
+            if (Diagram.AutoResize != AutoResize.None)
                 Diagram.ResizeToFitItem(node);
         }
 

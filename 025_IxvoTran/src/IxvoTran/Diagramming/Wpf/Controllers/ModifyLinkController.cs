@@ -2,6 +2,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
 {
 	using System;
 	using System.Windows;
+	using Action = IxvoTran.Diagramming.Wpf.Action;
 
 	/// <summary>
 	/// Controlls the process of modifying a link using a LinkAdjustmentHandle object.
@@ -67,7 +68,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
 
             // The diagram is resized after every move, even one that was cancelled, so the link
             // stays within the diagram bounds.
-            if (this.Diagram.AutoResize != ResizingAction.None)
+            if (this.Diagram.AutoResize != AutoResize.None)
                 this.Diagram.ResizeToFitItem(Link);
         }
 
@@ -85,7 +86,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
             else
                 this.interactionState.Complete(newPoint, this.Diagram);
 
-            if (this.Diagram.AutoResize != ResizingAction.None)
+            if (this.Diagram.AutoResize != AutoResize.None)
                 this.Diagram.ResizeToFitItem(Link);
         }
 

@@ -11,7 +11,7 @@ namespace IxvoTran.Diagramming.Wpf.Fluent
 		/// <summary>
 		/// Gets or sets the visual template for a node.
 		/// </summary>
-		public static T Template<T>(this T diagramNode, System.Windows.DataTemplate value) where T : IxvoTran.Diagramming.Wpf.DiagramNode
+		public static T Template<T>(this T diagramNode, System.Windows.DataTemplate value) where T : IxvoTran.Diagramming.Wpf.TemplatedNode
 		{
 			// The generic T keeps the node's own type, so later helpers in the chain can still
 			// reach members of that type.

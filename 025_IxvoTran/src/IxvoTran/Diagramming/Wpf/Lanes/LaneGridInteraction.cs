@@ -23,7 +23,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 			Grid grid = this.Diagram.LaneGrid;
 			if ( grid.ResizeType == LaneResizeType.PreserveTotalSize )
 			{
-				this.resizedNeighbor = grid.NextHeader( this.resizedHeader );
+				this.resizedNeighbor = grid.GetSiblingHeader( this.resizedHeader );
             }
 		}
 
@@ -93,7 +93,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 				}
 			}
 
-			this.Diagram.InvalidateLanes();
+			this.Diagram.InvalidateForeground();
 		}
 		
 		protected override internal void OnMouseUp( Point mousePosition, MouseButton mouseButton )

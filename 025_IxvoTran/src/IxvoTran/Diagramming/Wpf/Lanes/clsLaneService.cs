@@ -419,7 +419,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
                     for (int i = subHeaders.Count - 1; i >= 0; i--)
                     {
                         Header lastheader = subHeaders[i];
-                        if (lastheader.ResizeType == ResizeType.FitContent)
+                        if (lastheader.ResizeType == ResizeType.Fixed)
                         {
                             double adjustedWidth = lastheader.Width - rest;
 
@@ -513,7 +513,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
                     for (int i = subHeaders.Count - 1; i >= 0; i--)
                     {
                         Header lastheader = subHeaders[i];
-                        if (lastheader.ResizeType == ResizeType.FitContent)
+                        if (lastheader.ResizeType == ResizeType.Fixed)
                         {
                             double adjustedHeight = lastheader.Height - rest;
 

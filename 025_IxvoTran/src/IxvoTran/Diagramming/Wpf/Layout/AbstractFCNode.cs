@@ -1,8 +1,9 @@
+extern alias common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 using IxvoTran.Diagramming.Wpf.Visitors;
 using IxvoTran.Layout;
 

@@ -1,8 +1,9 @@
+extern alias common;
 using System.Collections.Generic;
 using System.Collections;
 using System;
 using System.Windows;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 using System.Windows.Media.Media3D;
 
 namespace IxvoTran.Diagramming.Wpf.Layout

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -5,7 +6,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
@@ -209,7 +210,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 LayoutGroup itemsLayout = (LayoutGroup)ilayout;
 
                 // ... move the items
-                var animations = new System.Collections.Generic.List<IxvoTran.Animations.Animation>();
+                var animations = new System.Collections.Generic.List<common::IxvoTran.Animations.Animation>();
                 itemsLayout.Offset = new Point(offsetX, offsetY);
                 itemsLayout.MoveTo(false, options, animations);
 
@@ -239,7 +240,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                             Circle_BendEdges(diagram, allLayout, groupsLayout);
                     } };
 
-                foreach (IxvoTran.Animations.Animation animation in animations)
+                foreach (common::IxvoTran.Animations.Animation animation in animations)
                 {
                     // ... subscribe for the animation complete 
                     animation.AnimationComplete += frameCounter;

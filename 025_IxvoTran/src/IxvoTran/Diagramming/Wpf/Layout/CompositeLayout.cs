@@ -1,3 +1,4 @@
+extern alias common;
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
 	[System.ComponentModel.Description(
@@ -178,8 +179,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		internal override bool ApplyAnimatedLayout(
 			Diagram diagram,
 			System.Collections.IEnumerable items,
-			int duration, IxvoTran.Animations.AnimationType type,
-			IxvoTran.Animations.EasingType easing,
+			int duration, common::IxvoTran.Animations.AnimationType type,
+			common::IxvoTran.Animations.EasingType easing,
 			double x, double y)
 		{
 			Diagram graph = diagram;
@@ -229,8 +230,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 				graph.RefreshItems();
 
-				System.Collections.Generic.List<IxvoTran.Animations.Animation> animations =
-					new System.Collections.Generic.List<IxvoTran.Animations.Animation>();
+				System.Collections.Generic.List<common::IxvoTran.Animations.Animation> animations =
+					new System.Collections.Generic.List<common::IxvoTran.Animations.Animation>();
 
 				foreach (LayoutItem goal in lggoal.Nodes)
 				{
@@ -241,7 +242,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 					// Linear interpolation between the two stored corners. For example, from (0,
 					// 0) to (100, 50) at amount 0.5 the node moves to (50, 25).
-					IxvoTran.Animations.UpdateCallback r = (a, amount) =>
+					common::IxvoTran.Animations.UpdateCallback r = (a, amount) =>
 					{
 						System.Windows.Point src = (System.Windows.Point)a.Options.FromValue;
 						System.Windows.Point dst = (System.Windows.Point)a.Options.ToValue;
@@ -251,8 +252,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 							src.Y + (dst.Y - src.Y) * amount);
 					};
 
-					IxvoTran.Animations.AnimationOptions options =
-						new IxvoTran.Animations.AnimationOptions
+					common::IxvoTran.Animations.AnimationOptions options =
+						new common::IxvoTran.Animations.AnimationOptions
 						{
 							Duration = duration,
 							AnimationType = type,
@@ -263,8 +264,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					options.ToValue = new System.Windows.Point(current.Bounds.X, current.Bounds.Y);
 
 					if (options.FromValue != options.ToValue)
-						animations.Add(new IxvoTran.Animations.Animation(
-							goal.Node, options, new IxvoTran.Animations.UpdateCallback(r)));
+						animations.Add(new common::IxvoTran.Animations.Animation(
+							goal.Node, options, new common::IxvoTran.Animations.UpdateCallback(r)));
 				}
 
 				// All completion handlers share this counter. The handler that brings it to zero
@@ -272,7 +273,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				// so those steps run once per animated layout.
 				int animationCount = animations.Count;
 
-				foreach (IxvoTran.Animations.Animation anim in animations)
+				foreach (common::IxvoTran.Animations.Animation anim in animations)
 				{
 					anim.AnimationComplete += (sender, args) =>
 					{
@@ -907,7 +908,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         bool useAdditionalPartitioning;
 
         bool allowSubgraphAnimation;
-        IxvoTran.Animations.AnimationOptions animationOptions;
+        common::IxvoTran.Animations.AnimationOptions animationOptions;
         System.Windows.Point animationSource;
 	}
 }

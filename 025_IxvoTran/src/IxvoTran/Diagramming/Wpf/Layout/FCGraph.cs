@@ -1,8 +1,9 @@
+extern alias common;
 using System.Windows;
 using System.Collections;
 using System.Collections.Generic;
 using IxvoTran.Layout;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +10,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
@@ -150,7 +151,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 						link.ControlPoints[link.ControlPoints.Count - 1] == link.ControlPoints[link.ControlPoints.Count - 2];
 
 					FixDummyLink(link, true, incoming);
-					CascadeLinkRouter.AdjustCascadeSegments(link, horizontal);
+					CascadingLinkShape.UpdateRelatedToEndPoints(link, horizontal);
 
 					// Every non-ignored link flattened earlier has an entry, so any of them left
 					// with more than one segment becomes cascading. The points are copied first

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -183,7 +184,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			ReloadPageBoundsAndAttachments(diagram);
 		}
 
-		internal override void ApplyChangesWithAnimation(Diagram diagram, LayoutGroup outerGroup, IDiagramDocument[] internalGroups, IxvoTran.Animations.AnimationOptions animOptions, double dx, double dy)
+		internal override void ApplyChangesWithAnimation(Diagram diagram, LayoutGroup outerGroup, IDiagramDocument[] internalGroups, common::IxvoTran.Animations.AnimationOptions animOptions, double dx, double dy)
 		{
 			// pendingCount counts the groups still animating, and remainingAnimations counts the
 			// animations within one group. With 3 groups of 4 animations each, links are applied
@@ -195,7 +196,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			{
 				LayoutGroup node = (LayoutGroup)internalGroup;
 
-				var animationList = new List<IxvoTran.Animations.Animation>();
+				var animationList = new List<common::IxvoTran.Animations.Animation>();
 				node.Offset = new Point(dx, dy);
 				node.MoveWithAnimation(false, animOptions, animationList);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading;
 using System.Windows;
 using System.Windows.Media;
 
@@ -8,6 +9,8 @@ using Shapes = System.Windows.Shapes;
 
 using IxvoTran.Graphs;
 using IxvoTran.Layout;
+using Point = System.Windows.Point;
+using Graph = IxvoTran.Graphs.Graph;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -6,7 +7,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 using IxvoTran.Geometry2D;
 using IxvoTran.Layout;
 
@@ -383,7 +384,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 LayoutGroup itemsLayout = (LayoutGroup)ilayout;
 
                 // ... move the items
-                var animations = new List<IxvoTran.Animations.Animation>();
+                var animations = new List<common::IxvoTran.Animations.Animation>();
                 itemsLayout.Offset = new Point(offsetX, offsetY);
                 itemsLayout.MoveTo(false, options, animations);
 
@@ -414,7 +415,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                             Hierarchic_BendEdges(diagram, allLayout, groupsLayout);
                     } };
 
-                foreach (IxvoTran.Animations.Animation animation in animations)
+                foreach (common::IxvoTran.Animations.Animation animation in animations)
                 {
                     // ... subscribe for the animation complete 
                     animation.AnimationComplete += frameCounter;

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,7 +7,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {

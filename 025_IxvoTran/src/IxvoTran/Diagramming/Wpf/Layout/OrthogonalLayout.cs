@@ -1,3 +1,4 @@
+extern alias common;
 using System ;
 using System.Collections.Generic ;
 using System.Linq ;
@@ -5,7 +6,7 @@ using System.Threading.Tasks ;
 using System.Windows ;
 using System.ComponentModel ;
 using System.Runtime.InteropServices ;
-using IxvoTran.Animations ;
+using common::IxvoTran.Animations ;
 
 
 namespace IxvoTran.Diagramming.Wpf.Layout

@@ -1,3 +1,4 @@
+extern alias common;
 using System.Collections;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
@@ -153,7 +154,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// The animation parameters are ignored, and links are arranged at once through
 		/// ArrangeLinks.
 		/// </summary>
-		internal override bool ArrangeLinksAnimated(Diagram diagram, IEnumerable selection, int duration, IxvoTran.Animations.AnimationType type, IxvoTran.Animations.EasingType easing, double startX, double startY)
+		internal override bool ArrangeLinksAnimated(Diagram diagram, IEnumerable selection, int duration, common::IxvoTran.Animations.AnimationType type, common::IxvoTran.Animations.EasingType easing, double startX, double startY)
 		{
 			return ArrangeLinks(diagram, selection, startX, startY);
 		}

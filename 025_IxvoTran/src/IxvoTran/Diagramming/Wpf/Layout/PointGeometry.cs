@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Windows;
+using IxvoTran.Layout;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {

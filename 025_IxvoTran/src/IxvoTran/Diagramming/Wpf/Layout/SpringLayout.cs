@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -472,7 +473,7 @@ this.progress = ioy();
             ApplyLayout(offx, offy);
         }
 
-        internal void IterateAnimated(int from, int to, IxvoTran.Animations.AnimationOptions options, double offx, double offy)
+        internal void IterateAnimated(int from, int to, common::IxvoTran.Animations.AnimationOptions options, double offx, double offy)
         {
             this.__ne155a18cf2f389af6a594623(this.diagram);
             RunIterations(from, to);
@@ -544,14 +545,14 @@ this.progress = ioy();
         /// Positions are applied through animations, and this method returns before they finish.
         /// The final link update and EndArrange are deferred to the completion handlers.
         /// </summary>
-        void ApplyLayoutAnimated(IxvoTran.Animations.AnimationOptions options, double offx, double offy)
+        void ApplyLayoutAnimated(common::IxvoTran.Animations.AnimationOptions options, double offx, double offy)
         {
             // we need to call End arrange when all links and nodes are animated
             int pendingNodes = subgraphs.Length;
 
             foreach (LayoutGroup node in subgraphs)
             {
-                List<IxvoTran.Animations.Animation> anims = new List<IxvoTran.Animations.Animation>();
+                List<common::IxvoTran.Animations.Animation> anims = new List<common::IxvoTran.Animations.Animation>();
                 node.Offset = new Point(offx, offy);
                 node.jvq(false, options, anims);
                 // This is declared inside the loop, so each subgraph's handler closes over its own
@@ -578,7 +579,7 @@ this.progress = ioy();
                     }
                 };
 
-                foreach (IxvoTran.Animations.Animation anim in anims)
+                foreach (common::IxvoTran.Animations.Animation anim in anims)
                 {
                     // The handler is attached before Start so that the completion of every
                     // animation is counted.
@@ -631,12 +632,12 @@ this.progress = ioy();
             return true;
         }
 
-        internal override bool ArrangeAnimated(Diagram diagram, global::System.Collections.IEnumerable items, int duration, IxvoTran.Animations.AnimationType type, IxvoTran.Animations.EasingType easing, double offx, double offy)
+        internal override bool ArrangeAnimated(Diagram diagram, global::System.Collections.IEnumerable items, int duration, common::IxvoTran.Animations.AnimationType type, common::IxvoTran.Animations.EasingType easing, double offx, double offy)
         {
             if (!StartArrange(diagram, items))
                 return false;
 
-            IxvoTran.Animations.AnimationOptions options = new IxvoTran.Animations.AnimationOptions() { Duration = duration, AnimationType = type, EasingType = easing };
+            common::IxvoTran.Animations.AnimationOptions options = new common::IxvoTran.Animations.AnimationOptions() { Duration = duration, AnimationType = type, EasingType = easing };
             // As in ArrangeSync, rounded links get 10 iterations here. Returning true only means
             // the animations were started.
             this.IterateAnimated(1, parameters.IterationCount, options, offx, offy);

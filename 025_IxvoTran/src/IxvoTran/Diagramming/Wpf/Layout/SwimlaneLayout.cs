@@ -1,8 +1,9 @@
+extern alias common;
 using System.Collections.Generic ;
 using System.Windows ;
 using System.ComponentModel ;
 using System.Runtime.InteropServices ;
-using IxvoTran.Animations ;
+using common::IxvoTran.Animations ;
 using IxvoTran.Diagramming.Wpf.Lanes;
 
 

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -7,7 +8,7 @@ using System.Windows;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using IxvoTran.Animations;
+using common::IxvoTran.Animations;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {

@@ -520,7 +520,7 @@ namespace IxvoTran.Diagramming.Wpf.Xml
                             var image = (version >= 4 && version < 11) ? 
                                 Converter.ToImageV4(reader.Value) :
                                 Converter.ToImage(reader.Value);
-                            info.SetValue(component, image, null);
+                            info.SetValue(component, new System.Windows.Controls.Image { Source = image }, null);
                             reader.Read();
                         }
                     }
