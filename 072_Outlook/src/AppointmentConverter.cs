@@ -100,7 +100,7 @@ internal class AppointmentConverter : MapperBase
     Reminder rem = new Reminder();
     rem.PlaySound = olItem.ReminderPlaySound;
     rem.SoundFileName = olItem.ReminderSoundFile;
-    rem.Type = ReminderType.Appointment;
+    rem.Type = ReminderType.Leading;
     // ReminderMinutesBeforeStart is in minutes, so 15 becomes a 15-minute interval.
     rem.TimeInterval = TimeSpan.FromMinutes((double)olItem.ReminderMinutesBeforeStart);
     item.Reminder = rem;
@@ -121,7 +121,7 @@ internal class AppointmentConverter : MapperBase
       }
       else if (pattern.Occurrences != 0)
       {
-        recurrence.RecurrenceEnd = RecurrenceEnd.NumberOfOccurrences;
+        recurrence.RecurrenceEnd = RecurrenceEnd.NumOccurrences;
         recurrence.NumOccurrences = pattern.Occurrences;
       }
       else
@@ -137,19 +137,19 @@ internal class AppointmentConverter : MapperBase
         // every N days.
         if (pattern.Interval != 0)
         {
-          recurrence.DailyRecurrence = DailyRecurrence.EveryNumDays;
+          recurrence.DailyRecurrence = DailyRecurrence.ByDayInterval;
           recurrence.Days = pattern.Interval;
         }
         else
         {
-          recurrence.DailyRecurrence = DailyRecurrence.EveryWeekday;
+          recurrence.DailyRecurrence = DailyRecurrence.EveryWorkday;
         }
       }
 
       if (pattern.RecurrenceType == Outlook.OlRecurrenceType.olRecursMonthly)
       {
         recurrence.Pattern = RecurrencePattern.Monthly;
-        recurrence.MonthlyRecurrence = MonthlyRecurrence.DayOfMonth;
+        recurrence.MonthlyRecurrence = MonthlyRecurrence.ByDayNumber;
         recurrence.DayOfMonth = pattern.DayOfMonth;
         recurrence.Months = pattern.Interval;
       }
@@ -157,7 +157,7 @@ internal class AppointmentConverter : MapperBase
       if (pattern.RecurrenceType == Outlook.OlRecurrenceType.olRecursMonthNth)
       {
         recurrence.Pattern = RecurrencePattern.Monthly;
-        recurrence.MonthlyRecurrence = MonthlyRecurrence.Numbered;
+        recurrence.MonthlyRecurrence = MonthlyRecurrence.ByDayType;
         recurrence.Months = pattern.Interval;
         recurrence.Day = this.ConvertToDayOfWeekType(pattern.DayOfWeekMask);
         recurrence.Occurrence = this.ConvertToOccurrence(pattern.Instance);
@@ -179,7 +179,7 @@ internal class AppointmentConverter : MapperBase
       if (pattern.RecurrenceType == Outlook.OlRecurrenceType.olRecursYearly)
       {
         recurrence.Pattern = RecurrencePattern.Yearly;
-        recurrence.YearlyRecurrence = YearlyRecurrence.DayOfMonth;
+        recurrence.YearlyRecurrence = YearlyRecurrence.SpecificDate;
         recurrence.DayOfMonth = pattern.DayOfMonth;
         recurrence.MonthOfYear = pattern.MonthOfYear;
       }
@@ -187,7 +187,7 @@ internal class AppointmentConverter : MapperBase
       if (pattern.RecurrenceType == Outlook.OlRecurrenceType.olRecursYearNth)
       {
         recurrence.Pattern = RecurrencePattern.Yearly;
-        recurrence.YearlyRecurrence = YearlyRecurrence.Numbered;
+        recurrence.YearlyRecurrence = YearlyRecurrence.ByDayType;
         recurrence.MonthOfYear = pattern.MonthOfYear;
         recurrence.Day = this.ConvertToDayOfWeekType(pattern.DayOfWeekMask);
         recurrence.Occurrence = this.ConvertToOccurrence(pattern.Instance);
@@ -247,11 +247,11 @@ internal class AppointmentConverter : MapperBase
       {
         pattern.RecurrenceType = Outlook.OlRecurrenceType.olRecursDaily;
         
-        if (item.Recurrence.DailyRecurrence == DailyRecurrence.EveryNumDays)
+        if (item.Recurrence.DailyRecurrence == DailyRecurrence.ByDayInterval)
         {
           pattern.Interval = item.Recurrence.Days;
         }
-        else if (item.Recurrence.DailyRecurrence == DailyRecurrence.EveryWeekday)
+        else if (item.Recurrence.DailyRecurrence == DailyRecurrence.EveryWorkday)
         {
           // Outlook daily patterns have no weekday option, so every-weekday becomes a weekly
           // pattern with the Monday–Friday mask.
@@ -271,7 +271,7 @@ internal class AppointmentConverter : MapperBase
         // The month interval is set before the recurrence type for both monthly kinds.
         pattern.Interval = item.Recurrence.Months;
 
-        if (item.Recurrence.MonthlyRecurrence == MonthlyRecurrence.DayOfMonth)
+        if (item.Recurrence.MonthlyRecurrence == MonthlyRecurrence.ByDayNumber)
         {
           pattern.RecurrenceType = Outlook.OlRecurrenceType.olRecursMonthly;
           pattern.DayOfMonth = item.Recurrence.DayOfMonth;
@@ -295,7 +295,7 @@ internal class AppointmentConverter : MapperBase
 
       if (item.Recurrence.Pattern == RecurrencePattern.Yearly)
       {
-        if (item.Recurrence.YearlyRecurrence == YearlyRecurrence.DayOfMonth)
+        if (item.Recurrence.YearlyRecurrence == YearlyRecurrence.SpecificDate)
         {
           pattern.RecurrenceType = Outlook.OlRecurrenceType.olRecursYearly;
           pattern.DayOfMonth = item.Recurrence.DayOfMonth;
@@ -314,7 +314,7 @@ internal class AppointmentConverter : MapperBase
       {
         pattern.NoEndDate = true;
       }
-      else if (item.Recurrence.RecurrenceEnd == RecurrenceEnd.NumberOfOccurrences)
+      else if (item.Recurrence.RecurrenceEnd == RecurrenceEnd.NumOccurrences)
       {
         pattern.NoEndDate = true;
         pattern.Occurrences = item.Recurrence.NumOccurrences;
@@ -329,7 +329,7 @@ internal class AppointmentConverter : MapperBase
 
   /// <summary>
   /// Maps a single-day mask or one of the everyday, weekday or weekend masks to a DayOfWeekType;
-  /// any other combination falls back to Day.
+  /// any other combination falls back to AnyDay.
   /// </summary>
   private DayOfWeekType ConvertToDayOfWeekType(Outlook.OlDaysOfWeek days)
   {
@@ -350,23 +350,23 @@ internal class AppointmentConverter : MapperBase
       case Outlook.OlDaysOfWeek.olSunday:
         return DayOfWeekType.Sunday;
       case (Outlook.OlDaysOfWeek)cEveryDay:
-        return DayOfWeekType.Day;
+        return DayOfWeekType.AnyDay;
       case ((Outlook.OlDaysOfWeek.olMonday |
             Outlook.OlDaysOfWeek.olTuesday |
             Outlook.OlDaysOfWeek.olWednesday |
             Outlook.OlDaysOfWeek.olThursday |
             Outlook.OlDaysOfWeek.olFriday)):
-        return DayOfWeekType.WeekDay;
+        return DayOfWeekType.Workday;
       case ((Outlook.OlDaysOfWeek.olSaturday | 
             Outlook.OlDaysOfWeek.olSunday)):
-        return DayOfWeekType.WeekendDay;
+        return DayOfWeekType.Weekend;
       default:
-        return DayOfWeekType.Day;
+        return DayOfWeekType.AnyDay;
     }
   }
 
   /// <summary>
-  /// The reverse of ConvertToDayOfWeekType; Day and unknown values give the all-days mask, 127.
+  /// The reverse of ConvertToDayOfWeekType; AnyDay and unknown values give the all-days mask, 127.
   /// </summary>
   private Outlook.OlDaysOfWeek CvtToOlDaysOfWeek(DayOfWeekType type)
   {
@@ -387,16 +387,16 @@ internal class AppointmentConverter : MapperBase
       case DayOfWeekType.Sunday:
         return Outlook.OlDaysOfWeek.olSunday;
         //weekdays
-      case DayOfWeekType.WeekDay:
+      case DayOfWeekType.Workday:
         return Outlook.OlDaysOfWeek.olMonday     |
                Outlook.OlDaysOfWeek.olTuesday    |
                Outlook.OlDaysOfWeek.olWednesday  | 
                Outlook.OlDaysOfWeek.olThursday   | 
                Outlook.OlDaysOfWeek.olFriday;
-      case DayOfWeekType.WeekendDay:
+      case DayOfWeekType.Weekend:
         return Outlook.OlDaysOfWeek.olSaturday |
                Outlook.OlDaysOfWeek.olSunday;
-      case DayOfWeekType.Day:
+      case DayOfWeekType.AnyDay:
         return Outlook.OlDaysOfWeek.olSaturday |
                Outlook.OlDaysOfWeek.olSunday   |
                Outlook.OlDaysOfWeek.olMonday   |
@@ -410,62 +410,62 @@ internal class AppointmentConverter : MapperBase
   }
 
   /// <summary>
-  /// Copies each set Outlook day bit into the matching DaysOfWeek flag; an empty mask gives NoDay.
+  /// Copies each set Outlook day bit into the matching DaysOfWeek flag; an empty mask gives None.
   /// </summary>
   private DaysOfWeek ConvertToDaysOfWeek(Outlook.OlDaysOfWeek days)
   {
-    DaysOfWeek result = DaysOfWeek.NoDay;
+    DaysOfWeek result = DaysOfWeek.None;
 
     if ((days & Outlook.OlDaysOfWeek.olMonday) == Outlook.OlDaysOfWeek.olMonday)
-      result |= DaysOfWeek.Mon;
+      result |= DaysOfWeek.Monday;
 
     if ((days & Outlook.OlDaysOfWeek.olTuesday) == Outlook.OlDaysOfWeek.olTuesday)
-      result |= DaysOfWeek.Tue;
+      result |= DaysOfWeek.Tuesday;
 
     if ((days & Outlook.OlDaysOfWeek.olWednesday) == Outlook.OlDaysOfWeek.olWednesday)
-      result |= DaysOfWeek.Wed;
+      result |= DaysOfWeek.Wednesday;
 
     if ((days & Outlook.OlDaysOfWeek.olThursday) == Outlook.OlDaysOfWeek.olThursday)
-      result |= DaysOfWeek.Thu;
+      result |= DaysOfWeek.Thursday;
 
     if ((days & Outlook.OlDaysOfWeek.olFriday) == Outlook.OlDaysOfWeek.olFriday)
-      result |= DaysOfWeek.Fri;
+      result |= DaysOfWeek.Friday;
 
     if ((days & Outlook.OlDaysOfWeek.olSaturday) == Outlook.OlDaysOfWeek.olSaturday)
-      result |= DaysOfWeek.Sat;
+      result |= DaysOfWeek.Saturday;
 
     if ((days & Outlook.OlDaysOfWeek.olSunday) == Outlook.OlDaysOfWeek.olSunday)
-      result |= DaysOfWeek.Sun;
+      result |= DaysOfWeek.Sunday;
             
     return result;
   }
 
   /// <summary>
-  /// Builds the Outlook mask bit by bit, so NoDay gives a mask of zero.
+  /// Builds the Outlook mask bit by bit, so None gives a mask of zero.
   /// </summary>
   private Outlook.OlDaysOfWeek CvtToOlDaysOfWeek(DaysOfWeek days)
   {
     Outlook.OlDaysOfWeek result = 0;
 
-    if ((days & DaysOfWeek.Mon) == DaysOfWeek.Mon)
+    if ((days & DaysOfWeek.Monday) == DaysOfWeek.Monday)
       result |= Outlook.OlDaysOfWeek.olMonday;
 
-    if ((days & DaysOfWeek.Tue) == DaysOfWeek.Tue)
+    if ((days & DaysOfWeek.Tuesday) == DaysOfWeek.Tuesday)
       result |= Outlook.OlDaysOfWeek.olTuesday;
 
-    if ((days & DaysOfWeek.Wed) == DaysOfWeek.Wed)
+    if ((days & DaysOfWeek.Wednesday) == DaysOfWeek.Wednesday)
       result |= Outlook.OlDaysOfWeek.olWednesday;
 
-    if ((days & DaysOfWeek.Thu) == DaysOfWeek.Thu)
+    if ((days & DaysOfWeek.Thursday) == DaysOfWeek.Thursday)
       result |= Outlook.OlDaysOfWeek.olThursday;
 
-    if ((days & DaysOfWeek.Fri) == DaysOfWeek.Fri)
+    if ((days & DaysOfWeek.Friday) == DaysOfWeek.Friday)
       result |= Outlook.OlDaysOfWeek.olFriday;
 
-    if ((days & DaysOfWeek.Sat) == DaysOfWeek.Sat)
+    if ((days & DaysOfWeek.Saturday) == DaysOfWeek.Saturday)
       result |= Outlook.OlDaysOfWeek.olSaturday;
 
-    if ((days & DaysOfWeek.Sun) == DaysOfWeek.Sun)
+    if ((days & DaysOfWeek.Sunday) == DaysOfWeek.Sunday)
       result |= Outlook.OlDaysOfWeek.olSunday;
 
     return result;
@@ -487,7 +487,7 @@ internal class AppointmentConverter : MapperBase
         case 4:
           return Occurrence.Fourth;
         case 5:
-          return Occurrence.Fifth;
+          return Occurrence.Last;
         default:
           return Occurrence.First;
       }
@@ -508,7 +508,7 @@ internal class AppointmentConverter : MapperBase
         return 3;
       case Occurrence.Fourth:
         return 4;
-      case Occurrence.Fifth:
+      case Occurrence.Last:
         return 5;
       default:
         return 1;

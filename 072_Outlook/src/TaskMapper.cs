@@ -35,14 +35,14 @@ internal class TaskMapper : MapperBase
         task.DueDate = outlookItem.DueDate;
         task.Progress = outlookItem.PercentComplete;
         task.StartDate = outlookItem.StartDate;
-        task.Status = outlookItem.Status;
+        task.Status = (IxvoTran.Scheduling.TaskStatus)outlookItem.Status;
         task.Subject = outlookItem.Subject; 
 
         IxvoTran.Scheduling.Reminder reminder = new IxvoTran.Scheduling.Reminder();
         reminder.PlaySound = outlookItem.ReminderPlaySound;
         reminder.SoundFileName = outlookItem.ReminderSoundFile;
         // Reminders are always marked as relative to the start, whatever the Outlook task held.
-        reminder.Type = ReminderType.Start;
+        reminder.Type = ReminderType.Exact;
         reminder.Time = outlookItem.ReminderTime;
 
         task.Reminder = reminder;
@@ -68,7 +68,7 @@ internal class TaskMapper : MapperBase
         outlookTask.DueDate = task.DueDate;
         outlookTask.PercentComplete = System.Convert.ToInt32(task.Progress);
         outlookTask.StartDate = task.StartDate;
-        outlookTask.Status = task.Status;
+        outlookTask.Status = (OlTaskStatus)task.Status;
         outlookTask.Subject = task.Subject;
 
         // Reminder fields are copied only when a reminder exists; otherwise the new Outlook item
