@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Drarotro.Look.Data.Interfaces;
-using xyPlot = Drarotro.Look.Domain.PlotItem;
 using Drarotro.Look.Infrastructure;
 using System.Windows.Media;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using MilesStone = Drarotro.Look.Domain.MilestoneItem;
 using Drarotro.Look.Infrastructure;
 using System.Windows.Data;
 using System.Collections;

@@ -20,6 +20,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Data;
 using SizeF = System.Drawing.SizeF;
+using Relationship = Drarotro.Look.Domain.Relationship;
 
 namespace Drarotro.Look.Components.Diagram
 {
@@ -557,7 +558,7 @@ namespace Drarotro.Look.Components.Diagram
 
                 switch (thelabel.LabelPosition)
                 {
-                    case LabelPositions.Bottom:
+                    case LabelPositions.BottomLeft:
                     case LabelPositions.BottomRight:
                         if (panelBottom == null)
                         {
@@ -576,8 +577,8 @@ namespace Drarotro.Look.Components.Diagram
                             ref MaximumLabelLineHeight);
                         break;
 
-                    case LabelPositions.Right:
-                    case LabelPositions.Left:
+                    case LabelPositions.TopRight:
+                    case LabelPositions.TopLeft:
                         if (panelTop == null)
                         {
                             panelTop = new LabelContainerPanel()

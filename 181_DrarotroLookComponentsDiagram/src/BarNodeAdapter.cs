@@ -3,6 +3,7 @@ using IxvoTran.Diagramming.Wpf;
 using Drarotro.Look.Components.Artifacts;
 using Drarotro.Look.Components.Panels;
 using Drarotro.Look.Domain;
+using Relationship = Drarotro.Look.Domain.Relationship;
 
 namespace Drarotro.Look.Components.Diagram
 {

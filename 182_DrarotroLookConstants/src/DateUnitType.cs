@@ -17,6 +17,11 @@ namespace Drarotro.Look.Constants
 		MonthFinancialPeriod = 8,
 		WeekFinancialPeriod = 9,
 		DayName = 10,
-		DayNumber = 11
+		DayNumber = 11,
+		Day = 12,
+		Workday = 13,
+		MajorTimeScale = 14,
+		ItemTimeScale = 15,
+		MinorTimeScale = 16
 	}
 }

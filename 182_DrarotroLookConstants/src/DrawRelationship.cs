@@ -5,7 +5,8 @@ namespace Drarotro.Look.Constants
 		/// <summary>
 		/// Explicit values keep stored settings stable if members are reordered.
 		/// </summary>
-		AllRelationships=0,
-		DrivingRelationshipsOnly=1
+		All=0,
+		Driving=1,
+		CriticalOnly=2
 	}
 }

@@ -3,14 +3,17 @@ namespace Drarotro.Look.Constants
 	public enum TimescaleBoundary
 	{
 		/// <summary>
-		/// Only tsbCustom implies a date supplied outside this enum; the others are computed.
+		/// Only Custom implies a date supplied outside this enum; the others are computed.
 		/// </summary>
-		tsbProjectStart=0,
-		tsbProjectFinish = 1,
-		tsbDataDate = 2,
-		tsbCurrentDate = 3,
-		tsbCurrentWeek = 4,
-		tsbCurrentMonth = 5,
-		tsbCustom = 6
+		ProjectStart=0,
+		ProjectFinish = 1,
+		DataDate = 2,
+		CurrentDay = 3,
+		CurrentWeek = 4,
+		CurrentMonth = 5,
+		Custom = 6,
+		ByActivity = 7,
+		ByActivityPlannedFinish = 8,
+		NotSelected = 9
 	}
 }

@@ -6,6 +6,8 @@ namespace Drarotro.Look.Constants
 		/// Explicit values keep stored settings stable if members are reordered.
 		/// </summary>
 		Calendar = 0,
-		Ordinal = 1
+		Ordinal = 1,
+		DateShortText = 2,
+		DateNumeric = 3
 	}
 }

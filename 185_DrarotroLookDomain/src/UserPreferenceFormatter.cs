@@ -352,7 +352,7 @@ namespace Drarotro.Look.Domain {
 	    /// </summary>
 	    public string FormatStaticValue(Object value) {
 		    Type enumType = value.GetType();
-		    FieldInfo fieldInfo = enumType.GetField(value.ToString());
+		    System.Reflection.FieldInfo fieldInfo = enumType.GetField(value.ToString());
 		    CaptionAttribute[] attribs = fieldInfo.GetCustomAttributes(typeof(CaptionAttribute), false) as CaptionAttribute[];
 
 		    if (attribs.Length == 0) {

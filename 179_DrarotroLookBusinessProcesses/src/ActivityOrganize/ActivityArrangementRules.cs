@@ -27,7 +27,7 @@ namespace Drarotro.Look.BusinessProcesses.ActivityOrganize
         public int MaxLanesToMoveUp { get; set; }
 
 		/// <summary>
-		/// Returns activity id mapped to lane. In ProjectTask placement every bar gets its own lane
+		/// Returns activity id mapped to lane. In OneActivityPerRow placement every bar gets its own lane
 		/// in view order; otherwise bars share lanes where they fit.
 		/// </summary>
 		public System.Collections.Generic.IDictionary<int, int?> GetActivityLaneAssignments(ICollectionView elementsCollection, PlacementMethod placement, double tolarance)
@@ -42,7 +42,7 @@ namespace Drarotro.Look.BusinessProcesses.ActivityOrganize
 			{
 				foreach (IBarNodeAdapter element in elementsCollection)
 				{
-					if (placement == PlacementMethod.ProjectTask)
+					if (placement == PlacementMethod.OneActivityPerRow)
 					{
 						// One lane per activity, counting up from 0 in view order.
 						retValue.Add(element.ActivityId.Value, minLane++);
@@ -94,7 +94,7 @@ namespace Drarotro.Look.BusinessProcesses.ActivityOrganize
 				foreach (IBarNodeAdapter element in aGroup.Items)
 				{
 					// always move down
-					if (placement == PlacementMethod.ProjectTask)
+					if (placement == PlacementMethod.OneActivityPerRow)
 					{
 						retValue.Add(element.ActivityId.Value, localMax++);
 					}

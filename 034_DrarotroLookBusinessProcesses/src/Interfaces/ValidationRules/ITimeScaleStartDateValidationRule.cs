@@ -1,0 +1,6 @@
+namespace Drarotro.Look.BusinessProcesses.Interfaces.ValidationRules
+{
+    public interface ITimeScaleStartDateValidationRule : IValidationRule
+    {
+    }
+}

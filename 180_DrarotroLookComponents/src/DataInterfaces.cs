@@ -1,0 +1,4 @@
+// The namespace the artifact interfaces import; they use no type of it.
+namespace Drarotro.Look.Data.Interfaces
+{
+}
