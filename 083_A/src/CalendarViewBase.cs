@@ -6,6 +6,7 @@ using System.Collections;
 using IxvoTran.Scheduling;
 using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 using TimeUnit = IxvoTran.Scheduling.Wpf.TimeUnit;
+using IxvoTran.Scheduling.Wpf;
 
 /// <summary>
 /// Base for calendar layouts: child-dispatching members forward to Children in list order, and
@@ -128,7 +129,7 @@ internal abstract class CalendarViewBase : ICalendarLayout
         return null;
     }
 
-    public virtual List<FrameworkElement> GetSelectedCellVisuals()
+    public virtual List<FrameworkElement> GetSelectedElements()
     {
         return null;
     }
@@ -334,7 +335,7 @@ internal abstract class CalendarViewBase : ICalendarLayout
         return false;
     }
 
-    public virtual void UpdateSelection(ICollection items)
+    public virtual void FillList(ICollection items)
     {
     }
 

@@ -261,9 +261,7 @@ static class ControlExtensions
 
 	public static void BindBorderStyle(Border b, CalendarStyle source)
 	{
-		// The path is BorderColor, not BorderBrush; the style property must hold a Brush, or a
-		// value a Brush can be converted from.
-		b.SetBinding(Border.BorderBrushProperty, new Binding("BorderColor") { Source = source });
+		b.SetBinding(Border.BorderBrushProperty, new Binding("BorderBrush") { Source = source });
 		b.SetBinding(Border.BorderThicknessProperty, new Binding("BorderThickness") { Source = source });
 		b.SetBinding(Border.BackgroundProperty, new Binding("Background") { Source = source });
 	}

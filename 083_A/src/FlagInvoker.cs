@@ -1,6 +1,5 @@
-using IxvoTran.Animations;
-using IxvoTran.Animations.Wpf;
 using IxvoTran.Common.Wpf;
+using IxvoTran.Scheduling.Wpf;
 
 /// <summary>
 /// Calls Arrange on each visited layout part whose feature flag appears in the mask, leaving all

@@ -1,7 +1,6 @@
-using IxvoTran.Animations;
-using IxvoTran.Animations.Wpf;
 using IxvoTran.Scheduling;
 using IxvoTran.Common.Wpf;
+using IxvoTran.Scheduling.Wpf;
 
 /// <summary>
 /// Visits every layout part but acts only on those whose feature flag is set in the given mask.

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using IxvoTran.Animations;
-using IxvoTran.Animations.Wpf;
-using IxvoTran.Scheduling.ExtensionMethods;
 using IxvoTran.Scheduling;
 
 /// <summary>

@@ -65,7 +65,7 @@ internal class ItemDragInteraction : CalendarInteraction
 			oldEnd.Add(s[i].EndTime);
 			currentTime.Add(s[i].StartTime);
 			currentEnd.Add(s[i].EndTime);
-			commands.Add(calendar.schedule.GetCommand(s[i]));
+			commands.Add(calendar.schedule.CreateChangeCommand(s[i]));
 			recurState.Add(s[i].RecurrenceState);
 
 			// Items lasting one day or longer are treated as all-day. The move logic reads this
@@ -467,7 +467,7 @@ internal class ItemDragInteraction : CalendarInteraction
 						ItemOldStartTime[i], 
 						ItemOldEndTime[i], 
 						OldLane[i], 
-						pr, 
+						reference, 
 						false, false);
 					cal.OnItemModifying(modifyConfirm);
 					Confirm[i] = modifyConfirm.Confirm;
@@ -519,7 +519,7 @@ internal class ItemDragInteraction : CalendarInteraction
 				if (item.Recurrence != null &&
 					RecurrenceState[i] == IxvoTran.Scheduling.RecurrenceState.Occurrence)
 				{
-					item.Recurrence.RestoreActiveItem(item);
+					item.Recurrence.RemoveException(item);
 				}
 
 				// All resource kinds are cleared first, then refilled by runtime type from the
@@ -630,10 +630,17 @@ internal class ItemDragInteraction : CalendarInteraction
 
 				if (args)
 				{
+					ResourceCollection<Resource> oldResources = null;
+					if (whatChanged != null)
+					{
+						oldResources = new ResourceCollection<Resource>();
+						foreach (Resource resource in whatChanged)
+							oldResources.Add(resource);
+					}
 					cal.OnItemModified(new ItemModifiedEventArgs(
 						item, 
 						ItemOldStartTime[i], 
-						ItemOldEndTime[i], whatChanged, cal.isResizingStart, cal.isResizingEnd));
+						ItemOldEndTime[i], oldResources, cal.isResizingStart, cal.isResizingEnd));
 				}
 
 				if (cal.onCanCreateItemRaised)
@@ -654,7 +661,7 @@ internal class ItemDragInteraction : CalendarInteraction
 					Item item = Items[i];
 					if (item.RecurrenceState == IxvoTran.Scheduling.RecurrenceState.Exception && !processed.ContainsKey(item.Recurrence))
 					{
-						item.Recurrence.Reschedule(item, ItemOldStartTime[i]);
+						item.Recurrence.MoveSeriesStart(item, ItemOldStartTime[i]);
 						processed.Add(item.Recurrence, null);
 					}
 				}
@@ -701,7 +708,7 @@ internal class ItemDragInteraction : CalendarInteraction
 			if (sel.Items[i].Recurrence != null &&
 				RecurrenceState[i] == IxvoTran.Scheduling.RecurrenceState.Occurrence)
 			{
-				sel.Items[i].Recurrence.RestoreActiveItem(sel.Items[i]);
+				sel.Items[i].Recurrence.RemoveException(sel.Items[i]);
 			}
 
 			// Restore normal items:

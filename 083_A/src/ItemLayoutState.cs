@@ -1,8 +1,5 @@
 using System;
 
-using IxvoTran.Animations;
-using IxvoTran.Animations.Wpf;
-using IxvoTran.Scheduling.ExtensionMethods;
 using IxvoTran.Scheduling;
 
 

@@ -73,7 +73,7 @@ internal class LaneLayout
         {
             // solid border only on the start and end elements of the item.
             presenter.DrawTopBorder =
-                presenter.Item.StartTime >= presenter.StartCell.RangeStart() &&
+                presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() &&
                 ControlExtensions.GetRowTag(
                 grid.RowDefinitions[ControlExtensions.GetGridRow(presenter.StartElement)]) == null;
 
@@ -102,7 +102,7 @@ internal class LaneLayout
         {
             // solid border only on the start and end elements of the item.
             presenter.DrawLeftBorder =
-                presenter.Item.StartTime >= presenter.StartCell.RangeStart() &&
+                presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() &&
                 ControlExtensions.GetColumnTag(
                 grid.ColumnDefinitions[ControlExtensions.GetGridColumn(presenter.StartElement)]) == null;
 
@@ -161,7 +161,7 @@ internal class LaneLayout
 
         // offset of item's start time and start element's start time 
         // related to element width
-        DateTime presenterStart = presenter.StartCell.RangeStart();
+        DateTime presenterStart = presenter.StartCell.FirstVisibleDate();
         DateTime presenterEnd = presenter.StartCell.LastVisibleDate();
         DateTime itemStart = presenter.Item.StartTime;
 
@@ -200,7 +200,7 @@ internal class LaneLayout
 
         // offset of item's end time and end element's start time 
         // related to element width
-        DateTime presenterStart = presenter.EndCell.RangeStart();
+        DateTime presenterStart = presenter.EndCell.FirstVisibleDate();
         DateTime presenterEnd = presenter.EndCell.LastVisibleDate();
         DateTime itemEnd = presenter.Item.EndTime;
 
@@ -242,10 +242,10 @@ internal class LaneLayout
     {
         if (calendar.IsSnapping)
             return (!IsPadded(calendar)) ?
-                (presenter.Item.StartTime >= presenter.StartCell.RangeStart() ? presenter.Item.StartTime : presenter.StartCell.RangeStart()) :
-                presenter.StartCell.RangeStart();
+                (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() ? presenter.Item.StartTime : presenter.StartCell.FirstVisibleDate()) :
+                presenter.StartCell.FirstVisibleDate();
         else
-            return presenter.StartCell.RangeStart();
+            return presenter.StartCell.FirstVisibleDate();
     }
 
     /// <summary>
@@ -735,7 +735,7 @@ internal class LaneLayout
         if (cellSource.Count < 1)
             return;
         
-        DateTime startCell = (cellSource[0].Tag as CalendarViewBase).RangeStart();
+        DateTime startCell = (cellSource[0].Tag as CalendarViewBase).FirstVisibleDate();
         DateTime endCell = (cellSource[cellSource.Count - 1].Tag as CalendarViewBase).LastVisibleDate();
 
         IList<DateTime> originalRanges = calendar.Selection.TimeRanges;
@@ -935,10 +935,10 @@ internal class LaneLayout
             return;
 
         // only those items must be displayed
-        DateTime minTime = (cells[0] as CellPresenter).Cell.RangeStart();
+        DateTime minTime = (cells[0] as CellPresenter).Cell.FirstVisibleDate();
         DateTime maxTime = DateTime.MinValue;                 
         // finds the last visible cell
-        if (currentView == CalendarView.Month ||
+        if (currentView == CalendarView.MonthRange ||
             currentView == CalendarView.SingleMonth ||
             currentView == CalendarView.WeekRange)
         {
@@ -1038,7 +1038,7 @@ internal class LaneLayout
         #endregion
 
         bool showPadding = false;
-        if (currentView == CalendarView.Month || currentView == CalendarView.SingleMonth)
+        if (currentView == CalendarView.MonthRange || currentView == CalendarView.SingleMonth)
             showPadding = calendar.MonthSettings.ShowPaddingItems;
 
         #region Item Arrangement Step 1
@@ -1097,7 +1097,7 @@ internal class LaneLayout
                     CalendarViewBase cell = cellContainer.Cell;
 
                     // Skip elements which are not within the item's range.
-                    if (!calendar.IsOverlapping(cell.RangeStart(), 
+                    if (!calendar.IsOverlapping(cell.FirstVisibleDate(), 
                         cell.LastVisibleDate(), 
                         drag.StartTime, 
                         drag.EndTime))
@@ -1446,7 +1446,7 @@ internal class LaneLayout
 				// excluded from this. Otherwise the presenter fills the whole cell edge.
 				if (calendar.IsSnapping && calendar.CurrentView != CalendarView.Timetable)
 				{
-					if (presenter.Item.StartTime >= presenter.StartCell.RangeStart() && ControlExtensions.GetRowTag(
+					if (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && ControlExtensions.GetRowTag(
 						holding.RowDefinitions[ControlExtensions.GetGridRow(presenter.StartElement)]) == null)
 						margin.Top = (int)(margin.Top + GetWidth(calendar, presenter, holding, padding));
 					if (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && ControlExtensions.GetRowTag(
@@ -1651,10 +1651,10 @@ internal class LaneLayout
         {
             visible = (holding.Tag as ResourceRow).Presenter.ChildrenElements;
             visibleTimeSpan = (visible[visible.Count - 1].Tag as CalendarViewBase).LastVisibleDate().Ticks -
-                (visible[0].Tag as CalendarViewBase).RangeStart().Ticks;
+                (visible[0].Tag as CalendarViewBase).FirstVisibleDate().Ticks;
             // The window extends one visible span before and one after the visible cells, covering
             // three spans in all.
-            minVisibleTime = new DateTime((visible[0].Tag as CalendarViewBase).RangeStart().Ticks - visibleTimeSpan);
+            minVisibleTime = new DateTime((visible[0].Tag as CalendarViewBase).FirstVisibleDate().Ticks - visibleTimeSpan);
             maxVisibleTime = new DateTime(minVisibleTime.Ticks + visibleTimeSpan * 3);
         }
 
@@ -1710,7 +1710,7 @@ internal class LaneLayout
 
 			// In Rows style, items that cannot be edited in this holder are pinned to lane 0 and
 			// take no space.
-			if (calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.Rows && !calendar.CanEditItem(drag, holding, calendar))
+			if (calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.General && !calendar.CanEditItem(drag, holding, calendar))
 			{
 				data.ActualListLane = 0;
 				data.ListLane = 0;
@@ -1783,7 +1783,7 @@ internal class LaneLayout
 
             // Items that cannot be edited here are pinned to lane 0 and do not occupy it. This
             // applies in Rows style and in every non-resource view.
-            if ((calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.Rows || calendar.CurrentView != CalendarView.ResourceView) &&
+            if ((calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.General || calendar.CurrentView != CalendarView.ResourceView) &&
                 !calendar.CanEditItem(p, holding))
             {
                 data.ActualListLane = 0;
@@ -1912,7 +1912,7 @@ internal class LaneLayout
         // Clear Horizontal Constraints
 		if (calendar.CurrentView == CalendarView.Timetable || 
 			calendar.CurrentView == CalendarView.ResourceView && 
-			calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.Rows)
+			calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.General)
             ClearGridConstraints(holding, calendar);
 
         // Stretch presenters on the calendar grid

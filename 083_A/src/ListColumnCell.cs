@@ -67,7 +67,7 @@ internal class ListColumnCell : CalendarViewBase
 		return elements;
 	}
 
-	public override List<FrameworkElement> GetItemContainers()
+	public override List<FrameworkElement> GetSelectedElements()
 	{
 		List<FrameworkElement> containers = new List<FrameworkElement>();
 		if (presenter != null)
@@ -75,7 +75,7 @@ internal class ListColumnCell : CalendarViewBase
 		return containers;
 	}
 
-	public override void RemoveItemElements(ICollection items)
+	public override void FillList(ICollection items)
 	{
 		if (presenter != null)
 		{
@@ -154,7 +154,7 @@ internal class ListColumnCell : CalendarViewBase
 		}
 	}
 
-	public override DateTime StartDate()
+	public override DateTime FirstVisibleDate()
 	{
 		return mStartDate;
 	}

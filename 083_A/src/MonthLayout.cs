@@ -195,7 +195,7 @@ internal class MonthLayout : CalendarViewBase
 		return result;
 	}
 
-	public override List<FrameworkElement> GetPanelElements()
+	public override List<FrameworkElement> GetSelectedElements()
 	{
 		List<FrameworkElement> result = new List<FrameworkElement>();
 		if (monthCellPresenter != null)
@@ -210,7 +210,7 @@ internal class MonthLayout : CalendarViewBase
 	/// <summary>
 	/// Removes the presenters of the specified items.
 	/// </summary>
-	public override void RemoveItems(ICollection items)
+	public override void FillList(ICollection items)
 	{
 		foreach (Item item in items)
 		{
@@ -251,7 +251,7 @@ internal class MonthLayout : CalendarViewBase
 			// Adding 7 before taking the modulus keeps the result in the range 0 to 6. For
 			// example, a month starting on a Wednesday (3) with weeks starting on Monday (1) gives
 			// (3 - 1 + 7) % 7 = 2 blank slots.
-			startOfs = ((int)startDate.DayOfWeek - (int)Calendar.CurrentFormat().FirstDayOfWeek + 7) % 7;
+			startOfs = ((int)startDate.DayOfWeek - (int)Calendar.GetFormatInfo().FirstDayOfWeek + 7) % 7;
 			if (startOfs < 0)
 				startOfs = 0;
 		}
@@ -269,7 +269,7 @@ internal class MonthLayout : CalendarViewBase
 		if (Calendar.CurrentView == CalendarView.SingleMonth)
 			UpdateMonth(Calendar.Date, showLeadingDays, showTrailingDays);
 
-		DateTimeFormatInfo dtfInfo = Calendar.CurrentFormat();
+		DateTimeFormatInfo dtfInfo = Calendar.GetFormatInfo();
 
 		DateTime calStartDate = this.startDate;
 		// This starts a week after the first day and steps back one day at a time until it reaches
@@ -339,7 +339,7 @@ internal class MonthLayout : CalendarViewBase
 		{
 			// The simple layout is one row of 37 cells, with no padding. 37 covers a 31-day month
 			// that starts as late as the seventh weekday slot: 6 + 31 = 37.
-			if (Calendar.MonthSettings.CellLayout == MonthCellLayoutMode.Simple)
+			if (Calendar.MonthSettings.CellLayout == MonthCellLayout.Linear)
 				return 1;
 
 			// Six weeks always hold a month. A 31-day month that starts on the last weekday needs
@@ -363,7 +363,7 @@ internal class MonthLayout : CalendarViewBase
 	{
 		get
 		{
-			if (Calendar.MonthSettings.CellLayout == MonthCellLayoutMode.Simple)
+			if (Calendar.MonthSettings.CellLayout == MonthCellLayout.Linear)
 				return 37;
 			else
 				return 7;
@@ -374,7 +374,7 @@ internal class MonthLayout : CalendarViewBase
 	{
 		get
 		{
-			if (Calendar.MonthSettings.CellLayout == MonthCellLayoutMode.Simple)
+			if (Calendar.MonthSettings.CellLayout == MonthCellLayout.Linear)
 				return false;
 
 			// Leading padding is turned off for the month that starts at DateTime.MinValue,
@@ -387,7 +387,7 @@ internal class MonthLayout : CalendarViewBase
 	{
 		get
 		{
-			if (Calendar.MonthSettings.CellLayout == MonthCellLayoutMode.Simple)
+			if (Calendar.MonthSettings.CellLayout == MonthCellLayout.Linear)
 				return false;
 
 

@@ -17,7 +17,7 @@ class RecurrenceCommand : Command
 	/// Applies the requested recurrence state and returns true every time.
 	/// </summary>
 	protected internal override bool Execute() {
-		item.Recurrence.ToggleRecurrence(item, state);
+		item.Recurrence.MarkOccurrenceException(item, state);
 		return true;
 	}
 
@@ -26,13 +26,13 @@ class RecurrenceCommand : Command
 	/// the recurrence object decides what to restore.
 	/// </summary>
 	protected internal override void Undo() {
-		item.Recurrence.UndoToggleRecurrence(item);
+		item.Recurrence.RemoveException(item);
 	}
 
 	/// <summary>
 	/// Redo re-applies the same state given at construction, matching Execute.
 	/// </summary>
 	protected internal override void Redo() {
-		item.Recurrence.ToggleRecurrence(item, state);
+		item.Recurrence.MarkOccurrenceException(item, state);
 	}
 }

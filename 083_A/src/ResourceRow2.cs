@@ -76,7 +76,7 @@ internal class ResourceRow2 : CalendarViewBase
 		maxDate = Calendar.EndDate;
 		maxDate = TimelineScaling.RoundUpToUnit(maxDate, timeline.Unit, timeline.UnitCount);
 
-		ICollection resources = Calendar.GetResource();
+		ICollection resources = Calendar.GetGroupResources();
 
 		// Rows are rebuilt from scratch on every arrange, one per resource. When there are no
 		// resources, the view has no rows.
@@ -91,7 +91,7 @@ internal class ResourceRow2 : CalendarViewBase
 		}
 	}
 
-	public override List<FrameworkElement> GetItemsFromGrid()
+	public override List<FrameworkElement> GetSelectedElements()
 	{
 		return new List<FrameworkElement>
 		{
@@ -136,22 +136,22 @@ internal class ResourceRow2 : CalendarViewBase
 		return hitTest;
 	}
 
-	public override void RemoveInternal(ICollection cells)
+	public override void FillList(ICollection cells)
 	{
 		foreach (ICalendarLayout child in Children)
 		{
-			child.RemoveInternal(cells);
+			child.FillList(cells);
 		}
 	}
 
-	public override DateTime GetMinDateCell()
+	public override DateTime FirstVisibleDate()
 	{
 		if (children == null || children.Count == 0)
 			return DateTime.MinValue;
 
 		// All rows share the same date range, so the first row stands for the whole view. With no
 		// rows, the extreme DateTime values are returned.
-		return (children[0] as ResourceRow).GetMinDateCell();
+		return (children[0] as ResourceRow).FirstVisibleDate();
 	}
 
 	public override DateTime LastVisibleDate()
@@ -172,7 +172,7 @@ internal class ResourceRow2 : CalendarViewBase
 
 		// Reads the first and last displayed cell presenters of the first row, so the result
 		// depends on the current horizontal scroll.
-		return (elements[0].Tag as CalendarViewBase).GetMinDateCell();
+		return (elements[0].Tag as CalendarViewBase).FirstVisibleDate();
 	}
 
 	public override DateTime SelectedDate()
@@ -217,7 +217,7 @@ internal class ResourceRow2 : CalendarViewBase
 	public override bool IsWorkingDay(DateTime date)
 	{
 		ResourceViewSettings settings = Calendar.ResourceViewSettings;
-		DateTime start = GetMinDateCell();
+		DateTime start = FirstVisibleDate();
 		long ticks = TimelineScaling.UnitSpan(settings.BottomTimelineSettings.Unit, settings.BottomTimelineSettings.UnitCount).Ticks;
 		// Converts the date into a count of bottom-timeline units from the first cell and scrolls
 		// horizontally to it. With hourly units, a date 5h30m after the start rounds to 6.
@@ -255,7 +255,7 @@ internal class ResourceRow2 : CalendarViewBase
 	{
 		get
 		{
-			if (Calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.EqualSingle)
+			if (Calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.General)
 				return 0;
 
 			int totalCount = 0;

@@ -45,7 +45,7 @@ internal class ResourceWeekGroup : CalendarViewBase
 
 	public override void Accept(ILayoutVisitor visitor)
 	{
-		visitor.VisitResourceWeekGroup(this);
+		visitor.VisitGroupLayout(this);
 	}
 
 	public override FrameworkElement ContentElement()
@@ -59,7 +59,7 @@ internal class ResourceWeekGroup : CalendarViewBase
 		// children.
 		weeks = new List<ICalendarLayout>();
 
-		ICollection resources = Calendar.GetAllResources();
+		ICollection resources = Calendar.GetGroupResources();
 		// A single row with a null resource stands in when the calendar returns no resource
 		// collection.
 		if (resources == null)

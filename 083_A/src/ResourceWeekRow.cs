@@ -7,6 +7,7 @@ using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.Wpf;
+using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 
 /// <summary>
 /// Represents a cell made up of other cells.
@@ -91,7 +92,7 @@ class ResourceWeekRow : CalendarViewBase
 		return items;
 	}
 
-    public override List<System.Windows.FrameworkElement> FindResourceGuides()
+    public override List<System.Windows.FrameworkElement> GetSelectedElements()
     {
         return new List<FrameworkElement> { 
             presenter.ChildrenGrid
@@ -112,7 +113,7 @@ class ResourceWeekRow : CalendarViewBase
     /// Removes items that were deleted
     /// </summary>
     /// <param name="removed">The deleted items</param>
-    public override void RemoveItems(System.Collections.ICollection removed)
+    public override void FillList(System.Collections.ICollection removed)
 	{
         // Nothing to remove before ContentElement has created the presenter.
         if (presenter == null)
@@ -163,7 +164,7 @@ class ResourceWeekRow : CalendarViewBase
 		children = new List<ICalendarLayout>();
 		WeekRangeSettings settings = Calendar.WeekRangeSettings;
 		
-		DateTimeFormatInfo fi = Calendar.DateTimeFormatInfo;
+		DateTimeFormatInfo fi = Calendar.GetFormatInfo();
 		DateTime firstWeekDay = Calendar.Date;
 
 		// realign it to the formats first day of week
@@ -187,13 +188,13 @@ class ResourceWeekRow : CalendarViewBase
 	/// <summary>
 	/// Returns the minimum date seen in this calendar
 	/// </summary>
-	public override DateTime FirstStart()
+	public override DateTime FirstVisibleDate()
 	{
 		// An empty row reports the widest range, MinValue here and MaxValue below.
 		if (children.Count == 0)
 			return DateTime.MinValue;
 
-		return children[0].FirstStart();
+		return children[0].FirstVisibleDate();
 	}
 
 	/// <summary>
@@ -214,7 +215,7 @@ class ResourceWeekRow : CalendarViewBase
 	{
 		// Each scrollbar step is one week; the value is truncated to a whole step, so a value of
 		// 2.7 gives children[0] plus 14 days.
-		return children[0].FirstStart() +
+		return children[0].FirstVisibleDate() +
 			TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
 	}
 
@@ -223,7 +224,7 @@ class ResourceWeekRow : CalendarViewBase
 	/// </summary>
 	public override DateTime SelectedDate()
 	{
-		if (Calendar.WeekRangeSettings.ViewStyle == WeekViewStyle.WeekOfMonth)
+		if (Calendar.WeekRangeSettings.ViewStyle == WeekRangeViewStyle.WeekPerRow)
 		{
 			// The index is capped at the last cell so a VisibleRows value larger than the range
 			// cannot run past the list.
@@ -231,19 +232,19 @@ class ResourceWeekRow : CalendarViewBase
 			if (dayCount > children.Count - 1)
 				dayCount = children.Count - 1;
 
-			DateTime value = children[dayCount].FirstStart() +
+			DateTime value = children[dayCount].FirstVisibleDate() +
 				TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
 			// The result never goes past the start of the last cell, even when the scroll offset
 			// pushes it further.
-			if (value > children[children.Count - 1].FirstStart())
-				value = children[children.Count - 1].FirstStart();
+			if (value > children[children.Count - 1].FirstVisibleDate())
+				value = children[children.Count - 1].FirstVisibleDate();
 			return value;
 		}
 		else
 		{
 			// The +1 counts the week at the scroll position itself, so a value of 0 gives the
 			// start plus 7 days.
-			return children[0].FirstStart() +
+			return children[0].FirstVisibleDate() +
 				TimeSpan.FromDays((int)(Calendar.GetVScrollBar.Value + 1) * 7);
 		}
 	}

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using IxvoTran.Scheduling.Wpf;
+using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 
 /// <summary>
 /// Represents a sensed timeline area.
@@ -135,7 +136,7 @@ internal class TimelineHeaderPanel : StackPanel
 
 				TextBlock textBlock = new TextBlock()
 				{
-					Text = current.ToString(settings.Format, calendar.fm())
+					Text = current.ToString(settings.Format, calendar.GetFormatInfo())
 				};
 				headerTexts.Add(textBlock);
 				// The text border carries the clamped range so a click can be mapped to a time

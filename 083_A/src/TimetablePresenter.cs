@@ -9,7 +9,7 @@ using IxvoTran.Scheduling;
 using IxvoTran.Scheduling.Wpf;
 using System.Windows.Media.Media3D;
 
-using LineSegment = IxvoTran.Common.Wpf.VisualGeometryTools.LineSegment;
+using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 
 
 /// <summary>
@@ -65,8 +65,8 @@ internal class TimetablePresenter : CalendarViewBase
             this.Calendar.GroupType == GroupType.GroupByResources ||
             this.Calendar.GroupType == GroupType.GroupByTasks)
         {
-            if (this.Calendar.GetGroupsForScaleVisual() != null &&
-                this.Calendar.GetGroupsForScaleVisual().Count > 0)
+            if (this.Calendar.GetGroupResources() != null &&
+                this.Calendar.GetGroupResources().Count > 0)
             {
                 result = true;
             }
@@ -114,7 +114,7 @@ internal class TimetablePresenter : CalendarViewBase
         int amount = 0;
         // Counts only items that affect layout and that are shown for the given segment and
         // resource under the current grouping.
-        foreach (Item item in this.Calendar.ModelEngine.GetAllItems(dtStart, dtEnd))
+        foreach (Item item in this.Calendar.Schedule.GetAllItems(dtStart, dtEnd))
         {
             if (item.AffectsLayout && 
                 ItemDates.GetGroupVisibility(item, this.Calendar.RealGroupType, dtStart, dtEnd, resourceToShow) == ScaleMode.Show)
@@ -156,7 +156,7 @@ internal class TimetablePresenter : CalendarViewBase
         {
             int columns = 1;
 
-            ICollection collection = Calendar.GetGroupsForScaleVisual();
+            ICollection collection = Calendar.GetGroupResources();
 
             if (collection != null)
                 columns = collection.Count;
@@ -230,7 +230,7 @@ internal class TimetablePresenter : CalendarViewBase
         }
     }
 
-    public override void UpdatePresenterContent(ICollection items)
+    public override void FillList(ICollection items)
     {
         foreach (Item item in items)
         {
@@ -253,11 +253,11 @@ internal class TimetablePresenter : CalendarViewBase
         // The grid's own all-day entries are cleared first, then each child clears its part.
         foreach (ICalendarLayout child in Children)
         {
-            child.UpdatePresenterContent(items);
+            child.FillList(items);
         }
     }
 
-    public override List<FrameworkElement> GetAllChildrenGrids()
+    public override List<FrameworkElement> GetSelectedElements()
     {
         // ContentElement must have run first, since the grid is used without a null check.
         return new List<FrameworkElement> { this.gridPresenter.ChildrenGrid };
@@ -337,7 +337,7 @@ internal class TimetablePresenter : CalendarViewBase
         // The child list is rebuilt on each call, so earlier hosts are dropped.
         this.children = new List<ICalendarLayout>();
 
-        ICollection collection = Calendar.GetGroupsForScaleVisual();
+        ICollection collection = Calendar.GetGroupResources();
 
         // With no dates configured, today's date stands in, with one host per group or a single
         // host without groups.
@@ -404,14 +404,14 @@ internal class TimetablePresenter : CalendarViewBase
         }
     }
 
-    public override DateTime MinStartingDate()
+    public override DateTime FirstVisibleDate()
     {
         // For an empty layout, sentinel extremes are returned instead of a child's date.
         if (this.children == null || this.children.Count == 0)
             return DateTime.MinValue;
 
         // The first child holds the earliest date because Arrange adds children in order.
-        return this.children[0].MinStartingDate();
+        return this.children[0].FirstVisibleDate();
     }
 
     public override DateTime LastVisibleDate()
@@ -475,7 +475,7 @@ internal class TimetablePresenter : CalendarViewBase
                 foreach (FrameworkElement cellPresenter in cellCol)
                 {
                     if (cellPresenter.Tag != null && 
-                        dateTime >= (cellPresenter.Tag as CellInfo).MinStartingDate() && 
+                        dateTime >= (cellPresenter.Tag as CellInfo).FirstVisibleDate() && 
                         dateTime <= (cellPresenter.Tag as CellInfo).LastVisibleDate())
                     {
                         // Resources are compared by reference; casting to object avoids any
@@ -573,7 +573,7 @@ internal class TimetablePresenter : CalendarViewBase
 
     public override void Accept(ILayoutVisitor actionListener)
     {
-        actionListener.HandleActionForParent(this);
+        actionListener.VisitTimetableLayout(this);
     }
 
     #endregion

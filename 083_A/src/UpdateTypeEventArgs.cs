@@ -1,4 +1,5 @@
 using System;
+using IxvoTran.Scheduling.Wpf;
 
 /// <summary>
 /// Represents the EventArgs for the Updated event.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 using CalendarView = IxvoTran.Scheduling.Wpf.CalendarView;
+using IxvoTran.Scheduling.Wpf;
 
 /// <summary>
 /// Implements view elements factory.

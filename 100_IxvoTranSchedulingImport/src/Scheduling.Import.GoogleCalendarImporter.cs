@@ -100,8 +100,9 @@ namespace IxvoTran.Scheduling.Import
 					Recurrence recurrence = null;
 					if (((Dictionary<string, JsonValue>)googleAppo).ContainsKey("recurrence"))
 					{
-						foreach (string rule in ((Dictionary<string, JsonValue>)googleAppo)["recurrence"].ToArrayList())
+						foreach (JsonValue ruleValue in ((Dictionary<string, JsonValue>)googleAppo)["recurrence"].ToArrayList())
 						{
+							string rule = (string)ruleValue;
 							if (rule.StartsWith("RRULE:"))
 							{
 								var properties = rcConverter.ParseRule(rule) as Dictionary<string, object>;
@@ -127,15 +128,15 @@ namespace IxvoTran.Scheduling.Import
 									// pattern and differ only in the interval span; INTERVAL=2
 									// with HOURLY gives a two-hour interval.
 									case "SECONDLY":
-										recurrence.Pattern = RecurrencePattern.Minutely;
+										recurrence.Pattern = RecurrencePattern.ByTimeInterval;
 										recurrence.Interval = TimeSpan.FromSeconds(interval);
 										break;
 									case "MINUTELY":
-										recurrence.Pattern = RecurrencePattern.Minutely;
+										recurrence.Pattern = RecurrencePattern.ByTimeInterval;
 										recurrence.Interval = TimeSpan.FromMinutes(interval);
 										break;
 									case "HOURLY":
-										recurrence.Pattern = RecurrencePattern.Minutely;
+										recurrence.Pattern = RecurrencePattern.ByTimeInterval;
 										recurrence.Interval = TimeSpan.FromHours(interval);
 										break;
 									// For daily and coarser frequencies the parsed interval is not
@@ -230,7 +231,7 @@ namespace IxvoTran.Scheduling.Import
 												break;
 										}
 
-										recurrence.MonthlyRecurrence = MonthlyRecurrence.Every;
+										recurrence.MonthlyRecurrence = MonthlyRecurrence.ByDayType;
 
 										switch (month)
 										{
@@ -298,7 +299,7 @@ namespace IxvoTran.Scheduling.Import
 											// month and month from the start date, so a rule on
 											// the second Monday of March starting 2 March sets
 											// DayOfMonth 2 and MonthOfYear 3.
-											recurrence.YearlyRecurrence = YearlyRecurrence.Every;
+											recurrence.YearlyRecurrence = YearlyRecurrence.ByDayType;
 											recurrence.DayOfMonth = startTime.Day;
 											recurrence.MonthOfYear = startTime.Month;
 											break;
@@ -309,7 +310,7 @@ namespace IxvoTran.Scheduling.Import
 										// Without BYDAY the recurrence falls on the start date's
 										// calendar day every year, e.g. a start on 14 July gives
 										// DayOfMonth 14, MonthOfYear 7.
-										recurrence.YearlyRecurrence = YearlyRecurrence.On;
+										recurrence.YearlyRecurrence = YearlyRecurrence.SpecificDate;
 										recurrence.DayOfMonth = startTime.Day;
 										recurrence.MonthOfYear = startTime.Month;
 									}
@@ -318,7 +319,7 @@ namespace IxvoTran.Scheduling.Import
 								if (properties.ContainsKey("until"))
 								{
 									recurrence.EndDate = (DateTime)properties["until"];
-									recurrence.RecurrenceEnd = RecurrenceEnd.EndBy;
+									recurrence.RecurrenceEnd = RecurrenceEnd.EndDate;
 								}
 
 								// Checked after UNTIL, so when a rule has both, RecurrenceEnd ends
@@ -326,7 +327,7 @@ namespace IxvoTran.Scheduling.Import
 								if (properties.ContainsKey("count"))
 								{
 									recurrence.NumOccurrences = (int)properties["count"];
-									recurrence.RecurrenceEnd = RecurrenceEnd.Occurrences;
+									recurrence.RecurrenceEnd = RecurrenceEnd.NumOccurrences;
 								}
 							}
 						}

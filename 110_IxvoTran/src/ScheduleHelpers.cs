@@ -6,7 +6,11 @@ using System.Globalization;
 using System.Reflection;
 using System.Xml;
 using IxvoTran.Scheduling;
+#if WPF
+using IxvoTran.Scheduling.Wpf;
+#else
 using IxvoTran.Scheduling.WinForms;
+#endif
 
 
 internal static class ScheduleHelpers
@@ -181,6 +185,7 @@ internal static class ScheduleHelpers
         }
     }
 
+#if !WPF
     /// <summary>
     /// Results are cached per item type, including null when no usable viewer exists, so each type
     /// is resolved once. The cache is a plain Dictionary with no locking.
@@ -214,6 +219,7 @@ internal static class ScheduleHelpers
 
         return c;
     }
+#endif
 
     public static Type FindType(string typeName)
     {
@@ -234,7 +240,9 @@ internal static class ScheduleHelpers
         return null;
     }
 
+#if !WPF
     private static readonly Dictionary<Type, ConstructorInfo> viewerConstructors =
         new Dictionary<Type, ConstructorInfo>();
+#endif
     public static readonly Brush WhiteBrush = Brushes.White;
 }

@@ -22,7 +22,7 @@ namespace CustomTimetableHeader
             this.calendar1.ItemLocations.Add(new Location() { Name = "L2" });
             this.calendar1.ItemLocations.Add(new Location() { Name = "L3" });
 
-            this.calendar1.GroupType = IxvoTran.Scheduling.Wpf.GroupType.ByDatesResourcesAndLocations;
+            this.calendar1.GroupType = IxvoTran.Scheduling.Wpf.GroupType.GroupByResources;
 
             this.calendar1.ItemSettings.Size = 40;
             // Only tomorrow is shown, since this is the sole date in the list.

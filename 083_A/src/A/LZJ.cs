@@ -13,21 +13,26 @@ namespace A
 {
     internal class DZJ : EventArgs
     {
-		public DZJ(WZJ updateType) { this.updateType = updateType; }
+		public DZJ(LayoutChangeKind updateType) { this.updateType = updateType; }
 
-		public WZJ UpdateType
+		public LayoutChangeKind UpdateType
 		{
 			get { return updateType; }
 		}
-		private WZJ updateType;
+		private LayoutChangeKind updateType;
 	}
 
-	static class MZJ
+}
+
+/// <summary>
+/// Which items and grid parts a view shows, and the item styles and paddings it applies.
+/// </summary>
+internal static class ItemVisibility
 	{
 		/// <summary>Applies the item style matching the presenter's selection state.</summary>
 		/// <param name="calendar">The calendar.</param>
 		/// <param name="presenter">The item presenter.</param>
-		internal static void I(Calendar calendar, ItemPresenter presenter)
+		internal static void UpdateItemVisualState(Calendar calendar, ItemPresenter presenter)
 		{
 			CalendarStyle style;
 			if (!presenter.Selected)
@@ -40,21 +45,21 @@ namespace A
 			{
 				style = calendar.GetSelectedItemStyle(presenter.Item) ?? calendar.ItemSettings.SelectedItemStyle;
 			}
-			I(style, presenter, calendar.ItemSettings);
+			UpdateItemVisualState(style, presenter, calendar.ItemSettings);
 		}
 
 		/// <summary>Applies the specified style to an item presenter. Changes borders, background and effects.</summary>
 		/// <param name="style">The style to apply.</param>
 		/// <param name="element">The item presenter.</param>
 		/// <param name="itemSettings">The item settings.</param>
-		public static void I(CalendarStyle style, FrameworkElement element, ItemSettings itemSettings)
+		public static void UpdateItemVisualState(CalendarStyle style, FrameworkElement element, ItemSettings itemSettings)
 		{
 			// The cast is not checked, so element must be an ItemPresenter.
 			ItemPresenter p = element as ItemPresenter;
 			if (p.ItemStyle != style)
 				p.ItemStyle = style;
 
-			if (p.ItemType == ItemPresenterType.Proper)
+			if (p.ItemType == ItemType.Simple)
 			{
 				// Thickness is a struct, so the sides are cleared on a copy and then assigned
 				// back; sides whose Draw flag is off get zero width.
@@ -95,7 +100,7 @@ namespace A
 		/// <param name="t1">This instance.</param>
 		/// <param name="t2">The thickness to add.</param>
 		/// <returns>The result of the adition.</returns>
-		public static Thickness J(this Thickness t1, Thickness t2)
+		public static Thickness ApplyPadding(this Thickness t1, Thickness t2)
 		{
 			// Adds side by side, e.g. (1,2,3,4) plus (1,1,1,1) gives (2,3,4,5).
 			return new Thickness(
@@ -122,7 +127,7 @@ namespace A
 		/// <param name="calendar">The calendar whose cell settings are used.</param>
 		/// <param name="includeItemPadding">if set to <c>true</c>, the item padding is added as well.</param>
 		/// <returns>The padding.</returns>
-		public static Thickness V(Calendar calendar, bool includeItemPadding)
+		public static Thickness GetPadding(Calendar calendar, bool includeItemPadding)
 		{
 			CalendarStyle CRITDEC = null;
 			CalendarStyle RRMHEADERSTYLE = null;
@@ -140,10 +145,10 @@ namespace A
 				// Sums margin, content margin, optional item padding and border, e.g. margin 2,
 				// content margin 1, item padding 3 and border 1 give 7 on each side.
 				if (includeItemPadding)
-					WRMTHICK = CRITDEC.Margin.J(CRITDEC.ContentMargin
-						.J(calendar.ItemSettings.Padding).J(CRITDEC.BorderThickness));
+					WRMTHICK = CRITDEC.Margin.ApplyPadding(CRITDEC.ContentMargin
+						.ApplyPadding(calendar.ItemSettings.Padding).ApplyPadding(CRITDEC.BorderThickness));
 				else
-					WRMTHICK = CRITDEC.Margin.J(CRITDEC.ContentMargin.J(CRITDEC.BorderThickness));
+					WRMTHICK = CRITDEC.Margin.ApplyPadding(CRITDEC.ContentMargin.ApplyPadding(CRITDEC.BorderThickness));
 
 				// The header's size plus its margins along the header's axis is added only on the
 				// side where the header sits; other positions add nothing.
@@ -208,7 +213,7 @@ namespace A
 			return false;
 		}
 
-		public static bool K(Calendar calendar, Resource resource)
+		public static bool IsGridVisible(Calendar calendar, Resource resource)
 		{
 			if (calendar.CurrentView == CalendarView.SingleMonth || calendar.CurrentView == CalendarView.MonthRange || 
 				calendar.CurrentView == CalendarView.WeekRange || calendar.RealGroupType == GroupType.None)
@@ -257,7 +262,7 @@ namespace A
 		/// <returns>
 		///   <c>true</c> if the item should be shown; otherwise, <c>false</c>.
 		/// </returns>
-		public static bool P(Calendar calendar, CalendarView view, Boolean? grouped, GroupType groupType, Item item, Resource resource)
+		public static bool ConnectedItem(Calendar calendar, CalendarView view, Boolean? grouped, GroupType groupType, Item item, Resource resource)
 		{
 			bool result = false;
 			// Hidden items, or all items hidden through the settings, are rejected before any
@@ -351,7 +356,7 @@ namespace A
 			}
 
 			// A true result from MD hides the item whatever the tests above decided.
-			if (calendar.MD(item)) return false;
+			if (calendar.IsHiddenItem(item)) return false;
 			return result;
 		}
 
@@ -435,10 +440,10 @@ namespace A
 				{
 					// The wrapper takes the header's grid row, column and spans so it occupies the
 					// same cells.
-					TUJ.SetGridColumn(headerParent, TUJ.GetGridColumn(headerToAddOrRemove));
-					TUJ.SetGridColumnSpan(headerParent, TUJ.GetGridColumnSpan(headerToAddOrRemove));
-					TUJ.SetGridRow(headerParent, TUJ.GetGridRow(headerToAddOrRemove));
-					TUJ.SetGridRowSpan(headerParent, TUJ.GetGridRowSpan(headerToAddOrRemove));
+					ControlExtensions.SetGridColumn(headerParent, ControlExtensions.GetGridColumn(headerToAddOrRemove));
+					ControlExtensions.SetGridColumnSpan(headerParent, ControlExtensions.GetGridColumnSpan(headerToAddOrRemove));
+					ControlExtensions.SetGridRow(headerParent, ControlExtensions.GetGridRow(headerToAddOrRemove));
+					ControlExtensions.SetGridRowSpan(headerParent, ControlExtensions.GetGridRowSpan(headerToAddOrRemove));
 					SetContent(cellParent, headerParent);
 				}
 				else
@@ -471,4 +476,3 @@ namespace A
             return node.SelectNodes(xpath).Cast<XmlNode>();
         }
     }
-}

@@ -113,6 +113,23 @@ namespace IxvoTran
 		}
 
 		/// <summary>
+		/// Approximates the Bezier segment that starts at the specified index (anchor, control,
+		/// control, anchor) by a polyline of the specified number of steps, both ends included.
+		/// </summary>
+		public static Point[] ApproxBezier(Point[] points, int start, int steps)
+		{
+			var result = new Point[steps + 1];
+			for (int i = 0; i <= steps; i++)
+			{
+				double t = (double)i / steps, u = 1 - t;
+				result[i] = new Point(
+					u * u * u * points[start].X + 3 * u * u * t * points[start + 1].X + 3 * u * t * t * points[start + 2].X + t * t * t * points[start + 3].X,
+					u * u * u * points[start].Y + 3 * u * u * t * points[start + 1].Y + 3 * u * t * t * points[start + 2].Y + t * t * t * points[start + 3].Y);
+			}
+			return result;
+		}
+
+		/// <summary>
 		/// Gets the number of units of the given kind in one inch, taking pixels at 96 per inch.
 		/// </summary>
 		public static double UnitsPerInch(GraphicsUnit unit)

@@ -17,7 +17,7 @@ namespace IxvoTran.Scheduling {
 
 		protected internal override bool Execute ()
 		{
-			item.Recurrence.DoMarkException (item, isDeleted);
+			item.Recurrence.MarkException (item, isDeleted);
 
 			return true;
 		}
@@ -29,7 +29,7 @@ namespace IxvoTran.Scheduling {
 
 		protected internal override void Redo ()
 		{
-			item.Recurrence.DoMarkException (item, isDeleted);
+			item.Recurrence.MarkException (item, isDeleted);
 		}
 	}
 }

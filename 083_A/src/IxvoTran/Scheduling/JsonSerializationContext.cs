@@ -56,15 +56,15 @@ namespace IxvoTran.Scheduling
 
 			// A registered class with a parameterless constructor takes precedence; the schedule's
 			// own factory is used only when none exists or the instance is not an Item.
-			if (Schedule.taggedItemTypes.ContainsKey(mappedTag))
+			if (Schedule.itemTypes.ContainsKey(mappedTag))
 			{
-				ConstructorInfo c = Schedule.taggedItemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
+				ConstructorInfo c = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
 				if (c != null)
 					deserializedItem = c.Invoke(new object[] { }) as Item;
 			}
 
 			if (deserializedItem == null)
-				deserializedItem = schedule.CreateItem(mappedTag);
+				deserializedItem = schedule.CreateItemByName(mappedTag);
 			
 			if (deserializedItem == null)
 				throw new InvalidOperationException(
@@ -97,15 +97,15 @@ namespace IxvoTran.Scheduling
 
 			// A registered class with a parameterless constructor takes precedence; the schedule's
 			// own factory is used only when none exists or the instance is not a Resource.
-			if (Schedule.taggedItemTypes.ContainsKey(mappedTag))
+			if (Schedule.itemTypes.ContainsKey(mappedTag))
 			{
-				ConstructorInfo c = Schedule.taggedItemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
+				ConstructorInfo c = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
 				if (c != null)
 					deserializedItem = c.Invoke(new object[] { }) as Resource;
 			}
 
 			if (deserializedItem == null)
-				deserializedItem = schedule.CreateResource(mappedTag);
+				deserializedItem = schedule.CreateResourceByName(mappedTag);
 			
 			if (deserializedItem == null)
 				throw new InvalidOperationException(
@@ -122,7 +122,7 @@ namespace IxvoTran.Scheduling
 			JsonObject jval = new JsonObject();
 			// The indexer throws for a type that was never registered, so the else branch runs
 			// only for a registration stored as null.
-			ClassRegistration ext = Schedule.registeredItemTypes[resource.GetType()];
+			ClassInfo ext = Schedule.classMap[resource.GetType()];
 			if (ext != null)
 			{
 				// Resources use "ItemClass" keys while items use "Class"; ReadResource and
@@ -143,7 +143,7 @@ namespace IxvoTran.Scheduling
 				throw new InvalidOperationException("Cannot save a null schedule.");
 			
 			JsonObject jval = new JsonObject();
-			ClassRegistration ext = Schedule.registeredItemTypes[item.GetType()];
+			ClassInfo ext = Schedule.classMap[item.GetType()];
 			if (ext != null)
 			{
 				jval.Add("Class", TypeMap[ext.ClassId].ToString());
@@ -164,14 +164,14 @@ namespace IxvoTran.Scheduling
 			JsonObject customRepresentation = new JsonObject();
 			bool handled = false;
 			if (schedule != null)
-				handled = schedule.OnSerializeTag(item, tagValue, ref customRepresentation, this);
+				handled = schedule.SerializeTag(item, tagValue, ref customRepresentation, this);
 			if (!handled)
 				return WriteObject(tagValue);
 			else
 				return customRepresentation;
 		}
 
-		internal Resource ReadResource(JsonObject jval, string defaultClass)
+		internal Resource DeserializeResource(JsonObject jval, string defaultClass)
 		{
 			string itemClass = defaultClass;
 			// The stored class name overrides defaultClass, which covers entries saved without
@@ -183,7 +183,7 @@ namespace IxvoTran.Scheduling
 			return res;
 		}
 		
-		internal Item ReadItem(JsonObject jval, string defaultClass)
+		internal Item DeserializeItem(JsonObject jval, string defaultClass)
 		{
 			string itemClass = defaultClass;
 			if (jval.ContainsKey("Class"))
@@ -228,7 +228,7 @@ namespace IxvoTran.Scheduling
 			object userTag = null;
 			bool handled = false;
 			if (schedule != null)
-				handled = schedule.OnDeserializeTag(item, ref userTag, (JsonObject)tagValue, this);
+				handled = schedule.DeserializeTag(item, ref userTag, (JsonObject)tagValue, this);
 			if (!handled)
 				return ReadObject(tagValue);
 			else
@@ -244,7 +244,7 @@ namespace IxvoTran.Scheduling
 		/// <summary>
 		/// Raises Completed once the whole schedule has been written or read.
 		/// </summary>
-		internal void OnCompleted()
+		internal void RaiseCompleted()
 		{
 			RaiseCompleted(EventArgs.Empty);
 		}

@@ -2,6 +2,11 @@ using System;
 using System.ComponentModel;
 using System.Xml;
 using System.IO;
+#if WPF
+using IxvoTran.Json.Wpf;
+#else
+using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Scheduling
 {
@@ -29,10 +34,12 @@ namespace IxvoTran.Scheduling
 		Task task;   
 		string id;
 		bool locked;
+#if !WPF
 		Style appointmentStyle;
 		Style appointmentSelectedStyle;
 		Style pointedAppointmentStyle;
 		Style pointedAppointmentSelectedStyle;
+#endif
 		bool visible;
 		object tag;
 		#endregion
@@ -72,6 +79,7 @@ namespace IxvoTran.Scheduling
             // copy Id.
             id = IdGenerator.NewIdWithPrefix(StringResources.GetString(5576));
 
+#if !WPF
 			// Each style starts as its own instance, so the style getters never return null unless
 			// the appointment is an occurrence.
 			appointmentStyle = new Style();
@@ -82,6 +90,7 @@ namespace IxvoTran.Scheduling
 			pointedAppointmentStyle.Changed += new EventHandler(appPtrStyle_Changed);
 			pointedAppointmentSelectedStyle = new Style();
 			pointedAppointmentSelectedStyle.Changed += new EventHandler(appPtrSelStyle_Changed);
+#endif
 			visible= true; 
 		}
 
@@ -104,15 +113,21 @@ namespace IxvoTran.Scheduling
 			app.HeaderText= HeaderText;
 			app.Location= this.Location;
 			app.Locked= Locked;
+#if !WPF
 			app.PointedSelectedStyle= PointedSelectedStyle.Clone() as Style;
 			app.PointedStyle= PointedStyle.Clone() as Style;
+#endif
 			app.Priority= Priority;
 			// This reads through the getters. Cloning an occurrence therefore gives the copy the
 			// master's reminder, and clones of the master's styles, as its own values.
 			app.Reminder = this.Reminder;
+#if !WPF
 			app.SelectedStyle= this.SelectedStyle.Clone() as Style;
+#endif
 			app.StartTime= this.StartTime;
+#if !WPF
 			app.Style= this.Style.Clone() as Style;
+#endif
 			app.Tag= Tag;
 			app.Task= this.Task; 
 			app.Visible= this.Visible; 
@@ -171,10 +186,12 @@ namespace IxvoTran.Scheduling
 
 			context.WriteReminder(reminder, writer);
 
+#if !WPF
 			context.WriteStyle(appointmentStyle, writer);
 			context.WriteStyle(appointmentSelectedStyle, writer);
 			context.WriteStyle(pointedAppointmentStyle, writer);
 			context.WriteStyle(pointedAppointmentSelectedStyle, writer);
+#endif
 
 			context.WriteBool(visible, writer);
 			context.WriteTag(tag, writer); 
@@ -258,6 +275,7 @@ namespace IxvoTran.Scheduling
 			// The reminder and the styles are set through their properties, so event handlers are
 			// attached. The other fields are assigned directly and raise no events.
 			Reminder = context.ReadReminder(reader);
+#if !WPF
 			Style style = null;
 			style = context.ReadStyle(reader);
 			// A null style read back leaves the current style in place.
@@ -278,6 +296,7 @@ namespace IxvoTran.Scheduling
 				if (style != null)
 					PointedSelectedStyle = style;
 			}
+#endif
 
 			visible = context.ReadBool(reader);
 			tag = context.ReadTag(reader);	
@@ -327,10 +346,12 @@ namespace IxvoTran.Scheduling
 
 			context.WriteReminder(reminder, "Reminder", element);
 
+#if !WPF
 			context.WriteStyle(appointmentStyle, "ApptStyle", element);
 			context.WriteStyle(appointmentSelectedStyle, "ApptSelStyle", element);
 			context.WriteStyle(pointedAppointmentStyle, "ApptPtrStyle", element);
 			context.WriteStyle(pointedAppointmentSelectedStyle, "ApptPtrSelStyle", element);
+#endif
 
 			context.WriteBool(visible, "Visible", element);
 			context.WriteTag(this, tag, "Tag", element);
@@ -393,6 +414,7 @@ namespace IxvoTran.Scheduling
 			}
 
 			Reminder= context.ReadReminder("Reminder", element);
+#if !WPF
 			Style style = null;
 			style = context.ReadStyle("ApptStyle", element);
 			if (style != null)
@@ -406,6 +428,7 @@ namespace IxvoTran.Scheduling
 			style = context.ReadStyle("ApptPtrSelStyle", element);
 			if (style != null)
 				PointedSelectedStyle = style;
+#endif
 			
 			visible = context.ReadBool("Visible", element);
 			tag = context.ReadTag(this, "Tag", element);
@@ -415,7 +438,7 @@ namespace IxvoTran.Scheduling
     #endregion
 
     #region SaveTo JSON
-    public override void SaveTo(IxvoTran.Json.JsonObject obj, JsonSerializationContext context)
+    public override void SaveTo(JsonObject obj, JsonSerializationContext context)
     {
       base.SaveTo(obj, context);
 
@@ -443,7 +466,7 @@ namespace IxvoTran.Scheduling
       {
         attendeesList.Add(att.Id);
       }
-      obj.Add("Attendees", new IxvoTran.Json.JsonValue(attendeesList));
+      obj.Add("Attendees", new JsonValue(attendeesList));
 
 
       // save resources
@@ -452,19 +475,21 @@ namespace IxvoTran.Scheduling
       {
         resourcesList.Add(res.Id);
       }
-      obj.Add("Resources", new IxvoTran.Json.JsonValue(resourcesList));
+      obj.Add("Resources", new JsonValue(resourcesList));
 
       if (reminder != null)
       {
-        IxvoTran.Json.JsonObject remObj = new IxvoTran.Json.JsonObject();
+        JsonObject remObj = new JsonObject();
         reminder.SaveTo(remObj, context);
         obj.Add("Reminder", remObj);
       }
 
+#if !WPF
       obj.Add("ApptStyle", context.WriteStyle(appointmentStyle));
       obj.Add("ApptSelStyle", context.WriteStyle(appointmentSelectedStyle));
       obj.Add("ApptPtrStyle", context.WriteStyle(pointedAppointmentStyle));
       obj.Add("ApptPtrSelStyle", context.WriteStyle(pointedAppointmentSelectedStyle));
+#endif
 
       obj.Add("Visible", visible);
       // The tag's type is stored under "TagType" so ReadTag can rebuild the value.
@@ -473,7 +498,7 @@ namespace IxvoTran.Scheduling
     #endregion
 
     #region LoadFrom JSON
-    public override void LoadFrom(IxvoTran.Json.JsonObject obj, JsonSerializationContext context)
+    public override void LoadFrom(JsonObject obj, JsonSerializationContext context)
     {
       base.LoadFrom(obj, context);
 
@@ -526,9 +551,10 @@ namespace IxvoTran.Scheduling
         // reminder_Changed, and through it Modify.
         Reminder rem = new Reminder();
         Reminder = rem;
-        rem.LoadFrom((IxvoTran.Json.JsonObject)obj["Reminder"], context);
+        rem.LoadFrom((JsonObject)obj["Reminder"], context);
       }
 
+#if !WPF
       Style style = null;
       if (obj.GetValue("ApptStyle") != null)
       {
@@ -557,6 +583,7 @@ namespace IxvoTran.Scheduling
         if (style != null)
           PointedSelectedStyle = style;
       }
+#endif
 
       visible = (bool)obj["Visible"];
       tag = context.ReadTag(this, obj.GetValue("Tag"), "TagType");
@@ -596,6 +623,7 @@ namespace IxvoTran.Scheduling
       Modify();
     }
 
+#if !WPF
     private void appStyle_Changed(object sender, EventArgs e)
 		{
 			OnAppearanceChanged(EventArgs.Empty);
@@ -615,6 +643,7 @@ namespace IxvoTran.Scheduling
 		{
 			OnAppearanceChanged(EventArgs.Empty);
 		}
+#endif
     #endregion
 
     #region Properties
@@ -967,6 +996,7 @@ namespace IxvoTran.Scheduling
         OnAppearanceChanged(EventArgs.Empty);
 			}
 		}
+#if !WPF
 
 		/// <summary>
 		/// Gets or sets the style of this appointment.
@@ -1153,6 +1183,7 @@ namespace IxvoTran.Scheduling
 		{
 			pointedAppointmentSelectedStyle.Reset();
 		}
+#endif
 
 		/// <summary>
 		/// Gets or sets the visibility of the appointment.

@@ -7,7 +7,9 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
+#if !WPF
 using IxvoTran.Drawing;
+#endif
 using IxvoTran.Scheduling;
 
 /// <summary>
@@ -761,6 +763,7 @@ namespace IxvoTran.Scheduling
 		}
 	}
 
+#if !WPF
 	/// <summary>
 	/// Allows you to specify custom brushes for calendar elements.
 	/// </summary>
@@ -821,6 +824,7 @@ namespace IxvoTran.Scheduling
 			}
 		}
 	}
+#endif
 }
 
 /// <summary>

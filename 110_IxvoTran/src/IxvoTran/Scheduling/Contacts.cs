@@ -10,7 +10,11 @@ namespace IxvoTran.Scheduling
 	using System.Xml;
 	using System.Globalization;
 
+#if WPF
+	using IxvoTran.Json.Wpf;
+#else
 	using IxvoTran.Json;
+#endif
 
 	/// <summary>
 	/// Represents a schedule contact.

@@ -2,7 +2,11 @@ using System.IO;
 using System.Xml;
 using System.Text;
 using System.Diagnostics;
+#if WPF
+using IxvoTran.Json.Wpf;
+#else
 using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Scheduling
 {

@@ -6,7 +6,11 @@ using System.Text;
 using System.Xml;
 using System.IO;
 using System.ComponentModel;
+#if WPF
+using IxvoTran.Json.Wpf;
+#else
 using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Scheduling
 {   
@@ -2280,10 +2284,12 @@ namespace IxvoTran.Scheduling
             item.RaiseApply();
             if (item.Recurrence.Master.Reminder != null)
                 item.Reminder = item.Recurrence.Master.Reminder.Clone() as Reminder;
+#if !WPF
             item.Style = item.Recurrence.Master.Style.Clone() as Style;
             item.SelectedStyle = item.Recurrence.Master.SelectedStyle.Clone() as Style;
             item.PointedStyle = item.Recurrence.Master.PointedStyle.Clone() as Style;
             item.PointedSelectedStyle = item.Recurrence.Master.PointedSelectedStyle.Clone() as Style;
+#endif
             // A deleted mark is only ever set here. Passing false never clears an existing
             // deletion.
             if (deleted)

@@ -1,7 +1,11 @@
 using System;
 using System.ComponentModel;
 using IxvoTran.Common;
+#if WPF
+using IxvoTran.Json.Wpf;
+#else
 using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Scheduling
 {

@@ -1,9 +1,15 @@
 using System.Diagnostics;
 using System.ComponentModel;
+#if !WPF
 using System.Windows.Forms;
+#endif
 using System.IO;
 using IxvoTran.Common;
+#if WPF
+using IxvoTran.Json.Wpf;
+#else
 using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Scheduling
 {
@@ -20,10 +26,14 @@ namespace IxvoTran.Scheduling
 		{
 			_id = IdGenerator.NewIdWithPrefix(StringResources.GetString(7351));
 			_name = "";
+#if !WPF
 			_customBrushes = null;
+#endif
 			_tag = null;
+#if !WPF
 		
 			_customBrushes = new CustomBrushes();
+#endif
 		}
 
 		/// <summary>
@@ -34,7 +44,9 @@ namespace IxvoTran.Scheduling
 		{
 			context.WriteString(_id, writer);
 			context.WriteString(_name, writer); 
+#if !WPF
 			context.WriteCustomBrushes(_customBrushes, writer);
+#endif
 			context.WriteTag(_tag, writer);
 		}
 		
@@ -46,8 +58,10 @@ namespace IxvoTran.Scheduling
 		{
 			_id = context.ReadString(reader);
 			_name = context.ReadString(reader);
+#if !WPF
 			_customBrushes = context.ReadCustomBrushes(reader);
 			if (_customBrushes == null) _customBrushes = new CustomBrushes();
+#endif
 			_tag = context.ReadTag(reader);
 		}
 
@@ -59,7 +73,9 @@ namespace IxvoTran.Scheduling
         {
             context.WriteString(_id, "id", element);
             context.WriteString(_name, "name", element);
+#if !WPF
             context.WriteCustomBrushes(_customBrushes, "customBrushes", element);
+#endif
             context.WriteTag(this, _tag, "tag", element);
         }
 
@@ -71,9 +87,11 @@ namespace IxvoTran.Scheduling
         {
             _id = context.ReadString("id", element);
             _name = context.ReadString("name", element);
+#if !WPF
             _customBrushes = context.ReadCustomBrushes("customBrushes", element);
             if (_customBrushes == null)
                 _customBrushes = new CustomBrushes();
+#endif
             _tag = context.ReadTag(this, "tag", element);
 
         }
@@ -86,7 +104,9 @@ namespace IxvoTran.Scheduling
         {
             obj.Add("Id", _id);
             obj.Add("Name", _name);
+#if !WPF
             obj.Add("CustomBrushes", context.WriteCustomBrushes(_customBrushes));
+#endif
             obj.Add("Tag", context.WriteTag(this, _tag, "Tag"));
         }
 
@@ -98,11 +118,13 @@ namespace IxvoTran.Scheduling
         {
             _id = (string)obj["Id"];
             _name = (string)obj["Name"];
+#if !WPF
             _customBrushes = null;
             if (obj.GetValue("CustomBrushes") != null)
                 _customBrushes = context.ReadCustomBrushes(obj["CustomBrushes"]);
             if (_customBrushes == null)
                 _customBrushes = new CustomBrushes();
+#endif
             _tag = context.ReadTag(this, obj.GetValue("Tag"), "Tag");
         }
 		
@@ -125,6 +147,7 @@ namespace IxvoTran.Scheduling
 			set { _name = value; }
 		}
 
+#if !WPF
 		/// <summary>
 		/// Gets a CustomBrushes object associated with the resource.
 		/// </summary>
@@ -154,6 +177,7 @@ namespace IxvoTran.Scheduling
 			_customBrushes.Reset();
 		}
 
+#endif
 		/// <summary>
 		/// Gets or sets custom data associated with the resource.
 		/// </summary>
@@ -172,8 +196,10 @@ namespace IxvoTran.Scheduling
 		internal string _id;
 		string _name;
 		object _tag;
+#if !WPF
 
 		CustomBrushes _customBrushes;
+#endif
 	}
 
 	/// <summary>

@@ -257,6 +257,7 @@ namespace IxvoTran.Scheduling
 			WriteFloat(point.Y, writer);
 		}
 
+#if !WPF
 		/// <summary>
 		/// Writes the supplied brush to a binary stream.
 		/// </summary>
@@ -272,6 +273,7 @@ namespace IxvoTran.Scheduling
 				WriteString(IxvoTran.Drawing.Brush.Serialize(brush), writer);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Writes the supplied array of floats to a binary stream.
@@ -312,6 +314,7 @@ namespace IxvoTran.Scheduling
 			}
 		}
 
+#if !WPF
 		/// <summary>
 		/// Writes the supplied pen to a binary stream.
 		/// </summary>
@@ -327,6 +330,7 @@ namespace IxvoTran.Scheduling
 				WriteString(IxvoTran.Drawing.Pen.Serialize(pen), writer);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Saves a the supplied DateTime to a binary stream.
@@ -372,6 +376,7 @@ namespace IxvoTran.Scheduling
 			}
 		}
 
+#if !WPF
 		/// <summary>
 		/// Writes the supplied custom brushes to a binary stream.
 		/// </summary>
@@ -399,6 +404,7 @@ namespace IxvoTran.Scheduling
 				WriteString(style.SerializeDefinition(), writer);
 			}
 		}
+#endif
 
         /// <summary>
         /// Writes the supplied font to a binary stream.
@@ -906,6 +912,7 @@ namespace IxvoTran.Scheduling
 			return point;
 		}
 
+#if !WPF
 		/// <summary>
 		/// Returns the brush specified in the supplied binary stream.
 		/// </summary>
@@ -922,6 +929,7 @@ namespace IxvoTran.Scheduling
 
 			return brush;
 		}
+#endif
 
 		/// <summary>
 		/// Returns the array of floats specified in the supplied 
@@ -959,6 +967,7 @@ namespace IxvoTran.Scheduling
 			return array;
 		}
 
+#if !WPF
 		/// <summary>
 		/// Returns the pen specified in the supplied binary stream.
 		/// </summary>
@@ -972,6 +981,7 @@ namespace IxvoTran.Scheduling
             return IxvoTran.Drawing.GraphicObject.Deserialize(ReadString(reader)) 
                 as IxvoTran.Drawing.Pen;
 		}
+#endif
 
 		/// <summary>
 		/// Returns the DateTime value specified in the supplied binary stream.
@@ -1029,6 +1039,7 @@ namespace IxvoTran.Scheduling
 			return recurrence;
 		}
 		
+#if !WPF
 		/// <summary>
 		/// Returns the custom brushes in the supplied binary stream.
 		/// </summary>
@@ -1055,6 +1066,7 @@ namespace IxvoTran.Scheduling
 
 			return new Style(ReadString(reader));
 		}
+#endif
 
 		/// <summary>
 		/// Returns the font specified in the supplied binary stream.

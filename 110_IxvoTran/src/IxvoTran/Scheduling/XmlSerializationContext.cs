@@ -282,6 +282,7 @@ namespace IxvoTran.Scheduling
             return pointString;
         }
 
+#if !WPF
         public XmlElement WriteBrush(
             IxvoTran.Drawing.Brush brush,
             string elementName,
@@ -381,6 +382,7 @@ namespace IxvoTran.Scheduling
                 }
             }
         }
+#endif
 
         public XmlElement WriteFloatArray(
            float[] array,
@@ -420,6 +422,7 @@ namespace IxvoTran.Scheduling
             return arrayElem;
         }
 
+#if !WPF
         public XmlElement WritePen(
             IxvoTran.Drawing.Pen pen,
             string elementName,
@@ -443,6 +446,7 @@ namespace IxvoTran.Scheduling
 
             return penElem;
         }
+#endif
 
         public XmlElement WriteDateTime(
             DateTime value,
@@ -491,6 +495,7 @@ namespace IxvoTran.Scheduling
             return recurrenceElem;
         }
 
+#if !WPF
         public XmlElement WriteCustomBrushes(
            CustomBrushes customBrushes,
            string elementName,
@@ -565,6 +570,7 @@ namespace IxvoTran.Scheduling
 
             return styleElem;
         }
+#endif
 
         public XmlElement WriteFont(
             Font font,
@@ -1225,6 +1231,7 @@ namespace IxvoTran.Scheduling
             return result;
         }
 
+#if !WPF
         public IxvoTran.Drawing.Brush ReadBrush(string elementName, XmlElement parentElement)
         {
             XmlElement brushElem =
@@ -1395,6 +1402,7 @@ namespace IxvoTran.Scheduling
                 brushes[key] = brush;
             }
         }
+#endif
 
         public float[] ReadFloatArray(
             string elementName,
@@ -1438,6 +1446,7 @@ namespace IxvoTran.Scheduling
             return resultArray;
         }
 
+#if !WPF
         public IxvoTran.Drawing.Pen ReadPen(string elementName, XmlElement parentElement)
         {
             XmlElement penElem =
@@ -1461,6 +1470,7 @@ namespace IxvoTran.Scheduling
 
             return result;
         }
+#endif
 
         public DateTime ReadDateTime(string elementName, XmlElement parentElement)
         {
@@ -1518,6 +1528,7 @@ namespace IxvoTran.Scheduling
             return recurrence;
         }
 
+#if !WPF
         public CustomBrushes ReadCustomBrushes(
            string elementName,
            XmlElement parentElement)
@@ -1614,6 +1625,7 @@ namespace IxvoTran.Scheduling
 
             return style;
         }
+#endif
 
         public Font ReadFont(string elementName, XmlElement parentElement)
         {

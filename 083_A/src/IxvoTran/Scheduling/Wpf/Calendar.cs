@@ -227,7 +227,7 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (CurrentView == CalendarView.Day || 
+                if (CurrentView == CalendarView.MonthRange || 
                     CurrentView == CalendarView.SingleMonth)
                     return System.Windows.Controls.Orientation.Horizontal;
                 if (CurrentView == CalendarView.WeekRange)
@@ -252,7 +252,7 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (CurrentView == CalendarView.Day || 
+                if (CurrentView == CalendarView.MonthRange || 
                     CurrentView == CalendarView.SingleMonth)
                     return System.Windows.Controls.Orientation.Horizontal;
                 if (CurrentView == CalendarView.WeekRange)
@@ -558,7 +558,7 @@ namespace IxvoTran.Scheduling.Wpf
                     case TimeUnit.Week:
                         {
                             System.TimeSpan span = new System.TimeSpan(TimeSpanFactory.OneWeek.Ticks * count);
-                            var day = GetDateTimeFormats().FirstDayOfWeek;
+                            var day = GetFormatInfo().FirstDayOfWeek;
                             // The origin is first moved back to the culture's first day of the
                             // week so that multi-week spans line up on week starts.
                             while (start.DayOfWeek != day)
@@ -742,7 +742,7 @@ namespace IxvoTran.Scheduling.Wpf
                             p.Y > borderSize && p.Y < offLimitsItemControl.ActualHeight - borderSize
                             ||
                             (
-                            offLimitsItemControl.ItemType == ItemType.RangeItem || offLimitsItemControl.Selected)
+                            offLimitsItemControl.ItemType == ItemType.Complex || offLimitsItemControl.Selected)
                             )
                         {
                             result.ItemElement = elem as ItemPresenter;
@@ -825,7 +825,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// </summary>
         private bool LoadItem(ItemLayoutState holder)
         {
-            CellSettings cellHeaderSettings = ItemVisibility.GetCellHeaderSettings(this);
+            CellSettings cellHeaderSettings = ItemVisibility.GetCellSettings(this);
             if (cellHeaderSettings == null) return true;
             if (cellHeaderSettings.HeaderSize == 0) return false;
 
@@ -951,7 +951,7 @@ namespace IxvoTran.Scheduling.Wpf
             this.l--;
 
 
-            OnScrollChanged(new ViewActionEventArgs(sourceBuffer, sourceElement));
+            OnScrollChanged(new UpdateTypeEventArgs(sourceBuffer));
 
             DoScrollRefresh();
             // Scroll offsets read before the refresh are written back after it, so a refresh or a

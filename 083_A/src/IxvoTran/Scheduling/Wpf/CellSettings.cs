@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Media;
 
 using IxvoTran.Common;
-using IxvoTran.Animations;
-using IxvoTran.Animations.Wpf;
 using IxvoTran.Common.Wpf;
 using IxvoTran.Scheduling;
 

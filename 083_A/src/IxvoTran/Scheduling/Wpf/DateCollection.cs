@@ -6,7 +6,7 @@ namespace IxvoTran.Scheduling.Wpf
 	/// <summary>
 	/// Represents collections of unique dates.
 	/// </summary>
-	public sealed class DateCollection : ObservableCollection<DateTime>
+	public sealed class DateCollection : System.Collections.ObjectModel.ObservableCollection<DateTime>
 	{
 		private bool notify;
 

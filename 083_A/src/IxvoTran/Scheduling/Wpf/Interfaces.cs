@@ -160,7 +160,7 @@ namespace IxvoTran.Scheduling.Wpf
 
     internal interface ILayoutVisitor
     {
-        void VisitCellInfo(CellInfo layout);
+        void VisitCellLayout(CellInfo layout);
 
         void VisitRowLayout(PaddingDay layout);
 
@@ -168,13 +168,13 @@ namespace IxvoTran.Scheduling.Wpf
 
         void VisitItemLayout(ResourceWeekRow layout);
 
-        void VisitResourceWeekGroup(ResourceWeekGroup layout);
+        void VisitGroupLayout(ResourceWeekGroup layout);
 
         void VisitHeaderLayout(MonthRangeView layout);
 
         void VisitTaskLayout(ListViewCellGroup layout);
 
-        void VisitTimetablePresenter(TimetablePresenter layout);
+        void VisitTimetableLayout(TimetablePresenter layout);
 
         void VisitDayLayout(AllDayHost layout);
 

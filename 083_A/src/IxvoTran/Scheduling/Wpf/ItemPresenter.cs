@@ -24,10 +24,10 @@ namespace IxvoTran.Scheduling.Wpf
 		{
 			// These bindings read their values from the calendar. When the view or either
 			// orientation setting changes, the presenter's Orientation is recomputed.
-			SetBinding(ItemSettingsProperty, new Binding("Settings") { Source = calendar });
+			SetBinding(ItemSettingsProperty, new Binding("ItemSettings") { Source = calendar });
 			SetBinding(CurrentViewProperty, new Binding("CurrentView") { Source = calendar });
-			SetBinding(ListItemOrientationProperty, new Binding("ListItemOrientation") { Source = calendar });
-			SetBinding(TimetableItemOrientationProperty, new Binding("TimetableItemOrientation") { Source = calendar });
+			SetBinding(ListItemOrientationProperty, new Binding("ListViewSettings.ItemOrientation") { Source = calendar });
+			SetBinding(TimetableItemOrientationProperty, new Binding("TimetableSettings.Orientation") { Source = calendar });
 				
 			// The reminder icon shows whenever an item is assigned. NullVisibilityConverter maps a
 			// non-null value to Visible and null to Collapsed.
@@ -365,7 +365,7 @@ namespace IxvoTran.Scheduling.Wpf
 			{
 				// Header items run across the axis that normal timetable items run along. So if
 				// TimetableItemOrientation is Horizontal, a header item is Vertical.
-				if (ItemType == ItemType.HeaderItem)
+				if (ItemType == ItemType.Complex)
 				{
 					Orientation = horizontal == System.Windows.Controls.Orientation.Horizontal ?
 						System.Windows.Controls.Orientation.Vertical :

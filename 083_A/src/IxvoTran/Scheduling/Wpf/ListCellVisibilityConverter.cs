@@ -59,7 +59,7 @@ namespace IxvoTran.Scheduling.Wpf
                 return Visibility.Collapsed;
 
             if ((string)parameter == StringLookup.GetString(19084))
-                return ((GroupType)value) == GroupType.NoGrouping ? Visibility.Collapsed : Visibility.Visible;
+                return ((GroupType)value) == GroupType.None ? Visibility.Collapsed : Visibility.Visible;
 
             // Unknown keys default to Visible.
             return Visibility.Visible;

@@ -251,7 +251,7 @@ namespace IxvoTran.Scheduling.Wpf
          if (data == null)
             return true;
 
-         ItemCollection items = new ItemCollection();
+         IxvoTran.Scheduling.ItemCollection items = new IxvoTran.Scheduling.ItemCollection();
          if (data is Item)
             items.Add(data as Item);
          else if (data is Item[])
@@ -264,7 +264,7 @@ namespace IxvoTran.Scheduling.Wpf
 
          foreach (Item item in items)
          {
-            if (ItemVisibility.IsViewableItem(Calendar, view, group, rg, item, mCell.GetResource()))
+            if (ItemVisibility.ConnectedItem(Calendar, view, group, rg, item, mCell.GetResource()))
                return true;
          }
 

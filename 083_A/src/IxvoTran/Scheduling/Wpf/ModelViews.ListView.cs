@@ -148,13 +148,13 @@ namespace IxvoTran.Scheduling.Wpf
             get { return Calendar.ListViewSettings.CellUnits; }
         }
 
-        public override void SetNewItemType(ICollection items)
+        public override void FillList(ICollection items)
         {
             foreach (ICalendarLayout view in Children)
-                view.SetNewItemType(items);
+                view.FillList(items);
         }
 
-        public override List<FrameworkElement> GetItemsPanel()
+        public override List<FrameworkElement> GetSelectedElements()
         {
             List<FrameworkElement> list = new List<FrameworkElement>();
 
@@ -189,7 +189,7 @@ namespace IxvoTran.Scheduling.Wpf
             // The click always reports the group's start time and a trailing 0, whichever header
             // element raised it.
             Calendar.RaiseCellClick(
-                GetStartTime(),
+                FirstVisibleDate(),
                 bounds,
                 e.LeftButton,
                 e.MiddleButton,
@@ -230,12 +230,12 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Returns MinValue before the first Arrange, or when no cells exist.
         /// </summary>
-        public override DateTime GetStartTime()
+        public override DateTime FirstVisibleDate()
         {
             if ((cells == null) || (cells.Count == 0))
                 return DateTime.MinValue;
 
-            return cells[0].GetStartTime();
+            return cells[0].FirstVisibleDate();
         }
 
         public override DateTime LastVisibleDate()
@@ -330,8 +330,8 @@ namespace IxvoTran.Scheduling.Wpf
 
             if (Children != null)
                 foreach (ListColumnCell cell in Children)
-                    if (cell.ItemProcessor.HiddenItemsCount > iMax)
-                        iMax = cell.ItemProcessor.HiddenItemsCount;
+                    if (cell.ItemProcessor.peakLane > iMax)
+                        iMax = cell.ItemProcessor.peakLane;
 
             return iMax;
         }

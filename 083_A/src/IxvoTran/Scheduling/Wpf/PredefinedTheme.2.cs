@@ -9,7 +9,7 @@ namespace IxvoTran.Scheduling.Wpf
 	/// <summary>
 	/// Defines the default appearance of the calendar views.
 	/// </summary>
-	internal sealed partial class PredefinedTheme : ThemeBase
+	internal sealed partial class PredefinedTheme : CalendarTheme
 	{
 		/// <summary>
 		/// Builds every style of this theme and stores them on one shared instance. Each style is
@@ -765,13 +765,13 @@ namespace IxvoTran.Scheduling.Wpf
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.GeneralFormatProperty, "h:mm"));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.GroupHoursProperty, true));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.HeaderDateFormatProperty, "dddd dd MMM"));
-			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.HighlightBrushProperty, Brushes.White));
+			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.InfoHeaderBrushProperty, Brushes.White));
 			// An item offset of zero places items against the start of their column.
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ItemOffsetProperty, 0));
 			// At most 4 all-day items are shown in the header. Any further items are signalled by
 			// the more-items cue that is enabled below.
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.MaxAllDayItemsProperty, 4));
-			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.MaxDayItemsProperty, 20));
+			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.MinColumnSizeProperty, 20));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.MinItemSizeProperty, 15));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.MinuteFormatProperty, MinuteFormat.LeadingZero));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.NowBrushProperty, todayBrush));
@@ -790,7 +790,7 @@ namespace IxvoTran.Scheduling.Wpf
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ShowAMProperty, false));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ShowCurrentTimeProperty, false));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ShowDayHeaderProperty, true));
-			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ShowItemEffectProperty, false));
+			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ShowInfoHeaderProperty, false));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ShowItemSpansProperty, true));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ShowMinutesInHourHeadersProperty, true));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.ShowMoreItemsCueProperty, true));
@@ -812,7 +812,7 @@ namespace IxvoTran.Scheduling.Wpf
 			// grouped hour and minute labels.
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.CellSizeProperty, 30));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.DayHeaderMinSizeProperty, 20));
-			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.DayItemSizeProperty, 20));
+			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.InfoHeaderSizeProperty, 20));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.MainHeaderSizeProperty, 28));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.SubHeaderSizeProperty, 24));
 			Preset07.Style34.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 75));
@@ -962,7 +962,7 @@ namespace IxvoTran.Scheduling.Wpf
 			Preset07.Style47.Setters.Add(new Setter(ResourceViewSettings.EnableSnappingProperty, true));
 			Preset07.Style47.Setters.Add(new Setter(ResourceViewSettings.ExpandableRowsProperty, true));
 			Preset07.Style47.Setters.Add(new Setter(ResourceViewSettings.ExpandActiveItemOnProperty, ItemAction.None));
-			Preset07.Style47.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, GridLineStyle.Horizontal));
+			Preset07.Style47.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, LineStyle.Dotted));
 			Preset07.Style47.Setters.Add(new Setter(ResourceViewSettings.GroupRowHeaderProperty, true));
 			Preset07.Style47.Setters.Add(new Setter(ResourceViewSettings.SnapUnitCountProperty, 1));
 			Preset07.Style47.Setters.Add(new Setter(ResourceViewSettings.SnapUnitProperty, TimeUnit.Day));
@@ -1182,9 +1182,9 @@ namespace IxvoTran.Scheduling.Wpf
 			// and 2 units of padding inside.
 			Preset07.Style42 = new Style(typeof(ItemSettings));
 			Preset07.Style42.Setters.Add(new Setter(ItemSettings.CapIncompleteSegmentsProperty, false));
-			Preset07.Style42.Setters.Add(new Setter(ItemSettings.EnableItemTooltipsProperty, true));
+			Preset07.Style42.Setters.Add(new Setter(ItemSettings.EnableDefaultRenderingProperty, true));
 			Preset07.Style42.Setters.Add(new Setter(ItemSettings.ItemsVisibleProperty, true));
-			Preset07.Style42.Setters.Add(new Setter(ItemSettings.RotateItemHeadersProperty, false));
+			Preset07.Style42.Setters.Add(new Setter(ItemSettings.ScaleClocksProperty, false));
 			Preset07.Style42.Setters.Add(new Setter(ItemSettings.ShowContinuationArrowsProperty, true));
 			Preset07.Style42.Setters.Add(new Setter(ItemSettings.ShowItemEffectProperty, false));
 			Preset07.Style42.Setters.Add(new Setter(ItemSettings.HeaderSizeProperty, 20));
@@ -1200,7 +1200,7 @@ namespace IxvoTran.Scheduling.Wpf
 			Preset07.Style42.Setters.Add(new Setter(ItemSettings.ShowReminderIconsProperty, true));
 			// With extended styles off, items use only the basic item styles below.
 			Preset07.Style42.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, false));
-			Preset07.Style42.Setters.Add(new Setter(ItemSettings.ShowLinkedItemsProperty, false));
+			Preset07.Style42.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty, false));
 			Preset07.Style42.Seal();
 
 			// Item style on the light selection and hover colours. Its foreground is the darkest

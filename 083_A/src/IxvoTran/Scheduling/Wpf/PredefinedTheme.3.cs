@@ -5,7 +5,7 @@ using System.Windows.Media;
 
 namespace IxvoTran.Scheduling.Wpf
 {
-    internal sealed partial class PredefinedTheme : ThemeBase
+    internal sealed partial class PredefinedTheme : CalendarTheme
     {
         /// <summary>
         /// The constructor is private, so instances are only made inside this class by the theme
@@ -112,7 +112,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Standard'.
         /// </summary>
-        public static ThemeBase Standard
+        public static CalendarTheme Standard
         {
             // Builds the theme on first request and returns the stored instance on later calls.
             get
@@ -127,7 +127,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Windows2003'.
         /// </summary>
-        public static ThemeBase Windows2003
+        public static CalendarTheme Windows2003
         {
             get
             {
@@ -141,7 +141,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Lila'.
         /// </summary>
-        public static ThemeBase Lila
+        public static CalendarTheme Lila
         {
             // Lila is built by ApplyThemeStyles, and the other themes' builder names also differ
             // from their theme names. The builder must assign this same field, or every get runs
@@ -158,7 +158,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Silver'.
         /// </summary>
-        public static ThemeBase Silver
+        public static CalendarTheme Silver
         {
             get
             {
@@ -172,7 +172,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Vista'.
         /// </summary>
-        public static ThemeBase Vista
+        public static CalendarTheme Vista
         {
             get
             {
@@ -186,7 +186,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Light'.
         /// </summary>
-        public static ThemeBase Light
+        public static CalendarTheme Light
         {
             get
             {
@@ -200,7 +200,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Dark'.
         /// </summary>
-        public static ThemeBase Dark
+        public static CalendarTheme Dark
         {
             get
             {
@@ -217,7 +217,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Black'.
         /// </summary>
-        public static ThemeBase Black
+        public static CalendarTheme Black
         {
             get
             {
@@ -231,7 +231,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Vibrant'.
         /// </summary>
-        public static ThemeBase Vibrant
+        public static CalendarTheme Vibrant
         {
             get
             {
@@ -245,7 +245,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'Nord'.
         /// </summary>
-        public static ThemeBase Nord
+        public static CalendarTheme Nord
         {
             get
             {
@@ -259,7 +259,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'ModernDark'.
         /// </summary>
-        public static ThemeBase ModernDark
+        public static CalendarTheme ModernDark
         {
             get
             {
@@ -273,7 +273,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// <summary>
         /// Gets a predefined theme named 'ModernLight'.
         /// </summary>
-        public static ThemeBase ModernLight
+        public static CalendarTheme ModernLight
         {
             get
             {

@@ -5,7 +5,7 @@ using System.Windows.Media;
 
 namespace IxvoTran.Scheduling.Wpf
 {
-    internal sealed partial class PredefinedTheme : ThemeBase
+    internal sealed partial class PredefinedTheme : CalendarTheme
     {
         /// <summary>
         /// Builds every style of this theme once and stores each on Preset08. Each style is sealed
@@ -818,12 +818,12 @@ namespace IxvoTran.Scheduling.Wpf
             // The day/month/year order here applies to the header date only. It is independent of
             // the hour format.
             tsSettings.Setters.Add(new Setter(TimetableSettings.HeaderDateFormatProperty, "%dd/%MM/%yyyy%"));
-            tsSettings.Setters.Add(new Setter(TimetableSettings.AllDayItemsBrushProperty, Brushes.White));
+            tsSettings.Setters.Add(new Setter(TimetableSettings.InfoHeaderBrushProperty, Brushes.White));
             tsSettings.Setters.Add(new Setter(TimetableSettings.ItemOffsetProperty, 0d));
             // At most 4 all-day items are shown. With ShowMoreItemsCue set below, any extra items
             // are signalled with a cue instead of being drawn.
             tsSettings.Setters.Add(new Setter(TimetableSettings.MaxAllDayItemsProperty, 4));
-            tsSettings.Setters.Add(new Setter(TimetableSettings.AllDayItemSizeProperty, 20d));
+            tsSettings.Setters.Add(new Setter(TimetableSettings.MinColumnSizeProperty, 20));
             // This minimum item size of 15 is the same value the resource view uses.
             tsSettings.Setters.Add(new Setter(TimetableSettings.MinItemSizeProperty, 15d));
             tsSettings.Setters.Add(new Setter(TimetableSettings.MinuteFormatProperty, MinuteFormat.LeadingZero));
@@ -842,7 +842,7 @@ namespace IxvoTran.Scheduling.Wpf
             // turned on.
             tsSettings.Setters.Add(new Setter(TimetableSettings.ShowCurrentTimeProperty, false));
             tsSettings.Setters.Add(new Setter(TimetableSettings.ShowDayHeaderProperty, true));
-            tsSettings.Setters.Add(new Setter(TimetableSettings.ShowHeaderSpansProperty, false));
+            tsSettings.Setters.Add(new Setter(TimetableSettings.ShowInfoHeaderProperty, false));
             tsSettings.Setters.Add(new Setter(TimetableSettings.ShowItemSpansProperty, true));
             tsSettings.Setters.Add(new Setter(TimetableSettings.ShowMinutesInHourHeadersProperty, true));
             tsSettings.Setters.Add(new Setter(TimetableSettings.ShowMoreItemsCueProperty, true));
@@ -862,7 +862,7 @@ namespace IxvoTran.Scheduling.Wpf
             tsSettings.Setters.Add(new Setter(TimetableSettings.ColumnBandSizeProperty, 0d));
             tsSettings.Setters.Add(new Setter(TimetableSettings.CellSizeProperty, 30d));
             tsSettings.Setters.Add(new Setter(TimetableSettings.DayHeaderMinSizeProperty, 20d));
-            tsSettings.Setters.Add(new Setter(TimetableSettings.DaySpanHeaderSizeProperty, 20d));
+            tsSettings.Setters.Add(new Setter(TimetableSettings.InfoHeaderSizeProperty, 20));
             tsSettings.Setters.Add(new Setter(TimetableSettings.MainHeaderSizeProperty, 28d));
             tsSettings.Setters.Add(new Setter(TimetableSettings.SubHeaderSizeProperty, 24d));
             // The timeline is 75 units wide, a little more than twice the 30-unit cell size.
@@ -1033,7 +1033,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvSettings.Setters.Add(new Setter(ResourceViewSettings.ExpandableRowsProperty, true));
             rvSettings.Setters.Add(new Setter(ResourceViewSettings.ExpandActiveItemOnProperty, ItemAction.None));
             // Only horizontal grid lines are drawn in the resource view.
-            rvSettings.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, GridLineStyle.Horizontal));
+            rvSettings.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, LineStyle.Dotted));
             rvSettings.Setters.Add(new Setter(ResourceViewSettings.GroupRowHeaderProperty, true));
             rvSettings.Setters.Add(new Setter(ResourceViewSettings.SnapUnitCountProperty, 1));
             // Items in the resource view snap to whole days, with a snap count of 1. This differs
@@ -1283,9 +1283,9 @@ namespace IxvoTran.Scheduling.Wpf
             // ItemSettings - general
             Style isGeneral = new Style(typeof(ItemSettings));
             isGeneral.Setters.Add(new Setter(ItemSettings.CapIncompleteSegmentsProperty, false));
-            isGeneral.Setters.Add(new Setter(ItemSettings.EnablePinningProperty, true));
+            isGeneral.Setters.Add(new Setter(ItemSettings.EnableDefaultRenderingProperty, true));
             isGeneral.Setters.Add(new Setter(ItemSettings.ItemsVisibleProperty, true));
-            isGeneral.Setters.Add(new Setter(ItemSettings.MoveRelatedItemsProperty, false));
+            isGeneral.Setters.Add(new Setter(ItemSettings.ScaleClocksProperty, false));
             isGeneral.Setters.Add(new Setter(ItemSettings.ShowContinuationArrowsProperty, true));
             isGeneral.Setters.Add(new Setter(ItemSettings.ShowItemEffectProperty, false));
             isGeneral.Setters.Add(new Setter(ItemSettings.HeaderSizeProperty, 20d));
@@ -1300,7 +1300,7 @@ namespace IxvoTran.Scheduling.Wpf
             isGeneral.Setters.Add(new Setter(ItemSettings.ShowReminderIconsProperty, true));
             // Extended styles are off.
             isGeneral.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, false));
-            isGeneral.Setters.Add(new Setter(ItemSettings.WrapTextTopBottomProperty, false));
+            isGeneral.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty, false));
 
             isGeneral.Seal();
             Preset08.Style42 = isGeneral;

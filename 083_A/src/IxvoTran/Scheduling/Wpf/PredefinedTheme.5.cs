@@ -13,7 +13,7 @@ namespace IxvoTran.Scheduling.Wpf
 {
     using TextAlignment = System.Windows.TextAlignment;
 
-    internal sealed partial class PredefinedTheme : ThemeBase
+    internal sealed partial class PredefinedTheme : CalendarTheme
     {
         /// <summary>
         /// Builds every style of this theme once and stores it on the shared Preset06 instance.
@@ -816,10 +816,10 @@ namespace IxvoTran.Scheduling.Wpf
             timetableSettings.Setters.Add(new Setter(TimetableSettings.GeneralFormatProperty, StringLookup.beu(9484)));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.GroupHoursProperty, true));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.HeaderDateFormatProperty, StringLookup.beu(9666)));
-            timetableSettings.Setters.Add(new Setter(TimetableSettings.bck, Brushes.White));
+            timetableSettings.Setters.Add(new Setter(TimetableSettings.InfoHeaderBrushProperty, Brushes.White));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ItemOffsetProperty, 0));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.MaxAllDayItemsProperty, 4));
-            timetableSettings.Setters.Add(new Setter(TimetableSettings.bcn, 20));
+            timetableSettings.Setters.Add(new Setter(TimetableSettings.MinColumnSizeProperty, 20));
             // A minimum item size of 15, which is half of the 30-unit CellSize set below.
             timetableSettings.Setters.Add(new Setter(TimetableSettings.MinItemSizeProperty, 15));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.MinuteFormatProperty, MinuteFormat.LeadingZero));
@@ -838,10 +838,10 @@ namespace IxvoTran.Scheduling.Wpf
             // when it is shown.
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowCurrentTimeProperty, false));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowDayHeaderProperty, true));
-            timetableSettings.Setters.Add(new Setter(TimetableSettings.bcl, false));
+            timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowInfoHeaderProperty, false));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowItemSpansProperty, true));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowMinutesInHourHeadersProperty, true));
-            timetableSettings.Setters.Add(new Setter(TimetableSettings.bco, true));
+            timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowMoreItemsCueProperty, true));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowNavigationButtonsProperty, false));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowPaddingProperty, true));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ShowWorkTimeProperty, true));
@@ -855,7 +855,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetableSettings.Setters.Add(new Setter(TimetableSettings.ColumnBandSizeProperty, 0));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.CellSizeProperty, 30));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.DayHeaderMinSizeProperty, 20));
-            timetableSettings.Setters.Add(new Setter(TimetableSettings.bcm, 20));
+            timetableSettings.Setters.Add(new Setter(TimetableSettings.InfoHeaderSizeProperty, 20));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.MainHeaderSizeProperty, 28));
             timetableSettings.Setters.Add(new Setter(TimetableSettings.SubHeaderSizeProperty, 24));
             // A timeline size of 75 sets the width of the time column. It is much wider than the
@@ -1018,7 +1018,7 @@ namespace IxvoTran.Scheduling.Wpf
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.EnableSnappingProperty, true));
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.ExpandableRowsProperty, true));
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.ExpandActiveItemOnProperty, ItemAction.None));
-            resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, GridLineStyle.Horizontal));
+            resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, LineStyle.Dotted));
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.GroupRowHeaderProperty, true));
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.SnapUnitCountProperty, 1));
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.SnapUnitProperty, TimeUnit.Day));
@@ -1249,9 +1249,9 @@ namespace IxvoTran.Scheduling.Wpf
             // item style
             var itemSettings = new Style(typeof(ItemSettings));
             itemSettings.Setters.Add(new Setter(ItemSettings.CapIncompleteSegmentsProperty, false));
-            itemSettings.Setters.Add(new Setter(ItemSettings.avt, true));
+            itemSettings.Setters.Add(new Setter(ItemSettings.EnableDefaultRenderingProperty, true));
             itemSettings.Setters.Add(new Setter(ItemSettings.ItemsVisibleProperty, true));
-            itemSettings.Setters.Add(new Setter(ItemSettings.avs, false));
+            itemSettings.Setters.Add(new Setter(ItemSettings.ScaleClocksProperty, false));
             itemSettings.Setters.Add(new Setter(ItemSettings.ShowContinuationArrowsProperty, true));
             itemSettings.Setters.Add(new Setter(ItemSettings.ShowItemEffectProperty, false));
             itemSettings.Setters.Add(new Setter(ItemSettings.HeaderSizeProperty, 20));
@@ -1265,7 +1265,7 @@ namespace IxvoTran.Scheduling.Wpf
             itemSettings.Setters.Add(new Setter(ItemSettings.ShowRecurrenceIconsProperty, true));
             itemSettings.Setters.Add(new Setter(ItemSettings.ShowReminderIconsProperty, true));
             itemSettings.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, false));
-            itemSettings.Setters.Add(new Setter(ItemSettings.avr, false));
+            itemSettings.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty, false));
             itemSettings.Seal();
 
             Preset06.Style42 = itemSettings;

@@ -1259,13 +1259,13 @@ namespace IxvoTran.Scheduling.Wpf
 				LocalizedStrings.GetString(14442)));
 			// 0xba, 0x55, 0xd3 is MediumOrchid again, used for hour cells and below for Style38
 			// and the header column.
-			ts1.Setters.Add(new Setter(TimetableSettings.HourBrushProperty,
+			ts1.Setters.Add(new Setter(TimetableSettings.InfoHeaderBrushProperty,
 				new SolidColorBrush(Color.FromArgb(0xff, 0xba, 0x55, 0xd3))));
 			ts1.Setters.Add(new Setter(TimetableSettings.ItemOffsetProperty,
 				0));
 			ts1.Setters.Add(new Setter(TimetableSettings.MaxAllDayItemsProperty,
 				4));
-			ts1.Setters.Add(new Setter(TimetableSettings.MaxRolledUpItemsProperty,
+			ts1.Setters.Add(new Setter(TimetableSettings.MinColumnSizeProperty,
 				20));
 			ts1.Setters.Add(new Setter(TimetableSettings.MinItemSizeProperty,
 				15));
@@ -1299,7 +1299,7 @@ namespace IxvoTran.Scheduling.Wpf
 				false));
 			ts1.Setters.Add(new Setter(TimetableSettings.ShowDayHeaderProperty,
 				true));
-			ts1.Setters.Add(new Setter(TimetableSettings.ShowDurationProperty,
+			ts1.Setters.Add(new Setter(TimetableSettings.ShowInfoHeaderProperty,
 				false));
 			ts1.Setters.Add(new Setter(TimetableSettings.ShowItemSpansProperty,
 				true));
@@ -1330,7 +1330,7 @@ namespace IxvoTran.Scheduling.Wpf
 				4));
 			ts1.Setters.Add(new Setter(TimetableSettings.DayHeaderMinSizeProperty,
 				20));
-			ts1.Setters.Add(new Setter(TimetableSettings.MainHeaderMinSizeProperty,
+			ts1.Setters.Add(new Setter(TimetableSettings.InfoHeaderSizeProperty,
 				20));
 			ts1.Setters.Add(new Setter(TimetableSettings.MainHeaderSizeProperty,
 				24));
@@ -1583,11 +1583,11 @@ namespace IxvoTran.Scheduling.Wpf
 			var items = new Style(typeof(ItemSettings));
 			items.Setters.Add(new Setter(ItemSettings.CapIncompleteSegmentsProperty,
 				false));
-			items.Setters.Add(new Setter(ItemSettings.IndicateOccupiedTimeProperty,
+			items.Setters.Add(new Setter(ItemSettings.EnableDefaultRenderingProperty,
 				true));		
 			items.Setters.Add(new Setter(ItemSettings.ItemsVisibleProperty,
 				true));
-			items.Setters.Add(new Setter(ItemSettings.MoveOnlyWithinOpenItemProperty,
+			items.Setters.Add(new Setter(ItemSettings.ScaleClocksProperty,
 				true));
 			items.Setters.Add(new Setter(ItemSettings.ShowContinuationArrowsProperty,
 				true));
@@ -1615,7 +1615,7 @@ namespace IxvoTran.Scheduling.Wpf
 				true));
 			// Tentative items are shaded, and extended item styles are on. Item effects stay off,
 			// so the shared drop shadow is applied only through the item styles that set Effect.
-			items.Setters.Add(new Setter(ItemSettings.ShowTentativeItemsShadedProperty,
+			items.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty,
 				true));
 			items.Seal();
 			Preset03.Style42 = items;
@@ -1839,7 +1839,7 @@ namespace IxvoTran.Scheduling.Wpf
 			rs.Setters.Add(new Setter(ResourceViewSettings.ExpandActiveItemOnProperty,
 				ItemAction.None));
 			rs.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty,
-				GridLineStyle.Solid));
+				LineStyle.Solid));
 			rs.Setters.Add(new Setter(ResourceViewSettings.GroupRowHeaderProperty,
 				true));
 			rs.Setters.Add(new Setter(ResourceViewSettings.SnapUnitCountProperty,

@@ -9,7 +9,7 @@ using System.Windows.Media.Effects;
 
 namespace IxvoTran.Scheduling.Wpf
 {
-	internal sealed partial class PredefinedTheme : ThemeBase
+	internal sealed partial class PredefinedTheme : CalendarTheme
 	{
 		private static void InitializeStyles2()
 		{
@@ -33,11 +33,11 @@ namespace IxvoTran.Scheduling.Wpf
 			Brush todayBrush = Brushes.Orange;
 			// The fill fades from alpha 0 to alpha 130 of the accent colour. 130/255 is about 51
 			// %, so the strongest end stays half see-through and the cell content still shows.
-			Brush todayFillBrush = TimelineBorderHelper.CreateTwoColorBrush(Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 90);
+			Brush todayFillBrush = ControlExtensions.CreateTwoColorBrush(Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 90);
 			Brush nowBrush = Brushes.Orange;
 			// This brush uses the same two colours as the today fill. Only the last argument
 			// differs: 0 here and 90 above.
-			Brush nowFillBrush = TimelineBorderHelper.CreateTwoColorBrush(Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 0);
+			Brush nowFillBrush = ControlExtensions.CreateTwoColorBrush(Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 0);
 
 			// Month view settings. The title and the week header each take their format string
 			// from the lookup table.
@@ -757,10 +757,10 @@ namespace IxvoTran.Scheduling.Wpf
 			style34.Setters.Add(new Setter(TimetableSettings.GroupHoursProperty, true));
 			style34.Setters.Add(new Setter(TimetableSettings.HeaderDateFormatProperty, StringLookup.beu(1149)));
 			// The brush is an opaque purple, ARGB (255,186,85,211).
-			style34.Setters.Add(new Setter(TimetableSettings.bck, new SolidColorBrush(Color.FromArgb(255, 186, 85, 211))));
+			style34.Setters.Add(new Setter(TimetableSettings.InfoHeaderBrushProperty, new SolidColorBrush(Color.FromArgb(255, 186, 85, 211))));
 			style34.Setters.Add(new Setter(TimetableSettings.ItemOffsetProperty, 0));
 			style34.Setters.Add(new Setter(TimetableSettings.MaxAllDayItemsProperty, 4));
-			style34.Setters.Add(new Setter(TimetableSettings.bcn, 20));
+			style34.Setters.Add(new Setter(TimetableSettings.MinColumnSizeProperty, 20));
 			style34.Setters.Add(new Setter(TimetableSettings.MinItemSizeProperty, 15));
 			style34.Setters.Add(new Setter(TimetableSettings.MinuteFormatProperty, MinuteFormat.LeadingZero));
 			// The shared today brushes are passed to both now-brush properties.
@@ -777,10 +777,10 @@ namespace IxvoTran.Scheduling.Wpf
 			style34.Setters.Add(new Setter(TimetableSettings.ShowAMProperty, true));
 			style34.Setters.Add(new Setter(TimetableSettings.ShowCurrentTimeProperty, false));
 			style34.Setters.Add(new Setter(TimetableSettings.ShowDayHeaderProperty, true));
-			style34.Setters.Add(new Setter(TimetableSettings.bcl, false));
+			style34.Setters.Add(new Setter(TimetableSettings.ShowInfoHeaderProperty, false));
 			style34.Setters.Add(new Setter(TimetableSettings.ShowItemSpansProperty, true));
 			style34.Setters.Add(new Setter(TimetableSettings.ShowMinutesInHourHeadersProperty, true));
-			style34.Setters.Add(new Setter(TimetableSettings.bco, false));
+			style34.Setters.Add(new Setter(TimetableSettings.ShowMoreItemsCueProperty, false));
 			style34.Setters.Add(new Setter(TimetableSettings.ShowNavigationButtonsProperty, false));
 			style34.Setters.Add(new Setter(TimetableSettings.ShowPaddingProperty, true));
 			style34.Setters.Add(new Setter(TimetableSettings.ShowWorkTimeProperty, true));
@@ -797,7 +797,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style34.Setters.Add(new Setter(TimetableSettings.CellSizeProperty, 25));
 			style34.Setters.Add(new Setter(TimetableSettings.ColumnBandSizeProperty, 4));
 			style34.Setters.Add(new Setter(TimetableSettings.DayHeaderMinSizeProperty, 20));
-			style34.Setters.Add(new Setter(TimetableSettings.bcm, 20));
+			style34.Setters.Add(new Setter(TimetableSettings.InfoHeaderSizeProperty, 20));
 			style34.Setters.Add(new Setter(TimetableSettings.MainHeaderSizeProperty, 24));
 			style34.Setters.Add(new Setter(TimetableSettings.SubHeaderSizeProperty, 24));
 			// The timeline column is 45 units wide to make room for hour and minute texts in
@@ -960,7 +960,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style47.Setters.Add(new Setter(ResourceViewSettings.EnableSnappingProperty, true));
 			style47.Setters.Add(new Setter(ResourceViewSettings.ExpandableRowsProperty, true));
 			style47.Setters.Add(new Setter(ResourceViewSettings.ExpandActiveItemOnProperty, ItemAction.None));
-			style47.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, GridLineStyle.Horizontal));
+			style47.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, LineStyle.Dotted));
 			style47.Setters.Add(new Setter(ResourceViewSettings.GroupRowHeaderProperty, true));
 			style47.Setters.Add(new Setter(ResourceViewSettings.SnapUnitCountProperty, 1));
 			style47.Setters.Add(new Setter(ResourceViewSettings.SnapUnitProperty, TimeUnit.Day));
@@ -1188,9 +1188,9 @@ namespace IxvoTran.Scheduling.Wpf
 			// units of length to leave any middle part that neither band covers.
 			Style style42 = new Style(typeof(ItemSettings));
 			style42.Setters.Add(new Setter(ItemSettings.CapIncompleteSegmentsProperty, false));
-			style42.Setters.Add(new Setter(ItemSettings.avt, true));
+			style42.Setters.Add(new Setter(ItemSettings.EnableDefaultRenderingProperty, true));
 			style42.Setters.Add(new Setter(ItemSettings.ItemsVisibleProperty, true));
-			style42.Setters.Add(new Setter(ItemSettings.avs, true));
+			style42.Setters.Add(new Setter(ItemSettings.ScaleClocksProperty, true));
 			style42.Setters.Add(new Setter(ItemSettings.ShowContinuationArrowsProperty, true));
 			style42.Setters.Add(new Setter(ItemSettings.ShowItemEffectProperty, false));
 			// An item header of 20 is taller than the item size of 18.
@@ -1204,7 +1204,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style42.Setters.Add(new Setter(ItemSettings.ShowRecurrenceIconsProperty, true));
 			style42.Setters.Add(new Setter(ItemSettings.ShowReminderIconsProperty, true));
 			style42.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, true));
-			style42.Setters.Add(new Setter(ItemSettings.avr, true));
+			style42.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty, true));
 			style42.Seal();
 			Preset04.Style42 = style42;
 
@@ -1234,7 +1234,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style43.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(255, 190, 190, 190))));
 			// The line brush goes from fully opaque gray (alpha 255) to fully transparent gray
 			// (alpha 0).
-			style43.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, TimelineBorderHelper.CreateTwoColorBrush(Color.FromArgb(255, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), Color.FromArgb(0, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), 0)));
+			style43.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, ControlExtensions.CreateTwoColorBrush(Color.FromArgb(255, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), Color.FromArgb(0, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), 0)));
 			// The frozen shadow instance is shared with style44, style45 and style46.
 			style43.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
 			style43.Seal();
@@ -1261,7 +1261,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style44.Setters.Add(new Setter(CalendarStyle.BottomBorderBrushProperty, Brushes.Gray));
 			style44.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 240, 240, 240))));
 			style44.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(255, 200, 200, 200))));
-			style44.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, TimelineBorderHelper.CreateTwoColorBrush(Color.FromArgb(255, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), Color.FromArgb(0, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), 0)));
+			style44.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, ControlExtensions.CreateTwoColorBrush(Color.FromArgb(255, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), Color.FromArgb(0, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), 0)));
 			style44.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
 			style44.Seal();
 			Preset04.Style44 = style44;
@@ -1293,7 +1293,7 @@ namespace IxvoTran.Scheduling.Wpf
 			// solid fills directly.
 			style45.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateSolidBrush(Color.FromArgb(255, 200, 200, 200))));
 			// This line brush fades from opaque (144) grey to the same grey at alpha 0.
-			style45.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, TimelineBorderHelper.CreateTwoColorBrush(Color.FromArgb(255, 144, 144, 144), Color.FromArgb(0, 144, 144, 144), 0)));
+			style45.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, ControlExtensions.CreateTwoColorBrush(Color.FromArgb(255, 144, 144, 144), Color.FromArgb(0, 144, 144, 144), 0)));
 			style45.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
 			style45.Seal();
 			Preset04.Style45 = style45;
@@ -1320,7 +1320,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style46.Setters.Add(new Setter(CalendarStyle.BottomBorderBrushProperty, new SolidColorBrush(Color.FromArgb(255, 144, 144, 144))));
 			style46.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 250, 250, 250))));
 			style46.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateSolidBrush(Color.FromArgb(255, 210, 210, 210))));
-			style46.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, TimelineBorderHelper.CreateTwoColorBrush(Color.FromArgb(255, 144, 144, 144), Color.FromArgb(0, 144, 144, 144), 0)));
+			style46.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, ControlExtensions.CreateTwoColorBrush(Color.FromArgb(255, 144, 144, 144), Color.FromArgb(0, 144, 144, 144), 0)));
 			style46.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
 			style46.Seal();
 			Preset04.Style46 = style46;

@@ -7,7 +7,7 @@ namespace IxvoTran.Scheduling.Wpf
 	/// style per visual part. Nothing here assigns them, so every field starts out null until set
 	/// elsewhere.
 	/// </summary>
-	internal sealed class PredefinedTheme : ThemeBase
+	internal sealed partial class PredefinedTheme : CalendarTheme
 	{
 		/// <summary>
 		/// Static, so the presets are shared by all instances rather than held per theme.

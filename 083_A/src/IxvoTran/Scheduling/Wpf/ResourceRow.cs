@@ -261,7 +261,7 @@ namespace IxvoTran.Scheduling.Wpf
             return result;
         }
         
-        public override System.Collections.Generic.List<FrameworkElement> getRowElements()
+        public override System.Collections.Generic.List<FrameworkElement> GetSelectedElements()
         {
 			// Requires the presenter to exist, since it is not null-checked here.
 			return new List<FrameworkElement>(){this.presenter_cell.ChildrenGrid};
@@ -271,7 +271,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// Matches each removed item against the item presenters by IsSameOrRecurrenceMaster, so
         /// removing an item also drops its presenters in this row.
         /// </summary>
-        public override void ClearChildren(ICollection removedItems)
+        public override void FillList(ICollection removedItems)
         {
             foreach (Item di in removedItems)
             {
@@ -345,7 +345,7 @@ namespace IxvoTran.Scheduling.Wpf
             {
                 // In BottomTimelineOnly style the row always reports expanded, whatever the stored
                 // flag. RealExpanded returns the stored value.
-                if ((this.Calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.BottomTimelineOnly))
+                if ((this.Calendar.ResourceViewSettings.ViewStyle == ResourceViewStyle.General))
                 {
                     return true;
                 }

@@ -254,7 +254,7 @@ public class ResourceRowCellPresenter : Control
 					//redraw
 					if (childElement.Cell != cell.Children[i])
 					{
-						childElement.Setup(cell.Children[i]);
+						childElement.SetCell(cell.Children[i]);
 					}
 				}
 				else
@@ -287,7 +287,7 @@ public class ResourceRowCellPresenter : Control
 					//redraw
 					if (childElement.Cell != cell.Children[i])
 					{
-						childElement.Setup(cell.Children[i]);
+						childElement.SetCell(cell.Children[i]);
 					}
 
 					ControlExtensions.SetElementZIndex(childrenElements[i], -2);
@@ -354,7 +354,7 @@ public class ResourceRowCellPresenter : Control
 
 				if (i + xpos < cell.Children.Count && childElement.Cell != cell.Children[i + xpos])
 				{
-					childElement.Setup(cell.Children[i + xpos]);
+					childElement.SetCell(cell.Children[i + xpos]);
 					ControlExtensions.SetElementZIndex(childElement, -2);
 				}
 			}
@@ -427,7 +427,7 @@ public class ResourceRowCellPresenter : Control
 
 		foreach (Item item in items)
 		{
-			if (ItemVisibility.IsItemAffected(Calendar, view, 
+			if (ItemVisibility.ConnectedItem(Calendar, view, 
 				groupTypeBehavior, groupType, item,
 				cell.GetResource()))
 				return true;

@@ -166,7 +166,7 @@ namespace IxvoTran.Scheduling.Wpf
         /// </summary>
 		private void CreateLayoutGrid()
         {
-            ICollection resources = Calendar.PresentedResources();
+            ICollection resources = Calendar.GetGroupResources();
             ResourceViewSettings settings = Calendar.ResourceViewSettings;
 
             // While blockCount is nonzero, layout is skipped. It is also skipped until the
@@ -343,7 +343,7 @@ namespace IxvoTran.Scheduling.Wpf
                         foreach (FrameworkElement element in childrenGrid.Children)
                             element.Margin = new Thickness(element.Margin.Left, -topMargin, element.Margin.Right, topMargin);
                     }
-                    else if (settings.ViewStyle == ResourceViewStyle.Rows)
+                    else if (settings.ViewStyle == ResourceViewStyle.General)
                     {
                         // Rows style scrolls by rebinding presenters, not by offsetting them, so
                         // any margins left from Lanes style are cleared.

@@ -221,15 +221,15 @@ namespace IxvoTran.Scheduling.Wpf
                 MetadataFlags.Grid | MetadataFlags.ItemPositions));
 
         /// <summary>
-        /// Internal; default(GridLineStyle) is the first value of that enum.
+        /// Internal; default(LineStyle) is the first value of that enum.
         /// </summary>
         internal static readonly DependencyProperty GridStyleProperty =
             DependencyProperty.Register(
             "GridStyle",
-            typeof(GridLineStyle),
+            typeof(LineStyle),
             typeof(ResourceViewSettings),
             new CalendarPropertyMetadata(
-                default(GridLineStyle),
+                default(LineStyle),
                 OnViewPropertyChanged));
 
         public static readonly DependencyProperty MinItemSizeProperty =
@@ -408,7 +408,7 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (ViewStyle == ResourceViewStyle.Time)
+                if (ViewStyle == ResourceViewStyle.Timeline)
                     return true;
 
                 return GroupRowHeader;
@@ -434,7 +434,7 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (ViewStyle == ResourceViewStyle.Time)
+                if (ViewStyle == ResourceViewStyle.Timeline)
                     return false;
 
                 return ExpandableRows;
@@ -447,9 +447,9 @@ namespace IxvoTran.Scheduling.Wpf
             set { SetValue(ExpandActiveItemOnProperty, value); }
         }
 
-        internal GridLineStyle GridStyle
+        internal LineStyle GridStyle
         {
-            get { return (GridLineStyle)GetValue(GridStyleProperty); }
+            get { return (LineStyle)GetValue(GridStyleProperty); }
             set { SetValue(GridStyleProperty, value); }
         }
 

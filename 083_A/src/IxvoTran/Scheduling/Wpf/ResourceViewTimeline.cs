@@ -49,8 +49,8 @@ namespace IxvoTran.Scheduling.Wpf
 			currentTimeIndicator.Visibility = Visibility.Collapsed;
 			// Raised above the cells and spanning all rows and columns, so the marker draws over
 			// the whole strip; int.MaxValue is limited to the grids' real row and column counts.
-			TimelineBorderHelper.SetElementZIndex(currentTimeIndicator, 10);
-			TimelineBorderHelper.SetGridRowSpan(currentTimeIndicator, int.MaxValue);
+			ControlExtensions.SetElementZIndex(currentTimeIndicator, 10);
+			ControlExtensions.SetGridRowSpan(currentTimeIndicator, int.MaxValue);
 			Grid.SetColumnSpan(currentTimeIndicator, int.MaxValue);
 			itemRowMain.Children.Add(currentTimeIndicator);
 		}
@@ -128,25 +128,25 @@ namespace IxvoTran.Scheduling.Wpf
             // The horizontal scroll value counts bottom-timeline steps. Example: unit hour,
             // UnitCount 2, scroll value 3 shows the first cell 6 hours after start.
             int hHalue = (int)Calendar.GetHScrollBar.Value;
-            DateTime displayedEndDate = DateMath.AddUnits(start, bottomSettings.Unit, bottomSettings.UnitCount * hHalue);
+            DateTime displayedEndDate = TimelineScaling.AddUnits(start, bottomSettings.Unit, bottomSettings.UnitCount * hHalue);
 
             DateTime currentTime = displayedEndDate;
             // Ticks per pixel inside one bottom cell. Example: a one-hour step is 36,000,000,000
             // ticks; with CellSize 60 that gives 600,000,000 ticks per pixel. A CellSize of 0
             // throws DivideByZeroException.
-            long lPart = ((DateMath.AddUnits(currentTime, bottomSettings.Unit, bottomSettings.UnitCount).Ticks - currentTime.Ticks) / cellSize);
+            long lPart = ((TimelineScaling.AddUnits(currentTime, bottomSettings.Unit, bottomSettings.UnitCount).Ticks - currentTime.Ticks) / cellSize);
 
             DateTime currentDate = currentTime;
             // The top and middle rows find the last rounded date at or before the first visible
             // time, so a cell that starts left of the view is still labelled.
             if (Type == ResourceViewTimelineType.Top)
             {
-                currentDate = Calendar.GetRoundedDate(start, DateStep.Back, null, false, "UpdateDayItemRow");
+                currentDate = Calendar.GetRoundedDate(start, DragMode.Start, null, false, "UpdateDayItemRow");
                 DateTime tempDate = currentDate;
                 
                 do
                 {
-                    tempDate = Calendar.GetRoundedDate(tempDate, DateStep.Next, null, false, "UpdateDayItemRow");
+                    tempDate = Calendar.GetRoundedDate(tempDate, DragMode.End, null, false, "UpdateDayItemRow");
                     if (tempDate <= currentTime)
                         currentDate = tempDate;
                 }
@@ -154,12 +154,12 @@ namespace IxvoTran.Scheduling.Wpf
             }
             else if (Type == ResourceViewTimelineType.Middle)
             {
-                currentDate = Calendar.GetRoundedDate(start, DateStep.Back, null, false, "UpdateDayItemRow");
+                currentDate = Calendar.GetRoundedDate(start, DragMode.Start, null, false, "UpdateDayItemRow");
                 DateTime tempDate = currentDate;
 
                 do
                 {
-                    tempDate = Calendar.GetRoundedDate(tempDate, DateStep.Next, null, false, "UpdateDayItemRow");
+                    tempDate = Calendar.GetRoundedDate(tempDate, DragMode.End, null, false, "UpdateDayItemRow");
                     if (tempDate <= currentTime)
                         currentDate = tempDate;
                 }
@@ -179,9 +179,9 @@ namespace IxvoTran.Scheduling.Wpf
                     if (currentDate <= currentTime)
                     {
                         if (Type == ResourceViewTimelineType.Top)
-                            currentDate = Calendar.GetRoundedDate(currentDate, DateStep.Next, null, false, "UpdateDayItemRow");
+                            currentDate = Calendar.GetRoundedDate(currentDate, DragMode.End, null, false, "UpdateDayItemRow");
                         else if (Type == ResourceViewTimelineType.Middle)
-                            currentDate = Calendar.GetRoundedDate(currentDate, DateStep.Next, null, false, "UpdateDayItemRow");
+                            currentDate = Calendar.GetRoundedDate(currentDate, DragMode.End, null, false, "UpdateDayItemRow");
 
                         changeCurrentDate = true;
                     }
@@ -196,20 +196,20 @@ namespace IxvoTran.Scheduling.Wpf
                     if (cellIndex < cells.Count)
                     {
                         newCell = cells[cellIndex];
-                        TimelineBorderHelper.SetGridColumn(newCell, columnIndex);
+                        ControlExtensions.SetGridColumn(newCell, columnIndex);
 
                         newLine = lines[cellIndex];
-                        TimelineBorderHelper.SetGridColumn(newLine, columnIndex);
+                        ControlExtensions.SetGridColumn(newLine, columnIndex);
                     }
                     else
                     {
                         newCell = CreateCell();
-                        TimelineBorderHelper.SetGridColumn(newCell, columnIndex);
+                        ControlExtensions.SetGridColumn(newCell, columnIndex);
                         itemRowMain.Children.Add(newCell);
                         cells.Add(newCell);
 
                         newLine = CreateLine();
-                        TimelineBorderHelper.SetGridColumn(newLine, columnIndex);
+                        ControlExtensions.SetGridColumn(newLine, columnIndex);
                         itemRowMain.Children.Add(newLine);
                         lines.Add(newLine);
                     }
@@ -244,11 +244,11 @@ namespace IxvoTran.Scheduling.Wpf
                         if (columnIndex > 0)
                         {
                             double dw = (currentTime.Ticks - tempDate.Ticks) / lPart;
-                            if (TimelineBorderHelper.GetGridColumn(newCell) > 0)
+                            if (ControlExtensions.GetGridColumn(newCell) > 0)
                             {
                                 newCell.Margin = new Thickness(-dw, 0, 0, 0);
                             }
-                            if (TimelineBorderHelper.GetGridColumn(newLine) > 0)
+                            if (ControlExtensions.GetGridColumn(newLine) > 0)
                             {
                                 newLine.Margin = new Thickness(-dw, 0, 0, 0);
                             }
@@ -263,7 +263,7 @@ namespace IxvoTran.Scheduling.Wpf
                         upperCell.SetValue(Grid.ColumnSpanProperty, (int)upperCell.GetValue(Grid.ColumnSpanProperty) + 1);
                 }
 
-                currentTime = DateMath.AddUnits(currentTime, bottomSettings.Unit, bottomSettings.UnitCount);
+                currentTime = TimelineScaling.AddUnits(currentTime, bottomSettings.Unit, bottomSettings.UnitCount);
                 columnIndex++;
                 width += cellSize;
 
@@ -343,8 +343,8 @@ namespace IxvoTran.Scheduling.Wpf
             Border bottomLine = new Border();
 
             bottomLine.BorderThickness = new Thickness(1, 0, 0, 0);
-            TimelineBorderHelper.SetGridRow(bottomLine, 0);
-            TimelineBorderHelper.SetGridRowSpan(bottomLine, 2);
+            ControlExtensions.SetGridRow(bottomLine, 0);
+            ControlExtensions.SetGridRowSpan(bottomLine, 2);
             bottomLine.Height = Calendar.ResourceViewSettings.TickSize;
             bottomLine.VerticalAlignment = VerticalAlignment.Bottom;
             bottomLine.SetBinding(Border.BorderBrushProperty, new Binding("BorderBrush") { Source = CurrentSettings.CalendarStyle });
@@ -360,7 +360,7 @@ namespace IxvoTran.Scheduling.Wpf
         {
             TextBlock tb = new TextBlock();
             tb.TextAlignment = System.Windows.TextAlignment.Center;
-            TimelineBorderHelper.BindTextBlockStyle(tb, CurrentSettings.CalendarStyle);
+            ControlExtensions.BindTextBlockStyle(tb, CurrentSettings.CalendarStyle);
             tb.SetBinding(TextBlock.PaddingProperty, new Binding("Padding") { Source = CurrentSettings.CalendarStyle });
 
             Border wrapper = new Border();
@@ -368,7 +368,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrapper.SetBinding(Border.BackgroundProperty, new Binding("Background") { Source = CurrentSettings.CalendarStyle });
 
             wrapper.MouseDown += new MouseButtonEventHandler(ItemRowHeaderItem_MouseDown);
-            TimelineBorderHelper.SetGridRowSpan(wrapper, 2);
+            ControlExtensions.SetGridRowSpan(wrapper, 2);
 
             return wrapper;
         }
@@ -380,7 +380,7 @@ namespace IxvoTran.Scheduling.Wpf
         void ItemRowHeaderItem_MouseDown(object sender, MouseButtonEventArgs e)
         {
             Border owner = sender as Border;
-            Rect rect = TimelineBorderHelper.GetBoundsRelativeTo(owner, Calendar);
+            Rect rect = ControlExtensions.GetBoundsRelativeTo(owner, Calendar);
             
             object tag = (owner.Child as TextBlock).Tag;
             DateTime dtTag = tag == null ? DateTime.MinValue : (DateTime)tag;

@@ -20,31 +20,25 @@ namespace IxvoTran.Scheduling.Wpf
     }
 
     /// <summary>
-    /// Members without an explicit value take 0, 1 and 2, which gives NoParts, ShowHeader and
-    /// ShowFooter distinct bits. MultiCalendar is listed out of numeric order but still has its own
-    /// bit, 0x100.
+    /// One bit per kind of layout part, so a mask selects the parts a layout visitor acts on.
     /// </summary>
     [Flags]
     internal enum CalendarFeatures
     {
-        NoParts,
-        ShowHeader,
-        ShowFooter,
-        ShowBorder = 4,
-        ShowGrid = 8,
-        Calendar = 16,
-        MultiCalendar = 0x100,
-        ShowToday = 32,
-        ShowWeekNumbers = 0x40,
-        ShowTooltips = 0x80,
-        ShowLabels = 0x200,
-        ShowResources = 0x400,
-        ShowNavigation = 0x800,
-        /// <summary>
-        /// This is the union of all twelve bits: 1+2+4+8+16+32+64+128+256+512+1024+2048 = 4095
-        /// (0xFFF).
-        /// </summary>
-        AllParts = ShowHeader|ShowFooter|ShowBorder|ShowGrid|Calendar|MultiCalendar|ShowToday|ShowWeekNumbers|ShowTooltips|ShowLabels|ShowResources|ShowNavigation
+        None = 0,
+        CellLayout = 0x1,
+        RowLayout = 0x2,
+        ColumnLayout = 0x4,
+        ItemLayout = 0x8,
+        GroupLayout = 0x10,
+        HeaderLayout = 0x20,
+        TaskLayout = 0x40,
+        TimetableLayout = 0x80,
+        DayLayout = 0x100,
+        MonthLayout = 0x200,
+        WeekLayout = 0x400,
+        ResourceLayout = 0x800,
+        AllLayouts = 0xFFF
     }
 
     internal enum DisplayMode
@@ -64,16 +58,10 @@ namespace IxvoTran.Scheduling.Wpf
 
     internal enum ScaleMode
     {
-        Single = 0,
-        Double = 1,
-        Triple = 2
-    }
-
-    internal enum TextAlignment
-    {
-        Start = 0,
-        Center = 1,
-        End = 2
+        None = 0,
+        Show = 1,
+        SameTime = 2,
+        AllDayOnly = 3
     }
 
     internal enum SelectionMode
@@ -84,25 +72,35 @@ namespace IxvoTran.Scheduling.Wpf
 
     internal enum DragMode
     {
-        Move = 0,
-        Copy = 1
+        Start = 0,
+        End = 1,
+        ResizeEnd = 2
     }
 
     internal enum LayoutChangeKind
     {
-        Created = 0,
-        Updated = 1,
-        Deleted = 2,
-        Moved = 3,
-        Resized = 4,
-        Hidden = 5,
-        Shown = 6,
-        Selected = 7,
-        Deselected = 8,
-        Expanded = 9,
-        Collapsed = 10,
-        Scrolled = 11,
-        Refreshed = 12
+        Full = 0,
+        Reset = 1,
+        Change = 2,
+        Settings = 3,
+        UpdateAll = 4,
+        UpdateLayout = 5,
+        UpdateItems = 6,
+        UpdateLanes = 7,
+        UpdateSelection = 8,
+        UpdateVisuals = 9,
+        UpdateOptions = 10,
+        UpdateScroll = 11,
+        HScroll = 12,
+        DateRange = 13,
+        AlignRows = 14,
+        InvalidateItems = 15,
+        ItemSelectorSize = 16,
+        MoveItem = 17,
+        RemoveItem = 18,
+        ResetVirtualScreen = 19,
+        RestorePosition = 20,
+        Timelines = 21
     }
 
     internal struct CellIndex
@@ -161,7 +159,8 @@ namespace IxvoTran.Scheduling.Wpf
     public enum ResourceViewStyle
     {
         General = 0,
-        Lanes = 1
+        Lanes = 1,
+        Timeline = 2
     }
 
     /// <summary>

@@ -151,9 +151,9 @@ namespace IxvoTran.Scheduling.Wpf
 						{
 							SolidColorBrush scb = ParentControl.LineBrush as SolidColorBrush;
 							if (ParentControl.Orientation == Orientation.Vertical)
-								LongLineBrush = TimelineBorderHelper.CreateTwoColorBrush(Color.FromArgb(0x00, scb.Color.R, scb.Color.G, scb.Color.B), scb.Color, 0);
+								LongLineBrush = ControlExtensions.CreateTwoColorBrush(Color.FromArgb(0x00, scb.Color.R, scb.Color.G, scb.Color.B), scb.Color, 0);
 							else
-								LongLineBrush = TimelineBorderHelper.CreateTwoColorBrush(Color.FromArgb(0x00, scb.Color.R, scb.Color.G, scb.Color.B), scb.Color, 90);
+								LongLineBrush = ControlExtensions.CreateTwoColorBrush(Color.FromArgb(0x00, scb.Color.R, scb.Color.G, scb.Color.B), scb.Color, 90);
 						}
 						else
 							LongLineBrush = ParentControl.LineBrush;

@@ -214,7 +214,7 @@ namespace IxvoTran.Scheduling.Wpf
 		/// line. The gradient goes from fully transparent to an alpha of 130 out of 255 (about 51%
 		/// opaque) in the same colour as the now brush.
 		/// </summary>
-		private static Brush defaultNowFillBrush = TimelineBorderHelper.
+		private static Brush defaultNowFillBrush = ControlExtensions.
 			CreateTwoColorBrush(
 				Color.FromArgb(0, defaultNowColor.R, defaultNowColor.G, defaultNowColor.B),
 				Color.FromArgb(130, defaultNowColor.R, defaultNowColor.G, defaultNowColor.B),

@@ -7,14 +7,22 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Xml;
+#if WPF
+using IxvoTran.Json.Wpf;
+#else
 using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Scheduling
 {
 	/// <summary>
 	/// Represents a calendar item.
 	/// </summary>
+#if WPF
+	public abstract class Item : ICloneable, INotifyPropertyChanged
+#else
 	public abstract class Item : ICloneable
+#endif
 	{
 		/// <summary>
 		/// Initializes a new instance of Item class.
@@ -301,6 +309,9 @@ namespace IxvoTran.Scheduling
 		{
 			if (startTimeChanged != null)
 				startTimeChanged(this, e);
+#if WPF
+			OnPropertyChanged("StartTime");
+#endif
 		}
 
 		/// <summary>
@@ -310,6 +321,9 @@ namespace IxvoTran.Scheduling
 		{
 			if (endTimeChanged != null)
 				endTimeChanged(this, e);
+#if WPF
+			OnPropertyChanged("EndTime");
+#endif
 		}
 
 		/// <summary>
@@ -320,6 +334,9 @@ namespace IxvoTran.Scheduling
 		{
 			if (resourcesChanged != null)
 				resourcesChanged(this, e);
+#if WPF
+			OnPropertyChanged("Resource");
+#endif
 		}
 
 		/// <summary>
@@ -330,6 +347,9 @@ namespace IxvoTran.Scheduling
 		{
 			if (appearanceChanged != null)
 				appearanceChanged(this, e);
+#if WPF
+			OnPropertyChanged("Settings");
+#endif
 		}
 
 		/// <summary>
@@ -340,6 +360,34 @@ namespace IxvoTran.Scheduling
 			OnAppearanceChanged(EventArgs.Empty);
 		}
 
+#if WPF
+		/// <summary>
+		/// Raised when a property of the item changes, so the item presenters of the WPF calendar
+		/// refresh it.
+		/// </summary>
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		private void OnPropertyChanged(string propertyName)
+		{
+			if (PropertyChanged != null)
+				PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+		}
+
+		/// <summary>
+		/// Gets whether the item is an all-day event or lasts a day or more, so the timetable
+		/// shows it among the day items.
+		/// </summary>
+		internal bool IsAllDayItem
+		{
+			get { return AllDayEvent || EndTime - StartTime >= TimeSpan.FromDays(1); }
+		}
+
+		/// <summary>
+		/// Set while an interactive modification of the item is canceled.
+		/// </summary>
+		internal bool CancelInteract;
+
+#endif
 		private EventHandler exceptionCreated;
 		internal event EventHandler ExceptionCreated
 		{
@@ -629,6 +677,7 @@ namespace IxvoTran.Scheduling
 		/// </summary>
 		public abstract Reminder Reminder { get; set; }
 
+#if !WPF
 		/// <summary>
 		/// Gets or sets the style of this item.
 		/// </summary>
@@ -649,6 +698,7 @@ namespace IxvoTran.Scheduling
 		/// </summary>
 		public abstract Style PointedSelectedStyle { get; set; }
 
+#endif
 		/// <summary>
 		/// Gets or sets a value indicating whether this item is visible.
 		/// </summary>

@@ -9,7 +9,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
+#if WPF
+using IxvoTran.Json.Wpf;
+#else
 using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Scheduling
 {
@@ -134,12 +138,15 @@ namespace IxvoTran.Scheduling
 		/// <param name="contentType">Specifies the type of the output data.</param>
 		public void SaveTo(string fileName, ContentType contentType)
 		{
+#if !WPF
 			if (contentType == ContentType.Binary)
 			{
 				using (Stream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
 					SaveToStream(stream);
 			}
-			else if (contentType == ContentType.Xml)
+			else
+#endif
+			if (contentType == ContentType.Xml)
 			{
 				XmlDocument doc = new XmlDocument();
 				SaveToXml(doc);
@@ -158,12 +165,15 @@ namespace IxvoTran.Scheduling
 		/// <param name="contentType">Specifies the type of the input data.</param>
 		public void LoadFrom(string fileName, ContentType contentType)
 		{
+#if !WPF
 			if (contentType == ContentType.Binary)
 			{
 				using (Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
 					LoadFromStream(stream);
 			}
-			else if (contentType == ContentType.Xml)
+			else
+#endif
+			if (contentType == ContentType.Xml)
 			{
 				XmlDocument doc = new XmlDocument();
 				// With no resolver, external entities and DTDs referenced by the document are not
@@ -515,6 +525,7 @@ namespace IxvoTran.Scheduling
 		/// <param name="contentType">Specifies how to serialize the schedule items and resources.</param>
 		public string SaveToString(ContentType contentType)
 		{
+#if !WPF
 			if (contentType == ContentType.Binary)
 			{
 				MemoryStream ms = new MemoryStream();
@@ -533,7 +544,9 @@ namespace IxvoTran.Scheduling
 				builder.Append('\0');	// mark the end of the string
 				return builder.ToString();
 			}
-			else if (contentType == ContentType.Xml)
+			else
+#endif
+			if (contentType == ContentType.Xml)
 			{
 				XmlDocument doc = new XmlDocument();
 				SaveToXml(doc);
@@ -555,6 +568,7 @@ namespace IxvoTran.Scheduling
 		/// <param name="contentType">Specifies the type of the input data.</param>
 		public void LoadFromString(string content, ContentType contentType)
 		{
+#if !WPF
 			if (contentType == ContentType.Binary)
 			{
 				// An odd trailing character is dropped. byte.Parse throws on any pair that is not
@@ -570,7 +584,9 @@ namespace IxvoTran.Scheduling
 				using (MemoryStream ms = new MemoryStream(buffer))
 					LoadFromStream(ms);
 			}
-			else if (contentType == ContentType.Xml)
+			else
+#endif
+			if (contentType == ContentType.Xml)
 			{
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;

@@ -6,7 +6,11 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Xml;
+#if WPF
+using IxvoTran.Json.Wpf;
+#else
 using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Scheduling
 {

@@ -61,7 +61,7 @@ namespace IxvoTran.Scheduling.Outlook
 
 			try
 			{
-				BCJ contactManager = new BCJ (outlook);
+				Support.ContactItemMapper contactManager = new Support.ContactItemMapper (outlook);
 
 				foreach (Contact item in this.schedule.Contacts)
 				{
@@ -71,7 +71,7 @@ namespace IxvoTran.Scheduling.Outlook
 					{
 						// Each exported contact becomes a new Outlook item, so exporting twice
 						// creates duplicates.
-						var target = contactManager.U (item) as ContactItem;
+						var target = contactManager.ToOutlook (item) as ContactItem;
 						target.Save ();
 					}
 				}
@@ -94,13 +94,13 @@ namespace IxvoTran.Scheduling.Outlook
 			{
 				// One converter serves the whole loop and creates a fresh appointment for each
 				// schedule item.
-				NCJ itemManager = new NCJ (outlook);
+				Support.AppointmentItemMapper itemManager = new Support.AppointmentItemMapper (outlook);
 
 				foreach (Item item in this.schedule.Items)
 				{
 					if (this.RaiseItemExporting (item))
 					{
-						var target = itemManager.U (item) as AppointmentItem;
+						var target = itemManager.ToOutlook (item) as AppointmentItem;
 						target.Save ();
 					}
 				}

@@ -102,14 +102,14 @@ namespace IxvoTran.Scheduling.Outlook
 
 			try
 			{
-				BCJ contactManager = new BCJ (outlook);
+				Support.ContactItemMapper contactManager = new Support.ContactItemMapper (outlook);
 				var items = folder.Items;
 				// Contacts are walked with GetFirst and GetNext, and the walk stops on null.
 				var item = this.GetFirstContact (items, true);
 
 				while (item != null)
 				{
-					var contact = contactManager.P (item) as Contact;
+					var contact = contactManager.FromOutlook (item) as Contact;
 					if (RaiseContactImporting (contact))
 						this.schedule.Contacts.Add (contact);
 
@@ -166,7 +166,7 @@ namespace IxvoTran.Scheduling.Outlook
 
 			try
 			{
-				NCJ itemManager = new NCJ (outlook);
+				Support.AppointmentItemMapper itemManager = new Support.AppointmentItemMapper (outlook);
 				// A null ItemType leaves the choice of the created item type to the converter.
 				itemManager.ItemType = this.itemType;
 
@@ -175,7 +175,7 @@ namespace IxvoTran.Scheduling.Outlook
 				for (int i = 0; i < items.Count; i++)
 				{
 					var item = items[i + 1] as AppointmentItem;
-					var target = itemManager.P (item) as Item;
+					var target = itemManager.FromOutlook (item) as Item;
 					if (this.RaiseItemImporting (target))
 						this.schedule.Items.Add (target);
 				}

@@ -24,7 +24,7 @@ namespace IxvoTran.Scheduling.Outlook
                 uid = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
 
                 Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(uid);
-                Data = VCJ.JJ(97L, stream);
+                Data = Support.ResourceDecoder.Decode(97L, stream);
             }
         }
         

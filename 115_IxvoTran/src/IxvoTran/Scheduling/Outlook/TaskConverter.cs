@@ -5,7 +5,7 @@ using IxvoTran.Scheduling;
 
 namespace IxvoTran.Scheduling.Outlook
 {
-	internal class TaskConverter : ACJ
+	internal class TaskConverter : Support.ItemMapper
 	{
 		private Microsoft.Office.Interop.Outlook.Application olApp;
 
@@ -18,7 +18,7 @@ namespace IxvoTran.Scheduling.Outlook
 		}
 
 		/// <summary>
-		/// Converts an Outlook task into a new schedule task with a message-type reminder.
+		/// Converts an Outlook task into a new schedule task with an exact-time reminder.
 		/// </summary>
 		public object P (object obj)
 		{
@@ -39,7 +39,7 @@ namespace IxvoTran.Scheduling.Outlook
 			{
 				PlaySound = olTask.ReminderPlaySound,
 				SoundFileName = olTask.ReminderSoundFile,
-				Type = ReminderType.DisplayMessage,
+				Type = ReminderType.Exact,
 				Time = olTask.ReminderTime,
 			};
 			task.Reminder = reminder;
@@ -80,7 +80,7 @@ namespace IxvoTran.Scheduling.Outlook
 			{
 				case TaskPriority.Low:
 					return StringTable.GetString (798);
-				case TaskPriority.Standard:
+				case TaskPriority.Normal:
 					return StringTable.GetString (801);
 				case TaskPriority.High:
 					return StringTable.GetString (804);
@@ -94,7 +94,7 @@ namespace IxvoTran.Scheduling.Outlook
 		{
 			try
 			{
-				// Numeric priorities map 1 to 3 to Low, 4 to 6 to Standard, and higher values to
+				// Numeric priorities map 1 to 3 to Low, 4 to 6 to Normal, and higher values to
 				// High.
 				int prio = int.Parse (priority);
 
@@ -102,14 +102,14 @@ namespace IxvoTran.Scheduling.Outlook
 					return TaskPriority.Low;
 
 				if (prio <= 6)
-					return TaskPriority.Standard;
+					return TaskPriority.Normal;
 
 				return TaskPriority.High;
 			}
 			catch
 			{
 				// Non-numeric priorities use the first letter's offset from 'A', for example "C"
-				// gives 2 and maps to Low, and "K" gives 10 and maps to Standard.
+				// gives 2 and maps to Low, and "K" gives 10 and maps to Normal.
 				char c = 'A';
 				int prio = priority[0] - c;
 
@@ -117,7 +117,7 @@ namespace IxvoTran.Scheduling.Outlook
 					return TaskPriority.Low;
 
 				if (prio <= 16)
-					return TaskPriority.Standard;
+					return TaskPriority.Normal;
 
 				return TaskPriority.High;
 			}

@@ -1,7 +1,11 @@
 using System;
 using System.Windows;
 
+#if SILVERLIGHT
 namespace IxvoTran.Scheduling.Silverlight
+#else
+namespace IxvoTran.Scheduling.Wpf
+#endif
 {
 	/// <summary>
 	/// Describes an event that is charged with a DateTime.
@@ -62,6 +66,42 @@ namespace IxvoTran.Scheduling.Silverlight
 		private Rect bounds_;
 		private DateTime date_;
 		private int index_;
+#if !SILVERLIGHT
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="DateEventArgs"/> class for a click on a
+		/// date with the given mouse button states and click count.
+		/// </summary>
+		internal DateEventArgs(DateTime date, Rect bounds, System.Windows.Input.MouseButtonState leftButton,
+			System.Windows.Input.MouseButtonState middleButton, System.Windows.Input.MouseButtonState rightButton, int clicks)
+			: this(date, bounds)
+		{
+			LeftButton = leftButton;
+			MiddleButton = middleButton;
+			RightButton = rightButton;
+			Clicks = clicks;
+		}
+
+		/// <summary>
+		/// Gets the state of the left mouse button.
+		/// </summary>
+		public System.Windows.Input.MouseButtonState LeftButton { get; private set; }
+
+		/// <summary>
+		/// Gets the state of the middle mouse button.
+		/// </summary>
+		public System.Windows.Input.MouseButtonState MiddleButton { get; private set; }
+
+		/// <summary>
+		/// Gets the state of the right mouse button.
+		/// </summary>
+		public System.Windows.Input.MouseButtonState RightButton { get; private set; }
+
+		/// <summary>
+		/// Gets the number of clicks.
+		/// </summary>
+		public int Clicks { get; private set; }
+#endif
 	}
 
 	/// <summary>

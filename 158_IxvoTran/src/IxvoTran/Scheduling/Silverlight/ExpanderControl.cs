@@ -1,4 +1,8 @@
+#if SILVERLIGHT
 namespace IxvoTran.Scheduling.Silverlight
+#else
+namespace IxvoTran.Scheduling.Wpf
+#endif
 {
     using System;
     using System.Windows;

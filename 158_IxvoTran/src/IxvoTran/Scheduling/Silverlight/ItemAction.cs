@@ -1,6 +1,10 @@
 using System;
 
+#if SILVERLIGHT
 namespace IxvoTran.Scheduling.Silverlight
+#else
+namespace IxvoTran.Scheduling.Wpf
+#endif
 {
     /// <summary>
     /// Defines the actions that are associated with editing Item elements.

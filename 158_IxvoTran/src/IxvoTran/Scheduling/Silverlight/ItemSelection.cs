@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using App.MultiCalendarCells;
 
+#if SILVERLIGHT
 namespace IxvoTran.Scheduling.Silverlight
+#else
+namespace IxvoTran.Scheduling.Wpf
+#endif
 {
 	/// <summary>
 	/// Represents the collection of currently selected scheduler items.
@@ -13,11 +17,11 @@ namespace IxvoTran.Scheduling.Silverlight
 		/// Backing delegate for the internal Changed event; stays null until a handler subscribes.
 		/// </summary>
 		private EventHandler selectionChanged;
-		private List<CalendarItem> items;
+		private List<UniqueItem> items;
 
         internal ItemSelection()
         {
-            items = new List<CalendarItem>();
+            items = new List<UniqueItem>();
         }
 
 		/// <summary>
@@ -30,7 +34,7 @@ namespace IxvoTran.Scheduling.Silverlight
 			// actually grows.
 			if (!Contains(item))
 			{
-				items.Add(new CalendarItem(item));
+				items.Add(new UniqueItem(item));
 
 				OnSelectionChanged(EventArgs.Empty);
 			}
@@ -42,7 +46,7 @@ namespace IxvoTran.Scheduling.Silverlight
 		/// <param name="item">item to be removed.</param>
 		public void Remove(Item item)
 		{
-			foreach (CalendarItem si in items)
+			foreach (UniqueItem si in items)
 			{
 				if (si.Represents(item))
 				{
@@ -66,7 +70,7 @@ namespace IxvoTran.Scheduling.Silverlight
 			int i = 0;
 			while (i < items.Count)
 			{
-				CalendarItem si = items[i];
+				UniqueItem si = items[i];
 				// The index advances only when nothing was removed, because RemoveAt shifts the
 				// next entry into slot i.
 				if (si.Item == item)
@@ -90,7 +94,7 @@ namespace IxvoTran.Scheduling.Silverlight
 		/// <returns>True for selected items, false otherwise.</returns>
 		public bool Contains(Item item)
 		{
-			foreach (CalendarItem i in items)
+			foreach (UniqueItem i in items)
 			{
 				if (i.Represents(item))
 					return true;

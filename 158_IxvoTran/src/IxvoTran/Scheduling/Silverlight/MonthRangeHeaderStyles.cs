@@ -1,6 +1,10 @@
 using System;
 
+#if SILVERLIGHT
 namespace IxvoTran.Scheduling.Silverlight
+#else
+namespace IxvoTran.Scheduling.Wpf
+#endif
 {
 	/// <summary>
 	/// Defines the types of MonthRange headers that can be displayed on a MonthRange visualization.

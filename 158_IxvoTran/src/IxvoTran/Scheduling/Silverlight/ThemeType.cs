@@ -2,7 +2,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
+#if SILVERLIGHT
 namespace IxvoTran.Scheduling.Silverlight
+#else
+namespace IxvoTran.Scheduling.Wpf
+#endif
 {
     /// <summary>
     /// Defines the available themes.

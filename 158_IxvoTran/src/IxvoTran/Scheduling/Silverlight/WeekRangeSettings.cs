@@ -3,7 +3,11 @@ using System.Windows;
 using System.Windows.Media;
 using App.MultiCalendarCells;
 
+#if SILVERLIGHT
 namespace IxvoTran.Scheduling.Silverlight
+#else
+namespace IxvoTran.Scheduling.Wpf
+#endif
 {
     /// <summary>
     /// Contains settings for WeekRangeView.

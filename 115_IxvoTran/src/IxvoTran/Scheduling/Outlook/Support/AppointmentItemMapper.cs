@@ -5,7 +5,7 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 	/// <summary>
 	/// Converts between the client's appointment items and scheduling items, including attendees,
 	/// reminders and recurrence. Some fields are lossy: for example, a reminder always comes back
-	/// with type Sound.
+	/// with type Leading.
 	/// </summary>
 	internal class AppointmentItemMapper : ItemMapper {
 		/// <summary>
@@ -73,7 +73,7 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 			reminder = new IxvoTran.Scheduling.Reminder();
 			reminder.PlaySound = appointment.ReminderPlaySound;
 			reminder.SoundFileName = appointment.ReminderSoundFile;
-			reminder.Type = IxvoTran.Scheduling.ReminderType.Sound;
+			reminder.Type = IxvoTran.Scheduling.ReminderType.Leading;
 			// Whole minutes before start become a TimeSpan. For example, 15 gives 00:15:00.
 			reminder.TimeInterval = System.TimeSpan.FromMinutes(appointment.ReminderMinutesBeforeStart);
 			item.Reminder = reminder;
@@ -99,7 +99,7 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 						recurrence.DailyRecurrence = IxvoTran.Scheduling.DailyRecurrence.ByDayInterval;
 						recurrence.Days = pattern.Interval;
 					} else {
-						recurrence.DailyRecurrence = IxvoTran.Scheduling.DailyRecurrence.EveryWeekday;
+						recurrence.DailyRecurrence = IxvoTran.Scheduling.DailyRecurrence.EveryWorkday;
 					}
 				}
 				if (pattern.RecurrenceType == Microsoft.Office.Interop.Outlook.OlRecurrenceType.olRecursMonthly) {
@@ -131,7 +131,7 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 				}
 				if (pattern.RecurrenceType == Microsoft.Office.Interop.Outlook.OlRecurrenceType.olRecursYearly) {
 					recurrence.Pattern = IxvoTran.Scheduling.RecurrencePattern.Yearly;
-					recurrence.YearlyRecurrence = IxvoTran.Scheduling.YearlyRecurrence.ByDayNumber;
+					recurrence.YearlyRecurrence = IxvoTran.Scheduling.YearlyRecurrence.SpecificDate;
 					recurrence.DayOfMonth = pattern.DayOfMonth;
 					recurrence.MonthOfYear = pattern.MonthOfYear;
 				}
@@ -183,7 +183,7 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 					pattern.RecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType.olRecursDaily;
 					if (item.Recurrence.DailyRecurrence == IxvoTran.Scheduling.DailyRecurrence.ByDayInterval) {
 						pattern.Interval = item.Recurrence.Days;
-					} else if (item.Recurrence.DailyRecurrence == IxvoTran.Scheduling.DailyRecurrence.EveryWeekday) {
+					} else if (item.Recurrence.DailyRecurrence == IxvoTran.Scheduling.DailyRecurrence.EveryWorkday) {
 						pattern.RecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType.olRecursWeekly;
 						pattern.DayOfWeekMask = WeekdaysMask;
 					} else {
@@ -210,7 +210,7 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 					pattern.DayOfWeekMask = ToOlDaysOfWeek(item.Recurrence.DaysOfWeek);
 				}
 				if (item.Recurrence.Pattern == IxvoTran.Scheduling.RecurrencePattern.Yearly) {
-					if (item.Recurrence.YearlyRecurrence == IxvoTran.Scheduling.YearlyRecurrence.ByDayNumber) {
+					if (item.Recurrence.YearlyRecurrence == IxvoTran.Scheduling.YearlyRecurrence.SpecificDate) {
 						pattern.RecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType.olRecursYearly;
 						pattern.DayOfMonth = item.Recurrence.DayOfMonth;
 						pattern.MonthOfYear = item.Recurrence.MonthOfYear;
@@ -236,7 +236,7 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 		}
 		/// <summary>
 		/// Maps a whole mask to one day type. A single day and the three combined masks map
-		/// exactly. Any other combination falls back to Day.
+		/// exactly. Any other combination falls back to AnyDay.
 		/// </summary>
 		private IxvoTran.Scheduling.DayOfWeekType ToDayOfWeekType(Microsoft.Office.Interop.Outlook.OlDaysOfWeek days) {
 			switch (days) {
@@ -255,17 +255,17 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 			case Microsoft.Office.Interop.Outlook.OlDaysOfWeek.olSaturday:
 				return IxvoTran.Scheduling.DayOfWeekType.Saturday;
 			case AllDaysMask:
-				return IxvoTran.Scheduling.DayOfWeekType.Day;
+				return IxvoTran.Scheduling.DayOfWeekType.AnyDay;
 			case WeekdaysMask:
-				return IxvoTran.Scheduling.DayOfWeekType.Weekday;
+				return IxvoTran.Scheduling.DayOfWeekType.Workday;
 			case WeekendMask:
-				return IxvoTran.Scheduling.DayOfWeekType.WeekendDay;
+				return IxvoTran.Scheduling.DayOfWeekType.Weekend;
 			default:
-				return IxvoTran.Scheduling.DayOfWeekType.Day;
+				return IxvoTran.Scheduling.DayOfWeekType.AnyDay;
 			}
 		}
 		/// <summary>
-		/// This is the reverse of ToDayOfWeekType. Day and unknown values map to all seven days.
+		/// This is the reverse of ToDayOfWeekType. AnyDay and unknown values map to all seven days.
 		/// </summary>
 		private Microsoft.Office.Interop.Outlook.OlDaysOfWeek ToOlDayOfWeek(IxvoTran.Scheduling.DayOfWeekType day) {
 			switch (day) {
@@ -283,11 +283,11 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 				return Microsoft.Office.Interop.Outlook.OlDaysOfWeek.olSaturday;
 			case IxvoTran.Scheduling.DayOfWeekType.Sunday:
 				return Microsoft.Office.Interop.Outlook.OlDaysOfWeek.olSunday;
-			case IxvoTran.Scheduling.DayOfWeekType.Day:
+			case IxvoTran.Scheduling.DayOfWeekType.AnyDay:
 				return AllDaysMask;
-			case IxvoTran.Scheduling.DayOfWeekType.Weekday:
+			case IxvoTran.Scheduling.DayOfWeekType.Workday:
 				return WeekdaysMask;
-			case IxvoTran.Scheduling.DayOfWeekType.WeekendDay:
+			case IxvoTran.Scheduling.DayOfWeekType.Weekend:
 				return WeekendMask;
 			default:
 				return AllDaysMask;

@@ -1,0 +1,30 @@
+using System;
+using IxvoTran.Scheduling;
+using Xunit;
+
+public class SerializationTests
+{
+    // The WPF build saves JSON through 083's JsonSerializationContext over the shared Schedule.
+    [Fact]
+    public void ScheduleRoundTripsThroughJson()
+    {
+        if (!Schedule.IsClassRegistered(typeof(TestItem)))
+            Schedule.RegisterItemClass(typeof(TestItem), "test", 1);
+        Schedule schedule = new Schedule();
+        TestItem item = new TestItem { StartTime = new DateTime(2026, 1, 5, 9, 0, 0), EndTime = new DateTime(2026, 1, 5, 10, 0, 0) };
+        schedule.Items.Add(item);
+        item.Recurrence = new Recurrence
+        {
+            Pattern = RecurrencePattern.Weekly, Weeks = 2, DaysOfWeek = DaysOfWeek.Tuesday | DaysOfWeek.Friday,
+            StartDate = new DateTime(2026, 1, 5), RecurrenceEnd = RecurrenceEnd.NumOccurrences, NumOccurrences = 7
+        };
+
+        Schedule loaded = new Schedule();
+        loaded.LoadFromJson(schedule.SaveToJson());
+
+        // The base item saves its recurrence (an Appointment adds its own fields).
+        TestItem copy = Assert.IsType<TestItem>(Assert.Single(loaded.Items));
+        Assert.Equal(DaysOfWeek.Tuesday | DaysOfWeek.Friday, copy.Recurrence.DaysOfWeek);
+        Assert.Equal(7, copy.Recurrence.GenerateItems(new DateTime(2026, 1, 1), new DateTime(2027, 1, 1)).Count);
+    }
+}
