@@ -62,7 +62,7 @@ namespace IxvoTran.Charting.iOS
 				var p = touch.LocationInView(touch.View);
 				Xamarin.Forms.Size s = new Xamarin.Forms.Size();
 				Element.HandleTouchDown(22,
-					p.ToPoint(), s, 0.0, 0.0, 0);
+					p.ToPoint(), s, 0, 0, 0);
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace IxvoTran.Charting.iOS
 					var p = touch.LocationInView(touch.View);
 					Xamarin.Forms.Size s = new Xamarin.Forms.Size();
 					Element.HandleTouchMove(22,
-						p.ToPoint(), s, 0.0, 0.0, 0);
+						p.ToPoint(), s, 0, 0, 0);
 				}
 			}
 		}
@@ -92,7 +92,7 @@ namespace IxvoTran.Charting.iOS
 				var p = touch.LocationInView(touch.View);
 				Xamarin.Forms.Size s = new Xamarin.Forms.Size();
 				Element.HandleTouchUp(22,
-					p.ToPoint(), s, 0.0, 0.0, 0);
+					p.ToPoint(), s, 0, 0, 0);
 			}
 		}
 
@@ -109,7 +109,7 @@ namespace IxvoTran.Charting.iOS
 				var p = touch.LocationInView(touch.View);
 				Xamarin.Forms.Size s = new Xamarin.Forms.Size();
 				Element.HandleTouchUp(22,
-					p.ToPoint(), s, 0.0, 0.0, 0);
+					p.ToPoint(), s, 0, 0, 0);
 			}
 		}
 

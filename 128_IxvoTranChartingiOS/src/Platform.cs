@@ -14,6 +14,7 @@ namespace IxvoTran.Charting.iOS
 		{
 			Initialized = true;
 			IxvoTran.Common.iOS.Platform.Init();
+			DependencyService.Register<IChartPlatformProvider, IOSChartPlatformProvider>();
 		}
 
 		public static bool Initialized { get; private set; }

@@ -583,6 +583,14 @@ namespace IxvoTran.Common.Android
 		}
 
 		/// <summary>
+		/// Draws a point as a 1 x 1 ellipse centred on (x, y), stroked with the pen.
+		/// </summary>
+		public void DrawPoint(Pen pen, double x, double y)
+		{
+			DrawEllipse(pen, new Rectangle(x - 0.5, y - 0.5, 1, 1));
+		}
+
+		/// <summary>
 		/// Draws a Path object.
 		/// </summary>
 		/// <param name="pen">A pen to draw with.</param>
@@ -857,22 +865,22 @@ namespace IxvoTran.Common.Android
                     x = centerX - width/2;
                     y = bounds.Bottom - height;
                     break;
-                case ImageAlignment.CenterLeft:
+                case ImageAlignment.MiddleLeft:
                     x = bounds.Left;
                     y = centerY - height/2;
                     break;
-                case ImageAlignment.CenterRight:
+                case ImageAlignment.MiddleRight:
                     x = bounds.Right - width;
                     y = centerY - height/2;
                     break;
-                case ImageAlignment.Stretch:
-                case ImageAlignment.StretchCenterHorz:
-                case ImageAlignment.StretchCenterVert:
-                case ImageAlignment.StretchHorz:
-                case ImageAlignment.StretchVert:
+                case ImageAlignment.Fit:
+                case ImageAlignment.FitTop:
+                case ImageAlignment.FitLeft:
+                case ImageAlignment.FitBottom:
+                case ImageAlignment.FitRight:
                     var brectHeight = rect.Height;
                     var brectWidth = rect.Width;
-                    // Stretch modes keep the image's aspect ratio and fit it to the limiting side.
+                    // Fit modes keep the image's aspect ratio and fit it to the limiting side.
                     // For a 200x100 rect and a 50x50 image, the rect ratio 2 is greater than 1, so
                     // the image becomes 100x100 and is centred horizontally. A zero-height rect
                     // leaves x, y and the size unchanged.
@@ -886,9 +894,9 @@ namespace IxvoTran.Common.Android
                             width = imgRatio * height;
                             y = bounds.Top;
                             x = centerX - width/2;
-                            if (imageAlign == ImageAlignment.StretchCenterVert)
+                            if (imageAlign == ImageAlignment.FitLeft)
                                 x = bounds.Left;
-                            else if (imageAlign == ImageAlignment.StretchVert)
+                            else if (imageAlign == ImageAlignment.FitRight)
                                 x = bounds.Right - width;
                         }
                         else
@@ -899,15 +907,15 @@ namespace IxvoTran.Common.Android
                                 height = width/imgRatio;
                                 x = bounds.Left;
                                 y = centerY - height/2;
-                                if (imageAlign == ImageAlignment.StretchCenterHorz)
+                                if (imageAlign == ImageAlignment.FitTop)
                                     y = bounds.Top;
-                                else if (imageAlign == ImageAlignment.StretchHorz)
+                                else if (imageAlign == ImageAlignment.FitBottom)
                                     y = bounds.Bottom - height;
                             }
                         }
                     }
                     break;
-                case ImageAlignment.Fill:
+                case ImageAlignment.Stretch:
                     width = rect.Width;
                     height = rect.Height;
                     x = rect.Left;
@@ -1154,7 +1162,7 @@ namespace IxvoTran.Common.Android
 				fillPaint.SetStyle(Paint.Style.Fill);
 			}
 
-			var linearGradient = brush as LinearGradientBrush;
+			var linearGradient = brush as IxvoTran.Drawing.LinearGradientBrush;
 			if (linearGradient != null)
 			{
 				var offset = target.Location;
@@ -1330,7 +1338,7 @@ namespace IxvoTran.Common.Android
 
 			// A pen brush takes priority over the pen colour, and it is reduced to a single
 			// colour.
-			strokePaint.Color = pen.Brush != null ? pen.Brush.ToColor() : pen.Color.ToAndroid();
+			strokePaint.Color = pen.Brush != null ? pen.Brush.ToColor().ToAndroid() : pen.Color.ToAndroid();
 			strokePaint.StrokeWidth = (float)pen.Width;
 			switch (pen.DashStyle)
 			{
@@ -1360,7 +1368,7 @@ namespace IxvoTran.Common.Android
 			}
 
 			strokePaint.StrokeJoin = AndroidUtilities.ToStrokeJoin(pen.LineJoin);
-			strokePaint.StrokeMiter = pen.MiterLimit;
+			strokePaint.StrokeMiter = (float)pen.MiterLimit;
 
 			return strokePaint;
 		}
@@ -1376,7 +1384,7 @@ namespace IxvoTran.Common.Android
 				textPaint.TextAlign = global::Android.Graphics.Paint.Align.Left;
 			}
 
-			textPaint.Color = brush.ToColor();
+			textPaint.Color = brush.ToColor().ToAndroid();
 			textPaint.TextSize = (float)font.FontSize;
 			textPaint.SetTypeface(Typeface.Create(font.FontFamily, ToTypefaceStyle(font.FontAttributes)));
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Android.Graphics;
 using IxvoTran.Drawing;
 using Xamarin.Forms;
-using Geometry = IxvoTran.Drawing.Geometry;
+using Geometry = IxvoTran.Geometry;
 using Point = Xamarin.Forms.Point;
 using Rectangle = Xamarin.Forms.Rectangle;
 
@@ -386,9 +386,11 @@ namespace IxvoTran.Common.Android
 			double cy = y + height / 2;
 
 			// When sweepAngle is 0 the probe point is the origin.
-			var rot = sweepAngle != 0 ? Geometry.PolarToCartesian(new Point(cx, cy), startAngle + sweepAngle, Math.Max(width, height) * 2) : new Point();
+			var rot = new Point();
+			if (sweepAngle != 0)
+				Geometry.PolarToCartesian(new Point(cx, cy), startAngle + sweepAngle, Math.Max(width, height) * 2, ref rot);
 
-			Utilities.GetEllipseIntr(new Rectangle(x, y, width, height), new Point(cx, cy), rot, out rot);
+			Utilities.GetEllipseIntr(new Rectangle(x, y, width, height), new Point(cx, cy), rot, ref rot);
 
 			return rot;
 		}

@@ -25,7 +25,7 @@ namespace IxvoTran.Common.iOS
         {
             get
             {
-                return PlatformType.Custom1;
+                return PlatformType.IOS;
             }
         }
 

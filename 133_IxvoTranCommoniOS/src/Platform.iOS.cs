@@ -10,6 +10,8 @@ namespace IxvoTran.Common.iOS
 		/// </summary>
 		public static void Init()
 		{
+			DependencyService.Register<IxvoTran.Drawing.IGraphicsFactory, IOSGraphicsFactory>();
+			DependencyService.Register<IPlatformProvider, IOSPlatformProvider>();
 			Initialized = true;
 		}
 

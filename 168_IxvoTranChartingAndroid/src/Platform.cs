@@ -22,6 +22,7 @@ namespace IxvoTran.Charting.Android
 				Initialized = true;
 				// Also initializes the shared Android drawing support the renderers rely on.
 				IxvoTran.Common.Android.Platform.Init();
+				Xamarin.Forms.DependencyService.Register<IChartPlatformProvider, AndroidChartPlatformProvider>();
 			}
 
         /// <summary>

@@ -524,10 +524,10 @@ namespace IxvoTran.Common.Universal
 
             switch (imageAlign)
             {
-                case ImageAlignment.Top:
-                case ImageAlignment.Bottom:
-                case ImageAlignment.Left:
-                case ImageAlignment.Right:
+                case ImageAlignment.TopCenter:
+                case ImageAlignment.BottomCenter:
+                case ImageAlignment.MiddleLeft:
+                case ImageAlignment.MiddleRight:
                 case ImageAlignment.TopLeft:
                 case ImageAlignment.TopRight:
                 case ImageAlignment.BottomLeft:
@@ -537,19 +537,19 @@ namespace IxvoTran.Common.Universal
 
                     // The Left and Right variants override the centred X, and the Top and Bottom
                     // variants override the centred Y. Corner values match one of each.
-                    if (imageAlign == ImageAlignment.Left
+                    if (imageAlign == ImageAlignment.MiddleLeft
                         || imageAlign == ImageAlignment.TopLeft
                         || imageAlign == ImageAlignment.BottomLeft)
                         ix = left;
-                    if (imageAlign == ImageAlignment.Right
+                    if (imageAlign == ImageAlignment.MiddleRight
                         || imageAlign == ImageAlignment.TopRight
                         || imageAlign == ImageAlignment.BottomRight)
                         ix = right - w;
-                    if (imageAlign == ImageAlignment.Top
+                    if (imageAlign == ImageAlignment.TopCenter
                         || imageAlign == ImageAlignment.TopLeft
                         || imageAlign == ImageAlignment.TopRight)
                         iy = top;
-                    if (imageAlign == ImageAlignment.Bottom
+                    if (imageAlign == ImageAlignment.BottomCenter
                         || imageAlign == ImageAlignment.BottomLeft
                         || imageAlign == ImageAlignment.BottomRight)
                         iy = bottom - h;
@@ -609,7 +609,7 @@ namespace IxvoTran.Common.Universal
                     }
                     break;
 
-                case ImageAlignment.Scale:
+                case ImageAlignment.Stretch:
                     w = rect.Width;
                     h = rect.Height;
                     ix = left;

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Collections.Generic;
 using IxvoTran.Drawing;
 using Xamarin.Forms;
+using Brush = IxvoTran.Drawing.Brush;
 
 namespace IxvoTran.Common.Universal
 {
@@ -17,7 +18,7 @@ namespace IxvoTran.Common.Universal
     /// </summary>
     public PlatformType PlatformType
     {
-      get { return PlatformType.Universal; }
+      get { return PlatformType.UWP; }
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ namespace IxvoTran.Common.Universal
 		/// </summary>
 		/// <param name="point">Point to convert.</param>
 		/// <returns>A Point struct, distincted from given point.</returns>
-		public static Xamarin.Forms.Point ToPoint(Windows.Foundation.Point point)
+		public static Xamarin.Forms.Point ToPoint(this Windows.Foundation.Point point)
 		{
 			return new Xamarin.Forms.Point(point.X, point.Y);
 		}
@@ -197,7 +197,7 @@ namespace IxvoTran.Common.Universal
 		/// </summary>
 		/// <param name="color">Color to convert.</param>
 		/// <returns>A Color struct, distincted from given color.</returns>
-		public static Windows.UI.Color ToNativeColor(Xamarin.Forms.Color color)
+		public static Windows.UI.Color ToNativeColor(this Xamarin.Forms.Color color)
 		{
 			// Forms channels are in the range 0..1 and are scaled to bytes by truncation. For
 			// example, 0.5 becomes 127.
@@ -288,7 +288,7 @@ namespace IxvoTran.Common.Universal
 		/// </summary>
 		/// <param name="rect">Rectangle to convert.</param>
 		/// <returns>A Rect struct, distincted from given rectangle.</returns>
-		public static Windows.Foundation.Rect ToNativeRect(Xamarin.Forms.Rectangle rect)
+		public static Windows.Foundation.Rect ToNativeRect(this Xamarin.Forms.Rectangle rect)
 		{
 			// An empty rectangle maps to the native Empty sentinel rather than to a zero-size
 			// rectangle at its position.
@@ -303,7 +303,7 @@ namespace IxvoTran.Common.Universal
 		/// </summary>
 		/// <param name="rect">Rectangle to convert.</param>
 		/// <returns>A Rect struct, distincted from given rectangle.</returns>
-		public static Xamarin.Forms.Rectangle ToRect(Windows.Foundation.Rect rect)
+		public static Xamarin.Forms.Rectangle ToRect(this Windows.Foundation.Rect rect)
 		{
 			// Going the other way, native Empty becomes a zero rectangle, because Forms has no
 			// matching sentinel.
@@ -735,7 +735,7 @@ namespace IxvoTran.Common.Universal
 		/// <param name="font">Font to convert.</param>
 		/// <param name="stringFormat">String format for the text of the font.</param>
 		/// <returns>A text format corresponding to the font.</returns>
-		public static CanvasTextFormat ToCanvasFont(Xamarin.Forms.Font font, StringFormat stringFormat = null)
+		public static CanvasTextFormat ToCanvasFont(this Xamarin.Forms.Font font, StringFormat stringFormat = null)
 		{
 			if (stringFormat == null)
 				stringFormat = StringFormat.Default;
@@ -807,7 +807,7 @@ namespace IxvoTran.Common.Universal
 		/// </summary>
 		/// <param name="path">A foreign implementation of IGraphicsPath.</param>
 		/// <returns>The native equivalent of the universal path.</returns>
-		public static CanvasGeometry ToCanvasGeometry(IGraphicsPath path)
+		public static CanvasGeometry ToCanvasGeometry(this IGraphicsPath path)
 		{
 			// Only UniversalGraphicsPath carries a native geometry. Any other implementation
 			// yields null.
@@ -822,7 +822,7 @@ namespace IxvoTran.Common.Universal
 		/// </summary>
 		/// <param name="pen">Pen to convert.</param>
 		/// <returns>A stroke style corresponding to the pen.</returns>
-		public static CanvasStrokeStyle ToCanvasStrokeStyle(Pen pen)
+		public static CanvasStrokeStyle ToCanvasStrokeStyle(this Pen pen)
 		{
 			if (pen == null)
 				return null;
@@ -830,7 +830,7 @@ namespace IxvoTran.Common.Universal
 			return new CanvasStrokeStyle
 			{
 				LineJoin = ToNativeLineJoin(pen.LineJoin),
-				MiterLimit = pen.MiterLimit
+				MiterLimit = (float)pen.MiterLimit
 			};
 		}
 
@@ -839,7 +839,7 @@ namespace IxvoTran.Common.Universal
 		/// </summary>
 		/// <param name="point">Vector to convert.</param>
 		/// <returns>A System.Numerics.Vector2 with same coordinates as given point.</returns>
-		public static Vector2 ToCanvasVector(Xamarin.Forms.Point point)
+		public static Vector2 ToCanvasVector(this Xamarin.Forms.Point point)
 		{
 			return new Vector2((float)point.X, (float)point.Y);
 		}

@@ -38,6 +38,35 @@ namespace IxvoTran.Charting.Universal
 			canvasInitialized = false;
 		}
 
+		/// <summary>
+		/// Creates the Win2D virtual control the dashboard is drawn on and wires its drawing,
+		/// loading, sizing and pointer events, and the dashboard's repaint requests.
+		/// </summary>
+		protected override void OnElementChanged(ElementChangedEventArgs<Controls.Dashboard> e)
+		{
+			base.OnElementChanged(e);
+
+			if (e.OldElement != null)
+				e.OldElement.Repaint -= ElementInvalidated;
+
+			if (e.NewElement != null)
+			{
+				if (this.Control == null)
+				{
+					var control = new CanvasVirtualControl();
+					control.RegionsInvalidated += OnRegionsInvalidated;
+					control.Loaded += ControlLoaded;
+					control.SizeChanged += ControlSizeChanged;
+					control.PointerPressed += ControlPointerPressed;
+					control.PointerMoved += ControlPointerMoved;
+					control.PointerReleased += ControlPointerReleased;
+					SetNativeControl(control);
+				}
+
+				e.NewElement.Repaint += ElementInvalidated;
+			}
+		}
+
 		private void ControlLoaded(object sender, RoutedEventArgs e)
 		{
             // Flash only before the first framework draw, and only while the dashboard is not

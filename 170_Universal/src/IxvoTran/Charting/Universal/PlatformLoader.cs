@@ -19,6 +19,7 @@ namespace IxvoTran.Charting.Universal
             // The flag is set before the common platform initialises.
             Initialized = true;
             IxvoTran.Common.Universal.Platform.Init();
+            Xamarin.Forms.DependencyService.Register<IChartPlatformProvider, UniversalChartPlatformProvider>();
         }
 
         public static bool Initialized { get; private set; } = false;

@@ -1,0 +1,2 @@
+// IOSPlatformProvider imports this namespace, which holds nothing that this flavour uses.
+namespace IxvoTran.Drawing.XamarinForms { }

@@ -1,0 +1,328 @@
+// Stand-in for Android.Views (View, ViewGroup, MotionEvent, GestureDetector, the window manager
+// and display), Android.Util.DisplayMetrics and Android.Widget.ImageView: a view holds its
+// context, size and children, draws itself and its children on a canvas, raises its touch
+// events, and counts invalidations (no message loop runs here).
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Util;
+
+namespace Android.Views
+{
+	public enum LayerType { None, Software, Hardware }
+
+	public interface IWindowManager : Android.Runtime.IJavaObject
+	{
+		Display DefaultDisplay { get; }
+	}
+
+	public class Display : Java.Lang.Object
+	{
+		readonly DisplayMetrics metrics;
+
+		public Display(DisplayMetrics metrics)
+		{
+			this.metrics = metrics;
+		}
+
+		public void GetMetrics(DisplayMetrics outMetrics)
+		{
+			outMetrics.DensityDpi = metrics.DensityDpi;
+			outMetrics.Density = metrics.Density;
+			outMetrics.WidthPixels = metrics.WidthPixels;
+			outMetrics.HeightPixels = metrics.HeightPixels;
+		}
+	}
+
+	public class View : Java.Lang.Object
+	{
+		public class TouchEventArgs : EventArgs
+		{
+			public TouchEventArgs(bool handled, MotionEvent e)
+			{
+				Handled = handled;
+				Event = e;
+			}
+
+			public bool Handled { get; set; }
+			public MotionEvent Event { get; }
+		}
+
+		public class GenericMotionEventArgs : EventArgs
+		{
+			public GenericMotionEventArgs(bool handled, MotionEvent e)
+			{
+				Handled = handled;
+				Event = e;
+			}
+
+			public bool Handled { get; set; }
+			public MotionEvent Event { get; }
+		}
+
+		public View(Context context)
+		{
+			Context = context;
+		}
+
+		public Context Context { get; }
+		public int Left { get; private set; }
+		public int Top { get; private set; }
+		public int Width { get; private set; }
+		public int Height { get; private set; }
+		public bool WillNotDraw { get; private set; } = true;
+		public LayerType LayerType { get; private set; }
+		/// <summary>How often the view was invalidated.</summary>
+		public int InvalidateCount { get; private set; }
+		public ViewGroup Parent { get; internal set; }
+
+		public event EventHandler<TouchEventArgs> Touch;
+		public event EventHandler<GenericMotionEventArgs> GenericMotion;
+
+		public void Layout(int l, int t, int r, int b)
+		{
+			Left = l; Top = t;
+			Width = r - l; Height = b - t;
+			OnLayout(true, l, t, r, b);
+		}
+
+		protected virtual void OnLayout(bool changed, int l, int t, int r, int b)
+		{
+		}
+
+		public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
+
+		public void SetLayerType(LayerType layerType, Paint paint) => LayerType = layerType;
+
+		public void Invalidate() => InvalidateCount++;
+
+		public virtual void Draw(Canvas canvas)
+		{
+			if (!WillNotDraw)
+				OnDraw(canvas);
+			DispatchDraw(canvas);
+		}
+
+		protected virtual void OnDraw(Canvas canvas)
+		{
+		}
+
+		protected virtual void DispatchDraw(Canvas canvas)
+		{
+		}
+
+		/// <summary>Hands a touch to the view's Touch handlers; true when one handled it.</summary>
+		public virtual bool DispatchTouchEvent(MotionEvent e)
+		{
+			var handler = Touch;
+			if (handler == null)
+				return OnTouchEvent(e);
+			var args = new TouchEventArgs(true, e);
+			handler(this, args);
+			return args.Handled;
+		}
+
+		public virtual bool OnTouchEvent(MotionEvent e) => false;
+
+		public virtual bool DispatchGenericMotionEvent(MotionEvent e)
+		{
+			var args = new GenericMotionEventArgs(true, e);
+			GenericMotion?.Invoke(this, args);
+			return GenericMotion != null && args.Handled;
+		}
+	}
+
+	public class ViewGroup : View
+	{
+		readonly List<View> children = new List<View>();
+
+		public ViewGroup(Context context) : base(context)
+		{
+		}
+
+		public int ChildCount => children.Count;
+
+		public View GetChildAt(int index) => children[index];
+
+		public void AddView(View child)
+		{
+			children.Add(child);
+			child.Parent = this;
+		}
+
+		public void RemoveView(View child)
+		{
+			children.Remove(child);
+			child.Parent = null;
+		}
+
+		protected override void DispatchDraw(Canvas canvas)
+		{
+			foreach (var child in children)
+			{
+				canvas.Save();
+				canvas.Translate(child.Left, child.Top);
+				child.Draw(canvas);
+				canvas.Restore();
+			}
+		}
+	}
+
+	[Flags]
+	public enum MotionEventActions
+	{
+		Down = 0,
+		Up = 1,
+		Move = 2,
+		Cancel = 3,
+		Outside = 4,
+		PointerDown = 5,
+		PointerUp = 6,
+		Mask = 0xff,
+		PointerIndexMask = 0xff00,
+		PointerIndexShift = 8
+	}
+
+	[Flags]
+	public enum MotionEventFlags { WindowIsObscured = 1 }
+
+	/// <summary>A one-pointer motion event (pointer id 0).</summary>
+	public sealed class MotionEvent : Java.Lang.Object
+	{
+		float x, y, size;
+
+		MotionEvent()
+		{
+		}
+
+		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
+		{
+			return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y, size = 1 };
+		}
+
+		public long DownTime { get; private set; }
+		public long EventTime { get; private set; }
+		public MotionEventActions Action { get; private set; }
+		public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
+		public MotionEventFlags Flags { get; private set; }
+		public int PointerCount => 1;
+
+		public int GetPointerId(int pointerIndex) => CheckIndex(pointerIndex);
+		public int FindPointerIndex(int pointerId) => pointerId == 0 ? 0 : -1;
+		public float GetX() => x;
+		public float GetY() => y;
+		public float GetX(int pointerIndex) => CheckIndex(pointerIndex) == 0 ? x : 0;
+		public float GetY(int pointerIndex) => CheckIndex(pointerIndex) == 0 ? y : 0;
+		public float GetSize(int pointerIndex) => CheckIndex(pointerIndex) == 0 ? size : 0;
+
+		static int CheckIndex(int pointerIndex)
+		{
+			if (pointerIndex != 0)
+				throw new ArgumentException("pointerIndex out of range");
+			return 0;
+		}
+	}
+
+	/// <summary>Reports a down, a single tap up, and a long press when a touch is held 500 ms or
+	/// more before it is lifted (no timer runs here).</summary>
+	public class GestureDetector : Java.Lang.Object
+	{
+		public interface IOnGestureListener : Android.Runtime.IJavaObject
+		{
+			bool OnDown(MotionEvent e);
+			bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY);
+			void OnLongPress(MotionEvent e);
+			bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY);
+			void OnShowPress(MotionEvent e);
+			bool OnSingleTapUp(MotionEvent e);
+		}
+
+		public class SimpleOnGestureListener : Java.Lang.Object, IOnGestureListener
+		{
+			public virtual bool OnDown(MotionEvent e) => false;
+			public virtual bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY) => false;
+			public virtual void OnLongPress(MotionEvent e) { }
+			public virtual bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY) => false;
+			public virtual void OnShowPress(MotionEvent e) { }
+			public virtual bool OnSingleTapUp(MotionEvent e) => false;
+		}
+
+		const long LongPressTimeout = 500;
+		readonly IOnGestureListener listener;
+		MotionEvent down;
+
+		public GestureDetector(Context context, IOnGestureListener listener)
+		{
+			this.listener = listener;
+		}
+
+		public bool OnTouchEvent(MotionEvent e)
+		{
+			switch (e.ActionMasked)
+			{
+				case MotionEventActions.Down:
+					down = e;
+					return listener.OnDown(e);
+				case MotionEventActions.Up:
+					if (down == null)
+						return false;
+					var start = down;
+					down = null;
+					if (e.EventTime - start.EventTime >= LongPressTimeout)
+					{
+						listener.OnLongPress(start);
+						return true;
+					}
+					return listener.OnSingleTapUp(e);
+				case MotionEventActions.Move:
+					return down != null && listener.OnScroll(down, e, down.GetX() - e.GetX(), down.GetY() - e.GetY());
+			}
+			return false;
+		}
+	}
+}
+
+namespace Android.Util
+{
+	public enum DisplayMetricsDensity { Default = 0, Low = 120, Medium = 160, High = 240, Xhigh = 320, Xxhigh = 480 }
+
+	public class DisplayMetrics : Java.Lang.Object
+	{
+		public const int DensityDefault = 160;
+
+		public DisplayMetricsDensity DensityDpi { get; set; }
+		public float Density { get; set; }
+		public int WidthPixels { get; set; }
+		public int HeightPixels { get; set; }
+	}
+}
+
+namespace Android.Widget
+{
+	/// <summary>A view showing a bitmap scaled to its size.</summary>
+	public class ImageView : Android.Views.View
+	{
+		public ImageView(Context context) : base(context)
+		{
+			SetWillNotDraw(false);
+		}
+
+		public Bitmap Bitmap { get; private set; }
+
+		public void SetImageBitmap(Bitmap bitmap)
+		{
+			Bitmap = bitmap;
+			Invalidate();
+		}
+
+		protected override void OnDraw(Canvas canvas)
+		{
+			if (Bitmap == null)
+				return;
+			var m = new Matrix();
+			m.PreScale((float)Width / Bitmap.Width, (float)Height / Bitmap.Height);
+			canvas.DrawBitmap(Bitmap, m, null);
+		}
+	}
+}
