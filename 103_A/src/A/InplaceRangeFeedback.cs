@@ -4,16 +4,16 @@ using System.Windows.Media;
 
 using IxvoTran.Spreadsheet.Wpf;
 
-namespace A
+namespace IxvoTran.Spreadsheet.Wpf
 {
 	/// <summary>
 	/// Draws a dotted dark orange outline around the range currently being edited in place.
 	/// </summary>
-	class InplaceRangeFeedback : TWA
+	class InplaceSelectionPresenter : VisualElement
 	{
 		private Pen pen;
 
-		public InplaceRangeFeedback()
+		public InplaceSelectionPresenter()
 		{
 			// The pen is built once and frozen so every draw call can reuse it.
 			pen = new Pen(Brushes.DarkOrange, 2);
@@ -21,15 +21,15 @@ namespace A
 			pen.Freeze();
 		}
 		
-		public void Draw(BRZ view)
+		public void Update(WorksheetView view)
 		{
 			Worksheet worksheet = view.Worksheet;
-			DrawingContext context = XA();
+			DrawingContext context = RenderOpen();
 
 			CellRef range = view.InplaceRangeCurrent;
-			if (CellRef.K(range, null))
+			if (range != null)
 			{
-				Rect rect = view.AX(range);
+				Rect rect = view.GetRangeRect(range);
 				// Shrinking by one keeps the 2-unit outline inside the range rectangle.
 				rect.Width -= 1;
 				rect.Height -= 1;

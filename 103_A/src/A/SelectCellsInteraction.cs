@@ -1,4 +1,4 @@
-namespace A
+namespace IxvoTran.Spreadsheet.Wpf
 {
     using IxvoTran.Spreadsheet.Wpf;
     using System;
@@ -9,17 +9,17 @@ namespace A
     /// Cell selection that also follows hyperlinks on a click without drag and starts a delayed
     /// selection after a long press.
     /// </summary>
-    internal class SelectCellsInteraction : SelectCellsInteractionBase
+    internal class SelectionInteraction : SelectionBaseInteraction
     {
         private System.Windows.Threading.DispatcherTimer selectionTimer;
 
-        protected internal SelectCellsInteraction(WorkbookView grid, IDK gridView, IxvoTran.Spreadsheet.Wpf.Cell where) : base(grid, gridView, where)
+        protected internal SelectionInteraction(WorkbookView grid, WorksheetView gridView, IxvoTran.Spreadsheet.Wpf.Cell where) : base(grid, gridView, where)
         {
         }
 
-        protected internal override void DK(System.Windows.Point point, MouseButton button)
+        protected internal override void OnMouseDown(System.Windows.Point point, MouseButton button)
         {
-            base.DK(point, button);
+            base.OnMouseDown(point, button);
             if (base.IsInteracting)
             {
                 // If the button is still held one second after the press with no drag, the timer
@@ -40,7 +40,7 @@ namespace A
             if (!base.IsSelecting && base.IsInteracting)
             {
                 base.IsSelecting = true;
-                base.View.XV(base.MouseDownPosition);
+                base.View.UpdateInteractionCursor(base.MouseDownPosition);
             }
         }
 
@@ -48,12 +48,12 @@ namespace A
         /// A release without dragging is treated as a click, which may follow a hyperlink; a
         /// release after dragging finishes the selection.
         /// </summary>
-        protected internal override void XK(System.Windows.Point point, MouseButton button)
+        protected internal override void OnMouseUp(System.Windows.Point point, MouseButton button)
         {
-            base.XK(point, button);
+            base.OnMouseUp(point, button);
             if (!base.IsSelecting)
             {
-                IxvoTran.Spreadsheet.Wpf.Cell what = base.View.GO(point);
+                IxvoTran.Spreadsheet.Wpf.Cell what = base.View.GetCellAt(point);
                 if (what != null)
                 {
                     IxvoTran.Spreadsheet.Wpf.CellRange range = base.Worksheet.GetMergedCell(what);
@@ -92,24 +92,24 @@ namespace A
                                 base.View.EnsureVisible(worksheet.Cells[cellRef.Left, cellRef.Top]);
                             }
                         }
-                        base.View.OD(what);
+                        base.View.RaiseHyperlinkClicked(what);
                     }
                 }
             }
             else
             {
-                base.View.Selection.EE();
+                base.View.Selection.EndSelection();
             }
         }
 
         /// <summary>
         /// Shows the hyperlink cursor over linked cells only while not dragging out a selection.
         /// </summary>
-        protected internal override IxvoTran.Spreadsheet.Wpf.CursorHint VK(System.Windows.Point point)
+        protected internal override IxvoTran.Spreadsheet.Wpf.CursorHint GetCursorHint(System.Windows.Point point)
         {
             if (!base.IsSelecting)
             {
-                IxvoTran.Spreadsheet.Wpf.Cell what = base.View.GO(point);
+                IxvoTran.Spreadsheet.Wpf.Cell what = base.View.GetCellAt(point);
                 if (what != null)
                 {
                     IxvoTran.Spreadsheet.Wpf.CellRange range = base.Worksheet.GetMergedCell(what);
@@ -123,41 +123,41 @@ namespace A
                     }
                 }
             }
-            return base.VK(point);
+            return base.GetCursorHint(point);
         }
 
-        protected override void SelectAllCells(int ColCount, int RowCount)
+        protected override void SelectAll(int ColCount, int RowCount)
         {
             base.View.Selection.SelectAll(ColCount, RowCount);
         }
 
-        protected override void SelectRange(int FirstCol, int FirstRow, int LastCol, int LastRow)
+        protected override void SetSelection(int FirstCol, int FirstRow, int LastCol, int LastRow)
         {
-            base.View.DF(FirstCol, FirstRow, LastCol, LastRow);
+            base.View.UpdateCellSelection(FirstCol, FirstRow, LastCol, LastRow);
         }
 
-        protected override void SelectRange(int FirstCol, int FirstRow, int LastCol, int LastRow, IxvoTran.Spreadsheet.Wpf.Cell ActiveCell)
+        protected override void SetSelection(int FirstCol, int FirstRow, int LastCol, int LastRow, IxvoTran.Spreadsheet.Wpf.Cell ActiveCell)
         {
-            base.View.VF(ActiveCell);
+            base.View.SetActiveCellDirect(ActiveCell);
             base.View.EnsureVisible(ActiveCell);
-            base.View.DF(FirstCol, FirstRow, LastCol, LastRow);
+            base.View.UpdateCellSelection(FirstCol, FirstRow, LastCol, LastRow);
         }
 
-        protected override void SelectCell(IxvoTran.Spreadsheet.Wpf.Cell ActiveCell)
+        protected override void SetSelection(IxvoTran.Spreadsheet.Wpf.Cell ActiveCell)
         {
-            base.View.VF(ActiveCell);
+            base.View.SetActiveCellDirect(ActiveCell);
             base.View.EnsureVisible(ActiveCell);
-            base.View.DF(ActiveCell);
+            base.View.UpdateCellSelection(ActiveCell);
         }
 
         protected override int[] GetSelectedRows()
         {
-            return base.View.Selection.BE();
+            return base.View.Selection.GetSelectedRows();
         }
 
         protected override int[] GetSelectedColumns()
         {
-            return base.View.Selection.OE();
+            return base.View.Selection.GetSelectedCols();
         }
 
         protected override IxvoTran.Spreadsheet.Wpf.Cell OriginCell

@@ -1,4 +1,4 @@
-namespace A
+namespace IxvoTran.Spreadsheet.Wpf
 {
     using IxvoTran.Spreadsheet.Wpf;
     using System;
@@ -9,7 +9,7 @@ namespace A
     /// Mouse selection of cells, whole rows, whole columns or the entire sheet; subclasses supply
     /// how the selection is applied.
     /// </summary>
-    internal abstract class SelectCellsInteractionBase : NOK
+    internal abstract class SelectionBaseInteraction : Interaction
     {
         private IxvoTran.Spreadsheet.Wpf.Cell pressedCell;
         private IxvoTran.Spreadsheet.Wpf.Cell lastCell;
@@ -18,12 +18,12 @@ namespace A
         private bool selectingRows;
         private bool selectingColumns;
 
-        protected SelectCellsInteractionBase(WorkbookView grid, IDK gridView, IxvoTran.Spreadsheet.Wpf.Cell where) : base(grid, gridView)
+        protected SelectionBaseInteraction(WorkbookView grid, WorksheetView gridView, IxvoTran.Spreadsheet.Wpf.Cell where) : base(grid, gridView)
         {
             this.pressedCell = where;
         }
 
-        protected internal override void DK(System.Windows.Point point, MouseButton button)
+        protected internal override void OnMouseDown(System.Windows.Point point, MouseButton button)
         {
             // Only a left press on a cell starts a selection; other buttons leave the state
             // untouched.
@@ -31,7 +31,7 @@ namespace A
             {
                 IxvoTran.Spreadsheet.Wpf.Cell originCell;
                 bool extend;
-                base.DK(point, button);
+                base.OnMouseDown(point, button);
                 this.isSelecting = false;
                 this.mouseDownPosition = point;
                 originCell = this.OriginCell;
@@ -40,12 +40,12 @@ namespace A
                 extend = System.Windows.Input.Keyboard.Modifiers == ModifierKeys.Shift;
                 this.selectingRows = false;
                 this.selectingColumns = false;
-                double rowHeaderWidth = base.WorksheetView.RowHeaderWidth;
+                double rowHeaderWidth = base.View.EffectiveRowHeaderWidth;
                 // A press in the corner where both headers meet selects the whole sheet and marks
                 // rows and columns as both being dragged.
-                if ((point.X <= rowHeaderWidth) && (point.Y <= base.WorksheetView.ColumnHeaderHeight))
+                if ((point.X <= rowHeaderWidth) && (point.Y <= base.View.EffectiveColumnHeaderHeight))
                 {
-                    this.SelectAllCells(VKK.K, VKK.O);
+                    this.SelectAll(Constants.MaxColumn, Constants.MaxRow);
                     this.selectingRows = true;
                     this.selectingColumns = true;
                 }
@@ -57,46 +57,46 @@ namespace A
                     // and the active cell.
                     if ((!extend || (rows == null)) || ((originCell.Row < rows[0]) || (originCell.Row > rows[1])))
                     {
-                        this.SelectRange(0, this.pressedCell.Row, VKK.K - 1, this.pressedCell.Row, this.pressedCell);
+                        this.SetSelection(0, this.pressedCell.Row, Constants.MaxColumn - 1, this.pressedCell.Row, this.pressedCell);
                     }
                     else
                     {
-                        this.SelectRange(0, originCell.Row, VKK.K - 1, this.pressedCell.Row);
+                        this.SetSelection(0, originCell.Row, Constants.MaxColumn - 1, this.pressedCell.Row);
                     }
                     this.selectingRows = true;
                 }
-                else if (point.Y <= base.WorksheetView.ColumnHeaderHeight)
+                else if (point.Y <= base.View.EffectiveColumnHeaderHeight)
                 {
                     int[] columns = this.GetSelectedColumns();
                     if ((!extend || (columns == null)) || ((originCell.Column < columns[0]) || (originCell.Column > columns[1])))
                     {
-                        this.SelectRange(this.pressedCell.Column, 0, this.pressedCell.Column, VKK.O - 1, this.pressedCell);
+                        this.SetSelection(this.pressedCell.Column, 0, this.pressedCell.Column, Constants.MaxRow - 1, this.pressedCell);
                     }
                     else
                     {
-                        this.SelectRange(originCell.Column, 0, this.pressedCell.Column, VKK.O - 1);
+                        this.SetSelection(originCell.Column, 0, this.pressedCell.Column, Constants.MaxRow - 1);
                     }
                     this.selectingColumns = true;
                 }
                 else if (extend)
                 {
-                    CellRef sr = base.WorksheetView.Worksheet.ZS(originCell.Column, originCell.Row, this.pressedCell.Column, this.pressedCell.Row);
-                    this.SelectRange(sr);
+                    CellRef sr = base.WorksheetView.Worksheet.UnionMergedCells(originCell.Column, originCell.Row, this.pressedCell.Column, this.pressedCell.Row);
+                    this.SetSelection(sr);
                 }
                 else
                 {
-                    this.SelectCell(this.pressedCell);
+                    this.SetSelection(this.pressedCell);
                 }
             }
         }
 
-        protected internal override void OK(System.Windows.Point point)
+        protected internal override void OnMouseMove(System.Windows.Point point)
         {
-            base.OK(point);
+            base.OnMouseMove(point);
             // Any movement away from the press point, however small, switches to drag selection.
             if ((Math.Abs(this.mouseDownPosition.X - point.X) != 0.0) || (Math.Abs(this.mouseDownPosition.Y - point.Y) != 0.0))
             {
-                IxvoTran.Spreadsheet.Wpf.Cell cell = base.View.RO(point);
+                IxvoTran.Spreadsheet.Wpf.Cell cell = base.View.GetNearestCellAt(point);
                 IxvoTran.Spreadsheet.Wpf.Cell originCell = this.OriginCell;
                 this.isSelecting = true;
                 if (!this.IsHeaderSelection)
@@ -125,7 +125,7 @@ namespace A
                             right = Math.Max(right, cellMerged.Right);
                             bottom = Math.Max(bottom, cellMerged.Bottom);
                         }
-                        this.SelectRange(left, top, right, bottom);
+                        this.SetSelection(left, top, right, bottom);
                     }
                 }
                 else if (!this.selectingColumns || !this.selectingRows)
@@ -135,35 +135,35 @@ namespace A
                     {
                         // Clamped to 0 so a pointer over the row header area still maps to a valid
                         // column.
-                        int column = Math.Max(0, base.View.HO(point.X));
+                        int column = Math.Max(0, base.View.ColumnFromPoint(point.X));
                         if ((this.lastCell != null) && (column != this.lastCell.Column))
                         {
                             int originColumn = originCell.Column;
                             if (originColumn <= column)
                             {
-                                this.SelectRange(originColumn, 0, column, VKK.O - 1);
+                                this.SetSelection(originColumn, 0, column, Constants.MaxRow - 1);
                             }
                             else
                             {
                                 // Corner arguments are passed in reverse when dragging toward
                                 // lower columns, keeping the origin column as the anchor side.
-                                this.SelectRange(column, VKK.O - 1, originColumn, 0);
+                                this.SetSelection(column, Constants.MaxRow - 1, originColumn, 0);
                             }
                         }
                     }
                     else
                     {
-                        int row = Math.Max(0, base.View.SO(point.Y));
+                        int row = Math.Max(0, base.View.RowFromPoint(point.Y));
                         if ((this.lastCell != null) && (row != this.lastCell.Row))
                         {
                             int originRow = originCell.Row;
                             if (originRow <= row)
                             {
-                                this.SelectRange(0, originRow, VKK.K - 1, row);
+                                this.SetSelection(0, originRow, Constants.MaxColumn - 1, row);
                             }
                             else
                             {
-                                this.SelectRange(VKK.K - 1, row, 0, originRow);
+                                this.SetSelection(Constants.MaxColumn - 1, row, 0, originRow);
                             }
                         }
                     }
@@ -176,25 +176,25 @@ namespace A
         /// <summary>
         /// Reports whether a whole-row drag is in progress, returning false during one.
         /// </summary>
-        internal override bool IK()
+        internal override bool SupportsHorizontalAutoScroll()
         {
             return !this.selectingRows;
         }
 
-        internal override bool FK()
+        internal override bool SupportsVerticalAutoScroll()
         {
             return !this.selectingColumns;
         }
 
-        protected virtual void SelectRange(CellRef sr)
+        protected virtual void SetSelection(CellRef sr)
         {
-            this.SelectRange(sr.Left, sr.Top, sr.Right, sr.Bottom);
+            this.SetSelection(sr.Left, sr.Top, sr.Right, sr.Bottom);
         }
 
-        protected abstract void SelectAllCells(int ColCount, int RowCount);
-        protected abstract void SelectRange(int FirstCol, int FirstRow, int LastCol, int LastRow);
-        protected abstract void SelectRange(int FirstCol, int FirstRow, int LastCol, int LastRow, IxvoTran.Spreadsheet.Wpf.Cell ActiveCell);
-        protected abstract void SelectCell(IxvoTran.Spreadsheet.Wpf.Cell ActiveCell);
+        protected abstract void SelectAll(int ColCount, int RowCount);
+        protected abstract void SetSelection(int FirstCol, int FirstRow, int LastCol, int LastRow);
+        protected abstract void SetSelection(int FirstCol, int FirstRow, int LastCol, int LastRow, IxvoTran.Spreadsheet.Wpf.Cell ActiveCell);
+        protected abstract void SetSelection(IxvoTran.Spreadsheet.Wpf.Cell ActiveCell);
         protected abstract int[] GetSelectedRows();
         protected abstract int[] GetSelectedColumns();
 

@@ -1,13 +1,13 @@
 using System.Windows;
 using System.Windows.Media;
 
-namespace A
+namespace IxvoTran.Spreadsheet.Wpf
 {
-    internal class SheetBackgroundVisual : TWA
+    internal class CellBackgroundPresenter : VisualElement
     {
-        public void DrawBackgrounds(BRZ endCol, double endX, double endY, NKA ViewModel)
+        public void Update(WorksheetView endCol, double endX, double endY, PaintInfo ViewModel)
         {
-            var dc = XA();
+            var dc = RenderOpen();
             var cellsColl = ViewModel.CellInfo;
             foreach (var arr in cellsColl.Values)
             {

@@ -23,11 +23,11 @@ namespace IxvoTran.Spreadsheet.Wpf
 
             Worksheet w = parent.Worksheet;
             List<int> rows = paintInfo.Rows;
-            List<int> rowHeights = paintInfo.RowHeights;
+            Dictionary<int, int> rowHeights = paintInfo.RowHeights;
             Dictionary<int, int> rowHeightMap = paintInfo.RowHeightMap;
 
             List<int> columns = paintInfo.Columns;
-            List<int> columnWidths = paintInfo.ColumnWidths;
+            Dictionary<int, int> columnWidths = paintInfo.ColumnWidths;
             Dictionary<int, int> columnWidthMap = paintInfo.ColumnWidthMap;
 
             if (rows.Count == 0 || columns.Count == 0)

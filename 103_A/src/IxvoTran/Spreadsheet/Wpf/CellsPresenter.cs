@@ -184,7 +184,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 				CellPaintInfo[] paintInfo = new CellPaintInfo[visibleColumnsCount];
 
-				IEnumerable<CellStorage> storages = worksheet.CellStorage.GetRow(row);
+				IEnumerable<CellStorage> storages = worksheet.CellStorage.GetRange(0, row, Constants.MaxColumn - 1, row);
 				for (int i = 0; i < visibleColumnsCount; i++)
 				{
 					int col = visibleColumns[i];
@@ -389,15 +389,15 @@ namespace IxvoTran.Spreadsheet.Wpf
 					bool hasText = (value is Expressions.Text) || (value is FormattedText);
 
 					HorizontalAlignment? hAlign = style.HorizontalAlignment;
-					if (hAlign == HorizontalAlignment.Default)
+					if (hAlign == Wpf.HorizontalAlignment.Default)
 					{
 						if (hasText)
-							hAlign = HorizontalAlignment.Left;
+							hAlign = Wpf.HorizontalAlignment.Left;
 						else
-							hAlign = HorizontalAlignment.Right;
+							hAlign = Wpf.HorizontalAlignment.Right;
 					}
 
-					if (hasText && (hAlign != HorizontalAlignment.Right) && (paintInfo[0].Value == null) && !paintInfo[0].IsMerged)
+					if (hasText && (hAlign != Wpf.HorizontalAlignment.Right) && (paintInfo[0].Value == null) && !paintInfo[0].IsMerged)
 					{
 						CellPaintInfo paint = new CellPaintInfo(cell);
 						paint.Style = style;
@@ -416,17 +416,17 @@ namespace IxvoTran.Spreadsheet.Wpf
 					bool hasText = (value is Expressions.Text) || (value is FormattedText);
 
 					HorizontalAlignment? hAlign = style.HorizontalAlignment;
-					if (hAlign == HorizontalAlignment.Default)
+					if (hAlign == Wpf.HorizontalAlignment.Default)
 					{
 						if (hasText)
-							hAlign = HorizontalAlignment.Left;
+							hAlign = Wpf.HorizontalAlignment.Left;
 						else
-							hAlign = HorizontalAlignment.Right;
+							hAlign = Wpf.HorizontalAlignment.Right;
 					}
 
 					// This mirrors the left case: text from the right spills into the last visible
 					// cell only if that text is not left-aligned.
-					if (hasText && (hAlign != HorizontalAlignment.Left) &&
+					if (hasText && (hAlign != Wpf.HorizontalAlignment.Left) &&
 						(paintInfo[paintInfo.Length - 1].Value == null) &&
 						!paintInfo[paintInfo.Length - 1].IsMerged)
 					{
@@ -654,7 +654,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 									// and center alignment. It stops at the first neighbour that
 									// has content or is merged.
 									HorizontalAlignment hAlign = paint.HorizontalAlignment;
-									if (hAlign == HorizontalAlignment.Left || hAlign == HorizontalAlignment.Center)
+									if (hAlign == Wpf.HorizontalAlignment.Left || hAlign == Wpf.HorizontalAlignment.Center)
 									{
 										for (int j = i + 1; j < paintInfos.Length; j++)
 										{
@@ -671,7 +671,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 										}
 									}
 
-									if (hAlign == HorizontalAlignment.Right || hAlign == HorizontalAlignment.Center)
+									if (hAlign == Wpf.HorizontalAlignment.Right || hAlign == Wpf.HorizontalAlignment.Center)
 									{
 										for (int j = i - 1; j > 0; j--)
 										{
@@ -717,7 +717,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				{
 					CellRange intersectedRange = paint.MergedRange;
 
-					bool overlap = intersectedRange.Intersects(firstColumn, firstRow, lastColumn, lastRow);
+					bool overlap = intersectedRange.Intersects(new CellRef(firstColumn, firstRow, lastColumn, lastRow));
 
 					if (overlap)
 					{
@@ -925,13 +925,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 				switch (paintInfo.HorizontalAlignment)
 				{
-					case HorizontalAlignment.Left:
+					case Wpf.HorizontalAlignment.Left:
 						formattedText.TextAlignment = TextAlignment.Left;
 						break;
-					case HorizontalAlignment.Center:
+					case Wpf.HorizontalAlignment.Center:
 						formattedText.TextAlignment = TextAlignment.Center;
 						break;
-					case HorizontalAlignment.Right:
+					case Wpf.HorizontalAlignment.Right:
 						formattedText.TextAlignment = TextAlignment.Right;
 						break;
 				}
@@ -1063,13 +1063,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 				double x = 0;
 				switch (hAlign)
 				{
-					case HorizontalAlignment.Left:
+					case Wpf.HorizontalAlignment.Left:
 						x = rect.X;
 						break;
-					case HorizontalAlignment.Center:
+					case Wpf.HorizontalAlignment.Center:
 						x = rect.X + rect.Width / 2 - contentWidth / 2;
 						break;
-					case HorizontalAlignment.Right:
+					case Wpf.HorizontalAlignment.Right:
 						x = rect.X + rect.Width - contentWidth;
 						break;
 				}
@@ -1077,13 +1077,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 				double y = 0;
 				switch (vAlign)
 				{
-					case VerticalAlignment.Top:
+					case Wpf.VerticalAlignment.Top:
 						y = rect.Y;
 						break;
-					case VerticalAlignment.Middle:
+					case Wpf.VerticalAlignment.Middle:
 						y = rect.Y + rect.Height / 2 - contentHeight / 2;
 						break;
-					case VerticalAlignment.Bottom:
+					case Wpf.VerticalAlignment.Bottom:
 						y = rect.Y + rect.Height - contentHeight;
 						break;
 				}
@@ -1112,13 +1112,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 				{
 					switch (hAlign)
 					{
-						case HorizontalAlignment.Left:
+						case Wpf.HorizontalAlignment.Left:
 							x = rect.X;
 							break;
-						case HorizontalAlignment.Center:
+						case Wpf.HorizontalAlignment.Center:
 							x = cellCenterX - formattedText.MaxTextWidth / 2;
 							break;
-						case HorizontalAlignment.Right:
+						case Wpf.HorizontalAlignment.Right:
 							x = rect.X + rect.Width - formattedText.MaxTextWidth;
 							break;
 					}
@@ -1127,13 +1127,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 				{
 					switch (hAlign)
 					{
-						case HorizontalAlignment.Left:
+						case Wpf.HorizontalAlignment.Left:
 							x = rect.Right;
 							break;
-						case HorizontalAlignment.Center:
+						case Wpf.HorizontalAlignment.Center:
 							x = cellCenterX + formattedText.MaxTextWidth / 2;
 							break;
-						case HorizontalAlignment.Right:
+						case Wpf.HorizontalAlignment.Right:
 							x = rect.Left + formattedText.MaxTextWidth;
 							break;
 					}
@@ -1142,13 +1142,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 				double y = 0;
 				switch (vAlign)
 				{
-					case VerticalAlignment.Top:
+					case Wpf.VerticalAlignment.Top:
 						y = rect.Y;
 						break;
-					case VerticalAlignment.Middle:
+					case Wpf.VerticalAlignment.Middle:
 						y = cellCenterY - contentHeight / 2;
 						break;
-					case VerticalAlignment.Bottom:
+					case Wpf.VerticalAlignment.Bottom:
 						y = rect.Y + rect.Height - contentHeight;
 						break;
 				}
@@ -1179,13 +1179,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 				double y = 0;
 				switch (vAlign)
 				{
-					case VerticalAlignment.Top:
+					case Wpf.VerticalAlignment.Top:
 						y = rect.Y - contentBaselineOffsetY;
 						break;
-					case VerticalAlignment.Middle:
+					case Wpf.VerticalAlignment.Middle:
 						y = rect.Y - contentBaselineOffsetY + rect.Height / 2 - contentHeight / 2;
 						break;
-					case VerticalAlignment.Bottom:
+					case Wpf.VerticalAlignment.Bottom:
 						y = rect.Y - contentBaselineOffsetY + rect.Height - contentHeight;
 						break;
 				}
@@ -1213,13 +1213,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 						double x = 0;
 						switch (hAlign)
 						{
-							case HorizontalAlignment.Left:
+							case Wpf.HorizontalAlignment.Left:
 								x = rect.X - contentBaselineOffsetX;
 								break;
-							case HorizontalAlignment.Center:
+							case Wpf.HorizontalAlignment.Center:
 								x = rect.X - contentBaselineOffsetX + rect.Width / 2 - dim.Width / 2;
 								break;
-							case HorizontalAlignment.Right:
+							case Wpf.HorizontalAlignment.Right:
 								x = rect.X - contentBaselineOffsetX + rect.Width - dim.Width;
 								break;
 						}

@@ -101,7 +101,7 @@ internal class HeadersPresenter : Canvas
                 SetLeft(rowHeader, 0);
                 SetTop(rowHeader, columnHeaderHeight + y);
                 rowHeader.Content = row.Title;
-                rowHeader.VerticalContentAlignment = VerticalAlignment.Center;
+                rowHeader.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
                 rowHeader.Tag = i;
 
                 // The title is measured at unlimited size so the strip can widen to fit it;

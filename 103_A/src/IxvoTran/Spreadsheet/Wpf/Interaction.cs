@@ -22,16 +22,16 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 		#region Mouse input
 
-		protected internal virtual void MouseDown(Point mouse, MouseButton button)
+		protected internal virtual void OnMouseDown(Point mouse, MouseButton button)
 		{
 			BeginInteraction();
 		}
 
-		protected internal virtual void MouseMove(Point mouse)
+		protected internal virtual void OnMouseMove(Point mouse)
 		{
 		}
 
-		protected internal virtual void MouseUp(Point mouse, MouseButton button)
+		protected internal virtual void OnMouseUp(Point mouse, MouseButton button)
 		{
 			EndInteraction();
 		}
@@ -64,11 +64,19 @@ namespace IxvoTran.Spreadsheet.Wpf
 			EndInteraction();
 		}
 
+		/// <summary>
+		/// Cancelling (Escape, lost capture) only ends the interaction.
+		/// </summary>
+		protected internal virtual void OnCancel()
+		{
+			EndInteraction();
+		}
+
 		#endregion
 
 		#region Mouse cursor
 
-		protected internal virtual CursorHint GetCursor(Point mouse)
+		protected internal virtual CursorHint GetCursorHint(Point mouse)
 		{
 			return CursorHint.DontChange;
 		}

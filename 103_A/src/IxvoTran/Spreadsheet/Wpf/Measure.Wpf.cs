@@ -12,5 +12,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 		{
 			return ConvertTo(MeasureUnit.Pixel).Amount;
 		}
+
+		/// <summary>
+		/// Subtracts an amount in the measure's own unit (the object drag sets offsets this way).
+		/// </summary>
+		public static Measure operator -(Measure measure, double amount)
+		{
+			return new Measure(measure.Amount - amount, measure.Unit);
+		}
 	}
 }

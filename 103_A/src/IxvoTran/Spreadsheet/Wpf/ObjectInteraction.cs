@@ -20,9 +20,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 			this.hit = hit;
 		}
 
-		protected internal override void OnStart(Point p, MouseButton button)
+		protected internal override void OnMouseDown(Point p, MouseButton button)
 		{
-			base.OnStart(p, button);
+			base.OnMouseDown(p, button);
 
 			// Only the first press is recorded, so pressing a second button mid-gesture does not
 			// move the drag origin or change the tracked button.
@@ -33,9 +33,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 			}
 		}
 
-		protected internal override void OnUpdate(Point p)
+		protected internal override void OnMouseMove(Point p)
 		{
-			base.OnUpdate(p);
+			base.OnMouseMove(p);
 
 			if (!IsInteracting)
 				return;
@@ -61,13 +61,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 					// Every selected object is passed in, so the whole selection moves together.
 					// Shift is sampled once here, and pressing it later does not toggle aspect
 					// locking.
-					this.interaction = new InteractionState(View, this.WorksheetView, this.item, View.Selection.Objects, this.hit);
+					this.interaction = new WorkbookControllerMoveObjectsInCell(View, this.WorksheetView, this.item, View.Selection.Objects, this.hit);
 					this.interaction.KeepRatio = (Keyboard.Modifiers & ModifierKeys.Shift) == ModifierKeys.Shift;
 
 					bool started = this.interaction.Start(this.mouseDown.Value);
 					// The state is dropped when it either fails to start or asks to cancel right
 					// away. OnUpdate then retries on the next move while the button is still down.
-					if (this.interaction.ShouldCancelDrag() || !started)
+					if (this.interaction.IsCancelRequested() || !started)
 					{
 						EndInteraction();
 						this.interaction = null;
@@ -78,13 +78,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 			if (this.interaction != null)
 			{
-				if (this.interaction.ShouldCancelDrag())
+				if (this.interaction.IsCancelRequested())
 				{
 					EndInteraction();
 					this.interaction = null;
 				}
 				else
-					this.interaction.Update(p);
+					this.interaction.Move(p);
 			}
 		}
 
@@ -107,16 +107,16 @@ namespace IxvoTran.Spreadsheet.Wpf
 			}
 		}
 
-		protected internal override void OnEnd(Point p, MouseButton button)
+		protected internal override void OnMouseUp(Point p, MouseButton button)
 		{
-			base.OnEnd(p, button);
+			base.OnMouseUp(p, button);
 
 			if (this.interaction != null)
 			{
 				// Changes are committed only if the releasing button matches the pressing one, the
 				// pointer actually moved and the end point is allowed. Otherwise every object goes
 				// back to where it was.
-				if (this.mouseButton != button || !this.interaction.MouseMoved || !this.interaction.IsAllowed(p))
+				if (this.mouseButton != button || !this.interaction.MouseMoved || !this.interaction.CanAdjust(p))
 					this.interaction.Cancel();
 				else
 					this.interaction.Complete(p);
@@ -163,7 +163,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 			if (this.interaction != null)
 			{
 				// A live drag's cursor takes priority over the fixed cursor for hit.
-				CursorHint cursorHint = this.interaction.ValidateAndSetCursor(p);
+				CursorHint cursorHint = this.interaction.GetCursor(p);
 				if (cursorHint != CursorHint.DontChange)
 					return cursorHint;
 			}
@@ -182,7 +182,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 			return base.GetCursorHint(p);
 		}
 
-		protected internal override void OnAbort()
+		protected internal override void OnCancel()
 		{
 			// Cancel combined interaction
 			if (this.interaction != null)
@@ -191,13 +191,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 				this.interaction = null;
 			}
 
-			base.OnAbort();
+			base.OnCancel();
 		}
 
 		private Point? mouseDown;
 		private MouseButton mouseButton;
 
-		private InteractionState interaction;
+		private WorkbookControllerMoveObjectsInCell interaction;
 		private InteractiveObject item;
 		private int hit;
 	}

@@ -14,7 +14,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 	internal class WorkbookControllerMoveObjectsInCell
 	{
-		public WorkbookControllerMoveObjectsInCell(WorkbookView view, VDV worksheetView, InteractiveObject primaryObject, IEnumerable<InteractiveObject> objects, int handle)
+		public WorkbookControllerMoveObjectsInCell(WorkbookView view, WorksheetView worksheetView, InteractiveObject primaryObject, IEnumerable<InteractiveObject> objects, int handle)
 		{
 			if (primaryObject == null)
 				throw new ArgumentNullException(AMV.K(33442));
@@ -67,9 +67,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 		private Point ToWorksheetPoint(Point point)
 		{
-			point = view.VT(worksheetView, point);
-			Rect firstRect = view.JC(worksheetView.FirstColumn, worksheetView.FirstRow, worksheetView);
-			Rect originRect = view.JC(worksheetView.OriginColumn, worksheetView.OriginRow, worksheetView);
+			point = view.ToViewPoint(worksheetView, point);
+			Rect firstRect = view.GetCellRect(worksheetView.FirstColumn, worksheetView.FirstRow, worksheetView);
+			Rect originRect = view.GetCellRect(worksheetView.OriginColumn, worksheetView.OriginRow, worksheetView);
 			point.X += firstRect.X - originRect.X;
 			point.Y += firstRect.Y - originRect.Y;
             return point;
@@ -79,14 +79,14 @@ namespace IxvoTran.Spreadsheet.Wpf
 		{
 			RestoreOriginalStates();
 			foreach (InteractiveObject obj in objects)
-				view.FT(obj, this);
+				view.RaiseObjectModifyCancelled(obj, this);
 		}
 
 		private bool CanStartAll()
 		{
 			foreach (InteractiveObject obj in objects)
 			{
-				if (!view.ET(obj, this, true))
+				if (!view.RaiseObjectModifying(obj, this, true))
 					return false;
 			}
 			return true;
@@ -159,7 +159,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 			foreach (InteractiveObject obj in objects)
 				obj.SuspendChangeNotifications = false;
 
-			using (Worksheet.SB()) {
+			using (Worksheet.TrackChanges()) {
 				foreach (InteractiveObject obj in objects) {
 					ObjectState state = originalStates[obj];
 					obj.FromColumn = state.FromColumn;
@@ -172,7 +172,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 			}
 
 			foreach (InteractiveObject obj in objects)
-				view.PT(obj, point, AdjustmentHandle);
+				view.RaiseObjectModified(obj, point, AdjustmentHandle);
 		}
 
 		private void RestoreOriginalStates()
@@ -192,7 +192,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				obj.SuspendChangeNotifications = false;
 
 			foreach (InteractiveObject obj in objects)
-				view.TZ(obj);
+				view.UpdateObject(obj);
 		}
 
 		private Vector GetOffset(InteractiveObject obj, Point point)
@@ -306,7 +306,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 			if (height != null)
 				obj.Height = height;
 
-			view.TZ(obj);
+			view.UpdateObject(obj);
 		}
 
 		private Rect AdjustRect(Rect rect, Rect originalRect, Rect bounds, Point point, int handleIndex)
@@ -430,19 +430,19 @@ namespace IxvoTran.Spreadsheet.Wpf
 				Point handlePoint = GetHandlePoint(obj, offset);
 				ObjectState state = originalStates[obj];
 				Rect rect = AdjustRect(state.Bounds, state.OriginalBounds, Rect.Empty, handlePoint, handle);
-				if (Math.Abs(rect.Width) < TCV.V || Math.Abs(rect.Height) < TCV.V)
+				if (Math.Abs(rect.Width) < NumberUtilities.Epsilon || Math.Abs(rect.Height) < NumberUtilities.Epsilon)
 					return false;
 			}
 
 			foreach (InteractiveObject obj in objects)
 			{
-				if (!view.EK(obj))
+				if (!view.CanModifyObject(obj))
 					return false;
 			}
 
 			foreach (InteractiveObject obj in objects)
 			{
-				if (!view.ET(obj, this, false))
+				if (!view.RaiseObjectModifying(obj, this, false))
 					return false;
 			}
 
@@ -481,14 +481,14 @@ namespace IxvoTran.Spreadsheet.Wpf
 			get
 			{
 				AdjustmentHandles[] handles = new AdjustmentHandles[]{
-					AdjustmentHandles.ResizeTopLeft,
-					AdjustmentHandles.ResizeTopRight,
-					AdjustmentHandles.ResizeBottomRight,
-					AdjustmentHandles.ResizeBottomLeft,
-					AdjustmentHandles.ResizeTopCenter,
-					AdjustmentHandles.ResizeMiddleRight,
-					AdjustmentHandles.ResizeBottomCenter,
-					AdjustmentHandles.ResizeMiddleLeft,
+					AdjustmentHandles.TopLeft,
+					AdjustmentHandles.TopRight,
+					AdjustmentHandles.BottomRight,
+					AdjustmentHandles.BottomLeft,
+					AdjustmentHandles.TopCenter,
+					AdjustmentHandles.MiddleRight,
+					AdjustmentHandles.BottomCenter,
+					AdjustmentHandles.MiddleLeft,
 					AdjustmentHandles.Move
 				};
 
@@ -523,25 +523,25 @@ namespace IxvoTran.Spreadsheet.Wpf
 		{
 			int originColumn = worksheetView.OriginColumn;
 			int originRow = worksheetView.OriginRow;
-			Rect rect = view.DC(column, row, originColumn, originRow, worksheetView);
-			rect = view.HT(worksheetView, rect);
+			Rect rect = view.GetCellRectRelativeTo(column, row, originColumn, originRow, worksheetView);
+			rect = view.ToViewRect(worksheetView, rect);
 			return rect;
 		}
 
 		private Rect GetRangeRect(int left, int top, int right, int bottom)
 		{
-			return view.WC(left, top, right, bottom, worksheetView);
+			return view.GetRangeRect(left, top, right, bottom, worksheetView);
 		}
 
 		private Cell GetCellAt(double x, double y)
 		{
 			Point point = new Point(x, y);
-			Rect firstRect = view.JC(worksheetView.FirstColumn, worksheetView.FirstRow, worksheetView);
-			Rect originRect = view.JC(worksheetView.OriginColumn, worksheetView.OriginRow, worksheetView);
+			Rect firstRect = view.GetCellRect(worksheetView.FirstColumn, worksheetView.FirstRow, worksheetView);
+			Rect originRect = view.GetCellRect(worksheetView.OriginColumn, worksheetView.OriginRow, worksheetView);
 			point.Offset(
 				originRect.X - firstRect.X,
 				originRect.Y - firstRect.Y);
-			return view.AK(point, worksheetView);
+			return view.GetCellAt(point, worksheetView);
 		}
 
 		public bool KeepRatio
@@ -552,10 +552,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 		private Rect GetObjectRect(InteractiveObject obj)
 		{
-			Rect rect = view.GK(obj, worksheetView);
-			rect = view.HT(worksheetView, rect);
-			Rect firstRect = view.JC(worksheetView.FirstColumn, worksheetView.FirstRow, worksheetView);
-			Rect originRect = view.JC(worksheetView.OriginColumn, worksheetView.OriginRow, worksheetView);
+			Rect rect = view.GetObjectRect(obj, worksheetView);
+			rect = view.ToViewRect(worksheetView, rect);
+			Rect firstRect = view.GetCellRect(worksheetView.FirstColumn, worksheetView.FirstRow, worksheetView);
+			Rect originRect = view.GetCellRect(worksheetView.OriginColumn, worksheetView.OriginRow, worksheetView);
 			rect.Offset(
 				firstRect.X - originRect.X,
 				firstRect.Y - originRect.Y);
@@ -575,7 +575,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 		}
         
 		private WorkbookView view;
-		private VDV worksheetView;
+		private WorksheetView worksheetView;
 		private InteractiveObject primaryObject;
 		private IEnumerable<InteractiveObject> objects;
 		private int handle;

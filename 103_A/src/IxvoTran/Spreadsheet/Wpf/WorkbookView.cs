@@ -6,14 +6,8 @@ using System.Windows.Shapes;
 using System.Linq;
 using IxvoTran.Licensing;
 using IxvoTran.Common;
-using IxvoTran.Spreadsheet.Formulas;
 using System.Windows.Markup;
 using System.Windows.Threading;
-using IxvoTran.Utilities;
-using IxvoTran.Spreadsheet.Calculations;
-using IxvoTran.Spreadsheet.FormatModel;
-using IxvoTran.Spreadsheet.Filters;
-using IxvoTran.Spreadsheet.Session;
 
 namespace IxvoTran.Spreadsheet.Wpf
 {

@@ -1216,7 +1216,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 			// Objects anchored over the sheet are measured from cell A1 (column 0, row 0) no
 			// matter what their From cell holds.
-			if (obj.Anchor == ObjectAnchor.OverSheet)
+			if (obj.Anchor == ObjectAnchor.ToPage)
 			{
 				column = 0;
 				row = 0;
@@ -1231,8 +1231,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 					anchor = this.GetRangeRect(cellRange.Left, cellRange.Top, cellRange.Right, cellRange.Bottom);
 			}
 
-			var offsetX = Utilities.GetPixels(obj.HorizontalOffset);
-			var offsetY = Utilities.GetPixels(obj.VerticalOffset);
+			double offsetX = Utilities.GetPixels(obj.HorizontalOffset);
+			double offsetY = Utilities.GetPixels(obj.VerticalOffset);
 			var width = Utilities.GetPixels(obj.GetActualWidth());
 			var height = Utilities.GetPixels(obj.GetActualHeight());
 
