@@ -84,7 +84,7 @@ class ExcelPageExporter : ReportPaginator2
 		currentPageX -= report.Options.PageMargins.Left;
 	}
 
-	protected override void VisitElement(UIElement element, double deltaX, double deltaY)
+	protected override void drawElement(UIElement element, double deltaX, double deltaY)
 	{
 		// Element positions are absolute on the stacked canvas: page offset plus the element's
 		// offset inside the page.
@@ -198,11 +198,11 @@ class ExcelPageExporter : ReportPaginator2
 			IsVisualElement(ele, currentWorksheet, row, column, verticalCoveringCells, horizontalCoveringCells);
 		}
 
-		// Text cells from different elements can request overlapping merges. With Delete, the
+		// Text cells from different elements can request overlapping merges. With Ignore, the
 		// intersecting merges are dropped when saving rather than the save failing.
 		SerializationOptions options = new SerializationOptions
 		{
-			IntersectingMergeCellsHandling = IntersectingMergeCellsHandling.Delete
+			IntersectingMergeCellsHandling = IntersectingMergeCellsHandling.Ignore
 		};
 
 		excelDocument.Save(fileName, options);
@@ -325,7 +325,7 @@ class ExcelPageExporter : ReportPaginator2
 		Cell cell = currentWorksheet.Cell(column, row);
 
 		cell.Value = label_content;
-		cell.Type = CellType.Text;
+		cell.Type = CellType.InlineString;
 
 		// Only non-empty text merges cells. An empty label still sets style and value on its
 		// top-left cell but leaves neighbouring cells free for other content.
@@ -844,7 +844,7 @@ class ExcelPageExporter : ReportPaginator2
 	LineStyle ThicknessToLineStyle(double thickness)
 	{
 		if (thickness >= 0 && thickness < 1)
-			return LineStyle.Hair;
+			return LineStyle.Hairline;
 
 		if (thickness >= 1 && thickness < 2)
 			return LineStyle.Thin;

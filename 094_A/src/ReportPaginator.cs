@@ -141,7 +141,7 @@ internal class ReportPaginator : System.Windows.Documents.DocumentPaginator
 		/// The element is added to the canvas first and then positioned through the Canvas attached
 		/// properties.
 		/// </summary>
-		protected override void OnPlacingControlOnCanvas(UIElement element, double left, double top)
+		protected override void drawElement(UIElement element, double left, double top)
 		{
 			this.pageCanvas.Children.Add(element);
 

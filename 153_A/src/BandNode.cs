@@ -17,9 +17,9 @@ internal class BandNode : LayoutNode
     return isHeader ? "Header" : "Footer";
   }
 
-  public override void PerformLayout(RenderContext2 renderTarget)
+  public override void Render(RenderContext2 renderTarget)
   {
-    (Item as ReportItem).InternalLayout(Bounds, renderTarget);
+    (Item as ReportItem).Render(Bounds, renderTarget);
   }
 
   public override void Measure(Size available, LayoutContext context)

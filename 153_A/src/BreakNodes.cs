@@ -62,7 +62,7 @@ internal class PageLayout : LayoutNode
     return "Page";
   }
 
-  public override void PerformLayout(RenderContext2 renderTarget)
+  public override void Render(RenderContext2 renderTarget)
   {
     // Example: 800 by 1000 design bounds, 50 margins on each side, a 40 header and a 30 footer
     // give a 700 by 830 content area.
@@ -74,7 +74,7 @@ internal class PageLayout : LayoutNode
     bounds.X = 0f;
     bounds.Y = 0f;
 
-    (Item as ReportItem).InternalLayout(bounds, renderTarget);
+    (Item as ReportItem).Render(bounds, renderTarget);
   }
 
   protected override void OnBeforeArrange(LayoutCursor context)
@@ -107,7 +107,7 @@ internal class PageLayout : LayoutNode
 
   protected override void OnBeforeLayout(LayoutPass context)
   {
-    // This matches the size in PerformLayout: 700 by 830 for the numbers given there.
+    // This matches the size in Render: 700 by 830 for the numbers given there.
     context.PageContentSize = new Size(DesignBounds.Width - (margin.Left + margin.Right),
                                        DesignBounds.Height - (margin.Top + margin.Bottom + HeaderHeight + FooterHeight));
     base.OnBeforeLayout(context);
@@ -296,7 +296,7 @@ internal class ReportNode : LayoutNode
   /// <summary>
   /// The report itself draws nothing.
   /// </summary>
-  public override void PerformLayout(RenderContext2 renderTarget)
+  public override void Render(RenderContext2 renderTarget)
   { }
 
   public override string ToString()

@@ -9,7 +9,7 @@ internal static class DataExtensions
 	/// XML is tried first, then DataRowView, then DataRow, and any other object falls back to
 	/// reading its properties.
 	/// </summary>
-	public static IElementSource AsAccessor(this object obj)
+	public static IxvoTran.Reporting.IValueProvider AsAccessor(this object obj)
 	{
 		XContainer container = obj as XContainer;
 		if (container != null)

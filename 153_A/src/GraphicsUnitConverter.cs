@@ -43,7 +43,7 @@ class GraphicsUnitConverter : TypeConverter
     public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
     {
         // Supplies the choices offered in the editor's drop-down list.
-        return GraphicsUnit.GetValues();
+        return GraphicsUnit.GetStandardValues();
     }
 
 }

@@ -183,12 +183,12 @@ internal class DrawingCanvas : BarcodeCanvas
     /// Pure scaling with no origin offset, so positions and sizes convert alike: at 4 units per mm,
     /// 2.5 mm gives 10.
     /// </summary>
-    public double MillimeterToPixelPos(double mm)
+    public double MillimeterToUnitPos(double mm)
     {
         return mm * this.pixPerMm;
     }
 
-    public double MillimeterToPixelSize(double mm)
+    public double MillimeterToUnitSize(double mm)
     {
         return mm * this.pixPerMm;
     }
@@ -220,7 +220,7 @@ internal class VisualHost : FrameworkElement
     }
 }
 
-internal class DataRowViewAccessor : IElementSource
+internal class DataRowViewAccessor : IxvoTran.Reporting.IValueProvider
 {
 	private DataRowView view;
 
@@ -229,21 +229,21 @@ internal class DataRowViewAccessor : IElementSource
 		this.view = view;
 	}
 
-	public bool HasField(string name)
+	public bool Contains(string name)
 	{
 		return TypeDescriptor.GetProperties(this.view).Find(name, false) != null;
 	}
 
 	/// <summary>
-	/// The name must exist; HasField uses the same case-sensitive lookup.
+	/// The name must exist; Contains uses the same case-sensitive lookup.
 	/// </summary>
-	public object GetFieldValue(string name)
+	public object GetValue(string name)
 	{
 		return TypeDescriptor.GetProperties(this.view)[name].GetValue(this.view);
 	}
 }
 
-internal class DataRowAccessor : IElementSource
+internal class DataRowAccessor : IxvoTran.Reporting.IValueProvider
 {
 	private DataRow view;
 
@@ -252,12 +252,12 @@ internal class DataRowAccessor : IElementSource
 		this.view = view;
 	}
 
-	public bool HasField(string name)
+	public bool Contains(string name)
 	{
 		return this.view.Table.Columns.Contains(name);
 	}
 
-	public object GetFieldValue(string name)
+	public object GetValue(string name)
 	{
 		// Field<object> turns DBNull into null, so empty cells come back as null.
 		return this.view.Field<object>(name);

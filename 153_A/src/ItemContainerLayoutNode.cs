@@ -24,9 +24,9 @@ internal class ItemContainerLayoutNode : ReportItemLayoutNode
 		return "BlockItemInfo";
 	}
 
-	public override void DrawOverride(RenderContext2 ctx)
+	public override void Render(RenderContext2 ctx)
 	{
-		base.DrawOverride(ctx);
+		base.Render(ctx);
 	}
 
 	protected override void OnBeforeArrange(LayoutCursor ctx)

@@ -46,7 +46,7 @@ internal abstract class LayoutNode
 
 	#region Tree Traversing
 
-	public void Visit<T> (NodeCallback<T> visit, T context, bool visitHeaderFooter)
+	public void Visit<T> (IxvoTran.Reporting.NodeVisitor<T> visit, T context, bool visitHeaderFooter)
 	{
 		if (!visit(this, context))
 			return;
@@ -62,7 +62,7 @@ internal abstract class LayoutNode
 
 	#region Rendering
 
-	public virtual void Accept(RenderContext2 context)
+	public virtual void Render(RenderContext2 context)
 	{
 	}
 

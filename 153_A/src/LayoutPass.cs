@@ -28,9 +28,9 @@ internal class LayoutPass
 	public void BuildIndexes()
 	{
 		sourceNodes = new Dictionary<DependencyObject, LayoutNode>();
-		sourceRoot.Visit<object>(new NodeCallback<object>(IndexSourceNode), null, true);
+		sourceRoot.Visit<object>(new IxvoTran.Reporting.NodeVisitor<object>(IndexSourceNode), null, true);
 		resultNodes = new Dictionary<DependencyObject, LayoutNode>();
-		root.Visit<object>(new NodeCallback<object>(IndexResultNode), null, true);
+		root.Visit<object>(new IxvoTran.Reporting.NodeVisitor<object>(IndexResultNode), null, true);
 	}
 
 	/// <summary>

@@ -4,7 +4,7 @@ using System.Reflection;
 /// Reads public properties of one data object by name, where a name with no matching property
 /// yields false or null instead of an exception.
 /// </summary>
-internal class PropertyReader : IElementSource
+internal class PropertyReader : IxvoTran.Reporting.IValueProvider
 {
 	object data;
 
@@ -13,7 +13,7 @@ internal class PropertyReader : IElementSource
 		this.data = data;
 	}
 
-	public bool HasProperty(string path)
+	public bool Contains(string path)
 	{
 		// A null data object is treated as having no properties.
 		if (data == null)
@@ -21,7 +21,7 @@ internal class PropertyReader : IElementSource
 		return data.GetType().GetProperty(path) != null;
 	}
 
-	public object GetPropertyValue(string path)
+	public object GetValue(string path)
 	{
 		if (data == null)
 			return null;
@@ -33,7 +33,7 @@ internal class PropertyReader : IElementSource
 			return null;
 
 		// A property that exists but holds null also returns null, so callers cannot tell it apart
-		// from a missing property without HasProperty.
+		// from a missing property without Contains.
 		return info.GetValue(data, null);
 	}
 }

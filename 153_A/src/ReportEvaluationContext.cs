@@ -29,7 +29,7 @@ internal class ReportEvaluationContext : EvaluationContext
 		: base(parent)
 	{
 		eParent = parent;
-		eReport = Report.Find(parent);
+		eReport = Report.GetReport(parent);
 
 		eEvaluatingParameters = new Stack<ReportParameter>();
 
@@ -161,13 +161,13 @@ internal class ReportEvaluationContext : EvaluationContext
 			return false;
 		}
 
-		IElementSource translator = DataContext.AsAccessor();
+		IxvoTran.Reporting.IValueProvider translator = DataContext.AsAccessor();
 
 		if (translator.Contains(name))
 		{
 			try
 			{
-				value = translator.EvaluateChild(name);
+				value = translator.GetValue(name);
 			}
 			catch
 			{
@@ -332,7 +332,7 @@ internal class ReportEvaluationContext : EvaluationContext
 					continue;
 				}
 
-				IElementSource translator = value.AsAccessor();
+				IxvoTran.Reporting.IValueProvider translator = value.AsAccessor();
 				if (!translator.Contains(exp))
 				{
 					continue;
@@ -340,7 +340,7 @@ internal class ReportEvaluationContext : EvaluationContext
 
 				// Nulls and items lacking the field are skipped, so they do not add to the sum,
 				// unlike Avg and Median where they count as zero.
-				sum += System.Convert.ToDouble(translator.EvaluateChild(exp), eReport.CultureInfo);
+				sum += System.Convert.ToDouble(translator.GetValue(exp), eReport.CultureInfo);
 			}
 
 			return sum;
@@ -473,10 +473,10 @@ internal class ReportEvaluationContext : EvaluationContext
 			return 0;
 		}
 
-		IElementSource translator = element.AsAccessor();
+		IxvoTran.Reporting.IValueProvider translator = element.AsAccessor();
 		if (translator.Contains(propertyName))
 		{
-			return System.Convert.ToDouble(translator.EvaluateChild(propertyName), eReport.CultureInfo);
+			return System.Convert.ToDouble(translator.GetValue(propertyName), eReport.CultureInfo);
 		}
 
 		return 0;
@@ -493,10 +493,10 @@ internal class ReportEvaluationContext : EvaluationContext
 			return 0;
 		}
 
-		IElementSource translator = element.AsAccessor();
+		IxvoTran.Reporting.IValueProvider translator = element.AsAccessor();
 		if (translator.Contains(propertyName))
 		{
-			return translator.EvaluateChild(propertyName);
+			return translator.GetValue(propertyName);
 		}
 
 		return 0;

@@ -13,9 +13,9 @@ internal class ReportItemLayoutNode : LayoutNode
 		return base.Item.GetType().Name;
 	}
 
-	public override void DrawOverride(RenderContext2 ctx)
+	public override void Render(RenderContext2 ctx)
 	{
-		(this.Item as ReportItem).DrawCore(this.UntransformedBounds, ctx);
+		(this.Item as ReportItem).Render(this.UntransformedBounds, ctx);
 	}
 
 	public override void Measure(Size availableSize, LayoutContext ctx)
@@ -88,6 +88,6 @@ internal class ReportItemLayoutNode : LayoutNode
 
 	public override void OnFinish(LayoutPass pass)
 	{
-		(this.Item as ReportItem).FinishLayout(pass);
+		(this.Item as ReportItem).ApplyLayout(pass);
 	}
 }

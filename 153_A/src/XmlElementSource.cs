@@ -1,6 +1,6 @@
 using System.Xml.Linq;
 
-internal class XmlElementSource : IElementSource
+internal class XmlElementSource : IxvoTran.Reporting.IValueProvider
 {
 	private XContainer container;
 
@@ -12,7 +12,7 @@ internal class XmlElementSource : IElementSource
 	/// <summary>
 	/// A null container behaves as an empty one, and only direct child elements are searched.
 	/// </summary>
-	public bool HasElement(string key)
+	public bool Contains(string key)
 	{
 		if (this.container == null)
 			return false;
@@ -20,7 +20,7 @@ internal class XmlElementSource : IElementSource
 		return container.Element(key) != null;
 	}
 
-	public object GetElementValue(string key)
+	public object GetValue(string key)
 	{
 		if (this.container == null)
 			return null;

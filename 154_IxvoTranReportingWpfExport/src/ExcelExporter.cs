@@ -123,7 +123,7 @@ namespace IxvoTran.Reporting.Wpf.Export
       IxvoTran.Excel.Wpf.SerializationOptions options = new IxvoTran.Excel.Wpf.SerializationOptions();
       // Text cells merge across their spans, and those ranges can overlap between elements. This
       // option selects how the serializer deals with merges that intersect.
-      options.IntersectingMergeCellsHandling = IxvoTran.Excel.Wpf.IntersectingMergeCellsHandling.Fit;
+      options.IntersectingMergeCellsHandling = IxvoTran.Excel.Wpf.IntersectingMergeCellsHandling.Fix;
       document.Save(stream, options);
     }
 
@@ -224,7 +224,7 @@ namespace IxvoTran.Reporting.Wpf.Export
       IxvoTran.Excel.Wpf.StringItem value = this.ToStringItem(textBlock.Inlines);
       IxvoTran.Excel.Wpf.Cell cell = sheet.Cell(column, row);
       cell.Value = (object) value;
-      cell.Type = new System.Nullable<IxvoTran.Excel.Wpf.CellType>(IxvoTran.Excel.Wpf.CellType.RichText);
+      cell.Type = new System.Nullable<IxvoTran.Excel.Wpf.CellType>(IxvoTran.Excel.Wpf.CellType.InlineString);
       // Empty text does not merge, so it claims no range that other elements' cells may need.
       if (!string.IsNullOrEmpty(value.ToString()))
       {
@@ -613,7 +613,7 @@ namespace IxvoTran.Reporting.Wpf.Export
       if (radialGradientBrush != null && radialGradientBrush.GradientStops.Count > 0)
       {
         IxvoTran.Excel.Wpf.Gradient gradient = new IxvoTran.Excel.Wpf.Gradient();
-        gradient.GradientType = new IxvoTran.Excel.Wpf.GradientType?(IxvoTran.Excel.Wpf.GradientType.Radial);
+        gradient.GradientType = new IxvoTran.Excel.Wpf.GradientType?(IxvoTran.Excel.Wpf.GradientType.Path);
         foreach (GradientStop gradientStop in radialGradientBrush.GradientStops)
         {
           IxvoTran.Excel.Wpf.GradientStop stop = new IxvoTran.Excel.Wpf.GradientStop();

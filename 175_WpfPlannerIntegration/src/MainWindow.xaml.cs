@@ -31,7 +31,7 @@ namespace WpfPlannerIntegration
             calendar.ItemResources.Add( new Resource { Name="Resource #3" });
 
             // group appointments by resource
-            calendar.GroupType = GroupType.Resources;
+            calendar.GroupType = GroupType.GroupByResources;
 
             // populate calendar with some appointments
             for ( int n=0; n < 100; n++ )

@@ -3,7 +3,7 @@ namespace IxvoTran.Reporting
     /// <summary>
     /// Return value's meaning is not defined by this declaration.
     /// </summary>
-    internal delegate bool NodeVisitor<TParam>(ExpressionNode node, TParam param);
+    internal delegate bool NodeVisitor<TParam>(LayoutNode node, TParam param);
 
     internal interface IValueProvider
     {

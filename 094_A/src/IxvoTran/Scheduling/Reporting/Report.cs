@@ -584,7 +584,7 @@ namespace IxvoTran.Scheduling.Reporting
             // raise, so a true from an earlier item does not carry over to the next.
             ReportFilterItemEventArgs fargs = new ReportFilterItemEventArgs(null);
 
-            if (Options.GroupType == ReportGroupType.NoGroup)
+            if (Options.GroupType == ReportGroupType.None)
             {
                 foreach (Item item in items)
                 {
@@ -971,7 +971,7 @@ namespace IxvoTran.Scheduling.Reporting
 
                     // The page is created at the visual's size times the scale, which is the same
                     // size as rect after the lines above.
-                    myPdfGraphics.CreatePage(WpfDrawingConverter.ToRectangleF(rect));
+                    myPdfGraphics.CreatePage(WpfDrawingConverter.ConvertToDrawingRect(rect));
 
                     VisualBrush visualBrush = new VisualBrush(visual);
                     DrawingVisual dv = new DrawingVisual();
@@ -1042,12 +1042,12 @@ namespace IxvoTran.Scheduling.Reporting
                             // is used as the clip, and the clip is reset after the text is drawn.
                             if (clippingGeometryOrig != null)
                             {
-                                System.Drawing.Drawing2D.GraphicsPath path1 = WpfDrawingConverter.GetGeometryPaths(clippingGeometryOrig,
+                                System.Drawing.Drawing2D.GraphicsPath path1 = WpfDrawingConverter.ExtractContours(clippingGeometryOrig,
                                     null)[0];
                                 myPdfGraphics.SetClip(path1);
                             }
 
-                            fontBrush = WpfDrawingConverter.ToDrawingBrush(grd.ForegroundBrush);
+                            fontBrush = WpfDrawingConverter.GetBrush(grd.ForegroundBrush);
 
                             fs = System.Drawing.FontStyle.Regular;
                             // The font style is built up from both the simulated styles and the
@@ -1091,7 +1091,7 @@ namespace IxvoTran.Scheduling.Reporting
                                 sf.FormatFlags |= System.Drawing.StringFormatFlags.DirectionRightToLeft;
                             }
 
-                            using (System.Drawing.Drawing2D.Matrix matrix = WpfDrawingConverter.TransformToDrawingMatrix(totalTransformation))
+                            using (System.Drawing.Drawing2D.Matrix matrix = WpfDrawingConverter.ConvertMatrix(totalTransformation))
                             {
                                 // The PDF transform is replaced for this one draw and then
                                 // restored. Sibling drawings must not inherit this run's
@@ -1101,7 +1101,7 @@ namespace IxvoTran.Scheduling.Reporting
 
                                 text = text.Replace("ḷ", "l");
 
-                                myPdfGraphics.DrawString(text, font, fontBrush, WpfDrawingConverter.ToDrawingPointF(alignmentBox.Location), sf);
+                                myPdfGraphics.DrawString(text, font, fontBrush, WpfDrawingConverter.ConvertToDrawingPointF(alignmentBox.Location), sf);
 
                                 myPdfGraphics.Transform = oldMatrix;
                             }
@@ -1136,7 +1136,7 @@ namespace IxvoTran.Scheduling.Reporting
 
                                 using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(ms))
                                 {
-                                    using (System.Drawing.Drawing2D.Matrix matrix = WpfDrawingConverter.TransformToDrawingMatrix(totalTransformation))
+                                    using (System.Drawing.Drawing2D.Matrix matrix = WpfDrawingConverter.ConvertMatrix(totalTransformation))
                                     {
                                         System.Drawing.Drawing2D.Matrix oldMatrix = myPdfGraphics.Transform;
                                         myPdfGraphics.Transform = matrix;
@@ -1149,24 +1149,24 @@ namespace IxvoTran.Scheduling.Reporting
                                             if (clippingGeometry is RectangleGeometry)
                                             {
                                                 rect.Intersect(clippingGeometry.Bounds);
-                                                myPdfGraphics.DrawImage(bitmap, WpfDrawingConverter.ToRectangleF(rect));
+                                                myPdfGraphics.DrawImage(bitmap, WpfDrawingConverter.ConvertToDrawingRect(rect));
                                             }
                                             else
                                             {
-                                                using (System.Drawing.Drawing2D.GraphicsPath path1 = WpfDrawingConverter.GetGeometryPaths(clippingGeometry,
+                                                using (System.Drawing.Drawing2D.GraphicsPath path1 = WpfDrawingConverter.ExtractContours(clippingGeometry,
                                                     System.Windows.Media.Transform.Identity)[0])
                                                 {
-                                                    using (System.Drawing.Image b1 = WpfDrawingConverter.ClipImageToPath(bitmap,
-                                                        path1, WpfDrawingConverter.ToRectangleF(rect), System.Drawing.Color.Purple))
+                                                    using (System.Drawing.Image b1 = WpfDrawingConverter.ClipImage(bitmap,
+                                                        path1, WpfDrawingConverter.ConvertToDrawingRect(rect), System.Drawing.Color.Purple))
                                                     {
-                                                        myPdfGraphics.DrawImage(b1, WpfDrawingConverter.ToRectangleF(rect));
+                                                        myPdfGraphics.DrawImage(b1, WpfDrawingConverter.ConvertToDrawingRect(rect));
                                                     }
                                                 }
                                             }
                                         }
                                         else
                                         {
-                                            myPdfGraphics.DrawImage(bitmap, WpfDrawingConverter.ToRectangleF(rect));
+                                            myPdfGraphics.DrawImage(bitmap, WpfDrawingConverter.ConvertToDrawingRect(rect));
                                         }
 
                                         myPdfGraphics.Transform = oldMatrix;
@@ -1180,7 +1180,7 @@ namespace IxvoTran.Scheduling.Reporting
                 {
                     GeometryDrawing geometryDrawing = drawing as GeometryDrawing;
 
-                    foreach (System.Drawing.Drawing2D.GraphicsPath path in WpfDrawingConverter.GetDrawingPaths(geometryDrawing, null))
+                    foreach (System.Drawing.Drawing2D.GraphicsPath path in WpfDrawingConverter.ExtractContours(geometryDrawing, null))
                     {
                         VisualBrush visualBrush = geometryDrawing.Brush as VisualBrush;
                         if (visualBrush != null)
@@ -1205,13 +1205,13 @@ namespace IxvoTran.Scheduling.Reporting
 
                         totalTransform.Append(totalTransformation.Value);
 
-                        path.Transform(WpfDrawingConverter.ToDrawingMatrix(totalTransform));
+                        path.Transform(WpfDrawingConverter.ConvertMatrix(totalTransform));
 
                         if (clippingGeometry != null)
                         {
                             // The clip path is built with transform1, which does not include the
                             // export scale.
-                            System.Drawing.Drawing2D.GraphicsPath path1 = WpfDrawingConverter.GetGeometryPaths(clippingGeometry, transform1)[0];
+                            System.Drawing.Drawing2D.GraphicsPath path1 = WpfDrawingConverter.ExtractContours(clippingGeometry, transform1)[0];
                             myPdfGraphics.SetClip(path1);
                         }
 
@@ -1221,7 +1221,7 @@ namespace IxvoTran.Scheduling.Reporting
                         {
                             if (geometryDrawing.Brush != null)
                             {
-                                using (System.Drawing.Brush pdfBrush = WpfDrawingConverter.CreateDrawingBrush(
+                                using (System.Drawing.Brush pdfBrush = WpfDrawingConverter.GetBrush(
                                     geometryDrawing.Brush, geometryDrawing.Bounds, transform1))
                                 {
                                     myPdfGraphics.FillPath(pdfBrush, path);
@@ -1230,7 +1230,7 @@ namespace IxvoTran.Scheduling.Reporting
 
                             if (geometryDrawing.Pen != null)
                             {
-                                using (System.Drawing.Pen pdfPen = WpfDrawingConverter.CreateDrawingPen(geometryDrawing.Pen, geometryDrawing.Bounds, transform1))
+                                using (System.Drawing.Pen pdfPen = WpfDrawingConverter.GetPen(geometryDrawing.Pen, geometryDrawing.Bounds, transform1))
                                 {
                                     myPdfGraphics.DrawPath(pdfPen, path);
                                 }
@@ -1276,7 +1276,7 @@ namespace IxvoTran.Scheduling.Reporting
         internal void RenderVisual(System.Windows.Media.Visual visual, System.Windows.Media.Geometry clippingGeometryOrig)
         {
             // Hidden elements are skipped together with their whole subtree.
-            if (WpfDrawingConverter.IsElementVisible(visual))
+            if (WpfDrawingConverter.IsVisible(visual))
             {
                 BeginGraphicsContainer();
 
@@ -1342,7 +1342,7 @@ namespace IxvoTran.Scheduling.Reporting
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(visual); i++)
             {
                 System.Windows.Media.Visual child = VisualTreeHelper.GetChild(visual, i) as System.Windows.Media.Visual;
-                if (child != null && WpfDrawingConverter.IsElementVisible(child))
+                if (child != null && WpfDrawingConverter.IsVisible(child))
                 {
                     RenderVisual(child, clippingGeometry);
                 }

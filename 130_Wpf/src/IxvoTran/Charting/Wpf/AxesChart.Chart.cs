@@ -22,7 +22,7 @@ namespace IxvoTran.Charting.Wpf
 	/// </summary>
 	[TemplatePart(Name = "PART_GridCanvas", Type = typeof(Canvas))]
 	[TemplatePart(Name = "PART_PlotAreaCanvas", Type = typeof(Canvas))]
-	public class AxesChart : Chart
+	public partial class AxesChart : Chart
 	{
 		public static readonly DependencyProperty LineTypeProperty = DependencyProperty.Register(
 			"LineType", typeof(LineType), typeof(AxesChart), new PropertyMetadata(LineType.Line, OnDataChanged));
@@ -175,6 +175,7 @@ namespace IxvoTran.Charting.Wpf
 				UpdateSeriesLabels();
 				CalculateAxes(width, height);
 				ArrangeAxesAndGrid();
+				DrawPlotArea();
 				ArrangeSeriesOrder();
 				RedrawBubbles();
 
@@ -775,20 +776,14 @@ namespace IxvoTran.Charting.Wpf
 		}
 
 		/// <summary>
-		/// The chart's look: its border around the grid canvas, under the plot canvas.
+		/// The chart's look: its frame (border and title) around the grid canvas, under the plot canvas.
 		/// </summary>
 		static ControlTemplate CreateTemplate()
 		{
-			FrameworkElementFactory border = new FrameworkElementFactory(typeof(Border));
-			border.SetValue(Border.BackgroundProperty, new TemplateBindingExtension(BackgroundProperty));
-			border.SetValue(Border.BorderBrushProperty, new TemplateBindingExtension(BorderBrushProperty));
-			border.SetValue(Border.BorderThicknessProperty, new TemplateBindingExtension(BorderThicknessProperty));
-			border.SetValue(Border.PaddingProperty, new TemplateBindingExtension(PaddingProperty));
 			FrameworkElementFactory grid = new FrameworkElementFactory(typeof(Grid));
 			grid.AppendChild(new FrameworkElementFactory(typeof(Canvas), "PART_GridCanvas"));
 			grid.AppendChild(new FrameworkElementFactory(typeof(Canvas), "PART_PlotAreaCanvas"));
-			border.AppendChild(grid);
-			return new ControlTemplate(typeof(AxesChart)) { VisualTree = border };
+			return new ControlTemplate(typeof(AxesChart)) { VisualTree = CreateFrame(grid) };
 		}
 
 		ObservableCollection<Axis> NewAxes()

@@ -10,7 +10,7 @@ namespace IxvoTran.Charting.Wpf
 	/// of them lays the chart out again.
 	/// </summary>
 	[ContentProperty("Series")]
-	public abstract class Chart : Control
+	public abstract partial class Chart : Control
 	{
 		public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register(
 			"DataSource", typeof(object), typeof(Chart), new PropertyMetadata(null, OnDataChanged));

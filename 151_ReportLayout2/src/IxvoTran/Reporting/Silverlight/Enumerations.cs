@@ -1,6 +1,10 @@
 using System;
 
+#if SILVERLIGHT
 namespace IxvoTran.Reporting.Silverlight
+#else
+namespace IxvoTran.Reporting.Wpf
+#endif
 {
 	// <summary>
 	// This enum is used to specify measurement unit.
@@ -35,8 +39,17 @@ namespace IxvoTran.Reporting.Silverlight
 		/// Specifies measurement units in percent of currently available space after all specified are resolved.
 		/// </summary>
 		PercentRemainder,
+#if !SILVERLIGHT
+		/// <summary>
+		/// Specifies measurement units in device-independent pixels.
+		/// </summary>
+		Pixel,
+#endif
 	}
 	
+	// The viewer's page arrangement is Silverlight's: in the WPF build PageLayout names the page
+	// node of the layout engine (153's BreakNodes.cs).
+#if SILVERLIGHT
 	// <summary>
 	// This enum is used to specify the report pages layout.
 	// </summary>
@@ -63,6 +76,7 @@ namespace IxvoTran.Reporting.Silverlight
 		/// </summary>
 		Manual,
 	}
+#endif
 
 	// <summary>
 	// This enum is used to describe the type of a report parameter.

@@ -1,6 +1,10 @@
 using System.Windows;
 
+#if SILVERLIGHT
 namespace IxvoTran.Reporting.Silverlight
+#else
+namespace IxvoTran.Reporting.Wpf
+#endif
 {
 	/// <summary>
 	/// Interface describing a target for rendering report.

@@ -113,7 +113,7 @@ namespace IxvoTran.Reporting.Wpf
         // Using a DependencyProperty as the backing store for CustomLabelPosition.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty CustomLabelPositionProperty =
             DependencyProperty.Register(Localization.LineChart_CustomLabelPositionProperty, typeof(IxvoTran.Charting.Wpf.CustomLabelPosition),
-            typeof(LineChart), new PropertyMetadata(IxvoTran.Charting.Wpf.CustomLabelPosition.None));
+            typeof(LineChart), new PropertyMetadata(IxvoTran.Charting.Wpf.CustomLabelPosition.ChartDataPoints));
 
         /// <summary>
         /// Gets or sets the format used to render the labels on the axis.
@@ -155,6 +155,6 @@ namespace IxvoTran.Reporting.Wpf
         // Using a DependencyProperty as the backing store for ValueFormat.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty ValueFormatProperty =
             DependencyProperty.Register(Localization.LineChart_ValueFormatProperty, typeof(IxvoTran.Charting.Wpf.ValueFormat), typeof(LineChart),
-            new PropertyMetadata(IxvoTran.Charting.Wpf.ValueFormat.Normal));
+            new PropertyMetadata(IxvoTran.Charting.Wpf.ValueFormat.Number));
     }
 }

@@ -28,7 +28,7 @@ namespace IxvoTran.Reporting.Wpf
             this.TopLabels = other.TopLabels;
         }
 
-        internal override void Draw(Rect location, RenderContext2 context)
+        internal override void Render(Rect location, RenderContext2 context)
         {
             System.Windows.Data.CollectionView view = System.Windows.Data.CollectionViewSource.GetDefaultView(this.DataContext) as System.Windows.Data.CollectionView;
             if (view == null)
@@ -54,11 +54,11 @@ namespace IxvoTran.Reporting.Wpf
                 PlotAreaMargin = new Thickness(0)
             };
 
-            bool isY = this.BarType == IxvoTran.Charting.Wpf.BarType.Horizontal || this.BarType == IxvoTran.Charting.Wpf.BarType.HorizontalStacked ||
-               this.BarType == IxvoTran.Charting.Wpf.BarType.HorizontalStacked100;
+            bool isY = this.BarType == IxvoTran.Charting.Wpf.BarType.Horizontal || this.BarType == IxvoTran.Charting.Wpf.BarType.HorizontalStack ||
+               this.BarType == IxvoTran.Charting.Wpf.BarType.HorizontalOverlay;
 
-            bool isValueOnX = this.BarType == IxvoTran.Charting.Wpf.BarType.Vertical || this.BarType == IxvoTran.Charting.Wpf.BarType.VerticalStacked ||
-                this.BarType == IxvoTran.Charting.Wpf.BarType.VerticalStacked100;
+            bool isValueOnX = this.BarType == IxvoTran.Charting.Wpf.BarType.Vertical || this.BarType == IxvoTran.Charting.Wpf.BarType.VerticalStack ||
+                this.BarType == IxvoTran.Charting.Wpf.BarType.VerticalOverlay;
 
             IxvoTran.Charting.Wpf.Axis xAxis = new IxvoTran.Charting.Wpf.Axis()
             {
@@ -142,7 +142,7 @@ namespace IxvoTran.Reporting.Wpf
             UIElement result = ch;
             if (this.Report != null)
             {
-                render = this.Report.OnPrepareVisualElement(this, result, RectExtensions.GetSize(location), out result);
+                render = this.Report.TryPrerender(this, result, RectExtensions.GetSize(location), out result);
             }
             if (render)
             {
@@ -150,7 +150,7 @@ namespace IxvoTran.Reporting.Wpf
             }
         }
 
-        internal override Chart CloneAsComputed()
+        internal override Chart CreateCopy()
         {
             return new BarChart(this);
         }

@@ -48,7 +48,7 @@ namespace IxvoTran.Reporting.Wpf
             this.QRCorrectionLevel = other.QRCorrectionLevel;
         }
 
-        internal override void Draw(Rect location, RenderContext2 context)
+        internal override void Render(Rect location, RenderContext2 context)
         {
             EnsureBarcode();
             var border = new System.Windows.Controls.Border()
@@ -77,7 +77,7 @@ namespace IxvoTran.Reporting.Wpf
             UIElement result = border;
             if (this.Report != null)
             {
-                render = this.Report.OnPrepareVisualElement(this, result, RectExtensions.GetSize(location), out result);
+                render = this.Report.TryPrerender(this, result, RectExtensions.GetSize(location), out result);
             }
             if (render)
             {
@@ -180,7 +180,7 @@ Wpf
             {
                 try
                 {
-                    if (this.Format == BarcodeFormat.QRCode)
+                    if (this.Format == BarcodeFormat.QR)
                     {
                         this.barcode = new BarcodeQR(this.Content, this.QRCorrectionLevel);
                     }
@@ -318,7 +318,7 @@ Wpf
         // Using a DependencyProperty as the backing store for Format.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty FormatProperty =
             DependencyProperty.Register(Localization.Barcode_FormatProperty, typeof(BarcodeFormat), ownerType,
-            new PropertyMetadata(BarcodeFormat.QRCode));
+            new PropertyMetadata(BarcodeFormat.QR));
 
         /// <summary>
         /// How much recovery information will be encoded into the QR code.
@@ -332,7 +332,7 @@ Wpf
         // Using a DependencyProperty as the backing store for QRCorrectionLevel.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty QRCorrectionLevelProperty =
             DependencyProperty.Register(Localization.Barcode_QRCorrectionLevelProperty, typeof(CorrectionLevel), ownerType,
-            new PropertyMetadata(CorrectionLevel.Medium));
+            new PropertyMetadata(CorrectionLevel.M));
 
         /// <summary>
         /// The color or style of the barcode.

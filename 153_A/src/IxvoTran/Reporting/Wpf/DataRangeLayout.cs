@@ -36,7 +36,7 @@ namespace IxvoTran.Reporting.Wpf
 		}
 		public override bool CanSplit => true;
 		public override bool WrapChildren => true;
-		public override void YieldRender(RenderContext2 ctx)
+		public override void Render(RenderContext2 ctx)
 		{
 		}
 		protected override void OnBeforeArrange(LayoutCursor ctx)
@@ -78,7 +78,7 @@ namespace IxvoTran.Reporting.Wpf
 				hr.Height = HeaderNode.DesignBounds.Height;
 				HeaderNode.Bounds = hr;
 				HeaderNode.DesignBounds = hr;
-				HeaderNode.StartMeasure(ctx);
+				HeaderNode.OnMeasureStart(ctx);
 			}
 			if (FooterNode != null)
 			{
@@ -88,7 +88,7 @@ namespace IxvoTran.Reporting.Wpf
 				fr.Height = FooterNode.DesignBounds.Height;
 				FooterNode.Bounds = fr;
 				FooterNode.DesignBounds = fr;
-				FooterNode.StartMeasure(ctx);
+				FooterNode.OnMeasureStart(ctx);
 			}
 		}
 		public override LayoutNode CreateContinuation(LayoutPass ctx, LayoutNode p)

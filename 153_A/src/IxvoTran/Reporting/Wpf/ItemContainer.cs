@@ -56,7 +56,7 @@ namespace IxvoTran.Reporting.Wpf
 			// The report may replace the element or veto it. A veto also skips every child,
 			// because the method returns before the loop.
 			if (Report != null)
-				use = Report.OnRenderItem(this, elem, RectExtensions.GetSize(rcLayout), out elem);
+				use = Report.TryPrerender(this, elem, RectExtensions.GetSize(rcLayout), out elem);
 
 			if (!use)
 				return;

@@ -100,7 +100,7 @@ namespace IxvoTran.Reporting.Wpf
         /// </summary>
         /// <param name="bounds">Item's bounds.</param>
         /// <param name="context">Render context.</param>
-        internal override void RenderTo(Rect bounds, RenderContext2 context)
+        internal override void Render(Rect bounds, RenderContext2 context)
         {
             // Content is rebuilt on every render and sized to the given bounds.
             var content = CreateContent();
@@ -209,9 +209,9 @@ namespace IxvoTran.Reporting.Wpf
             return base.GetContentSize(finalRect);
         }
 
-        internal override void PrepareForExpandCollapse(LayoutPass context)
+        internal override void ApplyLayout(LayoutPass context)
         {
-            base.PrepareForExpandCollapse(context);
+            base.ApplyLayout(context);
 
             // Clear cached value, so that it is re-evaluated.
             this.value = null;

@@ -74,7 +74,7 @@ namespace IxvoTran.Reporting.Wpf
 		/// </summary>
 		public static readonly DependencyProperty LineTypeProperty =
 			DependencyProperty.Register("LineType", typeof(LineType), tp,
-				new PropertyMetadata(LineType.Curve));
+				new PropertyMetadata(LineType.Line));
 
 		/// <summary>
 		/// Identifies the ScatterType dependency property.
@@ -363,7 +363,7 @@ namespace IxvoTran.Reporting.Wpf
 		/// <remarks>
 		/// The method renders the line chart within the specified bounds aka rectangle in the Report screen.
 		/// </remarks>
-		internal override void RenderCore(Rect bounds, RenderContext2 context)
+		internal override void Render(Rect bounds, RenderContext2 context)
 		{
 			// Only a CollectionView is accepted here. A data context whose default view is not a
 			// CollectionView leaves items null, and the element draws nothing.
@@ -569,7 +569,7 @@ namespace IxvoTran.Reporting.Wpf
 				series.YDataPath = xDataPath[i];
 
 				// Set the appearance properties of the series
-				if (LineType == Charting.Wpf.LineType.Curve)
+				if (LineType == Charting.Wpf.LineType.Line)
 				{
 					// For curves each series gets a single stroke, and brushes are cycled by
 					// index. With 6 series and 4 brushes, series 4 uses brush 0 and series 5 uses

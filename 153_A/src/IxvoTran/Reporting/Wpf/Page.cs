@@ -60,10 +60,10 @@ namespace IxvoTran.Reporting.Wpf
 			bool visible = true;
 			UIElement content = page;
 
-			// Without a Report the Border is rendered as is; with one, ProcessRender may replace
+			// Without a Report the Border is rendered as is; with one, TryPrerender may replace
 			// the content or suppress it by returning false.
 			if (Report != null)
-				visible = Report.ProcessRender(this, content,
+				visible = Report.TryPrerender(this, content,
 					RectExtensions.GetSize(rect), out content);
 			if (visible)
 				device.RenderTarget.Render(content,

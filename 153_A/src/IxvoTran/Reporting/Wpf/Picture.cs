@@ -67,10 +67,10 @@ namespace IxvoTran.Reporting.Wpf
 			bool visible = true;
 			UIElement content = border;
 
-			// As with pages, ProcessRender may swap the Border for other content or hide it
+			// As with pages, TryPrerender may swap the Border for other content or hide it
 			// altogether.
 			if (Report != null)
-				visible = Report.ProcessRender(this, content,
+				visible = Report.TryPrerender(this, content,
 					RectExtensions.GetSize(rect), out content);
 			if (visible)
 				device.RenderTarget.Render(content,

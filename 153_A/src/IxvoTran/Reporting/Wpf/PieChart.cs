@@ -95,7 +95,7 @@ namespace IxvoTran.Reporting.Wpf
         /// </summary>
         public static readonly DependencyProperty InnerLabelTypeProperty =
             DependencyProperty.Register("InnerLabelType", typeof(LabelType), typeof(PieChart), 
-            new PropertyMetadata(LabelType.AxisValue));
+            new PropertyMetadata(LabelType.ChartData));
 
         /// <summary>
         /// Gets or sets the position of the inner labels.
@@ -129,7 +129,7 @@ namespace IxvoTran.Reporting.Wpf
         /// </summary>
         public static readonly DependencyProperty OuterLabelTypeProperty =
             DependencyProperty.Register("OuterLabelType", typeof(LabelType), typeof(PieChart), 
-            new PropertyMetadata(LabelType.Title));
+            new PropertyMetadata(LabelType.CustomText));
 
         /// <summary>
         /// Gets or sets the offset of the outer labels.
@@ -146,7 +146,7 @@ namespace IxvoTran.Reporting.Wpf
             DependencyProperty.Register("OuterLabelOffset", typeof(double), typeof(PieChart),
             new PropertyMetadata(5.0));
 
-        internal override void Prerender(Rect r, RenderContext2 p)
+        internal override void Render(Rect r, RenderContext2 p)
         {
             // Draws only when DataContext yields a CollectionView. With a null DataContext or any
             // other view type, nothing is rendered.
@@ -222,7 +222,7 @@ namespace IxvoTran.Reporting.Wpf
         /// <summary>
         /// Returns a new copy built by the prototype constructor, not this instance.
         /// </summary>
-        internal override Chart AsVisharp()
+        internal override Chart CreateCopy()
         {
             return new PieChart(this);
         }

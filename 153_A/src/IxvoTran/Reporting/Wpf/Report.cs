@@ -622,7 +622,7 @@ namespace IxvoTran.Reporting.Wpf
             foreach (Page p in Pages)
             {
                 // Rendered pages go to _rendered. Layout reads only that list and never Pages.
-                Page rendered = p.ApplyContext(context) as Page;
+                Page rendered = p.CopyFor(context) as Page;
                 // Each rendered page gets the report's DataContext as a local value.
                 rendered.DataContext = DataContext;
 
@@ -679,7 +679,7 @@ namespace IxvoTran.Reporting.Wpf
         /// dataskip becomes the event sender and dataentry travels inside the args. Whatever the
         /// handlers leave in Details is returned.
         /// </summary>
-        internal IEnumerable GetQueryDetails(object dataskip, object dataentry)
+        internal IEnumerable GetEnumerableContext(object dataskip, object dataentry)
         {
             QueryDetailsEventArgs args = new QueryDetailsEventArgs(dataentry);
             this.OnQueryDetails(dataskip, args);

@@ -145,7 +145,7 @@ namespace IxvoTran.Reporting.Wpf.Export
 
         internal void AddPage(Rect mediaSize)
         {
-            gfxDest.CreatePage(mediaSize.ToGdi());
+            gfxDest.CreatePage(WpfDrawingConverter.ConvertToDrawingRect(mediaSize));
         }
 
         /// <summary>
@@ -165,14 +165,14 @@ namespace IxvoTran.Reporting.Wpf.Export
             Gdi2D.GraphicsState gs = null;
             if (g.ClipGeometry != null)
             {
-                clipGp = g.ClipGeometry.ToGraphicsPath(combinedTransform)[0];
+                clipGp = WpfDrawingConverter.ExtractContours(g.ClipGeometry, combinedTransform)[0];
                 // Save the state so the clip applies only to this group's children and is undone
                 // by Restore at the end.
                 gs = gfxDest.Save();
                 gfxDest.SetClip(clipGp, Gdi2D.CombineMode.Intersect);
             }
 
-            foreach (Drawing childDrawing in g.Children)
+            foreach (System.Windows.Media.Drawing childDrawing in g.Children)
             {
                 // Exact type comparisons mean subclasses and other drawing types reach the
                 // exception below.
@@ -200,7 +200,7 @@ namespace IxvoTran.Reporting.Wpf.Export
 
                         if (fontType != null)
                         {
-                            textForeground = grDrawing.ForegroundBrush.ToGdi();
+                            textForeground = WpfDrawingConverter.GetBrush(grDrawing.ForegroundBrush);
 
                             fStyle = Gdi.FontStyle.Regular;
                             fStyle |= (fontType.StyleSimulations & StyleSimulations.BoldSimulation) != 0 ? Gdi.FontStyle.Bold : Gdi.FontStyle.Regular;
@@ -243,13 +243,13 @@ namespace IxvoTran.Reporting.Wpf.Export
                             // Swap in this drawing's transform for the draw call, then put the
                             // previous one back. The temporary matrix is disposed by the using
                             // block.
-                            using (Gdi2D.Matrix prevTransform = combinedTransform.ToGdi())
+                            using (Gdi2D.Matrix prevTransform = WpfDrawingConverter.ConvertMatrix(combinedTransform))
                             {
                                 Gdi2D.Matrix transform = gfxDest.Transform;
                                 gfxDest.Transform = prevTransform;
                                 // Non-breaking spaces (160) are drawn as ordinary spaces (32).
                                 printText = printText.Replace((char)160, (char)32);
-                                gfxDest.DrawString(printText, printFont, textForeground, textABox.Location.ToGdi(), sFormat);
+                                gfxDest.DrawString(printText, printFont, textForeground, WpfDrawingConverter.ConvertToDrawingPointF(textABox.Location), sFormat);
                                 gfxDest.Transform = transform;
                             }
 
@@ -281,12 +281,12 @@ namespace IxvoTran.Reporting.Wpf.Export
                             // disposed in Export.
                             images.Add(idImage);
 
-                            using (Gdi2D.Matrix prevTransform = combinedTransform.ToGdi())
+                            using (Gdi2D.Matrix prevTransform = WpfDrawingConverter.ConvertMatrix(combinedTransform))
                             {
                                 Gdi2D.Matrix transform = gfxDest.Transform;
                                 gfxDest.Transform = prevTransform;
                                 
-                                gfxDest.DrawImage(idImage, imagePos.ToGdi());
+                                gfxDest.DrawImage(idImage, WpfDrawingConverter.ConvertToDrawingRect(imagePos));
                                 
                                 gfxDest.Transform = transform;
                             }
@@ -297,7 +297,7 @@ namespace IxvoTran.Reporting.Wpf.Export
                 {
                     var geomDrawing = childDrawing as GeometryDrawing;
 
-                    foreach (Gdi2D.GraphicsPath gp in geomDrawing.ToGraphicsPaths(null))
+                    foreach (Gdi2D.GraphicsPath gp in WpfDrawingConverter.ExtractContours(geomDrawing, null))
                     {
                         var fillBrush = geomDrawing.Brush as VisualBrush;
                         if (fillBrush != null)
@@ -315,20 +315,20 @@ namespace IxvoTran.Reporting.Wpf.Export
                             if (geomDrawing.Geometry.Transform != null)
                                 composedMatrix.Append(geomDrawing.Geometry.Transform.Value);
                             composedMatrix.Append(combinedTransform.Value);
-                            gp.Transform(composedMatrix.ToGdi());
+                            gp.Transform(WpfDrawingConverter.ConvertMatrix(composedMatrix));
                             // Paths with no points are neither filled nor stroked.
                             if (gp.PointCount > 0)
                             {
                                 if (geomDrawing.Brush != null)
                                 {
-                                    using (Gdi.Brush brush = geomDrawing.Brush.ToGdi(geomDrawing.Bounds, combinedTransform))
+                                    using (Gdi.Brush brush = WpfDrawingConverter.GetBrush(geomDrawing.Brush, geomDrawing.Bounds, combinedTransform))
                                     {
                                         gfxDest.FillPath(brush, gp);
                                     }
                                 }
                                 if (geomDrawing.Pen != null)
                                 {
-                                    using (Gdi.Pen pen = geomDrawing.Pen.ToGdi(geomDrawing.Bounds, combinedTransform))
+                                    using (Gdi.Pen pen = WpfDrawingConverter.GetPen(geomDrawing.Pen, geomDrawing.Bounds, combinedTransform))
                                     {
                                         gfxDest.DrawPath(pen, gp);
                                     }
@@ -375,7 +375,7 @@ namespace IxvoTran.Reporting.Wpf.Export
         /// </summary>
         internal void RenderVisual(Visual visual)
         {
-            if (visual.IsVisualV3())
+            if (WpfDrawingConverter.IsVisible(visual))
             {
                 // The transform is relative to the current page, not the visual's parent.
                 var transformToParent = (Transform)visual.TransformToAncestor(this.currentDocPage as Visual);
@@ -387,7 +387,7 @@ namespace IxvoTran.Reporting.Wpf.Export
                 Gdi2D.GraphicsState gs = null;
                 if (clipGeometry != null)
                 {
-                    clipGp = clipGeometry.ToGraphicsPath(combinedTransform)[0];
+                    clipGp = WpfDrawingConverter.ExtractContours(clipGeometry, combinedTransform)[0];
                     gs = gfxDest.Save();
                     gfxDest.SetClip(clipGp, Gdi2D.CombineMode.Intersect);
                 }
@@ -424,7 +424,7 @@ namespace IxvoTran.Reporting.Wpf.Export
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(visual); i++)
             {
                 Visual v = VisualTreeHelper.GetChild(visual, i) as Visual;
-                if (v != null && v.IsVisualV3())
+                if (v != null && WpfDrawingConverter.IsVisible(v))
                     this.RenderVisual(v);
             }
         }
