@@ -329,7 +329,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                 for (int i = 0; i < series.Data.Count; ++i)
                 {
                     Point point = series.Data[i];
-                    double d = RealTimeChart.Distance(GetScreenPoint(point, series.YAxis), p);
+                    double d = Utilities.Distance(GetScreenPoint(point, series.YAxis), p);
                     if (d < treshold)
                     {
                         if (hit == null)
@@ -565,7 +565,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
         private void drawGrid(DrawingContext drawingContext, double origin)
         {
             // No default Y axis means no grid. yScale also keeps its previous value.
-            Axis axis = Chart.GetDefaultYAxis();
+            Axis axis = Chart.GetGridAxis();
             if (axis == null)
                 return;
 
@@ -724,7 +724,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
         /// </summary>
         private double ClientToDataY(double Y)
         {
-            Axis axis = Chart.GetYAxis();
+            Axis axis = Chart.GetTooltipAxis();
 
             if (axis == null)
                 return Y;
@@ -813,14 +813,14 @@ namespace IxvoTran.RealTimeCharting.Wpf
             }
             else if (labelsAnimator % 2 == 0)
             {
-                Size size = RealTimeChart.MeasureText("{license}", XAxis.LabelFontFamily, XAxis.LabelFontSize);
+                Size size = Utilities.MeasureText("{license}", XAxis.LabelFontFamily, XAxis.LabelFontSize);
                 point = new Point(
                   area.Right - 10 - size.Width,
                   area.Top + 10);
             }
             else
             {
-                Size size = RealTimeChart.MeasureText("{license}", XAxis.LabelFontFamily, XAxis.LabelFontSize);
+                Size size = Utilities.MeasureText("{license}", XAxis.LabelFontFamily, XAxis.LabelFontSize);
                 point = new Point(
                   area.Right - 10 - size.Width,
                   area.Bottom - 10 - XAxis.LabelFontSize);
@@ -891,7 +891,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                         FontWeights.Normal,
                         FontStretches.Normal),
                       XAxis.LabelFontSize, Brushes.Black);
-                    labelSize = RealTimeChart.MeasureText(text.Text, XAxis.LabelFontFamily, XAxis.LabelFontSize);
+                    labelSize = Utilities.MeasureText(text.Text, XAxis.LabelFontFamily, XAxis.LabelFontSize);
 
                     if (labelSize.Height > maxLabelHeight)
                         maxLabelHeight = labelSize.Height;
@@ -931,7 +931,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                         FontWeights.Normal,
                         FontStretches.Normal),
                       XAxis.LabelFontSize, Brushes.Black);
-                    labelSize = RealTimeChart.MeasureText(text.Text, XAxis.LabelFontFamily, XAxis.LabelFontSize);
+                    labelSize = Utilities.MeasureText(text.Text, XAxis.LabelFontFamily, XAxis.LabelFontSize);
 
                     if (labelSize.Height > maxLabelHeight)
                         maxLabelHeight = labelSize.Height;
@@ -954,7 +954,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
             // axis title
             if (XAxis.Title.Length > 0)
             {
-                labelSize = RealTimeChart.MeasureText(
+                labelSize = Utilities.MeasureText(
                   XAxis.Title,
                   XAxis.TitleFontFamily,
                   XAxis.TitleFontSize);
@@ -1019,7 +1019,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                 }
             }
 
-            if (Chart.NeedsAnimation() && !Chart.IsDesignMode)
+            if (Chart.checkLicense() && !Chart.IsDesignMode)
             {
                 drawLabelsAnimation(graphics);
             }
@@ -1038,14 +1038,14 @@ namespace IxvoTran.RealTimeCharting.Wpf
             area.Height = ActualHeight - XAxis.LabelOffset;
 
             // The widest expected label, the axis end value, is measured to reserve label height.
-            Size labelSize = RealTimeChart.MeasureText(
+            Size labelSize = Utilities.MeasureText(
               (XAxis.Origin + XAxis.Length).ToString(),
               XAxis.LabelFontFamily,
               XAxis.LabelFontSize);
 
             if (XAxis.Title.Length > 0)
             {
-                labelSize = RealTimeChart.MeasureRotatedText(
+                labelSize = Utilities.MeasureRotatedText(
                   XAxis.Title,
                   XAxis.TitleFontFamily,
                   XAxis.TitleFontSize,

@@ -25,7 +25,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 	{
 		private void CreateViewportBackgroundVertexBuffer(DeviceContext dc) 
 		{
-			Utilities.Dispose(ref _zoomViewportQuadVertexBuffer);
+			SharpDX.Utilities.Dispose(ref _zoomViewportQuadVertexBuffer);
 
 			int nCount = _quadVerticesCount;
 
@@ -272,18 +272,18 @@ namespace IxvoTran.RealTimeCharting.Wpf
 				DestroyDirectXViewObjects();
 			}
 
-			Utilities.Dispose(ref _basicPixelShader);
-			Utilities.Dispose(ref _lineThicknessPS);
-			Utilities.Dispose(ref _dashedLinePixelShader);
-			Utilities.Dispose(ref _lineThicknessGeometryShader);
-			Utilities.Dispose(ref _straightLineVertexShader);
-			Utilities.Dispose(ref _alphaVertexShader);
-			Utilities.Dispose(ref _basicVertexInputLayout);
-			Utilities.Dispose(ref _lineStyleVertexShader);
-			Utilities.Dispose(ref _lineStyleVertexInputLayout);
-			Utilities.Dispose(ref _lineStyleGeometryShader);
-			Utilities.Dispose(ref _lineStyleEnvelopeGeometryShader);
-			Utilities.Dispose(ref _lineStylePixelShader);
+			SharpDX.Utilities.Dispose(ref _basicPixelShader);
+			SharpDX.Utilities.Dispose(ref _lineThicknessPS);
+			SharpDX.Utilities.Dispose(ref _dashedLinePixelShader);
+			SharpDX.Utilities.Dispose(ref _lineThicknessGeometryShader);
+			SharpDX.Utilities.Dispose(ref _straightLineVertexShader);
+			SharpDX.Utilities.Dispose(ref _alphaVertexShader);
+			SharpDX.Utilities.Dispose(ref _basicVertexInputLayout);
+			SharpDX.Utilities.Dispose(ref _lineStyleVertexShader);
+			SharpDX.Utilities.Dispose(ref _lineStyleVertexInputLayout);
+			SharpDX.Utilities.Dispose(ref _lineStyleGeometryShader);
+			SharpDX.Utilities.Dispose(ref _lineStyleEnvelopeGeometryShader);
+			SharpDX.Utilities.Dispose(ref _lineStylePixelShader);
 
 			// Releases the fixed set of 91 shaders indexed by
 			// GetModelSpaceTransparentVertexShader.
@@ -293,41 +293,41 @@ namespace IxvoTran.RealTimeCharting.Wpf
 				{
 					VertexShader4 shader = m_vertexShaders[nIndex];
 
-					Utilities.Dispose(ref shader);
+					SharpDX.Utilities.Dispose(ref shader);
 				}
 
 				m_vertexShaders = null;
 			}
 
-			Utilities.Dispose(ref _swapChain);
+			SharpDX.Utilities.Dispose(ref _swapChain);
 			// The handle is cleared so a later recreation does not reuse a description bound to
 			// the old window.
 			_swapChainDescription.OutputHandle = IntPtr.Zero;
 
 			// The device is released last, after every resource created from it.
-			Utilities.Dispose(ref _device);
+			SharpDX.Utilities.Dispose(ref _device);
 		}
 
 
 		private void DestroyDirectXViewObjects() 
 		{
-			Utilities.Dispose(ref _backBuffer);
-			Utilities.Dispose(ref _renderView);
-			Utilities.Dispose(ref _blendStateTransparent);
-			Utilities.Dispose(ref _depthStencilBuffer);
-			Utilities.Dispose(ref _depthStencilView);
-			Utilities.Dispose(ref _projectionConstantBuffer);
-			Utilities.Dispose(ref _zoomViewportConstantBuffer);
-			Utilities.Dispose(ref _depthEnabledStencilState);
-			Utilities.Dispose(ref _depthDisabledStencilState);
-			Utilities.Dispose(ref _rasterizerAntiAliasingState);
-			Utilities.Dispose(ref _rasterizerState);
+			SharpDX.Utilities.Dispose(ref _backBuffer);
+			SharpDX.Utilities.Dispose(ref _renderView);
+			SharpDX.Utilities.Dispose(ref _blendStateTransparent);
+			SharpDX.Utilities.Dispose(ref _depthStencilBuffer);
+			SharpDX.Utilities.Dispose(ref _depthStencilView);
+			SharpDX.Utilities.Dispose(ref _projectionConstantBuffer);
+			SharpDX.Utilities.Dispose(ref _zoomViewportConstantBuffer);
+			SharpDX.Utilities.Dispose(ref _depthEnabledStencilState);
+			SharpDX.Utilities.Dispose(ref _depthDisabledStencilState);
+			SharpDX.Utilities.Dispose(ref _rasterizerAntiAliasingState);
+			SharpDX.Utilities.Dispose(ref _rasterizerState);
 
-			Utilities.Dispose(ref _zoomMiniWindowBackgroundQuadVertexBuffer);
-			Utilities.Dispose(ref _zoomMiniWindowBorderVertexBuffer);
-			Utilities.Dispose(ref _zoomMiniWindowCloseVertexBuffer);
-			Utilities.Dispose(ref _zoomMiniWindowTitleBarVertexBuffer);
-			Utilities.Dispose(ref _zoomViewportQuadVertexBuffer);
+			SharpDX.Utilities.Dispose(ref _zoomMiniWindowBackgroundQuadVertexBuffer);
+			SharpDX.Utilities.Dispose(ref _zoomMiniWindowBorderVertexBuffer);
+			SharpDX.Utilities.Dispose(ref _zoomMiniWindowCloseVertexBuffer);
+			SharpDX.Utilities.Dispose(ref _zoomMiniWindowTitleBarVertexBuffer);
+			SharpDX.Utilities.Dispose(ref _zoomViewportQuadVertexBuffer);
 
 			if (_triggerSymbolRenderer != null)
 			{

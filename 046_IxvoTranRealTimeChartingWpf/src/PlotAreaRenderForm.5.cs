@@ -37,7 +37,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 
                 lock (_syncLock)
                 {
-                    bool bMouseIsOverTimelineIndicator = PlotAreaRenderForm.MouseIsOverTimelineIndicator(mouseEventArgs.X, ClientSize.Width, _isZoomWindowVisible, _zoomViewport);
+                    bool bMouseIsOverTimelineIndicator = MouseIsOverTimelineIndicator(mouseEventArgs.X, ClientSize.Width, _isZoomWindowVisible, _zoomViewport);
                     bool bMouseIsOverZoomRelatedArea = false;
                     ViewportEdge viewportEdge = ViewportEdge.NONE;
 

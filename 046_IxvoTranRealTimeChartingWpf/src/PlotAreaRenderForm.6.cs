@@ -39,8 +39,8 @@ namespace IxvoTran.RealTimeCharting.Wpf
                     if (bRenderingZoomState) vertexBufferSignalLocation = channelDef.vertexBuffer.InternalZoomSignalLocation;
                     else vertexBufferSignalLocation = channelDef.vertexBuffer.InternalSignalLocation;
 
-                    if ((channelDef.OwnerSignalLocation != SignalLocationEnum.SIGNAL_LOCATION_INTERNAL) ||
-                        (vertexBufferSignalLocation != SignalLocationEnum.SIGNAL_LOCATION_INTERNAL))
+                    if ((channelDef.OwnerSignalLocation != SignalLocationEnum.SIGNAL_LOCATION_IN_RANGE) ||
+                        (vertexBufferSignalLocation != SignalLocationEnum.SIGNAL_LOCATION_IN_RANGE))
                     {
                         bRenderOutOfRangeIndicators = true;
                         break;
@@ -148,10 +148,10 @@ namespace IxvoTran.RealTimeCharting.Wpf
                             // location. If the owner is already both above and below, nothing can
                             // raise it further. A buffer that is internal adds nothing.
                             if (channelDefLocation != SignalLocationEnum.SIGNAL_LOCATION_ABOVE_AND_BELOW &&
-                                vertexBufferSignalLocation != SignalLocationEnum.SIGNAL_LOCATION_INTERNAL)
+                                vertexBufferSignalLocation != SignalLocationEnum.SIGNAL_LOCATION_IN_RANGE)
                             {
                                 // An internal owner simply takes the buffer's location.
-                                if (channelDefLocation == SignalLocationEnum.SIGNAL_LOCATION_INTERNAL)
+                                if (channelDefLocation == SignalLocationEnum.SIGNAL_LOCATION_IN_RANGE)
                                 {
                                     outOfRangeState = vertexBufferSignalLocation;
                                 }
@@ -182,7 +182,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                             }
 
                             // execute the rendering code
-                            if (outOfRangeState != SignalLocationEnum.SIGNAL_LOCATION_INTERNAL)
+                            if (outOfRangeState != SignalLocationEnum.SIGNAL_LOCATION_IN_RANGE)
                             {
                                 // In stacked mode each channel gets its own viewport before its
                                 // marker is drawn. In overlay mode the caller's viewport for the
@@ -694,7 +694,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                     else if (_areaSelection != null)
                     {
                         // only hit test against the x axis cursors if we are maintaining state
-                        if (_xAxisCursorChannelDef.MouseIsOverXAxisCursor((float)mousePosX, ClientSize.Width, _isZoomWindowVisible, _zoomViewport) != ChannelDefinition.CursorIndexEnum.INDEX_INVALID)
+                        if (_xAxisCursorChannelDef.MouseIsOverXAxisCursor((float)mousePosX, ClientSize.Width, _isZoomWindowVisible, _zoomViewport) != null)
                         {
                             System.Windows.Forms.Cursor.Current = Cursors.SizeWE;
                             return;
@@ -721,12 +721,12 @@ namespace IxvoTran.RealTimeCharting.Wpf
                                 ChannelDefinition channelDef = (ChannelDefinition)item.Value;
                                 if (channelDef.vertexBuffer != null)
                                 {
-                                    if (channelDef.MouseIsOverChannelCursor((float)mousePosY, _isZoomWindowVisible, _zoomViewport) != ChannelDefinition.CursorIndexEnum.INDEX_INVALID)
+                                    if (channelDef.MouseIsOverChannelCursor((float)mousePosY, _isZoomWindowVisible, _zoomViewport) != null)
                                     {
                                         // A channel cursor that crosses an X axis cursor under the
                                         // pointer can move both ways, so it shows the hand
                                         // pointer.
-                                        if (_xAxisCursorChannelDef.MouseIsOverXAxisCursor((float)mousePosX, ClientSize.Width, _isZoomWindowVisible, _zoomViewport) != ChannelDefinition.CursorIndexEnum.INDEX_INVALID)
+                                        if (_xAxisCursorChannelDef.MouseIsOverXAxisCursor((float)mousePosX, ClientSize.Width, _isZoomWindowVisible, _zoomViewport) != null)
                                         {
                                             System.Windows.Forms.Cursor.Current = Cursors.Hand;
                                         }
@@ -741,7 +741,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                             if (_xAxisCursorChannelDef != null)
                             {
                                 // only hit test against the x axis cursors if we are maintaining state
-                                if (_xAxisCursorChannelDef.MouseIsOverXAxisCursor((float)mousePosX, ClientSize.Width, _isZoomWindowVisible, _zoomViewport) != ChannelDefinition.CursorIndexEnum.INDEX_INVALID)
+                                if (_xAxisCursorChannelDef.MouseIsOverXAxisCursor((float)mousePosX, ClientSize.Width, _isZoomWindowVisible, _zoomViewport) != null)
                                 {
                                     System.Windows.Forms.Cursor.Current = Cursors.SizeWE;
                                     return;

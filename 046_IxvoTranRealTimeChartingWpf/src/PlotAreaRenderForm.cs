@@ -22,17 +22,8 @@ using Forms = System.Windows.Forms;
 
 namespace IxvoTran.RealTimeCharting.Wpf
 {
-    public delegate void ChannelCursorChangedHandler(object sender, System.Windows.Point location, System.Windows.Point timelineLocation);
-    public delegate void ZoomViewportChangedHandler(object sender);
-    public delegate void ZoomMiniWindowChangedHandler(object sender);
-    public delegate void ZoomMiniWindowClosedHandler(object sender);
-    public delegate void TriggerSymbolMovedHandler(object sender, int nSeriesId, float fXPosition, float fYPosition);
-    public delegate void ReferenceWaveformMovedHandler(object sender, int nReferenceWaveformSeriesId, float fYOffest, float fYPcnt);
-    public delegate void TimelineIndicatorMovedHandler(object sender, float fNewPcnt);
-    public delegate void AreaSelectionMovedHandler(object sender, bool bSelectionIsComplete);
-    public delegate void AreaSelectionModeChangedHandler(object sender);
-    public delegate void ChartSelectedHandler(object sender, System.Windows.Point ptXAxisCursor);
-    public delegate void ChartMouseMoveHandler(object sender, System.Windows.Point ptMouse);
+    // The handler delegates are declared once, in their own files, with the event-argument
+    // signatures the form raises them with.
 
     public partial class PlotAreaRenderForm : Form
     {   // Windows-forms-related members

@@ -872,6 +872,61 @@ namespace IxvoTran.RealTimeCharting.Wpf
             }
         }
 
+        /// <summary>
+        /// Gets or sets whether all channels share one plot area (true) or each has its own band.
+        /// Every Y axis follows the setting.
+        /// </summary>
+        public bool OverlayChannels
+        {
+            get { return (bool)GetValue(OverlayChannelsProperty); }
+            set { SetValue(OverlayChannelsProperty, value); }
+        }
+
+        /// <summary>
+        /// Identifies the OverlayChannels dependency property.
+        /// </summary>
+        public static readonly DependencyProperty OverlayChannelsProperty =
+            DependencyProperty.Register("OverlayChannels", typeof(bool), typeof(RealTimeChart),
+            new PropertyMetadata(true, OnOverlayChannelsChanged));
+
+        private static void OnOverlayChannelsChanged(DependencyObject source, DependencyPropertyChangedEventArgs e)
+        {
+            foreach (Axis axis in ((RealTimeChart)source).YAxisCombinedCollection)
+                axis.OverlayChannels = (bool)e.NewValue;
+        }
+
+        /// <summary>
+        /// The Y axes followed by the Y2 axes, as stacked channels show them in one column.
+        /// </summary>
+        public YAxisCollection YAxisCombinedCollection
+        {
+            get
+            {
+                YAxisCollection axes = new YAxisCollection();
+                foreach (Axis axis in YAxisCollection)
+                    axes.Add(axis);
+                foreach (Axis axis in Y2AxisCollection)
+                    axes.Add(axis);
+                return axes;
+            }
+        }
+
+        /// <summary>
+        /// The Direct3D render form drawing this chart's channels, when one is hosted with it; the
+        /// area selection is made there.
+        /// </summary>
+        public PlotAreaRenderForm RenderForm { get; set; }
+
+        public bool IsAreaSelectionActive
+        {
+            get { return (RenderForm != null) && RenderForm.IsAreaSelectionActive; }
+        }
+
+        public int AreaSelectionSeriesId
+        {
+            get { return (RenderForm != null) ? RenderForm.AreaSelectionSeriesId : 0; }
+        }
+
         /// <summary>Initializes a new instance of the RealTimeChart class
         /// that is not bound to a control.
         /// </summary>

@@ -93,7 +93,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                         if (m_lines.Count > 0)
                         {
                             // each line needs only 2 vertices
-                            int nSize = (int)(m_lines.Count * 2 * CustomVertex.AlignedSize);
+                            int nSize = (int)(m_lines.Count * 2 * CustomVertex.LAYOUT_SIZE_BYTES);
 
                             m_vertexBuffer = new SharpDX.Direct3D11.Buffer(device, nSize,
                                 ResourceUsage.Dynamic, BindFlags.VertexBuffer,

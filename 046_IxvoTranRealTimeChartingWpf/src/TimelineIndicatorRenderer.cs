@@ -93,7 +93,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 
             // The triangle vertices never change, so this buffer is immutable and filled at
             // creation; only the constant buffers and line vertices are dynamic.
-            Int32 nVertexBufferSize = CustomVertex.AlignedSize * _nTriangleVertexCount;
+            Int32 nVertexBufferSize = CustomVertex.LAYOUT_SIZE_BYTES * _nTriangleVertexCount;
             _triangleVertexBuffer = SharpDX.Direct3D11.Buffer.Create(device, BindFlags.VertexBuffer, vertices, nVertexBufferSize);
 
             ChannelLineBuffer channelLineBuffer = new ChannelLineBuffer();
@@ -103,10 +103,10 @@ namespace IxvoTran.RealTimeCharting.Wpf
 
             // Initial contents only; Render overwrites this buffer twice per frame, first with
             // identity for the line and then with the triangle's transform.
-            DataStream stream = new SharpDX.DataStream(ChannelLineBufferSize, canRead: true, canWrite: true);
+            DataStream stream = new SharpDX.DataStream(ChannelLineBuffer.LAYOUT_SIZE_BYTES, canRead: true, canWrite: true);
             stream.Write(channelLineBuffer);
 
-            _triangleTranslationBuffer = new SharpDX.Direct3D11.Buffer(device, stream, ChannelLineBufferSize,
+            _triangleTranslationBuffer = new SharpDX.Direct3D11.Buffer(device, stream, ChannelLineBuffer.LAYOUT_SIZE_BYTES,
                                                             ResourceUsage.Dynamic, BindFlags.ConstantBuffer,
                                                             CpuAccessFlags.Write, ResourceOptionFlags.None, 0);
             stream.Dispose();
@@ -118,10 +118,10 @@ namespace IxvoTran.RealTimeCharting.Wpf
             // on-screen length.
             PSCBuffer.dashLength = 40.0f;
 
-            DataStream dataStream = new SharpDX.DataStream(PSConstantBufferSize, canRead: true, canWrite: true);
+            DataStream dataStream = new SharpDX.DataStream(PSConstantBuffer.LAYOUT_SIZE_BYTES, canRead: true, canWrite: true);
             dataStream.Write(PSCBuffer);
 
-            _PSConstantBuffer = new SharpDX.Direct3D11.Buffer(device, dataStream, PSConstantBufferSize,
+            _PSConstantBuffer = new SharpDX.Direct3D11.Buffer(device, dataStream, PSConstantBuffer.LAYOUT_SIZE_BYTES,
                                                             ResourceUsage.Dynamic, SharpDX.Direct3D11.BindFlags.ConstantBuffer,
                                                             SharpDX.Direct3D11.CpuAccessFlags.Write, SharpDX.Direct3D11.ResourceOptionFlags.None, 0);
             dataStream.Dispose();
@@ -132,17 +132,17 @@ namespace IxvoTran.RealTimeCharting.Wpf
             // each draw.
             GSCBuffer = GSConstantBuffer.CreateBuffer(0.0f, 0.0f, 1.0f, 1.0f, 0.75f, 1.2f );
             
-            dataStream = new SharpDX.DataStream(GSConstantBufferSize, canRead: true, canWrite: true);
+            dataStream = new SharpDX.DataStream(GSConstantBuffer.LAYOUT_SIZE_BYTES, canRead: true, canWrite: true);
             dataStream.Write(GSCBuffer);
 
-            _GSConstantBuffer = new SharpDX.Direct3D11.Buffer(device, dataStream, GSConstantBufferSize,
+            _GSConstantBuffer = new SharpDX.Direct3D11.Buffer(device, dataStream, GSConstantBuffer.LAYOUT_SIZE_BYTES,
                                                             ResourceUsage.Dynamic, BindFlags.ConstantBuffer,
                                                             CpuAccessFlags.Write, SharpDX.Direct3D11.ResourceOptionFlags.None, 0);
             dataStream.Dispose();
 
             // Create the line vertex buffer
             _nLineVertexCount   = 4;
-            nVertexBufferSize   = _nLineVertexCount * CustomVertex.AlignedSize;
+            nVertexBufferSize   = _nLineVertexCount * CustomVertex.LAYOUT_SIZE_BYTES;
             
             _lineVertexBuffer = new SharpDX.Direct3D11.Buffer(device, nVertexBufferSize,
                                 ResourceUsage.Dynamic, BindFlags.VertexBuffer,
@@ -186,7 +186,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
             {
                 dc.Rasterizer.State = RasterizerAntiAliasingState;
             
-                int stride = CustomVertex.AlignedSize;
+                int stride = CustomVertex.LAYOUT_SIZE_BYTES;
                 int offset = 0;
 
                 // First draw the line

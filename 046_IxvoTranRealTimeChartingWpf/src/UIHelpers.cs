@@ -17,6 +17,19 @@ namespace IxvoTran.RealTimeCharting.Wpf
     public class YAxisCollection : ObservableCollection<Axis>
     {
         public YAxisCollection() { }
+
+        /// <summary>
+        /// The axis of the given series, or null when none of these axes is its.
+        /// </summary>
+        public Axis GetYAxisFromSeriesID(int nSeriesId)
+        {
+            foreach (Axis axis in this)
+            {
+                if (axis.SeriesId == nSeriesId)
+                    return axis;
+            }
+            return null;
+        }
     }
 
     public class UniformStackPanell : Panel
@@ -88,7 +101,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 
             // Approximate the size of the legend symbol
             // Use the title text height as a reference
-            double symbolHeight = ChartingHelpers.MeasureText(Series.Title, Series.TitleFontFamily, Series.TitleFontSize).Height; // Simplification
+            double symbolHeight = Utilities.MeasureText(Series.Title, Series.TitleFontFamily, Series.TitleFontSize).Height; // Simplification
             // The result is square, with the height of the title text as its side, so the line
             // sample and the marker scale with the title font.
             return new Size(symbolHeight, symbolHeight);

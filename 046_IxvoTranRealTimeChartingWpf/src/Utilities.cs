@@ -7,6 +7,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
   using System.Windows.Media;
   using System.Windows.Threading;
   using SharpDX;
+  using Point = System.Windows.Point;
 
   internal static class Utilities
   {

@@ -549,7 +549,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 			// WriteDiscard throws away the old contents, so all _quadVerticesCount vertices must
 			// be written on every update.
 			stream = dc.MapSubresource(_zoomViewportQuadVertexBuffer, 0, Direct3D11.MapMode.WriteDiscard, Direct3D11.MapFlags.None).DataPointer;
-			Utilities.Write<CustomVertex>(stream, viewportQuadVertexArray, 0, _quadVerticesCount);
+			SharpDX.Utilities.Write<CustomVertex>(stream, viewportQuadVertexArray, 0, _quadVerticesCount);
 
 			dc.UnmapSubresource(_zoomViewportQuadVertexBuffer, 0);
 		}
@@ -619,7 +619,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 				// Second triangle CDA
 
 				stream = dc.MapSubresource(_zoomMiniWindowBackgroundQuadVertexBuffer, 0, Direct3D11.MapMode.WriteDiscard, Direct3D11.MapFlags.None).DataPointer;
-				Utilities.Write<CustomVertex>(stream, backgroundQuadVertexArray, 0, _quadVerticesCount);
+				SharpDX.Utilities.Write<CustomVertex>(stream, backgroundQuadVertexArray, 0, _quadVerticesCount);
 
 				dc.UnmapSubresource(_zoomMiniWindowBackgroundQuadVertexBuffer, 0);
 			}
@@ -697,7 +697,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 				boxQuadVertexArray[4].color = color;
 
 				stream = dc.MapSubresource(_zoomMiniWindowBorderVertexBuffer, 0, Direct3D11.MapMode.WriteDiscard, Direct3D11.MapFlags.None).DataPointer;
-				Utilities.Write<CustomVertex>(stream, boxQuadVertexArray, 0, _zoomMiniWindowBorderVerticesCount);
+				SharpDX.Utilities.Write<CustomVertex>(stream, boxQuadVertexArray, 0, _zoomMiniWindowBorderVerticesCount);
 
 				dc.UnmapSubresource(_zoomMiniWindowBorderVertexBuffer, 0);
 
@@ -750,7 +750,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 				// Second triangle CDA
 
 				stream = dc.MapSubresource(_zoomMiniWindowTitleBarVertexBuffer, 0, Direct3D11.MapMode.WriteDiscard, Direct3D11.MapFlags.None).DataPointer;
-				Utilities.Write<CustomVertex>(stream, boxQuadVertexArray, 0, _quadVerticesCount);
+				SharpDX.Utilities.Write<CustomVertex>(stream, boxQuadVertexArray, 0, _quadVerticesCount);
 
 				dc.UnmapSubresource(_zoomMiniWindowTitleBarVertexBuffer, 0);
 
@@ -787,7 +787,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 				boxQuadVertexArray[3].color = (Vector4)_zoomAreaBackgroundColor;
 
 				stream = dc.MapSubresource(_zoomMiniWindowCloseVertexBuffer, 0, Direct3D11.MapMode.WriteDiscard, Direct3D11.MapFlags.None).DataPointer;
-				Utilities.Write<CustomVertex>(stream, boxQuadVertexArray, 0, _zoomMiniWindowCloseVerticesCount);
+				SharpDX.Utilities.Write<CustomVertex>(stream, boxQuadVertexArray, 0, _zoomMiniWindowCloseVerticesCount);
 
 				dc.UnmapSubresource(_zoomMiniWindowCloseVertexBuffer, 0);
 
