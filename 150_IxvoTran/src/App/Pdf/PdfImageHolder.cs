@@ -42,10 +42,11 @@ namespace App.Pdf  {
             imageHolderContent = string.Format
                 (
                     PdfDocument.formatter, Const.ImageHolderPattern,
-                    Page.transformStack.Value,
-                    new TransformGroup() { Children = new TransformCollection() { Document.transformStack } }
-                       .Value.Scale(FitRect.Width, -1 * FitRect.Height)
-                       .Translate(FitRect.Left, FitRect.Bottom),
+                    Page.PageTransform.Value,
+                    Extensions.Translate(Extensions.Scale(
+                       new TransformGroup() { Children = new TransformCollection() { Document.transformStack } }
+                       .Value, FitRect.Width, -1 * FitRect.Height),
+                       FitRect.Left, FitRect.Bottom),
                        PdImage.Name,
                        rotationAngle != 0 ?
                        string.Format(PdfDocument.formatter, "{0} cm",
@@ -58,12 +59,12 @@ namespace App.Pdf  {
         {
             // The page clip region comes before the drawing commands so that the clip applies to
             // them.
-            byte[] clipContent = new object[] { this.Page.PageClipRegion, imageHolderContent }.ComposeBytes();
-            return new object[]{
+            byte[] clipContent = Extensions.ComposeBytes(new object[] { this.Page.PageClipRegion, imageHolderContent });
+            return Extensions.ComposeBytes(new object[]{
                 string.Format(PdfDocument.formatter,"q{0}Q", clipContent),
                 clipContent,
                 string.Format(PdfDocument.formatter,"q{0}Q", clipContent)
-                }.ComposeBytes();
+                });
 
         }
     }

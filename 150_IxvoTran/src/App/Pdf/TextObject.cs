@@ -72,7 +72,7 @@ namespace App.Pdf
 				// Document transforms come before page transforms, and both are taken as they
 				// stand at the time of this call.
 				groupDrawing.Children.Add(Document.transformStack);
-				groupDrawing.Children.Add(Page.transformStack);
+				groupDrawing.Children.Add(Page.PageTransform);
 
 				string str = string.Format(PdfDocument.formatter, Const.TextPatternFirst,
 					Font.Name, fontSize, spec.textRect.Left, spec.textRect.Top,

@@ -2,7 +2,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
+#if SILVERLIGHT
+namespace IxvoTran.UI.Silverlight
+#else
 namespace IxvoTran.UI.Wpf
+#endif
 {
     /// <summary>
     /// Colour swatch with separate outer and inner border brushes and a ColorBoxType that defaults

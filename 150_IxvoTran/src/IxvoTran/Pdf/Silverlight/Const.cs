@@ -39,6 +39,9 @@ namespace IxvoTran.Pdf.Silverlight
         /// </summary>
         public static string TrailerPattern                 = "trailer <</Size {0} /Root {1} 0 R>> startxref {2} %%EOF";
         public static string RectanglePattern               = "/Rect [{0} {1} {2} {3}]";
+        public static string PointPattern                   = "{0:F}";
+        public static string PointPatternTrim               = "{0:F}";
+        public static string PointPatternNS                 = "{0:F}";
         /// <summary>
         /// Argument 0 is the line break used between sections, so the same template serves
         /// whichever newline the writer chooses.
@@ -64,6 +67,7 @@ namespace IxvoTran.Pdf.Silverlight
         /// </summary>
         public static string StmHeaderPatternEx             = "/Length {0} /Filter [/FlateDecode /DCTDecode] >> stream{1}";
         public static string StmFooterPattern               = "{0}endstream {0}";
+        public static string EndStreamPattern               = "\nendstream\n";
 
         /// <summary>
         /// The stream body is fixed at ten zero bytes in hex notation, so argument 0 must be the

@@ -400,7 +400,7 @@ namespace IxvoTran.Pdf.Silverlight
         /// </summary>
         /// <param name="stream">Source Stream object.</param>
         /// <returns>An array of bytes - part or all the Stream object.</returns>
-        public static byte[] StreamToBytes(Stream stream)
+        public static byte[] StreamToBytes(this Stream stream)
         {
             if (stream == null)
             {

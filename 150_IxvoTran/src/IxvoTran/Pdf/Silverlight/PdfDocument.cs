@@ -305,6 +305,19 @@ namespace IxvoTran.Pdf.Silverlight
 		internal static readonly float unitScale = 1;
 		internal static readonly PdfHelper formatter = new PdfHelper();
 
+		// The path templates of Extensions.ToPdf: a move to the first point with a line to the
+		// second, a line to a further point, and a rectangle's outline as four stroked sides, each
+		// with its own width (top, right, bottom, left); the appearance stream's wrapping.
+		internal static readonly string MTOLine = "{0:Point} {1:Point} m {2:Point} {3:Point} l\n";
+		internal static readonly string MLTOLine = "{0:Point} {1:Point} l\n";
+		internal static readonly string rectTpl =
+			"{0:Point} w {1:Point} {2:Point} m {3:Point} {4:Point} l S\n" +
+			"{8:Point} w {6:Point} {7:Point} m {9:Point} {10:Point} l S\n" +
+			"{11:Point} w {9:Point} {10:Point} m {12:Point} {13:Point} l S\n" +
+			"{14:Point} w {12:Point} {13:Point} m {15:Point} {16:Point} l S\n";
+		internal static readonly string AppStreamHeader = "stream\n";
+		internal static readonly string AppStreamTail = "\nendstream\n";
+
 		bool writeImageMask;
 
 		/// <summary>

@@ -1,0 +1,31 @@
+// Stand-in for Silverlight's WriteableBitmap.Pixels (not in WPF): the bitmap's pixels as
+// premultiplied ARGB integers, row by row. Here the array is a copy, made at the first read and
+// made again after the bitmap changes; writing into it doesn't change the bitmap.
+using System.Runtime.CompilerServices;
+
+namespace System.Windows.Media.Imaging
+{
+	public static class WriteableBitmapPixels
+	{
+		static readonly ConditionalWeakTable<WriteableBitmap, int[]> copies = new ConditionalWeakTable<WriteableBitmap, int[]>();
+
+		extension(WriteableBitmap bitmap)
+		{
+			public int[] Pixels
+			{
+				get
+				{
+					return copies.GetValue(bitmap, b =>
+					{
+						b.Changed += (sender, e) => copies.Remove(b);
+						BitmapSource source = b.Format == PixelFormats.Pbgra32
+							? (BitmapSource)b : new FormatConvertedBitmap(b, PixelFormats.Pbgra32, null, 0);
+						int[] pixels = new int[b.PixelWidth * b.PixelHeight];
+						source.CopyPixels(pixels, b.PixelWidth * 4, 0);
+						return pixels;
+					});
+				}
+			}
+		}
+	}
+}
