@@ -6,6 +6,7 @@ namespace IxvoTran.Installer
 	using System.IO;
 	using System.Runtime.InteropServices;
 	using System.Threading;
+	using Thread = System.Threading.Thread;
 
 
 	/// <summary>
