@@ -7,7 +7,7 @@ namespace IxvoTran.DataViews.Wpf
 
 	internal class DependenciesPanel : Panel
 	{
-		Rect GetActivityBounds(IActivityViewModel a, ScheduleGrid gr)
+		internal Rect GetActivityBounds(IActivityViewModel a, ScheduleGrid gr)
 		{
 			Rect rect = !a.Bounds.IsEmpty ? a.Bounds : new Rect();
 			var sc = (ScheduleColumn)gr.Columns[0];
