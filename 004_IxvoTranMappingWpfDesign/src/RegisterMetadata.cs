@@ -1,6 +1,7 @@
 using Microsoft.Windows.Design;
 using Microsoft.Windows.Design.Features;
 using Microsoft.Windows.Design.Metadata;
+using System.Windows.Controls;
 
 namespace IxvoTran.Mapping.Wpf.Design
 {

@@ -29,7 +29,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Design
                 builder.AddCustomAttributes(typeof(ColumnHeader), new Attribute[] { new ToolboxBrowsableAttribute(false) });
                 builder.AddCustomAttributes(typeof(CornerHeader), new Attribute[] { new ToolboxBrowsableAttribute(false) });
                 builder.AddCustomAttributes(typeof(PicturePresenter), new Attribute[] { new ToolboxBrowsableAttribute(false) });
-                builder.AddCustomAttributes(typeof(Drawing), new Attribute[] { new ToolboxBrowsableAttribute(false) });
+                builder.AddCustomAttributes(typeof(WorksheetDrawing), new Attribute[] { new ToolboxBrowsableAttribute(false) });
                 builder.AddCustomAttributes(typeof(Charts.ChartPresenter), new Attribute[] { new ToolboxBrowsableAttribute(false) });
                 builder.AddCustomAttributes(typeof(CellAnnotationPresenter), new Attribute[] { new ToolboxBrowsableAttribute(false) });
                 builder.AddCustomAttributes(typeof(WorksheetTab), new Attribute[] { new ToolboxBrowsableAttribute(false) });
