@@ -6,6 +6,7 @@ namespace ValmeZo
     [SDL("BUSINESS ITEM")]
     public class CommonBusinessItem : ICommonBusinessItem
     {
+        public string Guid { get; set; } = System.Guid.NewGuid().ToString();
         public string Name { get; set; }
         public IExpression Definition { get; set; }
         public ICatalog Catalog { get; set; }

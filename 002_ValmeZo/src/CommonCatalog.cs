@@ -18,6 +18,7 @@ namespace ValmeZo
         public ServerEndpoints ServerEndpoints { get; set; }
         public IEnumerable<Parameter> Parameters { get; set; }
         public Languages DefaultLanguage { get; set; }
+        public System.Uri DocumentationUrl { get; set; }
 
         public override string ToString() => Name;
     }

@@ -14,6 +14,11 @@ namespace ValmeZo
         public IEnumerable<RegisteredServer> Servers { get; set; }
         public Languages InterfaceLanguage { get; set; }
         public bool AutoUpdate { get; set; }
+        public DatasourceSqlServer DefaultCubeConnection { get; set; }
+        /// <summary>
+        /// The environment actions and jobs run in (its connection and catalogs).
+        /// </summary>
+        public EngineContext Environment { get; set; }
 
         static FileInfo File => new FileInfo(Path.Combine(Config.Directory.FullName, "Common.config"));
 

@@ -22,5 +22,11 @@ namespace ValmeZo
 
         static CommonConfiguration _Common;
         public static CommonConfiguration Common => _Common ?? (_Common = CommonConfiguration.Load());
+
+        static MachineConfiguration _Machine;
+        public static MachineConfiguration Machine => _Machine ?? (_Machine = MachineConfiguration.Load());
+
+        static ServerConfiguration _Server;
+        public static ServerConfiguration Server => _Server ?? (_Server = ServerConfiguration.Load());
     }
 }

@@ -522,7 +522,11 @@ namespace ValmeZo
         [Description(typeof(Literals), nameof(Literals.BellaLinServer))] BellaLinServer,
         [Description(typeof(Literals), nameof(Literals.SydadexXmlSiteParenthesesDiscontinued))] SydadexXmlSite,
         [Description(typeof(Literals), nameof(Literals.SydadexWebServer))] SydadexWeb,
-        [Description(typeof(Literals), nameof(Literals.SydadexApiServer))] JsonApi
+        [Description(typeof(Literals), nameof(Literals.SydadexApiServer))] JsonApi,
+        [Description(typeof(Literals), nameof(Literals.WebSite))] Site,
+        [NonTranslatableDescription("CDN")] CDN,
+        [NonTranslatableDescription("NuGet")] NuGetPackages,
+        [Description(typeof(Literals), nameof(Literals.Other))] Other
     }
 
     internal enum TransformationTypes

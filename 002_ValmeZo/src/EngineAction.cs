@@ -16,6 +16,19 @@ namespace ValmeZo
 
         protected void Log(string message) => AllLogMessages.Add(message);
 
+        readonly List<System.Exception> Exceptions = new List<System.Exception>();
+
+        /// <summary>
+        /// The errors the action met while it ran (each also logged).
+        /// </summary>
+        public IEnumerable<System.Exception> AllExceptions() => Exceptions;
+
+        public void AddException(System.Exception ex)
+        {
+            Exceptions.Add(ex);
+            Log(ex.Message);
+        }
+
         /// <summary>
         /// The log as text, one message a line (with a header naming the action when asked).
         /// </summary>

@@ -8,6 +8,10 @@ namespace ValmeZo
         Correct,
         Warning,
         Error,
-        Cancel
+        Cancel,
+        // The names other callers give to the correct result.
+        Ok = Correct,
+        Success = Correct,
+        NonEspecified = Correct
     }
 }

@@ -52,5 +52,10 @@ namespace ValmeZo
             new EngineContext { Connection = catalog.DataSource, Catalogs = new[] { catalog } };
 
         public static EngineContext NewEngineContext(this IDataSource dataSource) => new EngineContext { Connection = dataSource };
+
+        /// <summary>
+        /// The context an action file (a job) runs in: the configuration's environment.
+        /// </summary>
+        public static EngineContext EngineContext(this System.IO.FileInfo actionFile) => Config.Common.Environment ?? ValmeZo.EngineContext.Default();
     }
 }

@@ -265,6 +265,22 @@ namespace ValmeZo
         /// <summary>
         /// All files *.*
         /// </summary>
+        /// <summary>
+        /// The configuration files at a site's root.
+        /// </summary>
+        [ExtensionDescription("Root", "*.config")]
+        Root,
+        /// <summary>
+        /// The views of an ASP.NET MVC site.
+        /// </summary>
+        [ExtensionDescription("ASP.NET MVC", "*.cshtml")]
+        ASPNetMVC,
+        /// <summary>
+        /// The pages of a Sydadex web site.
+        /// </summary>
+        [ExtensionDescription("Sydadex Pages", "*.report|*.md")]
+        SydadexPages2020,
+
         [ExtensionDescription(typeof(Literals),"All" , "*.*" )]
         all,
         /// <summary>

@@ -5,7 +5,10 @@ namespace ValmeZo
     /// <summary>
     /// A token for a GitHub repository.
     /// </summary>
-    public class GitHubToken
+    [SDL("GITHUB TOKEN")]
+    public class GitHubToken : IGitHubToken
     {
+        public string UserName { get; set; }
+        public string Token { get; set; }
     }
 }

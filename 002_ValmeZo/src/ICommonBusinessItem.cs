@@ -4,6 +4,7 @@ namespace ValmeZo
 {
     public interface ICommonBusinessItem : IBusinessItem
     {
+        string Guid { get; }
         IColumnFormatWeb Format { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Sydadex.Sql;
 
@@ -13,5 +14,9 @@ namespace ValmeZo
         ServerEndpoints ServerEndpoints { get; set; }
         IEnumerable<Parameter> Parameters { get; set; }
         Languages DefaultLanguage { get; set; }
+        /// <summary>
+        /// Where the catalog's documentation is published (its items' pages are anchors in it).
+        /// </summary>
+        Uri DocumentationUrl { get; set; }
     }
 }

@@ -1,9 +1,10 @@
 namespace ValmeZo
 {
     /// <summary>
-    /// A report (dashboard) of sheets and panels.
+    /// A document of reports (a dashboard): read-only ones can't be changed.
     /// </summary>
     public interface IDashboard
     {
+        bool IsReadOnly { get; }
     }
 }

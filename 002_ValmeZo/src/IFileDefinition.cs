@@ -1,3 +1,5 @@
+using Sydadex.Sql;
+
 namespace ValmeZo
 {
     /// <summary>
@@ -5,5 +7,11 @@ namespace ValmeZo
     /// </summary>
     public interface IFileDefinition
     {
+        /// <summary>
+        /// The file's identifier (the same file keeps it when it is moved or renamed).
+        /// </summary>
+        string Guid { get; }
+        string Name { get; }
+        IFileLocation Location { get; }
     }
 }

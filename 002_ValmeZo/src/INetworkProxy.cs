@@ -5,5 +5,11 @@ namespace ValmeZo
     /// </summary>
     public interface INetworkProxy
     {
+        ProxyTypes ProxyType { get; set; }
+        string Address { get; set; }
+        int Port { get; set; }
+        string Domain { get; set; }
+        string Username { get; set; }
+        string Password { get; set; }
     }
 }

@@ -1,9 +1,10 @@
 namespace ValmeZo
 {
     /// <summary>
-    /// A panel of a sheet.
+    /// A panel of a sheet (a grid, a chart...).
     /// </summary>
     public interface IPanel
     {
+        ISheet Sheet { get; }
     }
 }

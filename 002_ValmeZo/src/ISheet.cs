@@ -5,5 +5,6 @@ namespace ValmeZo
     /// </summary>
     public interface ISheet
     {
+        IReport Report { get; }
     }
 }

@@ -3,9 +3,14 @@ using Sydadex.Sql;
 namespace ValmeZo
 {
     /// <summary>
-    /// A column of a query.
+    /// A column of a query: a business item of its catalog, with its order.
     /// </summary>
+    [SDL("QUERY COLUMN")]
     public class QueryColumn
     {
+        public string Name { get; set; }
+        public ICommonBusinessItem BusinessItem { get; set; }
+        public OrderMode OrderMode { get; set; }
+        public override string ToString() => Name;
     }
 }

@@ -31,6 +31,18 @@ namespace ValmeZo
 
         public static void BoxError(string text) => Show(new Message(text, MessageType.Error), QuestionResult.Yes);
 
+        /// <summary>
+        /// A question of several lines (one paragraph a line).
+        /// </summary>
+        public static bool Question(System.Collections.Generic.IEnumerable<string> lines) => Question(string.Join(Environment.NewLine + Environment.NewLine, lines));
+
+        /// <summary>
+        /// A question that may also be cancelled: true only when answered yes (with warning, shown
+        /// as a warning).
+        /// </summary>
+        public static bool PreguntaCancelable(string text, bool warning) =>
+            Show(new Message(text, warning ? MessageType.WarningQuestion : MessageType.YesNoQuestion, true), QuestionResult.Cancel) == QuestionResult.Yes;
+
         public static bool Question(string text) => Show(new Message(text, MessageType.YesNoQuestion), QuestionResult.No) == QuestionResult.Yes;
 
         public static bool WarningQuestion(string text) => Show(new Message(text, MessageType.WarningQuestion), QuestionResult.No) == QuestionResult.Yes;

@@ -5,5 +5,10 @@ namespace DorsaVel
     /// </summary>
     public class Aviso
     {
+        public string Mensaje { get; }
+
+        public Aviso(string mensaje) => Mensaje = mensaje;
+
+        public override string ToString() => Mensaje;
     }
 }

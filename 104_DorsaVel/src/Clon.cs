@@ -6,5 +6,7 @@ namespace DorsaVel
     public class Clon : ViewModelClon<object>
     {
         public Clon(object source) : base(source, source) { }
+
+        public Clon(object source, object owner) : base(source, owner) { }
     }
 }

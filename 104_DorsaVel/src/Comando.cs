@@ -11,9 +11,9 @@ namespace DorsaVel
     public class Comando : ICommand
     {
         readonly Action<object> Accion;
-        readonly Func<object, bool> PuedeEjecutar;
+        readonly Predicate<object> PuedeEjecutar;
 
-        public string Name { get; }
+        public string Name { get; set; }
         public ImageSource Icono { get; set; }
 
         /// <summary>
@@ -21,13 +21,13 @@ namespace DorsaVel
         /// </summary>
         public static readonly Comando ComandoDeshabilitado = new Comando(_ => { }, _ => false);
 
-        public Comando(Action<object> accion, Func<object, bool> puedeEjecutar = null)
+        public Comando(Action<object> accion, Predicate<object> puedeEjecutar = null)
         {
             Accion = accion;
             PuedeEjecutar = puedeEjecutar;
         }
 
-        public Comando(string name, Action<object> accion, Func<object, bool> puedeEjecutar = null) : this(accion, puedeEjecutar) => Name = name;
+        public Comando(string name, Action<object> accion, Predicate<object> puedeEjecutar = null) : this(accion, puedeEjecutar) => Name = name;
 
         event EventHandler _CanExecuteChanged;
 
@@ -48,5 +48,7 @@ namespace DorsaVel
         {
             if (CanExecute(parameter)) Accion(parameter);
         }
+
+        public void Execute() => Execute(null);
     }
 }

@@ -154,7 +154,7 @@ using IxvoTran.Diagramming.Wpf;using ValmeZo;using Sydadex.Sql;using Microsoft.V
         {
             // The lookup, the setup and base.OnApplyTemplate all run inside the action handed to
             // SessionInformation.Add, not directly in this call.
-            SessionInformation.Add("OnApplyTemplateDiagramView", new Action(() =>
+            SessionInformation.Add("OnApplyTemplateDiagramView", new System.Action(() =>
             {
                 this._DiagramControl = (IxvoTran.Diagramming.Wpf.Diagram)this.Template.FindName("Diagram", this);
                 this._DiagramControl.Selection.AllowMultipleSelection = this.AllowMultipleSelection;
@@ -178,7 +178,7 @@ using IxvoTran.Diagramming.Wpf;using ValmeZo;using Sydadex.Sql;using Microsoft.V
                 // Clearing happens at once. The rebuild, including the CanBuildDiagram check,
                 // happens inside the action passed to SessionInformation.Add.
                 this._DiagramControl.ClearAll();
-                SessionInformation.Add("UpdateDiagramView", new Action(() =>
+                SessionInformation.Add("UpdateDiagramView", new System.Action(() =>
                 {
                     if (this.CanBuildDiagram())
                     {

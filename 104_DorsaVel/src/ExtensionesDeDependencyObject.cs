@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Windows.Media;
 
 namespace DorsaVel
@@ -30,6 +31,41 @@ namespace DorsaVel
                 if (p is T t) return t;
             return null;
         }
+
+        /// <summary>
+        /// The visual descendants of type T (all of them, not only the direct children).
+        /// </summary>
+        public static IEnumerable<T> VisualTreeChilds<T>(this DependencyObject d) where T : DependencyObject => d.VisualTreeDescendants<T>();
+
+        /// <summary>
+        /// The visual ancestors of type T, nearest first.
+        /// </summary>
+        public static IEnumerable<T> VisualTreeAncestors<T>(this DependencyObject d) where T : DependencyObject
+        {
+            for (var p = d == null ? null : VisualTreeHelper.GetParent(d); p != null; p = VisualTreeHelper.GetParent(p))
+                if (p is T t) yield return t;
+        }
+
+        /// <summary>
+        /// The ribbon the element is in, else the ribbon of its window.
+        /// </summary>
+        public static DevExpress.Xpf.Ribbon.RibbonControl FindRibbon(this DependencyObject d) =>
+            d.VisualTreeAncestor<DevExpress.Xpf.Ribbon.RibbonControl>()
+            ?? (d is Visual || d is System.Windows.Media.Media3D.Visual3D ? Window.GetWindow(d)?.VisualTreeDescendants<DevExpress.Xpf.Ribbon.RibbonControl>().FirstOrDefault() : null);
+
+        /// <summary>
+        /// The texts of the element's text blocks, joined.
+        /// </summary>
+        public static string GetAllTextBlocksText(this FrameworkElement element) =>
+            string.Concat((element is TextBlock own ? new[] { own } : new TextBlock[0]).Concat(element.VisualTreeDescendants<TextBlock>()).Select(t => t.Text));
+
+        /// <summary>
+        /// The width the text takes in the element's font.
+        /// </summary>
+        public static double GetTextWidth(this FrameworkElement element, string text) =>
+            new FormattedText(text ?? string.Empty, System.Globalization.CultureInfo.CurrentCulture, element.FlowDirection,
+                new Typeface(TextElement.GetFontFamily(element), TextElement.GetFontStyle(element), TextElement.GetFontWeight(element), TextElement.GetFontStretch(element)),
+                TextElement.GetFontSize(element), Brushes.Black, VisualTreeHelper.GetDpi(element).PixelsPerDip).Width;
 
         /// <summary>
         /// The element of the control's template with that name; null when it has none (yet).

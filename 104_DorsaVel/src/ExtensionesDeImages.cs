@@ -19,6 +19,8 @@ namespace DorsaVel
         /// Typed ImageSource, so branches can mix Recursos, DevExpress and animated sources.
         /// Callers get null for any member without a case and must check before binding or drawing.
         /// </summary>
+        public static System.Windows.Media.Imaging.BitmapImage ToBitmapImage(this Images16 img) => img.ToImageSource() as System.Windows.Media.Imaging.BitmapImage;
+
         public static ImageSource ToImageSource(this Images16 img)
         {
 

@@ -1,3 +1,5 @@
+using System.Windows.Media;
+
 namespace DorsaVel
 {
     /// <summary>
@@ -5,5 +7,15 @@ namespace DorsaVel
     /// </summary>
     public class NameWithIcon
     {
+        public string Name { get; }
+        public ImageSource Icon { get; }
+
+        public NameWithIcon(string name, ImageSource icon)
+        {
+            Name = name;
+            Icon = icon;
+        }
+
+        public override string ToString() => Name;
     }
 }

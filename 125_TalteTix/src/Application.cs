@@ -27,6 +27,8 @@ namespace TalteTix
         {
             get { return PredefinedThemePalettes.RedWine.Name; }
         }
+
+        public override System.Windows.Media.ImageSource Icono() => Recursos.BitmapImage("/Resources/img/blank.png");
     }
 }
 
@@ -44,7 +46,7 @@ namespace TalteTix
                 // A path is taken as a job file only when it exists as a file with the job
                 // extension; anything else is looked up as a registered job name, and an unknown
                 // name leaves oJob null.
-                if (@params.First().IsFileInfo() && @params.First().ToFileInfo().FileExtension() == FileExtensions.SydadexJob)
+                if (@params.First().IsFileInfo() && @params.First().ToFileInfo().FileExtension() == FileExtensions.job)
                     oJob = @params.First().ToFileInfo();
                 else
                     oJob = JobsConfiguration.GetJobByName(@params.First())?.File;

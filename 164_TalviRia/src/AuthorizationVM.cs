@@ -26,7 +26,7 @@ namespace TalviRia
             {
                 // A null binding falls back to the directory service's root group, like Windows
                 // authentication.
-                if (BindingConfiguration == null || BindingConfiguration.AuthenticationMode == SydadexAuthenticationMode.WINDOWS_AUTHENTICATION)
+                if (BindingConfiguration == null || BindingConfiguration.AuthenticationMode == SydadexAuthenticationMode.Windows)
                 {
                     return ActiveDirectory.CurrentUserRootGroup;
                 }

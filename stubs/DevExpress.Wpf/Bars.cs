@@ -77,8 +77,35 @@ namespace DevExpress.Xpf.Bars
         public bool? IsChecked { get => (bool?)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
     }
 
+    /// <summary>
+    /// A context menu of bar items: each BarItem shows as a menu item with its content, glyph and
+    /// command; a click raises the item's ItemClick and runs its command.
+    /// </summary>
     public class PopupMenu : ContextMenu
     {
+        public new event EventHandler Closed;
+
+        protected override void OnClosed(RoutedEventArgs e)
+        {
+            base.OnClosed(e);
+            Closed?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
+        {
+            base.PrepareContainerForItemOverride(element, item);
+            if (item is BarItem b && element is MenuItem m)
+            {
+                m.Header = b.Content;
+                m.Icon = b.Glyph == null ? null : new Image { Source = b.Glyph, Width = 16, Height = 16 };
+                m.IsEnabled = b.IsEnabled && (b.Command?.CanExecute(b.CommandParameter) ?? true);
+                m.Visibility = b.IsVisible ? Visibility.Visible : Visibility.Collapsed;
+                if (b is BarLinkContainerItem c)
+                    m.ItemsSource = c.Items;
+                else
+                    m.Click += (s, e) => { if (e.OriginalSource == m) b.PerformClick(); };
+            }
+        }
     }
 
     public class BarManager : Control
@@ -87,5 +114,15 @@ namespace DevExpress.Xpf.Bars
         /// Whether bar items must have unique names.
         /// </summary>
         public static bool CheckBarItemNames { get; set; } = true;
+
+        /// <summary>
+        /// The popup menu an element shows on a right click (also set as its ContextMenu).
+        /// </summary>
+        public static readonly DependencyProperty DXContextMenuProperty = DependencyProperty.RegisterAttached("DXContextMenu", typeof(ContextMenu), typeof(BarManager),
+            new PropertyMetadata(null, (d, e) => { if (d is FrameworkElement f) f.ContextMenu = (ContextMenu)e.NewValue; }));
+
+        public static ContextMenu GetDXContextMenu(DependencyObject d) => (ContextMenu)d.GetValue(DXContextMenuProperty);
+
+        public static void SetDXContextMenu(DependencyObject d, ContextMenu value) => d.SetValue(DXContextMenuProperty, value);
     }
 }

@@ -7,7 +7,29 @@ namespace DevExpress.Xpf.Core
 {
     public class DXTabControl : TabControl { }
 
-    public class DXTabItem : TabItem { }
+    public class DXTabItem : TabItem
+    {
+        public static readonly DependencyProperty SelectedBackgroundTemplateProperty = DependencyProperty.Register(nameof(SelectedBackgroundTemplate), typeof(DataTemplate), typeof(DXTabItem));
+        public static readonly DependencyProperty NormalBackgroundTemplateProperty = DependencyProperty.Register(nameof(NormalBackgroundTemplate), typeof(DataTemplate), typeof(DXTabItem));
+        public DataTemplate SelectedBackgroundTemplate { get => (DataTemplate)GetValue(SelectedBackgroundTemplateProperty); set => SetValue(SelectedBackgroundTemplateProperty, value); }
+        public DataTemplate NormalBackgroundTemplate { get => (DataTemplate)GetValue(NormalBackgroundTemplateProperty); set => SetValue(NormalBackgroundTemplateProperty, value); }
+
+        static DXTabItem()
+        {
+            // The header in a bordered presenter named "container".
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.PaddingProperty, new Thickness(6, 2, 6, 2));
+            var header = new FrameworkElementFactory(typeof(HeaderContainerPresenter), "container");
+            header.SetValue(ContentPresenter.ContentSourceProperty, "Header");
+            border.AppendChild(header);
+            TemplateProperty.OverrideMetadata(typeof(DXTabItem), new FrameworkPropertyMetadata(new ControlTemplate(typeof(DXTabItem)) { VisualTree = border }));
+        }
+    }
+
+    /// <summary>
+    /// Presents a tab's header in the tab item's template.
+    /// </summary>
+    public class HeaderContainerPresenter : ContentPresenter { }
 
     public interface IDropTarget { }
 
@@ -42,6 +64,9 @@ namespace DevExpress.Xpf.Core
     public static class PredefinedThemePalettes
     {
         public static readonly ThemePalette SpruceLeaves = new ThemePalette("SpruceLeaves");
+        public static readonly ThemePalette RedWine = new ThemePalette("RedWine");
+        public static readonly ThemePalette Brickwork = new ThemePalette("Brickwork");
+        public static readonly ThemePalette CobaltBlue = new ThemePalette("CobaltBlue");
     }
 
     public static class ApplicationThemeHelper

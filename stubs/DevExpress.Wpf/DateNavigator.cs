@@ -48,7 +48,11 @@ namespace DevExpress.Xpf.Editors.DateNavigator.Controls
         DateTime EndDate { get; }
     }
 
-    public class DateNavigatorCalendarControl : Control { }
+    public class DateNavigatorCalendarControl : Control
+    {
+        public static readonly DependencyProperty CellSizeProperty = DependencyProperty.Register(nameof(CellSize), typeof(Size), typeof(DateNavigatorCalendarControl));
+        public Size CellSize { get => (Size)GetValue(CellSizeProperty); set => SetValue(CellSizeProperty, value); }
+    }
 
     public class DateNavigatorCalendarContentControl : ContentControl { }
 }

@@ -2,46 +2,185 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Windows.Input;
+using DevExpress.Data;
 
 namespace DevExpress.Xpf.Grid
 {
-    public class GridControl : Control
+    /// <summary>
+    /// A grid of rows (ItemsSource) and columns, shown through its View.
+    /// </summary>
+    public class DataControlBase : Control
     {
-        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(nameof(ItemsSource), typeof(object), typeof(GridControl));
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(nameof(ItemsSource), typeof(object), typeof(DataControlBase));
+        public static readonly DependencyProperty ColumnsSourceProperty = DependencyProperty.Register(nameof(ColumnsSource), typeof(IEnumerable), typeof(DataControlBase));
+        public static readonly DependencyProperty ViewProperty = DependencyProperty.Register(nameof(View), typeof(DataViewBase), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => { if (e.NewValue is DataViewBase v) v.DataControl = (DataControlBase)d; }));
         public object ItemsSource { get => GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
+        public IEnumerable ColumnsSource { get => (IEnumerable)GetValue(ColumnsSourceProperty); set => SetValue(ColumnsSourceProperty, value); }
+        public DataViewBase View { get => (DataViewBase)GetValue(ViewProperty); set => SetValue(ViewProperty, value); }
+        public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
     }
+
+    public class GridControl : DataControlBase { }
 
     public abstract class ColumnBase : FrameworkContentElement
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(nameof(Header), typeof(object), typeof(ColumnBase));
         public static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register(nameof(FieldName), typeof(string), typeof(ColumnBase));
+        public static readonly DependencyProperty SortOrderProperty = DependencyProperty.Register(nameof(SortOrder), typeof(ColumnSortOrder), typeof(ColumnBase));
+        public static readonly DependencyProperty VisibleIndexProperty = DependencyProperty.Register(nameof(VisibleIndex), typeof(int), typeof(ColumnBase));
         public object Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
         public string FieldName { get => (string)GetValue(FieldNameProperty); set => SetValue(FieldNameProperty, value); }
+        public ColumnSortOrder SortOrder { get => (ColumnSortOrder)GetValue(SortOrderProperty); set => SetValue(SortOrderProperty, value); }
+        public int VisibleIndex { get => (int)GetValue(VisibleIndexProperty); set => SetValue(VisibleIndexProperty, value); }
+        public bool IsSorted => SortOrder != ColumnSortOrder.None;
     }
 
     public abstract class GridColumnBase : ColumnBase { }
 
     public class GridColumn : GridColumnBase { }
 
+    /// <summary>
+    /// How a grid shows its rows: sorting, the grid menu, copying, double clicks.
+    /// </summary>
     public abstract class DataViewBase : Control
     {
-        protected virtual void OnColumnHeaderClick(ColumnBase column, bool isShift, bool isCtrl) { }
+        public static readonly DependencyProperty ShowSearchPanelModeProperty = DependencyProperty.Register(nameof(ShowSearchPanelMode), typeof(ShowSearchPanelMode), typeof(DataViewBase));
+        public ShowSearchPanelMode ShowSearchPanelMode { get => (ShowSearchPanelMode)GetValue(ShowSearchPanelModeProperty); set => SetValue(ShowSearchPanelModeProperty, value); }
+
+        public DataControlBase DataControl { get; internal set; }
+        public GridControl Grid => DataControl as GridControl;
+        public ObservableCollection<GridColumn> Columns => DataControl?.Columns ?? new ObservableCollection<GridColumn>();
+        public IEnumerable<GridColumn> VisibleColumns => Columns.OrderBy(c => c.VisibleIndex);
+        public IList<GridSortInfo> SortInfo { get; } = new List<GridSortInfo>();
+
+        public event GridMenuEventHandler ShowGridMenu;
+        protected void RaiseShowGridMenu(GridMenuEventArgs e) => ShowGridMenu?.Invoke(this, e);
+
+        protected virtual void OnColumnHeaderClick(ColumnBase column, bool isShift, bool isCtrl)
+        {
+            if (!isCtrl) foreach (var c in Columns) if (c != column) c.SortOrder = ColumnSortOrder.None;
+            column.SortOrder = column.SortOrder == ColumnSortOrder.Ascending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
+        }
+
         protected virtual bool RaiseCopyingToClipboard(CopyingToClipboardEventArgsBase e) => false;
+
+        /// <summary>
+        /// The text a cell shows: its value's text.
+        /// </summary>
+        public string GetRowCellDisplayText(int rowHandle, int visibleColumnIndex) =>
+            Convert.ToString(GetRowCellValue(rowHandle, VisibleColumns.ElementAtOrDefault(visibleColumnIndex)));
+
+        /// <summary>
+        /// The value of a row's cell (rows are counted in the items' order).
+        /// </summary>
+        public object GetRowCellValue(int rowHandle, ColumnBase column)
+        {
+            var rows = DataControl?.ItemsSource is DataTable t ? t.DefaultView : DataControl?.ItemsSource as IList;
+            if (column == null || rows == null || rowHandle < 0 || rowHandle >= rows.Count) return null;
+            var row = rows[rowHandle];
+            return row is DataRowView drv ? drv[column.FieldName] : row?.GetType().GetProperty(column.FieldName)?.GetValue(row);
+        }
     }
 
     public abstract class GridDataViewBase : DataViewBase
     {
-        protected virtual void HandleGroupMoveAction(ColumnBase source, int newVisibleIndex, HeaderPresenterType moveFrom, HeaderPresenterType moveTo, MergeGroupPosition mergeGroupPosition = default(MergeGroupPosition)) { }
+        public static readonly DependencyProperty RowDoubleClickCommandProperty = DependencyProperty.Register(nameof(RowDoubleClickCommand), typeof(ICommand), typeof(GridDataViewBase));
+        public ICommand RowDoubleClickCommand { get => (ICommand)GetValue(RowDoubleClickCommandProperty); set => SetValue(RowDoubleClickCommandProperty, value); }
+
+        public event RowDoubleClickEventHandler RowDoubleClick;
+
+        protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            RowDoubleClick?.Invoke(this, new RowDoubleClickEventArgs());
+            var click = new DevExpress.Mvvm.Xpf.RowClickArgs(null);
+            if (RowDoubleClickCommand?.CanExecute(click) == true) RowDoubleClickCommand.Execute(click);
+        }
+
+        protected virtual void HandleGroupMoveAction(ColumnBase source, int newVisibleIndex, HeaderPresenterType moveFrom, HeaderPresenterType moveTo, MergeGroupPosition mergeGroupPosition = default(MergeGroupPosition)) => source.VisibleIndex = newVisibleIndex;
         protected virtual Core.IDropTarget CreateEmptyDropTarget() => null;
     }
 
-    public class TableView : GridDataViewBase, ITableView { }
+    public abstract class GridViewBase : GridDataViewBase
+    {
+        public static readonly DependencyProperty ShowGroupPanelProperty = DependencyProperty.Register(nameof(ShowGroupPanel), typeof(bool), typeof(GridViewBase), new FrameworkPropertyMetadata(true));
+        public bool ShowGroupPanel { get => (bool)GetValue(ShowGroupPanelProperty); set => SetValue(ShowGroupPanelProperty, value); }
+    }
+
+    public class TableView : GridViewBase, ITableView
+    {
+        public static readonly DependencyProperty AllowGroupSummaryCascadeUpdateProperty = DependencyProperty.Register(nameof(AllowGroupSummaryCascadeUpdate), typeof(bool), typeof(TableView));
+        public static readonly DependencyProperty AllowConditionalFormattingMenuProperty = DependencyProperty.Register(nameof(AllowConditionalFormattingMenu), typeof(bool), typeof(TableView));
+        public static readonly DependencyProperty AllowFixedColumnMenuProperty = DependencyProperty.Register(nameof(AllowFixedColumnMenu), typeof(bool), typeof(TableView));
+        public static readonly DependencyProperty VerticalScrollbarVisibilityProperty = DependencyProperty.Register(nameof(VerticalScrollbarVisibility), typeof(ScrollBarVisibility), typeof(TableView));
+        public static readonly DependencyProperty ShowSearchControlProperty = DependencyProperty.Register("ShowSearchControl", typeof(bool), typeof(TableView));
+        public bool AllowGroupSummaryCascadeUpdate { get => (bool)GetValue(AllowGroupSummaryCascadeUpdateProperty); set => SetValue(AllowGroupSummaryCascadeUpdateProperty, value); }
+        public bool AllowConditionalFormattingMenu { get => (bool)GetValue(AllowConditionalFormattingMenuProperty); set => SetValue(AllowConditionalFormattingMenuProperty, value); }
+        public bool AllowFixedColumnMenu { get => (bool)GetValue(AllowFixedColumnMenuProperty); set => SetValue(AllowFixedColumnMenuProperty, value); }
+        public ScrollBarVisibility VerticalScrollbarVisibility { get => (ScrollBarVisibility)GetValue(VerticalScrollbarVisibilityProperty); set => SetValue(VerticalScrollbarVisibilityProperty, value); }
+        bool ITableView.ShowSearchControl { get => (bool)GetValue(ShowSearchControlProperty); set => SetValue(ShowSearchControlProperty, value); }
+    }
 
     public class TreeListView : GridDataViewBase { }
 
-    public interface ITableView { }
+    public interface ITableView
+    {
+        bool ShowSearchControl { get; set; }
+    }
 
-    public class GridMenuEventArgs : RoutedEventArgs { }
+    public enum ShowSearchPanelMode { Default, Always, Never }
+
+    public class GridSortInfo
+    {
+        public string FieldName { get; set; }
+        public ListSortDirection SortOrder { get; set; }
+    }
+
+    public delegate void GridMenuEventHandler(object sender, GridMenuEventArgs e);
+    public delegate void RowDoubleClickEventHandler(object sender, RowDoubleClickEventArgs e);
+
+    public class GridMenuEventArgs : RoutedEventArgs
+    {
+        public GridMenuEventArgs(GridMenuInfo menuInfo) => MenuInfo = menuInfo;
+        public GridMenuInfo MenuInfo { get; }
+        public GridMenuType MenuType => MenuInfo.MenuType;
+    }
+
+    public enum GridMenuType { Column, GroupPanel, TotalSummary, GroupSummary, RowCell, FixedTotalSummary }
+
+    /// <summary>
+    /// What a grid menu is about (the column, the row) and the menu itself.
+    /// </summary>
+    public class GridMenuInfo
+    {
+        public GridMenuInfo(GridMenuType menuType, ColumnBase column, int rowHandle, DataControlPopupMenu menu)
+        {
+            MenuType = menuType;
+            Column = column;
+            RowHandle = rowHandle;
+            Menu = menu;
+        }
+        public GridMenuType MenuType { get; }
+        public ColumnBase Column { get; }
+        public int RowHandle { get; }
+        public DataControlPopupMenu Menu { get; }
+    }
+
+    /// <summary>
+    /// A grid's context menu.
+    /// </summary>
+    public class DataControlPopupMenu : DevExpress.Xpf.Bars.PopupMenu
+    {
+        public GridMenuInfo MenuInfo { get; set; }
+    }
 
     public abstract class CopyingToClipboardEventArgsBase : RoutedEventArgs
     {

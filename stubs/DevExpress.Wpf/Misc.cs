@@ -4,10 +4,7 @@ namespace DevExpress.Xpf.WindowsUI { public enum AnimationType { None, Fade, Sli
 namespace DevExpress.Xpf.RichEdit { internal static class NamespaceAnchor { } }
 namespace DevExpress.Xpf.RichEdit.Model { internal static class NamespaceAnchor { } }
 namespace DevExpress.Office.Model { internal static class NamespaceAnchor { } }
-namespace DevExpress.Mvvm { internal static class NamespaceAnchor { } }
-namespace DevExpress.Mvvm.Xpf { internal static class NamespaceAnchor { } }
 namespace DevExpress.Mvvm.UI.Interactivity { internal static class NamespaceAnchor { } }
-namespace DevExpress.Data { internal static class NamespaceAnchor { } }
 namespace DevExpress.Data.Summary { internal static class NamespaceAnchor { } }
 namespace DevExpress.Data.TreeList { internal static class NamespaceAnchor { } }
 namespace DevExpress.Spreadsheet { internal static class NamespaceAnchor { } }

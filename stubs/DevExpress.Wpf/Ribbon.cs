@@ -4,7 +4,23 @@ using System.Windows.Controls;
 
 namespace DevExpress.Xpf.Ribbon
 {
-    public class RibbonControl : ItemsControl { }
+    public class RibbonControl : ItemsControl
+    {
+        /// <summary>
+        /// Raised before the ribbon's own context menu opens; Cancel keeps it closed.
+        /// </summary>
+        public event RibbonPopupMenuShowingEventHandler RibbonPopupMenuShowing;
+
+        protected override void OnContextMenuOpening(ContextMenuEventArgs e)
+        {
+            var args = new RibbonPopupMenuShowingEventArgs();
+            RibbonPopupMenuShowing?.Invoke(this, args);
+            e.Handled = args.Cancel;
+            if (!args.Cancel) base.OnContextMenuOpening(e);
+        }
+    }
+
+    public delegate void RibbonPopupMenuShowingEventHandler(object sender, RibbonPopupMenuShowingEventArgs e);
 
     public class RibbonPageCategory : ItemsControl { }
 
@@ -22,7 +38,10 @@ namespace DevExpress.Xpf.Ribbon
 
     public class BackstageViewControl : ItemsControl { }
 
-    public class RibbonPopupMenuShowingEventArgs : RoutedEventArgs { }
+    public class RibbonPopupMenuShowingEventArgs : RoutedEventArgs
+    {
+        public bool Cancel { get; set; }
+    }
 
     public class BackstageTabItem : ContentControl { }
 }

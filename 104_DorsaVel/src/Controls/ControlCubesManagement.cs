@@ -90,7 +90,7 @@ namespace DorsaVel.Controls
             Cubes = new ObservableCollection<Cube>();
             if (LocalCubesFolder != null && LocalCubesFolder.Exists)
             {
-                foreach (var item in LocalCubesFolder.GetFilesTopDirectory(FileExtensions.CubeFile.Pattern()))
+                foreach (var item in LocalCubesFolder.GetFilesTopDirectory(FileExtensions.cube.Patterns()))
                 {
                     Cubes.Add(new Cube(new FileLocation(item)));
                 }

@@ -224,7 +224,7 @@ namespace DorsaVel.Controls
                     // Without a command, the result is worked out locally from the user's root
                     // group in Active Directory.
                     var group = ActiveDirectory.GetUserRootGroup(CheckUserName);
-                    var user = new AuthenticatedUser(SydadexAuthenticationMode.WindowsAuthenticationMode, CheckUserName, group);
+                    var user = new AuthenticatedUser(SydadexAuthenticationMode.Windows, CheckUserName, group);
                     CheckedAuthorization = user.AutorizacionEfectiva(Authorizations);
 
                 }

@@ -214,7 +214,7 @@ namespace DorsaVel.Controls
                 NetworkProxy p = null;
                 // Any type other than NoProxy builds a proxy object, and NoProxy sets Proxy to
                 // null. A null SelectedValue converts to 0.
-                if (Convert.ToInt32(_ProxyType.SelectedValue) != (int)ProxyTypes.NoProxy)
+                if (Convert.ToInt32(_ProxyType.SelectedValue) != (int)ProxyTypes.None)
                 {
                     // A new object is built on every edit, so Proxy changes reference each time
                     // and bindings see each change. A null port EditValue gives 0, and text that
@@ -259,7 +259,7 @@ namespace DorsaVel.Controls
                         // A null Proxy only resets the type selector. Address, port and
                         // credentials keep their previous text and are reused if another type is
                         // chosen.
-                        _ProxyType.SelectedValue = ProxyTypes.NoProxy;
+                        _ProxyType.SelectedValue = ProxyTypes.None;
                     }
                 }
                 IsUpdatingProperties = false;

@@ -78,7 +78,7 @@ namespace DorsaVel.Controls
         /// The default is a single array shared by every instance. Assign a new collection instead
         /// of writing to its elements.
         /// </summary>
-        public static readonly DependencyProperty FileExtensionsProperty = DependencyProperty.Register(nameof(FileExtensions), typeof(IEnumerable<FileExtensions>), typeof(ControlRegisteredServerAccessiblePaths), new FrameworkPropertyMetadata(new FileExtensions[1] { ValmeZo.FileExtensions.All }));
+        public static readonly DependencyProperty FileExtensionsProperty = DependencyProperty.Register(nameof(FileExtensions), typeof(IEnumerable<FileExtensions>), typeof(ControlRegisteredServerAccessiblePaths), new FrameworkPropertyMetadata(new FileExtensions[1] { ValmeZo.FileExtensions.all }));
         public IEnumerable<FileExtensions> FileExtensions
         {
             get => (IEnumerable<FileExtensions>)GetValue(FileExtensionsProperty);

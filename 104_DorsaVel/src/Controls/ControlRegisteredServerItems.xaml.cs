@@ -106,7 +106,7 @@ public partial class ControlRegisteredServerItems: UserControl, IUpdateRegistere
             // callback at once. Without the guard, loading a server's stored mode would count as a
             // user choice and trigger a settings save.
             IsUpdatingServerProperties = true;
-            if (ItemKind == RegisteredServerItemKind.Catalogs)
+            if (ItemKind == RegisteredServerItemKind.Catalog)
                 DisplayMode = Server.DisplayModeCatalogs;
             else
                 DisplayMode = Server.DisplayModeReports;
@@ -160,7 +160,7 @@ public partial class ControlRegisteredServerItems: UserControl, IUpdateRegistere
         // immediately.
         if (!csdi.IsUpdatingServerProperties && csdi.Server is not null && csdi.AllowChangeDisplayMode)
         {
-            if (csdi.ItemKind == RegisteredServerItemKind.Catalogs)
+            if (csdi.ItemKind == RegisteredServerItemKind.Catalog)
                 csdi.Server.DisplayModeCatalogs = csdi.DisplayMode;
             else
                 csdi.Server.DisplayModeReports = csdi.DisplayMode;
@@ -338,7 +338,7 @@ public partial class ControlRegisteredServerItems: UserControl, IUpdateRegistere
     /// </summary>
     public bool NeedToBeUpdated =>
         IsLoaded && IsVisible && Server is not null &&
-        ((ItemKind == RegisteredServerItemKind.Catalogs && Server.NeedCatalogsToBeUpdated) || (ItemKind == RegisteredServerItemKind.Reports && Server.NeedReportsToBeUpdated));
+        ((ItemKind == RegisteredServerItemKind.Catalog && Server.NeedCatalogsToBeUpdated) || (ItemKind == RegisteredServerItemKind.Report && Server.NeedReportsToBeUpdated));
 
     private Comando _OpenCommand;
     public Comando OpenCommand => _OpenCommand;
@@ -441,7 +441,7 @@ public partial class ControlRegisteredServerItems: UserControl, IUpdateRegistere
     /// Only reports can be deleted, and only when the item allows it. A null parameter, meaning
     /// nothing is selected, disables the command.
     /// </summary>
-    private bool IsDeleteEnabled(ServerFileDefinition item) => item is not null && ItemKind == RegisteredServerItemKind.Reports && item.AllowDelete;
+    private bool IsDeleteEnabled(ServerFileDefinition item) => item is not null && ItemKind == RegisteredServerItemKind.Report && item.AllowDelete;
 
     private void OnIsVisibleChanged()
     {

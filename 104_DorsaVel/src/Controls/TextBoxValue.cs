@@ -21,11 +21,19 @@ namespace DorsaVel.Controls
         /// </summary>
         protected bool IsUpdatingValueFromText { get; set; }
 
+        /// <summary>
+        /// Set while the text is being rewritten from the value, so it isn't read back.
+        /// </summary>
+        protected bool IsUpdatingTextFromValue { get; set; }
+
         public static void ValueChanged(TextBoxValue tb, DependencyPropertyChangedEventArgs e) => tb.OnValueChanged(e);
 
         protected virtual void OnValueChanged(DependencyPropertyChangedEventArgs e)
         {
-            if (!IsUpdatingValueFromText) Text = TextoDelValue();
+            if (IsUpdatingValueFromText) return;
+            IsUpdatingTextFromValue = true;
+            Text = TextoDelValue();
+            IsUpdatingTextFromValue = false;
         }
 
         /// <summary>

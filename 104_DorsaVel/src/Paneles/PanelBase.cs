@@ -47,7 +47,7 @@ namespace DorsaVel.Paneles
                 var mp = modelo?.GetType().GetProperty(p.Name);
                 if (mp != null && mp.CanRead && p.CanWrite) p.SetValue(this, mp.GetValue(modelo));
             }
-            DataContext = directo ? modelo : new ViewModelClon<object>(modelo, this);
+            DataContext = directo ? modelo : new Clon(modelo, this);
         }
 
         /// <summary>
@@ -66,5 +66,15 @@ namespace DorsaVel.Paneles
         }
 
         public static bool MostrarVentana(PanelBase panel) => VentanaBase.MostrarVentana(panel);
+
+        /// <summary>
+        /// Reads the panel's properties again into its bindings' copy.
+        /// </summary>
+        public void NotifySomePropertiesMightHaveChanged() => (DataContext as ViewModelClon<object>)?.NotifySomePropertiesMightHaveChanged();
+
+        /// <summary>
+        /// Closes the window that shows the panel.
+        /// </summary>
+        public void Close() => Window.GetWindow(this)?.Close();
     }
 }

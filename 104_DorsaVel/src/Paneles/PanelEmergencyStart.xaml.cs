@@ -211,7 +211,7 @@ namespace DorsaVel.Paneles
           return;
         // The executable takes its name from the parent of the install folder plus the exe
         // extension. It is left null when no update info was read.
-        this._ExeFile = this.InstallDirectory.Combine(this.InstallDirectory.Parent.Name, FileExtensions.ExeFile);
+        this._ExeFile = this.InstallDirectory.Combine(this.InstallDirectory.Parent.Name, FileExtensions.exe);
       }
     }
   }

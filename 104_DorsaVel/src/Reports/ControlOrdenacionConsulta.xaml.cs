@@ -256,7 +256,7 @@ public partial class ControlOrdenacionConsulta : UserControl, IExchangeListsCont
 		public void ToggleOrderMode()
 		{
 			if (OrderMode == OrderMode.None)
-				OrderMode = OrderMode.ASC;
+				OrderMode = OrderMode.Asc;
 			else
 				OrderMode = OrderMode.None;
 		}

@@ -29,10 +29,9 @@ namespace TalviRia.View
         public static readonly DependencyProperty BindingConfigurationProperty = DependencyProperty.Register("BindingConfiguration", typeof(BindingConfiguration), typeof(DirectoryAuthorizationsTreeView));
 
         /// <summary>
-        /// The default is a single element that combines the three flags with a bitwise OR, not
-        /// three separate entries.
+        /// The default is a single array shared by every instance.
         /// </summary>
-        public static readonly DependencyProperty FileExtensionFilterProperty = DependencyProperty.Register("FileExtensionFilter", typeof(IEnumerable<FileExtensions>), typeof(DirectoryAuthorizationsTreeView), new FrameworkPropertyMetadata(new FileExtensions[] { FileExtensions.Root | FileExtensions.ASPNetMVC | FileExtensions.SydadexPages2020}));
+        public static readonly DependencyProperty FileExtensionFilterProperty = DependencyProperty.Register("FileExtensionFilter", typeof(IEnumerable<FileExtensions>), typeof(DirectoryAuthorizationsTreeView), new FrameworkPropertyMetadata(new FileExtensions[] { FileExtensions.Root, FileExtensions.ASPNetMVC, FileExtensions.SydadexPages2020}));
 
         public DirectoryAuthorizationsTreeView()
         {

@@ -7,7 +7,7 @@ using Sydadex.Sql;
 using DorsaVel.Paneles;
 using DorsaVel;
 using Microsoft.VisualBasic;
-using DorsaVel.Controls.ControlGestionarAutorizaciones;
+using static DorsaVel.Controls.ControlGestionarAutorizaciones;
 using ValmeZo.Language;
 using static MyCommonExtensions;
 namespace TalviRia.View
@@ -154,7 +154,7 @@ namespace TalviRia.View
             }
             // The mode is always ActiveDirectory, even on the Google branch; only the root group
             // differs.
-            AuthenticatedUser user = new AuthenticatedUser(SydadexAuthenticationMode.ActiveDirectory, checkEvent.CheckedName, root);
+            AuthenticatedUser user = new AuthenticatedUser(SydadexAuthenticationMode.Windows, checkEvent.CheckedName, root);
             // Evaluated against the unsaved list in the panel, so edits that have not been saved
             // yet are taken into account.
             checkEvent.Result = user.AutorizacionEfectiva(Authorizations);
@@ -193,7 +193,7 @@ namespace TalviRia.View
             }
             else
             {
-                PanelActiveDirectory modal = new PanelActiveDirectory();
+                PanelActiveDirectory modal = new PanelActiveDirectory(null);
                 if (VentanaBase.MostrarVentana(modal))
                 {
                     this.CheckUserName = modal.Name;

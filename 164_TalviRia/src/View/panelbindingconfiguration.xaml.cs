@@ -152,11 +152,11 @@ namespace TalviRia.View
                 {
                     return SiteProperties;
                 }
-                else if (SiteType == SiteTypes.SydadexWebSite)
+                else if (SiteType == SiteTypes.SydadexWeb)
                 {
                     return SydadexWebSiteProperties;
                 }
-                else if (SiteType == SiteTypes.JsonApiSite)
+                else if (SiteType == SiteTypes.JsonApi)
                 {
                     return JsonApiSiteProperties;
                 }
@@ -324,11 +324,11 @@ namespace TalviRia.View
                 {
                     Location.SaveObject((SiteBindingProperties)properties);
                 }
-                else if (SiteType == SiteTypes.SydadexWebSite)
+                else if (SiteType == SiteTypes.SydadexWeb)
                 {
                     Location.SaveObject((SydadexWebSiteProperties)properties);
                 }
-                else if (SiteType == SiteTypes.JsonApiSite)
+                else if (SiteType == SiteTypes.JsonApi)
                 {
                     Location.SaveObject((JsonApiSiteProperties)properties);
                 }

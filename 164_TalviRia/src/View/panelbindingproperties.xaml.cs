@@ -27,7 +27,7 @@ namespace TalviRia.View
                 {
                     return SiteProperties;
                 }
-                else if(Type == SiteTypes.SydadexWebSite)
+                else if(Type == SiteTypes.SydadexWeb)
                 {
                     return SydadexWebSiteProperties;
                 }

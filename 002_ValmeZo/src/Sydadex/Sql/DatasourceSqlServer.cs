@@ -9,6 +9,7 @@ namespace Sydadex.Sql
     [SDL("SQL SERVER")]
     public class DatasourceSqlServer : IDataSource
     {
+        public string Name { get; set; }
         public string Server { get; set; }
         public string DatabaseName { get; set; }
         public string Username { get; set; }

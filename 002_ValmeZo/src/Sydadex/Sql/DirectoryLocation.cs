@@ -13,6 +13,7 @@ namespace Sydadex.Sql
 
         public DirectoryLocation(string path) => Localizator = path;
 
+        public IDrive Drive => null;
         public DirectoryInfo Directory => Localizator.IsNullOrEmpty() ? null : new DirectoryInfo(Localizator);
 
         public override string ToString() => Localizator;

@@ -14,6 +14,22 @@ namespace Sydadex.Sql
         public static void WriteText(this FileInfo file, string text) => File.WriteAllText(file.FullName, text);
 
         /// <summary>
+        /// Writes the text; false when the file can't be written.
+        /// </summary>
+        public static bool TryWriteText(this FileInfo file, string text)
+        {
+            try { File.WriteAllText(file.FullName, text); return true; }
+            catch (IOException) { return false; }
+            catch (System.UnauthorizedAccessException) { return false; }
+        }
+
+        /// <summary>
+        /// Opens the file with the program the system has for it (runs it when it is a program).
+        /// </summary>
+        public static void Start(this FileInfo file, string arguments = null) =>
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(file.FullName, arguments ?? string.Empty) { UseShellExecute = true });
+
+        /// <summary>
         /// Extracts a zip file into a folder, replacing files of the same name.
         /// </summary>
         public static void UnzipToDirectory(this FileInfo zip, DirectoryInfo dir)

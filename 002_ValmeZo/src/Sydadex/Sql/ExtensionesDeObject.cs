@@ -11,6 +11,8 @@ namespace Sydadex.Sql
         /// </summary>
         public static T Cast<T>(this object obj) => obj is T t ? t : default(T);
 
+        public static bool IsNotNull(this object obj) => obj != null;
+
         public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> items) => items ?? Enumerable.Empty<T>();
 
         public static TValue GetIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dic, TKey key, TValue defaultValue = default(TValue)) =>

@@ -29,5 +29,15 @@ namespace Sydadex.Sql
             if (under != null) return text.IsNullOrEmpty() ? null : under.CreateFrom(text);
             return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
         }
+
+        static readonly Type[] Integers = { typeof(byte), typeof(sbyte), typeof(short), typeof(ushort), typeof(int), typeof(uint), typeof(long), typeof(ulong) };
+
+        public static bool IsNumericWithoutDecimalsType(this Type type) => Integers.Contains(Nullable.GetUnderlyingType(type) ?? type);
+
+        public static bool IsNumericType(this Type type)
+        {
+            var t = Nullable.GetUnderlyingType(type) ?? type;
+            return t.IsNumericWithoutDecimalsType() || t == typeof(decimal) || t == typeof(double) || t == typeof(float);
+        }
     }
 }

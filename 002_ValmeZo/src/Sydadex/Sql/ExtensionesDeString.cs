@@ -18,6 +18,40 @@ namespace Sydadex.Sql
         /// <summary>
         /// Equal ignoring case (and culture); two nulls are equal.
         /// </summary>
+        /// <summary>
+        /// The culture of that name ("es-ES"); the invariant one for an empty name.
+        /// </summary>
+        public static System.Globalization.CultureInfo ToCultureInfo(this string name) => System.Globalization.CultureInfo.GetCultureInfo(name ?? string.Empty);
+
+        /// <summary>
+        /// The date (its local day) as the user's culture writes it.
+        /// </summary>
+        public static string ToLocalDateString(this DateTime date) => date.ToLocalTime().ToShortDateString();
+
+        /// <summary>
+        /// The absolute address the text is; null when it is none.
+        /// </summary>
+        public static Uri TryToAbsoluteUri(this string s) => Uri.TryCreate(s, UriKind.Absolute, out var uri) ? uri : null;
+
+        public static bool ContainsAny(this string s, IEnumerable<string> parts) => s != null && parts.Any(s.Contains);
+
+        /// <summary>
+        /// The lines joined with a blank line between them.
+        /// </summary>
+        public static string JoinSpacedLines(this IEnumerable<string> lines) => string.Join(Environment.NewLine + Environment.NewLine, lines);
+
+        public static string NullIfEmpty(this string s) => string.IsNullOrEmpty(s) ? null : s;
+
+        /// <summary>
+        /// Ordinal equality, null and empty counting as the same text.
+        /// </summary>
+        public static bool IsEqual(this string a, string b) => string.Equals(a ?? string.Empty, b ?? string.Empty, StringComparison.Ordinal);
+
+        /// <summary>
+        /// Equal but for case and surrounding blanks, null and empty counting as the same text.
+        /// </summary>
+        public static bool EsEquivalente(this string a, string b) => string.Equals((a ?? string.Empty).Trim(), (b ?? string.Empty).Trim(), StringComparison.OrdinalIgnoreCase);
+
         public static bool EsIgualA(this string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 
         /// <summary>

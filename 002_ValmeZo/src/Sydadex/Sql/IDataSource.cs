@@ -8,6 +8,10 @@ namespace Sydadex.Sql
     [SDL("DATASOURCE")]
     public interface IDataSource
     {
+        /// <summary>
+        /// The name the connection has in the configuration's list of connections.
+        /// </summary>
+        string Name { get; set; }
         SqlDialect Dialect { get; }
         string GetConnectionString();
         /// <summary>

@@ -27,6 +27,26 @@ namespace Sydadex.Sql
 
         public static T SydadexDeserialize<T>(this FileInfo file) => File.ReadAllText(file.FullName).SydadexDeserialize<T>();
 
+        /// <summary>
+        /// Reads a definition file; default when it is missing or can't be read.
+        /// </summary>
+        public static T TrySydadexDeserialize<T>(this FileInfo file)
+        {
+            try { return file != null && file.Exists ? file.SydadexDeserialize<T>() : default(T); }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is JsonException || ex is SydadexException) { return default(T); }
+        }
+
+        /// <summary>
+        /// A copy made by writing the object's definition and reading it back.
+        /// </summary>
+        public static T SydadexClone<T>(this T obj) => obj == null ? default(T) : (T)SydadexDeserialize(obj.SydadexSerialize(), obj.GetType());
+
+        /// <summary>
+        /// Whether two values are the same: equal, or with equal definitions.
+        /// </summary>
+        public static bool IsEqual(object a, object b) =>
+            Equals(a, b) || a != null && b != null && a.GetType() == b.GetType() && !IsScalar(a.GetType()) && a.SydadexSerialize() == b.SydadexSerialize();
+
         public static object SydadexDeserialize(string text, Type type)
         {
             if (text == null) return null;
@@ -59,16 +79,24 @@ namespace Sydadex.Sql
         {
             t = Nullable.GetUnderlyingType(t) ?? t;
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime)
-                || t == typeof(TimeSpan) || t == typeof(Guid) || t == typeof(Uri);
+                || t == typeof(TimeSpan) || t == typeof(Guid) || t == typeof(Uri) || t == typeof(Version);
         }
+
+        /// <summary>
+        /// A struct or class kept as its text: marked SimpleValue and made from a string.
+        /// </summary>
+        static bool IsSimpleValue(Type t) =>
+            t.GetCustomAttribute<SDLAttribute>(false)?.Mode == SerializationModes.SimpleValue && !t.IsInterface && t.GetConstructor(new[] { typeof(string) }) != null;
 
         static JToken ToToken(object obj)
         {
             if (obj == null) return JValue.CreateNull();
             var t = obj.GetType();
             if (t.IsEnum) return new JValue(obj.ToString());
-            if (obj is Uri || obj is TimeSpan) return new JValue(obj.ToString());
+            if (obj is Uri || obj is TimeSpan || obj is Version) return new JValue(obj.ToString());
+            if (obj is FileSystemInfo fsi) return new JValue(fsi.FullName);
             if (IsScalar(t)) return new JValue(obj);
+            if (IsSimpleValue(t)) return new JValue(obj.ToString());
             if (obj is IDictionary dic)
             {
                 var d = new JObject();
@@ -98,7 +126,11 @@ namespace Sydadex.Sql
             if (under.IsEnum) return Enum.Parse(under, token.ToString(), true);
             if (under == typeof(Uri)) return new Uri(token.ToString(), UriKind.RelativeOrAbsolute);
             if (under == typeof(TimeSpan)) return TimeSpan.Parse(token.ToString());
+            if (under == typeof(Version)) return Version.Parse(token.ToString());
+            if (under == typeof(DirectoryInfo)) return new DirectoryInfo(token.ToString());
+            if (under == typeof(FileInfo)) return new FileInfo(token.ToString());
             if (IsScalar(under)) return token.ToObject(under);
+            if (IsSimpleValue(under) && token is JValue simple) return Activator.CreateInstance(under, simple.ToString());
             if (type == typeof(object) && token is JValue jv) return jv.Value;
             if (token is JArray arr)
             {

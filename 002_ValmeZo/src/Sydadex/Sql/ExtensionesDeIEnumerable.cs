@@ -1,0 +1,38 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Sydadex.Sql
+{
+    public static class ExtensionesDeIEnumerable
+    {
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var i in items.ToList()) action(i);
+        }
+
+        /// <summary>
+        /// The first item that is not null; null (default) when there is none.
+        /// </summary>
+        public static T FirstNotNull<T>(this IEnumerable<T> items) => items == null ? default(T) : items.FirstOrDefault(i => i != null);
+
+        public static T FirstNotNull<T>(this IEnumerable items) => items == null ? default(T) : Enumerable.OfType<T>(items).FirstOrDefault();
+
+        public static object FirstNotNull(this IEnumerable items) => items == null ? null : Enumerable.Cast<object>(items).FirstOrDefault(i => i != null);
+
+        public static T FirstOrDefaultOfType<T>(this IEnumerable items) => items == null ? default(T) : items.OfType<T>().FirstOrDefault();
+
+        public static IEnumerable<T> SkipNulls<T>(this IEnumerable<T> items) => items.EmptyIfNull().Where(i => i != null);
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
+
+        /// <summary>
+        /// Whether both hold the same items in the same order (two nulls count as the same).
+        /// </summary>
+        public static bool TieneLoMismo<T>(this IEnumerable<T> items, IEnumerable<T> others) =>
+            items == null || others == null ? items == null && others == null : items.SequenceEqual(others);
+
+        public static bool IsIn<T>(this T item, IEnumerable<T> items) => items.EmptyIfNull().Contains(item);
+    }
+}

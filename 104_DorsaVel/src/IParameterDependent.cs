@@ -1,9 +1,0 @@
-namespace DorsaVel
-{
-    /// <summary>
-    /// Something whose result depends on parameters of a catalog.
-    /// </summary>
-    public interface IParameterDependent
-    {
-    }
-}

@@ -1,0 +1,8 @@
+namespace DorsaVel
+{
+    public class OpenFileDialogOptions : FileDialogOptions
+    {
+        public bool IsMultiselect { get; set; }
+        public bool CheckFileExists { get; set; } = true;
+    }
+}

@@ -1,0 +1,7 @@
+namespace DorsaVel
+{
+    public class SaveFileDialogOptions : FileDialogOptions
+    {
+        public string DefaultFileName { get; set; }
+    }
+}

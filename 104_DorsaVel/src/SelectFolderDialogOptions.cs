@@ -1,0 +1,6 @@
+namespace DorsaVel
+{
+    public class SelectFolderDialogOptions : FileDialogOptions
+    {
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for DevExpress WPF (see DevExpress.Wpf.csproj): called types and members only.
+namespace DevExpress.Data
+{
+    public enum ColumnSortOrder { None, Ascending, Descending }
+}

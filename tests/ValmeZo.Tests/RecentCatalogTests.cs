@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Linq;
+using ValmeZo;
+using Xunit;
+
+public class RecentCatalogTests
+{
+    // The catalog selection's list: the catalog chosen last comes first, each location once, at
+    // most ten, kept as an SDL file whose locations read back as readable files.
+    [Fact]
+    public void RecentCatalogsKeepTheLatestFirstOnceEachAndAtMostTen()
+    {
+        var file = Path.Combine(Config.Directory.FullName, "RecentCatalogs.config");
+        var saved = File.Exists(file) ? File.ReadAllText(file) : null;
+        var dir = Path.Combine(Path.GetTempPath(), "sydadex-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        try
+        {
+            if (saved != null) File.Delete(file);
+            for (int i = 0; i < 12; i++)
+                RecentCatalog.UpdateRecentCatalog(new ReadableFileLocation(Path.Combine(dir, "c" + i + ".metadata")), "g" + i);
+            File.WriteAllText(Path.Combine(dir, "c5.metadata"), "{}");
+            RecentCatalog.UpdateRecentCatalog(new ReadableFileLocation(Path.Combine(dir, ".", "c5.metadata")), "g5");
+
+            var items = RecentCatalog.Items();
+            Assert.Equal(RecentCatalog.MaxItems, items.Count);
+            Assert.Equal(new[] { "g5", "g11", "g10" }, items.Take(3).Select(r => r.CatalogGuid));
+            Assert.Single(items, r => r.CatalogGuid == "g5");
+            Assert.Equal("{}", items[0].Location.ReadAllText());
+        }
+        finally
+        {
+            if (saved != null) File.WriteAllText(file, saved);
+            else File.Delete(file);
+        }
+    }
+}
