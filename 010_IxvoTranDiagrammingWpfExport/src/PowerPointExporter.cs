@@ -737,7 +737,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			}
 
 			// get data for drawing on template
-			string relPath = Path.Combine(tempDir, "ppt/slides/_rels/slide2.xml.rels");
+			string relPath = Path.Combine(tempDir, "ppt/slides/slide2.xml");
 			XDocument drawingData = null;
 			using (FileStream fs = File.Open(relPath, FileMode.Open, FileAccess.ReadWrite))
 			{

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Whether changes are queued is fixed at construction. Reads are never queued, so in deferred mode
 /// a getter returns the grid's value from before any pending change.
 /// </summary>
-internal class DeferredSwimlaneGrid : GridLayoutBase {
+internal class DeferredSwimlaneGrid : IxvoTran.Layout.ISwimlaneGrid {
     private IxvoTran.Diagramming.Wpf.Layout.ISwimlaneGrid grid;
     private bool deferred;
     private List<Action> pendingActions;

@@ -58,7 +58,7 @@ class LinearArranger
 
         // Reversing the node sequence is what lays nodes out from right to left. The arcs also use
         // diagramDir to follow this.
-        if (options.Direction == DirectionKind.RightToLeft)
+        if (options.Direction == DirectionKind.Reversed)
             Array.Reverse(nodeOrder);
 
         double xp = 0;
@@ -94,7 +94,7 @@ class LinearArranger
 
         // Adjust reversed links
         int diagramDir = 1;
-        if (options.Direction == DirectionKind.RightToLeft) 
+        if (options.Direction == DirectionKind.Reversed) 
             diagramDir = -1;
 
         var orientation = options.Orientation;
@@ -115,8 +115,8 @@ class LinearArranger
                 // is set.
                 if (!options.BendAdjacentLinks && System.Math.Abs(orderIndex[e.Origin] - orderIndex[e.Destination]) == 1)
                 {
-                    quad[0] = ToPoint(direction == DirectionKind.LeftToRight ? NodeGeometry.GetRectPerpendicularEnd(fromBounds, orientation) : NodeGeometry.GetRectPerpendicularStart(fromBounds, orientation), NodeGeometry.GetRectSideCenter(fromBounds, orientation), orientation);
-                    quad[3] = ToPoint(direction == DirectionKind.LeftToRight ? NodeGeometry.GetRectPerpendicularStart(toBounds, orientation) : NodeGeometry.GetRectPerpendicularEnd(toBounds, orientation), NodeGeometry.GetRectSideCenter(toBounds, orientation), orientation);
+                    quad[0] = ToPoint(direction == DirectionKind.Straight ? NodeGeometry.GetRectPerpendicularEnd(fromBounds, orientation) : NodeGeometry.GetRectPerpendicularStart(fromBounds, orientation), NodeGeometry.GetRectSideCenter(fromBounds, orientation), orientation);
+                    quad[3] = ToPoint(direction == DirectionKind.Straight ? NodeGeometry.GetRectPerpendicularStart(toBounds, orientation) : NodeGeometry.GetRectPerpendicularEnd(toBounds, orientation), NodeGeometry.GetRectSideCenter(toBounds, orientation), orientation);
                     double dx = System.Math.Abs(NodeGeometry.GetPointPerpendicularCoordinate(quad[3], orientation) - NodeGeometry.GetPointPerpendicularCoordinate(quad[0], orientation));
                     quad[1] = ToPoint(NodeGeometry.GetPointPerpendicularCoordinate(quad[0], orientation) + diagramDir * dx / 4, NodeGeometry.GetPointSideCoordinate(quad[0], orientation), orientation);
                     quad[2] = ToPoint(NodeGeometry.GetPointPerpendicularCoordinate(quad[3], orientation) - diagramDir * dx / 4, NodeGeometry.GetPointSideCoordinate(quad[3], orientation), orientation);

@@ -4,6 +4,7 @@ using System.Windows;
 using IxvoTran.Graphs;
 using IxvoTran.Diagramming;
 using IxvoTran.Layout;
+using Point = System.Windows.Point;
 
 /// <summary>
 /// Places nodes on a square grid, then mutates the grid at decreasing levels, keeping a candidate
@@ -17,7 +18,7 @@ internal class GridLayoutEngine
 	private ArrayList pathNodes;
 	private int columns;
 	private int rows;
-	private ConnectivityMatrix connectivity;
+	private IxvoTran.Layout.AdjacencyMatrix connectivity;
 
 	public GridLayoutEngine()
 	{
@@ -37,7 +38,7 @@ internal class GridLayoutEngine
 	{
 		graph = new LayoutGraph2(document);
 		settings = layoutSettings;
-		connectivity = new ConnectivityMatrix(graph);
+		connectivity = new IxvoTran.Layout.AdjacencyMatrix(graph);
 		if (settings.RandomSeed != 0)
 		{
 			random = new Random(settings.RandomSeed);
@@ -52,11 +53,11 @@ internal class GridLayoutEngine
 			IxvoTran.Layout.Path path = null;
 			if (settings.StartNode != null && settings.EndNode != null)
 			{
-				path = LongestPathFinder.FindLongestPathBetween(document, settings.StartNode, settings.EndNode);
+				path = IxvoTran.Layout.PathFinder.FindLongestPath(document, settings.StartNode, settings.EndNode);
 			}
 			else
 			{
-				path = LongestPathFinder.FindLongestPath(document, layoutSettings.TimeLimit);
+				path = IxvoTran.Layout.PathFinder.FindLongestPath(document, layoutSettings.TimeLimit);
 			}
 			if (path == null)
 			{
@@ -372,12 +373,12 @@ internal class GridLayoutEngine
 			int y = (int)position.Y;
 			double penalty = 0.0;
 			NodeLayout neighbor = grid[x + 1, y];
-			if (neighbor != null && !connectivity.Adjacent[node.Index, neighbor.Index])
+			if (neighbor != null && !connectivity.Edge[node.Index, neighbor.Index])
 			{
 				penalty++;
 			}
 			neighbor = grid[x, y + 1];
-			if (neighbor != null && !connectivity.Adjacent[node.Index, neighbor.Index])
+			if (neighbor != null && !connectivity.Edge[node.Index, neighbor.Index])
 			{
 				penalty++;
 			}

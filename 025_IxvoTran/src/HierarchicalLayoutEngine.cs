@@ -4,6 +4,7 @@ using System.Windows;
 using IxvoTran.Graphs;
 using IxvoTran.Layout;
 using IxvoTran.Diagramming;
+using Point = System.Windows.Point;
 
 /// <summary>
 /// Takes layers from each node's HierarchicalLayoutTraits.Level trait and positions nodes from

@@ -31,8 +31,8 @@ internal class HierarchicalLayoutOptions
 		this.layerDistance = 10;
 		this.nodeDistance = 25;
 
-		this.graphOrientation = Orientation2.Automatic;
-		this.graphDirection = DirectionKind.TopDown;
+		this.graphOrientation = Orientation2.Vertical;
+		this.graphDirection = DirectionKind.Straight;
 		this.seed = 0;
 	}
 

@@ -4,7 +4,7 @@ using IxvoTran.Diagramming;
 
 /// <summary>
 /// Every tag must be a NodeLayerData. A smaller alignment target sorts first; on equal targets,
-/// more links sort first, then Order when stableSort is set.
+/// more links sort first, then the creation order when stableSort is set.
 /// </summary>
 internal class LayerNodeComparer : IComparer<NodeLayout>
 {
@@ -30,7 +30,7 @@ internal class LayerNodeComparer : IComparer<NodeLayout>
 				{
 					return 0;
 				}
-				return (x.tag as NodeLayerData).Order.CompareTo((y.tag as NodeLayerData).Order);
+				return (x.tag as NodeLayerData)._UniqueGlobalIndex.CompareTo((y.tag as NodeLayerData)._UniqueGlobalIndex);
 			}
 			if (x.LinkCount < y.LinkCount)
 			{
@@ -52,6 +52,6 @@ internal class LayerNodeComparer : IComparer<NodeLayout>
 		{
 			return 0;
 		}
-		return (x.tag as NodeLayerData).Order.CompareTo((y.tag as NodeLayerData).Order);
+		return (x.tag as NodeLayerData)._UniqueGlobalIndex.CompareTo((y.tag as NodeLayerData)._UniqueGlobalIndex);
 	}
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using IxvoTran.Layout;
 using IxvoTran.Graphs;
+using Point = System.Windows.Point;
 
 /// <summary>
 /// Implements the layered diagram layout algorithm
@@ -161,14 +162,14 @@ internal class LayeredLayoutEngine
 			var info = new NodeLayerData
 			{
 				_Layer = -1, // will be calculated later
-				UpBarycenter = 0,
-				DownBarycenter = 0,
-				UpNeighbours = 0,
-				DownNeighbours = 0,
-				Up = 0,
-				Down = 0,
-				NewX = 0,
-				Subdivision = false
+				_UBaryCenter = 0,
+				_DBaryCenter = 0,
+				_ULinkCount = 0,
+				_DLinkCount = 0,
+				_UPriority = 0,
+				_DPriority = 0,
+				_GridPosition = 0,
+				_Dummy = false
 			};
 			item.tag = info;
 		}
@@ -185,9 +186,9 @@ internal class LayeredLayoutEngine
 		// order in layers
 		foreach (var layer in this.layers)
 		{
-			// NewX starts as the list index, and subdivideLongEdges reads it as an order position.
+			// _GridPosition starts as the list index, and subdivideLongEdges reads it as an order position.
 			for (int i = 0; i < layer.Count; i++)
-				(layer[i].tag as NodeLayerData).NewX = i;
+				(layer[i].tag as NodeLayerData)._GridPosition = i;
 		}
 
 		if (progressChanged != null)
@@ -213,8 +214,8 @@ internal class LayeredLayoutEngine
 		if (progressChanged != null)
 			progressChanged(currentStep++, stepCount);
 
-		// straightenLongLinks computes its own coordinates and uses NewX only for ordering and
-		// fallbacks; layout turns NewX directly into coordinates.
+		// straightenLongLinks computes its own coordinates and uses _GridPosition only for ordering and
+		// fallbacks; layout turns _GridPosition directly into coordinates.
 		if (settings.StraightenLongLinks)
 			straightenLongLinks();
 		else
@@ -317,7 +318,7 @@ internal class LayeredLayoutEngine
 					if (link.IsReversed)
 						arrayList.Reverse();
 
-					link.Link.SetRoute(arrayList);
+					link.Link.SetPoints(arrayList);
 				}
 			}
 		}
@@ -606,7 +607,7 @@ internal class LayeredLayoutEngine
 		else
 		{
 			// assign a layer to each node of the longest path
-			var longestPath = LongestPathFinder.FindLongestPath(graph, settings.TimeLimit);
+			var longestPath = IxvoTran.Layout.PathFinder.FindLongestPath(graph, settings.TimeLimit);
 			if (longestPath == null)
 				return true;
 
@@ -895,7 +896,7 @@ internal class LayeredLayoutEngine
 			}
 
 			// Layers are rebuilt from _Layer in layoutGraph.Nodes order, dropping the earlier
-			// in-layer order. Nodes with layer −1 are left out. ArrangeWithProgress renumbers NewX
+			// in-layer order. Nodes with layer −1 are left out. ArrangeWithProgress renumbers _GridPosition
 			// afterwards.
 			this.layers = new List<Layer>();
 
@@ -914,7 +915,7 @@ internal class LayeredLayoutEngine
 	}
 
 	/// <summary>
-	/// Ascending NewX. List.Sort is not stable, so nodes with equal NewX may come out in either
+	/// Ascending _GridPosition. List.Sort is not stable, so nodes with equal _GridPosition may come out in either
 	/// order.
 	/// </summary>
 	private static int offsetSort(NodeLayout a, NodeLayout b)
@@ -922,9 +923,9 @@ internal class LayeredLayoutEngine
 		var aInfo = a.tag as NodeLayerData;
 		var bInfo = b.tag as NodeLayerData;
 
-		if (aInfo.NewX < bInfo.NewX)
+		if (aInfo._GridPosition < bInfo._GridPosition)
 			return -1;
-		else if (aInfo.NewX > bInfo.NewX)
+		else if (aInfo._GridPosition > bInfo._GridPosition)
 			return 1;
 
 		return 0;
@@ -937,7 +938,7 @@ internal class LayeredLayoutEngine
 	private void setLayerPosition(NodeLayout node, NodeLayout neighbour, double distance)
 	{
 		var row = LayerInfo(node)._Layer;
-		var pos = LayerInfo(node).PositionInLayer;
+		var pos = LayerInfo(node)._IndexInLayer;
 
 		layerSizes[row][pos] = distance;
 	}
@@ -949,8 +950,8 @@ internal class LayeredLayoutEngine
 	private double getDistance(NodeLayout node, NodeLayout other)
 	{
 		var row = LayerInfo(node)._Layer;
-		var pos1 = LayerInfo(node).PositionInLayer;
-		var pos2 = LayerInfo(other).PositionInLayer;
+		var pos1 = LayerInfo(node)._IndexInLayer;
+		var pos2 = LayerInfo(other)._IndexInLayer;
 
 		double result = 0;
 		for (int i = Math.Min(pos1, pos2); i < Math.Max(pos1, pos2); i++)
@@ -1224,7 +1225,7 @@ internal class LayeredLayoutEngine
 			for (int j = 0; j < layer.Count; j++)
 			{
 				var node = layer[j];
-				LayerInfo(node).PositionInLayer = j;
+				LayerInfo(node)._IndexInLayer = j;
 				// Center-to-center spacing from node j to node j + 1: NodeDistance plus half of
 				// each extent. Widths 60 and 100 with NodeDistance 20 give 100. The last entry of
 				// a row holds only NodeDistance.
@@ -1272,7 +1273,7 @@ internal class LayeredLayoutEngine
 			previousLayerNeighbours[lower].Add(upper);
 		}
 
-		// Sorted by NewX, so index 0 is the leftmost neighbour, which neighbourOnLayer and the
+		// Sorted by _GridPosition, so index 0 is the leftmost neighbour, which neighbourOnLayer and the
 		// swap below use.
 		foreach (var list in nextLayerNeighbours.Values)
 			list.Sort(offsetSort);
@@ -1288,32 +1289,32 @@ internal class LayeredLayoutEngine
 			{
 				var node = layer[j];
 				// Two bends whose first lower neighbours are bends in reversed order mean two long
-				// links cross. Swapping the lower bends' NewX and list positions uncrosses them.
-				if (LayerInfo(node).Subdivision && nextLayerNeighbours.ContainsKey(node) && nextLayerNeighbours[node].Count != 0)
+				// links cross. Swapping the lower bends' _GridPosition and list positions uncrosses them.
+				if (LayerInfo(node)._Dummy && nextLayerNeighbours.ContainsKey(node) && nextLayerNeighbours[node].Count != 0)
 				{
 					var below = nextLayerNeighbours[node][0];
 					var belowInfo = LayerInfo(below);
-					if (belowInfo.Subdivision)
+					if (belowInfo._Dummy)
 					{
 						for (int k = j + 1; k < layer.Count; k++)
 						{
 							var other = layer[k];
-							if (LayerInfo(other).Subdivision && nextLayerNeighbours.ContainsKey(other) && nextLayerNeighbours[other].Count != 0)
+							if (LayerInfo(other)._Dummy && nextLayerNeighbours.ContainsKey(other) && nextLayerNeighbours[other].Count != 0)
 							{
 								var otherBelow = nextLayerNeighbours[other][0];
 								var otherInfo = LayerInfo(otherBelow);
-								if (otherInfo.Subdivision && belowInfo.NewX > otherInfo.NewX)
+								if (otherInfo._Dummy && belowInfo._GridPosition > otherInfo._GridPosition)
 								{
-									var x = belowInfo.NewX;
-									belowInfo.NewX = otherInfo.NewX;
-									otherInfo.NewX = x;
+									var x = belowInfo._GridPosition;
+									belowInfo._GridPosition = otherInfo._GridPosition;
+									otherInfo._GridPosition = x;
 
-									var index1 = LayerInfo(below).PositionInLayer;
-									var index2 = LayerInfo(otherBelow).PositionInLayer;
+									var index1 = LayerInfo(below)._IndexInLayer;
+									var index2 = LayerInfo(otherBelow)._IndexInLayer;
 									layers[i + 1][index1] = otherBelow;
 									layers[i + 1][index2] = below;
-									LayerInfo(below).PositionInLayer = index2;
-									LayerInfo(otherBelow).PositionInLayer = index1;
+									LayerInfo(below)._IndexInLayer = index2;
+									LayerInfo(otherBelow)._IndexInLayer = index1;
 								}
 							}
 						}
@@ -1431,7 +1432,7 @@ internal class LayeredLayoutEngine
 					if (second == null)
 					{
 						// set the rest of the nodes in the row
-						var startIndex = LayerInfo(first).PositionInLayer;
+						var startIndex = LayerInfo(first)._IndexInLayer;
 						firstSegment = new List<NodeLayout>();
 
 						for (int i = startIndex + 1; i < layer.Count; i++)
@@ -1452,8 +1453,8 @@ internal class LayeredLayoutEngine
 						// the following segment is free from conflicts
 
 						// update the layer positions
-						var startIndex = LayerInfo(first).PositionInLayer;
-						var stopIndex = LayerInfo(second).PositionInLayer;
+						var startIndex = LayerInfo(first)._IndexInLayer;
+						var stopIndex = LayerInfo(second)._IndexInLayer;
 						firstSegment = new List<NodeLayout>();
 
 						for (int i = startIndex + 1; i < stopIndex; i++)
@@ -1551,8 +1552,8 @@ internal class LayeredLayoutEngine
 						// the segment is free if all subdivisions between the aligned nodes are free
 						var free = conflictsBlocked[previousAligned];
 						var layer = layers[layerIndex];
-						var from = LayerInfo(previousAligned).PositionInLayer;
-						var to = LayerInfo(aligned).PositionInLayer;
+						var from = LayerInfo(previousAligned)._IndexInLayer;
+						var to = LayerInfo(aligned)._IndexInLayer;
 
 						for (int k = from + 1; k < to; k++)
 						{
@@ -1564,8 +1565,8 @@ internal class LayeredLayoutEngine
 						{
 							conflictMap[previous] = direction;
 
-							var start = LayerInfo(previous).PositionInLayer;
-							var end = LayerInfo(node).PositionInLayer;
+							var start = LayerInfo(previous)._IndexInLayer;
+							var end = LayerInfo(node)._IndexInLayer;
 							for (int k = start + 1; k < end; k++)
 							{
 								if (isSubdivision(nextLayer[k]))
@@ -1602,7 +1603,7 @@ internal class LayeredLayoutEngine
 
 	private NodeLayout nextSubdivision(List<NodeLayout> layer, NodeLayout node)
 	{
-		for (int i = LayerInfo(node).PositionInLayer + 1; i < layer.Count; i++)
+		for (int i = LayerInfo(node)._IndexInLayer + 1; i < layer.Count; i++)
 		{
 			if (isSubdivision(layer[i]))
 				return layer[i];
@@ -1844,7 +1845,7 @@ internal class LayeredLayoutEngine
 		var i = 0;
 		foreach (var node in layer)
 		{
-			if (LayerInfo(node).Subdivision)
+			if (LayerInfo(node)._Dummy)
 				return i;
 			i++;
 		}
@@ -1910,8 +1911,8 @@ internal class LayeredLayoutEngine
 						// With no placed left neighbour, the block starts at its order index times
 						// one spacing unit. averageNodeHeight is only measured when large nodes
 						// are spanned. Otherwise it is still 0 here and the unit is NodeDistance
-						// alone, so NewX 3 with NodeDistance 40 gives 120.
-						neighbourMaxRight = (node.tag as NodeLayerData).NewX * (settings.NodeDistance + averageNodeHeight);
+						// alone, so _GridPosition 3 with NodeDistance 40 gives 120.
+						neighbourMaxRight = (node.tag as NodeLayerData)._GridPosition * (settings.NodeDistance + averageNodeHeight);
 					}
 
 					foreach (var item in getRelatedNodes(node))
@@ -1972,7 +1973,7 @@ internal class LayeredLayoutEngine
 
 					if (double.IsPositiveInfinity(neighbourMinLeft))
 					{
-						neighbourMinLeft = (node.tag as NodeLayerData).NewX * (settings.NodeDistance + averageNodeHeight);
+						neighbourMinLeft = (node.tag as NodeLayerData)._GridPosition * (settings.NodeDistance + averageNodeHeight);
 					}
 
 					foreach (var item in getRelatedNodes(node))
@@ -1985,14 +1986,14 @@ internal class LayeredLayoutEngine
 	}
 
 	/// <summary>
-	/// Relies on PositionInLayer matching the list index, which straightenLongLinks sets and keeps
+	/// Relies on _IndexInLayer matching the list index, which straightenLongLinks sets and keeps
 	/// in step when it swaps bends.
 	/// </summary>
 	private NodeLayout getPreviousInLayer(NodeLayout node)
 	{
 		var layer = this.layers[LayerInfo(node)._Layer];
 
-		var id = LayerInfo(node).PositionInLayer;
+		var id = LayerInfo(node)._IndexInLayer;
 		if (id == 0)
 			return null;
 
@@ -2003,7 +2004,7 @@ internal class LayeredLayoutEngine
 	{
 		var layer = this.layers[LayerInfo(node)._Layer];
 
-		var id = LayerInfo(node).PositionInLayer;
+		var id = LayerInfo(node)._IndexInLayer;
 		if (id == layer.Count - 1)
 			return null;
 
@@ -2021,7 +2022,7 @@ internal class LayeredLayoutEngine
 
 	/// <summary>
 	/// Turns order positions into coordinates without straightening. With IgnoreNodeSize, each unit
-	/// of NewX is one NodeDistance: NewX 0, 1.5 and 3 with NodeDistance 40 sit 0, 60 and 120 past
+	/// of _GridPosition is one NodeDistance: _GridPosition 0, 1.5 and 3 with NodeDistance 40 sit 0, 60 and 120 past
 	/// the margin. Otherwise each whole position gets a slot width shared by all layers, so slots
 	/// line up across layers.
 	/// </summary>
@@ -2060,7 +2061,7 @@ internal class LayeredLayoutEngine
 						item.Bounds.Width :
 						item.Bounds.Height;
 
-					var layer2 = info.NewX;
+					var layer2 = info._GridPosition;
 					var position = (int)Math.Floor(layer2);
 
 					if (position < minLayer)
@@ -2069,7 +2070,7 @@ internal class LayeredLayoutEngine
 					if (position > maxLayer)
 						maxLayer = position;
 
-					// Width 60, NodeDistance 40 and NewX 2.25 give slot 2, up = 30 − 10 = 20 and
+					// Width 60, NodeDistance 40 and _GridPosition 2.25 give slot 2, up = 30 − 10 = 20 and
 					// down = 30 − 30 = 0. Negative values shrink the slot's own share.
 					var up = width / 2 - settings.NodeDistance * (layer2 - position);
 					var down = width / 2 - settings.NodeDistance * (1 - layer2 + position);
@@ -2180,7 +2181,7 @@ internal class LayeredLayoutEngine
 
 				if (settings.IgnoreNodeSize)
 				{
-					var position = info.NewX;
+					var position = info._GridPosition;
 					currentStart += (position - lastPosition) * settings.NodeDistance;
 
 					if (settings.Orientation == Orientation2.Vertical)
@@ -2192,7 +2193,7 @@ internal class LayeredLayoutEngine
 				}
 				else
 				{
-					var layerPos = info.NewX;
+					var layerPos = info._GridPosition;
 					var floorLayer = (int)Math.Floor(layerPos);
 					double width = settings.NodeDistance;
 
@@ -2203,7 +2204,7 @@ internal class LayeredLayoutEngine
 
 					if (settings.Orientation == Orientation2.Vertical)
 					{
-						// The fractional part of NewX places the node inside its slot.
+						// The fractional part of _GridPosition places the node inside its slot.
 						bounds.X = currentStart - bounds.Width / 2 + width * (layerPos - floorLayer);
 						bounds.Y = distance + maximalWidth / 2 - bounds.Height / 2;
 
@@ -2238,7 +2239,7 @@ internal class LayeredLayoutEngine
 
 	/// <summary>
 	/// Moves nodes towards their alignment targets in half steps over two rounds of upward and
-	/// downward sweeps. All positions are then shifted so the smallest NewX is 0; a minimum of −1.5
+	/// downward sweeps. All positions are then shifted so the smallest _GridPosition is 0; a minimum of −1.5
 	/// moves every node right by 1.5.
 	/// </summary>
 	private void medianheuristic()
@@ -2251,8 +2252,8 @@ internal class LayeredLayoutEngine
 			{
 				var info = node.tag as NodeLayerData;
 
-				info.Up = info.UpNeighbours;
-				info.Down = info.DownNeighbours;
+				info._UPriority = info._ULinkCount;
+				info._DPriority = info._DLinkCount;
 			}
 		}
 
@@ -2276,7 +2277,7 @@ internal class LayeredLayoutEngine
 			foreach (var node in layer)
 			{
 				var info = node.tag as NodeLayerData;
-				min = Math.Min(min, info.NewX);
+				min = Math.Min(min, info._GridPosition);
 			}
 		}
 
@@ -2286,7 +2287,7 @@ internal class LayeredLayoutEngine
 			{
 				foreach (var node in layer)
 				{
-					(node.tag as NodeLayerData).NewX -= min;
+					(node.tag as NodeLayerData)._GridPosition -= min;
 				}
 			}
 		}
@@ -2319,12 +2320,12 @@ internal class LayeredLayoutEngine
 		{
 			var info = node.tag as NodeLayerData;
 
-			var ux = info.NewX;
+			var ux = info._GridPosition;
 			// find median
 			var medianLayer = GetAlignmentTarget(node);
 			// The node's weight, compared by MoveRight and MoveLeft with the weights of nodes in
 			// its way.
-			var die_ux = (info.Up + info.Down) / 2;
+			var die_ux = (info._UPriority + info._DPriority) / 2;
 
 			if (Math.Abs(ux - medianLayer) < double.Epsilon || Math.Abs(ux - medianLayer) < .25)
 			{
@@ -2336,7 +2337,7 @@ internal class LayeredLayoutEngine
 					if (!MoveRight(node, layer, die_ux))
 						break;
 
-					ux = info.NewX;
+					ux = info._GridPosition;
 				}
 			}
 			else
@@ -2346,7 +2347,7 @@ internal class LayeredLayoutEngine
 					if (!MoveLeft(node, layer, die_ux))
 						break;
 
-					ux = info.NewX;
+					ux = info._GridPosition;
 				}
 			}
 		}
@@ -2361,7 +2362,7 @@ internal class LayeredLayoutEngine
 	/// <summary>
 	/// Moves the node half a position right, which the last node always can. A node moves alone
 	/// only when the gap to its right neighbour exceeds 1, leaving more than 0.5, so list order and
-	/// NewX order stay the same. Otherwise it pushes the neighbour first, but only when the
+	/// _GridPosition order stay the same. Otherwise it pushes the neighbour first, but only when the
 	/// neighbour's weight is lower.
 	/// </summary>
 	private bool MoveRight(NodeLayout node, Layer layer, double value)
@@ -2372,18 +2373,18 @@ internal class LayeredLayoutEngine
 
 		if (nodeIndex == layer.Count - 1)
 		{
-			nl.NewX += 0.5;
+			nl._GridPosition += 0.5;
 			return true;
 		}
 
 		var rightNode = layer[nodeIndex + 1];
 		var rightInfo = rightNode.tag as NodeLayerData;
-		var fuzx = (rightInfo.Up + rightInfo.Down) / 2;
+		var fuzx = (rightInfo._UPriority + rightInfo._DPriority) / 2;
 
-		if (rightInfo.NewX > nl.NewX + 1)
+		if (rightInfo._GridPosition > nl._GridPosition + 1)
 		{
 			// there is room between the node and its right neighbour
-			nl.NewX += 0.5;
+			nl._GridPosition += 0.5;
 
 			return true;
 		}
@@ -2393,7 +2394,7 @@ internal class LayeredLayoutEngine
 		{
 			if (MoveRight(rightNode, layer, value))
 			{
-				nl.NewX += 0.5;
+				nl._GridPosition += 0.5;
 				return true;
 			}
 		}
@@ -2413,18 +2414,18 @@ internal class LayeredLayoutEngine
 
 		if (nodeIndex == 0)
 		{
-			nl.NewX -= 0.5;
+			nl._GridPosition -= 0.5;
 			return true;
 		}
 
 		var leftNode = layer[nodeIndex - 1];
 		var leftInfo = leftNode.tag as NodeLayerData;
-		var fuzx = (leftInfo.Up + leftInfo.Down) / 2;
+		var fuzx = (leftInfo._UPriority + leftInfo._DPriority) / 2;
 
-		if (leftInfo.NewX < nl.NewX - 1)
+		if (leftInfo._GridPosition < nl._GridPosition - 1)
 		{
 			// there is room between the node and its left neighbour
-			nl.NewX -= 0.5;
+			nl._GridPosition -= 0.5;
 
 			return true;
 		}
@@ -2434,7 +2435,7 @@ internal class LayeredLayoutEngine
 		{
 			if (MoveLeft(leftNode, layer, value))
 			{
-				nl.NewX -= 0.5;
+				nl._GridPosition -= 0.5;
 				return true;
 			}
 		}
@@ -2526,7 +2527,7 @@ internal class LayeredLayoutEngine
 	{
 		if (node == null)
 			return false;
-		return LayerInfo(node).Subdivision;
+		return LayerInfo(node)._Dummy;
 	}
 
 	/// <summary>
@@ -2610,22 +2611,22 @@ internal class LayeredLayoutEngine
 
 							// The piece takes the owner's order index, clamped to the layer
 							// length, so it starts below the owner.
-							var spot = info.NewX;
+							var spot = info._GridPosition;
 							if (spot > currentLayer.Count)
 								spot = currentLayer.Count;
 
 							var pieceInfo = new NodeLayerData();
 							pieceInfo._Layer = targetLayer;
-							pieceInfo.NewX = spot;
+							pieceInfo._GridPosition = spot;
 							// Pieces are flagged as subdivisions, so crossing reduction,
 							// straightening and compaction treat them like link bends.
-							pieceInfo.Subdivision = true;
+							pieceInfo._Dummy = true;
 							piece.tag = pieceInfo;
 
 							currentLayer.Insert((int)spot, piece);
 
 							for (int k = (int)spot + 1; k < currentLayer.Count; k++)
-								(currentLayer[k].tag as NodeLayerData).NewX++;
+								(currentLayer[k].tag as NodeLayerData)._GridPosition++;
 
 							layoutGraph.Nodes.Add(piece);
 							piece.Index = layoutGraph.Nodes.Count - 1;
@@ -2658,8 +2659,8 @@ internal class LayeredLayoutEngine
 			var oLayer = originInfo._Layer;
 			var dLayer = destInfo._Layer;
 
-			var oPos = originInfo.NewX;
-			var dPos = destInfo.NewX;
+			var oPos = originInfo._GridPosition;
+			var dPos = destInfo._GridPosition;
 
 			var span1 = getLayerSpan(origin);
 			var span2 = getLayerSpan(destination);
@@ -2730,20 +2731,20 @@ internal class LayeredLayoutEngine
 
 					var subdivision2 = new NodeLayerData();
 					subdivision2._Layer = i;
-					subdivision2.UpBarycenter = 0;
-					subdivision2.DownBarycenter = 0;
-					subdivision2.UpNeighbours = 0;
-					subdivision2.DownNeighbours = 0;
-					subdivision2.NewX = spot2;
-					subdivision2.Subdivision = true;
+					subdivision2._UBaryCenter = 0;
+					subdivision2._DBaryCenter = 0;
+					subdivision2._ULinkCount = 0;
+					subdivision2._DLinkCount = 0;
+					subdivision2._GridPosition = spot2;
+					subdivision2._Dummy = true;
 					subdivisionInner2.tag = subdivision2;
 
-					// The insert shifts later nodes by one index, so their NewX is raised to keep
-					// NewX equal to the list index. Later links read NewX as an order position.
+					// The insert shifts later nodes by one index, so their _GridPosition is raised to keep
+					// _GridPosition equal to the list index. Later links read _GridPosition as an order position.
 					currentLayer.Insert((int)spot2, subdivisionInner2);
 
 					for (int j = (int)spot2 + 1; j < currentLayer.Count; j++)
-						(currentLayer[j].tag as NodeLayerData).NewX++;
+						(currentLayer[j].tag as NodeLayerData)._GridPosition++;
 
 					var referenceLink2 = new AnnealingLink(lastNode, subdivisionInner2);
 					referenceLink2.SetData(ChainLengthKey, 0);
@@ -2792,18 +2793,18 @@ internal class LayeredLayoutEngine
 
 					var subdivision = new NodeLayerData();
 					subdivision._Layer = i;
-					subdivision.UpBarycenter = 0;
-					subdivision.DownBarycenter = 0;
-					subdivision.UpNeighbours = 0;
-					subdivision.DownNeighbours = 0;
-					subdivision.NewX = spot;
-					subdivision.Subdivision = true;
+					subdivision._UBaryCenter = 0;
+					subdivision._DBaryCenter = 0;
+					subdivision._ULinkCount = 0;
+					subdivision._DLinkCount = 0;
+					subdivision._GridPosition = spot;
+					subdivision._Dummy = true;
 					subdivisionOuter.tag = subdivision;
 
 					currentLayer.Insert((int)spot, subdivisionOuter);
 
 					for (int j = (int)spot + 1; j < currentLayer.Count; j++)
-						(currentLayer[j].tag as NodeLayerData).NewX++;
+						(currentLayer[j].tag as NodeLayerData)._GridPosition++;
 
 					var referenceLink = new AnnealingLink(lastNode, subdivisionOuter);
 					referenceLink.SetData(ChainLengthKey, 0);
@@ -2845,24 +2846,24 @@ internal class LayeredLayoutEngine
 			{
 				i++;
 			}
-			while ((layer[i].tag as NodeLayerData).Subdivision);
+			while ((layer[i].tag as NodeLayerData)._Dummy);
 
 			// move the preceding subdivisions closer together
 			double lastCoord = 0;
 			if (i - 1 >= 0)
-				lastCoord = (layer[i - 1].tag as NodeLayerData).NewX;
+				lastCoord = (layer[i - 1].tag as NodeLayerData)._GridPosition;
 			i--;
 
 			for (int j = i - 1; j >= 0; j--)
 			{
 				var node2 = layer[j].tag as NodeLayerData;
-				var newX = node2.NewX;
+				var newX = node2._GridPosition;
 				var lastCoord2 = newX;
 
-				newX = (layer[j + 1].tag as NodeLayerData).NewX -
+				newX = (layer[j + 1].tag as NodeLayerData)._GridPosition -
 					settings.LinksCompactFactor * (lastCoord - newX);
 
-				node2.NewX = newX;
+				node2._GridPosition = newX;
 
 				lastCoord = lastCoord2;
 			}
@@ -2873,24 +2874,24 @@ internal class LayeredLayoutEngine
 			{
 				i--;
 			}
-			while ((layer[i].tag as NodeLayerData).Subdivision);
+			while ((layer[i].tag as NodeLayerData)._Dummy);
 
 			// move the following subdivisions closer together
 			lastCoord = 0;
 			if (i + 1 < layer.Count)
-				lastCoord = (layer[i + 1].tag as NodeLayerData).NewX;
+				lastCoord = (layer[i + 1].tag as NodeLayerData)._GridPosition;
 			i++;
 
 			for (int j = i + 1; j < layer.Count; j++)
 			{
 				var node2 = layer[j].tag as NodeLayerData;
-				var newX = node2.NewX;
+				var newX = node2._GridPosition;
 				var lastCoord2 = newX;
 
-				newX = (layer[j - 1].tag as NodeLayerData).NewX +
+				newX = (layer[j - 1].tag as NodeLayerData)._GridPosition +
 					settings.LinksCompactFactor * (newX - lastCoord);
 
-				node2.NewX = newX;
+				node2._GridPosition = newX;
 
 				lastCoord = lastCoord2;
 			}
@@ -3363,7 +3364,7 @@ internal class LayeredLayoutEngine
 	}
 
 	/// <summary>
-	/// Barycenter of each node in layer n towards layer n − 1: the mean NewX of its neighbours
+	/// Barycenter of each node in layer n towards layer n − 1: the mean _GridPosition of its neighbours
 	/// there, whatever the link direction. Neighbours at 1 and 4 give 2.5. A node with none gets
 	/// its own index.
 	/// </summary>
@@ -3392,7 +3393,7 @@ internal class LayeredLayoutEngine
 				{
 					connectedNeighbours++;
 					var linkInfo = link.Origin.tag as NodeLayerData;
-					barycenter += linkInfo.NewX;
+					barycenter += linkInfo._GridPosition;
 				}
 			}
 
@@ -3402,19 +3403,19 @@ internal class LayeredLayoutEngine
 				{
 					connectedNeighbours++;
 					var linkInfo = link.Destination.tag as NodeLayerData;
-					barycenter += linkInfo.NewX;
+					barycenter += linkInfo._GridPosition;
 				}
 			}
 
 			if (connectedNeighbours > 0)
 			{
-				info.UpBarycenter = barycenter / connectedNeighbours;
-				info.UpNeighbours = connectedNeighbours;
+				info._UBaryCenter = barycenter / connectedNeighbours;
+				info._ULinkCount = connectedNeighbours;
 			}
 			else
 			{
-				info.UpBarycenter = i;
-				info.UpNeighbours = 0;
+				info._UBaryCenter = i;
+				info._ULinkCount = 0;
 			}
 		}
 	}
@@ -3447,7 +3448,7 @@ internal class LayeredLayoutEngine
 				{
 					connectedNeighbours++;
 					var linkInfo = link.Origin.tag as NodeLayerData;
-					barycenter += linkInfo.NewX;
+					barycenter += linkInfo._GridPosition;
 				}
 			}
 
@@ -3457,26 +3458,26 @@ internal class LayeredLayoutEngine
 				{
 					connectedNeighbours++;
 					var linkInfo = link.Destination.tag as NodeLayerData;
-					barycenter += linkInfo.NewX;
+					barycenter += linkInfo._GridPosition;
 				}
 			}
 
 			if (connectedNeighbours > 0)
 			{
-				info.DownBarycenter = barycenter / connectedNeighbours;
-				info.DownNeighbours = connectedNeighbours;
+				info._DBaryCenter = barycenter / connectedNeighbours;
+				info._DLinkCount = connectedNeighbours;
 			}
 			else
 			{
-				info.DownBarycenter = i;
-				info.DownNeighbours = 0;
+				info._DBaryCenter = i;
+				info._DLinkCount = 0;
 			}
 		}
 	}
 
 	/// <summary>
 	/// Reorders layer n + 1 towards layer n when dir is true, and layer n − 1 otherwise. The result
-	/// counts positions whose node changed, not swaps: A B C becoming B A C counts 2. NewX is
+	/// counts positions whose node changed, not swaps: A B C becoming B A C counts 2. _GridPosition is
 	/// renumbered 0, 1, 2… only when the order changed.
 	/// </summary>
 	private int sweepLayer(bool dir, int n)
@@ -3518,7 +3519,7 @@ internal class LayeredLayoutEngine
 			var linh = 0;
 			foreach (var node in lower)
 			{
-				(node.tag as NodeLayerData).NewX = linh++;
+				(node.tag as NodeLayerData)._GridPosition = linh++;
 			}
 		}
 
@@ -3596,14 +3597,14 @@ internal class LayeredLayoutEngine
 					var oldx = oldNode1.tag as NodeLayerData;
 					var oldy = oldNode2.tag as NodeLayerData;
 
-					var x1 = oldx.NewX;
-					var x2 = oldy.NewX;
+					var x1 = oldx._GridPosition;
+					var x2 = oldy._GridPosition;
 
 					// get crossings induced by swapping the two nodes
 					layer[i] = oldNode2;
 					layer[i + 1] = oldNode1;
-					oldx.NewX = x2;
-					oldy.NewX = x1;
+					oldx._GridPosition = x2;
+					oldy._GridPosition = x1;
 
 					upperCrossings = 0;
 					if (lay != 0)
@@ -3629,13 +3630,13 @@ internal class LayeredLayoutEngine
 						oldx = oldNode1.tag as NodeLayerData;
 						oldy = oldNode2.tag as NodeLayerData;
 
-						x1 = oldx.NewX;
-						x2 = oldy.NewX;
+						x1 = oldx._GridPosition;
+						x2 = oldy._GridPosition;
 
 						layer[i] = oldNode2;
 						layer[i + 1] = oldNode1;
-						oldx.NewX = x2;
-						oldy.NewX = x1;
+						oldx._GridPosition = x2;
+						oldy._GridPosition = x1;
 
 						minFirst = oldcrossings;
 						first = false;
@@ -3747,11 +3748,11 @@ internal class LayeredLayoutEngine
 					var node21 = u2.tag as NodeLayerData;
 					var node22 = v2.tag as NodeLayerData;
 
-					var x11 = node11.NewX;
-					var y1 = node12.NewX;
+					var x11 = node11._GridPosition;
+					var y1 = node12._GridPosition;
 
-					var x21 = node21.NewX;
-					var y2 = node22.NewX;
+					var x21 = node21._GridPosition;
+					var y2 = node22._GridPosition;
 
 					if ((x11 - x21) * (y1 - y2) < 0)
 						crossings++;
@@ -3769,10 +3770,10 @@ internal class LayeredLayoutEngine
 	internal static double GetAlignmentTarget(NodeLayout node)
 	{
 		var info = node.tag as NodeLayerData;
-		int uc = info.UpNeighbours;
-		int dc = info.DownNeighbours;
-		double uOrder = info.UpBarycenter;
-		double dOrder = info.DownBarycenter;
+		int uc = info._ULinkCount;
+		int dc = info._DLinkCount;
+		double uOrder = info._UBaryCenter;
+		double dOrder = info._DBaryCenter;
 
 		if (uc > 0)
 		{

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using IxvoTran.Diagramming;
 
 /// <summary>
-/// Every tag must be a NodeLayerData. A larger Low/High midpoint sorts first, and equal midpoints
-/// fall back to Order only when stableSort is set.
+/// Every tag must be a NodeLayerData. A larger midpoint of the up and down priorities sorts first, and
+/// equal midpoints fall back to the creation order only when stableSort is set.
 /// </summary>
 internal class StableNodeComparer : IComparer<NodeLayout>
 {
@@ -18,15 +18,15 @@ internal class StableNodeComparer : IComparer<NodeLayout>
 	{
 		NodeLayerData first = x.tag as NodeLayerData;
 		NodeLayerData second = y.tag as NodeLayerData;
-		double firstCenter = (first.Low + first.High) / 2.0;
-		double secondCenter = (second.Low + second.High) / 2.0;
+		double firstCenter = (first._UPriority + first._DPriority) / 2.0;
+		double secondCenter = (second._UPriority + second._DPriority) / 2.0;
 		if (Math.Abs(firstCenter - secondCenter) < double.Epsilon)
 		{
 			if (!stableSort)
 			{
 				return 0;
 			}
-			return first.Order.CompareTo(second.Order);
+			return first._UniqueGlobalIndex.CompareTo(second._UniqueGlobalIndex);
 		}
 		if (firstCenter < secondCenter)
 		{

@@ -204,7 +204,7 @@ internal class SpringLayout3D : LayoutAlgorithmBase
 
     const double SpringFactor = 0.15;
 
-    ConnectivityMatrix connectivity;
+    IxvoTran.Layout.AdjacencyMatrix connectivity;
 
     ProgressCallback progressCallback;
     
@@ -277,7 +277,7 @@ internal class SpringLayout3D : LayoutAlgorithmBase
             node.SetData(SizeKey, (bounds.Width + bounds.Height) / 4);
         }
 
-        connectivity = new ConnectivityMatrix(layoutGraph);
+        connectivity = new IxvoTran.Layout.AdjacencyMatrix(layoutGraph);
         return true;
     }
 
@@ -313,7 +313,7 @@ internal class SpringLayout3D : LayoutAlgorithmBase
                 {
                     if (other != node)
                     {
-                        if (!connectivity.Connected[node.Index, other.Index])
+                        if (!connectivity.NodesConnected[node.Index, other.Index])
                         {
                             while (node.Center == other.Center && node.Z == other.Z)
                             {

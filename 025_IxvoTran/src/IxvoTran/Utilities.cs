@@ -753,5 +753,67 @@ namespace IxvoTran
 		public static readonly Vector DownDir = new Vector(0, 1);
 
 		#endregion
+
+		#region Export helpers
+
+		/// <summary>
+		/// Returns the polyline of a figure: its start point and the points of its flattened
+		/// segments, ending at the start again when the figure is closed (the DXF writer's
+		/// outlines).
+		/// </summary>
+		public static Point[] Flatten(PathFigure figure)
+		{
+			PathFigure flat = figure.GetFlattenedPathFigure();
+			List<Point> points = new List<Point>();
+			points.Add(flat.StartPoint);
+			foreach (PathSegment segment in flat.Segments)
+			{
+				LineSegment line = segment as LineSegment;
+				if (line != null)
+					points.Add(line.Point);
+				PolyLineSegment polyline = segment as PolyLineSegment;
+				if (polyline != null)
+					points.AddRange(polyline.Points);
+			}
+			if (flat.IsClosed && points[points.Count - 1] != points[0])
+				points.Add(points[0]);
+			return points.ToArray();
+		}
+
+		/// <summary>
+		/// Returns the points of a path's figures, curves flattened (the SVG importer's links).
+		/// </summary>
+		public static Point[] GetPathPoints(PathGeometry path)
+		{
+			List<Point> points = new List<Point>();
+			foreach (PathFigure figure in path.Figures)
+				points.AddRange(Porting.Points(figure));
+			return points.ToArray();
+		}
+
+		/// <summary>
+		/// Saves an image as a JPEG file; no file is written for a null image.
+		/// </summary>
+		public static void SaveJpeg(System.Windows.Media.Imaging.BitmapSource image, string path)
+		{
+			if (image == null)
+				return;
+			System.Windows.Media.Imaging.JpegBitmapEncoder encoder = new System.Windows.Media.Imaging.JpegBitmapEncoder();
+			encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(image));
+			using (System.IO.FileStream stream = System.IO.File.Create(path))
+				encoder.Save(stream);
+		}
+
+		/// <summary>
+		/// Returns text without its formatting tags, as the styled text of items lays it out.
+		/// </summary>
+		public static string GetPlainText(string text, ITextAttributes attributes)
+		{
+			IxvoTran.Text.StyledText styledText = new IxvoTran.Text.StyledText();
+			styledText.Setup(text, attributes);
+			return styledText.PlainText;
+		}
+
+		#endregion
 	}
 }

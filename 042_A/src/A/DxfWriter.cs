@@ -1645,8 +1645,8 @@ namespace A
             {
                 // Follow style leaves x and y at 0, so the rect is centred on the origin.
                 Size followSize = this.diagram.MeasureString(text, attributes, 10000);
-                followSize.Width = followSize.Width + PGA.P(this.diagram.MeasureUnit);
-                followSize.Height = followSize.Height + PGA.P(this.diagram.MeasureUnit);
+                followSize.Width = followSize.Width + LinkGeometry.MillimeterToUnits(this.diagram.MeasureUnit);
+                followSize.Height = followSize.Height + LinkGeometry.MillimeterToUnits(this.diagram.MeasureUnit);
             }
             return new Rect(x - size.Width / 2.0, y - size.Height / 2.0, size.Width, size.Height);
         }

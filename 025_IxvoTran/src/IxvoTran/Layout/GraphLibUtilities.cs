@@ -12,9 +12,9 @@ namespace IxvoTran.Layout
 		/// <summary>
 		/// Builds a graph suitable for layout from an IGraph
 		/// </summary>
-        public static Graph GraphFromIGraph(IGraph igraph, Dictionary<Vertex, INode> nodeMap, Dictionary<Edge, ILink> linkMap)
+        public static Graphs.Graph GraphFromIGraph(IGraph igraph, Dictionary<Vertex, INode> nodeMap, Dictionary<Edge, ILink> linkMap)
 		{
-            Graph result = new Graph();
+            Graphs.Graph result = new Graphs.Graph();
 
             foreach (INode n in igraph.Nodes)
 			{

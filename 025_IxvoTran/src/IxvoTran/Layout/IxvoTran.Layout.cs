@@ -69,7 +69,7 @@ namespace IxvoTran.Layout
 		/// <param name="node">The node.</param>
 		internal void AddNode(GraphNode node)
 		{
-			LayeredLayoutNodeData data = node.Data as LayeredLayoutNodeData;
+			LayeredLayoutNodeData data = node.tag as LayeredLayoutNodeData;
 			if (data == null)
 			{
 				return;
@@ -375,6 +375,8 @@ namespace IxvoTran.Layout
 		
 		// actual data associated with this link
 		internal object Data;
+		// Whether the layered engine found the link pointing forward (null: not decided).
+		internal object Forward;
 		
 		private bool reversed;
 		

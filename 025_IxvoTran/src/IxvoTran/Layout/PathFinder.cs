@@ -1,4 +1,4 @@
-using PathList = PathCollection;
+using PathList = System.Collections.Generic.List<IxvoTran.Layout.Path>;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -234,7 +234,7 @@ namespace IxvoTran.Layout
                     bool alreadyFound = false;
                     foreach (Path cycle in cycles)
                     {
-                        if (cycle.SameCycle(path))
+                        if (cycle.IsRotationOf(path))
                         {
                             alreadyFound = true;
                             break;
@@ -266,7 +266,7 @@ namespace IxvoTran.Layout
                     bool alreadyFound = false;
                     foreach (Path cycle in result)
                     {
-                        if (cycle.SameCycle(path))
+                        if (cycle.IsRotationOf(path))
                         {
                             alreadyFound = true;
                             break;
@@ -826,14 +826,14 @@ namespace IxvoTran.Layout
             // First assemble a line in which each vertex spans exactly two lines,
             // which will be the edges of interest
             var vEdges = new Dictionary<INode, List<ILink>>();
-            foreach (var e in links)
+            foreach (var l in links)
             {
-                MapEtoV(vEdges, e.Origin, e);
-                MapEtoV(vEdges, e.Destination, e);
+                MapEtoV(vEdges, l.Origin, l);
+                MapEtoV(vEdges, l.Destination, l);
                 // UseCounter is reset only on the links in the mask, so stale counts on other
                 // links do not matter; a link reached twice before returning to u means the mask
                 // is not a single loop.
-                e.UseCounter = 0;
+                l.UseCounter = 0;
             }
 
             ILink first = links[0];
@@ -915,7 +915,7 @@ namespace IxvoTran.Layout
                         INode oppositeNode = graph.Directed ? link.Destination : link.GetOppositeNode(lastNode);
                         // A link is never reused within one path, which lets an undirected search
                         // return to the start through a different link.
-                        if (tempPath.Contains(link))
+                        if (tempPath.ContainsLink(link))
                             continue;
                         if (oppositeNode.Equals(to))
                         {
@@ -934,7 +934,7 @@ namespace IxvoTran.Layout
                         }
                         // Intermediate nodes are not revisited, so apart from the target every
                         // path is simple.
-                        if (!tempPath.Contains(oppositeNode))
+                        if (!tempPath.ContainsNode(oppositeNode))
                         {
                             Path temppath = new Path(tempPath);
                             temppath.Add(link, oppositeNode);

@@ -9,6 +9,8 @@ namespace IxvoTran.Layout
 		/// <summary>The layer a node is placed in (an int) when custom layers are enabled.</summary>
 		Layer,
 		/// <summary>The shape of a node's links, for the web views' client layout.</summary>
-		LinkStyle
+		LinkStyle,
+		/// <summary>The number of layers a node spans (an int), read by the WPF layered layout.</summary>
+		LayerSpan
 	}
 }

@@ -1,4 +1,8 @@
+#if WPF
+namespace IxvoTran.Diagramming.Wpf
+#else
 namespace IxvoTran.Diagramming.Silverlight
+#endif
 {
     /// <summary>
     /// Provides predefined shapes that can be used at the ends of links.

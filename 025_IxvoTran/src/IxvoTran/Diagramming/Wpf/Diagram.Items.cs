@@ -102,6 +102,8 @@ namespace IxvoTran.Diagramming.Wpf
 
 			gridLayer = new GridLayer(this);
 			elementCanvas = new DocumentPlaneHost();
+			// The plane the exporters and the z-order comparer read as DocumentPlane.
+			documentPlane = elementCanvas;
 			diagramLayout = new DiagramLaneLayer(this, false);
 			AddVisualChild(gridLayer);
 			AddVisualChild(elementCanvas);
@@ -761,6 +763,19 @@ namespace IxvoTran.Diagramming.Wpf
 			return result;
 		}
 
+		/// <summary>
+		/// Sets the bounds of the diagram to the rectangle its items take, with the margin on
+		/// every side; a diagram without items keeps its bounds.
+		/// </summary>
+		public void ResizeToFitItems(double margin)
+		{
+			Rect content = GetContentBounds(false, false);
+			if (content.IsEmpty)
+				return;
+			content.Inflate(margin, margin);
+			Bounds = content;
+		}
+
 		/// <summary>Gets or sets how the diagram grows when items are put past its bounds.</summary>
 		public AutoResize AutoResize
 		{
@@ -1373,7 +1388,7 @@ namespace IxvoTran.Diagramming.Wpf
 		internal DiagramPresenter TargetView { get; set; }
 
 		/// <summary>Gets the element the diagram's items are drawn in.</summary>
-		internal object DocumentPlane
+		internal Visual DocumentPlane
 		{
 			get { return documentPlane; }
 			set { documentPlane = value; }
@@ -1890,7 +1905,7 @@ namespace IxvoTran.Diagramming.Wpf
 		private bool sortGroupsByZ;
 		private HandlesStyle adapterHandlesStyle = HandlesStyle.SquareHandles;
 		private DiagramPresenter activeView;
-		private object documentPlane;
+		private Visual documentPlane;
 		private int routerSuspendCount;
 		private double gridOffsetX;
 		private double gridOffsetY;

@@ -1,3 +1,4 @@
+extern alias common;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -16,7 +17,7 @@ namespace IxvoTran.Diagramming.Wpf
 	/// <summary>
 	/// The base class of the diagram items: nodes and links.
 	/// </summary>
-	public abstract class DiagramItem : TextPresenter
+	public abstract class DiagramItem : TextPresenter, common::IxvoTran.Animations.IAnimationItem
 	{
 		#region Dependency properties
 
@@ -329,6 +330,12 @@ namespace IxvoTran.Diagramming.Wpf
 			set { runtimeIndex = value; }
 		}
 
+		/// <summary>Gives the item the runtime index of another (the exporters' stand-in items).</summary>
+		internal void SetRuntimeIndex(int index)
+		{
+			runtimeIndex = index;
+		}
+
 		/// <summary>Gets or sets the position of the item in the diagram's item list.</summary>
 		internal int ItemIndex { get; set; }
 
@@ -346,6 +353,38 @@ namespace IxvoTran.Diagramming.Wpf
 				if (parent != null)
 					parent.InvalidateZOrder();
 			}
+		}
+
+		/// <summary>
+		/// Puts the item above the other items of its diagram.
+		/// </summary>
+		public void ZTop()
+		{
+			if (parent == null)
+				return;
+			int top = -1;
+			foreach (DiagramItem item in parent.Items)
+			{
+				if (item != this)
+					top = Math.Max(top, item.ZIndex);
+			}
+			ZIndex = top + 1;
+		}
+
+		/// <summary>
+		/// Puts the item below the other items of its diagram: they move one place up.
+		/// </summary>
+		public void ZBottom()
+		{
+			if (parent == null)
+				return;
+			foreach (DiagramItem item in parent.Items)
+			{
+				if (item != this)
+					item.zIndex++;
+			}
+			zIndex = -1;
+			ZIndex = 0;
 		}
 
 		/// <summary>
@@ -627,6 +666,47 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			get { return weight; }
 			set { weight = value; }
+		}
+
+		/// <summary>
+		/// Gets the table of values the layouts read for the item (keyed by the layout traits
+		/// enumerations, e.g. HierarchicalLayoutTraits.Level).
+		/// </summary>
+		public System.Collections.Hashtable LayoutTraits
+		{
+			get
+			{
+				if (layoutTraits == null)
+					layoutTraits = new System.Collections.Hashtable();
+				return layoutTraits;
+			}
+		}
+
+		/// <summary>
+		/// Returns the runtime value stored for the item under the specified key, or null.
+		/// </summary>
+		internal object GetData(RuntimeDataKey key)
+		{
+			object value;
+			if (runtimeData == null || !runtimeData.TryGetValue(key, out value))
+				return null;
+			return value;
+		}
+
+		/// <summary>
+		/// Stores a runtime value for the item (the layout graphs keep their per-item data here).
+		/// </summary>
+		internal void SetData(RuntimeDataKey key, object value)
+		{
+			if (runtimeData == null)
+				runtimeData = new Dictionary<RuntimeDataKey, object>();
+			runtimeData[key] = value;
+		}
+
+		// Layout animations pass the item to each Animation with their own update callback.
+		void common::IxvoTran.Animations.IAnimationItem.UpdateAnimation(
+			common::IxvoTran.Animations.Animation animation, double animationDelta)
+		{
 		}
 
 		/// <summary>
@@ -1224,6 +1304,8 @@ namespace IxvoTran.Diagramming.Wpf
 		private bool ignoreLayout;
 		private bool modifying;
 		private double weight;
+		private System.Collections.Hashtable layoutTraits;
+		private Dictionary<RuntimeDataKey, object> runtimeData;
 		private int zIndex;
 		private int layerIndex;
 		private int visualZIndex;

@@ -113,6 +113,15 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
+		/// Initializes a new link with the properties of another link, between two nodes.
+		/// </summary>
+		public DiagramLink(DiagramLink prototype, DiagramNode origin, DiagramNode destination)
+			: this(prototype)
+		{
+			ConnectTo(origin ?? GetDummyNode(), destination ?? GetDummyNode());
+		}
+
+		/// <summary>
 		/// Creates a copy of the link; the copy keeps the original's connections until the diagram
 		/// reconnects it.
 		/// </summary>
@@ -282,6 +291,76 @@ namespace IxvoTran.Diagramming.Wpf
 		internal void SetPoints(LinkShape newShape, List<Point> newPoints)
 		{
 			SetPoints(newShape, new PointCollection(newPoints));
+		}
+
+		/// <summary>
+		/// Replaces the control points of the link after its shape changed, keeping the indices
+		/// of the anchor points its ends are bound to.
+		/// </summary>
+		internal void SetControlPointsPreservedIndex(PointCollection newPoints)
+		{
+			int origin = originAnchor;
+			int destination = destinationAnchor;
+			points = newPoints;
+			segmentCount = SegmentsFor(shape, newPoints.Count);
+			originAnchor = origin;
+			destinationAnchor = destination;
+			UpdateFromPoints(false, false);
+		}
+
+		/// <summary>
+		/// Gives the link the route of another link between the same nodes (the layouts route
+		/// one link of such a pair): its shape and points, reversed when it runs the other way.
+		/// </summary>
+		internal void AdaptTo(DiagramLink link)
+		{
+			PointCollection route = link.points.Clone();
+			if (link.Origin == Destination && link.Destination == Origin && Origin != Destination)
+				route = Reversed(route);
+			ehp(link.shape, route);
+		}
+
+		/// <summary>
+		/// Puts the route's points back in the link's direction when they run from its
+		/// destination to its origin.
+		/// </summary>
+		internal void ReverseRouteSegments()
+		{
+			if (Origin == null || Destination == null || Origin == Destination || points.Count < 2)
+				return;
+			Point origin = Origin.GetCenter();
+			Point destination = Destination.GetCenter();
+			Point first = points[0];
+			Point last = points[points.Count - 1];
+			if ((first - destination).Length + (last - origin).Length < (first - origin).Length + (last - destination).Length)
+				points = Reversed(points);
+		}
+
+		private static PointCollection Reversed(PointCollection route)
+		{
+			PointCollection result = new PointCollection(route.Count);
+			for (int i = route.Count - 1; i >= 0; i--)
+				result.Add(route[i]);
+			return result;
+		}
+
+		/// <summary>
+		/// Lays the link between its nodes again, its ends placed as the anchoring says (the
+		/// layouts call it for the links they did not arrange).
+		/// </summary>
+		internal void RouteForAnchoringStyle(Anchoring anchoring)
+		{
+			ShapeImpl.ArrangePointsEvenly(this, anchoring);
+			UpdateFromPoints(false, true);
+		}
+
+		/// <summary>
+		/// Gets whether the user moved an inner segment of the cascading link, which the
+		/// layouts then keep.
+		/// </summary>
+		internal bool IsMidSegmentMoved()
+		{
+			return midSegmentMoved && shape == LinkShape.Cascading;
 		}
 
 		/// <summary>
@@ -711,6 +790,15 @@ namespace IxvoTran.Diagramming.Wpf
 				if (value && Parent != null)
 					Route();
 			}
+		}
+
+		/// <summary>
+		/// Sets AutoRoute without routing the link (the layouts switch routing off while they
+		/// write points).
+		/// </summary>
+		internal bool SilentAutoRoute
+		{
+			set { autoRoute = value; }
 		}
 
 		#endregion
@@ -1188,6 +1276,14 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
+		/// Returns whether the link crosses the bounds of a node.
+		/// </summary>
+		public bool Intersects(DiagramNode node)
+		{
+			return Intersects(node.Bounds);
+		}
+
+		/// <summary>
 		/// Returns the middle of the link's longest segment, where its text is drawn.
 		/// </summary>
 		internal Point GetTextPosition(out double angle)
@@ -1498,6 +1594,8 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			UpdateModify(end, ist);
 			int last = points.Count - 1;
+			if (shape == LinkShape.Cascading && modifyIndex > 0 && modifyIndex < last)
+				midSegmentMoved = true;
 			if (modifyIndex == 0 || modifyIndex == last)
 			{
 				bool incoming = modifyIndex == last;
@@ -1784,6 +1882,7 @@ namespace IxvoTran.Diagramming.Wpf
 		private double headStrokeThickness;
 		private DashStyle headStrokeDashStyle;
 		private bool autoRoute;
+		private bool midSegmentMoved;
 		private bool retainForm;
 		private bool dynamic;
 		private bool drawCrossings = true;

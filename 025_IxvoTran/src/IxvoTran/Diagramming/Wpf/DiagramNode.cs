@@ -16,7 +16,7 @@ namespace IxvoTran.Diagramming.Wpf
 	/// <summary>
 	/// The base class of the diagram nodes.
 	/// </summary>
-	public class DiagramNode : DiagramItem
+	public class DiagramNode : DiagramItem, InplaceEditable
 	{
 		#region Construction
 
@@ -190,6 +190,25 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
+		/// Gets whether layouts leave the node where it is: ignored by layout or hidden.
+		/// </summary>
+		internal bool Frozen
+		{
+			get { return IgnoreLayout || !Visible; }
+		}
+
+		/// <summary>
+		/// Moves the node so that its top-left corner is at the specified point.
+		/// </summary>
+		public void Move(double x, double y)
+		{
+			Rect r = bounds;
+			r.X = x;
+			r.Y = y;
+			SetBounds(r, true, true);
+		}
+
+		/// <summary>
 		/// Moves the node by the specified offsets.
 		/// </summary>
 		public void MoveWith(double dx, double dy)
@@ -355,6 +374,22 @@ namespace IxvoTran.Diagramming.Wpf
 				}
 			}
 			return best;
+		}
+
+		/// <summary>
+		/// Returns the point where a link end at a point, heading for the next point of the link,
+		/// meets the node's outline on the line through both (the layouts move link ends from the
+		/// bounding rectangle onto the shape); the point itself when the line misses the outline.
+		/// </summary>
+		internal Point GetEnterPoint(Point point, Point next)
+		{
+			Vector direction = point - next;
+			if (direction.Length == 0)
+				return point;
+			direction.Normalize();
+			Point beyond = point + direction * (bounds.Width + bounds.Height);
+			Point hit = GetIntersection(next, beyond);
+			return hit == beyond ? point : hit;
 		}
 
 		/// <summary>
@@ -1350,6 +1385,32 @@ namespace IxvoTran.Diagramming.Wpf
 		private Rect modifyBounds;
 		private double modifyAngle;
 		private NodeAdjustmentHandle modifyHandle;
+
+		#endregion
+
+		#region InplaceEditable implementation
+
+		// A node's text is edited in place over its bounds (the exporters read it through
+		// GetTextToEdit).
+		string InplaceEditable.GetTextToEdit()
+		{
+			return Text;
+		}
+
+		void InplaceEditable.SetEditedText(string newText)
+		{
+			Text = newText;
+		}
+
+		Rect InplaceEditable.GetEditRect(Point mousePosition)
+		{
+			return Bounds;
+		}
+
+		DiagramItem InplaceEditable.GetDiagramItem()
+		{
+			return this;
+		}
 
 		#endregion
 	}

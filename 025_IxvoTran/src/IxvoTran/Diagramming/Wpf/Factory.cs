@@ -9,7 +9,7 @@ namespace IxvoTran.Diagramming.Wpf
 	public class Factory
 	{
 		/// <summary>Creates the factory of a diagram.</summary>
-		internal Factory(Diagram diagram)
+		public Factory(Diagram diagram)
 		{
 			this.diagram = diagram;
 		}
@@ -38,6 +38,12 @@ namespace IxvoTran.Diagramming.Wpf
 			return node;
 		}
 
+		/// <summary>Creates a table at a position with a size and adds it to the diagram.</summary>
+		public TableNode CreateTableNode(double x, double y, double width, double height)
+		{
+			return CreateTableNode(new Rect(x, y, width, height));
+		}
+
 		/// <summary>Creates a container with the bounds and adds it to the diagram.</summary>
 		public ContainerNode CreateContainerNode(Rect bounds)
 		{
@@ -53,6 +59,23 @@ namespace IxvoTran.Diagramming.Wpf
 			TemplatedNode node = new TemplatedNode(diagram);
 			node.Bounds = bounds;
 			diagram.Nodes.Add(node);
+			return node;
+		}
+
+		/// <summary>Creates an SVG node with the bounds and adds it to the diagram.</summary>
+		public SvgNode CreateSvgNode(Rect bounds)
+		{
+			SvgNode node = new SvgNode(diagram);
+			node.Bounds = bounds;
+			diagram.Nodes.Add(node);
+			return node;
+		}
+
+		/// <summary>Creates an SVG node showing the content and adds it to the diagram.</summary>
+		public SvgNode CreateSvgNode(double x, double y, double width, double height, IxvoTran.Svg.SvgContent content)
+		{
+			SvgNode node = CreateSvgNode(new Rect(x, y, width, height));
+			node.Content = content;
 			return node;
 		}
 

@@ -41,6 +41,27 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 		}
 
+		/// <summary>
+		/// Creates a polygon from the x,y pairs of its vertices, adding it to the catalog under the
+		/// id (the arrowheads of ArrowHeads).
+		/// </summary>
+		public Shape(byte[] points, string id)
+			: this(PolygonOutline(points), FillRule.EvenOdd, id)
+		{
+		}
+
+		private static ElementTemplate[] PolygonOutline(byte[] points)
+		{
+			int count = points.Length / 2;
+			ElementTemplate[] lines = new ElementTemplate[count];
+			for (int i = 0; i < count; i++)
+			{
+				int next = (i + 1) % count;
+				lines[i] = new LineTemplate(points[2 * i], points[2 * i + 1], points[2 * next], points[2 * next + 1]);
+			}
+			return lines;
+		}
+
 		/// <summary>Creates a shape with decorations and a text area.</summary>
 		public Shape(ElementTemplate[] outline, ElementTemplate[] decorations, ElementTemplate[] textArea,
 			FillRule fillRule, string id)

@@ -179,6 +179,12 @@ namespace IxvoTran.Diagramming.Wpf
 			set { enableStyledText = value; Repaint(false); }
 		}
 
+		/// <summary>Gets the text without its formatting tags when EnableStyledText is set.</summary>
+		public string PlainText
+		{
+			get { return enableStyledText ? IxvoTran.Utilities.GetPlainText(Text, this) : Text; }
+		}
+
 		/// <summary>Gets or sets whether the text is laid out inside the outline of the shape.</summary>
 		public bool PolygonalTextLayout
 		{

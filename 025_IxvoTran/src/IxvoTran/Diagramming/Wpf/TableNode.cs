@@ -172,6 +172,24 @@ namespace IxvoTran.Diagramming.Wpf
 				set { text = value; Invalidate(); }
 			}
 
+			/// <summary>Gets the text without its formatting tags when the table's EnableStyledText is set.</summary>
+			public string PlainText
+			{
+				get { return table != null && table.EnableStyledText ? IxvoTran.Utilities.GetPlainText(text, table) : text; }
+			}
+
+			/// <summary>Gets the horizontal alignment of the cell's text: the table's, which draws it.</summary>
+			public TextAlignment TextAlignment
+			{
+				get { return table.TextAlignment; }
+			}
+
+			/// <summary>Gets the vertical alignment of the cell's text: the table's, which draws it.</summary>
+			public AlignmentY TextVerticalAlignment
+			{
+				get { return table.TextVerticalAlignment; }
+			}
+
 			/// <summary>Gets or sets the brush the cell is filled with; null for none.</summary>
 			public Brush Brush
 			{
@@ -838,6 +856,12 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			get { return enableStyledText; }
 			set { enableStyledText = value; Repaint(false); }
+		}
+
+		/// <summary>Gets the caption without its formatting tags when EnableStyledText is set.</summary>
+		public string CaptionPlainText
+		{
+			get { return enableStyledText ? IxvoTran.Utilities.GetPlainText(Caption, this) : Caption; }
 		}
 
 		/// <summary>Gets or sets whether the columns can be resized by dragging.</summary>

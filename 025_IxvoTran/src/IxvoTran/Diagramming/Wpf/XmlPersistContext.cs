@@ -620,6 +620,14 @@ namespace IxvoTran.Diagramming.Wpf
 
 		#region Item references and tags
 
+		/// <summary>
+		/// Creates an item of a class registered with the diagram (Diagram.CreateItem).
+		/// </summary>
+		public object InstantiateItem(string itemClass)
+		{
+			return diagram.CreateItem(itemClass);
+		}
+
 		internal int GetItemId(DiagramItem item)
 		{
 			int id;

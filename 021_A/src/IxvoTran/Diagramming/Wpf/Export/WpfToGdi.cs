@@ -228,7 +228,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
             grPhoto.DrawImage(imgPhoto,
                 new Rectangle(0, 0, destWidth, destHeight),
                 new Rectangle(0, 0, sourceWidth, sourceHeight),
-                GraphicsUnit.Pixel);
+                System.Drawing.GraphicsUnit.Pixel);
             grPhoto.Dispose();
 
             return bmPhoto;
@@ -492,7 +492,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 // Otherwise it becomes a translucent solid of the first pen color found, or black
                 // if no pen is found.
                 if (DrawingBrushReplacement.HasValue)
-                    return new HatchBrush(DrawingBrushReplacement.Value, Color.White, Color.Black);
+                    return new System.Drawing.Drawing2D.HatchBrush((System.Drawing.Drawing2D.HatchStyle)DrawingBrushReplacement.Value, Color.White, Color.Black);
                 else
                 {
                     Color pen_col = Color.Black;

@@ -39,16 +39,32 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 			get { return rowRoot.SubHeaders; }
 		}
 
-		/// <summary>Gets the number of cell columns: the leaf column headers.</summary>
+		/// <summary>
+		/// Gets the number of cell columns (the leaf column headers), or sets it by adding or
+		/// removing top-level column headers (as the swimlane layout does).
+		/// </summary>
 		public int ColumnCount
 		{
 			get { return Leaves(columnRoot).Count; }
+			set { SetCount(ColumnHeaders, value); }
 		}
 
-		/// <summary>Gets the number of cell rows: the leaf row headers.</summary>
+		/// <summary>
+		/// Gets the number of cell rows (the leaf row headers), or sets it by adding or removing
+		/// top-level row headers.
+		/// </summary>
 		public int RowCount
 		{
 			get { return Leaves(rowRoot).Count; }
+			set { SetCount(RowHeaders, value); }
+		}
+
+		private static void SetCount(HeaderCollection headers, int count)
+		{
+			while (headers.Count < count)
+				headers.Add(new Header());
+			while (headers.Count > Math.Max(0, count))
+				headers.Remove(headers[headers.Count - 1]);
 		}
 
 		/// <summary>Gets the cell of a column and row.</summary>
@@ -228,6 +244,46 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 			for (int r = 0; r < row; r++)
 				y += rows[r].Height;
 			return new Rect(x, y, columns[column].Width, rows[row].Height);
+		}
+
+		/// <summary>
+		/// Returns the rectangle of a header, in diagram coordinates: its own band, or with
+		/// includeSubHeaders the band of its sub-headers too; empty for a header not in the grid.
+		/// </summary>
+		public Rect GetHeaderBounds(Header header, bool includeSubHeaders)
+		{
+			Rect result = FindHeaderBounds(columnRoot.SubHeaders, header, includeSubHeaders,
+				TopLeft.X + RowHeadersWidth, TopLeft.Y, true);
+			if (result.IsEmpty)
+				result = FindHeaderBounds(rowRoot.SubHeaders, header, includeSubHeaders,
+					TopLeft.X, TopLeft.Y + ColumnHeadersHeight, false);
+			return result;
+		}
+
+		// Walks the headers as DrawColumnHeader and DrawRowHeader place them.
+		private static Rect FindHeaderBounds(HeaderCollection headers, Header target,
+			bool includeSubHeaders, double x, double y, bool columns)
+		{
+			foreach (Header header in headers)
+			{
+				double own = columns ? OwnHeight(header) : OwnWidth(header);
+				if (header == target)
+				{
+					if (columns)
+						return new Rect(x, y, header.Width, includeSubHeaders ? header.Height : own);
+					return new Rect(x, y, includeSubHeaders ? header.Width : own, header.Height);
+				}
+				Rect found = columns
+					? FindHeaderBounds(header.SubHeaders, target, includeSubHeaders, x, y + own, true)
+					: FindHeaderBounds(header.SubHeaders, target, includeSubHeaders, x + own, y, false);
+				if (!found.IsEmpty)
+					return found;
+				if (columns)
+					x += header.Width;
+				else
+					y += header.Height;
+			}
+			return Rect.Empty;
 		}
 
 		#endregion

@@ -11,6 +11,7 @@ using Point3D = System.Windows.Media.Media3D.Point3D;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
 	/// <summary>
 	/// Base for layout node wrappers; Update variants default to no-ops so wrappers without a
 	/// diagram target can ignore write-back.

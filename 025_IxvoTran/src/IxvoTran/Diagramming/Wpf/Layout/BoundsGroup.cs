@@ -33,12 +33,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             if(InfoArrayList.Count > 0)
             {
                 object item = InfoArrayList[0];
-                if (!(item is Rect) && !(item is BoundsGroup) && !(item is LayoutNode))
+                if (!(item is Rect) && !(item is BoundsGroup) && !(item is IxvoTran.Layout.INode))
                 {
                     return Rect.Empty;
                 }
-                if (item is LayoutNode)
-                    bounds = (item as LayoutNode).Bounds;
+                if (item is IxvoTran.Layout.INode)
+                    bounds = (item as IxvoTran.Layout.INode).Bounds;
                 else if (item is BoundsGroup)
                     bounds = (item as BoundsGroup).Bounds;
                 else if (item is Rect)
@@ -55,12 +55,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             {
                 object item = InfoArrayList[index];
                 // Any element of another type makes the whole group's bounds Rect.Empty.
-                if (!(item is Rect) && !(item is BoundsGroup) && !(item is LayoutNode))
+                if (!(item is Rect) && !(item is BoundsGroup) && !(item is IxvoTran.Layout.INode))
                 {
                     return Rect.Empty;
                 }
-                if (item is LayoutNode)
-                    bounds = (item as LayoutNode).Bounds;
+                if (item is IxvoTran.Layout.INode)
+                    bounds = (item as IxvoTran.Layout.INode).Bounds;
                 else if (item is BoundsGroup)
                     bounds = (item as BoundsGroup).Bounds;
                 else if (item is Rect)

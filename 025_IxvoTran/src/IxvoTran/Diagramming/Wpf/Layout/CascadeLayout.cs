@@ -19,13 +19,15 @@ namespace IxvoTran.Diagramming.Wpf.Layout
     public class CascadeLayout : Layout
     {
         /// <summary>
-        /// Maps each LayoutGroup to the GridLayoutBuilder that arranged it. RunLayout fills it and
+        /// Maps each LayoutGroup to the IxvoTran.Layout.CascadeLayout that arranged it. RunLayout fills it and
         /// ApplyLayout reads each builder's Statistics from it afterwards, so both must be called
         /// on the same instance with the same group array. A later RunLayout replaces the table.
         /// </summary>
         Hashtable layouts;
         Orientation orientation;
         double padding;
+        // Diagram units in a millimeter, from the diagram's measure unit (see CreateLayoutGraph).
+        double unitsPerMillimeter;
 
         /// <summary>
         /// Initializes a new instance of the CascadeLayout class.
@@ -85,8 +87,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         /// Data-bound diagrams get a DataBoundLayoutGroup. All other diagrams get a plain
         /// LayoutGroup with the same flags.
         /// </summary>
-        internal override LayoutGroup CreateArrangement(Diagram diagram, IEnumerable owners)
+        internal override LayoutGroup CreateLayoutGraph(Diagram diagram, IEnumerable owners)
         {
+            unitsPerMillimeter = GraphicsUnit.Millimeter.Convert(1, diagram.MeasureUnit);
             var data = diagram as DataBoundDiagram;
             if (data != null)
                 return new DataBoundLayoutGroup(data, owners, KeepGroupLayout, true, true, true, true);
@@ -122,14 +125,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                         new ParallelOptions { MaxDegreeOfParallelism = MaxDegreeOfParallelism },
                         itemsLayout =>
                         {
-                            GridLayoutBuilder groupLayout = this.layouts[itemsLayout] as GridLayoutBuilder;
+                            IxvoTran.Layout.CascadeLayout groupLayout = this.layouts[itemsLayout] as IxvoTran.Layout.CascadeLayout;
                             // Each worker builds its own options object. The sequential branch
                             // shares one options object across all groups.
-                            LayoutOptions2 graphAttributes = CreateLayout(diagram);
+                            IxvoTran.Layout.CascadeLayoutInfo graphAttributes = CreateLayout(diagram);
 
                             // If the layout contains least 3 nodes execute the main method
                             if (itemsLayout.Nodes.Count >= 3)
-                                groupLayout.Build(itemsLayout, graphAttributes);
+                                groupLayout.Arrange(itemsLayout, graphAttributes);
 
                             // Else arange the nodes in a line
                             else
@@ -144,15 +147,15 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             }
             else
             {
-                LayoutOptions2 graphAttributes = CreateLayout(diagram);
+                IxvoTran.Layout.CascadeLayoutInfo graphAttributes = CreateLayout(diagram);
                 // Progress is reported only on this sequential path.
                 ProgressCallback progress = CreateProgressCallback();
 
                 foreach (LayoutGroup itemsLayout in groupsLayout)
                 {
-                    GridLayoutBuilder groupLayout = this.layouts[itemsLayout] as GridLayoutBuilder;
+                    IxvoTran.Layout.CascadeLayout groupLayout = this.layouts[itemsLayout] as IxvoTran.Layout.CascadeLayout;
                     if (itemsLayout.Nodes.Count >= 3)
-                        groupLayout.BuildWithProgress(itemsLayout, graphAttributes, progress);
+                        groupLayout.Arrange(itemsLayout, graphAttributes, progress);
                     else
                         ProcessOneAndTwoNodeGraphs(itemsLayout, graphAttributes.Orientation, graphAttributes.Padding);
                 }
@@ -182,10 +185,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             {
                 LayoutGroup itemsLayout = (LayoutGroup)ilayout;
 
-                // The offset must be set before UpdateCoordinates, which writes the group's
+                // The offset must be set before Sync, which writes the group's
                 // positions back to the diagram.
                 itemsLayout.Offset = new Point(offsetX, offsetY);
-                itemsLayout.UpdateCoordinates();
+                itemsLayout.Sync();
             }
 
             Cascade_NonplanarEdges(diagram, allLayout, groupsLayout);
@@ -203,14 +206,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             {
                 // groupsLayout must be the array returned by the last RunLayout. For any other
                 // group the lookup yields null.
-                GridLayoutBuilder layout = layouts[itemsLayout] as GridLayoutBuilder;
+                IxvoTran.Layout.CascadeLayout layout = layouts[itemsLayout] as IxvoTran.Layout.CascadeLayout;
                 // When there are no statistics, rerouting is skipped, but the shape pass below
                 // still runs.
                 if (layout.Statistics != null)
                 {
                     List<DiagramLink> brokenLinks = new List<DiagramLink>();
 
-                    foreach (LayoutLink edge in layout.Statistics.NonplanarLinks)
+                    foreach (AbstractFCLink edge in layout.Statistics.NonplanarLinks)
                     {
                         // A non-planar link is rerouted only if it intersects some node other than
                         // its origin and destination.
@@ -239,7 +242,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
                 foreach (IDiagramLink edge in itemsLayout.Links)
                 {
-                    DiagramLink link = ((LayoutLink)edge).Owner as DiagramLink;
+                    DiagramLink link = ((AbstractFCLink)edge).Owner as DiagramLink;
                     if (link != null)
                     {
                         // Link points that are too close cause problems with arrowheads
@@ -254,7 +257,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                             link.ControlPoints.AddRange(controlPoints);
                         }
                         else
-                            link.SetAutoRouting(Anchoring.Ignore);
+                            link.RouteForAnchoringStyle(Anchoring.Ignore);
 
                         link.UpdateFromPoints();
                     }
@@ -265,9 +268,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             // links with two points use Anchoring.Ignore instead.
             foreach (IDiagramLink edge in allLayout.IgnoredLinks)
             {
-                DiagramLink link = ((LayoutLink)edge).Owner as DiagramLink;
+                DiagramLink link = ((AbstractFCLink)edge).Owner as DiagramLink;
                 if (link != null)
-                    link.SetAutoRouting(Anchoring);
+                    link.RouteForAnchoringStyle(Anchoring);
             }
 
             AddRouteOnResumeOfGroups();
@@ -288,7 +291,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 // ... move the items
                 var animations = new List<common::IxvoTran.Animations.Animation>();
                 itemsLayout.Offset = new Point(offsetX, offsetY);
-                itemsLayout.MoveTo(false, options, animations);
+                itemsLayout.Sync(false, options, animations);
 
                 // This counter is declared inside the loop, so each group's handler captures its
                 // own copy.
@@ -310,7 +313,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
                         // ... update the link positions
                         foreach (IDiagramLink edge in itemsLayout.Links)
-                            ((LayoutLink)edge).SetPosition(offsetX, offsetY);
+                            ((AbstractFCLink)edge).Update(offsetX, offsetY);
 
                         // ... execute the non-animated method of CascadeLayout
                         if (--linksCounter == 0)
@@ -331,20 +334,20 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         #region layouts
 
         /// <summary>
-        /// Creates a new GridLayoutBuilder instance.
+        /// Creates a new IxvoTran.Layout.CascadeLayout instance.
         /// </summary> 
-        GridLayoutBuilder CreateCascadeItemLayout()
+        IxvoTran.Layout.CascadeLayout CreateCascadeItemLayout()
         {
-            return new GridLayoutBuilder();
+            return new IxvoTran.Layout.CascadeLayout();
         }
 
         /// <summary>
         /// The cast to Orientation2 converts by numeric value, so the two enums must keep matching
         /// underlying values.
         /// </summary>
-        LayoutOptions2 CreateLayout(Diagram diagram)
+        IxvoTran.Layout.CascadeLayoutInfo CreateLayout(Diagram diagram)
         {
-            return new LayoutOptions2
+            return new IxvoTran.Layout.CascadeLayoutInfo
             {
                 Orientation = (Orientation2)Orientation,
                 Padding = Padding,
@@ -357,9 +360,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         /// its two ends. The ends are skipped because a link always touches them. An empty group
         /// gives false.
         /// </summary>
-        bool IsLinkBrokenByNode(LayoutGroup layout, LayoutLink link)
+        bool IsLinkBrokenByNode(LayoutGroup layout, AbstractFCLink link)
         {
-            foreach (LayoutNodeItem n in layout.Nodes)
+            foreach (AbstractFCNode n in layout.Nodes)
             {
                 if (n == link.Origin || n == link.Destination)
                     continue;

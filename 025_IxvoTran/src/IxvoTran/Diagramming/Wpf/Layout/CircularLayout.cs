@@ -99,7 +99,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             set { splitGraph = value; }
         }
 
-        internal override LayoutGroup CreateArrangement(Diagram diagram, IEnumerable owners)
+        internal override LayoutGroup CreateLayoutGraph(Diagram diagram, IEnumerable owners)
         {
             var data = diagram as DataBoundDiagram;
             if (data != null)
@@ -171,7 +171,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 LayoutGroup itemsLayout = (LayoutGroup)ilayout;
                 
                 itemsLayout.Offset = new Point(offsetX, offsetY);
-                itemsLayout.UpdateCoordinates();
+                itemsLayout.Sync();
             }
 
             // Ends the layout, so it must run exactly once per ApplyLayout.
@@ -185,7 +185,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             {
                 foreach (IDiagramLink edge in ((LayoutGroup)ilayout).Links)
                 {
-                    DiagramLink link = ((LayoutLink)edge).Owner as DiagramLink;
+                    DiagramLink link = ((AbstractFCLink)edge).Owner as DiagramLink;
                     if (link != null)
                     {
                         CheckForLinkAnchors(link, false, false);
@@ -212,7 +212,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 // ... move the items
                 var animations = new System.Collections.Generic.List<common::IxvoTran.Animations.Animation>();
                 itemsLayout.Offset = new Point(offsetX, offsetY);
-                itemsLayout.MoveTo(false, options, animations);
+                itemsLayout.Sync(false, options, animations);
 
                 // This counter is declared inside the loop, so each group's handler captures its
                 // own copy.
@@ -233,7 +233,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
                         // ... update the link positions
                         foreach (IDiagramLink edge in itemsLayout.Links)
-                            ((LayoutLink)edge).SetPosition(offsetX, offsetY);
+                            ((AbstractFCLink)edge).Update(offsetX, offsetY);
 
                         // ... execute the non-animated method of CircularLayout
                         if (--linksCounter == 0)

@@ -96,12 +96,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				// Otherwise ArrangeWithFilter is called, even with Custom selected.
 				if (partitionMethod == IxvoTran.Layout.PartitionMethod.Custom && customPartition != null)
 				{
-					System.Collections.Generic.Dictionary<object, LayoutNodeItem> nodeMap =
-						new System.Collections.Generic.Dictionary<object, LayoutNodeItem>();
+					System.Collections.Generic.Dictionary<object, AbstractFCNode> nodeMap =
+						new System.Collections.Generic.Dictionary<object, AbstractFCNode>();
 
 					// Dictionary.Add throws on a repeated Owner, so owners must be unique within
 					// one subgraph.
-					foreach (LayoutNodeItem node in subgraph.Nodes)
+					foreach (AbstractFCNode node in subgraph.Nodes)
 						nodeMap.Add(node.Owner, node);
 
 					System.Collections.Generic.List<NodeList> partition =
@@ -117,7 +117,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 						// applied to every subgraph.
 						foreach (object item in part)
 						{
-							LayoutNodeItem node;
+							AbstractFCNode node;
 							if (nodeMap.TryGetValue(item, out node))
 								subgraphNodes.Add(node);
 						}
@@ -146,13 +146,13 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				// Every subgraph gets the same (x, y) offset. It is applied after arrangement and
 				// link placement, so the whole result shifts together.
 				layoutSubgraph.Offset = new System.Windows.Point(x, y);
-				layoutSubgraph.ApplyOffset();
+				layoutSubgraph.Sync();
 			}
 
 			// output layout results
 			foreach (IDiagramDocument subgraph in subgraphs)
 			{
-				foreach (LayoutLink link in ((LayoutGroup)subgraph).Links)
+				foreach (AbstractFCLink link in ((LayoutGroup)subgraph).Links)
 				{
 					// Virtual links are not written back. Links whose owner is not a DiagramLink
 					// are also skipped.
@@ -330,10 +330,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			{
 				if (partitionMethod == IxvoTran.Layout.PartitionMethod.Custom && customPartition != null)
 				{
-					System.Collections.Generic.Dictionary<object, LayoutNodeItem> nodeMap =
-						new System.Collections.Generic.Dictionary<object, LayoutNodeItem>();
+					System.Collections.Generic.Dictionary<object, AbstractFCNode> nodeMap =
+						new System.Collections.Generic.Dictionary<object, AbstractFCNode>();
 
-					foreach (LayoutNodeItem node in subgraph.Nodes)
+					foreach (AbstractFCNode node in subgraph.Nodes)
 						nodeMap.Add(node.Owner, node);
 
 					System.Collections.Generic.List<NodeList> partition =
@@ -345,7 +345,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 						foreach (object item in part)
 						{
-							LayoutNodeItem node;
+							AbstractFCNode node;
 							if (nodeMap.TryGetValue(item, out node))
 								subgraphNodes.Add(node);
 						}
@@ -371,13 +371,13 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			{
 				LayoutGroup layoutSubgraph = subgraph as LayoutGroup;
 				layoutSubgraph.Offset = new System.Windows.Point(x, y);
-				layoutSubgraph.ApplyOffset();		
+				layoutSubgraph.Sync();		
 			}
 
 			// output layout results
 			foreach (IDiagramDocument subgraph in subgraphs)
 			{
-				foreach (LayoutLink link in ((LayoutGroup)subgraph).Links)
+				foreach (AbstractFCLink link in ((LayoutGroup)subgraph).Links)
 				{
 					if (!link.IsVirtual)
 					{
@@ -437,14 +437,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 			foreach (IDiagramElement item in partition)
 			{
-				LayoutNodeItem lgnode = item as LayoutNodeItem;
+				AbstractFCNode lgnode = item as AbstractFCNode;
 				if (lgnode != null)
 				{
                     result.Add(lgnode.Owner);
 				}
 				else
 				{
-                    LayoutLink lglink = item as LayoutLink;
+                    AbstractFCLink lglink = item as AbstractFCLink;
 					if (lglink != null)
                         result.Add(lglink.Owner);
 				}
@@ -464,14 +464,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 			foreach (IDiagramElement item in partition)
 			{
-				LayoutNodeItem lgnode = item as LayoutNodeItem;
+				AbstractFCNode lgnode = item as AbstractFCNode;
 				if (lgnode != null)
 				{
                     result.Add(lgnode.Owner as DiagramItem2);
 				}
 				else
 				{
-					LayoutLink lglink = item as LayoutLink;
+					AbstractFCLink lglink = item as AbstractFCLink;
 					if (lglink != null)
 						result.Add(lglink.Owner as DiagramItem2);
 				}
@@ -490,14 +490,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 			foreach (IDiagramElement item in partition)
 			{
-				LayoutNodeItem lgnode = item as LayoutNodeItem;
+				AbstractFCNode lgnode = item as AbstractFCNode;
 				if (lgnode != null)
 				{
 					result.Add(lgnode.Owner as DiagramItem);
 				}
 				else
 				{
-					LayoutLink lglink = item as LayoutLink;
+					AbstractFCLink lglink = item as AbstractFCLink;
 					if (lglink != null)
 						result.Add(lglink.Owner as DiagramItem);
 				}
@@ -522,7 +522,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 			foreach (IDiagramElement item in partition)
 			{
-				LayoutNode node = item as LayoutNode;
+				INode node = item as INode;
 				if (node != null)
 				{
 					layoutGraph.Nodes.Add(node);

@@ -7,6 +7,7 @@ using common::IxvoTran.Animations;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
 	/// <summary>
 	/// Wraps diagram nodes and links as the INode and ILink objects that layout algorithms read,
 	/// and writes their results back through Sync. The factory decides which adapter types get

@@ -222,7 +222,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			}
 			else if (!SuppressArrangePoints)
 			{
-				_link.ArrangePoints(Anchoring.Ignore);
+				_link.ShapeImpl.ArrangePointsEvenly(_link, Anchoring.Ignore);
 			}
 
 		    _link.SilentAutoRoute = wasAutoRouting;
@@ -301,7 +301,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					Point p3 = rectPoints[j];
 					Point p4 = rectPoints[(j + 1) % 4];
 
-					if (Utilities.Intersect(p1, p2, p3, p4))
+					if (Utilities.SegmentIntersection(p1, p2, p3, p4, out _))
 						return true;
 				}
 			}

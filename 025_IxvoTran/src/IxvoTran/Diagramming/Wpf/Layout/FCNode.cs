@@ -12,6 +12,8 @@ using Point3D = System.Windows.Media.Media3D.Point3D;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
+
 	/// <summary>
 	/// Wraps either a diagram node or a single control point of a link; _link being non-null
 	/// selects the control-point mode.
@@ -204,7 +206,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			else
 			{
 				if (updateSize)
-					_node.SetLayoutBounds(new Rect(_bounds.X + dx, _bounds.Y + dy, _bounds.Width, _bounds.Height));
+					_node.SetBounds(new Rect(_bounds.X + dx, _bounds.Y + dy, _bounds.Width, _bounds.Height));
 				else
 					_node.MoveWith(_bounds.Left - _originalBounds.Left + dx, _bounds.Top - _originalBounds.Top + dy);
 				
@@ -257,7 +259,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 								fromWidth + (toWidth - fromWidth) * progress,
 								fromHeight + (toHeight - fromHeight) * progress);
 
-							_node.SetBoundsAndInvalidate(actualBounds);
+							_node.SetBounds(actualBounds);
 						}));
 				}
 				else
@@ -278,9 +280,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 							Point from = (Point)a.Options.FromValue;
 							Point to = (Point)a.Options.ToValue;
 
-							_node.MoveInternal(
-								from.X + (to.X - from.X) * progress,
-								from.Y + (to.Y - from.Y) * progress);
+							_node.MoveWith(
+								from.X + (to.X - from.X) * progress - _node.GetBounds().X,
+								from.Y + (to.Y - from.Y) * progress - _node.GetBounds().Y);
 						}));
 				}
 			}
@@ -311,7 +313,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				{
 					// With kept groups the bounds grow to cover the attached items.
 					GroupBoundsVisitor visitor = new GroupBoundsVisitor(_bounds, rotated);
-					_node.VisitAttachedItems(visitor);
+					_node.VisitHierarchy(visitor);
 					_bounds = visitor.RotatedBounds;
 				}
 				else

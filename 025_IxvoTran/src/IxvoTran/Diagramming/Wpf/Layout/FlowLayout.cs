@@ -85,7 +85,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			throw new System.NotSupportedException(ResourceStrings.GetString(5610)); 
 		}
 
-		internal override bool ArrangeItems(Diagram diagram, IEnumerable items)
+		internal override bool ApplyLayout(Diagram diagram, IEnumerable items, double x, double y)
 		{
 			// If items is not a DiagramItemCollection, the cast yields null and the whole diagram
 			// is arranged with no document-level handling.
@@ -488,7 +488,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			this.braggLayout = CreateBraggLayout(braggLayout, diagram);
 			// Adds the node to the cached graph so the engine can place it among the already
 			// arranged nodes.
-			LayoutNode baseNode = iGraph.Add(node);
+			INode baseNode = iGraph.Add(node);
 
 			this.braggLayout.Nodes.Add(baseNode);
 
@@ -524,7 +524,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				return false;
 
 			this.braggLayout = CreateBraggLayout(braggLayout, diagram);
-			LayoutNode baseNode = iGraph.Add(node);			
+			INode baseNode = iGraph.Add(node);			
 			
 			bool allClear = false;
 			object colour;
@@ -634,10 +634,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             iGraph.Add(sourceLink);
             iGraph.Add(destinationLink);
 
-            LayoutNode baseNode = iGraph.Add(node);            
+            INode baseNode = iGraph.Add(node);            
             
-            LayoutNode baseLinkOrigin = baseNode.InLinks[0].Origin;
-            LayoutNode baseLinkDestination = baseNode.OutLinks[0].Destination;
+            INode baseLinkOrigin = baseNode.InLinks[0].Origin;
+            INode baseLinkDestination = baseNode.OutLinks[0].Destination;
 
 			IDiagramLink removeFromLayout = null;
 			foreach (IDiagramLink ll in baseLinkOrigin.OutLinks)
@@ -693,7 +693,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
             // The engine places the new node relative to the origin, unless the origin is a group
             // start or end node; in that case the destination is used.
-            LayoutNode ch = baseLinkOrigin;
+            INode ch = baseLinkOrigin;
             if (groups.Contains(baseLinkOriginId))
                 ch = baseLinkDestination;
             

@@ -14,6 +14,7 @@ using common::IxvoTran.Animations;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
 	/// <summary>
 	/// Implements a flowchart, workflow and process diagrams layout algorithm.
 	/// </summary>
@@ -28,23 +29,23 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		#endregion 
 
 		#region Flowchart Layout - methods overriding IxvoTran.Diagramming.Wpf.Layout
-		internal override LayoutNode2 CreateLayout(Diagram diagram, IEnumerable nodes)
+		internal override LayoutGroup CreateLayoutGraph(Diagram diagram, IEnumerable nodes)
 		{
 			DataBoundDiagram dataDiagram = diagram as DataBoundDiagram;
 			if (dataDiagram != null)
-				return new DataBoundLayoutNode(dataDiagram, nodes, KeepGroupLayout, false, true, true, ignoreRepeatingLinks);
+				return new DataBoundLayoutGroup(dataDiagram, nodes, KeepGroupLayout, false, true, true, ignoreRepeatingLinks);
 			else
-				return new LayoutNode2(diagram, nodes, KeepGroupLayout, false, true, true, ignoreRepeatingLinks);
+				return new LayoutGroup(diagram, nodes, KeepGroupLayout, false, true, true, ignoreRepeatingLinks);
 		}
 
-		internal override IDiagramDocument[] ApplyLayout(Diagram diagram, LayoutNode2 graph, bool countOnly)
+		internal override IDiagramDocument[] RunLayout(Diagram diagram, LayoutGroup graph, bool countOnly)
 		{
-			IDiagramDocument[] graphs = SplitIntoGraphs(graph, diagram, splitGraph, false);
+			IDiagramDocument[] graphs = Decompose(graph, diagram, splitGraph, false);
 
-			foreach (LayoutNode2 g in graphs)
+			foreach (LayoutGroup g in graphs)
 			{
-				RemoveRepeatingLinks(g);
-				CheckGateways(g);
+				AssignItemIds(g);
+				AssignClusterInDegree(g);
 			}
 
 			if (EnableParallelism && graphs.Length > 1)
@@ -52,7 +53,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				try
 				{
 					Parallel.ForEach(
-						graphs.Cast<LayoutNode2>(),
+						graphs.Cast<LayoutGroup>(),
 						new ParallelOptions()
 						{
 							MaxDegreeOfParallelism = MaxDegreeOfParallelism
@@ -62,9 +63,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 							// Each worker builds its own engine and options, so no engine instance
 							// is shared between threads. The sequential path below reuses a single
 							// one for all graphs.
-							LayoutGraph gl = CreateGraphLayout();
-							FlowchartEngineOptions arr = CreateArrangement();
-							gl.PlaceNodesAlgorithm(g, arr);
+							IxvoTran.Layout.FlowchartLayout gl = CreateGraphLayout();
+							IxvoTran.Layout.FlowchartLayoutInfo arr = CreateArrangement();
+							gl.Arrange(g, arr);
 						});
 				}
 				catch (AggregateException)
@@ -74,34 +75,34 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			}
 			else
 			{
-				LayoutGraph gl = CreateGraphLayout();
-				FlowchartEngineOptions arr = CreateArrangement();
-				foreach (LayoutNode2 g in graphs)
-					gl.PlaceNodesAlgorithm(g, arr);
+				IxvoTran.Layout.FlowchartLayout gl = CreateGraphLayout();
+				IxvoTran.Layout.FlowchartLayoutInfo arr = CreateArrangement();
+				foreach (LayoutGroup g in graphs)
+					gl.Arrange(g, arr);
 			}
 
 			// Runs after every graph is placed, whichever path placed it, and before the whole
 			// result is converted to diagram space.
-			foreach (LayoutNode2 g in graphs)
-				FixLinks(g, true);
+			foreach (LayoutGroup g in graphs)
+				OrganizeGroup(g, true);
 
-			ConvertToDiagramSpace();
+			ClearItemLayouts();
 
 			return graphs;
 		}
 
-		internal override void ApplyLayoutResult(Diagram diagram, LayoutNode2 graph, IDiagramDocument[] graphs, double offsetX, double offsetY)
+		internal override void ApplyLayout(Diagram diagram, LayoutGroup graph, IDiagramDocument[] graphs, double offsetX, double offsetY)
 		{
 			Dictionary<DiagramLink, bool> cascades = new Dictionary<DiagramLink, bool>();
 
-			foreach (LayoutNode2 g in graphs)
+			foreach (LayoutGroup g in graphs)
 			{
 				g.Offset = new Point(offsetX, offsetY);
 
 				foreach (IDiagramLink l in g.Links)
 				{
-					DiagramLink link = ((LayoutLink)l).Owner as DiagramLink;
-					if (link != null && !link.IsLayoutIgnored())
+					DiagramLink link = ((AbstractFCLink)l).Owner as DiagramLink;
+					if (link != null && !link.IgnoreLayout)
 					{
 						// Records the shape before each link is reset to a single-segment
 						// polyline, so ProcessLinks can decide about cascading afterwards.
@@ -114,10 +115,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				}
 			}
 
-			foreach (LayoutNode2 g in graphs)
+			foreach (LayoutGroup g in graphs)
 			{
 				g.Offset = new Point(offsetX, offsetY);
-				g.UpdateGraph();
+				g.Sync();
 			}
 
 			ProcessLinks(diagram, graph, graphs, cascades);
@@ -129,12 +130,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// The final link pass. It is called directly after the result is applied, or once after
 		/// all animations have ended.
 		/// </summary>
-		private void ProcessLinks(Diagram diagram, LayoutNode2 graph, IDiagramDocument[] graphs, Dictionary<DiagramLink, bool> cascades)
+		private void ProcessLinks(Diagram diagram, LayoutGroup graph, IDiagramDocument[] graphs, Dictionary<DiagramLink, bool> cascades)
 		{
-			List<LayoutLink> processed = new List<LayoutLink>();
-			foreach (LayoutNode2 g in graphs)
+			List<AbstractFCLink> processed = new List<AbstractFCLink>();
+			foreach (LayoutGroup g in graphs)
 			{
-				foreach (LayoutLink l in g.Links)
+				foreach (AbstractFCLink l in g.Links)
 				{
 					if (!(l.Owner is DiagramLink))
 						continue;
@@ -146,11 +147,11 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 						Math.Abs(link.Points[0].Y - link.Points[1].Y) <= 0.00001;
 
 					// True when the last two control points coincide; the value is passed on to
-					// FixDummyLink.
+					// CheckForLinkAnchors.
 					bool incoming =
 						link.ControlPoints[link.ControlPoints.Count - 1] == link.ControlPoints[link.ControlPoints.Count - 2];
 
-					FixDummyLink(link, true, incoming);
+					CheckForLinkAnchors(link, true, incoming);
 					CascadingLinkShape.UpdateRelatedToEndPoints(link, horizontal);
 
 					// Every non-ignored link flattened earlier has an entry, so any of them left
@@ -175,20 +176,20 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			{
 				// A repeating link is an ignored link with the same origin and destination as a
 				// processed link. Several of them can belong to one processed link.
-				Dictionary<LayoutLink, List<LayoutLink>> repeatingLinks = new Dictionary<LayoutLink, List<LayoutLink>>();
-				foreach (LayoutLink link in processed)
+				Dictionary<AbstractFCLink, List<AbstractFCLink>> repeatingLinks = new Dictionary<AbstractFCLink, List<AbstractFCLink>>();
+				foreach (AbstractFCLink link in processed)
 				{
-					List<LayoutLink> repLinks = new List<LayoutLink>();
-					foreach (LayoutLink ignored in graph.IgnoredLinks)
+					List<AbstractFCLink> repLinks = new List<AbstractFCLink>();
+					foreach (AbstractFCLink ignored in graph.IgnoredLinks)
 						if (ignored.Origin == link.Origin && ignored.Destination == link.Destination)
 							repLinks.Add(ignored);
 
 					repeatingLinks[link] = repLinks;
 				}
 
-				foreach (LayoutLink link in repeatingLinks.Keys)
+				foreach (AbstractFCLink link in repeatingLinks.Keys)
 				{
-					List<LayoutLink> repLinks = repeatingLinks[link];
+					List<AbstractFCLink> repLinks = repeatingLinks[link];
 					if (repLinks.Count == 0)
 						continue;
 
@@ -369,8 +370,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				}
 			}
 
-			FixDummyNodes();
-			FixLandBackLinks(diagram);
+			AddRouteOnResumeOfGroups();
+			EndLayout(diagram);
 		}
 		#endregion
 
@@ -451,16 +452,16 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		#endregion
 
 		#region Flowchart Layout - misc. private helpers
-		private LayoutGraph CreateGraphLayout()
+		private IxvoTran.Layout.FlowchartLayout CreateGraphLayout()
 		{
-			return new LayoutGraph();
+			return new IxvoTran.Layout.FlowchartLayout();
 		}
 
-		private FlowchartEngineOptions CreateArrangement()
+		private IxvoTran.Layout.FlowchartLayoutInfo CreateArrangement()
 		{
 			// The enum cast maps by numeric value, so Orientation and Orientation2 must keep
 			// matching members.
-			return new FlowchartEngineOptions()
+			return new IxvoTran.Layout.FlowchartLayoutInfo()
 			{
 				Orientation = (Orientation2)this.Orientation,
 				BranchPadding = this.BranchPadding,
@@ -494,12 +495,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			public int pendingCount;
 			public FlowchartLayout layout;
 			public Diagram diagram;
-			public LayoutNode2 node;
+			public LayoutGroup node;
 			public IDiagramDocument[] nodes;
 			public Dictionary<DiagramLink, bool> linkShapes;
 		}
 
-		internal override void AnimateLayout(Diagram diagram, LayoutNode2 graph, IDiagramDocument[] graphs, AnimationOptions options, double offsetX, double offsetY)
+		internal override void ApplyLayoutWithAnimation(Diagram diagram, LayoutGroup graph, IDiagramDocument[] graphs, AnimationOptions options, double offsetX, double offsetY)
 		{
 			FlowchartLayoutState animator = new FlowchartLayoutState();
 			animator.offsetX = offsetX;
@@ -510,14 +511,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			animator.nodes = graphs;
 			animator.linkShapes = new Dictionary<DiagramLink, bool>();
 
-			foreach (LayoutNode2 g in animator.nodes)
+			foreach (LayoutGroup g in animator.nodes)
 			{
 				g.Offset = new Point(animator.offsetX, animator.offsetY);
 
 				foreach (IDiagramLink l in g.Links)
 				{
-					DiagramLink link = ((LayoutLink)l).Owner as DiagramLink;
-					if (link != null && !link.IsLayoutIgnored())
+					DiagramLink link = ((AbstractFCLink)l).Owner as DiagramLink;
+					if (link != null && !link.IgnoreLayout)
 					{
 						animator.linkShapes[link] = link.Shape == LinkShape.Cascading;
 
@@ -530,7 +531,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 			animator.pendingCount = animator.nodes.Length;
 
-			foreach (LayoutNode2 g in animator.nodes)
+			foreach (LayoutGroup g in animator.nodes)
 			{
 				EventHandler OnComplete = null;
 
@@ -539,7 +540,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 				// Each animation of this graph gets a handler that shares the count below, so only
 				// the last one to finish fixes the graph's link points.
-				g.AnimateGraph(false, options, animations);
+				g.Sync(false, options, animations);
 
 				int count = animations.Count;
 				foreach (Animation anim in animations)
@@ -550,8 +551,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 						{
 							foreach (IDiagramLink l in g.Links)
 							{
-								LayoutLink bl = l as LayoutLink;
-								bl.FixLinkPoints(animator.offsetX, animator.offsetY);
+								AbstractFCLink bl = l as AbstractFCLink;
+								bl.Update(animator.offsetX, animator.offsetY);
 							}
 
 							// pendingCount counts graphs, not animations, so ProcessLinks runs

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
+using IxvoTran.Layout;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
@@ -31,10 +32,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 		#region LayoutIntegration
 
-		internal override IDiagramDocument[] PrepareArrange(Diagram diagram, LayoutGroup outerGroup, bool useAnimations)
+		internal override IDiagramDocument[] RunLayout(Diagram diagram, LayoutGroup outerGroup, bool useAnimations)
 		{
-			LayoutNode root = ToInternal(outerGroup, rootValue);
-			IDiagramDocument[] internalGroups = ToInternalGroups(outerGroup, diagram, splitGraphValue, false);
+			INode root = ToInternal(outerGroup, rootValue);
+			IDiagramDocument[] internalGroups = Decompose(outerGroup, diagram, splitGraphValue, false);
 
 			if (root != null)
 			{
@@ -44,8 +45,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			// we need to pass all items to the internal nodes and links
 			foreach (LayoutGroup internalGroup in internalGroups)
 			{
-				AddGroupGraphNodes(internalGroup);
-				AddGroupGraphLinks(internalGroup);
+				AssignItemIds(internalGroup);
+				AssignClusterInDegree(internalGroup);
 			}
 
 			// Parallel arrangement runs only when it is enabled and there is more than one group.
@@ -132,24 +133,24 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			// This runs after every group has been arranged, whichever branch was taken.
 			foreach (LayoutGroup g in internalGroups)
 			{
-				ReloadLinkLabels(g, true);
+				OrganizeGroup(g, true);
 			}
 
-			FinalizeReloadBindings();
+			ClearItemLayouts();
 
 			return internalGroups;
 		}
 
-		internal override void OffsetItems(Diagram diagram, LayoutGroup outer, IDiagramDocument[] internalGroups, double dx, double dy)
+		internal override void ApplyLayout(Diagram diagram, LayoutGroup outer, IDiagramDocument[] internalGroups, double dx, double dy)
 		{
 			// apply all modification
 			foreach (IDiagramDocument internalGroup in internalGroups)
 			{
 				LayoutGroup internalNode = (LayoutGroup)internalGroup;
-				// The offset is set before Commit so that the committed positions include the dx,
+				// The offset is set before Sync so that the committed positions include the dx,
 				// dy shift.
 				internalNode.Offset = new Point(dx, dy);
-				internalNode.Commit();
+				internalNode.Sync();
 			}
 
 			// Links are applied only after all groups have been committed, because RouteAllLinks
@@ -166,12 +167,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				{
 					// Internal links without a DiagramLink owner exist only in the layout graph
 					// and are skipped.
-					DiagramLink outerLink = ((LayoutLink)intLink).Owner as DiagramLink;
+					DiagramLink outerLink = ((AbstractFCLink)intLink).Owner as DiagramLink;
 
 					if (outerLink == null)
 						continue;
 
-					ArrangeLink(outerLink, false, false);
+					CheckForLinkAnchors(outerLink, false, false);
 					outerLink.UpdateFromPoints();
 				}
 			}
@@ -179,12 +180,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			// Diagram-wide routing runs once, after every owned link has been rebuilt from its
 			// points. Page bounds are reloaded last so that they include the routed links.
 			diagram.RouteAllLinks();
-			PostUpdateLinks();
+			AddRouteOnResumeOfGroups();
 
-			ReloadPageBoundsAndAttachments(diagram);
+			EndLayout(diagram);
 		}
 
-		internal override void ApplyChangesWithAnimation(Diagram diagram, LayoutGroup outerGroup, IDiagramDocument[] internalGroups, common::IxvoTran.Animations.AnimationOptions animOptions, double dx, double dy)
+		internal override void ApplyLayoutWithAnimation(Diagram diagram, LayoutGroup outerGroup, IDiagramDocument[] internalGroups, common::IxvoTran.Animations.AnimationOptions animOptions, double dx, double dy)
 		{
 			// pendingCount counts the groups still animating, and remainingAnimations counts the
 			// animations within one group. With 3 groups of 4 animations each, links are applied
@@ -198,7 +199,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 				var animationList = new List<common::IxvoTran.Animations.Animation>();
 				node.Offset = new Point(dx, dy);
-				node.MoveWithAnimation(false, animOptions, animationList);
+				node.Sync(false, animOptions, animationList);
 
 				// This is declared inside the loop so that each group's handler closes over its
 				// own counter, while pendingCount is shared by all handlers.
@@ -213,7 +214,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 						foreach (IDiagramLink link in node.Links)
 						{
 							// force update/path rebuild
-							((LayoutLink)link).NotifyNodeOffset(dx, dy);
+							((AbstractFCLink)link).Update(dx, dy);
 						}
 
 						if (--pendingCount == 0)

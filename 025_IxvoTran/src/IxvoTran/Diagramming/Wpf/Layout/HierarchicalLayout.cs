@@ -13,6 +13,7 @@ using IxvoTran.Layout;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Convert = IxvoTran.Geometry2D.Convert;
     /// <summary>
     /// Performs hierarchical layout on simple, connected, level-planar graphs.
     /// </summary>
@@ -87,7 +88,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             set { linkBendFactor = value; }
         }
 
-        internal override LayoutGroup CreateArrangement(Diagram diagram, IEnumerable owners)
+        internal override LayoutGroup CreateLayoutGraph(Diagram diagram, IEnumerable owners)
         {
             var data = diagram as DataBoundDiagram;
             if (data != null)
@@ -101,12 +102,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         /// on the same level. EndLayout(diagram, false) closes the BeginLayout that was already
         /// called.
         /// </summary>
-        internal override bool TryApplyLayout(
+        internal override bool ApplyLayout(
             Diagram diagram, IEnumerable nodes, double offsetX, double offsetY)
         {
             BeginLayout(diagram);
             
-            LayoutGroup layouts = CreateArrangement(diagram, nodes);
+            LayoutGroup layouts = CreateLayoutGraph(diagram, nodes);
             // The level check runs before RunLayout, so the engine only sees graphs with a level
             // on every node.
             if (!LevelPlanar(layouts))
@@ -121,13 +122,13 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             return true;
         }
 
-        internal override bool TryApplyAnimatedLayout(
+        internal override bool ApplyAnimatedLayout(
             Diagram diagram, IEnumerable nodes, int duration, 
             AnimationType type, EasingType ease, double offsetX, double offsetY)
         {
             BeginLayout(diagram);
             
-            LayoutGroup layouts = CreateArrangement(diagram, nodes);
+            LayoutGroup layouts = CreateLayoutGraph(diagram, nodes);
             if (!LevelPlanar(layouts))
             {
                 EndLayout(diagram, false);
@@ -155,7 +156,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             Diagram diagram, IEnumerable nodes, double offsetX = 0, double offsetY = 0)
         {   
             BeginLayout(diagram);
-            LayoutGroup layouts = CreateArrangement(diagram, nodes);
+            LayoutGroup layouts = CreateLayoutGraph(diagram, nodes);
             
             // does the graph contain a level attribute
             if (!LevelPlanar(layouts))
@@ -247,7 +248,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 LayoutGroup itemsLayout = (LayoutGroup)ilayout;
 
                 itemsLayout.Offset = new Point(offsetX, offsetY);
-                itemsLayout.UpdateCoordinates();
+                itemsLayout.Sync();
             }
             
             Hierarchic_BendEdges(diagram, allLayout, groupsLayout);
@@ -264,7 +265,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             {
                 // find centroid f the layout
                 double cenX = 0, cenY = 0;
-                foreach (LayoutNodeItem node in itemsLayout.Nodes)
+                foreach (AbstractFCNode node in itemsLayout.Nodes)
                 {
                     cenX += node.Bounds.X + node.Bounds.Width / 2;
                     cenY += node.Bounds.Y + node.Bounds.Height / 2;
@@ -275,7 +276,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 cenY /= itemsLayout.Nodes.Count;
 
                 Point cenPoint = new Point(cenX, cenY);
-                foreach (LayoutLink edge in itemsLayout.Links)
+                foreach (AbstractFCLink edge in itemsLayout.Links)
                 {
                     DiagramLink link = edge.Owner as DiagramLink;
                     if (link != null)
@@ -386,7 +387,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 // ... move the items
                 var animations = new List<common::IxvoTran.Animations.Animation>();
                 itemsLayout.Offset = new Point(offsetX, offsetY);
-                itemsLayout.MoveTo(false, options, animations);
+                itemsLayout.Sync(false, options, animations);
 
                 // This counter is declared inside the loop, so each group's handler captures its
                 // own copy.
@@ -408,7 +409,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
                         // ... update the link positions
                         foreach (IDiagramLink edge in itemsLayout.Links)
-                            ((LayoutLink)edge).SetPosition(offsetX, offsetY);
+                            ((AbstractFCLink)edge).Update(offsetX, offsetY);
 
                         // ... execute the non-animated method of HierarchicalLayout
                         if (--linksCounter == 0)
@@ -432,15 +433,15 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         /// </summary>
         bool LevelPlanar(LayoutGroup layout)
         {
-            foreach (LayoutNode node in layout.Nodes)
+            foreach (INode node in layout.Nodes)
             {
                 // All nodes are checked before any link, so the link loop only reads levels known
                 // to be present.
-                if (!((LayoutNodeItem)node).Traits.Contains(HierarchicalLayoutTraits.Level))
+                if (!((AbstractFCNode)node).Traits.Contains(HierarchicalLayoutTraits.Level))
                     return false;
             }
 
-            foreach (LayoutLink edge in layout.Links)
+            foreach (AbstractFCLink edge in layout.Links)
             {
                 var originLevel = System.Convert.ToInt32(edge.Origin.Traits[HierarchicalLayoutTraits.Level]);
                 var destLevel = System.Convert.ToInt32(edge.Destination.Traits[HierarchicalLayoutTraits.Level]);

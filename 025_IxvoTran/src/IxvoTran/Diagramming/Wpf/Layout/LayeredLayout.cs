@@ -8,9 +8,11 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using common::IxvoTran.Animations;
+using IxvoTran.Layout;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
     /// <summary>
     /// Implements a layered graph layout algorithm.
     /// </summary>
@@ -446,7 +448,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
         #region Protected Overrides
 
-        internal override LayoutGroup CreateLayoutComponent(Diagram diag, IEnumerable nodes)
+        internal override LayoutGroup CreateLayoutGraph(Diagram diag, IEnumerable nodes)
         {
             // With EnforceLinkFlow, both group types are built with the same fixed flags. A
             // data-bound diagram needs its own group type.
@@ -470,21 +472,21 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                         false, true, true, true, false);
                 }
             }
-            return base.CreateLayoutComponent(diag, nodes);
+            return base.CreateLayoutGraph(diag, nodes);
         }
 
-        internal override IDiagramDocument[] LayoutCore(
+        internal override IDiagramDocument[] RunLayout(
             Diagram diagram,
             LayoutGroup subgraph,
             bool previewOnly)
         {
             // find root node recognized by the subgraph, if any
-            LayoutNode rootNode = GetLayoutObject(subgraph, this.root);
+            INode rootNode = ToInternal(subgraph, this.root);
             IDiagramDocument[] components =
-                GetComponents(subgraph, diagram, true, false);
+                Decompose(subgraph, diagram, true, false);
             if (rootNode != null)
             {
-                components = AddRootToComponents(components, rootNode);
+                components = GetSubGroupWithRoot(components, rootNode);
             }
 
             // initialize layout data structures for each layout component
@@ -504,12 +506,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 graph.EndNode = null;
                 if (this.startNode != null)
                 {
-                    graph.StartNode = GetLayoutObject(component, this.startNode);
+                    graph.StartNode = ToInternal(component, this.startNode);
                 }
 
                 if (this.endNode != null)
                 {
-                    graph.EndNode = GetLayoutObject(component, this.endNode);
+                    graph.EndNode = ToInternal(component, this.endNode);
                 }
 
                 // Rect.Empty is stored when there is no root, and the root-position step then
@@ -522,8 +524,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 layouts.Add(component, treeLayout);
                 graphs.Add(component, graph);
 
-                ChoosePort3D(component);
-                ChoosePort2D(component);
+                AssignItemIds(component);
+                AssignClusterInDegree(component);
             }
 
             // compute the actual layered layout for each layout component
@@ -551,7 +553,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             }
             else
             {
-                ProgressCallback provider = NewPathProvider();
+                ProgressCallback provider = CreateProgressCallback();
                 foreach (LayoutGroup comp in components)
                 {
                     LayeredLayoutEngine layout = layouts[comp] as LayeredLayoutEngine;
@@ -572,7 +574,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             // layout each component
             foreach (LayoutGroup component in components)
             {
-                Arrange2D(component, true);
+                OrganizeGroup(component, true);
                 // When the root position is kept, the whole component is shifted back by the
                 // distance the root moved. For example, a root that was at (200,100) and was
                 // arranged to (5,5) gives an offset of (195,95).
@@ -582,19 +584,19 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                     Rect currentBounds = rootNode.Bounds;
                     var offsetX = originalBounds.Left - currentBounds.Left;
                     var offsetY = originalBounds.Top - currentBounds.Top;
-                    MoveGroup(component, offsetX, offsetY);
+                    OrganizeGroup(component, offsetX, offsetY);
                 }
             }
 
             // Shifting to the margins would undo the offset that keeps the root in place, so it
             // runs only when no root position is kept.
             if (rootNode == null || !keepRootPosition)
-                ShiftNodePositionsToMargins();
+                ClearItemLayouts();
 
             return components;
         }
 
-        internal override void ApplyLayoutOffsets(
+        internal override void ApplyLayout(
             Diagram diagram,
             LayoutGroup subgraph,
             IDiagramDocument[] layoutNodes,
@@ -602,7 +604,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         {
             foreach (LayoutGroup comp in layoutNodes)
             {
-                foreach (LayoutLink dlink in comp.Links)
+                foreach (AbstractFCLink dlink in comp.Links)
                 {
                     DiagramLink link = dlink.Owner as DiagramLink;
                     // Links whose middle segment was moved keep their shape. All others are reset
@@ -620,15 +622,15 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             foreach (IDiagramDocument layoutComp in layoutNodes)
             {
                 LayoutGroup comp = (LayoutGroup)layoutComp;
-                // The offset must be set before UpdateNodes, which places the nodes using it.
+                // The offset must be set before Sync, which places the nodes using it.
                 comp.Offset = new Point(offsetX, offsetY);
-                comp.UpdateNodes();
+                comp.Sync();
             }
 
             ArrangeLinks(diagram, subgraph, layoutNodes);
         }
 
-        internal override void AnimateLayoutOffsets(
+        internal override void ApplyLayoutWithAnimation(
             Diagram diagram,
             LayoutGroup subgraph,
             IDiagramDocument[] layoutNodes,
@@ -637,7 +639,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         {
             foreach (LayoutGroup comp in layoutNodes)
             {
-                foreach (LayoutLink dlink in comp.Links)
+                foreach (AbstractFCLink dlink in comp.Links)
                 {
                     DiagramLink link = dlink.Owner as DiagramLink;
                     if (link != null && !link.IsMidSegmentMoved())
@@ -655,7 +657,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             {
                 List<Animation> animations = new List<Animation>();
                 comp.Offset = new Point(offsetX, offsetY);
-                comp.AnimateNodes(false, options, animations);
+                comp.Sync(false, options, animations);
                 // This counter is declared inside the loop, so each component's handlers share
                 // their own count and not one for all components.
                 int pendingAnimationCount = animations.Count;
@@ -670,8 +672,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                         {
                             // Nodes were moved by the animation. Links are shifted by the same
                             // offset only once all of the component's nodes have arrived.
-                            foreach (LayoutLink dlink in comp.Links)
-                                dlink.OffsetBy(offsetX, offsetY);
+                            foreach (AbstractFCLink dlink in comp.Links)
+                                dlink.Update(offsetX, offsetY);
 
                             // This is reached once per component, when its last animation
                             // completes.
@@ -691,12 +693,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         {
             foreach (LayoutGroup comp in layoutNodes)
             {
-                foreach (LayoutLink dlink in comp.Links)
+                foreach (AbstractFCLink dlink in comp.Links)
                 {
                     DiagramLink link = dlink.Owner as DiagramLink;
                     if (link == null) continue;
 
-                    ResetLink(link, true, false);
+                    CheckForLinkAnchors(link, true, false);
 
                     if (linkType == LayeredLayoutLinkType.Cascading)
                     {
@@ -755,13 +757,13 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             {
                 // Links left out of the layout are given the path of the link they were matched
                 // to.
-                foreach (LayoutLink match in subgraph.IgnoredLinksMap.Keys)
+                foreach (AbstractFCLink match in subgraph.IgnoredLinksMap.Keys)
                 {
                     List<IDiagramLink> ignoredLinks = subgraph.IgnoredLinksMap[match];
                     DiagramLink matchLink = match.Owner as DiagramLink;
                     if (matchLink != null)
                     {
-                        foreach (LayoutLink dlink in ignoredLinks)
+                        foreach (AbstractFCLink dlink in ignoredLinks)
                         {
                             DiagramLink link = dlink.Owner as DiagramLink;
                             if (link != null)
@@ -769,7 +771,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                                 link.AdaptTo(matchLink);
 
                                 // The endpoints are read after AdaptTo, so that the end not inside
-                                // a container keeps the adapted point through ResetLink.
+                                // a container keeps the adapted point through CheckForLinkAnchors.
                                 Point originalStart = link.StartPoint;
                                 Point originalEnd = link.EndPoint;
 
@@ -777,7 +779,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                                 // unchanged.
                                 if (ContainerNode.GetContainer(link.Origin) != null || ContainerNode.GetContainer(link.Destination) != null)
                                 {
-                                    ResetLink(link, true, false);
+                                    CheckForLinkAnchors(link, true, false);
 
                                     if (ContainerNode.GetContainer(link.Origin) == null)
                                         link.StartPoint = originalStart;
@@ -807,7 +809,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                     if (orientation == Orientation.Vertical)
                     {
                         // arrange links leaving nodes downwards
-                        foreach (LayoutNodeItem nodeItem in comp.Nodes)
+                        foreach (AbstractFCNode nodeItem in comp.Nodes)
                         {
                             DiagramNode node = nodeItem.Owner as DiagramNode;
 
@@ -864,7 +866,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                             }
                         }
                         // arrange links entering nodes from above
-                        foreach (LayoutNodeItem nodeItem in comp.Nodes)
+                        foreach (AbstractFCNode nodeItem in comp.Nodes)
                         {
                             DiagramNode node = nodeItem.Owner as DiagramNode;
                             if (node == null) continue;
@@ -914,7 +916,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                     if (this.Orientation == Orientation.Horizontal)
                     {
                         // arrange links leaving nodes rightwards
-                        foreach (LayoutNodeItem nodeItem in comp.Nodes)
+                        foreach (AbstractFCNode nodeItem in comp.Nodes)
                         {
                             DiagramNode node = nodeItem.Owner as DiagramNode;
                             if (node == null) continue;
@@ -950,7 +952,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                             }
                         }
                         // arrange links entering nodes from the left
-                        foreach (LayoutNodeItem nodeItem in comp.Nodes)
+                        foreach (AbstractFCNode nodeItem in comp.Nodes)
                         {
                             DiagramNode node = nodeItem.Owner as DiagramNode;
                             if (node == null) continue;
@@ -1021,8 +1023,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 }
             }
 
-            EnsureAllLinksHaveReciprocal();
-            FitLayersOnCurrentDiagramPage(diagram);
+            AddRouteOnResumeOfGroups();
+            EndLayout(diagram);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// </summary>
 		internal void Add ( LayoutStatistics statistics , LayoutGroup group )
 		{
-			foreach ( LayoutNodeItem node in group.Nodes )
+			foreach ( AbstractFCNode node in group.Nodes )
 			{
 				if ( statistics.NodeLayerIndices.ContainsKey ( node ) )
 					nodeLayerIndices [ node.Owner ] = statistics.NodeLayerIndices [ node ] ;
@@ -35,7 +35,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					nodeGridPositions [ node.Owner ] = statistics.NodeGridPositions [ node ] ;
 			}
 
-			foreach ( LayoutLink link in group.Links )
+			foreach ( AbstractFCLink link in group.Links )
 				if (statistics.LinkLayerCount.ContainsKey(link))
 					linkLayerCount[link.Owner] = statistics.LinkLayerCount[link];
 

@@ -11,6 +11,7 @@ using common::IxvoTran.Animations ;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
 	/// <summary>
 	/// Implements an orthogonal graph layout algorithm.
 	/// </summary>
@@ -46,7 +47,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// A DataBoundDiagram gets a DataBoundLayoutGroup. Both kinds of group are built with the
 		/// same flags.
 		/// </summary>
-		internal override LayoutGroup CreateGraph ( Diagram diagram , 
+		internal override LayoutGroup CreateLayoutGraph ( Diagram diagram , 
 			System.Collections.IEnumerable nodes )
 		{
 			DataBoundDiagram dbdiagram = diagram as DataBoundDiagram;
@@ -58,7 +59,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				this.KeepGroupLayout, true, true, true, true);
 		}
 
-		internal override IDiagramDocument[] ComputeLayout ( Diagram diagram , 
+		internal override IDiagramDocument[] RunLayout ( Diagram diagram , 
 			LayoutGroup group , bool forceIncremental )
 		{
 			// will contain the subgroups to which the input graph would decompose
@@ -66,12 +67,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			{
 				// The graph is split into subgroups, and each one is prepared separately so it can
 				// be laid out on its own.
-				subgroups = this.SplitComponents ( group, diagram, true, false );
+				subgroups = this.Decompose ( group, diagram, true, false );
 
 				foreach(LayoutGroup tempGroup in subgroups)
 				{
-					this.PreventLinkNodeIntersections( tempGroup ) ;
-					this.PreventLanelessNodes( tempGroup ) ;
+					this.AssignItemIds( tempGroup ) ;
+					this.AssignClusterInDegree( tempGroup ) ;
 				}
 			}
 
@@ -97,7 +98,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 							if (tempSubgroup.Nodes.Count >= 3)
 								lagme.Layout ( tempSubgroup , algorithmParameters ) ;
 							else
-								this.SetShortLinksNearestOrientation( 
+								this.ProcessOneAndTwoNodeGraphs( 
 									tempSubgroup, Orientation2.Horizontal,
 									algorithmParameters.Padding + tempSubgroup.Nodes[0].Bounds.Height);
 						});
@@ -121,7 +122,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					if (tempSubgroup.Nodes.Count >= 3)
 						lagme.LayoutGraph(tempSubgroup, algorithmParameters, args);
 					else
-						this.SetShortLinksNearestOrientation(
+						this.ProcessOneAndTwoNodeGraphs(
 						tempSubgroup, Orientation2.Horizontal,
 						algorithmParameters.Padding + tempSubgroup.Nodes[0].Bounds.Height);
 				}
@@ -130,14 +131,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			// Endpoints and vertex offsets are handled only after every subgroup is laid out. On
 			// the parallel path this means after Parallel.ForEach has returned.
 			foreach ( LayoutGroup tempSubgroup in subgroups )
-				this.UpdateLinkEndpoints ( tempSubgroup , true ) ;
+				this.OrganizeGroup ( tempSubgroup , true ) ;
 
-			this.PrepareVertexOffsets ( ) ;
+			this.ClearItemLayouts ( ) ;
 
 			return subgroups;
 		}
 
-		internal override void ApplyPositions ( Diagram diagram , LayoutGroup group , 
+		internal override void ApplyLayout ( Diagram diagram , LayoutGroup group , 
 			IDiagramDocument[] subgroups , 
 			double groupOffsetX , double groupOffsetY )
 		{
@@ -158,7 +159,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					groupOffsetX, 
 					groupOffsetY );
 
-				compositeVertex.ApplyLayout ( ) ;
+				compositeVertex.Sync ( ) ;
 			}
 
 			PostProcessLayout( diagram, group, subgroups);
@@ -166,9 +167,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 		private void PostProcessLayout(Diagram diagram, LayoutGroup group, IDiagramDocument[] subgroups)
 		{
-			this.ApplyVertexOffsets();
+			this.AddRouteOnResumeOfGroups();
 
-			this.RestoreAfterRun(diagram);
+			this.EndLayout(diagram);
 		}
 
 
@@ -178,7 +179,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// that adds no animations never decrements pendingGroups, so in that case post-processing
 		/// does not run here.
 		/// </summary>
-		internal override void ArrangeAnimated ( Diagram diagram , LayoutGroup group , 
+		internal override void ApplyLayoutWithAnimation ( Diagram diagram , LayoutGroup group , 
 			IDiagramDocument[] subgroups , 
 			AnimationOptions animationOptions , 
 			double groupOffsetX , double groupOffsetY )
@@ -193,7 +194,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 List < Animation > animations =
                     new List<Animation>();
 
-                compositeVertex.ApplyLayoutAnimated(false, animationOptions, animations);
+                compositeVertex.Sync(false, animationOptions, animations);
                 int pendingAnimations = animations.Count;
 
                 foreach (Animation a in animations)
@@ -209,8 +210,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                                 diagramLink.Shape = LinkShape.Polyline;
                                 diagramLink.Dynamic = false;
                             }
-                            foreach (LayoutLink link in compositeVertex.Links)
-								link.ApplyPoints(
+                            foreach (AbstractFCLink link in compositeVertex.Links)
+								link.Update(
                                     groupOffsetX,
                                     groupOffsetY);
                             if (--pendingGroups == 0)

@@ -22,7 +22,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			this.gridSizeValue = 96;
 			this.bendDistanceValue = 0;
 
-			// baseLayoutValue is assigned only here, so ArrangeLinks always sees Custom.
+			// baseLayoutValue is assigned only here, so ApplyLayout always sees Custom.
 			this.baseLayoutValue = IxvoTran.Layout.BaseLayout.Custom;
 
 			this.reorderValue = true;
@@ -50,7 +50,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			else return new LayoutGroup(diagram, vertices, true, false, false);
 		}
 
-		internal override bool ArrangeLinks(Diagram diagram, IEnumerable selection,
+		internal override bool ApplyLayout(Diagram diagram, IEnumerable selection,
 			double startX, double startY)
 		{
 			AssertDiagram(diagram);
@@ -61,24 +61,24 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			// clone to arrange the copy
 			bool doReorganize = reorderValue && !(baseLayoutValue == IxvoTran.Layout.BaseLayout.Custom);
 			// doReorganize is false while baseLayoutValue is Custom, whatever reorderValue holds.
-			IDiagramDocument[] copies = ToInternalGroups(group, diagram, doReorganize, false);
+			IDiagramDocument[] copies = Decompose(group, diagram, doReorganize, false);
 
-			LinkRouter5 router = this.CreateRouter();
-			HierarchicalLayoutOptions settings = this.RouterSettingsPrepare();
+			IxvoTran.Layout.OrthogonalRouter router = this.CreateRouter();
+			IxvoTran.Layout.OrthogonalRouterInfo settings = this.RouterSettingsPrepare();
 
 			CreateProgressCallback();
 
 			// we need to pass all items to the internal nodes and links
 			foreach (LayoutGroup copyGroup in copies)
 			{
-				AddGroupGraphNodes(copyGroup);
-				AddGroupGraphLinks(copyGroup);
+				AssignItemIds(copyGroup);
+				AssignClusterInDegree(copyGroup);
 			}
 
 			foreach (LayoutGroup copyGroup in copies)
 			{
 				// LayoutLinkInfo.AnchorChanges is static state that is set only for Keep. It is
-				// cleared at the end of each group, after Commit and label recalculation have
+				// cleared at the end of each group, after Sync and label recalculation have
 				// already run with it set.
 				if (this.Anchoring == Diagramming.Wpf.Anchoring.Keep)
 				{
@@ -96,13 +96,13 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					ResetLinkStyle(copyGroup);
 				}
 
-				// Commit writes the arranged copy back before labels are recalculated, so the
+				// Sync writes the arranged copy back before labels are recalculated, so the
 				// labels follow the committed positions.
-				copyGroup.Commit();
+				copyGroup.Sync();
 				foreach (IDiagramLink copyLink in copyGroup.Links)
 				{
 					// adjust the label bounds according to the new link positions
-					Layout.RecalculateLabels((LayoutLink)copyLink, true, true);
+					Layout.RecalculateLabels((AbstractFCLink)copyLink, true, true);
 				}
 				LayoutLinkInfo.AnchorChanges = false;
 			}
@@ -136,48 +136,48 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				}
 			}
 
-			group.Commit();
+			group.Sync();
 			foreach (IDiagramLink link in group.Links)
 			{
 				// adjust the label bounds according to the new link positions
-				Layout.RecalculateLabels((LayoutLink)link, false, true);
+				Layout.RecalculateLabels((AbstractFCLink)link, false, true);
 			}
 
-			PostUpdateLinks();
+			AddRouteOnResumeOfGroups();
 
-			ReloadPageBoundsAndAttachments(diagram);
+			EndLayout(diagram);
 
 			return true;
 		}
 
 		/// <summary>
 		/// The animation parameters are ignored, and links are arranged at once through
-		/// ArrangeLinks.
+		/// ApplyLayout.
 		/// </summary>
-		internal override bool ArrangeLinksAnimated(Diagram diagram, IEnumerable selection, int duration, common::IxvoTran.Animations.AnimationType type, common::IxvoTran.Animations.EasingType easing, double startX, double startY)
+		internal override bool ApplyAnimatedLayout(Diagram diagram, IEnumerable selection, int duration, common::IxvoTran.Animations.AnimationType type, common::IxvoTran.Animations.EasingType easing, double startX, double startY)
 		{
-			return ArrangeLinks(diagram, selection, startX, startY);
+			return ApplyLayout(diagram, selection, startX, startY);
 		}
 
 		/// <summary>
 		/// Nothing is awaited, so the whole arrangement runs synchronously on the calling thread
 		/// and the returned task is already completed.
 		/// </summary>
-		async internal override Task<bool> ArrangeLinksAsync(Diagram diagram, IEnumerable selection, double startX = 0, double startY = 0)
+		async internal override Task<bool> ApplyLayoutAsync(Diagram diagram, IEnumerable selection, double startX = 0, double startY = 0)
 		{
-			return ArrangeLinks(diagram, selection, startX, startY);
+			return ApplyLayout(diagram, selection, startX, startY);
 		}
 
-		private LinkRouter5 CreateRouter()
+		private IxvoTran.Layout.OrthogonalRouter CreateRouter()
 		{
-			return new LinkRouter5();
+			return new IxvoTran.Layout.OrthogonalRouter();
 		}
 
-		private HierarchicalLayoutOptions RouterSettingsPrepare()
+		private IxvoTran.Layout.OrthogonalRouterInfo RouterSettingsPrepare()
 		{
 			// Direction and Orientation are cast to DirectionKind and Orientation2 by numeric
 			// value, so each pair of enums must keep the same underlying values.
-			return new HierarchicalLayoutOptions()
+			return new IxvoTran.Layout.OrthogonalRouterInfo()
 				{
 					GridSize = this.GridSize,
 					BendDistance = this.BendDistance,
@@ -201,7 +201,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			foreach (IDiagramLink l in group.Links)
 			{
 				// Modify user links only
-				var gl = ((LayoutLink)l).Owner as DiagramLink;
+				var gl = ((AbstractFCLink)l).Owner as DiagramLink;
 				if (gl == null)
 					continue;
 

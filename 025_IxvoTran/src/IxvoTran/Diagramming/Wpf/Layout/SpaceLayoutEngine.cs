@@ -109,14 +109,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             object first = nodeList[0];
             if (!(first is Rect))
             {
-                if (!(first is BoundsGroup) && !(first is LayoutNode))
+                if (!(first is BoundsGroup) && !(first is INode))
                 {
                     return;
                 }
             }
             Rect bounds;
-            if (first is LayoutNode)
-                bounds = (first as LayoutNode).Bounds;
+            if (first is INode)
+                bounds = (first as INode).Bounds;
             else if (first is BoundsGroup)
                 bounds = (first as BoundsGroup).Bounds;
             else if (first is Rect)
@@ -149,15 +149,15 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             {
                 object current = nodeList[index];
                 previous = nodeList[index - 1];
-                if (!(current is Rect) && !(current is BoundsGroup) && !(current is LayoutNode))
+                if (!(current is Rect) && !(current is BoundsGroup) && !(current is INode))
                 {
                     return;
                 }
                 Rect currentBounds, previousBounds;
-                if (current is LayoutNode)
+                if (current is INode)
                 {
-                    currentBounds = (current as LayoutNode).Bounds;
-                    previousBounds = (previous as LayoutNode).Bounds;
+                    currentBounds = (current as INode).Bounds;
+                    previousBounds = (previous as INode).Bounds;
                 }
                 else if (current is BoundsGroup)
                 {
@@ -368,10 +368,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                             owners = (ArrayList)spaceOwners[hitSpace];
                             for (int ownerIndex = 0; ownerIndex < owners.Count; ownerIndex++)
                             {
-                                if (owners[ownerIndex] is LayoutNode)
+                                if (owners[ownerIndex] is INode)
                                 {
-                                    System.Collections.IDictionary runtimeData = (owners[ownerIndex] as LayoutNode).RuntimeData;
-                                    Rect ownerBounds = (owners[ownerIndex] as LayoutNode).Bounds;
+                                    System.Collections.IDictionary runtimeData = (owners[ownerIndex] as INode).RuntimeData;
+                                    Rect ownerBounds = (owners[ownerIndex] as INode).Bounds;
                                     // Loops over a copy because RuntimeData entries are reassigned
                                     // inside the loop.
                                     foreach (System.Collections.DictionaryEntry entry in new Hashtable(runtimeData))
@@ -417,9 +417,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                                                 if (updated)
                                                 {
                                                     nodeSpaces.Remove(hitSpace);
-                                                    if (owners[ownerIndex] is LayoutNode)
+                                                    if (owners[ownerIndex] is INode)
                                                     {
-                                                        (owners[ownerIndex] as LayoutNode).RuntimeData[entry.Key] = nodeSpaces;
+                                                        (owners[ownerIndex] as INode).RuntimeData[entry.Key] = nodeSpaces;
                                                     }
                                                 }
                                             }

@@ -329,7 +329,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 // coarse rounded-link settings and Bezier shapes are then applied on top of the
                 // positions it produced.
                 SpringLayout straight = this.CreateStraightLayout();
-                straight.ArrangeSync(diagram, items);
+                straight.ApplyLayout(diagram, items);
             }
 
             this.PrepareArrange(diagram);
@@ -619,7 +619,7 @@ this.progress = ioy();
         {
         }
 
-        internal override bool ArrangeSync(Diagram diagram, global::System.Collections.IEnumerable items, double offx, double offy)
+        internal override bool ApplyLayout(Diagram diagram, global::System.Collections.IEnumerable items, double offx, double offy)
         {
             if (!StartArrange(diagram, items))
                 return false;
@@ -632,25 +632,25 @@ this.progress = ioy();
             return true;
         }
 
-        internal override bool ArrangeAnimated(Diagram diagram, global::System.Collections.IEnumerable items, int duration, common::IxvoTran.Animations.AnimationType type, common::IxvoTran.Animations.EasingType easing, double offx, double offy)
+        internal override bool ApplyAnimatedLayout(Diagram diagram, global::System.Collections.IEnumerable items, int duration, common::IxvoTran.Animations.AnimationType type, common::IxvoTran.Animations.EasingType easing, double offx, double offy)
         {
             if (!StartArrange(diagram, items))
                 return false;
 
             common::IxvoTran.Animations.AnimationOptions options = new common::IxvoTran.Animations.AnimationOptions() { Duration = duration, AnimationType = type, EasingType = easing };
-            // As in ArrangeSync, rounded links get 10 iterations here. Returning true only means
+            // As in ApplyLayout, rounded links get 10 iterations here. Returning true only means
             // the animations were started.
             this.IterateAnimated(1, parameters.IterationCount, options, offx, offy);
             return true;
         }
 
         /// <inheritdoc/>
-        internal async override System.Threading.Tasks.Task<bool> ArrangeTask(Diagram d, global::System.Collections.IEnumerable items, double offx, double offy)
+        internal async override System.Threading.Tasks.Task<bool> ApplyLayoutAsync(Diagram d, global::System.Collections.IEnumerable items, double offx, double offy)
         {
             // The straight pass is awaited first, so the rounded-link pass starts from its
             // finished positions.
             if (this.linkType == SpringLayoutLinkType.Rounded)
-                await CreateStraightLayout().ArrangeTask(d, items);
+                await CreateStraightLayout().ApplyLayoutAsync(d, items);
 
             PrepareArrange(d);
 

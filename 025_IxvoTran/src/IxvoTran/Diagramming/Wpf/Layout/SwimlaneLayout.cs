@@ -9,6 +9,7 @@ using IxvoTran.Diagramming.Wpf.Lanes;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
 	/// <summary>
 	/// Implements an algorithm which arranges nodes in lanes.
 	/// </summary>
@@ -45,29 +46,29 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		}
 
 		/// <summary>
-		/// Arranges the whole group in a single pass. It always returns null, so ApplyPositions and
-		/// ArrangeAnimated work on the group and never on subgroups.
+		/// Arranges the whole group in a single pass. It always returns null, so ApplyLayout and
+		/// ApplyLayoutWithAnimation work on the group and never on subgroups.
 		/// </summary>
-		internal override IDiagramDocument[] ComputeLayout ( Diagram diagram , LayoutGroup group , 
+		internal override IDiagramDocument[] RunLayout ( Diagram diagram , LayoutGroup group , 
 			bool forceIncremental )
 		{
 			var lagme = CreateAlgorithm ( ) ;
 			var algorithmParameters = CreateAlgorithmParameters ( 
 				diagram , forceIncremental ) ;
-			var context = new LayoutContext ( diagram, false ) ;
+			var context = new FCGraphBuilder ( diagram, false ) ;
 			var args = this.CreateProgressCallback ( ) ;
 
 			// Both preparation steps run before Arrange, so the engine works on the group as they
 			// leave it.
-			this.PreventLinkNodeIntersections( group ) ;
-			this.PreventLanelessNodes( group ) ;
+			this.AssignItemIds( group ) ;
+			this.AssignClusterInDegree( group ) ;
 
 			lagme.Arrange ( group , context , algorithmParameters , args ) ;
 
 			return null ;
 		}
 
-		internal override void ApplyPositions ( Diagram diagram , LayoutGroup group , 
+		internal override void ApplyLayout ( Diagram diagram , LayoutGroup group , 
 			IDiagramDocument[] subgroups , 
 			double groupOffsetX , double groupOffsetY )
 		{
@@ -77,7 +78,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				groupOffsetX, 
 				groupOffsetY );
 
-			group.ApplyLayout ( );
+			group.Sync ( );
 
 			PostProcessLayout ( diagram , group);
 		}
@@ -89,13 +90,13 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// </summary>
 		private void PostProcessLayout ( Diagram diagram , LayoutGroup group)
 		{
-			foreach ( LayoutLink link in group.Links )
+			foreach ( AbstractFCLink link in group.Links )
 			{
 				var link2 = link.Owner as DiagramLink;
 				if (link2 == null)
 					continue;
 
-				this.UpdateLinkAnchorPoints ( link2, true, true ) ;
+				this.CheckForLinkAnchors ( link2, true, true ) ;
 				link2.UpdateFromPoints ( ) ;
 			}
 
@@ -106,16 +107,16 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			diagram.RouteAllLinks();
 			diagram.RoutingOptions.Anchoring = cachedAnchoring;
 
-			this.ApplyVertexOffsets();
-			this.RestoreAfterRun(diagram);
+			this.AddRouteOnResumeOfGroups();
+			this.EndLayout(diagram);
 		}
 
 		/// <summary>
 		/// Post-processing runs once, from the completion handler of whichever animation finishes
-		/// last. If ApplyLayoutAnimated adds no animations, no handler is attached and that step
+		/// last. If Sync adds no animations, no handler is attached and that step
 		/// does not run here.
 		/// </summary>
-		internal override void ArrangeAnimated ( Diagram diagram , LayoutGroup group , 
+		internal override void ApplyLayoutWithAnimation ( Diagram diagram , LayoutGroup group , 
 			IDiagramDocument[] subgroups , 
 			AnimationOptions animationOptions , 
 			double groupOffsetX , 
@@ -128,7 +129,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			List<Animation> animations = 
 				new List < Animation > ( );
 
-			group.ApplyLayoutAnimated ( false , animationOptions , animations ) ;
+			group.Sync ( false , animationOptions , animations ) ;
 			// The closure captures this counter. Each completion decrements it, and only the
 			// handler that brings it to zero applies the link points and post-processes.
 			int pendingAnimations = animations.Count;
@@ -139,8 +140,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				{
 					if ( --pendingAnimations == 0 )
 					{
-						foreach ( LayoutLink link in group.Links )
-							link.ApplyPoints ( 
+						foreach ( AbstractFCLink link in group.Links )
+							link.Update ( 
 								groupOffsetX , 
 								groupOffsetY ) ;
 						this.PostProcessLayout(diagram, group);
@@ -152,9 +153,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			}
 		}
 
-		private SwimlaneLayoutEngine CreateAlgorithm ( )
+		private IxvoTran.Layout.SwimlaneLayout CreateAlgorithm ( )
 		{
-			return new SwimlaneLayoutEngine ( ) ;
+			return new IxvoTran.Layout.SwimlaneLayout ( ) ;
 		}
 
 		/// <summary>
@@ -162,11 +163,11 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// forceIncremental. When no SwimlaneGrid is assigned, the diagram's LaneGrid is adapted
 		/// through LaneGrid. Each call replaces the laneGrid field.
 		/// </summary>
-		private SwimlaneLayoutOptions CreateAlgorithmParameters ( Diagram diagram, bool forceIncremental )
+		private IxvoTran.Layout.SwimlaneLayoutInfo CreateAlgorithmParameters ( Diagram diagram, bool forceIncremental )
 		{
 			// These are casts by numeric value, so Orientation and Orientation2, and Direction and
 			// DirectionKind, must keep matching member values.
-			var swimlaneGrid = new SwimlaneLayoutOptions()
+			var swimlaneGrid = new IxvoTran.Layout.SwimlaneLayoutInfo()
 			{
 				Orientation = (Orientation2)this.Orientation,
 				Direction = (DirectionKind)this.Direction
@@ -388,7 +389,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		public void SetLeftMargin(double value)
 		{
 			if (grid != null)
-				grid.LeftMargin  = value - grid.GetRowHeaderBounds().Width;
+				grid.TopLeft = new Point(value - grid.RowHeadersWidth, grid.TopLeft.Y);
 		}
 
 		/// <summary>
@@ -397,7 +398,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		public void SetTopMargin(double value)
         {
             if (grid != null)
-				grid.TopMargin = value - grid.GetColumnHeaderBounds().Height;
+				grid.TopLeft = new Point(grid.TopLeft.X, value - grid.ColumnHeadersHeight);
         }
     }
 }

@@ -9,9 +9,11 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using common::IxvoTran.Animations;
+using IxvoTran.Layout;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
 	/// <summary>
 	/// Implements a topological ordering.
 	/// </summary>
@@ -30,25 +32,25 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		#endregion
 
 		#region Topological Layout - methods overriding IxvoTran.Diagramming.Wpf.Layout
-		internal override LayoutNode2 CreateLayout(Diagram diagram, System.Collections.IEnumerable nodes)
+		internal override LayoutGroup CreateLayoutGraph(Diagram diagram, System.Collections.IEnumerable nodes)
 		{
 			DataBoundDiagram dataDiagram = diagram as DataBoundDiagram;
 			// The last argument is always true here, while FlowchartLayout passes its
 			// IgnoreRepeatingLinks setting, so repeating links are always set aside.
 			if (dataDiagram != null)
-				return new DataBoundLayoutNode(dataDiagram, nodes, KeepGroupLayout, false, true, true, true);
+				return new DataBoundLayoutGroup(dataDiagram, nodes, KeepGroupLayout, false, true, true, true);
 			else
-				return new LayoutNode2(diagram, nodes, KeepGroupLayout, false, true, true, true);
+				return new LayoutGroup(diagram, nodes, KeepGroupLayout, false, true, true, true);
 		}
 
-		internal override IDiagramDocument[] ApplyLayout(Diagram diagram, LayoutNode2 node, bool countOnly)
+		internal override IDiagramDocument[] RunLayout(Diagram diagram, LayoutGroup node, bool countOnly)
 		{
-			IDiagramDocument[] graphs = SplitIntoGraphs(node, diagram, splitGraph, false);
+			IDiagramDocument[] graphs = Decompose(node, diagram, splitGraph, false);
 
-			foreach (LayoutNode2 g in graphs)
+			foreach (LayoutGroup g in graphs)
 			{
-				RemoveRepeatingLinks(g);
-				CheckGateways(g);
+				AssignItemIds(g);
+				AssignClusterInDegree(g);
 			}
 
 			if (EnableParallelism && graphs.Length > 1)
@@ -56,7 +58,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				try
 				{
 					Parallel.ForEach(
-						graphs.Cast<LayoutNode2>(),
+						graphs.Cast<LayoutGroup>(),
 						new ParallelOptions()
 						{
 							MaxDegreeOfParallelism = MaxDegreeOfParallelism
@@ -65,9 +67,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 						{
 							// Each worker creates its own arranger and options, so none is shared
 							// between threads.
-							LinearArranger gl = CreateGraphLayout();
-							LayoutOptions4 arr = CreateArrangement();
-							gl.ArrangeDiagram(g, arr);
+							IxvoTran.Layout.TopologicalLayout gl = CreateGraphLayout();
+							TopologicalLayoutInfo arr = CreateArrangement();
+							gl.Arrange(g, arr);
 						});
 				}
 				catch (AggregateException)
@@ -77,56 +79,56 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			}
 			else
 			{
-				LinearArranger gl = CreateGraphLayout();
-				LayoutOptions4 arr = CreateArrangement();
-				foreach (LayoutNode2 g in graphs)
-					gl.ArrangeDiagram(g, arr);
+				IxvoTran.Layout.TopologicalLayout gl = CreateGraphLayout();
+				TopologicalLayoutInfo arr = CreateArrangement();
+				foreach (LayoutGroup g in graphs)
+					gl.Arrange(g, arr);
 			}
 
 			// Link fixes run after all graphs are arranged, whichever path arranged them, and
 			// before conversion to diagram space.
-			foreach (LayoutNode2 g in graphs)
-				FixLinks(g, true);
+			foreach (LayoutGroup g in graphs)
+				OrganizeGroup(g, true);
 
-			ConvertToDiagramSpace();
+			ClearItemLayouts();
 
 			return graphs;
 		}
 
-		internal override void ApplyLayoutResult(Diagram diagram, LayoutNode2 graph, IDiagramDocument[] graphs, double offsetX, double offsetY)
+		internal override void ApplyLayout(Diagram diagram, LayoutGroup graph, IDiagramDocument[] graphs, double offsetX, double offsetY)
 		{
 			// Reshapes every non-ignored link in the diagram into a single-segment Bezier, not
 			// only the links of the laid-out graphs, before node positions are applied.
 			foreach (DiagramLink link in diagram.Links)
-				if (!link.IsLayoutIgnored())
+				if (!link.IgnoreLayout)
 				{
 					link.AutoRoute = false;
 					link.Shape = LinkShape.Bezier;
 					link.SegmentCount = 1;
 				}
 
-			foreach (LayoutNode2 g in graphs)
+			foreach (LayoutGroup g in graphs)
 			{
 				g.Offset = new Point(offsetX, offsetY);
-				g.UpdateGraph();
+				g.Sync();
 			}
 
-			FixDummyNodes();
-			FixLandBackLinks(diagram);
+			AddRouteOnResumeOfGroups();
+			EndLayout(diagram);
 		}
 		#endregion
 
 		#region Topological Layout - private methods
-		private LinearArranger CreateGraphLayout()
+		private IxvoTran.Layout.TopologicalLayout CreateGraphLayout()
 		{
-			return new LinearArranger();
+			return new IxvoTran.Layout.TopologicalLayout();
 		}
 
-		private LayoutOptions4 CreateArrangement()
+		private TopologicalLayoutInfo CreateArrangement()
 		{
 			// The enum casts map by numeric value, so Orientation2 and DirectionKind must keep
 			// members matching Orientation and Direction.
-			return new LayoutOptions4()
+			return new TopologicalLayoutInfo()
 			{
 				Orientation = (Orientation2)this.Orientation,
 				Direction = (DirectionKind)this.Direction,
@@ -265,7 +267,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			public TopologicalLayout layout;
 		}
 
-		internal override void AnimateLayout(Diagram diagram, LayoutNode2 graph, IDiagramDocument[] graphs, AnimationOptions options, double offsetX, double offsetY)
+		internal override void ApplyLayoutWithAnimation(Diagram diagram, LayoutGroup graph, IDiagramDocument[] graphs, AnimationOptions options, double offsetX, double offsetY)
 		{
 			TopologicalLayoutState animator = new TopologicalLayoutState();
 			animator.diagram = diagram;
@@ -274,7 +276,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			animator.layout = this;
 			animator.pendingCount = graphs.Length;
 
-			foreach (LayoutNode2 g in graphs)
+			foreach (LayoutGroup g in graphs)
 			{
 				EventHandler OnComplete = null;
 
@@ -282,7 +284,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					new List<Animation>();
 
 				g.Offset = new Point(offsetX, offsetY);
-				g.AnimateGraph(false, options, animations);
+				g.Sync(false, options, animations);
 
 				int count = animations.Count;
 				foreach (Animation anim in animations)
@@ -297,7 +299,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 							// non-ignored link in the diagram.
 							foreach (DiagramLink link in diagram.Links)
 							{
-								if (link.IsLayoutIgnored())
+								if (link.IgnoreLayout)
 									continue;
 
 								link.AutoRoute = false;
@@ -307,16 +309,16 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 							foreach (IDiagramLink l in g.Links)
 							{
-								LayoutLink bl = l as LayoutLink;
-								bl.FixLinkPoints(offsetX, offsetY);
+								AbstractFCLink bl = l as AbstractFCLink;
+								bl.Update(offsetX, offsetY);
 							}
 
 							// pendingCount counts graphs, so dummy nodes and land-back links are
 							// fixed once, after the last graph finishes.
 							if (--animator.pendingCount == 0)
 							{
-								this.FixDummyNodes();
-								this.FixLandBackLinks(diagram);
+								this.AddRouteOnResumeOfGroups();
+								this.EndLayout(diagram);
 							}
 						}
 					};

@@ -11,6 +11,7 @@ using common::IxvoTran.Animations ;
 
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
+	using Animation = common::IxvoTran.Animations.Animation;
 	/// <summary>
 	/// Performs triangular layout on simple, connected graphs.
 	/// </summary>
@@ -36,7 +37,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 		#region Layout protected overrides
 
-		internal override LayoutGroup CreateGraph ( Diagram diagram , 
+		internal override LayoutGroup CreateLayoutGraph ( Diagram diagram , 
 			System.Collections.IEnumerable nodes )
 		{
 			DataBoundDiagram dbdiagram = diagram as DataBoundDiagram;
@@ -47,7 +48,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				this.KeepGroupLayout, true, true, true, true);
 		}
 
-		internal override IDiagramDocument[] ComputeLayout ( Diagram diagram , 
+		internal override IDiagramDocument[] RunLayout ( Diagram diagram , 
 			LayoutGroup group , bool useExistingVertexPositions )
 		{
 			// Configure composite vertices
@@ -55,12 +56,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			{
 				// The graph is split into subgroups, and each is prepared on its own before the
 				// triangular arrangement.
-				subgroups = this.SplitComponents ( group , diagram , true , false ) ;
+				subgroups = this.Decompose ( group , diagram , true , false ) ;
 
 				foreach ( LayoutGroup editable in subgroups )
 				{
-					this.PreventLinkNodeIntersections ( editable ) ;
-					this.PreventLanelessNodes ( editable ) ;
+					this.AssignItemIds ( editable ) ;
+					this.AssignClusterInDegree ( editable ) ;
 				}
 			}
 
@@ -83,9 +84,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 							// links follow the configured orientation, spaced by GridSize (75 by
 							// default).
 							if (tempSubgroup.Nodes.Count >= 3)
-								lagme.Apply ( tempSubgroup , algorithmParameters ) ;
+								lagme.Arrange ( tempSubgroup , algorithmParameters ) ;
 							else
-								this.SetShortLinksNearestOrientation(
+								this.ProcessOneAndTwoNodeGraphs(
 									tempSubgroup, 
 									algorithmParameters.Orientation, 
 									algorithmParameters.GridSize);
@@ -106,9 +107,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				foreach (LayoutGroup tempSubgroup in subgroups)
 				{
 					if (tempSubgroup.Nodes.Count >= 3)
-						lagme.ApplyWithCallback(tempSubgroup, algorithmParameters, args);
+						lagme.Arrange(tempSubgroup, algorithmParameters, args);
 					else
-						this.SetShortLinksNearestOrientation(
+						this.ProcessOneAndTwoNodeGraphs(
 							tempSubgroup,
 							algorithmParameters.Orientation,
 							algorithmParameters.GridSize);
@@ -117,14 +118,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 			// Endpoints and vertex offsets are prepared once all subgroups are done.
 			foreach ( LayoutGroup tempSubgroup in subgroups )
-				this.UpdateLinkEndpoints ( tempSubgroup , true ) ;
+				this.OrganizeGroup ( tempSubgroup , true ) ;
 
-			this.PrepareVertexOffsets ( ) ;
+			this.ClearItemLayouts ( ) ;
 
 			return subgroups;
 		}
 
-		internal override void ApplyPositions ( Diagram diagram , LayoutGroup group , 
+		internal override void ApplyLayout ( Diagram diagram , LayoutGroup group , 
 			IDiagramDocument[] subgroups , 
 			double groupOffsetX , double groupOffsetY )
 		{
@@ -143,7 +144,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					groupOffsetX , 
 					groupOffsetY ) ;
 
-				vertex.ApplyLayout ( ) ;
+				vertex.Sync ( ) ;
 			}
 
 			PostProcessLayout ( diagram, group, subgroups );
@@ -157,32 +158,32 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		{
 			foreach ( LayoutGroup tempGroup in subgroups )
 			{
-				foreach ( LayoutLink link in tempGroup.Links )
+				foreach ( AbstractFCLink link in tempGroup.Links )
 				{
 					var link2 = link.Owner as DiagramLink;
 					if (link2 == null)
 						continue;
 
-					this.UpdateLinkAnchorPoints ( link2 , true , false ) ;
+					this.CheckForLinkAnchors ( link2 , true , false ) ;
 					link2.UpdateFromPoints ( ) ;
 				}
 			}
 
 			// Ignored links were not laid out by the applier, so here they are only rerouted for
 			// the anchoring style.
-			foreach ( LayoutLink link2 in group.IgnoredLinks )
+			foreach ( AbstractFCLink link2 in group.IgnoredLinks )
 			{
 				var link = link2.Owner as DiagramLink ;
 				if ( link != null )
 					link.RouteForAnchoringStyle(this.Anchoring);
 			}
 
-			this.ApplyVertexOffsets();
+			this.AddRouteOnResumeOfGroups();
 
-			this.RestoreAfterRun(diagram);
+			this.EndLayout(diagram);
 		}
 
-		internal override void ArrangeAnimated ( Diagram diagram , LayoutGroup group , IDiagramDocument[] subgroups , 
+		internal override void ApplyLayoutWithAnimation ( Diagram diagram , LayoutGroup group , IDiagramDocument[] subgroups , 
 			AnimationOptions animationOptions , 
 			double groupOffsetX , double groupOffsetY )
 		{
@@ -206,7 +207,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				List < Animation > animations =
 					new List < Animation > ( );
 
-				compVertex.ApplyLayoutAnimated ( false , animationOptions , animations ) ;
+				compVertex.Sync ( false , animationOptions , animations ) ;
 				int pendingAnimations = animations.Count;
 
 				foreach ( Animation a in animations )
@@ -215,8 +216,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					{
 						if ( --pendingAnimations == 0 )
 						{
-							foreach ( LayoutLink link in compVertex.Links )
-								link.ApplyPoints ( 
+							foreach ( AbstractFCLink link in compVertex.Links )
+								link.Update ( 
 									groupOffsetX , 
 									groupOffsetY ) ;
 							if ( --layoutIterator == 0 )
@@ -229,18 +230,18 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		}
 
 		// create the algorithm instance that needs to be invoked
-		private NodeLayoutApplier CreateAlgorithm()
+		private IxvoTran.Layout.TriangularLayout CreateAlgorithm()
 		{
-			return new NodeLayoutApplier();
+			return new IxvoTran.Layout.TriangularLayout();
 		}
 
 		/// <summary>
 		/// The orientation is cast by numeric value, so Orientation and Orientation2 must keep
 		/// matching member values.
 		/// </summary>
-		private LayoutOptionsBase CreateAlgorithmParameters()
+		private IxvoTran.Layout.TriangularLayoutInfo CreateAlgorithmParameters()
 		{
-			return new LayoutOptionsBase()
+			return new IxvoTran.Layout.TriangularLayoutInfo()
             {
 				Orientation = (Orientation2)this.Orientation,
 				BendNonplanarLinks = this.BendNonplanarLinks,

@@ -117,7 +117,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 		protected override object CreateNode(Rect bounds)
 		{
-			VirtualNode node = new VirtualNode();
+			NodeItem node = new NodeItem();
 			node.Bounds = bounds;
 			if (Factory.Items != null)
 				Factory.Items.Add(node, node);
@@ -132,18 +132,18 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// </summary>
 		protected override void RemoveNode(INode virtualNode)
 		{
-			(Diagram as VirtualizingDiagram).VirtualNodes.Remove((virtualNode as VirtualFCNode).Owner as VirtualNode);
+			(Diagram as VirtualizingDiagram).VirtualNodes.Remove((virtualNode as VirtualFCNode).Owner as NodeItem);
 		}
 
 		/// <summary>
-		/// Both ends must be VirtualFCNode wrapping VirtualNode owners; otherwise the ends are
+		/// Both ends must be VirtualFCNode wrapping NodeItem owners; otherwise the ends are
 		/// null.
 		/// </summary>
 		protected override object CreateLink(INode origin, INode destination)
 		{
-			VirtualLink link = new VirtualLink();
-			link.Origin = (origin as VirtualFCNode).Owner as VirtualNode;
-			link.Destination = (destination as VirtualFCNode).Owner as VirtualNode;
+			LinkItem link = new LinkItem();
+			link.Origin = (origin as VirtualFCNode).Owner as NodeItem;
+			link.Destination = (destination as VirtualFCNode).Owner as NodeItem;
 			if (Factory.Items != null)
 				Factory.Items.Add(link, link);
 
@@ -154,7 +154,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 		protected override void RemoveLink(ILink virtualLink)
 		{
-			(Diagram as VirtualizingDiagram).VirtualLinks.Remove((virtualLink as VirtualFCLink).Owner as VirtualLink);
+			(Diagram as VirtualizingDiagram).VirtualLinks.Remove((virtualLink as VirtualFCLink).Owner as LinkItem);
 		}
 	}
 

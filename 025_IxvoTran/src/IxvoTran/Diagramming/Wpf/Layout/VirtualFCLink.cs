@@ -11,7 +11,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 	/// </summary>
 	internal class VirtualFCLink : AbstractFCLink
 	{
-        private VirtualLink _link;
+        private LinkItem _link;
 
         private bool _keepGroups;
 		private bool _ignoreLinkDirection;
@@ -34,7 +34,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			_weight = 1;
 		}
 
-        public void Create(VirtualLink link,
+        public void Create(LinkItem link,
             bool keepGroups,
             bool ignoreLinkDirection,
             bool ignoreReflexiveLinks,

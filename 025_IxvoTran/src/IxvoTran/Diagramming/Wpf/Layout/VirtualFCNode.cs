@@ -7,12 +7,12 @@ using IxvoTran.Layout;
 namespace IxvoTran.Diagramming.Wpf.Layout
 {
 	/// <summary>
-	/// Layout node wrapping a VirtualNode such as a group; link lists are gathered from the factory
+	/// Layout node wrapping a NodeItem such as a group; link lists are gathered from the factory
 	/// instead of from diagram items.
 	/// </summary>
 	internal class VirtualFCNode : AbstractFCNode
 	{
-		private VirtualNode _node;
+		private NodeItem _node;
 
 		private bool _keepGroups;
 		private bool _ignoreLinkDirection;
@@ -42,7 +42,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			_weight = 1;
 		}
 
-        public void Create(VirtualNode node, 
+        public void Create(NodeItem node, 
 			bool keepGroups, 
 			bool ignoreLinkDirection, 
 			bool ignoreReflexiveLinks,

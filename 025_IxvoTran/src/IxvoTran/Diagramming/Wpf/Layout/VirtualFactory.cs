@@ -18,9 +18,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					_objects.Add(item, item);
 			}
 
-			_nodes = new Dictionary<VirtualNode, INode>();
+			_nodes = new Dictionary<NodeItem, INode>();
 			_orderedNodes = new NodeCollection();
-			_links = new Dictionary<VirtualLink, ILink>();
+			_links = new Dictionary<LinkItem, ILink>();
 			_orderedLinks = new LinkCollection();
 			_pendingCreation = new List<IFactoryObject>();
 			_ignoredLinks = new List<ILink>();
@@ -29,7 +29,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 		public virtual INode CreateNode(object node, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks)
 		{
-			VirtualNode vnode = node as VirtualNode;
+			NodeItem vnode = node as NodeItem;
 			if (vnode == null)
 				return null;
 
@@ -53,7 +53,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 		public ILink CreateLink(object link, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks)
 		{
-			VirtualLink vlink = link as VirtualLink;
+			LinkItem vlink = link as LinkItem;
 			if (vlink == null)
 				return null;
 
@@ -130,9 +130,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		}
 
 		private Dictionary<object, object> _objects;
-		private Dictionary<VirtualNode, INode> _nodes;
+		private Dictionary<NodeItem, INode> _nodes;
 		private NodeCollection _orderedNodes;
-		private Dictionary<VirtualLink, ILink> _links;
+		private Dictionary<LinkItem, ILink> _links;
 		private LinkCollection _orderedLinks;
 		private List<IFactoryObject> _pendingCreation;
 		private List<ILink> _ignoredLinks;

@@ -21,6 +21,12 @@ using StringFormat = System.Drawing.StringFormat;
 
 namespace IxvoTran.Diagramming.Wpf.Export
 {
+	// The core's namespace holds WPF types of these names; the PDF is drawn with GDI+'s.
+	using Font = System.Drawing.Font;
+	using StringFormat = System.Drawing.StringFormat;
+	using StringFormatFlags = System.Drawing.StringFormatFlags;
+	using StringTrimming = System.Drawing.StringTrimming;
+
 	/// <summary>
 	/// Generates a PDF report with diagram view.
 	/// </summary>
@@ -73,7 +79,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				foreach(DiagramPage page in diagramDoc.Pages)
 					generateReport(page, graphics, GetExportBounds(page), page.MeasureUnit);
 			}
-			GraphicsHelper.Cleanup();
+			WpfToGdi.DisposeImages();
 		}
 
 		/// <summary>
@@ -92,7 +98,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				foreach (DiagramPage page in diagramDoc.Pages)
 					generateReport(page, graphics, GetExportBounds(page), page.MeasureUnit);
 			}
-			GraphicsHelper.Cleanup();
+			WpfToGdi.DisposeImages();
 		}
 
 		/// <summary>
@@ -107,7 +113,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			{
 				generateReport(diagram, graphics, GetExportBounds(diagram), diagram.MeasureUnit);
 			}
-			GraphicsHelper.Cleanup();
+			WpfToGdi.DisposeImages();
 		}
 
 		/// <summary>
@@ -122,7 +128,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			{
 				generateReport(diagram, graphics, GetExportBounds(diagram), diagram.MeasureUnit);
 			}
-			GraphicsHelper.Cleanup();
+			WpfToGdi.DisposeImages();
 		}
 
 		void generateReport(Diagram diagram, PdfGraphics graphics, Rect exportBounds, GraphicsUnit unitBounds)
@@ -175,7 +181,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			else
 			{
 				// fixed page size
-				SizeF size = GraphicsHelper.PageSizeFromPageSize(PageSize, PageOrientation);
+				SizeF size = Globals.GetPageSize(PageSize, PageOrientation);
 				Rect r = new Rect(0, 0, size.Width, size.Height);
 				pageR = drawingUnit.Convert(r, pageUnit);
 				// With a fixed paper size the paginator gets the paper minus margins, so larger
@@ -206,7 +212,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 
 			// Static factor from the diagram's measure unit to points; it is set before the page
 			// loop renders anything.
-			GraphicsHelper.scale = from.Convert(1, drawingUnit);
+			WpfToGdi.scale = from.Convert(1, drawingUnit);
 
 			// Automatic page size always yields a single page, whatever the paginator could
 			// produce.
@@ -242,13 +248,13 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			// baseTransform is what nested groups inherit. The scale transform is added only for
 			// drawing here, so it is applied once rather than again at each nesting level.
 			Transform baseTransform = combineTransforms(mVisual.Transform, parTransform);
-			Transform combinedTransform = combineTransforms(baseTransform, GraphicsHelper.scaleTransform);
+			Transform combinedTransform = combineTransforms(baseTransform, WpfToGdi.scaleTransform);
 
 			GraphicsPath clipPath = null;
 			System.Drawing.Drawing2D.GraphicsState oldState = null;
 			if (mVisual.ClipGeometry != null)
 			{
-				clipPath = GraphicsHelper.GraphicsPathFromGeometry(mVisual.ClipGeometry, combinedTransform);
+				clipPath = WpfToGdi.PathMaker(mVisual.ClipGeometry, combinedTransform);
 
 				// save the graphics state
 				oldState = graphics.Save();
@@ -294,7 +300,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 							// grab text characteristics
 							if (typeface != null)
 							{
-								gBrush = GraphicsHelper.GdiBrushFromWPFBrush(mGlyphRunDrawing.ForegroundBrush);
+								gBrush = WpfToGdi.BrushMaker(mGlyphRunDrawing.ForegroundBrush);
 								style = System.Drawing.FontStyle.Regular;
 								style |= (typeface.StyleSimulations & StyleSimulations.BoldSimulation) != 0 ? System.Drawing.FontStyle.Bold : 0;
 								style |= (typeface.StyleSimulations & StyleSimulations.ItalicSimulation) != 0 ? System.Drawing.FontStyle.Italic : 0;
@@ -333,7 +339,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 								if ((mGlyphRunDrawing.GlyphRun.BidiLevel % 2) != 0)
 									f.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
 								
-								using (var matrix = GraphicsHelper.GdiMatrixFromMatrixTransform(combinedTransform))
+								using (var matrix = WpfToGdi.MatrixMaker(combinedTransform))
 								{
 									var prevMatrix = graphics.Transform;
 									graphics.Transform = matrix;
@@ -343,7 +349,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                                     // the text's top-left lands there.
                                     Point drawLocation = mGlyphRunDrawing.Bounds.Location;
                                     drawLocation.X = gRect.Location.X;
-                                    graphics.DrawString(text, gFont, gBrush, GraphicsHelper.PointFromWPointF(drawLocation), f);
+                                    graphics.DrawString(text, gFont, gBrush, WpfToGdi.PointFMaker(drawLocation), f);
 									graphics.Transform = prevMatrix;
 								}
 
@@ -363,9 +369,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
 
 						if (mBmp != null)
 						{
-							Bitmap bmp = GraphicsHelper.BitmapFromBitmapSource(mBmp);
+							Bitmap bmp = WpfToGdi.ConvertImage(mBmp);
 							
-							using (var matrix = GraphicsHelper.GdiMatrixFromMatrixTransform(combinedTransform))
+							using (var matrix = WpfToGdi.MatrixMaker(combinedTransform))
 							{
 								var prevMatrix = graphics.Transform;
 								graphics.Transform = matrix;
@@ -397,7 +403,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				{
 					GeometryDrawing gDrawing = child as GeometryDrawing;
 
-					using (GraphicsPath path = GraphicsHelper.GraphicsPathFromGeometry(gDrawing, null))
+					using (GraphicsPath path = WpfToGdi.PathMaker(gDrawing, null))
 					{
 						// alert to nested visual render (object)
 						VisualBrush tmpVisual = gDrawing.Brush as VisualBrush;
@@ -435,14 +441,14 @@ namespace IxvoTran.Diagramming.Wpf.Export
 
 							gTransform.Append(combinedTransform.Value);
 
-							path.Transform(GraphicsHelper.GdiMatrixFromMatrix(gTransform));
+							path.Transform(WpfToGdi.MatrixMaker(gTransform));
 
 							// Empty paths are neither filled nor stroked.
 							if (path.PointCount > 0)
 							{
 								if (gDrawing.Brush != null)
 								{
-									using (Brush brush = GraphicsHelper.GdiBrushFromWPFBrush(gDrawing.Brush, gDrawing.Bounds, combinedTransform))
+									using (Brush brush = WpfToGdi.BrushMaker(gDrawing.Brush, gDrawing.Bounds, combinedTransform))
 									{
 										graphics.FillPath(brush, path);
 									}
@@ -451,7 +457,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 								// The stroke comes after the fill so the outline stays on top.
 								if (gDrawing.Pen != null)
 								{
-									using (Pen pen = GraphicsHelper.GdiPenFromWPFPen(gDrawing.Pen, gDrawing.Bounds, combinedTransform))
+									using (Pen pen = WpfToGdi.PenMaker(gDrawing.Pen, gDrawing.Bounds, combinedTransform))
 									{
 										graphics.DrawPath(pen, path);
 									}
@@ -501,7 +507,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			if (di != null && !pageRect.IntersectsWith(di.GetRepaintRect(false)))
 				return;
 
-			if (GraphicsHelper.IsVisible(visual))
+			if (WpfToGdi.IsVisible(visual))
 			{
 				System.Windows.Media.Transform baseTransform = System.Windows.Media.Transform.Identity;
 				System.Windows.Media.Transform childTransform = System.Windows.Media.Transform.Identity;
@@ -524,13 +530,13 @@ namespace IxvoTran.Diagramming.Wpf.Export
 
 				System.Windows.Media.Geometry clip = VisualTreeHelper.GetClip(visual);
 
-				System.Windows.Media.Transform combinedTransform = combineTransforms(baseTransform, GraphicsHelper.scaleTransform);
+				System.Windows.Media.Transform combinedTransform = combineTransforms(baseTransform, WpfToGdi.scaleTransform);
 
 				GraphicsPath clipPath = null;
 				System.Drawing.Drawing2D.GraphicsState oldState = null;
 				if (clip != null)
 				{
-					clipPath = GraphicsHelper.GraphicsPathFromGeometry(clip, combinedTransform);
+					clipPath = WpfToGdi.PathMaker(clip, combinedTransform);
 
 					// save the graphics state
 					oldState = graphics.Save();
@@ -576,7 +582,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				System.Windows.Media.Visual child = VisualTreeHelper.GetChild(vis, i) as System.Windows.Media.Visual;
 				if (child != null)
 				{
-					if (GraphicsHelper.IsVisible(child))
+					if (WpfToGdi.IsVisible(child))
 						renderToMetaFile(child, childTransform);
 				}
 			}
@@ -711,8 +717,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
         /// </summary>
         public HatchStyle? DrawingBrushReplacement
         {
-            get { return GraphicsHelper.DrawingBrushReplacement;  }
-            set { GraphicsHelper.DrawingBrushReplacement = value; }
+            get { return WpfToGdi.DrawingBrushReplacement;  }
+            set { WpfToGdi.DrawingBrushReplacement = value; }
         }
 
         /// <summary>

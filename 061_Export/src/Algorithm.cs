@@ -1,0 +1,12 @@
+/// <summary>
+/// The part's table of hidden strings, looked up by number (MeasurementLabel's number format).
+/// Its resource isn't in the project (hidden strings), so this decodes nothing: it hands back
+/// the number it is given, as text.
+/// </summary>
+internal static class Algorithm
+{
+	public static string hh(int id)
+	{
+		return id.ToString(System.Globalization.CultureInfo.InvariantCulture);
+	}
+}
