@@ -508,7 +508,11 @@ namespace ValmeZo
     {
         OnlySchema,
         OnlyData,
-        Both
+        Both,
+        IgnoreSchema,
+        WriteSchema,
+        TableSchemaWithoutResultColumn,
+        TableDataOnly
     }
 
     public enum SheetFilterMode

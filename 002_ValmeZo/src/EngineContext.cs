@@ -8,7 +8,7 @@ namespace ValmeZo
     /// What an action runs with: the connection its queries go to, the catalogs their names are
     /// read against, how they are parsed, and the markdown templates of a document.
     /// </summary>
-    public class EngineContext : IEngineContext
+    public partial class EngineContext : IEngineContext
     {
         public IDataSource Connection { get; set; }
         public IEnumerable<ICommonCatalog> Catalogs { get; set; } = Enumerable.Empty<ICommonCatalog>();

@@ -9,7 +9,7 @@ namespace ValmeZo
     /// the final filter over the columns, the top filter).
     /// </summary>
     [SDL("QUERY")]
-    public class Query
+    public partial class Query
     {
         public ICommonCatalog Catalog { get; set; }
         public ObservableCollection<QueryColumn> Columns { get; set; } = new ObservableCollection<QueryColumn>();

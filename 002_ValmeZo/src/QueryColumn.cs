@@ -6,7 +6,7 @@ namespace ValmeZo
     /// A column of a query: a business item of its catalog, with its order.
     /// </summary>
     [SDL("QUERY COLUMN")]
-    public class QueryColumn
+    public partial class QueryColumn
     {
         public string Name { get; set; }
         public ICommonBusinessItem BusinessItem { get; set; }

@@ -1,5 +1,7 @@
 using System;
 using ValmeZo;
+using Sydadex.Sql;
+using Language = ValmeZo.Language;
 
 namespace QuanoRex
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using ValmeZo;
+using Language = ValmeZo.Language;
 using Sydadex.Sql;
 using DorsaVel.Reports;
 

@@ -11,7 +11,7 @@ using MsExcel = Microsoft.Office.Interop.Excel;
 
 namespace QuanoRex
 {
-    public sealed class ExtensionesDeWorkBook
+    public static class ExtensionesDeWorkBook
     {
         const string DateTimeAttributeName = "Datetime";
 
@@ -63,7 +63,7 @@ namespace QuanoRex
             return GetSydadexXMLParts(wb, "QuanoRexConfiguration");
         }
 
-        public static Model.QuanoRexConfiguration ExcelConfiguration(Workbook wb)
+        public static Model.QuanoRexConfiguration ExcelConfiguration(this Workbook wb)
         {
             // Built only on first access: from the newest stored part if one exists, otherwise as
             // an empty configuration for the workbook.
@@ -77,12 +77,12 @@ namespace QuanoRex
             });
         }
 
-        public static IEnumerable<Model.Load> Loads(Workbook wb)
+        public static IEnumerable<Model.Load> Loads(this Workbook wb)
         {
             return ExcelConfiguration(wb).Loads.EmptyIfNull();
         }
 
-        public static IReadableFileLocation DefaultCatalogLocation(Workbook wb)
+        public static IReadableFileLocation DefaultCatalogLocation(this Workbook wb)
         {
             return ExcelConfiguration(wb).DefaultCatalog;
         }
@@ -90,7 +90,7 @@ namespace QuanoRex
         /// <summary>
         /// Permite eliminar un mapa del archivo de Excel y de la configuración actual
         /// </summary>
-        public static void RemoveXmlMap(Workbook wb, XmlMap map)
+        public static void RemoveXmlMap(this Workbook wb, XmlMap map)
         {
             var config = ExcelConfiguration(wb);
 
@@ -110,7 +110,7 @@ namespace QuanoRex
         /// <summary>
         /// Guarda la metadata en el libro
         /// </summary>
-        public static void SaveConfiguration(Workbook wb)
+        public static void SaveConfiguration(this Workbook wb)
         {
             // A null workbook is ignored instead of raising an error.
             if (wb != null)
@@ -124,7 +124,7 @@ namespace QuanoRex
         }
 
 
-        public static void SaveConfiguration(Workbook wb, QuanoRex.Model.QuanoRexConfiguration config)
+        public static void SaveConfiguration(this Workbook wb, QuanoRex.Model.QuanoRexConfiguration config)
         {
             if (wb != null)
             {
@@ -167,12 +167,12 @@ namespace QuanoRex
             return GenerarXMLPart(wb, config.ToXml()).Document.ToXml();
         }
 
-        public static string GenerateQuanoRexConfigurationCustomXml(Workbook wb)
+        public static string GenerateQuanoRexConfigurationCustomXml(this Workbook wb)
         {
             return GenerateQuanoRexConfigurationCustomXml(wb, ExcelConfiguration(wb));
         }
 
-        public static IEnumerable<PivotTable> AllPivotTables(Microsoft.Office.Interop.Excel.Workbook wb)
+        public static IEnumerable<PivotTable> AllPivotTables(this Microsoft.Office.Interop.Excel.Workbook wb)
         {
             foreach (Microsoft.Office.Interop.Excel.Worksheet item in wb.Sheets)
             {
@@ -183,7 +183,7 @@ namespace QuanoRex
             }
         }
 
-        public static IEnumerable<ListObject> ListObjects(Workbook wb)
+        public static IEnumerable<ListObject> ListObjects(this Workbook wb)
         {
             foreach (Worksheet sheet in wb.Sheets)
             {
@@ -198,7 +198,7 @@ namespace QuanoRex
         /// <summary>
         /// PARA USO DE VSTO
         /// </summary>
-        public static void UpdateAll(Workbook wb, EngineContext engine)
+        public static void UpdateAll(this Workbook wb, EngineContext engine)
         {
             engine.Execute(new UpdateWorkBookAction(wb));
             // The configuration is saved after the refresh so the stored queries reflect the
@@ -209,7 +209,7 @@ namespace QuanoRex
         /// <summary>
         /// Busca una lista por el nombre
         /// </summary>
-        public static ListObject FindTableByName(Workbook wb, string tableName)
+        public static ListObject FindTableByName(this Workbook wb, string tableName)
         {
             // Table names are compared ordinally and case-sensitively, and the first match in
             // sheet order wins. Returns null when no table matches.

@@ -13,7 +13,7 @@ namespace QuanoRex
 {
     public static class ExtensionesDeWorkSheet
     {
-        public static void SetNewQuery(Worksheet sheet, Query query, CatalogWithLocation cl)
+        public static void SetNewQuery(this Worksheet sheet, Query query, CatalogWithLocation cl)
         {
             // Defaults to A1 when the current selection is not a cell range, for example when a
             // chart or shape is selected.

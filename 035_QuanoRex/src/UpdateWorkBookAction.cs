@@ -1,4 +1,5 @@
 using ValmeZo;
+using Language = ValmeZo.Language;
 using QuanoRex;
 
 namespace QuanoRex
