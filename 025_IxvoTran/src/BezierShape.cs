@@ -11,11 +11,11 @@ using IxvoTran.Diagramming.Wpf;
 /// <summary>
 /// Cubic curve stored as four points: start, two controls, end. Most members assume exactly four.
 /// </summary>
-internal class BezierShape : OutlineVertex
+internal class BezierBuilder : ElementBuilder
 {
 	private List<Point> points = new List<Point>();
 
-	public BezierShape(BezierTemplate t)
+	public BezierBuilder(BezierTemplate t)
 	{
 		// Coordinates holds x,y pairs in start, control, control, end order, so at least eight
 		// values are read.
@@ -26,7 +26,7 @@ internal class BezierShape : OutlineVertex
 		points.Add(new Point(coord[6], coord[7])); // end
 	}
 
-	public BezierShape()
+	public BezierBuilder()
 	{
 		points.Add(new Point(5, 20));
 		points.Add(new Point(25, 5));
@@ -34,7 +34,7 @@ internal class BezierShape : OutlineVertex
 		points.Add(new Point(75, 20));
 	}
 
-	internal override ElementTemplate CreateTemplate()
+	internal override ElementTemplate ExportElement()
 	{
 		return new BezierTemplate(
 			points[0].X, points[0].Y, 
@@ -45,9 +45,9 @@ internal class BezierShape : OutlineVertex
 			StrokeDashStyle, StrokeThickness);
 	}
 
-	internal override OutlineVertex Clone()
+	internal override ElementBuilder Clone()
 	{
-		BezierShape copy = new BezierShape();
+		BezierBuilder copy = new BezierBuilder();
 		// Copies over the default points, which leaves the copy with exactly four.
 		for (int i = 0; i < 4; ++i)
 			copy.points[i] = this.points[i];
@@ -56,7 +56,7 @@ internal class BezierShape : OutlineVertex
 
 	protected override void OnRender(DrawingContext dc)
 	{
-		Draw(dc, GetGeometryPen());
+		Draw(dc, CreatePen());
 	}
 
 	public override void Draw(DrawingContext dc, Pen pen)
@@ -74,34 +74,34 @@ internal class BezierShape : OutlineVertex
 	/// <summary>
 	/// Skips points[0], since the figure's current point is taken as the curve start.
 	/// </summary>
-	public override void AppendToFigure(PathFigure pf)
+	public override void AddToPath(PathFigure pf)
 	{
 		pf.Segments.Add(
 			new BezierSegment(points[1], points[2], points[3], true));
 	}
 
-	internal override void DrawHandles(DrawingContext dc, Brush fill)
+	internal override void DrawControlPoints(DrawingContext dc, Brush fill)
 	{
 		for (int i = 0; i < 4; ++i)
-			DrawHandle(dc, points[i], fill);
+			DrawControlPoint(dc, points[i], fill);
 	}
 
 	internal override int HitTestHandle(Point position, double tolerance)
 	{
 		// The lowest index within tolerance wins when handles overlap.
 		for (int i = 0; i < 4; ++i)
-			if (Utilities.Distance(position, points[i]) < tolerance)
+			if (IxvoTran.Utilities.Distance(position, points[i]) < tolerance)
 				return i;
 		
 		return -1;
 	}
 
-	internal override void SetHandle(int pointIndex, Point p)
+	internal override void UpdateFromHandle(int pointIndex, Point p)
 	{
 		points[pointIndex] = p;
 	}
 
-	internal override int GetHandleCount()
+	internal override int GetLastHandle()
 	{
 		return 3;
 	}
@@ -116,15 +116,15 @@ internal class BezierShape : OutlineVertex
 		return points[3];
 	}
 
-	internal override OutlineVertex CreateEmpty()
+	internal override ElementBuilder NewInstance()
 	{
-		return new BezierShape();
+		return new BezierBuilder();
 	}
 
-	internal override double DistanceTo(Point p)
+	internal override double Distance(Point p)
 	{
 		// Treats the first four points as the curve's control polygon.
-		return Utilities.DistToBezier(p, points, 4);
+		return IxvoTran.Utilities.DistToBezier(p, new IxvoTran.Diagramming.Wpf.PointCollection(points), 4);
 	}
 
 	internal override void SaveState(BinaryWriter writer)
@@ -162,13 +162,13 @@ internal class BezierShape : OutlineVertex
 		return new Point(cx / 4, cy / 4);
 	}
 
-	internal override void MoveBy(Vector moveDelta)
+	internal override void Offset(Vector moveDelta)
 	{
 		for (int i = 0; i < 4; ++i)
 			points[i] += moveDelta;
 	}
 
-	internal override void SetEndpoints(Point start, Point end)
+	internal override void Orientate(Point start, Point end)
 	{
         points[0] = start;
         points[3] = end;
@@ -176,7 +176,7 @@ internal class BezierShape : OutlineVertex
         // Controls sit at one and two thirds of the chord, pushed to opposite sides by an eighth
         // of its length, giving an S shape. A zero-length chord divides by zero.
         Vector d = end - start;
-        Vector l = Utilities.Left(d) / d.Length;
+        Vector l = IxvoTran.Utilities.Left(d) / d.Length;
         points[1] = start + d / 3 + l * d.Length / 8;
         points[2] = start + 2 * d / 3 - l * d.Length / 8;
 	}

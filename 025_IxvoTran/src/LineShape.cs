@@ -8,35 +8,35 @@ using IxvoTran.Diagramming.Wpf;
 /// <summary>
 /// Straight outline piece held as two points; handle 0 is the start, handle 1 the end.
 /// </summary>
-internal class LineShape : OutlineVertex
+internal class LineBuilder : ElementBuilder
 {
 	private Point p0 = new Point(0, 0);
 	private Point p1 = new Point(100, 100);
 
-	public LineShape(LineTemplate t)
+	public LineBuilder(LineTemplate t)
 	{
 		p0 = t.StartPoint;
 		p1 = t.EndPoint;
 	}
 
-	public LineShape()
+	public LineBuilder()
 	{
 		p0 = new Point(5, 20);
 		p1 = new Point(75, 20);
 	}
 
-	public LineShape(Point a, Point b)
+	public LineBuilder(Point a, Point b)
 	{ p0 = a; p1 = b; }
 
-	internal override ElementTemplate CreateTemplate()
+	internal override ElementTemplate ExportElement()
 	{
 		return new LineTemplate(p0.X, p0.Y, p1.X, p1.Y,
 			StrokeColor, StrokeDashStyle, StrokeThickness);
 	}
 
-	internal override OutlineVertex Clone()
+	internal override ElementBuilder Clone()
 	{
-		LineShape copy = new LineShape();
+		LineBuilder copy = new LineBuilder();
 		copy.p0 = this.p0;
 		copy.p1 = this.p1;
 		return copy;
@@ -44,7 +44,7 @@ internal class LineShape : OutlineVertex
 
 	protected override void OnRender(DrawingContext dc)
 	{
-		Draw(dc, GetGeometryPen());
+		Draw(dc, CreatePen());
 	}
 
 	public override void Draw(DrawingContext dc, Pen pen)
@@ -56,16 +56,16 @@ internal class LineShape : OutlineVertex
 	/// Adds only the end point, since the figure's current point already serves as this piece's
 	/// start.
 	/// </summary>
-	public override void AppendToFigure(PathFigure pf)
+	public override void AddToPath(PathFigure pf)
 	{
 		pf.Segments.Add(
 			new LineSegment(p1, true));
 	}
 
-	internal override void DrawHandles(DrawingContext dc, Brush fill)
+	internal override void DrawControlPoints(DrawingContext dc, Brush fill)
 	{
-		DrawHandle(dc, p0, fill);
-		DrawHandle(dc, p1, fill);
+		DrawControlPoint(dc, p0, fill);
+		DrawControlPoint(dc, p1, fill);
 	}
 
 	/// <summary>
@@ -73,10 +73,10 @@ internal class LineShape : OutlineVertex
 	/// </summary>
 	internal override int HitTestHandle(Point position, double tolerance)
 	{
-		if (Utilities.Distance(position, p0) < tolerance)
+		if (IxvoTran.Utilities.Distance(position, p0) < tolerance)
 			return 0;
 
-		if (Utilities.Distance(position, p1) < tolerance)
+		if (IxvoTran.Utilities.Distance(position, p1) < tolerance)
 			return 1;
 
 		return -1;
@@ -85,7 +85,7 @@ internal class LineShape : OutlineVertex
 	/// <summary>
 	/// Any index other than 0 or 1 is ignored.
 	/// </summary>
-	internal override void SetHandle(int pointIndex, Point p)
+	internal override void UpdateFromHandle(int pointIndex, Point p)
 	{
 		if (pointIndex == 0) p0 = p;
 		if (pointIndex == 1) p1 = p;
@@ -101,9 +101,9 @@ internal class LineShape : OutlineVertex
 		return p1;
 	}
 
-	internal override double DistanceTo(Point p)
+	internal override double Distance(Point p)
 	{
-		return Utilities.DistToLineSegment(p, p0, p1);
+		return IxvoTran.Utilities.DistToLineSegment(p, p0, p1);
 	}
 
 	/// <summary>
@@ -125,23 +125,23 @@ internal class LineShape : OutlineVertex
 		p1 = BinaryExtensions.ReadPoint(reader);
 	}
 
-	internal override OutlineVertex CreateEmpty()
+	internal override ElementBuilder NewInstance()
 	{
-		return new LineShape();
+		return new LineBuilder();
 	}
 
 	internal override Point GetCenter()
 	{
-		return Utilities.Center(p0, p1);
+		return InternalUtils.MidPoint(p0, p1);
 	}
 
-	internal override void MoveBy(Vector moveDelta)
+	internal override void Offset(Vector moveDelta)
 	{
 		p0 += moveDelta;
 		p1 += moveDelta;
 	}
 
-	internal override void SetEndpoints(Point start, Point end)
+	internal override void Orientate(Point start, Point end)
 	{
 		p0 = start;
 		p1 = end;

@@ -1,12 +1,14 @@
+using IxvoTran.Diagramming.Wpf;
+
 /// <summary>
 /// Holds the record of a removal: the vertex list, the index within it, the states before and
 /// after, and a numeric Type whose meaning the callers assign.
 /// </summary>
-internal class RemoveResult
+internal class RemoveElementResult
 {
 	private int type;
 
-	private System.Collections.Generic.List<OutlineVertex> target;
+	private System.Collections.Generic.List<ElementBuilder> target;
 
     private int index;
 
@@ -24,7 +26,7 @@ internal class RemoveResult
         }
     }
 
-    public System.Collections.Generic.List<OutlineVertex> Target
+    public System.Collections.Generic.List<ElementBuilder> Target
     {
         get {
             return target;
@@ -62,5 +64,14 @@ internal class RemoveResult
         set {
             nextState = value;
         }
+    }
+
+    /// <summary>
+    /// The Type values: RemoveElementCommand restores a Type of 0 into the outline and a Type of 2 as
+    /// a decoration.
+    /// </summary>
+    internal static class RemovedElementType
+    {
+        internal const int Decoration = 2;
     }
 }

@@ -5,9 +5,12 @@ using System.Windows.Media;
 using IxvoTran;
 using IxvoTran.Diagramming.Wpf;
 
-internal class ShapeElement : InteractiveElement
+namespace IxvoTran.Diagramming.Wpf
 {
-	public ShapeElement(List<OutlineVertex> outline)
+
+internal class FilledDecorationBuilder : InteractiveElement
+{
+	public FilledDecorationBuilder(List<ElementBuilder> outline)
 	{
 		this.Outline = outline;
 
@@ -15,7 +18,7 @@ internal class ShapeElement : InteractiveElement
 		this.StrokeThickness = 1;
 	}
 
-	public List<OutlineVertex> Outline
+	public List<ElementBuilder> Outline
 	{
 		get { return this.outline; }
 		set { this.outline = value; }
@@ -29,7 +32,7 @@ internal class ShapeElement : InteractiveElement
 
 	private static void OnFillColorChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
 	{
-		((ShapeElement)sender).OnUndoablePropertyChanged(new PropertyChangeArgs(e.Property, e.OldValue, e.NewValue));
+		((FilledDecorationBuilder)sender).OnUndoablePropertyChanged(new PropertyChangeArgs(e.Property, e.OldValue, e.NewValue));
 	}
 
 	protected override void OnRender(DrawingContext context)
@@ -37,32 +40,32 @@ internal class ShapeElement : InteractiveElement
 		base.OnRender(context);
 		// While FillColor still holds the registered default of FillColorProperty, the shape is
 		// filled with white.
-		context.DrawGeometry(new SolidColorBrush(this.FillColor == InternalUtils.fnt ? Colors.White : this.FillColor), this.CreateStrokePen(), this.CreateGeometry());
+		context.DrawGeometry(new SolidColorBrush(this.FillColor == InternalUtils.Empty ? Colors.White : this.FillColor), this.CreatePen(), this.CreateGeometry());
 	}
 
 	private PathGeometry CreateGeometry()
 	{
 		var figure = new PathFigure();
 		// Outline must not be empty, or indexing [0] throws. Rendering, hit testing, bounds and
-		// GetHandleAt all build this geometry.
+		// HitTestHandle all build this geometry.
 		figure.StartPoint = this.Outline[0].GetStartPoint();
 
 		foreach (var vertex in this.Outline)
-			vertex.AppendToFigure(figure);
+			vertex.AddToPath(figure);
 
 		return new PathGeometry(new PathFigure[] { figure });
 	}
 
-	internal override void DrawOutline(DrawingContext context, Brush brush)
+	internal override void DrawControlPoints(DrawingContext context, Brush brush)
 	{
 		if (this.Outline.Count > 0)
 		{
-			this.DrawHandle(context, this.GetCenter(), brush);
-			context.DrawRectangle(null, new Pen(Brushes.Gray, this.GetZoomFactor()), this.GetBounds());
+			this.DrawControlPoint(context, this.GetCenter(), brush);
+			context.DrawRectangle(null, new Pen(Brushes.Gray, this.PixelSize()), this.GetBounds());
 		}
 	}
 
-	internal override double HitTestDistance(Point point)
+	internal override double Distance(Point point)
 	{
 		// This is a fixed score rather than a distance. Any point inside the fill returns 5, and
 		// outside points never hit.
@@ -87,7 +90,7 @@ internal class ShapeElement : InteractiveElement
 	/// The center is tested first, so handle 0 wins when a point is within threshold of both. A
 	/// return of -1 means no handle.
 	/// </summary>
-	internal override int GetHandleAt(Point point, double threshold)
+	internal override int HitTestHandle(Point point, double threshold)
 	{
 		Point center = this.GetCenter();
 		if (Utilities.Distance(point, center) < threshold)
@@ -114,7 +117,7 @@ internal class ShapeElement : InteractiveElement
 
 		foreach (var vertex in this.Outline)
 		{
-			Point point = vertex.GetCenterPoint();
+			Point point = vertex.GetCenter();
 			center.X += point.X;
 			center.Y += point.Y;
 		}
@@ -145,9 +148,9 @@ internal class ShapeElement : InteractiveElement
 	/// <summary>
 	/// AffectsRender redraws the shape on change, and the callback reports each change as undoable.
 	/// </summary>
-	public static DependencyProperty FillColorProperty = DependencyProperty.Register("FillColor", typeof(Color), typeof(ShapeElement), new FrameworkPropertyMetadata(InternalUtils.fnt, FrameworkPropertyMetadataOptions.AffectsRender, OnFillColorChanged));
+	public static DependencyProperty FillColorProperty = DependencyProperty.Register("FillColor", typeof(Color), typeof(FilledDecorationBuilder), new FrameworkPropertyMetadata(InternalUtils.Empty, FrameworkPropertyMetadataOptions.AffectsRender, OnFillColorChanged));
 
-	private List<OutlineVertex> outline;
+	private List<ElementBuilder> outline;
 }
 
 internal abstract class OutlineVertex : InteractiveElement
@@ -172,7 +175,7 @@ internal abstract class OutlineVertex : InteractiveElement
 		return 1;
 	}
 
-	internal override double HitTestDistance(Point point)
+	internal override double Distance(Point point)
 	{
 		return double.MaxValue;
 	}
@@ -182,4 +185,5 @@ internal abstract class OutlineVertex : InteractiveElement
 
 	internal virtual void AdjustHandle(double position, Point point)
 	{ }
+}
 }

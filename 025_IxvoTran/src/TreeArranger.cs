@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
+using IxvoTran.Layout;
 
 /// <summary>
 /// Implements a layout algorithm for trees.
@@ -44,7 +45,7 @@ internal class TreeArranger : IPlacementRule
         layoutBalance = new LayoutTree(opt.Balance, opt.BalanceFunction);
         // If the layout tree cannot be built, the method returns false before any node has been
         // moved.
-        if (!layoutBalance.BuildLayoutTree(root, opt.EnableAssistants, opt.CompactAssistants, true))
+        if (!layoutBalance.Build(root, opt.EnableAssistants, opt.CompactAssistants, true))
             return false; 
 
         // size of each level = width of the widest node on the level 
@@ -131,9 +132,9 @@ internal class TreeArranger : IPlacementRule
                         TreeNode rightChild = null;
 
                         foreach (TreeNode child in n.Children)
-                            if (child.AssistantPosition == Side2.Left)
+                            if (child.AssistantPosition == AssistantPosition.Left)
                                 leftChild = child;
-                            else if (child.AssistantPosition == Side2.Right)
+                            else if (child.AssistantPosition == AssistantPosition.Right)
                                 rightChild = child;
 
                         if (leftChild != null && rightChild != null)
@@ -230,7 +231,7 @@ internal class TreeArranger : IPlacementRule
                         if (opt.IsHorizontal)
                         {
                             double relativeOffset = 0;
-                            if (n.AssistantPosition == Side2.Left)
+                            if (n.AssistantPosition == AssistantPosition.Left)
                                 relativeOffset = peersBounds.Y + peersBounds.Height / 2 - unionAssistants.Bottom - opt.NodeDistance / 2;
                             else
                                 relativeOffset = peersBounds.Y + peersBounds.Height / 2 - unionAssistants.Top + opt.NodeDistance / 2;
@@ -239,7 +240,7 @@ internal class TreeArranger : IPlacementRule
                         else
                         {
                             double relativeOffset = 0;
-                            if (n.AssistantPosition == Side2.Left)                                                                     
+                            if (n.AssistantPosition == AssistantPosition.Left)                                                                     
                                 relativeOffset = peersBounds.X + peersBounds.Width / 2 - unionAssistants.Right - opt.NodeDistance / 2;
                             else                                    
                                 relativeOffset = peersBounds.X + peersBounds.Width / 2 - unionAssistants.Left + opt.NodeDistance / 2;
@@ -257,7 +258,7 @@ internal class TreeArranger : IPlacementRule
                             Rect unionAssistants = NodeUnionBoundsRec(n);
 
 
-                            if (n.AssistantPosition == Side2.Right)
+                            if (n.AssistantPosition == AssistantPosition.Right)
                             {
                                 if (assistantRight != null)
                                 {
@@ -327,9 +328,9 @@ internal class TreeArranger : IPlacementRule
                 // has been placed, so that later assistants of the same parent line up against it.
                 if (n.AssistantType != AssistantType.None && opt.EnableAssistants)
                 {
-                    if (n.AssistantPosition == Side2.Left)
+                    if (n.AssistantPosition == AssistantPosition.Left)
                         assistantsLeft[n.Parent] = n;
-                    else if (n.AssistantPosition == Side2.Right)
+                    else if (n.AssistantPosition == AssistantPosition.Right)
                         assistantsRight[n.Parent] = n;
                 }
             }
@@ -456,7 +457,7 @@ internal class TreeArranger : IPlacementRule
         }
 
         // commit the new bounds to the diagram nodes
-        layoutBalance.BalanceBranch(layoutBalance.Root, new TreeOperation(new TreeOperationCallback(NotifyLayoutingDone)));
+        layoutBalance.WalkTree(layoutBalance.Root, new TreeOperation(new TreeOperationCallback(NotifyLayoutingDone)));
 
         if (progress != null)
             progress(differentManipulationsAmount, differentManipulationsAmount);
@@ -592,10 +593,10 @@ internal class TreeArranger : IPlacementRule
         // doubles in OffsetLayoutingNode, so the values must stay as doubles.
         TreeOperation lo = new TreeOperation(new TreeOperationCallback(OffsetLayoutingNode));
 
-        lo.Add(RelativeXOffset, dx);
-        lo.Add(RelativeYOffset, dy);
+        lo.SetData(RelativeXOffset, dx);
+        lo.SetData(RelativeYOffset, dy);
 
-        this.layoutBalance.BalanceBranch(n, lo);
+        this.layoutBalance.WalkTree(n, lo);
     }
 
     /// <summary>
@@ -617,8 +618,8 @@ internal class TreeArranger : IPlacementRule
     /// <param name="o">Optional parameters.</param>
     void OffsetLayoutingNode(TreeNode n, TreeOperation o)
     {
-        double dx = (double)o.GetOption(RelativeXOffset);
-        double dy = (double)o.GetOption(RelativeYOffset);
+        double dx = (double)o.GetData(RelativeXOffset);
+        double dy = (double)o.GetData(RelativeYOffset);
 
         Rect pos = n.Bounds;
         pos.Offset(dx, dy);

@@ -180,7 +180,7 @@ namespace Photoalbum
             {
                 layout = new TreeLayout(
                    diagram.Nodes.GetAt(0), TreeLayoutType.Cascading,
-                   false, TreeLayoutLinkType.Cascading,
+                   false, TreeLayoutLinkType.Cascading2,
                    TreeLayoutDirections.TopToBottom, 40, 20, true, new Size(15, 15));
             }
             layout.Arrange(diagram);

@@ -784,6 +784,20 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
+		/// Returns the nodes that contain the point (177's Photoalbum finds the drop target with it).
+		/// </summary>
+		public DiagramNodeCollection GetNodesAt(Point point)
+		{
+			DiagramNodeCollection nodes = new DiagramNodeCollection();
+			foreach (DiagramNode node in GetNodesAt(point, 0))
+			{
+				if (node.ContainsPoint(point))
+					nodes.Add(node);
+			}
+			return nodes;
+		}
+
+		/// <summary>
 		/// Grows the diagram's bounds to take in the item, as AutoResize allows.
 		/// </summary>
 		public void ResizeToFitItem(DiagramItem item)

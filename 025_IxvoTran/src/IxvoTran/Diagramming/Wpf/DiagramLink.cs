@@ -1121,7 +1121,19 @@ namespace IxvoTran.Diagramming.Wpf
 		public Brush HeadStroke
 		{
 			get { return headStroke; }
-			set { headStroke = value; Repaint(false); }
+			set { SetValue(HeadStrokeProperty, value); }
+		}
+
+		/// <summary>Identifies the HeadStroke dependency property (styles set it).</summary>
+		public static readonly DependencyProperty HeadStrokeProperty = DependencyProperty.Register(
+			"HeadStroke", typeof(Brush), typeof(DiagramLink),
+			new PropertyMetadata(null, OnHeadStrokeChanged));
+
+		private static void OnHeadStrokeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			DiagramLink link = (DiagramLink)d;
+			link.headStroke = (Brush)e.NewValue;
+			link.Repaint(false);
 		}
 
 		/// <summary>

@@ -21,7 +21,7 @@ namespace IxvoTran.Diagramming.Wpf
         /// <seealso cref="StrokeDashStyle" />
         public static DependencyProperty StrokeDashStyleProperty =
 			DependencyProperty.Register(ResourceStrings.GetString(57070),
-				typeof(DashStyle), typeof(OutlineVertex),
+				typeof(DashStyle), typeof(ElementBuilder),
 				new FrameworkPropertyMetadata(DashStyles.Solid,
 					FrameworkPropertyMetadataOptions.AffectsRender,
 					new PropertyChangedCallback(OnStrokeDashStyleChanged)));
@@ -36,7 +36,7 @@ namespace IxvoTran.Diagramming.Wpf
         /// <seealso cref="StrokeColor" />
         public static DependencyProperty StrokeColorProperty =
 			DependencyProperty.Register(ResourceStrings.GetString(57118),
-				typeof(Color), typeof(OutlineVertex),
+				typeof(Color), typeof(ElementBuilder),
 				new FrameworkPropertyMetadata(InternalUtils.Empty,
 					FrameworkPropertyMetadataOptions.AffectsRender,
 					new PropertyChangedCallback(OnStrokeColorChanged)));
@@ -51,7 +51,7 @@ namespace IxvoTran.Diagramming.Wpf
         /// <seealso cref="StrokeThickness" />
         public static DependencyProperty StrokeThicknessProperty =
 			DependencyProperty.Register(ResourceStrings.GetString(58340),
-				typeof(double), typeof(OutlineVertex),
+				typeof(double), typeof(ElementBuilder),
 				new FrameworkPropertyMetadata(-1.0,
 					FrameworkPropertyMetadataOptions.AffectsRender,
 					new PropertyChangedCallback(OnStrokeThicknessChanged)));
@@ -131,12 +131,12 @@ namespace IxvoTran.Diagramming.Wpf
         /// <summary>
         /// Returns a Pen object that is consistent with current custom pen configuration.
         /// </summary>
-        protected internal Pen CreateStrokePen()
+        protected internal Pen CreatePen()
         {
 			// -1 is the "not set" value. The width then follows the canvas zoom instead, so at
 			// zoom 2 the stroke is 2 wide.
 			double strokeWidth = StrokeThickness != -1 ?
-				StrokeThickness : GetZoomFactor();
+				StrokeThickness : PixelSize();
 
 			// The registered default colour counts as unset and is drawn in black.
 			return new Pen(new SolidColorBrush(
@@ -147,7 +147,7 @@ namespace IxvoTran.Diagramming.Wpf
         /// <summary>
         /// Draws the control point as a small square.
         /// </summary>
-        protected void DrawHandle(DrawingContext drawingContext,
+        protected void DrawControlPoint(DrawingContext drawingContext,
             Point pt, Brush fillBrush)
         {
             // The square is 4 by 4 and is shifted by half its size so it is centred on the point.
@@ -156,13 +156,13 @@ namespace IxvoTran.Diagramming.Wpf
             Rect r = new Rect(pt, new Size(4, 4));
             r.Offset(-2, -2);
             drawingContext.DrawRectangle(fillBrush,
-                new Pen(Brushes.Black, GetZoomFactor()), r);
+                new Pen(Brushes.Black, PixelSize()), r);
         }
         
 		/// <summary>
 		/// Abstract method to be implemented by the heirs.
 		/// </summary>
-		internal abstract void DrawOutline(DrawingContext c, Brush stroke);
+		internal abstract void DrawControlPoints(DrawingContext c, Brush stroke);
 
         /// <summary>
         /// Fields are written as colour, dash style, then thickness, and LoadState reads them in
@@ -183,7 +183,7 @@ namespace IxvoTran.Diagramming.Wpf
             StrokeThickness = reader.ReadDouble();
         }
 
-        internal object SaveStateBytes()
+        internal object SaveState()
         {
             // GetBuffer returns the stream's underlying array, which can be longer than the bytes
             // written. LoadState reads only the fields it expects, so any trailing bytes are left
@@ -197,10 +197,10 @@ namespace IxvoTran.Diagramming.Wpf
         }
 
         /// <summary>
-        /// The state must be a byte array in the layout that SaveStateBytes produces. Any other
+        /// The state must be a byte array in the layout that SaveState() produces. Any other
         /// type fails the cast with an InvalidCastException.
         /// </summary>
-        internal void LoadStateBytes(object state)
+        internal void LoadState(object state)
         {
             using (BinaryReader binaryReader = new BinaryReader(new
                 MemoryStream((byte[])state)))
@@ -209,17 +209,17 @@ namespace IxvoTran.Diagramming.Wpf
             }
         }
 
-		internal abstract double HitTestDistance(Point point);
+		internal abstract double Distance(Point point);
 
 		/// <summary>
-		/// Elements without handles return 0 here and leave MoveHandle empty.
+		/// Elements without handles return 0 here and leave UpdateFromHandle empty.
 		/// </summary>
-		internal virtual int GetHandleAt(Point point, double radius)
+		internal virtual int HitTestHandle(Point point, double radius)
 		{
 			return 0;
 		}
 
-        internal virtual void MoveHandle(int handle, Point point)
+        internal virtual void UpdateFromHandle(int handle, Point point)
         {
         }
 
@@ -227,7 +227,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// An element whose visual parent is not a ShapeDesignerCanvas, including one with no
 		/// parent, uses a zoom of 1.0.
 		/// </summary>
-		internal double GetZoomFactor()
+		internal double PixelSize()
 		{
 			ShapeDesignerCanvas canvas = VisualParent as ShapeDesignerCanvas;
 			return canvas != null ? canvas.GetZoomFactor() : 1.0;

@@ -17,6 +17,9 @@ namespace IxvoTran.Diagramming.Wpf
 	{
 		internal static readonly Point EmptyPoint = new Point();
 
+		/// <summary>The "not set" colour: the registered default of the shape designer's stroke and fill colours.</summary>
+		internal static readonly Color Empty = new Color();
+
 		internal static Point MidPoint(Point a, Point b)
 		{
 			return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);

@@ -162,6 +162,12 @@ namespace IxvoTran.Diagramming.Wpf
 			set { innerList[index] = value; }
 		}
 
+		/// <summary>Returns the item at the specified index (as the other collections' GetAt).</summary>
+		public T GetAt(int index)
+		{
+			return innerList[index];
+		}
+
 		/// <summary>Returns the items as an array.</summary>
 		public T[] ToArray()
 		{

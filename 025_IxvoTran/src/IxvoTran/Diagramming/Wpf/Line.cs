@@ -575,7 +575,7 @@ namespace IxvoTran.Diagramming.Wpf
 		private static void OnRoundedCournerRadiusChanged( DependencyObject d,
 			DependencyPropertyChangedEventArgs e )
 		{
-			((InteractiveElement)d).OnUndoablePropertyChanged( new UndoablePropertyChangedEventArgs(
+			((InteractiveElement)d).OnUndoablePropertyChanged( new PropertyChangeArgs(
 				e.Property, e.OldValue, e.NewValue ) );
 		}
 

@@ -145,6 +145,37 @@ namespace IxvoTran.Diagramming.Wpf
 			set { image = value; Repaint(false); }
 		}
 
+		/// <summary>
+		/// Resizes the node to the size of its image, once the image's size is known (ported from
+		/// 139's ShapeNode).
+		/// </summary>
+		public void ResizeToFitImage()
+		{
+			if (Image == null)
+				return;
+
+			// Only the measured DesiredSize gives the image's dimensions.
+			System.Windows.Controls.Image measured = new System.Windows.Controls.Image();
+			measured.Source = Image;
+			ResizeToFitImageHandler(measured, null);
+			measured.Stretch = Stretch.None;
+			measured.SizeChanged += ResizeToFitImageHandler;
+		}
+
+		/// <summary>
+		/// A width of zero means the image is not measured yet: the node stays as it is and the
+		/// handler stays subscribed until the first nonzero width.
+		/// </summary>
+		private void ResizeToFitImageHandler(object sender, EventArgs e)
+		{
+			System.Windows.Controls.Image measured = sender as System.Windows.Controls.Image;
+			if (measured != null && measured.DesiredSize.Width != 0)
+			{
+				Bounds = new Rect(Bounds.TopLeft, measured.DesiredSize);
+				measured.SizeChanged -= ResizeToFitImageHandler;
+			}
+		}
+
 		/// <summary>Gets or sets how the image is placed in the node.</summary>
 		public ImageAlign ImageAlign
 		{
