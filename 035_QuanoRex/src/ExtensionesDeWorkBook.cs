@@ -162,7 +162,7 @@ namespace QuanoRex
         /// <summary>
         /// Crea el Xml de Documento de configuración para guardar en el archivo de Excel
         /// </summary>
-        public static string GenerateQuanoRexConfigurationCustomXml(Workbook wb, Model.QuanoRexConfiguration config)
+        public static string GenerateQuanoRexConfigurationCustomXml(this Workbook wb, Model.QuanoRexConfiguration config)
         {
             return GenerarXMLPart(wb, config.ToXml()).Document.ToXml();
         }

@@ -17,6 +17,11 @@ namespace QuanoRex
 
         public static Microsoft.Office.Interop.Excel.Application Excel { get; private set; }
 
+        protected override Microsoft.Office.Tools.Ribbon.IRibbonExtension[] CreateRibbonObjects()
+        {
+            return new Microsoft.Office.Tools.Ribbon.IRibbonExtension[] { new Ribbon1() };
+        }
+
         public static Microsoft.Office.Interop.Excel.Worksheet ActiveSheet => (Microsoft.Office.Interop.Excel.Worksheet)Excel.ActiveSheet;
     }
 

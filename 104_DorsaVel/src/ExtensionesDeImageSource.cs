@@ -78,7 +78,7 @@ namespace DorsaVel
             file.WriteBytes(bytes);
         }
 
-        public static System.Drawing.Bitmap ToBitmap(ImageSource img)
+        public static System.Drawing.Bitmap ToBitmap(this ImageSource img)
         {
             using (MemoryStream stream = new MemoryStream())
             {

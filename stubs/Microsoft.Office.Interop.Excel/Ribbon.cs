@@ -18,6 +18,14 @@ namespace Microsoft.Office.Tools
 		}
 
 		protected Factory Factory { get; private set; }
+
+		/// <summary>
+		/// The ribbons the host creates for the add-in.
+		/// </summary>
+		protected virtual IRibbonExtension[] CreateRibbonObjects()
+		{
+			return new IRibbonExtension[0];
+		}
 	}
 
 	public class Factory
@@ -121,7 +129,11 @@ namespace Microsoft.Office.Tools.Ribbon
 		public IList<RibbonGroup> Groups { get; } = new List<RibbonGroup>();
 	}
 
-	public abstract class RibbonBase : Component
+	public interface IRibbonExtension
+	{
+	}
+
+	public abstract class RibbonBase : Component, IRibbonExtension
 	{
 		protected RibbonBase(RibbonFactory factory)
 		{

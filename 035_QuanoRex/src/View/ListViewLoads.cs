@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using DorsaVel;
+using Sydadex.Sql;
 using ValmeZo;
 using ValmeZo.Language;
 using DorsaVel.Controls;

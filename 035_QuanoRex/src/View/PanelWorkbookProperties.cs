@@ -189,7 +189,7 @@ namespace QuanoRex.View
             // Writes the current in-memory configuration, unsaved edits included, not the copy
             // stored in the workbook.
             string str = Workbook.GenerateQuanoRexConfigurationCustomXml(Configuration);
-            System.IO.FileInfo fi = ValmeZo.TempDirectory.GetTempFile(ValmeZo.FileExtensions.Xml);
+            System.IO.FileInfo fi = ValmeZo.TempDirectory.GetTempFile(ValmeZo.FileExtensions.xml);
             fi.WriteText(str.ToString());
             // Opens the temporary file with whatever program the system associates with XML files.
             fi.Start();

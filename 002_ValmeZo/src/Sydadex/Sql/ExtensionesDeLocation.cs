@@ -12,6 +12,8 @@ namespace Sydadex.Sql
     /// </summary>
     public static class ExtensionesDeLocation
     {
+        public static bool IsNullOrEmpty(this ILocation location) => location == null || location.Localizator.IsNullOrEmpty();
+
         public static bool Exists(this ILocation location) =>
             location != null && (File.Exists(location.Localizator) || Directory.Exists(location.Localizator));
 

@@ -41,9 +41,25 @@ namespace Sydadex.Sql.Serialization
             if (tag == null)
                 return expected.IsClass && !expected.IsAbstract ? expected : null;
             return LoadedClasses()
-                .Where(t => expected.IsAssignableFrom(t) && t.SdlTag() == tag && t.GetConstructor(Type.EmptyTypes) != null)
+                .Where(t => Fits(t, tag, expected))
                 .OrderByDescending(Priority)
                 .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// A class whose base type can't be loaded on this host (its assembly is absent) fits
+        /// nothing, as the classes GetTypes can't load are skipped above.
+        /// </summary>
+        static bool Fits(Type t, string tag, Type expected)
+        {
+            try
+            {
+                return expected.IsAssignableFrom(t) && t.SdlTag() == tag && t.GetConstructor(Type.EmptyTypes) != null;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
     }
 }
