@@ -35,7 +35,8 @@ namespace IxvoTran.RealTimeCharting.Wpf
         {
             if ((Count > 0) && (MaxHistory > 0))
             {
-                _history.Insert(0, new float[][] { Copy(X, 0, Count), Copy(Y, 0, Count) });
+                // X and Y hold exactly Count points and are replaced below, so they move as they are.
+                _history.Insert(0, new float[][] { X, Y });
                 if (_history.Count > MaxHistory)
                     _history.RemoveRange((int)MaxHistory, _history.Count - (int)MaxHistory);
             }

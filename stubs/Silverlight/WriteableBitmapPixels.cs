@@ -17,7 +17,10 @@ namespace System.Windows.Media.Imaging
 				{
 					return copies.GetValue(bitmap, b =>
 					{
-						b.Changed += (sender, e) => copies.Remove(b);
+						// One handler per copy: it goes with the copy it drops.
+						EventHandler dropCopy = null;
+						dropCopy = (sender, e) => { b.Changed -= dropCopy; copies.Remove(b); };
+						b.Changed += dropCopy;
 						BitmapSource source = b.Format == PixelFormats.Pbgra32
 							? (BitmapSource)b : new FormatConvertedBitmap(b, PixelFormats.Pbgra32, null, 0);
 						int[] pixels = new int[b.PixelWidth * b.PixelHeight];

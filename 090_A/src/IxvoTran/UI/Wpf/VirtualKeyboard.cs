@@ -289,7 +289,10 @@ namespace IxvoTran.UI.Wpf
 			Rect bounds = new Rect(key.Left, key.Top, Math.Max(0, key.Width), Math.Max(0, key.Height));
 			dc.DrawRoundedRectangle(fill, sKeyBorder, bounds, 4, 4);
 
-			ImageSource image = string.IsNullOrEmpty(key.Image) ? null : sImageConverter.Convert(key.Image, typeof(ImageSource), null, CultureInfo.CurrentCulture) as ImageSource;
+			ImageSource image = null;
+			// Loaded once per path: every hover and press redraws all keys.
+			if (!string.IsNullOrEmpty(key.Image) && !mImages.TryGetValue(key.Image, out image))
+				mImages[key.Image] = image = sImageConverter.Convert(key.Image, typeof(ImageSource), null, CultureInfo.CurrentCulture) as ImageSource;
 			if (image != null)
 			{
 				double size = Math.Min(bounds.Width, bounds.Height) * 0.7;
@@ -463,6 +466,7 @@ namespace IxvoTran.UI.Wpf
 		private bool mLicensed;
 		private string mLicenseKey = "";
 		private HwndSource mHwndSource;
+		private readonly Dictionary<string, ImageSource> mImages = new Dictionary<string, ImageSource>();
 
 		#endregion
 	}
