@@ -89,8 +89,8 @@ namespace DorsaVel
 
         static bool RejectsChildren(Nodo nodo, Type itemType)
         {
-            if (!typeof(INodeContainerRejectChildren<>).MakeGenericType(itemType).IsInstanceOfType(nodo)) return false;
             var i = typeof(INodeContainerRejectChildren<>).MakeGenericType(itemType);
+            if (!i.IsInstanceOfType(nodo)) return false;
             return (bool)i.GetProperty("RejectChildrenInAnyCase").GetValue(nodo) || (bool)i.GetProperty("RejectChildrenByDefault").GetValue(nodo);
         }
 

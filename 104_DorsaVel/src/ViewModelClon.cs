@@ -14,6 +14,7 @@ namespace DorsaVel
     public class ViewModelClon<T> : DynamicObject, INotifyPropertyChanged
     {
         readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+        readonly List<(PropertyInfo mine, PropertyInfo theirs)> ModelProperties;
 
         public T Source { get; }
         public object Owner { get; }
@@ -22,9 +23,10 @@ namespace DorsaVel
         {
             Source = source;
             Owner = owner;
+            ModelProperties = OwnerModelProperties().ToList();
             foreach (var p in Properties(source))
                 Values[p.Name] = p.GetValue(source);
-            foreach (var (mine, theirs) in OwnerModelProperties())
+            foreach (var (mine, theirs) in ModelProperties)
                 if (theirs.CanRead && mine.CanWrite) mine.SetValue(owner, theirs.GetValue(source));
         }
 
@@ -53,7 +55,7 @@ namespace DorsaVel
         /// </summary>
         PropertyInfo OwnerProperty(string name) =>
             Owner != null && ReferenceEquals(Owner, Source) ? Properties(Owner).FirstOrDefault(p => p.Name == name)
-            : OwnerModelProperties().Select(x => x.mine).FirstOrDefault(p => p.Name == name);
+            : ModelProperties.Select(x => x.mine).FirstOrDefault(p => p.Name == name);
 
         public override bool TryGetMember(GetMemberBinder binder, out object result)
         {
@@ -88,7 +90,7 @@ namespace DorsaVel
             if (ReferenceEquals(Owner, Source)) return;
             foreach (var p in Properties(Source).Where(p => p.CanWrite))
                 if (Values.TryGetValue(p.Name, out var v)) p.SetValue(Source, v);
-            foreach (var (mine, theirs) in OwnerModelProperties())
+            foreach (var (mine, theirs) in ModelProperties)
                 if (mine.CanRead && theirs.CanWrite) theirs.SetValue(Source, mine.GetValue(Owner));
         }
     }

@@ -27,12 +27,9 @@ namespace DorsaVel.Controls
             set => SetValue(NodoPadreProperty, value);
         }
 
-        Nodo _NodoPadre;
-
         void OnNodoPadreChanged(Nodo old, Nodo value)
         {
             if (old != null) old.SubNodosActualizados -= OnNodoPadreActualizado;
-            _NodoPadre = value;
             Items.Clear();
             if (value == null) return;
             value.TreeViewDeRepresentacion = this;
@@ -50,13 +47,13 @@ namespace DorsaVel.Controls
 
         void OnNodoPadreActualizado(object sender, EventArgs e)
         {
-            if (!_NodoPadre.MostrarComoPadre) MoverHijosDelNodoPadre();
+            if (!NodoPadre.MostrarComoPadre) MoverHijosDelNodoPadre();
         }
 
         void MoverHijosDelNodoPadre()
         {
-            var hijos = _NodoPadre.Items.Cast<object>().ToList();
-            _NodoPadre.Items.Clear();
+            var hijos = NodoPadre.Items.Cast<object>().ToList();
+            NodoPadre.Items.Clear();
             Items.Clear();
             foreach (var h in hijos) Items.Add(h);
         }

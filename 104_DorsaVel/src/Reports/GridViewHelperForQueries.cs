@@ -36,7 +36,7 @@ namespace DorsaVel.Reports
         {
             base.OnShowGridMenu(sender, e);
             if (e.MenuType == GridMenuType.RowCell && e.MenuInfo.Column?.DataContext is QueryColumnViewModel col && col.Column.BusinessItem?.HasListOfValues() == true)
-                AddSelectionCommandsForDimensionColumn(col.Column, (DataView as DataViewBase)?.GetRowCellValue(e.MenuInfo.RowHandle, e.MenuInfo.Column), e.MenuInfo.Menu);
+                AddSelectionCommandsForDimensionColumn(col.Column, DataView?.GetRowCellValue(e.MenuInfo.RowHandle, e.MenuInfo.Column), e.MenuInfo.Menu);
         }
 
         /// <summary>
