@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using DorsaVel;
 using Xunit;
 
-// One test at a time, as the other WPF-backed test assemblies: Mono's type loader may crash the
-// host when two tests load types that name the absent WPF assemblies at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // The copy a panel's bindings edit (Clon), as PanelBase.EstablecerViewModel and the panels that
 // bind to themselves (new Clon(this)) make it.
 public class PanelBindingCopyTests

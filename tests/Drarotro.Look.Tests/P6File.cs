@@ -1,9 +1,6 @@
 using System.IO;
 using Xunit;
 
-// The domain objects find the container through a static (DomainRepository): one test at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Drarotro.Look.Tests
 {
 	/// <summary>

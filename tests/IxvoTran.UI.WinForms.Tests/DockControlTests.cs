@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using IxvoTran.UI.WinForms;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace IxvoTran.UI.WinForms.Tests
 {
 	public class DockControlTests : IDisposable

@@ -6,10 +6,6 @@ using Sydadex.Sql;
 using ValmeZo;
 using Xunit;
 
-// Tests run one at a time: Mono's test host crashed now and then with the SDL type lookups of
-// two test classes running at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // The server administration program's (164) jobs on the model: its sites list and the
 // authorizations of the server's folders, written and read as the program does.
 public class ServerAdministrationTests
