@@ -65,6 +65,13 @@ namespace DevExpress.Xpf.Bars
 
     public class BarSubItem : BarLinkContainerItem { }
 
+    /// <summary>
+    /// A bar item as one bar or menu shows it.
+    /// </summary>
+    public class BarItemLinkBase : FrameworkContentElement { }
+    public class BarItemLink : BarItemLinkBase { }
+    public class BarSubItemLink : BarItemLink { }
+
     public class BarSplitButtonItem : BarItem
     {
         public static readonly DependencyProperty PopupControlProperty = DependencyProperty.Register(nameof(PopupControl), typeof(object), typeof(BarSplitButtonItem));

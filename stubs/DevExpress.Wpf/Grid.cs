@@ -192,6 +192,33 @@ namespace DevExpress.Xpf.Grid
     public enum HeaderPresenterType { Headers, GroupPanel, ColumnChooser }
 
     public enum MergeGroupPosition { None, Left, Right }
+
+    /// <summary>
+    /// What a grid row shows: its data row (Row) and the changes of its properties.
+    /// </summary>
+    public class DataObjectBase : DependencyObject, INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+    }
+
+    public class RowDataBase : DataObjectBase { }
+
+    public class RowData : RowDataBase
+    {
+        object _Row;
+        public object Row { get => _Row; set { _Row = value; OnPropertyChanged(nameof(Row)); } }
+    }
+
+    /// <summary>
+    /// The rows a grid view shows.
+    /// </summary>
+    public class RowsContainer
+    {
+        public ObservableCollection<RowDataBase> Items { get; } = new ObservableCollection<RowDataBase>();
+    }
+
+    public class DetailRowsContainer : RowsContainer { }
 }
 
 namespace DevExpress.Xpf.Grid.Printing { internal static class NamespaceAnchor { } }

@@ -17,6 +17,12 @@ namespace DorsaVel.Controls
         public string DisplayMemberPath { get => (string)GetValue(DisplayMemberPathProperty); set => SetValue(DisplayMemberPathProperty, value); }
 
         /// <summary>
+        /// Whether the text doesn't give a valid value (a field sets it as it checks its value).
+        /// </summary>
+        public static readonly DependencyProperty HasErrorProperty = DependencyProperty.Register(nameof(HasError), typeof(bool), typeof(TextBoxValue));
+        public bool HasError { get => (bool)GetValue(HasErrorProperty); set => SetValue(HasErrorProperty, value); }
+
+        /// <summary>
         /// Set while the value is being taken from the typed text, so the text isn't rewritten.
         /// </summary>
         protected bool IsUpdatingValueFromText { get; set; }

@@ -21,6 +21,12 @@ namespace DorsaVel.Reports
         public string CatalogGuid { get; private set; }
         public ICommonCatalog Catalog { get; private set; }
 
+        /// <summary>
+        /// The chosen catalog as a document names it.
+        /// </summary>
+        public CatalogDefinition CatalogDefinitionSeleccionado => SelectedCatalogLocation == null ? null
+            : new CatalogDefinition { Location = SelectedCatalogLocation, Name = SelectedCatalogLocation.FileNameWithoutExtension(), Guid = CatalogGuid };
+
         public PanelSeleccionCatalogo() : base(Common.Language.Literals.Catalog)
         {
             Recientes.ItemsSource = RecentCatalog.Items();
@@ -45,6 +51,9 @@ namespace DorsaVel.Reports
         /// Starts from the catalog a document uses (to pick it again or another).
         /// </summary>
         public PanelSeleccionCatalogo(IReadableFileLocation location, string catalogGuid) : this() => Seleccionar(location, catalogGuid);
+
+        public PanelSeleccionCatalogo(CatalogDefinition definition, string catalogGuid)
+            : this(definition?.Location == null ? null : definition.Location as IReadableFileLocation ?? new ReadableFileLocation(definition.Location.Localizator), catalogGuid) { }
 
         void Seleccionar(IReadableFileLocation location, string catalogGuid)
         {

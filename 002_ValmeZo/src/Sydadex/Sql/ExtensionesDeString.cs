@@ -15,6 +15,13 @@ namespace Sydadex.Sql
 
         public static bool IsNotNullOrEmpty(this string s) => !string.IsNullOrEmpty(s);
 
+        public static bool IsNullOrEmptyOrSpaces(this string s) => string.IsNullOrWhiteSpace(s);
+
+        /// <summary>
+        /// Whether the text can be a file's name (not empty, without the characters a name can't hold).
+        /// </summary>
+        public static bool IsValidFilenamePattern(this string s) => s.IsNotNullOrEmpty() && s.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) < 0;
+
         /// <summary>
         /// Equal ignoring case (and culture); two nulls are equal.
         /// </summary>

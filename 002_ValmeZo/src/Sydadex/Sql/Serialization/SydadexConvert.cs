@@ -15,7 +15,7 @@ namespace Sydadex.Sql
     /// object names its SDL tag under "SDL"; reading creates, for each tag, the loaded class that
     /// carries it (see SdlTypes), so a property typed by an interface gets its implementation back.
     /// Enum values are written by name; a [DontSerializeDefaultValue] property equal to its
-    /// [DefaultValue] and null values are left out.
+    /// [DefaultValue], [JsonIgnore] properties and null values are left out.
     /// </summary>
     public static class SydadexConvert
     {
@@ -73,7 +73,7 @@ namespace Sydadex.Sql
 
         static IEnumerable<PropertyInfo> Properties(Type t) =>
             t.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-             .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0);
+             .Where(p => p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0 && p.GetCustomAttribute<JsonIgnoreAttribute>() == null);
 
         static bool IsScalar(Type t)
         {

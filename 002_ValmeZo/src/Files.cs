@@ -1,7 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 
-namespace DorsaVel
+namespace ValmeZo
 {
     /// <summary>
     /// Programs of the system the applications open.
@@ -20,5 +21,13 @@ namespace DorsaVel
         public static Sydadex.Sql.IFileLocation ServerConfiguration => ValmeZo.ServerConfiguration.File;
 
         public static FileInfo OdbcAdministrator64 => Environment.Is64BitOperatingSystem ? new FileInfo(Path.Combine(Windows, "System32", "odbcad32.exe")) : null;
+
+        /// <summary>
+        /// The program of that file name in the first folder of the system's path that holds it;
+        /// null when none does.
+        /// </summary>
+        public static FileInfo FindExecutable(string fileName) =>
+            (Environment.GetEnvironmentVariable("PATH") ?? string.Empty).Split(Path.PathSeparator)
+                .Where(folder => folder.Length > 0).Select(folder => new FileInfo(Path.Combine(folder, fileName))).FirstOrDefault(f => f.Exists);
     }
 }

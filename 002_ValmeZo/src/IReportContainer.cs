@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace ValmeZo
+{
+    /// <summary>
+    /// A folder of a dashboard's report list.
+    /// </summary>
+    public interface IReportContainer : IContainer<IReportBase>, IReportBase
+    {
+        List<IReportBase> Items { get; }
+    }
+}

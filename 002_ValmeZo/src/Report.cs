@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Linq;
+using Sydadex.Sql;
+
+namespace ValmeZo
+{
+    /// <summary>
+    /// A report of a dashboard: its sheets, one of them shown (EsVisible).
+    /// </summary>
+    [SDL("REPORT")]
+    public class Report : IReport, IReportBase
+    {
+        public string Guid { get; set; } = System.Guid.NewGuid().ToString();
+        public string Name { get; set; }
+        public bool IsVisible { get; set; }
+        public List<Sheet> Sheets { get; set; } = new List<Sheet>();
+
+        Dashboard _Dashboard;
+        public Dashboard Dashboard => _Dashboard;
+        IDashboard IReport.Dashboard => _Dashboard;
+
+        internal void Link(Dashboard dashboard)
+        {
+            _Dashboard = dashboard;
+            foreach (var s in Sheets) s.Link(this);
+        }
+
+        public Sheet NewSheet(string name)
+        {
+            var sheet = new Sheet { Nombre = name };
+            sheet.Link(this);
+            Sheets.Add(sheet);
+            return sheet;
+        }
+
+        /// <summary>
+        /// A copy of the report with new identifiers, put after it in its dashboard.
+        /// </summary>
+        public Report Duplicate()
+        {
+            var copy = this.SydadexClone();
+            copy.Guid = System.Guid.NewGuid().ToString();
+            foreach (var s in copy.Sheets) s.Guid = System.Guid.NewGuid().ToString();
+            copy.IsVisible = false;
+            var reports = Dashboard.Reports;
+            reports.Insert(reports.IndexOf(this) + 1, copy);
+            copy.Link(Dashboard);
+            return copy;
+        }
+
+        public override string ToString() => Name;
+    }
+}
