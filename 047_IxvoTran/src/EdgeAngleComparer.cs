@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using IxvoTran;
 using IxvoTran.Graphs;
 using Microsoft.Maui.Graphics;
+using Point = Microsoft.Maui.Graphics.Point;
 
 /// <summary>
 /// Orders links by the angle of their far end, as seen from a point on the reference link's first segment.

@@ -2,7 +2,7 @@ using System;
 using Microsoft.Maui.Graphics;
 using IxvoTran.Layout;
 using IxvoTran.Layout.Layout3D;
-using View3D = IxvoTran.Diagramming.View3D;
+using View3D = IxvoTran.Layout.Layout3D.View3D;
 
 #pragma warning disable CS1591
 

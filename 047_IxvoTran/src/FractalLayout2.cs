@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using IxvoTran.Graphs;
 using Microsoft.Maui.Graphics;
+using Point = Microsoft.Maui.Graphics.Point;
 
 /// <summary>
 /// Applies a fractal layout.

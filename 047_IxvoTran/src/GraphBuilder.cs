@@ -27,7 +27,7 @@ static class GraphBuilder
 				x.Destination.data["Tag"] as Vertex);
 			edgeMap[edge] = x;
 			((IAnnotatedElement)x).data["Tag"] = edge;
-			edge.Weight = ((IAnnotatedElement)x).weight;
+			edge.Weight = (float)((IAnnotatedElement)x).weight;
 		}
 
 		return graph;

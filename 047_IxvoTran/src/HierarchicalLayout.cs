@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using IxvoTran.Graphs;
 using IxvoTran.Layout;
 using Microsoft.Maui.Graphics;
+using Point = Microsoft.Maui.Graphics.Point;
 
 /// <summary>
 /// The main options for <see cref="HierarchicalLayout2"/> are layers distance and layout type.
@@ -69,7 +70,7 @@ class HierarchicalLayout2
 			ITreeMapNode zz = nodeBackMap[node];
 			// The layer is read from the node's tags, so every node needs that entry or the
 			// conversion throws or gives 0.
-			node.layer = Convert.ToInt32(zz.tags[HierarchicalLayoutTraits.Layer]);
+			node.layer = Convert.ToInt32(zz.tags[HierarchicalLayoutTraits.Level]);
 		}
 
 		foreach (IxvoTran.Graphs.Edge edge in _layer.Edges)

@@ -216,8 +216,8 @@ internal static class LayeredLayoutHelper
 
     private static int ComparePriority(NodeBox first, NodeBox second)
     {
-        int aPos = first.Node.tags.Contains(SwimlaneLayoutTraits.PriorityPosition) ? (int)first.Node.tags[SwimlaneLayoutTraits.PriorityPosition] : int.MaxValue;
-        int bPos = second.Node.tags.Contains(SwimlaneLayoutTraits.PriorityPosition) ? (int)second.Node.tags[SwimlaneLayoutTraits.PriorityPosition] : int.MaxValue;
+        int aPos = first.Node.tags.Contains(SwimlaneLayoutTraits.SortOrder) ? (int)first.Node.tags[SwimlaneLayoutTraits.SortOrder] : int.MaxValue;
+        int bPos = second.Node.tags.Contains(SwimlaneLayoutTraits.SortOrder) ? (int)second.Node.tags[SwimlaneLayoutTraits.SortOrder] : int.MaxValue;
 
         return aPos.CompareTo(bPos);
     }
@@ -322,9 +322,8 @@ internal static class LayeredLayoutHelper
             edgeInLink[mirrorEdge] = thisLink;
 
             thisLink.Edge.data["Tag"] = mirrorEdge;
-            // The weight is narrowed to float before widening to double, so precision beyond float
-            // is lost.
-            mirrorEdge.Weight = (double)(float)thisLink.Edge.weight;
+            // The graph's edge weight is a float, so precision beyond float is lost.
+            mirrorEdge.Weight = (float)thisLink.Edge.weight;
         }
 
         return graph;

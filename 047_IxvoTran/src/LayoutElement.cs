@@ -23,6 +23,17 @@ internal abstract partial class LayoutElement : ITreeMapNode, IAnnotatedElement,
 		get;
 	}
 
+	public abstract EdgeCollection2 OutLinkSet
+	{
+		get;
+	}
+
+	public abstract Rect Bounds
+	{
+		get;
+		set;
+	}
+
 	public abstract Point position
 	{
 		get;

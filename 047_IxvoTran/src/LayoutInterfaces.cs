@@ -39,6 +39,7 @@ internal interface IAnnotatedElement
 internal interface ITreeMapNode : IAnnotatedElement, IComparable<ITreeMapNode>
 {
   EdgeCollection2 styleInfo { get; }
+  EdgeCollection2 OutLinkSet { get; }
   Point position { get; set; }
   ITreeMapNode parent { get; }
   NodeCollection children { get; }
@@ -55,6 +56,7 @@ internal interface IConnectorLink : Routable, IAnnotatedElement
   ITreeMapNode Destination { get; }
   PointList Points { get; set; }
   int Priority { get; set; }
+  bool Dirty { get; set; }
   object Tag { get; set; }
 }
 

@@ -25,6 +25,8 @@ internal abstract partial class LayoutItemBase : IConnectorLink, IxvoTran.Layout
 
     public abstract void Refresh();
 
+    public abstract void MoveBy(double dx, double dy);
+
     /// <summary>
     /// A general-purpose mark for algorithms. It is stored here and is not read anywhere in the
     /// code above.

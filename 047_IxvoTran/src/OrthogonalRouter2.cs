@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Maui.Graphics;
+using Point = Microsoft.Maui.Graphics.Point;
 using IxvoTran;
 using IxvoTran.Graphs;
 

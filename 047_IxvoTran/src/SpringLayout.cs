@@ -108,10 +108,10 @@ internal class SpringLayout
 		foreach (NodeBox box in layoutGraph.Boxes)
 		{
 			var state = new SpringNodeState();
-			if (box.Node != null && box.Node.tags.Contains(SpringLayoutTraits.Independent))
+			if (box.Node != null && box.Node.tags.Contains(SpringLayoutTraits.Frozen))
 			{
 				// The tag value is cast to bool, so it must hold a bool when present.
-				state.pinned = (bool)box.Node.tags[SpringLayoutTraits.Independent];
+				state.pinned = (bool)box.Node.tags[SpringLayoutTraits.Frozen];
 			}
 			else
 			{

@@ -113,7 +113,7 @@ internal class TreeLayoutEngine
                         item.Side = Corner.BottomLeft;
                         break;
                     }
-                case IxvoTran.Layout.AssistantType.Assistant:
+                case IxvoTran.Layout.AssistantType.Normal:
                     {
                         if (previous == Corner.TopRight)
                         {
@@ -405,7 +405,7 @@ internal class TreeLayoutEngine
                 object value = node.tags[IxvoTran.Layout.TreeLayoutTraits.Assistant];
                 if (value is bool flag)
                 {
-                    result = flag ? IxvoTran.Layout.AssistantType.Assistant : IxvoTran.Layout.AssistantType.None;
+                    result = flag ? IxvoTran.Layout.AssistantType.Normal : IxvoTran.Layout.AssistantType.None;
                 }
                 else if (value is int number)
                 {

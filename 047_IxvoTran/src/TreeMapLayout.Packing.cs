@@ -385,11 +385,11 @@ internal class TreeMapLayouter
   {
     Rect rc = tn.Bounds;
 
-    // A group reserves a caption band of TextHeight at the top. If the caption would not fit, the
+    // A group reserves a caption band of HeaderSize at the top. If the caption would not fit, the
     // lower half of the box is used instead.
-    if (tn.tags.Contains(TreeMapLayoutTraits.TextHeight))
+    if (tn.tags.Contains(TreeMapLayoutTraits.HeaderSize))
     {
-      double dataHeight = (double)tn.tags[TreeMapLayoutTraits.TextHeight]!;
+      double dataHeight = (double)tn.tags[TreeMapLayoutTraits.HeaderSize]!;
 
       if (dataHeight < rc.Height)
       {

@@ -136,7 +136,7 @@ internal class TreeNode : NodeBox
             object item = node.tags[IxvoTran.Layout.TreeLayoutTraits.Assistant];
             if (item is bool)
             {
-                this.assistant = ((bool)item ? IxvoTran.Layout.AssistantType.Assistant : IxvoTran.Layout.AssistantType.None);
+                this.assistant = ((bool)item ? IxvoTran.Layout.AssistantType.Normal : IxvoTran.Layout.AssistantType.None);
             }
             else if (item is int)
             {

@@ -1,7 +1,14 @@
 using System;
+#if MAUI
+using Microsoft.Maui.Graphics;
+
+// The MAUI flavour's layouts and routers (047) name it IxvoTran.PointI.
+namespace IxvoTran
+#else
 using System.Windows;
 
 namespace IxvoTran.Diagramming
+#endif
 {
     /// <summary>
     /// Represents a system-defined set of two integers which specify a point 

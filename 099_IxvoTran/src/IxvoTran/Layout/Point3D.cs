@@ -1,11 +1,15 @@
 using System;
+#if !MAUI
 using System.Drawing;
 using System.Drawing.Printing;
+#endif
 
 using IxvoTran.Graphs;
 
+#if !MAUI
 using DrawingFont = System.Drawing.Font;
 using System.Drawing.Drawing2D;
+#endif
 
 namespace IxvoTran.Layout
 {

@@ -38,7 +38,7 @@ namespace IxvoTran.Diagramming.Layout
 			foreach (LayoutElement node in context.nodes)
 			{
 				if (node.SourceItem is ContainerNode)
-					node.tags[TreeMapLayoutTraits.CaptionHeight] = (node.SourceItem as ContainerNode).CaptionHeight;
+					node.tags[TreeMapLayoutTraits.HeaderSize] = (node.SourceItem as ContainerNode).CaptionHeight;
 			}
 
 			return context;
@@ -75,7 +75,7 @@ namespace IxvoTran.Diagramming.Layout
 			foreach (LayoutElement node in context.nodes)
 			{
 				if (node.SourceItem is ContainerNode)
-					node.tags.Remove(TreeMapLayoutTraits.CaptionHeight);
+					node.tags.Remove(TreeMapLayoutTraits.HeaderSize);
 			}
 
 			ReportItemLayouts();
@@ -255,7 +255,7 @@ namespace IxvoTran.Diagramming.Layout
 					foreach (LayoutElement node in SourceLayout.nodes)
 					{
 						if (node.SourceItem is ContainerNode)
-							node.tags.Remove(TreeMapLayoutTraits.CaptionHeight);
+							node.tags.Remove(TreeMapLayoutTraits.HeaderSize);
 					}
 
 					Owner.ReportItemLayouts();

@@ -1,0 +1,350 @@
+using System;
+using System.Collections.Generic;
+using IxvoTran.Layout;
+using Microsoft.Maui.Graphics;
+using Xunit;
+
+namespace IxvoTran.Diagramming.Maui.Tests
+{
+	public class LayoutEngineTests
+	{
+		private static void AssertNoOverlaps(IEnumerable<TestNode> nodes)
+		{
+			var list = new List<TestNode>(nodes);
+			for (int i = 0; i < list.Count; i++)
+				for (int j = i + 1; j < list.Count; j++)
+					Assert.False(list[i].Bounds.IntersectsWith(list[j].Bounds), list[i] + " overlaps " + list[j]);
+		}
+
+		// root with the children a and b; a with a1 and a2, b with b1: in this order.
+		private static TestNode[] SmallTree(TestGraph graph)
+		{
+			TestNode root = graph.Node("root"), a = graph.Node("a"), b = graph.Node("b");
+			TestNode a1 = graph.Node("a1"), a2 = graph.Node("a2"), b1 = graph.Node("b1");
+			graph.Link(root, a);
+			graph.Link(root, b);
+			graph.Link(a, a1);
+			graph.Link(a, a2);
+			graph.Link(b, b1);
+			return new[] { root, a, b, a1, a2, b1 };
+		}
+
+		[Fact]
+		public void TreeLayoutPlacesChildrenBelowTheirParentSideBySide()
+		{
+			var graph = new TestGraph();
+			TestNode[] tree = SmallTree(graph);
+			TestNode root = tree[0], a = tree[1], b = tree[2], a1 = tree[3], a2 = tree[4];
+
+			Assert.True(new TreeLayout2().RunLayout(graph, new LayoutSettings()));
+
+			Assert.True(a.Bounds.Top >= root.Bounds.Bottom && b.Bounds.Top >= root.Bounds.Bottom);
+			Assert.True(a1.Bounds.Top >= a.Bounds.Bottom && a2.Bounds.Top >= a.Bounds.Bottom);
+			Assert.True(a.position.X < b.position.X && a1.position.X < a2.position.X);
+			AssertNoOverlaps(tree);
+		}
+
+		[Fact]
+		public void CircularLayoutPutsTheNodesOnOneCircle()
+		{
+			var graph = new TestGraph();
+			var nodes = new List<TestNode>();
+			for (int i = 0; i < 6; i++)
+				nodes.Add(graph.Node("n" + i, 10, 20));
+			for (int i = 0; i < 6; i++)
+				graph.Link(nodes[i], nodes[(i + 1) % 6]);
+
+			Assert.True(new CircularLayoutEngine().Arrange(graph, new CircularSettings { Radius = 100 }));
+
+			var center = new Point(110, 120);
+			foreach (TestNode node in nodes)
+				Assert.Equal(100, node.position.Distance(center), 6);
+			AssertNoOverlaps(nodes);
+		}
+
+		[Fact]
+		public void HierarchicalLayoutPutsEachLevelOnItsOwnRow()
+		{
+			var graph = new TestGraph();
+			TestNode top = graph.Node("top");
+			TestNode left = graph.Node("left"), right = graph.Node("right");
+			TestNode bottom = graph.Node("bottom");
+			top.tags[HierarchicalLayoutTraits.Level] = 0;
+			left.tags[HierarchicalLayoutTraits.Level] = 1;
+			right.tags[HierarchicalLayoutTraits.Level] = 1;
+			bottom.tags[HierarchicalLayoutTraits.Level] = 2;
+			graph.Link(top, left);
+			graph.Link(top, right);
+			graph.Link(left, bottom);
+			graph.Link(bottom, right);
+
+			Assert.True(new HierarchicalLayout2().ApplyLayout(graph, new LayeredSettings()));
+
+			Assert.Equal(left.position.Y, right.position.Y);
+			Assert.True(top.position.Y < left.position.Y && left.position.Y < bottom.position.Y);
+			Assert.NotEqual(left.position.X, right.position.X);
+		}
+
+		[Fact]
+		public void OrthogonalLayoutRoutesLinksInHorizontalAndVerticalSegments()
+		{
+			var graph = new TestGraph();
+			var nodes = new List<TestNode>();
+			for (int i = 0; i < 5; i++)
+				nodes.Add(graph.Node("n" + i, 0, 0, 5, 5));
+			var links = new List<TestLink>();
+			for (int i = 0; i < 4; i++)
+				links.Add(graph.Link(nodes[i], nodes[i + 1]));
+			links.Add(graph.Link(nodes[0], nodes[2]));
+			links.Add(graph.Link(nodes[1], nodes[4]));
+
+			Assert.True(new OrthogonalLayoutApplier().Apply(graph, new LayoutSettings2()));
+
+			AssertNoOverlaps(nodes);
+			foreach (TestLink link in links)
+			{
+				Assert.True(link.Dirty);
+				for (int i = 1; i < link.Points.Count; i++)
+				{
+					Point p = link.Points[i - 1], q = link.Points[i];
+					Assert.True(p.X == q.X || p.Y == q.Y, "diagonal segment " + p + " " + q);
+				}
+			}
+		}
+
+		[Fact]
+		public void GridLayoutPutsTheNodesOnDistinctGridPoints()
+		{
+			var graph = new TestGraph();
+			var nodes = new List<TestNode>();
+			for (int i = 0; i < 5; i++)
+				nodes.Add(graph.Node("n" + i, 0, 0, 10, 10));
+			for (int i = 0; i < 4; i++)
+				graph.Link(nodes[i], nodes[i + 1]);
+			graph.Link(nodes[0], nodes[4]);
+			graph.Link(nodes[1], nodes[3]);
+
+			var settings = new GridDrawingSettings { Spacing = 30 };
+			Assert.True(new GraphGridLayouter().Layout(graph, settings));
+
+			foreach (TestNode node in nodes)
+			{
+				Assert.Equal(0, Math.IEEERemainder(node.position.X, 30), 6);
+				Assert.Equal(0, Math.IEEERemainder(node.position.Y, 30), 6);
+			}
+			AssertNoOverlaps(nodes);
+			foreach (TestLink link in graph.layers)
+				Assert.Equal(link.Origin.position, link.Points[0]);
+		}
+
+		[Fact]
+		public void TreeMapLayoutGivesEachNodeAnAreaByWeight()
+		{
+			var graph = new TestGraph();
+			var nodes = new List<TestNode>();
+			foreach (double weight in new[] { 1d, 2d, 3d, 6d })
+			{
+				TestNode node = graph.Node("w" + weight);
+				node.Weight = weight;
+				nodes.Add(node);
+			}
+
+			var options = new LayoutItemState { Bounds = new Rect(0, 0, 120, 100), Weight = 0, Offset = 0 };
+			Assert.True(new TreeMapLayouter().Layout(graph, options));
+
+			foreach (TestNode node in nodes)
+			{
+				Assert.True(options.Bounds.Contains(node.Bounds), node + " outside");
+				Assert.Equal(12000 * node.Weight / 12, node.Bounds.Width * node.Bounds.Height, 3);
+			}
+			AssertNoOverlaps(nodes);
+		}
+
+		[Fact]
+		public void StackedTreeLayoutPutsEachLevelBelowTheOneAbove()
+		{
+			var graph = new TestGraph();
+			TestNode[] tree = SmallTree(graph);
+			TestNode root = tree[0], a = tree[1], b = tree[2], a1 = tree[3];
+
+			Assert.True(new LayoutEngine().Execute(root, new StackOptions()));
+
+			Assert.Equal(a.Bounds.Top, b.Bounds.Top);
+			Assert.True(a.Bounds.Top >= root.Bounds.Bottom && a1.Bounds.Top >= a.Bounds.Bottom);
+			AssertNoOverlaps(tree);
+		}
+
+		[Fact]
+		public void FractalLayoutSpreadsATreeWithoutOverlaps()
+		{
+			var graph = new TestGraph();
+			TestNode root = graph.Node("root");
+			var nodes = new List<TestNode> { root };
+			for (int i = 0; i < 4; i++)
+			{
+				TestNode child = graph.Node("c" + i);
+				graph.Link(root, child);
+				nodes.Add(child);
+				for (int j = 0; j < 2; j++)
+				{
+					TestNode leaf = graph.Node("c" + i + j);
+					graph.Link(child, leaf);
+					nodes.Add(leaf);
+				}
+			}
+
+			Assert.True(new FractalLayout2 { RootNode = root }.ApplyLayout(graph));
+
+			AssertNoOverlaps(nodes);
+			foreach (TestLink link in graph.layers)
+			{
+				Assert.Equal(link.Origin.position, link.Points[0]);
+				Assert.Equal(link.Destination.position, link.Points[link.Points.Count - 1]);
+			}
+		}
+
+		[Fact]
+		public void RadialTreeLayoutPutsTheChildrenOnARingAroundTheRoot()
+		{
+			var graph = new TestGraph();
+			TestNode root = graph.Node("root");
+			var children = new List<TestNode>();
+			for (int i = 0; i < 4; i++)
+			{
+				TestNode child = graph.Node("c" + i);
+				graph.Link(root, child);
+				children.Add(child);
+			}
+
+			Assert.True(new RadialTreeLayout().Execute(root, new StackOptions()));
+
+			double radius = children[0].position.Distance(root.position);
+			Assert.True(radius > 0);
+			foreach (TestNode child in children)
+				Assert.Equal(radius, child.position.Distance(root.position), 6);
+			AssertNoOverlaps(new List<TestNode>(children) { root });
+		}
+
+		[Fact]
+		public void TopologicalLayoutLinesTheNodesUpInLinkOrder()
+		{
+			var graph = new TestGraph();
+			TestNode c = graph.Node("c"), a = graph.Node("a"), b = graph.Node("b");
+			graph.Link(a, b);
+			graph.Link(b, c);
+			graph.Link(a, c);
+
+			Assert.True(new EdgeRouteLayout().ApplyLayout(graph, new LayoutOptions2()));
+
+			Assert.Equal(a.Bounds.Right + 20, b.Bounds.Left, 6);
+			Assert.Equal(b.Bounds.Right + 20, c.Bounds.Left, 6);
+			Assert.Equal(a.position.Y, c.position.Y, 6);
+			foreach (TestLink link in graph.layers)
+			{
+				Assert.Equal(4, link.Points.Count);
+				Assert.True(link.Dirty);
+			}
+		}
+
+		[Fact]
+		public void GridRouterLeadsEachLinkFromTheBottomOfOneNodeToTheTopOfTheOther()
+		{
+			var graph = new TestGraph();
+			TestNode top = graph.Node("top", 0, 0, 20, 20);
+			TestNode left = graph.Node("left", 0, 0, 20, 20), right = graph.Node("right", 0, 0, 20, 20);
+			TestNode bottom = graph.Node("bottom", 0, 0, 20, 20);
+			graph.Link(top, left);
+			graph.Link(top, right);
+			graph.Link(left, bottom);
+			graph.Link(right, bottom);
+
+			var options = new GridOptions { RoutingDirection = FlowDirection.Forward, CellSize = 60, RouteSpacing = 5 };
+			Assert.True(new GridLayoutRouter().Route(graph, options));
+
+			AssertNoOverlaps(new[] { top, left, right, bottom });
+			foreach (TestLink link in graph.layers)
+			{
+				Assert.Equal(4, link.Points.Count);
+				Rect upper = link.Origin.Bounds.Y < link.Destination.Bounds.Y ? link.Origin.Bounds : link.Destination.Bounds;
+				Rect lower = upper == link.Origin.Bounds ? link.Destination.Bounds : link.Origin.Bounds;
+				Point first = link.Points[0], last = link.Points[3];
+				if (upper != link.Origin.Bounds)
+					(first, last) = (last, first);
+				Assert.Equal(upper.Bottom, first.Y, 6);
+				Assert.Equal(lower.Top, last.Y, 6);
+				Assert.InRange(first.X, upper.Left, upper.Right);
+				Assert.InRange(last.X, lower.Left, lower.Right);
+				for (int i = 1; i < 4; i++)
+					Assert.True(link.Points[i - 1].X == link.Points[i].X || link.Points[i - 1].Y == link.Points[i].Y);
+			}
+		}
+
+		[Fact]
+		public void SwimlaneLayoutKeepsEachLaneApartAndLinksGoingForward()
+		{
+			var graph = new TestGraph();
+			TestNode start = graph.Node("start"), check = graph.Node("check");
+			TestNode approve = graph.Node("approve"), end = graph.Node("end");
+			start.tags[SwimlaneLayoutTraits.Lane] = 0;
+			check.tags[SwimlaneLayoutTraits.Lane] = 1;
+			approve.tags[SwimlaneLayoutTraits.Lane] = 1;
+			end.tags[SwimlaneLayoutTraits.Lane] = 0;
+			graph.Link(start, check);
+			graph.Link(check, approve);
+			graph.Link(approve, end);
+
+			Assert.True(new SwimlaneLayout2().Layout(graph, graph, new LayeredLayoutOptions()));
+
+			Assert.Equal(start.position.X, end.position.X, 6);
+			Assert.Equal(check.position.X, approve.position.X, 6);
+			Assert.True(start.Bounds.Right <= check.Bounds.Left, start + " / " + check);
+			Assert.True(start.position.Y < check.position.Y && check.position.Y < approve.position.Y && approve.position.Y < end.position.Y,
+				start + " " + check + " " + approve + " " + end);
+			AssertNoOverlaps(new[] { start, check, approve, end });
+		}
+
+		[Fact]
+		public void LayeredTreeLayoutStacksTheLevelsAndSpreadsEachOne()
+		{
+			var graph = new TestGraph();
+			TestNode[] tree = SmallTree(graph);
+			TestNode root = tree[0], a = tree[1], b = tree[2], a1 = tree[3], b1 = tree[5];
+
+			Assert.True(new LayeredTreeLayout().Execute(root, new StackOptions()));
+
+			Assert.Equal(a.Bounds.Top, b.Bounds.Top, 6);
+			Assert.True(a.Bounds.Top >= root.Bounds.Bottom && a1.Bounds.Top >= a.Bounds.Bottom);
+			Assert.Equal(a1.Bounds.Top, b1.Bounds.Top, 6);
+			AssertNoOverlaps(tree);
+		}
+
+		[Fact]
+		public void BinaryTreeLayoutArrangesOnlyBinaryTrees()
+		{
+			var graph = new TestGraph();
+			TestNode root = graph.Node("root");
+			var nodes = new List<TestNode> { root };
+			foreach (string name in new[] { "l", "r" })
+			{
+				TestNode child = graph.Node(name);
+				graph.Link(root, child);
+				nodes.Add(child);
+				foreach (string leaf in new[] { "1", "2" })
+				{
+					TestNode node = graph.Node(name + leaf);
+					graph.Link(child, node);
+					nodes.Add(node);
+				}
+			}
+
+			// The layout steps Spacing from centre to centre, whatever the node sizes.
+			Assert.True(new BinaryTreeLayout().Execute(root, new StackOptions { Spacing = 60 }));
+			AssertNoOverlaps(nodes);
+
+			graph.Link(root, graph.Node("third"));
+			Rect before = root.Bounds;
+			Assert.False(new BinaryTreeLayout().Execute(root, new StackOptions { Spacing = 60 }));
+			Assert.Equal(before, root.Bounds);
+		}
+	}
+}
