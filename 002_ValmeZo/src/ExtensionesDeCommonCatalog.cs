@@ -32,18 +32,12 @@ namespace ValmeZo
         public static DataTable ExecuteQuery(this ICommonCatalog catalog, string sydadexSql)
         {
             var select = sydadexSql.ParseSingleSelect(catalog) ?? throw new SydadexException(sydadexSql);
-            var dt = new DataTable();
-            using (var cn = catalog.ActiveDataSource().CreateConnection())
+            return catalog.EngineContext().ExecuteReader(select.ToString(), reader =>
             {
-                cn.Open();
-                using (var cmd = cn.CreateCommand())
-                {
-                    cmd.CommandText = select.ToString();
-                    using (var reader = cmd.ExecuteReader())
-                        dt.Load(reader);
-                }
-            }
-            return dt;
+                var dt = new DataTable();
+                dt.Load(reader);
+                return dt;
+            });
         }
     }
 }

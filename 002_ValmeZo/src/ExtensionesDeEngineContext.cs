@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using Sydadex.Sql;
@@ -9,22 +10,32 @@ namespace ValmeZo
         /// <summary>
         /// The rows of a query run on the context's connection, each a dictionary by column name.
         /// </summary>
-        public static List<Dictionary<string, object>> ExecuteQuery(this EngineContext engine, string sql)
+        public static List<Dictionary<string, object>> ExecuteQuery(this EngineContext engine, string sql) =>
+            engine.ExecuteReader(sql, r =>
+            {
+                var rows = new List<Dictionary<string, object>>();
+                while (r.Read())
+                {
+                    var row = new Dictionary<string, object>();
+                    for (int i = 0; i < r.FieldCount; i++) row[r.GetName(i)] = r.IsDBNull(i) ? null : r.GetValue(i);
+                    rows.Add(row);
+                }
+                return rows;
+            });
+
+        /// <summary>
+        /// Runs a query on the context's connection and hands its reader to read (the catalog's
+        /// ExecuteQuery reads it into a DataTable).
+        /// </summary>
+        internal static T ExecuteReader<T>(this EngineContext engine, string sql, Func<DbDataReader, T> read)
         {
-            var rows = new List<Dictionary<string, object>>();
             using (var cn = engine.OpenConnection())
             using (var cmd = cn.CreateCommand())
             {
                 cmd.CommandText = sql;
                 using (var r = cmd.ExecuteReader())
-                    while (r.Read())
-                    {
-                        var row = new Dictionary<string, object>();
-                        for (int i = 0; i < r.FieldCount; i++) row[r.GetName(i)] = r.IsDBNull(i) ? null : r.GetValue(i);
-                        rows.Add(row);
-                    }
+                    return read(r);
             }
-            return rows;
         }
 
         public static int ExecuteNonQuery(this EngineContext engine, string sql)

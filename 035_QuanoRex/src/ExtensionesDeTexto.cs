@@ -39,11 +39,12 @@ namespace QuanoRex
             }
         }
 
+        /// <summary>
+        /// A text written by Zip, unzipped (Sydadex.Sql's TryUnzip: other text as it is).
+        /// </summary>
         public static string UnZip(this string zipped)
         {
-            using (var gzip = new GZipStream(new MemoryStream(Convert.FromBase64String(zipped)), CompressionMode.Decompress))
-            using (var reader = new StreamReader(gzip, Encoding.UTF8))
-                return reader.ReadToEnd();
+            return Sydadex.Sql.ExtensionesDeString.TryUnzip(zipped);
         }
 
         /// <summary>

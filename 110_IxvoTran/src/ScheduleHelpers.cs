@@ -185,7 +185,7 @@ internal static class ScheduleHelpers
         }
     }
 
-#if !WPF
+#if !WPF && !XAMARIN
     /// <summary>
     /// Results are cached per item type, including null when no usable viewer exists, so each type
     /// is resolved once. The cache is a plain Dictionary with no locking.
@@ -240,7 +240,7 @@ internal static class ScheduleHelpers
         return null;
     }
 
-#if !WPF
+#if !WPF && !XAMARIN
     private static readonly Dictionary<Type, ConstructorInfo> viewerConstructors =
         new Dictionary<Type, ConstructorInfo>();
 #endif

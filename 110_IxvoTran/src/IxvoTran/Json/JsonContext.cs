@@ -3,20 +3,20 @@
 // GDI+ values (colors, fonts, images, IxvoTran.Drawing brushes) and enums and general objects to
 // and from JSON values.
 // The MAUI.Graphics build (net10.0, symbol MAUI) converts the MAUI colors, the MAUI flavour's
-// IxvoTran.Drawing brushes, pens and fonts, and MAUI images instead.
+// IxvoTran.Drawing brushes, pens and fonts, and MAUI images instead. The Xamarin.Forms build
+// (netstandard2.0, symbol XAMARIN) converts enums and general objects only.
 using System;
 #if MAUI
 using Microsoft.Maui.Graphics;
 using Brush = IxvoTran.Drawing.Brush;
 using Font = IxvoTran.Drawing.Font;
 using Pen = IxvoTran.Drawing.Pen;
-#else
+#elif !XAMARIN
 using System.Drawing;
 using System.Drawing.Imaging;
 #endif
 using System.Globalization;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using IxvoTran.Drawing;
 
 namespace IxvoTran.Json
@@ -24,7 +24,7 @@ namespace IxvoTran.Json
 	/// <summary>
 	/// Converts values of common types to and from JSON values.
 	/// </summary>
-	public class JsonContext
+	public partial class JsonContext
 	{
 		/// <summary>
 		/// Initializes a new instance of the JsonContext class.
@@ -250,7 +250,7 @@ namespace IxvoTran.Json
 			using (MemoryStream stream = new MemoryStream(System.Convert.FromBase64String(data)))
 				return Microsoft.Maui.Graphics.Skia.SkiaImage.FromStream(stream);
 		}
-#else
+#elif !XAMARIN
 		/// <summary>
 		/// Writes a color as "#AARRGGBB" text; an empty color is written as null.
 		/// </summary>
@@ -377,84 +377,5 @@ namespace IxvoTran.Json
 		}
 
 #endif
-		/// <summary>
-		/// Writes an enum value as an object with its type and its name.
-		/// </summary>
-		public virtual JsonValue WriteEnum(object value)
-		{
-			if (value == null)
-				return new JsonValue(null);
-
-			Type type = value.GetType();
-			JsonObject obj = new JsonObject();
-			obj.Add("type", type.AssemblyQualifiedName);
-			obj.Add("value", value.ToString());
-			return obj;
-		}
-
-		/// <summary>
-		/// Reads an enum value written by WriteEnum. A bare number is returned boxed as it is.
-		/// </summary>
-		public virtual object ReadEnum(JsonValue value)
-		{
-			if (value == null)
-				return null;
-
-			JsonObject obj = value as JsonObject;
-			if (obj == null)
-				return value.Value is long ? (object)(int)(long)value.Value : value.Value;
-
-			Type type = Type.GetType((string)obj["type"], true);
-			return Enum.Parse(type, (string)obj["value"]);
-		}
-
-		/// <summary>
-		/// Writes an object: null, strings, booleans, numbers and dates as themselves, enums
-		/// through WriteEnum, colors through WriteColor, and other serializable objects as
-		/// base-64 binary data with their type.
-		/// </summary>
-		public virtual JsonValue WriteObject(object value)
-		{
-			if (value == null)
-				return new JsonValue(null);
-			if (value is JsonValue)
-				return (JsonValue)value;
-			if (value is Enum)
-				return WriteEnum(value);
-			if (value is string || value is bool || value is DateTime)
-				return new JsonValue(value);
-			if (value is int || value is long || value is short || value is byte)
-				return new JsonValue(System.Convert.ToInt64(value));
-			if (value is float || value is double || value is decimal)
-				return new JsonValue(System.Convert.ToDouble(value));
-
-			JsonObject obj = new JsonObject();
-			obj.Add("type", value.GetType().AssemblyQualifiedName);
-			using (MemoryStream stream = new MemoryStream())
-			{
-				new BinaryFormatter().Serialize(stream, value);
-				obj.Add("data", System.Convert.ToBase64String(stream.ToArray()));
-			}
-			return obj;
-		}
-
-		/// <summary>
-		/// Reads an object written by WriteObject.
-		/// </summary>
-		public virtual object ReadObject(JsonValue value)
-		{
-			if (value == null)
-				return null;
-
-			JsonObject obj = value as JsonObject;
-			if (obj == null)
-				return value.Value;
-
-			if (obj.GetValue("data") == null)
-				return ReadEnum(obj);
-
-			using (MemoryStream stream = new MemoryStream(System.Convert.FromBase64String((string)obj["data"])))
-				return new BinaryFormatter().Deserialize(stream);
-		}
 	}
 }

@@ -34,7 +34,7 @@ namespace IxvoTran.Scheduling
 		Task task;   
 		string id;
 		bool locked;
-#if !WPF
+#if !WPF && !XAMARIN
 		Style appointmentStyle;
 		Style appointmentSelectedStyle;
 		Style pointedAppointmentStyle;
@@ -79,7 +79,7 @@ namespace IxvoTran.Scheduling
             // copy Id.
             id = IdGenerator.NewIdWithPrefix(StringResources.GetString(5576));
 
-#if !WPF
+#if !WPF && !XAMARIN
 			// Each style starts as its own instance, so the style getters never return null unless
 			// the appointment is an occurrence.
 			appointmentStyle = new Style();
@@ -113,7 +113,7 @@ namespace IxvoTran.Scheduling
 			app.HeaderText= HeaderText;
 			app.Location= this.Location;
 			app.Locked= Locked;
-#if !WPF
+#if !WPF && !XAMARIN
 			app.PointedSelectedStyle= PointedSelectedStyle.Clone() as Style;
 			app.PointedStyle= PointedStyle.Clone() as Style;
 #endif
@@ -121,11 +121,11 @@ namespace IxvoTran.Scheduling
 			// This reads through the getters. Cloning an occurrence therefore gives the copy the
 			// master's reminder, and clones of the master's styles, as its own values.
 			app.Reminder = this.Reminder;
-#if !WPF
+#if !WPF && !XAMARIN
 			app.SelectedStyle= this.SelectedStyle.Clone() as Style;
 #endif
 			app.StartTime= this.StartTime;
-#if !WPF
+#if !WPF && !XAMARIN
 			app.Style= this.Style.Clone() as Style;
 #endif
 			app.Tag= Tag;
@@ -186,7 +186,7 @@ namespace IxvoTran.Scheduling
 
 			context.WriteReminder(reminder, writer);
 
-#if !WPF
+#if !WPF && !XAMARIN
 			context.WriteStyle(appointmentStyle, writer);
 			context.WriteStyle(appointmentSelectedStyle, writer);
 			context.WriteStyle(pointedAppointmentStyle, writer);
@@ -275,7 +275,7 @@ namespace IxvoTran.Scheduling
 			// The reminder and the styles are set through their properties, so event handlers are
 			// attached. The other fields are assigned directly and raise no events.
 			Reminder = context.ReadReminder(reader);
-#if !WPF
+#if !WPF && !XAMARIN
 			Style style = null;
 			style = context.ReadStyle(reader);
 			// A null style read back leaves the current style in place.
@@ -346,7 +346,7 @@ namespace IxvoTran.Scheduling
 
 			context.WriteReminder(reminder, "Reminder", element);
 
-#if !WPF
+#if !WPF && !XAMARIN
 			context.WriteStyle(appointmentStyle, "ApptStyle", element);
 			context.WriteStyle(appointmentSelectedStyle, "ApptSelStyle", element);
 			context.WriteStyle(pointedAppointmentStyle, "ApptPtrStyle", element);
@@ -414,7 +414,7 @@ namespace IxvoTran.Scheduling
 			}
 
 			Reminder= context.ReadReminder("Reminder", element);
-#if !WPF
+#if !WPF && !XAMARIN
 			Style style = null;
 			style = context.ReadStyle("ApptStyle", element);
 			if (style != null)
@@ -484,7 +484,7 @@ namespace IxvoTran.Scheduling
         obj.Add("Reminder", remObj);
       }
 
-#if !WPF
+#if !WPF && !XAMARIN
       obj.Add("ApptStyle", context.WriteStyle(appointmentStyle));
       obj.Add("ApptSelStyle", context.WriteStyle(appointmentSelectedStyle));
       obj.Add("ApptPtrStyle", context.WriteStyle(pointedAppointmentStyle));
@@ -554,7 +554,7 @@ namespace IxvoTran.Scheduling
         rem.LoadFrom((JsonObject)obj["Reminder"], context);
       }
 
-#if !WPF
+#if !WPF && !XAMARIN
       Style style = null;
       if (obj.GetValue("ApptStyle") != null)
       {
@@ -623,7 +623,7 @@ namespace IxvoTran.Scheduling
       Modify();
     }
 
-#if !WPF
+#if !WPF && !XAMARIN
     private void appStyle_Changed(object sender, EventArgs e)
 		{
 			OnAppearanceChanged(EventArgs.Empty);
@@ -996,7 +996,7 @@ namespace IxvoTran.Scheduling
         OnAppearanceChanged(EventArgs.Empty);
 			}
 		}
-#if !WPF
+#if !WPF && !XAMARIN
 
 		/// <summary>
 		/// Gets or sets the style of this appointment.

@@ -7,7 +7,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text;
-#if !WPF
+#if !WPF && !XAMARIN
 using IxvoTran.Drawing;
 #endif
 using IxvoTran.Scheduling;
@@ -763,7 +763,7 @@ namespace IxvoTran.Scheduling
 		}
 	}
 
-#if !WPF
+#if !WPF && !XAMARIN
 	/// <summary>
 	/// Allows you to specify custom brushes for calendar elements.
 	/// </summary>

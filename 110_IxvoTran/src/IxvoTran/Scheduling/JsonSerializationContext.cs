@@ -188,6 +188,7 @@ namespace IxvoTran.Scheduling
 
         #region Value HelperMethods
 
+#if !XAMARIN
         /// <include file='Doc/Common.xml' path='Common/docs/JsonSerializationContext/WriteColor/*'/>
         public override JsonValue WriteColor(Color color)
         {
@@ -196,6 +197,7 @@ namespace IxvoTran.Scheduling
                 return new JsonValue(null);
             return StringValueConverter.ColorToString(color);
         }
+#endif
 
         #endregion
 
@@ -218,6 +220,7 @@ namespace IxvoTran.Scheduling
             return serialized ? value : WriteObject(tagValue);
         }
 
+#if !XAMARIN
         /// <summary>
         /// Serializes a CustomBrushes instance.
         /// </summary>
@@ -299,6 +302,7 @@ namespace IxvoTran.Scheduling
 
             return value;
         }
+#endif
 
         internal Resource DeserializeResource(JsonObject value, string resourceClassName)
         {
@@ -398,6 +402,7 @@ namespace IxvoTran.Scheduling
 
         #region Danger! Magic
 
+#if !XAMARIN
         /// <summary>
         /// Deserializes a CustomBrushes instance from a JsonValue.
         /// </summary>
@@ -494,6 +499,7 @@ namespace IxvoTran.Scheduling
 
             return style;
         }
+#endif
         #endregion
 
         #endregion

@@ -2284,7 +2284,7 @@ namespace IxvoTran.Scheduling
             item.RaiseApply();
             if (item.Recurrence.Master.Reminder != null)
                 item.Reminder = item.Recurrence.Master.Reminder.Clone() as Reminder;
-#if !WPF
+#if !WPF && !XAMARIN
             item.Style = item.Recurrence.Master.Style.Clone() as Style;
             item.SelectedStyle = item.Recurrence.Master.SelectedStyle.Clone() as Style;
             item.PointedStyle = item.Recurrence.Master.PointedStyle.Clone() as Style;

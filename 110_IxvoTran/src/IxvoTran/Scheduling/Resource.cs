@@ -1,6 +1,6 @@
 using System.Diagnostics;
 using System.ComponentModel;
-#if !WPF
+#if !WPF && !XAMARIN
 using System.Windows.Forms;
 #endif
 using System.IO;
@@ -26,11 +26,11 @@ namespace IxvoTran.Scheduling
 		{
 			_id = IdGenerator.NewIdWithPrefix(StringResources.GetString(7351));
 			_name = "";
-#if !WPF
+#if !WPF && !XAMARIN
 			_customBrushes = null;
 #endif
 			_tag = null;
-#if !WPF
+#if !WPF && !XAMARIN
 		
 			_customBrushes = new CustomBrushes();
 #endif
@@ -44,7 +44,7 @@ namespace IxvoTran.Scheduling
 		{
 			context.WriteString(_id, writer);
 			context.WriteString(_name, writer); 
-#if !WPF
+#if !WPF && !XAMARIN
 			context.WriteCustomBrushes(_customBrushes, writer);
 #endif
 			context.WriteTag(_tag, writer);
@@ -58,7 +58,7 @@ namespace IxvoTran.Scheduling
 		{
 			_id = context.ReadString(reader);
 			_name = context.ReadString(reader);
-#if !WPF
+#if !WPF && !XAMARIN
 			_customBrushes = context.ReadCustomBrushes(reader);
 			if (_customBrushes == null) _customBrushes = new CustomBrushes();
 #endif
@@ -73,7 +73,7 @@ namespace IxvoTran.Scheduling
         {
             context.WriteString(_id, "id", element);
             context.WriteString(_name, "name", element);
-#if !WPF
+#if !WPF && !XAMARIN
             context.WriteCustomBrushes(_customBrushes, "customBrushes", element);
 #endif
             context.WriteTag(this, _tag, "tag", element);
@@ -87,7 +87,7 @@ namespace IxvoTran.Scheduling
         {
             _id = context.ReadString("id", element);
             _name = context.ReadString("name", element);
-#if !WPF
+#if !WPF && !XAMARIN
             _customBrushes = context.ReadCustomBrushes("customBrushes", element);
             if (_customBrushes == null)
                 _customBrushes = new CustomBrushes();
@@ -104,7 +104,7 @@ namespace IxvoTran.Scheduling
         {
             obj.Add("Id", _id);
             obj.Add("Name", _name);
-#if !WPF
+#if !WPF && !XAMARIN
             obj.Add("CustomBrushes", context.WriteCustomBrushes(_customBrushes));
 #endif
             obj.Add("Tag", context.WriteTag(this, _tag, "Tag"));
@@ -118,7 +118,7 @@ namespace IxvoTran.Scheduling
         {
             _id = (string)obj["Id"];
             _name = (string)obj["Name"];
-#if !WPF
+#if !WPF && !XAMARIN
             _customBrushes = null;
             if (obj.GetValue("CustomBrushes") != null)
                 _customBrushes = context.ReadCustomBrushes(obj["CustomBrushes"]);
@@ -147,7 +147,7 @@ namespace IxvoTran.Scheduling
 			set { _name = value; }
 		}
 
-#if !WPF
+#if !WPF && !XAMARIN
 		/// <summary>
 		/// Gets a CustomBrushes object associated with the resource.
 		/// </summary>
@@ -196,7 +196,7 @@ namespace IxvoTran.Scheduling
 		internal string _id;
 		string _name;
 		object _tag;
-#if !WPF
+#if !WPF && !XAMARIN
 
 		CustomBrushes _customBrushes;
 #endif

@@ -257,7 +257,7 @@ namespace IxvoTran.Scheduling
 			WriteFloat(point.Y, writer);
 		}
 
-#if !WPF
+#if !WPF && !XAMARIN
 		/// <summary>
 		/// Writes the supplied brush to a binary stream.
 		/// </summary>
@@ -314,7 +314,7 @@ namespace IxvoTran.Scheduling
 			}
 		}
 
-#if !WPF
+#if !WPF && !XAMARIN
 		/// <summary>
 		/// Writes the supplied pen to a binary stream.
 		/// </summary>
@@ -376,7 +376,7 @@ namespace IxvoTran.Scheduling
 			}
 		}
 
-#if !WPF
+#if !WPF && !XAMARIN
 		/// <summary>
 		/// Writes the supplied custom brushes to a binary stream.
 		/// </summary>
@@ -912,7 +912,7 @@ namespace IxvoTran.Scheduling
 			return point;
 		}
 
-#if !WPF
+#if !WPF && !XAMARIN
 		/// <summary>
 		/// Returns the brush specified in the supplied binary stream.
 		/// </summary>
@@ -967,7 +967,7 @@ namespace IxvoTran.Scheduling
 			return array;
 		}
 
-#if !WPF
+#if !WPF && !XAMARIN
 		/// <summary>
 		/// Returns the pen specified in the supplied binary stream.
 		/// </summary>
@@ -1039,7 +1039,7 @@ namespace IxvoTran.Scheduling
 			return recurrence;
 		}
 		
-#if !WPF
+#if !WPF && !XAMARIN
 		/// <summary>
 		/// Returns the custom brushes in the supplied binary stream.
 		/// </summary>

@@ -282,7 +282,7 @@ namespace IxvoTran.Scheduling
             return pointString;
         }
 
-#if !WPF
+#if !WPF && !XAMARIN
         public XmlElement WriteBrush(
             IxvoTran.Drawing.Brush brush,
             string elementName,
@@ -422,7 +422,7 @@ namespace IxvoTran.Scheduling
             return arrayElem;
         }
 
-#if !WPF
+#if !WPF && !XAMARIN
         public XmlElement WritePen(
             IxvoTran.Drawing.Pen pen,
             string elementName,
@@ -495,7 +495,7 @@ namespace IxvoTran.Scheduling
             return recurrenceElem;
         }
 
-#if !WPF
+#if !WPF && !XAMARIN
         public XmlElement WriteCustomBrushes(
            CustomBrushes customBrushes,
            string elementName,
@@ -1231,7 +1231,7 @@ namespace IxvoTran.Scheduling
             return result;
         }
 
-#if !WPF
+#if !WPF && !XAMARIN
         public IxvoTran.Drawing.Brush ReadBrush(string elementName, XmlElement parentElement)
         {
             XmlElement brushElem =
@@ -1446,7 +1446,7 @@ namespace IxvoTran.Scheduling
             return resultArray;
         }
 
-#if !WPF
+#if !WPF && !XAMARIN
         public IxvoTran.Drawing.Pen ReadPen(string elementName, XmlElement parentElement)
         {
             XmlElement penElem =
@@ -1528,7 +1528,7 @@ namespace IxvoTran.Scheduling
             return recurrence;
         }
 
-#if !WPF
+#if !WPF && !XAMARIN
         public CustomBrushes ReadCustomBrushes(
            string elementName,
            XmlElement parentElement)

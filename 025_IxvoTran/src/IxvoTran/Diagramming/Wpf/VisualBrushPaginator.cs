@@ -81,14 +81,7 @@ namespace IxvoTran.Diagramming.Wpf
 			// diagram's image export lays it out.
 			Rect bounds = diagram.MeasureUnit.Convert(diagram.Bounds, GraphicsUnit.WpfPoint);
 			if (presenter == null)
-			{
-				presenter = new DiagramPresenter();
-				presenter.Diagram = diagram;
-				presenter.ZoomFactor = 100;
-				presenter.Measure(bounds.Size);
-				presenter.Arrange(new Rect(bounds.Size));
-				presenter.UpdateLayout();
-			}
+				presenter = CreatePresenter(diagram, bounds);
 
 			Rect pageRect = GetPageRect(pageNumber);
 			VisualBrush brush = new VisualBrush(presenter);
@@ -103,6 +96,21 @@ namespace IxvoTran.Diagramming.Wpf
 			using (DrawingContext dc = visual.RenderOpen())
 				dc.DrawRectangle(brush, null, contentRect);
 			return new DocumentPage(visual, pageSize, new Rect(pageSize), contentRect);
+		}
+
+		/// <summary>
+		/// Creates a presenter that lays out the whole diagram at 100% from the top-left of its
+		/// bounds (in WPF points); the SVG export draws from one too.
+		/// </summary>
+		internal static DiagramPresenter CreatePresenter(Diagram diagram, Rect bounds)
+		{
+			DiagramPresenter presenter = new DiagramPresenter();
+			presenter.Diagram = diagram;
+			presenter.ZoomFactor = 100;
+			presenter.Measure(bounds.Size);
+			presenter.Arrange(new Rect(bounds.Size));
+			presenter.UpdateLayout();
+			return presenter;
 		}
 
 		/// <summary>

@@ -677,7 +677,7 @@ namespace IxvoTran.Scheduling
 		/// </summary>
 		public abstract Reminder Reminder { get; set; }
 
-#if !WPF
+#if !WPF && !XAMARIN
 		/// <summary>
 		/// Gets or sets the style of this item.
 		/// </summary>

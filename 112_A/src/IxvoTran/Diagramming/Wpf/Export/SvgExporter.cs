@@ -28,12 +28,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 		public void Export(Diagram diagram, Stream stream)
 		{
 			Rect bounds = diagram.MeasureUnit.Convert(diagram.Bounds, GraphicsUnit.WpfPoint);
-			DiagramPresenter presenter = new DiagramPresenter();
-			presenter.Diagram = diagram;
-			presenter.ZoomFactor = 100;
-			presenter.Measure(bounds.Size);
-			presenter.Arrange(new Rect(bounds.Size));
-			presenter.UpdateLayout();
+			DiagramPresenter presenter = VisualBrushPaginator.CreatePresenter(diagram, bounds);
 
 			XmlWriterSettings settings = new XmlWriterSettings { Indent = true, Encoding = new UTF8Encoding(false), CloseOutput = false };
 			using (writer = XmlWriter.Create(stream, settings))
