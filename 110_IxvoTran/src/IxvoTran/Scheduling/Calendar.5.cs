@@ -61,7 +61,7 @@ namespace IxvoTran.Scheduling
         /// <summary>
         /// Builds the whole document in memory before writing anything.
         /// </summary>
-        public async Task SaveToXml(Stream stream)
+        public async System.Threading.Tasks.Task SaveToXml(Stream stream)
         {
             XDocument document = new XDocument();
             // The schedule is written first and awaited, so the view settings are added after it

@@ -437,7 +437,7 @@ namespace IxvoTran.Scheduling
         /// <summary>
         /// Overrides Settings.Orientation.
         /// </summary>
-        internal override Orientation Orientation
+        internal override Orientation Orientaion
         {
             // Cell settings never define their own orientation.
             get

@@ -986,7 +986,7 @@ namespace IxvoTran.Scheduling
 		/// <summary>
 		/// Header text runs along the same axis as the cells.
 		/// </summary>
-		internal override Orientation HeaderOrientation
+		internal override Orientation Orientaion
 		{
 			get { return Orientation; }
 		}	

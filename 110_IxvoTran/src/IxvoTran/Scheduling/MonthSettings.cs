@@ -54,11 +54,11 @@ namespace IxvoTran.Scheduling
         /// Creates month view settings for the specified calendar.
         /// </summary>
         internal MonthSettings(Calendar owner)
-            : base(owner)
+            : base(Owner)
         {
             // Day cell changes are forwarded through DayType_Changed with the elements the cell
             // settings report, so only those parts are refreshed.
-            daySettings = new CellSettings(owner, 0);
+            daySettings = new CellSettings(Owner, 0);
             daySettings.typeChanged += DayType_Changed;
 
             headerStyle = MonthHeaderStyles.Unspecified;
@@ -68,7 +68,7 @@ namespace IxvoTran.Scheduling
 
             // Without an owner there is no layout to cascade from, so both styles start empty and
             // nothing is subscribed.
-            if (owner == null)
+            if (Owner == null)
             {
                 style = new Style();
                 paddingDaysStyle = new Style();
@@ -77,15 +77,15 @@ namespace IxvoTran.Scheduling
             {
                 // Each style cascades from the matching style in the owner's layout, so properties
                 // left unset here resolve from there.
-                style = new Style(owner.Layout.MonthSettings.Style);
+                style = new Style(Owner.Layout.MonthSettings.Style);
                 style.Changed += new EventHandler(Style_Changed);
 
-                paddingDaysStyle = new Style(owner.Layout.MonthSettings.PaddingDaysStyle);
+                paddingDaysStyle = new Style(Owner.Layout.MonthSettings.PaddingDaysStyle);
                 paddingDaysStyle.Changed += new EventHandler(Style_Changed);
 
                 // When the layout object changes, the cascade parents must be re-pointed.
                 // Otherwise the styles would keep resolving against the previous layout's styles.
-                owner.LayoutChanged += OwnerLayoutChanged;
+                Owner.LayoutChanged += OwnerLayoutChanged;
             }
         }
 
@@ -98,10 +98,10 @@ namespace IxvoTran.Scheduling
         {
             // The handler is only subscribed when owner is non-null. The check keeps it harmless
             // if owner becomes null.
-            if (owner != null)
+            if (Owner != null)
             {
-                style.SetCascadeStyle(owner.Layout.MonthSettings.Style);
-                paddingDaysStyle.SetCascadeStyle(owner.Layout.MonthSettings.PaddingDaysStyle);
+                style.SetCascadeStyle(Owner.Layout.MonthSettings.Style);
+                paddingDaysStyle.SetCascadeStyle(Owner.Layout.MonthSettings.PaddingDaysStyle);
             }
         }
 
@@ -174,8 +174,8 @@ namespace IxvoTran.Scheduling
                 style.Changed -= new EventHandler(Style_Changed);
                 style.SetCascadeStyle(null);
                 style = value;
-                if (owner != null)
-                    style.SetCascadeStyle(owner.Layout.MonthSettings.Style);
+                if (Owner != null)
+                    style.SetCascadeStyle(Owner.Layout.MonthSettings.Style);
                 style.Changed += new EventHandler(Style_Changed);
 
                 // A new style is treated as a layout change, while a new padding-day style below
@@ -202,8 +202,8 @@ namespace IxvoTran.Scheduling
                 paddingDaysStyle.Changed -= new EventHandler(Style_Changed);
                 paddingDaysStyle.SetCascadeStyle(null);
                 paddingDaysStyle = value;
-                if (owner != null)
-                    paddingDaysStyle.SetCascadeStyle(owner.Layout.MonthSettings.PaddingDaysStyle);
+                if (Owner != null)
+                    paddingDaysStyle.SetCascadeStyle(Owner.Layout.MonthSettings.PaddingDaysStyle);
                 paddingDaysStyle.Changed += new EventHandler(Style_Changed);
 
                 OnPropertyChanged(ViewElements.Cells);
@@ -223,8 +223,8 @@ namespace IxvoTran.Scheduling
                 if (headerStyle != MonthHeaderStyles.Unspecified)
                     return headerStyle;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.HeaderStyle;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.HeaderStyle;
 
                 return MonthHeaderStyles.Title | MonthHeaderStyles.MonthButtons;
             }
@@ -248,8 +248,8 @@ namespace IxvoTran.Scheduling
                 if (showDayOfWeek != State.Unspecified)
                     return showDayOfWeek;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.ShowDayOfWeek;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.ShowDayOfWeek;
 
                 return State.Enabled;
             }
@@ -273,8 +273,8 @@ namespace IxvoTran.Scheduling
                 if (weekHeaderAlignment != Alignment.Unspecified)
                     return weekHeaderAlignment;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.WeekHeaderAlignment;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.WeekHeaderAlignment;
 
                 return Alignment.None;
             }
@@ -298,8 +298,8 @@ namespace IxvoTran.Scheduling
                 if (showPaddingDays != State.Unspecified)
                     return showPaddingDays;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.ShowPaddingDays;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.ShowPaddingDays;
 
                 return State.Enabled;
             }
@@ -323,8 +323,8 @@ namespace IxvoTran.Scheduling
                 if (daySpacing != -1)
                     return daySpacing;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.DaySpacing;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.DaySpacing;
 
                 return 1;
             }
@@ -357,8 +357,8 @@ namespace IxvoTran.Scheduling
                 if (contentsMargin != -1)
                     return contentsMargin;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.ContentsMargin;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.ContentsMargin;
 
                 return 0;
             }
@@ -389,8 +389,8 @@ namespace IxvoTran.Scheduling
                 if (margin != -1)
                     return margin;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.Margin;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.Margin;
 
                 return 1;
             }
@@ -421,8 +421,8 @@ namespace IxvoTran.Scheduling
                 if (headerSpacing != -2)
                     return headerSpacing;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.HeaderSpacing;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.HeaderSpacing;
 
                 return 0;
             }
@@ -455,8 +455,8 @@ namespace IxvoTran.Scheduling
                 if (mainHeaderHeight != -1)
                     return mainHeaderHeight;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.MainHeaderHeight;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.MainHeaderHeight;
 
                 return 30;
             }
@@ -487,8 +487,8 @@ namespace IxvoTran.Scheduling
                 if (subHeaderHeight != -1)
                     return subHeaderHeight;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.SubHeaderHeight;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.SubHeaderHeight;
 
                 return 16;
             }
@@ -519,8 +519,8 @@ namespace IxvoTran.Scheduling
                 if (weekNumbersHeaderWidth != -1)
                     return weekNumbersHeaderWidth;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.WeekNumbersHeaderWidth;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.WeekNumbersHeaderWidth;
 
                 return 0;
             }
@@ -551,8 +551,8 @@ namespace IxvoTran.Scheduling
                 if (titleFormat != null)
                     return titleFormat;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.TitleFormat;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.TitleFormat;
 
                 return "{0} {1}";
             }
@@ -585,8 +585,8 @@ namespace IxvoTran.Scheduling
                 if (dayOfWeekFormat != DayOfWeekFormat.Unspecified)
                     return dayOfWeekFormat;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.DayOfWeekFormat;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.DayOfWeekFormat;
 
                 return DayOfWeekFormat.Abbreviated;
             }
@@ -610,8 +610,8 @@ namespace IxvoTran.Scheduling
                 if (weekHeaderFormat != null)
                     return weekHeaderFormat;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.WeekHeaderFormat;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.WeekHeaderFormat;
 
                 return "{0}";
             }
@@ -635,8 +635,8 @@ namespace IxvoTran.Scheduling
                 if (rotateWeekHeaderTexts != State.Unspecified)
                     return rotateWeekHeaderTexts;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.RotateWeekHeaderTexts;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.RotateWeekHeaderTexts;
 
                 return State.Disabled;
             }
@@ -660,8 +660,8 @@ namespace IxvoTran.Scheduling
                 if (leadingWeekCount != -1)
                     return leadingWeekCount;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.LeadingWeekCount;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.LeadingWeekCount;
 
                 return 0;
             }
@@ -694,8 +694,8 @@ namespace IxvoTran.Scheduling
                 if (trailingWeekCount != -3)
                     return trailingWeekCount;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.TrailingWeekCount;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.TrailingWeekCount;
 
                 return 0;
             }
@@ -728,8 +728,8 @@ namespace IxvoTran.Scheduling
                 if (hideTrailingWeeks != State.Unspecified)
                     return hideTrailingWeeks;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.HideTrailingWeeks;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.HideTrailingWeeks;
 
                 return State.Disabled;
             }
@@ -753,8 +753,8 @@ namespace IxvoTran.Scheduling
                 if (showPaddingItems != State.Unspecified)
                     return showPaddingItems;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.ShowPaddingItems;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.ShowPaddingItems;
 
                 return State.Disabled;
             }
@@ -778,8 +778,8 @@ namespace IxvoTran.Scheduling
                 if (filterWeekends != State.Unspecified)
                     return filterWeekends;
 
-                if (owner != null)
-                    return owner.Layout.MonthSettings.FilterWeekends;
+                if (Owner != null)
+                    return Owner.Layout.MonthSettings.FilterWeekends;
 
                 return State.Disabled;
             }
@@ -796,7 +796,7 @@ namespace IxvoTran.Scheduling
         /// <summary>
         /// Month view always reports horizontal orientation. It has no setter and no fallback.
         /// </summary>
-        internal override Orientation Orientation
+        internal override Orientation Orientaion
         {
             get { return Orientation.Horizontal; }
         }

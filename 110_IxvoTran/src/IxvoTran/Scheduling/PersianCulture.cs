@@ -19,11 +19,11 @@ namespace IxvoTran.Scheduling
             // The Persian calendar goes first, at index 0, followed by every calendar the base
             // culture offers; the array is one longer to hold it.
             var cc = base.OptionalCalendars;
-            optionalCalendars = new Calendar[cc.Length + 1];
+            optionalCalendars = new System.Globalization.Calendar[cc.Length + 1];
             optionalCalendars[0] = new PersianCalendar();
             Array.Copy(cc, 0, optionalCalendars, 1, cc.Length);
 
-            var calIdProp = typeof(Calendar).GetProperty(
+            var calIdProp = typeof(System.Globalization.Calendar).GetProperty(
                 StringResources.GetString(7347), BindingFlags.NonPublic | BindingFlags.Instance);
             var dtField = typeof(DateTimeFormatInfo).GetField(
                 StringResources.GetString(7357), BindingFlags.NonPublic | BindingFlags.Instance);
@@ -93,7 +93,7 @@ namespace IxvoTran.Scheduling
         }
 
         /// <exclude/>
-        public override Calendar[] OptionalCalendars
+        public override System.Globalization.Calendar[] OptionalCalendars
         {
             get
             {
@@ -103,7 +103,7 @@ namespace IxvoTran.Scheduling
             }
         }
 
-        private readonly Calendar _Calendar;
-        private readonly Calendar[] optionalCalendars;
+        private readonly System.Globalization.Calendar _Calendar;
+        private readonly System.Globalization.Calendar[] optionalCalendars;
 	}
 }

@@ -52,7 +52,7 @@ namespace IxvoTran.Scheduling
 		/// </summary>
 		/// <param name="info"></param>
 		/// <param name="c"></param>
-		public string ToString(DateTimeFormatInfo info, Calendar c)
+		public string ToString(DateTimeFormatInfo info, System.Globalization.Calendar c)
 		{
 			StringBuilder s = new StringBuilder();
 
@@ -256,7 +256,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         /// <param name="info"></param>
         /// <param name="c"></param>
-        public string ToLocalizedString(DateTimeFormatInfo info, Calendar c, LocalizationInfo local)
+        public string ToLocalizedString(DateTimeFormatInfo info, System.Globalization.Calendar c, LocalizationInfo local)
         {
             // The order is fixed: 0-3 daily, 4-5 weekly, 6-7 monthly, 8-9 yearly, 10 interval, 11
             // start date, 12 end date, 13 time range, 14 single time. MetaDataPendingReadable
@@ -578,7 +578,7 @@ namespace IxvoTran.Scheduling
 		/// </summary>
 		/// <param name="c"></param>
 		/// <returns></returns>
-		public DateTime GetEndDate(Calendar c)
+		public DateTime GetEndDate(System.Globalization.Calendar c)
 		{
 			// Open-ended series report DateTime.MaxValue, which callers use as an unbounded end.
 			if (recurrenceEnd == RecurrenceEnd.Never)
@@ -996,7 +996,7 @@ namespace IxvoTran.Scheduling
 				ValidateOccurrence(this, e);
 		}
 
-		private static int GetMonthlyByDayTypeValue(DateTime date, Occurrence occ, DayOfWeekType dayType, Calendar c)
+		private static int GetMonthlyByDayTypeValue(DateTime date, Occurrence occ, DayOfWeekType dayType, System.Globalization.Calendar c)
 		{
 			int year = c.GetYear(date);
 			int month = c.GetMonth(date);
@@ -1124,7 +1124,7 @@ namespace IxvoTran.Scheduling
 		/// <param name="date"></param>
 		/// <param name="c"></param>
 		/// <param name="count">Returns the number of occurrences from the beginning to specified date.</param>
-		private DateTime OffsetStartDate(DateTime date, Calendar c, out int count)
+		private DateTime OffsetStartDate(DateTime date, System.Globalization.Calendar c, out int count)
 		{
 			count = 0;
 			// An exact start date needs no offset, except for interval patterns, where the time of
@@ -1406,7 +1406,7 @@ namespace IxvoTran.Scheduling
 		/// <param name="c"></param>
 		/// <param name="date"></param>
 		/// <returns><c>false</c> if no matching date exists in the current period; <c>true</c> otherwise</returns>
-		private bool GetRecurrentDate(Calendar c, ref DateTime date)
+		private bool GetRecurrentDate(System.Globalization.Calendar c, ref DateTime date)
 		{
 			DateTime newDate = date;
 			switch (pattern)
@@ -1573,7 +1573,7 @@ namespace IxvoTran.Scheduling
 		/// <param name="c"></param>
 		/// <param name="date"></param>
 		/// <returns></returns>
-		private Item CreateOccurrence(Item item, Calendar c, ref DateTime date)
+		private Item CreateOccurrence(Item item, System.Globalization.Calendar c, ref DateTime date)
 		{
 			if (GetRecurrentDate(c, ref date) == false)
 				return null;
@@ -1625,7 +1625,7 @@ namespace IxvoTran.Scheduling
 		/// <param name="c">A calendar to be used in the retrieve process.</param>
 		/// <returns>An Item object that represents the recurrent event's
 		/// occurrence</returns>
-		public Item GetOccurrence(int index, Calendar c)
+		public Item GetOccurrence(int index, System.Globalization.Calendar c)
 		{
 			bool isDeleted = false;
 			return GetOccurrence(index, c, ref isDeleted);
@@ -1655,7 +1655,7 @@ namespace IxvoTran.Scheduling
 		/// <param name="isDeleted">Indicates whether the occurrence has been explicitly deleted.</param>
 		/// <returns>An Item object that represents the recurrent event's
 		/// occurrence</returns>
-		public Item GetOccurrence(int index, Calendar c, ref bool isDeleted)
+		public Item GetOccurrence(int index, System.Globalization.Calendar c, ref bool isDeleted)
 		{
 			return GetOccurrence(index, c, ref isDeleted, false);
 		}
@@ -1686,7 +1686,7 @@ namespace IxvoTran.Scheduling
 		/// <param name="noException">If an exception exists for the occurrence indicated by the specified index, the occurrence itself is returned.</param>
 		/// <returns>An Item object that represents the recurrent event's
 		/// occurrence</returns>
-		public Item GetOccurrence(int index, Calendar c, ref bool isDeleted, bool noException)
+		public Item GetOccurrence(int index, System.Globalization.Calendar c, ref bool isDeleted, bool noException)
 		{
 			if (master == null)
 				throw new InvalidOperationException("No master was set for this object!");
@@ -1805,7 +1805,7 @@ namespace IxvoTran.Scheduling
             if (item.Recurrence != this)
                 throw new InvalidOperationException("The specified item is not part of this recurrence pattern!");
 
-            Calendar c = CultureInfo.CurrentCulture.Calendar;
+            System.Globalization.Calendar c = CultureInfo.CurrentCulture.Calendar;
             DateTime date = newDate;
             DateTime start = item.StartTime;
             int itemDay = c.GetDayOfMonth(start);
@@ -1916,7 +1916,7 @@ namespace IxvoTran.Scheduling
             OnReset();
         }
 
-        private bool FindOccurrenceAndDayType(DateTime start, Calendar c)
+        private bool FindOccurrenceAndDayType(DateTime start, System.Globalization.Calendar c)
         {
             int itemDay = c.GetDayOfMonth(start);
             switch (dayType)
@@ -2028,7 +2028,7 @@ namespace IxvoTran.Scheduling
             return date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday;
         }
 
-        private bool IsLastWorkday(DateTime date, Calendar c)
+        private bool IsLastWorkday(DateTime date, System.Globalization.Calendar c)
         {
             // monthLength bounds the scan to the current month, so days of the next month are
             // never checked.
@@ -2050,7 +2050,7 @@ namespace IxvoTran.Scheduling
             return true;
         }
 
-        private bool IsLastWeekend(DateTime date, Calendar c)
+        private bool IsLastWeekend(DateTime date, System.Globalization.Calendar c)
         {
             int monthLength = c.GetDaysInMonth(c.GetYear(date), c.GetMonth(date));
             int itemDay = c.GetDayOfMonth(date) + 1;
@@ -2086,7 +2086,7 @@ namespace IxvoTran.Scheduling
         /// <param name="startDate">The start date range to generate items from.</param>
         /// <param name="endDate">The end date range to generate items to.</param>
         /// <param name="c">A calendar to be used in the generation process.</param>
-        public ItemCollection GenerateItems(DateTime startDate, DateTime endDate, Calendar c)
+        public ItemCollection GenerateItems(DateTime startDate, DateTime endDate, System.Globalization.Calendar c)
         {
             if (master == null)
                 throw new InvalidOperationException("No master was set for this object!");

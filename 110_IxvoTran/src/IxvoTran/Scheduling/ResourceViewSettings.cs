@@ -51,26 +51,26 @@ namespace IxvoTran.Scheduling {
 
             // Each timeline forwards its own change kind, so edits to its settings surface through
             // this object's OnPropertyChanged.
-            bottomTimeline = new TimelineSettings(calendar, TimelineLevel.Bottom);
+            bottomTimeline = new TimelineSettings(Owner, TimelineLevel.Bottom);
             bottomTimeline.PropertyChanged +=
                 new EventHandler<SettingsChangedEventArgs>(OnTimelineSettingsChanged);
-            middleTimeline = new TimelineSettings(calendar, TimelineLevel.Middle);
+            middleTimeline = new TimelineSettings(Owner, TimelineLevel.Middle);
             middleTimeline.PropertyChanged +=
                 new EventHandler<SettingsChangedEventArgs>(OnTimelineSettingsChanged);
-            topTimeline = new TimelineSettings(calendar, TimelineLevel.Top);
+            topTimeline = new TimelineSettings(Owner, TimelineLevel.Top);
             topTimeline.PropertyChanged +=
                 new EventHandler<SettingsChangedEventArgs>(OnTimelineSettingsChanged);
 
             // Styles copy the current theme's styles, and ThemeChanged re-cascades them later.
             // Without a calendar there is no theme, and the plain styles are never re-cascaded.
-            if (calendar != null) {
-                style = new Style(calendar.GetRuntimeTheme().ResourceViewSettings.Style);
+            if (Owner != null) {
+                style = new Style(Owner.GetRuntimeTheme().ResourceViewSettings.Style);
                 style.Changed += OnStyleChanged;
 
-                weekendStyle = new Style(calendar.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
+                weekendStyle = new Style(Owner.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
                 weekendStyle.Changed += OnStyleChanged;
 
-                calendar.ThemeChanged += OnCalendarThemeChanged;
+                Owner.ThemeChanged += OnCalendarThemeChanged;
             }
             else {
                 style = new Style();
@@ -157,9 +157,9 @@ namespace IxvoTran.Scheduling {
         /// format so it is rebuilt, since the theme may supply a different RowTitleFormat.
         /// </summary>
         private void OnCalendarThemeChanged(object sender, EventArgs e) {
-            if (calendar != null) {
-                style.SetCascadeStyle(calendar.GetRuntimeTheme().ResourceViewSettings.Style);
-                weekendStyle.SetCascadeStyle(calendar.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
+            if (Owner != null) {
+                style.SetCascadeStyle(Owner.GetRuntimeTheme().ResourceViewSettings.Style);
+                weekendStyle.SetCascadeStyle(Owner.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
                 generalFormat = null;
             }
         }
@@ -180,8 +180,8 @@ namespace IxvoTran.Scheduling {
                 style.Changed -= OnStyleChanged;
                 style.SetCascadeStyle(null);
                 style = value;
-                if (calendar != null) {
-                    style.SetCascadeStyle(calendar.GetRuntimeTheme().ResourceViewSettings.Style);
+                if (Owner != null) {
+                    style.SetCascadeStyle(Owner.GetRuntimeTheme().ResourceViewSettings.Style);
                 }
                 style.Changed += OnStyleChanged;
 
@@ -204,8 +204,8 @@ namespace IxvoTran.Scheduling {
                 weekendStyle.Changed -= OnStyleChanged;
                 weekendStyle.SetCascadeStyle(null);
                 weekendStyle = value;
-                if (calendar != null) {
-                    weekendStyle.SetCascadeStyle(calendar.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
+                if (Owner != null) {
+                    weekendStyle.SetCascadeStyle(Owner.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
                 }
                 weekendStyle.Changed += OnStyleChanged;
 
@@ -216,8 +216,8 @@ namespace IxvoTran.Scheduling {
         public ResourceViewStyle ViewStyle {
             get {
                 if (viewStyle != ResourceViewStyle.Unspecified) return viewStyle;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.ViewStyle;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.ViewStyle;
                 return ResourceViewStyle.General;
             }
             set {
@@ -234,8 +234,8 @@ namespace IxvoTran.Scheduling {
         public int Timelines {
             get {
                 if (timelines != -1) return timelines;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.Timelines;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.Timelines;
                 return 2;
             }
             set {
@@ -255,8 +255,8 @@ namespace IxvoTran.Scheduling {
         public int TimelineScale {
             get {
                 if (timelineScale != -1) return timelineScale;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.TimelineScale;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.TimelineScale;
                 return 100;
             }
             set {
@@ -294,8 +294,8 @@ namespace IxvoTran.Scheduling {
         public TimeSpan ScrollStep {
             get {
                 if (scrollStep.Ticks != -1) return scrollStep;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.ScrollStep;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.ScrollStep;
                 return TimeSpan.FromDays(1);
             }
             set {
@@ -318,7 +318,7 @@ namespace IxvoTran.Scheduling {
         /// </summary>
         internal DateTime VisibleDateStart {
             get {
-                return calendar.Date;
+                return Owner.Date;
             }
         }
 
@@ -328,7 +328,7 @@ namespace IxvoTran.Scheduling {
         /// </summary>
         internal DateTime VisibleDateEnd {
             get {
-                return VisibleDateStart.AddDays(calendar.ResourceViewSettings.NumberOfDays);
+                return VisibleDateStart.AddDays(Owner.ResourceViewSettings.NumberOfDays);
             }
         }
 
@@ -339,8 +339,8 @@ namespace IxvoTran.Scheduling {
         public int HeaderSpacing {
             get {
                 if (headerSpacing != -2) return headerSpacing;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.HeaderSpacing;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.HeaderSpacing;
                 return -1;
             }
             set {
@@ -361,8 +361,8 @@ namespace IxvoTran.Scheduling {
         public int LaneSize {
             get {
                 if (laneSize != -1) return laneSize;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.LaneSize;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.LaneSize;
                 return 26;
             }
             set {
@@ -382,8 +382,8 @@ namespace IxvoTran.Scheduling {
         public State GroupRowHeader {
             get {
                 if (groupRowHeader != State.Unspecified) return groupRowHeader;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.GroupRowHeader;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.GroupRowHeader;
                 return State.Enabled;
             }
             set {
@@ -409,8 +409,8 @@ namespace IxvoTran.Scheduling {
         public int RowHeaderSize {
             get {
                 if (rowHeaderSize != -1) return rowHeaderSize;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.RowHeaderSize;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.RowHeaderSize;
                 return 100;
             }
             set {
@@ -425,8 +425,8 @@ namespace IxvoTran.Scheduling {
         public State ExpandableRows {
             get {
                 if (expandableRows != State.Unspecified) return expandableRows;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.ExpandableRows;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.ExpandableRows;
                 return State.Enabled;
             }
             set {
@@ -452,8 +452,8 @@ namespace IxvoTran.Scheduling {
         public LineStyle GridStyle {
             get {
                 if (gridStyle != LineStyle.Unspecified) return gridStyle;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.GridStyle;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.GridStyle;
                 return LineStyle.Dotted;
             }
             set {
@@ -468,8 +468,8 @@ namespace IxvoTran.Scheduling {
         public LineStyle InnerGridStyle {
             get {
                 if (innerGridStyle != LineStyle.Unspecified) return innerGridStyle;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.InnerGridStyle;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.InnerGridStyle;
                 return LineStyle.Dotted;
             }
             set {
@@ -484,8 +484,8 @@ namespace IxvoTran.Scheduling {
         public ResourceLengthMethod ResourceLengthMethod {
             get {
                 if (resourceLengthMethod != ResourceLengthMethod.Unspecified) return resourceLengthMethod;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.ResourceLengthMethod;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.ResourceLengthMethod;
                 return ResourceLengthMethod.Exact;
             }
             set {
@@ -500,8 +500,8 @@ namespace IxvoTran.Scheduling {
         public int MinResourceLength {
             get {
                 if (minResourceLength != -1) return minResourceLength;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.MinResourceLength;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.MinResourceLength;
                 return 50;
             }
             set {
@@ -521,8 +521,8 @@ namespace IxvoTran.Scheduling {
         public int VisibleRows {
             get {
                 if (visibleRows != -1) return visibleRows;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.VisibleRows;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.VisibleRows;
                 return 1;
             }
             set {
@@ -542,8 +542,8 @@ namespace IxvoTran.Scheduling {
         public int MinRowSize {
             get {
                 if (minRowSize != -1) return minRowSize;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.MinRowSize;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.MinRowSize;
                 return 20;
             }
             set {
@@ -563,8 +563,8 @@ namespace IxvoTran.Scheduling {
         public int MinItemSize {
             get {
                 if (minItemSize != -1) return minItemSize;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.MinItemSize;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.MinItemSize;
                 return 15;
             }
             set {
@@ -584,8 +584,8 @@ namespace IxvoTran.Scheduling {
         public int MaxItemSize {
             get {
                 if (maxItemSize != -1) return maxItemSize;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.MaxItemSize;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.MaxItemSize;
                 return 15;
             }
             set {
@@ -604,8 +604,8 @@ namespace IxvoTran.Scheduling {
         public TimeUnit SnapUnit {
             get {
                 if (snapUnit != TimeUnit.Unspecified) return snapUnit;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.SnapUnit;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.SnapUnit;
                 return TimeUnit.Day;
             }
             set {
@@ -620,8 +620,8 @@ namespace IxvoTran.Scheduling {
         public int SnapUnitCount {
             get {
                 if (snapUnitCount != -1) return snapUnitCount;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.SnapUnitCount;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.SnapUnitCount;
                 return 1;
             }
             set {
@@ -641,8 +641,8 @@ namespace IxvoTran.Scheduling {
         public State SnapToItems {
             get {
                 if (snapToItems != State.Unspecified) return snapToItems;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.SnapToItems;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.SnapToItems;
                 return State.Disabled;
             }
             set {
@@ -657,8 +657,8 @@ namespace IxvoTran.Scheduling {
         public TimeSpan SnapToItemsThreshold {
             get {
                 if (snapToItemsThreshold.Ticks != -1) return snapToItemsThreshold;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.SnapToItemsThreshold;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.SnapToItemsThreshold;
                 return TimeSpan.FromMinutes(5);
             }
             set {
@@ -679,8 +679,8 @@ namespace IxvoTran.Scheduling {
         public State ShowSubTicks {
             get {
                 if (showSubTicks != State.Unspecified) return showSubTicks;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.ShowSubTicks;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.ShowSubTicks;
                 return State.Disabled;
             }
             set {
@@ -695,8 +695,8 @@ namespace IxvoTran.Scheduling {
         public int SubTickSize {
             get {
                 if (subTickSize != -1) return subTickSize;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.SubTickSize;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.SubTickSize;
                 return 4;
             }
             set {
@@ -715,8 +715,8 @@ namespace IxvoTran.Scheduling {
         public State ShowResourceDuration {
             get {
                 if (showResourceDuration != State.Unspecified) return showResourceDuration;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.ShowResourceDuration;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.ShowResourceDuration;
                 return State.Enabled;
             }
             set {
@@ -731,8 +731,8 @@ namespace IxvoTran.Scheduling {
         public ResourceResizeMethod ResourceResizeMethod {
             get {
                 if (resourceResizeMethod != ResourceResizeMethod.Unspecified) return resourceResizeMethod;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.ResourceResizeMethod;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.ResourceResizeMethod;
                 return ResourceResizeMethod.ItemBounds;
             }
             set {
@@ -746,8 +746,8 @@ namespace IxvoTran.Scheduling {
         public State ShowPaddingDates {
             get {
                 if (showPaddingDates != State.Unspecified) return showPaddingDates;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.ShowPaddingDates;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.ShowPaddingDates;
                 return State.Enabled;
             }
             set {
@@ -857,8 +857,8 @@ namespace IxvoTran.Scheduling {
         public State EnableRowTitleFormat {
             get {
                 if (enableRowTitleFormat != State.Unspecified) return enableRowTitleFormat;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.EnableRowTitleFormat;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.EnableRowTitleFormat;
                 return State.Disabled;
             }
             set {
@@ -873,8 +873,8 @@ namespace IxvoTran.Scheduling {
         public State EnableCollisions {
             get {
                 if (enableCollisions != State.Unspecified) return enableCollisions;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.EnableCollisions;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.EnableCollisions;
                 return State.Enabled;
             }
             set {
@@ -889,8 +889,8 @@ namespace IxvoTran.Scheduling {
         public string RowTitleFormat {
             get {
                 if (rowTitleFormat != null) return rowTitleFormat;
-                if (calendar != null)
-                    return calendar.GetRuntimeTheme().ResourceViewSettings.RowTitleFormat;
+                if (Owner != null)
+                    return Owner.GetRuntimeTheme().ResourceViewSettings.RowTitleFormat;
                 return "t";
             }
             // The parsed GeneralFormat is rebuilt on every change so RowTitleFormatBuffer never
@@ -963,7 +963,7 @@ namespace IxvoTran.Scheduling {
         /// <summary>
         /// The resource view always lays its timeline out horizontally.
         /// </summary>
-        internal override Orientation TimelineOrientation {
+        internal override Orientation Orientaion {
             get {
                 return Orientation.Horizontal;
             }

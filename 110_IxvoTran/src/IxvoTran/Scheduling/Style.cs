@@ -10,6 +10,12 @@ using System.ComponentModel;
 
 using IxvoTran.Drawing;
 using Brush = IxvoTran.Drawing.Brush;
+#if XAMARIN
+using Color = Xamarin.Forms.Color;
+using Font = System.Nullable<Xamarin.Forms.Font>;
+using FontConverter = IxvoTran.Scheduling.StyleFontConverter;
+using ColorConverter = IxvoTran.Scheduling.StyleColorConverter;
+#endif
 
 namespace IxvoTran.Scheduling
 {

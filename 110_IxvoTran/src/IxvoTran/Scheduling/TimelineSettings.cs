@@ -1,4 +1,3 @@
-using DocTypes = global::IxvoTran.Scheduling.DocTypes;
 using SchedulingResources = global::IxvoTran.Scheduling.Resources;
 using System;
 using System.ComponentModel;
@@ -22,10 +21,10 @@ namespace IxvoTran.Scheduling
     /// Subscribers are called synchronously from every setter, so a handler that sets another
     /// property here re-enters OnPropertyChanged.
     /// </summary>
-    private EventHandler<DocTypes.PropertyChangedEventArgs> propertyChanged;
+    private EventHandler<SettingsChangedEventArgs> propertyChanged;
 
     private Calendar calendar;
-    private DocTypes.View view;
+    private TimelineLevel view;
     private TimeUnit unit;
     private int unitCount;
     private string format;
@@ -39,7 +38,7 @@ namespace IxvoTran.Scheduling
     private Color nowColor;
     private Color nowFillColor;
 
-    internal TimelineSettings(Calendar calendar, DocTypes.View view)
+    internal TimelineSettings(Calendar calendar, TimelineLevel view)
     {
       this.calendar = calendar;
       this.view = view;
@@ -106,8 +105,8 @@ namespace IxvoTran.Scheduling
     /// </summary>
     private void OnStyle(object sender, EventArgs e)
     {
-      OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-        DocTypes.ResourceViewSettings.Options));
+      OnPropertyChanged(new SettingsChangedEventArgs(
+        PropertyType.Appearance));
     }
 
     /// <summary>
@@ -123,13 +122,13 @@ namespace IxvoTran.Scheduling
       }
     }
 
-    private void OnPropertyChanged(DocTypes.PropertyChangedEventArgs e)
+    private void OnPropertyChanged(SettingsChangedEventArgs e)
     {
       if (this.propertyChanged is not null)
         this.propertyChanged(this, e);
     }
 
-    internal event EventHandler<DocTypes.PropertyChangedEventArgs> PropertyChanged
+    internal event EventHandler<SettingsChangedEventArgs> PropertyChanged
     {
       add { propertyChanged += value; }
       remove { propertyChanged -= value; }
@@ -163,8 +162,8 @@ namespace IxvoTran.Scheduling
 
         style.Changed += OnStyle;
 
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
 
@@ -214,8 +213,8 @@ namespace IxvoTran.Scheduling
         this.unit = value;
         // Unit, UnitCount and Size change cell geometry, so they raise Layout. The other
         // properties raise only Options.
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Layout));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Layout));
       }
     }
 
@@ -265,8 +264,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.unitCount = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Layout));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Layout));
       }
     }
 
@@ -306,8 +305,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.format = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
 
@@ -339,8 +338,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.size = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Layout));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Layout));
       }
     }
 
@@ -379,8 +378,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.showTicks = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
 
@@ -418,8 +417,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.tickSize = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
 
@@ -444,8 +443,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.spanTexts = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
 
@@ -475,8 +474,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.spanCellCount = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
 
@@ -502,8 +501,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.showCurrentTime = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
 
@@ -528,8 +527,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.nowColor = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
 
@@ -555,8 +554,8 @@ namespace IxvoTran.Scheduling
           return;
 
         this.nowFillColor = value;
-        OnPropertyChanged(new DocTypes.PropertyChangedEventArgs(
-          DocTypes.ResourceViewSettings.Options));
+        OnPropertyChanged(new SettingsChangedEventArgs(
+          PropertyType.Appearance));
       }
     }
   }

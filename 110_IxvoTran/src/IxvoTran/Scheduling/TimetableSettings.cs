@@ -73,25 +73,25 @@ namespace IxvoTran.Scheduling
 
 			// Dates and the style cascade are wired only when an owner exists. Without one, the
 			// four styles have no cascade parent and no change handlers, and dates stays null.
-			if (null != owner)
+			if (null != Owner)
 			{
 				dates = new DateCollection();
 				dates.Changed += OnDatesChanged;
 
 				// Each local style cascades to the matching style of the owner's resolved theme.
 				// Any property left unset on the local style is then read from the theme.
-				style = new Style(owner.GetResolvedStyle().TimetableSettings.Style);
+				style = new Style(Owner.GetResolvedStyle().TimetableSettings.Style);
 				style.Changed += OnStyleChanged;
-				cellStyle = new Style(owner.GetResolvedStyle().TimetableSettings.CellStyle);
+				cellStyle = new Style(Owner.GetResolvedStyle().TimetableSettings.CellStyle);
 				cellStyle.Changed += OnStyleChanged;
-				workTimeCellStyle = new Style(owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
+				workTimeCellStyle = new Style(Owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
 				workTimeCellStyle.Changed += OnStyleChanged;
-				timelineStyle = new Style(owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
+				timelineStyle = new Style(Owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
 				timelineStyle.Changed += OnStyleChanged;
 
 				// When the calendar's style changes, the cascade parents are re-pointed by
 				// OnOwnerChanged. The local styles keep their own overrides.
-				owner.StyleChanged += OnOwnerChanged;
+				Owner.StyleChanged += OnOwnerChanged;
 			}
 			else
 			{
@@ -124,12 +124,12 @@ namespace IxvoTran.Scheduling
 		/// </summary>
 		void OnOwnerChanged(object sender, EventArgs args)
 		{
-			if (null != owner)
+			if (null != Owner)
 			{
-				style.SetCascadeStyle(owner.GetResolvedStyle().TimetableSettings.Style);
-				cellStyle.SetCascadeStyle(owner.GetResolvedStyle().TimetableSettings.CellStyle);
-				workTimeCellStyle.SetCascadeStyle(owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
-				timelineStyle.SetCascadeStyle(owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
+				style.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.Style);
+				cellStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.CellStyle);
+				workTimeCellStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
+				timelineStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
 			}
 		}
 
@@ -148,7 +148,7 @@ namespace IxvoTran.Scheduling
 			// Clearing and then adding raises the Dates changed event twice. Each time the view is
 			// asked to rearrange.
 			dates.Clear();
-			dates.Add(owner.Date);
+			dates.Add(Owner.Date);
 			DayHeaderBrush = null;
 			DayHeaderMinSize = -1;
 			EnableCollisions = State.Unspecified;
@@ -267,8 +267,8 @@ namespace IxvoTran.Scheduling
 
 				// The new style joins the owner's theme cascade in the same way as the one built
 				// in the constructor.
-				if (null != owner)
-					style.SetCascadeStyle(owner.GetResolvedStyle().TimetableSettings.Style);
+				if (null != Owner)
+					style.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.Style);
 
 				style.Changed += OnStyleChanged;
 
@@ -301,8 +301,8 @@ namespace IxvoTran.Scheduling
 
 				timelineStyle = value;
 
-				if (null != owner)
-					timelineStyle.SetCascadeStyle(owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
+				if (null != Owner)
+					timelineStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
 
 				timelineStyle.Changed += OnStyleChanged;
 
@@ -333,8 +333,8 @@ namespace IxvoTran.Scheduling
 
 				cellStyle = value;
 
-				if (null != owner)
-					cellStyle.SetCascadeStyle(owner.GetResolvedStyle().TimetableSettings.CellStyle);
+				if (null != Owner)
+					cellStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.CellStyle);
 
 				cellStyle.Changed += OnStyleChanged;
 
@@ -364,8 +364,8 @@ namespace IxvoTran.Scheduling
 
 				workTimeCellStyle = value;
 
-				if (null != owner)
-					workTimeCellStyle.SetCascadeStyle(owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
+				if (null != Owner)
+					workTimeCellStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
 
 				workTimeCellStyle.Changed += OnStyleChanged;
 
@@ -382,8 +382,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != timelineSize) ?
 					timelineSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.TimelineSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.TimelineSize :
 						40;
 			}
 			set
@@ -420,8 +420,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != timelinePadding) ?
 					timelinePadding :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.TimelinePadding :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.TimelinePadding :
 						10;
 			}
 			set
@@ -454,8 +454,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != mainHeaderSize) ?
 					mainHeaderSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.MainHeaderSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.MainHeaderSize :
 						24;
 			}
 			set
@@ -488,8 +488,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != subHeaderSize) ?
 					subHeaderSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.SubHeaderSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.SubHeaderSize :
 						0;
 			}
 			set
@@ -522,8 +522,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != cellSize) ?
 					cellSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.CellSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.CellSize :
 						25;
 			}
 			set
@@ -560,8 +560,8 @@ namespace IxvoTran.Scheduling
 				// a theme brush.
 				return (null != dayHeaderBrush) ?
 					dayHeaderBrush :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.DayHeaderBrush :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.DayHeaderBrush :
 						null;
 			}
 			set
@@ -584,8 +584,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (null != infoHeaderBrush) ?
 					infoHeaderBrush :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.InfoHeaderBrush :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.InfoHeaderBrush :
 						null;
 			}
 			set
@@ -609,8 +609,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != startTime) ?
 					startTime :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.StartTime :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.StartTime :
 						0;
 			}
 			set
@@ -646,8 +646,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != endTime) ?
 					endTime :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.EndTime :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.EndTime :
 						1440;
 			}
 			set
@@ -704,8 +704,8 @@ namespace IxvoTran.Scheduling
 				// The unset marker is a TimeSpan of exactly -1 ticks, not TimeSpan.Zero.
 				return (-1 != cellTime.Ticks) ?
 					cellTime :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.CellTime :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.CellTime :
 						TimeSpan.FromMinutes(30);
 			}
 			set
@@ -750,8 +750,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != workTimeStartHour) ?
 					workTimeStartHour :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.WorkTimeStartHour :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.WorkTimeStartHour :
 						8;
 			}
 			set
@@ -786,8 +786,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != workTimeEndHour) ?
 					workTimeEndHour :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.WorkTimeEndHour :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.WorkTimeEndHour :
 						17;
 			}
 			set
@@ -841,8 +841,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (MinuteFormat.Unspecified != minuteFormat) ?
 					minuteFormat :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.MinuteFormat :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.MinuteFormat :
 						MinuteFormat.LeadingZero;
 			}
 			set
@@ -865,8 +865,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showAM) ?
 					showAM :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowAM :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowAM :
 						State.Enabled;
 			}
 			set
@@ -895,8 +895,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != twelveHourFormat) ?
 					twelveHourFormat :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.TwelveHourFormat :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.TwelveHourFormat :
 						State.Enabled;
 			}
 			set
@@ -920,8 +920,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (null != hourFormat) ?
 					hourFormat :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.HourFormat :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.HourFormat :
 						null;
 			}
 			set
@@ -959,8 +959,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showMinutesInHourHeaders) ?
 					showMinutesInHourHeaders :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowMinutesInHourHeaders :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowMinutesInHourHeaders :
 						State.Enabled;
 			}
 			set
@@ -983,8 +983,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showCurrentTime) ?
 					showCurrentTime :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowCurrentTime :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowCurrentTime :
 						State.Disabled;
 			}
 			set
@@ -1009,8 +1009,8 @@ namespace IxvoTran.Scheduling
 				// explicit color.
 				return (nowColor != Drawing.Colors.Empty) ?
 					nowColor :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.NowColor :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.NowColor :
 						Drawing.Colors.Orange;
 			}
 			set
@@ -1033,8 +1033,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (nowFillColor != Drawing.Colors.Empty) ?
 					nowFillColor :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.NowFillColor :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.NowFillColor :
 						Drawing.Colors.Orange;
 			}
 			set
@@ -1067,8 +1067,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != visibleColumns) ?
 					visibleColumns :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.VisibleColumns :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.VisibleColumns :
 						1;
 			}
 			set
@@ -1102,8 +1102,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showDayHeader) ?
 					showDayHeader :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowDayHeader :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowDayHeader :
 						State.Disabled;
 			}
 			set
@@ -1126,8 +1126,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showInfoHeader) ?
 					showInfoHeader :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowInfoHeader :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowInfoHeader :
 						State.Disabled;
 			}
 			set
@@ -1150,8 +1150,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != dayHeaderMinSize) ?
 					dayHeaderMinSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.DayHeaderMinSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.DayHeaderMinSize :
 						20;
 			}
 			set
@@ -1184,8 +1184,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != infoHeaderSize) ?
 					infoHeaderSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.InfoHeaderSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.InfoHeaderSize :
 						20;
 			}
 			set
@@ -1218,8 +1218,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != maxAllDayItems) ?
 					maxAllDayItems :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.MaxAllDayItems :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.MaxAllDayItems :
 						4;
 			}
 			set
@@ -1253,8 +1253,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (null != headerDateFormat) ?
 					headerDateFormat :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.HeaderDateFormat :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.HeaderDateFormat :
 						"dddd, MMMM d";
 			}
 			set
@@ -1282,8 +1282,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != minColumnSize) ?
 					minColumnSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.MinColumnSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.MinColumnSize :
 						20;
 			}
 			set
@@ -1316,8 +1316,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != minItemSize) ?
 					minItemSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.MinItemSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.MinItemSize :
 						15;
 			}
 			set
@@ -1350,8 +1350,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != maxItemSize) ?
 					maxItemSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.MaxItemSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.MaxItemSize :
 						50;
 			}
 			set
@@ -1376,8 +1376,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != columnBandSize) ?
 					columnBandSize :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ColumnBandSize :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ColumnBandSize :
 						5;
 			}
 			set
@@ -1410,8 +1410,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showNavigationButtons) ?
 					showNavigationButtons :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowNavigationButtons :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowNavigationButtons :
 						State.Disabled;
 			}
 			set
@@ -1434,8 +1434,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showMoreItemsCue) ?
 					showMoreItemsCue :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowMoreItemsCue :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowMoreItemsCue :
 						State.Enabled;
 			}
 			set
@@ -1456,7 +1456,7 @@ namespace IxvoTran.Scheduling
 		{
 			// Orientation is reported through ViewOrientation and decides IsHorizontal and
 			// IsVertical. A change therefore requires a new layout.
-			get { return orientation != Orientation.Unspecified ? orientation : (null != owner ? owner.GetResolvedStyle().TimetableSettings.Orientation : Orientation.Vertical); }
+			get { return orientation != Orientation.Unspecified ? orientation : (null != Owner ? Owner.GetResolvedStyle().TimetableSettings.Orientation : Orientation.Vertical); }
 			set
 			{
 				if (orientation == value) return;
@@ -1474,7 +1474,7 @@ namespace IxvoTran.Scheduling
 		{
 			get
 			{
-				return rotateHeaderTexts != State.Unspecified ? rotateHeaderTexts : (null != owner ? owner.GetResolvedStyle().TimetableSettings.RotateHeaderTexts : State.Enabled);
+				return rotateHeaderTexts != State.Unspecified ? rotateHeaderTexts : (null != Owner ? Owner.GetResolvedStyle().TimetableSettings.RotateHeaderTexts : State.Enabled);
 			}
 			set
 			{
@@ -1493,7 +1493,7 @@ namespace IxvoTran.Scheduling
 		{
 			get
 			{
-				return rotateTimelineTexts != State.Unspecified ? rotateTimelineTexts : (null != owner ? owner.GetResolvedStyle().TimetableSettings.RotateTimelineTexts : State.Enabled);
+				return rotateTimelineTexts != State.Unspecified ? rotateTimelineTexts : (null != Owner ? Owner.GetResolvedStyle().TimetableSettings.RotateTimelineTexts : State.Enabled);
 			}
 			set
 			{
@@ -1512,7 +1512,7 @@ namespace IxvoTran.Scheduling
 		{
 			get
 			{
-				return useZoom != State.Unspecified ? useZoom : (null != owner ? owner.GetResolvedStyle().TimetableSettings.UseZoom : State.Disabled);
+				return useZoom != State.Unspecified ? useZoom : (null != Owner ? Owner.GetResolvedStyle().TimetableSettings.UseZoom : State.Disabled);
 			}
 			set
 			{
@@ -1532,8 +1532,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != zoomFactor) ?
 					zoomFactor :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ZoomFactor :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ZoomFactor :
 						100;
 			}
 			set
@@ -1570,8 +1570,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (null != generalFormat) ?
 					generalFormat :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.GeneralFormat :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.GeneralFormat :
 						"MMM d, yyyy";
 			}
 			set
@@ -1600,8 +1600,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != groupHours) ?
 					groupHours :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.GroupHours :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.GroupHours :
 						State.Enabled;
 			}
 			set
@@ -1624,8 +1624,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != groupHourCount) ?
 					groupHourCount :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.GroupHourCount :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.GroupHourCount :
 						1;
 			}
 			set
@@ -1653,8 +1653,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showWorkTime) ?
 					showWorkTime :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowWorkTime :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowWorkTime :
 						State.Enabled;
 			}
 			set
@@ -1678,8 +1678,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != selectWholeDayOnHeaderClick) ?
 					selectWholeDayOnHeaderClick :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.SelectWholeDayOnHeaderClick :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.SelectWholeDayOnHeaderClick :
 						State.Enabled;
 			}
 			set
@@ -1702,8 +1702,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != scrollStep) ?
 					scrollStep :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ScrollStep :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ScrollStep :
 						1;
 			}
 			set
@@ -1737,8 +1737,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != reverseGrouping) ?
 					reverseGrouping :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ReverseGrouping :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ReverseGrouping :
 						State.Disabled;
 			}
 			set
@@ -1762,8 +1762,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showPadding) ?
 					showPadding :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowPadding :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowPadding :
 						State.Enabled;
 			}
 			set
@@ -1787,8 +1787,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != enableSnapping) ?
 					enableSnapping :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.EnableSnapping :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.EnableSnapping :
 						State.Disabled;
 			}
 			set
@@ -1811,8 +1811,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != snapInterval.Ticks) ?
 					snapInterval :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.SnapInterval :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.SnapInterval :
 						TimeSpan.FromMinutes(30);
 			}
 			set
@@ -1856,8 +1856,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != enableDayItems) ?
 					enableDayItems :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.EnableDayItems :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.EnableDayItems :
 						State.Enabled;
 			}
 			set
@@ -1880,8 +1880,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != showItemSpans) ?
 					showItemSpans :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ShowItemSpans :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ShowItemSpans :
 						State.Enabled;
 			}
 			set
@@ -1905,8 +1905,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (-1 != itemOffset) ?
 					itemOffset :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.ItemOffset :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.ItemOffset :
 						0;
 			}
 			set
@@ -1940,8 +1940,8 @@ namespace IxvoTran.Scheduling
 			{
 				return (State.Unspecified != enableCollisions) ?
 					enableCollisions :
-					(null != owner) ?
-						owner.GetResolvedStyle().TimetableSettings.EnableCollisions :
+					(null != Owner) ?
+						Owner.GetResolvedStyle().TimetableSettings.EnableCollisions :
 						State.Enabled;
 			}
 			set
@@ -1965,7 +1965,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				return
-					(State.Unspecified != enableWorkOnWeekends) ? enableWorkOnWeekends : (null != owner) ? owner.GetResolvedStyle().TimetableSettings.EnableWorkOnWeekends : State.Disabled;
+					(State.Unspecified != enableWorkOnWeekends) ? enableWorkOnWeekends : (null != Owner) ? Owner.GetResolvedStyle().TimetableSettings.EnableWorkOnWeekends : State.Disabled;
 			}
 			set
 			{
@@ -1998,7 +1998,7 @@ namespace IxvoTran.Scheduling
 			}
 		}
 
-		internal override Orientation ViewOrientation
+		internal override Orientation Orientaion
 		{
 			get
 			{
