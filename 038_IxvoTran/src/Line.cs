@@ -1,7 +1,12 @@
 #pragma warning disable
 
 using System;
+#if MAUI
+using Microsoft.Maui.Graphics;
+using Rectangle = Microsoft.Maui.Graphics.Rect;
+#else
 using Xamarin.Forms;
+#endif
 
 namespace IxvoTran;
 

@@ -8,7 +8,7 @@ internal class AdjacencyMatrix
     internal bool[,] DirectedLinks;
 
     /// <summary>
-    /// Indices come from the Index of each edge end, so they must fall within 0..Boxes.Count-1 or
+    /// Indices come from the Level of each edge end (the box's place in Boxes), so they must fall within 0..Boxes.Count-1 or
     /// the writes throw.
     /// </summary>
     public AdjacencyMatrix(GraphLayoutBuilder helper)
@@ -18,8 +18,8 @@ internal class AdjacencyMatrix
 
         foreach (BoxEdge link in helper.EdgeBoxes)
         {
-            int indexOne = link.Source.Index;
-            int indexTwo = link.Target.Index;
+            int indexOne = link.Source.Level;
+            int indexTwo = link.Target.Level;
             // Adjacency is symmetric, while DirectedLinks records only source-to-target.
             Adjacency[indexTwo, indexOne] = true;
             Adjacency[indexOne, indexTwo] = true;

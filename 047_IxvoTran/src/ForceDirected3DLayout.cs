@@ -70,7 +70,7 @@ internal class SurfaceMapper3D
 {
   private double radius;
   private Rect bounds = IxvoTran.Empty.Rect;
-  private Point3D center = new Point3D(0d, 0d, 0d);
+  private Point3D center = new Point3D(0f, 0f, 0f);
   private Random random = new Random();
 
   public SurfaceMapper3D(Rect bounds)
@@ -79,9 +79,9 @@ internal class SurfaceMapper3D
     radius = 0.5 * Distance2D(
       new Point(this.bounds.X, this.bounds.Y),
       new Point(this.bounds.Right, this.bounds.Bottom));
-    center.X = this.bounds.X + this.bounds.Width / 2d;
-    center.Y = this.bounds.Y + this.bounds.Height / 2d;
-    center.Z = radius;
+    center.X = (float)(this.bounds.X + this.bounds.Width / 2d);
+    center.Y = (float)(this.bounds.Y + this.bounds.Height / 2d);
+    center.Z = (float)radius;
   }
 
   public static double Distance2D(Point a, Point b)
@@ -446,7 +446,7 @@ internal class ForceDirected3DLayout : SpringLayout
     {
       // The final 3D position is written back to the node tags, where Initialize reads it on the
       // next run.
-      box.Node.tags[View3D.Position] = new Point3D(box.Center.X, box.Center.Y, box.Rotation);
+      box.Node.tags[View3D.Position] = new Point3D((float)box.Center.X, (float)box.Center.Y, (float)box.Rotation);
     }
 
     progress?.Invoke(iterations, iterations);
@@ -470,7 +470,7 @@ internal class ForceDirected3DLayout : SpringLayout
 
     foreach (NodeBox box in layoutGraph.Boxes)
     {
-      box.Node.tags[View3D.Position] = new Point3D(box.Center.X, box.Center.Y, box.Rotation);
+      box.Node.tags[View3D.Position] = new Point3D((float)box.Center.X, (float)box.Center.Y, (float)box.Rotation);
     }
   }
 

@@ -398,7 +398,7 @@ internal class ConnectorRouter
 			{
 				if (ListHelper.IntersectLists(destinationSpaces, originSpaces, out candidates))
 				{
-					candidates.Sort(new AreaComparer2(AreaComparer2.SortMode.AreaDescending));
+					candidates.Sort(new AreaComparer(AreaComparer.AreaSortMode.AreaDescending));
 					originSpace = (Rect)candidates[0];
 					destinationSpace = (Rect)candidates[0];
 					// A shared space 2 units or less in width or height is rejected rather than

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Microsoft.Maui.Graphics;
 using IxvoTran.Graphs;
 using IxvoTran.Layout;
+using Point = Microsoft.Maui.Graphics.Point;
 
 internal class LayeredLayoutSolver
 {
@@ -75,7 +76,7 @@ internal class LayeredLayoutSolver
 			Edge edge = graph.AddEdge(boxEdge.Source.Node.data["Tag"] as Vertex, boxEdge.Target.Node.data["Tag"] as Vertex);
 			edges[edge] = boxEdge;
 			((IAnnotatedElement)boxEdge.Edge).data["Tag"] = edge;
-			edge.Weight = ((IAnnotatedElement)boxEdge.Edge).weight;
+			edge.Weight = (float)((IAnnotatedElement)boxEdge.Edge).weight;
 		}
 		return graph;
 	}
@@ -185,13 +186,13 @@ internal class LayeredLayoutSolver
 		}
 		foreach (NodeBox box2 in builder.Boxes)
 		{
-			parameters.Obstacles.a(box2);
+			parameters.Obstacles.RecordNode(box2);
 		}
 		foreach (BoxEdge boxEdge2 in builder.EdgeBoxes)
 		{
-			parameters.Obstacles.b(boxEdge2);
+			parameters.Obstacles.RecordEdge(boxEdge2);
 		}
-		parameters.Obstacles.h = layers.Count;
+		parameters.Obstacles.Depth = layers.Count;
 		CollectRoutes();
 		if (progress != null)
 		{
@@ -201,7 +202,7 @@ internal class LayeredLayoutSolver
 		{
 			if (box3.Node != null)
 			{
-				box3.Node.q = box3.Bounds;
+				box3.Node.Bounds = box3.Bounds;
 			}
 		}
 		foreach (BoxEdge boxEdge3 in builder.EdgeBoxes)
@@ -218,7 +219,7 @@ internal class LayeredLayoutSolver
 						// their points are turned back to run from the original source.
 						points.Reverse();
 					}
-					boxEdge3.Edge.s(points);
+					boxEdge3.Edge.SetRoute(points);
 				}
 			}
 		}
@@ -1044,8 +1045,8 @@ internal class LayeredLayoutSolver
 			}
 		}
 		double offset = ((settings.Direction != FlowDirection.Forward) ? settings.Margin.Width : settings.Margin.Height);
-		int current = ((settings.Style != dj.a) ? (layers.Count - 1) : 0);
-		while ((settings.Style == dj.a) ? (current < layers.Count) : (current >= 0))
+		int current = ((settings.Style != OnOffState.Off) ? (layers.Count - 1) : 0);
+		while ((settings.Style == OnOffState.Off) ? (current < layers.Count) : (current >= 0))
 		{
 			NodeList layer6 = layers[current];
 			double thickness = double.MinValue;
@@ -1077,7 +1078,7 @@ internal class LayeredLayoutSolver
 			}
 			// The next layer starts after the thickest box of this one plus NodeSpacing.
 			offset += settings.NodeSpacing + thickness;
-			current += ((settings.Style == dj.a) ? 1 : (-1));
+			current += ((settings.Style == OnOffState.Off) ? 1 : (-1));
 		}
 	}
 
@@ -1539,8 +1540,8 @@ internal class LayeredLayoutSolver
 				position += (double)slotSizes[j];
 			}
 		}
-		int current = ((settings.Style != dj.a) ? (layers.Count - 1) : 0);
-		while ((settings.Style == dj.a) ? (current < layers.Count) : (current >= 0))
+		int current = ((settings.Style != OnOffState.Off) ? (layers.Count - 1) : 0);
+		while ((settings.Style == OnOffState.Off) ? (current < layers.Count) : (current >= 0))
 		{
 			NodeList layer2 = layers[current];
 			double thickness = double.MinValue;
@@ -1610,7 +1611,7 @@ internal class LayeredLayoutSolver
 				box3.Bounds = bounds;
 			}
 			offset += settings.NodeSpacing + thickness;
-			current += ((settings.Style == dj.a) ? 1 : (-1));
+			current += ((settings.Style == OnOffState.Off) ? 1 : (-1));
 		}
 	}
 

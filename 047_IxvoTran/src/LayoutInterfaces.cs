@@ -30,6 +30,9 @@ internal interface IAnnotatedElement
   double weight { get; }
   IDictionary data { get; }
   bool isFlagged { get; set; }
+  void Refresh();
+  void Relocate();
+  Rect GetBounds2();
 }
 
 /// <summary>

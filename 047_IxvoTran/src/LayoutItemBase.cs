@@ -19,7 +19,7 @@ internal abstract partial class LayoutItemBase : IConnectorLink, IxvoTran.Layout
     /// <summary>
     /// A zero move; any derived behaviour depends on the MoveBy override.
     /// </summary>
-    public virtual void Reset() {
+    public virtual void Relocate() {
         this.MoveBy(0.0, 0.0);
     }
 
@@ -85,6 +85,10 @@ internal abstract partial class LayoutItemBase : IConnectorLink, IxvoTran.Layout
       IxvoTran.Layout.PointList points);
 
     public abstract Microsoft.Maui.Graphics.Rect GetBounds();
+
+    public Microsoft.Maui.Graphics.Rect GetBounds2() {
+        return this.GetBounds();
+    }
 
     public abstract System.Collections.IDictionary tags { get; }
 

@@ -66,7 +66,7 @@ internal class OrthogonalRouter2
 
 			foreach (ITreeMapNode nd in prov)
 			{
-				foreach (IConnectorLink link in nd.OutgoingLinks)
+				foreach (IConnectorLink link in nd.OutLinkSet)
 					if (tree.HasNode(link.Destination))
 					{
 						source = nd;
@@ -155,7 +155,7 @@ internal class OrthogonalRouter2
 			link.Points.Clear();
 			foreach (PointI cell in path)
 				link.Points.Add(tree.ToPoint(cell));
-			link.IsRouted = true;
+			link.Dirty = true;
 
 			// Every stored path has at least two cells here, since it connects cells at least two
 			// apart.
@@ -366,7 +366,7 @@ internal class OrthogonalRouter2
 	{
 		visited.Add(nd);
 		int cnt = 0;
-		foreach (IConnectorLink lnk in nd.OutgoingLinks)
+		foreach (IConnectorLink lnk in nd.OutLinkSet)
 		{
 			ITreeMapNode target = lnk.Destination;
 
@@ -399,7 +399,7 @@ internal class OrthogonalRouter2
 			int cnt = 0;
 			// At most three unplaced children go below, right and left in that order; further
 			// children are left for the outer loop in RouteWithOptions.
-			foreach (IConnectorLink lnk in src.OutgoingLinks)
+			foreach (IConnectorLink lnk in src.OutLinkSet)
 			{
 				trg = lnk.Destination;
 

@@ -427,7 +427,7 @@ internal class PartitionLayoutEngine
         IxvoTran.Graphs.Vertex target = dictionary[link.Destination];
         IxvoTran.Graphs.Edge edge = graph.AddEdge(source, target);
         dictionary2[edge] = link;
-        edge.Weight = 1.0;
+        edge.Weight = 1.0f;
       }
     }
     return graph;
@@ -464,7 +464,7 @@ internal class PartitionLayoutEngine
         IxvoTran.Graphs.Vertex target = dictionary[link.Destination];
         IxvoTran.Graphs.Edge edge = graph.AddEdge(source, target);
         dictionary2[edge] = link;
-        edge.Weight = 1.0;
+        edge.Weight = 1.0f;
       }
     }
     return graph;
@@ -497,7 +497,7 @@ internal class PartitionLayoutEngine
         {
           element.Refresh();
           if (element is IConnectorLink)
-            ((IConnectorLink) element).Modified = true;
+            ((IConnectorLink) element).Dirty = true;
         }
         // With UseCompaction the bounds are made square, so a later rotation of the cluster stays
         // inside the space reserved for it.
@@ -558,14 +558,14 @@ internal class PartitionLayoutEngine
       if (flag1)
       {
         clusterLink.Points.First = list[0].Origin.position;
-        clusterLink.Modified = true;
+        clusterLink.Dirty = true;
       }
       if (flag2)
       {
         clusterLink.Points.Last = list[0].Destination.position;
-        clusterLink.Modified = true;
+        clusterLink.Dirty = true;
       }
-      if (clusterLink.Modified)
+      if (clusterLink.Dirty)
         ((IAnnotatedElement) clusterLink).Relocate();
     }
     // With ShowProgress, leaf clusters in the cluster graph are grouped with their one neighbour
@@ -582,7 +582,7 @@ internal class PartitionLayoutEngine
     {
       element.Refresh();
       if (element is IConnectorLink)
-        ((IConnectorLink) element).Modified = true;
+        ((IConnectorLink) element).Dirty = true;
     }
     foreach (ItemCollection cluster in clusters)
     {
@@ -641,7 +641,7 @@ internal class PartitionLayoutEngine
       foreach (IConnectorLink link in list)
       {
         ((IAnnotatedElement) link).Refresh();
-        link.Modified = true;
+        link.Dirty = true;
       }
       List<IConnectorLink> sorted = new List<IConnectorLink>((IEnumerable<IConnectorLink>) list);
       if (sorted.Count > 1)
@@ -670,7 +670,7 @@ internal class PartitionLayoutEngine
         // The offset is taken at right angles to the last segment's direction.
         double num1 = a1 - 90.0;
         ((IAnnotatedElement) link).Refresh();
-        link.Modified = true;
+        link.Dirty = true;
         // Flagged links take the shortened connector path as is; others keep their own end points
         // and get the offset path as inner points, inserted backwards for links running against
         // the connector.
@@ -750,7 +750,7 @@ internal class PartitionLayoutEngine
       {
         element.Refresh();
         if (element is IConnectorLink)
-          ((IConnectorLink) element).Modified = true;
+          ((IConnectorLink) element).Dirty = true;
       }
       ITreeMapNode clusterNode = this.diagram.NodeAt(this.GetCollectionBounds(cluster, this.settings.UseCompaction));
       collectionMapping[cluster] = clusterNode;
@@ -802,14 +802,14 @@ internal class PartitionLayoutEngine
       if (flag1)
       {
         key.Points.First = links[0].Origin.position;
-        key.Modified = true;
+        key.Dirty = true;
       }
       if (flag2)
       {
         key.Points.Last = links[0].Destination.position;
-        key.Modified = true;
+        key.Dirty = true;
       }
-      if (key.Modified)
+      if (key.Dirty)
         ((IAnnotatedElement) key).Relocate();
     }
     // Same as the synchronous path: with ShowProgress the cluster graph is rearranged at stage 1
@@ -825,7 +825,7 @@ internal class PartitionLayoutEngine
     {
       element.Refresh();
       if (element is IConnectorLink)
-        ((IConnectorLink) element).Modified = true;
+        ((IConnectorLink) element).Dirty = true;
     }
     foreach (ItemCollection cluster in clusters)
     {
@@ -879,7 +879,7 @@ internal class PartitionLayoutEngine
       foreach (IConnectorLink link in bundled)
       {
         ((IAnnotatedElement) link).Refresh();
-        link.Modified = true;
+        link.Dirty = true;
       }
       List<IConnectorLink> sorted = new List<IConnectorLink>((IEnumerable<IConnectorLink>) bundled);
       if (sorted.Count > 1)
@@ -903,7 +903,7 @@ internal class PartitionLayoutEngine
         list[list.Count - 1] = point;
         double angle = a1 - 90.0;
         ((IAnnotatedElement) link).Refresh();
-        link.Modified = true;
+        link.Dirty = true;
         if (((IAnnotatedElement) link).isFlagged)
         {
           link.Points.Clear();

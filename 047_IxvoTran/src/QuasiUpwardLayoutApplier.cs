@@ -47,8 +47,8 @@ internal class QuasiUpwardLayoutApplier
 		if (algorithm.VertexPoints == null)
 			return true;
 
-		double scaleFactorX = options.Spacing;
-		double scaleFactorY = options.Spacing;
+		float scaleFactorX = (float)options.Spacing;
+		float scaleFactorY = (float)options.Spacing;
 
 		// Both start at double.MinValue, but the early return above guarantees at least three
 		// nodes, so the maxima are real sizes.
@@ -63,8 +63,8 @@ internal class QuasiUpwardLayoutApplier
 
 		// One grid unit becomes spacing plus the largest node size, so no two nodes can overlap;
 		// with spacing 20 and widest node 80, unit x is 1 scales to 100.
-		scaleFactorX += maxNodeWidth;
-		scaleFactorY += maxNodeHeight;
+		scaleFactorX += (float)maxNodeWidth;
+		scaleFactorY += (float)maxNodeHeight;
 
 		foreach (Vertex vertex in graph.Vertices)
 		{
@@ -75,7 +75,7 @@ internal class QuasiUpwardLayoutApplier
 			// and Y scales apply to the swapped values.
 			if (options.DisplayMode == FlowDirection.Backward)
 			{
-				double t = position.X;
+				float t = position.X;
 				position.X = position.Y;
 				position.Y = t;
 			}
@@ -106,7 +106,7 @@ internal class QuasiUpwardLayoutApplier
 				for (int i = 0; i < bends.Count; i++)
 				{
 					PointF q = bends[i];
-					double t = q.X;
+					float t = q.X;
 					q.X = q.Y;
 					q.Y = t;
 					bends[i] = q;
@@ -152,8 +152,8 @@ internal class QuasiUpwardLayoutApplier
 						a2.X *= scaleFactorX;
 						a2.Y *= scaleFactorY;
 
-						double dx = a2.X - b.X;
-						double dy = a2.Y - b.Y;
+						float dx = a2.X - b.X;
+						float dy = a2.Y - b.Y;
 
 						// intermediate points
 						for (int j = 0; j < 2; ++j)

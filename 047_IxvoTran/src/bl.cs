@@ -77,9 +77,9 @@ internal class ListHelper
         // list of pairs (Rect in left and Rect from the right)
         pairs = new System.Collections.ArrayList();
         // sort rects in array, left, by y axis ascending
-        left.Sort(new RowComparer(RowComparer.RowScanOrder.TopToBottom));
+        left.Sort(new RectOrderComparer(RectOrderComparer.RowSortDirection.Descending));
         // sort rects in array right, also by y axis ascending
-        right.Sort(new RowComparer(RowComparer.RowScanOrder.TopToBottom));
+        right.Sort(new RectOrderComparer(RectOrderComparer.RowSortDirection.Descending));
         // going through the rects
         foreach (Rect ri in left) {
             foreach (Rect rj in right) {
@@ -108,8 +108,8 @@ internal class ListHelper
         pairs = new System.Collections.ArrayList();
         // Both input lists are sorted in place by descending area, so the pairs come out with
         // larger rects first.
-        left.Sort(new AreaComparer2(AreaComparer2.SortMode.AreaDescending));
-        right.Sort(new AreaComparer2(AreaComparer2.SortMode.AreaDescending));
+        left.Sort(new AreaComparer(AreaComparer.AreaSortMode.AreaDescending));
+        right.Sort(new AreaComparer(AreaComparer.AreaSortMode.AreaDescending));
         // going through the rects
         foreach (Rect ri in left) {
             foreach (Rect rj in right) {
@@ -291,7 +291,7 @@ internal class ItemGroup
             if (!(first is Rect) && !(first is ItemGroup) && !(first is Rect) && !(first is ITreeMapNode))
                 return IxvoTran.Empty.Rect;
             if (first is ITreeMapNode) {
-                bounds = (first as ITreeMapNode).q;
+                bounds = (first as ITreeMapNode).Bounds;
             } else if (first is ItemGroup) {
                 // A nested group's bounds are computed recursively on every call.
                 bounds = (first as ItemGroup).Bounds;
@@ -312,7 +312,7 @@ internal class ItemGroup
             if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                 return IxvoTran.Empty.Rect;
             if (item is ITreeMapNode) {
-                bounds = (item as ITreeMapNode).q;
+                bounds = (item as ITreeMapNode).Bounds;
             } else if (item is ItemGroup) {
                 bounds = (item as ItemGroup).Bounds;
             } else if (item is Rect) {
@@ -398,7 +398,7 @@ internal class GroupSet
             if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                 return;
             if (item is ITreeMapNode) {
-                first = (item as ITreeMapNode).q;
+                first = (item as ITreeMapNode).Bounds;
             } else if (item is ItemGroup) {
                 first = (item as ItemGroup).Bounds;
             } else if (item is Rect) {
@@ -414,7 +414,7 @@ internal class GroupSet
                 if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                     return;
                 if (item is ITreeMapNode) {
-                    current = (item as ITreeMapNode).q;
+                    current = (item as ITreeMapNode).Bounds;
                 } else if (item is ItemGroup) {
                     current = (item as ItemGroup).Bounds;
                 } else if (item is Rect) {
@@ -450,7 +450,7 @@ internal class GroupSet
             if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                 return;
             if (item is ITreeMapNode) {
-                first = (item as ITreeMapNode).q;
+                first = (item as ITreeMapNode).Bounds;
             } else if (item is ItemGroup) {
                 first = (item as ItemGroup).Bounds;
             } else if (item is Rect) {
@@ -464,7 +464,7 @@ internal class GroupSet
                 if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                     return;
                 if (item is ITreeMapNode) {
-                    current = (item as ITreeMapNode).q;
+                    current = (item as ITreeMapNode).Bounds;
                 } else if (item is ItemGroup) {
                     current = (item as ItemGroup).Bounds;
                 } else if (item is Rect) {
@@ -497,7 +497,7 @@ internal class GroupSet
             if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                 return;
             if (item is ITreeMapNode) {
-                first = (item as ITreeMapNode).q;
+                first = (item as ITreeMapNode).Bounds;
             } else if (item is ItemGroup) {
                 first = (item as ItemGroup).Bounds;
             } else if (item is Rect) {
@@ -511,7 +511,7 @@ internal class GroupSet
                 if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                     return;
                 if (item is ITreeMapNode) {
-                    current = (item as ITreeMapNode).q;
+                    current = (item as ITreeMapNode).Bounds;
                 } else if (item is ItemGroup) {
                     current = (item as ItemGroup).Bounds;
                 } else if (item is Rect) {
@@ -548,7 +548,7 @@ internal class GroupSet
             if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                 return;
             if (item is ITreeMapNode) {
-                first = (item as ITreeMapNode).q;
+                first = (item as ITreeMapNode).Bounds;
             } else if (item is ItemGroup) {
                 first = (item as ItemGroup).Bounds;
             } else if (item is Rect) {
@@ -562,7 +562,7 @@ internal class GroupSet
                 if (!(item is Rect) && !(item is ItemGroup) && !(item is Rect) && !(item is ITreeMapNode))
                     return;
                 if (item is ITreeMapNode) {
-                    current = (item as ITreeMapNode).q;
+                    current = (item as ITreeMapNode).Bounds;
                 } else if (item is ItemGroup) {
                     current = (item as ItemGroup).Bounds;
                 } else if (item is Rect) {

@@ -346,5 +346,233 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			Assert.False(new BinaryTreeLayout().Execute(root, new StackOptions { Spacing = 60 }));
 			Assert.Equal(before, root.Bounds);
 		}
+
+		// n0 ... n(count-1) linked in a ring, all starting in one overlapping cluster; a chord from n0 to
+		// n(chord) when chord is set.
+		private static List<TestNode> Ring(TestGraph graph, int count, int chord = 0)
+		{
+			var nodes = new List<TestNode>();
+			for (int i = 0; i < count; i++)
+				nodes.Add(graph.Node("n" + i, 10 * i, 7 * (i % 3)));
+			for (int i = 0; i < count; i++)
+				graph.Link(nodes[i], nodes[(i + 1) % count]);
+			if (chord > 0)
+				graph.Link(nodes[0], nodes[chord]);
+			return nodes;
+		}
+
+		private static bool Linked(TestGraph graph, ITreeMapNode a, ITreeMapNode b)
+		{
+			foreach (TestLink link in graph.layers)
+				if (link.Origin == a && link.Destination == b || link.Origin == b && link.Destination == a)
+					return true;
+			return false;
+		}
+
+		[Fact]
+		public void SpringLayoutKeepsThePinnedNodeAndPullsLinkedNodesTogether()
+		{
+			var graph = new TestGraph();
+			List<TestNode> nodes = Ring(graph, 6);
+			nodes[0].tags[SpringLayoutTraits.Frozen] = true;
+			Rect pinned = nodes[0].Bounds;
+
+			Assert.True(new SpringLayout().Execute(graph, new SpringLayoutOptions { RandomSeed = 3 }));
+
+			Assert.Equal(pinned, nodes[0].Bounds);
+			AssertNoOverlaps(nodes);
+			double longestLink = 0, nearestUnlinked = double.MaxValue;
+			for (int i = 0; i < 6; i++)
+				for (int j = i + 1; j < 6; j++)
+				{
+					double distance = nodes[i].position.Distance(nodes[j].position);
+					if (Linked(graph, nodes[i], nodes[j]))
+						longestLink = Math.Max(longestLink, distance);
+					else
+						nearestUnlinked = Math.Min(nearestUnlinked, distance);
+				}
+			Assert.True(longestLink < nearestUnlinked, longestLink + " / " + nearestUnlinked);
+		}
+
+		[Fact]
+		public void ForceDirected3DLayoutStretchesEachLinkToItsSpringLength()
+		{
+			var graph = new TestGraph();
+			Ring(graph, 6);
+
+			Assert.True(new ForceDirected3DLayout().Execute(graph, new Layout3DOptions { RandomSeed = 3 }));
+
+			// The spring's rest length: IdealLength 30 and the mean node radius (40 + 30) / 4.
+			foreach (TestLink link in graph.layers)
+			{
+				var a = (Point3D)link.Origin.tags[IxvoTran.Layout.Layout3D.View3D.Position];
+				var b = (Point3D)link.Destination.tags[IxvoTran.Layout.Layout3D.View3D.Position];
+				double length = Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y) + (a.Z - b.Z) * (a.Z - b.Z));
+				Assert.InRange(length, 46, 49);
+			}
+		}
+
+		[Fact]
+		public void AnnealLayoutUntanglesCrossingLinks()
+		{
+			var graph = new TestGraph();
+			List<TestNode> nodes = Ring(graph, 6, 3);
+
+			Assert.True(new AnnealLayout2().Layout(graph, new AnnealLayoutSettings()));
+
+			AssertNoOverlaps(nodes);
+			foreach (TestLink a in graph.layers)
+				foreach (TestLink b in graph.layers)
+					if (a.Origin != b.Origin && a.Origin != b.Destination && a.Destination != b.Origin && a.Destination != b.Destination)
+						Assert.False(IxvoTran.Utilities.Intersect(a.Origin.position, a.Destination.position, b.Origin.position, b.Destination.position),
+							a.Origin.label + a.Destination.label + " crosses " + b.Origin.label + b.Destination.label);
+		}
+
+		[Fact]
+		public void QuasiUpwardLayoutPointsTheLinksOneWayAndRoutesTheLinkBack()
+		{
+			var graph = new TestGraph();
+			List<TestNode> nodes = Ring(graph, 5);
+
+			Assert.True(new QuasiUpwardLayoutApplier().Apply(graph, new DefaultSettings()));
+
+			AssertNoOverlaps(nodes);
+			for (int i = 0; i < 4; i++)
+				Assert.True(nodes[i].Bounds.Bottom <= nodes[i + 1].Bounds.Top, nodes[i] + " / " + nodes[i + 1]);
+			foreach (TestLink link in graph.layers)
+			{
+				Assert.True(link.Dirty);
+				Assert.Equal(link.Origin.position, link.Points[0]);
+				Assert.Equal(link.Destination.position, link.Points[link.Points.Count - 1]);
+			}
+		}
+
+		[Fact]
+		public void GridAnnealingPutsLinkedNodesInNeighbouringCells()
+		{
+			var graph = new TestGraph();
+			List<TestNode> nodes = Ring(graph, 6);
+			var settings = new OptimizerSettings { Seed = 2, RestrictToPath = false, MaxIterations = 200 };
+
+			Assert.True(new GridLayout2().Run(graph, settings));
+
+			// Cell centres lie at CellSize + Spacing / 2 + k * Spacing: 22.5, 47.5, ...
+			var cells = new HashSet<Point>();
+			foreach (TestNode node in nodes)
+			{
+				Assert.Equal(0, Math.IEEERemainder(node.position.X - 22.5, 25), 6);
+				Assert.Equal(0, Math.IEEERemainder(node.position.Y - 22.5, 25), 6);
+				Assert.True(cells.Add(node.position), node + " shares a cell");
+			}
+			foreach (TestLink link in graph.layers)
+			{
+				Point a = link.Origin.position, b = link.Destination.position;
+				Assert.Equal(25, Math.Abs(a.X - b.X) + Math.Abs(a.Y - b.Y), 6);
+			}
+		}
+
+		[Fact]
+		public void OrthogonalRouterPlacesNodesInCellsAndRoutesFarLinksBorderToBorder()
+		{
+			var graph = new TestGraph();
+			List<TestNode> nodes = Ring(graph, 5, 2);
+
+			Assert.True(new OrthogonalRouter2().Route(graph, new LayoutOptions()));
+
+			AssertNoOverlaps(nodes);
+			var routed = new List<TestLink>();
+			foreach (TestLink link in graph.layers)
+				if (link.Dirty)
+					routed.Add(link);
+			Assert.NotEmpty(routed);
+			foreach (TestLink link in routed)
+			{
+				Point first = link.Points[0], last = link.Points[link.Points.Count - 1];
+				Rect origin = link.Origin.Bounds, destination = link.Destination.Bounds;
+				Assert.True(first.X == origin.Left || first.X == origin.Right || first.Y == origin.Top || first.Y == origin.Bottom, "start " + first);
+				Assert.True(last.X == destination.Left || last.X == destination.Right || last.Y == destination.Top || last.Y == destination.Bottom, "end " + last);
+				for (int i = 1; i < link.Points.Count; i++)
+					Assert.True(link.Points[i - 1].X == link.Points[i].X || link.Points[i - 1].Y == link.Points[i].Y);
+			}
+		}
+
+		// Puts the nodes among the items in a row from (x, 0), 50 apart, as a stage of the partition layout.
+		private static bool Row(ItemCollection items, double x)
+		{
+			foreach (IAnnotatedElement element in items)
+				if (element is TestNode node)
+				{
+					node.Bounds = new Rect(x, 0, node.Bounds.Width, node.Bounds.Height);
+					x += node.Bounds.Width + 50;
+				}
+			return true;
+		}
+
+		[Fact]
+		public void PartitionLayoutArrangesEachDenseGroupApartFromTheOther()
+		{
+			var graph = new TestGraph();
+			var groups = new List<TestNode>[2];
+			for (int g = 0; g < 2; g++)
+			{
+				groups[g] = new List<TestNode>();
+				for (int i = 0; i < 4; i++)
+					groups[g].Add(graph.Node("abc"[g] + i.ToString()));
+				for (int i = 0; i < 4; i++)
+					for (int j = i + 1; j < 4; j++)
+						graph.Link(groups[g][i], groups[g][j]);
+			}
+			graph.Link(groups[0][0], groups[1][0]);
+			var clusters = new List<int>();
+			var settings = new PartitionLayoutSettings
+			{
+				FinalStage = (model, items) => { clusters.Add(items.Count); return Row(items, 0); },
+				FirstStage = (model, items) => Row(items, 0)
+			};
+
+			Assert.True(new PartitionLayoutEngine().Layout(graph, settings));
+
+			// Two clusters of four nodes and their six links; the cluster nodes and links made on the way are gone.
+			Assert.Equal(new[] { 10, 10 }, clusters);
+			Assert.Equal(8, graph.nodes.Count);
+			Assert.Equal(13, graph.layers.Count);
+			Rect first = Rect.Zero, second = Rect.Zero;
+			foreach (TestNode node in groups[0])
+				first = first == Rect.Zero ? node.Bounds : first.Union(node.Bounds);
+			foreach (TestNode node in groups[1])
+				second = second == Rect.Zero ? node.Bounds : second.Union(node.Bounds);
+			Assert.False(first.IntersectsWith(second), first + " / " + second);
+		}
+
+		[Fact]
+		public void LayeredSolverPutsEachNodeBelowItsPredecessorsAndTurnsTheBackLinkAround()
+		{
+			var graph = new TestGraph();
+			TestNode a = graph.Node("a"), b = graph.Node("b"), c = graph.Node("c"), d = graph.Node("d"), e = graph.Node("e");
+			graph.Link(a, b);
+			graph.Link(a, c);
+			graph.Link(b, d);
+			graph.Link(c, d);
+			TestLink skip = graph.Link(a, d);
+			graph.Link(d, e);
+			TestLink back = graph.Link(e, a);
+
+			Assert.True(new LayeredLayoutSolver().Arrange(graph, new EdgeRoutingSettings { SmoothRouting = false, Compact = true }));
+
+			AssertNoOverlaps(new[] { a, b, c, d, e });
+			Assert.Equal(b.position.Y, c.position.Y);
+			Assert.True(a.Bounds.Bottom <= b.Bounds.Top && b.Bounds.Bottom <= d.Bounds.Top && d.Bounds.Bottom <= e.Bounds.Top);
+			foreach (TestLink link in graph.layers)
+			{
+				Assert.True(link.Dirty);
+				Assert.Equal(link.Origin.position, link.Points[0]);
+				Assert.Equal(link.Destination.position, link.Points[link.Points.Count - 1]);
+			}
+			// The links that skip a row bend in it, the one back up (made acyclic, then reversed again) too.
+			Assert.Equal(3, skip.Points.Count);
+			Assert.Equal(b.position.Y, skip.Points[1].Y);
+			Assert.Equal(4, back.Points.Count);
+			Assert.Equal(d.position.Y, back.Points[1].Y);
+		}
 	}
 }

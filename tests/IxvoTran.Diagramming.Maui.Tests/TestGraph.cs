@@ -40,17 +40,23 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			return bounds;
 		}
 
+		// A new flagged node over the rectangle, as the adapter (DiagramLayout.NodeAt) makes one for a cluster.
 		public ITreeMapNode NodeAt(Rect bounds)
 		{
-			foreach (ITreeMapNode node in nodeList)
-				if (node.Bounds.IntersectsWith(bounds))
-					return node;
-			return null;
+			TestNode node = Node("cluster", bounds.X, bounds.Y, bounds.Width, bounds.Height);
+			node.isFlagged = true;
+			return node;
 		}
 
 		public IDiagramModel GetDiagram() => new TestGraph();
 		public void RemoveNode(ITreeMapNode node) => nodeList.RemoveItem(node);
-		public IConnectorLink CreateConnector(ITreeMapNode origin, ITreeMapNode destination) => Link((TestNode)origin, (TestNode)destination);
+		public IConnectorLink CreateConnector(ITreeMapNode origin, ITreeMapNode destination)
+		{
+			TestLink link = Link((TestNode)origin, (TestNode)destination);
+			link.isFlagged = true;
+			return link;
+		}
+
 		public void RemoveConnector(IConnectorLink link) => linkList.RemoveItem(link);
 	}
 

@@ -104,6 +104,23 @@ namespace IxvoTran
 		}
 
 		/// <summary>
+		/// Determines whether the line segments a1-a2 and b1-b2 intersect.
+		/// </summary>
+		public static bool Intersect(Point a1, Point a2, Point b1, Point b2)
+		{
+			return new Line(a1, a2).IntersectSegment(b1, b2).X != double.PositiveInfinity;
+		}
+
+		/// <summary>
+		/// Returns the rectangle with a non-negative width and height that covers the same area.
+		/// </summary>
+		public static Rectangle NormalizeRect(Rectangle rect)
+		{
+			return Rectangle.FromLTRB(Math.Min(rect.Left, rect.Right), Math.Min(rect.Top, rect.Bottom),
+				Math.Max(rect.Left, rect.Right), Math.Max(rect.Top, rect.Bottom));
+		}
+
+		/// <summary>
 		/// Converts angle in degrees to angle in radians.
 		/// </summary>
 		/// <param name="angle">The angle in degrees.</param>

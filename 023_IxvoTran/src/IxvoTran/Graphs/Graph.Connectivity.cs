@@ -56,5 +56,16 @@ namespace IxvoTran.Graphs
 			foreach( Edge e in edgesToAdd )
 				AddEdge( e );
 		}
+#if NET
+
+		/// <summary>
+		/// Splits the graph into its highly connected subgraphs (see
+		/// <see cref="Connectivity"/>). The flow layout of the .NET 10 build clusters by them.
+		/// </summary>
+		public List<Graph> HighlyConnectedSubgraphs()
+		{
+			return new Connectivity( this ).SplitRecursively();
+		}
+#endif
 	}
 }
