@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -18,6 +20,11 @@ namespace ValmeZo
     [SDL("DASHBOARD")]
     public class Dashboard : IDashboard, ICatalogLoader, IContainer<IReportBase>
     {
+        /// <summary>
+        /// Raised when a dashboard being opened can't read its catalog (see the arguments).
+        /// </summary>
+        public static event Action<DashboardCatalogErrorEventArgs> ImposibleAccederCatalogo;
+
         public event EventHandler CatalogUpdated;
         public event EventHandler UserBusinessItemsChanged;
 
@@ -32,6 +39,13 @@ namespace ValmeZo
         public bool ShowSheetsInReportExplorer { get; set; }
         public bool MostrarFiltrosGlobales { get; set; }
         public bool ShowCatalog { get; set; } = true;
+        public bool AdmiteDataInput { get; set; }
+        public ChartPalette DefaultChartPalete { get; set; }
+        public ConnectionMode ConnectionMode { get; set; }
+        /// <summary>
+        /// The data source the user chose for this document (used in the Custom connection mode).
+        /// </summary>
+        public IDataSource CustomConnection { get; set; }
 
         [JsonIgnore]
         public ICommonCatalog Catalogo { get; set; }
@@ -42,6 +56,12 @@ namespace ValmeZo
         public ReportDefinition ReportDefinition { get; set; }
         [JsonIgnore]
         public bool IsReadOnly { get; set; }
+        /// <summary>
+        /// The user's password for the document (null: not protected). It is not stored: the file
+        /// is written encrypted with it.
+        /// </summary>
+        [JsonIgnore]
+        public string EncryptionPassword { get; set; }
 
         string CatalogString;
         string UserCatalog;
@@ -155,6 +175,12 @@ namespace ValmeZo
             CatalogGuid = Catalogo.Guid ?? CatalogGuid;
         }
 
+        /// <summary>
+        /// The data source the document's queries run on: the user's own in the Custom connection
+        /// mode, else its catalog's (null for a catalog served by a Sydadex server).
+        /// </summary>
+        public IDataSource DataSourceActivo() => ConnectionMode == ConnectionMode.Custom ? CustomConnection : Catalogo?.DataSource;
+
         public void OnCatalogUpdated() => CatalogUpdated?.Invoke(this, EventArgs.Empty);
 
         public void OnReloadIfNeededError() { }
@@ -181,11 +207,27 @@ namespace ValmeZo
         {
             var location = definition.Location;
             var text = location is IReadableFileLocation readable ? readable.ReadAllText() : File.ReadAllText(location.Localizator);
+            string password = null;
+            if (text.StartsWith(EncryptedHeader, StringComparison.Ordinal))
+            {
+                password = definition.AskReportPassword() ?? throw new BadPasswordException();
+                text = Decrypt(text.Substring(EncryptedHeader.Length), password);
+            }
             var dashboard = text.SydadexDeserialize<Dashboard>();
             dashboard.ReportDefinition = definition;
             dashboard.IsReadOnly = definition.IsReadOnly;
+            dashboard.EncryptionPassword = password;
             LinkItems(dashboard.Reports, dashboard);
-            dashboard.ReloadCatalog();
+            try
+            {
+                dashboard.ReloadCatalog();
+            }
+            catch (Exception ex)
+            {
+                var e = new DashboardCatalogErrorEventArgs(dashboard, ex);
+                ImposibleAccederCatalogo?.Invoke(e);
+                if (!e.Handled) throw;
+            }
             return dashboard;
         }
 
@@ -202,10 +244,49 @@ namespace ValmeZo
         /// </summary>
         public bool SaveAs(IFileLocation location)
         {
-            File.WriteAllText(location.Localizator, this.SydadexSerialize());
+            var text = this.SydadexSerialize();
+            File.WriteAllText(location.Localizator, EncryptionPassword == null ? text : EncryptedHeader + Encrypt(text, EncryptionPassword));
             if (!location.Localizator.EsIgualA(ReportDefinition?.Localizator()))
                 ReportDefinition = location.ToReportDefinition();
             return true;
+        }
+
+        /// <summary>
+        /// A protected document's file: this line, then the document encrypted (AES, its key
+        /// derived from the password and a random salt: salt, IV and cipher text in Base64).
+        /// </summary>
+        const string EncryptedHeader = "SYDADEX ENCRYPTED DASHBOARD\n";
+
+        static string Encrypt(string text, string password)
+        {
+            using (var aes = Aes.Create())
+            {
+                var salt = new byte[16];
+                using (var rng = RandomNumberGenerator.Create()) rng.GetBytes(salt);
+                aes.Key = new Rfc2898DeriveBytes(password, salt, 10000).GetBytes(32);
+                aes.GenerateIV();
+                var plain = Encoding.UTF8.GetBytes(text);
+                var cipher = aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length);
+                return Convert.ToBase64String(salt.Concat(aes.IV).Concat(cipher).ToArray());
+            }
+        }
+
+        static string Decrypt(string text, string password)
+        {
+            var bytes = Convert.FromBase64String(text);
+            using (var aes = Aes.Create())
+            {
+                aes.Key = new Rfc2898DeriveBytes(password, bytes.Take(16).ToArray(), 10000).GetBytes(32);
+                aes.IV = bytes.Skip(16).Take(16).ToArray();
+                try
+                {
+                    return Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(bytes, 32, bytes.Length - 32));
+                }
+                catch (CryptographicException)
+                {
+                    throw new BadPasswordException();
+                }
+            }
         }
 
         #endregion

@@ -11,16 +11,18 @@ namespace ValmeZo
     public class EnumItem<T> where T : struct, Enum
     {
         public T Value { get; }
-        public string DisplayName { get; }
+        public string Display { get; }
 
-        public EnumItem(T value)
+        public EnumItem(T value) : this(value, value.DescriptionAttribute()) { }
+
+        public EnumItem(T value, string display)
         {
             Value = value;
-            DisplayName = value.DescriptionAttribute();
+            Display = display;
         }
 
         public static IEnumerable<EnumItem<T>> GetValues() => Enum.GetValues(typeof(T)).Cast<T>().Select(v => new EnumItem<T>(v)).ToList();
 
-        public override string ToString() => DisplayName;
+        public override string ToString() => Display;
     }
 }

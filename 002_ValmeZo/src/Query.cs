@@ -12,7 +12,7 @@ namespace ValmeZo
     public partial class Query
     {
         public ICommonCatalog Catalog { get; set; }
-        public ObservableCollection<QueryColumn> Columns { get; set; } = new ObservableCollection<QueryColumn>();
+        public QueryColumnCollection Columns { get; set; } = new QueryColumnCollection();
         public MultiPredicate Predicates { get; set; } = new MultiPredicate();
         public TopFilter TopFilter { get; set; } = new TopFilter();
 

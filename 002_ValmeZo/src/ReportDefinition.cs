@@ -11,6 +11,21 @@ namespace ValmeZo
     [SDL("REPORT DEFINITION")]
     public class ReportDefinition : ServerFileDefinition
     {
+        /// <summary>
+        /// Raised when a protected document of this definition is opened, to ask for its password.
+        /// </summary>
+        public static event System.Action<ReportDefinition, AskPasswordEventArgs> AskReportPasswordEvent;
+
+        /// <summary>
+        /// The password the user gives; null when no one is asked or the user cancels.
+        /// </summary>
+        internal string AskReportPassword()
+        {
+            var e = new AskPasswordEventArgs();
+            AskReportPasswordEvent?.Invoke(this, e);
+            return e.Cancel ? null : e.Password;
+        }
+
         public IEnumerable<ReportDefinition> AllReports() => Descendants().OfType<ReportDefinition>().Where(d => !d.IsFolder).ToList();
     }
 }

@@ -48,6 +48,7 @@ namespace ValmeZo
         public PropagationMode PropagationMode { get; set; }
         public IImageBytes Image { get; set; }
         public List<DataPanel> Paneles { get; set; } = new List<DataPanel>();
+        public Layout Layout { get; set; } = new Layout();
 
         Report _Report;
         public Report Report => _Report;
@@ -61,6 +62,7 @@ namespace ValmeZo
         {
             _Report = report;
             foreach (var p in Paneles) p.SetSheet(this);
+            Layout?.Link(Paneles);
         }
 
         public DataPanel NuevoPanel()

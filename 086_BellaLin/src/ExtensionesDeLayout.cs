@@ -22,7 +22,7 @@ namespace BellaLin
             layout.ItemHeight = @base.ItemHeight.ToString();
             if (@base is LayoutPanel)
             {
-                layout.Orientation = LayoutOrientation.Null;
+                layout.Orientation = LayoutOrientation.Terminal;
                 layout.Items = null;
                 // Every LayoutPanel in the tree is assumed to be a PanelView, or this cast throws.
                 layout.DataPanel = ((PanelView)@base).Panel;
@@ -38,7 +38,7 @@ namespace BellaLin
                 }
                 else
                 {
-                    layout.Orientation = g.Orientation == Orientation.Horizontal ? LayoutOrientation.Horizontal : LayoutOrientation.Vertical;
+                    layout.Orientation = g.Orientation == Orientation.Horizontal ? LayoutOrientation.Horitzontal : LayoutOrientation.Vertical;
                 }
                 // Child order is kept, so the saved layout rebuilds the panels in the same
                 // sequence.

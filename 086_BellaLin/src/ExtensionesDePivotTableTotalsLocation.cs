@@ -17,19 +17,19 @@ namespace BellaLin
             PivotTableRowTotalsLocation d = location;
             switch (d)
             {
-                case PivotTableRowTotalsLocation.None:
+                case PivotTableRowTotalsLocation.Top:
                     {
                         c = FieldRowTotalsLocation.Near;
                         break;
                     }
 
-                case PivotTableRowTotalsLocation.Near:
+                case PivotTableRowTotalsLocation.Bottom:
                     {
                         c = FieldRowTotalsLocation.Far;
                         break;
                     }
 
-                case PivotTableRowTotalsLocation.Far:
+                case PivotTableRowTotalsLocation.InRow:
                     {
                         c = FieldRowTotalsLocation.Tree;
                         break;
@@ -54,13 +54,13 @@ namespace BellaLin
             PivotTableColumnTotalsLocation d = location;
             switch (d)
             {
-                case PivotTableColumnTotalsLocation.None:
+                case PivotTableColumnTotalsLocation.Left:
                     {
                         c = FieldColumnTotalsLocation.Near;
                         break;
                     }
 
-                case PivotTableColumnTotalsLocation.Far:
+                case PivotTableColumnTotalsLocation.Right:
                     {
                         c = FieldColumnTotalsLocation.Far;
                         break;

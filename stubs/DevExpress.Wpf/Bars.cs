@@ -44,6 +44,7 @@ namespace DevExpress.Xpf.Bars
     {
         public ItemClickEventArgs(BarItem item) => Item = item;
         public BarItem Item { get; }
+        public BarItemLinkBase Link { get; set; }
     }
 
     public class BarButtonItem : BarItem { }
@@ -71,6 +72,91 @@ namespace DevExpress.Xpf.Bars
     public class BarItemLinkBase : FrameworkContentElement { }
     public class BarItemLink : BarItemLinkBase { }
     public class BarSubItemLink : BarItemLink { }
+    public class BarSplitButtonItemLink : BarItemLink { }
+
+    /// <summary>
+    /// The control that shows one link of an item on a bar or menu.
+    /// </summary>
+    public interface IBarItemLinkControl
+    {
+        BarItemLinkBase Link { get; }
+        BarItem Item { get; }
+    }
+
+    public class BarItemLinkControl : Control, IBarItemLinkControl
+    {
+        public BarItemLinkBase Link { get; set; }
+        public BarItem Item { get; set; }
+    }
+
+    public class BarSubItemLinkControl : BarItemLinkControl { }
+
+    public class BarSplitButtonItemLinkControl : BarItemLinkControl
+    {
+        public BarSplitButtonItem SplitButtonItem => Item as BarSplitButtonItem;
+    }
+
+    /// <summary>
+    /// How a link control answers the mouse; each handler tells whether it handled the event.
+    /// </summary>
+    public class BarItemLinkControlStrategy
+    {
+        public BarItemLinkControlStrategy(IBarItemLinkControl instance) => Owner = instance;
+        protected IBarItemLinkControl Owner { get; }
+        public BarItem Item => Owner?.Item;
+        public BarItemLinkBase Link => Owner?.Link;
+        public virtual bool OnMouseEnter(MouseEventArgs args) => false;
+        public virtual bool OnPreviewMouseLeftButtonDown(MouseButtonEventArgs args) => false;
+        public virtual bool OnMouseLeftButtonUp(MouseButtonEventArgs args) => false;
+        public virtual bool OnMouseRightButtonUp(MouseButtonEventArgs args) => false;
+    }
+
+    public class BarSubItemLinkControlStrategy : BarItemLinkControlStrategy
+    {
+        public BarSubItemLinkControlStrategy(IBarItemLinkControl instance) : base(instance) { }
+    }
+
+    public class BarSplitButtonItemLinkControlStrategy : BarItemLinkControlStrategy
+    {
+        public BarSplitButtonItemLinkControlStrategy(IBarItemLinkControl instance) : base(instance) { }
+        public BarSplitButtonItem SplitButtonItem => Item as BarSplitButtonItem;
+
+        /// <summary>
+        /// Opens the item's popup control, when it is a context menu, under the link control.
+        /// </summary>
+        public void ShowPopup()
+        {
+            if (SplitButtonItem?.PopupControl is ContextMenu menu)
+            {
+                menu.PlacementTarget = Owner as UIElement;
+                menu.IsOpen = true;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Which class of link, link control or strategy an item or link type is shown through.
+    /// </summary>
+    public abstract class BarObjectCreator
+    {
+        readonly System.Collections.Generic.Dictionary<Type, Func<object, object>> creators = new System.Collections.Generic.Dictionary<Type, Func<object, object>>();
+
+        public void RegisterObject(Type ownerType, Type objectType, Func<object, object> create) => creators[ownerType] = create;
+
+        /// <summary>
+        /// The object registered for the owner's type or its nearest base type; null if none.
+        /// </summary>
+        public object Create(Type ownerType, object arg)
+        {
+            for (var t = ownerType; t != null; t = t.BaseType)
+                if (creators.TryGetValue(t, out var create)) return create(arg);
+            return null;
+        }
+    }
+
+    public class BarItemLinkCreator : BarObjectCreator { public static BarItemLinkCreator Default { get; } = new BarItemLinkCreator(); }
+    public class BarItemLinkControlCreator : BarObjectCreator { public static BarItemLinkControlCreator Default { get; } = new BarItemLinkControlCreator(); }
+    public class BarItemLinkControlStrategyCreator : BarObjectCreator { public static BarItemLinkControlStrategyCreator Default { get; } = new BarItemLinkControlStrategyCreator(); }
 
     public class BarSplitButtonItem : BarItem
     {
@@ -113,6 +199,25 @@ namespace DevExpress.Xpf.Bars
                     m.Click += (s, e) => { if (e.OriginalSource == m) b.PerformClick(); };
             }
         }
+    }
+
+    /// <summary>
+    /// Items shown as a grid of pictures, in groups.
+    /// </summary>
+    public class Gallery : FrameworkContentElement
+    {
+        public System.Collections.ObjectModel.ObservableCollection<GalleryItemGroup> Groups { get; } = new System.Collections.ObjectModel.ObservableCollection<GalleryItemGroup>();
+    }
+
+    public class GalleryItemGroup : FrameworkContentElement
+    {
+        public System.Collections.ObjectModel.ObservableCollection<GalleryItem> Items { get; } = new System.Collections.ObjectModel.ObservableCollection<GalleryItem>();
+    }
+
+    public class GalleryItem : FrameworkContentElement
+    {
+        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register(nameof(IsChecked), typeof(bool), typeof(GalleryItem));
+        public bool IsChecked { get => (bool)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
     }
 
     public class BarManager : Control

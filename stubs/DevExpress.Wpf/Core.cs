@@ -5,7 +5,10 @@ using System.Windows.Controls;
 
 namespace DevExpress.Xpf.Core
 {
-    public class DXTabControl : TabControl { }
+    public class DXTabControl : TabControl
+    {
+        public object SelectedItemContent => SelectedContent;
+    }
 
     public class DXTabItem : TabItem
     {
@@ -34,6 +37,11 @@ namespace DevExpress.Xpf.Core
     public interface IDropTarget { }
 
     public class DocumentInfo { }
+
+    public class CancelRoutedEventArgs : RoutedEventArgs
+    {
+        public bool Cancel { get; set; }
+    }
 
     public class HeaderItemControl : ContentControl { }
 
@@ -75,5 +83,23 @@ namespace DevExpress.Xpf.Core
     }
 }
 
-namespace DevExpress.Xpf.Core.Native { internal static class NamespaceAnchor { } }
+namespace DevExpress.Xpf.Core.Native
+{
+    public static class LayoutHelper
+    {
+        /// <summary>
+        /// The first element of that name in the element's visual tree (the element included).
+        /// </summary>
+        public static FrameworkElement FindElementByName(FrameworkElement root, string name)
+        {
+            if (root == null || root.Name == name) return root;
+            for (int i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(root); i++)
+            {
+                var found = FindElementByName(System.Windows.Media.VisualTreeHelper.GetChild(root, i) as FrameworkElement, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+    }
+}
 namespace DevExpress.Xpf.Utils { internal static class NamespaceAnchor { } }

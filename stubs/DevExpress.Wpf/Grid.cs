@@ -26,6 +26,15 @@ namespace DevExpress.Xpf.Grid
         public IEnumerable ColumnsSource { get => (IEnumerable)GetValue(ColumnsSourceProperty); set => SetValue(ColumnsSourceProperty, value); }
         public DataViewBase View { get => (DataViewBase)GetValue(ViewProperty); set => SetValue(ViewProperty, value); }
         public ObservableCollection<GridColumn> Columns { get; } = new ObservableCollection<GridColumn>();
+        public static readonly DependencyProperty SelectedItemsProperty = DependencyProperty.Register(nameof(SelectedItems), typeof(IList), typeof(DataControlBase), new PropertyMetadata(null));
+        public IList SelectedItems { get => (IList)GetValue(SelectedItemsProperty) ?? (SelectedItems = new ObservableCollection<object>()); set => SetValue(SelectedItemsProperty, value); }
+
+        /// <summary>
+        /// Brackets changes to the data: the grid refreshes once, at the last EndDataUpdate.
+        /// </summary>
+        public void BeginDataUpdate() => updates++;
+        public void EndDataUpdate() { if (updates > 0) updates--; }
+        int updates;
     }
 
     public class GridControl : DataControlBase { }
@@ -73,6 +82,12 @@ namespace DevExpress.Xpf.Grid
         protected virtual bool RaiseCopyingToClipboard(CopyingToClipboardEventArgsBase e) => false;
 
         /// <summary>
+        /// Raised before the view rebuilds its rows (RootRowsContainer).
+        /// </summary>
+        protected virtual void RaiseBeforeLayoutRefresh(Core.CancelRoutedEventArgs e) { }
+        public DetailRowsContainer RootRowsContainer { get; } = new DetailRowsContainer();
+
+        /// <summary>
         /// The text a cell shows: its value's text.
         /// </summary>
         public string GetRowCellDisplayText(int rowHandle, int visibleColumnIndex) =>
@@ -94,6 +109,12 @@ namespace DevExpress.Xpf.Grid
     {
         public static readonly DependencyProperty RowDoubleClickCommandProperty = DependencyProperty.Register(nameof(RowDoubleClickCommand), typeof(ICommand), typeof(GridDataViewBase));
         public ICommand RowDoubleClickCommand { get => (ICommand)GetValue(RowDoubleClickCommandProperty); set => SetValue(RowDoubleClickCommandProperty, value); }
+        public static readonly DependencyProperty AllowConditionalFormattingMenuProperty = DependencyProperty.Register(nameof(AllowConditionalFormattingMenu), typeof(bool), typeof(GridDataViewBase));
+        public static readonly DependencyProperty AllowFixedColumnMenuProperty = DependencyProperty.Register(nameof(AllowFixedColumnMenu), typeof(bool), typeof(GridDataViewBase));
+        public static readonly DependencyProperty VerticalScrollbarVisibilityProperty = DependencyProperty.Register(nameof(VerticalScrollbarVisibility), typeof(ScrollBarVisibility), typeof(GridDataViewBase));
+        public bool AllowConditionalFormattingMenu { get => (bool)GetValue(AllowConditionalFormattingMenuProperty); set => SetValue(AllowConditionalFormattingMenuProperty, value); }
+        public bool AllowFixedColumnMenu { get => (bool)GetValue(AllowFixedColumnMenuProperty); set => SetValue(AllowFixedColumnMenuProperty, value); }
+        public ScrollBarVisibility VerticalScrollbarVisibility { get => (ScrollBarVisibility)GetValue(VerticalScrollbarVisibilityProperty); set => SetValue(VerticalScrollbarVisibilityProperty, value); }
 
         public event RowDoubleClickEventHandler RowDoubleClick;
 
@@ -118,18 +139,94 @@ namespace DevExpress.Xpf.Grid
     public class TableView : GridViewBase, ITableView
     {
         public static readonly DependencyProperty AllowGroupSummaryCascadeUpdateProperty = DependencyProperty.Register(nameof(AllowGroupSummaryCascadeUpdate), typeof(bool), typeof(TableView));
-        public static readonly DependencyProperty AllowConditionalFormattingMenuProperty = DependencyProperty.Register(nameof(AllowConditionalFormattingMenu), typeof(bool), typeof(TableView));
-        public static readonly DependencyProperty AllowFixedColumnMenuProperty = DependencyProperty.Register(nameof(AllowFixedColumnMenu), typeof(bool), typeof(TableView));
-        public static readonly DependencyProperty VerticalScrollbarVisibilityProperty = DependencyProperty.Register(nameof(VerticalScrollbarVisibility), typeof(ScrollBarVisibility), typeof(TableView));
         public static readonly DependencyProperty ShowSearchControlProperty = DependencyProperty.Register("ShowSearchControl", typeof(bool), typeof(TableView));
         public bool AllowGroupSummaryCascadeUpdate { get => (bool)GetValue(AllowGroupSummaryCascadeUpdateProperty); set => SetValue(AllowGroupSummaryCascadeUpdateProperty, value); }
-        public bool AllowConditionalFormattingMenu { get => (bool)GetValue(AllowConditionalFormattingMenuProperty); set => SetValue(AllowConditionalFormattingMenuProperty, value); }
-        public bool AllowFixedColumnMenu { get => (bool)GetValue(AllowFixedColumnMenuProperty); set => SetValue(AllowFixedColumnMenuProperty, value); }
-        public ScrollBarVisibility VerticalScrollbarVisibility { get => (ScrollBarVisibility)GetValue(VerticalScrollbarVisibilityProperty); set => SetValue(VerticalScrollbarVisibilityProperty, value); }
         bool ITableView.ShowSearchControl { get => (bool)GetValue(ShowSearchControlProperty); set => SetValue(ShowSearchControlProperty, value); }
     }
 
-    public class TreeListView : GridDataViewBase { }
+    /// <summary>
+    /// A view that shows the rows as a tree of nodes.
+    /// </summary>
+    public class TreeListView : GridDataViewBase
+    {
+        public ObservableCollection<TreeListNode> Nodes { get; } = new ObservableCollection<TreeListNode>();
+
+        /// <summary>
+        /// The nodes in the order they are shown, expanded ones with their children.
+        /// </summary>
+        IEnumerable<TreeListNode> ShownNodes(IEnumerable<TreeListNode> nodes) => nodes.SelectMany(n => new[] { n }.Concat(n.IsExpanded ? ShownNodes(n.Nodes) : Enumerable.Empty<TreeListNode>()));
+
+        public void UpdateRows()
+        {
+            int handle = 0;
+            foreach (var n in ShownNodes(Nodes)) n.RowHandle = handle++;
+        }
+
+        public TreeListNode GetNodeByRowHandle(int rowHandle) => ShownNodes(Nodes).FirstOrDefault(n => n.RowHandle == rowHandle);
+        public void ExpandNode(int rowHandle) { var n = GetNodeByRowHandle(rowHandle); if (n != null) n.IsExpanded = true; }
+        public void CollapseNode(int rowHandle) { var n = GetNodeByRowHandle(rowHandle); if (n != null) n.IsExpanded = false; }
+
+        /// <summary>
+        /// Expands or collapses the node of the row handle the command gives.
+        /// </summary>
+        protected virtual void OnChangeNodeExpanded(object commandParameter)
+        {
+            var n = commandParameter is int h ? GetNodeByRowHandle(h) : commandParameter as TreeListNode;
+            if (n != null) n.IsExpanded = !n.IsExpanded;
+        }
+
+        public IList<TreeListCellInfo> GetSelectedCells() => new List<TreeListCellInfo>();
+    }
+
+    public class TreeListCellInfo
+    {
+        public TreeListNode Node { get; set; }
+        public ColumnBase Column { get; set; }
+    }
+
+    /// <summary>
+    /// A row of a tree list: its content, its child nodes and whether they show.
+    /// </summary>
+    public class TreeListNode
+    {
+        public TreeListNode() => Nodes.CollectionChanged += (s, e) => { if (e.NewItems != null) foreach (TreeListNode n in e.NewItems) n.ParentNode = this; };
+        public object Content { get; set; }
+        public int Id { get; set; }
+        public int RowHandle { get; internal set; } = -1;
+        public bool IsExpanded { get; set; }
+        public TreeListNode ParentNode { get; private set; }
+        public ObservableCollection<TreeListNode> Nodes { get; } = new ObservableCollection<TreeListNode>();
+        public bool HasChildren => Nodes.Count > 0;
+        public void ExpandAll() { IsExpanded = true; foreach (var n in Nodes) n.ExpandAll(); }
+    }
+
+    public class TreeListCustomColumnSortEventArgs : EventArgs
+    {
+        public ColumnBase Column { get; set; }
+        public TreeListNode Node1 { get; set; }
+        public TreeListNode Node2 { get; set; }
+        public int Result { get; set; }
+        public bool Handled { get; set; }
+    }
+
+    public class TreeListUnboundColumnDataEventArgs : EventArgs
+    {
+        public ColumnBase Column { get; set; }
+        public TreeListNode Node { get; set; }
+        public object Value { get; set; }
+    }
+
+    /// <summary>
+    /// The row of cells a grid row shows, and the editor in one cell.
+    /// </summary>
+    public class CellsControl : Panel { }
+    public class LightweightCellEditor : ContentControl { }
+
+    public enum NewItemRowPosition { None, Top, Bottom }
+
+    public delegate void GridSelectionChangedEventHandler(object sender, GridSelectionChangedEventArgs e);
+
+    public class GridSelectionChangedEventArgs : RoutedEventArgs { }
 
     public interface ITableView
     {

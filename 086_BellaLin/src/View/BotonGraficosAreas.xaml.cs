@@ -18,7 +18,7 @@ namespace BellaLin.View
         {
             get
             {
-                return new PanelSuperType[] { PanelSuperType.Areas };
+                return new PanelSuperType[] { PanelSuperType.Area };
             }
         }
     }

@@ -17,7 +17,7 @@ namespace BellaLin.View
         {
             get
             {
-                return new PanelSuperType[] { PanelSuperType.Bars };
+                return new PanelSuperType[] { PanelSuperType.Bar };
             }
         }
     }

@@ -17,7 +17,7 @@ namespace BellaLin.View
         {
             get
             {
-                return new PanelSuperType[] { PanelSuperType.Circular };
+                return new PanelSuperType[] { PanelSuperType.Pie };
             }
         }
     }

@@ -17,7 +17,7 @@ namespace BellaLin.View
         {
             get
             {
-                return new PanelSuperType[] { PanelSuperType.Dispersion };
+                return new PanelSuperType[] { PanelSuperType.PointsXY };
             }
         }
     }

@@ -17,7 +17,7 @@ namespace BellaLin.View
         {
             get
             {
-                return new PanelSuperType[] { PanelSuperType.Lines };
+                return new PanelSuperType[] { PanelSuperType.Line };
             }
         }
     }

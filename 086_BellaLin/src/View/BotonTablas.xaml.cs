@@ -17,7 +17,7 @@ namespace BellaLin.View
         {
             get
             {
-                return new PanelSuperType[] { PanelSuperType.Tables };
+                return new PanelSuperType[] { PanelSuperType.Table };
             }
         }
     }

@@ -783,7 +783,7 @@ namespace BellaLin.View
             string crosshairLabelPattern = "{{S}} : {{V:{0}}}";
 
             // Caso específico de gráfico de embudo de valores únicos.
-            if (Enumerable.Count(DimensionesActuales) == 0 && PanelType == ValmeZo.PanelType.EmbudoDeValoresUnicos)
+            if (Enumerable.Count(DimensionesActuales) == 0 && PanelType == ValmeZo.PanelType.Funnel)
             {
                 // The funnel with no dimensions is filled directly from the table and has no rows
                 // to map back, so selection is turned off.
@@ -1038,7 +1038,7 @@ namespace BellaLin.View
         // retornar true o false para que actue de una manera u otra
         private object EsCustomBubbleChart()
         {
-            return IndicadoresActuales.Count() == 3 | PanelType == ValmeZo.PanelType.GraficoBurbujas;
+            return IndicadoresActuales.Count() == 3 | PanelType == ValmeZo.PanelType.Bubble;
         }
 
         // Nos dirá si los argumentos están intercambiados.

@@ -91,13 +91,13 @@ namespace BellaLin.View
                 a => ColumnaViewModel().Columns().Indicadores.Count() > 1,
                  new List<Comando>
                     {
-                        ComandoCambiarTipoSerie(Literals.Bar, PanelType.Bar),
-                        ComandoCambiarTipoSerie(Literals.Area, PanelType.Area),
-                        ComandoCambiarTipoSerie(Literals.SplineArea, PanelType.SplineArea),
-                        ComandoCambiarTipoSerie(Literals.StepArea, PanelType.StepArea),
+                        ComandoCambiarTipoSerie(Literals.Bar, PanelType.Bars),
+                        ComandoCambiarTipoSerie(Literals.Area, PanelType.Areas),
+                        ComandoCambiarTipoSerie(Literals.SplineArea, PanelType.AreasCorved),
+                        ComandoCambiarTipoSerie(Literals.StepArea, PanelType.AreasStep),
                         ComandoCambiarTipoSerie(Literals.Line, PanelType.Line),
-                        ComandoCambiarTipoSerie(Literals.Spline, PanelType.Spline),
-                        ComandoCambiarTipoSerie(Literals.StepLine, PanelType.StepLine)
+                        ComandoCambiarTipoSerie(Literals.Spline, PanelType.LineCorved),
+                        ComandoCambiarTipoSerie(Literals.StepLine, PanelType.LineStep)
                     }
                 ).CrearBarItem());
 

@@ -11,7 +11,7 @@ namespace BellaLin.View
         {
             // Matches by display text equal to the palette name, skipping NONE; when nothing
             // matches, FirstOrDefault returns the enum's default value.
-            var chartPalettes = EnumItem<ChartPalette>.GetValues().Where(cp => cp.Value != ChartPalette.NONE && cp.Display.Equals(palette.PaletteName));
+            var chartPalettes = EnumItem<ChartPalette>.GetValues().Where(cp => cp.Value != ChartPalette.Default && cp.Display.Equals(palette.PaletteName));
             return chartPalettes.Select(cp => cp.Value).FirstOrDefault();
         }
     }

@@ -590,15 +590,15 @@ namespace BellaLin.View
                     views = this.MapView;
                 }
             }
-            else if (type == PanelType.DataGridPivot)
+            else if (type == PanelType.PivotTable)
             {
                 views = this.PivotGridView;
             }
-            else if (type.SuperType() == PanelSuperType.Tabla || type == PanelType.DataGrid)
+            else if (type.SuperType() == PanelSuperType.Table || type == PanelType.DataGrid)
             {
                 views = this.DataGridView;
             }
-            else if (type == PanelType.DateRange)
+            else if (type == PanelType.DateSelector)
             {
                 views = this.DateRangeView;
             }

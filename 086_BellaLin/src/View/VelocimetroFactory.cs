@@ -24,31 +24,31 @@ public sealed class VelocimetroFactory
 	{
 		switch (gaugeStyle)
 		{
-			case GaugeStyleTypes.CircularCleanWhite:
+			case GaugeStyleTypes.CleanWhite:
 				return typeof(CircularCleanWhiteModel);
-			case GaugeStyleTypes.CircularCosmic:
+			case GaugeStyleTypes.Cosmic:
 				return typeof(CircularCosmicModel);
-			case GaugeStyleTypes.CircularSmart:
+			case GaugeStyleTypes.Smart:
 				return typeof(CircularSmartModel);
-			case GaugeStyleTypes.CircularRedClock:
+			case GaugeStyleTypes.RedClock:
 				return typeof(CircularRedClockModel);
-			case GaugeStyleTypes.CircularProgressive:
+			case GaugeStyleTypes.Progressive:
 				return typeof(CircularProgressiveModel);
-			case GaugeStyleTypes.CircularEco:
+			case GaugeStyleTypes.Eco:
 				return typeof(CircularEcoModel);
-			case GaugeStyleTypes.CircularFuture:
+			case GaugeStyleTypes.Future:
 				return typeof(CircularFutureModel);
-			case GaugeStyleTypes.CircularClassic:
+			case GaugeStyleTypes.Classic:
 				return typeof(CircularClassicModel);
-			case GaugeStyleTypes.CircularIStyle:
+			case GaugeStyleTypes.IStyle:
 				return typeof(CircularIStyleModel);
-			case GaugeStyleTypes.CircularYellowSubmarine:
+			case GaugeStyleTypes.YellowSubmarine:
 				return typeof(CircularYellowSubmarineModel);
-			case GaugeStyleTypes.CircularMagicLight:
+			case GaugeStyleTypes.MagicLight:
 				return typeof(CircularMagicLightModel);
-			case GaugeStyleTypes.CircularFlatLight:
+			case GaugeStyleTypes.FlatLight:
 				return typeof(CircularFlatLightModel);
-			case GaugeStyleTypes.CircularFlatDark:
+			case GaugeStyleTypes.FlatDark:
 				return typeof(CircularFlatDarkModel);
 			default:
 				return DefaultStyleType;

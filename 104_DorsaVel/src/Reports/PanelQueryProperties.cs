@@ -55,7 +55,7 @@ namespace DorsaVel.Reports
                 return false;
             }
             // A column kept keeps its settings (its order); a new one is made from its item.
-            Query.Columns = new ObservableCollection<QueryColumn>(chosen.Select(i =>
+            Query.Columns = new QueryColumnCollection(chosen.Select(i =>
                 Original.Columns.FirstOrDefault(c => c.BusinessItem == i || c.Name.EsIgualA(i.Name)) ?? new QueryColumn { Name = i.Name, BusinessItem = i }));
             return base.GuardarCambios();
         }
