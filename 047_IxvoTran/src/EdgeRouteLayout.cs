@@ -122,7 +122,7 @@ internal class EdgeRouteLayout
             IConnectorLink edgeInLink = edgeInLinks[edge];
             Microsoft.Maui.Graphics.Rect fromRect = edgeInLink.Origin.Bounds;
             Microsoft.Maui.Graphics.Rect toRect = edgeInLink.Destination.Bounds;
-            PointList plist = new PointList(4);
+            IxvoTran.Layout.PointList plist = new IxvoTran.Layout.PointList(4);
 
             if (trueReversedEdges[edge] == false)
             {

@@ -60,7 +60,7 @@ internal class GridLayoutRouter
 		{
 			ITreeMapNode node = nodeTable[v];
 			IxvoTran.Graphs.Point p = drawGrid.VertexPoints[v];
-			PointF pointInGrid = drawGrid.GetPosition(p);
+			IxvoTran.Graphs.PointF pointInGrid = drawGrid.GetPosition(p);
 			// Y is negated. The angle comparers read position, so link order depends on this sign.
 			node.position = new Point(pointInGrid.X, -pointInGrid.Y);
 		}
@@ -83,7 +83,7 @@ internal class GridLayoutRouter
 		{
 			ITreeMapNode node = nodeTable[v];
 			IxvoTran.Graphs.Point p = drawGrid.VertexPoints[v];
-			PointF pointInGrid = drawGrid.GetPosition(p);
+			IxvoTran.Graphs.PointF pointInGrid = drawGrid.GetPosition(p);
 			node.position = new Point(pointInGrid.X, -pointInGrid.Y);
 		}
 

@@ -57,7 +57,7 @@ internal interface IConnectorLink : Routable, IAnnotatedElement
   bool IntersectsBounds(Rect rect);
   ITreeMapNode Origin { get; }
   ITreeMapNode Destination { get; }
-  PointList Points { get; set; }
+  IxvoTran.Layout.PointList Points { get; set; }
   int Priority { get; set; }
   bool Dirty { get; set; }
   object Tag { get; set; }

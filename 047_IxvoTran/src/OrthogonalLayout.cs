@@ -155,7 +155,7 @@ internal class OrthogonalLayoutApplier
 		foreach(Edge edge in graph.Edges)
 		{
 			IConnectorLink linkInfo = edgeMap[edge];
-			PointList linkPoints = new PointList();
+			IxvoTran.Layout.PointList linkPoints = new IxvoTran.Layout.PointList();
 
 			List<IxvoTran.Graphs.Point> bends = grid.EdgePoints[edge];
 			for (int i = 0; i < bends.Count; ++i)
@@ -192,7 +192,7 @@ internal class OrthogonalLayoutApplier
 	/// </summary>
 	private void Clamp(IConnectorLink info)
 	{
-		PointList p = info.Points;
+		IxvoTran.Layout.PointList p = info.Points;
 		int last = p.Count - 1;
 
 		// Start point

@@ -7,7 +7,7 @@ using IxvoTran.Layout;
 using IxvoTran.Diagramming.Layout;
 using Microsoft.Maui.Graphics;
 using Point = Microsoft.Maui.Graphics.Point;
-using PointF = IxvoTran.Graphs.PointF;
+using GraphPointF = IxvoTran.Graphs.PointF;
 using Rect = Microsoft.Maui.Graphics.Rect;
 
 internal class QuasiUpwardLayoutApplier
@@ -69,7 +69,7 @@ internal class QuasiUpwardLayoutApplier
 		foreach (Vertex vertex in graph.Vertices)
 		{
 			ITreeMapNode nodeInfo = vertexMap[vertex];
-			PointF position = algorithm.VertexPoints[vertex];
+			GraphPointF position = algorithm.VertexPoints[vertex];
 
 			// Backward flow swaps the axes of the algorithm's coordinates before scaling, so the X
 			// and Y scales apply to the swapped values.
@@ -95,9 +95,9 @@ internal class QuasiUpwardLayoutApplier
 		foreach(Edge edge in graph.Edges)
 		{
 			IConnectorLink linkInfo = edgeMap[edge];
-			PointList linkPoints = new PointList();
+			IxvoTran.Layout.PointList linkPoints = new IxvoTran.Layout.PointList();
 
-			List<PointF> bends = algorithm.EdgePoints[edge];
+			List<GraphPointF> bends = algorithm.EdgePoints[edge];
 
 			if (options.DisplayMode == FlowDirection.Backward)
 			{
@@ -105,7 +105,7 @@ internal class QuasiUpwardLayoutApplier
 				// their nodes.
 				for (int i = 0; i < bends.Count; i++)
 				{
-					PointF q = bends[i];
+					GraphPointF q = bends[i];
 					float t = q.X;
 					q.X = q.Y;
 					q.Y = t;
@@ -117,7 +117,7 @@ internal class QuasiUpwardLayoutApplier
 			{
 				for (int i = 0; i < bends.Count; ++i)
 				{
-					PointF pt = bends[i];
+					GraphPointF pt = bends[i];
 					pt.X *= scaleFactorX;
 					pt.Y *= scaleFactorY;
 
@@ -133,7 +133,7 @@ internal class QuasiUpwardLayoutApplier
 			{
 				for (int i = 0; i < bends.Count; ++i)
 				{
-					PointF b = bends[i];
+					GraphPointF b = bends[i];
 					b.X *= scaleFactorX;
 					b.Y *= scaleFactorY;
 
@@ -146,8 +146,8 @@ internal class QuasiUpwardLayoutApplier
 					// is followed by three points in linkPoints.
 					if (i < bends.Count - 1)
 					{
-						PointF a2 = bends[i + 1];
-						PointF bx = b;
+						GraphPointF a2 = bends[i + 1];
+						GraphPointF bx = b;
 
 						a2.X *= scaleFactorX;
 						a2.Y *= scaleFactorY;

@@ -98,18 +98,18 @@ static class RectAnchors
 	{
 		// The route is kept in the edge's Tag, so any other use of Tag on the same edge would
 		// overwrite it.
-		edge.Tag = new PointList((ICollection)points);
+		edge.Tag = new IxvoTran.Layout.PointList((ICollection)points);
 	}
 
-	public static PointList GetOrCreatePoints(BoxEdge edge)
+	public static IxvoTran.Layout.PointList GetOrCreatePoints(BoxEdge edge)
 	{
 		// A Tag that is set but is not a PointList yields null here rather than a new list.
 		if (edge.Tag != null)
-			return edge.Tag as PointList;
+			return edge.Tag as IxvoTran.Layout.PointList;
 
 		// The first call copies the edge's own points into the Tag; later calls return that same
 		// list, so edits accumulate on it.
-		PointList points = new PointList((ICollection)edge.Edge.Points);
+		IxvoTran.Layout.PointList points = new IxvoTran.Layout.PointList((ICollection)edge.Edge.Points);
 		edge.Tag = points;
 		return points;
 	}

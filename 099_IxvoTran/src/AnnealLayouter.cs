@@ -302,7 +302,7 @@ internal class AnnealLayouter
 	/// Shifts a rectangle by step along one or both axes; reverse flips the sign. Size is
 	/// unchanged.
 	/// </summary>
-	private System.Drawing.RectangleF MoveBounds(System.Drawing.RectangleF bounds, Direction2 direction, bool reverse)
+	private RectangleF MoveBounds(RectangleF bounds, Direction2 direction, bool reverse)
 	{
 		float sign = 1;
 

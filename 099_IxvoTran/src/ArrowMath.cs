@@ -33,17 +33,21 @@ static internal class MarginDefaults
     public const bool Enabled = true;
 }
 
+#if !MAUI // the MAUI flavour builds 047's copy
 static internal class PaddingDefaults
 {
     public const float PaddingX = 25;
     public const float PaddingY = 20;
 }
+#endif
 
+#if !MAUI // the MAUI flavour builds 047's copy
 static internal class OffsetDefaults
 {
     public const float OffsetX = 20;
     public const float OffsetY = 25;
 }
+#endif
 
 static internal class SizeDefaults
 {
@@ -76,12 +80,14 @@ static internal class DepthDefaults
     public const float Depth = 25;
 }
 
+#if !MAUI // the MAUI flavour builds 047's copy
 static internal class ArrowDefaults
 {
     public const float ArrowLength = 100;
     public const float ArrowWidth = 25;
     public const float ArrowInset = 20;
 }
+#endif
 
 static internal class IconDefaults
 {

@@ -9,6 +9,7 @@ internal static class Constants2
 	}
 }
 
+#if !MAUI // the MAUI flavour builds 047's copy
 /// <summary>
 /// Provides set of methods, that perform straight-forward calculations.
 /// </summary>
@@ -70,3 +71,4 @@ internal class SlopeCalculator
 		return PointSlope(point1, point2);
 	}
 }
+#endif

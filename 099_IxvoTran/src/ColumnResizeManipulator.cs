@@ -5,6 +5,9 @@ using IxvoTran.Diagramming.Manipulators;
 using System.Drawing;
 using IxvoTran.Drawing;
 using System.ComponentModel;
+#if MAUI
+using CursorHint = IxvoTran.Diagramming.CursorHint;
+#endif
 
 /// <summary>
 /// Lets the user resize a table column by dragging it with the mouse.
@@ -37,11 +40,11 @@ sealed class ColumnResizeManipulator : Manipulator
         autowidth = column.ColumnStyle == ColumnStyle.AutoWidth;
     }
 
-    public override void OnClick(System.Drawing.PointF point)
+    public override void OnClick(PointF point)
     {
     }
 
-    public override bool HitTest(System.Drawing.PointF point)
+    public override bool HitTest(PointF point)
     {
         return false;
     }
@@ -54,12 +57,12 @@ sealed class ColumnResizeManipulator : Manipulator
     {
     }
 
-    public override bool NeedsMouseMessages(System.Drawing.PointF point)
+    public override bool NeedsMouseMessages(PointF point)
     {
         return true;
     }
 
-    public override CursorHint SetMouseCursor(System.Drawing.PointF point)
+    public override CursorHint SetMouseCursor(PointF point)
     {
         float angle = table.GetRotationAngle();
         if (angle != 0.0f)

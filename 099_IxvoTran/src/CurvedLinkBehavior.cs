@@ -4,8 +4,15 @@ using System.Linq;
 using IxvoTran;
 using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
+#if !MAUI
 using Brush = System.Drawing.Brush;
 using Pen = System.Drawing.Pen;
+#endif
+#if MAUI
+using GdiGraphicsPath = IxvoTran.Drawing.MauiGraphicsPath;
+#else
+using GdiGraphicsPath = System.Drawing.Drawing2D.GraphicsPath;
+#endif
 
 /// <summary>
 /// Draws the link as a smooth cardinal curve through its points; hit testing and labels work on a
@@ -17,7 +24,7 @@ internal class CurvedLinkBehavior : LinkBehavior
 
     public override RectangleF GetBounds(DiagramLink link, bool withPen)
     {
-        using (System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath())
+        using (GdiGraphicsPath path = new GdiGraphicsPath())
         {
             // Bounds come from the curve, which can bulge beyond its points, so the point bounds
             // would be too small.
@@ -112,7 +119,7 @@ internal class CurvedLinkBehavior : LinkBehavior
 
     public override PointF[] GetPoints(DiagramLink link)
     {
-        using (System.Drawing.Drawing2D.GraphicsPath p = new System.Drawing.Drawing2D.GraphicsPath())
+        using (GdiGraphicsPath p = new GdiGraphicsPath())
         {
             // Flatness is approximately 0.75mm, this provides smooth link curves
             float flatness = 0.75f * Constants.GetMillimeter(link.MeasureUnit);
@@ -121,18 +128,26 @@ internal class CurvedLinkBehavior : LinkBehavior
             p.Flatten(Constants.IdentityMatrix, flatness);
 
             // PathPoints returns an array that stays valid after the path is disposed.
+#if MAUI
+            return GdiPointNames.ToPointFs(p.PathPoints);
+#else
             return p.PathPoints;
+#endif
         }
     }
 
     PointF[] SampleCurve(PointCollection pts, float flatness)
     {
-        using (System.Drawing.Drawing2D.GraphicsPath p = new System.Drawing.Drawing2D.GraphicsPath())
+        using (GdiGraphicsPath p = new GdiGraphicsPath())
         {
             p.AddCurve(pts.GetArray());
             p.Flatten(Constants.IdentityMatrix, flatness);
 
+#if MAUI
+            return GdiPointNames.ToPointFs(p.PathPoints);
+#else
             return p.PathPoints;
+#endif
         }
     }
 

@@ -62,12 +62,20 @@ internal class DeferredSwimlaneGrid : IGridSizing
 
 	public float GetRowHeight(int index)
 	{
+#if MAUI
+		return (float)backend.GetRowHeight(index);
+#else
 		return backend.GetRowHeight(index);
+#endif
 	}
 
 	public float GetColumnWidth(int index)
 	{
+#if MAUI
+		return (float)backend.GetColumnWidth(index);
+#else
 		return backend.GetColumnWidth(index);
+#endif
 	}
 
 	public void SetDefaultRowHeight(float value)

@@ -5,6 +5,15 @@ using System.Linq;
 using IxvoTran;
 using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
+#if !MAUI
+using Brush = System.Drawing.Brush;
+using Pen = System.Drawing.Pen;
+#endif
+#if MAUI
+using GdiGraphicsPath = IxvoTran.Drawing.MauiGraphicsPath;
+#else
+using GdiGraphicsPath = System.Drawing.Drawing2D.GraphicsPath;
+#endif
 
 /// <summary>
 /// Defines a type converter that returns instances of the supported link router types.
@@ -246,7 +255,7 @@ internal class BezierLinkBehavior : LinkBehavior
 	/// <summary>
 	/// Draws the link in its final form.
 	/// </summary>
-	public override void DrawLink(DiagramLink link, PointCollection points, IGraphics g, System.Drawing.Pen pen)
+	public override void DrawLink(DiagramLink link, PointCollection points, IGraphics g, Pen pen)
 	{
 		g.DrawBeziers(pen, points.GetArray());
 	}
@@ -255,8 +264,8 @@ internal class BezierLinkBehavior : LinkBehavior
     /// Draws the link label.
     /// </summary>
     public override void DrawSegmentArrow(IGraphics g, Shape label, float shear,
-        DiagramLink link, PointCollection points, int index, System.Drawing.Pen pen,
-        IxvoTran.Drawing.Brush rb, System.Drawing.Brush br, bool highQuality)
+        DiagramLink link, PointCollection points, int index, Pen pen,
+        IxvoTran.Drawing.Brush rb, Brush br, bool highQuality)
     {
         // These two nearby points on the curve, at t = 0.5 and t = 0.45, give the tangent
         // direction used to orient the shape.
@@ -269,7 +278,7 @@ internal class BezierLinkBehavior : LinkBehavior
     /// <summary>
     /// Draws a control point.
     /// </summary>
-    public override void DrawBox(IGraphics g, System.Drawing.Brush brush, System.Drawing.Pen pen, RectangleF rect, int index)
+    public override void DrawBox(IGraphics g, Brush brush, Pen pen, RectangleF rect, int index)
     {
         // Handles are drawn as squares and anchors as circles.
         if ((index % 3) > 0)
@@ -310,14 +319,18 @@ internal class BezierLinkBehavior : LinkBehavior
 	/// </summary>
 	public override PointF[] GetPoints(DiagramLink link)
     {
-        using (var path = new System.Drawing.Drawing2D.GraphicsPath())
+        using (var path = new GdiGraphicsPath())
         {
             // The flattening tolerance is 0.75 mm, expressed in the link's measure unit.
             var flatness = 0.75f * Constants.GetMillimeter(link.MeasureUnit);
 
             path.AddBeziers(link.Points.GetArray());
             path.Flatten(Constants.IdentityMatrix, flatness);
+#if MAUI
+            return GdiPointNames.ToPointFs(path.PathPoints);
+#else
             return path.PathPoints;
+#endif
         }
     }
 

@@ -10,6 +10,7 @@ using System.IO.Compression;
 
 using IxvoTran.Diagramming;
 
+#if !MAUI
 using Brush = IxvoTran.Drawing.Brush;
 using Pen = IxvoTran.Drawing.Pen;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
@@ -17,6 +18,7 @@ using LinearGradientBrush = IxvoTran.Drawing.LinearGradientBrush;
 using TextureBrush = IxvoTran.Drawing.TextureBrush;
 using HatchBrush = IxvoTran.Drawing.HatchBrush;
 using PathGradientBrush = IxvoTran.Drawing.PathGradientBrush;
+#endif
 
 /// <summary>
 /// Reads diagrams from the legacy XML format.
@@ -1252,8 +1254,12 @@ internal class DiagramLoader
 					(italic ? FontStyle.Italic : FontStyle.Regular) |
 					(underline ? FontStyle.Underline : FontStyle.Regular) |
 					(strikeout ? FontStyle.Strikeout : FontStyle.Regular),
+#if MAUI
+					unit);
+#else
 					unit,
 					charSet);
+#endif
 			else
 				font = new Font(fontName,
 					size,
@@ -1327,7 +1333,7 @@ internal class DiagramLoader
 	Pen XmlReadPen(System.Xml.XmlReader reader, SortedList refTable)
 	{
 		int depth;
-		Pen pen = new Pen(System.Drawing.Color.Black);
+		Pen pen = new Pen(Color.Black);
 
 		if(reader.IsEmptyElement)
 			return pen;
@@ -1363,12 +1369,16 @@ internal class DiagramLoader
 			}
 			else if (prop == StringDecoder.Lookup(26810))
 			{
+#if MAUI
+				pen.DashPattern = System.Array.ConvertAll(XmlReadArray(reader), v => (double)v);
+#else
 				pen.DashPattern = XmlReadArray(reader);
+#endif
 			}
 			else if (prop == StringDecoder.Lookup(26806))
 			{
 				reader.Read();
-				pen.DashStyle = (System.Drawing.Drawing2D.DashStyle)Converter.ToEnum(typeof(System.Drawing.Drawing2D.DashStyle), reader.Value);
+				pen.DashStyle = (DashStyle)Converter.ToEnum(typeof(DashStyle), reader.Value);
 				reader.Read();
 			}
 			else if (prop == StringDecoder.Lookup(26796))

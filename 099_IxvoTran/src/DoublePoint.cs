@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using System.Drawing;
+#if !MAUI
 using IxvoTran.Geometry;
+#endif
 
 /// <summary>
 /// Represents point.

@@ -186,8 +186,8 @@ internal class EmptySpaceSplitter2
 
     #region Properties
 
-    public System.Drawing.RectangleF Bounds { get => bounds; set => bounds = value; }
-    public System.Drawing.RectangleF EmptySpace { get => emptySpace; set => emptySpace = value; }
+    public RectangleF Bounds { get => bounds; set => bounds = value; }
+    public RectangleF EmptySpace { get => emptySpace; set => emptySpace = value; }
 
     #endregion
 

@@ -143,7 +143,9 @@ internal interface IGraphVisitor
 }
 
 [Access(LayoutMode.Hybrid)]
+#if !MAUI // TreeVisitor (TreeLayout.cs) walks 099's own tree engine, which 047's replaces in the MAUI flavour
 internal delegate void NodeVisitAction(TreeNode node, TreeVisitor visitor);
+#endif
 
 internal enum LinkKind
 {
@@ -180,6 +182,7 @@ internal enum RouteMode
 
 internal delegate void LinkAction(ILayoutLink link);
 
+#if !MAUI // the MAUI flavour builds 047's copy
 internal enum ShapeKind
 {
 	Rectangle = 0,
@@ -202,9 +205,12 @@ internal enum ShapeKind
 	InLinksAndPreferRight = 16,
 	OutLinksAndPreferRight = 17,
 }
+#endif
 
+#if !MAUI // the MAUI flavour builds 047's copy
 [Access(LayoutMode.Manual)]
 internal delegate void ProgressCallback(int current, int total);
+#endif
 
 /// <summary>
 /// These are flags. Each value is a separate bit, so Bordered | Dashed = 3 sets both.

@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using IxvoTran.Graphs;
+#if !MAUI
 using PointF = System.Drawing.PointF;
+#endif
 using System.Collections;
 using System.Collections.Generic;
 

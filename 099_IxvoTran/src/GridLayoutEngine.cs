@@ -4,8 +4,10 @@ using System.Collections;
 
 using IxvoTran.Graphs;
 
+#if !MAUI
 using PointF = System.Drawing.PointF;
 using RectangleF = System.Drawing.RectangleF;
+#endif
 
 internal class GridLayoutEngine
 {

@@ -2,6 +2,11 @@ using System;
 using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
 using System.Drawing;
+#if MAUI
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiPen = System.Drawing.Pen;
+#endif
 
 // Represents a guide line between a node
 // and a diagram item.
@@ -41,7 +46,7 @@ internal class GuideLine
 	internal void Draw(IGraphics g)
 	{
 		// A new GDI pen is created for each draw and disposed after the line is drawn.
-		System.Drawing.Pen gdiPen = pen.CreateGdiPen(g);
+		GdiPen gdiPen = pen.CreateGdiPen(g);
 		g.DrawLine(gdiPen, Point1, Point2);
 		gdiPen.Dispose();
 	}
@@ -79,7 +84,11 @@ internal class GuideLine
 	// Gets the bounding rectangle of the line.
 	internal RectangleF GetHitBounds()
 	{
+#if MAUI
+		float halfWidth = (float)pen.Width / 2;
+#else
 		float halfWidth = pen.Width / 2;
+#endif
 
 		// correct lines with 0.0f thickness
 		if (halfWidth == 0)

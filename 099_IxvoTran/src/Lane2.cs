@@ -10,7 +10,7 @@ using IxvoTran.Diagramming;
 		System.Collections.ArrayList m_LaneNodes = new System.Collections.ArrayList();
 		Orientation2 m_Role = Orientation2.Unspecified;
 		object m_LaneObject = null;
-		System.Drawing.RectangleF m_Bounds = new System.Drawing.RectangleF(0,0,0,0);
+		RectangleF m_Bounds = new RectangleF(0,0,0,0);
 		bool m_DocLane = false;
 		/// <summary>
 		/// -1 means no order has been assigned yet; every constructor starts a lane here.
@@ -22,7 +22,7 @@ using IxvoTran.Diagramming;
 			m_LaneObject = null;
 			m_LaneNodes  = new System.Collections.ArrayList();
 			m_Role       = Orientation2.Unspecified;
-			m_Bounds     = new System.Drawing.RectangleF(0,0,0,0);
+			m_Bounds     = new RectangleF(0,0,0,0);
 			m_DocLane    = false;
 			m_iOrderNumber = -1;
 		}
@@ -99,7 +99,7 @@ using IxvoTran.Diagramming;
 			}
 		}
 
-		public System.Drawing.RectangleF Bounds
+		public RectangleF Bounds
 		{
 			get
 			{

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Graphs;
+#if !MAUI
 using PointF = System.Drawing.PointF;
+#endif
 
 /// <summary>
 /// Places all nodes in one row or column in topological order and gives every link four points.

@@ -3,8 +3,19 @@ using System.Drawing;
 using IxvoTran;
 using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
+using System.Drawing.Drawing2D;
+#if !MAUI
 using Brush = System.Drawing.Brush;
 using Pen = System.Drawing.Pen;
+#endif
+#if MAUI
+using Orientation = IxvoTran.Diagramming.Orientation;
+#endif
+#if MAUI
+using Geometry2DConvert = GdiGeometry2D;
+#else
+using Geometry2DConvert = IxvoTran.Geometry.Geometry2D.Convert;
+#endif
 
 /// <summary>
 /// Base behavior for drawing and editing a link as a polyline through its points; subclasses
@@ -16,7 +27,7 @@ internal class LinkBehavior
     /// Bounds cover every point of the link, and when withPen is set they grow by the full pen
     /// width on each side, which is more than half the stroke needs.
     /// </summary>
-    public virtual System.Drawing.RectangleF GetBounds(DiagramLink link, bool withPen)
+    public virtual RectangleF GetBounds(DiagramLink link, bool withPen)
     {
         PointCollection p = link.Points;
 
@@ -130,7 +141,7 @@ internal class LinkBehavior
         DiagramLink.DrawString(g, pen, brush, textBrush, controller, middle, start, labelOffset, rightTextAlign);
     }
 
-    public virtual void DrawBox(IGraphics g, System.Drawing.Brush brush, System.Drawing.Pen pen, RectangleF rect, int which)
+    public virtual void DrawBox(IGraphics g, Brush brush, Pen pen, RectangleF rect, int which)
     {
         g.FillRectangle(brush, rect.X, rect.Y, rect.Width, rect.Height);
         g.DrawRectangle(pen, rect.X, rect.Y, rect.Width, rect.Height);
@@ -248,7 +259,7 @@ internal class LinkBehavior
     /// </summary>
     PointF DrawRoundedBends(
         IGraphics g, Pen pen, PointF[] corners, float r, bool regular, float millimeter,
-        System.Drawing.Drawing2D.GraphicsPath path)
+        GraphicsPath path)
     {
         // A radius this close to zero, or a polyline with no inner corner, is drawn as plain
         // straight lines.
@@ -265,8 +276,8 @@ internal class LinkBehavior
 
         // A caller's path is always used; otherwise a local path is made only for pens wider than
         // millimeter, so wide strokes join without overlapping caps.
-        System.Drawing.Drawing2D.GraphicsPath outline = path != null ? path :
-            pen.Width > millimeter ? new System.Drawing.Drawing2D.GraphicsPath() : null;
+        GraphicsPath outline = path != null ? path :
+            pen.Width > millimeter ? new GraphicsPath() : null;
 
         PointF current, a, b, c;
         PointF loc = corners[0];
@@ -301,8 +312,8 @@ internal class LinkBehavior
 
             // Polar angles of the two neighbours as seen from the corner; the xaa and xac
             // distances are the lengths of the two sides.
-            IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(current, a, ref xba, ref xaa);
-            IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(current, c, ref xbc, ref xac);
+            Geometry2DConvert.CartesianToPolar(current, a, ref xba, ref xaa);
+            Geometry2DConvert.CartesianToPolar(current, c, ref xbc, ref xac);
 
             while (xba < 0) xba += 360;
             while (xbc < 0) xbc += 360;
@@ -356,23 +367,23 @@ internal class LinkBehavior
 
             PointF even = new PointF();
             PointF xd = new PointF();
-            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(current, xba, d, ref even);
-            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(current, xbc, d, ref xd);
+            Geometry2DConvert.PolarToCartesian(current, xba, d, ref even);
+            Geometry2DConvert.PolarToCartesian(current, xbc, d, ref xd);
 
             // The arc center lies on the angle bisector at distance sqrt(d² + r²) from the corner.
             double xaCalc = Math.Pow(d, 2) + Math.Pow(dx, 2);
 
             float xh = (float)Math.Sqrt(xaCalc);
             PointF c1 = new PointF();
-            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(current, xba + xas / 2f, xh, ref c1);
+            Geometry2DConvert.PolarToCartesian(current, xba + xas / 2f, xh, ref c1);
 
             // calc arc from C1 to even, C1 to xd
             float ang1 = 0;
             float dist1 = 0;
             float ang2 = 0;
             float dist2 = 0;
-            IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(c1, even, ref ang1, ref dist1);
-            IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(c1, xd, ref ang2, ref dist2);
+            Geometry2DConvert.CartesianToPolar(c1, even, ref ang1, ref dist1);
+            Geometry2DConvert.CartesianToPolar(c1, xd, ref ang2, ref dist2);
             // Brings the two angles within 180 degrees of each other so the sweep is the short arc
             // between the tangent points.
             while (Math.Abs(ang2 - ang1) > 180)
@@ -491,8 +502,8 @@ internal class LinkBehavior
         // segment starts from there instead of from its own first item.
         object last = null;
 
-        System.Drawing.Drawing2D.GraphicsPath outline = link.EffectivePen.Width > millimeter ?
-            new System.Drawing.Drawing2D.GraphicsPath() : null;
+        GraphicsPath outline = link.EffectivePen.Width > millimeter ?
+            new GraphicsPath() : null;
 
         int count = link.SegmentCount;
         for (int i = 0; i < count; i++)
@@ -595,21 +606,21 @@ internal class LinkBehavior
 
                             float ang = 0;
                             float dist = 0;
-                            IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(loc, end, ref ang, ref dist);
+                            Geometry2DConvert.CartesianToPolar(loc, end, ref ang, ref dist);
 
                             PointF[] p = new PointF[2];
                             p[0] = PointF.Empty;
                             p[1] = PointF.Empty;
-                            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(loc, ang, distCross, ref p[0]);
-                            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(loc, ang, 2 * linkDist - distCross, ref p[1]);
+                            Geometry2DConvert.PolarToCartesian(loc, ang, distCross, ref p[0]);
+                            Geometry2DConvert.PolarToCartesian(loc, ang, 2 * linkDist - distCross, ref p[1]);
 
                             PointF[,] ii = new PointF[2, 2];
                             ii[0, 0] = loc;
                             ii[0, 1] = PointF.Empty;
                             ii[1, 0] = PointF.Empty;
                             ii[1, 1] = end;
-                            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(loc, ang, 2 * distCross, ref ii[1, 0]);
-                            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(loc, ang, 2 * linkDist - 2 * distCross, ref ii[0, 1]);
+                            Geometry2DConvert.PolarToCartesian(loc, ang, 2 * distCross, ref ii[1, 0]);
+                            Geometry2DConvert.PolarToCartesian(loc, ang, 2 * linkDist - 2 * distCross, ref ii[0, 1]);
 
                             // draw arcs
                             float dst = ang;
@@ -650,9 +661,9 @@ internal class LinkBehavior
 
                             PointF rr1 = PointF.Empty;
                             PointF rr2 = PointF.Empty;
-                            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(p[0], dst - 90,
+                            Geometry2DConvert.PolarToCartesian(p[0], dst - 90,
                                 distCross, ref rr1);
-                            IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(p[1], dst - 90,
+                            Geometry2DConvert.PolarToCartesian(p[1], dst - 90,
                                 distCross, ref rr2);
 
                             if (outline != null)

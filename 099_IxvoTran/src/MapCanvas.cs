@@ -242,7 +242,11 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
     {
         string[] tokens = text.Split(new char[] { ' ' });
 
+#if MAUI
+        SizeF result = new SizeF(0, 0);
+#else
         SizeF result = new Size(0, 0);
+#endif
         SizeF lres = result;
         
         List<string> toks = GetCommentTokens(text);
@@ -601,7 +605,11 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
         PointF p2 = new PointF(rect.Right, rect.Bottom);
 
         PointF[] points = new PointF[] { p1, p2 };
+#if MAUI
+        Matrix matrix = (Matrix)transform.Clone();
+#else
         Matrix matrix = transform.Clone();
+#endif
         // The inverse of the map-to-screen transform turns a screen rectangle back into map
         // coordinates. The clone keeps the shared transform unchanged.
         matrix.Invert();

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
 using IxvoTran.Diagramming;
+#if !MAUI
 using Pen = IxvoTran.Drawing.Pen;
 using Brush = IxvoTran.Drawing.Brush;
 using HatchBrush = IxvoTran.Drawing.HatchBrush;
@@ -11,6 +12,7 @@ using LinearGradientBrush = IxvoTran.Drawing.LinearGradientBrush;
 using PathGradientBrush = IxvoTran.Drawing.PathGradientBrush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
 using TextureBrush = IxvoTran.Drawing.TextureBrush;
+#endif
 
 /// <summary>
 /// Wraps a pen or brush so the persistence layer can save and load it; the wrapped object's runtime
@@ -75,7 +77,11 @@ internal class PenBrushPersister : IPersists
             // Enums and floats are widened to int and double on disk; LoadFrom narrows the doubles
             // back to float.
             writer.Write((int)pen.DashStyle);
+#if MAUI
+            context.SaveFloatArray(System.Array.ConvertAll(pen.DashPattern, v => (float)v));
+#else
             context.SaveFloatArray(pen.DashPattern);
+#endif
             writer.Write((double)pen.DashOffset);
             writer.Write((double)pen.Width);
             writer.Write((int)pen.LineJoin);
@@ -173,7 +179,11 @@ internal class PenBrushPersister : IPersists
             pen.Color = context.LoadColor();
             pen.CompoundArray = context.LoadFloatArray();
             pen.DashStyle = (DashStyle)reader.ReadInt32();
+#if MAUI
+            pen.DashPattern = System.Array.ConvertAll(context.LoadFloatArray(), v => (double)v);
+#else
             pen.DashPattern = context.LoadFloatArray();
+#endif
             pen.DashOffset = (float)reader.ReadDouble();
             pen.Width = (float)reader.ReadDouble();
             pen.LineJoin = (LineJoin)reader.ReadInt32();

@@ -1,3 +1,4 @@
+using System.Drawing;
 /// <summary>
 /// Generic spatial index over item rectangles. Leaf nodes at MaxDepth hold the items whose
 /// rectangles intersect them, so one item can sit in several leaves; items not fully inside the
@@ -5,11 +6,11 @@
 /// </summary>
 internal class QuadTree<T0>
 {
-  private System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> itemRects = null;
-  private System.Drawing.RectangleF treeBounds = default(System.Drawing.RectangleF);
+  private System.Collections.Generic.Dictionary<T0, RectangleF> itemRects = null;
+  private RectangleF treeBounds = default(RectangleF);
   private int bucketSize = 0;
   private QuadTree<T0>.QuadNode root = null;
-  private System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> outsideItems = null;
+  private System.Collections.Generic.Dictionary<T0, RectangleF> outsideItems = null;
   /// <summary>
   /// Static, so it is shared by every QuadTree with the same T0. Each Query clears it, so two
   /// enumerations running at once, even on different trees, drop each other's results.
@@ -18,14 +19,14 @@ internal class QuadTree<T0>
   private int maxDepth = 0;
   class QuadNode
   {
-    internal System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> items = null;
+    internal System.Collections.Generic.Dictionary<T0, RectangleF> items = null;
     internal System.Collections.Generic.List<QuadTree<T0>.QuadNode> children = null;
-    internal System.Drawing.RectangleF bounds = default(System.Drawing.RectangleF);
+    internal RectangleF bounds = default(RectangleF);
     /// <summary>
     /// Splits down to targetDepth even when a subtree gets few items. A branch whose nodeItems is
     /// empty gets no children; FindChildren adds them later when Add needs them.
     /// </summary>
-    internal void Build(int depth, int targetDepth, System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> nodeItems)
+    internal void Build(int depth, int targetDepth, System.Collections.Generic.Dictionary<T0, RectangleF> nodeItems)
     {
       if (depth == targetDepth)
       {
@@ -36,7 +37,7 @@ internal class QuadTree<T0>
         if (nodeItems.Count > 0)
         {
           this.children = new System.Collections.Generic.List<QuadTree<T0>.QuadNode>();
-          foreach (System.Drawing.RectangleF quadrant in QuadTree<T0>.Quadrants(this.bounds))
+          foreach (RectangleF quadrant in QuadTree<T0>.Quadrants(this.bounds))
           {
             QuadTree<T0>.QuadNode child = new QuadTree<T0>.QuadNode();
             child.bounds = quadrant;
@@ -46,7 +47,7 @@ internal class QuadTree<T0>
         }
       }
     }
-    internal System.Collections.Generic.IEnumerable<T0> Query(System.Func<System.Drawing.RectangleF, bool> predicate)
+    internal System.Collections.Generic.IEnumerable<T0> Query(System.Func<RectangleF, bool> predicate)
     {
       if (predicate(this.bounds))
       {
@@ -62,10 +63,10 @@ internal class QuadTree<T0>
         }
         if (this.items != null)
         {
-          foreach (System.Collections.Generic.KeyValuePair<T0, System.Drawing.RectangleF> entry in this.items)
+          foreach (System.Collections.Generic.KeyValuePair<T0, RectangleF> entry in this.items)
           {
             T0 item = entry.Key;
-            System.Drawing.RectangleF rect = entry.Value;
+            RectangleF rect = entry.Value;
             // An item that lies in several leaves is reported only once per query, because visited
             // is filled lazily as results are enumerated.
             if (!QuadTree<T0>.visited.ContainsKey(item) && predicate(rect))
@@ -81,7 +82,7 @@ internal class QuadTree<T0>
     /// Yields every node at targetDepth whose bounds intersect rect. Intermediate nodes get their
     /// children on the way down, so this changes the tree.
     /// </summary>
-    internal System.Collections.Generic.IEnumerable<QuadTree<T0>.QuadNode> FindChildren(int depth, int targetDepth, System.Drawing.RectangleF rect)
+    internal System.Collections.Generic.IEnumerable<QuadTree<T0>.QuadNode> FindChildren(int depth, int targetDepth, RectangleF rect)
     {
       if (this.bounds.IntersectsWith(rect))
       {
@@ -107,7 +108,7 @@ internal class QuadTree<T0>
       if (this.children == null)
       {
         this.children = new System.Collections.Generic.List<QuadTree<T0>.QuadNode>();
-        foreach (System.Drawing.RectangleF quadrant in QuadTree<T0>.Quadrants(this.bounds))
+        foreach (RectangleF quadrant in QuadTree<T0>.Quadrants(this.bounds))
         {
           QuadTree<T0>.QuadNode child = new QuadTree<T0>.QuadNode();
           child.bounds = quadrant;
@@ -116,13 +117,13 @@ internal class QuadTree<T0>
       }
     }
   }
-  public QuadTree(System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> rects, System.Drawing.RectangleF bounds, int bucketSize)
+  public QuadTree(System.Collections.Generic.Dictionary<T0, RectangleF> rects, RectangleF bounds, int bucketSize)
   {
     this.ItemRects = rects;
     this.treeBounds = bounds;
     this.bucketSize = bucketSize;
-    this.outsideItems = new System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF>();
-    foreach (System.Collections.Generic.KeyValuePair<T0, System.Drawing.RectangleF> entry in rects)
+    this.outsideItems = new System.Collections.Generic.Dictionary<T0, RectangleF>();
+    foreach (System.Collections.Generic.KeyValuePair<T0, RectangleF> entry in rects)
     {
       if (!bounds.Contains(entry.Value))
         this.outsideItems[entry.Key] = entry.Value;
@@ -146,7 +147,7 @@ internal class QuadTree<T0>
   /// bounds differ, or when itemCount would need a deeper tree than the current MaxDepth. The tree
   /// never rebuilds itself.
   /// </summary>
-  public bool NeedsSubdivision(int itemCount, System.Drawing.RectangleF bounds)
+  public bool NeedsSubdivision(int itemCount, RectangleF bounds)
   {
     if (this.outsideItems.Count > this.bucketSize)
     {
@@ -176,7 +177,7 @@ internal class QuadTree<T0>
   }
   private bool RemoveFromNodes(T0 item)
   {
-    System.Drawing.RectangleF rect;
+    RectangleF rect;
     if (this.ItemRects.TryGetValue(item, out rect))
     {
       foreach (QuadTree<T0>.QuadNode node in this.FindNodes(rect))
@@ -191,7 +192,7 @@ internal class QuadTree<T0>
     }
     return false;
   }
-  public void Add(T0 item, System.Drawing.RectangleF rect)
+  public void Add(T0 item, RectangleF rect)
   {
     // Removing first keeps node.items.Add from throwing on a duplicate key when an item is added
     // again with a new rectangle.
@@ -199,7 +200,7 @@ internal class QuadTree<T0>
     this.ItemRects[item] = rect;
     foreach (QuadTree<T0>.QuadNode node in this.FindNodes(rect))
     {
-      if (node.items == null) node.items = new System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF>();
+      if (node.items == null) node.items = new System.Collections.Generic.Dictionary<T0, RectangleF>();
       node.items.Add(item, rect);
     }
     if (!this.treeBounds.Contains(rect))
@@ -207,25 +208,25 @@ internal class QuadTree<T0>
       this.outsideItems[item] = rect;
     }
   }
-  public System.Collections.Generic.IEnumerable<T0> GetItemsAtPoint(System.Drawing.PointF point)
+  public System.Collections.Generic.IEnumerable<T0> GetItemsAtPoint(PointF point)
   {
     // Items outside the tree bounds are scanned only when the query goes past those bounds. A
     // query that lies fully inside cannot hit an item that is only partly outside, because that
     // item is also stored in the leaves it intersects.
     bool includeOutside = !this.treeBounds.Contains(point);
-    return this.Query((System.Drawing.RectangleF r) => r.Contains(point), includeOutside);
+    return this.Query((RectangleF r) => r.Contains(point), includeOutside);
   }
-  public System.Collections.Generic.IEnumerable<T0> GetItemsIntersecting(System.Drawing.RectangleF rect)
+  public System.Collections.Generic.IEnumerable<T0> GetItemsIntersecting(RectangleF rect)
   {
     bool includeOutside = !this.treeBounds.Contains(rect);
-    return this.Query((System.Drawing.RectangleF r) => r.IntersectsWith(rect), includeOutside);
+    return this.Query((RectangleF r) => r.IntersectsWith(rect), includeOutside);
   }
-  public System.Collections.Generic.IEnumerable<T0> GetItemsIntersectingPolyline(System.Collections.Generic.IList<System.Drawing.PointF> polyline)
+  public System.Collections.Generic.IEnumerable<T0> GetItemsIntersectingPolyline(System.Collections.Generic.IList<PointF> polyline)
   {
     // The polyline is not checked against the tree bounds, so outside items are always scanned.
-    return this.Query((System.Drawing.RectangleF r) => IxvoTran.Utilities.PolylineIntersectsRect(r, polyline), true);
+    return this.Query((RectangleF r) => IxvoTran.Utilities.PolylineIntersectsRect(r, polyline), true);
   }
-  private System.Collections.Generic.IEnumerable<T0> Query(System.Func<System.Drawing.RectangleF, bool> predicate, bool includeOutside)
+  private System.Collections.Generic.IEnumerable<T0> Query(System.Func<RectangleF, bool> predicate, bool includeOutside)
   {
     // The results are lazy, so the dedup state belongs to whichever query is enumerated last.
     // Finish enumerating one result before you start another query.
@@ -237,11 +238,11 @@ internal class QuadTree<T0>
     }
     return result;
   }
-  private System.Collections.Generic.IEnumerable<T0> QueryOutsideItems(System.Func<System.Drawing.RectangleF, bool> predicate)
+  private System.Collections.Generic.IEnumerable<T0> QueryOutsideItems(System.Func<RectangleF, bool> predicate)
   {
-    foreach (System.Collections.Generic.KeyValuePair<T0, System.Drawing.RectangleF> entry in this.outsideItems)
+    foreach (System.Collections.Generic.KeyValuePair<T0, RectangleF> entry in this.outsideItems)
     {
-      System.Drawing.RectangleF rect = entry.Value;
+      RectangleF rect = entry.Value;
       T0 item = entry.Key;
       if (!QuadTree<T0>.visited.ContainsKey(item) && predicate(rect))
       {
@@ -256,7 +257,7 @@ internal class QuadTree<T0>
     this.root.bounds = this.treeBounds;
     this.root.Build(0, this.MaxDepth, this.ItemRects);
   }
-  private System.Collections.Generic.IEnumerable<QuadTree<T0>.QuadNode> FindNodes(System.Drawing.RectangleF rect)
+  private System.Collections.Generic.IEnumerable<QuadTree<T0>.QuadNode> FindNodes(RectangleF rect)
   {
     return this.root.FindChildren(0, this.MaxDepth, rect);
   }
@@ -264,7 +265,7 @@ internal class QuadTree<T0>
   /// Yields the quadrants in the order top-left, top-right, bottom-left, bottom-right. They share
   /// their edges at the center, so an item on a center line intersects more than one of them.
   /// </summary>
-  private static System.Collections.Generic.IEnumerable<System.Drawing.RectangleF> Quadrants(System.Drawing.RectangleF rect)
+  private static System.Collections.Generic.IEnumerable<RectangleF> Quadrants(RectangleF rect)
   {
     float left = rect.Left;
     float top = rect.Top;
@@ -272,17 +273,17 @@ internal class QuadTree<T0>
     float bottom = rect.Bottom;
     float centerX = (left + right) / 2;
     float centerY = (top + bottom) / 2;
-    System.Drawing.RectangleF quadrant = System.Drawing.RectangleF.FromLTRB(left, top, centerX, centerY);
+    RectangleF quadrant = RectangleF.FromLTRB(left, top, centerX, centerY);
     yield return quadrant;
-    quadrant = System.Drawing.RectangleF.FromLTRB(centerX, top, right, centerY);
+    quadrant = RectangleF.FromLTRB(centerX, top, right, centerY);
     yield return quadrant;
-    quadrant = System.Drawing.RectangleF.FromLTRB(left, centerY, centerX, bottom);
+    quadrant = RectangleF.FromLTRB(left, centerY, centerX, bottom);
     yield return quadrant;
-    quadrant = System.Drawing.RectangleF.FromLTRB(centerX, centerY, right, bottom);
+    quadrant = RectangleF.FromLTRB(centerX, centerY, right, bottom);
     yield return quadrant;
     yield break;
   }
-  internal System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> ItemRects
+  internal System.Collections.Generic.Dictionary<T0, RectangleF> ItemRects
   {
     get
     {
@@ -306,12 +307,12 @@ internal class QuadTree<T0>
       maxDepth = value;
     }
   }
-  private static System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> ItemsIntersecting(System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> source, System.Drawing.RectangleF area)
+  private static System.Collections.Generic.Dictionary<T0, RectangleF> ItemsIntersecting(System.Collections.Generic.Dictionary<T0, RectangleF> source, RectangleF area)
   {
-    System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF> result = new System.Collections.Generic.Dictionary<T0, System.Drawing.RectangleF>();
-    foreach (System.Collections.Generic.KeyValuePair<T0, System.Drawing.RectangleF> entry in source)
+    System.Collections.Generic.Dictionary<T0, RectangleF> result = new System.Collections.Generic.Dictionary<T0, RectangleF>();
+    foreach (System.Collections.Generic.KeyValuePair<T0, RectangleF> entry in source)
     {
-      System.Drawing.RectangleF rect = entry.Value;
+      RectangleF rect = entry.Value;
       T0 item = entry.Key;
       // Each child gets its own dictionary. This keeps the leaves apart from the caller's rects,
       // which at depth 0 with targetDepth 0 is used as the root's items directly.

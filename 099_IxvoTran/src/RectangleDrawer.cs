@@ -1,6 +1,8 @@
 using System.Drawing;
 using IxvoTran.Drawing;
+#if !MAUI
 using Pen = System.Drawing.Pen;
+#endif
 
 static class RectangleDrawer
 {

@@ -58,7 +58,11 @@ internal class RouteFinder
 		Stack stack = new Stack();
 		SearchNode xp = new SearchNode(source.X, source.Y);
 		xp.PathCost = 0;
+#if MAUI
+		xp.Heuristic = H(new IxvoTran.PointI(source.X, source.Y), new IxvoTran.PointI(target.X, target.Y));
+#else
 		xp.Heuristic = H(source, target);
+#endif
 		xp.TotalCost = xp.PathCost + xp.Heuristic;
 		
 		open.Push(xp);
@@ -185,7 +189,11 @@ internal class RouteFinder
 							SearchNode neighbour = new SearchNode(np.X, np.Y);
 							neighbour.Parent = next;
 							neighbour.PathCost = newG;
+#if MAUI
+							neighbour.Heuristic = H(new IxvoTran.PointI(np.X, np.Y), new IxvoTran.PointI(target.X, target.Y));
+#else
 							neighbour.Heuristic = H(np, target);
+#endif
 							neighbour.TotalCost = neighbour.PathCost + neighbour.Heuristic;
 							
 							open.Push(neighbour);

@@ -6,11 +6,20 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Text;
+#if !MAUI
 using Brush = IxvoTran.Drawing.Brush;
 using LinearGradientBrush = IxvoTran.Drawing.LinearGradientBrush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
 using HatchBrush = IxvoTran.Drawing.HatchBrush;
+#endif
 using IGraphics = IxvoTran.Drawing.IGraphics;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiSolidBrush = IxvoTran.Drawing.SolidBrush;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiSolidBrush = System.Drawing.SolidBrush;
+#endif
 
 [ToolboxItem(false)]
 internal class ScrollBarManipulator
@@ -54,7 +63,11 @@ internal class ScrollBarManipulator
 	private Brush fillBrushOver;
 	private Brush fillBrushDown;
 
+#if MAUI
+	private Color borderColorDisabled = Microsoft.Maui.Graphics.Colors.Red;
+#else
 	private Color borderColorDisabled = Color.Red;
+#endif
 	private Brush backBrushDisabled;
 	private Brush fillBrushDisabled;
 
@@ -170,7 +183,11 @@ internal class ScrollBarManipulator
 		fillBrushOver = new SolidBrush(Color.LightSalmon);
 		fillBrushDown = new LinearGradientBrush(
 			Color.FromArgb(188, 196, 208), Color.FromArgb(232, 232, 232), 0);
+#if MAUI
+		borderColorDisabled = Microsoft.Maui.Graphics.Colors.Red;
+#else
 		borderColorDisabled = Color.Red;
+#endif
 
 		backBrushDisabled = new SolidBrush(Color.DarkGray);
 		fillBrushDisabled = new SolidBrush(Color.DarkSalmon);
@@ -221,7 +238,7 @@ internal class ScrollBarManipulator
 
 		RectangleF scrollBounds = GetScrollBounds();
 
-		using (System.Drawing.Brush scrollBrush = (this.Enabled) ?
+		using (GdiBrush scrollBrush = (this.Enabled) ?
 			this.backBrush.CreateGdiBrush(scrollBounds) :
 			this.backBrushDisabled.CreateGdiBrush(scrollBounds))
 		{
@@ -257,14 +274,14 @@ internal class ScrollBarManipulator
 
 			// The pressed-side highlight covers the track between the thumb and the end being
 			// paged toward.
-			System.Drawing.Brush darkBrush = this.backBrushDark.CreateGdiBrush(scrolling);
+			GdiBrush darkBrush = this.backBrushDark.CreateGdiBrush(scrolling);
 			graph.FillRectangle(darkBrush, scrolling);
 			darkBrush.Dispose();
 		}
 
 		if (barBounds.Width > 0 && barBounds.Height > 0)
 		{
-			System.Drawing.Brush fill;
+			GdiBrush fill;
 			if (!this.Enabled)
 				fill = this.fillBrushDisabled.CreateGdiBrush(barBounds);
 			else if ((thumbState & ThumbState.Dragging) > 0)
@@ -310,7 +327,7 @@ internal class ScrollBarManipulator
 		RectangleF first, second;
 		float midV;
 		float top, bot;
-		System.Drawing.Brush firstFill, secondFill;
+		GdiBrush firstFill, secondFill;
 
 		if (isHorizontal)
 		{
@@ -334,7 +351,7 @@ internal class ScrollBarManipulator
 				new PointF(left, bot));
 			lPath.CloseFigure();
 			lPath.FillMode = FillMode.Winding;
-			System.Drawing.SolidBrush darkFill = new System.Drawing.SolidBrush(Color.FromArgb(80, 80, 80));
+			GdiSolidBrush darkFill = new GdiSolidBrush(Color.FromArgb(80, 80, 80));
 			graph.FillPath(darkFill, lPath);
 			lPath.Dispose();
 
@@ -387,7 +404,7 @@ internal class ScrollBarManipulator
 			uPath.CloseFigure();
 			uPath.FillMode = FillMode.Winding;
 
-			System.Drawing.SolidBrush darkFill = new System.Drawing.SolidBrush(Color.FromArgb(80, 80, 80));
+			GdiSolidBrush darkFill = new GdiSolidBrush(Color.FromArgb(80, 80, 80));
 			graph.FillPath(darkFill, uPath);
 			uPath.Dispose();
 

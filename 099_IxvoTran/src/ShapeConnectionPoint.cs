@@ -1,6 +1,8 @@
 using IxvoTran.Diagramming;
 using System.Drawing;
+#if !MAUI
 using IxvoTran.Geometry.Geometry2D;
+#endif
 
 class ShapeConnectionPoint : ConnectionPoint
 {
@@ -31,12 +33,15 @@ class ShapeConnectionPoint : ConnectionPoint
 		// instead. This needs at least three points, otherwise the outside center is returned.
 		if (!ShapeNode.ContainsPoint(center))
 		{
+#if !MAUI
+			// The MAUI flavour has no Polygon (IxvoTran.Geometry.Geometry2D is GDI+ Common's).
 			var centralPolyline = ShapeNode.GetCentralPolyline();
 			if (centralPolyline != null && centralPolyline.Count > 2)
 			{
 				Polygon polygon = new Polygon(centralPolyline);
 				return polygon.GetInternalPoint();
 			}
+#endif
 		}
 
 		return center;

@@ -16,8 +16,8 @@ internal class SphereSurface
 		this.rect = rect;
 		// The radius is half the diagonal of the rectangle, so the sphere's footprint covers all
 		// corners.
-		this.radius = 0.5f * Distance2D(new System.Drawing.PointF(this.rect.X, this.rect.Y),
-					new System.Drawing.PointF(this.rect.Right, this.rect.Bottom));
+		this.radius = 0.5f * Distance2D(new PointF(this.rect.X, this.rect.Y),
+					new PointF(this.rect.Right, this.rect.Bottom));
 		this.center.X = this.rect.X + this.rect.Width / 2.0f;
 		this.center.Y = this.rect.Y + this.rect.Height / 2.0f;
 		this.center.Z = this.radius;

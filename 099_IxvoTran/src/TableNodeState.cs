@@ -2,7 +2,9 @@ using IxvoTran.Diagramming;
 using IxvoTran.Drawing;
 using System.Drawing;
 
+#if !MAUI
 using Image = System.Drawing.Image;
+#endif
 
 /// <summary>
 /// Holds a table's row, column and cell collections together with a row and column index and a

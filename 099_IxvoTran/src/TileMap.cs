@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Drawing;
+#if !MAUI
 using Brush = System.Drawing.Brush;
 using Pen = System.Drawing.Pen;
+#endif
 
 class Tile
 {

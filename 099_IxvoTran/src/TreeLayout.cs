@@ -106,6 +106,7 @@ internal class ChildOrderComparer : IComparer<TreeNode>
     }
 }
 
+#if !MAUI // the MAUI flavour builds 047's copy
 /// <summary>
 /// Sorted tree. Performs sorting of graph nodes based on the specified sort type.
 /// </summary>
@@ -531,3 +532,4 @@ internal class TreeLayout2
 		}
 	}
 }
+#endif

@@ -1,3 +1,4 @@
+extern alias Common;
 using System;
 using System.Collections.Generic;
 using IxvoTran.Layout;
@@ -424,7 +425,7 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			foreach (TestLink a in graph.layers)
 				foreach (TestLink b in graph.layers)
 					if (a.Origin != b.Origin && a.Origin != b.Destination && a.Destination != b.Origin && a.Destination != b.Destination)
-						Assert.False(IxvoTran.Utilities.Intersect(a.Origin.position, a.Destination.position, b.Origin.position, b.Destination.position),
+						Assert.False(Common::IxvoTran.Utilities.Intersect(a.Origin.position, a.Destination.position, b.Origin.position, b.Destination.position),
 							a.Origin.label + a.Destination.label + " crosses " + b.Origin.label + b.Destination.label);
 		}
 

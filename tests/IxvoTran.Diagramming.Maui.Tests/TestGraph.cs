@@ -6,6 +6,9 @@ using Microsoft.Maui.Graphics;
 
 namespace IxvoTran.Diagramming.Maui.Tests
 {
+	// The core also holds a global-namespace PointList (the item model's), which would hide the engines' one.
+	using PointList = IxvoTran.Layout.PointList;
+
 	// A graph of the engines' own node and link types (LayoutElement, LayoutItemBase, IDiagramModel), as the
 	// item model's adapters (NodeLayoutItem2, LinkLayoutItem2, DiagramLayout) present a diagram to them.
 	internal class TestGraph : IDiagramModel, IDiagramProvider

@@ -6,7 +6,11 @@ namespace IxvoTran.Drawing
 	/// <summary>
 	/// Encapsulates a text format and/or a font.
 	/// </summary>
+#if MAUI
+	public class Font : ICloneable, IDisposable
+#else
 	public class Font : ICloneable
+#endif
 	{
 		private string name;
 		private double size;
@@ -61,6 +65,22 @@ namespace IxvoTran.Drawing
 		}
 
 		/// <summary>
+		/// Initializes a new instance of the <see cref="Font"/> class of the specified family.
+		/// </summary>
+		public Font(FontFamily family, double size, GraphicsUnit unit)
+			: this(family.Name, size, FontStyle.Regular, unit)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="Font"/> class of the specified family.
+		/// </summary>
+		public Font(FontFamily family, double size, FontStyle style, GraphicsUnit unit)
+			: this(family.Name, size, style, unit)
+		{
+		}
+
+		/// <summary>
 		/// Creates a copy of this font object.
 		/// </summary>
 		public object Clone()
@@ -77,6 +97,14 @@ namespace IxvoTran.Drawing
 		{
 			get { return this.name; }
 			set { this.name = value; }
+		}
+
+		/// <summary>
+		/// Gets the family of this font, named as <see cref="Name"/>.
+		/// </summary>
+		public FontFamily FontFamily
+		{
+			get { return new FontFamily(this.name); }
 		}
 
 		/// <summary>
@@ -125,6 +153,15 @@ namespace IxvoTran.Drawing
 		}
 
 		/// <summary>
+		/// Gets the line spacing of this font, in pixels at the given resolution (dots per inch).
+		/// </summary>
+		public float GetHeight(double dpi)
+		{
+			using (var font = new SkiaSharp.SKFont(FontManager.GetTypeface(name), (float)(SizeInPoints * dpi / 72)))
+				return font.Spacing;
+		}
+
+		/// <summary>
 		/// Gets a value indicating whether this font has the bold style applied.
 		/// </summary>
 		public bool Bold
@@ -162,5 +199,12 @@ namespace IxvoTran.Drawing
 		/// Fallback font used when none is given: 12 points, regular style.
 		/// </summary>
 		internal static Font Default = new("Open Sans", 12);
+#if MAUI
+		// The MAUI.Graphics objects hold nothing to release; the diagram model, shared with the GDI+
+		// flavour, disposes of them in using blocks.
+		public void Dispose()
+		{
+		}
+#endif
 	}
 }

@@ -22,6 +22,14 @@ namespace IxvoTran.Drawing
 			fonts = new Dictionary<string, SKTypeface>();
 		}
 
+		/// <summary>
+		/// The typeface registered under the name, else the system's of that family.
+		/// </summary>
+		internal static SKTypeface GetTypeface(string name)
+		{
+			return fonts.TryGetValue(name, out SKTypeface typeface) ? typeface : SKTypeface.FromFamilyName(name);
+		}
+
 		internal static void Apply(ICanvas g, string name)
 		{
 			// Only a SkiaCanvasEx can take a registered typeface. Other canvases, or names that

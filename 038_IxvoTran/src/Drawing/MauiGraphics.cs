@@ -58,6 +58,8 @@ namespace IxvoTran.Drawing
             // A copy of the matrix is pushed because later transforms mutate currentState in
             // place; pushing the live object would make Restore return the already changed matrix.
             this.stateStack.Push((MauiMatrix)this.currentState.Clone());
+            this.clipStateStack.Push(this.clipStateSaved);
+            this.clipStateSaved = false;
             this.saveMethodCalled += 1;
             // The returned value is the new depth, e.g. the third nested Save returns 3, and
             // Restore(3) undoes that save and any made after it.
@@ -75,8 +77,11 @@ namespace IxvoTran.Drawing
             // nothing.
             while (count <= this.saveMethodCalled)
             {
+                if (this.clipStateSaved)
+                    this.canvas.RestoreState();
                 this.canvas.RestoreState();
                 this.currentState = this.stateStack.Pop();
+                this.clipStateSaved = this.clipStateStack.Pop();
                 this.saveMethodCalled -= 1;
             }
         }
@@ -105,6 +110,7 @@ namespace IxvoTran.Drawing
         /// </summary>
         public void SetClip(IGraphicsPath path)
         {
+            this.SaveClipState();
             MauiGraphicsPath mauiGraphicsPath = (MauiGraphicsPath)path;
             this.canvas.ClipPath(mauiGraphicsPath.MauiPath, this.Convert(mauiGraphicsPath.FillMode));
         }
@@ -114,6 +120,7 @@ namespace IxvoTran.Drawing
         /// </summary>
         public void SetClip(Rect rect)
         {
+            this.SaveClipState();
             this.canvas.ClipRectangle(rect);
         }
 
@@ -128,6 +135,7 @@ namespace IxvoTran.Drawing
 
             // Exclude subtracts only the bounding rectangle of the path, so a non-rectangular path
             // removes its whole bounds; every other mode intersects with the path itself.
+            this.SaveClipState();
             if (mode == CombineMode.Exclude)
                 this.canvas.SubtractFromClip(path.GetBounds());
             else
@@ -144,10 +152,43 @@ namespace IxvoTran.Drawing
         /// </summary>
         public void SetClip(Rect rect, CombineMode mode)
         {
+            this.SaveClipState();
             if (mode == CombineMode.Exclude)
                 this.canvas.SubtractFromClip(rect);
             else
                 this.SetClip(rect);
+        }
+
+        // The canvas cannot widen a clip: before the first clip at each Save depth its state is
+        // saved, and ResetClip (or Restore) restores it.
+        private bool clipStateSaved;
+        private Stack<bool> clipStateStack = new Stack<bool>();
+
+        private void SaveClipState()
+        {
+            if (!this.clipStateSaved)
+            {
+                this.canvas.SaveState();
+                this.clipStateSaved = true;
+            }
+        }
+
+        /// <summary>
+        /// Removes the clips set since the last Save. The restored canvas state holds the
+        /// transform and opacity of when the first of them was set, so those are set again (the
+        /// transform on the Skia export canvas, the only one that takes a whole matrix).
+        /// </summary>
+        public void ResetClip()
+        {
+            if (this.clipStateSaved)
+            {
+                this.canvas.RestoreState();
+                this.clipStateSaved = false;
+                this.GetBitmapExportCanvas()?.SetStateMatrix(this.currentState.GetMatrix3x2());
+                this.canvas.Alpha = this.opacityStack.Count > 0 ? (float)this.opacityStack.Peek() : 1;
+                this.canvas.Antialias = this.smoothingMode == SmoothingMode.AntiAlias;
+            }
+            this.clip = null;
         }
 
         private IGraphicsPath clip;
@@ -365,6 +406,34 @@ namespace IxvoTran.Drawing
         }
         
         /// <summary>
+        /// Measures the character ranges set on the format (<see
+        /// cref="StringFormat.SetMeasurableCharacterRanges"/>) as laid out on one line from the
+        /// top left of the rectangle. A range outside the text measures empty, as does every
+        /// range when there is no Skia export canvas to measure with.
+        /// </summary>
+        public RectF[] MeasureCharacterRanges(string text, global::IxvoTran.Drawing.Font font, Rect layoutRect, StringFormat format)
+        {
+            CharacterRange[] ranges = format.GetMeasurableCharacterRanges();
+            RectF[] result = new RectF[ranges.Length];
+
+            this.ConfigureFont(font);
+            SKPaint paint = this.GetBitmapExportCanvas()?.GetCanvasFontPaint();
+            if (paint == null)
+                return result;
+
+            for (int i = 0; i < ranges.Length; i++)
+            {
+                CharacterRange range = ranges[i];
+                if (range.First < 0 || range.Length <= 0 || range.First + range.Length > text.Length)
+                    continue;
+                float x = paint.MeasureText(text.Substring(0, range.First));
+                float width = paint.MeasureText(text.Substring(range.First, range.Length));
+                result[i] = new RectF((float)layoutRect.X + x, (float)layoutRect.Y, width, paint.FontSpacing);
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Retrieves the height of the given font in logical units.
         /// The height depends on the resolution of the respective graphics context.
         /// </summary>
@@ -408,21 +477,8 @@ namespace IxvoTran.Drawing
 
             if (brush is LinearGradientBrush linearBrush)
             {
-                List<PaintGradientStop> stops = new List<PaintGradientStop>();
-                // Positions must have at least as many entries as Colors, since each color index
-                // reads its position.
-                for (int i = 0; i < linearBrush.Colors.Length; ++i)
-                {
-                    stops.Add(
-                        new PaintGradientStop(
-                            (float)linearBrush.Positions[i],
-                            linearBrush.Colors[i]
-                        )
-                    );
-                }
-
                 LinearGradientPaint linearGradientPaint = new LinearGradientPaint(
-                    stops.ToArray(),
+                    linearBrush.GetGradientStops(),
                     linearBrush.StartPoint,
                     linearBrush.EndPoint
                 );
@@ -445,10 +501,16 @@ namespace IxvoTran.Drawing
                 }
 
                 // Only the first and last colors reach the radial paint; the stops built above are
-                // not applied.
+                // not applied. Interpolation colors are placed from the boundary (0) to the
+                // center (1), and the radial paint from its center (0) outwards.
                 RadialGradientPaint radialGradientPaint = new RadialGradientPaint();
                 radialGradientPaint.StartColor = pathBrush.Colors.First();
                 radialGradientPaint.EndColor = pathBrush.Colors.Last();
+                if (pathBrush.InterpolationColors != null)
+                    radialGradientPaint.GradientStops = pathBrush.InterpolationColors.Colors
+                        .Select((color, i) => new PaintGradientStop(1 - pathBrush.InterpolationColors.Positions[i], color))
+                        .Reverse()
+                        .ToArray();
                 RectF boundsF = bounds.GetRectF();
                 this.canvas.SetFillPaint(radialGradientPaint, boundsF);
             }
@@ -633,6 +695,9 @@ namespace IxvoTran.Drawing
                         this.canvas.StrokeDashPattern = null;
                     break;
             }
+
+            // The offset is given in pen widths, as the dash lengths are.
+            this.canvas.StrokeDashOffset = (float)(pen.DashOffset * Math.Max(width, 1));
 
             // Only the start cap is applied, and it serves as the cap for both line ends.
             this.canvas.StrokeLineCap = pen.StartCap;
@@ -1024,8 +1089,19 @@ namespace IxvoTran.Drawing
             };
 
             var layoutLine = new LayoutLineEx(
-                (location, attributes, line, _, _, _, _) =>
+                (location, attributes, line, _, _, _, lineWidth) =>
                 {
+                    // A line wider than the rectangle ends with an ellipsis at the last character
+                    // that fits, for every ellipsis trimming, and keeps its alignment.
+                    if (format.Trimming >= StringTrimming.EllipsisCharacter && lineWidth > rect.Width)
+                    {
+                        line = TrimWithEllipsis(line, (float)rect.Width, paint);
+                        float trimmed = lineWidth - paint.MeasureText(line);
+                        if (hAlign == HorizontalAlignment.Center)
+                            location.X += trimmed / 2;
+                        else if (hAlign == HorizontalAlignment.Right)
+                            location.X += trimmed;
+                    }
                     bitmapExportCanvas.Canvas.DrawText(line, location.X, location.Y, paint);
                 });
             // ClipText decides whether lines beyond the rectangle are dropped or still drawn.
@@ -1035,6 +1111,15 @@ namespace IxvoTran.Drawing
                 textRenderer.CanWrap = format.WrapText;
                 textRenderer.Initialize();
             }
+        }
+
+        private static string TrimWithEllipsis(string line, float width, SKPaint paint)
+        {
+            const string ellipsis = "...";
+            int length = line.Length;
+            while (length > 0 && paint.MeasureText(line.Substring(0, length) + ellipsis) > width)
+                length--;
+            return line.Substring(0, length) + ellipsis;
         }
 
         /// <summary>
@@ -1333,6 +1418,32 @@ namespace IxvoTran.Drawing
 
         // Enables access to the raw SKElement to save the image
         private SkiaBitmapExportContextEx skiaBitmapExportContext;
+
+        /// <summary>
+        /// Gets or sets the unit of the page; kept for the caller, since this flavour scales the
+        /// page through the transform and <see cref="UnitScale"/>.
+        /// </summary>
+        public GraphicsUnit PageUnit { get; set; } = GraphicsUnit.Pixel;
+
+        /// <summary>
+        /// Gets or sets the scale of the page; kept for the caller, as <see cref="PageUnit"/> is.
+        /// </summary>
+        public double PageScale { get; set; } = 1;
+
+        /// <summary>
+        /// Gets or sets whether the canvas antialiases (AntiAlias does); it starts as the canvas
+        /// does, antialiased.
+        /// </summary>
+        public SmoothingMode SmoothingMode
+        {
+            get { return this.smoothingMode; }
+            set
+            {
+                this.smoothingMode = value;
+                this.canvas.Antialias = value == SmoothingMode.AntiAlias;
+            }
+        }
+        private SmoothingMode smoothingMode = SmoothingMode.AntiAlias;
 
         public bool EnableAntialiasing
         {

@@ -7,7 +7,11 @@ namespace IxvoTran.Drawing
 	/// <summary>
 	/// Specifies text layout information - such as alignment, wrap text option, etc.
 	/// </summary>
+#if MAUI
+	public class StringFormat : System.IDisposable
+#else
 	public class StringFormat
+#endif
 	{
 		private HorizontalAlignment horzAlign;
 		private VerticalAlignment vertAlign;
@@ -55,6 +59,10 @@ namespace IxvoTran.Drawing
 			this.VerticalAlignment = format.VerticalAlignment;
 			this.WrapText = format.WrapText;
 			this.ClipText = format.ClipText;
+#if MAUI
+			this.Trimming = format.Trimming;
+			this.characterRanges = format.characterRanges;
+#endif
 		}
 
 		/// <summary>
@@ -145,5 +153,64 @@ namespace IxvoTran.Drawing
 			get { return clipText; }
 			set { clipText = value; }
 		}
+#if MAUI
+
+		private CharacterRange[] characterRanges = new CharacterRange[0];
+
+		/// <summary>
+		/// Gets a new format that wraps and clips, as a new instance does.
+		/// </summary>
+		public static StringFormat GenericDefault
+		{
+			get { return new StringFormat(); }
+		}
+
+		/// <summary>
+		/// Gets a new format for measuring glyphs: no clipping and no trimming.
+		/// </summary>
+		public static StringFormat GenericTypographic
+		{
+			get { return new StringFormat() { ClipText = false }; }
+		}
+
+		/// <summary>
+		/// Gets or sets the layout switches: NoWrap and NoClip stand for a false
+		/// <see cref="WrapText"/> and <see cref="ClipText"/>.
+		/// </summary>
+		public StringFormatFlags FormatFlags
+		{
+			get { return (wrapText ? 0 : StringFormatFlags.NoWrap) | (clipText ? 0 : StringFormatFlags.NoClip); }
+			set
+			{
+				wrapText = (value & StringFormatFlags.NoWrap) == 0;
+				clipText = (value & StringFormatFlags.NoClip) == 0;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets how MauiGraphics cuts a line that does not fit: the ellipsis kinds end it
+		/// with "...".
+		/// </summary>
+		public StringTrimming Trimming { get; set; }
+
+		/// <summary>
+		/// Sets the character ranges that MauiGraphics.MeasureCharacterRanges measures.
+		/// </summary>
+		public void SetMeasurableCharacterRanges(CharacterRange[] ranges)
+		{
+			characterRanges = ranges;
+		}
+
+		internal CharacterRange[] GetMeasurableCharacterRanges()
+		{
+			return characterRanges;
+		}
+
+		// The MAUI.Graphics objects hold nothing to release; the diagram model, shared with the GDI+
+		// flavour, disposes of them in using blocks.
+		public void Dispose()
+		{
+		}
+#endif
 	}
 }

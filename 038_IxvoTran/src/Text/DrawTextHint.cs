@@ -1,6 +1,11 @@
 using System.Drawing;
 
 using IxvoTran.Drawing;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+#else
+using GdiBrush = System.Drawing.Brush;
+#endif
 
 namespace IxvoTran.Text
 {
@@ -13,14 +18,14 @@ namespace IxvoTran.Text
 	{
 		private IGraphics graphics;
 		private Font font;
-		private System.Drawing.Brush brush;
+		private GdiBrush brush;
 		private StringFormat format;
 
 		/// <summary>
 		/// Creates a hint. The last argument is accepted for the callers' sake; drawing is the same
 		/// either way.
 		/// </summary>
-		public DrawTextHint(IGraphics graphics, Font font, System.Drawing.Brush brush, StringFormat format, bool flag)
+		public DrawTextHint(IGraphics graphics, Font font, GdiBrush brush, StringFormat format, bool flag)
 		{
 			this.graphics = graphics;
 			this.font = font;
@@ -39,7 +44,7 @@ namespace IxvoTran.Text
 			internal set { font = value; }
 		}
 
-		public System.Drawing.Brush Brush
+		public GdiBrush Brush
 		{
 			get { return brush; }
 			internal set { brush = value; }

@@ -3,6 +3,13 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using IxvoTran.Drawing;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiSolidBrush = IxvoTran.Drawing.SolidBrush;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiSolidBrush = System.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Text
 {
@@ -48,7 +55,11 @@ namespace IxvoTran.Text
 			this.font = font;
 			this.lines.Clear();
 			this.needsClip = false;
+#if MAUI
+			this.lineHeight = text.Height > 0 ? text.Height : (float)graphics.GetFontHeight(font);
+#else
 			this.lineHeight = text.Height > 0 ? text.Height : graphics.GetFontHeight(font);
+#endif
 
 			Line line = new Line();
 			List<Line> all = new List<Line>();
@@ -153,7 +164,11 @@ namespace IxvoTran.Text
 			}
 			this.rect = polygon.Length > 0 ? RectangleF.FromLTRB(left, top, right, bottom) : RectangleF.Empty;
 			this.font = font;
+#if MAUI
+			this.lineHeight = text.Height > 0 ? text.Height : (float)graphics.GetFontHeight(font);
+#else
 			this.lineHeight = text.Height > 0 ? text.Height : graphics.GetFontHeight(font);
+#endif
 
 			float height = FillPolygon(text, polygon, options, 0);
 			if (options.LineAlignment == StringAlignment.Near || height >= rect.Height)
@@ -302,7 +317,7 @@ namespace IxvoTran.Text
 		public void Draw(float x, float y, RenderTextCallback callback, DrawTextHint hint)
 		{
 			Font baseFont = hint.Font;
-			System.Drawing.Brush baseBrush = hint.Brush;
+			GdiBrush baseBrush = hint.Brush;
 
 			foreach (Line line in lines)
 			{
@@ -315,7 +330,7 @@ namespace IxvoTran.Text
 
 					StyledText.StyledWord styled = s.Word as StyledText.StyledWord;
 					Font wordFont = baseFont;
-					System.Drawing.Brush wordBrush = null;
+					GdiBrush wordBrush = null;
 					if (styled != null)
 					{
 						wordFont = styled.CreateFont(baseFont);
@@ -324,7 +339,7 @@ namespace IxvoTran.Text
 						else if ((styled.Format & Styles.Subscript) != 0)
 							dest.Y += lineHeight / 3;
 						if ((styled.Format & Styles.Color) != 0 && !styled.Color.IsEmpty)
-							wordBrush = new System.Drawing.SolidBrush(styled.Color);
+							wordBrush = new GdiSolidBrush(styled.Color);
 					}
 
 					hint.Font = wordFont;

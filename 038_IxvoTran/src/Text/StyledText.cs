@@ -5,6 +5,9 @@ using System.Globalization;
 using System.Text;
 
 using IxvoTran.Drawing;
+#if MAUI
+using Color = Microsoft.Maui.Graphics.Color;
+#endif
 
 namespace IxvoTran.Text
 {
@@ -167,7 +170,11 @@ namespace IxvoTran.Text
 				if ((format & Styles.Underline) != 0) style |= FontStyle.Underline;
 				if ((format & Styles.Strikethrough) != 0) style |= FontStyle.Strikeout;
 
+#if MAUI
+				float size = (float)font.Size;
+#else
 				float size = font.Size;
+#endif
 				if ((format & (Styles.Subscript | Styles.Superscript)) != 0)
 					size = size * 2 / 3;
 

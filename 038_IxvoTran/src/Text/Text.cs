@@ -55,11 +55,19 @@ namespace IxvoTran.Text
 
 			// The lock serializes use of the static StringFormat shared by all Word instances
 			// across threads.
+#if MAUI
+			lock (typeof(IGraphics))
+#else
 			lock (typeof(Graphics))
+#endif
 			{
 				foreach(Word w in words)
 					w.UpdateMeasures(graphics, font);
+#if MAUI
+				height = (float)graphics.GetFontHeight(font);
+#else
 				height = graphics.GetFontHeight(font);
+#endif
 			}
 		}
 

@@ -4,6 +4,10 @@ using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using IxvoTran.Drawing;
 using IxvoTran.Diagramming;
+#if !MAUI
+using Brush = System.Drawing.Brush;
+using Pen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran
 {
@@ -21,9 +25,9 @@ namespace IxvoTran
 		/// one device pixel gives a one-pixel pen (width 0), so thin lines stay visible when zoomed
 		/// out.
 		/// </summary>
-		public static System.Drawing.Pen NewPen(Color color, float width, IGraphics graphics)
+		public static Pen NewPen(Color color, float width, IGraphics graphics)
 		{
-			return new System.Drawing.Pen(color, PenWidth(width, graphics));
+			return new Pen(color, PenWidth(width, graphics));
 		}
 
 		/// <summary>
@@ -31,9 +35,9 @@ namespace IxvoTran
 		/// the same thin-line rule as the color overload. Written from its caller MapCanvas, which
 		/// outlines map shapes with its override brush.
 		/// </summary>
-		public static System.Drawing.Pen NewPen(System.Drawing.Brush brush, float width, IGraphics graphics)
+		public static Pen NewPen(Brush brush, float width, IGraphics graphics)
 		{
-			return new System.Drawing.Pen(brush, PenWidth(width, graphics));
+			return new Pen(brush, PenWidth(width, graphics));
 		}
 
 		/// <summary>
@@ -61,7 +65,11 @@ namespace IxvoTran
 		{
 			PointF[] pts = new PointF[] { point };
 			graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, pts);
+#if MAUI
+			return Point.Round(new System.Drawing.PointF(pts[0].X, pts[0].Y));
+#else
 			return Point.Round(pts[0]);
+#endif
 		}
 
 		/// <summary>
@@ -71,9 +79,15 @@ namespace IxvoTran
 		{
 			PointF[] pts = new PointF[] { rect.Location, new PointF(rect.Right, rect.Bottom) };
 			graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, pts);
+#if MAUI
+			return Rectangle.Round(System.Drawing.RectangleF.FromLTRB(
+				Math.Min(pts[0].X, pts[1].X), Math.Min(pts[0].Y, pts[1].Y),
+				Math.Max(pts[0].X, pts[1].X), Math.Max(pts[0].Y, pts[1].Y)));
+#else
 			return Rectangle.Round(RectangleF.FromLTRB(
 				Math.Min(pts[0].X, pts[1].X), Math.Min(pts[0].Y, pts[1].Y),
 				Math.Max(pts[0].X, pts[1].X), Math.Max(pts[0].Y, pts[1].Y)));
+#endif
 		}
 
 		/// <summary>
@@ -115,8 +129,16 @@ namespace IxvoTran
 		{
 			// The natural size of the image in document units.
 			SizeF size = DeviceToDoc(graphics, new RectangleF(0, 0,
+#if MAUI
+				image.Width / image.HorizontalResolution * (float)graphics.DpiX,
+#else
 				image.Width / image.HorizontalResolution * graphics.DpiX,
+#endif
+#if MAUI
+				image.Height / image.VerticalResolution * (float)graphics.DpiY)).Size;
+#else
 				image.Height / image.VerticalResolution * graphics.DpiY)).Size;
+#endif
 			float w = size.Width, h = size.Height;
 
 			switch (align)

@@ -17,6 +17,9 @@ namespace IxvoTran.Drawing
 		IGraphicsPath Clip { get; }
 		GraphicsType GraphicsType { get; set; }
 		double UnitScale { get; set; }
+		GraphicsUnit PageUnit { get; set; }
+		double PageScale { get; set; }
+		SmoothingMode SmoothingMode { get; set; }
 
 		object Save();
 		void Restore(object state);
@@ -26,6 +29,7 @@ namespace IxvoTran.Drawing
 		void SetClip(Rect rect);
 		void SetClip(IGraphicsPath path, CombineMode mode);
 		void SetClip(Rect rect, CombineMode mode);
+		void ResetClip();
 
 		void ResetTransform();
 		void TranslateTransform(double dx, double dy);
@@ -38,6 +42,7 @@ namespace IxvoTran.Drawing
 		Size MeasureString(string text, Font font, double maxWidth, StringFormat format);
 		Size MeasureString(string text, Font font, Size layoutArea, StringFormat stringFormat, out int charactersFitted, out int linesFilled);
 		double GetFontHeight(Font font);
+		RectF[] MeasureCharacterRanges(string text, Font font, Rect layoutRect, StringFormat format);
 
 		void BeginHyperLink(string hyperlink, string target);
 		void EndHyperLink();

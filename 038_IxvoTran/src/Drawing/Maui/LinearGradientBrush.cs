@@ -28,6 +28,17 @@ namespace IxvoTran.Drawing
 			Angle = angle;
 		}
 
+#if MAUI
+		/// <summary>
+		/// A gradient from color1 to color2 at the angle. The gradient spans the bounds of the
+		/// shape it fills, as every gradient of this flavour does, whatever the rectangle.
+		/// </summary>
+		public LinearGradientBrush(Rect rect, Color color1, Color color2, double angle)
+			: this(color1, color2, angle)
+		{
+		}
+
+#endif
 		public Color[] Colors { get; set; }
 
 		public double[] Positions { get; set; }
@@ -38,6 +49,70 @@ namespace IxvoTran.Drawing
 		public double Angle { get; set; }
 
 		public IMatrix Transform { get; set; }
+#if MAUI
+
+		/// <summary>
+		/// The start and end colors: the <see cref="Colors"/> array of this two-color brush, so
+		/// setting an entry sets that stop.
+		/// </summary>
+		public Color[] LinearColors
+		{
+			get { return Colors; }
+			set
+			{
+				Colors = value;
+				Positions = new double[] { 0, 1 };
+			}
+		}
+
+		/// <summary>
+		/// The falloff from the first linear color to the last; null for an even one.
+		/// </summary>
+		public Blend Blend { get; set; }
+
+		/// <summary>
+		/// The colors of a multicolor gradient, which then replace the linear colors; null for a
+		/// gradient of <see cref="Colors"/>.
+		/// </summary>
+		public ColorBlend InterpolationColors { get; set; }
+
+		/// <summary>
+		/// The gradient stops that MauiGraphics fills with: the interpolation colors when set, else
+		/// the first and last of <see cref="Colors"/> mixed by the blend factors when a blend is
+		/// set, else <see cref="Colors"/> at <see cref="Positions"/>.
+		/// </summary>
+		public PaintGradientStop[] GetGradientStops()
+		{
+			PaintGradientStop[] stops;
+			if (InterpolationColors != null)
+			{
+				stops = new PaintGradientStop[InterpolationColors.Colors.Length];
+				for (int i = 0; i < stops.Length; i++)
+					stops[i] = new PaintGradientStop(InterpolationColors.Positions[i], InterpolationColors.Colors[i]);
+			}
+			else if (Blend != null)
+			{
+				Color first = Colors[0], last = Colors[Colors.Length - 1];
+				stops = new PaintGradientStop[Blend.Factors.Length];
+				for (int i = 0; i < stops.Length; i++)
+				{
+					float f = Blend.Factors[i];
+					stops[i] = new PaintGradientStop(Blend.Positions[i], new Color(
+						first.Red + (last.Red - first.Red) * f, first.Green + (last.Green - first.Green) * f,
+						first.Blue + (last.Blue - first.Blue) * f, first.Alpha + (last.Alpha - first.Alpha) * f));
+				}
+			}
+			else
+			{
+				// Positions must have at least as many entries as Colors, since each color index
+				// reads its position.
+				stops = new PaintGradientStop[Colors.Length];
+				for (int i = 0; i < stops.Length; i++)
+					stops[i] = new PaintGradientStop((float)Positions[i], Colors[i]);
+			}
+			return stops;
+		}
+#endif
 
 		public Point StartPoint
 		{
@@ -63,7 +138,19 @@ namespace IxvoTran.Drawing
 			{
 				Colors = (Color[])Colors.Clone(),
 				Positions = (double[])Positions?.Clone(),
-				Transform = Transform?.Clone()
+				Transform = Transform?.Clone(),
+#if MAUI
+				Blend = Blend == null ? null : new Blend
+				{
+					Factors = (float[])Blend.Factors.Clone(),
+					Positions = (float[])Blend.Positions.Clone()
+				},
+				InterpolationColors = InterpolationColors == null ? null : new ColorBlend
+				{
+					Colors = (Color[])InterpolationColors.Colors.Clone(),
+					Positions = (float[])InterpolationColors.Positions.Clone()
+				}
+#endif
 			};
 		}
 

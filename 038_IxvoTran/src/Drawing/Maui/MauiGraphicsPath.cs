@@ -10,7 +10,7 @@ namespace IxvoTran.Drawing
 	/// <see cref="MauiGraphics"/>. Consecutive lines, curves and arcs join into one figure until
 	/// <see cref="StartFigure"/> or <see cref="CloseFigure"/> is called, as in GDI+ paths.
 	/// </summary>
-	public class MauiGraphicsPath : IGraphicsPath
+	public class MauiGraphicsPath : IGraphicsPath, IDisposable
 	{
 		private PathF path = new PathF();
 		private bool figureOpen;
@@ -74,6 +74,15 @@ namespace IxvoTran.Drawing
 		public void Flatten(double flatness)
 		{
 			path = path.GetFlattenedPath((float)flatness, true);
+		}
+
+		/// <summary>
+		/// Transforms the path by the matrix, then turns its curves into lines.
+		/// </summary>
+		public void Flatten(IMatrix matrix, double flatness)
+		{
+			Transform(matrix);
+			Flatten(flatness);
 		}
 
 		public Point? GetLastPoint()
@@ -244,6 +253,64 @@ namespace IxvoTran.Drawing
 				path.CurveTo(ToPointF(points[i].X, points[i].Y), ToPointF(points[i + 1].X, points[i + 1].Y), ToPointF(points[i + 2].X, points[i + 2].Y));
 		}
 
+		public MauiGraphicsPath Clone()
+		{
+			return new MauiGraphicsPath(FillMode) { path = new PathF(path), figureOpen = figureOpen };
+		}
+
+		/// <summary>
+		/// Appends the figures of another path; with connect, its first figure continues the
+		/// open figure of this one by a line.
+		/// </summary>
+		public void AddPath(MauiGraphicsPath other, bool connect)
+		{
+			PathF source = other.path;
+			int point = 0, arc = 0;
+			bool first = true;
+			foreach (PathOperation operation in source.SegmentTypes)
+			{
+				switch (operation)
+				{
+					case PathOperation.Move:
+						if (first && connect && figureOpen)
+							path.LineTo(source[point++]);
+						else
+							path.MoveTo(source[point++]);
+						break;
+					case PathOperation.Line:
+						path.LineTo(source[point++]);
+						break;
+					case PathOperation.Quad:
+						path.QuadTo(source[point], source[point + 1]);
+						point += 2;
+						break;
+					case PathOperation.Cubic:
+						path.CurveTo(source[point], source[point + 1], source[point + 2]);
+						point += 3;
+						break;
+					case PathOperation.Arc:
+						path.AddArc(source[point], source[point + 1], source.GetArcAngle(arc * 2),
+							source.GetArcAngle(arc * 2 + 1), source.GetArcClockwise(arc));
+						point += 2;
+						arc++;
+						break;
+					case PathOperation.Close:
+						path.Close();
+						break;
+				}
+				first = false;
+			}
+			figureOpen = other.figureOpen;
+		}
+
+		/// <summary>
+		/// Adds a cardinal spline through the points.
+		/// </summary>
+		public void AddCurve(IList<Point> points)
+		{
+			new CardinalSpline(new List<Point>(points)).AddToPath(this);
+		}
+
 		public void AddRoundRect(double x, double y, double width, double height, double radius)
 		{
 			path.AppendRoundedRectangle((float)x, (float)y, (float)width, (float)height, (float)radius, false);
@@ -265,6 +332,12 @@ namespace IxvoTran.Drawing
 		public int PointCount
 		{
 			get { return path.Count; }
+		}
+
+		// The MAUI.Graphics objects hold nothing to release; the diagram model, shared with the GDI+
+		// flavour, disposes of them in using blocks.
+		public void Dispose()
+		{
 		}
 	}
 }

@@ -12,11 +12,23 @@ namespace IxvoTran.Drawing
 			Image = image;
 		}
 
+		public TextureBrush(IImage image, WrapMode wrapMode)
+		{
+			Image = image;
+			WrapMode = wrapMode;
+		}
+
 		public IImage Image { get; set; }
+
+		/// <summary>
+		/// How the image is repeated; kept with the brush and saved, while MauiGraphics fills with
+		/// the image paint as the canvas tiles it.
+		/// </summary>
+		public WrapMode WrapMode { get; set; }
 
 		public override Brush Clone()
 		{
-			return new TextureBrush(Image);
+			return new TextureBrush(Image, WrapMode);
 		}
 
 		public override bool Equals(Brush other)

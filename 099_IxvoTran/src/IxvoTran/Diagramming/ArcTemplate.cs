@@ -150,7 +150,11 @@ namespace IxvoTran.Diagramming
 			{
 				path.AddArc(r, a, s);
 				path.Flatten();
+#if MAUI
+				PointF[] points = GdiPointNames.ToPointFs(path.PathPoints);
+#else
 				PointF[] points = path.PathPoints;
+#endif
 				return InternalUtils.DistToPolyline(pt, points, points.Length) < tolerance;
 			}
 		}

@@ -6,6 +6,17 @@ using System.Xml;
 using IxvoTran.Barcodes;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if !MAUI
+using Brush = System.Drawing.Brush;
+using SolidBrush = System.Drawing.SolidBrush;
+#endif
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -121,7 +132,7 @@ namespace IxvoTran.Diagramming
 			{
 				IxvoTran.Drawing.Brush fill = EffectiveBrush;
 				if (fill != null)
-					using (System.Drawing.Brush brush = fill.CreateGdiBrush(bounds))
+					using (GdiBrush brush = fill.CreateGdiBrush(bounds))
 						graphics.FillRectangle(brush, bounds);
 			}
 
@@ -137,7 +148,7 @@ namespace IxvoTran.Diagramming
 				graphics.Restore(clip);
 			}
 
-			using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
+			using (GdiPen pen = EffectivePen.CreateGdiPen(graphics))
 				graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 			graphics.Restore(state);
 		}
@@ -156,8 +167,8 @@ namespace IxvoTran.Diagramming
 			private IGraphics graphics;
 			private PointF origin;
 			private float millimeter;
-			private System.Drawing.SolidBrush barBrush;
-			private System.Drawing.Brush textBrush;
+			private SolidBrush barBrush;
+			private Brush textBrush;
 			private Font font;
 
 			public GraphicsBarcodeCanvas(IGraphics graphics, PointF origin, float millimeter,
@@ -167,10 +178,10 @@ namespace IxvoTran.Diagramming
 				this.origin = origin;
 				this.millimeter = millimeter;
 				this.font = font;
-				barBrush = new System.Drawing.SolidBrush(barColor);
+				barBrush = new SolidBrush(barColor);
 				this.textBrush = textBrush != null ?
 					textBrush.CreateGdiBrush(new RectangleF(origin, new SizeF(1, 1))) :
-					new System.Drawing.SolidBrush(Color.Black);
+					new SolidBrush(Color.Black);
 			}
 
 			public void DrawRect(double x, double y, double w, double h)

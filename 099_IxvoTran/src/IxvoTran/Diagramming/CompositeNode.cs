@@ -6,6 +6,11 @@ using System.Xml;
 using IxvoTran.Diagramming.Components;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+#else
+using GdiBrush = System.Drawing.Brush;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -130,7 +135,7 @@ namespace IxvoTran.Diagramming
 			}
 
 			if (options.EnableInterior && Brush != null)
-				using (System.Drawing.Brush brush = Brush.CreateGdiBrush(bounds))
+				using (GdiBrush brush = Brush.CreateGdiBrush(bounds))
 					graphics.FillRectangle(brush, bounds);
 
 			if (root != null)

@@ -34,7 +34,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified unit.</returns>
 		public static float GetFitTextStep( MeasureUnit currUnit )
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// When the unit maps to no System.Drawing unit, 0.4 mm is converted through
 			// MeasureUnit; otherwise each case returns a fixed value picked for that unit, not a
@@ -44,12 +44,12 @@ namespace IxvoTran.Diagramming
 
 			switch ( unit )
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 0.4f;
-				case System.Drawing.GraphicsUnit.Inch: return 0.4f / 6;
-				case System.Drawing.GraphicsUnit.Point: return 0.4f * 12;
-				case System.Drawing.GraphicsUnit.Pixel: return 0.4f * 5;
-				case System.Drawing.GraphicsUnit.Document: return 0.4f * 50;
-				case System.Drawing.GraphicsUnit.Display: return 0.4f * (100f / 6);
+				case GraphicsUnit.Millimeter: return 0.4f;
+				case GraphicsUnit.Inch: return 0.4f / 6;
+				case GraphicsUnit.Point: return 0.4f * 12;
+				case GraphicsUnit.Pixel: return 0.4f * 5;
+				case GraphicsUnit.Document: return 0.4f * 50;
+				case GraphicsUnit.Display: return 0.4f * (100f / 6);
 			}
             // Reached only for a GraphicsUnit not listed above, such as World.
             return 0.4f;
@@ -64,7 +64,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified unit.</returns>
 		public static float GetInflation(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// A unit without a System.Drawing equivalent converts 2 mm generically; the listed
 			// cases are fixed per-unit values, e.g. 2 * 6 = 12 points and 2 * 4 = 8 pixels.
@@ -73,12 +73,12 @@ namespace IxvoTran.Diagramming
 
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 2f;
-				case System.Drawing.GraphicsUnit.Inch: return 2f / 12;
-				case System.Drawing.GraphicsUnit.Point: return 2 * 6;
-				case System.Drawing.GraphicsUnit.Pixel: return 2f * 4;
-				case System.Drawing.GraphicsUnit.Document: return 2 * 25;
-				case System.Drawing.GraphicsUnit.Display: return 2f * (50f / 6);
+				case GraphicsUnit.Millimeter: return 2f;
+				case GraphicsUnit.Inch: return 2f / 12;
+				case GraphicsUnit.Point: return 2 * 6;
+				case GraphicsUnit.Pixel: return 2f * 4;
+				case GraphicsUnit.Document: return 2 * 25;
+				case GraphicsUnit.Display: return 2f * (50f / 6);
 			}
 			return 2f;
 		}
@@ -101,7 +101,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified unit.</returns>
 		public static float GetRouteGridSize(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// A unit without a System.Drawing equivalent converts 4 mm; the cases below are fixed,
 			// e.g. 4 * 18.75 = 75 document units and 4 * 4 = 16 pixels.
@@ -110,12 +110,12 @@ namespace IxvoTran.Diagramming
 
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 4f;
-				case System.Drawing.GraphicsUnit.Inch: return 4f / 8;
-				case System.Drawing.GraphicsUnit.Point: return 4 * 3;
-				case System.Drawing.GraphicsUnit.Pixel: return 4f * 4;
-				case System.Drawing.GraphicsUnit.Document: return 4f * 18.75f;
-				case System.Drawing.GraphicsUnit.Display: return 4f * 5;
+				case GraphicsUnit.Millimeter: return 4f;
+				case GraphicsUnit.Inch: return 4f / 8;
+				case GraphicsUnit.Point: return 4 * 3;
+				case GraphicsUnit.Pixel: return 4f * 4;
+				case GraphicsUnit.Document: return 4f * 18.75f;
+				case GraphicsUnit.Display: return 4f * 5;
 			}
 			return 2f;
 		}
@@ -165,7 +165,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified unit.</returns>
 		public static float GetMinItemSize(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// A unit without a System.Drawing equivalent converts 2 mm; the Pixel case gives 6,
 			// while the other fixed cases match those of the padding value.
@@ -174,12 +174,12 @@ namespace IxvoTran.Diagramming
 
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 2f;
-				case System.Drawing.GraphicsUnit.Inch: return 2f / 12;
-				case System.Drawing.GraphicsUnit.Point: return 2f * 6;
-				case System.Drawing.GraphicsUnit.Pixel: return 2f * 3;
-				case System.Drawing.GraphicsUnit.Document: return 2f * 25;
-				case System.Drawing.GraphicsUnit.Display: return 2f * (50f / 6);
+				case GraphicsUnit.Millimeter: return 2f;
+				case GraphicsUnit.Inch: return 2f / 12;
+				case GraphicsUnit.Point: return 2f * 6;
+				case GraphicsUnit.Pixel: return 2f * 3;
+				case GraphicsUnit.Document: return 2f * 25;
+				case GraphicsUnit.Display: return 2f * (50f / 6);
 			}
 			return 2f;
 		}
@@ -204,7 +204,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified measurement unit.</returns>
 		public static float GetMillimeter(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			if (unit == null)
 				return (float)MeasureUnit.Millimeter.Convert(1, currUnit);
@@ -214,12 +214,12 @@ namespace IxvoTran.Diagramming
 			// pixel unit returns 3 per millimetre.
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 1f;
-				case System.Drawing.GraphicsUnit.Inch: return 1f / 25.4f;
-				case System.Drawing.GraphicsUnit.Point: return 72f / 25.4f;
-				case System.Drawing.GraphicsUnit.Pixel: return 1f * 3;
-				case System.Drawing.GraphicsUnit.Document: return 300f / 25.4f;
-				case System.Drawing.GraphicsUnit.Display: return 100f / 25.4f;
+				case GraphicsUnit.Millimeter: return 1f;
+				case GraphicsUnit.Inch: return 1f / 25.4f;
+				case GraphicsUnit.Point: return 72f / 25.4f;
+				case GraphicsUnit.Pixel: return 1f * 3;
+				case GraphicsUnit.Document: return 300f / 25.4f;
+				case GraphicsUnit.Display: return 100f / 25.4f;
 			}
 			return 1f;
 		}
@@ -241,7 +241,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified measurement unit.</returns>
 		public static float GetMinArrowheadSize(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// A unit without a System.Drawing equivalent converts 1 mm, as does any unlisted
 			// GraphicsUnit at the end; the listed cases are fixed values such as 2.88 points and
@@ -251,12 +251,12 @@ namespace IxvoTran.Diagramming
 
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 1f;
-				case System.Drawing.GraphicsUnit.Inch: return 1f/25;
-				case System.Drawing.GraphicsUnit.Point: return 1f*2.88f;
-				case System.Drawing.GraphicsUnit.Pixel: return 1f*4f;
-				case System.Drawing.GraphicsUnit.Document: return 1f*12;
-				case System.Drawing.GraphicsUnit.Display: return 1f*4f;
+				case GraphicsUnit.Millimeter: return 1f;
+				case GraphicsUnit.Inch: return 1f/25;
+				case GraphicsUnit.Point: return 1f*2.88f;
+				case GraphicsUnit.Pixel: return 1f*4f;
+				case GraphicsUnit.Document: return 1f*12;
+				case GraphicsUnit.Display: return 1f*4f;
 			}
 			return (float)MeasureUnit.Millimeter.Convert(1, currUnit);
 		}
@@ -268,7 +268,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified measurement unit.</returns>
 		public static float GetContainerFolderPadding(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// A unit without a System.Drawing equivalent converts 1 mm; the cases below are fixed,
 			// e.g. 25 / 3 ≈ 8.33 display units.
@@ -277,12 +277,12 @@ namespace IxvoTran.Diagramming
 
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 1f;
-				case System.Drawing.GraphicsUnit.Inch: return 1f / 12;
-				case System.Drawing.GraphicsUnit.Point: return 1f*6f;
-				case System.Drawing.GraphicsUnit.Pixel: return 1f*4f;
-				case System.Drawing.GraphicsUnit.Document: return 1f*25;
-				case System.Drawing.GraphicsUnit.Display: return 1f*25f/3;
+				case GraphicsUnit.Millimeter: return 1f;
+				case GraphicsUnit.Inch: return 1f / 12;
+				case GraphicsUnit.Point: return 1f*6f;
+				case GraphicsUnit.Pixel: return 1f*4f;
+				case GraphicsUnit.Document: return 1f*25;
+				case GraphicsUnit.Display: return 1f*25f/3;
 			}
 			return 1f;
 		}
@@ -295,7 +295,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified measurement unit.</returns>
 		public static float GetAutoScroll(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// A unit without a System.Drawing equivalent converts 4 mm; fixed cases include 4 *
 			// 3.6 = 14.4 points and 4 * 15 = 60 document units.
@@ -304,12 +304,12 @@ namespace IxvoTran.Diagramming
 
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 4f;
-				case System.Drawing.GraphicsUnit.Inch: return 4f / 20;
-				case System.Drawing.GraphicsUnit.Point: return 4f * 3.6f;
-				case System.Drawing.GraphicsUnit.Pixel: return 4f * 3;
-				case System.Drawing.GraphicsUnit.Document: return 4f * 15;
-				case System.Drawing.GraphicsUnit.Display: return 4f * 5;
+				case GraphicsUnit.Millimeter: return 4f;
+				case GraphicsUnit.Inch: return 4f / 20;
+				case GraphicsUnit.Point: return 4f * 3.6f;
+				case GraphicsUnit.Pixel: return 4f * 3;
+				case GraphicsUnit.Document: return 4f * 15;
+				case GraphicsUnit.Display: return 4f * 5;
 			}
 			return 4f;
 		}
@@ -358,7 +358,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified measurement unit.</returns>
 		public static float GetHalfInch(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// A unit without a System.Drawing equivalent converts 12 mm; fixed cases include 12 /
 			// 24 = 0.5 inch, 12 * 10 / 3 = 40 pixels and 12 * 12.5 = 150 document units.
@@ -367,12 +367,12 @@ namespace IxvoTran.Diagramming
 
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 12f;
-				case System.Drawing.GraphicsUnit.Inch: return 12f / 24;
-				case System.Drawing.GraphicsUnit.Point: return 12f * 3;
-				case System.Drawing.GraphicsUnit.Pixel: return 12f * 10 / 3;
-				case System.Drawing.GraphicsUnit.Document: return 12f*12.5f;
-				case System.Drawing.GraphicsUnit.Display: return 12f*25f/6;
+				case GraphicsUnit.Millimeter: return 12f;
+				case GraphicsUnit.Inch: return 12f / 24;
+				case GraphicsUnit.Point: return 12f * 3;
+				case GraphicsUnit.Pixel: return 12f * 10 / 3;
+				case GraphicsUnit.Document: return 12f*12.5f;
+				case GraphicsUnit.Display: return 12f*25f/6;
 			}
 			return 4f;
 		}
@@ -397,7 +397,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified measurement unit.</returns>
 		public static float GetSelPtTest(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// A unit without a System.Drawing equivalent converts 0.2 mm; the fixed cases use the
 			// same ratios as the text-fit step, giving half of each of its values.
@@ -406,12 +406,12 @@ namespace IxvoTran.Diagramming
 
 			switch (unit)
 			{
-				case System.Drawing.GraphicsUnit.Millimeter: return 0.2f;
-				case System.Drawing.GraphicsUnit.Inch: return 0.2f / 6;
-				case System.Drawing.GraphicsUnit.Point: return 0.2f * 12;
-				case System.Drawing.GraphicsUnit.Pixel: return 0.2f * 5;
-				case System.Drawing.GraphicsUnit.Document: return 0.2f * 50;
-				case System.Drawing.GraphicsUnit.Display: return 0.2f * (100f / 6);
+				case GraphicsUnit.Millimeter: return 0.2f;
+				case GraphicsUnit.Inch: return 0.2f / 6;
+				case GraphicsUnit.Point: return 0.2f * 12;
+				case GraphicsUnit.Pixel: return 0.2f * 5;
+				case GraphicsUnit.Document: return 0.2f * 50;
+				case GraphicsUnit.Display: return 0.2f * (100f / 6);
 			}
 			return 1f;
 		}
@@ -423,7 +423,7 @@ namespace IxvoTran.Diagramming
 		/// <returns>Single value for the specified measurement unit.</returns>
 		public static float GetPixel(MeasureUnit currUnit)
 		{
-			System.Drawing.GraphicsUnit? unit = currUnit.SystemUnit;
+			GraphicsUnit? unit = currUnit.SystemUnit;
 
 			// When the unit has no System.Drawing equivalent, the pixel size goes through the
 			// general millimetre conversion; 0.2645833194255829 mm is 25.4 / 96, one pixel at 96
@@ -436,12 +436,12 @@ namespace IxvoTran.Diagramming
 				// The fixed pixel sizes assume 96 pixels per inch: 25.4 / 96 ≈ 0.2646 mm, 1/96
 				// inch, 72/96 = 0.75 point, 300/96 ≈ 3.125 document units and 100/96 ≈ 1.042
 				// display units.
-				case System.Drawing.GraphicsUnit.Millimeter: return 0.26458332f;
-				case System.Drawing.GraphicsUnit.Inch: return 1f / 96;
-				case System.Drawing.GraphicsUnit.Point: return 72f / 96;
-				case System.Drawing.GraphicsUnit.Pixel: return 1f;
-				case System.Drawing.GraphicsUnit.Document: return 300f / 96;
-				case System.Drawing.GraphicsUnit.Display: return 100f / 96;
+				case GraphicsUnit.Millimeter: return 0.26458332f;
+				case GraphicsUnit.Inch: return 1f / 96;
+				case GraphicsUnit.Point: return 72f / 96;
+				case GraphicsUnit.Pixel: return 1f;
+				case GraphicsUnit.Document: return 300f / 96;
+				case GraphicsUnit.Display: return 100f / 96;
 			}
 			return 1f;
 		}

@@ -7,6 +7,13 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -696,7 +703,7 @@ namespace IxvoTran.Diagramming
 				{
 					IxvoTran.Drawing.Brush fill = EffectiveBrush;
 					if (fill != null)
-						using (System.Drawing.Brush brush = fill.CreateGdiBrush(bounds))
+						using (GdiBrush brush = fill.CreateGdiBrush(bounds))
 							graphics.FillPath(brush, frame);
 				}
 
@@ -706,7 +713,7 @@ namespace IxvoTran.Diagramming
 				{
 					var clipState = graphics.Save();
 					graphics.SetClip(frame, CombineMode.Intersect);
-					using (System.Drawing.Brush brush = captionBackBrush.CreateGdiBrush(captionRect))
+					using (GdiBrush brush = captionBackBrush.CreateGdiBrush(captionRect))
 						graphics.FillRectangle(brush, captionRect);
 					graphics.Restore(clipState);
 				}
@@ -715,12 +722,12 @@ namespace IxvoTran.Diagramming
 				{
 					RectangleF textRect = GetTextBounds();
 					IxvoTran.Drawing.Brush textBrush = EffectiveCaptionBrush;
-					using (System.Drawing.Brush brush = textBrush.CreateGdiBrush(textRect))
+					using (GdiBrush brush = textBrush.CreateGdiBrush(textRect))
 						graphics.DrawString(caption, EffectiveFont, brush, textRect, captionFormat);
 				}
 
 				IxvoTran.Drawing.Pen framePen = highlighted && highlightPen != null ? highlightPen : EffectivePen;
-				using (System.Drawing.Pen pen = framePen.CreateGdiPen(graphics))
+				using (GdiPen pen = framePen.CreateGdiPen(graphics))
 				{
 					if (captionRect.Height > 0 && captionRect.Height < bounds.Height)
 						graphics.DrawLine(pen, bounds.Left, captionRect.Bottom, bounds.Right, captionRect.Bottom);
@@ -746,7 +753,7 @@ namespace IxvoTran.Diagramming
 			if (renderer != null && renderer.DrawIcon(this, graphics, icon))
 				return;
 
-			using (System.Drawing.Pen pen = new System.Drawing.Pen(Color.Black, 0))
+			using (GdiPen pen = new GdiPen(Color.Black, 0))
 			{
 				graphics.DrawRectangle(pen, icon.X, icon.Y, icon.Width, icon.Height);
 				float my = icon.Y + icon.Height / 2, mx = icon.X + icon.Width / 2;
@@ -784,7 +791,7 @@ namespace IxvoTran.Diagramming
 				graphics.TranslateTransform(-c.X, -c.Y);
 			}
 			using (GraphicsPath path = CreateFramePath(shape, bounds))
-			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
+			using (GdiBrush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
 				graphics.FillPath(brush, path);
 			graphics.Restore(state);
 		}

@@ -7,8 +7,10 @@ namespace IxvoTran.Diagramming
 	using System.Collections;
 	using System.Text;
 	using System.IO;
+#if !MAUI
 	using System.Drawing;
 	using System.Drawing.Imaging;
+#endif
 
 	/// <summary>
 	/// A class that converts different data types to/from a string representation.

@@ -124,7 +124,9 @@ namespace IxvoTran.Diagramming
 
             diagramObj.Add("expandButtonAction", context.WriteEnum(ExpandButtonAction));
 
+#if !MAUI
             diagramObj.Add("extendedData", context.WriteEnum(backHatchStyle));
+#endif
             diagramObj.Add("layoutMargin", zoomFactor);
 
             if (ActiveItem != null)

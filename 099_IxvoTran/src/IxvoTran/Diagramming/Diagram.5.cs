@@ -63,7 +63,11 @@ namespace IxvoTran.Diagramming
         /// </summary>
         /// <param name="node">The node.</param>
         public NodeValidationEventArgs(DiagramNode node)
+#if MAUI
+            : this(node, PointF.Empty, AdjustmentHandles.None)
+#else
             : this(node, Point.Empty, AdjustmentHandles.None)
+#endif
         {
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Reflection;
+using System.Drawing.Drawing2D;
 
 namespace IxvoTran.Diagramming
 {
@@ -134,15 +135,19 @@ namespace IxvoTran.Diagramming
 				case 9: return new DiagramItemCollection();
 				case 10: return new DiagramNodeCollection();
 				case 11: return new DiagramLinkCollection();
+#if !MAUI
 				case 12: return new SvgNode(this);
+#endif
 				case 13: return new TreeViewNode(this);
 				case 14: return new MapNode(this);
 				case 15: return new PointCollection(0);
 				case 23: return new CompositeNode(this);
+#if !MAUI
 				case 16: return new VisioNode(this);
+#endif
 				case 17: return new BarcodeNode(this);
 				case 18: return new FreeFormNode(this);
-				case 26: return new Shape(null, System.Drawing.Drawing2D.FillMode.Winding);
+				case 26: return new Shape(null, FillMode.Winding);
 				case 27: return new ShapeData(0);
 				case 28: return new LineTemplate(0, 0, 0, 0);
 				case 29: return new BezierTemplate(0, 0, 0, 0, 0, 0, 0, 0);

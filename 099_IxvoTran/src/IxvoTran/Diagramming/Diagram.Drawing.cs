@@ -5,6 +5,15 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
 using IxvoTran.Drawing;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+using GdiSolidBrush = IxvoTran.Drawing.SolidBrush;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+using GdiSolidBrush = System.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -24,10 +33,18 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public static IGraphics CreateGraphics(MeasureUnit unit)
 		{
+#if MAUI
+			// A 1x1 Skia bitmap, as the GDI+ flavour measures on a 1x1 GDI+ bitmap.
+			SkiaBitmapExportContextEx context = new SkiaBitmapExportContextEx(1, 1, 1f);
+			MauiGraphics measure = new MauiGraphics(context.Canvas, context);
+			unit.ApplyTo(measure);
+			return measure;
+#else
 			Bitmap bitmap = new Bitmap(1, 1);
 			Graphics graphics = Graphics.FromImage(bitmap);
 			unit.ApplyTo(graphics);
 			return new GdiGraphics(graphics);
+#endif
 		}
 
 		/// <summary>
@@ -118,7 +135,7 @@ namespace IxvoTran.Diagramming
 				}
 
 				if (boundsPen != null)
-					using (System.Drawing.Pen pen = boundsPen.CreateGdiPen(graphics))
+					using (GdiPen pen = boundsPen.CreateGdiPen(graphics))
 						graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 			}
 			finally
@@ -152,7 +169,7 @@ namespace IxvoTran.Diagramming
 			if (selection.Style == SelectionStyle.Frame)
 			{
 				// Frame style marks each selected item with a dashed frame instead of handles.
-				using (System.Drawing.Pen pen = new System.Drawing.Pen(Color.Gray, 0))
+				using (GdiPen pen = new GdiPen(Color.Gray, 0))
 				{
 					pen.DashStyle = DashStyle.Dash;
 					foreach (DiagramItem item in selection.Items)
@@ -260,6 +277,22 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		private void DrawTranslucent(IGraphics graphics, DiagramItem item, RenderOptions options)
 		{
+#if MAUI
+			// The MAUI graphics draws the item at its opacity itself; the GDI+ flavour goes through an
+			// intermediate bitmap and a color matrix.
+			float opacity = item.Opacity;
+			graphics.PushOpacity(opacity);
+			item.Opacity = 1;
+			try
+			{
+				DrawItem(graphics, item, options);
+			}
+			finally
+			{
+				item.Opacity = opacity;
+				graphics.PopOpacity();
+			}
+#else
 			RectangleF rect = item.GetRepaintRect(false);
 			float pixel = Constants.GetPixel(measureUnit) / Math.Max(options.Scale, 0.01f);
 			int width = Math.Max(1, Math.Min(4096, (int)Math.Ceiling(rect.Width / pixel)));
@@ -294,6 +327,7 @@ namespace IxvoTran.Diagramming
 						new RectangleF(0, 0, width, height), GraphicsUnit.Pixel, attributes);
 				}
 			}
+#endif
 		}
 
 		/// <summary>
@@ -350,13 +384,13 @@ namespace IxvoTran.Diagramming
 		{
 			RectangleF area = clipRect.IsEmpty ? bounds : clipRect;
 			if (exteriorBrush != null)
-				using (System.Drawing.Brush brush = exteriorBrush.CreateGdiBrush(area))
+				using (GdiBrush brush = exteriorBrush.CreateGdiBrush(area))
 					graphics.FillRectangle(brush, area);
 
 			RectangleF inner = RectangleF.Intersect(area, bounds);
 			IxvoTran.Drawing.Brush back = EffectiveBackBrush;
 			if (back != null && inner.Width > 0 && inner.Height > 0)
-				using (System.Drawing.Brush brush = back.CreateGdiBrush(bounds))
+				using (GdiBrush brush = back.CreateGdiBrush(bounds))
 					graphics.FillRectangle(brush, inner);
 
 			if (backgroundImage != null && options.EnableBackgroundImage)
@@ -392,8 +426,8 @@ namespace IxvoTran.Diagramming
 				return;
 
 			float pixel = Constants.GetPixel(measureUnit);
-			using (System.Drawing.Pen pen = new System.Drawing.Pen(gridColor, 0))
-			using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(gridColor))
+			using (GdiPen pen = new GdiPen(gridColor, 0))
+			using (GdiSolidBrush brush = new GdiSolidBrush(gridColor))
 			{
 				switch (gridStyle)
 				{
@@ -420,6 +454,7 @@ namespace IxvoTran.Diagramming
 
 		#endregion
 
+#if !MAUI
 		#region Images
 
 		/// <summary>
@@ -482,5 +517,6 @@ namespace IxvoTran.Diagramming
 		}
 
 		#endregion
+#endif
 	}
 }

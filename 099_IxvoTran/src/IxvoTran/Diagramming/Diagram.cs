@@ -16,7 +16,9 @@ using IxvoTran.Diagramming.Lanes;
 using IxvoTran.Diagramming.Manipulators;
 using IxvoTran.Drawing;
 using IxvoTran.Graphs;
+#if !MAUI
 using PointF = System.Drawing.PointF;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -25,7 +27,9 @@ namespace IxvoTran.Diagramming
     /// its own user interface. To display a diagram on a form, add a
     /// DiagramView control and set the view's Diagram property.
     /// </summary>
+#if !MAUI
     [ToolboxBitmap(typeof(Diagram), "Diagram")]
+#endif
     [ Description( "Represents a diagram document. A Diagram instance does not provide its own user interface. To display a diagram on a form, add a DiagramView control and set the view's Diagram property." ) ]
     [ DefaultEvent( "NodeCreated" ) ]
     [ DefaultProperty( "MeasureUnit" ) ]
@@ -75,7 +79,7 @@ namespace IxvoTran.Diagramming
         private object tag;
         private bool modified;
         private MeasureUnit measureUnit;
-        private System.Drawing.Font font;
+        private Font font;
         private float lastRotationAngle;
         private SortedList<DiagramItem, DiagramItem> sortedItems;
         private RenderOptions renderOptions;
@@ -96,7 +100,7 @@ namespace IxvoTran.Diagramming
         private bool autoScroll;
         private float autoScrollAmount = 2f;
         private ShadowsStyle shadowsStyle;
-        private System.Drawing.Image backgroundImage;
+        private Image backgroundImage;
         private string backgroundImagePath;
         private ImageAlign backgroundImageAlign;
         private int loadedVersion;
@@ -139,7 +143,9 @@ namespace IxvoTran.Diagramming
         private GridStyle gridStyle;
         private float gridOriginX = float.NaN;
         private float gridOriginY = float.NaN;
+#if !MAUI
         private HatchStyle backHatchStyle = HatchStyle.Percent25;
+#endif
         private float zoomFactor = 2.5f;
         private bool showGuides;
         private float guideDistance;
@@ -206,8 +212,10 @@ namespace IxvoTran.Diagramming
         private UndoManager undoManager;
         private Lanes.Grid laneGrid;
         private bool enableLanes;
+#if !MAUI
         private Bitmap bitmapSurrogate;
         private static TextRenderingHint textRenderingHint;
+#endif
         private static float fontScaleFactor;
         private InteractionState interactionState;
         private bool disposed;
@@ -251,11 +259,15 @@ namespace IxvoTran.Diagramming
             RegisterItemClass(typeof(ShapeNode), "ShapeNode", 1, typeof(ShapeNode).ToString());
             RegisterItemClass(typeof(TableNode), "TableNode", 1, typeof(TableNode).ToString());
             RegisterItemClass(typeof(ContainerNode), "ContainerNode", 4, typeof(ContainerNode).ToString());
+#if !MAUI
             RegisterItemClass(typeof(SvgNode), "SvgNode", 2, typeof(SvgNode).ToString());
+#endif
             RegisterItemClass(typeof(TreeViewNode), "TreeViewNode", 5, typeof(TreeViewNode).ToString());
             RegisterItemClass(typeof(MapNode), "MapNode", 1, typeof(MapNode).ToString());
             RegisterItemClass(typeof(CompositeNode), "CompositeNode", 1, typeof(CompositeNode).ToString());
+#if !MAUI
             RegisterItemClass(typeof(VisioNode), "VisioNode", 1, typeof(VisioNode).ToString());
+#endif
             RegisterItemClass(typeof(BarcodeNode), "BarcodeNode", 1, typeof(BarcodeNode).ToString());
             RegisterItemClass(typeof(FreeFormNode), "FreeFormNode", 1, typeof(FreeFormNode).ToString());
             RegisterItemClass(typeof(VideoNode), "VideoNode", 1, typeof(VideoNode).ToString());
@@ -290,21 +302,31 @@ namespace IxvoTran.Diagramming
             RegisterDefaultStyle( typeof( ShapeNode ), ShapeNodeStyle.DefaultShapeNodeStyle );
             RegisterDefaultStyle( typeof( TableNode ), TableNodeStyle.DefaultTableNodeStyle );
             RegisterDefaultStyle( typeof( ContainerNode ), ContainerNodeStyle.DefaultContainerNodeStyle );
+#if !MAUI
             RegisterDefaultStyle( typeof( SvgNode ), SvgNodeStyle.DefaultSvgNodeStyle );
+#endif
             RegisterDefaultStyle( typeof( TreeViewNode ), TreeViewNodeStyle.DefaultTreeViewNodeStyle );
             RegisterDefaultStyle( typeof( CompositeNode ), CompositeNodeStyle.DefaultCompositeNodeStyle );
+#if !MAUI
             RegisterDefaultStyle( typeof( VisioNode ), VisioNodeStyle.DefaultVisioNodeStyle );
+#endif
             RegisterDefaultStyle( typeof( BarcodeNode ), BarcodeNodeStyle.DefaultStyle );
             RegisterDefaultStyle( typeof( FreeFormNode ), FreeFormNodeStyle.DefaultFreeFormNodeStyle );
 
+#if !MAUI
             textRenderingHint = TextRenderingHint.SystemDefault;
+#endif
             fontScaleFactor = 1f;
             // This shared shadow brush is cloned by every instance, so changing one diagram's
             // shadowBrush does not alter the default.
             defaultShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
             // The default guide pen is a single static instance that every diagram's guidePen
             // references.
+#if MAUI
+            defaultGuidePen = new IxvoTran.Drawing.Pen(Microsoft.Maui.Graphics.Colors.Blue, 0);
+#else
             defaultGuidePen = new IxvoTran.Drawing.Pen(Color.Blue, 0);
+#endif
             defaultGuidePen.DashStyle = DashStyle.Dash;
         }
 
@@ -327,10 +349,16 @@ namespace IxvoTran.Diagramming
 
             // A 1x1 bitmap is kept for the whole life of the diagram and is disposed only in
             // Dispose(true).
+#if !MAUI
             bitmapSurrogate = new Bitmap(1, 1);
+#endif
             interactionState = null;
 
-            font = new System.Drawing.Font("Verdana", 9, GraphicsUnit.Point);
+#if MAUI
+            font = new Font("Verdana", 9, FontStyle.Regular, GraphicsUnit.Point);
+#else
+            font = new Font("Verdana", 9, GraphicsUnit.Point);
+#endif
             linkTextStyle = LinkTextStyle.Center;
 
             alignToGrid = true;
@@ -353,10 +381,16 @@ namespace IxvoTran.Diagramming
             adjustmentHandlesStyle = new HandlesVisualStyle();
             adjustmentHandlesStyle.HandleBrush =
                               new IxvoTran.Drawing.SolidBrush( Color.FromArgb( 170, 170, 170 ) );
+#if MAUI
+            // The MAUI hatch brush draws one diagonal pattern: it takes no hatch style.
+            adjustmentHandlesStyle.DashPen =
+                new IxvoTran.Drawing.Pen(new IxvoTran.Drawing.HatchBrush(Color.LightGray, Color.Black), 0);
+#else
             adjustmentHandlesStyle.DashPen =
                 new IxvoTran.Drawing.Pen(new IxvoTran.Drawing.HatchBrush(
                         HatchStyle.DarkDownwardDiagonal,
                         Color.LightGray, Color.Black), 0);
+#endif
             adjustmentHandlesStyle.EnsureInitialized();
 
             linkHandlesStyle = new HandlesVisualStyle();
@@ -573,7 +607,9 @@ namespace IxvoTran.Diagramming
                     DestroyGroups(groups);
                     selection.FreeResources();
 
+#if !MAUI
                     bitmapSurrogate.Dispose();
+#endif
                 }
 
                 disposed = true;
@@ -700,7 +736,9 @@ namespace IxvoTran.Diagramming
             target.expandIndicatorSize = this.expandIndicatorSize;
             target.expandIndicatorHoverColor = this.expandIndicatorHoverColor;
 
+#if !MAUI
             target.backHatchStyle = this.backHatchStyle;
+#endif
             target.zoomFactor = this.zoomFactor;
 
             // Styles are copied last, after every field assignment above.

@@ -7,6 +7,7 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+using System.Drawing.Drawing2D;
 
 namespace IxvoTran.Diagramming
 {
@@ -323,8 +324,8 @@ namespace IxvoTran.Diagramming
 					result = stroke != null ?
 						new IxvoTran.Drawing.Pen(stroke, thickness is double ? (float)(double)thickness : 0) :
 						new IxvoTran.Drawing.Pen(Color.Black, 0);
-					if (dash is System.Drawing.Drawing2D.DashStyle)
-						result.DashStyle = (System.Drawing.Drawing2D.DashStyle)dash;
+					if (dash is DashStyle)
+						result.DashStyle = (DashStyle)dash;
 				}
 
 				object color = GetAnimationValue(Command2.StrokeColor);
@@ -343,7 +344,11 @@ namespace IxvoTran.Diagramming
 		[Browsable(false)]
 		public float EffectivePenWidth
 		{
+#if MAUI
+			get { return (float)EffectivePen.Width; }
+#else
 			get { return EffectivePen.Width; }
+#endif
 		}
 
 		/// <summary>

@@ -1,3 +1,4 @@
+using System.Drawing;
 namespace IxvoTran.Diagramming
 {
 	// 025's DiagramItemProperties (WPF) holds the item's text, font, pen and flags for undo; the
@@ -12,7 +13,7 @@ namespace IxvoTran.Diagramming
 		internal IxvoTran.Drawing.Pen Pen;
 		internal IxvoTran.Drawing.Brush TextBrush;
 		internal IxvoTran.Drawing.Brush ShadowBrush;
-		internal System.Drawing.Font Font;
+		internal Font Font;
 		internal Thickness TextPadding;
 		internal float ShadowOffsetX;
 		internal float ShadowOffsetY;

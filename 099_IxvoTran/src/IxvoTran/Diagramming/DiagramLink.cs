@@ -7,6 +7,17 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if !MAUI
+using Brush = System.Drawing.Brush;
+using Pen = System.Drawing.Pen;
+#endif
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -671,8 +682,8 @@ namespace IxvoTran.Diagramming
 		/// Draws an arrowhead shape whose tip is at <paramref name="tip"/>, pointing away from
 		/// <paramref name="from"/>, with the specified size.
 		/// </summary>
-		internal static void DrawSegmentShape(IGraphics g, System.Drawing.Pen pen,
-			IxvoTran.Drawing.Brush fill, System.Drawing.Brush gdiFill, Shape shape,
+		internal static void DrawSegmentShape(IGraphics g, Pen pen,
+			IxvoTran.Drawing.Brush fill, Brush gdiFill, Shape shape,
 			PointF tip, PointF from, float size, bool highQuality)
 		{
 			if (shape == null || size <= 0)
@@ -699,7 +710,7 @@ namespace IxvoTran.Diagramming
 				if (gdiFill != null)
 					g.FillPath(gdiFill, path);
 				else if (fill != null)
-					using (System.Drawing.Brush b = fill.CreateGdiBrush(path.GetBounds()))
+					using (GdiBrush b = fill.CreateGdiBrush(path.GetBounds()))
 						g.FillPath(b, path);
 				if (pen != null)
 					g.DrawPath(pen, path);
@@ -711,8 +722,8 @@ namespace IxvoTran.Diagramming
 		/// Draws the intermediate shape of a segment at <paramref name="middle"/>, pointing away
 		/// from <paramref name="start"/>, with the specified size.
 		/// </summary>
-		internal static void DrawString(IGraphics g, System.Drawing.Pen pen, IxvoTran.Drawing.Brush brush,
-			System.Drawing.Brush textBrush, Shape shape, PointF middle, PointF start, float size,
+		internal static void DrawString(IGraphics g, Pen pen, IxvoTran.Drawing.Brush brush,
+			Brush textBrush, Shape shape, PointF middle, PointF start, float size,
 			bool rightTextAlign)
 		{
 			DrawSegmentShape(g, pen, brush, null, shape, middle, start, size, true);
@@ -869,12 +880,12 @@ namespace IxvoTran.Diagramming
 				return;
 
 			IxvoTran.Drawing.Pen linkPen = EffectivePen;
-			using (System.Drawing.Pen pen = linkPen.CreateGdiPen(graphics))
+			using (GdiPen pen = linkPen.CreateGdiPen(graphics))
 			{
 				Behavior.DrawLink(this, points, graphics, pen);
 
 				IxvoTran.Drawing.Pen arrowPen = headPen ?? linkPen;
-				using (System.Drawing.Pen hp = arrowPen.CreateGdiPen(graphics))
+				using (GdiPen hp = arrowPen.CreateGdiPen(graphics))
 				{
 					IxvoTran.Drawing.Brush fill = EffectiveBrush;
 					DrawSegmentShape(graphics, hp, headBrush ?? fill, null, headShape,
@@ -902,7 +913,7 @@ namespace IxvoTran.Diagramming
 		{
 			int segment = segmentCount / 2;
 			PointF middle = Behavior.GetSegmentMidpoint(this, segment);
-			using (System.Drawing.Brush brush = EffectiveTextBrush.CreateGdiBrush(GetBounds()))
+			using (GdiBrush brush = EffectiveTextBrush.CreateGdiBrush(GetBounds()))
 			using (StringFormat format = new StringFormat())
 			{
 				format.Alignment = textAlignment;
@@ -919,8 +930,8 @@ namespace IxvoTran.Diagramming
 			PointCollection shifted = new PointCollection(0);
 			foreach (PointF p in points.GetArray())
 				shifted.Add(new PointF(p.X + ShadowOffsetX, p.Y + ShadowOffsetY));
-			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(GetBounds()))
-			using (System.Drawing.Pen pen = new System.Drawing.Pen(brush, EffectivePenWidth))
+			using (GdiBrush brush = EffectiveShadowBrush.CreateGdiBrush(GetBounds()))
+			using (GdiPen pen = new GdiPen(brush, EffectivePenWidth))
 				graphics.DrawLines(pen, shifted.GetArray());
 		}
 
@@ -933,7 +944,7 @@ namespace IxvoTran.Diagramming
 				style.HandleBrush : new IxvoTran.Drawing.SolidBrush(Color.White);
 			IxvoTran.Drawing.Pen outline = style != null && style.HandlePen != null ?
 				style.HandlePen : new IxvoTran.Drawing.Pen(Color.Black, 0);
-			using (System.Drawing.Pen pen = outline.CreateGdiPen())
+			using (GdiPen pen = outline.CreateGdiPen())
 			{
 				for (int i = 0; i < points.Count; i++)
 				{
@@ -942,7 +953,7 @@ namespace IxvoTran.Diagramming
 					RectangleF r = new RectangleF(points[i].X - size / 2, points[i].Y - size / 2, size, size);
 					IxvoTran.Drawing.Brush pointFill = i > 0 && i < points.Count - 1 && style != null &&
 						style.ControlPointBrush != null ? style.ControlPointBrush : fill;
-					using (System.Drawing.Brush brush = pointFill.CreateGdiBrush(r))
+					using (GdiBrush brush = pointFill.CreateGdiBrush(r))
 						Behavior.DrawBox(graphics, brush, pen, r, i);
 				}
 			}

@@ -1,3 +1,10 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+#if MAUI
+using GdiFontFamily = IxvoTran.Drawing.FontFamily;
+#else
+using GdiFontFamily = System.Drawing.FontFamily;
+#endif
 namespace IxvoTran.Diagramming
 {
 	/// <summary>
@@ -9,16 +16,16 @@ namespace IxvoTran.Diagramming
 		static DiagramLinkStyle()
 		{
 			DefaultLinkStyle = new DiagramLinkStyle();
-			DefaultLinkStyle.FontFamily = System.Drawing.FontFamily.GenericSansSerif.Name;
+			DefaultLinkStyle.FontFamily = GdiFontFamily.GenericSansSerif.Name;
 			DefaultLinkStyle.FontSize = 9;
-			DefaultLinkStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultLinkStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultLinkStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
-			DefaultLinkStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultLinkStyle.FontStyle = FontStyle.Regular;
+			DefaultLinkStyle.FontUnit = GraphicsUnit.Point;
+			DefaultLinkStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.Black);
+			DefaultLinkStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultLinkStyle.StrokeThickness = 0;
-			DefaultLinkStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultLinkStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultLinkStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultLinkStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultLinkStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultLinkStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 
 		public DiagramLinkStyle() {}

@@ -1,6 +1,13 @@
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Drawing;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -41,9 +48,9 @@ namespace IxvoTran.Diagramming
 		{
 			RectangleF rect = Bounds;
 			if (options.EnableInterior && EffectiveBrush != null)
-				using (System.Drawing.Brush brush = EffectiveBrush.CreateGdiBrush(rect))
+				using (GdiBrush brush = EffectiveBrush.CreateGdiBrush(rect))
 					graphics.FillRectangle(brush, rect);
-			using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
+			using (GdiPen pen = EffectivePen.CreateGdiPen(graphics))
 				graphics.DrawRectangle(pen, rect.X, rect.Y, rect.Width, rect.Height);
 		}
 

@@ -7,6 +7,13 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -714,12 +721,12 @@ namespace IxvoTran.Diagramming
 
 			if (style != null && style.HatchBrush != null && handlesStyle == HandlesStyle.HatchFrame)
 			{
-				using (System.Drawing.Brush hatch = style.HatchBrush.CreateGdiBrush(bounds))
-				using (System.Drawing.Pen frame = new System.Drawing.Pen(hatch, size / 2))
+				using (GdiBrush hatch = style.HatchBrush.CreateGdiBrush(bounds))
+				using (GdiPen frame = new GdiPen(hatch, size / 2))
 					graphics.DrawRectangle(frame, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 			}
 			else if (style != null && style.DashPen != null)
-				using (System.Drawing.Pen frame = style.DashPen.CreateGdiPen())
+				using (GdiPen frame = style.DashPen.CreateGdiPen())
 					graphics.DrawRectangle(frame, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 
 			bool patterned = handlesStyle == HandlesStyle.HatchHandles || handlesStyle == HandlesStyle.HatchHandles2 ||
@@ -728,7 +735,7 @@ namespace IxvoTran.Diagramming
 				style != null && style.HandleBrush != null ? style.HandleBrush : new IxvoTran.Drawing.SolidBrush(Color.White);
 			IxvoTran.Drawing.Pen outline = style != null && style.HandlePen != null ?
 				style.HandlePen : new IxvoTran.Drawing.Pen(Color.Black, 0);
-			using (System.Drawing.Pen pen = outline.CreateGdiPen())
+			using (GdiPen pen = outline.CreateGdiPen())
 			{
 				for (int i = 0; i < 8; i++)
 				{
@@ -736,7 +743,7 @@ namespace IxvoTran.Diagramming
 						continue;
 					PointF h = GetHandlePosition(i);
 					RectangleF r = new RectangleF(h.X - size / 2, h.Y - size / 2, size, size);
-					using (System.Drawing.Brush brush = fill.CreateGdiBrush(r))
+					using (GdiBrush brush = fill.CreateGdiBrush(r))
 						graphics.FillRectangle(brush, r);
 					graphics.DrawRectangle(pen, r.X, r.Y, r.Width, r.Height);
 				}
@@ -765,7 +772,7 @@ namespace IxvoTran.Diagramming
 				return;
 			RectangleF bounds = Bounds;
 			bounds.Offset(ShadowOffsetX, ShadowOffsetY);
-			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
+			using (GdiBrush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
 				graphics.FillRectangle(brush, bounds);
 		}
 

@@ -1,3 +1,10 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+#if MAUI
+using GdiFontFamily = IxvoTran.Drawing.FontFamily;
+#else
+using GdiFontFamily = System.Drawing.FontFamily;
+#endif
 namespace IxvoTran.Diagramming
 {
 	/// <summary>
@@ -10,16 +17,16 @@ namespace IxvoTran.Diagramming
 		static DiagramStyle()
 		{
 			DefaultDiagramStyle = new DiagramStyle();
-			DefaultDiagramStyle.FontFamily = System.Drawing.FontFamily.GenericSansSerif.Name;
+			DefaultDiagramStyle.FontFamily = GdiFontFamily.GenericSansSerif.Name;
 			DefaultDiagramStyle.FontSize = 9;
-			DefaultDiagramStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultDiagramStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultDiagramStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
-			DefaultDiagramStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultDiagramStyle.FontStyle = FontStyle.Regular;
+			DefaultDiagramStyle.FontUnit = GraphicsUnit.Point;
+			DefaultDiagramStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.White);
+			DefaultDiagramStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultDiagramStyle.StrokeThickness = 0;
-			DefaultDiagramStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultDiagramStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultDiagramStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultDiagramStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultDiagramStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultDiagramStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 
 		public DiagramStyle()

@@ -195,6 +195,7 @@ namespace IxvoTran.Diagramming
 			return link;
 		}
 
+#if !MAUI
 		/// <summary>
 		/// Creates an SVG node with the specified bounds and adds it to the diagram.
 		/// </summary>
@@ -205,6 +206,7 @@ namespace IxvoTran.Diagramming
 			diagram.Items.Add(node);
 			return node;
 		}
+#endif
 
 		/// <summary>
 		/// Creates a group with the specified master item.

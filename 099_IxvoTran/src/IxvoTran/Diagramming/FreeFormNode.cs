@@ -6,6 +6,13 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -230,10 +237,10 @@ namespace IxvoTran.Diagramming
 			{
 				IxvoTran.Drawing.Brush fill = EffectiveBrush;
 				if (fill != null)
-					using (System.Drawing.Brush brush = fill.CreateGdiBrush(Bounds))
+					using (GdiBrush brush = fill.CreateGdiBrush(Bounds))
 						graphics.FillPolygon(brush, outline);
 			}
-			using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
+			using (GdiPen pen = EffectivePen.CreateGdiPen(graphics))
 			{
 				pen.LineJoin = LineJoin.Round;
 				graphics.DrawLines(pen, outline);
@@ -244,7 +251,7 @@ namespace IxvoTran.Diagramming
 				StringFormat format = new StringFormat();
 				format.Alignment = StringAlignment.Center;
 				format.LineAlignment = StringAlignment.Center;
-				using (System.Drawing.Brush brush = EffectiveTextBrush.CreateGdiBrush(Bounds))
+				using (GdiBrush brush = EffectiveTextBrush.CreateGdiBrush(Bounds))
 					graphics.DrawString(text, EffectiveFont, brush, Bounds, format);
 			}
 			graphics.Restore(state);
@@ -257,7 +264,7 @@ namespace IxvoTran.Diagramming
 			PointF[] outline = points.ToArray();
 			for (int i = 0; i < outline.Length; i++)
 				outline[i] = new PointF(outline[i].X + ShadowOffsetX, outline[i].Y + ShadowOffsetY);
-			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(Bounds))
+			using (GdiBrush brush = EffectiveShadowBrush.CreateGdiBrush(Bounds))
 				graphics.FillPolygon(brush, outline);
 		}
 

@@ -1,3 +1,10 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+#if MAUI
+using GdiFontFamily = IxvoTran.Drawing.FontFamily;
+#else
+using GdiFontFamily = System.Drawing.FontFamily;
+#endif
 namespace IxvoTran.Diagramming
 {
 	/// <summary>
@@ -9,16 +16,16 @@ namespace IxvoTran.Diagramming
 		static FreeFormNodeStyle()
 		{
 			DefaultFreeFormNodeStyle = new FreeFormNodeStyle();
-			DefaultFreeFormNodeStyle.FontFamily = System.Drawing.FontFamily.GenericSansSerif.Name;
+			DefaultFreeFormNodeStyle.FontFamily = GdiFontFamily.GenericSansSerif.Name;
 			DefaultFreeFormNodeStyle.FontSize = 9;
-			DefaultFreeFormNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultFreeFormNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultFreeFormNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(120, 220, 255));
-			DefaultFreeFormNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultFreeFormNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultFreeFormNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultFreeFormNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(120, 220, 255));
+			DefaultFreeFormNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultFreeFormNodeStyle.StrokeThickness = 0;
-			DefaultFreeFormNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultFreeFormNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultFreeFormNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultFreeFormNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultFreeFormNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultFreeFormNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 
 		public FreeFormNodeStyle() {}

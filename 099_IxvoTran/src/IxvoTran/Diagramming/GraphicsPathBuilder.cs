@@ -4,6 +4,11 @@ using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using IxvoTran.Vsx;
 using IxvoTran.Diagramming;
+#if MAUI
+using Geometry2DConvert = GdiGeometry2D;
+#else
+using Geometry2DConvert = IxvoTran.Geometry.Geometry2D.Convert;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -185,10 +190,10 @@ namespace IxvoTran.Diagramming
 
 			float startA = 0, polarR = 0, endA = 0;
 
-			IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(
+			Geometry2DConvert.CartesianToPolar(
 				center, start, ref startA, ref polarR);
 
-			IxvoTran.Geometry.Geometry2D.Convert.CartesianToPolar(
+			Geometry2DConvert.CartesianToPolar(
 				center, end, ref endA, ref polarR);
 
 			// Polar angles are negated to match the y-down angle direction AddArc uses.

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Drawing2D;
 
 namespace IxvoTran.Diagramming
 {
@@ -102,7 +103,7 @@ namespace IxvoTran.Diagramming
 			if (dashPen == null)
 			{
 				dashPen = new IxvoTran.Drawing.Pen(Color.Black, 0);
-				dashPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+				dashPen.DashStyle = DashStyle.Dash;
 			}
 		}
 	}

@@ -1,5 +1,8 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
+#if MAUI
+using Bitmap = Microsoft.Maui.Graphics.IImage;
+#endif
 
 namespace IxvoTran.Diagramming
 {

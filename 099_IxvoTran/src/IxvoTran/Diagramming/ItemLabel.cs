@@ -4,18 +4,29 @@ using System.Text;
 using System.Drawing;
 using System.Xml;
 
+#if !MAUI
 using StringAlignment = System.Drawing.StringAlignment;
 using Image = System.Drawing.Image;
 using PointF = System.Drawing.PointF;
+#endif
 using Size = System.Drawing.Size;
+#if !MAUI
 using SizeF = System.Drawing.SizeF;
 using RectangleF = System.Drawing.RectangleF;
 using Font = System.Drawing.Font;
 using Matrix = System.Drawing.Drawing2D.Matrix;
 using Brush = IxvoTran.Drawing.Brush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
+#endif
 using IxvoTran.Json;
 using IxvoTran.Drawing;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiBrushes = IxvoTran.Drawing.Brushes;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiBrushes = System.Drawing.Brushes;
+#endif
 
 #pragma warning disable CS1591
 
@@ -278,7 +289,7 @@ namespace IxvoTran.Diagramming
                 float mm = Constants.GetMillimeter(Owner.MeasureUnit);
                 drawBounds.Inflate(mm, mm);
 
-                System.Drawing.Brush brush = this.BackgroundBrush.CreateGdiBrush(drawBounds);
+                GdiBrush brush = this.BackgroundBrush.CreateGdiBrush(drawBounds);
                 graphics.FillRectangle(brush, drawBounds);
                 brush.Dispose();
             }
@@ -470,8 +481,16 @@ namespace IxvoTran.Diagramming
 
                 if (this.Owner == null ) return SizeF.Empty;
 
+#if MAUI
+                int pw = (int)ContentImage.Width;
+#else
                 int pw = ContentImage.Width;
+#endif
+#if MAUI
+                int ph = (int)ContentImage.Height;
+#else
                 int ph = ContentImage.Height;
+#endif
 
                 if (pw > 0 && ph > 0)
                 {
@@ -671,7 +690,7 @@ namespace IxvoTran.Diagramming
             var styledTextLayout = new IxvoTran.Text.Layout();
             styledTextLayout.LayoutInRectangle(styledText, rect, options, g, font);
 
-            var drawTextHint = new IxvoTran.Text.DrawTextHint(g, font, System.Drawing.Brushes.Black, System.Drawing.StringFormat.GenericDefault, false);
+            var drawTextHint = new IxvoTran.Text.DrawTextHint(g, font, GdiBrushes.Black, StringFormat.GenericDefault, false);
             // Only the size is used, so the layout is measured at the origin with a throwaway
             // black brush.
             var bounds = styledTextLayout.GetBounds(0, 0, drawTextHint);
@@ -746,8 +765,16 @@ namespace IxvoTran.Diagramming
                 rect.Height);
 
             // The edit box is centered on the mouse and padded by the font size on every side.
+#if MAUI
+            float pad = (float)EffectiveFont.Size;
+#else
             float pad = EffectiveFont.Size;
+#endif
+#if MAUI
+            return centeredLabelRect.Inflate(pad, pad);
+#else
             return RectangleF.Inflate(centeredLabelRect, pad, pad);
+#endif
         }
 
         public virtual void OnMouseDown(PointF mousePosition)

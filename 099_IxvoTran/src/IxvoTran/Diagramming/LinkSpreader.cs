@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using IxvoTran.Graphs;
+#if !MAUI
 using PointF = System.Drawing.PointF;
+#endif
 
 namespace IxvoTran.Diagramming
 {

@@ -498,13 +498,21 @@ namespace IxvoTran.Diagramming
 
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_TRACK, new Pen(Color.Maroon, 1)
             { DashStyle = DashStyle.Dot });
+#if MAUI
+            AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_PATH, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 2)
+#else
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_PATH, new Pen(Color.Blue, 2)
+#endif
             { DashStyle = DashStyle.Dash });
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_CYCLEWAY, new Pen(Color.Pink, 4));
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_FOOTWAY, new Pen(Color.Gray, 4));
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_PEDESTRIAN, new Pen(Color.FromArgb(255, 248, 193, 185), 2)
             { DashStyle = DashStyle.Dash });
+#if MAUI
+            AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_STEPS, new Pen(Microsoft.Maui.Graphics.Colors.Green, 2)
+#else
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_STEPS, new Pen(Color.Green, 2)
+#endif
             { DashStyle = DashStyle.Dash });
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_DISUSED, new Pen(Color.FromArgb(255, 250, 119, 104), 5)
             { DashStyle = DashStyle.Dot });
@@ -512,7 +520,11 @@ namespace IxvoTran.Diagramming
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_BRIDLEWAY, new Pen(Color.DarkGray, 1)
             { DashStyle = DashStyle.Dash });
 
+#if MAUI
+            AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_BUS_STOP, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 1)
+#else
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_BUS_STOP, new Pen(Color.Blue, 1)
+#endif
             { DashStyle = DashStyle.Dot });
 
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_CONSTRUCTION, new Pen(Color.FromArgb(255, 236, 162, 163), 18));
@@ -561,8 +573,16 @@ namespace IxvoTran.Diagramming
 
 
             //Man-made
+#if MAUI
+            AddPen(StreetMapFeatures.MAN_MADE, StreetMapFeatures.MAN_MADE_BRIDGE, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 2));
+#else
             AddPen(StreetMapFeatures.MAN_MADE, StreetMapFeatures.MAN_MADE_BRIDGE, new Pen(Color.Blue, 2));
+#endif
+#if MAUI
+            AddPen(StreetMapFeatures.MAN_MADE, StreetMapFeatures.MAN_MADE_TUNNEL, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 2));
+#else
             AddPen(StreetMapFeatures.MAN_MADE, StreetMapFeatures.MAN_MADE_TUNNEL, new Pen(Color.Blue, 2));
+#endif
             AddPen(StreetMapFeatures.MAN_MADE, null, Pens.Transparent);
 
             //Buildings
@@ -572,7 +592,11 @@ namespace IxvoTran.Diagramming
             AddPen(StreetMapFeatures.BUILDING, StreetMapFeatures.BUILDING_YES, Pens.DarkBlue);
             AddPen(StreetMapFeatures.BUILDING, StreetMapFeatures.BUILDING_RESIDENTIAL, Pens.DarkBlue);
 
+#if MAUI
+            AddPen(StreetMapFeatures.COASTLINE, null, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 15));
+#else
             AddPen(StreetMapFeatures.COASTLINE, null, new Pen(Color.Blue, 15));
+#endif
 
             AddPen(StreetMapFeatures.BARRIER, null, new Pen(Color.FromArgb(255, 188, 169, 169), 1));
 

@@ -3,6 +3,13 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -74,14 +81,14 @@ namespace IxvoTran.Diagramming
 			}
 
 			if (options.EnableInterior && Brush != null)
-				using (System.Drawing.Brush brush = Brush.CreateGdiBrush(bounds))
+				using (GdiBrush brush = Brush.CreateGdiBrush(bounds))
 					graphics.FillRectangle(brush, bounds);
 
 			IxvoTran.Drawing.Pen pen = EffectivePen;
 			if (content != null && content.Map != null && bounds.Width > 0 && bounds.Height > 0)
 				content.Draw(graphics, bounds, null, pen.Color, fillColors, drawLabels, EffectiveFont, options);
 
-			using (System.Drawing.Pen gdiPen = pen.CreateGdiPen(graphics))
+			using (GdiPen gdiPen = pen.CreateGdiPen(graphics))
 				graphics.DrawRectangle(gdiPen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 			graphics.Restore(state);
 		}

@@ -5,7 +5,9 @@ using System.ComponentModel;
 using System.Drawing;
 
 using IxvoTran.Drawing;
+#if !MAUI
 using Graphics = System.Drawing.Graphics;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -277,6 +279,7 @@ namespace IxvoTran.Diagramming
             }
         }
 
+#if !MAUI
         /// <summary>
         /// Sets this unit as page unit of the specified graphics object.
         /// </summary>
@@ -305,6 +308,7 @@ namespace IxvoTran.Diagramming
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Returns the name of the measure unit.
@@ -617,8 +621,10 @@ namespace IxvoTran.Diagramming
 
         private double GetDpiX(object context)
         {
+#if !MAUI
             if (context is Graphics dc_graphics)
                 return dc_graphics.DpiX;
+#endif
             if (context is IGraphics dc_igraphics)
                 return dc_igraphics.DpiX;
             else if (context is IResolution res)
@@ -630,8 +636,10 @@ namespace IxvoTran.Diagramming
 
         private double GetDpiY(object context)
         {
+#if !MAUI
             if (context is Graphics dc_graphics)
                 return dc_graphics.DpiY;
+#endif
             if (context is IGraphics dc_igraphics)
                 return dc_igraphics.DpiY;
             else if (context is IResolution res)

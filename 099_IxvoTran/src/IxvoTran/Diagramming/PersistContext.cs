@@ -1,3 +1,4 @@
+using System.Drawing;
 using global::System;
 using global::System.Collections;
 using global::System.Collections.Generic;
@@ -13,7 +14,9 @@ using global::System.Security.Cryptography;
 using global::System.Xml;
 using global::IxvoTran.Diagramming;
 using global::IxvoTran.Drawing;
+#if !MAUI
 using global::IxvoTran.Svg;
+#endif
 		
 
 namespace IxvoTran.Diagramming
@@ -482,8 +485,14 @@ namespace IxvoTran.Diagramming
 
             writer.Write(1);               // font marker
 
+#if MAUI
+            // A MAUI font has no GDI character set or vertical flag: GDI+'s defaults are written.
+            writer.Write((byte)1);
+            writer.Write(false);
+#else
             writer.Write(font.GdiCharSet);
             writer.Write(font.GdiVerticalFont);
+#endif
             writer.Write(font.Name);
             writer.Write((double)font.Size);
 			writer.Write(0.0d);
@@ -506,9 +515,13 @@ namespace IxvoTran.Diagramming
             string name = reader.ReadString();
             float size = (float)reader.ReadDouble();
             reader.ReadDouble();
-            System.Drawing.FontStyle style = (System.Drawing.FontStyle)reader.ReadInt32();
-            System.Drawing.GraphicsUnit unit = (System.Drawing.GraphicsUnit)reader.ReadInt32();
+            FontStyle style = (FontStyle)reader.ReadInt32();
+            GraphicsUnit unit = (GraphicsUnit)reader.ReadInt32();
+#if MAUI
+            return new Font(name, size, style, unit);
+#else
             return new Font(name, size, style, unit, charSet, verticalFont);
+#endif
         }
 
         /// <summary>
@@ -659,6 +672,7 @@ namespace IxvoTran.Diagramming
             return image;
         }
 
+#if !MAUI
         /// <summary>
         /// Serializes a Svg content.
         /// </summary>
@@ -782,6 +796,7 @@ namespace IxvoTran.Diagramming
             content.hqf(contentBytes);
             return content;
         }
+#endif
 
         /// <summary>
         /// Serializes a theme.
@@ -817,7 +832,7 @@ namespace IxvoTran.Diagramming
         /// <summary>
         /// Serializes a color.
         /// </summary>
-        public void SaveColor(System.Drawing.Color clr)
+        public void SaveColor(Color clr)
         {
             writer.Write(clr.A);
             writer.Write(clr.R);
@@ -828,13 +843,13 @@ namespace IxvoTran.Diagramming
         /// <summary>
         /// Deserializes a color.
         /// </summary>
-        public System.Drawing.Color LoadColor()
+        public Color LoadColor()
         {
             byte alpha = reader.ReadByte();
             byte red = reader.ReadByte();
             byte green = reader.ReadByte();
             byte blue = reader.ReadByte();
-            return System.Drawing.Color.FromArgb(alpha, red, green, blue);
+            return Color.FromArgb(alpha, red, green, blue);
         }
 
         /// <summary>
@@ -851,6 +866,22 @@ namespace IxvoTran.Diagramming
 
             writer.Write(1);               // StringFormat marker
 
+#if MAUI
+            // The MAUI string format holds the alignments and the wrap and clip switches; the
+            // other GDI+ fields are written with the GDI+ defaults, so the file reads in both
+            // flavours (NoWrap = 0x1000, NoClip = 0x4000; trimming Character = 1; no tab stops).
+            int flags = (sf.WrapText ? 0 : 0x1000) | (sf.ClipText ? 0 : 0x4000);
+            writer.Write((int)sf.Alignment);
+            writer.Write(0);
+            writer.Write(0);
+            writer.Write(flags);
+            writer.Write(0);
+            writer.Write((int)sf.LineAlignment);
+            writer.Write(1);
+
+            writer.Write(0d);
+            writer.Write(0);
+#else
             // get properties
             StringAlignment align = sf.Alignment;
             int lang = sf.DigitSubstitutionLanguage;
@@ -876,6 +907,7 @@ namespace IxvoTran.Diagramming
             {
                 writer.Write((double)t);
             }
+#endif
         }
 
         /// <summary>
@@ -888,6 +920,27 @@ namespace IxvoTran.Diagramming
                 return null;
             }
 
+#if MAUI
+            StringAlignment align = (StringAlignment)reader.ReadInt32();
+            reader.ReadInt32();
+            reader.ReadInt32();
+            int flags = reader.ReadInt32();
+            reader.ReadInt32();
+            StringAlignment lineAlign = (StringAlignment)reader.ReadInt32();
+            reader.ReadInt32();
+
+            reader.ReadDouble();
+            int tabCount = reader.ReadInt32();
+            for (int i = 0; i < tabCount; ++i)
+                reader.ReadDouble();
+
+            StringFormat sf = new StringFormat();
+            sf.Alignment = align;
+            sf.LineAlignment = lineAlign;
+            sf.WrapText = (flags & 0x1000) == 0;
+            sf.ClipText = (flags & 0x4000) == 0;
+            return sf;
+#else
             StringAlignment align = (StringAlignment)reader.ReadInt32();
             int lang = reader.ReadInt32();
             StringDigitSubstitute method = (StringDigitSubstitute)reader.ReadInt32();
@@ -912,9 +965,10 @@ namespace IxvoTran.Diagramming
             sf.Trimming = trimming;
             sf.SetTabStops(tabFirst, tabs);
             return sf;
+#endif
         }
 
-        public void SaveRectF(System.Drawing.RectangleF rect)
+        public void SaveRectF(RectangleF rect)
         {
             writer.Write((double)rect.X);
             writer.Write((double)rect.Y);
@@ -922,13 +976,13 @@ namespace IxvoTran.Diagramming
             writer.Write((double)rect.Height);
         }
 
-        public System.Drawing.RectangleF LoadRectF()
+        public RectangleF LoadRectF()
         {
             float x = (float)reader.ReadDouble();
             float y = (float)reader.ReadDouble();
             float width = (float)reader.ReadDouble();
             float height = (float)reader.ReadDouble();
-            return new System.Drawing.RectangleF(x, y, width, height);
+            return new RectangleF(x, y, width, height);
         }
 
         public void SaveThickness(Thickness thickness)
@@ -948,17 +1002,17 @@ namespace IxvoTran.Diagramming
             return new Thickness(left, top, right, bottom);
         }
 
-        public void SaveSizeF(System.Drawing.SizeF size)
+        public void SaveSizeF(SizeF size)
         {
             writer.Write(size.Width);
             writer.Write(size.Height);
         }
 
-        public System.Drawing.SizeF LoadSizeF()
+        public SizeF LoadSizeF()
         {
             float width = reader.ReadSingle();
             float height = reader.ReadSingle();
-            return new System.Drawing.SizeF(width, height);
+            return new SizeF(width, height);
         }
 
         public void SaveRect(System.Drawing.Rectangle rect)
@@ -978,7 +1032,7 @@ namespace IxvoTran.Diagramming
             return new System.Drawing.Rectangle(x, y, width, height);
         }
 
-        public void SavePtfArray(System.Drawing.PointF[] pts)
+        public void SavePtfArray(PointF[] pts)
         {
             if (pts == null)
             {
@@ -995,7 +1049,7 @@ namespace IxvoTran.Diagramming
             }
         }
 
-        public System.Drawing.PointF[] loadPtfArray()
+        public PointF[] loadPtfArray()
         {
             if (reader.ReadInt32() == 0)
             {
@@ -1003,12 +1057,12 @@ namespace IxvoTran.Diagramming
             }
 
             int count = reader.ReadInt32();
-            System.Drawing.PointF[] pts = new System.Drawing.PointF[count];
+            PointF[] pts = new PointF[count];
             for (int i = 0; i < count; ++i)
             {
                 float x = (float)reader.ReadDouble();
                 float y = (float)reader.ReadDouble();
-                pts[i] = new System.Drawing.PointF(x, y);
+                pts[i] = new PointF(x, y);
             }
             return pts;
         }
@@ -1045,7 +1099,7 @@ namespace IxvoTran.Diagramming
             return arr;
         }
 
-		public void SaveColorArray(System.Drawing.Color[] arr)
+		public void SaveColorArray(Color[] arr)
         {
             if (arr == null)
             {
@@ -1061,7 +1115,7 @@ namespace IxvoTran.Diagramming
             }
         }
 
-        public System.Drawing.Color[] LoadColorArray()
+        public Color[] LoadColorArray()
         {
             if (reader.ReadInt32() == 0)
             {
@@ -1069,7 +1123,7 @@ namespace IxvoTran.Diagramming
             }
 
             int count = reader.ReadInt32();
-            System.Drawing.Color[] arr = new System.Drawing.Color[count];
+            Color[] arr = new Color[count];
             for (int i = 0; i < count; ++i)
             {
                 arr[i] = LoadColor();
@@ -1518,7 +1572,11 @@ namespace IxvoTran.Diagramming
                             writer.Write((byte)0);
                             SaveReference(null, value as IPersists, dictionary[current3.Name]);
                         }
+#if MAUI
+                        else if (GdiGraphicObject.Is(value))
+#else
                         else if (value is IxvoTran.Drawing.GraphicObject)
+#endif
                         {
                             writer.Write((byte)0);
                             SaveReference(null, new PenBrushPersister(value), dictionary[current3.Name]);

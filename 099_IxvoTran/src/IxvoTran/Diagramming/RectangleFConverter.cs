@@ -78,7 +78,7 @@ namespace IxvoTran.Diagramming
 			if (destinationType == typeof(InstanceDescriptor) && value is RectangleF)
 			{
 				return new InstanceDescriptor(
-						typeof(System.Drawing.RectangleF).GetConstructor(new Type[]
+						typeof(RectangleF).GetConstructor(new Type[]
 																	 {
 																		 typeof(float),
 																		 typeof(float),

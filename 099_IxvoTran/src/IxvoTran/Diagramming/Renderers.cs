@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using IxvoTran.Drawing;
+#if !MAUI
 using IxvoTran.Svg;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -76,8 +78,10 @@ namespace IxvoTran.Diagramming
 		private RenderCallback<ContainerNode> renderCallback;
 		private Image foldIconImage;
 		private Image unfoldIconImage;
+#if !MAUI
 		private SvgContent foldIconSvg;
 		private SvgContent unfoldIconSvg;
+#endif
 
 		/// <summary>
 		/// Initializes a new flexible <see cref="FoldIconRenderer"/> instance.
@@ -100,6 +104,7 @@ namespace IxvoTran.Diagramming
 			this.unfoldIconImage = unfoldIcon;
 		}
 
+#if !MAUI
 		/// <summary>
 		/// Initializes a new <see cref="FoldIconRenderer"/> instance
 		/// using two <see cref="SvgContent"/> instances.
@@ -111,6 +116,7 @@ namespace IxvoTran.Diagramming
 			this.foldIconSvg = foldIcon;
 			this.unfoldIconSvg = unfoldIcon;
 		}
+#endif
 
 		internal bool DrawIcon(ContainerNode node, IGraphics g, RectangleF button)
 		{
@@ -132,6 +138,7 @@ namespace IxvoTran.Diagramming
 				return true;
 			}
 
+#if !MAUI
 			if (node.Folded && unfoldIconSvg != null)
 			{
 				unfoldIconSvg.Draw(g, button);
@@ -143,6 +150,7 @@ namespace IxvoTran.Diagramming
 				foldIconSvg.Draw(g, button);
 				return true;
 			}
+#endif
 
 			return false;
 		}
@@ -168,8 +176,10 @@ namespace IxvoTran.Diagramming
 		private RenderCallback<DiagramNode> renderCallback;
 		private Image collapseIconImage;
 		private Image expandIconImage;
+#if !MAUI
 		private SvgContent collapseIconSvg;
 		private SvgContent expandIconSvg;
+#endif
 
 		/// <summary>
 		/// Initializes a new flexible <see cref="ExpandIconRenderer"/> instance.
@@ -192,6 +202,7 @@ namespace IxvoTran.Diagramming
 			this.expandIconImage = expandIcon;
 		}
 
+#if !MAUI
 		/// <summary>
 		/// Initializes a new <see cref="ExpandIconRenderer"/> instance
 		/// using two <see cref="SvgContent"/> instances.
@@ -203,6 +214,7 @@ namespace IxvoTran.Diagramming
 			this.collapseIconSvg = collapseIcon;
 			this.expandIconSvg = expandIcon;
 		}
+#endif
 
 		internal bool DrawIcon(DiagramNode node, IGraphics g, RectangleF button)
 		{
@@ -224,6 +236,7 @@ namespace IxvoTran.Diagramming
 				return true;
 			}
 
+#if !MAUI
 			if (!node.Expanded && expandIconSvg != null)
 			{
 				expandIconSvg.Draw(g, button);
@@ -235,6 +248,7 @@ namespace IxvoTran.Diagramming
 				collapseIconSvg.Draw(g, button);
 				return true;
 			}
+#endif
 
 			return false;
 		}
@@ -263,10 +277,12 @@ namespace IxvoTran.Diagramming
 		private Image scrollDownIconImage;
 		private Image disabledScrollUpIconImage;
 		private Image disabledScrollDownIconImage;
+#if !MAUI
 		private SvgContent scrollUpIconSvg;
 		private SvgContent scrollDownIconSvg;
 		private SvgContent disabledScrollUpIconSvg;
 		private SvgContent disabledScrollDownIconSvg;
+#endif
 
 		/// <summary>
 		/// Initializes a new flexible <see cref="ScrollIconRenderer"/> instance.
@@ -305,6 +321,7 @@ namespace IxvoTran.Diagramming
 			this.disabledScrollDownIconImage = disabledScrollDownIcon;
 		}
 
+#if !MAUI
 		/// <summary>
 		/// Initializes a new <see cref="ScrollIconRenderer"/> instance
 		/// using two <see cref="SvgContent"/> instances.
@@ -332,6 +349,7 @@ namespace IxvoTran.Diagramming
 			this.disabledScrollUpIconSvg = disabledScrollUpIcon;
 			this.disabledScrollDownIconSvg = disabledScrollDownIcon;
 		}
+#endif
 
 		internal bool DrawIcons(TableNode node, IGraphics g, RectangleF button)
 		{
@@ -357,6 +375,7 @@ namespace IxvoTran.Diagramming
 				
 				return true;
 			}
+#if !MAUI
 			else if (scrollUpIconSvg != null && scrollDownIconSvg != null)
 			{
 				if (disabledScrollUpIconSvg != null && !node.IsScrollableUpwards())
@@ -370,6 +389,7 @@ namespace IxvoTran.Diagramming
 				
 				return true;
 			}
+#endif
 
 			return false;
 		}
@@ -398,10 +418,12 @@ namespace IxvoTran.Diagramming
 		private Image scrollRightIconImage;
 		private Image disabledScrollLeftIconImage;
 		private Image disabledScrollRightIconImage;
+#if !MAUI
 		private SvgContent scrollLeftIconSvg;
 		private SvgContent scrollRightIconSvg;
 		private SvgContent disabledScrollLeftIconSvg;
 		private SvgContent disabledScrollRightIconSvg;
+#endif
 
 		/// <summary>
 		/// Initializes a new flexible <see cref="PageIconRenderer"/> instance.
@@ -440,6 +462,7 @@ namespace IxvoTran.Diagramming
 			this.disabledScrollRightIconImage = disabledScrollRightIcon;
 		}
 
+#if !MAUI
 		/// <summary>
 		/// Initializes a new <see cref="PageIconRenderer"/> instance
 		/// using two <see cref="SvgContent"/> instances.
@@ -467,6 +490,7 @@ namespace IxvoTran.Diagramming
 			this.disabledScrollLeftIconSvg = disabledScrollLeftIcon;
 			this.disabledScrollRightIconSvg = disabledScrollRightIcon;
 		}
+#endif
 
 		internal bool DrawIcons(PagedContainerNode node, IGraphics g, RectangleF buttonLeft, RectangleF buttonRight)
 		{
@@ -494,6 +518,7 @@ namespace IxvoTran.Diagramming
 				}
 			}
 
+#if !MAUI
 			if (scrollLeftIconSvg != null && scrollRightIconSvg != null)
 			{
 				if (disabledScrollLeftIconSvg != null && !left)
@@ -507,6 +532,7 @@ namespace IxvoTran.Diagramming
 				
 				return true;
 			}
+#endif
 
 			return false;
 		}

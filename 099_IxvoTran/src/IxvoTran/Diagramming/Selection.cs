@@ -2,6 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Drawing;
+using System.Drawing.Drawing2D;
+#if MAUI
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -379,9 +385,9 @@ namespace IxvoTran.Diagramming
 		{
 			if (bounds.IsEmpty || (!temporary && selectedItems.Count < 2))
 				return;
-			using (System.Drawing.Pen pen = new System.Drawing.Pen(Color.Gray, 0))
+			using (GdiPen pen = new GdiPen(Color.Gray, 0))
 			{
-				pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+				pen.DashStyle = DashStyle.Dash;
 				graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 			}
 		}

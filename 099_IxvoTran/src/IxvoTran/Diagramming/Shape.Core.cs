@@ -6,6 +6,9 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
+#if !MAUI
+using Pen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -282,7 +285,11 @@ namespace IxvoTran.Diagramming
 			using (GraphicsPath path = CreatePath(rect, rotationAngle))
 			{
 				path.Flatten();
+#if MAUI
+				return GdiPointNames.ToPointFs(path.PathPoints);
+#else
 				return path.PathPoints;
+#endif
 			}
 		}
 
@@ -298,7 +305,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Draws the decoration elements in the specified rectangle.
 		/// </summary>
-		internal void DrawDecorations(IGraphics graphics, System.Drawing.Pen pen, RectangleF rect)
+		internal void DrawDecorations(IGraphics graphics, Pen pen, RectangleF rect)
 		{
 			if (decorations == null)
 				return;

@@ -1,5 +1,7 @@
 using IxvoTran.Drawing;
+#if !MAUI
 using IxvoTran.Geometry.Geometry2D;
+#endif
 
 namespace IxvoTran.Diagramming
 {

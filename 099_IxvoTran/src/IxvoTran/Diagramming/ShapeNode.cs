@@ -6,6 +6,13 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -269,7 +276,11 @@ namespace IxvoTran.Diagramming
 			using (GraphicsPath path = GetOutlinePath())
 			{
 				path.Flatten();
+#if MAUI
+				return GdiPointNames.ToPointFs(path.PathPoints);
+#else
 				return path.PathPoints;
+#endif
 			}
 		}
 
@@ -311,7 +322,7 @@ namespace IxvoTran.Diagramming
 				{
 					IxvoTran.Drawing.Brush fill = EffectiveBrush;
 					if (fill != null)
-						using (System.Drawing.Brush brush = fill.CreateGdiBrush(bounds))
+						using (GdiBrush brush = fill.CreateGdiBrush(bounds))
 							graphics.FillPath(brush, path);
 				}
 
@@ -339,7 +350,7 @@ namespace IxvoTran.Diagramming
 
 				if (!transparent)
 				{
-					using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
+					using (GdiPen pen = EffectivePen.CreateGdiPen(graphics))
 					{
 						graphics.DrawPath(pen, path);
 						if (shape != null)
@@ -381,7 +392,7 @@ namespace IxvoTran.Diagramming
 				graphics.RotateTransform(RotationAngle);
 				graphics.TranslateTransform(-c.X, -c.Y);
 			}
-			using (System.Drawing.Brush brush = EffectiveTextBrush.CreateGdiBrush(textRect))
+			using (GdiBrush brush = EffectiveTextBrush.CreateGdiBrush(textRect))
 				graphics.DrawString(text, EffectiveFont, brush, textRect, textFormat);
 			graphics.Restore(state);
 		}
@@ -396,7 +407,7 @@ namespace IxvoTran.Diagramming
 			{
 				m.Translate(ShadowOffsetX, ShadowOffsetY);
 				path.Transform(m);
-				using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(path.GetBounds()))
+				using (GdiBrush brush = EffectiveShadowBrush.CreateGdiBrush(path.GetBounds()))
 					graphics.FillPath(brush, path);
 			}
 		}

@@ -1,3 +1,10 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+#if MAUI
+using GdiFontFamily = IxvoTran.Drawing.FontFamily;
+#else
+using GdiFontFamily = System.Drawing.FontFamily;
+#endif
 namespace IxvoTran.Diagramming
 {
 	/// <summary>
@@ -9,16 +16,16 @@ namespace IxvoTran.Diagramming
 		static ShapeNodeStyle()
 		{
 			DefaultShapeNodeStyle = new ShapeNodeStyle();
-			DefaultShapeNodeStyle.FontFamily = System.Drawing.FontFamily.GenericSansSerif.Name;
+			DefaultShapeNodeStyle.FontFamily = GdiFontFamily.GenericSansSerif.Name;
 			DefaultShapeNodeStyle.FontSize = 9;
-			DefaultShapeNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultShapeNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultShapeNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(120, 220, 255));
-			DefaultShapeNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultShapeNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultShapeNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultShapeNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(120, 220, 255));
+			DefaultShapeNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultShapeNodeStyle.StrokeThickness = 0;
-			DefaultShapeNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultShapeNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultShapeNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultShapeNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultShapeNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultShapeNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 
 		public ShapeNodeStyle() {}

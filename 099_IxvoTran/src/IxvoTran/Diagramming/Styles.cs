@@ -1,4 +1,6 @@
 using IxvoTran.Diagramming.Components;
+using System.Drawing;
+using System.Drawing.Drawing2D;
 
 namespace IxvoTran.Diagramming
 {
@@ -16,17 +18,17 @@ namespace IxvoTran.Diagramming
 			DefaultItemStyle = new DiagramItemStyle();
 			DefaultItemStyle.FontFamily = global::StringDecoder.Lookup(58227);
 			DefaultItemStyle.FontSize = 9;
-			DefaultItemStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultItemStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
+			DefaultItemStyle.FontStyle = FontStyle.Regular;
+			DefaultItemStyle.FontUnit = GraphicsUnit.Point;
 			// The three-argument FromArgb makes an opaque colour with alpha 255.
-			DefaultItemStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(120, 220, 255));
-			DefaultItemStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultItemStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(120, 220, 255));
+			DefaultItemStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			// A thickness of 0 is the default stroke thickness for every style in this file.
 			DefaultItemStyle.StrokeThickness = 0;
-			DefaultItemStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+			DefaultItemStyle.StrokeDashStyle = DashStyle.Solid;
 			// Alpha 150 out of 255 gives a shadow at about 59% opacity (150 / 255 ≈ 0.59).
-			DefaultItemStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultItemStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultItemStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultItemStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 
 		/// <summary>
@@ -84,18 +86,18 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets or sets the style of the font used to draw text.
 		/// </summary>
-		public System.Drawing.FontStyle FontStyle
+		public FontStyle FontStyle
 		{
-			get{ return (System.Drawing.FontStyle)GetValue(fontStyleProperty); }
+			get{ return (FontStyle)GetValue(fontStyleProperty); }
 			set{ SetValue(fontStyleProperty, value); }
 		}
 		
 		/// <summary>
 		/// Gets or sets the unit of measure for the font used to draw text.
 		/// </summary>
-		public System.Drawing.GraphicsUnit FontUnit
+		public GraphicsUnit FontUnit
 		{
-			get{ return (System.Drawing.GraphicsUnit)GetValue(fontUnitProperty); }
+			get{ return (GraphicsUnit)GetValue(fontUnitProperty); }
 			set{ SetValue(fontUnitProperty, value); }
 		}
 
@@ -129,9 +131,9 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets or sets the type of dash to use for lines used to draw diagram items.
 		/// </summary>
-		public System.Drawing.Drawing2D.DashStyle StrokeDashStyle
+		public DashStyle StrokeDashStyle
 		{
-			get{ return (System.Drawing.Drawing2D.DashStyle)GetValue(strokeDashStyleProperty); }
+			get{ return (DashStyle)GetValue(strokeDashStyleProperty); }
 			set{ SetValue(strokeDashStyleProperty, value); }
 		}
 
@@ -219,7 +221,7 @@ namespace IxvoTran.Diagramming
 				StrokeThickness = (double)obj[global::StringDecoder.Lookup(59014)];
 			
 			if (obj.GetValue(global::StringDecoder.Lookup(58998)) != null)
-				StrokeDashStyle = (System.Drawing.Drawing2D.DashStyle)
+				StrokeDashStyle = (DashStyle)
 										context.ReadEnum(obj[global::StringDecoder.Lookup(58998)]);
 			
 			if (obj.GetValue(global::StringDecoder.Lookup(58982)) != null)
@@ -237,7 +239,7 @@ namespace IxvoTran.Diagramming
 				GetProperty(global::StringDecoder.Lookup(59230)).SetValue(context.fjt(obj[global::StringDecoder.Lookup(59314)]));
 						
 			if (obj.GetValue(global::StringDecoder.Lookup(58653)) != null)
-				FontStyle = (System.Drawing.FontStyle)
+				FontStyle = (FontStyle)
 					context.ReadEnum(obj[global::StringDecoder.Lookup(58653)]);
 		}
 	}
@@ -257,14 +259,14 @@ namespace IxvoTran.Diagramming
 			DefaultNodeStyle = new DiagramNodeStyle();
 			DefaultNodeStyle.FontFamily = global::StringDecoder.Lookup(60035);
 			DefaultNodeStyle.FontSize = 9;
-			DefaultNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(120, 220, 255));
-			DefaultNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(120, 220, 255));
+			DefaultNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultNodeStyle.StrokeThickness = 0;
-			DefaultNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 		
 		/// <summary>
@@ -345,15 +347,15 @@ namespace IxvoTran.Diagramming
 			DefaultTableNodeStyle = new TableNodeStyle();
 			DefaultTableNodeStyle.FontFamily = global::StringDecoder.Lookup(54682);
 			DefaultTableNodeStyle.FontSize = 9;
-			DefaultTableNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultTableNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultTableNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(180, 160, 160));
-			DefaultTableNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultTableNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultTableNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultTableNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(180, 160, 160));
+			DefaultTableNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultTableNodeStyle.StrokeThickness = 0;
-			DefaultTableNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultTableNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultTableNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
-			DefaultTableNodeStyle.CellTextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultTableNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultTableNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultTableNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
+			DefaultTableNodeStyle.CellTextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			// The caption background is set to null explicitly, so it counts as a stored value
 			// rather than an unset one.
 			DefaultTableNodeStyle.CaptionBackBrush = null;
@@ -406,14 +408,14 @@ namespace IxvoTran.Diagramming
 			DefaultContainerNodeStyle = new ContainerNodeStyle();
 			DefaultContainerNodeStyle.FontFamily = global::StringDecoder.Lookup(55336);
 			DefaultContainerNodeStyle.FontSize = 9;
-			DefaultContainerNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultContainerNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultContainerNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
-			DefaultContainerNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultContainerNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultContainerNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultContainerNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.White);
+			DefaultContainerNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultContainerNodeStyle.StrokeThickness = 0;
-			DefaultContainerNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultContainerNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultContainerNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultContainerNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultContainerNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultContainerNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 		
 		/// <summary>
@@ -439,14 +441,14 @@ namespace IxvoTran.Diagramming
 			DefaultSvgNodeStyle = new SvgNodeStyle();
 			DefaultSvgNodeStyle.FontFamily = global::StringDecoder.Lookup(55313);
 			DefaultSvgNodeStyle.FontSize = 9;
-			DefaultSvgNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultSvgNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultSvgNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
-			DefaultSvgNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultSvgNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultSvgNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultSvgNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.White);
+			DefaultSvgNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultSvgNodeStyle.StrokeThickness = 0;
-			DefaultSvgNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultSvgNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultSvgNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultSvgNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultSvgNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultSvgNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 		
 		public SvgNodeStyle()
@@ -469,14 +471,14 @@ namespace IxvoTran.Diagramming
 			DefaultVisioNodeStyle = new VisioNodeStyle();
 			DefaultVisioNodeStyle.FontFamily = global::StringDecoder.Lookup(55796);
 			DefaultVisioNodeStyle.FontSize = 9;
-			DefaultVisioNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultVisioNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultVisioNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
-			DefaultVisioNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultVisioNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultVisioNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultVisioNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.White);
+			DefaultVisioNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultVisioNodeStyle.StrokeThickness = 0;
-			DefaultVisioNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultVisioNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultVisioNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultVisioNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultVisioNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultVisioNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 		
 		public VisioNodeStyle()
@@ -499,14 +501,14 @@ namespace IxvoTran.Diagramming
 			DefaultTreeViewNodeStyle = new TreeViewNodeStyle();
 			DefaultTreeViewNodeStyle.FontFamily = global::StringDecoder.Lookup(56113);
 			DefaultTreeViewNodeStyle.FontSize = 9;
-			DefaultTreeViewNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultTreeViewNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultTreeViewNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
-			DefaultTreeViewNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultTreeViewNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultTreeViewNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultTreeViewNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.White);
+			DefaultTreeViewNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultTreeViewNodeStyle.StrokeThickness = 0;
-			DefaultTreeViewNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultTreeViewNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
-			DefaultTreeViewNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultTreeViewNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultTreeViewNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
+			DefaultTreeViewNodeStyle.TextBrush = new IxvoTran.Drawing.SolidBrush(Color.Black);
 		}
 		
 		public TreeViewNodeStyle()
@@ -530,13 +532,13 @@ namespace IxvoTran.Diagramming
 			DefaultCompositeNodeStyle = new CompositeNodeStyle();
 			DefaultCompositeNodeStyle.FontFamily = global::StringDecoder.Lookup(55537);
 			DefaultCompositeNodeStyle.FontSize = 9;
-			DefaultCompositeNodeStyle.FontStyle = System.Drawing.FontStyle.Regular;
-			DefaultCompositeNodeStyle.FontUnit = System.Drawing.GraphicsUnit.Point;
-			DefaultCompositeNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
-			DefaultCompositeNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black);
+			DefaultCompositeNodeStyle.FontStyle = FontStyle.Regular;
+			DefaultCompositeNodeStyle.FontUnit = GraphicsUnit.Point;
+			DefaultCompositeNodeStyle.Brush = new IxvoTran.Drawing.SolidBrush(Color.White);
+			DefaultCompositeNodeStyle.Stroke = new IxvoTran.Drawing.SolidBrush(Color.Black);
 			DefaultCompositeNodeStyle.StrokeThickness = 0;
-			DefaultCompositeNodeStyle.StrokeDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
-			DefaultCompositeNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.FromArgb(150, System.Drawing.Color.DarkGray));
+			DefaultCompositeNodeStyle.StrokeDashStyle = DashStyle.Solid;
+			DefaultCompositeNodeStyle.ShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
 		}
 		
 		public CompositeNodeStyle()

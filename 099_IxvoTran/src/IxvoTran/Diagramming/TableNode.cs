@@ -9,6 +9,16 @@ using System.Xml;
 using IxvoTran.Diagramming.Commands;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if !MAUI
+using Pen = System.Drawing.Pen;
+#endif
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -1816,13 +1826,13 @@ namespace IxvoTran.Diagramming
 			}
 
 			using (GraphicsPath frame = CreateFramePath(shape, bounds))
-			using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
+			using (GdiPen pen = EffectivePen.CreateGdiPen(graphics))
 			{
 				if (options.EnableInterior)
 				{
 					IxvoTran.Drawing.Brush fill = EffectiveBrush;
 					if (fill != null)
-						using (System.Drawing.Brush brush = fill.CreateGdiBrush(bounds))
+						using (GdiBrush brush = fill.CreateGdiBrush(bounds))
 							graphics.FillPath(brush, frame);
 				}
 
@@ -1833,7 +1843,7 @@ namespace IxvoTran.Diagramming
 				{
 					var clipState = graphics.Save();
 					graphics.SetClip(frame, CombineMode.Intersect);
-					using (System.Drawing.Brush brush = captionBack.CreateGdiBrush(captionRect))
+					using (GdiBrush brush = captionBack.CreateGdiBrush(captionRect))
 						graphics.FillRectangle(brush, captionRect);
 					graphics.Restore(clipState);
 				}
@@ -1857,7 +1867,7 @@ namespace IxvoTran.Diagramming
 						textRect.Width = Math.Max(0, textRect.Width -
 							TableScrollManipulator.GetScrollIconWidth(this));
 					IxvoTran.Drawing.Brush textBrush = captionBrush ?? EffectiveTextBrush;
-					using (System.Drawing.Brush brush = textBrush.CreateGdiBrush(textRect))
+					using (GdiBrush brush = textBrush.CreateGdiBrush(textRect))
 						graphics.DrawString(caption, EffectiveFont, brush, textRect, captionFormat);
 				}
 
@@ -1875,7 +1885,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Draws the shown cells: fill, image, text and frame.
 		/// </summary>
-		private void DrawCells(IGraphics graphics, RenderOptions options, RectangleF bounds, System.Drawing.Pen framePen)
+		private void DrawCells(IGraphics graphics, RenderOptions options, RectangleF bounds, Pen framePen)
 		{
 			if (rows.Count == 0 || columns.Count == 0)
 				return;
@@ -1887,8 +1897,8 @@ namespace IxvoTran.Diagramming
 
 			IxvoTran.Drawing.Brush defaultTextBrush = EffectiveCellTextBrush;
 			Font font = EffectiveFont;
-			using (System.Drawing.Pen light = new System.Drawing.Pen(Color.White, 0))
-			using (System.Drawing.Pen dark = new System.Drawing.Pen(Color.FromArgb(128, 128, 128), 0))
+			using (GdiPen light = new GdiPen(Color.White, 0))
+			using (GdiPen dark = new GdiPen(Color.FromArgb(128, 128, 128), 0))
 			{
 				for (int r = 0; r < rows.Count; r++)
 				{
@@ -1897,7 +1907,7 @@ namespace IxvoTran.Diagramming
 						continue;
 
 					if (r == highlightedRow && Parent != null && Parent.HighlightBrush != null)
-						using (System.Drawing.Brush brush = Parent.HighlightBrush.CreateGdiBrush(rowBounds))
+						using (GdiBrush brush = Parent.HighlightBrush.CreateGdiBrush(rowBounds))
 							graphics.FillRectangle(brush, rowBounds);
 
 					for (int c = 0; c < columns.Count; c++)
@@ -1923,7 +1933,7 @@ namespace IxvoTran.Diagramming
 						}
 
 						if (cell.Brush != null && options.EnableInterior)
-							using (System.Drawing.Brush brush = cell.Brush.CreateGdiBrush(cellRect))
+							using (GdiBrush brush = cell.Brush.CreateGdiBrush(cellRect))
 								graphics.FillRectangle(brush, cellRect);
 
 						if (cell.Image != null && options.EnableImages)
@@ -1944,7 +1954,7 @@ namespace IxvoTran.Diagramming
 							RectangleF textRect = new RectangleF(cellRect.X + padding.Left, cellRect.Y + padding.Top,
 								Math.Max(0, cellRect.Width - padding.Width), Math.Max(0, cellRect.Height - padding.Height));
 							IxvoTran.Drawing.Brush textBrush = cell.TextBrush ?? defaultTextBrush;
-							using (System.Drawing.Brush brush = textBrush.CreateGdiBrush(textRect))
+							using (GdiBrush brush = textBrush.CreateGdiBrush(textRect))
 								graphics.DrawString(cell.Text, cell.Font ?? font, brush, textRect, cell.TextFormat);
 						}
 
@@ -1993,7 +2003,7 @@ namespace IxvoTran.Diagramming
 				graphics.TranslateTransform(-c.X, -c.Y);
 			}
 			using (GraphicsPath path = CreateFramePath(shape, bounds))
-			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
+			using (GdiBrush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
 				graphics.FillPath(brush, path);
 			graphics.Restore(state);
 		}

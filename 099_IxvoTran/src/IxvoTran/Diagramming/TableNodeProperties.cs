@@ -1,4 +1,5 @@
 using IxvoTran.Drawing;
+using System.Drawing;
 
 namespace IxvoTran.Diagramming
 {
@@ -26,7 +27,7 @@ namespace IxvoTran.Diagramming
         public int CurrScrollRow;
 
         internal TableConnectionStyle ConnectionStyle;
-        internal System.Drawing.Image BackgroundImage;
+        internal Image BackgroundImage;
         internal IxvoTran.Drawing.ImageAlign ImageAlignment;
 
         /// <summary>

@@ -167,11 +167,15 @@ namespace IxvoTran.Diagramming
 			theme.Add("TableNode", context.WriteStyle(GetStyle(typeof(TableNode))));
 			theme.Add("ContainerNode", context.WriteStyle(GetStyle(typeof(ContainerNode))));
 			theme.Add("FreeformNode", context.WriteStyle(GetStyle(typeof(FreeFormNode))));
+#if !MAUI
 			theme.Add("SvgNode", context.WriteStyle(GetStyle(typeof(SvgNode))));
+#endif
 			theme.Add("TreeViewNode", context.WriteStyle(GetStyle(typeof(TreeViewNode))));
 			theme.Add("CompositeNode", context.WriteStyle(GetStyle(typeof(CompositeNode))));
 			theme.Add("BarcodeNode", context.WriteStyle(GetStyle(typeof(BarcodeNode))));
+#if !MAUI
 			theme.Add("VisioNode", context.WriteStyle(GetStyle(typeof(VisioNode))));
+#endif
 		}
 
 		/// <summary>
@@ -230,12 +234,14 @@ namespace IxvoTran.Diagramming
 				context.ReadStyle(theme["FreeformNode"], style);
 				RegisterStyle(typeof(FreeFormNode), style);
 			}
+#if !MAUI
 			if (theme.GetValue("SvgNode") != null)
 			{
 				var style = new SvgNodeStyle();
 				context.ReadStyle(theme["SvgNode"], style);
 				RegisterStyle(typeof(SvgNode), style);
 			}
+#endif
 			if (theme.GetValue("TreeViewNode") != null)
 			{
 				var style = new TreeViewNodeStyle();
@@ -254,12 +260,14 @@ namespace IxvoTran.Diagramming
 				context.ReadStyle(theme["BarcodeNode"], style);
 				RegisterStyle(typeof(BarcodeNode), style);
 			}
+#if !MAUI
 			if (theme.GetValue("VisioNode") != null)
 			{
 				var style = new VisioNodeStyle();
 				context.ReadStyle(theme["VisioNode"], style);
 				RegisterStyle(typeof(VisioNode), style);
 			}
+#endif
 		}
 
 		Dictionary<System.Type, Style> styles;

@@ -1,3 +1,4 @@
+using System.Drawing;
 namespace IxvoTran.Diagramming;
 
 /// <summary>
@@ -19,7 +20,7 @@ public class TreeItemValidationEventArgs : TreeItemEventArgs
     /// <param name="mouseButton">The mouse button that was pressed.</param>
     /// <param name="mousePosition">The position of the mouse.</param>
     public TreeItemValidationEventArgs(TreeViewItem item, MouseButton mouseButton,
-        System.Drawing.PointF mousePosition) : base(item, mouseButton, mousePosition)
+        PointF mousePosition) : base(item, mouseButton, mousePosition)
     {
     }
 

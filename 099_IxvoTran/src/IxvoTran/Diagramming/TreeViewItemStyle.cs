@@ -1,5 +1,9 @@
 using System.Collections.Generic;
 using IxvoTran.Drawing;
+using System.Drawing;
+#if !MAUI
+using Brush = IxvoTran.Drawing.Brush;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -13,11 +17,11 @@ namespace IxvoTran.Diagramming
         internal List<TreeViewItem> ChildItems;
         internal bool Expanded;
         internal float Indent;
-        internal System.Drawing.Image Icon;
+        internal Image Icon;
         internal string Text;
         internal string ToolTip;
         internal Brush TextBrush;
-        internal System.Drawing.Font TextFont;
+        internal Font TextFont;
     
         public TreeViewItemStyle()
         {

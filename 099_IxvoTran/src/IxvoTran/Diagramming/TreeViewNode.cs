@@ -8,6 +8,13 @@ using System.Xml;
 using IxvoTran.Diagramming.Commands;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -588,13 +595,13 @@ namespace IxvoTran.Diagramming
 			}
 
 			using (GraphicsPath frame = CreateFramePath(shape, bounds))
-			using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
+			using (GdiPen pen = EffectivePen.CreateGdiPen(graphics))
 			{
 				if (options.EnableInterior)
 				{
 					IxvoTran.Drawing.Brush fill = EffectiveBrush;
 					if (fill != null)
-						using (System.Drawing.Brush brush = fill.CreateGdiBrush(bounds))
+						using (GdiBrush brush = fill.CreateGdiBrush(bounds))
 							graphics.FillPath(brush, frame);
 				}
 
@@ -612,7 +619,7 @@ namespace IxvoTran.Diagramming
 						textRect.Width = Math.Max(0, textRect.Width - imageRect.Width);
 					}
 					if (caption.Length > 0 && options.EnableText)
-						using (System.Drawing.Brush brush = EffectiveTextBrush.CreateGdiBrush(textRect))
+						using (GdiBrush brush = EffectiveTextBrush.CreateGdiBrush(textRect))
 							graphics.DrawString(caption, EffectiveFont, brush, textRect, captionFormat);
 					if (captionRect.Height < bounds.Height)
 						graphics.DrawLine(pen, bounds.Left, captionRect.Bottom, bounds.Right, captionRect.Bottom);
@@ -624,7 +631,7 @@ namespace IxvoTran.Diagramming
 			graphics.Restore(state);
 		}
 
-		private void DrawItems(IGraphics graphics, RenderOptions options, System.Drawing.Pen framePen)
+		private void DrawItems(IGraphics graphics, RenderOptions options, GdiPen framePen)
 		{
 			RectangleF area = GetItemsArea();
 			if (area.Height <= 0 || area.Width <= 0)
@@ -633,7 +640,7 @@ namespace IxvoTran.Diagramming
 			graphics.IntersectClip(area);
 
 			IxvoTran.Drawing.Pen linesPen = connectorPen ?? EffectivePen;
-			using (System.Drawing.Pen lines = linesPen.CreateGdiPen(graphics))
+			using (GdiPen lines = linesPen.CreateGdiPen(graphics))
 			{
 				lines.DashStyle = DashStyle.Dot;
 				float y = area.Top - scrollPosition;
@@ -652,7 +659,7 @@ namespace IxvoTran.Diagramming
 						continue;
 
 					if (item.Brush != null && options.EnableInterior)
-						using (System.Drawing.Brush fill = item.Brush.CreateGdiBrush(itemRect))
+						using (GdiBrush fill = item.Brush.CreateGdiBrush(itemRect))
 							graphics.FillRectangle(fill, itemRect);
 
 					RectangleF button = GetButtonRect(itemRect);
@@ -702,7 +709,7 @@ namespace IxvoTran.Diagramming
 						RectangleF textRect = new RectangleF(textLeft, itemRect.Y,
 							Math.Max(0, itemRect.Right - textLeft), itemRect.Height);
 						IxvoTran.Drawing.Brush textBrush = item.TextBrush ?? EffectiveTextBrush;
-						using (System.Drawing.Brush brush = textBrush.CreateGdiBrush(textRect))
+						using (GdiBrush brush = textBrush.CreateGdiBrush(textRect))
 							graphics.DrawString(item.Text, item.Font ?? EffectiveFont, brush, textRect, textFormat);
 					}
 				}
@@ -717,7 +724,7 @@ namespace IxvoTran.Diagramming
 			RectangleF bounds = Bounds;
 			bounds.Offset(ShadowOffsetX, ShadowOffsetY);
 			using (GraphicsPath path = CreateFramePath(shape, bounds))
-			using (System.Drawing.Brush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
+			using (GdiBrush brush = EffectiveShadowBrush.CreateGdiBrush(bounds))
 				graphics.FillPath(brush, path);
 		}
 

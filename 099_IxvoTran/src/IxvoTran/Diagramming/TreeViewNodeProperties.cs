@@ -1,5 +1,9 @@
 using System.Collections.Generic;
 using IxvoTran.Drawing;
+using System.Drawing;
+#if !MAUI
+using Pen = IxvoTran.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -15,7 +19,7 @@ namespace IxvoTran.Diagramming
         internal bool ShowLines;
         internal float ButtonSize;
         internal TreeViewConnectionStyle ConnectionStyle;
-        internal System.Drawing.Image ExpandIcon;
+        internal Image ExpandIcon;
         internal bool ShowIcons;
         internal SimpleShape ButtonShape;
         internal Pen ConnectorPen;

@@ -4,6 +4,13 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -57,7 +64,7 @@ namespace IxvoTran.Diagramming
 			{
 				IxvoTran.Drawing.Brush fill = EffectiveBrush;
 				if (fill != null)
-					using (System.Drawing.Brush brush = fill.CreateGdiBrush(bounds))
+					using (GdiBrush brush = fill.CreateGdiBrush(bounds))
 						graphics.FillRectangle(brush, bounds);
 			}
 
@@ -71,7 +78,7 @@ namespace IxvoTran.Diagramming
 					new PointF(c.X + size / 2, c.Y),
 					new PointF(c.X - size / 2, c.Y + size / 2)
 				};
-				using (System.Drawing.Brush brush = EffectiveTextBrush.CreateGdiBrush(bounds))
+				using (GdiBrush brush = EffectiveTextBrush.CreateGdiBrush(bounds))
 				{
 					graphics.FillPolygon(brush, play);
 					if (videoLocation.Length > 0 && options.EnableText)
@@ -87,7 +94,7 @@ namespace IxvoTran.Diagramming
 				}
 			}
 
-			using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
+			using (GdiPen pen = EffectivePen.CreateGdiPen(graphics))
 				graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 			graphics.Restore(state);
 		}

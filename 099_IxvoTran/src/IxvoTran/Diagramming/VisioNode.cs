@@ -3,6 +3,11 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -62,7 +67,7 @@ namespace IxvoTran.Diagramming
 			}
 			else
 			{
-				using (System.Drawing.Pen pen = EffectivePen.CreateGdiPen(graphics))
+				using (GdiPen pen = EffectivePen.CreateGdiPen(graphics))
 					graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 			}
 			graphics.Restore(state);

@@ -4,6 +4,9 @@ using System.Drawing;
 using System.Globalization;
 using System.Xml;
 using IxvoTran.Drawing;
+#if MAUI
+using GraphicObject = GdiGraphicObject;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -314,7 +317,11 @@ namespace IxvoTran.Diagramming
 			if (font == null)
 				return element;
 			element.SetAttribute("name", font.Name);
+#if MAUI
+			element.SetAttribute("size", Converter.FromSingle((float)font.Size));
+#else
 			element.SetAttribute("size", Converter.FromSingle(font.Size));
+#endif
 			element.SetAttribute("unit", font.Unit.ToString());
 			element.SetAttribute("style", font.Style.ToString());
 			return element;
@@ -507,8 +514,16 @@ namespace IxvoTran.Diagramming
 			if (value == null)
 				return;
 			element.SetAttribute("Type", value.GetType().AssemblyQualifiedName);
+#if MAUI
+			if (GraphicObject.Is(value))
+#else
 			if (value is GraphicObject)
+#endif
+#if MAUI
+				element.InnerText = GraphicObject.Serialize(value);
+#else
 				element.InnerText = GraphicObject.Serialize((GraphicObject)value);
+#endif
 			else if (value is Color)
 				element.InnerText = Converter.FromColor((Color)value);
 			else if (value is IFormattable)
@@ -523,7 +538,11 @@ namespace IxvoTran.Diagramming
 			if (type == null)
 				return null;
 			string text = element.InnerText;
+#if MAUI
+			if (GraphicObject.IsAssignableFrom(type))
+#else
 			if (typeof(GraphicObject).IsAssignableFrom(type))
+#endif
 				return GraphicObject.Deserialize(text);
 			if (type == typeof(Color))
 				return Converter.ToColor(text);

@@ -1,3 +1,4 @@
+using System.Drawing;
 namespace IxvoTran.Layout
 {
 	/// <summary>Holds the settings used by the spring
@@ -21,7 +22,7 @@ namespace IxvoTran.Layout
 		/// </summary>
 		private int randomSeed;
 		private bool randomize   = false;
-		private System.Drawing.RectangleF layoutArea;
+		private RectangleF layoutArea;
 		private IxvoTran.Layout.SpringLayoutMethod layoutMethod = IxvoTran.Layout.SpringLayoutMethod.FruchtermanReingold;
 
 
@@ -32,7 +33,7 @@ namespace IxvoTran.Layout
 		{
 			// RectangleF.Empty has zero location and size; both constructors assign it, so
 			// LayoutArea starts empty.
-			layoutArea = System.Drawing.RectangleF.Empty;
+			layoutArea = RectangleF.Empty;
 		}
 
 		/// <summary>
@@ -50,7 +51,7 @@ namespace IxvoTran.Layout
 			nodeDistance    = nodeDist;
 			minimizeCrossings  = reduceEdges;
 			this.enableClusters = enableClusters;
-			layoutArea = System.Drawing.RectangleF.Empty;
+			layoutArea = RectangleF.Empty;
 		}
 
         /// <summary>
@@ -196,7 +197,7 @@ namespace IxvoTran.Layout
         /// <remarks>
         /// The default value is an empty rectangle.
         /// </remarks>
-        public System.Drawing.RectangleF LayoutArea
+        public RectangleF LayoutArea
         {
             // RectangleF is a struct, so this returns a copy; changing its members does not alter
             // the setting, so assign a whole rectangle instead.

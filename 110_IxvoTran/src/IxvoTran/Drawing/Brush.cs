@@ -11,7 +11,11 @@ namespace IxvoTran.Drawing
 	/// <summary>
 	/// Provides a base class for defining brush objects. The Brush class is abstract.
 	/// </summary>
+#if MAUI
+	public abstract class Brush : IEquatable<Brush>, IDisposable
+#else
 	public abstract class Brush : IEquatable<Brush>
+#endif
 	{
 		/// <summary>
 		/// Creates a copy of this instance.
@@ -58,5 +62,12 @@ namespace IxvoTran.Drawing
 			// handle a null argument.
 			return Equals(obj as Brush);
 		}
+#if MAUI
+		// The MAUI.Graphics objects hold nothing to release; the diagram model, shared with the GDI+
+		// flavour, disposes of them in using blocks.
+		public void Dispose()
+		{
+		}
+#endif
 	}
 }

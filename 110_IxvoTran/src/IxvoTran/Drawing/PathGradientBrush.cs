@@ -22,12 +22,75 @@ namespace IxvoTran.Drawing
 		public double[] Positions { get; set; }
 
 		public Color[] Colors { get; set; }
+#if MAUI
+
+		/// <summary>
+		/// A gradient from the center color out to the surrounding one, over the bounds of what
+		/// it fills.
+		/// </summary>
+		public PathGradientBrush(Color surroundingColor, Color centerColor)
+		{
+			Colors = new Color[] { centerColor, surroundingColor };
+			Positions = new double[] { 0, 1 };
+		}
+
+		/// <summary>
+		/// The color at the center: the first of <see cref="Colors"/>.
+		/// </summary>
+		public Color CenterColor
+		{
+			get { return Colors?[0]; }
+			set { EnsureColors()[0] = value; }
+		}
+
+		/// <summary>
+		/// The color at the boundary: the last of <see cref="Colors"/>.
+		/// </summary>
+		public Color SurroundingColor
+		{
+			get { return Colors?[Colors.Length - 1]; }
+			set { EnsureColors()[Colors.Length - 1] = value; }
+		}
+
+		/// <summary>
+		/// The boundary colors; this flavour draws one, so the array holds
+		/// <see cref="SurroundingColor"/> and setting it takes the first color given.
+		/// </summary>
+		public Color[] SurroundColors
+		{
+			get { return Colors == null ? null : new Color[] { SurroundingColor }; }
+			set { SurroundingColor = value[0]; }
+		}
+
+		/// <summary>
+		/// The center of the gradient; kept with the brush and saved, while MauiGraphics centers
+		/// the gradient in the filled bounds.
+		/// </summary>
+		public Microsoft.Maui.Graphics.PointF CenterPoint { get; set; }
+
+		/// <summary>
+		/// The colors of a multicolor gradient, placed from the boundary (0) to the center (1);
+		/// null for a gradient from the center color to the surrounding one.
+		/// </summary>
+		public ColorBlend InterpolationColors { get; set; }
+
+		// A brush made from a path alone has no colors until its center or boundary color is set.
+		private Color[] EnsureColors()
+		{
+			if (Colors == null)
+			{
+				Colors = new Color[] { Microsoft.Maui.Graphics.Colors.White, Microsoft.Maui.Graphics.Colors.Black };
+				Positions = new double[] { 0, 1 };
+			}
+			return Colors;
+		}
+#endif
 
 		#region Brush implementation
 
 		/// <summary>
-		/// The clone shares the path, positions and colors arrays with this brush, so editing an
-		/// array element affects both brushes.
+		/// The clone shares the path, positions and colors arrays (and the interpolation colors)
+		/// with this brush, so editing an array element affects both brushes.
 		/// </summary>
 		public override Brush Clone()
 		{
@@ -35,6 +98,10 @@ namespace IxvoTran.Drawing
 			{
 				Positions = this.Positions,
 				Colors = this.Colors,
+#if MAUI
+				CenterPoint = this.CenterPoint,
+				InterpolationColors = this.InterpolationColors,
+#endif
 			};
 		}
 

@@ -7,7 +7,11 @@ using Color = Xamarin.Forms.Color;
 
 namespace IxvoTran.Drawing
 {
+#if MAUI
+	public class Pen : System.IDisposable
+#else
 	public class Pen
+#endif
 	{
 		public Pen(Color color)
 		{
@@ -68,6 +72,32 @@ namespace IxvoTran.Drawing
 #if MAUI
 
 		public Microsoft.Maui.Graphics.LineCap StartCap { get; set; }
+
+		/// <summary>
+		/// Kept with the pen; the canvas draws both ends with <see cref="StartCap"/>.
+		/// </summary>
+		public Microsoft.Maui.Graphics.LineCap EndCap { get; set; }
+
+		/// <summary>
+		/// How far into the dash pattern the line starts, in pen widths.
+		/// </summary>
+		public double DashOffset { get; set; }
+
+		/// <summary>
+		/// The parallel lines of a compound pen, kept with the pen and saved; the canvas draws one.
+		/// </summary>
+		public float[] CompoundArray { get; set; }
+
+		/// <summary>
+		/// Where the line lies about the outline; kept with the pen, the canvas centers it.
+		/// </summary>
+		public PenAlignment Alignment { get; set; }
+
+		// The MAUI.Graphics objects hold nothing to release; the diagram model, shared with the GDI+
+		// flavour, disposes of them in using blocks.
+		public void Dispose()
+		{
+		}
 #endif
 	}
 }

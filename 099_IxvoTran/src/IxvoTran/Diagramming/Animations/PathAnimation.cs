@@ -41,10 +41,18 @@ namespace IxvoTran.Diagramming.Animations
             // flattening turns curves into line segments for measuring length.
             GraphicsPath clone = (GraphicsPath)path.Clone();
             clone.Flatten();
+#if MAUI
+            this.path = new List<PointF>(GdiPointNames.ToPointFs(clone.PathPoints));
+#else
             this.path = new List<PointF>(clone.PathPoints);
+#endif
             // Length of the flattened polyline; together with animationDelta it picks the distance
             // travelled along the path.
+#if MAUI
+            pathLength = (float)InternalUtils.hpl(GdiPointNames.ToPointFs(clone.PathPoints));
+#else
             pathLength = (float)InternalUtils.hpl(clone.PathPoints);
+#endif
 
             clone.Dispose();
         }
@@ -66,8 +74,16 @@ namespace IxvoTran.Diagramming.Animations
         {
             GraphicsPath clone = (GraphicsPath)path.Clone();
             clone.Flatten();
+#if MAUI
+            this.path = new List<PointF>(GdiPointNames.ToPointFs(clone.PathPoints));
+#else
             this.path = new List<PointF>(clone.PathPoints);
+#endif
+#if MAUI
+            pathLength = (float)InternalUtils.hpl(GdiPointNames.ToPointFs(clone.PathPoints));
+#else
             pathLength = (float)InternalUtils.hpl(clone.PathPoints);
+#endif
 
             clone.Dispose();
         }

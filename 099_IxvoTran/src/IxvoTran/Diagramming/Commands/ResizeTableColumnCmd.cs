@@ -1,3 +1,4 @@
+using System.Drawing;
 namespace IxvoTran.Diagramming.Commands
 {
 	/// <summary>
@@ -70,7 +71,7 @@ namespace IxvoTran.Diagramming.Commands
 		private TableNode.Column column;
 		private float oldWidth, newWidth;
 		private ColumnStyle oldStyle, newStyle;
-		private System.Drawing.RectangleF oldBounds, newBounds;
+		private RectangleF oldBounds, newBounds;
 		private bool finalCaptured;
 	}
 }

@@ -3,6 +3,16 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Xml;
+#if MAUI
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiPen = System.Drawing.Pen;
+#endif
+#if MAUI
+using GdiPenAlignment = IxvoTran.Drawing.PenAlignment;
+#else
+using GdiPenAlignment = System.Drawing.Drawing2D.PenAlignment;
+#endif
 
 namespace IxvoTran.Diagramming.Components
 {
@@ -38,13 +48,13 @@ namespace IxvoTran.Diagramming.Components
 				1, Color.FromArgb(0, 120, 0));
 
 			pen = new IxvoTran.Drawing.Pen(Color.FromArgb(3, 59, 105), 0);
-			pen.Alignment = System.Drawing.Drawing2D.PenAlignment.Inset;
+			pen.Alignment = GdiPenAlignment.Inset;
 
 			penHovered = new IxvoTran.Drawing.Pen(Color.FromArgb(28, 84, 130), 0);
-			penHovered.Alignment = System.Drawing.Drawing2D.PenAlignment.Inset;
+			penHovered.Alignment = GdiPenAlignment.Inset;
 
 			penPressed = new IxvoTran.Drawing.Pen(Color.FromArgb(39, 141, 25), 0);
-			penPressed.Alignment = System.Drawing.Drawing2D.PenAlignment.Inset;
+			penPressed.Alignment = GdiPenAlignment.Inset;
 		}
 
 		/// <summary>
@@ -262,7 +272,7 @@ namespace IxvoTran.Diagramming.Components
 
 				if (pen != null)
 				{
-					using (System.Drawing.Pen p = pen.CreateGdiPen(graphics))
+					using (GdiPen p = pen.CreateGdiPen(graphics))
 						graphics.DrawRectangle(p, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 				}
 			}
@@ -280,7 +290,11 @@ namespace IxvoTran.Diagramming.Components
 
 				using (Pen p = Utilities.NewPen(Color.Black, 0, graphics))
 				{
+#if MAUI
+					p.DashPattern = new double[] { pixel, 2 * pixel };
+#else
 					p.DashPattern = new float[] { pixel, 2 * pixel };
+#endif
 					graphics.DrawRectangle(p, rc.X, rc.Y, rc.Width, rc.Height);
 				}
 			}
@@ -313,8 +327,16 @@ namespace IxvoTran.Diagramming.Components
 				// 96-pixel-wide image at 96 DPI on a 144 DPI device is 144 device pixels, before
 				// conversion to document units.
 				RectangleF rc = RectangleF.FromLTRB(0, 0,
+#if MAUI
+					img.Width / img.HorizontalResolution * (float)graphics.DpiX,
+#else
 					img.Width / img.HorizontalResolution * graphics.DpiX,
+#endif
+#if MAUI
+					img.Height / img.VerticalResolution * (float)graphics.DpiY);
+#else
 					img.Height / img.VerticalResolution * graphics.DpiY);
+#endif
 
 				RectangleF docSize = Utilities.DeviceToDoc(graphics, rc);
 				float docWidth = docSize.Width;

@@ -4,6 +4,13 @@ using System.IO;
 using System.Xml;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming.Components
 {
@@ -74,10 +81,10 @@ namespace IxvoTran.Diagramming.Components
 				if (path == null)
 					return;
 				if (brush != null)
-					using (System.Drawing.Brush gdiBrush = brush.CreateGdiBrush(Bounds))
+					using (GdiBrush gdiBrush = brush.CreateGdiBrush(Bounds))
 						graphics.FillPath(gdiBrush, path);
 				if (pen != null && GetType() == typeof(ShapeComponent))
-					using (System.Drawing.Pen gdiPen = pen.CreateGdiPen(graphics))
+					using (GdiPen gdiPen = pen.CreateGdiPen(graphics))
 						graphics.DrawPath(gdiPen, path);
 			}
 		}

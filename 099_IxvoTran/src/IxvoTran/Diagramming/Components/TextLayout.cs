@@ -3,6 +3,13 @@ using IxvoTran.Drawing;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Text;
+#if MAUI
+using GdiPen = IxvoTran.Drawing.Pen;
+using GdiSolidBrush = IxvoTran.Drawing.SolidBrush;
+#else
+using GdiPen = System.Drawing.Pen;
+using GdiSolidBrush = System.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Diagramming.Components
 {
@@ -353,10 +360,10 @@ namespace IxvoTran.Diagramming.Components
                 selectionEnd = swap;
             }
 
-            System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(color);
-            System.Drawing.SolidBrush selectBrush = new System.Drawing.SolidBrush(selectBkColor);
+            GdiSolidBrush textBrush = new GdiSolidBrush(color);
+            GdiSolidBrush selectBrush = new GdiSolidBrush(selectBkColor);
 
-            System.Drawing.Pen carretPen = Utilities.NewPen(Color.Black, 0, graphics);
+            GdiPen carretPen = Utilities.NewPen(Color.Black, 0, graphics);
             float fontHeight = metrics.GetFontHeight();
 
             PointF carret = layoutSpace.Location;
@@ -402,7 +409,11 @@ namespace IxvoTran.Diagramming.Components
                         float width = metrics.GetCharacterSize(ch).Width;
                         // Glyphs are drawn one by one at advances taken from the cached metrics,
                         // so drawing matches hit testing and caret placement.
+#if MAUI
+                        graphics.DrawString(ch.ToString(), font, textBrush, new PointF(x, carret.Y), StringFormat.GenericTypographic);
+#else
                         graphics.DrawString(ch.ToString(), font, textBrush, x, carret.Y, StringFormat.GenericTypographic);
+#endif
                         x += width;
                     }
                 }
@@ -678,7 +689,11 @@ namespace IxvoTran.Diagramming.Components
         public float GetFontHeight()
         {
             // Queried each time rather than cached, unlike character sizes.
+#if MAUI
+            return (float)graphics.GetFontHeight(font);
+#else
             return graphics.GetFontHeight(font);
+#endif
         }
 	}
 }

@@ -2,6 +2,11 @@ using System;
 using IxvoTran.Drawing;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+#if MAUI
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming.Components
 {
@@ -47,12 +52,12 @@ namespace IxvoTran.Diagramming.Components
             GraphicsPath path = CreateGraphicsPath();
             if (path != null)
             {
-                using (System.Drawing.Pen glow = new System.Drawing.Pen(Color.FromArgb(100, Color.White), 1))
+                using (GdiPen glow = new GdiPen(Color.FromArgb(100, Color.White), 1))
                     g.DrawPath(glow, path);
 
                 if (Pen != null)
                 {
-                    using (System.Drawing.Pen pen = Pen.CreateGdiPen(g, Bounds))
+                    using (GdiPen pen = Pen.CreateGdiPen(g, Bounds))
                         g.DrawPath(pen, path);
                 }
 

@@ -4,6 +4,11 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -58,7 +63,7 @@ namespace IxvoTran.Diagramming
 
 			var state = graphics.Save();
 			graphics.SetClip(outline, CombineMode.Intersect);
-			using (System.Drawing.Pen pen = new System.Drawing.Pen(Color.FromArgb(200, innerOutlineColor), penWidth + unit * 3))
+			using (GdiPen pen = new GdiPen(Color.FromArgb(200, innerOutlineColor), penWidth + unit * 3))
 				graphics.DrawPath(pen, outline);
 			graphics.Restore(state);
 
@@ -68,7 +73,7 @@ namespace IxvoTran.Diagramming
 			for (int step = 10; step >= 0; step -= 2)
 			{
 				int alpha = (int)((10 + (10 - step)) * opacity * 2.5f);
-				using (System.Drawing.Pen pen = new System.Drawing.Pen(Color.FromArgb(Math.Min(255, alpha), shadeColor),
+				using (GdiPen pen = new GdiPen(Color.FromArgb(Math.Min(255, alpha), shadeColor),
 					penWidth + unit * 3 + step * unit * 3))
 				{
 					pen.LineJoin = LineJoin.Round;

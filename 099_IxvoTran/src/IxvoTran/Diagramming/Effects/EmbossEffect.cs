@@ -1,6 +1,9 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
+#if MAUI
+using Bitmap = Microsoft.Maui.Graphics.IImage;
+#endif
 
 namespace IxvoTran.Diagramming.Effects
 {

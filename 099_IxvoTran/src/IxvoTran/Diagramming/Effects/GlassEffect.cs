@@ -4,6 +4,17 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if MAUI
+using GdiLinearGradientBrush = IxvoTran.Drawing.LinearGradientBrush;
+using GdiPathGradientBrush = IxvoTran.Drawing.PathGradientBrush;
+using GdiPen = IxvoTran.Drawing.Pen;
+using GdiSolidBrush = IxvoTran.Drawing.SolidBrush;
+#else
+using GdiLinearGradientBrush = System.Drawing.Drawing2D.LinearGradientBrush;
+using GdiPathGradientBrush = System.Drawing.Drawing2D.PathGradientBrush;
+using GdiPen = System.Drawing.Pen;
+using GdiSolidBrush = System.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -113,7 +124,7 @@ namespace IxvoTran.Diagramming
 			using (GraphicsPath bulb = new GraphicsPath())
 			{
 				bulb.AddEllipse(bounds.X, bounds.Y + bounds.Height * 0.6f, bounds.Width, bounds.Height * 0.8f);
-				using (System.Drawing.Drawing2D.PathGradientBrush brush = new System.Drawing.Drawing2D.PathGradientBrush(bulb))
+				using (GdiPathGradientBrush brush = new GdiPathGradientBrush(bulb))
 				{
 					brush.CenterColor = Color.FromArgb(175, glow);
 					brush.SurroundColors = new Color[] { Color.FromArgb(0, glow) };
@@ -126,7 +137,7 @@ namespace IxvoTran.Diagramming
 			if (reflection.Height > 0)
 			{
 				int alpha = (int)(255 * reflectionOpacity);
-				using (System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(
+				using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
 					new RectangleF(reflection.X, reflection.Y - 0.01f, reflection.Width, reflection.Height + 0.02f),
 					Color.FromArgb(alpha, reflectionColor), Color.FromArgb(alpha / 4, reflectionColor), 90f))
 					graphics.FillRectangle(brush, reflection);
@@ -151,7 +162,7 @@ namespace IxvoTran.Diagramming
 				reflection.AddLine(right, y, right, bottom);
 				reflection.AddBezier(right, bottom, right - width / 3, bottom - height / 4, x + width / 3, bottom - height / 4, x, bottom);
 				reflection.AddLine(x, bottom, x, y);
-				using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Color.FromArgb(Alpha(60), reflectionColor)))
+				using (GdiSolidBrush brush = new GdiSolidBrush(Color.FromArgb(Alpha(60), reflectionColor)))
 					graphics.FillPath(brush, reflection);
 			}
 		}
@@ -164,7 +175,7 @@ namespace IxvoTran.Diagramming
 			{
 				bulb.AddEllipse(bounds.X - bounds.Width * 0.25f, bounds.Y + bounds.Height * 0.25f,
 					bounds.Width * 1.5f, bounds.Height * 1.5f);
-				using (System.Drawing.Drawing2D.PathGradientBrush brush = new System.Drawing.Drawing2D.PathGradientBrush(bulb))
+				using (GdiPathGradientBrush brush = new GdiPathGradientBrush(bulb))
 				{
 					brush.CenterColor = Color.FromArgb(175, glow);
 					brush.SurroundColors = new Color[] { Color.FromArgb(0, glow) };
@@ -175,12 +186,16 @@ namespace IxvoTran.Diagramming
 			FillFade(graphics, top, Color.FromArgb(Alpha(125), reflectionColor), Color.FromArgb(0, reflectionColor));
 			if (top.Height <= 0)
 				return;
+#if MAUI
+			float penWidth = (float)node.EffectivePen.Width + 3 * Constants.GetPixel(node.Parent != null ? node.Parent.MeasureUnit : MeasureUnit.Pixel);
+#else
 			float penWidth = node.EffectivePen.Width + 3 * Constants.GetPixel(node.Parent != null ? node.Parent.MeasureUnit : MeasureUnit.Pixel);
+#endif
 			var clip = graphics.Save();
 			graphics.IntersectClip(top);
-			using (System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(
+			using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
 				new RectangleF(top.X, top.Y - 0.01f, top.Width, top.Height + 0.02f), reflectionColor, Color.FromArgb(0, reflectionColor), 90f))
-			using (System.Drawing.Pen pen = new System.Drawing.Pen(brush, penWidth))
+			using (GdiPen pen = new GdiPen(brush, penWidth))
 				graphics.DrawPath(pen, outline);
 			graphics.Restore(clip);
 		}
@@ -212,7 +227,7 @@ namespace IxvoTran.Diagramming
 		{
 			if (rect.Width <= 0 || rect.Height <= 0)
 				return;
-			using (System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(
+			using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
 				new RectangleF(rect.X - 0.01f, rect.Y - 0.01f, rect.Width + 0.02f, rect.Height + 0.02f), colors[0], colors[colors.Length - 1], angle))
 			{
 				ColorBlend blend = new ColorBlend(colors.Length);

@@ -2,10 +2,12 @@ using System.Runtime.Serialization;
 using System.Drawing;
 using IxvoTran.Drawing;
 using IxvoTran.Diagramming;
+#if !MAUI
 using Brush = IxvoTran.Drawing.Brush;
 using Pen = IxvoTran.Drawing.Pen;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
 using LinearGradientBrush = IxvoTran.Drawing.LinearGradientBrush;
+#endif
 
 namespace IxvoTran.Diagramming.Fluent
 {

@@ -2,9 +2,11 @@ using System.Drawing;
 using IxvoTran.Diagramming;
 using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
+#if !MAUI
 using Brush = IxvoTran.Drawing.Brush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
 using LinearGradientBrush = IxvoTran.Drawing.LinearGradientBrush;
+#endif
 
 namespace IxvoTran.Diagramming.Fluent
 {
@@ -38,7 +40,7 @@ namespace IxvoTran.Diagramming.Fluent
 			return diagramItemStyle;
 		}
 
-		public static T FontStyle<T>(this T diagramItemStyle, System.Drawing.FontStyle value) where T : DiagramItemStyle
+		public static T FontStyle<T>(this T diagramItemStyle, FontStyle value) where T : DiagramItemStyle
 		{
 			diagramItemStyle.FontStyle = value;
 			return diagramItemStyle;
@@ -116,7 +118,7 @@ namespace IxvoTran.Diagramming.Fluent
 		/// The System.Drawing.Drawing2D enum is qualified so it is not confused with library types
 		/// of similar names.
 		/// </summary>
-		public static T StrokeDashStyle<T>(this T diagramItemStyle, System.Drawing.Drawing2D.DashStyle value) where T : DiagramItemStyle
+		public static T StrokeDashStyle<T>(this T diagramItemStyle, DashStyle value) where T : DiagramItemStyle
 		{
 			diagramItemStyle.StrokeDashStyle = value;
 			return diagramItemStyle;

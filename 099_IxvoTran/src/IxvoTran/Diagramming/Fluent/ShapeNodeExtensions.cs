@@ -1,7 +1,11 @@
 using System.Windows;
 using System.Drawing;
 
+#if MAUI
+using DrawingImage = Microsoft.Maui.Graphics.IImage;
+#else
 using DrawingImage = System.Drawing.Image;
+#endif
 
 namespace IxvoTran.Diagramming.Fluent
 {

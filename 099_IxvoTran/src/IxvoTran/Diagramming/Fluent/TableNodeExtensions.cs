@@ -1,6 +1,11 @@
 using System.Windows;
+using System.Drawing;
 
+#if MAUI
+using DrawingImage = Microsoft.Maui.Graphics.IImage;
+#else
 using DrawingImage = System.Drawing.Image;
+#endif
 
 namespace IxvoTran.Diagramming.Fluent
 {
@@ -158,7 +163,7 @@ namespace IxvoTran.Diagramming.Fluent
         /// <summary>
         /// Sets the <see cref="TableNode.CaptionBackBrush"/> property.
         /// </summary>
-        public static T CaptionBackBrush<T>(this T tableNode, System.Drawing.Color color) 
+        public static T CaptionBackBrush<T>(this T tableNode, Color color) 
             where T : TableNode
         {
             {
@@ -172,8 +177,8 @@ namespace IxvoTran.Diagramming.Fluent
         /// <summary>
         /// Sets the <see cref="TableNode.CaptionBackBrush"/> property.
         /// </summary>
-        public static T CaptionBackBrush<T>(this T tableNode, System.Drawing.Color color1, 
-            System.Drawing.Color color2, float angle) where T : TableNode
+        public static T CaptionBackBrush<T>(this T tableNode, Color color1, 
+            Color color2, float angle) where T : TableNode
         {
             {                
                 // Same gradient argument order as the other brush overloads: start color, end
@@ -204,7 +209,7 @@ namespace IxvoTran.Diagramming.Fluent
         /// <summary>
         /// Sets the <see cref="TableNode.CaptionBrush"/> property.
         /// </summary>
-        public static T CaptionBrush<T>(this T tableNode, System.Drawing.Color color) 
+        public static T CaptionBrush<T>(this T tableNode, Color color) 
             where T : TableNode
         {
             {
@@ -216,8 +221,8 @@ namespace IxvoTran.Diagramming.Fluent
         /// <summary>
         /// Sets the <see cref="TableNode.CaptionBrush"/> property.
         /// </summary>
-        public static T CaptionBrush<T>(this T tableNode, System.Drawing.Color color1, 
-            System.Drawing.Color color2, float angle) where T : TableNode
+        public static T CaptionBrush<T>(this T tableNode, Color color1, 
+            Color color2, float angle) where T : TableNode
         {
             {                
                 tableNode.CaptionBrush = new Drawing.LinearGradientBrush(color1, color2, angle);
@@ -237,7 +242,7 @@ namespace IxvoTran.Diagramming.Fluent
         /// <summary>
         /// Sets the <see cref="TableNode.CellTextBrush"/> property.
         /// </summary>
-        public static T CellTextBrush<T>(this T tableNode, System.Drawing.Color color) 
+        public static T CellTextBrush<T>(this T tableNode, Color color) 
             where T : TableNode
         {
             {
@@ -249,8 +254,8 @@ namespace IxvoTran.Diagramming.Fluent
         /// <summary>
         /// Sets the <see cref="TableNode.CellTextBrush"/> property.
         /// </summary>
-        public static T CellTextBrush<T>(this T tableNode, System.Drawing.Color color1, 
-            System.Drawing.Color color2, float angle) where T : TableNode
+        public static T CellTextBrush<T>(this T tableNode, Color color1, 
+            Color color2, float angle) where T : TableNode
         {
             {
                 tableNode.CellTextBrush = new Drawing.LinearGradientBrush(color1, color2, angle);
@@ -261,7 +266,7 @@ namespace IxvoTran.Diagramming.Fluent
         /// <summary>
         /// Sets the <see cref="TableNode.CaptionFormat"/> property.
         /// </summary>
-        public static T CaptionFormat<T>(this T tableNode, System.Drawing.StringFormat value) 
+        public static T CaptionFormat<T>(this T tableNode, StringFormat value) 
             where T : TableNode
         {
             tableNode.CaptionFormat = value;

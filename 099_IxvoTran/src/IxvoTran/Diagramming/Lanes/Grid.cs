@@ -5,6 +5,15 @@ using System.Drawing;
 using System.IO;
 using IxvoTran.Drawing;
 using IxvoTran.Json;
+#if !MAUI
+using Brush = System.Drawing.Brush;
+using SolidBrush = System.Drawing.SolidBrush;
+#endif
+#if MAUI
+using GdiSolidBrush = IxvoTran.Drawing.SolidBrush;
+#else
+using GdiSolidBrush = System.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Diagramming.Lanes
 {
@@ -608,7 +617,7 @@ namespace IxvoTran.Diagramming.Lanes
 					CellContent cell = this[c, r];
 					cell.Style.Draw(graphics, rect);
 					if (!string.IsNullOrEmpty(cell.Text))
-						using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(cell.TextColor))
+						using (GdiSolidBrush brush = new GdiSolidBrush(cell.TextColor))
 							graphics.DrawString(cell.Text, cell.TextFont ?? font, brush, rect,
 								cell.TextFormat ?? CenterFormat());
 				}
@@ -619,10 +628,10 @@ namespace IxvoTran.Diagramming.Lanes
 			{
 				topLeftAreaStyle.Draw(graphics, topLeft);
 				if (topLeftAreaText.Length > 0)
-					using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Color.Black))
+					using (GdiSolidBrush brush = new GdiSolidBrush(Color.Black))
 						graphics.DrawString(topLeftAreaText, font, brush, topLeft, CenterFormat());
 			}
-			using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(Color.Black))
+			using (GdiSolidBrush textBrush = new GdiSolidBrush(Color.Black))
 			{
 				foreach (Header header in columnHeaders)
 					DrawHeader(graphics, header, font, textBrush, false);
@@ -631,7 +640,7 @@ namespace IxvoTran.Diagramming.Lanes
 			}
 		}
 
-		private void DrawHeader(IGraphics graphics, Header header, Font font, System.Drawing.Brush textBrush, bool rotate)
+		private void DrawHeader(IGraphics graphics, Header header, Font font, Brush textBrush, bool rotate)
 		{
 			RectangleF rect = GetHeaderBounds(header);
 			if (rect.Width <= 0 || rect.Height <= 0)
@@ -641,7 +650,7 @@ namespace IxvoTran.Diagramming.Lanes
 				return;
 			if (!rotate)
 			{
-				using (System.Drawing.SolidBrush titleBrush = TitleBrush(header))
+				using (GdiSolidBrush titleBrush = TitleBrush(header))
 					graphics.DrawString(header.Title, font, titleBrush ?? textBrush, rect, CenterFormat());
 				return;
 			}
@@ -649,15 +658,15 @@ namespace IxvoTran.Diagramming.Lanes
 			PointF center = new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
 			graphics.TranslateTransform(center.X, center.Y);
 			graphics.RotateTransform(-90);
-			using (System.Drawing.SolidBrush titleBrush = TitleBrush(header))
+			using (GdiSolidBrush titleBrush = TitleBrush(header))
 				graphics.DrawString(header.Title, font, titleBrush ?? textBrush,
 					new RectangleF(-rect.Height / 2, -rect.Width / 2, rect.Height, rect.Width), CenterFormat());
 			graphics.Restore(state);
 		}
 
-		private static System.Drawing.SolidBrush TitleBrush(Header header)
+		private static SolidBrush TitleBrush(Header header)
 		{
-			return header.TitleColor.IsEmpty ? null : new System.Drawing.SolidBrush(header.TitleColor);
+			return header.TitleColor.IsEmpty ? null : new SolidBrush(header.TitleColor);
 		}
 
 		private static StringFormat CenterFormat()
@@ -692,6 +701,15 @@ namespace IxvoTran.Diagramming.Lanes
 			return ColumnCount;
 		}
 
+#if MAUI
+		// 047's ISwimlaneGrid (the MAUI flavour's) takes double lengths; the lanes keep float ones.
+		void IxvoTran.Diagramming.Layout.ISwimlaneGrid.SetRowHeight(int index, double value) { rowHeaders[index].Size = (float)value; }
+		void IxvoTran.Diagramming.Layout.ISwimlaneGrid.SetColumnWidth(int index, double value) { columnHeaders[index].Size = (float)value; }
+		double IxvoTran.Diagramming.Layout.ISwimlaneGrid.GetRowHeight(int index) { return rowHeaders[index].Size; }
+		double IxvoTran.Diagramming.Layout.ISwimlaneGrid.GetColumnWidth(int index) { return columnHeaders[index].Size; }
+		void IxvoTran.Diagramming.Layout.ISwimlaneGrid.SetLeftMargin(double value) { LeftMargin = (float)value; }
+		void IxvoTran.Diagramming.Layout.ISwimlaneGrid.SetTopMargin(double value) { TopMargin = (float)value; }
+#else
 		void IxvoTran.Diagramming.Layout.ISwimlaneGrid.SetRowHeight(int index, float value)
 		{
 			rowHeaders[index].Size = value;
@@ -721,6 +739,7 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			TopMargin = value;
 		}
+#endif
 
 		#endregion
 

@@ -3,6 +3,13 @@ using System.Drawing;
 using System.IO;
 using System.Xml;
 using IxvoTran.Json;
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+#endif
 
 namespace IxvoTran.Diagramming.Lanes
 {
@@ -110,7 +117,7 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			IxvoTran.Drawing.Brush background = BackgroundBrush;
 			if (background != null && rect.Width > 0 && rect.Height > 0)
-				using (System.Drawing.Brush brush = background.CreateGdiBrush(rect))
+				using (GdiBrush brush = background.CreateGdiBrush(rect))
 					graphics.FillRectangle(brush, rect);
 			DrawBorder(graphics, LeftBorderPen, rect.Left, rect.Top, rect.Left, rect.Bottom);
 			DrawBorder(graphics, TopBorderPen, rect.Left, rect.Top, rect.Right, rect.Top);
@@ -123,7 +130,7 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			if (pen == null)
 				return;
-			using (System.Drawing.Pen gdiPen = pen.CreateGdiPen(graphics))
+			using (GdiPen gdiPen = pen.CreateGdiPen(graphics))
 				graphics.DrawLine(gdiPen, x1, y1, x2, y2);
 		}
 

@@ -2,8 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using IxvoTran.Drawing;
+#if !MAUI
 using Brush = IxvoTran.Drawing.Brush;
 using Pen = IxvoTran.Drawing.Pen;
+#endif
+#if MAUI
+using GdiBrush = IxvoTran.Drawing.Brush;
+using GdiPen = IxvoTran.Drawing.Pen;
+using GdiSolidBrush = IxvoTran.Drawing.SolidBrush;
+#else
+using GdiBrush = System.Drawing.Brush;
+using GdiPen = System.Drawing.Pen;
+using GdiSolidBrush = System.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Diagramming.Manipulators
 {
@@ -29,7 +40,11 @@ namespace IxvoTran.Diagramming.Manipulators
         {
             image_align = ImageAlign.Center;
             text_color = Color.Black;
+#if MAUI
+            font = new Font("Tahoma", 4, FontStyle.Regular, GraphicsUnit.World);
+#else
             font = new Font("Tahoma", 4, GraphicsUnit.World);
+#endif
             text_format = new StringFormat();
             padding = 0;
 
@@ -82,7 +97,7 @@ namespace IxvoTran.Diagramming.Manipulators
                 // A gradient brush is built over the bounds, so a zero or negative size would give
                 // an unusable gradient; fill is skipped then.
                 if (actual != null && bounds.Width > 0 && bounds.Height > 0)
-                    using (System.Drawing.Brush b = actual.CreateGdiBrush(bounds))
+                    using (GdiBrush b = actual.CreateGdiBrush(bounds))
                         graphics.FillRectangle(b, bounds);
 
                 Pen actualPen = GetPen();
@@ -90,7 +105,7 @@ namespace IxvoTran.Diagramming.Manipulators
                 {
                     // The GDI pen is created for this graphics and disposed right after the
                     // outline is drawn.
-                    using (System.Drawing.Pen p = actualPen.CreateGdiPen(graphics))
+                    using (GdiPen p = actualPen.CreateGdiPen(graphics))
                         graphics.DrawRectangle(p, bounds.X, bounds.Y, bounds.Width, bounds.Height);
                 }
 
@@ -112,7 +127,7 @@ namespace IxvoTran.Diagramming.Manipulators
                         // scales the 4-unit default font would be too small to read.
                         if (Item.Parent.RenderOptions.Scale > 1)
                         {
-                            using (System.Drawing.Brush textBrush = new System.Drawing.SolidBrush(text_color))
+                            using (GdiBrush textBrush = new GdiSolidBrush(text_color))
                                 graphics.DrawString(text, font, textBrush, inner, text_format);
                         }
                     }
@@ -127,9 +142,13 @@ namespace IxvoTran.Diagramming.Manipulators
                 float pixel = Constants.GetPixel(Item.Parent.MeasureUnit);
                 RectangleF initial = bounds;
                 initial.Inflate(-4 * pixel, -4 * pixel);
-                using (System.Drawing.Pen dashedPen = Utilities.NewPen(Color.Black, 0, graphics))
+                using (GdiPen dashedPen = Utilities.NewPen(Color.Black, 0, graphics))
                 {
+#if MAUI
+                    dashedPen.DashPattern = new double[] { pixel, 2 * pixel };
+#else
                     dashedPen.DashPattern = new float[] { pixel, 2 * pixel };
+#endif
                     graphics.DrawRectangle(dashedPen, initial.X, initial.Y, initial.Width, initial.Height);
                 }
             }
@@ -141,7 +160,7 @@ namespace IxvoTran.Diagramming.Manipulators
             // A half-transparent white layer shows the disabled look when there is no list image.
             // With a list, index 2 is meant to show that state.
             if (img == null && !this.IsEnabled)
-                using (System.Drawing.Brush bgColor = new System.Drawing.SolidBrush(Color.FromArgb(128, Color.White)))
+                using (GdiBrush bgColor = new GdiSolidBrush(Color.FromArgb(128, Color.White)))
                     graphics.FillRectangle(bgColor, bounds);
         }
 
@@ -236,14 +255,14 @@ namespace IxvoTran.Diagramming.Manipulators
             rect = RectangleF.Union(rect, GetBounds());
         }
 
-        public override void OnClick(System.Drawing.PointF point)
+        public override void OnClick(PointF point)
         {
         }
 
         /// <summary>
         /// Accepts all mouse messages.
         /// </summary>
-        public override bool NeedsMouseMessages(System.Drawing.PointF point)
+        public override bool NeedsMouseMessages(PointF point)
         {
             // Only an enabled button takes mouse input, so a disabled button never changes state
             // or reports clicks.
@@ -253,7 +272,7 @@ namespace IxvoTran.Diagramming.Manipulators
         /// <summary>
         /// Displays the mouse is pressed as a mouse down reaction.
         /// </summary>
-        public override void OnMouseDown(System.Drawing.PointF mousePosition)
+        public override void OnMouseDown(PointF mousePosition)
         {
             // has_mouse marks that the press started on this button. OnMouseMove and OnMouseUp use
             // it to tell a press from a hover.
@@ -265,7 +284,7 @@ namespace IxvoTran.Diagramming.Manipulators
         /// <summary>
         /// Displays the hovered state when the mouse is moved over the button.
         /// </summary>
-        public override void OnMouseMove(System.Drawing.PointF mousePosition)
+        public override void OnMouseMove(PointF mousePosition)
         {
             // While pressed, leaving the bounds shows Normal and coming back shows Pressed again,
             // but has_mouse stays set until release.
@@ -285,7 +304,7 @@ namespace IxvoTran.Diagramming.Manipulators
         /// <summary>
         /// Fires the clicked event if the mouse is pressed inside the button.
         /// </summary>
-        public override void OnMouseUp(System.Drawing.PointF mousePosition)
+        public override void OnMouseUp(PointF mousePosition)
         {
             // Release without a press that started here does nothing, so dragging onto the button
             // from outside never clicks.
@@ -360,7 +379,7 @@ namespace IxvoTran.Diagramming.Manipulators
         /// <summary>
         /// Tests whether the specified point is inside the manipulator's bounds.
         /// </summary>
-        public override bool HitTest(System.Drawing.PointF point)
+        public override bool HitTest(PointF point)
         {
             return Utilities.PointInRect(point, GetBounds());
         }

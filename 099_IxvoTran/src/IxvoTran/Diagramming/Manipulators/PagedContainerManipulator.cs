@@ -2,6 +2,11 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
+#if MAUI
+using GdiSolidBrush = IxvoTran.Drawing.SolidBrush;
+#else
+using GdiSolidBrush = System.Drawing.SolidBrush;
+#endif
 
 namespace IxvoTran.Diagramming.Manipulators
 {
@@ -85,13 +90,17 @@ namespace IxvoTran.Diagramming.Manipulators
 		private static void DrawArrow(IGraphics graphics, RectangleF rect, bool pointsLeft, bool enabled)
 		{
 			float inset = rect.Width / 5;
+#if MAUI
+			RectangleF r = rect.Inflate(-inset, -inset);
+#else
 			RectangleF r = RectangleF.Inflate(rect, -inset, -inset);
+#endif
 			PointF[] points = pointsLeft ?
 				new PointF[] { new PointF(r.Left, r.Top + r.Height / 2), new PointF(r.Right, r.Top), new PointF(r.Right, r.Bottom) } :
 				new PointF[] { new PointF(r.Right, r.Top + r.Height / 2), new PointF(r.Left, r.Bottom), new PointF(r.Left, r.Top) };
 
 			using (GraphicsPath path = new GraphicsPath())
-			using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(
+			using (GdiSolidBrush brush = new GdiSolidBrush(
 				enabled ? Color.Black : Color.FromArgb(160, 160, 160)))
 			{
 				path.AddPolygon(points);
