@@ -19,7 +19,7 @@ namespace ValmeZo
             foreach (var column in select?.Columns ?? Enumerable.Empty<ISydadexColumn>())
             {
                 var item = column.Expression.BusinessItem() as ICommonBusinessItem;
-                Columns.Add(new QueryColumn { Name = column.Alias ?? item?.Name, BusinessItem = item });
+                Columns.Add(new QueryColumn { Alias = column.Alias ?? item?.Name, BusinessItem = item });
             }
         }
 
@@ -30,7 +30,7 @@ namespace ValmeZo
         {
             var select = new SelectStm();
             foreach (var c in Columns)
-                select.Columns.Add(new SydadexColumn(new ColumnExpression(null, c.BusinessItem?.Name ?? c.Name), c.AliasInterno));
+                select.Columns.Add(new SydadexColumn(new ColumnExpression(null, c.BusinessItem?.Name ?? c.Alias), c.AliasInterno));
             return select.SydadexSql();
         }
 

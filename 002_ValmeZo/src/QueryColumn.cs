@@ -8,9 +8,9 @@ namespace ValmeZo
     [SDL("QUERY COLUMN")]
     public partial class QueryColumn
     {
-        public string Name { get; set; }
+        public string Alias { get; set; }
         public ICommonBusinessItem BusinessItem { get; set; }
         public OrderMode OrderMode { get; set; }
-        public override string ToString() => Name;
+        public override string ToString() => Alias;
     }
 }

@@ -167,9 +167,11 @@ namespace DevExpress.Xpf.Charts
         public static readonly DependencyProperty ReverseProperty = DependencyProperty.Register(nameof(Reverse), typeof(bool), typeof(Axis2D));
         public static readonly DependencyProperty LabelProperty = DependencyProperty.Register(nameof(Label), typeof(AxisLabel), typeof(Axis2D));
         public static readonly DependencyProperty WholeRangeProperty = DependencyProperty.Register(nameof(WholeRange), typeof(Range), typeof(Axis2D));
+        public static readonly DependencyProperty TitleProperty = DependencyProperty.Register(nameof(Title), typeof(AxisTitle), typeof(Axis2D));
         public bool Reverse { get => (bool)GetValue(ReverseProperty); set => SetValue(ReverseProperty, value); }
         public AxisLabel Label { get => (AxisLabel)GetValue(LabelProperty); set => SetValue(LabelProperty, value); }
         public Range WholeRange { get => (Range)GetValue(WholeRangeProperty); set => SetValue(WholeRangeProperty, value); }
+        public AxisTitle Title { get => (AxisTitle)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
         public Range ActualWholeRange => WholeRange ?? (WholeRange = new Range());
     }
 
@@ -187,6 +189,8 @@ namespace DevExpress.Xpf.Charts
         public static readonly DependencyProperty DockProperty = DependencyProperty.Register(nameof(Dock), typeof(Dock), typeof(Title));
         public Dock Dock { get => (Dock)GetValue(DockProperty); set => SetValue(DockProperty, value); }
     }
+
+    public class AxisTitle : Title { }
 
     public class AxisLabel : ChartElement
     {

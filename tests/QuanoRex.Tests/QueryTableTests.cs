@@ -18,8 +18,8 @@ namespace QuanoRex.Tests
         static Query NewQuery()
         {
             var query = new Query();
-            query.Columns.Add(new QueryColumn { Name = "Customer", BusinessItem = Customer });
-            query.Columns.Add(new QueryColumn { Name = "Total amount", BusinessItem = Amount, Format = new ColumnFormatWeb { ColumnFormatType = ColumnFormatType.Number, NumberDecimalDigits = 2, ShowThousandsSeparator = true } });
+            query.Columns.Add(new QueryColumn { Alias = "Customer", BusinessItem = Customer });
+            query.Columns.Add(new QueryColumn { Alias = "Total amount", BusinessItem = Amount, Format = new ColumnFormatWeb { ColumnFormatType = ColumnFormatType.Number, NumberDecimalDigits = 2, ShowThousandsSeparator = true } });
             return query;
         }
 

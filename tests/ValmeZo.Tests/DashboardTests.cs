@@ -23,7 +23,7 @@ public class DashboardTests
             Assert.Equal("cat-1", dashboard.CatalogGuid);
 
             var first = dashboard.NewReport();
-            first.Sheets[0].NuevoPanel().Consulta.Columns.Add(new QueryColumn { Name = "Customer" });
+            first.Sheets[0].NuevoPanel().Consulta.Columns.Add(new QueryColumn { Alias = "Customer" });
             var second = first.Sheets[0].NuevoPanel();
             first.Sheets[0].Layout = new Layout
             {
@@ -50,7 +50,7 @@ public class DashboardTests
             Assert.Equal("Monthly", ((ReportContainer)opened.Reports[2]).Name);
             var sheet = opened.ActualReports.First().Sheets.Single();
             Assert.Same(opened, sheet.Dashboard);
-            Assert.Equal("Customer", sheet.Paneles[0].Consulta.Columns.Single().Name);
+            Assert.Equal("Customer", sheet.Paneles[0].Consulta.Columns.Single().Alias);
             Assert.Same(opened, sheet.Paneles[0].Dashboard());
             // The sheet's layout comes back holding the opened sheet's own panels, in their places.
             var leaves = sheet.Layout.Items.Cast<Layout>().ToList();

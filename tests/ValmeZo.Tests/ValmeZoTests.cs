@@ -98,4 +98,16 @@ public class ValmeZoTests
         var error = TemplateMatch.Transform(regex.Match("```\ntable\n{\"SDL\":\"GRID\",\"Query\":\"SELECT 1\"}\n```"), engine);
         Assert.StartsWith("<error type=\"SydadexException\">", error);
     }
+
+    [Fact]
+    public void QueryColumnStringFormatFollowsItsOwnFormatElseItsItems()
+    {
+        var number = new ColumnFormatWeb { ColumnFormatType = ColumnFormatType.Number, NumberDecimalDigits = 2, ShowThousandsSeparator = true };
+        var column = new QueryColumn { BusinessItem = new CommonBusinessItem { Name = "Amount", Format = number } };
+        Assert.Equal("1,234.50", 1234.5.ToString(column.StringFormat, System.Globalization.CultureInfo.InvariantCulture));
+        column.Format = new ColumnFormatWeb { ColumnFormatType = ColumnFormatType.Currency, NumberDecimalDigits = 1, CurrencySymbol = "€" };
+        Assert.Equal("1234.5 €", 1234.5.ToString(column.StringFormat, System.Globalization.CultureInfo.InvariantCulture));
+        column.Format = new ColumnFormatWeb { ColumnFormatType = ColumnFormatType.Text };
+        Assert.Null(column.StringFormat);
+    }
 }

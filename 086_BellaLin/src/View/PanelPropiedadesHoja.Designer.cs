@@ -44,14 +44,5 @@ namespace BellaLin.View
 			get { return _Image; }
 			set { _Image = value; }
 		}
-
-		internal virtual System.Windows.Controls.ComboBox cbModoPropagacion
-		{
-			get { return _cbModoPropagacion; }
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _cbModoPropagacion = value; }
-		}
-
-		private System.Windows.Controls.ComboBox _cbModoPropagacion;
 	}
 }

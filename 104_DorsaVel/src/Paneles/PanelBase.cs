@@ -76,5 +76,14 @@ namespace DorsaVel.Paneles
         /// Closes the window that shows the panel.
         /// </summary>
         public void Close() => Window.GetWindow(this)?.Close();
+
+        /// <summary>
+        /// Accepts as the window's OK button does: saves the changes and closes the window with a
+        /// true result, unless the panel refuses.
+        /// </summary>
+        public void Aceptar()
+        {
+            if (GuardarCambios() && Window.GetWindow(this) is Window window) window.DialogResult = true;
+        }
     }
 }

@@ -28,7 +28,7 @@ namespace DorsaVel.Paneles
 
             var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(6) };
             var ok = new Button { Content = "OK", IsDefault = true, MinWidth = 75, Margin = new Thickness(3), Visibility = panel.MostrarBtnAceptar ? Visibility.Visible : Visibility.Collapsed };
-            ok.Click += (s, e) => { if (Panel.GuardarCambios()) DialogResult = true; };
+            ok.Click += (s, e) => Panel.Aceptar();
             var cancel = new Button { Content = "Cancel", IsCancel = true, MinWidth = 75, Margin = new Thickness(3), Visibility = panel.MostrarBtnCancelar ? Visibility.Visible : Visibility.Collapsed };
             buttons.Children.Add(ok);
             buttons.Children.Add(cancel);

@@ -34,7 +34,7 @@ namespace DorsaVel.Reports
                 {
                     Content = item.Name,
                     Tag = item,
-                    IsChecked = original.Columns.Any(c => c.BusinessItem == item || c.Name.EsIgualA(item.Name)),
+                    IsChecked = original.Columns.Any(c => c.BusinessItem == item || c.Alias.EsIgualA(item.Name)),
                 });
             var filters = new PredicatesContainer { MultiPredicate = Query.Predicates };
             DockPanel.SetDock(filters, Dock.Top);
@@ -56,7 +56,7 @@ namespace DorsaVel.Reports
             }
             // A column kept keeps its settings (its order); a new one is made from its item.
             Query.Columns = new QueryColumnCollection(chosen.Select(i =>
-                Original.Columns.FirstOrDefault(c => c.BusinessItem == i || c.Name.EsIgualA(i.Name)) ?? new QueryColumn { Name = i.Name, BusinessItem = i }));
+                Original.Columns.FirstOrDefault(c => c.BusinessItem == i || c.Alias.EsIgualA(i.Name)) ?? new QueryColumn { Alias = i.Name, BusinessItem = i }));
             return base.GuardarCambios();
         }
     }

@@ -24,7 +24,7 @@ namespace DorsaVel.Reports
             Enabled.IsChecked = filter.IsEnabled;
             Count.Text = filter.Top.ToString();
             Percent.IsChecked = filter.Percent;
-            Column.ItemsSource = query?.Columns.Select(c => c.Name).ToList();
+            Column.ItemsSource = query?.Columns.Select(c => c.Alias).ToList();
             Column.SelectedItem = filter.OrderColumn;
             Order.SelectedItem = filter.OrderMode;
             var row = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(6) };
