@@ -2,7 +2,6 @@ using IxvoTran.Graphs;
 using IxvoTran.Diagramming;
 using IxvoTran.Layout;
 using IxvoTran.Diagramming.Layout;
-using IxvoTran.Diagramming.Animation;
 using Microsoft.Maui.Graphics;
 using Size = Microsoft.Maui.Graphics.Size;
 

@@ -90,7 +90,7 @@ internal class LayoutGraphBuilder : ILayoutContext
 		}
 
 		// Frozen nodes are never wrapped, and callers get null for them.
-		if (anotherNode.Frozen)
+		if (anotherNode.IgnoreLayout)
 			return null;
 
 		if (map != null &&
@@ -285,6 +285,11 @@ internal class LayoutGraphBuilder : ILayoutContext
 	public virtual NodeCollection Nodes
 	{
 		get { return slots; }
+	}
+
+	NodeCollection ILayoutContext.nodes
+	{
+		get { return Nodes; }
 	}
 
 	/// <summary>

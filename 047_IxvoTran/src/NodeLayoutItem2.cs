@@ -46,7 +46,7 @@ internal class NodeLayoutItem2 : LayoutElement {
             if (visited.Contains(current)) {
                 bool hasFrozen = false;
                 foreach (object item in visited) {
-                    if (((IxvoTran.Diagramming.DiagramNode)item).Frozen) {
+                    if (((IxvoTran.Diagramming.DiagramNode)item).IgnoreLayout) {
                         hasFrozen = true;
                         break;
                     }
@@ -346,7 +346,7 @@ internal class NodeLayoutItem2 : LayoutElement {
         }
 
         foreach (IxvoTran.Diagramming.DiagramNode member in unit) {
-            if (!member.Frozen) {
+            if (!member.IgnoreLayout) {
                 foreach (IxvoTran.Diagramming.DiagramLink outLink in member.GetAllOutgoingLinks()) {
                     if (!outLink.IgnoreLayout && outLink.IsConnected) {
                         IxvoTran.Diagramming.DiagramNode root = FindGroupRoot(outLink.Destination, context.properties);
@@ -357,10 +357,10 @@ internal class NodeLayoutItem2 : LayoutElement {
                                 root = outLink.Destination;
                             }
 
-                            if (root.Frozen) {
+                            if (root.IgnoreLayout) {
                                 continue;
                             }
-                        } else if (outLink.Destination.Frozen) {
+                        } else if (outLink.Destination.IgnoreLayout) {
                             continue;
                         }
 
@@ -411,7 +411,7 @@ internal class NodeLayoutItem2 : LayoutElement {
         }
 
         foreach (IxvoTran.Diagramming.DiagramNode member in unit) {
-            if (!member.Frozen) {
+            if (!member.IgnoreLayout) {
                 foreach (IxvoTran.Diagramming.DiagramLink inLink in member.GetAllIncomingLinks()) {
                     if (!inLink.IgnoreLayout && inLink.IsConnected) {
                         IxvoTran.Diagramming.DiagramNode root = FindGroupRoot(inLink.Origin, context.properties);
@@ -420,10 +420,10 @@ internal class NodeLayoutItem2 : LayoutElement {
                                 root = inLink.Origin;
                             }
 
-                            if (root.Frozen) {
+                            if (root.IgnoreLayout) {
                                 continue;
                             }
-                        } else if (inLink.Origin.Frozen) {
+                        } else if (inLink.Origin.IgnoreLayout) {
                             continue;
                         }
 
@@ -528,7 +528,7 @@ internal class NodeLayoutItem2 : LayoutElement {
     /// </summary>
     public override bool IsLeaf {
         get {
-            return this.node.Frozen;
+            return this.node.IgnoreLayout;
         }
     }
 

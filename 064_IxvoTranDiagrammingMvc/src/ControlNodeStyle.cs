@@ -20,7 +20,7 @@ namespace IxvoTran.Diagramming.Mvc
             Default = new ControlNodeStyle();
 
             Default.FontFamily = "Microsoft Sans Serif";
-            Default.FontSize = 9.00;
+            Default.FontSize = 9.00f;
             Default.FontStyle = IxvoTran.Drawing.FontStyle.Regular;
             Default.Brush = new SolidBrush(Microsoft.Maui.Graphics.Colors.White);
             Default.Stroke = new SolidBrush(Microsoft.Maui.Graphics.Colors.Black);

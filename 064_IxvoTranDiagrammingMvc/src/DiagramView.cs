@@ -536,7 +536,7 @@ namespace IxvoTran.Diagramming.Mvc
         /// <summary>
         /// The behavior.
         /// </summary>
-        Behavior behavior = Behavior.Default;
+        Behavior behavior = Behavior.LinkShapes;
 
         /// <summary>
         /// True if in-place edit of text in nodes and links is allowed, false - otherwise.
@@ -884,7 +884,7 @@ namespace IxvoTran.Diagramming.Mvc
 
                 this.diagram.SuspendLinkRouter();
                 this.diagram.ClearAll();
-                this.diagram.LoadFromJsonObject(root, context);
+                this.diagram.LoadFromJson(root, context);
 
                 if (root.GetValue("diagramProps") != null)
                     this.LoadDiagramProps(
@@ -1018,7 +1018,7 @@ namespace IxvoTran.Diagramming.Mvc
             var context = new JsonPersistContext(this.diagram, format);
             root.Add("version", format);
 
-            this.diagram.SaveToJsonObject(root, context);
+            this.diagram.SaveToJson(root, context);
             this.SaveDiagramProps(root, context);
             this.SaveViewProps(root, context);
 
@@ -1217,11 +1217,11 @@ namespace IxvoTran.Diagramming.Mvc
                 obj.Add("customLinkType", context.WriteItemType(this.CustomLinkType));
 
             var resolver = ItemTypeResolver.GetResolver(this.session);
-            if (!resolver.classesSent)
+            if (!resolver.written)
             {
                 obj.Add("autoClasses",
                     JsonObject.FromDictionary<string, string>(resolver.AutoClasses));
-                resolver.classesSent = true;
+                resolver.written = true;
             }
 
             if (!string.IsNullOrEmpty(this.ShapeLibraryLocation))

@@ -104,7 +104,7 @@ namespace IxvoTran.Diagramming.Mvc
         {
             DiagramView diagramView = new DiagramView(id, diagram);
             // Assigning replaces any attributes already set on the view, including with null.
-            diagramView.du = htmlAttributes;
+            diagramView.html = htmlAttributes;
             // This path writes the init script ahead of the markup and never calls Generate, so it
             // emits no script references and none of the startup code that Generate writes.
             return AppendScriptCode(diagramView, initFunction);
@@ -190,7 +190,7 @@ namespace IxvoTran.Diagramming.Mvc
             DiagramView diagramView, string initFunction, IDictionary<string, object> htmlAttributes)
         {
             // Overwrites attributes on a caller-owned view, so the change outlasts this call.
-            diagramView.du = htmlAttributes;
+            diagramView.html = htmlAttributes;
             return AppendScriptCode(diagramView, initFunction);
         }
 
@@ -208,7 +208,7 @@ namespace IxvoTran.Diagramming.Mvc
         {
             // Attributes must be set before Generate, since Render reads them when writing the
             // element.
-            view.du = htmlAttributes;
+            view.html = htmlAttributes;
             return DiagramViewExtensions.Generate(view);
         }
 
@@ -239,7 +239,7 @@ namespace IxvoTran.Diagramming.Mvc
             // client library do not load it twice.
             if (view.AddScriptReferences)
             {
-                builder.Append(view.WriteScripts());
+                builder.Append(view.GetScriptLinks());
             }
 
             builder.Append("<script type=\"text/javascript\">");
@@ -255,7 +255,7 @@ namespace IxvoTran.Diagramming.Mvc
                 view.Id));
             // The flag becomes a client function returning a fixed true or false, so the choice is
             // fixed when the page is rendered.
-            if (view.DataBinding)
+            if (view.active)
             {
                 builder.Append("diagramView.req = function () { return true; };");
             }

@@ -23,8 +23,8 @@ namespace IxvoTran.Diagramming.Mvc
             // otherwise keeps whatever attributes it already carried.
             if (!string.IsNullOrEmpty(this.Style))
             {
-                diagramView.du = new Dictionary<string, object>();
-                diagramView.du.Add("style", this.Style);
+                diagramView.html = new Dictionary<string, object>();
+                diagramView.html.Add("style", this.Style);
             }
 
             // Empty tag name strips the wrapper so only the generated markup and script appear in

@@ -266,10 +266,10 @@ namespace IxvoTran.Diagramming.Mvc
             var resolver = ItemTypeResolver.GetResolver(_session);
             // Auto classes are written once per resolver; later serializations with the same
             // resolver leave them out.
-            if (!resolver.AutoClassesSaved)
+            if (!resolver.written)
             {
                 result.Add("autoClasses", IxvoTran.Json.JsonObject.FromDictionary<string, string>(resolver.AutoClasses));
-                resolver.AutoClassesSaved = true;
+                resolver.written = true;
             }
 
             result.Add("controlLoadedScript", _initScript);

@@ -21,8 +21,8 @@ namespace IxvoTran.Diagramming.Mvc
             if (!string.IsNullOrEmpty(Style))
             {
                 // A non-empty Style replaces all of the overview's existing attributes.
-                overview.MvcAttributes = new Dictionary<string, object>();
-                overview.MvcAttributes.Add("style", Style);
+                overview.HtmlAttributes = new Dictionary<string, object>();
+                overview.HtmlAttributes.Add("style", Style);
             }
 
             output.TagName = "";

@@ -288,7 +288,7 @@ namespace IxvoTran.Diagramming.Mvc
                 }
 
                 if (obj.GetValue("expandedItems") != null)
-                    expandedItems = context.ReadIntArray(obj["expandedItems"]);
+                    expandedItems = context.ReadIntArray(obj["expandedItems"]).ToArray();
             }
         }
 
@@ -349,12 +349,12 @@ namespace IxvoTran.Diagramming.Mvc
             // Auto classes are emitted once per resolver. With a session that means once per
             // session, so later renders leave the key out.
             ItemTypeResolver resolver = ItemTypeResolver.GetResolver(Session);
-            if (!resolver.AutoClassesProduced)
+            if (!resolver.written)
             {
                 obj.Add("autoClasses", JsonObject.FromDictionary(resolver.AutoClasses));
                 // Marking the classes as produced prevents them from being sent again on the next
                 // serialization.
-                resolver.AutoClassesProduced = true;
+                resolver.written = true;
             }
 
             // Copies the indexes into an ArrayList so the JSON writer can emit them as an array.

@@ -95,7 +95,7 @@ namespace IxvoTran.Diagramming.Mvc
          this IHtmlHelper helper, string id, string initFunction, object htmlAttributes)
       {
           Palette view = new Palette(id);
-          view.htmlAttributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
+          view.AdditionalAttributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
 
           return RenderInit(view, initFunction);
       }
@@ -107,7 +107,7 @@ namespace IxvoTran.Diagramming.Mvc
          this IHtmlHelper helper, string id, string initFunction, IDictionary<string, object> htmlAttributes)
       {
           Palette view = new Palette(id);
-          view.htmlAttributes = htmlAttributes;
+          view.AdditionalAttributes = htmlAttributes;
 
           return RenderInit(view, initFunction);
       }
@@ -127,7 +127,7 @@ namespace IxvoTran.Diagramming.Mvc
       public static IHtmlContent Palette(
          this IHtmlHelper helper, Palette view, string initFunction, object htmlAttributes)
       {
-          view.htmlAttributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
+          view.AdditionalAttributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
 
           return RenderInit(view, initFunction);
       }
@@ -139,7 +139,7 @@ namespace IxvoTran.Diagramming.Mvc
          this IHtmlHelper helper, Palette view, string initFunction, IDictionary<string, object> htmlAttributes)
       {
           // Replaces any attributes previously set on the view.
-          view.htmlAttributes = htmlAttributes;
+          view.AdditionalAttributes = htmlAttributes;
 
           return RenderInit(view, initFunction);
       }
@@ -151,12 +151,12 @@ namespace IxvoTran.Diagramming.Mvc
 
       private static IHtmlContent Render(string id, IDictionary<string, object> htmlAttributes)
       {
-         return Generate(new Palette(id){htmlAttributes = htmlAttributes});
+         return Generate(new Palette(id){AdditionalAttributes = htmlAttributes});
       }
 
       private static IHtmlContent Render(Palette view, IDictionary<string, object> htmlAttributes)
       {
-         view.htmlAttributes = htmlAttributes;
+         view.AdditionalAttributes = htmlAttributes;
 
          return PaletteExtensions.Generate(view);
       }
@@ -181,7 +181,7 @@ namespace IxvoTran.Diagramming.Mvc
          sb.Append(view.Render());
 
          if (view.AddScriptReferences)
-            sb.Append(view.RenderScriptReferences());
+            sb.Append(view.IncludeJsLibs());
 
          sb.Append("<script type=\"text/javascript\">");
 

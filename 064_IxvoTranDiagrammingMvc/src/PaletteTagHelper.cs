@@ -30,8 +30,8 @@ namespace IxvoTran.Diagramming.Mvc
          // The Style attribute replaces all attributes on the component, including ones set on a
          // passed Component.
          if (!String.IsNullOrEmpty(this.Style)){
-            overview.htmlAttributes = new Dictionary<string, object>();
-            overview.htmlAttributes.Add("style", this.Style);
+            overview.AdditionalAttributes = new Dictionary<string, object>();
+            overview.AdditionalAttributes.Add("style", this.Style);
          }
 
          output.TagName = "";

@@ -22,8 +22,8 @@ namespace IxvoTran.Diagramming.Mvc
             {
                 // Replaces any attributes the component already had, so only the style survives
                 // when Style is set.
-                ruler.AdditionalAttributes = new Dictionary<string, object>();
-                ruler.AdditionalAttributes.Add("style", Style);
+                ruler.htmlAttributes = new Dictionary<string, object>();
+                ruler.htmlAttributes.Add("style", Style);
             }
 
             // An empty tag name drops the wrapping element and emits only the generated markup.

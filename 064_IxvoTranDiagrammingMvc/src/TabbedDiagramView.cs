@@ -171,7 +171,7 @@ namespace IxvoTran.Diagramming.Mvc
 			// References are written before the inline script so that the library is declared when
 			// the function runs.
 			if (AddScriptReferences)
-				res.Append(ScriptReferences());
+				res.Append(GetScriptLinks());
 
 			res.Append("<script type=\"text/javascript\">");
 			res.Append(string.Format("function {0}() ", functionName));
@@ -184,7 +184,7 @@ namespace IxvoTran.Diagramming.Mvc
 			res.Append(string.Format("var tabbedDiagramView = IxvoTran.Diagramming.TabbedDiagramView.create(document.getElementById('{0}'));", Id));
 			// Tells the client whether a server request handler is set, through a function that
 			// returns a fixed value.
-			if (base.hasRequestHandler)
+			if (base.active)
 				res.Append("tabbedDiagramView.req = function () { return true; };");
 			else
 				res.Append("tabbedDiagramView.req = function () { return false; };");
@@ -230,7 +230,7 @@ namespace IxvoTran.Diagramming.Mvc
 		/// Null or empty input is ignored and leaves the current document and settings unchanged.
 		/// The context is built on the view's diagram, while the parsed object fills the document.
 		/// </summary>
-		internal override void LoadFromJson(string json)
+		internal override void LoadFromJsonInternal(string json)
 		{
 			if (!string.IsNullOrEmpty(json))
 			{
@@ -420,7 +420,7 @@ namespace IxvoTran.Diagramming.Mvc
 		/// <summary>
 		/// Gets or sets  tab tag alignment.
 		/// </summary>
-		public IxvoTran.Diagramming.TabAlignment TabAlignment
+		public TabAlignment TabAlignment
 		{
 			get { return tabAlignment; }
 			set { tabAlignment = value; }

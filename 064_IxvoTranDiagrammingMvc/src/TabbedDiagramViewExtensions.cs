@@ -64,7 +64,7 @@ namespace IxvoTran.Diagramming.Mvc
                                                      string initFunction, IDictionary<string, object> htmlAttributes)
         {
             TabbedDiagramView view = new TabbedDiagramView(id, document);
-            view.htmlAttributes = htmlAttributes;
+            view.html = htmlAttributes;
             return GenerateInit(view, initFunction);
         }
 
@@ -119,7 +119,7 @@ namespace IxvoTran.Diagramming.Mvc
         public static IHtmlContent TabbedDiagramView(this IHtmlHelper helper, TabbedDiagramView tabbedDiagramView,
                                                      string initFunction, IDictionary<string, object> htmlAttributes)
         {
-            tabbedDiagramView.htmlAttributes = htmlAttributes;
+            tabbedDiagramView.html = htmlAttributes;
             return GenerateInit(tabbedDiagramView, initFunction);
         }
 
@@ -137,7 +137,7 @@ namespace IxvoTran.Diagramming.Mvc
         {
             // htmlAttributes is assigned even when null, overwriting any attributes already set on
             // the supplied view.
-            view.htmlAttributes = htmlAttributes;
+            view.html = htmlAttributes;
             return Generate(view);
 
         }
@@ -167,7 +167,7 @@ namespace IxvoTran.Diagramming.Mvc
             sb.Append(view.Render());
             if (view.AddScriptReferences)
             {
-                sb.Append(view.RenderScriptReference());
+                sb.Append(view.GetScriptLinks());
             }
             sb.Append("<script type=\"text/javascript\">");
             sb.Append("window.addEventListener('load', function(){");
@@ -180,7 +180,7 @@ namespace IxvoTran.Diagramming.Mvc
             sb.Append("IxvoTran.Diagramming.DiagramItem.useStyles = true;");
             sb.Append(string.Format("var tabbedDiagramView = IxvoTran.Diagramming.Controls.TabbedDiagramView.create(document.getElementById('{0}'));", view.Id));
             // req reports willRegenerateItemIds to the client as a constant true or false.
-            if (view.willRegenerateItemIds)
+            if (view.active)
             {
                 sb.Append("tabbedDiagramView.req = function () { return true; };");
             }

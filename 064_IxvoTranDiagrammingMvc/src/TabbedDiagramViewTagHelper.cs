@@ -22,8 +22,8 @@ namespace IxvoTran.Diagramming.Mvc
             {
                 // A supplied Component's existing htmlAttributes are replaced by a dictionary
                 // holding only style. Without Style, they are left untouched.
-                view.htmlAttributes = new Dictionary<string, object>();
-                view.htmlAttributes.Add("style", Style);
+                view.html = new Dictionary<string, object>();
+                view.html.Add("style", Style);
             }
             // An empty TagName drops the custom element itself, so only the generated markup and
             // script reach the page.

@@ -125,7 +125,7 @@ namespace IxvoTran.Diagramming.Mvc
         var control = new ZoomControl(id, diagramViewId);        
         // Attributes are set on the new control before calling the helper, since the initFunction
         // path takes no attributes of its own.
-        control.htmlAttributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
+        control.InputAttributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
       return ZoomControlHelper(control, initFunction);
     }
 
@@ -142,7 +142,7 @@ namespace IxvoTran.Diagramming.Mvc
       string initFunction, IDictionary<string, object> htmlAttributes)
     {
         var control = new ZoomControl(id, diagramViewId);
-        control.htmlAttributes = htmlAttributes;      
+        control.InputAttributes = htmlAttributes;      
         return ZoomControlHelper(control, initFunction);
     }    
 
@@ -172,7 +172,7 @@ namespace IxvoTran.Diagramming.Mvc
     {
         // This overwrites the attributes of the caller's control instance. They persist if the
         // same instance is rendered again.
-        control.htmlAttributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
+        control.InputAttributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);
       return ZoomControlHelper(control, initFunction);
     }
 
@@ -187,7 +187,7 @@ namespace IxvoTran.Diagramming.Mvc
     public static IHtmlContent ZoomControl(this IHtmlHelper helper, IxvoTran.Diagramming.Mvc.ZoomControl control,
       string initFunction, IDictionary<string, object> htmlAttributes)
     {
-        control.htmlAttributes = htmlAttributes;
+        control.InputAttributes = htmlAttributes;
       return ZoomControlHelper(control, initFunction);
     }  
 
@@ -195,7 +195,7 @@ namespace IxvoTran.Diagramming.Mvc
       IDictionary<string, object> htmlAttributes)
     {
         var control = new ZoomControl(id, diagramViewId);
-        control.htmlAttributes = htmlAttributes;         
+        control.InputAttributes = htmlAttributes;         
         return Generate(control);
     }
 
@@ -205,7 +205,7 @@ namespace IxvoTran.Diagramming.Mvc
     /// </summary>
     private static IHtmlContent ZoomControlHelper(ZoomControl control, IDictionary<string, object> htmlAttributes)
     {        
-        control.htmlAttributes = htmlAttributes;  
+        control.InputAttributes = htmlAttributes;  
         return Generate(control);
     }
 
@@ -232,7 +232,7 @@ namespace IxvoTran.Diagramming.Mvc
       // References come before the inline script. Deferring to the load event also lets them
       // finish loading before create is called.
       if (control.AddScriptReferences)
-        sb.Append(control.ScriptReferences());
+        sb.Append(control.GetScriptReferences());
       sb.Append("<script type=\"text/javascript\">");      
       sb.Append("window.addEventListener('load', function(){");
       sb.Append(String.Format("var control = IxvoTran.Controls.ZoomControl.create(document.getElementById('{0}'));", control.Id));

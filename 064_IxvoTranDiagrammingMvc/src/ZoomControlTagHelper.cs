@@ -53,14 +53,14 @@ namespace IxvoTran.Diagramming.Mvc
                 // Replaces any attributes the control already had, so a supplied Component loses
                 // its earlier HTML attributes when Style is set. An empty or null Style leaves
                 // them untouched.
-                helper.m_HtmlAttributes = new Dictionary<string, object>();
-                helper.m_HtmlAttributes.Add("style", Style);
+                helper.InputAttributes = new Dictionary<string, object>();
+                helper.InputAttributes.Add("style", Style);
             }
 
             // An empty tag name drops the ixvotran-zoomcontrol element itself, so only the
             // control's generated markup reaches the page.
             output.TagName = "";
-            output.Content.SetHtmlContent(helper.Generate());
+            output.Content.SetHtmlContent(ZoomControlExtensions.Generate(helper));
         }
     }
 }

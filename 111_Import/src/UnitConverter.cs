@@ -12,6 +12,9 @@ internal static class UnitConverter
 
     static internal long ScreenDpi()
     {
+        // user32/gdi32 stand on Windows alone; elsewhere the screen is taken at 96 dpi, as when the call is refused.
+        if (!OperatingSystem.IsWindows())
+            return (long)96;
         try
         {
             IntPtr hwnd = NativeMethods.GetActiveWindow();

@@ -23,6 +23,17 @@ namespace IxvoTran.Json
 		}
 
 		/// <summary>
+		/// Creates an object holding the entries of the dictionary, named by their keys.
+		/// </summary>
+		public static JsonObject FromDictionary<TKey, TValue>(IDictionary<TKey, TValue> dictionary)
+		{
+			JsonObject result = new JsonObject();
+			foreach (KeyValuePair<TKey, TValue> entry in dictionary)
+				result.Add(entry.Key.ToString(), entry.Value);
+			return result;
+		}
+
+		/// <summary>
 		/// Adds a named value; a .NET value is wrapped in a JsonValue. A name already present
 		/// gets the new value.
 		/// </summary>

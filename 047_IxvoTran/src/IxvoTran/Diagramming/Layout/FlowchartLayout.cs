@@ -104,7 +104,7 @@ namespace IxvoTran.Diagramming.Layout
 				g.AnchorPoint = new Point(x, y);
 				foreach (LayoutItemBase edge in g.layers)
 				{
-					if (edge.Item is DiagramLink link && !link.IsReflexive())
+					if (edge.Item is DiagramLink link && !link.IsReflexive)
 					{
 						// Records whether each link was cascading, then makes it a single-segment
 						// bezier so RefreshPositions can set its points freely. The original shape
@@ -418,7 +418,7 @@ namespace IxvoTran.Diagramming.Layout
 					{
 						foreach (LayoutItemBase edge in g.layers)
 						{
-							if (edge.Item is DiagramLink link && !link.IsReflexive())
+							if (edge.Item is DiagramLink link && !link.IsReflexive)
 							{
 								optimizedLinks[link] = link.Shape == LinkShape.Cascading;
 								link.AutoRoute = false;

@@ -173,7 +173,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// Starts the animations for all parts and returns at once; the links are finished later,
 		/// from the completion handlers.
 		/// </summary>
-		internal override void ApplyAnimatedArrangement(Diagram diagram, DiagramLayout graph, IDiagramModel[] graphs, Animations.AnimationOptions animationOptions, double x, double y)
+		internal override void ApplyAnimatedArrangement(Diagram diagram, DiagramLayout graph, IDiagramModel[] graphs, IxvoTran.Animations.AnimationOptions animationOptions, double x, double y)
 		{
 			var context = new LayoutAnimationContext
 			{

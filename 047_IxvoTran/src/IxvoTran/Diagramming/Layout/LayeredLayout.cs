@@ -548,7 +548,7 @@ namespace IxvoTran.Diagramming.Layout
 						// Reflexive links are skipped so they keep their own routing. Every other
 						// link is reset to a single-segment Bezier before positions are refreshed,
 						// and TransformLinks then builds the final shape.
-						if (!link.IsReflexive())
+						if (!link.IsReflexive)
 						{
 							link.AutoRoute = false;
 							link.Shape = LinkShape.Bezier;
@@ -603,7 +603,7 @@ namespace IxvoTran.Diagramming.Layout
 							var link = gl.Item as DiagramLink;
 							if (link != null)
 							{
-								if (!link.IsReflexive())
+								if (!link.IsReflexive)
 								{
 									link.AutoRoute = false;
 									link.Shape = LinkShape.Bezier;

@@ -266,7 +266,7 @@ namespace IxvoTran.Diagramming.Layout
 		{
 			// The graph context is created after this runs, so margins, lists and the undo scope
 			// are ready before any node is positioned.
-			diagram.UpdateRuntimeIndices(null);
+			diagram.UpdateRuntimeIndices();
 			millimeterScale = Constants.GetMillimeter(diagram.MeasureUnit);
 			// Groups stay disabled for the whole run and are re-enabled in EndArrange2 under the
 			// same KeepGroupLayoutEnabled check. Both checks must read the same value, or the
@@ -274,7 +274,7 @@ namespace IxvoTran.Diagramming.Layout
 			if (!KeepGroupLayoutEnabled)
 				diagram.DisabledGroups = true;
 
-			diagram.UndoManager.OnStartLayout(Name);
+			diagram.UndoManager.StartComposite(Name);
 			// The placement cursors start at the margins. The first graph's top-left corner
 			// therefore lands at (Margins.Width, Margins.Height).
 			maxX = mSize.Width;
@@ -349,10 +349,10 @@ namespace IxvoTran.Diagramming.Layout
 					diagram.Bounds = diagRect;
 			}
 
-			// Pairs with OnStartLayout in BeginArrange2. Passing false leaves the layout undo
+			// Pairs with StartComposite in BeginArrange2. Passing false leaves the layout undo
 			// record open for the caller to close.
 			if (writeToUndoManager)
-				diagram.UndoManager.OnEndLayout();
+				diagram.UndoManager.CommitComposite();
 
 			if (!KeepGroupLayoutEnabled)
 				diagram.DisabledGroups = false;
@@ -686,8 +686,8 @@ namespace IxvoTran.Diagramming.Layout
 							dlink.EndPoint = dlink.DestinationConnection.NearestAnchorPoint(
 								dlink.EndPoint, ref destinationAnchor);
 
-							dlink.SetOrgnAnchor(originAnchor);
-							dlink.SetDestAnchor(destinationAnchor);
+							dlink.SetOriginAnchorIndex(originAnchor);
+							dlink.SetDestinationAnchorIndex(destinationAnchor);
 
 							// After anchors are reassigned, layoutNode stays false, and that flag
 							// is passed to SaveEndRelative for links ending inside a hiding
@@ -1697,7 +1697,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// <value>A <see cref="Size"/> that specifies the horizontal and vertical margins.</value>
 		[System.ComponentModel.Category("Settings")]
 		[System.ComponentModel.Description("The distance between the top-left corner of the smallest rectangle containing the arranged diagram and the top-left point of the document bounds.")]
-		[System.ComponentModel.TypeConverter(typeof(SizeFConverter))]
+		[System.ComponentModel.TypeConverter(typeof(System.Drawing.SizeFConverter))]
 		public Size Margins
 		{
 			get { return mSize; }

@@ -144,7 +144,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// <summary>
 		/// The animation settings are ignored; the routing runs at once, without animation.
 		/// </summary>
-		internal override bool ArrangeAnimatedCore(Diagram diagram, DiagramItemCollection items, int animationRate, Animations.AnimationType animType, Animations.EasingType easingType, double ignored1, double ignored2)
+		internal override bool ArrangeAnimatedCore(Diagram diagram, DiagramItemCollection items, int animationRate, IxvoTran.Animations.AnimationType animType, IxvoTran.Animations.EasingType easingType, double ignored1, double ignored2)
 		{
 			return ArrangeCore(diagram, items, ignored1, ignored2);
 		}

@@ -100,7 +100,7 @@ namespace IxvoTran.Diagramming.Layout
 			// polyline before the positions are refreshed. Reflexive links keep their shape.
 			foreach (DiagramLink link in diagram.Links)
 			{
-				if (!link.IsReflexive())
+				if (!link.IsReflexive)
 				{
 					link.AutoRoute = false;
 					link.Shape = LinkShape.Polyline;
@@ -146,7 +146,7 @@ namespace IxvoTran.Diagramming.Layout
 					{
 						foreach (LayoutItemBase edge in g.layers)
 						{
-							if (edge.Item is DiagramLink link && !link.IsReflexive())
+							if (edge.Item is DiagramLink link && !link.IsReflexive)
 							{
 								link.AutoRoute = false;
 								link.Shape = LinkShape.Polyline;

@@ -1051,7 +1051,7 @@ namespace IxvoTran.Diagramming.Import
                 if (Style == "linear")
                     return new LinearGradientBrush(StartColor, EndColor, Angle);
 
-                var b = new PathGradientBrush(GraphicsFactory.CreatePath());
+                var b = new PathGradientBrush(new MauiGraphicsPath());
                 b.Colors = new[] { EndColor, StartColor };
                 return b;
             }

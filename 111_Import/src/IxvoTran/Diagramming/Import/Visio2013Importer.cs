@@ -10,6 +10,9 @@ using Microsoft.Maui.Graphics.Converters;
 
 namespace IxvoTran.Diagramming.Import
 {
+	// The importer's own shape record (global namespace), not the core's IxvoTran.Diagramming.ShapeData.
+	using ShapeData = global::ShapeData;
+
 	/// <summary>
 	/// Imports Visio 2013 .vsdx files.
 	/// </summary>
@@ -520,7 +523,7 @@ namespace IxvoTran.Diagramming.Import
 							pts.Insert(0, center);
 						}
 						var ptr = pts.ToArray();
-						var m = Drawing.GraphicsFactory.CreateMatrix();
+						var m = new Drawing.MauiMatrix();
 
 						// The rotation is around the pin, with radians converted to degrees and
 						// negated for the flipped Y axis.
@@ -648,7 +651,7 @@ namespace IxvoTran.Diagramming.Import
 
 					if (rotationAngle != 0)
 					{
-						node.RotationAngle = rotationAngle;
+						node.RotationAngle = (float)rotationAngle;
                     }
 
 					// Known master names are mapped to built-in shape IDs. Otherwise the master

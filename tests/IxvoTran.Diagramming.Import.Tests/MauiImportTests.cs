@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using IxvoTran.Diagramming.Import;
+using Xunit;
+
+// 111's importers over the MAUI core: an import reads the package it is given, then stops where the
+// first page (a Diagram) is made, at the core's hidden StringDecoder table.
+public class MauiImportTests
+{
+	[Fact]
+	public void DrawImportReadsPackageThenStopsAtHiddenTable()
+	{
+		string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".odg");
+		const string office = "urn:oasis:names:tc:opendocument:xmlns:office:1.0";
+		const string draw = "urn:oasis:names:tc:opendocument:xmlns:drawing:1.0";
+		using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+		{
+			Write(zip, "styles.xml", "<office:document-styles xmlns:office='" + office + "'/>");
+			Write(zip, "content.xml", "<office:document-content xmlns:office='" + office + "' xmlns:draw='" + draw +
+				"'><office:body><office:drawing><draw:page draw:name='P1'/></office:drawing></office:body></office:document-content>");
+		}
+		try
+		{
+			Exception e = Assert.ThrowsAny<Exception>(() => new DrawImporter().Import(path));
+			Assert.IsType<TypeInitializationException>(e);
+			Assert.Contains("DiagramPage", e.StackTrace);
+			// A package without content.xml fails before any page is made.
+			File.Delete(path);
+			using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+				Write(zip, "styles.xml", "<x/>");
+			Assert.IsNotType<TypeInitializationException>(Assert.ThrowsAny<Exception>(() => new DrawImporter().Import(path)));
+		}
+		finally
+		{
+			File.Delete(path);
+		}
+	}
+
+	static void Write(ZipArchive zip, string name, string xml)
+	{
+		using (StreamWriter w = new StreamWriter(zip.CreateEntry(name).Open()))
+			w.Write(xml);
+	}
+}
