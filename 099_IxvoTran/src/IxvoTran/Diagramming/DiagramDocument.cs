@@ -4,6 +4,10 @@ using System.ComponentModel;
 using System.IO;
 using System.Xml;
 using IxvoTran.Diagramming.Components;
+#if MAUI
+using System.Collections;
+using IxvoTran.Json;
+#endif
 
 namespace IxvoTran.Diagramming
 {
@@ -181,6 +185,62 @@ namespace IxvoTran.Diagramming
 		}
 
 		#endregion
+
+#if MAUI
+		#region JSON
+
+		// Written for 064's TabbedDiagramView (the ASP.NET Core MVC view), which sends the
+		// document to its client and reads it back from the post in one object with its own
+		// settings: the pages stand in a "pages" array, each saved through its diagram's JSON with
+		// a context of its own (its items' ids and tag handlers are the page's), as they are read.
+
+		/// <summary>
+		/// Adds the pages to a JSON object as a "pages" array, each page's diagram with its title,
+		/// in the context's format.
+		/// </summary>
+		public void SaveToJsonObject(JsonObject obj, JsonPersistContext context)
+		{
+			ArrayList pageArr = new ArrayList();
+			foreach (DiagramPage page in pages)
+			{
+				JsonObject pageObj = new JsonObject();
+				page.SaveToJson(pageObj, new JsonPersistContext(page, context.FileVersion));
+				pageObj.Add("title", page.Title);
+				pageArr.Add(pageObj);
+			}
+			obj.Add("pages", new JsonValue(pageArr));
+		}
+
+		/// <summary>
+		/// Replaces the pages by those of the "pages" array SaveToJsonObject wrote; each page is
+		/// read with a context of its own, which creates its items.
+		/// </summary>
+		public void LoadFromJsonObject(JsonObject obj)
+		{
+			loading = true;
+			try
+			{
+				pages.Clear();
+				if (obj.GetValue("pages") != null)
+				{
+					foreach (JsonObject pageObj in obj["pages"].ToArrayList())
+					{
+						DiagramPage page = new DiagramPage();
+						page.LoadFromJson(pageObj, new JsonPersistContext(page, JsonPersistContext.LatestFormat));
+						page.Title = (string)pageObj.GetValue("title");
+						pages.Add(page);
+					}
+				}
+				dirty = false;
+			}
+			finally
+			{
+				loading = false;
+			}
+		}
+
+		#endregion
+#endif
 
 		#region Pages
 
