@@ -18,7 +18,7 @@ namespace ValmeZo
     /// document is created or opened, and read again when its file changes (ReloadCatalogIfNeeded).
     /// </summary>
     [SDL("DASHBOARD")]
-    public class Dashboard : IDashboard, ICatalogLoader, IContainer<IReportBase>
+    public class Dashboard : IDashboard, ICatalogLoader, IContainer<IReportBase>, ISaveable
     {
         /// <summary>
         /// Raised when a dashboard being opened can't read its catalog (see the arguments).
@@ -41,6 +41,7 @@ namespace ValmeZo
         public bool ShowCatalog { get; set; } = true;
         public bool AdmiteDataInput { get; set; }
         public ChartPalette DefaultChartPalete { get; set; }
+        public FontProperties FontProperties { get; set; }
         public ConnectionMode ConnectionMode { get; set; }
         /// <summary>
         /// The data source the user chose for this document (used in the Custom connection mode).
@@ -53,7 +54,22 @@ namespace ValmeZo
         /// Where the document was opened from or last saved (null while it is new).
         /// </summary>
         [JsonIgnore]
-        public ReportDefinition ReportDefinition { get; set; }
+        public ReportDefinition ReportDefinition
+        {
+            get => _ReportDefinition;
+            set
+            {
+                if (_ReportDefinition == value) return;
+                _ReportDefinition = value;
+                LocationChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+        ReportDefinition _ReportDefinition;
+
+        /// <summary>
+        /// Raised when the document's place changes (it is saved somewhere else).
+        /// </summary>
+        public event EventHandler LocationChanged;
         [JsonIgnore]
         public bool IsReadOnly { get; set; }
         /// <summary>
@@ -78,6 +94,11 @@ namespace ValmeZo
             CatalogDefinition = catalogDefinition;
             ReloadCatalog();
         }
+
+        /// <summary>
+        /// Where the document is (null while it is new).
+        /// </summary>
+        public IFileLocation ActualLocation() => ReportDefinition?.Location;
 
         public string Nombre => ReportDefinition == null ? Language.Literals.NewReport
             : ReportDefinition.Name.IsNullOrEmpty() ? ReportDefinition.Location.FileNameWithoutExtension() : ReportDefinition.NameWithoutOrderString;

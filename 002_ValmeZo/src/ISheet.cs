@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace ValmeZo
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace ValmeZo
     public interface ISheet
     {
         IReport Report { get; }
+        string Guid { get; }
+        List<DataPanel> Paneles { get; }
     }
 }

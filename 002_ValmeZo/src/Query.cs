@@ -1,5 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
+using Newtonsoft.Json;
 using Sydadex.Sql;
 
 namespace ValmeZo
@@ -12,13 +14,36 @@ namespace ValmeZo
     public partial class Query
     {
         public ICommonCatalog Catalog { get; set; }
-        public QueryColumnCollection Columns { get; set; } = new QueryColumnCollection();
+        QueryColumnCollection _Columns;
+        public QueryColumnCollection Columns
+        {
+            get => _Columns;
+            set
+            {
+                _Columns = value;
+                if (value != null) value.Query = this;
+            }
+        }
         public MultiPredicate Predicates { get; set; } = new MultiPredicate();
         public TopFilter TopFilter { get; set; } = new TopFilter();
 
-        public Query() { }
+        /// <summary>
+        /// Whether the query returns its rows as they are, not grouped by its dimensions.
+        /// </summary>
+        public bool IsSelectAll { get; set; }
+        public bool IsBundled { get; set; }
 
-        public Query(ICommonCatalog catalog) => Catalog = catalog;
+        /// <summary>
+        /// The panel the query is of (set when the panel takes it).
+        /// </summary>
+        [JsonIgnore]
+        public DataPanel Panel { get; internal set; }
+
+        public int NumIndicadores => Columns.Indicadores.Count();
+
+        public Query() => Columns = new QueryColumnCollection();
+
+        public Query(ICommonCatalog catalog) : this() => Catalog = catalog;
 
         public event EventHandler FinalFilterChanged;
 

@@ -14,6 +14,10 @@ namespace ValmeZo
         public string Name { get; set; }
         public bool IsVisible { get; set; }
         public List<Sheet> Sheets { get; set; } = new List<Sheet>();
+        /// <summary>
+        /// The report's own filters, over all its sheets.
+        /// </summary>
+        public MultiPredicate Predicates { get; set; } = new MultiPredicate();
 
         Dashboard _Dashboard;
         public Dashboard Dashboard => _Dashboard;
@@ -32,6 +36,17 @@ namespace ValmeZo
             Sheets.Add(sheet);
             return sheet;
         }
+
+        /// <summary>
+        /// Puts a sheet in the report at that place (Sheets.Count: last).
+        /// </summary>
+        public void InsertSheet(Sheet sheet, int index)
+        {
+            sheet.Link(this);
+            Sheets.Insert(index, sheet);
+        }
+
+        public void RemoveSheet(Sheet sheet) => Sheets.Remove(sheet);
 
         /// <summary>
         /// A copy of the report with new identifiers, put after it in its dashboard.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Sydadex.Sql;
 
 namespace ValmeZo
@@ -72,6 +73,41 @@ namespace ValmeZo
             Paneles.Add(panel);
             return panel;
         }
+
+        /// <summary>
+        /// Makes this the sheet its report shows.
+        /// </summary>
+        public void SetSelected()
+        {
+            foreach (var s in _Report?.Sheets ?? new List<Sheet> { this }) s.EsVisible = s == this;
+        }
+
+        /// <summary>
+        /// Forgets the rows selected in each panel.
+        /// </summary>
+        public void ClearSelection()
+        {
+            foreach (var p in Paneles)
+            {
+                p.RowsSeleccionadas = null;
+                p.ValoresSeleccionados = null;
+            }
+        }
+
+        /// <summary>
+        /// Puts the panels in the order the layout shows them (after a panel was moved in it);
+        /// those it doesn't show follow.
+        /// </summary>
+        public void UpdatePanelsFromLayout()
+        {
+            var shown = Terminals(Layout).Select(l => l.DataPanel).Where(p => p != null).Distinct().ToList();
+            Paneles = shown.Concat(Paneles.Except(shown)).ToList();
+        }
+
+        static IEnumerable<Layout> Terminals(Layout layout) =>
+            layout == null ? Enumerable.Empty<Layout>()
+            : layout.Orientation == LayoutOrientation.Terminal ? new[] { layout }
+            : layout.Items.EmptyIfNull().OfType<Layout>().SelectMany(Terminals);
 
         public override string ToString() => Nombre;
     }

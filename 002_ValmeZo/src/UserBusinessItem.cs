@@ -1,3 +1,4 @@
+using System.Linq;
 using Sydadex.Sql;
 
 namespace ValmeZo
@@ -19,5 +20,19 @@ namespace ValmeZo
             Name = item?.Name;
             Definition = item?.Definition;
         }
+
+        /// <summary>
+        /// A folder's items: adding one puts it last, inserting puts it before another.
+        /// </summary>
+        public void AddItem(UserBusinessItem item) => InsertItem(item, null);
+
+        public void InsertItem(UserBusinessItem item, UserBusinessItem indexItem)
+        {
+            var items = Items.EmptyIfNull().ToList();
+            Dashboard.InsertInto(items, item, indexItem);
+            Items = items;
+        }
+
+        public void RemoveItem(UserBusinessItem item) => Items = Items.EmptyIfNull().Where(i => i != item).ToList();
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using ValmeZo;
 using DorsaVel;
 using System.Windows.Media;
@@ -7,7 +6,7 @@ using System.Windows.Media;
 namespace BellaLin
 {
     /// <summary>
-    /// Maps each panel type to the 32x32 icon shown for it, and to its family.
+    /// Maps each panel type to the 32x32 icon shown for it.
     /// </summary>
     public static class ExtensionesDePanelType
     {
@@ -107,52 +106,6 @@ namespace BellaLin
                 default:
                     throw new ArgumentOutOfRangeException(nameof(tipo));
             }
-        }
-
-        /// <summary>
-        /// The family a panel type belongs to (the tree map is drawn as a map).
-        /// </summary>
-        public static PanelSuperType SuperType(this PanelType tipo)
-        {
-            switch (tipo)
-            {
-                case PanelType.Table: case PanelType.DynamicTable: case PanelType.PivotTable: case PanelType.HierarchicalTable: case PanelType.CardView:
-                    return PanelSuperType.Table;
-                case PanelType.Bars: case PanelType.BarsStacked: case PanelType.BarsFullStacked:
-                case PanelType.BarsHorizontal: case PanelType.BarsHorizontalStacked: case PanelType.BarsHorizontalFullStacked:
-                    return PanelSuperType.Bar;
-                case PanelType.Areas: case PanelType.AreasStacked: case PanelType.AreasFullStacked:
-                case PanelType.AreasCorved: case PanelType.AreasCorvedStacked: case PanelType.AreasCorvedFullStacked: case PanelType.AreasStep:
-                    return PanelSuperType.Area;
-                case PanelType.Line: case PanelType.LineCorved: case PanelType.LineStep:
-                    return PanelSuperType.Line;
-                case PanelType.Pie: case PanelType.Donut: case PanelType.NestedDonut:
-                    return PanelSuperType.Pie;
-                case PanelType.PointsXY: case PanelType.Bubble:
-                    return PanelSuperType.PointsXY;
-                case PanelType.GaugeLeft: case PanelType.GaugeRight: case PanelType.GaugeSemiCircle: case PanelType.GaugeFullCircle: case PanelType.GaugeCar:
-                    return PanelSuperType.Gauge;
-                case PanelType.Funnel:
-                    return PanelSuperType.Funnel;
-                case PanelType.Stock: case PanelType.CandleStick:
-                    return PanelSuperType.Stock;
-                case PanelType.MapCircular: case PanelType.MapColorized: case PanelType.TreeMap:
-                    return PanelSuperType.Map;
-                case PanelType.DateSelector:
-                    return PanelSuperType.Selector;
-                case PanelType.Scheduler:
-                    return PanelSuperType.Scheduler;
-                default:
-                    return PanelSuperType.Undefined;
-            }
-        }
-
-        /// <summary>
-        /// The first panel type of a family.
-        /// </summary>
-        public static PanelType DefaultPanelType(this PanelSuperType superTipo)
-        {
-            return Enum.GetValues(typeof(PanelType)).Cast<PanelType>().First(t => t.SuperType() == superTipo);
         }
     }
 }

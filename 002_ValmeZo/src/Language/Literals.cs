@@ -33,6 +33,7 @@ namespace ValmeZo.Language
         public static string AskWantDeleteConnectionParameterBetweenQuotes => "Do you want to delete connection '{0}'?";
         public static string AskWantDeleteTheLicenseCurrentlyUsing => "Do you want to delete the license currently using?";
         public static string AskWantDeleteTheReportParameterBetweenQuotes => "Do you want to delete the report '{0}'?";
+        public static string AskWantDeleteTheSheetParameterBetweenQuotes => "Do you want to delete the sheet '{0}'?";
         public static string AskWantRemoveParameterParameterBetweenQuotes => "Do you want to remove {0} '{1}'?";
         public static string AskWantToDeleteTheFolderParameterBetweenQuotesAndAllItsContents => "Do you want to delete the folder '{0}' and all its contents?";
         public static string AskWantToExecuteTheFollowingCommand => "Do you want to execute the following command?";
@@ -302,6 +303,7 @@ namespace ValmeZo.Language
         public static string TheArgumentParameterCouldNotBeAssignedToTheMethodParameterBecauseItDoesNotExistInThePath => "The argument {0} could not be assigned to the method {1} because it does not exist in the path";
         public static string TheBusinessItemLowerCase => "The business item lower case";
         public static string TheCatalogPathCannotBeLeftBlank => "The catalog path cannot be left blank";
+        public static string TheChartNeedsADimensionAndAnIndicator => "The chart needs a visible dimension and a visible indicator";
         public static string TheDatabaseWillThenBeUpdated => "The database will then be updated";
         public static string TheFileParameterBetweenQuotesDoesNotExists => "The file '{0}' does not exists";
         public static string TheFolderLowerCase => "The folder lower case";
@@ -322,6 +324,8 @@ namespace ValmeZo.Language
         public static string TheReferenceToThePanelManagerHasBeenLost => "The reference to the panel manager has been lost";
         public static string TheRegistrationCouldNotBeCompleted => "The registration could not be completed";
         public static string TheReportsDoNotUseTheSameCatalogs => "The reports do not use the same catalogs";
+        public static string TheResultDoesNotHoldTheColumnParameter => "The result does not hold the column {0}";
+        public static string TheSchedulerNeedsADateDimension => "The scheduler needs a date dimension";
         public static string TheSelectedFileDoesNotContainAnyReport => "The selected file does not contain any report";
         public static string TheSelectedFileIsTheSameOneCurrentlyOpen => "The selected file is the same one currently open";
         public static string TheSourceTableAndDestinationTableFieldsMustBeFilledBothOrEmptyBoth => "The source table and destination table fields must be filled both or empty both";

@@ -10,9 +10,17 @@ namespace ValmeZo.Model
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected void OnPropertyChanged([CallerMemberName] string propertyName = null) =>
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            RaiseCommandsCanExecuteChanged();
+        }
 
-        protected void RaisePropertyChanged([CallerMemberName] string propertyName = null) => OnPropertyChanged(propertyName);
+        public void RaisePropertyChanged([CallerMemberName] string propertyName = null) => OnPropertyChanged(propertyName);
+
+        /// <summary>
+        /// Tells the commands whose state the change may alter to be asked again (none here).
+        /// </summary>
+        protected virtual void RaiseCommandsCanExecuteChanged() { }
     }
 }

@@ -34,5 +34,21 @@ namespace Sydadex.Sql
             items == null || others == null ? items == null && others == null : items.SequenceEqual(others);
 
         public static bool IsIn<T>(this T item, IEnumerable<T> items) => items.EmptyIfNull().Contains(item);
+
+        public static void AddIfNotExists<T>(this IList<T> list, T item)
+        {
+            if (!list.Contains(item)) list.Add(item);
+        }
+
+        /// <summary>
+        /// Puts the item just after another one (moving it there if it is in the list already);
+        /// last when the other one is not in the list.
+        /// </summary>
+        public static void AddOrMoveAfter<T>(this IList<T> list, T item, T after)
+        {
+            list.Remove(item);
+            var index = list.IndexOf(after);
+            list.Insert(index < 0 ? list.Count : index + 1, item);
+        }
     }
 }
