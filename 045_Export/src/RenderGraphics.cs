@@ -1,3 +1,4 @@
+extern alias Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,19 +17,19 @@ using IImage = Microsoft.Maui.Graphics.IImage;
 
 internal class RenderGraphics : MauiGraphics, IGraphics, IDisposable
 {
-    static internal readonly string VisioNamespaceUri = "http://schemas.microsoft.com/office/visio/2012/main";
-    static internal XmlNamespaceManager xmlNamespaces = null;
+    static internal readonly string XmlNamespace = "http://schemas.microsoft.com/office/visio/2012/main";
+    static internal XmlNamespaceManager NamespaceManager = null;
     static readonly CultureInfo Culture = CultureInfo.InvariantCulture;
-    static internal GraphicsUnit defaultUnit = GraphicsUnit.Millimeter;
-    static internal readonly long initialTicks = GraphicsExtensions.GetDefaultDpi();
+    static internal GraphicsUnit TextUnit = GraphicsUnit.Millimeter;
+    static internal readonly long DisplayDpi = GraphicsExtensions.GetDefaultDpi();
     static internal int maxItems = 1000;
 
     private readonly MeasureUnit inchUnits;
 
     /// <summary>
-    /// Stays false until xmlNamespaces is assigned, because it starts as null.
+    /// Stays false until NamespaceManager is assigned, because it starts as null.
     /// </summary>
-    public static bool HasNamespaceManager => !GraphicsExtensions.IsNull(xmlNamespaces);
+    public static bool HasNamespaceManager => !GraphicsExtensions.IsNull(NamespaceManager);
 
     internal double ToInches(double value)
     {
@@ -99,11 +100,11 @@ internal class RenderGraphics : MauiGraphics, IGraphics, IDisposable
     /// Returns null when the bitmap context cannot be built, so callers must check the result.
     /// Width and height are truncated to int, so 100.7 becomes 100.
     /// </summary>
-    public static RenderGraphics CreateForSize(Rect bounds)
+    public static RenderGraphics Create(Rect bounds)
     {
         try
         {
-            var ctx = new SkiaBitmapExportContextEx((int)bounds.Width, (int)bounds.Height, (float)IxvoTran.Utilities.MauiPointScale, 72, true, true);
+            var ctx = new SkiaBitmapExportContextEx((int)bounds.Width, (int)bounds.Height, (float)Common::IxvoTran.Utilities.MauiPointScale, 72, true, true);
             return new RenderGraphics(((BitmapExportContext)ctx).Canvas, ctx);
         }
         catch (System.Exception)
@@ -217,7 +218,7 @@ internal class RenderGraphics : MauiGraphics, IGraphics, IDisposable
             );
     }
 
-    internal void ApplyXmlToAll(XmlElement root, Rect bounds, int page, params Func<XmlElement, Rect, int, ExportShape, string>[] pageElementExporters)
+    internal void RenderContents(XmlElement root, Rect bounds, int page, params Func<XmlElement, Rect, int, ExportShape, string>[] pageElementExporters)
     {
         ApplyXmlToMatching(
             (ExportShape e) => true,

@@ -1,4 +1,9 @@
+#if MAUI
+// 045's MAUI PdfExporter takes these sizes as MAUI sizes (built into IxvoTran.Diagramming.Export, net10.0).
+using SizeF = Microsoft.Maui.Graphics.Size;
+#else
 using System.Drawing;
+#endif
 
 namespace IxvoTran.Pdf
 {

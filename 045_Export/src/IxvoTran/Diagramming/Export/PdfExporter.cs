@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using IxvoTran.Drawing;
+using IxvoTran.Pdf;
 using SkiaSharp;
 using Rect = Microsoft.Maui.Graphics.Rect;
 using Size = Microsoft.Maui.Graphics.Size;
@@ -101,12 +102,12 @@ namespace IxvoTran.Diagramming.Export
         paperSize.Width - margins.Width, paperSize.Height - margins.Height);
       // renderOptions is instance state, and its Scale and VisibleRect are overwritten on each
       // export, so run one export per exporter at a time.
-      renderOptions.Scale = scaleFactor * 100;
+      renderOptions.Scale = (float)(scaleFactor * 100);
       // DiagramSize ignores AutoScale; only Scale counts here.
       if (PageSize == PageSize.DiagramSize)
       {
         scaleFactor = Scale / 100;
-        renderOptions.Scale = Scale;
+        renderOptions.Scale = (float)Scale;
       }
 
       // Numbering restarts at 1 for every diagram, so each page of a DiagramDocument counts only
@@ -138,7 +139,7 @@ namespace IxvoTran.Diagramming.Export
         SkiaCanvasEx skiaCanvas = new SkiaCanvasEx();
         skiaCanvas.Canvas = pageCanvas;
         MauiGraphics graphics = new MauiGraphics(skiaCanvas);
-        graphics.GraphicsType = GraphicsType.Pdf;
+        graphics.GraphicsType = GraphicsType.PDF;
         // Scale before translate, so the offset below is in diagram units and the tile's top-left
         // corner lands at the canvas origin.
         graphics.ScaleTransform(pageScale, pageScale);

@@ -433,7 +433,7 @@ public class Visio2013Exporter
 	{
 		// Runtime indices and link label positions are refreshed before reading, so that label
 		// placement and item order match the current diagram.
-		currDiagram.UpdateRuntimeIndices(null);
+		currDiagram.UpdateRuntimeIndices();
 		currDiagram.ArrangeLinkLabels();
 		DiagramItemCollection list = currDiagram.Items;
 		double width = currDiagram.Bounds.Width;
@@ -443,7 +443,7 @@ public class Visio2013Exporter
 		m_Mgr.AddNamespace("v", VISIO);
 		// RenderGraphics reads this static manager when it renders non-shape nodes, so it must be
 		// set before the shapes are processed.
-		RenderGraphics.m_Mgr = m_Mgr;
+		RenderGraphics.NamespaceManager = m_Mgr;
 
 		// Page 1 of the template is loaded for every page, because the prototype shapes are only
 		// looked up there.
@@ -938,7 +938,7 @@ public class Visio2013Exporter
 		cropping = currDiagram.MeasureUnit.Convert(cropping, MeasureUnit.WpfPoint, null);
 		// Without cropping, the image is placed inside imageRect by align. With cropping, the crop
 		// rectangle is limited to the image's pixel size and fitted.
-		Rect im_r = (cropping.IsEmpty ? InternalUtils.ImageRect(align, imageRect, new Microsoft.Maui.Graphics.Size(image.Width, image.Height)) : InternalUtils.ImageRect(ImageAlign.Fit, new Rect(cropping.Location, new Microsoft.Maui.Graphics.Size(Math.Min(cropping.Width, image.Width), Math.Min(cropping.Height, image.Height))), new Microsoft.Maui.Graphics.Size(image.Width, image.Height)));
+		Rect im_r = (cropping.IsEmpty ? GraphicsExtensions.AlignImageRect(align, imageRect, new Microsoft.Maui.Graphics.Size(image.Width, image.Height)) : GraphicsExtensions.AlignImageRect(ImageAlign.Fit, new Rect(cropping.Location, new Microsoft.Maui.Graphics.Size(Math.Min(cropping.Width, image.Width), Math.Min(cropping.Height, image.Height))), new Microsoft.Maui.Graphics.Size(image.Width, image.Height)));
 		imageRect = MeasureUnit.WpfPoint.Convert(imageRect, MeasureUnit.Inch, null);
 		im_r = MeasureUnit.WpfPoint.Convert(im_r, MeasureUnit.Inch, null);
 
@@ -1075,7 +1075,7 @@ public class Visio2013Exporter
 		size.Width += 20;
 		sn.Bounds = new Rect((Point)origin, size);
 		sn.Text = lab.Text;
-		sn.TextPadding = new IxvoTran.Drawing.Thickness(0, 0, 0, 0);
+		sn.TextPadding = new IxvoTran.Diagramming.Thickness(0, 0, 0, 0);
 		int ID = id++;
 		// The label node takes an ID here, because ProcessNodes looks the ID up in map_map and
 		// expects it to exist.
