@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using Sydadex.Sql;
 
@@ -86,14 +88,14 @@ namespace ValmeZo
         /// <summary>
         /// The type of the column's values in its panel's last result (null before it runs).
         /// </summary>
-        public System.Type DataType => Panel()?.DataTable?.Columns[AliasInterno]?.DataType;
+        public Type DataType => Panel()?.DataTable?.Columns[AliasInterno]?.DataType;
 
         /// <summary>
         /// Whether the column's item takes a list of values (a plain dimension), and that list:
         /// its distinct values in the catalog's database, in order.
         /// </summary>
         public bool TieneListaValores() => BusinessItem?.HasListOfValues() == true;
-        public System.Collections.Generic.List<object> ListOfValues() => BusinessItem.ListOfValues();
+        public List<object> ListOfValues() => BusinessItem.ListOfValues();
 
         public override string ToString() => Alias;
     }

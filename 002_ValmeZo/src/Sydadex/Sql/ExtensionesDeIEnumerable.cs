@@ -42,10 +42,12 @@ namespace Sydadex.Sql
 
         /// <summary>
         /// Puts the item just after another one (moving it there if it is in the list already);
-        /// last when the other one is not in the list.
+        /// last when the other one is not in the list; an item that is the other one and is in
+        /// the list stays where it is.
         /// </summary>
         public static void AddOrMoveAfter<T>(this IList<T> list, T item, T after)
         {
+            if (EqualityComparer<T>.Default.Equals(item, after) && list.Contains(item)) return;
             list.Remove(item);
             var index = list.IndexOf(after);
             list.Insert(index < 0 ? list.Count : index + 1, item);

@@ -29,7 +29,7 @@ namespace Sydadex.Sql
                 sb.Append(" FROM ").Append(TableText(first));
                 foreach (var t in tables.Skip(1))
                 {
-                    var join = Joins.FirstOrDefault(j => j.RightTable == t || j.LeftTable == t);
+                    var join = Joins.FirstOrDefault(j => Equals(j.RightTable, t) || Equals(j.LeftTable, t));
                     if (join == null)
                         sb.Append(" CROSS JOIN ").Append(TableText(t));
                     else

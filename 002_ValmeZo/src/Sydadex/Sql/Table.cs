@@ -22,5 +22,12 @@ namespace Sydadex.Sql
         public string FullName => Schema.IsNullOrEmpty() ? Name.EncorchetaSiToca() : $"{Schema.EncorchetaSiToca()}.{Name.EncorchetaSiToca()}";
 
         public override string ToString() => FullName;
+
+        /// <summary>
+        /// The same table (schema, name and alias): the tables of a definition read back are copies.
+        /// </summary>
+        public override bool Equals(object obj) => obj is Table t && t.FullName.EsIgualA(FullName) && t.TableAlias.EsIgualA(TableAlias);
+
+        public override int GetHashCode() => (FullName + " " + TableAlias).ToLowerInvariant().GetHashCode();
     }
 }

@@ -6,11 +6,14 @@ namespace Sydadex.Sql.Lambda
     /// <summary>
     /// An operation between two expressions: left op right.
     /// </summary>
+    [SDL("BINARY EXPRESSION")]
     public class BinaryExpression : IExpression
     {
-        public string Operator { get; }
-        public IExpression Left { get; }
-        public IExpression Right { get; }
+        public string Operator { get; set; }
+        public IExpression Left { get; set; }
+        public IExpression Right { get; set; }
+
+        public BinaryExpression() { }
 
         public BinaryExpression(string op, IExpression left, IExpression right)
         {

@@ -7,9 +7,12 @@ namespace Sydadex.Sql.Lambda
     /// A reference to a business item of a catalog: it reads what the item's definition reads and
     /// stands for that definition in SQL.
     /// </summary>
+    [SDL("BUSINESS ITEM EXPRESSION")]
     public class BusinessItemExpression : IExpression
     {
-        public IBusinessItem Item { get; }
+        public IBusinessItem Item { get; set; }
+
+        public BusinessItemExpression() { }
 
         public BusinessItemExpression(IBusinessItem item) => Item = item;
 

@@ -6,10 +6,13 @@ namespace Sydadex.Sql.Lambda
     /// <summary>
     /// A column of a table: alias.[column].
     /// </summary>
+    [SDL("COLUMN EXPRESSION")]
     public class ColumnExpression : IExpression
     {
         public ITable Table { get; set; }
         public string Column { get; set; }
+
+        public ColumnExpression() { }
 
         public ColumnExpression(ITable table, string column)
         {

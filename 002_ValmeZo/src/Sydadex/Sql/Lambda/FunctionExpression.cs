@@ -6,12 +6,15 @@ namespace Sydadex.Sql.Lambda
     /// <summary>
     /// A function call: name(arg, ...).
     /// </summary>
+    [SDL("FUNCTION EXPRESSION")]
     public class FunctionExpression : IExpression
     {
         static readonly string[] Aggregates = { "sum", "count", "avg", "min", "max", "countdistinct" };
 
-        public string Name { get; }
-        public List<IExpression> Arguments { get; }
+        public string Name { get; set; }
+        public List<IExpression> Arguments { get; set; }
+
+        public FunctionExpression() { }
 
         public FunctionExpression(string name, IEnumerable<IExpression> arguments)
         {

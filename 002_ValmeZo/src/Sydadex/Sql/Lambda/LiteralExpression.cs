@@ -6,9 +6,12 @@ namespace Sydadex.Sql.Lambda
     /// <summary>
     /// A number, a quoted string or a keyword, kept as written.
     /// </summary>
+    [SDL("LITERAL EXPRESSION")]
     public class LiteralExpression : IExpression
     {
-        public string Text { get; }
+        public string Text { get; set; }
+
+        public LiteralExpression() { }
 
         public LiteralExpression(string text) => Text = text;
 
