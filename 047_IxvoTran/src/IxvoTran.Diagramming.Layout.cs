@@ -139,7 +139,7 @@ internal class LinkLayoutItem2 : LayoutItemBase
         // AutoRoute is saved and silent rerouting turned off while control points are rewritten,
         // then restored, so the changes made here are not rerouted in between.
         bool autoRoute = link.AutoRoute;
-        link.SilentAutoRoute = false;
+        link.AutoRoute = false;
         // When attached by endIndex, only the first or last control point is moved; the rest of
         // the link keeps its shape.
         if (endIndex != -1)
@@ -168,11 +168,11 @@ internal class LinkLayoutItem2 : LayoutItemBase
             // the static SuppressArrange.
             if (!SuppressArrange)
             {
-                link.ArrangePoints(IxvoTran.Diagramming.Anchoring.Boundary);
+                link.AdjustLink(IxvoTran.Diagramming.Anchoring.Reassign);
             }
         }
-        link.SilentAutoRoute = autoRoute;
-        link.ResetCrossings();
+        link.AutoRoute = autoRoute;
+        link.UpdateIntersections();
         link.UpdateFromPoints();
     }
     public override void Refresh()
@@ -304,11 +304,11 @@ internal class LinkLayoutItem2 : LayoutItemBase
         {
             // Per-link cache stored in the link's runtime data; a missing value or one of another
             // type is replaced with a new Hashtable.
-            System.Collections.IDictionary values = ((IxvoTran.Diagramming.DiagramItem)link).GetData(IxvoTran.Diagramming.RuntimeDataKey.AllShortestPathsCoreCache) as System.Collections.IDictionary;
+            System.Collections.IDictionary values = ((IxvoTran.Diagramming.DiagramItem)link).RuntimeData[IxvoTran.Diagramming.RuntimeDataKey.AllShortestPathsCoreCache] as System.Collections.IDictionary;
             if (!((object)values is System.Collections.Hashtable))
             {
                 values = new System.Collections.Hashtable();
-                ((IxvoTran.Diagramming.DiagramItem)link).SetData(IxvoTran.Diagramming.RuntimeDataKey.AllShortestPathsCoreCache, values);
+                ((IxvoTran.Diagramming.DiagramItem)link).RuntimeData[IxvoTran.Diagramming.RuntimeDataKey.AllShortestPathsCoreCache] = values;
             }
             return values;
         }

@@ -179,6 +179,12 @@ internal interface ILayoutContext
   NodeCollection nodes { get; }
   EdgeCollection2 layers { get; }
   IDictionary properties { get; }
+  // The wrappers of the diagram's items, as LayoutGraphBuilder hands them to the adapters.
+  NodeCollection Nodes { get; }
+  System.Collections.Generic.List<IConnectorLink> LinkItems { get; }
+  System.Collections.Generic.Dictionary<IConnectorLink, System.Collections.Generic.List<IConnectorLink>> LinkGroups { get; }
+  ITreeMapNode GetNodeItem(IxvoTran.Diagramming.DiagramNode node, bool simplify, bool unsimplify, bool folders, bool groups, bool tables);
+  IConnectorLink GetLinkItem(IxvoTran.Diagramming.DiagramLink link, bool ignoreLoops, bool ignoreFolders, bool folders, bool groups, bool tables);
 }
 
 internal interface ILayoutHost

@@ -227,9 +227,10 @@ internal class NodeLayoutItem2 : LayoutElement {
             // Link items return early and never update appliedBounds.
             return;
         } else if (setBounds) {
-            this.node.SetLayoutBounds(new Microsoft.Maui.Graphics.Rect(this.bounds.X + offsetX, this.bounds.Y + offsetY, this.bounds.Width, this.bounds.Height));
+            this.node.SetBounds(new Microsoft.Maui.Graphics.Rect(this.bounds.X + offsetX, this.bounds.Y + offsetY, this.bounds.Width, this.bounds.Height), true, true);
         } else {
-            this.node.MoveWith(this.bounds.Left - this.appliedBounds.Left + offsetX, this.bounds.Top - this.appliedBounds.Top + offsetY);
+            Microsoft.Maui.Graphics.Rect current = this.node.Bounds;
+            this.node.SetBounds(current.Offset(this.bounds.Left - this.appliedBounds.Left + offsetX, this.bounds.Top - this.appliedBounds.Top + offsetY), true, true);
         }
 
         this.appliedBounds = this.bounds;
@@ -297,9 +298,11 @@ internal class NodeLayoutItem2 : LayoutElement {
             // For a merged group or container, the bounds are grown by a visitor over the attached
             // items, starting from the node's own and rotated bounds.
             if (this.keepGroups || this.node is IxvoTran.Diagramming.ContainerNode && this.keepContainers) {
-                BoundsVisitor visitor = new BoundsVisitor(this.bounds, rotatedBounds);
-                this.node.VisitAttachedItems((IxvoTran.Diagramming.Visitors.ItemVisitor)visitor);
-                this.bounds = visitor.Bounds;
+                if (this.node.SubordinateGroup != null) {
+                    foreach (IxvoTran.Diagramming.DiagramNode attached in this.node.SubordinateGroup.AttachedNodes) {
+                        this.bounds = this.bounds.Union(attached.GetBounds());
+                    }
+                }
             } else {
                 this.bounds = rotatedBounds;
             }
@@ -337,7 +340,7 @@ internal class NodeLayoutItem2 : LayoutElement {
 
             container = current as IxvoTran.Diagramming.ContainerNode;
             if (container != null && this.keepContainers) {
-                foreach (IxvoTran.Diagramming.DiagramNode child in (IxvoTran.Diagramming.ReadOnlyCollection<IxvoTran.Diagramming.DiagramNode>)container.Children) {
+                foreach (IxvoTran.Diagramming.DiagramNode child in container.Children) {
                     if (!unit.Contains(child)) {
                         unit.Add(child);
                     }
@@ -402,7 +405,7 @@ internal class NodeLayoutItem2 : LayoutElement {
 
             container = current as IxvoTran.Diagramming.ContainerNode;
             if (container != null && this.keepContainers) {
-                foreach (IxvoTran.Diagramming.DiagramNode child in (IxvoTran.Diagramming.ReadOnlyCollection<IxvoTran.Diagramming.DiagramNode>)container.Children) {
+                foreach (IxvoTran.Diagramming.DiagramNode child in container.Children) {
                     if (!unit.Contains(child)) {
                         unit.Add(child);
                     }
@@ -559,10 +562,10 @@ internal class NodeLayoutItem2 : LayoutElement {
                 item = (IxvoTran.Diagramming.DiagramItem)this.link;
             }
 
-            System.Collections.IDictionary layoutData = item.GetData(IxvoTran.Diagramming.RuntimeDataKey.LayoutData) as System.Collections.IDictionary;
+            System.Collections.IDictionary layoutData = item.RuntimeData[IxvoTran.Diagramming.RuntimeDataKey.LayoutData] as System.Collections.IDictionary;
             if (!(layoutData is System.Collections.Hashtable)) {
                 layoutData = (System.Collections.IDictionary)new System.Collections.Hashtable();
-                item.SetData(IxvoTran.Diagramming.RuntimeDataKey.LayoutData, (object)layoutData);
+                item.RuntimeData[IxvoTran.Diagramming.RuntimeDataKey.LayoutData] = layoutData;
             }
 
             return layoutData;
@@ -621,7 +624,8 @@ internal class NodeLayoutItem2 : LayoutElement {
     private void AnimateMove(IxvoTran.Animations.Animation animation, double progress) {
         Microsoft.Maui.Graphics.Point from = (Microsoft.Maui.Graphics.Point)animation.Options.FromValue;
         Microsoft.Maui.Graphics.Point to = (Microsoft.Maui.Graphics.Point)animation.Options.ToValue;
-        this.node.MoveInternal(from.X + (to.X - from.X) * progress, from.Y + (to.Y - from.Y) * progress);
+        Microsoft.Maui.Graphics.Rect current = this.node.Bounds;
+        this.node.SetBounds(new Microsoft.Maui.Graphics.Rect(from.X + (to.X - from.X) * progress, from.Y + (to.Y - from.Y) * progress, current.Width, current.Height), true, true);
     }
 
     /// <summary>
@@ -644,7 +648,7 @@ internal class NodeLayoutItem2 : LayoutElement {
                     from.Y + (to.Y - from.Y) * progress,
                     this.startWidth + (this.endWidth - this.startWidth) * progress,
                     this.startHeight + (this.endHeight - this.startHeight) * progress);
-            this.owner.node.SetBoundsAndInvalidate(frame);
+            this.owner.node.SetBounds(frame, true, true);
         }
     }
 }

@@ -429,8 +429,6 @@ namespace IxvoTran.Diagramming
 			}
 		}
 
-#if !MAUI
-		// The MAUI flavour builds no public layout (see the csproj).
 		/// <summary>
 		/// Awaits layout.ArrangeAsync(diagram) and completes with its bool result. A null layout
 		/// completes at once with false and starts no work.
@@ -505,7 +503,6 @@ namespace IxvoTran.Diagramming
 				builder.SetStateMachine(stateMachine);
 			}
 		}
-#endif
 
 		/// <summary>
 		/// Yields items in the rectangle topmost first. With the spatial index enabled, the index

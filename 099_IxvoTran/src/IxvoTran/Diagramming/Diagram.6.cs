@@ -139,6 +139,11 @@ namespace IxvoTran.Diagramming
         /// <summary>
         /// Specifies the current animated node's position.
         /// </summary>
-        AnimatedPosition
+        AnimatedPosition,
+
+        /// <summary>
+        /// Specifies a local storage for the shortest paths a layout computes over a link.
+        /// </summary>
+        AllShortestPathsCoreCache
     }
 }

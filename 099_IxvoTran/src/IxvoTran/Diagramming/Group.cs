@@ -282,6 +282,11 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		internal void UpdateAttachedItems()
 		{
+#if MAUI
+			// A layout places the attached nodes itself.
+			if (parent != null && parent.DisabledGroups)
+				return;
+#endif
 			foreach (Attachment attachment in attachments)
 			{
 				DiagramNode node = attachment.Node;

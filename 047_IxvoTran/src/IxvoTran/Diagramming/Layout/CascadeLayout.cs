@@ -147,7 +147,7 @@ namespace IxvoTran.Diagramming.Layout
 				if (layouter.Result != null)
 				{
 					List<IxvoTran.Diagramming.DiagramLink> links = new List<IxvoTran.Diagramming.DiagramLink>();
-					foreach (LayoutItemBase edge in layouter.Result.Edges)
+					foreach (LayoutItemBase edge in layouter.Result.Items)
 					{
 						// Only links that cross a node other than their own ends are collected for
 						// rerouting.
@@ -189,7 +189,7 @@ namespace IxvoTran.Diagramming.Layout
 							link.ControlPoints.AddRange(path);
 						}
 						else
-							link.ArrangePoints(Anchoring.Ignore);
+							link.AdjustLink(Anchoring.Ignore);
 
 						link.UpdateFromPoints();
 					}
@@ -204,7 +204,7 @@ namespace IxvoTran.Diagramming.Layout
 
 				if (link != null)
 				{
-					link.ArrangePoints(Anchoring);
+					link.AdjustLink(Anchoring);
 				}
 			}
 
@@ -241,7 +241,7 @@ namespace IxvoTran.Diagramming.Layout
 						if (--animationsToComplete == 0)
 						{
 							foreach (LayoutItemBase item in graph.layers)
-								item.FinishMove(x, y);
+								item.MoveBy(x, y);
 							if (--nodesToMove == 0)
 								RouteLinks(diagram, context, graphs);
 						}
@@ -281,7 +281,7 @@ namespace IxvoTran.Diagramming.Layout
 					if (dl == null || dn == null)
 						return false;
 
-					if (dl.Intersects(dn))
+					if (edge.IntersectsBounds(dn.GetRotatedBounds()))
 						return true;
 				}
 			}

@@ -399,10 +399,10 @@ namespace IxvoTran.Diagramming.Layout
 				// Move nodes back to their starting positions
 				foreach (NodeLayoutItem2 internalNode in settingsBefore.nodes)
 				{
-					internalNode.Node.SetBounds(
+					internalNode.Node.Bounds =
 						new Rect(
 							internalNode.Bounds.X, internalNode.Bounds.Y,
-							internalNode.Bounds.Width, internalNode.Bounds.Height));
+							internalNode.Bounds.Width, internalNode.Bounds.Height);
 				}
 
 				// Restore the starting link geometry.
@@ -444,9 +444,10 @@ namespace IxvoTran.Diagramming.Layout
 							   Point start = (Point)anim.Options.FromValue;
 							   Point end = (Point)anim.Options.ToValue;
 
-							   node.Node.Move(
+							   node.Node.Bounds = new Rect(
 								   start.X + (end.X - start.X) * progress,
-								   start.Y + (end.Y - start.Y) * progress);
+								   start.Y + (end.Y - start.Y) * progress,
+								   node.Node.Bounds.Width, node.Node.Bounds.Height);
 						   }));
 				}
 

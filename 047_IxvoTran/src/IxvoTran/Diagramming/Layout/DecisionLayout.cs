@@ -244,7 +244,7 @@ namespace IxvoTran.Diagramming.Layout
 									diagramLink.DestinationAnchor = -1;
 								}
 
-								link.AnimateToLayout(root_x, root_y);
+								link.MoveBy(root_x, root_y);
 							}
 							
 							pendingCount--;

@@ -143,7 +143,7 @@ namespace IxvoTran.Diagramming.Layout
 					if (link != null)
 					{
 						// This is read before the ends are rearranged, since
-						// CascadingUpdateRelatedToEndPoints depends on the direction of the
+						// the cascade start set below depends on the direction of the
 						// original first segment.
 						bool isHorizontal =
 							System.Math.Abs(link.Points[0].Y - link.Points[1].Y) <= 1e-05;
@@ -155,7 +155,7 @@ namespace IxvoTran.Diagramming.Layout
 						bool endsOverlap = cps[cps.Count - 1] == cps[cps.Count - 2];
 						ArrangeLinkEnds(link, true, endsOverlap);
 
-						link.CascadingUpdateRelatedToEndPoints(isHorizontal);
+						link.CascadeStartHorizontal = isHorizontal;
 
 						// Links that were cascading before the layout are returned to cascading
 						// shape. The points are cloned first because assigning Shape can rebuild
@@ -378,7 +378,7 @@ namespace IxvoTran.Diagramming.Layout
 								newPoints[j] = p;
 							}
 
-							item.Points = new PointCollection(newPoints);
+							item.Points = new PointCollection(System.Array.ConvertAll(newPoints, point => (PointF)point));
 							item.UpdateFromPoints(true);
 						}
 					}
@@ -425,7 +425,7 @@ namespace IxvoTran.Diagramming.Layout
 								link.Shape = LinkShape.Bezier;
 								link.SegmentCount = 1;
 							}
-							edge.updateItem(x, y);
+							edge.MoveBy(x, y);
 						}
 
 						if (--graphCount == 0)

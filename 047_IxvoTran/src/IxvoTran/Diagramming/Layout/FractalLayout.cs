@@ -162,7 +162,7 @@ namespace IxvoTran.Diagramming.Layout
 			{
 				DiagramLink diagramLink = link.Item as DiagramLink;
 				if(diagramLink != null)
-					diagramLink.ArrangePoints(Anchoring);
+					diagramLink.AdjustLink(Anchoring);
 			}
 			ReportItemLayouts();
 			EndArrange3(diagram);
@@ -208,7 +208,7 @@ namespace IxvoTran.Diagramming.Layout
 									diagramLink.Shape = LinkShape.Polyline;
 									diagramLink.Dynamic = false;
 								}
-								link.AnimateToLayout(root_x, root_y);
+								link.MoveBy(root_x, root_y);
 							}
 							
 							// Shared across all parts' handlers; reaching zero means every part

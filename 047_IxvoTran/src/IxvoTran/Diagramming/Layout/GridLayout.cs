@@ -89,7 +89,7 @@ namespace IxvoTran.Diagramming.Layout
 				foreach (DiagramLayout subgraph in graphs)
 				{
 					// When a root is set, only the part that contains it is solved.
-					if (rootNode == null || subgraph.nodes.Contains(rootNode))
+					if (rootNode == null || subgraph.nodes.HasItem(rootNode))
 					{
 						if (this.stNode != null)
 						{

@@ -310,7 +310,7 @@ namespace IxvoTran.Diagramming.Layout
 						if (--animationsToComplete == 0)
 						{
 							foreach (LayoutItemBase item in graph.layers)
-								item.FinishMove(x, y);
+								item.MoveBy(x, y);
 							if (--nodesToMove == 0)
 								RouteLinks(diagram, context, graphs);
 						}

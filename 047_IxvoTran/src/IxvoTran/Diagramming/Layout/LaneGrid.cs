@@ -74,7 +74,7 @@ namespace IxvoTran.Diagramming.Layout
             // The index is not range-checked here; an index outside the row headers fails in the
             // grid's collection.
             if (grid != null)
-                grid.RowHeaders[index].Height = value;
+                grid.RowHeaders[index].Height = (float)value;
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace IxvoTran.Diagramming.Layout
         public void SetColumnWidth(int index, double value)
         {
             if (grid != null)
-                grid.ColumnHeaders[index].Width = value;
+                grid.ColumnHeaders[index].Width = (float)value;
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace IxvoTran.Diagramming.Layout
             // LeftMargin is measured without the headers. For example, 100 with an 30-wide header
             // gives a margin of 70.
             if (grid != null)
-                grid.LeftMargin = value - grid.GetRowHeaderBounds().Width;
+                grid.LeftMargin = (float)(value - grid.RowHeadersWidth);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace IxvoTran.Diagramming.Layout
         {
             // Same as SetLeftMargin, using the column header height.
             if (grid != null)
-                grid.TopMargin = value - grid.GetColumnHeaderBounds().Height;
+                grid.TopMargin = (float)(value - grid.ColumnHeadersHeight);
         }
     }
 }

@@ -508,7 +508,7 @@ namespace IxvoTran.Diagramming.Layout
 			{
 
 				if(layoutInfos.Contains(graph))
-					stats.Update(((EdgeRoutingSettings)layoutInfos[graph]).Obstacles, graph);
+					stats.Collect(((EdgeRoutingSettings)layoutInfos[graph]).Obstacles, graph);
 			}
 
 			// Update graph coordinates
@@ -918,11 +918,11 @@ namespace IxvoTran.Diagramming.Layout
 					if (link.Shape != sh)
 					{
 						// The cascading path is saved before the shape is switched back, so that
-						// AssignOrthogonalPath can rebuild the restored shape along the same
+						// SilentSetShape can lay the restored shape along the same
 						// route.
 						PointCollection cps = link.ControlPoints.Clone();
 						link.Shape = sh;
-						link.AssignOrthogonalPath(cps);
+						link.SilentSetShape(sh, cps);
 					}
 				}
 			}

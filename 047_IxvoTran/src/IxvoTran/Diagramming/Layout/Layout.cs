@@ -305,7 +305,7 @@ namespace IxvoTran.Diagramming.Layout
 				foreach (DiagramItem item in diagram.Items)
 				{
 					nodesRect = InternalUtils.UnionNonEmptyRects(
-						nodesRect, item.GetRotatedBounds());
+						nodesRect, item is DiagramNode node ? node.GetRotatedBounds() : item.GetBounds());
 				}
 
 				bool diagramResized = false;
@@ -317,15 +317,15 @@ namespace IxvoTran.Diagramming.Layout
 				// Width becomes 105.
 				if (nodesRect.Left - mSize.Width < diagRect.Left)
 				{
-					diagRect.Width = diagRect.Right - (nodesRect.X - mSize.Width);
-					diagRect.X = nodesRect.X - mSize.Width;
+					diagRect.Width = (float)(diagRect.Right - (nodesRect.X - mSize.Width));
+					diagRect.X = (float)(nodesRect.X - mSize.Width);
 					diagramResized = true;
 				}
 
 				if (nodesRect.Top - mSize.Height < diagRect.Top)
 				{
-					diagRect.Height = diagRect.Bottom - (nodesRect.Y - mSize.Height);
-					diagRect.Y = nodesRect.Y - mSize.Height;
+					diagRect.Height = (float)(diagRect.Bottom - (nodesRect.Y - mSize.Height));
+					diagRect.Y = (float)(nodesRect.Y - mSize.Height);
 					diagramResized = true;
 				}
 
@@ -333,13 +333,13 @@ namespace IxvoTran.Diagramming.Layout
 				// edge, and only when content passes them.
 				if (nodesRect.Right > diagRect.Right)
 				{
-					diagRect.Width = nodesRect.Right - diagRect.X;
+					diagRect.Width = (float)(nodesRect.Right - diagRect.X);
 					diagramResized = true;
 				}
 
 				if (nodesRect.Bottom > diagRect.Bottom)
 				{
-					diagRect.Height = nodesRect.Bottom - diagRect.Y;
+					diagRect.Height = (float)(nodesRect.Bottom - diagRect.Y);
 					diagramResized = true;
 				}
 
@@ -459,7 +459,7 @@ namespace IxvoTran.Diagramming.Layout
 
 		internal bool MatchesGraph(IDiagramModel item, ITreeMapNode param)
 		{
-			return item.nodes.ModeContains(param);
+			return item.nodes.HasItem(param);
 		}
 
 		internal ProgressCallback CreateProgressCallback()
@@ -550,10 +550,10 @@ namespace IxvoTran.Diagramming.Layout
 				{
 					foreach (LayoutElement rn in gc.nodes)
 					{
-						Rect fn = rn.ProposedBoundingBox;
+						Rect fn = rn.Bounds;
 						fn.X += x;
 						fn.Y += y;
-						rn.ProposedBoundingBox = fn;
+						rn.Bounds = fn;
 					}
 				}		
 				else
@@ -598,10 +598,10 @@ namespace IxvoTran.Diagramming.Layout
 		{
 			foreach (LayoutElement rn in gc.nodes)
 			{
-				Rect fn = rn.ProposedBoundingBox;
+				Rect fn = rn.Bounds;
 				fn.X += x;
 				fn.Y += y;
-				rn.ProposedBoundingBox = fn;
+				rn.Bounds = fn;
 			}
 
 			// Link points must move by the same offset as the nodes, or links detach visually from
@@ -633,7 +633,7 @@ namespace IxvoTran.Diagramming.Layout
 				if (!keepEndPoints)
 				{
 					normalizePoints = true;
-					dlink.ArrangePoints(mnAnchoring, true, true);
+					dlink.AdjustLink(mnAnchoring);
 				}
 			}
 
@@ -689,9 +689,9 @@ namespace IxvoTran.Diagramming.Layout
 							dlink.SetOriginAnchorIndex(originAnchor);
 							dlink.SetDestinationAnchorIndex(destinationAnchor);
 
-							// After anchors are reassigned, layoutNode stays false, and that flag
-							// is passed to SaveEndRelative for links ending inside a hiding
-							// container.
+							// After anchors are reassigned, layoutNode stays false (the model's
+							// SaveEndRelative, called below for links ending inside a hiding
+							// container, takes no such flag).
 							layoutNode = false;
 
 							break;
@@ -702,7 +702,7 @@ namespace IxvoTran.Diagramming.Layout
 			}
 
 			ContainerNode destHide =
-				ContainerNode.GetHidingContainer(dlink.Destination, dlink);
+				ContainerNode.GetEffectiveContainer(dlink.Destination, dlink);
 			if (null != destHide)
 			{
 				int lastIndex = dlink.ControlPoints.Count - 1;
@@ -718,11 +718,11 @@ namespace IxvoTran.Diagramming.Layout
 				if (normalizePoints)
 					dlink.EndPoint = destHide.GetIntersection(destHide.GetCenter(), pred);
 
-				dlink.DestinationConnection.SaveEndRelative(layoutNode);
+				dlink.DestinationConnection.SaveEndRelative();
 			}
 
 			ContainerNode orgHide =
-				ContainerNode.GetHidingContainer(dlink.Origin, dlink);
+				ContainerNode.GetEffectiveContainer(dlink.Origin, dlink);
 			if (null != orgHide)
 			{
 				// Mirrors the destination case, using the first bend or the destination's initial
@@ -735,7 +735,7 @@ namespace IxvoTran.Diagramming.Layout
 				if (normalizePoints)
 					dlink.StartPoint = orgHide.GetIntersection(orgHide.GetCenter(), succ);
 
-				dlink.OriginConnection.SaveEndRelative(layoutNode);
+				dlink.OriginConnection.SaveEndRelative();
 			}
 		}
 
@@ -907,7 +907,7 @@ namespace IxvoTran.Diagramming.Layout
 
 			// Each entry records the source item with its proposed box. ReportItemLayouts later
 			// passes these as the node and box to the LayoutNode handler.
-			listOfNodesToArrange.Add(new PositionedItem(rn.SourceItem, rn.ProposedBoundingBox));
+			listOfNodesToArrange.Add(new PositionedItem(rn.SourceItem, rn.Bounds));
 		}
 
 		internal void CollectLinkEntry(LayoutItemBase link)
@@ -1081,7 +1081,7 @@ namespace IxvoTran.Diagramming.Layout
 			if (dLink.IgnoreLayout)
 				return;
 
-			PointCollection s = dLink.Origin.GetOutlinePoly(false);
+			PointCollection s = new PointCollection(dLink.Origin.GetOutline());
 
 			AlignLinkEndToOutline(true, s, dLink);
 
@@ -1089,7 +1089,7 @@ namespace IxvoTran.Diagramming.Layout
 			dLink.ControlPoints[0] = FindOutlineIntersection(s,
 				tmp, dLink.ControlPoints[1], tmp);
 
-			s = dLink.Destination.GetOutlinePoly(false);
+			s = new PointCollection(dLink.Destination.GetOutline());
 
 			AlignLinkEndToOutline(false, s, dLink);
 
@@ -1494,7 +1494,7 @@ namespace IxvoTran.Diagramming.Layout
 		internal static int IndexOfPoint(PointCollection sim, Point sim2)
 		{
 			for (int i = 0; i < sim.Count; ++i)
-				if (sim[i] == sim2)
+				if ((Point)sim[i] == sim2)
 					return i;
 			return -1;
 		}
@@ -1502,7 +1502,7 @@ namespace IxvoTran.Diagramming.Layout
 		internal static int IndexOfPointInList(IxvoTran.Layout.PointList sim, Point sim2)
 		{
 			for (int i = 0; i < sim.Count; ++i)
-				if (sim[i] == sim2)
+				if ((Point)sim[i] == sim2)
 					return i;
 			return -1;
 		}
@@ -1582,7 +1582,7 @@ namespace IxvoTran.Diagramming.Layout
 			if (linkItem.Origin != linkItem.Destination)
 			{
 				dl.Shape = LinkShape.Cascading;
-				dl.CascadeOrientation = Orientation.Horizontal;
+				dl.CascadeOrientation = IxvoTran.Diagramming.Orientation.Horizontal;
 			}
 			else
 			{
@@ -1607,7 +1607,7 @@ namespace IxvoTran.Diagramming.Layout
 			if (linkItem.Origin != linkItem.Destination)
 			{
 				dl.Shape = LinkShape.Cascading;
-				dl.CascadeOrientation = Orientation.Horizontal;
+				dl.CascadeOrientation = IxvoTran.Diagramming.Orientation.Horizontal;
 			}
 			else
 			{

@@ -44,7 +44,7 @@ namespace IxvoTran.Diagramming.Layout
                 settings.Seed = options.Level;
                 grid.Run(model, settings);
             }
-            if (layout == IxvoTran.Layout.BaseLayout.Cluster)
+            if (layout == IxvoTran.Layout.BaseLayout.Layered)
             {
                 LayeredLayoutSolver solver = new LayeredLayoutSolver();
                 EdgeRoutingSettings routingSettings = new EdgeRoutingSettings(options.Direction, options.Offset, options.Interval, options.NodeSize);
@@ -100,7 +100,7 @@ namespace IxvoTran.Diagramming.Layout
                                 else
                                     loopPoints.Add(p);
                             }
-                            foreach (IConnectorLink link in node.OutgoingLinks)
+                            foreach (IConnectorLink link in node.OutLinkSet)
                             {
                                 Point p = GetExitPoint(link, true);
                                 if (link.Origin != link.Destination)
@@ -358,7 +358,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         void StretchSpaces(Rect outer, Rect inner)
         {
-            foreach (ItemGroup group in planner.Result.HorizontalGroups)
+            foreach (ItemGroup group in planner.Result.Rows)
             {
                 for (int i = 0; i < group.Members.Count; ++i)
                 {
@@ -367,7 +367,7 @@ namespace IxvoTran.Diagramming.Layout
                 }
             }
 
-            foreach (ItemGroup group in planner.Result.VerticalGroups)
+            foreach (ItemGroup group in planner.Result.Columns)
             {
                 for (int i = 0; i < group.Members.Count; ++i)
                 {
@@ -416,7 +416,7 @@ namespace IxvoTran.Diagramming.Layout
         {
             double gridSize = routing.GridSize;
 			double reducedSize = Math.Min(planner.MaxGap, gridSize);
-			routing.GridSize = reducedSize;
+			routing.GridSize = (float)reducedSize;
 
             // When the first routing attempt fails, unpinned ends are snapped to the nearer side
             // of their node before the general router is tried; if that also returns null, the
@@ -461,7 +461,7 @@ namespace IxvoTran.Diagramming.Layout
             else
                 IxvoTran.Diagramming.Layout.Layout.SimplifyLinkPoints(link, true);
 
-			routing.GridSize = gridSize;
+			routing.GridSize = (float)gridSize;
         }
 
         /// <summary>
@@ -471,9 +471,9 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         bool DistributeHorizontal(IDiagramModel model)
         {
-            for (int i = 0; i < planner.Result.HorizontalGroups.Count; ++i)
+            for (int i = 0; i < planner.Result.Rows.Count; ++i)
             {
-                object o = planner.Result.HorizontalGroups[i];
+                object o = planner.Result.Rows[i];
                 ItemGroup b = (ItemGroup)o;
 
                 foreach (Rect r in b.Members)
@@ -569,9 +569,9 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         bool DistributeVertical(IDiagramModel model)
         {
-            for (int i = 0; i < planner.Result.VerticalGroups.Count; ++i)
+            for (int i = 0; i < planner.Result.Columns.Count; ++i)
             {
-                object o = planner.Result.VerticalGroups[i];
+                object o = planner.Result.Columns[i];
                 ItemGroup b = (ItemGroup)o;
                 foreach (Rect r in b.Members)
                 {
@@ -657,9 +657,9 @@ namespace IxvoTran.Diagramming.Layout
         {
             count = 0;
 
-            for (int i = 0; i < planner.Result.HorizontalGroups.Count; ++i)
+            for (int i = 0; i < planner.Result.Rows.Count; ++i)
             {
-                object o = planner.Result.HorizontalGroups[i];
+                object o = planner.Result.Rows[i];
                 ItemGroup c = (ItemGroup)o;
                 foreach (Rect r in c.Members)
                 {
@@ -721,9 +721,9 @@ namespace IxvoTran.Diagramming.Layout
         {
             count = 0;
 
-            for (int i = 0; i < planner.Result.VerticalGroups.Count; ++i)
+            for (int i = 0; i < planner.Result.Columns.Count; ++i)
             {
-                object o = planner.Result.VerticalGroups[i];
+                object o = planner.Result.Columns[i];
                 ItemGroup c = (ItemGroup)o;
                 foreach (Rect r in c.Members)
                 {
@@ -781,9 +781,9 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         void UncrossHorizontal(IDiagramModel model)
         {
-            for (int i = 0; i < planner.Result.HorizontalGroups.Count; ++i)
+            for (int i = 0; i < planner.Result.Rows.Count; ++i)
             {
-                object o = planner.Result.HorizontalGroups[i];
+                object o = planner.Result.Rows[i];
                 ItemGroup b = (ItemGroup)o;
                 foreach (Rect r in b.Members)
                 {
@@ -861,9 +861,9 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         void UncrossVertical(IDiagramModel model)
         {
-            for (int i = 0; i < planner.Result.VerticalGroups.Count; ++i)
+            for (int i = 0; i < planner.Result.Columns.Count; ++i)
             {
-                object o = planner.Result.VerticalGroups[i];
+                object o = planner.Result.Columns[i];
                 ItemGroup b = (ItemGroup)o;
                 foreach (Rect r in b.Members)
                 {
@@ -1055,7 +1055,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         void MapHorizontalSpaces(bool pinned, IDiagramModel model)
         {
-            foreach(object os in planner.Result.HorizontalGroups)
+            foreach(object os in planner.Result.Rows)
             {
                 ItemGroup group = (ItemGroup)os;
                 foreach(Rect r in group.Members)
@@ -1128,7 +1128,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         void MapVerticalSpaces(bool pinned, IDiagramModel model)
         {
-            foreach (object os in planner.Result.VerticalGroups)
+            foreach (object os in planner.Result.Columns)
             {
                 ItemGroup group = (ItemGroup)os;
                 foreach (Rect r in group.Members)

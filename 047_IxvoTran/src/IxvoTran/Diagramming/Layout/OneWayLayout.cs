@@ -243,7 +243,7 @@ namespace IxvoTran.Diagramming.Layout
 									diagramLink.Dynamic = false;
 								}
 								
-								link.AnimateToLayout(root_x, root_y);
+								link.MoveBy(root_x, root_y);
 							}
 							
 							pendingCount--;

@@ -82,7 +82,7 @@ namespace IxvoTran.Diagramming.Layout
                     if (context.nodes.Count >= 3)
                         layoutAlgorithm.Apply(context, layoutParameters, progress);
                     else
-                        ArrangeInLine(context, FlowDirection.Forward, layoutParameters.CellWidth + context.nodes[0].Size.Height);
+                        ArrangeInLine(context, FlowDirection.Forward, layoutParameters.CellWidth + context.nodes[0].Bounds.Height);
                 }
             }
 
@@ -102,7 +102,7 @@ namespace IxvoTran.Diagramming.Layout
             if (context.nodes.Count >= 3)
                 layoutAlgorithm.Apply(context, layoutParameters);
             else
-                ArrangeInLine(context, FlowDirection.Forward, layoutParameters.CellWidth + context.nodes[0].Size.Height);
+                ArrangeInLine(context, FlowDirection.Forward, layoutParameters.CellWidth + context.nodes[0].Bounds.Height);
         }
 
         internal override void ApplyArrangement(Diagram diagram, DiagramLayout mainGraph, IDiagramModel[] childGraphs,
@@ -159,7 +159,7 @@ namespace IxvoTran.Diagramming.Layout
                                     link.Dynamic = false;
                                 }
 
-                                item.RelocateTo(dx, dy);
+                                item.MoveBy(dx, dy);
                             }
 
                             count--;

@@ -124,7 +124,7 @@ namespace IxvoTran.Diagramming.Layout
 						// Items are relocated by the offset once movement is done, before links
 						// are rerouted.
 						foreach (LayoutItemBase item in mainGraph.layers)
-							item.RelocateTo(dx, dy);
+							item.MoveBy(dx, dy);
 
 						ArrangeLinks(diagram, mainGraph);
 					}

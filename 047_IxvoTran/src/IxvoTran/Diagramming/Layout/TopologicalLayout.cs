@@ -152,7 +152,7 @@ namespace IxvoTran.Diagramming.Layout
 								link.Shape = LinkShape.Polyline;
 								link.SegmentCount = 1;
 							}
-							edge.updateItem(x, y);
+							edge.MoveBy(x, y);
 						}
 
 						if (--graphCount == 0)

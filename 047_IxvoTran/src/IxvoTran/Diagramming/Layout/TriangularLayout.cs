@@ -151,7 +151,7 @@ namespace IxvoTran.Diagramming.Layout
                                     link.Dynamic = false;
                                 }
 
-                                item.RelocateTo(dx, dy);
+                                item.MoveBy(dx, dy);
                             }
 
                             count--;
@@ -188,7 +188,7 @@ namespace IxvoTran.Diagramming.Layout
                 DiagramLink dlink = ((LayoutItemBase)link).Item as DiagramLink;
 
                 if (dlink != null)
-                    dlink.ArrangePoints(Anchoring);
+                    dlink.AdjustLink(Anchoring);
             }
 
             ReportItemLayouts();
