@@ -164,11 +164,11 @@ internal class LinkLayoutItem2 : LayoutItemBase
         }
         else
         {
-            // Links with no new route are just re-anchored to node boundaries unless a caller sets
-            // the static SuppressArrange.
+            // Links with no new route get their points spread between their ends again, anchored
+            // ends kept where they are, unless a caller sets the static SuppressArrange.
             if (!SuppressArrange)
             {
-                link.AdjustLink(IxvoTran.Diagramming.Anchoring.Reassign);
+                link.AdjustLink(IxvoTran.Diagramming.Anchoring.Ignore);
             }
         }
         link.AutoRoute = autoRoute;

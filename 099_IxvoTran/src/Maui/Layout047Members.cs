@@ -15,11 +15,16 @@ namespace IxvoTran.Diagramming
 	public partial class DiagramLink
 	{
 		/// <summary>
-		/// Gets whether both ends of the link are at a node.
+		/// Gets whether both ends of the link are at a node (not at none or at the diagram's
+		/// DummyNode, where links drawn from or to empty space end).
 		/// </summary>
 		public bool IsConnected
 		{
-			get { return Origin != null && Destination != null; }
+			get
+			{
+				return Origin != null && Destination != null &&
+					!(Origin is DummyNode) && !(Destination is DummyNode);
+			}
 		}
 	}
 }

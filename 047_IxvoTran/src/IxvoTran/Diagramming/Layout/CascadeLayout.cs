@@ -272,6 +272,9 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		private bool LinkIntersectsExcludedNodes(DiagramLayout graph, LayoutItemBase edge)
 		{
+			// The item's points are read again from its link, so the path is tested where the
+			// link now lies in the diagram (the layout's points lack the arrange offset).
+			edge.Refresh();
 			foreach (LayoutElement node in graph.nodes)
 			{
 				if (node != edge.Origin && node != edge.Destination)

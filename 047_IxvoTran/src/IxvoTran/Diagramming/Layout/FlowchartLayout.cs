@@ -143,8 +143,8 @@ namespace IxvoTran.Diagramming.Layout
 					if (link != null)
 					{
 						// This is read before the ends are rearranged, since
-						// the cascade start set below depends on the direction of the
-						// original first segment.
+						// AlignEndSegments below depends on the direction of the original
+						// first segment.
 						bool isHorizontal =
 							System.Math.Abs(link.Points[0].Y - link.Points[1].Y) <= 1e-05;
 
@@ -155,7 +155,7 @@ namespace IxvoTran.Diagramming.Layout
 						bool endsOverlap = cps[cps.Count - 1] == cps[cps.Count - 2];
 						ArrangeLinkEnds(link, true, endsOverlap);
 
-						link.CascadeStartHorizontal = isHorizontal;
+						CascadeLinkRouter.AlignEndSegments(link, isHorizontal);
 
 						// Links that were cascading before the layout are returned to cascading
 						// shape. The points are cloned first because assigning Shape can rebuild

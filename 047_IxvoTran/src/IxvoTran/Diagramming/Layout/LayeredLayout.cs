@@ -923,6 +923,7 @@ namespace IxvoTran.Diagramming.Layout
 						PointCollection cps = link.ControlPoints.Clone();
 						link.Shape = sh;
 						link.SilentSetShape(sh, cps);
+						link.UpdateFromPoints();
 					}
 				}
 			}
