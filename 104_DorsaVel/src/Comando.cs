@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Input;
 using System.Windows.Media;
 
@@ -28,6 +29,35 @@ namespace DorsaVel
         }
 
         public Comando(string name, Action<object> accion, Predicate<object> puedeEjecutar = null) : this(accion, puedeEjecutar) => Name = name;
+
+        /// <summary>
+        /// A command that is checked while the source's property holds the value (one choice of
+        /// several, shown as a check item).
+        /// </summary>
+        public Comando(object checkSource, string checkProperty, object checkValue, string name, Action<object> accion) : this(name, accion)
+        {
+            CheckSource = checkSource;
+            CheckProperty = checkProperty;
+            CheckValue = checkValue;
+        }
+
+        /// <summary>
+        /// A command that opens a submenu of others (enabled while it can run).
+        /// </summary>
+        public Comando(string name, IEnumerable<Comando> subComandos) : this(name, null, subComandos) { }
+
+        public Comando(string name, Predicate<object> puedeEjecutar, IEnumerable<Comando> subComandos) : this(name, _ => { }, puedeEjecutar) => SubComandos = subComandos;
+
+        public IEnumerable<Comando> SubComandos { get; }
+
+        public object CheckSource { get; }
+        public string CheckProperty { get; }
+        public object CheckValue { get; }
+
+        /// <summary>
+        /// The items made from the command are shown only while it can run.
+        /// </summary>
+        public bool BindVisibility { get; set; }
 
         event EventHandler _CanExecuteChanged;
 

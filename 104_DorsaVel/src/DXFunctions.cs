@@ -9,6 +9,6 @@ namespace DorsaVel
     /// </summary>
     public static class DXFunctions
     {
-        public static BitmapImage CargarImagenDevExpress(string category, string name) => Recursos.BitmapImage("/Resources/img/blank.png");
+        public static BitmapImage CargarImagenDevExpress(this string category, string name) => Recursos.BitmapImage("/Resources/img/blank.png");
     }
 }

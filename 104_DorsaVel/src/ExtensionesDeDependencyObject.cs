@@ -10,6 +10,36 @@ namespace DorsaVel
     public static class ExtensionesDeDependencyObject
     {
         /// <summary>
+        /// The element's direct visual children, in order.
+        /// </summary>
+        public static IEnumerable<DependencyObject> VisualChildren(this DependencyObject d) =>
+            Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(d)).Select(i => VisualTreeHelper.GetChild(d, i));
+
+        /// <summary>
+        /// The nearest logical ancestor of type T (a view inside a window or a dock panel), or null.
+        /// </summary>
+        public static T LogicalTreeAncestor<T>(this DependencyObject d) where T : DependencyObject
+        {
+            for (var p = LogicalTreeHelper.GetParent(d); p != null; p = LogicalTreeHelper.GetParent(p))
+                if (p is T t) return t;
+            return null;
+        }
+
+        /// <summary>
+        /// Reads every binding of the element and of its visual descendants again, so that a binding
+        /// that fails does so now (the program does it while it is being tested).
+        /// </summary>
+        public static void ForceEvaluateBindings(this DependencyObject d)
+        {
+            foreach (var o in new[] { d }.Concat(d.VisualTreeDescendants<DependencyObject>()))
+            {
+                var values = o.GetLocalValueEnumerator();
+                while (values.MoveNext())
+                    System.Windows.Data.BindingOperations.GetBindingExpressionBase(o, values.Current.Property)?.UpdateTarget();
+            }
+        }
+
+        /// <summary>
         /// The visual descendants of type T, depth first.
         /// </summary>
         public static IEnumerable<T> VisualTreeDescendants<T>(this DependencyObject d) where T : DependencyObject

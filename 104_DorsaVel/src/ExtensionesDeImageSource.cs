@@ -70,6 +70,16 @@ namespace DorsaVel
             return new ImageBytes(img.ToByteArray(FileExtensions.png));
         }
 
+        /// <summary>
+        /// The element drawn as it is shown, at its size.
+        /// </summary>
+        public static RenderTargetBitmap ObtenerImagen(this FrameworkElement element)
+        {
+            var bitmap = new RenderTargetBitmap((int)Math.Ceiling(element.ActualWidth), (int)Math.Ceiling(element.ActualHeight), 96, 96, PixelFormats.Pbgra32);
+            bitmap.Render(element);
+            return bitmap;
+        }
+
         public static void SaveInto(this BitmapSource img, FileInfo file)
         {
             // Encoding runs before the file is written, so an unsupported extension throws without

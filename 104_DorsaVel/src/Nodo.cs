@@ -626,6 +626,18 @@ namespace DorsaVel
                 ic.Items.Remove(this);
             }
         }
+        /// <summary>
+        /// Adds a new item to the node's model by the container's rules (INodeContainer) and shows
+        /// it: a node whose children follow an observable collection reads them again on its own,
+        /// any other gets the item's node at the end.
+        /// </summary>
+        public void AddNewChild<T>(T item)
+        {
+            ((INodeContainer<T>)this).AddItemInModel(item);
+            if (!IsLinkedToObserbableCollection)
+                AddNodo((Nodo)ConstructorNodos(item));
+        }
+
         public void AddNodo(Nodo nodoHijo)
         {
             nodoHijo.NodoPadre = this;

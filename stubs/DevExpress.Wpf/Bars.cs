@@ -9,6 +9,11 @@ namespace DevExpress.Xpf.Bars
 {
     public class BarItem : FrameworkContentElement, ICommandSource
     {
+        /// <summary>
+        /// Whether the item's links are drawn with the light templates (off where a program
+        /// registers its own link controls).
+        /// </summary>
+        public bool UseLightweightTemplates { get; set; } = true;
         public static readonly DependencyProperty ContentProperty = DependencyProperty.Register(nameof(Content), typeof(object), typeof(BarItem));
         public static readonly DependencyProperty GlyphProperty = DependencyProperty.Register(nameof(Glyph), typeof(ImageSource), typeof(BarItem));
         public static readonly DependencyProperty LargeGlyphProperty = DependencyProperty.Register(nameof(LargeGlyph), typeof(ImageSource), typeof(BarItem));
@@ -61,7 +66,15 @@ namespace DevExpress.Xpf.Bars
 
     public class BarLinkContainerItem : BarItem
     {
-        public System.Collections.ObjectModel.ObservableCollection<BarItem> Items { get; } = new System.Collections.ObjectModel.ObservableCollection<BarItem>();
+        public CommonBarItemCollection Items { get; } = new CommonBarItemCollection();
+    }
+
+    public class CommonBarItemCollection : System.Collections.ObjectModel.ObservableCollection<BarItem>
+    {
+        public void AddRange(System.Collections.Generic.IEnumerable<BarItem> items)
+        {
+            foreach (var item in items) Add(item);
+        }
     }
 
     public class BarSubItem : BarLinkContainerItem { }

@@ -59,6 +59,8 @@ namespace DevExpress.Xpf.Charts
         public AxisX2D ActualAxisX => AxisX ?? (AxisX = new AxisX2D());
         public AxisY2D ActualAxisY => AxisY ?? (AxisY = new AxisY2D());
         public ObservableCollection<SecondaryAxisY2D> SecondaryAxesY { get; } = new ObservableCollection<SecondaryAxisY2D>();
+        public static readonly DependencyProperty RotatedProperty = DependencyProperty.Register(nameof(Rotated), typeof(bool), typeof(XYDiagram2D));
+        public bool Rotated { get => (bool)GetValue(RotatedProperty); set => SetValue(RotatedProperty, value); }
         public static void SetSeriesAxisY(XYSeries series, SecondaryAxisY2D axis) => series.SetValue(SeriesAxisYProperty, axis);
         public static SecondaryAxisY2D GetSeriesAxisY(XYSeries series) => (SecondaryAxisY2D)series.GetValue(SeriesAxisYProperty);
     }
@@ -110,6 +112,21 @@ namespace DevExpress.Xpf.Charts
 
     public class BarSeries2D : XYSeries2D { }
 
+    public class BarSideBySideSeries2D : BarSeries2D { }
+    public class BarStackedSeries2D : BarSeries2D { }
+    public class BarFullStackedSeries2D : BarStackedSeries2D { }
+    public class AreaSeries2D : XYSeries2D { }
+    public class AreaStackedSeries2D : AreaSeries2D { }
+    public class AreaFullStackedSeries2D : AreaStackedSeries2D { }
+    public class SplineAreaSeries2D : AreaSeries2D { }
+    public class SplineAreaStackedSeries2D : AreaStackedSeries2D { }
+    public class SplineAreaFullStackedSeries2D : AreaFullStackedSeries2D { }
+    public class AreaStepSeries2D : AreaSeries2D { }
+    public class LineSeries2D : XYSeries2D { }
+    public class SplineSeries2D : LineSeries2D { }
+    public class LineStepSeries2D : LineSeries2D { }
+    public class PointSeries2D : XYSeries2D { }
+
     /// <summary>
     /// Points drawn as bubbles whose size follows each point's weight, between MinSize and MaxSize.
     /// </summary>
@@ -139,7 +156,17 @@ namespace DevExpress.Xpf.Charts
         public static void SetCloseValue(SeriesPoint point, double value) => point.SetValue(CloseValueProperty, value);
     }
 
-    public class PieSeries2D : Series { }
+    public class StockSeries2D : FinancialSeries2D { }
+    public class CandleStickSeries2D : FinancialSeries2D { }
+
+    /// <summary>
+    /// A pie; a hole radius above zero makes it a donut.
+    /// </summary>
+    public class PieSeries2D : Series
+    {
+        public static readonly DependencyProperty HoleRadiusPercentProperty = DependencyProperty.Register(nameof(HoleRadiusPercent), typeof(double), typeof(PieSeries2D));
+        public double HoleRadiusPercent { get => (double)GetValue(HoleRadiusPercentProperty); set => SetValue(HoleRadiusPercentProperty, value); }
+    }
 
     public class NestedDonutSeries2D : PieSeries2D { }
 

@@ -36,8 +36,6 @@ namespace DevExpress.Xpf.Core
 
     public interface IDropTarget { }
 
-    public class DocumentInfo { }
-
     public class CancelRoutedEventArgs : RoutedEventArgs
     {
         public bool Cancel { get; set; }

@@ -73,6 +73,13 @@ namespace DevExpress.Xpf.Docking
         public static readonly DependencyProperty FloatSizeProperty = DependencyProperty.Register(nameof(FloatSize), typeof(Size), typeof(BaseLayoutItem));
         public Size FloatSize { get => (Size)GetValue(FloatSizeProperty); set => SetValue(FloatSizeProperty, value); }
         internal void Close() => OnClosed();
+        public static readonly DependencyProperty IsActiveProperty = DependencyProperty.Register(nameof(IsActive), typeof(bool), typeof(BaseLayoutItem));
+        public bool IsActive { get => (bool)GetValue(IsActiveProperty); set => SetValue(IsActiveProperty, value); }
+
+        /// <summary>
+        /// Whether the item floats: its group is a float group.
+        /// </summary>
+        public bool IsFloating => Parent is FloatGroup;
 
         /// <summary>
         /// The group that holds the item.

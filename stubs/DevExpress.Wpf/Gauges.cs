@@ -23,4 +23,30 @@ namespace DevExpress.Xpf.Gauges
     public class CircularMagicLightModel : CircularGaugeModel { }
     public class CircularFlatLightModel : CircularGaugeModel { }
     public class CircularFlatDarkModel : CircularGaugeModel { }
+
+    /// <summary>
+    /// A circular gauge: its model (look) and its arc scales.
+    /// </summary>
+    public class CircularGaugeControl : System.Windows.Controls.Control
+    {
+        public CircularGaugeModel Model { get; set; }
+        public System.Collections.ObjectModel.ObservableCollection<ArcScale> Scales { get; } = new System.Collections.ObjectModel.ObservableCollection<ArcScale>();
+    }
+
+    /// <summary>
+    /// A scale from StartValue to EndValue drawn between two angles (degrees), with its needles.
+    /// </summary>
+    public class ArcScale : System.Windows.DependencyObject
+    {
+        public double StartValue { get; set; }
+        public double EndValue { get; set; } = 100;
+        public double StartAngle { get; set; } = -225;
+        public double EndAngle { get; set; } = 45;
+        public System.Collections.ObjectModel.ObservableCollection<ArcScaleNeedle> Needles { get; } = new System.Collections.ObjectModel.ObservableCollection<ArcScaleNeedle>();
+    }
+
+    public class ArcScaleNeedle : System.Windows.DependencyObject
+    {
+        public double Value { get; set; }
+    }
 }

@@ -35,6 +35,31 @@ namespace DevExpress.Xpf.Grid
         public void BeginDataUpdate() => updates++;
         public void EndDataUpdate() { if (updates > 0) updates--; }
         int updates;
+
+        public event GridSelectionChangedEventHandler SelectionChanged;
+        public event RoutedEventHandler FilterChanged;
+        public int VisibleRowCount => (ItemsSource as IEnumerable)?.Cast<object>().Count() ?? 0;
+
+        /// <summary>
+        /// The layout is each column's field name, place and sort order, one column a line.
+        /// </summary>
+        public void SaveLayoutToStream(System.IO.Stream stream)
+        {
+            var writer = new System.IO.StreamWriter(stream);
+            foreach (var c in Columns) writer.WriteLine($"{c.FieldName}\t{c.VisibleIndex}\t{c.SortOrder}");
+            writer.Flush();
+        }
+
+        public void RestoreLayoutFromStream(System.IO.Stream stream)
+        {
+            var reader = new System.IO.StreamReader(stream);
+            for (string line; (line = reader.ReadLine()) != null;)
+            {
+                var f = line.Split('\t');
+                var c = Columns.FirstOrDefault(col => col.FieldName == f[0]);
+                if (c != null) { c.VisibleIndex = int.Parse(f[1]); c.SortOrder = (ColumnSortOrder)Enum.Parse(typeof(ColumnSortOrder), f[2]); }
+            }
+        }
     }
 
     public class GridControl : DataControlBase { }
@@ -149,6 +174,8 @@ namespace DevExpress.Xpf.Grid
     /// </summary>
     public class TreeListView : GridDataViewBase
     {
+        public event TreeListCustomColumnSortEventHandler CustomColumnSort;
+        public event TreeListUnboundColumnDataEventHandler CustomUnboundColumnData;
         public ObservableCollection<TreeListNode> Nodes { get; } = new ObservableCollection<TreeListNode>();
 
         /// <summary>
@@ -227,6 +254,10 @@ namespace DevExpress.Xpf.Grid
     public delegate void GridSelectionChangedEventHandler(object sender, GridSelectionChangedEventArgs e);
 
     public class GridSelectionChangedEventArgs : RoutedEventArgs { }
+    public delegate void TreeListCustomColumnSortEventHandler(object sender, TreeListCustomColumnSortEventArgs e);
+    public delegate void TreeListUnboundColumnDataEventHandler(object sender, TreeListUnboundColumnDataEventArgs e);
+
+    public class CardView : GridViewBase { }
 
     public interface ITableView
     {

@@ -75,4 +75,40 @@ namespace DevExpress.Xpf.Map
     {
         public IColorizerItemKeyProvider ItemKeyProvider { get; set; }
     }
+
+    /// <summary>
+    /// The map: its layers, drawn over each other.
+    /// </summary>
+    public class MapControl : System.Windows.Controls.Control
+    {
+        public ObservableCollection<LayerBase> Layers { get; } = new ObservableCollection<LayerBase>();
+    }
+
+    public abstract class LayerBase : FrameworkElement { }
+
+    public abstract class MapDataAdapterBase : DependencyObject { }
+
+    /// <summary>
+    /// Items given one by one.
+    /// </summary>
+    public class MapItemStorage : MapDataAdapterBase
+    {
+        public ObservableCollection<MapItem> Items { get; } = new ObservableCollection<MapItem>();
+    }
+
+    /// <summary>
+    /// A layer of vector items; the user's selection of them raises SelectionChanged.
+    /// </summary>
+    public class VectorLayer : LayerBase
+    {
+        public MapDataAdapterBase Data { get; set; }
+        public MapColorizer Colorizer { get; set; }
+        public ObservableCollection<object> SelectedItems { get; } = new ObservableCollection<object>();
+        public event System.EventHandler SelectionChanged;
+
+        public VectorLayer()
+        {
+            SelectedItems.CollectionChanged += (s, e) => SelectionChanged?.Invoke(this, System.EventArgs.Empty);
+        }
+    }
 }

@@ -1,9 +1,18 @@
 // Stand-in for DevExpress WPF (see DevExpress.Wpf.csproj): called types and members only.
 namespace DevExpress.Xpf.Printing
 {
-    public abstract class LinkBase { }
-
-    public enum ExportTypes { Pdf, Xls, Xlsx, Csv, Html, Image, Rtf, Text, Mht, Xps, Docx }
+    /// <summary>
+    /// A printable document of a control. The stand-in renders no document, so its exports write nothing.
+    /// </summary>
+    public abstract class LinkBase
+    {
+        public void ExportToPdf(string filePath) { }
+        public void ExportToRtf(string filePath) { }
+        public void ExportToCsv(string filePath) { }
+        public void ExportToHtml(string filePath) { }
+        public void ExportToXlsx(string filePath) { }
+        public void ExportToXps(string filePath) { }
+    }
 }
 
 namespace DevExpress.XtraPrinting { internal static class NamespaceAnchor { } }

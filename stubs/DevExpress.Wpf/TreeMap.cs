@@ -20,6 +20,7 @@ namespace DevExpress.Xpf.TreeMap
         public IList SelectedItems { get => (IList)GetValue(SelectedItemsProperty); set => SetValue(SelectedItemsProperty, value); }
         public string ToolTipPattern { get => (string)GetValue(ToolTipPatternProperty); set => SetValue(ToolTipPatternProperty, value); }
         public string ToolTipGroupPattern { get => (string)GetValue(ToolTipGroupPatternProperty); set => SetValue(ToolTipGroupPatternProperty, value); }
+        public TreeMapColorizerBase Colorizer { get; set; }
     }
 
     public abstract class TreeMapDataAdapterBase : FrameworkContentElement { }
@@ -46,5 +47,15 @@ namespace DevExpress.Xpf.TreeMap
     public class CustomPalette
     {
         public Collection<Color> Colors { get; } = new Collection<Color>();
+    }
+
+    public abstract class TreeMapColorizerBase { }
+
+    /// <summary>
+    /// Colours the items from a palette.
+    /// </summary>
+    public class TreeMapPaletteColorizer : TreeMapColorizerBase
+    {
+        public CustomPalette Palette { get; set; }
     }
 }

@@ -21,7 +21,19 @@ namespace DorsaVel.Paneles
         public bool MostrarBtnCancelar { get; set; } = true;
         public bool AcceptIconVisible { get; set; } = true;
         public Size StartSize { get; set; } = Size.Empty;
+        /// <summary>
+        /// The window takes the panel's size, whatever its start size.
+        /// </summary>
+        public bool IsAutoSizeVentana { get; set; }
         public object Modelo { get; private set; }
+        /// <summary>
+        /// The copy of the model that the panel's bindings edit (its DataContext).
+        /// </summary>
+        public object ViewModelClon { get; protected set; }
+        /// <summary>
+        /// The ribbon the window shows above the panel.
+        /// </summary>
+        public UIElement Ribbon { get; set; }
 
         public PanelBase() { }
 
@@ -47,7 +59,8 @@ namespace DorsaVel.Paneles
                 var mp = modelo?.GetType().GetProperty(p.Name);
                 if (mp != null && mp.CanRead && p.CanWrite) p.SetValue(this, mp.GetValue(modelo));
             }
-            DataContext = directo ? modelo : new Clon(modelo, this);
+            ViewModelClon = directo ? null : new Clon(modelo, this);
+            DataContext = ViewModelClon ?? modelo;
         }
 
         /// <summary>
@@ -70,7 +83,7 @@ namespace DorsaVel.Paneles
         /// <summary>
         /// Reads the panel's properties again into its bindings' copy.
         /// </summary>
-        public void NotifySomePropertiesMightHaveChanged() => (DataContext as ViewModelClon<object>)?.NotifySomePropertiesMightHaveChanged();
+        public void NotifySomePropertiesMightHaveChanged() => ExtensionesDeFrameworkElement.NotifySomePropertiesMightHaveChanged(this);
 
         /// <summary>
         /// Closes the window that shows the panel.

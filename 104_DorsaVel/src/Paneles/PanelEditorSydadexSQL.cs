@@ -10,7 +10,7 @@ namespace DorsaVel.Paneles
     /// </summary>
     public class PanelEditorSydadexSQL : PanelBase
     {
-        readonly TextBox Editor = new TextBox { AcceptsReturn = true, AcceptsTab = true, FontFamily = new FontFamily("Consolas, Courier New"), VerticalScrollBarVisibility = ScrollBarVisibility.Auto, HorizontalScrollBarVisibility = ScrollBarVisibility.Auto };
+        readonly Controls.EditorSydadexSQL Editor = new Controls.EditorSydadexSQL();
 
         PanelEditorSydadexSQL(string sql, EngineContext context) : base("Sydadex SQL")
         {

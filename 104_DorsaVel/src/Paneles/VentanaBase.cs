@@ -17,7 +17,7 @@ namespace DorsaVel.Paneles
             Title = panel.Titulo;
             Owner = Application.Current?.MainWindow != null && Application.Current.MainWindow.IsLoaded ? Application.Current.MainWindow : null;
             WindowStartupLocation = Owner == null ? WindowStartupLocation.CenterScreen : WindowStartupLocation.CenterOwner;
-            if (!panel.StartSize.IsEmpty)
+            if (!panel.StartSize.IsEmpty && !panel.IsAutoSizeVentana)
             {
                 Width = panel.StartSize.Width;
                 Height = panel.StartSize.Height;
@@ -34,6 +34,11 @@ namespace DorsaVel.Paneles
             buttons.Children.Add(cancel);
             var dock = new DockPanel();
             DockPanel.SetDock(buttons, Dock.Bottom);
+            if (panel.Ribbon != null)
+            {
+                DockPanel.SetDock(panel.Ribbon, Dock.Top);
+                dock.Children.Add(panel.Ribbon);
+            }
             dock.Children.Add(buttons);
             dock.Children.Add(panel);
             Content = dock;

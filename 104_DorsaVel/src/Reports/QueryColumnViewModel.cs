@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using DevExpress.Xpf.Bars;
 using ValmeZo;
@@ -15,6 +17,89 @@ namespace DorsaVel.Reports
 
         public QueryColumnViewModel(QueryColumn column) => Column = column;
 
+        public string Alias
+        {
+            get => Column.Alias;
+            set { Column.Alias = value; OnPropertyChanged(); OnPropertyChanged(nameof(AliasInterno)); }
+        }
+
+        public string AliasInterno => Column.AliasInterno;
+
+        public bool Visible
+        {
+            get => Column.Visible;
+            set { Column.Visible = value; OnPropertyChanged(); OnPropertyChanged(nameof(CanUseItAsHierarchyLevel)); }
+        }
+
+        public bool IsHierarchyLevel
+        {
+            get => Column.IsHierarchyLevel;
+            set { Column.IsHierarchyLevel = value; OnPropertyChanged(); OnPropertyChanged(nameof(CanUseItAsHierarchyLevel)); }
+        }
+
+        /// <summary>
+        /// A visible column that is no indicator and is marked as a hierarchy level can be one level
+        /// of a grid's tree.
+        /// </summary>
+        public bool CanUseItAsHierarchyLevel => Column.Visible && Column.IsHierarchyLevel && !Column.EsIndicador;
+
+        public ColumnDataInputType DataInputType
+        {
+            get => Column.DataInputType;
+            set { Column.DataInputType = value; OnPropertyChanged(); OnPropertyChanged(nameof(EsColumnaDataInput)); }
+        }
+
+        /// <summary>
+        /// The user enters data in the column (it has a data input type).
+        /// </summary>
+        public bool EsColumnaDataInput => Column.DataInputType != ColumnDataInputType.None;
+
+        public PanelType ChartSerieType
+        {
+            get => Column.ChartSerieType;
+            set { Column.ChartSerieType = value; OnPropertyChanged(); }
+        }
+
+        public bool ChartShowOnSecondaryAxis
+        {
+            get => Column.ChartShowOnSecondaryAxis;
+            set { Column.ChartShowOnSecondaryAxis = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// The columns of the column's query.
+        /// </summary>
+        public QueryColumnCollection Columns() => Column.Columns;
+
+        /// <summary>
+        /// The column shows another business item in its place.
+        /// </summary>
+        public void SustituirObjeto(ICommonBusinessItem item)
+        {
+            Column.BusinessItem = item;
+            OnPropertyChanged(string.Empty);
+        }
+
+        /// <summary>
+        /// Tells the bindings that the column's data input settings changed.
+        /// </summary>
+        public void RaiseDataImputPropertiesHaveChanged()
+        {
+            OnPropertyChanged(nameof(DataInputType));
+            OnPropertyChanged(nameof(EsColumnaDataInput));
+        }
+
+        public Comando FormatoCommand => _FormatoCommand ?? (_FormatoCommand = new Comando(ValmeZo.Language.Literals.Format, _ => OpenColumnProperties(VistasPropiedadesColumna.Format)));
+        private Comando _FormatoCommand;
+
+        public Comando PropiedadesColumnaCommand => _PropiedadesColumnaCommand ?? (_PropiedadesColumnaCommand = new Comando(ValmeZo.Language.Literals.Properties, _ => OpenColumnProperties(VistasPropiedadesColumna.General)));
+        private Comando _PropiedadesColumnaCommand;
+
+        /// <summary>
+        /// Shows the column's properties on the view asked for; true when the user accepted them.
+        /// </summary>
+        public bool OpenColumnProperties(VistasPropiedadesColumna vista) => DorsaVel.Paneles.PanelBase.MostrarVentana(new PanelColumnProperties(Column, Query(), vista));
+
         /// <summary>
         /// The query of the column's panel, when the view model knows it.
         /// </summary>
@@ -26,8 +111,18 @@ namespace DorsaVel.Reports
         public virtual int VisibleIndexCalculated => Query()?.Columns.IndexOf(Column) ?? 0;
 
         /// <summary>
-        /// The items of the column's menu in the view.
+        /// The menu items made for each view (lists of BarItem; the field names no WPF type, so the
+        /// view model loads where WPF doesn't run).
         /// </summary>
-        public virtual List<BarItem> GetOrCreatePopupItems(DependencyObject view) => new List<BarItem>();
+        private readonly ConditionalWeakTable<object, IList> PopupItems = new ConditionalWeakTable<object, IList>();
+
+        /// <summary>
+        /// The items of the column's menu in the view, made once a view: its format and its
+        /// properties.
+        /// </summary>
+        public virtual List<BarItem> GetOrCreatePopupItems(DependencyObject view) =>
+            (List<BarItem>)PopupItems.GetValue(view, v => new List<BarItem> { FormatoCommand.CrearBarItem(), PropiedadesColumnaCommand.CrearBarItem() });
+
+        public bool ViewHasPopupItems(DependencyObject view) => PopupItems.TryGetValue(view, out _);
     }
 }
