@@ -164,14 +164,14 @@ class LayeredTreeLayout : ILayoutExecutor
 
                 // An assistant subtree is moved to sit against the midline of its ordinary
                 // siblings, on the side given by Side and half a Gap away from that line.
-                if (node.Assistant != AssistantType.Normal && param.CompactLayout)
+                if (node.Assistant != AssistantType.None && param.CompactLayout)
                 {
                     List<TreeNode> siblings = new List<TreeNode>();
                     if (node.Parent != null)
                     {
                         foreach (TreeNode sibling in node.Parent.Children)
                         {
-                            if (sibling.Assistant == AssistantType.Normal)
+                            if (sibling.Assistant == AssistantType.None)
                                 siblings.Add(sibling);
                         }
                     }
@@ -251,7 +251,7 @@ class LayeredTreeLayout : ILayoutExecutor
 
                 // Recorded after placement so that the next assistant of this parent stacks
                 // against this one.
-                if (node.Assistant != AssistantType.Normal && param.CompactLayout)
+                if (node.Assistant != AssistantType.None && param.CompactLayout)
                 {
                     if (node.Side == Corner.TopRight)
                         lastBefore[node.Parent] = node;
@@ -265,7 +265,7 @@ class LayeredTreeLayout : ILayoutExecutor
             {
                 for (int k = j; k >= 0; k--)
                 {
-                    if (level[k].Assistant == AssistantType.Normal && level[j + 1].Assistant == AssistantType.Normal)
+                    if (level[k].Assistant == AssistantType.None && level[j + 1].Assistant == AssistantType.None)
                     {
                         double distance = GetDistance(param, level[k], level[j + 1]);
                         if (k == j || distance < param.Gap)

@@ -310,13 +310,17 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			var graph = new TestGraph();
 			TestNode[] tree = SmallTree(graph);
 			TestNode root = tree[0], a = tree[1], b = tree[2], a1 = tree[3], b1 = tree[5];
+			// A leaf above the deepest level: the ordinary branches are pushed apart.
+			TestNode c = graph.Node("c");
+			graph.Link(root, c);
 
 			Assert.True(new LayeredTreeLayout().Execute(root, new StackOptions()));
 
 			Assert.Equal(a.Bounds.Top, b.Bounds.Top, 6);
+			Assert.Equal(a.Bounds.Top, c.Bounds.Top, 6);
 			Assert.True(a.Bounds.Top >= root.Bounds.Bottom && a1.Bounds.Top >= a.Bounds.Bottom);
 			Assert.Equal(a1.Bounds.Top, b1.Bounds.Top, 6);
-			AssertNoOverlaps(tree);
+			AssertNoOverlaps(new List<TestNode>(tree) { c });
 		}
 
 		[Fact]

@@ -558,8 +558,8 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
-		/// Recomputes what depends on the points after they were changed; with
-		/// <paramref name="updateGroups"/> set, items attached to the link follow it.
+		/// Recomputes what depends on the points after they were changed (the segment count
+		/// among them); with <paramref name="updateGroups"/> set, items attached to the link follow it.
 		/// </summary>
 		public void UpdateFromPoints(bool updateGroups)
 		{
@@ -567,6 +567,7 @@ namespace IxvoTran.Diagramming
 			{
 				deltaX = points[1].X - points[0].X;
 				deltaY = points[1].Y - points[0].Y;
+				segmentCount = shape == LinkShape.Bezier ? (points.Count - 1) / 3 : points.Count - 1;
 			}
 			if (updateGroups && SubordinateGroup != null)
 				SubordinateGroup.UpdateAttachedItems();

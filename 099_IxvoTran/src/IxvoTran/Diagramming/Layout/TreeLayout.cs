@@ -12,7 +12,9 @@ namespace IxvoTran.Diagramming.Layout
 	/// children on the next level.
 	/// </summary>
 	[ComVisible(true)]
+#if !MAUI
 	[ToolboxBitmap(typeof(TreeLayout), "Layout.TreeLayout")]
+#endif
 	[Description("Arranges the nodes of a tree.")]
 	public class TreeLayout : Layout
 	{
@@ -30,6 +32,7 @@ namespace IxvoTran.Diagramming.Layout
 			balance = TreeLayoutBalance.Original;
 		}
 
+#if !MAUI
 		/// <summary>
 		/// With ReversedLinks set the tree is followed against the links (from a node to the nodes
 		/// linked to it); with IgnoreLinkDirection set, along links in both directions.
@@ -85,6 +88,65 @@ namespace IxvoTran.Diagramming.Layout
 			emptyProviders();
 			UpdateLinks(diagram);
 		}
+#else
+		// The MAUI core runs this layout over 047's Layout protocol (CreateGraphContext, SplitGraphs,
+		// ApplyArrangement) and its tree placers (ILayoutExecutor over StackOptions).
+		/// <summary>
+		/// With ReversedLinks set the tree is followed against the links (from a node to the nodes
+		/// linked to it); with IgnoreLinkDirection set, along links in both directions.
+		/// </summary>
+		internal override DiagramLayout CreateGraphContext(Diagram diagram, DiagramItemCollection items)
+		{
+			if (reversedLinks)
+				return new ReversedLayout(diagram, items, KeepGroupLayout, ignoreLinkDirection);
+			return new DiagramLayout(diagram, items, KeepGroupLayout, ignoreLinkDirection);
+		}
+
+		internal override IDiagramModel[] SplitGraphs(Diagram diagram, DiagramLayout graph, bool split)
+		{
+			ITreeMapNode rootNode = FindNodeEntry(graph, root);
+			if (rootNode == null)
+				rootNode = graph.RootNode;
+			if (rootNode == null && graph.nodes.Count > 0)
+				rootNode = graph.nodes[0];
+			if (rootNode == null)
+				return new IDiagramModel[0];
+
+			CollectNodes(graph);
+			CollectLinks(graph);
+
+			ILayoutExecutor placer = CreatePlacer();
+			placer.ExecuteWithProgress(rootNode, CreateSettings(), CreateProgressCallback());
+
+			return new IDiagramModel[] { graph };
+		}
+
+		/// <summary>
+		/// Moves the nodes to their places in the tree and lays the tree's links from each parent
+		/// to its child in the LinkStyle.
+		/// </summary>
+		internal override void ApplyArrangement(Diagram diagram, DiagramLayout graph, IDiagramModel[] clusters,
+			double dx, double dy)
+		{
+			foreach (IDiagramModel component in clusters)
+			{
+				DiagramLayout g = (DiagramLayout)component;
+				g.AnchorPoint = new Microsoft.Maui.Graphics.Point(dx, dy);
+				g.RefreshPositions();
+
+				foreach (LayoutItemBase graphLink in g.layers)
+				{
+					DiagramLink link = graphLink.Item as DiagramLink;
+					if (link != null && !link.IgnoreLayout && !link.IsReflexive)
+						ShapeLink(link, ((LayoutElement)graphLink.Origin).SourceItem as DiagramNode,
+							((LayoutElement)graphLink.Destination).SourceItem as DiagramNode);
+				}
+			}
+
+			ReportItemLayouts();
+			EndArrange3(diagram);
+		}
+#endif
 
 		/// <summary>
 		/// A straight link joins the nodes' outlines. A cascading link leaves the parent's side that
@@ -153,6 +215,7 @@ namespace IxvoTran.Diagramming.Layout
 			link.UpdateFromPoints();
 		}
 
+#if !MAUI
 		private ILayoutPlacer CreatePlacer()
 		{
 			switch (type)
@@ -201,6 +264,59 @@ namespace IxvoTran.Diagramming.Layout
 			}
 			return settings;
 		}
+#else
+		private ILayoutExecutor CreatePlacer()
+		{
+			switch (type)
+			{
+				case TreeLayoutType.Cascading:
+					return new LayoutEngine();
+				case TreeLayoutType.Radial:
+					return new RadialTreeLayout();
+				case TreeLayoutType.HorizontalVertical:
+					return new BinaryTreeLayout();
+				default:
+					return new LayeredTreeLayout();
+			}
+		}
+
+		/// <summary>
+		/// The balance picks the placers' child order (StackOptions.Mode, read as TreeLayoutEngine
+		/// orders siblings).
+		/// </summary>
+		private StackOptions CreateSettings()
+		{
+			StackOptions settings = new StackOptions(
+				(EdgeSides)direction, levelDistance, nodeDistance, keepRootPosition, Margins);
+			settings.Scale = stretchFactor;
+			settings.CompactLayout = enableAssistants;
+			settings.KeepOrder = compactAssistants;
+			settings.Margin = linkOffset;
+			switch (balance)
+			{
+				case TreeLayoutBalance.Reversed:
+					settings.Mode = ShapeKind.Ellipse;
+					break;
+				case TreeLayoutBalance.LeftHeavy:
+					settings.Mode = ShapeKind.Diamond;
+					break;
+				case TreeLayoutBalance.RightHeavy:
+					settings.Mode = ShapeKind.Triangle;
+					break;
+				case TreeLayoutBalance.Preserve:
+					// Children keep the order of their current places along the level.
+					settings.Mode = ShapeKind.Hexagon;
+					settings.Comparer = settings.IsHorizontal
+						? new System.Comparison<ITreeMapNode>((a, b) => a.Bounds.Y.CompareTo(b.Bounds.Y))
+						: new System.Comparison<ITreeMapNode>((a, b) => a.Bounds.X.CompareTo(b.Bounds.X));
+					break;
+				default:
+					settings.Mode = ShapeKind.Rectangle;
+					break;
+			}
+			return settings;
+		}
+#endif
 
 		#region Properties
 
@@ -215,10 +331,17 @@ namespace IxvoTran.Diagramming.Layout
 		/// <summary>
 		/// Gets the default value of the Margins property.
 		/// </summary>
+#if !MAUI
 		protected internal override SizeF DefaultMarginValue
 		{
 			get { return new SizeF(5, 5); }
 		}
+#else
+		protected internal override Microsoft.Maui.Graphics.Size DefaultMarginValue
+		{
+			get { return new Microsoft.Maui.Graphics.Size(5, 5); }
+		}
+#endif
 
 		/// <summary>
 		/// Gets or sets the root of the tree; without one the first node with no incoming links is
