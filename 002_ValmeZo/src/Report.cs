@@ -17,7 +17,7 @@ namespace ValmeZo
         /// <summary>
         /// The report's own filters, over all its sheets.
         /// </summary>
-        public MultiPredicate Predicates { get; set; } = new MultiPredicate();
+        public MultiPredicate Predicados { get; set; } = new MultiPredicate();
 
         Dashboard _Dashboard;
         public Dashboard Dashboard => _Dashboard;

@@ -18,7 +18,7 @@ public class AnalysisGridViewHelper : GridViewHelperForQueries
 	{
 		get
 		{
-			return ExtensionesDeObject_Sql.Cast<IAnalysisGridView>(View).Panel;
+			return View.Cast<IAnalysisGridView>().Panel;
 		}
 	}
 
@@ -32,7 +32,7 @@ public class AnalysisGridViewHelper : GridViewHelperForQueries
 	/// </summary>
 	protected override void EnsureColumnCorrectIndex(QueryColumnViewModel col, int newVisibleIndex, HeaderPresenterType moveFrom)
 	{
-		if (Panel != null && Panel.TipoPanel == PanelType.Tabla)
+		if (Panel != null && Panel.TipoPanel == PanelType.Table)
 		{
 			HierarchicalColumnCombinationViewModel hCol = DataControl.ColumnsSource.FirstOrDefaultOfType<HierarchicalColumnCombinationViewModel>();
 			List<QueryColumnViewModel> vContr = (from gridColumn in VisibleColumns

@@ -1,5 +1,6 @@
 using DorsaVel;
 using ValmeZo;
+using Language = ValmeZo.Language;
 using BellaLin.View;
 using System.Windows;
 using System.Collections.Generic;
@@ -34,8 +35,8 @@ namespace BellaLin
 
 		static Application()
 		{
-			PanelColumnProperties.RegisterModule(VistasPropiedadesColumna.PropiedadesColumnaSql, (QueryColumn col, Query query) => new Analysis.View.PanelSydadexColumnStyleModule(col));
-			PanelColumnProperties.RegisterModule(VistasPropiedadesColumna.PropiedadesColumnaColumnas, (QueryColumn col, Query query) => new PanelColumnDataInputModule(col));
+			PanelColumnProperties.RegisterModule(VistasPropiedadesColumna.Format, (QueryColumn col, Query query) => new BellaLin.View.PanelSydadexColumnStyleModule(col));
+			PanelColumnProperties.RegisterModule(VistasPropiedadesColumna.DataInput, (QueryColumn col, Query query) => new PanelColumnDataInputModule(col));
 			ExtensionesDeSaveable.RegisterCustomSaveAsInRegisteredServer<Dashboard>(a0 => PanelSaveReportInRegisteredServer.SaveDashboardInRegisteredServer((Dashboard)a0));
             RecentCatalog.LoadPreferedCatalogLanguages();
         }

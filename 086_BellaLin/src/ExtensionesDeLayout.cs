@@ -16,7 +16,7 @@ namespace BellaLin
         /// A panel becomes a leaf with no orientation and no children; a group keeps its
         /// orientation and converts each child recursively.
         /// </summary>
-        public static void Load(this Layout layout, BaseLayoutItem @base)
+        public static void Load(this ValmeZo.Layout layout, BaseLayoutItem @base)
         {
             layout.ItemWidth = @base.ItemWidth.ToString();
             layout.ItemHeight = @base.ItemHeight.ToString();
@@ -46,9 +46,9 @@ namespace BellaLin
             }
         }
 
-        private static Layout CreateLayout(BaseLayoutItem i)
+        private static ValmeZo.Layout CreateLayout(BaseLayoutItem i)
         {
-            Layout layout = new Layout();
+            ValmeZo.Layout layout = new ValmeZo.Layout();
             layout.Load(i);
             return layout;
         }

@@ -1,5 +1,6 @@
 using BellaLin.Models;
 using ValmeZo;
+using Language = ValmeZo.Language;
 using ValmeZo.Attributes;
 using ValmeZo.Model;
 using Sydadex.Sql;
@@ -223,7 +224,7 @@ namespace BellaLin.View
 			{
 				IReadableFileLocation? filelocaction = filename.TryToFileLocation();
 				if (!filelocaction.IsNullOrEmpty())
-					if (filelocaction!.FileExtension() == FileExtensions.BellaLinDocument)
+					if (filelocaction!.FileExtension() == FileExtensions.rep)
 						try
 						{
 							Dashboard info = Dashboard.Abrir(filelocaction.ToReportDefinition());
@@ -355,7 +356,7 @@ namespace BellaLin.View
 					if (value.ReportDefinition is not null)
 						AnalysisUserProperties.Singleton.ArchivosRecientes.FindRecentFile(value.ReportDefinition.Location, true);
 					if (value.CatalogDefinition is not null)
-						RecentCatalog.UpdateRecentCatalog(value.CatalogDefinition, value.CatalogGuid);
+						RecentCatalog.UpdateRecentCatalog(value.CatalogDefinition.Location as IReadableFileLocation, value.CatalogGuid);
 					IsBackStageViewOpen = false;
 				}
 				_Dashboard = value;
@@ -537,7 +538,7 @@ namespace BellaLin.View
 		/// </summary>
 		private void RaiseDashboardChanged()
 		{
-			LogTime.Log("RaiseDashboardChanged", () =>
+			SessionInformation.Add("RaiseDashboardChanged", () =>
 			{
 				RaisePropertyChanged("Dashboard");
 				RaisePropertyChanged("Catalog");
@@ -818,7 +819,7 @@ namespace BellaLin.View
 
 					// Job definition files open in the execution panel. Any other file is started
 					// as a process with the action's arguments.
-					if (exe.FileExtension() == FileExtensions.JobDefinition)
+					if (exe.FileExtension() == FileExtensions.job)
 						PanelEjecucion.Show(exe);
 					else
 						exe.Start(action.Arguments);

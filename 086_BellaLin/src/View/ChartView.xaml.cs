@@ -360,7 +360,7 @@ namespace BellaLin.View
             IndicadoresActuales = Enumerable.ToList(Enumerable.Cast<ValmeZo.QueryColumn>(ColumnsSource.IndicadoresUtiles()));
         }
 
-        internal IEnumerable<DataRow> FilasSeleccionadas
+        public IEnumerable<DataRow> FilasSeleccionadas
         {
             get
             {
@@ -1046,7 +1046,7 @@ namespace BellaLin.View
 
         private bool ShouldCustomLegend()
         {
-            if (PanelType.SuperType() == ValmeZo.PanelSuperType.BurbujasXYZ)
+            if (PanelType == ValmeZo.PanelType.Bubble)
             {
                 return (bool)EsCustomBubbleChart();
             }
@@ -1116,7 +1116,7 @@ namespace BellaLin.View
                        select c.c.Row;
                 // For descending order the whole ascending sequence is reversed. This flips both
                 // the order of the groups and the order within each group.
-                if (primeraOrden.ModoOrden == ValmeZo.OrderMode.Descendent)
+                if (primeraOrden.ModoOrden == ValmeZo.OrderMode.Desc)
                 {
                     rows = rows.Reverse();
                 }
@@ -1209,7 +1209,7 @@ namespace BellaLin.View
                     // A descending sort on the argument column is shown by reversing the X axis.
                     // Reversing the points instead would be undone by the ordered date or numeric
                     // scale.
-                    if (col is not null && string.Compare(col.AliasInterno, serie.ArgumentDataMember) == 0 && col.ModoOrden == ValmeZo.OrderMode.Descendent)
+                    if (col is not null && string.Compare(col.AliasInterno, serie.ArgumentDataMember) == 0 && col.ModoOrden == ValmeZo.OrderMode.Desc)
                     {
                         // Invertimos el orden de los elementos en X.
                         XYDiagram2D().ActualAxisX.Reverse = true;
@@ -1232,7 +1232,7 @@ namespace BellaLin.View
                         else
                         {
                             // Invertimos el orden de los elementos en X.
-                            if (col.ModoOrden == ValmeZo.OrderMode.Descendent)
+                            if (col.ModoOrden == ValmeZo.OrderMode.Desc)
                             {
                                 XYDiagram2D().ActualAxisX.Reverse = true;
                             }
@@ -1289,7 +1289,7 @@ namespace BellaLin.View
 
         private void CustomizarLeyendaDePunto(CustomDrawSeriesPointEventArgs e)
         {
-            if (PanelType.SuperType() == ValmeZo.PanelSuperType.BurbujasXYZ)
+            if (PanelType == ValmeZo.PanelType.Bubble)
             {
                 var burbuja = (BubbleSeries2D)e.Series;
 
@@ -1344,7 +1344,7 @@ namespace BellaLin.View
             {
                 if (e.CrosshairElementGroups.Count == 1)
                 {
-                    if (PanelType.SuperType() == ValmeZo.PanelSuperType.BurbujasXYZ)
+                    if (PanelType == ValmeZo.PanelType.Bubble)
                     {
                         var singleElement = e.CrosshairElementGroups.Single().CrosshairElements.Single();
                         if (Conversions.ToBoolean(EsCustomBubbleChart()) && !string.IsNullOrEmpty(Conversions.ToString(singleElement.SeriesPoint.ToolTipHint)))
@@ -1445,7 +1445,7 @@ namespace BellaLin.View
             {
                 Field = col.AliasInterno;
                 UseValueList = col.TieneListaValores();
-                IsDescending = col.ModoOrden == ValmeZo.OrderMode.Descendent;
+                IsDescending = col.ModoOrden == ValmeZo.OrderMode.Desc;
                 ValueList = col.ListOfValues();
             }
 

@@ -50,7 +50,7 @@ namespace BellaLin.View
             {
                 // The panel is re-executed only when the properties dialog reports a change. Panel
                 // must be set by then, or this throws.
-                if (ColumnaViewModel().OpenColumnProperties(VistasPropiedadesColumna.Formato))
+                if (ColumnaViewModel().OpenColumnProperties(VistasPropiedadesColumna.Format))
                     this.Panel.ExcuteAsync();
             }, a =>
             {

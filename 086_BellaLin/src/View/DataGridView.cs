@@ -59,9 +59,9 @@ namespace BellaLin.View
 		#region Propiedades
 		private Boolean _UpdateOnActivateView;
 
-		public Boolean get_UpdateOnActivateView()
+		public Boolean UpdateOnActivateView
 		{
-			return _UpdateOnActivateView;
+			get { return _UpdateOnActivateView; }
 		}
 		// ------------------------------------------------------------------------
 		public static readonly DependencyProperty AcceptChangesCommandProperty;
@@ -270,7 +270,7 @@ namespace BellaLin.View
 		/// </summary>
 		protected override void SetGridItemsSource()
 		{
-			if (ViewKind == SydadexDataGridViewKinds.Hierarchy)
+			if (ViewKind == SydadexDataGridViewKinds.Hierarchical)
 				DataGrid.SetBinding(DataControlBase.ItemsSourceProperty, new Binding("Hierarchy") { Source = this });
 			else
 				base.SetGridItemsSource();
@@ -283,7 +283,7 @@ namespace BellaLin.View
 			BeginUpdate();
 
 			// Usar o no
-			if (ViewKind != SydadexDataGridViewKinds.Hierarchy)
+			if (ViewKind != SydadexDataGridViewKinds.Hierarchical)
 				UseCustomColumns = false;
 			else
 				UseCustomColumns = CustomColumns != null;
@@ -292,7 +292,7 @@ namespace BellaLin.View
 			base.OnViewKindChanged(e);
 
 			// Actualiza la vista
-			if (ViewKind == SydadexDataGridViewKinds.Hierarchy)
+			if (ViewKind == SydadexDataGridViewKinds.Hierarchical)
 				Actualizar();
 
 			// The selection is reapplied after the source changes so it survives switching between
@@ -393,7 +393,7 @@ namespace BellaLin.View
 				Hierarchy = null;
 
 				EnsureSortExists();
-				if (ViewKind == SydadexDataGridViewKinds.Hierarchy)
+				if (ViewKind == SydadexDataGridViewKinds.Hierarchical)
 				{
 					var qcVMs = (QueryColumnViewModelCollection)ColumnsSource;
 					// An empty column set leaves the hierarchy null.
@@ -447,7 +447,7 @@ namespace BellaLin.View
 		// ------------------------------------------------------------------------
 		protected override void OnTreeListViewCustomUnboundColumnData(Object sender, TreeListUnboundColumnDataEventArgs e)
 		{
-			if (CanShowData() && ViewKind == SydadexDataGridViewKinds.Hierarchy && e.Column != null)
+			if (CanShowData() && ViewKind == SydadexDataGridViewKinds.Hierarchical && e.Column != null)
 			{
 				var qcVM = (QueryColumnViewModel)e.Column.DataContext;
 				var c = qcVM.Column;

@@ -3,7 +3,7 @@ using System.Linq;
 using ValmeZo;
 using DorsaVel.Reports;
 using DevExpress.Xpf.Bars;
-using DataGridView = DorsaVel.Controls.DataGridView;
+using DataGridView = DorsaVel.Reports.SydadexDataGridView;
 
 namespace BellaLin.View
 {

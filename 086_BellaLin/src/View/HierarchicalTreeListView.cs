@@ -134,7 +134,7 @@ namespace BellaLin.View
             if (e.MenuType == GridMenuType.RowCell)
             {
                 // Assumes the row handle maps to a node. A null node would throw on ParentNode.
-                var node = GetNodeByRowHandle(e.MenuInfo.RowHandle());
+                var node = GetNodeByRowHandle(e.MenuInfo.RowHandle);
                 ((PopupMenu)e.MenuInfo.Menu).Items.Add(new BarItemSeparator());
                 // Siblings are the parent's children, or the root nodes for a top-level row. A
                 // null collection becomes empty.

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -42,6 +43,19 @@ public class NodeReport : NodeReportBase, INodeContainer<Sheet>, INodeContainerC
                 reportViewModel.PropertyChanged += value2;
             }
         }
+    }
+
+    /// <summary>
+    /// The node of a report: its view model is the one the window keeps for the report, and its
+    /// sheets are its children while the dashboard shows sheets in the report explorer.
+    /// </summary>
+    public NodeReport(Report report, WindowContent wc, bool changeSelected) : base(report, report.Dashboard, wc, changeSelected)
+    {
+        DuplicateCommand = new Comando(Literals.DuplicateReport, _ => Duplicate(), _ => Dashboard?.IsReadOnly != true);
+        ReportViewModel = (ReportViewModel)wc?.ReportViewModelFromReport(report);
+        ObtenedorHijos = o => Dashboard?.ShowSheetsInReportExplorer == true ? report.Sheets : Enumerable.Empty<Sheet>();
+        ConstructorNodos = o => new NodeSheet((Sheet)o, ReportViewModel, WindowContent, ChangeSelected);
+        Comandos = Commands().ToList();
     }
 
     /// <summary>

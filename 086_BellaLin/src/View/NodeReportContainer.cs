@@ -111,7 +111,7 @@ namespace BellaLin.View
         {
             FileInfo fileInfo = OpenFileDialog.SelectFile(new OpenFileDialogOptions
             {
-                Extensions = new[] { FileExtensions.RequestXml }, InitialDirectory = (Dashboard?.ReportDefinition?.Location as FileLocation)?.File?.Directory, Title = Literals.SelectTheFileFromWhichWantImportTheReport
+                Extensions = new[] { FileExtensions.xml }, InitialDirectory = (Dashboard?.ReportDefinition?.Location as FileLocation)?.File?.Directory, Title = Literals.SelectTheFileFromWhichWantImportTheReport
             });
             if (fileInfo != null)
             {

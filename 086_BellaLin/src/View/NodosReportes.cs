@@ -30,7 +30,7 @@ namespace BellaLin.View
 
         public NodeReportCatalogBusinessItem(NodesReportCatalog parentNodeReport, ICommonBusinessItem obj, IBusinessItemReceiver receptor, bool allowDragFolders) : base(obj, receptor, allowDragFolders)
         {
-            NewCalculatedItemCommand = new Comando(Language.Literals.NewCalculatedItem, a0 => NewCalculatedItem());
+            NewCalculatedItemCommand = new Comando(ValmeZo.Language.Literals.NewCalculatedItem, a0 => NewCalculatedItem());
             // Folders get no calculated-item command; only leaf catalog items can be the source of
             // one.
             if (!Objeto.EsCarpeta())
@@ -79,13 +79,13 @@ namespace BellaLin.View
 
         public NodesReportBusinessItems(Dashboard dashboard, IBusinessItemReceiver receptor)
         {
-            NewBusinessItemCommand = new Comando(Language.Literals.NewBusinessItem, a0 => NewBusinessItem());
-            NewFolderCommand = new Comando(Language.Literals.NewFolder, a0 => NewFolder());
+            NewBusinessItemCommand = new Comando(ValmeZo.Language.Literals.NewBusinessItem, a0 => NewBusinessItem());
+            NewFolderCommand = new Comando(ValmeZo.Language.Literals.NewFolder, a0 => NewFolder());
 
             Icono = Recursos.BitmapImage("/Resources/img/16x16/folder.png");
             Dashboard = dashboard;
             Dropable = false;
-            Texto = Language.Literals.UserItems;
+            Texto = ValmeZo.Language.Literals.UserItems;
             ConstructorNodos = bi => new NodeReportBusinessItem((UserBusinessItem)bi, dashboard, receptor);
             ObtenedorHijos = _ => Dashboard.UserBusinessItems;
             Comandos = new[] { NewBusinessItemCommand, NewFolderCommand };
@@ -105,7 +105,7 @@ namespace BellaLin.View
         {
             UserBusinessItem userBusinessItem = new UserBusinessItem()
             {
-                Name = PanelCampoTexto.PreguntarTexto(Language.Literals.FolderName, Language.Literals.Folder)
+                Name = PanelCampoTexto.PreguntarTexto(ValmeZo.Language.Literals.FolderName, ValmeZo.Language.Literals.Folder)
             };
             // A cancelled or empty folder-name prompt creates no folder.
             if (userBusinessItem.Name.IsNotNullOrEmpty())
@@ -173,19 +173,19 @@ namespace BellaLin.View
         private readonly Comando PropertiesCommand;
         public NodeReportBusinessItem(UserBusinessItem obj, Dashboard dashboard, IBusinessItemReceiver receptor)
         {
-            NewBusinessItemCommand = new Comando(Language.Literals.NewBusinessItem, _ => NewBusinessItem());
-            NewFolderCommand = new Comando(Language.Literals.NewFolder, _ => NewFolder());
-            MoveToQueryCommand = new Comando(Language.Literals.PassToQuery, _ => MoveToQuery());
-            MoveAllToQueryCommand = new Comando(Language.Literals.PassAllToQuery, _ => MoveAllToQuery());
-            DeleteCommand = new Comando(Language.Literals.Delete, _ => DeleteAsking())
+            NewBusinessItemCommand = new Comando(ValmeZo.Language.Literals.NewBusinessItem, _ => NewBusinessItem());
+            NewFolderCommand = new Comando(ValmeZo.Language.Literals.NewFolder, _ => NewFolder());
+            MoveToQueryCommand = new Comando(ValmeZo.Language.Literals.PassToQuery, _ => MoveToQuery());
+            MoveAllToQueryCommand = new Comando(ValmeZo.Language.Literals.PassAllToQuery, _ => MoveAllToQuery());
+            DeleteCommand = new Comando(ValmeZo.Language.Literals.Delete, _ => DeleteAsking())
             {
                 Icono = Recursos.BitmapImage("/Resources/img/16x16/delete2.png")
             };
-            DeleteSelectedCommand = new Comando(Language.Literals.DeleteSelected, _ => DeleteAsking())
+            DeleteSelectedCommand = new Comando(ValmeZo.Language.Literals.DeleteSelected, _ => DeleteAsking())
             {
                 Icono = Recursos.BitmapImage("/Resources/img/16x16/delete2.png")
             };
-            PropertiesCommand = new Comando(Language.Literals.Properties, _ => Properties());
+            PropertiesCommand = new Comando(ValmeZo.Language.Literals.Properties, _ => Properties());
 
             _UserBusinessItem = obj;
             Dashboard = dashboard;
@@ -235,7 +235,7 @@ namespace BellaLin.View
         {
             UserBusinessItem userBusinessItem = new UserBusinessItem()
             {
-                Name = PanelCampoTexto.PreguntarTexto(Language.Literals.FolderName, Language.Literals.Folder)
+                Name = PanelCampoTexto.PreguntarTexto(ValmeZo.Language.Literals.FolderName, ValmeZo.Language.Literals.Folder)
             };
             if (userBusinessItem.Name.IsNotNullOrEmpty())
                 this.DropItem(userBusinessItem);
@@ -270,7 +270,7 @@ namespace BellaLin.View
             var nodosAEliminar = TreeView().SelectedItems<NodeReportBusinessItem>().ToList();
             if (nodosAEliminar.Count > 1)
             {
-                if (UserInteraction.Question(Language.Literals.AskWantDeleteAllSelectedBusinessItems))
+                if (UserInteraction.Question(ValmeZo.Language.Literals.AskWantDeleteAllSelectedBusinessItems))
                 {
                     foreach (NodeReportBusinessItem n in nodosAEliminar)
                     {
@@ -281,7 +281,7 @@ namespace BellaLin.View
             }
             else
             {
-                if (UserInteraction.Question(string.Format(Language.Literals.AskWantRemoveParameterParameterBetweenQuotes, Item.EsCarpeta() ? Language.Literals.TheFolderLowerCase : Language.Literals.TheBusinessItemLowerCase, Texto)))
+                if (UserInteraction.Question(string.Format(ValmeZo.Language.Literals.AskWantRemoveParameterParameterBetweenQuotes, Item.EsCarpeta() ? ValmeZo.Language.Literals.TheFolderLowerCase : ValmeZo.Language.Literals.TheBusinessItemLowerCase, Texto)))
                     this.RemoveFromParent();
             }
         }
@@ -317,7 +317,7 @@ namespace BellaLin.View
         /// </summary>
         private void FolderProperties()
         {
-            string nuevoNombre = PanelCampoTexto.PreguntarTexto(Language.Literals.FolderName, Language.Literals.Folder, Item.Name);
+            string nuevoNombre = PanelCampoTexto.PreguntarTexto(ValmeZo.Language.Literals.FolderName, ValmeZo.Language.Literals.Folder, Item.Name);
             if (nuevoNombre.IsNotNullOrEmpty())
             {
                 Item.Name = nuevoNombre;

@@ -77,18 +77,18 @@ namespace BellaLin.View
 		public async void Abrir()
 		{
 			OpenFileDialogOptions cd = new();
-			cd.Extensions = new[] { FileExtensions.cdk, FileExtensions.cjb };
+			cd.Extensions = new[] { FileExtensions.rep, FileExtensions.job };
 			System.IO.FileInfo fi = DorsaVel.OpenFileDialog.SelectFile(cd);
 
 			if (fi != null)
 			{
 
-				// Only .cdk and .cjb are offered; any other extension is ignored.
-				if (fi.FileExtension() == FileExtensions.cdk)
+				// Only dashboards (.rep) and jobs (.job) are offered; any other extension is ignored.
+				if (fi.FileExtension() == FileExtensions.rep)
 				{
 					await OpenDashboard(fi.ToFileLocation().ToReportDefinition());
 				}
-				else if ((fi.FileExtension() == FileExtensions.cjb))
+				else if ((fi.FileExtension() == FileExtensions.job))
 				{
 					ViewModel.OpenJob(fi);
 				}
@@ -119,7 +119,7 @@ namespace BellaLin.View
 			{
 				Mouse.OverrideCursor = Cursors.AppStarting;
 
-				var info = Sql.SessionInformation.Add("OpenDashboard");
+				var info = DorsaVel.SessionInformation.Add("OpenDashboard");
 
 				// If a window for this location is already open it is activated and nothing is
 				// loaded.
@@ -153,7 +153,7 @@ namespace BellaLin.View
 				// Errors after cancellation, or with an empty message, are not shown to the user.
 				if (!cancellationToken.IsCancellationRequested && !string.IsNullOrEmpty(ex.Message))
 				{
-					UserInteraction.Box(Language.Literals.CouldNotOpenTheDocument, ex);
+					UserInteraction.Box(ValmeZo.Language.Literals.CouldNotOpenTheDocument, ex);
 				}
 			}
 			finally

@@ -17,7 +17,7 @@ namespace BellaLin.View
         /// Panel module for how users may enter data into one column, and for the query that
         /// supplies the allowed values.
         /// </summary>
-        private VistasPropiedadesColumna _LinkedView = VistasPropiedadesColumna.Entrada_De_datos;
+        private VistasPropiedadesColumna _LinkedView = VistasPropiedadesColumna.DataInput;
         public override VistasPropiedadesColumna LinkedView { get { return _LinkedView; } }
 
         private ISydadexConsulta _ValuesSql;
@@ -112,7 +112,7 @@ namespace BellaLin.View
             try
             {
                 // Assigning ValuesSql also rewrites the editor text from the parsed query.
-                ValuesSql = Column.Catalog.ParseSingleSelect(SydadexSqlDataInput);
+                ValuesSql = SydadexSqlDataInput.ParseSingleSelect(Column.Catalog);
                 function = true;
             }
             catch (Exception ex)
@@ -120,7 +120,7 @@ namespace BellaLin.View
                 ProjectData.SetProjectError(ex);
                 // A parse failure is reported to the user and turned into false instead of being
                 // thrown to the caller.
-                UserInteraction.Box(string.Format(Language.Literals.TheQueryOfDatainputValuesIsNotCorrectParameter, ex.Message));
+                UserInteraction.Box(string.Format(ValmeZo.Language.Literals.TheQueryOfDatainputValuesIsNotCorrectParameter, ex.Message));
                 function = false;
                 ProjectData.ClearProjectError();
             }

@@ -44,10 +44,10 @@ namespace BellaLin.View
 					}
 				}
 				else
-					DorsaVel.ExtensionesDeSessionInfo.WaitIdle(Sydadex.Sql.SessionInformation.Add("NewDocument", new Action(() =>
+					DorsaVel.ExtensionesDeSessionInfo.WaitIdle(DorsaVel.SessionInformation.Add("NewDocument", new Action(() =>
 					{
 						ValmeZo.Dashboard dashboard = new ValmeZo.Dashboard(panel.CatalogDefinitionSeleccionado);
-						Sydadex.Sql.SessionInformation.Add("OpenDashboard", new Action(() => ViewModel.OpenDocument(dashboard)));
+						DorsaVel.SessionInformation.Add("OpenDashboard", new Action(() => ViewModel.OpenDocument(dashboard)));
 					})));
 			}
 		}

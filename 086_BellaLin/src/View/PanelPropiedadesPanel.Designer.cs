@@ -311,16 +311,7 @@ namespace BellaLin.View
 			set { _RibbonTabInicio = value; }
 		}
 
-		internal virtual DevExpress.Xpf.Core.DXTabControl tabAcciones
-		{
-			get { return _tabAcciones; }
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			set { _tabAcciones = value; }
-		}
-
 		private DevExpress.Xpf.Ribbon.RibbonPage _RibbonTabInicio;
-
-		private DevExpress.Xpf.Core.DXTabControl _tabAcciones;
 
 	}
 }

@@ -60,7 +60,7 @@ namespace BellaLin.View
 			// Appends the default report extension only when the name matches no report pattern,
 			// so "Sales" becomes "Sales" plus that extension while an already matching name is
 			// left as typed.
-			string finalReportName = ValmeZo.ExtensionesDeString.MatchWildCards(FileName, FileExtensions.Reports.Patterns()) ? FileName : FileName + FileExtensions.Reports.DefaultExtension();
+			string finalReportName = ValmeZo.ExtensionesDeString.MatchWildCards(FileName, FileExtensions.rep.Patterns()) ? FileName : FileName + FileExtensions.rep.DefaultExtension();
 			string str;
 			// An empty folder puts the report at the root, with no leading slash.
 			if (ExtensionesDeEnumerable.IsNullOrEmpty(FilePath))
@@ -167,7 +167,7 @@ namespace BellaLin.View
 			{
 				// The extension is added here before the existence checks so that they compare the
 				// same path that will be saved.
-				if (!ValmeZo.ExtensionesDeString.MatchWildCards(FileName, FileExtensions.Reports.Patterns())) FileName += FileExtensions.Reports.DefaultExtension();
+				if (!ValmeZo.ExtensionesDeString.MatchWildCards(FileName, FileExtensions.rep.Patterns())) FileName += FileExtensions.rep.DefaultExtension();
 				if (SelectedServer.IsSydadexServer)
 				{
 					var rd = SelectedServer.Reports?.AllReports()

@@ -44,9 +44,9 @@ namespace BellaLin.View
             }
         }
 
-        private IFormat _Format;
+        private IColumnFormatWeb _Format;
         [ModelProperty]
-        public IFormat Format
+        public IColumnFormatWeb Format
         {
             get
             {
@@ -92,7 +92,7 @@ namespace BellaLin.View
         /// <summary>
         /// Takes no public construction path; windows are opened through EditUserBusinessItem.
         /// </summary>
-        private PanelUserBusinessItemProperties(UserBusinessItem userBusinessItem, Dashboard dashboard) : base(Language.Literals.ItemProperties)
+        private PanelUserBusinessItemProperties(UserBusinessItem userBusinessItem, Dashboard dashboard) : base(ValmeZo.Language.Literals.ItemProperties)
 
         {
             _AllowFolders = false;
@@ -177,7 +177,7 @@ namespace BellaLin.View
 
             catch (Exception ex)
             {
-                Language.Literals.ThereWasAnErrorDuringObjectVerification.Box(ex);
+                ValmeZo.Language.Literals.ThereWasAnErrorDuringObjectVerification.Box(ex);
                 Resultado = false;
             }
 

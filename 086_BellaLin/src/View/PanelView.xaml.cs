@@ -126,7 +126,7 @@ namespace BellaLin.View
             // The panel is stored before InitializeComponent because the Panel getter reads it,
             // and the view properties and the view model use it during construction.
             _Panel = panel;
-            LogTime.Log(PanelView.NewPanelLogName,
+            DorsaVel.SessionInformation.Add(PanelView.NewPanelLogName,
                 new Action(() =>
                 {
                     this.InitializeComponent();
@@ -237,21 +237,21 @@ namespace BellaLin.View
 
         internal void Cerrar()
         {
-            if (UserInteraction.Question(Language.Literals.AskEnsureWantDeleteThisPanel))
+            if (UserInteraction.Question(ValmeZo.Language.Literals.AskEnsureWantDeleteThisPanel))
             {
                 if (this.Panel == null)
                 {
-                    throw new SydadexException(Language.Literals.TheReferenceToThePanelHasBeenLost);
+                    throw new SydadexException(ValmeZo.Language.Literals.TheReferenceToThePanelHasBeenLost);
                 }
 
                 if (this.Manager == null)
                 {
-                    throw new SydadexException(Language.Literals.TheReferenceToThePanelManagerHasBeenLost);
+                    throw new SydadexException(ValmeZo.Language.Literals.TheReferenceToThePanelManagerHasBeenLost);
                 }
 
                 if (this.Manager.DockController == null)
                 {
-                    throw new SydadexException(Language.Literals.TheReferenceToThePanelControllerHasBeenLost);
+                    throw new SydadexException(ValmeZo.Language.Literals.TheReferenceToThePanelControllerHasBeenLost);
                 }
 
                 Panel.Eliminar();
@@ -573,7 +573,7 @@ namespace BellaLin.View
         {
             FrameworkElement views;
             // Order matters here: chart and map checks come before the table supertype check, and
-            // Dowsing is a map type that uses the tree map. Any type that matches no branch
+            // the tree map is a map type with its own view. Any type that matches no branch
             // throws.
             if (type.EsGrafico())
             {
@@ -581,7 +581,7 @@ namespace BellaLin.View
             }
             else if (type.EsMapa())
             {
-                if (type == PanelType.Dowsing)
+                if (type == PanelType.TreeMap)
                 {
                     views = this.TreeMap;
                 }
@@ -594,7 +594,7 @@ namespace BellaLin.View
             {
                 views = this.PivotGridView;
             }
-            else if (type.SuperType() == PanelSuperType.Table || type == PanelType.DataGrid)
+            else if (type.SuperType() == PanelSuperType.Table)
             {
                 views = this.DataGridView;
             }
@@ -612,7 +612,7 @@ namespace BellaLin.View
             }
             else
             {
-                throw new NotImplementedException(Language.Literals.NotImplementedPanelType);
+                throw new NotImplementedException(ValmeZo.Language.Literals.NotImplementedPanelType);
             }
 
             return views;
@@ -755,12 +755,11 @@ namespace BellaLin.View
             // The subscription lasts for one load only: it is removed before the refresh.
             this.DescribirActualizarOnLoad(fe);
 
-            // Only Success or NoData states refresh the view. A panel that is still running or has
-            // failed leaves the view as it is.
+            // Only an updated panel (with or without rows) refreshes the view. A panel that is still
+            // running or has failed leaves the view as it is.
             switch (this.Panel.Estado)
             {
-                case PanelState.Success:
-                case PanelState.NoData:
+                case PanelState.Updated:
                     ((IPanelContentView)fe).Actualizar();
                     break;
             }

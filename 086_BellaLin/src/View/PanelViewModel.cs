@@ -306,7 +306,7 @@ public class PanelViewModel : NotifyPropertyChanged
 
         // The view refreshes its selection and content only after a successful execution. On error
         // or other states, the previous display is left as it was.
-        if (Panel.Estado == PanelState.OK)
+        if (Panel.Estado == PanelState.Updated)
         {
             Vista.EstablecerSeleccionEnVistaActual();
             Vista.ActualizarVistaActual();
@@ -336,13 +336,13 @@ public class PanelViewModel : NotifyPropertyChanged
     #region Métodos internos
     /// <summary>
     /// Selections coming from the view are dropped while TipoPanel is switching views. They are
-    /// also dropped unless the data is OK or WithLostData, so a half-built view cannot overwrite
+    /// also dropped unless the data is Updated or UpdatedWithErrors, so a half-built view cannot overwrite
     /// the stored selection.
     /// </summary>
     internal void SetSelection(IEnumerable<DataRow> rows)
     {
         var estadoActual = Panel.Estado;
-        if (CambiandoPanel == false & (estadoActual == PanelState.OK | estadoActual == PanelState.WithLostData))
+        if (CambiandoPanel == false & (estadoActual == PanelState.Updated | estadoActual == PanelState.UpdatedWithErrors))
             RowsSeleccionadas = rows;
     }
     #endregion
@@ -590,7 +590,7 @@ public class PanelViewModel : NotifyPropertyChanged
             RaisePropertyChanged(nameof(RowsSeleccionadas));
             // The enclosing report panel's clear-selection command depends on this selection, so
             // it is requeried here.
-            var x = Vista.LogicalTreeAncestor<VistaReportPanel>();
+            var x = Vista.LogicalTreeAncestor<SheetView>();
             if (x is not null)
                 x.ClearSelectionCommand.RaiseCanExecuteChanged();
         }
@@ -602,9 +602,9 @@ public class PanelViewModel : NotifyPropertyChanged
         set
         {
             var estadoActual = Panel.Estado;
-            // Assignments are ignored unless the data is OK or WithLostData. The totals and counts
+            // Assignments are ignored unless the data is Updated or UpdatedWithErrors. The totals and counts
             // below are then left unchanged as well.
-            if (estadoActual == PanelState.OK | estadoActual == PanelState.WithLostData)
+            if (estadoActual == PanelState.Updated | estadoActual == PanelState.UpdatedWithErrors)
             {
                 Panel.ValoresSeleccionados = value;
                 RaisePropertyChanged(nameof(ValoresSeleccionados));
@@ -1039,9 +1039,10 @@ public class PanelViewModel : NotifyPropertyChanged
 
     public SchedulerViewType SchedulerView
     {
-        // A panel without scheduler properties reports the Calendarios view and the
-        // ResourcesAsColumns mode. The setters create the properties object on first write.
-        get => Panel.SchedulerProperties is null ? SchedulerViewType.Calendarios : Panel.SchedulerProperties.View;
+        // A panel without scheduler properties reports the defaults of new ones (the first
+        // commit's enums have no Calendarios view or ResourcesAsColumns mode). The setters create
+        // the properties object on first write.
+        get => (Panel.SchedulerProperties ?? new SchedulerProperties()).View;
         set
         {
             if (Panel.SchedulerProperties is null)
@@ -1055,7 +1056,7 @@ public class PanelViewModel : NotifyPropertyChanged
 
     public SchedulerRepresentationMode SchedulerRepresentationMode
     {
-        get => Panel.SchedulerProperties is null ? SchedulerRepresentationMode.ResourcesAsColumns : Panel.SchedulerProperties.RepresentationMode;
+        get => (Panel.SchedulerProperties ?? new SchedulerProperties()).RepresentationMode;
         set
         {
             if (Panel.SchedulerProperties is null)
@@ -1160,6 +1161,16 @@ public class PanelViewModel : NotifyPropertyChanged
     public bool SePermiteIntercambiarArgumentos => TipoPanel.PermiteIntercambiarArgumentos();
 
     /// <summary>
+    /// The chart's bars lie horizontally (the horizontal bar types).
+    /// </summary>
+    public bool GraficoMostrarBarrasHorizontalmente => TipoPanel is PanelType.BarsHorizontal or PanelType.BarsHorizontalStacked or PanelType.BarsHorizontalFullStacked;
+
+    /// <summary>
+    /// The chart's series may show markers on their points (lines and areas).
+    /// </summary>
+    public bool SePermiteMarcadores => TipoPanel.SuperType() is PanelSuperType.Line or PanelSuperType.Area;
+
+    /// <summary>
     /// Devuelve True si el panel es un grafico con diagrama XY
     /// </summary>
     public bool EsGraficoXY => TipoPanelEsGrafico && ChartFactory.CreateDiagramByPanelType(TipoPanel) is XYDiagram2D;
@@ -1169,7 +1180,7 @@ public class PanelViewModel : NotifyPropertyChanged
     /// <summary>
     /// Every table type except the plain Tabla is rendered by a grid control.
     /// </summary>
-    public bool TipoPanelEsGridControl => TipoPanelEsTabla && TipoPanel != PanelType.Tabla;
+    public bool TipoPanelEsGridControl => TipoPanelEsTabla && TipoPanel != PanelType.Table;
 
     public bool TipoPanelEsGrafico => TipoPanel.EsGrafico();
 
@@ -1348,7 +1359,7 @@ public class PanelViewModel : NotifyPropertyChanged
         var d = new DataObject();
         // A gauge copies as table plus image, and every other type as image only. The serialized
         // panel is always added so PastePanel can read it back under the DataPanel format.
-        if (TipoPanel == PanelType.Velocimetro)
+        if (TipoPanel.EsVelocimetro())
         {
             Copy(d, CopyTypes.TableAndImage);
         }
@@ -1452,7 +1463,7 @@ public class PanelViewModel : NotifyPropertyChanged
     {
         Vista.LimpiarSeleccion();
         // Empty arrays are assigned instead of null. The values assignment is ignored unless the
-        // panel state is OK or WithLostData.
+        // panel state is Updated or UpdatedWithErrors.
         RowsSeleccionadas = new DataRow[0];
         ValoresSeleccionados = new object[0];
     }
@@ -1520,7 +1531,7 @@ public class PanelViewModel : NotifyPropertyChanged
     }
 
     /// <summary>
-    /// Se llama desde VistaReportPanel.xaml cuando esta a hecho 
+    /// Se llama desde SheetView cuando ha hecho 
     /// Panel.ClearSelection
     /// </summary>
     public void OnSheetClearedSelection()

@@ -71,15 +71,15 @@ namespace BellaLin.View
       {
       // The value may be boxed as the enum or as an integer, so it goes through ToInteger before
       // the cast.
-      return (ValmeZo.SchedulerViewType)Conversions.ToInteger(GetValue(SchedulerViewProperty));
+      return (ValmeZo.SchedulerViewType)Conversions.ToInteger(GetValue(ViewTypeProperty));
       }
       set
       {
-      SetValue(SchedulerViewProperty, value);
+      SetValue(ViewTypeProperty, value);
       }
     }
-    /// <summary>Identifica la propiedad de dependencia SchedulerView.</summary>
-    public static readonly DependencyProperty SchedulerViewProperty = DependencyProperty.Register(nameof(SchedulerView), typeof(ValmeZo.SchedulerViewType), typeof(SchedulerView), new FrameworkPropertyMetadata(new PropertyChangedCallback((DependencyObject d, DependencyPropertyChangedEventArgs e) => { OnSchedulerViewPropertyChanged((SchedulerView)((object)d), e); }),null));
+    /// <summary>Identifica la propiedad de dependencia ViewType.</summary>
+    public static readonly DependencyProperty ViewTypeProperty = DependencyProperty.Register(nameof(ViewType), typeof(ValmeZo.SchedulerViewType), typeof(SchedulerView), new FrameworkPropertyMetadata(new PropertyChangedCallback((DependencyObject d, DependencyPropertyChangedEventArgs e) => { OnSchedulerViewPropertyChanged((SchedulerView)((object)d), e); }),null));
 
     private static void OnSchedulerViewPropertyChanged(SchedulerView sv, DependencyPropertyChangedEventArgs e)
     {
@@ -113,34 +113,30 @@ namespace BellaLin.View
       DevExpress.XtraScheduler.SchedulerViewType result;
       switch (viewType)
       {
-        case ValmeZo.SchedulerViewType.DayView:
+        case ValmeZo.SchedulerViewType.Day:
           result = DevExpress.XtraScheduler.SchedulerViewType.Day;
           break;
 
-        case ValmeZo.SchedulerViewType.GanttView:
-          result = DevExpress.XtraScheduler.SchedulerViewType.Gantt;
-          break;
-
-        case ValmeZo.SchedulerViewType.MonthView:
+        case ValmeZo.SchedulerViewType.Month:
           result = DevExpress.XtraScheduler.SchedulerViewType.Month;
           break;
 
-        case ValmeZo.SchedulerViewType.TimelineView:
+        case ValmeZo.SchedulerViewType.Timeline:
           result = DevExpress.XtraScheduler.SchedulerViewType.Timeline;
           break;
 
-        case ValmeZo.SchedulerViewType.WeekView:
+        case ValmeZo.SchedulerViewType.Week:
           result = DevExpress.XtraScheduler.SchedulerViewType.Week;
           break;
 
-        case ValmeZo.SchedulerViewType.WorkWeekView:
+        case ValmeZo.SchedulerViewType.WorkWeek:
           result = DevExpress.XtraScheduler.SchedulerViewType.WorkWeek;
           break;
 
         default:
-          // Any view type outside the six mapped ones throws, both here and in the reverse
+          // Any view type outside the five mapped ones (the first commit's SchedulerViewType has no Gantt view) throws, both here and in the reverse
           // mapping.
-          throw new NotImplementedException(string.Format(Language.Literals.ParameterNotDefined, "SchedulerViewType"));
+          throw new NotImplementedException(string.Format(ValmeZo.Language.Literals.ParameterNotDefined, "SchedulerViewType"));
       }
       return result;
     }
@@ -150,32 +146,28 @@ namespace BellaLin.View
       ValmeZo.SchedulerViewType result;
       switch (viewType)
       {
-        case DevExpress.XtraScheduler.SchedulerViewType.Gantt:
-          result = ValmeZo.SchedulerViewType.GanttView;
-          break;
-
         case DevExpress.XtraScheduler.SchedulerViewType.Month:
-          result = ValmeZo.SchedulerViewType.MonthView;
+          result = ValmeZo.SchedulerViewType.Month;
           break;
 
         case DevExpress.XtraScheduler.SchedulerViewType.Timeline:
-          result = ValmeZo.SchedulerViewType.TimelineView;
+          result = ValmeZo.SchedulerViewType.Timeline;
           break;
 
         case DevExpress.XtraScheduler.SchedulerViewType.Week:
-          result = ValmeZo.SchedulerViewType.WeekView;
+          result = ValmeZo.SchedulerViewType.Week;
           break;
 
         case DevExpress.XtraScheduler.SchedulerViewType.WorkWeek:
-          result = ValmeZo.SchedulerViewType.WorkWeekView;
+          result = ValmeZo.SchedulerViewType.WorkWeek;
           break;
 
         case DevExpress.XtraScheduler.SchedulerViewType.Day:
-          result = ValmeZo.SchedulerViewType.DayView;
+          result = ValmeZo.SchedulerViewType.Day;
           break;
 
         default:
-          throw new NotImplementedException(string.Format(Language.Literals.ParameterNotDefined, "SchedulerViewType"));
+          throw new NotImplementedException(string.Format(ValmeZo.Language.Literals.ParameterNotDefined, "SchedulerViewType"));
       }
       return result;
     }
@@ -208,7 +200,7 @@ namespace BellaLin.View
         if (_AliasDimensionEndDate == null)
         {
           var datesCols = this.ColumnsSource.DimensionsOfType<DateTime>().ToList();
-          if (SchedulerRepresentationMode == SchedulerRepresentationMode.UniqueField || datesCols.Count <= 1)
+          if (SchedulerRepresentationMode == SchedulerRepresentationMode.SingleDate || datesCols.Count <= 1)
           {
             _AliasDimensionEndDate = AliasDimensionStartDate;
           }
@@ -296,7 +288,7 @@ namespace BellaLin.View
       this._DimensionCategory = null;
       this.Appointments.Labels.Clear();
       // Resetting to month view also runs the view-type change callback.
-      this.ViewType = ValmeZo.SchedulerViewType.MonthView;
+      this.ViewType = ValmeZo.SchedulerViewType.Month;
     }
 
     private bool CanCategorize()

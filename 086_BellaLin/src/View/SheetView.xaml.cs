@@ -239,9 +239,9 @@ namespace BellaLin.View
             {
                 foreach (var panel in Sheet.Paneles)
                 {
-                    if (panel.Query != null)
+                    if (panel.Consulta != null)
                     {
-                        foreach (QueryColumn column in panel.Query.Columns)
+                        foreach (QueryColumn column in panel.Consulta.Columns)
                         {
                             column.ForgetNombreAutomatico();
                         }

@@ -320,7 +320,7 @@ namespace BellaLin.View
                     _ReportPresenter.Content = reportViewModel.ReportDisposition;
                 else
                 {
-                    LogTime.Log($"LoadReportDisposition ({nameof(ReportDisposition)})", () =>
+                    SessionInformation.Add($"LoadReportDisposition ({nameof(ReportDisposition)})", () =>
                     {
                         var rd = (ReportDisposition)_ReportTemplate.LoadContent();
                         rd.DataContext = reportViewModel;
