@@ -24,6 +24,15 @@ namespace ValmeZo
 
         public static CommonConfiguration Load() => File.Exists ? File.SydadexDeserialize<CommonConfiguration>() : new CommonConfiguration();
 
-        public void Save() => System.IO.File.WriteAllText(File.FullName, this.SydadexSerialize());
+        /// <summary>
+        /// Raised when a configuration is saved.
+        /// </summary>
+        public static event System.EventHandler Changed;
+
+        public void Save()
+        {
+            System.IO.File.WriteAllText(File.FullName, this.SydadexSerialize());
+            Changed?.Invoke(this, System.EventArgs.Empty);
+        }
     }
 }

@@ -99,7 +99,8 @@ namespace ValmeZo
         PendingSelection,
         Executing,
         Updated,
-        UpdatedWithErrors
+        UpdatedWithErrors,
+        NoData
     }
 
     public enum InternalAttributeNames
@@ -321,7 +322,8 @@ namespace ValmeZo
     public enum SchedulerRepresentationMode
     {
         [Description(typeof(Literals), nameof(Literals.SingleDate))] SingleDate,
-        [Description(typeof(Literals), nameof(Literals.StartAndEnd))] StartEnd
+        [Description(typeof(Literals), nameof(Literals.StartAndEnd))] StartEnd,
+        [Description(typeof(Literals), nameof(Literals.ResourcesAsColumns))] ResourcesAsColumns
     }
 
     public enum SchedulerViewType
@@ -331,7 +333,9 @@ namespace ValmeZo
         [Description(typeof(Literals), nameof(Literals.Month))] Month,
         [Description(typeof(Literals), nameof(Literals.Workweek))] WorkWeek,
         [Description(typeof(Literals), nameof(Literals.Timeline))] Timeline,
-        [Description(typeof(Literals), nameof(Literals.CompleteWeek))] FullWeek
+        [Description(typeof(Literals), nameof(Literals.CompleteWeek))] FullWeek,
+        [Description(typeof(Literals), nameof(Literals.Gantt))] GanttView,
+        [Description(typeof(Literals), nameof(Literals.Calendars))] Calendarios
     }
 
     /// <summary>
@@ -460,7 +464,8 @@ namespace ValmeZo
         MapColorized,
         DateSelector,
         Scheduler,
-        TreeMap
+        TreeMap,
+        DispersionCronogramaMESYGantt
     }
 
     public enum RangeChartType
@@ -512,7 +517,8 @@ namespace ValmeZo
         IgnoreSchema,
         WriteSchema,
         TableSchemaWithoutResultColumn,
-        TableDataOnly
+        TableDataOnly,
+        AllColumns
     }
 
     public enum SheetFilterMode

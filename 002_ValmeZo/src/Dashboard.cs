@@ -18,7 +18,7 @@ namespace ValmeZo
     /// document is created or opened, and read again when its file changes (ReloadCatalogIfNeeded).
     /// </summary>
     [SDL("DASHBOARD")]
-    public class Dashboard : IDashboard, ICatalogLoader, IContainer<IReportBase>, ISaveable
+    public class Dashboard : IDashboard, ICatalogLoader, IContainer<IReportBase>, ISaveable, IParameterDependent
     {
         /// <summary>
         /// Raised when a dashboard being opened can't read its catalog (see the arguments).
@@ -94,6 +94,20 @@ namespace ValmeZo
             CatalogDefinition = catalogDefinition;
             ReloadCatalog();
         }
+
+        /// <summary>
+        /// A new document on a cube: its catalog is the cube's.
+        /// </summary>
+        public Dashboard(Cube cube)
+        {
+            Cube = cube;
+            ReloadCatalog();
+        }
+
+        /// <summary>
+        /// The cube the document was made on (saved with it); null for one made on a catalog file.
+        /// </summary>
+        public Cube Cube { get; set; }
 
         /// <summary>
         /// Where the document is (null while it is new).
@@ -211,6 +225,13 @@ namespace ValmeZo
         /// </summary>
         public void ReloadCatalog()
         {
+            if (Cube != null)
+            {
+                Catalogo = new CubeCatalog(Cube);
+                CatalogGuid = Catalogo.Guid ?? CatalogGuid;
+                OnCatalogUpdated();
+                return;
+            }
             ICatalogLoader loader = this;
             loader.ReadCatalogString();
             loader.PerformLoadTask();
@@ -249,7 +270,28 @@ namespace ValmeZo
                 ImposibleAccederCatalogo?.Invoke(e);
                 if (!e.Handled) throw;
             }
+            dashboard._SavedText = dashboard.SydadexSerialize();
             return dashboard;
+        }
+
+        /// <summary>
+        /// The document as it was last read or written; null while it is new.
+        /// </summary>
+        string _SavedText;
+
+        /// <summary>
+        /// Whether the document may close: a read-only or unchanged one may; for a changed one the
+        /// user is asked to save it (yes: it closes once saved; no: it closes; cancel: it stays).
+        /// </summary>
+        public bool PermisoParaCerrar()
+        {
+            if (IsReadOnly || this.SydadexSerialize() == _SavedText) return true;
+            switch (UserInteraction.PreguntaCancelable(string.Format(Language.Literals.AskWantSaveTheChangesOfParameterBetweenQuotes, Nombre)))
+            {
+                case QuestionResult.Yes: return Save();
+                case QuestionResult.No: return true;
+                default: return false;
+            }
         }
 
         public static Task<Dashboard> AbrirAsync(ReportDefinition definition, CancellationToken cancellationToken) =>
@@ -265,7 +307,7 @@ namespace ValmeZo
         /// </summary>
         public bool SaveAs(IFileLocation location)
         {
-            var text = this.SydadexSerialize();
+            var text = _SavedText = this.SydadexSerialize();
             File.WriteAllText(location.Localizator, EncryptionPassword == null ? text : EncryptedHeader + Encrypt(text, EncryptionPassword));
             if (!location.Localizator.EsIgualA(ReportDefinition?.Localizator()))
                 ReportDefinition = location.ToReportDefinition();

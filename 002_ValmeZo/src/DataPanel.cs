@@ -240,6 +240,18 @@ namespace ValmeZo
         public string TextoError { get; private set; }
 
         /// <summary>
+        /// The runs of the panel's query in this session, the latest last.
+        /// </summary>
+        [JsonIgnore]
+        public List<SydadexSqlExecutionRequest> SydadexSqlRequests { get; } = new List<SydadexSqlExecutionRequest>();
+
+        /// <summary>
+        /// The latest run: its request and, when it failed, its error.
+        /// </summary>
+        [JsonIgnore]
+        public DataPanelLog UltimoLog { get; private set; }
+
+        /// <summary>
         /// Whether the query is to run: it has columns and has not run yet.
         /// </summary>
         public bool TieneQueEjecutarse() => ConsultaBienDefinida && (Estado == PanelState.Undefined || Estado == PanelState.Pending);
@@ -252,16 +264,20 @@ namespace ValmeZo
         {
             var catalog = Consulta.Catalog ?? Dashboard?.Catalogo;
             var sql = Consulta.SydadexSqlSinGuids();
+            var request = new SydadexSqlExecutionRequest(sql, catalog?.ActiveDataSource());
+            SydadexSqlRequests.Add(request);
             Estado = PanelState.Executing;
             try
             {
                 DataTable = await Task.Run(() => catalog.ExecuteQuery(sql));
                 TextoError = null;
+                UltimoLog = new DataPanelLog(request, null);
                 Estado = PanelState.Updated;
             }
             catch (Exception ex)
             {
                 TextoError = ex.Message;
+                UltimoLog = new DataPanelLog(request, ex);
                 Estado = PanelState.UpdatedWithErrors;
             }
             QueryUpdated?.Invoke(this, EventArgs.Empty);

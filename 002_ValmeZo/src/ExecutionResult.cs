@@ -14,5 +14,15 @@ public class ExecutionResult
         ResultType = resultType;
     }
 
+    /// <summary>
+    /// Shows the message to the user, as an error or a warning when it is one.
+    /// </summary>
+    public void Box()
+    {
+        if (ResultType == ExecutionResultType.Error) UserInteraction.BoxError(Message);
+        else if (ResultType == ExecutionResultType.Warning) UserInteraction.BoxWarning(Message);
+        else UserInteraction.Box(Message);
+    }
+
     public override string ToString() => Message;
 }

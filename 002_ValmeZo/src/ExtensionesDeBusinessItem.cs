@@ -85,6 +85,23 @@ namespace ValmeZo
         }
 
         /// <summary>
+        /// Whether every parameter the formula reads (@Name) is one of the catalog's or the
+        /// dashboard's; the user is told of those that are none.
+        /// </summary>
+        public static bool CheckExpressionParameters(this IExpression expression, Dashboard dashboard, ICommonCatalog catalog)
+        {
+            var known = (catalog?.Parameters).EmptyIfNull().Concat((dashboard?.Parameters).EmptyIfNull()).Select(p => p.Name).ToList();
+            var unknown = expression.ParameterNames().Where(n => !known.Any(n.EsIgualA)).ToList();
+            if (unknown.Count > 0) UserInteraction.BoxError(string.Format(Language.Literals.UnknownParametersParameter, string.Join(", ", unknown.Select(n => "@" + n))));
+            return unknown.Count == 0;
+        }
+
+        /// <summary>
+        /// The item's name as a formula reads it (bracketed when it is no plain identifier).
+        /// </summary>
+        public static string UsableName(this ICommonBusinessItem item) => item.Name.EncorchetaSiToca();
+
+        /// <summary>
         /// A value as the item's format shows it.
         /// </summary>
         public static string FormatValue(this ICommonBusinessItem item, object value)

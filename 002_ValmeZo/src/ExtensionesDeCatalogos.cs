@@ -11,8 +11,14 @@ namespace ValmeZo
 
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ICommonCatalog, object> Selected = new System.Runtime.CompilerServices.ConditionalWeakTable<ICommonCatalog, object>();
 
+        /// <summary>
+        /// The language chosen for each catalog (by its Guid) in earlier sessions.
+        /// </summary>
+        internal static readonly System.Collections.Generic.Dictionary<string, Languages> PreferedLanguages = new System.Collections.Generic.Dictionary<string, Languages>();
+
         public static Languages SelectedLanguage(this ICommonCatalog catalog) =>
-            Selected.TryGetValue(catalog, out var l) ? (Languages)l : catalog.DefaultLanguage;
+            Selected.TryGetValue(catalog, out var l) ? (Languages)l
+            : catalog.Guid != null && PreferedLanguages.TryGetValue(catalog.Guid, out var prefered) ? prefered : catalog.DefaultLanguage;
 
         public static void SetSelectedLanguage(this ICommonCatalog catalog, Languages language)
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using Sydadex.Sql;
 
@@ -9,6 +10,39 @@ namespace ValmeZo
     public static class ExtensionesDeCommonCatalog
     {
         public static IDataSource ActiveDataSource(this ICommonCatalog catalog) => catalog.DataSource;
+
+        /// <summary>
+        /// Whether the catalog names its documentation's address (DocumentationUrl).
+        /// </summary>
+        public static bool IsDocumented(this ICommonCatalog catalog) => catalog?.DocumentationUrl != null;
+
+        /// <summary>
+        /// Opens the catalog's documentation in the browser, as its items' nodes do.
+        /// </summary>
+        public static void OpenDocumentation(this ICommonCatalog catalog) => catalog.DocumentationUrl.Start();
+
+        /// <summary>
+        /// The languages the catalog can be shown in: its own (no translations stand).
+        /// </summary>
+        public static IEnumerable<Languages> TodosLosIdiomasDelCatalogo(this ICommonCatalog catalog) => new[] { catalog.DefaultLanguage };
+
+        /// <summary>
+        /// Whether a business item of that name and formula can stand in the catalog: an error when
+        /// the name is empty or the formula doesn't parse over the catalog's items.
+        /// </summary>
+        public static ExecutionResult VerifyObjectNameAndSql(this ICommonCatalog catalog, string name, string sql)
+        {
+            if (name.IsNullOrEmptyOrSpaces()) return new ExecutionResult(Language.Literals.TheNameCannotBeEmpty, ExecutionResultType.Error);
+            try
+            {
+                sql.ToExpression(catalog);
+                return new ExecutionResult(null, ExecutionResultType.NonEspecified);
+            }
+            catch (SydadexException ex)
+            {
+                return new ExecutionResult(ex.Message, ExecutionResultType.Error);
+            }
+        }
 
         /// <summary>
         /// Whether the catalog's queries go through a Sydadex server's end points rather than to

@@ -22,8 +22,15 @@ namespace ValmeZo
         /// The kind of a file by its extension (the first kind whose first pattern matches);
         /// Unknown when none does.
         /// </summary>
-        public static FileExtensions FileExtension(this System.IO.FileInfo file) =>
+        public static FileExtensions FileExtension(this System.IO.FileInfo file) => FileExtensionOf(file.Extension);
+
+        /// <summary>
+        /// The kind of the file a location names (a path or an address), as a file's.
+        /// </summary>
+        public static FileExtensions FileExtension(this IFileLocation location) => FileExtensionOf(System.IO.Path.GetExtension(location.Localizator));
+
+        static FileExtensions FileExtensionOf(string extension) =>
             System.Enum.GetValues(typeof(FileExtensions)).Cast<FileExtensions>()
-                .Where(e => e != FileExtensions.all && e.DefaultExtension().EsIgualA(file.Extension)).DefaultIfEmpty(FileExtensions.Unknown).First();
+                .Where(e => e != FileExtensions.all && e.DefaultExtension().EsIgualA(extension)).DefaultIfEmpty(FileExtensions.Unknown).First();
     }
 }

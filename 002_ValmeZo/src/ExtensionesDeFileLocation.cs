@@ -8,6 +8,19 @@ namespace ValmeZo
     {
         static readonly Dictionary<string, FileStream> Locks = new Dictionary<string, FileStream>();
 
+        public static ReadableFileLocation ToFileLocation(this string path) => new ReadableFileLocation(path);
+
+        public static ReadableFileLocation ToFileLocation(this FileInfo file) => new ReadableFileLocation(file.FullName);
+
+        /// <summary>
+        /// The location of a file path; null when the text is empty or no valid path.
+        /// </summary>
+        public static ReadableFileLocation TryToFileLocation(this string path)
+        {
+            try { return path.IsNullOrEmptyOrSpaces() ? null : new FileInfo(path).ToFileLocation(); }
+            catch (System.Exception ex) when (ex is System.ArgumentException || ex is System.NotSupportedException || ex is PathTooLongException) { return null; }
+        }
+
         /// <summary>
         /// Keeps a local file open for reading only, so no other process writes it while the
         /// document is open. Nothing for a null location, a server file or a missing file.

@@ -28,7 +28,7 @@ namespace ValmeZo
                     return PanelSuperType.Line;
                 case PanelType.Pie: case PanelType.Donut: case PanelType.NestedDonut:
                     return PanelSuperType.Pie;
-                case PanelType.PointsXY: case PanelType.Bubble:
+                case PanelType.PointsXY: case PanelType.Bubble: case PanelType.DispersionCronogramaMESYGantt:
                     return PanelSuperType.PointsXY;
                 case PanelType.GaugeLeft: case PanelType.GaugeRight: case PanelType.GaugeSemiCircle: case PanelType.GaugeFullCircle: case PanelType.GaugeCar:
                     return PanelSuperType.Gauge;

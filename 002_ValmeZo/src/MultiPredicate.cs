@@ -53,5 +53,16 @@ namespace ValmeZo
         }
 
         public void ClearPredicates() => Predicados.Clear();
+
+        /// <summary>
+        /// Filters the column by a value: its rows equal to it (Igual) or the others (Distinto).
+        /// The column's earlier filter is replaced.
+        /// </summary>
+        public void FilterColumn(QueryColumn column, object value, OperatorType operatorType)
+        {
+            foreach (var old in Predicados.OfType<Predicate>().Where(p => p.BusinessItem == column.BusinessItem).ToList()) Predicados.Remove(old);
+            Predicados.AddPredicate(new Predicate { BusinessItem = column.BusinessItem, Values = { value }, Exclude = operatorType == OperatorType.Distinto });
+            RequestUpdate();
+        }
     }
 }

@@ -1,4 +1,4 @@
-// The namespaces that ValmeZo's files name in using directives (and, for Tables, in a using alias)
+// The namespaces that ValmeZo's (and BellaLin's) files name in using directives (and, for Tables, in a using alias)
 // but none of whose members a built file uses. They stand in no part; each gets one empty internal
 // class here so that those directives compile.
 namespace ValmeZo.Ext { internal static class NamespaceAnchor { } }
@@ -14,3 +14,8 @@ namespace ValmeZo.SydadexApi.Language { internal static class NamespaceAnchor { 
 namespace Sydadex.Scanner { internal static class NamespaceAnchor { } }
 namespace Sydadex.API.Norteren { internal static class NamespaceAnchor { } }
 namespace Sydadex.Sql.Collections { internal static class NamespaceAnchor { } }
+namespace ValmeZo.Attributes { internal static class NamespaceAnchor { } }
+namespace ValmeZo.Formularios { internal static class NamespaceAnchor { } }
+namespace ValmeZo.Messaging { internal static class NamespaceAnchor { } }
+namespace Sydadex.Sql.Exceptions { internal static class NamespaceAnchor { } }
+namespace Sydadex.Data { internal static class NamespaceAnchor { } }

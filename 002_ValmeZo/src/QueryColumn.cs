@@ -61,6 +61,11 @@ namespace ValmeZo
         public ColumnDataInputType DataInputType { get; set; }
 
         /// <summary>
+        /// The query whose values the data input offers (SqlWindow).
+        /// </summary>
+        public ISydadexConsulta ValuesSql { get; set; }
+
+        /// <summary>
         /// The collection the column is in (set when it is added).
         /// </summary>
         [JsonIgnore]

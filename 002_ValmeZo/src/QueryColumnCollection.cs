@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Newtonsoft.Json;
+using Sydadex.Sql;
 
 namespace ValmeZo
 {
@@ -53,6 +54,35 @@ namespace ValmeZo
             var column = new QueryColumn { Alias = item.Name, BusinessItem = item };
             Add(column);
             return column;
+        }
+
+        /// <summary>
+        /// Adds a column of an expression, under its text.
+        /// </summary>
+        public QueryColumn AddColumna(IExpression expression) =>
+            AddColumna(new CommonBusinessItem { Name = expression.SydadexSql(), Definition = expression, Catalog = Query?.Catalog });
+
+        /// <summary>
+        /// Adds a column of the function over the item ("year(Date)"); the item fills each
+        /// placeholder of the function's pattern.
+        /// </summary>
+        public QueryColumn AddColumna(ICommonBusinessItem item, CustomSqlFunctions function)
+        {
+            var text = string.Format(function.GetEnumAttribute<PatternAttribute>().Pattern, item.UsableName(), item.UsableName());
+            return AddColumna(new CommonBusinessItem { Name = text, Definition = text.ToExpression(Query?.Catalog), Catalog = Query?.Catalog });
+        }
+
+        /// <summary>
+        /// Puts the columns of the list in its order, in the places they hold among themselves; the
+        /// other columns stay where they are.
+        /// </summary>
+        public void EnsureSameVisibleOrder(List<QueryColumn> order)
+        {
+            var listed = order.Where(Contains).Distinct().ToList();
+            var places = listed.Select(IndexOf).OrderBy(i => i).ToList();
+            var wanted = this.ToList();
+            for (int i = 0; i < listed.Count; i++) wanted[places[i]] = listed[i];
+            for (int i = 0; i < wanted.Count; i++) Move(IndexOf(wanted[i]), i);
         }
 
         public IEnumerable<QueryColumn> Indicadores => this.Where(c => c.EsIndicador);

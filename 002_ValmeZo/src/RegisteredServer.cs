@@ -29,6 +29,9 @@ namespace ValmeZo
         public bool ContainsReport(ReportDefinition definition) =>
             definition != null && (Reports?.AllReports().Any(r => r.Guid == definition.Guid || r.Localizator().EsIgualA(definition.Localizator())) ?? false);
 
+        public bool ContainsCatalog(CatalogDefinition definition) =>
+            definition != null && (Catalogs?.AllCatalogs().Any(c => c.Guid == definition.Guid || c.Localizator().EsIgualA(definition.Localizator())) ?? false);
+
         T Read<T>(FileExtensions kind) where T : ServerFileDefinition, new()
         {
             var root = new T { Name = Name, IsFolder = true };

@@ -53,14 +53,38 @@ namespace ValmeZo
         /// </summary>
         public Report Duplicate()
         {
-            var copy = this.SydadexClone();
-            copy.Guid = System.Guid.NewGuid().ToString();
-            foreach (var s in copy.Sheets) s.Guid = System.Guid.NewGuid().ToString();
-            copy.IsVisible = false;
+            var copy = Copy();
             var reports = Dashboard.Reports;
             reports.Insert(reports.IndexOf(this) + 1, copy);
             copy.Link(Dashboard);
             return copy;
+        }
+
+        /// <summary>
+        /// A copy of the report with new identifiers, in no dashboard yet.
+        /// </summary>
+        public Report Copy()
+        {
+            var copy = this.SydadexClone();
+            copy.Guid = System.Guid.NewGuid().ToString();
+            foreach (var s in copy.Sheets) s.Guid = System.Guid.NewGuid().ToString();
+            copy.IsVisible = false;
+            return copy;
+        }
+
+        /// <summary>
+        /// The catalog's parameters that the report's queries read (as @Name in their items'
+        /// definitions or their filters).
+        /// </summary>
+        public IEnumerable<Parameter> ParametersUsed
+        {
+            get
+            {
+                var names = Sheets.SelectMany(s => s.Paneles).Select(p => p.Consulta).Where(q => q != null)
+                    .SelectMany(q => q.Columns.Select(c => c.BusinessItem?.Definition).Append(q.Predicates.Condition()))
+                    .Append(Predicados.Condition()).Where(e => e != null).SelectMany(e => e.ParameterNames()).ToList();
+                return (Dashboard?.Catalogo?.Parameters).EmptyIfNull().Where(p => names.Any(p.Name.EsIgualA));
+            }
         }
 
         public override string ToString() => Name;

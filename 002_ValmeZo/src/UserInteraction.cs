@@ -25,7 +25,7 @@ namespace ValmeZo
 
         public static void Box(Exception ex) => Show(new Message(ex), QuestionResult.Yes);
 
-        public static void Box(string text, Exception ex) => Show(new Message(text, ex), QuestionResult.Yes);
+        public static void Box(this string text, Exception ex) => Show(new Message(text, ex), QuestionResult.Yes);
 
         public static void BoxWarning(string text) => Show(new Message(text, MessageType.Warning), QuestionResult.Yes);
 

@@ -61,4 +61,18 @@ public class CubeCatalogTests
         Assert.Equal("sum(S.Amount)", defs["Amount"]);
         Assert.All(cubeCatalog.Items, i => Assert.Same(cubeCatalog, ((CubeBusinessItem)i).Catalog));
     }
+
+    // A dashboard made on a cube (the new-dashboard dialog's cube choice) queries the cube's
+    // catalog, and reloading its catalog builds it from the cube again.
+    [Fact]
+    public void DashboardOnACubeQueriesTheCubesCatalog()
+    {
+        var (catalog, _, _) = Catalog(false);
+        var dashboard = new Dashboard(Cube(catalog, "Product Name", "Amount"));
+        var first = Assert.IsType<CubeCatalog>(dashboard.Catalogo);
+        Assert.Equal(new[] { "Product Name", "Amount" }, first.Items.Select(i => i.Name));
+        dashboard.ReloadCatalog();
+        Assert.NotSame(first, dashboard.Catalogo);
+        Assert.Equal(first.FullJoinQuery.ToString(), ((CubeCatalog)dashboard.Catalogo).FullJoinQuery.ToString());
+    }
 }

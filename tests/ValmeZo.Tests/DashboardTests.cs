@@ -153,4 +153,41 @@ public class DashboardTests
             Directory.Delete(dir, true);
         }
     }
+
+    // The main window's close: an unchanged dashboard closes; a changed one asks to save it, and
+    // stays open when the user cancels, closes once saved when they answer yes.
+    [Fact]
+    public void ClosingAsksToSaveOnlyAChangedDashboard()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "sydadex-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        var asked = 0;
+        var answer = QuestionResult.Cancel;
+        UserInteraction.Handler = m => { asked++; return answer; };
+        try
+        {
+            var catalogFile = Path.Combine(dir, "sales.metadata");
+            File.WriteAllText(catalogFile, new CommonCatalog { Guid = "cat-1", Name = "Sales" }.SydadexSerialize());
+            var file = new FileLocation(Path.Combine(dir, "board.report"));
+            new Dashboard(new ReadableFileLocation(catalogFile)).SaveAs(file);
+
+            var opened = Dashboard.Abrir(file.ToReportDefinition());
+            Assert.True(opened.PermisoParaCerrar());
+            Assert.Equal(0, asked);
+
+            opened.NewReport();
+            Assert.False(opened.PermisoParaCerrar());
+            answer = QuestionResult.Yes;
+            Assert.True(opened.PermisoParaCerrar());
+            Assert.Equal(2, asked);
+            Assert.Single(Dashboard.Abrir(file.ToReportDefinition()).ActualReports);
+            Assert.True(opened.PermisoParaCerrar());
+            Assert.Equal(2, asked);
+        }
+        finally
+        {
+            UserInteraction.Handler = null;
+            Directory.Delete(dir, true);
+        }
+    }
 }

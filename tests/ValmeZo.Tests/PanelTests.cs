@@ -54,5 +54,41 @@ public class PanelTests
         Assert.Same(year, columns.ColumnaPrimeraDimensionEfectiva(false));
         sales.ModoOrden = OrderMode.Desc;
         Assert.Same(sales, columns.ColumnaOrden(false));
+
+        // The grid's column order is written back: the columns it shows take its order among the
+        // places they hold, the hidden ones stay where they are.
+        var month = columns.AddColumna(new CommonBusinessItem { Name = "Month" });
+        columns.EnsureSameVisibleOrder(new() { month, sales, country });
+        Assert.Equal(new[] { month, year, sales, country }, columns);
+    }
+
+    // A panel's run is logged: its request, and the error when it fails (what the panel's "view
+    // SQL" and "view error" commands show); each run is kept in the panel's history.
+    [Fact]
+    public void EachRunOfAPanelIsLoggedWithItsError()
+    {
+        var panel = new Sheet().NuevoPanel();
+        panel.Consulta.Catalog = new CommonCatalog { Name = "Sales" };
+        panel.Consulta.Columns.AddColumna(new CommonBusinessItem { Name = "Country", Definition = new ColumnExpression(null, "country") });
+
+        panel.ExcuteAsync().Wait();
+        Assert.Equal(PanelState.UpdatedWithErrors, panel.Estado);
+        Assert.NotNull(panel.UltimoLog.Exception);
+        Assert.Equal(panel.Consulta.SydadexSqlSinGuids(), panel.UltimoLog.SydadexSqlExecutionRequest.SydadexSql);
+        panel.ExcuteAsync().Wait();
+        Assert.Equal(2, panel.SydadexSqlRequests.Count);
+        Assert.Same(panel.SydadexSqlRequests[1], panel.UltimoLog.SydadexSqlExecutionRequest);
+    }
+
+    // Running a report first asks for the catalog parameters its queries read (@Name in their
+    // items' definitions or filters), and only for those.
+    [Fact]
+    public void ReportAsksOnlyForTheParametersItsQueriesRead()
+    {
+        var dashboard = new Dashboard { Catalogo = new CommonCatalog { Name = "Sales", Parameters = new[] { new Parameter { Name = "Year" }, new Parameter { Name = "Country" }, new Parameter { Name = "Y" } } } };
+        var report = dashboard.NewReport();
+        var panel = report.Sheets[0].NuevoPanel();
+        panel.Consulta.Columns.AddColumna(new CommonBusinessItem { Name = "Sales", Definition = "sum(amount) - @year + '@Country'".ToExpression() });
+        Assert.Equal(new[] { "Year" }, report.ParametersUsed.Select(p => p.Name));
     }
 }

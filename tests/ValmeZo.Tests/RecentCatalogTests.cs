@@ -35,4 +35,29 @@ public class RecentCatalogTests
             else File.Delete(file);
         }
     }
+
+    // The language chosen for a recent catalog is the one it opens in at the next start.
+    [Fact]
+    public void RecentCatalogOpensInTheLanguageLastChosenForIt()
+    {
+        var file = Path.Combine(Config.Directory.FullName, "RecentCatalogs.config");
+        var saved = File.Exists(file) ? File.ReadAllText(file) : null;
+        try
+        {
+            if (saved != null) File.Delete(file);
+            RecentCatalog.UpdateRecentCatalog(new ReadableFileLocation(Path.Combine(Path.GetTempPath(), "sales.metadata")), "cat-lang");
+            RecentCatalog.LoadPreferedCatalogLanguages();
+            new CommonCatalog { Guid = "cat-lang", DefaultLanguage = Languages.English }.SetSelectedLanguage(Languages.Spanish);
+            RecentCatalog.UpdateRecentCatalog(new ReadableFileLocation(Path.Combine(Path.GetTempPath(), "sales.metadata")), "cat-lang");
+
+            Assert.Equal(Languages.Spanish, RecentCatalog.Items().Single().Language);
+            Assert.Equal(Languages.Spanish, new CommonCatalog { Guid = "cat-lang", DefaultLanguage = Languages.English }.SelectedLanguage());
+            Assert.Equal(Languages.English, new CommonCatalog { Guid = "other", DefaultLanguage = Languages.English }.SelectedLanguage());
+        }
+        finally
+        {
+            if (saved != null) File.WriteAllText(file, saved);
+            else File.Delete(file);
+        }
+    }
 }

@@ -35,6 +35,7 @@ namespace ValmeZo.Language
         public static string AskWantDeleteTheReportParameterBetweenQuotes => "Do you want to delete the report '{0}'?";
         public static string AskWantDeleteTheSheetParameterBetweenQuotes => "Do you want to delete the sheet '{0}'?";
         public static string AskWantRemoveParameterParameterBetweenQuotes => "Do you want to remove {0} '{1}'?";
+        public static string AskWantSaveTheChangesOfParameterBetweenQuotes => "Do you want to save the changes of '{0}'?";
         public static string AskWantToDeleteTheFolderParameterBetweenQuotesAndAllItsContents => "Do you want to delete the folder '{0}' and all its contents?";
         public static string AskWantToExecuteTheFollowingCommand => "Do you want to execute the following command?";
         public static string AskWantToMoveTheDocumentToParameterBetweenQuotes => "Do you want to move the document to '{0}'?";
@@ -49,6 +50,7 @@ namespace ValmeZo.Language
         public static string BellaLinServer => "Bella lin server";
         public static string BmpImage => "BMP image";
         public static string BusinessItem => "Business item";
+        public static string Calendars => "Calendars";
         public static string CannotEditTheCurrentTableBecauseItWasNotGeneratedWithQuanoRex => "Cannot edit the current table because it was not generated with quano rex";
         public static string Catalan => "Catalan";
         public static string Catalog => "Catalog";
@@ -101,6 +103,7 @@ namespace ValmeZo.Language
         public static string DocumentProperties => "Document properties";
         public static string Documentation => "Documentation";
         public static string DropDownSelector => "Drop down selector";
+        public static string DuplicateReport => "Duplicate report";
         public static string DuplicateSheet => "Duplicate sheet";
         public static string Echo => "Echo";
         public static string EditQuery => "Edit query";
@@ -141,6 +144,7 @@ namespace ValmeZo.Language
         public static string French => "French";
         public static string FromLeftToRight => "From left to right";
         public static string Futuristic => "Futuristic";
+        public static string Gantt => "Gantt";
         public static string GeneralBetweenParentheses => "(General)";
         public static string GenericColonParameter => "Generic: {0}";
         public static string German => "German";
@@ -248,6 +252,7 @@ namespace ValmeZo.Language
         public static string ReportPublication => "Report publication";
         public static string ReportSaveOptionsInRegisteredServer => "Report save options in registered server";
         public static string ReportType => "Report type";
+        public static string ResourcesAsColumns => "Resources as columns";
         public static string Right => "Right";
         public static string Route => "Route";
         public static string RtfFormat => "RTF format";
@@ -296,6 +301,7 @@ namespace ValmeZo.Language
         public static string SydadexWebServer => "Sydadex web server";
         public static string SydadexXmlSiteParenthesesDiscontinued => "Sydadex xml site parentheses discontinued";
         public static string SystemLanguage => "System language";
+        public static string TheNameCannotBeEmpty => "The name cannot be empty";
         public static string TIFFImage => "TIFF image";
         public static string Table => "Table";
         public static string TestsResults => "Tests results";
@@ -342,6 +348,7 @@ namespace ValmeZo.Language
         public static string Total => "Total";
         public static string TryToOpenTheDocumentFromTheBellaLinFileOpenMenu => "Try to open the document from the bella lin file open menu";
         public static string UnexpectedErrorTheCatalogOfTheQueryHasNotBeenLocated => "Unexpected error the catalog of the query has not been located";
+        public static string UnknownParametersParameter => "Unknown parameters: {0}";
         public static string UnregisteredProduct => "Unregistered product";
         public static string Update => "Update";
         public static string UpdateAll => "Update all";

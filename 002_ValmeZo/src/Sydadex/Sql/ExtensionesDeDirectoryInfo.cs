@@ -8,6 +8,11 @@ namespace Sydadex.Sql
     public static class ExtensionesDeDirectoryInfo
     {
         /// <summary>
+        /// Makes the folder the process's current directory.
+        /// </summary>
+        public static void SetAsCurrent(this DirectoryInfo dir) => Directory.SetCurrentDirectory(dir.FullName);
+
+        /// <summary>
         /// The folder of a path; null when the text is empty or no valid path.
         /// </summary>
         public static DirectoryInfo ToDirectoryInfo(this string path)

@@ -9,6 +9,8 @@ namespace Sydadex.Sql
     {
         public static void WriteAllBytes(this FileInfo file, byte[] bytes) => File.WriteAllBytes(file.FullName, bytes);
 
+        public static string NameWithoutExtension(this FileInfo file) => Path.GetFileNameWithoutExtension(file.Name);
+
         public static void WriteBytes(this FileInfo file, byte[] bytes) => File.WriteAllBytes(file.FullName, bytes);
 
         public static void WriteText(this FileInfo file, string text) => File.WriteAllText(file.FullName, text);

@@ -35,6 +35,27 @@ namespace Sydadex.Sql
 
         public static bool IsIn<T>(this T item, IEnumerable<T> items) => items.EmptyIfNull().Contains(item);
 
+        /// <summary>
+        /// The position of the item in the sequence; -1 when it is not in it.
+        /// </summary>
+        public static int IndexOf<T>(this IEnumerable<T> items, T item) =>
+            items.Select((i, n) => (i, n)).Where(p => EqualityComparer<T>.Default.Equals(p.i, item)).Select(p => p.n).DefaultIfEmpty(-1).First();
+
+        /// <summary>
+        /// The values of a dictionary, as items of that type.
+        /// </summary>
+        public static IEnumerable<T> IteratorValues<T>(this IDictionary dictionary) => Enumerable.Cast<T>(dictionary.Values);
+
+        /// <summary>
+        /// The items in a list; null when there are none.
+        /// </summary>
+        public static List<T> NullIfEmpty<T>(this ICollection<T> items) => items == null || items.Count == 0 ? null : items.ToList();
+
+        /// <summary>
+        /// The items of an untyped sequence (a DataRowCollection...) as a list of that type.
+        /// </summary>
+        public static List<T> ToList<T>(this IEnumerable items) => Enumerable.Cast<T>(items).ToList();
+
         public static void AddIfNotExists<T>(this IList<T> list, T item)
         {
             if (!list.Contains(item)) list.Add(item);

@@ -15,6 +15,8 @@ namespace Sydadex.Sql
 
         public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> items) => items ?? Enumerable.Empty<T>();
 
+        public static System.Collections.IEnumerable EmptyIfNull(this System.Collections.IEnumerable items) => items ?? Enumerable.Empty<object>();
+
         public static TValue GetIfExists<TKey, TValue>(this IDictionary<TKey, TValue> dic, TKey key, TValue defaultValue = default(TValue)) =>
             dic != null && key != null && dic.TryGetValue(key, out var v) ? v : defaultValue;
 

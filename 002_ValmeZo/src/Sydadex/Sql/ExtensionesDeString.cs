@@ -75,6 +75,15 @@ namespace Sydadex.Sql
             text == null ? null : new Lambda.ExpressionParser(text, catalog).Parse();
 
         /// <summary>
+        /// The expression of the text; null when it doesn't parse.
+        /// </summary>
+        public static IExpression TryToExpression(this string text, ICatalog catalog = null)
+        {
+            try { return text.ToExpression(catalog); }
+            catch (SydadexException) { return null; }
+        }
+
+        /// <summary>
         /// Trims blanks, tabs and line breaks at both ends.
         /// </summary>
         public static string TrimAllWhitespace(this string s) => s?.Trim(' ', '\t', '\r', '\n');
@@ -111,6 +120,31 @@ namespace Sydadex.Sql
         public static string Underlined(this string s) => s + Environment.NewLine + new string('-', s.Length);
 
         public static string AddCrLf(this string s) => s + Environment.NewLine;
+
+        /// <summary>
+        /// The text followed by that many empty lines.
+        /// </summary>
+        public static string EmptyLine(this string s, int lines) => s + string.Concat(Enumerable.Repeat(Environment.NewLine, lines));
+
+        /// <summary>
+        /// The text as a paragraph: its line and an empty one after it.
+        /// </summary>
+        public static StringBuilder AppendParagraph(this StringBuilder text, string paragraph) => text.AppendLine(paragraph).AppendLine();
+
+        /// <summary>
+        /// The path with the web's slashes ("a\\b" gives "a/b").
+        /// </summary>
+        public static string ReplaceWindowsSlashesForWebSlashes(this IEnumerable<char> path) => new string(path.EmptyIfNull().ToArray()).Replace('\\', '/');
+
+        /// <summary>
+        /// The composite format of a display format ("N2" gives "{0:N2}"; none gives "{0}").
+        /// </summary>
+        public static string DisplayFormatToFormatPattern(this string displayFormat) => displayFormat.IsNullOrEmpty() ? "{0}" : "{0:" + displayFormat + "}";
+
+        /// <summary>
+        /// Whether the date holds a time of day (not midnight).
+        /// </summary>
+        public static bool IsDateWithTime(this DateTime date) => date.TimeOfDay != TimeSpan.Zero;
 
         public static string TrimStartingSlash(this string s) => s?.TrimStart('/');
 

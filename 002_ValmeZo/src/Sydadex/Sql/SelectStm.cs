@@ -9,8 +9,22 @@ namespace Sydadex.Sql
     /// with an optional WHERE condition; grouped by its non-aggregated columns when any column
     /// aggregates.
     /// </summary>
-    public class SelectStm
+    public class SelectStm : ISydadexConsulta
     {
+        /// <summary>
+        /// The select's SQL; a text set is parsed as one select of the same form.
+        /// </summary>
+        public string Statement
+        {
+            get => ToString();
+            set
+            {
+                var select = value.ParseSingleSelect();
+                Columns = select?.Columns ?? new List<ISydadexColumn>();
+                Where = select?.Where;
+            }
+        }
+
         public List<ISydadexColumn> Columns { get; set; } = new List<ISydadexColumn>();
         public List<ITable> Tables { get; set; } = new List<ITable>();
         public List<IJoin> Joins { get; set; } = new List<IJoin>();
