@@ -35,8 +35,8 @@ namespace BellaLin
 
 		static Application()
 		{
-			PanelColumnProperties.RegisterModule(VistasPropiedadesColumna.Format, (QueryColumn col, Query query) => new BellaLin.View.PanelSydadexColumnStyleModule(col));
-			PanelColumnProperties.RegisterModule(VistasPropiedadesColumna.DataInput, (QueryColumn col, Query query) => new PanelColumnDataInputModule(col));
+			PanelColumnProperties.RegisterModule(VistasPropiedadesColumna.PropiedadesColumnaSql, (QueryColumn col, Query query) => new BellaLin.View.PanelSydadexColumnStyleModule(col));
+			PanelColumnProperties.RegisterModule(VistasPropiedadesColumna.PropiedadesColumnaColumnas, (QueryColumn col, Query query) => new PanelColumnDataInputModule(col));
 			ExtensionesDeSaveable.RegisterCustomSaveAsInRegisteredServer<Dashboard>(a0 => PanelSaveReportInRegisteredServer.SaveDashboardInRegisteredServer((Dashboard)a0));
             RecentCatalog.LoadPreferedCatalogLanguages();
         }

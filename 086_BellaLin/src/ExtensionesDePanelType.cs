@@ -62,6 +62,7 @@ namespace BellaLin
                     // The nested doughnut uses a bundled image, unlike the plain doughnut above.
                     return DorsaVel.Recursos.BitmapImage("/Resources/img/32x32/PieStyleNestedDonut_32x32.png");
                 case PanelType.Bubble:
+                case PanelType.DispersionCronogramaMESYGantt:
                     return Wpf.DXFunctions.CargarImagenDevExpress("chart", "Bubble_32x32.png");
                 case PanelType.Table:
                     return DorsaVel.Recursos.BitmapImage("/Resources/img/32x32/table_sql.png");

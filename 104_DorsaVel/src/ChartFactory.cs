@@ -37,6 +37,7 @@ namespace DorsaVel
             { PanelType.NestedDonut, typeof(NestedDonutSeries2D) },
             { PanelType.PointsXY, typeof(PointSeries2D) },
             { PanelType.Bubble, typeof(BubbleSeries2D) },
+            { PanelType.DispersionCronogramaMESYGantt, typeof(BubbleSeries2D) },
             { PanelType.Funnel, typeof(FunnelSeries2D) },
             { PanelType.Stock, typeof(StockSeries2D) },
             { PanelType.CandleStick, typeof(CandleStickSeries2D) }

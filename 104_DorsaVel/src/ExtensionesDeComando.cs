@@ -53,10 +53,11 @@ namespace DorsaVel
             new DorsaVelMessageBoxComandInfo(comando) { CloseMessageBoxOnExecute = closeMessageBoxOnExecute };
 
         /// <summary>
-        /// One bar item a command; a null command stands for a separator.
+        /// One bar item a command; a null command stands for a separator, or, with skipNulls (a
+        /// list read before its commands are made), for nothing.
         /// </summary>
-        public static IEnumerable<BarItem> CreateBarItems(this IEnumerable<Comando> comandos) =>
-            comandos.Select(c => c == null ? new BarItemSeparator() : c.CrearBarItem()).ToList();
+        public static IEnumerable<BarItem> CreateBarItems(this IEnumerable<Comando> comandos, bool skipNulls = false) =>
+            comandos.Where(c => c != null || !skipNulls).Select(c => c == null ? new BarItemSeparator() : c.CrearBarItem()).ToList();
 
         public static PopupMenu CrearPopUpMenu(this IEnumerable<BarItem> items)
         {

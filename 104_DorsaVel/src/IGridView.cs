@@ -25,6 +25,14 @@ namespace DorsaVel
     /// the default use to copy, uses the grid-row-text function
     /// </summary>
     Text,
+    /// <summary>
+    /// the rows as a table (text and html)
+    /// </summary>
+    Table,
+    /// <summary>
+    /// the rows as a table, and the image of the view
+    /// </summary>
+    TableAndImage,
   }
 
   /// <summary>

@@ -5,7 +5,7 @@ namespace DorsaVel
     /// <summary>
     /// The main window of a Sydadex application.
     /// </summary>
-    public abstract class MainWindowBase : Window
+    public class MainWindowBase : Window
     {
         /// <summary>
         /// Whether the window has a document open (closing the application may then ask to save).

@@ -19,9 +19,7 @@ namespace DorsaVel
             Objeto = objeto;
             Texto = objeto.Name;
             TextoDrop = objeto.Name.EncorchetaSiToca();
-            Icono = Recursos.BitmapImage(objeto.EsCarpeta() ? "/Resources/img/16x16/folder.png"
-                : objeto.EsFiltro() ? "/Resources/img/16x16/funnel.png"
-                : objeto.Definition?.IsAggregate() == true ? "/Resources/img/16x16/sum.png" : "/Resources/img/16x16/text.png");
+            Icono = objeto.Icono();
             ConstructorNodos = o => new NodoSydadexObjeto((ICommonBusinessItem)o);
             if (objeto.EsCarpeta())
                 ObtenedorHijos = o => Objeto.Items.EmptyIfNull().Cast<object>();

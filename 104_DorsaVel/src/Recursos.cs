@@ -1,6 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Media.Imaging;
+using Sydadex.Sql;
+using ValmeZo;
 
 namespace DorsaVel
 {
@@ -25,5 +27,19 @@ namespace DorsaVel
             }
             return new BitmapImage(uri);
         }
+
+        /// <summary>
+        /// The icon of a business item: a folder, a filter, else its definition's.
+        /// </summary>
+        public static BitmapImage Icono(this ICommonBusinessItem item) =>
+            item.EsCarpeta() ? BitmapImage("/Resources/img/16x16/folder.png")
+            : item.EsFiltro() ? BitmapImage("/Resources/img/16x16/funnel.png")
+            : item.Definition.Icon();
+
+        /// <summary>
+        /// The icon of an expression: a sum for an aggregate, text for any other.
+        /// </summary>
+        public static BitmapImage Icon(this IExpression expression) =>
+            BitmapImage(expression?.IsAggregate() == true ? "/Resources/img/16x16/sum.png" : "/Resources/img/16x16/text.png");
     }
 }

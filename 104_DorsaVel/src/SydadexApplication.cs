@@ -99,11 +99,17 @@ namespace DorsaVel
 
 
         /// <summary>
+        /// The document the application shows (SetCurrentDocument), null when none.
+        /// </summary>
+        public static ISaveable CurrentDocument { get; private set; }
+
+        /// <summary>
         /// Unlocks the previous location before replacing it. A null document ends this process if
         /// another instance is open.
         /// </summary>
         public static void SetCurrentDocument(ISaveable doc)
         {
+            CurrentDocument = doc;
             if (CurrentDomain.IsTesting)
                 return;
 

@@ -8,5 +8,7 @@ namespace DorsaVel
         {
             if (text != null) Clipboard.SetText(text);
         }
+
+        public static void Copy(DataObject data) => Clipboard.SetDataObject(data, true);
     }
 }

@@ -2,4 +2,5 @@
 namespace DevExpress.Data
 {
     public enum ColumnSortOrder { None, Ascending, Descending }
+    public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
 }

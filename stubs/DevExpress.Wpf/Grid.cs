@@ -62,7 +62,19 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    public class GridControl : DataControlBase { }
+    public class GridControl : DataControlBase
+    {
+        public ObservableCollection<GridSummaryItem> TotalSummary { get; } = new ObservableCollection<GridSummaryItem>();
+    }
+
+    /// <summary>
+    /// A summary of a column's values (FieldName) shown under the grid.
+    /// </summary>
+    public class GridSummaryItem
+    {
+        public string FieldName { get; set; }
+        public SummaryItemType SummaryType { get; set; }
+    }
 
     public abstract class ColumnBase : FrameworkContentElement
     {

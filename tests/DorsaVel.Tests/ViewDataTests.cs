@@ -3,6 +3,8 @@ using System.Data;
 using System.Linq;
 using DorsaVel;
 using DorsaVel.Reports;
+using Sydadex.Sql;
+using Sydadex.Sql.Lambda;
 using ValmeZo;
 using Xunit;
 
@@ -72,5 +74,14 @@ public class ViewDataTests
         // A selected row selects the items of the last level that hold it.
         var affected = hierarchy.GetAffectedItemsBy(new[] { north, south }).ToList();
         Assert.Equal(new[] { "Oslo", "Rome" }, affected.Select(i => i.Name));
+    }
+
+    [Fact]
+    public void AGridColumnTotalsWithTheAggregateOfItsExpression()
+    {
+        QueryColumnViewModel Column(IExpression definition) => new QueryColumnViewModel(new QueryColumn { BusinessItem = new CommonBusinessItem { Name = "x", Definition = definition } });
+        Assert.Equal(AggregationTypes.Avg, Column(new ParenthesisExpression(new FunctionExpression("AVG", new IExpression[0]))).ActualAggregationFunction);
+        Assert.Equal(AggregationTypes.Count, Column(new FunctionExpression("CountDistinct", new IExpression[0])).ActualAggregationFunction);
+        Assert.Equal(AggregationTypes.None, Column(new FunctionExpression("upper", new IExpression[0])).ActualAggregationFunction);
     }
 }

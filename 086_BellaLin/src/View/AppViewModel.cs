@@ -233,7 +233,7 @@ namespace BellaLin.View
 						catch (Exception ex)
 						{
 							_InitialLoadException = ex;
-							ex.ExcepcionSilenciosa();
+							ex.LogException();
 						}
 			}
 		}

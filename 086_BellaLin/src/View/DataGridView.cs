@@ -400,7 +400,7 @@ namespace BellaLin.View
 					if (qcVMs.Count > 0)
 					{
 						// Primero mr fijo si hay alguna dimensión de jerarquía presente en la query
-						var col = qcVMs.FirstOrDefault(col => col.Column.IsUsable && col.Column.IsHierarchicalDimension)?.Column;
+						var col = qcVMs.FirstOrDefault(col => col.Column.Visible && col.Column.IsHierarchicalDimension)?.Column;
 						if (col != null)
 						{
 							// Si se encontró una dimensión, será la base de la jerarquía. 
@@ -437,7 +437,7 @@ namespace BellaLin.View
 				{
 					// Si la vista no es Hierarchy, controlo que haya un TotalSummary para cada columna.
 					foreach (QueryColumnViewModel col in ColumnsSource)
-						if (col.ActualAggregationFunction != AggregationTypes.Nothing)
+						if (col.ActualAggregationFunction != AggregationTypes.None)
 							DataGrid.AddDefaultTotalSummaryIfNotExists(col);
 				}
 

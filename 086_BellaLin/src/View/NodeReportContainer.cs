@@ -217,7 +217,7 @@ namespace BellaLin.View
         {
             // An empty or cancelled answer creates nothing.
             string text = PanelCampoTexto.PreguntarTexto(Literals.FolderName, Literals.NewFolder, "");
-            if (text.NotIsNullOrEmpty())
+            if (text.IsNotNullOrEmpty())
             {
                 this.AddNewChild<IReportBase>(new ReportContainer
                 {

@@ -90,9 +90,9 @@ public class NodoDataInputColumn : Nodo
         // The type is set before the dialog and stays set even if the user cancels the script
         // dialog.
         ColumnaViewModel.DataInputType = tipo;
-        // Only Script opens the column properties on the Data view; the change notice is raised
+        // Only SqlWindow (a script) opens the column properties on the DataInput view; the change notice is raised
         // only when that dialog is accepted.
-        if (tipo == ColumnDataInputType.Script && VentanaBase.MostrarVentana(new PanelColumnProperties(ColumnaViewModel.Column, ColumnaViewModel.Query(), VistasPropiedadesColumna.Data)))
+        if (tipo == ColumnDataInputType.SqlWindow && VentanaBase.MostrarVentana(new PanelColumnProperties(ColumnaViewModel.Column, ColumnaViewModel.Query(), VistasPropiedadesColumna.DataInput)))
         {
             ColumnaViewModel.RaiseDataImputPropertiesHaveChanged();
         }

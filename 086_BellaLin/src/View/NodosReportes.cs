@@ -288,7 +288,7 @@ namespace BellaLin.View
 
         private void ActualizarTexto()
         {
-            Texto = Item.CurrentLocalizedName();
+            Texto = Item.Name;
         }
 
         private void ActualizarIcono()

@@ -53,7 +53,7 @@ namespace BellaLin.View
 
 			// A new handler is added on every call, so calling this more than once refreshes the
 			// server list several times.
-			CommonConfiguration.ConfigurationChanged += (a, b) => OnCommonConfigurationChanged();
+			CommonConfiguration.Changed += (a, b) => OnCommonConfigurationChanged();
 
 			ExtensionesDePanelAbrir.RegisterLoadedEvent(this);
 		}
@@ -62,7 +62,7 @@ namespace BellaLin.View
 
 		public void AdministrarServidores()
 		{
-			DorsaVel.Paneles.PanelGlobalOptions.Show(DorsaVel.Paneles.PanelGlobalOptionsViews.ConexionesServidores);
+			DorsaVel.Paneles.PanelGlobalOptions.Show(DorsaVel.Paneles.PanelGlobalOptionsViews.RegisteredServers);
 		}
 
 		private async void OpenServerFile(IFileDefinition serverItem)

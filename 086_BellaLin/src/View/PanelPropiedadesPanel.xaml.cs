@@ -18,7 +18,7 @@ namespace BellaLin.View
 			this.Loaded += this.PanelBase_Loaded;
 			this.GraficoAnimado = false;
 			this.GraficoCeroSiempreVisible = true;
-			VerLogDataInputCommand = new Comando((object a) => PanelSql.Abrir(this.Panel.LogDataInput.ToString()));
+			VerLogDataInputCommand = new Comando((object a) => PanelTexto.Show(this.Panel.LogDataInput.ToString(), true));
 			InitializeComponent();
 			this.Panel = panel;
 			_StartView = view;

@@ -76,7 +76,7 @@ namespace BellaLin.View
 
 		public IDirectoryLocation DirectoryLocation()
 		{
-			return SelectedServer.DirectoryLocation.CombineDirectory(FilePath);
+			return SelectedServer.Location.CombineDirectory(FilePath);
 		}
 
 		public IFileLocation FileLocation()
@@ -218,7 +218,7 @@ namespace BellaLin.View
 						// failed save leaves it pointing at the new, unsaved definition.
 						if (Dashboard.Save())
 						{
-							SelectedServer.RefreshServerItemsAndSave();
+							SelectedServer.RefreshServerItemsAndSave(RegisteredServerItemKind.Report);
 							// After the refresh, the dashboard is re-linked to the server's own
 							// entry by Guid instead of the locally built chain.
 							Dashboard.ReportDefinition = (ReportDefinition)SelectedServer.Reports.AllReports()

@@ -210,7 +210,7 @@ namespace BellaLin.View
         public void ReceiveFunction(ICommonBusinessItem bi, CustomSqlFunctions op)
         {
             string Sql = null;
-            if (op == CustomSqlFunctions.Count)
+            if (op == CustomSqlFunctions.countdistinct)
             {
                 Sql = string.Format(op.GetEnumAttribute<PatternAttribute>().Pattern, bi.UsableName(), bi.UsableName());
             }

@@ -755,11 +755,12 @@ namespace BellaLin.View
             // The subscription lasts for one load only: it is removed before the refresh.
             this.DescribirActualizarOnLoad(fe);
 
-            // Only an updated panel (with or without rows) refreshes the view. A panel that is still
-            // running or has failed leaves the view as it is.
+            // Only Success (Updated) or NoData states refresh the view. A panel that is still running or has
+            // failed leaves the view as it is.
             switch (this.Panel.Estado)
             {
                 case PanelState.Updated:
+                case PanelState.NoData:
                     ((IPanelContentView)fe).Actualizar();
                     break;
             }

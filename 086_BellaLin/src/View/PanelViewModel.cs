@@ -1039,10 +1039,9 @@ public class PanelViewModel : NotifyPropertyChanged
 
     public SchedulerViewType SchedulerView
     {
-        // A panel without scheduler properties reports the defaults of new ones (the first
-        // commit's enums have no Calendarios view or ResourcesAsColumns mode). The setters create
-        // the properties object on first write.
-        get => (Panel.SchedulerProperties ?? new SchedulerProperties()).View;
+        // A panel without scheduler properties reports the Calendarios view and the
+        // ResourcesAsColumns mode. The setters create the properties object on first write.
+        get => Panel.SchedulerProperties is null ? SchedulerViewType.Calendarios : Panel.SchedulerProperties.View;
         set
         {
             if (Panel.SchedulerProperties is null)
@@ -1056,7 +1055,7 @@ public class PanelViewModel : NotifyPropertyChanged
 
     public SchedulerRepresentationMode SchedulerRepresentationMode
     {
-        get => (Panel.SchedulerProperties ?? new SchedulerProperties()).RepresentationMode;
+        get => Panel.SchedulerProperties is null ? SchedulerRepresentationMode.ResourcesAsColumns : Panel.SchedulerProperties.RepresentationMode;
         set
         {
             if (Panel.SchedulerProperties is null)
@@ -1472,7 +1471,7 @@ public class PanelViewModel : NotifyPropertyChanged
     {
         // The catalog definition is cast directly. A definition of another type throws
         // InvalidCastException here.
-        var opciones = new PanelQueryPropertiesOptions(Query, Dashboard.Catalogo, ((ServerFileDefinition)Dashboard.CatalogDefinition).Location) { 
+        var opciones = new PanelQueryPropertiesOptions(Query, Dashboard.Catalogo, ((ServerFileDefinition)Dashboard.CatalogDefinition).Location as IReadableFileLocation) { 
             CatalogGuid = Dashboard.CatalogGuid 
             };
         var ventana = new PanelQueryProperties(opciones);

@@ -117,6 +117,10 @@ namespace BellaLin.View
           result = DevExpress.XtraScheduler.SchedulerViewType.Day;
           break;
 
+        case ValmeZo.SchedulerViewType.GanttView:
+          result = DevExpress.XtraScheduler.SchedulerViewType.Gantt;
+          break;
+
         case ValmeZo.SchedulerViewType.Month:
           result = DevExpress.XtraScheduler.SchedulerViewType.Month;
           break;
@@ -134,7 +138,7 @@ namespace BellaLin.View
           break;
 
         default:
-          // Any view type outside the five mapped ones (the first commit's SchedulerViewType has no Gantt view) throws, both here and in the reverse
+          // Any view type outside the six mapped ones throws, both here and in the reverse
           // mapping.
           throw new NotImplementedException(string.Format(ValmeZo.Language.Literals.ParameterNotDefined, "SchedulerViewType"));
       }
@@ -146,6 +150,10 @@ namespace BellaLin.View
       ValmeZo.SchedulerViewType result;
       switch (viewType)
       {
+        case DevExpress.XtraScheduler.SchedulerViewType.Gantt:
+          result = ValmeZo.SchedulerViewType.GanttView;
+          break;
+
         case DevExpress.XtraScheduler.SchedulerViewType.Month:
           result = ValmeZo.SchedulerViewType.Month;
           break;

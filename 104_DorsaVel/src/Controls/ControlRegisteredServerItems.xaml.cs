@@ -43,6 +43,52 @@ public partial class ControlRegisteredServerItems: UserControl, IUpdateRegistere
         set => SetValue(ServidorRegistradoProperty, value);
     }
 
+    /// <summary>
+    /// The servers the user picks from; the first one is shown until another is picked.
+    /// </summary>
+    public IEnumerable<RegisteredServer> ServerItems
+    {
+        get => (IEnumerable<RegisteredServer>)GetValue(ServerItemsProperty);
+        set => SetValue(ServerItemsProperty, value);
+    }
+    public static readonly DependencyProperty ServerItemsProperty = DependencyProperty.Register(
+        nameof(ServerItems),
+        typeof(IEnumerable<RegisteredServer>),
+        typeof(ControlRegisteredServerItems),
+        new FrameworkPropertyMetadata((a, e) => ((ControlRegisteredServerItems)a).OnServerItemsChanged()));
+
+    private void OnServerItemsChanged()
+    {
+        if (Server is null || ServerItems?.Contains(Server) != true)
+            Server = ServerItems?.FirstOrDefault();
+    }
+
+    /// <summary>
+    /// Run by the control's button that manages the registered servers.
+    /// </summary>
+    public ICommand CommandAdministrar
+    {
+        get => (ICommand)GetValue(CommandAdministrarProperty);
+        set => SetValue(CommandAdministrarProperty, value);
+    }
+    public static readonly DependencyProperty CommandAdministrarProperty = DependencyProperty.Register(
+        nameof(CommandAdministrar),
+        typeof(ICommand),
+        typeof(ControlRegisteredServerItems));
+
+    /// <summary>
+    /// Run by the control's open button on the selected item (a double click raises Open).
+    /// </summary>
+    public ICommand CommandOpen
+    {
+        get => (ICommand)GetValue(CommandOpenProperty);
+        set => SetValue(CommandOpenProperty, value);
+    }
+    public static readonly DependencyProperty CommandOpenProperty = DependencyProperty.Register(
+        nameof(CommandOpen),
+        typeof(ICommand),
+        typeof(ControlRegisteredServerItems));
+
     private static void OnRegisteredServerPropertyChanged(ControlRegisteredServerItems csdi, DependencyPropertyChangedEventArgs e)
     {
         csdi.OnRegisteredServerChanged(e);

@@ -18,4 +18,14 @@ namespace DorsaVel.Controls
   {
     Common.RecentFileCollection<T> RecentFileCollection { get; }
   }
+
+  public static class ExtensionesDePanelAbrir
+  {
+    /// <summary>
+    /// Each time the panel is shown (loaded) its bindings read the panel again: the recent files
+    /// and servers may have changed while it was hidden.
+    /// </summary>
+    public static void RegisterLoadedEvent(IPanelAbrir panel) =>
+      ((System.Windows.FrameworkElement)panel).Loaded += (s, e) => ((System.Windows.FrameworkElement)s).NotifySomePropertiesMightHaveChanged();
+  }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using DevExpress.Xpf.Bars;
+using Sydadex.Sql;
+using Sydadex.Sql.Lambda;
 using ValmeZo;
 using ValmeZo.Model;
 
@@ -65,6 +67,41 @@ namespace DorsaVel.Reports
             get => Column.ChartShowOnSecondaryAxis;
             set { Column.ChartShowOnSecondaryAxis = value; OnPropertyChanged(); }
         }
+
+        /// <summary>
+        /// The column's expression: the definition of its business item.
+        /// </summary>
+        public IExpression Expression => Column.BusinessItem?.Definition;
+
+        /// <summary>
+        /// The aggregation its expression applies (a count of distinct values counts); None for a
+        /// column that aggregates nothing.
+        /// </summary>
+        public AggregationTypes ActualAggregationFunction
+        {
+            get
+            {
+                var e = Expression;
+                while (e is ParenthesisExpression p) e = p.Inner;
+                if (!(e is FunctionExpression f && f.IsAggregate)) return AggregationTypes.None;
+                return f.Name.ToLowerInvariant() == "countdistinct" ? AggregationTypes.Count : (AggregationTypes)System.Enum.Parse(typeof(AggregationTypes), f.Name, true);
+            }
+        }
+
+        /// <summary>
+        /// The report is being updated: what the column shows is read again.
+        /// </summary>
+        public void OnReportUpdateRequested() => OnPropertyChanged(string.Empty);
+
+        /// <summary>
+        /// The report's or the panel's font changed: what the column shows is read again.
+        /// </summary>
+        public void RaiseFontPropertiesChanged() => OnPropertyChanged(string.Empty);
+
+        /// <summary>
+        /// The query's bundling changed: what the column shows is read again.
+        /// </summary>
+        public void RaiseBundlePropoertiesChanged() => OnPropertyChanged(string.Empty);
 
         /// <summary>
         /// The columns of the column's query.

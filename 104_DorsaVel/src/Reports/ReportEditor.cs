@@ -18,7 +18,7 @@ namespace DorsaVel.Reports {
     /// Property pages shown for a selected column.
     /// </summary>
     public enum VistasPropiedadesColumna {
-        General, Format, ColumnFormat, DataInput
+        General, Format, ColumnFormat, DataInput, PropiedadesColumnaSql, PropiedadesColumnaColumnas
     }
 
 }
