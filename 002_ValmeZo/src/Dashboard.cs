@@ -18,7 +18,7 @@ namespace ValmeZo
     /// document is created or opened, and read again when its file changes (ReloadCatalogIfNeeded).
     /// </summary>
     [SDL("DASHBOARD")]
-    public class Dashboard : IDashboard, ICatalogLoader, IContainer<IReportBase>, ISaveable, IParameterDependent
+    public class Dashboard : IDashboard, ICatalogLoader, IContainer<IReportBase>, ISaveable, IParameterDependent, IDocumentableTreeItemContainer
     {
         /// <summary>
         /// Raised when a dashboard being opened can't read its catalog (see the arguments).
@@ -303,12 +303,27 @@ namespace ValmeZo
         public bool Save() => ReportDefinition?.Location != null && SaveAs(ReportDefinition.Location);
 
         /// <summary>
+        /// The registered server whose reports hold the document (null: none).
+        /// </summary>
+        [JsonIgnore]
+        public RegisteredServer Server => Config.Common.Servers?.FirstOrDefault(s => s.ContainsReport(ReportDefinition));
+
+        /// <summary>
+        /// The document is moved, not copied, by the next save elsewhere: the file it was read
+        /// from is deleted once that save is written.
+        /// </summary>
+        public void OnBeforeSaveAs() => _MovedFrom = ReportDefinition?.Location;
+        IFileLocation _MovedFrom;
+
+        /// <summary>
         /// Writes the document to that file, which it keeps as its place.
         /// </summary>
         public bool SaveAs(IFileLocation location)
         {
             var text = _SavedText = this.SydadexSerialize();
             File.WriteAllText(location.Localizator, EncryptionPassword == null ? text : EncryptedHeader + Encrypt(text, EncryptionPassword));
+            if (_MovedFrom != null && !_MovedFrom.Localizator.EsIgualA(location.Localizator)) File.Delete(_MovedFrom.Localizator);
+            _MovedFrom = null;
             if (!location.Localizator.EsIgualA(ReportDefinition?.Localizator()))
                 ReportDefinition = location.ToReportDefinition();
             return true;

@@ -240,6 +240,59 @@ namespace ValmeZo
         public string TextoError { get; private set; }
 
         /// <summary>
+        /// The table the panel's view shows: its last result (a chart with its arguments swapped
+        /// draws the same table the other way).
+        /// </summary>
+        [JsonIgnore]
+        public DataTable DataTableActivo => DataTable;
+
+        /// <summary>
+        /// The statements the data typed in the panel ran, with their values, the latest last.
+        /// </summary>
+        [JsonIgnore]
+        public System.Text.StringBuilder LogDataInput { get; } = new System.Text.StringBuilder();
+
+        /// <summary>
+        /// Writes the data typed in the panel back: its business actions run on the catalog's
+        /// data source, the first once, the one for rows once for each row added or changed (its
+        /// columns' values as parameters named after them), the last once; then the typed data is
+        /// the panel's own. When one fails, the user is told, the error is logged and the typed
+        /// data stays as typed.
+        /// </summary>
+        public void AceptarCambios()
+        {
+            var engine = (Consulta.Catalog ?? Dashboard?.Catalogo).EngineContext();
+            var rows = DataTable?.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Added || r.RowState == DataRowState.Modified).ToList() ?? new List<DataRow>();
+            try
+            {
+                RunDataInputAction(engine, DataInputAccionDeNegocioAlPrincipio, null);
+                foreach (var row in rows) RunDataInputAction(engine, DataInputAccionDeNegocioParaRows, row);
+                RunDataInputAction(engine, DataInputAccionDeNegocioAlFinal, null);
+            }
+            catch (Exception ex)
+            {
+                LogDataInput.AppendLine(ex.Message);
+                UserInteraction.Box(ex);
+                return;
+            }
+            DataTable?.AcceptChanges();
+        }
+
+        void RunDataInputAction(EngineContext engine, string sql, DataRow row)
+        {
+            if (sql.IsNullOrEmpty()) return;
+            var values = row?.Table.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => row[c] == DBNull.Value ? null : row[c]);
+            LogDataInput.AppendLine(sql);
+            foreach (var v in values ?? new Dictionary<string, object>()) LogDataInput.AppendLine($"  @{v.Key} = {v.Value}");
+            engine.ExecuteNonQuery(sql, values);
+        }
+
+        /// <summary>
+        /// Drops the data typed in the panel since its result was read or last accepted.
+        /// </summary>
+        public void DescartarCambios() => DataTable?.RejectChanges();
+
+        /// <summary>
         /// The runs of the panel's query in this session, the latest last.
         /// </summary>
         [JsonIgnore]

@@ -22,6 +22,20 @@ namespace ValmeZo
         public static void OpenDocumentation(this ICommonCatalog catalog) => catalog.DocumentationUrl.Start();
 
         /// <summary>
+        /// Whether the catalog's documentation can be edited here: where it is edited stands
+        /// nowhere (it is only published at DocumentationUrl), so it can't.
+        /// </summary>
+        public static bool IsDocumentationConfigured(this ICommonCatalog catalog) => false;
+
+        public static void EditDocumentation(this ICommonCatalog catalog) => UserInteraction.BoxWarning(Language.Literals.DocumentationIsNotAvailable);
+
+        /// <summary>
+        /// The address where a Sydadex server serves the rows of a Sydadex SQL select over the
+        /// catalog: none, as no such server stands (the catalog's ServerEndpoints name none).
+        /// </summary>
+        public static System.Uri GetDataUrl(this ICommonCatalog catalog, string sydadexSql, SchemaMode mode) => null;
+
+        /// <summary>
         /// The languages the catalog can be shown in: its own (no translations stand).
         /// </summary>
         public static IEnumerable<Languages> TodosLosIdiomasDelCatalogo(this ICommonCatalog catalog) => new[] { catalog.DefaultLanguage };

@@ -38,12 +38,22 @@ namespace ValmeZo
             }
         }
 
-        public static int ExecuteNonQuery(this EngineContext engine, string sql)
+        /// <summary>
+        /// Runs a statement on the context's connection, with its parameters' values (@name).
+        /// </summary>
+        public static int ExecuteNonQuery(this EngineContext engine, string sql, IDictionary<string, object> parameters = null)
         {
             using (var cn = engine.OpenConnection())
             using (var cmd = cn.CreateCommand())
             {
                 cmd.CommandText = sql;
+                foreach (var p in parameters ?? new Dictionary<string, object>())
+                {
+                    var parameter = cmd.CreateParameter();
+                    parameter.ParameterName = "@" + p.Key;
+                    parameter.Value = p.Value ?? DBNull.Value;
+                    cmd.Parameters.Add(parameter);
+                }
                 return cmd.ExecuteNonQuery();
             }
         }

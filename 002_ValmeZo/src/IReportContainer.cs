@@ -5,7 +5,7 @@ namespace ValmeZo
     /// <summary>
     /// A folder of a dashboard's report list.
     /// </summary>
-    public interface IReportContainer : IContainer<IReportBase>, IReportBase
+    public interface IReportContainer : IContainer<IReportBase>, IReportBase, IDocumentableTreeItemContainer
     {
         List<IReportBase> Items { get; }
     }

@@ -58,10 +58,16 @@ namespace ValmeZo
         /// Filters the column by a value: its rows equal to it (Igual) or the others (Distinto).
         /// The column's earlier filter is replaced.
         /// </summary>
-        public void FilterColumn(QueryColumn column, object value, OperatorType operatorType)
+        public void FilterColumn(QueryColumn column, object value, OperatorType operatorType) => FilterColumnInSheet(column, value, operatorType, null);
+
+        /// <summary>
+        /// As FilterColumn, on the sheet of that guid only (null: everywhere); the column's earlier
+        /// filter there is replaced.
+        /// </summary>
+        public void FilterColumnInSheet(QueryColumn column, object value, OperatorType operatorType, string sheetGuid)
         {
-            foreach (var old in Predicados.OfType<Predicate>().Where(p => p.BusinessItem == column.BusinessItem).ToList()) Predicados.Remove(old);
-            Predicados.AddPredicate(new Predicate { BusinessItem = column.BusinessItem, Values = { value }, Exclude = operatorType == OperatorType.Distinto });
+            foreach (var old in Predicados.OfType<Predicate>().Where(p => p.BusinessItem == column.BusinessItem && p.SheetGuid == sheetGuid).ToList()) Predicados.Remove(old);
+            Predicados.AddPredicate(new Predicate { BusinessItem = column.BusinessItem, Values = { value }, Exclude = operatorType == OperatorType.Distinto, SheetGuid = sheetGuid });
             RequestUpdate();
         }
     }

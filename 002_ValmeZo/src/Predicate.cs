@@ -14,6 +14,10 @@ namespace ValmeZo
     {
         public ICommonBusinessItem BusinessItem { get; set; }
         public List<object> Values { get; set; } = new List<object>();
+        /// <summary>
+        /// The sheet the filter is set on, of a report's filters (null: the whole report).
+        /// </summary>
+        public string SheetGuid { get; set; }
 
         public static Predicate CreatePredicate(ICommonBusinessItem item) => new Predicate { BusinessItem = item };
 

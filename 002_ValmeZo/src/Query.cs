@@ -34,6 +34,11 @@ namespace ValmeZo
         public bool IsBundled { get; set; }
 
         /// <summary>
+        /// Whether the query is bundled and hides some of its columns (bundled in, not shown).
+        /// </summary>
+        public bool HasBundledColumnsHidden() => IsBundled && Columns.Any(c => !c.Visible);
+
+        /// <summary>
         /// The panel the query is of (set when the panel takes it).
         /// </summary>
         [JsonIgnore]

@@ -102,6 +102,16 @@ namespace ValmeZo
         public bool TieneListaValores() => BusinessItem?.HasListOfValues() == true;
         public List<object> ListOfValues() => BusinessItem.ListOfValues();
 
-        public override string ToString() => Alias;
+        /// <summary>
+        /// The catalog's language changed: a column named as its item (the name it was given when
+        /// added) forgets that name, so it is named by its item (AliasInterno) in the language
+        /// shown; a name the user gave stays.
+        /// </summary>
+        public void ForgetNombreAutomatico()
+        {
+            if (BusinessItem != null && Alias == BusinessItem.Name) Alias = null;
+        }
+
+        public override string ToString() => AliasInterno;
     }
 }

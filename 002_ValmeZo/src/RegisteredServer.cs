@@ -21,6 +21,18 @@ namespace ValmeZo
         public ServerFilesDisplayMode DisplayModeCatalogs { get; set; }
         public ServerFilesDisplayMode DisplayModeReports { get; set; }
 
+        /// <summary>
+        /// Whether the server is a Sydadex server that takes reports at its address (ServerUri):
+        /// none stands, so a registered server is its folder alone, and its address is none.
+        /// </summary>
+        public bool IsSydadexServer => false;
+        public Uri ServerUri => null;
+
+        /// <summary>
+        /// Whether reports can be saved as files in the server's folder: whenever it has one.
+        /// </summary>
+        public bool AllowFilePublication => Location != null;
+
         public bool NeedCatalogsToBeUpdated => Catalogs == null;
         public bool NeedReportsToBeUpdated => Reports == null;
 

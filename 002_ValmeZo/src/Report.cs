@@ -8,7 +8,7 @@ namespace ValmeZo
     /// A report of a dashboard: its sheets, one of them shown (EsVisible).
     /// </summary>
     [SDL("REPORT")]
-    public class Report : IReport, IReportBase
+    public class Report : IReport, IReportBase, IDocumentableTreeItemContainer
     {
         public string Guid { get; set; } = System.Guid.NewGuid().ToString();
         public string Name { get; set; }

@@ -9,8 +9,24 @@ namespace ValmeZo
     /// report file opened from anywhere.
     /// </summary>
     [SDL("REPORT DEFINITION")]
-    public class ReportDefinition : ServerFileDefinition
+    public class ReportDefinition : ServerFileDefinition, IReportDefinition
     {
+        string _FileName;
+        /// <summary>
+        /// The report's file name, with its extension: its file's, unless another is given.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public string FileName
+        {
+            get => _FileName ?? (Location == null ? null : System.IO.Path.GetFileName(Location.Localizator));
+            set => _FileName = value;
+        }
+
+        /// <summary>
+        /// Where a Sydadex server takes the report to save (see ServerEndpoints.SaveReportUrl).
+        /// </summary>
+        public System.Uri SaveUrl { get; set; }
+
         /// <summary>
         /// Raised when a protected document of this definition is opened, to ask for its password.
         /// </summary>

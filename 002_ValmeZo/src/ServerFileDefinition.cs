@@ -52,6 +52,11 @@ namespace ValmeZo
             }
         }
 
+        /// <summary>
+        /// The items under this one, at every depth, that are of that kind.
+        /// </summary>
+        public IEnumerable<T> AllItems<T>() => Descendants().OfType<T>();
+
         public IEnumerable<ServerFileDefinition> Descendants() => Items.SelectMany(i => new[] { i }.Concat(i.Descendants()));
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace ValmeZo
     /// filters the others (PropagationMode).
     /// </summary>
     [SDL("SHEET")]
-    public class Sheet : ISheet
+    public class Sheet : ISheet, IDocumentableTreeItem
     {
         public delegate void IsVisibleChangedEventHandler();
         public delegate void NameChangedEventHandler();

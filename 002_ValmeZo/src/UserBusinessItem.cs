@@ -8,7 +8,7 @@ namespace ValmeZo
     /// Definition) or a folder (a name only).
     /// </summary>
     [SDL("USER BUSINESS ITEM")]
-    public class UserBusinessItem : CommonBusinessItem
+    public class UserBusinessItem : CommonBusinessItem, IDocumentable
     {
         public UserBusinessItem() { }
 

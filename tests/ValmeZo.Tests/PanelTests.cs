@@ -91,4 +91,22 @@ public class PanelTests
         panel.Consulta.Columns.AddColumna(new CommonBusinessItem { Name = "Sales", Definition = "sum(amount) - @year + '@Country'".ToExpression() });
         Assert.Equal(new[] { "Year" }, report.ParametersUsed.Select(p => p.Name));
     }
+
+    // A value picked in a panel's menu filters the report, or only the panel's sheet: a filter of
+    // the column is replaced where it stands (the report or that sheet), the other stays.
+    [Fact]
+    public void ValueFilterInASheetLeavesTheReportsFilterOfTheColumn()
+    {
+        var country = new Query().Columns.AddColumna(new CommonBusinessItem { Name = "Country", Definition = new ColumnExpression(null, "country") });
+        var filters = new MultiPredicate();
+        filters.FilterColumn(country, "Spain", OperatorType.Igual);
+        filters.FilterColumnInSheet(country, "France", OperatorType.Distinto, "sheet 1");
+        filters.FilterColumnInSheet(country, "Italy", OperatorType.Igual, "sheet 1");
+        var predicates = filters.Predicados.OfType<Predicate>().ToList();
+        Assert.Equal(new object[] { "Spain", "Italy" }, predicates.Select(p => p.Values.Single()));
+        Assert.Equal(new string[] { null, "sheet 1" }, predicates.Select(p => p.SheetGuid));
+        filters.FilterColumn(country, "Portugal", OperatorType.Distinto);
+        Assert.Equal(new object[] { "Italy", "Portugal" }, filters.Predicados.OfType<Predicate>().Select(p => p.Values.Single()));
+        Assert.True(filters.Predicados.OfType<Predicate>().Last().Exclude);
+    }
 }

@@ -102,6 +102,7 @@ namespace ValmeZo.Language
         public static string DocumentPassword => "Document password";
         public static string DocumentProperties => "Document properties";
         public static string Documentation => "Documentation";
+        public static string DocumentationIsNotAvailable => "No documentation is kept for it";
         public static string DropDownSelector => "Drop down selector";
         public static string DuplicateReport => "Duplicate report";
         public static string DuplicateSheet => "Duplicate sheet";

@@ -27,6 +27,12 @@ namespace Sydadex.Sql
 
         public static IFileLocation Combine(this IDirectoryLocation folder, string name) => new FileLocation(Path.Combine(folder.Localizator, name));
 
+        /// <summary>
+        /// The folder at a relative path ("a/b") under this one; this one for none.
+        /// </summary>
+        public static IDirectoryLocation CombineDirectory(this IDirectoryLocation folder, string path) =>
+            path.IsNullOrEmpty() ? folder : new DirectoryLocation(Path.Combine(folder.Localizator, path));
+
         public static void CreateIfNotExists(this IFileLocation file)
         {
             if (File.Exists(file.Localizator)) return;

@@ -6,9 +6,6 @@ namespace Sydadex.Sql
     public static class ExtensionesDeUri
     {
         /// <summary>
-        /// Opens the address in the system's browser.
-        /// </summary>
-        /// <summary>
         /// The address of a path under this one ("http://server/" + "config").
         /// </summary>
         public static Uri CombineUrl(this Uri uri, string path) => new Uri(new Uri(uri.AbsoluteUri.TrimEnd('/') + "/"), path.TrimStart('/'));
@@ -22,6 +19,15 @@ namespace Sydadex.Sql
                 return client.GetStringAsync(uri).SyncResult().SydadexDeserialize<T>();
         }
 
+        /// <summary>
+        /// Opens the address in the system's browser.
+        /// </summary>
         public static void Start(this Uri uri) => Process.Start(new ProcessStartInfo(uri.AbsoluteUri) { UseShellExecute = true });
+
+        /// <summary>
+        /// The end points of the Sydadex server at that address. No such server stands, so none
+        /// of them is known.
+        /// </summary>
+        public static ServerEndpoints SydadexServerDeUri(this Uri uri) => new ServerEndpoints();
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Sydadex.Sql
 {
     /// <summary>
@@ -6,5 +8,9 @@ namespace Sydadex.Sql
     [SDL("SERVER ENDPOINTS")]
     public class ServerEndpoints
     {
+        /// <summary>
+        /// Where the server takes a report to save (null: not known).
+        /// </summary>
+        public Uri SaveReportUrl { get; set; }
     }
 }
