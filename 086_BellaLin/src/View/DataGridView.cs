@@ -406,7 +406,8 @@ namespace BellaLin.View
 							// Si se encontró una dimensión, será la base de la jerarquía. 
 							CustomColumns = null;
 							UseCustomColumns = false;
-							var h = new Hierarchy(col.BusinessItem().Hierarchy(), _DataTable);
+							// No business item holds levels of its own: the dimension is its hierarchy's one level.
+							var h = new Hierarchy(_DataTable, new List<QueryColumn> { col });
 							Hierarchy = h;
 							SetSeleccion(rows.DataRowViews().ToList());
 						}

@@ -24,7 +24,7 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
 {
     public static readonly Comando ComandoDeshabilitado = Comando.ComandoDeshabilitado;
 
-    private AmazonKey amazonKey;
+    private IAmazonKey amazonKey;
     private EventHandler CerrarArchivoEvent;
     private readonly AppViewModel AppViewModel;
 

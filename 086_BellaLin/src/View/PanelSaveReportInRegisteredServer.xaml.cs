@@ -143,7 +143,7 @@ namespace BellaLin.View
 				if (!ExtensionesDeEnumerable.IsNullOrEmpty(n))
 				{
 					var r = new ReportDefinition { Name = n };
-					if (ok != null) ok.Items = new IReportDefinition[] { r };
+					if (ok != null) ok.Add(r);
 					ok = r;
 				}
 			}

@@ -22,6 +22,16 @@ namespace DorsaVel.Reports
         public static QueryColumnViewModelCollection ViewModels(this QueryColumnCollection columns) => ViewModelsByColumns.GetValue(columns, c => new QueryColumnViewModelCollection(c));
 
         /// <summary>
+        /// A new column on a formula the user writes in the expression editor (over the query's
+        /// catalog and its dashboard's parameters); none when the editor is cancelled.
+        /// </summary>
+        public static QueryColumn NuevaColumnaCalculada(this QueryColumnCollection columns)
+        {
+            var expression = Paneles.PanelEditorDeExpresiones.EditarExpresion(new SydadexExpression(), columns.Query?.Panel?.Dashboard, columns.Query?.Catalog);
+            return expression == null ? null : columns.AddColumna(expression);
+        }
+
+        /// <summary>
         /// The view models stop following the columns; the next ViewModels call makes new ones.
         /// </summary>
         public static void DesVincular(this QueryColumnCollection columns)

@@ -10,7 +10,7 @@ namespace DorsaVel.Reports
 {
     /// <summary>
     /// Picks a catalog: one of the recent ones or a catalog file; accepting loads it (Catalog)
-    /// and puts it first among the recent ones.
+    /// and puts it first among the recent ones. A cube file picked instead is read as the Cube.
     /// </summary>
     public class PanelSeleccionCatalogo : PanelBase
     {
@@ -20,6 +20,7 @@ namespace DorsaVel.Reports
         public IReadableFileLocation SelectedCatalogLocation { get; private set; }
         public string CatalogGuid { get; private set; }
         public ICommonCatalog Catalog { get; private set; }
+        public Cube Cube { get; private set; }
 
         /// <summary>
         /// The chosen catalog as a document names it.
@@ -59,17 +60,21 @@ namespace DorsaVel.Reports
         {
             SelectedCatalogLocation = location;
             CatalogGuid = catalogGuid;
+            Cube = null;
             Ruta.Text = location?.Localizator;
         }
 
         void Buscar()
         {
-            var file = OpenFileDialog.SelectFile(new OpenFileDialogOptions { Extensions = new[] { FileExtensions.metadata } });
-            if (file != null) Seleccionar(new ReadableFileLocation(file.FullName), null);
+            var file = OpenFileDialog.SelectFile(new OpenFileDialogOptions { Extensions = new[] { FileExtensions.metadata, FileExtensions.cube } });
+            if (file == null) return;
+            Seleccionar(new ReadableFileLocation(file.FullName), null);
+            if (file.Extension == "." + FileExtensions.cube) Cube = new Cube(new FileLocation(file));
         }
 
         public override bool GuardarCambios()
         {
+            if (Cube != null) return base.GuardarCambios();
             if (SelectedCatalogLocation == null)
             {
                 UserInteraction.Box(Common.Language.Literals.YouMustSelectACatalog);

@@ -56,6 +56,17 @@ namespace DorsaVel.Reports
         /// </summary>
         public bool EsColumnaDataInput => Column.DataInputType != ColumnDataInputType.None;
 
+        /// <summary>
+        /// A measure of the catalog, not a calculated item the user made.
+        /// </summary>
+        public bool IsMeasureNotCalculated => Column.EsIndicador && !(Column.BusinessItem is UserBusinessItem);
+
+        /// <summary>
+        /// A filter dropped on the measure (a chart column): a column holds no filter of its own,
+        /// so the drop is not taken.
+        /// </summary>
+        public bool TryDropItem(object item) => false;
+
         public PanelType ChartSerieType
         {
             get => Column.ChartSerieType;
