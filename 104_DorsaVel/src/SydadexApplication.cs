@@ -85,9 +85,9 @@ namespace DorsaVel
             this.Resources.Add("Theme.MainColorHoverBrush", mainHoverSolidColorBrush);
             // Palette themes are registered only when a palette name is given. The theme name is
             // that name as a prefix, so an empty name gives plain Office2019White.
-            if (ThemePaleteName.IsNotNullOrEmpty())
+            if (ThemePaletteName.IsNotNullOrEmpty())
                 Theme.RegisterPredefinedPaletteThemes();
-            ApplicationThemeHelper.ApplicationThemeName = ThemePaleteName + Theme.Office2019White.Name;
+            ApplicationThemeHelper.ApplicationThemeName = ThemePaletteName + Theme.Office2019White.Name;
             DevExpress.Xpf.Bars.BarManager.CheckBarItemNames = false;
             // The app does not end when its last window closes. Shutdown is called explicitly when
             // the main window closes or after an unhandled exception.
@@ -166,6 +166,11 @@ namespace DorsaVel
             return MainWindow;
         }
         public virtual string ThemePaleteName => string.Empty;
+        /// <summary>
+        /// The palette name the theme is made from; programs override it under this name or under
+        /// <see cref="ThemePaleteName"/>.
+        /// </summary>
+        public virtual string ThemePaletteName => ThemePaleteName;
         public abstract ImageSource Icono();
         /// <summary>
         /// True only when an instance for the location exists and activating it succeeded.

@@ -23,7 +23,7 @@ namespace TalteTix
             return VentanaBase.Create(PanelRegisteredJobsManagement.Create(true));
         }
 
-        public override string ThemePaleteName
+        public override string ThemePaletteName
         {
             get { return PredefinedThemePalettes.RedWine.Name; }
         }
