@@ -691,7 +691,11 @@ internal class SpringLayout
 				if (fromCenter != hSource && fromCenter != hTarget && toCenter != hSource && toCenter != hTarget)
 				{
 					// A positive-infinity X marks no intersection.
+#if XAMARIN
+					if (new IxvoTran.Line(fromCenter.ToXamarin(), toCenter.ToXamarin()).IntersectSegment(hSource.ToXamarin(), hTarget.ToXamarin()).X != double.PositiveInfinity)
+#else
 					if (new IxvoTran.Line(fromCenter, toCenter).IntersectSegment(hSource, hTarget).X != double.PositiveInfinity)
+#endif
 					{
 						result++;
 						fromNodeData.Crossings++;

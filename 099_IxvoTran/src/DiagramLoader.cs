@@ -435,7 +435,11 @@ internal class DiagramLoader
 				}
 				b = new PathGradientBrush(c1, c2);
 				if(center != PointF.Empty)
+#if XAMARIN
+					((PathGradientBrush)b).CenterPoint = center.ToXamarin();
+#else
 					((PathGradientBrush)b).CenterPoint = center;
+#endif
 				((PathGradientBrush)b).InterpolationColors = colors;
 			}
 

@@ -241,7 +241,11 @@ internal class PenBrushPersister : IPersists
                 brush.SurroundingColor = context.LoadColor();
                 float x = reader.ReadSingle();
                 float y = reader.ReadSingle();
+#if XAMARIN
+                brush.CenterPoint = new Xamarin.Forms.Point(x, y);
+#else
                 brush.CenterPoint = new PointF(x, y);
+#endif
 
                 if (reader.ReadInt32() == 1)
                 {

@@ -63,7 +63,7 @@ internal class ScrollBarManipulator
 	private Brush fillBrushOver;
 	private Brush fillBrushDown;
 
-#if MAUI
+#if MAUI && !XAMARIN
 	private Color borderColorDisabled = Microsoft.Maui.Graphics.Colors.Red;
 #else
 	private Color borderColorDisabled = Color.Red;
@@ -183,7 +183,7 @@ internal class ScrollBarManipulator
 		fillBrushOver = new SolidBrush(Color.LightSalmon);
 		fillBrushDown = new LinearGradientBrush(
 			Color.FromArgb(188, 196, 208), Color.FromArgb(232, 232, 232), 0);
-#if MAUI
+#if MAUI && !XAMARIN
 		borderColorDisabled = Microsoft.Maui.Graphics.Colors.Red;
 #else
 		borderColorDisabled = Color.Red;

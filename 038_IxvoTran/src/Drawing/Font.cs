@@ -152,14 +152,17 @@ namespace IxvoTran.Drawing
 			get { return Size * 72 / Utilities.UnitsPerInch(Unit); }
 		}
 
+#if !XAMARIN
 		/// <summary>
 		/// Gets the line spacing of this font, in pixels at the given resolution (dots per inch).
+		/// The Xamarin.Forms flavour measures it through the platform (099's Xamarin/GdiNames.cs).
 		/// </summary>
 		public float GetHeight(double dpi)
 		{
 			using (var font = new SkiaSharp.SKFont(FontManager.GetTypeface(name), (float)(SizeInPoints * dpi / 72)))
 				return font.Spacing;
 		}
+#endif
 
 		/// <summary>
 		/// Gets a value indicating whether this font has the bold style applied.

@@ -8,7 +8,13 @@ namespace IxvoTran.Drawing
 	/// <summary>
 	/// Represents a matrix implementation for MAUI.
 	/// </summary>
+#if XAMARIN
+	// The Xamarin.Forms flavour of the diagram model computes with this matrix (beside the platform's
+	// IMatrix, which it does not implement).
+	public sealed class MauiMatrix : IDisposable
+#else
 	public sealed class MauiMatrix : IMatrix, IDisposable
+#endif
 	{
 		/// <summary>
 		/// The System.Numerics row-vector convention applies: a point is transformed as p * m, and
@@ -84,7 +90,11 @@ namespace IxvoTran.Drawing
 		/// <summary>
 		/// Gets a new <see cref="MauiMatrix"/> that is inverted from this <see cref="MauiMatrix"/>.
 		/// </summary>
+#if XAMARIN
+		public MauiMatrix Inverse()
+#else
 		public IMatrix Inverse()
+#endif
 		{
 			Matrix3x2 invM = Matrix3x2.Identity;
 			// The result of Invert is ignored. A singular matrix (for example, one with zero
@@ -206,7 +216,11 @@ namespace IxvoTran.Drawing
 		/// </summary>
 		/// <param name="m">The <see cref="MauiMatrix"/> by which to multiply this <see cref="MauiMatrix"/>.</param>
 		/// <param name="order">A <see cref="MatrixOrder"/> that specifies in which order to multiply the two matrices.</param>
+#if XAMARIN
+		public void Multiply(MauiMatrix m, MatrixOrder order)
+#else
 		public void Multiply(IMatrix m, MatrixOrder order)
+#endif
 		{
 			// Throws InvalidCastException if the argument is an IMatrix of another type.
 			var mm = (MauiMatrix)m;
@@ -237,7 +251,11 @@ namespace IxvoTran.Drawing
 		/// Creates an exact copy of this <see cref="MauiMatrix"/>.
 		/// </summary>
 		/// <returns>The <see cref="MauiMatrix"/> this method creates, cast as an object.</returns>
+#if XAMARIN
+		public MauiMatrix Clone()
+#else
 		public IMatrix Clone()
+#endif
 		{
 			return new MauiMatrix(m);
 		}

@@ -7,7 +7,7 @@ namespace IxvoTran.Drawing
 	/// <summary>
 	/// Specifies text layout information - such as alignment, wrap text option, etc.
 	/// </summary>
-#if MAUI
+#if MAUI || XAMARIN
 	public class StringFormat : System.IDisposable
 #else
 	public class StringFormat
@@ -59,7 +59,7 @@ namespace IxvoTran.Drawing
 			this.VerticalAlignment = format.VerticalAlignment;
 			this.WrapText = format.WrapText;
 			this.ClipText = format.ClipText;
-#if MAUI
+#if MAUI || XAMARIN
 			this.Trimming = format.Trimming;
 			this.characterRanges = format.characterRanges;
 #endif
@@ -153,7 +153,7 @@ namespace IxvoTran.Drawing
 			get { return clipText; }
 			set { clipText = value; }
 		}
-#if MAUI
+#if MAUI || XAMARIN
 
 		private CharacterRange[] characterRanges = new CharacterRange[0];
 
@@ -201,7 +201,13 @@ namespace IxvoTran.Drawing
 			characterRanges = ranges;
 		}
 
+#if XAMARIN
+		// Public in the Xamarin.Forms flavour: the diagram model's bridge to this flavour's graphics
+		// (IxvoTran.Diagramming, Xamarin/GdiNames.cs) measures the ranges, as MauiGraphics does here.
+		public CharacterRange[] GetMeasurableCharacterRanges()
+#else
 		internal CharacterRange[] GetMeasurableCharacterRanges()
+#endif
 		{
 			return characterRanges;
 		}

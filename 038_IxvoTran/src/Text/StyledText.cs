@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Text;
 
 using IxvoTran.Drawing;
-#if MAUI
+#if MAUI && !XAMARIN
 using Color = Microsoft.Maui.Graphics.Color;
 #endif
 

@@ -79,8 +79,8 @@ internal static class GdiGraphicObject
 				// "surrounding;center;centerX;centerY;colors;color positions".
 				b.Append(Converter.FromColor(path.SurroundingColor)).Append(';');
 				b.Append(Converter.FromColor(path.CenterColor)).Append(';');
-				b.Append(Converter.FromSingle(path.CenterPoint.X)).Append(';');
-				b.Append(Converter.FromSingle(path.CenterPoint.Y)).Append(';');
+				b.Append(Converter.FromSingle((float)path.CenterPoint.X)).Append(';');
+				b.Append(Converter.FromSingle((float)path.CenterPoint.Y)).Append(';');
 				b.Append(path.InterpolationColors != null ? FromColors(path.InterpolationColors.Colors) : "").Append(';');
 				b.Append(path.InterpolationColors != null ? FromSingles(path.InterpolationColors.Positions) : "");
 				break;
@@ -130,7 +130,11 @@ internal static class GdiGraphicObject
 			case "PathGradientBrush":
 				args = representation.Split(';');
 				var path = new PathGradientBrush(Converter.ToColor(args[0]), Converter.ToColor(args[1]));
+#if XAMARIN
+				path.CenterPoint = new Xamarin.Forms.Point(Converter.ToSingle(args[2]), Converter.ToSingle(args[3]));
+#else
 				path.CenterPoint = new PointF(Converter.ToSingle(args[2]), Converter.ToSingle(args[3]));
+#endif
 				if (args.Length > 5 && args[4].Length > 0)
 					path.InterpolationColors = new ColorBlend { Colors = ToColors(args[4]), Positions = ToSingles(args[5]) };
 				return path;

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using IxvoTran.Drawing;
 using Microsoft.Maui.Graphics;
+#if !XAMARIN
 using Microsoft.Maui.Graphics.Skia;
+#endif
 
 // The MAUI.Graphics flavour of the diagram core: the item model's files call the GDI+ members of
 // the geometry and color types their names stand for in this flavour (Maui/GlobalUsings.cs).
@@ -19,6 +21,7 @@ internal enum CoordinateSpace
 	Device = 2
 }
 
+#if !XAMARIN
 /// <summary>
 /// GDI+ color members on the MAUI.Graphics color. A MAUI color is a class: the empty color is null.
 /// </summary>
@@ -81,6 +84,7 @@ internal static class GdiColorNames
 	static int ToByte(float component) => (int)(component * 255 + 0.5f);
 }
 
+#endif
 /// <summary>
 /// GDI+ members on the MAUI.Graphics float point, and the float point lists that the MAUI
 /// drawing calls take as double ones.
@@ -139,6 +143,7 @@ internal static class GdiRectangleNames
 
 }
 
+#if !XAMARIN
 /// <summary>
 /// GDI+ image members on the MAUI.Graphics image, decoded by Skia. A MAUI image keeps no format of
 /// its own source: it is written back as PNG.
@@ -179,6 +184,7 @@ internal static class Pens
 	public static Pen Transparent => new Pen(Colors.Transparent, 1);
 }
 
+#endif
 /// <summary>
 /// The GDI+ flavour draws with GDI+ brushes and pens made from IxvoTran.Drawing's; MauiGraphics
 /// draws with IxvoTran.Drawing's own, so each hands back itself. The IGraphics and path calls that
@@ -200,6 +206,7 @@ internal static class GdiDrawingNames
 		public Pen CreateGdiPen(IGraphics graphics, RectF bounds) => pen;
 	}
 
+#if !XAMARIN
 	extension(IGraphics graphics)
 	{
 		public void IntersectClip(RectF rect) => graphics.SetClip(rect, CombineMode.Intersect);
@@ -230,6 +237,7 @@ internal static class GdiDrawingNames
 		public SizeF MeasureString(string text, Font font, SizeF layoutArea) => graphics.MeasureString(text, font, layoutArea.Width, new StringFormat());
 	}
 
+#endif
 	extension(MauiMatrix matrix)
 	{
 		public void Rotate(float angle) => matrix.RotateAt(angle);
@@ -244,7 +252,7 @@ internal static class GdiDrawingNames
 		// GDI+ inverts a matrix in place; the MAUI matrix hands back its inverse.
 		public void Invert()
 		{
-			IMatrix inverse = matrix.Inverse();
+			var inverse = matrix.Inverse();
 			matrix.Reset();
 			matrix.Multiply(inverse, MatrixOrder.Prepend);
 		}
@@ -259,10 +267,7 @@ internal static class GdiDrawingNames
 	extension(MauiGraphicsPath path)
 	{
 		public void AddCurve(PointF[] points) => path.AddCurve(GdiPointNames.ToPoints(points));
-	}
 
-	extension(IGraphicsPath path)
-	{
 		public void AddLines(PointF[] points) => path.AddLines(GdiPointNames.ToPoints(points));
 
 		public void AddBeziers(PointF[] points) => path.AddBeziers(GdiPointNames.ToPoints(points));

@@ -7,8 +7,6 @@
 global using PointF = Microsoft.Maui.Graphics.PointF;
 global using SizeF = Microsoft.Maui.Graphics.SizeF;
 global using RectangleF = Microsoft.Maui.Graphics.RectF;
-global using Color = Microsoft.Maui.Graphics.Color;
-global using Image = Microsoft.Maui.Graphics.IImage;
 global using Font = IxvoTran.Drawing.Font;
 global using FontStyle = IxvoTran.Drawing.FontStyle;
 global using GraphicsUnit = IxvoTran.Drawing.GraphicsUnit;
@@ -23,8 +21,6 @@ global using PathGradientBrush = IxvoTran.Drawing.PathGradientBrush;
 global using HatchBrush = IxvoTran.Drawing.HatchBrush;
 global using TextureBrush = IxvoTran.Drawing.TextureBrush;
 global using Pen = IxvoTran.Drawing.Pen;
-global using GraphicsPath = IxvoTran.Drawing.MauiGraphicsPath;
-global using Matrix = IxvoTran.Drawing.MauiMatrix;
 global using MatrixOrder = IxvoTran.Drawing.MatrixOrder;
 global using FontFamily = IxvoTran.Drawing.FontFamily;
 global using Blend = IxvoTran.Drawing.Blend;
@@ -39,7 +35,15 @@ global using LineJoin = IxvoTran.Drawing.LineJoin;
 global using CombineMode = IxvoTran.Drawing.CombineMode;
 global using Brushes = IxvoTran.Drawing.Brushes;
 global using HatchStyle = IxvoTran.Drawing.HatchStyle;
-global using LineCap = Microsoft.Maui.Graphics.LineCap;
 global using GraphicsState = System.Object;
 global using ImageFormat = Microsoft.Maui.Graphics.ImageFormat;
+// The color, image, path and matrix types of the MAUI.Graphics flavour; the Xamarin.Forms flavour
+// (MAUI and XAMARIN defined) names its own in ../Xamarin/GlobalUsings.cs.
+#if !XAMARIN
+global using Color = Microsoft.Maui.Graphics.Color;
+global using Image = Microsoft.Maui.Graphics.IImage;
+global using GraphicsPath = IxvoTran.Drawing.MauiGraphicsPath;
+global using Matrix = IxvoTran.Drawing.MauiMatrix;
+global using LineCap = Microsoft.Maui.Graphics.LineCap;
+#endif
 #endif

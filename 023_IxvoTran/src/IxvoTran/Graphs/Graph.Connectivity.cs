@@ -56,11 +56,11 @@ namespace IxvoTran.Graphs
 			foreach( Edge e in edgesToAdd )
 				AddEdge( e );
 		}
-#if NET
+#if NET || NETSTANDARD
 
 		/// <summary>
 		/// Splits the graph into its highly connected subgraphs (see
-		/// <see cref="Connectivity"/>). The flow layout of the .NET 10 build clusters by them.
+		/// <see cref="Connectivity"/>). The flow layout of the .NET 10 and Xamarin.Forms builds clusters by them.
 		/// </summary>
 		public List<Graph> HighlyConnectedSubgraphs()
 		{

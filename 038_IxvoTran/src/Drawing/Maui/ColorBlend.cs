@@ -1,4 +1,8 @@
+#if MAUI
 using Microsoft.Maui.Graphics;
+#else
+using Xamarin.Forms;
+#endif
 
 namespace IxvoTran.Drawing
 {

@@ -49,7 +49,7 @@ namespace IxvoTran.Drawing
 		public double Angle { get; set; }
 
 		public IMatrix Transform { get; set; }
-#if MAUI
+#if MAUI || XAMARIN
 
 		/// <summary>
 		/// The start and end colors: the <see cref="Colors"/> array of this two-color brush, so
@@ -75,6 +75,8 @@ namespace IxvoTran.Drawing
 		/// gradient of <see cref="Colors"/>.
 		/// </summary>
 		public ColorBlend InterpolationColors { get; set; }
+#endif
+#if MAUI
 
 		/// <summary>
 		/// The gradient stops that MauiGraphics fills with: the interpolation colors when set, else
@@ -139,7 +141,7 @@ namespace IxvoTran.Drawing
 				Colors = (Color[])Colors.Clone(),
 				Positions = (double[])Positions?.Clone(),
 				Transform = Transform?.Clone(),
-#if MAUI
+#if MAUI || XAMARIN
 				Blend = Blend == null ? null : new Blend
 				{
 					Factors = (float[])Blend.Factors.Clone(),

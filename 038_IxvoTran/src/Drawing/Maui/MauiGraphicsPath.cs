@@ -10,7 +10,13 @@ namespace IxvoTran.Drawing
 	/// <see cref="MauiGraphics"/>. Consecutive lines, curves and arcs join into one figure until
 	/// <see cref="StartFigure"/> or <see cref="CloseFigure"/> is called, as in GDI+ paths.
 	/// </summary>
+#if XAMARIN
+	// The Xamarin.Forms flavour of the diagram model computes with this path and draws it through the
+	// platform's IGraphicsPath (099's Xamarin/GdiNames.cs copies it there), so it implements none.
+	public class MauiGraphicsPath : IDisposable
+#else
 	public class MauiGraphicsPath : IGraphicsPath, IDisposable
+#endif
 	{
 		private PathF path = new PathF();
 		private bool figureOpen;
@@ -50,7 +56,11 @@ namespace IxvoTran.Drawing
 			figureOpen = true;
 		}
 
+#if XAMARIN
+		public void Transform(MauiMatrix matrix)
+#else
 		public void Transform(IMatrix matrix)
+#endif
 		{
 			if (matrix is MauiMatrix mauiMatrix)
 			{
@@ -79,7 +89,11 @@ namespace IxvoTran.Drawing
 		/// <summary>
 		/// Transforms the path by the matrix, then turns its curves into lines.
 		/// </summary>
+#if XAMARIN
+		public void Flatten(MauiMatrix matrix, double flatness)
+#else
 		public void Flatten(IMatrix matrix, double flatness)
+#endif
 		{
 			Transform(matrix);
 			Flatten(flatness);
@@ -107,7 +121,11 @@ namespace IxvoTran.Drawing
 				.ToList();
 		}
 
+#if XAMARIN
+		public bool IntersectsWith(MauiGraphicsPath other)
+#else
 		public bool IntersectsWith(IGraphicsPath other)
+#endif
 		{
 			if (!GetBounds().IntersectsWith(other.GetBounds()))
 				return false;
@@ -308,7 +326,13 @@ namespace IxvoTran.Drawing
 		/// </summary>
 		public void AddCurve(IList<Point> points)
 		{
+#if XAMARIN
+			// The Xamarin.Forms flavour's spline, on its own points.
+			var spline = new CardinalSpline(points.Select(p => new Xamarin.Forms.Point(p.X, p.Y)).ToList());
+			AddBeziers(spline.GetPoints().Select(p => new Point(p.X, p.Y)).ToList());
+#else
 			new CardinalSpline(new List<Point>(points)).AddToPath(this);
+#endif
 		}
 
 		public void AddRoundRect(double x, double y, double width, double height, double radius)

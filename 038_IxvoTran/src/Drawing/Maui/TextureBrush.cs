@@ -1,4 +1,9 @@
+#if MAUI
 using Microsoft.Maui.Graphics;
+#else
+using Xamarin.Forms;
+using IImage = Xamarin.Forms.ImageSource;
+#endif
 
 namespace IxvoTran.Drawing
 {
@@ -43,7 +48,11 @@ namespace IxvoTran.Drawing
 
 		public override Color ToColor()
 		{
+#if MAUI
 			return Microsoft.Maui.Graphics.Colors.Transparent;
+#else
+			return Color.Transparent;
+#endif
 		}
 	}
 }

@@ -33,7 +33,12 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public static IGraphics CreateGraphics(MeasureUnit unit)
 		{
-#if MAUI
+#if XAMARIN
+			// The platform's measuring graphics (GraphicsFactory).
+			IGraphics measure = GraphicsFactory.CreateGraphics();
+			unit.ApplyTo(measure);
+			return measure;
+#elif MAUI
 			// A 1x1 Skia bitmap, as the GDI+ flavour measures on a 1x1 GDI+ bitmap.
 			SkiaBitmapExportContextEx context = new SkiaBitmapExportContextEx(1, 1, 1f);
 			MauiGraphics measure = new MauiGraphics(context.Canvas, context);

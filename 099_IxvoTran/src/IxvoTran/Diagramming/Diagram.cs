@@ -322,7 +322,7 @@ namespace IxvoTran.Diagramming
             defaultShadowBrush = new IxvoTran.Drawing.SolidBrush(Color.FromArgb(150, Color.DarkGray));
             // The default guide pen is a single static instance that every diagram's guidePen
             // references.
-#if MAUI
+#if MAUI && !XAMARIN
             defaultGuidePen = new IxvoTran.Drawing.Pen(Microsoft.Maui.Graphics.Colors.Blue, 0);
 #else
             defaultGuidePen = new IxvoTran.Drawing.Pen(Color.Blue, 0);
@@ -381,7 +381,7 @@ namespace IxvoTran.Diagramming
             adjustmentHandlesStyle = new HandlesVisualStyle();
             adjustmentHandlesStyle.HandleBrush =
                               new IxvoTran.Drawing.SolidBrush( Color.FromArgb( 170, 170, 170 ) );
-#if MAUI
+#if MAUI && !XAMARIN
             // The MAUI hatch brush draws one diagonal pattern: it takes no hatch style.
             adjustmentHandlesStyle.DashPen =
                 new IxvoTran.Drawing.Pen(new IxvoTran.Drawing.HatchBrush(Color.LightGray, Color.Black), 0);

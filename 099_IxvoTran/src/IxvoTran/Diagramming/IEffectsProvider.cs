@@ -1,6 +1,8 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
-#if MAUI
+#if XAMARIN
+using Bitmap = Xamarin.Forms.ImageSource;
+#elif MAUI
 using Bitmap = Microsoft.Maui.Graphics.IImage;
 #endif
 

@@ -498,7 +498,7 @@ namespace IxvoTran.Diagramming
 
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_TRACK, new Pen(Color.Maroon, 1)
             { DashStyle = DashStyle.Dot });
-#if MAUI
+#if MAUI && !XAMARIN
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_PATH, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 2)
 #else
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_PATH, new Pen(Color.Blue, 2)
@@ -508,7 +508,7 @@ namespace IxvoTran.Diagramming
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_FOOTWAY, new Pen(Color.Gray, 4));
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_PEDESTRIAN, new Pen(Color.FromArgb(255, 248, 193, 185), 2)
             { DashStyle = DashStyle.Dash });
-#if MAUI
+#if MAUI && !XAMARIN
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_STEPS, new Pen(Microsoft.Maui.Graphics.Colors.Green, 2)
 #else
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_STEPS, new Pen(Color.Green, 2)
@@ -520,7 +520,7 @@ namespace IxvoTran.Diagramming
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_BRIDLEWAY, new Pen(Color.DarkGray, 1)
             { DashStyle = DashStyle.Dash });
 
-#if MAUI
+#if MAUI && !XAMARIN
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_BUS_STOP, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 1)
 #else
             AddPen(StreetMapFeatures.HIGHWAY, StreetMapFeatures.HIGHWAY_BUS_STOP, new Pen(Color.Blue, 1)
@@ -573,12 +573,12 @@ namespace IxvoTran.Diagramming
 
 
             //Man-made
-#if MAUI
+#if MAUI && !XAMARIN
             AddPen(StreetMapFeatures.MAN_MADE, StreetMapFeatures.MAN_MADE_BRIDGE, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 2));
 #else
             AddPen(StreetMapFeatures.MAN_MADE, StreetMapFeatures.MAN_MADE_BRIDGE, new Pen(Color.Blue, 2));
 #endif
-#if MAUI
+#if MAUI && !XAMARIN
             AddPen(StreetMapFeatures.MAN_MADE, StreetMapFeatures.MAN_MADE_TUNNEL, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 2));
 #else
             AddPen(StreetMapFeatures.MAN_MADE, StreetMapFeatures.MAN_MADE_TUNNEL, new Pen(Color.Blue, 2));
@@ -592,7 +592,7 @@ namespace IxvoTran.Diagramming
             AddPen(StreetMapFeatures.BUILDING, StreetMapFeatures.BUILDING_YES, Pens.DarkBlue);
             AddPen(StreetMapFeatures.BUILDING, StreetMapFeatures.BUILDING_RESIDENTIAL, Pens.DarkBlue);
 
-#if MAUI
+#if MAUI && !XAMARIN
             AddPen(StreetMapFeatures.COASTLINE, null, new Pen(Microsoft.Maui.Graphics.Colors.Blue, 15));
 #else
             AddPen(StreetMapFeatures.COASTLINE, null, new Pen(Color.Blue, 15));

@@ -11,7 +11,7 @@ namespace IxvoTran.Drawing
 	/// <summary>
 	/// Provides a base class for defining brush objects. The Brush class is abstract.
 	/// </summary>
-#if MAUI
+#if MAUI || XAMARIN
 	public abstract class Brush : IEquatable<Brush>, IDisposable
 #else
 	public abstract class Brush : IEquatable<Brush>
@@ -62,7 +62,7 @@ namespace IxvoTran.Drawing
 			// handle a null argument.
 			return Equals(obj as Brush);
 		}
-#if MAUI
+#if MAUI || XAMARIN
 		// The MAUI.Graphics objects hold nothing to release; the diagram model, shared with the GDI+
 		// flavour, disposes of them in using blocks.
 		public void Dispose()

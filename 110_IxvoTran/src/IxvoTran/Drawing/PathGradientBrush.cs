@@ -22,7 +22,7 @@ namespace IxvoTran.Drawing
 		public double[] Positions { get; set; }
 
 		public Color[] Colors { get; set; }
-#if MAUI
+#if MAUI || XAMARIN
 
 		/// <summary>
 		/// A gradient from the center color out to the surrounding one, over the bounds of what
@@ -39,7 +39,7 @@ namespace IxvoTran.Drawing
 		/// </summary>
 		public Color CenterColor
 		{
-			get { return Colors?[0]; }
+			get { return Colors == null ? default(Color) : Colors[0]; }
 			set { EnsureColors()[0] = value; }
 		}
 
@@ -48,7 +48,7 @@ namespace IxvoTran.Drawing
 		/// </summary>
 		public Color SurroundingColor
 		{
-			get { return Colors?[Colors.Length - 1]; }
+			get { return Colors == null ? default(Color) : Colors[Colors.Length - 1]; }
 			set { EnsureColors()[Colors.Length - 1] = value; }
 		}
 
@@ -66,7 +66,11 @@ namespace IxvoTran.Drawing
 		/// The center of the gradient; kept with the brush and saved, while MauiGraphics centers
 		/// the gradient in the filled bounds.
 		/// </summary>
+#if XAMARIN
+		public Xamarin.Forms.Point CenterPoint { get; set; }
+#else
 		public Microsoft.Maui.Graphics.PointF CenterPoint { get; set; }
+#endif
 
 		/// <summary>
 		/// The colors of a multicolor gradient, placed from the boundary (0) to the center (1);
@@ -79,7 +83,11 @@ namespace IxvoTran.Drawing
 		{
 			if (Colors == null)
 			{
+#if XAMARIN
+				Colors = new Color[] { Color.White, Color.Black };
+#else
 				Colors = new Color[] { Microsoft.Maui.Graphics.Colors.White, Microsoft.Maui.Graphics.Colors.Black };
+#endif
 				Positions = new double[] { 0, 1 };
 			}
 			return Colors;
@@ -98,7 +106,7 @@ namespace IxvoTran.Drawing
 			{
 				Positions = this.Positions,
 				Colors = this.Colors,
-#if MAUI
+#if MAUI || XAMARIN
 				CenterPoint = this.CenterPoint,
 				InterpolationColors = this.InterpolationColors,
 #endif

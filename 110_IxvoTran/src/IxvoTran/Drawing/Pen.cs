@@ -1,13 +1,15 @@
 #if MAUI
 using Color = Microsoft.Maui.Graphics.Color;
+using LineCap = Microsoft.Maui.Graphics.LineCap;
 #else
 using Color = Xamarin.Forms.Color;
+using LineCap = Xamarin.Forms.Shapes.PenLineCap;
 #endif
 
 
 namespace IxvoTran.Drawing
 {
-#if MAUI
+#if MAUI || XAMARIN
 	public class Pen : System.IDisposable
 #else
 	public class Pen
@@ -69,14 +71,14 @@ namespace IxvoTran.Drawing
 		public LineJoin LineJoin { get; set; }
 
 		public double MiterLimit { get; set; } = 10;
-#if MAUI
+#if MAUI || XAMARIN
 
-		public Microsoft.Maui.Graphics.LineCap StartCap { get; set; }
+		public LineCap StartCap { get; set; }
 
 		/// <summary>
 		/// Kept with the pen; the canvas draws both ends with <see cref="StartCap"/>.
 		/// </summary>
-		public Microsoft.Maui.Graphics.LineCap EndCap { get; set; }
+		public LineCap EndCap { get; set; }
 
 		/// <summary>
 		/// How far into the dash pattern the line starts, in pen widths.

@@ -4,14 +4,22 @@
 // and from JSON values.
 // The MAUI.Graphics build (net10.0, symbol MAUI) converts the MAUI colors, the MAUI flavour's
 // IxvoTran.Drawing brushes, pens and fonts, and MAUI images instead. The Xamarin.Forms build
-// (netstandard2.0, symbol XAMARIN) converts enums and general objects only.
+// (netstandard2.0, symbol XAMARIN) converts the Xamarin.Forms colors and images and that flavour's
+// IxvoTran.Drawing brushes and pens (its fonts are its callers': the diagram model's JsonPersistContext
+// converts its own), with enums and general objects.
 using System;
 #if MAUI
 using Microsoft.Maui.Graphics;
 using Brush = IxvoTran.Drawing.Brush;
 using Font = IxvoTran.Drawing.Font;
 using Pen = IxvoTran.Drawing.Pen;
-#elif !XAMARIN
+#elif XAMARIN
+using Xamarin.Forms;
+using Brush = IxvoTran.Drawing.Brush;
+using Pen = IxvoTran.Drawing.Pen;
+using LinearGradientBrush = IxvoTran.Drawing.LinearGradientBrush;
+using IImage = Xamarin.Forms.ImageSource;
+#else
 using System.Drawing;
 using System.Drawing.Imaging;
 #endif
@@ -38,15 +46,21 @@ namespace IxvoTran.Json
 		/// </summary>
 		protected bool inplaceImages = true;
 
-#if MAUI
+#if MAUI || XAMARIN
 		/// <summary>
-		/// Writes a color as "#AARRGGBB"; null as a null value.
+		/// Writes a color as "#AARRGGBB"; null (the Xamarin.Forms empty color) as a null value.
 		/// </summary>
 		public virtual JsonValue WriteColor(Color color)
 		{
+#if XAMARIN
+			if (color.IsEmpty())
+				return new JsonValue(null);
+			return "#" + color.ToArgb().ToString("X8", CultureInfo.InvariantCulture);
+#else
 			if (color == null)
 				return new JsonValue(null);
 			return color.ToArgbHex(true);
+#endif
 		}
 
 		/// <summary>
@@ -56,9 +70,15 @@ namespace IxvoTran.Json
 		public virtual Color ReadColor(JsonValue value)
 		{
 			string text = (string)value;
+#if XAMARIN
+			if (string.IsNullOrEmpty(text))
+				return new Color(0, 0, 0, 0);
+			return text[0] == '#' ? Color.FromHex(text) : (Color)new ColorTypeConverter().ConvertFromInvariantString(text);
+#else
 			if (string.IsNullOrEmpty(text))
 				return null;
 			return text[0] == '#' ? Color.FromArgb(text) : Color.Parse(text);
+#endif
 		}
 
 		private JsonValue WriteColors(Color[] colors)
@@ -150,13 +170,22 @@ namespace IxvoTran.Json
 						Positions = ReadDoubles(obj["positions"])
 					};
 				case "PathGradientBrush":
+#if XAMARIN
+					return new PathGradientBrush(GraphicsFactory.CreatePath())
+#else
 					return new PathGradientBrush(new MauiGraphicsPath())
+#endif
 					{
 						Colors = ReadColors(obj["colors"]),
 						Positions = ReadDoubles(obj["positions"])
 					};
 				case "HatchBrush":
+#if XAMARIN
+					// The Xamarin.Forms hatch brush (132's) names its style; the MAUI one defaults to this.
+					return new HatchBrush(HatchStyle.BackwardDiagonal, ReadColor(obj["foreColor"]), ReadColor(obj["backColor"]));
+#else
 					return new HatchBrush(ReadColor(obj["foreColor"]), ReadColor(obj["backColor"]));
+#endif
 				case "TextureBrush":
 					return new TextureBrush(ReadImage(obj["image"]));
 			}
@@ -195,6 +224,7 @@ namespace IxvoTran.Json
 			};
 		}
 
+#if MAUI
 		/// <summary>
 		/// Writes a font as an object with its name, size, style and unit.
 		/// </summary>
@@ -222,9 +252,11 @@ namespace IxvoTran.Json
 			GraphicsUnit unit = value.GetValue("unit") != null ? (GraphicsUnit)(int)value["unit"] : GraphicsUnit.Point;
 			return new Font((string)value["name"], (double)value["size"], (FontStyle)(int)value["style"], unit);
 		}
+#endif
 
 		/// <summary>
-		/// Writes an image as base64 PNG data.
+		/// Writes an image as base64 PNG data (in the Xamarin.Forms flavour, the data of a stream
+		/// image source as it is).
 		/// </summary>
 		public virtual JsonValue WriteImage(IImage image)
 		{
@@ -233,7 +265,14 @@ namespace IxvoTran.Json
 
 			using (MemoryStream stream = new MemoryStream())
 			{
+#if XAMARIN
+				if (!(image is StreamImageSource source))
+					throw new NotSupportedException("Only a stream image source holds encoded image data.");
+				using (Stream data = source.Stream(System.Threading.CancellationToken.None).Result)
+					data.CopyTo(stream);
+#else
 				image.Save(stream, ImageFormat.Png);
+#endif
 				return System.Convert.ToBase64String(stream.ToArray());
 			}
 		}
@@ -247,8 +286,13 @@ namespace IxvoTran.Json
 			if (string.IsNullOrEmpty(data))
 				return null;
 
+#if XAMARIN
+			byte[] bytes = System.Convert.FromBase64String(data);
+			return ImageSource.FromStream(() => new MemoryStream(bytes));
+#else
 			using (MemoryStream stream = new MemoryStream(System.Convert.FromBase64String(data)))
 				return Microsoft.Maui.Graphics.Skia.SkiaImage.FromStream(stream);
+#endif
 		}
 #elif !XAMARIN
 		/// <summary>

@@ -1697,7 +1697,9 @@ namespace IxvoTran.Diagramming.Layout
 		/// <value>A <see cref="Size"/> that specifies the horizontal and vertical margins.</value>
 		[System.ComponentModel.Category("Settings")]
 		[System.ComponentModel.Description("The distance between the top-left corner of the smallest rectangle containing the arranged diagram and the top-left point of the document bounds.")]
+#if !XAMARIN
 		[System.ComponentModel.TypeConverter(typeof(System.Drawing.SizeFConverter))]
+#endif
 		public Size Margins
 		{
 			get { return mSize; }

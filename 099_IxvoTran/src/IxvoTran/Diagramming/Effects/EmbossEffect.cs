@@ -1,7 +1,9 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
-#if MAUI
+#if XAMARIN
+using Bitmap = Xamarin.Forms.ImageSource;
+#elif MAUI
 using Bitmap = Microsoft.Maui.Graphics.IImage;
 #endif
 
@@ -25,7 +27,11 @@ namespace IxvoTran.Diagramming.Effects
 			Bitmap emboss = provider.GenerateEmboss(node.Parent, outline);
 			if (emboss == null)
 				return;
+#if XAMARIN
+			// An image source holds nothing to release.
+#else
 			using (emboss)
+#endif
 			{
 				// The bitmap is at half resolution and padded by the kernel's reach of 2 pixels.
 				RectangleF bounds = outline.GetBounds();

@@ -124,7 +124,11 @@ namespace IxvoTran.Diagramming
 			using (GraphicsPath bulb = new GraphicsPath())
 			{
 				bulb.AddEllipse(bounds.X, bounds.Y + bounds.Height * 0.6f, bounds.Width, bounds.Height * 0.8f);
+#if XAMARIN
+				using (GdiPathGradientBrush brush = new GdiPathGradientBrush(bulb.ToXamarin()))
+#else
 				using (GdiPathGradientBrush brush = new GdiPathGradientBrush(bulb))
+#endif
 				{
 					brush.CenterColor = Color.FromArgb(175, glow);
 					brush.SurroundColors = new Color[] { Color.FromArgb(0, glow) };
@@ -137,9 +141,14 @@ namespace IxvoTran.Diagramming
 			if (reflection.Height > 0)
 			{
 				int alpha = (int)(255 * reflectionOpacity);
+#if XAMARIN
+				using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
+					Color.FromArgb(alpha, reflectionColor), Color.FromArgb(alpha / 4, reflectionColor), 90f))
+#else
 				using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
 					new RectangleF(reflection.X, reflection.Y - 0.01f, reflection.Width, reflection.Height + 0.02f),
 					Color.FromArgb(alpha, reflectionColor), Color.FromArgb(alpha / 4, reflectionColor), 90f))
+#endif
 					graphics.FillRectangle(brush, reflection);
 			}
 		}
@@ -175,7 +184,11 @@ namespace IxvoTran.Diagramming
 			{
 				bulb.AddEllipse(bounds.X - bounds.Width * 0.25f, bounds.Y + bounds.Height * 0.25f,
 					bounds.Width * 1.5f, bounds.Height * 1.5f);
+#if XAMARIN
+				using (GdiPathGradientBrush brush = new GdiPathGradientBrush(bulb.ToXamarin()))
+#else
 				using (GdiPathGradientBrush brush = new GdiPathGradientBrush(bulb))
+#endif
 				{
 					brush.CenterColor = Color.FromArgb(175, glow);
 					brush.SurroundColors = new Color[] { Color.FromArgb(0, glow) };
@@ -193,8 +206,13 @@ namespace IxvoTran.Diagramming
 #endif
 			var clip = graphics.Save();
 			graphics.IntersectClip(top);
+#if XAMARIN
+			using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
+				reflectionColor, Color.FromArgb(0, reflectionColor), 90f))
+#else
 			using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
 				new RectangleF(top.X, top.Y - 0.01f, top.Width, top.Height + 0.02f), reflectionColor, Color.FromArgb(0, reflectionColor), 90f))
+#endif
 			using (GdiPen pen = new GdiPen(brush, penWidth))
 				graphics.DrawPath(pen, outline);
 			graphics.Restore(clip);
@@ -227,8 +245,13 @@ namespace IxvoTran.Diagramming
 		{
 			if (rect.Width <= 0 || rect.Height <= 0)
 				return;
+#if XAMARIN
+			using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
+				colors[0], colors[colors.Length - 1], angle))
+#else
 			using (GdiLinearGradientBrush brush = new GdiLinearGradientBrush(
 				new RectangleF(rect.X - 0.01f, rect.Y - 0.01f, rect.Width + 0.02f, rect.Height + 0.02f), colors[0], colors[colors.Length - 1], angle))
+#endif
 			{
 				ColorBlend blend = new ColorBlend(colors.Length);
 				blend.Positions = positions;

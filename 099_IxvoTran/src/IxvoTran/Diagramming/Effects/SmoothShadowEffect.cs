@@ -1,7 +1,9 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using IxvoTran.Drawing;
-#if MAUI
+#if XAMARIN
+using Bitmap = Xamarin.Forms.ImageSource;
+#elif MAUI
 using Bitmap = Microsoft.Maui.Graphics.IImage;
 #endif
 
@@ -37,7 +39,11 @@ namespace IxvoTran.Diagramming.Effects
 			Bitmap shadow = provider.GenerateShadow(node.Parent, outline, blurRadius, node.EffectiveShadowBrush);
 			if (shadow == null)
 				return false;
+#if XAMARIN
+			// An image source holds nothing to release.
+#else
 			using (shadow)
+#endif
 			{
 				// The bitmap is at half resolution and padded by two blur radii on every side.
 				RectangleF bounds = outline.GetBounds();

@@ -1,7 +1,9 @@
 using System.Windows;
 using System.Drawing;
 
-#if MAUI
+#if XAMARIN
+using DrawingImage = Xamarin.Forms.ImageSource;
+#elif MAUI
 using DrawingImage = Microsoft.Maui.Graphics.IImage;
 #else
 using DrawingImage = System.Drawing.Image;
