@@ -339,7 +339,12 @@ namespace IxvoTran.Diagramming
 
 		public static string FromColor(Color val)
 		{
+#if XAMARIN
+			// The Xamarin.Forms color's channels run from 0 to 1: its packed AARRGGBB value.
+			return "#" + val.ToArgb().ToString(@"X8");
+#else
 			return "#" + val.A.ToString(@"X2") + val.R.ToString(@"X2") + val.G.ToString(@"X2") + val.B.ToString(@"X2");
+#endif
         }
 
         /// <summary>

@@ -376,7 +376,11 @@ namespace IxvoTran.Diagramming
                     // scaled to 80 percent and the width grows by 2, so a 10 wide white pen
                     // becomes 12 wide with RGB 204, 204, 204. Pens that are already dashed stay as
                     // they are.
+#if XAMARIN
+                    pen.Color = Color.FromArgb(255, (int)(pen.Color.R * 255 * 0.8f), (int)(pen.Color.G * 255 * 0.8f), (int)(pen.Color.B * 255 * 0.8f));
+#else
                     pen.Color = Color.FromArgb(255, (int)(pen.Color.R * 0.8f), (int)(pen.Color.G * 0.8f), (int)(pen.Color.B * 0.8f));
+#endif
                     pen.Width += 2;
                 }
 

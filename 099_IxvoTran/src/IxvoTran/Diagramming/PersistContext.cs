@@ -834,10 +834,19 @@ namespace IxvoTran.Diagramming
         /// </summary>
         public void SaveColor(Color clr)
         {
+#if XAMARIN
+            // The Xamarin.Forms color's channels run from 0 to 1: the bytes of its AARRGGBB value.
+            int argb = clr.ToArgb();
+            writer.Write((byte)(argb >> 24));
+            writer.Write((byte)(argb >> 16));
+            writer.Write((byte)(argb >> 8));
+            writer.Write((byte)argb);
+#else
             writer.Write(clr.A);
             writer.Write(clr.R);
             writer.Write(clr.G);
             writer.Write(clr.B);
+#endif
         }
 
         /// <summary>

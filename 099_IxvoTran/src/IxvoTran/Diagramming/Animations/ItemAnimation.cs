@@ -57,12 +57,22 @@ namespace IxvoTran.Diagramming.Animations
                 // The results are truncated, not rounded; a delta outside 0..1 from an
                 // overshooting easing function can give channels outside 0..255, which FromArgb
                 // rejects.
+#if XAMARIN
+                // The Xamarin.Forms color's channels run from 0 to 1; they are taken as 0..255 here.
+                return Color.FromArgb(
+                    (int)(255 * (c1.A + animationDelta * (c2.A - c1.A))),
+                    (int)(255 * (c1.R + animationDelta * (c2.R - c1.R))),
+                    (int)(255 * (c1.G + animationDelta * (c2.G - c1.G))),
+                    (int)(255 * (c1.B + animationDelta * (c2.B - c1.B)))
+                );
+#else
                 return Color.FromArgb(
                     (int)(c1.A + animationDelta * (c2.A - c1.A)),
                     (int)(c1.R + animationDelta * (c2.R - c1.R)),
                     (int)(c1.G + animationDelta * (c2.G - c1.G)),
                     (int)(c1.B + animationDelta * (c2.B - c1.B))
                 );
+#endif
             }
             else
             {
