@@ -199,11 +199,7 @@ internal static class XamarinForms
 
 	public static XRectangle ToXamarin(this RectF rect) => new XRectangle(rect.X, rect.Y, rect.Width, rect.Height);
 
-	public static XRectangle ToXamarin(this Rect rect) => new XRectangle(rect.X, rect.Y, rect.Width, rect.Height);
-
 	public static SizeF ToSizeF(this XSize size) => new SizeF((float)size.Width, (float)size.Height);
-
-	public static RectF ToRectF(this XRectangle rect) => new RectF((float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height);
 
 	public static List<XPoint> ToXamarin(IEnumerable<PointF> points)
 	{
@@ -291,9 +287,8 @@ internal static class XamarinForms
 /// <summary>
 /// The GDI+ members that the model calls on its graphics, on the Xamarin.Forms IGraphics: the
 /// model's float geometry, font and paths converted (XamarinForms), polygons and curves drawn as
-/// the platform's paths, a matrix taken apart into a translation, a rotation and a scaling (a shear
-/// is lost: the Xamarin.Forms graphics has no other transform). The page unit and scale, smoothing
-/// and opacity that the Xamarin.Forms graphics does not have are kept with it and read back.
+/// the platform's paths. The page unit and scale, smoothing and opacity that the Xamarin.Forms
+/// graphics does not have are kept with it and read back.
 /// </summary>
 internal static class GdiGraphicsNames
 {
@@ -342,8 +337,6 @@ internal static class GdiGraphicsNames
 
 		public void SetClip(RectF rect, CombineMode mode) => graphics.SetClip(rect.ToXamarin(), mode);
 
-		public void SetClip(MauiGraphicsPath path) => graphics.SetClip(path.ToXamarin());
-
 		public void SetClip(MauiGraphicsPath path, CombineMode mode) => graphics.SetClip(path.ToXamarin(), mode);
 
 		public void IntersectClip(RectF rect) => graphics.SetClip(rect.ToXamarin(), CombineMode.Intersect);
@@ -362,16 +355,6 @@ internal static class GdiGraphicsNames
 			}
 		}
 
-		public void MultiplyTransform(MauiMatrix matrix, MatrixOrder order)
-		{
-			// Appending (GDI+'s Append) applies the matrix after the graphics' own transform, which
-			// the Xamarin.Forms graphics can't do: the transforms are prepended.
-			Decompose(matrix.Elements, out float dx, out float dy, out float angle, out float sx, out float sy);
-			graphics.TranslateTransform(dx, dy);
-			graphics.RotateTransform(angle);
-			graphics.ScaleTransform(sx, sy);
-		}
-
 		public SizeF MeasureString(string text, Font font) =>
 			graphics.MeasureString(text, font.ToXamarin()).ToSizeF();
 
@@ -380,15 +363,6 @@ internal static class GdiGraphicsNames
 
 		public SizeF MeasureString(string text, Font font, SizeF layoutArea) =>
 			graphics.MeasureString(text, font.ToXamarin(), layoutArea.Width, new StringFormat()).ToSizeF();
-
-		public SizeF MeasureString(string text, Font font, SizeF layoutArea, StringFormat format) =>
-			graphics.MeasureString(text, font.ToXamarin(), layoutArea.Width, format).ToSizeF();
-
-		public SizeF MeasureString(string text, Font font, int width) =>
-			graphics.MeasureString(text, font.ToXamarin(), width, new StringFormat()).ToSizeF();
-
-		public SizeF MeasureString(string text, Font font, int width, StringFormat format) =>
-			graphics.MeasureString(text, font.ToXamarin(), width, format).ToSizeF();
 
 		public double GetFontHeight(Font font) => graphics.GetFontHeight(font.ToXamarin());
 
@@ -411,8 +385,6 @@ internal static class GdiGraphicsNames
 		}
 
 		public void FillRectangle(Brush brush, RectF rect) => graphics.FillRectangle(brush, rect.ToXamarin());
-
-		public void FillEllipse(Brush brush, RectF rect) => graphics.FillEllipse(brush, rect.ToXamarin());
 
 		public void FillPath(Brush brush, MauiGraphicsPath path) => graphics.FillPath(brush, path.ToXamarin());
 
@@ -451,9 +423,6 @@ internal static class GdiGraphicsNames
 		public void DrawCurve(Pen pen, PointF[] points) =>
 			new CardinalSpline(XamarinForms.ToXamarin(points)).Draw(graphics, pen);
 
-		public void DrawString(string text, Font font, Brush brush, double x, double y) =>
-			graphics.DrawString(text, font.ToXamarin(), brush, x, y);
-
 		public void DrawString(string text, Font font, Brush brush, PointF point) =>
 			graphics.DrawString(text, font.ToXamarin(), brush, point.X, point.Y);
 
@@ -467,16 +436,6 @@ internal static class GdiGraphicsNames
 			graphics.DrawString(text, font.ToXamarin(), brush, rect.ToXamarin(), format);
 
 		public void DrawImage(Image image, RectF rect) => graphics.DrawImage(image, rect.ToXamarin());
-	}
-
-	// The matrix (m11, m12, m21, m22, dx, dy) as a scaling, then a rotation (degrees), then a translation.
-	private static void Decompose(float[] m, out float dx, out float dy, out float angle, out float sx, out float sy)
-	{
-		sx = (float)Math.Sqrt(m[0] * m[0] + m[1] * m[1]);
-		angle = (float)(Math.Atan2(m[1], m[0]) * 180 / Math.PI);
-		sy = sx == 0 ? 0 : (m[0] * m[3] - m[1] * m[2]) / sx;
-		dx = m[4];
-		dy = m[5];
 	}
 }
 #endif
