@@ -70,18 +70,18 @@ internal static class GdiColorNames
 	{
 		public bool IsEmpty => color is null;
 
-		public int A => ToByte(color.Alpha);
+		public byte A => ToByte(color.Alpha);
 
-		public int R => ToByte(color.Red);
+		public byte R => ToByte(color.Red);
 
-		public int G => ToByte(color.Green);
+		public byte G => ToByte(color.Green);
 
-		public int B => ToByte(color.Blue);
+		public byte B => ToByte(color.Blue);
 
 		public int ToArgb() => (color.A << 24) | (color.R << 16) | (color.G << 8) | color.B;
 	}
 
-	static int ToByte(float component) => (int)(component * 255 + 0.5f);
+	static byte ToByte(float component) => (byte)(component * 255 + 0.5f);
 }
 
 #endif
