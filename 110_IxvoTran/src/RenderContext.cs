@@ -3,6 +3,9 @@ using IxvoTran.Drawing;
 using IxvoTran.Scheduling;
 using Brush = IxvoTran.Drawing.Brush;
 using SolidBrush = IxvoTran.Drawing.SolidBrush;
+#if XAMARIN
+using Color = Xamarin.Forms.Color;
+#endif
 
 
 /// <summary>

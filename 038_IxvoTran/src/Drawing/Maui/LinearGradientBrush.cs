@@ -28,6 +28,16 @@ namespace IxvoTran.Drawing
 			Angle = angle;
 		}
 
+		/// <summary>
+		/// A gradient through the colors at the positions (0 to 1), at the angle.
+		/// </summary>
+		public LinearGradientBrush(double[] positions, Color[] colors, double angle)
+		{
+			Colors = colors;
+			Positions = positions;
+			Angle = angle;
+		}
+
 #if MAUI
 		/// <summary>
 		/// A gradient from color1 to color2 at the angle. The gradient spans the bounds of the

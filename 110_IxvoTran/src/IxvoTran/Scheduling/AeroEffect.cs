@@ -16,13 +16,13 @@ namespace IxvoTran.Scheduling
 			innerOutlineColor = global::Xamarin.Forms.Color.White;
 		}
 
-		internal override void __nbd7333b06d436e7cae2560e0(global::IxvoTran.Scheduling.Item item, global::af context, global::ae state)
+		internal override void __nbd7333b06d436e7cae2560e0(global::IxvoTran.Scheduling.Item item, ItemRenderContext context, global::ae state)
 		{
-			if (!context.adh)
+			if (!context.ApplyStyles)
 			{
 				return;
 			}
-			if (context.adi)
+			if (context.Mask)
 			{
 				return;
 			}
@@ -31,7 +31,7 @@ namespace IxvoTran.Scheduling
 			// exactly 1 the brush colours are left as they are.
 			if (state == global::ae.Normal && global::System.Math.Abs(opacity - 1) > double.Epsilon)
 			{
-				global::IxvoTran.Drawing.Brush brush = context.ado;
+				global::IxvoTran.Drawing.Brush brush = context.Brush;
 				if (brush is global::IxvoTran.Drawing.SolidBrush solidBrush)
 				{
 					solidBrush.Color = ApplyOpacity(solidBrush.Color);
@@ -62,18 +62,18 @@ namespace IxvoTran.Scheduling
 				return;
 			}
 
-			global::IxvoTran.Drawing.IGraphics graphics = context.adj;
-			global::IxvoTran.Drawing.IGraphicsPath path = context.adt();
+			global::IxvoTran.Drawing.IGraphics graphics = context.Graphics;
+			global::IxvoTran.Drawing.IGraphicsPath path = context.GetOutlinePath();
 			if (path == null)
 			{
 				return;
 			}
-			double unit = context.ads;
+			double unit = context.PixelSize;
 			double extraWidth = unit * 3;
-			// Both passes draw 3 units wider than the pen width in context.adn. Clipping to the
+			// Both passes draw 3 units wider than the pen width in context.PenWidth. Clipping to the
 			// inside keeps only the inner half of this stroke, which gives the light inner
 			// outline.
-			global::IxvoTran.Drawing.Pen pen = new global::IxvoTran.Drawing.Pen(innerOutlineColor.WithOpacity(200), context.adn + extraWidth);
+			global::IxvoTran.Drawing.Pen pen = new global::IxvoTran.Drawing.Pen(innerOutlineColor.WithOpacity(200), context.PenWidth + extraWidth);
 			object graphicsState = graphics.Save();
 			graphics.SetClip(path, global::IxvoTran.Drawing.CombineMode.Intersect);
 			graphics.DrawPath(pen, path);
@@ -82,13 +82,13 @@ namespace IxvoTran.Scheduling
 			// From here on drawing is clipped to outside the path, so the shadow never covers the
 			// item itself.
 			graphics.SetClip(path, global::IxvoTran.Drawing.CombineMode.Exclude);
-			pen = new global::IxvoTran.Drawing.Pen(global::IxvoTran.Drawing.Colors.Black.WithOpacity(10), context.adn + extraWidth);
+			pen = new global::IxvoTran.Drawing.Pen(global::IxvoTran.Drawing.Colors.Black.WithOpacity(10), context.PenWidth + extraWidth);
 			// Steps run 10, 8, 6, 4, 2, 0. The widest stroke is drawn first with opacity 10, and
 			// each narrower one adds 2, ending at 20. Overlapping strokes build up, so the shadow
 			// is darkest near the edge.
 			for (int step = 10; step >= 0; step -= 2)
 			{
-				pen.Width = context.adn + extraWidth + (step * unit * 3);
+				pen.Width = context.PenWidth + extraWidth + (step * unit * 3);
 				pen.Color = shadeColor.WithOpacity(10 + (10 - step));
 				graphics.DrawPath(pen, path);
 			}
@@ -114,14 +114,14 @@ namespace IxvoTran.Scheduling
 				// reported for it.
 				if (value < 0 || value > 1)
 				{
-					throw new global::System.ArgumentOutOfRangeException(de.crx(18173), value, de.crx(18167));
+					throw new global::System.ArgumentOutOfRangeException(StringResources.GetString(18173), value, StringResources.GetString(18167));
 				}
 				if (DoubleUtils.AreClose(opacity, value))
 				{
 					return;
 				}
 				opacity = value;
-				adb(de.crx(18122));
+				NotifyPropertyChanged(StringResources.GetString(18122));
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace IxvoTran.Scheduling
 					return;
 				}
 				shadeColor = value;
-				adb(de.crx(18114));
+				NotifyPropertyChanged(StringResources.GetString(18114));
 			}
 		}
 
@@ -155,7 +155,7 @@ namespace IxvoTran.Scheduling
 					return;
 				}
 				innerOutlineColor = value;
-				adb(de.crx(17727));
+				NotifyPropertyChanged(StringResources.GetString(17727));
 			}
 		}
 	}

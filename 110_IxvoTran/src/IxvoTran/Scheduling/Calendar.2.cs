@@ -174,9 +174,9 @@ namespace IxvoTran.Scheduling
         /// Effects run in list order on the same parameter objects, so a later effect can overwrite
         /// what an earlier one set.
         /// </summary>
-        internal void ApplyItemEffects(Item i, ItemParams p, ItemRenderParams q)
+        internal void ApplyItemEffects(Item i, ItemParams p, ItemRenderContext q)
         {
-            foreach (var effect in itemEffects)
+            foreach (var effect in effects)
                 effect.RenderItem(i, p, q);
         }
 
@@ -323,8 +323,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         internal void BeginItemsModify()
         {
-            modifiedItems++; // increment to handle nested calls of the method
-            modifiedItemsInfo = new Dictionary<Item, ModifiedItemInfo>();
+            modifyID++; // increment to handle nested calls of the method
+            oldProperties = new Dictionary<Item, ModifiedItemInfo>();
         }
 
         /// <summary>
@@ -335,25 +335,25 @@ namespace IxvoTran.Scheduling
         /// </summary>
         internal void PreItemModified(Item item, int listLane)
         {
-            if (modifiedItemsInfo == null)
+            if (oldProperties == null)
                 return;
 
             ModifiedItemInfo info;
             // One info object per item per batch. This method and PreItemModified share the
             // dictionary, so either one may create the entry.
-            if (modifiedItemsInfo.ContainsKey(item))
+            if (oldProperties.ContainsKey(item))
             {
-                info = modifiedItemsInfo[item];
+                info = oldProperties[item];
             }
             else
             {
                 info = new ModifiedItemInfo(item);
-                modifiedItemsInfo.Add(item, info);
+                oldProperties.Add(item, info);
             }
 
-            if (!info.OldStartTimeChanged)
+            if (!info.StartTimeChanged)
                 info.OldStartTime = item.StartTime;
-            if (!info.OldEndTimeChanged)
+            if (!info.EndTimeChanged)
                 info.OldEndTime = item.EndTime;
 
             info.OldListLane = listLane;
@@ -362,28 +362,28 @@ namespace IxvoTran.Scheduling
         /// <summary>
         /// Records the old values of a moved or resized item, and does nothing outside a batch.
         /// Start, end and resources always overwrite whatever an earlier call in the same batch
-        /// stored. The old list lane is read from the item only while OldListLaneChanged is false.
+        /// stored. The old list lane is read from the item only while ListLaneChanged is false.
         /// </summary>
         internal void NotifyItemChanged(Item item, DateTime oldStart, DateTime oldEnd, ResourceCollection<Resource> oldResources, bool resizeStart, bool resizeEnd)
         {
-            if (modifiedItemsInfo == null)
+            if (oldProperties == null)
                 return;
 
             ModifiedItemInfo info;
-            if (modifiedItemsInfo.ContainsKey(item))
+            if (oldProperties.ContainsKey(item))
             {
-                info = modifiedItemsInfo[item];
+                info = oldProperties[item];
             }
             else
             {
                 info = new ModifiedItemInfo(item);
-                modifiedItemsInfo.Add(item, info);
+                oldProperties.Add(item, info);
             }
 
             info.OldStartTime = oldStart;
             info.OldEndTime = oldEnd;
             info.OldResources = oldResources;
-            if (!info.OldListLaneChanged)
+            if (!info.ListLaneChanged)
                 info.OldListLane = GetItemListLane(item);
 
             info.ResizeStart = resizeStart;
@@ -399,17 +399,17 @@ namespace IxvoTran.Scheduling
         /// </summary>
         internal void EndItemsModify()
         {
-            if (modifiedItemsInfo == null)
+            if (oldProperties == null)
                 return;
 
-            --modifiedItems;
-            if (modifiedItems > 0)
+            --modifyID;
+            if (modifyID > 0)
                 return;
 
-            if (modifiedItemsInfo.Count > 0)
-                OnItemsModified(new ItemsEventArgs(modifiedItemsInfo.Values));
+            if (oldProperties.Count > 0)
+                OnItemsModified(new ItemsEventArgs(oldProperties.Values));
 
-            modifiedItemsInfo = null;
+            oldProperties = null;
         }
 
         // Raises the ItemModificationCanceled event.
@@ -520,29 +520,29 @@ namespace IxvoTran.Scheduling
         // Raises the ItemSelectionChanged event.
         protected internal virtual void OnItemSelectionChanged(ItemSelectionEventArgs e)
         {
-            if (itemSelectionChanged != null)
-                itemSelectionChanged(this, e);
+            if (ItemSelectionChanged != null)
+                ItemSelectionChanged(this, e);
         }
 
         // Raises the ItemSelectionCompleted event.
         protected internal virtual void OnItemSelectionComplete(EventArgs e)
         {
-            if (itemSelectionComplete != null)
-                itemSelectionComplete(this, e);
+            if (ItemSelectionComplete != null)
+                ItemSelectionComplete(this, e);
         }
 
         // Raises the ItemSelecting event.
         protected virtual void OnItemSelecting(ItemConfirmEventArgs e)
         {
-            if (itemSelecting != null)
-                itemSelecting(this, e);
+            if (ItemSelecting != null)
+                ItemSelecting(this, e);
         }
 
         // Raises the ItemDeselecting event.
         protected virtual void OnItemDeselecting(ItemConfirmEventArgs e)
         {
-            if (itemDeselecting != null)
-                itemDeselecting(this, e);
+            if (ItemDeselecting != null)
+                ItemDeselecting(this, e);
         }
 
         // Raises the ItemDeleteSelection event.
@@ -562,8 +562,8 @@ namespace IxvoTran.Scheduling
         {
             // Handlers see the change first; the old lane is then added to the current batch, if
             // one is open.
-            if (itemListLaneChanged != null)
-                itemListLaneChanged(this, e);
+            if (ItemListLaneChanged != null)
+                ItemListLaneChanged(this, e);
 
             PreItemModified(e.Item, e.OldListLane);
         }
@@ -571,15 +571,15 @@ namespace IxvoTran.Scheduling
         // Raises the ItemsModified event.
         protected virtual void OnItemsModified(ItemsEventArgs e)
         {
-            if (itemsModified != null)
-                itemsModified(this, e);
+            if (ItemsModified != null)
+                ItemsModified(this, e);
         }
 
         // Raises the FilterItem event.
         protected virtual void OnFilterItem(ItemConfirmEventArgs e)
         {
-            if (filterItem != null)
-                filterItem(this, e);
+            if (FilterItem != null)
+                FilterItem(this, e);
         }
 
         /// <summary>
@@ -589,7 +589,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         internal bool RaiseFilterItem(Item i)
         {
-            if (filterItem != null)
+            if (FilterItem != null)
             {
                 ItemConfirmEventArgs e = new ItemConfirmEventArgs(i);
                 e.Confirm = false;
@@ -611,8 +611,8 @@ namespace IxvoTran.Scheduling
         // Raises the Repaint event.
         protected virtual void OnRepaint(RepaintEventArgs e)
         {
-            if (repaint != null)
-                repaint(this, e);
+            if (Repaint != null)
+                Repaint(this, e);
         }
 
         #endregion

@@ -16,8 +16,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DateChangedEventArgs> VisibleDateChanged
         {
-            add { eh += value; }
-            remove { eh -= value; }
+            add { visibleDateChanged += value; }
+            remove { visibleDateChanged -= value; }
         }
 
         /// <summary>
@@ -25,8 +25,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler Scroll
         {
-            add { ei += value; }
-            remove { ei -= value; }
+            add { scroll += value; }
+            remove { scroll -= value; }
         }
 
         /// <summary>
@@ -34,8 +34,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<MenuEventArgs> MenuCreated
         {
-            add { ej += value; }
-            remove { ej -= value; }
+            add { menuCreated += value; }
+            remove { menuCreated -= value; }
         }
 
         /// <summary>
@@ -43,8 +43,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ResourceDateEventArgs> DateClick
         {
-            add { ek += value; }
-            remove { ek -= value; }
+            add { dateClick += value; }
+            remove { dateClick -= value; }
         }
 
         /// <summary>
@@ -52,8 +52,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DateEventArgs> MonthCellClick
         {
-            add { el += value; }
-            remove { el -= value; }
+            add { monthCellClick += value; }
+            remove { monthCellClick -= value; }
         }
 
         /// <summary>
@@ -61,8 +61,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemTouchEventArgs> ItemClick
         {
-            add { em += value; }
-            remove { em -= value; }
+            add { itemClick += value; }
+            remove { itemClick -= value; }
         }
 
         /// <summary>
@@ -70,8 +70,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemConfirmEventArgs> ItemDeleting
         {
-            add { en += value; }
-            remove { en -= value; }
+            add { itemDeleting += value; }
+            remove { itemDeleting -= value; }
         }
 
         /// <summary>
@@ -79,8 +79,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<RecurringItemConfirmEventArgs> RecurringItemDeleting
         {
-            add { eo += value; }
-            remove { eo -= value; }
+            add { recurringItemDeleting += value; }
+            remove { recurringItemDeleting -= value; }
         }
 
         /// <summary>
@@ -88,8 +88,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemEventArgs> ItemDeleted
         {
-            add { ep += value; }
-            remove { ep -= value; }
+            add { itemDeleted += value; }
+            remove { itemDeleted -= value; }
         }
 
         /// <summary>
@@ -97,8 +97,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemConfirmEventArgs> ItemInplaceEditStarting
         {
-            add { eq += value; }
-            remove { eq -= value; }
+            add { itemInplaceEditStarting += value; }
+            remove { itemInplaceEditStarting -= value; }
         }
 
         /// <summary>
@@ -106,8 +106,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemEditConfirmEventArgs> ItemInplaceEditEnding
         {
-            add { er += value; }
-            remove { er -= value; }
+            add { itemInplaceEditEnding += value; }
+            remove { itemInplaceEditEnding -= value; }
         }
 
         /// <summary>
@@ -115,8 +115,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemEventArgs> ItemInplaceEdited
         {
-            add { es += value; }
-            remove { es -= value; }
+            add { itemInplaceEdited += value; }
+            remove { itemInplaceEdited -= value; }
         }
 
         /// <summary>
@@ -124,8 +124,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemConfirmEventArgs> ItemCreating
         {
-            add { et += value; }
-            remove { et -= value; }
+            add { itemCreating += value; }
+            remove { itemCreating -= value; }
         }
 
         /// <summary>
@@ -133,8 +133,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemEventArgs> ItemCreated
         {
-            add { eu += value; }
-            remove { eu -= value; }
+            add { itemCreated += value; }
+            remove { itemCreated -= value; }
         }
 
         internal bool cvs
@@ -143,47 +143,47 @@ namespace IxvoTran.Scheduling
             {
                 // True for the four grouping modes listed here; any other GroupType value gives
                 // false.
-                return cvr == GroupType.GroupByContacts ||
-                    cvr == GroupType.GroupByResources ||
-                    cvr == GroupType.GroupByLocations ||
-                    cvr == GroupType.GroupByTasks;
+                return groupType == GroupType.GroupByContacts ||
+                    groupType == GroupType.GroupByResources ||
+                    groupType == GroupType.GroupByLocations ||
+                    groupType == GroupType.GroupByTasks;
             }
         }
 
         public bool IsRightToLeft
         {
-            get { return gz; }
+            get { return isRightToLeft; }
             set
             {
                 // The early return means an unchanged value raises no change notifications and
-                // skips the ij call.
-                if (gz == value)
+                // skips the view update.
+                if (isRightToLeft == value)
                     return;
                 // PropertyChanging fires before the field is updated and PropertyChanged fires
                 // after it, so handlers see the old and the new value respectively.
                 OnPropertyChanging(nameof(IsRightToLeft));
-                gz = value;
+                isRightToLeft = value;
                 OnPropertyChanged(nameof(IsRightToLeft));
-                ij(default(global::s));
+                UpdateView(default(ViewUpdate));
             }
         }
 
         public bool EnsureVisibleSelection
         {
-            get { return ed; }
-            set { ed = value; }
+            get { return ensureVisibleSelection; }
+            set { ensureVisibleSelection = value; }
         }
 
         public bool KeepItemSelection
         {
-            get { return ee; }
-            set { ee = value; }
+            get { return keepItemSelection; }
+            set { keepItemSelection = value; }
         }
 
         public DragBehavior DragBehavior
         {
-            get { return ef; }
-            set { ef = value; }
+            get { return itemDragBehavior; }
+            set { itemDragBehavior = value; }
         }
 
         internal global::k cvt => hg;
@@ -197,20 +197,20 @@ namespace IxvoTran.Scheduling
                 // A stored DateTime.MinValue means no fixed time was set, so the getter follows
                 // the system clock and returns DateTime.Now on every read. Assigning
                 // DateTime.MinValue again switches back to the live clock.
-                if (gb == DateTime.MinValue)
+                if (currentTime == DateTime.MinValue)
                     return DateTime.Now;
-                return gb;
+                return currentTime;
             }
             set
             {
-                gb = value;
+                currentTime = value;
             }
         }
 
         public bool DragItemsOnDisabledAreas
         {
-            get { return eg; }
-            set { eg = value; }
+            get { return dragItemsOnDisabledAreas; }
+            set { dragItemsOnDisabledAreas = value; }
         }
 
         internal bool cvv
@@ -220,8 +220,8 @@ namespace IxvoTran.Scheduling
                 // Both conditions must hold: the List view is active and its
                 // EnableVirtualItemSpace is Enabled.
                 return
-                    gn == CalendarView.List &&
-                    gq.EnableVirtualItemSpace == State.Enabled;
+                    calendarView == CalendarView.List &&
+                    listView.EnableVirtualItemSpace == State.Enabled;
             }
         }
 
@@ -242,13 +242,13 @@ namespace IxvoTran.Scheduling
 
         public string LicenseKey
         {
-            get { return gl; }
+            get { return licenseKey; }
             set
             {
                 // Only a changed key is passed to AddLicense, so assigning the same string again
                 // does not register it a second time.
-                if (gl == value) return;
-                gl = value;
+                if (licenseKey == value) return;
+                licenseKey = value;
                 IxvoTran.Licensing.LicenseManager.AddLicense(value);
             }
         }
@@ -257,7 +257,7 @@ namespace IxvoTran.Scheduling
         {
             // There is no setter, so callers change the contents of this list rather than
             // replacing it.
-            get { return hd; }
+            get { return effects; }
         }
 
         internal bool cvx

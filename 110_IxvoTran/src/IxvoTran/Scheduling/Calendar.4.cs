@@ -10,12 +10,12 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<ItemModifyConfirmEventArgs> ItemModifying
         {
-            // Stores the handler in the backing delegate ev; += and -= on a null delegate are
+            // Stores the handler in the backing delegate itemModifying; += and -= on a null delegate are
             // valid in C#, so subscribing before any other handler needs no guard.
-            add { ev += value; }
-            // Removing a handler that was never added leaves ev unchanged and throws nothing; if
+            add { itemModifying += value; }
+            // Removing a handler that was never added leaves itemModifying unchanged and throws nothing; if
             // several equal handlers were added, only the last one is removed.
-            remove { ev -= value; }
+            remove { itemModifying -= value; }
         }
 
 
@@ -26,8 +26,8 @@ namespace IxvoTran.Scheduling
         {
             // Each event keeps its own backing field, so ItemModified subscribers stay apart from
             // ItemModifying and ItemModificationCanceled subscribers.
-            add { ew += value; }
-            remove { ew -= value; }
+            add { itemModified += value; }
+            remove { itemModified -= value; }
         }
 
 
@@ -38,8 +38,8 @@ namespace IxvoTran.Scheduling
         {
             // The add and remove pair here takes no lock, unlike a field-like event, so concurrent
             // subscription from several threads can lose a handler.
-            add { ex += value; }
-            remove { ex -= value; }
+            add { itemModificationCanceled += value; }
+            remove { itemModificationCanceled -= value; }
         }
 
 
@@ -48,8 +48,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DateEventArgs> MonthHeaderClick
         {
-            add { ey += value; }
-            remove { ey -= value; }
+            add { monthHeaderClick += value; }
+            remove { monthHeaderClick -= value; }
         }
 
 
@@ -58,8 +58,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DateEventArgs> MonthWeekHeaderClick
         {
-            add { ez += value; }
-            remove { ez -= value; }
+            add { monthWeekHeaderClick += value; }
+            remove { monthWeekHeaderClick -= value; }
         }
 
 
@@ -68,8 +68,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DateEventArgs> ListViewHeaderClick
         {
-            add { fa += value; }
-            remove { fa -= value; }
+            add { listViewHeaderClick += value; }
+            remove { listViewHeaderClick -= value; }
         }
 
 
@@ -78,8 +78,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DateEventArgs> TimetableColumnHeaderClick
         {
-            add { fb += value; }
-            remove { fb -= value; }
+            add { timetableColumnHeaderClick += value; }
+            remove { timetableColumnHeaderClick -= value; }
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace IxvoTran.Scheduling
         {
             // ItemDrawing uses fc while Drawing uses ff; swapping the two fields would send item
             // draws to element handlers.
-            add { fc += value; }
-            remove { fc -= value; }
+            add { itemDrawing += value; }
+            remove { itemDrawing -= value; }
         }
 
         /// <summary>
@@ -100,8 +100,8 @@ namespace IxvoTran.Scheduling
         {
             // BeginItemDrawing and EndItemDrawing carry plain EventArgs, so handlers learn nothing
             // about the item from the arguments.
-            add { fd += value; }
-            remove { fd -= value; }
+            add { beginItemDrawing += value; }
+            remove { beginItemDrawing -= value; }
         }
 
         /// <summary>
@@ -109,8 +109,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler EndItemDrawing
         {
-            add { fe += value; }
-            remove { fe -= value; }
+            add { endItemDrawing += value; }
+            remove { endItemDrawing -= value; }
         }
 
         /// <summary>
@@ -118,8 +118,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DrawEventArgs> Drawing
         {
-            add { ff += value; }
-            remove { ff -= value; }
+            add { drawing += value; }
+            remove { drawing -= value; }
         }
 
         /// <summary>
@@ -127,8 +127,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DrawEventArgs> Draw
         {
-            add { fg += value; }
-            remove { fg -= value; }
+            add { draw += value; }
+            remove { draw -= value; }
         }
 
         /// <summary>
@@ -136,8 +136,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<CalendarTextEventArgs> CustomizeText
         {
-            add { fh += value; }
-            remove { fh -= value; }
+            add { customizeText += value; }
+            remove { customizeText -= value; }
         }
 
 
@@ -148,8 +148,8 @@ namespace IxvoTran.Scheduling
         {
             // The three timeline click events use separate fields fi, fj and fk, so a handler
             // added to one timeline never fires for another.
-            add { fi += value; }
-            remove { fi -= value; }
+            add { resourceViewTopTimelineClick += value; }
+            remove { resourceViewTopTimelineClick -= value; }
         }
 
 
@@ -158,8 +158,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DateEventArgs> ResourceViewMiddleTimelineClick
         {
-            add { fj += value; }
-            remove { fj -= value; }
+            add { resourceViewMiddleTimelineClick += value; }
+            remove { resourceViewMiddleTimelineClick -= value; }
         }
 
 
@@ -168,8 +168,8 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public event EventHandler<DateEventArgs> ResourceViewBottomTimelineClick
         {
-            add { fk += value; }
-            remove { fk -= value; }
+            add { resourceViewBottomTimelineClick += value; }
+            remove { resourceViewBottomTimelineClick -= value; }
         }
 
 
@@ -180,8 +180,8 @@ namespace IxvoTran.Scheduling
         {
             // Only this click event uses ResourceDateEventArgs; the other header and timeline
             // clicks use DateEventArgs.
-            add { fl += value; }
-            remove { fl -= value; }
+            add { resourceViewRowHeaderClick += value; }
+            remove { resourceViewRowHeaderClick -= value; }
         }
     }
 }

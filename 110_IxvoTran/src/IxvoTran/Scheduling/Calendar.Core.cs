@@ -27,8 +27,8 @@ namespace IxvoTran.Scheduling
             {
                 if (value == null)
                 {
-                    object[] args = new object[] { Properties.Resources.PropCulture };
-                    throw new ArgumentNullException("value", string.Format(IxvoTran.Resources.ExNullArgument, args));
+                    object[] args = new object[] { IxvoTran.Scheduling.Resources.PropCulture };
+                    throw new ArgumentNullException("value", string.Format(IxvoTran.Scheduling.Resources.ExNullArgument, args));
                 }
 
                 // If a DateTimeFormat was already assigned, it is replaced below by a writable
@@ -37,8 +37,8 @@ namespace IxvoTran.Scheduling
                 culture = value;
 
                 // force reapplication of DateTimeFormat settings
-                if (deFormat != null)
-                    deFormat = culture.DateTimeFormat.Clone() as DateTimeFormatInfo;
+                if (dateTimeFormat != null)
+                    dateTimeFormat = culture.DateTimeFormat.Clone() as DateTimeFormatInfo;
 
                 UpdateLocalization();
             }
@@ -61,8 +61,8 @@ namespace IxvoTran.Scheduling
         public int ScrollX
         {
             // Passed straight to the layout object; no range check is made here.
-            get { return time2layout.ScrollX; }
-            set { time2layout.ScrollX = value; }
+            get { return controller.ScrollX; }
+            set { controller.ScrollX = value; }
         }
 
         /// <summary>
@@ -81,8 +81,8 @@ namespace IxvoTran.Scheduling
         /// <seealso cref="ScrollX"/>
         public int ScrollY
         {
-            get { return time2layout.ScrollY; }
-            set { time2layout.ScrollY = value; }
+            get { return controller.ScrollY; }
+            set { controller.ScrollY = value; }
         }
 
         /// <summary>
@@ -98,15 +98,15 @@ namespace IxvoTran.Scheduling
         /// </example>
         public CalendarView CurrentView
         {
-            get { return currentView; }
+            get { return calendarView; }
             set
             {
-                if (currentView != value)
+                if (calendarView != value)
                 {
-                    currentView = value;
+                    calendarView = value;
                     // Layout is recalculated only when the view really changes; assigning the
                     // current view does nothing.
-                    time2layout.RecalculateLayout(true);
+                    controller.RecalculateLayout(true);
                     UpdateLocalization();
                 }
             }
@@ -178,8 +178,8 @@ namespace IxvoTran.Scheduling
             {
                 if (value == null)
                 {
-                    object[] args = new object[] { Properties.Resources.PropSchedule };
-                    throw new ArgumentNullException(Properties.Resources.ParamValue, string.Format(IxvoTran.Resources.ExNullArgument, args));
+                    object[] args = new object[] { IxvoTran.Scheduling.Resources.PropSchedule };
+                    throw new ArgumentNullException(IxvoTran.Scheduling.Resources.ParamValue, string.Format(IxvoTran.Scheduling.Resources.ExNullArgument, args));
                 }
 
                 // Reassigning the same instance does nothing, so handlers are never attached
@@ -192,7 +192,7 @@ namespace IxvoTran.Scheduling
                     if (schedule != null)
                     {
                         schedule.Changed -= schedule_OnChanged;
-                        schedule.ItemContainerProviderChanged -= schedule_ItemContainerProviderChanged;
+                        schedule.ItemsChanged -= OnSubscribe_Unsubscribe;
                         schedule.RecurrenceReset -= OnItemRecurrenceReset;
                         schedule.ItemStartTimeChanged -= OnItemStartTimeChanged;
                         schedule.ItemEndTimeChanged -= OnItemEndTimeChanged;
@@ -201,7 +201,7 @@ namespace IxvoTran.Scheduling
 
                     schedule = value;
                     schedule.Changed += schedule_OnChanged;
-                    schedule.ItemContainerProviderChanged += schedule_ItemContainerProviderChanged;
+                    schedule.ItemsChanged += OnSubscribe_Unsubscribe;
                     schedule.RecurrenceReset += OnItemRecurrenceReset;
                     schedule.ItemStartTimeChanged += OnItemStartTimeChanged;
                     schedule.ItemEndTimeChanged += OnItemEndTimeChanged;
@@ -234,7 +234,7 @@ namespace IxvoTran.Scheduling
                     return 0;
                 // Zero unless animating. Otherwise this is the scroll offset along the list view's
                 // orientation: Y for vertical, X otherwise.
-                return agendaSettings.Orientation == Orientation.Vertical ? time2layout.ScrollY : time2layout.ScrollX;
+                return listView.Orientation == Orientation.Vertical ? controller.ScrollY : controller.ScrollX;
             }
         }
 
@@ -243,7 +243,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public MonthSettings MonthSettings
         {
-            get { return monthSettings; }
+            get { return monthView; }
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public ListViewSettings ListViewSettings
         {
-            get { return agendaSettings; }
+            get { return listView; }
         }
 
         internal CellSettings EffectiveListViewHeaderSettings
@@ -263,11 +263,11 @@ namespace IxvoTran.Scheduling
                 switch (CurrentView)
                 {
                     case CalendarView.Month:
-                        return monthSettings.DaySettings;
+                        return monthView.DaySettings;
                     case CalendarView.List:
-                        return agendaSettings.CellSettings;
+                        return listView.CellSettings;
                     default:
-                        return monthSettings.DaySettings;
+                        return monthView.DaySettings;
                 }
             }
         }
@@ -277,7 +277,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public TimetableSettings TimetableSettings
         {
-            get { return timetableSettings; }
+            get { return timetableView; }
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public ResourceViewSettings ResourceViewSettings
         {
-            get { return rowSettings; }
+            get { return resourceView; }
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace IxvoTran.Scheduling
         /// </example>
         public WeekRangeSettings WeekRangeSettings
         {
-            get { return weekRangeSettings; }
+            get { return weekRange; }
         }
 
         /// <summary>
@@ -331,8 +331,8 @@ namespace IxvoTran.Scheduling
                     // date equals the old one. For example, Dates holding just day D, with Date
                     // also D, becomes day D+1 when Date moves to D+1. With several dates, or a
                     // single different date, Dates is left as is.
-                    if (timetableSettings.Dates.Count == 1 && timetableSettings.Dates[0] == oldDate)
-                        timetableSettings.Dates[0] = value;
+                    if (timetableView.Dates.Count == 1 && timetableView.Dates[0] == oldDate)
+                        timetableView.Dates[0] = value;
                     UpdateLocalization();
                 }
             }
@@ -348,7 +348,7 @@ namespace IxvoTran.Scheduling
         /// </remarks>
         public Selection Selection
         {
-            get { return selection; }
+            get { return myselection; }
         }
 
         /// <summary>
@@ -356,7 +356,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public ItemSelection ItemSelection
         {
-            get { return itemSelection; }
+            get { return myitemSelection; }
         }
 
         /// <summary>
@@ -367,7 +367,7 @@ namespace IxvoTran.Scheduling
         /// <seealso cref="DateStyle"/>
         public List<DateStyle> DayStyles
         {
-            get { return dayStyles; }
+            get { return dateStyles; }
         }
 
         /// <summary>
@@ -381,7 +381,7 @@ namespace IxvoTran.Scheduling
         /// <seealso cref="DateStyle"/>
         public List<DateStyle> MonthStyles
         {
-            get { return monthStyles; }
+            get { return globalDateStyles; }
         }
 
         /// <summary>
@@ -552,16 +552,16 @@ namespace IxvoTran.Scheduling
         /// <seealso cref="Date"/>
         public DateTimeFormatInfo DateTimeFormat
         {
-            get { return deFormat; }
+            get { return dateTimeFormat; }
             set
             {
-                if (deFormat != value)
+                if (dateTimeFormat != value)
                 {
-                    deFormat = value;
+                    dateTimeFormat = value;
                     // Compared by reference, so assigning another object triggers a time update,
                     // while editing the current object in place does not. Null is accepted here,
                     // and a later Culture change then leaves the format null.
-                    Update(UpdateTypes.Time);
+                    UpdateView(ViewUpdate.All);
                 }
             }
         }
@@ -571,14 +571,14 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public System.Globalization.Calendar SystemCalendar
         {
-            get { return sysCalendar; }
+            get { return dateTimeCalendar; }
             set
             {
-                if (sysCalendar != value)
+                if (dateTimeCalendar != value)
                 {
-                    sysCalendar = value;
+                    dateTimeCalendar = value;
                     // Same reference comparison as DateTimeFormat; null is accepted.
-                    Update(UpdateTypes.Time);
+                    UpdateView(ViewUpdate.All);
                 }
             }
         }
@@ -599,8 +599,8 @@ namespace IxvoTran.Scheduling
                 {
                     if (!value.Equals(interactiveType))
                     {
-                        object[] args = new object[] { value.ToString(), Properties.Resources.PropInteractiveType, interactiveType.ToString() };
-                        throw new ArgumentException(string.Format(IxvoTran.Resources.ExBadType, args));
+                        object[] args = new object[] { value.ToString(), IxvoTran.Scheduling.Resources.PropInteractiveType, interactiveType.ToString() };
+                        throw new ArgumentException(string.Format(IxvoTran.Scheduling.Resources.ExBadType, args));
                     }
                 }
 
@@ -640,8 +640,8 @@ namespace IxvoTran.Scheduling
                 // before any notification.
                 if (_value < 0)
                 {
-                    object[] args = new object[] { value, Properties.Resources.PropButtonOffset, 0 };
-                    throw new ArgumentOutOfRangeException(Properties.Resources.ParamValue, string.Format(IxvoTran.Resources.ExBelowLowBound, args));
+                    object[] args = new object[] { value, IxvoTran.Scheduling.Resources.PropButtonOffset, 0 };
+                    throw new ArgumentOutOfRangeException(IxvoTran.Scheduling.Resources.ParamValue, string.Format(IxvoTran.Scheduling.Resources.ExBelowLowBound, args));
                 }
                 if (buttonOffset == value)
                     return;
@@ -649,7 +649,7 @@ namespace IxvoTran.Scheduling
                 buttonOffset = value;
 
                 // The resource string is what listeners receive as the changed property's name.
-                OnPropertyChanged(Properties.Resources.PropButtonOffset);
+                OnPropertyChanged(IxvoTran.Scheduling.Resources.PropButtonOffset);
             }
         }
 
@@ -670,8 +670,8 @@ namespace IxvoTran.Scheduling
                 // unchanged value raises nothing.
                 if (_value < 0)
                 {
-                    object[] args = new object[] { value, Properties.Resources.PropButtonSize, 0 };
-                    throw new ArgumentOutOfRangeException(Properties.Resources.ParamValue, string.Format(IxvoTran.Resources.ExBelowLowBound, args));
+                    object[] args = new object[] { value, IxvoTran.Scheduling.Resources.PropButtonSize, 0 };
+                    throw new ArgumentOutOfRangeException(IxvoTran.Scheduling.Resources.ParamValue, string.Format(IxvoTran.Scheduling.Resources.ExBelowLowBound, args));
                 }
 
                 if (buttonSize == value)
@@ -679,7 +679,7 @@ namespace IxvoTran.Scheduling
 
                 buttonSize = value;
 
-                OnPropertyChanged(Properties.Resources.PropButtonSize);
+                OnPropertyChanged(IxvoTran.Scheduling.Resources.PropButtonSize);
             }
         }
 
@@ -688,7 +688,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public int MenuSize
         {
-            get { return time2layout.MenuSize; }
+            get { return controller.MenuSize; }
             set
             {
                 int _value = value;
@@ -696,14 +696,14 @@ namespace IxvoTran.Scheduling
                 // no property change is raised.
                 if (_value < 0)
                 {
-                    object[] args = new object[] { value, Properties.Resources.PropMenuSize, 0 };
-                    throw new ArgumentOutOfRangeException(Properties.Resources.ParamValue, string.Format(IxvoTran.Resources.ExBelowLowBound, args));
+                    object[] args = new object[] { value, IxvoTran.Scheduling.Resources.PropMenuSize, 0 };
+                    throw new ArgumentOutOfRangeException(IxvoTran.Scheduling.Resources.ParamValue, string.Format(IxvoTran.Scheduling.Resources.ExBelowLowBound, args));
                 }
 
-                if (time2layout.MenuSize == value)
+                if (controller.MenuSize == value)
                     return;
 
-                time2layout.MenuSize = value;
+                controller.MenuSize = value;
             }
         }
 
@@ -734,7 +734,7 @@ namespace IxvoTran.Scheduling
                 // Custom has no theme object to apply; a custom theme is set through CustomTheme
                 // instead.
                 if (value == ThemeType.Custom)
-                    throw new ArgumentException(Properties.Resources.ExCustomTheme, "value");
+                    throw new ArgumentException(IxvoTran.Scheduling.Resources.ExCustomTheme, "value");
 
                 switch (value)
                 {
@@ -775,12 +775,12 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public DayOfWeek FirstWeekendDay
         {
-            get { return firstHoliday; }
+            get { return firstDayOfWeek; }
             set
             {
-                if (firstHoliday != value)
+                if (firstDayOfWeek != value)
                 {
-                    firstHoliday = value;
+                    firstDayOfWeek = value;
                     Update();
                 }
             }
@@ -794,7 +794,7 @@ namespace IxvoTran.Scheduling
             // The weekend is two consecutive days: the second is the day after the first, wrapping
             // past the last value back to 0. If FirstWeekendDay converts to 6, the result is
             // converted from (6 + 1) % 7 = 0.
-            get { return ((firstHoliday.ToInt() + 1) % 7).ToDayOfWeek(); }
+            get { return ((firstDayOfWeek.ToInt() + 1) % 7).ToDayOfWeek(); }
         }
 
         /// <summary>
@@ -802,7 +802,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public ResourceCollection<Contact> Contacts
         {
-            get { return contacts; }
+            get { return contactsCollection; }
         }
 
         /// <summary>
@@ -810,7 +810,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public ResourceCollection<Resource> Resources
         {
-            get { return resources; }
+            get { return resourcesCollection; }
         }
 
         /// <summary>
@@ -818,7 +818,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public ResourceCollection<Location> Locations
         {
-            get { return locations; }
+            get { return locationsCollection; }
         }
 
         /// <summary>
@@ -826,7 +826,7 @@ namespace IxvoTran.Scheduling
         /// </summary>
         public ResourceCollection<Task> Tasks
         {
-            get { return tasks; }
+            get { return tasksCollection; }
         }
 
         /// <summary>
@@ -862,8 +862,8 @@ namespace IxvoTran.Scheduling
             {
                 if (value == null)
                 {
-                    object[] args = new object[] { Properties.Resources.PropContactNameFormat };
-                    throw new ArgumentNullException("value", string.Format(IxvoTran.Resources.ExNullArgument, args));
+                    object[] args = new object[] { IxvoTran.Scheduling.Resources.PropContactNameFormat };
+                    throw new ArgumentNullException("value", string.Format(IxvoTran.Scheduling.Resources.ExNullArgument, args));
                 }
                 if (contactNameFormat != value)
                 {
@@ -922,25 +922,25 @@ namespace IxvoTran.Scheduling
                 {
                     case GroupType.GroupByContacts:
                     {
-                        if (contacts.Count == 0)
+                        if (contactsCollection.Count == 0)
                             return GroupType.None;
                         break;
                     }
                     case GroupType.GroupByResources:
                     {
-                        if (resources.Count == 0)
+                        if (resourcesCollection.Count == 0)
                             return GroupType.None;
                         break;
                     }
                     case GroupType.GroupByLocations:
                     {
-                        if (locations.Count == 0)
+                        if (locationsCollection.Count == 0)
                             return GroupType.None;
                         break;
                     }
                     case GroupType.GroupByTasks:
                     {
-                        if (tasks.Count == 0)
+                        if (tasksCollection.Count == 0)
                             return GroupType.None;
                         break;
                     }

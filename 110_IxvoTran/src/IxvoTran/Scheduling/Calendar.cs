@@ -120,7 +120,7 @@ namespace IxvoTran.Scheduling
         string helpKeyword;
         int changedWeekFirstDay;
         int changedWeekFirstWeek;
-        readonly ObservableCollection<ItemEffect> effects = new ObservableCollection<ItemEffect>();
+        readonly System.Collections.ObjectModel.ObservableCollection<ItemEffect> effects = new System.Collections.ObjectModel.ObservableCollection<ItemEffect>();
 
         Selection myselection;
         ItemSelection myitemSelection;
@@ -179,7 +179,7 @@ namespace IxvoTran.Scheduling
             this.changedWeekFirstWeek = 0;
             this.firstDayOfWeek = DayOfWeek.Saturday;
             this.groupType = GroupType.None;
-            this.helpKeyword = StringTable.Get(17246);
+            this.helpKeyword = StringResources.GetString(17246);
             this.MinItemLength = 0;
             this.EnsureVisibleSelection = true;
             this.KeepItemSelection = true;
@@ -197,11 +197,11 @@ namespace IxvoTran.Scheduling
 
             timetableView = new TimetableSettings(this);
             timetableView.DateStylesChanged += new EventHandler<ViewChangedEventArgs>(OnSettingsChanged);
-            // Restriction is lifted briefly so the initial date can be added to Dates, then
-            // switched back on.
-            timetableView.Dates.IsViewRestricted = false;
+            // Notifications are held back while the initial date is added to Dates (the view is
+            // not built yet), then switched back on.
+            timetableView.Dates.AutoSort = false;
             timetableView.Dates.Add(date);
-            timetableView.Dates.IsViewRestricted = true;
+            timetableView.Dates.AutoSort = true;
 
             resourceView = new ResourceViewSettings(this);
             resourceView.DateStylesChanged += new EventHandler<ViewChangedEventArgs>(OnSettingsChanged);
@@ -227,7 +227,7 @@ namespace IxvoTran.Scheduling
 
             myContextMenu = new ContextMenu(this);
             myContextMenu.ContextMenuClosed+=new EventHandler(OnContextMenuClosed);
-            myContextMenu.ContextMenuClicked+=new EventHandler<MenuEventArgs>(OnContextMenuClicked);
+            myContextMenu.ContextMenuClicked+=new EventHandler<MenuEventArgs>(OnMenuCreated);
 
             layoutSuppressed = false;
 
@@ -301,7 +301,7 @@ namespace IxvoTran.Scheduling
         public void ApplyTheme(Theme theme, bool reset)
         {
             if (theme == null)
-                throw new ArgumentNullException("theme", string.Format(IxvoTran.Resources.ExNullArgument, "theme"));
+                throw new ArgumentNullException("theme", string.Format(IxvoTran.Scheduling.Resources.ExNullArgument, "theme"));
 
             // Element styles are reset even when the theme is unchanged and the method returns
             // early below.
@@ -319,13 +319,13 @@ namespace IxvoTran.Scheduling
 
         void Reset()
         {
-            monthView.SetDefaultView();
-            listView.SetDefaultView();
-            timetableView.SetDefaultView();
-            resourceView.SetDefaultView();
-            weekRange.SetDefaultView();
-            itemSettings.SetDefaultView();
-            myselection.SetDefaultTheme();
+            monthView.Reset();
+            listView.ResetToDefault();
+            timetableView.ResetAll();
+            resourceView.Defaults();
+            weekRange.Reset();
+            itemSettings.ResetSettings();
+            myselection.ResetSettings();
         }
 
         internal Theme ThemeInternal() { return theme; }
@@ -374,7 +374,7 @@ namespace IxvoTran.Scheduling
 
             if (ShouldDrawCustom())
             {
-                CustomDrawElements cde = CustomDrawElements.All;
+                CustomDrawElements cde = CustomDrawElements.CalendarComplete;
                 Style style = null;
                 Rectangle bounds = Bounds;
                 string txt = null;
@@ -388,7 +388,7 @@ namespace IxvoTran.Scheduling
 
             // Licensed controls stop here. Otherwise an evaluation notice is painted on every
             // frame, and the dialog is shown only once per process through the static flag.
-            if (IsLicensed)
+            if (cvw)
                 return;
 
             if (!Calendar.licenseNoticeShown)
@@ -403,7 +403,7 @@ namespace IxvoTran.Scheduling
             // bottom. For example, a height of 18 gives a 6 unit margin.
             double linePos = height / 3.0;
 
-            graphics.DrawString(StringTable.Get(17226), font, textBrush, linePos, Height - height - linePos);
+            graphics.DrawString(StringResources.GetString(17226), font, textBrush, linePos, Height - height - linePos);
         }
 
         /// <summary>
@@ -571,9 +571,9 @@ namespace IxvoTran.Scheduling
                     // Wheel scrolling applies only in the resource view and only over its content
                     // area. A positive delta scrolls up by one row, a negative delta down by one,
                     // and zero does nothing.
-                    if (ViewLayout.ContentBounds.Contains(a) && delta > 0)
+                    if (controller.ContentBounds.Contains(a) && delta > 0)
                         ScrollY--;
-                    else if (ViewLayout.ContentBounds.Contains(a) && delta < 0)
+                    else if (controller.ContentBounds.Contains(a) && delta < 0)
                         ScrollY++;
                 }
             }

@@ -36,7 +36,7 @@ namespace IxvoTran.Scheduling
 
             // Without a calendar there is no ancestor to cascade from or events to listen to, so a
             // standalone style is used and getters return fixed defaults.
-            if (Calendar == null)
+            if (Owner == null)
             {
                 style = new IxvoTran.Scheduling.Style();
             }
@@ -44,11 +44,11 @@ namespace IxvoTran.Scheduling
             {
                 // The new style cascades from the ancestor style, so unset style attributes show
                 // the ancestor values.
-                style = new Style(calendar.GetSettingsSetUI().GetAncestorSettings(parent).Style);
+                style = new Style(Owner.ThemeInternal().GetCellSettings(parent).Style);
                 style.Changed += new EventHandler(StyleChanged);
                 // Keeps the cascade source current when the calendar's settings views change,
                 // since the ancestor style object can be replaced.
-                calendar.SettingsViewsPropChanged += new EventHandler(ParentSettingsViewsPropChanged);
+                calendar.ThemeChanged += new EventHandler(ParentSettingsViewsPropChanged);
             }
         }
 
@@ -61,8 +61,8 @@ namespace IxvoTran.Scheduling
 
         private void ParentSettingsViewsPropChanged(object sender, EventArgs e)
         {
-            if (Calendar != null)
-                style.SetCascadeStyle(Calendar.GetSettingsSetUI().GetAncestorSettings(parent).Style);
+            if (Owner != null)
+                style.SetCascadeStyle(Owner.ThemeInternal().GetCellSettings(parent).Style);
         }
 
         /// <summary>
@@ -109,9 +109,9 @@ namespace IxvoTran.Scheduling
                 style = value;
 
                 // A style assigned while no calendar is present is left without a cascade source.
-                if (Calendar != null)
+                if (Owner != null)
                     style.SetCascadeStyle(
-                        Calendar.GetSettingsSetUI().GetAncestorSettings(parent).Style);
+                        Owner.ThemeInternal().GetCellSettings(parent).Style);
 
                 style.Changed += new EventHandler(StyleChanged);
                 Invalidate(VisualPropertiesFlags.BaseString);
@@ -131,8 +131,8 @@ namespace IxvoTran.Scheduling
                 if (margin != -1)
                     return margin;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).Margin;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).Margin;
                 else
                     return 0;
             }
@@ -168,8 +168,8 @@ namespace IxvoTran.Scheduling
                 if (headerPosition != Position.Unspecified)
                     return headerPosition;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).HeaderPosition;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).HeaderPosition;
                 else 
                     return Position.Top;
             }
@@ -195,8 +195,8 @@ namespace IxvoTran.Scheduling
                 if (headerSize != -1)
                     return headerSize;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).HeaderSize;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).HeaderSize;
                 else
                     return 20;
             }
@@ -230,8 +230,8 @@ namespace IxvoTran.Scheduling
                 if (showToday != State.Unspecified)
                     return showToday;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).ShowToday;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).ShowToday;
                 else 
                     return State.Disabled;
             }
@@ -257,8 +257,8 @@ namespace IxvoTran.Scheduling
                 if (todayColor != Colors.Empty)
                     return todayColor;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).TodayColor;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).TodayColor;
                 else
                     return Colors.Orange;
             }
@@ -283,8 +283,8 @@ namespace IxvoTran.Scheduling
                 if (todayFillColor != Colors.Empty)
                     return todayFillColor;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).TodayFillColor;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).TodayFillColor;
                 else
                     return Colors.Orange;
             }
@@ -313,8 +313,8 @@ namespace IxvoTran.Scheduling
                 if (generalFormat != null)
                     return generalFormat;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).GeneralFormat;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).GeneralFormat;
                 else
                     return "DS D";
             }
@@ -350,8 +350,8 @@ namespace IxvoTran.Scheduling
                 if (firstDayOfMonthFormat != null)
                     return firstDayOfMonthFormat;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).FirstDayOfMonthFormat;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).FirstDayOfMonthFormat;
                 else
                     return "MS";
             }
@@ -383,8 +383,8 @@ namespace IxvoTran.Scheduling
                 if (firstDayOfYearFormat != null)
                     return firstDayOfYearFormat;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).FirstDayOfYearFormat;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).FirstDayOfYearFormat;
                 else
                     return "YR";
             }
@@ -419,8 +419,8 @@ namespace IxvoTran.Scheduling
                 if (rotateHeader != State.Unspecified)
                     return rotateHeader;
 
-                if (Calendar != null)
-                    return Calendar.GetSettingsSetUI().GetAncestorSettings(parent).RotateHeader;
+                if (Owner != null)
+                    return Owner.ThemeInternal().GetCellSettings(parent).RotateHeader;
                 else
                     return State.Disabled;
             }

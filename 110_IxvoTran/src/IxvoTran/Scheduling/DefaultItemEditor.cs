@@ -34,7 +34,7 @@ namespace IxvoTran.Scheduling
             created = true;
 
             // Loads the item's subject and the context's visual settings before taking focus.
-            Text = context.Item.Subject;
+            Text = context.Item.HeaderText;
             // TextFont is read through Value, so a context without a font throws here.
             Font = context.TextFont.Value;
             BackgroundColor = context.BackgroundColor;
@@ -63,7 +63,7 @@ namespace IxvoTran.Scheduling
             {
                 // The subject is written back before Accept is called, so Accept sees the edited
                 // text.
-                context.Item.Subject = Text;
+                context.Item.HeaderText = Text;
                 context.Accept();
             }
 

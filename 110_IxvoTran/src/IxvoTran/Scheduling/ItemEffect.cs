@@ -25,6 +25,21 @@ namespace IxvoTran.Scheduling
         {
         }
 
+        /// <summary>
+        /// Hook called with the state the item is drawn in; the base does nothing.
+        /// </summary>
+        internal virtual void __nbd7333b06d436e7cae2560e0(Item item, ItemRenderContext context,
+            global::ae state)
+        {
+        }
+
+        // Calendar.ApplyItemEffects: each effect is handed the part being drawn and the item's state.
+        internal void RenderItem(Item item, ItemParams p, ItemRenderContext context)
+        {
+            StyleChanged(item, context, p.Part);
+            __nbd7333b06d436e7cae2560e0(item, context, p.State);
+        }
+
         internal void NotifyPropertyChanged(string property)
         {
             // Plain property changes pass false for the flag carried in the event arguments.

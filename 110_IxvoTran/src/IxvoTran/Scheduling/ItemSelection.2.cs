@@ -130,7 +130,7 @@ namespace IxvoTran.Scheduling
 			}
 		}
 
-		internal event global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> dat
+		internal event global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> CollectionChanged
 		{
 			add
 			{

@@ -84,15 +84,15 @@ namespace IxvoTran.Scheduling
 			if (owner != null)
 			{
 				// init style properties
-				this.style = new Style(owner.PrivateTheme.ItemSettings.Style);
+				this.style = new Style(owner.ThemeInternal().ItemSettings.Style);
 				// Every style's Changed event is routed into SettingsChanged, so editing a style
 				// in place also notifies the view.
 				this.style.Changed += NotifyStyleChanged;
-				this.selectedStyle = new Style(owner.PrivateTheme.ItemSettings.SelectedItemStyle);
+				this.selectedStyle = new Style(owner.ThemeInternal().ItemSettings.SelectedItemStyle);
 				this.selectedStyle.Changed += NotifyStyleChanged;
-				this.pointedStyle = new Style(owner.PrivateTheme.ItemSettings.PointedItemStyle);
+				this.pointedStyle = new Style(owner.ThemeInternal().ItemSettings.PointedItemStyle);
 				this.pointedStyle.Changed += NotifyStyleChanged;
-				this.selectedPointedStyle = new Style(owner.PrivateTheme.ItemSettings.PointedSelectedItemStyle);
+				this.selectedPointedStyle = new Style(owner.ThemeInternal().ItemSettings.PointedSelectedItemStyle);
 				this.selectedPointedStyle.Changed += NotifyStyleChanged;
 				// update cascade styles when the theme changes
 				owner.ThemeChanged += (sender, e) =>
@@ -102,10 +102,10 @@ namespace IxvoTran.Scheduling
 					// setters.
 					if (this.owner != null)
 					{
-						this.style.SetCascadeStyle(this.owner.PrivateTheme.ItemSettings.Style);
-						this.selectedStyle.SetCascadeStyle(this.owner.PrivateTheme.ItemSettings.SelectedItemStyle);
-						this.pointedStyle.SetCascadeStyle(this.owner.PrivateTheme.ItemSettings.PointedItemStyle);
-						this.selectedPointedStyle.SetCascadeStyle(this.owner.PrivateTheme.ItemSettings.PointedSelectedItemStyle);
+						this.style.SetCascadeStyle(this.owner.ThemeInternal().ItemSettings.Style);
+						this.selectedStyle.SetCascadeStyle(this.owner.ThemeInternal().ItemSettings.SelectedItemStyle);
+						this.pointedStyle.SetCascadeStyle(this.owner.ThemeInternal().ItemSettings.PointedItemStyle);
+						this.selectedPointedStyle.SetCascadeStyle(this.owner.ThemeInternal().ItemSettings.PointedSelectedItemStyle);
 					}
 				};
 			}
@@ -217,7 +217,7 @@ namespace IxvoTran.Scheduling
 				style.SetCascadeStyle(null);
 				this.style = value;
 				if (owner != null)
-					style.SetCascadeStyle(owner.PrivateTheme.ItemSettings.Style);
+					style.SetCascadeStyle(owner.ThemeInternal().ItemSettings.Style);
 				style.Changed += NotifyStyleChanged;
 				OnSettingsChanged(EventArgs.Empty);
 			}
@@ -237,7 +237,7 @@ namespace IxvoTran.Scheduling
 				selectedStyle.SetCascadeStyle(null);
 				this.selectedStyle = value;
 				if (owner != null)
-					selectedStyle.SetCascadeStyle(owner.PrivateTheme.ItemSettings.SelectedItemStyle);
+					selectedStyle.SetCascadeStyle(owner.ThemeInternal().ItemSettings.SelectedItemStyle);
 				selectedStyle.Changed += NotifyStyleChanged;
 				OnSettingsChanged(EventArgs.Empty);
 			}
@@ -257,7 +257,7 @@ namespace IxvoTran.Scheduling
 				pointedStyle.SetCascadeStyle(null);
 				this.pointedStyle = value;
 				if (owner != null)
-					pointedStyle.SetCascadeStyle(owner.PrivateTheme.ItemSettings.PointedItemStyle);
+					pointedStyle.SetCascadeStyle(owner.ThemeInternal().ItemSettings.PointedItemStyle);
 				pointedStyle.Changed += NotifyStyleChanged;
 				OnSettingsChanged(EventArgs.Empty);
 			}
@@ -277,7 +277,7 @@ namespace IxvoTran.Scheduling
 				selectedPointedStyle.SetCascadeStyle(null);
 				this.selectedPointedStyle = value;
 				if (owner != null)
-					selectedPointedStyle.SetCascadeStyle(owner.PrivateTheme.ItemSettings.PointedSelectedItemStyle);
+					selectedPointedStyle.SetCascadeStyle(owner.ThemeInternal().ItemSettings.PointedSelectedItemStyle);
 				selectedPointedStyle.Changed += NotifyStyleChanged;
 				OnSettingsChanged(EventArgs.Empty);
 			}
@@ -296,7 +296,7 @@ namespace IxvoTran.Scheduling
 				if (this.itemSize != -1)
 					return this.itemSize;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.Size;
+					return owner.ThemeInternal().ItemSettings.Size;
 				else
 					return 16;
 			}
@@ -326,7 +326,7 @@ namespace IxvoTran.Scheduling
 				if (this.spacing != -1)
 					return this.spacing;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.Spacing;
+					return owner.ThemeInternal().ItemSettings.Spacing;
 				else
 					return 2;
 			}
@@ -353,7 +353,7 @@ namespace IxvoTran.Scheduling
 				if (this.padding != -1)
 					return this.padding;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.Padding;
+					return owner.ThemeInternal().ItemSettings.Padding;
 				else
 					return 2;
 			}
@@ -380,7 +380,7 @@ namespace IxvoTran.Scheduling
 				if (this.plPad != -2)
 					return this.plPad;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.PaddingLeft;
+					return owner.ThemeInternal().ItemSettings.PaddingLeft;
 				else
 					return -1;
 			}
@@ -409,7 +409,7 @@ namespace IxvoTran.Scheduling
 				if (this.ptPad != -2)
 					return this.ptPad;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.PaddingTop;
+					return owner.ThemeInternal().ItemSettings.PaddingTop;
 				else
 					return -1;
 			}
@@ -436,7 +436,7 @@ namespace IxvoTran.Scheduling
 				if (this.prPad != -2)
 					return this.prPad;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.PaddingRight;
+					return owner.ThemeInternal().ItemSettings.PaddingRight;
 				else
 					return -1;
 			}
@@ -463,7 +463,7 @@ namespace IxvoTran.Scheduling
 				if (this.pbPad != -2)
 					return this.pbPad;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.PaddingBottom;
+					return owner.ThemeInternal().ItemSettings.PaddingBottom;
 				else
 					return -1;
 			}
@@ -517,7 +517,7 @@ namespace IxvoTran.Scheduling
 				if (this.moreCue != State.Unspecified)
 					return this.moreCue;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShowMoreItemsCue;
+					return owner.ThemeInternal().ItemSettings.ShowMoreItemsCue;
 				else
 					return State.Enabled;
 			}
@@ -541,7 +541,7 @@ namespace IxvoTran.Scheduling
 				if (this.continuationArrows != State.Unspecified)
 					return this.continuationArrows;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShowContinuationArrows;
+					return owner.ThemeInternal().ItemSettings.ShowContinuationArrows;
 				else
 					return State.Enabled;
 			}
@@ -565,7 +565,7 @@ namespace IxvoTran.Scheduling
 				if (this.capIncSegs != State.Unspecified)
 					return this.capIncSegs;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.CapIncompleteSegments;
+					return owner.ThemeInternal().ItemSettings.CapIncompleteSegments;
 				else
 					return State.Disabled;
 			}
@@ -589,7 +589,7 @@ namespace IxvoTran.Scheduling
 				if (this.enableItems != State.Unspecified)
 					return this.enableItems;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ItemsVisible;
+					return owner.ThemeInternal().ItemSettings.ItemsVisible;
 				else
 					return State.Enabled;
 			}
@@ -613,7 +613,7 @@ namespace IxvoTran.Scheduling
 				if (this.shadow != ShadowStyle.Unspecified)
 					return this.shadow;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShadowStyle;
+					return owner.ThemeInternal().ItemSettings.ShadowStyle;
 				else
 					return ShadowStyle.None;
 			}
@@ -639,7 +639,7 @@ namespace IxvoTran.Scheduling
 				if (this.shadowCol != Colors.Empty)
 					return this.shadowCol;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShadowColor;
+					return owner.ThemeInternal().ItemSettings.ShadowColor;
 				else
 					return Color.FromRgba(0d, 0d, 0d, 0.4);
 			}
@@ -663,7 +663,7 @@ namespace IxvoTran.Scheduling
 				if (this.shadowOff != -1)
 					return this.shadowOff;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShadowOffset;
+					return owner.ThemeInternal().ItemSettings.ShadowOffset;
 				else
 					return 3;
 			}
@@ -692,7 +692,7 @@ namespace IxvoTran.Scheduling
 				if (this.moveBand != -1)
 					return this.moveBand;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.MoveBandSize;
+					return owner.ThemeInternal().ItemSettings.MoveBandSize;
 				else
 					return 5;
 			}
@@ -719,7 +719,7 @@ namespace IxvoTran.Scheduling
 				if (this.resizeBand != -1)
 					return this.resizeBand;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ResizeBandSize;
+					return owner.ThemeInternal().ItemSettings.ResizeBandSize;
 				else
 					return 5;
 			}
@@ -746,7 +746,7 @@ namespace IxvoTran.Scheduling
 				if (this.headerSize != -1)
 					return this.headerSize;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.HeaderSize;
+					return owner.ThemeInternal().ItemSettings.HeaderSize;
 				else
 					return 20;
 			}
@@ -773,7 +773,7 @@ namespace IxvoTran.Scheduling
 				if (this.recurrIcons != State.Unspecified)
 					return this.recurrIcons;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShowRecurrenceIcons;
+					return owner.ThemeInternal().ItemSettings.ShowRecurrenceIcons;
 				else
 					return State.Enabled;
 			}
@@ -797,7 +797,7 @@ namespace IxvoTran.Scheduling
 				if (this.recurrExceptIcons != State.Unspecified)
 					return this.recurrExceptIcons;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShowRecurrenceExceptionIcons;
+					return owner.ThemeInternal().ItemSettings.ShowRecurrenceExceptionIcons;
 				else
 					return State.Enabled;
 			}
@@ -821,7 +821,7 @@ namespace IxvoTran.Scheduling
 				if (this.reminderIcons != State.Unspecified)
 					return this.reminderIcons;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShowReminderIcons;
+					return owner.ThemeInternal().ItemSettings.ShowReminderIcons;
 				else
 					return State.Enabled;
 			}
@@ -846,7 +846,7 @@ namespace IxvoTran.Scheduling
 				if (this.defRender != State.Unspecified)
 					return this.defRender;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.EnableDefaultRendering;
+					return owner.ThemeInternal().ItemSettings.EnableDefaultRendering;
 				else
 					return State.Enabled;
 			}
@@ -870,7 +870,7 @@ namespace IxvoTran.Scheduling
 				if (this.resizeInd != State.Unspecified)
 					return this.resizeInd;
 				else if (owner != null)
-					return owner.PrivateTheme.ItemSettings.ShowResizeIndicator;
+					return owner.ThemeInternal().ItemSettings.ShowResizeIndicator;
 				else
 					return State.Enabled;
 			}

@@ -109,13 +109,13 @@ public sealed class Selection
 				{
 					// The new style cascades from the owner's theme, so any property it leaves
 					// unset comes from the theme.
-					selectedElementsStyle.SetCascadeStyle(Owner.hu().SelectionSelectedElementsStyle);
+					selectedElementsStyle.SetCascadeStyle(Owner.ThemeInternal().SelectionSelectedElementsStyle);
 				}
 				selectedElementsStyle.Changed += OnStyleChanged;
 				OnSelectedElementsStyleChanged(EventArgs.Empty);
 				return;
 			}
-			throw new ArgumentNullException(de.crx(6525), string.Format(Resources.ExNullArgument, de.crx(6523)));
+			throw new ArgumentNullException(StringResources.GetString(6525), string.Format(Resources.ExNullArgument, StringResources.GetString(6523)));
 		}
 	}
 
@@ -142,7 +142,7 @@ public sealed class Selection
 			{
 				if (Owner != null)
 				{
-					return Owner.hu().SelectionAllowMultiple;
+					return Owner.ThemeInternal().SelectionAllowMultiple;
 				}
 				return State.Enabled;
 			}
@@ -173,7 +173,7 @@ public sealed class Selection
 			{
 				if (Owner != null)
 				{
-					return Owner.hu().SelectionEnabled;
+					return Owner.ThemeInternal().SelectionEnabled;
 				}
 				return State.Enabled;
 			}
@@ -285,9 +285,9 @@ public sealed class Selection
 		// tracked.
 		if (calendar != null)
 		{
-			selectedElementsStyle = new Style(calendar.hu().SelectionSelectedElementsStyle);
+			selectedElementsStyle = new Style(calendar.ThemeInternal().SelectionSelectedElementsStyle);
 			selectedElementsStyle.Changed += OnStyleChanged;
-			calendar.cvy += OnCalendarStyleChanged;
+			calendar.ThemeChanged += OnCalendarStyleChanged;
 		}
 		else
 		{
@@ -320,7 +320,7 @@ public sealed class Selection
 	{
 		if (Owner != null)
 		{
-			selectedElementsStyle.SetCascadeStyle(Owner.hu().SelectionSelectedElementsStyle);
+			selectedElementsStyle.SetCascadeStyle(Owner.ThemeInternal().SelectionSelectedElementsStyle);
 		}
 	}
 
@@ -529,14 +529,14 @@ public abstract class Theme
 		return new WeekRangeSettings(null);
 	}
 
-	internal CellSettings GetCellSettings(o kind)
+	internal CellSettings GetCellSettings(SettingsSet kind)
 	{
 		// Kinds other than Day, List and Week have no cell settings and yield null.
 		return kind switch
 		{
-			o.Day => MonthSettings.DaySettings, 
-			o.List => ListViewSettings.CellSettings, 
-			o.Week => WeekRangeSettings.DaySettings, 
+			SettingsSet.Day => MonthSettings.DaySettings, 
+			SettingsSet.List => ListViewSettings.CellSettings, 
+			SettingsSet.Week => WeekRangeSettings.DaySettings, 
 			_ => null, 
 		};
 	}

@@ -14,22 +14,22 @@ namespace IxvoTran.Scheduling
 		/// </summary>
 		internal ListViewSettings(Calendar c) : base(c)
 		{
-			cellSettings = new CellSettings(c, CellSettingsOwner.ListView);
-			cellSettings.SettingsChanged += new EventHandler<CellSettingsChangedEventArgs>(cellSettingsChanged);
+			cellSettings = new CellSettings(c, SettingsSet.List);
+			cellSettings.Changed += new EventHandler<ViewSettingsChangedEventArgs>(cellSettingsChanged);
 
 			// With a calendar, both styles start from the launch defaults and follow them. Without
 			// one they are plain styles and nothing is subscribed.
 			if (c != null)
 			{
-				style = new Style(c.LaunchInfo.ListViewSettings.Style);
+				style = new Style(c.ThemeInternal().ListViewSettings.Style);
 				style.Changed	    += new EventHandler(styleChanged);
-				groupHeaderStyle = new Style(c.LaunchInfo.ListViewSettings.GroupHeaderStyle);
+				groupHeaderStyle = new Style(c.ThemeInternal().ListViewSettings.GroupHeaderStyle);
 				groupHeaderStyle.Changed += new EventHandler(styleChanged);
 
 				// When launch info changes, the styles are re-pointed at the new defaults. Every
 				// value getter below reads LaunchInfo on each call, so values that were never set
 				// follow the change without further work.
-				c.LaunchInfoChanged += LaunchInfoChanged;
+				c.ThemeChanged += LaunchInfoChanged;
 			}
 			else
 			{
@@ -47,20 +47,20 @@ namespace IxvoTran.Scheduling
 		/// </summary>
 		private void LaunchInfoChanged(object sender, EventArgs e)
 		{
-			Calendar c = this.Calendar;
+			Calendar c = this.Owner;
 			if (c != null)
 			{
-				style.SetCascadeStyle(Calendar.LaunchInfo.ListViewSettings.Style);
-				groupHeaderStyle.SetCascadeStyle(Calendar.LaunchInfo.ListViewSettings.GroupHeaderStyle);
+				style.SetCascadeStyle(Owner.ThemeInternal().ListViewSettings.Style);
+				groupHeaderStyle.SetCascadeStyle(Owner.ThemeInternal().ListViewSettings.GroupHeaderStyle);
 			}
 		}
 		/// <summary>
 		/// The cell settings decide how much of the view to update, and that choice is passed on
 		/// unchanged.
 		/// </summary>
-		private void cellSettingsChanged(object sender, CellSettingsChangedEventArgs e)
+		private void cellSettingsChanged(object sender, ViewSettingsChangedEventArgs e)
 		{
-			OnVisualInvalidated(e.ForceUpdate);
+			RaiseChanged(e.ChangeType);
 		}
 		/// <summary>
 		/// Each property is set to its "unset" marker (-1, Unspecified or null), so its getter
@@ -71,7 +71,7 @@ namespace IxvoTran.Scheduling
 		internal void ResetToDefault()
 		{
 			this.ContentsMargin = -1;
-			this.CellSettings.ResetToDefault();
+			this.CellSettings.Localize();
 			this.CellSpacing = -1;
 			this.CellUnits = TimeUnit.Unspecified;
 			this.EnableMilestoneMode = State.Unspecified;
@@ -139,8 +139,8 @@ namespace IxvoTran.Scheduling
 				style = value;
 				// The new style falls back to the calendar's launch defaults only when a calendar
 				// is present. Without a calendar it stands alone.
-				if (this.Calendar != null)
-					style.SetCascadeStyle(Calendar.LaunchInfo.ListViewSettings.Style);
+				if (this.Owner != null)
+					style.SetCascadeStyle(Owner.ThemeInternal().ListViewSettings.Style);
 
 				// Subscribing after the cascade is set keeps the SetCascadeStyle call from raising
 				// a change through this handler before the assignment is complete.
@@ -172,8 +172,8 @@ namespace IxvoTran.Scheduling
 
 				groupHeaderStyle.SetCascadeStyle(null);
 				groupHeaderStyle = value;
-				if (this.Calendar != null)
-					groupHeaderStyle.SetCascadeStyle(Calendar.LaunchInfo.ListViewSettings.GroupHeaderStyle);
+				if (this.Owner != null)
+					groupHeaderStyle.SetCascadeStyle(Owner.ThemeInternal().ListViewSettings.GroupHeaderStyle);
 
 				groupHeaderStyle.Changed += new EventHandler(styleChanged);
 				OnVisualInvalidated(InvalidationType.Layout);
@@ -198,7 +198,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (cellUnits != TimeUnit.Unspecified) return cellUnits;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.CellUnits;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.CellUnits;
 				return TimeUnit.Day;
 			}
 			set
@@ -220,7 +220,7 @@ namespace IxvoTran.Scheduling
 			{
 				// -1 means unset. With no calendar, 14 cells are shown.
 				if (numberCells != -1) return numberCells;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.NumberOfCells;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.NumberOfCells;
 				return 14;
 			}
 			set
@@ -248,7 +248,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (headerStyle != ListViewHeaderStyles.Unspecified) return headerStyle;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.HeaderStyle;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.HeaderStyle;
 				return ListViewHeaderStyles.SubheaderPerCell | ListViewHeaderStyles.Title;
 			}
 			set
@@ -268,7 +268,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (headerSize != -1) return headerSize;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.HeaderSize;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.HeaderSize;
 				return 80;
 			}
 			set
@@ -295,7 +295,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (mainHeaderSize != -1) return mainHeaderSize;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.MainHeaderSize;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.MainHeaderSize;
 				return 80;
 			}
 			set
@@ -322,7 +322,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (footerSize != -1) return footerSize;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.FooterSize;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.FooterSize;
 				return 80;
 			}
 			set
@@ -350,7 +350,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (subHeaderSize != -1) return subHeaderSize;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.SubHeaderSize;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.SubHeaderSize;
 				return 32;
 			}
 			set
@@ -377,7 +377,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (contentsMargin != -1) return contentsMargin;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.ContentsMargin;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.ContentsMargin;
 				return 1;
 			}
 			set
@@ -413,7 +413,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (orientation != IxvoTran.Scheduling.Orientation.Unspecified) return orientation;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.Orientation;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.Orientation;
 				return Orientation.Vertical;
 			}
 			set
@@ -463,7 +463,7 @@ namespace IxvoTran.Scheduling
 				// forcing no fill. The result can still be null when no calendar or launch brush
 				// exists.
 				if (oddWeeksBrush != null) return oddWeeksBrush;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.OddWeeksBrush;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.OddWeeksBrush;
 				return null;
 			}
 			set
@@ -486,7 +486,7 @@ namespace IxvoTran.Scheduling
 			{
 				// null reverts to the launch brush. The result may still be null.
 				if (evenWeeksBrush != null) return evenWeeksBrush;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.EvenWeeksBrush;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.EvenWeeksBrush;
 				return null;
 			}
 			set
@@ -506,7 +506,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (cellSpacing != -1) return cellSpacing;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.CellSpacing;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.CellSpacing;
 				return 1;
 			}
 			set
@@ -538,7 +538,7 @@ namespace IxvoTran.Scheduling
 			{
 				// null means unset. With no calendar, "t" is used.
 				if (titleFormat != null) return titleFormat;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.TitleFormat;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.TitleFormat;
 				return "t";
 			}
 			set
@@ -571,7 +571,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (subTitleFormat != null) return subTitleFormat;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.SubTitleFormat;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.SubTitleFormat;
 				return "HH.mm.ss.fff";
 			}
 			set
@@ -603,7 +603,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (mainHeaderFormat != null) return mainHeaderFormat;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.MainHeaderFormat;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.MainHeaderFormat;
 				return "D";
 			}
 			set
@@ -635,7 +635,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (footerFormat != null) return footerFormat;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.FooterFormat;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.FooterFormat;
 				return "";
 			}
 			set
@@ -663,7 +663,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (rotateHeaderTexts != State.Unspecified) return rotateHeaderTexts;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.RotateHeaderTexts;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.RotateHeaderTexts;
 				return State.Enabled;
 			}
 			set
@@ -683,7 +683,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (rotateGroupHeaderTexts != State.Unspecified) return rotateGroupHeaderTexts;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.RotateGroupHeaderTexts;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.RotateGroupHeaderTexts;
 				return State.Enabled;
 			}
 			set
@@ -703,7 +703,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (columnsPerWeek != -1) return columnsPerWeek;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.VisibleColumns;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.VisibleColumns;
 				return 1;
 			}
 			set
@@ -725,7 +725,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (showGroupHeader != State.Unspecified) return showGroupHeader;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.ShowGroupHeader;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.ShowGroupHeader;
 				return State.Disabled;
 			}
 			set
@@ -745,7 +745,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (groupHeaderSize != -1) return groupHeaderSize;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.GroupHeaderSize;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.GroupHeaderSize;
 				return 0;
 			}
 			set
@@ -767,7 +767,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (enableSnapping != State.Unspecified) return enableSnapping;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.EnableSnapping;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.EnableSnapping;
 				return State.Enabled;
 			}
 			set
@@ -798,7 +798,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (freeDrag != State.Unspecified) return freeDrag;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.FreeDrag;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.FreeDrag;
 				return State.Disabled;
 			}
 			set
@@ -818,7 +818,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (virtualItemSpace != State.Unspecified) return virtualItemSpace;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.EnableVirtualItemSpace;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.EnableVirtualItemSpace;
 				return State.Disabled;
 			}
 			set
@@ -838,7 +838,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (totalLaneCount != -1) return totalLaneCount;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.TotalLaneCount;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.TotalLaneCount;
 				return 0;
 			}
 			set
@@ -860,7 +860,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (showNavigationButtons != State.Unspecified) return showNavigationButtons;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.ShowNavigationButtons;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.ShowNavigationButtons;
 				return State.Disabled;
 			}
 			set
@@ -880,7 +880,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (scrollStep != -1) return scrollStep;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.ScrollStep;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.ScrollStep;
 				return 1;
 			}
 			set
@@ -909,7 +909,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (subHeaderDivisions != -1) return subHeaderDivisions;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.SubHeaderDivisions;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.SubHeaderDivisions;
 				return 1;
 			}
 			set
@@ -936,7 +936,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (snapUnit != TimeUnit.Unspecified) return snapUnit;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.SnapUnit;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.SnapUnit;
 				return TimeUnit.Second;
 			}
 			set
@@ -957,7 +957,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				if (milestoneMode != State.Unspecified) return milestoneMode;
-				if (Calendar != null) return Calendar.LaunchInfo.ListViewSettings.EnableMilestoneMode;
+				if (Owner != null) return Owner.ThemeInternal().ListViewSettings.EnableMilestoneMode;
 				return State.Disabled;
 			}
 			set

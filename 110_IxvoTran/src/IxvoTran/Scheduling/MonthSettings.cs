@@ -54,12 +54,12 @@ namespace IxvoTran.Scheduling
         /// Creates month view settings for the specified calendar.
         /// </summary>
         internal MonthSettings(Calendar owner)
-            : base(Owner)
+            : base(owner)
         {
             // Day cell changes are forwarded through DayType_Changed with the elements the cell
             // settings report, so only those parts are refreshed.
-            daySettings = new CellSettings(Owner, 0);
-            daySettings.typeChanged += DayType_Changed;
+            daySettings = new CellSettings(Owner, SettingsSet.Day);
+            daySettings.Changed += DayType_Changed;
 
             headerStyle = MonthHeaderStyles.Unspecified;
             showDayOfWeek = State.Unspecified;
@@ -77,15 +77,15 @@ namespace IxvoTran.Scheduling
             {
                 // Each style cascades from the matching style in the owner's layout, so properties
                 // left unset here resolve from there.
-                style = new Style(Owner.Layout.MonthSettings.Style);
+                style = new Style(Owner.ThemeInternal().MonthSettings.Style);
                 style.Changed += new EventHandler(Style_Changed);
 
-                paddingDaysStyle = new Style(Owner.Layout.MonthSettings.PaddingDaysStyle);
+                paddingDaysStyle = new Style(Owner.ThemeInternal().MonthSettings.PaddingDaysStyle);
                 paddingDaysStyle.Changed += new EventHandler(Style_Changed);
 
                 // When the layout object changes, the cascade parents must be re-pointed.
                 // Otherwise the styles would keep resolving against the previous layout's styles.
-                Owner.LayoutChanged += OwnerLayoutChanged;
+                Owner.ThemeChanged += OwnerLayoutChanged;
             }
         }
 
@@ -100,14 +100,14 @@ namespace IxvoTran.Scheduling
             // if owner becomes null.
             if (Owner != null)
             {
-                style.SetCascadeStyle(Owner.Layout.MonthSettings.Style);
-                paddingDaysStyle.SetCascadeStyle(Owner.Layout.MonthSettings.PaddingDaysStyle);
+                style.SetCascadeStyle(Owner.ThemeInternal().MonthSettings.Style);
+                paddingDaysStyle.SetCascadeStyle(Owner.ThemeInternal().MonthSettings.PaddingDaysStyle);
             }
         }
 
-        private void DayType_Changed(object sender, RangeEventArgs e)
+        private void DayType_Changed(object sender, ViewSettingsChangedEventArgs e)
         {
-            OnPropertyChanged(e.Elements);
+            RaiseChanged(e.ChangeType);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace IxvoTran.Scheduling
             // only for values that differed.
             ContentsMargin = -1;
             DayOfWeekFormat = DayOfWeekFormat.Unspecified;
-            daySettings.Reset();
+            daySettings.Localize();
             DaySpacing = -1;
             HeaderSpacing = -2;
             HeaderStyle = MonthHeaderStyles.Unspecified;
@@ -175,7 +175,7 @@ namespace IxvoTran.Scheduling
                 style.SetCascadeStyle(null);
                 style = value;
                 if (Owner != null)
-                    style.SetCascadeStyle(Owner.Layout.MonthSettings.Style);
+                    style.SetCascadeStyle(Owner.ThemeInternal().MonthSettings.Style);
                 style.Changed += new EventHandler(Style_Changed);
 
                 // A new style is treated as a layout change, while a new padding-day style below
@@ -203,7 +203,7 @@ namespace IxvoTran.Scheduling
                 paddingDaysStyle.SetCascadeStyle(null);
                 paddingDaysStyle = value;
                 if (Owner != null)
-                    paddingDaysStyle.SetCascadeStyle(Owner.Layout.MonthSettings.PaddingDaysStyle);
+                    paddingDaysStyle.SetCascadeStyle(Owner.ThemeInternal().MonthSettings.PaddingDaysStyle);
                 paddingDaysStyle.Changed += new EventHandler(Style_Changed);
 
                 OnPropertyChanged(ViewElements.Cells);
@@ -224,7 +224,7 @@ namespace IxvoTran.Scheduling
                     return headerStyle;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.HeaderStyle;
+                    return Owner.ThemeInternal().MonthSettings.HeaderStyle;
 
                 return MonthHeaderStyles.Title | MonthHeaderStyles.MonthButtons;
             }
@@ -249,7 +249,7 @@ namespace IxvoTran.Scheduling
                     return showDayOfWeek;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.ShowDayOfWeek;
+                    return Owner.ThemeInternal().MonthSettings.ShowDayOfWeek;
 
                 return State.Enabled;
             }
@@ -274,7 +274,7 @@ namespace IxvoTran.Scheduling
                     return weekHeaderAlignment;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.WeekHeaderAlignment;
+                    return Owner.ThemeInternal().MonthSettings.WeekHeaderAlignment;
 
                 return Alignment.None;
             }
@@ -299,7 +299,7 @@ namespace IxvoTran.Scheduling
                     return showPaddingDays;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.ShowPaddingDays;
+                    return Owner.ThemeInternal().MonthSettings.ShowPaddingDays;
 
                 return State.Enabled;
             }
@@ -324,7 +324,7 @@ namespace IxvoTran.Scheduling
                     return daySpacing;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.DaySpacing;
+                    return Owner.ThemeInternal().MonthSettings.DaySpacing;
 
                 return 1;
             }
@@ -358,7 +358,7 @@ namespace IxvoTran.Scheduling
                     return contentsMargin;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.ContentsMargin;
+                    return Owner.ThemeInternal().MonthSettings.ContentsMargin;
 
                 return 0;
             }
@@ -390,7 +390,7 @@ namespace IxvoTran.Scheduling
                     return margin;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.Margin;
+                    return Owner.ThemeInternal().MonthSettings.Margin;
 
                 return 1;
             }
@@ -422,7 +422,7 @@ namespace IxvoTran.Scheduling
                     return headerSpacing;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.HeaderSpacing;
+                    return Owner.ThemeInternal().MonthSettings.HeaderSpacing;
 
                 return 0;
             }
@@ -456,7 +456,7 @@ namespace IxvoTran.Scheduling
                     return mainHeaderHeight;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.MainHeaderHeight;
+                    return Owner.ThemeInternal().MonthSettings.MainHeaderHeight;
 
                 return 30;
             }
@@ -488,7 +488,7 @@ namespace IxvoTran.Scheduling
                     return subHeaderHeight;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.SubHeaderHeight;
+                    return Owner.ThemeInternal().MonthSettings.SubHeaderHeight;
 
                 return 16;
             }
@@ -520,7 +520,7 @@ namespace IxvoTran.Scheduling
                     return weekNumbersHeaderWidth;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.WeekNumbersHeaderWidth;
+                    return Owner.ThemeInternal().MonthSettings.WeekNumbersHeaderWidth;
 
                 return 0;
             }
@@ -552,7 +552,7 @@ namespace IxvoTran.Scheduling
                     return titleFormat;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.TitleFormat;
+                    return Owner.ThemeInternal().MonthSettings.TitleFormat;
 
                 return "{0} {1}";
             }
@@ -586,7 +586,7 @@ namespace IxvoTran.Scheduling
                     return dayOfWeekFormat;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.DayOfWeekFormat;
+                    return Owner.ThemeInternal().MonthSettings.DayOfWeekFormat;
 
                 return DayOfWeekFormat.Abbreviated;
             }
@@ -611,7 +611,7 @@ namespace IxvoTran.Scheduling
                     return weekHeaderFormat;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.WeekHeaderFormat;
+                    return Owner.ThemeInternal().MonthSettings.WeekHeaderFormat;
 
                 return "{0}";
             }
@@ -636,7 +636,7 @@ namespace IxvoTran.Scheduling
                     return rotateWeekHeaderTexts;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.RotateWeekHeaderTexts;
+                    return Owner.ThemeInternal().MonthSettings.RotateWeekHeaderTexts;
 
                 return State.Disabled;
             }
@@ -661,7 +661,7 @@ namespace IxvoTran.Scheduling
                     return leadingWeekCount;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.LeadingWeekCount;
+                    return Owner.ThemeInternal().MonthSettings.LeadingWeekCount;
 
                 return 0;
             }
@@ -695,7 +695,7 @@ namespace IxvoTran.Scheduling
                     return trailingWeekCount;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.TrailingWeekCount;
+                    return Owner.ThemeInternal().MonthSettings.TrailingWeekCount;
 
                 return 0;
             }
@@ -729,7 +729,7 @@ namespace IxvoTran.Scheduling
                     return hideTrailingWeeks;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.HideTrailingWeeks;
+                    return Owner.ThemeInternal().MonthSettings.HideTrailingWeeks;
 
                 return State.Disabled;
             }
@@ -754,7 +754,7 @@ namespace IxvoTran.Scheduling
                     return showPaddingItems;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.ShowPaddingItems;
+                    return Owner.ThemeInternal().MonthSettings.ShowPaddingItems;
 
                 return State.Disabled;
             }
@@ -779,7 +779,7 @@ namespace IxvoTran.Scheduling
                     return filterWeekends;
 
                 if (Owner != null)
-                    return Owner.Layout.MonthSettings.FilterWeekends;
+                    return Owner.ThemeInternal().MonthSettings.FilterWeekends;
 
                 return State.Disabled;
             }

@@ -163,6 +163,13 @@ namespace IxvoTran.Scheduling
         /// Each resource is placed in its own lane and its items are displayed only inside that lane.
         /// </summary>
         Lanes = 1,
+#if XAMARIN
+
+        /// <summary>
+        /// Items are displayed as in the timetable view (the Xamarin.Forms resource view's header is always shown).
+        /// </summary>
+        Timetable = 2,
+#endif
     }
 
     /// <summary>

@@ -7,7 +7,12 @@ namespace IxvoTran.Scheduling
     /// Provides storage for resources.
     /// </summary>
     [DebuggerDisplay("Count = {Count}")]
+#if XAMARIN
+    // The Xamarin.Forms Calendar listens to it as to System's observable collection.
+    public sealed class ResourceCollection<TResource> : System.Collections.ObjectModel.ObservableCollection<TResource>
+#else
     public sealed class ResourceCollection<TResource> : ObservableCollection<TResource>
+#endif
         where TResource : Resource
     {
         /// <summary>

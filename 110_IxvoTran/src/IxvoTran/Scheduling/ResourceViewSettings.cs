@@ -64,10 +64,10 @@ namespace IxvoTran.Scheduling {
             // Styles copy the current theme's styles, and ThemeChanged re-cascades them later.
             // Without a calendar there is no theme, and the plain styles are never re-cascaded.
             if (Owner != null) {
-                style = new Style(Owner.GetRuntimeTheme().ResourceViewSettings.Style);
+                style = new Style(Owner.ThemeInternal().ResourceViewSettings.Style);
                 style.Changed += OnStyleChanged;
 
-                weekendStyle = new Style(Owner.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
+                weekendStyle = new Style(Owner.ThemeInternal().ResourceViewSettings.WeekendStyle);
                 weekendStyle.Changed += OnStyleChanged;
 
                 Owner.ThemeChanged += OnCalendarThemeChanged;
@@ -125,9 +125,9 @@ namespace IxvoTran.Scheduling {
             style.Reset();
             weekendStyle.Reset();
 
-            bottomTimeline.Defaults();
-            middleTimeline.Defaults();
-            topTimeline.Defaults();
+            bottomTimeline.Reset();
+            middleTimeline.Reset();
+            topTimeline.Reset();
 
             // Passing null clears the cached GeneralFormat, so the next RowTitleFormatBuffer read
             // rebuilds it from the theme or from "t".
@@ -158,8 +158,8 @@ namespace IxvoTran.Scheduling {
         /// </summary>
         private void OnCalendarThemeChanged(object sender, EventArgs e) {
             if (Owner != null) {
-                style.SetCascadeStyle(Owner.GetRuntimeTheme().ResourceViewSettings.Style);
-                weekendStyle.SetCascadeStyle(Owner.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
+                style.SetCascadeStyle(Owner.ThemeInternal().ResourceViewSettings.Style);
+                weekendStyle.SetCascadeStyle(Owner.ThemeInternal().ResourceViewSettings.WeekendStyle);
                 generalFormat = null;
             }
         }
@@ -181,7 +181,7 @@ namespace IxvoTran.Scheduling {
                 style.SetCascadeStyle(null);
                 style = value;
                 if (Owner != null) {
-                    style.SetCascadeStyle(Owner.GetRuntimeTheme().ResourceViewSettings.Style);
+                    style.SetCascadeStyle(Owner.ThemeInternal().ResourceViewSettings.Style);
                 }
                 style.Changed += OnStyleChanged;
 
@@ -205,7 +205,7 @@ namespace IxvoTran.Scheduling {
                 weekendStyle.SetCascadeStyle(null);
                 weekendStyle = value;
                 if (Owner != null) {
-                    weekendStyle.SetCascadeStyle(Owner.GetRuntimeTheme().ResourceViewSettings.WeekendStyle);
+                    weekendStyle.SetCascadeStyle(Owner.ThemeInternal().ResourceViewSettings.WeekendStyle);
                 }
                 weekendStyle.Changed += OnStyleChanged;
 
@@ -217,7 +217,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (viewStyle != ResourceViewStyle.Unspecified) return viewStyle;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.ViewStyle;
+                    return Owner.ThemeInternal().ResourceViewSettings.ViewStyle;
                 return ResourceViewStyle.General;
             }
             set {
@@ -235,7 +235,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (timelines != -1) return timelines;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.Timelines;
+                    return Owner.ThemeInternal().ResourceViewSettings.Timelines;
                 return 2;
             }
             set {
@@ -256,7 +256,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (timelineScale != -1) return timelineScale;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.TimelineScale;
+                    return Owner.ThemeInternal().ResourceViewSettings.TimelineScale;
                 return 100;
             }
             set {
@@ -295,7 +295,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (scrollStep.Ticks != -1) return scrollStep;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.ScrollStep;
+                    return Owner.ThemeInternal().ResourceViewSettings.ScrollStep;
                 return TimeSpan.FromDays(1);
             }
             set {
@@ -340,7 +340,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (headerSpacing != -2) return headerSpacing;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.HeaderSpacing;
+                    return Owner.ThemeInternal().ResourceViewSettings.HeaderSpacing;
                 return -1;
             }
             set {
@@ -362,7 +362,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (laneSize != -1) return laneSize;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.LaneSize;
+                    return Owner.ThemeInternal().ResourceViewSettings.LaneSize;
                 return 26;
             }
             set {
@@ -383,7 +383,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (groupRowHeader != State.Unspecified) return groupRowHeader;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.GroupRowHeader;
+                    return Owner.ThemeInternal().ResourceViewSettings.GroupRowHeader;
                 return State.Enabled;
             }
             set {
@@ -410,7 +410,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (rowHeaderSize != -1) return rowHeaderSize;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.RowHeaderSize;
+                    return Owner.ThemeInternal().ResourceViewSettings.RowHeaderSize;
                 return 100;
             }
             set {
@@ -426,7 +426,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (expandableRows != State.Unspecified) return expandableRows;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.ExpandableRows;
+                    return Owner.ThemeInternal().ResourceViewSettings.ExpandableRows;
                 return State.Enabled;
             }
             set {
@@ -453,7 +453,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (gridStyle != LineStyle.Unspecified) return gridStyle;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.GridStyle;
+                    return Owner.ThemeInternal().ResourceViewSettings.GridStyle;
                 return LineStyle.Dotted;
             }
             set {
@@ -469,7 +469,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (innerGridStyle != LineStyle.Unspecified) return innerGridStyle;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.InnerGridStyle;
+                    return Owner.ThemeInternal().ResourceViewSettings.InnerGridStyle;
                 return LineStyle.Dotted;
             }
             set {
@@ -485,7 +485,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (resourceLengthMethod != ResourceLengthMethod.Unspecified) return resourceLengthMethod;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.ResourceLengthMethod;
+                    return Owner.ThemeInternal().ResourceViewSettings.ResourceLengthMethod;
                 return ResourceLengthMethod.Exact;
             }
             set {
@@ -501,7 +501,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (minResourceLength != -1) return minResourceLength;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.MinResourceLength;
+                    return Owner.ThemeInternal().ResourceViewSettings.MinResourceLength;
                 return 50;
             }
             set {
@@ -522,7 +522,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (visibleRows != -1) return visibleRows;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.VisibleRows;
+                    return Owner.ThemeInternal().ResourceViewSettings.VisibleRows;
                 return 1;
             }
             set {
@@ -543,7 +543,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (minRowSize != -1) return minRowSize;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.MinRowSize;
+                    return Owner.ThemeInternal().ResourceViewSettings.MinRowSize;
                 return 20;
             }
             set {
@@ -564,7 +564,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (minItemSize != -1) return minItemSize;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.MinItemSize;
+                    return Owner.ThemeInternal().ResourceViewSettings.MinItemSize;
                 return 15;
             }
             set {
@@ -585,7 +585,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (maxItemSize != -1) return maxItemSize;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.MaxItemSize;
+                    return Owner.ThemeInternal().ResourceViewSettings.MaxItemSize;
                 return 15;
             }
             set {
@@ -605,7 +605,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (snapUnit != TimeUnit.Unspecified) return snapUnit;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.SnapUnit;
+                    return Owner.ThemeInternal().ResourceViewSettings.SnapUnit;
                 return TimeUnit.Day;
             }
             set {
@@ -621,7 +621,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (snapUnitCount != -1) return snapUnitCount;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.SnapUnitCount;
+                    return Owner.ThemeInternal().ResourceViewSettings.SnapUnitCount;
                 return 1;
             }
             set {
@@ -642,7 +642,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (snapToItems != State.Unspecified) return snapToItems;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.SnapToItems;
+                    return Owner.ThemeInternal().ResourceViewSettings.SnapToItems;
                 return State.Disabled;
             }
             set {
@@ -658,7 +658,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (snapToItemsThreshold.Ticks != -1) return snapToItemsThreshold;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.SnapToItemsThreshold;
+                    return Owner.ThemeInternal().ResourceViewSettings.SnapToItemsThreshold;
                 return TimeSpan.FromMinutes(5);
             }
             set {
@@ -680,7 +680,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (showSubTicks != State.Unspecified) return showSubTicks;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.ShowSubTicks;
+                    return Owner.ThemeInternal().ResourceViewSettings.ShowSubTicks;
                 return State.Disabled;
             }
             set {
@@ -696,7 +696,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (subTickSize != -1) return subTickSize;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.SubTickSize;
+                    return Owner.ThemeInternal().ResourceViewSettings.SubTickSize;
                 return 4;
             }
             set {
@@ -716,7 +716,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (showResourceDuration != State.Unspecified) return showResourceDuration;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.ShowResourceDuration;
+                    return Owner.ThemeInternal().ResourceViewSettings.ShowResourceDuration;
                 return State.Enabled;
             }
             set {
@@ -732,7 +732,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (resourceResizeMethod != ResourceResizeMethod.Unspecified) return resourceResizeMethod;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.ResourceResizeMethod;
+                    return Owner.ThemeInternal().ResourceViewSettings.ResourceResizeMethod;
                 return ResourceResizeMethod.ItemBounds;
             }
             set {
@@ -747,7 +747,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (showPaddingDates != State.Unspecified) return showPaddingDates;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.ShowPaddingDates;
+                    return Owner.ThemeInternal().ResourceViewSettings.ShowPaddingDates;
                 return State.Enabled;
             }
             set {
@@ -858,7 +858,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (enableRowTitleFormat != State.Unspecified) return enableRowTitleFormat;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.EnableRowTitleFormat;
+                    return Owner.ThemeInternal().ResourceViewSettings.EnableRowTitleFormat;
                 return State.Disabled;
             }
             set {
@@ -874,7 +874,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (enableCollisions != State.Unspecified) return enableCollisions;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.EnableCollisions;
+                    return Owner.ThemeInternal().ResourceViewSettings.EnableCollisions;
                 return State.Enabled;
             }
             set {
@@ -890,7 +890,7 @@ namespace IxvoTran.Scheduling {
             get {
                 if (rowTitleFormat != null) return rowTitleFormat;
                 if (Owner != null)
-                    return Owner.GetRuntimeTheme().ResourceViewSettings.RowTitleFormat;
+                    return Owner.ThemeInternal().ResourceViewSettings.RowTitleFormat;
                 return "t";
             }
             // The parsed GeneralFormat is rebuilt on every change so RowTitleFormatBuffer never

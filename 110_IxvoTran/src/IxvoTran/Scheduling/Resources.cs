@@ -22,6 +22,56 @@ namespace IxvoTran.Scheduling {
         public const string sw = "ExArrayLength";
         
         public const string sx = "ExBadType";
+
+        // The error messages under the names the settings and the Calendar read them by.
+        internal static string ExBelowLowBound => ta(ss);
+
+        internal static string ExAboveHighBound => ta(st);
+
+        internal static string ExOutOfRange => ta(su);
+
+        internal static string ExNullArgument => ta(sv);
+
+        internal static string ExBadType => ta(sx);
+
+        // Parameter and property names the messages and change notifications name.
+        internal const string ParamValue = "value";
+
+        internal const string PropButtonOffset = "ButtonOffset";
+
+        internal const string PropButtonSize = "ButtonSize";
+
+        internal const string PropMenuSize = "MenuSize";
+
+        internal const string PropCulture = "Culture";
+
+        internal const string PropSchedule = "Schedule";
+
+        internal const string PropContactNameFormat = "ContactNameFormat";
+
+        internal const string PropInteractiveType = "InteractiveItemType";
+
+        internal const string stParamStyle = "Style";
+
+        internal const string stParamNumCells = "NumberOfCells";
+
+        internal const string stParamSize = "Size";
+
+        internal const string stParamMainHeaderSize = "MainHeaderSize";
+
+        internal const string stParamSubHeaderSize = "SubHeaderSize";
+
+        internal const string stParamMargin = "Margin";
+
+        internal const string stParamSpacing = "Spacing";
+
+        internal const string stParamStep = "Step";
+
+        internal const string stParamDivisions = "Divisions";
+
+        internal const string ExCustomTheme = "ThemeType.Custom cannot be set; a custom theme is applied through ApplyTheme.";
+
+
         
         /// <summary>
         /// Set once by ResourceManager and never cleared, so after the first access it is shared by

@@ -66,12 +66,12 @@ namespace IxvoTran.Scheduling
         // The style is built from the shared per-view style so that unset style values cascade to
         // it.
         this.style = new Style(
-          calendar.GetAppForms().ResourceViewSettings.FindOrCreate(view).Style);
+          calendar.ThemeInternal().ResourceViewSettings.GetTimelineSettings(view).Style);
 
         // Both handlers stay attached for the object's lifetime. The calendar subscription keeps
         // this instance reachable from the calendar.
         this.style.Changed += OnStyle;
-        calendar.ResourceStylesChanged += OnCalendar;
+        calendar.ThemeChanged += OnCalendar;
       }
     }
 
@@ -118,7 +118,7 @@ namespace IxvoTran.Scheduling
       if (calendar is not null)
       {
         style.SetCascadeStyle(
-          calendar.GetAppForms().ResourceViewSettings.FindOrCreate(view).Style);
+          calendar.ThemeInternal().ResourceViewSettings.GetTimelineSettings(view).Style);
       }
     }
 
@@ -158,7 +158,7 @@ namespace IxvoTran.Scheduling
         // constructor's style.
         if (calendar is not null)
           style.SetCascadeStyle(
-            calendar.GetAppForms().ResourceViewSettings.FindOrCreate(view).Style);
+            calendar.ThemeInternal().ResourceViewSettings.GetTimelineSettings(view).Style);
 
         style.Changed += OnStyle;
 
@@ -198,8 +198,8 @@ namespace IxvoTran.Scheduling
         if (this.unit != TimeUnit.Unspecified)
           return this.unit;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().ResourceViewSettings.
-            FindOrCreate(this.view).Unit;
+          return this.calendar.ThemeInternal().ResourceViewSettings.
+            GetTimelineSettings(this.view).Unit;
 
         return TimeUnit.Day;
       }
@@ -247,8 +247,8 @@ namespace IxvoTran.Scheduling
         if (this.unitCount != -1)
           return this.unitCount;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().ResourceViewSettings.
-            FindOrCreate(this.view).UnitCount;
+          return this.calendar.ThemeInternal().ResourceViewSettings.
+            GetTimelineSettings(this.view).UnitCount;
 
         return 1;
       }
@@ -280,8 +280,8 @@ namespace IxvoTran.Scheduling
         if (this.format is not null)
           return format;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().ResourceViewSettings.
-            FindOrCreate(this.view).Format;
+          return this.calendar.ThemeInternal().ResourceViewSettings.
+            GetTimelineSettings(this.view).Format;
 
         // The default label shows abbreviated day name and day number, such as "Mon 3".
         return "ddd d";
@@ -321,8 +321,8 @@ namespace IxvoTran.Scheduling
         if (this.size != -1)
           return size;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().ResourceViewSettings.
-            FindOrCreate(this.view).Size;
+          return this.calendar.ThemeInternal().ResourceViewSettings.
+            GetTimelineSettings(this.view).Size;
 
         // The default cell is 24 units, which is 0.25 inch at 96 units per inch.
         return 24;
@@ -367,8 +367,8 @@ namespace IxvoTran.Scheduling
         if (this.showTicks != State.Unspecified)
           return this.showTicks;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().ResourceViewSettings.
-            FindOrCreate(this.view).ShowTicks;
+          return this.calendar.ThemeInternal().ResourceViewSettings.
+            GetTimelineSettings(this.view).ShowTicks;
 
         return State.Enabled;
       }
@@ -398,8 +398,8 @@ namespace IxvoTran.Scheduling
         if (this.tickSize != -1)
           return this.tickSize;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().ResourceViewSettings.
-            FindOrCreate(this.view).TickSize;
+          return this.calendar.ThemeInternal().ResourceViewSettings.
+            GetTimelineSettings(this.view).TickSize;
 
         // The default of 7 stays below half of the default Size of 24, which is 12, as the remarks
         // require.
@@ -432,8 +432,8 @@ namespace IxvoTran.Scheduling
         if (this.spanTexts != State.Unspecified)
           return this.spanTexts;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().ResourceViewSettings.
-            FindOrCreate(this.view).SpanTexts;
+          return this.calendar.ThemeInternal().ResourceViewSettings.
+            GetTimelineSettings(this.view).SpanTexts;
 
         return State.Disabled; 
       }
@@ -458,8 +458,8 @@ namespace IxvoTran.Scheduling
         if (this.spanCellCount != -1)
           return this.spanCellCount;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().ResourceViewSettings.
-            FindOrCreate(this.view).SpanCellCount;
+          return this.calendar.ThemeInternal().ResourceViewSettings.
+            GetTimelineSettings(this.view).SpanCellCount;
 
         // With the default of 0 cells, nothing is covered by the root span unless a value is set.
         return 0;
@@ -491,7 +491,7 @@ namespace IxvoTran.Scheduling
         // Current-time settings fall back to the calendar's TimetableSettings instead of the
         // per-view resource settings that the other properties use.
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().TimetableSettings.ShowCurrentTime;
+          return this.calendar.ThemeInternal().TimetableSettings.ShowCurrentTime;
 
         return State.Disabled;
       }
@@ -518,7 +518,7 @@ namespace IxvoTran.Scheduling
         if (!this.nowColor.Equals(Colors.Empty))
           return this.nowColor;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().TimetableSettings.NowColor;
+          return this.calendar.ThemeInternal().TimetableSettings.NowColor;
         return Color.Orange;
       }
       set
@@ -545,7 +545,7 @@ namespace IxvoTran.Scheduling
         if (!this.nowFillColor.Equals(Colors.Empty))
           return this.nowFillColor;
         if (this.calendar is not null)
-          return this.calendar.GetAppForms().TimetableSettings.NowFillColor;
+          return this.calendar.ThemeInternal().TimetableSettings.NowFillColor;
         return Color.Orange;
       }
       set

@@ -76,22 +76,22 @@ namespace IxvoTran.Scheduling
 			if (null != Owner)
 			{
 				dates = new DateCollection();
-				dates.Changed += OnDatesChanged;
+				dates.DatesCollPropChanged += OnDatesChanged;
 
 				// Each local style cascades to the matching style of the owner's resolved theme.
 				// Any property left unset on the local style is then read from the theme.
-				style = new Style(Owner.GetResolvedStyle().TimetableSettings.Style);
+				style = new Style(Owner.ThemeInternal().TimetableSettings.Style);
 				style.Changed += OnStyleChanged;
-				cellStyle = new Style(Owner.GetResolvedStyle().TimetableSettings.CellStyle);
+				cellStyle = new Style(Owner.ThemeInternal().TimetableSettings.CellStyle);
 				cellStyle.Changed += OnStyleChanged;
-				workTimeCellStyle = new Style(Owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
+				workTimeCellStyle = new Style(Owner.ThemeInternal().TimetableSettings.WorkTimeCellStyle);
 				workTimeCellStyle.Changed += OnStyleChanged;
-				timelineStyle = new Style(Owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
+				timelineStyle = new Style(Owner.ThemeInternal().TimetableSettings.TimelineStyle);
 				timelineStyle.Changed += OnStyleChanged;
 
 				// When the calendar's style changes, the cascade parents are re-pointed by
 				// OnOwnerChanged. The local styles keep their own overrides.
-				Owner.StyleChanged += OnOwnerChanged;
+				Owner.ThemeChanged += OnOwnerChanged;
 			}
 			else
 			{
@@ -126,10 +126,10 @@ namespace IxvoTran.Scheduling
 		{
 			if (null != Owner)
 			{
-				style.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.Style);
-				cellStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.CellStyle);
-				workTimeCellStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
-				timelineStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
+				style.SetCascadeStyle(Owner.ThemeInternal().TimetableSettings.Style);
+				cellStyle.SetCascadeStyle(Owner.ThemeInternal().TimetableSettings.CellStyle);
+				workTimeCellStyle.SetCascadeStyle(Owner.ThemeInternal().TimetableSettings.WorkTimeCellStyle);
+				timelineStyle.SetCascadeStyle(Owner.ThemeInternal().TimetableSettings.TimelineStyle);
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace IxvoTran.Scheduling
 				// The new style joins the owner's theme cascade in the same way as the one built
 				// in the constructor.
 				if (null != Owner)
-					style.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.Style);
+					style.SetCascadeStyle(Owner.ThemeInternal().TimetableSettings.Style);
 
 				style.Changed += OnStyleChanged;
 
@@ -302,7 +302,7 @@ namespace IxvoTran.Scheduling
 				timelineStyle = value;
 
 				if (null != Owner)
-					timelineStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.TimelineStyle);
+					timelineStyle.SetCascadeStyle(Owner.ThemeInternal().TimetableSettings.TimelineStyle);
 
 				timelineStyle.Changed += OnStyleChanged;
 
@@ -334,7 +334,7 @@ namespace IxvoTran.Scheduling
 				cellStyle = value;
 
 				if (null != Owner)
-					cellStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.CellStyle);
+					cellStyle.SetCascadeStyle(Owner.ThemeInternal().TimetableSettings.CellStyle);
 
 				cellStyle.Changed += OnStyleChanged;
 
@@ -365,7 +365,7 @@ namespace IxvoTran.Scheduling
 				workTimeCellStyle = value;
 
 				if (null != Owner)
-					workTimeCellStyle.SetCascadeStyle(Owner.GetResolvedStyle().TimetableSettings.WorkTimeCellStyle);
+					workTimeCellStyle.SetCascadeStyle(Owner.ThemeInternal().TimetableSettings.WorkTimeCellStyle);
 
 				workTimeCellStyle.Changed += OnStyleChanged;
 
@@ -383,7 +383,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != timelineSize) ?
 					timelineSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.TimelineSize :
+						Owner.ThemeInternal().TimetableSettings.TimelineSize :
 						40;
 			}
 			set
@@ -421,7 +421,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != timelinePadding) ?
 					timelinePadding :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.TimelinePadding :
+						Owner.ThemeInternal().TimetableSettings.TimelinePadding :
 						10;
 			}
 			set
@@ -455,7 +455,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != mainHeaderSize) ?
 					mainHeaderSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.MainHeaderSize :
+						Owner.ThemeInternal().TimetableSettings.MainHeaderSize :
 						24;
 			}
 			set
@@ -489,7 +489,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != subHeaderSize) ?
 					subHeaderSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.SubHeaderSize :
+						Owner.ThemeInternal().TimetableSettings.SubHeaderSize :
 						0;
 			}
 			set
@@ -523,7 +523,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != cellSize) ?
 					cellSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.CellSize :
+						Owner.ThemeInternal().TimetableSettings.CellSize :
 						25;
 			}
 			set
@@ -561,7 +561,7 @@ namespace IxvoTran.Scheduling
 				return (null != dayHeaderBrush) ?
 					dayHeaderBrush :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.DayHeaderBrush :
+						Owner.ThemeInternal().TimetableSettings.DayHeaderBrush :
 						null;
 			}
 			set
@@ -585,7 +585,7 @@ namespace IxvoTran.Scheduling
 				return (null != infoHeaderBrush) ?
 					infoHeaderBrush :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.InfoHeaderBrush :
+						Owner.ThemeInternal().TimetableSettings.InfoHeaderBrush :
 						null;
 			}
 			set
@@ -610,7 +610,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != startTime) ?
 					startTime :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.StartTime :
+						Owner.ThemeInternal().TimetableSettings.StartTime :
 						0;
 			}
 			set
@@ -647,7 +647,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != endTime) ?
 					endTime :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.EndTime :
+						Owner.ThemeInternal().TimetableSettings.EndTime :
 						1440;
 			}
 			set
@@ -705,7 +705,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != cellTime.Ticks) ?
 					cellTime :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.CellTime :
+						Owner.ThemeInternal().TimetableSettings.CellTime :
 						TimeSpan.FromMinutes(30);
 			}
 			set
@@ -751,7 +751,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != workTimeStartHour) ?
 					workTimeStartHour :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.WorkTimeStartHour :
+						Owner.ThemeInternal().TimetableSettings.WorkTimeStartHour :
 						8;
 			}
 			set
@@ -787,7 +787,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != workTimeEndHour) ?
 					workTimeEndHour :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.WorkTimeEndHour :
+						Owner.ThemeInternal().TimetableSettings.WorkTimeEndHour :
 						17;
 			}
 			set
@@ -842,7 +842,7 @@ namespace IxvoTran.Scheduling
 				return (MinuteFormat.Unspecified != minuteFormat) ?
 					minuteFormat :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.MinuteFormat :
+						Owner.ThemeInternal().TimetableSettings.MinuteFormat :
 						MinuteFormat.LeadingZero;
 			}
 			set
@@ -866,7 +866,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showAM) ?
 					showAM :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowAM :
+						Owner.ThemeInternal().TimetableSettings.ShowAM :
 						State.Enabled;
 			}
 			set
@@ -896,7 +896,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != twelveHourFormat) ?
 					twelveHourFormat :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.TwelveHourFormat :
+						Owner.ThemeInternal().TimetableSettings.TwelveHourFormat :
 						State.Enabled;
 			}
 			set
@@ -921,7 +921,7 @@ namespace IxvoTran.Scheduling
 				return (null != hourFormat) ?
 					hourFormat :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.HourFormat :
+						Owner.ThemeInternal().TimetableSettings.HourFormat :
 						null;
 			}
 			set
@@ -960,7 +960,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showMinutesInHourHeaders) ?
 					showMinutesInHourHeaders :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowMinutesInHourHeaders :
+						Owner.ThemeInternal().TimetableSettings.ShowMinutesInHourHeaders :
 						State.Enabled;
 			}
 			set
@@ -984,7 +984,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showCurrentTime) ?
 					showCurrentTime :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowCurrentTime :
+						Owner.ThemeInternal().TimetableSettings.ShowCurrentTime :
 						State.Disabled;
 			}
 			set
@@ -1010,7 +1010,7 @@ namespace IxvoTran.Scheduling
 				return (nowColor != Drawing.Colors.Empty) ?
 					nowColor :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.NowColor :
+						Owner.ThemeInternal().TimetableSettings.NowColor :
 						Drawing.Colors.Orange;
 			}
 			set
@@ -1034,7 +1034,7 @@ namespace IxvoTran.Scheduling
 				return (nowFillColor != Drawing.Colors.Empty) ?
 					nowFillColor :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.NowFillColor :
+						Owner.ThemeInternal().TimetableSettings.NowFillColor :
 						Drawing.Colors.Orange;
 			}
 			set
@@ -1068,7 +1068,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != visibleColumns) ?
 					visibleColumns :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.VisibleColumns :
+						Owner.ThemeInternal().TimetableSettings.VisibleColumns :
 						1;
 			}
 			set
@@ -1103,7 +1103,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showDayHeader) ?
 					showDayHeader :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowDayHeader :
+						Owner.ThemeInternal().TimetableSettings.ShowDayHeader :
 						State.Disabled;
 			}
 			set
@@ -1127,7 +1127,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showInfoHeader) ?
 					showInfoHeader :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowInfoHeader :
+						Owner.ThemeInternal().TimetableSettings.ShowInfoHeader :
 						State.Disabled;
 			}
 			set
@@ -1151,7 +1151,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != dayHeaderMinSize) ?
 					dayHeaderMinSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.DayHeaderMinSize :
+						Owner.ThemeInternal().TimetableSettings.DayHeaderMinSize :
 						20;
 			}
 			set
@@ -1185,7 +1185,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != infoHeaderSize) ?
 					infoHeaderSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.InfoHeaderSize :
+						Owner.ThemeInternal().TimetableSettings.InfoHeaderSize :
 						20;
 			}
 			set
@@ -1219,7 +1219,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != maxAllDayItems) ?
 					maxAllDayItems :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.MaxAllDayItems :
+						Owner.ThemeInternal().TimetableSettings.MaxAllDayItems :
 						4;
 			}
 			set
@@ -1254,7 +1254,7 @@ namespace IxvoTran.Scheduling
 				return (null != headerDateFormat) ?
 					headerDateFormat :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.HeaderDateFormat :
+						Owner.ThemeInternal().TimetableSettings.HeaderDateFormat :
 						"dddd, MMMM d";
 			}
 			set
@@ -1283,7 +1283,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != minColumnSize) ?
 					minColumnSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.MinColumnSize :
+						Owner.ThemeInternal().TimetableSettings.MinColumnSize :
 						20;
 			}
 			set
@@ -1317,7 +1317,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != minItemSize) ?
 					minItemSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.MinItemSize :
+						Owner.ThemeInternal().TimetableSettings.MinItemSize :
 						15;
 			}
 			set
@@ -1351,7 +1351,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != maxItemSize) ?
 					maxItemSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.MaxItemSize :
+						Owner.ThemeInternal().TimetableSettings.MaxItemSize :
 						50;
 			}
 			set
@@ -1377,7 +1377,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != columnBandSize) ?
 					columnBandSize :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ColumnBandSize :
+						Owner.ThemeInternal().TimetableSettings.ColumnBandSize :
 						5;
 			}
 			set
@@ -1411,7 +1411,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showNavigationButtons) ?
 					showNavigationButtons :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowNavigationButtons :
+						Owner.ThemeInternal().TimetableSettings.ShowNavigationButtons :
 						State.Disabled;
 			}
 			set
@@ -1435,7 +1435,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showMoreItemsCue) ?
 					showMoreItemsCue :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowMoreItemsCue :
+						Owner.ThemeInternal().TimetableSettings.ShowMoreItemsCue :
 						State.Enabled;
 			}
 			set
@@ -1456,7 +1456,7 @@ namespace IxvoTran.Scheduling
 		{
 			// Orientation is reported through ViewOrientation and decides IsHorizontal and
 			// IsVertical. A change therefore requires a new layout.
-			get { return orientation != Orientation.Unspecified ? orientation : (null != Owner ? Owner.GetResolvedStyle().TimetableSettings.Orientation : Orientation.Vertical); }
+			get { return orientation != Orientation.Unspecified ? orientation : (null != Owner ? Owner.ThemeInternal().TimetableSettings.Orientation : Orientation.Vertical); }
 			set
 			{
 				if (orientation == value) return;
@@ -1474,7 +1474,7 @@ namespace IxvoTran.Scheduling
 		{
 			get
 			{
-				return rotateHeaderTexts != State.Unspecified ? rotateHeaderTexts : (null != Owner ? Owner.GetResolvedStyle().TimetableSettings.RotateHeaderTexts : State.Enabled);
+				return rotateHeaderTexts != State.Unspecified ? rotateHeaderTexts : (null != Owner ? Owner.ThemeInternal().TimetableSettings.RotateHeaderTexts : State.Enabled);
 			}
 			set
 			{
@@ -1493,7 +1493,7 @@ namespace IxvoTran.Scheduling
 		{
 			get
 			{
-				return rotateTimelineTexts != State.Unspecified ? rotateTimelineTexts : (null != Owner ? Owner.GetResolvedStyle().TimetableSettings.RotateTimelineTexts : State.Enabled);
+				return rotateTimelineTexts != State.Unspecified ? rotateTimelineTexts : (null != Owner ? Owner.ThemeInternal().TimetableSettings.RotateTimelineTexts : State.Enabled);
 			}
 			set
 			{
@@ -1512,7 +1512,7 @@ namespace IxvoTran.Scheduling
 		{
 			get
 			{
-				return useZoom != State.Unspecified ? useZoom : (null != Owner ? Owner.GetResolvedStyle().TimetableSettings.UseZoom : State.Disabled);
+				return useZoom != State.Unspecified ? useZoom : (null != Owner ? Owner.ThemeInternal().TimetableSettings.UseZoom : State.Disabled);
 			}
 			set
 			{
@@ -1533,7 +1533,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != zoomFactor) ?
 					zoomFactor :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ZoomFactor :
+						Owner.ThemeInternal().TimetableSettings.ZoomFactor :
 						100;
 			}
 			set
@@ -1571,7 +1571,7 @@ namespace IxvoTran.Scheduling
 				return (null != generalFormat) ?
 					generalFormat :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.GeneralFormat :
+						Owner.ThemeInternal().TimetableSettings.GeneralFormat :
 						"MMM d, yyyy";
 			}
 			set
@@ -1601,7 +1601,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != groupHours) ?
 					groupHours :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.GroupHours :
+						Owner.ThemeInternal().TimetableSettings.GroupHours :
 						State.Enabled;
 			}
 			set
@@ -1625,7 +1625,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != groupHourCount) ?
 					groupHourCount :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.GroupHourCount :
+						Owner.ThemeInternal().TimetableSettings.GroupHourCount :
 						1;
 			}
 			set
@@ -1654,7 +1654,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showWorkTime) ?
 					showWorkTime :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowWorkTime :
+						Owner.ThemeInternal().TimetableSettings.ShowWorkTime :
 						State.Enabled;
 			}
 			set
@@ -1679,7 +1679,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != selectWholeDayOnHeaderClick) ?
 					selectWholeDayOnHeaderClick :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.SelectWholeDayOnHeaderClick :
+						Owner.ThemeInternal().TimetableSettings.SelectWholeDayOnHeaderClick :
 						State.Enabled;
 			}
 			set
@@ -1703,7 +1703,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != scrollStep) ?
 					scrollStep :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ScrollStep :
+						Owner.ThemeInternal().TimetableSettings.ScrollStep :
 						1;
 			}
 			set
@@ -1738,7 +1738,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != reverseGrouping) ?
 					reverseGrouping :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ReverseGrouping :
+						Owner.ThemeInternal().TimetableSettings.ReverseGrouping :
 						State.Disabled;
 			}
 			set
@@ -1763,7 +1763,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showPadding) ?
 					showPadding :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowPadding :
+						Owner.ThemeInternal().TimetableSettings.ShowPadding :
 						State.Enabled;
 			}
 			set
@@ -1788,7 +1788,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != enableSnapping) ?
 					enableSnapping :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.EnableSnapping :
+						Owner.ThemeInternal().TimetableSettings.EnableSnapping :
 						State.Disabled;
 			}
 			set
@@ -1812,7 +1812,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != snapInterval.Ticks) ?
 					snapInterval :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.SnapInterval :
+						Owner.ThemeInternal().TimetableSettings.SnapInterval :
 						TimeSpan.FromMinutes(30);
 			}
 			set
@@ -1857,7 +1857,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != enableDayItems) ?
 					enableDayItems :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.EnableDayItems :
+						Owner.ThemeInternal().TimetableSettings.EnableDayItems :
 						State.Enabled;
 			}
 			set
@@ -1881,7 +1881,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != showItemSpans) ?
 					showItemSpans :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ShowItemSpans :
+						Owner.ThemeInternal().TimetableSettings.ShowItemSpans :
 						State.Enabled;
 			}
 			set
@@ -1906,7 +1906,7 @@ namespace IxvoTran.Scheduling
 				return (-1 != itemOffset) ?
 					itemOffset :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.ItemOffset :
+						Owner.ThemeInternal().TimetableSettings.ItemOffset :
 						0;
 			}
 			set
@@ -1941,7 +1941,7 @@ namespace IxvoTran.Scheduling
 				return (State.Unspecified != enableCollisions) ?
 					enableCollisions :
 					(null != Owner) ?
-						Owner.GetResolvedStyle().TimetableSettings.EnableCollisions :
+						Owner.ThemeInternal().TimetableSettings.EnableCollisions :
 						State.Enabled;
 			}
 			set
@@ -1965,7 +1965,7 @@ namespace IxvoTran.Scheduling
 			get
 			{
 				return
-					(State.Unspecified != enableWorkOnWeekends) ? enableWorkOnWeekends : (null != Owner) ? Owner.GetResolvedStyle().TimetableSettings.EnableWorkOnWeekends : State.Disabled;
+					(State.Unspecified != enableWorkOnWeekends) ? enableWorkOnWeekends : (null != Owner) ? Owner.ThemeInternal().TimetableSettings.EnableWorkOnWeekends : State.Disabled;
 			}
 			set
 			{

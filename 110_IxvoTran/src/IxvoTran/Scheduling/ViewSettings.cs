@@ -46,6 +46,42 @@ namespace IxvoTran.Scheduling
 
       if (Changed != null)
         Changed(this, new ViewSettingsChangedEventArgs(type));
+
+      // The Calendar listens here: a visual change repaints, a base change lays out again, a
+      // date range change rebuilds the view.
+      if (DateStylesChanged != null)
+        DateStylesChanged(this, new ViewChangedEventArgs(
+          type == ChangeType.Visual ? ViewUpdate.Redraw :
+          type == ChangeType.Base ? ViewUpdate.Layout : ViewUpdate.All));
+    }
+
+    // The settings classes name their changes each in their own terms; each is passed on as the
+    // change type it stands for.
+    internal void OnNotification(SettingsChange change)
+    {
+      RaiseChanged(change == SettingsChange.Layout ? ChangeType.Base :
+        change == SettingsChange.Arrangement ? ChangeType.DateRange : ChangeType.Visual);
+    }
+
+    internal void OnVisualInvalidated(InvalidationType type = InvalidationType.Layout)
+    {
+      RaiseChanged(type == InvalidationType.Layout ? ChangeType.Base : ChangeType.Visual);
+    }
+
+    internal void OnPropertyChanged(ViewElements elements)
+    {
+      RaiseChanged(elements == ViewElements.Layout ? ChangeType.Base : ChangeType.Visual);
+    }
+
+    internal void Invalidate(VisualPropertiesFlags flags)
+    {
+      RaiseChanged(flags == VisualPropertiesFlags.BaseString ? ChangeType.Base : ChangeType.Visual);
+    }
+
+    internal virtual void OnPropertyChanged(PropertyType propertyType)
+    {
+      RaiseChanged(propertyType == PropertyType.Layout ? ChangeType.Base :
+        propertyType == PropertyType.Settings ? ChangeType.DateRange : ChangeType.Visual);
     }
 
     #region Events
@@ -60,6 +96,11 @@ namespace IxvoTran.Scheduling
     /// the layout or date range.
     /// </summary>
     internal event EventHandler<ViewSettingsChangedEventArgs> Changed;
+
+    /// <summary>
+    /// Carries the update that the change asks of the Calendar.
+    /// </summary>
+    internal event EventHandler<ViewChangedEventArgs> DateStylesChanged;
 
     #endregion
   }

@@ -51,7 +51,7 @@ namespace IxvoTran.Scheduling
     /// </summary>
     internal WeekRangeSettings(Calendar owner) : base(owner)
     {
-      this.daySettings = new CellSettings(owner, CellSettingsType.WeekRange); 
+      this.daySettings = new CellSettings(owner, SettingsSet.Week); 
       this.daySettings.Changed += OnDaySettingsChanged;
 
       this.headerStyle = WeekRangeHeaderStyle.Unspecified;
@@ -89,11 +89,11 @@ namespace IxvoTran.Scheduling
         style = new Style();
       else
       {
-        this.style = new Style(owner.GetRenderer().WeekRangeSettings.Style);
+        this.style = new Style(owner.ThemeInternal().WeekRangeSettings.Style);
         style.Changed += OnStyleChanged;
         // When the owner's week range settings change, the style is re-parented to the renderer's
         // current style.
-        owner.WeekRangeSettingsChanged += OnOwnerWeekRangeSettingsChanged;
+        owner.ThemeChanged += OnOwnerWeekRangeSettingsChanged;
       }
     }
 
@@ -106,7 +106,7 @@ namespace IxvoTran.Scheduling
     {
       // The setters are used rather than the fields, so each value that really changes raises its
       // own Changed event.
-      this.daySettings.Reset();
+      this.daySettings.Localize();
 
       this.DayDistance = -1;
       this.DayNamesHeaderHeight = -1;
@@ -151,7 +151,7 @@ namespace IxvoTran.Scheduling
     private void OnOwnerWeekRangeSettingsChanged(object sender, EventArgs e)
     {
       if (this.Owner != null)
-        this.style.SetCascadeStyle(this.Owner.GetRenderer().WeekRangeSettings.Style);
+        this.style.SetCascadeStyle(this.Owner.ThemeInternal().WeekRangeSettings.Style);
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ namespace IxvoTran.Scheduling
         this.style.SetCascadeStyle(null);
         this.style = value;
         if (this.Owner != null)
-          this.style.SetCascadeStyle(this.Owner.GetRenderer().WeekRangeSettings.Style);
+          this.style.SetCascadeStyle(this.Owner.ThemeInternal().WeekRangeSettings.Style);
         this.style.Changed += OnStyleChanged;
        
         RaiseChanged(ChangeType.Base);
@@ -214,7 +214,7 @@ namespace IxvoTran.Scheduling
         if (this.headerStyle != WeekRangeHeaderStyle.Unspecified)
           return this.headerStyle;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.HeaderStyle;
+          return this.Owner.ThemeInternal().WeekRangeSettings.HeaderStyle;
         else
           return WeekRangeHeaderStyle.None; /* Default value */
       }
@@ -238,7 +238,7 @@ namespace IxvoTran.Scheduling
         if (this.showDayOfWeek != State.Unspecified)
           return this.showDayOfWeek;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.ShowDayOfWeek;
+          return this.Owner.ThemeInternal().WeekRangeSettings.ShowDayOfWeek;
         else
           return State.Enabled; /* Default value */
       }
@@ -267,7 +267,7 @@ namespace IxvoTran.Scheduling
         if (this.oddMonthsBrush != null)
           return this.oddMonthsBrush;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.OddMonthsBrush;
+          return this.Owner.ThemeInternal().WeekRangeSettings.OddMonthsBrush;
         else
           return null; /* Default value */
       }
@@ -291,7 +291,7 @@ namespace IxvoTran.Scheduling
         if (this.evenMonthsBrush != null)
           return this.evenMonthsBrush;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.EvenMonthsBrush;
+          return this.Owner.ThemeInternal().WeekRangeSettings.EvenMonthsBrush;
         else
           return null; /* Default value */
       }
@@ -315,7 +315,7 @@ namespace IxvoTran.Scheduling
         if (this.timePeriodHeaderHeight != -1)
           return this.timePeriodHeaderHeight;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.TimePeriodHeaderHeight;
+          return this.Owner.ThemeInternal().WeekRangeSettings.TimePeriodHeaderHeight;
         else
           return 0; /* Default value */
       }
@@ -345,7 +345,7 @@ namespace IxvoTran.Scheduling
         if (this.referenceHeaderHeight != -1)
           return this.referenceHeaderHeight;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.ReferenceHeaderHeight;
+          return this.Owner.ThemeInternal().WeekRangeSettings.ReferenceHeaderHeight;
         else
           return 0; /* Default value */
       }
@@ -373,7 +373,7 @@ namespace IxvoTran.Scheduling
         if (this.dayNamesHeaderHeight != -1)
           return this.dayNamesHeaderHeight;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.DayNamesHeaderHeight;
+          return this.Owner.ThemeInternal().WeekRangeSettings.DayNamesHeaderHeight;
         else
           return 0; /* Default value */
       }
@@ -403,7 +403,7 @@ namespace IxvoTran.Scheduling
         if (this.daysToShow != -1)
           return this.daysToShow;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.NumberOfDays;
+          return this.Owner.ThemeInternal().WeekRangeSettings.NumberOfDays;
         else
           return 0; /* Default value */
       }
@@ -459,7 +459,7 @@ namespace IxvoTran.Scheduling
         if (this.visibleRows != -1)
           return this.visibleRows;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.VisibleRows;
+          return this.Owner.ThemeInternal().WeekRangeSettings.VisibleRows;
         else
           return 5; /* Default value */
       }
@@ -508,7 +508,7 @@ namespace IxvoTran.Scheduling
         if (this.groupWeekends != State.Unspecified)
           return this.groupWeekends;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.GroupWeekends;
+          return this.Owner.ThemeInternal().WeekRangeSettings.GroupWeekends;
         else
           return State.Enabled; /* Default value */
       }
@@ -546,7 +546,7 @@ namespace IxvoTran.Scheduling
         if (this.viewStyle != WeekRangeViewStyle.Unspecified)
           return this.viewStyle;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.ViewStyle;
+          return this.Owner.ThemeInternal().WeekRangeSettings.ViewStyle;
         else
           return WeekRangeViewStyle.WeekPerRow; /* Default value */
       }
@@ -579,7 +579,7 @@ namespace IxvoTran.Scheduling
         if (this.margin != -1)
           return this.margin;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.Margin;
+          return this.Owner.ThemeInternal().WeekRangeSettings.Margin;
         else
           return 1; /* Default value */
       }
@@ -607,7 +607,7 @@ namespace IxvoTran.Scheduling
         if (this.dayDistance != -1)
           return this.dayDistance;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.DayDistance;
+          return this.Owner.ThemeInternal().WeekRangeSettings.DayDistance;
         else
           return 1; /* Default value */
       }
@@ -637,7 +637,7 @@ namespace IxvoTran.Scheduling
         if (this.titleFormat != null)
           return this.titleFormat;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.TitleFormat;
+          return this.Owner.ThemeInternal().WeekRangeSettings.TitleFormat;
         else
           return "dd"; /* Default value */
       }
@@ -677,7 +677,7 @@ namespace IxvoTran.Scheduling
         if (this.titleSeparator != null)
           return this.titleSeparator;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.TitleSeparator;
+          return this.Owner.ThemeInternal().WeekRangeSettings.TitleSeparator;
         else
           return "-"; /* Default value */
       }
@@ -702,7 +702,7 @@ namespace IxvoTran.Scheduling
         if (this.groupWeekendsTitleSeparator != null)
           return this.groupWeekendsTitleSeparator;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.GroupWeekendsTitleSeparator;
+          return this.Owner.ThemeInternal().WeekRangeSettings.GroupWeekendsTitleSeparator;
         else
           return "/"; /* Default value */
       }
@@ -727,7 +727,7 @@ namespace IxvoTran.Scheduling
         if (this.dayOfWeekFormat != DayOfWeekFormat.Unspecified)
           return this.dayOfWeekFormat;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.DayOfWeekFormat;
+          return this.Owner.ThemeInternal().WeekRangeSettings.DayOfWeekFormat;
         else
           return DayOfWeekFormat.Abbreviated; /* Default value */
       }
@@ -751,7 +751,7 @@ namespace IxvoTran.Scheduling
         if (this.visibleColumns != -1)
           return this.visibleColumns;
         else if (this.Owner != null)
-          return this.Owner.GetRenderer().WeekRangeSettings.VisibleColumns;
+          return this.Owner.ThemeInternal().WeekRangeSettings.VisibleColumns;
         else
           return 1; /* Default value */
       }

@@ -309,6 +309,20 @@ namespace IxvoTran.Scheduling
 			}
 		}
 
+#if XAMARIN
+		/// <summary>
+		/// Saves all schedule items and resources as the root of an XML document (the Xamarin.Forms
+		/// Calendar's SaveToXml awaits it).
+		/// </summary>
+		public System.Threading.Tasks.Task SaveToXml(System.Xml.Linq.XDocument document)
+		{
+			XmlDocument doc = new XmlDocument();
+			SaveToXml(doc);
+			document.Add(System.Xml.Linq.XElement.Parse(doc.DocumentElement.OuterXml));
+			return System.Threading.Tasks.Task.FromResult(0);
+		}
+
+#endif
 		/// <summary>
 		/// Saves all schedule items and resources to an XML document.
 		/// </summary>

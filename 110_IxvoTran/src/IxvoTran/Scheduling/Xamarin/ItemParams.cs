@@ -1,0 +1,21 @@
+#if XAMARIN
+namespace IxvoTran.Scheduling
+{
+    /// <summary>
+    /// What is being drawn of an item when the effects run (Calendar.ApplyItemEffects): the part
+    /// and the state the item is in.
+    /// </summary>
+    internal sealed class ItemParams
+    {
+        internal ItemParams(ItemPartFlag part, global::ae state)
+        {
+            Part = part;
+            State = state;
+        }
+
+        internal ItemPartFlag Part { get; }
+
+        internal global::ae State { get; }
+    }
+}
+#endif

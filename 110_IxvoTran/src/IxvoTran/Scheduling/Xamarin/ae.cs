@@ -1,0 +1,10 @@
+#if XAMARIN
+/// <summary>
+/// The state an item is drawn in, handed to the item effects.
+/// </summary>
+internal enum ae
+{
+    Normal,
+    Highlighted
+}
+#endif
