@@ -4,7 +4,10 @@ using Xamarin.Forms;
 namespace IxvoTran.Scheduling
 {
     /// <summary>
-    /// Follows the pointer on the Calendar and hands presses, moves, releases and long presses on.
+    /// Follows the pointer on the Calendar (touch positions in document units). A press is handed
+    /// to the Calendar's view controller; moves, releases and long presses have no receiver, as
+    /// the view's interaction (item dragging, selection, taps on laid-out elements) stands in no
+    /// part.
     /// </summary>
     internal sealed class TouchTracker
     {
@@ -17,6 +20,7 @@ namespace IxvoTran.Scheduling
 
         internal void PointerDown(Point location)
         {
+            calendar.HandlePointerDown(location, ItemClickedFlags.None);
         }
 
         internal void PointerMove(Point location)
