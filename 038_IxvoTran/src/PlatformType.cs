@@ -9,5 +9,7 @@ namespace IxvoTran
 		IOS,
 		WindowsMobile,
 		UWP,
+		// Xamarin.Forms on WPF (099's RadialMenu adds its items as views there).
+		WPF,
 	}
 }

@@ -131,6 +131,15 @@ internal static class CommonUtilitiesNames
 		public static double Radians(double angle) => IxvoTranCommon::IxvoTran.Utilities.Radians(angle);
 
 		public static double UnitsPerInch(GraphicsUnit unit) => IxvoTranCommon::IxvoTran.Utilities.UnitsPerInch(unit);
+
+		// The Xamarin.Forms view (DiagramView) converts its own points and rectangles.
+		public static XPoint DocToDevice(IGraphics graphics, XPoint point) => IxvoTranCommon::IxvoTran.Utilities.DocToDevice(graphics, point);
+
+		public static XPoint DeviceToDoc(IGraphics graphics, XPoint point) => IxvoTranCommon::IxvoTran.Utilities.DeviceToDoc(graphics, point);
+
+		public static XRectangle DocToDevice(IGraphics graphics, XRectangle rect) => IxvoTranCommon::IxvoTran.Utilities.DocToDevice(graphics, rect);
+
+		public static XRectangle DeviceToDoc(IGraphics graphics, XRectangle rect) => IxvoTranCommon::IxvoTran.Utilities.DeviceToDoc(graphics, rect);
 	}
 }
 
@@ -196,6 +205,8 @@ internal static class XamarinForms
 	public static XPoint ToXamarin(this PointF point) => new XPoint(point.X, point.Y);
 
 	public static XPoint ToXamarin(this Point point) => new XPoint(point.X, point.Y);
+
+	public static PointF ToPointF(this XPoint point) => new PointF((float)point.X, (float)point.Y);
 
 	public static XRectangle ToXamarin(this RectF rect) => new XRectangle(rect.X, rect.Y, rect.Width, rect.Height);
 

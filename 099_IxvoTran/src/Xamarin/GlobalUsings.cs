@@ -13,4 +13,6 @@ global using LineCap = Xamarin.Forms.Shapes.PenLineCap;
 namespace System.Drawing.Drawing2D { }
 namespace System.Drawing.Imaging { }
 namespace System.Drawing.Text { }
+// 099's Xamarin.Forms view files import IxvoTran.Common, which holds nothing they use in this flavour.
+namespace IxvoTran.Common { }
 #endif

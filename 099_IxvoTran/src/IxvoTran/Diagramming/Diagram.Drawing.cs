@@ -57,7 +57,15 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public IGraphics CreateMeasureGraphics()
 		{
+#if XAMARIN
+			// With the view's zoom and scroll (the diagram is the view in this flavour): DiagramView
+			// converts between its device pixels and the document through it.
+			IGraphics graphics = CreateGraphics(measureUnit);
+			SetTransform(graphics);
+			return graphics;
+#else
 			return CreateGraphics(measureUnit);
+#endif
 		}
 
 		/// <summary>

@@ -593,7 +593,12 @@ namespace IxvoTran.Diagramming
         /// when disposing is true. The disposed flag keeps a second call from releasing them again,
         /// and base.Dispose runs on every call.
         /// </summary>
+#if XAMARIN
+        // A Xamarin.Forms view is no Component: the diagram keeps its own Dispose.
+        protected virtual void Dispose(bool disposing)
+#else
         protected override void Dispose(bool disposing)
+#endif
         {
             if (!disposed)
             {
@@ -615,7 +620,9 @@ namespace IxvoTran.Diagramming
                 disposed = true;
             }
 
+#if !XAMARIN
             base.Dispose(disposing);
+#endif
         }
 
         /// <summary>

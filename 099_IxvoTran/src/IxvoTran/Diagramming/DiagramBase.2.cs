@@ -7,7 +7,10 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Represents an abstraction for diagram controls.
 	/// </summary>
-	public abstract partial class DiagramBase : Component, INotifyPropertyChanged
+	public abstract partial class DiagramBase
+#if !XAMARIN
+		: Component, INotifyPropertyChanged
+#endif
 	{
 		/// <summary>
 		/// Raised when the user approves or rejects changes made to a link.

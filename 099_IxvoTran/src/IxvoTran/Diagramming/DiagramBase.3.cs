@@ -3,7 +3,10 @@ using System.ComponentModel;
 
 namespace IxvoTran.Diagramming
 {
-	public abstract partial class DiagramBase : Component, INotifyPropertyChanged
+	public abstract partial class DiagramBase
+#if !XAMARIN
+		: Component, INotifyPropertyChanged
+#endif
 	{
 		/// <summary>
 		/// Raised when the user moves or resizes a node.
@@ -166,11 +169,13 @@ namespace IxvoTran.Diagramming
 		/// no Category or Description attributes, so designers list it without a category or
 		/// description.
 		/// </summary>
+#if !XAMARIN
 		public event PropertyChangedEventHandler PropertyChanged
 		{
 			add { dof += value; }
 			remove { dof -= value; }
 		}
+#endif
 
 		/// <summary>
 		/// Raised when the diagram views should be repainted.

@@ -67,7 +67,9 @@ namespace IxvoTran.Diagramming
 		internal EventHandler<EditNodeTextEventArgs> doc; // NodeTextEdited
 		internal EventHandler<NodeValidationEventArgs> dod; // NodeTextEditing
 		internal EventHandler<AnchorPointEventArgs> doe; // OriginAnchorChanged
+#if !XAMARIN
 		internal PropertyChangedEventHandler dof; // PropertyChanged
+#endif
 		internal EventHandler<RepaintEventArgs> dog; // Repaint
 		internal EventHandler<ClipboardEventArgs> doh; // RequestClipboard
 		internal EventHandler<TimerEventArgs> doi; // RequestTimer

@@ -4,7 +4,13 @@ using System.ComponentModel;
 namespace IxvoTran.Diagramming
 {
     public abstract partial class DiagramBase :
+#if XAMARIN
+        // The Xamarin.Forms flavour's diagram is the view itself (DiagramView lays it out in its
+        // grid, the platform renderers draw it); the view's PropertyChanged is its one event.
+        Xamarin.Forms.View,
+#else
         System.ComponentModel.Component,
+#endif
         INotifyPropertyChanged
     {
         /// <summary>

@@ -270,6 +270,22 @@ namespace IxvoTran.Diagramming
 			}
 		}
 
+#if XAMARIN
+		/// <summary>
+		/// Returns the label found at a point, or null (joined from 139's DiagramLink, for the
+		/// Xamarin.Forms RadialMenu).
+		/// </summary>
+		public LinkLabel LabelFromPoint(PointF point)
+		{
+			if (labels == null)
+				return null;
+			foreach (LinkLabel label in labels)
+				if (label.GetContentBounds().Contains(point))
+					return label;
+			return null;
+		}
+
+#endif
 		/// <summary>
 		/// Adds a label with the specified text in the middle of the link.
 		/// </summary>

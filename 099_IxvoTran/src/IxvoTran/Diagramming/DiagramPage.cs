@@ -82,9 +82,13 @@ namespace IxvoTran.Diagramming
 
 		private void RaisePagePropertyChanged(string propertyName)
 		{
+#if XAMARIN
+			OnPropertyChanged(propertyName);
+#else
 			PropertyChangedEventHandler handler = dof;
 			if (handler != null)
 				handler(this, new PropertyChangedEventArgs(propertyName));
+#endif
 		}
 
 		#region Save/Load

@@ -6,6 +6,9 @@ using Xamarin.Forms;
 
 namespace IxvoTran.Diagramming
 {
+	// Xamarin.Forms' layout options, not 047's LayoutOptions (global namespace).
+	using LayoutOptions = Xamarin.Forms.LayoutOptions;
+
 	/// <summary>
 	/// Represents standard <see cref="Diagram"/> view.
 	/// </summary>

@@ -13,6 +13,29 @@ namespace IxvoTran.Diagramming
             : base(node, size, label)
         { }
 
+#if XAMARIN
+        // The Xamarin.Forms NodeListView's entries: the list that holds them (the UWP renderer
+        // reads it back as Parent) and their icon size in the list's units.
+        public DraggedNode(object parent, DiagramNode node, Xamarin.Forms.Size size, string label = "")
+            : base(node, size.ToSizeF(), label)
+        {
+            Parent = parent;
+        }
+
+        /// <summary>
+        /// Gets the list view the item is shown in.
+        /// </summary>
+        public object Parent { get; private set; }
+
+        /// <summary>
+        /// Gets the rectangle of the item's icon, at its size.
+        /// </summary>
+        public Xamarin.Forms.Rectangle Bounds
+        {
+            get { return new Xamarin.Forms.Rectangle(0, 0, Size.Width, Size.Height); }
+        }
+#endif
+
         /// <summary>
         /// Gets the node the item was created for.
         /// </summary>
@@ -67,21 +90,21 @@ namespace IxvoTran.Diagramming
                 // An existing head shape is enlarged to 1.5 times the saved size, not the current
                 // size, so calling this again does not keep growing it.
                 if (Link.HeadShape != null)
-                    Link.HeadShapeSize = this.HeadShapeSize * 1.5;
+                    Link.HeadShapeSize = (float)(this.HeadShapeSize * 1.5);
                 else
                     Link.HeadShape = Shape.FromId("Circle");
-                Link.HeadPen = new IxvoTran.Drawing.Pen(Colors.Green);
+                Link.HeadPen = new IxvoTran.Drawing.Pen(Color.Green);
             }
             else
             {
                 if (Link.BaseShape != null)
-                    Link.BaseShapeSize = this.BaseShapeSize * 1.5;
+                    Link.BaseShapeSize = (float)(this.BaseShapeSize * 1.5);
                 else
                     Link.BaseShape = Shape.FromId("Circle");
 
                 // The head pen is changed for both ends; RestoreState always puts back the saved
                 // head pen for the same reason.
-                Link.HeadPen = new IxvoTran.Drawing.Pen(Colors.Green);
+                Link.HeadPen = new IxvoTran.Drawing.Pen(Color.Green);
             }
         }
 
@@ -95,12 +118,12 @@ namespace IxvoTran.Diagramming
             if (destination)
             {
                 Link.HeadShape = this.HeadShape;
-                Link.HeadShapeSize = this.HeadShapeSize;
+                Link.HeadShapeSize = (float)this.HeadShapeSize;
             }
             else
             {
                 Link.BaseShape = this.BaseShape;
-                Link.BaseShapeSize = this.BaseShapeSize;
+                Link.BaseShapeSize = (float)this.BaseShapeSize;
             }
 
             Link.HeadPen = this.HeadPen;
@@ -141,38 +164,38 @@ namespace IxvoTran.Diagramming
             // With auto-connect off, no node is searched for and the end goes to the diagram's
             // Dummy node, so that end never counts as connected.
             if (this.AutoConnectLinks)
-                oNode = this.Diagram.GetNodeAt(oPoint, this.AutoConnectDistance);
+                oNode = Link.Parent.GetNodeAt(oPoint, this.AutoConnectDistance);
 
             if (oNode != null)
                 origin = true;
             else
-                oNode = this.Diagram.Dummy;
+                oNode = Link.Parent.Dummy;
             // The connection point is created even when doConnect is false; in that case it is
             // only used to report and constrain the positions.
             ConnectionPoint oConnPoint = oNode.CreateConnectionPoint(link, oPoint, false);
             if (oConnPoint != null)
-                oPoint = oConnPoint.Constrain(oPoint, true, true);
+                oPoint = oConnPoint.ResolvePoint(oPoint, true, true);
 
             Point dPoint = new Point(link.EndPoint.X +
                 point.X, link.EndPoint.Y + point.Y);
             DiagramNode dNode = null;
             if (this.AutoConnectLinks)
-                dNode = this.Diagram.GetNodeAt(dPoint, this.AutoConnectDistance);
+                dNode = Link.Parent.GetNodeAt(dPoint, this.AutoConnectDistance);
 
             if (dNode != null)
                 destination = true;
             else
-                dNode = this.Diagram.Dummy;
+                dNode = Link.Parent.Dummy;
             ConnectionPoint dConnPoint = dNode.CreateConnectionPoint(link, dPoint, true);
             if (dConnPoint != null)
-                dPoint = dConnPoint.Constrain(dPoint, true, true);
+                dPoint = dConnPoint.ResolvePoint(dPoint, true, true);
 
             // The anchors are set before the points are assigned, and SaveEndRelative runs before
             // UpdateFromPoints, so the stored relative offsets match the new positions.
             if (doConnect)
             {
-                link.oSetAnchor(oConnPoint);
-                link.dSetAnchor(dConnPoint);
+                link.egf(oConnPoint);
+                link.egg(dConnPoint);
                 link.StartPoint = oPoint;
                 link.EndPoint = dPoint;
 

@@ -1,8 +1,12 @@
+#if XAMARIN
+using Xamarin.Forms;
+#else
 using Windows.Foundation;
+#endif
 
 namespace IxvoTran.Diagramming
 {
-	internal class PointerInfo
+	public class PointerInfo
 	{
 		public PointerInfo(uint id, Point location)
 		{

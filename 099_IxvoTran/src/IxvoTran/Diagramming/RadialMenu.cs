@@ -6,6 +6,11 @@ using Xamarin.Forms;
 
 namespace IxvoTran.Diagramming
 {
+	// Xamarin.Forms' image view and layout options, not the image source (Image in this flavour)
+	// and 047's LayoutOptions (global namespace).
+	using Image = Xamarin.Forms.Image;
+	using LayoutOptions = Xamarin.Forms.LayoutOptions;
+
 	/// <summary>
 	/// Represents the menu in <see cref="IxvoTran.Diagramming.Diagram"/>.
 	/// </summary>
@@ -433,34 +438,34 @@ namespace IxvoTran.Diagramming
 
 			if(e.Item is TableNode){
 				TableNode n = e.Item as TableNode;
-				int x,y;
+				int x = 0, y = 0;
 
 				Point p = new Point(e.X, e.Y);
 				// CellFromPoint returns column then row, while the indexer takes the row first.
-				if(n.CellFromPoint(p, out x, out y))
+				if(n.CellFromPoint(p.ToPointF(), true, ref x, ref y))
 					edited = n[y,x];
 				else
 					edited = n; 
 			}
 			else if(e.Item is TreeViewNode){
 				TreeViewNode n = e.Item as TreeViewNode;
-				TreeViewItem item = n.ItemFromPoint(new Point(e.X,e.Y));
+				TreeViewItem item = n.ItemFromPoint(new Point(e.X,e.Y).ToPointF());
 				if(item != null)
 					edited = item;
 				else
 					edited = n;
 			}
 			else if(e.Item is DiagramNode){
-				edited = e.Item as DiagramNode;
+				edited = e.Item as InplaceEditable;
 			}
 			else if(e.Item is DiagramLink){
 				DiagramLink link = e.Item as DiagramLink;
-				LinkLabel l = link.LabelFromPoint(new Point(e.X,e.Y));
+				LinkLabel l = link.LabelFromPoint(new Point(e.X,e.Y).ToPointF());
 
 				if(l!=null)
 					edited = l;
 				else
-					edited = link;
+					edited = link as InplaceEditable;
 			}
 
 			e.Item.Parent.BeginEdit(e.Item, edited , new Point( e.X, e.Y ));

@@ -8,6 +8,11 @@ using System.ComponentModel;
 
 namespace IxvoTran.Diagramming.Controls
 {
+    // Xamarin.Forms' view and thickness, not the model's image (Image is the image source in this
+    // flavour) and IxvoTran.Diagramming.Thickness.
+    using Image = Xamarin.Forms.Image;
+    using Thickness = Xamarin.Forms.Thickness;
+
     /// <summary>
     /// List of node templates the user can drag onto the Target view. Each entry of draggedNodes
     /// pairs with the entry at the same index in nodes, so every add, insert and remove changes
@@ -147,9 +152,9 @@ namespace IxvoTran.Diagramming.Controls
                 // bounds (80,80,40,40).
                 Rectangle _bounds = new Rectangle(loc.X - DefaultNodeSize.Width / 2, loc.Y - DefaultNodeSize.Height / 2,
                     DefaultNodeSize.Width, DefaultNodeSize.Height);
-                node.Bounds = _bounds;
+                node.Bounds = _bounds.ToRectF();
 
-                NodeEventArgs dndevent = new NodeEventArgs(node, location);
+                NodeEventArgs dndevent = new NodeEventArgs(node, location.ToPointF());
                 Target.Diagram.RaiseNodeDragDrop(dndevent);
 
                 // Handlers can set Cancel to reject the node. NodeDropped is still raised either
@@ -162,13 +167,13 @@ namespace IxvoTran.Diagramming.Controls
                 }
                 Target.Diagram.RaiseNodeDropped(dndevent);
 
-                Target.Diagram.Invalidate(drop ? node.GetRepaintRect(false) : Rectangle.Zero);
+                Target.Diagram.Invalidate(drop ? node.GetRepaintRect(false) : RectangleF.Zero);
             }
             else
             {
                 // A drop outside the scaled bounds of Target only raises the cancel event, and
                 // nothing is added.
-                Target.Diagram.RaiseNodeDropCancelled(new NodeEventArgs(node, location));
+                Target.Diagram.RaiseNodeDropCancelled(new NodeEventArgs(node, location.ToPointF()));
             }
 
             // DragComplete is raised whether the drop went in or was cancelled.
