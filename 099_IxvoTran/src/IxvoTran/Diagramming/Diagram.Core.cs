@@ -206,7 +206,15 @@ namespace IxvoTran.Diagramming
 		public RectangleF Bounds
 		{
 			get { return bounds; }
-			set { bounds = value; Invalidate(); }
+			set
+			{
+				bounds = value;
+				Invalidate();
+#if XAMARIN
+				// DiagramView sizes its scroll bars to the document when it hears of it.
+				OnPropertyChanged();
+#endif
+			}
 		}
 
 		/// <summary>

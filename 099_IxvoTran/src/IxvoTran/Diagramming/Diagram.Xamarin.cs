@@ -319,26 +319,16 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void HandleTouchUp(int id, XPoint location, XSize size, int time, int mask = 0, int flags = 0)
 		{
-			TouchInfo touch;
-			if (!touches.TryGetValue(id, out touch))
+			bool tapped = controller == null && inputState != null;
+			if (!EndTouch(id, location, false))
 				return;
-			touches.Remove(id);
-
-			if (controller != null)
-			{
-				TouchController ended = controller;
-				EndInteraction();
-				ended.OnTouchUp(GetPointers(touch, location));
-			}
-			else if (inputState != null)
+			if (tapped)
 			{
 				PointF point = GetCorrespondingDiagramPoint(location).ToPointF();
 				DiagramItem item = GetItemAt(point, IsItemInteractive);
 				Selection.Change(item);
 				RaiseClicked(item, flags == 1 ? MouseButton.Right : MouseButton.Left, point);
 			}
-			inputState = null;
-			Invalidate();
 		}
 
 		/// <summary>
@@ -346,18 +336,28 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void HandleTouchCancel(int id, XPoint location, XSize size, int time, int mask = 0, int flags = 0)
 		{
+			EndTouch(id, location, true);
+		}
+
+		// Ends a touch: the running drag completes or is cancelled. False for a touch not known.
+		private bool EndTouch(int id, XPoint location, bool cancel)
+		{
 			TouchInfo touch;
 			if (!touches.TryGetValue(id, out touch))
-				return;
+				return false;
 			touches.Remove(id);
 			if (controller != null)
 			{
-				TouchController cancelled = controller;
+				TouchController ended = controller;
 				EndInteraction();
-				cancelled.OnCancel(GetPointers(touch, location));
+				if (cancel)
+					ended.OnCancel(GetPointers(touch, location));
+				else
+					ended.OnTouchUp(GetPointers(touch, location));
 			}
 			inputState = null;
 			Invalidate();
+			return true;
 		}
 
 		/// <summary>

@@ -7,9 +7,10 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Represents an abstraction for diagram controls.
 	/// </summary>
+#if XAMARIN
 	public abstract partial class DiagramBase
-#if !XAMARIN
-		: Component, INotifyPropertyChanged
+#else
+	public abstract partial class DiagramBase : Component, INotifyPropertyChanged
 #endif
 	{
 		/// <summary>

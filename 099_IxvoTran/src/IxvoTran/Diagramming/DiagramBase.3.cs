@@ -3,9 +3,10 @@ using System.ComponentModel;
 
 namespace IxvoTran.Diagramming
 {
+#if XAMARIN
 	public abstract partial class DiagramBase
-#if !XAMARIN
-		: Component, INotifyPropertyChanged
+#else
+	public abstract partial class DiagramBase : Component, INotifyPropertyChanged
 #endif
 	{
 		/// <summary>

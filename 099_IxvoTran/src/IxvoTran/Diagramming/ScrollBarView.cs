@@ -19,7 +19,7 @@ namespace IxvoTran.Diagramming
 		public Color Color
 		{
 			get => color;
-			set { color = value; OnPropertyChanged(); }
+			set => Set(ref color, value);
 		}
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace IxvoTran.Diagramming
 		public bool IsHorizontal
 		{
 			get => isHorizontal;
-			set { isHorizontal = value; OnPropertyChanged(); }
+			set => Set(ref isHorizontal, value);
 		}
 
 		/// <summary>
@@ -37,7 +37,7 @@ namespace IxvoTran.Diagramming
 		public double Value
 		{
 			get => value;
-			set { this.value = value; OnPropertyChanged(); }
+			set => Set(ref this.value, value);
 		}
 
 		/// <summary>
@@ -46,7 +46,7 @@ namespace IxvoTran.Diagramming
 		public double Minimum
 		{
 			get => minimum;
-			set { minimum = value; OnPropertyChanged(); }
+			set => Set(ref minimum, value);
 		}
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace IxvoTran.Diagramming
 		public double Maximum
 		{
 			get => maximum;
-			set { maximum = value; OnPropertyChanged(); }
+			set => Set(ref maximum, value);
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace IxvoTran.Diagramming
 		public double LargeStep
 		{
 			get => largeStep;
-			set { largeStep = value; OnPropertyChanged(); }
+			set => Set(ref largeStep, value);
 		}
 
 		/// <summary>
@@ -121,6 +121,12 @@ namespace IxvoTran.Diagramming
 		{
 			Rectangle thumb = GetThumbRect();
 			graphics.FillRectangle(new SolidBrush(Color), bounds.X + thumb.X, bounds.Y + thumb.Y, thumb.Width, thumb.Height);
+		}
+
+		private void Set<T>(ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string name = null)
+		{
+			field = value;
+			OnPropertyChanged(name);
 		}
 
 		private double TrackLength => IsHorizontal ? Width : Height;
