@@ -270,9 +270,10 @@ namespace IxvoTran.Diagramming
 		{
 			touches[id] = new TouchInfo(id, location, location);
 			InteractionPoint = location;
-			// A second finger (a pinch, which the renderers turn into zoom) starts nothing.
-			if (touches.Count == 1 && controller == null)
-				inputState = GetInputState(GetCorrespondingDiagramPoint(location));
+			// A second finger (a pinch, which the renderers turn into zoom) starts nothing, and the
+			// first one then taps nothing either.
+			inputState = touches.Count == 1 && controller == null ?
+				GetInputState(GetCorrespondingDiagramPoint(location)) : null;
 		}
 
 		/// <summary>
