@@ -20,6 +20,7 @@ namespace IxvoTran.Scheduling.iOS
             // That will ensure that global renderer registrations from this assembly
             // get picked up by Forms
             IxvoTran.Common.iOS.Platform.Init();
+            Xamarin.Forms.DependencyService.Register<ICalendarPlatformProvider, IOSCalendarPlatformProvider>();
         }
 
         /// <summary>

@@ -31,6 +31,22 @@ internal class ScrollBarRenderer : VisualElementRenderer<IxvoTran.Scheduling.Scr
 	{
 	}
 
+	/// <summary>
+	/// Makes the virtual canvas on the first element and wires its draw and size handlers.
+	/// </summary>
+	protected override void OnElementChanged(ElementChangedEventArgs<IxvoTran.Scheduling.ScrollBarView> e)
+	{
+		base.OnElementChanged(e);
+
+		if (e.NewElement != null && this.Control == null)
+		{
+			var control = new CanvasVirtualControl();
+			control.RegionsInvalidated += VirtualCanvas_RegionsInvalidated;
+			control.SizeChanged += OnSizeChanged;
+			SetNativeControl(control);
+		}
+	}
+
   private void VirtualCanvas_RegionsInvalidated(CanvasVirtualControl sender, Microsoft.Graphics.Canvas.UI.Xaml.CanvasRegionsInvalidatedEventArgs args)
 	{
 		using (var session = sender.CreateDrawingSession(args.VisibleRegion))

@@ -56,6 +56,7 @@ namespace Microsoft.Graphics.Canvas.UI.Xaml
 		public event PointerEventHandler PointerPressed;
 		public event PointerEventHandler PointerMoved;
 		public event PointerEventHandler PointerReleased;
+		public event PointerEventHandler PointerWheelChanged;
 
 		/// <summary>Lays the control out at a size, as its host does.</summary>
 		public void Arrange(double width, double height)
@@ -69,6 +70,7 @@ namespace Microsoft.Graphics.Canvas.UI.Xaml
 		public void RaisePointerPressed(PointerRoutedEventArgs e) => PointerPressed?.Invoke(this, e);
 		public void RaisePointerMoved(PointerRoutedEventArgs e) => PointerMoved?.Invoke(this, e);
 		public void RaisePointerReleased(PointerRoutedEventArgs e) => PointerReleased?.Invoke(this, e);
+		public void RaisePointerWheelChanged(PointerRoutedEventArgs e) => PointerWheelChanged?.Invoke(this, e);
 
 		public abstract void Invalidate();
 	}

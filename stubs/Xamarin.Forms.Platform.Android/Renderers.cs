@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.Android's renderer bases (VisualElementRenderer,
-// ViewRenderer, ImageRenderer), ElementChangedEventArgs and the colour helpers: a renderer is an
+// ViewRenderer, ImageRenderer, ButtonRenderer, EditorRenderer), ElementChangedEventArgs and the colour helpers: a renderer is an
 // Android view group that holds its Xamarin.Forms element; SetElement raises OnElementChanged,
 // and the element's size lays the view out.
 using System;
@@ -143,6 +143,58 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			var bitmap = await ImageSourceHandlers.LoadAsync(Element?.Source, Context);
 			Control?.SetImageBitmap(bitmap);
+		}
+	}
+
+	/// <summary>Shows a Button element's text in an Android button.</summary>
+	public class ButtonRenderer : ViewRenderer<Button, global::Android.Widget.Button>
+	{
+		public ButtonRenderer(Context context) : base(context)
+		{
+		}
+
+		protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
+		{
+			base.OnElementChanged(e);
+			if (e.NewElement != null)
+			{
+				if (Control == null)
+					SetNativeControl(new global::Android.Widget.Button(Context));
+				Control.Text = e.NewElement.Text;
+			}
+		}
+
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			base.OnElementPropertyChanged(sender, e);
+			if (e.PropertyName == Button.TextProperty.PropertyName)
+				Control.Text = Element.Text;
+		}
+	}
+
+	/// <summary>Edits an Editor element's text in an Android edit text.</summary>
+	public class EditorRenderer : ViewRenderer<Editor, EditText>
+	{
+		public EditorRenderer(Context context) : base(context)
+		{
+		}
+
+		protected override void OnElementChanged(ElementChangedEventArgs<Editor> e)
+		{
+			base.OnElementChanged(e);
+			if (e.NewElement != null)
+			{
+				if (Control == null)
+					SetNativeControl(new EditText(Context));
+				Control.Text = e.NewElement.Text;
+			}
+		}
+
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			base.OnElementPropertyChanged(sender, e);
+			if (e.PropertyName == Editor.TextProperty.PropertyName)
+				Control.Text = Element.Text;
 		}
 	}
 

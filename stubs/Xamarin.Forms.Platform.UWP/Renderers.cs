@@ -1,8 +1,10 @@
 // Stand-in for Xamarin.Forms.Platform.UWP's renderer bases (VisualElementRenderer,
-// ViewRenderer, ImageRenderer), ElementChangedEventArgs and the image source handlers. A
-// renderer is a XAML Panel (Windows SDK projection) that holds its Xamarin.Forms element and its
-// native control; SetElement raises OnElementChanged. The handlers make XAML bitmap images.
+// ViewRenderer, ImageRenderer, ButtonRenderer, EditorRenderer), ElementChangedEventArgs and the
+// image source handlers. A renderer is a XAML Panel (Windows SDK projection) that holds its
+// Xamarin.Forms element and its native control; SetElement raises OnElementChanged, and the
+// element's property changes reach OnElementPropertyChanged. The handlers make XAML bitmap images.
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -32,7 +34,7 @@ namespace Xamarin.Forms.Platform.UWP
 
 	/// <summary>The native control is any object here: Win2D's controls are plain classes in
 	/// their stand-in.</summary>
-	public class VisualElementRenderer<TElement, TNativeElement> : Panel, IVisualElementRenderer
+	public class VisualElementRenderer<TElement, TNativeElement> : Panel, IVisualElementRenderer, IDisposable
 		where TElement : VisualElement where TNativeElement : class
 	{
 		public TElement Element { get; private set; }
@@ -46,8 +48,24 @@ namespace Xamarin.Forms.Platform.UWP
 		public void SetElement(TElement element)
 		{
 			var old = Element;
+			if (old != null)
+				old.PropertyChanged -= OnElementPropertyChanged;
 			Element = element;
+			if (element != null)
+				element.PropertyChanged += OnElementPropertyChanged;
 			OnElementChanged(new ElementChangedEventArgs<TElement>(old, element));
+		}
+
+		protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+		}
+
+		public void Dispose() => Dispose(true);
+
+		protected virtual void Dispose(bool disposing)
+		{
+			if (disposing && Element != null)
+				SetElement(null);
 		}
 
 		void IVisualElementRenderer.SetElement(VisualElement element) => SetElement((TElement)element);
@@ -65,6 +83,48 @@ namespace Xamarin.Forms.Platform.UWP
 	public class ViewRenderer<TElement, TNativeElement> : VisualElementRenderer<TElement, TNativeElement>
 		where TElement : View where TNativeElement : Windows.UI.Xaml.FrameworkElement
 	{
+	}
+
+	/// <summary>Shows a Button element's text as the content of a XAML button.</summary>
+	public class ButtonRenderer : ViewRenderer<Button, Windows.UI.Xaml.Controls.Button>
+	{
+		protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
+		{
+			base.OnElementChanged(e);
+			if (e.NewElement == null)
+				return;
+			if (Control == null)
+				SetNativeControl(new Windows.UI.Xaml.Controls.Button());
+			Control.Content = e.NewElement.Text;
+		}
+
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			base.OnElementPropertyChanged(sender, e);
+			if (e.PropertyName == Button.TextProperty.PropertyName)
+				Control.Content = Element.Text;
+		}
+	}
+
+	/// <summary>Edits an Editor element's text in a XAML text box.</summary>
+	public class EditorRenderer : ViewRenderer<Editor, TextBox>
+	{
+		protected override void OnElementChanged(ElementChangedEventArgs<Editor> e)
+		{
+			base.OnElementChanged(e);
+			if (e.NewElement == null)
+				return;
+			if (Control == null)
+				SetNativeControl(new TextBox { AcceptsReturn = true });
+			Control.Text = e.NewElement.Text ?? "";
+		}
+
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			base.OnElementPropertyChanged(sender, e);
+			if (e.PropertyName == Editor.TextProperty.PropertyName)
+				Control.Text = Element.Text ?? "";
+		}
 	}
 
 	public class ImageRenderer : ViewRenderer<Image, Windows.UI.Xaml.Controls.Image>

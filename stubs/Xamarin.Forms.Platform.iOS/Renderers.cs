@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.iOS' renderer bases (VisualElementRenderer, ViewRenderer,
-// ImageRenderer), ElementChangedEventArgs and the image source handlers: a renderer is a UIView
+// ImageRenderer, ButtonRenderer, EditorRenderer), ElementChangedEventArgs and the image source handlers: a renderer is a UIView
 // that holds its Xamarin.Forms element; SetElement raises OnElementChanged and the element's
 // bounds give the view's frame. A file image is read from disk, a stream image from its stream,
 // a URI image only from a file: URI (no network here).
@@ -80,6 +80,54 @@ namespace Xamarin.Forms.Platform.iOS
 		{
 			Control = uiview;
 			AddSubview(uiview);
+		}
+	}
+
+	public class ViewRenderer : ViewRenderer<View, UIView>
+	{
+	}
+
+	/// <summary>Shows a Button element's text as the title of a UIButton.</summary>
+	public class ButtonRenderer : ViewRenderer<Button, UIButton>
+	{
+		protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
+		{
+			if (e.NewElement != null)
+			{
+				if (Control == null)
+					SetNativeControl(new UIButton());
+				Control.SetTitle(e.NewElement.Text, UIControlState.Normal);
+			}
+			base.OnElementChanged(e);
+		}
+
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			base.OnElementPropertyChanged(sender, e);
+			if (e.PropertyName == Button.TextProperty.PropertyName)
+				Control.SetTitle(Element.Text, UIControlState.Normal);
+		}
+	}
+
+	/// <summary>Edits an Editor element's text in a UITextView.</summary>
+	public class EditorRenderer : ViewRenderer<Editor, UITextView>
+	{
+		protected override void OnElementChanged(ElementChangedEventArgs<Editor> e)
+		{
+			if (e.NewElement != null)
+			{
+				if (Control == null)
+					SetNativeControl(new UITextView());
+				Control.Text = e.NewElement.Text;
+			}
+			base.OnElementChanged(e);
+		}
+
+		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			base.OnElementPropertyChanged(sender, e);
+			if (e.PropertyName == Editor.TextProperty.PropertyName)
+				Control.Text = Element.Text;
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for Java.Lang.Object and Android.Runtime (Xamarin.Android's bridge to Java objects):
-// here every "Java" object is a plain .NET object, and JavaCast is a cast.
+// here every "Java" object is a plain .NET object, and JavaCast (of both) is a cast.
 using System;
 
 namespace Java.Lang
@@ -35,8 +35,24 @@ namespace Android.Runtime
 	}
 }
 
+namespace Java.Interop
+{
+	public static class JavaObjectExtensions
+	{
+		public static TResult JavaCast<TResult>(this Android.Runtime.IJavaObject instance) where TResult : class, Android.Runtime.IJavaObject
+		{
+			return (TResult)instance;
+		}
+	}
+}
+
 namespace Android.OS
 {
+	/// <summary>A token naming a window.</summary>
+	public interface IBinder : Android.Runtime.IJavaObject
+	{
+	}
+
 	/// <summary>The platform version: the API level this stand-in stands for.</summary>
 	public static class Build
 	{

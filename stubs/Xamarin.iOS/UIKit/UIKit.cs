@@ -1,6 +1,7 @@
 // Stand-in for UIKit: the screen (768 x 1024 points), UIGraphics' context stack and image
 // contexts (each a recording CGContext), fonts (a line 1.2 of the size high), colours, images
-// (their size read from PNG data), views holding their frame, touches and gesture recognizers.
+// (their size read from PNG data), views holding their frame, touches and gesture recognizers,
+// buttons and text views holding their title or text and its colour, font and alignment.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -264,5 +265,22 @@ namespace UIKit
 			if (Image != null)
 				UIGraphics.GetCurrentContext()?.DrawImage(Bounds, Image.CGImage);
 		}
+	}
+
+	public class UIButton : UIView
+	{
+		public string Title { get; private set; }
+
+		public void SetTitle(string title, UIControlState forState) => Title = title;
+	}
+
+	public enum UIControlState { Normal = 0 }
+
+	public class UITextView : UIView
+	{
+		public string Text { get; set; }
+		public UIColor TextColor { get; set; }
+		public UIFont Font { get; set; }
+		public UITextAlignment TextAlignment { get; set; } = UITextAlignment.Natural;
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for Android.Content.Context, Android.Content.Res.Resources and Android.App.Application:
-// a context gives the window service (a display of 160 dpi, density 1, unless set) and resources
+// a context gives the window service (a display of 160 dpi, density 1, unless set), the input
+// method service and resources
 // read from the folder Resources/drawable beside the program (a drawable's id is its place in
 // that folder, from 1).
 using System;
@@ -13,6 +14,8 @@ namespace Android.Content
 	public class Context : Java.Lang.Object
 	{
 		public const string WindowService = "window";
+		public const string InputMethodService = "input_method";
+		readonly Android.Views.InputMethods.InputMethodManager inputMethodManager = new Android.Views.InputMethods.InputMethodManager();
 
 		public Context()
 		{
@@ -28,6 +31,8 @@ namespace Android.Content
 
 		public Java.Lang.Object GetSystemService(string name)
 		{
+			if (name == InputMethodService)
+				return inputMethodManager;
 			return name == WindowService ? new WindowManager(new Display(DisplayMetrics)) : null;
 		}
 

@@ -1,7 +1,8 @@
 // Stand-in for Android.Views (View, ViewGroup, MotionEvent, GestureDetector, the window manager
-// and display), Android.Util.DisplayMetrics and Android.Widget.ImageView: a view holds its
-// context, size and children, draws itself and its children on a canvas, raises its touch
-// events, and counts invalidations (no message loop runs here).
+// and display, the input method manager), Android.Util.DisplayMetrics and Android.Widget
+// (ImageView, TextView, EditText, Button): a view holds its context, size, padding and children,
+// draws itself and its children on a canvas, raises its touch events, and counts invalidations
+// (no message loop runs here); a text view holds its text's colour, typeface, size and gravity.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -35,7 +36,7 @@ namespace Android.Views
 		}
 	}
 
-	public class View : Java.Lang.Object
+	public class View : Java.Lang.Object, Android.OS.IBinder
 	{
 		public class TouchEventArgs : EventArgs
 		{
@@ -76,6 +77,12 @@ namespace Android.Views
 		/// <summary>How often the view was invalidated.</summary>
 		public int InvalidateCount { get; private set; }
 		public ViewGroup Parent { get; internal set; }
+		public int PaddingLeft { get; private set; }
+		public int PaddingTop { get; private set; }
+		public int PaddingRight { get; private set; }
+		public int PaddingBottom { get; private set; }
+		/// <summary>The token of the window the view is attached to (its root view).</summary>
+		public Android.OS.IBinder WindowToken => Parent != null ? Parent.WindowToken : this;
 
 		public event EventHandler<TouchEventArgs> Touch;
 		public event EventHandler<GenericMotionEventArgs> GenericMotion;
@@ -89,6 +96,12 @@ namespace Android.Views
 
 		protected virtual void OnLayout(bool changed, int l, int t, int r, int b)
 		{
+		}
+
+		public void SetPadding(int left, int top, int right, int bottom)
+		{
+			PaddingLeft = left; PaddingTop = top;
+			PaddingRight = right; PaddingBottom = bottom;
 		}
 
 		public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
@@ -183,6 +196,9 @@ namespace Android.Views
 		PointerIndexMask = 0xff00,
 		PointerIndexShift = 8
 	}
+
+	[Flags]
+	public enum GravityFlags { NoGravity = 0, CenterHorizontal = 1, Left = 3, Right = 5, CenterVertical = 16, Top = 48, Bottom = 80, Center = 17 }
 
 	[Flags]
 	public enum MotionEventFlags { WindowIsObscured = 1 }
@@ -285,7 +301,7 @@ namespace Android.Views
 
 namespace Android.Util
 {
-	public enum DisplayMetricsDensity { Default = 0, Low = 120, Medium = 160, High = 240, Xhigh = 320, Xxhigh = 480 }
+	public enum DisplayMetricsDensity { None = 0, Default = 0, Low = 120, Medium = 160, High = 240, Xhigh = 320, Xxhigh = 480 }
 
 	public class DisplayMetrics : Java.Lang.Object
 	{
@@ -298,8 +314,77 @@ namespace Android.Util
 	}
 }
 
+namespace Android.Util
+{
+	public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
+}
+
+namespace Android.Views.InputMethods
+{
+	[Flags]
+	public enum ShowFlags { Implicit = 1, Forced = 2 }
+
+	[Flags]
+	public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+
+	/// <summary>Shows and hides the soft keyboard; here it records whether it is shown and for
+	/// which window.</summary>
+	public class InputMethodManager : Java.Lang.Object
+	{
+		public Android.OS.IBinder ShownFor { get; private set; }
+
+		public void ShowSoftInputFromInputMethod(Android.OS.IBinder token, ShowFlags flags) => ShownFor = token;
+
+		public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)
+		{
+			bool shown = ShownFor != null && ShownFor == windowToken;
+			if (shown)
+				ShownFor = null;
+			return shown;
+		}
+	}
+}
+
 namespace Android.Widget
 {
+	public class TextView : Android.Views.View
+	{
+		public TextView(Context context) : base(context)
+		{
+		}
+
+		public string Text { get; set; }
+		public Color CurrentTextColor { get; private set; } = Color.Black;
+		public Typeface Typeface { get; private set; }
+		public float TextSize { get; private set; } = 14;
+		public Android.Views.GravityFlags Gravity { get; set; } = Android.Views.GravityFlags.Top | Android.Views.GravityFlags.Left;
+
+		public void SetTextColor(Color color) => CurrentTextColor = color;
+
+		public void SetTypeface(Typeface typeface, TypefaceStyle style) => Typeface = Typeface.Create(typeface?.FamilyName, style);
+
+		/// <summary>The size in pixels: sp and dip scale by the display's density.</summary>
+		public void SetTextSize(ComplexUnitType unit, float size)
+		{
+			float density = unit == ComplexUnitType.Px ? 1 : Context.DisplayMetrics.Density;
+			TextSize = size * density;
+		}
+	}
+
+	public class EditText : TextView
+	{
+		public EditText(Context context) : base(context)
+		{
+		}
+	}
+
+	public class Button : TextView
+	{
+		public Button(Context context) : base(context)
+		{
+		}
+	}
+
 	/// <summary>A view showing a bitmap scaled to its size.</summary>
 	public class ImageView : Android.Views.View
 	{

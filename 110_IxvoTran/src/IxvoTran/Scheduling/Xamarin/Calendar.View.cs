@@ -256,6 +256,46 @@ namespace IxvoTran.Scheduling
         }
 
         #endregion
+
+        #region Touch entry points of the platforms that report no touch size, time or flags
+
+        /// <summary>
+        /// Handles touch gestures.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public void HandleTouchDown(int id, Point location)
+        {
+            HandleTouchDown(id, location, Size.Zero, 0, 0, 0);
+        }
+
+        /// <summary>
+        /// Handles touch gestures.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public void HandleTouchMove(int id, Point location)
+        {
+            HandleTouchMove(id, location, Size.Zero, 0, 0, 0);
+        }
+
+        /// <summary>
+        /// Handles touch gestures.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public void HandleTouchUp(int id, Point location)
+        {
+            HandleTouchUp(id, location, Size.Zero, 0, 0, 0);
+        }
+
+        /// <summary>
+        /// Handles touch gestures.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public void HandleLongPress(int id, Point location)
+        {
+            HandleLongPress(id, location, Size.Zero, 0, 0, 0);
+        }
+
+        #endregion
     }
 }
 #endif

@@ -53,7 +53,7 @@ namespace IxvoTran.Common.Universal
 		/// </summary>
 		/// <param name="color">Color to convert.</param>
 		/// <returns>A Brush, distincted from given color.</returns>
-		public static Windows.UI.Xaml.Media.Brush ToNativeBrush(Xamarin.Forms.Color color)
+		public static Windows.UI.Xaml.Media.Brush ToNativeBrush(this Xamarin.Forms.Color color)
 		{
 			return new Windows.UI.Xaml.Media.SolidColorBrush(ToNativeColor(color));
 		}

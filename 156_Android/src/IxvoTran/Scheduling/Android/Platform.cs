@@ -13,6 +13,7 @@ namespace IxvoTran.Scheduling.Android
 		{
 			Initialized = true;
 			IxvoTran.Common.Android.Platform.Init();
+			Xamarin.Forms.DependencyService.Register<ICalendarPlatformProvider, AndroidCalendarPlatformProvider>();
 		}
     }
 }

@@ -57,6 +57,37 @@ namespace IxvoTran.Scheduling.Universal
     }
 
     /// <summary>
+    /// Makes the virtual canvas on the first element and wires its draw, load, size, pointer and
+    /// hold handlers; the element's repaints move from the old element to the new one.
+    /// </summary>
+    protected override void OnElementChanged(ElementChangedEventArgs<Calendar> e)
+    {
+      base.OnElementChanged(e);
+
+      if (e.OldElement != null)
+        e.OldElement.Repaint -= OnCanvasRegionsInvalidated;
+
+      if (e.NewElement != null)
+      {
+        if (Control == null)
+        {
+          var control = new CanvasVirtualControl();
+          control.RegionsInvalidated += VirtualCanvas_RegionsInvalidated;
+          control.Loaded += Control_Loaded;
+          control.SizeChanged += OnSizeChanged;
+          control.PointerPressed += OnCanvasPointerPressed;
+          control.PointerMoved += OnCanvasPointerMoved;
+          control.PointerReleased += OnCanvasPointerReleased;
+          control.PointerWheelChanged += OnCanvasPointerWheelChanged;
+          gestures.Holding += OnGestureHolding;
+          SetNativeControl(control);
+        }
+
+        e.NewElement.Repaint += OnCanvasRegionsInvalidated;
+      }
+    }
+
+    /// <summary>
     /// Runs only until the first successful draw sets initializedTouches; later Loaded events do
     /// nothing.
     /// </summary>

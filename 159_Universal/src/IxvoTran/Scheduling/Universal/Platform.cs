@@ -25,6 +25,7 @@ namespace IxvoTran.Scheduling.Universal
       Initialized = true;
       // Initializes the shared common support library that this scheduling layer builds on.
       global::IxvoTran.Common.Universal.Platform.Init();
+      Xamarin.Forms.DependencyService.Register<ICalendarPlatformProvider, global::PlatformProvider>();
     }
 
     /// <summary>
