@@ -1,0 +1,24 @@
+using System;
+using Xamarin.Forms;
+using Xunit;
+
+namespace IxvoTran.Scheduling.iOS.Tests
+{
+	public class CalendarRendererTests
+	{
+		[Fact]
+		public void RendererIsGivenACalendarThatStopsAtTheHiddenTable()
+		{
+			Device.PlatformServices = new Xamarin.Forms.StandIn.PlatformServices();
+			Platform.Init();
+			var renderer = new CalendarRenderer();
+
+			// The Calendar it is to show stops in its constructor at the hidden string table, whose
+			// resource is absent.
+			TypeInitializationException e = Assert.Throws<TypeInitializationException>(() => renderer.SetElement(new Calendar()));
+			Assert.Contains("StringResources.GetString", e.StackTrace);
+			Assert.Contains("Calendar..ctor", e.StackTrace);
+			Assert.Null(renderer.Element);
+		}
+	}
+}
