@@ -735,7 +735,7 @@ namespace IxvoTran.Diagramming
 		{
 			string oldTitle = (item.Content as DiagramPage).Title;
 
-			string currentTitle = item.txtText.Text;
+			string currentTitle = item.titleEditor.Text;
 
 			if (commit)
 			{
@@ -746,9 +746,9 @@ namespace IxvoTran.Diagramming
 					OnPageRenamed(new PageRenamedEventArgs(item.Content as DiagramPage, oldTitle, currentTitle));
 			}
 
-			item.txtText.Select(0, 0);
+			item.titleEditor.Select(0, 0);
 
-			item.txtText.Visibility = Visibility.Collapsed;
+			item.titleEditor.Visibility = Visibility.Collapsed;
 		}
 
 		/// <summary>
@@ -768,26 +768,26 @@ namespace IxvoTran.Diagramming
 				if (AllowRenamePages && tabItem.IsSelected && pageToEdit == tabItem)
 				{
 					// Presses are ignored while the editor is already open.
-					if (tabItem.txtText.Visibility == Visibility.Visible)
+					if (tabItem.titleEditor.Visibility == Visibility.Visible)
 						return;
 
-					tabItem.txtText.Visibility = Visibility.Visible;
-					tabItem.txtText.Text = (tabItem.Content as DiagramPage).Title;
+					tabItem.titleEditor.Visibility = Visibility.Visible;
+					tabItem.titleEditor.Text = (tabItem.Content as DiagramPage).Title;
 
-					tabItem.txtText.Focus(FocusState.Programmatic);
-					tabItem.txtText.SelectAll();
+					tabItem.titleEditor.Focus(FocusState.Programmatic);
+					tabItem.titleEditor.SelectAll();
 
 					// A null Tag means the edit was not cancelled. Escape sets it, so a LostFocus
 					// that follows does not commit.
 					tabItem.Tag = null;
 
-					tabItem.txtText.LostFocus += (ss, se) =>
+					tabItem.titleEditor.LostFocus += (ss, se) =>
 					{
 						if (tabItem.Tag == null)
 							HandleTextBoxLostFocus(tabItem, true);
 					};
 
-					tabItem.txtText.KeyDown += (s, k) =>
+					tabItem.titleEditor.KeyDown += (s, k) =>
 					{
 						if (k.Key == Windows.System.VirtualKey.Enter)
 							HandleTextBoxLostFocus(tabItem, true);
@@ -874,7 +874,7 @@ namespace IxvoTran.Diagramming
 				isReordering = true;
                 // Both the tab and the control capture the pointer, so moves and the release keep
                 // arriving when the pointer leaves the tab strip.
-                draggedTab.CapturePointer(e);
+                draggedTab.CapturePointer(e.Pointer);
 				CapturePointer(e.Pointer);
 
                 TextBlock tooltip = new TextBlock()
@@ -886,9 +886,9 @@ namespace IxvoTran.Diagramming
 				Border border = new Border
 				{
 					Background = new SolidColorBrush(Windows.UI.Color.FromArgb(0xff, 0xf9, 0xf9, 0xf9)),
-					Padding = new Thickness(2),
+					Padding = new Windows.UI.Xaml.Thickness(2),
 					BorderBrush = new SolidColorBrush(Windows.UI.Color.FromArgb(0xff, 120, 144, 164)),
-					BorderThickness = new Thickness(1),
+					BorderThickness = new Windows.UI.Xaml.Thickness(1),
 					Child = tooltip
 				};
 
@@ -1033,7 +1033,7 @@ namespace IxvoTran.Diagramming
 
 				Grid.SetColumn(tabStripPanel, 1);
 				Grid.SetRow(tabStripPanel, 0);
-				tabStripPanel.Orientation = Orientation.Vertical;
+				tabStripPanel.Orientation = Windows.UI.Xaml.Controls.Orientation.Vertical;
 				tabStripPanel.VerticalAlignment = VerticalAlignment.Top;
 				tabStripPanel.HorizontalAlignment = HorizontalAlignment.Left;
 
@@ -1059,7 +1059,7 @@ namespace IxvoTran.Diagramming
 
 				Grid.SetColumn(tabStripPanel, 0);
 				Grid.SetRow(tabStripPanel, 1);
-				tabStripPanel.Orientation = Orientation.Horizontal;
+				tabStripPanel.Orientation = Windows.UI.Xaml.Controls.Orientation.Horizontal;
 				tabStripPanel.VerticalAlignment = VerticalAlignment.Top;
 				tabStripPanel.HorizontalAlignment = HorizontalAlignment.Left;
 
@@ -1085,7 +1085,7 @@ namespace IxvoTran.Diagramming
 
 				Grid.SetColumn(tabStripPanel, 1);
 				Grid.SetRow(tabStripPanel, 0);
-				tabStripPanel.Orientation = Orientation.Vertical;
+				tabStripPanel.Orientation = Windows.UI.Xaml.Controls.Orientation.Vertical;
 				tabStripPanel.VerticalAlignment = VerticalAlignment.Top;
 				tabStripPanel.HorizontalAlignment = HorizontalAlignment.Right;
 
@@ -1111,7 +1111,7 @@ namespace IxvoTran.Diagramming
 
 				Grid.SetColumn(tabStripPanel, 0);
 				Grid.SetRow(tabStripPanel, 1);
-				tabStripPanel.Orientation = Orientation.Horizontal;
+				tabStripPanel.Orientation = Windows.UI.Xaml.Controls.Orientation.Horizontal;
 				tabStripPanel.VerticalAlignment = VerticalAlignment.Bottom;
 				tabStripPanel.HorizontalAlignment = HorizontalAlignment.Left;
 

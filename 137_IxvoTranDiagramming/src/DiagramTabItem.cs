@@ -98,6 +98,8 @@ namespace IxvoTran.Diagramming
 		}
 
 		internal TextBox titleEditor;
+		// The row of the tab strip that TabHeaderPanel places the tab in.
+		internal int line;
 		private FrameworkElement buttonsPanel;
 
 		/// <summary>

@@ -78,6 +78,24 @@ namespace IxvoTran.Diagramming
         {
         }
 
+        /// <summary>
+        /// Opens the in-place title editor of the selected tab, holding its page's title.
+        /// </summary>
+        internal void EditTitle()
+        {
+            foreach (UIElement element in Children)
+            {
+                DiagramTabItem item = element as DiagramTabItem;
+                if (item != null && item.IsSelected && item.titleEditor != null)
+                {
+                    item.titleEditor.Text = (item.Content as DiagramPage).Title;
+                    item.titleEditor.Visibility = Visibility.Visible;
+                    item.titleEditor.Focus(FocusState.Programmatic);
+                    item.titleEditor.SelectAll();
+                }
+            }
+        }
+
         /// <inheritdoc/>
         protected override Size MeasureOverride(Size availableSize)
         {

@@ -68,7 +68,12 @@ namespace IxvoTran.Diagramming
         /// <summary>
         /// Shows buttons that let the user scroll through the tabs.
         /// </summary>
-        Scroll
+        Scroll,
+
+        /// <summary>
+        /// Shrinks the tabs to fit the strip; the navigation buttons change the selection.
+        /// </summary>
+        Shrink
     }
 
     /// <summary>
