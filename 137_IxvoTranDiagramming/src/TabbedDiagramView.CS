@@ -145,12 +145,12 @@ namespace IxvoTran.Diagramming
 			this.tabControl = GetTemplateChild("PART_TabControl") as DiagramTabControl;
 			if (tabControl != null)
 			{
-				tabControl.TabRequested += OnTabRequested;
-				tabControl.CloseRequested += OnCloseRequested;
-				tabControl.CloseTabRequested += OnCloseTabRequested;
-				tabControl.TabReordered += OnTabReordered;
-				tabControl.TabRenamed += OnTabRenamed;
-				tabControl.TabsReset += OnTabsReset;
+				tabControl.TabsCloseButtonClicked += OnTabRequested;
+				tabControl.SelectedTabChanged += OnCloseRequested;
+				tabControl.TabClosed += OnCloseTabRequested;
+				tabControl.TabMoved += OnTabReordered;
+				tabControl.PageRenamed += OnTabRenamed;
+				tabControl.TabAdded += OnTabsReset;
 
 				Binding b = new Binding();
 				b.Path = new PropertyPath("SelectedItem.Content");
@@ -195,22 +195,22 @@ namespace IxvoTran.Diagramming
 
 		private void OnTabReordered(object sender, TabMovedEventArgs e)
 		{
-			int newindex = e.NewIndex;
-			int oldindex = e.OldIndex;
+			int newindex = e.To;
+			int oldindex = e.From;
 			if (oldindex < newindex)
 			{
 				newindex--;
 
 			}
 
-			if (e.OldIndex == -1 || newindex == -1 || e.OldIndex == newindex)
+			if (e.From == -1 || newindex == -1 || e.From == newindex)
 				return;
 
-			DiagramPage page = this.Document.Pages[e.OldIndex];
+			DiagramPage page = this.Document.Pages[e.From];
 
 			this.ignoreSelectionChange = true;
 
-			this.Document.Pages.RemoveAt(e.OldIndex);
+			this.Document.Pages.RemoveAt(e.From);
 
 			this.Document.Pages.Insert(newindex, page);
 
@@ -396,7 +396,7 @@ namespace IxvoTran.Diagramming
                 
                 switch (newValue)
                 {
-					case Dock.Fill:
+					case Dock.Center:
 						{
 							ignoreTabAlignmentChanged = true;
 							this.TabAlignment = oldValue;
