@@ -7,7 +7,11 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Represents an abstraction for diagram controls.
 	/// </summary>
+#if XAMARIN
+	public abstract partial class DiagramBase
+#else
 	public abstract partial class DiagramBase : Component, INotifyPropertyChanged
+#endif
 	{
 		/// <summary>
 		/// Raised when the user approves or rejects changes made to a link.

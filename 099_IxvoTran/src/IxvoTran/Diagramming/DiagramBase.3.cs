@@ -3,7 +3,11 @@ using System.ComponentModel;
 
 namespace IxvoTran.Diagramming
 {
+#if XAMARIN
+	public abstract partial class DiagramBase
+#else
 	public abstract partial class DiagramBase : Component, INotifyPropertyChanged
+#endif
 	{
 		/// <summary>
 		/// Raised when the user moves or resizes a node.
@@ -166,11 +170,13 @@ namespace IxvoTran.Diagramming
 		/// no Category or Description attributes, so designers list it without a category or
 		/// description.
 		/// </summary>
+#if !XAMARIN
 		public event PropertyChangedEventHandler PropertyChanged
 		{
 			add { dof += value; }
 			remove { dof -= value; }
 		}
+#endif
 
 		/// <summary>
 		/// Raised when the diagram views should be repainted.
