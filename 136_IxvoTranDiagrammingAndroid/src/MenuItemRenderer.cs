@@ -17,7 +17,7 @@ using Android.Util;
 using ADisplay = Android.Views.Display;
 using AColor = Android.Graphics.Color;
 using AGfxFact = IxvoTran.Common.Android.AndroidGraphicsFactory;
-using AGfxFoundation = IxvoTran.Common.Android.AndroidGraphicsFoundation;
+using AGfxFoundation = IxvoTran.Common.Android.AndroidUtilities;
 using ABrush = IxvoTran.Drawing.Brush;
 using APath = Android.Graphics.Path;
 using Xamarin.Forms;

@@ -6,7 +6,7 @@ using Android.Util;
 
 using ACFormat = Android.Graphics.Bitmap.CompressFormat;
 using AGfxFact = IxvoTran.Common.Android.AndroidGraphicsFactory;
-using AGfxFound = IxvoTran.Common.Android.AndroidGraphicsFoundation;
+using AGfxFound = IxvoTran.Common.Android.AndroidUtilities;
 using ASS = Android.OS.Build.VERSION;
 using AView = Android.Views.View;
 using IxvoTran.Common;
@@ -27,6 +27,7 @@ namespace IxvoTran.Diagramming.Android
             Initialized = true;
 
             IxvoTran.Common.Android.Platform.Init();
+            DependencyService.Register<IDiagramPlatformProvider, AndroidDiagramPlatformProvider>();
         }
 
         public static bool Initialized { get; private set; }

@@ -7,7 +7,7 @@ using Android.Widget;
 using AGfx = IxvoTran.Common.Android.AndroidGraphics;
 using AColor = global::Android.Graphics.Color;
 using AGfxFact = IxvoTran.Common.Android.AndroidGraphicsFactory;
-using AGfxFound = IxvoTran.Common.Android.AndroidGraphicsFoundation;
+using AGfxFound = IxvoTran.Common.Android.AndroidUtilities;
 using APen = IxvoTran.Drawing.Pen;
 using ABrush = IxvoTran.Drawing.Brush;
 using Xamarin.Forms.Platform.Android;

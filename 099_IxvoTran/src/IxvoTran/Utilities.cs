@@ -18,7 +18,13 @@ namespace IxvoTran
 	/// Drawing helpers shared by the diagram items: pens sized in document units and conversions
 	/// between document (world) and device coordinates of a graphics.
 	/// </summary>
+#if XAMARIN
+	// The Xamarin.Forms platforms' renderers, which reference IxvoTran.Common too, mean Common's
+	// IxvoTran.Utilities (its Xamarin.Forms conversions) by this name.
+	internal static class Utilities
+#else
 	public static class Utilities
+#endif
 	{
 		/// <summary>
 		/// Creates a pen of the given width in document units. A width that would be thinner than

@@ -212,6 +212,8 @@ internal static class XamarinForms
 
 	public static SizeF ToSizeF(this XSize size) => new SizeF((float)size.Width, (float)size.Height);
 
+	public static RectF ToRectF(this XRectangle rect) => new RectF((float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height);
+
 	public static List<XPoint> ToXamarin(IEnumerable<PointF> points)
 	{
 		var result = new List<XPoint>();

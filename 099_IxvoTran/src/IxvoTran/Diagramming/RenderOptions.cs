@@ -164,11 +164,20 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets or sets the part of the diagram visible in the target, in diagram coordinates.
 		/// </summary>
+#if XAMARIN
+		// The Xamarin.Forms platforms' renderers give it in the platform's rectangle.
+		public Xamarin.Forms.Rectangle VisibleRect
+		{
+			get { return visibleRect.ToXamarin(); }
+			set { visibleRect = value.ToRectF(); }
+		}
+#else
 		public RectangleF VisibleRect
 		{
 			get { return visibleRect; }
 			set { visibleRect = value; }
 		}
+#endif
 
 		/// <summary>
 		/// Gets or sets which part of an item activates its hyperlink in the target.

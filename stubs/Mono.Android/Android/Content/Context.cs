@@ -13,6 +13,7 @@ namespace Android.Content
 	public class Context : Java.Lang.Object
 	{
 		public const string WindowService = "window";
+		public const string InputMethodService = "input_method";
 
 		public Context()
 		{
@@ -28,8 +29,12 @@ namespace Android.Content
 
 		public Java.Lang.Object GetSystemService(string name)
 		{
+			if (name == InputMethodService)
+				return inputMethodManager;
 			return name == WindowService ? new WindowManager(new Display(DisplayMetrics)) : null;
 		}
+
+		readonly Android.Views.InputMethods.InputMethodManager inputMethodManager = new Android.Views.InputMethods.InputMethodManager();
 
 		sealed class WindowManager : Java.Lang.Object, IWindowManager
 		{

@@ -131,6 +131,17 @@ namespace Android.Views
 			GenericMotion?.Invoke(this, args);
 			return GenericMotion != null && args.Handled;
 		}
+
+		readonly Android.OS.IBinder windowToken = new Android.OS.Binder();
+
+		/// <summary>The token of the window the view is in: its root view's.</summary>
+		public Android.OS.IBinder WindowToken => Parent != null ? Parent.WindowToken : windowToken;
+
+		public bool HasPointerCapture { get; private set; }
+
+		public void RequestPointerCapture() => HasPointerCapture = true;
+
+		public void ReleasePointerCapture() => HasPointerCapture = false;
 	}
 
 	public class ViewGroup : View
@@ -181,7 +192,10 @@ namespace Android.Views
 		PointerUp = 6,
 		Mask = 0xff,
 		PointerIndexMask = 0xff00,
-		PointerIndexShift = 8
+		PointerIndexShift = 8,
+		HoverMove = 7,
+		HoverEnter = 9,
+		HoverExit = 10
 	}
 
 	[Flags]
@@ -205,6 +219,7 @@ namespace Android.Views
 		public long EventTime { get; private set; }
 		public MotionEventActions Action { get; private set; }
 		public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
+		public int ActionIndex => ((int)Action & (int)MotionEventActions.PointerIndexMask) >> (int)MotionEventActions.PointerIndexShift;
 		public MotionEventFlags Flags { get; private set; }
 		public int PointerCount => 1;
 
