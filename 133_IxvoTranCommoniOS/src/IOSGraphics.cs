@@ -466,6 +466,12 @@ namespace IxvoTran.Common.iOS
 			DrawImage(image, rect, ImageAlignment.Stretch, 0, new Point());
 		}
 
+		// The diagram's menu item renderer (138) draws its image unrotated.
+		public void DrawImage(ImageSource image, Rectangle rect, ImageAlignment imageAlign)
+		{
+			DrawImage(image, rect, imageAlign, 0, new Point());
+		}
+
 		/// <summary>
 		/// Places the image in the rectangle as the alignment says (Fit keeps its aspect ratio,
 		/// Stretch fills the rectangle, Tile repeats it), rotated about the pivot.

@@ -556,6 +556,7 @@ namespace IxvoTran.Diagramming.iOS
             // The flag is set before common initialization runs.
             Initialized = true;
             Common.iOS.Platform.Init();
+            DependencyService.Register<IDiagramPlatformProvider, IOSDiagramPlatformProvider>();
         }
     }
 }

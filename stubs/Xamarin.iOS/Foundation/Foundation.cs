@@ -21,6 +21,11 @@ namespace Foundation
 	{
 		public void Dispose() => Dispose(true);
 		protected virtual void Dispose(bool disposing) { }
+
+		static int lastHandle;
+
+		/// <summary>The native object's handle: a number of its own for each object.</summary>
+		public IntPtr Handle { get; } = new IntPtr(System.Threading.Interlocked.Increment(ref lastHandle));
 	}
 
 	[Flags]
@@ -133,6 +138,8 @@ namespace Foundation
 		public nuint Count => (nuint)objects.Length;
 
 		public NSObject AnyObject => objects.Length > 0 ? (NSObject)objects[0] : null;
+
+		public T[] ToArray<T>() where T : NSObject => objects.OfType<T>().ToArray();
 	}
 
 	public class NSNotification : NSObject

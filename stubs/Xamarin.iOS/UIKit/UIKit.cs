@@ -170,6 +170,11 @@ namespace UIKit
 		public bool Enabled { get; set; } = true;
 		public UIGestureRecognizerState State { get; set; }
 		public UIView View { get; internal set; }
+
+		public virtual void TouchesBegan(NSSet touches, UIEvent evt) { }
+		public virtual void TouchesMoved(NSSet touches, UIEvent evt) { }
+		public virtual void TouchesEnded(NSSet touches, UIEvent evt) { }
+		public virtual void TouchesCancelled(NSSet touches, UIEvent evt) { }
 	}
 
 	public class UILongPressGestureRecognizer : UIGestureRecognizer

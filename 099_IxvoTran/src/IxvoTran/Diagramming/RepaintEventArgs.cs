@@ -60,10 +60,18 @@ public class RepaintEventArgs : EventArgs
     /// <summary>
     /// Gets the invalidated area of the diagram that needs to be redrawn.
     /// </summary>
+#if XAMARIN
+    // The Xamarin.Forms platforms' renderers read it in the platform's rectangle.
+    public Xamarin.Forms.Rectangle InvalidRect
+    {
+        get { return invalidRect.ToXamarin(); }
+    }
+#else
     public RectangleF InvalidRect
     {
         get { return invalidRect; }
     }
+#endif
 
     /// <summary>
     /// Gets the indication if the invalidated region of the diagram needs to be redrawn.
