@@ -25,6 +25,26 @@ internal class ScrollBarViewRenderer : VisualElementRenderer<IxvoTran.Diagrammin
 	public ScrollBarViewRenderer() {
 	}
 
+	/// <summary>
+	/// Creates the Win2D virtual control the bar is drawn on and wires its drawing, sizing and
+	/// pointer events.
+	/// </summary>
+	protected override void OnElementChanged(ElementChangedEventArgs<IxvoTran.Diagramming.ScrollBarView> e)
+	{
+		base.OnElementChanged(e);
+
+		if (e.NewElement != null && Control == null)
+		{
+			var control = new CanvasVirtualControl();
+			control.RegionsInvalidated += DrawView;
+			control.SizeChanged += OnSizeChanged;
+			control.PointerPressed += PointerPressed;
+			control.PointerMoved += PointerMoved;
+			control.PointerReleased += PointerReleased;
+			SetNativeControl(control);
+		}
+	}
+
 	void OnThumbDragStarted(object s, PointerRoutedEventArgs e)
 	{
 		Element.Animate(Element.IsHorizontal ? StringResources.GetString(33905) : StringResources.GetString(33935), new Animation((v) => Element.Opacity = v, 1, 0), 16, 500);

@@ -97,5 +97,16 @@ namespace Microsoft.Graphics.Canvas.UI.Xaml
 		}
 
 		public override void Invalidate() => Invalidate(new Rect(0, 0, ActualWidth, ActualHeight));
+
+		/// <summary>The part of the control that shows what it drew.</summary>
+		public Windows.UI.Xaml.Media.RectangleGeometry Clip { get; set; }
+
+		public event PointerEventHandler PointerCanceled;
+		public event DragEventHandler DragOver;
+		public event DragEventHandler Drop;
+
+		public void RaisePointerCanceled(PointerRoutedEventArgs e) => PointerCanceled?.Invoke(this, e);
+		public void RaiseDragOver(DragEventArgs e) => DragOver?.Invoke(this, e);
+		public void RaiseDrop(DragEventArgs e) => Drop?.Invoke(this, e);
 	}
 }

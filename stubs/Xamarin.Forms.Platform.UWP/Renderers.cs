@@ -46,7 +46,11 @@ namespace Xamarin.Forms.Platform.UWP
 		public void SetElement(TElement element)
 		{
 			var old = Element;
+			if (old != null)
+				old.PropertyChanged -= OnElementPropertyChanged;
 			Element = element;
+			if (element != null)
+				element.PropertyChanged += OnElementPropertyChanged;
 			OnElementChanged(new ElementChangedEventArgs<TElement>(old, element));
 		}
 
@@ -59,6 +63,18 @@ namespace Xamarin.Forms.Platform.UWP
 			Control = control;
 			if (control is Windows.UI.Xaml.UIElement element)
 				Children.Add(element);
+		}
+
+		protected virtual void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+		}
+
+		public void Dispose() => Dispose(true);
+
+		protected virtual void Dispose(bool disposing)
+		{
+			if (disposing && Element != null)
+				SetElement(null);
 		}
 	}
 

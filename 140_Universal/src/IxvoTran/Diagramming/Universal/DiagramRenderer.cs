@@ -61,6 +61,40 @@ namespace IxvoTran.Diagramming.Universal
             this.isCanvasFirstDraw = false;
         }
 
+        /// <summary>
+        /// Creates the Win2D virtual control the diagram is drawn on and wires its drawing,
+        /// loading, sizing, pointer and drop events, the hold gesture, and the diagram's repaint
+        /// requests.
+        /// </summary>
+        protected override void OnElementChanged(ElementChangedEventArgs<Diagram> e)
+        {
+            base.OnElementChanged(e);
+
+            if (e.OldElement != null)
+                e.OldElement.Repaint -= OnViewportChanged;
+
+            if (e.NewElement != null)
+            {
+                if (this.Control == null)
+                {
+                    var control = new CanvasVirtualControl();
+                    control.RegionsInvalidated += OnCanvasRegionsInvalidated;
+                    control.Loaded += OnControlLoaded;
+                    control.SizeChanged += OnSizeChanged;
+                    control.PointerPressed += OnPointerPressed;
+                    control.PointerMoved += OnPointerMoved;
+                    control.PointerReleased += OnPointerReleased;
+                    control.PointerCanceled += OnPointerCanceled;
+                    control.DragOver += OnDragOver;
+                    control.Drop += OnDrop;
+                    this.gestureRecognizer.Holding += OnGestureHolding;
+                    SetNativeControl(control);
+                }
+
+                e.NewElement.Repaint += OnViewportChanged;
+            }
+        }
+
         private void OnControlLoaded(object sender, RoutedEventArgs e)
         {
             var canvas = Control;

@@ -11,6 +11,7 @@ namespace IxvoTran.Diagramming.Universal
 			// throws.
 			Initialized = true;
 			IxvoTran.Common.Universal.Platform.Init();
+			Xamarin.Forms.DependencyService.Register<IDiagramPlatformProvider, global::DiagramPlatformProvider>();
 		}
 
 		/// <summary>

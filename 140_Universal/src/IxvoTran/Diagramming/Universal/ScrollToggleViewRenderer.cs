@@ -29,6 +29,25 @@ namespace IxvoTran.Diagramming.Universal
 			firstDraw = false;
 		}
 
+		/// <summary>
+		/// Creates the Win2D virtual control the toggle is drawn on and wires its drawing, loading,
+		/// sizing and pointer events.
+		/// </summary>
+		protected override void OnElementChanged(ElementChangedEventArgs<ScrollToggleView> e)
+		{
+			base.OnElementChanged(e);
+
+			if (e.NewElement != null && Control == null)
+			{
+				var control = new CanvasVirtualControl();
+				control.RegionsInvalidated += DrawView;
+				control.Loaded += StartAnimation;
+				control.SizeChanged += OnSizeChanged;
+				control.PointerPressed += PointerPressed;
+				SetNativeControl(control);
+			}
+		}
+
 		void StartAnimation(object s, Windows.UI.Xaml.RoutedEventArgs e)
 		{
 			// Runs only until the first draw has happened; after that the blink and refresh timers
