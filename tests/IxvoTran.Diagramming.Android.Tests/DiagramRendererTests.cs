@@ -1,0 +1,26 @@
+using System;
+using Android.Content;
+using Xamarin.Forms;
+using Xunit;
+
+namespace IxvoTran.Diagramming.Android.Tests
+{
+	public class DiagramRendererTests
+	{
+		// The renderer is made over the platform; the Diagram it is given reads its defaults through
+		// the core's hidden string table (StringDecoder), whose resource is absent, so hosting a
+		// diagram stops there, in the Diagram's type initializer.
+		[Fact]
+		public void RendererGivenADiagramStopsAtTheHiddenStringTable()
+		{
+			Device.PlatformServices = new Xamarin.Forms.StandIn.PlatformServices();
+			Platform.Init();
+			var renderer = new DiagramRenderer(new Context());
+
+			Exception e = Record.Exception(() => renderer.SetElement(new Diagram()));
+
+			Assert.IsType<TypeInitializationException>(e);
+			Assert.Contains("StringDecoder.StringTable..cctor", e.ToString());
+		}
+	}
+}
