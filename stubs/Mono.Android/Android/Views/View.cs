@@ -144,6 +144,12 @@ namespace Android.Views
 			GenericMotion?.Invoke(this, args);
 			return GenericMotion != null && args.Handled;
 		}
+
+		public bool HasPointerCapture { get; private set; }
+
+		public void RequestPointerCapture() => HasPointerCapture = true;
+
+		public void ReleasePointerCapture() => HasPointerCapture = false;
 	}
 
 	public class ViewGroup : View
@@ -194,7 +200,10 @@ namespace Android.Views
 		PointerUp = 6,
 		Mask = 0xff,
 		PointerIndexMask = 0xff00,
-		PointerIndexShift = 8
+		PointerIndexShift = 8,
+		HoverMove = 7,
+		HoverEnter = 9,
+		HoverExit = 10
 	}
 
 	[Flags]
@@ -221,6 +230,7 @@ namespace Android.Views
 		public long EventTime { get; private set; }
 		public MotionEventActions Action { get; private set; }
 		public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
+		public int ActionIndex => ((int)Action & (int)MotionEventActions.PointerIndexMask) >> (int)MotionEventActions.PointerIndexShift;
 		public MotionEventFlags Flags { get; private set; }
 		public int PointerCount => 1;
 
