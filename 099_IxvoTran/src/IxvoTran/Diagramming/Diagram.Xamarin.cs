@@ -307,10 +307,11 @@ namespace IxvoTran.Diagramming
 				inputState = null;
 				IsInteracting = true;
 				IsAutoScrollInteracting = !(controller is TouchController_Scroll);
+				controllerTouch = id;
 				controller.OnTouchDown(GetPointers(touch, touch.StartPoint));
 			}
 
-			if (controller != null)
+			if (controller != null && id == controllerTouch)
 				controller.OnTouchMove(GetPointers(touch, location));
 		}
 
@@ -347,7 +348,7 @@ namespace IxvoTran.Diagramming
 			if (!touches.TryGetValue(id, out touch))
 				return false;
 			touches.Remove(id);
-			if (controller != null)
+			if (controller != null && id == controllerTouch)
 			{
 				TouchController ended = controller;
 				EndInteraction();
@@ -367,8 +368,6 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void HandleLongPress(int id, XPoint location, XSize size, int time, int mask = 0, int flags = 0)
 		{
-			if (!touches.ContainsKey(id))
-				HandleTouchDown(id, location, size, time, mask, flags);
 			if (controller != null)
 				return;
 			XPoint point = GetCorrespondingDiagramPoint(location);
@@ -493,6 +492,9 @@ namespace IxvoTran.Diagramming
 		private bool isInteracting;
 		private bool isAutoScrollInteracting;
 		private TouchController controller;
+
+		// The touch whose moves and release drive the running drag.
+		private int controllerTouch;
 		private InputState inputState;
 		private readonly Dictionary<int, TouchInfo> touches = new Dictionary<int, TouchInfo>();
 	}

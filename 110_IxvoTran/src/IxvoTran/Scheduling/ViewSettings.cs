@@ -70,7 +70,9 @@ namespace IxvoTran.Scheduling
 
     internal void OnPropertyChanged(ViewElements elements)
     {
-      RaiseChanged(elements == ViewElements.Layout ? ChangeType.Base : ChangeType.Visual);
+      // The cells raise a change of which weeks and days are laid out: a new date range.
+      RaiseChanged(elements == ViewElements.Layout ? ChangeType.Base :
+        elements == ViewElements.Cells ? ChangeType.DateRange : ChangeType.Visual);
     }
 
     internal void Invalidate(VisualPropertiesFlags flags)

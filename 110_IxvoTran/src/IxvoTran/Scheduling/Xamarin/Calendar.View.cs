@@ -184,14 +184,16 @@ namespace IxvoTran.Scheduling
         }
 
         /// <summary>
-        /// Shows the evaluation notice once per process.
+        /// Shows the evaluation notice once per process, on the first page there is.
         /// </summary>
         void ShowLicenseNotice()
         {
-            licenseNoticeShown = true;
             Page page = Application.Current?.MainPage;
             if (page != null)
+            {
+                licenseNoticeShown = true;
                 page.DisplayAlert(null, StringResources.GetString(17226), "OK");
+            }
         }
 
         #endregion
