@@ -1,4 +1,3 @@
-using IxvoTran.Diagramming.Actions;
 using System;
 using System.Linq;
 using System.Text;
@@ -54,7 +53,7 @@ namespace IxvoTran.Diagramming
         /// overview.
         /// </summary>
         static readonly double MinOverviewMove =
-            GraphicsUnit.Millimeter.Convert(2, GraphicsUnit.WpfPoint);
+            MeasureUnit.Millimeter.Convert(2, MeasureUnit.WpfPoint);
 
         /// <summary>
         /// Kept squared so a distance check can compare squared lengths without a square root.
@@ -193,7 +192,7 @@ namespace IxvoTran.Diagramming
                 _layerTitleToEdit.LostFocus += OnLostFocusHandler;
                 _layerTitleToEdit.SelectAll();
                 _layerTitleToEdit.Visibility = Visibility.Visible;
-                _layerTitleToEdit.Focus();
+                _layerTitleToEdit.Focus(FocusState.Programmatic);
 
             }
                 if (_layerTitleToShow != null)
@@ -216,6 +215,21 @@ namespace IxvoTran.Diagramming
             _layerTitleToEdit.Text = layer.Title;
 
             EndLayerEditing();
+        }
+
+        /// <summary>
+        /// The reverse of ShowEditor: detaches the handlers, hides the editor and shows the caption.
+        /// </summary>
+        private void EndLayerEditing()
+        {
+            if (_layerTitleToEdit != null)
+            {
+                _layerTitleToEdit.KeyDown -= OnKeyDownHandler;
+                _layerTitleToEdit.LostFocus -= OnLostFocusHandler;
+                _layerTitleToEdit.Visibility = Visibility.Collapsed;
+            }
+            if (_layerTitleToShow != null)
+                _layerTitleToShow.Visibility = Visibility.Visible;
         }
 
         /// <summary>
