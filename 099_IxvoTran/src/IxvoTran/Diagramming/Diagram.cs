@@ -355,7 +355,7 @@ namespace IxvoTran.Diagramming
             interactionState = null;
 
 #if MAUI
-            font = new Font("Verdana", 9, FontStyle.Regular, GraphicsUnit.Point);
+            font = new Font("Verdana", 9, IxvoTran.Drawing.FontStyle.Regular, GraphicsUnit.Point);
 #else
             font = new Font("Verdana", 9, GraphicsUnit.Point);
 #endif
@@ -593,8 +593,8 @@ namespace IxvoTran.Diagramming
         /// when disposing is true. The disposed flag keeps a second call from releasing them again,
         /// and base.Dispose runs on every call.
         /// </summary>
-#if XAMARIN
-        // A Xamarin.Forms view is no Component: the diagram keeps its own Dispose.
+#if XAMARIN || UWP
+        // A Xamarin.Forms view or a XAML control is no Component: the diagram keeps its own Dispose.
         protected virtual void Dispose(bool disposing)
 #else
         protected override void Dispose(bool disposing)
@@ -620,7 +620,7 @@ namespace IxvoTran.Diagramming
                 disposed = true;
             }
 
-#if !XAMARIN
+#if !XAMARIN && !UWP
             base.Dispose(disposing);
 #endif
         }

@@ -7,7 +7,7 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Represents an abstraction for diagram controls.
 	/// </summary>
-#if XAMARIN
+#if XAMARIN || UWP
 	public abstract partial class DiagramBase
 #else
 	public abstract partial class DiagramBase : Component, INotifyPropertyChanged

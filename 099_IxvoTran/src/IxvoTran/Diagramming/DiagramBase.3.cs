@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace IxvoTran.Diagramming
 {
-#if XAMARIN
+#if XAMARIN || UWP
 	public abstract partial class DiagramBase
 #else
 	public abstract partial class DiagramBase : Component, INotifyPropertyChanged

@@ -8,6 +8,8 @@ namespace IxvoTran.Diagramming
         // The Xamarin.Forms flavour's diagram is the view itself (DiagramView lays it out in its
         // grid, the platform renderers draw it); the view's PropertyChanged is its one event.
         Xamarin.Forms.View,
+#elif UWP
+        Windows.UI.Xaml.Controls.Control,
 #else
         System.ComponentModel.Component,
 #endif
