@@ -10,12 +10,12 @@ public class MillimeterConverter : IValueConverter
     public Object Convert(Object value, Type targetType, Object parameter, String l)
     {
         var lp = value as LinkLabel;
-        if (targetType == typeof(Thickness) && lp?.Link != null)
+        if (targetType == typeof(Windows.UI.Xaml.Thickness) && lp?.Link != null)
         {
-            GraphicsUnit unit = lp.Link.Unit;
+            MeasureUnit unit = lp.Link.MeasureUnit;
             // One millimeter in the link's unit, used as a uniform thickness. Other target types,
             // or labels without a link, are returned unchanged.
-            return new Thickness(GraphicsUnit.Millimeter.Convert(1, unit));
+            return new Windows.UI.Xaml.Thickness(MeasureUnit.Millimeter.Convert(1, unit));
         }
 
         return value;

@@ -63,7 +63,7 @@ namespace IxvoTran.Diagramming
 			DependencyObject d, 
 			DependencyPropertyChangedEventArgs e)
 		{
-			((d as ZoomButton).ComputeClip());
+			(d as ZoomButton).ComputeClip();
 		}
 
 		/// <summary>
