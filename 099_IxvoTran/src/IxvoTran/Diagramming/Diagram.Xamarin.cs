@@ -129,9 +129,11 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public XPoint GetCorrespondingDiagramPoint(XPoint point)
 		{
-			IMatrix inverse = CreateMeasureGraphics().Transform.Inverse();
-			return inverse != null ? inverse.TransformPoint(point) : point;
+			return ToDocument(CreateMeasureGraphics().Transform.Inverse(), point);
 		}
+
+		private static XPoint ToDocument(IMatrix inverse, XPoint point) =>
+			inverse != null ? inverse.TransformPoint(point) : point;
 
 		/// <summary>
 		/// Returns the topmost item at a document point that satisfies the condition, leaving out
@@ -297,9 +299,8 @@ namespace IxvoTran.Diagramming
 
 			if (controller == null && inputState != null && touches.Count == 1)
 			{
-				XPoint start = GetCorrespondingDiagramPoint(touch.StartPoint);
-				XPoint current = GetCorrespondingDiagramPoint(location);
-				inputState.DragDistance = Math.Sqrt(Math.Pow(current.X - start.X, 2) + Math.Pow(current.Y - start.Y, 2));
+				XPoint offset = GetPointers(touch, location)[0].Offset;
+				inputState.DragDistance = Math.Sqrt(Math.Pow(offset.X, 2) + Math.Pow(offset.Y, 2));
 				controller = ScrollToggle.IsActive ? new TouchController_Scroll(this) :
 					CreateTouchBehavior().SelectController(inputState);
 				if (controller == null)
@@ -387,10 +388,8 @@ namespace IxvoTran.Diagramming
 			{
 				TouchController cancelled = controller;
 				EndInteraction();
-				var pointers = new List<PointerInfo>();
-				foreach (TouchInfo touch in touches.Values)
-					pointers.AddRange(GetPointers(touch, touch.CurrentPoint));
-				cancelled.OnCancel(pointers);
+				TouchInfo touch = touches[controllerTouch];
+				cancelled.OnCancel(GetPointers(touch, touch.CurrentPoint));
 			}
 			inputState = null;
 			touches.Clear();
@@ -408,8 +407,9 @@ namespace IxvoTran.Diagramming
 		// went down.
 		private List<PointerInfo> GetPointers(TouchInfo touch, XPoint location)
 		{
-			XPoint point = GetCorrespondingDiagramPoint(location);
-			XPoint start = GetCorrespondingDiagramPoint(touch.StartPoint);
+			IMatrix inverse = CreateMeasureGraphics().Transform.Inverse();
+			XPoint point = ToDocument(inverse, location);
+			XPoint start = ToDocument(inverse, touch.StartPoint);
 			var pointer = new PointerInfo((uint)touch.Id, point) { Offset = new XPoint(point.X - start.X, point.Y - start.Y) };
 			return new List<PointerInfo> { pointer };
 		}

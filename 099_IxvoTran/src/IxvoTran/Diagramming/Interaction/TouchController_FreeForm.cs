@@ -36,8 +36,7 @@ namespace IxvoTran.Diagramming.Interaction
 			DiagramNode result = node;
 			if (node.ConvertToShape)
 				result = node.MatchShape(diagram.FreeFormTargets, Shape.FromId("Rectangle"));
-			diagram.Nodes.Add(result);
-			diagram.RaiseCreated(result);
+			diagram.AppendNode(result);
 			node = null;
 		}
 
