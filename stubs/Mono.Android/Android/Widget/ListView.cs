@@ -1,5 +1,5 @@
-// Stand-in for Android.Widget.ListView and EditText: a list of rows of one height, hit-tested by
-// position, with the checked row of its choice mode; an edit text holds its text.
+// Stand-in for Android.Widget.ListView: a list of rows of one height, hit-tested by position, with
+// the checked row of its choice mode.
 using Android.Content;
 
 namespace Android.Widget
