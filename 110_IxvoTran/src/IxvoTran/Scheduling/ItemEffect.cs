@@ -52,7 +52,7 @@ namespace IxvoTran.Scheduling
             // and the call could still matter on other threads.
             if (PropertyChanged != null)
                 PropertyChanged(this,
-                    new ItemEffectChangedEventArgs(property, ignore));
+                    new PrepareAwareChangedEventArgs(property, ignore));
         }
 
         /// <summary>

@@ -51,13 +51,13 @@ namespace IxvoTran.Scheduling {
 
             // Each timeline forwards its own change kind, so edits to its settings surface through
             // this object's OnPropertyChanged.
-            bottomTimeline = new TimelineSettings(Owner, TimelineLevel.Bottom);
+            bottomTimeline = new TimelineSettings(Owner, TimelineKind.Bottom);
             bottomTimeline.PropertyChanged +=
                 new EventHandler<SettingsChangedEventArgs>(OnTimelineSettingsChanged);
-            middleTimeline = new TimelineSettings(Owner, TimelineLevel.Middle);
+            middleTimeline = new TimelineSettings(Owner, TimelineKind.Middle);
             middleTimeline.PropertyChanged +=
                 new EventHandler<SettingsChangedEventArgs>(OnTimelineSettingsChanged);
-            topTimeline = new TimelineSettings(Owner, TimelineLevel.Top);
+            topTimeline = new TimelineSettings(Owner, TimelineKind.Top);
             topTimeline.PropertyChanged +=
                 new EventHandler<SettingsChangedEventArgs>(OnTimelineSettingsChanged);
 
@@ -973,13 +973,13 @@ namespace IxvoTran.Scheduling {
         /// Unknown levels return null, so callers must handle null for values outside Top, Middle
         /// and Bottom.
         /// </summary>
-        internal TimelineSettings GetTimelineSettings(TimelineLevel level) {
+        internal TimelineSettings GetTimelineSettings(TimelineKind level) {
             switch (level) {
-                case TimelineLevel.Top:
+                case TimelineKind.Top:
                     return topTimeline;
-                case TimelineLevel.Middle:
+                case TimelineKind.Middle:
                     return middleTimeline;
-                case TimelineLevel.Bottom:
+                case TimelineKind.Bottom:
                     return bottomTimeline;
             }
             return null;

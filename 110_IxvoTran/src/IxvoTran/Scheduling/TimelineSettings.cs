@@ -24,7 +24,7 @@ namespace IxvoTran.Scheduling
     private EventHandler<SettingsChangedEventArgs> propertyChanged;
 
     private Calendar calendar;
-    private TimelineLevel view;
+    private TimelineKind view;
     private TimeUnit unit;
     private int unitCount;
     private string format;
@@ -38,7 +38,7 @@ namespace IxvoTran.Scheduling
     private Color nowColor;
     private Color nowFillColor;
 
-    internal TimelineSettings(Calendar calendar, TimelineLevel view)
+    internal TimelineSettings(Calendar calendar, TimelineKind view)
     {
       this.calendar = calendar;
       this.view = view;
