@@ -137,21 +137,21 @@ namespace IxvoTran.Scheduling
 
         /// <summary>
         /// Creates list-view parameters on first use and stores them on the item. The cast throws
-        /// InvalidCastException if ViewParams already holds a different parameter type.
+        /// InvalidCastException if ViewData already holds a different parameter type.
         /// </summary>
-        internal ListViewParams GetListViewItemParams(Item item)
+        internal LaneState GetListViewItemParams(Item item)
         {
-            if (item.ViewParams == null)
-                item.ViewParams = new ListViewParams();
-            return (ListViewParams)item.ViewParams;
+            if (item.ViewData == null)
+                item.ViewData = new LaneState();
+            return (LaneState)item.ViewData;
         }
 
         /// <summary>
         /// Returns the highest ListLane among items that overlap the range, or 0 when none do. The
         /// three tests cover an item starting inside the range, ending inside it, or spanning it.
         /// An item that only touches the range also counts: for a 09:00 to 10:00 range, an item
-        /// running 10:00 to 11:00 passes the first test. Items whose ViewParams are not
-        /// ListViewParams are skipped.
+        /// running 10:00 to 11:00 passes the first test. Items whose ViewData are not
+        /// LaneState are skipped.
         /// </summary>
         internal int GetListLaneSpace(DateTime start, DateTime end)
         {
@@ -162,7 +162,7 @@ namespace IxvoTran.Scheduling
                     (start <= item.EndTime && item.EndTime < end) || 
                     (item.StartTime<= start && end <= item.EndTime))
                 {
-                    ListViewParams lvParams = item.ViewParams as ListViewParams;
+                    LaneState lvParams = item.ViewData as LaneState;
                     if (lvParams != null)
                         c = Math.Max(c, lvParams.ListLane);
                 }

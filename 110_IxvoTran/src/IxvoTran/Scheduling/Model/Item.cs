@@ -36,13 +36,6 @@ namespace IxvoTran.Scheduling
 
 			priority = 0;
 		}
-#if XAMARIN
-
-		/// <summary>
-		/// The view's own data of the item (the Xamarin.Forms list view's lane).
-		/// </summary>
-		internal object ViewParams { get; set; }
-#endif
 
 		/// <summary>
 		/// Checks whether specified object is the same as this object.
