@@ -86,7 +86,7 @@ namespace IxvoTran.Diagramming
         internal void ItemPressed(PointerRoutedEventArgs args)
         {
             // Position is relative to the window, matching FindElement's host-coordinate hit test.
-            int index = FindElement(args.GetPosition(null));
+            int index = FindElement(args.GetPositionExt(null));
             if (index != -1)
             {
                 SelectedIndex = index;
@@ -135,7 +135,7 @@ namespace IxvoTran.Diagramming
             if (draggedItem == null)
                 return;
 
-            Point releasePoint = args.GetPosition(null);
+            Point releasePoint = args.GetPositionExt(null);
             var element = VisualTreeHelper.FindElementsInHostCoordinates(releasePoint, this)
                                           .FirstOrDefault();
 
@@ -155,10 +155,11 @@ namespace IxvoTran.Diagramming
                     if (node == null)
                         return;
 
-                    Size size = new Size(node.Width, node.Height);
+                    Size size = new Size(node.Bounds.Width, node.Bounds.Height);
                     // The release point in DocumentPlane coordinates becomes the node's top-left
                     // corner; the size is unchanged.
-                    node.Bounds = new Rect(args.GetPosition(targetDiagram.DocumentPlane), size);
+                    Rect bounds = new Rect(args.GetPositionExt(targetDiagram.DocumentPlane), size);
+                    node.Bounds = new Microsoft.Maui.Graphics.RectF((float)bounds.X, (float)bounds.Y, (float)bounds.Width, (float)bounds.Height);
                     targetDiagram.Items.Add(node);
 
                     // Raised after Add, so handlers see the node already on the diagram.

@@ -23,7 +23,7 @@ namespace IxvoTran
 	// IxvoTran.Utilities (its Xamarin.Forms conversions) by this name.
 	internal static class Utilities
 #else
-	public static class Utilities
+	public static partial class Utilities
 #endif
 	{
 		/// <summary>
