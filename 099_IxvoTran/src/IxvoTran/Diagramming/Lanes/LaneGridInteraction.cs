@@ -2,6 +2,7 @@ using Windows.Foundation;
 using Windows.System;
 using Windows.UI.Core;
 using Windows.UI.Xaml.Input;
+using Point = Microsoft.Maui.Graphics.PointF;
 
 namespace IxvoTran.Diagramming.Lanes
 {
@@ -13,7 +14,7 @@ namespace IxvoTran.Diagramming.Lanes
 	{
 		private Header header;
 		private Point mpos;
-		private double pos;
+		private float pos;
 
 		internal LaneGridInteraction(Diagram diagram, Header header) : base(diagram)
 		{
@@ -23,7 +24,7 @@ namespace IxvoTran.Diagramming.Lanes
 
         protected internal override bool OnMouseDown(PointerRoutedEventArgs e)
 		{
-			mpos = e.DP(Diagram.DocumentPlane);
+			mpos = e.ToDocumentPoint(Diagram.DocumentPlane);
 
 			var window = CoreWindow.GetForCurrentThread();
 			// Ctrl is read from the thread's core window, which may be null, so no insert happens
@@ -42,7 +43,7 @@ namespace IxvoTran.Diagramming.Lanes
 
 		protected internal override void OnMouseMove(PointerRoutedEventArgs e)
 		{
-			var pt = e.DP(Diagram.DocumentPlane);
+			var pt = e.ToDocumentPoint(Diagram.DocumentPlane);
 
 			// Row headers change height from vertical movement, column headers change width from
 			// horizontal movement.
