@@ -7,7 +7,7 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Identifies the handle of an item that the user points at or drags.
 	/// </summary>
-	public abstract class AdjustmentHandle
+	public abstract partial class AdjustmentHandle
 	{
 		protected AdjustmentHandle()
 		{

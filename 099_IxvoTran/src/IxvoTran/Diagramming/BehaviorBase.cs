@@ -8,6 +8,7 @@ using Windows.UI.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Shapes;
+using Point = Microsoft.Maui.Graphics.PointF;
 
 namespace IxvoTran.Diagramming
 {
@@ -23,7 +24,7 @@ namespace IxvoTran.Diagramming
 	/// objects also can be used to change the diagram cursor. Each Diagram can only
 	/// have a single behavior, which is available through its <b>Behavior</b> property.
 	/// </remarks>
-	public abstract class BehaviorBase : Interaction
+	public abstract partial class BehaviorBase : Interaction
 	{
 		InteractionState interactionState;
 		Point? pointerDown;
@@ -94,7 +95,7 @@ namespace IxvoTran.Diagramming
 				AdjustmentHandle handle = null;
 				foreach (UIElement ui in this.Diagram.HitTestHandles(point))
 				{
-					Shape shape = ui as Shape;
+					var shape = ui as Windows.UI.Xaml.Shapes.Shape;
 					if (shape != null)
 						if (shape.Tag is AdjustmentHandle)
 						{
@@ -124,7 +125,7 @@ namespace IxvoTran.Diagramming
 					return new InteractionState(
 						this.Diagram.Selection,
 						Action.Modify,
-						handle ?? new AdjustmentHandle(this.Diagram.Selection, htHandle),
+						handle ?? AdjustmentHandle.FromIndex(this.Diagram.Selection, htHandle),
 						point);
 
 				// otherwise, hit test others
@@ -135,14 +136,14 @@ namespace IxvoTran.Diagramming
 				{
 					this.Diagram.Selection.Change(oitem);
 					Diagram.extremeControlPoint = null;
-					handle = new AdjustmentHandle(oitem, htHandle);
+					handle = AdjustmentHandle.FromIndex(oitem, htHandle);
 				}
 
 				// hit test the handles of the active item
 				DiagramItem item = this.Diagram.ActiveItem;
 				if (handle == null &&
 					item != null && item.HitTestHandle(point, ref htHandle))
-					handle = new AdjustmentHandle(item, htHandle);
+					handle = AdjustmentHandle.FromIndex(item, htHandle);
 
 				// A handle that was hit but cannot be used returns null, so no drawing starts over
 				// it either.
@@ -163,7 +164,7 @@ namespace IxvoTran.Diagramming
 				return StartDraw(point);
 			}
 
-			DiagramNode node = this.Diagram.GetItemAt(point) as DiagramNode;
+			DiagramNode node = this.Diagram.GetItemAt(point, false) as DiagramNode;
 			if (node is null)
 				return null;
 
@@ -172,7 +173,7 @@ namespace IxvoTran.Diagramming
 
 			// Both pointers must start on the same node; the other pointer is whichever first
 			// position does not equal point.
-			DiagramNode node1 = this.Diagram.GetItemAt(point == point1 ? point2 : point1) as DiagramNode;
+			DiagramNode node1 = this.Diagram.GetItemAt(point == point1 ? point2 : point1, false) as DiagramNode;
 			if (node1 is null || node1 != node)
 				return null;
 
@@ -235,7 +236,7 @@ namespace IxvoTran.Diagramming
 				// An interaction starts only after the pointer moves past the click threshold,
 				// converted into the diagram's measure unit; for example a touch threshold of 5
 				// needs more than 5 units of travel.
-				if (Utilities.Distance(currPos, pointerPos) > GraphicsUnit.WpfPoint.Convert(
+				if (Utilities.Distance(currPos, pointerPos) > MeasureUnit.WpfPoint.Convert(
 					this.ClickSize(e.Pointer.PointerDeviceType), this.Diagram.MeasureUnit))
 				{
 					// The composite operation opens before StartInteraction so every change made
@@ -431,7 +432,7 @@ namespace IxvoTran.Diagramming
 				if(node != null && node.RotationAngle != 0)
 				{
 					double angle = 0, distance = 0;
-					IxvoTran.Geometry2D.Convert.CartesianToPolar(node.GetCenter(), pt, ref angle, ref distance);
+					IxvoTran.Geometry.CartesianToPolar(node.GetCenter(), pt, ref angle, ref distance);
 					// The angle is flipped and cut to a whole number of degrees in the range 0 to
 					// 359 so the sector tests below cover the full circle.
 					angle = (int)(360 - angle) % 360;

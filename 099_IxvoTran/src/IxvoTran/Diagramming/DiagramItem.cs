@@ -28,7 +28,7 @@ namespace IxvoTran.Diagramming
 	/// derived items and the WinForms view, with the public surface listed by
 	/// Fluent/DiagramItemExtensions.
 	/// </remarks>
-	public abstract class DiagramItem : IPersists
+	public abstract partial class DiagramItem : IPersists
 	{
 		#region Construction
 

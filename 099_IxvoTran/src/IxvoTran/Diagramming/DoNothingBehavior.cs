@@ -1,4 +1,5 @@
 using Windows.Foundation;
+using Point = Microsoft.Maui.Graphics.PointF;
 
 namespace IxvoTran.Diagramming
 {
@@ -54,7 +55,7 @@ namespace IxvoTran.Diagramming
 		{
 			// Hovering never starts an interaction, so the diagram stays read-only.
 			startInteraction = false;
-			return Interop.ArrowCursor();
+			return Interop.GetArrow();
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using Windows.Foundation;
 using Windows.UI.Core;
+using Point = Microsoft.Maui.Graphics.PointF;
 
 namespace IxvoTran.Diagramming
 {
@@ -72,14 +73,14 @@ namespace IxvoTran.Diagramming
 			bool isActive, isSelection;
 			int handle = 0;
 
-			AdjustmentHandle adj = Diagram.Selection.HitTestAdjustHandle(point);
+			AdjustmentHandle adj = Diagram.Selection.AdjustmentHandleFromPoint(point);
 
 			if (adj != null)
 			{
 				// Indices below 8 on a node get a resize cursor from the index; any other
 				// adjustment handle gets the move cursor.
 				if ((adj.Item is DiagramNode) && (adj.Index < 8))
-					return GetCursor(adj.Index);
+					return ModfCursor(adj.Index);
 				else
 					return CursorHint.Move;
 			}
@@ -133,7 +134,7 @@ namespace IxvoTran.Diagramming
 			Point p = Diagram.TryAlign(node, point, AdjustmentHandles.ResizeTopLeft);
 			// The node starts as a zero-size rectangle at the aligned point and grows as the
 			// pointer moves.
-			node.Bounds = new Rect(p, p);
+			node.Bounds = new RectangleF(p, SizeF.Empty);
 
 			Diagram.AddItem(node);
 
@@ -148,12 +149,12 @@ namespace IxvoTran.Diagramming
 			bool isActive, isSelection;
 			int handle = 0;
 
-			AdjustmentHandle adj = Diagram.Selection.HitTestAdjustHandle(point);
+			AdjustmentHandle adj = Diagram.Selection.AdjustmentHandleFromPoint(point);
 
 			if (adj != null)
 			{
 				if ((adj.Item is DiagramNode) && (adj.Index < 8))
-					return GetCursor(adj.Index);
+					return ModfCursor(adj.Index);
 				else
 					return CursorHint.Move;
 			}

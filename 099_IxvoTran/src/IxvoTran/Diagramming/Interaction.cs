@@ -52,6 +52,15 @@ namespace IxvoTran.Diagramming
 		{
 		}
 
+		internal virtual void ClearInteractions()
+		{
+		}
+
+		internal virtual bool supportsPanZoom()
+		{
+			return true;
+		}
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="Interaction"/>
 		/// class for a specified diagram control.

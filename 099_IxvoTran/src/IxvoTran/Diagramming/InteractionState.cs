@@ -17,7 +17,7 @@ namespace IxvoTran.Diagramming
 	/// The state of an interaction of the user with a diagram item: creating it, or modifying
 	/// it through one of its adjustment handles.
 	/// </summary>
-	public class InteractionState
+	public partial class InteractionState
 	{
 		private DiagramItem currentItem;
 		private AdjustmentHandle adjustmentHandle;

@@ -5,6 +5,7 @@ using Windows.UI.Core;
 using Windows.UI.Input;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Input;
+using Point = Microsoft.Maui.Graphics.PointF;
 
 namespace IxvoTran.Diagramming
 {
@@ -42,10 +43,10 @@ namespace IxvoTran.Diagramming
 			else
 			{
 				var child = CreateNode();
-				var location = Diagram.MapAndSnap(child, point, AdjustmentHandles.ResizeTopLeft);
+				var location = Diagram.TryAlign(child, point, AdjustmentHandles.ResizeTopLeft);
 				// The node starts with zero size at the snapped point, and the drag then sizes it
 				// out.
-				child.Bounds = new Rect(location, location);
+				child.Bounds = new RectangleF(location, SizeF.Empty);
 
 				var result = new InteractionState(child, Action.Create, 2, point);
 				Diagram.AddItem(child);
@@ -60,27 +61,27 @@ namespace IxvoTran.Diagramming
 		{
 			startInteraction = true;
 
-			int index;
+			int index = 0;
 			var node = Diagram.GetNodeAt(point);
 			// Checks run in priority order: selection handles, then the active item's handles,
 			// then the hovered item's, then link-accepting nodes.
-			var over = Diagram.Selection.TestHandle(point);
+			var over = Diagram.Selection.AdjustmentHandleFromPoint(point);
 			if (over != null)
 			{
 				// Node handles below index 8 get a handle-specific cursor. Any other handle shows
 				// the move cursor.
 				if (over.Item is DiagramNode && over.Index < 8)
-					cursor = GetHandleCursor(over.Index);
+					cursor = ModfCursor(over.Index);
 				else
 					cursor = CursorHint.Move;
 			}
-			else if (Diagram.ActiveItem != null && Diagram.ActiveItem.HitTestHandle(point, out index))
+			else if (Diagram.ActiveItem != null && Diagram.ActiveItem.HitTestHandle(point, ref index))
 			{
 				var selected = true;
 				var active = false;
 				SetModfCursor(point, index, selected, active);
 			}
-			else if (Diagram.HoveredItem != null && Diagram.HoveredItem.HitTestHandle(point, out index))
+			else if (Diagram.HoveredItem != null && Diagram.HoveredItem.HitTestHandle(point, ref index))
 			{
 				var selected = false;
 				var active = true;

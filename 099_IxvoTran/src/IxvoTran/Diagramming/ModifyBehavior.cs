@@ -3,6 +3,7 @@ using System;
 using Windows.Foundation;
 using Windows.UI.Core;
 using Int32 = System.Int32;
+using Point = Microsoft.Maui.Graphics.PointF;
 
 namespace IxvoTran.Diagramming;
 
@@ -55,7 +56,7 @@ public class ModifyBehavior : BehaviorBase
             // Node handles 0 to 7 pick a resize-direction cursor. Any other index, and every
             // handle of a non-node item, shows the rotate cursor.
             if (adjustmentHandle.Item is DiagramNode && adjustmentHandle.Index < 8)
-                cursor = AdjustmentIndexToCursorHint(adjustmentHandle.Index);
+                cursor = ModfCursor(adjustmentHandle.Index);
             else
                 cursor = CursorHint.Rotate;
         }

@@ -57,7 +57,7 @@ namespace IxvoTran.Diagramming
         }
 
         /// <inheritdoc />
-        public override InteractionState StartDraw(Windows.Foundation.Point point)
+        public override InteractionState StartDraw(PointF point)
         {
             return null;
         }
@@ -72,8 +72,8 @@ namespace IxvoTran.Diagramming
                 Point mouse = e.GetCurrentPoint(Diagram.scrollViewer).Position;
                 // The offset moves opposite to the pointer: dragging 30 pixels right from offset
                 // 100 gives offset 70.
-                Diagram.scrollViewer.SetHorizontalOffset(oldPos.Value.X - mouse.X + oldMousePos.Value.X);
-                Diagram.scrollViewer.SetVerticalOffset(oldPos.Value.Y - mouse.Y + oldMousePos.Value.Y);
+                Diagram.scrollViewer.ScrollToHorizontalOffset(oldPos.Value.X - mouse.X + oldMousePos.Value.X);
+                Diagram.scrollViewer.ScrollToVerticalOffset(oldPos.Value.Y - mouse.Y + oldMousePos.Value.Y);
             }
         }
 
@@ -91,7 +91,7 @@ namespace IxvoTran.Diagramming
         }
 
         /// <inheritdoc />
-        public override Windows.UI.Core.CoreCursor SetMouseCursor(Point point, out bool startInteraction)
+        public override Windows.UI.Core.CoreCursor SetMouseCursor(PointF point, out bool startInteraction)
         {
             startInteraction = false;
             return Interop.GetCursor();

@@ -1,6 +1,7 @@
 using System;
 using Windows.Foundation;
 using Windows.UI.Core;
+using Point = Microsoft.Maui.Graphics.PointF;
 
 namespace IxvoTran.Diagramming
 {

@@ -19,7 +19,7 @@ namespace IxvoTran.Diagramming
 	/// The selected items of a diagram. It is drawn as a rectangle around them and can be dragged
 	/// like an item.
 	/// </summary>
-	public class Selection : DiagramItem
+	public partial class Selection : DiagramItem
 	{
 		private DiagramItemCollection selectedItems = new DiagramItemCollection();
 		private DiagramNodeCollection selectedNodes = new DiagramNodeCollection();
