@@ -9,19 +9,15 @@ using Windows.UI.Xaml.Media;
 
 // The XAML side of a diagram in the UWP flavour that 099's UWP behaviors (BehaviorBase and the
 // behaviors derived from it) and the lane grid's interaction call, and the pointer entry points
-// that run the current behavior; written from those callers. The document plane is the element
-// whose coordinates are document coordinates: a pointer's position relative to it is the point in
-// the diagram. The behaviors' handles (item and index) are the model's adjustment handles, and
+// that run the current behavior; written from those callers. A pointer's position relative to the
+// document plane (DiagramXaml.Controls.cs) is the point in the diagram. The behaviors' handles (item and index) are the model's adjustment handles, and
 // their interaction is the model's InteractionState, started, moved and committed at the pointer.
 namespace IxvoTran.Diagramming
 {
 	public partial class Diagram
 	{
-		private Canvas documentPlane;
 		private BehaviorBase currentBehavior;
 		private Behavior currentBehaviorType;
-
-		internal Canvas DocumentPlane => documentPlane ??= new Canvas();
 
 		/// <summary>
 		/// The pointers down on the diagram that the behavior follows.
