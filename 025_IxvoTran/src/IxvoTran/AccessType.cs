@@ -13,6 +13,13 @@ namespace IxvoTran
 		/// <summary>Private.</summary>
 		Private,
 		/// <summary>Internal.</summary>
-		Internal
+		Internal,
+#if UWP
+		// The values 099's UWP layout engine also tags its classes with.
+		Default,
+		Package,
+		DtInternal,
+		Friend
+#endif
 	}
 }

@@ -41,7 +41,7 @@ namespace IxvoTran.Layout
 				// away from (0,0) would stretch to reach it.
 				item = array[0];
 				if (item is INode)
-					infoRect = ((INode)item).god;
+					infoRect = ((INode)item).Bounds;
 				else if (item is InfoArray)
 					infoRect = ((InfoArray)item).gpy;
 				else if (item is Rect)
@@ -62,7 +62,7 @@ namespace IxvoTran.Layout
 			{
 				item = array[i];
 				if (item is INode)
-					infoRect = ((INode)item).god;
+					infoRect = ((INode)item).Bounds;
 				else if (item is InfoArray)
 					infoRect = ((InfoArray)item).gpy;
 				else if (item is Rect)

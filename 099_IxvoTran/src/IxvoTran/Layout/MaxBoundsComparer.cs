@@ -49,7 +49,7 @@ namespace IxvoTran.Layout
          }
          else if (y is InfoArray)
          {
-            rect = (y as InfoArray).Bounds;
+            rect = (y as InfoArray).gpy;
          }
          else if (y is Rect)
          {
@@ -66,7 +66,7 @@ namespace IxvoTran.Layout
          }
          else if (x is InfoArray)
          {
-            rect2 = (x as InfoArray).Bounds;
+            rect2 = (x as InfoArray).gpy;
          }
          else if (x is Rect)
          {

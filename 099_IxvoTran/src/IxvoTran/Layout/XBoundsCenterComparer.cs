@@ -59,7 +59,7 @@ namespace IxvoTran.Layout
                 r1 = (y as INode).Bounds;
             else if (y is InfoArray)
             {
-                r1 = (y as InfoArray).layoutBounds;
+                r1 = (y as InfoArray).gpy;
             }
             else if (y is Rect)
             {
@@ -79,7 +79,7 @@ namespace IxvoTran.Layout
                 r2 = (x as INode).Bounds;
             else if (x is InfoArray)
             {
-                r2 = (x as InfoArray).layoutBounds;
+                r2 = (x as InfoArray).gpy;
             }
             else if (x is Rect)
             {
@@ -94,11 +94,11 @@ namespace IxvoTran.Layout
                 r2 = Rect.Empty;
             }
 
-            double x1 = Math.Round(RectangleOperations.RectCenter(r1).X, 2);
-            double y1 = Math.Round(RectangleOperations.RectCenter(r2).X, 2);
+            double x1 = Math.Round(RectangleOperations.aka(r1).X, 2);
+            double y1 = Math.Round(RectangleOperations.aka(r2).X, 2);
 
-            double x2 = Math.Round(RectangleOperations.RectCenter(r1).Y, 2);
-            double y2 = Math.Round(RectangleOperations.RectCenter(r2).Y, 2);
+            double x2 = Math.Round(RectangleOperations.aka(r1).Y, 2);
+            double y2 = Math.Round(RectangleOperations.aka(r2).Y, 2);
 
             if (this.sortOrder == SortOrder.Ascending)
             {

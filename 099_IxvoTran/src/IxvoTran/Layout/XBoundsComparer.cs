@@ -58,7 +58,7 @@ namespace IxvoTran.Layout
                 r1 = (y as INode).Bounds;
             else if (y is InfoArray)
             {
-                r1 = (y as InfoArray).layoutBounds;
+                r1 = (y as InfoArray).gpy;
             }
             else if (y is Rect)
             {
@@ -78,7 +78,7 @@ namespace IxvoTran.Layout
                 r2 = (x as INode).Bounds;
             else if (x is InfoArray)
             {
-                r2 = (x as InfoArray).layoutBounds;
+                r2 = (x as InfoArray).gpy;
             }
             else if (x is Rect)
             {

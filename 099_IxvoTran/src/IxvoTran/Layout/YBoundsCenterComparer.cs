@@ -54,7 +54,7 @@ namespace IxvoTran.Layout
                 x1 = (y as INode).Bounds;
             else if (y is InfoArray)
             {
-                x1 = (y as InfoArray).layoutBounds;
+                x1 = (y as InfoArray).gpy;
             }
             else if (y is Rect)
             {
@@ -74,7 +74,7 @@ namespace IxvoTran.Layout
                 y1 = (x as INode).Bounds;
             else if (x is InfoArray)
             {
-                y1 = (x as InfoArray).layoutBounds;
+                y1 = (x as InfoArray).gpy;
             }
             else if (x is Rect)
             {
@@ -91,11 +91,11 @@ namespace IxvoTran.Layout
 
             // x2 and x3 come from the second argument, y2 and y3 from the first. With Descending
             // the result is therefore the second centre's Y compared with the first's.
-            double x2 = Math.Round(RectangleOperations.RectCenter(x1).X, 2);
-            double y2 = Math.Round(RectangleOperations.RectCenter(y1).X, 2);
+            double x2 = Math.Round(RectangleOperations.aka(x1).X, 2);
+            double y2 = Math.Round(RectangleOperations.aka(y1).X, 2);
 
-            double x3 = Math.Round(RectangleOperations.RectCenter(x1).Y, 2);
-            double y3 = Math.Round(RectangleOperations.RectCenter(y1).Y, 2);
+            double x3 = Math.Round(RectangleOperations.aka(x1).Y, 2);
+            double y3 = Math.Round(RectangleOperations.aka(y1).Y, 2);
 
             if (this.sortOrder == SortOrder.Descending)
             {

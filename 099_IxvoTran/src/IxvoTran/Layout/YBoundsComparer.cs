@@ -48,7 +48,7 @@ namespace IxvoTran.Layout
          }
          else if (y is InfoArray)
          {
-            rect = (y as InfoArray).Bounds;
+            rect = (y as InfoArray).gpy;
          }
          else if (y is Rect)
          {
@@ -65,7 +65,7 @@ namespace IxvoTran.Layout
          }
          else if (x is InfoArray)
          {
-            rect2 = (x as InfoArray).Bounds;
+            rect2 = (x as InfoArray).gpy;
          }
          else if (x is Rect)
          {
