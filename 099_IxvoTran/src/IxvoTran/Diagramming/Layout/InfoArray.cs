@@ -75,7 +75,7 @@ namespace IxvoTran.Diagramming.Layout
 
         public Windows.Foundation.Point Center
         {
-            get { return Utilities.Center(UnionRect); }
+            get { return IxvoTran.Layout.RectangleOperations.aka(UnionRect); }
         }
 
         #endregion

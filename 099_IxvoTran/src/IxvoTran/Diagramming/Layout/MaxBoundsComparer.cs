@@ -64,7 +64,7 @@ namespace IxvoTran.Diagramming.Layout
 
             //Get the Rect value for both Rect
             if ((x is ShapeNode) || (x as ShapeNode != null))
-                ValueForX = (x as ShapeNode).Bounds;
+                ValueForX = ToRect((x as ShapeNode).Bounds);
             else if (x is InfoArray)
                 ValueForX = (x as InfoArray).UnionRect;
             else if (x is Windows.Foundation.Rect)
@@ -73,7 +73,7 @@ namespace IxvoTran.Diagramming.Layout
                 ValueForX = ((CoupleObjectBounds)x).bounds;
 
             if ((y is ShapeNode) || (y as ShapeNode != null))
-                ValueForY = (y as ShapeNode).Bounds;
+                ValueForY = ToRect((y as ShapeNode).Bounds);
             else if (y is InfoArray)
                 ValueForY = (y as InfoArray).UnionRect;
             else if (y is Windows.Foundation.Rect)
@@ -102,6 +102,12 @@ namespace IxvoTran.Diagramming.Layout
 
             // Any order not handled above is treated as HeightDescending.
             return Comparer<double>.Default.Compare(ValueForY.Height, ValueForX.Height);
+        }
+
+        // The model's node bounds are float (MAUI.Graphics); the comparer measures in XAML's Rect.
+        private static Windows.Foundation.Rect ToRect(RectangleF r)
+        {
+            return new Windows.Foundation.Rect(r.X, r.Y, r.Width, r.Height);
         }
     }
 }
