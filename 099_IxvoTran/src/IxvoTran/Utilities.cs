@@ -21,9 +21,9 @@ namespace IxvoTran
 #if XAMARIN
 	// The Xamarin.Forms platforms' renderers, which reference IxvoTran.Common too, mean Common's
 	// IxvoTran.Utilities (its Xamarin.Forms conversions) by this name.
-	internal static class Utilities
+	internal static partial class Utilities
 #else
-	public static class Utilities
+	public static partial class Utilities
 #endif
 	{
 		/// <summary>

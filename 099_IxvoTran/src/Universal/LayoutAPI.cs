@@ -1,4 +1,5 @@
 #if UWP
+using System.Collections.Generic;
 using Windows.Foundation;
 
 namespace IxvoTran.Layout
@@ -17,6 +18,7 @@ namespace IxvoTran.Layout
 	[Access(AccessType.Public)]
 	internal interface ILink
 	{
+		List<Point> Points { get; }
 	}
 
 	[Access(AccessType.Public)]

@@ -24,7 +24,7 @@ namespace IxvoTran.Geometry2D
         {
             // Y is subtracted because screen Y grows downward, so positive angles turn
             // counter-clockwise on screen.
-            double ar = Diagramming.Utilities.Radians(angle);
+            double ar = Utilities.Radians(angle);
             return new Point(coordCenter.X + Math.Cos(ar) * radius, coordCenter.Y - Math.Sin(ar) * radius);
         }
 
@@ -48,7 +48,7 @@ namespace IxvoTran.Geometry2D
 
             double x = point.X - coordCenter.X;
             double y = point.Y - coordCenter.Y;
-            radius = Diagramming.Utilities.Distance(coordCenter, point);
+            radius = Layout.Utilities.aix(coordCenter, point);
 
             // Atan only covers -90..90, so points to the left get 180 added, for a range of
             // -90..270. When x is 0, -y/0 gives ±infinity and Atan gives ±90. For example, center

@@ -26,8 +26,8 @@ namespace IxvoTran.Layout
         public static bool IntersectsCompletely(this Rect r, Rect other)
         {
             return 
-                r.Contains(IxvoTran.Diagramming.Utilities.BottomLeft(other)) && r.Contains(IxvoTran.Diagramming.Utilities.BottomRight(other)) &&
-                r.Contains(IxvoTran.Diagramming.Utilities.TopLeft(other)) && r.Contains(IxvoTran.Diagramming.Utilities.TopRight(other));
+                r.Contains(IxvoTran.Utilities.BottomLeft(other)) && r.Contains(IxvoTran.Utilities.BottomRight(other)) &&
+                r.Contains(IxvoTran.Utilities.TopLeft(other)) && r.Contains(IxvoTran.Utilities.TopRight(other));
         }
 
         public static bool ContainsKey<T0, T1>(this IDictionary<T0, T1> dict, T0 key)
