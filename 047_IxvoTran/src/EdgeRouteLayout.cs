@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using IxvoTran.Layout;
 using IxvoTran.Graphs;
+#if UWP
+using Graph = IxvoTran.Graphs.Graph; // beside the UWP engine's IxvoTran.Layout.Graph
+#endif
 
 
 /// <summary>

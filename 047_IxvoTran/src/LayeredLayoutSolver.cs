@@ -3,6 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Maui.Graphics;
 using IxvoTran.Graphs;
+#if UWP
+using Graph = IxvoTran.Graphs.Graph; // beside the UWP engine's IxvoTran.Layout.Graph
+#endif
 using IxvoTran.Layout;
 using Point = Microsoft.Maui.Graphics.Point;
 

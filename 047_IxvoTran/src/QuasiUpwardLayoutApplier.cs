@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxvoTran.Graphs;
+#if UWP
+using Graph = IxvoTran.Graphs.Graph; // beside the UWP engine's IxvoTran.Layout.Graph
+#endif
 using IxvoTran.Diagramming;
 using IxvoTran.Layout;
 using IxvoTran.Diagramming.Layout;

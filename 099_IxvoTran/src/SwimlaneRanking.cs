@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using IxvoTran.Graphs;
+#if UWP
+using Graph = IxvoTran.Graphs.Graph; // beside the UWP engine's IxvoTran.Layout.Graph
+#endif
 using IxvoTran.Layout;
 
 /// <summary>

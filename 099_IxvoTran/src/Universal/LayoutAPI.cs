@@ -1,6 +1,7 @@
 #if UWP
 using System.Collections.Generic;
 using Windows.Foundation;
+using PointCollection = Windows.UI.Xaml.Media.PointCollection;
 
 namespace IxvoTran.Layout
 {
@@ -9,21 +10,82 @@ namespace IxvoTran.Layout
 	// built files call.
 
 	[Access(AccessType.Public)]
-	internal interface INode
+	internal interface IElement
 	{
-		// A node's bounds (InfoArray read them under the hidden name god).
-		Rect Bounds { get; }
 	}
 
 	[Access(AccessType.Public)]
-	internal interface ILink
+	internal interface INode : IElement
+	{
+		// A node's bounds (InfoArray read them under the hidden name god).
+		Rect Bounds { get; }
+
+		// The node's links, and its incoming ones.
+		LinkCollection Links { get; }
+
+		LinkCollection Input { get; }
+
+		// Its layout traits (keyed by the *Traits values, as TreeLayoutTraits.Assistant).
+		IDictionary<object, object> Data { get; }
+	}
+
+	[Access(AccessType.Public)]
+	internal interface ILink : IElement
 	{
 		List<Point> Points { get; }
+
+		INode Origin { get; }
+
+		INode Destination { get; }
+
+		PointCollection Waypoints { get; }
 	}
+
+	[Access(AccessType.Public)]
+	internal interface IGraph
+	{
+		NodeCollection Nodes { get; }
+
+		LinkCollection Links { get; }
+	}
+
+	[Access(AccessType.Internal)]
+	internal interface ITreeNodeVisitor
+	{
+		void Visit(TreeNode node);
+
+		void Visit(ILink link);
+	}
+
+	[Access(AccessType.Public)]
+	internal delegate bool LayoutCallback(IGraph graph, ElementCollection items);
+
+	[Access(AccessType.Internal)]
+	internal delegate void VisitOperation(TreeNode node, MethodCallVisitor visitor);
+
+	[Access(AccessType.Internal)]
+	internal delegate void VisitLinkOperation(ILink link, MethodCallVisitor visitor);
 
 	[Access(AccessType.Public)]
 	internal interface ISwimlaneGrid
 	{
+	}
+
+	[Access(AccessType.Public)]
+	internal enum TreeLayoutBalance
+	{
+		// Natural (the default) keeps the order the tree was built in.
+		Natural,
+		Relaxed,
+		BalanceLowLevelsRightTop,
+		BalanceLowLevelsLeftDown,
+		BalanceBothWeightOrderingTypes
+	}
+
+	internal enum AssistantPosition
+	{
+		Left,
+		Right
 	}
 
 	[Access(AccessType.Public)]

@@ -6,7 +6,7 @@ using Windows.Foundation;
 
 namespace IxvoTran.Layout
 {
-    internal static class Interop
+    internal static partial class Interop
     {
         /// <summary>
         /// Rect is a value type, so the shifted copy is returned and the caller's rect is left

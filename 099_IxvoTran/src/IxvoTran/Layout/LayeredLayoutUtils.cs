@@ -1,9 +1,9 @@
 using IxvoTran.Drawing;
-using IxvoTran.Geometry;
 using System;
 using System.Collections.Generic;
 using Windows.Foundation;
-using Hashtable = IxvoTran.Diagramming.Hashtable;
+using Hashtable = System.Collections.Hashtable;
+using PointCollection = Windows.UI.Xaml.Media.PointCollection;
 
 namespace IxvoTran.Layout
 {
@@ -299,7 +299,7 @@ namespace IxvoTran.Layout
 			{
 				// Moving the center shifts the bounds by the same delta and keeps their size.
 				// Center (10,10) moved to (15,10) shifts the bounds 5 right.
-				bounds = Utilities.TranslateRect(bounds,
+				bounds = Interop.OffsetRect(bounds,
 					value.X - center.X, value.Y - center.Y);
 				center = value;
 			}
@@ -706,7 +706,7 @@ namespace IxvoTran.Layout
 			// Move node to (0, 0)
 			Rect bounds = Bounds;
 			if (useBoundsPosition)
-				bounds = Utilities.TranslateRect(bounds, -bounds.Left, -bounds.Top);
+				bounds = Interop.OffsetRect(bounds, -bounds.Left, -bounds.Top);
 			this.Bounds = bounds;
 
 			this.parent = parent;
@@ -793,7 +793,7 @@ namespace IxvoTran.Layout
 			{
 				Point p = Center;
 				Rect b = Bounds;
-				b = Utilities.TranslateRect(b, value.X - p.X, value.Y - p.Y);
+				b = Interop.OffsetRect(b, value.X - p.X, value.Y - p.Y);
 				Bounds = b;
 			}
 		}
