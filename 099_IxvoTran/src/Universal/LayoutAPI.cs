@@ -25,6 +25,11 @@ namespace IxvoTran.Layout
 
 		LinkCollection Input { get; }
 
+		// The same incoming links (GraphSplitter's name), and the outgoing ones.
+		LinkCollection Incoming { get; }
+
+		LinkCollection Outgoing { get; }
+
 		// Its layout traits (keyed by the *Traits values, as TreeLayoutTraits.Assistant).
 		IDictionary<object, object> Data { get; }
 	}
@@ -38,6 +43,11 @@ namespace IxvoTran.Layout
 
 		INode Destination { get; }
 
+		// The same two ends (GraphSplitter's names).
+		INode From { get; }
+
+		INode To { get; }
+
 		PointCollection Waypoints { get; }
 	}
 
@@ -47,6 +57,12 @@ namespace IxvoTran.Layout
 		NodeCollection Nodes { get; }
 
 		LinkCollection Links { get; }
+	}
+
+	[Access(AccessType.Public)]
+	internal interface IGraphBuilder
+	{
+		IGraph CreateInstance();
 	}
 
 	[Access(AccessType.Internal)]

@@ -19,7 +19,7 @@ namespace IxvoTran.Layout
 		public static IGraph[] Partition(IGraph graph, IGraphBuilder builder)
 		{
 			// Works on a clone so the caller's node collection is left unchanged.
-			NodeCollection remaining = graph.Nodes.Clone();
+			NodeCollection remaining = graph.Nodes.CreateCopy();
 
 			IGraph subGraph = null;
 			List<IGraph> subGraphs = new List<IGraph>();
