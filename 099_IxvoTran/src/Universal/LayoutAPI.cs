@@ -32,6 +32,11 @@ namespace IxvoTran.Layout
 
 		// Its layout traits (keyed by the *Traits values, as TreeLayoutTraits.Assistant).
 		IDictionary<object, object> Data { get; }
+
+		double Weight { get; }
+
+		// A layout's data on the node, by key (Path keeps its PathStats here).
+		object this[object key] { get; set; }
 	}
 
 	[Access(AccessType.Public)]
@@ -48,6 +53,13 @@ namespace IxvoTran.Layout
 
 		INode To { get; }
 
+		// The destination again (Path's name, on a directed graph) and the end opposite a node.
+		INode DestNode { get; }
+
+		INode OtherNode(INode node);
+
+		double Weight { get; }
+
 		PointCollection Waypoints { get; }
 	}
 
@@ -57,6 +69,8 @@ namespace IxvoTran.Layout
 		NodeCollection Nodes { get; }
 
 		LinkCollection Links { get; }
+
+		bool Directed { get; }
 	}
 
 	[Access(AccessType.Public)]
@@ -96,6 +110,11 @@ namespace IxvoTran.Layout
 		BalanceLowLevelsRightTop,
 		BalanceLowLevelsLeftDown,
 		BalanceBothWeightOrderingTypes
+	}
+
+	internal enum LayoutKeys
+	{
+		PathStats
 	}
 
 	internal enum AssistantPosition

@@ -3,6 +3,7 @@ using Windows.Foundation;
 using IxvoTran.Diagramming;
 using System.Xml.Linq;
 using System.Collections.Generic;
+using Hashtable = System.Collections.Hashtable;
 
 namespace IxvoTran.Layout
 {
@@ -21,8 +22,8 @@ namespace IxvoTran.Layout
 
 		public Path(Path path)
 		{
-			nodes = path.nodes.Clone();
-			links = path.links.Clone();
+			nodes = path.nodes.CreateCopy();
+			links = path.links.CreateCopy();
 			mixed = Utilities.Clone(path.mixed);
 		}
 

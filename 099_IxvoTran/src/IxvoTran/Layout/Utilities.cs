@@ -7,7 +7,7 @@ namespace IxvoTran.Layout
 	/// <summary>
 	/// Contains methods that access utility functions to provide shortcuts and validations
 	/// </summary>
-	static class Utilities
+	static partial class Utilities
 	{
 		/// <summary>
 		/// Inflates a rectangle by the specified horizontal and vertical padding,
