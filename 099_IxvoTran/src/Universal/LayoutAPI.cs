@@ -35,6 +35,9 @@ namespace IxvoTran.Layout
 
 		double Weight { get; }
 
+		// The node's private data of the layouts (DataOperations), under its hidden name.
+		IDictionary<object, object> gob { get; }
+
 		// A layout's data on the node, by key (Path keeps its PathStats here).
 		object this[object key] { get; set; }
 	}

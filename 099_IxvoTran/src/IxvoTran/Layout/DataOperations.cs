@@ -15,7 +15,7 @@ namespace IxvoTran.Layout
         /// <param name="b">the object key</param>
         /// <param name="c">the object data</param>
         /// <returns>false if the operation fails</returns>
-		public static bool akc(INode a, object b, object c)
+		public static bool SetData(INode a, object b, object c)
 		{
 			// A null node reports failure instead of throwing; an existing key is overwritten.
 			if (a == null)
@@ -33,7 +33,7 @@ namespace IxvoTran.Layout
         /// <param name="b">the object key</param>
         /// <param name="c">the out data object</param>
         /// <returns>false if the operation fails</returns>
-		public static bool akd(INode a, object b, out object c)
+		public static bool TryGetData(INode a, object b, out object c)
 		{
 			// The out value is null whenever false is returned.
 			c = null;
@@ -56,7 +56,7 @@ namespace IxvoTran.Layout
 		public static bool ake(INode a, object b)
 		{
 			// The node must not be null here; the callers above check for it first.
-			return Interop.aqe<object, object>(a.gob, b);
+			return Interop.ContainsKey<object, object>(a.gob, b);
 		}
 		#endregion
 	}
