@@ -47,6 +47,9 @@ namespace IxvoTran.Layout
 	{
 		List<Point> Points { get; }
 
+		// The same points (LinkSegment's name).
+		List<Point> Route { get; }
+
 		INode Origin { get; }
 
 		INode Destination { get; }

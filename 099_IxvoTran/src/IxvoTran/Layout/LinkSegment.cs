@@ -136,7 +136,7 @@ namespace IxvoTran.Layout
 			Point p0 = Link.Route[StartIndex];
 			Point p1 = Link.Route[NextSegment.StartIndex];
 
-			return Utilities.Distance(p0, p1);
+			return Utilities.aix(p0, p1);
 		}
 
 
