@@ -47,8 +47,10 @@ namespace IxvoTran.Layout
 	{
 		List<Point> Points { get; }
 
-		// The same points (LinkSegment's name).
+		// The same points (LinkSegment's and LinkInfo's names).
 		List<Point> Route { get; }
+
+		List<Point> ControlPoints { get; }
 
 		INode Origin { get; }
 

@@ -56,7 +56,7 @@ namespace IxvoTran.Layout
          for (int num = 1; num < m_ILink.ControlPoints.Count - 1; num++)
          {
             point = m_ILink.ControlPoints[num];
-            if (RectangleOperations.PointInsideRectange(nRect, point))
+            if (RectangleOperations.ajs(nRect, point))
             {
                if (vertical == Strings.Get(37403))
                {
@@ -66,7 +66,7 @@ namespace IxvoTran.Layout
             }
          }
          point = m_ILink.ControlPoints[m_ILink.ControlPoints.Count - 1];
-         if (RectangleOperations.PointInsideRectange(nRect, point))
+         if (RectangleOperations.ajs(nRect, point))
          {
             if (vertical == Strings.Get(37403))
             {
@@ -75,7 +75,7 @@ namespace IxvoTran.Layout
             return point.Y;
          }
          point = m_ILink.ControlPoints[0];
-         if (RectangleOperations.PointInsideRectange(nRect, point))
+         if (RectangleOperations.ajs(nRect, point))
          {
             if (vertical == Strings.Get(37403))
             {
