@@ -155,11 +155,9 @@ namespace IxvoTran.Diagramming
                     if (node == null)
                         return;
 
-                    Size size = new Size(node.Bounds.Width, node.Bounds.Height);
                     // The release point in DocumentPlane coordinates becomes the node's top-left
                     // corner; the size is unchanged.
-                    Rect bounds = new Rect(args.GetPositionExt(targetDiagram.DocumentPlane), size);
-                    node.Bounds = new Microsoft.Maui.Graphics.RectF((float)bounds.X, (float)bounds.Y, (float)bounds.Width, (float)bounds.Height);
+                    node.Bounds = new Microsoft.Maui.Graphics.RectF(args.ToDocumentPoint(targetDiagram.DocumentPlane), node.Bounds.Size);
                     targetDiagram.Items.Add(node);
 
                     // Raised after Add, so handlers see the node already on the diagram.
