@@ -1,6 +1,5 @@
 #if UWP
 using Windows.Foundation;
-using PointCollection = Windows.UI.Xaml.Media.PointCollection;
 
 namespace IxvoTran.Layout
 {
@@ -8,19 +7,6 @@ namespace IxvoTran.Layout
 	// others), written from the calls.
 	static partial class Interop
 	{
-		/// <summary>
-		/// The first point of a link's waypoints (as getFirst is of a point list).
-		/// </summary>
-		internal static Point GetFirstPoint(PointCollection points)
-		{
-			return points[0];
-		}
-
-		internal static Point GetLastPoint(PointCollection points)
-		{
-			return points[points.Count - 1];
-		}
-
 		/// <summary>
 		/// True when the two rectangles overlap (XAML's Rect.Intersect leaves an empty rect when they
 		/// don't).

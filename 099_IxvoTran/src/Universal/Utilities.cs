@@ -12,10 +12,7 @@ namespace IxvoTran
 		/// <summary>
 		/// An angle in degrees as radians.
 		/// </summary>
-		public static double Radians(double degrees)
-		{
-			return degrees * Math.PI / 180;
-		}
+		public static double Radians(double degrees) => IxvoTran.Geometry.Radians(degrees);
 
 		public static Point TopLeft(Rect rect)
 		{

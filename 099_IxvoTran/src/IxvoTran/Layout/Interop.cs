@@ -38,12 +38,12 @@ namespace IxvoTran.Layout
         /// <summary>
         /// Throws on an empty list.
         /// </summary>
-        internal static Point getFirst(this List<Point> points)
+        internal static Point getFirst(this IList<Point> points)
         {
             return points[0];
         }
 
-        internal static Point getLast(this List<Point> points)
+        internal static Point getLast(this IList<Point> points)
         {
             return points[points.Count - 1];
         }

@@ -359,14 +359,14 @@ namespace IxvoTran.Layout
 
 			PointCollection waypoints = link.Waypoints;
 
-			Point startPoint = Interop.GetFirstPoint(waypoints);
+			Point startPoint = waypoints.getFirst();
 			Point startCenter = start.Center;
 			// The offset of the first waypoint from the start center at construction. Center
 			// (50,50) and first point (60,50) give (10,0). Later center moves do not update it.
 			this.b1 = new Point(startPoint.X - startCenter.X,
 				startPoint.Y - startCenter.Y);
 
-			Point endPoint = Interop.GetLastPoint(waypoints);
+			Point endPoint = waypoints.getLast();
 			Point endCenter = end.Center;
 			this.b2 = new Point(endPoint.X - endCenter.X,
 				endPoint.Y - endCenter.Y);
