@@ -259,14 +259,15 @@ namespace IxvoTran.Diagramming
 	public abstract partial class DiagramItem
 	{
 		/// <summary>
-		/// Returns true when the point lies on a handle of the item, with the handle's index.
+		/// Returns true when the point lies on a handle of the item, with the handle's index (a
+		/// link's point index for a link).
 		/// </summary>
 		internal bool HitTestHandle(PointF point, ref int handle)
 		{
 			AdjustmentHandle hit = HitTestHandle(point);
 			if (hit == null)
 				return false;
-			handle = hit.GetIndex();
+			handle = hit.GetPointIndex();
 			return true;
 		}
 
@@ -290,7 +291,7 @@ namespace IxvoTran.Diagramming
 		{
 			DiagramItem item;
 			AdjustmentHandle handle = AdjustmentHandleFromPoint(point, out item);
-			return handle != null ? AdjustmentHandle.FromIndex(item, handle.GetIndex()) : null;
+			return handle != null ? AdjustmentHandle.FromIndex(item, handle.GetPointIndex()) : null;
 		}
 	}
 
@@ -304,7 +305,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Gets the handle's index: 0-7 a node's resize handles, 8 move, 9 rotate; a link's point.
 		/// </summary>
-		public int Index => GetIndex();
+		public int Index => GetPointIndex();
 
 		/// <summary>
 		/// Returns the handle of the index on the item: a link's point handle, or a node's (or
