@@ -547,7 +547,8 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
-		/// Cancels the interaction: a new item is dropped, modified items get their states back.
+		/// Cancels the interaction: a new item is dropped (taken out of the diagram if it was
+		/// added there), modified items get their states back.
 		/// </summary>
 		public void Cancel(Diagram diagram)
 		{
@@ -558,6 +559,10 @@ namespace IxvoTran.Diagramming
 				foreach (KeyValuePair<DiagramItem, DiagramItemState> entry in originalStates)
 					entry.Key.RestoreState(entry.Value);
 			}
+			// The UWP behaviors add the item they draw when the drag starts (139's Cancel takes
+			// it out again); the other views add it only on Complete.
+			else if (!completed && diagram.Items.Contains(currentItem))
+				diagram.RemoveItem(currentItem, true);
 			completed = true;
 			diagram.Invalidate();
 		}
