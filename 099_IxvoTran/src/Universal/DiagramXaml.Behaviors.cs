@@ -35,10 +35,12 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		internal DiagramItem extremeControlPoint;
 
+		private PointF? hoverPoint;
+
 		/// <summary>
-		/// The item under the pointer while no button is pressed.
+		/// The item under the pointer while no button is pressed (looked up when read).
 		/// </summary>
-		internal DiagramItem HoveredItem { get; private set; }
+		internal DiagramItem HoveredItem => hoverPoint.HasValue ? GetItemAt(hoverPoint.Value, false) : null;
 
 		internal DiagramLink ActiveLink => ActiveItem as DiagramLink;
 
@@ -116,7 +118,7 @@ namespace IxvoTran.Diagramming
 
 			// No button down: show what a press at the point would do.
 			PointF point = e.ToDocumentPoint(DocumentPlane);
-			HoveredItem = GetItemAt(point, false);
+			hoverPoint = point;
 			bool startInteraction;
 			CoreCursor cursor = CurrentBehavior.SetMouseCursor(point, out startInteraction);
 			SetCursor(cursor ?? CurrentBehavior.savedCursor);
