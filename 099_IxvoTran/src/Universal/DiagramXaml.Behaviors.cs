@@ -264,7 +264,7 @@ namespace IxvoTran.Diagramming
 		/// Returns true when the point lies on a handle of the item, with the handle's index (a
 		/// link's point index for a link).
 		/// </summary>
-		internal bool HitTestHandle(PointF point, ref int handle)
+		internal virtual bool HitTestHandle(PointF point, ref int handle)
 		{
 			AdjustmentHandle hit = HitTestHandle(point);
 			if (hit == null)
@@ -286,6 +286,16 @@ namespace IxvoTran.Diagramming
 
 	public partial class Selection
 	{
+		/// <summary>
+		/// Returns true with the move handle's index when the point lies in the frame of a
+		/// multiple selection; a single selected item answers its own handle tests (as 139's
+		/// selection does), so its resize handles are not taken for a move.
+		/// </summary>
+		internal override bool HitTestHandle(PointF point, ref int handle)
+		{
+			return Items.Count > 1 && base.HitTestHandle(point, ref handle);
+		}
+
 		/// <summary>
 		/// Returns the handle of a selected item at the point, with its item, or null.
 		/// </summary>
