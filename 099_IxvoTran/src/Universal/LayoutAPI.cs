@@ -1,7 +1,6 @@
 #if UWP
 using System.Collections.Generic;
 using Windows.Foundation;
-using PointCollection = Windows.UI.Xaml.Media.PointCollection;
 
 namespace IxvoTran.Layout
 {
@@ -67,8 +66,6 @@ namespace IxvoTran.Layout
 		INode OtherNode(INode node);
 
 		double Weight { get; }
-
-		PointCollection Waypoints { get; }
 	}
 
 	[Access(AccessType.Public)]

@@ -66,6 +66,33 @@ namespace IxvoTran.Diagramming
 			}
 
 			bool pointsSet;
+
+#if UWP
+			// The engine's ILink members are these hidden-named ones (as the WPF AbstractFCLink's
+			// Origin, Destination, Points, GetOppositeNode and Weight), under each name it calls.
+			List<Point> TLink.Points { get { return this.heo; } }
+			List<Point> TLink.Route { get { return this.heo; } }
+			List<Point> TLink.ControlPoints { get { return this.heo; } }
+			TNode TLink.Origin { get { return this.hem; } }
+			TNode TLink.From { get { return this.hem; } }
+			TNode TLink.Destination { get { return this.hen; } }
+			TNode TLink.To { get { return this.hen; } }
+			TNode TLink.DestNode { get { return this.hen; } }
+			TNode TLink.OtherNode(TNode node) { return this.__naa52cd823b66ae2f51565341(node); }
+			double TLink.Weight { get { return this.heq; } }
+
+			// The model's router asks for the descriptor and hands the route's points back in its
+			// own point list.
+			RouteDescriptor Routable.CreateRouteDescriptor() { return this.__n8bb086125749b84f96ba5c06(); }
+
+			void Routable.ApplyRoute(List<PointI> routePoints, RouteDescriptor routeDescriptor, IxvoTran.Layout.PointList resultPoints)
+			{
+				List<Point> points = new List<Point>();
+				this.__n1ffad09302ebe76872c58430(routePoints, routeDescriptor, points);
+				foreach (Point point in points)
+					resultPoints.Add(new Microsoft.Maui.Graphics.Point(point.X, point.Y));
+			}
+#endif
 		}
 	}
 }

@@ -47,22 +47,22 @@ namespace IxvoTran.Diagramming
 				this.extraFlag = extraFlag;
 			}
 			/// <summary>
-			/// Sorts every factory link that ends at this node into the outgoing list (goj) or the
-			/// incoming list (gok). Links that touch neither end are ignored. The collections are
+			/// Sorts every factory link that ends at this node into the outgoing list (its Origin) or the
+			/// incoming list (its Destination). Links that touch neither end are ignored. The collections are
 			/// not cleared first, so calling this twice adds the links again.
 			/// </summary>
 			public override void __n41f1205f05fa29770b205afe(IFactory factory)
 			{
 				foreach (TLink layoutLink in factory.hcm)
 				{
-					// A self-loop matches goj first and is listed only as outgoing.
-					if (layoutLink.goj == this)
+					// A self-loop matches Origin first and is listed only as outgoing.
+					if (layoutLink.Origin == this)
 					{
 						outgoingLinks.Add(layoutLink);
 					}
 					else
 					{
-						if (layoutLink.gok == this)
+						if (layoutLink.Destination == this)
 						{
 							incomingLinks.Add(layoutLink);
 						}
@@ -125,12 +125,12 @@ namespace IxvoTran.Diagramming
 			{
 				get
 				{
-					return node.hay;
+					return node.Bounds;
 				}
 
 				set
 				{
-					node.hay = value;
+					node.Bounds = value;
 				}
 			}
 			public override TLinkCollection hdb

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Windows.Foundation;
 using Hashtable = System.Collections.Hashtable;
-using PointCollection = Windows.UI.Xaml.Media.PointCollection;
 
 namespace IxvoTran.Layout
 {
@@ -357,7 +356,7 @@ namespace IxvoTran.Layout
 			this.start = start;
 			this.end = end;
 
-			PointCollection waypoints = link.Waypoints;
+			List<Point> waypoints = link.Points;
 
 			Point startPoint = waypoints.getFirst();
 			Point startCenter = start.Center;

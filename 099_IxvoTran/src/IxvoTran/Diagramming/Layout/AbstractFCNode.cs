@@ -51,5 +51,24 @@ namespace IxvoTran.Diagramming.Layout
         }
 
         private Boolean enabled;
+
+#if UWP
+        // The engine's INode members are these hidden-named ones (as the WPF AbstractFCNode's
+        // Bounds, OutLinks, InLinks, Traits, Weight and RuntimeData): the outgoing links are the
+        // node's Links (all of them on an undirected graph), its layout data the engine's own.
+        Rect INode.Bounds { get { return this.hda; } }
+        LinkCollection INode.Links { get { return this.hdb; } }
+        LinkCollection INode.Outgoing { get { return this.hdb; } }
+        LinkCollection INode.Input { get { return this.hdc; } }
+        LinkCollection INode.Incoming { get { return this.hdc; } }
+        IDictionary<Object, Object> INode.Data { get { return this.hdg; } }
+        Double INode.Weight { get { return this.hdh; } }
+        IDictionary<Object, Object> INode.gob { get { return this.hdi; } }
+        Object INode.this[Object key]
+        {
+            get { Object value; this.hdi.TryGetValue(key, out value); return value; }
+            set { this.hdi[key] = value; }
+        }
+#endif
     }
 }

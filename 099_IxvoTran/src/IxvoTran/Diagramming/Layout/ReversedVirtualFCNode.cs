@@ -13,14 +13,14 @@ namespace IxvoTran.Diagramming.Layout
 		/// <summary>
 		/// Same swap as ReversedFCNode, applied to virtual nodes.
 		/// </summary>
-		public override LinkCollection InDegreeLinks
+		public override LinkCollection hdc
 		{
-			get { return base.OutDegreeLinks; }
+			get { return base.hdb; }
 		}
 
-		public override LinkCollection OutDegreeLinks
+		public override LinkCollection hdb
 		{
-			get { return base.InDegreeLinks; }
+			get { return base.hdc; }
 		}
 	}
 }
