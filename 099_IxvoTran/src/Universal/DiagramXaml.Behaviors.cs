@@ -363,13 +363,11 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public InteractionState(DiagramItem item, global::IxvoTran.Diagramming.Action action, int handleIndex,
 			uint pointerId1, PointF point1, uint pointerId2, PointF point2)
-			: this(item, action, handleIndex, Midpoint(point1, point2))
+			: this(item, action, handleIndex, InternalUtils.MidPoint(point1, point2))
 		{
 			pointerIds = new[] { pointerId1, pointerId2 };
 			pointerPositions = new[] { point1, point2 };
 		}
-
-		private static PointF Midpoint(PointF a, PointF b) => new PointF((a.X + b.X) / 2, (a.Y + b.Y) / 2);
 
 		/// <summary>
 		/// Starts the interaction at its start point.
@@ -387,7 +385,7 @@ namespace IxvoTran.Diagramming
 				if (index < 0)
 					return;
 				pointerPositions[index] = point;
-				point = Midpoint(pointerPositions[0], pointerPositions[1]);
+				point = InternalUtils.MidPoint(pointerPositions[0], pointerPositions[1]);
 			}
 			Update(point, diagram);
 		}
@@ -403,7 +401,7 @@ namespace IxvoTran.Diagramming
 	/// </summary>
 	internal static partial class Interop
 	{
-		internal static CoreCursor GetArrow() => new CoreCursor(CoreCursorType.Arrow, 0);
+		internal static CoreCursor GetArrow() => BehaviorBase.CursorHint.Arrow;
 
 		internal static CoreCursor GetForbidden() => new CoreCursor(CoreCursorType.UniversalNo, 0);
 
