@@ -118,7 +118,7 @@ namespace Drarotro.Look.Components
         /// <summary>
         /// The bars drawn in each activity's container (the bar, progress, critical highlight).
         /// </summary>
-        public IList<BarBase> Bars
+        public List<BarBase> Bars
         {
             get { return _bars; }
         }

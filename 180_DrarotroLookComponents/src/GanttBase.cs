@@ -62,7 +62,7 @@ namespace Drarotro.Look.Components
         /// The artifacts in drawing order; they are logical children of the chart, so they inherit
         /// its data context and time scale.
         /// </summary>
-        public IList<IArtifact> Artifacts
+        public List<IArtifact> Artifacts
         {
             get { return _artifacts; }
         }

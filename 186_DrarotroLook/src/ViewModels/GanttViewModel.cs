@@ -116,12 +116,21 @@ namespace Drarotro.Look.ViewModels
         }
 
         /// <summary>
+        /// The chart's width on the time scale, across which the header block is laid page by page
+        /// </summary>
+        public double TotalWidth
+        {
+            get { return (Options.TimeScaleFormatOptions.TimeScaleEnd - Options.TimeScaleFormatOptions.TimeScaleOrigin).TotalSeconds * UnitsPerSecond; }
+        }
+
+        /// <summary>
         /// Refreshes the chart
         /// </summary>
         public void Refresh()
         {
             RaisePropertyChanged("DateAxes");
             RaisePropertyChanged("UnitsPerSecond");
+            RaisePropertyChanged("TotalWidth");
             // The wait cursor is cleared in finally so a failing refresh does not leave it set.
             Mouse.OverrideCursor = Cursors.Wait;
             try
