@@ -310,19 +310,21 @@ namespace ValmeZo
         public bool TieneQueEjecutarse() => ConsultaBienDefinida && (Estado == PanelState.Undefined || Estado == PanelState.Pending);
 
         /// <summary>
-        /// Runs the query's Sydadex SQL on its catalog's data source, away from the caller's
-        /// thread; the result (or the error's text) stays in the panel.
+        /// Runs the query's Sydadex SQL on its dashboard's active data source (its own connection
+        /// in the Custom mode), else its catalog's, away from the caller's thread; the result (or
+        /// the error's text) stays in the panel.
         /// </summary>
         public async Task ExcuteAsync()
         {
             var catalog = Consulta.Catalog ?? Dashboard?.Catalogo;
             var sql = Consulta.SydadexSqlSinGuids();
-            var request = new SydadexSqlExecutionRequest(sql, catalog?.ActiveDataSource());
+            var dataSource = Dashboard?.DataSourceActivo() ?? catalog?.ActiveDataSource();
+            var request = new SydadexSqlExecutionRequest(sql, dataSource);
             SydadexSqlRequests.Add(request);
             Estado = PanelState.Executing;
             try
             {
-                DataTable = await Task.Run(() => catalog.ExecuteQuery(sql));
+                DataTable = await Task.Run(() => catalog.ExecuteQuery(sql, dataSource));
                 TextoError = null;
                 UltimoLog = new DataPanelLog(request, null);
                 Estado = PanelState.Updated;

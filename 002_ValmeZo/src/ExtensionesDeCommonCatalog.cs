@@ -75,12 +75,15 @@ namespace ValmeZo
         public static void CheckNamedDataSourceExists(this IDataSource dataSource) => dataSource?.ActualDatasource();
 
         /// <summary>
-        /// The rows of a Sydadex SQL select over the catalog's items, run on its data source.
+        /// The rows of a Sydadex SQL select over the catalog's items, run on the data source given,
+        /// else on the catalog's.
         /// </summary>
-        public static DataTable ExecuteQuery(this ICommonCatalog catalog, string sydadexSql)
+        public static DataTable ExecuteQuery(this ICommonCatalog catalog, string sydadexSql, IDataSource dataSource = null)
         {
             var select = sydadexSql.ParseSingleSelect(catalog) ?? throw new SydadexException(sydadexSql);
-            return catalog.EngineContext().ExecuteReader(select.ToString(), reader =>
+            var engine = catalog.EngineContext();
+            engine.Connection = dataSource ?? engine.Connection;
+            return engine.ExecuteReader(select.ToString(), reader =>
             {
                 var dt = new DataTable();
                 dt.Load(reader);

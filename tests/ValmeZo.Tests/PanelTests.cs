@@ -80,6 +80,41 @@ public class PanelTests
         Assert.Same(panel.SydadexSqlRequests[1], panel.UltimoLog.SydadexSqlExecutionRequest);
     }
 
+    class SqliteDataSource : IDataSource
+    {
+        public string Name { get; set; }
+        public string ConnectionString { get; set; }
+        public SqlDialect Dialect => SqlDialect.Generic;
+        public string GetConnectionString() => ConnectionString;
+        public System.Data.Common.DbConnection CreateConnection() => new Mono.Data.Sqlite.SqliteConnection(ConnectionString);
+    }
+
+    // A dashboard set to its own connection (the Custom mode of its properties panel) runs its
+    // panels' queries there, not on the catalog's data source.
+    [Fact]
+    public void APanelOfADashboardInCustomModeRunsOnItsOwnConnection()
+    {
+        var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".db");
+        var custom = new SqliteDataSource { ConnectionString = "Data Source=" + path };
+        using (var cn = custom.CreateConnection())
+        using (var cmd = cn.CreateCommand())
+        {
+            cn.Open();
+            cmd.CommandText = "CREATE TABLE sales (country TEXT); INSERT INTO sales VALUES ('Spain')";
+            cmd.ExecuteNonQuery();
+        }
+        var item = new CommonBusinessItem { Name = "Country", Definition = new ColumnExpression(new Table(null, "sales"), "country") };
+        var dashboard = new Dashboard { Catalogo = new CommonCatalog { Name = "Sales", Items = new IBusinessItem[] { item } }, ConnectionMode = ConnectionMode.Custom, CustomConnection = custom };
+        var panel = dashboard.NewReport().Sheets[0].NuevoPanel();
+        panel.Consulta.Columns.AddColumna(item);
+
+        panel.ExcuteAsync().Wait();
+        Assert.Equal(PanelState.Updated, panel.Estado);
+        Assert.Equal("Spain", panel.DataTable.Rows[0][0]);
+        Assert.Same(custom, panel.UltimoLog.SydadexSqlExecutionRequest.DataSource);
+        System.IO.File.Delete(path);
+    }
+
     // Running a report first asks for the catalog parameters its queries read (@Name in their
     // items' definitions or filters), and only for those.
     [Fact]
