@@ -36,6 +36,19 @@ public class ViewDataTests
         Assert.Equal(3, columns.ViewModels().Count);
     }
 
+    // A column's view model answers its column's query (what moving a column, the cell menu's
+    // filters and the column properties dialog work on) and its place in it.
+    [Fact]
+    public void AColumnViewModelsQueryIsItsColumns()
+    {
+        var query = new Query();
+        query.Columns.Add(new QueryColumn { Alias = "Product" });
+        query.Columns.Add(new QueryColumn { Alias = "Amount" });
+        var amount = query.Columns.ViewModels()[1];
+        Assert.Same(query, amount.Query());
+        Assert.Equal(1, amount.VisibleIndexCalculated);
+    }
+
     [Fact]
     public void ASheetBoundTwoWayTakesEachEditAtOnceAndShowsItsOwnChanges()
     {

@@ -51,11 +51,10 @@ namespace DorsaVel.Reports
             menu.Items.Add(new Comando(Common.Language.Literals.Exclude, _ => query.Predicates.Predicados.AddPredicate(new Predicate { BusinessItem = c.BusinessItem, Values = { value }, Exclude = true })).CrearBarItem());
         }
 
+        // Neither the views that forward a row's double click nor the model give it any work.
         public void OnRowDoubleClick(object sender, RowDoubleClickEventArgs e) { }
 
-        /// <summary>
-        /// The grid's own drop target for an empty header area.
-        /// </summary>
+        // Neither the views that ask for an empty header area's drop target nor the model make one.
         public DevExpress.Xpf.Core.IDropTarget CreateEmptyDropTarget() => null;
     }
 }

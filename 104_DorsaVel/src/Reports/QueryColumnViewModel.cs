@@ -149,9 +149,9 @@ namespace DorsaVel.Reports
         public bool OpenColumnProperties(VistasPropiedadesColumna vista) => DorsaVel.Paneles.PanelBase.MostrarVentana(new PanelColumnProperties(Column, Query(), vista));
 
         /// <summary>
-        /// The query of the column's panel, when the view model knows it.
+        /// The column's query (its panel's).
         /// </summary>
-        public virtual Query Query() => null;
+        public virtual Query Query() => Column.Query;
 
         /// <summary>
         /// The column's place among the visible columns, as the query orders them.
