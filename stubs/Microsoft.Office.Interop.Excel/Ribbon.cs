@@ -26,6 +26,20 @@ namespace Microsoft.Office.Tools
 		{
 			return new IRibbonExtension[0];
 		}
+
+		/// <summary>
+		/// The host's part on loading the add-in: it takes the ribbons the add-in creates and
+		/// raises each one's Load, as Office does once the ribbon is up.
+		/// </summary>
+		public IRibbonExtension[] LoadRibbons()
+		{
+			IRibbonExtension[] ribbons = CreateRibbonObjects();
+			foreach (IRibbonExtension ribbon in ribbons)
+			{
+				(ribbon as RibbonBase)?.RaiseLoad();
+			}
+			return ribbons;
+		}
 	}
 
 	public class Factory
@@ -97,6 +111,15 @@ namespace Microsoft.Office.Tools.Ribbon
 	public class RibbonButton : RibbonControl
 	{
 		public event RibbonControlEventHandler Click;
+
+		/// <summary>A press on the button: Office raises Click only while it is enabled and shown.</summary>
+		public void PerformClick()
+		{
+			if (Enabled && Visible)
+			{
+				Click?.Invoke(this, new RibbonControlEventArgs(this));
+			}
+		}
 	}
 
 	public class RibbonSplitButton : RibbonControl
@@ -110,6 +133,15 @@ namespace Microsoft.Office.Tools.Ribbon
 		public IList<RibbonControl> Items { get; } = new List<RibbonControl>();
 		public bool Dynamic { get; set; }
 		public event RibbonControlEventHandler ItemsLoading;
+
+		/// <summary>Opening the menu: Office raises ItemsLoading for a dynamic menu each time it opens.</summary>
+		public void Open()
+		{
+			if (Dynamic)
+			{
+				ItemsLoading?.Invoke(this, new RibbonControlEventArgs(this));
+			}
+		}
 
 		/// <summary>Shows the items as they stand now (a dynamic menu, after ItemsLoading).</summary>
 		public void PerformDynamicLayout() { }
@@ -145,6 +177,11 @@ namespace Microsoft.Office.Tools.Ribbon
 		public string RibbonType { get; set; }
 		public IList<RibbonTab> Tabs { get; } = new List<RibbonTab>();
 		public event RibbonUIEventHandler Load;
+
+		internal void RaiseLoad()
+		{
+			Load?.Invoke(this, new RibbonUIEventArgs());
+		}
 
 		public void SuspendLayout() { }
 		public void ResumeLayout(bool performLayout = true) { }
