@@ -1,13 +1,18 @@
 using System.Windows;
+using System.Windows.Documents;
+using System.Windows.Media;
 
 /// <summary>
 /// Tracks a drag selection from a fixed origin to a moving corner; the corner may lie on any side
-/// of the origin.
+/// of the origin. Once in the view's adorner layer it is drawn over the map as a dashed black
+/// rectangle, clipped to the view.
 /// </summary>
-internal class RubberBand
+internal class RubberBand : Adorner
 {
-	public RubberBand(Point origin)
+	public RubberBand(UIElement view, Point origin) : base(view)
 	{
+		IsHitTestVisible = false;
+		IsClipEnabled = true;
 		this.origin = origin;
 		// Starting with both points equal gives a zero-size rectangle until the first move.
 		this.corner = origin;
@@ -16,6 +21,14 @@ internal class RubberBand
 	public void SetEndPoint(Point point)
 	{
 		corner = point;
+		InvalidateVisual();
+	}
+
+	protected override void OnRender(DrawingContext drawingContext)
+	{
+		Pen pen = new Pen(Brushes.Black, 1);
+		pen.DashStyle = DashStyles.Dash;
+		drawingContext.DrawRectangle(null, pen, new Rect(origin, corner));
 	}
 
 	public IxvoTran.Mapping.Rect GetBounds()

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using IxvoTran.Licensing;
@@ -200,7 +201,7 @@ namespace IxvoTran.Mapping.Wpf
 			dragStart = e.GetPosition(this);
 			dragging = false;
 			if (behavior == Behavior.Select)
-				rubberBand = new RubberBand(dragStart);
+				rubberBand = new RubberBand(this, dragStart);
 			CaptureMouse();
 		}
 
@@ -221,6 +222,10 @@ namespace IxvoTran.Mapping.Wpf
 
 			if (rubberBand != null)
 			{
+				// From the first drag move on, the band is drawn over the map.
+				AdornerLayer adorners = AdornerLayer.GetAdornerLayer(this);
+				if (adorners != null && VisualTreeHelper.GetParent(rubberBand) == null)
+					adorners.Add(rubberBand);
 				rubberBand.SetEndPoint(position);
 				return;
 			}
@@ -254,6 +259,8 @@ namespace IxvoTran.Mapping.Wpf
 				OnClick(e.GetPosition(this), MouseButton.Left);
 			}
 
+			if (rubberBand != null && VisualTreeHelper.GetParent(rubberBand) is AdornerLayer shown)
+				shown.Remove(rubberBand);
 			rubberBand = null;
 			dragging = false;
 		}
