@@ -25,9 +25,15 @@ namespace IxvoTran.Scheduling.Wpf
 			scrolled.RowDefinitions.Add(new RowDefinition());
 			ControlExtensions.SetGridColumn(ChildrenGrid, 1);
 			ControlExtensions.SetGridRow(ChildrenGrid, 1);
+			// The hours sit beside the time cells, so that both scroll together.
+			ControlExtensions.SetGridRow(timeline, 1);
 			scrolled.Children.Add(timeline);
 			scrolled.Children.Add(ChildrenGrid);
-			ScrollViewerVertical = new ScrollViewer { Content = scrolled, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
+			// The time axis scrolls by the calendar's scroll bars (ScrollTo); the viewer shows none.
+			bool vertical = calendar.TimetableSettings.IsVertical;
+			ScrollViewerVertical = new ScrollViewer { Content = scrolled,
+				VerticalScrollBarVisibility = vertical ? ScrollBarVisibility.Hidden : ScrollBarVisibility.Disabled,
+				HorizontalScrollBarVisibility = vertical ? ScrollBarVisibility.Disabled : ScrollBarVisibility.Hidden };
 			ScrollViewerHorizontal = ScrollViewerVertical;
 
 			Grid root = new Grid();
@@ -49,6 +55,8 @@ namespace IxvoTran.Scheduling.Wpf
 		internal override void ApplyViewAction(LayoutChangeKind kind, object value)
 		{
 			base.ApplyViewAction(kind, value);
+			if (kind == LayoutChangeKind.UpdateScroll || kind == LayoutChangeKind.HScroll)
+				ScrollTo(View.ScrollPosition);
 			if (kind == LayoutChangeKind.DateRange || kind == LayoutChangeKind.Full ||
 				kind == LayoutChangeKind.Reset || kind == LayoutChangeKind.UpdateAll)
 				BuildHeaders();
@@ -162,6 +170,19 @@ namespace IxvoTran.Scheduling.Wpf
 				if (column != null)
 					column.SetChildrenGridSize();
 			}
+		}
+
+		/// <summary>
+		/// Shows the time cells from the calendar's scroll position on: its row along a vertical
+		/// timetable, its column along a horizontal one.
+		/// </summary>
+		private void ScrollTo(Point position)
+		{
+			double size = Calendar.TimetableSettings.CellSize;
+			if (Calendar.TimetableSettings.IsVertical)
+				ScrollViewerVertical.ScrollToVerticalOffset(position.Y * size);
+			else
+				ScrollViewerVertical.ScrollToHorizontalOffset(position.X * size);
 		}
 
 		/// <summary>
