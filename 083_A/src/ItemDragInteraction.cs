@@ -483,7 +483,7 @@ internal class ItemDragInteraction : CalendarInteraction
 		cal.isDragSuppressed = false;
 		if (modified)
 		{
-			cal.ApplyViewAction(LayoutChangeKind.Change, Items);
+			cal.ApplyViewAction(cal.ItemChangeKind, Items);
 		}
 	}
 
@@ -556,7 +556,7 @@ internal class ItemDragInteraction : CalendarInteraction
             cal.isDragSuppressed = false;
 
             
-			cal.ApplyViewAction(LayoutChangeKind.Change, null);
+			cal.ApplyViewAction(cal.ItemChangeKind, null);
 		}
 		else
 		{

@@ -70,6 +70,8 @@ namespace IxvoTran.Scheduling.Wpf
 			viewHost.HorizontalContentAlignment = HorizontalAlignment.Stretch;
 			viewHost.VerticalContentAlignment = VerticalAlignment.Stretch;
 			layoutGrid.Children.Add(viewHost);
+			// The scroll bars count the rows and columns that the laid-out view leaves out.
+			viewHost.SizeChanged += (s, e) => DoScrollRefresh();
 
 			verticalScrollBar = new ScrollBar();
 			verticalScrollBar.Orientation = Orientation.Vertical;
@@ -371,11 +373,15 @@ namespace IxvoTran.Scheduling.Wpf
 				}
 				ApplyViewAction(LayoutChangeKind.ItemSelectorSize, null);
 			}
-			else if (target.Cell != null)
+			else if (target.Cell != null && IsClickableCell(target.Cell))
 			{
 				ItemSelection.Clear();
 				CalendarViewBase cell = target.Cell;
 				selection.Set(cell.FirstVisibleDate(), cell.LastVisibleDate(), cell.GetResource());
+				// The snapped range under the pointer is the anchor of an item created by dragging.
+				mouseStart = GetRoundedDate(target.SnapDate, DragMode.Start, cell, true);
+				mouseEnd = GetRoundedDate(target.SnapDate, DragMode.End, cell, true);
+				CaptureMouse();
 				ApplyViewAction(LayoutChangeKind.UpdateSelection, null);
 			}
 			e.Handled = true;
@@ -384,22 +390,62 @@ namespace IxvoTran.Scheduling.Wpf
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
-			if (ct == null || e.LeftButton != MouseButtonState.Pressed)
+			if (e.LeftButton != MouseButtonState.Pressed || (ct == null && !IsMouseCaptured))
 				return;
 
 			ItemVisuals target = HitTest(e);
-			if (target.Cell != null)
+			if (target.Cell == null)
+				return;
+			// A drag from a pressed cell creates an item once the pointer leaves the anchor.
+			if (ct == null && GetRoundedDate(target.SnapDate, DragMode.Start, target.Cell, true) != mouseStart)
+				CreateItem(target);
+			if (ct != null)
 				ct.CommitItemMove(e, target);
+		}
+
+		/// <summary>
+		/// Creates an appointment over the anchor in the resource of the pressed cell and lets
+		/// the pointer resize it, as the WinForms calendar does; ItemCreating can refuse it, and
+		/// ItemCreated is raised when the drag is finished.
+		/// </summary>
+		private void CreateItem(ItemVisuals target)
+		{
+			Item item = new Appointment();
+			item.StartTime = mouseStart;
+			item.EndTime = mouseEnd;
+			Resource[] resources = GetResources(selection.Resource);
+			if (resources[0] != null)
+				item.Contacts.Add((Contact)resources[0]);
+			if (resources[1] != null)
+				item.Resources.Add(resources[1]);
+			if (resources[2] != null)
+				item.Location = (Location)resources[2];
+			if (resources[3] != null)
+				item.Task = (Task)resources[3];
+
+			ItemConfirmEventArgs create = new ItemConfirmEventArgs(item);
+			OnItemCreating(create);
+			if (!create.Confirm)
+			{
+				ReleaseMouseCapture();
+				return;
+			}
+
+			Schedule.Items.Add(item);
+			ItemSelection.Clear();
+			ItemSelection.Add(item);
+			onCanCreateItemRaised = true;
+			isResizingStart = GetRoundedDate(target.SnapDate, DragMode.Start, target.Cell, true) < mouseStart;
+			isResizingEnd = !isResizingStart;
+			ct = new ItemDragInteraction(ItemSelection.Items, item, RealGroupType, this, true);
 		}
 
 		protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
 		{
 			base.OnMouseLeftButtonUp(e);
 			if (ct != null)
-			{
 				ct.FinishModification();
-				EndInteraction();
-			}
+			EndInteraction();
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)
@@ -408,6 +454,12 @@ namespace IxvoTran.Scheduling.Wpf
 			if (e.Key == Key.Escape && ct != null)
 			{
 				ct.OnCancel();
+				// An item created by this drag is taken out again.
+				if (onCanCreateItemRaised)
+				{
+					Schedule.Items.Remove(ItemSelection.Items[0]);
+					ItemSelection.Clear();
+				}
 				EndInteraction();
 				e.Handled = true;
 			}
@@ -416,6 +468,7 @@ namespace IxvoTran.Scheduling.Wpf
 		private void EndInteraction()
 		{
 			ct = null;
+			onCanCreateItemRaised = false;
 			isMoving = false;
 			isResizingStart = false;
 			isResizingEnd = false;
@@ -561,6 +614,12 @@ namespace IxvoTran.Scheduling.Wpf
 				ItemModificationCanceled(this, e);
 		}
 
+		internal void OnItemCreating(ItemConfirmEventArgs e)
+		{
+			if (ItemCreating != null)
+				ItemCreating(this, e);
+		}
+
 		internal void OnItemCreated(ItemEventArgs e)
 		{
 			if (ItemCreated != null)
@@ -662,6 +721,12 @@ namespace IxvoTran.Scheduling.Wpf
 		/// Raised when a move or resize of an item was canceled.
 		/// </summary>
 		public event EventHandler<ItemEventArgs> ItemModificationCanceled;
+
+		/// <summary>
+		/// Raised before an item the user drags over cells is created; set Confirm to false to
+		/// prevent it.
+		/// </summary>
+		public event EventHandler<ItemConfirmEventArgs> ItemCreating;
 
 		/// <summary>
 		/// Raised when the user has created an item.
@@ -827,10 +892,50 @@ namespace IxvoTran.Scheduling.Wpf
 			{
 				if (value == null || schedule == value)
 					return;
+				// The view follows the items added, removed, changed or undone in the schedule.
+				if (schedule != null)
+				{
+					schedule.Changed -= OnScheduleChanged;
+					schedule.ItemStartTimeChanged -= OnScheduleItemChanged;
+					schedule.ItemEndTimeChanged -= OnScheduleItemChanged;
+					schedule.ItemVisualsChanged -= OnScheduleItemChanged;
+					schedule.ItemResourceChanged -= OnScheduleItemChanged;
+				}
 				schedule = value;
+				schedule.Changed += OnScheduleChanged;
+				schedule.ItemStartTimeChanged += OnScheduleItemChanged;
+				schedule.ItemEndTimeChanged += OnScheduleItemChanged;
+				schedule.ItemVisualsChanged += OnScheduleItemChanged;
+				schedule.ItemResourceChanged += OnScheduleItemChanged;
 				by.Clear();
 				ItemSelection.Clear();
 				DoCalendarRefresh();
+			}
+		}
+
+		private void OnScheduleChanged(object sender, EventArgs e)
+		{
+			ApplyViewAction(ItemChangeKind, null);
+		}
+
+		private void OnScheduleItemChanged(object sender, ItemEventArgs e)
+		{
+			ApplyViewAction(ItemChangeKind, e.Item);
+		}
+
+		/// <summary>
+		/// Gets the change after which the current view lays its items out again: the list columns
+		/// and the resource rows read kinds of their own, the cell grids any kind.
+		/// </summary>
+		internal LayoutChangeKind ItemChangeKind
+		{
+			get
+			{
+				if (CurrentView == CalendarView.List)
+					return LayoutChangeKind.InvalidateItems;
+				if (CurrentView == CalendarView.ResourceView)
+					return LayoutChangeKind.UpdateItems;
+				return LayoutChangeKind.Change;
 			}
 		}
 

@@ -769,6 +769,10 @@ namespace IxvoTran.Scheduling.Wpf
                             result.CellElement = elem;
                             findCell = true;
                         }
+                        // The cell's layout and the date under the pointer, which a press and a
+                        // drag snap to.
+                        result.Cell = result.CellFromElement(elem);
+                        result.SnapDate = GetCellStart(elem, RootVisual.TransformToVisual(elem).Transform(pos));
                     }
                     // The first string-tagged element matching the header tag is the header. The
                     // same element can also be checked as the other element just below.

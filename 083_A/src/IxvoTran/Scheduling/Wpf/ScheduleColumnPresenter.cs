@@ -14,7 +14,9 @@ namespace IxvoTran.Scheduling.Wpf
 		internal ScheduleColumnPresenter(Calendar calendar, AllDayHost column)
 			: base(calendar, column)
 		{
-			AllDayHolder = new Grid();
+			// One row and column, so that the pointer's date in the all-day cell is measured as in
+			// the time cells.
+			AllDayHolder = ControlExtensions.AddGridDefinitions(new Grid(), 1, 1);
 			AllDayItemCollection = new List<FrameworkElement>();
 			AllDayHiddenItemCollection = new List<FrameworkElement>();
 			ProjectionCollection = new List<FrameworkElement>();
