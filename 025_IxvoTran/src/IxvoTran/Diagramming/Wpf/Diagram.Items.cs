@@ -111,6 +111,30 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
+		/// A diagram placed in a window by itself shows its items through a DiagramPresenter of
+		/// its own, in its element plane, as a DiagramView shows them through its presenter (a
+		/// diagram that a DiagramView shows is not laid out itself, so it makes none).
+		/// </summary>
+		protected override Size MeasureOverride(Size availableSize)
+		{
+			if (ownPresenter == null)
+			{
+				ownPresenter = new DiagramPresenter();
+				ownPresenter.Diagram = this;
+				AddElement(ownPresenter);
+			}
+			elementCanvas.Measure(availableSize);
+			return elementCanvas.DesiredSize;
+		}
+
+		/// <inheritdoc/>
+		protected override Size ArrangeOverride(Size finalSize)
+		{
+			elementCanvas.Arrange(new Rect(finalSize));
+			return finalSize;
+		}
+
+		/// <summary>
 		/// Gets or sets the default font of the items' text: the diagram's font family and size.
 		/// </summary>
 		public Font Font
@@ -301,6 +325,58 @@ namespace IxvoTran.Diagramming.Wpf
 		public DiagramItem GetItemAt(Point point, bool excludeLocked)
 		{
 			return GetItemAt(point, item => !excludeLocked || !item.Locked);
+		}
+
+		/// <summary>
+		/// Shows the tool tip of the item under the pointer, or of the table cell under it when
+		/// the cell has one, and closes it once the pointer leaves that item or cell (the
+		/// presenter calls it as the mouse moves, with no point when the mouse leaves or is
+		/// captured).
+		/// </summary>
+		internal void UpdateToolTip(UIElement owner, Point? point)
+		{
+			ToolTipInfo info = point.HasValue ? GetToolTipInfo(point.Value) : null;
+			if (info != null && toolTipInfo != null && info.Target == toolTipInfo.Target && info.Location == toolTipInfo.Location)
+				return;
+			toolTipInfo = info;
+			if (toolTip == null)
+				toolTip = new ToolTip { Placement = System.Windows.Controls.Primitives.PlacementMode.Mouse };
+			toolTip.IsOpen = false;
+			if (info == null)
+				return;
+			toolTip.PlacementTarget = owner;
+			toolTip.Content = info.Content;
+			toolTip.IsOpen = true;
+		}
+
+		/// <summary>
+		/// Returns the tool tip of the item at a point, with the area it holds for: the item's
+		/// bounds, or a table cell's when the cell under the point has a tool tip; null when
+		/// there is none.
+		/// </summary>
+		private ToolTipInfo GetToolTipInfo(Point point)
+		{
+			DiagramItem item = GetItemAt(point, false);
+			if (item == null)
+				return null;
+			ToolTipInfo info = new ToolTipInfo { Target = item, Content = item.ToolTip, Location = item.GetBounds() };
+			TableNode table = item as TableNode;
+			if (table != null)
+			{
+				List<TableNode.Cell> cells = new List<TableNode.Cell>();
+				Dictionary<TableNode.Cell, Rect> cellRects = new Dictionary<TableNode.Cell, Rect>();
+				table.CollectCells(table.GetLocalBounds(), cells, cellRects);
+				Point local = table.TransformDiagramToItem(point);
+				foreach (TableNode.Cell cell in cells)
+				{
+					if (cell.ToolTip != null && cellRects[cell].Contains(local))
+					{
+						info.Content = cell.ToolTip;
+						info.Location = cellRects[cell];
+					}
+				}
+			}
+			return info.Content != null ? info : null;
 		}
 
 		/// <summary>
@@ -1919,6 +1995,8 @@ namespace IxvoTran.Diagramming.Wpf
 		private bool sortGroupsByZ;
 		private HandlesStyle adapterHandlesStyle = HandlesStyle.SquareHandles;
 		private DiagramPresenter activeView;
+		private DiagramPresenter ownPresenter;
+		private ToolTipInfo toolTipInfo;
 		private Visual documentPlane;
 		private int routerSuspendCount;
 		private double gridOffsetX;

@@ -34,6 +34,7 @@ namespace IxvoTran.Diagramming.Wpf
 			// Added as a direct visual child rather than through InternalChildren, so it is not
 			// z-sorted with the items.
 			AddVisualChild(ForegroundLayer);
+			MouseLeave += (sender, e) => m_diagram?.UpdateToolTip(this, null);
 
 			m_designMode = DesignerProperties.GetIsInDesignMode(this);
 		}
@@ -1014,6 +1015,7 @@ namespace IxvoTran.Diagramming.Wpf
 				return;
 
 			DiagramView?.DeliverMouseMove(e, diagramPoint);
+			m_diagram?.UpdateToolTip(this, Mouse.Captured == null ? diagramPoint : (Point?)null);
 		}
 
 		protected override void OnPreviewMouseUp(MouseButtonEventArgs e)

@@ -7,7 +7,8 @@ namespace IxvoTran.Diagramming.Wpf
 {
 	/// <summary>
 	/// The layer of a diagram that holds the visuals an application adds with
-	/// Diagram.AddElement, between the grid and the lane layer. Written from its callers (the
+	/// Diagram.AddElement, between the grid and the lane layer, and the presenter of a diagram
+	/// placed by itself; it takes the size of its largest element. Written from its callers (the
 	/// diagram's element methods, its visual children and its image export).
 	/// </summary>
 	internal class DocumentPlaneHost : FrameworkElement
@@ -58,13 +59,18 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <inheritdoc/>
 		protected override Size MeasureOverride(Size availableSize)
 		{
+			Size size = new Size();
 			foreach (Visual visual in elements)
 			{
 				UIElement element = visual as UIElement;
 				if (element != null)
+				{
 					element.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+					size.Width = Math.Max(size.Width, element.DesiredSize.Width);
+					size.Height = Math.Max(size.Height, element.DesiredSize.Height);
+				}
 			}
-			return new Size();
+			return size;
 		}
 
 		/// <inheritdoc/>
