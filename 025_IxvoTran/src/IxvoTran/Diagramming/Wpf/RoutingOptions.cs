@@ -3,9 +3,10 @@ namespace IxvoTran.Diagramming.Wpf
 	/// <summary>
 	/// The settings of link routing (Diagram.RoutingOptions): when links are routed again, how
 	/// their ends are anchored, the routing grid and the costs the route search weighs.
-	/// Written from its callers (the controllers, the routing grid, the flow layout).
+	/// Written from its callers (the controllers, the routing grid, the flow layout); the grid
+	/// search (IxvoTran.Layout.Router) reads them through IxvoTran.Layout.RoutingOptions.
 	/// </summary>
-	public class RoutingOptions
+	public class RoutingOptions : IxvoTran.Layout.RoutingOptions
 	{
 		/// <summary>Gets or sets when the links are routed again.</summary>
 		public RerouteLinks TriggerRerouting { get; set; } = RerouteLinks.WhenModified;
@@ -37,5 +38,10 @@ namespace IxvoTran.Diagramming.Wpf
 
 		/// <summary>Gets or sets how far from nodes the vicinity cost applies.</summary>
 		public double NodeVicinitySize { get; set; } = 3;
+
+		bool IxvoTran.Layout.RoutingOptions.IgnoreAnchoring
+		{
+			get { return Anchoring == Anchoring.Ignore; }
+		}
 	}
 }
