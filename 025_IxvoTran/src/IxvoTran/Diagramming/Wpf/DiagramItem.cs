@@ -300,9 +300,13 @@ namespace IxvoTran.Diagramming.Wpf
 				parent.SetDirty();
 		}
 
+		/// <summary>
+		/// A node in a container takes the text attributes it doesn't set from the container;
+		/// any other item inherits the diagram's font through the logical tree.
+		/// </summary>
 		internal override ITextAttributes ParentTextAttributes
 		{
-			get { return null; }
+			get { return ContainerNode.GetContainer(this as DiagramNode); }
 		}
 
 		#endregion
