@@ -45,12 +45,17 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>Initializes a new instance with the properties of another control node;
-		/// the element is copied through XAML, or through the CopyHostedControl event.</summary>
+		/// the element is copied through the CopyHostedControl event, or else through XAML.</summary>
 		public ControlNode(ControlNode prototype)
 			: base(prototype)
 		{
 			mouseInputMode = prototype.mouseInputMode;
-			if (prototype.control != null)
+			CopyHostedControlEventArgs e = new CopyHostedControlEventArgs(prototype, prototype.control);
+			if (prototype.control != null && prototype.Parent != null)
+				prototype.Parent.RaiseControlEvent(e);
+			if (e.Copy != null)
+				Control = e.Copy;
+			else if (prototype.control != null)
 			{
 				try
 				{
@@ -149,6 +154,8 @@ namespace IxvoTran.Diagramming.Wpf
 			mouseInputMode = (MouseInputMode)context.ReadEnum("MouseInputMode", xmlElement, MouseInputMode.HandledByHostedControl);
 			if (context.SelectNode(xmlElement, "Control") != null)
 				Control = context.ReadXaml("Control", xmlElement) as UIElement;
+			if (Parent != null)
+				Parent.RaiseControlEvent(new ControlNodeEventArgs(this, control));
 		}
 
 		private UIElement control;

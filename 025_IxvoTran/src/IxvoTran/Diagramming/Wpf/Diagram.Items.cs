@@ -590,29 +590,39 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
-		/// Returns whether an item may be modified: raises NodeModifying or LinkModifying.
+		/// Returns whether an item may be modified: raises NodeModifying, LinkModifying or
+		/// SelectionModifying, or their StartModifying twins when the modification starts.
 		/// </summary>
-		internal bool ValidateModify(DiagramItem item, InteractionState ist)
+		internal bool ValidateModify(DiagramItem item, InteractionState ist, bool starting = false)
 		{
 			DiagramNode node = item as DiagramNode;
 			if (node != null)
 			{
 				NodeValidationEventArgs e = new NodeValidationEventArgs(node);
-				OnNodeModifying(e);
+				if (starting)
+					OnNodeStartModifying(e);
+				else
+					OnNodeModifying(e);
 				return !e.Cancel;
 			}
 			DiagramLink link = item as DiagramLink;
 			if (link != null)
 			{
 				LinkValidationEventArgs e = new LinkValidationEventArgs(link);
-				OnLinkModifying(e);
+				if (starting)
+					OnLinkStartModifying(e);
+				else
+					OnLinkModifying(e);
 				return !e.Cancel;
 			}
 			Selection selection = item as Selection;
 			if (selection != null)
 			{
 				SelectionValidationEventArgs e = new SelectionValidationEventArgs(selection, ist != null ? ist.CurrentPoint : new Point(), AdjustmentHandles.Move);
-				OnSelectionModifying(e);
+				if (starting)
+					OnSelectionStartModifying(e);
+				else
+					OnSelectionModifying(e);
 				return !e.Cancel;
 			}
 			return true;
@@ -692,6 +702,151 @@ namespace IxvoTran.Diagramming.Wpf
 		internal void RaiseNodeAdjusting(NodeValidationEventArgs e)
 		{
 			OnNodeModifying(e);
+		}
+
+		/// <summary>
+		/// Raises CellClicked over a cell of a table, NodeClicked, LinkClicked, or Clicked over
+		/// empty space; their DoubleClicked twins for a double click.
+		/// </summary>
+		internal void RaiseClicked(DiagramItem item, Point position, MouseButton button, bool doubleClick)
+		{
+			int column = -1, row = -1;
+			TableNode table = item as TableNode;
+			TableNode.Cell cell = table != null ? table.CellFromPoint(position, out column, out row) : null;
+			if (cell != null)
+				(doubleClick ? (Action<CellEventArgs>)OnCellDoubleClicked : OnCellClicked)(new CellEventArgs(cell, position, column, row));
+			else if (item is DiagramNode)
+				(doubleClick ? (Action<NodeEventArgs>)OnNodeDoubleClicked : OnNodeClicked)(new NodeEventArgs((DiagramNode)item, button, position));
+			else if (item is DiagramLink)
+				(doubleClick ? (Action<LinkEventArgs>)OnLinkDoubleClicked : OnLinkClicked)(new LinkEventArgs((DiagramLink)item, position, button));
+			else if (item == null)
+				(doubleClick ? (Action<DiagramEventArgs>)OnDoubleClicked : OnClicked)(new DiagramEventArgs(button, position));
+		}
+
+		/// <summary>
+		/// Raises the leave event of the item the pointer left and the enter event of the item
+		/// it moved onto, then NodeHovered or LinkHovered for the item under it.
+		/// </summary>
+		internal void RaisePointerMoved(DiagramItem item)
+		{
+			if (item != pointedItem)
+			{
+				RaiseItemEvent(pointedItem, OnNodePointerLeave, OnLinkPointerLeave);
+				pointedItem = item;
+				RaiseItemEvent(item, OnNodePointerEnter, OnLinkPointerEnter);
+			}
+			RaiseItemEvent(item, OnNodeHovered, OnLinkHovered);
+		}
+
+		/// <summary>Raises InitializeNode, InitializeLink or InitializeLasso as the user starts drawing.</summary>
+		internal void RaiseInitialize(DiagramItem item)
+		{
+			if (item is Selection)
+				OnInitializeLasso(new SelectionEventArgs((Selection)item));
+			else
+				RaiseItemEvent(item, OnInitializeNode, OnInitializeLink);
+		}
+
+		/// <summary>Raises LassoDrawn.</summary>
+		internal void RaiseLassoDrawn(Selection selection)
+		{
+			OnLassoDrawn(new SelectionEventArgs(selection));
+		}
+
+		/// <summary>Returns whether an item may be selected: raises NodeSelecting or LinkSelecting.</summary>
+		internal bool ValidateSelect(DiagramItem item)
+		{
+			return ValidateItem(item, OnNodeSelecting, OnLinkSelecting);
+		}
+
+		/// <summary>Raises NodeSelected or LinkSelected, or their Deselected twins.</summary>
+		internal void RaiseSelected(DiagramItem item, bool selected)
+		{
+			if (selected)
+				RaiseItemEvent(item, OnNodeSelected, OnLinkSelected);
+			else
+				RaiseItemEvent(item, OnNodeDeselected, OnLinkDeselected);
+		}
+
+		/// <summary>Raises SelectionChanged.</summary>
+		internal void RaiseSelectionChanged()
+		{
+			OnSelectionChanged(EventArgs.Empty);
+		}
+
+		/// <summary>Returns whether the user may delete an item: raises NodeDeleting or LinkDeleting.</summary>
+		internal bool ValidateDelete(DiagramItem item)
+		{
+			return ValidateItem(item, OnNodeDeleting, OnLinkDeleting);
+		}
+
+		/// <summary>Raises LinkSplit.</summary>
+		internal void RaiseLinkSplit(DiagramLink link)
+		{
+			OnLinkSplit(new LinkEventArgs(link));
+		}
+
+		/// <summary>Raises DestinationAnchorChanged or OriginAnchorChanged.</summary>
+		internal void RaiseAnchorChanged(DiagramLink link, DiagramNode node, int anchor, bool destination)
+		{
+			AnchorPointEventArgs e = new AnchorPointEventArgs(link, node, anchor);
+			if (destination)
+				OnDestinationAnchorChanged(e);
+			else
+				OnOriginAnchorChanged(e);
+		}
+
+		/// <summary>Raises ActionRecording; returns whether no handler cancelled.</summary>
+		internal bool RaiseActionRecording(Command cmd)
+		{
+			UndoValidationEventArgs e = new UndoValidationEventArgs(cmd);
+			OnActionRecording(e);
+			return !e.Cancel;
+		}
+
+		/// <summary>Raises ActionRecorded.</summary>
+		internal void RaiseActionRecorded(Command cmd)
+		{
+			OnActionRecorded(new UndoEventArgs(cmd));
+		}
+
+		/// <summary>Raises CopyHostedControl or DeserializeControl.</summary>
+		internal void RaiseControlEvent(ControlNodeEventArgs e)
+		{
+			if (e is CopyHostedControlEventArgs)
+				OnCopyHostedControl((CopyHostedControlEventArgs)e);
+			else
+				OnDeserializeControl(e);
+		}
+
+		/// <summary>Raises the node event for a node, the link event for a link.</summary>
+		private void RaiseItemEvent(DiagramItem item, Action<NodeEventArgs> nodeEvent, Action<LinkEventArgs> linkEvent)
+		{
+			if (item is DiagramNode)
+				nodeEvent(new NodeEventArgs((DiagramNode)item));
+			else if (item is DiagramLink)
+				linkEvent(new LinkEventArgs((DiagramLink)item));
+		}
+
+		/// <summary>
+		/// Raises the node validation event for a node, the link one for a link; returns whether
+		/// no handler cancelled.
+		/// </summary>
+		private bool ValidateItem(DiagramItem item, Action<NodeValidationEventArgs> nodeEvent, Action<LinkValidationEventArgs> linkEvent)
+		{
+			if (item is DiagramNode)
+			{
+				NodeValidationEventArgs e = new NodeValidationEventArgs((DiagramNode)item);
+				nodeEvent(e);
+				return !e.Cancel;
+			}
+			if (item is DiagramLink)
+			{
+				LinkValidationEventArgs e = new LinkValidationEventArgs((DiagramLink)item);
+				linkEvent(e);
+				return !e.Cancel;
+			}
+			return true;
 		}
 
 		/// <summary>
@@ -1931,6 +2086,7 @@ namespace IxvoTran.Diagramming.Wpf
 		private object css;
 		private Dictionary<string, DiagramItem> idRefs;
 		private readonly Dictionary<Brush, Pen> penCache = new Dictionary<Brush, Pen>();
+		private DiagramItem pointedItem;
 
 		#endregion
 	}

@@ -598,6 +598,7 @@ namespace IxvoTran.Diagramming.Wpf
             if (autoResizeMode != AutoResize.None)
                 AdjustBounds();
 
+            RaiseItemEvent(item, OnNodeDeleted, OnLinkDeleted);
             OnItemRemoved(e);
         }
 
@@ -667,6 +668,7 @@ namespace IxvoTran.Diagramming.Wpf
             RemoveGroupCmd cmd = new RemoveGroupCmd(group.MainItem, group);
             // The command is executed directly, not posted to undoManager as Add(Group) does.
             cmd.Execute();
+            OnGroupDestroyed(new GroupEventArgs(group));
         }
 
         internal void DetachGroup(Group group)
@@ -964,6 +966,9 @@ namespace IxvoTran.Diagramming.Wpf
                     }
                 }
             }
+
+            foreach (DiagramItem item in data.Items)
+                RaiseItemEvent(item, OnNodePasted, OnLinkPasted);
 
             InvalidateZOrder();
             return true;

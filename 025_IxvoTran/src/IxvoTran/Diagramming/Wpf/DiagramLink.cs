@@ -1560,6 +1560,7 @@ namespace IxvoTran.Diagramming.Wpf
 					modifyPoints = points.Clone();
 					if (ist != null)
 						ist.SetHandleIndex(new LinkAdjustmentHandle(inserted));
+					Parent.RaiseLinkSplit(this);
 				}
 			}
 		}
@@ -1632,6 +1633,8 @@ namespace IxvoTran.Diagramming.Wpf
 				{
 					int anchor = -1;
 					points[modifyIndex] = end2.Node.aiv(points[modifyIndex], true, this, incoming, ref anchor);
+					if (anchor != (incoming ? destinationAnchor : originAnchor) && Parent != null)
+						Parent.RaiseAnchorChanged(this, end2.Node, anchor, incoming);
 					if (incoming)
 						destinationAnchor = anchor;
 					else

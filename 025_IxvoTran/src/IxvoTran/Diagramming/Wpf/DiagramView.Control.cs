@@ -374,8 +374,10 @@ namespace IxvoTran.Diagramming.Wpf
 		#region Mouse input
 
 		/// <summary>
-		/// Starts the controller the behavior chooses for a press of the left button; the right
-		/// button raises the click events only.
+		/// Records a press; the controller the behavior chooses for the left button starts once
+		/// the pointer is dragged, as in InputDispatcher. The second press of a double click of
+		/// the left button raises the double-click events; the right button raises the click
+		/// events only.
 		/// </summary>
 		internal void DeliverMouseDown(MouseButtonEventArgs e, Point diagramPoint)
 		{
@@ -387,28 +389,35 @@ namespace IxvoTran.Diagramming.Wpf
 				controller.OnCancel(new System.Collections.Generic.List<PointerInfo> { pointer });
 				controller = null;
 			}
+			// the press of a double click raises no click or drag of its own
+			pointer = e.ClickCount == 2 ? null : new PointerInfo(0, diagramPoint, e.GetPosition(this));
 			if (e.ChangedButton != System.Windows.Input.MouseButton.Left)
 				return;
 
-			pointer = new PointerInfo(0, diagramPoint, e.GetPosition(this));
-			InputState state = behavior.CreateInputState(diagramPoint, 0);
-			controller = behavior.SelectController(state);
-			if (controller != null)
-			{
-				CaptureMouse();
-				controller.OnPointerDown(new System.Collections.Generic.List<PointerInfo> { pointer });
-			}
+			if (pointer == null)
+				diagram.RaiseClicked(diagram.GetItemAt(diagramPoint, false), diagramPoint, MouseButton.Left, true);
 			e.Handled = true;
 		}
 
 		/// <summary>
-		/// Moves the controller in progress, or shows the cursor the behavior chooses.
+		/// Starts the controller for a left-button drag longer than 2 points, moves the controller
+		/// in progress, or raises the pointer events and shows the cursor the behavior chooses.
 		/// </summary>
 		internal void DeliverMouseMove(MouseEventArgs e, Point diagramPoint)
 		{
 			Diagram diagram = Diagram;
 			if (diagram == null)
 				return;
+			if (controller == null && pointer != null && e.LeftButton == MouseButtonState.Pressed &&
+				Utilities.Distance(pointer.StartDevicePoint, e.GetPosition(this)) > 2)
+			{
+				controller = behavior.SelectController(behavior.CreateInputState(pointer.StartPoint, 0));
+				if (controller != null)
+				{
+					presenter.CaptureMouse();
+					controller.OnPointerDown(new System.Collections.Generic.List<PointerInfo> { pointer });
+				}
+			}
 			if (controller != null && pointer != null)
 			{
 				pointer.CurrentPoint = diagramPoint;
@@ -417,12 +426,13 @@ namespace IxvoTran.Diagramming.Wpf
 				return;
 			}
 			InputState state = behavior.CreateInputState(diagramPoint, 0);
+			diagram.RaisePointerMoved(state.PointedItem);
 			Cursor = diagram.GetCursor(behavior.SelectMouseCursor(state));
 		}
 
 		/// <summary>
-		/// Completes the controller in progress; a press that started none selects the item under
-		/// the pointer.
+		/// Completes the controller in progress; a left press that started none selects the item
+		/// under the pointer and raises the click events, a right one raises them only.
 		/// </summary>
 		internal void DeliverMouseUp(MouseButtonEventArgs e, Point diagramPoint)
 		{
@@ -436,6 +446,10 @@ namespace IxvoTran.Diagramming.Wpf
 				controller = null;
 				finished.OnPointerUp(new System.Collections.Generic.List<PointerInfo> { pointer });
 			}
+			else if (pointer != null && e.ChangedButton == System.Windows.Input.MouseButton.Left)
+				behavior.SelectItemAt(diagramPoint, true);
+			else if (pointer != null && e.ChangedButton == System.Windows.Input.MouseButton.Right && Diagram != null)
+				Diagram.RaiseClicked(Diagram.GetItemAt(diagramPoint, false), diagramPoint, MouseButton.Right, false);
 			pointer = null;
 			if (Diagram != null)
 				Diagram.Invalidate();
@@ -451,14 +465,15 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				controller.OnCancel(new System.Collections.Generic.List<PointerInfo> { pointer });
 				controller = null;
-				if (IsMouseCaptured)
-					ReleaseMouseCapture();
+				pointer = null;
+				presenter.ReleaseMouseCapture();
 				e.Handled = true;
 			}
 			else if (e.Key == Key.Delete && Diagram != null)
 			{
 				foreach (DiagramItem item in Diagram.Selection.Items.ToArray())
-					Diagram.Items.Remove(item);
+					if (Diagram.ValidateDelete(item))
+						Diagram.Items.Remove(item);
 				e.Handled = true;
 			}
 		}

@@ -139,6 +139,7 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				Point p = diagram.AlignToGrid ? diagram.AlignPointToGrid(point) : point;
 				startPoint = p;
+				diagram.RaiseInitialize(currentItem);
 				currentItem.StartCreate(p);
 				if (!(currentItem is Selection))
 					diagram.AddTransientItem(currentItem);
@@ -146,6 +147,9 @@ namespace IxvoTran.Diagramming.Wpf
 			else
 			{
 				currentItem.StartModify(point, adjustmentHandle, this);
+				// a StartModifying handler that refuses ends the drag at the controller's next move
+				if (!diagram.ValidateModify(currentItem, this, true))
+					cancelDrag = true;
 			}
 		}
 

@@ -95,13 +95,16 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		public void AddItem(DiagramItem item)
 		{
-			if (item == null || selectedItems.Contains(item))
+			if (item == null || selectedItems.Contains(item) || (Parent != null && !Parent.ValidateSelect(item)))
 				return;
 			if (!AllowMultipleSelection)
 				ClearInternal();
 			AddItemInternal(item);
 			if (Parent != null)
+			{
 				Parent.ActiveItem = item;
+				Parent.RaiseSelectionChanged();
+			}
 		}
 
 		internal void AddItemInternal(DiagramItem item)
@@ -116,6 +119,8 @@ namespace IxvoTran.Diagramming.Wpf
 			item.Repaint(false);
 			if (SetsDirtyFlag && Parent != null)
 				Parent.SetDirty();
+			if (Parent != null)
+				Parent.RaiseSelected(item, true);
 		}
 
 		/// <summary>
@@ -127,6 +132,8 @@ namespace IxvoTran.Diagramming.Wpf
 				return false;
 			if (Parent != null && Parent.ActiveItem == item)
 				Parent.ActiveItem = selectedItems.Count > 0 ? selectedItems[0] : null;
+			if (Parent != null)
+				Parent.RaiseSelectionChanged();
 			return true;
 		}
 
@@ -144,6 +151,8 @@ namespace IxvoTran.Diagramming.Wpf
 			RecalcRect();
 			if (SetsDirtyFlag && Parent != null)
 				Parent.SetDirty();
+			if (Parent != null)
+				Parent.RaiseSelected(item, false);
 			return true;
 		}
 
@@ -165,9 +174,12 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		public void Change(DiagramItem item)
 		{
+			int count = selectedItems.Count;
 			ClearInternal();
 			if (item != null)
 				AddItem(item);
+			if (count > 0 && (item == null || !Contains(item)) && Parent != null)
+				Parent.RaiseSelectionChanged();
 		}
 
 		/// <summary>
@@ -175,14 +187,20 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		public void Clear()
 		{
+			int count = selectedItems.Count;
 			ClearInternal();
 			if (Parent != null)
+			{
 				Parent.ActiveItem = null;
+				if (count > 0)
+					Parent.RaiseSelectionChanged();
+			}
 		}
 
 		internal void ClearInternal()
 		{
-			foreach (DiagramItem item in selectedItems.ToArray())
+			DiagramItem[] items = selectedItems.ToArray();
+			foreach (DiagramItem item in items)
 			{
 				item.SetSelected(false);
 				item.Repaint(false);
@@ -191,6 +209,9 @@ namespace IxvoTran.Diagramming.Wpf
 			selectedNodes.Clear(false);
 			selectedLinks.Clear(false);
 			RecalcRect();
+			if (Parent != null)
+				foreach (DiagramItem item in items)
+					Parent.RaiseSelected(item, false);
 		}
 
 		/// <summary>
@@ -301,11 +322,15 @@ namespace IxvoTran.Diagramming.Wpf
 				ClearInternal();
 			if (Parent != null)
 				foreach (DiagramItem item in Parent.Items)
-					if (item.Visible && Parent.IsItemInteractive(item) && SelectsInRect(rect, item))
+					if (item.Visible && Parent.IsItemInteractive(item) && SelectsInRect(rect, item) && Parent.ValidateSelect(item))
 						AddItemInternal(item);
 			RecalcRect();
 			if (Parent != null)
+			{
 				Parent.ActiveItem = selectedItems.Count > 0 ? selectedItems[0] : null;
+				Parent.RaiseSelectionChanged();
+				Parent.RaiseLassoDrawn(this);
+			}
 		}
 
 		/// <summary>

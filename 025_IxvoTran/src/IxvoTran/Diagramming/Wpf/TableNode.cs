@@ -604,6 +604,28 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
+		/// Returns the cell shown at a point of the diagram, with its column and row; null and
+		/// -1 outside the cells.
+		/// </summary>
+		internal Cell CellFromPoint(Point point, out int column, out int row)
+		{
+			List<Cell> visibleCells = new List<Cell>();
+			Dictionary<Cell, Rect> positions = new Dictionary<Cell, Rect>();
+			CollectCells(GetLocalBounds(), visibleCells, positions);
+			Point local = TransformDiagramToItem(point);
+			foreach (Cell cell in visibleCells)
+			{
+				if (positions[cell].Contains(local))
+				{
+					IndexOfCell(cell, out column, out row);
+					return cell;
+				}
+			}
+			column = row = -1;
+			return null;
+		}
+
+		/// <summary>
 		/// Returns the row at a point in local coordinates, or -1.
 		/// </summary>
 		internal int RowFromPoint(Point local)

@@ -58,10 +58,13 @@ namespace IxvoTran.Diagramming.Wpf
 				composites.Peek().AddSubCmd(cmd);
 				return;
 			}
+			if (!diagram.RaiseActionRecording(cmd))
+				return;
 			undoHistory.Add(cmd);
 			redoHistory.Clear();
 			while (undoHistory.Count > HistoryCapacity && undoHistory.Count > 0)
 				undoHistory.RemoveAt(0);
+			diagram.RaiseActionRecorded(cmd);
 		}
 
 		/// <summary>

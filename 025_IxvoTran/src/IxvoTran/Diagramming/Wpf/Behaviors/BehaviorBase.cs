@@ -113,7 +113,8 @@ namespace IxvoTran.Diagramming.Wpf.Behaviors
 		}
 
 		/// <summary>
-		/// Selects the item at the point, or clears the selection over empty space.
+		/// Selects the item at the point, or clears the selection over empty space; then raises
+		/// the click events when asked.
 		/// </summary>
 		internal virtual void SelectItemAt(Point position, bool raiseClicked)
 		{
@@ -122,16 +123,13 @@ namespace IxvoTran.Diagramming.Wpf.Behaviors
 				return;
 			DiagramItem item = diagram.GetItemAt(position, false);
 			if (item == null)
-			{
 				diagram.Selection.Clear();
-				return;
-			}
-			if (!item.Selected)
-			{
-				diagram.Selection.Clear();
-				diagram.Selection.AddItem(item);
-			}
-			diagram.ActiveItem = item;
+			else if (item.Selected)
+				diagram.ActiveItem = item;
+			else
+				diagram.Selection.Change(item);
+			if (raiseClicked)
+				diagram.RaiseClicked(item, position, MouseButton.Left, false);
 		}
 
 		/// <summary>
@@ -168,8 +166,7 @@ namespace IxvoTran.Diagramming.Wpf.Behaviors
 			DiagramLink link = item as DiagramLink;
 			if (link != null)
 			{
-				diagram.Selection.Clear();
-				diagram.Selection.AddItem(link);
+				diagram.Selection.Change(link);
 				diagram.ActiveItem = link;
 				return new ModifyLinkController(diagram, link, new LinkAdjustmentHandle(-1));
 			}
@@ -185,10 +182,7 @@ namespace IxvoTran.Diagramming.Wpf.Behaviors
 			if (node.Locked)
 				return new DrawSelectionController(diagram);
 			if (!node.Selected)
-			{
-				diagram.Selection.Clear();
-				diagram.Selection.AddItem(node);
-			}
+				diagram.Selection.Change(node);
 			diagram.ActiveItem = node;
 			return new ModifyNodeController(diagram, node, NodeAdjustmentHandle.Move);
 		}
@@ -338,10 +332,7 @@ namespace IxvoTran.Diagramming.Wpf.Behaviors
 			if (node.Locked)
 				return new DrawSelectionController(diagram);
 			if (!node.Selected)
-			{
-				diagram.Selection.Clear();
-				diagram.Selection.AddItem(node);
-			}
+				diagram.Selection.Change(node);
 			diagram.ActiveItem = node;
 			return new ModifyNodeController(diagram, node, NodeAdjustmentHandle.Move);
 		}
