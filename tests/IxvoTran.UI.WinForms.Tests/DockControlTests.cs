@@ -123,6 +123,31 @@ namespace IxvoTran.UI.WinForms.Tests
 		}
 
 		[Fact]
+		public void SlidOutWindowShownAsDialogHoldsItsContentAndDocksBackOnClose()
+		{
+			DockItem item = Add("Log", DockStyle.Bottom);
+			dock.OnItemWindowModeChanged(item.DockWindow, DockWindowMode.AUTOHIDE);
+			dock.ShowAutoHideItem(item);
+			Form popup = item.Content.FindForm();
+
+			// "Dialog" from the slid-out window's menu.
+			dock.OnItemWindowModeChanged((DockWindow)item.Content.Parent, DockWindowMode.FULLDOCUMENT);
+			WaitFor(() => item.Content.Parent != null);
+			Form dialog = item.Content.FindForm();
+			Assert.NotNull(dialog);
+			Assert.NotSame(form, dialog);
+			Assert.NotSame(popup, dialog);
+			Assert.True(dialog.Visible);
+			Assert.Same(item.DockWindow, item.Content.Parent);
+			Assert.True(item.Content.Width > 0 && item.Content.Height > 0);
+
+			dialog.Close();
+			Assert.Same(form, item.Content.FindForm());
+			Assert.Equal(DockWindowMode.DIALOG, item.WindowMode);
+			Assert.True(item.Content.Width > 0 && item.Content.Height > 0);
+		}
+
+		[Fact]
 		public void CloseAsksHandlersAndRemovesTheItem()
 		{
 			DockItem item = Add("Tools", DockStyle.Bottom);

@@ -979,7 +979,9 @@ namespace IxvoTran.UI.WinForms
 					Dock(window, DockWindowMode.DIALOG);
 			};
 			dialog.Show(FindForm());
-			window.OnLayoutRefresh();
+			// The edit that shows the dialog holds the layout: the window takes its item's content
+			// once the edit is over.
+			dialog.BeginInvoke(new MethodInvoker(window.OnLayoutRefresh));
 		}
 
 		/// <summary>
