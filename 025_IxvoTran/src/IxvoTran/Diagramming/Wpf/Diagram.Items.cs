@@ -111,17 +111,23 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
-		/// A diagram placed in a window by itself shows its items through a DiagramPresenter of
-		/// its own, in its element plane, as a DiagramView shows them through its presenter (a
-		/// diagram that a DiagramView shows is not laid out itself, so it makes none).
+		/// A diagram placed in a window by itself shows its items, and takes the mouse and keys,
+		/// through a DiagramView of its own in its element plane (a diagram that a DiagramView
+		/// shows is not laid out itself, so it makes none). The view is as large as the diagram,
+		/// so its scroll viewer has nothing to scroll: the mouse wheel goes on to the diagram's
+		/// parents.
 		/// </summary>
 		protected override Size MeasureOverride(Size availableSize)
 		{
-			if (ownPresenter == null)
+			if (ownView == null)
 			{
-				ownPresenter = new DiagramPresenter();
-				ownPresenter.Diagram = this;
-				AddElement(ownPresenter);
+				ownView = new DiagramView(this);
+				ownView.PreviewMouseWheel += (sender, e) =>
+				{
+					e.Handled = true;
+					RaiseEvent(new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta) { RoutedEvent = MouseWheelEvent });
+				};
+				AddElement(ownView);
 			}
 			elementCanvas.Measure(availableSize);
 			return elementCanvas.DesiredSize;
@@ -2150,7 +2156,7 @@ namespace IxvoTran.Diagramming.Wpf
 		private bool sortGroupsByZ;
 		private HandlesStyle adapterHandlesStyle = HandlesStyle.SquareHandles;
 		private DiagramPresenter activeView;
-		private DiagramPresenter ownPresenter;
+		private DiagramView ownView;
 		private ToolTipInfo toolTipInfo;
 		private Visual documentPlane;
 		private int routerSuspendCount;

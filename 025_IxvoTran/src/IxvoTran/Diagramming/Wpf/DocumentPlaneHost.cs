@@ -7,7 +7,7 @@ namespace IxvoTran.Diagramming.Wpf
 {
 	/// <summary>
 	/// The layer of a diagram that holds the visuals an application adds with
-	/// Diagram.AddElement, between the grid and the lane layer, and the presenter of a diagram
+	/// Diagram.AddElement, between the grid and the lane layer, and the view of a diagram
 	/// placed by itself; it takes the size of its largest element. Written from its callers (the
 	/// diagram's element methods, its visual children and its image export).
 	/// </summary>
