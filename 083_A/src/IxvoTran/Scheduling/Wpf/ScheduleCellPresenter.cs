@@ -50,7 +50,8 @@ namespace IxvoTran.Scheduling.Wpf
 		}
 
 		/// <summary>
-		/// Refreshes the columns (and the headers on a rebuild) after a change.
+		/// Refreshes the cells, the scroll position and the headers on a rebuild after a change; the
+		/// timetable passes the change on to each column (AllDayHost.NotifyChanged).
 		/// </summary>
 		internal override void ApplyViewAction(LayoutChangeKind kind, object value)
 		{
@@ -60,12 +61,6 @@ namespace IxvoTran.Scheduling.Wpf
 			if (kind == LayoutChangeKind.DateRange || kind == LayoutChangeKind.Full ||
 				kind == LayoutChangeKind.Reset || kind == LayoutChangeKind.UpdateAll)
 				BuildHeaders();
-			foreach (FrameworkElement element in ChildrenElements)
-			{
-				ScheduleColumnPresenter column = element as ScheduleColumnPresenter;
-				if (column != null)
-					column.Update(kind, value);
-			}
 		}
 
 		internal override void ArrangeItems(LayoutChangeKind kind, object value)
