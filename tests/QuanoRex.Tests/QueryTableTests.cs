@@ -80,15 +80,6 @@ namespace QuanoRex.Tests
             Assert.Equal("SELECT Customer AS Customer, Amount AS [Total amount]", table.SelectStm().SydadexSql());
         }
 
-        class SqliteDataSource : IDataSource
-        {
-            public string Name { get; set; }
-            public string ConnectionString { get; set; }
-            public SqlDialect Dialect => SqlDialect.Generic;
-            public string GetConnectionString() => ConnectionString;
-            public System.Data.Common.DbConnection CreateConnection() => new Mono.Data.Sqlite.SqliteConnection(ConnectionString);
-        }
-
         [Fact]
         public void UpdateTable_RefillsTheMappedTableFromTheCatalogsDatabase()
         {

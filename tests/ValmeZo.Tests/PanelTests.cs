@@ -80,15 +80,6 @@ public class PanelTests
         Assert.Same(panel.SydadexSqlRequests[1], panel.UltimoLog.SydadexSqlExecutionRequest);
     }
 
-    class SqliteDataSource : IDataSource
-    {
-        public string Name { get; set; }
-        public string ConnectionString { get; set; }
-        public SqlDialect Dialect => SqlDialect.Generic;
-        public string GetConnectionString() => ConnectionString;
-        public System.Data.Common.DbConnection CreateConnection() => new Mono.Data.Sqlite.SqliteConnection(ConnectionString);
-    }
-
     // A dashboard set to its own connection (the Custom mode of its properties panel) runs its
     // panels' queries there, not on the catalog's data source.
     [Fact]
