@@ -367,20 +367,12 @@ namespace IxvoTran.Diagramming.Wpf
 				return null;
 			ToolTipInfo info = new ToolTipInfo { Target = item, Content = item.ToolTip, Location = item.GetBounds() };
 			TableNode table = item as TableNode;
-			if (table != null)
+			Rect cellRect = Rect.Empty;
+			TableNode.Cell cell = table != null ? table.CellFromPoint(point, out _, out _, out cellRect) : null;
+			if (cell != null && cell.ToolTip != null)
 			{
-				List<TableNode.Cell> cells = new List<TableNode.Cell>();
-				Dictionary<TableNode.Cell, Rect> cellRects = new Dictionary<TableNode.Cell, Rect>();
-				table.CollectCells(table.GetLocalBounds(), cells, cellRects);
-				Point local = table.TransformDiagramToItem(point);
-				foreach (TableNode.Cell cell in cells)
-				{
-					if (cell.ToolTip != null && cellRects[cell].Contains(local))
-					{
-						info.Content = cell.ToolTip;
-						info.Location = cellRects[cell];
-					}
-				}
+				info.Content = cell.ToolTip;
+				info.Location = cellRect;
 			}
 			return info.Content != null ? info : null;
 		}
@@ -787,15 +779,16 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
-		/// Raises CellClicked over a cell of a table, NodeClicked, LinkClicked, or Clicked over
-		/// empty space; their DoubleClicked twins for a double click.
+		/// Raises CellClicked over a cell of a table when it has a handler (else NodeClicked, as
+		/// 139's TableNode does), NodeClicked, LinkClicked, or Clicked over empty space; their
+		/// DoubleClicked twins for a double click.
 		/// </summary>
 		internal void RaiseClicked(DiagramItem item, Point position, MouseButton button, bool doubleClick)
 		{
 			int column = -1, row = -1;
 			TableNode table = item as TableNode;
-			TableNode.Cell cell = table != null ? table.CellFromPoint(position, out column, out row) : null;
-			if (cell != null)
+			TableNode.Cell cell = table != null ? table.CellFromPoint(position, out column, out row, out _) : null;
+			if (cell != null && HasCellClickedHandlers(doubleClick))
 				(doubleClick ? (Action<CellEventArgs>)OnCellDoubleClicked : OnCellClicked)(new CellEventArgs(cell, position, column, row));
 			else if (item is DiagramNode)
 				(doubleClick ? (Action<NodeEventArgs>)OnNodeDoubleClicked : OnNodeClicked)(new NodeEventArgs((DiagramNode)item, button, position));

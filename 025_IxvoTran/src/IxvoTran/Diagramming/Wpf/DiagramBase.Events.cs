@@ -673,6 +673,12 @@ namespace IxvoTran.Diagramming.Wpf
 			dmm?.Invoke(this, e);
 		}
 
+		/// <summary>Returns whether CellClicked, or CellDoubleClicked, has a handler.</summary>
+		internal bool HasCellClickedHandlers(bool doubleClick)
+		{
+			return (doubleClick ? dmm : dml) != null;
+		}
+
 		/// <summary>Raises the CellTextEdited event.</summary>
 		protected virtual void OnCellTextEdited(EditCellTextEventArgs e)
 		{

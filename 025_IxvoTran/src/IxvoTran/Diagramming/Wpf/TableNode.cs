@@ -604,10 +604,10 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
-		/// Returns the cell shown at a point of the diagram, with its column and row; null and
-		/// -1 outside the cells.
+		/// Returns the cell shown at a point of the diagram, with its column, row and local
+		/// rectangle; null, -1 and an empty rectangle outside the cells.
 		/// </summary>
-		internal Cell CellFromPoint(Point point, out int column, out int row)
+		internal Cell CellFromPoint(Point point, out int column, out int row, out Rect rect)
 		{
 			List<Cell> visibleCells = new List<Cell>();
 			Dictionary<Cell, Rect> positions = new Dictionary<Cell, Rect>();
@@ -618,10 +618,12 @@ namespace IxvoTran.Diagramming.Wpf
 				if (positions[cell].Contains(local))
 				{
 					IndexOfCell(cell, out column, out row);
+					rect = positions[cell];
 					return cell;
 				}
 			}
 			column = row = -1;
+			rect = Rect.Empty;
 			return null;
 		}
 
