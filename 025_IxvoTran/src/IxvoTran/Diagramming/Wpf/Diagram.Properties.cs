@@ -576,10 +576,7 @@ namespace IxvoTran.Diagramming.Wpf
 				}
 			}
 			if (best != null)
-			{
-				Selection.Clear();
-				Selection.AddItem(best);
-			}
+				Selection.Change(best);
 		}
 
 		#endregion
