@@ -34,7 +34,11 @@ namespace IxvoTran.Diagramming.Wpf
 			// Added as a direct visual child rather than through InternalChildren, so it is not
 			// z-sorted with the items.
 			AddVisualChild(ForegroundLayer);
-			MouseLeave += (sender, e) => m_diagram?.UpdateToolTip(this, null);
+			MouseLeave += (sender, e) =>
+			{
+				m_diagram?.UpdateToolTip(this, null);
+				m_diagram?.RaisePointerMoved(null);
+			};
 
 			m_designMode = DesignerProperties.GetIsInDesignMode(this);
 		}
