@@ -322,7 +322,7 @@ namespace IxvoTran.Diagramming.Wpf
 				ClearInternal();
 			if (Parent != null)
 				foreach (DiagramItem item in Parent.Items)
-					if (item.Visible && Parent.IsItemInteractive(item) && SelectsInRect(rect, item) && Parent.ValidateSelect(item))
+					if (item.Visible && Parent.IsItemInteractive(item) && SelectsInRect(rect, item) && !Contains(item) && Parent.ValidateSelect(item))
 						AddItemInternal(item);
 			RecalcRect();
 			if (Parent != null)
