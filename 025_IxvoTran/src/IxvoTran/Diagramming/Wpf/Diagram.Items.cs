@@ -669,26 +669,6 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		internal bool ValidateModify(DiagramItem item, InteractionState ist, bool starting = false)
 		{
-			DiagramNode node = item as DiagramNode;
-			if (node != null)
-			{
-				NodeValidationEventArgs e = new NodeValidationEventArgs(node);
-				if (starting)
-					OnNodeStartModifying(e);
-				else
-					OnNodeModifying(e);
-				return !e.Cancel;
-			}
-			DiagramLink link = item as DiagramLink;
-			if (link != null)
-			{
-				LinkValidationEventArgs e = new LinkValidationEventArgs(link);
-				if (starting)
-					OnLinkStartModifying(e);
-				else
-					OnLinkModifying(e);
-				return !e.Cancel;
-			}
 			Selection selection = item as Selection;
 			if (selection != null)
 			{
@@ -699,7 +679,9 @@ namespace IxvoTran.Diagramming.Wpf
 					OnSelectionModifying(e);
 				return !e.Cancel;
 			}
-			return true;
+			return starting ?
+				ValidateItem(item, OnNodeStartModifying, OnLinkStartModifying) :
+				ValidateItem(item, OnNodeModifying, OnLinkModifying);
 		}
 
 		/// <summary>
