@@ -32,8 +32,8 @@ namespace IxvoTran.Diagramming.Wpf
 			Point end = link.ControlPoints[link.ControlPoints.Count - 1];
 
 			// The area searched holds both nodes and the link's ends, grown on each side by its
-			// own size so that the route can go round the nodes; the cells on its border and
-			// those any node covers are obstacles.
+			// own size so that the route can go round the nodes; its costs (the border and the
+			// obstacle nodes blocked) come from the diagram's routing grid.
 			Rect area = Rect.Union(link.Origin.Bounds, link.Destination.Bounds);
 			area.Union(start);
 			area.Union(end);
@@ -42,25 +42,17 @@ namespace IxvoTran.Diagramming.Wpf
 			top = Math.Floor(area.Top / size) * size;
 			columns = (int)((area.Right - left) / size) + 1;
 			rows = (int)((area.Bottom - top) / size) + 1;
-			costs = new byte[columns, rows];
+			Rect bounds = new Rect(left, top, columns * size, rows * size);
+			global::RoutingGrid grid = new global::RoutingGrid(diagram);
+			grid.Rebuild(columns, rows, bounds, link, null);
+			costs = grid.GetCosts();
 			closed = new PathNode[columns, rows];
 			open = new PathNode[columns, rows];
-			foreach (DiagramNode node in diagram.Nodes)
-			{
-				Rect b = node.Bounds;
-				for (int x = Math.Max(0, Cell(b.Left, left)); x <= Math.Min(columns - 1, Cell(b.Right, left)); x++)
-					for (int y = Math.Max(0, Cell(b.Top, top)); y <= Math.Min(rows - 1, Cell(b.Bottom, top)); y++)
-						costs[x, y] = 255;
-			}
-			for (int x = 0; x < columns; x++)
-				costs[x, 0] = costs[x, rows - 1] = 255;
-			for (int y = 0; y < rows; y++)
-				costs[0, y] = costs[columns - 1, y] = 255;
 
 			RouteDescriptor route = new RouteDescriptor();
 			route.routingGrid = this;
 			route.routingOptions = options;
-			route.routeBounds = new Rect(left, top, columns * size, rows * size);
+			route.routeBounds = bounds;
 			route.startTile = new PointI(Cell(start.X, left), Cell(start.Y, top));
 			route.endTile = new PointI(Cell(end.X, left), Cell(end.Y, top));
 			if (route.startTile == route.endTile)
