@@ -397,8 +397,12 @@ namespace IxvoTran.Scheduling.Wpf
 			if (target.Cell == null)
 				return;
 			// A drag from a pressed cell creates an item once the pointer leaves the anchor.
-			if (ct == null && GetRoundedDate(target.SnapDate, DragMode.Start, target.Cell, true) != mouseStart)
-				CreateItem(target);
+			if (ct == null)
+			{
+				DateTime pointed = GetRoundedDate(target.SnapDate, DragMode.Start, target.Cell, true);
+				if (pointed != mouseStart)
+					CreateItem(pointed < mouseStart);
+			}
 			if (ct != null)
 				ct.CommitItemMove(e, target);
 		}
@@ -406,9 +410,10 @@ namespace IxvoTran.Scheduling.Wpf
 		/// <summary>
 		/// Creates an appointment over the anchor in the resource of the pressed cell and lets
 		/// the pointer resize it, as the WinForms calendar does; ItemCreating can refuse it, and
-		/// ItemCreated is raised when the drag is finished.
+		/// ItemCreated is raised when the drag is finished; the pointer resizes the start when it
+		/// went back from the anchor, else the end.
 		/// </summary>
-		private void CreateItem(ItemVisuals target)
+		private void CreateItem(bool resizingStart)
 		{
 			Item item = new Appointment();
 			item.StartTime = mouseStart;
@@ -435,8 +440,8 @@ namespace IxvoTran.Scheduling.Wpf
 			ItemSelection.Clear();
 			ItemSelection.Add(item);
 			onCanCreateItemRaised = true;
-			isResizingStart = GetRoundedDate(target.SnapDate, DragMode.Start, target.Cell, true) < mouseStart;
-			isResizingEnd = !isResizingStart;
+			isResizingStart = resizingStart;
+			isResizingEnd = !resizingStart;
 			ct = new ItemDragInteraction(ItemSelection.Items, item, RealGroupType, this, true);
 		}
 
