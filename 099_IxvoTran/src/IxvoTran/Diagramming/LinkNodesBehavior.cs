@@ -81,7 +81,7 @@ namespace IxvoTran.Diagramming
 				var active = false;
 				SetModfCursor(point, index, selected, active);
 			}
-			else if (Diagram.HoveredItem != null && Diagram.HoveredItem.HitTestHandle(point, ref index))
+			else if (Diagram.HoveredItem is DiagramItem hovered && hovered.HitTestHandle(point, ref index))
 			{
 				var selected = false;
 				var active = true;
