@@ -91,6 +91,28 @@ namespace Drarotro.Look.Components
         }
 
         /// <summary>
+        /// Once the chart is built from its XAML, its artifacts become its logical children, so
+        /// that their bindings resolve against its data context as the view loads.
+        /// </summary>
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            AdoptArtifacts();
+        }
+
+        private void AdoptArtifacts()
+        {
+            foreach (IArtifact artifact in _artifacts)
+            {
+                var element = artifact as FrameworkElement;
+                if (element != null && element.Parent == null)
+                {
+                    AddLogicalChild(element);
+                }
+            }
+        }
+
+        /// <summary>
         /// Clears the main panel and lets each artifact draw on it again.
         /// </summary>
         public void Refresh()
@@ -102,13 +124,9 @@ namespace Drarotro.Look.Components
             }
             panel.ParentGantt = this;
             panel.Refresh();
+            AdoptArtifacts();
             foreach (IArtifact artifact in _artifacts)
             {
-                var element = artifact as FrameworkElement;
-                if (element != null && element.Parent == null)
-                {
-                    AddLogicalChild(element);
-                }
                 artifact.MainPanel = panel;
                 artifact.Reset();
                 artifact.Refresh();

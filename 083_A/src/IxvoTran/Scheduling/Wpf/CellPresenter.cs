@@ -42,6 +42,15 @@ namespace IxvoTran.Scheduling.Wpf
 		}
 
 		/// <summary>
+		/// Any point inside the cell is a hit, as for ItemPresenter, so that the calendar's hit
+		/// test reports the cell (its drawn border and header are not tagged with it).
+		/// </summary>
+		protected override HitTestResult HitTestCore(PointHitTestParameters hitTestParameters)
+		{
+			return new Rect(RenderSize).Contains(hitTestParameters.HitPoint) ? new PointHitTestResult(this, hitTestParameters.HitPoint) : null;
+		}
+
+		/// <summary>
 		/// Binds the presenter to another cell of the same view, as scrolling reuses presenters.
 		/// </summary>
 		internal void SetCell(ICalendarLayout layout)

@@ -29,9 +29,10 @@ namespace IxvoTran.Scheduling.Wpf
 			ControlExtensions.SetGridRow(timeline, 1);
 			scrolled.Children.Add(timeline);
 			scrolled.Children.Add(ChildrenGrid);
-			// The time axis scrolls by the calendar's scroll bars (ScrollTo); the viewer shows none.
+			// The time axis scrolls by the calendar's scroll bars (ScrollTo); the viewer shows none,
+			// and takes no focus, so that it leaves a press unhandled for the calendar.
 			bool vertical = calendar.TimetableSettings.IsVertical;
-			ScrollViewerVertical = new ScrollViewer { Content = scrolled,
+			ScrollViewerVertical = new ScrollViewer { Content = scrolled, Focusable = false,
 				VerticalScrollBarVisibility = vertical ? ScrollBarVisibility.Hidden : ScrollBarVisibility.Disabled,
 				HorizontalScrollBarVisibility = vertical ? ScrollBarVisibility.Disabled : ScrollBarVisibility.Hidden };
 			ScrollViewerHorizontal = ScrollViewerVertical;
