@@ -1225,6 +1225,7 @@ internal class LaneLayout
                                 // row is refreshed after PositionItemPresenters recomputes
                                 // ActualListLane.
                                 syncPresenter.Row = syncPresenter.ItemData.ActualListLane;
+                                syncPresenter.RowSpan = 1;
                             }
                         }
                         else if (viewOrientation == Orientation.Vertical)
@@ -1240,6 +1241,7 @@ internal class LaneLayout
                             else
                             {
                                 syncPresenter.Column = syncPresenter.ItemData.ActualListLane;
+                                syncPresenter.ColumnSpan = 1;
                             }
                         }
 

@@ -28,6 +28,8 @@ namespace IxvoTran.Scheduling.Wpf
 			// The hours sit beside the time cells, so that both scroll together.
 			ControlExtensions.SetGridRow(timeline, 1);
 			scrolled.Children.Add(timeline);
+			// The base shows the grid as its content; it moves into the scrolled grid instead.
+			Content = null;
 			scrolled.Children.Add(ChildrenGrid);
 			// The time axis scrolls by the calendar's scroll bars (ScrollTo); the viewer shows none,
 			// and takes no focus, so that it leaves a press unhandled for the calendar.

@@ -46,6 +46,10 @@ namespace IxvoTran.Scheduling.Wpf
 			{
 				ControlExtensions.SetGridRow(ChildrenElements[i], vertical ? i : 0);
 				ControlExtensions.SetGridColumn(ChildrenElements[i], vertical ? 0 : i);
+				// Each cell spans the item lanes that the lane layout adds across it (the grid
+				// clamps the span), so it stays under the items beside one another.
+				ControlExtensions.SetGridColumnSpan(ChildrenElements[i], vertical ? int.MaxValue : 1);
+				ControlExtensions.SetGridRowSpan(ChildrenElements[i], vertical ? 1 : int.MaxValue);
 			}
 			SetChildrenGridSize();
 
