@@ -201,11 +201,12 @@ namespace IxvoTran.Scheduling.WinForms.Samples.CS.AdvancedItemDrawing
 				if (oldClip != null)
 					newClip.Intersect(oldClip);
 				graphics.Clip = newClip;
-				graphics.Clip = oldClip;
-				newClip.Dispose();
 						
 				if (!string.IsNullOrEmpty(item.DescriptionText))
 					context.DrawFormattedContentsText(ref rectItem, true);
+
+				graphics.Clip = oldClip;
+				newClip.Dispose();
 
 				// draw the line that separates the header
 				Pen pen = new Pen(context.Style.LineColor, 0.0f);
@@ -280,7 +281,7 @@ namespace IxvoTran.Scheduling.WinForms.Samples.CS.AdvancedItemDrawing
 				{
 					// A square corner is drawn as two lines meeting at the corner point, in place
 					// of the arc.
-					gp.AddLine(x + r, y, x + width, y);
+					gp.AddLine(x + width - r, y, x + width, y);
 					gp.AddLine(x + width, y, x + width, y + r);
 				}
 			}		
