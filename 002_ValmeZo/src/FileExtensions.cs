@@ -197,7 +197,7 @@ namespace ValmeZo
         /// <summary>
         /// Sydadex Workflow file extension.
         /// </summary>
-        [ExtensionDescription(typeof(Literals), "Job", "*.endpoint")]
+        [ExtensionDescription("Endpoint", "*.endpoint")]
         endpoint,
 
         /// <summary>
