@@ -180,7 +180,8 @@ return(angle*180)/Math.PI;
 }
 /// <summary>
 /// The angle is first brought into 0..360, then shifted by whole turns into the min..max window. If
-/// no shift lands inside, the result snaps to the nearer end of the arc. Example: start 135, end
+/// no shift lands inside, a clamped result snaps to the nearer end of the arc and an unclamped one
+/// is extrapolated past that end. Example: start 135, end
 /// 405, angle 120 gives 15 below and 75 above, so MinValue. On a tie MaxValue wins.
 /// </summary>
 private double GetValueFromAngle(double rawAngle,bool clamp)
@@ -205,13 +206,17 @@ while(angle<minAngle)
 distanceBelow=minAngle-angle;
 angle+=360;
 }
-if((angle<minAngle)||(maxAngle<angle))
+if(clamp&&((angle<minAngle)||(maxAngle<angle)))
 {
 if(distanceBelow<distanceAbove)
 {
 return base.MinValue;
 }
 return base.MaxValue;
+}
+if((angle<minAngle)||(maxAngle<angle))
+{
+angle=(distanceBelow<distanceAbove)?minAngle-distanceBelow:maxAngle+distanceAbove;
 }
 if(sweep==0)
 {
