@@ -45,7 +45,7 @@ class Graph
         // RunningWeight stores the length of the longest known path between the source and any current vertex.
         foreach (Vertex vertex in Vertices)
         {
-            vertex.RunningWeight = 0;
+            vertex.RunningWeight = double.NegativeInfinity;
         }
 
         // Seeding with the source's own weight makes every running weight include both endpoints,

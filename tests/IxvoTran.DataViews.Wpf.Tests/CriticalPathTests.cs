@@ -32,6 +32,17 @@ namespace IxvoTran.DataViews.Wpf.Tests
 		}
 
 		[Fact]
+		public void FindPathRunsThroughMilestonesOfZeroLength()
+		{
+			Graph graph = new Graph();
+			Vertex start = graph.AddVertex();
+			Vertex end = graph.AddVertex();
+			Edge link = graph.AddEdge(start, end);
+
+			Assert.Equal(new object[] { start, link, end }, graph.FindPath(start, end));
+		}
+
+		[Fact]
 		public void FindPathIsEmptyWhenTheLastActivityCannotBeReached()
 		{
 			Graph graph = new Graph();
