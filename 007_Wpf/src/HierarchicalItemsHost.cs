@@ -47,7 +47,10 @@ class HierarchicalItemsHost : DependencyObject
 
 					// Only the path of the template's ItemsSource binding is reused; any other
 					// binding settings are dropped, and the new binding is rooted at each item.
-					string path = (hdt.ItemsSource as Binding).Path.Path;
+					Binding itemsBinding = hdt.ItemsSource as Binding;
+					if (itemsBinding == null)
+						continue;
+					string path = itemsBinding.Path == null ? null : itemsBinding.Path.Path;
 					BindingOperations.SetBinding(temp, ChildrenProperty, new Binding(path) { Source = source });
 
 					// With no ItemTemplate, the same template applies again at the next level, so
