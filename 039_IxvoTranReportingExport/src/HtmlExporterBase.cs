@@ -1646,9 +1646,7 @@ namespace IxvoTran.Reporting.Export
                 ms.Dispose();
                 return "";
             }
-            // GetBuffer returns the stream's whole internal buffer, which can be longer than the
-            // bytes actually written.
-            return Convert.ToBase64String(ms.GetBuffer());
+            return Convert.ToBase64String(ms.ToArray());
         }
 
         /// <summary>

@@ -413,9 +413,7 @@ sealed class Converter
             image.Save(stream, ImageFormat.Bmp);
         }
 
-        // GetBuffer returns the whole backing array, which can be longer than the data written, so
-        // the text may carry trailing zero bytes past the image data.
-        return System.Convert.ToBase64String(stream.GetBuffer());
+        return System.Convert.ToBase64String(stream.ToArray());
     }
     public static Stream HexToStream(string text)
     {

@@ -416,9 +416,7 @@ namespace IxvoTran.Charting
             }
 #endif
 
-            // GetBuffer returns the whole internal buffer, which can be longer than the stream
-            // length.
-            byte[] data = stream.GetBuffer();
+            byte[] data = stream.ToArray();
             return Convert.ToBase64String(data);
         }
 

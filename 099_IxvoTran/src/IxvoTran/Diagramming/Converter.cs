@@ -415,9 +415,7 @@ namespace IxvoTran.Diagramming
                 val.Save(stream, ImageFormat.Png);
             }
 
-            // GetBuffer returns the whole internal buffer, which can be longer than the stream
-            // length.
-            byte[] data = stream.GetBuffer();
+            byte[] data = stream.ToArray();
             return Convert.ToBase64String(data);
         }
 

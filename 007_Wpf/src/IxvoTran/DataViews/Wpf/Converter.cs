@@ -397,20 +397,32 @@ namespace IxvoTran.DataViews.Wpf
 				// With the OnLoad cache option, EndInit reads the whole file, which allows the
 				// temporary file to be deleted straight after.
 				string tempPath = System.IO.Path.GetTempFileName();
-				System.IO.FileStream sw = new System.IO.FileStream(tempPath,
-					System.IO.FileMode.Create);
-				sw.Write(buffer, 0, buffer.Length);
-				sw.Close();
+				try
+				{
+					System.IO.FileStream sw = new System.IO.FileStream(tempPath,
+						System.IO.FileMode.Create);
+					try
+					{
+						sw.Write(buffer, 0, buffer.Length);
+					}
+					finally
+					{
+						sw.Close();
+					}
 
-				System.Windows.Media.Imaging.BitmapImage ret =
-					new System.Windows.Media.Imaging.BitmapImage();
-				ret.BeginInit();
-				ret.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
-				ret.UriSource = new Uri(tempPath);
-				ret.EndInit();
+					System.Windows.Media.Imaging.BitmapImage ret =
+						new System.Windows.Media.Imaging.BitmapImage();
+					ret.BeginInit();
+					ret.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
+					ret.UriSource = new Uri(tempPath);
+					ret.EndInit();
 
-				System.IO.File.Delete(tempPath);
-				return ret;
+					return ret;
+				}
+				finally
+				{
+					System.IO.File.Delete(tempPath);
+				}
 			}
 			catch (Exception)
 			{
@@ -430,6 +442,7 @@ namespace IxvoTran.DataViews.Wpf
 		/// <returns>ImageSource structure created from the stream.</returns>
 		public static System.Windows.Media.ImageSource ToImage(System.IO.Stream s)
 		{
+			long start = (s != null && s.CanSeek) ? s.Position : -1;
 			try
 			{
 				System.Windows.Media.Imaging.BitmapImage ret =
@@ -445,8 +458,10 @@ namespace IxvoTran.DataViews.Wpf
 			}
 			catch (Exception)
 			{
-				// The fallback reads the same stream from wherever the first attempt left its
-				// position.
+				// The fallback reads the same stream again from its position on entry, when the
+				// stream can seek.
+				if (start >= 0)
+					s.Position = start;
 				return System.Windows.Media.Imaging.BitmapDecoder.Create(s,
 					System.Windows.Media.Imaging.BitmapCreateOptions.None,
 					System.Windows.Media.Imaging.BitmapCacheOption.Default).Frames[0];
@@ -646,7 +661,7 @@ namespace IxvoTran.DataViews.Wpf
 
 			encoder.Save(imageStream);
 
-			return System.Convert.ToBase64String(imageStream.GetBuffer());
+			return System.Convert.ToBase64String(imageStream.ToArray());
 		}
 
 		/// <summary>

@@ -370,9 +370,7 @@ namespace IxvoTran.UI.Wpf
 			encoder.Frames.Add(bitmapFrame);
 			encoder.Save(binaryStream);
 
-			// GetBuffer returns the stream's whole internal buffer, which can be longer than the
-			// bytes written; any trailing bytes are included in the base64 text.
-			return Convert.ToBase64String(binaryStream.GetBuffer());
+			return Convert.ToBase64String(binaryStream.ToArray());
 		}
 
 		/// <summary>
@@ -389,19 +387,24 @@ namespace IxvoTran.UI.Wpf
 				// reads the full image during EndInit so the file can be deleted immediately
 				// afterwards.
 				string fileName = Path.GetTempFileName();
-				FileStream fs = new FileStream(fileName, FileMode.Create);
-				fs.Write(image, 0, image.Length);
-				fs.Close();
+				try
+				{
+					using (FileStream fs = new FileStream(fileName, FileMode.Create))
+						fs.Write(image, 0, image.Length);
 
-				BitmapImage localImage = new BitmapImage();
-				localImage.BeginInit();
-				localImage.CacheOption = BitmapCacheOption.OnLoad;
-				localImage.UriSource = new Uri(fileName);
+					BitmapImage localImage = new BitmapImage();
+					localImage.BeginInit();
+					localImage.CacheOption = BitmapCacheOption.OnLoad;
+					localImage.UriSource = new Uri(fileName);
 
-				localImage.EndInit();
-				File.Delete(fileName);
+					localImage.EndInit();
 
-				return localImage;
+					return localImage;
+				}
+				finally
+				{
+					File.Delete(fileName);
+				}
 			}
 			catch (Exception)
 			{
