@@ -369,11 +369,12 @@ internal class ProjectViewModel : IProjectViewModel, INotifyPropertyChanged, ICa
 			while (IsNonWorkingDay(t))
 				t = t.Date.AddDays(1);
 
+			DateTime before = t;
 			for (int i = 0; i < nonWorkingHours.Count; i++)
 				if (nonWorkingHours[i].First <= t.TimeOfDay && t.TimeOfDay < nonWorkingHours[i].Second)
 					t = t.Date.Add(nonWorkingHours[i].Second);
 
-			if (!IsNonWorkingDay(t))
+			if (!IsNonWorkingDay(t) && t == before)
 				break;
 		}
 		return t;
@@ -637,10 +638,21 @@ internal class ProjectViewModel : IProjectViewModel, INotifyPropertyChanged, ICa
 			return;
 		}
 
-		// Only additions are mirrored here.
+		// Additions and removals are mirrored here.
 		if (e.NewItems != null && e.NewItems.Count > 0)
 		{
 			addResourceModels(e.NewItems, e.NewStartingIndex);
+		}
+
+		if (e.OldItems != null && e.OldItems.Count > 0)
+		{
+			foreach (object o in e.OldItems)
+			{
+				IResourceViewModel rvm = FindResourceViewModel(o);
+				if (rvm != null)
+					removeResource(o, rvm);
+			}
+			PurgeUndoHistory();
 		}
 
 		RaiseInvalidateActivityIndexes(resourceViewModels);
@@ -1260,8 +1272,10 @@ internal class ProjectViewModel : IProjectViewModel, INotifyPropertyChanged, ICa
 
 		// Endpoints that are not mapped yet come through as null view models.
 		IActivityViewModel a = null, b = null;
-		activityToModelMap.TryGetValue(fromModel, out a);
-		activityToModelMap.TryGetValue(toModel, out b);
+		if (fromModel != null)
+			activityToModelMap.TryGetValue(fromModel, out a);
+		if (toModel != null)
+			activityToModelMap.TryGetValue(toModel, out b);
 		return CreateDependencyViewModel(dependency, a, b);
 	}
 
