@@ -29,7 +29,7 @@ static class TimelineSnapping
 
         DateTime searchFor = start;
         DateTime[] partition =
-            GenerateTicks(availableWidth, screenIndex, end, start);
+            GenerateTicks(availableWidth, screenIndex, start, end);
         // Each tick interval is half-open here, so a date equal to a tick maps to the following
         // tick.
         for (int d = 0; d < partition.Length - 1; d++)
@@ -57,15 +57,15 @@ static class TimelineSnapping
         DateTime end = start.Ceil(timeline.Unit, timeline.UnitCount);
         if (screenIndex == 1)
         {
-            if (end == originalDate)
-                return end.Ceil(timeline.Unit, timeline.UnitCount);
+            if (start == originalDate && originalDate > DateTime.MinValue)
+                return originalDate.AddTicks(-1).Floor(timeline.Unit, timeline.UnitCount);
 
-            return end;
+            return start;
         }
 
         DateTime searchFor = end;
         DateTime[] partition =
-            GenerateTicks(availableWidth, screenIndex, end, start);
+            GenerateTicks(availableWidth, screenIndex, start, end);
         for (int i = 0; i < partition.Length - 1; i++)
         {
             // Intervals are closed at both ends, so a date on a tick matches the earlier interval
@@ -138,7 +138,7 @@ static class TimelineSnapping
         double width)
     {
         DateTime[] partition =
-            GenerateTicks(width, screens, end, start);
+            GenerateTicks(width, screens, start, end);
 
         // If no interval contains the date, these defaults are swapped from the inputs.
         inner = end;
