@@ -56,8 +56,10 @@ namespace IxvoTran.Diagramming.Export
         public void Export(Diagram diagram, Stream stream)
         {
             // Everything is built in a fresh temporary folder that is zipped into the stream and
-            // then removed; an exception before the final delete leaves the folder behind.
+            // then removed, also when an exception is thrown.
             string template = CreateTempFolder();
+            try
+            {
 
 			using (Stream template_stream =
                     GetType().Assembly.GetManifestResourceStream(
@@ -65,8 +67,14 @@ namespace IxvoTran.Diagramming.Export
                   )
             {
                 Archive a = Archive.Open(template_stream);
-                a.ExtractAll(template);
-                a.Close();
+                try
+                {
+                    a.ExtractAll(template);
+                }
+                finally
+                {
+                    a.Close();
+                }
             }
 
 			string drawFile = Path.Combine(template, "embeddings/drawing.vdx");
@@ -96,12 +104,21 @@ namespace IxvoTran.Diagramming.Export
 			}
 
             Archive arch = Archive.Create(stream);
-            // The folder is added at the archive root so the package paths stay as the template
-            // had them.
-            arch.AddFolder("", template);
-            arch.Close();
-
-            Directory.Delete(template, true);
+            try
+            {
+                // The folder is added at the archive root so the package paths stay as the template
+                // had them.
+                arch.AddFolder("", template);
+            }
+            finally
+            {
+                arch.Close();
+            }
+            }
+            finally
+            {
+                Directory.Delete(template, true);
+            }
         }
 
 		/// <summary>
@@ -128,6 +145,8 @@ namespace IxvoTran.Diagramming.Export
                 throw new ArgumentException("DiagramDocument is empty or null");
 
             string template = CreateTempFolder();
+            try
+            {
 
             using (Stream template_stream =
                     GetType().Assembly.GetManifestResourceStream(
@@ -135,8 +154,14 @@ namespace IxvoTran.Diagramming.Export
                   )
             {
                 Archive a = Archive.Open(template_stream);
-                a.ExtractAll(template);
-                a.Close();
+                try
+                {
+                    a.ExtractAll(template);
+                }
+                finally
+                {
+                    a.Close();
+                }
             }
 
             string drawFile = Path.Combine(template, "embeddings/drawing1.vdx");
@@ -281,10 +306,19 @@ namespace IxvoTran.Diagramming.Export
             File.Delete(movedDrawFile);
 
             Archive arch = Archive.Create(stream);
-            arch.AddFolder("", template);
-            arch.Close();
-
-            Directory.Delete(template, true);
+            try
+            {
+                arch.AddFolder("", template);
+            }
+            finally
+            {
+                arch.Close();
+            }
+            }
+            finally
+            {
+                Directory.Delete(template, true);
+            }
         }
 
         // writes the diagram items as drawing shapes anchored to worksheet cells
@@ -704,11 +738,11 @@ namespace IxvoTran.Diagramming.Export
         }
 
 		/// <summary>
-		/// Every link shape other than Cascading maps to polyline.
+		/// Every link shape other than Bezier maps to polyline.
 		/// </summary>
 		string MapLinkToOOXML(LinkShape shape)
         {
-            if (shape == LinkShape.Cascading)
+            if (shape == LinkShape.Bezier)
                 return "bezier";
 
             if (shape == LinkShape.Polyline || shape == LinkShape.Spline)
@@ -810,7 +844,7 @@ namespace IxvoTran.Diagramming.Export
                 return "flowChartDocument";
 
             if (NodeShape == Shapes.Alternative)
-				return "flowChartPredefinedProcess";
+				return "flowChartAlternateProcess";
 				
 			if (NodeShape == Shapes.Save)
                 return "flowChartInternalStorage";

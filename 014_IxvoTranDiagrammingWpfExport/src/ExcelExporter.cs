@@ -46,11 +46,19 @@ namespace IxvoTran.Diagramming.Wpf.Export
 		public void Export(Diagram diagram, Stream stream)
 		{
 			string tempDirectory = GetTemporaryDirectory();
+			try
+			{
 			using (Stream excelEntryStream = GetType().Assembly.GetManifestResourceStream("IxvoTran.Diagramming.Wpf.Export.Templates.SingleDrawing.zip"))
 			{
 				Archive templateArchive = Archive.Open(excelEntryStream);
-				templateArchive.ExtractAll(tempDirectory);
-				templateArchive.Close();
+				try
+				{
+					templateArchive.ExtractAll(tempDirectory);
+				}
+				finally
+				{
+					templateArchive.Close();
+				}
 			}
 			
 			string sheetxmlFile = Path.Combine(tempDirectory, @"xl\worksheets\sheet1.xml");
@@ -81,10 +89,19 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			}
 
 			Archive archive = Archive.Create(stream);
-			archive.AddFolder("", tempDirectory);
-			archive.Close();
-
-			Directory.Delete(tempDirectory, true);
+			try
+			{
+				archive.AddFolder("", tempDirectory);
+			}
+			finally
+			{
+				archive.Close();
+			}
+			}
+			finally
+			{
+				Directory.Delete(tempDirectory, true);
+			}
 		}
 
 
@@ -113,11 +130,19 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			}
 
 			string tempDirectory = GetTemporaryDirectory();
+			try
+			{
 			using (Stream excelEntryStream = GetType().Assembly.GetManifestResourceStream("IxvoTran.Diagramming.Wpf.Export.MultipleDrawing.zip"))
 			{
 				Archive templateArchive = Archive.Open(excelEntryStream);
-				templateArchive.ExtractAll(tempDirectory);
-				templateArchive.Close();
+				try
+				{
+					templateArchive.ExtractAll(tempDirectory);
+				}
+				finally
+				{
+					templateArchive.Close();
+				}
 			}
 
 			// prepare new worksheets using same template
@@ -233,10 +258,19 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			File.Delete(drawingFile);
 
 			Archive archive = Archive.Create(stream);
-			archive.AddFolder("", tempDirectory);
-			archive.Close();
-
-			Directory.Delete(tempDirectory, true);
+			try
+			{
+				archive.AddFolder("", tempDirectory);
+			}
+			finally
+			{
+				archive.Close();
+			}
+			}
+			finally
+			{
+				Directory.Delete(tempDirectory, true);
+			}
         }
 
         /// <summary>
@@ -1155,7 +1189,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			if (shape == Shapes.Document)
 				return "flowChartDocument";
 			if (shape == Shapes.Alternative)
-				return "flowChartInputOutput";
+				return "flowChartAlternateProcess";
 			if (shape == Shapes.Save)
 				return "flowChartInternalStorage";
 			if (shape == Shapes.InternalStorage)

@@ -69,6 +69,8 @@ namespace IxvoTran.Diagramming.Export
             // The template workbook is unpacked to a random temp folder, edited as loose files,
             // then zipped again into the output stream.
             string tempDir = CreateTempDir();
+            try
+            {
             using (Stream template = GetType().Assembly.GetManifestResourceStream("IxvoTran.Diagramming.Export.ExcelTemplate.xlsx"))
             {
                 ZipArchive archive = new ZipArchive(template);
@@ -103,7 +105,11 @@ namespace IxvoTran.Diagramming.Export
             }
 
             ZipFile.CreateFromDirectory(tempDir, stream);
-            Directory.Delete(tempDir, true);
+            }
+            finally
+            {
+                Directory.Delete(tempDir, true);
+            }
         }
 
         /// <summary>
@@ -130,6 +136,8 @@ namespace IxvoTran.Diagramming.Export
                 throw new ArgumentException("Document argument cannot be null or empty.");
 
             string tempDir = CreateTempDir();
+            try
+            {
             using (Stream template = GetType().Assembly.GetManifestResourceStream("IxvoTran.Diagramming.Export.ExcelTemplate.xlsx"))
             {
 
@@ -278,7 +286,11 @@ namespace IxvoTran.Diagramming.Export
             File.Delete(templateSpreadsheetPath);
 
             ZipFile.CreateFromDirectory(tempDir, stream);
-            Directory.Delete(tempDir, true);
+            }
+            finally
+            {
+                Directory.Delete(tempDir, true);
+            }
         }
 
         void ExportDiagram(Diagram diagram, XElement drawing)
@@ -722,7 +734,7 @@ namespace IxvoTran.Diagramming.Export
             if (shape == Shapes.Document)
                 return "flowChartDocument";
             if (shape == Shapes.Alternative)
-                return "flowChartExtract";
+                return "flowChartAlternateProcess";
             if (shape == Shapes.Save)
                 return "flowChartInputOutput";
             if (shape == Shapes.InternalStorage)
