@@ -169,7 +169,12 @@ internal sealed class InvariantValues
         // Rewinds first so the whole stream is encoded wherever the caller left its position; the
         // stream must be seekable.
         stream.Seek(0, SeekOrigin.Begin);
-        stream.Read(buffer, 0, length);
+        int offset = 0;
+        int read;
+        while (offset < length && (read = stream.Read(buffer, offset, length - offset)) > 0)
+        {
+            offset += read;
+        }
         return Convert.ToBase64String(buffer);
     }
 

@@ -210,7 +210,10 @@ static class Conversions
 		int len = (int)v.Length;
 		byte[] data = new byte[len];
 		v.Seek(0, System.IO.SeekOrigin.Begin);
-		v.Read(data, 0, len);
+		int offset = 0;
+		int read;
+		while (offset < len && (read = v.Read(data, offset, len - offset)) > 0)
+			offset += read;
 		return Convert.ToBase64String(data);
 	}
 

@@ -663,10 +663,12 @@ internal sealed class ValueConverter
 		int size = (int)image.Length;
 		byte[] bytes = new byte[size];
 		// The stream is rewound first so that the whole content is encoded whatever the current
-		// position is. The result of a single Read call is not checked, so a stream that returns
-		// fewer bytes leaves the rest as zeros.
+		// position is.
 		image.Seek(0, SeekOrigin.Begin);
-		image.Read(bytes, 0, size);
+		int offset = 0;
+		int read;
+		while (offset < size && (read = image.Read(bytes, offset, size - offset)) > 0)
+			offset += read;
 		return System.Convert.ToBase64String(bytes, 0, bytes.Length);
 	}
 

@@ -455,8 +455,10 @@ sealed class Converter
         System.Byte[] buffer = new System.Byte[numBytes];
         // Rewinds first so the whole stream is encoded no matter where its position was.
         stream.Seek(0, SeekOrigin.Begin);
-        // A single Read call is relied on to fill the buffer, which holds for MemoryStream.
-        stream.Read(buffer, 0, numBytes);
+        int offset = 0;
+        int read;
+        while (offset < numBytes && (read = stream.Read(buffer, offset, numBytes - offset)) > 0)
+            offset += read;
 
         // convert byte array (buf) to string              
         return System.Convert.ToBase64String(buffer, 0, buffer.Length);

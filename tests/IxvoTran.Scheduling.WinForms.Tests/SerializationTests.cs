@@ -49,4 +49,21 @@ public class SerializationTests
         fromBinary.LoadFromStream(stream);
         AssertSameSeries(fromBinary);
     }
+
+    // A stream that hands out at most two bytes a read, as buffered or chunked streams may.
+    class ChunkedStream : MemoryStream
+    {
+        public ChunkedStream(byte[] data) : base(data) { }
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            return base.Read(buffer, offset, Math.Min(count, 2));
+        }
+    }
+
+    [Fact]
+    public void StreamToBase64EncodesAStreamReadInChunks()
+    {
+        byte[] data = { 1, 2, 3, 4, 5, 6, 7 };
+        Assert.Equal(Convert.ToBase64String(data), InvariantValues.StreamToBase64(new ChunkedStream(data)));
+    }
 }

@@ -371,7 +371,10 @@ namespace Converters
 			// Reads from the start whatever the current position is, so the whole stream is
 			// encoded.
 			value.Seek(0, System.IO.SeekOrigin.Begin);
-			value.Read(bytes, 0, length);
+			int offset = 0;
+			int read;
+			while (offset < length && (read = value.Read(bytes, offset, length - offset)) > 0)
+				offset += read;
 			return System.Convert.ToBase64String(bytes, 0, bytes.Length);
 		}
 		public static string ObjectToString(object value)

@@ -245,7 +245,10 @@ namespace Converters
             int length = (int)value.Length;
             byte[] result = new byte[length];
             long oldpos = value.Seek(0, System.IO.SeekOrigin.Begin);
-            int read = value.Read(result, 0, length);
+            int offset = 0;
+            int read;
+            while (offset < length && (read = value.Read(result, offset, length - offset)) > 0)
+                offset += read;
             return System.Convert.ToBase64String(result);
         }
         public static string FormatBoolean(bool value)

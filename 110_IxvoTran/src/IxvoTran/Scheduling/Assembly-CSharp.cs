@@ -610,7 +610,10 @@ internal sealed class StringValueConverter
 		// The stream is rewound first so the whole content is encoded, whatever its current
 		// position.
 		stream.Seek(0, SeekOrigin.Begin);
-		stream.Read(buffer, 0, length);
+		int offset = 0;
+		int read;
+		while (offset < length && (read = stream.Read(buffer, offset, length - offset)) > 0)
+			offset += read;
 
 		return System.Convert.ToBase64String(buffer, 0, buffer.Length);
 	}

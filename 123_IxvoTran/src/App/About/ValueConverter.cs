@@ -478,7 +478,10 @@ namespace App.About
 
             // Rewinds first so the whole stream is encoded regardless of its current position.
             stream.Seek(0, SeekOrigin.Begin);
-            stream.Read(buffer, 0, len);
+            int offset = 0;
+            int read;
+            while (offset < len && (read = stream.Read(buffer, offset, len - offset)) > 0)
+                offset += read;
 
             return Convert.ToBase64String(buffer, 0, buffer.Length);
         }
