@@ -112,6 +112,8 @@ namespace IxvoTran.Diagramming.Import
     private void ReadDrawDocument(string filename, IElementHandler collector)
     {
       Archive zip = Archive.Open(filename);
+      try
+      {
 
       using (Stream str = zip.GetUnzipStream("docProps/thumbnail.jpeg"))
         doc = ReadXmlDocument(str);
@@ -154,8 +156,12 @@ namespace IxvoTran.Diagramming.Import
           collector.HandleElement(page, this);
       }
 
-      // The archive is closed only after all parts have been read.
-      zip.Close();
+      }
+      finally
+      {
+        // The archive is closed once reading ends, also when reading fails.
+        zip.Close();
+      }
     }
 
     private void CollectLayouts(XmlDocument pageDoc)
@@ -542,7 +548,7 @@ namespace IxvoTran.Diagramming.Import
 
           // Numbers may be separated by whitespace, commas or both. Empty pieces from the split
           // are dropped below.
-          string[] param = Regex.Split(rest, @"[\s,]*");
+          string[] param = Regex.Split(rest, @"[\s,]+");
           List<string> paramList = new List<string>();
 
           foreach (string par in param)
