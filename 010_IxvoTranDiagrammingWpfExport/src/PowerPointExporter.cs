@@ -586,7 +586,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				return "heptagon";
 
 			if (shape == Shapes.RightTriangle)
-				return "triangle";
+				return "rtTriangle";
 
 			if (shape == Shapes.Star4Pointed)
 				return "star4";

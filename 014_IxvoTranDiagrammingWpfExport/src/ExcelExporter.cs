@@ -477,7 +477,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 					XElement pText = new XElement(pInfo.Name.Namespace + "PText");
 					pInfo.Add(pText);
 
-					XElement bodyProperties = new XElement(drawingMl + "bodyPr", new XAttribute("lIns", "0"), new XAttribute("tIns", "0"), new XAttribute("anchor", "ctr"), new XAttribute("anchorCtr", GetTextAlignmentY(node.TextVerticalAlignment)));
+					XElement bodyProperties = new XElement(drawingMl + "bodyPr", new XAttribute("lIns", "0"), new XAttribute("tIns", "0"), new XAttribute("anchor", GetTextAlignmentY(node.TextVerticalAlignment)), new XAttribute("anchorCtr", "0"));
 					pText.Add(bodyProperties);
 
 					XElement paragraph = new XElement(drawingMl + "p");
@@ -668,8 +668,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			File.Copy(tempImageFilePath, newImageFilePath, true);
 
 			string newRelDrawingFilePath = Path.Combine(tempDirectoryExport, String.Format(CultureInfo.InvariantCulture, @"xl\drawings\cellanchor{0}.xml", newImageNumber));
+			Directory.CreateDirectory(Path.GetDirectoryName(newRelDrawingFilePath));
 			File.Copy(tempDrawingFilePath, newRelDrawingFilePath, true);
-			ReplaceString(newImageFilePath, @"<xdr:cNvPr id=""1"" name=""Picture 1"" descr=""image.png""/>", String.Format(CultureInfo.InvariantCulture, @"<xdr:cNvPr id=""{0}"" name=""Picture {0}"" descr=""image.png""/>", newImageNumber));
+			ReplaceString(newRelDrawingFilePath, @"<xdr:cNvPr id=""1"" name=""Picture 1"" descr=""image.png""/>", String.Format(CultureInfo.InvariantCulture, @"<xdr:cNvPr id=""{0}"" name=""Picture {0}"" descr=""image.png""/>", newImageNumber));
 
 			XDocument newRelDrawingXDoc = null;
 			using (System.IO.FileStream fs = File.Open(newRelDrawingFilePath, FileMode.Open, FileAccess.ReadWrite))
@@ -695,7 +696,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			}
 
 			// Add the new sheet to the content types
-			int newSheetPartNumber = sheetCount + 1;
+			int newSheetPartNumber = newSheetNumber;
 			contentTypeXDoc.Root.Add(new XElement(ct + "Override",
 						new XAttribute("PartName", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetPartNumber)),
 						new XAttribute("ContentType", "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml"),
@@ -706,7 +707,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			if (sheetRelationshipsElement != null)
 			{
 				sheetRelationshipsElement.Add(new XElement(rel + "Relationship",
-						new XAttribute("Target", @"worksheets/sheet" + newSheetNumber.ToString()),
+						new XAttribute("Target", @"worksheets/sheet" + newSheetNumber.ToString() + ".xml"),
+						new XAttribute("Type", @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet"),
 						new XAttribute("Id", maxRelId + 1),
 						new XAttribute(rid + "id", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetPartNumber))));
 			}
@@ -886,7 +888,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			}
 
 			// Locate the temp' files to be copied over
-			string tempSheetFilePath = Path.Combine(tempDirectory, @"xl\worksheets\sheet1.xml");
+			string tempSheetFilePath = Path.Combine(tempDirectory, @"xl\worksheets\sheetA.xml");
 			string tempImageFilePath = Path.Combine(tempDirectory, @"xl\media\image1.png");
 			string tempDrawingFilePath = Path.Combine(tempDirectory, @"xl\drawings\cellanchor.xml");
 			// Make sure all expected directory exists
@@ -915,8 +917,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				string newImageFilePath = Path.Combine(tempDirectoryExport, String.Format(CultureInfo.InvariantCulture, @"xl\media\image{0}.png", newSheetNumber));
 				File.Copy(tempImageFilePath, newImageFilePath, true);
 				string newRelDrawingFilePath = Path.Combine(tempDirectoryExport, String.Format(CultureInfo.InvariantCulture, @"xl\drawings\cellanchor{0}.xml", newImageNumber));
+				Directory.CreateDirectory(Path.GetDirectoryName(newRelDrawingFilePath));
 				File.Copy(tempDrawingFilePath, newRelDrawingFilePath, true);
-				ReplaceString(newImageFilePath, @"<xdr:cNvPr id=""1"" name=""Picture 1"" descr=""image.png""/>", String.Format(CultureInfo.InvariantCulture, @"<xdr:cNvPr id=""{0}"" name=""Picture {0}"" descr=""image.png""/>", newImageNumber));
+				ReplaceString(newRelDrawingFilePath, @"<xdr:cNvPr id=""1"" name=""Picture 1"" descr=""image.png""/>", String.Format(CultureInfo.InvariantCulture, @"<xdr:cNvPr id=""{0}"" name=""Picture {0}"" descr=""image.png""/>", newImageNumber));
 
 				XDocument newRelDrawingXDoc = null;
 				using (System.IO.FileStream fs = File.Open(newRelDrawingFilePath, FileMode.Open, FileAccess.ReadWrite))
@@ -942,7 +945,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				}
 
 				// Add the new sheet to the content types
-				int newSheetPartNumber = sheetCount + i + 1;
+				int newSheetPartNumber = newSheetNumber;
 				contentTypeXDoc.Root.Add(new XElement(ct + "Override",
 							new XAttribute("PartName", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetPartNumber)),
 							new XAttribute("ContentType", "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml"),
@@ -956,6 +959,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
 						newSheetName = "sheet " + newSheetNumber.ToString();
 					sheetRelationshipsElement.Add(new XElement(rel + "Relationship",
 							new XAttribute("name", newSheetName),
+							new XAttribute("Target", String.Format(CultureInfo.InvariantCulture, "worksheets/sheet{0}.xml", newSheetNumber)),
+							new XAttribute("Type", @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet"),
 							new XAttribute("Id", maxRelId + i + 1),
 							new XAttribute(rid + "id", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetPartNumber)))
 							);
@@ -1022,9 +1027,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				XAttribute attr = xEle.Attribute("PartName");
 				int partNumber = 0;
 				// Only strings that begin with "/xl/worksheets/sheet" are parsed, and the number
-				// is read from the text after the first three characters. Values that do not parse
+				// is read from the text after that prefix, without the extension. Values that do not parse
 				// as an int are skipped, so with no match the result stays 0.
-				if (attr != null && attr.Value.StartsWith("/xl/worksheets/sheet") && int.TryParse(attr.Value.Substring(3), out partNumber)) {
+				if (attr != null && attr.Value.StartsWith("/xl/worksheets/sheet") && int.TryParse(Path.GetFileNameWithoutExtension(attr.Value.Substring("/xl/worksheets/sheet".Length)), out partNumber)) {
 					sheetCount = Math.Max(sheetCount, partNumber);
 				}
 			}
@@ -1193,7 +1198,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			if (shape == Shapes.Save)
 				return "flowChartInternalStorage";
 			if (shape == Shapes.InternalStorage)
-				return "flowChartMagneticDrum";
+				return "flowChartInternalStorage";
 			if (shape == Shapes.DiskStorage)
 				return "flowChartMagneticDisk";
 			if (shape == Shapes.DirectAccessStorage)
@@ -1229,7 +1234,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			if (shape == Shapes.Heptagon)
 				return "heptagon";
 			if (shape == Shapes.RightTriangle)
-				return "homeplate";
+				return "rtTriangle";
 			if (shape == Shapes.Star4Pointed)
 				return "star4";
 			if (shape == Shapes.Star5Pointed)

@@ -774,7 +774,7 @@ namespace IxvoTran.Diagramming.Export
             if (shape == Shapes.Heptagon)
                 return "heptagon";
             if (shape == Shapes.RightTriangle)
-                return "rightTriangle";
+                return "rtTriangle";
             if (shape == Shapes.Star4Pointed)
                 return "star4";
             if (shape == Shapes.Star5Pointed)
