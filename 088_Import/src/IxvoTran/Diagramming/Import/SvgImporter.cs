@@ -40,9 +40,10 @@ namespace IxvoTran.Diagramming.Import
 			// item.
 			var svgGroups = source.SplitGroups(filePath, TopLevelGroupIsPage);
 			var viewBox = source.SvgList[0].ViewBox;
-			if (!viewBox.IsEmpty)
+			var width = source.SvgElement.GetAttribute(ResourceStrings.GetString(8165));
+			if (!viewBox.IsEmpty && !string.IsNullOrEmpty(width) && !width.Trim().EndsWith("%"))
 			{
-				var unit = new Measure(source.SvgElement.GetAttribute(ResourceStrings.GetString(8165)));
+				var unit = new Measure(width);
 
 				// The scale is view box units per inch. For example, a view box 800 wide with a
 				// width of 8in gives 100 units per inch.

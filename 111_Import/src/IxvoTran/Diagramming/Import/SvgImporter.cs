@@ -38,9 +38,10 @@ namespace IxvoTran.Diagramming.Import
             List<IxvoTran.Svg.SvgGroup> groups = contents.SplitGroups(filePath, this.TopLevelGroupIsPage);
 
             Rect bounds = contents.SvgList[0].ViewBox;
-            if (!bounds.IsEmpty)
+            string width = contents.SvgElement.GetAttribute("width");
+            if (!bounds.IsEmpty && !string.IsNullOrEmpty(width) && !width.Trim().EndsWith("%"))
             {
-                global::Measure realm = new global::Measure(contents.SvgElement.GetAttribute("width"));
+                global::Measure realm = new global::Measure(width);
                 
                 double dxPerInch = bounds.Width / realm.Unit.Convert(realm.Value, MeasureUnit.Inch, null);
                 unit = new MeasureUnit("custom", dxPerInch);

@@ -33,10 +33,11 @@ namespace IxvoTran.Diagramming.Wpf.Import
 
             // Determine the drawing units 
             Rect bounds = content.SvgList[0].ViewBox;
-            // Without a viewBox, coordinates are treated as pixels.
-            if (!bounds.IsEmpty)
+            // Without a viewBox or an absolute width, coordinates are treated as pixels.
+            string width = content.SvgElement.GetAttribute("width");
+            if (!bounds.IsEmpty && !string.IsNullOrEmpty(width) && !width.Trim().EndsWith("%"))
             {
-                Measure size = new Measure(content.SvgElement.GetAttribute("width"));
+                Measure size = new Measure(width);
                 // The unit is viewBox units per inch of declared width. For example, a viewBox 800
                 // wide with width "8in" gives 100 units per inch, so coordinates read from the
                 // file land at their declared physical size.
