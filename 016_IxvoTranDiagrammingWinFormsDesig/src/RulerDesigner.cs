@@ -28,7 +28,8 @@ namespace IxvoTran.Diagramming.WinForms.Design
 		protected override void PreFilterProperties(IDictionary properties)
 		{
 			// Adds a designer-owned DiagramView property so the linked view appears in the grid;
-			// base filtering is not called, so existing ruler properties pass through unchanged.
+			// base filtering runs first so standard design-time property shadowing is kept.
+			base.PreFilterProperties(properties);
 			properties.Add("DiagramView_Surrogate", TypeDescriptor.CreateProperty(
 				typeof(RulerDesigner), "DiagramView", typeof(DiagramView)));
 		}

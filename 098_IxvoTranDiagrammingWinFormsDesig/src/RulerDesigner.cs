@@ -36,6 +36,7 @@ namespace IxvoTran.Diagramming.WinForms.Design
 		{
 			// Adds a descriptor for this designer's DiagramView property, so the linked view
 			// appears in the property grid.
+			base.PreFilterProperties(properties);
 			properties.Add("DiagramView_Surrogate", TypeDescriptor.CreateProperty(typeof(RulerDesigner),
 				"DiagramView", typeof(DiagramView), null));
 		}

@@ -38,6 +38,7 @@ namespace IxvoTran.Diagramming.WinForms.Design
         {
             // The designer's own DiagramView property is exposed to the property grid under the
             // name LocalDocument, so edits go through the designer to the ruler.
+            base.PreFilterProperties(properties);
             properties.Add("LocalDocument", TypeDescriptor.CreateProperty(typeof(RulerDesigner), "DiagramView", typeof(DiagramView), null));
         }
 
