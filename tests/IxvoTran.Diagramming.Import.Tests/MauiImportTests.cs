@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Xml;
 using IxvoTran.Diagramming.Import;
 using Xunit;
 
@@ -35,6 +36,21 @@ public class MauiImportTests
 		{
 			File.Delete(path);
 		}
+	}
+
+	// A shade darkens a theme colour and keeps it opaque.
+	[Fact]
+	public void ShadedSchemeColourStaysOpaque()
+	{
+		const string a = "http://schemas.openxmlformats.org/drawingml/2006/main";
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml("<a:fill xmlns:a='" + a + "'><a:schemeClr val='phClr'><a:shade val='50000'/></a:schemeClr></a:fill>");
+		XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
+		ns.AddNamespace("a", a);
+		FillBrushBuilder.CurrentColor = Microsoft.Maui.Graphics.Colors.White;
+		Microsoft.Maui.Graphics.Color color = new Visio2013Importer().ReadDrawingColor(doc.DocumentElement, ns);
+		Assert.Equal(1f, color.Alpha, 2);
+		Assert.Equal(0.5f, color.Red, 2);
 	}
 
 	static void Write(ZipArchive zip, string name, string xml)

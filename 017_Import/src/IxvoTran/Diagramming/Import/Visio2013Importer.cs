@@ -217,8 +217,13 @@ namespace IxvoTran.Diagramming.Import
         private void Import(string filePath, IPageImporter builder)
         {
             masters = new Dictionary<string, ShapeNode2>();
+            themeColors = null;
+            baseStyleColors = null;
+            masterStyles = null;
 
             archive = IxvoTran.Zip.Archive.Open(filePath);
+            try
+            {
 
             if (archive.ContainsFile("visio/masters/masters.xml"))
             {
@@ -262,7 +267,7 @@ namespace IxvoTran.Diagramming.Import
                         XmlDocument pageDocument = new XmlDocument();
                         pageDocument.Load(pageStream);
                         XmlElement pageShapes = (XmlElement)pageDocument.SelectSingleNode("/a:PageContents/a:Shapes", nsmgr);
-                        ShapeNode2 pageInfo = ParseMasterShape(pageShapes, pageName);
+                        ShapeNode2 pageInfo = pageShapes != null ? ParseMasterShape(pageShapes, pageName) : new ShapeNode2 { Text = pageName };
                         // Page contents are stored in the same master table under the page ID, so
                         // a shape whose Master attribute names that ID resolves to this page's
                         // info.
@@ -292,7 +297,11 @@ namespace IxvoTran.Diagramming.Import
                 }
             }
 
-            archive.Close();
+            }
+            finally
+            {
+                archive.Close();
+            }
         }
 
         private ShapeNode2 ParseMasterShape(XmlElement e, string name)
@@ -588,6 +597,7 @@ namespace IxvoTran.Diagramming.Import
                         // downward Y axis, e.g. 1.5708 rad rotates by -90.
                         changeMatrix.RotateAt((float)(-angle * 180 / Math.PI), new PointF(linkpinOffsetX, linkpinOffsetY));
                         changeMatrix.TransformPoints(pointsArray);
+                        changeMatrix.Dispose();
 
                         points.Clear();
                         points.AddRange(pointsArray);
@@ -711,17 +721,17 @@ namespace IxvoTran.Diagramming.Import
                     // Style values 200 to 206 pick one of the seven base colours, and
                     // QuickStyleColor is 1-based into masterStyles; this overrides any fill set
                     // from cells. It needs the colour tables read from masters.xml.
-                    if (colorMod >= 200 && colorMod < 200 + 7 && colorIdx > 0)
+                    if (colorMod >= 200 && colorMod < 200 + 7 && colorIdx > 0 && baseStyleColors != null && masterStyles != null)
                     {
                         Color baseColor = baseStyleColors[colorMod - 200];
                         newNode.Brush = masterStyles[colorIdx - 1].CreateBrush(baseColor);
                     }
 
                     // Transparent is set only when neither the shape nor its master has a
-                    // TransparentColor element.
-                    if (!HasTransparency(shapeElem))
+                    // Geometry section, so only its text is drawn.
+                    if (!HasGeometry(shapeElem))
                     {
-                        if (info == null || !HasTransparency(info.Element))
+                        if (info == null || !HasGeometry(info.Element))
                         {
                             newNode.Transparent = true;
                         }
@@ -777,11 +787,11 @@ namespace IxvoTran.Diagramming.Import
             }
         }
 
-        bool HasTransparency(XmlElement e)
+        bool HasGeometry(XmlElement e)
         {
             if (e == null) return false;
 
-            return e.SelectSingleNode("./a:TransparentColor", nsmgr) != null;
+            return e.SelectSingleNode("./a:Section[@N='Geometry']", nsmgr) != null;
         }
 
         float GetLength(XmlElement e)
@@ -1018,7 +1028,7 @@ namespace IxvoTran.Diagramming.Import
         }
 
         /// <summary>
-        /// Negative amounts scale every channel, alpha included, toward zero; positive amounts
+        /// Negative amounts scale the colour channels toward zero, keeping alpha; positive amounts
         /// blend toward 255. For example R 100 with amount 0.4 gives 100 * 0.6 + 102 = 162.
         /// </summary>
         private Color AdjustBrightness(Color color, float amount)
@@ -1027,7 +1037,7 @@ namespace IxvoTran.Diagramming.Import
             {
                 double factor = 1f + amount;
                 color = Color.FromArgb(
-                    (int)(color.A * factor),
+                    color.A,
                     (int)(color.R * factor),
                     (int)(color.G * factor),
                     (int)(color.B * factor));
@@ -1198,7 +1208,8 @@ namespace IxvoTran.Diagramming.Import
 
             public void ImportPage(XmlElement pageElement, Visio2013Importer importer)
             {
-                string title = pageElement.Attributes["Name"].Value;
+                XmlAttribute nameAttr = pageElement.Attributes["Name"] ?? pageElement.Attributes["NameU"];
+                string title = nameAttr != null ? nameAttr.Value : "";
                 DiagramPage page = new DiagramPage();
                 page.Title = title;
                 page.BackBrush = new SolidBrush(Color.White);

@@ -113,6 +113,8 @@ namespace IxvoTran.Diagramming.Import
 			knownShapes = new Dictionary<string, ShapeData>();
 
 			zipFile = ZipFile.Open(path, ZipArchiveMode.Read);
+			try
+			{
 
 			// set theme manager
 			if (zipFile.GetEntry(theounePath) != null)
@@ -191,7 +193,11 @@ namespace IxvoTran.Diagramming.Import
 				}
 			}
 
-			zipFile.Dispose();
+			}
+			finally
+			{
+				zipFile.Dispose();
+			}
 		}
 
 		private ShapeData LoadMasterShape(XmlElement element, string nameU)
@@ -1024,14 +1030,14 @@ namespace IxvoTran.Diagramming.Import
 
 		private Color ChangeColorBrightness(Color color, double factor)
 		{
-			// A negative factor scales every channel, alpha included, toward zero. A positive
+			// A negative factor scales the colour channels toward zero, keeping alpha. A positive
 			// factor blends toward 255. For example, a channel of 100 with a factor of 0.4 gives
 			// 100 * 0.6 + 102 = 162.
 			if (factor < 0)
 			{
 				double rFactor = 1 + factor;
 				color = Color.FromRgba((int)(color.Red * 255 * rFactor), (int)(color.Green * 255 * rFactor),
-					(int)(color.Blue * 255 * rFactor), (int)(color.Alpha * 255 * rFactor));
+					(int)(color.Blue * 255 * rFactor), (int)(color.Alpha * 255));
 			}
 			else if (factor > 0) {
 				double rFactor = 1 - factor;
@@ -1319,7 +1325,8 @@ namespace IxvoTran.Diagramming.Import
 
 			public void ProcessPage(XmlElement element, Visio2013Importer importer)
 			{
-				string title = element.Attributes["Name"].Value;
+				XmlAttribute nameAttr = element.Attributes["Name"] ?? element.Attributes["NameU"];
+				string title = nameAttr != null ? nameAttr.Value : "";
 				DiagramPage page = new DiagramPage();
 				page.Title = title;
 				page.BackBrush = new Drawing.SolidBrush(Colors.White);
