@@ -89,7 +89,7 @@ internal static class UnitConverter
 		switch (unit.ToUpper())
 		{
 			case "PT":
-				retVal = InputUnit;
+				retVal = MeasureUnit.Point;
 				break;
 			case "INCHES":
 				retVal = MeasureUnit.Inch;
