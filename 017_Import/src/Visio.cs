@@ -85,9 +85,9 @@ internal class FillBrushFactory
                         float ang;
                         // A failed parse leaves the angle at 0.
                         float.TryParse(linear.Attributes["ang"].Value, out ang);
-                        // Angles come in 1/100000 of a degree; 5400000 gives 54 degrees, negated
+                        // Angles come in 1/60000 of a degree; 5400000 gives 90 degrees, negated
                         // to turn the other way.
-                        lgb.Angle = -ang / 100000;
+                        lgb.Angle = -ang / 60000;
                     }
                 }
                 break;

@@ -67,8 +67,8 @@ using IxvoTran.Diagramming.Import;
             if (xmlNode1 != null) {
               double result;
               double.TryParse(xmlNode1.Attributes["ang"].Value, out result);
-              // The angle is negated and divided by 100000, so ang 5400000 gives -54.
-              linearGradientBrush2.Angle = -result / 100000.0;
+              // Angles come in 1/60000 of a degree, negated, so ang 5400000 gives -90.
+              linearGradientBrush2.Angle = -result / 60000.0;
             }
           }
           break;

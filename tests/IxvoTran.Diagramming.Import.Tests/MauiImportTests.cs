@@ -38,6 +38,21 @@ public class MauiImportTests
 		}
 	}
 
+	// A gradient's direction comes in 1/60000 of a degree: 5400000 is a quarter turn.
+	[Fact]
+	public void GradientFillAngleIsReadInSixtyThousandthsOfADegree()
+	{
+		const string a = "http://schemas.openxmlformats.org/drawingml/2006/main";
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml("<a:gradFill xmlns:a='" + a + "'><a:gsLst><a:gs pos='0'><a:srgbClr val='FF0000'/></a:gs>" +
+			"<a:gs pos='100000'><a:srgbClr val='0000FF'/></a:gs></a:gsLst><a:lin ang='5400000'/></a:gradFill>");
+		XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
+		ns.AddNamespace("a", a);
+		var brush = (IxvoTran.Drawing.LinearGradientBrush)new FillBrushBuilder(doc.DocumentElement, ns, new Visio2013Importer())
+			.CreateBrush(Microsoft.Maui.Graphics.Colors.White);
+		Assert.Equal(-90, brush.Angle, 6);
+	}
+
 	// A shade darkens a theme colour and keeps it opaque.
 	[Fact]
 	public void ShadedSchemeColourStaysOpaque()
