@@ -46,6 +46,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 		private Encoding defaultEncoding;
 		private bool autoDetectEncoding;
 		private List<Image> images;
+		private List<System.Drawing.Font> fonts = new List<System.Drawing.Font>();
 		private Visual targetVisual;
 		#endregion
 
@@ -199,6 +200,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 				PdfGraphics.SuppressUnmanagedCode = false;
 			}
 
+			try
+			{
 			using (PdfGraphics graphics = new PdfGraphics(Rect.Empty.ToRectangleF(), filePath))
 			{
 				// determine page size (in points)
@@ -272,11 +275,18 @@ namespace IxvoTran.Spreadsheet.Wpf
 					RenderDrawing(graphics, VisualTreeHelper.GetDrawing(targetVisual), null);
 				}
 			}
-
+			}
+			finally
+			{
 			// obviously we're not ready to dispose images until after graphics is disposed
 			foreach (Image image in images)
 				image.Dispose();
 			images.Clear();
+			// the PDF fonts keep the GDI+ fonts they were made from until the graphics is disposed
+			foreach (System.Drawing.Font font in fonts)
+				font.Dispose();
+			fonts.Clear();
+			}
 		}
 		#endregion
 
@@ -351,11 +361,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 							fs = 0;
 							// Simulated bold or italic from WPF is mapped onto the GDI+ style; the
-							// next line sets both flags whenever either simulation is present, so
-							// a run with only one simulation is exported as bold italic.
+							// next line sets both flags only when both simulations are present.
 							fs |= (int)(glyph.StyleSimulations & StyleSimulations.BoldSimulation) != 0 ? FontStyle.Bold : 0;
 							fs |= (int)(glyph.StyleSimulations & StyleSimulations.ItalicSimulation) != 0 ? FontStyle.Italic : 0;
-							fs |= (int)(glyph.StyleSimulations & (StyleSimulations.ItalicSimulation | StyleSimulations.BoldSimulation)) != 0 ? FontStyle.Bold | FontStyle.Italic : 0;
+							fs |= (glyph.StyleSimulations & (StyleSimulations.ItalicSimulation | StyleSimulations.BoldSimulation)) == (StyleSimulations.ItalicSimulation | StyleSimulations.BoldSimulation) ? FontStyle.Bold | FontStyle.Italic : 0;
 
 							// Real bold and italic faces are detected from the text of the weight
 							// and style names, so any weight whose name contains "bold", such as
@@ -417,6 +426,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 							}
 
 							PdfGraphics.OverrideFontFamily = "";
+							fonts.Add(font);
+							if (brush != null)
+								brush.Dispose();
 						}
 					}
 				}
@@ -463,12 +475,12 @@ namespace IxvoTran.Spreadsheet.Wpf
 						if (visualBrush != null)
 						{
 							// A shape filled with a VisualBrush is exported by rendering the
-							// brush's visual tree in place of the fill, and the return ends the
-							// whole method, so later children of this group are skipped and its
-							// clip state is not restored.
+							// brush's visual tree in place of the fill, and the break ends only
+							// this drawing's path loop, so later children of this group are still
+							// drawn.
 							var visualBrushTransform = (Transform)visualBrush.Visual.TransformToAncestor(targetVisual);
 							RenderChildren(graphics, visualBrush.Visual, visualBrushTransform);
-							return;
+							break;
 						}
 
 						Matrix matrix = Matrix.Identity;

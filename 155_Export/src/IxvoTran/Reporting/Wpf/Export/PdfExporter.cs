@@ -33,6 +33,7 @@ namespace IxvoTran.Reporting.Wpf.Export
         private Report report;
         private FixedPage currentDocPage;
         private List<Gdi.Image> images;
+        private List<Gdi.Font> fonts = new List<Gdi.Font>();
         
         /// <summary>
         /// Initializes the PdfExporter instance.
@@ -79,6 +80,8 @@ namespace IxvoTran.Reporting.Wpf.Export
             // One PdfGraphics serves the whole file. Each report page is added to it later through
             // AddPage.
             gfxDest = new Pdf.PdfGraphics(gfxSource, filePath);
+            try
+            {
 
             gfxDest.PageUnit = Gdi.GraphicsUnit.Point;
             gfxDest.ReArrange(gfxSource);
@@ -133,13 +136,22 @@ namespace IxvoTran.Reporting.Wpf.Export
                 }
             }
 
-            // Disposing finishes the PDF. The bitmaps are released only after this because the
-            // drawing calls reference them.
+            }
+            finally
+            {
+            // Disposing finishes the PDF. The bitmaps and fonts are released only after this
+            // because the drawing calls reference them.
             gfxDest.Dispose();
 
             foreach (Gdi.Image image in images)
             {
                 image.Dispose();
+            }
+            foreach (Gdi.Font font in fonts)
+            {
+                font.Dispose();
+            }
+            fonts.Clear();
             }
         }
 
@@ -255,6 +267,9 @@ namespace IxvoTran.Reporting.Wpf.Export
 
                             // clear style override
                             Pdf.PdfGraphics.OverrideFontFamily = "";
+                            fonts.Add(printFont);
+                            if (textForeground != null)
+                                textForeground.Dispose();
                         }
                     }
                 }
@@ -303,9 +318,10 @@ namespace IxvoTran.Reporting.Wpf.Export
                         if (fillBrush != null)
                         {
                             // Content painted with a VisualBrush is drawn by walking the brush's
-                            // visual tree rather than filling the path.
+                            // visual tree rather than filling the path; later children of this
+                            // group are still drawn.
                             RenderVisualChildren(fillBrush.Visual);
-                            return;
+                            break;
                         }
                         else
                         {
