@@ -108,7 +108,10 @@ namespace A
 
 		public static Image O(Image image, GraphicsPath clipPath, RectangleF bounds, Color transparentColor)
 		{
-			return O(image, new Region(clipPath), bounds, transparentColor);
+			using (Region region = new Region(clipPath))
+			{
+				return O(image, region, bounds, transparentColor);
+			}
 		}
 
 		/// <summary>
@@ -193,7 +196,7 @@ namespace A
 		{
 			Bitmap bitmap = null;
 			RectangleF rectangle = Rectangle.Empty;
-			Region clip = graphicsContext.Clip;
+			using Region clip = graphicsContext.Clip;
 			Color color = Color.Empty;
 			if (clip == null)
 			{
@@ -217,6 +220,7 @@ namespace A
 				// The clip region obtained from graphicsContext is scaled, then translated into
 				// bitmap space. The order matters for the same reason as in the region overload.
 				clip.Transform(matrix);
+				matrix.Dispose();
 				clip.Translate(0f - rectangle.Left, 0f - rectangle.Top);
 				graphics.SetClip(clip, CombineMode.Intersect);
 				graphics.DrawImage(image, 0f, 0f, rectangle.Width, rectangle.Height);
@@ -275,8 +279,8 @@ namespace A
 				startAngle = Math.PI * 2.0 - startAngle;
 				sweepAngle = Math.PI * 2.0 - sweepAngle;
 			}
-			startAngle = startAngle * 360.0 / Math.PI;
-			sweepAngle = Math.Abs(sweepAngle * 360.0 / Math.PI) - Math.Abs(startAngle);
+			startAngle = startAngle * 180.0 / Math.PI;
+			sweepAngle = Math.Abs(sweepAngle * 180.0 / Math.PI) - Math.Abs(startAngle);
 		}
 
 		/// <summary>
@@ -435,6 +439,10 @@ namespace A
 				bool absolute = linearGradientBrush.MappingMode == BrushMappingMode.Absolute;
 				// Relative start and end points (0..1) are placed inside the transformed bounds.
 				// Absolute points are used unchanged.
+				if (bounds.IsEmpty)
+				{
+					bounds = new Rect(0.0, 0.0, 100.0, 100.0);
+				}
 				bounds.Transform(transform.Value);
 				System.Windows.Point startPoint = (absolute ? linearGradientBrush.StartPoint : new System.Windows.Point(bounds.X + linearGradientBrush.StartPoint.X * bounds.Width, bounds.Y + linearGradientBrush.StartPoint.Y * bounds.Height));
 				System.Windows.Point endPoint = (absolute ? linearGradientBrush.EndPoint : new System.Windows.Point(bounds.X + linearGradientBrush.EndPoint.X * bounds.Width, bounds.Y + linearGradientBrush.EndPoint.Y * bounds.Height));
@@ -444,7 +452,7 @@ namespace A
 				Color startColor = HQ(gradientStops[0].Color);
 				Color endColor = HQ(gradientStops[gradientStops.Count - 1].Color);
 				System.Drawing.Drawing2D.LinearGradientBrush result = new System.Drawing.Drawing2D.LinearGradientBrush(CQ(startPoint), CQ(endPoint), startColor, endColor);
-				result.Blend = new Blend();
+				result.Blend = new Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } };
 				return result;
 			}
 			RadialGradientBrush radialGradientBrush = brush as RadialGradientBrush;
@@ -465,13 +473,12 @@ namespace A
 				pathGradientBrush.CenterColor = HQ(gradientStops[0].Color);
 				pathGradientBrush.SurroundColors = new Color[1] { HQ(gradientStops[count - 1].Color) };
 				pathGradientBrush.FocusScales = CQ(radialGradientBrush.GradientOrigin);
-				pathGradientBrush.CenterPoint = CQ(radialGradientBrush.Center);
+				pathGradientBrush.CenterPoint = CQ((radialGradientBrush.MappingMode == BrushMappingMode.Absolute) ? radialGradientBrush.Center : new System.Windows.Point(rect.X + radialGradientBrush.Center.X * rect.Width, rect.Y + radialGradientBrush.Center.Y * rect.Height));
 				// InterpolationColors takes the stop offsets directly. GDI+ rejects blends whose
 				// first position is not 0 or whose last is not 1.
 				if (count > 2)
 				{
 					ColorBlend colorBlend = new ColorBlend();
-					pathGradientBrush.InterpolationColors = colorBlend;
 					colorBlend.Colors = new Color[count];
 					colorBlend.Positions = new float[count];
 					for (int i = 0; i < count; i++)
@@ -479,6 +486,7 @@ namespace A
 						colorBlend.Colors[i] = HQ(gradientStops[i].Color);
 						colorBlend.Positions[i] = (float)gradientStops[i].Offset;
 					}
+					pathGradientBrush.InterpolationColors = colorBlend;
 				}
 				return pathGradientBrush;
 			}
@@ -530,7 +538,7 @@ namespace A
 			{
 				return null;
 			}
-			Pen pen = ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(JQ(wpfPen.Brush)) : new Pen(HQ((wpfPen.Brush as SolidColorBrush).Color)));
+			Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(JQ(wpfPen.Brush)) : new Pen(HQ((wpfPen.Brush as SolidColorBrush).Color))));
 			// Width is the WPF thickness times the global scale. With scale still at 0, the width
 			// is 0.
 			pen.Width = (float)(wpfPen.Thickness * scale);
@@ -544,7 +552,7 @@ namespace A
 			{
 				return null;
 			}
-			Pen pen = ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(JQ(wpfPen.Brush, bounds, transform)) : new Pen(HQ((wpfPen.Brush as SolidColorBrush).Color)));
+			Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(JQ(wpfPen.Brush, bounds, transform)) : new Pen(HQ((wpfPen.Brush as SolidColorBrush).Color))));
 			// This also multiplies by the transform's length for the unit y vector. Example:
 			// ScaleTransform(3,2), thickness 1.5 and scale 2 give 1.5·2·2 = 6.
 			pen.Width = (float)(wpfPen.Thickness * scale * GetScaleFactor(transform));
@@ -797,7 +805,10 @@ namespace A
 			// stays in geometry space.
 			if (transform != null)
 			{
-				graphicsPath.Transform(UQ(transform));
+				using (Matrix matrix = UQ(transform))
+				{
+					graphicsPath.Transform(matrix);
+				}
 			}
 			return graphicsPath;
 		}
