@@ -61,8 +61,8 @@ internal static class GraphicsConverter
 
 	public static Image ClipImageToPath(Image sourceImg, GraphicsPath nativeShape, RectangleF imgBound, Color color)
 	{
-		Region nativeRegion = new Region(nativeShape);
-		return ClipImageToRegion(sourceImg, nativeRegion, imgBound, color);
+		using (Region nativeRegion = new Region(nativeShape))
+			return ClipImageToRegion(sourceImg, nativeRegion, imgBound, color);
 	}
 	public static Image ClipImageToRegion(Image sourceImg, Region nativeRegion, RectangleF imgBound, Color color)
 	{
@@ -157,8 +157,8 @@ internal static class GraphicsConverter
 			endAngle = 2 * Math.PI - endAngle;
 		}
 
-		startAngle = startAngle * 360 / Math.PI;
-		endAngle = Math.Abs(endAngle * 360 / Math.PI) - Math.Abs(startAngle);
+		startAngle = startAngle * 180 / Math.PI;
+		endAngle = Math.Abs(endAngle * 180 / Math.PI) - Math.Abs(startAngle);
 	}
 	public static void CalculateEllipticalArc(Point startPoint, Point endPoint, bool isLargeArc, bool isCounterClock, double arcRadius, double arcRadiusY, double rotationAngle, out Point center, out double startAngle, out double sweepAngle)
 	{
@@ -292,7 +292,7 @@ internal static class GraphicsConverter
 	{
 		Bitmap image = null;
 		RectangleF scaledSize = RectangleF.Empty;
-		Region rgn = gfx.Clip;
+		using Region rgn = gfx.Clip;
 		Color pixel = Color.Empty;
 
 		if (rgn == null) return sourceImg.Clone() as Image;
@@ -309,7 +309,7 @@ internal static class GraphicsConverter
 		using (Graphics g = Graphics.FromImage(image))
 		{
 			// scale (and translate) the source clip
-			Matrix matrix = new Matrix();
+			using Matrix matrix = new Matrix();
 			matrix.Scale(detailScale, detailScale);
 			// Graphics.Clip hands back a Region copy, so scaling it here leaves gfx's own clip
 			// unchanged.
@@ -362,7 +362,9 @@ internal static class GraphicsConverter
 
 				System.Windows.Media.Matrix tempTf = tf.Value;
 				// The bounds are moved into output space before the relative points are mapped
-				// onto them.
+				// onto them. With no bounds, a 100 x 100 box stands in, as for radial brushes.
+				if (rect.IsEmpty)
+					rect = new Rect(0, 0, 100, 100);
 				rect.Transform(tempTf);
 
 				Point startPoint = isObjectBased ? lgbrush.StartPoint : new Point(rect.X + lgbrush.StartPoint.X * rect.Width, rect.Y + lgbrush.StartPoint.Y * rect.Height);
@@ -375,7 +377,7 @@ internal static class GraphicsConverter
 					GraphicsConverter.ToDrawingColor(lgbrush.GradientStops[0].Color),
 					GraphicsConverter.ToDrawingColor(lgbrush.GradientStops[lgbrush.GradientStops.Count - 1].Color));
 
-				(nbrush as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend();
+				(nbrush as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } };
 			}
 
 		}
@@ -400,13 +402,13 @@ internal static class GraphicsConverter
 			pathGradBrush.CenterColor = ToDrawingColor(rgbrush.GradientStops[0].Color);
 			pathGradBrush.SurroundColors = new Color[] { ToDrawingColor(rgbrush.GradientStops[stopCount - 1].Color) };
 			pathGradBrush.FocusScales = ToDrawingPointF(rgbrush.GradientOrigin);
-			pathGradBrush.CenterPoint = ToDrawingPointF(rgbrush.Center);
+			pathGradBrush.CenterPoint = ToDrawingPointF(rgbrush.MappingMode == BrushMappingMode.Absolute ? rgbrush.Center : new Point(gradientRect.X + rgbrush.Center.X * gradientRect.Width, gradientRect.Y + rgbrush.Center.Y * gradientRect.Height));
 
 			// Intermediate stops are passed only when there are more than two. Their offsets are
 			// used as the blend positions.
 			if (stopCount > 2)
 			{
-				ColorBlend blend = pathGradBrush.InterpolationColors = new ColorBlend();
+				ColorBlend blend = new ColorBlend();
 				blend.Colors = new Color[stopCount];
 				blend.Positions = new float[stopCount];
 
@@ -415,6 +417,7 @@ internal static class GraphicsConverter
 					blend.Colors[i] = ToDrawingColor(rgbrush.GradientStops[i].Color);
 					blend.Positions[i] = (float)rgbrush.GradientStops[i].Offset;
 				}
+				pathGradBrush.InterpolationColors = blend;
 			}
 			nbrush = pathGradBrush;
 		}
@@ -431,7 +434,8 @@ internal static class GraphicsConverter
 			System.Windows.Media.DrawingBrush drawingBrush = sMediaBrush as System.Windows.Media.DrawingBrush;
 			if (drawingBrush.Drawing is System.Windows.Media.GeometryDrawing)
 			{
-				shadowColor = ToDrawingPen((drawingBrush.Drawing as System.Windows.Media.GeometryDrawing).Pen).Color;
+				if ((drawingBrush.Drawing as System.Windows.Media.GeometryDrawing).Pen != null)
+					shadowColor = ToDrawingPen((drawingBrush.Drawing as System.Windows.Media.GeometryDrawing).Pen).Color;
 			}
 			else if (drawingBrush.Drawing is System.Windows.Media.DrawingGroup)
 			{
@@ -474,7 +478,7 @@ internal static class GraphicsConverter
 			return null;
 		// A non-solid pen brush goes through the brush converter, so it can throw for brush kinds
 		// that converter rejects.
-		System.Drawing.Pen pen = n.Brush is SolidColorBrush ? new Pen(GraphicsConverter.ToDrawingColor((n.Brush as SolidColorBrush).Color)) : new Pen(GraphicsConverter.ToDrawingBrush(n.Brush));
+		System.Drawing.Pen pen = n.Brush == null ? new Pen(Color.Transparent) : n.Brush is SolidColorBrush ? new Pen(GraphicsConverter.ToDrawingColor((n.Brush as SolidColorBrush).Color)) : new Pen(GraphicsConverter.ToDrawingBrush(n.Brush));
 		pen.Width = (float)n.Thickness;
 		pen.DashStyle = ToDashStyle(n.DashStyle);
 		return pen;
@@ -484,7 +488,7 @@ internal static class GraphicsConverter
 	{
 		if (n == null)
 			return null;
-		System.Drawing.Pen pen = n.Brush is SolidColorBrush ? new Pen(GraphicsConverter.ToDrawingColor((n.Brush as SolidColorBrush).Color)) : new Pen(GraphicsConverter.ToDrawingBrushWithBounds(n.Brush, rect, tf));
+		System.Drawing.Pen pen = n.Brush == null ? new Pen(Color.Transparent) : n.Brush is SolidColorBrush ? new Pen(GraphicsConverter.ToDrawingColor((n.Brush as SolidColorBrush).Color)) : new Pen(GraphicsConverter.ToDrawingBrushWithBounds(n.Brush, rect, tf));
 		// The width is multiplied by the length of the transformed unit Y vector. For example,
 		// ScaleTransform(2,3) gives a factor of 3.
 		pen.Width = (float)(n.Thickness * GetScale(tf));
@@ -560,7 +564,8 @@ internal static class GraphicsConverter
 			path.AddEllipse(ToRectangleF(ellipseGeo.Bounds));
 
 			if (tf != null)
-				path.Transform(TransformToDrawingMatrix(tf));
+				using (Matrix gdiMatrix = TransformToDrawingMatrix(tf))
+					path.Transform(gdiMatrix);
 
 			nPaths.Add(path);
 		}
@@ -570,7 +575,8 @@ internal static class GraphicsConverter
 			path.AddLine(ToDrawingPointF(lineGeo.StartPoint), ToDrawingPointF(lineGeo.EndPoint));
 
 			if (tf != null)
-				path.Transform(TransformToDrawingMatrix(tf));
+				using (Matrix gdiMatrix = TransformToDrawingMatrix(tf))
+					path.Transform(gdiMatrix);
 
 			nPaths.Add(path);
 		}
@@ -655,7 +661,8 @@ internal static class GraphicsConverter
 				// Each figure becomes its own GraphicsPath, with the transform applied once after
 				// all its segments are added.
 				if (tf != null)
-					path.Transform(TransformToDrawingMatrix(tf));
+					using (Matrix gdiMatrix = TransformToDrawingMatrix(tf))
+						path.Transform(gdiMatrix);
 
 				nPaths.Add(path);
 				path = new GraphicsPath();

@@ -54,7 +54,8 @@ internal static class WpfDrawingConverter
 		/// <returns> The clipped image </returns>
 		public static System.Drawing.Image ClipImageToPath(System.Drawing.Image image, GraphicsPath path, RectangleF bounds, System.Drawing.Color transparentColor)
 		{
-				return ClipImageToRegion(image, new Region(path), bounds, transparentColor);
+				using (Region region = new Region(path))
+					return ClipImageToRegion(image, region, bounds, transparentColor);
 		}
 
 		public static System.Drawing.Image ClipImageToRegion(System.Drawing.Image image, Region region, RectangleF bounds, System.Drawing.Color transparentColor)
@@ -151,7 +152,7 @@ internal static class WpfDrawingConverter
       RectangleF scaledBounds = Rectangle.Empty;
       // Graphics.Clip returns a copy, so transforming it below leaves the caller's Graphics
       // unchanged.
-      Region clip = graphics.Clip;
+      using Region clip = graphics.Clip;
       System.Drawing.Color pixel = System.Drawing.Color.Empty;
 
       if (clip == null)
@@ -180,7 +181,7 @@ internal static class WpfDrawingConverter
 
       using (Graphics imageGraphics = Graphics.FromImage(result))
       {
-        System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
+        using System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
         matrix.Scale(scaleFactor, scaleFactor);
         clip.Transform(matrix);
         clip.Translate(-scaledBounds.Left, -scaledBounds.Top);
@@ -317,10 +318,10 @@ internal static class WpfDrawingConverter
         startAngle = 2 * Math.PI - startAngle;
         sweepAngle = 2 * Math.PI - sweepAngle;
       }
-      startAngle = startAngle * 360 / Math.PI;
+      startAngle = startAngle * 180 / Math.PI;
       // The sweep is the difference of the end and start magnitudes after both are scaled by
-      // 360/π, so it is zero when the two points sit at the same angle from the center.
-      sweepAngle = Math.Abs(sweepAngle * 360 / Math.PI) - Math.Abs(startAngle);
+      // 180/π, so it is zero when the two points sit at the same angle from the center.
+      sweepAngle = Math.Abs(sweepAngle * 180 / Math.PI) - Math.Abs(startAngle);
     }
 
     public static void GetRotatedArcAngles(System.Windows.Point start, System.Windows.Point end, bool isLargeArc, bool isCounterclockwise, double radiusX, double radiusY, double rotationAngle, out System.Windows.Point center, out double startAngle, out double sweepAngle)
@@ -494,6 +495,11 @@ internal static class WpfDrawingConverter
           System.Windows.Media.Matrix matrix = transform.Value;
           // The bounds are mapped by the transform first, so relative gradient points land in
           // transformed space. Absolute points are used as given and are not transformed.
+          // Empty bounds are replaced with a 100 by 100 box.
+          if (bounds.IsEmpty)
+          {
+            bounds = new System.Windows.Rect(0, 0, 100, 100);
+          }
           bounds.Transform(matrix);
 
           System.Windows.Point startPoint = isAbsolute ? linearBrush.StartPoint :
@@ -511,7 +517,7 @@ internal static class WpfDrawingConverter
               ToDrawingPointF(endPoint),
               ToDrawingColor(linearBrush.GradientStops[0].Color),
               ToDrawingColor(linearBrush.GradientStops[linearBrush.GradientStops.Count - 1].Color));
-          ((System.Drawing.Drawing2D.LinearGradientBrush)result).Blend = new System.Drawing.Drawing2D.Blend();
+          ((System.Drawing.Drawing2D.LinearGradientBrush)result).Blend = new System.Drawing.Drawing2D.Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } };
         }
       }
       else if (brush is RadialGradientBrush)
@@ -525,9 +531,11 @@ internal static class WpfDrawingConverter
         DrawingBrush drawingBrush = brush as DrawingBrush;
         if (drawingBrush.Drawing is GeometryDrawing)
         {
-          // For a single GeometryDrawing, a null pen makes ToDrawingPen return null and this line
-          // throws. The DrawingGroup branch skips null pens.
-          color = ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen).Color;
+          // A null pen leaves the colour black, as in the DrawingGroup branch.
+          if ((drawingBrush.Drawing as GeometryDrawing).Pen != null)
+          {
+            color = ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen).Color;
+          }
         }
         else if (drawingBrush.Drawing is DrawingGroup)
         {
@@ -569,7 +577,11 @@ internal static class WpfDrawingConverter
       }
 
       global::System.Drawing.Pen result;
-      if (pen.Brush is SolidColorBrush)
+      if (pen.Brush == null)
+      {
+        result = new global::System.Drawing.Pen(System.Drawing.Color.Transparent);
+      }
+      else if (pen.Brush is SolidColorBrush)
       {
         result = new global::System.Drawing.Pen(ToDrawingColor(
             (pen.Brush as SolidColorBrush).Color));
@@ -591,7 +603,11 @@ internal static class WpfDrawingConverter
       }
 
       global::System.Drawing.Pen result;
-      if (pen.Brush is SolidColorBrush)
+      if (pen.Brush == null)
+      {
+        result = new global::System.Drawing.Pen(System.Drawing.Color.Transparent);
+      }
+      else if (pen.Brush is SolidColorBrush)
       {
         result = new global::System.Drawing.Pen(ToDrawingColor(
             (pen.Brush as SolidColorBrush).Color));
@@ -659,7 +675,10 @@ internal static class WpfDrawingConverter
         path.AddEllipse(ToRectangleF(ellipse.Bounds));
         if (transform != null)
         {
-          path.Transform(TransformToDrawingMatrix(transform));
+          using (System.Drawing.Drawing2D.Matrix gdiMatrix = TransformToDrawingMatrix(transform))
+          {
+            path.Transform(gdiMatrix);
+          }
         }
         paths.Add(path);
       }
@@ -669,7 +688,10 @@ internal static class WpfDrawingConverter
         path.AddLine(ToDrawingPointF(line.StartPoint), ToDrawingPointF(line.EndPoint));
         if (transform != null)
         {
-          path.Transform(TransformToDrawingMatrix(transform));
+          using (System.Drawing.Drawing2D.Matrix gdiMatrix = TransformToDrawingMatrix(transform))
+          {
+            path.Transform(gdiMatrix);
+          }
         }
         paths.Add(path);
       }
@@ -759,7 +781,10 @@ internal static class WpfDrawingConverter
           // GraphicsPath.
           if (transform != null)
           {
-            path.Transform(TransformToDrawingMatrix(transform));
+            using (System.Drawing.Drawing2D.Matrix gdiMatrix = TransformToDrawingMatrix(transform))
+            {
+              path.Transform(gdiMatrix);
+            }
           }
           paths.Add(path);
           path = new GraphicsPath();

@@ -106,7 +106,10 @@ internal static class WpfDrawingConverter
     /// <param name="mask">Color used for masking</param>
     public static System.Drawing.Image ClipImage(System.Drawing.Image image, GraphicsPath path, RectangleF sourceBounds, System.Drawing.Color mask)
     {
-        return WpfDrawingConverter.ClipImage(image, new Region(path), sourceBounds, mask);
+        using (Region region = new Region(path))
+        {
+            return WpfDrawingConverter.ClipImage(image, region, sourceBounds, mask);
+        }
     }
 
     /// <summary>
@@ -235,7 +238,7 @@ internal static class WpfDrawingConverter
         RectangleF bounds = RectangleF.Empty;
         // The clip is taken from the target graphics object and then transformed below.
         // Graphics.Clip returns a copy, so g itself is not changed.
-        Region clip = g.Clip;
+        using Region clip = g.Clip;
         System.Drawing.Color c = System.Drawing.Color.Empty;
 
         if (clip == null)
@@ -268,7 +271,7 @@ internal static class WpfDrawingConverter
 
         using (Graphics imagegraphics = Graphics.FromImage(b))
         {
-            System.Drawing.Drawing2D.Matrix m = new System.Drawing.Drawing2D.Matrix();
+            using System.Drawing.Drawing2D.Matrix m = new System.Drawing.Drawing2D.Matrix();
 
             m.Scale(scale, scale);
             clip.Transform(m);
@@ -463,10 +466,10 @@ internal static class WpfDrawingConverter
             sweepDirection = 2 * Math.PI - sweepDirection;
         }
 
-        angle = angle * 360 / Math.PI;
+        angle = angle * 180 / Math.PI;
         // The sweep is the difference between the absolute converted end angle and the absolute
         // converted start angle.
-        sweepDirection = Math.Abs(sweepDirection * 360 / Math.PI) - Math.Abs(angle);
+        sweepDirection = Math.Abs(sweepDirection * 180 / Math.PI) - Math.Abs(angle);
     }
 
     /// <summary>
@@ -695,8 +698,7 @@ internal static class WpfDrawingConverter
 
     public static System.Drawing.Brush GetBrush(Brush brush)
     {
-        // Rect.Empty makes relative gradient coordinates meaningless here, because Empty has
-        // infinite position and negative size. This overload is meant for solid brushes.
+        // With Rect.Empty, gradient brushes are laid out on a 100×100 stand-in box.
         return GetBrush(brush, Rect.Empty, System.Windows.Media.Transform.Identity);
     }
 
@@ -725,7 +727,12 @@ internal static class WpfDrawingConverter
 
             // In RelativeToBoundingBox mode the points are fractions of paintBounds. For example,
             // (0.5, 0) on bounds (10, 20, 100, 50) gives (60, 20). Absolute points are used as
-            // they are. Both are then put through the paint transform.
+            // they are. Both are then put through the paint transform. Without bounds, a 100×100
+            // box stands in, as for radial brushes.
+            if (paintBounds.IsEmpty)
+            {
+                paintBounds = new Rect(0, 0, 100, 100);
+            }
             var startPoint =
                 absolute
                     ? (brush as LinearGradientBrush).StartPoint
@@ -786,10 +793,10 @@ internal static class WpfDrawingConverter
             result.CenterColor = ConvertToSDColor((rgb.GradientStops[0]).Color);
             result.SurroundColors = new System.Drawing.Color[] { ConvertToSDColor((rgb.GradientStops[count - 1]).Color) };
 
-            // The gradient origin and centre are passed as they are, whether they are relative or
-            // absolute values.
+            // The gradient origin is passed as it is; a relative centre is placed inside the
+            // ellipse.
             result.FocusScales = ConvertToDrawingPointF(rgb.GradientOrigin);
-            result.CenterPoint = ConvertToDrawingPointF(rgb.Center);
+            result.CenterPoint = ConvertToDrawingPointF(rgb.MappingMode == BrushMappingMode.Absolute ? rgb.Center : new WPF.Point(tempBounds.X + rgb.Center.X * tempBounds.Width, tempBounds.Y + rgb.Center.Y * tempBounds.Height));
 
             if (rgb.GradientStops.Count > 2)
             {
@@ -804,13 +811,15 @@ internal static class WpfDrawingConverter
         if (db != null)
         {
             // A DrawingBrush is reduced to a flat colour: the first pen colour found, at alpha 50
-            // out of 255. A GeometryDrawing with no pen makes GetPen return null, which throws
-            // here.
+            // out of 255, or black when there is none.
             var color = System.Drawing.Color.Black;
 
             if (db.Drawing is GeometryDrawing)
             {
-                color = GetPen((db.Drawing as GeometryDrawing).Pen).Color;
+                if ((db.Drawing as GeometryDrawing).Pen != null)
+                {
+                    color = GetPen((db.Drawing as GeometryDrawing).Pen).Color;
+                }
             }
             else if (db.Drawing is DrawingGroup)
             {
@@ -893,7 +902,9 @@ internal static class WpfDrawingConverter
             return null;
         }
         var brush =
-            source.Brush is SolidColorBrush
+            source.Brush == null
+                ? new System.Drawing.Pen(System.Drawing.Color.Transparent)
+                : source.Brush is SolidColorBrush
                 ? new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color))
                 : new System.Drawing.Pen(GetBrush(source.Brush));
 
@@ -916,7 +927,9 @@ internal static class WpfDrawingConverter
             return null;
         }
         var brush =
-            source.Brush is SolidColorBrush
+            source.Brush == null
+                ? new System.Drawing.Pen(System.Drawing.Color.Transparent)
+                : source.Brush is SolidColorBrush
                 ? new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color))
                 : new System.Drawing.Pen(GetBrush(source.Brush, paintBounds, paintTransform));
 
@@ -1018,7 +1031,10 @@ internal static class WpfDrawingConverter
 
             if (transform != null)
             {
-                currentPath.Transform(ConvertMatrix(transform));
+                using (System.Drawing.Drawing2D.Matrix gdiMatrix = ConvertMatrix(transform))
+                {
+                    currentPath.Transform(gdiMatrix);
+                }
             }
 
             // store the path: it only has one line
@@ -1034,7 +1050,10 @@ internal static class WpfDrawingConverter
 
             if (transform != null)
             {
-                currentPath.Transform(ConvertMatrix(transform));
+                using (System.Drawing.Drawing2D.Matrix gdiMatrix = ConvertMatrix(transform))
+                {
+                    currentPath.Transform(gdiMatrix);
+                }
             }
 
             // store the path: it only has one line
@@ -1148,7 +1167,10 @@ internal static class WpfDrawingConverter
                 {
                     // The transform is applied per figure, before CloseFigure, and each figure
                     // becomes its own GraphicsPath.
-                    currentPath.Transform(ConvertMatrix(transform));
+                    using (System.Drawing.Drawing2D.Matrix gdiMatrix = ConvertMatrix(transform))
+                    {
+                        currentPath.Transform(gdiMatrix);
+                    }
                 }
 
                 if (figure.IsClosed)

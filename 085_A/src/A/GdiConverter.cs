@@ -45,7 +45,10 @@ namespace A
         }
         public static System.Drawing.Image ClipImage(System.Drawing.Image image, GraphicsPath clipPath, System.Drawing.RectangleF bounds, System.Drawing.Color transparentColor)
         {
-            return GdiConverter.ClipImage(image, new System.Drawing.Region(clipPath), bounds, transparentColor);
+            using (System.Drawing.Region region = new System.Drawing.Region(clipPath))
+            {
+                return GdiConverter.ClipImage(image, region, bounds, transparentColor);
+            }
         }
         public static System.Drawing.Image ClipImage(System.Drawing.Image image, Region clipRegion, System.Drawing.RectangleF bounds, System.Drawing.Color transparentColor)
         {
@@ -177,7 +180,7 @@ namespace A
             System.Drawing.RectangleF rectangle = System.Drawing.Rectangle.Empty;
             // Graphics.Clip returns a copy, so transforming it below leaves the target's clip
             // unchanged.
-            Region value = target.Clip;
+            using Region value = target.Clip;
             System.Drawing.Color value2 = System.Drawing.Color.Empty;
             if (value == null)
             {
@@ -197,7 +200,7 @@ namespace A
             bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
             using (Graphics graphics = Graphics.FromImage(bitmap))
             {
-                System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
+                using System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
                 matrix.Scale(factor, factor);
                 value.Transform(matrix);
                 value.Translate(-rectangle.Left, -rectangle.Top);
@@ -393,8 +396,11 @@ namespace A
                 {
                     bool absolute = linearGradientBrush.MappingMode == BrushMappingMode.Absolute;
                     // Relative start and end points are resolved against the transformed bounds.
-                    // With an empty bounds the result is meaningless, so callers should pass real
-                    // bounds for relative brushes.
+                    // Empty bounds are replaced with a 100 by 100 box, as for radial brushes.
+                    if (bounds.IsEmpty)
+                    {
+                        bounds = new Rect(0.0, 0.0, 100.0, 100.0);
+                    }
                     bounds.Transform(transform.Value);
                     Point startPoint = absolute
                         ? linearGradientBrush.StartPoint
@@ -408,7 +414,7 @@ namespace A
                     System.Drawing.Color firstColor = GdiConverter.ToDrawingColor(gradientStops[0].Color);
                     System.Drawing.Color lastColor = GdiConverter.ToDrawingColor(gradientStops[gradientStops.Count - 1].Color);
                     result = new System.Drawing.Drawing2D.LinearGradientBrush(GdiConverter.ToPointF(startPoint), GdiConverter.ToPointF(endPoint), firstColor, lastColor);
-                    (result as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend();
+                    (result as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } };
                 }
             }
             else if (brush is RadialGradientBrush)
@@ -428,10 +434,10 @@ namespace A
                 PathGradientBrush pathGradientBrush = new PathGradientBrush(path);
                 pathGradientBrush.CenterColor = GdiConverter.ToDrawingColor(gradientStops[0].Color);
                 pathGradientBrush.SurroundColors = new System.Drawing.Color[] { GdiConverter.ToDrawingColor(gradientStops[stopCount - 1].Color) };
-                // GradientOrigin and Center are passed through in the brush's own coordinates,
-                // without mapping to the ellipse.
+                // GradientOrigin is passed through in the brush's own coordinates; a relative
+                // Center is placed inside the ellipse.
                 pathGradientBrush.FocusScales = GdiConverter.ToPointF(radialGradientBrush.GradientOrigin);
-                pathGradientBrush.CenterPoint = GdiConverter.ToPointF(radialGradientBrush.Center);
+                pathGradientBrush.CenterPoint = GdiConverter.ToPointF((radialGradientBrush.MappingMode == BrushMappingMode.Absolute) ? radialGradientBrush.Center : new Point(rect.X + radialGradientBrush.Center.X * rect.Width, rect.Y + radialGradientBrush.Center.Y * rect.Height));
                 // With more than two stops the full stop list replaces the center and surround
                 // colors.
                 if (stopCount > 2)
@@ -463,7 +469,10 @@ namespace A
                 // group branch, it then falls into the else below and throws.
                 if (drawingBrush.Drawing is GeometryDrawing)
                 {
-                    color = GdiConverter.ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen).Color;
+                    if ((drawingBrush.Drawing as GeometryDrawing).Pen != null)
+                    {
+                        color = GdiConverter.ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen).Color;
+                    }
                 }
                 if (drawingBrush.Drawing is DrawingGroup)
                 {
@@ -504,9 +513,12 @@ namespace A
                 return null;
             }
             System.Drawing.Pen result;
-            if (!(pen.Brush is SolidColorBrush))
+            if (pen.Brush == null)
             {
-                // A null pen brush yields a brush-less GDI+ pen constructor call, which throws.
+                result = new System.Drawing.Pen(System.Drawing.Color.Transparent);
+            }
+            else if (!(pen.Brush is SolidColorBrush))
+            {
                 result = new System.Drawing.Pen(GdiConverter.ToDrawingBrush(pen.Brush));
             }
             else
@@ -524,7 +536,11 @@ namespace A
                 return null;
             }
             System.Drawing.Pen result;
-            if (!(pen.Brush is SolidColorBrush))
+            if (pen.Brush == null)
+            {
+                result = new System.Drawing.Pen(System.Drawing.Color.Transparent);
+            }
+            else if (!(pen.Brush is SolidColorBrush))
             {
                 result = new System.Drawing.Pen(GdiConverter.ToDrawingBrush(pen.Brush, bounds, transform));
             }
@@ -604,7 +620,10 @@ namespace A
                 path.AddEllipse(GdiConverter.ToRectangleF(ellipseGeometry.Bounds));
                 if (transform != null)
                 {
-                    path.Transform(GdiConverter.ToDrawingMatrix(transform));
+                    using (System.Drawing.Drawing2D.Matrix gdiMatrix = GdiConverter.ToDrawingMatrix(transform))
+                    {
+                        path.Transform(gdiMatrix);
+                    }
                 }
                 arrayList.Add(path);
             }
@@ -614,7 +633,10 @@ namespace A
                 path.AddLine(GdiConverter.ToPointF(lineGeometry.StartPoint), GdiConverter.ToPointF(lineGeometry.EndPoint));
                 if (transform != null)
                 {
-                    path.Transform(GdiConverter.ToDrawingMatrix(transform));
+                    using (System.Drawing.Drawing2D.Matrix gdiMatrix = GdiConverter.ToDrawingMatrix(transform))
+                    {
+                        path.Transform(gdiMatrix);
+                    }
                 }
                 arrayList.Add(path);
             }
@@ -685,7 +707,10 @@ namespace A
                     // is started for the next figure.
                     if (transform != null)
                     {
-                        path.Transform(GdiConverter.ToDrawingMatrix(transform));
+                        using (System.Drawing.Drawing2D.Matrix gdiMatrix = GdiConverter.ToDrawingMatrix(transform))
+                        {
+                            path.Transform(gdiMatrix);
+                        }
                     }
                     arrayList.Add(path);
                     path = new GraphicsPath();

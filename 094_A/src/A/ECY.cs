@@ -64,7 +64,8 @@ namespace A
         /// </summary>
         public static Image MakeTransparent(Image img, GraphicsPath path, RectangleF rect, Color clr)
         {
-            return MakeTransparent(img, new Region(path), rect, clr);
+            using (Region region = new Region(path))
+                return MakeTransparent(img, region, rect, clr);
         }
 
         /// <summary>
@@ -198,7 +199,7 @@ namespace A
         {
             Bitmap bm = null;
             RectangleF newRect = RectangleF.Empty;
-            Region reg = origGraph.Clip;
+            using Region reg = origGraph.Clip;
             Color pixCol = Color.Empty;
 
 
@@ -224,7 +225,7 @@ namespace A
             using (Graphics g = Graphics.FromImage(bm))
 
             {
-                Matrix m = new Matrix();
+                using Matrix m = new Matrix();
                 m.Scale(thickness, thickness);
                 reg.Transform(m);
                 reg.Translate(-newRect.Left, -newRect.Top);
@@ -406,8 +407,8 @@ namespace A
                 sweepAngle = 2 * Math.PI - sweepAngle;
             }
 
-            startAngle *= 360 / Math.PI;
-            sweepAngle = Math.Abs(sweepAngle * 360 / Math.PI) - Math.Abs(startAngle);
+            startAngle *= 180 / Math.PI;
+            sweepAngle = Math.Abs(sweepAngle * 180 / Math.PI) - Math.Abs(startAngle);
 
 
 
@@ -615,7 +616,9 @@ namespace A
                     System.Windows.Media.Matrix mat = tf.Value;
                     // Relative start and end points are fractions of the transformed bounds. For
                     // example, 0.5 across a rectangle with X 10 and width 100 gives 60. Absolute
-                    // points are used as given.
+                    // points are used as given. Empty bounds are replaced with a 100 by 100 box.
+                    if (geomRect.IsEmpty)
+                        geomRect = new Rect(0, 0, 100, 100);
                     geomRect.Transform(mat);
 
 
@@ -626,10 +629,10 @@ namespace A
 
 
                     // Only the first and last gradient stops are used. Middle stops are dropped,
-                    // and the blend is reset to a new Blend.
+                    // and the blend is reset to a linear one.
                     ret = new System.Drawing.Drawing2D.LinearGradientBrush(ConvPointF(startPt), ConvPointF(endPt),
                         ConvColor(lgb.GradientStops[0].Color), ConvColor(lgb.GradientStops[lgb.GradientStops.Count - 1].Color));
-                    (ret as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend();
+                    (ret as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } };
 
                 }
             }
@@ -645,7 +648,8 @@ namespace A
                 DrawingBrush db = brush as DrawingBrush;
                 if (db.Drawing is GeometryDrawing)
                 {
-                    col = ConvPen((db.Drawing as GeometryDrawing).Pen).Color;
+                    if ((db.Drawing as GeometryDrawing).Pen != null)
+                        col = ConvPen((db.Drawing as GeometryDrawing).Pen).Color;
                 }
                 else if (db.Drawing is DrawingGroup)
                 {
@@ -692,7 +696,7 @@ namespace A
 
             // A solid pen brush maps straight to a colour. Other brushes go through ConvBrush,
             // which can throw for unlisted types.
-            System.Drawing.Pen ret = (pen.Brush is SolidColorBrush) ? new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(ConvBrush(pen.Brush));
+            System.Drawing.Pen ret = (pen.Brush == null) ? new System.Drawing.Pen(Color.Transparent) : (pen.Brush is SolidColorBrush) ? new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(ConvBrush(pen.Brush));
 
             (ret as System.Drawing.Pen).Width = (float)pen.Thickness;
 
@@ -704,7 +708,7 @@ namespace A
             if (pen == null)
                 return null;
 
-            System.Drawing.Pen ret = (pen.Brush is SolidColorBrush) ? new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(ConvBrush(pen.Brush, geomRect, tf));
+            System.Drawing.Pen ret = (pen.Brush == null) ? new System.Drawing.Pen(Color.Transparent) : (pen.Brush is SolidColorBrush) ? new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(ConvBrush(pen.Brush, geomRect, tf));
 
             (ret as System.Drawing.Pen).Width = (float)(pen.Thickness * ScaleOfTransform(tf));
 
@@ -784,14 +788,14 @@ namespace A
             {
                 var eg = geom as EllipseGeometry;
                 path.AddEllipse(RectRnd(eg.Bounds));
-                if (tf != null) path.Transform(ConvMatrix(tf));
+                if (tf != null) using (Matrix gdiMatrix = ConvMatrix(tf)) path.Transform(gdiMatrix);
                 alPaths.Add(path);
             }
             else if (geom is LineGeometry)
             {
                 var lg = geom as LineGeometry;
                 path.AddLine(ConvPointF(lg.StartPoint), ConvPointF(lg.EndPoint));
-                if (tf != null) path.Transform(ConvMatrix(tf));
+                if (tf != null) using (Matrix gdiMatrix = ConvMatrix(tf)) path.Transform(gdiMatrix);
                 alPaths.Add(path);
             }
             else if ((geom is PathGeometry) || (geom is StreamGeometry))
@@ -878,7 +882,7 @@ namespace A
                     }
                     // The transform is applied per figure before the path is stored, and then a
                     // fresh path is started, so figures never share a GraphicsPath.
-                    if (tf != null) path.Transform(ConvMatrix(tf));
+                    if (tf != null) using (Matrix gdiMatrix = ConvMatrix(tf)) path.Transform(gdiMatrix);
                     alPaths.Add(path);
                     path = new System.Drawing.Drawing2D.GraphicsPath();
                 }

@@ -47,7 +47,8 @@ namespace A
 		static public System.Drawing.Image MaskWithGraphicsPath( System.Drawing.Image sourceImage, 
 			System.Drawing.Drawing2D.GraphicsPath path, RectangleF bounds, System.Drawing.Color inputColor )
 		{
-			return MaskWithRegion( sourceImage, new Region( path ), bounds, inputColor );
+			using( Region region = new Region( path ) )
+				return MaskWithRegion( sourceImage, region, bounds, inputColor );
 		}
 
 		/// <summary>
@@ -161,7 +162,7 @@ namespace A
 			RectangleF bounds, System.Drawing.Graphics graphics, float scale)
 		{
 			// Graphics.Clip returns a copy, so the transforms below leave the graphics unchanged.
-			Region clip = graphics.Clip;
+			using Region clip = graphics.Clip;
 			System.Drawing.Color color = System.Drawing.Color.Empty;
 			Bitmap bitmap = null;
 
@@ -188,7 +189,7 @@ namespace A
 
 			using( Graphics g = Graphics.FromImage( bitmap ) )
 			{
-                System.Drawing.Drawing2D.Matrix m = new System.Drawing.Drawing2D.Matrix();
+                using System.Drawing.Drawing2D.Matrix m = new System.Drawing.Drawing2D.Matrix();
                 m.Scale(scale, scale);
 
 				clip.Transform( m );
@@ -311,8 +312,8 @@ namespace A
 				end = 2.0 * Math.PI - end;
 			}
 
-			start = start * 360.0 / Math.PI;
-			end = Math.Abs(end * 360.0 / Math.PI) - Math.Abs(start);
+			start = start * 180.0 / Math.PI;
+			end = Math.Abs(end * 180.0 / Math.PI) - Math.Abs(start);
 		}
 
 		/// <summary>
@@ -493,6 +494,9 @@ namespace A
                     bool isAbsolute = brush.MappingMode == System.Windows.Media.BrushMappingMode.Absolute;
 
                     System.Windows.Media.Matrix matrix = transform.Value;
+                    // Empty bounds are replaced with a 100 by 100 box.
+                    if (bounds.IsEmpty)
+                        bounds = new Rect(0, 0, 100, 100);
                     // Rect is a struct, so this transforms only the local copy of bounds.
                     bounds.Transform(matrix);
 
@@ -502,7 +506,7 @@ namespace A
                     gdiBrush = new System.Drawing.Drawing2D.LinearGradientBrush(PointF(startPoint), PointF(endPoint),
 						Color(brush.GradientStops[0].Color), Color(brush.GradientStops[brush.GradientStops.Count-1].Color));
 
-					(gdiBrush as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new System.Drawing.Drawing2D.Blend();
+					(gdiBrush as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new System.Drawing.Drawing2D.Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } };
 				}
 			}
 			else if (brushObject is System.Windows.Media.RadialGradientBrush) 
@@ -517,7 +521,10 @@ namespace A
 				System.Drawing.Color objColor = System.Drawing.Color.Black;
 				System.Windows.Media.DrawingBrush brush = brushObject as System.Windows.Media.DrawingBrush;
 				if (brush.Drawing is System.Windows.Media.GeometryDrawing)
-					objColor = Pen(((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen)).Color;
+				{
+					if ((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen != null)
+						objColor = Pen(((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen)).Color;
+				}
 				else if (brush.Drawing is System.Windows.Media.DrawingGroup)
 				{
 					foreach (System.Windows.Media.Drawing drawing in (brush.Drawing as System.Windows.Media.DrawingGroup).Children)
@@ -560,7 +567,11 @@ namespace A
 			System.Drawing.Pen result = null;
 
 			// Non-solid pen brushes go through Brush with empty bounds and an identity transform.
-			if (!(pen.Brush is SolidColorBrush))
+			if (pen.Brush == null)
+			{
+				result = new System.Drawing.Pen(System.Drawing.Color.Transparent);
+			}
+			else if (!(pen.Brush is SolidColorBrush))
 			{
 				result = new System.Drawing.Pen(Brush(pen.Brush));
 			}
@@ -581,7 +592,11 @@ namespace A
 
 			System.Drawing.Pen result = null;
 
-			if (!(pen.Brush is SolidColorBrush))
+			if (pen.Brush == null)
+			{
+				result = new System.Drawing.Pen(System.Drawing.Color.Transparent);
+			}
+			else if (!(pen.Brush is SolidColorBrush))
 			{
 				result = new System.Drawing.Pen(Convert(pen.Brush, bounds, transform));
 			}
@@ -662,7 +677,8 @@ namespace A
 				path.AddEllipse( RectangleF( ellipse.Bounds ) );
 
 				if( transform != null )
-					path.Transform( Extensions.Matrix( transform ) );
+					using( System.Drawing.Drawing2D.Matrix gdiMatrix = Extensions.Matrix( transform ) )
+						path.Transform( gdiMatrix );
 
 				pathList.Add( path );	
 			}
@@ -673,7 +689,8 @@ namespace A
 				path.AddLine( PointF( line.StartPoint ), PointF( line.EndPoint ) );
 
 				if( transform != null )
-					path.Transform( Extensions.Matrix( transform ) );
+					using( System.Drawing.Drawing2D.Matrix gdiMatrix = Extensions.Matrix( transform ) )
+						path.Transform( gdiMatrix );
 
 				pathList.Add( path );
 			}
@@ -770,7 +787,8 @@ namespace A
 					}
 
 					if( transform != null )
-						path.Transform( Extensions.Matrix( transform ) );
+						using( System.Drawing.Drawing2D.Matrix gdiMatrix = Extensions.Matrix( transform ) )
+							path.Transform( gdiMatrix );
 
 					pathList.Add( path );
 					// A fresh path per figure keeps the figures from sharing a path.

@@ -57,7 +57,10 @@ namespace A
         public static Image ClipImage(Image image, GraphicsPath clipPath, RectangleF bounds, Color transparentColor) {
             // A new Region is built from the path, so the caller's path is not modified by the
             // in-place transform in the overload below.
-            return ClipImage(image, (clipPath == null) ? null : new Region(clipPath), bounds, transparentColor);
+            using (Region region = (clipPath == null) ? null : new Region(clipPath))
+            {
+                return ClipImage(image, region, bounds, transparentColor);
+            }
         }
 
         /// <summary>
@@ -192,7 +195,7 @@ namespace A
         public static Image ClipImage(Image image, RectangleF bounds, System.Drawing.Graphics target, float factor) {
             Bitmap result = null;
             RectangleF scaledBounds = RectangleF.Empty;
-            Region clipRegion = target.Clip;
+            using Region clipRegion = target.Clip;
             Color pixel = Color.Empty;
 
             if (clipRegion == null) return image.Clone() as Image;
@@ -204,7 +207,7 @@ namespace A
             result.SetResolution(image.HorizontalResolution, image.VerticalResolution);
             using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(result))
             {
-                Matrix matrix = new Matrix();
+                using Matrix matrix = new Matrix();
                 matrix.Scale(factor, factor);
 
                 clipRegion.Transform(matrix);
@@ -354,8 +357,8 @@ namespace A
                 sweepAngle = (Math.PI * 2 - sweepAngle);
             }
 
-            startAngle = startAngle * 360 / Math.PI;
-            sweepAngle = Math.Abs(sweepAngle * 360 / Math.PI) - Math.Abs(startAngle);
+            startAngle = startAngle * 180 / Math.PI;
+            sweepAngle = Math.Abs(sweepAngle * 180 / Math.PI) - Math.Abs(startAngle);
         }
 
         /// <summary>
@@ -519,7 +522,11 @@ namespace A
                 System.Windows.Media.Matrix matrix = transform.Value;
                 // Relative mapping places the points inside the bounds. For example, bounds
                 // (10,20,100,50) with start (0.5,0) give (60,20). The transform is applied after
-                // that.
+                // that. Empty bounds are replaced with a 100x100 box, as for radial brushes.
+                if (bounds.IsEmpty)
+                {
+                    bounds = new Rect(0, 0, 100, 100);
+                }
                 Point startPoint = (isAbsolute ? linearBrush.StartPoint : new Point(bounds.X + linearBrush.StartPoint.X * bounds.Width, bounds.Y + linearBrush.StartPoint.Y * bounds.Height));
                 Point endPoint = (isAbsolute ? linearBrush.EndPoint : new Point(bounds.X + linearBrush.EndPoint.X * bounds.Width, bounds.Y + linearBrush.EndPoint.Y * bounds.Height));
                 startPoint = matrix.Transform(startPoint);
@@ -559,10 +566,10 @@ namespace A
                 {
                     ToDrawingColor(radialBrush.GradientStops[count - 1].Color)
                 };
-                // The gradient origin is reused as the focus scale, and the centre point is taken
-                // from the brush's own Center without applying the transform.
+                // The gradient origin is reused as the focus scale, and a relative centre point is
+                // placed inside the ellipse.
                 result.FocusScales = ToPointF(radialBrush.GradientOrigin);
-                result.CenterPoint = ToPointF(radialBrush.Center);
+                result.CenterPoint = ToPointF((radialBrush.MappingMode == BrushMappingMode.Absolute) ? radialBrush.Center : new Point(rect.X + radialBrush.Center.X * rect.Width, rect.Y + radialBrush.Center.Y * rect.Height));
                 if (radialBrush.GradientStops.Count > 2)
                 {
                     result.InterpolationColors = CreateColorBlend(radialBrush.GradientStops);
@@ -591,7 +598,10 @@ namespace A
             if (geometryDrawing != null)
             {
                 System.Windows.Media.Pen pen = geometryDrawing.Pen;
-                lineColor = ToDrawingPen(pen).Color;
+                if (pen != null)
+                {
+                    lineColor = ToDrawingPen(pen).Color;
+                }
             }
 
             DrawingGroup drawingGroup = drawingBrush.Drawing as DrawingGroup;
@@ -669,7 +679,7 @@ namespace A
         public static Pen ToDrawingPen(System.Windows.Media.Pen wpfPen) {
             if (wpfPen == null) return null;
 
-            Pen pen = ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(ToDrawingBrush(wpfPen.Brush)) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color)));
+            Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(ToDrawingBrush(wpfPen.Brush)) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color))));
             pen.Width = (float)wpfPen.Thickness;
             ApplyPenStyle(wpfPen, pen, Transform.Identity);
             return pen;
@@ -678,7 +688,7 @@ namespace A
         public static Pen ToDrawingPen(System.Windows.Media.Pen wpfPen, Rect bounds, Transform transform) {
             if (wpfPen == null) return null;
             
-            Pen pen = ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(ToDrawingBrush(wpfPen.Brush, bounds, transform)) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color)));
+            Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(ToDrawingBrush(wpfPen.Brush, bounds, transform)) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color))));
             // The thickness is multiplied by the transform's vertical unit length. For example,
             // ScaleTransform(2,2) turns thickness 1 into 2.
             pen.Width = (float)(wpfPen.Thickness * GetTransformScale(transform));
@@ -947,7 +957,10 @@ namespace A
             // in geometry coordinates.
             if (transform != null)
             {
-                path.Transform(ToDrawingMatrix(transform));
+                using (Matrix gdiMatrix = ToDrawingMatrix(transform))
+                {
+                    path.Transform(gdiMatrix);
+                }
             }
 
             return path;

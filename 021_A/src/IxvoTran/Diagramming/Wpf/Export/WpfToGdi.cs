@@ -96,7 +96,10 @@ namespace IxvoTran.Diagramming.Wpf.Export
 
         public static System.Drawing.Image ClipImage(System.Drawing.Image srcImage, GraphicsPath clipPath, RectangleF ImageRect, Color TransparencyColor)
         {
-            return ClipImage(srcImage, new Region(clipPath), ImageRect, TransparencyColor);
+            using (Region region = new Region(clipPath))
+            {
+                return ClipImage(srcImage, region, ImageRect, TransparencyColor);
+            }
         }
 
         /// <summary>
@@ -168,7 +171,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
             RectangleF rect = Rectangle.Empty;
             // Graphics.Clip hands back a separate Region object, so transforming it below leaves
             // g's clip unchanged.
-            Region clipRegion = g.Clip;
+            using Region clipRegion = g.Clip;
             Color CurrentPixel = System.Drawing.Color.Empty;
 
             if (clipRegion == null)
@@ -189,6 +192,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 Matrix transform = new Matrix();
                 transform.Scale(scale, scale);
                 clipRegion.Transform(transform);
+                transform.Dispose();
 
                 clipRegion.Translate(-rect.Left, -rect.Top);
                 g2.SetClip(clipRegion, CombineMode.Intersect);
@@ -271,8 +275,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 startAngle = 2 * Math.PI - startAngle;
                 sweepAngle = 2 * Math.PI - sweepAngle;
             }
-            startAngle = startAngle * 360 / Math.PI;
-            sweepAngle = Math.Abs(sweepAngle * 360 / Math.PI) - Math.Abs(startAngle);
+            startAngle = startAngle * 180 / Math.PI;
+            sweepAngle = Math.Abs(sweepAngle * 180 / Math.PI) - Math.Abs(startAngle);
         }
 
         /// <summary>
@@ -431,7 +435,10 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 var matrix = transform.Value;
                 // Relative start and end points are mapped into the transformed bounds. For
                 // example, bounds (10, 20, 100, 50) with StartPoint (0.5, 0) give (60, 20).
-                // Absolute points are used as they are.
+                // Absolute points are used as they are. Without bounds, a 100x100 box is used,
+                // as for radial brushes.
+                if (bounds.IsEmpty)
+                    bounds = new Rect(0, 0, 100, 100);
                 bounds.Transform(matrix);
 
                 var StartPoint = IsAbsoluteMapping ? lgb.StartPoint : new Point(bounds.X + lgb.StartPoint.X * bounds.Width, bounds.Y + lgb.StartPoint.Y * bounds.Height);
@@ -443,7 +450,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                     ColorMaker(lgb.GradientStops[lgb.GradientStops.Count - 1].Color)
                     )
                     {
-                        Blend = new System.Drawing.Drawing2D.Blend(),
+                        Blend = new System.Drawing.Drawing2D.Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } },
                     };
             }
             else if (wpbrush is RadialGradientBrush)
@@ -466,14 +473,14 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 brush.CenterColor = ColorMaker(rgb.GradientStops[0].Color);
                 brush.SurroundColors = new Color[] { ColorMaker(rgb.GradientStops[stopCount - 1].Color) };
                 brush.FocusScales = PointFMaker(rgb.GradientOrigin);
-                brush.CenterPoint = PointFMaker(rgb.Center);
+                brush.CenterPoint = PointFMaker(rgb.MappingMode == BrushMappingMode.Absolute ? rgb.Center : new Point(rect.X + rgb.Center.X * rect.Width, rect.Y + rgb.Center.Y * rect.Height));
 
                 // With only two stops, the center and surround colors already describe the
                 // gradient. Beyond that, a ColorBlend copies every stop with its offset.
                 if (stopCount > 2)
                 {
                     // If there are more control colors, create a color blend to match WPF greadient mode
-                    var blend = brush.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend();
+                    var blend = new System.Drawing.Drawing2D.ColorBlend();
                     blend.Colors = new Color[stopCount];
                     blend.Positions = new float[stopCount];
                     for (int i = 0; i < stopCount; i++)
@@ -481,6 +488,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                         blend.Colors[i] = ColorMaker(rgb.GradientStops[i].Color);
                         blend.Positions[i] = (float)rgb.GradientStops[i].Offset;
                     }
+                    brush.InterpolationColors = blend;
 
                 }
 
@@ -500,7 +508,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
                     var bgrush = wpbrush as DrawingBrush;
                     if (bgrush.Drawing is GeometryDrawing)
                     {
-                        pen_col = PenMaker((bgrush.Drawing as GeometryDrawing).Pen).Color;
+                        var geopen = (bgrush.Drawing as GeometryDrawing).Pen;
+                        if (geopen != null)
+                            pen_col = PenMaker(geopen).Color;
                     }
                     else if (bgrush.Drawing is DrawingGroup)
                     {
@@ -540,7 +550,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 return null;
             }
             // Only consider the simple case for the PEN
-            System.Drawing.Pen result = wppen.Brush is SolidColorBrush ? new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(BrushMaker(wppen.Brush));
+            System.Drawing.Pen result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : wppen.Brush is SolidColorBrush ? new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(BrushMaker(wppen.Brush));
             // The width follows the global export scale. For example, thickness 2 at scale 1.5
             // gives a width of 3.
             result.Width = (float)((double)wppen.Thickness * scale);
@@ -560,7 +570,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 return null;
             }
             // Only consider the simple case for the PEN
-            System.Drawing.Pen result = wppen.Brush is SolidColorBrush ? new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(BrushMaker(wppen.Brush, bounds, transform));
+            System.Drawing.Pen result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : wppen.Brush is SolidColorBrush ? new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(BrushMaker(wppen.Brush, bounds, transform));
             // The width is also multiplied by the length of the transformed vertical unit vector.
             // For example, thickness 2, scale 1.5 and a ScaleTransform(3, 2) give 2 * 1.5 * 2 = 6.
             double scale_tran = ScaleFromTransform(transform);
@@ -823,7 +833,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
             // stay in geometry space.
             if (transform != null)
             {
-                gdipath.Transform(MatrixMaker(transform));
+                using (var matrix = MatrixMaker(transform))
+                    gdipath.Transform(matrix);
             }
 
             return gdipath;

@@ -77,7 +77,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
 
     public static Image ClipImage(Image srcImage, GraphicsPath clipPath, RectangleF ImageRect, Color TransparencyColor)
     {
-      return ClipImage(srcImage, new Region(clipPath), ImageRect, TransparencyColor);
+      using (Region region = new Region(clipPath))
+        return ClipImage(srcImage, region, ImageRect, TransparencyColor);
     }
 
     public static Image ClipImage(Image srcImage, Region clipRegion, RectangleF ImageRect, Color TransparencyColor)
@@ -152,7 +153,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
       RectangleF rect = RectangleF.Empty;
       // The Graphics clip is copied into a new Region, and then scaled and translated into the
       // bitmap's pixel space. An infinite or absent clip returns an unclipped copy.
-      Region clip = g.Clip;
+      using Region clip = g.Clip;
       if (clip == null)
         return srcImage.Clone() as Image;
       if (clip.IsInfinite(g))
@@ -166,7 +167,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
       result.SetResolution(srcImage.HorizontalResolution, srcImage.VerticalResolution);
       using (Graphics temp = Graphics.FromImage(result))
       {
-        Matrix m = new Matrix();
+        using Matrix m = new Matrix();
         m.Scale(scale, scale);
         clip.Transform(m);
         clip.Translate(-rect.Left, -rect.Top);
@@ -235,8 +236,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
         sweepAngle = 2 * Math.PI - sweepAngle;
       }
 
-      startAngle = startAngle * 360 / Math.PI;
-      sweepAngle = Math.Abs(sweepAngle * 360 / Math.PI) - Math.Abs(startAngle);
+      startAngle = startAngle * 180 / Math.PI;
+      sweepAngle = Math.Abs(sweepAngle * 180 / Math.PI) - Math.Abs(startAngle);
     }
 
     public static void GetArcParams2(WpfPoint pt1, WpfPoint pt2, bool isLargeArc, bool isCounterclockwise, double radiusX, double radiusY, double angleRotation, out WpfPoint centerPt, out double startAngle, out double sweepAngle)
@@ -386,7 +387,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
         return null;
 
       Pen p;
-      if (wppen.Brush is SolidColorBrush)
+      if (wppen.Brush == null)
+        p = new Pen(Color.Transparent);
+      else if (wppen.Brush is SolidColorBrush)
         p = new Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
       else
         p = new Pen(BrushMaker(wppen.Brush));
@@ -402,7 +405,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
         return null;
 
       Pen p;
-      if (wppen.Brush is SolidColorBrush)
+      if (wppen.Brush == null)
+        p = new Pen(Color.Transparent);
+      else if (wppen.Brush is SolidColorBrush)
         p = new Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
       else
         p = new Pen(BrushMaker(wppen.Brush, bounds, transform));
@@ -437,6 +442,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
           // and StartPoint (0.5,0) give (60,10).
           bool ignoreTransform = br.MappingMode == BrushMappingMode.Absolute;
           System.Windows.Media.Matrix matrix = transform.Value;
+          // Empty bounds fall back to a 100 by 100 square, as for radial brushes.
+          if (bounds.IsEmpty) { bounds = new Rect(0, 0, 100, 100); }
           bounds.Transform(matrix);
             
           WpfPoint start = ignoreTransform ? br.StartPoint : new WpfPoint(bounds.X + br.StartPoint.X * bounds.Width, bounds.Y + br.StartPoint.Y * bounds.Height);
@@ -449,7 +456,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                                    PointFMaker(end),
                                    ColorMaker(br.GradientStops[0].Color),
                                    ColorMaker(br.GradientStops[br.GradientStops.Count - 1].Color));
-          (Result as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend();
+          (Result as System.Drawing.Drawing2D.LinearGradientBrush).Blend = new Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } };
         }
       }
       else if (wpbrush is RadialGradientBrush)
@@ -468,7 +475,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
         pg.CenterColor = ColorMaker(br.GradientStops[0].Color);
         pg.SurroundColors = new Color[] { ColorMaker(br.GradientStops[Count - 1].Color) };
         pg.FocusScales = PointFMaker(br.GradientOrigin);
-        pg.CenterPoint = PointFMaker(br.Center);
+        pg.CenterPoint = PointFMaker(br.MappingMode == BrushMappingMode.Absolute ? br.Center : new WpfPoint(gdiRect.X + br.Center.X * gdiRect.Width, gdiRect.Y + br.Center.Y * gdiRect.Height));
         // With more than two stops, every stop color and offset is copied into an interpolation
         // blend. The stop offsets become the blend positions in stop order.
         if (Count > 2)
@@ -495,7 +502,10 @@ namespace IxvoTran.Diagramming.Wpf.Export
         System.Drawing.Color clr = System.Drawing.Color.Black;
         System.Windows.Media.DrawingBrush brush = wpbrush as System.Windows.Media.DrawingBrush;
         if (brush.Drawing is System.Windows.Media.GeometryDrawing)
-          clr = PenMaker((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen).Color;
+        {
+          if ((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen != null)
+            clr = PenMaker((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen).Color;
+        }
         else if (brush.Drawing is System.Windows.Media.DrawingGroup)
         {
           // The first GeometryDrawing child that has a pen supplies the color. If none has one,
@@ -599,7 +609,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
         var elps = geo as System.Windows.Media.EllipseGeometry;
         gp.AddEllipse(RectFMaker(elps.Bounds));
         if (transform != null)
-          gp.Transform(WpfToGdi.MatrixMaker(transform));
+          using (Matrix gdiMatrix = WpfToGdi.MatrixMaker(transform))
+            gp.Transform(gdiMatrix);
         pathList.Add(gp);
       }
       else if (geo as System.Windows.Media.LineGeometry != null)
@@ -607,7 +618,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
         var line = geo as System.Windows.Media.LineGeometry;
         gp.AddLine(PointFMaker(line.StartPoint), PointFMaker(line.EndPoint));
         if (transform != null)
-          gp.Transform(WpfToGdi.MatrixMaker(transform));
+          using (Matrix gdiMatrix = WpfToGdi.MatrixMaker(transform))
+            gp.Transform(gdiMatrix);
         pathList.Add(gp);
       } else if (geo as System.Windows.Media.PathGeometry != null || geo as System.Windows.Media.StreamGeometry != null)
       {
@@ -687,7 +699,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
           // Each figure becomes its own GraphicsPath with the transform already applied. A fresh
           // path is then started, so the figures never share segments.
           if (transform != null)
-            gp.Transform(WpfToGdi.MatrixMaker(transform));
+            using (Matrix gdiMatrix = WpfToGdi.MatrixMaker(transform))
+              gp.Transform(gdiMatrix);
 
           pathList.Add(gp);
           gp = new GraphicsPath();
