@@ -74,7 +74,8 @@ static class WpfToGdiConverter
 #region internal bitmap clipping with region
 	public static System.Drawing.Image ClipImageToPath(Image image, GraphicsPath path, RectangleF bounds, Color transparencyColor)
 	{
-		return ClipImageToRegion(image, new Region(path), bounds, transparencyColor);
+		using (Region region = new Region(path))
+			return ClipImageToRegion(image, region, bounds, transparencyColor);
 	}
 
 	public static System.Drawing.Image ClipImageToRegion(Image image, System.Drawing.Region region, RectangleF bounds, Color transparencyColor)
@@ -153,7 +154,7 @@ static class WpfToGdiConverter
 	{
 		Bitmap result = null;
 		RectangleF roundedBounds = RectangleF.Empty;
-		System.Drawing.Region region = graphics.Clip;
+		using System.Drawing.Region region = graphics.Clip;
 		Color transparentPixelColor = Color.Empty;
 #region Basic Validation
 		if (region == null)
@@ -169,7 +170,7 @@ static class WpfToGdiConverter
 		result.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 		using (Graphics tempGraphics = Graphics.FromImage(result))
 		{
-			Matrix scaleMatrix = new Matrix();
+			using Matrix scaleMatrix = new Matrix();
 			scaleMatrix.Scale(factor, factor);
 			// This changes the Region object taken from graphics.Clip, not the graphics' own clip
 			// setting.
@@ -244,8 +245,8 @@ static class WpfToGdiConverter
 			endAngle = 2 * Math.PI - endAngle;
 		}
 
-		startAngle = startAngle * 360 / Math.PI;
-		endAngle = Math.Abs(endAngle * 360 / Math.PI) - Math.Abs(startAngle);
+		startAngle = startAngle * 180 / Math.PI;
+		endAngle = Math.Abs(endAngle * 180 / Math.PI) - Math.Abs(startAngle);
 
 
 	}
@@ -403,6 +404,10 @@ static class WpfToGdiConverter
 					// unchanged.
 					bool isAbsolute = linearBrush.MappingMode == BrushMappingMode.Absolute;
 					System.Windows.Media.Matrix m = transform.Value;
+					// An empty box, as passed by ToDrawingBrush, is replaced with a 100 by 100
+					// square, as for radial brushes.
+					if (boundingBox.IsEmpty)
+						boundingBox = new Rect(0, 0, 100, 100);
 					// The box is a struct copy, so transforming it changes only this local value.
 					boundingBox.Transform(m);
 					Point start = isAbsolute ? linearBrush.StartPoint : new Point(boundingBox.X + linearBrush.StartPoint.X * boundingBox.Width, boundingBox.Y + linearBrush.StartPoint.Y * boundingBox.Height);
@@ -415,7 +420,7 @@ static class WpfToGdiConverter
 						ToDrawingColor(linearBrush.GradientStops[0].Color),
 						ToDrawingColor(linearBrush.GradientStops[linearBrush.GradientStops.Count - 1].Color))
 					{
-						Blend = new Blend()
+						Blend = new Blend() { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } }
 					};
 				}
 				else
@@ -442,13 +447,13 @@ static class WpfToGdiConverter
 						brush.SurroundColors = new Color[] { ToDrawingColor(radialBrush.GradientStops[count - 1].Color) };
 
 						brush.FocusScales = ToDrawingPointF(radialBrush.GradientOrigin);
-						brush.CenterPoint = ToDrawingPointF(radialBrush.Center);
+						brush.CenterPoint = ToDrawingPointF(radialBrush.MappingMode == BrushMappingMode.Absolute ? radialBrush.Center : new Point(boundingRectangle.X + radialBrush.Center.X * boundingRectangle.Width, boundingRectangle.Y + radialBrush.Center.Y * boundingRectangle.Height));
 
 						if (count > 2) // wpf supports more than 2 stops, but pathgradientbrush has only 2 colors to begin and end with
 						{
 							// InterpolationColors overrides CenterColor and SurroundColors with
 							// every stop at its offset.
-							ColorBlend blend = brush.InterpolationColors = new ColorBlend();
+							ColorBlend blend = new ColorBlend();
 							blend.Colors = new Color[count];
 							blend.Positions = new float[count];
 
@@ -457,6 +462,7 @@ static class WpfToGdiConverter
 								blend.Colors[i] = ToDrawingColor(radialBrush.GradientStops[i].Color);
 								blend.Positions[i] = (float)radialBrush.GradientStops[i].Offset;
 							}
+							brush.InterpolationColors = blend;
 						}
 
 						return brush;
@@ -521,7 +527,8 @@ static class WpfToGdiConverter
 		if (wpfPen == null)
 			return null;
 
-		Pen brush = wpfPen.Brush is SolidColorBrush ?
+		Pen brush = wpfPen.Brush == null ? new Pen(Color.Transparent) :
+			wpfPen.Brush is SolidColorBrush ?
 			new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color)) :
 			new Pen(ToDrawingBrush(wpfPen.Brush));
 
@@ -537,7 +544,8 @@ static class WpfToGdiConverter
 		if (wpfPen == null)
 			return null;
 
-		Pen brush = wpfPen.Brush is SolidColorBrush ?
+		Pen brush = wpfPen.Brush == null ? new Pen(Color.Transparent) :
+			wpfPen.Brush is SolidColorBrush ?
 			new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color)) :
 			new Pen(CreateDrawingBrush(wpfPen.Brush, boundingBox, transform));
 
@@ -786,7 +794,8 @@ static class WpfToGdiConverter
 		// The transform is applied once, after the whole path is built, so every point above stays
 		// in geometry coordinates.
 		if (transform != null)
-			output.Transform(ToDrawingMatrixFromTransform(transform));
+			using (Matrix matrix = ToDrawingMatrixFromTransform(transform))
+				output.Transform(matrix);
 
 		return output;
 	}
