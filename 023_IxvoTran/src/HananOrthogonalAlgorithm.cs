@@ -31,7 +31,10 @@ internal class Circle
 		}
 		else if (cycle.Count == 3)
 		{
-			return FromThreePoints(cycle[0], cycle[1], cycle[2]);
+			return DiameterContaining(cycle[0], cycle[1], cycle[2])
+				?? DiameterContaining(cycle[1], cycle[2], cycle[0])
+				?? DiameterContaining(cycle[0], cycle[2], cycle[1])
+				?? FromThreePoints(cycle[0], cycle[1], cycle[2]);
 		}
 		else
 		{
@@ -165,6 +168,14 @@ internal class Circle
 		double r = Math.Sqrt(vx * vx + vy * vy);
 
 		return new Circle(x, y, r);
+	}
+
+	private static Circle DiameterContaining(PointD a, PointD b, PointD c)
+	{
+		Circle e = FromDiameter(a, b);
+		double dx = c.X - e.CenterX;
+		double dy = c.Y - e.CenterY;
+		return Math.Sqrt(dx * dx + dy * dy) <= e.Radius ? e : null;
 	}
 
 	internal static Circle FromDiameter(PointD a, PointD b)

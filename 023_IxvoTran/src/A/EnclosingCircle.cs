@@ -15,8 +15,9 @@ namespace A
         }
 
         /// <summary>
-        /// Two points give the circle on their segment as diameter, and exactly three give their
-        /// circumcircle. Larger sets start from an edge on the lower hull and walk toward the
+        /// Two points give the circle on their segment as diameter, and exactly three give the
+        /// circle on a side that holds the third point, or else their circumcircle. Larger sets
+        /// start from an edge on the lower hull and walk toward the
         /// enclosing triangle.
         /// </summary>
         internal static EnclosingCircle MinimumEnclosing(List<PointD> vertexPoints)
@@ -25,7 +26,10 @@ namespace A
                 return FromDiameter(vertexPoints[0], vertexPoints[1]);
             else
                 if (vertexPoints.Count == 3)
-                return Circumscribed(vertexPoints[0], vertexPoints[1], vertexPoints[2]);
+                return DiameterContaining(vertexPoints[0], vertexPoints[1], vertexPoints[2])
+                    ?? DiameterContaining(vertexPoints[1], vertexPoints[2], vertexPoints[0])
+                    ?? DiameterContaining(vertexPoints[0], vertexPoints[2], vertexPoints[1])
+                    ?? Circumscribed(vertexPoints[0], vertexPoints[1], vertexPoints[2]);
             else
             {
                 // Find the bottom point.
@@ -150,6 +154,14 @@ namespace A
             double Ri = Math.Sqrt(dx * dx + dy * dy);
 
             return new EnclosingCircle(Rx, Ry, Ri);
+        }
+
+        private static EnclosingCircle DiameterContaining(PointD a, PointD b, PointD c)
+        {
+            var e = FromDiameter(a, b);
+            double dx = c.X - e.x;
+            double dy = c.Y - e.y;
+            return Math.Sqrt(dx * dx + dy * dy) <= e.radius ? e : null;
         }
 
         internal static EnclosingCircle FromDiameter(PointD p0, PointD p1)

@@ -25,7 +25,10 @@ namespace Layout
             if (input.Count == 2)
                 return FromTwoPoints(input[0], input[1]);
             else if (input.Count == 3)
-                return FromThreePoints(input[0], input[1], input[2]);
+                return DiameterContaining(input[0], input[1], input[2])
+                    ?? DiameterContaining(input[1], input[2], input[0])
+                    ?? DiameterContaining(input[0], input[2], input[1])
+                    ?? FromThreePoints(input[0], input[1], input[2]);
 
             // The start is seeded with Y at double.MaxValue so any real point replaces it.
             PointD leftMost = new PointD(0, double.MaxValue);
@@ -150,6 +153,14 @@ namespace Layout
             double radius = Math.Sqrt(sx * sx + sy * sy);
 
             return new Circle(cx, cy, radius);
+        }
+
+        private static Circle DiameterContaining(PointD a, PointD b, PointD c)
+        {
+            Circle e = FromTwoPoints(a, b);
+            double dx = c.X - e.CenterX;
+            double dy = c.Y - e.CenterY;
+            return Math.Sqrt(dx * dx + dy * dy) <= e.Radius ? e : null;
         }
 
         /// <summary>

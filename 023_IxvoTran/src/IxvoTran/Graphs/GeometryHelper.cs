@@ -40,7 +40,10 @@ namespace IxvoTran.Graphs
                 return FromTwoPoints(points[0], points[1]);
 
             if (points.Count == 3)
-                return FromThreePoints(points[0], points[1], points[2]);
+                return DiameterContaining(points[0], points[1], points[2])
+                    ?? DiameterContaining(points[1], points[2], points[0])
+                    ?? DiameterContaining(points[0], points[2], points[1])
+                    ?? FromThreePoints(points[0], points[1], points[2]);
 
             // Starts from the lowest point by Y; the seed Y of Double.MaxValue lets any real point
             // replace it.
@@ -154,6 +157,14 @@ namespace IxvoTran.Graphs
             double r = Math.Sqrt(delta_x * delta_x + delta_y * delta_y);
 
             return new Circle(Cx, Cy, r);
+        }
+
+        private static Circle DiameterContaining(PointD a, PointD b, PointD c)
+        {
+            Circle e = FromTwoPoints(a, b);
+            double dx = c.X - e.x;
+            double dy = c.Y - e.y;
+            return Math.Sqrt(dx * dx + dy * dy) <= e.r ? e : null;
         }
 
         /// <summary>
