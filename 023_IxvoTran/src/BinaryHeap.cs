@@ -48,7 +48,9 @@ class BinaryHeap<T0> where T0:class
     {
         Swap( 1, count );
         SiftDown( 1, count - 1 );
-        return items[count--];
+        T0 result = items[count];
+        items.RemoveAt( count-- );
+        return result;
     }
 
     public void Update( T0 item )

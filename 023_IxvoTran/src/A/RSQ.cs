@@ -367,9 +367,9 @@ namespace A
 			_Exchg(1, _top);	// we put the max on the last index
 			_Sink(1, _top-1);	// now we reset the heap conditions without the last element
 			
-			// The list is never shortened, so the popped slot stays behind and is overwritten by
-			// the next push after Add grows the list.
-			return _pq[_top--];	// the real "counter" will not be rested and last element will not be seen anyway
+			T0 result = _pq[_top];
+			_pq.RemoveAt(_top--);
+			return result;
 		}
 
 		public void ChangeKey(T0 key)

@@ -209,7 +209,9 @@ internal class PriorityQueue<T> where T : class
     {
         Swap(1, size);
         FixDown(1, size - 1);
-        return heap[size--];
+        T result = heap[size];
+        heap.RemoveAt(size--);
+        return result;
     }
 
     /// <summary>

@@ -51,11 +51,12 @@ namespace IxvoTran.Graphs
 		public T PopMin()
 		{
 			// Moves the root to the last slot, re-heaps the first size-1 items, then returns and
-			// drops that last slot. The list keeps its length, so the popped item stays stored
-			// past size.
+			// drops that last slot.
 			Swap(1, size);
 			FixDown(1, size - 1);
-			return heap[size--];
+			T result = heap[size];
+			heap.RemoveAt(size--);
+			return result;
 		}
 
 		public void ChangePriority(T v)
