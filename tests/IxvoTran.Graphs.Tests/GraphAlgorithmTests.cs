@@ -186,5 +186,37 @@ namespace IxvoTran.Graphs.Tests
 				Assert.Equal(layers[i] * 10, drawing.VertexPoints[g.Vertices[i]].Y);
 			Assert.NotEqual(drawing.VertexPoints[g.Vertices[1]].X, drawing.VertexPoints[g.Vertices[2]].X);
 		}
+
+		// Builds the inclusion tree of g: the vertices in clustered form one cluster below the root.
+		static ClusteredGraph Clustered(Graph g, params int[] clustered)
+		{
+			TreeNode<Vertex> root = new TreeNode<Vertex>(null);
+			TreeNode<Vertex> cluster = new TreeNode<Vertex>(root);
+			root.Children.Add(cluster);
+			for (int i = 0; i < g.Vertices.Count; i++)
+			{
+				TreeNode<Vertex> parent = clustered.Contains(i) ? cluster : root;
+				parent.Children.Add(new TreeNode<Vertex>(parent, g.Vertices[i]));
+			}
+			return new ClusteredGraph(g, root);
+		}
+
+		[Fact]
+		public void ClusteredPlanarityTestTakesACluster()
+		{
+			// a square with the cluster {0, 1}
+			Assert.True(Clustered(Make(4, 0, 1, 1, 2, 2, 3, 3, 0), 0, 1).IsPlanar());
+		}
+
+		[Fact]
+		public void ClusteredGraphGivesItsEmbedding()
+		{
+			// a square with a diagonal, no cluster below the root
+			Graph g = Make(4, 0, 1, 1, 2, 2, 3, 3, 0, 0, 2);
+			TreeNode<Vertex> root = new TreeNode<Vertex>(null);
+			foreach (Vertex v in g.Vertices)
+				root.Children.Add(new TreeNode<Vertex>(root, v));
+			Assert.NotNull(new ClusteredGraph(g, root).GetPlanarEmbedding());
+		}
 	}
 }

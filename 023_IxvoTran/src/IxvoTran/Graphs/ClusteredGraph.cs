@@ -319,7 +319,8 @@ namespace IxvoTran.Graphs
 
 				foreach (Vertex v in g.Vertices)
 				{
-					UnderlyingGraph.RemoveVertex(g.vertexCopyToOrigMap[v]);
+					if (v != parentVertex)
+						UnderlyingGraph.RemoveVertex(g.vertexCopyToOrigMap[v]);
 				}
 
 				clusterNode.Parent.Children.Remove(clusterNode);
@@ -332,8 +333,7 @@ namespace IxvoTran.Graphs
 		public ClusteredEmbedding GetPlanarEmbedding()
 		{
 			ClusteredGraph prototype = new ClusteredGraph(this);
-			prototype.ComputePlanarEmbedding();
-			return null;
+			return prototype.ComputePlanarEmbedding();
 		}
 
 		private ClusteredEmbedding ComputePlanarEmbedding()
@@ -475,11 +475,11 @@ namespace IxvoTran.Graphs
 					{
 						Vertex originV = g.vertexCopyToOrigMap[v];
 
-						if (qNodeCenters.Contains(v))
+						if (qNodeCenters.Contains(originV))
 							clusterQNodeCenters[clusterNode].Add(originV);
 
-						if (vertexClusters.ContainsKey(v))
-							clusterVertexClusters[clusterNode][originV] = vertexClusters[v];
+						if (vertexClusters.ContainsKey(originV))
+							clusterVertexClusters[clusterNode][originV] = vertexClusters[originV];
 
 						UnderlyingGraph.RemoveVertex(originV);
 					}
@@ -675,7 +675,7 @@ namespace IxvoTran.Graphs
 				//add vertices that connect to current exterior
 				foreach (Vertex v in UnderlyingGraph.Vertices)
 				{
-					if (vertexClusters[v] == cluster)
+					if (vertexClusters.ContainsKey(v) && vertexClusters[v] == cluster)
 						parVertices.Add(v);
 				}
 
@@ -728,7 +728,7 @@ namespace IxvoTran.Graphs
 					{
 						Vertex oEdge = cEdge.GetOtherEnd(cVertex);
 
-						if (vertexClusters[oEdge] != cluster)
+						if (!vertexClusters.ContainsKey(oEdge) || vertexClusters[oEdge] != cluster)
 						{
 							ea = cEdge;
 							parCons = cVertex;
@@ -754,7 +754,7 @@ namespace IxvoTran.Graphs
 					Vertex nextPar = currEdge.GetOtherEnd(parCons);
 					nextCurrIndex = embedding[nextPar].IndexOf(currEdge);
 
-					if (vertexClusters[nextPar] != cluster)
+					if (!vertexClusters.ContainsKey(nextPar) || vertexClusters[nextPar] != cluster)
 					{
 						if (currEdge != ea)
 							newFace.Add(currEdge);

@@ -493,7 +493,8 @@ namespace IxvoTran.Graphs
 
                 // This is performed after every possible data transfer from gIndc to the parent graph has been done
                 foreach ( Vertex v in gIndc.Vertices )
-                    UnderlyingGraph.RemoveVertex( gIndc.vertexCopyToOrigMap[ v ] );
+                    if ( v != artifical )
+                        UnderlyingGraph.RemoveVertex( gIndc.vertexCopyToOrigMap[ v ] );
 
                 // The cluster and its original vertices are removed only after the gadget has read
                 // every mapping, because gIndc refers to the removed vertices.
@@ -512,10 +513,7 @@ namespace IxvoTran.Graphs
             // tree.
             ClusteredGraph cg = new ClusteredGraph( this );
 
-            // The computed embedding is not passed on; this method returns null in every case.
-            ClusteredEmbedding cge = cg.ComputePlanarEmbedding( );
-
-			return null;
+            return cg.ComputePlanarEmbedding( );
         }
 
         /// <summary>
@@ -707,11 +705,11 @@ namespace IxvoTran.Graphs
 
                         // The inserted cluster vertices need to present in their own parent's graph (the sublevel graph),
                         // do that they have enough edges to not become multi-edges in the underlying graph
-                        if ( insertedVertices.Contains( vertex ) )
+                        if ( insertedVertices.Contains( underlyingVertex ) )
                             insertedVerticesMap[ parentCluster ].Add( underlyingVertex );
 
-                        if ( insertedVertexClusterMap.ContainsKey( vertex ) )
-                            vertexChildClusterMap[ parentCluster ][ underlyingVertex ] = insertedVertexClusterMap[ vertex ];
+                        if ( insertedVertexClusterMap.ContainsKey( underlyingVertex ) )
+                            vertexChildClusterMap[ parentCluster ][ underlyingVertex ] = insertedVertexClusterMap[ underlyingVertex ];
 
                         // The cluster's vertices leave the underlying graph; the gadget built
                         // below takes their place.
@@ -988,9 +986,7 @@ namespace IxvoTran.Graphs
 
                 foreach ( Vertex v in UnderlyingGraph.Vertices )
                 {
-                    // Indexing throws for any vertex that has no entry, so this assumes every
-                    // vertex still in the graph was tagged as a gadget vertex.
-                    if ( insertedVertexClusterMap[ v ] == child )
+                    if ( insertedVertexClusterMap.ContainsKey( v ) && insertedVertexClusterMap[ v ] == child )
                         toRemove.Add( v );
                 }
 
@@ -1047,7 +1043,7 @@ namespace IxvoTran.Graphs
                     foreach ( Edge e in v.Edges )
                     {
                         Vertex otherEnd = e.GetOtherEnd( v );
-                        if ( insertedVertexClusterMap[ otherEnd ] != child )
+                        if ( !insertedVertexClusterMap.ContainsKey( otherEnd ) || insertedVertexClusterMap[ otherEnd ] != child )
                         {
                             startEdge = e;
                             boundaryVertex = v;
@@ -1073,7 +1069,7 @@ namespace IxvoTran.Graphs
                     Vertex otherEnd = currentEdge.GetOtherEnd( boundaryVertex );
                     nextIndex = embedding[ otherEnd ].IndexOf( currentEdge );
 
-                    if ( insertedVertexClusterMap[ otherEnd ] != child )
+                    if ( !insertedVertexClusterMap.ContainsKey( otherEnd ) || insertedVertexClusterMap[ otherEnd ] != child )
                     {
                         if ( currentEdge != startEdge )
                             boundaryEdges.Add( currentEdge );
