@@ -223,6 +223,7 @@ namespace IxvoTran.Graphs
 					partitions_A.AddRange( partitions_B );
 					return partitions_A;
 				}
+				graph.AddEdges( minimum_edge_cut );
 			}
 			return new List<Graph> { graph };
 		}
