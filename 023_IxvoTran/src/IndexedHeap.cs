@@ -15,7 +15,7 @@ class IndexedHeap
 	{
         weights = edgeWeights;
         count = 0;
-        heap = new int[capacity + 1];
+        heap = new int[capacity + 2];
         positions = new int[capacity + 1];
 		for (int i=0; i<=capacity; i++) {
 			heap[i] = 0;

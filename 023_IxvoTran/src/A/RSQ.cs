@@ -237,7 +237,7 @@ namespace A
 			_top = 0;
 
 			// +1 because our array starts from 1, not from 0
-			_pq = new int[maxN + 1];
+			_pq = new int[maxN + 2];
 			_qp = new int[maxN + 1];
 
 			for (int i = 0; i <= maxN; i++)

@@ -93,7 +93,7 @@ internal class PriorityQueue
 
         N = 0;
 
-        pq = new int[maxN + 1];
+        pq = new int[maxN + 2];
         qp = new int[maxN + 1];
 
         for (int j = 0; j <= maxN; j++)
