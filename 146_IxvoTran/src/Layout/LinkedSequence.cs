@@ -30,7 +30,8 @@ namespace Layout
 			// Requires this sequence to be non-empty, since Tail is dereferenced; nodes are shared
 			// with the other sequence, not copied.
 			Tail.Next = other.Head;
-			Tail = other.Tail;
+			if (other.Tail != null)
+				Tail = other.Tail;
 		}
 
 		internal SequenceNode<T> Head;

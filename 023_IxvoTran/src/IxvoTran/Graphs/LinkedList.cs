@@ -29,7 +29,8 @@ namespace IxvoTran.Graphs
         public void Join(LinkedList<T> list)
         {
             tail.next = list.head;
-            tail = list.tail;
+            if (list.tail != null)
+                tail = list.tail;
         }
     }
 
