@@ -330,8 +330,9 @@ namespace IxvoTran.Graphs
 			}
 
 			// Scales by twice the edge count plus twice the vertex count, e.g. max cost 3 with 4
-			// edges and 2 vertices gives 3 * 2 * 8 = 48. Large inputs can overflow int.
-			M *= 2 * (edges.Count + vertices.Count * 2);
+			// edges and 2 vertices gives 3 * 2 * 8 = 48. Large inputs are capped at int.MaxValue.
+			long scaledM = (long)M * 2 * (edges.Count + (long)vertices.Count * 2);
+			M = (int)Math.Min(scaledM, int.MaxValue);
 
 			foreach (Vertex v in vertices)
 			{

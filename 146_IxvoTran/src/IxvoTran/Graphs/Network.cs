@@ -275,8 +275,9 @@ namespace IxvoTran.Graphs
             }
 
             // The fake-edge cost is scaled by edge and vertex counts so that no real path or cycle
-            // can cost as much; e.g. max cost 3, 4 edges, 2 vertices gives 3*16=48.
-            MaxCost = MaxCost * (2 * (edges.Count + vertices.Count * 2));                
+            // can cost as much; e.g. max cost 3, 4 edges, 2 vertices gives 3*16=48. Large inputs
+            // are capped at int.MaxValue.
+            MaxCost = (int)Math.Min((long)MaxCost * 2 * (edges.Count + (long)vertices.Count * 2), int.MaxValue);                
 
 
             // Add fake edges to the graph for the source node, with Cost = MaxCost
