@@ -73,7 +73,7 @@ namespace IxvoTran.Graphs
                     Interval a = this.Intervals[i];
                     Interval b = this.Intervals[j];
 
-                    if (!ReferenceEquals(a, b) && a.Contains(b))
+                    if (!ReferenceEquals(a, b) && a.Contains(b) && (!b.Contains(a) || i < j))
                         cg.AddEdge(cg.Vertices[i], cg.Vertices[j]);
                 }
 

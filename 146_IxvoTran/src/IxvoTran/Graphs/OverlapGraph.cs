@@ -91,7 +91,7 @@ namespace IxvoTran.Graphs
                     if (a == b)
                         continue;
 
-                    if (a.Contains(b))
+                    if (a.Contains(b) && (!b.Contains(a) || k < j))
                     {
                         Edge e = root.AddEdge(root.Vertices[k], root.Vertices[j]);
                     }
