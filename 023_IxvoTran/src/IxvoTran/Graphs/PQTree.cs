@@ -815,8 +815,9 @@ namespace IxvoTran.Graphs
                 }
             }
 
-            // Reached on every path above, so nodeB is destroyed whichever branch ran.
-            nodeB.Destroy();
+            // nodeB is destroyed only once the merge above has detached it from pNode.
+            if (nodeB.Parent == null)
+                nodeB.Destroy();
 
             // pNode collapses into nodeA when nodeA is its only remaining child, the same way as
             // in P4.
@@ -2681,7 +2682,7 @@ namespace IxvoTran.Graphs
             /// <remarks>Might return null if leaf is not found.</remarks>
             public Node GetLeaf()
             {
-                if (Children == 0)
+                if (!HasChildren())
                 {
                     return this;
                 }
@@ -2691,7 +2692,7 @@ namespace IxvoTran.Graphs
 
                 if (_type == NodeType.QNode)
                 {
-                    return _endMostChildren[0];
+                    return _endMostChildren[0].GetLeaf();
                 }
 
                 return null;

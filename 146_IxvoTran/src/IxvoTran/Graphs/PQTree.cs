@@ -526,8 +526,9 @@ namespace IxvoTran.Graphs {
 						}
 					}
 					
-					// q2 is destroyed whether or not the merge took place.
-					q2.Destroy();
+					// q2 is destroyed only once the merge above has detached it from pNode.
+					if (q2.Parent == null)
+						q2.Destroy();
 					if (pNode.Children == 1) {
 						if (pNode.Parent != null) {
 							if (pNode.Parent.Destroyed)
@@ -1974,14 +1975,12 @@ namespace IxvoTran.Graphs {
 			}
 			
 			public Node GetLeaf() {
-				// A node with a zero child count is a leaf. This includes Q-nodes, which do not
-				// track children.
-				if (children == 0)
+				if (!HasChildren())
 					return this;
 				if (type == NodeType.PNode)
 					return childLink.GetLeaf();
 				if (type == NodeType.QNode)
-					return endMostChildren[0];
+					return endMostChildren[0].GetLeaf();
 				return null;
 			}
 			
