@@ -39,6 +39,7 @@ internal class LinkedChain<T>
     public void Append(LinkedChain<T> Q)
     {
         Tail.Next = Q.Head;
-        Tail = Q.Tail;
+        if (Q.Tail != null)
+            Tail = Q.Tail;
     }
 }
