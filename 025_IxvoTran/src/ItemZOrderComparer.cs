@@ -71,7 +71,7 @@ internal class ItemZOrderComparer : IComparer
 			if (tgt != null && (bool)tgt.GetValue(IxvoTran.Diagramming.Wpf.Diagram.IsVisualCopyProperty))
 				return 1;
 			if (firstItem != a)
-				return 1;
+				return secondItem == b ? 1 : 0;
 			return -1;
 		}
 		if (firstItem is IxvoTran.Diagramming.Wpf.Selection)

@@ -57,7 +57,7 @@ namespace A {
 
       DiagramItem firstItem = first as DiagramItem ?? Diagram.GetDiagramItem(first as DependencyObject),
                  secondItem = second as DiagramItem ?? Diagram.GetDiagramItem(second as DependencyObject);
-      if (firstItem == secondItem) {
+      if (firstItem == secondItem && firstItem != null) {
 
         if (first is AdornerVisual) {
           return 1;
@@ -77,7 +77,7 @@ namespace A {
         }
 
         // Neither is an adorner or a copy, so the item itself goes before its other visuals.
-        return firstItem == first ? -1 : 1;
+        return firstItem == first ? -1 : secondItem == second ? 1 : 0;
       }
 
       if (firstItem is Selection) {

@@ -90,7 +90,7 @@ namespace A
 				}
 				if (itemX != x)
 				{
-					return 1;
+					return itemY == y ? 1 : 0;
 				}
 				return -1;
 			}

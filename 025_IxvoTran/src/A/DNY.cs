@@ -96,7 +96,7 @@ namespace A
 				if(secondObject != null && (bool)secondObject.GetValue(Diagram.IsVisualCopyProperty))
 					return 1;
 
-				return object.ReferenceEquals(firstItem, first) ? -1 : 1;
+				return object.ReferenceEquals(firstItem, first) ? -1 : object.ReferenceEquals(secondItem, second) ? 1 : 0;
 			}
 
 			// Selection always sorts above every other item.

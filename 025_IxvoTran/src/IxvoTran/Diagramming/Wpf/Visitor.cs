@@ -96,7 +96,7 @@ namespace IxvoTran.Diagramming.Wpf
             DiagramItem secondItem = y as DiagramItem ?? Diagram.GetDiagramItem(y as DependencyObject);
 
             // both items belong to the same diagram item
-            if (firstItem == secondItem)
+            if (firstItem == secondItem && firstItem != null)
             {
                 // keep interaction layer always on top of its items
                 if (x is AdornerVisual)
@@ -117,7 +117,7 @@ namespace IxvoTran.Diagramming.Wpf
 
                 // keep real diagram items above their visual copies
                 if (firstItem != x)
-                    return 1;
+                    return secondItem == y ? 1 : 0;
                 else
                     return -1;
             }
