@@ -88,6 +88,10 @@ namespace A
 				{
 					return 1;
 				}
+				if (itemX == null)
+				{
+					return 0;
+				}
 				if (itemX != x)
 				{
 					return itemY == y ? 1 : 0;
