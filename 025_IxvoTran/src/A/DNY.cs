@@ -78,7 +78,7 @@ namespace A
 
 			// For visuals of the same item: adorners go above, visual copies go below, and the
 			// item itself goes below its other visuals.
-			if(object.ReferenceEquals(firstItem, secondItem))
+			if(firstItem != null && object.ReferenceEquals(firstItem, secondItem))
 			{
 				if(first is AdornerVisual)
 					return 1;
