@@ -320,9 +320,9 @@ namespace A
         {
             if (link != null)
             {
-                // A control point is placed at its bounds' top-left plus the offset, not at the
+                // A control point is placed at its bounds' centre plus the offset, the same
                 // centre that PQQ used.
-                link.ControlPoints[pointIndex] = new System.Windows.Point(bounds.Location.X + dx, bounds.Location.Y + dy);
+                link.ControlPoints[pointIndex] = new System.Windows.Point(bounds.Location.X + bounds.Width / 2 + dx, bounds.Location.Y + bounds.Height / 2 + dy);
                 link.UpdateFromPoints();
                 return;
             }
@@ -356,7 +356,7 @@ namespace A
         {
             if (link != null)
             {
-                link.ControlPoints[pointIndex] = new System.Windows.Point(bounds.Location.X + dx, bounds.Location.Y + dy);
+                link.ControlPoints[pointIndex] = new System.Windows.Point(bounds.Location.X + bounds.Width / 2 + dx, bounds.Location.Y + bounds.Height / 2 + dy);
                 link.UpdateFromPoints();
                 return;
             }

@@ -261,8 +261,8 @@ namespace A
             if (link != null)
             {
                 link.ControlPoints[endPoint] = new Point(
-                    bounds.Location.X + deltaX,
-                    bounds.Location.Y + deltaY);
+                    bounds.Location.X + bounds.Width / 2 + deltaX,
+                    bounds.Location.Y + bounds.Height / 2 + deltaY);
 
                 link.UpdateFromPoints();
                 return;
@@ -295,8 +295,8 @@ namespace A
             if (link != null)
             {
                 link.ControlPoints[endPoint] = new Point(
-                    bounds.Location.X + deltaX,
-                    bounds.Location.Y + deltaY);
+                    bounds.Location.X + bounds.Width / 2 + deltaX,
+                    bounds.Location.Y + bounds.Height / 2 + deltaY);
 
                 link.UpdateFromPoints();
                 return;

@@ -280,8 +280,8 @@ namespace IxvoTran.Diagramming
 				}
 			}
 			/// <summary>
-			/// Writes the computed bounds back to the diagram. A link point receives the top-left
-			/// of its 1x1 box, which is the original point, because the box is centred on it. A
+			/// Writes the computed bounds back to the diagram. A link point receives the centre of
+			/// its 1x1 box, which is the original point, because the box is centred on it. A
 			/// node is either resized to the bounds or moved by the offset between the new and old
 			/// top-left corners.
 			/// </summary>
@@ -291,8 +291,7 @@ namespace IxvoTran.Diagramming
 				{
 					List<Point> points = link.ControlPoints;
 					int index = pointIndex;
-					Point topLeft = Utilities.TopLeft(bounds);
-					points[index] = topLeft;
+					points[index] = Utilities.Center(bounds);
 					link.UpdateFromPoints();
 				}
 				else

@@ -185,14 +185,14 @@ namespace IxvoTran.Diagramming.Layout
 
 		/// <summary>
 		/// Writes the layout result back. A node is moved by the offset between the computed and
-		/// current top-left corners, so it keeps its size. A control point receives the top-left of
+		/// current top-left corners, so it keeps its size. A control point receives the centre of
 		/// its 1x1 box.
 		/// </summary>
 		public override void Update ()
 		{
 			if (_link != null)
 			{
-				_link.ControlPoints[_pointIndex] = Utilities.TopLeft (_bounds);
+				_link.ControlPoints[_pointIndex] = Utilities.Center(_bounds);
 				_link.UpdateFromPoints();
 			}
 			else
@@ -210,8 +210,8 @@ namespace IxvoTran.Diagramming.Layout
             {
                 Point pt = _link.ControlPoints[_pointIndex];
                 // The point becomes a 1x1 box centred on it, so its top-left sits 0.5 to the left
-                // of and above the point. This is why Update writes the top-left back rather than
-                // the centre.
+                // of and above the point. This is why Update writes the centre back rather than
+                // the top-left.
                 _bounds = new Rect(pt.X - 0.5, pt.Y - 0.5, 1, 1);
             }
             else
@@ -517,7 +517,7 @@ namespace IxvoTran.Diagramming.Layout
 		{
 			get 
 			{
-				return _node.Frozen;
+				return _node != null && _node.Frozen;
 			}
 		}
 
