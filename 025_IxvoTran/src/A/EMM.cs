@@ -31,9 +31,12 @@ namespace A
                 cascadingSettings.LevelDistance = settings.LayerDistance;
                 cascadingSettings.NodeDistance = settings.NodeDistance;
 
-                QE root = diagram.Nodes[0];
+                if (diagram.Nodes.Count > 0)
+                {
+                    QE root = diagram.Nodes[0];
 
-                cascadingLayout.IM(root, cascadingSettings);
+                    cascadingLayout.IM(root, cascadingSettings);
+                }
             }
 
             if (layout == BaseLayout.Grid)
@@ -140,8 +143,8 @@ namespace A
 
                             ArrayList newIntersectingBoundsOfScheme = (ArrayList)intersectingBoundsOfScheme.Clone();
 
-                            // When there are only self-loops, worked is set, so no bound is tested
-                            // and every bound is kept.
+                            // When there are only self-loops, their points stand in for the
+                            // missing ordinary ones, so bounds are kept where the loops end.
                             if (inlinksList.Count == 0)
                             {
                                 inlinksList = pointsOfInlinksList;
@@ -150,10 +153,10 @@ namespace A
 
                             foreach (Rect schemeRect in intersectingBoundsOfScheme)
                             {
+                                existsIntersection = false;
+
                                 foreach (Point inlinkPoint in inlinksList)
                                 {
-                                    existsIntersection = false;
-
                                     if (!worked)
                                     {
                                         if (FD.J(schemeRect, inlinkPoint))
@@ -170,6 +173,11 @@ namespace A
                                                 break;
                                             }
                                         }
+                                    }
+                                    else if (FD.J(schemeRect, inlinkPoint))
+                                    {
+                                        existsIntersection = true;
+                                        break;
                                     }
                                 }
                                 if (!existsIntersection && !hadntLinksWithValues)
@@ -758,7 +766,8 @@ namespace A
                                                 {
                                                     numberOfCrossings++;
                                                     localList.Remove(currentInfo);
-                                                    i = 0;
+                                                    i = -1;
+                                                    j = localList.Count;
                                                     break;
                                                 }
                                             }
@@ -818,8 +827,9 @@ namespace A
                                                 if (link.QYM(r))
                                                 {
                                                     localList.Remove(currentInfo);
-                                                    i = 0;
+                                                    i = -1;
                                                     numberOfCrossings++;
+                                                    j = localList.Count;
                                                     break;
                                                 }
                                             }
@@ -862,6 +872,7 @@ namespace A
                                 PE link = currentInfo.J;
 
                                 distance = currentInfo.YM(infoRect, HCM.K(4374));
+                                split = false;
 
                                 for (int j = 0; j < localList.Count; j++)
                                 {
@@ -870,8 +881,6 @@ namespace A
 
                                     if (j != i && link2 != link)
                                     {
-                                        split = false;
-
                                         for (int k = 0; k < link2.Points.Count - 1; k++)
                                         {
                                             Point p0 = link2.Points[k];
@@ -912,7 +921,7 @@ namespace A
                                 if (split)
                                 {
                                     localList.Remove(currentInfo);
-                                    i = 0;
+                                    i = -1;
                                 }
                                 i++;
                             }
@@ -950,6 +959,7 @@ namespace A
                                 PE link = currentInfo.J;
 
                                 distance = currentInfo.YM(infoRect, HCM.K(11193));
+                                split = false;
 
                                 for (int j = 0; j < localList.Count; j++)
                                 {
@@ -958,8 +968,6 @@ namespace A
 
                                     if (j != i && link2 != link)
                                     {
-                                        split = false;
-
                                         for (int k = 0; k < link2.Points.Count - 1; k++)
                                         {
                                             Point p0 = link2.Points[k];
@@ -989,7 +997,7 @@ namespace A
                                 if (split)
                                 {
                                     localList.Remove(currentInfo);
-                                    i = 0;
+                                    i = -1;
                                 }
                                 i++;
                             }

@@ -175,9 +175,9 @@ namespace A
 							}
 							foreach (Rect space in spaces)
 							{
+								used = false;
 								foreach (Point exitPoint in exitPoints)
 								{
-									used = false;
 									if (!onlySelfLoops && !PC.O(space, exitPoint))
 									{
 										foreach (Point loopPoint in selfLoopPoints)

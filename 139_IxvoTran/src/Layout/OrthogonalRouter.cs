@@ -46,7 +46,7 @@ namespace IxvoTran.Layout
 			bool fixStartpts )
 		{
 			/**	Base Layout	**/
-			if ( baseLayout == BaseLayout.Cascading )
+			if ( baseLayout == BaseLayout.Cascading && fGraph.Nodes.Count > 0 )
 			{
 				BorderTreeLayout layout = new BorderTreeLayout();
 				TreeLayoutInfo info = new TreeLayoutInfo();
@@ -199,9 +199,8 @@ namespace IxvoTran.Layout
 							// iterating.
 							List<object> temp = IxvoTran.Diagramming.Utilities.Clone( rects );
 
-							// A node with only self-loops tests against the loop points. With
-							// nectSideFlag set, neither branch below sets addFlag, so every
-							// rectangle is removed and the key is deleted.
+							// A node with only self-loops tests against the loop points: a
+							// rectangle that holds one of them is kept.
 							if ( segmentsPointsOut.Count == 0 )
 							{
 								segmentsPointsOut = segmentsPointsIn;
@@ -209,14 +208,13 @@ namespace IxvoTran.Layout
 							}
 							foreach ( Rect rect in rects )
 							{
+								// Reset for each rectangle. A rectangle that contains the current
+								// point ends the scan at once and is kept.
+								addFlag = false;
 								foreach ( object poin in segmentsPointsOut )
 								{
 
 									Point p = (Point)poin;
-
-									// Reset for each point. A rectangle that contains the current
-									// point ends the scan at once and is kept.
-									addFlag = false;
 
 									// normal link
 									if ( !nectSideFlag && !RectangleOperations.ContainsPointF( rect , p ) )
@@ -230,7 +228,7 @@ namespace IxvoTran.Layout
 											}
 										}
 									}
-									else if ( !nectSideFlag && RectangleOperations.ContainsPointF( rect , p ) )
+									else if ( RectangleOperations.ContainsPointF( rect , p ) )
 									{
 										if ( RectangleOperations.ContainsPointF( rect , p ) )
 										{
@@ -806,7 +804,8 @@ namespace IxvoTran.Layout
 													
 													
 													links.Remove( l );
-													x = 0;
+													x = -1;
+													y = links.Count;
 													break;
 												}
 											}
@@ -865,7 +864,8 @@ namespace IxvoTran.Layout
 											if ( link.Intersects( s ) )
 											{
 												links.Remove( l );
-												x = 0;
+												x = -1;
+												y = links.Count;
 												crossed = crossed + 1;
 												break;
 											}
@@ -913,6 +913,7 @@ namespace IxvoTran.Layout
 							// This is the current offset of link l inside the rectangle. Swapping
 							// two offsets keeps the set of used tracks unchanged.
 							x1 = l.GetDisplacement( rect , "X" );
+							end = false;
 
 
 							for ( int j = 0; j < links.Count; j++ )
@@ -923,7 +924,6 @@ namespace IxvoTran.Layout
 								if ( j != i )
 									if ( link2 != link )
 									{
-										end = false;
 										for ( int i2 = 0; i2 < link2.Points.Count - 1; i2++ )
 										{
 											Point p = link2.Points[ i2 ];
@@ -967,11 +967,11 @@ namespace IxvoTran.Layout
 							}
 
 							// A link that was swapped leaves the bucket, and the scan restarts
-							// near the front.
+							// at the front.
 							if(end)
 							{
 								links.Remove( l );
-								i = 0;
+								i = -1;
 							}
 
 						}
@@ -1005,6 +1005,7 @@ namespace IxvoTran.Layout
 							LinkInfo l = links[ x ] as LinkInfo;
 							ILink link = l._link;
 							x1 = l.GetDisplacement( rect , "Y" );
+							end = false;
 
 							for ( int i = 0; i < links.Count; i++ )
 							{
@@ -1015,7 +1016,6 @@ namespace IxvoTran.Layout
 									if ( link2 != link )
 									{
 
-										end = false;
 										for ( int i2 = 0; i2 < link2.Points.Count - 1; i2++ )
 										{
 											Point p = link2.Points[ i2 ];
@@ -1057,7 +1057,7 @@ namespace IxvoTran.Layout
 							{
 								
 								links.Remove( l );
-								x = 0;
+								x = -1;
 							}
 
 						}

@@ -46,7 +46,7 @@ namespace IxvoTran.Layout
 		{
 			// The base layouts are exclusive; BaseLayout values other than these three leave the
 			// nodes where they are.
-			if (baseLayout == BaseLayout.Cascading)
+			if (baseLayout == BaseLayout.Cascading && fGraph.Nodes.Count > 0)
 			{
 				BorderTreeLayout cl = new BorderTreeLayout();
 
@@ -55,8 +55,7 @@ namespace IxvoTran.Layout
 
 				cinfo.NodeDistance = routerInfo.NodeDistance;
 				
-				// The tree layout roots at the first node, so the graph must have at least one
-				// node.
+				// The tree layout roots at the first node, so it runs only when there is one.
 				INode node = fGraph.Nodes[0];
 				
 				cl.Arrange(node, cinfo);
@@ -185,8 +184,7 @@ namespace IxvoTran.Layout
 							ArrayList fewFreeSpaces = (ArrayList)(freeSpaces.Clone());
 						
 							// When a node has only self-loops, their stub points become the test
-							// set; flagFirst then stops any space from counting as containing a
-							// point.
+							// set, and a space counts where one of them lies.
 							if ( pointsLine.Count == 0 )
 							{
 								pointsLine = pointsLineReflx;
@@ -197,9 +195,9 @@ namespace IxvoTran.Layout
 							//if the nodeFreeSpaces doesn't contains the outside node segment points remove them
 							foreach( Rect ef in freeSpaces )
 							{
+								containsPoint = false;
 								foreach (Point p in pointsLine )
 								{
-									containsPoint = false;
 									if ( !flagFirst && !RectangleOperations.ContainsPointF(ef,p) )
 									{										
 										foreach (Point pr in pointsLineReflx )
@@ -213,7 +211,7 @@ namespace IxvoTran.Layout
 									
 									}
 
-									if ( !flagFirst && RectangleOperations.ContainsPointF(ef,p) )
+									if ( RectangleOperations.ContainsPointF(ef,p) )
 									{
 										containsPoint = true;
 										break;
@@ -837,10 +835,10 @@ namespace IxvoTran.Layout
 													// not touched because the list was copied.
 													LinksInfo.Remove(LInfoj);
 													
-													// Resetting j to 0 and then incrementing resumes at
-													// index 1, so the entry now at index 0 is not
-													// revisited.
-													j = 0;
+													// Resetting j to -1 resumes at index 0, and the
+													// partner loop ends with this link.
+													j = -1;
+													o = LinksInfo.Count;
 													break;
 												}
 											}
@@ -905,7 +903,8 @@ namespace IxvoTran.Layout
 												if(link.Intersects(comparedRect))
 												{
 													LinksInfo.Remove(LInfoj);
-													j = 0;
+													j = -1;
+													o = LinksInfo.Count;
 													crossed++;
 													break;
 												}
@@ -946,6 +945,7 @@ namespace IxvoTran.Layout
 								ILink link = LInfoj._link;
 								
 								crdsOldX = LInfoj.GetDisplacement(rect,"X");
+								flag = false;
 								
 								//for the link stored in j position
 								//get all other links and combare them with LInfoj
@@ -958,7 +958,6 @@ namespace IxvoTran.Layout
 
 									if (l != j && comparedLink != link )
 									{
-										flag = false;
 										for (int z = 0; z < comparedLink.Points.Count-1; z++)
 										{
 											Point pt1 = comparedLink.Points[z];
@@ -999,7 +998,7 @@ namespace IxvoTran.Layout
 									// A link that was swapped is taken out of further comparisons
 									// in this corridor so it is not moved again in the same pass.
 									LinksInfo.Remove(LInfoj);
-									j = 0;
+									j = -1;
 								}
 							}
 						}
@@ -1032,6 +1031,7 @@ namespace IxvoTran.Layout
 								ILink link = LInfoj._link;
 								
 								crdsOldY = LInfoj.GetDisplacement(rect,"Y");
+								flag = false;
 								
 								//for the link stored in y position
 								//get all other links and combare them with LInfoj
@@ -1043,7 +1043,6 @@ namespace IxvoTran.Layout
 
 									if (y != j && comparedLink != link)
 									{	
-										flag = false;
 										for (int k = 0; k < comparedLink.Points.Count-1; k++)
 										{
 											Point pt1 = comparedLink.Points[k];
@@ -1075,7 +1074,7 @@ namespace IxvoTran.Layout
 								if ( flag == true )
 								{
 									LinksInfo.Remove(LInfoj);
-									j = 0;
+									j = -1;
 								}
 								
 							}

@@ -28,7 +28,7 @@ namespace IxvoTran.Layout
         public bool RouteLinks(IGraph a, OrthogonalRouterInfo b, BaseLayout layout, LayoutProgress progressHandler, bool have)
         {
             //layout
-            if (layout == BaseLayout.Cascading)
+            if (layout == BaseLayout.Cascading && a.Nodes.Count > 0)
             {
                 //will work only with one node
                 BorderTreeLayout l = new BorderTreeLayout();
@@ -122,8 +122,7 @@ namespace IxvoTran.Layout
                             bool fDist = false;
                             List<object> stblockinf = Utilities.CopyList(rlist);
                             // With only self-loops at the node, the self-loop points themselves
-                            // become the test set and fDist turns off the per-rectangle check, so
-                            // every reserved rectangle is dropped below.
+                            // become the test set, and a rectangle holding one of them is kept.
                             if (poutgoingavailable.Count == 0)
                             {
                                 poutgoingavailable = potherdir;
@@ -134,9 +133,9 @@ namespace IxvoTran.Layout
                             // is being tested; unmatched rectangles are removed from the copy.
                             foreach (Rect r in rlist)
                             {
+                                flag = false;
                                 foreach (Point p in poutgoingavailable)
                                 {
-                                    flag = false;
                                     if (!fDist && !RectangleOperations.PointInRect(r, p))
                                     {
                                         foreach (Point point in potherdir)
@@ -150,7 +149,7 @@ namespace IxvoTran.Layout
                                     }
                                     else
                                     {
-                                        if (!fDist && RectangleOperations.PointInRect(r, p))
+                                        if (RectangleOperations.PointInRect(r, p))
                                         {
                                             flag = true;
                                             break;
@@ -682,7 +681,8 @@ namespace IxvoTran.Layout
                                             returnvalue = returnvalue + 1;
                                             info.Remove(oh1);
                                             //reset cycle
-                                            i1 = 0;
+                                            i1 = -1;
+                                            i2 = info.Count;
                                             break;
                                         }
                                     }
@@ -747,7 +747,8 @@ namespace IxvoTran.Layout
                                         {
                                             info.Remove(oh1);
                                             //reset cycle
-                                            i1 = 0;
+                                            i1 = -1;
+                                            i2 = info.Count;
                                             returnvalue = returnvalue + 1;
                                             break;
                                         }
@@ -800,15 +801,13 @@ namespace IxvoTran.Layout
                         ILink l1 = fcc.link;
                         int let = l1.Points.Count;
                         yc = fcc.GetPosition(rr, "top");
+                        yp = false;
                         for (int i1 = 0; i1 < info.Count; i1++)
                         {
                             LinkInfo t1 = info[i1] as LinkInfo;
                             ILink l2 = t1.link;
                             if (i1 != ifcout && l2 != l1)
                             {
-                                // The swap flag is reset for each other link, so only a swap with
-                                // the last checked link removes the current one.
-                                yp = false;
                                 for (int p = 0; p < l2.Points.Count - 1; p++)
                                 {
                                     Point sad = l2.Points[p];
@@ -840,7 +839,7 @@ namespace IxvoTran.Layout
                         if (yp)
                         {
                             info.Remove(fcc);
-                            ifcout = 0;
+                            ifcout = -1;
                         }
                         ifcout++;
                     }
@@ -881,6 +880,7 @@ namespace IxvoTran.Layout
                         LinkInfo fcc = info[ck] as LinkInfo;
                         ILink l1 = fcc.link;
                         yc = fcc.GetPosition(rr, "left");
+                        yp = false;
 
                         for (int i1 = 0; i1 < info.Count; i1++)
                         {
@@ -888,7 +888,6 @@ namespace IxvoTran.Layout
                             ILink l2 = t1.link;
                             if (i1 != ck && l2 != l1)
                             {
-                                yp = false;
                                 for (int p = 0; p < l2.Points.Count - 1; p++)
                                 {
                                     Point sad = l2.Points[p];
@@ -918,7 +917,7 @@ namespace IxvoTran.Layout
                         if (yp)
                         {
                             info.Remove(fcc);
-                            ck = 0;
+                            ck = -1;
                         }
                         ck++;
                     }
