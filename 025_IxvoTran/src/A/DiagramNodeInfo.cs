@@ -716,8 +716,8 @@ namespace A
         {
             get
             {
-                // Reads node directly, so it throws on a control-point entry where node is null.
-                return node.Frozen;
+                // A control-point entry has no node and is never frozen.
+                return node != null && node.Frozen;
             }
         }
 

@@ -672,8 +672,8 @@ namespace A
 
         public override bool IsFrozen
         {
-            // Reads node directly, which assumes a node vertex.
-            get { return node.Frozen; }
+            // Link vertices have no node and are never frozen.
+            get { return node != null && node.Frozen; }
         }
 
         /// <summary>

@@ -689,8 +689,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         {
             get
             {
-                // No null check: calling this on a virtual link node throws.
-                return node.Frozen;
+                // A virtual link node has no node and is never frozen.
+                return node != null && node.Frozen;
             }
         }
 

@@ -628,7 +628,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		{
 			get
 			{
-				return _node.Frozen;
+				return _node != null && _node.Frozen;
 			}
 		}
 
