@@ -12,9 +12,9 @@ namespace A
     {
         internal static bool IsGroup(this QCQ item)
         {
-            // Returns the stored value of the "RotatedBounds" key as the group flag, and false
-            // when the key is missing.
-            if (item.RuntimeData.Contains("RotatedBounds"))
+            // Returns the stored value of the "RotatedBounds" key as the group flag when it is a
+            // boolean, and false when the key is missing or holds another type.
+            if (item.RuntimeData.Contains("RotatedBounds") && item.RuntimeData["RotatedBounds"] is bool)
                 return (bool)(item.RuntimeData["RotatedBounds"]);
             else
                 return false;
