@@ -13,22 +13,22 @@ internal abstract class MultiPointerController : PointerController
 
 	internal override void OnPointerDown(List<PointerInfo> infos) 
 	{
-		if (infos.Count > 0) OnTwoPointerDown(infos[0], infos[1]);
+		if (infos.Count > 1) OnTwoPointerDown(infos[0], infos[1]);
 	}
 
 	internal override void OnPointerMove(List<PointerInfo> infos) 
 	{
-		if (infos.Count > 0) OnTwoPointerMove(infos[0], infos[1]);
+		if (infos.Count > 1) OnTwoPointerMove(infos[0], infos[1]);
 	}
 
 	internal override void OnPointerUp(List<PointerInfo> infos) 
 	{
-		if (infos.Count > 0) OnTwoPointerUp(infos[0], infos[1]);
+		if (infos.Count > 1) OnTwoPointerUp(infos[0], infos[1]);
 	}
 
 	internal override void OnCancel(List<PointerInfo> infos) 
 	{
-		if (infos.Count > 0) OnCancel(infos[0], infos[1]);
+		if (infos.Count > 1) OnCancel(infos[0], infos[1]);
 	}
 
 	/// <summary>

@@ -18,9 +18,8 @@ namespace A
 
 		internal override void MJ(List<PointerInfo> pointers)
 		{
-			// The check only rules out an empty list; a list with a single pointer still reaches
-			// pointers[1] and throws.
-			if (pointers.Count > 0)
+			// The check makes sure both pointers are present before forwarding to the pair overload.
+			if (pointers.Count > 1)
 			{
 				OnPointerPairDown(pointers[0], pointers[1]);
 			}
@@ -28,7 +27,7 @@ namespace A
 
 		internal override void TJ(List<PointerInfo> pointers)
 		{
-			if (pointers.Count > 0)
+			if (pointers.Count > 1)
 			{
 				OnPointerPairMove(pointers[0], pointers[1]);
 			}
@@ -36,7 +35,7 @@ namespace A
 
 		internal override void FJ(List<PointerInfo> pointers)
 		{
-			if (pointers.Count > 0)
+			if (pointers.Count > 1)
 			{
 				OnPointerPairUp(pointers[0], pointers[1]);
 			}
@@ -44,7 +43,7 @@ namespace A
 
 		internal override void PJ(List<PointerInfo> pointers)
 		{
-			if (pointers.Count > 0)
+			if (pointers.Count > 1)
 			{
 				OnPointerPairCancel(pointers[0], pointers[1]);
 			}
