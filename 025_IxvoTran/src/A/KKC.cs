@@ -611,7 +611,7 @@ namespace A
 
         public override bool IsFrozen
         {
-            get { return node.Frozen; }
+            get { return node != null && node.Frozen; }
         }
         /// <summary>
         /// For a node adapter the node's flag decides; the link flag counts only for an end-point
