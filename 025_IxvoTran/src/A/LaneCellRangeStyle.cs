@@ -18,7 +18,7 @@ namespace A
         private bool valid;
         /// <summary>
         /// Subscribes to the grid's Invalidated event, so the grid holds a reference to this object
-        /// for as long as the grid lives.
+        /// until the grid is next invalidated.
         /// </summary>
         public LaneCellRangeStyle(Grid grid, int columnStart, int columnEnd, int rowStart, int rowEnd)
         {
@@ -38,6 +38,7 @@ namespace A
         private void OnGridInvalidated(object sender, EventArgs e)
         {
             valid = false;
+            grid.Invalidated -= new EventHandler(OnGridInvalidated);
         }
 
         public override Brush BackgroundBrush

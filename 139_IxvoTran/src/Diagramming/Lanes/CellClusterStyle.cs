@@ -20,7 +20,7 @@ namespace IxvoTran.Diagramming.Lanes
 		{
 			this.grid = grid;
 			// Subscribes to the grid so that any structural change makes this cluster unusable.
-			// The handler is never removed, so the grid keeps a reference to the cluster.
+			// The handler is removed at the first invalidation.
 			this.grid.Invalidated += OnGridInvalidated;
 			this.columnStart = columnStart;
 			this.columnEnd = columnEnd;
@@ -38,6 +38,7 @@ namespace IxvoTran.Diagramming.Lanes
 			// Once cleared, valid is never set again. Every property access then throws, because
 			// the stored indices may no longer point to the same cells.
 			valid = false;
+			grid.Invalidated -= OnGridInvalidated;
 		}
 
 		#endregion

@@ -157,8 +157,7 @@ namespace IxvoTran.Diagramming.Silverlight.Lanes
     {
         /// <summary>
         /// Applies one style to the inclusive rectangle columnStart..columnEnd by rowStart..rowEnd.
-        /// It subscribes to grid.Invalidated and never unsubscribes, so the grid keeps this cluster
-        /// alive.
+        /// It subscribes to grid.Invalidated until the grid is next invalidated.
         /// </summary>
         public CellClusterStyle(Grid grid, int columnStart, int columnEnd, int rowStart, int rowEnd)
         {
@@ -362,6 +361,7 @@ namespace IxvoTran.Diagramming.Silverlight.Lanes
             // Invalidation is one-way; nothing sets valid back to true, so the cluster stays
             // unusable and a new one must be made.
             valid = false;
+            grid.Invalidated -= OnGridInvalidated;
         }
 
         private Grid grid;
