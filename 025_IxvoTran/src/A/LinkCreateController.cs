@@ -77,11 +77,12 @@ namespace A
 
             this.VV = true;
             Point point = pointer.CurrentPoint;
-            // A release at a disallowed point cancels the link. interaction is kept, so OnCancel
-            // can cancel it again.
+            // A release at a disallowed point cancels the link. interaction is cleared, so later
+            // events do nothing.
             if (!this.interaction.IsAllowed(point))
             {
                 this.interaction.Cancel(this.Diagram);
+                this.interaction = null;
                 return;
             }
 
