@@ -93,13 +93,13 @@ namespace A
         public override void OnPointerUp(PointerInfo pointer)
         {
             base.OnPointerUp(pointer);
-            if (DL)
+            if (DL || interactionState == null)
             {
                 return;
             }
             Point point = pointer.CurrentPoint;
-            // This dereference assumes a state exists; a release after a cancelled drag reaches
-            // here with it null.
+            // A release after a cancelled drag has no state and returns above, so a state exists
+            // here.
             if (!interactionState.IsAllowed(point))
             {
                 // A release at a disallowed point undoes the whole drag instead of completing it.
