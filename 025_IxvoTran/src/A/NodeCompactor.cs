@@ -139,7 +139,7 @@ namespace A
                     }
                     node.Bounds = bounds;
                 }
-                if (alignComponents)
+                if (alignComponents && nodes.Count > 0)
                 {
                     // Components come from the overlap graph, not from diagram links. A component
                     // is a group of nodes that block each other, and the largest one, by vertex
