@@ -135,7 +135,7 @@ namespace A
         }
         node.Bounds = bounds;
       }
-      if (compact)
+      if (compact && list.Count > 0)
       {
         Graph[] connectedComponents = graph.GetConnectedComponents();
         Graph graph2 = this.GetLargestComponent(connectedComponents);
