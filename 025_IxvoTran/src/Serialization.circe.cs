@@ -228,8 +228,14 @@ internal class DiagramXmlReader
     public void LoadFromFile(string filename)
     {
         Stream fs = File.OpenRead(filename);
-        LoadFromStream(fs);
-        fs.Close();
+        try
+        {
+            LoadFromStream(fs);
+        }
+        finally
+        {
+            fs.Close();
+        }
     }
     public void ReadDocument(XmlReader reader)
     {
@@ -414,9 +420,9 @@ internal class DiagramXmlReader
             }
             else if (name == ResourceStrings.GetString(15036))
             {
-                // Replaces the dashes on the pen's current DashStyle. A dash style read later
+                // Replaces the pen's DashStyle with one of these dashes. A dash style read later
                 // replaces that whole object.
-                pen.DashStyle.Dashes = new System.Windows.Media.DoubleCollection(ReadDashPattern(reader));
+                pen.DashStyle = new System.Windows.Media.DashStyle(ReadDashPattern(reader), pen.DashStyle.Offset);
             }
             else if (name == ResourceStrings.GetString(15020))
             {
@@ -637,7 +643,7 @@ internal class DiagramXmlReader
                         // versions use the current one.
                         var value = version >= 4 && version < 11 ?
                             Converter.ToImageV4(reader.Value) : Converter.ToImage(reader.Value);
-                        pi.SetValue(obj, value, null);
+                        pi.SetValue(obj, new System.Windows.Controls.Image { Source = value }, null);
 
                         reader.Read();
                     }

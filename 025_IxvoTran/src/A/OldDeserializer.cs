@@ -150,11 +150,13 @@ namespace A {
         }
 
         public void LoadFromFile(string fileName) {
-            // The stream is closed only when loading returns normally; an exception leaves it
-            // open.
+            // The stream is closed whether loading returns normally or throws.
             Stream stream = File.OpenRead(fileName);
-            this.LoadFromStream(stream);
-            stream.Close();
+            try {
+                this.LoadFromStream(stream);
+            } finally {
+                stream.Close();
+            }
         }
 
         public void LoadFromReader(XmlReader reader) { throw new InvalidOperationException(EZQ.K(36527)); }
@@ -280,7 +282,7 @@ namespace A {
                 } else if (name == EZQ.K(38682)) {
                     double[] arr = ReadDoubleArray(reader);
                     DoubleCollection coll = new DoubleCollection(arr);
-                    result.DashStyle.Dashes = coll;
+                    result.DashStyle = new DashStyle(coll, result.DashStyle.Offset);
                 } else if (name == EZQ.K(36737)) {
                     reader.Read();
                     DashStyle dashStyle = (DashStyle)Converter.ToEnum(typeof(DashStyle), reader.Value);
@@ -441,7 +443,9 @@ namespace A {
                             // versions use the current one.
                             BitmapSource source = this.fileVersion >= 4 && this.fileVersion < 11 ?
                                 Converter.ToImageV4(reader.Value) : Converter.ToImage(reader.Value);
-                            property.SetValue(obj, source, null);
+                            System.Windows.Controls.Image image = new System.Windows.Controls.Image();
+                            image.Source = source;
+                            property.SetValue(obj, image, null);
                             reader.Read();
                         }
                     } else if (propertyType.Equals(typeof(bool))) {
