@@ -91,10 +91,10 @@ namespace A
             }
             double averageWidth = this.commonWidth / rects.Count;
             double averageHeight = this.commonHeight / rects.Count;
-            // A square grid of averaged cells. For 5 rects, ceil(sqrt 5) = 3 columns, so 3 x (avg
-            // + spacing) + spacing.
-            double gridWidth = (averageWidth + spacingX) * System.Math.Ceiling(System.Math.Sqrt(rects.Count)) + spacingX;
-            double gridHeight = (averageHeight + spacingY) * System.Math.Ceiling(System.Math.Sqrt(rects.Count)) + spacingY;
+            // A square grid of averaged cells. For 5 rects, ceil(sqrt 5) = 3 columns, so 3 x avg
+            // + spacing, the average already holding one spacing.
+            double gridWidth = averageWidth * System.Math.Ceiling(System.Math.Sqrt(rects.Count)) + spacingX;
+            double gridHeight = averageHeight * System.Math.Ceiling(System.Math.Sqrt(rects.Count)) + spacingY;
             double width = System.Math.Max(this.maxWidth, gridWidth);
             // Height is doubled to leave room below for boxes that will not fit the grid estimate.
             double height = System.Math.Max(this.maxHeight, gridHeight) * 2.0;
