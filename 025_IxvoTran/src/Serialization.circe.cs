@@ -764,7 +764,7 @@ internal class DiagramXmlReader
                     // Other writable properties of unhandled types are stepped over without being
                     // assigned.
                     reader.Read();
-                    if (pi.Name == ResourceStrings.GetString(15285))
+                    if (pi.Name == ResourceStrings.GetString(15285) || reader.NodeType == XmlNodeType.Text)
                     {
                         bool hasLines = obj is DiagramItem || obj is AnchorPoint
                             || obj is Diagram || obj is TableNode.Cell;

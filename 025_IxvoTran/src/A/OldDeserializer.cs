@@ -533,7 +533,7 @@ namespace A {
                         // stays in line with the next sibling.
                         if (!reader.IsEmptyElement) {
                             reader.Read();
-                            if (property.Name == EZQ.K(1606) && reader.NodeType != XmlNodeType.EndElement) {
+                            if ((property.Name == EZQ.K(1606) || reader.NodeType == XmlNodeType.Text) && reader.NodeType != XmlNodeType.EndElement) {
                                 reader.Read();
                             }
                         }

@@ -181,16 +181,21 @@ namespace A
 		}
 
 		/// <summary>
-		/// The file stream is closed only on success; if parsing throws, it stays open until it is
-		/// collected.
+		/// The file stream is closed whether parsing succeeds or throws.
 		/// </summary>
 		public void J(string path)
 		{
 			Stream stream;
 
 			stream = File.OpenRead(path);
-			J(stream);
-			stream.Close();
+			try
+			{
+				J(stream);
+			}
+			finally
+			{
+				stream.Close();
+			}
 		}
 
 		public void J(XmlReader reader)
@@ -368,7 +373,7 @@ namespace A
 					// holds the count attribute.
 					reader.Read();
 					bool elementRead = reader.Read();
-					pen.DashStyle.Dashes = new System.Windows.Media.DoubleCollection(ReadDoubles(reader));
+					pen.DashStyle = new System.Windows.Media.DashStyle(ReadDoubles(reader), pen.DashStyle.Offset);
 				}
 				else if(name == KNY.I(39547))
 				{
@@ -614,7 +619,9 @@ namespace A
 						IxvoTran.Diagramming.Wpf.Converter.ToImageV4(reader.Value) :
 						IxvoTran.Diagramming.Wpf.Converter.ToImage(reader.Value);
 
-					property.SetValue(target, image, null);
+					System.Windows.Controls.Image imageControl = new System.Windows.Controls.Image();
+					imageControl.Source = image;
+					property.SetValue(target, imageControl, null);
 
 					bool endRead = reader.Read();
 					continue;
@@ -752,9 +759,9 @@ namespace A
 					continue;
 
 				bool contentRead = reader.Read();
-				// For this one property, content is consumed to the end tag; other unmatched types
-				// only advance one node.
-				if(property.Name == KNY.I(551) && reader.NodeType != XmlNodeType.EndElement)
+				// For this one property, or when the content is text, content is consumed to the
+				// end tag; otherwise only one node is advanced.
+				if((property.Name == KNY.I(551) || reader.NodeType == XmlNodeType.Text) && reader.NodeType != XmlNodeType.EndElement)
 				{
 					bool closeRead = reader.Read();
 					continue;

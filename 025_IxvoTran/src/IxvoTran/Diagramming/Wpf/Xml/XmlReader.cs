@@ -630,7 +630,7 @@ namespace IxvoTran.Diagramming.Wpf.Xml
 					else if (!reader.IsEmptyElement)
 					{
 						reader.Read();
-						if (info.Name == "Tag")
+						if (info.Name == "Tag" || reader.NodeType == XmlNodeType.Text)
 						{
 							bool isDiagramItem = component is DiagramItem ||
 								component is AnchorPoint ||
