@@ -193,7 +193,8 @@ namespace A
 			Brush brush = new SolidColorBrush(Color.FromArgb(0x2d, 255, 0, 0));
 
 			foreach (var cell in GetCells())
-				cell.NQ(renderer, pen, brush);
+				if (cell.Obstacle)
+					cell.NQ(renderer, pen, brush);
 		}
 
 
