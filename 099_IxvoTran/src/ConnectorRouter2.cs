@@ -1110,9 +1110,10 @@ internal class ConnectorRouter2
             }
         }
 
-        // for when the distance is zero because the points are the same
+        // for when the distance is zero because the points are the same (the first box has
+        // no previous border, so the next border's length is used)
         if (min == 0)
-            min = Math.Min(distF(ps[0], ps[1]), distF(cs[0], cs[1]));
+            min = previous == null ? distF(cs[0], cs[1]) : Math.Min(distF(ps[0], ps[1]), distF(cs[0], cs[1]));
 
         // calculate the distance between the borders similar to the coarse distance
         delta = distF(nextPoint(ps), nextPoint(cs));

@@ -141,10 +141,12 @@ namespace A
 						bendPenalty = dist;
 				}
 			}
-			// When the borders touch, the shorter border length is used instead, so the step cost
-			// is never zero.
+			// When the borders touch, the shorter border length is used instead (the next border's
+			// length when leaving the start point), so the step cost is never zero.
 			if (bendPenalty == 0)
-				bendPenalty = Math.Min(Distance(from[0], from[1]), Distance(to[0], to[1]));
+				bendPenalty = previous == null ?
+					Distance(to[0], to[1]) :
+					Math.Min(Distance(from[0], from[1]), Distance(to[0], to[1]));
 
 			double centerDistance = Distance(Center(from), Center(to));
 
