@@ -180,8 +180,8 @@ internal static class NodeArranger
 
             Size infoSize = new Size(info.jxh.Width, info.jxh.Height);
             // Unplaced nodes form one column right of the placed group, each below the previous
-            // one. If nothing was placed, placedBounds is Empty and Right is negative infinity.
-            Point infoLocation = new(placedBounds.Right + size.Width / 2, nextY + size.Height / 2);
+            // one. If nothing was placed, placedBounds is Empty and the column starts at 0.
+            Point infoLocation = new((placedBounds.IsEmpty ? 0.0 : placedBounds.Right) + size.Width / 2, nextY + size.Height / 2);
 
             info.jxh = new Rect(infoLocation, infoSize);
 

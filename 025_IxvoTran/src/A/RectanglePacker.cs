@@ -150,7 +150,7 @@ namespace A
                 int index = (int)unplacedIndices[k];
                 PackItem unplaced = (PackItem)sortedItems[index];
                 Size unplacedSize = new Size(unplaced.Bounds.Width, unplaced.Bounds.Height);
-                Point unplacedLocation = new Point(placedBounds.Right + spacing.Width / 2.0, nextY + spacing.Height / 2.0);
+                Point unplacedLocation = new Point((placedBounds.IsEmpty ? 0.0 : placedBounds.Right) + spacing.Width / 2.0, nextY + spacing.Height / 2.0);
                 unplaced.Bounds = new Rect(unplacedLocation, unplacedSize);
                 result.Add(unplaced);
                 nextY += unplaced.Bounds.Height;
