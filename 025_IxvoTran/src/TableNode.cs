@@ -9,8 +9,8 @@ using IxvoTran.Diagramming.Wpf;
 using IxvoTran.Diagramming.Wpf.Layout;
 
 /// <summary>
-/// Hosts each table cell as a visual child, swapping in the cell's loaded template content when one
-/// exists.
+/// Hosts the loaded template content of the visible cells as visual children; a cell without
+/// content adds no visual.
 /// </summary>
 class TableNodePanel : FrameworkElement
 {
@@ -45,20 +45,15 @@ class TableNodePanel : FrameworkElement
 
 	protected override int VisualChildrenCount
 	{
-		get { return cells.Count; }
+		get { return realized.Count; }
 	}
 
 	/// <summary>
-	/// Children are indexed through cells, so a realized template replaces its cell as the visual
-	/// at that index.
+	/// Only the realized templates are children; a cell without one contributes no visual.
 	/// </summary>
 	protected override Visual GetVisualChild(int index)
 	{
-		var cell = cells[index];
-		if (realized.ContainsKey(cell))
-			return realized[cell];
-
-		return cell;
+		return realized.Values.ElementAt(index);
 	}
 
 	protected override Size MeasureOverride(Size constraint)

@@ -43,14 +43,14 @@ namespace A
 
         protected override int VisualChildrenCount
         {
-            get { return cells.Count; }
+            get { return uiContentBycell.Count; }
         }
 
         protected override Visual GetVisualChild(int index)
         {
-            TableNode.Cell cell = cells[index];
-            // Returns the loaded template element when there is one; otherwise it returns the cell
-            // itself. That cell is not added as a visual child in this class.
+            TableNode.Cell cell = uiContentBycell.Keys.ElementAt(index);
+            // Only loaded template elements are visual children, so the index is taken over the
+            // cells that have one, and that element is returned.
             if (uiContentBycell.ContainsKey(cell))
             {
                 return uiContentBycell[cell];
