@@ -66,6 +66,9 @@ namespace A
             // entries pointing at it. Calling JCQ twice adds every link a second time.
             foreach(TB l in graph.Links)
             {
+                if (ignoreSelfLoops && l.Origin == this && l.Destination == this)
+                    continue;
+
 				if(l.Origin == this)
                     outLinks.Add(l);
 
