@@ -202,6 +202,11 @@ namespace A
             // The arc parameter is a distance, so it is converted like a coordinate; it is the
             // bulge between the chord and the arc, and its sign picks the side.
             double a2 = GraphicsUnit.Inch.Convert(a, diagram.MeasureUnit);
+            if(a2 == 0)
+            {
+                LineTo(x, y);
+                return;
+            }
             WpfPoint start = new WpfPoint(currentX, currentY);
             WpfPoint end = new WpfPoint(x2, y2);
             double dx = currentX - x2, dy = currentY - y2;
@@ -296,6 +301,8 @@ namespace A
 
             figure.Segments.Add(
                 new PolyLineSegment(points, true));
+            currentX = pt.X;
+            currentY = pt.Y;
         }
 
         private System.Windows.Rect ToRect(IxvoTran.Vsx.Rect rect)
