@@ -253,8 +253,8 @@ namespace A {
         /// </summary>
         public override void SIX(bool resize, double dx, double dy) {
             if (this.diagramLink != null) {
-                // The point is taken from the bounds' top-left corner, not its centre.
-                this.diagramLink.ControlPoints[this.controlPointIndex] = new Point(this.bounds.Location.X + dx, this.bounds.Location.Y + dy);
+                // The point is taken from the bounds' centre, matching how MIX captures it.
+                this.diagramLink.ControlPoints[this.controlPointIndex] = new Point(this.Center.X + dx, this.Center.Y + dy);
                 this.diagramLink.UpdateFromPoints();
             } else {
                 if (resize) {
@@ -277,7 +277,7 @@ namespace A {
         /// </summary>
         public override void SIX(bool resize, double dx, double dy, common::IxvoTran.Animations.AnimationOptions animationOptions, List<common::IxvoTran.Animations.Animation> animations) {
             if (this.diagramLink != null) {
-                this.diagramLink.ControlPoints[this.controlPointIndex] = new Point(this.bounds.Location.X + dx, this.bounds.Location.Y + dy);
+                this.diagramLink.ControlPoints[this.controlPointIndex] = new Point(this.Center.X + dx, this.Center.Y + dy);
                 this.diagramLink.UpdateFromPoints();
             } else if (resize) {
                 // The sizes are copied into locals so the callback below interpolates between the
@@ -576,7 +576,7 @@ namespace A {
 
         public override bool IsFrozen {
             get {
-                return this.diagramNode.Frozen;
+                return (this.diagramNode != null) && this.diagramNode.Frozen;
             }
         }
 
