@@ -624,7 +624,7 @@ namespace A
             {
                 Rect originBounds = link.Origin.Bounds;
                 Rect united;
-                if (!bounds.IsEmpty)
+                if (bounds != default(Rect))
                 {
                     united = Rect.Union(originBounds, bounds);
                 }
@@ -652,7 +652,7 @@ namespace A
             {
                 Rect originBounds = link.Origin.Bounds;
                 Rect united;
-                if (!bounds.IsEmpty)
+                if (bounds != default(Rect))
                 {
                     united = Rect.Union(originBounds, bounds);
                 }
