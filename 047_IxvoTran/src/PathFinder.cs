@@ -903,7 +903,7 @@ internal class PathFinder
                             loop.Add(child);
                             loop.Add(parent);
 
-                            ITreeMapNode temp = nodeList[parent];
+                            ITreeMapNode temp = csh.ContainsKey(parent) ? parent : nodeList[parent];
                             while (csh.ContainsKey(temp) == false)
                             {
                                 loop.Add(temp);

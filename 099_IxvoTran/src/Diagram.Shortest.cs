@@ -828,7 +828,7 @@ internal class GraphCycles
                             cycle.Add(current);
                             // The cycle is closed by following tree parents from current until
                             // reaching an ancestor that neighbor already lists as linked.
-                            var ancestor = parents[current];
+                            var ancestor = neighborUsed.ContainsKey(current) ? current : parents[current];
                             while (!neighborUsed.ContainsKey(ancestor))
                             {
                                 cycle.Add(ancestor);

@@ -449,7 +449,7 @@ namespace A
 						foreach (YA l in nodeFrom.OutLinks)
 						{
 							JC nodeTo2 = l.RW(nodeFrom);
-							if (nodeTo2 == nodeTo)
+							if (nodeTo2 == nodeTo && l.Mark != uDS)
 							{
 								link = l;
 								break;
@@ -459,6 +459,7 @@ namespace A
 						uDS.Links.Add(link);
 						uDS.Items.Add(nodeFrom);
 						uDS.Items.Add(link);
+						link.Mark = uDS;
 					}
 
 					cycles.Add(uDS);
@@ -806,7 +807,7 @@ namespace A
 								current.Add(nodeTo);
 								current.Add(nodeFrom);
 
-								JC item2 = parents[nodeFrom];
+								JC item2 = QTag.ContainsKey(nodeFrom) ? nodeFrom : parents[nodeFrom];
 
 								while (!QTag.ContainsKey(item2))
 								{

@@ -746,7 +746,7 @@ namespace IxvoTran.Layout
                                 cs.Add(w);
                                 cs.Add(v);
 
-                                INode p = pred[v];
+                                INode p = Tw.ContainsKey(v) ? v : pred[v];
                                 // Walk up the spanning tree from v until reaching an ancestor that
                                 // is already recorded in w's set; the nodes passed form the
                                 // fundamental cycle closed by the link v-w.
