@@ -378,10 +378,9 @@ namespace A
 
             if (!SmallOut)
             {
-                // For destination ends the walk goes backward and stops above index 1, so
-                // points[0] and points[1] are never tested. points[0] is the fallback when nothing
-                // matches.
-                for (int i = points.Count - 1; i > 1; i--)
+                // For destination ends the walk goes backward down to the segment from points[1]
+                // to points[0]. points[0] is the fallback when nothing matches.
+                for (int i = points.Count - 1; i > 0; i--)
                 {
                     Point p0 = points[i];
                     Point p2 = points[i - 1];

@@ -190,7 +190,7 @@ namespace A
 										}
 										continue;
 									}
-									if (!onlySelfLoops && PC.O(space, exitPoint))
+									if (PC.O(space, exitPoint))
 									{
 										used = true;
 										break;
@@ -370,9 +370,9 @@ namespace A
 			}
 			if (!fromOrigin)
 			{
-				// The loop stops at i>1, so the second point is never checked as the base of a
-				// probe. If nothing qualifies, points[0] is returned even for the destination end.
-				for (int i = points.Count - 1; i > 1; i--)
+				// The loop walks back to the second point as the base of a probe. If nothing
+				// qualifies, points[0] is returned even for the destination end.
+				for (int i = points.Count - 1; i > 0; i--)
 				{
 					Point point = points[i];
 					Point next = points[i - 1];

@@ -478,9 +478,9 @@ namespace IxvoTran.Layout
 
 			if ( !originFlag )
 			{
-				// The walk stops at i = 2, so the segment from points[1] to points[0] is never
-				// examined from this end.
-				for ( int i = points.Count - 1; i > 1; i-- )
+				// The walk goes back to i = 1, so the segment from points[1] to points[0] is
+				// examined from this end too.
+				for ( int i = points.Count - 1; i > 0; i-- )
 				{
 					Point p1 = points[ i ];
 					Point p2 = points[ i - 1 ];

@@ -419,9 +419,8 @@ namespace IxvoTran.Layout
 
 			if ( !originFlag )
 			{
-				// The destination walk stops before index 1, so points[1] and points[0] are never
-				// tested here.
-				for ( int i = points.Count-1; i > 1; i-- )
+				// The destination walk goes back to the segment from points[1] to points[0].
+				for ( int i = points.Count-1; i > 0; i-- )
 				{
 					Point pOut, pIn, pM, newPIn;
 					

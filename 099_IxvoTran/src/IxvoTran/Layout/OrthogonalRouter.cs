@@ -344,9 +344,9 @@ namespace IxvoTran.Layout
             }
             if (!first)
             {
-                // The loop stops at index 2 and never tests the first two points; when nothing
+                // The loop walks back to the second point as the base of a probe; when nothing
                 // qualifies the origin point is returned.
-                for (int i = points.Count - 1; i > 1; i--)
+                for (int i = points.Count - 1; i > 0; i--)
                 {
                     Point current = points[i];
                     Point cands = points[i - 1];
