@@ -306,6 +306,9 @@ internal class AnchorElement : InteractiveElement
 	{
 		return new AnchorElement(
 			this.Center.X, this.Center.Y,
-			this.AnchorSize, this.AnchorType);
+			this.AnchorSize, this.AnchorType)
+		{
+			AnchorSize = this.AnchorSize
+		};
 	}
 }
