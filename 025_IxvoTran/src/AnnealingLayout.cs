@@ -160,7 +160,7 @@ internal class AnnealingLayout
 			}
 
 			// if the cost hardly changed, skip to the next stage
-			ratio = newCost / currCost;
+			ratio = currCost / newCost;
 
 			// A sweep that changes the cost by no more than 2% ends the stage early: with
 			// IterationsPerStage = 10 and i = 13, i becomes 19 and the loop moves on to 20.
@@ -695,7 +695,7 @@ internal class AnnealingLayout
 			if (p.X > x1 && p.X > x2 || p.X < x1 && p.X < x2)
 				dist = Math.Min(DistanceSqr(e1, p), DistanceSqr(e2, p));
 			else
-				dist = Math.Abs(y1 - p.Y);
+				dist = QuadR(y1 - p.Y);
 		}
 		else
 		{
@@ -748,6 +748,9 @@ internal class AnnealingLayout
 		{
 			dist = SqrDistance(linkOrigin.Center, linkDestination.Center, node.Bounds);
 		}
+
+		if (dist < 1e-5)
+			dist = 1e-5;
 
 		return (factor / dist) + sp;
 	}

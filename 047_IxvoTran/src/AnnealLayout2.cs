@@ -128,10 +128,10 @@ internal class AnnealLayout2
 				}
 			}
 
-			// A ratio in [0.98, 1] means this step left the energy unchanged or raised it by about
-			// 2% at most. A zero energy gives infinity or NaN here, and the round is not cut
-			// short.
-			var ratio = beginEnergy / energy;
+			// A ratio in [0.98, 1] means this step left the energy unchanged or lowered it by about
+			// 2% at most. A zero starting energy gives infinity or NaN here, and the round is not
+			// cut short.
+			var ratio = energy / beginEnergy;
 
 			if (ratio >=0.98 && ratio <= 1)
 			{
@@ -649,7 +649,7 @@ internal class AnnealLayout2
 				location.X < x1 && location.X < x2)
 				return Math.Min(DistSqr(pointA, location), DistSqr(pointB, location));
 			else
-				return Math.Abs(y1 - location.Y);
+				return (y1 - location.Y) * (y1 - location.Y);
 		}
 		else
 		{
@@ -681,6 +681,9 @@ internal class AnnealLayout2
 		{
 			distance = DistanceToLine(origin.Center, destination.Center, vertex.Bounds);
 		}
+
+		if (distance < 0.00001)
+			distance = 0.00001;
 
 		return param / distance + penalty;
 	}

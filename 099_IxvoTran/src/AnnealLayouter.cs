@@ -113,7 +113,7 @@ internal class AnnealLayouter
 			}
 
 			// Ratio near 1 means the pass barely changed the cost.
-			double ratio = previousCost / cost;
+			double ratio = cost / previousCost;
 
 			if ((ratio >= 0.98) && (ratio <= 1))
 			{
@@ -672,7 +672,7 @@ internal class AnnealLayouter
 			}
 			else
 			{
-				result = Math.Abs(y1 - point.Y);
+				result = Square(y1 - point.Y);
 			}
 		}
 		else
@@ -715,7 +715,11 @@ internal class AnnealLayouter
 			distance = SegmentRectDistance(origin.Center, destination.Center, node.Bounds);
 		}
 
-		// A zero distance gives an infinite cost.
+		if (distance < 0.00001)
+		{
+			distance = 0.00001;
+		}
+
 		return factor / distance + penalty;
 	}
 

@@ -138,11 +138,11 @@ namespace IxvoTran.Layout
                     }
                 }
 
-                // When the cost after the pass is unchanged or has risen by at most about 2
+                // When the cost after the pass is unchanged or has fallen by at most about 2
                 // percent, it counts as balance and i jumps to the last iteration of the current
                 // step. Example: with StepCount 10, i = 23 becomes 29, so the step change fires at
-                // once. A pass that lowered the cost gives ka above 1 and does not jump.
-                double ka = oldCost / cost;
+                // once. A pass that raised the cost gives ka above 1 and does not jump.
+                double ka = cost / oldCost;
                 if (ka >= 0.98 && ka <= 1.0)
                 {
                     // reached balance
@@ -663,7 +663,7 @@ namespace IxvoTran.Layout
                 if ((p0.X > x1 && p0.X > x2) || (p0.X < x1 && p0.X < x2))
                     ret_value = Math.Min(GetDistance(p1, p0), GetDistance(p2, p0));
                 else
-                    ret_value = Math.Abs(y1 - p0.Y);
+                    ret_value = Sqr(y1 - p0.Y);
             }
             else
             {
@@ -698,7 +698,7 @@ namespace IxvoTran.Layout
             double du = 0;
             // A link whose segment touches or crosses the node's rectangle is measured to the node
             // centre and pays the extra CostNodeEdgeInside. Otherwise the nearest rectangle corner
-            // is used. Distances are squared, so a zero distance gives infinity.
+            // is used. Distances are squared, and a zero distance is raised to a small minimum.
             if (IsPointInside(n0.bounds, n1.Center, n2.Center))
             {
                 t = DistanceLinePoint(n0.Center, n1.Center, n2.Center);
@@ -706,6 +706,9 @@ namespace IxvoTran.Layout
             }
             else
                 t = DistanceRect(n1.Center, n2.Center, n0.bounds);
+
+            if (t < 1e-5)
+                t = 1e-5;
 
             return d / t + du;
 
