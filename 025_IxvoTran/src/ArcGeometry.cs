@@ -43,9 +43,9 @@ internal class ArcGeometry
 		if (rotate != 0)
 		{
 			var m = new System.Windows.Media.Matrix();
-			m.Translate(centerX, centerY);
-			m.Rotate(rotate);
 			m.Translate(-centerX, -centerY);
+			m.Rotate(rotate);
+			m.Translate(centerX, centerY);
 			var pts = points.ToArray();
 			m.Transform(pts);
 			points.Clear();
@@ -142,11 +142,12 @@ internal class ArcGeometry
 
 		var h = (C + F);
 
-		if (System.Math.Abs(h) < 1e-8) return;
-
 		// Cramer-style solution of the two linear equations; q is their determinant.
 		centerY = ((Ee + Be) * (C + F) - (B + E) * (Ce + Fe)) / q;
-		centerX = -(B + (centerY * D) + E + (centerY * G)) / h;
+		if (System.Math.Abs(h) < 1e-8)
+			centerX = -(Be + (centerY * De) + Ee + (centerY * Ge)) / (Ce + Fe);
+		else
+			centerX = -(B + (centerY * D) + E + (centerY * G)) / h;
 
 		radiusY = System.Math.Sqrt(
 						  (
