@@ -67,6 +67,7 @@ internal class ArcShape : OutlineVertex
 		copy.p0 = this.p0;
 		copy.p1 = this.p1;
 		copy.p2 = this.p2;
+		copy.wdivh = this.wdivh;
 		return copy;
 	}
 
