@@ -343,11 +343,14 @@ internal class CascadeLinkRouter : LinkRouter2
 	{
 		var points = link.Points;
 
-		// An even count is regenerated to an odd one so the loop has a middle point above the
-		// node.
+		// An even count, or one too short to form a loop, is regenerated to an odd one so the
+		// loop has a middle point above the node.
 		if (modifyPoints)
-			if ((points.Count % 2) == 0)
+			if ((points.Count % 2) == 0 || link.SegmentCount < 3)
+			{
 				link.GenerateCascadePoints(3);
+				points = link.Points;
+			}
 
 		var oRect = link.OriginConnection.GetNodeRect(true);
 		double ow = oRect.Width;
