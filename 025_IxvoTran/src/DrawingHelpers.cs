@@ -914,7 +914,7 @@ using DrawColor = System.Windows.Media.Color;
 				BitmapDecoder decoder = BitmapDecoder.Create(
 					stream, 
 					BitmapCreateOptions.None,
-					BitmapCacheOption.Default);
+					BitmapCacheOption.OnLoad);
 				// Returns null when the image has no frames.
 				return (decoder.Frames.Count == 0) ?
 					 null :
@@ -922,8 +922,9 @@ using DrawColor = System.Windows.Media.Color;
 			}
 			finally
 			{
-				// The stream is closed in every case, including when decoding throws.
-				stream.Close();
+				// When closeStream is true, the stream is closed in every case, including when decoding throws.
+				if (closeStream)
+					stream.Close();
 			}
 		}
 	}
