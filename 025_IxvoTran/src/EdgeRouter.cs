@@ -633,19 +633,28 @@ internal class EdgeRouter
             rect = (Rect)route[1];
             rect.Intersect((Rect)route[2]);
             Point secondJoint = new Point(rect.X + rect.Width / 2.0, rect.Y + rect.Height / 2.0);
+            Point thirdJoint = secondJoint;
+            if (route.Count > 3)
+            {
+                rect = (Rect)route[2];
+                rect.Intersect((Rect)route[route.Count - 1]);
+                thirdJoint = new Point(rect.X + rect.Width / 2.0, rect.Y + rect.Height / 2.0);
+            }
             rect = link.Destination.Bounds;
             rect.Intersect((Rect)route[route.Count - 1]);
             Point destinationPoint = new Point(rect.X + rect.Width / 2.0, rect.Y + rect.Height / 2.0);
             Point destinationBend;
             if (rect.Height <= Tolerance.Epsilon)
-                destinationBend = new Point(destinationPoint.X, secondJoint.Y);
+                destinationBend = new Point(destinationPoint.X, thirdJoint.Y);
             else
-                destinationBend = new Point(secondJoint.X, destinationPoint.Y);
+                destinationBend = new Point(thirdJoint.X, destinationPoint.Y);
             ArrayList points = new ArrayList();
             points.Add(originPoint);
             points.Add(originBend);
             points.Add(firstJoint);
             points.Add(secondJoint);
+            if (route.Count > 3)
+                points.Add(thirdJoint);
             points.Add(destinationBend);
             points.Add(destinationPoint);
             link.SetRoutePoints(points);

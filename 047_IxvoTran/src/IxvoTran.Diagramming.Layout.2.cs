@@ -639,7 +639,7 @@ internal class ConnectorRouter
 
 	/// <summary>
 	/// Like BuildSegmentPath, but adds a corner at each end so the first and last segments are
-	/// axis-aligned, giving six points.
+	/// axis-aligned, giving six points, or seven when there are four or more spaces.
 	/// </summary>
 	public static void BuildElbowPath(bool preserveSpaces, IConnectorLink link, ArrayList spaces)
 	{
@@ -681,23 +681,34 @@ internal class ConnectorRouter
 		area = (Rect)spaces[1];
 		area = area.Intersect((Rect)spaces[2]);
 		Point secondJoint = new Point(area.X + area.Width / 2.0, area.Y + area.Height / 2.0);
+		Point thirdJoint = secondJoint;
+		if (spaces.Count > 3)
+		{
+			area = (Rect)spaces[2];
+			area = area.Intersect((Rect)spaces[spaces.Count - 1]);
+			thirdJoint = new Point(area.X + area.Width / 2.0, area.Y + area.Height / 2.0);
+		}
 		area = link.Destination.Bounds;
 		area = area.Intersect((Rect)spaces[spaces.Count - 1]);
 		Point endPoint = new Point(area.X + area.Width / 2.0, area.Y + area.Height / 2.0);
 		Point endCorner;
 		if (area.Height <= GeometryConstants.Epsilon)
 		{
-			endCorner = new Point(endPoint.X, secondJoint.Y);
+			endCorner = new Point(endPoint.X, thirdJoint.Y);
 		}
 		else
 		{
-			endCorner = new Point(secondJoint.X, endPoint.Y);
+			endCorner = new Point(thirdJoint.X, endPoint.Y);
 		}
 		ArrayList points = new ArrayList();
 		points.Add(startPoint);
 		points.Add(startCorner);
 		points.Add(firstJoint);
 		points.Add(secondJoint);
+		if (spaces.Count > 3)
+		{
+			points.Add(thirdJoint);
+		}
 		points.Add(endCorner);
 		points.Add(endPoint);
 		link.SetRoute(points);
