@@ -564,7 +564,7 @@ internal partial class FlowLayoutEngine
                     && ((this.TryGetLinkOrigin(link.Destination, out tmpUAGStartingNode)
                         && tmpUAGStartingNode != link.Destination
                         && logicGroup.Contains(tmpUAGStartingNode))
-                    || !this.TryGetLinkOrigin(link.Origin, out tmpUAGStartingNode)))
+                    || !this.TryGetLinkOrigin(link.Destination, out tmpUAGStartingNode)))
                 || this.preferredRules == PreferredRules.TraitRules)
             {
                 string linkLogicId = link.Traits[FlowLayoutTraits.LogicID] as string;
