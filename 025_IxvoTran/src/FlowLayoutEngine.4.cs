@@ -170,9 +170,8 @@ internal partial class FlowLayoutEngine
                 {
                     layoutOptions.FlowLayoutRules.AddLayoutRule(ResourceStrings.GetString(15815), ResourceStrings.GetString(15861));
                 }
-                // A node without a logic ID trait makes this line throw and ends the layout of the
-                // group.
-                string TestID = tmp.Traits[IxvoTran.Layout.FlowLayoutTraits.LogicID].ToString();
+                // A node without a logic ID trait gets an empty ID here.
+                string TestID = System.Convert.ToString(tmp.Traits[IxvoTran.Layout.FlowLayoutTraits.LogicID]);
 
                 CollectNeighbors(tmp, startGroup, ordenedNodes,
                      processedNodes, out LinkedPreceeding, out LinkedSubsequent);
@@ -292,8 +291,11 @@ internal partial class FlowLayoutEngine
         {
             foreach (LayoutNode recursiveNode in (System.Collections.ArrayList)arborescences[order])
             {
-                // There is no visited check; a cycle of branch links keeps recursing.
-                LayoutBranches(recursiveNode, branchLogicIDs, ordenedNodes);
+                // A node that already holds its branches was visited and is skipped.
+                if (!NodeDataHelper.HasRuntimeData(recursiveNode, DisplayMode.ArborescenceNodes))
+                {
+                    LayoutBranches(recursiveNode, branchLogicIDs, ordenedNodes);
+                }
             }
         }
     }
@@ -567,7 +569,7 @@ internal partial class FlowLayoutEngine
                     {
                         // tienen como predecesor el startGraph o estan en mismo grafo
 
-                        if (gr == startGroup || startGroup.StartGroupNode == l.Origin)
+                        if (gr == startGroup || startGroup.StartGroupNode == l.Destination)
                         {
                             result = true;
                             break;
@@ -582,9 +584,11 @@ internal partial class FlowLayoutEngine
 
     private bool HasLinkedRuleNode(LayoutNode node)
     {
-        // A missing rule leaves lookupResult as whatever a previous lookup stored, or throws on
-        // ToString if it is null.
-        layoutOptions.FlowLayoutRules.GetLayoutRule(ResourceStrings.GetString(16957), out lookupResult);
+        // Without the rule no link can match it.
+        if (!layoutOptions.FlowLayoutRules.GetLayoutRule(ResourceStrings.GetString(16957), out lookupResult))
+        {
+            return false;
+        }
         string lrule = lookupResult.ToString();
 
         bool result = false;
@@ -627,7 +631,10 @@ internal partial class FlowLayoutEngine
         // When no in link matches the rule the out value is the node itself and the result is
         // false.
         otherend = node;
-        layoutOptions.FlowLayoutRules.GetLayoutRule(ResourceStrings.GetString(16978), out lookupResult);
+        if (!layoutOptions.FlowLayoutRules.GetLayoutRule(ResourceStrings.GetString(16978), out lookupResult))
+        {
+            return false;
+        }
         string lrule = lookupResult.ToString();
 
         bool result = false;
@@ -732,15 +739,18 @@ internal partial class FlowLayoutEngine
         System.Collections.ArrayList prevPrev =
             new System.Collections.ArrayList();
 
-        // Each pass places every candidate with accepted neighbours, then recurses on all
-        // neighbours collected so far; the loop ends only on a pass that finds no neighbours at
-        // all.
+        // Each pass places every candidate not yet arranged with accepted neighbours, then recurses
+        // on all neighbours collected so far; the loop ends on a pass that arranges no candidate.
         while (!finished)
         {
             // hacer el recorrido
             int subsetOrdering = 0;
             foreach (LayoutNode node in candidateNodes)
             {
+                if (NodeDataHelper.HasRuntimeData(node, DisplayMode.AdjacentPosition))
+                {
+                    continue;
+                }
                 System.Collections.ArrayList adjs =
                     new System.Collections.ArrayList();
                 foreach (IDiagramLink link in node.InLinks)
