@@ -395,12 +395,13 @@ internal partial class FlowLayoutEngine
 		string excludedLogicId = lookupResult.ToString();
 		ArrayList visited = new ArrayList();
 		// Each pass collects matching neighbours of the current nodes and recurses on everything
-		// visited. The result is not deduplicated, so a node can appear more than once.
+		// visited. A node is added to the result only once.
 		while (!done)
 		{
 			int found = 0;
 			foreach (LayoutNode node in nodes)
 			{
+				int countBefore = result.Count;
 				foreach (IDiagramLink link in node.InLinks)
 				{
 					try
@@ -413,7 +414,7 @@ internal partial class FlowLayoutEngine
 						NodeDataHelper.TryGetRuntimeData(link.Origin, ResourceStrings.GetString(18430), out lookupResult);
 						ExportFormat originState = (ExportFormat)lookupResult;
 						string logicId = link.Traits[FlowLayoutTraits.LogicID].ToString();
-						if (originGroup == group && logicId != excludedLogicId && originState == state)
+						if (originGroup == group && logicId != excludedLogicId && originState == state && !result.Contains(link.Origin))
 						{
 							result.Add(link.Origin);
 						}
@@ -432,7 +433,7 @@ internal partial class FlowLayoutEngine
 						NodeDataHelper.TryGetRuntimeData(link.Destination, ResourceStrings.GetString(18430), out lookupResult);
 						ExportFormat destinationState = (ExportFormat)lookupResult;
 						string logicId = link.Traits[FlowLayoutTraits.LogicID].ToString();
-						if (destinationGroup == group && logicId != excludedLogicId && destinationState == state)
+						if (destinationGroup == group && logicId != excludedLogicId && destinationState == state && !result.Contains(link.Destination))
 						{
 							result.Add(link.Destination);
 						}
@@ -441,7 +442,7 @@ internal partial class FlowLayoutEngine
 					{
 					}
 				}
-				if (result.Count > 0)
+				if (result.Count > countBefore)
 				{
 					found++;
 					visited.AddRange(result);
