@@ -264,7 +264,7 @@ internal partial class FlowLayoutEngine
                     ArrayList current_group_end = GroupBoundsHelper.lev(checked_nodes, current_group.EndGroupNodes);
                     checked_nodes = kzp(current_group_end, checked_nodes);
                     checked_nodes = CollectionUtilities.RemoveDuplicates(checked_nodes);
-                    ArrayList current_group_cnodes = checked_nodes;
+                    ArrayList current_group_cnodes = (ArrayList)checked_nodes.Clone();
                     // Nodes shared by both sets are dropped from the previous set so a node never
                     // gets measured against itself.
                     foreach (LayoutNode pn in GroupBoundsHelper.lev(checked_nodes, preceding_nodes))
@@ -411,9 +411,9 @@ internal partial class FlowLayoutEngine
         // across the flow by the width growth.
         if (disGraph_index >= 0)
         {
-            for (int i = disGraph_index + 1; i < graphGroups_Exist.Count; i++)
+            for (int i = 0; i < graphGroups_Exist.Count; i++)
             {
-                if (IsInLane(cNLane, (graphGroups_Exist[i] as NodeGroup).StartGroupNode))
+                if (GraphGroups.IndexOf(graphGroups_Exist[i]) > disGraph_index && IsInLane(cNLane, (graphGroups_Exist[i] as NodeGroup).StartGroupNode))
                 {
                     if (!n.EndGroupNodes.Contains((graphGroups_Exist[i] as NodeGroup).StartGroupNode))
                     {
@@ -766,6 +766,7 @@ internal partial class FlowLayoutEngine
         int increment = 0;
         // Division by a zero link count gives infinity, not an exception, for doubles.
         double percent = (double)dif / iGraph.Links.Count;
+        double accumulated = 0;
         foreach (IDiagramLink link in links)
         {
             ArrayList points;
@@ -1036,13 +1037,14 @@ internal partial class FlowLayoutEngine
             }
             if (newRouter)
             {
-                // The fraction doubles every link rather than adding a fixed share, and increment
-                // stays 1 once set, so later links each add a step.
-                percent = percent + percent;
-                if (percent > 1)
+                // Each link adds its fixed share; whole steps reached are taken from the running
+                // fraction.
+                accumulated = accumulated + percent;
+                increment = 0;
+                if (accumulated >= 1)
                 {
-                    increment = 1;
-                    percent = percent - 1;
+                    increment = (int)accumulated;
+                    accumulated = accumulated - increment;
                 }
                 currentStep = currentStep + increment;
                 if (progressCallback != null)

@@ -1024,9 +1024,9 @@ namespace IxvoTran.Layout
             Lane lnGrp = GetLane(mnGroup.StartGroupNode);
             if (index >= 0)
             {
-                for (int i = index + 1; i < newGroups.Count; i++)
+                for (int i = 0; i < newGroups.Count; i++)
                 {
-                    if (IsSameLane(lnGrp, (newGroups[i] as Group).StartGroupNode) && !mnGroup.EndGroupNodes.Contains((newGroups[i] as Group).StartGroupNode))
+                    if (GraphGroups.IndexOf(newGroups[i]) > index && IsSameLane(lnGrp, (newGroups[i] as Group).StartGroupNode) && !mnGroup.EndGroupNodes.Contains((newGroups[i] as Group).StartGroupNode))
                     {
                         deltaXGroups.Add(newGroups[i]);
                     }
