@@ -68,6 +68,7 @@ internal partial class FlowLayoutEngine
 
                     // The most specific key also needs the id of the far end. It is only built
                     // when the destination has a LogicID.
+                    targetKey = null;
                     if (destinationId != "")
                     {
                         targetKey = layoutOptions.FlowLayoutRules.BuildKey(directionKey, destinationId);
@@ -106,6 +107,7 @@ internal partial class FlowLayoutEngine
                         directionKey = layoutOptions.FlowLayoutRules.BuildKey(ruleKey, FlowLayoutTraits.OutLink);
                     }
 
+                    targetKey = null;
                     if (originId != "")
                     {
                         targetKey = layoutOptions.FlowLayoutRules.BuildKey(directionKey, originId);
@@ -758,7 +760,7 @@ internal partial class FlowLayoutEngine
                     cluster = (NodeCluster)clusters[(maxIndex + 1)];
                     direction = 1;
                 }
-                else if ((maxIndex > nodeIndex))
+                else if ((maxIndex > nodeIndex) && (maxIndex > 0))
                 {
                     cluster = (NodeCluster)clusters[(maxIndex - 1)];
                     direction = -1;
@@ -786,7 +788,7 @@ internal partial class FlowLayoutEngine
                     {
                         if (NodeDataHelper.TryGetRuntimeData(previous, DisplayMode.ForwardIn, out lookupResult))
                         {
-                            linked = (lookupResult as ArrayList);
+                            linked = new ArrayList((lookupResult as ArrayList));
                         }
 
                         if (NodeDataHelper.TryGetRuntimeData(previous, DisplayMode.ForwardOut, out lookupResult))
@@ -798,7 +800,7 @@ internal partial class FlowLayoutEngine
                     {
                         if (NodeDataHelper.TryGetRuntimeData(previous, DisplayMode.BackwardIn, out lookupResult))
                         {
-                            linked = (lookupResult as ArrayList);
+                            linked = new ArrayList((lookupResult as ArrayList));
                         }
 
                         if (NodeDataHelper.TryGetRuntimeData(previous, DisplayMode.BackwardOut, out lookupResult))
@@ -884,12 +886,12 @@ internal partial class FlowLayoutEngine
 
                             if ((SimpleOrientation.RightToLeft == laneOrientation))
                             {
-                                edge -= (spacing - LayoutExtensions.GetLayoutBounds((group[groupPosition] as LayoutNode)).X);
+                                edge -= (spacing + LayoutExtensions.GetLayoutBounds((group[groupPosition] as LayoutNode)).Right);
                                 bounds.Offset(edge, 0);
                             }
                             else if ((SimpleOrientation.BottomToTop == laneOrientation))
                             {
-                                edge -= (spacing - LayoutExtensions.GetLayoutBounds((group[groupPosition] as LayoutNode)).Y);
+                                edge -= (spacing + LayoutExtensions.GetLayoutBounds((group[groupPosition] as LayoutNode)).Bottom);
                                 bounds.Offset(0, edge);
                             }
 
@@ -1077,9 +1079,8 @@ internal partial class FlowLayoutEngine
         }
 
         /// <summary>
-        /// Maps the node's owner group to the node at the other end of each vertical link.
-        /// Dictionary.Add throws on a duplicate key, so this expects at most one vertical link per
-        /// node.
+        /// Maps the owner group of the node at the other end of each vertical link to that node.
+        /// A later neighbour in the same group replaces an earlier one.
         /// </summary>
         private Dictionary<NodeCluster, LayoutNode> BuildNeighborMap(LayoutNode node)
         {
@@ -1088,7 +1089,7 @@ internal partial class FlowLayoutEngine
             {
                 if (LayoutExtensions.IsVerticalLink(inLink))
                 {
-                    neighbors.Add(LayoutExtensions.GetOwnerGroup(node), inLink.Origin);
+                    neighbors[LayoutExtensions.GetOwnerGroup(inLink.Origin)] = inLink.Origin;
                 }
             }
 
@@ -1096,7 +1097,7 @@ internal partial class FlowLayoutEngine
             {
                 if (LayoutExtensions.IsVerticalLink(outLink))
                 {
-                    neighbors.Add(LayoutExtensions.GetOwnerGroup(node), outLink.Destination);
+                    neighbors[LayoutExtensions.GetOwnerGroup(outLink.Destination)] = outLink.Destination;
                 }
             }
 
