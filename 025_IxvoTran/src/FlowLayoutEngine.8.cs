@@ -357,10 +357,10 @@ internal partial class FlowLayoutEngine
 					for (int j = startIndex; j < this.layoutGraph.YNodeTensor.Count; j++)
 					{
 						current = (this.layoutGraph.YNodeTensor[j] as NodeCluster).Bounds;
-						// The offset is an absolute value, so rows are only ever moved down.
+						// The offset is never negative, so rows are only ever moved down.
 						// Example: previous bottom 100, spacing 20, next row at Y 110 gives
 						// nextPosition 120 and an offset of 10.
-						double offset = Math.Abs(current.Y - nextPosition);
+						double offset = Math.Max(0.0, nextPosition - current.Y);
 						Rect moved = current;
 						moved.Offset(0.0, offset);
 						current = moved;
@@ -423,7 +423,7 @@ internal partial class FlowLayoutEngine
 					{
 						current = (this.layoutGraph.XNodeTensor[i] as NodeCluster).Bounds;
 						// Always non-negative, so columns are only ever moved right.
-						double offset = Math.Abs(current.X - nextPosition);
+						double offset = Math.Max(0.0, nextPosition - current.X);
 						Rect moved = current;
 						moved.Offset(offset, 0.0);
 						current = moved;
@@ -463,7 +463,7 @@ internal partial class FlowLayoutEngine
 				// Leftward.
 				target = firstBounds.Bottom + spacing / group.NodeArray.Count;
 			}
-			bool found = true;
+			bool found = false;
 			bool shiftBefore = false;
 			ArrayList nodes = (ArrayList)this.laneNodes.Clone();
 			NodeAligner aligner = new NodeAligner();
@@ -537,13 +537,13 @@ internal partial class FlowLayoutEngine
 				}
 				else
 				{
-					for (int ab = this.layoutGraph.XNodeTensor.Count - 1; ab > hitIndex; ab--)
+					for (int ab = aligner.XNodeTensor.Count - 1; ab > hitIndex; ab--)
 					{
 						Point first = LayoutExtensions.GetAlignedPosition((aligner.XNodeTensor[ab] as NodeCluster).NodeArray[0] as LayoutNode);
 						double anchor = first.X - step;
 						for (int ae = 0; ae < (aligner.XNodeTensor[ab] as NodeCluster).NodeArray.Count; ae++)
 						{
-							LayoutNode node = (this.layoutGraph.XNodeTensor[ab] as NodeCluster).NodeArray[ae] as LayoutNode;
+							LayoutNode node = (aligner.XNodeTensor[ab] as NodeCluster).NodeArray[ae] as LayoutNode;
 							nodePosition = LayoutExtensions.GetAlignedPosition(node);
 							offset = Math.Abs(nodePosition.X - anchor) + LayoutExtensions.GetLayoutBounds(node).Width / 2.0;
 							nodeBounds = LayoutExtensions.GetLayoutBounds(node);
@@ -580,7 +580,7 @@ internal partial class FlowLayoutEngine
 				firstBounds = (this.layoutGraph.YNodeTensor[0] as NodeCluster).Bounds;
 				target = firstBounds.Bottom + spacing / group.NodeArray.Count;
 			}
-			bool found = true;
+			bool found = false;
 			bool shiftBefore = false;
 			ArrayList nodes = (ArrayList)this.laneNodes.Clone();
 			NodeAligner aligner = new NodeAligner();
@@ -655,13 +655,13 @@ internal partial class FlowLayoutEngine
 				}
 				else
 				{
-					for (int ab = this.layoutGraph.YNodeTensor.Count - 1; ab > hitIndex; ab--)
+					for (int ab = aligner.YNodeTensor.Count - 1; ab > hitIndex; ab--)
 					{
 						Point first = LayoutExtensions.GetAlignedPosition((aligner.YNodeTensor[ab] as NodeCluster).NodeArray[0] as LayoutNode);
 						double anchor = first.Y - step;
 						for (int ae = 0; ae < (aligner.YNodeTensor[ab] as NodeCluster).NodeArray.Count; ae++)
 						{
-							LayoutNode node = (this.layoutGraph.YNodeTensor[ab] as NodeCluster).NodeArray[ae] as LayoutNode;
+							LayoutNode node = (aligner.YNodeTensor[ab] as NodeCluster).NodeArray[ae] as LayoutNode;
 							nodePosition = LayoutExtensions.GetAlignedPosition(node);
 							offset = Math.Abs(nodePosition.Y - anchor) + LayoutExtensions.GetLayoutBounds(node).Height / 2.0;
 							nodeBounds = LayoutExtensions.GetLayoutBounds(node);
@@ -699,7 +699,7 @@ internal partial class FlowLayoutEngine
 			{
 				if (NodeDataHelper.TryGetRuntimeData(owner, DisplayMode.LeadingNodes, out this.lookupResult))
 				{
-					attached = this.lookupResult as ArrayList;
+					attached = new ArrayList(this.lookupResult as ArrayList);
 				}
 				if (NodeDataHelper.TryGetRuntimeData(owner, DisplayMode.LeadingBranches, out this.lookupResult))
 				{
@@ -710,7 +710,7 @@ internal partial class FlowLayoutEngine
 			{
 				if (NodeDataHelper.TryGetRuntimeData(owner, DisplayMode.TrailingNodes, out this.lookupResult))
 				{
-					attached = this.lookupResult as ArrayList;
+					attached = new ArrayList(this.lookupResult as ArrayList);
 				}
 				if (NodeDataHelper.TryGetRuntimeData(owner, DisplayMode.TrailingBranches, out this.lookupResult))
 				{
@@ -778,7 +778,7 @@ internal partial class FlowLayoutEngine
 			{
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.LeadingNodes, out this.lookupResult))
 				{
-					attached = this.lookupResult as ArrayList;
+					attached = new ArrayList(this.lookupResult as ArrayList);
 				}
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.LeadingBranches, out this.lookupResult))
 				{
@@ -789,7 +789,7 @@ internal partial class FlowLayoutEngine
 			{
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.TrailingNodes, out this.lookupResult))
 				{
-					attached = this.lookupResult as ArrayList;
+					attached = new ArrayList(this.lookupResult as ArrayList);
 				}
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.TrailingBranches, out this.lookupResult))
 				{
@@ -824,10 +824,10 @@ internal partial class FlowLayoutEngine
 				}
 				else if (this.laneOrientation == SimpleOrientation.RightToLeft)
 				{
-					double start = firstBounds.X;
-					span = lastBounds.Right - firstBounds.X;
-					// Here the span is subtracted from the start instead of added.
-					offset = start - span / 2.0 - bounds.Width / 2.0 - bounds.X;
+					double start = Math.Min(firstBounds.X, lastBounds.X);
+					span = Math.Max(firstBounds.Right, lastBounds.Right) - start;
+					// The span runs from the leftmost to the rightmost edge of the first and last attached nodes.
+					offset = start + span / 2.0 - bounds.Width / 2.0 - bounds.X;
 					bounds.Offset(offset, 0.0);
 				}
 				else if (this.laneOrientation == SimpleOrientation.BottomToTop)
@@ -878,7 +878,7 @@ internal partial class FlowLayoutEngine
 			{
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.LeadingNodes, out this.lookupResult))
 				{
-					attached = this.lookupResult as ArrayList;
+					attached = new ArrayList(this.lookupResult as ArrayList);
 				}
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.LeadingBranches, out this.lookupResult))
 				{
@@ -889,7 +889,7 @@ internal partial class FlowLayoutEngine
 			{
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.TrailingNodes, out this.lookupResult))
 				{
-					attached = this.lookupResult as ArrayList;
+					attached = new ArrayList(this.lookupResult as ArrayList);
 				}
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.TrailingBranches, out this.lookupResult))
 				{
@@ -919,8 +919,9 @@ internal partial class FlowLayoutEngine
 				}
 				if (this.laneOrientation == SimpleOrientation.RightToLeft)
 				{
-					span = lastBounds.Right - firstBounds.X;
-					offset = firstBounds.X - span / 2.0 - bounds.Width / 2.0 - bounds.X;
+					double start = Math.Min(firstBounds.X, lastBounds.X);
+					span = Math.Max(firstBounds.Right, lastBounds.Right) - start;
+					offset = start + span / 2.0 - bounds.Width / 2.0 - bounds.X;
 					bounds.Offset(offset, 0.0);
 				}
 				else if (this.laneOrientation == SimpleOrientation.BottomToTop)
@@ -956,7 +957,7 @@ internal partial class FlowLayoutEngine
 			{
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.LeadingNodes, out this.lookupResult))
 				{
-					attached = this.lookupResult as ArrayList;
+					attached = new ArrayList(this.lookupResult as ArrayList);
 				}
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.LeadingBranches, out this.lookupResult))
 				{
@@ -967,7 +968,7 @@ internal partial class FlowLayoutEngine
 			{
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.TrailingNodes, out this.lookupResult))
 				{
-					attached = this.lookupResult as ArrayList;
+					attached = new ArrayList(this.lookupResult as ArrayList);
 				}
 				if (NodeDataHelper.TryGetRuntimeData(node, DisplayMode.TrailingBranches, out this.lookupResult))
 				{
@@ -1029,6 +1030,8 @@ internal partial class FlowLayoutEngine
 					{
 						row.NodeArray.Add(candidate);
 						LayoutExtensions.SetOwnerGroup(candidate, row);
+						nodes.RemoveAt(h);
+						nodes.Insert(index, candidate);
 						index++;
 					}
 				}
@@ -1060,6 +1063,8 @@ internal partial class FlowLayoutEngine
 					{
 						column.NodeArray.Add(candidate);
 						LayoutExtensions.SetOwnerGroup(candidate, column);
+						nodes.RemoveAt(k);
+						nodes.Insert(index, candidate);
 						index++;
 					}
 				}

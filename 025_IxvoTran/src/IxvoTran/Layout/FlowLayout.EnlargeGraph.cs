@@ -67,11 +67,10 @@ namespace IxvoTran.Layout
                         for (int i = startRieFlow; i < _tensor.YNodeTensor.Count; i++)
                         {
                             boundsA = ((INodeInfoArray)_tensor.YNodeTensor[i]).Bounds;
-                            // Math.Abs makes the shift always downward, whichever side of elgbl
-                            // the row starts on. For example, a row at Y=40 with elgbl=50 moves 10
-                            // down, and a row at Y=60 also moves 10 down, which puts it at 70
-                            // rather than 50.
-                            double delta = Math.Abs(boundsA.Y - elgbl);
+                            // The shift is never negative, so rows only move downward. For
+                            // example, a row at Y=40 with elgbl=50 moves 10 down, and a row at
+                            // Y=60 stays where it is.
+                            double delta = Math.Max(0.0, elgbl - boundsA.Y);
                             Rect tmp = boundsA;
                             // tmp only tracks where the row ends up so that the next row's limit
                             // can be derived. The INodeInfoArray's own Bounds is not written back
@@ -101,8 +100,8 @@ namespace IxvoTran.Layout
 
             /// <summary>
             /// This is the X counterpart of the row pass. Columns are pushed to the right so that
-            /// each starts dsplsmnt past the previous column's right edge. The same Math.Abs rule
-            /// applies, so every shift is rightward.
+            /// each starts dsplsmnt past the previous column's right edge. Shifts are never
+            /// negative, so every shift is rightward.
             /// </summary>
             internal void RearrangeInXDrctn(double dsplsmnt)
             {
@@ -146,7 +145,7 @@ namespace IxvoTran.Layout
                         for (int i = startRieFlow; i < _tensor.XNodeTensor.Count; i++)
                         {
                             boundsA = ((INodeInfoArray)_tensor.XNodeTensor[i]).Bounds;
-                            double delta = Math.Abs(boundsA.X - elgbl);
+                            double delta = Math.Max(0.0, elgbl - boundsA.X);
                             Rect tmp = boundsA;
                             tmp.Offset(delta, 0);
                             boundsA = tmp;
@@ -192,7 +191,7 @@ namespace IxvoTran.Layout
                     elgbl = boundsA.Bottom + dsplsmnt / inIa.NodeArray.Count;
                 }
 
-                bool found = true;
+                bool found = false;
                 bool shft_fllw_nds = false;
 
                 // The clone lets tmpTns be built and sorted without reordering _nodes itself. The
@@ -278,16 +277,15 @@ namespace IxvoTran.Layout
                     }
                     else
                     {
-                        // This loop walks the columns in _tensor while reading centres from tmpTns
-                        // and moving nodes from _tensor. Both tensors must therefore list the same
-                        // columns with the same node order, or the wrong nodes are moved.
-                        for (int i = _tensor.XNodeTensor.Count - 1; i > startRieFlow; i--)
+                        // This loop walks the columns of tmpTns, the tensor the touching column
+                        // was found in.
+                        for (int i = tmpTns.XNodeTensor.Count - 1; i > startRieFlow; i--)
                         {
                             var center = ((INode)((INodeInfoArray)tmpTns.XNodeTensor[i]).NodeArray[0]).GetLayoutCenter();
                             double dd = center.X - diff;
                             for (int j = 0; j < ((INodeInfoArray)tmpTns.XNodeTensor[i]).NodeArray.Count; j++)
                             {
-                                INode n = (INode)((INodeInfoArray)_tensor.XNodeTensor[i]).NodeArray[j];
+                                INode n = (INode)((INodeInfoArray)tmpTns.XNodeTensor[i]).NodeArray[j];
                                 var centrnhODE = n.GetLayoutCenter();
                                 double deltanode = Math.Abs(centrnhODE.X - dd) + n.GetLayoutBounds().Width / 2;
                                 Rect tmp = n.GetLayoutBounds();
@@ -409,13 +407,13 @@ namespace IxvoTran.Layout
                     }
                     else
                     {
-                        for (int i = _tensor.YNodeTensor.Count - 1; i > startRieFlow; i--)
+                        for (int i = tmpTns.YNodeTensor.Count - 1; i > startRieFlow; i--)
                         {                            
                             var center = ((INode)((INodeInfoArray)tmpTns.YNodeTensor[i]).NodeArray[0]).GetLayoutCenter();
                             double dd = center.Y - diff;
                             for (int j = 0; j < ((INodeInfoArray)tmpTns.YNodeTensor[i]).NodeArray.Count; j++)
                             {
-                                INode n = (INode)((INodeInfoArray)_tensor.YNodeTensor[i]).NodeArray[j];
+                                INode n = (INode)((INodeInfoArray)tmpTns.YNodeTensor[i]).NodeArray[j];
                                 var centrnhODE = n.GetLayoutCenter();
                                 double deltanode = Math.Abs(centrnhODE.Y - dd)+n.GetLayoutBounds().Height/2;
                                 Rect tmp = n.GetLayoutBounds();
@@ -456,13 +454,13 @@ namespace IxvoTran.Layout
                 {
                     if (DataOperations.Get(root, InternalKeys.SEMILEVEL_IN, out obj))
                     {
-                        nextNodes = obj as ArrayList;
+                        nextNodes = new ArrayList(obj as ArrayList);
                     }
 
                     if (DataOperations.Get(root, InternalKeys.LEVEL_IN, out obj))
                     {
-                        // If SEMILEVEL_IN was found, its list is the same object as nextNodes, so
-                        // this AddRange appends into the stored list itself.
+                        // nextNodes is a copy of SEMILEVEL_IN, so this AddRange leaves the stored
+                        // list unchanged.
                         nextNodes.AddRange(obj as ArrayList);
                     }
                 }
@@ -470,7 +468,7 @@ namespace IxvoTran.Layout
                 {
                     if (DataOperations.Get(root, InternalKeys.SEMILEVEL_OUT, out obj))
                     {
-                        nextNodes = obj as ArrayList;
+                        nextNodes = new ArrayList(obj as ArrayList);
                     }
 
                     if (DataOperations.Get(root, InternalKeys.LEVEL_OUT, out obj))
@@ -548,7 +546,7 @@ namespace IxvoTran.Layout
                 {
                     if (DataOperations.Get(root, InternalKeys.SEMILEVEL_IN, out obj))
                     {
-                        nextNodes = obj as ArrayList;
+                        nextNodes = new ArrayList(obj as ArrayList);
                     }
 
                     if (DataOperations.Get(root, InternalKeys.LEVEL_IN, out obj))
@@ -560,7 +558,7 @@ namespace IxvoTran.Layout
                 { 
                     if (DataOperations.Get(root, InternalKeys.SEMILEVEL_OUT, out obj))
                     {
-                        nextNodes = obj as ArrayList;
+                        nextNodes = new ArrayList(obj as ArrayList);
                     }
 
                     if (DataOperations.Get(root, InternalKeys.LEVEL_OUT, out obj))
@@ -596,11 +594,11 @@ namespace IxvoTran.Layout
                     }                   
                     else if (_ornttn == SimpleOrientation.RightToLeft)
                     {
-                        double pos = (nextNodes[0] as INode).GetLayoutBounds().X;
-                        width = (nextNodes[nextNodes.Count - 1] as INode).GetLayoutBounds().Right - (nextNodes[0] as INode).GetLayoutBounds().X;
-                        // For reversed orientations, half the span is subtracted from the first
-                        // node's edge instead of added.
-                        delta = pos - width / 2 - root.GetLayoutBounds().Width / 2 - root.GetLayoutBounds().X;
+                        double pos = Math.Min((nextNodes[0] as INode).GetLayoutBounds().X, (nextNodes[nextNodes.Count - 1] as INode).GetLayoutBounds().X);
+                        width = Math.Max((nextNodes[0] as INode).GetLayoutBounds().Right, (nextNodes[nextNodes.Count - 1] as INode).GetLayoutBounds().Right) - pos;
+                        // The span runs from the leftmost to the rightmost edge of the first and
+                        // last next nodes.
+                        delta = pos + width / 2 - root.GetLayoutBounds().Width / 2 - root.GetLayoutBounds().X;
                         bounds.Offset(delta, 0);
                     }
                     else if (_ornttn == SimpleOrientation.BottomToTop)
@@ -658,7 +656,7 @@ namespace IxvoTran.Layout
                 {
                     if (DataOperations.Get(root, InternalKeys.SEMILEVEL_IN, out obj))
                     {
-                        nextNodes = obj as ArrayList;
+                        nextNodes = new ArrayList(obj as ArrayList);
                     }
 
                     if (DataOperations.Get(root, InternalKeys.LEVEL_IN, out obj))
@@ -670,7 +668,7 @@ namespace IxvoTran.Layout
                 {
                     if (DataOperations.Get(root, InternalKeys.SEMILEVEL_OUT, out obj))
                     {
-                        nextNodes = obj as ArrayList;
+                        nextNodes = new ArrayList(obj as ArrayList);
                     }
 
                     if (DataOperations.Get(root, InternalKeys.LEVEL_OUT, out obj))
@@ -703,8 +701,9 @@ namespace IxvoTran.Layout
                     // result is the same.
                     if (_ornttn == SimpleOrientation.RightToLeft)
                     {
-                        width = (nextNodes[nextNodes.Count - 1] as INode).GetLayoutBounds().Right - (nextNodes[0] as INode).GetLayoutBounds().X;
-                        delta = (nextNodes[0] as INode).GetLayoutBounds().X - width / 2 - root.GetLayoutBounds().Width / 2 - root.GetLayoutBounds().X;
+                        double pos = Math.Min((nextNodes[0] as INode).GetLayoutBounds().X, (nextNodes[nextNodes.Count - 1] as INode).GetLayoutBounds().X);
+                        width = Math.Max((nextNodes[0] as INode).GetLayoutBounds().Right, (nextNodes[nextNodes.Count - 1] as INode).GetLayoutBounds().Right) - pos;
+                        delta = pos + width / 2 - root.GetLayoutBounds().Width / 2 - root.GetLayoutBounds().X;
                         bounds.Offset(delta, 0);
                     }
                     else if (_ornttn == SimpleOrientation.BottomToTop)
@@ -744,7 +743,7 @@ namespace IxvoTran.Layout
                 {
                     if (DataOperations.Get(root, InternalKeys.SEMILEVEL_IN, out obj))
                     {
-                        nextNodes = obj as ArrayList;
+                        nextNodes = new ArrayList(obj as ArrayList);
                     }
 
                     if (DataOperations.Get(root, InternalKeys.LEVEL_IN, out obj))
@@ -756,7 +755,7 @@ namespace IxvoTran.Layout
                 {
                     if (DataOperations.Get(root, InternalKeys.SEMILEVEL_OUT, out obj))
                     {
-                        nextNodes = obj as ArrayList;
+                        nextNodes = new ArrayList(obj as ArrayList);
                     }
 
                     if (DataOperations.Get(root, InternalKeys.LEVEL_OUT, out obj))
@@ -808,13 +807,14 @@ namespace IxvoTran.Layout
                             {
                                 nAr.Lane = (Lane)mm.Traits[FlowLayoutTraits.Lane];
                             }
-                            // A node from another lane is skipped without advancing i but stays
-                            // inside the band scan. If that node is the first one left after a
-                            // group, the outer while loop cannot advance.
+                            // A node from another lane is skipped and stays after the placed
+                            // nodes, so a later row starts with it.
                             if (nAr.Lane == (Lane)mm.Traits[FlowLayoutTraits.Lane])
                             {
                                 nAr.NodeArray.Add(mm);
                                 mm.SetInfoArray(nAr);                                
+                                Nodes.RemoveAt(j);
+                                Nodes.Insert(i, mm);
                                 i++;                                
                             }
                         }
@@ -850,6 +850,8 @@ namespace IxvoTran.Layout
                             {
                                 nAr.NodeArray.Add(mm);
                                 mm.SetInfoArray(nAr);                                
+                                Nodes.RemoveAt(j);
+                                Nodes.Insert(i, mm);
                                 i++;                                
                             }
                         }
