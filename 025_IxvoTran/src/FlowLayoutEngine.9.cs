@@ -41,13 +41,16 @@ internal partial class FlowLayoutEngine
                             Lane2 lane = (Lane2)node.Traits[FlowLayoutTraits.Lane];
                             // A node with no lane is left out of every Y row, but index still
                             // moves past it below, so it is not looked at again.
-                            if (lane == null)
+                            if (lane == null) {
+                                index++;
                                 continue;
+                            }
 
                             if (cluster.Parent == null) cluster.Parent = lane;
                             else if (cluster.Parent != lane) {
                                 // A node aligned with the row but in a different lane is skipped
                                 // for this row. Index still advances, so it never joins any Y row.
+                                index++;
                                 continue;
                             }
 
@@ -583,14 +586,14 @@ internal class Lane2
                 // first sublane without the trait being rewritten.
                 if (int.TryParse(node.Traits[FlowLayoutTraits.SublaneID].ToString(), out sublaneId)) {
                     // int.MinValue asks for the first sublane. After it is first seen, every later
-                    // ID is shifted up by one to make room. The flag is a field, so the shift
+                    // ID other than int.MaxValue is shifted up by one to make room. The flag is a field, so the shift
                     // stays on for later calls, but nodes handled before the first MinValue are
                     // not shifted.
                     if (hasMinSublane || sublaneId == int.MinValue) {
                         hasMinSublane = true;
                         if (sublaneId == int.MinValue)
                             sublaneId = 0;
-                        else sublaneId++;
+                        else if (sublaneId != int.MaxValue) sublaneId++;
                     }
                     if (hasMaxSublane || sublaneId == int.MaxValue) {
                         hasMaxSublane = true;

@@ -897,8 +897,9 @@ namespace IxvoTran.Layout
                                 Lane l = (Lane)mm.Traits[FlowLayoutTraits.Lane];
                                 if(l == null)
                                 {
-                                    // continue skips i++, so a lane-less node inside the band is
-                                    // revisited by the outer loop instead of being consumed.
+                                    // A lane-less node inside the band is consumed without
+                                    // joining any row.
+                                    i++;
                                     continue;
                                 }
 
@@ -908,6 +909,7 @@ namespace IxvoTran.Layout
                                 }
                                 else if (nAr.Lane != l)
                                 {
+                                    i++;
                                     continue;
                                 }
 

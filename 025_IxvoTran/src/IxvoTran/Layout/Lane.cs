@@ -93,7 +93,7 @@ namespace IxvoTran.Layout
                             {
                                 subLaneIndex = 0;
                             }
-                            else
+                            else if (subLaneIndex != int.MaxValue)
                             {
                                 subLaneIndex++;
                             }
