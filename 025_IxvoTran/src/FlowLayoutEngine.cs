@@ -231,7 +231,7 @@ internal partial class FlowLayoutEngine
 			bool assigned = false;
 			foreach (LayoutNode node in nodesCopy)
 			{
-				string logicId = node.Traits[FlowLayoutTraits.LogicID].ToString();
+				string logicId = node.Traits.Contains(FlowLayoutTraits.LogicID) ? node.Traits[FlowLayoutTraits.LogicID].ToString() : "";
 				if (logicIds.Contains(logicId))
 				{
 					// Logic nodes lose any preset lane here. They are placed later, in the lane of
@@ -282,7 +282,7 @@ internal partial class FlowLayoutEngine
 			{
 				foreach (LayoutNode node in unassignedNodes)
 				{
-					string logicId = node.Traits[FlowLayoutTraits.LogicID].ToString();
+					string logicId = node.Traits.Contains(FlowLayoutTraits.LogicID) ? node.Traits[FlowLayoutTraits.LogicID].ToString() : "";
 					if (!logicIds.Contains(logicId) && !lane.LaneNodes.Contains(node) && LayoutExtensions.GetItemBounds(lane).IntersectsWith(LayoutExtensions.GetLayoutBounds(node)))
 					{
 						node.Traits[FlowLayoutTraits.Lane] = lane;
@@ -499,7 +499,7 @@ internal partial class FlowLayoutEngine
 			}
 			this.PositionLanes();
 			this.AdjustLinkedNodePositions();
-			int nodesPerLane = (this.progressTotal - this.progressStart) / this.Lanes.Count;
+			int nodesPerLane = this.Lanes.Count > 0 ? (this.progressTotal - this.progressStart) / this.Lanes.Count : 0;
 			// Routing runs after positioning and shifting, so every link is a straight two-point
 			// route between the final aligned positions of its ends.
 			for (int k = 0; k < this.graph.Links.Count; k++)
@@ -774,11 +774,11 @@ internal partial class FlowLayoutEngine
 				}
 				else if (this.orientation == SimpleOrientation.LeftToRight || this.orientation == SimpleOrientation.RightToLeft)
 				{
-					lane.Bounds = new Rect(lane.Bounds.X, LayoutExtensions.GetItemBounds(lane).Y, 0.1, LayoutExtensions.GetItemBounds(lane).Height);
+					lane.Bounds = new Rect(lane.Bounds.X, LayoutExtensions.GetItemBounds(lane).Y, LayoutExtensions.GetItemBounds(lane).Width, 0.1);
 				}
 				else
 				{
-					lane.Bounds = new Rect(LayoutExtensions.GetItemBounds(lane).X, LayoutExtensions.GetItemBounds(lane).Y, LayoutExtensions.GetItemBounds(lane).Width, 0.1);
+					lane.Bounds = new Rect(LayoutExtensions.GetItemBounds(lane).X, LayoutExtensions.GetItemBounds(lane).Y, 0.1, LayoutExtensions.GetItemBounds(lane).Height);
 				}
 				if (hasSubNodes && i + 1 < this.sourceLanes.Count)
 				{

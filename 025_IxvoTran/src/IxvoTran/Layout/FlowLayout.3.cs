@@ -50,12 +50,12 @@ namespace IxvoTran.Layout
                         if (mcOrnttn == SimpleOrientation.LeftToRight || mcOrnttn == SimpleOrientation.RightToLeft)
                         {
 
-							lane.Bounds = new System.Windows.Rect(lane.Bounds.X, lane.GetLayoutBounds().Y, 0.1, lane.GetLayoutBounds().Height);
+							lane.Bounds = new System.Windows.Rect(lane.Bounds.X, lane.GetLayoutBounds().Y, lane.GetLayoutBounds().Width, 0.1);
                         }
                         else
                         {
 
-							lane.Bounds = new System.Windows.Rect(lane.GetLayoutBounds().X, lane.GetLayoutBounds().Y, lane.GetLayoutBounds().Width, 0.1);
+							lane.Bounds = new System.Windows.Rect(lane.GetLayoutBounds().X, lane.GetLayoutBounds().Y, 0.1, lane.GetLayoutBounds().Height);
 						}
                     }
 
