@@ -82,6 +82,10 @@ internal class GridLayoutEngine
 		{
 			pathNodes = new ArrayList(graph.Nodes);
 		}
+		if (graph.Nodes.Count == 0)
+		{
+			return true;
+		}
 		grid = CreateInitialGrid();
 		bestCost = double.MaxValue;
 		// Example: 400 nodes give columns 22, so level starts at max(4, 2) = 4.

@@ -162,6 +162,9 @@ class GridLayout2
 			nodes = new ArrayList(m_graph.Boxes);
 		}
 
+		if (nodes.Count == 0)
+			return false;
+
 		// Get initial configuration.
 		NodeBox[,] best = CreateLayout();
 

@@ -354,6 +354,10 @@ internal class GridLayout3
         {
             path = new ArrayList(model.Nodes);
         }
+        if (path.Count == 0)
+        {
+            return false;
+        }
         grid = CreateInitialGrid();
         bestCost = float.MaxValue;
         radius = Math.Max(4, columns / 10);

@@ -477,6 +477,14 @@ namespace IxvoTran.Diagramming.Maui.Tests
 		}
 
 		[Fact]
+		public void GridAnnealingReturnsOnAnEmptyDiagram()
+		{
+			var settings = new OptimizerSettings { Seed = 2, RestrictToPath = false, MaxIterations = 200 };
+
+			Assert.False(new GridLayout2().Run(new TestGraph(), settings));
+		}
+
+		[Fact]
 		public void OrthogonalRouterPlacesNodesInCellsAndRoutesFarLinksBorderToBorder()
 		{
 			var graph = new TestGraph();

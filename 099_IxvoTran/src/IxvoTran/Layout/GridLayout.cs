@@ -189,6 +189,9 @@ namespace IxvoTran.Layout
 			else
 				this.path = new List<GraphNode>(this.graph.Nodes);
 
+			if (this.path.Count == 0)
+				return false;
+
 			GraphNode[,] minGrid = CreateInitialGrid();
 			double minEnergy = double.MaxValue;
 
