@@ -423,15 +423,16 @@ internal class GroupBoundsHelper
 			int totalItems = tempAry.Count;
 			foreach ( LayoutNode item in tempAry )
 			{
-				if ( rootGrps.Contains( item ) )
+				if ( rootGrps.Contains( item ) || (Misc = item.Traits[FlowLayoutTraits.LogicID]) == null ||
+					firstDesendant.Contains( Misc.ToString() ) )
 				{
 					totalItems--;
 				}
 			}
 
 			// This is the recursion stop: return unchanged once every unordered child is already
-			// listed. If any child is new, all qualifying children are appended again, including
-			// ones already present.
+			// listed or excluded. If any child is new, all qualifying children are appended again,
+			// including ones already present.
 			if ( totalItems == 0 )
 			{
 				return rootGrps;
