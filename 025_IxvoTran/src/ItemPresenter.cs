@@ -76,7 +76,14 @@ internal class ItemPresenter : UIElement
         // The old renderer is detached before a new one is created so the presenter never holds
         // two renderer children.
         if (mRenderer != null)
+        {
+            mRenderer.ContextMenuOpening -= OnItemContextMenuOpening;
             RemoveVisualChild(mRenderer);
+            BindingOperations.ClearAllBindings(mRenderer);
+
+            if (mRenderer is ItemRenderer oldRenderer)
+                oldRenderer.OnRemove();
+        }
 
         CreateRenderer(providePlaceholder);
 
