@@ -57,7 +57,7 @@ internal class ItemZOrderComparer : IComparer
 		IxvoTran.Diagramming.Wpf.DiagramItem secondItem = b as IxvoTran.Diagramming.Wpf.DiagramItem ?? IxvoTran.Diagramming.Wpf.Diagram.GetDiagramItem((b as DependencyObject));
 		// When both share an owner, the adorner goes on top, visual copies go beneath, and the
 		// item itself sits below its other visuals.
-		if (firstItem == secondItem)
+		if (firstItem == secondItem && firstItem != null)
 		{
 			if (a is IxvoTran.Diagramming.Wpf.AdornerVisual)
 				return 1;
