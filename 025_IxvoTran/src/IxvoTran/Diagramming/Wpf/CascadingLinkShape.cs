@@ -362,9 +362,12 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			PointCollection points = link.Points;
 
-			// We need odd number of pts for self-loop
-			if (allowChangeSegments && points.Count % 2 == 0)
+			// A self-loop needs an odd number of segments, at least three
+			if (allowChangeSegments && (points.Count % 2 == 0 || points.Count == 3))
+			{
 				link.SetSegments(3);
+				points = link.Points;
+			}
            
             Rect bounds = link.OriginConnection.GetNodeRect(true);
             double len = bounds.Width;
