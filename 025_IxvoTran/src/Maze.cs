@@ -32,8 +32,8 @@ internal class RoutingGrid : GridBase
 		// grid's costs. The cell-owner and cell-source arrays start empty rather than being
 		// copied.
 		values = (byte[,])other.GetCosts().Clone();
-		previous = new GridCell2[columnCount, rowCount];
-		goal = new GridCell2[columnCount, rowCount];
+		previous = new GridCell2[values.GetLength(0), values.GetLength(1)];
+		goal = new GridCell2[values.GetLength(0), values.GetLength(1)];
 	}
 
 	/// <summary>

@@ -33,8 +33,8 @@ namespace IxvoTran.Diagramming
       // The cost bytes are copied so this grid can change them without affecting the source. The
       // search node arrays start empty.
       this.pixelBytes = (byte[,])source.GetPixelBytes().Clone();
-      this.tileGrid = new SearchNode[this.columnCount, this.rowCount];
-      this.tileGridCopy = new SearchNode[this.columnCount, this.rowCount];
+      this.tileGrid = new SearchNode[this.pixelBytes.GetLength(0), this.pixelBytes.GetLength(1)];
+      this.tileGridCopy = new SearchNode[this.pixelBytes.GetLength(0), this.pixelBytes.GetLength(1)];
     }
 
     public void Initialize(int columns, int rows, RectangleF bounds, DiagramLink link, DiagramItemCollection items)

@@ -28,7 +28,7 @@ namespace IxvoTran.Diagramming.Wpf
 
         /// <summary>
         /// Copies the source's canvas, so a route in this context does not change the source's
-        /// costs. The node stores start out empty at the source's size.
+        /// costs. The node stores start out empty at the size of the copied canvas.
         /// </summary>
         public AutoRoutingContext(Diagram parent, RoutingContext source)
         {
@@ -36,8 +36,8 @@ namespace IxvoTran.Diagramming.Wpf
             rowCount = source.RowCount;
             columnCount = source.ColumnCount;
             canvas = (byte[,])source.GetCanvas().Clone();
-            nodeStorage = new OrthoLinkPathSearchNode[columnCount, rowCount];
-            closedStorage = new OrthoLinkPathSearchNode[columnCount, rowCount];
+            nodeStorage = new OrthoLinkPathSearchNode[canvas.GetLength(0), canvas.GetLength(1)];
+            closedStorage = new OrthoLinkPathSearchNode[canvas.GetLength(0), canvas.GetLength(1)];
         }
 
         /// <summary>
