@@ -157,7 +157,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 			// move subgraphs so they fit in the space available
 
-			if (minimizeLinkLength)
+			if (minimizeLinkLength && nodes.Count > 0)
 			{
 				// Components are taken from the overlap graph, so they are groups of nodes sharing
 				// rows or columns, not link-connected groups.
