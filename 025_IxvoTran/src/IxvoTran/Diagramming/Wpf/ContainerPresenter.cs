@@ -286,6 +286,7 @@ public class ContainerPresenter : Panel, IDisposable
 			// Skips items that already have a presenter, are waiting for removal, or lie outside
 			// the visible bounds.
 			if (!itemMap.ContainsKey(item) &&
+				!item.Standalone &&
 				!ContainerNode.ControlsToRemove.Contains(item) &&
 				clip.IntersectsWith(item.GetRepaintRect(false)))
 			{
