@@ -107,18 +107,18 @@ internal class PinchRotateController : MultiPointerController
 		// AllowNodeBounds.
 		if (newBounds != null) rect = (Rect)newBounds;
 		
-		if (args.Cancel || !Diagram.AllowNodeBounds(Node, rect)) {
-			// A rejected frame is skipped, but the gesture continues with the next move.
-			this.DragCalled = false;
-			return;
-		}
-
 		// Movement constraints pin the locked axis to the original position; the size still
 		// changes.
 		if (Node.Constraints.MoveDirection == DirectionConstraint.Horizontal)
 			rect.Y = NodeRect.Y;
 		else if (Node.Constraints.MoveDirection == DirectionConstraint.Vertical)
 			rect.X = NodeRect.X;
+
+		if (args.Cancel || !Diagram.AllowNodeBounds(Node, rect)) {
+			// A rejected frame is skipped, but the gesture continues with the next move.
+			this.DragCalled = false;
+			return;
+		}
 
 		// Resize the node
 		Node.SetBounds(rect, true, true);  

@@ -124,6 +124,12 @@ class NodeRotateScaleController : MultiPointerController
 		if (!bounds.IsEmpty)
 			newBounds = bounds;
 
+		// constrained resize or move
+		if (Node.Constraints.MoveDirection == DirectionConstraint.Horizontal)
+			newBounds.Y = originalBounds.Y;
+		else if (Node.Constraints.MoveDirection == DirectionConstraint.Vertical)
+			newBounds.X = originalBounds.X;
+
 		// A rejected position only marks the move as invalid; the gesture goes on and later moves
 		// can succeed.
 		if (ev.Cancel || !Diagram.AllowNodeBounds(Node, newBounds))
@@ -131,12 +137,6 @@ class NodeRotateScaleController : MultiPointerController
 			isValid = false;
 			return;
 		}
-
-		// constrained resize or move
-		if (Node.Constraints.MoveDirection == DirectionConstraint.Horizontal)
-			newBounds.Y = originalBounds.Y;
-		else if (Node.Constraints.MoveDirection == DirectionConstraint.Vertical)
-			newBounds.X = originalBounds.X;
 
 		Node.SetBounds(newBounds, true, true);
 

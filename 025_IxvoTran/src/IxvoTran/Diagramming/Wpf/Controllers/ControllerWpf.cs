@@ -123,26 +123,26 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
 
         internal override void OnTap(List<PointerInfo> pointers)
         {
-            if (pointers.Count > 0)
+            if (pointers.Count > 1)
                 DoTap(pointers[0], pointers[1]);
         }
 
         internal override void OnPress(List<PointerInfo> pointers)
         {
-            if (pointers.Count > 0)
+            if (pointers.Count > 1)
                 DoPress(pointers[0], pointers[1]);
         }
 
         internal override void OnDrag(List<PointerInfo> pointers)
         {
-            if (pointers.Count > 0)
-                DoRelease(pointers[0], pointers[1]);
+            if (pointers.Count > 1)
+                DoPress(pointers[0], pointers[1]);
         }
 
         internal override void OnRelease(List<PointerInfo> pointers)
         {
-            if (pointers.Count > 0)
-                Cancel(pointers[0], pointers[1]);
+            if (pointers.Count > 1)
+                DoRelease(pointers[0], pointers[1]);
         }
 
         public virtual void DoTap(PointerInfo first, PointerInfo second)
@@ -270,6 +270,14 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
             if (rt != null)
                 bounds = (Rect)rt;
 
+            // A move constraint puts back the locked coordinate from the original bounds. It is
+            // applied after the override and before validation, so the override bounds are also
+            // constrained.
+            if (node.Constraints.MoveDirection == DirectionConstraint.Horizontal)
+                bounds.Y = origBounds.Y;
+            else if (node.Constraints.MoveDirection == DirectionConstraint.Vertical)
+                bounds.X = origBounds.X;
+
             // A rejected frame only skips this update. Moved is cleared and the node keeps its
             // last accepted bounds, but the gesture continues.
             if (ea.Cancel || !Diagram.AllowNodeBounds(node, bounds))
@@ -277,13 +285,6 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
                 Moved = false;
                 return; 
             }
-
-            // A move constraint puts back the locked coordinate from the original bounds. It is
-            // applied after validation, so the override bounds are also constrained.
-            if (node.Constraints.MoveDirection == DirectionConstraint.Horizontal)
-                bounds.Y = origBounds.Y;
-            else if (node.Constraints.MoveDirection == DirectionConstraint.Vertical)
-                bounds.X = origBounds.X;
 
             node.SetBounds(bounds, true, true);
 

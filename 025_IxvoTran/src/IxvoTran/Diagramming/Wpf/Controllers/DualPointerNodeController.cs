@@ -137,6 +137,14 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
             if (modifiedBounds.HasValue)
                 newBounds = modifiedBounds.Value;
 
+            // Direction constraints are applied before validation, so the validated bounds are
+            // the bounds that are set.
+            if (node.Constraints.MoveDirection == DirectionConstraint.Horizontal)
+                newBounds.Y = startBounds.Y;
+            else if (
+                node.Constraints.MoveDirection == DirectionConstraint.Vertical)
+                newBounds.X = startBounds.X;
+
             if (args.Cancel ||
                 Diagram.AllowNodeBounds(node, newBounds) == false)
             {
@@ -145,14 +153,6 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
                 validated = false;
                 return;
             }
-
-            // Direction constraints are applied after validation, so the validated bounds can
-            // differ from the bounds that are set.
-            if (node.Constraints.MoveDirection == DirectionConstraint.Horizontal)
-                newBounds.Y = startBounds.Y;
-            else if (
-                node.Constraints.MoveDirection == DirectionConstraint.Vertical)
-                newBounds.X = startBounds.X;
 
             node.SetBounds(
                 newBounds,
