@@ -11,30 +11,29 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
         internal override void OnPointerDown(
             List<PointerInfo> pointers)
         {
-            // A count of 1 passes the test but then indexes pointers[1], so callers must pass at
-            // least two pointers.
-            if (pointers.Count > 0)
+            // Events carrying fewer than two pointers are ignored.
+            if (pointers.Count > 1)
                 OnTouchDown(pointers[0], pointers[1]);
         }
 
         internal override void OnPointerMove(
             List<PointerInfo> pointers)
         {
-            if (pointers.Count > 0)
+            if (pointers.Count > 1)
                 OnTouchMove(pointers[0], pointers[1]);
         }
 
        internal override void OnPointerUp(
             List<PointerInfo> pointers)
         {
-            if (pointers.Count > 0)
+            if (pointers.Count > 1)
                 OnTouchUp(pointers[0], pointers[1]);
         }
 
         internal override void OnCancel(
             List<PointerInfo> pointers)
         {
-            if (pointers.Count > 0)
+            if (pointers.Count > 1)
                 OnCancel(pointers[0], pointers[1]);
         }
 
