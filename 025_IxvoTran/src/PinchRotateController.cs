@@ -150,6 +150,8 @@ internal class PinchRotateController : MultiPointerController
 		if (scalingCenter != oldCenter)
 			OnTwoPointerMove(point1, point2);
 
+		if (CancelCalled) return;
+
 		var args = new NodeValidationEventArgs(Node, scalingCenter, AdjustmentHandles.All);
 		Diagram.interOnNodeResizing(args);
 		

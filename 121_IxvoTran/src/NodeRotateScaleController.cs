@@ -170,6 +170,9 @@ class NodeRotateScaleController : MultiPointerController
 		if (middlePoint != lastMiddlePoint)
 			OnTwoPointerMove(pointerA, pointerB);
 
+		if (isCancelled)
+			return;
+
 		NodeValidationEventArgs ev = new
 			NodeValidationEventArgs(Node, middlePoint, AdjustmentHandles.All);
 

@@ -319,6 +319,9 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
             if (center != lastCenter)
                 DoPress(first, second);
 
+            if (Cancelled)
+                return;
+
             NodeValidationEventArgs ea = new NodeValidationEventArgs(node, center, AdjustmentHandles.All);
             Diagram.RaiseNodeAdjusting(ea);
 

@@ -190,6 +190,9 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
             if (endPosition != lastPosition)
                 OnTouchMove(touch1, touch2);
 
+            if (canceled)
+                return;
+
 			var args = new NodeValidationEventArgs(
 				node,
 				endPosition,
