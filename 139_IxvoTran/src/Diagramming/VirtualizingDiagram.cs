@@ -134,6 +134,7 @@ namespace IxvoTran.Diagramming
 		{
 			if (e.Action == NotifyCollectionChangedAction.Reset)
 			{
+				DetachChangeHandlers(dataToNodesMap.Keys.ToList(), OnNodeDataChanged);
 				ResetNodes();
 			}
 			else if (e.Action == NotifyCollectionChangedAction.Add)
@@ -148,6 +149,13 @@ namespace IxvoTran.Diagramming
 			{
 				RemoveNodes(e.OldItems);
 				DetachChangeHandlers(e.OldItems, OnNodeDataChanged);
+			}
+			else if (e.Action == NotifyCollectionChangedAction.Replace)
+			{
+				DetachChangeHandlers(e.OldItems, OnNodeDataChanged);
+				RemoveNodes(e.OldItems);
+				AddNodes(e.NewItems);
+				AttachChangeHandlers(e.NewItems, OnNodeDataChanged);
 			}
 		}
 
@@ -233,18 +241,17 @@ namespace IxvoTran.Diagramming
 			Debug.Assert(link.DataItem == sender);
 			if (e.PropertyName == "Origin")
 			{
-				// The new Origin value must already be a key in dataToNodesMap; an unknown node
-				// throws KeyNotFoundException.
-				VirtualNode origV = dataToNodesMap[GetPropertyValue(sender, "Origin")];
+				// An unknown Origin is registered as in AddLinks; a null one leaves Origin null.
+				VirtualNode origV = GetOrAddNode(GetPropertyValue(sender, "Origin"));
 				link.Origin = origV;
-				if (link.ActualLink != null)
+				if (link.ActualLink != null && origV != null)
 					link.ActualLink.Origin = origV.ActualNode;
 			}
 			if (e.PropertyName == "Destination")
 			{
-				VirtualNode destV = dataToNodesMap[GetPropertyValue(sender, "Destination")];
+				VirtualNode destV = GetOrAddNode(GetPropertyValue(sender, "Destination"));
 				link.Destination = destV;
-				if (link.ActualLink != null)
+				if (link.ActualLink != null && destV != null)
 					link.ActualLink.Destination = destV.ActualNode;
 			}
 		}
@@ -290,6 +297,7 @@ namespace IxvoTran.Diagramming
 		{
 			if (e.Action == NotifyCollectionChangedAction.Reset)
 			{
+				DetachChangeHandlers(dataToLinksMap.Keys.ToList(), OnLinkDataChanged);
 				ResetLinks();
 			}
 			else if (e.Action == NotifyCollectionChangedAction.Add)
@@ -302,6 +310,13 @@ namespace IxvoTran.Diagramming
 			{
 				RemoveLinks(e.OldItems);
 				DetachChangeHandlers(e.OldItems, OnLinkDataChanged);
+			}
+			else if (e.Action == NotifyCollectionChangedAction.Replace)
+			{
+				DetachChangeHandlers(e.OldItems, OnLinkDataChanged);
+				RemoveLinks(e.OldItems);
+				AddLinks(e.NewItems);
+				AttachChangeHandlers(e.NewItems, OnLinkDataChanged);
 			}
 		}
 
@@ -394,9 +409,8 @@ namespace IxvoTran.Diagramming
 			object value = GetPropertyValue(dataItem, propertyName);
 			if (value == null)
 				return double.NaN;
-			// The property must be of type double; any other type, including int, throws an
-			// invalid cast here.
-			return (double)value;
+			// Any numeric type, including int, is converted to double.
+			return Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		private string GetStringValue(object dataItem, string propertyName)
@@ -1168,12 +1182,12 @@ namespace IxvoTran.Diagramming
 						// The new data item's Origin/Destination are resolved through
 						// dataToNodesMap and may not match the nodes the user actually connected,
 						// so the diagram's endpoints win and are written back.
-						if (newVLink.Origin != e.Link.Origin.Id)
+						if (newVLink.Origin != e.Link.Origin.Id && e.Link.Origin.Id != null)
 						{
 							newVLink.Origin = e.Link.Origin.Id as VirtualNode;
 							SetPropertyValue(newVLink.DataItem, "Origin", newVLink.Origin.DataItem);
 						}
-						if (newVLink.Destination != e.Link.Destination.Id)
+						if (newVLink.Destination != e.Link.Destination.Id && e.Link.Destination.Id != null)
 						{
 							newVLink.Destination = e.Link.Destination.Id as VirtualNode;
 							SetPropertyValue(newVLink.DataItem, "Destination", newVLink.Destination.DataItem);

@@ -125,6 +125,7 @@ namespace IxvoTran.Diagramming
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Reset:
+                    UnsubscribeSource(vnodeCache.Keys.ToList(), Node_PropertyChanged);
                     ClearNodes();
                     break;
 
@@ -140,6 +141,13 @@ namespace IxvoTran.Diagramming
                     RemoveItems(e.OldItems);
 					UnsubscribeSource(e.OldItems, Node_PropertyChanged);
 					break;
+
+                case NotifyCollectionChangedAction.Replace:
+                    UnsubscribeSource(e.OldItems, Node_PropertyChanged);
+                    RemoveItems(e.OldItems);
+                    AddItems(e.NewItems);
+                    EnumerateSource(e.NewItems, Node_PropertyChanged);
+                    break;
             }
         }
 
@@ -224,19 +232,18 @@ namespace IxvoTran.Diagramming
             var vlink = vlinkCache[sender];
             if (e.PropertyName == "FromVirtualNode")
             {
-                // The new endpoint must already be registered; the indexer throws
-                // KeyNotFoundException for an item not in vnodeCache.
-                var fromNode = vnodeCache[GetPropertyValue(sender, "FromVirtualNode")];
+                // An unregistered endpoint is registered as in AddLink; a null one leaves it null.
+                var fromNode = AddItem(GetPropertyValue(sender, "FromVirtualNode"));
                 vlink.FromVirtualNode = fromNode;
-                if (vlink.instantiated != null)
+                if (vlink.instantiated != null && fromNode != null)
                     vlink.instantiated.Origin = fromNode.instantiated;
             }
 
             if (e.PropertyName == "ToVirtualNode")
             {
-                var toNode = vnodeCache[GetPropertyValue(sender, "ToVirtualNode")];
+                var toNode = AddItem(GetPropertyValue(sender, "ToVirtualNode"));
                 vlink.ToVirtualNode = toNode;
-                if (vlink.instantiated != null)
+                if (vlink.instantiated != null && toNode != null)
                     vlink.instantiated.Destination = toNode.instantiated;
             }
         }
@@ -276,6 +283,7 @@ namespace IxvoTran.Diagramming
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Reset:
+                    UnsubscribeSource(vlinkCache.Keys.ToList(), Link_PropertyChanged);
                     ClearLinks();
                     break;
 
@@ -288,6 +296,13 @@ namespace IxvoTran.Diagramming
                 case NotifyCollectionChangedAction.Remove:
                     RemoveLinks(e.OldItems);
                     UnsubscribeSource(e.OldItems, Link_PropertyChanged);
+                    break;
+
+                case NotifyCollectionChangedAction.Replace:
+                    UnsubscribeSource(e.OldItems, Link_PropertyChanged);
+                    RemoveLinks(e.OldItems);
+                    AddLinks(e.NewItems);
+                    EnumerateSource(e.NewItems, Link_PropertyChanged);
                     break;
             }
         }
@@ -388,7 +403,7 @@ namespace IxvoTran.Diagramming
             var value = GetPropertyValue(item, name);
             if (value == null)
                 return double.NaN;
-            return (double)value;
+            return Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         string GetStringValue(object item, string name)
@@ -533,8 +548,7 @@ namespace IxvoTran.Diagramming
                 return ResolveNodePosition(item);
 
             // Missing X or Y falls back to grid placement. Missing Width or Height centers a
-            // DefaultNodeSize rectangle on (X, Y). GetDoubleValue casts with (double), so a
-            // property of another numeric type throws InvalidCastException.
+            // DefaultNodeSize rectangle on (X, Y). GetDoubleValue converts any numeric type.
             var x = GetDoubleValue(item, "X");
             if (double.IsNaN(x))
                 return ComputeNewNodeArea();
@@ -1158,13 +1172,13 @@ namespace IxvoTran.Diagramming
                         try
                         {
                             adding = true;
-                            if (vlink.FromVirtualNode != e.Link.Origin.Id)
+                            if (vlink.FromVirtualNode != e.Link.Origin.Id && e.Link.Origin.Id != null)
                             {
                                 vlink.FromVirtualNode = e.Link.Origin.Id as VirtualNode;
                                 SetPropertyValue(vlink.data, "FromVirtualNode", vlink.FromVirtualNode.data);
                             }
 
-                            if (vlink.ToVirtualNode != e.Link.Destination.Id)
+                            if (vlink.ToVirtualNode != e.Link.Destination.Id && e.Link.Destination.Id != null)
                             {
                                 vlink.ToVirtualNode = e.Link.Destination.Id as VirtualNode;
                                 SetPropertyValue(vlink.data, "ToVirtualNode", vlink.ToVirtualNode.data);

@@ -138,6 +138,7 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			if (e.Action == NotifyCollectionChangedAction.Reset)
 			{
+				Unsubscribe(nodeTableForVirtual.Keys.ToList(), OnDataNodePropertyChanged);
 				ResetNodes();
 			}
 			else if (e.Action == NotifyCollectionChangedAction.Add)
@@ -157,6 +158,13 @@ namespace IxvoTran.Diagramming.Wpf
 				RemoveNodes(e.OldItems);
 
 				Unsubscribe(e.OldItems, OnDataNodePropertyChanged);
+			}
+			else if (e.Action == NotifyCollectionChangedAction.Replace)
+			{
+				Unsubscribe(e.OldItems, OnDataNodePropertyChanged);
+				RemoveNodes(e.OldItems);
+				AddNodes(e.NewItems);
+				Subscribe(e.NewItems, OnDataNodePropertyChanged);
 			}
 		}
 
@@ -280,20 +288,19 @@ namespace IxvoTran.Diagramming.Wpf
 			// origin
 			if (args.PropertyName == ResourceStrings.GetString(35504))
 			{
-				// The indexer throws KeyNotFoundException when the new origin is not a tracked
-				// node, including when the property is null.
-				NodeItem originVNode = nodeTableForVirtual[GetProperty(dataLink, ResourceStrings.GetString(35504))];
+				// An untracked origin is registered as in AddLinks; a null origin leaves Origin null.
+				NodeItem originVNode = AddNodes(GetProperty(dataLink, ResourceStrings.GetString(35504)));
 				virtualLink.Origin = originVNode;
-				if (virtualLink.link != null)
+				if (virtualLink.link != null && originVNode != null)
 					virtualLink.link.Origin = originVNode.node;
 			}
 
 			// destination
 			if (args.PropertyName == ResourceStrings.GetString(34988))
 			{
-				NodeItem destVNode = nodeTableForVirtual[GetProperty(dataLink, ResourceStrings.GetString(34988))];
+				NodeItem destVNode = AddNodes(GetProperty(dataLink, ResourceStrings.GetString(34988)));
 				virtualLink.Destination = destVNode;
-				if (virtualLink.link != null)
+				if (virtualLink.link != null && destVNode != null)
 					virtualLink.link.Destination = destVNode.node;
 			}
 		}
@@ -334,6 +341,7 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			if (e.Action == NotifyCollectionChangedAction.Reset)
 			{
+				Unsubscribe(linkTableForVirtual.Keys.ToList(), OnDataLinkPropertyChanged);
 				ResetLinks();
 			}
 			else if (e.Action == NotifyCollectionChangedAction.Add)
@@ -350,6 +358,13 @@ namespace IxvoTran.Diagramming.Wpf
 				RemoveLinks(e.OldItems);
 
 				Unsubscribe(e.OldItems, OnDataLinkPropertyChanged);
+			}
+			else if (e.Action == NotifyCollectionChangedAction.Replace)
+			{
+				Unsubscribe(e.OldItems, OnDataLinkPropertyChanged);
+				RemoveLinks(e.OldItems);
+				AddLinks(e.NewItems);
+				Subscribe(e.NewItems, OnDataLinkPropertyChanged);
 			}
 		}
 
@@ -470,9 +485,8 @@ namespace IxvoTran.Diagramming.Wpf
 			object property = GetProperty(obj, name);
 			if (property == null)
 				return double.NaN;
-			// The value is unboxed straight to double, so an int or float property throws
-			// InvalidCastException; only null counts as "missing".
-			return (double)property;
+			// The value is converted to double; only null counts as "missing".
+			return Convert.ToDouble(property, CultureInfo.InvariantCulture);
 		}
 
 		private string GetStringProperty(object obj, string name)
@@ -906,14 +920,14 @@ namespace IxvoTran.Diagramming.Wpf
 						{
 							fromDiagramRead = true;
 							// origin
-							if (virtualLink.Origin != e.Link.Origin.Id)
+							if ((virtualLink.Origin != e.Link.Origin.Id) && (e.Link.Origin.Id != null))
 							{
 								virtualLink.Origin = e.Link.Origin.Id as NodeItem;
 								SetProperty(virtualLink.DataItem, ResourceStrings.GetString(36117), virtualLink.Origin.DataItem);
 							}
 
 							// destination
-							if (virtualLink.Destination != e.Link.Destination.Id)
+							if ((virtualLink.Destination != e.Link.Destination.Id) && (e.Link.Destination.Id != null))
 							{
 								virtualLink.Destination = e.Link.Destination.Id as NodeItem;
 								SetProperty(virtualLink.DataItem, ResourceStrings.GetString(36130), virtualLink.Destination.DataItem);
