@@ -97,9 +97,8 @@ namespace IxvoTran.Diagramming.Wpf
 
             JsonPersistContext context = new JsonPersistContext(this, 1);
             JsonObject diagram = context.Parse(json);
-            // Parsing runs on the calling thread; only LoadFromJson is moved to a thread-pool
-            // thread.
-            await Task.Run(() => LoadFromJson(diagram, context));
+            // Parsing and loading both run on the calling thread, which owns the diagram.
+            LoadFromJson(diagram, context);
         }
 
         /// <summary>
