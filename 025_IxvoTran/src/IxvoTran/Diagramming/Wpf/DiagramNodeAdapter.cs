@@ -270,6 +270,9 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <returns>The desired size</returns>
 		protected override bvv.Size MeasureOverride(bvv.Size availableSize)
 		{
+			if (control == null)
+				return base.MeasureOverride(availableSize);
+
 			switch (sizeSyncMode)
 			{
 				case SizeSyncMode.Measure:
@@ -307,8 +310,16 @@ namespace IxvoTran.Diagramming.Wpf
 			get { return control; }
 			set
 			{
+				var oldElement = control as bvv.FrameworkElement;
+				if (oldElement != null)
+					oldElement.SizeChanged -= onAdapteeSizeChanged;
+
 				control = value;
 				Diagram.SetDiagramItem(control, this);
+
+				var newElement = control as bvv.FrameworkElement;
+				if (newElement != null && Parent != null)
+					newElement.SizeChanged += onAdapteeSizeChanged;
 			}
 		}
 
