@@ -219,6 +219,11 @@ namespace IxvoTran.Diagramming.Wpf
 				oldD.NodeModifying -= new EventHandler<NodeValidationEventArgs>(OnNodeModified);
 				oldD.NodeDeleted -= new EventHandler<NodeEventArgs>(OnNodeDeleted);
 				diagramItemModels.Children.Clear();
+				models.Clear();
+				oldTriangles.Clear();
+				newTriangles.Clear();
+				oldCenters.Clear();
+				otherSideCenters.Clear();
 			}
 
 			if (e.NewValue != null)
@@ -241,6 +246,10 @@ namespace IxvoTran.Diagramming.Wpf
 		private void OnNodeModified(object sender, NodeValidationEventArgs e)
 		{
 			UpdateDiagramItemModel(e.Node);
+			for (int i = 0; i < e.Node.OutgoingLinks.Count; i++)
+				UpdateDiagramItemModel(e.Node.OutgoingLinks[i]);
+			for (int i = 0; i < e.Node.IncomingLinks.Count; i++)
+				UpdateDiagramItemModel(e.Node.IncomingLinks[i]);
 		}
 		private void OnDiagramItemRemoved(object sender, ItemEventArgs e)
 		{
@@ -303,18 +312,28 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 		private void DeleteDiagramItemModel(DiagramItem item)
 		{
-			// Throws KeyNotFoundException if the item has no model. Removing a node also removes
+			// An item without a model is skipped. Removing a node also removes
 			// its links' models from the scene; a later removal of one of those links finds it
 			// gone and changes nothing.
-			diagramItemModels.Children.Remove(models[item]);
+			GeometryModel3D model;
+			if (!models.TryGetValue(item, out model))
+				return;
+			diagramItemModels.Children.Remove(model);
+			models.Remove(item);
 			if (item is DiagramNode)
 			{
 				DiagramNode node = item as DiagramNode;
 				DiagramView3D.SetParent3D(node, null);
+				oldTriangles.Remove(node);
+				newTriangles.Remove(node);
+				oldCenters.Remove(node);
+				otherSideCenters.Remove(node);
 				for (int i = 0; i < node.IncomingLinks.Count; i++)
-					diagramItemModels.Children.Remove(models[node.IncomingLinks[i]]);
+					if (models.TryGetValue(node.IncomingLinks[i], out model))
+						diagramItemModels.Children.Remove(model);
 				for (int i = 0; i < node.OutgoingLinks.Count; i++)
-					diagramItemModels.Children.Remove(models[node.OutgoingLinks[i]]);
+					if (models.TryGetValue(node.OutgoingLinks[i], out model))
+						diagramItemModels.Children.Remove(model);
 			}
 		}
 		private void UpdateDiagramItemModel(DiagramItem item)
@@ -736,9 +755,9 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 		private RayHitTestParameters RayFromViewportPoint(Viewport3D viewport, Point point)
 		{
-			// FindRayFromViewportPoint is a non-public member of Camera, reached by reflection.
+			// RayFromViewportPoint is a non-public member of Camera, reached by reflection.
 			// The call depends on its name and parameter list matching this argument array.
-			MethodInfo mi = typeof(Camera).GetMethod("FindRayFromViewportPoint", BindingFlags.Instance | BindingFlags.NonPublic);
+			MethodInfo mi = typeof(Camera).GetMethod("RayFromViewportPoint", BindingFlags.Instance | BindingFlags.NonPublic);
 			double hitTestForwardDistance = 0;
 			object[] paramsArray = new object[] { point, new Size(viewport.ActualWidth, viewport.ActualHeight), null, hitTestForwardDistance };
 			RayHitTestParameters hitTestParams = (RayHitTestParameters)mi.Invoke(viewport.Camera, paramsArray);
@@ -856,9 +875,17 @@ namespace IxvoTran.Diagramming.Wpf
 		internal static void OnLightsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			DiagramView3D view = d as DiagramView3D;
-			// Removing first keeps the handler from being attached twice.
-			view.Lights.CollectionChanged -= view.Lights_CollectionChanged;
-			view.Lights.CollectionChanged += view.Lights_CollectionChanged;
+			// The handler moves from the old collection to the new one.
+			ObservableCollection<Light> oldLights = e.OldValue as ObservableCollection<Light>;
+			if (oldLights != null)
+				oldLights.CollectionChanged -= view.Lights_CollectionChanged;
+			view.sceneItemModels.Children.Clear();
+			if (view.Lights != null)
+			{
+				view.Lights.CollectionChanged += view.Lights_CollectionChanged;
+				foreach (Light light in view.Lights)
+					view.sceneItemModels.Children.Add(light);
+			}
 		}
 		private void Lights_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
@@ -878,8 +905,13 @@ namespace IxvoTran.Diagramming.Wpf
 		private static void RegisterStaticLights(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			DiagramView3D view = d as DiagramView3D;
-			view.StaticLights.CollectionChanged -= view.StaticLights_CollectionChanged;
+			ObservableCollection<Light> oldStaticLights = e.OldValue as ObservableCollection<Light>;
+			if (oldStaticLights != null)
+				oldStaticLights.CollectionChanged -= view.StaticLights_CollectionChanged;
 			view.StaticLights.CollectionChanged += view.StaticLights_CollectionChanged;
+			view.lightModels.Children.Clear();
+			foreach (Light light in view.StaticLights)
+				view.lightModels.Children.Add(light);
 		}
 		private void StaticLights_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
@@ -1124,7 +1156,7 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 		private void DiagramView3D_BeginMouseCapture(object sender, MouseButtonEventArgs e)
 		{
-			Mouse.Capture(viewport, CaptureMode.Element);
+			Mouse.Capture(this, CaptureMode.Element);
 			mousePos = e.GetPosition(viewport);
 			m_initialUp = ScreenPointToSceneVector(viewport.ActualWidth, viewport.ActualHeight, mousePos);
 		}
@@ -1136,7 +1168,7 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 		private void DiagramView3D_ProcessMouse(object sender, MouseEventArgs e)
 		{
-			if (viewport.IsMouseCaptured)
+			if (IsMouseCaptured)
 			{
 				Point mousePosCurrent = e.GetPosition(viewport);
 				// Left drag pans, Ctrl+left or right drag rotates via Zoom, and middle drag scales
@@ -1162,9 +1194,9 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 		private void DiagramView3D_EndMouseCapture(object sender, MouseButtonEventArgs e)
 		{
-			if (viewport.IsMouseCaptured)
+			if (IsMouseCaptured)
 			{
-				Mouse.Capture(viewport, CaptureMode.None);
+				Mouse.Capture(this, CaptureMode.None);
 				// In Animated mode the nodes turn to the new scene rotation only after the drag
 				// ends.
 				if (this.NodeRotationType == NodeRotationType.Animated)
