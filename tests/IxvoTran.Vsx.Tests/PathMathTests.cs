@@ -20,6 +20,16 @@ public class PathMathTests
 	}
 
 	[Fact]
+	public void EllipticalArcWhoseFirstTwoPointsShareX()
+	{
+		var arc = new EllipticalArc(new List<Point> { new Point(0, 0), new Point(0, 2), new Point(1, 1) }, 0, 1);
+
+		Assert.Equal(0, arc.Center.X, 6);
+		Assert.Equal(1, arc.Center.Y, 6);
+		Assert.Equal(2, arc.Bounds.Width, 6);
+	}
+
+	[Fact]
 	public void EllipseBoundsFromItsAxisPointsOrNoneWhenUndetermined()
 	{
 		var ellipse = new Ellipse(new Point(2, 1), new Point(4, 1), new Point(2, 2));

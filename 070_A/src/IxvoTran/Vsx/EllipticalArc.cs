@@ -120,11 +120,12 @@ namespace IxvoTran.Vsx
                 return;
 
             double denom2 = k1 + h1;
-            if (Math.Abs(denom2) < ModelUtils.Epsilon)
-                return;
 
             cy = ((d2 + c2) * (k1 + h1) - (c1 + d1) * (k2 + h2)) / denom;
-            cx = -((c1 + cy * n1 + d1 + cy * l1) / denom2);
+            // cx comes from the first equation when k1 + h1 is nonzero, otherwise from both.
+            cx = Math.Abs(denom2) < ModelUtils.Epsilon
+                ? ((c1 + d1) * (n2 + l2) - (c2 + d2) * (n1 + l1)) / denom
+                : -((c1 + cy * n1 + d1 + cy * l1) / denom2);
 
             double m = Math.Pow((x1 - cx) * cosa + (y1 - cy) * sina, 2);
             double p = Math.Pow((x1 - cx) * sina - (y1 - cy) * cosa, 2) * rr;

@@ -68,9 +68,9 @@ namespace IxvoTran.Diagramming.Wpf
             if (dangle != 0.0d)
             {
                 Matrix rotation = new Matrix();
-                rotation.Translate(CX, CY);
-                rotation.Rotate(dangle);
                 rotation.Translate(-CX, -CY);
+                rotation.Rotate(dangle);
+                rotation.Translate(CX, CY);
 
                 Point[] copy = pts.ToArray();
                 rotation.Transform(copy);
@@ -174,12 +174,12 @@ namespace IxvoTran.Diagramming.Wpf
                 return;
 
             double denom2 = K1 + H1;
-            if (Math.Abs(denom2) < 0.00000001)
-                return;
 
             CY = ((D2 + C2) * (K1 + H1) - (C1 + D1) * (K2 + H2)) / Denom;
-            // CX is recovered from the first equation, so it also needs K1 + H1 to be nonzero.
-            CX = -((C1 + CY * N1 + D1 + CY * L1) / denom2);
+            // CX is recovered from the first equation when K1 + H1 is nonzero, otherwise from both.
+            CX = Math.Abs(denom2) < 0.00000001
+                ? ((C1 + D1) * (N2 + L2) - (C2 + D2) * (N1 + L1)) / Denom
+                : -((C1 + CY * N1 + D1 + CY * L1) / denom2);
 
             double M = Math.Pow(((X1 - CX)) * cosa + (Y1 - CY) * sina, 2);
             double P = Math.Pow(((X1 - CX)) * sina - (Y1 - CY) * cosa, 2) * RR;
