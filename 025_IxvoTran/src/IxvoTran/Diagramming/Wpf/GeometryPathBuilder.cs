@@ -170,6 +170,13 @@ namespace IxvoTran.Diagramming.Wpf
 			// rad is treated as the arc's bulge height over the chord, and its sign picks the side
 			// the arc bulges to.
 			double chlen = r;
+			if (chlen == 0)
+			{
+				pfg.Segments.Add(new LineSegment(p1, true));
+				cx = cx0;
+				cy = cy0;
+				return;
+			}
 			double chlen2 = Math.Sqrt(dx*dx+dy*dy);
 			// Circle radius from chord c and bulge h is (4h² + c²) / 8|h|. For example, c = 2 and
 			// h = 1 give (4 + 4) / 8 = 1, a half circle whose centre is the chord midpoint.
@@ -249,6 +256,9 @@ namespace IxvoTran.Diagramming.Wpf
 			points.Add(endPt);
 
 			pfg.Segments.Add(new PolyLineSegment(points, true));
+
+			cx = endPt.X;
+			cy = endPt.Y;
 		}
 
 		private Rect ToRect(Vsx.Rect vr)
