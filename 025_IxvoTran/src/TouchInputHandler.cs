@@ -452,7 +452,7 @@ internal class TouchInputHandler
            // the lift point.
            if (completed)
            {
-               if (session.Controller == null)
+               if (session.Controller == null && this.GetBehavior() != null)
                {
                    this.GetBehavior().kfu(info.CurrentPoint, true);
                }
@@ -599,11 +599,11 @@ internal class TouchInputHandler
        double nearestDistance = double.MaxValue;
        for (int i = 0; i < points.Count; i++)
        {
-           // DistanceSq is a squared distance, yet it is compared to the hit distance unsquared.
+           // DistanceSq is a squared distance, so it is compared to the hit distance squared.
            double distance = Utilities.DistanceSq(points[i], position);
            // Of several control points within reach, the nearest wins; on a tie the lowest index
            // stays.
-           if (distance < hitDistance &&
+           if (distance < hitDistance * hitDistance &&
                distance < nearestDistance)
            {
                nearestDistance = distance;

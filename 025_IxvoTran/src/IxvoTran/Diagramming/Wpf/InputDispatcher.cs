@@ -404,7 +404,8 @@ namespace IxvoTran.Diagramming.Wpf
                 if (accept && interaction.Controller == null)
                 {
                     BehaviorBase behavior = GetBehavior();
-                    behavior.SelectItemAt(pointerUp.CurrentPoint, true);
+                    if (behavior != null)
+                        behavior.SelectItemAt(pointerUp.CurrentPoint, true);
                 }
 
                 interaction.Controller = null;
@@ -524,10 +525,10 @@ namespace IxvoTran.Diagramming.Wpf
             double hitRadius = double.MaxValue;
             for (int i = 0; i < points.Count; i++)
             {
-                // The squared distance is compared against hitTest unsquared; the nearest point
+                // The squared distance is compared against hitTest squared; the nearest point
                 // inside wins, and ties keep the lower index.
                 double disSq_i = Utilities.DistanceSq(points[i], buttonDownPosition);
-                if (disSq_i < hitTest && disSq_i < hitRadius)
+                if (disSq_i < hitTest * hitTest && disSq_i < hitRadius)
                 {
                     hitRadius = disSq_i;
                     hitIndex = i;
