@@ -51,9 +51,9 @@ internal class SegmentHitTester : DrawingVisitor
     Point current = transform.Transform(point);
     if (IxvoTran.Utilities.SegmentIntersect(previous, current, segmentStart, segmentEnd, ref intersection))
     {
-     // Ranks hits by the squared distance from the segment end to the outline vertex, not to the
-     // crossing itself, which avoids a square root.
-     distance = IxvoTran.Utilities.DistanceSq(segmentEnd, current);
+     // Ranks hits by the squared distance from the segment end to the crossing, which avoids a
+     // square root.
+     distance = IxvoTran.Utilities.DistanceSq(segmentEnd, intersection);
      if (distance < minDistance)
      {
       found = true;

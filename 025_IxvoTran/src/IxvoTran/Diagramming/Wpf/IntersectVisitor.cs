@@ -77,9 +77,8 @@ namespace IxvoTran.Diagramming.Wpf
 					if (Utilities.SegmentIntersect(
 						q1, q2, startPoint, endPoint, ref p))
 					{
-						// Ranks hits by the segment end's distance to endPoint, not the crossing
-						// point itself.
-						double d2 = Utilities.DistanceSq(endPoint, q2);
+						// Ranks hits by the crossing point's distance to endPoint.
+						double d2 = Utilities.DistanceSq(endPoint, p);
 						if (d2 < bestDistanceSq)
 						{
 							found = true;
