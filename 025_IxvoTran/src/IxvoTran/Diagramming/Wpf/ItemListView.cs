@@ -94,7 +94,7 @@ namespace IxvoTran.Diagramming.Wpf
 		public static readonly DependencyProperty LabelProperty =
 			DependencyProperty.RegisterAttached(
 #if Code
-				nameof(LabelProperty),
+				"Label",
 #else
 				"Label",
 #endif
@@ -128,7 +128,7 @@ namespace IxvoTran.Diagramming.Wpf
 					Point pos = e.GetPosition(null);
 
 					if (SystemParameters.MinimumHorizontalDragDistance <
-						Math.Abs(pos.X - dragStartPosition.X) &&
+						Math.Abs(pos.X - dragStartPosition.X) ||
 						SystemParameters.MinimumVerticalDragDistance <
 						Math.Abs(pos.Y - dragStartPosition.Y))
 					{
