@@ -84,6 +84,9 @@ internal class ItemPresenter : UIElement
             if (mRenderer is ItemRenderer oldRenderer)
                 oldRenderer.OnRemove();
         }
+        else if (DevFlags.SetLightweightPresenterBindings)
+            RemoveHandler(ContextMenuService.ContextMenuOpeningEvent,
+                new ContextMenuEventHandler(OnItemContextMenuOpening));
 
         CreateRenderer(providePlaceholder);
 

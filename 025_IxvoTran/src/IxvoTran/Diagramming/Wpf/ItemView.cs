@@ -86,9 +86,18 @@ namespace IxvoTran.Diagramming.Wpf
         /// </summary>
         internal void ResetRenderer(bool activeView)
 		{
-			// The old renderer's bindings and context menu handler are not removed here.
+			// The old renderer's bindings and context menu handler are removed here.
 			if (renderer != null)
+			{
+				renderer.ContextMenuOpening -= OnContextMenuOpening;
 				RemoveVisualChild(renderer);
+				BindingOperations.ClearAllBindings(renderer);
+				(renderer as ItemRenderer)?.OnRemove();
+			}
+			else if (DevFlags.SetLightweightPresenterBindings)
+			{
+				RemoveHandler(ContextMenuService.ContextMenuOpeningEvent, new ContextMenuEventHandler(OnContextMenuOpening));
+			}
 
 			CreateRenderer(activeView);
 
