@@ -23,8 +23,8 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 		{
 			this.grid = grid;
 			// Any structural change to the grid makes this object unusable, since its stored
-			// column and row range may no longer match the cells. The handler stays attached to
-			// the grid for as long as the grid lives.
+			// column and row range may no longer match the cells. The handler is detached from
+			// the grid when the grid is invalidated.
 			this.grid.Invalidated += OnGridInvalidated;
 			this.columnStart = columnStart;
 			this.columnEnd = columnEnd;
@@ -45,6 +45,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 			// This is one-way. Once the grid is invalidated, every getter and setter on this
 			// object throws, and a new style has to be obtained from the cluster.
 			valid = false;
+			grid.Invalidated -= OnGridInvalidated;
 		}
 
 		/// <summary>
