@@ -197,9 +197,9 @@ internal class LaneHeaderResizeInteraction : Interaction
 		else
 		{
 			if (this.header.IsRowHeader)
-				this.header.Height = this.initialHeaderSize + deltay;
+				this.header.Height = Math.Max(this.Diagram.LaneGrid.MinHeaderSize, this.initialHeaderSize + deltay);
 			else
-				this.header.Width = this.initialHeaderSize + deltax;
+				this.header.Width = Math.Max(this.Diagram.LaneGrid.MinHeaderSize, this.initialHeaderSize + deltax);
 		}			
 
 		this.Diagram.Invalidate();

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Input;
 
@@ -85,11 +86,11 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 			{
 				if( this.resizedHeader.IsRowHeader )
 				{
-					this.resizedHeader.Height = this.originalHeaderSize + deltaY;
+					this.resizedHeader.Height = Math.Max( this.Diagram.LaneGrid.MinHeaderSize, this.originalHeaderSize + deltaY );
 				}
 				else
 				{
-					this.resizedHeader.Width = this.originalHeaderSize + deltaX;
+					this.resizedHeader.Width = Math.Max( this.Diagram.LaneGrid.MinHeaderSize, this.originalHeaderSize + deltaX );
 				}
 			}
 
