@@ -95,9 +95,9 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			if (link == null)
 				return null;
 			
-			// Checked before the item set, so a link flagged IgnoreLayout is left out whatever the
-			// ignoreIgnoreLayout argument says.
-			if (link.IgnoreLayout)
+			// Checked before the item set, so a link flagged IgnoreLayout is left out unless
+			// ignoreIgnoreLayout is set.
+			if (link.IgnoreLayout && !ignoreIgnoreLayout)
 				return null;
 
             if (incl != null)

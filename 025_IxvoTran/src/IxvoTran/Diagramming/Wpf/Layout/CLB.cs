@@ -493,7 +493,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                     continue;
                 foreach (DiagramLink diagramLink in current.GetAllOutgoingLinks())
                 {
-                    if (diagramLink.IgnoreLayout)
+                    if (diagramLink.IgnoreLayout && !ignoreIgnoreLayout)
                         continue;
                     if (!diagramLink.IsConnected)
                         continue;
@@ -562,7 +562,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                     continue;
                 foreach (DiagramLink diagramLink in current.GetAllIncomingLinks())
                 {
-                    if (diagramLink.IgnoreLayout)
+                    if (diagramLink.IgnoreLayout && !ignoreIgnoreLayout)
                         continue;
                     if (!diagramLink.IsConnected)
                         continue;
