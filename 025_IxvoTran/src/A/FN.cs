@@ -301,7 +301,7 @@ namespace A
         }
 
         /// <summary>
-        /// Writes the layout result back to the diagram. A control point takes the top-left of its
+        /// Writes the layout result back to the diagram. A control point takes the centre of its
         /// 1x1 bounds. A node is either resized to bounds or moved by the difference from
         /// previousBounds.
         /// </summary>
@@ -309,9 +309,9 @@ namespace A
         {
             if (link != null)
             {
-                // BJQ centred the 1x1 bounds on the point, so Location is half a unit up and left
-                // of the point itself. The point written here is that corner plus the offset.
-                link.ControlPoints[controlPointIndex] = new System.Windows.Point(bounds.Location.X + offsetX, bounds.Location.Y + offsetY);
+                // BJQ centred the 1x1 bounds on the point; the point written here is that centre
+                // plus the offset.
+                link.ControlPoints[controlPointIndex] = new System.Windows.Point(bounds.Location.X + bounds.Width / 2 + offsetX, bounds.Location.Y + bounds.Height / 2 + offsetY);
                 link.UpdateFromPoints();
             }
             else
@@ -337,7 +337,7 @@ namespace A
         {
             if (link != null)
             {
-                link.ControlPoints[controlPointIndex] = new System.Windows.Point(bounds.Location.X + offsetX, bounds.Location.Y + offsetY);
+                link.ControlPoints[controlPointIndex] = new System.Windows.Point(bounds.Location.X + bounds.Width / 2 + offsetX, bounds.Location.Y + bounds.Height / 2 + offsetY);
                 link.UpdateFromPoints();
             }
             else

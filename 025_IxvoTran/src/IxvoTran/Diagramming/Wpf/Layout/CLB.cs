@@ -333,9 +333,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         {
             if (link != null)
             {
-                // A virtual node writes its top-left corner back into its link control point; with
-                // a 1x1 box that is half a unit off the original point.
-                link.ControlPoints[pointIndex] = new Point(bounds.Location.X + dx, bounds.Location.Y + dy);
+                // A virtual node writes the centre of its 1x1 box back into its link control point.
+                link.ControlPoints[pointIndex] = new Point(Center.X + dx, Center.Y + dy);
                 link.UpdateFromPoints();
                 return;
             }
@@ -358,7 +357,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         {
             if (link != null)
             {
-                link.ControlPoints[pointIndex] = new Point(bounds.Location.X + dx, bounds.Location.Y + dy);
+                link.ControlPoints[pointIndex] = new Point(Center.X + dx, Center.Y + dy);
                 link.UpdateFromPoints();
                 return;
             }

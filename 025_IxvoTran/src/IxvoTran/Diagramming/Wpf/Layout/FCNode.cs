@@ -198,9 +198,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		{
 			if (_link != null)
 			{
-				// Writes the moved point back by its top-left, which for a 1x1 box is the center
-				// minus 0.5.
-				_link.ControlPoints[_pointIndex] = new Point(_bounds.Location.X + dx, _bounds.Location.Y + dy);
+				// Writes the centre of its 1x1 box back into the link's control point.
+				_link.ControlPoints[_pointIndex] = new Point(Center.X + dx, Center.Y + dy);
 				_link.UpdateFromPoints();
 			}
 			else
@@ -223,7 +222,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		{
 			if (_link != null)
 			{
-				_link.ControlPoints[_pointIndex] = new Point(_bounds.Location.X + dx, _bounds.Location.Y + dy);
+				_link.ControlPoints[_pointIndex] = new Point(Center.X + dx, Center.Y + dy);
 				_link.UpdateFromPoints();
 				return;
 			}
