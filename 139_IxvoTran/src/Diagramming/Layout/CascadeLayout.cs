@@ -173,8 +173,8 @@ namespace IxvoTran.Diagramming.Layout
 
 		/// <summary>
 		/// Returns true when the link crosses any node that is not its origin or destination. If
-		/// either owner is not a diagram item, the whole check returns false at once, even if nodes
-		/// not yet visited would intersect.
+		/// the link's owner is not a diagram link the check returns false; a node whose owner is
+		/// not a diagram node is skipped.
 		/// </summary>
 		private bool IntersectsNode(FCGraph graph, AbstractFCLink link)
 		{
@@ -185,8 +185,10 @@ namespace IxvoTran.Diagramming.Layout
 
 				DiagramLink dLink = link.Owner as DiagramLink;
 				DiagramNode dNode = node.Owner as DiagramNode;
-				if (dLink == null || dNode == null)
+				if (dLink == null)
 					return false;
+				if (dNode == null)
+					continue;
 
 				if (dLink.Intersects(dNode))
 					return true;

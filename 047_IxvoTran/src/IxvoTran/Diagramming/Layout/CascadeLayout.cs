@@ -267,8 +267,7 @@ namespace IxvoTran.Diagramming.Layout
 		}
 
 		/// <summary>
-		/// Returns false as soon as any item is not a link or node, even if a later node would
-		/// intersect.
+		/// Returns false when the item is not a link; a node that is not a diagram node is skipped.
 		/// </summary>
 		private bool LinkIntersectsExcludedNodes(DiagramLayout graph, LayoutItemBase edge)
 		{
@@ -281,8 +280,10 @@ namespace IxvoTran.Diagramming.Layout
 				{
 					IxvoTran.Diagramming.DiagramLink dl = edge.Item as IxvoTran.Diagramming.DiagramLink;
 					IxvoTran.Diagramming.DiagramNode dn = node.SourceItem as IxvoTran.Diagramming.DiagramNode;
-					if (dl == null || dn == null)
+					if (dl == null)
 						return false;
+					if (dn == null)
+						continue;
 
 					if (edge.IntersectsBounds(dn.GetRotatedBounds()))
 						return true;

@@ -369,8 +369,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
                 DiagramLink l = link.Owner as DiagramLink;
                 DiagramNode owner = n.Owner as DiagramNode;
-                if (l == null || owner == null)
+                if (l == null)
                     return false;
+                if (owner == null)
+                    continue;
 
                 if (l.Intersects(owner))
                     return true;
