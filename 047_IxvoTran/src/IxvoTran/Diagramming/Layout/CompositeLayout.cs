@@ -453,7 +453,7 @@ namespace IxvoTran.Diagramming.Layout
 
 				// Counts the animations still running; the final link geometry is applied and
 				// OnLayoutComplete is raised only when the last one finishes. If no node moved,
-				// the list is empty, nothing is started, and neither step runs from here.
+				// both steps run at once below.
 				int endOfLayoutAnimation = anims.Count;
 				foreach (Animation anim in anims)
 				{
@@ -476,6 +476,20 @@ namespace IxvoTran.Diagramming.Layout
 					};
 
 					anim.Start();
+				}
+
+				if (anims.Count == 0)
+				{
+					foreach (LinkLayoutItem2 link in settingsAfter.layers)
+					{
+						link.Link.ControlPoints.Clear();
+						foreach (Point pt in link.Points)
+							link.Link.ControlPoints.Add(new Point(pt.X, pt.Y));
+						link.Link.UpdateFromPoints();
+					}
+
+					target.Invalidate();
+					OnLayoutComplete(EventArgs.Empty);
 				}
 
 				return true;

@@ -296,6 +296,21 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					anim.Start();
 				}
 
+				if (animations.Count == 0)
+				{
+					foreach (LayoutLinkInfo lggLink in lggoal.Links)
+					{
+						lggLink.Link.ControlPoints.Clear();
+						foreach (System.Windows.Point p in lggLink.Points)
+							lggLink.Link.ControlPoints.Add(new System.Windows.Point(p.X, p.Y));
+
+						lggLink.Link.UpdateFromPoints();
+					}
+
+					graph.RefreshItems();
+					OnLayoutComplete(System.EventArgs.Empty);
+				}
+
 				return true;
 			}
 
