@@ -527,7 +527,7 @@ namespace IxvoTran.Diagramming.Layout
 			{
 				if (_segmentIndex == 0)
 					_link.ControlPoints[0] = _points[0];
-				if (_segmentIndex == _link.ControlPoints.Count - 1)
+				if (_segmentIndex == _link.ControlPoints.Count - 2)
 					_link.ControlPoints[_link.ControlPoints.Count - 1] = _points[_points.Count - 1];
 			}
 			else

@@ -205,7 +205,7 @@ namespace IxvoTran.Diagramming.Layout
 				if (this.controlPointIndex == 0)
 					this.link.ControlPoints[0] = this.points[0];
 
-				if (this.controlPointIndex == this.link.ControlPoints.Count - 1)
+				if (this.controlPointIndex == this.link.ControlPoints.Count - 2)
 					this.link.ControlPoints[this.link.ControlPoints.Count - 1] = this.points[this.points.Count - 1];
 			}
 			else

@@ -229,7 +229,7 @@ namespace IxvoTran.Diagramming.Silverlight.Layout
 					_link.ControlPoints[0] = _points[0];
 				// For a segment link only the end point is copied, and only when the segment is at
 				// the start or end of the link.
-				if(_segmentIndex == _link.ControlPoints.Count-1)
+				if(_segmentIndex == _link.ControlPoints.Count-2)
 					_link.ControlPoints[_link.ControlPoints.Count-1] = _points[_points.Count-1];
 			}
 			// Case 2. Change points as well as segments and all other vectors

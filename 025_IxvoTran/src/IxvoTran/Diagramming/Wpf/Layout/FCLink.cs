@@ -204,7 +204,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					_link.ControlPoints[0] = new Point(_points[0].X + dx, _points[0].Y + dy);
 
 				// With a single segment, index 0 is also the last, so both ends are set.
-				if (_segmentIndex == _link.ControlPoints.Count - 1)
+				if (_segmentIndex == _link.ControlPoints.Count - 2)
 					_link.ControlPoints[_link.ControlPoints.Count - 1] = new Point(_points[_points.Count - 1].X + dx, _points[_points.Count - 1].Y + dy);
 			}
 			else if (IsModified)
