@@ -213,7 +213,14 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				// An empty arranged graph returns false before any runtime data or lane changes
 				// are made.
 				if (agraph.Nodes.Count == 0)
+				{
+					foreach (Lane2 li in lanes)
+					{
+						if (li.LaneObject is DiagramNode && !diagram.Nodes.Contains(li.LaneObject as DiagramNode))
+							diagram.Nodes.Add(li.LaneObject as DiagramNode);
+					}
 					return false;
+				}
 
 				this.PrepareLayout(agraph);
 
@@ -233,7 +240,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 // example, with margins 10,10 and content starting at X=-20, ndx is 30.
                 double ndx = w - agraphBounds.X;
                 double ndy = h - agraphBounds.Y;
-                int nPositiveShifts = 1;
+                int nPositiveShifts = 0;
                 foreach (LayoutItem n in agraph.Nodes)
                 {
                     object laneNumber;
@@ -252,7 +259,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                     foreach (LayoutItem n in agraph.Nodes)
                     {
                         object laneNumber;
-                        if (NodeDataHelper.TryGetRuntimeData(n, ResourceStrings.GetString(6725), out laneNumber) && (int)laneNumber == 0)
+                        if (!(NodeDataHelper.TryGetRuntimeData(n, ResourceStrings.GetString(6725), out laneNumber) && (int)laneNumber == 0))
                         {
                             Rect r = FlowLayoutExtensions.GetLayoutBounds(n);
                             r.X += ndx;
@@ -668,8 +675,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			// so a full arrange runs.
 			if (recreatedGraph)
 			{
-                RecreateGraph = true;
 				bool recreateGraph = this.recreateGraph;				
+                RecreateGraph = true;
 				this.recreateGraph = true;
 				bool result = Arrange(diagram, laneBoundaries);
 				this.recreateGraph = recreateGraph;
@@ -880,10 +887,11 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                             Progress(index, linksToKeep.Count);
                 }
 
-                diagram.RoutingOptions.GridSize = gridSize;
-
-                diagram.RoutingOptions.Anchoring = anchoring;
             }
+
+            diagram.RoutingOptions.GridSize = gridSize;
+
+            diagram.RoutingOptions.Anchoring = anchoring;
 
 			if (recreateGraph && laneType == LaneType.LaneNodes)
 			{
@@ -1049,7 +1057,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			}
 			else
 			{
-				if (indx > braggLayout.Lanes.Count)
+				if (indx < 0 || indx >= braggLayout.Lanes.Count)
 					return false;
 
 				if (((Lane2)braggLayout.Lanes[indx]).LaneNodes.Count > 0)
@@ -1324,7 +1332,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 						Lane2 lastLane = (braggLayout.Lanes[braggLayout.Lanes.Count-1] as Lane2);
 						if (lastLane.LaneObject is DiagramNode)
 						{
-							Rect r = lastLane.Bounds;
+							Rect r = (lastLane.LaneObject as DiagramNode).Bounds;
 							if (mainNodeOrientation == SimpleOrientation.LeftToRight ||
 								mainNodeOrientation == SimpleOrientation.RightToLeft)
 							{
@@ -1334,7 +1342,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 							{
 								r.Width = r.Width + occupied.Right - r.Right;
 							}
-							(lastLane.LaneObject as DiagramNode).Bounds = lastLane.Bounds;
+							(lastLane.LaneObject as DiagramNode).Bounds = r;
 						}
 					}
 					else if (laneType == LaneType.Grid)
