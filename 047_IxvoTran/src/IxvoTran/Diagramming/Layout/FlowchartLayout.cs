@@ -160,7 +160,7 @@ namespace IxvoTran.Diagramming.Layout
 						// Links that were cascading before the layout are returned to cascading
 						// shape. The points are cloned first because assigning Shape can rebuild
 						// ControlPoints.
-						if (optimizedLinks.ContainsKey(link) && link.SegmentCount > 1)
+						if (optimizedLinks.ContainsKey(link) && optimizedLinks[link] && link.SegmentCount > 1)
 						{
 							cps = link.ControlPoints.Clone();
 							link.Shape = LinkShape.Cascading;

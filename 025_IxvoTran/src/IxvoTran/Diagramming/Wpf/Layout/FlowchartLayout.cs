@@ -154,11 +154,11 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					CheckForLinkAnchors(link, true, incoming);
 					CascadingLinkShape.UpdateRelatedToEndPoints(link, horizontal);
 
-					// Every non-ignored link flattened earlier has an entry, so any of them left
-					// with more than one segment becomes cascading. The points are copied first
+					// A link flattened earlier that was cascading before and is left with more
+					// than one segment becomes cascading again. The points are copied first
 					// and reassigned after the shape change, so the routed geometry is applied
 					// again.
-					if (cascades.ContainsKey(link) && link.SegmentCount > 1)
+					if (cascades.ContainsKey(link) && cascades[link] && link.SegmentCount > 1)
 					{
 						PointCollection collection = link.ControlPoints.Clone();
 
