@@ -197,8 +197,8 @@ namespace IxvoTran.Diagramming.Layout
 				List<IxvoTran.Animations.Animation> animations = new List<IxvoTran.Animations.Animation>();
 				nodeAnim.Item.AnchorPoint = new Point(nodeAnim.Context.OriginX, nodeAnim.Context.OriginY);
 				nodeAnim.Item.AnimatePositions(false, animationOptions, animations);
-				// If a part yields no animations, its counter never reaches zero through the
-				// handler, so the links are not finished for that arrangement.
+				// A part that yields no animations runs the handler at once, so its links are
+				// still finished.
 				nodeAnim.PendingAnimations = animations.Count;
 
 				foreach (IxvoTran.Animations.Animation animation in animations)
@@ -207,6 +207,12 @@ namespace IxvoTran.Diagramming.Layout
 					// still counted.
 					animation.AnimationComplete += nodeAnim.OnAnimationComplete;
 					animation.Start();
+				}
+
+				if (animations.Count == 0)
+				{
+					nodeAnim.PendingAnimations = 1;
+					nodeAnim.OnAnimationComplete(null, EventArgs.Empty);
 				}
 			}
 		}

@@ -189,8 +189,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		{
 			// pendingCount counts the groups still animating, and remainingAnimations counts the
 			// animations within one group. With 3 groups of 4 animations each, links are applied
-			// once, after the twelfth completion. A group that yields no animations never
-			// decrements pendingCount.
+			// once, after the twelfth completion. A group that yields no animations runs its
+			// handler at once, so it still decrements pendingCount.
 			int pendingCount = internalGroups.Length;
 
 			foreach (IDiagramDocument internalGroup in internalGroups)
@@ -228,6 +228,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				{
 					a.AnimationComplete += completionHandler;
 					a.Start();
+				}
+
+				if (animationList.Count == 0)
+				{
+					remainingAnimations = 1;
+					completionHandler(null, EventArgs.Empty);
 				}
 			}
 		}
