@@ -294,6 +294,12 @@ namespace IxvoTran.Diagramming.Layout
 			}
 
 			int nodesToMove = graphs.Length;
+			if (nodesToMove == 0)
+			{
+				RouteLinks(diagram, context, graphs);
+				return;
+			}
+
 			foreach (IDiagramModel cg in graphs)
 			{
 				DiagramLayout graph = (DiagramLayout)cg;
@@ -303,19 +309,26 @@ namespace IxvoTran.Diagramming.Layout
 				graph.AnimatePositions(false, options, pointAnimations);
 
 				int animationsToComplete = pointAnimations.Count;
+				EventHandler onComplete = (sender, e) =>
+				{
+					if (--animationsToComplete == 0)
+					{
+						foreach (LayoutItemBase item in graph.layers)
+							item.MoveBy(x, y);
+						if (--nodesToMove == 0)
+							RouteLinks(diagram, context, graphs);
+					}
+				};
 				foreach (Animation animation in pointAnimations)
 				{
-					animation.AnimationComplete += (sender, e) =>
-					{
-						if (--animationsToComplete == 0)
-						{
-							foreach (LayoutItemBase item in graph.layers)
-								item.MoveBy(x, y);
-							if (--nodesToMove == 0)
-								RouteLinks(diagram, context, graphs);
-						}
-					};
+					animation.AnimationComplete += onComplete;
 					animation.Start();
+				}
+
+				if (pointAnimations.Count == 0)
+				{
+					animationsToComplete = 1;
+					onComplete(null, EventArgs.Empty);
 				}
 			}
 		}

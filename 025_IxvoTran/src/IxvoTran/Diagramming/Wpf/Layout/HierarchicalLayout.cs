@@ -379,6 +379,11 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             // Counts groups, not links. The bending pass runs once, after the last group's
             // animations complete.
             int linksCounter = groupsLayout.Length;
+            if (linksCounter == 0)
+            {
+                Hierarchic_BendEdges(diagram, allLayout, groupsLayout);
+                return;
+            }
 
             foreach (IDiagramDocument ilayout in groupsLayout)
             {
@@ -422,6 +427,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                     animation.AnimationComplete += frameCounter;
                     // The handler is attached before Start, so every completion is counted.
                     animation.Start();
+                }
+
+                if (animations.Count == 0)
+                {
+                    remainingAnimations = 1;
+                    frameCounter(this, EventArgs.Empty);
                 }
             }
         }
