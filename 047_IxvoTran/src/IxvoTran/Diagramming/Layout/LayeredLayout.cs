@@ -179,7 +179,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// <summary>
 		/// Gets or sets the distance between parallel links.
 		/// </summary>
-		[DefaultValue(0)]
+		[DefaultValue(0.0)]
 		[Category("Settings")]
 		[Description("The distance between parallel cascading links.")]
 		public double LinkPadding

@@ -286,7 +286,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         /// </summary>
         [Category("Settings")]
         [Description("The distance between parallel cascading links.")]
-        [DefaultValue(0)]
+        [DefaultValue(0.0)]
         public double LinkPadding
         {
             get { return linkPadding; }
