@@ -138,38 +138,45 @@ namespace IxvoTran.Diagramming.Layout
 
                 context.AnchorPoint = new Microsoft.Maui.Graphics.Point(dx, dy);
                 context.AnimatePositions(false, opt, animations);
-                // Per-part counter; a part with no animations never decrements count, so links
-                // would then never be arranged.
+                // Per-part counter; a part with no animations runs the handler at once, so it
+                // still decrements count.
                 int animCount = animations.Count;
+
+                EventHandler onComplete = delegate (object sender, EventArgs e)
+                {
+                    animCount--;
+
+                    if (animCount == 0)
+                    {
+                        foreach (LayoutItemBase item in context.layers)
+                        {
+                            DiagramLink link = item.Item as DiagramLink;
+                            if (link != null)
+                            {
+                                link.Shape = LinkShape.Polyline;
+                                link.Dynamic = false;
+                            }
+
+                            item.MoveBy(dx, dy);
+                        }
+
+                        count--;
+
+                        if (count == 0)
+                            ArrangeLinks(diagram, mainGraph, childGraphs);
+                    }
+                };
 
                 foreach (Animation animation in animations)
                 {
-                    animation.AnimationComplete += delegate (object sender, EventArgs e)
-                    {
-                        animCount--;
-
-                        if (animCount == 0)
-                        {
-                            foreach (LayoutItemBase item in context.layers)
-                            {
-                                DiagramLink link = item.Item as DiagramLink;
-                                if (link != null)
-                                {
-                                    link.Shape = LinkShape.Polyline;
-                                    link.Dynamic = false;
-                                }
-
-                                item.MoveBy(dx, dy);
-                            }
-
-                            count--;
-
-                            if (count == 0)
-                                ArrangeLinks(diagram, mainGraph, childGraphs);
-                        }
-                    };
-
+                    animation.AnimationComplete += onComplete;
                     animation.Start();
+                }
+
+                if (animations.Count == 0)
+                {
+                    animCount = 1;
+                    onComplete(null, EventArgs.Empty);
                 }
             }
         }

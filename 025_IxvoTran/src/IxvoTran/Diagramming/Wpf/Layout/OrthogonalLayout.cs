@@ -176,8 +176,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		/// <summary>
 		/// Two counters are kept: pendingAnimations for each subgroup and pendingGroups overall.
 		/// Post-processing runs once, after the last animation of the last subgroup. A subgroup
-		/// that adds no animations never decrements pendingGroups, so in that case post-processing
-		/// does not run here.
+		/// that adds no animations is completed at once and decrements pendingGroups directly.
 		/// </summary>
 		internal override void ApplyLayoutWithAnimation ( Diagram diagram , LayoutGroup group , 
 			IDiagramDocument[] subgroups , 
@@ -196,6 +195,20 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
                 compositeVertex.Sync(false, animationOptions, animations);
                 int pendingAnimations = animations.Count;
+                if (pendingAnimations == 0)
+                {
+                    foreach (DiagramLink diagramLink in diagram.Links)
+                    {
+                        diagramLink.Shape = LinkShape.Polyline;
+                        diagramLink.Dynamic = false;
+                    }
+                    foreach (AbstractFCLink link in compositeVertex.Links)
+                        link.Update(
+                            groupOffsetX,
+                            groupOffsetY);
+                    if (--pendingGroups == 0)
+                        PostProcessLayout(diagram, group, subgroups);
+                }
 
                 foreach (Animation a in animations)
                 {
