@@ -159,17 +159,17 @@ internal class PointMath
         double deltaX, deltaY;
         if (Math.Abs(slope + 1) < eps) {
             deltaX = (double)Math.Sqrt(distance * distance / 2);
-            deltaY = deltaX;
+            deltaY = -deltaX;
         } else {
-            deltaX = (double)Math.Sqrt(distance * distance / (slope + 1));
+            deltaX = (double)Math.Sqrt(distance * distance / (slope * slope + 1));
             deltaY = slope * deltaX;
         }
         if (fromSource) {
-            x = source.X + Math.Sign(slope) * deltaX;
-            y = source.Y + Math.Sign(slope) * deltaY;
+            x = source.X + Math.Sign(target.X - source.X) * deltaX;
+            y = source.Y + Math.Sign(target.X - source.X) * deltaY;
         } else {
-            x = target.X - Math.Sign(slope) * deltaX;
-            y = target.Y - Math.Sign(slope) * deltaY;
+            x = target.X - Math.Sign(target.X - source.X) * deltaX;
+            y = target.Y - Math.Sign(target.X - source.X) * deltaY;
         }
         return new Point(x, y);
     }

@@ -46,31 +46,28 @@ internal class PointMath
 			 float x;
 			 float y;
 
-			 // r equal to -1 would divide by zero below, so this case uses length over root 2 for
-			 // both offsets.
+			 // r equal to -1 uses length over root 2 for both offsets, with opposite signs.
 			 if (Math.Abs(r + 1) < epsilon)
 			 {
 				 // This path is to be taken if vector defined by p1 and p2 is parallel to line y = -x
 				 x = (float) Math.Sqrt(length * length / 2f);
-				 y = x;
+				 y = -x;
 			 }
 			 else
 			 {					
-				 // r + 1 below zero makes Sqrt return NaN, so slopes under -1 yield a NaN point.
-				 x = (float) Math.Sqrt(length * length / (r + 1f));
+				 x = (float) Math.Sqrt(length * length / (r * r + 1f));
 				 y = r * x;
 			 }
 			 if (reversed)
 			 {
-				 // Math.Sign(r) picks the direction along the line; for r of 0 the offset is zero
-				 // and p1 is returned.
-				 x2 = p1.X + Math.Sign(r) * x;
-				 y2 = p1.Y + Math.Sign(r) * y;
+				 // Math.Sign(mX) picks the direction along the line, toward the other end.
+				 x2 = p1.X + Math.Sign(mX) * x;
+				 y2 = p1.Y + Math.Sign(mX) * y;
 			 }
 			 else
 			 {
-				 x2 = p2.X - Math.Sign(r) * x;
-				 y2 = p2.Y - Math.Sign(r) * y;
+				 x2 = p2.X - Math.Sign(mX) * x;
+				 y2 = p2.Y - Math.Sign(mX) * y;
 			 }
 			 return new PointF(x2, y2);
 		 }

@@ -57,5 +57,16 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			foreach (Point point in link.Points)
 				Assert.True(point.X >= 40 && point.X <= 100 && point.Y >= 0 && point.Y <= 30, "outside the gap: " + point);
 		}
+
+		// The router steps along a link's segment with this; a segment running toward smaller X
+		// with a slope other than 1 is walked to its other end.
+		[Fact]
+		public void OffsetAlongSegmentStaysOnTheSegment()
+		{
+			Point point = PointMath.OffsetAlongSegment(new Point(0, 0), new Point(-3, -4), 5, true);
+
+			Assert.Equal(-3, point.X, 6);
+			Assert.Equal(-4, point.Y, 6);
+		}
 	}
 }

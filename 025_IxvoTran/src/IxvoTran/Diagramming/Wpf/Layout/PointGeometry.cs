@@ -40,26 +40,26 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             }
             slope = (end.Y - start.Y) / (end.X - start.X);
             double dx, dy;
-            // Skipping this branch would divide by zero when slope + 1 is zero.
+            // A slope of -1 is handled directly.
             if (Math.Abs(slope + 1) < epsilon)
             {
                 dx = Math.Sqrt(distance * distance / 2);
-                dy = dx;
+                dy = -dx;
             }
             else
             {
-                dx = Math.Sqrt(distance * distance / (slope + 1));
+                dx = Math.Sqrt(distance * distance / (slope * slope + 1));
                 dy = slope * dx;
             }
             if (fromStart)
             {
-                x = start.X + Math.Sign(slope) * dx;
-                y = start.Y + Math.Sign(slope) * dy;
+                x = start.X + Math.Sign(end.X - start.X) * dx;
+                y = start.Y + Math.Sign(end.X - start.X) * dy;
             }
             else
             {
-                x = end.X - Math.Sign(slope) * dx;
-                y = end.Y - Math.Sign(slope) * dy;
+                x = end.X - Math.Sign(end.X - start.X) * dx;
+                y = end.Y - Math.Sign(end.X - start.X) * dy;
             }
             return new Point(x, y);
         }
