@@ -558,7 +558,7 @@ this.progress = ioy();
                 // This is declared inside the loop, so each subgraph's handler closes over its own
                 // counter, while pendingNodes is shared by all handlers. EndArrange runs only
                 // after the last animation of the last subgraph completes.
-                int pendingAnimations = anims.Count;
+                int pendingAnimations = anims.Count + 1;
 
                 EventHandler end = delegate(object sender, EventArgs e)
                 {
@@ -586,6 +586,7 @@ this.progress = ioy();
                     anim.AnimationComplete += end;
                     anim.Start();
                 }
+                end(null, EventArgs.Empty);
             }
         }
 
@@ -661,13 +662,14 @@ this.progress = ioy();
             // diagram is prepared before the await and updated after it, on the context the call
             // was made from.
             await System.Threading.Tasks.Task.Run(RunArrange);
+            if (!this.solversStarted)
+                return false;
 
             this.ApplyLayout(offx, offy);
 
             this.EndArrange();
 
-            // This path returns true whenever it completes; the result of StartSolvers is not
-            // consulted.
+            // This path returns false when StartSolvers fails, and true otherwise.
             return true;
         }
 
@@ -678,7 +680,9 @@ this.progress = ioy();
 
         void ArrangeCore()
         {
-            this.StartSolvers();
+            this.solversStarted = this.StartSolvers();
+            if (!this.solversStarted)
+                return;
             this.RunIterations(1, this.parameters.IterationCount);
         }
         
@@ -754,6 +758,7 @@ this.progress = ioy();
         private IDiagramDocument[] subgraphs = null;
 
         private bool canShowIntermediate = true;
+        private bool solversStarted = false;
         private ProgressCallback progress;
 
         private SpringLayoutLinkType linkType;     //appearance of the links in the final layout
