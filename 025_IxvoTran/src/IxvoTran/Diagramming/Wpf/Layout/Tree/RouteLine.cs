@@ -81,7 +81,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout.Tree
                 else
                 {
                     // horizontal - constant Y
-                    p1.X = _y;
+                    p1.X = _x;
                 }
                 return p1;
             }
@@ -105,7 +105,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout.Tree
                 else
                 {
                     // horizontal - constant Y
-                    p1.X = _y;
+                    p1.X = _x;
                 }
                 return p1;
             }
