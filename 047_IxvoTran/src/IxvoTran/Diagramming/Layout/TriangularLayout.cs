@@ -123,6 +123,8 @@ namespace IxvoTran.Diagramming.Layout
         {
             // Counts parts still animating; links are arranged only after the last part finishes.
             int count = childGraphs.Length;
+            if (count == 0)
+                ArrangeLinks(diagram, mainGraph, childGraphs);
 
             foreach (DiagramLayout context in childGraphs)
             {
@@ -130,38 +132,45 @@ namespace IxvoTran.Diagramming.Layout
 
                 context.AnchorPoint = new Point(dx, dy);
                 context.AnimatePositions(false, opt, animations);
-                // A part without animations never decrements count, so links would not be
-                // arranged.
+                // A part without animations runs the handler at once, so it still decrements
+                // count.
                 int animCount = animations.Count;
+
+                EventHandler onComplete = delegate (object sender, EventArgs e)
+                {
+                    animCount--;
+
+                    if (animCount == 0)
+                    {
+                        foreach (LayoutItemBase item in context.layers)
+                        {
+                            DiagramLink link = item.Item as DiagramLink;
+                            if (link != null)
+                            {
+                                link.Shape = LinkShape.Polyline;
+                                link.Dynamic = false;
+                            }
+
+                            item.MoveBy(dx, dy);
+                        }
+
+                        count--;
+                        
+                        if (count == 0)
+                            ArrangeLinks(diagram, mainGraph, childGraphs);
+                    }
+                };
 
                 foreach (Animation animation in animations)
                 {
-                    animation.AnimationComplete += delegate (object sender, EventArgs e)
-                    {
-                        animCount--;
-
-                        if (animCount == 0)
-                        {
-                            foreach (LayoutItemBase item in context.layers)
-                            {
-                                DiagramLink link = item.Item as DiagramLink;
-                                if (link != null)
-                                {
-                                    link.Shape = LinkShape.Polyline;
-                                    link.Dynamic = false;
-                                }
-
-                                item.MoveBy(dx, dy);
-                            }
-
-                            count--;
-                            
-                            if (count == 0)
-                                ArrangeLinks(diagram, mainGraph, childGraphs);
-                        }
-                    };
-
+                    animation.AnimationComplete += onComplete;
                     animation.Start();
+                }
+
+                if (animations.Count == 0)
+                {
+                    animCount = 1;
+                    onComplete(null, EventArgs.Empty);
                 }
             }
 

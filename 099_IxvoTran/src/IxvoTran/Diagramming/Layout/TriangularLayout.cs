@@ -165,6 +165,8 @@ namespace IxvoTran.Diagramming.Layout
 			// complete counts components and each count counts one component's animations. The
 			// final link update runs once, when the last animation of the last component ends.
 			int complete = cs.Length;
+			if (complete == 0)
+				tasksToDiagramInternal(a, t, cs);
 
 			foreach (IGraph graph in cs)
 			{
@@ -179,33 +181,41 @@ namespace IxvoTran.Diagramming.Layout
 				// starts.
 				count = animations.Count;
 
+				EventHandler onComplete = delegate
+				{
+					if (--count == 0)
+					{
+						foreach (ILinkOwner tlnk in gr.Links)
+						{
+							DiagramLink lnk = tlnk.Owner as DiagramLink;
+							if (lnk != null)
+							{
+								lnk.Shape = LinkShape.Polyline;
+								lnk.Dynamic = false;
+							}
+
+							// Each link's cached geometry is refreshed once all of its
+							// component's animations are done.
+							tlnk.Invalidate(width, height);
+						}
+
+						if (--complete == 0)
+						{
+							tasksToDiagramInternal(a, t, cs);
+						}
+					}
+				};
+
 				foreach (Animation anim in animations)
 				{
-					anim.AnimationComplete += delegate
-					{
-						if (--count == 0)
-						{
-							foreach (ILinkOwner tlnk in gr.Links)
-							{
-								DiagramLink lnk = tlnk.Owner as DiagramLink;
-								if (lnk != null)
-								{
-									lnk.Shape = LinkShape.Polyline;
-									lnk.Dynamic = false;
-								}
-
-								// Each link's cached geometry is refreshed once all of its
-								// component's animations are done.
-								tlnk.Invalidate(width, height);
-							}
-
-							if (--complete == 0)
-							{
-								tasksToDiagramInternal(a, t, cs);
-							}
-						}
-					};
+					anim.AnimationComplete += onComplete;
 					anim.Start();
+				}
+
+				if (animations.Count == 0)
+				{
+					count = 1;
+					onComplete(null, EventArgs.Empty);
 				}
 			}
 		}

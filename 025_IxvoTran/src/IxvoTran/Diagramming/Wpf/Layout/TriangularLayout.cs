@@ -195,8 +195,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			}
 
 			// Counts the subgroups whose animations are still running. Only the last one to finish
-			// triggers post-processing. A subgroup that adds no animations never decrements it.
+			// triggers post-processing. A subgroup that adds no animations decrements it at once.
 			var layoutIterator = subgroups.Length;
+			if ( layoutIterator == 0 )
+				PostProcessLayout ( diagram , group , subgroups ) ;
 
 			foreach ( LayoutGroup compVertex in subgroups )
 			{
@@ -209,6 +211,15 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 				compVertex.Sync ( false , animationOptions , animations ) ;
 				int pendingAnimations = animations.Count;
+				if ( pendingAnimations == 0 )
+				{
+					foreach ( AbstractFCLink link in compVertex.Links )
+						link.Update ( 
+							groupOffsetX , 
+							groupOffsetY ) ;
+					if ( --layoutIterator == 0 )
+						PostProcessLayout ( diagram , group , subgroups ) ;
+				}
 
 				foreach ( Animation a in animations )
 				{
