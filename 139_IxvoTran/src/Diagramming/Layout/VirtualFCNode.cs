@@ -61,9 +61,9 @@ namespace IxvoTran.Diagramming.Layout
 			// both lists.
 			foreach (IxvoTran.Layout.ILink link in factory.Links)
 			{
-				if (link.Origin == this)
+				if (link.Origin == this && !_outLinks.Contains(link))
 					_outLinks.Add(link);
-				if (link.Destination == this)
+				if (link.Destination == this && !_inLinks.Contains(link))
 					_inLinks.Add(link);
 			}
 

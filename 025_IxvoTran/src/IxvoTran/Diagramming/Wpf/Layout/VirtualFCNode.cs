@@ -65,12 +65,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			// from the lists.
 			foreach (ILink link in factory.Links)
 			{
-				if (link.Origin == this)
+				if (link.Origin == this && !_outLinks.Contains(link))
 				{
 					_outLinks.Add(link);
 				}
 
-				if (link.Destination == this)
+				if (link.Destination == this && !_inLinks.Contains(link))
 				{
 					_inLinks.Add(link);
 				}
