@@ -234,6 +234,9 @@ namespace IxvoTran.Diagramming.Wpf.LayoutManagement
 			else
 				longestPath = new ArrayList(graph.Nodes);
 
+			if (longestPath.Count == 0)
+				return false;
+
 			LayoutNode[,] finalGrid = initialGrid();
 			double finalValue = double.MaxValue;
 
