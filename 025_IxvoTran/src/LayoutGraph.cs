@@ -255,6 +255,14 @@ class LayoutGraph
                 if (!cachedLayoutRepresentation.ContainsKey(downOrientedNode))
                 {
                     NodeLayout source = downOrientedNode.InLinks[0].Origin;
+                    foreach (var inLink in downOrientedNode.InLinks)
+                    {
+                        if (cachedLayoutRepresentation.ContainsKey(inLink.Origin))
+                        {
+                            source = inLink.Origin;
+                            break;
+                        }
+                    }
                     if (!cachedLayoutRepresentation.ContainsKey(source))
                         toLayout.Enqueue(downOrientedNode);
                     else

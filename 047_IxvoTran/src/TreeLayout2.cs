@@ -238,6 +238,14 @@ internal class TreeLayout2
         if (!states.ContainsKey(current))
         {
           NodeBox source = current.Incoming[0].Source;
+          foreach (BoxEdge edge in current.Incoming)
+          {
+            if (states.ContainsKey(edge.Source))
+            {
+              source = edge.Source;
+              break;
+            }
+          }
           if (!states.ContainsKey(source))
           {
             pending.Enqueue(current);

@@ -225,6 +225,14 @@ internal class TreeLayoutArranger
 					continue;
 
 				LayoutVertex source = node.InLinks[0].Origin;
+				foreach (LayoutEdge link in node.InLinks)
+				{
+					if (segments.ContainsKey(link.Origin))
+					{
+						source = link.Origin;
+						break;
+					}
+				}
 				if (!segments.ContainsKey(source))
 					queue.Enqueue(node);
 				else

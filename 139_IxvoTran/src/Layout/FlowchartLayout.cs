@@ -279,6 +279,14 @@ namespace IxvoTran.Layout
 					if (tmpNode.InLinks.Count == 0 || flowchartNodes.ContainsKey(tmpNode))
 						continue;
 					GraphNode connectedNode = tmpNode.InLinks[0].Origin;
+					foreach (GraphLink link in tmpNode.InLinks)
+					{
+						if (flowchartNodes.ContainsKey(link.Origin))
+						{
+							connectedNode = link.Origin;
+							break;
+						}
+					}
 					if (!flowchartNodes.ContainsKey(connectedNode))
 						tmpQueue.Enqueue(tmpNode);
 					else

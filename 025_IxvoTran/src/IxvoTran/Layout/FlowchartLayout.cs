@@ -434,9 +434,17 @@ namespace IxvoTran.Layout
 					continue;
 				}
 				GraphNode src = node3.InLinks[0].Origin;
+				foreach (GraphLink inLink in node3.InLinks)
+				{
+					if (flowchartNodes.ContainsKey(inLink.Origin))
+					{
+						src = inLink.Origin;
+						break;
+					}
+				}
 				if (!flowchartNodes.ContainsKey(src))
 				{
-					// The predecessor has no block yet, so the node is queued again; a predecessor
+					// No predecessor has a block yet, so the node is queued again; a predecessor
 					// that never gets a block would keep this loop running forever.
 					unvisitedQueue.Enqueue(node3);
 				}

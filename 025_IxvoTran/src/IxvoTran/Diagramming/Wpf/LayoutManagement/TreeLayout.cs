@@ -305,7 +305,15 @@ namespace IxvoTran.Diagramming.Wpf.LayoutManagement
 					if (!wrappers.ContainsKey(unvisited))
 					{
 						LayoutNode firstValidVisited = unvisited.InLinks[0].Origin;
-						// The node is requeued until the origin of its first in-link has a
+						foreach (LayoutLink inLink in unvisited.InLinks)
+						{
+							if (wrappers.ContainsKey(inLink.Origin))
+							{
+								firstValidVisited = inLink.Origin;
+								break;
+							}
+						}
+						// The node is requeued until the origin of one of its in-links has a
 						// wrapper.
 						if (!wrappers.ContainsKey(firstValidVisited))
 						{
