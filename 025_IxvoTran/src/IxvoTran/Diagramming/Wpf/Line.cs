@@ -76,7 +76,8 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				startPoint = this.startPoint,
 				controlPoint = this.controlPoint,
-				endPoint = this.endPoint
+				endPoint = this.endPoint,
+				ratio = this.ratio
 			};
 		}
 
