@@ -55,6 +55,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 			totalNodes = 0;
 			nodeIndex = 0;
+			progressStep = 1;
 			progress = Progress;
 
 			// calc total number of nodes
@@ -164,7 +165,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 		private void ArrangeVertex(Vertex vertex, LinearLayoutData Data)
 		{
-			// progressStep keeps its value from the previous Arrange, because it is only reset
+			// progressStep is reset on every Arrange and raised only
 			// when step is greater than 1.
 			if (progress != null)
 			{
