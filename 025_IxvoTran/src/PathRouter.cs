@@ -130,10 +130,10 @@ internal class PathRouter
 
                 // For the first step, the start side decides which leaving direction counts as a
                 // turn. Sides 0 and 1 make horizontal moves turns, and sides 2 and above make
-                // downward moves turns.
+                // vertical moves turns.
                 if (lastNode.Parent == null && startDir >= 0)
                 {
-                    if (startDir < 2 && directions[r, 1] == 0 || startDir >= 2 && directions[r, 1] == 1)
+                    if (startDir < 2 && directions[r, 1] == 0 || startDir >= 2 && directions[r, 1] != 0)
                         sameDir = false;
                 }
 

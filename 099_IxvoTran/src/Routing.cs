@@ -102,7 +102,7 @@ internal class RouteFinder
 					// For the first step, sides 0 and 1 demand vertical leaving and sides 2 and 3
 					// horizontal; other moves are charged as a turn.
 					if (next.Parent == null && side1 >= 0) {
-						if (side1 < 2 && shift[h, 1] == 0 || side1 >= 2 && shift[h, 1] == 1)
+						if (side1 < 2 && shift[h, 1] == 0 || side1 >= 2 && shift[h, 1] != 0)
 							adjMove = false;
 					}
 					

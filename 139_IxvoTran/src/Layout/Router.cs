@@ -141,7 +141,7 @@ namespace IxvoTran.Layout
 					// special case: leaving the start node across the anchor direction
 					if (currentPN.Parent == null && oNearest >= 0 &&
 						(oNearest < 2 && directions[i, 1] == 0 ||
-						 oNearest >= 2 && directions[i, 1] == 1))
+						 oNearest >= 2 && directions[i, 1] != 0))
 						sameDirection = false;
 
 					// if same direction => don't add turn cost

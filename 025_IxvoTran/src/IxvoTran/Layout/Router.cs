@@ -129,12 +129,11 @@ namespace IxvoTran.Layout
 						(result.Parent.Y == result.Y && deltaXY[k, 1] == 0 ||
 							result.Parent.X == result.X && deltaXY[k, 0] == 0);
 					// At the root, the start terminal fixes the exit axis: sides 0-1 leave
-					// vertically, 2-3 horizontally, so a move on the other axis pays a turn. For
-					// sides 2-3 only dy == 1 is charged, not dy == -1.
+					// vertically, 2-3 horizontally, so a move on the other axis pays a turn.
 					if (result.Parent == null && startTerminal >= 0)
 					{
 						if (startTerminal < 2 && deltaXY[k, 1] == 0 ||
-							startTerminal >= 2 && deltaXY[k, 1] == 1)
+							startTerminal >= 2 && deltaXY[k, 1] != 0)
 						{
 							sameDir = false;
 						}

@@ -230,11 +230,11 @@ namespace IxvoTran.Layout
                             sameDirection = true;
                         // The first step from the start has no parent, so its direction is judged
                         // from the start side. For sides 0 and 1 a horizontal step counts as a
-                        // turn, and for sides 2 and 3 a step with dy of 1 does.
+                        // turn, and for sides 2 and 3 a vertical step does.
                         if (currNode.parent == null && oNearest >= 0)
                         {
                             if ((oNearest < 2 && expandable[i, 1] == 0) ||
-                                (oNearest >= 2 && expandable[i, 1] == 1))
+                                (oNearest >= 2 && expandable[i, 1] != 0))
                                 sameDirection = false;
                         }
                         if (!sameDirection)

@@ -133,11 +133,11 @@ namespace IxvoTran.Diagramming.Wpf
 
                     // Sides 0 and 1 are top and bottom, so a first horizontal step from them
                     // counts as a turn. From sides 2 and 3, a first step with a Y offset of +1
-                    // counts as a turn, while a step with a Y offset of -1 does not.
+                    // or -1 counts as a turn.
                     if (Last.Parent == null && FromSide >= 0)
                     {
                         if ((FromSide < 2 && Offsets[i, 1] == 0) ||
-                            (FromSide >= 2 && Offsets[i, 1] == 1))
+                            (FromSide >= 2 && Offsets[i, 1] != 0))
                             Straight = false;
                     }
 
