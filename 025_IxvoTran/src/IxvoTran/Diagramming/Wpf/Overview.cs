@@ -317,11 +317,11 @@ namespace IxvoTran.Diagramming.Wpf
 
 		private void OnDiagramViewChanged(DiagramView oldDiagram, DiagramView newDiagram)
 		{
-			// The surface holds the view that is currently subscribed, so it is compared and
-			// unsubscribed instead of oldDiagram.
+			// The surface holds the last view set on it, which stays there after a change to
+			// null, so it is compared and unsubscribed instead of oldDiagram.
 			var diag = overviewSurface.DiagramView;
 
-			if (diag == newDiagram) return;
+			if (diag == newDiagram && oldDiagram != null) return;
 			UnsubscribeDiagramView(diag);
 
 			if (newDiagram == null) return;
@@ -638,10 +638,10 @@ namespace IxvoTran.Diagramming.Wpf
 
 					if (_allowZoom && _scaleMode != ScaleMode.CombinedScales)
 					{
-						// The grip is drawn on the view's visible rect, while the press test uses
-						// the tracking rectangle. Its three diagonals sit at 0, 1/3 and 2/3 of the
+						// The grip is drawn on the tracking rectangle, which the press test also
+						// uses. Its three diagonals sit at 0, 1/3 and 2/3 of the
 						// 12x12 square.
-						Rect scalerRect = getScalerRect(rboundsScrolled);
+						Rect scalerRect = getScalerRect();
 						drawingContext.DrawLine(TrackingRectPen, scalerRect.TopRight, scalerRect.BottomLeft);
 						drawingContext.DrawLine(TrackingRectPen, new Point(scalerRect.TopRight.X, scalerRect.TopRight.Y + (scalerRect.Height / 3)), new Point(scalerRect.BottomLeft.X + (scalerRect.Width / 3), scalerRect.BottomLeft.Y));
 						drawingContext.DrawLine(TrackingRectPen, new Point(scalerRect.TopRight.X, scalerRect.TopRight.Y + (2 * (scalerRect.Height / 3))), new Point(scalerRect.BottomLeft.X + (2 * (scalerRect.Width / 3)), scalerRect.BottomLeft.Y));
