@@ -29,9 +29,16 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			var oc = (OverviewControl)d;
 
+			if (oc.currentDiagram != null)
+			{
+				oc.currentDiagram.BoundsChanged -= oc.OnBoundsChanged;
+				oc.currentDiagram.Arranged -= oc.OnArranged;
+			}
+			oc.areaComputed = false;
+
 			if (e.NewValue != null)
 			{
-				// Handlers stay attached to the previous diagram when the layer changes.
+				// Handlers are moved from the previous diagram to the new one when the layer changes.
 				oc.currentDiagram = ((Layer)e.NewValue).Diagram;
 				oc.currentDiagram.BoundsChanged += oc.OnBoundsChanged;
 				oc.currentDiagram.Arranged += oc.OnArranged;
