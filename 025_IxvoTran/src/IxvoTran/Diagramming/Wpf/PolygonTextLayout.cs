@@ -292,12 +292,12 @@ namespace IxvoTran.Diagramming.Wpf
 							// In right-to-left mode words are placed from rect.Right leftward by
 							// shrinking Width, so alignment adjusts Width instead of X.
 							if (rightToLeft)
-								rect.Width = rect.X + totalWidth;
+								rect.Width = totalWidth;
 							break;
 
 						case TextAlignment.Center:
 							if (rightToLeft)
-								rect.Width = rect.X + (rect.Width - totalWidth) / 2 + totalWidth;
+								rect.Width = (rect.Width - totalWidth) / 2 + totalWidth;
 							else
 								rect.X += (rect.Width - totalWidth) / 2;
 							break;
