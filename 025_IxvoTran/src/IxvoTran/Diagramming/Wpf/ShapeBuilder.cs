@@ -53,11 +53,13 @@ namespace IxvoTran.Diagramming.Wpf
             {
                 AnchorPoints = new List<AnchorPointBuilder>();
 
-                // Only X and Y of each anchor are read. Every imported point becomes an In anchor,
-                // so exporting without edits yields in-only anchors.
+                // Each anchor's position and direction flags are read. A point allowing both
+                // directions becomes BothWays, an outgoing-only point Out, and any other point In.
                 foreach (AnchorPoint point in shape.AnchorPattern.Points)
                 {
-                    var anchorPoint = new AnchorPointBuilder(point.X, point.Y, 20.0, AnchorType.In);
+                    AnchorType type = point.AllowIncoming && point.AllowOutgoing ? AnchorType.BothWays
+                        : (point.AllowOutgoing ? AnchorType.Out : AnchorType.In);
+                    var anchorPoint = new AnchorPointBuilder(point.X, point.Y, 20.0, type);
                     AnchorPoints.Add(anchorPoint);
                 }
             }
