@@ -121,13 +121,18 @@ namespace IxvoTran.Diagramming.Wpf
         /// </summary>
         /// <value>The generic default.</value>
         public static StringFormat GenericDefault
-            = new StringFormat
+        {
+            get
             {
-                Alignment = StringAlignment.Near,
-                LineAlignment = StringAlignment.Near,
-                Trimming = StringTrimming.Character,
-                HotkeyPrefix = HotkeyPrefix.None
-            };
+                return new StringFormat
+                {
+                    Alignment = StringAlignment.Near,
+                    LineAlignment = StringAlignment.Near,
+                    Trimming = StringTrimming.Character,
+                    HotkeyPrefix = HotkeyPrefix.None
+                };
+            }
+        }
 
         /// <summary>
         /// Gets a <see cref="StringFormat"/> object with the following format flags set:
