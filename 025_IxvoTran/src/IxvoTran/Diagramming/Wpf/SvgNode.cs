@@ -44,6 +44,7 @@ namespace IxvoTran.Diagramming.Wpf
             content = prototype.content;
             contentAlign = prototype.contentAlign;
             svgUrl = prototype.svgUrl;
+            contentAutoBounds = prototype.contentAutoBounds;
         }
 
         #endregion // RTinit
@@ -88,6 +89,7 @@ namespace IxvoTran.Diagramming.Wpf
             sip.svgContent = content;
             sip.contentAlign = contentAlign;
             sip.svgUrl = svgUrl;
+            sip.contentAutoBounds = contentAutoBounds;
         }
 
         /// <summary>
@@ -100,6 +102,7 @@ namespace IxvoTran.Diagramming.Wpf
             content = sip.svgContent;
             contentAlign = sip.contentAlign;
             svgUrl = sip.svgUrl;
+            contentAutoBounds = sip.contentAutoBounds;
 
             base.RestoreProperties(props);
         }
@@ -153,6 +156,8 @@ namespace IxvoTran.Diagramming.Wpf
 
             if (obj.GetValue("svgUrl") != null)
                 SvgUrl = obj["svgUrl"].ToString();
+            if (obj.GetValue("svg") != null)
+                Content = context.ReadSvg(obj["svg"]);
             if (obj.GetValue("inplaceSvg") != null)
                 Content = context.ReadSvg(obj["inplaceSvg"]);
             if (obj.GetValue("itemSvg") != null)
@@ -278,6 +283,7 @@ namespace IxvoTran.Diagramming.Wpf
 		internal IxvoTran.Svg.SvgContent svgContent;
 		internal ImageAlign contentAlign;
 		internal string svgUrl;
+		internal bool contentAutoBounds;
 		
         /// <summary>
         /// Initializes a new instance of the <see cref="SvgNodeProperties"/> class.
