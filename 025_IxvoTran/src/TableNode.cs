@@ -32,7 +32,14 @@ class TableNodePanel : FrameworkElement
 	private void OnCellTemplateChanged(object sender, CellEventArgs args)
 	{
 		InvalidateMeasure();
-		RenderCellTemplate(args.Cell);
+		if (cells.Contains(args.Cell))
+			RenderCellTemplate(args.Cell);
+		else
+		{
+			RemoveCellTemplate(args.Cell);
+			if (args.Cell.Template != null)
+				TableNode.cellTemplateIsDynamic = true;
+		}
 	}
 
 	private void OnScrollChanged(object sender, EventArgs args)

@@ -28,7 +28,18 @@ namespace A
         {
             InvalidateMeasure();
 
-            LoadCellContent(e.Cell);
+            if (cells.Contains(e.Cell))
+            {
+                LoadCellContent(e.Cell);
+            }
+            else
+            {
+                RemoveCellContent(e.Cell);
+                if (e.Cell.Template != null)
+                {
+                    TableNode.NF = true;
+                }
+            }
         }
 
         private void OnScrollChanged(object sender, EventArgs e)

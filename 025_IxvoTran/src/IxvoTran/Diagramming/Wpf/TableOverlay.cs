@@ -33,7 +33,15 @@ namespace IxvoTran.Diagramming.Wpf
 		private void OnCellTemplateChanged(object sender, CellEventArgs e)
 		{
 			InvalidateMeasure();
-			EnsureTemplate(e.Cell);
+			if (visibleCells.Contains(e.Cell))
+				EnsureTemplate(e.Cell);
+			else
+			{
+				UnloadTemplate(e.Cell);
+				// The first template turns on template layout, which collects the visible cells.
+				if (e.Cell.Template != null)
+					TableNode.UsingCellTemplates = true;
+			}
 		}
 
 		private void OnScrollChanged(object sender, EventArgs e)
@@ -46,19 +54,15 @@ namespace IxvoTran.Diagramming.Wpf
 
 		protected override int VisualChildrenCount
 		{
-			get { return visibleCells.Count; }
+			get { return visuals.Count; }
 		}
 
 		/// <summary>
-		/// A visible cell whose template yielded no FrameworkElement is returned as its own visual.
+		/// Only the loaded template visuals are children; a cell without one contributes no visual.
 		/// </summary>
 		protected override Visual GetVisualChild(int index)
 		{
-			TableNode.Cell cell = visibleCells[index];
-			if (visuals.ContainsKey(cell))
-				return visuals[cell];
-
-			return cell;
+			return visuals.Values.ElementAt(index);
 		}
 
 		protected override Size MeasureOverride(Size constraint)
