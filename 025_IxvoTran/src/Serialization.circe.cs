@@ -427,7 +427,9 @@ internal class DiagramXmlReader
             else if (name == ResourceStrings.GetString(15020))
             {
                 reader.Read();
-                pen.DashStyle = (System.Windows.Media.DashStyle)Converter.ToEnum(typeof(System.Windows.Media.DashStyle), reader.Value);
+                PropertyInfo dashInfo = typeof(System.Windows.Media.DashStyles).GetProperty(reader.Value, BindingFlags.Public | BindingFlags.Static);
+                if (dashInfo != null)
+                    pen.DashStyle = (System.Windows.Media.DashStyle)dashInfo.GetValue(null, null);
 
                 reader.Read();
             }

@@ -285,8 +285,9 @@ namespace A {
                     result.DashStyle = new DashStyle(coll, result.DashStyle.Offset);
                 } else if (name == EZQ.K(36737)) {
                     reader.Read();
-                    DashStyle dashStyle = (DashStyle)Converter.ToEnum(typeof(DashStyle), reader.Value);
-                    result.DashStyle = dashStyle;
+                    PropertyInfo dashInfo = typeof(DashStyles).GetProperty(reader.Value, BindingFlags.Public | BindingFlags.Static);
+                    if (dashInfo != null)
+                        result.DashStyle = (DashStyle)dashInfo.GetValue(null, null);
                     reader.Read();
                 } else if (name == EZQ.K(36756)) {
                     reader.Read();

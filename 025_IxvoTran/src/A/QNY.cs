@@ -379,7 +379,9 @@ namespace A
 				{
 					bool elementRead = reader.Read();
 					bool valueRead = reader.Read();
-					pen.DashStyle = (System.Windows.Media.DashStyle)IxvoTran.Diagramming.Wpf.Converter.ToEnum(typeof(System.Windows.Media.DashStyle), reader.Value);
+					PropertyInfo dashInfo = typeof(System.Windows.Media.DashStyles).GetProperty(reader.Value, BindingFlags.Public | BindingFlags.Static);
+					if(dashInfo != null)
+						pen.DashStyle = (System.Windows.Media.DashStyle)dashInfo.GetValue(null, null);
 					bool endRead = reader.Read();
 				}
 				else if(name == KNY.I(39568))

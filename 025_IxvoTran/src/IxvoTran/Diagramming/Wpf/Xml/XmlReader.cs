@@ -155,8 +155,14 @@ namespace IxvoTran.Diagramming.Wpf.Xml
 		public void Read(string fileName)
 		{
 			Stream stream = File.OpenRead(fileName);
-			this.Read(stream);
-			stream.Close();
+			try
+			{
+				this.Read(stream);
+			}
+			finally
+			{
+				stream.Close();
+			}
 		}
 
 		/// <summary>
@@ -329,7 +335,9 @@ namespace IxvoTran.Diagramming.Wpf.Xml
 						break;
 					case "DashStyle":
 						reader.Read();
-                        pen.DashStyle = (System.Windows.Media.DashStyle)Converter.ToEnum(typeof(System.Windows.Media.DashStyle), reader.Value);
+                        PropertyInfo dashInfo = typeof(System.Windows.Media.DashStyles).GetProperty(reader.Value, BindingFlags.Public | BindingFlags.Static);
+                        if (dashInfo != null)
+                            pen.DashStyle = (System.Windows.Media.DashStyle)dashInfo.GetValue(null, null);
 						reader.Read();
 						break;
 					case "DashOffset":
@@ -338,7 +346,7 @@ namespace IxvoTran.Diagramming.Wpf.Xml
 						break;
 					case "DashPattern":
 						customDashPattern = ReadFloatArrayElement(reader);
-                        pen.DashStyle.Dashes = new DoubleCollection(customDashPattern);
+                        pen.DashStyle = new System.Windows.Media.DashStyle(customDashPattern, pen.DashStyle.Offset);
 						break;
 					case "LineJoint":
 						reader.Read();
