@@ -629,9 +629,8 @@ internal sealed class ValueConverter
 	public static string StreamToHex (MemoryStream ms)
 	{
 		int size = (int)ms.Length;
-		// GetBuffer can return more bytes than were written, so the loop is bounded by Length and
-		// not by the buffer size.
-		byte[] bytes = ms.GetBuffer ();
+		// ToArray copies exactly the bytes the stream holds, so the loop stops at Length.
+		byte[] bytes = ms.ToArray ();
 
 		// Two hex characters are needed per byte.
 		StringBuilder sb = new StringBuilder (2 * size + 1);

@@ -429,10 +429,9 @@ sealed class Converter
     }
     public static string StreamToHex(MemoryStream stream)
     {
-        // Only the first Length bytes of the buffer are written, so the unused capacity that
-        // GetBuffer exposes is skipped; each byte becomes two characters.
+        // ToArray copies exactly the bytes the stream holds; each byte becomes two characters.
         System.Int32 numBytes = (System.Int32)stream.Length;
-        System.Byte[] bytes = stream.GetBuffer();
+        System.Byte[] bytes = stream.ToArray();
 
         StringBuilder buffer = new StringBuilder(2 * numBytes + 1);
 

@@ -442,7 +442,7 @@ namespace IxvoTran.Charting
 		{
             // Only Length bytes of the buffer are written, so unused buffer capacity is left out.
             int arrayLength = (int)val.Length;
-            byte[] byteArray = val.GetBuffer();
+            byte[] byteArray = val.ToArray();
 
             StringBuilder sb = new StringBuilder(2 * arrayLength + 1);
             for (uint i = 0; i < arrayLength; i++)

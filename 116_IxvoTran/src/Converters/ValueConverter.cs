@@ -350,9 +350,8 @@ namespace Converters
 		public static string StreamToHex(System.IO.MemoryStream value)
 		{
 			int length = (int)value.Length;
-			// GetBuffer can be longer than the data written, so only the first Length bytes are
-			// emitted; Length is also where the loop stops.
-			byte[] bytes = value.GetBuffer();
+			// ToArray copies exactly the bytes the stream holds, so the loop stops at Length.
+			byte[] bytes = value.ToArray();
 			// Two characters per byte plus one spare, so 3 bytes reserve room for 7 characters.
 			System.Text.StringBuilder builder = new System.Text.StringBuilder(2 * length + 1);
 			for (uint i = 0; i < length; i++) {

@@ -570,9 +570,8 @@ internal sealed class StringValueConverter
 		StringBuilder sb;
 
 		length = (int)stream.Length;		
-		// GetBuffer can be longer than the data, so only the first Length bytes are written. No
-		// copy is made, unlike ToArray.
-		buffer = stream.GetBuffer();
+		// ToArray copies exactly the bytes the stream holds, so the loop stops at Length.
+		buffer = stream.ToArray();
 		sb = new StringBuilder(2 * length + 1);
 
 		// Each byte is written with one format string, two hex characters per byte to match

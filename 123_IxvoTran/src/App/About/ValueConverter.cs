@@ -451,9 +451,8 @@ namespace App.About
             int msLength = (int) ms.Length;            
             // Each byte becomes two hex digits, so 3 bytes give 6 characters.
             StringBuilder imageText = new StringBuilder(2*msLength + 1);
-            // GetBuffer returns the internal array, which can be longer than the stream, so only
-            // the first Length bytes are written.
-            byte[] buff = ms.GetBuffer();
+            // ToArray copies exactly the bytes the stream holds, so the loop stops at Length.
+            byte[] buff = ms.ToArray();
 
             for (uint p = 0; p < msLength; p++)
             {

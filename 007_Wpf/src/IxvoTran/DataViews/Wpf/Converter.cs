@@ -694,7 +694,7 @@ namespace IxvoTran.DataViews.Wpf
 			// Only the stream's Length bytes are written, not any spare buffer capacity. The cast
 			// assumes the length fits in an int.
 			int length = (int)val.Length;
-			byte[] data = val.GetBuffer();
+			byte[] data = val.ToArray();
 			System.Text.StringBuilder builder =
 				new System.Text.StringBuilder(2 * length + 1);
 			// The builder is sized up front for two characters per byte.

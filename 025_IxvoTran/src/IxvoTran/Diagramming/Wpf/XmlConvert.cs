@@ -430,9 +430,9 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <returns>String representation of the image.</returns>
 		public static string FromStreamV4(MemoryStream val)
 		{
-			// GetBuffer can return more bytes than the stream holds, so the loop stops at Length.
+			// ToArray copies exactly the bytes the stream holds, so the loop stops at Length.
 			int length = (int)val.Length;
-			byte[] pixels = val.GetBuffer();
+			byte[] pixels = val.ToArray();
 
 			System.Text.StringBuilder sb = new System.Text.StringBuilder(2 * length + 1);
 			for (uint i = 0; i < length; i++)
