@@ -20,7 +20,7 @@ namespace IxvoTran.Geometry2D
             var idxPoints = points.Select((point, index) => new IndexedPoint(point, index)).ToList();
 
             // removes consecutive equal points:
-            for (int i = idxPoints.Count - 1 - 1; i > 1; --i)
+            for (int i = idxPoints.Count - 1 - 1; i > 0; --i)
             {
                 if (idxPoints[i].Point == idxPoints[i+1].Point)
                     idxPoints[i].Ignore = true;
