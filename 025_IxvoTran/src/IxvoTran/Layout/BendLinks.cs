@@ -228,7 +228,7 @@ namespace IxvoTran.Layout
 						SetLinkProp(l, pts);
 						if (_tensor.TakeCrrntXVctr(dstn, out myarr))
 						{
-							if (IsCrossed(l, myarr.NodeArray))
+							if (IsCrossed(l, myarr.NodeArray) || (_tensor.TakeCrrntYVctr(orgn, out brr) && IsCrossed(l, brr.NodeArray)))
 							{
 								if (IsCrossed(l, myarr.NodeArray) || (_tensor.TakeCrrntYVctr(orgn, out brr) && IsCrossed(l, brr.NodeArray)))
 								{
@@ -547,7 +547,7 @@ namespace IxvoTran.Layout
 			else
 				y = dstn.GetLayoutBounds().Top;
 			// Sign -1 places the leaving point within the origin by its slot, counted from Bottom
-			// when StandardCall is set; otherwise the Y is 0.
+			// when StandardCall is set; otherwise the plain slot position is used.
 			double elbowPointy = LinkYPointCoordnte(l, orgn, -1);
 			Point pt1, pt2, pt3;
 			if (_simpleOrntsn == SimpleOrientation.RightToLeft)
@@ -1023,8 +1023,8 @@ namespace IxvoTran.Layout
 				if (rule != PreferredRules.ConnectorRules.ToString() || !l.Traits.Contains(FlowLayoutTraits.LogicID) || (!flowRules.GetLayoutRule(l.Traits[FlowLayoutTraits.LogicID].ToString(), out OrderingRule)) || ((OrderDirection)OrderingRule != OrderDirection.Rightward))
 				{
 					// OrderingRule here can be the ordering-rule value itself, not a direction;
-					// the cast throws when it is not an OrderDirection.
-					if ((OrderDirection)OrderingRule != OrderDirection.Upward)
+					// it is compared only when it is an OrderDirection.
+					if (!(OrderingRule is OrderDirection) || (OrderDirection)OrderingRule != OrderDirection.Upward)
 					{
 						bendRight = rule != PreferredRules.ConnectorRules.ToString() || (rule == PreferredRules.ConnectorRules.ToString() && l.Traits.Contains(FlowLayoutTraits.LogicID) && !flowRules.GetLayoutRule(l.Traits[FlowLayoutTraits.LogicID].ToString(), out OrderingRule));
 					}
@@ -1217,9 +1217,9 @@ namespace IxvoTran.Layout
 					x2 = dstn.GetLayoutBounds().Left;
 				else
 					x2 = dstn.GetLayoutBounds().Right;
-				// This distance runs from the origin's Left to the destination's Right, halved,
-				// not across the gap as in X_ZType_Bend.
-				dist = (dstn.GetLayoutBounds().Right - orgn.GetLayoutBounds().Left) / 2;
+				// This distance is half the gap from the origin's Right to the destination's Left,
+				// as in X_ZType_Bend.
+				dist = (dstn.GetLayoutBounds().Left - orgn.GetLayoutBounds().Right) / 2;
 				Point pt1 = new Point(x1, y1);
 				Point pt2 = new Point(x1 + dist, y1);
 				Point pt3 = new Point(x1 + dist, y2);
@@ -1711,9 +1711,9 @@ namespace IxvoTran.Layout
 			}
 			else
 			{
-				// When StandardCall is not set this always returns 0, which LD_GType_Bend then
-				// uses as the Y of its first two points.
-				return 0;
+				// When StandardCall is not set the plain slot position on the side is returned,
+				// which LD_GType_Bend then uses as the Y of its first two points.
+				return LinkYPointCoordnte(l, n);
 			}
 		}
 		//**Sets the link properties
