@@ -217,7 +217,7 @@ namespace IxvoTran.Layout
                 if (diagonalSegment.IsEmpty)
                     firstOrgTry = new Point(startpt.X, intSpaces.Y + intSpaces.Height / 2);
                 else
-                    firstOrgTry = new Point(startpt.X, diagonalSegment.Bottom);
+                    firstOrgTry = new Point(startpt.X, diagonalSegment.Y + diagonalSegment.Height / 2);
             }
             else if (org == "Left" || org == "Right")
             {

@@ -248,7 +248,7 @@ namespace IxvoTran.Layout
 
 					endPoint.Y += dY;
 
-					if (endPoint.Y < maxBottombounds)
+					if (endPoint.Y > maxBottombounds)
 						endPoint.Y = maxBottombounds;
 
 				}
@@ -286,7 +286,7 @@ namespace IxvoTran.Layout
 				else
 					point43 = new Point(
 					startPoint.X,
-					commonSegment.Bottom
+					commonSegment.Y + commonSegment.Height / 2
 					);
 
 			}

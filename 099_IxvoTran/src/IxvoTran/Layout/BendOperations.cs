@@ -191,7 +191,7 @@ namespace IxvoTran.Layout
                 if (visible.IsEmpty == true)
                     middleCoord = new Windows.Foundation.Point(reference.X, intersectBounds.Y + intersectBounds.Height / 2);
                 else
-                    middleCoord = new Windows.Foundation.Point(reference.X, visible.Bottom);
+                    middleCoord = new Windows.Foundation.Point(reference.X, visible.Y + visible.Height / 2);
             }
             else if (startLocation == Constants.LeftV || startLocation == Constants.RightV)
             {
