@@ -415,10 +415,16 @@ namespace IxvoTran.Layout
 
         /// <summary>
         /// Appends root's LEVEL_NEXT nodes that are not border nodes, then recurses into every
-        /// LEVEL_NEXT node, including those it did not add.
+        /// LEVEL_NEXT node not yet visited, including those it did not add.
         /// </summary>
         internal static ArrayList TakeNextLvl(INode root, ArrayList allCnnctd, ArrayList BorderNodes)
         {
+            return Common.TakeNextLvl(root, allCnnctd, BorderNodes, new ArrayList());
+        }
+
+        private static ArrayList TakeNextLvl(INode root, ArrayList allCnnctd, ArrayList BorderNodes, ArrayList visited)
+        {
+            visited.Add(root);
             ArrayList arrayList = new ArrayList();
             if (DataOperations.Get(root, InternalKeys.LEVEL_NEXT, out obj))
             {
@@ -429,8 +435,9 @@ namespace IxvoTran.Layout
                     if (allCnnctd.Contains(item))
                         num--;
                 }
-                // Stops when every next node has already been collected. This is what ends the
-                // recursion on cycles; once any one is new, all of them are processed again.
+                // Stops when every next node has already been collected. Together with the visited
+                // list this ends the recursion on cycles; once any one is new, all of them are
+                // processed again.
                 if (num == 0)
                     return allCnnctd;
 
@@ -445,7 +452,8 @@ namespace IxvoTran.Layout
 
                 foreach (object obj2 in arrayList)
                 {
-                    allCnnctd = Common.TakeNextLvl((INode)obj2, allCnnctd, BorderNodes);
+                    if (!visited.Contains(obj2))
+                        allCnnctd = Common.TakeNextLvl((INode)obj2, allCnnctd, BorderNodes, visited);
                 }
             }
             return allCnnctd;
