@@ -56,6 +56,8 @@ namespace IxvoTran.Layout
 			INode start = info.StartNode;
 			if (start == null)
 				start = ChooseStart(igraph);
+			if (start == null)
+				return false;
 
 			NodeGrid grid = new NodeGrid();
 			// The root fixes cell (0, 0); every later cell is placed relative to cells already in

@@ -79,6 +79,8 @@ namespace IxvoTran.Layout
 			// used.
 			if (start == null)
 				start = FindStartNode(graph);
+			if (start == null)
+				return false;
 
 			// Place the start node
 			var grid = new NodeGrid();
