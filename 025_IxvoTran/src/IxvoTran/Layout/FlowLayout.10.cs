@@ -454,7 +454,7 @@ namespace IxvoTran.Layout
 		
 		internal static List<GraphLink> GetLayoutLinks (this GraphNode node)
 		{
-			List<GraphLink> layoutLinks = node.InLinks;
+			List<GraphLink> layoutLinks = new List<GraphLink> (node.InLinks);
 			layoutLinks.AddRange (node.OutLinks);
 			return layoutLinks;
 		}
