@@ -366,9 +366,8 @@ namespace IxvoTran.Layout
 				bool containsNode = false;
 				foreach (INode iNode in nodesObj)
 				{
-					// Every node in Nodes is expected to carry a LogicID trait here; a node
-					// without one makes ToString fail.
-					string logicId = iNode.Traits[FlowLayoutTraits.LogicID].ToString();
+					// A node without a LogicID trait counts as having an empty logic id.
+					string logicId = iNode.Traits.Contains(FlowLayoutTraits.LogicID) ? iNode.Traits[FlowLayoutTraits.LogicID].ToString() : "";
 					// the nodes which are in between are usually group symbols that are not staring or the ends and should not fall in the lanes
 					if (possibleConnectingNodes.Contains(logicId))
 					{
@@ -519,6 +518,7 @@ namespace IxvoTran.Layout
 					return false;
 				}
 				// report progress through
+				progressTotal = Nodes.Count + 1;
 				if (_progress != null)
 				{
 					_progress(0, progressTotal);
@@ -591,9 +591,9 @@ namespace IxvoTran.Layout
 					int startValue = 0;
 					int laneIndex = -1;
 					int sublaneIndex = -1;
-					// Each remaining group's start node must hold a Lane trait here; a missing one
-					// makes the OrderNumber read fail.
-					laneIndex = (iGroup.StartGroupNode.Traits[FlowLayoutTraits.Lane] as Lane).OrderNumber;
+					// A start node without a Lane trait leaves laneIndex at -1.
+					Lane startLane = iGroup.StartGroupNode.Traits[FlowLayoutTraits.Lane] as Lane;
+					laneIndex = startLane != null ? startLane.OrderNumber : -1;
 					// set initial sublaneID
 					if (iGroup.StartGroupNode.Traits.Contains(FlowLayoutTraits.SublaneID))
 					{
@@ -658,21 +658,22 @@ namespace IxvoTran.Layout
 				// setting up the lanes instance member variable from the returned lanes
 				Lanes = possibleLanes;
 				Lanes.Sort(new LaneComparer(mcOrnttn));
+				bool shiftNodes = true;
 				if (_fInfo.FlowLayoutRules.GetLayoutRule("ShiftProcesses", out obj) == true)
 				{
-					 _ = (bool)obj;
+					 shiftNodes = (bool)obj;
 				}
 				for (int index = 0; index < Lanes.Count; index++)
 				{
 					Lane iLane = (Lane)Lanes[index];
 					iLane.OrderNumber = index;
-					iLane.ShiftNodes = true;
+					iLane.ShiftNodes = shiftNodes;
 				}
 				ArrangeGraphs();
 				// Perform vertical alignment of graph nodes, with fill settings.
 				VerticalAlignement();
 				// updataing the Connectors to their node values 
-				int step = (progressTotal - progressCurrent) / Lanes.Count;
+				int step = Lanes.Count > 0 ? (progressTotal - progressCurrent) / Lanes.Count : 0;
 				// Every link is redrawn as one straight segment from the centre of its origin to
 				// the centre of its destination, dropping any earlier bends.
 				for (int index = 0; index < _graph.Links.Count; index++)
@@ -755,9 +756,9 @@ namespace IxvoTran.Layout
 
 			if (circledLines.Count > 0)
 			{
-				double maxDistance = Double.MinValue;
 				foreach (ILink iLnk in circledLines)
 				{
+					double maxDistance = Double.MinValue;
 					System.Windows.Rect iLnkMinMaxRect = iLnk.GetLayoutBounds();
 					// Get all symboles intersecting with end face of an external horizontal circled line.
 					List<INode> nodesTobeMovedHorizontally = new List<INode>();
