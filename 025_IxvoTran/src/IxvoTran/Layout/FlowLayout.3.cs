@@ -477,7 +477,7 @@ namespace IxvoTran.Layout
 						tempOutList.AddRange(gr.EndGroupNodes);
 					}
 				}
-				if (cnnctdGr.Count > 0)
+				if (cnnctdGr.Count > 0 && !_cnnctdGraph.Contains(cnnctdGr))
 				{
 					_cnnctdGraph.Add(cnnctdGr);
 				}
@@ -539,10 +539,10 @@ namespace IxvoTran.Layout
 
 			if (stGrNode == null)
 			{
-				// Both sorts are stable, so nodes with the same main-process priority keep their
+				// The second sort is stable, so nodes with the same main-process priority keep their
 				// spatial order from the first sort.
 				startGraphNodes.Sort(new NodeComparer(mcOrnttn));
-				startGraphNodes.Sort(new NodePriorityComparer(NodePriorityComparer.SortOrder.Descending, NodePriorityComparer.PriorityType.MainProcess));
+				StableSort(startGraphNodes, new NodePriorityComparer(NodePriorityComparer.SortOrder.Descending, NodePriorityComparer.PriorityType.MainProcess));
 
 				if (startGraphNodes.Count > 0)
 				{
@@ -663,6 +663,22 @@ namespace IxvoTran.Layout
 				DataOperations.Set(node, "main_group", mGroup);
 			}
 			return true;
+		}
+
+		// Insertion sort that keeps the existing order of items that compare equal.
+		private static void StableSort(System.Collections.ArrayList list, System.Collections.IComparer comparer)
+		{
+			for (int i = 1; i < list.Count; i++)
+			{
+				object item = list[i];
+				int j = i - 1;
+				while (j >= 0 && comparer.Compare(list[j], item) > 0)
+				{
+					list[j + 1] = list[j];
+					j--;
+				}
+				list[j + 1] = item;
+			}
 		}
 
 		/// <summary>
@@ -862,7 +878,7 @@ namespace IxvoTran.Layout
 				{
 					if (!(endNode_ls.Contains(ndLogId) && endNode_ls.Contains(destId)))
 					{
-						if (!CnnctNode_ls.Contains(lnk.Destination) && destId != null && PossibleNodeLogic.Contains(destId) && _ruleType == PreferredRules.NodeRules && ((CntrlFlowNode(lnk.Destination, out cntrlFlNode) && cntrlFlNode != lnk.Destination && CnnctNode_ls.Contains(cntrlFlNode)) || !CntrlFlowNode(lnk.Origin, out cntrlFlNode)) || _ruleType == default(PreferredRules))
+						if (!CnnctNode_ls.Contains(lnk.Destination) && destId != null && PossibleNodeLogic.Contains(destId) && _ruleType == PreferredRules.NodeRules && ((CntrlFlowNode(lnk.Destination, out cntrlFlNode) && cntrlFlNode != lnk.Destination && CnnctNode_ls.Contains(cntrlFlNode)) || !CntrlFlowNode(lnk.Destination, out cntrlFlNode)) || _ruleType == default(PreferredRules))
 						{
 							// A missing link logic ID is treated as an empty string so the
 							// comparison with ControlFlow never meets null.
