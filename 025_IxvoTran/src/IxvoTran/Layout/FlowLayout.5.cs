@@ -207,6 +207,7 @@ namespace IxvoTran.Layout
         {
             // The successors are grouped by connector type and stored on the start node under
             // ConnectorTypedNodes before any of them is placed.
+            DataOperations.Set(strtOrdrNode, "ordered", Moved.Yes);
             var taken_Cnnctd_ls = FillConnectorNodeHashTable(strtOrdrNode, allCnnctors);
             DataOperations.Set(strtOrdrNode, InternalKeys.ConnectorTypedNodes, taken_Cnnctd_ls);
 
@@ -264,7 +265,7 @@ namespace IxvoTran.Layout
             foreach (string cs in order_keyes)
             {
                 // The recursion ends because the successor lists contain only nodes still marked
-                // Moved.No. This assumes OrderSubNodes marks the nodes it places.
+                // Moved.No, and every visited node is marked Moved.Yes on entry.
                 foreach (INode nd in (ArrayList)taken_Cnnctd_ls[cs])
                 {
                     OrderCnnctdTpdNodes(nd, allCnnctors, ordrd);
@@ -519,9 +520,8 @@ namespace IxvoTran.Layout
                         string lnkID = lnk.Traits[FlowLayoutTraits.LogicID].ToString();
                         DataOperations.Get(lnk.Destination, "main_group", out obj);
                         Group actGr = (Group)obj;
-                        // In this out-link loop the start-node test is against lnk.Origin, the
-                        // node itself, not the destination.
-                        if (lnkID == mainConn && (actGr == mGroup || mGroup.StartGroupNode == lnk.Origin))
+                        // In this out-link loop the start-node test is against lnk.Destination.
+                        if (lnkID == mainConn && (actGr == mGroup || mGroup.StartGroupNode == lnk.Destination))
                         {
                             cntrlFlow = true;
                             break;
