@@ -261,7 +261,7 @@ namespace IxvoTran.Layout
             if (mcOrnttn == SimpleOrientation.LeftToRight || mcOrnttn == SimpleOrientation.RightToLeft)
             { frstSbLvlWdth += TakeCmmnNodeWidth(realNodesSubLvl); }
             else
-            { frstSbLvlWdth += TakeCmmnNodeHeight(nonPrrtyNodes); }
+            { frstSbLvlWdth += TakeCmmnNodeHeight(realNodesSubLvl); }
 
             double startX, startY, firstX, firstY;
             startX = strtOrdrNode.GetLayoutCenter().X; startY = strtOrdrNode.GetLayoutCenter().Y;
@@ -313,13 +313,13 @@ namespace IxvoTran.Layout
 
             if (mcOrnttn == SimpleOrientation.LeftToRight || mcOrnttn == SimpleOrientation.RightToLeft)
             {
-                if ((strtNode_ls.Contains(strtOrdrNode.Traits[FlowLayoutTraits.LogicID].ToString())) & vrtclSubGrpAlign && (_ruleType == PreferredRules.NodeRules))
+                if ((strtNode_ls.Contains((strtOrdrNode.Traits[FlowLayoutTraits.LogicID] ?? "NotSpecified").ToString())) & vrtclSubGrpAlign && (_ruleType == PreferredRules.NodeRules))
                 {
                     // With vertical subgroup alignment under node rules, a start node puts its
                     // subgroup entirely before it, one node distance away.
                     firstX = (startX - mainDirection * (frstSbLvlWdth + _fInfo.HorizontalNodeDistance));
                 }
-                else if ((endNode_ls.Contains(strtOrdrNode.Traits[FlowLayoutTraits.LogicID].ToString())) & vrtclSubGrpAlign && (_ruleType == PreferredRules.NodeRules))
+                else if ((endNode_ls.Contains((strtOrdrNode.Traits[FlowLayoutTraits.LogicID] ?? "NotSpecified").ToString())) & vrtclSubGrpAlign && (_ruleType == PreferredRules.NodeRules))
                 {
                     // An end node puts its subgroup just after it.
                     firstX = (startX + mainDirection * (_fInfo.HorizontalNodeDistance));
@@ -335,11 +335,11 @@ namespace IxvoTran.Layout
             else
             {
                 firstX = (sign * _fInfo.HorizontalGroupOffset + strtOrdrNode.GetLayoutCenter().X);
-                if ((strtNode_ls.Contains(strtOrdrNode.Traits[FlowLayoutTraits.LogicID].ToString())) & vrtclSubGrpAlign && (_ruleType == PreferredRules.NodeRules))
+                if ((strtNode_ls.Contains((strtOrdrNode.Traits[FlowLayoutTraits.LogicID] ?? "NotSpecified").ToString())) & vrtclSubGrpAlign && (_ruleType == PreferredRules.NodeRules))
                 {
                     firstY = (startY - invDirection * (frstSbLvlWdth + _fInfo.VerticalGroupOffset));
                 }
-                else if ((endNode_ls.Contains(strtOrdrNode.Traits[FlowLayoutTraits.LogicID].ToString())) & vrtclSubGrpAlign && (_ruleType == PreferredRules.NodeRules))
+                else if ((endNode_ls.Contains((strtOrdrNode.Traits[FlowLayoutTraits.LogicID] ?? "NotSpecified").ToString())) & vrtclSubGrpAlign && (_ruleType == PreferredRules.NodeRules))
                 {
                     firstY = (startY + invDirection * (_fInfo.VerticalGroupOffset));
                 }
@@ -505,7 +505,7 @@ namespace IxvoTran.Layout
 
                     if (IsConnectToPrvsLevel(node, PrevLevel, mcOrnttn, out nonPrMnLvlNodYPos, out fLBounds))
                     {
-                        nonPrMnLvlNodYPos = nonPrMnLvlNodYPos;
+                        nonPrMnLvlNodYPos = nonPrMnLvlNodYPos - node.GetAlignmentPoint().Y;
                     }
                     else
                     {
@@ -524,10 +524,13 @@ namespace IxvoTran.Layout
                     if ((Moved)obj == Moved.No)
                         node.SetLayoutBounds(new Rect(nonPrMnLvlNodXPos - node.GetLayoutBounds().Width / 2, nonPrMnLvlNodYPos, node.GetLayoutBounds().Width, node.GetLayoutBounds().Height));
 
-                    curSbLvlDimn = node.GetLayoutBounds().Height;
-                    // The vertical cursor advances the same way as in the horizontal branch: gap
-                    // plus height, signed by direction.
-                    frstMnLvlNodYPos = frstMnLvlNodYPos + invDirection * independentSubLevelFltrHeight + invDirection * curSbLvlDimn;
+                    if (!node.IsConnectToPrvsLevel())
+                    {
+                        curSbLvlDimn = node.GetLayoutBounds().Height;
+                        // The vertical cursor advances the same way as in the horizontal branch: gap
+                        // plus height, signed by direction.
+                        frstMnLvlNodYPos = frstMnLvlNodYPos + invDirection * independentSubLevelFltrHeight + invDirection * curSbLvlDimn;
+                    }
 
 
                     oldMnLvlNodXPos = nonPrMnLvlNodXPos;
@@ -594,7 +597,7 @@ namespace IxvoTran.Layout
                 // Neighbours already in the list are skipped, so they are not collected twice.
                 if (nonPrrtyNodes.Contains((object)inln.Origin))
                     continue;
-                if (flssTblArry.Contains(inln.Origin.Traits[FlowLayoutTraits.LogicID].ToString()))
+                if (flssTblArry.Contains(inln.Origin.Traits[FlowLayoutTraits.LogicID]?.ToString()))
                 {
                     subNodes.Add((object)inln.Origin);
                 }
@@ -604,7 +607,7 @@ namespace IxvoTran.Layout
             {
                 if (nonPrrtyNodes.Contains((object)inln.Destination))
                     continue;
-                if (flssTblArry.Contains(inln.Destination.Traits[FlowLayoutTraits.LogicID].ToString()))
+                if (flssTblArry.Contains(inln.Destination.Traits[FlowLayoutTraits.LogicID]?.ToString()))
                 {
                     subNodes.Add(inln.Destination);
                 }
@@ -682,6 +685,7 @@ namespace IxvoTran.Layout
 
                 foreach (INode lpNode in NodesLine)
                 {
+                    int prvCount = allLinks.Count;
                     foreach (ILink lnk in lpNode.InLinks)
                     {
                         try
@@ -697,7 +701,7 @@ namespace IxvoTran.Layout
                             Moved ordState = (Moved)obj;
 
                             string lnRtNode = lnk.Traits[FlowLayoutTraits.LogicID].ToString();
-                            if ((tmpGr == gr) && lnRtNode != mainConnector && ordState == m)
+                            if ((tmpGr == gr) && lnRtNode != mainConnector && ordState == m && !allLinks.Contains(lnk.Origin))
                             { // only nodes in the same group and not main connectors are valid
                                 allLinks.Add(lnk.Origin);
                             }
@@ -717,7 +721,7 @@ namespace IxvoTran.Layout
                             Moved ordState = (Moved)obj;
 
                             string lnRtNode = lnk.Traits[FlowLayoutTraits.LogicID].ToString();
-                            if ((tmpGr == gr) && lnRtNode != mainConnector && ordState == m)
+                            if ((tmpGr == gr) && lnRtNode != mainConnector && ordState == m && !allLinks.Contains(lnk.Destination))
                             { // only nodes in the same group and not main connectors are valid
                                 allLinks.Add(lnk.Destination);
                             }
@@ -725,12 +729,12 @@ namespace IxvoTran.Layout
                         catch { }
                     }
 
-                    // incNd counts the line nodes after which allLinks is non-empty. When it stays
+                    // incNd counts the line nodes that added new nodes to allLinks. When it stays
                     // 0, the loop ends.
-                    if (allLinks.Count > 0)
+                    if (allLinks.Count > prvCount)
                     {
                         incNd++;
-                        tmpAllLinks.AddRange(allLinks);
+                        tmpAllLinks.AddRange(allLinks.GetRange(prvCount, allLinks.Count - prvCount));
                     }
                 }
                 if (incNd == 0)
