@@ -69,7 +69,7 @@ namespace IxvoTran.Layout
             }
             foreach (INode n in l.LaneNodes)
             {
-                string currLogic = n.Traits[FlowLayoutTraits.LogicID].ToString();
+                string currLogic = n.Traits[FlowLayoutTraits.LogicID] != null ? n.Traits[FlowLayoutTraits.LogicID].ToString() : null;
                 if ((n.GetLayoutBounds().Right) > max_right)
                 {
 
@@ -232,10 +232,12 @@ namespace IxvoTran.Layout
             // graph links even when fewer links are passed in.
             int RuleManagedProgress = progressTotal - progressCurrent;
             int progressToAdd = 0;
-            double progress = (double)RuleManagedProgress / (double)iGraph.Links.Count;
+            double progressShare = (double)RuleManagedProgress / (double)iGraph.Links.Count;
+            double progress = 0;
 
             foreach (ILink l in links)
             {
+                od = OrderDirection.NotSpecified;
                 ArrayList arraylistFromOtoD = new ArrayList();
                 // The angle factor is computed on the straight origin-to-destination center line.
                 // SetLinkProp gets this list only when the link carries "LinkAllPoints" runtime
@@ -248,8 +250,8 @@ namespace IxvoTran.Layout
                 {
                     bl.SetLinkProp(l, arraylistFromOtoD);
                 }
-                // od is declared outside the loop, so a link without a matching rule reuses the
-                // order direction from an earlier link. The rule value is cast directly to
+                // od is reset for each link, so a link without a matching rule uses
+                // NotSpecified. The rule value is cast directly to
                 // OrderDirection.
                 if (l.Traits.Contains(FlowLayoutTraits.LogicID) && _fInfo.FlowLayoutRules.GetLayoutRule(l.Traits[FlowLayoutTraits.LogicID].ToString(), out obj))
                 {
@@ -549,7 +551,8 @@ namespace IxvoTran.Layout
                 // from RuleManagedBend is not counted twice.
                 if (AllLinks)
                 {
-                    progress += progress;
+                    progressToAdd = 0;
+                    progress += progressShare;
                     if (progress > 1)
                     {
                         progressToAdd = 1;
@@ -584,10 +587,12 @@ namespace IxvoTran.Layout
             // reported once for every graph link.
             int RuleManagedProgress = progressTotal - progressCurrent;
             int progressToAdd = 0;
-            double progress = (double)RuleManagedProgress / (double)iGraph.Links.Count;
+            double progressShare = (double)RuleManagedProgress / (double)iGraph.Links.Count;
+            double progress = 0;
 
             foreach (ILink l in iGraph.Links)
             {
+                subKey = null;
 
                 // Links without a logic ID skip the rule lookup and go straight to the standard
                 // bend.
@@ -698,7 +703,8 @@ namespace IxvoTran.Layout
                     tempLinks.Add(l);
                     StandardBend(bl, recreateGraph, tempLinks);
                 }
-                progress += progress;
+                progressToAdd = 0;
+                progress += progressShare;
                 if (progress > 1)
                 {
                     progressToAdd = 1;
