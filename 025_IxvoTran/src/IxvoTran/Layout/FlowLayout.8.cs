@@ -317,7 +317,7 @@ namespace IxvoTran.Layout
             nra = (INodeInfoArray)tensorAr[maxIndex + 1];
             tmpFlow = 1;
           }
-          else if (maxIndex > tens_i)
+          else if (maxIndex > tens_i && tens_i >= 0)
           {
             nra = (INodeInfoArray)tensorAr[maxIndex - 1];
             tmpFlow = -1;
@@ -348,7 +348,7 @@ namespace IxvoTran.Layout
             {
               if (DataOperations.Get(in1, InternalKeys.SEMILEVEL_IN, out obj))
               {
-                del = obj as ArrayList;
+                del = new ArrayList(obj as ArrayList);
               }
               if (DataOperations.Get(in1, InternalKeys.LEVEL_IN, out obj))
               {
@@ -361,7 +361,7 @@ namespace IxvoTran.Layout
             {
               if (DataOperations.Get(in1, InternalKeys.SEMILEVEL_OUT, out obj))
               {
-                del = obj as ArrayList;
+                del = new ArrayList(obj as ArrayList);
               }
 
               if (DataOperations.Get(in1, InternalKeys.LEVEL_OUT, out obj))
@@ -458,14 +458,14 @@ namespace IxvoTran.Layout
 
                 if (_ornttn == SimpleOrientation.RightToLeft)
                 {
-                  position = position - addtnlDsplsmnt +
-                      ((INode)tempNls[i]).GetLayoutBounds().X;
+                  position = position - addtnlDsplsmnt -
+                      ((INode)tempNls[i]).GetLayoutBounds().Right;
                   tmpRect.Offset(position, 0);
                 }
                 else if (_ornttn == SimpleOrientation.BottomToTop)
                 {
-                  position = position - addtnlDsplsmnt +
-                      ((INode)tempNls[i]).GetLayoutBounds().Y;
+                  position = position - addtnlDsplsmnt -
+                      ((INode)tempNls[i]).GetLayoutBounds().Bottom;
                   tmpRect.Offset(0, position);
                 }
 
@@ -707,9 +707,9 @@ namespace IxvoTran.Layout
         {
           if (l.IsVerticalLink())
           {
-            // Every key is this node's own info array, so a second vertical link makes
-            // Dictionary.Add throw for the duplicate key.
-            retDic.Add(node.GetInfoArray(), l.Origin);
+            // Every key is this node's own info array, so a later vertical link replaces the
+            // partner stored for an earlier one.
+            retDic[node.GetInfoArray()] = l.Origin;
           }
         }
 
@@ -717,7 +717,7 @@ namespace IxvoTran.Layout
         {
           if (l.IsVerticalLink())
           {
-            retDic.Add(node.GetInfoArray(), l.Destination);
+            retDic[node.GetInfoArray()] = l.Destination;
           }
         }
 
@@ -762,9 +762,10 @@ namespace IxvoTran.Layout
       internal void RearrangeSubGroups(ArrayList groups, ArrayList lanes,
         ArrayList strtNode_ls, double displsmnt)
       {
+        Dictionary<Group, ArrayList> grNodes = new Dictionary<Group, ArrayList>();
         foreach (Group g in groups)
         {
-          ClearLinkedStrtNodes(g, strtNode_ls);
+          grNodes[g] = ClearLinkedStrtNodes(g, strtNode_ls);
         }
 
         groups.Sort(new FlowLayout.GroupComparer(_ornttn));
@@ -783,7 +784,7 @@ namespace IxvoTran.Layout
           foreach (Group g in groups)
           {
             //getting the nodes shared by the lane and the group
-            if (ArrayListOperations.Intersection(ln.LaneNodes, g.Nodes, out al))
+            if (ArrayListOperations.Intersection(ln.LaneNodes, grNodes[g], out al))
             {
               System.Windows.Rect rsn = Common.OccupiedArea(al);
               // The nodes are keyed by their occupied rect, so two shared sets with equal areas
@@ -796,15 +797,17 @@ namespace IxvoTran.Layout
                 // Removing the shared nodes from the group means a later lane cannot claim them a
                 // second time.
                 g.Nodes.Remove(n);
+                grNodes[g].Remove(n);
               }
             }
           }
 
-          // The rectangles list is never cleared, so each lane rebuilds the tensor from every
-          // rectangle collected so far, earlier lanes included.
+          // The rectangles list is cleared after each lane, so each lane builds the tensor only
+          // from the rectangles it collected itself.
           ITensor t = FillRectTensor(rectangles);
 
           ArrangeYRectTensor(t, grLane, displsmnt);
+          rectangles.Clear();
         }
       }
 
