@@ -100,13 +100,13 @@ namespace IxvoTran.Layout
                 }
 
                 // RightToLeft and any other value reach this point. Ties in X are broken by
-                // descending Y, but the X comparison itself is still ascending.
+                // descending Y, and the X comparison itself is descending.
                 if (xPositionX == yPositionX)
                 {
                     return Comparer.Default.Compare(yPositionY, xPositionY);
                 }               
 
-                return Comparer.Default.Compare(xPositionX, yPositionX);
+                return Comparer.Default.Compare(yPositionX, xPositionX);
 
             }
 
