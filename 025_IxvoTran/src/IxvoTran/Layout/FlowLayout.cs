@@ -266,8 +266,8 @@ namespace IxvoTran.Layout
 		internal ConnectorRules(Hashtable rules)
 		{
 			RuleTable = rules;
-			// Starts empty and is only swapped for another list when a setter finds one already
-			// stored under its key.
+			// Starts empty; each setter swaps it for the list stored under its own key, or for a
+			// new list when none is stored there.
 			setNodeTypes = new ArrayList();
 		}
 
@@ -280,7 +280,8 @@ namespace IxvoTran.Layout
 			{
 				object result;
 
-				// Yields true when nothing is stored or the stored value is not a bool.
+				// Yields true when nothing is stored or the stored value is neither a bool nor a
+				// SimpleOrientation.
 				if (GetLayoutRule(ResourceStrings.GetString(13672), out result))
 				{
 					if (result is bool)
@@ -288,6 +289,8 @@ namespace IxvoTran.Layout
 						if ((bool)result) return true;
 						else return false;
 					}
+					if (result is SimpleOrientation)
+						return (SimpleOrientation)result == SimpleOrientation.TopToBottom;
 				}
 
 				return true;
@@ -333,6 +336,8 @@ namespace IxvoTran.Layout
 				// The raw value is stored under the direction itself whatever its type; the
 				// per-type entries below are added only for the three recognised shapes.
 				AddLayoutRule(OrderDirection.Downward, value);
+				object current;
+				setNodeTypes = GetLayoutRule(ResourceStrings.GetString(13758), out current) && current is ArrayList ? (ArrayList)current : new ArrayList();
 
 				if (value is string)
 				{
@@ -423,6 +428,8 @@ namespace IxvoTran.Layout
 				// Same pattern as DownOriented: raw value under the direction, a reverse entry per
 				// node type, and a growing list under its own key.
 				AddLayoutRule(OrderDirection.Leftward, value);
+				object current;
+				setNodeTypes = GetLayoutRule(ResourceStrings.GetString(13782), out current) && current is ArrayList ? (ArrayList)current : new ArrayList();
 
 				if (value is string)
 				{
@@ -504,6 +511,8 @@ namespace IxvoTran.Layout
 			{
 				// Same pattern as DownOriented, with Rightward entries and its own list key.
 				AddLayoutRule(OrderDirection.Rightward, value);
+				object current;
+				setNodeTypes = GetLayoutRule(ResourceStrings.GetString(14900), out current) && current is ArrayList ? (ArrayList)current : new ArrayList();
 
 				if (value is string)
 				{
@@ -585,6 +594,8 @@ namespace IxvoTran.Layout
 			{
 				// Same pattern as DownOriented, with Upward entries and its own list key.
 				AddLayoutRule(OrderDirection.Upward, value);
+				object current;
+				setNodeTypes = GetLayoutRule(ResourceStrings.GetString(14918), out current) && current is ArrayList ? (ArrayList)current : new ArrayList();
 
 				if (value is string)
 				{

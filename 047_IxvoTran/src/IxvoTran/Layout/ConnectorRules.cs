@@ -18,8 +18,8 @@ public class ConnectorRules : LayoutRules
     }
 
     /// <summary>
-    /// This uses the same key as NodeRules.MainConnectorOrientation. The getter only returns a
-    /// stored bool, and a missing or non-bool value reads as true.
+    /// This uses the same key as NodeRules.MainConnectorOrientation. The getter reads a stored bool,
+    /// or the SimpleOrientation the setter stores; a missing or other value reads as true.
     /// </summary>
     public bool HorizontalBendOrientation
     {
@@ -28,6 +28,8 @@ public class ConnectorRules : LayoutRules
             if (GetLayoutRule("MainConnectorOrientation",
                 out object value) && value is bool boolean)
                 return boolean;
+            if (value is SimpleOrientation orientation)
+                return orientation == SimpleOrientation.TopToBottom;
             return true;
         }
 

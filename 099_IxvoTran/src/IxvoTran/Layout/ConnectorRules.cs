@@ -26,11 +26,13 @@ namespace IxvoTran.Layout
 			{
 				object y;
 
-				// Defaults to true when no rule is stored or the stored value is not a bool. Only
-				// a stored bool false yields false.
+				// Defaults to true when no rule is stored or the stored value is neither a bool nor
+				// a SimpleOrientation. A stored bool false, or the LeftToRight the setter stores for
+				// false, yields false.
 				return 
 					!this.GetLayoutRule(global::StringDecoder.Lookup(36025), out y) ||
-					(!(y is bool) || (bool)y);
+					(y is SimpleOrientation ? (SimpleOrientation)y == SimpleOrientation.TopToBottom :
+					(!(y is bool) || (bool)y));
 			}
 
 			set
@@ -88,6 +90,8 @@ namespace IxvoTran.Layout
 				// unchanged. This happens even when the value is null or of a type the branches
 				// below ignore.
 				this.AddLayoutRule(OrderDirection.Downward, value);
+				object stored;
+				directionTypes = GetLayoutRule(global::StringDecoder.Lookup(35971), out stored) && stored is System.Collections.ArrayList ? (System.Collections.ArrayList)stored : new System.Collections.ArrayList();
 
 				if (value is string)
 				{
@@ -199,6 +203,8 @@ namespace IxvoTran.Layout
 			{ 
 				// Stored first, so LeftOriented returns exactly the assigned value.
 				this.AddLayoutRule(OrderDirection.Leftward, value);
+				object stored;
+				directionTypes = GetLayoutRule(global::StringDecoder.Lookup(35854), out stored) && stored is System.Collections.ArrayList ? (System.Collections.ArrayList)stored : new System.Collections.ArrayList();
 
 				if (value is string)
 				{
@@ -300,6 +306,8 @@ namespace IxvoTran.Layout
 			set
 			{ 
 				this.AddLayoutRule(OrderDirection.Rightward, value);
+				object stored;
+				directionTypes = GetLayoutRule(global::StringDecoder.Lookup(36262), out stored) && stored is System.Collections.ArrayList ? (System.Collections.ArrayList)stored : new System.Collections.ArrayList();
 
 				if (value is string)
 				{
@@ -401,6 +409,8 @@ namespace IxvoTran.Layout
 			set
 			{ 
 				this.AddLayoutRule(OrderDirection.Upward, value);
+				object stored;
+				directionTypes = GetLayoutRule(global::StringDecoder.Lookup(36168), out stored) && stored is System.Collections.ArrayList ? (System.Collections.ArrayList)stored : new System.Collections.ArrayList();
 
 				if (value is string)
 				{
