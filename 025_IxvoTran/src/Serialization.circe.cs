@@ -228,8 +228,14 @@ internal class DiagramXmlReader
     public void LoadFromFile(string filename)
     {
         Stream fs = File.OpenRead(filename);
-        LoadFromStream(fs);
-        fs.Close();
+        try
+        {
+            LoadFromStream(fs);
+        }
+        finally
+        {
+            fs.Close();
+        }
     }
     public void ReadDocument(XmlReader reader)
     {
@@ -414,14 +420,16 @@ internal class DiagramXmlReader
             }
             else if (name == ResourceStrings.GetString(15036))
             {
-                // Replaces the dashes on the pen's current DashStyle. A dash style read later
+                // Replaces the pen's DashStyle with one of these dashes. A dash style read later
                 // replaces that whole object.
-                pen.DashStyle.Dashes = new System.Windows.Media.DoubleCollection(ReadDashPattern(reader));
+                pen.DashStyle = new System.Windows.Media.DashStyle(ReadDashPattern(reader), pen.DashStyle.Offset);
             }
             else if (name == ResourceStrings.GetString(15020))
             {
                 reader.Read();
-                pen.DashStyle = (System.Windows.Media.DashStyle)Converter.ToEnum(typeof(System.Windows.Media.DashStyle), reader.Value);
+                PropertyInfo dashInfo = typeof(System.Windows.Media.DashStyles).GetProperty(reader.Value, BindingFlags.Public | BindingFlags.Static);
+                if (dashInfo != null)
+                    pen.DashStyle = (System.Windows.Media.DashStyle)dashInfo.GetValue(null, null);
 
                 reader.Read();
             }
@@ -637,7 +645,7 @@ internal class DiagramXmlReader
                         // versions use the current one.
                         var value = version >= 4 && version < 11 ?
                             Converter.ToImageV4(reader.Value) : Converter.ToImage(reader.Value);
-                        pi.SetValue(obj, value, null);
+                        pi.SetValue(obj, new System.Windows.Controls.Image { Source = value }, null);
 
                         reader.Read();
                     }
@@ -758,7 +766,7 @@ internal class DiagramXmlReader
                     // Other writable properties of unhandled types are stepped over without being
                     // assigned.
                     reader.Read();
-                    if (pi.Name == ResourceStrings.GetString(15285))
+                    if (pi.Name == ResourceStrings.GetString(15285) || reader.NodeType == XmlNodeType.Text)
                     {
                         bool hasLines = obj is DiagramItem || obj is AnchorPoint
                             || obj is Diagram || obj is TableNode.Cell;

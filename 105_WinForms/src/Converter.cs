@@ -413,9 +413,7 @@ sealed class Converter
             image.Save(stream, ImageFormat.Bmp);
         }
 
-        // GetBuffer returns the whole backing array, which can be longer than the data written, so
-        // the text may carry trailing zero bytes past the image data.
-        return System.Convert.ToBase64String(stream.GetBuffer());
+        return System.Convert.ToBase64String(stream.ToArray());
     }
     public static Stream HexToStream(string text)
     {
@@ -431,10 +429,9 @@ sealed class Converter
     }
     public static string StreamToHex(MemoryStream stream)
     {
-        // Only the first Length bytes of the buffer are written, so the unused capacity that
-        // GetBuffer exposes is skipped; each byte becomes two characters.
+        // ToArray copies exactly the bytes the stream holds; each byte becomes two characters.
         System.Int32 numBytes = (System.Int32)stream.Length;
-        System.Byte[] bytes = stream.GetBuffer();
+        System.Byte[] bytes = stream.ToArray();
 
         StringBuilder buffer = new StringBuilder(2 * numBytes + 1);
 
@@ -457,8 +454,10 @@ sealed class Converter
         System.Byte[] buffer = new System.Byte[numBytes];
         // Rewinds first so the whole stream is encoded no matter where its position was.
         stream.Seek(0, SeekOrigin.Begin);
-        // A single Read call is relied on to fill the buffer, which holds for MemoryStream.
-        stream.Read(buffer, 0, numBytes);
+        int offset = 0;
+        int read;
+        while (offset < numBytes && (read = stream.Read(buffer, offset, numBytes - offset)) > 0)
+            offset += read;
 
         // convert byte array (buf) to string              
         return System.Convert.ToBase64String(buffer, 0, buffer.Length);

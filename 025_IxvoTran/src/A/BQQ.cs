@@ -88,9 +88,13 @@ namespace A
 				{
 					return 1;
 				}
+				if (itemX == null)
+				{
+					return 0;
+				}
 				if (itemX != x)
 				{
-					return 1;
+					return itemY == y ? 1 : 0;
 				}
 				return -1;
 			}

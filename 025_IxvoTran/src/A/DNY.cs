@@ -78,7 +78,7 @@ namespace A
 
 			// For visuals of the same item: adorners go above, visual copies go below, and the
 			// item itself goes below its other visuals.
-			if(object.ReferenceEquals(firstItem, secondItem))
+			if(firstItem != null && object.ReferenceEquals(firstItem, secondItem))
 			{
 				if(first is AdornerVisual)
 					return 1;
@@ -96,7 +96,7 @@ namespace A
 				if(secondObject != null && (bool)secondObject.GetValue(Diagram.IsVisualCopyProperty))
 					return 1;
 
-				return object.ReferenceEquals(firstItem, first) ? -1 : 1;
+				return object.ReferenceEquals(firstItem, first) ? -1 : object.ReferenceEquals(secondItem, second) ? 1 : 0;
 			}
 
 			// Selection always sorts above every other item.

@@ -181,16 +181,21 @@ namespace A
 		}
 
 		/// <summary>
-		/// The file stream is closed only on success; if parsing throws, it stays open until it is
-		/// collected.
+		/// The file stream is closed whether parsing succeeds or throws.
 		/// </summary>
 		public void J(string path)
 		{
 			Stream stream;
 
 			stream = File.OpenRead(path);
-			J(stream);
-			stream.Close();
+			try
+			{
+				J(stream);
+			}
+			finally
+			{
+				stream.Close();
+			}
 		}
 
 		public void J(XmlReader reader)
@@ -368,13 +373,15 @@ namespace A
 					// holds the count attribute.
 					reader.Read();
 					bool elementRead = reader.Read();
-					pen.DashStyle.Dashes = new System.Windows.Media.DoubleCollection(ReadDoubles(reader));
+					pen.DashStyle = new System.Windows.Media.DashStyle(ReadDoubles(reader), pen.DashStyle.Offset);
 				}
 				else if(name == KNY.I(39547))
 				{
 					bool elementRead = reader.Read();
 					bool valueRead = reader.Read();
-					pen.DashStyle = (System.Windows.Media.DashStyle)IxvoTran.Diagramming.Wpf.Converter.ToEnum(typeof(System.Windows.Media.DashStyle), reader.Value);
+					PropertyInfo dashInfo = typeof(System.Windows.Media.DashStyles).GetProperty(reader.Value, BindingFlags.Public | BindingFlags.Static);
+					if(dashInfo != null)
+						pen.DashStyle = (System.Windows.Media.DashStyle)dashInfo.GetValue(null, null);
 					bool endRead = reader.Read();
 				}
 				else if(name == KNY.I(39568))
@@ -614,7 +621,9 @@ namespace A
 						IxvoTran.Diagramming.Wpf.Converter.ToImageV4(reader.Value) :
 						IxvoTran.Diagramming.Wpf.Converter.ToImage(reader.Value);
 
-					property.SetValue(target, image, null);
+					System.Windows.Controls.Image imageControl = new System.Windows.Controls.Image();
+					imageControl.Source = image;
+					property.SetValue(target, imageControl, null);
 
 					bool endRead = reader.Read();
 					continue;
@@ -752,9 +761,9 @@ namespace A
 					continue;
 
 				bool contentRead = reader.Read();
-				// For this one property, content is consumed to the end tag; other unmatched types
-				// only advance one node.
-				if(property.Name == KNY.I(551) && reader.NodeType != XmlNodeType.EndElement)
+				// For this one property, or when the content is text, content is consumed to the
+				// end tag; otherwise only one node is advanced.
+				if((property.Name == KNY.I(551) || reader.NodeType == XmlNodeType.Text) && reader.NodeType != XmlNodeType.EndElement)
 				{
 					bool closeRead = reader.Read();
 					continue;

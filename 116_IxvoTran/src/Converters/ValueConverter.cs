@@ -350,9 +350,8 @@ namespace Converters
 		public static string StreamToHex(System.IO.MemoryStream value)
 		{
 			int length = (int)value.Length;
-			// GetBuffer can be longer than the data written, so only the first Length bytes are
-			// emitted; Length is also where the loop stops.
-			byte[] bytes = value.GetBuffer();
+			// ToArray copies exactly the bytes the stream holds, so the loop stops at Length.
+			byte[] bytes = value.ToArray();
 			// Two characters per byte plus one spare, so 3 bytes reserve room for 7 characters.
 			System.Text.StringBuilder builder = new System.Text.StringBuilder(2 * length + 1);
 			for (uint i = 0; i < length; i++) {
@@ -371,7 +370,10 @@ namespace Converters
 			// Reads from the start whatever the current position is, so the whole stream is
 			// encoded.
 			value.Seek(0, System.IO.SeekOrigin.Begin);
-			value.Read(bytes, 0, length);
+			int offset = 0;
+			int read;
+			while (offset < length && (read = value.Read(bytes, offset, length - offset)) > 0)
+				offset += read;
 			return System.Convert.ToBase64String(bytes, 0, bytes.Length);
 		}
 		public static string ObjectToString(object value)

@@ -93,7 +93,7 @@ internal class PriorityQueue
 
         N = 0;
 
-        pq = new int[maxN + 1];
+        pq = new int[maxN + 2];
         qp = new int[maxN + 1];
 
         for (int j = 0; j <= maxN; j++)
@@ -209,7 +209,9 @@ internal class PriorityQueue<T> where T : class
     {
         Swap(1, size);
         FixDown(1, size - 1);
-        return heap[size--];
+        T result = heap[size];
+        heap.RemoveAt(size--);
+        return result;
     }
 
     /// <summary>

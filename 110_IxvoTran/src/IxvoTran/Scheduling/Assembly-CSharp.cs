@@ -570,9 +570,8 @@ internal sealed class StringValueConverter
 		StringBuilder sb;
 
 		length = (int)stream.Length;		
-		// GetBuffer can be longer than the data, so only the first Length bytes are written. No
-		// copy is made, unlike ToArray.
-		buffer = stream.GetBuffer();
+		// ToArray copies exactly the bytes the stream holds, so the loop stops at Length.
+		buffer = stream.ToArray();
 		sb = new StringBuilder(2 * length + 1);
 
 		// Each byte is written with one format string, two hex characters per byte to match
@@ -610,7 +609,10 @@ internal sealed class StringValueConverter
 		// The stream is rewound first so the whole content is encoded, whatever its current
 		// position.
 		stream.Seek(0, SeekOrigin.Begin);
-		stream.Read(buffer, 0, length);
+		int offset = 0;
+		int read;
+		while (offset < length && (read = stream.Read(buffer, offset, length - offset)) > 0)
+			offset += read;
 
 		return System.Convert.ToBase64String(buffer, 0, buffer.Length);
 	}

@@ -451,9 +451,8 @@ namespace App.About
             int msLength = (int) ms.Length;            
             // Each byte becomes two hex digits, so 3 bytes give 6 characters.
             StringBuilder imageText = new StringBuilder(2*msLength + 1);
-            // GetBuffer returns the internal array, which can be longer than the stream, so only
-            // the first Length bytes are written.
-            byte[] buff = ms.GetBuffer();
+            // ToArray copies exactly the bytes the stream holds, so the loop stops at Length.
+            byte[] buff = ms.ToArray();
 
             for (uint p = 0; p < msLength; p++)
             {
@@ -478,7 +477,10 @@ namespace App.About
 
             // Rewinds first so the whole stream is encoded regardless of its current position.
             stream.Seek(0, SeekOrigin.Begin);
-            stream.Read(buffer, 0, len);
+            int offset = 0;
+            int read;
+            while (offset < len && (read = stream.Read(buffer, offset, len - offset)) > 0)
+                offset += read;
 
             return Convert.ToBase64String(buffer, 0, buffer.Length);
         }
