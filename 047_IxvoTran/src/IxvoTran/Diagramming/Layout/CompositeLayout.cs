@@ -455,41 +455,33 @@ namespace IxvoTran.Diagramming.Layout
 				// OnLayoutComplete is raised only when the last one finishes. If no node moved,
 				// both steps run at once below.
 				int endOfLayoutAnimation = anims.Count;
+				EventHandler onComplete = delegate(object s, EventArgs args)
+				{
+					endOfLayoutAnimation--;
+					if (endOfLayoutAnimation == 0)
+					{
+						foreach (LinkLayoutItem2 link in settingsAfter.layers)
+						{
+							link.Link.ControlPoints.Clear();
+							foreach (Point pt in link.Points)
+								link.Link.ControlPoints.Add(new Point(pt.X, pt.Y));
+							link.Link.UpdateFromPoints();
+						}
+
+						target.Invalidate();
+						OnLayoutComplete(EventArgs.Empty);
+					}
+				};
 				foreach (Animation anim in anims)
 				{
-					anim.AnimationComplete += delegate(object s, EventArgs args)
-					{
-						endOfLayoutAnimation--;
-						if (endOfLayoutAnimation == 0)
-						{
-							foreach (LinkLayoutItem2 link in settingsAfter.layers)
-							{
-								link.Link.ControlPoints.Clear();
-								foreach (Point pt in link.Points)
-									link.Link.ControlPoints.Add(new Point(pt.X, pt.Y));
-								link.Link.UpdateFromPoints();
-							}
-
-							target.Invalidate();
-							OnLayoutComplete(EventArgs.Empty);
-						}
-					};
-
+					anim.AnimationComplete += onComplete;
 					anim.Start();
 				}
 
 				if (anims.Count == 0)
 				{
-					foreach (LinkLayoutItem2 link in settingsAfter.layers)
-					{
-						link.Link.ControlPoints.Clear();
-						foreach (Point pt in link.Points)
-							link.Link.ControlPoints.Add(new Point(pt.X, pt.Y));
-						link.Link.UpdateFromPoints();
-					}
-
-					target.Invalidate();
-					OnLayoutComplete(EventArgs.Empty);
+					endOfLayoutAnimation = 1;
+					onComplete(null, EventArgs.Empty);
 				}
 
 				return true;

@@ -273,42 +273,35 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				// so those steps run once per animated layout.
 				int animationCount = animations.Count;
 
+				System.EventHandler onComplete = (sender, args) =>
+				{
+					animationCount--;
+					if (animationCount == 0)
+					{
+						foreach (LayoutLinkInfo lggLink in lggoal.Links)
+						{
+							lggLink.Link.ControlPoints.Clear();
+							foreach (System.Windows.Point p in lggLink.Points)
+								lggLink.Link.ControlPoints.Add(new System.Windows.Point(p.X, p.Y));
+
+							lggLink.Link.UpdateFromPoints();
+						}
+
+						graph.RefreshItems();
+						OnLayoutComplete(System.EventArgs.Empty);
+					}
+				};
+
 				foreach (common::IxvoTran.Animations.Animation anim in animations)
 				{
-					anim.AnimationComplete += (sender, args) =>
-					{
-						animationCount--;
-						if (animationCount == 0)
-						{
-							foreach (LayoutLinkInfo lggLink in lggoal.Links)
-							{
-								lggLink.Link.ControlPoints.Clear();
-								foreach (System.Windows.Point p in lggLink.Points)
-									lggLink.Link.ControlPoints.Add(new System.Windows.Point(p.X, p.Y));
-
-								lggLink.Link.UpdateFromPoints();
-							}
-
-							graph.RefreshItems();
-							OnLayoutComplete(System.EventArgs.Empty);
-						}
-					};
+					anim.AnimationComplete += onComplete;
 					anim.Start();
 				}
 
 				if (animations.Count == 0)
 				{
-					foreach (LayoutLinkInfo lggLink in lggoal.Links)
-					{
-						lggLink.Link.ControlPoints.Clear();
-						foreach (System.Windows.Point p in lggLink.Points)
-							lggLink.Link.ControlPoints.Add(new System.Windows.Point(p.X, p.Y));
-
-						lggLink.Link.UpdateFromPoints();
-					}
-
-					graph.RefreshItems();
-					OnLayoutComplete(System.EventArgs.Empty);
+					animationCount = 1;
+					onComplete(null, System.EventArgs.Empty);
 				}
 
 				return true;

@@ -195,43 +195,36 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
                 compositeVertex.Sync(false, animationOptions, animations);
                 int pendingAnimations = animations.Count;
-                if (pendingAnimations == 0)
+                EventHandler onComplete = delegate
                 {
-                    foreach (DiagramLink diagramLink in diagram.Links)
+                    if (--pendingAnimations == 0)
                     {
-                        diagramLink.Shape = LinkShape.Polyline;
-                        diagramLink.Dynamic = false;
+                        // This runs each time a subgroup finishes and resets every link in the
+                        // diagram, not only that subgroup's links.
+                        foreach (DiagramLink diagramLink in diagram.Links)
+                        {
+                            diagramLink.Shape = LinkShape.Polyline;
+                            diagramLink.Dynamic = false;
+                        }
+                        foreach (AbstractFCLink link in compositeVertex.Links)
+                            link.Update(
+                                groupOffsetX,
+                                groupOffsetY);
+                        if (--pendingGroups == 0)
+                            PostProcessLayout(diagram, group, subgroups);
                     }
-                    foreach (AbstractFCLink link in compositeVertex.Links)
-                        link.Update(
-                            groupOffsetX,
-                            groupOffsetY);
-                    if (--pendingGroups == 0)
-                        PostProcessLayout(diagram, group, subgroups);
-                }
+                };
 
                 foreach (Animation a in animations)
                 {
-                    a.AnimationComplete += delegate
-                    {
-                        if (--pendingAnimations == 0)
-                        {
-                            // This runs each time a subgroup finishes and resets every link in the
-                            // diagram, not only that subgroup's links.
-                            foreach (DiagramLink diagramLink in diagram.Links)
-                            {
-                                diagramLink.Shape = LinkShape.Polyline;
-                                diagramLink.Dynamic = false;
-                            }
-                            foreach (AbstractFCLink link in compositeVertex.Links)
-								link.Update(
-                                    groupOffsetX,
-                                    groupOffsetY);
-                            if (--pendingGroups == 0)
-                                PostProcessLayout(diagram, group, subgroups);
-                        }
-                    };
+                    a.AnimationComplete += onComplete;
                     a.Start();
+                }
+
+                if (animations.Count == 0)
+                {
+                    pendingAnimations = 1;
+                    onComplete(null, EventArgs.Empty);
                 }
             }
 		}

@@ -211,31 +211,29 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 
 				compVertex.Sync ( false , animationOptions , animations ) ;
 				int pendingAnimations = animations.Count;
-				if ( pendingAnimations == 0 )
+				EventHandler onComplete = delegate
 				{
-					foreach ( AbstractFCLink link in compVertex.Links )
-						link.Update ( 
-							groupOffsetX , 
-							groupOffsetY ) ;
-					if ( --layoutIterator == 0 )
-						PostProcessLayout ( diagram , group , subgroups ) ;
-				}
+					if ( --pendingAnimations == 0 )
+					{
+						foreach ( AbstractFCLink link in compVertex.Links )
+							link.Update ( 
+								groupOffsetX , 
+								groupOffsetY ) ;
+						if ( --layoutIterator == 0 )
+							PostProcessLayout ( diagram , group , subgroups ) ;
+					}
+				} ;
 
 				foreach ( Animation a in animations )
 				{
-					a.AnimationComplete += delegate
-					{
-						if ( --pendingAnimations == 0 )
-						{
-							foreach ( AbstractFCLink link in compVertex.Links )
-								link.Update ( 
-									groupOffsetX , 
-									groupOffsetY ) ;
-							if ( --layoutIterator == 0 )
-								PostProcessLayout ( diagram , group , subgroups ) ;
-						}
-					} ;
+					a.AnimationComplete += onComplete ;
 					a.Start ( ) ;
+				}
+
+				if ( animations.Count == 0 )
+				{
+					pendingAnimations = 1 ;
+					onComplete ( null , EventArgs.Empty ) ;
 				}
 			}
 		}
