@@ -374,7 +374,7 @@ internal class ProjectViewModel : IProjectViewModel, INotifyPropertyChanged, ICa
 				if (nonWorkingHours[i].First <= t.TimeOfDay && t.TimeOfDay < nonWorkingHours[i].Second)
 					t = t.Date.Add(nonWorkingHours[i].Second);
 
-			if (!IsNonWorkingDay(t) && t == before)
+			if (t == before)
 				break;
 		}
 		return t;

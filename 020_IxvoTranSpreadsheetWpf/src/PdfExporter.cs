@@ -360,11 +360,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 							brush = Utils.CreateBrush(g.ForegroundBrush);
 
 							fs = 0;
-							// Simulated bold or italic from WPF is mapped onto the GDI+ style; the
-							// next line sets both flags only when both simulations are present.
+							// Simulated bold or italic from WPF is mapped onto the GDI+ style, each
+							// simulation setting its own flag.
 							fs |= (int)(glyph.StyleSimulations & StyleSimulations.BoldSimulation) != 0 ? FontStyle.Bold : 0;
 							fs |= (int)(glyph.StyleSimulations & StyleSimulations.ItalicSimulation) != 0 ? FontStyle.Italic : 0;
-							fs |= (glyph.StyleSimulations & (StyleSimulations.ItalicSimulation | StyleSimulations.BoldSimulation)) == (StyleSimulations.ItalicSimulation | StyleSimulations.BoldSimulation) ? FontStyle.Bold | FontStyle.Italic : 0;
 
 							// Real bold and italic faces are detected from the text of the weight
 							// and style names, so any weight whose name contains "bold", such as

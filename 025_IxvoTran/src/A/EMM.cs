@@ -157,14 +157,14 @@ namespace A
 
                                 foreach (Point inlinkPoint in inlinksList)
                                 {
+                                    if (FD.J(schemeRect, inlinkPoint))
+                                    {
+                                        existsIntersection = true;
+                                        break;
+                                    }
+
                                     if (!worked)
                                     {
-                                        if (FD.J(schemeRect, inlinkPoint))
-                                        {
-                                            existsIntersection = true;
-                                            break;
-                                        }
-
                                         foreach (Point loopPoint in pointsOfInlinksList)
                                         {
                                             if (FD.J(schemeRect, loopPoint))
@@ -173,11 +173,6 @@ namespace A
                                                 break;
                                             }
                                         }
-                                    }
-                                    else if (FD.J(schemeRect, inlinkPoint))
-                                    {
-                                        existsIntersection = true;
-                                        break;
                                     }
                                 }
                                 if (!existsIntersection && !hadntLinksWithValues)

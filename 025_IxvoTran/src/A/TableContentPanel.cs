@@ -59,15 +59,9 @@ namespace A
 
         protected override Visual GetVisualChild(int index)
         {
-            TableNode.Cell cell = uiContentBycell.Keys.ElementAt(index);
             // Only loaded template elements are visual children, so the index is taken over the
             // cells that have one, and that element is returned.
-            if (uiContentBycell.ContainsKey(cell))
-            {
-                return uiContentBycell[cell];
-            }
-
-            return cell;
+            return uiContentBycell.Values.ElementAt(index);
         }
 
         protected override Size MeasureOverride(Size constraint)

@@ -228,7 +228,7 @@ namespace IxvoTran.Layout
 											}
 										}
 									}
-									else if ( RectangleOperations.ContainsPointF( rect , p ) )
+									else
 									{
 										if ( RectangleOperations.ContainsPointF( rect , p ) )
 										{

@@ -230,17 +230,14 @@ namespace IxvoTran.Layout
 						{
 							if (IsCrossed(l, myarr.NodeArray) || (_tensor.TakeCrrntYVctr(orgn, out brr) && IsCrossed(l, brr.NodeArray)))
 							{
-								if (IsCrossed(l, myarr.NodeArray) || (_tensor.TakeCrrntYVctr(orgn, out brr) && IsCrossed(l, brr.NodeArray)))
-								{
-									if (orgn.GetLayoutBounds().Bottom < dstn.GetLayoutBounds().Y)
-										yPoint = orgn.GetLayoutBounds().Bottom;
-									else
-										yPoint = orgn.GetLayoutBounds().Top;
-									pts = new ArrayList();
-									pts.Add(new Point(orgn.GetLayoutCenter().X, yPoint));
-									pts.Add(new Point(orgn.GetLayoutCenter().X, dstn.GetLayoutCenter().Y));
-									pts.Add(new Point(dstn.GetLayoutBounds().Left, dstn.GetLayoutCenter().Y));
-								}
+								if (orgn.GetLayoutBounds().Bottom < dstn.GetLayoutBounds().Y)
+									yPoint = orgn.GetLayoutBounds().Bottom;
+								else
+									yPoint = orgn.GetLayoutBounds().Top;
+								pts = new ArrayList();
+								pts.Add(new Point(orgn.GetLayoutCenter().X, yPoint));
+								pts.Add(new Point(orgn.GetLayoutCenter().X, dstn.GetLayoutCenter().Y));
+								pts.Add(new Point(dstn.GetLayoutBounds().Left, dstn.GetLayoutCenter().Y));
 							}
 						}
 					}

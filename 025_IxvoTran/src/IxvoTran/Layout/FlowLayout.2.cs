@@ -583,7 +583,6 @@ namespace IxvoTran.Layout
 					GraphGroups = newGraphGroups;
 				}
 				// Arranging the contained subgraph groups.
-				progressTotal = Nodes.Count + 1;
 				// calucate index number of nodes based on whether they are main process or sub process
 				foreach (Group iGroup in GraphGroups)
 				{

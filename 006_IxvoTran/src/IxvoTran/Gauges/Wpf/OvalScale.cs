@@ -206,7 +206,9 @@ while(angle<minAngle)
 distanceBelow=minAngle-angle;
 angle+=360;
 }
-if(clamp&&((angle<minAngle)||(maxAngle<angle)))
+if((angle<minAngle)||(maxAngle<angle))
+{
+if(clamp)
 {
 if(distanceBelow<distanceAbove)
 {
@@ -214,8 +216,6 @@ return base.MinValue;
 }
 return base.MaxValue;
 }
-if((angle<minAngle)||(maxAngle<angle))
-{
 angle=(distanceBelow<distanceAbove)?minAngle-distanceBelow:maxAngle+distanceAbove;
 }
 if(sweep==0)

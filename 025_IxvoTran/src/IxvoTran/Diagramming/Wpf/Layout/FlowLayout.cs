@@ -676,7 +676,6 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			if (recreatedGraph)
 			{
 				bool recreateGraph = this.recreateGraph;				
-                RecreateGraph = true;
 				this.recreateGraph = true;
 				bool result = Arrange(diagram, laneBoundaries);
 				this.recreateGraph = recreateGraph;

@@ -661,8 +661,7 @@ this.progress = ioy();
             // In this path StartSolvers and all iterations run on a thread-pool thread. The
             // diagram is prepared before the await and updated after it, on the context the call
             // was made from.
-            await System.Threading.Tasks.Task.Run(RunArrange);
-            if (!this.solversStarted)
+            if (!await System.Threading.Tasks.Task.Run(RunArrange))
                 return false;
 
             this.ApplyLayout(offx, offy);
@@ -673,17 +672,17 @@ this.progress = ioy();
             return true;
         }
 
-        void RunArrange()
+        bool RunArrange()
         {
-            ArrangeCore();
+            return ArrangeCore();
         }
 
-        void ArrangeCore()
+        bool ArrangeCore()
         {
-            this.solversStarted = this.StartSolvers();
-            if (!this.solversStarted)
-                return;
+            if (!this.StartSolvers())
+                return false;
             this.RunIterations(1, this.parameters.IterationCount);
+            return true;
         }
         
         LayoutAlgorithmBase CreateSolver()
@@ -758,7 +757,6 @@ this.progress = ioy();
         private IDiagramDocument[] subgraphs = null;
 
         private bool canShowIntermediate = true;
-        private bool solversStarted = false;
         private ProgressCallback progress;
 
         private SpringLayoutLinkType linkType;     //appearance of the links in the final layout
