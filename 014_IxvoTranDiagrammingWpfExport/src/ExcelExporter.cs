@@ -633,8 +633,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                     contentTypeXDoc = XDocument.Load(reader);
                 }
 			}
-			// How many sheets there are and update content types accordingly.
-			int sheetCount = GetSheetCount(contentTypeXDoc);
+			// How many images the workbook already holds.
 			int existingMediaCount = 0;
 			string mediaFilePath = Path.Combine(tempDirectoryExport, @"xl\media");
 			if (Directory.Exists(mediaFilePath))
@@ -696,9 +695,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			}
 
 			// Add the new sheet to the content types
-			int newSheetPartNumber = newSheetNumber;
 			contentTypeXDoc.Root.Add(new XElement(ct + "Override",
-						new XAttribute("PartName", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetPartNumber)),
+						new XAttribute("PartName", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetNumber)),
 						new XAttribute("ContentType", "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml"),
 						new XAttribute("Id", String.Format(CultureInfo.InvariantCulture, "rId{0}", newSheetNumber)))
 						);
@@ -710,7 +708,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 						new XAttribute("Target", @"worksheets/sheet" + newSheetNumber.ToString() + ".xml"),
 						new XAttribute("Type", @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet"),
 						new XAttribute("Id", maxRelId + 1),
-						new XAttribute(rid + "id", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetPartNumber))));
+						new XAttribute(rid + "id", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetNumber))));
 			}
 
 
@@ -878,8 +876,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 }
 			}
 
-			// How many sheets there are and update content types accordingly.
-			int sheetCount = GetSheetCount(contentTypeXDoc);
+			// How many images the workbook already holds.
 			int existingMediaCount = 0;
 			string mediaFilePath = Path.Combine(tempDirectoryExport, @"xl\media");
 			if (Directory.Exists(mediaFilePath))
@@ -945,9 +942,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
 				}
 
 				// Add the new sheet to the content types
-				int newSheetPartNumber = newSheetNumber;
 				contentTypeXDoc.Root.Add(new XElement(ct + "Override",
-							new XAttribute("PartName", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetPartNumber)),
+							new XAttribute("PartName", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetNumber)),
 							new XAttribute("ContentType", "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml"),
 							new XAttribute("Id", String.Format(CultureInfo.InvariantCulture, "rId{0}", newSheetNumber)))
 							);
@@ -962,7 +958,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 							new XAttribute("Target", String.Format(CultureInfo.InvariantCulture, "worksheets/sheet{0}.xml", newSheetNumber)),
 							new XAttribute("Type", @"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet"),
 							new XAttribute("Id", maxRelId + i + 1),
-							new XAttribute(rid + "id", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetPartNumber)))
+							new XAttribute(rid + "id", String.Format(CultureInfo.InvariantCulture, "/xl/worksheets/sheet{0}.xml", newSheetNumber)))
 							);
 				}
 
@@ -1018,22 +1014,6 @@ namespace IxvoTran.Diagramming.Wpf.Export
 			archive.Close();
 
 			Directory.Delete(tempDirectoryExport, true);
-		}
-
-		private int GetSheetCount(XDocument xDocument) {
-			int sheetCount = 0;
-			foreach (var xEle in xDocument.Descendants())
-			{
-				XAttribute attr = xEle.Attribute("PartName");
-				int partNumber = 0;
-				// Only strings that begin with "/xl/worksheets/sheet" are parsed, and the number
-				// is read from the text after that prefix, without the extension. Values that do not parse
-				// as an int are skipped, so with no match the result stays 0.
-				if (attr != null && attr.Value.StartsWith("/xl/worksheets/sheet") && int.TryParse(Path.GetFileNameWithoutExtension(attr.Value.Substring("/xl/worksheets/sheet".Length)), out partNumber)) {
-					sheetCount = Math.Max(sheetCount, partNumber);
-				}
-			}
-			return sheetCount;
 		}
 
 		private Shape GetShapeFromDiagramNode(DiagramNode node)
