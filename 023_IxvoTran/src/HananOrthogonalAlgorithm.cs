@@ -173,9 +173,7 @@ internal class Circle
 	private static Circle DiameterContaining(PointD a, PointD b, PointD c)
 	{
 		Circle e = FromDiameter(a, b);
-		double dx = c.X - e.CenterX;
-		double dy = c.Y - e.CenterY;
-		return Math.Sqrt(dx * dx + dy * dy) <= e.Radius ? e : null;
+		return GeometryUtil.Distance(c, new PointD(e.CenterX, e.CenterY)) <= e.Radius ? e : null;
 	}
 
 	internal static Circle FromDiameter(PointD a, PointD b)

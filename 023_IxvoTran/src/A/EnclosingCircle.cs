@@ -159,9 +159,7 @@ namespace A
         private static EnclosingCircle DiameterContaining(PointD a, PointD b, PointD c)
         {
             var e = FromDiameter(a, b);
-            double dx = c.X - e.x;
-            double dy = c.Y - e.y;
-            return Math.Sqrt(dx * dx + dy * dy) <= e.radius ? e : null;
+            return GeometryUtils.Distance(c, new PointD(e.x, e.y)) <= e.radius ? e : null;
         }
 
         internal static EnclosingCircle FromDiameter(PointD p0, PointD p1)

@@ -158,9 +158,7 @@ namespace Layout
         private static Circle DiameterContaining(PointD a, PointD b, PointD c)
         {
             Circle e = FromTwoPoints(a, b);
-            double dx = c.X - e.CenterX;
-            double dy = c.Y - e.CenterY;
-            return Math.Sqrt(dx * dx + dy * dy) <= e.Radius ? e : null;
+            return GeometryUtil.Distance(c, new PointD(e.CenterX, e.CenterY)) <= e.Radius ? e : null;
         }
 
         /// <summary>

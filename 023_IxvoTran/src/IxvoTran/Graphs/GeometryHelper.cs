@@ -162,9 +162,7 @@ namespace IxvoTran.Graphs
         private static Circle DiameterContaining(PointD a, PointD b, PointD c)
         {
             Circle e = FromTwoPoints(a, b);
-            double dx = c.X - e.x;
-            double dy = c.Y - e.y;
-            return Math.Sqrt(dx * dx + dy * dy) <= e.r ? e : null;
+            return Geometry.Distance(c, new PointD(e.x, e.y)) <= e.r ? e : null;
         }
 
         /// <summary>
