@@ -879,13 +879,13 @@ namespace IxvoTran.Diagramming.Wpf
 			ObservableCollection<Light> oldLights = e.OldValue as ObservableCollection<Light>;
 			if (oldLights != null)
 				oldLights.CollectionChanged -= view.Lights_CollectionChanged;
-			view.sceneItemModels.Children.Clear();
 			if (view.Lights != null)
 			{
 				view.Lights.CollectionChanged += view.Lights_CollectionChanged;
-				foreach (Light light in view.Lights)
-					view.sceneItemModels.Children.Add(light);
+				view.Lights_CollectionChanged(view.Lights, null);
 			}
+			else
+				view.sceneItemModels.Children.Clear();
 		}
 		private void Lights_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
@@ -909,9 +909,7 @@ namespace IxvoTran.Diagramming.Wpf
 			if (oldStaticLights != null)
 				oldStaticLights.CollectionChanged -= view.StaticLights_CollectionChanged;
 			view.StaticLights.CollectionChanged += view.StaticLights_CollectionChanged;
-			view.lightModels.Children.Clear();
-			foreach (Light light in view.StaticLights)
-				view.lightModels.Children.Add(light);
+			view.StaticLights_CollectionChanged(view.StaticLights, null);
 		}
 		private void StaticLights_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
