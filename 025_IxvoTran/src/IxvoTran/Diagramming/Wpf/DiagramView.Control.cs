@@ -436,8 +436,6 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		internal void DeliverMouseUp(MouseButtonEventArgs e, Point diagramPoint)
 		{
-			if (IsMouseCaptured)
-				ReleaseMouseCapture();
 			if (controller != null && pointer != null)
 			{
 				pointer.CurrentPoint = diagramPoint;
