@@ -1817,10 +1817,10 @@ namespace IxvoTran.Diagramming
 					ReadDouble("Width", e), diagram == null? 0 : diagram.PixelSize);
 
 				DashStyle dashStyle = new DashStyle();
-				// The dash array is read from CompoundArray here, while WritePen writes
-				// DashPattern, so custom dashes written by WritePen come back empty from this
-				// branch.
-				dashStyle.Dashes = ReadDoubleCollection("CompoundArray", "Pos", e);
+				// The dash array is read from DashPattern, as WritePen writes it, with
+				// CompoundArray as the fallback.
+				dashStyle.Dashes = ReadDoubleCollection("DashPattern", "Pos", e) ??
+									ReadDoubleCollection("CompoundArray", "Pos", e);
 				dashStyle.Offset = ReadDouble("DashOffset", e);
 				dashStyle.Id = ReadInt("DashStyle", e);
 				if (dashStyle.Id != 5)
@@ -2205,11 +2205,10 @@ namespace IxvoTran.Diagramming
                     }
                 }
 
-                // For FontStyle no field named FontStyleProperty on the type yields a setter here,
-                // so only the setters added above apply. Names that no type defines are silently
-                // dropped.
+                // The packed FontStyle value never yields a setter here, so only the setters
+                // added above apply. Names that no type defines are silently dropped.
                 DependencyProperty property = GetDependencyProperty(type, propertyName);
-                if (property != null)
+                if (property != null && propertyName != "FontStyleProperty")
                     style.Setters.Add(new Setter(property, propertyValue));
             }
 

@@ -1607,7 +1607,8 @@ namespace IxvoTran.Diagramming.Silverlight
 				};
 
 				DashStyle dashStyle = new DashStyle() {
-					Dashes = ReadDoubleCollection("CompoundArray", "Pos", penElement),
+					Dashes = ReadDoubleCollection("DashPattern", "Pos", penElement) ??
+						ReadDoubleCollection("CompoundArray", "Pos", penElement),
 					Offset = ReadDouble("DashOffset", penElement),
 					Id = ReadInt("DashStyle", penElement)
 				};
