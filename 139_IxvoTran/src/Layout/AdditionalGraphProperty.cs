@@ -176,8 +176,8 @@ namespace IxvoTran.Layout
 			_minX = bounds.X;
 			_maxY = bounds.Bottom;
 			_minY = bounds.Y;
-			_commonHeight = 0;
-			_commonWidth = 0;
+			_commonHeight = bounds.Height;
+			_commonWidth = bounds.Width;
 			_minNodeDistance = 0;			
 			_objects = objects;
 
@@ -220,8 +220,8 @@ namespace IxvoTran.Layout
 				_objectsBounds.Add(bounds1);
 
 				double surface = bounds1.Width * bounds1.Height;
-				// The sums start after the first object, so the first object's width and height
-				// never enter CommonWidth or CommonHeight.
+				// The sums are seeded with the first object, so only the later objects are added
+				// here to CommonWidth and CommonHeight.
 				_commonWidth+= bounds1.Width;
 				_commonHeight+= bounds1.Height;
 
@@ -420,6 +420,7 @@ namespace IxvoTran.Layout
 
 							foreach (KeyValuePair<object, object> pair in hTable)
 							{
+								bool keyModify = false;
 								if (!OrthogonalLayoutKeys.Contains(pair.Key))
 									continue;
 
@@ -442,6 +443,7 @@ namespace IxvoTran.Layout
 									{
 										emptyspaces.Add(newCurSpace);
 										isModify = true;
+										keyModify = true;
 
 										List<object> lst;
 
@@ -458,7 +460,7 @@ namespace IxvoTran.Layout
 									}
 								}
 
-								if (isModify == true)
+								if (keyModify == true)
 								{
 									// The old region is dropped only when at least one replacement
 									// was recorded.

@@ -137,8 +137,8 @@ namespace IxvoTran.Layout
             _minX = rct.X;
             _maxY = rct.Y + rct.Height;
             _minY = rct.Y;
-            _commonHeight = 0;
-			_commonWidth = 0;
+            _commonHeight = rct.Height;
+			_commonWidth = rct.Width;
 			_minNodeDistance = 0;
             _objects = objects;
             // The loop stops at the first item whose type is not recognised, and the statistics

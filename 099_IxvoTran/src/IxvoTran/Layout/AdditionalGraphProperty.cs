@@ -240,6 +240,7 @@ namespace IxvoTran.Layout
                         // under the same key.
                         foreach (KeyValuePair<object, object> entry in new Hashtable(pdata))
                         {
+                           bool keyChanged = false;
                            if (!ObstaclesReferenceList.Contains(entry.Key))
                            {
                               continue;
@@ -263,6 +264,7 @@ namespace IxvoTran.Layout
                               }
                               references.Add(newRect);
                               changed = true;
+                              keyChanged = true;
                               List<object> owners;
                               if (Interop.ContainsKey<object, object>(boundsNodes, newRect))
                               {
@@ -278,9 +280,8 @@ namespace IxvoTran.Layout
                                  boundsNodes[newRect] = owners;
                               }
                            }
-                           // changed is not reset per key, so once it is set a later key can also
-                           // drop nrect even if that key added no pieces.
-                           if (changed)
+                           // nrect is dropped only for a key that received a piece.
+                           if (keyChanged)
                            {
                               references.Remove(nrect);
                               if (list[i] is INode)
