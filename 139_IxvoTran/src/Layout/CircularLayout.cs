@@ -78,7 +78,7 @@ namespace IxvoTran.Layout
   class CircularLayout
   {
 
-    private Graph graph;
+    private IxvoTran.Graphs.Graph graph;
     private Dictionary<Vertex, INode> graphToDiagMapNodes;
     private Dictionary<Edge, ILink> graphToDiagMapLinks;
 

@@ -17,11 +17,11 @@ namespace IxvoTran.Layout
 		/// <param name="nodeMap">Vertex to node map.</param>
 		/// <param name="linkMap">Edge to link map.</param>
 		/// <returns>A Graph object equivalent to the diagram.</returns>
-		public static Graph GraphFromIGraph(IGraph igraph, Dictionary<Vertex, INode> nodeMap, Dictionary<Edge, ILink> linkMap)
+		public static IxvoTran.Graphs.Graph GraphFromIGraph(IGraph igraph, Dictionary<Vertex, INode> nodeMap, Dictionary<Edge, ILink> linkMap)
 		{
 			// Builds a new graph. Both maps are filled so layout results can be mapped back to
 			// diagram items.
-			Graph graph = new Graph();
+			IxvoTran.Graphs.Graph graph = new IxvoTran.Graphs.Graph();
 
 			foreach (INode node in igraph.Nodes)
 			{

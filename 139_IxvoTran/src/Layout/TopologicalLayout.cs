@@ -132,7 +132,7 @@ namespace IxvoTran.Layout
             Dictionary<Vertex, INode> nodeForVertex = new Dictionary<Vertex, INode>();
             Dictionary<Edge, ILink> linkForEdge = new Dictionary<Edge, ILink>();
 
-            Graph graph = GraphLibUtilities.GraphFromIGraph(igraph, nodeForVertex, linkForEdge);
+            IxvoTran.Graphs.Graph graph = GraphLibUtilities.GraphFromIGraph(igraph, nodeForVertex, linkForEdge);
 
             // The sort runs after MakeAcyclic, so it orders the graph with its cycles broken by
             // the edges in cut.
