@@ -65,8 +65,11 @@ namespace IxvoTran.Layout
 			}
 			else
 			{
-				dx = info.Margins.Width;
-				dy = info.Margins.Height;
+				double left = root.Bounds.Left;
+				double top = root.Bounds.Top;
+				MinCorner (root, ref left, ref top);
+				dx = info.Margins.Width - left;
+				dy = info.Margins.Height - top;
 			}
 
 			// offset all nodes by specified value
@@ -174,6 +177,14 @@ namespace IxvoTran.Layout
 		private void Apply (TreeNode node, MethodCallVisitor visitor)
 		{
 			node.Node.Bounds = node.Bounds;
+		}
+
+		private void MinCorner (TreeNode node, ref double left, ref double top)
+		{
+			left = Math.Min (left, node.Bounds.Left);
+			top = Math.Min (top, node.Bounds.Top);
+			for (int i = 0; i < node.Children.Count; i++)
+				MinCorner (node.Children[i], ref left, ref top);
 		}
 
 		private void Offset (TreeNode node, MethodCallVisitor visitor)

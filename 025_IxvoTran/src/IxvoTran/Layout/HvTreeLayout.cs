@@ -92,8 +92,11 @@ namespace IxvoTran.Layout
             }
             else
             {
-                offsetX = info.Margins.Width;
-                offsetY = info.Margins.Height;
+                double left = root.Bounds.Left;
+                double top = root.Bounds.Top;
+                MinCorner(root, ref left, ref top);
+                offsetX = info.Margins.Width - left;
+                offsetY = info.Margins.Height - top;
             }
 
             MethodCallVisitor offset = new MethodCallVisitor(
@@ -218,6 +221,14 @@ namespace IxvoTran.Layout
         private void Apply(TreeNode node, MethodCallVisitor visitor)
         {
             node.Node.Bounds = node.Bounds;
+        }
+
+        private void MinCorner(TreeNode node, ref double left, ref double top)
+        {
+            left = Math.Min(left, node.Bounds.Left);
+            top = Math.Min(top, node.Bounds.Top);
+            for (int i = 0; i < node.Children.Count; i++)
+                MinCorner(node.Children[i], ref left, ref top);
         }
 
         /// <summary>

@@ -88,8 +88,11 @@ internal class HvTreeLayout : ITreeLayout
         }
         else
         {
-            dx = layoutInfo.Margins.Width;
-            dy = layoutInfo.Margins.Height;
+            double left = n.Bounds.Left;
+            double top = n.Bounds.Top;
+            MinCorner(n, ref left, ref top);
+            dx = layoutInfo.Margins.Width - left;
+            dy = layoutInfo.Margins.Height - top;
         }
 
         MethodCallVisitor translate_var = new MethodCallVisitor(new VisitOperation(Translate));
@@ -208,6 +211,14 @@ internal class HvTreeLayout : ITreeLayout
     private void SetNewPosition( TreeNode node, MethodCallVisitor v )
     {
         node.Node.Bounds = node.Bounds;
+    }
+
+    private void MinCorner(TreeNode node, ref double left, ref double top)
+    {
+        left = Math.Min(left, node.Bounds.Left);
+        top = Math.Min(top, node.Bounds.Top);
+        for (int i = 0; i < node.Children.Count; i++)
+            MinCorner(node.Children[i], ref left, ref top);
     }
 
     private void Translate(TreeNode node, MethodCallVisitor v)
