@@ -95,7 +95,7 @@ namespace IxvoTran.Layout {
                     else
                         return;
 
-                    if (System.Math.Abs(rectPrev.Y - rectCrrnt.Y) <= 2 * Constants.E) {
+                    if (rectPrev.Y == rectCrrnt.Y || System.Math.Abs(rectPrev.Y - rectCrrnt.Y) <= 2 * Constants.E) {
                         // Stores the bounds as a Rect, not the original node or group.
                         crrntTransition.InfoArrayList.Add(rectCrrnt);
                         ++i;
@@ -159,7 +159,7 @@ namespace IxvoTran.Layout {
                     else
                         return;
 
-                    if (System.Math.Abs(rectPrev.X - rectCrrnt.X) <= 2 * Constants.E) {
+                    if (rectPrev.X == rectCrrnt.X || System.Math.Abs(rectPrev.X - rectCrrnt.X) <= 2 * Constants.E) {
                         crrntTransition.InfoArrayList.Add(rectCrrnt);
                         ++i;
                         continue;
@@ -225,7 +225,7 @@ namespace IxvoTran.Layout {
 
                     // Compared to the first item only, so a chain of overlaps does not extend the
                     // run.
-                    if (IxvoTran.Diagramming.Utilities.IntersectsWith(rectPrev, rectCrrnt)) {
+                    if (rectPrev == rectCrrnt || IxvoTran.Diagramming.Utilities.IntersectsWith(rectPrev, rectCrrnt)) {
                         crrntTransition.InfoArrayList.Add(rectCrrnt);
                         ++i;
                         continue;
@@ -288,7 +288,7 @@ namespace IxvoTran.Layout {
                     else
                         return;
 
-                    if (IxvoTran.Diagramming.Utilities.IntersectsWith(rectPrev, rectCrrnt)) {
+                    if (rectPrev == rectCrrnt || IxvoTran.Diagramming.Utilities.IntersectsWith(rectPrev, rectCrrnt)) {
                         crrntTransition.InfoArrayList.Add(rectCrrnt);
                         ++i;
                         continue;

@@ -201,7 +201,7 @@ namespace IxvoTran.Layout
 		
 					// Here a run continues while an element overlaps the run's first element, not
 					// by alignment, and the result still goes to the Y tensor.
-					if(_rectObj.IntersectsWith(_rectObj1) == false)
+					if(_rectObj != _rectObj1 && _rectObj.IntersectsWith(_rectObj1) == false)
 						break;
 					else
 					{
@@ -257,7 +257,7 @@ namespace IxvoTran.Layout
 					
 					// Overlap with the first element in the run decides membership; the result
 					// goes to the X tensor.
-					if(_rectObj.IntersectsWith(_rectObj1) == false)
+					if(_rectObj != _rectObj1 && _rectObj.IntersectsWith(_rectObj1) == false)
 						break;
 					else
 					{
