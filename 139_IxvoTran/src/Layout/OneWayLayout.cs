@@ -285,10 +285,9 @@ namespace IxvoTran.Layout
 					// When a middle point lies between its neighbors along the axis, it is
 					// replaced by the midpoint of its two nearby points, giving a smooth
 					// pass-through.
-					for (int j = 1; j < el.Count - 1; j++)
+					for (int j = 1; j * 3 + 3 < points.Count; j++)
 					{
-						// Relies on the every-third-index spacing, which holds only when no
-						// consecutive grid points were equal.
+						// Relies on the every-third-index spacing of the kept points.
 						int index = j * 3;
 						System.Windows.Point beforeP = points[index - 3];
 						System.Windows.Point P = points[index];

@@ -294,7 +294,7 @@ namespace IxvoTran.Layout
           }
           // A negative product means the route passes straight through; the corner point moves to
           // the midpoint of its neighbours to smooth it.
-          for (int index = 1; index < listPoints.Count - 1; index++)
+          for (int index = 1; index * 3 + 3 < pointList.Count; index++)
           {
             int no = index * 3;
             System.Windows.Point P1Final = (System.Windows.Point)pointList[no - 3];

@@ -139,8 +139,7 @@ namespace IxvoTran.Layout
 						pt.X = (float)(pt.X * fXLargeur);
 						pt.Y = (float)(pt.Y * fYHauteur);
 
-						// A skipped duplicate breaks the three-per-point spacing that the index
-						// arithmetic below relies on.
+						// A skipped duplicate adds no points, so the kept points stay three apart.
 						if (i != 0 && listPointsContratedBridges[i].Equals(listPointsContratedBridges[i - 1]))
 							continue;
 
@@ -222,7 +221,7 @@ namespace IxvoTran.Layout
 
 					// Opposite signs mean the path passes straight through this point, so it is
 					// moved to the midpoint of its neighbours to smooth the bend.
-					for (int j = 1; j < listPointsContratedBridges.Count - 1; j++)
+					for (int j = 1; j * 3 + 3 < antoinePoints.Count; j++)
 					{
 						int last = j * 3;
 						Point first = antoinePoints[last - 3];
