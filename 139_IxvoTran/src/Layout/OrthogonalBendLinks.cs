@@ -548,11 +548,11 @@ namespace IxvoTran.Layout
 
                 object keyOrgn = null;
                 //not dynamic connections for Keys in my model,assume they r null
-                BendOperations.TakeCurrentKeySpaces(link.Origin, (Rect)path[0], keyOrgn);
+                keyOrgn = BendOperations.TakeCurrentKeySpaces(link.Origin, (Rect)path[0], keyOrgn);
                 object keyDstn = null;
                 //not dynamic connections for Keys in my model,assume they r null
-                BendOperations.TakeCurrentKeySpaces(link.Destination, (Rect)path[path.Count - 1], keyDstn);
-                if (keyDstn == null || keyDstn == null)
+                keyDstn = BendOperations.TakeCurrentKeySpaces(link.Destination, (Rect)path[path.Count - 1], keyDstn);
+                if (keyDstn == null || keyOrgn == null)
                     return;
                 BendSimple(fixEndPts, link, keyDstn, keyOrgn, (Rect)path[0], (Rect)path[path.Count - 1]);
 
@@ -605,11 +605,11 @@ namespace IxvoTran.Layout
 
                 object keyOrgn = null;
                 //not dynamic connections for Keys in my model,assume they r null
-                BendOperations.TakeCurrentKeySpaces(link.Origin, (Rect)path[0], keyOrgn);
+                keyOrgn = BendOperations.TakeCurrentKeySpaces(link.Origin, (Rect)path[0], keyOrgn);
                 object keyDstn = null;
                 //not dynamic connections for Keys in my model,assume they r null
-                BendOperations.TakeCurrentKeySpaces(link.Destination, (Rect)path[path.Count - 1], keyDstn);
-                if (keyDstn == null || keyDstn == null)
+                keyDstn = BendOperations.TakeCurrentKeySpaces(link.Destination, (Rect)path[path.Count - 1], keyDstn);
+                if (keyDstn == null || keyOrgn == null)
                     return;
                 BendSimple(fixEndPts, link, keyDstn, keyOrgn, (Rect)path[0], (Rect)path[path.Count - 1]);
 

@@ -529,10 +529,10 @@ namespace IxvoTran.Layout
       if (path.Count <= 2)
       {
         object originEmpty = null;
-        BendOperations.TakeCurrentKeySpaces(link.Origin, (Rect)path[0], originEmpty);
+        originEmpty = BendOperations.TakeCurrentKeySpaces(link.Origin, (Rect)path[0], originEmpty);
         object destinationEmpty = null;
-        BendOperations.TakeCurrentKeySpaces(link.Destination, (Rect)path[path.Count - 1], destinationEmpty);
-        if (destinationEmpty == null || destinationEmpty == null)
+        destinationEmpty = BendOperations.TakeCurrentKeySpaces(link.Destination, (Rect)path[path.Count - 1], destinationEmpty);
+        if (destinationEmpty == null || originEmpty == null)
           return;
         BendSimple(fixEndPts, link, destinationEmpty, originEmpty, (Rect)path[0], (Rect)path[path.Count - 1]);
         return;
@@ -573,10 +573,10 @@ namespace IxvoTran.Layout
       if (path.Count <= 2)
       {
         object originEmpty = null;
-        BendOperations.TakeCurrentKeySpaces(link.Origin, (Rect)path[0], originEmpty);
+        originEmpty = BendOperations.TakeCurrentKeySpaces(link.Origin, (Rect)path[0], originEmpty);
         object destinationEmpty = null;
-        BendOperations.TakeCurrentKeySpaces(link.Destination, (Rect)path[path.Count - 1], destinationEmpty);
-        if (destinationEmpty == null || destinationEmpty == null)
+        destinationEmpty = BendOperations.TakeCurrentKeySpaces(link.Destination, (Rect)path[path.Count - 1], destinationEmpty);
+        if (destinationEmpty == null || originEmpty == null)
           return;
         BendSimple(fixEndPts, link, destinationEmpty, originEmpty, (Rect)path[0], (Rect)path[path.Count - 1]);
         return;
