@@ -52,7 +52,7 @@ namespace IxvoTran.Layout
             // about 7.07 each.
             if (Math.Abs(factor + 1) < precision) {
                 relDelX = (double)Math.Sqrt((distance * distance) / (2));
-                relDelY = relDelX;
+                relDelY = -relDelX;
             }
             else {
                 // For slope k the X step is d / sqrt(k*k+1); e.g. k = 2, d = 5 gives an X step of
@@ -61,15 +61,15 @@ namespace IxvoTran.Layout
                 relDelY = factor*relDelX;
             }
 
-            // Direction follows the sign of the slope, not of ep minus sp; slope 0 gives no
-            // movement.
+            // Direction follows the sign of ep.X minus sp.X, so the point moves toward the other
+            // end.
             if (fromFirstPointFlag) {
-                x = sp.X + Math.Sign(factor) * relDelX;
-                y = sp.Y + Math.Sign(factor) * relDelY;
+                x = sp.X + Math.Sign(ep.X - sp.X) * relDelX;
+                y = sp.Y + Math.Sign(ep.X - sp.X) * relDelY;
             }
             else {
-                x = ep.X - Math.Sign(factor) * relDelX;
-                y = ep.Y - Math.Sign(factor) * relDelY;
+                x = ep.X - Math.Sign(ep.X - sp.X) * relDelX;
+                y = ep.Y - Math.Sign(ep.X - sp.X) * relDelY;
             }
 
             return new Point(x, y);

@@ -39,7 +39,7 @@ namespace IxvoTran.Layout
 			if(Math.Abs(k + 1) < _res)
 			{
 				dltX = (double)Math.Sqrt(distance * distance / 2);
-				dltY = dltX;
+				dltY = -dltX;
 			}
 			else
 			{
@@ -51,13 +51,13 @@ namespace IxvoTran.Layout
 			}
 			if(fromFirstPointFlag)
 			{
-				x = sp.X + Math.Sign(k) * dltX;
-				y = sp.Y + Math.Sign(k) * dltY;
+				x = sp.X + Math.Sign(ep.X - sp.X) * dltX;
+				y = sp.Y + Math.Sign(ep.X - sp.X) * dltY;
 			}
 			else
 			{
-				x = ep.X - Math.Sign(k) * dltX;
-				y = ep.Y - Math.Sign(k) * dltY;
+				x = ep.X - Math.Sign(ep.X - sp.X) * dltX;
+				y = ep.Y - Math.Sign(ep.X - sp.X) * dltY;
 			}
 			return new System.Windows.Point(x, y);
 		}

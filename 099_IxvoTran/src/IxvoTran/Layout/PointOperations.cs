@@ -58,7 +58,7 @@ namespace IxvoTran.Layout
 			{
 				// A slope of exactly -1 would make the divisor below zero, so it is special-cased.
 				offsetX = Math.Sqrt(c * c / 2d);
-				offsetY = offsetX;
+				offsetY = -offsetX;
 			}
 			else
 			{
@@ -70,15 +70,15 @@ namespace IxvoTran.Layout
 
 			if (d)
 			{
-				// The direction comes from the sign of the slope, not from which point lies
-				// further right.
-				newX = a.X + Math.Sign(m) * offsetX;
-				newY = a.Y + Math.Sign(m) * offsetY;
+				// The direction comes from which point lies further right, so the point moves
+				// toward the other end.
+				newX = a.X + Math.Sign(b.X - a.X) * offsetX;
+				newY = a.Y + Math.Sign(b.X - a.X) * offsetY;
 			}
 			else
 			{
-				newX = b.X - Math.Sign(m) * offsetX;
-				newY = b.Y - Math.Sign(m) * offsetY;
+				newX = b.X - Math.Sign(b.X - a.X) * offsetX;
+				newY = b.Y - Math.Sign(b.X - a.X) * offsetY;
 			}
 
 			return new Point(newX, newY);
