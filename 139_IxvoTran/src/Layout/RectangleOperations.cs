@@ -88,10 +88,10 @@ namespace IxvoTran.Layout {
         }
 
         public static Rect RoundedSegment(Point sp, Point ep, double round) {
-            return new Rect(Math.Min(ep.X, sp.X) - Constants.E,
-                                    Math.Min(ep.Y, sp.Y) - Constants.E,
-                                    Math.Abs(ep.X - sp.X + Constants.E),
-                                    Math.Abs(ep.Y - sp.Y + Constants.E));
+            return new Rect(Math.Min(ep.X, sp.X) - round,
+                                    Math.Min(ep.Y, sp.Y) - round,
+                                    Math.Abs(ep.X - sp.X) + round,
+                                    Math.Abs(ep.Y - sp.Y) + round);
         }
 
         public static double Surface(Rect rect) {

@@ -85,9 +85,8 @@ namespace IxvoTran.Layout
 		}
 		public static System.Windows.Rect RoundedSegment(System.Windows.Point sp, System.Windows.Point ep, double round)
 		{
-			// The round argument is not used here; only Constants.E pads the rect.
-			return new System.Windows.Rect(Math.Min(ep.X, sp.X) - Constants.E ,Math.Min(ep.Y, sp.Y) - Constants.E , Math.Abs(ep.X - sp.X + Constants.E),  
-												Math.Abs(ep.Y - sp.Y + Constants.E));
+			return new System.Windows.Rect(Math.Min(ep.X, sp.X) - round ,Math.Min(ep.Y, sp.Y) - round , Math.Abs(ep.X - sp.X) + round,  
+												Math.Abs(ep.Y - sp.Y) + round);
 		}
 		public static double Surface(System.Windows.Rect rect)
 		{

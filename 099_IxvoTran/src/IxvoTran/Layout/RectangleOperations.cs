@@ -127,13 +127,11 @@ namespace IxvoTran.Layout
 		/// </summary>
 		/// <param name="a">First Point</param>
 		/// <param name="b">Second Point</param>
-		/// <param name="c">Unused</param>
+		/// <param name="c">The margin</param>
 		/// <returns></returns>
 		public static Rect ajy(Point a, Point b, double c)
 		{
-			// The third argument is not read; the origin moves 0.01 up and left, while the size is
-			// |difference + 0.01|.
-			return new Rect(Math.Min(b.X, a.X) - Constants.gpw, Math.Min(b.Y, a.Y) - Constants.gpw, Math.Abs(b.X - a.X + Constants.gpw), Math.Abs(b.Y - a.Y + Constants.gpw));
+			return new Rect(Math.Min(b.X, a.X) - c, Math.Min(b.Y, a.Y) - c, Math.Abs(b.X - a.X) + c, Math.Abs(b.Y - a.Y) + c);
 		}
 
 		/// <summary>
