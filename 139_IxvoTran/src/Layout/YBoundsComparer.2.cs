@@ -80,16 +80,16 @@ namespace IxvoTran.Layout
 			if (_sortOrder == SortOrder.Ascending)
 			{
 				if (ycy == xcy)
-					return Comparer<object>.Default.Compare(ycx, xcx);
+					return Comparer<object>.Default.Compare(xcx, ycx);
 
-				return Comparer<object>.Default.Compare(ycy, xcy);
+				return Comparer<object>.Default.Compare(xcy, ycy);
 			}
 
 			if (ycy == xcy)
-				return Comparer<object>.Default.Compare(ycx, xcx);
+				return Comparer<object>.Default.Compare(xcx, ycx);
 
 			// Descending reverses only the Y order; the X tie-break stays as in ascending order.
-			return Comparer<object>.Default.Compare(xcy, ycy);
+			return Comparer<object>.Default.Compare(ycy, xcy);
 		}
 
 	}

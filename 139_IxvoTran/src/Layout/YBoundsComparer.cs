@@ -61,29 +61,28 @@ namespace IxvoTran.Layout
 			if ((!(x is Rect)) && (!(x is InfoArray)) && (!(x is Rect) && !(x is INode)))
 				return -1;
 
-			// firstb is taken from y, so Ascending compares y against x and actually sorts by
-			// descending Y.
+			// firstb is taken from x and secondb from y.
 			Rect firstb;
-			if (y is INode)
-				firstb = (y as INode).Bounds;
-			else if (y is InfoArray)
-				firstb = (y as InfoArray).Bounds;
-			else if (y is Rect)
-				firstb = (Rect)y;
-			else if (y is Rect)
-				firstb = (Rect)y;
+			if (x is INode)
+				firstb = (x as INode).Bounds;
+			else if (x is InfoArray)
+				firstb = (x as InfoArray).Bounds;
+			else if (x is Rect)
+				firstb = (Rect)x;
+			else if (x is Rect)
+				firstb = (Rect)x;
 			else
 				firstb = Rect.Empty;
 
 			Rect secondb;
-			if (x is INode)
-				secondb = (x as INode).Bounds;
-			else if (x is InfoArray)
-				secondb = (x as InfoArray).Bounds;
-			else if (x is Rect)
-				secondb = (Rect)x;
-			else if (x is Rect)
-				secondb = (Rect)x;
+			if (y is INode)
+				secondb = (y as INode).Bounds;
+			else if (y is InfoArray)
+				secondb = (y as InfoArray).Bounds;
+			else if (y is Rect)
+				secondb = (Rect)y;
+			else if (y is Rect)
+				secondb = (Rect)y;
 			else
 				secondb = Rect.Empty;
 
@@ -102,8 +101,8 @@ namespace IxvoTran.Layout
 			}
 			else
 			{
-				// The X tie-break has the same order in both modes, so it always runs right to
-				// left.
+				// The X tie-break has the same order in both modes, so it always runs left to
+				// right.
 				if (yFirst == ySecond)
 					return Comparer<object>.Default.Compare(xFirst, xSecond);
 				else

@@ -55,12 +55,12 @@ namespace IxvoTran.Layout
 			if (y == null)
 				return 1;
 
-			// As in YBoundsComparer, firstb comes from y, which must match that class exactly to
+			// As in YBoundsComparer, firstb comes from x, which must match that class exactly to
 			// keep the two lists aligned.
-			Rect firstb = y.Bounds;
+			Rect firstb = x.Bounds;
 
 			Rect secondb;
-			secondb = x.Bounds;
+			secondb = y.Bounds;
 
 			//round
 			double xFirst = Math.Round(firstb.X, 2);
