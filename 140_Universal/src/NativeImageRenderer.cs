@@ -22,10 +22,11 @@ class NativeImageRenderer : Xamarin.Forms.Platform.UWP.ImageRenderer
 
         if (this.Control != null)
         {
-            // The Loaded handler is attached only when a render transform already exists, and it
-            // may be attached again on every update.
-            if (this.Control.RenderTransform != null)
+            // The Loaded handler is attached only while no render transform has been set, and it
+            // is never attached more than once.
+            if (this.Control.RenderTransform == null)
             {
+                this.Control.Loaded -= OnImageLoaded;
                 this.Control.Loaded += OnImageLoaded;
             }
 
