@@ -752,7 +752,7 @@ namespace App.DiagramWeb {
                 if (data.ContainsKey(ResourceStrings.GetString(8601))) {
                     if (data[ResourceStrings.GetString(8601)] != null) {
                         int activeIndex = ((IConvertible)data[ResourceStrings.GetString(8601)]).ToInt32(CultureInfo.InvariantCulture);
-                        if (view.TempItems.Count > activeIndex) {
+                        if (activeIndex >= 0 && view.TempItems.Count > activeIndex) {
                             DiagramItem activeItem = view.TempItems[activeIndex];
                             view.Diagram.ActiveItem = activeItem;
                         }
