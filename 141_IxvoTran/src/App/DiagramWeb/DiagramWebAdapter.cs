@@ -55,7 +55,10 @@ namespace App.DiagramWeb {
 
             if (!string.IsNullOrEmpty(view.Diagram.BackgroundImageUrl)) {
                 try {
-                    view.Diagram.BackgroundImage = global::System.Drawing.Image.FromFile(view.Page.MapPath(view.Diagram.BackgroundImageUrl));
+                    global::System.Drawing.Image oldImage = view.Diagram.BackgroundImage;
+                    view.Diagram.BackgroundImage = global::System.Drawing.Image.FromStream(new global::System.IO.MemoryStream(global::System.IO.File.ReadAllBytes(view.Page.MapPath(view.Diagram.BackgroundImageUrl))));
+                    if (oldImage != null)
+                        oldImage.Dispose();
                 } catch (System.Exception) { }
             }
 
@@ -156,7 +159,7 @@ namespace App.DiagramWeb {
                     tileRect.Y = i * tileSize.Height;
                     tileRect.Height = tileSize.Height;
                     writer.Write(ResourceStrings.GetString(23635),
-                        (i < rows - 1) ? tileSize.Height : (finalDiagSize.Height % tileSize.Height));
+                        (i < rows - 1) ? tileSize.Height : (finalDiagSize.Height - (rows - 1) * tileSize.Height));
 
                     for (int j = 0; j < columns; j++) {
                         tileRect.X = j * tileSize.Width;
@@ -441,7 +444,7 @@ namespace App.DiagramWeb {
 
             if (view.DelKeyAction == global::IxvoTran.Diagramming.WebForms.DelKeyAction.DeleteActiveItem) {
                 global::IxvoTran.Diagramming.DiagramItem activeItem = view.Diagram.ActiveItem;
-                if (runtimeIds.Contains(activeItem.RuntimeIndex)) {
+                if (activeItem != null && runtimeIds.Contains(activeItem.RuntimeIndex)) {
                     view.DeleteItem(activeItem);
                     return true;
                 }
@@ -479,6 +482,8 @@ namespace App.DiagramWeb {
 
         private void OnToggleSelection(global::IxvoTran.Diagramming.WebForms.DiagramView view, global::System.Drawing.PointF cursorPos) {
             global::IxvoTran.Diagramming.DiagramItem item = view.Diagram.GetItemAt(cursorPos, false);
+            if (item == null)
+                return;
             if (item.Selected) {
                 view.Diagram.Selection.RemoveItem(item);
                 return;
