@@ -23,10 +23,8 @@ namespace App.DiagramWeb
 		{
 			get
 			{
-				// Listing the dictionary type as well makes the serializer route plain
-				// dictionaries through this converter too; a new list is built on every call, so
-				// callers may modify it.
-				return new List<Type>(new Type[] { typeof(NodeLabel), typeof(IDictionary<string, object>) });
+				// A new list is built on every call, so callers may modify it.
+				return new List<Type>(new Type[] { typeof(NodeLabel) });
 			}
 		}
 
