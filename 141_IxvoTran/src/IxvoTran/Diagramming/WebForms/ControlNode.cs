@@ -65,9 +65,9 @@ namespace IxvoTran.Diagramming.WebForms
 		{
 			base.SaveTo(writer, context);
 			// Must stay after the base data and match the read order in LoadFrom.
-			// BinaryWriter.Write(string) throws on null, so Template must be set before a binary
-			// save.
-			writer.Write(Template);
+			// BinaryWriter.Write(string) throws on null, so an unset Template is written as an
+			// empty string.
+			writer.Write(Template ?? string.Empty);
 		}
 
 		/// <summary>
