@@ -359,7 +359,7 @@ namespace IxvoTran.Diagramming.WebForms
 
                     link.RetainForm = (bool)dictionary["RetainForm"];
                     link.DrawCrossings = (bool)dictionary["DrawCrossings"];
-                    link.HandlesStyle = (HandlesStyle)Enum.Parse(typeof(AdjustmentHandles),
+                    link.HandlesStyle = (HandlesStyle)Enum.Parse(typeof(HandlesStyle),
                         dictionary["HandlesStyle"].ToString());
 
                 }
@@ -382,7 +382,7 @@ namespace IxvoTran.Diagramming.WebForms
 
             DiagramLink item = (DiagramLink)obj;
 
-            if (view.ClientSideMode == ClientSideMode.Canvas)
+            if (view == null || view.ClientSideMode == ClientSideMode.Canvas)
             {
                 // IndexOf returns -1 when the link or node is not in Diagram.Items.
                 dictionary.Add("Index", view == null ? -1 : view.Diagram.Items.IndexOf(item));
