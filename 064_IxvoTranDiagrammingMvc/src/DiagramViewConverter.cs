@@ -491,7 +491,7 @@ namespace IxvoTran.Diagramming.Mvc
             if (dictionary.ContainsKey("Wd") && dictionary["Wd"] != null)
                 header.ResizeType = (ResizeType)Convert.ToInt32(dictionary["Wd"], CultureInfo.InvariantCulture);
 
-            if (dictionary.ContainsKey("Ws"))
+            if (dictionary.ContainsKey("Ws") && dictionary["Ws"] != null)
                 header.Title = dictionary["Ws"].ToString();
 
             // The value goes through ToString, so a JSON boolean becomes "True" or "False".

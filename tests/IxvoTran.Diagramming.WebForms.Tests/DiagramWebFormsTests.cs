@@ -54,6 +54,16 @@ public class DiagramWebFormsTests : IClassFixture<WebFormsHost>
         Assert.Equal("IxvoTran.Diagramming.FreeFormNode", json["__type"]);
     }
 
+    // A lane header without a title is written with a null title and read back.
+    [Fact]
+    public void LaneHeadersWithoutATitleReadBack()
+    {
+        Dictionary<string, object> json = new Dictionary<string, object> { { "width", 20 }, { "title", null } };
+        IxvoTran.Diagramming.Lanes.Header header = (IxvoTran.Diagramming.Lanes.Header)new LaneHeaderConverter().Deserialize(
+            json, typeof(IxvoTran.Diagramming.Lanes.Header), new JavaScriptSerializer());
+        Assert.Equal(20f, header.Width);
+    }
+
     // The converters are called as the view's serializer calls them; their dictionaries are
     // written with a plain serializer (under Mono a serializer holding a converter that also
     // claims IDictionary<string, object>, as BrushConverter registers ColorStopConverter, hands

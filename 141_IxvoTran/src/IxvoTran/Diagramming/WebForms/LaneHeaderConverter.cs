@@ -41,10 +41,11 @@ namespace IxvoTran.Diagramming.WebForms
              if (dictionary.ContainsKey("resizeType"))
                  if (dictionary["resizeType"] != null)
                      header.ResizeType = (IxvoTran.Diagramming.Lanes.ResizeType)Convert.ToInt32(dictionary["resizeType"], CultureInfo.InvariantCulture); ;
-             // Unlike the other keys, a present but null "title" is not skipped and ToString on it
-             // throws.
+             // Like the other keys, a present but null "title" is skipped and leaves the Header
+             // default.
              if (dictionary.ContainsKey("title"))
-                 header.Title = dictionary["title"].ToString();
+                 if (dictionary["title"] != null)
+                     header.Title = dictionary["title"].ToString();
              if (dictionary.ContainsKey("titleRotation"))
                  if (dictionary["titleRotation"] != null)
                      header.RotateTitle = Boolean.Parse(dictionary["titleRotation"].ToString());
