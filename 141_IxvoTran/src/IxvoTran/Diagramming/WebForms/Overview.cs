@@ -369,7 +369,8 @@ namespace IxvoTran.Diagramming.WebForms
         /// An EventArgs that contains no event data.</param>
 		protected override void OnInit(EventArgs e)
 		{
-			// The base OnInit is not called here, so the Init event of this control is not raised.
+			// The base OnInit raises the Init event of this control.
+			base.OnInit(e);
 			if (diagramView == null)
 				diagramView = ControlHelper.FindControlRecursive(Page, diagramViewId) as DiagramView;
 
