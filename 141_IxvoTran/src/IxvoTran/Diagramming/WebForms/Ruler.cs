@@ -552,7 +552,7 @@ namespace IxvoTran.Diagramming.WebForms
 		/// <remarks>If NegatedX is set to false the X axis of the coordinate system grows to the right.</remarks>
 		[Description("A value indicating whether the horizontal scale should show negated values, simulating that the coordinate system's X axis grows to the left.")]
 		[Category("Appearance")]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		public bool NegatedX
 		{
 			get { return negatedX; }
@@ -566,7 +566,7 @@ namespace IxvoTran.Diagramming.WebForms
 		/// <remarks>If NegatedY is set to false the Y axis of the coordinate system grows to the bottom.</remarks>
 		[Description("A value indicating whether the vertical scale should show negated values, simulating that the coordinate system's Y axis grows to the top.")]
 		[Category("Appearance")]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		public bool NegatedY
 		{
 			get { return negatedY; }
