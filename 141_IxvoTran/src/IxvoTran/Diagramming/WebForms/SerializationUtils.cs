@@ -363,9 +363,10 @@ namespace IxvoTran.Diagramming.WebForms
 					if (style.HandlePen != null)
 						style.HandlePen.Width = ((IConvertible)dictionary["hpenw"]).ToSingle(CultureInfo.InvariantCulture);
 
-			// There is no null check here, so a present but null "dpen" throws when it is read.
+			// A present but null "dpen" leaves the existing dash pen untouched.
 			if (dictionary.ContainsKey("dpen"))
-				style.DashPen = new Pen(ConverterUtils.StringToColor(dictionary["dpen"].ToString()));
+				if (dictionary["dpen"] != null)
+					style.DashPen = new Pen(ConverterUtils.StringToColor(dictionary["dpen"].ToString()));
 
 			if (dictionary.ContainsKey("dpw"))
 				if (dictionary["dpw"] != null)
