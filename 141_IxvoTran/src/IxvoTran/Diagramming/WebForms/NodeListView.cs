@@ -182,7 +182,7 @@ namespace IxvoTran.Diagramming.WebForms
             // The cache file name joins the item index, the width, the height and the extension
             // with no separators. For example, item 3 at size 32x32 gives "3", "32", "32" and then
             // the extension. The file is rewritten on every render.
-            string id = i.ToString() + nodeSizeValue.Width.ToString() + nodeSizeValue.Height.ToString() + getFormatString(info.FilenameExtension);
+            string id = i.ToString() + nodeSizeValue.Width.ToString() + nodeSizeValue.Height.ToString() + getFormatString(info.MimeType);
             String path = AppropriateSlash(HttpContext.Current.Server.MapPath(ImageLocation)) + @"/" + id;
 
             // Create a picture
@@ -216,18 +216,21 @@ namespace IxvoTran.Diagramming.WebForms
             IGraphics graphics = new IxvoTran.Drawing.GdiGraphics(g);
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
-            graphics.FillRectangle(new System.Drawing.SolidBrush(BackColor == Color.Empty ? Color.White : BackColor), graphics.ClipBounds);
+            using (System.Drawing.SolidBrush backBrush = new System.Drawing.SolidBrush(BackColor == Color.Empty ? Color.White : BackColor))
+                graphics.FillRectangle(backBrush, graphics.ClipBounds);
 
-            Font font = new Font(Font.Name, (float)fontSize);
+            using (Font font = new Font(Font.Name, (float)fontSize))
+            using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
+            using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(ForeColor == Color.Empty ? Color.Black : ForeColor))
+            {
+                // The caption box starts right after the node and its padding on both sides, and it is
+                // as tall as the node. With NoWrap and centered line alignment the text stays on one
+                // line beside the icon.
+                RectangleF r1 = new RectangleF(nodeSizeValue.Width + 2 * paddingValue, paddingValue, (float)labelSize, nodeSizeValue.Height);
+                format.LineAlignment = StringAlignment.Center;
 
-            // The caption box starts right after the node and its padding on both sides, and it is
-            // as tall as the node. With NoWrap and centered line alignment the text stays on one
-            // line beside the icon.
-            RectangleF r1 = new RectangleF(nodeSizeValue.Width + 2 * paddingValue, paddingValue, (float)labelSize, nodeSizeValue.Height);
-            StringFormat format = new StringFormat(StringFormatFlags.NoWrap);
-            format.LineAlignment = StringAlignment.Center;
-
-            graphics.DrawString(str, font, new System.Drawing.SolidBrush(ForeColor == Color.Empty ? Color.Black : ForeColor), r1, format);
+                graphics.DrawString(str, font, textBrush, r1, format);
+            }
 
             node.DrawShadow(graphics, renderOptions);
             node.Draw(graphics, renderOptions);

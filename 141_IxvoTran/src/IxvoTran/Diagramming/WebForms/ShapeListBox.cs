@@ -134,7 +134,8 @@ namespace IxvoTran.Diagramming.WebForms
 
 		protected override void Render(HtmlTextWriter output)
 		{
-			// The mode footer is written before the base rendering of the div and its contents.
+			// The mode footer only adds style attributes, which the writer puts on the next begin
+			// tag, so it runs before the base rendering of the div and its contents.
 			CurrentMode.RenderFooter(this, output);
 			base.Render(output);
 		}
@@ -146,8 +147,8 @@ namespace IxvoTran.Diagramming.WebForms
 
 		private string StripAttributes(string format)
 		{
-			// Turns a codec extension list such as "*.PNG;*.PNG" into its first entry, dropping
-			// any "image/" prefix.
+			// Turns a codec MIME type such as "image/png" into its suffix "png"; anything after a
+			// ';' is dropped.
 			return format.Replace("image/", "").Split(new char[] { ';' })[0];
 		}
 
@@ -170,7 +171,7 @@ namespace IxvoTran.Diagramming.WebForms
 			// them keeps serving old images until the folder is cleared.
 			string[] names = { shape.Id, this.ShapeFillColor.GetHashCode().ToString(), 
 					this.IconSize.Width.ToString(), this.IconSize.Height.ToString(), 
-					(this.ShowLabels ? "1" : "0"), StripAttributes(info.FilenameExtension) };
+					(this.ShowLabels ? "1" : "0"), StripAttributes(info.MimeType) };
 
 			string nameImage = String.Concat(names);
 
@@ -207,40 +208,50 @@ namespace IxvoTran.Diagramming.WebForms
 						this.IconSize.Width + 2 * this.iconMargin.Width + (int)textWidth,
 						this.iconSize.Height + 2 * this.iconMargin.Height);
 
-					System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(shapeImage);
-
-					IxvoTran.Drawing.IGraphics graphics = new IxvoTran.Drawing.GdiGraphics(g);
-					graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-
-					// The whole bitmap is filled first so unset areas are not transparent; an
-					// empty BackColor falls back to white.
-					graphics.FillRectangle(
-						new System.Drawing.SolidBrush(this.BackColor == SysColors.Empty ? SysColors.White : this.BackColor),
-						graphics.ClipBounds);
-
-					if (ShowLabels)
+					System.Drawing.Graphics g = null;
+					IxvoTran.Drawing.IGraphics graphics = null;
+					try
 					{
-						System.Drawing.Font font = new System.Drawing.Font(this.Font.Name, (float)fontSize);
-						// The label starts right after the icon and its two margins and is
-						// vertically centred against the icon height.
-						RectangleF textBounds = new RectangleF(this.iconSize.Width + 2 * this.iconMargin.Width, this.iconMargin.Height, (float)textWidth, this.iconSize.Height);
-						StringFormat format = new StringFormat(StringFormatFlags.NoWrap);
-						format.LineAlignment = StringAlignment.Center;
+						g = System.Drawing.Graphics.FromImage(shapeImage);
 
-						graphics.DrawString(shape.DisplayName, font, new System.Drawing.SolidBrush(this.ForeColor == SysColors.Empty ? SysColors.Black : this.ForeColor), textBounds, format);
+						graphics = new IxvoTran.Drawing.GdiGraphics(g);
+						graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+
+						// The whole bitmap is filled first so unset areas are not transparent; an
+						// empty BackColor falls back to white.
+						using (System.Drawing.SolidBrush backBrush =
+							new System.Drawing.SolidBrush(this.BackColor == SysColors.Empty ? SysColors.White : this.BackColor))
+							graphics.FillRectangle(backBrush, graphics.ClipBounds);
+
+						if (ShowLabels)
+						{
+							using (System.Drawing.Font font = new System.Drawing.Font(this.Font.Name, (float)fontSize))
+							using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
+							using (System.Drawing.SolidBrush textBrush = new System.Drawing.SolidBrush(this.ForeColor == SysColors.Empty ? SysColors.Black : this.ForeColor))
+							{
+								// The label starts right after the icon and its two margins and is
+								// vertically centred against the icon height.
+								RectangleF textBounds = new RectangleF(this.iconSize.Width + 2 * this.iconMargin.Width, this.iconMargin.Height, (float)textWidth, this.iconSize.Height);
+								format.LineAlignment = StringAlignment.Center;
+
+								graphics.DrawString(shape.DisplayName, font, textBrush, textBounds, format);
+							}
+						}
+
+						// The shadow is drawn before the shape so the shape covers it.
+						shapeNode.DrawShadow(graphics, this.renderOptionsInfo);
+						shapeNode.Draw(graphics, this.renderOptionsInfo);
+						// The file is saved before the markup is written, so the img tag below points
+						// to an image that exists.
+						shapeImage.Save(filePath, info, enc);
 					}
-
-					// The shadow is drawn before the shape so the shape covers it.
-					shapeNode.DrawShadow(graphics, this.renderOptionsInfo);
-					shapeNode.Draw(graphics, this.renderOptionsInfo);
-					// The file is saved before the markup is written, so the img tag below points
-					// to an image that exists.
-					shapeImage.Save(filePath, info, enc);
-
-					shapeImage.Dispose();
-					shapeNode.Dispose();
-					((IDisposable)graphics).Dispose();
-					g.Dispose();
+					finally
+					{
+						shapeImage.Dispose();
+						shapeNode.Dispose();
+						if (graphics != null) ((IDisposable)graphics).Dispose();
+						if (g != null) g.Dispose();
+					}
 				}
 
 				output.RenderBeginTag(HtmlTextWriterTag.Tr);
