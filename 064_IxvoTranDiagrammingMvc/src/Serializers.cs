@@ -616,10 +616,9 @@ namespace IxvoTran.Diagramming.Mvc
             result.Add("rotateImage", node.RotateImage);
             if (node.Image != null)
             {
-                // With a view that has an image list, the node's image is sent as its position in
-                // that list instead of inline data. If the image is not in the list, IndexOf
-                // yields -1 and that value is sent as is.
-                if (view != null && view.Images != null)
+                // With a view whose image list holds the node's image, the image is sent as its
+                // position in that list instead of inline data; otherwise it is sent inline.
+                if (view != null && view.Images != null && view.Images.IndexOf(node.Image) >= 0)
                     result.Add("image_idx", view.Images.IndexOf(node.Image));
                 else
                     result.Add("image", JsonUtils.SerializeImage(node.Image));

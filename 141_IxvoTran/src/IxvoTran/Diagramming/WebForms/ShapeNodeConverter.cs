@@ -320,16 +320,16 @@ namespace IxvoTran.Diagramming.WebForms
 		
 				if (node.Image != null)
 				{
-					if (view != null && view.Images != null)
+					if (view != null && view.Images != null && view.Images.IndexOf(node.Image) >= 0)
 					{
-						// The image is written as an index into view.Images. If it is not in that
-						// list the index is -1.
+						// The image is written as an index into view.Images when it is in that
+						// list.
 						result.Add("image", view.Images.IndexOf(node.Image));
 					}
 					else
 					{
-						// Without a view image list, the image goes inline as base64, which
-						// deserialization reads back from imageData.
+						// Without a view image list, or when the image is not in it, the image goes
+						// inline as base64, which deserialization reads back from imageData.
 						result.Add("imageData", ConverterUtils.ImageToBase64(node.Image));
 					}
 				}

@@ -85,9 +85,10 @@ namespace IxvoTran.Diagramming.WebForms
  
                 if (cell.Image != null)
                 {
-                    // With an image list, only the index is sent, so the client needs that same
-                    // list in the same order; otherwise the image travels inline.
-                    if (view != null && view.Images != null)
+                    // With an image list that holds the image, only the index is sent, so the
+                    // client needs that same list in the same order; otherwise the image travels
+                    // inline.
+                    if (view != null && view.Images != null && view.Images.IndexOf(cell.Image) >= 0)
                         result.Add(ResourceStrings.GetString(8332), view.Images.IndexOf(cell.Image));
                     else
                         result.Add(ResourceStrings.GetString(16927), ConverterUtils.ImageToBase64(cell.Image));

@@ -308,7 +308,7 @@ namespace IxvoTran.Diagramming.WebForms
 
 				if (item.Icon != null)
 				{
-					if (view != null && view.Images != null)
+					if (view != null && view.Images != null && view.Images.IndexOf(item.Icon) >= 0)
 						dict.Add("image-index", view.Images.IndexOf(item.Icon));
 					else
 						dict.Add("image", ConverterUtils.ImageToBase64(item.Icon));
