@@ -24,9 +24,10 @@ internal class RulerDesigner : ParentControlDesigner
 	{
 		// Exposes the designer's own View property in the grid so the ruler's document can be
 		// picked at design time without serializing it.
-		properties.Add("View", TypeDescriptor.CreateProperty(
+		base.PreFilterProperties(properties);
+		properties["View"] = TypeDescriptor.CreateProperty(
 			typeof(RulerDesigner), "View", 
-			typeof(System.Windows.Forms.Control), null));
+			typeof(System.Windows.Forms.Control), null);
 	}
 
 	[Browsable(true)]

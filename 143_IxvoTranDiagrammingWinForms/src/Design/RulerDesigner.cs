@@ -25,9 +25,10 @@ namespace IxvoTran.Diagramming.WinForms.Design {
 		}
 
 		protected override void PreFilterProperties(System.Collections.IDictionary properties) {
-			// Replaces the whole base filtering and registers the DiagramView property under the
-			// key "Visible", so the designer's own Visible entry is overwritten by it.
-			properties.Add("Visible", TypeDescriptor.CreateProperty(typeof(RulerDesigner), "DiagramView", typeof(DiagramView), null));
+			// Runs the base filtering and registers the DiagramView property under its own
+			// key, shadowing the component's DiagramView entry.
+			base.PreFilterProperties(properties);
+			properties["DiagramView"] = TypeDescriptor.CreateProperty(typeof(RulerDesigner), "DiagramView", typeof(DiagramView), null);
 		} 
 
 		[Category("Data")]

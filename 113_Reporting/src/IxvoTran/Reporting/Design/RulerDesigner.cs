@@ -31,6 +31,7 @@ namespace IxvoTran.Reporting.Design
 		{
 			// Exposes this designer's View property under a surrogate key so the property grid
 			// shows it in place of the control's own.
+			base.PreFilterProperties( properties );
 			properties.Add( "DesignerView_Surrogate", TypeDescriptor.CreateProperty( typeof( RulerDesigner ),
 				"View", typeof(Control), null ) );
 		}
