@@ -88,7 +88,7 @@ namespace IxvoTran.Gauges.Wpf
                 Size = new Size(
                     (size.Width - (this.Margin.Left + this.Margin.Right)) / 2,
                     (size.Height - (this.Margin.Top + this.Margin.Bottom)) / 2),
-                IsLargeArc = true,
+                IsLargeArc = ((EndAngle - StartAngle) % 360 + 360) % 360 > 180,
                 SweepDirection = SweepDirection.Clockwise
             });
 

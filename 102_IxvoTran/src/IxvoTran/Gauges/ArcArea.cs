@@ -17,9 +17,9 @@ namespace IxvoTran.Gauges
         public ArcArea()
         {
             this.arc1 = new ArcSegment();
-            // The first arc takes the long way clockwise and the second the short way
-            // counterclockwise, so the two bend differently and enclose an area.
-            this.arc1.IsLargeArc = true;
+            // The first arc runs clockwise (the long way when the angles span more than 180
+            // degrees) and the second the short way counterclockwise, so the two bend differently
+            // and enclose an area.
             this.arc1.IsCounterclockwise = false;
 
             this.arc2 = new ArcSegment();
@@ -71,6 +71,7 @@ namespace IxvoTran.Gauges
             this.StartPoint = startPoint;
 
             this.arc1.Point = endPoint;
+            this.arc1.IsLargeArc = ((this.EndAngle - this.StartAngle) % 360 + 360) % 360 > 180;
             this.arc1.Size = new SizeF(size.Width - (Margin.Left + Margin.Right),
                 size.Height - (Margin.Top + Margin.Bottom));
 
