@@ -135,7 +135,11 @@ namespace IxvoTran.Gauges.Wpf
 			// collection are added here, because no CollectionChanged is raised for them.
 			BaseScale owner = d as BaseScale;
 			if(e.OldValue != null)
+			{
 				(e.OldValue as ObservableCollection<Pointer>).CollectionChanged -= new NotifyCollectionChangedEventHandler(owner.OnPointersChanged);
+				foreach(Pointer pointer in e.OldValue as ObservableCollection<Pointer>)
+					owner.RemovePointer(pointer);
+			}
 			if(e.NewValue != null)
 			{
 				var collection = e.NewValue as ObservableCollection<Pointer>;
@@ -149,11 +153,21 @@ namespace IxvoTran.Gauges.Wpf
 		}
 
 		/// <summary>
-		/// New items are handled before old ones. A Reset arrives with both lists null and changes
-		/// nothing here.
+		/// New items are handled before old ones. A Reset arrives with both lists null, so the
+		/// pointers no longer in the collection are removed from the panel.
 		/// </summary>
 		private void OnPointersChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
+			if(e.Action == NotifyCollectionChangedAction.Reset)
+			{
+				var collection = sender as ObservableCollection<Pointer>;
+				var stale = new List<Pointer>();
+				foreach(Pointer pointer in this.pointersPanel.Children)
+					if(collection == null || !collection.Contains(pointer))
+						stale.Add(pointer);
+				foreach(Pointer pointer in stale)
+					RemovePointer(pointer);
+			}
 			if(e.NewItems != null)
 			{
 				foreach(Pointer pointer in e.NewItems)
@@ -201,7 +215,11 @@ namespace IxvoTran.Gauges.Wpf
 		{
 			BaseScale owner = d as BaseScale;
 			if(e.OldValue != null)
+			{
 				(e.OldValue as ObservableCollection<Range>).CollectionChanged -= new NotifyCollectionChangedEventHandler(owner.OnRangesChanged);
+				foreach(Range range in e.OldValue as ObservableCollection<Range>)
+					owner.RemoveRange(range);
+			}
 			if(e.NewValue != null)
 			{
 				var collection = e.NewValue as ObservableCollection<Range>;
@@ -751,6 +769,8 @@ namespace IxvoTran.Gauges.Wpf
 						minValue = 1;   // Logarithm
 
 					double maxValue = this.MaxValue;
+					if (Math.Abs(maxValue - minValue) < double.Epsilon)
+						return value;
 					// With min 1, max 1000 and base 10, the value 31.6 gives log 1.5 / 3 = 0.5,
 					// then 0.5 * 999 + 1 = 500.5. A value of zero gives -Infinity from Math.Log,
 					// and a negative value gives NaN.
