@@ -32,7 +32,11 @@ internal static class ResourceFinder
 
         Uri uri = new Uri(StringPool.ReadString(1977), UriKind.Relative);
         System.Windows.Resources.StreamResourceInfo sr = Application.GetResourceStream(uri);
-        string xaml = new StreamReader(sr.Stream).ReadToEnd();
+        string xaml;
+        using (StreamReader reader = new StreamReader(sr.Stream))
+        {
+            xaml = reader.ReadToEnd();
+        }
         // The bundled dictionary is reloaded and parsed on every call that reaches this point.
 #if SILVERLIGHT
         ResourceDictionary dict = (ResourceDictionary)XamlReader.Load(xaml);
