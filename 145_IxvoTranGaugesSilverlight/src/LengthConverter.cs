@@ -168,12 +168,12 @@ namespace IxvoTran.Gauges.Wpf
 				Length length = (Length)value;
 				if (destinationType == typeof(string))
 				{
-					// Uses the current culture, unlike parsing, so the text may not round-trip
-					// where the decimal separator is a comma.
+					// Uses the invariant culture, like parsing, so the text round-trips
+					// whatever the current decimal separator is.
 					if (length.Type == LengthType.Absolute)
-						return length.Value.ToString();
+						return length.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					else
-						return string.Format("{0}%", length.Value);
+						return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}%", length.Value);
 				}
 				else
 					if (destinationType == typeof(byte))
