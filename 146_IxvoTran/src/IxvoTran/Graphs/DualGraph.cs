@@ -489,18 +489,21 @@ namespace IxvoTran.Graphs
 
 			// Any vertex whose list did not contain f still gets the new faces appended here,
 			// which keeps every boundary vertex listed.
-			foreach (Vertex v2 in n1.GetVertices())
+			if (incidentFaces != null)
 			{
-				List<Face> vFaces = GetIncidentFaces(v2);
-				if (!vFaces.Contains(n1))
-					vFaces.Add(n1);
-			}
+				foreach (Vertex v2 in n1.GetVertices())
+				{
+					List<Face> vFaces = GetIncidentFaces(v2);
+					if (!vFaces.Contains(n1))
+						vFaces.Add(n1);
+				}
 
-			foreach (Vertex v2 in n2.GetVertices())
-			{
-				List<Face> vFaces = GetIncidentFaces(v2);
-				if (!vFaces.Contains(n2))
-					vFaces.Add(n2);
+				foreach (Vertex v2 in n2.GetVertices())
+				{
+					List<Face> vFaces = GetIncidentFaces(v2);
+					if (!vFaces.Contains(n2))
+						vFaces.Add(n2);
+				}
 			}
 		}
 
