@@ -41,8 +41,11 @@ namespace IxvoTran.Graphs
 
         public Embedding(Embedding copy) {
             this.graph = copy.graph;
-            // Shares the same dictionary, so changes through either embedding show in both.
-            this.embedding = copy.embedding;
+            // Copies the dictionary and each edge list, so changes through either embedding stay separate.
+            this.embedding = new Dictionary<Vertex, List<Edge>>();
+            foreach (KeyValuePair<Vertex, List<Edge>> entry in copy.embedding) {
+                this.embedding[entry.Key] = new List<Edge>(entry.Value);
+            }
         }
 
         /**
