@@ -403,14 +403,14 @@ namespace IxvoTran.Graphs
                 List<Vertex> p = FindShortestPath(v1, destSet);
                 
                 // Is there a minimum kept.
-                if (sp == null)
+                if (sp == null || sp.Count == 0)
                 {
                     sp = p;
                 }
 
-                // Keep the path with the fewest vertices; on a tie the earlier origin wins. An
-                // empty originSet gives null.
-                sp = sp.Count > p.Count ? p : sp;
+                // Keep the non-empty path with the fewest vertices; on a tie the earlier origin
+                // wins. An empty originSet gives null.
+                sp = p.Count > 0 && sp.Count > p.Count ? p : sp;
             }
 
             return sp;
