@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using IxvoTran.Graphs;
 using Xunit;
 
@@ -84,6 +85,29 @@ namespace IxvoTran.Graphs.Tests
 
 			g.AddEdge(g.Vertices[4], g.Vertices[3]);
 			Assert.Null(g.TopologicalSort());
+		}
+
+		[Fact]
+		public void TwoParallelEdgesStayAcyclic()
+		{
+			Graph g = Make(2, 0, 1, 0, 1);
+			Assert.Empty(g.MakeAcyclic());
+			Assert.NotNull(g.TopologicalSort());
+		}
+
+		[Fact]
+		public void IntermediateSourcesAndSinksWithoutNeighboursAreLeft()
+		{
+			// 0 -> 1 and 2 -> 3 on layers 0, 1, 1, 2: vertex 1 is an intermediate sink and vertex 2
+			// an intermediate source, and neither finds a neighbour to link to
+			Graph g = Make(4, 0, 1, 2, 3);
+			int[] layers = { 0, 1, 1, 2 };
+			for (int i = 0; i < 4; i++)
+				g.Vertices[i].layer = layers[i];
+			g.GetLayers();
+
+			Assert.True(Task.Run(() => g.EliminateIntermediateSourcesAndSinks(null, null)).Wait(10000));
+			Assert.Equal(2, g.Edges.Count);
 		}
 
 		[Fact]

@@ -156,9 +156,15 @@ namespace IxvoTran.Graphs
 			{
 				List<Edge> modifiedEdges = new List<Edge>();
 
-				Edge e = Edges[0];
-				e.Reverse();
-				modifiedEdges.Add(e);
+				Vertex first = Edges[0].Origin;
+				foreach (Edge e in new List<Edge>(Edges))
+				{
+					if (e.Origin != first)
+					{
+						e.Reverse();
+						modifiedEdges.Add(e);
+					}
+				}
 
 				return modifiedEdges;
 			}
@@ -629,6 +635,7 @@ namespace IxvoTran.Graphs
 						if (removedEdges.Contains(e))
 						{
 							edgesRemoved = true;
+							removedEdges.Remove(e);
 						}
 
 						if (e.Destination != longEdge.Destination)
@@ -653,6 +660,10 @@ namespace IxvoTran.Graphs
 
 						Boolean val = longEdge.Destination.InEdges.Remove(longEdge);
 						longEdge.Destination.InEdges.Insert(finalLongInIndex, longEdge);
+					}
+					else
+					{
+						removedEdges.Add(longEdge);
 					}
 				}
 
@@ -718,6 +729,8 @@ namespace IxvoTran.Graphs
 				}
 			}
 
+			int stalled = 0;
+
 			while (sourceVertexQueue.Count > 0)
 			{
 				int edgePosition = -1;
@@ -733,10 +746,16 @@ namespace IxvoTran.Graphs
 
 				if (left == null && right == null)
 				{
-					sourceVertexQueue.Enqueue(newSource);
+					stalled++;
+					if (stalled <= sourceVertexQueue.Count)
+					{
+						sourceVertexQueue.Enqueue(newSource);
+					}
 				}
 				else
 				{
+					stalled = 0;
+
 					if (left != null)
 					{
 						Edge edgeToAdd = AddEdge(left, newSource);
@@ -755,6 +774,8 @@ namespace IxvoTran.Graphs
 				}
 			}
 
+			stalled = 0;
+
 			while (sinkVertexQueue.Count > 0)
 			{
 				int edgePosition = -1;
@@ -770,10 +791,16 @@ namespace IxvoTran.Graphs
 
 				if (left == null && right == null)
 				{
-					sinkVertexQueue.Enqueue(newSink);
+					stalled++;
+					if (stalled <= sinkVertexQueue.Count)
+					{
+						sinkVertexQueue.Enqueue(newSink);
+					}
 				}
 				else
 				{
+					stalled = 0;
+
 					if (left != null)
 					{
 						Edge edgeToAdd = AddEdge(newSink, left);
