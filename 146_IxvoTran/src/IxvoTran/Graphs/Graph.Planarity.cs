@@ -425,6 +425,7 @@ namespace IxvoTran.Graphs
 
             if (crossingConstrainedEdges != null)
 			{
+				bool hadInitialEdges = initialEdgesSet != null;
 				if (initialEdgesSet == null)
 					initialEdgesSet = new Set<Edge>();
 
@@ -439,8 +440,16 @@ namespace IxvoTran.Graphs
 
 						if (!graphCopy.IsPlanar())
 						{
-							edgesToDelete.Clear();
-							return BuildPlanarSubgraph(edgesToDelete, null, crossingConstrainedEdges);
+							if (hadInitialEdges)
+							{
+								edgesToDelete.Clear();
+								return BuildPlanarSubgraph(edgesToDelete, null, crossingConstrainedEdges);
+							}
+
+							graphCopy.RemoveEdge(copyEdge);
+							edgesToDelete.Add(crossingConstrained);
+							initialEdgesSet.Add(crossingConstrained);
+							continue;
 						}
 
 						initialEdgesSet.Add(crossingConstrained);
@@ -462,6 +471,7 @@ namespace IxvoTran.Graphs
 					{
 						graphCopy.RemoveEdge(copyEdge);
 						edgesToDelete.Add(edge);
+						continue;
 					}
 
 					copyEdge.Weight = edge.Weight;
