@@ -437,6 +437,9 @@ namespace IxvoTran.Graphs
 			{
 				if (searchOrder[i] == -1)
 				{
+					// The previous search root's remaining group forms its own component.
+					if (vertexStack.Count > 0)
+						ExtractEdgeComponent(0);
 					VisitEdgeComponents(i, i);
 				}
 			}
