@@ -124,11 +124,10 @@ namespace IxvoTran.Graphs
 				int d1 = distances[origin.index,v1.index];
 				int d2 = distances[origin.index,v2.index];
 
-				// Only a vertex whose distance is -1 and whose index is even counts here, and it
-				// sorts after every other vertex. Any other -1 stays -1 and sorts before distance
-				// 0.
-				bool d1self = (d1 == -1 && v1.index % 2 == 0);
-				bool d2self = (d2 == -1 && v2.index % 2 == 0);
+				// A vertex whose distance is -1 is unreachable, and it sorts after every other
+				// vertex.
+				bool d1self = (d1 == -1);
+				bool d2self = (d2 == -1);
 				
 				if (d1self && d2self)
 					return 0;
@@ -302,7 +301,7 @@ namespace IxvoTran.Graphs
 					Vertex v = vertices[c];
 					positionByVertex[v] = c;
 					if (v == root)
-						cycleOffset = root.index;
+						cycleOffset = c;
 				}
 			}
 
@@ -578,6 +577,10 @@ namespace IxvoTran.Graphs
 					List<Vertex> treeChildren = this.GetTreeChildren(v, vertexLevelMap);
 
 					treeChildren.Sort(branchWeightComparer);
+
+					branchWeights[v] = v.Weight;
+					foreach (Vertex child in treeChildren)
+						branchWeights[v] += branchWeights[child];
 
 					// The heaviest remaining child branch is cut off until the parent's weight
 					// fits within subsetSize. Each cut edge separates that branch into its own
