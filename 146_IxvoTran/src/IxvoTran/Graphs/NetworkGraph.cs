@@ -26,9 +26,9 @@ namespace IxvoTran.Graphs
         /// <returns></returns>
         double CalcAngle()
         {
-            // Returns 0 only when neither edge has a "Points" entry. If just one has it, the
-            // lookups below still run.
-            if(!e1.data.Contains("Points") && !e2.data.Contains("Points"))
+            // Returns 0 when either edge has no "Points" entry, so the lookups below run only
+            // when both have it.
+            if(!e1.data.Contains("Points") || !e2.data.Contains("Points"))
                 return 0;
 
 
@@ -286,15 +286,15 @@ namespace IxvoTran.Graphs
                     flow[a] = 0;
                 }
 
-                if (setCapacities)
+                if (setCapacities || !capacities.ContainsKey(a))
                     capacities[a] = edge.Capacity;
                 if (!useLowerBounds)
                     flow[a.Oposite] = 0;
                 else
                     flow[a.Oposite] = 0;
-                // Reverse arcs get capacity 0, so the search can use them only when a negative
-                // flow leaves them room.
-                if (setCapacities)
+                // Reverse arcs with no edge of their own get capacity 0, so the search can use
+                // them only when a negative flow leaves them room.
+                if (!capacities.ContainsKey(a.Oposite))
                     capacities[a.Oposite] = 0;
                 visited[edge] = false;
             }
@@ -389,7 +389,7 @@ namespace IxvoTran.Graphs
                 // Residual capacity minus the edge's lower bound. For capacity 10, flow 4, reverse
                 // flow 0 and lower bound 3, this gives 3.
                 g2.capacities[a] = (g2.capacities[a] - g2.flow[a]) + g2.flow[a.Oposite] - e.LowerFlowBound;
-                g2.capacities[a] = (g2.capacities[a.Oposite] - g2.flow[a.Oposite]) + g2.flow[a] + e.LowerFlowBound;
+                g2.capacities[a.Oposite] = (g2.capacities[a.Oposite] - g2.flow[a.Oposite]) + g2.flow[a] + e.LowerFlowBound;
             }
             // The artificial source and sink are dropped, so the next MaxFlow call builds new
             // ones.
@@ -526,18 +526,21 @@ namespace IxvoTran.Graphs
                     costDistance[e] = e.Cost;
                 }
 
-                // Keeps only edges whose reduced cost is not zero. It strips those edges from the
+                // Keeps only edges whose reduced cost is zero. It strips the other edges from the
                 // shared vertices' lists, so g2's vertices lose them too.
-                NetworkGraph admissible = AdmissibleNetwork(g2);
-                // Throws if AdmissibleNetwork cleared Source or Sink: MaxFlow returns null, and
-                // flowMatrix.Values is then read.
+                NetworkGraph admissible = ZeroAdmissibleNetwork(g2);
+                // MaxFlow returns null if ZeroAdmissibleNetwork cleared Source or Sink or no path
+                // exists; the method then stops.
                 Dictionary<Arc, int> flowMatrix = admissible.MaxFlow(false, true);
+                if (flowMatrix == null)
+                    return;
 
                 int foundFlow = 0;
-                // Sums both directions. Antisymmetric pairs cancel, so this total is not the
-                // amount routed.
+                // Sums only the positive direction of each pair, so antisymmetric entries do not
+                // cancel.
                 foreach (int i in flowMatrix.Values)
-                    foundFlow += i;
+                    if (i > 0)
+                        foundFlow += i;
 
                 //if the admissible network carries any flow we stop here
                 if (foundFlow != 0)
@@ -695,15 +698,17 @@ namespace IxvoTran.Graphs
                 }
             }
 
-            // If no vertex had a positive balance, sVertex is null and the next line throws. The
+            // If no vertex had a positive balance, sVertex is null and Source stays null. The
             // same holds for tVertex.
             g.Source = sVertex;
 
             // The source's potential starts at its total supply and the sink's at minus its total
             // demand.
-            g.Source.Potential = (int)g.Source.OutgoingCapacity();
+            if (g.Source != null)
+                g.Source.Potential = (int)g.Source.OutgoingCapacity();
             g.Sink = tVertex;
-            g.Sink.Potential = -(int)g.Sink.IncomingCapacity();
+            if (g.Sink != null)
+                g.Sink.Potential = -(int)g.Sink.IncomingCapacity();
             return g;
         }
 
@@ -818,9 +823,9 @@ namespace IxvoTran.Graphs
             if (!visited[source])
                 visited[source] = true;
 
-            // Only outgoing edges are followed, so reverse arcs are not searched and next is
-            // always the destination.
-            foreach (Edge edge in source.OutEdges)
+            // Incoming edges are followed too, so reverse arcs are searched and next is the
+            // other endpoint.
+            foreach (Edge edge in source.Edges)
             {
                 if (!visited[edge])
                 {
@@ -835,9 +840,9 @@ namespace IxvoTran.Graphs
 
                     int capacity = -1;
                     Arc forward = new Arc(source, next);
-                    // Residual uses |flow|, so a negative flow on a reverse arc uses up its room
-                    // just as positive flow does.
-                    capacity = capacities[forward] - (Math.Abs(flow[forward]));
+                    // Residual is capacity minus flow, so a negative flow on a reverse arc leaves
+                    // it room.
+                    capacity = capacities[forward] - flow[forward];
                     if (path.Contains(forward))
                         continue;
                     if (capacity > 0 && !path.Contains(forward))
@@ -854,8 +859,8 @@ namespace IxvoTran.Graphs
                         if (r != null)
                             return r;
 
-                        // On a dead end the whole shared path is cleared, not just the last arc.
-                        path.Clear();
+                        // On a dead end only the last arc is removed from the shared path.
+                        path.RemoveAt(path.Count - 1);
                     }
 
                 }
