@@ -112,6 +112,7 @@ namespace IxvoTran.Graphs
 			Dictionary<Edge, List<Edge>> planarizationLinkMap, List<Edge> tempLinks)
 		{
 			this.graph = planarized;
+			this.emb = emb;
 
 			Network network = new Network();
 			Vertex s = network.AddVertex("s");
