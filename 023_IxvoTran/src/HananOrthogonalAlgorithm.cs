@@ -207,6 +207,9 @@ internal static class GeometryUtil
 		double b = Distance(v1, v3);
 		double c = Distance(v2, v3);
 
+		// v1 on v2 or v3 gives π/2, the angle to a point straight above or below v1.
+		if (a == 0 || b == 0) return Math.PI / 2;
+
 		return Math.Acos((a * a + b * b - c * c) / (2 * a * b));
 	}
 

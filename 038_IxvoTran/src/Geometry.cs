@@ -79,7 +79,7 @@ public static class Geometry
     public static double AngleFromPoints(Point p1, Point p2, Point p3)
     {
         // When p2 and p3 coincide the vertex angle is 0, which avoids acos on a degenerate
-        // triangle. If p1 coincides with p2 or p3, a*b is zero and the result is NaN.
+        // triangle. If p1 coincides with p2 or p3, a*b is zero and π/2 is returned.
         if (DoubleUtils.AreClose(p2.X, p3.X) && DoubleUtils.AreClose(p2.Y, p3.Y))
         {
             return 0;
@@ -88,6 +88,8 @@ public static class Geometry
         double a = Distance(p1, p2);
         double b = Distance(p1, p3);
         double c = Distance(p2, p3);
+        if (a == 0 || b == 0)
+            return Math.PI / 2;
         // This is the law of cosines, and the result is in radians at vertex p1. Sides 3, 4, 5
         // with c=5 give π/2.
         return Math.Acos((a * a + b * b - c * c) / (2 * a * b));

@@ -27,6 +27,10 @@ namespace A
             double b = Distance(p, p1);
             double c = Distance(p0, p1);
 
+            // p on p0 or p1 gives π/2, the angle to a point straight above or below p.
+            if (a == 0.0 || b == 0.0)
+                return Math.PI / 2.0;
+
             return Math.Acos((a * a + b * b - c * c) / (2.0 * a * b));
         }
 

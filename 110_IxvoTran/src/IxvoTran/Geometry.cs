@@ -78,13 +78,16 @@ namespace IxvoTran
         public static double AngleFromPoints(Point p1, Point p2, Point p3)
         {
             // p2 equal to p3 gives 0 directly. If p1 coincides with p2 or p3, the division below
-            // is by zero and the result is NaN.
+            // would be by zero, so π/2 is returned.
             if (DoubleUtils.AreClose(p2.X, p3.X) && DoubleUtils.AreClose(p2.Y, p3.Y))
                 return 0.0;
 
             double aSide = Distance(p1, p2);
             double bSide = Distance(p1, p3);
             double cSide = Distance(p2, p3);
+
+            if (aSide == 0 || bSide == 0)
+                return Math.PI / 2;
 
             // Law of cosines gives the unsigned angle at p1 in radians, 0..pi; rounding can push
             // the argument just past +/-1, which makes Acos return NaN.

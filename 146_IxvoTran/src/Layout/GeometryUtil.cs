@@ -15,7 +15,8 @@ namespace Layout
 
         /// <summary>
         /// Returns the angle at pA in radians, between 0 and π, from the law of cosines; coincident
-        /// pB and pC give 0.
+        /// pB and pC give 0, and pA on pB or pC gives π/2 (the angle to a point straight above
+        /// or below pA when pC is its foot on the horizontal through pA).
         /// </summary>
         internal static double AngleAt(PointD pA, PointD pB, PointD pC)
         {
@@ -25,6 +26,9 @@ namespace Layout
             double b = Distance(pA, pB);
             double c = Distance(pA, pC);
             double a = Distance(pB, pC);
+
+            if (b == 0 || c == 0)
+                return Math.PI / 2;
 
             double res = (b * b + c * c - a * a) / (2 * b * c);
             return Math.Acos(res);

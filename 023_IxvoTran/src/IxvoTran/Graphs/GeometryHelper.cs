@@ -202,6 +202,10 @@ namespace IxvoTran.Graphs
             double b = Distance(p1, p3);
             double c = Distance(p2, p3);
 
+            // p1 on p2 or p3 gives π/2, the angle to a point straight above or below p1.
+            if (a == 0 || b == 0)
+                return System.Math.PI / 2;
+
             return System.Math.Acos((a * a + b * b - c * c) / (2 * a * b));
         }
 
