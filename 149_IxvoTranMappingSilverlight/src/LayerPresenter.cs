@@ -106,7 +106,7 @@ namespace IxvoTran.Mapping.Silverlight
         {
             // Removals cannot be undone element by element, so the whole layer is redrawn;
             // additions are only appended to the existing canvas.
-            if (e.OldItems != null && e.OldItems.Count > 0)
+            if (e.Action == NotifyCollectionChangedAction.Reset || (e.OldItems != null && e.OldItems.Count > 0))
             {
                 this.RenderLayer();
 
@@ -122,6 +122,11 @@ namespace IxvoTran.Mapping.Silverlight
                     target = canvas.Children;
                     foreach (Decoration d in e.NewItems)
                         Layer.Draw(d, this);
+                    if (canvas.Children.Contains(highlights))
+                    {
+                        canvas.Children.Remove(highlights);
+                        canvas.Children.Add(highlights);
+                    }
                 }
                 MapView mv = this.MapView;
                 if (mv != null) mv.RedrawLabels();

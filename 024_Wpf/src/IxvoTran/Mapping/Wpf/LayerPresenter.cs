@@ -77,7 +77,7 @@ namespace IxvoTran.Mapping.Wpf
         private void OnDecorationsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) {
             // Removing decorations cannot undo individual shapes, so the whole layer is rebuilt.
             // Additions are appended to the existing drawing instead.
-            if (((e.OldItems != null) 
+            if ((e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset) || ((e.OldItems != null) 
                         && (e.OldItems.Count > 0))) {
                 // if decorations removed, redraw the whole layer
                 this.Redraw();
@@ -95,6 +95,11 @@ namespace IxvoTran.Mapping.Wpf
                     this._container = canvas.Children;
                     foreach (IxvoTran.Mapping.Decoration decoration in e.NewItems) {
                         this.Layer.Draw(decoration, this);
+                    }
+                    // The highlight canvas is moved back to the end so it stays on top.
+                    if (canvas.Children.Contains(highlightCanvas)) {
+                        canvas.Children.Remove(highlightCanvas);
+                        canvas.Children.Add(highlightCanvas);
                     }
                 }
                 IxvoTran.Mapping.Wpf.MapView mapView = this.MapView;
