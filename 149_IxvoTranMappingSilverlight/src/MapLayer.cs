@@ -12,6 +12,7 @@ namespace IxvoTran.Mapping.Silverlight
 	{
 		private string mapLocation;
 		private string databaseLocation;
+		private object mapRequest;
 
 		/// <summary>
 		/// Setting a new location clears the current map and starts a download; the map is set
@@ -27,7 +28,8 @@ namespace IxvoTran.Mapping.Silverlight
 					this.Map = null;
 					mapLocation = value;
 					WebClient client = new WebClient();
-					client.OpenReadAsync(new Uri(mapLocation, UriKind.RelativeOrAbsolute));
+					mapRequest = new object();
+					client.OpenReadAsync(new Uri(mapLocation, UriKind.RelativeOrAbsolute), mapRequest);
 					client.OpenReadCompleted += OnMapRead;
 				}
 			}
@@ -57,8 +59,12 @@ namespace IxvoTran.Mapping.Silverlight
 		/// </summary>
 		private void OnMapRead(object sender, OpenReadCompletedEventArgs e)
 		{
+			if (e.UserState != mapRequest || e.Cancelled || e.Error != null)
+				return;
+
 			Map loadedMap = new Map();
-			loadedMap.LoadFromStream(e.Result);
+			using (Stream stream = e.Result)
+				loadedMap.LoadFromStream(stream);
 
 			if (AutoAssignColors)
 				loadedMap.AssignColors();
@@ -97,6 +103,8 @@ namespace IxvoTran.Mapping.Silverlight
 
 		private void OnDbfRead(object sender, OpenReadCompletedEventArgs e)
 		{
+			if (e.Cancelled || e.Error != null)
+				return;
 			remoteDatabase = new Database(new BinaryReader(e.Result));
 			AssignDatabase();
 		}
