@@ -61,9 +61,9 @@ namespace App.Pdf  {
             // them.
             byte[] clipContent = Extensions.ComposeBytes(new object[] { this.Page.PageClipRegion, imageHolderContent });
             return Extensions.ComposeBytes(new object[]{
-                string.Format(PdfDocument.formatter,"q{0}Q", clipContent),
+                "q\n",
                 clipContent,
-                string.Format(PdfDocument.formatter,"q{0}Q", clipContent)
+                "\nQ"
                 });
 
         }
