@@ -73,10 +73,10 @@ namespace IxvoTran.Pdf.Silverlight
         /// The stream body is fixed at ten zero bytes in hex notation, so argument 0 must be the
         /// length of that literal text.
         /// </summary>
-        public static string StmHexadecimalPattern          = "/Length {0} >> stream{1}<00 00 00 00 00 00 00 00 00 00>{0}endstream {0}";
+        public static string StmHexadecimalPattern          = "/Length {0} >> stream{1}<00 00 00 00 00 00 00 00 00 00>{1}endstream {1}";
 
         public static string SampledFunctionPattern         = "/Length {0} /FunctionType 0 /Domain [0 1] /Range [{1}] /Size [2] /BitsPerSample {2} >> stream{3}";
-        public static string PatternPattern                 = "<< /Type /Pattern /PatternPattern {0} /Matrix [1 0 0 1 0 0] /Shading {1} 0 R >>";
+        public static string PatternPattern                 = "<< /Type /Pattern /PatternType 2 /Matrix [1 0 0 1 0 0] /Shading {0} 0 R >>";
 
         public static string TilingPattern                  = "<< /Type /Pattern {0} /PatternType 1 /PaintType 1 /TilingType 1 " +
                                                               "/BBox [0 0 {1} {2}] /XStep {1} /YStep {2} " +
@@ -99,7 +99,7 @@ namespace IxvoTran.Pdf.Silverlight
         /// Opens a text object with BT; every use must be closed by TextPatternLast, or the content
         /// stream is left with an unbalanced text block.
         /// </summary>
-        public static string TextPatternFirst               = "BT/{0} {1} Tb{2} {3} Td[{4}]{5}";
+        public static string TextPatternFirst               = "BT/{0} {1} Tf{2} {3} Td[{4}]{5}";
         public static string TextPatternLast                = "ET ";
 
         /// <summary>
