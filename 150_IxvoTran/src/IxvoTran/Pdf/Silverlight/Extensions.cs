@@ -151,8 +151,9 @@ namespace IxvoTran.Pdf.Silverlight
             // With only a default given, it is returned without any comparison.
             if (parameters.Length == 1) return (T1)parameters[0];
 
-            // Stops before the last element, so the default is never read. Also, the default is
-            // never returned when nothing matches: result keeps default(T1).
+            // Stops before the last element, so the default is never compared. When nothing
+            // matches, result keeps the default.
+            result = (T1)parameters[parameters.Length - 1];
             for (int i = 0; i < parameters.Length - 1; i++)
             {
                 if (i % 2 == 0)
@@ -194,9 +195,9 @@ namespace IxvoTran.Pdf.Silverlight
         /// <param name="IsGrayScale">wheter user represent the image in grey scale or not</param>
         public static void WritePixel(this MemoryStream imgStream, Color pixelColor, bool IsGrayScale)
         {
-            // In grayscale mode one byte per pixel is written, taken from the alpha channel rather
-            // than from the colour. Otherwise three bytes in RGB order are written and alpha is
-            // dropped.
+            // In grayscale mode one byte per pixel is written, taken from the alpha channel: it is
+            // the soft mask ImageMaskObject builds. Otherwise three bytes in RGB order are written
+            // and alpha is dropped.
             if (IsGrayScale)
             {
                 imgStream.WriteByte(pixelColor.A);
@@ -694,15 +695,15 @@ namespace IxvoTran.Pdf.Silverlight
         /// <returns>Parentheses are escaped</returns>
         public static string ToPdf(this string s)
         {
-            // The characters are carriage return, space, '(', ')' and '\'. Each one is replaced by
-            // a backslash followed by its hexadecimal code.
-            byte[] symbols = {0x0D, 0x20, 0x28, 0x29, 0x5C};
+            // The characters are '\', carriage return, space, '(' and ')'. Each one is replaced by
+            // a backslash followed by its three-digit octal code.
+            byte[] symbols = {0x5C, 0x0D, 0x20, 0x28, 0x29};
 
             var result = s;
             for (int i = 0; i < symbols.Length; i++)
             {
                 result = result.Replace(Encoding.UTF8.GetString(new byte[]{symbols[i]},0,1),
-                    string.Format("\\{0:X}",symbols[i])
+                    "\\" + Convert.ToString(symbols[i], 8).PadLeft(3, '0')
                     );
             }
             return result;
@@ -825,14 +826,14 @@ namespace IxvoTran.Pdf.Silverlight
         /// <returns></returns>
         public static bool IsNumber(object value)
         {
-            // Every primitive except char counts as a number, including bool and IntPtr. Decimal
-            // is not primitive, so it returns false. A null value throws.
+            // Every primitive except char and bool counts as a number, including IntPtr. Decimal
+            // is not primitive, so it is checked separately. A null value throws.
             if (value.GetType().IsPrimitive)
             {
-                return value.GetType() != typeof(char);
+                return value.GetType() != typeof(char) && value.GetType() != typeof(bool);
             }
 
-            return false;
+            return value is decimal;
         }
 
         /// <summary>
