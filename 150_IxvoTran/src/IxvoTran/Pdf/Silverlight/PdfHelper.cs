@@ -241,7 +241,7 @@ namespace IxvoTran.Pdf.Silverlight
                         // The dictionary wrapper is added only when at least one pattern exists;
                         // otherwise the result stays "".
                         if ((ret = temp.ToString()) != "")
-                            ret = String.Concat(@"<< ", @"\r\n" , ret.TrimEnd('\r', '\n'), @"\r\n" , @" >>");
+                            ret = String.Concat(@"<< ", "\r\n" , ret.TrimEnd('\r', '\n'), "\r\n" , @" >>");
                     }
                     break;
                 case FormatCode.FontDict:
@@ -252,7 +252,7 @@ namespace IxvoTran.Pdf.Silverlight
                         toPrint.Add(PdfObjectTypeEnum.Font);
                         (arg as PdfPage).Objects.ForSome(toPrint, obj => temp.Append(String.Format(Const.DictionaryEntryPattern, obj.Name, obj.ID)));
                         if ((ret = temp.ToString()) != "")
-                            ret = String.Concat(@"<< ", @"\r\n", ret.TrimEnd('\r', '\n'), @"\r\n", @" >>");
+                            ret = String.Concat(@"<< ", "\r\n", ret.TrimEnd('\r', '\n'), "\r\n", @" >>");
                     }
                     break;
                 case FormatCode.DecodeArr:
@@ -273,7 +273,7 @@ namespace IxvoTran.Pdf.Silverlight
                         toPrint.Add(PdfObjectTypeEnum.Image);
                         (arg as PdfPage).Objects.ForSome(toPrint, obj => temp.Append(String.Format(Const.DictionaryEntryPattern, obj.Name, obj.ID)));
                         if ((ret = temp.ToString()) != "")
-                            ret = String.Concat(@"<< ", @"\r\n", ret.TrimEnd('\r', '\n'), @"\r\n", @" >>");
+                            ret = String.Concat(@"<< ", "\r\n", ret.TrimEnd('\r', '\n'), "\r\n", @" >>");
                     }
                     break;
                 case FormatCode.ExtGStatDict:
