@@ -143,9 +143,8 @@ namespace IxvoTran.Pdf.Silverlight
 					specs.Add(new TextSpec(){textRect = tspec, textString = el});
 				}
 
-				// bounds is never changed in the loop, so this only stops when fontSize is greater
-				// than the box height, and then only after the first line.
-				if (bounds.Y + fontSize > bounds.Bottom)
+				// Stops once the next line would fall below the bottom of the box.
+				if (bounds.Y + fontSize * (lineIndex + 1) > bounds.Bottom)
 					break;
 
 				text = text.Substring(lastFit);
