@@ -101,6 +101,7 @@ namespace IxvoTran.Pdf.Silverlight
             oPdfFont.Italic = this.Italic;
             oPdfFont.Strikeout = this.Strikeout;
             oPdfFont.Underline = this.Underline;
+            oPdfFont.Size = this.Size;
             // This overwrites the pitch-and-family bits the constructor just derived with the
             // source font's bits.
             oPdfFont.TextMetrics = this.TextMetrics;
