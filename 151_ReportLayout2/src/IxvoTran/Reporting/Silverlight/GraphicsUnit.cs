@@ -31,13 +31,14 @@ namespace IxvoTran.Reporting.Silverlight
 
 			units = new GraphicsUnit[]
 			{
-				Point,
+				null,
 				Inch,
 				Millimeter,
-				WpfPoint
+				WpfPoint,
+				Point
 			};
 
-			// Each unit's index is its position in the array, so Point takes index 0.
+			// Each unit's index is its position in the array; index 0 is left empty.
 			for (int i = units.Length - 1; i >= 0; i--)
 			{
 				if (units[i] != null)
@@ -131,8 +132,7 @@ namespace IxvoTran.Reporting.Silverlight
 		internal static GraphicsUnit FromIndex(int index,
 			GraphicsUnit defaultUnit)
 		{
-			// Index 0 means the caller's default unit, which is why Point, at index 0, cannot be
-			// picked through FromIndex.
+			// Index 0 means the caller's default unit.
 			if (index == 0)
 				return defaultUnit;
 			else
