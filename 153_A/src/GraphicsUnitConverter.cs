@@ -22,9 +22,11 @@ class GraphicsUnitConverter : TypeConverter
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
     {
         string s = (string)value;
-        // The name is taken as a public static field of GraphicsUnit; an unknown name makes
-        // GetField return null and the next call throws.
-        object unit = typeof(GraphicsUnit).GetField(value.ToString()).GetValue(null);
+        // The name is taken as a public static field of GraphicsUnit.
+        FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+        if (fi == null)
+            throw new FormatException("'" + s + "' is not a valid GraphicsUnit name.");
+        object unit = fi.GetValue(null);
         return unit;
     }
 

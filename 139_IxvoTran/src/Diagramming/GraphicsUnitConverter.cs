@@ -25,9 +25,10 @@ namespace IxvoTran.Diagramming
 			CultureInfo culture, object value)
 		{
 			string s = (string)value;
-			// The string must exactly match a public static field name such as "Inch"; an unknown
-			// name leaves fi null and GetValue throws.
+			// The string must exactly match a public static field name such as "Inch".
 			FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+			if (fi == null)
+				throw new FormatException("'" + s + "' is not a valid GraphicsUnit name.");
 			object result = fi.GetValue(null);
 			return result;
 		}

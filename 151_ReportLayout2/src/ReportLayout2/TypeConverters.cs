@@ -162,8 +162,9 @@ namespace ReportLayout2
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
             string measureUnitStr = (string)value;
-            // A name that matches no field leaves fi null and the next line then throws.
             FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+            if (fi == null)
+                throw new FormatException("'" + measureUnitStr + "' is not a valid GraphicsUnit name.");
 
             object o = fi.GetValue(null);
             return o;

@@ -25,9 +25,11 @@ namespace A
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
             string name = (string)value;
-            // The text must exactly match a public static field name on GraphicsUnit; an unknown
-            // name makes GetField return null, which then throws.
-            return typeof(GraphicsUnit).GetField(value.ToString()).GetValue(null);
+            // The text must exactly match a public static field name on GraphicsUnit.
+            FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+            if (fi == null)
+                throw new FormatException("'" + name + "' is not a valid GraphicsUnit name.");
+            return fi.GetValue(null);
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)

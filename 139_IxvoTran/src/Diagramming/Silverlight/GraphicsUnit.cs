@@ -192,9 +192,10 @@ namespace IxvoTran.Diagramming.Silverlight
         public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
         {
             string sValue = (string)value;
-            // The string must match the name of a public static field, such as "Inch". An unknown
-            // name leaves pi null.
+            // The string must match the name of a public static field, such as "Inch".
             System.Reflection.FieldInfo pi = typeof(GraphicsUnit).GetField(value.ToString());
+            if (pi == null)
+                throw new FormatException("'" + sValue + "' is not a valid GraphicsUnit name.");
             object result = pi.GetValue(null);
 
             return result;

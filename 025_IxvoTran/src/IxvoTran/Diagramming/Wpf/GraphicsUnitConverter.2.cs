@@ -26,8 +26,11 @@ namespace IxvoTran.Diagramming.Wpf
             string s = (string)value;
 
             // The string must match a public static field name of GraphicsUnit exactly; any other
-            // name leads to an exception.
-            return typeof(GraphicsUnit).GetField(value.ToString()).GetValue(null);
+            // name leads to a FormatException.
+            System.Reflection.FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+            if (fi == null)
+                throw new FormatException("'" + s + "' is not a valid GraphicsUnit name.");
+            return fi.GetValue(null);
         }
 
         public override Object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, Object value, Type destinationType)

@@ -33,7 +33,10 @@ namespace IxvoTran.Diagramming.Wpf
 			string gu = (string)value;
 			// The text must match the name of a public static field on GraphicsUnit, compared
 			// case-sensitively. That field's value is returned as the unit.
-			return typeof(GraphicsUnit).GetField(value.ToString()).GetValue(null);
+			System.Reflection.FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+			if (fi == null)
+				throw new FormatException("'" + gu + "' is not a valid GraphicsUnit name.");
+			return fi.GetValue(null);
 		}
 
 		/// <summary>

@@ -69,6 +69,8 @@ namespace IxvoTran.Reporting.Silverlight
 			// The text must match a public static field name of GraphicsUnit exactly, with the
 			// same case, since GetField is looked up by name.
 			FieldInfo fi = type.GetField(value.ToString());
+			if (fi == null)
+				throw new FormatException("'" + str + "' is not a valid GraphicsUnit name.");
 			// Passing null reads the field statically, so the result is the shared GraphicsUnit
 			// instance held by that field.
 			object s = fi.GetValue(null);
