@@ -73,12 +73,11 @@ namespace IxvoTran.Reporting.Silverlight
         }
 
         /// <summary>
-        /// Sorts the parent's items, not this item's own, so parent must be an ItemWithChildren or
-        /// the cast yields null and fixup throws.
+        /// Sorts this item's own children by z-order before the base layout runs.
         /// </summary>
         internal override void ApplyLayout(ReportItem parent, FrameStack offset)
         {
-            ItemWithChildren ch = parent as ItemWithChildren;
+            ItemWithChildren ch = this;
             ch.fixup();
             base.ApplyLayout(parent, offset);
         }
