@@ -153,11 +153,10 @@ namespace IxvoTran.Reporting.Silverlight
 				case MeasureUnit.PercentRemainder:
 					return "%r";
 				case MeasureUnit.WpfPoint:
-					break;
+					return "px";
 			}
 
-			// WpfPoint and any unlisted unit produce no suffix, which ConvertFrom reads back as
-			// Document rather than WpfPoint.
+			// Any unlisted unit produces no suffix, which ConvertFrom reads back as Document.
 			return "";
 		}
 
