@@ -100,12 +100,12 @@ namespace IxvoTran.Reporting.Silverlight
 		{
 			// The runtime copy inherits the data context of the frame stack when none was set on
 			// the template item.
-			if (DataContext == null)
-				DataContext = textMeasurer.DataContext;
-
 			// Runtime items are copies, so the template item keeps its own state across repeated
 			// data rows.
 			Picture pic = new Picture(this);
+			if (DataContext == null)
+				pic.DataContext = textMeasurer.DataContext;
+
 			pic.InitNodeTemplate(textMeasurer);
 
 			return pic;
