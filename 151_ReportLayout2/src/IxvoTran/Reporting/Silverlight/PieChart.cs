@@ -175,11 +175,12 @@ namespace IxvoTran.Reporting.Silverlight
 				return;
 
 			// Calculate the sum of the target values
+			CultureInfo culture = RenderContext != null ? RenderContext.CultureInfo : null;
 			double sum = 0;
 			// The total is taken before any wedge is drawn so each wedge gets its share of 360
 			// degrees; with values 1, 1 and 2 the wedges are 90, 90 and 180 degrees.
 			foreach (object obj in source)
-				sum += GetTargetValue(obj, RenderContext.CultureInfo);
+				sum += GetTargetValue(obj, culture);
 
 			Canvas canvas = new Canvas();
 			canvas.Width = bounds.Width;
@@ -189,10 +190,9 @@ namespace IxvoTran.Reporting.Silverlight
 			double rotationAngle = 0;
 			foreach (object obj in source)
 			{
-				// When every value is zero the sum is zero, so this divides by zero and the wedge
-				// angle is NaN.
-				double wedgeAngle = (GetTargetValue(obj, RenderContext.CultureInfo) * 360) / sum;
-				double pieceValue = GetTargetValue(obj, RenderContext.CultureInfo);
+				// When every value is zero the sum is zero, so every wedge angle is zero.
+				double wedgeAngle = sum != 0 ? (GetTargetValue(obj, culture) * 360) / sum : 0;
+				double pieceValue = GetTargetValue(obj, culture);
 				string title = GetTargetTitle(obj);
 
 
