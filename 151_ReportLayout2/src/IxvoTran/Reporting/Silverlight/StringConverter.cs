@@ -38,8 +38,8 @@ namespace IxvoTran.Reporting.Silverlight
 				return convertible.ToString(culture);
 			}
 
-			// A null value with no format throws here rather than returning null.
-			return value.ToString();
+			// A null value, with or without a format, returns null.
+			return value != null ? value.ToString() : null;
 		}
 
 		/// <summary>
