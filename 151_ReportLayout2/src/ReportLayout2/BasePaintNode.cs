@@ -66,7 +66,7 @@ namespace ReportLayout2
 				}
 				if (designSize.Y < baseBox.Y)
 				{
-					GeometryHelpers.OffsetPoints(points, baseBox.Y - designSize.Y, 0);
+					GeometryHelpers.OffsetPoints(points, 0, baseBox.Y - designSize.Y);
 					designSize.Y += (baseBox.Y - designSize.Y);
 				}
 				Untransform(points, GeometryHelpers.Center(designSize));
