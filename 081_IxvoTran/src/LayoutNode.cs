@@ -316,8 +316,8 @@ internal abstract class LayoutNode
             if (parent == null) return null;
 
             int index = parent.nodes.IndexOf(this);
-            // An absent node gives index -1, so this returns the first sibling.
-            if (index == (parent.Nodes.Count - 1)) return null;
+            // An absent node, such as a header or footer band, gives index -1 and null.
+            if (index < 0 || index == (parent.Nodes.Count - 1)) return null;
 
             return parent.Nodes[index + 1];
         }

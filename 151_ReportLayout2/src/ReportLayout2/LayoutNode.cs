@@ -441,7 +441,7 @@ namespace ReportLayout2
                 int index = this.parentNode.nodes.IndexOf(this);
                 // Also null when this node is not in its parent's list, because IndexOf then
                 // returns -1.
-                return index >= (this.parentNode.Nodes.Count - 1) ?
+                return index < 0 || index >= (this.parentNode.Nodes.Count - 1) ?
                     null : this.parentNode.Nodes[index + 1];
             }
         }

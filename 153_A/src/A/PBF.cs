@@ -630,10 +630,9 @@ namespace A
 				if (this.parent == null)
 					return null;
 
-				// A node missing from the list gives -1, so the node at index 0 is returned unless
-				// the list is empty.
+				// A node missing from the list, such as a header or footer, gives -1 and null.
 				int idx = this.parent.nodes.IndexOf(this);
-				if (idx >= this.parent.Nodes.Count - 1)
+				if (idx < 0 || idx >= this.parent.Nodes.Count - 1)
 					return null;
 
 				return this.parent.Nodes[idx + 1];
