@@ -86,7 +86,7 @@ internal class ReportEvaluationContext : EvaluationContext
 	/// </summary>
 	public override object EvaluateMember(object instance, string memberName, bool invokeMethodCall)
 	{
-		if (instance == this.eReport || instance == this.eParameters)
+		if (instance != null && (instance == this.eReport || instance == this.eParameters))
 		{
 			foreach (ReportParameter current in this.eReport.Parameters)
 			{
@@ -340,7 +340,7 @@ internal class ReportEvaluationContext : EvaluationContext
 
 				// Nulls and items lacking the field are skipped, so they do not add to the sum,
 				// unlike Avg and Median where they count as zero.
-				sum += System.Convert.ToDouble(translator.GetValue(exp), eReport.CultureInfo);
+				sum += System.Convert.ToDouble(translator.GetValue(exp), (eReport != null) ? eReport.CultureInfo : this.CultureInfo);
 			}
 
 			return sum;
@@ -476,7 +476,7 @@ internal class ReportEvaluationContext : EvaluationContext
 		IxvoTran.Reporting.IValueProvider translator = element.AsAccessor();
 		if (translator.Contains(propertyName))
 		{
-			return System.Convert.ToDouble(translator.GetValue(propertyName), eReport.CultureInfo);
+			return System.Convert.ToDouble(translator.GetValue(propertyName), (eReport != null) ? eReport.CultureInfo : this.CultureInfo);
 		}
 
 		return 0;

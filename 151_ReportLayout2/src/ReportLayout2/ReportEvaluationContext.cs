@@ -32,8 +32,7 @@ namespace ReportLayout2
             {
                 // Without a report, the context's culture and the report and parameter variables
                 // are left unset, so parameter lookups fall through to the base context. The
-                // aggregates then fail with NullReferenceException when they read the report's
-                // culture.
+                // aggregates then convert values with the context's own culture.
                 CultureInfo = report.CultureInfo;
                 LocalVars.Add(StringResources.ReadString(2611), report);
                 // A bare object serves as a marker: a script that names this variable and then a
@@ -68,7 +67,7 @@ namespace ReportLayout2
 
         public override object EvaluateMember(object target, string name, bool last)
         {
-            if ((target == report) || (target == parametersObject))
+            if ((target != null) && ((target == report) || (target == parametersObject)))
             {
                 foreach (IxvoTran.Reporting.Silverlight.ReportParameter parameter in report.Parameters)
                 {
@@ -113,13 +112,17 @@ namespace ReportLayout2
             // evaluated twice and can give different results if its inputs change.
             code = Compiler.Compile(expression, false);
             // Push and pop wrap the evaluation so the cycle check in EvaluateMember sees this
-            // parameter while its own expression runs. No try/finally surrounds it, so if
-            // evaluation throws, the parameter stays on the stack and later lookups of it through
-            // this context fail as self-referencing.
+            // parameter while its own expression runs. A try/finally ensures the parameter leaves
+            // the stack even when evaluation throws.
             this.PushParameter(parameter);
-            object result = code.Evaluate(this);
-            PopParameter();
-            return result;
+            try
+            {
+                return code.Evaluate(this);
+            }
+            finally
+            {
+                PopParameter();
+            }
         }
 
         private bool TryEvaluateDataProperty(string name, out object value)
@@ -169,11 +172,11 @@ namespace ReportLayout2
 
         private T FindItem<T>(string name) where T : DependencyObject
         {
-            // One reserved name resolves to this context's own item; the cast throws if that item
-            // is not a T.
+            // One reserved name resolves to this context's own item; the result is null if that
+            // item is not a T.
             if (name == StringResources.ReadString(3774))
             {
-                return (T)((object)item);
+                return item as T;
             }
             return this.FindItem<T>(name, item);
         }
@@ -192,7 +195,7 @@ namespace ReportLayout2
             {
                 return default(T);
             }
-            if (element.Name == name)
+            if ((element.Name == name) && (element is T))
             {
                 return (T)((object)element);
             }
@@ -277,9 +280,9 @@ namespace ReportLayout2
                                     return 0;
                                 }
                                 // Enumerable.Average throws InvalidOperationException on an empty
-                                // sequence, unlike Sum, which returns 0, and the median, which
-                                // checks for an empty list.
-                                return Enumerable.Average<object>(Enumerable.Cast<object>(items), new Func<object, double>(average.SelectNumber));
+                                // sequence, so an empty sequence is given one null record, which
+                                // counts as 0, matching Sum and the median.
+                                return Enumerable.Average<object>(Enumerable.DefaultIfEmpty<object>(Enumerable.Cast<object>(items)), new Func<object, double>(average.SelectNumber));
                             }
                         case 5:
                             {
@@ -539,7 +542,7 @@ namespace ReportLayout2
                     // average instead of being skipped. Conversion uses the report's culture, so
                     // numeric strings are parsed with its separators, and text that does not parse
                     // throws FormatException.
-                    return Convert.ToDouble(properties.GetPropertyValue(field), evaluator.report.CultureInfo);
+                    return Convert.ToDouble(properties.GetPropertyValue(field), (evaluator.report != null) ? evaluator.report.CultureInfo : evaluator.CultureInfo);
                 }
                 return 0;
             }
@@ -559,7 +562,7 @@ namespace ReportLayout2
                 IPropertyAccessor properties = ObjectProperties.WithProperties(arg);
                 if (properties.HasProperty(field))
                 {
-                    return Convert.ToDouble(properties.GetPropertyValue(field), evaluator.report.CultureInfo);
+                    return Convert.ToDouble(properties.GetPropertyValue(field), (evaluator.report != null) ? evaluator.report.CultureInfo : evaluator.CultureInfo);
                 }
                 return 0;
             }
@@ -617,7 +620,7 @@ namespace ReportLayout2
                 IPropertyAccessor properties = ObjectProperties.WithProperties(arg);
                 if (properties.HasProperty(field))
                 {
-                    return Convert.ToDouble(properties.GetPropertyValue(field), evaluator.report.CultureInfo);
+                    return Convert.ToDouble(properties.GetPropertyValue(field), (evaluator.report != null) ? evaluator.report.CultureInfo : evaluator.CultureInfo);
                 }
                 return 0;
             }

@@ -64,7 +64,7 @@ namespace A
         {
             // Parameter lookup applies only when the member is taken on the report itself or on
             // the parameters object; any other target falls through to the base context.
-            if (target == report || target == parametersObject)
+            if (target != null && (target == report || target == parametersObject))
             {
                 foreach (var p in report.Parameters)
                 {
@@ -181,7 +181,7 @@ namespace A
         {
             if (name == JBF.V(1500))
             {
-                return (T)(object)element;
+                return (object)element as T;
             }
 
             return FindItem<T>(name, element);
@@ -271,7 +271,7 @@ namespace A
                     var fields = row.P();
                     if (fields.K(fieldName))
                     {
-                        return Convert.ToDouble(fields.I(fieldName), report.CultureInfo);
+                        return Convert.ToDouble(fields.I(fieldName), (report != null) ? report.CultureInfo : CultureInfo);
                     }
                     else
                     {
@@ -300,7 +300,7 @@ namespace A
                     var fields = row.P();
                     if (fields.K(fieldName))
                     {
-                        return Convert.ToDouble(fields.I(fieldName), report.CultureInfo);
+                        return Convert.ToDouble(fields.I(fieldName), (report != null) ? report.CultureInfo : CultureInfo);
                     }
                     else
                     {
@@ -418,7 +418,7 @@ namespace A
                     var fields = row.P();
                     if (fields.K(fieldName))
                     {
-                        return Convert.ToDouble(fields.I(fieldName), report.CultureInfo);
+                        return Convert.ToDouble(fields.I(fieldName), (report != null) ? report.CultureInfo : CultureInfo);
                     }
                     else
                     {

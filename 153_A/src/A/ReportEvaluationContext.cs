@@ -53,7 +53,7 @@ namespace A
 
 		public override object EvaluateMember(object target, string name, bool last)
 		{
-			if (target == (object)report || target == parametersObject) {
+			if (target != null && (target == (object)report || target == parametersObject)) {
 				foreach (ReportParameter reportParameter in report.Parameters) {
 					if (reportParameter.Name == name) {
 						// The stack holds every expression parameter still being evaluated, so one
@@ -89,11 +89,13 @@ namespace A
 			}
 			ByteCode byteCode = Compiler.Compile(text, false);
 			// The push must precede evaluation so that nested member lookups see this parameter as
-			// in progress.
+			// in progress; the pop runs even when evaluation throws.
 			PushParameter(parameter);
-			object result = byteCode.Evaluate(this);
-			PopParameter();
-			return result;
+			try {
+				return byteCode.Evaluate(this);
+			} finally {
+				PopParameter();
+			}
 		}
 
 		private bool TryGetDataField(string name, out object value)
@@ -138,7 +140,7 @@ namespace A
 		{
 			// "this" names the element whose expression is being evaluated.
 			if (name == "this") {
-				return (T)(object)this.element;
+				return (object)this.element as T;
 			}
 			return this.FindItem<T>(name, this.element);
 		}
@@ -149,7 +151,7 @@ namespace A
 			if (frameworkElement == null) {
 				return null;
 			}
-			if (frameworkElement.Name == name) {
+			if (frameworkElement.Name == name && frameworkElement is T) {
 				return (T)(object)frameworkElement;
 			}
 			// Searches siblings in the parent container, then repeats from the parent itself, so
@@ -201,13 +203,13 @@ namespace A
 						if (items != null) {
 							// Null records and records missing the field count as 0.0 and stay in
 							// the divisor, so the records 4, null and 8 average 4. An empty
-							// sequence makes Average throw.
-							result = items.Cast<object>().Average(item => {
+							// sequence averages one null record, giving 0.
+							result = items.Cast<object>().DefaultIfEmpty().Average(item => {
 								if (item == null) {
 									return 0.0;
 								}
 								YCE fields = item.GetFieldAccessor();
-								return fields.I(field) ? Convert.ToDouble(fields.P(field), report.CultureInfo) : 0.0;
+								return fields.I(field) ? Convert.ToDouble(fields.P(field), (report != null) ? report.CultureInfo : CultureInfo) : 0.0;
 							});
 						} else {
 							result = 0;
@@ -230,7 +232,7 @@ namespace A
 									return 0.0;
 								}
 								YCE fields = item.GetFieldAccessor();
-								return fields.I(field) ? Convert.ToDouble(fields.P(field), report.CultureInfo) : 0.0;
+								return fields.I(field) ? Convert.ToDouble(fields.P(field), (report != null) ? report.CultureInfo : CultureInfo) : 0.0;
 							});
 						} else {
 							result = 0;
@@ -324,7 +326,7 @@ namespace A
 										return 0.0;
 									}
 									YCE fields = item.GetFieldAccessor();
-									return fields.I(field) ? Convert.ToDouble(fields.P(field), report.CultureInfo) : 0.0;
+									return fields.I(field) ? Convert.ToDouble(fields.P(field), (report != null) ? report.CultureInfo : CultureInfo) : 0.0;
 								})
 								.OrderBy(value => value);
 							// Each Count and ElementAt call enumerates and sorts the ordered

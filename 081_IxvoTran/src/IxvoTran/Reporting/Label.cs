@@ -237,7 +237,7 @@ namespace IxvoTran.Reporting
 			{
 				// The first parameter whose name matches is used. Names that match no parameter
 				// fall through to virtual properties and then to the base lookup.
-				if (x == this.report || x == this.parameters)
+				if (x != null && (x == this.report || x == this.parameters))
 					foreach (var parameter in report.Parameters)
 						if (parameter.Name == prop)
 						{
@@ -279,12 +279,15 @@ namespace IxvoTran.Reporting
 				// set to prevent recursive evaluation
 				PushParameter(parameter);
 
-				var value = code.Evaluate(this);
-
-				// unset prior to return
-				PopParameter();
-
-				return value;
+				try
+				{
+					return code.Evaluate(this);
+				}
+				finally
+				{
+					// unset prior to return, even when evaluation throws
+					PopParameter();
+				}
 			}
 
             public override object InvokeFunction(string name, params object[] args)

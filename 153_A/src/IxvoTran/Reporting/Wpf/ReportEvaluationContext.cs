@@ -53,7 +53,7 @@ namespace IxvoTran.Reporting.Wpf
         {
             // The report object and the placeholder parameters object both expose report
             // parameters as members, so either prefix reaches the same parameter list.
-            if (target == (object)report || target == parametersObject)
+            if (target != null && (target == (object)report || target == parametersObject))
             {
                 foreach (ReportParameter parameter in report.Parameters)
                 {
@@ -91,12 +91,16 @@ namespace IxvoTran.Reporting.Wpf
 
             ByteCode code = Compiler.Compile(expression, false);
             // The parameter stays on the stack for exactly the duration of its evaluation so
-            // nested references to it are detected. If evaluation throws, the pop is skipped and
-            // the parameter remains on the stack.
+            // nested references to it are detected; the pop runs even when evaluation throws.
             PushParameter(parameter);
-            object result = code.Evaluate(this);
-            PopParameter();
-            return result;
+            try
+            {
+                return code.Evaluate(this);
+            }
+            finally
+            {
+                PopParameter();
+            }
         }
 
         private bool TryGetDataField(string name, out object value)
@@ -294,7 +298,7 @@ namespace IxvoTran.Reporting.Wpf
                 return 0d;
             GWY accessor = item.GetAccessor();
             if (accessor.V(field))
-                return Convert.ToDouble(accessor.U(field), report.CultureInfo);
+                return Convert.ToDouble(accessor.U(field), report != null ? report.CultureInfo : CultureInfo);
             return 0d;
         }
 
