@@ -110,7 +110,7 @@ namespace ReportLayout2
 		/// Only sequences this pattern matches are treated as tags; any other angle-bracket text is
 		/// left in the output as literal text.
 		/// </summary>
-		private static Regex openTagExpression = new Regex("<[biu@#~][^<>]*>", RegexOptions.IgnoreCase);
+		private static Regex openTagExpression = new Regex("</?[biu@#~][^<>]*>", RegexOptions.IgnoreCase);
 		private static Regex lineEndExpression = new Regex(@"\r\n|\n", RegexOptions.IgnoreCase);
 
 		/// <summary>
@@ -120,8 +120,8 @@ namespace ReportLayout2
 		private static string ConvertEntities(string s)
 		{
             s = s.Replace("&lt;", "<");
-            s = s.Replace("&amp;", "&");
             s = s.Replace("&gt;", ">");
+            s = s.Replace("&amp;", "&");
 
             return s;
 		}
@@ -140,7 +140,7 @@ namespace ReportLayout2
 			Stack<double> fontSizeStack = new Stack<double>();
 			Stack<FontStyle> fontStyleStack = new Stack<FontStyle>();
 			Stack<FontWeight> fontWeightStack = new Stack<FontWeight>();
-			Stack<System.Windows.Media.Color> colorStack = new Stack<Color>();
+			Stack<System.Windows.Media.Color?> colorStack = new Stack<Color?>();
 
 			int index = 0;
 			foreach (Match match in matches)
@@ -214,7 +214,10 @@ namespace ReportLayout2
 									byte.Parse(name.Substring(5, 2), NumberStyles.HexNumber));
 								colorStack.Push(color);
 							}
-							catch{}
+							catch
+							{
+								colorStack.Push(colorStack.Count > 0 ? colorStack.Peek() : (Color?)null);
+							}
 						}
 					}
 					else if (tag.IndexOf("font") != -1)
@@ -244,7 +247,10 @@ namespace ReportLayout2
 							{
 								fontSizeStack.Push(double.Parse(name));
 							}
-							catch{}
+							catch
+							{
+								fontSizeStack.Push(fontSizeStack.Count > 0 ? fontSizeStack.Peek() : default(double));
+							}
 						}
 					}
 					else if (tag.IndexOf("style") != -1)
@@ -261,7 +267,7 @@ namespace ReportLayout2
 							{
 								// The style name is looked up as a static property of FontStyles.
 								// An unknown name yields null and pushes nothing.
-								object obj = typeof(FontStyles).GetProperty(name);
+								object obj = typeof(FontStyles).GetProperty(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
 								if (obj != null)
 									fontStyleStack.Push((FontStyle)(obj as PropertyInfo).GetValue(null, null));
 							}
@@ -282,7 +288,7 @@ namespace ReportLayout2
 							{
 								// Weight names are resolved the same way, through the static
 								// properties of FontWeights.
-								object obj = typeof(FontWeights).GetProperty(name);
+								object obj = typeof(FontWeights).GetProperty(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
 								if (obj != null)
 									fontWeightStack.Push((FontWeight)(obj as PropertyInfo).GetValue(null, null));
 							}
@@ -382,8 +388,8 @@ namespace ReportLayout2
 				// becomes the final run of this part.
 				if (index < part.Value.Length)
 				{
-					string matchText = ConvertEntities(
-						part.Value.Substring(index));
+					string matchText =
+						part.Value.Substring(index);
 
 					Run run = new Run() { Text = matchText };
 					Run run2 = run;
