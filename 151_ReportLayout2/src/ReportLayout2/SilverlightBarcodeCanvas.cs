@@ -70,7 +70,7 @@ namespace ReportLayout2
 			TextBlock t = CreateTextBlock(text, barcode, bounds.Width, bounds.Height);
 
 			if (centerText)
-				t.TextAlignment = TextAlignment.Left;
+				t.TextAlignment = TextAlignment.Center;
 
 			canvas.Children.Add(t);
 			Canvas.SetLeft(t, bounds.X);
