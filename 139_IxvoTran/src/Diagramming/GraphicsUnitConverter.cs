@@ -16,9 +16,7 @@ namespace IxvoTran.Diagramming
 		public override bool CanConvertTo(ITypeDescriptorContext context,
 			Type destinationType)
 		{
-			// The destination type is tested with the base CanConvertFrom, which accepts string
-			// among others.
-			return base.CanConvertFrom(destinationType);
+			return base.CanConvertTo(context, destinationType);
 		}
 
 		public override object ConvertFrom(ITypeDescriptorContext context,

@@ -115,6 +115,7 @@ namespace ReportLayout2
                 case MeasureUnit.Document: return "";
                 case MeasureUnit.Percent: return "%";
                 case MeasureUnit.PercentRemainder: return "%r";
+                case MeasureUnit.WpfPoint: return "px";
                 default: return "";
             }
         }
@@ -155,7 +156,7 @@ namespace ReportLayout2
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            return base.CanConvertFrom(destinationType);
+            return base.CanConvertTo(context, destinationType);
         }
 
 

@@ -16,9 +16,7 @@ namespace IxvoTran.Diagramming.Wpf
 
         public override Boolean CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            // Uses the base CanConvertFrom on the destination type, so conversion is offered only
-            // where the base allows it.
-            return base.CanConvertFrom(destinationType);
+            return base.CanConvertTo(context, destinationType);
         }
 
         public override Object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, Object value)

@@ -21,7 +21,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
 		{
-			return base.CanConvertFrom(destinationType);
+			return base.CanConvertTo(context, destinationType);
 		}
 
 		/// <summary>

@@ -150,10 +150,9 @@ namespace IxvoTran.Reporting.Silverlight
 				case MeasureUnit.PercentRemainder:
 					return "%r";
 				case MeasureUnit.WpfPoint:
-					break;
+					return "px";
 			}
 
-			// WpfPoint has no abbreviation, so after a round trip it comes back as Document.
 			return "";
 		}
 
