@@ -113,12 +113,12 @@ namespace IxvoTran.Reporting.Silverlight.Export
             document.DrawRectangle(bounds, border.Background, border.BorderBrush, border.BorderThickness);
 
             //adjust paddings
-            bounds.X = bounds.X + border.Padding.Left;
-            // Padding is subtracted from bounds that are already in points, without converting the
+            bounds.X = bounds.X + ToPdfUnits(border.Padding.Left);
+            // Padding is subtracted from bounds that are already in points, after converting the
             // padding.
-            bounds.Y = bounds.Y + border.Padding.Top;
-            bounds.Width = bounds.Width - (border.Padding.Left + border.Padding.Right);
-            bounds.Height = bounds.Height - (border.Padding.Top + border.Padding.Bottom);
+            bounds.Y = bounds.Y + ToPdfUnits(border.Padding.Top);
+            bounds.Width = bounds.Width - ToPdfUnits(border.Padding.Left + border.Padding.Right);
+            bounds.Height = bounds.Height - ToPdfUnits(border.Padding.Top + border.Padding.Bottom);
 
             //render child
             if (ProcessBorder(border.Child, bounds))
@@ -281,7 +281,7 @@ namespace IxvoTran.Reporting.Silverlight.Export
             if (bitmap != null)
             {
                 // The pixel size is used as the natural size. For Stretch.None, 200 pixels become
-                // 200 points.
+                // 150 points.
                 originalWidth = bitmap.PixelWidth;
                 originalHeight = bitmap.PixelHeight;
             }
@@ -292,8 +292,8 @@ namespace IxvoTran.Reporting.Silverlight.Export
                 switch (img.Stretch)
                 {
                     case Stretch.None:
-                        imageWidth = originalWidth;
-                        imageHeight = originalHeight;
+                        imageWidth = ToPdfUnits(originalWidth);
+                        imageHeight = ToPdfUnits(originalHeight);
                         break;
 
                     case Stretch.Uniform:
