@@ -114,11 +114,17 @@ namespace A
             ByteCode code = Compiler.Compile(expression, false);
 
             // The push and pop bracket the evaluation so that nested parameter references can
-            // detect cycles. An exception from the evaluation skips the pop and leaves this
-            // parameter on the stack.
+            // detect cycles. The pop runs even when the evaluation throws.
             PushParameter(parameter);
-            object result = code.Evaluate(this);
-            PopParameter();
+            object result;
+            try
+            {
+                result = code.Evaluate(this);
+            }
+            finally
+            {
+                PopParameter();
+            }
 
             return result;
         }
@@ -197,7 +203,7 @@ namespace A
             FrameworkElement current = start as FrameworkElement;
             if (current == null) return null;
 
-            if (current.Name == name)
+            if (current.Name == name && current is T)
             {
                 return (T)(object)current;
             }
@@ -265,7 +271,7 @@ namespace A
                 if (data == null) return 0;
                 // A null row or a missing field counts as 0 and stays in the average. For rows 4,
                 // null and 8 the result is 12/3 = 4, not 6.
-                return data.Cast<object>().Average(row =>
+                return data.Cast<object>().DefaultIfEmpty().Average(row =>
                 {
                     if (row == null) return 0;
                     var fields = row.P();
