@@ -120,6 +120,12 @@ class BarcodeDrawingCanvas : BarcodeCanvas
             System.Windows.FlowDirection.LeftToRight, TFace,
             owner.FontSize, brush);
 
+        // The draw call passes double.MaxValue, which means no width limit.
+        if (maxWidth > 0 && maxWidth < double.MaxValue)
+        {
+            formatted.MaxTextWidth = maxWidth;
+        }
+
         // MaxTextHeight limits the whole line box, so the gap between line height and ink extent
         // is added to apply maxHeight to the ink. Zero or less means no limit.
         if (maxHeight > 0)
