@@ -503,7 +503,7 @@ namespace A
 					return null;
 				}
 				int index=parent.nodes.IndexOf(this);
-				if (index>=parent.Nodes.Count-1)
+				if (index<0||index>=parent.Nodes.Count-1)
 				{
 					return null;
 				}
