@@ -411,8 +411,8 @@ class ReportFunctions
     [Description("Returns a string representation of the specified number.")]
     public string NumberToString(double d)
     {
-        // Formats with the thread's current culture, not the one passed to the constructor.
-        return d.ToString();
+        // Formats with the culture passed to the constructor.
+        return d.ToString(this.cultureInfo);
     }
 
     [Description("Returns a string in which the character order of the specified string is reversed.")]

@@ -28,9 +28,9 @@ namespace A
             // Seeding from the millisecond gives only 1000 distinct sequences, so two instances
             // made in the same millisecond produce the same numbers.
             random = new Random(DateTime.Now.Millisecond);
-            // Holds a whole number from Next, not a value in [0, 1), until JV is called with a
+            // Holds a value in [0, 1) from NextDouble until JV is called with a
             // positive seed.
-            lastRandom = random.Next();
+            lastRandom = random.NextDouble();
         }
 
         /// <summary>
@@ -184,8 +184,8 @@ namespace A
         public bool CV(object value) { return value == null; }
 
         /// <summary>
-        /// The helpers below catch every exception and return 0, so none of these try blocks ever
-        /// catches anything and the method always returns true.
+        /// The int and long helpers catch every exception and return 0, so only the direct double
+        /// conversion can report false.
         /// </summary>
         [Description("Returns a boolean value indicating whether the specified object can be converted to a number.")]
         public bool LV(object value)
@@ -210,7 +210,7 @@ namespace A
 
             try
             {
-                double asDouble = ToDouble(value);
+                double asDouble = Convert.ToDouble(value, culture);
             }
             catch
             {
@@ -317,10 +317,10 @@ namespace A
         public double SV(double value) { return Math.Sqrt(value); }
 
         /// <summary>
-        /// Formats with the current thread culture, not the culture given to the constructor.
+        /// Formats with the culture given to the constructor.
         /// </summary>
         [Description("Returns a string representation of the specified number.")]
-        public string TV(double value) { return value.ToString(); }
+        public string TV(double value) { return value.ToString(culture); }
 
         [Description("Returns a string in which the character order of the specified string is reversed.")]
         public string NV(string text)
