@@ -110,6 +110,10 @@ namespace A
         {
             Typeface typeface = new Typeface(barcode.FontFamily, barcode.FontStyle, barcode.FontWeight, System.Windows.FontStretches.Normal);
             FormattedText formattedText = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, typeface, barcode.FontSize, brush);
+            if (maxWidth > 0 && maxWidth < Double.MaxValue)
+            {
+                formattedText.MaxTextWidth = maxWidth;
+            }
             // Adds the space that Height includes beyond the glyph extent, so that maxHeight
             // limits the visible ink rather than the line box. A value of zero or less means no
             // height limit.
