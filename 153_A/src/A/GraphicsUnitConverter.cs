@@ -17,9 +17,8 @@ namespace A
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            // Asks the base class about conversion from the destination type, not conversion to
-            // it.
-            return base.CanConvertFrom(destinationType);
+            // Conversion to string is supported, matching ConvertTo.
+            return destinationType == typeof(string);
         }
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
