@@ -204,6 +204,7 @@ internal class VisualHost : FrameworkElement
 	public VisualHost(DrawingVisual dv)
 	{
 		this.dv = dv;
+		this.AddVisualChild(dv);
 	}
 
 	/// <summary>

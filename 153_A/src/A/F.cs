@@ -157,6 +157,7 @@ namespace A
         public VisualHost(DrawingVisual v)
         {
             m_visual = v;
+            AddVisualChild(v);
         }
         /// <summary>
         /// The index is not checked, because there is always exactly one child.

@@ -13,6 +13,7 @@ namespace A
         public LAP(DrawingVisual visual)
         {
             this.visual = visual;
+            this.AddVisualChild(visual);
         }
 
         protected override Visual GetVisualChild(int index)

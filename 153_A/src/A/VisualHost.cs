@@ -14,6 +14,7 @@ private DrawingVisual contentVisual;
 public VisualHost(DrawingVisual ContentVisual)
 {
 contentVisual = ContentVisual;
+AddVisualChild(ContentVisual);
 }
 
 /// <summary>
