@@ -116,7 +116,7 @@ namespace A
 				else
 				{
 					int num = this.parent.nodes.IndexOf(this);
-					if (num >= this.parent.Nodes.Count - 1)
+					if (num < 0 || num >= this.parent.Nodes.Count - 1)
 					{
 						result = null;
 					}
