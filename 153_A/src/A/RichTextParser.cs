@@ -99,7 +99,7 @@ namespace A
 
             // There is one stack per attribute, so closing one kind of tag never affects another.
             // A close tag with no matching open tag makes Pop throw InvalidOperationException,
-            // which is not caught here.
+            // which is not caught here, except for colour, where it is ignored.
             Stack<string> fontFamilies = new Stack<string>();
             Stack<double> fontSizes = new Stack<double>();
             Stack<FontStyle> fontStyles = new Stack<FontStyle>();
@@ -167,7 +167,7 @@ namespace A
                     {
                         if (flag)
                         {
-                            Color col = colors.Pop();
+                            if (colors.Count > 0) colors.Pop();
                         }
                         else
                         {
@@ -190,12 +190,13 @@ namespace A
                                         color.Substring(3, 2), NumberStyles.HexNumber),
                                     (byte)int.Parse(
                                         color.Substring(5, 2), NumberStyles.HexNumber));
-                                // A colour that cannot be parsed pushes nothing, so its close tag
-                                // later pops the enclosing colour instead.
+                                // A colour that cannot be parsed pushes the enclosing colour
+                                // again, so its close tag leaves the enclosing colour in place.
                                 colors.Push(colored);
                             }
                             catch
                             {
+                                if (colors.Count > 0) colors.Push(colors.Peek());
                             }
                         }
                     }
@@ -229,12 +230,13 @@ namespace A
 
                             try
                             {
-                                // Parses with the current culture. A value that fails to parse
-                                // pushes nothing, just as with colour.
-                                fontSizes.Push(double.Parse(size));
+                                // Parses with the invariant culture. A value that fails to parse
+                                // pushes the enclosing size again, or zero when there is none.
+                                fontSizes.Push(double.Parse(size, CultureInfo.InvariantCulture));
                             }
                             catch
                             {
+                                fontSizes.Push(fontSizes.Count > 0 ? fontSizes.Peek() : 0);
                             }
                         }
                     }
@@ -414,9 +416,7 @@ namespace A
 
 
                     string text = part.Value.Substring(x);
-                    // This tail is unescaped a second time, which the segments before a newline
-                    // are not.
-                    text = Unescape(text);
+                    // This tail was already unescaped in Parse, like the segments before a newline.
 
                     Run run = new Run(text);
 
