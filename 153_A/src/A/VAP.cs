@@ -138,6 +138,11 @@ namespace A
                 FlowDirection.LeftToRight, typeface,
 				barcode.FontSize, foreground);
 
+            if (maxWidth > 0 && maxWidth < double.MaxValue)
+            {
+                ft.MaxTextWidth = maxWidth;
+            }
+
             if (maxHeight > 0)
             {
                 // Fix roundoff error
