@@ -218,8 +218,8 @@ internal class DimensionConverter : TypeConverter
 			case MeasureUnit.Percent:
 				return "%";
 			case MeasureUnit.PercentRemainder:
-				// "%*" is written here, but ReadMeasureUnit gives PercentRemainder only for a lone
-				// "*"; a two-character "%*" does not match any case and falls back to Pixel.
+				// "%*" is written here; ReadMeasureUnit reads both "%*" and a lone "*" as
+				// PercentRemainder.
 				return "%*";
 			default:
 				return "";
@@ -263,6 +263,12 @@ internal class DimensionConverter : TypeConverter
 							if (value == "pt")
 							{
 								return MeasureUnit.Point;
+							}
+							break;
+						case '*':
+							if (value == "%*")
+							{
+								return MeasureUnit.PercentRemainder;
 							}
 							break;
 					}

@@ -29,6 +29,17 @@ namespace IxvoTran.Reporting.Wpf.Tests
 		}
 
 		[Fact]
+		public void PercentRemainderSizeReadsBackAsWritten()
+		{
+			var size = new Dimension(100, MeasureUnit.PercentRemainder, 10, MeasureUnit.Millimeter);
+			var text = (string)converter.ConvertTo(null, CultureInfo.InvariantCulture, size, typeof(string));
+
+			var read = (Dimension)converter.ConvertFrom(null, CultureInfo.InvariantCulture, text);
+			Assert.Equal(MeasureUnit.PercentRemainder, read.WidthUnit);
+			Assert.Equal(100, read.Width);
+		}
+
+		[Fact]
 		public void SizeTextWithOneSideIsRejectedWithItsMessage()
 		{
 			var error = Assert.Throws<ArgumentException>(
