@@ -16,7 +16,7 @@ class GraphicsUnitConverter : TypeConverter
 
     public override bool CanConvertTo(ITypeDescriptorContext context, Type sourceType)
     {
-        return base.CanConvertFrom(sourceType);
+        return base.CanConvertTo(context, sourceType);
     }
 
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
