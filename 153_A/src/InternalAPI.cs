@@ -167,6 +167,12 @@ internal class DrawingCanvas : BarcodeCanvas
 			barcode.FontSize,
 			brush);
 
+        // Zero, a negative value or double.MaxValue means no width limit.
+        if (maxWidth > 0 && maxWidth < double.MaxValue)
+        {
+            result.MaxTextWidth = maxWidth;
+        }
+
         // Zero or a negative value means no height limit.
         if (maxHeight > 0)
         {
