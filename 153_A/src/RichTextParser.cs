@@ -177,7 +177,7 @@ internal class RichTextParser {
                         string param = item.Substring(first + 1, last - first - 1).Trim();
                         try {
                             // Style and weight names are found as static FontStyles or FontWeights
-                            // properties, ignoring case; an unknown name pushes nothing.
+                            // properties, ignoring case; an unknown style name pushes nothing.
                             PropertyInfo pi = typeof(FontStyles).GetProperty(param,
                                 BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
                             if (pi != null) {
@@ -189,7 +189,7 @@ internal class RichTextParser {
                 else if (item.IndexOf(StringLookup.rx(25755)) != -1) {
 
                     if (clearStyle) {
-                        fontWeight.Pop();
+                        if (fontWeight.Count > 0) fontWeight.Pop();
                     }
                     else {
                         int first = item.IndexOf(StringLookup.rx(25785));
@@ -201,6 +201,11 @@ internal class RichTextParser {
                                 BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
                             if (pi != null) {
                                 fontWeight.Push((FontWeight)pi.GetValue(null, null));
+                            }
+                            else if (fontWeight.Count > 0) {
+                                // An unknown weight keeps the current one, so its close tag
+                                // restores it.
+                                fontWeight.Push(fontWeight.Peek());
                             }
                         } catch {}
                     }

@@ -277,7 +277,10 @@ namespace ReportLayout2
 					else if (tag.IndexOf("weight") != -1)
 					{
 						if (isClose)
-							fontWeightStack.Pop();
+						{
+							if (fontWeightStack.Count > 0)
+								fontWeightStack.Pop();
+						}
 						else
 						{
 							int quote1 = tag.IndexOf('\'');
@@ -291,6 +294,9 @@ namespace ReportLayout2
 								object obj = typeof(FontWeights).GetProperty(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
 								if (obj != null)
 									fontWeightStack.Push((FontWeight)(obj as PropertyInfo).GetValue(null, null));
+								// An unknown name keeps the current weight, so its close tag restores it.
+								else if (fontWeightStack.Count > 0)
+									fontWeightStack.Push(fontWeightStack.Peek());
 							}
 							catch{}
 						}

@@ -99,7 +99,7 @@ namespace A
 
             // There is one stack per attribute, so closing one kind of tag never affects another.
             // A close tag with no matching open tag makes Pop throw InvalidOperationException,
-            // which is not caught here, except for colour, where it is ignored.
+            // which is not caught here, except for colour and named weight, where it is ignored.
             Stack<string> fontFamilies = new Stack<string>();
             Stack<double> fontSizes = new Stack<double>();
             Stack<FontStyle> fontStyles = new Stack<FontStyle>();
@@ -272,7 +272,7 @@ namespace A
                     {
                         if (flag)
                         {
-                            FontWeight weight = fontWeights.Pop();
+                            if (fontWeights.Count > 0) fontWeights.Pop();
                         }
                         else
                         {
@@ -287,6 +287,12 @@ namespace A
                                 if (pi != null)
                                 {
                                     fontWeights.Push((FontWeight)pi.GetValue(null, null));
+                                }
+                                else if (fontWeights.Count > 0)
+                                {
+                                    // An unknown weight keeps the current one, so its close tag
+                                    // restores it.
+                                    fontWeights.Push(fontWeights.Peek());
                                 }
                             }
                             catch

@@ -130,7 +130,10 @@ namespace IxvoTran.Reporting.Wpf
                         if (isClosedTag)
                         {
                             // close span color tag
-                            System.Windows.Media.Color c = colors.Pop();
+                            if (colors.Count > 0)
+                            {
+                                System.Windows.Media.Color c = colors.Pop();
+                            }
                         }
                         else
                         {
@@ -143,12 +146,18 @@ namespace IxvoTran.Reporting.Wpf
                             try
                             {
                                 // Expects a hex colour of one prefix character followed by six hex
-                                // digits; alpha is forced to 255, and a malformed value is ignored
-                                // so no colour is pushed.
+                                // digits; alpha is forced to 255, and a malformed value keeps the
+                                // current colour so its closing tag restores it.
                                 System.Windows.Media.Color c = Color.FromArgb(255, byte.Parse(prop.Substring(1, 2), System.Globalization.NumberStyles.HexNumber), byte.Parse(prop.Substring(3, 2), System.Globalization.NumberStyles.HexNumber), byte.Parse(prop.Substring(5, 2), System.Globalization.NumberStyles.HexNumber));
                                 colors.Push(c);
                             }
-                            catch { }
+                            catch
+                            {
+                                if (colors.Count > 0)
+                                {
+                                    colors.Push(colors.Peek());
+                                }
+                            }
                         }
                     }
                     else if (tag.IndexOf(IxvoTran.Reporting.Wpf.StringTable.Get(3886)) != -1)
@@ -221,7 +230,10 @@ namespace IxvoTran.Reporting.Wpf
                         if (isClosedTag)
                         {
                             // close span with font-weight tag
-                            fontWeights.Pop();
+                            if (fontWeights.Count > 0)
+                            {
+                                fontWeights.Pop();
+                            }
                         }
                         else
                         {
@@ -231,12 +243,15 @@ namespace IxvoTran.Reporting.Wpf
                             try
                             {
                                 // Maps the weight name to a FontWeights property; an unknown name
-                                // pushes nothing, yet its closing tag still pops, which can throw
-                                // on an empty stack or pop an outer value.
+                                // keeps the current weight so its closing tag restores it.
                                 System.Reflection.PropertyInfo pi = typeof(FontWeights).GetProperty(prop, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
                                 if (pi != null)
                                 {
                                     fontWeights.Push((System.Windows.FontWeight) pi.GetValue(null, null));
+                                }
+                                else if (fontWeights.Count > 0)
+                                {
+                                    fontWeights.Push(fontWeights.Peek());
                                 }
                             }
                             catch { }
@@ -356,9 +371,8 @@ namespace IxvoTran.Reporting.Wpf
 
                 if (previousIndex < span.Value.Length)
                 {
-                    // Only the trailing piece is unescaped again; span values were already
-                    // unescaped in LoadHtml, so this is a second pass.
-                    string str = Unescape(span.Value.Substring(previousIndex));
+                    // Span values were already unescaped in LoadHtml.
+                    string str = span.Value.Substring(previousIndex);
 
                     Run run = new System.Windows.Documents.Run { Text = str };
 
