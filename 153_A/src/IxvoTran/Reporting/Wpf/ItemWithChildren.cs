@@ -185,6 +185,7 @@ namespace IxvoTran.Reporting.Wpf
                 var items = args.OldValue as ReportItemCollection;
                 foreach (var it in items)
                     item.RemoveChild(it);
+                item.collectionItems.Clear();
                 items.CollectionChanged -= item.OnCollectionChanged;
             }
 
@@ -193,6 +194,7 @@ namespace IxvoTran.Reporting.Wpf
                 var items = args.NewValue as ReportItemCollection;
                 foreach (var it in items)
                     item.AddChild(it);
+                item.collectionItems.AddRange(items);
                 items.CollectionChanged += item.OnCollectionChanged;
             }
         }
@@ -201,6 +203,11 @@ namespace IxvoTran.Reporting.Wpf
         /// Visual children: the entries of Items plus any header and footer added by derived items.
         /// </summary>
         private List<ReportItem> items;
+
+        /// <summary>
+        /// Children added from the entries of Items, so a reset can detach them.
+        /// </summary>
+        private List<ReportItem> collectionItems = new List<ReportItem>();
         #endregion
 
         private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
@@ -210,17 +217,40 @@ namespace IxvoTran.Reporting.Wpf
             if (args.Action == NotifyCollectionChangedAction.Move)
                 return;
 
+            // A reset carries no old items, so the tracked children are detached and the
+            // collection's current entries are added again.
+            if (args.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (var child in collectionItems)
+                    this.RemoveChild(child);
+                collectionItems.Clear();
+                var collection = sender as ReportItemCollection;
+                if (collection != null)
+                {
+                    foreach (var child in collection)
+                        this.AddChild(child);
+                    collectionItems.AddRange(collection);
+                }
+                return;
+            }
+
             // Additions run before removals, so a replace adds the new item, then removes the old
             // one.
             if (args.NewItems != null)
             {
                 foreach (object ov in args.NewItems)
+                {
                     this.AddChild(ov as ReportItem);
+                    collectionItems.Add(ov as ReportItem);
+                }
             }
             if (args.OldItems != null)
             {
                 foreach (object ov in args.OldItems)
+                {
                     this.RemoveChild(ov as ReportItem);
+                    collectionItems.Remove(ov as ReportItem);
+                }
             }
         }
     }
