@@ -70,7 +70,8 @@ namespace IxvoTran.Reporting
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Coordinates are compared with a tolerance in Equals, so only the units are hashed.
+            return xUnit.GetHashCode() ^ (yUnit.GetHashCode() * 31);
         }
 
         /// <summary>

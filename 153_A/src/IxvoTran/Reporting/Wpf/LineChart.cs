@@ -522,7 +522,7 @@ namespace IxvoTran.Reporting.Wpf
 			// three entries. A null XData yields one empty path.
 			if (XData != null)
 				yData.AddRange(XData.Split(new char[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries));
-			else
+			if (yData.Count == 0)
 				yData.Add("");
 
 			for (int i = 0; i < yData.Count; ++i)
@@ -752,7 +752,8 @@ namespace IxvoTran.Reporting.Wpf
 		/// <returns>A 32-bit signed integer hash code.</returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Coordinates are compared with a tolerance in Equals, so only the units are hashed.
+			return EqualityComparer<MeasureUnit>.Default.GetHashCode(xUnit) ^ (EqualityComparer<MeasureUnit>.Default.GetHashCode(yUnit) * 31);
 		}
 
 		/// <summary>
