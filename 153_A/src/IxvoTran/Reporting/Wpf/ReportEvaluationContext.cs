@@ -149,7 +149,7 @@ namespace IxvoTran.Reporting.Wpf
         private T FindElement<T>(string name) where T : DependencyObject
         {
             if (name == HZY.I(1829))
-                return (T)(object)element;
+                return element as T;
             return FindElement<T>(name, element);
         }
 
@@ -165,7 +165,7 @@ namespace IxvoTran.Reporting.Wpf
                 return default(T);
 
             if (frameworkElement.Name == name)
-                return (T)(object)frameworkElement;
+                return frameworkElement as T;
 
             ItemWithChildren parent = frameworkElement.Parent as ItemWithChildren;
             if (parent != null)
@@ -204,8 +204,8 @@ namespace IxvoTran.Reporting.Wpf
                     if (items == null)
                         return 0;
                     // Average and sum use GetNumber, so rows lacking the field count as 0 and
-                    // lower an average. Average throws on an empty sequence.
-                    return items.Cast<object>().Average(item => GetNumber(item, field));
+                    // lower an average. An empty sequence averages to 0.
+                    return items.Cast<object>().Select(item => GetNumber(item, field)).DefaultIfEmpty().Average();
                 }
 
                 if (name == HZY.I(1845))
