@@ -435,11 +435,11 @@ namespace IxvoTran.Reporting.Wpf
 
         /// <summary>
         /// Returns the item's own DataContext, which is the default sentinel unless it has been
-        /// changed. The render context's value is used only when DataContext is null.
+        /// changed. The render context's value is used when DataContext is null or the sentinel.
         /// </summary>
         internal object GetDataContext(RenderContext e)
         {
-            if (DataContext != null) return DataContext;
+            if (DataContext != null && DataContext != DefaultDataContext) return DataContext;
             return e.DataContext;
         }
     }
