@@ -97,13 +97,14 @@ namespace IxvoTran.Reporting
 						break;
 					case ReportParameterType.Double:
 						double x;
-						if (double.TryParse(text, System.Globalization.NumberStyles.Any,
+						// A number is formatted invariantly, like the parse, so it reads back unchanged.
+						if (double.TryParse(Convert.ToString(this.value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any,
 							System.Globalization.CultureInfo.InvariantCulture, out x))
 							this.value = x;
 						break;
 					case ReportParameterType.Integer:
 						int i;
-						if (int.TryParse(text, System.Globalization.NumberStyles.Any,
+						if (int.TryParse(Convert.ToString(this.value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any,
 							System.Globalization.CultureInfo.InvariantCulture, out i))
 							this.value = i;
 						break;

@@ -81,8 +81,9 @@ public class ReportParameter {
                         break;
                         
                     case ReportParameterType.Double:
-                        // Use InvariantCulture for locale-independent parsing
-                        if (double.TryParse(mz.ToString(), System.Globalization.NumberStyles.Any, 
+                        // Use InvariantCulture for locale-independent parsing, and format a
+                        // number the same way so it reads back unchanged
+                        if (double.TryParse(System.Convert.ToString(mz, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any, 
                                            System.Globalization.CultureInfo.InvariantCulture, out var d0)) {
                             mz = d0;
                         }
@@ -94,8 +95,9 @@ public class ReportParameter {
                         break;
                         
                     case ReportParameterType.Integer:
-                        // Use InvariantCulture for locale-independent parsing
-                        if (int.TryParse(mz.ToString(), System.Globalization.NumberStyles.Any,
+                        // Use InvariantCulture for locale-independent parsing, and format a
+                        // number the same way so it reads back unchanged
+                        if (int.TryParse(System.Convert.ToString(mz, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any,
                                         System.Globalization.CultureInfo.InvariantCulture, out var i0)) {
                             mz = i0;
                         }
