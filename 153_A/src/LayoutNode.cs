@@ -452,7 +452,7 @@ internal abstract class LayoutNode
 				return null;
 			// The index comes from subordinates, the same list that Nodes exposes.
 			int index = this.parentNode.subordinates.IndexOf(this);
-			if (index >= this.parentNode.Nodes.Count - 1)
+			if (index < 0 || index >= this.parentNode.Nodes.Count - 1)
 				return null;
 			return this.parentNode.Nodes[index + 1];
 		}
