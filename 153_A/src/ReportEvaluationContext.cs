@@ -132,13 +132,19 @@ internal class ReportEvaluationContext : EvaluationContext
 
 			ByteCode bcode = Compiler.Compile(expression, false);
 
-			// The parameter stays on the stack only while its expression runs; if evaluation
-			// throws, the pop is skipped and the parameter remains on the stack.
+			// The parameter stays on the stack only while its expression runs; it is popped
+			// even if evaluation throws.
 			PushEvaluatingParameter(parameter);
 
-			object value = bcode.Evaluate(this);
-
-			PopEvaluatingParameter();
+			object value;
+			try
+			{
+				value = bcode.Evaluate(this);
+			}
+			finally
+			{
+				PopEvaluatingParameter();
+			}
 
 			return value;
 		}
@@ -215,7 +221,7 @@ internal class ReportEvaluationContext : EvaluationContext
 	{
 		if (elementName == LocalHelper.GetString("Self"))
 		{
-			return (T)this.eParent;
+			return this.eParent as T;
 		}
 		else
 		{
@@ -237,7 +243,7 @@ internal class ReportEvaluationContext : EvaluationContext
 
 		if (fw.Name == elementName)
 		{
-			return (T)(DependencyObject)fw;
+			return fw as T;
 		}
 
 		// The search climbs through ItemWithChildren parents, checking each level's direct
@@ -301,8 +307,8 @@ internal class ReportEvaluationContext : EvaluationContext
 				return 0;
 			}
 
-			// Average throws on an empty sequence.
-			return values.Cast<object>().Average(element => ToDoubleValue(element, exp));
+			// An empty sequence averages to zero.
+			return values.Cast<object>().DefaultIfEmpty().Average(element => ToDoubleValue(element, exp));
 		}
 
 		if (functionName == LocalHelper.GetString("Sum"))
