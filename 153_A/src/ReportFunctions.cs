@@ -23,7 +23,7 @@ class ReportFunctions
         // instances made in the same millisecond share them.
         rnd = new Random(DateTime.Now.Millisecond);
         // Primes the last value so Random(0) has a number to return before any positive call.
-        lastRand = rnd.Next();
+        lastRand = rnd.NextDouble();
   
     }
 
@@ -253,8 +253,8 @@ class ReportFunctions
     }
 
     /// <summary>
-    /// The converters catch their own exceptions and return 0, so none of these catch blocks is
-    /// reached and the result is always true.
+    /// The int and long converters catch their own exceptions and return 0, so only the direct
+    /// double conversion can reach its catch block and decide the result.
     /// </summary>
     [Description("Returns a boolean value indicating whether the specified object can be converted to a number.")]
     public bool IsNumeric(object value)
@@ -279,7 +279,7 @@ class ReportFunctions
 
         try
         {
-            convertToDouble(value);
+            Convert.ToDouble(value, this.cultureInfo);
         }
         catch
         {
@@ -521,7 +521,7 @@ class ReportFunctions
     [Description("Returns an integer indicating the result of the comparison of the specified strings.")]
     public int CompareStrings(string s1, string s2)
     {
-        return s1.CompareTo(s2);
+        return string.Compare(s1, s2);
     }
 
     [Description("Returns a string containing the specified character repeating the specified number of times.")]

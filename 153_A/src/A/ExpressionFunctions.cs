@@ -425,11 +425,10 @@ namespace A
         public double HC(double value, int digits) { return Math.Round(value, digits); }
 
         /// <summary>
-        /// Throws NullReferenceException when first is null; a null second compares as less than
-        /// any instance.
+        /// A null string compares as less than any instance.
         /// </summary>
         [Description("Returns an integer indicating the result of the comparison of the specified strings.")]
-        public int XC(string first, string second) { return first.CompareTo(second); }
+        public int XC(string first, string second) { return string.Compare(first, second); }
 
         /// <summary>
         /// Takes the count first and the character code second, the reverse order of the WF and YV

@@ -18,7 +18,7 @@ namespace IxvoTran.Reporting
 			// Seeded from the millisecond part of the clock, so only 1000 distinct sequences are
 			// possible.
 			_random = new Random(DateTime.Now.Millisecond);
-			_lastRandom = _random.Next();
+			_lastRandom = _random.NextDouble();
 		}
 
 		[Category(@"Date & Time")]
@@ -288,7 +288,9 @@ namespace IxvoTran.Reporting
 			}
 			try
 			{
-				ConvertToDouble(value);
+				// ConvertToDouble returns 0 for text it cannot parse, so the text is converted
+				// directly here.
+				Convert.ToDouble(value);
 			}
 			catch
 			{
@@ -568,8 +570,8 @@ namespace IxvoTran.Reporting
 		[Description(@"Returns an integer indicating the result of the comparison of the specified strings.")]
 		public int StrComp(string a, string b)
 		{
-			// Culture-sensitive comparison; a null first argument throws.
-			return a.CompareTo(b);
+			// Culture-sensitive comparison; a null string sorts first.
+			return string.Compare(a, b);
 		}
 
 		[Category(@"Text")]
