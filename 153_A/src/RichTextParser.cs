@@ -47,7 +47,7 @@ internal class RichTextParser {
         Stack<double> fontSize = new Stack<double>();
         Stack<FontStyle> fontStyle = new Stack<FontStyle>();
         Stack<FontWeight> fontWeight = new Stack<FontWeight>();
-        Stack<Color> color = new Stack<Color>();
+        Stack<Color?> color = new Stack<Color?>();
         
         int index = 0;
         foreach (Match m in mc) {
@@ -132,10 +132,10 @@ internal class RichTextParser {
                                 byte.Parse(param.Substring(3, 2), System.Globalization.NumberStyles.HexNumber),
                                 byte.Parse(param.Substring(5, 2), System.Globalization.NumberStyles.HexNumber)
                             );
-                            // A bad color is skipped without a push, but its close tag still pops,
-                            // which may remove an outer color or throw.
+                            // A bad color pushes the current color again, so its close tag pops
+                            // only that entry.
                             color.Push(c);
-                        } catch {}
+                        } catch { color.Push(color.Count > 0 ? color.Peek() : null); }
                     }
                 }
                 else if (item.IndexOf(StringLookup.rx(25781)) != -1) {
@@ -160,10 +160,10 @@ internal class RichTextParser {
                         int last = item.IndexOf(StringLookup.rx(25787));
                         string param = item.Substring(first + 1, last - first - 1).Trim();
                         try {
-                            // double.Parse uses the current culture, so the decimal separator
-                            // depends on the locale.
-                            fontSize.Push(double.Parse(param));
-                        } catch {}
+                            // double.Parse uses the invariant culture, so the decimal separator
+                            // is a dot.
+                            fontSize.Push(double.Parse(param, System.Globalization.CultureInfo.InvariantCulture));
+                        } catch { fontSize.Push(fontSize.Count > 0 ? fontSize.Peek() : 0d); }
                     }
                 }
                 else if (item.IndexOf(StringLookup.rx(25761)) != -1) {
@@ -270,7 +270,7 @@ internal class RichTextParser {
             foreach (Match m in mc) {
                 if (m.Index > index) {
                     
-                    // ReplaceEscapes is not applied to this part, unlike the last part below.
+                    // ReplaceEscapes is not applied here; run values already had escapes replaced.
                     string text = segment.Value.Substring(index, m.Index - index);
 
                     System.Windows.Documents.Run run = new System.Windows.Documents.Run {
@@ -312,7 +312,7 @@ internal class RichTextParser {
 
             if (index < segment.Value.Length) {
 
-                string text = ReplaceEscapes(segment.Value.Substring(index));
+                string text = segment.Value.Substring(index);
                 
                 System.Windows.Documents.Run run = new System.Windows.Documents.Run {
                     Text = text,

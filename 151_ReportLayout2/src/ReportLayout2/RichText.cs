@@ -245,7 +245,7 @@ namespace ReportLayout2
 								quote1 + 1, quote2 - quote1 - 1).Trim();
 							try
 							{
-								fontSizeStack.Push(double.Parse(name));
+								fontSizeStack.Push(double.Parse(name, CultureInfo.InvariantCulture));
 							}
 							catch
 							{

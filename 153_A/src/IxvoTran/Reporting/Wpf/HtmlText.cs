@@ -191,11 +191,15 @@ namespace IxvoTran.Reporting.Wpf
                             string prop = tag.Substring(ffStartIndex + 1, ffEndIndex - ffStartIndex - 1).Trim();
                             try
                             {
-                                // Parsed with the current culture; an unparsable size is dropped.
-                                double fsize = double.Parse(prop);
+                                // Parsed with the invariant culture; an unparsable size pushes the
+                                // current size again, or 0 (no size) when there is none.
+                                double fsize = double.Parse(prop, System.Globalization.CultureInfo.InvariantCulture);
                                 fontSizes.Push(fsize);
                             }
-                            catch { }
+                            catch
+                            {
+                                fontSizes.Push(fontSizes.Count > 0 ? fontSizes.Peek() : 0);
+                            }
                         }
                     }
                     else if (tag.IndexOf(IxvoTran.Reporting.Wpf.StringTable.Get(3924)) != -1)
