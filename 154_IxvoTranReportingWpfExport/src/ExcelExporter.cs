@@ -679,7 +679,7 @@ namespace IxvoTran.Reporting.Wpf.Export
         return IxvoTran.Excel.Wpf.LineStyle.Medium;
       if (thickness >= 1.0 && thickness < 2.0)
         return IxvoTran.Excel.Wpf.LineStyle.Thin;
-      return thickness >= 2.0 && thickness < 3.0 ? IxvoTran.Excel.Wpf.LineStyle.MediumDashDot : IxvoTran.Excel.Wpf.LineStyle.Thick;
+      return thickness >= 2.0 && thickness < 3.0 ? IxvoTran.Excel.Wpf.LineStyle.Medium : IxvoTran.Excel.Wpf.LineStyle.Thick;
     }
 
     /// <summary>
