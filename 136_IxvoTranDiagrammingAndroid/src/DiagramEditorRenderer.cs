@@ -35,7 +35,7 @@ namespace IxvoTran.Diagramming.Android
                 if (!Element.IsFocused)
                     (Context.GetSystemService(Context.InputMethodService) as InputMethodManager).HideSoftInputFromWindow(WindowToken, HideSoftInputFlags.None);
                 else
-                    (Context.GetSystemService(Context.InputMethodService) as InputMethodManager).ShowSoftInputFromInputMethod(WindowToken, ShowFlags.Implicit);
+                    (Context.GetSystemService(Context.InputMethodService) as InputMethodManager).ShowSoftInput(Control, ShowFlags.Implicit);
             }
         }
         #endregion

@@ -229,6 +229,8 @@ namespace IxvoTran.Diagramming.Android
 		protected override void Dispose(bool disposing)
 		{
 			this.isDisposing = disposing;
+			if (disposing && Element != null)
+				Element.Repaint -= OnDiagramRepaint;
 			base.Dispose(disposing);
 		}
 

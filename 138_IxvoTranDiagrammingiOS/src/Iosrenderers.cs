@@ -453,6 +453,8 @@ namespace IxvoTran.Diagramming.iOS
         protected override void Dispose(bool disposing)
         {
             isDisposing = disposing;
+            if (disposing && Element != null)
+                Element.Repaint -= OnDiagramRepaint;
 
             base.Dispose(disposing);
         }

@@ -345,6 +345,12 @@ namespace Android.Views.InputMethods
 
 		public void ShowSoftInputFromInputMethod(Android.OS.IBinder token, ShowFlags flags) => ShownFor = token;
 
+		public bool ShowSoftInput(Android.Views.View view, ShowFlags flags)
+		{
+			ShownFor = view.WindowToken;
+			return true;
+		}
+
 		public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)
 		{
 			bool shown = ShownFor != null && ShownFor == windowToken;

@@ -299,6 +299,8 @@ namespace IxvoTran.Scheduling.Android
         {
             // Only a managed dispose (disposing true) sets the flag.
             isDisposing = disposing;
+            if (disposing && this.Element != null)
+                this.Element.Repaint -= OnDiagramRepaint;
             base.Dispose(disposing);
         }
     }    
@@ -447,7 +449,7 @@ namespace IxvoTran.Scheduling.Android
                 case "IsFocused":
                     var imm = (InputMethodManager)this.Context.GetSystemService(global::Android.Content.Context.InputMethodService);
                     if (element.IsFocused)
-                        imm.ShowSoftInputFromInputMethod(this.WindowToken, ShowFlags.Implicit);
+                        imm.ShowSoftInput(Control, ShowFlags.Implicit);
                     else
                         imm.HideSoftInputFromWindow(this.WindowToken, 0);
                     break;
