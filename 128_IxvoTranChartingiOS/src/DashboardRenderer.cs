@@ -47,7 +47,7 @@ namespace IxvoTran.Charting.iOS
 				// the release point.
 				case UIGestureRecognizerState.Ended:
 					{
-						var temp = rec.LocationOfTouch(0, this);
+						var temp = rec.LocationInView(this);
 						Element.HandleTouchUp(22, temp.ToPoint(), s, 0, 0, 0);
 						break;
 					}

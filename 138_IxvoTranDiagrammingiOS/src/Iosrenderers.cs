@@ -306,7 +306,7 @@ namespace IxvoTran.Diagramming.iOS
 
             if (rec.State == UIGestureRecognizerState.Ended)
             {
-                CGPoint p = rec.LocationOfTouch(0, this);
+                CGPoint p = rec.LocationInView(this);
                 base.Element.HandleTouchUp(22, IOSTypecast.ToPoint(p), new Size(0, 0), 0, 0, 0);
             }
         }

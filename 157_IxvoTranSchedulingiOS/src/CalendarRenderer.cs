@@ -45,7 +45,7 @@ namespace IxvoTran.Scheduling.iOS
 
             if (rec.State == UIGestureRecognizerState.Ended)
             {
-                var loc = rec.LocationOfTouch(0, this);
+                var loc = rec.LocationInView(this);
                 Element.HandleTouchUp(Touch.TouchSourceLongPress, loc.ToPoint());
             }
         }

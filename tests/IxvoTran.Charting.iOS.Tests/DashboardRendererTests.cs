@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CoreGraphics;
 using IxvoTran.Charting.Controls;
+using UIKit;
 using Xamarin.Forms;
 using Xunit;
 
@@ -39,6 +40,21 @@ namespace IxvoTran.Charting.iOS.Tests
 			// A repaint the chart asks for marks the view for redrawing.
 			chart.Invalidate();
 			Assert.NotEmpty(renderer.NeedsDisplay);
+		}
+
+		[Fact]
+		public void LongPressEndsWithoutTouchesLeft()
+		{
+			var chart = new BarChart();
+			chart.Layout(new Rectangle(0, 0, 400, 300));
+			var renderer = new DashboardRenderer();
+			renderer.SetElement(chart);
+			var press = renderer.GestureRecognizers.OfType<UILongPressGestureRecognizer>().Single();
+			press.Location = new CGPoint(100, 100);
+
+			press.Recognize(UIGestureRecognizerState.Began);
+			// The ended press holds no touches; its release point still reaches the chart.
+			press.Recognize(UIGestureRecognizerState.Ended);
 		}
 	}
 }

@@ -189,12 +189,24 @@ namespace UIKit
 		/// <summary>Where the touch lies, in the given view's coordinates.</summary>
 		public CGPoint Location { get; set; }
 
-		public CGPoint LocationOfTouch(nint touchIndex, UIView inView) => new UITouch(View, Location).LocationInView(inView);
+		/// <summary>The touches held: none once the press has ended, been cancelled or failed.</summary>
+		public nint NumberOfTouches { get; private set; }
+
+		/// <summary>As UIKit, an index past the touches held raises a range exception.</summary>
+		public CGPoint LocationOfTouch(nint touchIndex, UIView inView)
+		{
+			if (touchIndex < 0 || touchIndex >= NumberOfTouches)
+				throw new IndexOutOfRangeException("NSRangeException: touch index " + touchIndex + " beyond " + NumberOfTouches + " touches");
+			return new UITouch(View, Location).LocationInView(inView);
+		}
+
+		public CGPoint LocationInView(UIView view) => new UITouch(View, Location).LocationInView(view);
 
 		/// <summary>Moves the recognizer to a state and calls its action, as a held touch does.</summary>
 		public void Recognize(UIGestureRecognizerState state)
 		{
 			State = state;
+			NumberOfTouches = state == UIGestureRecognizerState.Began || state == UIGestureRecognizerState.Changed ? (nint)1 : 0;
 			if (Enabled)
 				action?.Invoke(this);
 		}
