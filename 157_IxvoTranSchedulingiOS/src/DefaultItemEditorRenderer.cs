@@ -42,7 +42,10 @@ namespace IxvoTran.Scheduling.iOS
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            Control.Dispose();
+            if (disposing && Control != null)
+            {
+                Control.Dispose();
+            }
             base.Dispose(disposing);
         }
 
