@@ -15,25 +15,23 @@ namespace IxvoTran.Charting.iOS
         {
         }
 
-        /// <summary>
-        /// Left empty, so the base image renderer is never disposed through this override.
-        /// </summary>
         protected override void Dispose(bool disposing)
         {
+            base.Dispose(disposing);
         }
 
         public override SizeRequest GetDesiredSize(double widthConstraint, double heightConstraint)
         {
             IMenuItem item = this.Element as IMenuItem;
             // Without an IMenuItem the full constraints are requested; otherwise the item's
-            // ImageSize.
+            // ItemSize, the same size that drawing uses.
             if (item == null)
             {
                 return new SizeRequest(new Size(widthConstraint, heightConstraint));
             }
             else
             {
-                return new SizeRequest(item.ImageSize);
+                return new SizeRequest(item.ItemSize);
             }
         }
 

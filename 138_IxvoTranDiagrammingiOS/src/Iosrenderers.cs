@@ -202,7 +202,7 @@ namespace IxvoTran.Diagramming.iOS
             
             var c = Element as IMenuItem;
             // With no menu item attached, the renderer asks for the full available space.
-            return c != null ? new SizeRequest(c.ImageSize) : new SizeRequest(new Size(widthConstraint, heightConstraint));
+            return c != null ? new SizeRequest(c.ItemSize) : new SizeRequest(new Size(widthConstraint, heightConstraint));
         }
 
         /// <inheritdoc />

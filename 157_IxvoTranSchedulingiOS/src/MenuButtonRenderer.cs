@@ -19,6 +19,7 @@ namespace IxvoTran.Scheduling.iOS
 
         protected override void Dispose(bool disposing)
         {
+            base.Dispose(disposing);
         }
 
         public override SizeRequest GetDesiredSize(double widthConstraint, double heightConstraint)
@@ -30,9 +31,8 @@ namespace IxvoTran.Scheduling.iOS
                 return new SizeRequest(new Size(widthConstraint, heightConstraint));
             }
 
-            // The desired size is the image size, not ButtonSize, even though drawing uses
-            // ButtonSize.
-            return new SizeRequest(button.ImageSize);
+            // The desired size is ButtonSize, the same size that drawing uses.
+            return new SizeRequest(button.ButtonSize);
         }
 
         public override void Draw(CGRect rect)
