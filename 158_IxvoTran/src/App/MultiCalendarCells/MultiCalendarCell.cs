@@ -94,7 +94,7 @@ namespace App.MultiCalendarCells
 				children.Add(cell);
 				// Every child starts from the same date, so the first child answers the date
 				// queries for all of them.
-				cell.OverrideVisibleRange(-1, columns);
+				cell.OverrideVisibleRange(rows, -1);
 			}
 		}
 
@@ -174,6 +174,7 @@ namespace App.MultiCalendarCells
 			base.OverrideVisibleRange(rows, columns);
 
 			this.columns = columns;
+			this.rows = rows;
 
 			foreach(IViewElement child in children)
 			{
@@ -247,6 +248,7 @@ namespace App.MultiCalendarCells
 
 		List<IViewElement> children = new List<IViewElement>();
 		int columns;
+		int rows = -1;
 		DateTime date;
 	}
 
