@@ -66,7 +66,7 @@ namespace App.MultiCalendarCells
 
 		/// <summary>
 		/// Only timed and all-day items are searched, and items are compared by reference; the
-		/// result is never null, so the base search stops at the first column.
+		/// result is never null, and an empty one lets the base search go on to the next column.
 		/// </summary>
 		public override List<FrameworkElement> GetAllItemElements(Item item)
 		{

@@ -101,15 +101,17 @@ namespace App.MultiCalendarCells
 		/// </summary>
 		public virtual List<FrameworkElement> GetAllItemElements(Item item)
 		{
-			// Stops at the first non-null list, and a child that returns an empty list also stops
-			// the search.
+			// Stops at the first list that holds elements; an empty list is returned only when no
+			// child has any, and null only when every child returns null.
+			List<FrameworkElement> empty = null;
 			foreach (ScheduleViewBase child in Children)
 			{
 				List<FrameworkElement> elements = child.GetAllItemElements(item);
-				if (elements != null)
+				if (elements != null && elements.Count > 0)
 					return elements;
+				empty = empty ?? elements;
 			}
-			return null;
+			return empty;
 		}
 
 		public virtual List<FrameworkElement> GetAllItemElementsInRoot()
