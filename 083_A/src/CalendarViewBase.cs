@@ -351,12 +351,10 @@ internal abstract class CalendarViewBase : ICalendarLayout
 
     public virtual void SetScrollBarVisibility(ScrollBarVisibility horizontal, ScrollBarVisibility vertical)
     {
-        // Reads the field directly, so an override of Children does not change which elements
-        // receive this call.
-        if (m_Children == null)
+        if (Children == null)
             return;
 
-        foreach (ICalendarLayout element in m_Children)
+        foreach (ICalendarLayout element in Children)
             element.SetScrollBarVisibility(horizontal, vertical);
     }
 
@@ -365,10 +363,10 @@ internal abstract class CalendarViewBase : ICalendarLayout
     /// </summary>
     protected bool IsSameOrRecurrenceMaster(Item item1, Item item2)
     {
-        // When item2 is a recurrence master, item1 must have a Recurrence, or this dereference
-        // throws; a master passed as item1 itself does not match by this branch.
+        // When item2 is a recurrence master, an item1 without a Recurrence does not match; a
+        // master passed as item1 itself does not match by this branch.
         if (item2.RecurrenceState == RecurrenceState.Master)
-            return item1.Recurrence.Master == item2;
+            return item1.Recurrence != null && item1.Recurrence.Master == item2;
         return item1 == item2;
     }
 

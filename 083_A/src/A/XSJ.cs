@@ -249,10 +249,10 @@ namespace A
         
         public virtual void GB(ScrollBarVisibility vertical, ScrollBarVisibility horizontal)
         {
-			if (children == null)
+			if (Children == null)
 				return;
             
-			foreach (MSJ child in children)
+			foreach (MSJ child in Children)
                 child.GB(vertical, horizontal);
         }
 
@@ -263,7 +263,7 @@ namespace A
         protected bool XB(Item left, Item right)
         {
             if (right.RecurrenceState == RecurrenceState.Master)
-                return left.Recurrence.Master == right;
+                return left.Recurrence != null && left.Recurrence.Master == right;
             return left == right; 
         }
         

@@ -251,10 +251,10 @@ namespace App.MultiCalendarCells
 
 		public virtual void SetScrollbarVisibility(ScrollBarVisibility horizontalScrollBarVisibility, ScrollBarVisibility verticalScrollBarVisibility)
 		{
-			if (children == null)
+			if (Children == null)
 				return;
 
-			foreach (IViewElement child in children)
+			foreach (IViewElement child in Children)
 				child.SetScrollbarVisibility(horizontalScrollBarVisibility, verticalScrollBarVisibility);
 		}
 
@@ -264,9 +264,9 @@ namespace App.MultiCalendarCells
 		/// </summary>
 		protected bool Match(Item item, Item to)
 		{
-			// This reads item.Recurrence, which the item must have when the target is a master.
+			// This reads item.Recurrence, which plain items do not have.
 			if (to.RecurrenceState == RecurrenceState.Master)
-				return item.Recurrence.Master == to;
+				return item.Recurrence != null && item.Recurrence.Master == to;
 			return item == to;
 		}
 

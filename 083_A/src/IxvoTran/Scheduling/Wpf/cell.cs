@@ -235,7 +235,7 @@ namespace IxvoTran.Scheduling.Wpf
 
 		virtual public void SetScrollbarVisibility(ScrollBarVisibility horizontalScrollBarVisibility, ScrollBarVisibility verticalScrollBarVisibility)
 		{
-			foreach (ICell child in Cell.children)
+			foreach (ICell child in Children)
 				child.SetScrollbarVisibility(horizontalScrollBarVisibility, verticalScrollBarVisibility);
 		}
 
@@ -244,7 +244,7 @@ namespace IxvoTran.Scheduling.Wpf
 			// For a recurrence master, any occurrence whose Master is that item matches; otherwise
 			// only the same instance matches.
 			if (to.RecurrenceState == RecurrenceState.Master)
-				return (item.Recurrence.Master == to);
+				return (item.Recurrence != null && item.Recurrence.Master == to);
 			else
 				return (item == to);
 		}
