@@ -114,9 +114,9 @@ namespace App.MultiCalendarCells
 					this.startTime = new DateTime(date.Date.Year, date.Date.Month, 1);
 					this.endTime = this.startTime;
 					long monthTicks = new TimeSpan(TimeSpanHelpers.FromDays(DateTime.DaysInMonth(this.endTime.Year, this.endTime.Month)).Ticks).Ticks;
-					// The cap bounds only the length, so AddTicks can still throw in the final
+					// The cap keeps the end at or before DateTime.MaxValue in the final
 					// month of DateTime.
-					ticks += Math.Min(monthTicks, DateTime.MaxValue.Ticks);
+					ticks += Math.Min(monthTicks, DateTime.MaxValue.Ticks - this.endTime.Ticks);
 					this.endTime = this.endTime.AddTicks(ticks);
 				}
 				if (this.timeUnit == IxvoTran.Scheduling.Silverlight.TimeUnit.Year)
