@@ -190,9 +190,8 @@ namespace App.MultiCalendarCells
 				if (date == new DateTime(DateTime.MaxValue.Year, DateTime.MaxValue.Month, 1))
 					break;
 
-				// This compares the month number with the day count of a month, not with twelve,
-				// so the year rollover depends on what DaysInMonth returns.
-				if (month == Calendar.DaysInMonth(year))
+				// After December the next month starts a new year.
+				if (month == 12)
 				{
 					year++;
 					month = 1;
