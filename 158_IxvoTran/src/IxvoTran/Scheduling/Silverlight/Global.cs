@@ -38,7 +38,8 @@ namespace IxvoTran.Scheduling.Silverlight
 				return null;
 
 			BitmapImage assemblyImage = new BitmapImage();
-			assemblyImage.SetSource(assemblyImageInfo.Stream);
+			using (Stream assemblyImageStream = assemblyImageInfo.Stream)
+				assemblyImage.SetSource(assemblyImageStream);
 
 			return assemblyImage;
 		}
