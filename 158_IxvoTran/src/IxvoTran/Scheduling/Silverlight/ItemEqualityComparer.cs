@@ -17,14 +17,14 @@ namespace IxvoTran.Scheduling.Silverlight
 		}
 
 		/// <summary>
-		/// Two non-recurring items are always equal here, whatever their identity. A recurring item
+		/// Two non-recurring items are equal only when they are the same item. A recurring item
 		/// and a non-recurring one are never equal. Recurring items are equal when they share a
 		/// master and an occurrence index.
 		/// </summary>
 		public bool Equals(Item a, Item b)
 		{
 			if (a.RecurrenceState == RecurrenceState.None)
-				return b.RecurrenceState == RecurrenceState.None;
+				return object.ReferenceEquals(a, b);
 
 			if (b.RecurrenceState == RecurrenceState.None)
 				return false;
