@@ -1319,6 +1319,7 @@ internal class LaneLayout
         Orientation viewOrientation = calendar.ViewOrientation;
         Orientation itemOrientation = calendar.ItemOrientation;
         double itemSize = calendar.ItemSettings.Size;
+        List<CellPresenter> hiddenHosts = new List<CellPresenter>();
         double itemTextOffset = itemOrientation == Orientation.Horizontal ?
             itemSize + calendar.ItemSettings.Padding.Bottom : itemSize + calendar.ItemSettings.Padding.Right;
 
@@ -1541,7 +1542,10 @@ internal class LaneLayout
 									hiddenItemsStarted = true;
 
 								if (hiddenItemsStarted)
+								{
 									container.HasHiddenItems = true;
+									if (!hiddenHosts.Contains(container)) hiddenHosts.Add(container);
+								}
 
 								if (container == endContainer)
 									break;
@@ -1566,7 +1570,7 @@ internal class LaneLayout
 									hiddenItemsStarted = true;
 
 
-								if (hiddenItemsStarted)
+								if (hiddenItemsStarted && !hiddenHosts.Contains(container))
 									container.HasHiddenItems = false;
 
 								if (container == endContainer)
@@ -2030,7 +2034,7 @@ internal class LaneLayout
                     if (presenter.MoveBandMargin != moveAreaMargin)
                         presenter.MoveBandMargin = moveAreaMargin;
 
-                    if (presenter.Projection != null && presenter.Projection.Visibility == Visibility.Visible)
+                    if (presenter.Projection != null)
                     {
                         if (presenter.Projection.Margin != projectionMargin)
                             presenter.Projection.Margin = projectionMargin;

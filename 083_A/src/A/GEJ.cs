@@ -1178,6 +1178,7 @@ namespace A
 			Orientation viewOrientation = calendar.ViewOrientation;
 			Orientation orientation = calendar.ItemOrientation;
 			double itemSize = calendar.ItemSettings.Size;
+			List<CellPresenter> hiddenHosts = new List<CellPresenter>();
 			double laneSize = (orientation == Orientation.Horizontal) ? (itemSize + calendar.ItemSettings.Padding.Bottom) : (itemSize + calendar.ItemSettings.Padding.Right);
 			if (calendar.CurrentView == CalendarView.Timetable)
 			{
@@ -1385,6 +1386,7 @@ namespace A
 									if (inRange)
 									{
 										cellPresenter.HasHiddenItems = true;
+										if (!hiddenHosts.Contains(cellPresenter)) hiddenHosts.Add(cellPresenter);
 									}
 									if (cellPresenter == endCell)
 									{
@@ -1411,7 +1413,7 @@ namespace A
 									{
 										inRange = true;
 									}
-									if (inRange)
+									if (inRange && !hiddenHosts.Contains(cellPresenter))
 									{
 										cellPresenter.HasHiddenItems = false;
 									}
@@ -1679,7 +1681,7 @@ namespace A
 						{
 							itemPresenter.MoveBandMargin = moveBandMargin;
 						}
-						if (itemPresenter.Projection != null && itemPresenter.Projection.Visibility == Visibility.Visible)
+						if (itemPresenter.Projection != null)
 						{
 							if (itemPresenter.Projection.Margin != projectionMargin)
 							{

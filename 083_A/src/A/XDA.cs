@@ -933,6 +933,7 @@ namespace A {
 			System.Windows.Controls.Orientation viewOrientation = calendar.ViewOrientation;
 			System.Windows.Controls.Orientation itemOrientation = calendar.ItemOrientation;
 			double itemSize = calendar.ItemSettings.Size;
+			System.Collections.Generic.List<IxvoTran.Scheduling.Wpf.CellPresenter> hiddenHosts = new System.Collections.Generic.List<IxvoTran.Scheduling.Wpf.CellPresenter>();
 			double laneSize = itemOrientation == System.Windows.Controls.Orientation.Horizontal ? itemSize + calendar.ItemSettings.Padding.Bottom : itemSize + calendar.ItemSettings.Padding.Right;
 			if (calendar.CurrentView == IxvoTran.Scheduling.Wpf.CalendarView.Timetable) {
 				itemOrientation = itemOrientation == System.Windows.Controls.Orientation.Vertical ? System.Windows.Controls.Orientation.Horizontal : System.Windows.Controls.Orientation.Vertical;
@@ -1087,6 +1088,7 @@ namespace A {
 									}
 									if (inRange) {
 										cellPresenter.HasHiddenItems = true;
+										if (!hiddenHosts.Contains(cellPresenter)) hiddenHosts.Add(cellPresenter);
 									}
 									if (cellPresenter == endCell) {
 										break;
@@ -1105,7 +1107,7 @@ namespace A {
 									if (cellPresenter == startCell) {
 										inRange = true;
 									}
-									if (inRange) {
+									if (inRange && !hiddenHosts.Contains(cellPresenter)) {
 										cellPresenter.HasHiddenItems = false;
 									}
 									if (cellPresenter == endCell) {
@@ -1336,17 +1338,15 @@ namespace A {
 							presenter.MoveBandMargin = moveBandMargin;
 						}
 						if (presenter.Projection != null) {
-							if (presenter.Projection.Visibility == System.Windows.Visibility.Visible) {
-								if (presenter.Projection.Margin != projectionMargin) {
-									presenter.Projection.Margin = projectionMargin;
+							if (presenter.Projection.Margin != projectionMargin) {
+								presenter.Projection.Margin = projectionMargin;
+							}
+							if (calendar.TimetableSettings.ShowItemSpans) {
+								if (presenter.Projection.Visibility != System.Windows.Visibility.Visible) {
+									presenter.Projection.Visibility = System.Windows.Visibility.Visible;
 								}
-								if (calendar.TimetableSettings.ShowItemSpans) {
-									if (presenter.Projection.Visibility != System.Windows.Visibility.Visible) {
-										presenter.Projection.Visibility = System.Windows.Visibility.Visible;
-									}
-								} else if (presenter.Projection.Visibility != System.Windows.Visibility.Collapsed) {
-									presenter.Projection.Visibility = System.Windows.Visibility.Collapsed;
-								}
+							} else if (presenter.Projection.Visibility != System.Windows.Visibility.Collapsed) {
+								presenter.Projection.Visibility = System.Windows.Visibility.Collapsed;
 							}
 						}
 						// Zero-duration items get no move band.

@@ -1256,6 +1256,7 @@ namespace IxvoTran.Scheduling.Silverlight
 			Orientation itemOrientation = calendar.ItemOrientation;
 
 			double itemSize = calendar.ItemSettings.Size;
+			List<CellPresenter> hiddenHosts = new List<CellPresenter>();
 			
 			double itemOffset = itemOrientation == Orientation.Horizontal ? 
 				itemSize + calendar.ItemSettings.Padding.Bottom : itemSize + calendar.ItemSettings.Padding.Right;
@@ -1466,7 +1467,10 @@ namespace IxvoTran.Scheduling.Silverlight
 								if(cp == startHost)
 									found = true;
 								if(found)
+								{
 									cp.HasHiddenItems = true;
+									if(!hiddenHosts.Contains(cp)) hiddenHosts.Add(cp);
+								}
 
 								if(cp == endHost)
 									break;
@@ -1489,7 +1493,7 @@ namespace IxvoTran.Scheduling.Silverlight
 								CellPresenter cp = child as CellPresenter;
 								if(cp == startHost)
 									found = true;
-								if(found)
+								if(found && !hiddenHosts.Contains(cp))
 									cp.HasHiddenItems = false;
 
 								if(cp == endHost)
@@ -1967,7 +1971,7 @@ namespace IxvoTran.Scheduling.Silverlight
 					{
 						if (info.MoveBandMargin != offset) info.MoveBandMargin = offset;
 
-						if (info.Projection != null && info.Projection.Visibility == Visibility.Visible)
+						if (info.Projection != null)
 						{
 							if (info.Projection.Margin != offsetMove) info.Projection.Margin = offsetMove;
 
