@@ -143,13 +143,13 @@ internal class RecurrenceItemComparer : IEqualityComparer<Item>
 	}
 
 	/// <summary>
-	/// Non-recurring items all compare equal to each other and never equal a recurring one;
+	/// A non-recurring item equals only itself and never equals a recurring one;
 	/// recurring items match on master and occurrence index.
 	/// </summary>
 	public bool Equals(Item x, Item y)
 	{
 		if (x.RecurrenceState == RecurrenceState.None)
-			return (y.RecurrenceState == RecurrenceState.None);
+			return x.Equals(y);
 
 		if (y.RecurrenceState == RecurrenceState.None)
 			return false;

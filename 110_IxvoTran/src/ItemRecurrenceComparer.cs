@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using IxvoTran.Scheduling;
 
 /// <summary>
-/// Non-recurring items are all equal to each other. Recurring items are equal only when they share
+/// A non-recurring item equals only itself. Recurring items are equal only when they share
 /// the same master and occurrence index, so a master can match its occurrence.
 /// </summary>
 internal class ItemRecurrenceComparer : IEqualityComparer<Item>
@@ -25,7 +25,7 @@ internal class ItemRecurrenceComparer : IEqualityComparer<Item>
 	public bool Equals(Item x, Item y)
 	{
 		if (x.RecurrenceState == RecurrenceState.None)
-			return y.RecurrenceState == RecurrenceState.None;
+			return x.Equals(y);
 
 		if (y.RecurrenceState == RecurrenceState.None)
 			return false;

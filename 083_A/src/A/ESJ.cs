@@ -16,7 +16,7 @@ namespace A
 
         /// <summary>
         /// Treats items as equal by recurrence identity: same master and same occurrence index.
-        /// Non-recurring items are all equal to each other. When noExceptions is set, an occurrence
+        /// A non-recurring item equals only itself. When noExceptions is set, an occurrence
         /// and an exception never match.
         /// </summary>
         public bool Equals(Item a, Item b)
@@ -24,7 +24,7 @@ namespace A
 
             if (a.RecurrenceState == RecurrenceState.None)
             {
-                return b.RecurrenceState == RecurrenceState.None;
+                return a.Equals(b);
             }
             else if (b.RecurrenceState == RecurrenceState.None)
             {

@@ -361,7 +361,7 @@ namespace App.MultiCalendarCells
 		public bool Equals(Item a, Item b)
 		{
 			if (a.RecurrenceState == RecurrenceState.None)
-				return b.RecurrenceState == RecurrenceState.None;
+				return a.Equals(b);
 			else if (b.RecurrenceState == RecurrenceState.None)
 				return false;
 			// By default an exception and a plain occurrence of the same index count as different.
