@@ -493,10 +493,10 @@ namespace A
 						}
 						break;
 					}
-					// Adding years keeps month and day; a 29 February start throws for a non-leap
-					// target year.
+					// Adding years keeps month and day; a 29 February start gives 28 February in a
+					// non-leap target year.
 					case IxvoTran.Scheduling.Wpf.TimeUnit.Year:
-						date = new DateTime(startDate.Year + i, startDate.Month, startDate.Day);
+						date = startDate.Date.AddYears(i);
 						break;
 				}
 				cells.Add(new VZJ(Calendar, this, date, resource, timeUnit));
@@ -556,7 +556,7 @@ namespace A
 					break;
 				}
 				case IxvoTran.Scheduling.Wpf.TimeUnit.Year:
-					result = new DateTime(startDate.Year + count, startDate.Month, startDate.Day);
+					result = startDate.Date.AddYears(count);
 					break;
 			}
 			return result;

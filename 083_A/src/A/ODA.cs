@@ -173,7 +173,7 @@ namespace A
                         }
                         break;
                     case IxvoTran.Scheduling.Wpf.TimeUnit.Year:
-                        valid = new DateTime(date.Year + i, date.Month, date.Day);
+                        valid = date.Date.AddYears(i);
                         break;
                 }
 
@@ -234,7 +234,7 @@ namespace A
                     }
                     break;
                 case IxvoTran.Scheduling.Wpf.TimeUnit.Year:
-                    val = new DateTime(date.Year + p, date.Month, date.Day);
+                    val = date.Date.AddYears(p);
                     break;
             }
             return val;

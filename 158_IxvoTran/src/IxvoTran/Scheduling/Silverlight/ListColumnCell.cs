@@ -153,9 +153,8 @@ namespace IxvoTran.Scheduling.Silverlight
                         break;
                     case TimeUnit.Year:
                         // Keeps month and day and changes only the year. Starting from the 29th of
-                        // February, any offset to a non-leap year throws
-                        // ArgumentOutOfRangeException.
-                        dateTime = new System.DateTime(_date.Year + i, _date.Month, _date.Day);
+                        // February, any offset to a non-leap year gives the 28th of February.
+                        dateTime = _date.Date.AddYears(i);
                         break;
                     default:
                         dateTime = _date;
@@ -222,7 +221,7 @@ namespace IxvoTran.Scheduling.Silverlight
                     }
                     break;
                 case TimeUnit.Year:
-                    result = new System.DateTime(_date.Year + num, _date.Month, _date.Day);
+                    result = _date.Date.AddYears(num);
                     break;
             }
 
