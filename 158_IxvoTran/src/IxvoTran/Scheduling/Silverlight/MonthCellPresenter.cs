@@ -580,11 +580,11 @@ namespace IxvoTran.Scheduling.Silverlight
                 DateTime date = DateTime.MinValue;
                 DateTime firstDate = Cell.GetFirstDate();
                 // The row's date is the cell's first date shifted by whole weeks, with the leading
-                // weeks counted as negative. With LeadingWeekCount 1, row 0 starts 7 days before
-                // the first date and row 1 starts at it. The ticks are checked against
-                // DateTime.MaxValue before a DateTime is built, so rows past the end of the range
-                // get no header instead of throwing.
-                long ticks = firstDate.Ticks + TimeSpan.FromDays((i - settings.LeadingWeekCount) * 7).Ticks;
+                // weeks counted as negative while padding days show. With LeadingWeekCount 1, row 0
+                // starts 7 days before the first date and row 1 starts at it. The ticks are checked
+                // against DateTime.MaxValue before a DateTime is built, so rows past the end of the
+                // range get no header instead of throwing.
+                long ticks = firstDate.Ticks + TimeSpan.FromDays((i - (settings.ShowPaddingDays == true ? settings.LeadingWeekCount : 0)) * 7).Ticks;
                 if (ticks <= DateTime.MaxValue.Ticks)
                 {
                     date = new DateTime(ticks);
@@ -645,11 +645,11 @@ namespace IxvoTran.Scheduling.Silverlight
             }
             if (settings.CellLayout == MonthCellLayout.Text)
             {
-                // In the text layout, column i shows weekday i % 7, counted from DayNames[0], for
-                // all 37 columns.
+                // In the text layout, column i shows weekday i % 7, counted from the culture's
+                // first day of the week, for all 37 columns.
                 for (int i = 0; i < 1 + 6 * 6; ++i)
                 {
-                    textBlockHeaders[i].Text = GetMonthHeader(i % 7);
+                    textBlockHeaders[i].Text = GetMonthHeader((i + (int)formatInfo.FirstDayOfWeek) % 7);
                 }
             }
         }
@@ -735,12 +735,15 @@ namespace IxvoTran.Scheduling.Silverlight
             oldTitleFormat = titleFormat;
 
             DayOfWeekFormat dayOfWeekFormat = Calendar.MonthSettings.DayOfWeekFormat;
-            SetMonthHeaders();
+            if (subHeaderGrid != null)
+                SetMonthHeaders();
             oldDayOfWeekFormat = dayOfWeekFormat;
 
             string weekHeaderFormat = Calendar.MonthSettings.WeekHeaderFormat;
-            BindWeekHeaders(hContentGrid);
-            BindWeekHeaders(vContentGrid);
+            if (hContentGrid != null)
+                BindWeekHeaders(hContentGrid);
+            if (vContentGrid != null)
+                BindWeekHeaders(vContentGrid);
             oldWeekHeaderFormat = weekHeaderFormat;
         }
 
@@ -865,8 +868,10 @@ namespace IxvoTran.Scheduling.Silverlight
             string weekHeaderFormat = settings.WeekHeaderFormat;
             if (weekHeaderFormat != oldWeekHeaderFormat)
             {
-                BindWeekHeaders(hContentGrid);
-                BindWeekHeaders(vContentGrid);
+                if (hContentGrid != null)
+                    BindWeekHeaders(hContentGrid);
+                if (vContentGrid != null)
+                    BindWeekHeaders(vContentGrid);
 
                 oldWeekHeaderFormat = weekHeaderFormat;
             }
