@@ -264,15 +264,11 @@ internal sealed class TimelineScaling
                 return date + TimeSpanFactory.FromDays(count * 7);
             case TimeUnit.Month:
                 {
-                    // Each step adds the length of result's current month. A count of zero or less
-                    // returns the date unchanged.
+                    // Whole calendar months are added, with the day clamped to the target month. A
+                    // count of zero or less returns the date unchanged.
                     DateTime result = date;
-                    while (count > 0)
-                    {
-                        int length = DateTime.DaysInMonth(result.Year, result.Month);
-                        result += TimeSpanFactory.FromDays(length);
-                        count--;
-                    }
+                    if (count > 0)
+                        result = date.AddMonths(count);
                     return result;
                 }
             case TimeUnit.Year:

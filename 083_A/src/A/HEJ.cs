@@ -263,8 +263,8 @@ namespace A
 		}
 
 		/// <summary>
-		/// Moves date forward by count units; months add the length of the current month, so
-		/// January 31 plus one month gives March 2 or 3.
+		/// Moves date forward by count units; months add calendar months, so January 31 plus one
+		/// month gives February 28 or 29.
 		/// </summary>
 		public static DateTime P(DateTime date, TimeUnit unit, int count)
 		{
@@ -282,11 +282,8 @@ namespace A
 					return date + GSJ.BJ(count * 7);
 				case TimeUnit.Month:
 					DateTime result = date;
-					for (; count > 0; --count)
-					{
-						int days = DateTime.DaysInMonth(result.Year, result.Month);
-						result += GSJ.BJ(days);
-					}
+					if (count > 0)
+						result = date.AddMonths(count);
 					return result;
 				case TimeUnit.Year:
 					{

@@ -102,8 +102,8 @@ class KEJ  : XSJ, INotifyPropertyChanged {
         	while (index < columnsCount);
     	}
 		/// <summary>
-		/// Advances a date by count units. Months add the length of each current month in turn, so
-		/// Jan 31 + 1 month gives Mar 3 (Mar 2 in a leap year). Years clamp the day, so Feb 29 2016
+		/// Advances a date by count units. Months add calendar months, so Jan 31 + 1 month gives
+		/// Feb 28 (Feb 29 in a leap year). Years clamp the day, so Feb 29 2016
 		/// + 1 year gives Feb 28 2017. Unknown units return the date unchanged.
 		/// </summary>
 		public static DateTime LB(DateTime dtm, TimeUnit unit, int count)
@@ -124,12 +124,8 @@ class KEJ  : XSJ, INotifyPropertyChanged {
             	{
                 	DateTime result = dtm;
 
-                	while (count > 0)
-                	{
-                    	int days = DateTime.DaysInMonth(result.Year, result.Month);
-                    	result = result + GSJ.BJ(days);
-                    	count--;
-                	}
+                	if (count > 0)
+                    	result = dtm.AddMonths(count);
 
                 	return result;
             	}

@@ -328,13 +328,10 @@ namespace A
 			case TimeUnit.Month:
 			{
 				DateTime result = date;
-				while (unitCount > 0)
-				{
-					// Each pass adds the length of the current month, so 1 March goes to 1 April.
-					int span = DateTime.DaysInMonth(result.Year, result.Month);
-					result += GVA.XA((long)span);
-					unitCount--;
-				}
+				// Whole calendar months are added, so 1 March goes to 1 April and 31 January to
+				// the last day of February.
+				if (unitCount > 0)
+					result = date.AddMonths(unitCount);
 				return result;
 			}
 			case TimeUnit.Year:

@@ -192,16 +192,12 @@ namespace IxvoTran.Scheduling.Wpf
                     return (from + TimeSpanFactory.FromDays(displasement));
                 case TimeUnit.Week:
                     return (from + TimeSpanFactory.FromDays((displasement * 7)));
-                // Months are added as the day count of the current month, so the day of month can
-                // drift. For example, Jan 31 + 1 month = Jan 31 + 31 days = Mar 3.
+                // Whole calendar months are added, with the day clamped to the target month. For
+                // example, Jan 31 + 1 month = Feb 28 or 29.
                 case TimeUnit.Month:
                     System.DateTime result = from;
-                    while ((displasement > 0))
-                    {
-                        displasement = (displasement - 1);
-                        int days = System.DateTime.DaysInMonth(result.Year, result.Month);
-                        result = (result + TimeSpanFactory.FromDays(days));
-                    }
+                    if ((displasement > 0))
+                        result = from.AddMonths(displasement);
                     return result;
                 // Years keep month, day and time, but clamp the day to the target month's length.
                 // For example, Feb 29, 2024 + 1 year = Feb 28, 2025.

@@ -134,13 +134,12 @@ namespace IxvoTran.Scheduling.Wpf
         }
 
         /// <summary>
-        /// Month steps add whole month lengths, so 31 January plus one month lands on 3 March in a
+        /// Month steps add calendar months, so 31 January plus one month lands on 28 February in a
         /// non-leap year. Year steps clamp the day, so 29 February plus one year gives 28 February.
         /// </summary>
         public static DateTime GetNextPeriodStart(DateTime current, TimeUnit baseUnit, int unitCount)
         {
             DateTime tmp;
-            int days;
             int year;
             int month;
             int day;
@@ -157,13 +156,8 @@ namespace IxvoTran.Scheduling.Wpf
                 case TimeUnit.Month: 
                     tmp = current;
 
-                    while (unitCount > 0)
-                    {
-                        days = DateTime.DaysInMonth(tmp.Year, tmp.Month);
-                        tmp = tmp + new TimeSpan(days * TimeSpan.TicksPerDay);
-
-                        unitCount--;
-                    }
+                    if (unitCount > 0)
+                        tmp = current.AddMonths(unitCount);
 
                     return tmp;
 

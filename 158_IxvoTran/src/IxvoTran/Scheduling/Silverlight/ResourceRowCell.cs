@@ -152,13 +152,14 @@ namespace IxvoTran.Scheduling.Silverlight
                 case TimeUnit.Month:
                     {
                         DateTime result = date;
-                        // Each step adds the length of the month the current result falls in, so
-                        // the day of month stays put when it exists in every month passed. For
-                        // example, 31 Jan plus one month is 31 Jan + 31 days = 3 Mar.
+                        int months = 0;
+                        // Each step moves one more calendar month from the start date, with the
+                        // day clamped to the target month. For example, 31 Jan plus one month is
+                        // 28 or 29 Feb, and plus two months is 31 Mar.
                         while (unitCount > 0)
                         {
-                            int days = DateTime.DaysInMonth(result.Year, result.Month);
-                            result += TimeSpans.FromDays(days);
+                            months++;
+                            result = date.AddMonths(months);
                             unitCount--;
                         }
                         return result;

@@ -132,16 +132,11 @@ namespace IxvoTran.Scheduling.Silverlight
 				case TimeUnit.Week:
 					return date + TimeSpans.FromDays(7 * unitCount);
 				case TimeUnit.Month:
-					int unitCounter = unitCount;
 					DateTime tempDate = date;
-					while (unitCounter > 0)
-					{
-						// Each step adds the length of the current month, so 15 January goes to 15
-						// February.
-						int daysInMonth = DateTime.DaysInMonth(tempDate.Year, tempDate.Month);
-						tempDate += TimeSpans.FromDays(daysInMonth);
-						unitCounter--;
-					}
+					// Whole calendar months are added, so 15 January goes to 15 February and 31
+					// January to the last day of February.
+					if (unitCount > 0)
+						tempDate = date.AddMonths(unitCount);
 					return tempDate;
 				case TimeUnit.Year:
 					int nextYear = date.Year + unitCount;
