@@ -94,7 +94,7 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 						cellStart = new DateTime(date.Date.Year, date.Date.Month, 1);
 					cellEnd = cellStart;
 					long ticks = new TimeSpan(TimeSpanFactory.FromDays((long)DateTime.DaysInMonth(cellEnd.Year, cellEnd.Month)).Ticks).Ticks;
-					cellEnd += new TimeSpan(Math.Min(ticks, DateTime.MaxValue.Ticks));
+					cellEnd += new TimeSpan(Math.Min(ticks, DateTime.MaxValue.Ticks - cellEnd.Ticks));
 						break;
 
 					case TimeUnit.Year:

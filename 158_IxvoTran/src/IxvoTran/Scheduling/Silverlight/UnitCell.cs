@@ -109,7 +109,7 @@ namespace IxvoTran.Scheduling.Silverlight
 					// The month ends on the first of the next month. For example, February 2024
 					// gives 29 days.
 					ticks = TimeSpans.FromDays(DateTime.DaysInMonth(_endTime.Year, _endTime.Month)).Ticks;
-					ticks = Math.Min(ticks, DateTime.MaxValue.Ticks);
+					ticks = Math.Min(ticks, DateTime.MaxValue.Ticks - _endTime.Ticks);
 					_endTime += new TimeSpan(ticks);
 					break;
 
