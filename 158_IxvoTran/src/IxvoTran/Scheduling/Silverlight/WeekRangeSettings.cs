@@ -313,7 +313,7 @@ namespace IxvoTran.Scheduling.Wpf
                 // rows whatever VisibleRows holds, e.g. VisibleRows 6 with another style still
                 // gives 3.
                 if (ViewStyle == WeekRangeViewStyle.WeekPerRow)
-                    return VisibleRows;
+                    return VisibleRows < 1 ? 1 : VisibleRows;
                 return 3;
             }
         }
