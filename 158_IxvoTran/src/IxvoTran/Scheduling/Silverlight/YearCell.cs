@@ -439,8 +439,8 @@ namespace IxvoTran.Scheduling.Silverlight
             // Only the vertical position is set; the scroll offset is counted in rows.
             this.ScrollPosition = new Point(0, count);
 
-            // Always reports false, even when the scroll position has been changed.
-            return false;
+            // Reports true when the view has moved forward by at least one row.
+            return count > 0;
         }
     }
 }
