@@ -191,7 +191,7 @@ namespace IxvoTran.Scheduling
 
 		private void ResetDueDate()
 		{
-			DueDate = DateTime.MaxValue;
+			_dueDate = DateTime.MaxValue;
 		}
 
 		/// <summary>

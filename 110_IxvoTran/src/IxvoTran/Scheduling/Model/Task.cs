@@ -245,7 +245,7 @@ namespace IxvoTran.Scheduling
 
 		private void ResetDueDate()
 		{
-			DueDate = DateTime.MaxValue;
+			_dueDate = DateTime.MaxValue;
 		}
 
 		/// <summary>
