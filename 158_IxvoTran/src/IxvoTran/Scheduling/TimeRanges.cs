@@ -297,6 +297,8 @@ namespace IxvoTran.Scheduling
 					_internal.RemoveAt(i);
 				}
 			}
+
+			OnChanged(EventArgs.Empty);
 		}
 
 		/// <summary>
