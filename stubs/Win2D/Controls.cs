@@ -57,6 +57,10 @@ namespace Microsoft.Graphics.Canvas.UI.Xaml
 		public event PointerEventHandler PointerMoved;
 		public event PointerEventHandler PointerReleased;
 		public event PointerEventHandler PointerWheelChanged;
+		public event PointerEventHandler PointerCaptureLost;
+
+		/// <summary>Takes a pointer's later events; here the host raises them on the control anyway.</summary>
+		public bool CapturePointer(Pointer value) => true;
 
 		/// <summary>Lays the control out at a size, as its host does.</summary>
 		public void Arrange(double width, double height)
@@ -71,6 +75,7 @@ namespace Microsoft.Graphics.Canvas.UI.Xaml
 		public void RaisePointerMoved(PointerRoutedEventArgs e) => PointerMoved?.Invoke(this, e);
 		public void RaisePointerReleased(PointerRoutedEventArgs e) => PointerReleased?.Invoke(this, e);
 		public void RaisePointerWheelChanged(PointerRoutedEventArgs e) => PointerWheelChanged?.Invoke(this, e);
+		public void RaisePointerCaptureLost(PointerRoutedEventArgs e) => PointerCaptureLost?.Invoke(this, e);
 
 		public abstract void Invalidate();
 	}

@@ -43,6 +43,7 @@ namespace IxvoTran.Scheduling.Universal
 		Rectangle clippingRect = Rectangle.Zero;
     private const int NotInitialized = -1;
     int touchId = NotInitialized;
+    bool touchDown;
 		Windows.UI.Input.GestureRecognizer gestures;
 		bool initializedTouches;
 
@@ -78,6 +79,8 @@ namespace IxvoTran.Scheduling.Universal
           control.PointerPressed += OnCanvasPointerPressed;
           control.PointerMoved += OnCanvasPointerMoved;
           control.PointerReleased += OnCanvasPointerReleased;
+          control.PointerCanceled += OnCanvasPointerCanceled;
+          control.PointerCaptureLost += OnCanvasPointerCanceled;
           control.PointerWheelChanged += OnCanvasPointerWheelChanged;
           gestures.Holding += OnGestureHolding;
           SetNativeControl(control);
@@ -165,11 +168,14 @@ namespace IxvoTran.Scheduling.Universal
 
     private void OnCanvasPointerPressed(object sender, PointerRoutedEventArgs e)
     {
-      // The pressed pointer becomes the tracked touch; move and up events from other pointers are
-      // not forwarded.
-      if (e.Pointer.PointerId is uint id)
+      // The pressed pointer becomes the tracked touch when no tracked touch is down; move and up
+      // events from other pointers are not forwarded.
+      if (e.Pointer.PointerId is uint id && !this.touchDown)
       {
         this.touchId = (int)id;
+        this.touchDown = true;
+        // Captured, so the release reaches the canvas even when it happens off the canvas.
+        Control.CapturePointer(e.Pointer);
 
         PointerPoint point = e.GetCurrentPoint(this);
         Element.HandleTouchDown(touchId, point.Position.ToPoint(),
@@ -214,24 +220,37 @@ namespace IxvoTran.Scheduling.Universal
           this.Element.HandleTouchUp(touchId, point.Position.ToPoint(),
             new Size(point.Properties.ContactRect.Width, point.Properties.ContactRect.Height),
             (int)point.Timestamp, 0, 0);
+          // Tracking is reset only when the tracked pointer is released.
+          touchId = NotInitialized;
+          touchDown = false;
         }
-        // Tracking is reset on any release, even one from an untracked pointer.
-        touchId = NotInitialized;
       }
 
       gestures.ProcessUpEvent(e.GetCurrentPoint(this));
+    }
+
+    private void OnCanvasPointerCanceled(object sender, PointerRoutedEventArgs e)
+    {
+      // A tracked pointer that is canceled or loses its capture is released too, so the next
+      // press is tracked again.
+      if (e.Pointer.PointerId is uint id && id == touchId)
+      {
+        touchId = NotInitialized;
+        touchDown = false;
+      }
     }
 
     private void OnCanvasPointerWheelChanged(object sender, PointerRoutedEventArgs e)
     {
       if (e.Pointer.PointerId is uint id)
       {
-        // The wheel pointer replaces the tracked touch id, so a touch in progress stops receiving
-        // moves.
-        this.touchId = (int)id;
+        // The wheel pointer becomes the tracked id only while no touch is down, so a touch in
+        // progress keeps receiving its moves and release.
+        if (!this.touchDown)
+          this.touchId = (int)id;
 
         PointerPoint point = e.GetCurrentPoint(this);
-        Element.HandleWheelChange(touchId, point.Position.ToPoint(),
+        Element.HandleWheelChange((int)id, point.Position.ToPoint(),
           new Size(point.Properties.ContactRect.Width, point.Properties.ContactRect.Height),
           (int)point.Timestamp,
           point.Properties.MouseWheelDelta);
