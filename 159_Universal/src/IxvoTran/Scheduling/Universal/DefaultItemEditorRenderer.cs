@@ -39,13 +39,13 @@ namespace IxvoTran.Scheduling.Universal
 				if (editor != null)
 				{
 					FontStyle style = FontStyle.Normal;
-					// Only the exact attribute value matches, so Bold combined with Italic keeps
-					// normal style and normal weight.
-					if (editor.Font.FontAttributes == FontAttributes.Italic)
+					// Each attribute flag is checked on its own, so Bold combined with Italic gives
+					// italic style and bold weight.
+					if ((editor.Font.FontAttributes & FontAttributes.Italic) != 0)
 						style = FontStyle.Italic;
 
 					var weight = FontWeights.Normal;
-					if (editor.Font.FontAttributes == FontAttributes.Bold)
+					if ((editor.Font.FontAttributes & FontAttributes.Bold) != 0)
 						weight = FontWeights.Bold;
 
 					// Any alignment other than Left or Center maps to Right.
@@ -84,11 +84,11 @@ namespace IxvoTran.Scheduling.Universal
 				// together.
 				case "Font":
 					var style = FontStyle.Normal;
-					if (editor.Font.FontAttributes == FontAttributes.Italic)
+					if ((editor.Font.FontAttributes & FontAttributes.Italic) != 0)
 						style = FontStyle.Italic;
 
 					var weight = FontWeights.Normal;
-					if (editor.Font.FontAttributes == FontAttributes.Bold)
+					if ((editor.Font.FontAttributes & FontAttributes.Bold) != 0)
 						weight = FontWeights.Bold;
 
           if (!string.IsNullOrEmpty(editor.Font.FontFamily))
