@@ -26,7 +26,14 @@ namespace App.VisualBasic
         public TokenNode Document()
         {
             position = 0;
-            return ParseDocument();
+            try
+            {
+                return ParseDocument();
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return null;
+            }
         }
         
         /// <summary>
@@ -103,7 +110,7 @@ namespace App.VisualBasic
             }   
             
             // CurrentToken indexes the list directly, so every such peek assumes a token remains
-            // after the expression; reading past the end throws instead of returning null.
+            // after the expression; reading past the end throws, and Document returns null for it.
             if (CurrentToken.Type == TokenType.OpExpressionSeparator)
             {
                 TokenNode separator = new TokenNode(CurrentToken);
@@ -619,8 +626,7 @@ namespace App.VisualBasic
                 return null;
             }
       
-            // OpPower enters the loop but no match here consumes it, so a power operator makes the
-            // level fail and return null.
+            // OpPower is handled at this level alongside multiply, divide and mod.
             while (CurrentToken.Type == TokenType.OpMultiply || 
                    CurrentToken.Type == TokenType.OpDivide || 
                    CurrentToken.Type == TokenType.OpMod || 
@@ -634,8 +640,11 @@ namespace App.VisualBasic
                     {
                         if (MatchMod() == null)
                         {
-                            position = savedPosition;
-                            return null;
+                            if (Match(TokenType.OpPower) == null)
+                            {
+                                position = savedPosition;
+                                return null;
+                            }
                         }
                     }
                 }
