@@ -276,7 +276,7 @@ namespace App.VisualBasic
         {
             length = 0;
 
-            Match match = regex.Match(m_input, m_current);
+            Match match = regex.Match(m_input, m_current, m_input.Length - m_current);
 
             if (match == null) return false;
 
@@ -669,13 +669,12 @@ namespace App.VisualBasic
 
         private bool Expressionseparator()
         {
-            // On "::" only one character is consumed here. The second ':' is handled on the next
-            // loop pass.
+            // On "::" both characters are consumed here as one separator.
             if (Matches(';') || Matches("::"))
             {
                 m_tokens.Add(new Token(m_input.Substring(m_current, 1), TokenType.OpExpressionSeparator));
 
-                m_current += 1;
+                m_current += Matches(';') ? 1 : 2;
 
                 return true;
             }
