@@ -62,6 +62,9 @@ namespace A {
             // unchanged.
             set {
                 var obj = ResolveTarget();
+                if (property == null) {
+                    throw new System.MissingMemberException(obj.GetType().FullName, propertyName);
+                }
                 try {
                     property.SetValue(obj, value, null);
                 } catch {

@@ -70,6 +70,8 @@ namespace IxvoTran.Scripting
 			set
 			{
 				object parent = PropertyParent;
+				if (prop == null)
+					throw new System.MissingMemberException(parent.GetType().FullName, memberName);
 				// A direct set is tried first. On failure the value is converted with the property
 				// type's TypeConverter. If no converter accepts it, the assignment is silently
 				// skipped.

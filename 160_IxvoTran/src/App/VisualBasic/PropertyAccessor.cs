@@ -97,6 +97,9 @@ namespace App.VisualBasic
             {
                 object target = TargetObject;
 
+                if (propertyInfo == null)
+                    throw new MissingMemberException(target.GetType().FullName, memberName);
+
                 try
                 {
                     // Any failure here, including a type mismatch, falls through to the converter

@@ -171,6 +171,9 @@ namespace IxvoTran.Scripting
 					}
 				}
 
+				if (property == null)
+					throw new MissingMemberException(p.GetType().FullName, propertyName);
+
 				// A direct assignment is tried first. If it throws for any reason, the value is
 				// converted through the TypeConverter declared on the property's type.
 				try
