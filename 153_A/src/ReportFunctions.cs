@@ -579,9 +579,9 @@ class ReportFunctions
         switch (work)
         {
             case "yyyy":
-                // Only the year numbers are compared, so Dec 31 to Jan 1 counts as 1 year and the
-                // sign is dropped.
-                return Math.Abs(after.Year - before.Year);
+                // Only the year numbers are compared, so Dec 31 to Jan 1 counts as 1 year; the
+                // result is before minus after, like the other units.
+                return before.Year - after.Year;
             case "m":
                 {
                     // Counts calendar-month boundaries, stepping "before" one month at a time

@@ -582,8 +582,7 @@ namespace A
 
         #region DateDiff
         /// <summary>
-        /// The result is the sign of dt1 - dt2, except for years, which are always non-negative.
-        /// Time units truncate toward zero.
+        /// The result is the sign of dt1 - dt2. Time units truncate toward zero.
         /// </summary>
         public long DateDiff(string interval, DateTime dt1, DateTime dt2)
         {
@@ -592,7 +591,7 @@ namespace A
             if (interval == StringTable.Get(354))
             {
                 // Compares calendar years only, so Dec 31 against Jan 1 of the next year gives 1.
-                return Math.Abs(dt1.Year - dt2.Year);
+                return dt1.Year - dt2.Year;
             }
             else if (interval == StringTable.Get(357))
             {

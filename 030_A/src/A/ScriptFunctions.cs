@@ -446,14 +446,13 @@ namespace A {
         }
 
         /// <summary>
-        /// The result is first minus second, except for years, which returns an absolute
-        /// difference.
+        /// The result is first minus second.
         /// </summary>
         public long DateDiff(string part, DateTime first, DateTime second)
         {
             TimeSpan timeSpan = first - second;
             if (part == AFQ.K(89)) {
-                return Math.Abs(first.Year - second.Year);
+                return first.Year - second.Year;
             }
             // Counts calendar month boundaries by stepping first to the first day of each month
             // until year and month match; the day of month is ignored, so Jan 31 to Feb 1 counts

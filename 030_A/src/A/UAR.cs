@@ -554,9 +554,9 @@ namespace A {
 			TimeSpan span = first - second;
 			
 			if (part == IAR.O(89)) {
-				// The year part ignores months and days: 31 Dec to 1 Jan of the next year counts
-				// as 1.
-				return Math.Abs(first.Year - second.Year);
+				// The year part ignores months and days: 31 Dec and 1 Jan of the next year are 1
+				// apart.
+				return first.Year - second.Year;
 			}
 			else if (part == IAR.O(92)) {
 				int month;

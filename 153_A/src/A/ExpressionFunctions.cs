@@ -484,7 +484,7 @@ namespace A
         }
 
         /// <summary>
-        /// The result is first minus second, except for "yyyy", which is always an absolute value.
+        /// The result is first minus second.
         /// </summary>
         [Description("Returns a long specifying the time intervals between the specified dates.")]
         public long IC(string interval, DateTime first, DateTime second)
@@ -493,7 +493,7 @@ namespace A
             TimeSpan difference = first - second;
 
             if (interval == "yyyy")
-                return (int)Math.Abs(second.Year - first.Year);
+                return first.Year - second.Year;
             else if (interval == "m")
             {
                 long months = 0;

@@ -428,15 +428,14 @@ namespace IxvoTran.Scripting
 		}
 
 		/// <summary>
-		/// The result is d1 minus d2, so it is positive when d1 is later. The only exception is
-		/// "yyyy", which is always the absolute year difference.
+		/// The result is d1 minus d2, so it is positive when d1 is later.
 		/// </summary>
 		public long DateDiff(string interval, DateTime d1, DateTime d2)
 		{
 			TimeSpan span = d1 - d2;
 
 			if (interval == "yyyy")
-				return Math.Abs(d1.Year - d2.Year);
+				return d1.Year - d2.Year;
 			// Counts calendar-month boundaries crossed, not elapsed time. For example, Jan 31 to
 			// Feb 1 gives 1.
 			if (interval == "m")

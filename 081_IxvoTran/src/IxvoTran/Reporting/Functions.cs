@@ -645,7 +645,7 @@ namespace IxvoTran.Reporting
 			TimeSpan span = a - b;
 
 			if (part == @"yyyy")
-				return (long)Math.Abs(b.Year - a.Year);
+				return a.Year - b.Year;
 
 			else if (part == @"mm")
 			{

@@ -236,10 +236,12 @@ namespace App.VisualBasic
         /// </summary>
         public bool IsNumeric(object value)
         {
-            // The converters swallow their own parse failures and return 0, so none of these calls
-            // throws for a bad string; each try only guards against a cast failure.
+            // The converters swallow their own parse failures and return 0, so text is parsed
+            // directly first; the other tries only guard against a cast failure.
             try
             {
+                if (value is string)
+                    double.Parse((string)value, ci);
                 toInt(value);
             }
             catch
@@ -623,9 +625,9 @@ namespace App.VisualBasic
             TimeSpan result = a - b;
             if (part == Messages.GetString(1))
             {
-                // Only the calendar years are compared and the sign is dropped, so 31 Dec to 1 Jan
-                // counts as 1 and the order of a and b does not matter here.
-                return Math.Abs(a.Year - b.Year);
+                // Only the calendar years are compared, so 31 Dec and 1 Jan of the next year are 1
+                // apart; the result is a minus b, like the other units.
+                return a.Year - b.Year;
             }
             if (part == Messages.GetString(4))
             {
@@ -814,14 +816,17 @@ namespace App.VisualBasic
         }
 
         /// <summary>
-        /// A numeric reading is tried before the text form. Because toInt returns 0 instead of
-        /// throwing, a string such as "True" converts to false, since bool.Parse is reached only if
-        /// toInt throws.
+        /// Text naming a Boolean, such as "True", is read first; otherwise a numeric reading is
+        /// tried before the text form.
         /// </summary>
         private bool toBool(object value)
         {
             if (value is bool)
                 return (bool)value;
+
+            bool parsed;
+            if (value is string && bool.TryParse((string)value, out parsed))
+                return parsed;
 
             // Convert numeric to bool
             try
