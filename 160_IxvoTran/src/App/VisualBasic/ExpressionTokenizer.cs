@@ -798,14 +798,14 @@ namespace App.VisualBasic
         private bool Null()
         {
             // The keyword is accepted only at the end of the input or when the next character is
-            // not a letter. So "nullx" is not Null, while "null1" still yields Null followed by a
-            // number.
+            // not a letter, digit or underscore. So "nullx" and "null1" are not Null.
             var length = 4;
 
             if (m_input.Substring(m_current).StartsWith("null"))
             {
                 if (m_input.Length == m_current + length ||
-                    char.IsLetter(m_input[m_current + length]) == false)
+                    (char.IsLetterOrDigit(m_input[m_current + length]) == false &&
+                    m_input[m_current + length] != '_'))
                 {
                     m_tokens.Add(new Token(
                         m_input.Substring(m_current, length),

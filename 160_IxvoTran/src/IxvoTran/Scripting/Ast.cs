@@ -125,13 +125,14 @@ namespace IxvoTran.Scripting
 
 		/// <summary>
 		/// When chained, the property lookup in the base constructor runs against the MemberInfo
-		/// itself and usually finds nothing. The real lookup is deferred until the inner value is
+		/// itself, so its result is discarded. The real lookup is deferred until the inner value is
 		/// known.
 		/// </summary>
 		public MemberInfo(MemberInfo info, string propertyName)
 			: this((object)info, propertyName)
 		{
 			this.isMemberInfo = true;
+			this.property = null;
 		}
 
 		public object Value
@@ -729,8 +730,8 @@ namespace IxvoTran.Scripting
 			if (input.Substring(current).StartsWith("null"))
 			{
 				// "null" counts as the literal only when the input ends there or the next
-				// character is not a letter. "nullable" therefore falls through to Identifier.
-				if (input.Length == current + length || !Char.IsLetter(input[current + length]))
+				// character is not a letter, digit or underscore. "nullable" therefore falls through to Identifier.
+				if (input.Length == current + length || (!Char.IsLetterOrDigit(input[current + length]) && input[current + length] != '_'))
 				{
 					tokens.Add(new Token(input.Substring(current, length), TokenType.Null));
 					current += length;
