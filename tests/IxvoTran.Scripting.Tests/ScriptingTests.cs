@@ -6,6 +6,7 @@ public class ScriptingTests
 {
 	public class Customer { public string Name { get; set; } }
 	public class Order { public double Price { get; set; } public int Qty { get; set; } public Customer Customer { get; set; } }
+	public class Row { public double Price { get; set; } public object this[int i] { get { return i; } } public object this[string s] { get { return s; } } }
 
 	static object Eval(string source, bool normalize = true)
 	{
@@ -65,5 +66,12 @@ public class ScriptingTests
 		Assert.Equal(14.0, Compiler.Compile("Twice(7)").Evaluate(context));
 		var ex = Assert.Throws<Exception>(() => Compiler.Compile("Nope(1)").Evaluate(context));
 		Assert.Contains("Nope", ex.Message);
+	}
+
+	[Fact]
+	public void Reads_a_property_of_a_target_with_overloaded_indexers()
+	{
+		// both indexers are properties named Item
+		Assert.Equal(10.0, Compiler.Compile("Price * 1").Evaluate(new EvaluationContext(new Row { Price = 10 })));
 	}
 }

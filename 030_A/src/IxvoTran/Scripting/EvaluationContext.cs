@@ -466,12 +466,13 @@ namespace IxvoTran.Scripting
                 if (targetProperties == null)
                 {
                     // Keys ignore case, so "price" finds Price. Non-public and static properties
-                    // are included. Add throws ArgumentException if the type has two property
-                    // names that differ only in case.
+                    // are included. A name already present is kept, so names that differ only in
+                    // case, overloaded indexers or hidden base properties map to the first found.
                     targetProperties = new Dictionary<string, PropertyInfo>(StringComparer.OrdinalIgnoreCase);
 
                     foreach (PropertyInfo info in target.GetType().GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
-                        targetProperties.Add(info.Name, info);
+                        if (!targetProperties.ContainsKey(info.Name))
+                            targetProperties.Add(info.Name, info);
                 }
 
                 PropertyInfo targetProperty;
@@ -583,8 +584,8 @@ namespace IxvoTran.Scripting
         }
 
         /// <summary>
-        /// An empty format string uses the cultureInfo argument as given; the fallback to the
-        /// context culture applies only when a format string is present.
+        /// A null cultureInfo argument falls back to the context culture, with or without a format
+        /// string.
         /// </summary>
         internal string FormatValue(object val, string formatSpecifier, CultureInfo cultureInfo)
         {
@@ -592,7 +593,7 @@ namespace IxvoTran.Scripting
                 return "";
 
             if (String.IsNullOrEmpty(formatSpecifier))
-                return Convert.ToString(val, cultureInfo);
+                return Convert.ToString(val, cultureInfo ?? culture);
 
             if (cultureInfo == null)
                 cultureInfo = culture;

@@ -587,10 +587,11 @@ namespace IxvoTran.Scripting
 
 					foreach (PropertyInfo pi in pis)
 					{
-						// Add throws on a duplicate key; a type exposing two properties whose
-						// names differ only in case, or a hidden base property, makes the first
-						// lookup fail.
-						properties.Add(pi.Name, pi);
+						// A name already present is kept, so properties whose names differ only
+						// in case, overloaded indexers or hidden base properties map to the
+						// first one found.
+						if (!properties.ContainsKey(pi.Name))
+							properties.Add(pi.Name, pi);
 					}
 				}
 
@@ -686,7 +687,7 @@ namespace IxvoTran.Scripting
 
 			if (string.IsNullOrEmpty(format))
 			{
-				return Convert.ToString(value, cultureInfo);
+				return Convert.ToString(value, cultureInfo ?? this.cultureInfo);
 			}
 
 			if (cultureInfo == null)
