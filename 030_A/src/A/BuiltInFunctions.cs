@@ -18,7 +18,7 @@ namespace A
         {
             this.cultureInfo = cultureInfo;
             random = new Random(DateTime.Now.Millisecond);
-            lastRandom = random.Next();
+            lastRandom = random.NextDouble();
         }
 
         #region Now
@@ -238,7 +238,14 @@ namespace A
                 return false;
             }
 
-            return true;
+            if (value is string)
+            {
+                double d;
+                return double.TryParse((string)value, NumberStyles.Float | NumberStyles.AllowThousands, cultureInfo, out d);
+            }
+
+            return value is sbyte || value is short || value is int || value is long || value is byte
+                || value is ushort || value is uint || value is ulong || value is float || value is double;
         }
         #endregion
 
@@ -501,6 +508,8 @@ namespace A
         /// </summary>
         public string Right(string haystack, int position)
         {
+            if (haystack == null)
+                return null;
             if (position > haystack.Length)
                 return haystack;
 
@@ -774,8 +783,8 @@ namespace A
 
         #region ToBool
         /// <summary>
-        /// A number converts to true when non-zero. Text is tried as an int first, so a bool word
-        /// only reaches Boolean.Parse when it is not numeric. Anything else is false.
+        /// A number converts to true when non-zero. Text is tried as a number first, so a bool word
+        /// reaches Boolean.Parse only when it is not numeric. Anything else is false.
         /// </summary>
         bool ToBool(object value)
         {
@@ -785,7 +794,8 @@ namespace A
             try
             {
                 int i = ToInt(value);
-                return (i != 0);
+                if (i != 0 || IsNumeric(value))
+                    return (i != 0);
             }
             catch
             {

@@ -14,9 +14,9 @@ namespace A {
             // Seeded from the current millisecond, so two instances created in the same
             // millisecond produce the same sequence.
             random = new Random(DateTime.Now.Millisecond);
-            // The first stored value is an integer from Next, not a value in [0,1), so
-            // NextRandom(0) before any positive call returns that integer.
-            lastRandom = random.Next();
+            // The first stored value is a value in [0,1), so NextRandom(0) before any positive
+            // call returns it.
+            lastRandom = random.NextDouble();
         }
 
         public DateTime Now()
@@ -152,7 +152,7 @@ namespace A {
 
         /// <summary>
         /// The Parse helpers catch their own failures and return 0, so these try blocks rarely see
-        /// an exception and most inputs report true.
+        /// an exception; text must parse as a number and other values must be of a numeric type.
         /// </summary>
         public bool IsNumeric(object value)
         {
@@ -171,7 +171,12 @@ namespace A {
             } catch {
                 return false;
             }
-            return true;
+            if (value is string) {
+                double d;
+                return double.TryParse((string)value, NumberStyles.Float | NumberStyles.AllowThousands, culture, out d);
+            }
+            return value is sbyte || value is short || value is int || value is long || value is byte
+                || value is ushort || value is uint || value is ulong || value is float || value is double;
         }
 
         public string LowerCase(string value)
@@ -590,8 +595,8 @@ namespace A {
         }
 
         /// <summary>
-        /// Numeric interpretation comes first, so any non-zero number is true; ParseInteger returns
-        /// 0 for unparsable text, so the bool.Parse path is only reached when that call throws.
+        /// Numeric interpretation comes first, so any non-zero number is true; text that is not
+        /// numeric goes on to bool.Parse.
         /// </summary>
         private bool ParseBoolean(object value)
         {
@@ -599,7 +604,10 @@ namespace A {
                 return (bool)value;
             }
             try {
-                return ParseInteger(value) != 0;
+                int number = ParseInteger(value);
+                if (number != 0 || IsNumeric(value)) {
+                    return number != 0;
+                }
             } catch {
             }
             try {

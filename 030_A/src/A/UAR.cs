@@ -156,9 +156,8 @@ namespace A {
 			this.culture = culture;
 			// Seeding from the millisecond gives at most 1000 distinct sequences.
 			random = new System.Random(DateTime.Now.Millisecond);
-			// Holds an integer from Next(), not a fraction, until RP is called with a positive
-			// seed.
-			lastRandom = random.Next();
+			// Holds a fraction in [0,1) until RP is called with a positive seed.
+			lastRandom = random.NextDouble();
 		}
 		
 		public DateTime I() {
@@ -266,8 +265,8 @@ namespace A {
 		}
 		
 		/// <summary>
-		/// Each conversion swallows its own parse failures and returns 0, so this returns false
-		/// only if a conversion throws outside its try blocks, for example an unboxing exception.
+		/// Each conversion swallows its own parse failures and returns 0, so text is parsed as a
+		/// number here and any other value must be of a numeric type.
 		/// </summary>
 		public bool YR(object value) {
 			
@@ -292,7 +291,13 @@ namespace A {
 				return false;
 			}
 			
-			return true;
+			if (value is String) {
+				double parsed;
+				return Double.TryParse((String)value, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, culture, out parsed);
+			}
+			
+			return value is sbyte || value is short || value is int || value is long || value is byte
+				|| value is ushort || value is uint || value is ulong || value is float || value is double;
 		}
 		
 		public String LR(String text) {
@@ -702,10 +707,13 @@ namespace A {
 				return (bool)value;
 			}
 			
-			// Numeric values map nonzero to true. Strings that do not parse as numbers become 0
-			// and therefore false before bool.Parse is reached.
+			// Numeric values map nonzero to true. Strings that do not parse as numbers go on to
+			// bool.Parse.
 			try {
-				return ToInt32(value) != 0;
+				int number = ToInt32(value);
+				if (number != 0 || YR(value)) {
+					return number != 0;
+				}
 			}
 			catch {
 			}

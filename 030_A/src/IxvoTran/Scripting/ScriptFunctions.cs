@@ -15,9 +15,8 @@ namespace IxvoTran.Scripting
 			// Seeded from the millisecond part of the clock only, so two instances created in the
 			// same millisecond get the same sequence.
 			rnd = new Random(DateTime.Now.Millisecond);
-			// Primes lastRandom so Rnd(0) has something to return before any other call. This
-			// value is an int from Next, not a fraction in [0, 1).
-			lastRandom = rnd.Next();
+			// Primes lastRandom so Rnd(0) has something to return before any other call.
+			lastRandom = rnd.NextDouble();
 		}
 
 		public DateTime GetNow()
@@ -177,7 +176,13 @@ namespace IxvoTran.Scripting
 			{
 				return false;
 			}
-			return true;
+			if (exp is string)
+			{
+				double d;
+				return Double.TryParse((string)exp, NumberStyles.Float | NumberStyles.AllowThousands, culture, out d);
+			}
+			return exp is sbyte || exp is short || exp is int || exp is long || exp is byte
+				|| exp is ushort || exp is uint || exp is ulong || exp is float || exp is double;
 		}
 
 		public string ToLowerCase(string s)
@@ -591,8 +596,8 @@ namespace IxvoTran.Scripting
 		}
 
 		/// <summary>
-		/// Numbers and numeric strings are true when non-zero. ConvertToInt returns 0 instead of
-		/// throwing, so text such as "True" is read as 0 and becomes false.
+		/// Numbers and numeric strings are true when non-zero. Text that is not numeric, such as
+		/// "True", is read with bool.Parse.
 		/// </summary>
 		private bool ConvertToBoolean(object o)
 		{
@@ -601,7 +606,8 @@ namespace IxvoTran.Scripting
 			try
 			{
 				int i = ConvertToInt(o);
-				return i != 0;
+				if (i != 0 || IsNumeric(o))
+					return i != 0;
 			}
 			catch
 			{

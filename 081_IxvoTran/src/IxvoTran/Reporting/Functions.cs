@@ -811,6 +811,12 @@ namespace IxvoTran.Reporting
             if (a is bool)
                 return (bool)a;
 
+            // Text naming a Boolean, such as "True", is read before the numeric reading, which
+            // gives 0 for it.
+            bool parsed;
+            if (a is string && bool.TryParse((string)a, out parsed))
+                return parsed;
+
             try
             {
                 // Any nonzero number is true.

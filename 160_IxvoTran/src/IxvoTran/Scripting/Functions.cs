@@ -21,7 +21,7 @@ namespace IxvoTran.Scripting
 			// instances made in the same millisecond give the same sequence.
 			random = new Random(DateTime.Now.Millisecond);
 			// Sets an initial value so Rnd(0) has something to return before any other call.
-			lastRandomNumber = random.Next();
+			lastRandomNumber = random.NextDouble();
 		}
 
 		public DateTime Now()
@@ -168,7 +168,14 @@ namespace IxvoTran.Scripting
 			try { GetDouble(value); }
 			catch { return false; }
 
-			return true;
+			if (value is string)
+			{
+				double d;
+				return double.TryParse((string)value, NumberStyles.Float | NumberStyles.AllowThousands, cultureInfo, out d);
+			}
+
+			return value is sbyte || value is short || value is int || value is long || value is byte
+				|| value is ushort || value is uint || value is ulong || value is float || value is double;
 		}
 
 		public string LCase(string value)
@@ -358,6 +365,9 @@ namespace IxvoTran.Scripting
 
 		public string Right(string a, int length)
 		{
+			if (a == null)
+				return null;
+
 			if (length > a.Length)
 				return a;
 
@@ -577,7 +587,8 @@ namespace IxvoTran.Scripting
 			try
 			{
 				int number = GetInt32(value);
-				return number != 0;
+				if (number != 0 || IsNumeric(value))
+					return number != 0;
 			}
 			catch { }
 
