@@ -781,8 +781,7 @@ namespace A
 
                     // This changes the type on the token object itself, which is the same object
                     // held in the token list. The list also shows FunctionCall afterwards, so
-                    // Identifier() no longer matches that token on a later Execute over the same
-                    // list.
+                    // Identifier() matches FunctionCall too for a later Execute over the same list.
                     returned.Token.Type = TokenType.FunctionCall;
 
                     return returned;
@@ -918,7 +917,7 @@ namespace A
         ParseTreeNode FormatSpecifier() { return Token(TokenType.FormatSpecifier); }
         ParseTreeNode FormatAlternative() { return Token(TokenType.FormatAlternative); }
         ParseTreeNode FormatArgument() { return Token(TokenType.FormatArgument); }
-        ParseTreeNode Identifier() { return Token(TokenType.Identifier); }
+        ParseTreeNode Identifier() { return Token(TokenType.Identifier) ?? Token(TokenType.FunctionCall); }
         ParseTreeNode Reference() { return Token(TokenType.Reference); }
         ParseTreeNode StringLiteral() { return Token(TokenType.String); }
         ParseTreeNode NumberLiteral() { return Token(TokenType.Number); }
@@ -1117,8 +1116,8 @@ namespace A
     }
 
     /// <summary>
-    /// The parser matches none of Whitespace, Unknown or FunctionCall; FunctionCall is only
-    /// assigned after a call has been parsed.
+    /// The parser matches neither Whitespace nor Unknown; FunctionCall is only assigned after a
+    /// call has been parsed, and Identifier() still matches it.
     /// </summary>
     internal enum TokenType
     {

@@ -783,8 +783,9 @@ namespace IxvoTran.Scripting
 		{	return ParseCurrent( TokenType.Culture );	}
 
 
+		// A token retyped as FunctionCall by an earlier run still reads as an identifier.
 		private ParseTreeNode Identifier()
-		{	return ParseCurrent( TokenType.Identifier );	}
+		{	return ParseCurrent( TokenType.Identifier ) ?? ParseCurrent( TokenType.FunctionCall );	}
 
 		private ParseTreeNode IntNumber()
 		{	return ParseCurrent( TokenType.IntNumber );	}

@@ -1145,7 +1145,8 @@ namespace App.VisualBasic
         
         private TokenNode MatchIdentifier()
         {
-            return Match(TokenType.Identifier);
+            // A token retyped as FunctionCall by an earlier run still reads as an identifier.
+            return Match(TokenType.Identifier) ?? Match(TokenType.FunctionCall);
         }       
 
         private TokenNode MatchIntNumber()

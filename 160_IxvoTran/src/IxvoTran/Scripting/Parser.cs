@@ -857,7 +857,8 @@ namespace IxvoTran.Scripting
 		ParseTreeNode Format() { return ParseCurrent(TokenType.Format); }
 		ParseTreeNode Discard() { return ParseCurrent(TokenType.Discard); }
 		ParseTreeNode Culture() { return ParseCurrent(TokenType.Culture); }
-		ParseTreeNode Identifier() { return ParseCurrent(TokenType.Identifier); }
+		// A token retyped as FunctionCall by an earlier run still reads as an identifier.
+		ParseTreeNode Identifier() { return ParseCurrent(TokenType.Identifier) ?? ParseCurrent(TokenType.FunctionCall); }
 		ParseTreeNode IntNumber() { return ParseCurrent(TokenType.IntNumber); }
 		ParseTreeNode String() { return ParseCurrent(TokenType.String); }
 		ParseTreeNode Null() { return ParseCurrent(TokenType.Null); }
