@@ -25,7 +25,8 @@ namespace IxvoTran.Spreadsheet.Design
             // This is a fix to the annoying set-name-twice issue.
             PropertyInfo test = form.GetType().GetProperty("NamedRangeCollectionEditor", 
                 BindingFlags.NonPublic | BindingFlags.Instance);
-            test.SetValue(form, true, null);
+            if (test != null)
+                test.SetValue(form, true, null);
 
             return form;
         }

@@ -97,4 +97,13 @@ public class DialogTests
 			Assert.True(form.Bold);
 		}
 	}
+
+	[Fact]
+	public void NamedRangeCollectionEditorOpensItsForm()
+	{
+		var editor = new IxvoTran.Spreadsheet.Design.NamedRangeCollectionEditor(typeof(NamedRangeCollection));
+		MethodInfo create = typeof(System.ComponentModel.Design.CollectionEditor).GetMethod("CreateCollectionForm", BindingFlags.NonPublic | BindingFlags.Instance);
+		using (var form = (Form)create.Invoke(editor, null))
+			Assert.NotNull(form);
+	}
 }

@@ -19,13 +19,13 @@ namespace IxvoTran.Spreadsheet.Design
 		}
 
 		/// <summary>
-		/// Sets a non-public flag on the dialog by reflection; the call throws if that property is
+		/// Sets a non-public flag on the dialog by reflection; nothing is set if that property is
 		/// absent.
 		/// </summary>
 		protected override CollectionForm CreateCollectionForm()
 		{
 			CollectionForm collectionForm = base.CreateCollectionForm();
-			collectionForm.GetType().GetProperty(ig.fkn(65026), BindingFlags.Instance | BindingFlags.NonPublic).SetValue(collectionForm, true, null);
+			collectionForm.GetType().GetProperty(ig.fkn(65026), BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(collectionForm, true, null);
 			return collectionForm;
 		}
 
