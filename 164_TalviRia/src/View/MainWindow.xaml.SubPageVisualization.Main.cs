@@ -374,6 +374,7 @@ namespace TalviRia.View
             VerificationAddress = null;
             VerifiedServer = null;
             ConnectionErrorMessage = null;
+            VerificationSucceeded = false;
             if (CheckServerAddress())
             {
                 VerificationAddress = ServerAddress.CombineUrl("config");
