@@ -293,8 +293,12 @@ namespace TalviRia.View
 
         protected override void Properties()
         {
-            // Replaces the name with whatever the text prompt returns, including an empty result.
-            Item.Name = PanelCampoTexto.PreguntarTexto(Literals.Name, Literals.Group, Item.Name);
+            // Replaces the name with whatever the text prompt returns, unless the result is empty.
+            string Name = PanelCampoTexto.PreguntarTexto(Literals.Name, Literals.Group, Item.Name);
+            if (Name.IsNotNullOrEmpty())
+            {
+                Item.Name = Name;
+            }
             RefreshView();
         }
 
