@@ -255,11 +255,11 @@ namespace TalviRia.View
         #region SaveAutenticationMode
 
         /// <summary>
-        /// Writes only when the mode differs from the stored binding. This assumes Location is set.
+        /// Writes only when the mode differs from the stored binding and a Location is set.
         /// </summary>
         private void SaveAutenticationMode()
         {
-            if (AuthenticationMode != Binding.AuthenticationMode)
+            if (Location != null && AuthenticationMode != Binding.AuthenticationMode)
             {
                 Binding.AuthenticationMode = AuthenticationMode;
                 Location.ConfigFile().WriteHeaderProperty("AuthenticationMode", AuthenticationMode);
