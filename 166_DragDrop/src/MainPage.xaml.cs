@@ -104,6 +104,7 @@ namespace DragDrop
                 story.Completed += delegate
                 {
                     OnStoryboardComplete();
+                    story.Stop();
                 };
                 story.Begin();
 
