@@ -181,6 +181,7 @@ namespace IxvoTran.Charting.Android
 					break;
 				}
 
+				case MotionEventActions.Cancel:
 				case MotionEventActions.Up:
 				case MotionEventActions.PointerUp:
 				{
@@ -243,6 +244,12 @@ namespace IxvoTran.Charting.Android
 			// Set before base disposal, so that callbacks fired during teardown do not invalidate
 			// the view.
 			isDisposing = disposing;
+			if (disposing && Element != null)
+			{
+				Element.Repaint -= OnDiagramRepaint;
+				this.Touch -= OnTouch;
+				this.GenericMotion -= OnGenericMotion;
+			}
 			base.Dispose(disposing);
 		}
 	}

@@ -249,6 +249,7 @@ namespace IxvoTran.Scheduling.Android
                         (int)evt.Flags);
                         break;
 
+                    case MotionEventActions.Cancel:
                     case MotionEventActions.Up:
                     case MotionEventActions.PointerUp:
                         // For PointerUp the lifted finger is the one encoded in Action, not
