@@ -93,7 +93,10 @@ namespace IxvoTran.Diagramming.Android
             // Elements that are not menu items draw nothing of their own, and base.Draw is skipped
             // too.
             if (menuItem == null)
+            {
+                canvas.RestoreToCount(saveCount);
                 return;
+            }
 
             // A 5-pixel inset on each side leaves room for the 2-pixel outline, so the circle is
             // not clipped at the edges.

@@ -67,7 +67,10 @@ namespace IxvoTran.Charting.Android
 			IMenuItem menuItem = Element as IMenuItem;
 
 			if (menuItem == null)
+			{
+				canvas.RestoreToCount(savedLayer);
 				return;
+			}
 
 			// The circle fills the whole canvas, so a non-square canvas gives an ellipse.
 			graphics.FillEllipse(menuItem.FillBrush, 0, 0, canvas.Width, canvas.Height);

@@ -492,10 +492,12 @@ namespace IxvoTran.Scheduling.Android
             }
 
             var b = this.Element as IMenuButton;
-            // Without an IMenuButton element nothing is drawn; the state saved above is left on
-            // the canvas.
+            // Without an IMenuButton element nothing is drawn; the state saved above is restored.
             if (null == b)
+            {
+                canvas.RestoreToCount(state);
                 return;
+            }
 
             graphics.FillEllipse(b.FillBrush, 0, 0, canvas.Width, canvas.Height);
             graphics.DrawEllipse(b.Stroke, 0, 0, canvas.Width, canvas.Height);
