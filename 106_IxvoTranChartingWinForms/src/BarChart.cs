@@ -116,9 +116,17 @@ namespace IxvoTran.Charting.WinForms
 				if (seriesRenderer != null)
 					Plot.SeriesRenderers.Remove(seriesRenderer);
 
-				// Carries over orientation and stack-label settings; spacing ratio and label
-				// rotations are not passed to the new container.
+				// Carries over orientation, spacing ratio, stacking and label rotations to the new
+				// container.
 				this.seriesRenderer = ContainerForBarLayout(new ObservableCollection<Series>(series), barLayout, horizontalBars, stackOuterLabels);
+				var bContainer = seriesRenderer as BarContainer;
+				if (bContainer != null)
+				{
+					bContainer.BarSpacingRatio = barSpacingRatio;
+					bContainer.StackOuterLabels = stackOuterLabels;
+					bContainer.OuterLabelRotation = outerLabelRotation;
+					bContainer.InnerLabelRotation = innerLabelRotation;
+				}
 				// Inserted at index 0 so bars draw beneath annotation and scatter renderers added
 				// later.
 				Plot.SeriesRenderers.Insert(0, seriesRenderer);

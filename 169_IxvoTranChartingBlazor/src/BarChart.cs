@@ -48,8 +48,9 @@ public class BarChart : BiaxialChart
         ObservableCollection<Series> series, BarLayout barLayout,
         bool horizontalBars, bool stackOuterLabels)
     {
-        // Only HorizontalBars is applied here; stackOuterLabels is accepted but never assigned,
-        // and spacing, label rotations and stacking are not carried over to the new renderer.
+        // Only HorizontalBars is applied here; stackOuterLabels is accepted but never assigned.
+        // The BarLayout setter carries spacing, label rotations and stacking over to the new
+        // renderer.
         return barLayout switch
         {
             BarLayout.SideBySide => new BarRenderer(series)
@@ -123,6 +124,15 @@ public class BarChart : BiaxialChart
                 new ObservableCollection<Series>(
                     oldSeries), barLayout, horizontalBars,
                     stackOuterLabels);
+
+            if (renderer is BarContainer newBarRenderer)
+            {
+                newBarRenderer.BarSpacingRatio = barSpacingRatio;
+                newBarRenderer.StackOuterLabels = stackOuterLabels;
+                newBarRenderer.OuterLabelRotation = outerLabelRotation;
+                newBarRenderer.InnerLabelRotation = innerLabelRotation;
+            }
+
             // Inserted at index 0 so bars sit first in the renderer list, beneath scatter and
             // annotation renderers added later.
             Plot.SeriesRenderers.Insert(0, renderer);

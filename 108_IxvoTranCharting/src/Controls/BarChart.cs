@@ -94,6 +94,14 @@ namespace IxvoTran.Charting.Controls
 						Plot.SeriesRenderers.Remove(renderer);
 
 					renderer = CreateRenderer(new ObservableCollection<Series>(oldSeries), barLayout, horizontalBars, stackOuterLabels);
+					var barRenderer = renderer as BarContainer;
+					if (barRenderer != null)
+					{
+						barRenderer.BarSpacingRatio = barSpacingRatio;
+						barRenderer.StackOuterLabels = stackOuterLabels;
+						barRenderer.OuterLabelRotation = outerLabelRotation;
+						barRenderer.InnerLabelRotation = innerLabelRotation;
+					}
 					// The new renderer goes in at index 0, so it is drawn beneath any other series
 					// renderers.
 					Plot.SeriesRenderers.Insert(0, renderer);

@@ -46,8 +46,8 @@ namespace IxvoTran.Charting.WebForms
         }
 
 		/// <summary>
-		/// 2 matches the DefaultValue on BarSpacingRatio. It is only pushed to a renderer when the
-		/// property is set.
+		/// 2 matches the DefaultValue on BarSpacingRatio. It is pushed to a renderer when the
+		/// property or BarLayout is set.
 		/// </summary>
 		private double spacingRatio = 2;
         private bool horizontalBars;
@@ -164,9 +164,11 @@ namespace IxvoTran.Charting.WebForms
                 if (barRenderer != null)
                     Plot.SeriesRenderers.Remove(barRenderer);
 
-                // Direction carries over, but spacingRatio is not passed, so a spacing set earlier
-                // does not reach the new renderer.
+                // Direction and spacingRatio carry over to the new renderer.
                 barRenderer = CreateRenderer(new ObservableCollection<Series>(source), barLayout, horizontalBars);
+                var barContainer = barRenderer as BarContainer;
+                if (barContainer != null)
+                    barContainer.BarSpacingRatio = spacingRatio;
                 // Index 0 keeps the bar renderer first, which FromJson relies on when it reads
                 // index 0.
                 Plot.SeriesRenderers.Insert(0, barRenderer);
