@@ -109,16 +109,15 @@ namespace IxvoTran.Charting.WinForms
 
 				barLayout = value;
 
-				// The new renderer gets a fresh collection copied from the current series, so a
-				// reference to the old Series collection no longer drives the chart.
-				var series = Series.AsEnumerable();
+				// The new renderer shares the current series collection.
+				var series = Series;
 
 				if (seriesRenderer != null)
 					Plot.SeriesRenderers.Remove(seriesRenderer);
 
 				// Carries over orientation, spacing ratio, stacking and label rotations to the new
 				// container.
-				this.seriesRenderer = ContainerForBarLayout(new ObservableCollection<Series>(series), barLayout, horizontalBars, stackOuterLabels);
+				this.seriesRenderer = ContainerForBarLayout(series, barLayout, horizontalBars, stackOuterLabels);
 				var bContainer = seriesRenderer as BarContainer;
 				if (bContainer != null)
 				{

@@ -93,14 +93,13 @@ namespace IxvoTran.Charting.WinForms
 
 				barLayout = value;
 
-				var series = Series.AsEnumerable();
+				var series = Series;
 
 				if (seriesRenderer != null)
 					Plot.SeriesRenderers.Remove(seriesRenderer);
 
-				// The series are copied into a new collection, so the old Series reference stops
-				// affecting the chart.
-				seriesRenderer = ContainerForBarLayout(new ObservableCollection<Series>(series), barLayout);
+				// The new renderer shares the series collection.
+				seriesRenderer = ContainerForBarLayout(series, barLayout);
 				// Index 0 keeps the bars drawn before other renderers on the plot.
 				Plot.SeriesRenderers.Insert(0, seriesRenderer);
 				PlotPanel.Invalidate();

@@ -111,9 +111,8 @@ public class BarChart : BiaxialChart
 
             barLayout = value;
             
-            // Snapshot of the current series; copied into a fresh collection below so the old
-            // renderer's collection is not shared.
-            var oldSeries = Series.AsEnumerable();
+            // The replacement renderer shares the existing series collection.
+            var oldSeries = Series;
 
             if (null != renderer)
             {
@@ -121,8 +120,7 @@ public class BarChart : BiaxialChart
             }
 
             renderer = CreateRenderer(
-                new ObservableCollection<Series>(
-                    oldSeries), barLayout, horizontalBars,
+                oldSeries, barLayout, horizontalBars,
                     stackOuterLabels);
 
             if (renderer is BarContainer newBarRenderer)

@@ -78,8 +78,8 @@ public class BarChart3D : BiaxialChart
 
             barLayout = value;
             
-            // Snapshot copied into a new collection so the replacement renderer owns its own list.
-            var oldSeries = Series.AsEnumerable();
+            // The replacement renderer shares the existing series collection.
+            var oldSeries = Series;
 
             if (null != renderer)
             {
@@ -87,7 +87,7 @@ public class BarChart3D : BiaxialChart
             }
 
             renderer = CreateRenderer(
-                new ObservableCollection<Series>(oldSeries), barLayout);
+                oldSeries, barLayout);
             // Index 0 keeps the bars first in the renderer list, ahead of any scatter or
             // annotation renderers.
             Plot.SeriesRenderers.Insert(0, renderer);

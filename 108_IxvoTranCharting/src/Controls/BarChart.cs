@@ -86,14 +86,13 @@ namespace IxvoTran.Charting.Controls
 				if (value != barLayout)
 				{
 					barLayout = value;
-					// The old series are copied into a new collection for the new renderer, so the
-					// collection that Series returned before no longer reaches the chart.
-					var oldSeries = Series.AsEnumerable();
+					// The new renderer shares the existing series collection.
+					var oldSeries = Series;
 
 					if (renderer != null)
 						Plot.SeriesRenderers.Remove(renderer);
 
-					renderer = CreateRenderer(new ObservableCollection<Series>(oldSeries), barLayout, horizontalBars, stackOuterLabels);
+					renderer = CreateRenderer(oldSeries, barLayout, horizontalBars, stackOuterLabels);
 					var barRenderer = renderer as BarContainer;
 					if (barRenderer != null)
 					{

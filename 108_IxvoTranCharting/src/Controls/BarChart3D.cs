@@ -74,14 +74,14 @@ namespace IxvoTran.Charting.Controls
 				if (value != barLayout)
 				{
 					barLayout = value;
-					var oldSeries = Series.AsEnumerable();
+					var oldSeries = Series;
 
 					if (renderer != null)
 						Plot.SeriesRenderers.Remove(renderer);
 
-					// The series are copied into a fresh collection, so the chart keeps its data
+					// The new renderer shares the series collection, so the chart keeps its data
 					// when the bar arrangement changes.
-					renderer = CreateRenderer(new ObservableCollection<Series>(oldSeries), barLayout);
+					renderer = CreateRenderer(oldSeries, barLayout);
 					// The new renderer is inserted first, which puts it beneath any other series
 					// renderers in drawing order.
 					Plot.SeriesRenderers.Insert(0, renderer);

@@ -157,15 +157,15 @@ namespace IxvoTran.Charting.WebForms
                 if (value != barLayout)
                 {
                     barLayout = value;
-                // The series are read from the current renderer before it is removed, then copied
-                // into a new collection. The new renderer does not share the old list object.
-                IEnumerable<Series> source = Series.AsEnumerable();
+                // The series are read from the current renderer before it is removed. The new
+                // renderer shares that collection.
+                ObservableCollection<Series> source = Series;
 
                 if (barRenderer != null)
                     Plot.SeriesRenderers.Remove(barRenderer);
 
                 // Direction and spacingRatio carry over to the new renderer.
-                barRenderer = CreateRenderer(new ObservableCollection<Series>(source), barLayout, horizontalBars);
+                barRenderer = CreateRenderer(source, barLayout, horizontalBars);
                 var barContainer = barRenderer as BarContainer;
                 if (barContainer != null)
                     barContainer.BarSpacingRatio = spacingRatio;

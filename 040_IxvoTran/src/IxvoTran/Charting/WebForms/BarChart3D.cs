@@ -131,14 +131,14 @@ namespace IxvoTran.Charting.WebForms
 
                 barLayout = value;
 
-                // The series are read before the old renderer is removed and then copied into a
-                // new collection, so the data carries over.
-                IEnumerable<Series> series = Series.AsEnumerable();
+                // The series are read before the old renderer is removed and shared with the new
+                // one, so the data carries over.
+                ObservableCollection<Series> series = Series;
 
                 if (barRenderer != null)
                     Plot.SeriesRenderers.Remove(barRenderer);
 
-                barRenderer = CreateRenderer(new ObservableCollection<Series>(series), barLayout);
+                barRenderer = CreateRenderer(series, barLayout);
                 // Add puts the new renderer at the end of the list. FromJson reads index 0, which
                 // holds this renderer only when no other renderer comes before it.
                 Plot.SeriesRenderers.Add(barRenderer);
