@@ -204,9 +204,22 @@ namespace IxvoTran.Charting.WinForms
 				if (xAxes[0] == value)
 					return;
 
-				// The existing XAxisRenderer and any open RangeSelector still reference the
-				// previous Axis.
+				// The axis renderer is rebuilt, since a renderer keeps the Axis instance it was
+				// constructed with; any open RangeSelector still references the previous Axis.
 				xAxes[0] = value;
+				var oldXRenderer = xAxisRenderers[0];
+				var newXRenderer = new XAxisRenderer(value)
+				{
+					LabelsSource = Plot,
+					ShowCoordinates = oldXRenderer.ShowCoordinates,
+					ShowTicks = oldXRenderer.ShowTicks,
+					TickLength = oldXRenderer.TickLength,
+					LabelRotationAngle = oldXRenderer.LabelRotationAngle
+				};
+				int xIndex = xAxisPanel.Children.IndexOf(oldXRenderer);
+				xAxisPanel.Children.Remove(oldXRenderer);
+				xAxisPanel.Children.Insert(xIndex, newXRenderer);
+				xAxisRenderers[0] = newXRenderer;
 				Invalidate();
 			}
 		}
@@ -224,6 +237,20 @@ namespace IxvoTran.Charting.WinForms
 					return;
 
 				yAxes[0] = value;
+				var oldYRenderer = yAxisRenderers[0];
+				var newYRenderer = new YAxisRenderer(value)
+				{
+					LabelsSource = Plot,
+					ShowCoordinates = oldYRenderer.ShowCoordinates,
+					ShowTicks = oldYRenderer.ShowTicks,
+					TickLength = oldYRenderer.TickLength,
+					LabelRotationAngle = oldYRenderer.LabelRotationAngle,
+					LabelAlignment = oldYRenderer.LabelAlignment
+				};
+				int yIndex = yAxisPanel.Children.IndexOf(oldYRenderer);
+				yAxisPanel.Children.Remove(oldYRenderer);
+				yAxisPanel.Children.Insert(yIndex, newYRenderer);
+				yAxisRenderers[0] = newYRenderer;
 				Invalidate();
 			}
 		}

@@ -181,9 +181,22 @@ public abstract class BiaxialChart : Chart
                 return;
             }
 
-            // Replaces only the axis in the list; the renderers built in InitChartPanel keep the
-            // Axis instance they were constructed with.
+            // Replaces the axis in the list and rebuilds its renderer, since a renderer keeps the
+            // Axis instance it was constructed with.
             xAxes[0] = value;
+            var oldXRenderer = xAxisRenderers[0];
+            var newXRenderer = new XAxisRenderer(value)
+            {
+                LabelsSource = Plot,
+                ShowCoordinates = oldXRenderer.ShowCoordinates,
+                ShowTicks = oldXRenderer.ShowTicks,
+                TickLength = oldXRenderer.TickLength,
+                LabelRotationAngle = oldXRenderer.LabelRotationAngle
+            };
+            var xIndex = bottomPanel.Children.IndexOf(oldXRenderer);
+            bottomPanel.Children.Remove(oldXRenderer);
+            bottomPanel.Children.Insert(xIndex, newXRenderer);
+            xAxisRenderers[0] = newXRenderer;
             InvalidateChart();
         }
     }
@@ -200,6 +213,20 @@ public abstract class BiaxialChart : Chart
             }
 
             yAxes[0] = value;
+            var oldYRenderer = yAxisRenderers[0];
+            var newYRenderer = new YAxisRenderer(value)
+            {
+                LabelsSource = Plot,
+                ShowCoordinates = oldYRenderer.ShowCoordinates,
+                ShowTicks = oldYRenderer.ShowTicks,
+                TickLength = oldYRenderer.TickLength,
+                LabelRotationAngle = oldYRenderer.LabelRotationAngle,
+                LabelAlignment = oldYRenderer.LabelAlignment
+            };
+            var yIndex = topPanel.Children.IndexOf(oldYRenderer);
+            topPanel.Children.Remove(oldYRenderer);
+            topPanel.Children.Insert(yIndex, newYRenderer);
+            yAxisRenderers[0] = newYRenderer;
             InvalidateChart();
         }
     }

@@ -151,12 +151,25 @@ namespace IxvoTran.Charting.WebForms
             get { return xAxes[0]; }
             set
             {
-                // Assigning the same axis again returns early. Only index 0 is replaced, and the
-                // renderers created for the old axis are not rebuilt here.
+                // Assigning the same axis again returns early. Only index 0 is replaced, and its
+                // renderer is rebuilt, since a renderer keeps the Axis it was constructed with.
                 if (xAxes[0] == value)
                     return;
 
                 xAxes[0] = value;
+                XAxisRenderer oldXRenderer = xAxisRenderers[0];
+                XAxisRenderer newXRenderer = new XAxisRenderer(value)
+                {
+                    LabelsSource = Plot,
+                    ShowCoordinates = oldXRenderer.ShowCoordinates,
+                    ShowTicks = oldXRenderer.ShowTicks,
+                    TickLength = oldXRenderer.TickLength,
+                    LabelRotationAngle = oldXRenderer.LabelRotationAngle
+                };
+                int xIndex = yAxesPanel.Children.IndexOf(oldXRenderer);
+                yAxesPanel.Children.Remove(oldXRenderer);
+                yAxesPanel.Children.Insert(xIndex, newXRenderer);
+                xAxisRenderers[0] = newXRenderer;
             }
         }
 
@@ -172,6 +185,20 @@ namespace IxvoTran.Charting.WebForms
                     return;
 
                 yAxes[0] = value;
+                YAxisRenderer oldYRenderer = yAxisRenderers[0];
+                YAxisRenderer newYRenderer = new YAxisRenderer(value)
+                {
+                    LabelsSource = Plot,
+                    ShowCoordinates = oldYRenderer.ShowCoordinates,
+                    ShowTicks = oldYRenderer.ShowTicks,
+                    TickLength = oldYRenderer.TickLength,
+                    LabelRotationAngle = oldYRenderer.LabelRotationAngle,
+                    LabelAlignment = oldYRenderer.LabelAlignment
+                };
+                int yIndex = xAxesPanel.Children.IndexOf(oldYRenderer);
+                xAxesPanel.Children.Remove(oldYRenderer);
+                xAxesPanel.Children.Insert(yIndex, newYRenderer);
+                yAxisRenderers[0] = newYRenderer;
             }
         }
 
