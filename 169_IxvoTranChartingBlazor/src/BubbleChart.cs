@@ -53,8 +53,9 @@ public class BubbleChart : BiaxialChart
             {
                 if (renderer.LabelAlignment != value)
                 {
-                    // No InvalidateChart here, so a change shows only on the next redraw.
+                    // Invalidate so the new alignment is drawn at once.
                     renderer.LabelAlignment = value;
+                    InvalidateChart();
                 }
             }
         }
