@@ -25,7 +25,7 @@ namespace IxvoTran.Charting.Blazor
     /// <summary>
     /// Represents a collection of charts.
     /// </summary>
-    public class Dashboard : ComponentBase, IxvoTran.Charting.Components.RootControl
+    public class Dashboard : ComponentBase, IxvoTran.Charting.Components.RootControl, IDisposable
     {
         static Dashboard()
         {
@@ -672,9 +672,10 @@ namespace IxvoTran.Charting.Blazor
 
         public void Dispose()
         {
-            // Releases the reference handed to script. A null-conditional call is used because the
-            // reference exists only after the first render.
+            // Releases the reference handed to script and the imported module. Null-conditional calls
+            // are used because both exist only after the first render.
             _dotNetObjectReference?.Dispose();
+            _inputHandlerModule?.DisposeAsync();
         }
 
         protected override async Task OnAfterRenderAsync(bool firstRender)
