@@ -122,6 +122,7 @@ namespace IxvoTran.Charting.Blazor
                             // Created over the current Series collection, so later changes to that
                             // collection show up in the points too.
                             scatterRenderer = new RadarScatterRenderer(Series);
+                            scatterRenderer.ShowScatterLabels = showScatterLabels;
                             Plot.SeriesRenderers.Add(scatterRenderer);
                         }
                     }
@@ -152,8 +153,8 @@ namespace IxvoTran.Charting.Blazor
                 if (showScatterLabels != value)
                 {
                     showScatterLabels = value;
-                    // A new scatter renderer created later does not receive the stored
-                    // ShowScatterLabels value here.
+                    // A new scatter renderer created later receives the stored
+                    // ShowScatterLabels value in ShowScatter.
                     if (scatterRenderer != null)
                         scatterRenderer.ShowScatterLabels = value;
                     Update();

@@ -106,6 +106,7 @@ namespace IxvoTran.Charting.Controls
                         if (scatterRenderer == null)
                         {
                             scatterRenderer = new RadarScatterRenderer(this.Series);
+                            scatterRenderer.ShowScatterLabels = showScatterLabels;
                             this.Plot.SeriesRenderers.Add(scatterRenderer);
                         }
                     }
