@@ -72,7 +72,7 @@ namespace IxvoTran.Charting.Universal
             // Flash only before the first framework draw, and only while the dashboard is not
             // ready to draw.
             if (this.Control != null
-                && false == drawRequestedByFramework
+                && false == canvasInitialized
                 && false == this.Control.ReadyToDraw)
             {
                 var colorSwitcher = new DispatcherTimer();
