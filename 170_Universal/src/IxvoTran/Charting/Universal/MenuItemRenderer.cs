@@ -20,7 +20,7 @@ namespace IxvoTran.Charting.Universal
         {
             base.UpdateNativeControl();
 
-            if (this.Control != null && this.Control.RenderTransform != null)
+            if (this.Control != null)
             {
                 this.Control.Loaded += ApplyTransform;
             }
