@@ -513,6 +513,7 @@ namespace IxvoTran.SvgViewer
         /// <param name="e">The e.</param>
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            base.OnMouseDown(e);
             if (this.Content == null)
             {
                 return;
@@ -531,6 +532,7 @@ namespace IxvoTran.SvgViewer
         /// <param name="e">The e.</param>
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            base.OnMouseMove(e);
             if (this.interaction)
             {
                 // The content follows the pointer. Dragging 30 pixels right from a start offset of
@@ -546,6 +548,7 @@ namespace IxvoTran.SvgViewer
         /// <param name="e">The e.</param>
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            base.OnMouseUp(e);
             // Ends the drag even when the press was ignored because there was no content.
             this.interaction = false;
         }
@@ -779,6 +782,8 @@ namespace IxvoTran.SvgViewer
             if (this.hScrollBar != null)
             {
                 this.Controls.Remove(this.hScrollBar);
+                this.hScrollBar.Scroll -= new ScrollEventHandler(this.OnScroll);
+                this.hScrollBar.Dispose();
             }
 
             // Clears the reference and resets the offset even when no bar existed. This raises
@@ -795,6 +800,8 @@ namespace IxvoTran.SvgViewer
             if (this.vScrollBar != null)
             {
                 this.Controls.Remove(this.vScrollBar);
+                this.vScrollBar.Scroll -= new ScrollEventHandler(this.OnScroll);
+                this.vScrollBar.Dispose();
             }
 
             this.vScrollBar = null;

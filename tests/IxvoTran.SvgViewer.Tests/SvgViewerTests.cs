@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Drawing;
+using System.Windows.Forms;
 using IxvoTran.SvgViewer;
 using Xunit;
 
@@ -26,6 +28,32 @@ public class SvgViewerTests
 			Assert.Equal(15, viewer.ZoomFactor);
 			viewer.ZoomFactor = 5000;
 			Assert.Equal(1500, viewer.ZoomFactor);
+		}
+	}
+
+	[Fact]
+	public void MouseEventsReachTheViewersSubscribers()
+	{
+		using (var viewer = new MouseViewer { Size = new Size(100, 100) })
+		{
+			var raised = new List<string>();
+			viewer.MouseDown += (s, e) => raised.Add("down");
+			viewer.MouseMove += (s, e) => raised.Add("move");
+			viewer.MouseUp += (s, e) => raised.Add("up");
+
+			viewer.Drag(new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0), new MouseEventArgs(MouseButtons.Left, 0, 30, 30, 0));
+
+			Assert.Equal(new[] { "down", "move", "up" }, raised);
+		}
+	}
+
+	class MouseViewer : SvgViewer
+	{
+		public void Drag(MouseEventArgs from, MouseEventArgs to)
+		{
+			OnMouseDown(from);
+			OnMouseMove(to);
+			OnMouseUp(to);
 		}
 	}
 }

@@ -331,6 +331,7 @@ namespace IxvoTran.UI.WinForms
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			base.OnMouseDown(e);
 			if (Content == null)
 				return;
 
@@ -342,6 +343,7 @@ namespace IxvoTran.UI.WinForms
 
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
+			base.OnMouseMove(e);
 			if (scrolling)
 			{
 				var dx = e.Location.X - anchor.X;
@@ -356,6 +358,7 @@ namespace IxvoTran.UI.WinForms
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
+			base.OnMouseUp(e);
 			scrolling = false;
 		}
 
@@ -570,7 +573,11 @@ namespace IxvoTran.UI.WinForms
 		private void RemoveHScrollBar()
 		{
 			if (hScrollBar != null)
+			{
 				Controls.Remove(hScrollBar);
+				hScrollBar.Scroll -= new ScrollEventHandler(OnScroll);
+				hScrollBar.Dispose();
+			}
 			hScrollBar = null;
 			// Raises ScrollChanged every time, even when the bar was already gone and the scroll
 			// was already 0.
@@ -580,7 +587,11 @@ namespace IxvoTran.UI.WinForms
 		private void RemoveVScrollBar()
 		{
 			if (vScrollBar != null)
+			{
 				Controls.Remove(vScrollBar);
+				vScrollBar.Scroll -= new ScrollEventHandler(OnScroll);
+				vScrollBar.Dispose();
+			}
 			vScrollBar = null;
 			SetScrollY(0);
 		}
