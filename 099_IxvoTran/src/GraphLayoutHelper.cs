@@ -348,9 +348,9 @@ internal class GraphLayoutHelper
 
 		if (!isStart)
 		{
-			// The loop stops at j > 1, so points[0] and points[1] are never probed from the
-			// destination end. If nothing qualifies, points[0] is returned.
-			for (int j = points.Count - 1; j > 1; j--)
+			// The loop walks back to the segment from points[1] to points[0]. If nothing
+			// qualifies, points[0] is returned.
+			for (int j = points.Count - 1; j > 0; j--)
 			{
 				PointF p1 = points[j];
 				PointF p2 = points[j - 1];
@@ -730,13 +730,14 @@ internal class GraphLayoutHelper
 
 							// Each time linkj crosses another segment in the same corridor, the
 							// count goes up and linkj is dropped from the local copy. Restarting
-							// at j = 0 rescans the shortened list. Only the copy in v shrinks;
+							// at index 0 rescans the shortened list. Only the copy in v shrinks;
 							// layoutInfoHt keeps every entry.
 							if (linkj.Intersects(newRec2))
 							{
 								count++;
 								v.Remove(infoj);
-								j = 0;
+								j = -1;
+								k = v.Count;
 								break;
 							}
 						}
@@ -792,7 +793,8 @@ internal class GraphLayoutHelper
 							if (linkj.Intersects(newRec2))
 							{
 								v.Remove(infoj);
-								j = 0;
+								j = -1;
+								k = v.Count;
 								count++;
 								break;
 							}
@@ -831,13 +833,13 @@ internal class GraphLayoutHelper
 					SegmentInfo clJ = v[j] as SegmentInfo;
 					ILayoutLink linkj = clJ._link;
 					prevHeadX = clJ.GetHeadDistance(emblish, StringDecoder.Lookup(34207));
+					needRemove = false;
 					for (int k = 0; k < v.Count; k++)
 					{
 						SegmentInfo clK = v[k] as SegmentInfo;
 						ILayoutLink linkk = clK._link;
 						if (k != j && linkk != linkj)
 						{
-							needRemove = false;
 							for (int m = 0; m < linkk.Points.Count - 1; m++)
 							{
 								PointF pointk = linkk.Points[m];
@@ -872,7 +874,7 @@ internal class GraphLayoutHelper
 					if (needRemove)
 					{
 						v.Remove(clJ);
-						j = 0;
+						j = -1;
 					}
 				}
 			}
@@ -907,13 +909,13 @@ internal class GraphLayoutHelper
 					SegmentInfo clJ = v[j] as SegmentInfo;
 					ILayoutLink linkj = clJ._link;
 					prevHeadY = clJ.GetHeadDistance(emblish, StringDecoder.Lookup(34166));
+					needRemove = false;
 					for (int k = 0; k < v.Count; k++)
 					{
 						SegmentInfo clK = v[k] as SegmentInfo;
 						ILayoutLink linkk = clK._link;
 						if (k != j && linkk != linkj)
 						{
-							needRemove = false;
 							for (int m = 0; m < linkk.Points.Count - 1; m++)
 							{
 								PointF pointk = linkk.Points[m];
@@ -944,7 +946,7 @@ internal class GraphLayoutHelper
 					if (needRemove)
 					{
 						v.Remove(clJ);
-						j = 0;
+						j = -1;
 					}
 				}
 			}
@@ -974,7 +976,7 @@ internal class GraphLayoutHelper
 					continue;
 				}
 
-				// Every later point in range that shares the head's X moves together with it. This
+				// The later points of the run that share the head's X move together with it. This
 				// keeps the run axis-aligned instead of slanting one bend.
 				for (int j = i; j < endIdx; j++)
 				{
@@ -986,6 +988,10 @@ internal class GraphLayoutHelper
 						headPoint.X = value;
 						LayoutInfo._link.Points[j] = headPoint;
 						isModified = true;
+					}
+					else
+					{
+						break;
 					}
 				}
 			}
@@ -1009,6 +1015,10 @@ internal class GraphLayoutHelper
 						headPoint.X = value;
 						LayoutInfo._link.Points[j] = headPoint;
 						isModified = true;
+					}
+					else
+					{
+						break;
 					}
 				}
 			}

@@ -1021,8 +1021,8 @@ namespace A
 
                     if (FD.J(currentboundss, point))
                     {
-                        // Every later point in the range that has the same X as the first matched
-                        // point is moved as well. This keeps a straight vertical run straight
+                        // The later points of the run that have the same X as the first matched
+                        // point are moved as well. This keeps a straight vertical run straight
                         // after it is moved.
                         for (int j = i; j < endIndex; j++)
                         {
@@ -1032,6 +1032,10 @@ namespace A
                                 point.X = distance;
                                 info.J.Points[j] = point;
                                 changed = true;
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
                     }
@@ -1054,6 +1058,10 @@ namespace A
                                 point.X = distance;
                                 info.J.Points[j] = point;
                                 changed = true;
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
                     }

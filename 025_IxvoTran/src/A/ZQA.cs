@@ -710,7 +710,8 @@ namespace A
 										// crossing per rect. The shared segmentsByRect list is not
 										// touched.
 										segments.Remove(segment);
-										j = 0;
+										j = -1;
+										k = segments.Count;
 										break;
 									}
 								}
@@ -757,7 +758,8 @@ namespace A
 									if ((bounds.Width > EC.E || bounds.Height > EC.E) && link.FS(bounds))
 									{
 										segments.Remove(segment);
-										j = 0;
+										j = -1;
+										k = segments.Count;
 										count++;
 										break;
 									}
@@ -794,13 +796,13 @@ namespace A
 						GL segment = segments[j] as GL;
 						CE link = segment.O;
 						position = segment.QA(rect, DXA.U(17977));
+						swapped = false;
 						for (int k = 0; k < segments.Count; k++)
 						{
 							GL other = segments[k] as GL;
 							CE otherLink = other.O;
 							if (k != j && otherLink != link)
 							{
-								swapped = false;
 								for (int l = 0; l < otherLink.Points.Count - 1; l++)
 								{
 									Point point = otherLink.Points[l];
@@ -829,10 +831,9 @@ namespace A
 						if (swapped)
 						{
 							// Removing a swapped segment and restarting means each segment is
-							// swapped at most once per call. The counter reset to 0, not -1, means
-							// index 0 is not rescanned right away.
+							// swapped at most once per call.
 							segments.Remove(segment);
-							j = 0;
+							j = -1;
 						}
 					}
 				}
@@ -864,13 +865,13 @@ namespace A
 						GL segment = segments[j] as GL;
 						CE link = segment.O;
 						position = segment.QA(rect, DXA.U(17991));
+						swapped = false;
 						for (int k = 0; k < segments.Count; k++)
 						{
 							GL other = segments[k] as GL;
 							CE otherLink = other.O;
 							if (k != j && otherLink != link)
 							{
-								swapped = false;
 								for (int l = 0; l < otherLink.Points.Count - 1; l++)
 								{
 									Point point = otherLink.Points[l];
@@ -893,7 +894,7 @@ namespace A
 						if (swapped)
 						{
 							segments.Remove(segment);
-							j = 0;
+							j = -1;
 						}
 					}
 				}
@@ -901,9 +902,8 @@ namespace A
 		}
 
 		/// <summary>
-		/// Self-loop segments (P) are never moved by swaps. Every point in the index range that
-		/// shares the first matching point's X moves with it, so a whole vertical run shifts as
-		/// one.
+		/// Self-loop segments (P) are never moved by swaps. Every point of the run that shares
+		/// the first matching point's X moves with it, so a whole vertical run shifts as one.
 		/// </summary>
 		private bool MoveSegmentX(Rect rect, GL segment, double x)
 		{
@@ -931,6 +931,10 @@ namespace A
 								segment.O.Points[k] = value;
 								moved = true;
 							}
+							else
+							{
+								break;
+							}
 						}
 					}
 				}
@@ -951,6 +955,10 @@ namespace A
 								value.X = x;
 								segment.O.Points[k] = value;
 								moved = true;
+							}
+							else
+							{
+								break;
 							}
 						}
 					}

@@ -1096,6 +1096,8 @@ namespace IxvoTran.Layout
 								lInfo._link.Points[ j ] = p;
 								temp = true;
 							}
+							else
+								break;
 						}
 					}
 				}
@@ -1118,6 +1120,8 @@ namespace IxvoTran.Layout
 								lInfo._link.Points[ j ] = p;
 								temp = true;
 							}
+							else
+								break;
 						}
 					}
 				}

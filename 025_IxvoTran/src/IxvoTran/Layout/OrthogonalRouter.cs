@@ -1106,8 +1106,8 @@ namespace IxvoTran.Layout
 					
 					if (RectangleOperations.ContainsPointF(rect,pt) )
 					{
-						// Every following point that shares the old X is moved with it, so the
-						// vertical run through the corridor stays vertical.
+						// The following points of the run that share the old X are moved with it,
+						// so the vertical run through the corridor stays vertical.
 						for (int z = k; z < ix; z++)
 						{
 							pt = lInfo._link.Points[z];
@@ -1120,6 +1120,8 @@ namespace IxvoTran.Layout
 								lInfo._link.Points[z] = pt;
 								isChanged = true;
 							}
+							else
+								break;
 						}
 					}
 				}
@@ -1144,6 +1146,8 @@ namespace IxvoTran.Layout
 								lInfo._link.Points[z] = pt;
 								isChanged = true;
 							}
+							else
+								break;
 						}
 					}
 				}

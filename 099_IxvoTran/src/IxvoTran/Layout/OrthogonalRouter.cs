@@ -952,6 +952,10 @@ namespace IxvoTran.Layout
                                 info.link.Points[k] = pnt;
                                 swapped = true;
                             }
+                            else
+                            {
+                                break;
+                            }
                         }
                     }
                 }
@@ -973,6 +977,10 @@ namespace IxvoTran.Layout
                                 pnt.X = needed;
                                 info.link.Points[k] = pnt;
                                 swapped = true;
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
                     }
