@@ -1126,7 +1126,8 @@ namespace IxvoTran.Graphs
                     foreach ( Edge edge in childEmbedding[ vertex ] )
                     {
                         Edge origEdge = gChild.edgeCopyToOrigMap[ edge ];
-                        embedding[ underlyingVertex ].Add( origEdge );
+                        if ( !edgeOrder.Contains( edge ) )
+                            embedding[ underlyingVertex ].Add( origEdge );
 
                         if ( edgeOrder.Contains( edge ) )
                         {
@@ -1149,7 +1150,7 @@ namespace IxvoTran.Graphs
                 }
 
                 foreach ( Edge e in boundaryEdges )
-                    embedding[ child ].Add( gChild.edgeCopyToOrigMap[ e ] );
+                    embedding[ child ].Add( gChild.edgeCopyToOrigMap[ GCb0.edgeCopyToOrigMap[ origEdges[ e ] ] ] );
 
                 // Runs again because the expansion may have broken the alignment around the
                 // remaining centers.
