@@ -595,9 +595,9 @@ internal static class WpfDrawingConverter
         center = matrix.Transform(unrotatedCenter);
 
         // The sample count grows with both the radius and the angle covered: 4·(rX+rY)·|Δθ|/2π.
-        // For radii 10 and 10 over a half turn, this gives 40 segments and 41 points. A count of
-        // zero makes the divisor below zero, so the only point is NaN.
-        int count = (int)(4 * (radiusX + minRadiusX) * Math.Abs(tempB - tempS) / (2 * Math.PI));
+        // For radii 10 and 10 over a half turn, this gives 40 segments and 41 points. At least
+        // one segment is used, so the divisor below is never zero.
+        int count = Math.Max(1, (int)(4 * (radiusX + minRadiusX) * Math.Abs(tempB - tempS) / (2 * Math.PI)));
 
         for (int i = 0; i <= count; ++i)
         {
@@ -863,17 +863,17 @@ internal static class WpfDrawingConverter
         int count = stops.Count;
         var blend = new ColorBlend();
         // ColorBlend needs a first position of 0. If the first stop starts later, its colour is
-        // repeated at 0. The last position is not padded to 1, so a last offset below 1 is passed
-        // on as it is.
+        // repeated at 0. Likewise, if the last stop ends below 1, its colour is repeated at 1.
         var addMissingFirstStop = stops[0].Offset != 0;
+        var addMissingLastStop = stops[count - 1].Offset < 1;
 
         if (addMissingFirstStop)
         {
             paddingStops = 1;
         }
 
-        blend.Colors = new System.Drawing.Color[count + paddingStops];
-        blend.Positions = new float[count + paddingStops];
+        blend.Colors = new System.Drawing.Color[count + paddingStops + (addMissingLastStop ? 1 : 0)];
+        blend.Positions = new float[count + paddingStops + (addMissingLastStop ? 1 : 0)];
 
         if (addMissingFirstStop)
         {
@@ -885,6 +885,12 @@ internal static class WpfDrawingConverter
         {
             blend.Colors[paddingStops + i] = ConvertToSDColor(stops[i].Color);
             blend.Positions[paddingStops + i] = (float)stops[i].Offset;
+        }
+
+        if (addMissingLastStop)
+        {
+            blend.Colors[count + paddingStops] = ConvertToSDColor(stops[count - 1].Color);
+            blend.Positions[count + paddingStops] = 1;
         }
 
         return blend;

@@ -650,13 +650,14 @@ namespace A
             int count = stops.Count;
             ColorBlend blend = new ColorBlend();
             bool padStart = stops[0].Offset != 0;
+            bool padEnd = stops[count - 1].Offset < 1;
             if (padStart)
             {
                 offset = 1;
             }
 
-            blend.Colors = new Color[count + offset];
-            blend.Positions = new float[count + offset];
+            blend.Colors = new Color[count + offset + (padEnd ? 1 : 0)];
+            blend.Positions = new float[count + offset + (padEnd ? 1 : 0)];
             if (padStart)
             {
                 blend.Colors[0] = ToDrawingColor(stops[0].Color);
@@ -667,6 +668,12 @@ namespace A
             {
                 blend.Colors[offset + i] = ToDrawingColor(stops[i].Color);
                 blend.Positions[offset + i] = (float)stops[i].Offset;
+            }
+
+            if (padEnd)
+            {
+                blend.Colors[count + offset] = ToDrawingColor(stops[count - 1].Color);
+                blend.Positions[count + offset] = 1;
             }
 
             return blend;
