@@ -395,6 +395,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 							// GenericTypographic with near alignment and no wrapping places the
 							// text at the given point without the extra padding of the default
 							// format.
+							format.Dispose();
 							format = System.Drawing.StringFormat.GenericTypographic;
 							format.Alignment = StringAlignment.Near;
 							format.LineAlignment = StringAlignment.Near;
@@ -430,6 +431,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 								brush.Dispose();
 						}
 					}
+					format.Dispose();
 				}
 
 				else if (child.GetType() == typeof(ImageDrawing))

@@ -236,6 +236,7 @@ namespace IxvoTran.Reporting.Wpf.Export
                             grDrawing.GlyphRun.ComputeInkBoundingBox();
                             textABox = grDrawing.GlyphRun.ComputeAlignmentBox();
 
+                            sFormat.Dispose();
                             sFormat = Gdi.StringFormat.GenericTypographic;
                             sFormat.Alignment = Gdi.StringAlignment.Near;
                             sFormat.LineAlignment = Gdi.StringAlignment.Near;
@@ -272,6 +273,7 @@ namespace IxvoTran.Reporting.Wpf.Export
                                 textForeground.Dispose();
                         }
                     }
+                    sFormat.Dispose();
                 }
                 else if (childDrawing.GetType() == typeof(ImageDrawing))
                 {
