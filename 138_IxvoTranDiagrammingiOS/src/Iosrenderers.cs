@@ -202,7 +202,7 @@ namespace IxvoTran.Diagramming.iOS
             
             var c = Element as IMenuItem;
             // With no menu item attached, the renderer asks for the full available space.
-            return c != null ? new SizeRequest(c.ImageSize) : new SizeRequest(new Size(widthConstraint, heightConstraint));
+            return c != null ? new SizeRequest(c.ItemSize) : new SizeRequest(new Size(widthConstraint, heightConstraint));
         }
 
         /// <inheritdoc />
@@ -306,7 +306,7 @@ namespace IxvoTran.Diagramming.iOS
 
             if (rec.State == UIGestureRecognizerState.Ended)
             {
-                CGPoint p = rec.LocationOfTouch(0, this);
+                CGPoint p = rec.LocationInView(this);
                 base.Element.HandleTouchUp(22, IOSTypecast.ToPoint(p), new Size(0, 0), 0, 0, 0);
             }
         }
@@ -453,6 +453,8 @@ namespace IxvoTran.Diagramming.iOS
         protected override void Dispose(bool disposing)
         {
             isDisposing = disposing;
+            if (disposing && Element != null)
+                Element.Repaint -= OnDiagramRepaint;
 
             base.Dispose(disposing);
         }

@@ -167,6 +167,12 @@ internal class DrawingCanvas : BarcodeCanvas
 			barcode.FontSize,
 			brush);
 
+        // Zero, a negative value or double.MaxValue means no width limit.
+        if (maxWidth > 0 && maxWidth < double.MaxValue)
+        {
+            result.MaxTextWidth = maxWidth;
+        }
+
         // Zero or a negative value means no height limit.
         if (maxHeight > 0)
         {
@@ -204,6 +210,7 @@ internal class VisualHost : FrameworkElement
 	public VisualHost(DrawingVisual dv)
 	{
 		this.dv = dv;
+		this.AddVisualChild(dv);
 	}
 
 	/// <summary>

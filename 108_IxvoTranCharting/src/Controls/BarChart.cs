@@ -86,14 +86,21 @@ namespace IxvoTran.Charting.Controls
 				if (value != barLayout)
 				{
 					barLayout = value;
-					// The old series are copied into a new collection for the new renderer, so the
-					// collection that Series returned before no longer reaches the chart.
-					var oldSeries = Series.AsEnumerable();
+					// The new renderer shares the existing series collection.
+					var oldSeries = Series;
 
 					if (renderer != null)
 						Plot.SeriesRenderers.Remove(renderer);
 
-					renderer = CreateRenderer(new ObservableCollection<Series>(oldSeries), barLayout, horizontalBars, stackOuterLabels);
+					renderer = CreateRenderer(oldSeries, barLayout, horizontalBars, stackOuterLabels);
+					var barRenderer = renderer as BarContainer;
+					if (barRenderer != null)
+					{
+						barRenderer.BarSpacingRatio = barSpacingRatio;
+						barRenderer.StackOuterLabels = stackOuterLabels;
+						barRenderer.OuterLabelRotation = outerLabelRotation;
+						barRenderer.InnerLabelRotation = innerLabelRotation;
+					}
 					// The new renderer goes in at index 0, so it is drawn beneath any other series
 					// renderers.
 					Plot.SeriesRenderers.Insert(0, renderer);

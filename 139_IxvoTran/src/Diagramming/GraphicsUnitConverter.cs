@@ -16,18 +16,17 @@ namespace IxvoTran.Diagramming
 		public override bool CanConvertTo(ITypeDescriptorContext context,
 			Type destinationType)
 		{
-			// The destination type is tested with the base CanConvertFrom, which accepts string
-			// among others.
-			return base.CanConvertFrom(destinationType);
+			return base.CanConvertTo(context, destinationType);
 		}
 
 		public override object ConvertFrom(ITypeDescriptorContext context,
 			CultureInfo culture, object value)
 		{
 			string s = (string)value;
-			// The string must exactly match a public static field name such as "Inch"; an unknown
-			// name leaves fi null and GetValue throws.
+			// The string must exactly match a public static field name such as "Inch".
 			FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+			if (fi == null)
+				throw new FormatException("'" + s + "' is not a valid GraphicsUnit name.");
 			object result = fi.GetValue(null);
 			return result;
 		}

@@ -115,6 +115,7 @@ namespace ReportLayout2
                 case MeasureUnit.Document: return "";
                 case MeasureUnit.Percent: return "%";
                 case MeasureUnit.PercentRemainder: return "%r";
+                case MeasureUnit.WpfPoint: return "px";
                 default: return "";
             }
         }
@@ -155,15 +156,16 @@ namespace ReportLayout2
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            return base.CanConvertFrom(destinationType);
+            return base.CanConvertTo(context, destinationType);
         }
 
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
             string measureUnitStr = (string)value;
-            // A name that matches no field leaves fi null and the next line then throws.
             FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+            if (fi == null)
+                throw new FormatException("'" + measureUnitStr + "' is not a valid GraphicsUnit name.");
 
             object o = fi.GetValue(null);
             return o;

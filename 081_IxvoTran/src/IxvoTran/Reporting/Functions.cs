@@ -18,7 +18,7 @@ namespace IxvoTran.Reporting
 			// Seeded from the millisecond part of the clock, so only 1000 distinct sequences are
 			// possible.
 			_random = new Random(DateTime.Now.Millisecond);
-			_lastRandom = _random.Next();
+			_lastRandom = _random.NextDouble();
 		}
 
 		[Category(@"Date & Time")]
@@ -288,7 +288,9 @@ namespace IxvoTran.Reporting
 			}
 			try
 			{
-				ConvertToDouble(value);
+				// ConvertToDouble returns 0 for text it cannot parse, so the text is converted
+				// directly here.
+				Convert.ToDouble(value);
 			}
 			catch
 			{
@@ -568,8 +570,8 @@ namespace IxvoTran.Reporting
 		[Description(@"Returns an integer indicating the result of the comparison of the specified strings.")]
 		public int StrComp(string a, string b)
 		{
-			// Culture-sensitive comparison; a null first argument throws.
-			return a.CompareTo(b);
+			// Culture-sensitive comparison; a null string sorts first.
+			return string.Compare(a, b);
 		}
 
 		[Category(@"Text")]
@@ -643,7 +645,7 @@ namespace IxvoTran.Reporting
 			TimeSpan span = a - b;
 
 			if (part == @"yyyy")
-				return (long)Math.Abs(b.Year - a.Year);
+				return a.Year - b.Year;
 
 			else if (part == @"mm")
 			{
@@ -808,6 +810,12 @@ namespace IxvoTran.Reporting
         {
             if (a is bool)
                 return (bool)a;
+
+            // Text naming a Boolean, such as "True", is read before the numeric reading, which
+            // gives 0 for it.
+            bool parsed;
+            if (a is string && bool.TryParse((string)a, out parsed))
+                return parsed;
 
             try
             {

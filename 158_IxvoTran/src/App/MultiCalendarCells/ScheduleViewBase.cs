@@ -101,15 +101,17 @@ namespace App.MultiCalendarCells
 		/// </summary>
 		public virtual List<FrameworkElement> GetAllItemElements(Item item)
 		{
-			// Stops at the first non-null list, and a child that returns an empty list also stops
-			// the search.
+			// Stops at the first list that holds elements; an empty list is returned only when no
+			// child has any, and null only when every child returns null.
+			List<FrameworkElement> empty = null;
 			foreach (ScheduleViewBase child in Children)
 			{
 				List<FrameworkElement> elements = child.GetAllItemElements(item);
-				if (elements != null)
+				if (elements != null && elements.Count > 0)
 					return elements;
+				empty = empty ?? elements;
 			}
-			return null;
+			return empty;
 		}
 
 		public virtual List<FrameworkElement> GetAllItemElementsInRoot()
@@ -249,10 +251,10 @@ namespace App.MultiCalendarCells
 
 		public virtual void SetScrollbarVisibility(ScrollBarVisibility horizontalScrollBarVisibility, ScrollBarVisibility verticalScrollBarVisibility)
 		{
-			if (children == null)
+			if (Children == null)
 				return;
 
-			foreach (IViewElement child in children)
+			foreach (IViewElement child in Children)
 				child.SetScrollbarVisibility(horizontalScrollBarVisibility, verticalScrollBarVisibility);
 		}
 
@@ -262,9 +264,9 @@ namespace App.MultiCalendarCells
 		/// </summary>
 		protected bool Match(Item item, Item to)
 		{
-			// This reads item.Recurrence, which the item must have when the target is a master.
+			// This reads item.Recurrence, which plain items do not have.
 			if (to.RecurrenceState == RecurrenceState.Master)
-				return item.Recurrence.Master == to;
+				return item.Recurrence != null && item.Recurrence.Master == to;
 			return item == to;
 		}
 

@@ -276,7 +276,7 @@ namespace App.VisualBasic
         {
             length = 0;
 
-            Match match = regex.Match(m_input, m_current);
+            Match match = regex.Match(m_input, m_current, m_input.Length - m_current);
 
             if (match == null) return false;
 
@@ -669,13 +669,12 @@ namespace App.VisualBasic
 
         private bool Expressionseparator()
         {
-            // On "::" only one character is consumed here. The second ':' is handled on the next
-            // loop pass.
+            // On "::" both characters are consumed here as one separator.
             if (Matches(';') || Matches("::"))
             {
                 m_tokens.Add(new Token(m_input.Substring(m_current, 1), TokenType.OpExpressionSeparator));
 
-                m_current += 1;
+                m_current += Matches(';') ? 1 : 2;
 
                 return true;
             }
@@ -799,14 +798,14 @@ namespace App.VisualBasic
         private bool Null()
         {
             // The keyword is accepted only at the end of the input or when the next character is
-            // not a letter. So "nullx" is not Null, while "null1" still yields Null followed by a
-            // number.
+            // not a letter, digit or underscore. So "nullx" and "null1" are not Null.
             var length = 4;
 
             if (m_input.Substring(m_current).StartsWith("null"))
             {
                 if (m_input.Length == m_current + length ||
-                    char.IsLetter(m_input[m_current + length]) == false)
+                    (char.IsLetterOrDigit(m_input[m_current + length]) == false &&
+                    m_input[m_current + length] != '_'))
                 {
                     m_tokens.Add(new Token(
                         m_input.Substring(m_current, length),

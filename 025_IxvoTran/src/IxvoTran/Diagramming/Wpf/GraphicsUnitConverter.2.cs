@@ -16,9 +16,7 @@ namespace IxvoTran.Diagramming.Wpf
 
         public override Boolean CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            // Uses the base CanConvertFrom on the destination type, so conversion is offered only
-            // where the base allows it.
-            return base.CanConvertFrom(destinationType);
+            return base.CanConvertTo(context, destinationType);
         }
 
         public override Object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, Object value)
@@ -26,8 +24,11 @@ namespace IxvoTran.Diagramming.Wpf
             string s = (string)value;
 
             // The string must match a public static field name of GraphicsUnit exactly; any other
-            // name leads to an exception.
-            return typeof(GraphicsUnit).GetField(value.ToString()).GetValue(null);
+            // name leads to a FormatException.
+            System.Reflection.FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+            if (fi == null)
+                throw new FormatException("'" + s + "' is not a valid GraphicsUnit name.");
+            return fi.GetValue(null);
         }
 
         public override Object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, Object value, Type destinationType)

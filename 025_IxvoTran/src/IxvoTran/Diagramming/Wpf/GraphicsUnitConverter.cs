@@ -21,7 +21,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
 		{
-			return base.CanConvertFrom(destinationType);
+			return base.CanConvertTo(context, destinationType);
 		}
 
 		/// <summary>
@@ -33,7 +33,10 @@ namespace IxvoTran.Diagramming.Wpf
 			string gu = (string)value;
 			// The text must match the name of a public static field on GraphicsUnit, compared
 			// case-sensitively. That field's value is returned as the unit.
-			return typeof(GraphicsUnit).GetField(value.ToString()).GetValue(null);
+			System.Reflection.FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
+			if (fi == null)
+				throw new FormatException("'" + gu + "' is not a valid GraphicsUnit name.");
+			return fi.GetValue(null);
 		}
 
 		/// <summary>

@@ -46,8 +46,8 @@ namespace IxvoTran.Charting.WebForms
         }
 
 		/// <summary>
-		/// 2 matches the DefaultValue on BarSpacingRatio. It is only pushed to a renderer when the
-		/// property is set.
+		/// 2 matches the DefaultValue on BarSpacingRatio. It is pushed to a renderer when the
+		/// property or BarLayout is set.
 		/// </summary>
 		private double spacingRatio = 2;
         private bool horizontalBars;
@@ -157,16 +157,18 @@ namespace IxvoTran.Charting.WebForms
                 if (value != barLayout)
                 {
                     barLayout = value;
-                // The series are read from the current renderer before it is removed, then copied
-                // into a new collection. The new renderer does not share the old list object.
-                IEnumerable<Series> source = Series.AsEnumerable();
+                // The series are read from the current renderer before it is removed. The new
+                // renderer shares that collection.
+                ObservableCollection<Series> source = Series;
 
                 if (barRenderer != null)
                     Plot.SeriesRenderers.Remove(barRenderer);
 
-                // Direction carries over, but spacingRatio is not passed, so a spacing set earlier
-                // does not reach the new renderer.
-                barRenderer = CreateRenderer(new ObservableCollection<Series>(source), barLayout, horizontalBars);
+                // Direction and spacingRatio carry over to the new renderer.
+                barRenderer = CreateRenderer(source, barLayout, horizontalBars);
+                var barContainer = barRenderer as BarContainer;
+                if (barContainer != null)
+                    barContainer.BarSpacingRatio = spacingRatio;
                 // Index 0 keeps the bar renderer first, which FromJson relies on when it reads
                 // index 0.
                 Plot.SeriesRenderers.Insert(0, barRenderer);

@@ -53,7 +53,7 @@ namespace IxvoTran.Reporting.Wpf
         {
             // The report object and the placeholder parameters object both expose report
             // parameters as members, so either prefix reaches the same parameter list.
-            if (target == (object)report || target == parametersObject)
+            if (target != null && (target == (object)report || target == parametersObject))
             {
                 foreach (ReportParameter parameter in report.Parameters)
                 {
@@ -91,12 +91,16 @@ namespace IxvoTran.Reporting.Wpf
 
             ByteCode code = Compiler.Compile(expression, false);
             // The parameter stays on the stack for exactly the duration of its evaluation so
-            // nested references to it are detected. If evaluation throws, the pop is skipped and
-            // the parameter remains on the stack.
+            // nested references to it are detected; the pop runs even when evaluation throws.
             PushParameter(parameter);
-            object result = code.Evaluate(this);
-            PopParameter();
-            return result;
+            try
+            {
+                return code.Evaluate(this);
+            }
+            finally
+            {
+                PopParameter();
+            }
         }
 
         private bool TryGetDataField(string name, out object value)
@@ -145,7 +149,7 @@ namespace IxvoTran.Reporting.Wpf
         private T FindElement<T>(string name) where T : DependencyObject
         {
             if (name == HZY.I(1829))
-                return (T)(object)element;
+                return element as T;
             return FindElement<T>(name, element);
         }
 
@@ -161,7 +165,7 @@ namespace IxvoTran.Reporting.Wpf
                 return default(T);
 
             if (frameworkElement.Name == name)
-                return (T)(object)frameworkElement;
+                return frameworkElement as T;
 
             ItemWithChildren parent = frameworkElement.Parent as ItemWithChildren;
             if (parent != null)
@@ -200,8 +204,8 @@ namespace IxvoTran.Reporting.Wpf
                     if (items == null)
                         return 0;
                     // Average and sum use GetNumber, so rows lacking the field count as 0 and
-                    // lower an average. Average throws on an empty sequence.
-                    return items.Cast<object>().Average(item => GetNumber(item, field));
+                    // lower an average. An empty sequence averages to 0.
+                    return items.Cast<object>().Select(item => GetNumber(item, field)).DefaultIfEmpty().Average();
                 }
 
                 if (name == HZY.I(1845))
@@ -294,7 +298,7 @@ namespace IxvoTran.Reporting.Wpf
                 return 0d;
             GWY accessor = item.GetAccessor();
             if (accessor.V(field))
-                return Convert.ToDouble(accessor.U(field), report.CultureInfo);
+                return Convert.ToDouble(accessor.U(field), report != null ? report.CultureInfo : CultureInfo);
             return 0d;
         }
 

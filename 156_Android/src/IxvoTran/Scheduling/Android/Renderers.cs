@@ -249,6 +249,7 @@ namespace IxvoTran.Scheduling.Android
                         (int)evt.Flags);
                         break;
 
+                    case MotionEventActions.Cancel:
                     case MotionEventActions.Up:
                     case MotionEventActions.PointerUp:
                         // For PointerUp the lifted finger is the one encoded in Action, not
@@ -299,6 +300,8 @@ namespace IxvoTran.Scheduling.Android
         {
             // Only a managed dispose (disposing true) sets the flag.
             isDisposing = disposing;
+            if (disposing && this.Element != null)
+                this.Element.Repaint -= OnDiagramRepaint;
             base.Dispose(disposing);
         }
     }    
@@ -447,7 +450,7 @@ namespace IxvoTran.Scheduling.Android
                 case "IsFocused":
                     var imm = (InputMethodManager)this.Context.GetSystemService(global::Android.Content.Context.InputMethodService);
                     if (element.IsFocused)
-                        imm.ShowSoftInputFromInputMethod(this.WindowToken, ShowFlags.Implicit);
+                        imm.ShowSoftInput(Control, ShowFlags.Implicit);
                     else
                         imm.HideSoftInputFromWindow(this.WindowToken, 0);
                     break;
@@ -489,10 +492,12 @@ namespace IxvoTran.Scheduling.Android
             }
 
             var b = this.Element as IMenuButton;
-            // Without an IMenuButton element nothing is drawn; the state saved above is left on
-            // the canvas.
+            // Without an IMenuButton element nothing is drawn; the state saved above is restored.
             if (null == b)
+            {
+                canvas.RestoreToCount(state);
                 return;
+            }
 
             graphics.FillEllipse(b.FillBrush, 0, 0, canvas.Width, canvas.Height);
             graphics.DrawEllipse(b.Stroke, 0, 0, canvas.Width, canvas.Height);
