@@ -1319,7 +1319,7 @@ internal class LaneLayout
         Orientation viewOrientation = calendar.ViewOrientation;
         Orientation itemOrientation = calendar.ItemOrientation;
         double itemSize = calendar.ItemSettings.Size;
-        List<CellPresenter> hiddenHosts = new List<CellPresenter>();
+        HashSet<CellPresenter> hiddenHosts = new HashSet<CellPresenter>();
         double itemTextOffset = itemOrientation == Orientation.Horizontal ?
             itemSize + calendar.ItemSettings.Padding.Bottom : itemSize + calendar.ItemSettings.Padding.Right;
 
@@ -1544,7 +1544,7 @@ internal class LaneLayout
 								if (hiddenItemsStarted)
 								{
 									container.HasHiddenItems = true;
-									if (!hiddenHosts.Contains(container)) hiddenHosts.Add(container);
+									hiddenHosts.Add(container);
 								}
 
 								if (container == endContainer)

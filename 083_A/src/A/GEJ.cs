@@ -1178,7 +1178,7 @@ namespace A
 			Orientation viewOrientation = calendar.ViewOrientation;
 			Orientation orientation = calendar.ItemOrientation;
 			double itemSize = calendar.ItemSettings.Size;
-			List<CellPresenter> hiddenHosts = new List<CellPresenter>();
+			HashSet<CellPresenter> hiddenHosts = new HashSet<CellPresenter>();
 			double laneSize = (orientation == Orientation.Horizontal) ? (itemSize + calendar.ItemSettings.Padding.Bottom) : (itemSize + calendar.ItemSettings.Padding.Right);
 			if (calendar.CurrentView == CalendarView.Timetable)
 			{
@@ -1386,7 +1386,7 @@ namespace A
 									if (inRange)
 									{
 										cellPresenter.HasHiddenItems = true;
-										if (!hiddenHosts.Contains(cellPresenter)) hiddenHosts.Add(cellPresenter);
+										hiddenHosts.Add(cellPresenter);
 									}
 									if (cellPresenter == endCell)
 									{

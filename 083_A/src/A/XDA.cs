@@ -933,7 +933,7 @@ namespace A {
 			System.Windows.Controls.Orientation viewOrientation = calendar.ViewOrientation;
 			System.Windows.Controls.Orientation itemOrientation = calendar.ItemOrientation;
 			double itemSize = calendar.ItemSettings.Size;
-			System.Collections.Generic.List<IxvoTran.Scheduling.Wpf.CellPresenter> hiddenHosts = new System.Collections.Generic.List<IxvoTran.Scheduling.Wpf.CellPresenter>();
+			System.Collections.Generic.HashSet<IxvoTran.Scheduling.Wpf.CellPresenter> hiddenHosts = new System.Collections.Generic.HashSet<IxvoTran.Scheduling.Wpf.CellPresenter>();
 			double laneSize = itemOrientation == System.Windows.Controls.Orientation.Horizontal ? itemSize + calendar.ItemSettings.Padding.Bottom : itemSize + calendar.ItemSettings.Padding.Right;
 			if (calendar.CurrentView == IxvoTran.Scheduling.Wpf.CalendarView.Timetable) {
 				itemOrientation = itemOrientation == System.Windows.Controls.Orientation.Vertical ? System.Windows.Controls.Orientation.Horizontal : System.Windows.Controls.Orientation.Vertical;
@@ -1088,7 +1088,7 @@ namespace A {
 									}
 									if (inRange) {
 										cellPresenter.HasHiddenItems = true;
-										if (!hiddenHosts.Contains(cellPresenter)) hiddenHosts.Add(cellPresenter);
+										hiddenHosts.Add(cellPresenter);
 									}
 									if (cellPresenter == endCell) {
 										break;

@@ -2203,12 +2203,12 @@ namespace IxvoTran.Diagramming
                         if (dp != null)
                             style.Setters.Add(new Setter(dp, fw));
                     }
+                    continue;
                 }
 
-                // The packed FontStyle value never yields a setter here, so only the setters
-                // added above apply. Names that no type defines are silently dropped.
+                // Names that no type defines are silently dropped.
                 DependencyProperty property = GetDependencyProperty(type, propertyName);
-                if (property != null && propertyName != "FontStyleProperty")
+                if (property != null)
                     style.Setters.Add(new Setter(property, propertyValue));
             }
 

@@ -197,7 +197,7 @@ namespace UIKit
 		{
 			if (touchIndex < 0 || touchIndex >= NumberOfTouches)
 				throw new IndexOutOfRangeException("NSRangeException: touch index " + touchIndex + " beyond " + NumberOfTouches + " touches");
-			return new UITouch(View, Location).LocationInView(inView);
+			return LocationInView(inView);
 		}
 
 		public CGPoint LocationInView(UIView view) => new UITouch(View, Location).LocationInView(view);

@@ -592,11 +592,11 @@ namespace IxvoTran.Scripting
             if (val == null)
                 return "";
 
-            if (String.IsNullOrEmpty(formatSpecifier))
-                return Convert.ToString(val, cultureInfo ?? culture);
-
             if (cultureInfo == null)
                 cultureInfo = culture;
+
+            if (String.IsNullOrEmpty(formatSpecifier))
+                return Convert.ToString(val, cultureInfo);
             // An invalid format string throws FormatException, which is swallowed; the value is
             // then formatted without the format string.
             try

@@ -1128,8 +1128,7 @@ namespace IxvoTran.Graphs
                         Edge origEdge = gChild.edgeCopyToOrigMap[ edge ];
                         if ( !edgeOrder.Contains( edge ) )
                             embedding[ underlyingVertex ].Add( origEdge );
-
-                        if ( edgeOrder.Contains( edge ) )
+                        else
                         {
                             origEdge.GetOtherEnd( underlyingVertex );
                             // Puts the restored edge at the position of the gadget edge it

@@ -481,16 +481,9 @@ namespace IxvoTran.Graphs
 					if (vIndex != -1)
 						vFaces[vIndex] = n2;
 				}
-			}
 
-			faces.Remove(f);
-			faces.Add(n1);
-			faces.Add(n2);
-
-			// Any vertex whose list did not contain f still gets the new faces appended here,
-			// which keeps every boundary vertex listed.
-			if (incidentFaces != null)
-			{
+				// Any vertex whose list did not contain f still gets the new faces appended here,
+				// which keeps every boundary vertex listed.
 				foreach (Vertex v2 in n1.GetVertices())
 				{
 					List<Face> vFaces = GetIncidentFaces(v2);
@@ -505,6 +498,10 @@ namespace IxvoTran.Graphs
 						vFaces.Add(n2);
 				}
 			}
+
+			faces.Remove(f);
+			faces.Add(n1);
+			faces.Add(n2);
 		}
 
 		Vertex CreateVertex(Face f)

@@ -157,7 +157,7 @@ namespace IxvoTran.Graphs
 				List<Edge> modifiedEdges = new List<Edge>();
 
 				Vertex first = Edges[0].Origin;
-				foreach (Edge e in new List<Edge>(Edges))
+				foreach (Edge e in Edges)
 				{
 					if (e.Origin != first)
 					{

@@ -59,10 +59,10 @@ namespace App.Pdf  {
         {
             // The page clip region comes before the drawing commands so that the clip applies to
             // them.
-            byte[] clipContent = Extensions.ComposeBytes(new object[] { this.Page.PageClipRegion, imageHolderContent });
             return Extensions.ComposeBytes(new object[]{
                 "q\n",
-                clipContent,
+                this.Page.PageClipRegion,
+                imageHolderContent,
                 "\nQ"
                 });
 

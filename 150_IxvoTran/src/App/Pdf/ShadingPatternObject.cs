@@ -29,7 +29,7 @@ namespace App.Pdf
         public override byte[] GetContent()
         {
             return Extensions.ComposeBytes(
-                string.Format(Const.PatternPattern, shadingDictObj.ID, Name,"2"));
+                string.Format(Const.PatternPattern, shadingDictObj.ID));
         }
     }
 }

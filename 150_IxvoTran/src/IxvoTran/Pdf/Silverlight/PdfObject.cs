@@ -196,7 +196,7 @@ namespace IxvoTran.Pdf.Silverlight
                 {
                     String.Format(PdfDocument.formatter,"{0} 0 obj \n",this),
                     GetContent(),  
-                    String.Format(PdfDocument.formatter,"endobj \n",this),
+                    "endobj \n",
                 });
 
             if (_buffer != null)

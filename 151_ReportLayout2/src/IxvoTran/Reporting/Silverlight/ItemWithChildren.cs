@@ -77,8 +77,7 @@ namespace IxvoTran.Reporting.Silverlight
         /// </summary>
         internal override void ApplyLayout(ReportItem parent, FrameStack offset)
         {
-            ItemWithChildren ch = this;
-            ch.fixup();
+            fixup();
             base.ApplyLayout(parent, offset);
         }
 

@@ -191,8 +191,8 @@ namespace IxvoTran.Reporting.Silverlight
 			foreach (object obj in source)
 			{
 				// When every value is zero the sum is zero, so every wedge angle is zero.
-				double wedgeAngle = sum != 0 ? (GetTargetValue(obj, culture) * 360) / sum : 0;
 				double pieceValue = GetTargetValue(obj, culture);
+				double wedgeAngle = sum != 0 ? (pieceValue * 360) / sum : 0;
 				string title = GetTargetTitle(obj);
 
 

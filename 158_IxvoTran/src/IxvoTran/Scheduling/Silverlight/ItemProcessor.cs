@@ -1256,7 +1256,7 @@ namespace IxvoTran.Scheduling.Silverlight
 			Orientation itemOrientation = calendar.ItemOrientation;
 
 			double itemSize = calendar.ItemSettings.Size;
-			List<CellPresenter> hiddenHosts = new List<CellPresenter>();
+			HashSet<CellPresenter> hiddenHosts = new HashSet<CellPresenter>();
 			
 			double itemOffset = itemOrientation == Orientation.Horizontal ? 
 				itemSize + calendar.ItemSettings.Padding.Bottom : itemSize + calendar.ItemSettings.Padding.Right;
@@ -1469,7 +1469,7 @@ namespace IxvoTran.Scheduling.Silverlight
 								if(found)
 								{
 									cp.HasHiddenItems = true;
-									if(!hiddenHosts.Contains(cp)) hiddenHosts.Add(cp);
+									hiddenHosts.Add(cp);
 								}
 
 								if(cp == endHost)

@@ -152,16 +152,11 @@ namespace IxvoTran.Scheduling.Silverlight
                 case TimeUnit.Month:
                     {
                         DateTime result = date;
-                        int months = 0;
-                        // Each step moves one more calendar month from the start date, with the
-                        // day clamped to the target month. For example, 31 Jan plus one month is
-                        // 28 or 29 Feb, and plus two months is 31 Mar.
-                        while (unitCount > 0)
-                        {
-                            months++;
-                            result = date.AddMonths(months);
-                            unitCount--;
-                        }
+                        // Calendar months are added to the start date, with the day clamped to the
+                        // target month. For example, 31 Jan plus one month is 28 or 29 Feb, and
+                        // plus two months is 31 Mar.
+                        if (unitCount > 0)
+                            result = date.AddMonths(unitCount);
                         return result;
                     }
 
