@@ -78,8 +78,7 @@ namespace Photoalbum
 
             int counter = 0;
             string[] directories = Directory.GetDirectories(path);
-            // The disk must hold exactly nine second-level folders. More than nine overflows this
-            // array, and fewer leaves null entries that GetFiles rejects.
+            // Only the first nine second-level folders found are used, one per leaf folder node.
             string[] innerContents = new string[9];
             for (int i = 0; i < directories.Length; i++)
             {
@@ -88,13 +87,14 @@ namespace Photoalbum
                 {
                     // Enumeration order decides the mapping: the k-th second-level folder found
                     // gets its images linked under category node k + 4.
-                    innerContents[counter] = subDirs[j];
+                    if (counter < innerContents.Length)
+                        innerContents[counter] = subDirs[j];
                     counter++;
                 }
             }
 
 
-            for (int i = 0; i < innerContents.Length; i++)
+            for (int i = 0; i < Math.Min(counter, innerContents.Length); i++)
             {
                 string[] filenames = Directory.GetFiles(innerContents[i]);
                 // For example, i = 0 fills node 4 and i = 8 fills node 12.
