@@ -114,22 +114,25 @@ namespace Drarotro.Look.Components.Diagram
             if (lineLeft < 0)
                 return;
 
-            // The line runs from the bottom of the row just above the first bar lane to the bottom
-            // of the last row, so it spans only the bar area.
+            // The line runs from the bottom of the row just above the first bar lane (or the top of
+            // the first lane when there is no such row) to the bottom of the last row, so it spans
+            // only the bar area.
             if ((MaximumAxisLane < 0) || (MaximumAxisLane >= MainDiagram.LaneGrid.RowCount))
             {
                 adapter.Visible = false;
                 return;
             }
             
-            Rect startLaneMeasure = MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[MaximumAxisLane - 1], false);
+            Rect startLaneMeasure = (MaximumAxisLane > 0)
+                ? MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[MaximumAxisLane - 1], false)
+                : new Rect(0, MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[0], false).Top, 0, 0);
             Rect endLaneMeasure = MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[MainDiagram.LaneGrid.RowCount - 1], false);
 
             // Measuring with unbounded size gives the template's natural width, which is used as
             // the node width.
             DataDateLine.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
             adapter.Bounds =
-                new Rect(lineLeft, startLaneMeasure.Bottom, adapter.DesiredSize.Width, endLaneMeasure.Bottom - startLaneMeasure.Bottom);           
+                new Rect(lineLeft, startLaneMeasure.Bottom, DataDateLine.DesiredSize.Width, endLaneMeasure.Bottom - startLaneMeasure.Bottom);           
         }
 
         public IxvoTran.Diagramming.Wpf.Diagram MainDiagram
@@ -277,6 +280,8 @@ namespace Drarotro.Look.Components.Diagram
             if (this.LanesSource.Count == 0)
                 return;
             int? currentLane = this.LanesSource[(int)abar.Tag];
+            if (!currentLane.HasValue)
+                return;
             currentLane = currentLane + this.MaximumAxisLane;
             if (laneHeights.ContainsKey(currentLane))
             {
