@@ -12,6 +12,7 @@ namespace Drarotro.Look.Components.Diagram
     /// </summary>
     public class HeaderBlockOnDiagram : HeaderBlock
     {
+        private IxvoTran.Diagramming.Wpf.Lanes.Header _rowHeader;
         /// <summary>
         /// Refreshes the header block.
         /// </summary>
@@ -47,9 +48,14 @@ namespace Drarotro.Look.Components.Diagram
             Elements.Clear();
 
             // Adds as many row headers as needed for the current page
-            int lane = canvas.LaneGrid.RowHeaders.Add(new IxvoTran.Diagramming.Wpf.Lanes.Header());
+            int lane = _rowHeader != null ? canvas.LaneGrid.RowHeaders.IndexOf(_rowHeader) : -1;
+            if (lane < 0)
+            {
+                _rowHeader = new IxvoTran.Diagramming.Wpf.Lanes.Header();
+                lane = canvas.LaneGrid.RowHeaders.Add(_rowHeader);
+            }
 
-            // Every refresh adds a new row header, and its top edge sets the y of each header
+            // The row header is reused across refreshes, and its top edge sets the y of each header
             // node.
             Rect headerBounds = canvas.LaneGrid.GetHeaderBounds(canvas.LaneGrid.RowHeaders[lane], false);
 
