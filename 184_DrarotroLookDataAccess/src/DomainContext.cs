@@ -373,7 +373,10 @@ namespace Drarotro.Look.DataAccess
                 ReloadTemplates();
                 // The deleted template may have been the current one. Clearing it makes the next
                 // read pick the first remaining template, or create a new default.
-                CurrentTemplate = null;
+                if ( Equals(_currentTemplate?.Name, newOption.Name))
+                {
+                    CurrentTemplate = null;
+                }
             }
         }
 

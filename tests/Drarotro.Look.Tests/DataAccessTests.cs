@@ -64,5 +64,38 @@ namespace Drarotro.Look.Tests
 			// Well-formed XML of another kind: no data provider is registered under its root name.
 			Assert.Throws<ResolutionFailedException>(() => CreateModel().SetupXmlSource(P6File.Write("<Project><Name>Plant</Name></Project>")));
 		}
+
+		[Fact]
+		public void DeletingAnotherTemplateKeepsTheCurrentOne()
+		{
+			var context = new DomainContext { TemplateProvider = new ListTemplateProvider("A", "B", "C") };
+			context.CurrentTemplate = context.Templates.Single(x => x.Name == "C");
+
+			context.DeleteTemplate(context.Templates.Single(x => x.Name == "B"));
+
+			Assert.Equal("C", context.CurrentTemplate.Name);
+		}
+
+		/// <summary>
+		/// Templates held in a list, for the domain context (the template file needs WPF's brushes).
+		/// </summary>
+		private class ListTemplateProvider : ITemplateProvider
+		{
+			private readonly System.Collections.Generic.List<GanttOptionsObject> _templates;
+
+			public ListTemplateProvider(params string[] names)
+			{
+				_templates = names.Select(x => new GanttOptionsObject { Name = x }).ToList();
+			}
+
+			public string TemplateFileName { get; set; }
+			public System.Collections.Generic.IEnumerable<GanttOptionsObject> AllTemplates { get { return _templates; } }
+			public void SaveTemplate(GanttOptionsObject anOption) { }
+			public GanttOptionsObject CreateCopy(GanttOptionsObject sourceOption, string newName) { return null; }
+			public void DeleteTempate(GanttOptionsObject anOption) { _templates.Remove(anOption); }
+			public void RenameTemplate(GanttOptionsObject ganttOptions, string newName) { }
+			public string GetValidatedTemplateName(string aName) { return aName; }
+			public void RevertTemplate(GanttOptionsObject aTemplate) { }
+		}
 	}
 }
