@@ -106,6 +106,7 @@ namespace Drarotro.Look.DataAccess
                 _tempateFileName = value;
                 // Clearing the document makes the next access load it from the new file.
                 _templateSource = null;
+                _templates = null;
             }
         }
 
@@ -152,8 +153,8 @@ namespace Drarotro.Look.DataAccess
         /// <returns>the xml element for that option</returns>
         private XElement GetOptionElement(string anOptionName)
         {
-            // Element lookup ignores case, while the Templates key lookup does not.
-            var existingOption = TemplateSource.Root.Elements().Where(aTemplate => aTemplate.Element("Name").Value.ToString().Equals(anOptionName, StringComparison.InvariantCultureIgnoreCase)).Take(1);
+            // Element lookup is case-sensitive, like the Templates key lookup.
+            var existingOption = TemplateSource.Root.Elements().Where(aTemplate => aTemplate.Element("Name").Value.ToString().Equals(anOptionName, StringComparison.Ordinal)).Take(1);
             if (existingOption.Count() == 0)
             {
                 return null;
@@ -170,8 +171,12 @@ namespace Drarotro.Look.DataAccess
             // If this is not an existing template then add it
             if (!Templates.ContainsKey(anOption.Name))
             {
-                // Only a new name is added. An existing key keeps the instance it already holds.
+                // A new name is added. An existing key is pointed at the saved instance.
                 Templates.Add(anOption.Name, anOption);
+            }
+            else
+            {
+                Templates[anOption.Name] = anOption;
             }
             // Since the new template is saved make the dirty flag as false anticipating no 
             // changes other than those made in the template from now
@@ -253,7 +258,7 @@ namespace Drarotro.Look.DataAccess
         /// <param name="aTemplate">the current working template</param>
         public void RevertTemplate(GanttOptionsObject aTemplate)
         {
-            if ( !_templates.ContainsKey(aTemplate.Name))
+            if ( !Templates.ContainsKey(aTemplate.Name))
             {
                 return;
             }
@@ -315,7 +320,7 @@ namespace Drarotro.Look.DataAccess
             // For example, "Plan~3" splits into "Plan" and 3, while "Plan" gives "Plan" and 0.
             InitializeSuffixAndPrefix(ref suffix, ref prefix, newName);
             // Keep searching the old templates inorder for generaating unique name
-            var sameName = _templates.Where( aTemplate => aTemplate.Key.Equals(newName));
+            var sameName = Templates.Where( aTemplate => aTemplate.Key.Equals(newName));
             while (sameName.Count() > 0)
             {
                 newName = suffix + "~" + ++prefix;

@@ -76,6 +76,13 @@ namespace Drarotro.Look.Tests
 			Assert.Equal("C", context.CurrentTemplate.Name);
 		}
 
+		[Fact]
+		public void ANameIsValidatedOrATemplateRevertedBeforeTheTemplatesAreRead()
+		{
+			Assert.Equal("Plan", new TemplateProvider().GetValidatedTemplateName("Plan"));
+			new TemplateProvider().RevertTemplate(new GanttOptionsObject { Name = "Plan" });
+		}
+
 		/// <summary>
 		/// Templates held in a list, for the domain context (the template file needs WPF's brushes).
 		/// </summary>
