@@ -172,17 +172,21 @@ namespace Drarotro.Look.Domain
             }
             var start = (DateTime)values[0];
             var finish = (DateTime)values[1];
-            // Cast without a type check: the third value must be a boxed double, or this throws.
+            // The third value must be a boxed double.
+            if (!(values[2] is double))
+            {
+                return null;
+            }
             var percent = (double)values[2];
             DateTime newDate;
 
             // Applying constraints
             if (values.Length == 5)
             {
-                var constraintOne = (DateTime)values[3];
-                var constraintTwo = (DateTime)values[4];
-                start = start < constraintOne ? constraintOne : start;
-                finish = finish > constraintTwo ? constraintTwo : finish;
+                var constraintOne = values[3] as DateTime?;
+                var constraintTwo = values[4] as DateTime?;
+                start = start < constraintOne ? constraintOne.Value : start;
+                finish = finish > constraintTwo ? constraintTwo.Value : finish;
             }
 
             // Getting completion date from @percent %
