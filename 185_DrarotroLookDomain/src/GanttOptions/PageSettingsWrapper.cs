@@ -251,8 +251,11 @@ namespace Drarotro.Look.Domain.GanttOptions
 			SortedDictionary<string, PaperSize> newDictionary = new SortedDictionary<string, PaperSize>();
 			foreach (PaperSize aSize in ps.PaperSizes)
 			{
-                // Add throws when two paper sizes report the same name.
-                newDictionary.Add(aSize.PaperName, aSize);
+                // When two paper sizes report the same name, the first one is kept.
+                if (!newDictionary.ContainsKey(aSize.PaperName))
+                {
+                    newDictionary.Add(aSize.PaperName, aSize);
+                }
 			}
 
             PaperSizes = newDictionary;
