@@ -91,6 +91,7 @@ namespace Drarotro.Look.Domain.GanttOptions
             {
                 _dateFormat = value;
                 this.RaisePropertyChanged("DateFormat");
+                this.RaisePropertyChanged("TimescaleDateIntervalValues");
 
                 // Changing the format resets the unit to a value that format offers: Calendar
                 // gives Hour, Ordinal gives DayNumber. Any UnitType chosen before is lost.
