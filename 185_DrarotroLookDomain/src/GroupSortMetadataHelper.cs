@@ -36,7 +36,12 @@ namespace Drarotro.Look.Domain
 
             foreach (var activityField in sourceList)
             {
-                // Overwrites Caption from CaptionId, so entries must carry an id.
+                // Overwrites Caption from CaptionId; entries without an id keep their caption.
+                if (string.IsNullOrEmpty(activityField.CaptionId))
+                {
+                    continue;
+                }
+
                 activityField.Caption = translator.Translate(activityField.CaptionId);
             }
 
