@@ -51,6 +51,16 @@ namespace Drarotro.Look.Tests
 		}
 
 		[Fact]
+		public void ADataDateBoundaryWithoutAProjectDataDateGivesNoDate()
+		{
+			ApplicationModel model = DataAccessTests.Load(P6File.Xml.Replace("<DataDate>2024-03-04T08:00:00</DataDate>", ""));
+			IProjectRules rules = model.Container.Resolve<IProjectRules>();
+
+			// MinValue is the "no data" date the time scale options replace by today.
+			Assert.Equal(DateTime.MinValue, rules.GetTimeScaleDate(TimescaleBoundary.DataDate, true));
+		}
+
+		[Fact]
 		public void DayUnitsAreNamedOrCountedFromTheOrigin()
 		{
 			DateTime origin = new DateTime(2024, 3, 4, 8, 0, 0), end = new DateTime(2024, 3, 7);

@@ -63,9 +63,9 @@ namespace Drarotro.Look.BusinessRules
         {
             get
             {
-                // Unlike EarliestDataDate this takes .Value directly, so it throws when every
+                // Like EarliestDataDate this falls back to DateTime.MinValue when every
                 // project lacks a data date.
-                return DomainRepository.DomainContext.Projects.Min(x => x.DataDate).Value;
+                return DomainRepository.DomainContext.Projects.Min(x => x.DataDate).GetValueOrDefault();
                
             }
         }
