@@ -112,8 +112,9 @@ namespace Drarotro.Look.ViewModels
             // is restored to its state before the dialog opened.
             bool retVal = GanttOptions.IsDirty;
             View.DataContext = this;
-            // The handler is added on each Show and never removed, so repeated opens stack
-            // handlers on the same options object.
+            // The handler is removed before it is added, so repeated opens keep a single
+            // handler on the same options object.
+            GanttOptions.BarFormatOptions.PropertyChanged -= BarFormatOptionsPropertyChanged;
             GanttOptions.BarFormatOptions.PropertyChanged += BarFormatOptionsPropertyChanged;
             View.Show();
             GanttOptions.IsDirty = retVal;
