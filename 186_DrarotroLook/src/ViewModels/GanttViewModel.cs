@@ -80,10 +80,14 @@ namespace Drarotro.Look.ViewModels
             Options.GroupSortOptions.PropertyChanged += GroupSortPropertyChanged;
 
             TheMessenger.Register("OptionsChanged", () => Refresh());
-            // Only the reference is swapped here; the GroupSortOptions handler stays on the old
-            // template's object.
+            // The GroupSortOptions handler is moved from the old template's object to the new one.
             TheMessenger.Register("CurrentTemplateChanged",
-                                  () => Options = DomainRepository.DomainContext.CurrentTemplate);
+                                  () =>
+                                  {
+                                      Options.GroupSortOptions.PropertyChanged -= GroupSortPropertyChanged;
+                                      Options = DomainRepository.DomainContext.CurrentTemplate;
+                                      Options.GroupSortOptions.PropertyChanged += GroupSortPropertyChanged;
+                                  });
             TheMessenger.Register("ZoomIn", () => DoZoomIn());
             TheMessenger.Register("ZoomOut", () => DoZoomOut());
             TheMessenger.Register("RerouteAllLinks", () => RerouteAll());
@@ -260,9 +264,14 @@ namespace Drarotro.Look.ViewModels
                     return null;
                 }
                 var bars = View.GanttControl.Artifacts.Where(anArtifact => (anArtifact is BarContainerBase));
-                // Lanes are computed from the first bar container only; First throws when there
+                // Lanes are computed from the first bar container only; null is returned when there
                 // are no bars.
-                return laneRules.GetActivityLaneAssignments(((BarContainerBase)bars.First()).ElementsCollectionView, Options.BarFormatOptions.PlacementMethod, Options.BarFormatOptions.TolaranceForBarPlacement);
+                var firstBar = bars.FirstOrDefault() as BarContainerBase;
+                if (firstBar == null)
+                {
+                    return null;
+                }
+                return laneRules.GetActivityLaneAssignments(firstBar.ElementsCollectionView, Options.BarFormatOptions.PlacementMethod, Options.BarFormatOptions.TolaranceForBarPlacement);
             }
         }
         public IEnumerable<Relationship> Relationships
