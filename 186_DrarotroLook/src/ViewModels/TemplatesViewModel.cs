@@ -124,8 +124,8 @@ namespace Drarotro.Look.ViewModels
         }
         else
         {
-          // On No the user is asked again for a name, but the result of that call is not used.
-          DuplicateTemplate("Save Template", false, true);
+          // On No the user is asked again for a name, and that answer gives the result.
+          return DuplicateTemplate("Save Template", false, true);
         }
         return CurrentTemplate;
       }
