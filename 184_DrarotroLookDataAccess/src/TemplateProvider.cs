@@ -168,16 +168,8 @@ namespace Drarotro.Look.DataAccess
         /// <param name="anOption">the gantt object to save</param>
         public void SaveTemplate(GanttOptionsObject anOption)
         {
-            // If this is not an existing template then add it
-            if (!Templates.ContainsKey(anOption.Name))
-            {
-                // A new name is added. An existing key is pointed at the saved instance.
-                Templates.Add(anOption.Name, anOption);
-            }
-            else
-            {
-                Templates[anOption.Name] = anOption;
-            }
+            // A new name is added. An existing key is pointed at the saved instance.
+            Templates[anOption.Name] = anOption;
             // Since the new template is saved make the dirty flag as false anticipating no 
             // changes other than those made in the template from now
             anOption.IsDirty = false;

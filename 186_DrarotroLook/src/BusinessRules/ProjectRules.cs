@@ -63,9 +63,8 @@ namespace Drarotro.Look.BusinessRules
         {
             get
             {
-                // Like EarliestDataDate this falls back to DateTime.MinValue when every
-                // project lacks a data date.
-                return DomainRepository.DomainContext.Projects.Min(x => x.DataDate).GetValueOrDefault();
+                // The earliest data date, or DateTime.MinValue when every project lacks one.
+                return EarliestDataDate;
                
             }
         }
