@@ -618,8 +618,9 @@ namespace IxvoTran.Diagramming.Mvc
             {
                 // With a view whose image list holds the node's image, the image is sent as its
                 // position in that list instead of inline data; otherwise it is sent inline.
-                if (view != null && view.Images != null && view.Images.IndexOf(node.Image) >= 0)
-                    result.Add("image_idx", view.Images.IndexOf(node.Image));
+                int imageIndex = (view != null && view.Images != null) ? view.Images.IndexOf(node.Image) : -1;
+                if (imageIndex >= 0)
+                    result.Add("image_idx", imageIndex);
                 else
                     result.Add("image", JsonUtils.SerializeImage(node.Image));
             }

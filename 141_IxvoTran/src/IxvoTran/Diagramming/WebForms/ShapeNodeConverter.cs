@@ -320,11 +320,12 @@ namespace IxvoTran.Diagramming.WebForms
 		
 				if (node.Image != null)
 				{
-					if (view != null && view.Images != null && view.Images.IndexOf(node.Image) >= 0)
+					int imageIndex = (view != null && view.Images != null) ? view.Images.IndexOf(node.Image) : -1;
+					if (imageIndex >= 0)
 					{
 						// The image is written as an index into view.Images when it is in that
 						// list.
-						result.Add("image", view.Images.IndexOf(node.Image));
+						result.Add("image", imageIndex);
 					}
 					else
 					{

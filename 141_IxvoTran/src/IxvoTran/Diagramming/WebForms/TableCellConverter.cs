@@ -88,8 +88,9 @@ namespace IxvoTran.Diagramming.WebForms
                     // With an image list that holds the image, only the index is sent, so the
                     // client needs that same list in the same order; otherwise the image travels
                     // inline.
-                    if (view != null && view.Images != null && view.Images.IndexOf(cell.Image) >= 0)
-                        result.Add(ResourceStrings.GetString(8332), view.Images.IndexOf(cell.Image));
+                    int imageIndex = (view != null && view.Images != null) ? view.Images.IndexOf(cell.Image) : -1;
+                    if (imageIndex >= 0)
+                        result.Add(ResourceStrings.GetString(8332), imageIndex);
                     else
                         result.Add(ResourceStrings.GetString(16927), ConverterUtils.ImageToBase64(cell.Image));
                 }

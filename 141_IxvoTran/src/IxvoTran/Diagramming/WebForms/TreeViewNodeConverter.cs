@@ -308,8 +308,9 @@ namespace IxvoTran.Diagramming.WebForms
 
 				if (item.Icon != null)
 				{
-					if (view != null && view.Images != null && view.Images.IndexOf(item.Icon) >= 0)
-						dict.Add("image-index", view.Images.IndexOf(item.Icon));
+					int imageIndex = (view != null && view.Images != null) ? view.Images.IndexOf(item.Icon) : -1;
+					if (imageIndex >= 0)
+						dict.Add("image-index", imageIndex);
 					else
 						dict.Add("image", ConverterUtils.ImageToBase64(item.Icon));
 				}
