@@ -524,6 +524,15 @@ namespace ReportLayout2
             }
         }
 
+        /// <summary>
+        /// The culture the aggregates convert values with: the report's, or the context's own
+        /// when there is no report.
+        /// </summary>
+        private CultureInfo AggregateCulture
+        {
+            get { return (report != null) ? report.CultureInfo : CultureInfo; }
+        }
+
         private sealed class AverageSelector
         {
             public string field;
@@ -542,7 +551,7 @@ namespace ReportLayout2
                     // average instead of being skipped. Conversion uses the report's culture, so
                     // numeric strings are parsed with its separators, and text that does not parse
                     // throws FormatException.
-                    return Convert.ToDouble(properties.GetPropertyValue(field), (evaluator.report != null) ? evaluator.report.CultureInfo : evaluator.CultureInfo);
+                    return Convert.ToDouble(properties.GetPropertyValue(field), evaluator.AggregateCulture);
                 }
                 return 0;
             }
@@ -562,7 +571,7 @@ namespace ReportLayout2
                 IPropertyAccessor properties = ObjectProperties.WithProperties(arg);
                 if (properties.HasProperty(field))
                 {
-                    return Convert.ToDouble(properties.GetPropertyValue(field), (evaluator.report != null) ? evaluator.report.CultureInfo : evaluator.CultureInfo);
+                    return Convert.ToDouble(properties.GetPropertyValue(field), evaluator.AggregateCulture);
                 }
                 return 0;
             }
@@ -620,7 +629,7 @@ namespace ReportLayout2
                 IPropertyAccessor properties = ObjectProperties.WithProperties(arg);
                 if (properties.HasProperty(field))
                 {
-                    return Convert.ToDouble(properties.GetPropertyValue(field), (evaluator.report != null) ? evaluator.report.CultureInfo : evaluator.CultureInfo);
+                    return Convert.ToDouble(properties.GetPropertyValue(field), evaluator.AggregateCulture);
                 }
                 return 0;
             }

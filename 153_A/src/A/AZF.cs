@@ -277,7 +277,7 @@ namespace A
                     var fields = row.P();
                     if (fields.K(fieldName))
                     {
-                        return Convert.ToDouble(fields.I(fieldName), (report != null) ? report.CultureInfo : CultureInfo);
+                        return Convert.ToDouble(fields.I(fieldName), AggregateCulture);
                     }
                     else
                     {
@@ -306,7 +306,7 @@ namespace A
                     var fields = row.P();
                     if (fields.K(fieldName))
                     {
-                        return Convert.ToDouble(fields.I(fieldName), (report != null) ? report.CultureInfo : CultureInfo);
+                        return Convert.ToDouble(fields.I(fieldName), AggregateCulture);
                     }
                     else
                     {
@@ -424,7 +424,7 @@ namespace A
                     var fields = row.P();
                     if (fields.K(fieldName))
                     {
-                        return Convert.ToDouble(fields.I(fieldName), (report != null) ? report.CultureInfo : CultureInfo);
+                        return Convert.ToDouble(fields.I(fieldName), AggregateCulture);
                     }
                     else
                     {
@@ -492,6 +492,15 @@ namespace A
         private Report report;
         private object parametersObject;
         private Stack<ReportParameter> evaluatingParameters;
+
+        /// <summary>
+        /// The culture the aggregates convert values with: the report's, or the context's own
+        /// when there is no report.
+        /// </summary>
+        private CultureInfo AggregateCulture
+        {
+            get { return (report != null) ? report.CultureInfo : CultureInfo; }
+        }
 
         private class ParameterProxy
         {

@@ -209,7 +209,7 @@ namespace A
 									return 0.0;
 								}
 								YCE fields = item.GetFieldAccessor();
-								return fields.I(field) ? Convert.ToDouble(fields.P(field), (report != null) ? report.CultureInfo : CultureInfo) : 0.0;
+								return fields.I(field) ? Convert.ToDouble(fields.P(field), AggregateCulture) : 0.0;
 							});
 						} else {
 							result = 0;
@@ -232,7 +232,7 @@ namespace A
 									return 0.0;
 								}
 								YCE fields = item.GetFieldAccessor();
-								return fields.I(field) ? Convert.ToDouble(fields.P(field), (report != null) ? report.CultureInfo : CultureInfo) : 0.0;
+								return fields.I(field) ? Convert.ToDouble(fields.P(field), AggregateCulture) : 0.0;
 							});
 						} else {
 							result = 0;
@@ -326,7 +326,7 @@ namespace A
 										return 0.0;
 									}
 									YCE fields = item.GetFieldAccessor();
-									return fields.I(field) ? Convert.ToDouble(fields.P(field), (report != null) ? report.CultureInfo : CultureInfo) : 0.0;
+									return fields.I(field) ? Convert.ToDouble(fields.P(field), AggregateCulture) : 0.0;
 								})
 								.OrderBy(value => value);
 							// Each Count and ElementAt call enumerates and sorts the ordered
@@ -374,6 +374,15 @@ namespace A
 		private object CurrentDataContext => element.GetValue(FrameworkElement.DataContextProperty);
 
 		private string ElementName => element.GetValue(FrameworkElement.NameProperty) as string;
+
+		/// <summary>
+		/// The culture the aggregates convert values with: the report's, or the context's own
+		/// when there is no report.
+		/// </summary>
+		private System.Globalization.CultureInfo AggregateCulture
+		{
+			get { return (report != null) ? report.CultureInfo : CultureInfo; }
+		}
 
 		private class ParameterProxy
 		{

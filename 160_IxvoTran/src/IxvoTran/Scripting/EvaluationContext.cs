@@ -685,14 +685,14 @@ namespace IxvoTran.Scripting
 				return "";
 			}
 
-			if (string.IsNullOrEmpty(format))
-			{
-				return Convert.ToString(value, cultureInfo ?? this.cultureInfo);
-			}
-
 			if (cultureInfo == null)
 			{
 				cultureInfo = this.cultureInfo;
+			}
+
+			if (string.IsNullOrEmpty(format))
+			{
+				return Convert.ToString(value, cultureInfo);
 			}
 
 			try
