@@ -206,38 +206,11 @@ namespace A
 
         #region IsNumeric
         /// <summary>
-        /// The three conversions are tried in turn, and any exception from one makes the value
-        /// non-numeric.
+        /// Text must parse as a number in the culture, and any other value must be of a numeric
+        /// type.
         /// </summary>
         public bool IsNumeric(object value)
         {
-            try
-            {
-                ToInt(value);
-            }
-            catch
-            {
-                return false;
-            }
-
-            try
-            {
-                ToLong(value);
-            }
-            catch
-            {
-                return false;
-            }
-
-            try
-            {
-                ToDouble(value);
-            }
-            catch
-            {
-                return false;
-            }
-
             if (value is string)
             {
                 double d;

@@ -151,26 +151,11 @@ namespace A {
         }
 
         /// <summary>
-        /// The Parse helpers catch their own failures and return 0, so these try blocks rarely see
-        /// an exception; text must parse as a number and other values must be of a numeric type.
+        /// Text must parse as a number in the culture, and any other value must be of a numeric
+        /// type.
         /// </summary>
         public bool IsNumeric(object value)
         {
-            try {
-                ParseInteger(value);
-            } catch {
-                return false;
-            }
-            try {
-                ParseLong(value);
-            } catch {
-                return false;
-            }
-            try {
-                ParseDouble(value);
-            } catch {
-                return false;
-            }
             if (value is string) {
                 double d;
                 return double.TryParse((string)value, NumberStyles.Float | NumberStyles.AllowThousands, culture, out d);

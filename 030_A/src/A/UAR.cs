@@ -265,31 +265,10 @@ namespace A {
 		}
 		
 		/// <summary>
-		/// Each conversion swallows its own parse failures and returns 0, so text is parsed as a
-		/// number here and any other value must be of a numeric type.
+		/// Text must parse as a number in the culture, and any other value must be of a numeric
+		/// type.
 		/// </summary>
 		public bool YR(object value) {
-			
-			try {
-				int asInt = ToInt32(value);
-			}
-			catch {
-				return false;
-			}
-			
-			try {
-				long asLong = ToInt64(value);
-			}
-			catch {
-				return false;
-			}
-			
-			try {
-				double asDouble = ToDouble(value);
-			}
-			catch {
-				return false;
-			}
 			
 			if (value is String) {
 				double parsed;

@@ -147,35 +147,11 @@ namespace IxvoTran.Scripting
 		}
 
 		/// <summary>
-		/// Each conversion below swallows its own errors and returns 0, so these catch blocks only
-		/// fire on exceptions that escape the converters.
+		/// Text must parse as a number in the culture, and any other value must be of a numeric
+		/// type.
 		/// </summary>
 		public bool IsNumeric(object exp)
 		{
-			try
-			{
-				ConvertToInt(exp);
-			}
-			catch
-			{
-				return false;
-			}
-			try
-			{
-				ConvertToLong(exp);
-			}
-			catch
-			{
-				return false;
-			}
-			try
-			{
-				ConvertToDouble(exp);
-			}
-			catch
-			{
-				return false;
-			}
 			if (exp is string)
 			{
 				double d;

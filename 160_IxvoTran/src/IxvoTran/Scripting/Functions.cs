@@ -155,19 +155,11 @@ namespace IxvoTran.Scripting
 		}
 
 		/// <summary>
-		/// The Get* helpers return 0 on failure instead of throwing, so these catches rarely run.
+		/// Text must parse as a number in the culture, and any other value must be of a numeric
+		/// type.
 		/// </summary>
 		public bool IsNumeric(object value)
 		{
-			try { GetInt32(value); }
-			catch { return false; }
-
-			try { GetInt64(value); }
-			catch { return false; }
-
-			try { GetDouble(value); }
-			catch { return false; }
-
 			if (value is string)
 			{
 				double d;
