@@ -588,30 +588,6 @@ namespace IxvoTran.Graphs
             return ng;
         }
         /// <summary>
-        /// Makes a copy of g without the zero cost edges
-        /// </summary>
-        /// <returns></returns>
-        private NetworkGraph AdmissibleNetwork(NetworkGraph g)
-        {
-            NetworkGraph ng = new NetworkGraph(g);
-            foreach(Edge e in g.Edges)
-            {
-                if (e.Cost == 0)
-                {
-                    ng.Edges.Remove(e);
-                    e.Origin.OutEdges.Remove(e);
-                    e.Origin.Edges.Remove(e);
-                    e.Destination.InEdges.Remove(e);
-                    e.Destination.Edges.Remove(e);
-                }
-            }
-            if (ng.Source.Edges.Count == 0) // if the sourse or sink are not connected to the graph, we should be able to continue with the min cost flow
-                ng.Source = null;
-            if (ng.Sink.Edges.Count == 0)
-                ng.Sink = null;
-            return ng;
-        }
-        /// <summary>
         /// Does not remove Sink and Source from the network
         /// (a birdge can be bilt regardless of the sink or source being disconnected by 0 flow)
         /// </summary>
