@@ -15,11 +15,6 @@ namespace IxvoTran.Charting.iOS
         {
         }
 
-        protected override void Dispose(bool disposing)
-        {
-            base.Dispose(disposing);
-        }
-
         public override SizeRequest GetDesiredSize(double widthConstraint, double heightConstraint)
         {
             IMenuItem item = this.Element as IMenuItem;

@@ -471,6 +471,11 @@ namespace IxvoTran.Scheduling.Android
 
         public override void Draw(global::Android.Graphics.Canvas canvas)
         {
+            var b = this.Element as IMenuButton;
+            // Without an IMenuButton element nothing is drawn, and the canvas is left as it is.
+            if (null == b)
+                return;
+
             int state = canvas.Save();
 
             var graphics = new MfCommonDroid.AndroidGraphics(canvas);
@@ -489,14 +494,6 @@ namespace IxvoTran.Scheduling.Android
             {
                 graphics.DpiX = metrics.Density * 160;
                 graphics.DpiY = metrics.Density * 160;
-            }
-
-            var b = this.Element as IMenuButton;
-            // Without an IMenuButton element nothing is drawn; the state saved above is restored.
-            if (null == b)
-            {
-                canvas.RestoreToCount(state);
-                return;
             }
 
             graphics.FillEllipse(b.FillBrush, 0, 0, canvas.Width, canvas.Height);

@@ -22,6 +22,7 @@ namespace IxvoTran.Charting.Universal
 
             if (this.Control != null)
             {
+                this.Control.Loaded -= ApplyTransform;
                 this.Control.Loaded += ApplyTransform;
             }
         }
