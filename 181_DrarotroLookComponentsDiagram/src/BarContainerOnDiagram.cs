@@ -123,16 +123,16 @@ namespace Drarotro.Look.Components.Diagram
                 return;
             }
             
-            Rect startLaneMeasure = (MaximumAxisLane > 0)
-                ? MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[MaximumAxisLane - 1], false)
-                : new Rect(0, MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[0], false).Top, 0, 0);
+            double lineTop = (MaximumAxisLane > 0)
+                ? MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[MaximumAxisLane - 1], false).Bottom
+                : MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[0], false).Top;
             Rect endLaneMeasure = MainDiagram.LaneGrid.GetHeaderBounds(MainDiagram.LaneGrid.RowHeaders[MainDiagram.LaneGrid.RowCount - 1], false);
 
             // Measuring with unbounded size gives the template's natural width, which is used as
             // the node width.
             DataDateLine.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
             adapter.Bounds =
-                new Rect(lineLeft, startLaneMeasure.Bottom, DataDateLine.DesiredSize.Width, endLaneMeasure.Bottom - startLaneMeasure.Bottom);           
+                new Rect(lineLeft, lineTop, DataDateLine.DesiredSize.Width, endLaneMeasure.Bottom - lineTop);           
         }
 
         public IxvoTran.Diagramming.Wpf.Diagram MainDiagram

@@ -166,9 +166,7 @@ namespace IxvoTran.Charting.WebForms
 
                 // Direction and spacingRatio carry over to the new renderer.
                 barRenderer = CreateRenderer(source, barLayout, horizontalBars);
-                var barContainer = barRenderer as BarContainer;
-                if (barContainer != null)
-                    barContainer.BarSpacingRatio = spacingRatio;
+                BarSpacingRatio = spacingRatio;
                 // Index 0 keeps the bar renderer first, which FromJson relies on when it reads
                 // index 0.
                 Plot.SeriesRenderers.Insert(0, barRenderer);
