@@ -62,6 +62,12 @@ namespace IxvoTran.Diagramming.Android
 
         public override void Draw(global::Android.Graphics.Canvas canvas)
         {
+            var menuItem = Element as IMenuItem;
+            // Elements that are not menu items draw nothing of their own, and base.Draw is skipped
+            // too.
+            if (menuItem == null)
+                return;
+
             int saveCount = canvas.Save();
 
             AGfx gfx = new AGfx(canvas);
@@ -88,15 +94,6 @@ namespace IxvoTran.Diagramming.Android
                 gfx.DpiY = (metrics.Density * 160.0f);
             }
 #pragma warning restore CS0618 // Type or member is obsolete
-
-            var menuItem = Element as IMenuItem;
-            // Elements that are not menu items draw nothing of their own, and base.Draw is skipped
-            // too.
-            if (menuItem == null)
-            {
-                canvas.RestoreToCount(saveCount);
-                return;
-            }
 
             // A 5-pixel inset on each side leaves room for the 2-pixel outline, so the circle is
             // not clipped at the edges.

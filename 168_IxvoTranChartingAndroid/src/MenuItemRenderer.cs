@@ -40,6 +40,13 @@ namespace IxvoTran.Charting.Android
 		/// to be drawn to.</param>
 		public override void Draw(Canvas canvas)
 		{
+			// With no IMenuItem element, Draw returns without drawing anything; the base image is
+			// not drawn either.
+			IMenuItem menuItem = Element as IMenuItem;
+
+			if (menuItem == null)
+				return;
+
 			// Saves the canvas before any drawing; the Restore below returns it to this state.
 			int savedLayer = canvas.Save();
 
@@ -61,16 +68,6 @@ namespace IxvoTran.Charting.Android
 				graphics.DpiY = (metrics.Density * DisplayMetrics.DensityDefault);    // 160
 			}
 
-
-			// With no IMenuItem element, Draw returns without drawing anything; the base image is
-			// not drawn either.
-			IMenuItem menuItem = Element as IMenuItem;
-
-			if (menuItem == null)
-			{
-				canvas.RestoreToCount(savedLayer);
-				return;
-			}
 
 			// The circle fills the whole canvas, so a non-square canvas gives an ellipse.
 			graphics.FillEllipse(menuItem.FillBrush, 0, 0, canvas.Width, canvas.Height);

@@ -83,14 +83,6 @@ namespace Android.Graphics
 			(matrix, clip) = saved.Pop();
 		}
 
-		public void RestoreToCount(int saveCount)
-		{
-			if (saveCount < 1)
-				throw new ArgumentException("Underflow in restoreToCount");
-			while (SaveCount > saveCount)
-				Restore();
-		}
-
 		public void Translate(float dx, float dy) => matrix.PreTranslate(dx, dy);
 		public void Scale(float sx, float sy) => matrix.PreScale(sx, sy);
 		public void Rotate(float degrees) => matrix.PreRotate(degrees);
