@@ -562,7 +562,7 @@ internal partial class FlowLayoutEngine
 		}
 		// Nodes whose logic ID is on the excluded list may join a group but cannot be removed from
 		// one.
-		if (excludedLogicIds.Contains(node.Traits[FlowLayoutTraits.LogicID].ToString()) && direction < 0)
+		if (excludedLogicIds.Contains(node.Traits[FlowLayoutTraits.LogicID]?.ToString() ?? "") && direction < 0)
 		{
 			return false;
 		}
@@ -733,6 +733,10 @@ internal partial class FlowLayoutEngine
 		// measured below.
 		double oldWidth = group.Bounds.Width;
 		double oldHeight = group.Bounds.Height;
+		if (group.StartGroupNode == null)
+		{
+			return false;
+		}
 		if (direction > 0)
 		{
 			group.Nodes.Add(node);
@@ -808,6 +812,7 @@ internal partial class FlowLayoutEngine
 				}
 			}
 		}
+		movedNodes = ArrayListOperations.Unique(movedNodes);
 		// On removal the node leaves the group only after its branch has been collected, so the
 		// branch nodes are still moved.
 		if (direction < 0)

@@ -60,9 +60,8 @@ internal partial class FlowLayoutEngine
         {
             logic = (ArrayList)lookupResult;
         }
-        // Throws if the node carries no LogicID trait, because ToString is called on the indexer
-        // result unchecked.
-        if (logic.Contains(node.Traits[FlowLayoutTraits.LogicID].ToString()))
+        // A node without a LogicID trait is checked against the empty logic name.
+        if (logic.Contains(node.Traits[FlowLayoutTraits.LogicID]?.ToString() ?? ""))
             return false;
         bool groupLoading = false;
         if (layoutOptions.FlowLayoutRules.GetLayoutRule(FlowLayoutTraits.VerticalSubgroupsAlignment, out lookupResult))

@@ -38,7 +38,7 @@ namespace IxvoTran.Layout
 
             // A start group node anchors its whole group, so removing it (predecessor < 0) is
             // refused; inserting a node that carries the same logic is still allowed here.
-            if (AnchorLogics.Contains(InNode.Traits[FlowLayoutTraits.LogicID].ToString()) && predecessor < 0)
+            if (AnchorLogics.Contains(InNode.Traits[FlowLayoutTraits.LogicID]?.ToString() ?? "") && predecessor < 0)
             {
                 return false;
             }
@@ -264,6 +264,11 @@ namespace IxvoTran.Layout
             double width = bnds.Width;
             double height = mnGroup.Bounds.Height;
 
+            if (mnGroup.StartGroupNode == null)
+            {
+                return false;
+            }
+
             if (predecessor > 0)
             {
                 mnGroup.Nodes.Add(InNode);
@@ -463,6 +468,8 @@ namespace IxvoTran.Layout
             }
 
 
+            nodesNew = ArrayListOperations.Unique(nodesNew);
+
             if (predecessor < 0)
             {
                 // Removal from the group takes place only after the neighbours have been
@@ -636,7 +643,7 @@ namespace IxvoTran.Layout
 
             // A node with start-group logic is never added through this path. Unlike
             // InsertDeleteNode, this line has no predecessor check.
-            if (AnchorLogics.Contains(InNode.Traits[FlowLayoutTraits.LogicID].ToString()))
+            if (AnchorLogics.Contains(InNode.Traits[FlowLayoutTraits.LogicID]?.ToString() ?? ""))
             {
                 return false;
             }
