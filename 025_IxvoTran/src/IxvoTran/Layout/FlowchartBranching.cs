@@ -738,7 +738,7 @@ namespace IxvoTran.Layout
 		{
 			// calculate the center along branching and non-branching axes
 
-			Rect bound = new Rect();
+			Rect bound = Rect.Empty;
 			foreach (GraphLink link in links)
 			{
 				Rect origin_rect = link.Origin.Bounds;
@@ -760,7 +760,7 @@ namespace IxvoTran.Layout
 			// for this we need to know the absolute maximum position
 			// of the origin node bounds
 
-			Rect bound = new Rect();
+			Rect bound = Rect.Empty;
 			foreach (GraphLink link in links)
 			{
 				Rect origin_rect = link.Origin.Bounds;
