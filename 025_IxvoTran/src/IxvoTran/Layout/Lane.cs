@@ -80,6 +80,16 @@ namespace IxvoTran.Layout
             List<INode> nodesToPut = new List<INode>();
             foreach (INode node in _laneNodes)
             {
+                int minCheck;
+                if (node.Traits.Contains(FlowLayoutTraits.SublaneID) &&
+                    int.TryParse(node.Traits[FlowLayoutTraits.SublaneID].ToString(), out minCheck) &&
+                    minCheck == int.MinValue)
+                {
+                    HaxMinValueSubLaneIndex = true;
+                }
+            }
+            foreach (INode node in _laneNodes)
+            {
                 int subLanesCount = subLaneList.Count;
                 int subLaneIndex = 0;
                 if (node.Traits.Contains(FlowLayoutTraits.SublaneID))
