@@ -355,6 +355,8 @@ internal class SpringLayout3D : LayoutAlgorithmBase
             {
                 NodeLayout origin = link.Origin;
                 NodeLayout destination = link.Destination;
+                if (origin == destination)
+                    continue;
                 while (origin.Center == destination.Center && origin.Z == destination.Z)
                 {
                     double angle = random.NextDouble() * 2 * System.Math.PI;

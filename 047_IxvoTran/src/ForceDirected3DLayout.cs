@@ -331,6 +331,8 @@ internal class ForceDirected3DLayout : SpringLayout
       {
         NodeBox source = link.Source;
         NodeBox target = link.Target;
+        if (source == target)
+          continue;
 
         while (source.Center == target.Center && source.Rotation == target.Rotation)
         {

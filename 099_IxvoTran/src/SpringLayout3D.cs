@@ -184,6 +184,8 @@ internal class SpringLayout3D: SpringLayout2
 			{
 				LayoutVertex vu = link.Origin;
 				LayoutVertex vv = link.Destination;
+				if (vu == vv)
+					continue;
 
 				while ((vu.Center == vv.Center) && vv.Z == vu.Z)
 				{

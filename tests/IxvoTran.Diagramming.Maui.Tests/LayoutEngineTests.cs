@@ -418,6 +418,19 @@ namespace IxvoTran.Diagramming.Maui.Tests
 		}
 
 		[Fact]
+		public void ForceDirected3DLayoutFinishesWithALinkFromANodeToItself()
+		{
+			var graph = new TestGraph();
+			List<TestNode> nodes = Ring(graph, 3);
+			graph.Link(nodes[0], nodes[0]);
+
+			var run = System.Threading.Tasks.Task.Run(() => new ForceDirected3DLayout().Execute(graph, new Layout3DOptions { RandomSeed = 3 }));
+
+			Assert.True(run.Wait(TimeSpan.FromSeconds(20)), "the layout does not finish");
+			Assert.True(run.Result);
+		}
+
+		[Fact]
 		public void AnnealLayoutUntanglesCrossingLinks()
 		{
 			var graph = new TestGraph();

@@ -345,6 +345,8 @@ namespace IxvoTran.Layout.Layout3D
                 {
                     GraphNode node1 = link.Origin;
                     GraphNode node2 = link.Destination;
+                    if (node1 == node2)
+                        continue;
 
                     while (node1.Center == node2.Center && node1.Z == node2.Z)
                     {
