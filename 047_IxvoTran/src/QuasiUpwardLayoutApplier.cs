@@ -134,6 +134,12 @@ internal class QuasiUpwardLayoutApplier
 			}
 			else
 			{
+				// Consecutive duplicates are removed first so every kept bend yields the 3-point stride.
+				for (int i = bends.Count - 1; i > 0; i--)
+				{
+					if (bends[i].Equals(bends[i - 1]))
+						bends.RemoveAt(i);
+				}
 				for (int i = 0; i < bends.Count; ++i)
 				{
 					GraphPointF b = bends[i];

@@ -136,6 +136,12 @@ internal class QuasiUpwardLayout
             }
             else
             {
+                // Consecutive duplicates are removed first so every kept point yields the 3-point stride.
+                for (int i = points.Count - 1; i > 0; i--)
+                {
+                    if (points[i].Equals(points[i - 1]))
+                        points.RemoveAt(i);
+                }
                 for (int i = 0; i < points.Count; i++)
                 {
                     Graphs.PointF pt = points[i];

@@ -178,6 +178,12 @@ namespace IxvoTran.Layout
 				else
 				{
 					// Rounded edges.
+					// Consecutive duplicates are removed first so every kept point yields the 3-point stride.
+					for (int i = el.Count - 1; i > 0; i--)
+					{
+						if (el[i].Equals(el[i - 1]))
+							el.RemoveAt(i);
+					}
 					for (int i = 0; i < el.Count; i++)
 					{
 						PointF pos = el[i];

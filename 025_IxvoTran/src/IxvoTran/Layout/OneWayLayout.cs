@@ -195,6 +195,12 @@ namespace IxvoTran.Layout
         }
         else
         {
+          // Consecutive duplicates are removed first so every kept point yields the 3-point stride.
+          for (int i = listPoints.Count - 1; i > 0; i--)
+          {
+            if (listPoints[i].Equals(listPoints[i - 1]))
+              listPoints.RemoveAt(i);
+          }
           for (int i = 0; i < listPoints.Count; i++)
           {
             PointF tempB = listPoints[i];
