@@ -74,7 +74,7 @@ namespace IxvoTran.Layout
     /// <param name="Key">The key of the new rule.</param>
     /// <param name="Value">The value of the new rule.</param>
     /// <returns>Returns 'True' if the rule didnt exist and is added.
-    ///    Returns 'False' if a rule with the specified key existed, so its value was changed.</returns>
+    ///    Returns 'True' as well if a rule with the specified key existed, so its value was changed.</returns>
     public bool AddLayoutRule(object Key, object Value)
     {
       if(RuleTable.ContainsKey(Key))
@@ -278,12 +278,12 @@ namespace IxvoTran.Layout
     public SimpleRules(ArrayList strtSubGroupNodeType_ls, ArrayList endSubGroupNodeType_ls,
       string mainConnector, SimpleOrientation mainConnectorOrdrDrctn)
     {
-      // Fields are assigned directly, so no StartGroupNode, EndGroupNode or MainGroupConnector
-      // rule is stored. The parameterless constructor stores them through the property setters.
+      // The node and connector fields are assigned directly, so no StartGroupNode, EndGroupNode or
+      // MainGroupConnector rule is stored. The parameterless constructor stores them through the property setters.
       this.strtSubGroupNodeType_ls = strtSubGroupNodeType_ls;
       this.endSubGroupNodeType_ls = endSubGroupNodeType_ls;
       this.mainConnector = mainConnector;
-      this.mainConnectorOrientation = mainConnectorOrdrDrctn;
+      this.MainConnectorOrientation = mainConnectorOrdrDrctn;
       InitializeRules();
     }
 
@@ -408,13 +408,13 @@ namespace IxvoTran.Layout
       }
 
       // Added only when absent, so a list already stored under this key is kept.
-      if(!GetLayoutRule("FirstGroupLevelPositive", out disposableObj))
+      if(!GetLayoutRule("FirstGroupLevelPstv", out disposableObj))
       {
-        AddLayoutRule("FirstGroupLevelPositive", firstLevelPositiveOrder);
+        AddLayoutRule("FirstGroupLevelPstv", firstLevelPositiveOrder);
       }
-      if(!GetLayoutRule("FirstGroupLevelNegative", out disposableObj))
+      if(!GetLayoutRule("FirstGroupLevelNgtv", out disposableObj))
       {
-        AddLayoutRule("FirstGroupLevelNegative", firstLevelNegativeOrder);
+        AddLayoutRule("FirstGroupLevelNgtv", firstLevelNegativeOrder);
       }
 
       Pair startEndPair = new Pair("root", "leaf");
