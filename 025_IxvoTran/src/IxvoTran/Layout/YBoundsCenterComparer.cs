@@ -61,8 +61,8 @@ namespace IxvoTran.Layout
 			// so the primary key is the vertical centre.
 			double yTop, yLeft;
 			double xTop, xLeft;
-			// Only the type of y picks the INode path, where x is also read as an INode.
-			if (!(y is INode))
+			// The INode path is taken only when both x and y are INodes.
+			if (!(y is INode) || !(x is INode))
 			{
 				yTop = Math.Round(rectY.Center().X, 2);
 				xTop = Math.Round(rectX.Center().X, 2);
