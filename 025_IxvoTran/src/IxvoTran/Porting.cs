@@ -1003,15 +1003,16 @@ namespace IxvoTran
 				BitmapDecoder bmpDecoder = BitmapDecoder.Create(
 				  stream,
 				  BitmapCreateOptions.None,
-				  BitmapCacheOption.Default);
+				  BitmapCacheOption.OnLoad);
 
 				// A stream with no frames gives null rather than an exception.
 				return bmpDecoder.Frames.Count == 0 ? null : bmpDecoder.Frames[0];
 			}
 			finally
 			{
-				// The stream is closed on every path, including when decoding throws.
-				stream.Close();
+				// When close is set, the stream is closed on every path, including when decoding throws.
+				if (close)
+					stream.Close();
 			}
 		}
 	}
