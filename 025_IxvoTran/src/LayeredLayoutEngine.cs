@@ -609,7 +609,7 @@ internal class LayeredLayoutEngine
 			// assign a layer to each node of the longest path
 			var longestPath = IxvoTran.Layout.PathFinder.FindLongestPath(graph, settings.TimeLimit);
 			if (longestPath == null)
-				return true;
+				return false;
 
 			if (progressChanged != null)
 				progressChanged(currentStep++, stepCount);
@@ -1176,7 +1176,7 @@ internal class LayeredLayoutEngine
 					{
 						if (this.reverseLayerMap.ContainsKey(c) && this.reverseLayerMap[c] < pivotLayer &&
 							nodesPosition.ContainsKey(node) && nodesPosition.ContainsKey(c))
-							diffs.Add(nodesPosition[node] - nodesPosition[c]);
+							diffs.Add(nodesPosition[c] - nodesPosition[node]);
 					}
 				}
 
@@ -2099,7 +2099,7 @@ internal class LayeredLayoutEngine
 					double target = 0;
 
 					if (upSize.ContainsKey(i + 1))
-						target = (double)downSize[i + 1];
+						target = (double)upSize[i + 1];
 
 					double width = 0;
 					if (positionSize.ContainsKey(i))
@@ -2718,7 +2718,7 @@ internal class LayeredLayoutEngine
 					var subdivisionInner2 = new NodeLayout(size);
 					var currentLayer = layers[i];
 
-					var spot2 = (i - destLayer) * unit + pos1;
+					var spot2 = (originLayer - i) * unit + pos1;
 					if (spot2 > currentLayer.Count)
 						spot2 = currentLayer.Count;
 

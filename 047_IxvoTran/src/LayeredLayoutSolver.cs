@@ -800,7 +800,7 @@ internal class LayeredLayoutSolver
 					{
 						if (rightBlocks[neighbor] < i)
 						{
-							offsets.Add(positions[box3] - positions[neighbor]);
+							offsets.Add(positions[neighbor] - positions[box3]);
 						}
 					}
 				}
@@ -1503,7 +1503,7 @@ internal class LayeredLayoutSolver
 					double nextOverhang = 0.0;
 					if (leftOverhangs.ContainsKey(i + 1))
 					{
-						nextOverhang = (double)rightOverhangs[i + 1];
+						nextOverhang = (double)leftOverhangs[i + 1];
 					}
 					double slotSize = 0.0;
 					if (widths.ContainsKey(i))
@@ -1905,7 +1905,7 @@ internal class LayeredLayoutSolver
 					}
 					NodeBox dummy = new NodeBox(bounds);
 					NodeList layer = layers[rank];
-					double position = (rank - targetRank) * step + sourceWeight;
+					double position = (sourceRank - rank) * step + sourceWeight;
 					// The position is clamped to the layer size so that Insert stays in range.
 					if (position > layer.Count)
 					{

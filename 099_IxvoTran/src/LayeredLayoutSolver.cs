@@ -723,7 +723,7 @@ internal class LayeredLayoutSolver
 					foreach (var neighbor in neighbors)
 					{
 						if (rightClasses[neighbor] < l)
-							offsets.Add(metaX[node] - metaX[neighbor]);
+							offsets.Add(metaX[neighbor] - metaX[node]);
 					}
 				}
 				offsets.Sort();
@@ -1870,7 +1870,7 @@ internal class LayeredLayoutSolver
 
 					var dummy = new LayoutVertex(bounds);
 					var layer = Layers[l];
-					double position = (l - destinationLayer) * slope + originPosition;
+					double position = (originLayer - l) * slope + originPosition;
 					if (position > layer.Count)
 						position = layer.Count;
 					if (originPosition >= Layers[originLayer].Count - 1 && destinationPosition >= Layers[destinationLayer].Count - 1)
