@@ -218,7 +218,7 @@ internal class LinkRouter3 {
                 }
                 points.Add(new System.Windows.Point(LayoutExtensions.GetAlignedPosition(target).X, edge));
                 this.ApplyRoute(link, points);
-                if (this.NodeIndex.TryFindXGroup(target, out cluster) && this.CrossesNodes(link, cluster.NodeArray)) {
+                if (this.NodeIndex.TryFindXGroup(target, out cluster)) {
                     if (this.CrossesNodes(link, cluster.NodeArray) || (this.NodeIndex.TryFindYGroup(source, out otherCluster) && this.CrossesNodes(link, otherCluster.NodeArray))) {
                         if (LayoutExtensions.GetLayoutBounds(source).Bottom < LayoutExtensions.GetLayoutBounds(target).Y) {
                             edge = LayoutExtensions.GetLayoutBounds(source).Bottom;
@@ -430,9 +430,9 @@ internal class LinkRouter3 {
     }
     internal void RouteVerticalBend(IDiagramLink link, object offset) {
         // Falls back to a straight horizontal jog when the centres' vertical offset is less than
-        // half the difference of the two widths. Widths 200 and 80 give a threshold of 60, so
+        // half the difference of the two heights. Heights 200 and 80 give a threshold of 60, so
         // centres 40 apart are joined by a jog.
-        if (System.Math.Abs(LayoutExtensions.GetAlignedPosition(link.Origin).Y - LayoutExtensions.GetAlignedPosition(link.Destination).Y) < System.Math.Abs(LayoutExtensions.GetLayoutBounds(link.Origin).Width - LayoutExtensions.GetLayoutBounds(link.Destination).Width) / 2.0) {
+        if (System.Math.Abs(LayoutExtensions.GetAlignedPosition(link.Origin).Y - LayoutExtensions.GetAlignedPosition(link.Destination).Y) < System.Math.Abs(LayoutExtensions.GetLayoutBounds(link.Origin).Height - LayoutExtensions.GetLayoutBounds(link.Destination).Height) / 2.0) {
             this.RouteHorizontalJog(link);
         }
         else {

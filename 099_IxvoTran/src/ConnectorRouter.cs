@@ -205,25 +205,21 @@ internal class ConnectorRouter {
                     points.Add(new System.Drawing.PointF(second.Center.X, endY));
                     SetRoutePoints(link, points);
                     if (NodeIndex.TryGetXGroup(second, out group)) {
-                        if (LinkCrossesNodes(link, group.NodeArray)) {
-                            // The inner condition repeats the outer check, so the Y-group test
-                            // matters only after the outer one has already failed.
-                            if (LinkCrossesNodes(link, group.NodeArray)
-                                || (NodeIndex.TryGetYGroup(first, out otherGroup)
-                                && LinkCrossesNodes(link, otherGroup.NodeArray))) {
-                                if (first.Bounds.Bottom < second.Bounds.Y) {
-                                    endY = first.Bounds.Bottom;
-                                } else {
-                                    endY = first.Bounds.Top;
-                                }
-
-                                points = new System.Collections.ArrayList();
-
-                                points.Add(new System.Drawing.PointF(first.Center.X, endY));
-                                points.Add(new System.Drawing.PointF(first.Center.X, second.Center.Y));
-                                points.Add(new System.Drawing.PointF(second.Bounds.Left,
-                                    second.Center.Y));
+                        if (LinkCrossesNodes(link, group.NodeArray)
+                            || (NodeIndex.TryGetYGroup(first, out otherGroup)
+                            && LinkCrossesNodes(link, otherGroup.NodeArray))) {
+                            if (first.Bounds.Bottom < second.Bounds.Y) {
+                                endY = first.Bounds.Bottom;
+                            } else {
+                                endY = first.Bounds.Top;
                             }
+
+                            points = new System.Collections.ArrayList();
+
+                            points.Add(new System.Drawing.PointF(first.Center.X, endY));
+                            points.Add(new System.Drawing.PointF(first.Center.X, second.Center.Y));
+                            points.Add(new System.Drawing.PointF(second.Bounds.Left,
+                                second.Center.Y));
                         }
                     }
                 }
@@ -424,10 +420,10 @@ internal class ConnectorRouter {
         SetRoutePoints(link, points);
     }
     internal void RouteAroundHorizontal(ILayoutLink link, object offset) {
-        // When the centers differ in Y by less than half the difference in node widths, a straight
+        // When the centers differ in Y by less than half the difference in node heights, a straight
         // horizontal link is drawn instead of an L shape.
         if (System.Math.Abs(link.Origin.Center.Y - link.Destination.Center.Y)
-            < System.Math.Abs(link.Origin.Bounds.Width - link.Destination.Bounds.Width) / 2f) {
+            < System.Math.Abs(link.Origin.Bounds.Height - link.Destination.Bounds.Height) / 2f) {
             RouteStraightHorizontal(link);
         } else {
             System.Collections.ArrayList points = new System.Collections.ArrayList();
