@@ -194,7 +194,7 @@ internal class LinkRouter4
 				double delta = link.Origin.Bounds.Width / 4;
 
 				double topLimit = Math.Max(link.Origin.Bounds.Left, originRainbow.Left);
-				double bottomLimit = Math.Max(link.Origin.Bounds.Right, originRainbow.Right);
+				double bottomLimit = Math.Min(link.Origin.Bounds.Right, originRainbow.Right);
 
 				startpoint.X -= delta;
 
@@ -211,7 +211,7 @@ internal class LinkRouter4
 				double delta = link.Origin.Bounds.Height / 4;
 
 				double topLimit = Math.Max(link.Origin.Bounds.Top, originRainbow.Top);
-				double bottomLimit = Math.Max(link.Origin.Bounds.Bottom, originRainbow.Bottom);
+				double bottomLimit = Math.Min(link.Origin.Bounds.Bottom, originRainbow.Bottom);
 
 				startpoint.Y -= delta;
 
@@ -244,7 +244,7 @@ internal class LinkRouter4
 			if (commonOriginAndDestination.IsEmpty)
 				originStraight = new Point(startpoint.X, commonRainbow.Y + (commonRainbow.Height / 2));
 			else
-				originStraight = new Point(startpoint.X, commonOriginAndDestination.Bottom);
+				originStraight = new Point(startpoint.X, commonOriginAndDestination.Y + (commonOriginAndDestination.Height / 2));
 		}
 		else if (hop == ResourceStrings.GetString(15289) || hop == ResourceStrings.GetString(15292))
 		{
