@@ -35,6 +35,11 @@ internal class OrthogonalLinkRouter
       startNode = FindStartNode(document);
     }
 
+    if (startNode == null)
+    {
+      return true;
+    }
+
     RouteGrid grid;
     grid = new RouteGrid();
     grid.krb(startNode, 0, 0);
@@ -147,6 +152,11 @@ internal class OrthogonalLinkRouter
     foreach (IDiagramLink link in document.Links)
     {
       List<PointI> route = null;
+
+      if (!grid.krh(link.Origin) || !grid.krh(link.Destination))
+      {
+        continue;
+      }
 
       PointI originCell =
          grid.krg(link.Origin);
