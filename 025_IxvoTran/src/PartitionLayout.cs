@@ -1083,6 +1083,12 @@ internal class PartitionLayout
         // Collapsing runs only after every group layout has completed.
         foreach (ElementList subgraph in subgraphs)
         {
+            // skip any empty sets
+            if (subgraph.Count == 0)
+            {
+                continue;
+            }
+
             // invalidate bounds of nodes and links
             foreach (IDiagramElement bn in subgraph)
             {

@@ -838,6 +838,10 @@ internal class PartitionLayoutEngine
 		}
 		foreach (LayoutItemCollection subgraph1 in subgraphs)
 		{
+			if (subgraph1.Count == 0)
+			{
+				continue;
+			}
 			foreach (ILayoutItem item in subgraph1)
 			{
 				item.Refresh();
