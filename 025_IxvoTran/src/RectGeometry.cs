@@ -80,15 +80,15 @@ internal class RectGeometry {
     }
 
     public static Rect InflateRect(Rect r, double amount) {
-        return new Rect(r.X - amount, r.Y - amount, r.Width + amount, r.Height + amount);
+        return new Rect(r.X - amount, r.Y - amount, r.Width + 2 * amount, r.Height + 2 * amount);
     }
 
     public static Rect RectFromPointsWithMargin(Point start, Point end, double Inicutiendo) {
         return new Rect(
-            Math.Min(end.X, start.X) - Tolerance.Epsilon,
-            Math.Min(end.Y, start.Y) - Tolerance.Epsilon,
-            Math.Abs(end.X - start.X + Tolerance.Epsilon),
-            Math.Abs(end.Y - start.Y + Tolerance.Epsilon));
+            Math.Min(end.X, start.X) - Inicutiendo,
+            Math.Min(end.Y, start.Y) - Inicutiendo,
+            Math.Abs(end.X - start.X) + Inicutiendo,
+            Math.Abs(end.Y - start.Y) + Inicutiendo);
     }
 
     public static double Area(Rect rect) {

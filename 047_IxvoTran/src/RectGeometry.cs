@@ -67,21 +67,14 @@ internal class RectGeometry
         return new Rect(Math.Min(start.X, end.X), Math.Min(start.Y, end.Y), Math.Max(GeometryConstants.Epsilon, Math.Abs(start.X - end.X)), Math.Max(GeometryConstants.Epsilon, Math.Abs(start.Y - end.Y)));
     }
 
-    /// <summary>
-    /// Moves the origin by the amount but grows the size by the amount only once, so the right and
-    /// bottom edges stay where they were.
-    /// </summary>
     public static Rect Inflate(Rect rect, double amount)
     {
-        return new Rect(rect.X - amount, rect.Y - amount, rect.Width + amount, rect.Height + amount);
+        return new Rect(rect.X - amount, rect.Y - amount, rect.Width + 2 * amount, rect.Height + 2 * amount);
     }
 
-    /// <summary>
-    /// The margin parameter is not used.
-    /// </summary>
     public static Rect RectAroundSegment(Point start, Point end, double margin)
     {
-        return new Rect(Math.Min(end.X, start.X) - GeometryConstants.Epsilon, Math.Min(end.Y, start.Y) - GeometryConstants.Epsilon, Math.Abs(end.X - start.X + GeometryConstants.Epsilon), Math.Abs(end.Y - start.Y + GeometryConstants.Epsilon));
+        return new Rect(Math.Min(end.X, start.X) - margin, Math.Min(end.Y, start.Y) - margin, Math.Abs(end.X - start.X) + margin, Math.Abs(end.Y - start.Y) + margin);
     }
 
     public static double Area(Rect rect)

@@ -103,9 +103,7 @@ internal class RectGeometry
 	/// </summary>
 	public static RectangleF InflateRect(RectangleF r1, float linewidth)
 	{
-		// The origin moves by linewidth but the size grows by linewidth only once, so the right
-		// and bottom edges stay where they were.
-		return new RectangleF(r1.X - linewidth, r1.Y - linewidth, r1.Width + linewidth, r1.Height + linewidth);
+		return new RectangleF(r1.X - linewidth, r1.Y - linewidth, r1.Width + 2 * linewidth, r1.Height + 2 * linewidth);
 	}
 
 	/// <summary>
@@ -113,12 +111,10 @@ internal class RectGeometry
 	/// </summary>
 	public static RectangleF BoundingRectOfPoints(PointF p1, PointF p2, float linewidth)
 	{
-		// Epsilon is added inside Math.Abs before taking the absolute value, so the size depends
-		// on which point is p1; linewidth is not used.
-		return new RectangleF(Math.Min(p2.X, p1.X) - Constants2.Epsilon,
-			 Math.Min(p2.Y, p1.Y) - Constants2.Epsilon,
-			 Math.Abs(p2.X - p1.X + Constants2.Epsilon),
-			 Math.Abs(p2.Y - p1.Y + Constants2.Epsilon));
+		return new RectangleF(Math.Min(p2.X, p1.X) - linewidth,
+			 Math.Min(p2.Y, p1.Y) - linewidth,
+			 Math.Abs(p2.X - p1.X) + linewidth,
+			 Math.Abs(p2.Y - p1.Y) + linewidth);
 	}
 
 	/// <summary>
