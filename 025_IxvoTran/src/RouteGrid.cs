@@ -489,6 +489,8 @@ class RouteGrid
         // assign coordinates to columns
         for (int col = LeftSide; col <= RightSide; col++)
         {
+            if (!colWidths.ContainsKey(col))
+                colWidths[col] = 0;
             // colX holds the centre of each column. Example: x = 0, widths 40 and 60, padding 20
             // give centres 20 and 90, and x ends at 140.
             colX[col] = x + colWidths[col] / 2;
@@ -497,6 +499,8 @@ class RouteGrid
 
         for (int row = TopSide; row <= BottomSide; row++)
         {
+            if (!rowHeights.ContainsKey(row))
+                rowHeights[row] = 0;
             rowY[row] = y + rowHeights[row] / 2;
             y += rowHeights[row] + yPadding;
         }
