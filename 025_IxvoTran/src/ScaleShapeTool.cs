@@ -37,6 +37,8 @@ internal class ScaleShapeTool : HandleDragTool
 
 		var current = Utilities.Distance(position, this.center);
 		var factor = current / this.sizeRatio;
+		if (factor == 0)
+			return;
 		foreach (OutlineVertex target in this.outline.Outline)
 		{
 			// Segments are already scaled by lastFactor, so only the ratio is applied; going from

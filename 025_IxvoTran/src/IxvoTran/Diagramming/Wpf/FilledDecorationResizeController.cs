@@ -59,6 +59,8 @@ namespace IxvoTran.Diagramming.Wpf
             // The scale is measured from where the button went down, so it is the total scale
             // since the drag began, not the change since the last move.
             double scale = currentDistance / initialDistance;
+            if (scale == 0)
+                return;
 
             foreach (ElementBuilder prim in filledDecoration.Outline)
             {
