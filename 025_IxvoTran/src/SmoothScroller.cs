@@ -48,7 +48,7 @@ internal class VelocityTracker
 			return;
 
 		// The oldest sample is evicted before adding, so the queue never exceeds maxSize.
-		if (queue.Count == maxSize)
+		if (queue.Count == maxSize && !(Math.Abs(v.Length) < epsilon))
 		{
 			queue.RemoveAt(0);
 		}
@@ -72,6 +72,7 @@ internal class VelocityTracker
 			return new Vector();
 
 		double sum = queue.Sum(i => i.Second);
+		Vector[] weighted = new Vector[queue.Count];
 		for (int i = 0; i < queue.Count; i++)
 		{
 			Pair2<Vector, double> p = queue[i];
@@ -85,12 +86,12 @@ internal class VelocityTracker
 			len /= p.Second / 10000000;
 			v.Normalize();
 			v *= len;
-			p.First = v;
+			weighted[i] = v;
 		}
 
-		Vector res = queue[0].First;
+		Vector res = weighted[0];
 		for (int i = 1; i < queue.Count; i++)
-			res += queue[i].First;
+			res += weighted[i];
 
 		return res;
 	}

@@ -34,7 +34,7 @@ class VelocityTracker
 		}
 
 		// The oldest sample is dropped once the window holds 'smoothness' entries.
-		if (vectors.Count == smoothness)
+		if (vectors.Count == smoothness && !(Math.Abs(vector.Length) < minMovePixels))
 		{
 			vectors.RemoveAt(0);
 		}
@@ -62,6 +62,7 @@ class VelocityTracker
 		}
 
 		double sumOfTimes = vectors.Sum(ps => ps.Second);
+		Vector[] weighted = new Vector[vectors.Count];
 
 		for (int i = 0; i < vectors.Count; ++i)
 		{
@@ -80,15 +81,14 @@ class VelocityTracker
 
 			vector *= factor;
 
-			// Overwrites the stored sample with its weighted velocity.
-			pair.First = vector;
+			weighted[i] = vector;
 		}
 
-		Vector result = vectors[0].First;
+		Vector result = weighted[0];
 
 		for (int i = 1; i < vectors.Count; ++i)
 		{
-			result += vectors[i].First;
+			result += weighted[i];
 		}
 
 		return result;

@@ -169,5 +169,20 @@ namespace IxvoTran.Charting.WinForms.Tests
 			}
 			Directory.Delete(dir, true);
 		}
+
+		[Fact]
+		public void PanVelocityKeepsItsSamplesWhenThePointerRestsBeforeRelease()
+		{
+			// The pan and rotate controllers add the last move, often a zero one, before they ask
+			// for the velocity: a full window must keep its samples, and asking twice gives one answer.
+			VelocityTracker tracker = new VelocityTracker(2);
+			tracker.AddSample(new IxvoTran.Charting.Vector(10, 0), 1000000);
+			tracker.AddSample(new IxvoTran.Charting.Vector(0, 10), 1000000);
+			tracker.AddSample(new IxvoTran.Charting.Vector(0, 0), 1000000);
+			IxvoTran.Charting.Vector velocity = tracker.ComputeVelocity();
+			Assert.Equal(16.67, velocity.X, 2);
+			Assert.Equal(33.33, velocity.Y, 2);
+			Assert.Equal(velocity, tracker.ComputeVelocity());
+		}
 	}
 }

@@ -33,7 +33,7 @@ namespace IxvoTran.Diagramming.Wpf
             if (time <= 0)
                 return;
 
-            if (this.samples.Count == this.sampleSize)
+            if (this.samples.Count == this.sampleSize && !(System.Math.Abs(movement.Length) < VelocityCalculator.Epsilon))
             {
                 // remove oldest sample
                 this.samples.RemoveAt(0);
@@ -59,6 +59,7 @@ namespace IxvoTran.Diagramming.Wpf
                 return new Vector();
 
             var sumTime = this.samples.Sum((s) => s.Second);
+            var weighted = new Vector[this.samples.Count];
 
             // multiply every movement by a number which is proportional to
             // the time of the interval this sample represents and to the position
@@ -84,14 +85,13 @@ namespace IxvoTran.Diagramming.Wpf
 
                 movement.Normalize();
                 movement *= timeTakenModifier;
-                // Overwrites the stored movement with its weighted vector.
-                sample.First = movement;
+                weighted[i] = movement;
             }
 
-            var velocity = this.samples[0].First;
+            var velocity = weighted[0];
 
             for (int i = 1; i < this.samples.Count; ++i)
-                velocity += this.samples[i].First;
+                velocity += weighted[i];
 
             return velocity;
         }
