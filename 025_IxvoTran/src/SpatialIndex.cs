@@ -88,11 +88,6 @@ internal class SpatialIndex<T>
         }
         return false;
     }
-    /// <summary>
-    /// Shared across all queries of this closed generic type. An item stored in several leaves, or
-    /// both in a leaf and among the outside items, is yielded only once per query.
-    /// </summary>
-    static Dictionary<T, bool> found = new();
     public void SetItemRect(T item, Rect itemRect)
     {
         // Removing first keeps the Add below from throwing on a key already held by a leaf.
@@ -116,35 +111,47 @@ internal class SpatialIndex<T>
     }
     public IEnumerable<T> FindItemsAt(Point pt)
     {
-        // The query is lazy, so the set is only cleared here and then filled while the caller
-        // enumerates.
-        found.Clear();
-        var enumerable = m_rootNode.Query(page => page.Contains(pt));
-        if (!m_rect.Contains(pt))
+        return PerEnumeration(found =>
         {
-            enumerable = enumerable.Concat(GetOutsideEntries(page => page.Contains(pt)));
-        }
-        return enumerable;
+            // The query is lazy, so each enumeration gets its own set, filled while the caller
+            // enumerates. An item stored in several leaves, or both in a leaf and among the
+            // outside items, is yielded only once per query.
+            var enumerable = m_rootNode.Query(page => page.Contains(pt), found);
+            if (!m_rect.Contains(pt))
+            {
+                enumerable = enumerable.Concat(GetOutsideEntries(page => page.Contains(pt), found));
+            }
+            return enumerable;
+        });
     }
     public IEnumerable<T> FindItemsIntersecting(Rect rect)
     {
-        found.Clear();
-        var enumerable = m_rootNode.Query(page => page.IntersectsWith(rect));
-        if (!m_rect.Contains(rect))
+        return PerEnumeration(found =>
         {
-            enumerable = enumerable.Concat(GetOutsideEntries(page => page.IntersectsWith(rect)));
-        }
-        return enumerable;
+            var enumerable = m_rootNode.Query(page => page.IntersectsWith(rect), found);
+            if (!m_rect.Contains(rect))
+            {
+                enumerable = enumerable.Concat(GetOutsideEntries(page => page.IntersectsWith(rect), found));
+            }
+            return enumerable;
+        });
     }
     public IEnumerable<T> FindItemsOnPolyline(IList<Point> pts)
     {
-        found.Clear();
-        var enumerable = m_rootNode.Query(page => Utilities.PolylineIntersectsRect(page, pts));
-        // Outside items are always checked, because a polyline can leave the indexed area.
-        enumerable = enumerable.Concat(GetOutsideEntries(page => Utilities.PolylineIntersectsRect(page, pts)));
-        return enumerable;
+        return PerEnumeration(found =>
+        {
+            var enumerable = m_rootNode.Query(page => Utilities.PolylineIntersectsRect(page, pts), found);
+            // Outside items are always checked, because a polyline can leave the indexed area.
+            enumerable = enumerable.Concat(GetOutsideEntries(page => Utilities.PolylineIntersectsRect(page, pts), found));
+            return enumerable;
+        });
     }
-    IEnumerable<T> GetOutsideEntries(Func<Rect, bool> pred)
+    static IEnumerable<T> PerEnumeration(Func<Dictionary<T, bool>, IEnumerable<T>> query)
+    {
+        foreach (var e in query(new Dictionary<T, bool>()))
+            yield return e;
+    }
+    IEnumerable<T> GetOutsideEntries(Func<Rect, bool> pred, Dictionary<T, bool> found)
     {
         foreach (var item in m_outsideItems)
         {
@@ -236,7 +243,7 @@ internal class SpatialIndex<T>
 
         }
 
-        public IEnumerable<T> Query(Func<Rect, bool> predicate)
+        public IEnumerable<T> Query(Func<Rect, bool> predicate, Dictionary<T, bool> found)
         {
             // Subtrees whose area fails the predicate are skipped. Items in a matching leaf are
             // tested one by one.
@@ -246,7 +253,7 @@ internal class SpatialIndex<T>
                 {
                     foreach (var child in Children)
                     {
-                        foreach (var e in child.Query(predicate))
+                        foreach (var e in child.Query(predicate, found))
                         {
                             yield return e;
                         }

@@ -136,14 +136,17 @@ namespace IxvoTran.Diagramming.Wpf
           Func<Rect, bool> predicate,
           bool checkOutOfBounds)
         {
-            visited.Clear();
-            var filtered = division.Filter(predicate);
+            // Each enumeration gets its own set, so an item stored in several leaves, or also in
+            // outOfBounds, comes out once even when queries are repeated or interleaved.
+            var visited = new Dictionary<Item, bool>();
+            var filtered = division.Filter(predicate, visited);
             if (checkOutOfBounds)
-                filtered = filtered.Concat(FilterOutOfBounds(predicate));
-            return filtered;
+                filtered = filtered.Concat(FilterOutOfBounds(predicate, visited));
+            foreach (var item in filtered)
+                yield return item;
         }
 
-        private IEnumerable<Item> FilterOutOfBounds(Func<Rect, bool> predicate)
+        private IEnumerable<Item> FilterOutOfBounds(Func<Rect, bool> predicate, Dictionary<Item, bool> visited)
         {
             foreach (var kvp in outOfBounds)
             {
@@ -171,14 +174,6 @@ namespace IxvoTran.Diagramming.Wpf
                 yield return leaf;
             }
         }
-
-        /// <summary>
-        /// Static, so it is shared by every index with the same Item type. Filter clears it when a
-        /// query is set up, but results are yielded lazily, so a query should be fully enumerated
-        /// before another one starts. It makes an item stored in several leaves, or also in
-        /// outOfBounds, come out once.
-        /// </summary>
-        static Dictionary<Item, bool> visited = new Dictionary<Item, bool>();
 
         private class Division
         {
@@ -209,7 +204,7 @@ namespace IxvoTran.Diagramming.Wpf
                 }
             }
 
-            internal IEnumerable<Item> Filter(Func<Rect, bool> predicate)
+            internal IEnumerable<Item> Filter(Func<Rect, bool> predicate, Dictionary<Item, bool> visited)
             {
                 // A subtree whose bounds fail the predicate is skipped whole.
                 if (predicate(bounds))
@@ -218,7 +213,7 @@ namespace IxvoTran.Diagramming.Wpf
                     {
                         foreach (var div in divisions)
                         {
-                            foreach (var item in div.Filter(predicate))
+                            foreach (var item in div.Filter(predicate, visited))
                             {
                                 yield return item;
                             }
@@ -230,9 +225,9 @@ namespace IxvoTran.Diagramming.Wpf
                         {
                             Rect rect = kvp.Value;
                             Item item = kvp.Key;
-                            if (!SpatialIndex<Item>.visited.ContainsKey(item) && predicate(rect))
+                            if (!visited.ContainsKey(item) && predicate(rect))
                             {
-                                SpatialIndex<Item>.visited[item] = true;
+                                visited[item] = true;
                                 yield return item;
                             }
                         }
