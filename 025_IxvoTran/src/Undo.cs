@@ -213,7 +213,7 @@ class HandleAddEdit : HandleEdit
 
 	public override void Update(ShapeDesignerCanvas designer)
 	{
-		int count = oldOutline.Count;
+		int count = oldOutline.Count - 1;
 		// This index is taken before the deletion, so once the point at ptIndex is gone, the
 		// former next neighbour slides into ptIndex.
 		int next = (ptIndex) % count;
