@@ -145,10 +145,10 @@ internal class MixedBoundsComparer : IComparer
 
 		//Round coordinates to avoid comparing very small numbers
 		double x1, x2, y1, y2;
-		// Only the type of the second argument picks the measurement. Rects and groups compare by
+		// The types of both arguments pick the measurement. Rects and groups compare by
 		// the centre of their bounds, and nodes compare by aligned position. Mixing a node with a
-		// non-node in the first argument therefore casts that argument to a null node.
-		if (!(second is LayoutNode))
+		// non-node therefore compares both by the centre of their bounds.
+		if (!(second is LayoutNode && first is LayoutNode))
 		{
 			x1 = Math.Round(RectGeometry.GetCenter(boundsFirst).X, 2);
 			x2 = Math.Round(RectGeometry.GetCenter(boundsSecond).X, 2);
