@@ -925,12 +925,12 @@ namespace A
         ParseTreeNode DateTimeLiteral() { return Token(TokenType.DateTime); }
 
         /// <summary>
-        /// Every read requires position &lt; tokens.Count; otherwise the List indexer throws
-        /// ArgumentOutOfRangeException.
+        /// At or past the end of the list this gives a token of type Unknown, which no rule
+        /// matches.
         /// </summary>
         SyntaxToken CurToken
         {
-            get { return tokens[position]; }
+            get { return position < tokens.Count ? tokens[position] : new SyntaxToken(string.Empty, TokenType.Unknown); }
         }
     }
 
