@@ -55,10 +55,9 @@ namespace A
             {
                 owner = (obj as PropertyReference).Get(this);
 
-                // The PropertyInfo is cached from the first owner value seen; later owners of
-                // another type reuse it.
-                if (info == null)
-                    info = owner.GetType().GetProperty(name,  BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                // The PropertyInfo is looked up again for each owner value, so owners of another
+                // type get their own.
+                info = owner.GetType().GetProperty(name,  BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             }
 
             return owner;
@@ -70,6 +69,9 @@ namespace A
             set 
             {
                 object owner = GetObj();
+
+                if (info == null)
+                    return;
 
                 // A direct set is tried first. On failure, the property type's TypeConverter
                 // converts the value when it can accept the value's type; otherwise the assignment
