@@ -45,9 +45,9 @@ namespace A {
             var obj = target;
             if (chained) {
                 obj = (target as PropertyReference).GetValue(this);
-                // The property is cached from the first resolved object, so later objects of a
-                // different type reuse it.
-                if (property == null) {
+                // The property is cached and looked up again when the resolved object's type
+                // differs from the type it was read from.
+                if (property == null || (obj != null && property.ReflectedType != obj.GetType())) {
                     property = obj.GetType().GetProperty(propertyName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
                 }
             }
