@@ -60,6 +60,9 @@ namespace IxvoTran.Scripting
 			// there.
 			String normExpr = expr.Trim();
 
+            if (normExpr.Length == 0)
+                return "";
+
             if (normExpr[0] != '[')
                 normExpr = "[" + normExpr;
 
