@@ -50,9 +50,9 @@ namespace IxvoTran.Scripting
 				if (compound)
 				{
 					parent = ((MemberAccessor)obj).Evaluate(this);
-					// The property is cached on first evaluation, so later parents of a different
-					// type still use the first PropertyInfo.
-					if (prop == null)
+					// The property is cached and looked up again whenever the parent's runtime
+					// type differs from the type it was resolved against.
+					if (prop == null || prop.ReflectedType != parent.GetType())
 						prop = parent.GetType().GetProperty(memberName,
 							BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static |
 							BindingFlags.NonPublic);

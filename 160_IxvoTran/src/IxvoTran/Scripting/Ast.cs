@@ -144,10 +144,10 @@ namespace IxvoTran.Scripting
 				{
 					p = (o as MemberInfo).Value;
 
-					if (this.property == null)
+					if (this.property == null || this.property.ReflectedType != p.GetType())
 					{
-						// Resolved on first access from the inner value's runtime type and then
-						// cached. Later accesses reuse it even if the inner value changes type.
+						// Resolved from the inner value's runtime type and cached until that type
+						// changes.
 						this.property = p.GetType().GetProperty(
 							this.propertyName,
 							BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
@@ -164,7 +164,7 @@ namespace IxvoTran.Scripting
 				{
 					p = (o as MemberInfo).Value;
 
-					if (this.property == null)
+					if (this.property == null || this.property.ReflectedType != p.GetType())
 					{
 						this.property = p.GetType().GetProperty(
 							this.propertyName,
