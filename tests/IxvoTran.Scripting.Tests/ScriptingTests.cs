@@ -40,6 +40,13 @@ public class ScriptingTests
 	}
 
 	[Fact]
+	public void Unfinished_or_blank_input_gives_no_value()
+	{
+		Assert.Null(Eval("Total: [Price * Qty", false));
+		Assert.Null(Eval("   "));
+	}
+
+	[Fact]
 	public void Operators_bind_and_associate_by_the_grammar()
 	{
 		Assert.Equal(9.0, Eval("(1 + 2) * 3"));

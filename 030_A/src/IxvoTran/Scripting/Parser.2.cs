@@ -73,9 +73,8 @@ namespace IxvoTran.Scripting
 			if ( ( expr = formatExpression() ) == null )
 			{	current = save; return null; }
 
-			// CurrentToken indexes tokens[current] without a bounds check, so an expression that
-			// ends the list with no closing bracket throws ArgumentOutOfRangeException here or in
-			// a later check, rather than returning null.
+			// Past the end of the list CurrentToken yields a Text token that no rule consumes, so
+			// an expression that ends the list with no closing bracket returns null.
 			if ( CurrentToken.Type == TokenType.OpExpressionSeparator )
 			{
 				ParseTreeNode op = new ParseTreeNode( CurrentToken );
@@ -672,7 +671,7 @@ namespace IxvoTran.Scripting
 		/// </summary>
 		private ParseTreeNode ParseCurrent( TokenType type )
 		{
-			if( CurrentToken.Type == type )
+			if( current < tokens.Count && CurrentToken.Type == type )
 			{
 				ParseTreeNode result = new ParseTreeNode( CurrentToken );
 				++current;
@@ -807,7 +806,7 @@ namespace IxvoTran.Scripting
 		{
 			get
 			{
-				return tokens[current];
+				return current < tokens.Count ? tokens[current] : new Token( "", TokenType.Text );
 			}
 		}
 

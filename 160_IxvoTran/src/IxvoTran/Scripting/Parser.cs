@@ -11,8 +11,8 @@ namespace IxvoTran.Scripting
 	internal class Parser
 	{
 		/// <summary>
-		/// Indexed by CurrentToken without a bounds check, so every rule that peeks after consuming
-		/// relies on the list ending with a token that no rule accepts as its next item.
+		/// Past the end of the list CurrentToken yields a Ws token, which no rule accepts, so input
+		/// that ends inside an expression returns null.
 		/// </summary>
 		List<Token> tokens;
 		int current = 0;
@@ -865,7 +865,7 @@ namespace IxvoTran.Scripting
 		ParseTreeNode FloatNumber() { return ParseCurrent(TokenType.FloatNumber); }
 		ParseTreeNode Color() { return ParseCurrent(TokenType.Color); }
 
-		Token CurrentToken { get { return tokens[current]; } }
+		Token CurrentToken { get { return current < tokens.Count ? tokens[current] : new Token("", TokenType.Ws); } }
 
 	}
 }
