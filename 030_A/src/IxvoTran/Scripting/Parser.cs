@@ -16,6 +16,11 @@ namespace IxvoTran.Scripting
     /// GetASingleTokenNode and is rewound by failing rules.
     /// </summary>
     int currToken;
+    /// <summary>
+    /// Identifier tokens this parser has retyped as function calls, so they can be matched as
+    /// identifiers again when the same tokens are parsed a second time.
+    /// </summary>
+    List<Token> retypedCallTokens = new List<Token>();
 
     /// <summary>
     /// Indexes the list directly, so reading past the last token throws rather than returning a
@@ -885,6 +890,8 @@ namespace IxvoTran.Scripting
 
           // Mark as function call.
           node.Token.Type = TokenKind.FunctionCall;
+          if (!retypedCallTokens.Contains(node.Token))
+            retypedCallTokens.Add(node.Token);
           return node;
         }
 
@@ -1139,6 +1146,8 @@ namespace IxvoTran.Scripting
     }
     private SyntaxNode Match_Identifier_Token()
     {
+      if (retypedCallTokens.Contains(CurrentToken))
+        CurrentToken.Type = TokenKind.Identifier;
       return GetASingleTokenNode(TokenKind.Identifier);
     }
     private SyntaxNode Match_StringLiteral()
