@@ -35,9 +35,9 @@ namespace IxvoTran.Scripting
 					!RecognizeOpenParen() &&
 					!RecognizeCloseParen() &&
 					!RecognizeKeyword() &&
+					!RecognizeFunctionCall() &&
 					!RecognizeVariable() &&
 					!RecognizeDateTime() &&
-					!RecognizeFunctionCall() &&
 					!RecognizeNumber() &&
 					!RecognizeString() &&
 					!RecognizePlus() &&
@@ -664,10 +664,10 @@ namespace IxvoTran.Scripting
 
 			regexId = new Regex(@"\b[a-zA-Z][a-zA-Z0-9_]*\b", ro);
 			regexNum = new Regex(@"\b(?:[0-9]*\.)?[0-9]+(([Ee][+-]?)?[0-9]+)?", ro);
-			regexFn = new Regex(@"\b(?:[a-zA-Z_][a-zA-Z0-9_]*)\s*(?=\()", ro);
+			regexFn = new Regex(@"\b(?:[a-zA-Z_][a-zA-Z0-9_]*)(?=\s*\()", ro);
 			regexWs = new Regex(@"[ \t\r\n]+", ro);
 			regexText = new Regex(@"[^\[]+", ro);
-			regexDate = new Regex(@"(d{1,2}([/.-]\d{1,2})+[/.-]\d{4}) | (\d{4}([/.-]\d{1,2})+[/.-]\d{1,2})", ro);
+			regexDate = new Regex(@"(\d{1,2}([/.-]\d{1,2})+[/.-]\d{4})|(\d{4}([/.-]\d{1,2})+[/.-]\d{1,2})", ro);
 		}
 
 		private List<Token> tokens;
