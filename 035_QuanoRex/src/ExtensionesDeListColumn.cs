@@ -25,6 +25,7 @@ namespace QuanoRex
             Excel.ListColumn newLc = lc.ListObject().ListColumns.Add(posicion + 1);
             Excel.XmlMap map = lc.XPath.Map;
             string value = lc.XPath.Value;
+            bool repeating = lc.XPath.Repeating;
             Excel.Filter filter = lc.Filtro();
 
             // The old binding is cleared before the cut, so the mapping can be reapplied to the
@@ -32,7 +33,7 @@ namespace QuanoRex
             lc.XPath.Clear();
             lc.Range.Cut(newLc.Range.PrimeraCelda());
 
-            newLc.XPath.SetValue(map, value);
+            newLc.XPath.SetValue(map, value, Type.Missing, repeating);
             newLc.ReestablecerFiltro(filter);
 
             // The emptied original column is removed, so the column count is the same as before

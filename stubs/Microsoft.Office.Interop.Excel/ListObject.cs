@@ -278,18 +278,23 @@ namespace Microsoft.Office.Interop.Excel
 		/// <summary>The element's path, or null when the column is not mapped.</summary>
 		public string Value { get; private set; }
 
+		/// <summary>Whether the column is bound to a repeating element.</summary>
+		public bool Repeating { get; private set; }
+
 		public void SetValue(XmlMap Map, string XPath, object SelectionNamespace = null, object Repeating = null)
 		{
 			if (Map == null || string.IsNullOrEmpty(XPath))
 				throw new ArgumentException("A map and a path are needed.");
 			this.Map = Map;
 			Value = XPath;
+			this.Repeating = Repeating is bool && (bool)Repeating;
 		}
 
 		public void Clear()
 		{
 			Map = null;
 			Value = null;
+			Repeating = false;
 		}
 	}
 
