@@ -139,8 +139,8 @@ namespace QuanoRex
             if (table.EsSydadexConsulta())
             {
                 Query query = table.SydadexConsulta();
-                // This assumes EsSydadexConsulta implies SydadexConsulta is non-null. When the
-                // catalog is not registered, one is built from the map's stored location.
+                if (query == null) return;
+                // When the catalog is not registered, one is built from the map's stored location.
                 CatalogWithLocation catalog = QuanoRexController.GetCatalogWithLocation(query.Catalog);
                 if (catalog == null)
                 {
@@ -171,9 +171,8 @@ namespace QuanoRex
         /// <returns>Excel</returns>
         public static Excel.Workbook Workbook(this Excel.ListObject table)
         {
-            // This is the active workbook, which is not necessarily the one that contains the
-            // table.
-            return table.Application.ActiveWorkbook;
+            // This is the workbook that contains the table's worksheet.
+            return (Excel.Workbook)table.Range.Worksheet.Parent;
         }
 
         /// <summary>
@@ -189,7 +188,7 @@ namespace QuanoRex
                 dt.Columns.Add(Convert.ToString(lo.HeaderRowRange.ValueAt(1, i)), lo.GetColumnType(i));
             }
 
-            for (int i = 1; i <= lo.DataBodyRange.Rows.Count; i++)
+            for (int i = 1; lo.DataBodyRange != null && i <= lo.DataBodyRange.Rows.Count; i++)
             {
                 DataRow dr = dt.NewRow();
 
@@ -222,7 +221,7 @@ namespace QuanoRex
         /// <returns>Tipo</returns>
         public static Type GetColumnType(this Excel.ListObject lo, int columnIndex)
         {
-            for (int i = 1; i <= lo.DataBodyRange.Rows.Count; i++)
+            for (int i = 1; lo.DataBodyRange != null && i <= lo.DataBodyRange.Rows.Count; i++)
             {
                 object value = lo.DataBodyRange.ValueAt(i, columnIndex);
                 // The type comes from the first non-empty cell. Text or numeric cell formats
