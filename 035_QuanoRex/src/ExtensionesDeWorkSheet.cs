@@ -89,9 +89,9 @@ namespace QuanoRex
                 ProjectData.ClearProjectError();
             }
 
-            // Only the mapping result decides between success and warning; the collected error
-            // text appears only in the warning.
-            if (result.ResultType == ExecutionResultType.Success)
+            // The mapping result and any import failure decide between success and warning; the
+            // collected error text appears only in the warning.
+            if (result.ResultType == ExecutionResultType.Success && errors.Length == 0)
                 returnValue = new ExecutionResult(string.Format(Literals.SheetParameterBetweenQuotesCreatedCorrectly, sheet.Name), ExecutionResultType.Success);
             else
                 returnValue = new ExecutionResult(string.Format(Literals.SheetParameterBetweenQuotesCreatedWithTheFollowingErrorsColonParameter, sheet.Name, errors.ToString()), ExecutionResultType.Warning);
