@@ -52,7 +52,9 @@ namespace QuanoRex
                     // updated to the cached location.
                     if (catalogWithLocation.Location != dsl)
                     {
-                        ThisAddIn.Excel.ActiveWorkbook.ExcelConfiguration().DefaultCatalog = catalogWithLocation.Location;
+                        var ce = ThisAddIn.Excel.ActiveWorkbook.ExcelConfiguration();
+                        ce.DefaultCatalog = catalogWithLocation.Location;
+                        ThisAddIn.Excel.ActiveWorkbook.SaveConfiguration(ce);
                     }
                     return catalogWithLocation;
                 }
@@ -250,10 +252,11 @@ namespace QuanoRex
 
         internal static void UpdateCurrentQuery()
         {
-            // The cast throws if the selection is not a Range, and ListObject is null when the
+            // Nothing is updated if the selection is not a Range, or if ListObject is null because the
             // selection is outside a table.
-            var lo = ((Range)ThisAddIn.Excel.Selection).ListObject;
-            if (lo.EsSydadexConsulta())
+            var r = ThisAddIn.Excel.Selection as Range;
+            var lo = r != null ? r.ListObject : null;
+            if (lo != null && lo.EsSydadexConsulta())
             {
                 lo.UpdateTable(Engine);
             }
