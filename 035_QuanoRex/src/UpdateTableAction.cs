@@ -155,7 +155,7 @@ namespace QuanoRex
         private void ActualizarPivotTablesVinculadas()
         {
             //Se obtiene el libro.
-            Excel.Workbook wb = Table.Application.ActiveWorkbook;
+            Excel.Workbook wb = Table.Workbook();
 
             foreach (Excel.PivotTable pt in wb.AllPivotTables())
             {
@@ -188,7 +188,7 @@ namespace QuanoRex
         /// </summary>
         private void ActualizarPowerPivotVinculadas()
         {
-            Excel.Workbook wb = Table.Application.ActiveWorkbook;
+            Excel.Workbook wb = Table.Workbook();
             foreach (Excel.WorkbookConnection wc in wb.Connections)
             {
                 Excel.ModelTables modelTables;
@@ -297,9 +297,9 @@ namespace QuanoRex
 
             // Query columns that are still unmatched are appended. The index is offset by the
             // number of custom columns, since those sit among the mapped ones. Example: with 3
-            // table columns, 1 of them custom, and 5 query columns, j runs 3..4 and inserts at 4
-            // and 5.
-            int fromIndex = Table.ListColumns.Count;
+            // table columns, 1 of them custom, and 5 query columns, j runs 2..4 and inserts at 3,
+            // 4 and 5.
+            int fromIndex = Table.ListColumns.Count - personalizadas.Count;
             for (int j = fromIndex; j < Consulta.Columns.Count; j++)
             {
                 Table.NuevaColumna(Consulta.Columns[j], j + personalizadas.Count);

@@ -107,5 +107,37 @@ namespace QuanoRex.Tests
             Assert.Equal("SELECT Customer AS Customer, Amount AS [Total amount]", wb.ExcelConfiguration().GetQueryOf(table.XmlMap).Query.UnZip());
             System.IO.File.Delete(path);
         }
+
+        [Fact]
+        public void UpdateTable_AppendsANewQueryColumnBesideACustomColumnAndSavesToTheTablesWorkbook()
+        {
+            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".db");
+            var dataSource = new SqliteDataSource { ConnectionString = "Data Source=" + path };
+            using (var cn = dataSource.CreateConnection())
+            using (var cmd = cn.CreateCommand())
+            {
+                cn.Open();
+                cmd.CommandText = "CREATE TABLE sales (customer TEXT, amount REAL, region TEXT); INSERT INTO sales VALUES ('Ann', 10.5, 'North')";
+                cmd.ExecuteNonQuery();
+            }
+            var sales = new Table(null, "sales");
+            var catalog = new CommonCatalog { Name = "Sales", DataSource = dataSource, Items = new IBusinessItem[] {
+                new CommonBusinessItem { Name = "Customer", Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, "customer") },
+                new CommonBusinessItem { Name = "Amount", Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, "amount") },
+                new CommonBusinessItem { Name = "Region", Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, "region") } } };
+            var sheet = NewSheet(out var wb);
+            sheet.ImportDataTable(wb, Result(), sheet.Range["A1"], NewQuery());
+            var table = sheet.ListObjects.Cast<ListObject>().Single();
+            table.ListColumns.Add().Name = "Note";
+            var other = wb.Application.Workbooks.Add();
+
+            table.UpdateTable(new Query(catalog, "SELECT Customer, Amount AS [Total amount], Region"), new CatalogWithLocation(catalog, new ReadableFileLocation(path)), new EngineContext());
+
+            Assert.Equal(new object[] { "Customer", "Total amount", "Note", "Region" }, table.ListColumns.Cast<ListColumn>().Select(c => c.Name));
+            Assert.Equal("North", sheet.Range["D2"].Value);
+            Assert.Single(wb.CustomXMLParts.Cast<CustomXMLPart>());
+            Assert.Empty(other.CustomXMLParts.Cast<CustomXMLPart>());
+            System.IO.File.Delete(path);
+        }
     }
 }
