@@ -64,9 +64,9 @@ namespace A
             Point[] pt = new Point[25001];
             int iPointCount = 0;
 
-            // Flattening with an absolute tolerance of 1.0 turns curves into line segments, which
-            // the casts to LineSegment below rely on.
-            PathGeometry newpath = geometry.GetFlattenedPathGeometry(1.0, ToleranceType.Absolute);
+            // Flattening with an absolute tolerance of 1.0 turns curves into polylines, which are
+            // split into the line segments the casts to LineSegment below rely on.
+            PathGeometry newpath = SplitPolyLines(geometry.GetFlattenedPathGeometry(1.0, ToleranceType.Absolute));
             newpath.FillRule = System.Windows.Media.FillRule.EvenOdd;
 
             // Throws if the geometry has no figures.
@@ -123,6 +123,35 @@ namespace A
 
         #region RemoveDuplicates/DrawTextOnPath
 
+        private static PathGeometry SplitPolyLines(PathGeometry geometry)
+        {
+            PathGeometry result = new PathGeometry();
+            result.FillRule = geometry.FillRule;
+            foreach (PathFigure figure in geometry.Figures)
+            {
+                PathFigure split = new PathFigure();
+                split.StartPoint = figure.StartPoint;
+                split.IsClosed = figure.IsClosed;
+                foreach (PathSegment segment in figure.Segments)
+                {
+                    PolyLineSegment poly = segment as PolyLineSegment;
+                    if (poly != null)
+                    {
+                        foreach (Point p in poly.Points)
+                        {
+                            split.Segments.Add(new LineSegment(p, poly.IsStroked));
+                        }
+                    }
+                    else
+                    {
+                        split.Segments.Add(segment.Clone());
+                    }
+                }
+                result.Figures.Add(split);
+            }
+            return result;
+        }
+
         /// <summary>
         /// Drops a point only when it equals the one just before it; equal points further apart are
         /// kept.
@@ -161,7 +190,7 @@ namespace A
 
             double dTotalLength = 0;
 
-            // Total width is the sum of per-character widths, each measured at size 16.
+            // Total width is the sum of per-character widths, each measured at the font's size.
             for (int i = 0; i <= m_def.Length - 1; i++)
             {
                 dTotalLength += GetCharacterWidth(context, i);
@@ -231,12 +260,12 @@ namespace A
         #region GetAngle/GetCharacterWidth/DrawChar/GetPointsOnLine
 
         /// <summary>
-        /// Width is always measured at size 16 regardless of the font's own size; the formatted
+        /// Width is measured at the font's own size; the formatted
         /// whole string and size computed first do not affect the result.
         /// </summary>
         private double GetCharacterWidth(DrawingContext context, int i)
         {
-            int fontSize = 16;
+            double fontSize = m_font.FontSize;
 
             FormattedText formatted = new FormattedText(
                 m_def, 
