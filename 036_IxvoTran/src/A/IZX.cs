@@ -27,6 +27,7 @@ namespace A
             // NaN marks "no start point yet". FZX.O tests for it, so the first drawing command can
             // take the current point as the figure start.
             startPoint = new Point(Double.NaN, Double.NaN);
+            ControlPoint = new Point(Double.NaN, Double.NaN);
             Path = new PathGeometry();
             PathDescriptor = new ArrayList();
         }
@@ -41,6 +42,10 @@ namespace A
                 // Letters not listed in the switch are skipped without error. The case of the
                 // letter picks absolute (upper) or relative (lower) coordinates.
                 char command = commands[index][0];
+                if ("cCsSqQtT".IndexOf(command) < 0)
+                {
+                    ControlPoint = new Point(Double.NaN, Double.NaN);
+                }
                 switch (command)
                 {
                     case 'm':
@@ -382,7 +387,7 @@ namespace A
             {
                 Path.Figures.Add(Figure);
             }
-
+            LastPoint = startPoint;
         }
 
         /// <summary>
@@ -665,6 +670,9 @@ namespace A
                 {
                     startPoint = LastPoint;
                 }
+                descriptor.Add(new RZX(LastPoint, 1));
+                descriptor.Add(new RZX(new Point(endX, endY), 1));
+                LastPoint = CreatePoint(endX, endY);
                 return;
             }
             if (radiusX < 0) radiusX = -radiusX;
