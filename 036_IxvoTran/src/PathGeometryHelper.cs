@@ -416,12 +416,12 @@ internal class PathGeometryHelper
 			Point next;
 			Point end = new Point(Double.NaN, Double.NaN);
 
-			// Needs at least two entries; a repeated start point looks one entry further ahead for
-			// the direction.
-			if (((PathDescriptorEntry)refPoints[1]).Point != start)
+			// A repeated start point looks one entry further ahead for the direction, where there
+			// is one.
+			if (refPoints.Count > 1 && ((PathDescriptorEntry)refPoints[1]).Point != start)
 				next = ((PathDescriptorEntry)refPoints[1]).Point;
 			else
-				next = ((PathDescriptorEntry)refPoints[2]).Point;
+				next = ((PathDescriptorEntry)refPoints[Math.Min(2, refPoints.Count - 1)]).Point;
 
 			matrix.TranslatePrepend(start.X, start.Y);
 			matrix.ScalePrepend(scale, scale);
@@ -431,7 +431,7 @@ internal class PathGeometryHelper
 				if (((PathDescriptorEntry)refPoints[refPoints.Count - 1]).Point != start)
 					end = ((PathDescriptorEntry)refPoints[refPoints.Count - 1]).Point;
 				else
-					end = ((PathDescriptorEntry)refPoints[refPoints.Count - 2]).Point;
+					end = ((PathDescriptorEntry)refPoints[Math.Max(refPoints.Count - 2, 0)]).Point;
 			}
 			double deg = 0;
 			if (marker.Orient == ResourceStrings.GetString(21799))

@@ -155,6 +155,19 @@ namespace A
         }
 
         /// <summary>
+        /// Bisector of two directions in degrees, taken through the smaller turn between them.
+        /// </summary>
+        private static double BisectAngle(double inAngle, double outAngle)
+        {
+            double delta = outAngle - inAngle;
+            if (delta > 180)
+                delta -= 360;
+            else if (delta < -180)
+                delta += 360;
+            return inAngle + delta / 2;
+        }
+
+        /// <summary>
         /// Calculates an isounifrom path enlargment
         /// factor.
         /// </summary>
@@ -183,20 +196,19 @@ namespace A
             double bottomLeftDistance = Distance(bottomLeft, center);
             double bottomRightDistance = Distance(bottomRight, center);
 
-            // Keyed by distance, so the farthest corner is last; equal distances throw, and the
-            // catch keeps only the corners added before the duplicate. A rect centered on the
-            // bounds keeps only topLeft.
+            // Keyed by distance, so the farthest corner is last; an equal distance replaces the
+            // corner stored under that key.
             var corners = new SortedList();
 
             try
             {
-                corners.Add(topLeftDistance, topLeft);
+                corners[topLeftDistance] = topLeft;
 
-                corners.Add(topRightDistance, topRight);
+                corners[topRightDistance] = topRight;
 
-                corners.Add(bottomLeftDistance, bottomLeft);
+                corners[bottomLeftDistance] = bottomLeft;
 
-                corners.Add(bottomRightDistance, bottomRight);
+                corners[bottomRightDistance] = bottomRight;
             }
             catch (Exception)
             {
@@ -335,7 +347,7 @@ namespace A
         Point lineEnd, ref Point result)
         {
             // The segment's box is used to choose the intersection lying between the two points.
-            Rect lineBounds = new Rect(lineStart.X, lineStart.Y, lineEnd.X - lineStart.X, lineEnd.Y - lineStart.Y);
+            Rect lineBounds = new Rect(lineStart, lineEnd);
             double x1 = lineStart.X;
 
             double y1 = lineStart.Y;
@@ -487,7 +499,7 @@ namespace A
                             Point next, previous;
                             // A neighbour equal to the vertex is skipped once by looking two
                             // entries away.
-                            if (((TYV)points[i + 1]).Point != point)
+                            if (((TYV)points[i + 1]).Point != point || i + 2 >= points.Count)
                             {
                                 next = ((TYV)points[i + 1]).Point;
                             }
@@ -495,7 +507,7 @@ namespace A
                             {
                                 next = ((TYV)points[i + 2]).Point;
                             }
-                            if (((TYV)points[i - 1]).Point != point)
+                            if (((TYV)points[i - 1]).Point != point || i < 2)
                             {
                                 previous = ((TYV)points[i - 1]).Point;
                             }
@@ -518,7 +530,7 @@ namespace A
                                 double inAngle = LineAngle(previous, point);
                                 // The bisector of the incoming and outgoing directions; incoming 0
                                 // and outgoing 90 give 45.
-                                angle = (outAngle + inAngle) / 2;
+                                angle = BisectAngle(inAngle, outAngle);
                             }
                             else
                             {
@@ -553,13 +565,13 @@ namespace A
                 // previous stays NaN on open paths, where only the one neighbouring segment sets
                 // the orientation.
                 Point previous = new Point(double.NaN, double.NaN);
-                if (((TYV)points[1]).Point != point)
+                if (points.Count > 1 && ((TYV)points[1]).Point != point)
                 {
                     next = ((TYV)points[1]).Point;
                 }
                 else
                 {
-                    next = ((TYV)points[2]).Point;
+                    next = ((TYV)points[Math.Min(2, points.Count - 1)]).Point;
                 }
                 transform.TranslatePrepend(point.X, point.Y);
                 transform.ScalePrepend(maxScale, maxScale);
@@ -572,7 +584,7 @@ namespace A
                     }
                     else
                     {
-                        previous = ((TYV)points[points.Count - 2]).Point;
+                        previous = ((TYV)points[Math.Max(points.Count - 2, 0)]).Point;
                     }
                 }
                 double angle = 0;
@@ -595,7 +607,7 @@ namespace A
                     {
                         double outAngle = LineAngle(point, next);
                         double inAngle = LineAngle(previous, point);
-                        angle = (outAngle + inAngle) / 2;
+                        angle = BisectAngle(inAngle, outAngle);
                     }
                 }
                 else
