@@ -68,6 +68,7 @@ namespace A
                         break;
                     case 't':
                     case 'T':
+                        if (index == 0 || "qQtT".IndexOf(commands[index - 1][0]) < 0) ControlPoint = new Point(Double.NaN, Double.NaN);
                         SmoothQuadraticTo(commands[index], Char.IsUpper(command));
                         break;
                     case 'c':
@@ -76,6 +77,7 @@ namespace A
                         break;
                     case 's':
                     case 'S':
+                        if (index == 0 || "cCsS".IndexOf(commands[index - 1][0]) < 0) ControlPoint = new Point(Double.NaN, Double.NaN);
                         SmoothCubicTo(commands[index], Char.IsUpper(command));
                         break;
                     case 'a':

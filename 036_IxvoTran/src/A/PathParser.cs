@@ -37,11 +37,11 @@ namespace A {
 					break;
 				case 'Q': case 'q': this.QuadraticTo(commands[i], Char.IsUpper(command));
 					break;
-				case 'T': case 't': this.SmoothQuadraticTo(commands[i], Char.IsUpper(command));
+				case 'T': case 't': if (i == 0 || "QqTt".IndexOf(commands[i - 1][0]) < 0) this.ControlPoint = PathParser.EmptyPoint; this.SmoothQuadraticTo(commands[i], Char.IsUpper(command));
 					break;
 				case 'C': case 'c': this.CubicTo(commands[i], Char.IsUpper(command));
 					break;
-				case 'S': case 's': this.SmoothCubicTo(commands[i], Char.IsUpper(command));
+				case 'S': case 's': if (i == 0 || "CcSs".IndexOf(commands[i - 1][0]) < 0) this.ControlPoint = PathParser.EmptyPoint; this.SmoothCubicTo(commands[i], Char.IsUpper(command));
 					break;
 				case 'A': case 'a': this.ArcTo(commands[i], Char.IsUpper(command)); this.ControlPoint = PathParser.EmptyPoint;
 					break;
@@ -437,7 +437,7 @@ namespace A {
 			double startX = LastPoint.X;
 			double startY = LastPoint.Y;
 			// An arc whose start and end are the same is drawn as a line to that point; LastPoint
-			// is not updated on this path or on the zero-radius one below.
+			// is not updated on this path, where the pen is already at the end.
 			if (startX == endX && startY == endY) {
 				if (Figure == null) {
 					Figure = new PathFigure(); Figure.StartPoint = LastPoint;
@@ -449,6 +449,7 @@ namespace A {
 					Figure = new PathFigure(); Figure.StartPoint = LastPoint;
 				} Figure.Segments.Add(new LineSegment(new Point(endX, endY), true));
 				if (WYV.V(this.startPoint)) { this.startPoint = LastPoint; }
+				LastPoint = CreatePoint(endX, endY);
 				return;
 			} if (radiusX < 0)
 				radiusX = -radiusX;

@@ -25,7 +25,8 @@ namespace IxvoTran.Svg
 		    for(int i = 0; i < commands.Length; i++)
 		    {
                 // Letters not listed below are skipped. Only the curve commands keep ControlPoint,
-                // so a following T or S can reflect it. Every other command clears it.
+                // so a following T or S can reflect it; T and S clear it after a curve of the other
+                // kind. Every other command clears it.
                 char command = commands[i][0];					
 				switch(command)
 				{
@@ -52,6 +53,7 @@ namespace IxvoTran.Svg
 						break;
 					case 'T':
 					case 't':                    
+						if (i == 0 || "QqTt".IndexOf(commands[i - 1][0]) < 0) this.ControlPoint = EmptyPoint;
 						ParseShortQuadrBezierCommand(commands[i], char.IsUpper(command));
 						break;
 					case 'C':
@@ -60,6 +62,7 @@ namespace IxvoTran.Svg
 						break;
 					case 'S':
 					case 's':                    
+						if (i == 0 || "CcSs".IndexOf(commands[i - 1][0]) < 0) this.ControlPoint = EmptyPoint;
 						ParseShortCubicBezierCommand(commands[i], char.IsUpper(command));
 						break;
 					case 'A':
