@@ -73,26 +73,27 @@ internal class SvgRenderer
 	// Drawing Context work
 	private void Draw(DrawingContext dc, SvgElement element, PathGeometry path, System.Windows.Media.Pen pen, System.Windows.Media.Matrix contextScale)
 	{
-		// Geometry without a brush is not drawn at all, so a pen alone draws nothing here.
+		// Geometry with neither a brush nor a pen is not drawn; a pen alone draws the outline.
 		if (path != null)
 		{
-			if (element.Brush != null)
+			if (element.Brush != null || pen != null)
 			{
 				// "evenodd" fills alternately; every other value is the nonzero winding rule.
 				if (element.FillRule == "evenodd")
 					path.FillRule = FillRule.EvenOdd;
 				else
 					path.FillRule = FillRule.Nonzero;
+				dc.PushTransform(new MatrixTransform(contextScale));
 				try
 				{
-					// The Pop below only runs if DrawGeometry returns; an out-of-memory failure in
-					// between leaves this transform on the stack.
-					dc.PushTransform(new MatrixTransform(contextScale));
 					dc.DrawGeometry(element.Brush, pen, path);
-					dc.Pop();
 				}
 				catch (OutOfMemoryException)
 				{
+				}
+				finally
+				{
+					dc.Pop();
 				}
 			}
 		}
@@ -213,8 +214,8 @@ internal class SvgRenderer
 		System.Windows.Media.Matrix _tempGradient = SvgTransformHandler.ComputeMatrix(element, true, false);
 		System.Windows.Media.RadialGradientBrush gradient = new System.Windows.Media.RadialGradientBrush();
 
-		// Here coordinates are read relative to the filled shape's bounding box, yet percentages
-		// are still scaled by document size.
+		// Here coordinates are read relative to the filled shape's bounding box, so percentages
+		// become fractions of it, e.g. 50% gives 0.5.
 		gradient.MappingMode = System.Windows.Media.BrushMappingMode.RelativeToBoundingBox;
 		gradient.SpreadMethod = GradientSpread(element.SpreadMethod);
 
@@ -223,14 +224,14 @@ internal class SvgRenderer
 		double r = element.R;
 
 		if (element.IsCxPercent())
-			cx = cx * svg.Width / 100;
+			cx = cx / 100;
 		if (element.IsCyPercent())
-			cy = cy * svg.Height / 100;
+			cy = cy / 100;
 
 		if (element.IsRPercent())
 		{
-			gradient.RadiusX = r * svg.Width / 100;
-			gradient.RadiusY = r * svg.Height / 100;
+			gradient.RadiusX = r / 100;
+			gradient.RadiusY = r / 100;
 		}
 		else
 		{

@@ -75,9 +75,9 @@ namespace A
 
         private void DrawPath(DrawingContext context, SvgElement element, PathGeometry path, Pen pen, Matrix transform)
         {
-            // Nothing is drawn when there is no brush, even if a pen is set, so unfilled shapes
-            // get no stroke here.
-            if (path != null && element.Brush != null)
+            // Nothing is drawn when there is neither a brush nor a pen; unfilled shapes still get
+            // their stroke.
+            if (path != null && (element.Brush != null || pen != null))
             {
                 // Any value other than "evenodd", including null, gives nonzero, the SVG default.
                 if (element.FillRule == "evenodd")
@@ -91,14 +91,17 @@ namespace A
 
                 // An out-of-memory error while drawing is swallowed so one oversized geometry does
                 // not stop the rest of the document.
+                context.PushTransform(new MatrixTransform(transform));
                 try
                 {
-                    context.PushTransform(new MatrixTransform(transform));
                     context.DrawGeometry(element.Brush, pen, path);
-                    context.Pop();
                 }
                 catch (OutOfMemoryException)
                 {
+                }
+                finally
+                {
+                    context.Pop();
                 }
             }
         }
@@ -256,18 +259,18 @@ namespace A
 
             if (gradient.IsCxPercent())
             {
-                cx = (double)cx * this.svg.Width / 100;
+                cx = (double)cx / 100;
             }
 
             if (gradient.IsCyPercent())
             {
-                cy = (double)cy * this.svg.Height / 100;
+                cy = (double)cy / 100;
             }
 
             if (gradient.IsRPercent())
             {
-                brush.RadiusX = (double)r * this.svg.Width / 100;
-                brush.RadiusY = (double)r * this.svg.Height / 100;
+                brush.RadiusX = (double)r / 100;
+                brush.RadiusY = (double)r / 100;
             }
             else
             {
