@@ -233,7 +233,7 @@ internal class TextLayoutRenderer
 					Matrix rotationMatrix = new Matrix();
 					// Rotation turns around the run's baseline-level point, one font size below
 					// its top, and is applied before the inherited transform.
-					rotationMatrix.RotateAtPrepend(txt.Rotate, frmtTxt.Position.X, frmtTxt.Position.Y + txt.FontSize);
+					rotationMatrix.RotateAtPrepend(txt.Rotate, frmtTxt.Position.X + _dx, frmtTxt.Position.Y + txt.FontSize + _dy);
 					transform
 
 					.Prepend(rotationMatrix);

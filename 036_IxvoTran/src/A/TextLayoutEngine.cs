@@ -141,9 +141,9 @@ namespace A {
 
                         bool widthSp = false;
                         bool widthDX = false;
-                        // text[0] throws on an empty span text. The measured first letter is not
+                        // An empty span text measures an empty string. The measured first letter is not
                         // used, because the indent is always reset to 0 below.
-                        FormattedText indentFirstLetter = new FormattedText(text[0].ToString(),
+                        FormattedText indentFirstLetter = new FormattedText(text.Substring(0, Math.Min(1, text.Length)),
                             System.Globalization.CultureInfo.CurrentCulture,
                             System.Windows.FlowDirection.LeftToRight,
                             new Typeface(svgText.FontFamily.Source),
@@ -242,7 +242,7 @@ namespace A {
                                 Matrix rotation = new Matrix();
                                 // The rotation pivot is the span's baseline-left point and is
                                 // applied before the element transform.
-                                rotation.RotateAtPrepend(svgText.Rotate, span.Position.X, span.Position.Y + svgText.FontSize);
+                                rotation.RotateAtPrepend(svgText.Rotate, span.Position.X + offsetX, span.Position.Y + svgText.FontSize + offsetY);
                                 spanTransform.Prepend(rotation);
                                 pathGeometry.Transform = new MatrixTransform(spanTransform);
                                 pathGeometry = pathGeometry.GetFlattenedPathGeometry();
@@ -293,9 +293,9 @@ namespace A {
         }
 
         /// <summary>
-        /// Draws geometry produced by LayoutText. The matrix is passed by value, so the anchor
-        /// translation added for one span carries into later spans and into nested calls, but never
-        /// back to the caller.
+        /// Draws geometry produced by LayoutText. The anchor translation for a span is applied to a
+        /// copy of the matrix, so it carries neither into later spans, nested calls nor back to the
+        /// caller.
         /// </summary>
         internal void DrawText(DrawingContext context, SvgElement element, Matrix matrix) {
             SvgText svgText = (SvgText)element;
@@ -326,10 +326,11 @@ namespace A {
                                 dx -= span.Bounds.Width;
                             }
 
-                            matrix.Translate(dx - svgText.X, 0);
+                            Matrix spanMatrix = matrix;
+                            spanMatrix.Translate(dx - svgText.X, 0);
                             // Each pushed transform is matched by the Pop below. Path text is
                             // drawn without an anchor transform.
-                            context.PushTransform(new MatrixTransform(matrix));
+                            context.PushTransform(new MatrixTransform(spanMatrix));
 
 
                             if (svgText.Decoration != null) {

@@ -224,7 +224,7 @@ namespace IxvoTran.Svg
 						Matrix m1 = new Matrix();
 						// Rotation is about the span's baseline point, prepended so it applies
 						// before the element's global transform.
-						m1.RotateAtPrepend(text.Rotate, tspan.Position.X, tspan.Position.Y + text.FontSize);
+						m1.RotateAtPrepend(text.Rotate, tspan.Position.X + xOffset, tspan.Position.Y + text.FontSize + yOffset);
 						rotMatrix.Prepend(m1);
 
 						MatrixTransform transform = new MatrixTransform(rotMatrix);

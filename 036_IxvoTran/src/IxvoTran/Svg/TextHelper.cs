@@ -245,7 +245,7 @@ namespace IxvoTran.Svg
 							var m = new Matrix();
 							// The rotation pivots at the span's x and roughly its baseline.
 							// Prepending it makes it act before the element transform.
-							m.RotateAtPrepend(textElement.Rotate, posText.Position.X, posText.Position.Y + textElement.FontSize);
+							m.RotateAtPrepend(textElement.Rotate, posText.Position.X + ldx, posText.Position.Y + textElement.FontSize + ldy);
 
 							t.Prepend(m);
 

@@ -200,7 +200,7 @@ namespace IxvoTran.Svg.Rendering {
 						Matrix m2 = new Matrix();
 						// Rotation pivots on the span's baseline-left point, its position moved
 						// down by one font size.
-						m2.RotateAtPrepend(spannode.Rotate, span.Position.X, span.Position.Y + spannode.FontSize);
+						m2.RotateAtPrepend(spannode.Rotate, span.Position.X + this.currentindent, span.Position.Y + spannode.FontSize + this.currentdy);
 						m.Prepend(m2);
 						g.Transform = new MatrixTransform(m);
 
