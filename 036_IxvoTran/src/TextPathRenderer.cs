@@ -47,11 +47,25 @@ class TextPathRenderer
 		Point[] arrAllSegments = new Point[25001];
 		int countOfSegments = 0;
 
-		// Flattening with an absolute tolerance of 1 turns every curve into line segments no more
-		// than about one unit off the curve, so the later Bresenham walk sees only straight
-		// pieces.
+		// Flattening with an absolute tolerance of 1 turns every curve into polylines no more
+		// than about one unit off the curve; each polyline point becomes a line segment here, so
+		// the later Bresenham walk sees only straight pieces.
 		PathGeometry p = (PathGeometry)path.GetFlattenedPathGeometry(1, ToleranceType.Absolute);
 		p.FillRule = FillRule.EvenOdd;
+		foreach (PathFigure fig in p.Figures)
+		{
+			PathSegmentCollection lines = new PathSegmentCollection();
+			foreach (PathSegment seg in fig.Segments)
+			{
+				PolyLineSegment poly = seg as PolyLineSegment;
+				if (poly == null)
+					lines.Add(seg);
+				else
+					foreach (Point pt in poly.Points)
+						lines.Add(new LineSegment(pt, poly.IsStroked));
+			}
+			fig.Segments = lines;
+		}
 
 		//start from the first point of the path
 		Point prevPoint = p.Figures[0].StartPoint;

@@ -61,7 +61,7 @@ using System;
         System.Windows.Point[] ptBuffer = new System.Windows.Point[25001];
         int bufferPtr = 0;
         // Flattening with tolerance 1 keeps the rasterisation close to one point per unit length.
-        PathGeometry pathFlatten = path.GetFlattenedPathGeometry(1, ToleranceType.Absolute);
+        PathGeometry pathFlatten = ExpandPolyLines(path.GetFlattenedPathGeometry(1, ToleranceType.Absolute));
         pathFlatten.FillRule = FillRule.EvenOdd;
         System.Windows.Point startPolyPoint = pathFlatten.Figures[0].StartPoint;
         // Implicit polylines between the figures
@@ -108,6 +108,33 @@ using System;
 
         PlaceCharacters(ptBuffer, bufferPtr);
 
+    }
+
+    /// <summary>
+    /// Splits polyline segments into single line segments so that each segment holds one point.
+    /// </summary>
+    private static PathGeometry ExpandPolyLines(PathGeometry source)
+    {
+        PathGeometry result = new PathGeometry();
+        result.FillRule = source.FillRule;
+        foreach (PathFigure figure in source.Figures) {
+            PathFigure copy = new PathFigure();
+            copy.StartPoint = figure.StartPoint;
+            copy.IsClosed = figure.IsClosed;
+            foreach (PathSegment segment in figure.Segments) {
+                PolyLineSegment poly = segment as PolyLineSegment;
+                if (poly != null) {
+                    foreach (System.Windows.Point p in poly.Points) {
+                        copy.Segments.Add(new LineSegment(p, poly.IsStroked));
+                    }
+                }
+                else {
+                    copy.Segments.Add(segment.Clone());
+                }
+            }
+            result.Figures.Add(copy);
+        }
+        return result;
     }
 
     /// <summary>
@@ -205,8 +232,7 @@ using System;
     }
 
     /// <summary>
-    /// Measures the whole text at a fixed size of 16, whatever the index, so every character gets
-    /// the same advance.
+    /// Measures the character at the given index at a fixed size of 16.
     /// </summary>
     private double CharWidth(DrawingContext dc, int index)
     {
@@ -221,8 +247,8 @@ using System;
 
         bool isSpace = (this.text.Substring(index, 1) == KSI.I(149)) ? true : false;
 
-        System.Windows.Media.FormattedText textSpaceReal = new System.Windows.Media.FormattedText(this.text, System.Globalization.CultureInfo.InvariantCulture, System.Windows.FlowDirection.LeftToRight, new Typeface(font.FontFamily.Source), fontsize, brush);
-        width = textSpaceReal.Width;
+        System.Windows.Media.FormattedText textSpaceReal = new System.Windows.Media.FormattedText(this.text.Substring(index, 1), System.Globalization.CultureInfo.InvariantCulture, System.Windows.FlowDirection.LeftToRight, new Typeface(font.FontFamily.Source), fontsize, brush);
+        width = textSpaceReal.WidthIncludingTrailingWhitespace;
 
         return width;
     }

@@ -74,6 +74,22 @@ namespace IxvoTran.Svg
 
             PathGeometry flattenedGeo = drawingPath.GetFlattenedPathGeometry(1.0f, System.Windows.Media.ToleranceType.Absolute);
             flattenedGeo.FillRule = System.Windows.Media.FillRule.EvenOdd;
+            // Flattening gives polylines; each of their points becomes a line segment for the
+            // casts below.
+            foreach (PathFigure fig in flattenedGeo.Figures)
+            {
+                PathSegmentCollection lines = new PathSegmentCollection();
+                foreach (PathSegment seg in fig.Segments)
+                {
+                    PolyLineSegment poly = seg as PolyLineSegment;
+                    if (poly == null)
+                        lines.Add(seg);
+                    else
+                        foreach (Point pt in poly.Points)
+                            lines.Add(new LineSegment(pt, poly.IsStroked));
+                }
+                fig.Segments = lines;
+            }
             PathFigure figure1 = flattenedGeo.Figures[0];
             Point start = figure1.StartPoint;
             for (int i = 0; i < flattenedGeo.Figures.Count; i++)
