@@ -61,13 +61,13 @@ internal class TransformParser
                 }
                 else if (command[0].ToString() == KSI.I(2909)) {
                     double xAng1 = Convert.ToDouble(command[1]);
-                    // Skew angles pass through TFI.U before the tangent is taken.
-                    result.SkewPrepend(System.Convert.ToSingle(Math.Tan(TFI.U(xAng1))), 0);
+                    // Skew angles are passed in degrees.
+                    result.SkewPrepend(xAng1, 0);
 
                 }
                 else if (command[0].ToString() == KSI.I(2920)) {
                     double yAng1 = Convert.ToDouble(command[1]);
-                    result.SkewPrepend(0, System.Convert.ToSingle(Math.Tan(TFI.U(yAng1))));
+                    result.SkewPrepend(0, yAng1);
 
                 }
                 else if (command[0].ToString() == KSI.I(2686)) {
@@ -137,7 +137,7 @@ internal class TransformParser
     public static System.Windows.Media.Pen TransformPen(System.Windows.Media.Matrix matrix, System.Windows.Media.Pen pen) {
         if (pen.Thickness != 0) {
             
-            matrix.Scale(pen.Thickness / 2, pen.Thickness / 2);
+            matrix.ScalePrepend(pen.Thickness / 2, pen.Thickness / 2);
             pen.Thickness = 2;
             pen.Brush.Transform = new MatrixTransform(matrix);
         }

@@ -59,12 +59,12 @@ namespace IxvoTran.Svg
 						else if (objects[0].ToString() == "skewX")
 						{
 							var data = Convert.ToDouble(objects[1]);
-							m.SkewPrepend(Convert.ToSingle(System.Math.Tan(GdiHelper.DegToRad(data))), 0);
+							m.SkewPrepend(data, 0);
 						}
 						else if (objects[0].ToString() == "skewY")
 						{
 							var data = Convert.ToDouble(objects[1]);
-							m.SkewPrepend(0, Convert.ToSingle(System.Math.Tan(GdiHelper.DegToRad(data))));
+							m.SkewPrepend(0, data);
 						}
 						else if (objects[0].ToString() == "rotate")
 						{
