@@ -229,7 +229,8 @@ namespace A
             // Rewinding first means the whole stream is encoded regardless of its current
             // position.
             value.Seek(0, SeekOrigin.Begin);
-            value.Read(buffer, 0, length);
+            int offset = 0, read;
+            while (offset < length && (read = value.Read(buffer, offset, length - offset)) > 0) offset += read;
 
             return Convert.ToBase64String(buffer);
         }
