@@ -55,12 +55,12 @@ class SvgTransformHandler
                     // The skew value is stored as a boxed float, so it has to be unboxed as float
                     // before widening.
                     double val = (float)arr[1];
-                    m.SkewPrepend((float)Convert.ToSingle(Math.Tan(PathGeometryHelper.DegreesToRadians(val))), 0);
+                    m.SkewPrepend(val, 0);
                 }
                 else if (arr[0].ToString() == Svg.SvgHelper.TRANSFORM_SKEWY)
                 {
                     double val = (float)arr[1];
-                    m.SkewPrepend(0, (float)Convert.ToSingle(Math.Tan(PathGeometryHelper.DegreesToRadians(val))));
+                    m.SkewPrepend(0, val);
                 }
                 else if (arr[0].ToString() == Svg.SvgHelper.TRANSFORM_ROTATE)
                 {

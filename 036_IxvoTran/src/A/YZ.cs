@@ -95,14 +95,13 @@ namespace A
                 if (commands[0].ToString() == LYV.K(3000))
                 {
                     double t = (double)((float)commands[1]);
-                    // The angle goes through KYV.V, and its tangent becomes the horizontal shear
-                    // factor.
-                    matrix.SkewPrepend(System.Convert.ToSingle(Math.Tan(KYV.V(t))), (double)0);
+                    // The angle, in degrees, becomes the horizontal skew angle.
+                    matrix.SkewPrepend(t, (double)0);
                 }
                 if (commands[0].ToString() == LYV.K(3011))
                 {
                     double t = (double)((float)commands[1]);
-                    matrix.SkewPrepend((double)0, System.Convert.ToSingle(Math.Tan(KYV.V(t))));
+                    matrix.SkewPrepend((double)0, t);
                 }
 
                 if (commands[0].ToString() == LYV.K(2777))
@@ -271,9 +270,9 @@ namespace A
 
             float x = NYV.K(vals[0]);
             float y = 0;
-            // A single value is used for both x and y.
+            // A single value is used for x, and y stays 0.
             if (vals.Length == 1)
-                y = x;
+                y = 0;
             else
                 y = NYV.K(vals[1]);
 
