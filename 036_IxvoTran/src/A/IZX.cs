@@ -498,9 +498,9 @@ namespace A
             x = data.Split(new Char[] { ',' })[0];
             y = data.Split(new Char[] { ',' })[1];
             target = absolute ? CreatePoint(x, y) : Offset(CreatePoint(x, y), LastPoint);
-            // With no earlier control point, the control point is set to the target. Otherwise the
+            // With no earlier control point, the control point is the current point. Otherwise the
             // previous one is mirrored through the current point.
-            control = FZX.O(ControlPoint) ? target : ReflectControlPoint();
+            control = FZX.O(ControlPoint) ? LastPoint : ReflectControlPoint();
             if (Figure == null)
             {
                 Figure = new PathFigure();

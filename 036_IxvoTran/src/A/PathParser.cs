@@ -345,9 +345,9 @@ namespace A {
 			string y = data.Split(new char[] { ',' })[1];
 			Point end = isAbsolute ? CreatePoint(x, y) : this.Add(CreatePoint(x, y), LastPoint);
 			Point control;
-			// With no earlier quadratic control point, the end point is used as the control point.
+			// With no earlier quadratic control point, the current point is used as the control point.
 			if (WYV.V(ControlPoint)) {
-				control = end;
+				control = LastPoint;
 			} else {
 				control = ReflectedControlPoint();
 			} if (Figure == null) {

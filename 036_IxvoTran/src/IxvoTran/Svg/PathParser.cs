@@ -303,11 +303,11 @@ namespace IxvoTran.Svg
                 GetAbsPoint(NRoundPoint(xValue, yValue), LastPoint);
 
             Point pcp;
-            // With no earlier control point, the control sits on the end point, so the curve runs
-            // straight to it.
+            // With no earlier control point, the control sits on the current point, so the curve
+            // runs straight to the end point.
             if (SvgUtils.IsEmpty(ControlPoint))
             {
-                pcp = pn;
+                pcp = this.LastPoint;
             }
             else
             {
@@ -503,6 +503,7 @@ namespace IxvoTran.Svg
                 {
                     this.firstPoint = LastPoint;
                 }
+                LastPoint = NRoundPoint(x2, y2);
                 return;
             }
 
