@@ -172,13 +172,12 @@ namespace IxvoTran.Svg.Rendering {
           double p4Len = LengthOfSegment(p4, geoCenter);   
           SortedList sorted = new SortedList();
 	
-	  // SortedList rejects duplicate keys, so equidistant corners throw; the exception is
-	  // swallowed and the first corner at that distance is kept.
+	  // SortedList rejects duplicate keys, so only the first corner at each distance is added.
 	  try{
 		  sorted.Add(p1Len, p1);   
-		  sorted.Add(p2Len, p2);   
-		  sorted.Add(p3Len, p3);   
-		  sorted.Add(p4Len, p4);   
+		  if(!sorted.ContainsKey(p2Len)) sorted.Add(p2Len, p2);   
+		  if(!sorted.ContainsKey(p3Len)) sorted.Add(p3Len, p3);   
+		  if(!sorted.ContainsKey(p4Len)) sorted.Add(p4Len, p4);   
 	  }
 	  catch(Exception){
 		}
@@ -280,9 +279,8 @@ namespace IxvoTran.Svg.Rendering {
 		/// </summary>
 		public static void GetIntersectionPoint(Rect rect, Point c, Point p,  ref Point result)
 		{
-			// Width or height becomes negative when p is left of or above c; WPF Rect throws an
-			// ArgumentException for negative sizes.
-			Rect rectSegment = new Rect(c.X, c.Y, p.X - c.X, p.Y - c.Y);
+			// The box spanned by c and p, normalised so either point may be the top-left corner.
+			Rect rectSegment = new Rect(c, p);
 			double x1 = c.X;
 			double y1 = c.Y;
 			double x2 = p.X;
@@ -364,7 +362,7 @@ namespace IxvoTran.Svg.Rendering {
 			bool isClosed = false;
 			// A path whose last point equals its first counts as closed, so start and end markers
 			// average the incoming and outgoing directions.
-			if(((PathPoint)points_with_property[points_with_property.Count - 1]).Point == ((PathPoint)points_with_property[0]).Point){
+			if(points_with_property.Count > 1 && ((PathPoint)points_with_property[points_with_property.Count - 1]).Point == ((PathPoint)points_with_property[0]).Point){
 				isClosed = true;
 			}
 
@@ -381,11 +379,11 @@ namespace IxvoTran.Svg.Rendering {
 				view = new Rect(0, 0, mw, mh);
 			}
 
-			// Uses the larger axis scale for both axes, so a non-uniform viewBox is fitted by its
-			// tighter dimension. A zero-size viewBox gives an infinite scale.
+			// Uses the smaller axis scale for both axes, so a non-uniform viewBox fits inside the
+			// marker box. A zero-size viewBox gives an infinite scale.
 			double sx = mw / view.Width;
 			double sy = mh / view.Height;
-			double s = Math.Max(sx, sy);
+			double s = Math.Min(sx, sy);
 
 			Point prevMarker = new Point(Double.NaN, Double.NaN);
 
@@ -402,15 +400,15 @@ namespace IxvoTran.Svg.Rendering {
 							continue;
 						}
 						Point prevPoint, nextPoint;
-                        // When a neighbour duplicates the point, the search looks two places away.
-                        // Index i-2 is -1 when i is 1.
-                        if(((PathPoint)points_with_property[i+1]).Point != point){
+                        // When a neighbour duplicates the point, the search looks two places away
+                        // if that index exists.
+                        if(i + 2 >= points_with_property.Count || ((PathPoint)points_with_property[i+1]).Point != point){
                             nextPoint = ((PathPoint)points_with_property[i+1]).Point;
                         }
                         else{
                             nextPoint = ((PathPoint)points_with_property[i+2]).Point;
                         }
-                        if(((PathPoint)points_with_property[i-1]).Point != point){
+                        if(i < 2 || ((PathPoint)points_with_property[i-1]).Point != point){
                            prevPoint = ((PathPoint)points_with_property[i-1]).Point;
                         }
                         else{
@@ -426,9 +424,10 @@ namespace IxvoTran.Svg.Rendering {
 					if(svgmarker.Orient == "auto"){
 						double a1 = AngleBetween(point, nextPoint);
 						double a2 = AngleBetween(prevPoint, point);
-						// A plain average misbehaves across ±180 degrees: incoming 170 and
-						// outgoing -170 give 0 instead of 180.
-						angle = (a1 + a2) / 2;
+						// Averages along the shorter turn so incoming 170 and outgoing -170 give 180.
+						double d = a1 - a2;
+						if(d > 180) d -= 360; else if(d < -180) d += 360;
+						angle = a2 + d / 2;
 					}
 					else{
 						angle = SvgHelper.RadsToDegs(svgmarker.Orient);
@@ -456,9 +455,12 @@ namespace IxvoTran.Svg.Rendering {
 				Point point = ((PathPoint)points_with_property[0]).Point;
 				Point nextPoint = new Point(Double.NaN, Double.NaN);
 				Point before = new Point(Double.NaN, Double.NaN);
-				// Needs at least two points, or three when the first two coincide, or indexing
-				// throws.
-				if(((PathPoint)points_with_property[1]).Point != point){
+				// Falls back to the nearest available point when the path has fewer than three
+				// points.
+				if(points_with_property.Count < 2){
+					nextPoint = point;
+				}
+				else if(points_with_property.Count < 3 || ((PathPoint)points_with_property[1]).Point != point){
 					nextPoint = ((PathPoint)points_with_property[1]).Point;
 				}
 				else{
