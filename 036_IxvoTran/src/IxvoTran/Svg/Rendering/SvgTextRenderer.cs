@@ -60,7 +60,7 @@ namespace IxvoTran.Svg.Rendering {
 			}
 			else{
 				SvgText par = spannode.TextContainer;
-				FormattedText ft2 = new FormattedText(par.TextDecoration, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, 
+				FormattedText ft2 = new FormattedText(par.GetText(), System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, 
 					new Typeface(par.FontFamily.Source), par.FontSize , par.Brush);
 				// For a nested span, the line height becomes the difference between the
 				// container's measured height and this span's height, which can be negative.
@@ -245,6 +245,7 @@ namespace IxvoTran.Svg.Rendering {
 		/// <param name="m"></param>
 		internal void DrawText(DrawingContext drawing, SvgElement element, Matrix m){
 					SvgText s = element as SvgText;
+					Matrix baseMatrix = m;
 
                     foreach(object res in s.SpanElements)
                     {
@@ -271,9 +272,10 @@ namespace IxvoTran.Svg.Rendering {
 							x -= (span.Bounds.Width);
 						}
 
-                        // m is passed by value, so the anchor shift applies to this span and to
-                        // the nested elements drawn after it within this call, but not to the
-                        // caller's matrix.
+                        // m is passed by value and reset for each span, so the anchor shift applies
+                        // to this span and to the nested elements drawn after it within this call,
+                        // but not to sibling spans or the caller's matrix.
+                        m = baseMatrix;
                         m.Translate(x - s.X ,0);
 
                         drawing.PushTransform(new MatrixTransform(m));
