@@ -242,9 +242,9 @@ internal class ElementStyler
             element.Visible = false;
         }
         // A source whose raw display attribute is hidden also hides the child when the source has
-        // no visibility attribute or has the marked value.
+        // no visibility attribute or has one other than the marked value, as in the check above.
         if ((string)source.Attributes[Strings.GetString(40907)] == Strings.GetString(38760))
-            if (!source.Attributes.ContainsKey(Strings.GetString(40920)) || (string)source.Attributes[Strings.GetString(40920)] ==
+            if (!source.Attributes.ContainsKey(Strings.GetString(40920)) || (string)source.Attributes[Strings.GetString(40920)] !=
                 Strings.GetString(40895))
             {
                 element.Display = Strings.GetString(38760);

@@ -311,7 +311,7 @@ internal class StyleParser {
 
         if ((string)parentStyle.Attributes["display"] == "none") {
             if (!parentStyle.Attributes.ContainsKey("visibility") ||
-                (string)parentStyle.Attributes["visibility"] == "visible") {
+                (string)parentStyle.Attributes["visibility"] != "visible") {
                 svgElement.Display = "none";
                 svgElement.Visible = false;
             }
@@ -338,8 +338,8 @@ internal class StyleParser {
     }
 
     /// <summary>
-    /// Declarations are split on ';' and then on ':'. A declaration without ':' makes the index [1]
-    /// throw. A property repeated within one style makes Hashtable.Add throw. A value that itself
+    /// Declarations are split on ';' and then on ':'. A declaration without ':' is skipped. A
+    /// property repeated within one style keeps its last value. A value that itself
     /// contains ':' is cut at the second colon.
     /// </summary>
     private void ParseStyleAttribute(string style) {
@@ -348,7 +348,9 @@ internal class StyleParser {
         Hashtable hash = new Hashtable();
 
         foreach (string attribute in attributes) {
-            hash.Add(attribute.Split(':')[0].Trim(), attribute.Split(':')[1].Trim());
+            string[] parts = attribute.Split(':');
+            if (parts.Length < 2) continue;
+            hash[parts[0].Trim()] = parts[1].Trim();
         }
 
         // Hashtable enumeration order is unspecified, so declarations within one style string are

@@ -435,8 +435,8 @@ namespace IxvoTran.Svg
             if ((string)_parentE.Attributes["display"] == "none")
             {
                 // A parent with display "none" hides the child when the parent has no visibility
-                // attribute or has one equal to "visible".
-                if (!_parentE.Attributes.ContainsKey("visibility") || (string)_parentE.Attributes["visibility"] == "visible")
+                // attribute or has one other than "visible", as in the check above.
+                if (!_parentE.Attributes.ContainsKey("visibility") || (string)_parentE.Attributes["visibility"] != "visible")
                 {
                     this.svgElement.Display = "none";
                     this.svgElement.Visible = false;
