@@ -236,10 +236,12 @@ internal class ElementStyler
         // unless the source is explicitly marked with the second value.
         if (element.Display == Strings.GetString(38760)) element.Visible = false;
         if (element.Visibility == Strings.GetString(40895)) element.Visible = true;
+        bool hiddenBySource = false;
         if (source.Display == Strings.GetString(38760) && source.Visibility != Strings.GetString(40895))
         {
             element.Display = Strings.GetString(38760);
             element.Visible = false;
+            hiddenBySource = true;
         }
         // A source whose raw display attribute is hidden also hides the child when the source has
         // no visibility attribute or has one other than the marked value, as in the check above.
@@ -249,6 +251,7 @@ internal class ElementStyler
             {
                 element.Display = Strings.GetString(38760);
                 element.Visible = false;
+                hiddenBySource = true;
             }
 
         // The inline style text is captured before the stylesheet passes run. It is applied below
@@ -257,9 +260,9 @@ internal class ElementStyler
         styleText = (string)element.Attributes[Strings.GetString(40877)];
 
         // This repeats the element's own display and visibility checks after the source-based
-        // rules, so the element's own attributes get the last word on Visible.
+        // rules; the element's own visibility does not show it again once a hidden source hid it.
         if ((string)element.Attributes[Strings.GetString(40907)] == Strings.GetString(38760)) element.Visible = false;
-        if ((string)element.Attributes[Strings.GetString(40920)] == Strings.GetString(40895)) element.Visible = true;
+        if ((string)element.Attributes[Strings.GetString(40920)] == Strings.GetString(40895) && !hiddenBySource) element.Visible = true;
 
         // The order matters because each call overwrites the keys it sets. Class styles override
         // inline styles, id styles override class styles, and tag styles override id styles.
@@ -282,10 +285,11 @@ internal class ElementStyler
         string[] declarations = style.Trim().Split(new char[] { (char)59, },
             StringSplitOptions.RemoveEmptyEntries);
         System.Collections.Hashtable values = new System.Collections.Hashtable();
-        // A repeated property name within one style string throws, because Hashtable.Add rejects
-        // duplicate keys. A declaration without a colon throws when its second part is read.
+        // A repeated property name within one style string keeps its last value. A declaration
+        // without a colon is skipped.
         foreach (string declaration in declarations)
-            values.Add(declaration.Split((char)58)[0].Trim(), declaration.Split((char)58)[1].Trim());
+            if (declaration.IndexOf((char)58) >= 0)
+                values[declaration.Split((char)58)[0].Trim()] = declaration.Split((char)58)[1].Trim();
         foreach (string key in values.Keys)
             {
                 element.Attributes[key] = values[key];

@@ -420,6 +420,8 @@ namespace IxvoTran.Svg
 
             }
 
+            bool hiddenByParent = false;
+
             //Parent display none
             if (_parentE.Display == "none")
             {
@@ -429,6 +431,7 @@ namespace IxvoTran.Svg
                 {
                     this.svgElement.Display = "none";
                     this.svgElement.Visible = false;
+                    hiddenByParent = true;
                 }
             }
 
@@ -440,6 +443,7 @@ namespace IxvoTran.Svg
                 {
                     this.svgElement.Display = "none";
                     this.svgElement.Visible = false;
+                    hiddenByParent = true;
                 }
             }
 
@@ -452,7 +456,7 @@ namespace IxvoTran.Svg
                 this.svgElement.Visible = false;
             }
 
-            if ((string)this.svgElement.Attributes["visibility"] == "visible")
+            if ((string)this.svgElement.Attributes["visibility"] == "visible" && !hiddenByParent)
             {
                 this.svgElement.Visible = true;
             }
@@ -492,9 +496,9 @@ namespace IxvoTran.Svg
                 if (item.IndexOf(':') < 0)
                     continue;
 
-                // Hashtable.Add throws ArgumentException when the same property name appears twice
-                // in one style string.
-                styles.Add(item.Split(':')[0].Trim(), item.Split(':')[1].Trim());
+                // When the same property name appears twice in one style string, the later value
+                // is kept.
+                styles[item.Split(':')[0].Trim()] = item.Split(':')[1].Trim();
             }
 
             // Hashtable keys come back in no fixed order. Each key is handled on its own, so order

@@ -254,9 +254,10 @@ namespace IxvoTran.Svg
 
                 foreach (string styleString in styles)
                 {
-                    // Each declaration needs a ':'. A property name that repeats within one style
-                    // makes Hashtable.Add throw.
-                    styleElements.Add(styleString.Split(':')[0].Trim(), styleString.Split(':')[1].Trim());
+                    // A declaration without a ':' is skipped. A property name that repeats within
+                    // one style keeps its last value.
+                    if (styleString.IndexOf(':') >= 0)
+                        styleElements[styleString.Split(':')[0].Trim()] = styleString.Split(':')[1].Trim();
                 }
 
                 foreach (string s in styleElements.Keys)
