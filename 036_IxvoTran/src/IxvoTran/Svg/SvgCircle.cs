@@ -110,6 +110,7 @@ namespace IxvoTran.Svg
                 info.SetValue(result, info.GetValue(this, null), null);
 
             result.Path = Path.Clone();
+            result.xmlElement = this.xmlElement;
 
             return result;
         }

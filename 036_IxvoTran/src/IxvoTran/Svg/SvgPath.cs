@@ -57,6 +57,7 @@ namespace IxvoTran.Svg
 					info.SetValue(copy, info.GetValue(this, null), null);
 			}
 			copy.Path = InitPath != null ? InitPath.Clone() : null;
+			copy.xmlNode = xmlNode;
 			copy.TransformCommands = new ArrayList();
 			return copy;
 		}

@@ -139,6 +139,7 @@ namespace IxvoTran.Svg
                 info.SetValue(result, info.GetValue(this, null), null);
 
             result.Path = Path.Clone();
+            result.xmlElement = xmlElement;
 
             return result;
         }

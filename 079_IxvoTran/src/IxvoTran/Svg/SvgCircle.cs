@@ -70,6 +70,7 @@ foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties()) {
 pi.SetValue(circleCopy, pi.GetValue(this, null), null);
 }
 circleCopy.Path = (System.Drawing.Drawing2D.GraphicsPath)Path.Clone();
+circleCopy.xmlNode = xmlNode;
 return circleCopy;
 }
 #endregion

@@ -79,6 +79,7 @@ foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties()) {
 pi.SetValue(ellipseCopy, pi.GetValue(this, null), null);
 }
 ellipseCopy.Path = (System.Drawing.Drawing2D.GraphicsPath)Path.Clone();
+ellipseCopy.xmlNode = xmlNode;
 return ellipseCopy;
 }
 #endregion

@@ -40,6 +40,7 @@ foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties()) {
 pi.SetValue(pathCopy, pi.GetValue(this, null), null);
 }
 pathCopy.Path = (GraphicsPath)InitPath.Clone();
+pathCopy.xmlNode = xmlNode;
 pathCopy.TransformCommands = new ArrayList();
 return pathCopy;
 }

@@ -57,6 +57,7 @@ foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties()) {
 pi.SetValue(polygonCopy, pi.GetValue(this, null), null);
 }
 polygonCopy.Path = (GraphicsPath)Path.Clone();
+polygonCopy.xmlNode = xmlNode;
 return polygonCopy;
 }
 }

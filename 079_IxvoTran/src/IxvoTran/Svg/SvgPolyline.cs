@@ -52,6 +52,7 @@ foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties()) {
 pi.SetValue(polylineCopy, pi.GetValue(this, null), null);
 }
 polylineCopy.Path = (GraphicsPath)Path.Clone();
+polylineCopy.xmlNode = xmlNode;
 return polylineCopy;
 }
 }

@@ -92,6 +92,7 @@ foreach (System.Reflection.PropertyInfo pi in this.GetType().GetProperties()) {
 pi.SetValue(rectCopy, pi.GetValue(this, null), null);
 }
 rectCopy.Path = (GraphicsPath)Path.Clone();
+rectCopy.xmlNode = xmlNode;
 return rectCopy;
 }
 #region Properties
