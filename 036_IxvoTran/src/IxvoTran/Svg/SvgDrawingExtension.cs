@@ -67,6 +67,14 @@ namespace IxvoTran.Svg
                 {
                     // URI was not a pack URI, proceed with filesystem loading
                 }
+                catch (System.ArgumentException)
+                {
+                    // URI was not a pack URI, proceed with filesystem loading
+                }
+                catch (System.IO.IOException)
+                {
+                    // No such resource, proceed with filesystem loading
+                }
 
                 // A null result means no matching resource was found, and the source is then tried
                 // as a file path.
