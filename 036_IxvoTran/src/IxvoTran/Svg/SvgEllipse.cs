@@ -90,7 +90,16 @@ namespace IxvoTran.Svg
             SvgEllipse result = new SvgEllipse(this.Parent);
             result.CloneAttributes = attributes;
 
-            result.LoadFromXml(xmlElement);
+            if (xmlElement != null)
+                result.LoadFromXml(xmlElement);
+            else
+            {
+                result.cx = cx;
+                result.cy = cy;
+                result.rx = rx;
+                result.ry = ry;
+                result.Path = result.CreatePathGeometry();
+            }
 
             return result;
         }
@@ -111,6 +120,7 @@ namespace IxvoTran.Svg
                 info.SetValue(result, info.GetValue(this, null), null);
 
             result.Path = Path.Clone();
+            result.xmlElement = xmlElement;
 
             return result;
         }
