@@ -73,7 +73,7 @@ namespace IxvoTran.Svg
             base.LoadFromXml(xmlElement);
 
             SvgTransformHandler parser = new SvgTransformHandler(this);
-            parser.ParseTransformCommands(xmlElement.GetAttribute("viewBox"));
+            parser.ParseTransformCommands(xmlElement.GetAttribute("patternTransform"));
 
             // The load result is the link result. A dangling xlink:href makes this return false,
             // after all own attributes have already been read.
