@@ -81,9 +81,9 @@ namespace IxvoTran.Svg
             }
 
             // The first point is recorded again to close the outline, so three points yield four
-            // entries. pointItems[0] and [1] are read unconditionally, so the points attribute
-            // must hold at least two values or indexing throws.
-            PathDescriptor.Add(new PathDescriptorEntry(new Point((double)Conversions.ParseSingle(pointItems[0]),
+            // entries. It is recorded only when the points attribute holds at least two values.
+            if (pointItems.Length > 1)
+                PathDescriptor.Add(new PathDescriptorEntry(new Point((double)Conversions.ParseSingle(pointItems[0]),
                     (double)Conversions.ParseSingle(pointItems[1])), (byte)PathPointType.Line));
 
             // Fewer than three points leave the geometry empty, though their outline entries are
@@ -93,6 +93,7 @@ namespace IxvoTran.Svg
                 PathGeometry geometry = new PathGeometry();
                 PathFigure figure = new PathFigure();
                 figure.StartPoint = points[0];
+                figure.IsClosed = true;
 
                 for (int j = 1; j < points.Length; j++)
                 {

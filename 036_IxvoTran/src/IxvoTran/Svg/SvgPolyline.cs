@@ -82,11 +82,14 @@ namespace IxvoTran.Svg
                 j += 2;
             }
 
+            // An empty points attribute leaves the geometry empty.
+            if (points.Length == 0)
+                return result;
+
             PathGeometry geometry = new PathGeometry();
             PathFigure figure = new PathFigure();
-            // points[0] is read unconditionally, so at least one x,y pair is required or indexing
-            // throws. Unlike the polygon, a single point still yields a figure, and the first
-            // point is not recorded again at the end.
+            // Unlike the polygon, a single point still yields a figure, and the first point is not
+            // recorded again at the end.
             figure.StartPoint = points[0];
 
             for (int i = 1; i < points.Length; i++)

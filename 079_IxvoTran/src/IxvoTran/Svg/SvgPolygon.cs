@@ -37,6 +37,7 @@ PointF p = new PointF(Convert.ToSingle(xy[0]), Convert.ToSingle(xy[1]));
 lstPoints[i] = p;
 base.PathDescriptor.Add(new PathSegment(p, 1)); // note: i'm adding the points to the descriptor, but the path starts with MoveTo command, while descriptor line to command...
 }
+if (points.Length > 1)
 base.PathDescriptor.Add(new PathSegment(new PointF(Convert.ToSingle(points[0]), Convert.ToSingle(points[1])), 1));
 if (lstPoints.Length > 2)
 path.AddPolygon(lstPoints);
