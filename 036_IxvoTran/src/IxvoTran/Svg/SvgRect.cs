@@ -88,13 +88,6 @@ namespace IxvoTran.Svg
             if (this.ry == 0)
                 this.rx = 0;
 
-            // Each radius is capped at half the side, e.g. width 10 with rx 8 gives rx 5. The cap
-            // uses the size as parsed, before the percentage scaling below.
-            if (this.rx > Width / 2)
-                this.rx = Width / 2;
-            if (this.ry > Height / 2)
-                this.ry = Height / 2;
-
             // A percentage size is scaled only for a rectangle with no Container whose parent is
             // larger than 1. The '%' must not be the first character. The parsed value is
             // multiplied by the parent size, e.g. 0.5 with Parent.Width 200 gives 100.
@@ -111,6 +104,13 @@ namespace IxvoTran.Svg
             {
                 Height = Parent.Height * Height;
             }
+
+            // Each radius is capped at half the side, e.g. width 10 with rx 8 gives rx 5. The cap
+            // uses the size after the percentage scaling above.
+            if (this.rx > Width / 2)
+                this.rx = Width / 2;
+            if (this.ry > Height / 2)
+                this.ry = Height / 2;
 
             Path = CreatePathGeometry();
 
@@ -192,6 +192,7 @@ namespace IxvoTran.Svg
                 info.SetValue(result, info.GetValue(this, null), null);
 
             result.Path = Path.Clone();
+            result.xmlElement = this.xmlElement;
 
             return result;
         }

@@ -48,12 +48,12 @@ this.rx = rx.Value;
 this.ry = ry.Value;
 if (this.rx == 0) this.ry = 0;
 if (this.ry == 0) this.rx = 0;
-if (this.rx > Width / 2) this.rx = Width / 2;
-if (this.ry > Height / 2) this.ry = Height / 2;
 if (xmlElement.GetAttribute("width").IndexOf('%') > 0 && Container == null && Parent.Width > 1)
 Width = Parent.Width * Width;
 if (xmlElement.GetAttribute("height").IndexOf('%') > 0 && Container == null && Parent.Height > 1)
 Height = Parent.Height * Height;
+if (this.rx > Width / 2) this.rx = Width / 2;
+if (this.ry > Height / 2) this.ry = Height / 2;
 Path = CreatePath();
 base.LoadFromXml(xmlElement);
 return true;
