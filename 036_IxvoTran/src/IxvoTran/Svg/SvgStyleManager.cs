@@ -526,10 +526,14 @@ namespace IxvoTran.Svg
 
             foreach(string prop in props)
             {
-                // Each entry must contain a colon. Only the text between the first and second
-                // colon becomes the value. A name repeated within one string makes Hashtable.Add
-                // throw.
-                styleAttributes.Add(prop.Split(new char[] { ':' })[0].Trim(), prop.Split(new char[] { ':' })[1].Trim());
+                // Each non-blank entry must contain a colon. Only the text between the first and
+                // second colon becomes the value. A name repeated within one string keeps its last
+                // value.
+                if(prop.Trim().Length == 0)
+                {
+                    continue;
+                }
+                styleAttributes[prop.Split(new char[] { ':' })[0].Trim()] = prop.Split(new char[] { ':' })[1].Trim();
             }
 
             // Hashtable order is unspecified, which does not matter here because each name occurs
