@@ -317,16 +317,15 @@ namespace IxvoTran.Svg
         }
 
         /// <summary>
-        /// The index is not used; each call measures the whole string at a fixed size of 16, so
-        /// every character gets the same width.
+        /// Measures the character at the given index at the font's size.
         /// </summary>
         double GetCharWidth(int index)
         {
-            int char_height = 16;
+            double char_height = _font.FontSize;
 
-            System.Windows.Media.FormattedText formatedChar = new System.Windows.Media.FormattedText(_text, System.Globalization.CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface(_font.FontFamily.Source), char_height, StringBrush);
+            System.Windows.Media.FormattedText formatedChar = new System.Windows.Media.FormattedText(_text.Substring(index, 1), System.Globalization.CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface(_font.FontFamily.Source), char_height, StringBrush);
 
-            return formatedChar.Width;
+            return formatedChar.WidthIncludingTrailingWhitespace;
         }
 
         /// <summary>
