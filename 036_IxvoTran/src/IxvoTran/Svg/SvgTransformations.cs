@@ -192,8 +192,8 @@ namespace IxvoTran.Svg
 
 						if (text.Decoration != null) {
 							decor = (SvgTextDecoration)text.Decoration;
-							decorBack = new Point(tspan.Position.X + xOffset + tspan.Indent, tspan.Position.Y + text.FontSize + yOffset);
-							decorFront = new Point(tspan.Position.X + xOffset + tspan.Indent, tspan.Position.Y + text.FontSize / 2 + yOffset);
+							decorBack = new Point(tspan.Position.X + xOffset + tspan.Indent, tspan.Position.Y + text.FontSize / 2 + yOffset);
+							decorFront = new Point(tspan.Position.X + xOffset + tspan.Indent, tspan.Position.Y + text.FontSize + yOffset);
 						}
 
                         if (decor != null) {
@@ -307,10 +307,11 @@ namespace IxvoTran.Svg
                             xOffset -= tspan.Bounds.Width;
                         }
                        
-                        // The translation accumulates into the matrix passed down, so later spans
-                        // and nested texts keep the shift.
-                        offsetMatrix.Translate(xOffset - text.X, 0);
-                        context.PushTransform(new MatrixTransform(offsetMatrix));
+                        // The translation is applied to a copy, so later spans and nested texts
+                        // do not keep this span's shift.
+                        Matrix spanMatrix = offsetMatrix;
+                        spanMatrix.Translate(xOffset - text.X, 0);
+                        context.PushTransform(new MatrixTransform(spanMatrix));
                         if (text.Decoration!=null)
                         {
                             if (tspan.DecorBack != null)
