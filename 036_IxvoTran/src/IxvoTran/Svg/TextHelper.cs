@@ -18,6 +18,7 @@ namespace IxvoTran.Svg
 		/// positions and offsets carry from one element to the next.
 		/// </summary>
 		private Point currentTextPathPosition;
+		private object currentTextPath;
 		private Point currentTextPosition;
 
 		ArrayList textElements;
@@ -94,8 +95,11 @@ namespace IxvoTran.Svg
 				// Only the first span on a path starts at the path's start point; later spans
 				// continue from where DrawTextOnPath stopped.
 				if(textElement.Path != null &&
-					SvgUtils.IsEmpty(currentTextPathPosition))	
+					(SvgUtils.IsEmpty(currentTextPathPosition) || !ReferenceEquals(currentTextPath, textElement.Path)))
+				{
 						currentTextPathPosition = textElement.Path.GetFlattenedPathGeometry().Figures[0].StartPoint;
+						currentTextPath = textElement.Path;
+				}
 
 				Matrix textTransform = TransformParser.GetTransform(element, true, false);
 				// An identity transform keeps the previous one, so nested elements without their
@@ -343,11 +347,11 @@ namespace IxvoTran.Svg
 						{
 							newX -= posText.Bounds.Width;
 						}
-						// This changes only the local copy of the matrix, but the shifts from
-						// earlier spans stay in it and are passed on to nested spans.
-						graphicsTransform.Translate(newX - textElement.X,0);
+						// This changes only a copy of the matrix used for this span.
+						Matrix spanTransform = graphicsTransform;
+						spanTransform.Translate(newX - textElement.X,0);
 
-						graphics.PushTransform(new MatrixTransform(graphicsTransform)); 
+						graphics.PushTransform(new MatrixTransform(spanTransform)); 
 
 		
 						// The underline is drawn before the text and the line-through after it, so
