@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Text;
+using System.Globalization;
 using System.Windows.Media;
 
 namespace IxvoTran.Svg
@@ -260,12 +261,12 @@ namespace IxvoTran.Svg
 			String[] dataParts = parameters.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
 
 			// The six values map in order to M11, M12, M21, M22, OffsetX and OffsetY.
-			var	result = new Matrix( Convert.ToSingle(dataParts[0]), 
-									Convert.ToSingle(dataParts[1]),
-									Convert.ToSingle(dataParts[2]),	
-									Convert.ToSingle(dataParts[3]),	
-									Convert.ToSingle(dataParts[4]),	
-									Convert.ToSingle(dataParts[5]));
+			var	result = new Matrix( Convert.ToSingle(dataParts[0], CultureInfo.InvariantCulture), 
+									Convert.ToSingle(dataParts[1], CultureInfo.InvariantCulture),
+									Convert.ToSingle(dataParts[2], CultureInfo.InvariantCulture),	
+									Convert.ToSingle(dataParts[3], CultureInfo.InvariantCulture),	
+									Convert.ToSingle(dataParts[4], CultureInfo.InvariantCulture),	
+									Convert.ToSingle(dataParts[5], CultureInfo.InvariantCulture));
 
 			return result;
 		}
@@ -277,18 +278,18 @@ namespace IxvoTran.Svg
 
 			String[] dataParts = parameters.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
 
-			float x = Convert.ToSingle(dataParts[0]);
+			float x = Convert.ToSingle(dataParts[0], CultureInfo.InvariantCulture);
 			
 			float y = 0;
 
-			// A single value is used for both axes, so "translate(5)" yields (5, 5).
+			// A single value moves along x only, so "translate(5)" yields (5, 0).
 			if (dataParts.Length == 1)
 			{
-				y = x;
+				y = 0;
 			}
 			else
 			{
-				y = Convert.ToSingle(dataParts[1]);
+				y = Convert.ToSingle(dataParts[1], CultureInfo.InvariantCulture);
 			}
 
 			return new float[] {x, y};
@@ -301,7 +302,7 @@ namespace IxvoTran.Svg
 
 			String[] dataParts = parameters.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
 
-			float x = Convert.ToSingle(dataParts[0]);
+			float x = Convert.ToSingle(dataParts[0], CultureInfo.InvariantCulture);
 			
 			float y = 0;
 
@@ -312,7 +313,7 @@ namespace IxvoTran.Svg
 			}
 			else
 			{
-				y = Convert.ToSingle(dataParts[1]);
+				y = Convert.ToSingle(dataParts[1], CultureInfo.InvariantCulture);
 			}
 
 			return new float[] {x, y};
@@ -327,12 +328,12 @@ namespace IxvoTran.Svg
 
 			float[] data = new float[dataParts.Length];
 
-			data[0] = Convert.ToSingle(dataParts[0]);
+			data[0] = Convert.ToSingle(dataParts[0], CultureInfo.InvariantCulture);
 
 			if (data.Length > 1)
 			{
-				data[1] = Convert.ToSingle(dataParts[1]);
-				data[2] = Convert.ToSingle(dataParts[2]);
+				data[1] = Convert.ToSingle(dataParts[1], CultureInfo.InvariantCulture);
+				data[2] = Convert.ToSingle(dataParts[2], CultureInfo.InvariantCulture);
 			}
 
 			return data;
@@ -343,7 +344,7 @@ namespace IxvoTran.Svg
 			command = command.Trim(new char[] {' ', ','});
 			String parameters = PathParser.Normalize(command.Substring(6, command.Length - 7));
 
-			return Convert.ToSingle(parameters);
+			return Convert.ToSingle(parameters, CultureInfo.InvariantCulture);
 		}
 
 		private float ParseSkewYCommand(string command)
@@ -351,7 +352,7 @@ namespace IxvoTran.Svg
 			command = command.Trim(new char[] {' ', ','});
 			String parameters = PathParser.Normalize(command.Substring(6, command.Length - 7));
 
-			return Convert.ToSingle(parameters);
+			return Convert.ToSingle(parameters, CultureInfo.InvariantCulture);
 		}
 
 	}
