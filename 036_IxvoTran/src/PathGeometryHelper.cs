@@ -111,15 +111,15 @@ internal class PathGeometryHelper
 		double lbdis = PathGeometryHelper.Distance(lb, pathCenter);
 		double rbdis = PathGeometryHelper.Distance(rb, pathCenter);
 
-		// SortedList keys on distance, so equal distances throw on Add; the catch keeps the
-		// corners already added, and the last entry is always the farthest one.
+		// SortedList keys on distance, so an equal distance replaces the corner stored before it,
+		// and the last entry is always the farthest one.
 		SortedList points = new SortedList();
 		try
 		{
-			points.Add(ltdis, lt);
-			points.Add(rtdis, rt);
-			points.Add(lbdis, lb);
-			points.Add(rbdis, rb);
+			points[ltdis] = lt;
+			points[rtdis] = rt;
+			points[lbdis] = lb;
+			points[rbdis] = rb;
 		}
 		catch (Exception) { }
 		Point ep = (Point)points.GetByIndex(points.Count - 1);//find the biggest
@@ -347,9 +347,9 @@ internal class PathGeometryHelper
 
 		double scaleX = markerWidth / vbox.Width;
 		double scaleY = markerHeight / vbox.Height;
-		// The larger of the two scales is used for both axes, so the marker keeps its aspect
-		// ratio.
-		double scale = Math.Max(scaleX, scaleY);
+		// The smaller of the two scales is used for both axes, so the marker keeps its aspect
+		// ratio and fits inside its size.
+		double scale = Math.Min(scaleX, scaleY);
 
 		Point preMidPoint = new Point(Double.NaN, Double.NaN);
 
@@ -371,11 +371,11 @@ internal class PathGeometryHelper
 						Point next, pre;
 						// Duplicate neighbours are skipped one step further so the direction is
 						// never taken between two identical points.
-						if (((PathDescriptorEntry)refPoints[i + 1]).Point != p)
+						if (((PathDescriptorEntry)refPoints[i + 1]).Point != p || i + 2 >= refPoints.Count)
 							next = ((PathDescriptorEntry)refPoints[i + 1]).Point;
 						else
 							next = ((PathDescriptorEntry)refPoints[i + 2]).Point;
-						if (((PathDescriptorEntry)refPoints[i - 1]).Point != p)
+						if (((PathDescriptorEntry)refPoints[i - 1]).Point != p || i < 2)
 							pre = ((PathDescriptorEntry)refPoints[i - 1]).Point;
 						else
 							pre = ((PathDescriptorEntry)refPoints[i - 2]).Point;
@@ -387,9 +387,10 @@ internal class PathGeometryHelper
 						{
 							double nextDeg = PathGeometryHelper.AngleDegrees(p, next);
 							double preDeg = PathGeometryHelper.AngleDegrees(pre, p);
-							// Bisects the incoming and outgoing directions; a plain average, so
-							// e.g. 170 and -170 give 0 rather than 180.
+							// Bisects the incoming and outgoing directions; across the ±180
+							// boundary the average is turned half a turn, so 170 and -170 give 180.
 							deg = (nextDeg + preDeg) / 2;
+							if (Math.Abs(nextDeg - preDeg) > 180) deg += 180;
 						}
 						else
 							deg = SvgHelper.GetOrient(marker.Orient);
@@ -450,6 +451,7 @@ internal class PathGeometryHelper
 					double outDeg = PathGeometryHelper.AngleDegrees(start, next);
 					double inDeg = PathGeometryHelper.AngleDegrees(end, start);
 					deg = (outDeg + inDeg) / 2;
+					if (Math.Abs(outDeg - inDeg) > 180) deg += 180;
 				}
 			}
 			else

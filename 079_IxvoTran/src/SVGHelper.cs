@@ -192,10 +192,10 @@ class GeometryHelper
         SortedList sortList = new SortedList();
         try
         {
-            sortList.Add(LeftTopVBDist, LeftTopVB);
-            sortList.Add(RightTopVBDist, RightTopVB);
-            sortList.Add(LeftBottomVBDist, LeftBottomVB);
-            sortList.Add(RightBottomVBDist, RightBottomVB);
+            sortList[LeftTopVBDist] = LeftTopVB;
+            sortList[RightTopVBDist] = RightTopVB;
+            sortList[LeftBottomVBDist] = LeftBottomVB;
+            sortList[RightBottomVBDist] = RightBottomVB;
         }
         catch (Exception)
         {
@@ -449,10 +449,11 @@ class GeometryHelper
             viewBox = new RectangleF(0, 0, scaleMWidth, scaleMHeight);
 
         }
-        // The larger of the two axis ratios scales both axes, so the aspect ratio is kept.
+        // The smaller of the two axis ratios scales both axes, so the aspect ratio is kept and the
+        // marker fits inside its size.
         float scaleXViewBox = (scaleMWidth) / viewBox.Width;
         float scaleYViewBox = (scaleMHeight) / viewBox.Height;
-        float scale = Math.Max(scaleXViewBox, scaleYViewBox);
+        float scale = Math.Min(scaleXViewBox, scaleYViewBox);
         PointF old = PointF.Empty;
         if (pos == Strings.GetString(38883)) {
             for (int i = 1; i < path.Count - 1; i++) {
@@ -466,10 +467,10 @@ class GeometryHelper
 
                     // Neighbours that coincide with p are skipped by one more step, so the
                     // direction is not taken from a zero-length segment.
-                    PointF p1 = (((PathSegment)path[i + 1]).Point == p)
+                    PointF p1 = (((PathSegment)path[i + 1]).Point == p && i + 2 < path.Count)
                         ? ((PathSegment)path[i + 2]).Point
                         : ((PathSegment)path[i + 1]).Point;
-                    PointF p2 = (((PathSegment)path[i - 1]).Point == p)
+                    PointF p2 = (((PathSegment)path[i - 1]).Point == p && i >= 2)
                         ? ((PathSegment)path[i - 2]).Point
                         : ((PathSegment)path[i - 1]).Point;
 
@@ -484,9 +485,11 @@ class GeometryHelper
                             float phi1 = AngleBetween(p, p1);
                             float phi2 = AngleBetween(p2, p);
 
-                            // This is the plain mean of the two directions, e.g. 10 and 80 give
-                            // 45.
+                            // This is the mean of the two directions, e.g. 10 and 80 give 45;
+                            // across the 180 boundary it is turned half a turn, so 170 and -170
+                            // give 180.
                             rotationAngle = (phi1 + phi2) / 2;
+                            if (Math.Abs(phi1 - phi2) > 180) rotationAngle += 180;
                         }
                         else
                         {
@@ -512,16 +515,16 @@ class GeometryHelper
             GraphicsPath gp = (GraphicsPath)m.Path.Clone();
             Matrix marix = new Matrix();
             PointF p = ((PathSegment)path[0]).Point;
-            PointF p1 = (((PathSegment)path[1]).Point == p)
+            PointF p1 = (path.Count > 2 && ((PathSegment)path[1]).Point == p)
                           ? ((PathSegment)path[2]).Point
-                          : ((PathSegment)path[1]).Point;
+                          : ((PathSegment)path[Math.Min(1, path.Count - 1)]).Point;
             PointF p2 = PointF.Empty;
             marix.Translate(p.X, p.Y);
             marix.Scale(scale, scale);
             if (zeroSegmentExists)
             {
                 p2 = (((PathSegment)path[path.Count - 1]).Point == p)
-                      ? ((PathSegment)path[path.Count - 2]).Point
+                      ? ((PathSegment)path[Math.Max(path.Count - 2, 0)]).Point
                       : ((PathSegment)path[path.Count - 1]).Point;
             }
             float rotationAngle=0;
@@ -548,6 +551,7 @@ class GeometryHelper
                     float phi2 = AngleBetween(p2, p);
 
                     rotationAngle = (phi1 + phi2) / 2;
+                    if (Math.Abs(phi1 - phi2) > 180) rotationAngle += 180;
                 }
             }
             else
