@@ -66,7 +66,7 @@ internal class TextLayoutRenderer
 		else
 		{
 			SvgText ctnr = txt.TextContainer;
-			FormattedText test2 = new FormattedText(ctnr.TextDecoration, 
+			FormattedText test2 = new FormattedText(ctnr.GetText(), 
 													CultureInfo.CurrentCulture, 
 													System.Windows.FlowDirection.LeftToRight, 
 													ctnr.GetTypeFace(), 
@@ -320,8 +320,9 @@ internal class TextLayoutRenderer
 					dx -= (frmtTxt.Bounds.Width);
 
 				//This is because of the span transform
-				svgElementTransform.Translate(dx - txt.X, 0);
-				context.PushTransform(new MatrixTransform(svgElementTransform));
+				Matrix runTransform = svgElementTransform;
+				runTransform.Translate(dx - txt.X, 0);
+				context.PushTransform(new MatrixTransform(runTransform));
 
 				if (txt.Decoration != null && frmtTxt.DecorBack != null)
 					context.DrawGeometry(txt.Decoration.Brush, txt.Decoration.Pen, frmtTxt.DecorBack);

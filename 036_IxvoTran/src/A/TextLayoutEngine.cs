@@ -75,7 +75,7 @@ namespace A {
                 }
                 else{
                     SvgText textContainer = svgText.TextContainer;
-                    FormattedText textHeightContainer = new FormattedText(textContainer.TextDecoration,
+                    FormattedText textHeightContainer = new FormattedText(textContainer.GetText(),
                             System.Globalization.CultureInfo.CurrentCulture,
                             System.Windows.FlowDirection.LeftToRight,
                             new Typeface(textContainer.FontFamily.Source),

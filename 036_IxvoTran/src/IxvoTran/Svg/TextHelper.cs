@@ -65,7 +65,7 @@ namespace IxvoTran.Svg
 				{
 					SvgText textContainer = textElement.TextContainer; 
 					
-					FormattedText textCont = new FormattedText(textContainer.TextDecoration, 
+					FormattedText textCont = new FormattedText(textContainer.GetText(), 
 						                          CultureInfo.CurrentCulture,
 												  System.Windows.FlowDirection.LeftToRight, 
 												  textContainer.ToTypeface(),
