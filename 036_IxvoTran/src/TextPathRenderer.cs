@@ -254,9 +254,8 @@ class TextPathRenderer
 
 	private double GetCharacterWidth(DrawingContext ctx, int j)
 	{
-		// Widths are always measured at a fixed size of 16, while glyphs are drawn at
-		// _font.FontSize, so spacing only matches the glyphs at that size.
-		int size = 16;
+		// Widths are measured at _font.FontSize, the same size the glyphs are drawn at.
+		double size = _font.FontSize;
 
 		string str = _text.Substring(j, 1);
 

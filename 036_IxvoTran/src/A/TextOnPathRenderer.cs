@@ -232,11 +232,11 @@ using System;
     }
 
     /// <summary>
-    /// Measures the character at the given index at a fixed size of 16.
+    /// Measures the character at the given index at the font's size.
     /// </summary>
     private double CharWidth(DrawingContext dc, int index)
     {
-        int fontsize = 16;
+        double fontsize = this.font.FontSize;
 
         System.Windows.Media.FormattedText ft = new System.Windows.Media.FormattedText(this.text, System.Globalization.CultureInfo.InvariantCulture, System.Windows.FlowDirection.LeftToRight, new Typeface(font.FontFamily.Source), fontsize, brush);
 
