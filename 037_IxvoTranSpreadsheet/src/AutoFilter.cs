@@ -245,7 +245,7 @@ namespace IxvoTran.Spreadsheet
 				if (!rows)
 					if (insert)
 					{
-						if (index > this.range.Left)
+						if (index > this.range.Left && index <= this.range.Right)
 							for (int i = 0; i < count; i++)
 								this.filters.Insert(index - this.range.Left, new Filter());
 					}
