@@ -30,6 +30,17 @@ namespace IxvoTran.Spreadsheet
 		string r_cr;
 		string l_v;
 		string r_v;
+		ContextMenuStrip activeMenu;
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && activeMenu != null)
+			{
+				activeMenu.Dispose();
+				activeMenu = null;
+			}
+			base.Dispose(disposing);
+		}
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
@@ -151,7 +162,10 @@ namespace IxvoTran.Spreadsheet
 					}
 				}
 
+				if (activeMenu != null)
+					activeMenu.Dispose();
 				ContextMenuStrip menu = new ContextMenuStrip();
+				activeMenu = menu;
 				menu.Width = 150;
 
 				Localization loc = sheet.Workbook.Localization;
@@ -473,10 +487,9 @@ namespace IxvoTran.Spreadsheet
 					filterItem.DropDownItems.Add(endsWith);
 
 					ToolStripMenuItem containsText = new ToolStripMenuItem(loc["CustomAutofilter:Contains"] + "...");
-					// This tag is a localization key rather than a short relation code.
-					// _JoinCriteria has no case for it, so it is prefixed verbatim to the value.
-					containsText.Tag = "CustomAutofilter:Contains";
-					if (l_cr == "CustomAutofilter:Contains" && r_cr == null)
+					// _JoinCriteria turns this relation code into a wildcard contains pattern.
+					containsText.Tag = "cnt";
+					if (l_cr == "cnt" && r_cr == null)
 					{
 						containsText.Checked = true;
 						filterItem.Checked = true;
@@ -1365,7 +1378,7 @@ namespace IxvoTran.Spreadsheet
 					return new string[] { "bgw", val.Substring(0, val.Length - 1) };
 				}
 
-				return new string[] { "=", val };
+				return new string[] { "eq", val };
 			}
 			else if (value.StartsWith("<>"))
 			{
@@ -1387,19 +1400,19 @@ namespace IxvoTran.Spreadsheet
 				}
 
 				// Reached both for a plain "<>" and when no wildcard rule returned.
-				return new string[] { "<>", val };
+				return new string[] { "uneq", val };
 			}
 			else if (value.StartsWith(">="))
-				return new string[] { ">=", value.Substring(2).Trim() };
+				return new string[] { "gte", value.Substring(2).Trim() };
 
 			else if (value.StartsWith(">"))
-				return new string[] { ">", value.Substring(1).Trim() };
+				return new string[] { "gt", value.Substring(1).Trim() };
 
 			else if (value.StartsWith("<="))
-				return new string[] { "<=", value.Substring(2).Trim() };
+				return new string[] { "lte", value.Substring(2).Trim() };
 
 			else if (value.StartsWith("<"))
-				return new string[] { "<", value.Substring(1).Trim() };
+				return new string[] { "lt", value.Substring(1).Trim() };
 
 			return null;
 		}
