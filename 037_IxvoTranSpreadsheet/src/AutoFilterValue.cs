@@ -109,10 +109,14 @@ namespace IxvoTran.Spreadsheet
 			
 			if (this.Type == other.Type)
 			{
-				// For the number kind only the calendar day counts, so two times on the same day
+				// For dates of the number kind only the calendar day counts, so two times on the same day
 				// collapse into one entry.
 				if (this.Type == TypeNumber)
-					return ((DateTime)this.Value).Date == ((DateTime)other.Value).Date;
+				{
+					if (this.Value is DateTime && other.Value is DateTime)
+						return ((DateTime)this.Value).Date == ((DateTime)other.Value).Date;
+					return object.Equals(this.Value, other.Value);
+				}
 				else
 					return this.DisplayValue == other.DisplayValue;
 			}
