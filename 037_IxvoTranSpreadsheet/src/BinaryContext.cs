@@ -1091,7 +1091,7 @@ namespace IxvoTran.Spreadsheet
 					new GfxSerializer(new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Black));
 
 				if (marker == 35) serializer =
-					new GfxSerializer(new IxvoTran.Drawing.TextureBrush(new System.Drawing.Bitmap(0, 0)));
+					new GfxSerializer(new IxvoTran.Drawing.TextureBrush(new System.Drawing.Bitmap(1, 1)));
 
 				if (marker == 51) serializer =
 					new GfxSerializer(new IxvoTran.Drawing.PathGradientBrush(System.Drawing.Color.Black, System.Drawing.Color.Black));
