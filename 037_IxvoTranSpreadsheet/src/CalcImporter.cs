@@ -90,6 +90,8 @@ namespace IxvoTran.Spreadsheet
 		private void ImportFile(string file)
 		{
 			archive = IxvoTran.Zip.Archive.Open(file);
+			try
+			{
 			using (Stream localeFont = archive.GetUnzipStream(@"content.xml"))
 			{
 				saDoc = Utilities.XDocumentLoad(localeFont);
@@ -114,8 +116,21 @@ namespace IxvoTran.Spreadsheet
 
 			foreach (XElement sheetXml in saDoc.Descendants(oNsOffice + "body").Descendants(oNsTable + @"table"))
 			{
+				targetWorkbook.Worksheets.Add(sheetXml.Attribute(oNsTable + "name").Value);
+			}
+
+			// Creates validations
+			IEnumerable<XElement> dataValidations = saDoc.Descendants(oNsOffice + "body").Descendants(oNsTable + @"content-validations").Elements(oNsTable + @"content-validation");
+			saValidations = new Dictionary<string, Validation>();
+			foreach (XElement valXml in dataValidations)
+			{
+				ImportValidation(valXml);
+			}
+
+			foreach (XElement sheetXml in saDoc.Descendants(oNsOffice + "body").Descendants(oNsTable + @"table"))
+			{
 				string worksheetName = sheetXml.Attribute(oNsTable + "name").Value;
-				Worksheet sheet = targetWorkbook.Worksheets.Add(worksheetName);
+				Worksheet sheet = targetWorkbook.Worksheets[worksheetName];
 
 				sheet.IsLoading = true;
 				sheet.BeginInit();
@@ -125,20 +140,15 @@ namespace IxvoTran.Spreadsheet
 				sheet.IsLoading = false;
 			}
 
-			// Creates validations
-			IEnumerable<XElement> dataValidations = saDoc.Descendants(oNsOffice + "body").Descendants(oNsTable + @"calculation-settings").Descendants(oNsTable + @"content-validations");
-			saValidations = new Dictionary<string, Validation>();
-			foreach (XElement valXml in dataValidations)
-			{
-				ImportValidation(valXml);
-			}
-
 			foreach (XElement autoFilter in saDoc.Descendants(oNsOffice + "body").Descendants(oNsTable + "database-ranges").Elements(oNsTable + "database-range"))
 			{
 				ImportAutoFilter(autoFilter);
 			}
-
-			archive.Close();
+			}
+			finally
+			{
+				archive.Close();
+			}
 		}
 
 		#endregion Workbook
@@ -192,6 +202,11 @@ namespace IxvoTran.Spreadsheet
 							sheet.Columns[startColumn].IsCollapsedInternal = true;
 
 						break;
+
+					case @"{urn:oasis:names:tc:opendocument:xmlns:table:1.0}table-header-columns":
+					case @"{urn:oasis:names:tc:opendocument:xmlns:table:1.0}table-columns":
+						startColumn = ImportColumns(column, sheet, startColumn);
+						break;
 				}
 			}
 			return startColumn;
@@ -211,6 +226,11 @@ namespace IxvoTran.Spreadsheet
 						XAttribute rowDisplay = row.Attribute(oNsTable + "display");
 						if (rowDisplay != null && rowDisplay.Value == "false" && startRow < Constants.MaxRow)
 							sheet.Rows[startRow].IsCollapsedInternal = true;
+						break;
+
+					case @"{urn:oasis:names:tc:opendocument:xmlns:table:1.0}table-header-rows":
+					case @"{urn:oasis:names:tc:opendocument:xmlns:table:1.0}table-rows":
+						startRow = ImportRows(row, sheet, startRow, cellRegions);
 						break;
 
 					case @"{urn:oasis:names:tc:opendocument:xmlns:table:1.0}table-row":
@@ -289,7 +309,7 @@ namespace IxvoTran.Spreadsheet
 								if (styleName != null || validationName != null)
 								{
 									PlainRegion region = new PlainRegion();
-									region.FromRect(new Rectangle(startColumn, startRow, repeat, rows));
+									region.FromRect(new Rectangle(startColumn, startRow, repeat, 1));
 
 									Style style = new Style(sheet);
 									if (styleName != null)
@@ -301,7 +321,7 @@ namespace IxvoTran.Spreadsheet
 
 									if (validationName != null)
 									{
-										Validation validation = saValidations[validationName.Value];
+										saValidations.TryGetValue(validationName.Value, out Validation validation);
 										if (validation != null)
 										{
 											Validation validationCopy = new Validation(sheet, style);
@@ -355,9 +375,11 @@ namespace IxvoTran.Spreadsheet
 								XAttribute attDataColumn = cell.Attribute(oNsTable + "number-columns-repeated");
 								if (attDataColumn != null)
 								{
+									object repeatedData = GetValue(cell);
 									for (int j = 0; j < repeat; j++)
 									{
-										ImportDataCell(sheet, startColumn, startRow, attDataColumn);
+										if (repeatedData != null)
+											sheet.Cells[startColumn, startRow].SetData(repeatedData, 0, 0, false, true);
 										startColumn++;
 									}
 								}
@@ -640,6 +662,9 @@ namespace IxvoTran.Spreadsheet
 			if (parentAtt != null)
 			{
 				cs.ParentStyle = saCellStyles[parentAtt.Value];
+				cs.FontItalic = cs.ParentStyle.FontItalic;
+				cs.FontUnderline = cs.ParentStyle.FontUnderline;
+				cs.Wrap = cs.ParentStyle.Wrap;
 			}
 
 			XAttribute dataStyle = style.Attribute(oNsStyle + "data-style-name");
@@ -669,7 +694,7 @@ namespace IxvoTran.Spreadsheet
 					cs.FontItalic = fontStyle.Value == "italic";
 
 				// Font bold
-				XAttribute fontWeight = textPropE.Attribute(oNsFo + "font-weight-asian");
+				XAttribute fontWeight = textPropE.Attribute(oNsFo + "font-weight");
 				if (fontWeight != null)
 					cs.FontWeight = fontWeight.Value;
 
@@ -878,9 +903,10 @@ namespace IxvoTran.Spreadsheet
 				varyGraphicsAtt = graphicProE.Attribute(oNsDraw + "auto-position-of-axis-labels");
 				varyGraphics = (varyGraphicsAtt == null || varyGraphicsAtt != null && varyGraphicsAtt.Value != "false");
 
-				if (varyGraphicsAtt != null)
+				XAttribute strokeAtt = graphicProE.Attribute(oNsDraw + "stroke");
+				if (strokeAtt != null)
 				{
-					switch (varyGraphicsAtt.Value)
+					switch (strokeAtt.Value)
 					{
 						case "dash":
 							cs.LineStyle = DashStyle.Dash;
@@ -1065,7 +1091,7 @@ namespace IxvoTran.Spreadsheet
 		private void ImportValidation(XElement validationXml)
 		{
 
-			XAttribute refrenceAttr = validationXml.Attribute(oNsTable + "cell-range-address");
+			XAttribute refrenceAttr = validationXml.Attribute(oNsTable + "cell-range-address") ?? validationXml.Attribute(oNsTable + "base-cell-address");
 			if (refrenceAttr == null)
 			{
 				return;
@@ -1170,7 +1196,7 @@ namespace IxvoTran.Spreadsheet
 			 */
 
 			// Types
-			string valueBetween = @".+";
+			string valueBetween = @"[^(),;\s]+";
 			string valueDate = @".+";
 			string valueValues = @".+";
 
@@ -1196,7 +1222,7 @@ namespace IxvoTran.Spreadsheet
 			else if (condtionText.IndexOf("is-true-formula(oooc:LEN(") > -1)
 				validation.Type = ValidationType.TextLength;
 
-			if (condtionText.IndexOf("between") > -1)
+			if (condtionText.IndexOf("between") > -1 && condtionText.IndexOf("not-between") == -1)
 			{
 				string[] valuePerCondition = condtionText.Split(new string[] { "between" }, StringSplitOptions.None);
 				validation.Operator = ComparisonOperator.Between;
@@ -1241,7 +1267,7 @@ namespace IxvoTran.Spreadsheet
 					validation.Operator = ComparisonOperator.Equal;
 				}
 
-				MatchCollection splittedValues = Regex.Matches(valuePerCondition[1], valueValues);
+				MatchCollection splittedValues = Regex.Matches(valuePerCondition[1].TrimStart('<', '>', '=', '!'), valueValues);
 				if (splittedValues.Count == 1)
 				{
 					validation.FirstInvariant = validation.SecondInvariant = '=' + splittedValues[0]?.ToString();
@@ -1475,7 +1501,7 @@ namespace IxvoTran.Spreadsheet
 					format.Operator = ComparisonOperator.Equal;
 				}
 
-				MatchCollection values = Regex.Matches(stringValue, reString);
+				MatchCollection values = Regex.Matches(stringValue.TrimStart('<', '>', '=', '!'), reString);
 				if (values.Count == 1)
 				{
 					(format as ConditionalFormat).FirstInvariant = (format as ConditionalFormat).SecondInvariant = '=' + ProcessFormat(values[0].ToString());
@@ -2148,7 +2174,7 @@ namespace IxvoTran.Spreadsheet
 										continue;
 								}
 
-								filter = new Filter();
+								filter = filter ?? new Filter();
 								if (csFilter != null)
 								{
 									// Create the criteria string we need to pass.

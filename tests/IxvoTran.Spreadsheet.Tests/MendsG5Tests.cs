@@ -35,4 +35,54 @@ public class MendsG5Tests : IDisposable
 		Assert.Equal("x", loaded.Worksheets["Data"].Cells["A1"].Value);
 		Assert.IsType<IxvoTran.Drawing.TextureBrush>(loaded.Worksheets["Data"].Cells["A1"].Style.Background);
 	}
+
+	const string OfficeNs = "urn:oasis:names:tc:opendocument:xmlns:office:1.0";
+
+	static void WriteOds(string path, string spreadsheet)
+	{
+		string content =
+			"<office:document-content xmlns:office='" + OfficeNs + "'" +
+			" xmlns:table='urn:oasis:names:tc:opendocument:xmlns:table:1.0'" +
+			" xmlns:text='urn:oasis:names:tc:opendocument:xmlns:text:1.0' office:version='1.2'>" +
+			"<office:body><office:spreadsheet>" + spreadsheet + "</office:spreadsheet></office:body></office:document-content>";
+		string settings = "<office:document-settings xmlns:office='" + OfficeNs + "' xmlns:config='urn:oasis:names:tc:opendocument:xmlns:config:1.0'>" +
+			"<office:settings><config:config-item-set config:name='ooo:view-settings'>" +
+			"<config:config-item config:name='HorizontalSplitMode' config:type='short'>0</config:config-item>" +
+			"<config:config-item config:name='VerticalSplitMode' config:type='short'>0</config:config-item>" +
+			"</config:config-item-set></office:settings></office:document-settings>";
+		string styles = "<office:document-styles xmlns:office='" + OfficeNs + "'><office:styles/></office:document-styles>";
+		using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+		{
+			foreach (var part in new[] { Tuple.Create("mimetype", "application/vnd.oasis.opendocument.spreadsheet"),
+				Tuple.Create("content.xml", content), Tuple.Create("styles.xml", styles), Tuple.Create("settings.xml", settings) })
+				using (var writer = new StreamWriter(zip.CreateEntry(part.Item1).Open(), new UTF8Encoding(false)))
+					writer.Write(part.Item2);
+		}
+	}
+
+	[Fact]
+	public void OdsImportReadsHeaderRowsRepeatedCellsAndValidations()
+	{
+		string path = Path.Combine(folder, "book.ods");
+		WriteOds(path,
+			"<table:content-validations><table:content-validation table:name='val1'" +
+			" table:condition='of:cell-content-is-between(1;10)' table:base-cell-address='Sales.B2'/></table:content-validations>" +
+			"<table:table table:name='Sales'>" +
+			"<table:table-header-rows><table:table-row>" +
+			"<table:table-cell office:value-type='string'><text:p>Item</text:p></table:table-cell>" +
+			"</table:table-row></table:table-header-rows>" +
+			"<table:table-row>" +
+			"<table:table-cell table:number-columns-repeated='2' office:value-type='string'><text:p>Pen</text:p></table:table-cell>" +
+			"<table:table-cell table:content-validation-name='val1' office:value-type='float' office:value='5'><text:p>5</text:p></table:table-cell>" +
+			"</table:table-row></table:table>");
+
+		var workbook = new Workbook();
+		new CalcImporter().Import(path, workbook);
+		Worksheet sheet = workbook.Worksheets["Sales"];
+		Assert.Equal("Item", sheet.Cells["A1"].Value);
+		Assert.Equal("Pen", sheet.Cells["A2"].Value);
+		Assert.Equal("Pen", sheet.Cells["B2"].Value);
+		Assert.Equal(5.0, sheet.Cells["C2"].Value);
+		Assert.Equal(ComparisonOperator.Between, sheet.Cells["C2"].Style.Validation.Operator);
+	}
 }
