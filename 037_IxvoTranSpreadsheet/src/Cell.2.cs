@@ -145,8 +145,14 @@ namespace IxvoTran.Spreadsheet
             // FromHbitmap copies the pixels into a managed Bitmap, so saving leaves the GDI bitmap
             // untouched.
             System.Drawing.Bitmap bitmap = System.Drawing.Image.FromHbitmap(this.bitmap);
-            bitmap.Save(fileName, imageFormat);
-            bitmap.Dispose();
+            try
+            {
+                bitmap.Save(fileName, imageFormat);
+            }
+            finally
+            {
+                bitmap.Dispose();
+            }
         }
 
         public IRenderTarget CreateRenderTarget()
