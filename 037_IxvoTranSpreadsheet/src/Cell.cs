@@ -173,7 +173,7 @@ namespace IxvoTran.Spreadsheet
 			if (storage == null)
 				return false;
 
-			var oldData = storage.Data;
+			var oldData = storage.GetInvariantData();
 			storage.Data = null;
 
 			// The slot is released only when nothing else, such as an annotation or hyperlink,
