@@ -415,7 +415,9 @@ namespace IxvoTran.Spreadsheet
 				text,
 				font,
 				max,
-				TextFormatFlags.NoPadding);
+				TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix);
+
+			font.Dispose();
 
 			size.Width += 2 * pm;
 			size.Height += 2 * pm;
