@@ -33,6 +33,7 @@ namespace IxvoTran.Spreadsheet
         private ToolTipWindow window;
         private Interop.TOOLINFO toolInfo;
         private bool disposed;
+        private IntPtr fontHandle;
 
         private const int TOOLTIP_DEFAULT_MARGIN = 2;
 
@@ -196,9 +197,12 @@ namespace IxvoTran.Spreadsheet
             if (textColor.HasValue)
                 Interop.SendMessage(tooltipHandle, Constants.TTM_SETTIPTEXTCOLOR, Interop.ToRgb(textColor.Value), 0);
 
-            // The HFONT from ToHfont is sent to the tooltip and is not released here.
+            // The HFONT from ToHfont is sent to the tooltip and released when the window is destroyed.
             if (font != null)
-                Interop.SendMessage(tooltipHandle, Constants.WM_SETFONT, font.ToHfont(), IntPtr.Zero);
+            {
+                fontHandle = font.ToHfont();
+                Interop.SendMessage(tooltipHandle, Constants.WM_SETFONT, fontHandle, IntPtr.Zero);
+            }
 
             // Configure tooltip delay times
             Interop.SendMessage(tooltipHandle, Constants.TTM_SETDELAYTIME, Constants.TTDT_INITIAL, 0);
@@ -251,6 +255,11 @@ namespace IxvoTran.Spreadsheet
             // destroyed.
             Interop.SendMessage(window.Handle, Constants.TTM_TRACKACTIVATE, 0, toolInfo);
             window.DestroyHandle();
+            if (fontHandle != IntPtr.Zero)
+            {
+                Interop.DeleteObject(fontHandle);
+                fontHandle = IntPtr.Zero;
+            }
         }
 
         #endregion
