@@ -17,7 +17,7 @@ namespace IxvoTran.Spreadsheet
 			options = RegexOptions.Compiled;
 
 			referenceRegex = new Regex(@"^(?<col>" + regexColumn + @")(?<row>" + regexRow + @")$", options);
-			referenceRegexOld = new Regex(@"^R(?<row>(\[\d*\])|(\d*))C(?<col>(\[\d*\])|(\d*))$", options);
+			referenceRegexOld = new Regex(@"^R(?<row>(\[\d+\])|(\d+))C(?<col>(\[\d+\])|(\d+))$", options);
 		}
 
 		/// <summary>
