@@ -190,13 +190,13 @@ namespace IxvoTran.Spreadsheet
 			fLastRow = rows2[rows2.Count - 1];
 
 			// If the last column is only partly shown (visibility tested on the first row), the
-			// reported last column steps back one, but only when more than two columns exist. This
+			// reported last column steps back one, but only when more than one column exists. This
 			// lets paging continue from the cut column. Merge clamping below uses the reduced
 			// value.
-			if (!fInfo[fInfo.GetLength(0) - 1, 0].IsVisible && columns.Count > 2)
+			if (!fInfo[fInfo.GetLength(0) - 1, 0].IsVisible && columns.Count > 1)
 				fLastColumn = columns[columns.Count - 2];
 			// Same rule for rows, with visibility tested on the first column.
-			if (!fInfo[0, fInfo.GetLength(1) - 1].IsVisible && rows2.Count > 2)
+			if (!fInfo[0, fInfo.GetLength(1) - 1].IsVisible && rows2.Count > 1)
 				fLastRow = rows2[rows2.Count - 2];
 
 #region Prepare merge ranges
