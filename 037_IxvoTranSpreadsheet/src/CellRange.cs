@@ -180,9 +180,12 @@ namespace IxvoTran.Spreadsheet
 		public void Reset()
 		{
 			var cells = GetCells().ToList();
-			// With no stored cells in the range nothing is reset, the style included.
+			// With no stored cells in the range only the style is reset.
 			if (cells.Count == 0)
+			{
+				Style.Reset();
 				return;
+			}
 
 			// Hyperlinks and annotations are removed before Clear, which only clears data.
 			foreach (var cell in cells)
@@ -767,7 +770,7 @@ namespace IxvoTran.Spreadsheet
 								annotation.FromColumn -= count;
 							}
 						}
-						else
+						else if (!fromUndo)
 						{
 							Worksheet.Drawing.Remove(annotation);
 							if (raiseException)
