@@ -13,7 +13,7 @@ namespace IxvoTran.Spreadsheet
 		static CellRef()
 		{
 			var options = RegexOptions.Compiled;
-			sheetRegex = new Regex(@"^(('(?<sheet>(([^']|(''))+))')|(?<sheet>(" + regexSheet + @")))!", options);
+			sheetRegex = new Regex(@"^(('(?<esheet>(([^']|(''))+))')|(?<sheet>(" + regexSheet + @")))!", options);
 			columnRegex = new Regex(@"^\$?(" + regexColumn + @")$", options);
 			rowRegex = new Regex(@"^\$?(" + regexRow + @")$", options);
 			Invalid = new CellRef("#REF!");
@@ -42,8 +42,7 @@ namespace IxvoTran.Spreadsheet
 				}
 				else
 				{
-					// The sheet regex only defines the "sheet" group, so this branch runs only if
-					// the pattern gains an "esheet" group.
+					// A quoted sheet name is captured by the "esheet" group.
 					g = match.Groups["esheet"];
 					if (g.Success)
 					{
@@ -62,7 +61,11 @@ namespace IxvoTran.Spreadsheet
 			}
 			else if (reference.LastIndexOfAny(new char[] { '!', '.' }) != -1)
 			{
-				throw new FormatException("Invalid cell reference");
+				topLeft = CellIndex.Invalid;
+				bottomRight = CellIndex.Invalid;
+				refType = CellRefType.Standard;
+				PrecomputeHashCode();
+				return;
 			}
 
 			refs = reference.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
@@ -291,15 +294,6 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private void PrecomputeHashCode()
 		{
-			int h1 = topLeft.GetHashCode();
-			int h2 = bottomRight.GetHashCode();
-			hashCode = h1 ^ ((h2 << 13) | (h2 >> 19));
-			if (sheetRef != null)
-				hashCode ^= sheetRef.ToLower().GetHashCode();
-            if (refType != CellRefType.Standard)
-                hashCode ^= (int)refType << 28;
-            // The hash is taken before the corners are reordered, so a reversed input and its
-            // ordered form can hash differently even when they compare equal.
             if (topLeft.Column > bottomRight.Column || topLeft.Row > bottomRight.Row)
             {
                 var tl = new CellIndex(
@@ -311,6 +305,14 @@ namespace IxvoTran.Spreadsheet
                 topLeft = tl;
                 bottomRight = br;
             }
+            // The hash is taken after the corners are reordered.
+			int h1 = topLeft.GetHashCode();
+			int h2 = bottomRight.GetHashCode();
+			hashCode = h1 ^ ((h2 << 13) | (h2 >> 19));
+			if (sheetRef != null)
+				hashCode ^= sheetRef.ToLower().GetHashCode();
+            if (refType != CellRefType.Standard)
+                hashCode ^= (int)refType << 28;
             // Whole rows and whole columns take their bounds from the type rather than the stored
             // corners, so they always span the full sheet on the other axis.
             if (refType == CellRefType.WholeColumn)
