@@ -1183,7 +1183,9 @@ namespace IxvoTran.Spreadsheet.Charts
 				double[] total = new double[seriesData[0].Length];
 				foreach (var cellValues in seriesData)
 				{
-					for (int i = 0; i < cellValues.Length; ++i)
+					if (cellValues == null)
+						continue;
+					for (int i = 0; i < cellValues.Length && i < total.Length; ++i)
 					{
 						cellValues[i] += total[i];
 						total[i] = cellValues[i];
@@ -1360,7 +1362,7 @@ namespace IxvoTran.Spreadsheet.Charts
 					var arr = new double[seriesData[0].Length];
 					for (int i = 0; i < seriesData[0].Length; ++i)
 					{
-						if (seriesData.Length >= 2)
+						if (seriesData.Length >= 2 && seriesData[1] != null && i < seriesData[1].Length)
 						{
 							var p = new IxvoTran.Charting.Point3D();
 							p.X = seriesData[0][i];
@@ -1547,7 +1549,8 @@ namespace IxvoTran.Spreadsheet.Charts
 			}
 			bool verti = this.type == ChartType.Bar ||
 						 this.type == ChartType.BarStacked ||
-						 this.type == ChartType.BarStacked100Percent;
+						 this.type == ChartType.BarStacked100Percent ||
+						 this.type == ChartType.BarOverlayed;
 
 			if (chartLegend != null)
 			{
@@ -2292,6 +2295,7 @@ namespace IxvoTran.Spreadsheet.Charts
 				this.series.Clear();
 				InvalidateChart();
 				Invalidate();
+				return true;
 			}
 
 			// Get union of source range and header range.
