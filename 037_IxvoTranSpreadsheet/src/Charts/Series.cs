@@ -46,9 +46,10 @@ namespace IxvoTran.Spreadsheet.Charts
 
 			if (fNameExpression != null)
 			{
+				string oldName = fNameExpression.ToStringInvariant();
 				if (fNameExpression.RefactorReferences(func))
 				{
-					oldVals[0] = fName;
+					oldVals[0] = oldName;
 					fName = fNameExpression.ToString();
 				}
 			}
@@ -61,9 +62,10 @@ namespace IxvoTran.Spreadsheet.Charts
 
 			if (fLabelsExpression != null)
 			{
+				string oldLabels = fLabelsExpression.ToStringInvariant();
 				if (fLabelsExpression.RefactorReferences(func))
 				{
-					oldVals[1] = fLabels;
+					oldVals[1] = oldLabels;
 					fLabels = fLabelsExpression.ToString();
 				}
 			}
@@ -76,9 +78,10 @@ namespace IxvoTran.Spreadsheet.Charts
 
 			if (fValuesExpression != null)
 			{
+				string oldValues = fValuesExpression.ToStringInvariant();
 				if (fValuesExpression.RefactorReferences(func))
 				{
-					oldVals[2] = fValues;
+					oldVals[2] = oldValues;
 					fValues = fValuesExpression.ToString();
 				}
 			}
