@@ -129,7 +129,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 							// apply and always ignores case.
 							string str = cell.GetDisplayValueWithoutConditionalFormats();
 
-							// If the first limit is null or not convertible, this cast throws.
+							// A missing first limit matches nothing; one that is not convertible
+							// makes this cast throw.
+							if (first == null)
+								return false;
 							string param = ((IConvertible)first).ToString(locale);
 
 							return Comparison.CompareTexts(locale, str, this.Operator, param, true);
