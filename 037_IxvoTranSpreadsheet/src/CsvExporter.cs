@@ -85,9 +85,14 @@ namespace IxvoTran.Spreadsheet
 			bool undoEnabled = worksheet.Workbook.UndoEnabled;
 			worksheet.Workbook.UndoEnabled = false;
 
-			DoExportFile(filePath);
-
-			worksheet.Workbook.UndoEnabled = undoEnabled;
+			try
+			{
+				DoExportFile(filePath);
+			}
+			finally
+			{
+				worksheet.Workbook.UndoEnabled = undoEnabled;
+			}
 		}
 
 		/// <summary>
@@ -103,9 +108,14 @@ namespace IxvoTran.Spreadsheet
 			bool undoEnabled = worksheet.Workbook.UndoEnabled;
 			worksheet.Workbook.UndoEnabled = false;
 
-			DoExportRange(range, stream);
-
-			worksheet.Workbook.UndoEnabled = undoEnabled;
+			try
+			{
+				DoExportRange(range, stream);
+			}
+			finally
+			{
+				worksheet.Workbook.UndoEnabled = undoEnabled;
+			}
 		}
 
 		/// <summary>

@@ -151,8 +151,14 @@ namespace IxvoTran.Spreadsheet
 
 			bool undoState = workbook.UndoEnabled;
 			workbook.UndoEnabled = false;	// needed as the selected worksheet is changed multiple times cannot be reverted
-			export(filePath);
-			workbook.UndoEnabled = undoState;
+			try
+			{
+				export(filePath);
+			}
+			finally
+			{
+				workbook.UndoEnabled = undoState;
+			}
 
 			if (wsSelected != null)
 			{
