@@ -21,7 +21,7 @@ namespace IxvoTran.Spreadsheet
 			// With IgnorePatternWhitespace, whitespace and any text from '#' to the end of a line
 			// are not part of the pattern.
 			shortCodeMatch = new Regex(@"
-				([^($])*	# Starting with anything except '(' or $
+				(([^($])*	# Starting with anything except '(' or $
 				)?
 				(.*\[		# Anything until '['
 				([$])		# Symbol
@@ -41,8 +41,8 @@ namespace IxvoTran.Spreadsheet
 
 			typeMatch = new Regex(@"
 				(?<=\$)		# From after the $ sign...
-				[A-z]{3})	# ...onwards there should be 3 more letters
-				[^]*$		# finished by a locale code and ']'
+				([A-z]{3})	# ...onwards there should be 3 more letters
+				[^\]]*$		# finished by a locale code and ']'
 			", RegexOptions.IgnorePatternWhitespace);
 
 			BuildCodesList();

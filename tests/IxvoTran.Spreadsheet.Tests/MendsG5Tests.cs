@@ -85,4 +85,14 @@ public class MendsG5Tests : IDisposable
 		Assert.Equal(5.0, sheet.Cells["C2"].Value);
 		Assert.Equal(ComparisonOperator.Between, sheet.Cells["C2"].Style.Validation.Operator);
 	}
+
+	[Fact]
+	public void CurrencyFormatWithCodeIsDisplayed()
+	{
+		var workbook = new Workbook();
+		Cell cell = workbook.Worksheets.Add("Data").Cells["A1"];
+		cell.Data = 12.5;
+		cell.Style.Format = "[$USD-409]#,##0.00";
+		Assert.Contains("12.50", cell.GetDisplayValue());
+	}
 }
