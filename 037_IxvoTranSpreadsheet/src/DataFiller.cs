@@ -315,6 +315,7 @@ namespace IxvoTran.Spreadsheet
                 }
                 catch
                 {
+                    result = false;
                     if (command != null)
                         command.Undo();
                 }
@@ -764,8 +765,10 @@ namespace IxvoTran.Spreadsheet
             {
                 TimeSpan increment;
                 int dmonths, dyears;
+                var dateValues = new object[to - from + 1];
+                Array.Copy(values, from, dateValues, 0, dateValues.Length);
 
-                if (GetDateStep(values, out increment, out dmonths, out dyears))
+                if (GetDateStep(dateValues, out increment, out dmonths, out dyears))
                     return new DateIncrement(values, from, to, increment, dmonths, dyears);
                 return Identity.Instance;
             }
@@ -773,8 +776,10 @@ namespace IxvoTran.Spreadsheet
             if (dataType == Types.Time)
             {
                 TimeSpan increment;
+                var timeValues = new object[to - from + 1];
+                Array.Copy(values, from, timeValues, 0, timeValues.Length);
 
-                if (GetTimeStep(values, out increment))
+                if (GetTimeStep(timeValues, out increment))
                     return new TimeIncrement(values, from, to, increment);
                 return Identity.Instance;
             }
@@ -1029,11 +1034,9 @@ namespace IxvoTran.Spreadsheet
                     root = LongDayRoot;
                     return index;
                 }
-                else if (String.Compare(s, LocalizedStrings.Mon, true) == 0)
+                else if (String.Compare(s, LocalizedStrings.May, true) == 0)
                 {
-                    root = previousRoot;
-                    if (root == null)
-                        root = ShortMonthRoot;
+                    root = previousRoot == LongMonthRoot ? LongMonthRoot : ShortMonthRoot;
                     return 4;
                 }
                 else if ((index = Utilities.FindIgnoreCase(shortMonths, s)) != -1)
@@ -1417,8 +1420,8 @@ namespace IxvoTran.Spreadsheet
 
             public TimeIncrement(object[] values, int from, int to, TimeSpan increment)
             {
-                // The origin is taken from the first value of the array, not from the from index.
-                this.origin = ((Time)values[0]).ToTimeSpan();
+                // The origin is taken from the value at the from index.
+                this.origin = ((Time)values[from]).ToTimeSpan();
                 this.start = from;
                 this.end = to;
                 this.increment = increment;

@@ -95,4 +95,17 @@ public class MendsG5Tests : IDisposable
 		cell.Style.Format = "[$USD-409]#,##0.00";
 		Assert.Contains("12.50", cell.GetDisplayValue());
 	}
+
+	[Fact]
+	public void AutoFillContinuesTimesAfterAText()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "Start";
+		sheet.Cells["A2"].Data = "8:00";
+		sheet.Cells["A3"].Data = "9:00";
+		sheet.CellRanges["A1:A3"].AutoFill(sheet.CellRanges["A4:A6"], false, false);
+		Assert.Equal("Start", sheet.Cells["A4"].Value);
+		Assert.Equal("10:00:00", sheet.Cells["A5"].GetDisplayValue());
+	}
 }

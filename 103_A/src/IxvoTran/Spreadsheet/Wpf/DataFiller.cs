@@ -301,6 +301,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				}
 				catch
 				{
+					success = false;
 					if(undoCommand != null)
 					{
 						undoCommand.Undo();
@@ -816,7 +817,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 			{
 				TimeSpan difference;
 				int difMonths, difYears;
-				if (CheckSequence(values, out difference, out difMonths, out difYears))
+				object[] segment = new object[end - start + 1];
+				Array.Copy(values, start, segment, 0, segment.Length);
+				if (CheckSequence(segment, out difference, out difMonths, out difYears))
 				{
 					return new DateIncrement(values, start, end, difference, difMonths, difYears);
 				}
@@ -827,7 +830,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 			if (commonType == Types.Time)
 			{
 				TimeSpan difference;
-				if (CheckSequence(values, out difference))
+				object[] segment = new object[end - start + 1];
+				Array.Copy(values, start, segment, 0, segment.Length);
+				if (CheckSequence(segment, out difference))
 				{
 					return new TimeIncrement(values, start, end, difference);
 				}
@@ -1499,7 +1504,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 		{
 			public DateIncrement(object[] values, int from, int to, TimeSpan d, int dmonths, int dyears)
 			{
-				this.start = ((Date)values[0]).ToDateTime();
+				this.start = ((Date)values[from]).ToDateTime();
 				this.from = from;
 				this.to = to;
 
@@ -1556,7 +1561,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 		{
 			public TimeIncrement(object[] values, int from, int to, TimeSpan increment)
 			{
-				this.init = (values[0] as Time).ToTimeSpan();
+				this.init = (values[from] as Time).ToTimeSpan();
 				this.from = from;
 				this.to = to;
 
