@@ -135,8 +135,8 @@ namespace IxvoTran.Spreadsheet
 				}
 			}
 
-			// A failure while applying the sort is undone through change tracking, and true is
-			// still returned.
+			// A failure while applying the sort is undone through change tracking, and false is
+			// returned.
 			using(var trackChanges = worksheet.TrackChanges())
 			{
 				try
@@ -164,6 +164,7 @@ namespace IxvoTran.Spreadsheet
 				{
 					if (trackChanges != null)
 						trackChanges.Undo();
+					return false;
 				}
 			}
 			
@@ -278,12 +279,12 @@ namespace IxvoTran.Spreadsheet
                     continue;
 
                 // Empty values go last in both ascending and descending order, because the sign
-                // follows orderModifier.
+                // does not follow orderModifier.
                 if (first == null)
-                    return orderModifier;
+                    return 1;
 
                 if (second == null)
-                    return -1 * orderModifier;
+                    return -1;
 
                 int result;
                 if (first is Numeric && second is Numeric)
@@ -352,8 +353,8 @@ namespace IxvoTran.Spreadsheet
                         catch { }
                     }
 
-                    // When only one side is numeric, the non-numeric side is placed as an empty
-                    // value would be.
+                    // When only one side is numeric, the numeric side goes first in ascending
+                    // order and last in descending order.
                     if (firstNum.HasValue || secondNum.HasValue)
                     {
                         if (!firstNum.HasValue)
