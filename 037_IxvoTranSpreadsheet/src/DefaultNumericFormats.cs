@@ -87,11 +87,11 @@ namespace IxvoTran.Spreadsheet
                     currencyFormats.Add(new NumericFormatInfo("Currency", 
                         string.Format("{0};{1}",
                             s_posCurrencyFormats[ci.NumberFormat.CurrencyPositivePattern]
-                                .Replace("$", cc.LCID == 127 ? cc.ShortForm : cc.LongForm)
-                                .Replace("n", code),
+                                .Replace("n", code)
+                                .Replace("{0}", cc.LCID == 127 ? cc.ShortForm : cc.LongForm),
                             s_negCurrencyFormats[ci.NumberFormat.CurrencyNegativePattern]
-                                .Replace("$", cc.LCID == 127 ? cc.ShortForm : cc.LongForm)
-                                .Replace("n", code))));
+                                .Replace("n", code)
+                                .Replace("{0}", cc.LCID == 127 ? cc.ShortForm : cc.LongForm))));
                 }
 
                 // Fixed pattern independent of the culture, e.g. a ShortForm of "kr" gives
@@ -229,6 +229,7 @@ namespace IxvoTran.Spreadsheet
                         TextFormats.Add(nfi);
                         break;
                 }
+            allFormats = null;
         }
 
         internal void Remove(NumericFormatInfo nfi)
@@ -265,6 +266,7 @@ namespace IxvoTran.Spreadsheet
                         TextFormats.Remove(nfi);
                         break;
                 }
+            allFormats = null;
         }
 
         /// <summary>
@@ -343,12 +345,13 @@ namespace IxvoTran.Spreadsheet
             get {
                 if (dateFormats == null) {
                     dateFormats = new List<NumericFormatInfo>(5);
+                    var dtf = (Locale ?? CultureInfo.GetCultureInfo(1033)).DateTimeFormat;
                     // Removing ":ss" drops the seconds, e.g. the en-US full pattern "dddd, MMMM d,
                     // yyyy h:mm:ss tt" becomes "dddd, MMMM d, yyyy h:mm tt".
-                    dateFormats.Add(new NumericFormatInfo("Date", Locale.DateTimeFormat.ShortDatePattern.Replace(":ss", "")));
-                    dateFormats.Add(new NumericFormatInfo("Date", Locale.DateTimeFormat.LongDatePattern.Replace(":ss", "")));
-                    dateFormats.Add(new NumericFormatInfo("Date", Locale.DateTimeFormat.YearMonthPattern.Replace(":ss", "")));
-                    dateFormats.Add(new NumericFormatInfo("Date", Locale.DateTimeFormat.FullDateTimePattern.Replace(":ss", "")));
+                    dateFormats.Add(new NumericFormatInfo("Date", dtf.ShortDatePattern.Replace(":ss", "")));
+                    dateFormats.Add(new NumericFormatInfo("Date", dtf.LongDatePattern.Replace(":ss", "")));
+                    dateFormats.Add(new NumericFormatInfo("Date", dtf.YearMonthPattern.Replace(":ss", "")));
+                    dateFormats.Add(new NumericFormatInfo("Date", dtf.FullDateTimePattern.Replace(":ss", "")));
                 }
 
                 return dateFormats;
@@ -363,11 +366,12 @@ namespace IxvoTran.Spreadsheet
             get {
                 if (timeFormats == null) {
                     timeFormats = new List<NumericFormatInfo>(3);
-                    timeFormats.Add(new NumericFormatInfo("Time", Locale.DateTimeFormat.ShortTimePattern));
-                    timeFormats.Add(new NumericFormatInfo("Time", Locale.DateTimeFormat.LongTimePattern));
+                    var dtf = (Locale ?? CultureInfo.GetCultureInfo(1033)).DateTimeFormat;
+                    timeFormats.Add(new NumericFormatInfo("Time", dtf.ShortTimePattern));
+                    timeFormats.Add(new NumericFormatInfo("Time", dtf.LongTimePattern));
                     // The full date and time pattern keeps its seconds here. It doesn't merge with
                     // the date entry because equality includes the category.
-                    timeFormats.Add(new NumericFormatInfo("Time", Locale.DateTimeFormat.FullDateTimePattern));
+                    timeFormats.Add(new NumericFormatInfo("Time", dtf.FullDateTimePattern));
                 }
 
                 return timeFormats;
