@@ -83,7 +83,9 @@ namespace IxvoTran.Spreadsheet
 				return;
 			if (_oldFont != null)
 			{
-				Interop.SelectObject(_hDC, _oldFont.Value);
+				IntPtr lastFont = Interop.SelectObject(_hDC, _oldFont.Value);
+				if (!CachedFonts.ContainsKey(_font))
+					Interop.DeleteObject(lastFont);
 				_oldFont = null;
 			}
 
