@@ -54,7 +54,7 @@ namespace IxvoTran.Spreadsheet
             if (Background is IxvoTran.Drawing.SolidBrush)
                 return ((IxvoTran.Drawing.SolidBrush)Background).Color.GetHashCode();
 
-            return base.GetHashCode();
+            return Background == null ? 0 : Background.GetHashCode();
         }
 
         public Brush Background { get; set; }
