@@ -18,7 +18,7 @@ namespace IxvoTran.Spreadsheet
         public void ApplyTo(IStyle style)
         {
             if (!string.IsNullOrEmpty(FontName)) style.FontName = FontName;
-            if (FontSize != 0) style.FontSize = FontSize;
+            if (FontSize.HasValue && FontSize != 0) style.FontSize = FontSize;
             if (TextColor.HasValue) style.TextColor = TextColor;
             if (FontBold == true) style.FontBold = true;
             if (FontItalic == true) style.FontItalic = true;

@@ -16,11 +16,11 @@ namespace IxvoTran.Spreadsheet.Wpf
 
         public void ApplyTo(IStyle style)
         {
-            // Every member is optional on apply: a null or empty name, a zero size or a null brush
+            // Every member is optional on apply: a null or empty name, a null or zero size or a null brush
             // leaves the target style's value untouched.
             if (!string.IsNullOrEmpty(FontName))
                 style.FontName = FontName;
-            if (FontSize != 0)
+            if (FontSize.HasValue && FontSize != 0)
                 style.FontSize = FontSize;
             if (TextBrush != null)
                 style.TextBrush = TextBrush;
