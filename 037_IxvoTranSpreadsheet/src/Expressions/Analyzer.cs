@@ -209,7 +209,10 @@ namespace IxvoTran.Spreadsheet.Expressions
 			if (node.Value is Text)
 				sb.AppendFormat("\"");
 
-			sb.AppendFormat(formatProvider, "{0}", node.Value);
+			if (node.Value is Text)
+				sb.Append(string.Format(formatProvider, "{0}", node.Value).Replace("\"", "\"\""));
+			else
+				sb.AppendFormat(formatProvider, "{0}", node.Value);
 
 			if (node.Value is Text)
 				sb.AppendFormat("\"");

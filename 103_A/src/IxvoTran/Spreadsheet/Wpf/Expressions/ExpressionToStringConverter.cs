@@ -44,7 +44,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 			// Text literals are wrapped in double quotes; other values are formatted with the
 			// culture's format provider.
 			if (node.Value is Text) builder.AppendFormat("\"");
-			builder.AppendFormat(formatProvider, "{0}", node.Value);
+			if (node.Value is Text) builder.Append(string.Format(formatProvider, "{0}", node.Value).Replace("\"", "\"\""));
+			else builder.AppendFormat(formatProvider, "{0}", node.Value);
 			if (node.Value is Text) builder.AppendFormat("\"");
 			EndEnclosed(node);
 		}
