@@ -44,8 +44,10 @@ namespace IxvoTran.Spreadsheet.Expressions
 			{
 				// Text is parsed as a number before any unary operator is applied. Text that
 				// cannot be parsed produces a value error, even for unary plus.
-				if (!TypeConverter.TryChangeType(a, Types.Number, context, out a))
+				object ca;
+				if (!TypeConverter.TryChangeType(a, Types.Number, context, out ca))
 					return Error.Value.WithMessage(ig.fkn(49416), new object[] { a, at, (Type)Types.Number });
+				a = ca;
 			}
 
 			if (op == UnaryOp.Minus)
@@ -223,13 +225,15 @@ namespace IxvoTran.Spreadsheet.Expressions
 							}
 						}
 
-						// The ordinal of a failing conversion sits in the message, but a is
-						// already replaced by the out value at that point.
-						if (!TypeConverter.TryChangeType(a, rt, context, out a))
+						// The original operand of a failing conversion sits in the message.
+						object ca, cb;
+						if (!TypeConverter.TryChangeType(a, rt, context, out ca))
 							return Error.Value.WithMessage(ig.fkn(49292), new object[] { a, at, rt });
+						a = ca;
 
-						if (!TypeConverter.TryChangeType(b, rt, context, out b))
+						if (!TypeConverter.TryChangeType(b, rt, context, out cb))
 							return Error.Value.WithMessage(ig.fkn(49292), new object[] { b, bt, rt });
+						b = cb;
 
 						if (rt == Types.Number)
 						{

@@ -39,9 +39,11 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             Type inType = a.GetType();
             if (inType == Types.Text)
             {
-                if (!TypeConverter.TryChangeType(a, Types.Number, context, out a))
+                object ca;
+                if (!TypeConverter.TryChangeType(a, Types.Number, context, out ca))
                     return Error.Value
                         .WithMessage("Can't convert '{0}' of type {1} to {2}", a, inType, Types.Number);
+                a = ca;
             }
 
             switch (op)
@@ -212,13 +214,16 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
             // Both operands are converted to the chosen type before the operator runs. A value
             // that cannot convert, such as non-numeric text, gives #VALUE!.
-            if (!TypeConverter.TryChangeType(a, type, context, out a))
+            object ca, cb;
+            if (!TypeConverter.TryChangeType(a, type, context, out ca))
                 return Error.Value
                     .WithMessage("Can't convert '{0}' of type {1} to {2}", a, ta, type);
+            a = ca;
 
-            if (!TypeConverter.TryChangeType(b, type, context, out b))
+            if (!TypeConverter.TryChangeType(b, type, context, out cb))
                 return Error.Value
                     .WithMessage("Can't convert '{0}' of type {1} to {2}", b, tb, type);
+            b = cb;
 
             if (type == Types.Number)
             {
