@@ -84,6 +84,24 @@ public class FormulaTests
 		Assert.StartsWith("#", sheet.Cells["A4"].GetDisplayValue());
 	}
 
+	[Fact]
+	public void FormulasRecalculateAfterTheirSheetIsRenamed()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		workbook.ExtendedEvaluator = new HostFunctions();
+		sheet.Cells["A1"].Data = 2.0;
+		sheet.Cells["B1"].Data = "=A1*10";
+		// A range argument reads the cell of the formula's row (A1 here).
+		sheet.Cells["C1"].Data = "=TOTAL(A1:A2)";
+		sheet.Name = "Renamed";
+		sheet.Cells["A1"].Data = 3.0;
+		sheet.Cells["D1"].Data = "=TOTAL(A1:A3)*2";
+		Assert.Equal(30.0, sheet.Cells["B1"].Value);
+		Assert.Equal(3.0, sheet.Cells["C1"].Value);
+		Assert.Equal(6.0, sheet.Cells["D1"].Value);
+	}
+
 	/// <summary>A host function TOTAL that adds its numeric arguments and ranges.</summary>
 	sealed class HostFunctions : IExpressionEvaluator
 	{

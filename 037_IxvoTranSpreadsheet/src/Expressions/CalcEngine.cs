@@ -108,8 +108,14 @@ namespace IxvoTran.Spreadsheet.Expressions
             lock (this)
             {
                 _workbook.SuspendUpdates();
-                _updateCells(cells, removedCells);
-                _workbook.ResumeUpdates();
+                try
+                {
+                    _updateCells(cells, removedCells);
+                }
+                finally
+                {
+                    _workbook.ResumeUpdates();
+                }
             }
         }
 
@@ -391,16 +397,35 @@ namespace IxvoTran.Spreadsheet.Expressions
                 rangeVerts.Add(entry.Key.RefactorSheet(oldName, newName), entry.Value);
             }
             _rangeVerts = rangeVerts;
+            var spillTargets = new Dictionary<CellRef, CellRef>();
+            foreach (var entry in _spillTargets)
+            {
+                spillTargets.Add(entry.Key.RefactorSheet(oldName, newName), entry.Value.RefactorSheet(oldName, newName));
+            }
+            _spillTargets = spillTargets;
+            var spillSources = new Dictionary<CellRef, CellRef>();
+            foreach (var entry in _spillSources)
+            {
+                spillSources.Add(entry.Key.RefactorSheet(oldName, newName), entry.Value.RefactorSheet(oldName, newName));
+            }
+            _spillSources = spillSources;
             if (_rows.ContainsKey(oldName))
             {
                 var sheetRows = _rows[oldName];
                 _rows.Remove(oldName);
+                foreach (var rowRefs in sheetRows.Values)
+                {
+                    for (int i = 0; i < rowRefs.Count; i++)
+                        rowRefs[i] = rowRefs[i].RefactorSheet(oldName, newName);
+                }
                 _rows[newName] = sheetRows;
             }
             if (_rangesInSheets.ContainsKey(oldName))
             {
                 var rangesInSheet = _rangesInSheets[oldName];
                 _rangesInSheets.Remove(oldName);
+                for (int i = 0; i < rangesInSheet.Count; i++)
+                    rangesInSheet[i] = rangesInSheet[i].RefactorSheet(oldName, newName);
                 _rangesInSheets[newName] = rangesInSheet;
             }
         }
@@ -476,7 +501,7 @@ namespace IxvoTran.Spreadsheet.Expressions
                                 continue;
                             var row = cell.Row+i;
                             var col = cell.Column+j;
-                            var spillCell = new CellStorage(w, col, row);
+                            var spillCell = cs[col, row] ?? new CellStorage(w, col, row);
                             spillCell.Value = val;
                             cs[col, row] = spillCell;
                             var spilledRef = spillCell.CellRef;
