@@ -104,7 +104,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 				return ((Matrix)operand).Value[column, row];
 			}
 
-			// Other operands give null, even at offset (0, 0).
+			// A single value reads as itself at offset (0, 0); other offsets give null.
+			if (column == 0 && row == 0)
+				return operand as Base;
 			return null;
 		}
 	}
