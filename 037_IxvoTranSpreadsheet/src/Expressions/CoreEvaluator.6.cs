@@ -246,14 +246,20 @@ namespace IxvoTran.Spreadsheet.Expressions
                     // If start or end date fall on the 31st, change them to the 30th of the same month
 
                     sign = 1;
-                    // The swap reorders start and end but not the day, month and year fields
-                    // already read from them, so it only flips the sign of the result.
+                    // The swap reorders start and end and re-reads their day, month and year
+                    // fields, so the difference is taken forward and the sign restores direction.
                     if (start > end)
                     {
                         sign = -1;
                         DateTime temp = start;
                         start = end;
                         end = temp;
+                        sd = start.Day;
+                        sm = start.Month;
+                        sy = start.Year;
+                        ed = end.Day;
+                        em = end.Month;
+                        ey = end.Year;
                     }
 
                     if (sd == 31) sd = 30;
