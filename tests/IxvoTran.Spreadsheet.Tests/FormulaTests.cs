@@ -102,6 +102,16 @@ public class FormulaTests
 		Assert.Equal(6.0, sheet.Cells["D1"].Value);
 	}
 
+	[Fact]
+	public void CriteriaCompareWithTheirOperator()
+	{
+		var culture = System.Globalization.CultureInfo.InvariantCulture;
+		Assert.True(new Criterion(">5").IsMatch(new Number(7), culture));
+		Assert.False(new Criterion(">5").IsMatch(new Number(3), culture));
+		Assert.True(new Criterion("<>abc").IsMatch(new Text("xyz"), culture));
+		Assert.True(new Criterion("abc").IsMatch(new Text("abc"), culture));
+	}
+
 	/// <summary>A host function TOTAL that adds its numeric arguments and ranges.</summary>
 	sealed class HostFunctions : IExpressionEvaluator
 	{

@@ -14,7 +14,7 @@ namespace IxvoTran.Spreadsheet.Expressions
         /// Alternatives are tried left to right, so "&lt;&gt;", "&lt;=" and "&gt;=" are matched
         /// before their one-character prefixes "&lt;", "&gt;" and "=".
         /// </summary>
-        private static readonly Regex regex = new Regex(@"(<>|<=|>=|>|<|=)");
+        private static readonly Regex regex = new Regex(@"^(?<prefix>\s*)(?<operator><>|<=|>=|>|<|=)?(?<value>.*)$", RegexOptions.Singleline);
 
         public static readonly Criterion Empty = new Criterion(string.Empty);
         /// <summary>
