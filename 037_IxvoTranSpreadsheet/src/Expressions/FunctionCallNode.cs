@@ -13,9 +13,9 @@ namespace IxvoTran.Spreadsheet.Expressions
         public FunctionCallNode(string name)
         {
             this.originalName = name;
-            // The name is upper-cased with the current culture; lookups and the comparer use this
+            // The name is upper-cased with the invariant culture; lookups and the comparer use this
             // form, while OriginalName keeps the casing for display.
-            this.name = name.ToUpper();
+            this.name = name.ToUpperInvariant();
         }
 
         /// <summary>
@@ -23,8 +23,8 @@ namespace IxvoTran.Spreadsheet.Expressions
         /// </summary>
         protected override ExpressionTreeNode Create()
         {
-            // Passing the upper-cased name means a clone's OriginalName is upper case as well.
-            return new FunctionCallNode(this.name);
+            // Passing the original name keeps the clone's OriginalName casing.
+            return new FunctionCallNode(this.originalName);
         }
 
         /// <summary>

@@ -424,12 +424,12 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 		public FunctionCallNode(string name)
 		{
 			originalName = name;
-			this.name = name.ToUpper();
+			this.name = name.ToUpperInvariant();
 		}
 
 		protected override ExpressionTreeNode Create()
 		{
-			return new FunctionCallNode(name);
+			return new FunctionCallNode(originalName);
 		}
 
 		internal override void AcceptVisitor(ExpressionTreeVisitor visitor)
