@@ -112,6 +112,19 @@ public class FormulaTests
 		Assert.True(new Criterion("abc").IsMatch(new Text("abc"), culture));
 	}
 
+	[Fact]
+	public void NumberFunctionsHandleNegativeAndExactValues()
+	{
+		Assert.Equal(0.0, Functions.Mod(-6, 3));
+		Assert.Equal(2.0, Functions.Mod(-7, 3));
+		Assert.Equal(2.0, Functions.Ceiling(2, 1, 0));
+		Assert.Equal(3.0, Functions.Ceiling(2.5, 1, 0));
+		Assert.Equal(120.0, Functions.Fact(5.5, 1));
+		Assert.Equal(1.0, Functions.Fact(0.5, 2));
+		Assert.Equal(-1L, Functions.Hex2Dec("FFFFFFFFFF"));
+		Assert.Equal(-1, Functions.Oct2Dec("7777777777"));
+	}
+
 	/// <summary>A host function TOTAL that adds its numeric arguments and ranges.</summary>
 	sealed class HostFunctions : IExpressionEvaluator
 	{

@@ -30,15 +30,17 @@ namespace IxvoTran.Spreadsheet.Expressions
                 if (divisor > 0)
                 {
                     // Negative dividend with positive divisor: Mod(-7, 3) = 3 - (7 % 3) = 2. An
-                    // exact multiple such as Mod(-6, 3) comes out as 3 here, not 0.
-                    result = divisor - (Math.Abs(dividend) % divisor);
+                    // exact multiple such as Mod(-6, 3) comes out as 0.
+                    result = Math.Abs(dividend) % divisor;
+                    result = result == 0 ? 0 : divisor - result;
                     return result;
                 }
             }
             if (dividend > 0 && divisor < 0)
             {
                 // Positive dividend with negative divisor: Mod(7, -3) = -3 + (7 % 3) = -2.
-                result = divisor + (dividend % Math.Abs(divisor));
+                result = dividend % Math.Abs(divisor);
+                result = result == 0 ? 0 : divisor + result;
                 return result;
             }
             // Same signs, or a zero dividend, already give the sign of the divisor with plain %.
@@ -87,9 +89,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 
             if (mode == 0)
             {
-                // Mode 0 adds one step to every positive number after flooring the quotient.
-                // Example: 2.5 with factor 1 gives (2 + 1) * 1 = 3.
-                return (Int(number / factor) - (number > 0 ? -1 : 0)) * factor;
+                // Mode 0 adds one step to a positive number with a fractional quotient after
+                // flooring it. Example: 2.5 with factor 1 gives (2 + 1) * 1 = 3, while 2 stays 2.
+                return (Int(number / factor) - (number > 0 && (number / factor - Int(number / factor)) > 0 ? -1 : 0)) * factor;
             }
             else
             {
@@ -110,15 +112,18 @@ namespace IxvoTran.Spreadsheet.Expressions
         {
             if (IsZero(factor))
                 return double.NaN;
+            if (IsZero(number))
+                return number;
 
             if (Math.Sign(number) != Math.Sign(factor))
                 return double.NaN;
 
             if (mode == 0)
             {
-                // Mode 0 moves negative numbers one step by adding 1 to the floored quotient.
-                // Example: -2.5 with factor -1 gives Int(2.5) + 1 = 3, times -1 = -3.
-                return (Int(number / factor) - (number < 0 ? -1 : 0)) * factor;
+                // Mode 0 moves negative numbers with a fractional quotient one step by adding 1
+                // to the floored quotient. Example: -2.5 with factor -1 gives Int(2.5) + 1 = 3,
+                // times -1 = -3.
+                return (Int(number / factor) - (number < 0 && (number / factor - Int(number / factor)) > 0 ? -1 : 0)) * factor;
             }
             else
             {
@@ -227,20 +232,21 @@ namespace IxvoTran.Spreadsheet.Expressions
             if (number < 0)
                 return double.NaN;
 
+            number = Functions.Trunc(number);
             if (IsZero(number))
                 return 1;
 
             // Starts from the truncated number, then multiplies by number - step, number - 2*step
             // and so on, while each factor is still at least 1. Example: Fact(7, 2) = 7*5*3*1 =
             // 105.
-            var result = Functions.Trunc(number);
+            var result = number;
 
             while (number > 0)
             {
                 number -= step;
 
-                // Factors below 1 are skipped, so a fractional input such as 5.5 uses 4.5, 3.5,
-                // 2.5 and 1.5 as factors.
+                // Factors below 1 are skipped. A fractional input such as 5.5 is truncated first,
+                // so it uses 4, 3 and 2 as factors.
                 if (number >= 1)
                     result *= number;
             }
@@ -652,7 +658,7 @@ namespace IxvoTran.Spreadsheet.Expressions
             // y0 is the balance at rate 0 and y1 the balance at the guess, giving the two starting
             // secant points x0 = 0 and x1 = guess.
             double y0 = pv + payment * nper + fv;
-            double y1 = pv * temp + payment * (1 / rate + type) * (temp - 1) + fv;
+            double y1 = result;
             double x0 = 0;
             double x1 = rate;
 
@@ -1081,9 +1087,9 @@ namespace IxvoTran.Spreadsheet.Expressions
         /// <returns></returns>
         public static long Hex2Dec(string num)
         {
-            // A 10-digit value with the top bit set is negative in 40 bits. Prefixing ten F digits
-            // makes the 20-digit string sign-extend when parsed as Int64.
-            if (num.Length == 10) if (Convert.ToInt32(num[0].ToString(), 16) >= 8) num = "FFFFFFFFFF" + num;
+            // A 10-digit value with the top bit set is negative in 40 bits. Prefixing six F digits
+            // makes the 16-digit string sign-extend when parsed as Int64.
+            if (num.Length == 10) if (Convert.ToInt32(num[0].ToString(), 16) >= 8) num = "FFFFFF" + num;
             return Convert.ToInt64(num, 16);
         }
 
@@ -1123,9 +1129,9 @@ namespace IxvoTran.Spreadsheet.Expressions
         /// <returns></returns>
         public static Int32 Oct2Dec(string num)
         {
-            // A 10-digit octal value whose lead digit is 4 or more is negative in 30 bits. The 7
+            // A 10-digit octal value whose lead digit is 4 or more is negative in 30 bits. The 3
             // prefix extends it to 32 bits for Int32 parsing.
-            if (num.Length == 10) if (Convert.ToInt32(num[0].ToString(), 8) >= 4) num = "7777777" + num;
+            if (num.Length == 10) if (Convert.ToInt32(num[0].ToString(), 8) >= 4) num = "3" + num;
             return Convert.ToInt32(num, 8);
         }
 
@@ -1294,8 +1300,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 
             StringBuilder s = new StringBuilder();
             bool bZero = false;
-            // Leading zeros are skipped. An input of all zeros therefore gives an empty string,
-            // which Decimal cannot convert.
+            // Leading zeros are skipped. An input of all zeros gives a single 0.
             for (int j = fromMulTemp - 1; j >= 0; j--)
             {
                 if (toAns[j] != 0)
@@ -1308,7 +1313,7 @@ namespace IxvoTran.Spreadsheet.Expressions
                         s.Append((char)(toAns[j] + 65 - 0xA));
                 }
             }
-            return s.ToString();
+            return s.Length == 0 ? "0" : s.ToString();
         }
     }
 }

@@ -50,7 +50,7 @@ namespace A
             // Mode 0 moves negative values away from zero; otherwise non-exact negative quotients
             // move toward zero.
             if (mode == 0)
-                return (SafeFloor(number / significance) - (number > 0 ? -1 : 0)) * significance;
+                return (SafeFloor(number / significance) - (number > 0 && number / significance - SafeFloor(number / significance) > 0 ? -1 : 0)) * significance;
             else
                 return (SafeFloor(number / significance) - (number/ significance - SafeFloor(number / significance) > 0 ? -1 : 0)) * significance;
         }
@@ -59,12 +59,14 @@ namespace A
         {
             if (IsZero(significance))
                 return double.NaN;
+            if (IsZero(number))
+                return number;
 
             if (Math.Sign(number) != Math.Sign(significance))
                 return double.NaN;
 
             if (mode == 0)
-                return (SafeFloor(number / significance) - (number < 0 ? -1 : 0)) * significance;
+                return (SafeFloor(number / significance) - (number < 0 && number / significance - SafeFloor(number / significance) > 0 ? -1 : 0)) * significance;
             else
                 return SafeFloor(number / significance) * significance;
         }
@@ -127,12 +129,13 @@ namespace A
             if (number < 0)
                 return double.NaN;
 
+            number = RoundDown(number);
             if (IsZero(number))
                 return 1;
 
             // Multiplies number by number - significance, number - 2*significance and so on while
             // the term is at least 1, for example (7, 2) gives 7*5*3*1 = 105.
-            double result = RoundDown(number);
+            double result = number;
             while (number > 0)
             {
                 number = number - significance;
@@ -376,9 +379,9 @@ namespace A
                 f = Math.Exp(numPeriods * Math.Log(1 + rate));
 
             double y0 = pv + payment * numPeriods + fv;
-            // With rate 0 this divides by zero; the loop below switches to the linear form when
-            // the rate is below eps.
-            double y1 = pv * f + payment * (1 / rate + type) * (f - 1) + fv;
+            // Below eps the linear form is used, as in the loop below, to avoid dividing by zero.
+            double y1 = Math.Abs(rate) < eps ? pv * (1 + numPeriods * rate) + payment * (1 + rate * type) * numPeriods + fv
+                : pv * f + payment * (1 / rate + type) * (f - 1) + fv;
             int i = 0;
             double x0 = 0;
             double x1 = rate;
@@ -666,12 +669,12 @@ namespace A
         public static long HexadecimalToDecimal(string number)
         {
             // Ten hex digits with a top digit of 8 or more is a negative 40-bit value,
-            // sign-extended with FF to 64 bits.
+            // sign-extended with FFFFFF to 64 bits.
             if (number.Length == 10)
             {
                 int firstNumber = Convert.ToInt32(number[0].ToString(), 16);
                 if (firstNumber >= 8)
-                    number = "FF" + number;
+                    number = "FFFFFF" + number;
             }
             return Convert.ToInt64(number, 16);
         }
@@ -701,7 +704,7 @@ namespace A
             {
                 int firstNumber = Convert.ToInt32(number[0].ToString(), 8);
                 if (firstNumber >= 4)
-                    number = "7777" + number;
+                    number = "3" + number;
             }
 
             return Convert.ToInt32(number, 8);
