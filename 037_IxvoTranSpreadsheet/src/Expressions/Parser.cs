@@ -819,9 +819,10 @@ namespace IxvoTran.Spreadsheet.Expressions
 				}
 			}
 
-			// Reached only when an element list fails. The partial result is returned without
-			// restoring the index, so the caller sees a list rather than null.
-			return result;
+			// Reached only when an element list fails. The index is restored and null is
+			// returned, so the whole matrix fails.
+			index = saved;
+			return null;
 		}
 
 		private List<ParseTreeNode> ParseElementList(TokenType[] terminators, TokenType[] separators, bool emptyElements)

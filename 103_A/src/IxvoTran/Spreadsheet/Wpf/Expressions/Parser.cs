@@ -694,7 +694,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 				// The closing '}' ends the row loop. Anything else between rows must be '|', or
 				// the whole matrix fails.
 				if (ParseCcbFunc() != null)
-					break;
+					return rows;
 
 				if (ParseVLineOp() == null)
 				{
@@ -703,7 +703,9 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 				}
 			}
 
-			return rows;
+			// A failed element list fails the whole matrix.
+			pos = savedPos;
+			return null;
 		}
 
 		private List<ParseTreeNode> ParseParamElementList(TokenType[] endTypes, TokenType[] sepTypes, bool allowNulls)
