@@ -97,20 +97,24 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 		protected override Base ToPercent(IFormatProvider provider)
 		{
-			// The percent symbol is stripped and the number kept as typed: "25%" gives
-			// Percent(25). With no provider the symbol stays, and the parse fails.
+			// The percent symbol is stripped and the number divided by 100: "25%" gives
+			// Percent(0.25). With no provider the symbol stays, and the parse fails.
 			string val = value.Trim();
+			bool hadSymbol = false;
 
 			if (provider != null)
 			{
 				NumberFormatInfo nfi = (NumberFormatInfo)provider.GetFormat(typeof(NumberFormatInfo));
 				if (nfi != null && val.EndsWith(nfi.PercentSymbol))
+				{
 					val = val.Substring(0, val.Length - nfi.PercentSymbol.Length);
+					hadSymbol = true;
+				}
 			}
 
 			double result;
 			if (Double.TryParse(val, NumberStyles.Any, provider, out result))
-				return new Percent(result);
+				return new Percent(hadSymbol ? result / 100 : result);
 			else return Error.Value.WithMessage("Cannot convert text to percent");
 		}
 
