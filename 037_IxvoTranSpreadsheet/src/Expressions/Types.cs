@@ -104,9 +104,8 @@ namespace IxvoTran.Spreadsheet.Expressions
                     baseTypesPriority.Add(Types.Number, 1);
                     baseTypesPriority.Add(Types.Text, 2);
                     baseTypesPriority.Add(Types.Logical, 3);
-                    // The Numeric union type ranks with Logical rather than with the specific
-                    // numeric kinds.
-                    baseTypesPriority.Add(Types.Numeric, 3);
+                    // The Numeric union type ranks with the specific numeric kinds.
+                    baseTypesPriority.Add(Types.Numeric, 1);
                     baseTypesPriority.Add(Types.Date, 1);
                     baseTypesPriority.Add(Types.Time, 1);
                     baseTypesPriority.Add(Types.Percent, 1);
