@@ -497,7 +497,7 @@ namespace IxvoTran.Spreadsheet
             if (op == AutoFilterOperator.Bottom10Items)
             {
                 value = value - 1;
-                if (value <= 0)
+                if (value < 0)
                     return false;
 
                 if (value >= topItems.Count)
@@ -513,7 +513,7 @@ namespace IxvoTran.Spreadsheet
                 // Integer math: 25 ranked cells at 10 percent gives 25 * 10 / 100 - 1 = 1, so
                 // index 1 (the 2nd smallest) is the cutoff. Equal values at the cutoff also pass.
                 value = topItems.Count * value / 100 - 1;
-                if (value <= 0)
+                if (value < 0)
                     return false;
 
                 if (value >= topItems.Count)
@@ -525,7 +525,7 @@ namespace IxvoTran.Spreadsheet
             else if (op == AutoFilterOperator.Top10Items)
             {
                 value = value - 1;
-                if (value <= 0)
+                if (value < 0)
                     return false;
 
                 if (value >= topItems.Count)
@@ -539,7 +539,7 @@ namespace IxvoTran.Spreadsheet
             else if (op == AutoFilterOperator.Top10Percent)
             {
                 value = topItems.Count * value / 100 - 1;
-                if (value <= 0)
+                if (value < 0)
                     return false;
 
                 if (value >= topItems.Count)

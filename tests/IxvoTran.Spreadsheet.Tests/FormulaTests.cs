@@ -125,6 +125,24 @@ public class FormulaTests
 		Assert.Equal(-1, Functions.Oct2Dec("7777777777"));
 	}
 
+	[Fact]
+	public void TopAndBottomOneItemFiltersKeepOneRow()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		sheet.Cells["A1"].Data = "Amount";
+		double[] amounts = { 3, 12, 7, 25 };
+		for (int i = 0; i < amounts.Length; i++)
+			sheet.Cells[0, i + 1].Data = amounts[i];
+		CellRange range = sheet.CellRanges["A1:A5"];
+		Assert.True(range.AutoFilter());
+		range.AutoFilter(0, "1", AutoFilterOperator.Top10Items, null, true);
+		Assert.Equal(new[] { true, true, true, false }, Enumerable.Range(1, 4).Select(r => sheet.Rows.IsHidden(r)));
+		sheet.AutoFilter.ShowAllData();
+		range.AutoFilter(0, "1", AutoFilterOperator.Bottom10Items, null, true);
+		Assert.Equal(new[] { false, true, true, true }, Enumerable.Range(1, 4).Select(r => sheet.Rows.IsHidden(r)));
+	}
+
 	/// <summary>A host function TOTAL that adds its numeric arguments and ranges.</summary>
 	sealed class HostFunctions : IExpressionEvaluator
 	{
