@@ -328,7 +328,7 @@ namespace IxvoTran.Spreadsheet
 			if (format.Contains("%"))
 				return typeof(Percent);
 			else if (format.ToLowerInvariant() == "@")
-				return typeof(Logical);
+				return typeof(Text);
 			else if (Utilities.GetCurrencySymbols().Keys.Any(format.Contains))
 				return typeof(Currency);
 			else if (!rxCurrency.IsMatch(format))
