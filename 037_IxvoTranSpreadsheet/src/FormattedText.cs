@@ -184,7 +184,7 @@ namespace IxvoTran.Spreadsheet
 					else if (tagName == global::ig.fkn(17369))
 					{
 						double number;
-						if (double.TryParse(tagParam, out number))
+						if (double.TryParse(tagParam, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 							val = number;
 					}
 

@@ -129,7 +129,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 							break;
 						case "fontsize":
 							double font_size;
-							if (double.TryParse(val, out font_size))
+							if (double.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out font_size))
 								new_value = font_size;
 							break;
 						case "color":
