@@ -622,7 +622,7 @@ namespace IxvoTran.Spreadsheet
                 EM_GETCHARFORMAT, 
                 selection ? SCF_SELECTION : SCF_ALL, 
                 ref charFormat);
-            return (charFormat.dwMask & attribute) != 0;
+            return (charFormat.dwEffects & attribute) != 0;
         }
 
         public void Undo()
@@ -1306,7 +1306,9 @@ namespace IxvoTran.Spreadsheet
                 }
                 catch 
                 {
-                    // Nothing to do
+                    // A failed round must not leave selection handling switched off.
+                    lock (this)
+                        attributeChange = 0;
                 }
             }
 
