@@ -234,6 +234,10 @@ namespace IxvoTran.Spreadsheet
                         pgb.InterpolationColors.Colors = context.ReadColorArray();
                         pgb.InterpolationColors.Positions = context.ReadFloatArray();
                     }
+                    else
+                    {
+                        pgb.InterpolationColors = null;
+                    }
                 }
 
                 if (mf is MFL.SolidBrush)
