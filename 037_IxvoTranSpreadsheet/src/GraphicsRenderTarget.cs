@@ -212,6 +212,8 @@ namespace IxvoTran.Spreadsheet
             // pair.
             Region clip = graphics.Clip;
             graphics.SetClip(clipRect, CombineMode.Intersect);
+            try
+            {
 
             var font = new Font(fontName, fontSize, fontStyle);
             var brush = color;
@@ -220,6 +222,7 @@ namespace IxvoTran.Spreadsheet
             int lineSpacing = family.GetLineSpacing(fontStyle);
             int emHeight = family.GetEmHeight(fontStyle);
             int ascent = family.GetCellAscent(fontStyle);
+            family.Dispose();
 
             // Pixel line height is design units scaled to points, then to pixels. Example: a line
             // spacing of 2355 over an em height of 2048 at 11pt and 96 dpi gives 2355/2048 * 11/72
@@ -297,12 +300,14 @@ namespace IxvoTran.Spreadsheet
                         FontStyle newFStyle = GetFontStyle(
                             newBold, newItalic, newUnderlined, newStrikeThrough);
 
+                        font.Dispose();
                         font = new Font(newFont, (float)newFSize, newFStyle);
 
                         var newFamily = GetFontFamily(newFont);
                         int newLineSpacing = newFamily.GetLineSpacing(newFStyle);
                         int newEmHeight = newFamily.GetEmHeight(newFStyle);
                         int newAscent = newFamily.GetCellAscent(newFStyle);
+                        newFamily.Dispose();
 
                         fontLineHeight = Math.Round((double)newLineSpacing / newEmHeight * (newFSize / 72.0) * graphics.DpiY);
                         currentLineHeight = Math.Max(currentLineHeight, fontLineHeight);
@@ -562,6 +567,7 @@ namespace IxvoTran.Spreadsheet
 
             // The font and state are reset to the base values so that the second pass rebuilds
             // fonts in the same order as the measuring pass.
+            font.Dispose();
             font = new Font(fontName, fontSize, fontStyle);
             int prevToRun = -1;
             currentFont = fontName;
@@ -653,6 +659,7 @@ namespace IxvoTran.Spreadsheet
                             FontStyle newFStyle = GetFontStyle(
                                 newBold, newItalic, newUnderlined, newStrikeThrough);
 
+                            font.Dispose();
                             font = new Font(newFont, (float)newFSize, newFStyle);
                             currentFont = newFont;
                             currentFSize = newFSize;
@@ -685,7 +692,13 @@ namespace IxvoTran.Spreadsheet
                 y += lineHeight - lineAscent;
             }
 
-            graphics.Clip = clip;
+            font.Dispose();
+            }
+            finally
+            {
+                graphics.Clip = clip;
+                clip.Dispose();
+            }
         }
 
         /// <summary>
