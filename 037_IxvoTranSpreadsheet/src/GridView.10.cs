@@ -639,6 +639,7 @@ namespace IxvoTran.Spreadsheet
 						{
 							coordinate = endCoordinate;
 							isClipped = true;
+							return;
 						}
 					}
 					coordinate += gridView.EffectiveRowHeaderWidth;
@@ -811,7 +812,7 @@ namespace IxvoTran.Spreadsheet
 							{
 								graphics.DrawRectangle(borderPen, button);
 
-								if (button.Width > 5) // outline button is big enough
+								if (button.Height > 5) // outline button is big enough
 								{
 									int centerY = button.Y + button.Height / 2 + 1;
 									graphics.DrawLine(linePen, button.Left + 3, centerY,
@@ -915,6 +916,7 @@ namespace IxvoTran.Spreadsheet
 						{
 							coordinate = endCoordinate;
 							isClipped = true;
+							return;
 						}
 					}
 					coordinate += gridView.EffectiveColumnHeaderHeight;
