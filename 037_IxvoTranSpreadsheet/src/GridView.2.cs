@@ -792,7 +792,7 @@ namespace IxvoTran.Spreadsheet
 			int frozenColWidth, int frozenRowHeight, int c, int r)
 		{
 			// The caller's clip is saved and restored so the next pane starts from the same clip.
-			var ostate = g.Clip;
+			using var ostate = g.Clip;
 			g.SetClip(clipBounds, CombineMode.Intersect);
 
 			Pen grip = new Pen(byr);
