@@ -474,7 +474,7 @@ namespace IxvoTran.Spreadsheet
 										// needs to; text pastes have no source position and pass
 										// zero offsets.
 										if ( sourceCol != -1 && sourceRow != -1 )
-											destCell.SetData( val, selLeft - sourceCol, selTop - sourceRow, false );
+											destCell.SetData( val, iColumn - sourceCol, iRow - sourceRow, false );
 										else
 											destCell.SetData( val, 0, 0, false );
 									}
@@ -718,7 +718,7 @@ namespace IxvoTran.Spreadsheet
 							lastColumn = bwd.Columns.GetNext( lastColumn );
 						}
 
-						if ( column != -1 )
+						if ( lastColumn != -1 )
 						{
 							SetFirstVisibleColumn( GetScrollFromColumn( lastColumn ) );
 							result = false;
