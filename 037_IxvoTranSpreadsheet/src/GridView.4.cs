@@ -751,6 +751,9 @@ namespace IxvoTran.Spreadsheet
 
 		#region inplace edit
 
+		// The editor control created by the grid view itself for the current edit, or null.
+		private Control ownedInplaceEditor;
+
 		/// <summary>
 		/// Initiates an inplace edit operation by the grid view. Raises the InplaceEditStarting
 		/// and InplaceEditStarted events.
@@ -811,7 +814,7 @@ namespace IxvoTran.Spreadsheet
 				bws = editor;
 			else
 				// create the inplace editor control
-				bws = GetEditorControl(bwr);
+				bws = ownedInplaceEditor = GetEditorControl(bwr);
 
 			// bwt is null for editors that are not text boxes. Keyboard range picking through
 			// SetInplaceRange then does nothing.
@@ -949,6 +952,19 @@ namespace IxvoTran.Spreadsheet
 
 			if (bws is FormulaTextBox)
 				((FormulaTextBox)bws).Done();
+
+			Font ownedFont = null;
+			if (bws == ownedInplaceEditor)
+			{
+				if (!object.ReferenceEquals(bws.Font, bwu.Font))
+					ownedFont = bws.Font;
+			}
+			else
+				bwu.Controls.Remove(bws);
+			bwu.Dispose();
+			if (ownedFont != null)
+				ownedFont.Dispose();
+			ownedInplaceEditor = null;
 
 			bwz = false;
 			bws = null;
