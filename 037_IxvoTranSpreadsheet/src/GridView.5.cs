@@ -113,7 +113,7 @@ namespace IxvoTran.Spreadsheet
 				// staying put.
 				if (last == cellColumn)
 				{
-					target = null;
+					target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => !bwd.Columns.IsHidden(c.Column)));
 				}
 			}
 			else
@@ -179,7 +179,7 @@ namespace IxvoTran.Spreadsheet
 				}
 				if (last == cellColumn)
 				{
-					target = null;
+					target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => !bwd.Columns.IsHidden(c.Column)));
 				}
 			}
 			else
@@ -244,7 +244,7 @@ namespace IxvoTran.Spreadsheet
 				}
 				if (last == cellRow)
 				{
-					target = null;
+					target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => !bwd.Rows.IsHidden(c.Row)));
 				}
 			}
 			else
@@ -308,7 +308,7 @@ namespace IxvoTran.Spreadsheet
 				}
 				if (last == cellRow)
 				{
-					target = null;
+					target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => !bwd.Rows.IsHidden(c.Row)));
 				}
 			}
 			else
