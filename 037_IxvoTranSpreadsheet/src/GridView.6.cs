@@ -330,7 +330,10 @@ namespace IxvoTran.Spreadsheet
             if (this.bwd == null || !this.bwd.AutoFilterMode)
             {
                 foreach (AutoFilterButton button in this.bxq)
+                {
                     this.Controls.Remove(button);
+                    button.Dispose();
+                }
                 this.bxq.Clear();
                 return;
             }
@@ -338,7 +341,10 @@ namespace IxvoTran.Spreadsheet
             if (forceUpdate || this.bxq.Count != this.bwd.AutoFilter.Filters.Count)
             {
                 foreach (AutoFilterButton button in this.bxq)
+                {
                     this.Controls.Remove(button);
+                    button.Dispose();
+                }
                 this.bxq.Clear();
 
                 for (int i = 0; i < this.bwd.AutoFilter.Filters.Count; i++)
