@@ -15,8 +15,10 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public void Dispose()
 		{
-			// Derived classes release their resources in Dispose(bool); this base releases nothing
-			// itself.
+			// Derived classes release their resources in Dispose(bool); this base only drops its
+			// worksheet subscription.
+			if (worksheet != null)
+				worksheet.PropertyChanged -= OnWorksheetPropertyChanged;
 			Dispose(true);
 			GC.SuppressFinalize(this);
 		}
