@@ -62,10 +62,19 @@ namespace IxvoTran.Spreadsheet
 			XElement text = root.Element("Text");
 			if (text != null)
 				control.Text = text.Value;
-			// The tooltip is dropped on every call, so a new ToolTip is created only when this
-			// control's section has a tooltip entry.
+			// Each localized control keeps its own ToolTip, created only when its section has a
+			// tooltip entry. Localizing the same control again replaces that ToolTip, while those
+			// of other controls localized through this instance stay.
+			ToolTip old;
+			if (tooltips.TryGetValue(control, out old))
+			{
+				old.Dispose();
+				tooltips.Remove(control);
+			}
 			tooltip = null;
 			LocalizeControl(control, root);
+			if (tooltip != null)
+				tooltips.Add(control, tooltip);
 		}
 
 		private void LocalizeControl(Control parent, XElement section)
@@ -79,7 +88,10 @@ namespace IxvoTran.Spreadsheet
 					XElement controlSection = section.Element(child.Name);
 					if (controlSection != null)
 					{
-						child.Text = controlSection.Value;
+						if (!controlSection.HasElements)
+							child.Text = controlSection.Value;
+						else if (controlSection.Element("Text") != null)
+							child.Text = controlSection.Element("Text").Value;
 					}
 					// A tooltip key is the control name plus "_ToolTip", e.g. "okButton_ToolTip".
 					string tooltip = String.Format("{0}_ToolTip", child.Name);
@@ -145,7 +157,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				XElement val = this.loc.Element(key);
+				XElement val = this.loc == null ? null : this.loc.Element(key);
 				if (val != null)
 					return val.Value;
 				// Missing keys fall back to the key itself, so callers always get a usable string.
@@ -156,5 +168,7 @@ namespace IxvoTran.Spreadsheet
 		private XDocument document;
 		private XElement loc;
 		private ToolTip tooltip;
+		private readonly global::System.Runtime.CompilerServices.ConditionalWeakTable<Control, ToolTip> tooltips =
+			new global::System.Runtime.CompilerServices.ConditionalWeakTable<Control, ToolTip>();
 	}
 }
