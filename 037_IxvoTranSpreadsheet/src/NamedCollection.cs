@@ -57,10 +57,17 @@ namespace IxvoTran.Spreadsheet
 				// The renamed item is excluded because it already carries the new name.
 				if (this.Where(i => Utilities.SameName(i.Name, item.Name) && i != item).Count() > 0)
 				{
-					// The old name is restored before throwing, so the map keys stay valid. If
-					// this assignment raises the handler again, the same-name check above returns
-					// early.
-					item.Name = oldName;
+					// The old name is restored before throwing, so the map keys stay valid. The
+					// handler is detached while restoring, so the assignment does not re-enter it.
+					item.PropertyValueChanged -= this.OnPropertyValueChanged;
+					try
+					{
+						item.Name = oldName;
+					}
+					finally
+					{
+						item.PropertyValueChanged += this.OnPropertyValueChanged;
+					}
 					throw new InvalidOperationException("The specified name is not unique.");
 				}
 
@@ -93,9 +100,10 @@ namespace IxvoTran.Spreadsheet
 
 		internal override void DoAddRange(int index, IEnumerable<T> items)
 		{
-			// Every name is checked against the map before any is added.
+			// Every name is checked against the map and the other new names before any is added.
+			HashSet<string> newNames = new HashSet<string>();
 			foreach (T i in items)
-				if (byName.ContainsKey(i.Name.ToLower()))
+				if (byName.ContainsKey(i.Name.ToLower()) || !newNames.Add(i.Name.ToLower()))
 					throw new InvalidOperationException("Item with that name already exists.");
 
 			foreach (T i in items)
