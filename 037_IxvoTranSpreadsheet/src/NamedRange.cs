@@ -113,7 +113,7 @@ namespace IxvoTran.Spreadsheet
 #if !SILVERLIGHT
 			rxOptions = RegexOptions.Compiled;
 #endif
-			rx = new Regex(@"^[\@\\_][a-zA-Z_]+\w*$", rxOptions);
+			rx = new Regex(@"^([a-zA-Z]|[\@\\_][a-zA-Z_])\w*$", rxOptions);
 		}
 
 		/// <summary>
