@@ -393,7 +393,7 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// When the row spans do not overlap, the lines are simply concatenated. Otherwise bands of
 		/// r1 inside the shared rows are split at each r2 band's edges and given r2's segments,
-		/// which Normalize then merges. The parts of r2 outside the shared rows are added
+		/// which Normalize then merges. The rows of r2 that no r1 band covers are added
 		/// separately.
 		/// </summary>
 		public static PlainRegion Union(PlainRegion r1, PlainRegion r2)
@@ -449,11 +449,12 @@ namespace IxvoTran.Spreadsheet
 							part.SegmentEnds.AddRange(line2.CloneSegments());
 							part.SegmentEnds.Sort((e1, e2) => 
 								e1.Pos.CompareTo(e2.Pos));
+							result.scanLines.Add(part);
 						}
-
-						result.scanLines.Add(part);
 					}
 				}
+
+				result.scanLines.AddRange(UncoveredParts(line1, r2));
 			}
 
 			for (int i = 0; i < r2.scanLines.Count; i++)
@@ -466,16 +467,22 @@ namespace IxvoTran.Spreadsheet
 					continue;
 				}
 
-				// Rows of r2 inside the shared span were already added to r1's split parts in the
-				// loop above.
+				// Rows of r2 inside the shared span that an r1 band covers were already added to
+				// r1's split parts in the loop above; the uncovered rows are added here.
 				if (rangeIntersect.Contains(line2.YRange))
+				{
+					result.scanLines.AddRange(UncoveredParts(line2, r1));
 					continue;
+				}
 
 				var parts = line2.SplitBy(rangeIntersect);
 				foreach (var line in parts)
 				{
 					if (rangeIntersect.Contains(line.YRange))
+					{
+						result.scanLines.AddRange(UncoveredParts(line, r1));
 						continue;
+					}
 
 					result.scanLines.Add(line);
 				}
@@ -485,6 +492,30 @@ namespace IxvoTran.Spreadsheet
 			result.Normalize();
 
 			return result;
+		}
+
+		private static List<ScanLine> UncoveredParts(ScanLine line, PlainRegion r)
+		{
+			var parts = new List<ScanLine>() { line.Clone() };
+			foreach (var other in r.scanLines)
+			{
+				if (!other.YRange.Intersects(line.YRange))
+					continue;
+
+				var rest = new List<ScanLine>();
+				foreach (var part in parts)
+				{
+					foreach (var piece in part.SplitBy(other))
+					{
+						if (!piece.YRange.Intersects(other.YRange))
+							rest.Add(piece);
+					}
+				}
+
+				parts = rest;
+			}
+
+			return parts;
 		}
 
 		public void Offset(int dx, int dy)
@@ -757,7 +788,9 @@ namespace IxvoTran.Spreadsheet
 					if (!line1.YRange.Intersects(line2.YRange))
 						continue;
 
-					if (line1.GetBounds().IntersectsWith(line2.GetBounds()))
+					var common = line1.Clone();
+					common.IntersectSegments(line2);
+					if (!common.IsEmpty())
 						return true;
 				}
 			}

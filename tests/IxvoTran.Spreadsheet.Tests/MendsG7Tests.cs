@@ -12,4 +12,19 @@ public class MendsG7Tests
 		workbook.NamedRanges.Add(new NamedRange("Total", "Data!A1:A3"));
 		Assert.Equal("Total", workbook.NamedRanges[0].Name);
 	}
+
+	[Fact]
+	public void UnionKeepsABandLyingBetweenTheOtherRegionsBands()
+	{
+		var top = new PlainRegion();
+		top.FromRect(new Rectangle(0, 0, 10, 2));
+		var bottom = new PlainRegion();
+		bottom.FromRect(new Rectangle(0, 4, 10, 2));
+		var middle = new PlainRegion();
+		middle.FromRect(new Rectangle(0, 2, 10, 2));
+
+		PlainRegion union = PlainRegion.Union(PlainRegion.Union(top, bottom), middle);
+		Assert.True(union.Contains(5, 3));
+		Assert.Single(union.ScanLines);
+	}
 }
