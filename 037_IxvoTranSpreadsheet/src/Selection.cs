@@ -583,7 +583,7 @@ namespace IxvoTran.Spreadsheet
 					found = true;
 			}
 
-			if (!found)
+			if (!found && obj != null)
 				_view.RaiseObjectSelected(obj);
 
 			OnChanged(false, true);
