@@ -2249,10 +2249,10 @@ namespace IxvoTran.Spreadsheet
 					regNew = new HashSet<PlainRegion>();
 				}
 
-				Styles.ApplyCellTransform(Rect, delegate(PlainRegion r)
+				ApplyTransform(delegate(PlainRegion r)
 				{
 					Style s = (Style)r.Data;
-					Style copy = new Style(Worksheet, s);
+					Style copy = CloneStyle(Worksheet, s);
 
 					IValidation v = copy.Validation;
 					if (v == null)
@@ -2268,10 +2268,10 @@ namespace IxvoTran.Spreadsheet
 					if (copy.IsEmpty())
 						return false;
 					return true;
-				}, regOld, regNew, false);
+				}, regOld, regNew);
 
 				if (raise)
-					Styles.RaiseCellStyleChanged(regOld, regNew);
+					RaiseChangedEvent(regOld, regNew);
 			}
 
 			protected StyleCollection Styles
@@ -2289,6 +2289,11 @@ namespace IxvoTran.Spreadsheet
 			protected abstract bool ShouldRaiseChangedEvent();
 
 			protected abstract void RaiseChangedEvent(HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions);
+
+			protected abstract void ApplyTransform(Func<PlainRegion, bool> transform,
+				HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions);
+
+			protected abstract Style CloneStyle(Worksheet worksheet, Style style);
 
 			#region IValidation Members
 
@@ -2415,6 +2420,17 @@ namespace IxvoTran.Spreadsheet
 			{
 			}
 
+			protected override void ApplyTransform(Func<PlainRegion, bool> transform,
+				HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions)
+			{
+				Styles.ApplyCellTransform(Rect, transform, oldRegions, newRegions, false);
+			}
+
+			protected override Style CloneStyle(Worksheet worksheet, Style style)
+			{
+				return new Style(worksheet, style);
+			}
+
 			protected override IEnumerable GetStyles()
 			{
 				return Styles.GetCellStyles(Rect);
@@ -2438,6 +2454,17 @@ namespace IxvoTran.Spreadsheet
 			{
 			}
 
+			protected override void ApplyTransform(Func<PlainRegion, bool> transform,
+				HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions)
+			{
+				Styles.ApplyRowTransform(Rect, transform, oldRegions, newRegions, false);
+			}
+
+			protected override Style CloneStyle(Worksheet worksheet, Style style)
+			{
+				return new RowStyle(worksheet, style);
+			}
+
 			protected override IEnumerable GetStyles()
 			{
 				return Styles.GetRowStyles(Rect);
@@ -2459,6 +2486,17 @@ namespace IxvoTran.Spreadsheet
 			public ColumnValidationProxy(StyleCollection styles, StyleProxy style, Rectangle rect)
 				: base(styles, style, rect)
 			{
+			}
+
+			protected override void ApplyTransform(Func<PlainRegion, bool> transform,
+				HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions)
+			{
+				Styles.ApplyColumnTransform(Rect, transform, oldRegions, newRegions, false);
+			}
+
+			protected override Style CloneStyle(Worksheet worksheet, Style style)
+			{
+				return new ColumnStyle(worksheet, style);
 			}
 
 			protected override IEnumerable GetStyles()

@@ -3237,6 +3237,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 			/// <param name="newRegions"></param>
 			protected abstract void RaiseChangedEvent(HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions);
 
+			protected abstract void ApplyTransform(Func<PlainRegion, bool> transform, HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions);
+
+			protected abstract Style CloneStyle(Worksheet worksheet, Style style);
+
 			/// <summary>
 			/// Creates a new instance of the ValidationProxy class.
 			/// </summary>
@@ -3320,12 +3324,11 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 				// Each touched style is cloned, and it gets a validation object if it has none,
 				// before the value is set. Merging is off.
-				this.styles.ApplyCellTransform(
-					this.rect,
+				ApplyTransform(
 					r =>
 					{
 						Style original = (Style)r.Data;
-						Style cloned = new Style(this.styles.worksheet, original);
+						Style cloned = CloneStyle(this.styles.worksheet, original);
 						IValidation valid = cloned.Validation;
 						if (valid == null)
 						{
@@ -3343,11 +3346,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 						return true;
 					},
 					oldRegions,
-					newRegions,
-					false);
+					newRegions);
 
 				if (raiseChanged)
-					this.styles.RaiseCellStyleChanged(oldRegions, newRegions);
+					RaiseChangedEvent(oldRegions, newRegions);
 			}
 
 			/// <summary>
@@ -3537,6 +3539,16 @@ namespace IxvoTran.Spreadsheet.Wpf
 			{
 			}
 
+			protected override void ApplyTransform(Func<PlainRegion, bool> transform, HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions)
+			{
+				this.Styles.ApplyCellTransform(this.Rect, transform, oldRegions, newRegions, false);
+			}
+
+			protected override Style CloneStyle(Worksheet worksheet, Style style)
+			{
+				return new Style(worksheet, style);
+			}
+
 			protected override IEnumerable GetStyles()
 			{
 				return this.Styles.GetCellStyles(this.Rect);
@@ -3561,6 +3573,16 @@ namespace IxvoTran.Spreadsheet.Wpf
 			{
 			}
 
+			protected override void ApplyTransform(Func<PlainRegion, bool> transform, HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions)
+			{
+				this.Styles.ApplyRowTransform(this.Rect, transform, oldRegions, newRegions, false);
+			}
+
+			protected override Style CloneStyle(Worksheet worksheet, Style style)
+			{
+				return new RowStyle(worksheet, style);
+			}
+
 			protected override IEnumerable GetStyles()
 			{
 				return this.Styles.GetRowStyles(this.Rect);
@@ -3582,6 +3604,16 @@ namespace IxvoTran.Spreadsheet.Wpf
 			public ColumnValidationProxy(StyleCollection styles, StyleProxy style, Rectangle rect)
 				: base(styles, style, rect)
 			{
+			}
+
+			protected override void ApplyTransform(Func<PlainRegion, bool> transform, HashSet<PlainRegion> oldRegions, HashSet<PlainRegion> newRegions)
+			{
+				this.Styles.ApplyColumnTransform(this.Rect, transform, oldRegions, newRegions, false);
+			}
+
+			protected override Style CloneStyle(Worksheet worksheet, Style style)
+			{
+				return new ColumnStyle(worksheet, style);
 			}
 
 			protected override IEnumerable GetStyles()
