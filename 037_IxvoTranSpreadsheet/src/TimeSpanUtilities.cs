@@ -67,7 +67,14 @@ namespace IxvoTran.Spreadsheet
 				{
 					if (isNegative)
 						days = -days;
-					result = TimeSpan.FromDays(days);
+					try
+					{
+						result = TimeSpan.FromDays(days);
+					}
+					catch (OverflowException)
+					{
+						return false;
+					}
 					return true;
 				}
 
@@ -98,12 +105,7 @@ namespace IxvoTran.Spreadsheet
 					return false;
 
 				// Hours and minutes are not range-checked; out-of-range values carry over, so
-				// "0:90" gives 1 hour 30 minutes.
-				result = new TimeSpan(wholeDays, hours, minutes, 0);
-				if (isNegative)
-					result = result.Negate();
-
-				return true;
+				// "0:90" gives 1 hour 30 minutes. The span is built below, with no seconds.
 			}
 			else if (strParts.Length == 3)
 			{
@@ -152,13 +154,18 @@ namespace IxvoTran.Spreadsheet
 			try
 			{
 				// Fractional seconds become ticks, 10^7 per second, so 1.5 seconds gives 15000000
-				// ticks. On overflow the result stays at its earlier value and true is still
+				// ticks. On overflow the result stays at its earlier value and false is
 				// returned.
 				result = new TimeSpan(wholeDays, hours, minutes, 0).Add(
 					TimeSpan.FromTicks((long)(secFraction * 10000000)));
 			}
 			catch (OverflowException)
 			{
+				return false;
+			}
+			catch (ArgumentOutOfRangeException)
+			{
+				return false;
 			}
 
 			if (isNegative)

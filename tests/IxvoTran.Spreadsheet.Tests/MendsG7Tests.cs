@@ -27,4 +27,13 @@ public class MendsG7Tests
 		Assert.True(union.Contains(5, 3));
 		Assert.Single(union.ScanLines);
 	}
+
+	[Fact]
+	public void ATimeTooLongForATimeSpanIsKeptAsText()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "20000000:0:0:0";
+		Assert.Equal("20000000:0:0:0", sheet.Cells["A1"].Value);
+	}
 }
