@@ -96,10 +96,11 @@ namespace IxvoTran.Spreadsheet
 
 		internal virtual void DoAddRange(int index, IEnumerable<T> items)
 		{
-			this.collection.InsertRange(index, items);
+			List<T> added = new List<T>(items);
+			this.collection.InsertRange(index, added);
 			this.OnCollectionChanged(
 				new NotifyCollectionChangedEventArgs(
-					NotifyCollectionChangedAction.Add, items as System.Collections.IList, index
+					NotifyCollectionChangedAction.Add, added, index
 				)
 			);
 		}
