@@ -487,6 +487,9 @@ namespace IxvoTran.Spreadsheet
 				return 0;
 
 			ColumnStyle style = worksheet.Styles.GetColumnStyle(column);
+			if (style != null && style.IsHidden == true)
+				return 0;
+
 			if (style == null ||
 				style.Width == null)
 				return worksheet.DefaultColumnWidth.ConvertTo(MeasureUnit.Pixel).Amount;
@@ -504,6 +507,9 @@ namespace IxvoTran.Spreadsheet
 				return 0;
 
 			RowStyle style = worksheet.Styles.GetRowStyle(row);
+			if (style != null && style.IsHidden == true)
+				return 0;
+
 			if (style == null ||
 				style.Height == null)
 				return worksheet.DefaultRowHeight.ConvertTo(MeasureUnit.Pixel).Amount;
@@ -649,7 +655,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				DateTimeFormatInfo format = formatProvider.GetFormat(typeof(DateTimeFormatInfo)) as DateTimeFormatInfo;
 				if (format != null)
-					return "om/d/yyyy h:mm tt";
+					return format.ShortTimePattern;
 			}
 
 
