@@ -143,6 +143,7 @@ namespace IxvoTran.Spreadsheet
 			PrintPreviewDialog preview = new PrintPreviewDialog();
 			preview.Document = printDocument;
 			preview.ShowDialog(owner);
+			preview.Dispose();
 
 			// The dialog is modal, so the handlers stay attached for as long as the preview can
 			// render pages.
@@ -244,6 +245,7 @@ namespace IxvoTran.Spreadsheet
 
 					worksheet = this.workbook.Worksheets[currentWorksheet];
 					PrepareWorksheetPageData(worksheet);
+					cellPainter = new CellPainter(worksheet, renderContext);
 				}
 
 				renderContext.FirstColumn = this.firstColumn;
@@ -311,7 +313,7 @@ namespace IxvoTran.Spreadsheet
 			Worksheet worksheet = this.workbook.Worksheets[currentWorksheet];
 			// In this branch the next page is the next column band; after the last used column it
 			// wraps to column 0 and the next row band.
-			if (PageOrder == Spreadsheet.PageOrder.DownThenOver)
+			if (PageOrder != Spreadsheet.PageOrder.DownThenOver)
 			{
 				firstColumn = worksheet.Columns.GetNext(currentLastColumn, false);
 				if (firstColumn >= pageWidth)
