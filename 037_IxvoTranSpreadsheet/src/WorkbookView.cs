@@ -99,6 +99,21 @@ namespace IxvoTran.Spreadsheet
             {
                 if (components != null)
                     components.Dispose();
+                if (workbook != null)
+                {
+                    workbook.ActionUndone -= workbook_ActionUndone;
+                    workbook.ActionRedone -= workbook_ActionRedone;
+                    workbook.WorksheetChanged -= workbook_WorksheetChanged;
+                    workbook.InitializationCompleted -= workbook_InitializationCompleted;
+                    workbook.Worksheets.CollectionChanged -= workbook_WorksheetsChanged;
+                    workbook.Worksheets.ItemRenamed -= workbook_WorksheetRenamed;
+                }
+                if (worksheetView.Worksheet != null)
+                {
+                    worksheetView.Worksheet.CellChanged -= worksheetControl_CellChanged;
+                    worksheetView.Worksheet.CellsCleared -= worksheetControl_CellsCleared;
+                    worksheetView.Worksheet.InitializationCompleted -= worksheetControl_InitializationCompleted;
+                }
             }
             base.Dispose(disposing);
         }
@@ -560,6 +575,8 @@ namespace IxvoTran.Spreadsheet
                     {
                         var ws = (Worksheet)newItem;
                         var tab = FindTab(ws);
+                        if (tab == null)
+                            continue;
                         // The tab is taken out before its new position is found, so
                         // GetWorksheetPositionInTabs compares the sheet only with the other tabs.
                         this.tabControl.Tabs.Remove(tab);
@@ -725,7 +742,7 @@ namespace IxvoTran.Spreadsheet
         /// <summary>
         /// A worksheet given directly is activated. Otherwise RelativeIndex is a step from the
         /// selected tab; for example, 1 from index 2 asks for index 3. Targets outside 0 to
-        /// Worksheets.Count - 1 are ignored, with no wrap-around. Nothing happens when no tab is
+        /// Tabs.Count - 1 are ignored, with no wrap-around. Nothing happens when no tab is
         /// selected.
         /// </summary>
         private void worksheetView_RequestWorksheet(object sender, RequestWorksheetEventArgs e)
@@ -737,9 +754,9 @@ namespace IxvoTran.Spreadsheet
                 if (this.tabControl.SelectedIndex != -1)
                 {
                     int newWSIndex = tabControl.SelectedIndex + e.RelativeIndex;
-                    int maxIndex = this.Workbook.Worksheets.Count;
+                    int maxIndex = this.tabControl.Tabs.Count;
                     if (newWSIndex >= 0 && newWSIndex < maxIndex)
-                        this.ActiveWorksheet = this.Workbook.Worksheets[newWSIndex];
+                        this.ActiveWorksheet = (Worksheet)this.tabControl.Tabs[newWSIndex].Tag;
                 }
             }
         }
@@ -997,8 +1014,13 @@ namespace IxvoTran.Spreadsheet
             // Keeps the workbook order in step with the tab order. managingTabs stops the
             // resulting Move notification from moving the tab again.
             managingTabs = true;
-            Worksheet w = this.Workbook.Worksheets[e.FromIndex];
-            this.Workbook.Worksheets.Move(w, e.ToIndex);
+            Worksheet w = (Worksheet)this.tabControl.Tabs[e.ToIndex].Tag;
+            int target = this.Workbook.Worksheets.IndexOf(w);
+            if (e.ToIndex > e.FromIndex)
+                target = this.Workbook.Worksheets.IndexOf((Worksheet)this.tabControl.Tabs[e.ToIndex - 1].Tag);
+            else if (e.ToIndex < e.FromIndex)
+                target = this.Workbook.Worksheets.IndexOf((Worksheet)this.tabControl.Tabs[e.ToIndex + 1].Tag);
+            this.Workbook.Worksheets.Move(w, target);
             managingTabs = false;
         }
 
