@@ -405,8 +405,11 @@ namespace IxvoTran.Spreadsheet
 				return true;
 			}
 
+			if (!CopyToWorkbook(workbook, targetIndex, name))
+				return false;
+
 			this.workbook.Worksheets.Remove(this);
-			return CopyToWorkbook(workbook, targetIndex, name);
+			return true;
 		}
 
 		/// <summary>
@@ -2433,7 +2436,7 @@ namespace IxvoTran.Spreadsheet
 
 					if (!found)
 						pendingOutlines.Add(new Outline(
-							false, maxOutlinesIndex != -1 ? maxOutlinesIndex : currentIndex,
+							true, maxOutlinesIndex != -1 ? maxOutlinesIndex : currentIndex,
 							currentLevel));
 				}
 			}
