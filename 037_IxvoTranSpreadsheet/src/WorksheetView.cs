@@ -55,6 +55,8 @@ namespace IxvoTran.Spreadsheet
         {
             if (disposing)
             {
+                Worksheet = null;
+                _toolTip.Dispose();
                 if (components != null)
                 {
                     components.Dispose();
