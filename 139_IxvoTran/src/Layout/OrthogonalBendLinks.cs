@@ -403,7 +403,8 @@ namespace IxvoTran.Layout
             // have identical extents, do not count as overlapping.
             if (nodeO.Y > nodeD.Bottom &&
                 ((nodeO.Right < nodeD.Right && nodeO.Right > nodeD.Left) ||
-                (nodeO.Left > nodeD.Left && nodeO.Left < nodeD.Right)))
+                (nodeO.Left > nodeD.Left && nodeO.Left < nodeD.Right) ||
+                (nodeO.Left < nodeD.Left && nodeO.Right > nodeD.Right)))
             {
                 KeyDstn = "Down";
                 KeyOrgn = "Top";
@@ -419,7 +420,8 @@ namespace IxvoTran.Layout
             }
             if (nodeD.Y > nodeO.Bottom &&
                 ((nodeD.Right < nodeO.Right && nodeD.Right > nodeO.Left) ||
-                (nodeD.Left > nodeO.Left && nodeD.Left < nodeO.Right)))
+                (nodeD.Left > nodeO.Left && nodeD.Left < nodeO.Right) ||
+                (nodeD.Left < nodeO.Left && nodeD.Right > nodeO.Right)))
             {
                 KeyDstn = "Top";
                 KeyOrgn = "Down";
@@ -438,7 +440,8 @@ namespace IxvoTran.Layout
             //  Destination Right to the origin
             if (nodeD.X > nodeO.Right &&
                 ((nodeD.Y < nodeO.Bottom && nodeD.Y > nodeO.Top) ||
-                (nodeD.Bottom > nodeO.Top && nodeD.Bottom < nodeO.Bottom)))
+                (nodeD.Bottom > nodeO.Top && nodeD.Bottom < nodeO.Bottom) ||
+                (nodeD.Y < nodeO.Top && nodeD.Bottom > nodeO.Bottom)))
             {
                 KeyDstn = "Left";
                 KeyOrgn = "Right";
@@ -455,7 +458,8 @@ namespace IxvoTran.Layout
             }
             if (nodeO.X > nodeD.Right &&
                 ((nodeO.Y < nodeD.Bottom && nodeO.Y > nodeD.Top) ||
-                (nodeO.Bottom > nodeD.Top && nodeO.Bottom < nodeD.Bottom)))
+                (nodeO.Bottom > nodeD.Top && nodeO.Bottom < nodeD.Bottom) ||
+                (nodeO.Y < nodeD.Top && nodeO.Bottom > nodeD.Bottom)))
             {
                 KeyDstn = "Right";
                 KeyOrgn = "Left";

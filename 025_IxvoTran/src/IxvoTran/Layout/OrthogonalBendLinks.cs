@@ -404,7 +404,7 @@ namespace IxvoTran.Layout
       {
         // Overlap is tested with strict comparisons, so nodes whose edges line up exactly do not
         // count as facing.
-        if ((boundsO.Right < boundsD.Right && boundsO.Right > boundsD.Left) || (boundsO.Left > boundsD.Left && boundsO.Left < boundsD.Right))
+        if ((boundsO.Right < boundsD.Right && boundsO.Right > boundsD.Left) || (boundsO.Left > boundsD.Left && boundsO.Left < boundsD.Right) || (boundsO.Left < boundsD.Left && boundsO.Right > boundsD.Right))
         {
           KeyDstn = "Down";
           KeyOrgn = "Top";
@@ -421,7 +421,7 @@ namespace IxvoTran.Layout
       }
       if (boundsD.Y > boundsO.Bottom)
       {
-        if ((boundsD.Right < boundsO.Right && boundsD.Right > boundsO.Left) || (boundsD.Left > boundsO.Left && boundsD.Left < boundsO.Right))
+        if ((boundsD.Right < boundsO.Right && boundsD.Right > boundsO.Left) || (boundsD.Left > boundsO.Left && boundsD.Left < boundsO.Right) || (boundsD.Left < boundsO.Left && boundsD.Right > boundsO.Right))
         {
           KeyDstn = "Top";
           KeyOrgn = "Down";
@@ -438,7 +438,7 @@ namespace IxvoTran.Layout
       }
       if (boundsD.X > boundsO.Right)
       {
-        if ((boundsD.Y < boundsO.Bottom && boundsD.Y > boundsO.Top) || (boundsD.Bottom > boundsO.Top && boundsD.Bottom < boundsO.Bottom))
+        if ((boundsD.Y < boundsO.Bottom && boundsD.Y > boundsO.Top) || (boundsD.Bottom > boundsO.Top && boundsD.Bottom < boundsO.Bottom) || (boundsD.Y < boundsO.Top && boundsD.Bottom > boundsO.Bottom))
         {
           KeyDstn = "Left";
           KeyOrgn = "Right";
@@ -455,7 +455,7 @@ namespace IxvoTran.Layout
       }
       if (boundsO.X > boundsD.Right)
       {
-        if ((boundsO.Y < boundsD.Bottom && boundsO.Y > boundsD.Top) || (boundsO.Bottom > boundsD.Top && boundsO.Bottom < boundsD.Bottom))
+        if ((boundsO.Y < boundsD.Bottom && boundsO.Y > boundsD.Top) || (boundsO.Bottom > boundsD.Top && boundsO.Bottom < boundsD.Bottom) || (boundsO.Y < boundsD.Top && boundsO.Bottom > boundsD.Bottom))
         {
           KeyDstn = "Right";
           KeyOrgn = "Left";
