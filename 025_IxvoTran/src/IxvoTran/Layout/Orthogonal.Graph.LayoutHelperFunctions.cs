@@ -375,6 +375,7 @@ namespace IxvoTran.Layout
                                        ArrayList list = (ArrayList)item1.Value;
                                        if (list.Contains(item))
                                        {
+                                           bool listChanged = false;
                                            foreach (Rect rct1 in intersectSpaces)
                                            {
                                                Rect intersection = rct1;
@@ -394,6 +395,7 @@ namespace IxvoTran.Layout
                                                {
                                                    list.Add(rct1);
                                                    runtimeChanged = true;
+                                                   listChanged = true;
                                                    ArrayList temp2;
                                                    if (tmpSpaces.Contains(rct1))
                                                        temp2 = (ArrayList)tmpSpaces[rct1];
@@ -405,7 +407,7 @@ namespace IxvoTran.Layout
                                                    }
                                                }
                                            }
-                                           if (runtimeChanged)
+                                           if (listChanged)
                                            {
                                                // The split space is dropped from a node's list only
                                                // when at least one replacement piece was added, so
