@@ -498,7 +498,7 @@ namespace IxvoTran.Layout
 			}
 
 			// Fallback when every tested point and offset lies inside the node.
-			return points[ 0 ];
+			return originFlag ? points[ 0 ] : points[ points.Count - 1 ];
 		}
 
 		private void ResizeBorderEmptySpaces( Rect newRect , Rect currentArea )

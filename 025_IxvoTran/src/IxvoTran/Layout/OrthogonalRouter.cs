@@ -443,7 +443,7 @@ namespace IxvoTran.Layout
 				}
 			}
 
-			return points[0];
+			return originFlag ? points[0] : points[points.Count-1];
 		}
 
 		//resize the empty spaces that are negihbours to the graph borders
