@@ -35,7 +35,7 @@ namespace IxvoTran.Layout
 			}
 			k = (ep.Y - sp.Y) / (ep.X - sp.X);
 			double dltX, dltY;
-			// k = -1 would make the divisor zero, so both deltas use distance squared over 2.
+			// For k = -1 both deltas use distance squared over 2, with opposite signs.
 			if(Math.Abs(k + 1) < _res)
 			{
 				dltX = (double)Math.Sqrt(distance * distance / 2);
@@ -43,10 +43,8 @@ namespace IxvoTran.Layout
 			}
 			else
 			{
-				// Divides by k + 1 rather than k squared + 1, so the offset equals distance only
-				// for some slopes; k = 1 gives about 0.707 * distance per axis. For k below -1 the
-				// square root gets a negative argument and returns NaN.
-				dltX = (double)Math.Sqrt(distance * distance / (k + 1));
+				// Divides by k squared + 1, so the offset along the line equals distance.
+				dltX = (double)Math.Sqrt(distance * distance / (k * k + 1));
 				dltY = k * dltX;
 			}
 			if(fromFirstPointFlag)

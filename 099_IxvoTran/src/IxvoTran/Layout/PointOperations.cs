@@ -56,15 +56,14 @@ namespace IxvoTran.Layout
 			double offsetX, offsetY;
 			if (Math.Abs(m + 1d) < tolerance)
 			{
-				// A slope of exactly -1 would make the divisor below zero, so it is special-cased.
+				// A slope of exactly -1 uses c squared over 2, with opposite signs.
 				offsetX = Math.Sqrt(c * c / 2d);
 				offsetY = -offsetX;
 			}
 			else
 			{
-				// The divisor is m + 1, not m * m + 1, so the offset length equals c only when m
-				// is 0 or 1; with m below -1 the square root yields NaN.
-				offsetX = Math.Sqrt(c * c / (m + 1d));
+				// The divisor is m * m + 1, so the offset along the line equals c.
+				offsetX = Math.Sqrt(c * c / (m * m + 1d));
 				offsetY = m * offsetX;
 			}
 
