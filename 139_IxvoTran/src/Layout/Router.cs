@@ -191,7 +191,7 @@ namespace IxvoTran.Layout
 								for (int j = 0; j < count; j++)
 								{
 									PathNode child = nextPN.Children[j];
-									int addCost = lengthCost;
+									int addCost = lengthCost + _C[child.X, child.Y];
 
 									// The step to child is straight only when parent, node and
 									// child lie on one row or one column.
@@ -230,7 +230,7 @@ namespace IxvoTran.Layout
 									for (int j = 0; j < children; j++)
 									{
 										PathNode child = p.Children[j];
-										int addCost = lengthCost;
+										int addCost = lengthCost + _C[child.X, child.Y];
 
 										bool h = p.Parent == null ||
 												 (p.Parent.Y == p.Y && p.Y == child.Y);

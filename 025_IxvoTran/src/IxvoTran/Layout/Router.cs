@@ -176,9 +176,9 @@ namespace IxvoTran.Layout
 								for (int i = 0; i < childCount; i++)
 								{
 									PathNode child = found2.Children[i];
-									// Recomputed child cost uses LengthCost and turn cost only;
-									// the child tile's own cost is dropped here.
-									int gg2 = lengthCost;
+									// Recomputed child cost uses LengthCost, the child tile's
+									// own cost and the turn cost.
+									int gg2 = lengthCost + costGrid[child.X, child.Y];
 									sameDir = found2.Parent == null ||
 										(found2.Parent.Y == found2.Y && found2.Y == child.Y ||
 											found2.Parent.X == found2.X && found2.X == child.X);
@@ -204,7 +204,7 @@ namespace IxvoTran.Layout
 									for (int i = 0; i < childCount; i++)
 									{
 										PathNode child2 = child.Children[i];
-										int gg2 = lengthCost;
+										int gg2 = lengthCost + costGrid[child2.X, child2.Y];
 										sameDir = child.Parent == null ||
 											(child.Parent.Y == child.Y && child.Y == child2.Y ||
 												child.Parent.X == child.X && child.X == child2.X);
