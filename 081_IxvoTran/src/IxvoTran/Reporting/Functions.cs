@@ -270,6 +270,8 @@ namespace IxvoTran.Reporting
 		[Description(@"Returns a boolean value indicating whether the specified object can be converted to a number.")]
 		public bool IsNumeric(object value)
 		{
+			if (value == null)
+				return false;
 			try
 			{
 				ConvertToInteger(value);

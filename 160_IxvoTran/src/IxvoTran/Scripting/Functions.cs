@@ -424,8 +424,7 @@ namespace IxvoTran.Scripting
 
 			switch (part)
 			{
-				// Unlike the other parts, the year difference is always non-negative.
-				case "y": return Math.Abs( a.Year - b.Year );
+				case "y": return a.Year - b.Year;
 				// Counts calendar-month boundaries by stepping a toward b one month at a time; the
 				// day of month is ignored. Example: a = 2020-01-31, b = 2020-03-01 gives -2.
 				case "m":
