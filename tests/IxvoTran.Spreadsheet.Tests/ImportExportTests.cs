@@ -122,7 +122,7 @@ public class ImportExportTests : IDisposable
 
 	const string OfficeNs = "urn:oasis:names:tc:opendocument:xmlns:office:1.0";
 
-	static void WriteOds(string path)
+	static void WriteOds(string path, string body)
 	{
 		string content =
 			"<office:document-content xmlns:office='" + OfficeNs + "'" +
@@ -130,14 +130,7 @@ public class ImportExportTests : IDisposable
 			" xmlns:text='urn:oasis:names:tc:opendocument:xmlns:text:1.0'" +
 			" xmlns:style='urn:oasis:names:tc:opendocument:xmlns:style:1.0'" +
 			" xmlns:fo='urn:oasis:names:tc:opendocument:xmlns:xsl-fo-compatible:1.0' office:version='1.2'>" +
-			"<office:automatic-styles><style:style style:name='ce1' style:family='table-cell'>" +
-			"<style:text-properties fo:font-weight='bold' fo:font-weight-asian='bold'/></style:style></office:automatic-styles>" +
-			"<office:body><office:spreadsheet><table:table table:name='Sales'>" +
-			"<table:table-row>" +
-			"<table:table-cell office:value-type='string' table:style-name='ce1'><text:p>Total</text:p></table:table-cell>" +
-			"<table:table-cell office:value-type='float' office:value='2'><text:p>2</text:p></table:table-cell>" +
-			"<table:table-cell table:formula='of:=[.B1]*3' office:value-type='float' office:value='6'><text:p>6</text:p></table:table-cell>" +
-			"</table:table-row></table:table></office:spreadsheet></office:body></office:document-content>";
+			body + "</office:document-content>";
 		string settings = "<office:document-settings xmlns:office='" + OfficeNs + "' xmlns:config='urn:oasis:names:tc:opendocument:xmlns:config:1.0'>" +
 			"<office:settings><config:config-item-set config:name='ooo:view-settings'>" +
 			"<config:config-item config:name='HorizontalSplitMode' config:type='short'>0</config:config-item>" +
@@ -157,7 +150,15 @@ public class ImportExportTests : IDisposable
 	public void OdsImportReadsValuesAndStyles()
 	{
 		string path = Path.Combine(folder, "book.ods");
-		WriteOds(path);
+		WriteOds(path,
+			"<office:automatic-styles><style:style style:name='ce1' style:family='table-cell'>" +
+			"<style:text-properties fo:font-weight='bold' fo:font-weight-asian='bold'/></style:style></office:automatic-styles>" +
+			"<office:body><office:spreadsheet><table:table table:name='Sales'>" +
+			"<table:table-row>" +
+			"<table:table-cell office:value-type='string' table:style-name='ce1'><text:p>Total</text:p></table:table-cell>" +
+			"<table:table-cell office:value-type='float' office:value='2'><text:p>2</text:p></table:table-cell>" +
+			"<table:table-cell table:formula='of:=[.B1]*3' office:value-type='float' office:value='6'><text:p>6</text:p></table:table-cell>" +
+			"</table:table-row></table:table></office:spreadsheet></office:body>");
 		var workbook = new Workbook();
 		new CalcImporter().Import(path, workbook);
 		Worksheet sheet = workbook.Worksheets["Sales"];
@@ -166,5 +167,48 @@ public class ImportExportTests : IDisposable
 		// CalcImporter reads the cached value of a formula cell, not table:formula.
 		Assert.Equal(6.0, sheet.Cells["C1"].Value);
 		Assert.True(sheet.Cells["A1"].Style.FontBold);
+	}
+
+	[Fact]
+	public void OdsImportReadsHeaderRowsRepeatedCellsAndValidations()
+	{
+		string path = Path.Combine(folder, "book.ods");
+		WriteOds(path,
+			"<office:body><office:spreadsheet>" +
+			"<table:content-validations><table:content-validation table:name='val1'" +
+			" table:condition='of:cell-content-is-between(1;10)' table:base-cell-address='Sales.B2'/></table:content-validations>" +
+			"<table:table table:name='Sales'>" +
+			"<table:table-header-rows><table:table-row>" +
+			"<table:table-cell office:value-type='string'><text:p>Item</text:p></table:table-cell>" +
+			"</table:table-row></table:table-header-rows>" +
+			"<table:table-row>" +
+			"<table:table-cell table:number-columns-repeated='2' office:value-type='string'><text:p>Pen</text:p></table:table-cell>" +
+			"<table:table-cell table:content-validation-name='val1' office:value-type='float' office:value='5'><text:p>5</text:p></table:table-cell>" +
+			"</table:table-row></table:table></office:spreadsheet></office:body>");
+
+		var workbook = new Workbook();
+		new CalcImporter().Import(path, workbook);
+		Worksheet sheet = workbook.Worksheets["Sales"];
+		Assert.Equal("Item", sheet.Cells["A1"].Value);
+		Assert.Equal("Pen", sheet.Cells["A2"].Value);
+		Assert.Equal("Pen", sheet.Cells["B2"].Value);
+		Assert.Equal(5.0, sheet.Cells["C2"].Value);
+		Assert.Equal(ComparisonOperator.Between, sheet.Cells["C2"].Style.Validation.Operator);
+	}
+
+	[Fact]
+	public void BinaryLoadReadsATextureBrushBackground()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "x";
+		sheet.Cells["A1"].Style.Background = new IxvoTran.Drawing.TextureBrush(new Bitmap(2, 2));
+		var stream = new MemoryStream();
+		workbook.SaveToStream(stream);
+
+		var loaded = new Workbook();
+		loaded.LoadFromStream(new MemoryStream(stream.ToArray()));
+		Assert.Equal("x", loaded.Worksheets["Data"].Cells["A1"].Value);
+		Assert.IsType<IxvoTran.Drawing.TextureBrush>(loaded.Worksheets["Data"].Cells["A1"].Style.Background);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using IxvoTran.Spreadsheet;
 using Xunit;
@@ -138,5 +139,61 @@ public class ModelTests
 		Assert.Equal(99.0, sheet.Cells["B2"].Value);
 		workbook.Undo();
 		Assert.Equal(3.0, sheet.Cells["B2"].Value);
+	}
+
+	[Fact]
+	public void CurrencyFormatWithCodeIsDisplayed()
+	{
+		var workbook = new Workbook();
+		Cell cell = workbook.Worksheets.Add("Data").Cells["A1"];
+		cell.Data = 12.5;
+		cell.Style.Format = "[$USD-409]#,##0.00";
+		Assert.Contains("12.50", cell.GetDisplayValue());
+	}
+
+	[Fact]
+	public void AutoFillContinuesTimesAfterAText()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "Start";
+		sheet.Cells["A2"].Data = "8:00";
+		sheet.Cells["A3"].Data = "9:00";
+		sheet.CellRanges["A1:A3"].AutoFill(sheet.CellRanges["A4:A6"], false, false);
+		Assert.Equal("Start", sheet.Cells["A4"].Value);
+		Assert.Equal("10:00:00", sheet.Cells["A5"].GetDisplayValue());
+	}
+
+	[Fact]
+	public void NamedRangeNamesMayStartWithALetter()
+	{
+		var workbook = new Workbook();
+		workbook.Worksheets.Add("Data");
+		workbook.NamedRanges.Add(new NamedRange("Total", "Data!A1:A3"));
+		Assert.Equal("Total", workbook.NamedRanges[0].Name);
+	}
+
+	[Fact]
+	public void UnionKeepsABandLyingBetweenTheOtherRegionsBands()
+	{
+		var top = new PlainRegion();
+		top.FromRect(new Rectangle(0, 0, 10, 2));
+		var bottom = new PlainRegion();
+		bottom.FromRect(new Rectangle(0, 4, 10, 2));
+		var middle = new PlainRegion();
+		middle.FromRect(new Rectangle(0, 2, 10, 2));
+
+		PlainRegion union = PlainRegion.Union(PlainRegion.Union(top, bottom), middle);
+		Assert.True(union.Contains(5, 3));
+		Assert.Single(union.ScanLines);
+	}
+
+	[Fact]
+	public void ATimeTooLongForATimeSpanIsKeptAsText()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "20000000:0:0:0";
+		Assert.Equal("20000000:0:0:0", sheet.Cells["A1"].Value);
 	}
 }
