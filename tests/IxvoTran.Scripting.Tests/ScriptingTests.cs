@@ -23,6 +23,7 @@ public class ScriptingTests
 		Assert.Equal(30.0, Eval("Price * Qty"));
 		Assert.Equal("Ann", Eval("Customer.Name"));
 		Assert.Equal(4.0, Eval("Max(2, Sqrt(16))"));
+		Assert.Equal(3.0, Eval("Max (2, 3)"));
 	}
 
 	[Fact]
@@ -37,6 +38,13 @@ public class ScriptingTests
 	{
 		Assert.Equal("Total: 30 for Ann!", Eval("Total: [Price * Qty] for [Customer.Name]!", false));
 		Assert.Equal("Hello world", Eval("Hello world", false));
+	}
+
+	[Fact]
+	public void Unfinished_or_blank_input_gives_no_value()
+	{
+		Assert.Null(Eval("Total: [Price * Qty", false));
+		Assert.Null(Eval("   "));
 	}
 
 	[Fact]

@@ -84,6 +84,65 @@ public class FormulaTests
 		Assert.StartsWith("#", sheet.Cells["A4"].GetDisplayValue());
 	}
 
+	[Fact]
+	public void FormulasRecalculateAfterTheirSheetIsRenamed()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		workbook.ExtendedEvaluator = new HostFunctions();
+		sheet.Cells["A1"].Data = 2.0;
+		sheet.Cells["B1"].Data = "=A1*10";
+		// A range argument reads the cell of the formula's row (A1 here).
+		sheet.Cells["C1"].Data = "=TOTAL(A1:A2)";
+		sheet.Name = "Renamed";
+		sheet.Cells["A1"].Data = 3.0;
+		sheet.Cells["D1"].Data = "=TOTAL(A1:A3)*2";
+		Assert.Equal(30.0, sheet.Cells["B1"].Value);
+		Assert.Equal(3.0, sheet.Cells["C1"].Value);
+		Assert.Equal(6.0, sheet.Cells["D1"].Value);
+	}
+
+	[Fact]
+	public void CriteriaCompareWithTheirOperator()
+	{
+		var culture = System.Globalization.CultureInfo.InvariantCulture;
+		Assert.True(new Criterion(">5").IsMatch(new Number(7), culture));
+		Assert.False(new Criterion(">5").IsMatch(new Number(3), culture));
+		Assert.True(new Criterion("<>abc").IsMatch(new Text("xyz"), culture));
+		Assert.True(new Criterion("abc").IsMatch(new Text("abc"), culture));
+	}
+
+	[Fact]
+	public void NumberFunctionsHandleNegativeAndExactValues()
+	{
+		Assert.Equal(0.0, Functions.Mod(-6, 3));
+		Assert.Equal(2.0, Functions.Mod(-7, 3));
+		Assert.Equal(2.0, Functions.Ceiling(2, 1, 0));
+		Assert.Equal(3.0, Functions.Ceiling(2.5, 1, 0));
+		Assert.Equal(120.0, Functions.Fact(5.5, 1));
+		Assert.Equal(1.0, Functions.Fact(0.5, 2));
+		Assert.Equal(-1L, Functions.Hex2Dec("FFFFFFFFFF"));
+		Assert.Equal(-1, Functions.Oct2Dec("7777777777"));
+	}
+
+	[Fact]
+	public void TopAndBottomOneItemFiltersKeepOneRow()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		sheet.Cells["A1"].Data = "Amount";
+		double[] amounts = { 3, 12, 7, 25 };
+		for (int i = 0; i < amounts.Length; i++)
+			sheet.Cells[0, i + 1].Data = amounts[i];
+		CellRange range = sheet.CellRanges["A1:A5"];
+		Assert.True(range.AutoFilter());
+		range.AutoFilter(0, "1", AutoFilterOperator.Top10Items, null, true);
+		Assert.Equal(new[] { true, true, true, false }, Enumerable.Range(1, 4).Select(r => sheet.Rows.IsHidden(r)));
+		sheet.AutoFilter.ShowAllData();
+		range.AutoFilter(0, "1", AutoFilterOperator.Bottom10Items, null, true);
+		Assert.Equal(new[] { false, true, true, true }, Enumerable.Range(1, 4).Select(r => sheet.Rows.IsHidden(r)));
+	}
+
 	/// <summary>A host function TOTAL that adds its numeric arguments and ranges.</summary>
 	sealed class HostFunctions : IExpressionEvaluator
 	{

@@ -27,6 +27,7 @@ namespace A
             // NaN marks "no start point yet". FZX.O tests for it, so the first drawing command can
             // take the current point as the figure start.
             startPoint = new Point(Double.NaN, Double.NaN);
+            ControlPoint = new Point(Double.NaN, Double.NaN);
             Path = new PathGeometry();
             PathDescriptor = new ArrayList();
         }
@@ -41,6 +42,10 @@ namespace A
                 // Letters not listed in the switch are skipped without error. The case of the
                 // letter picks absolute (upper) or relative (lower) coordinates.
                 char command = commands[index][0];
+                if ("cCsSqQtT".IndexOf(command) < 0)
+                {
+                    ControlPoint = new Point(Double.NaN, Double.NaN);
+                }
                 switch (command)
                 {
                     case 'm':
@@ -63,6 +68,7 @@ namespace A
                         break;
                     case 't':
                     case 'T':
+                        if (index == 0 || "qQtT".IndexOf(commands[index - 1][0]) < 0) ControlPoint = new Point(Double.NaN, Double.NaN);
                         SmoothQuadraticTo(commands[index], Char.IsUpper(command));
                         break;
                     case 'c':
@@ -71,6 +77,7 @@ namespace A
                         break;
                     case 's':
                     case 'S':
+                        if (index == 0 || "cCsS".IndexOf(commands[index - 1][0]) < 0) ControlPoint = new Point(Double.NaN, Double.NaN);
                         SmoothCubicTo(commands[index], Char.IsUpper(command));
                         break;
                     case 'a':
@@ -382,7 +389,7 @@ namespace A
             {
                 Path.Figures.Add(Figure);
             }
-
+            LastPoint = startPoint;
         }
 
         /// <summary>
@@ -491,9 +498,9 @@ namespace A
             x = data.Split(new Char[] { ',' })[0];
             y = data.Split(new Char[] { ',' })[1];
             target = absolute ? CreatePoint(x, y) : Offset(CreatePoint(x, y), LastPoint);
-            // With no earlier control point, the control point is set to the target. Otherwise the
+            // With no earlier control point, the control point is the current point. Otherwise the
             // previous one is mirrored through the current point.
-            control = FZX.O(ControlPoint) ? target : ReflectControlPoint();
+            control = FZX.O(ControlPoint) ? LastPoint : ReflectControlPoint();
             if (Figure == null)
             {
                 Figure = new PathFigure();
@@ -665,6 +672,9 @@ namespace A
                 {
                     startPoint = LastPoint;
                 }
+                descriptor.Add(new RZX(LastPoint, 1));
+                descriptor.Add(new RZX(new Point(endX, endY), 1));
+                LastPoint = CreatePoint(endX, endY);
                 return;
             }
             if (radiusX < 0) radiusX = -radiusX;

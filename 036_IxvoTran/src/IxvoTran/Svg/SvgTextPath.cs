@@ -74,6 +74,22 @@ namespace IxvoTran.Svg
 
             PathGeometry flattenedGeo = drawingPath.GetFlattenedPathGeometry(1.0f, System.Windows.Media.ToleranceType.Absolute);
             flattenedGeo.FillRule = System.Windows.Media.FillRule.EvenOdd;
+            // Flattening gives polylines; each of their points becomes a line segment for the
+            // casts below.
+            foreach (PathFigure fig in flattenedGeo.Figures)
+            {
+                PathSegmentCollection lines = new PathSegmentCollection();
+                foreach (PathSegment seg in fig.Segments)
+                {
+                    PolyLineSegment poly = seg as PolyLineSegment;
+                    if (poly == null)
+                        lines.Add(seg);
+                    else
+                        foreach (Point pt in poly.Points)
+                            lines.Add(new LineSegment(pt, poly.IsStroked));
+                }
+                fig.Segments = lines;
+            }
             PathFigure figure1 = flattenedGeo.Figures[0];
             Point start = figure1.StartPoint;
             for (int i = 0; i < flattenedGeo.Figures.Count; i++)
@@ -301,16 +317,15 @@ namespace IxvoTran.Svg
         }
 
         /// <summary>
-        /// The index is not used; each call measures the whole string at a fixed size of 16, so
-        /// every character gets the same width.
+        /// Measures the character at the given index at the font's size.
         /// </summary>
         double GetCharWidth(int index)
         {
-            int char_height = 16;
+            double char_height = _font.FontSize;
 
-            System.Windows.Media.FormattedText formatedChar = new System.Windows.Media.FormattedText(_text, System.Globalization.CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface(_font.FontFamily.Source), char_height, StringBrush);
+            System.Windows.Media.FormattedText formatedChar = new System.Windows.Media.FormattedText(_text.Substring(index, 1), System.Globalization.CultureInfo.InvariantCulture, FlowDirection.LeftToRight, new Typeface(_font.FontFamily.Source), char_height, StringBrush);
 
-            return formatedChar.Width;
+            return formatedChar.WidthIncludingTrailingWhitespace;
         }
 
         /// <summary>

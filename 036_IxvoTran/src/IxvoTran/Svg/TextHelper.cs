@@ -18,6 +18,7 @@ namespace IxvoTran.Svg
 		/// positions and offsets carry from one element to the next.
 		/// </summary>
 		private Point currentTextPathPosition;
+		private object currentTextPath;
 		private Point currentTextPosition;
 
 		ArrayList textElements;
@@ -64,7 +65,7 @@ namespace IxvoTran.Svg
 				{
 					SvgText textContainer = textElement.TextContainer; 
 					
-					FormattedText textCont = new FormattedText(textContainer.TextDecoration, 
+					FormattedText textCont = new FormattedText(textContainer.GetText(), 
 						                          CultureInfo.CurrentCulture,
 												  System.Windows.FlowDirection.LeftToRight, 
 												  textContainer.ToTypeface(),
@@ -94,8 +95,11 @@ namespace IxvoTran.Svg
 				// Only the first span on a path starts at the path's start point; later spans
 				// continue from where DrawTextOnPath stopped.
 				if(textElement.Path != null &&
-					SvgUtils.IsEmpty(currentTextPathPosition))	
+					(SvgUtils.IsEmpty(currentTextPathPosition) || !ReferenceEquals(currentTextPath, textElement.Path)))
+				{
 						currentTextPathPosition = textElement.Path.GetFlattenedPathGeometry().Figures[0].StartPoint;
+						currentTextPath = textElement.Path;
+				}
 
 				Matrix textTransform = TransformParser.GetTransform(element, true, false);
 				// An identity transform keeps the previous one, so nested elements without their
@@ -245,7 +249,7 @@ namespace IxvoTran.Svg
 							var m = new Matrix();
 							// The rotation pivots at the span's x and roughly its baseline.
 							// Prepending it makes it act before the element transform.
-							m.RotateAtPrepend(textElement.Rotate, posText.Position.X, posText.Position.Y + textElement.FontSize);
+							m.RotateAtPrepend(textElement.Rotate, posText.Position.X + ldx, posText.Position.Y + textElement.FontSize + ldy);
 
 							t.Prepend(m);
 
@@ -343,11 +347,11 @@ namespace IxvoTran.Svg
 						{
 							newX -= posText.Bounds.Width;
 						}
-						// This changes only the local copy of the matrix, but the shifts from
-						// earlier spans stay in it and are passed on to nested spans.
-						graphicsTransform.Translate(newX - textElement.X,0);
+						// This changes only a copy of the matrix used for this span.
+						Matrix spanTransform = graphicsTransform;
+						spanTransform.Translate(newX - textElement.X,0);
 
-						graphics.PushTransform(new MatrixTransform(graphicsTransform)); 
+						graphics.PushTransform(new MatrixTransform(spanTransform)); 
 
 		
 						// The underline is drawn before the text and the line-through after it, so
