@@ -1367,7 +1367,7 @@ namespace IxvoTran.Spreadsheet.Charts
 							var p = new IxvoTran.Charting.Point3D();
 							p.X = seriesData[0][i];
 							p.Y = seriesData[1][i];
-							if (seriesData.Length > 2 && seriesData[2] != null)
+							if (seriesData.Length > 2 && seriesData[2] != null && i < seriesData[2].Length)
 								p.Z = seriesData[2][i];
 							arr[i] = seriesData[0][i];
 							points.Add(p);
