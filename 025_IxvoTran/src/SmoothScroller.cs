@@ -47,12 +47,6 @@ internal class VelocityTracker
 		if (!(time > 0))
 			return;
 
-		// The oldest sample is evicted before adding, so the queue never exceeds maxSize.
-		if (queue.Count == maxSize && !(Math.Abs(v.Length) < epsilon))
-		{
-			queue.RemoveAt(0);
-		}
-
 		// A zero move lengthens the previous sample's duration, which lowers its speed. With no
 		// previous sample it is dropped.
 		if (Math.Abs(v.Length) < epsilon)
@@ -62,6 +56,11 @@ internal class VelocityTracker
 		}
 		else
 		{
+			// The oldest sample is evicted before adding, so the queue never exceeds maxSize.
+			if (queue.Count == maxSize)
+			{
+				queue.RemoveAt(0);
+			}
 			queue.Add(new Pair2<Vector, double>(v, time));
 		}
 	}

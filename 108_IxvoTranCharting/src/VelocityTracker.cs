@@ -33,12 +33,6 @@ class VelocityTracker
 			return;
 		}
 
-		// The oldest sample is dropped once the window holds 'smoothness' entries.
-		if (vectors.Count == smoothness && !(Math.Abs(vector.Length) < minMovePixels))
-		{
-			vectors.RemoveAt(0);
-		}
-
 		// A near-zero move adds its time to the last sample instead of creating a new one. If no
 		// sample exists yet, it is dropped.
 		if (Math.Abs(vector.Length) < minMovePixels)
@@ -50,6 +44,11 @@ class VelocityTracker
 		}
 		else
 		{
+			// The oldest sample is dropped once the window holds 'smoothness' entries.
+			if (vectors.Count == smoothness)
+			{
+				vectors.RemoveAt(0);
+			}
 			vectors.Add(new Pair<Vector, double>(vector, dt));
 		}
 	}
