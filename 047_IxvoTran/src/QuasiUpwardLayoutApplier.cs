@@ -146,9 +146,6 @@ internal class QuasiUpwardLayoutApplier
 					b.X *= scaleFactorX;
 					b.Y *= scaleFactorY;
 
-					if (i != 0 && bends[i].Equals(bends[i - 1]))
-						continue;
-
 					linkPoints.Add(new Point(options.MarkerSize.Width + b.X, options.MarkerSize.Height + b.Y));
 
 					// Each segment gets two points at one third and two thirds, so every kept bend

@@ -147,8 +147,6 @@ internal class QuasiUpwardLayout
                     Graphs.PointF pt = points[i];
                     pt.X = pt.X * xStep;
                     pt.Y = pt.Y * yStep;
-                    if (i != 0 && points[i].Equals(points[i - 1]))
-                        continue;
 
                     diagLinkPoints.Add(new PointF(
                         layout.Margins.Width + pt.X,
