@@ -114,14 +114,10 @@ internal class PathGeometryHelper
 		// SortedList keys on distance, so an equal distance replaces the corner stored before it,
 		// and the last entry is always the farthest one.
 		SortedList points = new SortedList();
-		try
-		{
-			points[ltdis] = lt;
-			points[rtdis] = rt;
-			points[lbdis] = lb;
-			points[rbdis] = rb;
-		}
-		catch (Exception) { }
+		points[ltdis] = lt;
+		points[rtdis] = rt;
+		points[lbdis] = lb;
+		points[rbdis] = rb;
 		Point ep = (Point)points.GetByIndex(points.Count - 1);//find the biggest
 
 		Point inter = new Point(double.NaN, double.NaN);

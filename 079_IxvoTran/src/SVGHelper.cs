@@ -190,16 +190,10 @@ class GeometryHelper
 
         //sort list by distance, with shortest first
         SortedList sortList = new SortedList();
-        try
-        {
-            sortList[LeftTopVBDist] = LeftTopVB;
-            sortList[RightTopVBDist] = RightTopVB;
-            sortList[LeftBottomVBDist] = LeftBottomVB;
-            sortList[RightBottomVBDist] = RightBottomVB;
-        }
-        catch (Exception)
-        {
-        }
+        sortList[LeftTopVBDist] = LeftTopVB;
+        sortList[RightTopVBDist] = RightTopVB;
+        sortList[LeftBottomVBDist] = LeftBottomVB;
+        sortList[RightBottomVBDist] = RightBottomVB;
         PointF biggestPoint = (PointF)sortList.GetByIndex(sortList.Count - 1);
         PointF interSectPoint = PointF.Empty;
 
