@@ -180,12 +180,6 @@ namespace IxvoTran.Spreadsheet
 		public void Reset()
 		{
 			var cells = GetCells().ToList();
-			// With no stored cells in the range only the style is reset.
-			if (cells.Count == 0)
-			{
-				Style.Reset();
-				return;
-			}
 
 			// Hyperlinks and annotations are removed before Clear, which only clears data.
 			foreach (var cell in cells)
