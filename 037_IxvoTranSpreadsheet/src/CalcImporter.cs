@@ -372,32 +372,19 @@ namespace IxvoTran.Spreadsheet
 								ProcessCellAnnotation(cell, sheet.Cells[startColumn, startRow]);
 								ProcessCellHyperlink(cell, sheet.Cells[startColumn, startRow]);
 
-								XAttribute attDataColumn = cell.Attribute(oNsTable + "number-columns-repeated");
-								if (attDataColumn != null)
+								// A repeated cell writes its value into each of its columns.
+								object data = GetValue(cell);
+								if (data != null)
 								{
-									object repeatedData = GetValue(cell);
 									for (int j = 0; j < repeat; j++)
 									{
-										if (repeatedData != null)
-											sheet.Cells[startColumn, startRow].SetData(repeatedData, 0, 0, false, true);
+										sheet.Cells[startColumn, startRow].SetData(data, 0, 0, false, true);
 										startColumn++;
 									}
 								}
 								else
 								{
-									object data = GetValue(cell);
-									if (data != null)
-									{
-										for (int j = 0; j < repeat; j++)
-										{
-											sheet.Cells[startColumn, startRow].SetData(data, 0, 0, false, true);
-											startColumn++;
-										}
-									}
-									else
-									{
-										startColumn += repeat;
-									}
+									startColumn += repeat;
 								}
 								break;
 						}
