@@ -58,6 +58,7 @@ namespace IxvoTran.Spreadsheet.Expressions
         /// <param name="value">A text to construct the criterion with.</param>
         public Criterion(string value)
         {
+            // Every part of the pattern is optional, so it matches any text.
             Match match = regex.Match(value);
             if (match.Success)
             {
@@ -93,11 +94,6 @@ namespace IxvoTran.Spreadsheet.Expressions
                     op = CriterionOp.Equal;
                     text = match.Groups["prefix"].Value + match.Groups["value"].Value;
                 }
-            }
-            else
-            {
-                op = CriterionOp.Equal;
-                this.text = string.Empty;
             }
 
             // A '*' or '?' anywhere in the text turns the criterion into a wildcard match, which
