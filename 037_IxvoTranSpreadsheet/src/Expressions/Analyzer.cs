@@ -205,17 +205,11 @@ namespace IxvoTran.Spreadsheet.Expressions
 			EnclosingPreprocess(node);
 
 			// Text values are wrapped in double quotes so they read back as string literals rather
-			// than identifiers.
+			// than identifiers; a quote inside them is doubled.
 			if (node.Value is Text)
-				sb.AppendFormat("\"");
-
-			if (node.Value is Text)
-				sb.Append(string.Format(formatProvider, "{0}", node.Value).Replace("\"", "\"\""));
+				sb.Append("\"").Append(string.Format(formatProvider, "{0}", node.Value).Replace("\"", "\"\"")).Append("\"");
 			else
 				sb.AppendFormat(formatProvider, "{0}", node.Value);
-
-			if (node.Value is Text)
-				sb.AppendFormat("\"");
 
 			EnclosingPostprocess(node);
 		}

@@ -43,10 +43,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 			ListIfEnclosed(node);
 			// Text literals are wrapped in double quotes; other values are formatted with the
 			// culture's format provider.
-			if (node.Value is Text) builder.AppendFormat("\"");
-			if (node.Value is Text) builder.Append(string.Format(formatProvider, "{0}", node.Value).Replace("\"", "\"\""));
+			if (node.Value is Text) builder.Append("\"").Append(string.Format(formatProvider, "{0}", node.Value).Replace("\"", "\"\"")).Append("\"");
 			else builder.AppendFormat(formatProvider, "{0}", node.Value);
-			if (node.Value is Text) builder.AppendFormat("\"");
 			EndEnclosed(node);
 		}
 		
