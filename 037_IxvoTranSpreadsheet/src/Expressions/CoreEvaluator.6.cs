@@ -199,9 +199,7 @@ namespace IxvoTran.Spreadsheet.Expressions
                 DateTime start = startDate.ToDateTime().Date;
                 DateTime end = endDate.ToDateTime().Date;
 
-                // Both branches set sign; the US branch always leaves it at 1, so a start after
-                // the end gives a negative difference only by arithmetic.
-                int sign;
+                // A start after the end gives a negative difference by arithmetic alone.
                 int sd = start.Day;
                 int sm = start.Month;
                 int sy = start.Year;
@@ -216,8 +214,6 @@ namespace IxvoTran.Spreadsheet.Expressions
                     // If start date is the last day of the month, change start date to the 30th of the same month
                     // If end date is the 31st and start date is before the 30th, change end date to the 
                     // first day of the next month, otherwise change it to the 30th
-
-                    sign = 1;
 
                     // A start on February's last day, 28 or 29 as the locale calendar says, counts
                     // as the 30th.
@@ -245,30 +241,15 @@ namespace IxvoTran.Spreadsheet.Expressions
                     // Europe method
                     // If start or end date fall on the 31st, change them to the 30th of the same month
 
-                    sign = 1;
-                    // The swap reorders start and end and re-reads their day, month and year
-                    // fields, so the difference is taken forward and the sign restores direction.
-                    if (start > end)
-                    {
-                        sign = -1;
-                        DateTime temp = start;
-                        start = end;
-                        end = temp;
-                        sd = start.Day;
-                        sm = start.Month;
-                        sy = start.Year;
-                        ed = end.Day;
-                        em = end.Month;
-                        ey = end.Year;
-                    }
-
+                    // Both ends are adjusted alike, so no swap is needed when the start is after
+                    // the end.
                     if (sd == 31) sd = 30;
                     if (ed == 31) ed = 30;
                 }
 
                 // Each year counts as 360 days and each month as 30. For example, Jan 15 to Mar 15
                 // of the same year gives (3*30+15)-(1*30+15) = 60.
-                return sign * ((ey * 360 + em * 30 + ed) - (sy * 360 + sm * 30 + sd));
+                return (ey * 360 + em * 30 + ed) - (sy * 360 + sm * 30 + sd);
             }
 		}
 
