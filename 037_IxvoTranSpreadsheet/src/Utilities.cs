@@ -494,9 +494,6 @@ namespace IxvoTran.Spreadsheet
 				style.Width == null)
 				return worksheet.DefaultColumnWidth.ConvertTo(MeasureUnit.Pixel).Amount;
 
-			if (style.IsHidden == true)
-				return 0;
-
 			return style.Width.ConvertTo(MeasureUnit.Pixel).Amount;
 		}
 
@@ -513,9 +510,6 @@ namespace IxvoTran.Spreadsheet
 			if (style == null ||
 				style.Height == null)
 				return worksheet.DefaultRowHeight.ConvertTo(MeasureUnit.Pixel).Amount;
-
-			if (style.IsHidden == true)
-				return 0;
 
 			return style.Height.ConvertTo(MeasureUnit.Pixel).Amount;
 		}
