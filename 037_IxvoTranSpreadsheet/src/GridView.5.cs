@@ -113,10 +113,10 @@ namespace IxvoTran.Spreadsheet
 				// staying put.
 				if (last == cellColumn)
 				{
-					target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => !bwd.Columns.IsHidden(c.Column)));
+					inBlock = false;
 				}
 			}
-			else
+			if (!inBlock)
 			{
 				target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => {
 					return !bwd.Columns.IsHidden(c.Column);
@@ -179,10 +179,10 @@ namespace IxvoTran.Spreadsheet
 				}
 				if (last == cellColumn)
 				{
-					target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => !bwd.Columns.IsHidden(c.Column)));
+					inBlock = false;
 				}
 			}
-			else
+			if (!inBlock)
 			{
 				target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => {
 					return !bwd.Columns.IsHidden(c.Column);
@@ -244,10 +244,10 @@ namespace IxvoTran.Spreadsheet
 				}
 				if (last == cellRow)
 				{
-					target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => !bwd.Rows.IsHidden(c.Row)));
+					inBlock = false;
 				}
 			}
-			else
+			if (!inBlock)
 			{
 				target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => {
 					return !bwd.Rows.IsHidden(c.Row);
@@ -308,10 +308,10 @@ namespace IxvoTran.Spreadsheet
 				}
 				if (last == cellRow)
 				{
-					target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => !bwd.Rows.IsHidden(c.Row)));
+					inBlock = false;
 				}
 			}
-			else
+			if (!inBlock)
 			{
 				target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => {
 					return !bwd.Rows.IsHidden(c.Row);
