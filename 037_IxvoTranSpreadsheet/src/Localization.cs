@@ -27,8 +27,8 @@ namespace IxvoTran.Spreadsheet
 			// The stream is read from its current position and is not closed here; the caller
 			// keeps ownership of it.
 			this.document = global::System.Xml.Linq.XDocument.Load(global::System.Xml.XmlReader.Create(stream));
-			// If the root element is not named Localization, loc becomes null and every later
-			// lookup throws.
+			// If the root element is not named Localization, loc becomes null: Localize and Exists
+			// then throw, while the indexer gives back the key.
 			this.loc = this.document.Element("Localization");
 		}
 

@@ -373,7 +373,8 @@ namespace IxvoTran.Spreadsheet
 				throw new ArgumentOutOfRangeException("index");
 
 			// Within the same workbook the sheet is only reordered and optionally renamed. Moving
-			// to another workbook removes it here and adds a copy there.
+			// to another workbook adds a copy there and removes the sheet here only once the copy
+			// has succeeded.
 			if (workbook == this.workbook)
 			{
 				// Already at the requested position: nothing changes, and a new name, if given, is
