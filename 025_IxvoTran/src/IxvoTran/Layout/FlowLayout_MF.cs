@@ -284,8 +284,7 @@ namespace IxvoTran.Layout
 
 
             Rect iNdBounds = orign.GetLayoutBounds();
-            // mnGroup.StartGroupNode must be set here. A fresh Group created when no group was
-            // found has no start node recorded in this code.
+            // mnGroup.StartGroupNode is set here: a group without a start node was refused above.
             Rect stNdBounds = mnGroup.StartGroupNode.GetLayoutBounds();
             if (iNdBounds.Y > stNdBounds.Y)
             {

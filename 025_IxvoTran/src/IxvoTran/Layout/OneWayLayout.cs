@@ -206,8 +206,6 @@ namespace IxvoTran.Layout
             PointF tempB = listPoints[i];
             tempB.X = (float)(tempB.X * ratioX);
             tempB.Y = (float)(tempB.Y * ratioY);
-            if (i != 0 && listPoints[i].Equals(listPoints[i - 1]))
-              continue;
             pointList.Add(new System.Windows.Point(
               info.Margins.Width + tempB.X,
               info.Margins.Height + tempB.Y));

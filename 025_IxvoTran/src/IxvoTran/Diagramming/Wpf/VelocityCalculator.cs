@@ -33,12 +33,6 @@ namespace IxvoTran.Diagramming.Wpf
             if (time <= 0)
                 return;
 
-            if (this.samples.Count == this.sampleSize && !(System.Math.Abs(movement.Length) < VelocityCalculator.Epsilon))
-            {
-                // remove oldest sample
-                this.samples.RemoveAt(0);
-            }
-
             // A near-zero movement adds its time to the last sample instead of becoming a sample.
             // With no samples yet, it is discarded.
             if (System.Math.Abs(movement.Length) < VelocityCalculator.Epsilon)
@@ -49,6 +43,11 @@ namespace IxvoTran.Diagramming.Wpf
                 return;
             }
 
+            if (this.samples.Count == this.sampleSize)
+            {
+                // remove oldest sample
+                this.samples.RemoveAt(0);
+            }
             this.samples.Add(new Pair<Vector, double>(movement, time));
         }
 
