@@ -68,7 +68,7 @@ namespace IxvoTran.Diagramming.Android
             if (menuItem == null)
                 return;
 
-            int saveCount = canvas.Save();
+            canvas.Save();
 
             AGfx gfx = new AGfx(canvas);
             gfx.ImageReady += OnImageReady;

@@ -48,7 +48,7 @@ namespace IxvoTran.Charting.Android
 				return;
 
 			// Saves the canvas before any drawing; the Restore below returns it to this state.
-			int savedLayer = canvas.Save();
+			canvas.Save();
 
 			var graphics = new AndroidGraphics(canvas);
 			graphics.ImageReady += OnImageReady;

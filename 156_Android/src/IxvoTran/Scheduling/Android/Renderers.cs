@@ -476,7 +476,7 @@ namespace IxvoTran.Scheduling.Android
             if (null == b)
                 return;
 
-            int state = canvas.Save();
+            canvas.Save();
 
             var graphics = new MfCommonDroid.AndroidGraphics(canvas);
             graphics.ImageReady += OnImageReady;
