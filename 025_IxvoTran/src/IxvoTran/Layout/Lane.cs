@@ -96,9 +96,9 @@ namespace IxvoTran.Layout
                 {
                     if (int.TryParse(node.Traits[FlowLayoutTraits.SublaneID].ToString(), out subLaneIndex))
                     {
-                        if (HaxMinValueSubLaneIndex || (subLaneIndex == int.MinValue))
+                        // Set by the scan above whenever any node of the lane is at int.MinValue.
+                        if (HaxMinValueSubLaneIndex)
                         {
-                            HaxMinValueSubLaneIndex = true;
                             if (subLaneIndex == int.MinValue)
                             {
                                 subLaneIndex = 0;
