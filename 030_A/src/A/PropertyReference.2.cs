@@ -55,9 +55,10 @@ namespace A
             {
                 owner = (obj as PropertyReference).Get(this);
 
-                // The PropertyInfo is looked up again for each owner value, so owners of another
-                // type get their own.
-                info = owner.GetType().GetProperty(name,  BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                // The PropertyInfo is looked up again whenever the owner's type differs from the
+                // type it was read from, so owners of another type get their own.
+                if (info == null || info.ReflectedType != owner.GetType())
+                    info = owner.GetType().GetProperty(name,  BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             }
 
             return owner;
