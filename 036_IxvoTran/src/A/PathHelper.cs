@@ -200,23 +200,14 @@ namespace A
             // corner stored under that key.
             var corners = new SortedList();
 
-            try
-            {
-                corners[topLeftDistance] = topLeft;
+            corners[topLeftDistance] = topLeft;
 
-                corners[topRightDistance] = topRight;
+            corners[topRightDistance] = topRight;
 
-                corners[bottomLeftDistance] = bottomLeft;
+            corners[bottomLeftDistance] = bottomLeft;
 
-                corners[bottomRightDistance] = bottomRight;
-            }
-            catch (Exception)
-            {
-                // two distances are equal
-            }
+            corners[bottomRightDistance] = bottomRight;
 
-            // The first Add on an empty list never hits a duplicate, so the list has at least one
-            // entry here.
             Point farthest = (Point)corners.GetByIndex(corners.
             Count - 1);
             Point intersection = new Point(double.NaN, double.

@@ -173,14 +173,10 @@ namespace IxvoTran.Svg.Rendering {
           SortedList sorted = new SortedList();
 	
 	  // SortedList rejects duplicate keys, so only the first corner at each distance is added.
-	  try{
-		  sorted.Add(p1Len, p1);   
-		  if(!sorted.ContainsKey(p2Len)) sorted.Add(p2Len, p2);   
-		  if(!sorted.ContainsKey(p3Len)) sorted.Add(p3Len, p3);   
-		  if(!sorted.ContainsKey(p4Len)) sorted.Add(p4Len, p4);   
-	  }
-	  catch(Exception){
-		}
+	  sorted.Add(p1Len, p1);   
+	  if(!sorted.ContainsKey(p2Len)) sorted.Add(p2Len, p2);   
+	  if(!sorted.ContainsKey(p3Len)) sorted.Add(p3Len, p3);   
+	  if(!sorted.ContainsKey(p4Len)) sorted.Add(p4Len, p4);   
 		
           Point test = (Point)sorted.GetByIndex(sorted.Count - 1);   
           Point edgeCenterPoint = new Point(double.NaN, double.NaN);   
