@@ -114,7 +114,9 @@ namespace IxvoTran.Spreadsheet
 				ProcessStyles(autoStyles);
 			}
 
-			foreach (XElement sheetXml in saDoc.Descendants(oNsOffice + "body").Descendants(oNsTable + @"table"))
+			// The sheets are all added before the validations, which may refer to any of them, are read.
+			List<XElement> sheetXmls = saDoc.Descendants(oNsOffice + "body").Descendants(oNsTable + @"table").ToList();
+			foreach (XElement sheetXml in sheetXmls)
 			{
 				targetWorkbook.Worksheets.Add(sheetXml.Attribute(oNsTable + "name").Value);
 			}
@@ -127,7 +129,7 @@ namespace IxvoTran.Spreadsheet
 				ImportValidation(valXml);
 			}
 
-			foreach (XElement sheetXml in saDoc.Descendants(oNsOffice + "body").Descendants(oNsTable + @"table"))
+			foreach (XElement sheetXml in sheetXmls)
 			{
 				string worksheetName = sheetXml.Attribute(oNsTable + "name").Value;
 				Worksheet sheet = targetWorkbook.Worksheets[worksheetName];
