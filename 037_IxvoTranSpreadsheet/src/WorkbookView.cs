@@ -100,20 +100,8 @@ namespace IxvoTran.Spreadsheet
                 if (components != null)
                     components.Dispose();
                 if (workbook != null)
-                {
-                    workbook.ActionUndone -= workbook_ActionUndone;
-                    workbook.ActionRedone -= workbook_ActionRedone;
-                    workbook.WorksheetChanged -= workbook_WorksheetChanged;
-                    workbook.InitializationCompleted -= workbook_InitializationCompleted;
-                    workbook.Worksheets.CollectionChanged -= workbook_WorksheetsChanged;
-                    workbook.Worksheets.ItemRenamed -= workbook_WorksheetRenamed;
-                }
-                if (worksheetView.Worksheet != null)
-                {
-                    worksheetView.Worksheet.CellChanged -= worksheetControl_CellChanged;
-                    worksheetView.Worksheet.CellsCleared -= worksheetControl_CellsCleared;
-                    worksheetView.Worksheet.InitializationCompleted -= worksheetControl_InitializationCompleted;
-                }
+                    DetachWorkbookHandlers();
+                DetachWorksheetHandlers();
             }
             base.Dispose(disposing);
         }
@@ -1089,6 +1077,32 @@ namespace IxvoTran.Spreadsheet
         #region Tabs utilities
 
         /// <summary>
+        /// Removes this view's handlers from the workbook's events; the workbook must not be null.
+        /// </summary>
+        private void DetachWorkbookHandlers()
+        {
+            workbook.ActionUndone -= workbook_ActionUndone;
+            workbook.ActionRedone -= workbook_ActionRedone;
+            workbook.WorksheetChanged -= workbook_WorksheetChanged;
+            workbook.InitializationCompleted -= workbook_InitializationCompleted;
+            workbook.Worksheets.CollectionChanged -= workbook_WorksheetsChanged;
+            workbook.Worksheets.ItemRenamed -= workbook_WorksheetRenamed;
+        }
+
+        /// <summary>
+        /// Removes the formula box handlers from the sheet shown, if there is one.
+        /// </summary>
+        private void DetachWorksheetHandlers()
+        {
+            if (worksheetView.Worksheet != null)
+            {
+                worksheetView.Worksheet.CellChanged -= worksheetControl_CellChanged;
+                worksheetView.Worksheet.CellsCleared -= worksheetControl_CellsCleared;
+                worksheetView.Worksheet.InitializationCompleted -= worksheetControl_InitializationCompleted;
+            }
+        }
+
+        /// <summary>
         /// Points the sheet view at the active worksheet and moves the cell-change subscriptions to
         /// it. It then restores that sheet's saved scroll, selection and active cell.
         /// </summary>
@@ -1097,12 +1111,7 @@ namespace IxvoTran.Spreadsheet
             // Handlers are removed from the sheet shown before the switch, so its edits no longer
             // refresh the formula box. Removal always comes before adding, so calling this again
             // for the same sheet leaves one subscription per event, not two.
-            if (worksheetView.Worksheet != null)
-            {
-                worksheetView.Worksheet.CellChanged -= worksheetControl_CellChanged;
-                worksheetView.Worksheet.CellsCleared -= worksheetControl_CellsCleared;
-                worksheetView.Worksheet.InitializationCompleted -= worksheetControl_InitializationCompleted;
-            }
+            DetachWorksheetHandlers();
 
             worksheetView.Worksheet = this.ActiveWorksheet;
 
@@ -1327,12 +1336,7 @@ namespace IxvoTran.Spreadsheet
 
                 if (workbook != null)
                 {
-                    workbook.ActionUndone -= workbook_ActionUndone;
-                    workbook.ActionRedone -= workbook_ActionRedone;
-                    workbook.WorksheetChanged -= workbook_WorksheetChanged;
-                    workbook.InitializationCompleted -= workbook_InitializationCompleted;
-                    workbook.Worksheets.CollectionChanged -= workbook_WorksheetsChanged;
-                    workbook.Worksheets.ItemRenamed -= workbook_WorksheetRenamed;
+                    DetachWorkbookHandlers();
 
                     // Every tab of the old workbook is removed along with its view state before
                     // the new workbook is attached.
