@@ -664,7 +664,7 @@ namespace IxvoTran.Spreadsheet
 				annotation.ShowAlways = showAlways.Value;
 
 			annotation.Text = ReadString("Text", element);
-			annotation.TextColor = ReadColor("TextColor", element);
+			annotation.TextColor = ReadNullableColor("TextColor", element);
 
 			bool? useAnimation = ReadNullableBool("UseAnimation", element);
 			if (useAnimation != null)
@@ -2306,10 +2306,10 @@ namespace IxvoTran.Spreadsheet
 			WriteNullableColor(annotation.BackColor, "BackColor", element);
 			WriteString(annotation.FontName, "FontName", element);
 			WriteNullableDouble(annotation.FontSize, "FontSize", element);
-			WriteEnum(annotation.FontBold, "FontBold", element);
-			WriteEnum(annotation.FontItalic, "FontItalic", element);
-			WriteEnum(annotation.FontUnderline, "FontUnderline", element);
-			WriteEnum(annotation.FontStrikeout, "FontStrikeout", element);
+			WriteNullableBool(annotation.FontBold, "FontBold", element);
+			WriteNullableBool(annotation.FontItalic, "FontItalic", element);
+			WriteNullableBool(annotation.FontUnderline, "FontUnderline", element);
+			WriteNullableBool(annotation.FontStrikeout, "FontStrikeout", element);
 			// Left horizontal and Top vertical alignment are not written. The reader sets an
 			// alignment only when its element is present.
 			if(annotation.HorizontalAlignment != HorizontalAlignment.Left)

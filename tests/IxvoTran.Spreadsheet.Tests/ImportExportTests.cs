@@ -71,6 +71,23 @@ public class ImportExportTests : IDisposable
 	}
 
 	[Fact]
+	public void XmlRoundTripKeepsAnAnnotationsFontFlagsAndUnsetTextColor()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].SetAnnotation("note");
+		sheet.Cells["A1"].Annotation.CellAnnotation.FontBold = true;
+		var xml = new MemoryStream();
+		workbook.SaveToXml(xml);
+
+		var loaded = new Workbook();
+		loaded.LoadFromXml(new MemoryStream(xml.ToArray()));
+		CellAnnotation annotation = loaded.Worksheets["Data"].Cells["A1"].Annotation.CellAnnotation;
+		Assert.True(annotation.FontBold);
+		Assert.Null(annotation.TextColor);
+	}
+
+	[Fact]
 	public void CsvRoundTripKeepsValuesAndQuotedText()
 	{
 		string path = Path.Combine(folder, "data.csv");
