@@ -110,8 +110,9 @@ namespace IxvoTran.Animations
 			if (_timer.Enabled)
 				Stop();
 
-			Animation.AnimationsRunning++;
+			System.Threading.Interlocked.Increment(ref Animation.AnimationsRunning);
 
+			_repeatCounter = 0;
 			_lastTicks = DateTime.Now.Ticks;
 
 			_timer.Start();
@@ -126,7 +127,7 @@ namespace IxvoTran.Animations
 			// the completion event more than once.
 			if (_timer.Enabled)
 			{
-				Animation.AnimationsRunning--;
+				System.Threading.Interlocked.Decrement(ref Animation.AnimationsRunning);
 				_timer.Stop();
 				InvokeAnimationComplete();
 			}
