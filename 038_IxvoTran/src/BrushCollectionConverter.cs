@@ -26,9 +26,11 @@ class BrushCollectionConverter : TypeConverter
 
 	public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 	{
-		// Serialization runs before the destination type is checked, so a null value fails here
-		// for every destination type.
+		// Serialization runs before the destination type is checked, so a null value is handed
+		// to the base conversion first.
 		BrushCollection brushes = value as BrushCollection;
+		if (brushes == null)
+			return base.ConvertTo(context, culture, value, destinationType);
 
 		StringBuilder res = new StringBuilder();
 		// All but the last brush are followed by ", " so the joined text has no trailing
