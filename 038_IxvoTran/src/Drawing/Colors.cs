@@ -460,7 +460,7 @@ namespace IxvoTran.Drawing
         /// <summary>
         /// Gets a dark dark color on a control.
         /// </summary>
-        public readonly static Xamarin.Forms.Color ControlDarkDark = Xamarin.Forms.Color.FromRgb(105, 105, 150);
+        public readonly static Xamarin.Forms.Color ControlDarkDark = Xamarin.Forms.Color.FromRgb(105, 105, 105);
 
         /// <summary>
         /// Gets the color of highlighted text.
