@@ -126,11 +126,13 @@ namespace IxvoTran.Drawing
 			if (fill)
 			{
 				var path = GraphicsFactory.CreatePath();
+				double edge = isRightToLeft ? rect.Left : rect.Right;
+				double inner = isRightToLeft ? rect.Left + 6 : rect.Right - 6;
 				path.AddLines(new Point[] {
-					new Point(rect.Right - 6, rect.Bottom),
-					new Point(rect.Right, rect.Bottom - 6),
-					new Point(rect.Right, rect.Bottom),
-					new Point(rect.Right - 6, rect.Bottom),
+					new Point(inner, rect.Bottom),
+					new Point(edge, rect.Bottom - 6),
+					new Point(edge, rect.Bottom),
+					new Point(inner, rect.Bottom),
 				});
 				graphics.FillPath(Brushes.Black, path);
 			}

@@ -172,11 +172,13 @@ namespace IxvoTran.Drawing
 			if (fill)
 			{
 				IGraphicsPath path = GraphicsFactory.CreatePath();
+				double edge = isRightToLeft ? rect.Left : rect.Right;
+				double inner = isRightToLeft ? rect.Left + resizeThumbWidth : rect.Right - resizeThumbWidth;
 				path.AddLines(new[] {
-					new Point(rect.Right - resizeThumbWidth, rect.Bottom),
-					new Point(rect.Right, rect.Bottom - resizeThumbWidth),
-					new Point(rect.Right, rect.Bottom),
-					new Point(rect.Right - resizeThumbWidth, rect.Bottom)
+					new Point(inner, rect.Bottom),
+					new Point(edge, rect.Bottom - resizeThumbWidth),
+					new Point(edge, rect.Bottom),
+					new Point(inner, rect.Bottom)
 				});
 				graphics.FillPath(blackBrush, path);
 			}
