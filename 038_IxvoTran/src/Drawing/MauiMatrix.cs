@@ -97,10 +97,10 @@ namespace IxvoTran.Drawing
 #endif
 		{
 			Matrix3x2 invM = Matrix3x2.Identity;
-			// The result of Invert is ignored. A singular matrix (for example, one with zero
-			// scale) makes Invert fill the output with NaN, and that NaN matrix is what gets
-			// returned.
-			Matrix3x2.Invert(m, out invM);
+			// A singular matrix (for example, one with zero scale) has no inverse; null is
+			// returned then, as callers such as Utilities.DeviceToDoc expect.
+			if (!Matrix3x2.Invert(m, out invM))
+				return null;
 			return new MauiMatrix(invM);
 		}
 
@@ -136,13 +136,15 @@ namespace IxvoTran.Drawing
 		{
 			var p1 = rect.Location.GetPointF();
 			var p2 = new Microsoft.Maui.Graphics.PointF((float)rect.Right, (float)rect.Bottom);
+			var p3 = new Microsoft.Maui.Graphics.PointF((float)rect.Right, (float)rect.Top).TransformBy(m);
+			var p4 = new Microsoft.Maui.Graphics.PointF((float)rect.Left, (float)rect.Bottom).TransformBy(m);
 
 			p1 = p1.TransformBy(m);
 			p2 = p2.TransformBy(m);
 
-			// Only two opposite corners are mapped. Under rotation or shear, the result does not
-			// cover the other two corners.
-			return Rect.FromLTRB(p1.X, p1.Y, p2.X, p2.Y);
+			// All four corners are mapped and bounded, so rotation, shear and flips are covered.
+			return Rect.FromLTRB(Math.Min(Math.Min(p1.X, p2.X), Math.Min(p3.X, p4.X)), Math.Min(Math.Min(p1.Y, p2.Y), Math.Min(p3.Y, p4.Y)),
+				Math.Max(Math.Max(p1.X, p2.X), Math.Max(p3.X, p4.X)), Math.Max(Math.Max(p1.Y, p2.Y), Math.Max(p3.Y, p4.Y)));
 		}
 
 		/// <summary>
@@ -205,9 +207,8 @@ namespace IxvoTran.Drawing
 		/// <param name="sy">The vertical shear factor.</param>
 		public void Shear(double sx, double sy)
 		{
-			// The first element is 1 + sx*sy, not 1, so this is not a plain shear. For example, sx
-			// = 1 and sy = 1 give [2 1; 1 1].
-			var sh = new Matrix3x2((float)(1 + sx * sy), (float)sx, (float)sy, 1, 0, 0);
+			// A plain shear: sx shifts x by sx*y (M21) and sy shifts y by sy*x (M12).
+			var sh = new Matrix3x2(1, (float)sy, (float)sx, 1, 0, 0);
 			m = sh * m;
 		}
 

@@ -46,7 +46,8 @@ namespace IxvoTran.Common.Universal
         {
             Matrix3x2 inv;
 
-            Matrix3x2.Invert(mat, out inv);
+            if (!Matrix3x2.Invert(mat, out inv))
+                return null;
             return new UniversalMatrix(inv);
         }
 
@@ -96,15 +97,17 @@ namespace IxvoTran.Common.Universal
 
         public Rectangle TransformRect(Rectangle rect)
         {
-            Point[] pts = new Point[] {rect.Location, new Point(rect.Right, rect.Bottom) };
+            Point[] pts = new Point[] {rect.Location, new Point(rect.Right, rect.Bottom),
+                new Point(rect.Right, rect.Top), new Point(rect.Left, rect.Bottom) };
 
             TransformPoints(pts);
 
-            // Abs keeps the size non-negative under mirroring; scaling (0,0,10,5) by (-1,-1) gives
-            // corners (0,0) and (-10,-5), so the size is 10x5.
-            return new Rectangle(
-                pts[0], 
-                new Size(Math.Abs(pts[1].X - pts[0].X), Math.Abs(pts[1].Y - pts[0].Y)));
+            // All four corners are mapped and bounded, so rotation, shear and flips are covered.
+            return Rectangle.FromLTRB(
+                Math.Min(Math.Min(pts[0].X, pts[1].X), Math.Min(pts[2].X, pts[3].X)),
+                Math.Min(Math.Min(pts[0].Y, pts[1].Y), Math.Min(pts[2].Y, pts[3].Y)),
+                Math.Max(Math.Max(pts[0].X, pts[1].X), Math.Max(pts[2].X, pts[3].X)),
+                Math.Max(Math.Max(pts[0].Y, pts[1].Y), Math.Max(pts[2].Y, pts[3].Y)));
         }
 
         public void Translate(double dx, double dy)
