@@ -101,8 +101,8 @@ namespace IxvoTran.Drawing
                 {
                     // The bitmap comes from encoding the snapshot and then decoding it, and it is
                     // built only on first access.
-                    var data = SKImage.Encode();
-                    bitmap = SKBitmap.Decode(data);
+                    using (var data = SKImage.Encode())
+                        bitmap = SKBitmap.Decode(data);
                 }
                 return bitmap;
             }
