@@ -85,9 +85,13 @@ namespace IxvoTran.Drawing
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// Uses the reference-based hash, so two formats that are equal by value can still have
-			// different hash codes; keep this in mind before using it as a dictionary or set key.
-			return base.GetHashCode();
+			// Combines the same values that Equals compares, so formats that are equal by value
+			// have the same hash code.
+			int hash = horzAlign.GetHashCode();
+			hash = hash * 31 + vertAlign.GetHashCode();
+			hash = hash * 31 + wrapText.GetHashCode();
+			hash = hash * 31 + clipText.GetHashCode();
+			return hash;
 		}
 
 		/// <summary>

@@ -47,12 +47,13 @@ namespace IxvoTran.Drawing
 		}
 
 		/// <summary>
-		/// The hash comes from object identity while Equals compares values, so equal formats may
-		/// hash differently in dictionaries.
+		/// Combines the same values that Equals compares, so equal formats hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			int hash = HorizontalAlignment.GetHashCode();
+			hash = hash * 31 + VerticalAlignment.GetHashCode();
+			return hash * 31 + WrapText.GetHashCode();
 		}
 
 		public StringFormat Clone()
