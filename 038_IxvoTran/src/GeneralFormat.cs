@@ -135,7 +135,7 @@ public class GeneralFormat
         }
 
         // The value of a property that is not IFormattable ignores the format string; a null value
-        // throws here.
-        return value.ToString();
+        // gives an empty string.
+        return value?.ToString() ?? string.Empty;
     }
 }
