@@ -24,6 +24,8 @@ internal class PenCollectionConverter : TypeConverter
 		object value, Type destType)
 	{
 		IxvoTran.Drawing.PenCollection pens = value as IxvoTran.Drawing.PenCollection;
+		if (pens == null && destType == typeof(string))
+			return String.Empty;
 		StringBuilder sb = new StringBuilder();
 		// Joins serialized pens with commas and no trailing separator, e.g. three pens give
 		// "a,b,c", which the string constructor splits.
