@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text.RegularExpressions;
 using System.Drawing;
 
 using IxvoTran.Drawing;
@@ -78,9 +79,9 @@ namespace IxvoTran.Text
 		/// <returns>The same text with its whitespace normalized.</returns>
 		public static string NormalizeHtml(string text)
 		{		
-			text = text.Replace(@"\r\n?|\n", "\n");
-			text = text.Replace(@"[^\S\n]+", " ");
-			text = text.Replace(@"\n+", "\r");
+			text = Regex.Replace(text, @"\r\n?|\n", "\n");
+			text = Regex.Replace(text, @"[^\S\n]+", " ");
+			text = Regex.Replace(text, @"\n+", "\r");
 						
 			return text;
 		}
