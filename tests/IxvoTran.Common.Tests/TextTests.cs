@@ -20,4 +20,18 @@ public class TextTests
 			Assert.True(text.Height > 0);
 		}
 	}
+
+	[Fact]
+	public void WhitespaceWordMeasuresAsWideAsItsSpaces()
+	{
+		using (GdiGraphics graphics = new GdiGraphics())
+		using (Font font = new Font(FontFamily.GenericMonospace, 12))
+		{
+			PlainText text = new PlainText();
+			text.Setup("ab  cd", graphics, font);
+
+			float letters = text.Words[0].Width;
+			Assert.InRange(text.Words[1].Width, letters * 0.8f, letters * 1.2f);
+		}
+	}
 }

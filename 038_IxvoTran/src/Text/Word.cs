@@ -47,9 +47,6 @@ namespace IxvoTran.Text
 				// Leading and trailing whitespace alone would not measure, so the run is wrapped
 				// in caret markers. The markers' own width, measured below, is then subtracted.
 				string comparison = "^" + word + "^";
-				// Each space is doubled, so the measured run is twice as many spaces as the word
-				// holds.
-				comparison = comparison.Replace(" ", "  ");
 				sformat.SetMeasurableCharacterRanges(new CharacterRange[] { new CharacterRange(0, comparison.Length) });
 				RectangleF rectWithSpace = graphics.MeasureCharacterRanges(comparison, font, rect, sformat)[0];
 				string comparison1 = "^^";
