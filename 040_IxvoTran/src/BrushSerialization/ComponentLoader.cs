@@ -117,9 +117,8 @@ namespace BrushSerialization
             if (component.GetType() == typeof(StackPanel))
             {
                 var p = ((StackPanel)component);
-                // Unlike the other settings, Orientation is read even when its value is null;
-                // Convert.ToInt32 turns null into 0.
-                if (properties.ContainsKey("Orientation"))
+                // Like the other settings, Orientation is applied only when present and non-null.
+                if (properties.ContainsKey("Orientation") && properties["Orientation"] != null)
                 {
                     p.Orientation = (Orientation)Convert.ToInt32(properties["Orientation"], System.Globalization.CultureInfo.InvariantCulture);
                 }
