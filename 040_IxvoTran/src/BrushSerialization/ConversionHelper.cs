@@ -48,8 +48,8 @@ internal static class ConversionHelper
     public static string FormatColorAsRgba(Color color)
     {
         string result = "rgba({0}, {1}, {2}, {3})";
-        // Alpha is rounded to one decimal, so 127 writes as 0.5 and parses back as 127.
-        return string.Format(result, color.R, color.G, color.B, Math.Round(color.A / 255f, 1).ToString(CultureInfo.InvariantCulture));
+        // Alpha is rounded up to four decimals, so it parses back to the same value.
+        return string.Format(result, color.R, color.G, color.B, (Math.Ceiling(color.A * 10000 / 255.0) / 10000).ToString(CultureInfo.InvariantCulture));
     }
 
     internal static long ToUnixMilliseconds(DateTime time)
