@@ -19,8 +19,8 @@ namespace BrushSerialization
             // The direct cast needs the value to already be a boxed FontStyle or int.
             FontStyle style = (FontStyle)dictionary["Style"];
             float size = Convert.ToSingle(dictionary["Size"]);
-            // Size is always read back in pixels, whatever unit the original font used.
-            return new Font(family, size, style, GraphicsUnit.Pixel);
+            // Size is read back in points, matching the unit Serialize writes it in.
+            return new Font(family, size, style, GraphicsUnit.Point);
         }
 
         public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer)
@@ -30,7 +30,7 @@ namespace BrushSerialization
             result.Add("FontFamily", f.FontFamily.Name);
             // Only family, style and size are kept; the font's unit is not written.
             result.Add("Style", f.Style);
-            result.Add("Size", f.Size);
+            result.Add("Size", f.SizeInPoints);
             return result;
         }
     }
