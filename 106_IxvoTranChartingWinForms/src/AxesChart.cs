@@ -645,7 +645,7 @@ namespace IxvoTran.Charting.WinForms
             }
             set
             {
-                if (axesChart.XGridLabels == null)
+                if (axesChart.XGridLabels == null && value == null)
                     axesChart.XGridLabels = new StringCollection();
                 else
                     if (axesChart.XGridLabels != value)
@@ -691,7 +691,7 @@ namespace IxvoTran.Charting.WinForms
             }
             set
             {
-                if (axesChart.Y2GridLabels == null)
+                if (axesChart.Y2GridLabels == null && value == null)
                     axesChart.Y2GridLabels = new StringCollection();
                 else
                     if (axesChart.Y2GridLabels != value)
@@ -731,7 +731,7 @@ namespace IxvoTran.Charting.WinForms
             }
             set
             {
-                if (axesChart.YGridLabels == null)
+                if (axesChart.YGridLabels == null && value == null)
                     axesChart.YGridLabels = new StringCollection();
                 else
                     if (axesChart.YGridLabels != value)
@@ -771,7 +771,7 @@ namespace IxvoTran.Charting.WinForms
             }
             set
             {
-                if (axesChart.HorGridPoints == null)
+                if (axesChart.HorGridPoints == null && value == null)
                     axesChart.HorGridPoints = new DoubleCollection();
                 else
                     if (axesChart.HorGridPoints != value)
@@ -811,7 +811,7 @@ namespace IxvoTran.Charting.WinForms
             }
             set
             {
-                if (axesChart.VertGridPoints == null)
+                if (axesChart.VertGridPoints == null && value == null)
                     axesChart.VertGridPoints = new DoubleCollection();
                 else
                     if (axesChart.VertGridPoints != value)
@@ -1145,9 +1145,9 @@ namespace IxvoTran.Charting.WinForms
             get { return axesChart.AxisShadowBrush; }
             set
             {
-                // When the core chart has no shadow brush, the default brush kept in this control
-                // is installed.
-                if (axesChart.AxisShadowBrush == null)
+                // When the core chart has no shadow brush and null is assigned, the default brush
+                // kept in this control is installed.
+                if (axesChart.AxisShadowBrush == null && value == null)
                     axesChart.AxisShadowBrush = axisShadowBrush;
                 else if (axesChart.AxisShadowBrush != value)
                     axesChart.AxisShadowBrush = value;

@@ -135,10 +135,9 @@ namespace IxvoTran.Charting.WebForms
 			get{ return axesChart.AxisShadowBrush; }
 			set
 			{
-				// While the inner brush is null, an assignment installs the default translucent
-				// black brush and discards the given value. A second assignment is needed to apply
-				// the caller's brush.
-				if (axesChart.AxisShadowBrush == null)
+				// While the inner brush is null, assigning null installs the default translucent
+				// black brush.
+				if (axesChart.AxisShadowBrush == null && value == null)
 				{
 					axesChart.AxisShadowBrush = DefaultAxisShadowBrush;
 					return;
@@ -701,9 +700,8 @@ namespace IxvoTran.Charting.WebForms
 			}
 			set
 			{ 
-				// While the inner list is null, an assignment installs an empty collection and
-				// drops the given value. Only a later assignment stores the caller's list.
-				if (axesChart.VertGridPoints == null) 
+				// While the inner list is null, assigning null installs an empty collection.
+				if (axesChart.VertGridPoints == null && value == null) 
 				{				
 					axesChart.VertGridPoints = new DoubleCollection();
 					return;
@@ -738,9 +736,9 @@ namespace IxvoTran.Charting.WebForms
 			}
 			set
 			{  
-				// As with VertGridPoints, the first assignment to a null list only creates an
+				// As with VertGridPoints, assigning null to a null list creates an
 				// empty collection.
-				if (axesChart.XGridLabels == null) 
+				if (axesChart.XGridLabels == null && value == null) 
 				{
 					axesChart.XGridLabels = new StringCollection();
 					return;
@@ -862,9 +860,9 @@ namespace IxvoTran.Charting.WebForms
 			}
 			set
 			{ 
-				// As with VertGridPoints, the first assignment to a null list only creates an
+				// As with VertGridPoints, assigning null to a null list creates an
 				// empty collection.
-				if (axesChart.HorGridPoints == null) 
+				if (axesChart.HorGridPoints == null && value == null) 
 				{
 					axesChart.HorGridPoints = new DoubleCollection();
 					return;
@@ -1183,9 +1181,9 @@ namespace IxvoTran.Charting.WebForms
 			}
 			set
 			{ 
-				// As with VertGridPoints, the first assignment to a null list only creates an
+				// As with VertGridPoints, assigning null to a null list creates an
 				// empty collection.
-				if (axesChart.Y2GridLabels == null) 
+				if (axesChart.Y2GridLabels == null && value == null) 
 				{
 					axesChart.Y2GridLabels = new StringCollection();
 					return;
@@ -1220,9 +1218,9 @@ namespace IxvoTran.Charting.WebForms
 			}
 			set
 			{ 
-				// As with VertGridPoints, the first assignment to a null list only creates an
+				// As with VertGridPoints, assigning null to a null list creates an
 				// empty collection.
-				if (axesChart.YGridLabels == null)
+				if (axesChart.YGridLabels == null && value == null)
 				{
 					axesChart.YGridLabels = new StringCollection();
 					return;
