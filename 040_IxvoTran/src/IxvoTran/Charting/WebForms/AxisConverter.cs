@@ -54,23 +54,22 @@ namespace IxvoTran.Charting.WebForms
 			{
 				if (dictionary["interval"] != null)
 				{
-					// Interval, minimum and maximum pass through float before widening to double,
-					// so values needing more precision come back rounded.
-					obj.Interval = new double?(((IConvertible)dictionary["interval"]).ToSingle(CultureInfo.InvariantCulture));
+					// Interval, minimum and maximum are read at full double precision.
+					obj.Interval = new double?(((IConvertible)dictionary["interval"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
 			if (dictionary.ContainsKey("minValue"))
 			{
 				if (dictionary["minValue"] != null)
 				{
-					obj.MinValue = new double?(((IConvertible)dictionary["minValue"]).ToSingle(CultureInfo.InvariantCulture));
+					obj.MinValue = new double?(((IConvertible)dictionary["minValue"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
 			if (dictionary.ContainsKey("maxValue"))
 			{
 				if (dictionary["maxValue"] != null)
 				{
-					obj.MaxValue = new double?(((IConvertible)dictionary["maxValue"]).ToSingle(CultureInfo.InvariantCulture));
+					obj.MaxValue = new double?(((IConvertible)dictionary["maxValue"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
 			if (dictionary.ContainsKey("numberFormat"))

@@ -57,9 +57,7 @@ namespace IxvoTran.Charting.WebForms
 			{
 				if (dictionary["width"] != null)
 				{
-					// The width passes through float before widening to double, so values beyond
-					// single precision lose digits on the round trip.
-					obj.Width = new double?(((IConvertible)dictionary["width"]).ToSingle(CultureInfo.InvariantCulture));
+					obj.Width = new double?(((IConvertible)dictionary["width"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
 			return obj;

@@ -57,9 +57,7 @@ namespace IxvoTran.Charting.WebForms
 			{
 				if (dictionary["height"] != null)
 				{
-					// The height passes through float before widening to double, so values needing
-					// more than single precision come back rounded.
-					obj.Height = new double?(((IConvertible)dictionary["height"]).ToSingle(CultureInfo.InvariantCulture));
+					obj.Height = new double?(((IConvertible)dictionary["height"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
 			return obj;
