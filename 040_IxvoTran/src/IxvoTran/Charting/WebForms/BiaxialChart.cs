@@ -593,19 +593,19 @@ namespace IxvoTran.Charting.WebForms
             // invariant culture makes the result independent of the server's regional settings. An
             // absent key leaves the limit as it was.
             if (result.ContainsKey("xScrollRangeMin") && result["xScrollRangeMin"] != null)
-                this.xScrollRangeMin = ((IConvertible)result["xScrollRangeMin"]).ToSingle(System.Globalization.CultureInfo.InvariantCulture);
+                this.xScrollRangeMin = ((IConvertible)result["xScrollRangeMin"]).ToDouble(System.Globalization.CultureInfo.InvariantCulture);
 
             if (result.ContainsKey("xScrollRangeMax") && result["xScrollRangeMax"] != null)
-                this.xScrollRangeMax = ((IConvertible)result["xScrollRangeMax"]).ToSingle(System.Globalization.CultureInfo.InvariantCulture);
+                this.xScrollRangeMax = ((IConvertible)result["xScrollRangeMax"]).ToDouble(System.Globalization.CultureInfo.InvariantCulture);
 
             if (result.ContainsKey("showYRangeSelector") && result["showYRangeSelector"] != null)
                 this.showYRangeSelector = (bool)result["showYRangeSelector"];
 
             if (result.ContainsKey("yScrollRangeMin") && result["yScrollRangeMin"] != null)
-                this.yScrollRangeMin = ((IConvertible)result["yScrollRangeMin"]).ToSingle(System.Globalization.CultureInfo.InvariantCulture);
+                this.yScrollRangeMin = ((IConvertible)result["yScrollRangeMin"]).ToDouble(System.Globalization.CultureInfo.InvariantCulture);
 
             if (result.ContainsKey("yScrollRangeMax") && result["yScrollRangeMax"] != null)
-                this.yScrollRangeMax = ((IConvertible)result["yScrollRangeMax"]).ToSingle(System.Globalization.CultureInfo.InvariantCulture);
+                this.yScrollRangeMax = ((IConvertible)result["yScrollRangeMax"]).ToDouble(System.Globalization.CultureInfo.InvariantCulture);
 
             #endregion
 
