@@ -596,7 +596,15 @@ namespace IxvoTran.Charting.WebForms
 			
 			if (props.ContainsKey("legend"))
 				if (props["legend"] != null)
-					legend = (LegendRenderer)props["legend"];
+				{
+					LegendRenderer newLegend = (LegendRenderer)props["legend"];
+					if (newLegend.Content.Count == 0)
+						foreach (SeriesRenderer renderer in legend.Content)
+							newLegend.Content.Add(renderer);
+					RootPanel.Children.Remove(legend);
+					legend = newLegend;
+					RootPanel.Children.Add(legend);
+				}
 			
 			if (props.ContainsKey("ShowZoomWidgets"))
 				if (props["ShowZoomWidgets"] != null)
