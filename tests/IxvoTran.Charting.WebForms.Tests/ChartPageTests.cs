@@ -45,6 +45,8 @@ namespace IxvoTran.Charting.WebForms.Tests
 			Dictionary<string, object> chart = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(WebUtility.HtmlDecode(value));
 			Assert.Equal("LineChart", chart["__type"]);
 			Assert.Equal("Sales and units", chart["Title"]);
+			// The client script looks the chart's data source up by this key.
+			Assert.Contains("\"DataSource\":", WebUtility.HtmlDecode(value));
 			// Unlicensed: the trial token for the client script.
 			Assert.NotNull(chart["LicenseToken"]);
 

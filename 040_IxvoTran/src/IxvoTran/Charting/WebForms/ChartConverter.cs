@@ -82,7 +82,7 @@ namespace IxvoTran.Charting.WebForms
 					0x50, 0x2e, 0x4e, 0x45, 0x54, 0x2c, 0x20, 0x74, 0x72, 0x69, 0x61, 0x6c, 0x20,
 					0x76, 0x65, 0x72, 0x73, 0x69, 0x6f, 0x6e } : null);
 
-			result.Add("DataSource ", chart.DataSource);
+			result.Add("DataSource", chart.DataSource);
 			// These field-name lists link columns of DataSource to labels, tooltips and X/Y/Z
 			// values; they are sent unchanged, including when null.
 			result.Add("InnerLabelsDataFields", chart.InnerLabelsDataFields);
