@@ -66,6 +66,7 @@ namespace IxvoTran.Charting.WebForms
 
             if (path.PointCount == 0)
             {
+                path.Dispose();
                 return coords;
             }
 
@@ -120,6 +121,7 @@ namespace IxvoTran.Charting.WebForms
             // An empty collection yields an empty string rather than a hull of no points.
             if (path.PointCount == 0)
             {
+                path.Dispose();
                 return coords;
             }
 
