@@ -165,6 +165,14 @@ namespace IxvoTran.Charting.WebForms
 				}
 			}
 
+			if (dictionary.ContainsKey("spacing"))
+			{
+				if (dictionary["spacing"] != null)
+				{
+					renderer.Spacing = Convert.ToSingle(dictionary["spacing"], System.Globalization.CultureInfo.InvariantCulture);
+				}
+			}
+
 			if(dictionary.ContainsKey("elementLabelKind"))
 			{
 				if (dictionary["elementLabelKind"] != null)
@@ -221,7 +229,7 @@ namespace IxvoTran.Charting.WebForms
 			
 			result.Add("padding", renderer.Padding);
 			result.Add("showTitle", renderer.ShowTitle);
-			// spacing is written but not read in Deserialize, so a client-side change to it is not
+			// spacing is written here and read back in Deserialize, so a client-side change to it is
 			// restored.
 			result.Add("spacing", renderer.Spacing);
 			result.Add("title", renderer.Title);
