@@ -40,6 +40,8 @@ namespace IxvoTran.Charting.WebForms
             List<IxvoTran.Drawing.Brush> strokes = new List<IxvoTran.Drawing.Brush>();
             List<double> strokeThicknesses = new List<double>();
             List<DashStyle> strokeDashStyles = new List<DashStyle>();
+
+            serializer.RegisterConverters(new JavaScriptConverter[] { new ColorStopConverter(), new BrushConverter() });
        
 			if (dictionary.ContainsKey("Fills"))
 			{
