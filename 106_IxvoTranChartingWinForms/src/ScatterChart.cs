@@ -63,7 +63,7 @@ namespace IxvoTran.Charting.WinForms
 
 		[
 		Category("Appearance"),
-		DefaultValue(10),
+		DefaultValue(10.0),
 		Description("Specifies the size of scatter shapes.")
 		]
 		public double ShapeSize

@@ -213,7 +213,7 @@ namespace IxvoTran.Charting.WebForms
         /// </summary>
         [Category("Appearance"),
         Description("Specifies the ratio of empty space between bars to space occupied by bars."),
-            DefaultValue(2)]
+            DefaultValue(2.0)]
         public double BarSpacingRatio
         {
             get

@@ -408,7 +408,7 @@ namespace IxvoTran.Charting.WebForms
 		/// <include file='CommonDoc.xml' path='CommonDoc/Members[@name="biaxialchart"]/XAxisLabelRotationAngle/*' />
 		[Category("Appearance")]
 		[Description("Specifies the rotation angle of the X axis labels.")]
-		[DefaultValue(0)]
+		[DefaultValue(0.0)]
         public double XAxisLabelRotationAngle
         {
             get { return xAxisRenderers[0].LabelRotationAngle; }
@@ -422,7 +422,7 @@ namespace IxvoTran.Charting.WebForms
 		/// <include file='CommonDoc.xml' path='CommonDoc/Members[@name="biaxialchart"]/YAxisLabelRotationAngle/*' />
 		[Category("Appearance")]
 		[Description("Specifies the rotation angle of the Y axis labels.")]
-		[DefaultValue(0)]
+		[DefaultValue(0.0)]
         public double YAxisLabelRotationAngle
         {
             get { return yAxisRenderers[0].LabelRotationAngle; }

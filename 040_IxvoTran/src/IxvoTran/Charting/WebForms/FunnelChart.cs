@@ -113,7 +113,7 @@ namespace IxvoTran.Charting.WebForms
 		/// <summary>
 		/// Specifies the width of the funnel base.
 		/// </summary>
-		[DefaultValue(0)]
+		[DefaultValue(0f)]
 		[Category("Appearance")]
 		[Description("Specifies the width of the funnel base.")]
 		public float StemWidth

@@ -99,7 +99,7 @@ namespace IxvoTran.Charting.WebForms
 		/// </summary>
 		[
 		Category ("Appearance"),
-		DefaultValue(0),
+		DefaultValue(0f),
 		Description("Specifies the angle where first data item of series should be drawn.")]
 		public float StartAngle
 		{
@@ -186,7 +186,7 @@ namespace IxvoTran.Charting.WebForms
 		[
 		Category ("Appearance"),
 		Description("Specifies the percentage by which detached slices are offset from pie center."),
-		DefaultValue(0)]
+		DefaultValue(0f)]
 		public float DetachOffset
 		{
 			get {
@@ -782,7 +782,7 @@ namespace IxvoTran.Charting.WebForms
 		/// </summary>
 		[
 		Category ("Appearance"),
-		DefaultValue(0),
+		DefaultValue(0f),
 		Description("Specifies the angle where first data item of series should be drawn.")]
 		public float StartAngle
 		{

@@ -74,7 +74,7 @@ namespace IxvoTran.Charting.WebForms
 		/// </summary>
 		[Description("Specifies the size of scatter shapes.")]
 		[Category("Appearance")]
-		[DefaultValue(10)]
+		[DefaultValue(10.0)]
 		public double ShapeSize
 		{
 			get { return renderer.ShapeSize; }
