@@ -171,6 +171,139 @@ namespace IxvoTran.Charting.WebForms
 					dictionary["DataLabelsFontStyle"], CultureInfo.InvariantCulture);
 			}
 
+			if (dictionary.ContainsKey("GaugeBackground"))
+			{
+				if (dictionary["GaugeBackground"] != null)
+				{
+					theme.GaugeBackground = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["GaugeBackground"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeFontName"))
+			{
+				if (dictionary["GaugeFontName"] != null)
+				{
+					theme.GaugeFontName = dictionary["GaugeFontName"].ToString();
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeFontSize"))
+			{
+				if (dictionary["GaugeFontSize"] != null)
+				{
+					theme.GaugeFontSize = Convert.ToSingle(dictionary["GaugeFontSize"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeFontStyle"))
+			{
+				if (dictionary["GaugeFontStyle"] != null)
+				{
+					theme.GaugeFontStyle = (System.Drawing.FontStyle)Convert.ToInt32(
+						dictionary["GaugeFontStyle"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugePointerBackground"))
+			{
+				if (dictionary["GaugePointerBackground"] != null)
+				{
+					theme.GaugePointerBackground = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["GaugePointerBackground"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugePointerStroke"))
+			{
+				if (dictionary["GaugePointerStroke"] != null)
+				{
+					theme.GaugePointerStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["GaugePointerStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugePointerStrokeThickness"))
+			{
+				if (dictionary["GaugePointerStrokeThickness"] != null)
+				{
+					theme.GaugePointerStrokeThickness = Convert.ToSingle(
+						dictionary["GaugePointerStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeScaleBackground"))
+			{
+				if (dictionary["GaugeScaleBackground"] != null)
+				{
+					theme.GaugeScaleBackground = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["GaugeScaleBackground"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeScaleStroke"))
+			{
+				if (dictionary["GaugeScaleStroke"] != null)
+				{
+					theme.GaugeScaleStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["GaugeScaleStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeScaleStrokeThickness"))
+			{
+				if (dictionary["GaugeScaleStrokeThickness"] != null)
+				{
+					theme.GaugeScaleStrokeThickness = Convert.ToSingle(
+						dictionary["GaugeScaleStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeStroke"))
+			{
+				if (dictionary["GaugeStroke"] != null)
+				{
+					theme.GaugeStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["GaugeStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeStrokeThickness"))
+			{
+				if (dictionary["GaugeStrokeThickness"] != null)
+				{
+					theme.GaugeStrokeThickness = Convert.ToSingle(
+						dictionary["GaugeStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeTickBackground"))
+			{
+				if (dictionary["GaugeTickBackground"] != null)
+				{
+					theme.GaugeTickBackground = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["GaugeTickBackground"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeTickStroke"))
+			{
+				if (dictionary["GaugeTickStroke"] != null)
+				{
+					theme.GaugeTickStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(
+						dictionary["GaugeTickStroke"]));
+				}
+			}
+
+			if (dictionary.ContainsKey("GaugeTickStrokeThickness"))
+			{
+				if (dictionary["GaugeTickStrokeThickness"] != null)
+				{
+					theme.GaugeTickStrokeThickness = Convert.ToSingle(
+						dictionary["GaugeTickStrokeThickness"], CultureInfo.InvariantCulture);
+				}
+			}
+
 			if (dictionary.ContainsKey("GridColor1"))
 			{
 				if (dictionary["GridColor1"] != null)
