@@ -246,13 +246,12 @@ internal sealed partial class DiagramExporter
 	/// <summary>
 	/// The header element is appended before the tree is written, so it appears in the output.
 	/// After the first call the writer is closed and set to null, and the trailing text is written
-	/// only once. The method always returns true, even when writing failed; the failure goes only
-	/// to lastError.
+	/// only once. The method returns false when writing failed, with the failure in lastError.
 	/// </summary>
 	public bool Finish()
 	{
 		AddChildElement(header, "h", string.Format(nf, esi1, 0));
-		WriteNode(root);
+		bool written = WriteNode(root);
 
 		if (output != null)
 		{
@@ -262,7 +261,7 @@ internal sealed partial class DiagramExporter
 			output = null;
 		}
 
-		return true;
+		return written;
 	}
 
 	public bool IsSucceeded()
@@ -883,7 +882,8 @@ internal sealed partial class DiagramExporter
 			else if (hasId)
 			{
 				foreach (System.Xml.XmlNode child in node.ChildNodes)
-					WriteNode(child);
+					if (!WriteNode(child))
+						result = false;
 			}
 
 			if (hasId && CountTextNodes(node) != 0)

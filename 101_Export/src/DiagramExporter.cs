@@ -260,7 +260,7 @@ internal sealed class DiagramExporter
 			// The header element must be added before the tree is serialised, because
 			// serialisation writes only what is already in the document.
 			AddChildElement(headerNode, ResourceStrings.es(35599), string.Format(formatter, ResourceStrings.es(35588), 0));
-			GenerateXmlFromTree(rootNode);
+			bool written = GenerateXmlFromTree(rootNode);
 
 			// dump the contents of the writer down to the file
 			if (writer != null)
@@ -271,7 +271,7 @@ internal sealed class DiagramExporter
 				writer = null;
 			}
 
-			return true;
+			return written;
 		}
 
 		public bool IsReady()
@@ -1027,7 +1027,8 @@ internal sealed class DiagramExporter
 						// recall all the children nodes
 						foreach (XmlNode child in rootNode.ChildNodes)
 						{
-							GenerateXmlFromTree(child);
+							if (!GenerateXmlFromTree(child))
+								fResult = false;
 						}
 					}
 				}

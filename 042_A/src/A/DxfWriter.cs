@@ -482,6 +482,13 @@ namespace A
                 {
                     throw new Exception(ZOA.U(5730));
                 }
+                finally
+                {
+                    if (null != reader)
+                    {
+                        reader.Dispose();
+                    }
+                }
                 this.rootNode = this.document.DocumentElement;
                 if (null == this.rootNode)
                 {
@@ -649,7 +656,7 @@ namespace A
         public bool Close()
         {
             bool flag = this.SetValue(this.headerNode, ZOA.U(185), string.Format(this.formatter, ZOA.U(202), new object[] { 0 }));
-            this.WriteNode(this.rootNode);
+            bool written = this.WriteNode(this.rootNode);
             if (null != this.writer)
             {
                 // This trailer is written directly after the tree, outside the XML template.
@@ -660,7 +667,7 @@ namespace A
                 this.writer.Close();
                 this.writer = null;
             }
-            return true;
+            return written;
         }
 
         public bool IsInitialized()
@@ -1201,7 +1208,10 @@ namespace A
                 {
                     foreach (XmlNode child in node.ChildNodes)
                     {
-                        this.WriteNode(child);
+                        if (!this.WriteNode(child))
+                        {
+                            result = false;
+                        }
                     }
                 }
                 if (isExportNode && this.CountContent(node) != 0L)

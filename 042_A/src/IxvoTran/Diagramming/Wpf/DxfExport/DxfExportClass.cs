@@ -366,7 +366,7 @@ System.Windows.Media.Color.FromRgb(255,255,255)
 				writeNode(nodeTSTACKALIGN, "/UNITS-ACI:true", String.Format(dxfnumberformatter, "{0}", 0));
 				// All file output happens here; everything registered before is only held in the
 				// XML document.
-				ExportNode(docroot); // this triggers all data to be written into the output file recursively!
+				bool written = ExportNode(docroot); // this triggers all data to be written into the output file recursively!
 				if (writer != null)
 				{
 					writer.Write("disclaimer==>");
@@ -374,7 +374,7 @@ System.Windows.Media.Color.FromRgb(255,255,255)
 					writer.Close();
 					writer = null;
 				}
-				return true;
+				return written;
 			}
 
 			public bool bResult()
@@ -953,7 +953,8 @@ System.Windows.Media.Color.FromRgb(255,255,255)
 						if (hasAttribs)
 						{
 							foreach(XmlNode chnode in Node.ChildNodes)
-								ExportNode(chnode);
+								if (!ExportNode(chnode))
+									retVal = false;
 						}
 					}
 					if ((hasAttribs) && (GetAllowedChildsCount(Node) != 0))
