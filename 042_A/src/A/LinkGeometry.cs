@@ -14,6 +14,7 @@ namespace A {
             // geometry.
             this.points = points.Clone();
             this.shape = lineType;
+            this.segmentCount = lineType == LinkShape.Bezier ? (this.points.Count - 1) / 3 : this.points.Count - 1;
         }
 
         #endregion
