@@ -47,6 +47,7 @@ internal sealed partial class DiagramExporter
 			// '?'.
 			output = new System.IO.StreamWriter(fileName, false, System.Text.Encoding.ASCII);
 
+			// The outline (false) path below writes no text, so text is always exported.
 			useUnderlyingLines = true;
 			
 			exportImages = saveImages;
@@ -60,11 +61,12 @@ internal sealed partial class DiagramExporter
 
             doc = new System.Xml.XmlDocument();
             string resourceText;
+            System.IO.StreamReader reader = null;
 			// Any failure here, whether the stream is missing, the resource is empty, the XML is
 			// malformed or the DPI query fails, is reported with one generic message.
 			try
 			{
-                System.IO.StreamReader reader = new System.IO.StreamReader(
+                reader = new System.IO.StreamReader(
                     System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(
                         "IxvoTran.Diagramming.Wpf.DxfExport.dxf.xml"), System.Text.Encoding.ASCII);
 				if (reader == null)
@@ -81,6 +83,11 @@ internal sealed partial class DiagramExporter
 			catch (System.Exception )
 			{
                 throw (new System.Exception("Could not load DXF filter resource"));
+			}
+			finally
+			{
+				if (reader != null)
+					reader.Close();
 			}
 
 			root = doc.DocumentElement;
@@ -112,6 +119,11 @@ internal sealed partial class DiagramExporter
 		{
 			opened = false;
 			lastError = ex.Message;
+			if (output != null)
+			{
+				output.Close();
+				output = null;
+			}
 		}
 	}
 

@@ -56,7 +56,7 @@ internal sealed class DiagramExporter
 
 				try
 				{
-					var xmlReader = new StreamReader(
+					using var xmlReader = new StreamReader(
 						Assembly.GetExecutingAssembly().GetManifestResourceStream(
 							ResourceStrings.es(35223)), System.Text.Encoding.ASCII);
 
@@ -119,6 +119,11 @@ internal sealed class DiagramExporter
 			{
 				ready = false;
 				lastError = e.Message;
+				if (writer != null)
+				{
+					writer.Close();
+					writer = null;
+				}
 			}
 		}
 

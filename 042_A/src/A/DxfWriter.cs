@@ -518,6 +518,11 @@ namespace A
             {
                 this.initialized = false;
                 this.lastError = exception2.Message;
+                if (null != this.writer)
+                {
+                    this.writer.Close();
+                    this.writer = null;
+                }
             }
         }
 

@@ -140,6 +140,11 @@
 				{
 					bWriteError = false;
 					strWriteError = e.Message;
+					if (writer != null)
+					{
+						writer.Close();
+						writer = null;
+					}
 				}
 			}
 
