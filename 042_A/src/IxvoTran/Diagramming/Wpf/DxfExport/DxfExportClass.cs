@@ -88,7 +88,8 @@
 						// exactly, or loading fails with the generic message below.
 						StreamReader streamReader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("IxvoTran.Diagramming.Wpf.DxfExport.DxfRegistry.xml"), System.Text.Encoding.ASCII);
 						if (streamReader == null) throw new System.Exception("Cannot open embedded DxfRegistry.xml");
-						String reg = streamReader.ReadToEnd();
+						String reg;
+						using (streamReader) reg = streamReader.ReadToEnd();
 						if (reg == "") throw new System.Exception("Empty embedded assembly resource DxfRegistry.xml");
 
 						xmldoc.LoadXml(reg);
