@@ -16,6 +16,8 @@ internal class LinkGeometry
 		// Cloned so later changes to the caller's collection do not alter the measured geometry.
 		this.points = points.Clone();
 		this.shape = shape;
+		segments = shape == LinkShape.Bezier ?
+			(this.points.Count - 1) / 3 : this.points.Count - 1;
 	}
 
 	/// <summary>
