@@ -65,6 +65,11 @@ namespace A
 				return;
 			BQ();
 		}
+        protected override void OnClosed(EventArgs e)
+        {
+            DockControl.PropertyChanged -= OnVisualChildrenPropertyChanged;
+            base.OnClosed(e);
+        }
         public override void OnApplyTemplate()
 		{
             RestoreButton = GetTemplateChild(KLV.K(5391)) as Button;
