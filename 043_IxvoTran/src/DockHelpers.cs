@@ -760,7 +760,7 @@ internal class DockHelpers
                     animation.Children.Clear();
 
                     //Hide now
-                    Window main = GetOwnerWindow(window);
+                    Window main = GetOwnerWindow(ctrl);
                     if (main != null)
                         main.Activate();
 

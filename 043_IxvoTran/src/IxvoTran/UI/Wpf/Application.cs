@@ -511,7 +511,7 @@ namespace IxvoTran.UI.Wpf
 				{
 					storyboard.Stop();
 					storyboard.Children.Clear();
-					System.Windows.Window window = DockHelper.GetOwnerWindow(floatingWindow);
+					System.Windows.Window window = DockHelper.GetOwnerWindow(dockControl);
 					if (window != null)
 					{
 						window.Activate();
