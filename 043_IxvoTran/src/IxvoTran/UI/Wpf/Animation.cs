@@ -158,7 +158,7 @@ namespace IxvoTran.UI.Wpf
 
             Point pos = e.GetPosition(mainGrid);
             double width = mainGrid.ColumnDefinitions[0].ActualWidth;
-            if (pos.X > width - 5 && pos.X < width + 5 && !popup)
+            if (e.ChangedButton == System.Windows.Input.MouseButton.Left && pos.X > width - 5 && pos.X < width + 5 && !popup)
             {
                 down = true;
                 // Capture keeps OnMouseMove and the button-up arriving after the pointer leaves
@@ -338,12 +338,12 @@ namespace IxvoTran.UI.Wpf
                         // earlier entry failed to convert.
                         box.GotFocus += new RoutedEventHandler((s, e) =>
                         {
-                            box.Text = (box.Tag as System.Reflection.PropertyInfo).GetValue(SelectedObject, null).ToString();
+                            box.Text = System.Convert.ToString((box.Tag as System.Reflection.PropertyInfo).GetValue(SelectedObject, null));
                             box.SelectAll();
                         });
                         box.LostFocus += new RoutedEventHandler((s, e) =>
                         {
-                            box.Text = (box.Tag as System.Reflection.PropertyInfo).GetValue(SelectedObject, null).ToString();
+                            box.Text = System.Convert.ToString((box.Tag as System.Reflection.PropertyInfo).GetValue(SelectedObject, null));
                         });
                         box.KeyDown += new System.Windows.Input.KeyEventHandler((s, e) =>
                             {
@@ -414,10 +414,11 @@ namespace IxvoTran.UI.Wpf
                     }
 
                     // The value is written only when the drop-down closes. It is parsed from the
-                    // item's name, case-sensitive, and a closed list with no selection would pass
-                    // null to Parse.
+                    // item's name, case-sensitive, and a closed list with no selection writes
+                    // nothing.
                     box.DropDownClosed += new EventHandler((s, e) =>
                         {
+                            if (box.SelectedItem == null) return;
                             System.Reflection.PropertyInfo myInfo = box.Tag as System.Reflection.PropertyInfo;
                             myInfo.SetValue(SelectedObject, 
                                 Enum.Parse(myInfo.PropertyType, box.SelectedItem.ToString(), false), 
