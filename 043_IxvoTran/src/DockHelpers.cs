@@ -689,6 +689,8 @@ internal class DockHelpers
                 };
             animation.Begin();
         }
+        else
+            window.RaiseWindowShow(EventArgs.Empty);
         //Must set back to 1, otherwise certain animation in the showing period won't function.
         window.Opacity = 1;
     }

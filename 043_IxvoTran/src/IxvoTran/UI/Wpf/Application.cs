@@ -481,6 +481,10 @@ namespace IxvoTran.UI.Wpf
 				};
 				storyboard.Begin();
 			}
+			else
+			{
+				floatingWindow.RaiseShown(EventArgs.Empty);
+			}
 			floatingWindow.Opacity = 1.0;
 		}
 

@@ -605,16 +605,18 @@ namespace IxvoTran.UI.Wpf
 							story.Children.Clear();
 							window.AnimationInProgress = false;
 							// Shown is raised only after the animation ends when animations run.
-							// On the path without animation it is never raised here.
 							window.RaiseShown(EventArgs.Empty);
 							story = null;
 						};
 						story.Begin();
+						window.Opacity = 1;
+						return;
 					}
 				}
 			}
-			// This sets the window opacity back to 1 on every path. The fade-in is applied to
-			// RootElement, not to the window itself.
+			window.RaiseShown(EventArgs.Empty);
+			// The window opacity goes back to 1 on every path (the animated one sets it before
+			// returning). The fade-in is applied to RootElement, not to the window itself.
 			window.Opacity = 1;
 		}
 		//----------------------------------------------------------------------
