@@ -517,6 +517,9 @@ namespace IxvoTran.UI.Wpf
                         if (DateSelection.Contains(FocusDateSelection[0]))
                             DateSelection.Remove(FocusDateSelection[0]);
 
+                        else if (SelectionMode != SelectionMode.Single)
+                            DateSelection.Add(FocusDateSelection[0]);
+
                         else
                             DateSelection.AddSingle(FocusDateSelection[0]);
                     }
