@@ -123,6 +123,7 @@ namespace IxvoTran.UI.Wpf
             // shrink this editor's working copy.
             if (Parent is PopupWindow)
             { 
+                (Parent as PopupWindow).Close-=new EventHandler<PopupEventArgs>(CollectionSetter_Close);
                 (Parent as PopupWindow).Close+=new EventHandler<PopupEventArgs>(CollectionSetter_Close);
             }
         }
@@ -146,9 +147,13 @@ namespace IxvoTran.UI.Wpf
                         newArray.SetValue(Array.GetValue(i), i);
                     }
                     // Value types already default to zero in a new array, and nested arrays stay
-                    // null until their button is pressed. Other reference types get a new
-                    // instance, which needs a public parameterless constructor.
-                    if (!elementType.IsValueType && !elementType.IsArray)
+                    // null until their button is pressed. Strings start empty. Other reference
+                    // types get a new instance, which needs a public parameterless constructor.
+                    if (elementType == typeof(string))
+                    {
+                        newArray.SetValue(string.Empty, newArray.Length - 1);
+                    }
+                    else if (!elementType.IsValueType && !elementType.IsArray)
                     {
                         newArray.SetValue(elementType.GetConstructor(System.Type.EmptyTypes).Invoke(null), newArray.Length - 1);
                     }
@@ -317,7 +322,7 @@ namespace IxvoTran.UI.Wpf
 
                     TextBox textBox = new TextBox()
                     {
-                        Text = Array.GetValue(i).ToString(),
+                        Text = Convert.ToString(Array.GetValue(i)),
                         Tag = i,
                         Margin = new Thickness(15, 1, 15, 1)
                     };
@@ -329,7 +334,7 @@ namespace IxvoTran.UI.Wpf
                     {
                         // On focus the text is refreshed from the stored value, so the box never
                         // shows unparsed leftovers.
-                        textBox.Text = Array.GetValue((int)textBox.Tag).ToString();
+                        textBox.Text = Convert.ToString(Array.GetValue((int)textBox.Tag));
                         textBox.SelectAll();
 
                     });
@@ -465,8 +470,8 @@ namespace IxvoTran.UI.Wpf
                         if (Array.GetValue(tag) == null)
                         {
                             // A null nested element is first replaced by an empty array of the
-                            // inner element type. This assumes elementType is an array of arrays.
-                            Array arr=Array.CreateInstance(Array.GetType().GetElementType().GetElementType(), 0);
+                            // inner element type, or by a new instance when elementType is a list.
+                            object arr = elementType.IsArray ? (object)Array.CreateInstance(elementType.GetElementType(), 0) : Activator.CreateInstance(elementType);
                             Array.SetValue(arr, tag);
                             vBut.Content = Array.GetValue(tag).GetType().ToString();
                         }
@@ -552,7 +557,11 @@ namespace IxvoTran.UI.Wpf
                         if (Array.GetValue(tag) == null)
                         {
                             // A null element is created with the public parameterless constructor
-                            // of elementType. It throws when no such constructor exists.
+                            // of elementType. It stays null when no such constructor exists.
+                            if (elementType.IsAbstract || elementType.GetConstructor(System.Type.EmptyTypes) == null)
+                            {
+                                return;
+                            }
                             object obj = elementType.GetConstructor(System.Type.EmptyTypes).Invoke(null);
                             Array.SetValue(obj, tag);
                             vBut.Content = Array.GetValue(tag).GetType().ToString();
