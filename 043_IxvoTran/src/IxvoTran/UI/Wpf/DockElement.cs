@@ -515,12 +515,13 @@ public abstract class DockElement : ItemsControl {
                         return;
                     }
                 } else {
-                    // Here tabs are appended while iterating backwards, so they reach the host in
-                    // reverse order.
+                    // Tabs are moved from the back and each is inserted where the host's items
+                    // ended, which keeps their order after the host's own tabs.
+                    var at = host.Items.Count;
                     for (var i = src.Items.Count - 1; i >= 0; i--) {
                         var item = src.Items[i];
                         src.Items.Remove(item);
-                        host.Items.Add(item);
+                        host.Items.Insert(at, item);
                     }
                 }
             }
