@@ -154,7 +154,7 @@ namespace IxvoTran.UI.Wpf
         /// </summary>
         protected override void OnPreviewMouseDown(System.Windows.Input.MouseButtonEventArgs e)
         {
-            base.OnMouseLeftButtonDown(e);
+            base.OnPreviewMouseDown(e);
 
             Point pos = e.GetPosition(mainGrid);
             double width = mainGrid.ColumnDefinitions[0].ActualWidth;

@@ -28,7 +28,7 @@ namespace IxvoTran.UI.Wpf
 
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
         {
-            base.OnPreviewMouseLeftButtonDown(e);
+            base.OnPreviewMouseDown(e);
             if (_window == null)
                 return;
             // While the dock control holds the mouse capture, a press does not reselect the item.
