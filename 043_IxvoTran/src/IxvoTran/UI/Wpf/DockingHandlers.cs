@@ -89,7 +89,7 @@ namespace IxvoTran.UI.Wpf
         {
             if (m_templateApplied)
             {
-                if (IsMouseIn(m_dockLeft))
+                if (TabDockVisibility && IsMouseIn(m_dockLeft))
                     return "PART_DockLeft";
                 if (IsMouseIn(m_dockSideLeft))
                     return "PART_DockSideLeft";
