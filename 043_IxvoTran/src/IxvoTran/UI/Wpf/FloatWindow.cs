@@ -92,9 +92,16 @@ namespace IxvoTran.UI.Wpf
             offsetBinding.Source = this.dock;
             this.SetBinding(ContentOffsetProperty, offsetBinding);
 
-            // Subscribes to the dock control's change event; the handler is never detached in this
-            // class.
+            // Subscribes to the dock control's change event; the handler is detached when the
+            // window closes.
             dock.PropertyChanged += target_DockPropertyChanged;
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            if (dock != null)
+                dock.PropertyChanged -= target_DockPropertyChanged;
+            base.OnClosed(e);
         }
 
         private void target_DockPropertyChanged(object sender, PropertyChangeEventArgs e)
