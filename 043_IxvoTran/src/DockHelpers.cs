@@ -348,7 +348,7 @@ internal class DockHelpers
             if (current != null && !current.IsCollapsed)
             {
                 //Don't count the width of dock tool windows
-                if (index > 0 && !(current is TabbedDocument))
+                if (!(parent is DockContainer) && !(current is TabbedDocument))
                     continue;
 
                 if (orientation == Orientation.Horizontal)
@@ -398,7 +398,7 @@ internal class DockHelpers
             if (current != null && !current.IsCollapsed)
             {
                 //Don't count the width of dock tool windows
-                if (index > 0 && !(current is TabbedDocument))
+                if (!(parent is DockContainer) && !(current is TabbedDocument))
                     continue;
 
                 if (orientation == Orientation.Horizontal)
@@ -607,7 +607,10 @@ internal class DockHelpers
             animation.Begin();
         }
         else
-            element.ItemsControl.Items.Remove(element);
+        {
+            object item = element.ItemsControl.ItemContainerGenerator.ItemFromContainer(element);
+            element.ItemsControl.Items.Remove(item == DependencyProperty.UnsetValue ? element : item);
+        }
     }
     
     internal static void AnimateFloatShow(FloatWindow window)

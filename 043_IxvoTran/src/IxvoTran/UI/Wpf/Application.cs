@@ -275,7 +275,7 @@ namespace IxvoTran.UI.Wpf
 				{
 					continue;
 				}
-				if (!dockElement.IsCollapsed && (num <= 0 || dockElement is TabbedDocument))
+				if (!dockElement.IsCollapsed && (itemsControl is DockContainer || dockElement is TabbedDocument))
 				{
 					if (orientation == Orientation.Horizontal)
 					{
@@ -313,7 +313,7 @@ namespace IxvoTran.UI.Wpf
 				{
 					continue;
 				}
-				if (!dockElement.IsCollapsed && (num <= 0 || dockElement is TabbedDocument))
+				if (!dockElement.IsCollapsed && (itemsControl is DockContainer || dockElement is TabbedDocument))
 				{
 					if (orientation == Orientation.Horizontal)
 					{
@@ -443,7 +443,8 @@ namespace IxvoTran.UI.Wpf
 				storyboard.Begin();
 				return;
 			}
-			element.ItemsControl.Items.Remove(element);
+			object obj = element.ItemsControl.ItemContainerGenerator.ItemFromContainer(element);
+			element.ItemsControl.Items.Remove(obj == DependencyProperty.UnsetValue ? element : obj);
 		}
 
 		internal static void ShowFloatingWindow(FloatingWindow floatingWindow)

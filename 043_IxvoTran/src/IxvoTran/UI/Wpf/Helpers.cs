@@ -342,9 +342,9 @@ namespace IxvoTran.UI.Wpf
 				{
 					if (!child.IsCollapsed)
 					{
-						// index <= 0 means all children count. A positive index restricts the sum
-						// to TabbedDocuments.
-						if (index <= 0 || child is TabbedDocument)
+						// In a DockContainer all children count. In a DockControl the sum is
+						// restricted to TabbedDocuments.
+						if (itemsControl is DockContainer || child is TabbedDocument)
 						{
 							// Sizes add up along the layout orientation and take the maximum
 							// across it. For example, horizontal children of 100x50 and 200x80
@@ -389,7 +389,7 @@ namespace IxvoTran.UI.Wpf
 				{
 					if (!child.IsCollapsed)
 					{
-						if (index <= 0 || child is TabbedDocument)
+						if (itemsControl is DockContainer || child is TabbedDocument)
 						{
 							if (orientation == Orientation.Horizontal)
 							{
@@ -557,7 +557,9 @@ namespace IxvoTran.UI.Wpf
 					return;
 				}
 			}
-			(element.ItemsControl as ItemsControl).Items.Remove(element);
+			ItemsControl owner = element.ItemsControl as ItemsControl;
+			object ownerItem = owner.ItemContainerGenerator.ItemFromContainer(element);
+			owner.Items.Remove(ownerItem == DependencyProperty.UnsetValue ? element : ownerItem);
 		}
 		//----------------------------------------------------------------------
 		static internal void SetStoryboardParams(Storyboard story, Timeline animation, DependencyObject target, PropertyPath path)
@@ -591,11 +593,11 @@ namespace IxvoTran.UI.Wpf
 						DoubleAnimation opacity = new DoubleAnimation(0, 1, dur, FillBehavior.Stop);
 						Storyboard story = new Storyboard();
 						story.DecelerationRatio = 0.6;
-						// translate
+						// scale
 						SetStoryboardParams(story, deltaX, window.RootElement,
-							new PropertyPath("(UIElement.RenderTransform).(TransformGroup.Children)[0].(ScaleTransform.CenterX)"));
+							new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleX)"));
 						SetStoryboardParams(story, deltaY, window.RootElement,
-							new PropertyPath("(UIElement.RenderTransform).(TransformGroup.Children)[0].(ScaleTransform.CenterY)"));
+							new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleY)"));
 						// opacity
 						SetStoryboardParams(story, opacity, window.RootElement, 
 							new PropertyPath(FrameworkElement.OpacityProperty));
@@ -643,11 +645,11 @@ namespace IxvoTran.UI.Wpf
 						DoubleAnimation opacity = new DoubleAnimation(1, 0, dur, FillBehavior.Stop);
 						Storyboard story = new Storyboard();
 						story.DecelerationRatio = 0.6;
-						// translate
+						// scale
 						SetStoryboardParams(story, deltaX, window.RootElement,
-							new PropertyPath("(UIElement.RenderTransform).(TransformGroup.Children)[0].(ScaleTransform.CenterX)"));
+							new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleX)"));
 						SetStoryboardParams(story, deltaY, window.RootElement,
-							new PropertyPath("(UIElement.RenderTransform).(TransformGroup.Children)[0].(ScaleTransform.CenterY)"));
+							new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleY)"));
 						// opacity
 						SetStoryboardParams(story, opacity, window.RootElement, 
 							new PropertyPath(FrameworkElement.OpacityProperty));
