@@ -543,7 +543,7 @@ namespace IxvoTran.UI.Wpf
 		}
 
 		/// <summary>
-		/// When the selection is longer than the new length, it is reduced to exactly that length,
+		/// When the selection is shorter than the new length, it is extended to exactly that length,
 		/// pushed left if it would pass Maximum. If the span is too short, the length itself is
 		/// reduced to the span.
 		/// </summary>
@@ -554,7 +554,7 @@ namespace IxvoTran.UI.Wpf
 
 			updatingProperties = true;
 
-			if (SelectionEnd > SelectionStart + MinimumSelectionLength)
+			if (SelectionEnd < SelectionStart + MinimumSelectionLength)
 			{
 				SelectionEnd = SelectionStart + MinimumSelectionLength;
 
