@@ -547,22 +547,22 @@ namespace IxvoTran.UI.Wpf
 
             if (selectionStartIncrementButton != null)
             {
-                selectionStartIncrementButton.Click += OnSelectionStartDecrementButtonClick;
+                selectionStartIncrementButton.Click += OnSelectionStartIncrementButtonClick;
             }
 
             if (selectionStartDecrementButton != null)
             {
-                selectionStartDecrementButton.Click += OnSelectionStartIncrementButtonClick;
+                selectionStartDecrementButton.Click += OnSelectionStartDecrementButtonClick;
             }
 
             if (selectionEndIncrementButton != null)
             {
-                selectionEndIncrementButton.Click += OnSelectionStartDecrementButtonClick;
+                selectionEndIncrementButton.Click += OnSelectionStartIncrementButtonClick;
             }
 
             if (selectionEndDecrementButton != null)
             {
-                selectionEndDecrementButton.Click += OnSelectionStartIncrementButtonClick;
+                selectionEndDecrementButton.Click += OnSelectionStartDecrementButtonClick;
             }
 
             // Either grid may be absent, and OrganizeTicks then skips that orientation.
@@ -626,6 +626,14 @@ namespace IxvoTran.UI.Wpf
                 // below the value. For example, 3.27 with SnapInterval 0.5 gives prev 3.0 and next
                 // 3.5.
                 double prev = double.Parse(val.ToString("F4")) - (double.Parse(val.ToString("F4")) % SnapInterval);
+
+                // For negative values the remainder is negative, so the point found lies above
+                // the value and is moved down one interval.
+                if (prev > val)
+                {
+                    prev -= SnapInterval;
+                }
+
                 double next = prev + SnapInterval;
 
                 // A SnapInterval of 0 makes the remainder NaN, so the value is returned unsnapped.
