@@ -209,14 +209,10 @@ namespace IxvoTran.UI.Wpf
                                 // strip.
                                 this.CaptureMouse();
 
-                                // The index is read before removal, so the selected index can be
+                                // The removal keeps the selection by item, so the selected index is
                                 // shifted down when an earlier tab leaves; for example, dragging
                                 // tab 1 while tab 3 is selected leaves the selection at 2.
-                                int positionRemoved = Items.IndexOf(oldValue);
                                 Items.Remove(oldValue);
-
-                                if (positionRemoved < SelectedIndex)
-                                    SelectedIndex--;
 
                                 // The dragged tab was showing its content, so the content host is
                                 // cleared while the tab is out of the strip.
@@ -302,8 +298,12 @@ namespace IxvoTran.UI.Wpf
                 if (isSelected)
                     this.SelectedIndex = Items.IndexOf(oldValue);
                 else
-                    if (Items.IndexOf(oldValue) < this.SelectedIndex)
+                    if (Items.IndexOf(oldValue) <= this.SelectedIndex)
                         this.SelectedIndex++;
+
+                foreach (object it in Items)
+                    if (ItemContainerGenerator.ContainerFromItem(it) is TabItem t)
+                        t.Opacity = 1;
 
                 // Close popup
                 ghostPopup.IsOpen = false;
