@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -51,8 +52,8 @@ namespace IxvoTran.UI.Wpf
                     // it gets the full width and wraps rows instead.
                     if (TabLayoutMode == TabLayoutMode.Scroll)
                         header.Measure(new Size(
-                            availableSize.Width - (left.DesiredSize.Width +
-                            right.DesiredSize.Width), availableSize.Height));
+                            Math.Max(0, availableSize.Width - (left.DesiredSize.Width +
+                            right.DesiredSize.Width)), availableSize.Height));
                     else header.Measure(new Size(availableSize.Width, availableSize.Height));
                     // Content gets the height the header did not take; a header taller than the
                     // available height makes this negative and the Size constructor throws, which
@@ -72,7 +73,7 @@ namespace IxvoTran.UI.Wpf
                     header.UpdateLayout();
                     if (TabLayoutMode == TabLayoutMode.Scroll)
                         header.Measure(new Size(
-                            availableSize.Width - (left.DesiredSize.Width + right.DesiredSize.Width),
+                            Math.Max(0, availableSize.Width - (left.DesiredSize.Width + right.DesiredSize.Width)),
                             availableSize.Height));
                     else header.Measure(new Size(availableSize.Width, availableSize.Height));
                     content.Measure(new Size(
@@ -88,7 +89,7 @@ namespace IxvoTran.UI.Wpf
                     // heights come off the header's height.
                     if (TabLayoutMode == TabLayoutMode.Scroll)
                         header.Measure(new Size(availableSize.Width,
-                            availableSize.Height - (left.DesiredSize.Height + right.DesiredSize.Height)));
+                            Math.Max(0, availableSize.Height - (left.DesiredSize.Height + right.DesiredSize.Height))));
                     else header.Measure(new Size(availableSize.Width, availableSize.Height));
                     content.Measure(new Size(availableSize.Width - header.DesiredSize.Width, availableSize.Height));
                     // Desired height follows the header alone, mirroring the horizontal case.
@@ -101,7 +102,7 @@ namespace IxvoTran.UI.Wpf
                     header.UpdateLayout();
                     if (TabLayoutMode == TabLayoutMode.Scroll)
                         header.Measure(new Size(availableSize.Width,
-                            availableSize.Height - (left.DesiredSize.Height + right.DesiredSize.Height)));
+                            Math.Max(0, availableSize.Height - (left.DesiredSize.Height + right.DesiredSize.Height))));
                     else header.Measure(new Size(availableSize.Width, availableSize.Height));
                     content.Measure(new Size(availableSize.Width - header.DesiredSize.Width, availableSize.Height));
                     desired = new Size(header.DesiredSize.Width + content.DesiredSize.Width, header.DesiredSize.Height);
@@ -123,10 +124,11 @@ namespace IxvoTran.UI.Wpf
 
             if (TabLayoutMode == TabLayoutMode.Scroll)
             {
-                // The header counts as overflowing when its desired size on either axis reaches
-                // the final size minus both buttons. Both axes are tested whatever the placement.
-                if (header.DesiredSize.Width >=
-                    (finalSize.Width - (left.DesiredSize.Width + right.DesiredSize.Width)) ||
+                // The header counts as overflowing when its desired size along the strip reaches
+                // the final size minus both buttons. Only the axis of the placement is tested.
+                bool isHorizontal = TabStripPlacement == Dock.Top || TabStripPlacement == Dock.Bottom;
+                if (isHorizontal ? header.DesiredSize.Width >=
+                    (finalSize.Width - (left.DesiredSize.Width + right.DesiredSize.Width)) :
                     header.DesiredSize.Height >=
                     (finalSize.Height - (left.DesiredSize.Height + right.DesiredSize.Height)))
                 {
@@ -148,7 +150,7 @@ namespace IxvoTran.UI.Wpf
                     0, leftRightSize, header.DesiredSize.Height));
                 // The header sits between the buttons. With 400 width and 20 wide buttons it
                 // starts at 20 and is 360 wide.
-                header.Arrange(new Rect(leftRightSize, 0, finalSize.Width - (leftRightSize * 2), header.DesiredSize.Height));
+                header.Arrange(new Rect(leftRightSize, 0, Math.Max(0, finalSize.Width - (leftRightSize * 2)), header.DesiredSize.Height));
                 content.Arrange(new Rect(0, header.DesiredSize.Height, finalSize.Width, finalSize.Height - header.DesiredSize.Height));
             }
             if (TabStripPlacement == Dock.Left)
@@ -161,7 +163,7 @@ namespace IxvoTran.UI.Wpf
                 right.Arrange(new Rect(0, finalSize.Height - leftRightSizeSecondurary,
                     header.DesiredSize.Width, leftRightSizeSecondurary));
                 header.Arrange(new Rect(0, leftRightSizeSecondurary, header.DesiredSize.Width,
-                    finalSize.Height - (leftRightSizeSecondurary * 2)));
+                    Math.Max(0, finalSize.Height - (leftRightSizeSecondurary * 2))));
                 content.Arrange(new Rect(header.DesiredSize.Width, 0,
                     finalSize.Width - header.DesiredSize.Width, finalSize.Height));
             }
@@ -176,7 +178,7 @@ namespace IxvoTran.UI.Wpf
                 right.Arrange(new Rect(finalSize.Width - leftRightSize,
                     finalSize.Height - header.DesiredSize.Height, leftRightSize, header.DesiredSize.Height));
                 header.Arrange(new Rect(leftRightSize, finalSize.Height - header.DesiredSize.Height,
-                    finalSize.Width - (leftRightSize * 2), header.DesiredSize.Height));
+                    Math.Max(0, finalSize.Width - (leftRightSize * 2)), header.DesiredSize.Height));
                 content.Arrange(new Rect(0, 0, finalSize.Width, finalSize.Height - header.DesiredSize.Height));
             }
             if (TabStripPlacement == Dock.Right)
@@ -191,7 +193,7 @@ namespace IxvoTran.UI.Wpf
                     header.DesiredSize.Width, leftRightSizeSecondurary));
                 header.Arrange(new Rect(finalSize.Width - header.DesiredSize.Width,
                     leftRightSizeSecondurary,
-                    header.DesiredSize.Width, finalSize.Height - (leftRightSizeSecondurary * 2)));
+                    header.DesiredSize.Width, Math.Max(0, finalSize.Height - (leftRightSizeSecondurary * 2))));
                 content.Arrange(new Rect(0, 0,
                     finalSize.Width - header.DesiredSize.Width, finalSize.Height));
             }
