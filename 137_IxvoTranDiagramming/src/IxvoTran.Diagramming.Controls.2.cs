@@ -59,8 +59,7 @@ namespace IxvoTran.Diagramming
 
         /// <summary>
         /// Row of the selected item as found by the first measure pass, before the rows are
-        /// reordered. If no item is selected it keeps its previous value, so a stale row can still
-        /// be moved.
+        /// reordered. If no item is selected it keeps its previous value, limited to the last row.
         /// </summary>
         int selectedTabLine = 0;
         /// <summary>
@@ -219,6 +218,8 @@ namespace IxvoTran.Diagramming
                         selectedTabLine = item.line;
                 }
             }
+            if (selectedTabLine > localLines)
+                selectedTabLine = localLines;
 
             // This pass must run after every item has its row, because moving the selected row
             // shifts the rows of items that were measured before it.

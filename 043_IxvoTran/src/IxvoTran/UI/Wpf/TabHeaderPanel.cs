@@ -65,10 +65,12 @@ namespace IxvoTran.UI.Wpf
                     }
 
                     tab.Row = maxRow;
-                    // selectedRow keeps the value from the last measure if no tab is selected.
+                    // selectedRow keeps the value from the last measure, limited to maxRow, if no
+                    // tab is selected.
                     if (tab.IsSelected) selectedRow = tab.Row;
                 }
             }
+            if (selectedRow > maxRow) selectedRow = maxRow;
 
             foreach (UIElement child in this.Children)
             {
