@@ -49,7 +49,7 @@ namespace IxvoTran.UI.Wpf
                         if (i >= 0)
                         {
                             DockItem item = Items[i] as DockItem;
-                            if (item.ArrangeRect.Width > 0d || item.ArrangeRect.Height > 0d)
+                            if (item != null && (item.ArrangeRect.Width > 0d || item.ArrangeRect.Height > 0d))
                             {
                                 DockItem currItem = SelectedItem;
                                 // Remove then Insert at i: removing the earlier selected item
