@@ -189,11 +189,10 @@ internal static class GraphicsExtensions
             return rect;
         }
 
-        // Only the top-left and bottom-right corners are transformed and then used as the new
-        // left, top, right and bottom.
-        Point[] corners = new Point[] { new Point(rect.Left, rect.Top), new Point(rect.Right, rect.Bottom) };
+        // All four corners are transformed and the box around them becomes the new rectangle.
+        Point[] corners = new Point[] { new Point(rect.Left, rect.Top), new Point(rect.Right, rect.Top), new Point(rect.Right, rect.Bottom), new Point(rect.Left, rect.Bottom) };
         matrix.TransformPoints(corners);
-        return Rect.FromLTRB(corners[0].X, corners[0].Y, corners[1].X, corners[1].Y);
+        return corners.GetBounds();
     }
 
     /// <summary>
@@ -224,7 +223,7 @@ internal static class GraphicsExtensions
                 break;
 
             case IxvoTran.Drawing.GraphicsUnit.Millimeter:
-                size = font.Size / 25.1;
+                size = font.Size / 25.4;
                 break;
 
             case IxvoTran.Drawing.GraphicsUnit.Pixel:

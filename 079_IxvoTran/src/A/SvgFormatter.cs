@@ -210,7 +210,7 @@ namespace A
                             inches = value;
                             break;
                         case GraphicsUnit.Millimeter:
-                            inches = value / 25.1;
+                            inches = value / 25.4;
                             break;
                         case GraphicsUnit.Pixel:
                             inches = value / (double)dpi;
@@ -231,7 +231,7 @@ namespace A
                             result = inches;
                             break;
                         case GraphicsUnit.Millimeter:
-                            result = inches * 25.1;
+                            result = inches * 25.4;
                             break;
                         case GraphicsUnit.Pixel:
                             result = inches * (double)dpi;

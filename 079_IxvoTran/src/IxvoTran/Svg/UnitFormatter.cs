@@ -186,8 +186,8 @@ namespace IxvoTran.Svg
                             Inch = ValueToBeConverted;
                             break;
                         case GraphicsUnit.Millimeter:
-                            // With this divisor, 25.1 mm becomes 1 in and then 72 pt.
-                            Inch = ValueToBeConverted / 25.1;
+                            // With this divisor, 25.4 mm becomes 1 in and then 72 pt.
+                            Inch = ValueToBeConverted / 25.4;
                             break;
                         case GraphicsUnit.Pixel:
                             // Pixels depend on the supplied DPI; a PixPerInch of 0 gives an
@@ -212,7 +212,7 @@ namespace IxvoTran.Svg
                             Result = Inch;
                             break;
                         case GraphicsUnit.Millimeter:
-                            Result = Inch * 25.1;
+                            Result = Inch * 25.4;
                             break;
                         case GraphicsUnit.Pixel:
                             Result = Inch * PixPerInch;
