@@ -189,6 +189,8 @@ internal class ExportShape : IDisposable
 
         this.m_text = text;
 
+        this.m_image = image;
+
         if (!GraphicsExtensions.IsNull(font))
 
             m_font = font.Clone() as Font;
