@@ -77,7 +77,7 @@ namespace IxvoTran.Diagramming.Export
                 archive.ExtractToDirectory(tempDir);
             }
 
-            string drawingPath = Path.Combine(tempDir, @"xl\drawings\drawing1.xml");
+            string drawingPath = Path.Combine(tempDir, "xl", "drawings", "drawing1.xml");
             XDocument drawing = null;
 
             using (var file = File.Open(drawingPath, FileMode.Open, FileAccess.ReadWrite))
@@ -145,15 +145,15 @@ namespace IxvoTran.Diagramming.Export
                 archive.ExtractToDirectory(tempDir);
             }
 
-            string drawingPath = Path.Combine(tempDir, @"xl\drawings\drawing1.xml");
-            string templatePath = Path.Combine(tempDir, @"xl\drawings\drawing.xml");
+            string drawingPath = Path.Combine(tempDir, "xl/drawings/drawing1.xml");
+            string templatePath = Path.Combine(tempDir, "xl/drawings/drawing.xml");
             File.Move(drawingPath, templatePath);
 
             // Each page gets its own drawingN.xml, copied from the template drawing renamed above,
             // so page 1 writes drawing1.xml again and page 3 writes drawing3.xml.
             for (int p = 0; p < document.Pages.Count; p++)
             {
-                drawingPath = string.Format(CultureInfo.InvariantCulture, @"xl\drawings\drawing{0}.xml", p + 1);
+                drawingPath = string.Format(CultureInfo.InvariantCulture, "xl/drawings/drawing{0}.xml", p + 1);
                 drawingPath = Path.Combine(tempDir, drawingPath);
                 
                 File.Copy(templatePath, drawingPath);
@@ -190,13 +190,13 @@ namespace IxvoTran.Diagramming.Export
             string originalrel = "<Relationship Id=\"rId{0}\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet{1}.xml\"/>";
             string addrels = "";
 
-            string spreadsheetPath = Path.Combine(tempDir, @"xl\worksheets\sheet1.xml");
-            string templateSpreadsheetPath = Path.Combine(tempDir, @"xl\worksheets\sheet.xml");
+            string spreadsheetPath = Path.Combine(tempDir, "xl/worksheets/sheet1.xml");
+            string templateSpreadsheetPath = Path.Combine(tempDir, "xl/worksheets/sheet.xml");
             File.Move(spreadsheetPath, templateSpreadsheetPath);
 
             for (int p = 0; p < document.Pages.Count; p++)
             {
-                spreadsheetPath = string.Format(CultureInfo.InvariantCulture, @"xl\worksheets\sheet{0}.xml", p + 1);
+                spreadsheetPath = string.Format(CultureInfo.InvariantCulture, "xl/worksheets/sheet{0}.xml", p + 1);
                 spreadsheetPath = Path.Combine(tempDir, spreadsheetPath);
 
                 File.Copy(templateSpreadsheetPath, spreadsheetPath);
@@ -210,8 +210,8 @@ namespace IxvoTran.Diagramming.Export
                 // points at drawing3.xml.
                 if (p > 0)
                 {
-                    string srcCopyPath = @"xl\worksheets\_rels\sheet1.xml.rels";
-                    string dstCopyPath = string.Format(CultureInfo.InvariantCulture, @"xl\worksheets\_rels\sheet{0}.xml.rels", p + 1);
+                    string srcCopyPath = "xl/worksheets/_rels/sheet1.xml.rels";
+                    string dstCopyPath = string.Format(CultureInfo.InvariantCulture, "xl/worksheets/_rels/sheet{0}.xml.rels", p + 1);
 
                     srcCopyPath = Path.Combine(tempDir, srcCopyPath);
                     dstCopyPath = Path.Combine(tempDir, dstCopyPath);
@@ -232,7 +232,7 @@ namespace IxvoTran.Diagramming.Export
             originalrel = string.Format(CultureInfo.InvariantCulture, originalrel, 1, 1);
 
             // replace first rel
-            string relsPath = @"xl\_rels\workbook.xml.rels";
+            string relsPath = "xl/_rels/workbook.xml.rels";
             relsPath = Path.Combine(tempDir, relsPath);
             // The template's one worksheet relationship is swapped for the full list of per-page
             // relationships.
@@ -252,10 +252,10 @@ namespace IxvoTran.Diagramming.Export
 
                 // The sheetId runs from 1, and r:id uses the same p + 11 numbering as the
                 // relationships, so page 1 becomes sheetId 1 with rId11.
-                addsheets += string.Format(CultureInfo.InvariantCulture, sheetFormat, title, p + 1, p + 11);
+                addsheets += string.Format(CultureInfo.InvariantCulture, sheetFormat, System.Security.SecurityElement.Escape(title), p + 1, p + 11);
             }
 
-            string workbookPath = @"xl\workbook.xml";
+            string workbookPath = "xl/workbook.xml";
             workbookPath = Path.Combine(tempDir, workbookPath);
             ReplaceText(workbookPath, origsheet, addsheets);
 
@@ -677,7 +677,7 @@ namespace IxvoTran.Diagramming.Export
 
         string GetColor(Microsoft.Maui.Graphics.Color color)
         {
-            return color.ToHex();
+            return color.ToHex().TrimStart('#');
         }
 
         string GetArrowName(Shape shape)
