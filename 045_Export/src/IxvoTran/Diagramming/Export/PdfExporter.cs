@@ -113,8 +113,8 @@ namespace IxvoTran.Diagramming.Export
       // Numbering restarts at 1 for every diagram, so each page of a DiagramDocument counts only
       // its own tiles.
       int pageNumber = 1;
-      // Page points per diagram unit. Example: pointUnit 0.75 and scaleFactor 0.5 give 1.5.
-      pageScale = pointUnit / scaleFactor;
+      // Page points per diagram unit. Example: pointUnit 0.75 and scaleFactor 0.5 give 0.375.
+      pageScale = pointUnit * scaleFactor;
       double pageWidth = paperSize.Width;
       double pageHeight = paperSize.Height;
       if (PageSize == PageSize.DiagramSize)
@@ -231,7 +231,7 @@ namespace IxvoTran.Diagramming.Export
 
       if (!string.IsNullOrEmpty(HeaderFormat))
       {
-        double headerHeight = margins.Top * scaleFactor / graphics.UnitScale;
+        double headerHeight = margins.Top / scaleFactor / graphics.UnitScale;
         Rect headerRect = pageRect;
         headerRect.Y -= headerHeight;
         headerRect.Height = headerHeight;
@@ -252,7 +252,7 @@ namespace IxvoTran.Diagramming.Export
 
       if (!string.IsNullOrEmpty(FooterFormat))
       {
-        double footerHeight = margins.Bottom * scaleFactor / graphics.UnitScale;
+        double footerHeight = margins.Bottom / scaleFactor / graphics.UnitScale;
         Rect footerRect = pageRect;
         footerRect.Y = footerRect.Bottom;
         footerRect.Height = footerHeight;
