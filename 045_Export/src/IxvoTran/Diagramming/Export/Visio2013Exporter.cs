@@ -75,27 +75,33 @@ public class Visio2013Exporter
 		// The template is opened before any copying, because every part written below is read from
 		// it first.
 		OpenTemplate(); 
-		if (currDiagram != null)
+		try
 		{
-			CopyTemplateFiles();
-			// With one page the relationship file keeps only the template's own page entry.
-			WriteRelsXml(1);
-			// pages_sizes is still null on this path, so the page size is taken from
-			// currDiagram.Bounds.
-			UpdatePagesXml(1);
-			ProcessPage(1);
+			if (currDiagram != null)
+			{
+				CopyTemplateFiles();
+				// With one page the relationship file keeps only the template's own page entry.
+				WriteRelsXml(1);
+				// pages_sizes is still null on this path, so the page size is taken from
+				// currDiagram.Bounds.
+				UpdatePagesXml(1);
+				ProcessPage(1);
+			}
+			// Runs after the page is processed, because processing a page is what registers the
+			// masters that page uses.
+			AddMasters(1);
+			// nextMasterId starts at 1 and goes up once per AddMaster, so nextMasterId - 1 is the
+			// number of masters written; three masters used leaves nextMasterId at 4.
+			WriteContentTypesXml(nextMasterId - 1, 1);
+			InsertHeadingPairsAndTitles(nextMasterId - 1, 1);
+			// Disposing the output archive is what writes the zip central directory; until then the
+			// package is not readable.
+			newArchive.Dispose();
 		}
-		// Runs after the page is processed, because processing a page is what registers the
-		// masters that page uses.
-		AddMasters(1);
-		// nextMasterId starts at 1 and goes up once per AddMaster, so nextMasterId - 1 is the
-		// number of masters written; three masters used leaves nextMasterId at 4.
-		WriteContentTypesXml(nextMasterId - 1, 1);
-		InsertHeadingPairsAndTitles(nextMasterId - 1, 1);
-		// Disposing the output archive is what writes the zip central directory; until then the
-		// package is not readable.
-		newArchive.Dispose();
-		archive.Dispose();
+		finally
+		{
+			archive.Dispose();
+		}
 	}
 
 	/// <summary>
@@ -105,39 +111,48 @@ public class Visio2013Exporter
 	private void Export(DiagramDocument doc)
 	{
 		OpenTemplate();
-		Initialize();
-		if (doc != null)
+		try
 		{
-			CopyTemplateFiles();
-			WriteRelsXml(doc.Pages.Count);
-			// Indexed from zero for page numbers that start at 1; UpdatePagesXml reads the width
-			// and height of every page from here.
-			pages_sizes = new Rect[doc.Pages.Count];
-			int page = 1;
-			foreach (DiagramPage page_diagram in doc.Pages)
+			Initialize();
+			if (doc != null)
 			{
-				currDiagram = page_diagram;
-				if (currDiagram != null)
+				CopyTemplateFiles();
+				WriteRelsXml(doc.Pages.Count);
+				// Indexed from zero for page numbers that start at 1; UpdatePagesXml reads the width
+				// and height of every page from here.
+				pages_sizes = new Rect[doc.Pages.Count];
+				int page = 1;
+				foreach (DiagramPage page_diagram in doc.Pages)
 				{
-					// A page is recorded and processed only when it is not null, yet the page
-					// counter still advances, so the numbering of later pages keeps its position
-					// in the document.
-					pages_sizes[page - 1] = page_diagram.Bounds;
-					ProcessPage(page);
+					currDiagram = page_diagram;
+					if (currDiagram != null)
+					{
+						// A page is recorded and processed only when it is not null, yet the page
+						// counter still advances, so the numbering of later pages keeps its position
+						// in the document.
+						pages_sizes[page - 1] = page_diagram.Bounds;
+						ProcessPage(page);
+					}
+					page++;
 				}
-				page++;
+				// Must follow the page loop: each page's relationship part is built from master
+				// relationships gathered across all pages, plus that page's own image relationships.
+				AddMasters(doc.Pages.Count);
+				// Runs after the pages; the master names that AddMaster added while the pages were
+				// processed are set aside and put back after the page names it adds to MainBuilder.
+				string masterTitles = MainBuilder.ToString();
+				MainBuilder.Clear();
+				UpdatePagesXml(doc.Pages.Count);
+				MainBuilder.Append(masterTitles);
+				WriteContentTypesXml(nextMasterId - 1, doc.Pages.Count);
+				InsertHeadingPairsAndTitles(nextMasterId - 1, doc.Pages.Count);
 			}
-			// Must follow the page loop: each page's relationship part is built from master
-			// relationships gathered across all pages, plus that page's own image relationships.
-			AddMasters(doc.Pages.Count);
-			// Runs after the pages, so the page names it adds to MainBuilder come after the master
-			// names that AddMaster added while the pages were processed.
-			UpdatePagesXml(doc.Pages.Count);
-			WriteContentTypesXml(nextMasterId - 1, doc.Pages.Count);
-			InsertHeadingPairsAndTitles(nextMasterId - 1, doc.Pages.Count);
+			newArchive.Dispose();
 		}
-		newArchive.Dispose();
-		archive.Dispose();
+		finally
+		{
+			archive.Dispose();
+		}
 	}
 
 	/// <summary>
@@ -162,7 +177,8 @@ public class Visio2013Exporter
 		// MainBuilder collects the vt:lpstr entries that become TitlesOfParts in docProps/app.xml.
 		MainBuilder = new System.Text.StringBuilder();
 		all_pages_rels = new Dictionary<int, string>();
-		id = nextIdPage = 1;
+		id = nextIdPage = nextMasterId = 1;
+		pages_sizes = null;
 		map_map.Clear();
 		map_parent.Clear();
 		map_target.Clear();
@@ -191,12 +207,12 @@ public class Visio2013Exporter
 				if (assembly != null)
 					entryAssemblyPath = assembly.Location;
 
-				string[] searchPaths = new string[] { path.Substring(0, path.LastIndexOf('\\') + 1), entryAssemblyPath.Substring(0, entryAssemblyPath.LastIndexOf('\\') + 1), Directory.GetCurrentDirectory() };
+				string[] searchPaths = new string[] { path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar) + 1), entryAssemblyPath.Substring(0, entryAssemblyPath.LastIndexOf(Path.DirectorySeparatorChar) + 1), Directory.GetCurrentDirectory() };
 				for (int i = 0; i < 3; ++i) {
 				    // Makes sure each folder ends with a separator, so the file name can be
 				    // appended directly.
-				    if (searchPaths[i][searchPaths[i].Length - 1] != '\\')
-                                        searchPaths[i] += "\\";
+				    if (searchPaths[i][searchPaths[i].Length - 1] != Path.DirectorySeparatorChar)
+                                        searchPaths[i] += Path.DirectorySeparatorChar;
 				    // If no folder contains the file, fileName stays a bare name and ZipFile.Open
 				    // resolves it against the current directory.
 				    if (File.Exists(searchPaths[i] + fileName)) {
@@ -451,9 +467,10 @@ public class Visio2013Exporter
 		XmlElement connectsElem = xmlDoc.CreateElement("Connects");
 
 		System.Text.StringBuilder sbShapes = new System.Text.StringBuilder();
-		// Collects this page's image relationships; it is reset for every page and stored in
-		// all_pages_rels once the page is done.
+		// Collects this page's image relationships; it is reset for every page, together with the
+		// image map, and stored in all_pages_rels once the page is done.
 		MasterBuilder = new System.Text.StringBuilder();
+		map_images.Clear();
 
 		sbShapes.Append(@"<?xml version=""1.0"" encoding=""UTF-8""?><PageContents xml:space=""preserve"" xmlns:r=""http://schemas.openxmlformats.org/officeDocument/2006/relationships"" xmlns=""http://schemas.microsoft.com/office/visio/2012/main"">");
 		sbShapes.Append(ProcessShapes(xmlDoc, connectsElem, list, width, height, m_Mgr).OuterXml);
@@ -474,7 +491,7 @@ public class Visio2013Exporter
 
 	/// <summary>
 	/// Copies an entry as text, line by line, and writes CRLF line endings no matter what the
-	/// source used.
+	/// source used; an EMF entry is copied byte for byte instead.
 	/// </summary>
 	private void CopyFile(string sourceName, string destName)
 	{
@@ -484,7 +501,13 @@ public class Visio2013Exporter
 		System.IO.Stream inStream = inEntryFileStream;
 		System.IO.Stream outStream = outEntryFileStream;
 
-		if (inStream != null && outStream != null)
+		if (inStream != null && outStream != null && sourceName.EndsWith(".emf", StringComparison.OrdinalIgnoreCase))
+		{
+			inStream.CopyTo(outStream);
+			inStream.Close();
+			outStream.Close();
+		}
+		else if (inStream != null && outStream != null)
 		{
 			System.IO.StreamReader reader = new System.IO.StreamReader(inStream);
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
@@ -897,7 +920,7 @@ public class Visio2013Exporter
 
 	private string GetImage(XmlElement im_el, Rect r, int parentId, ExportShape g)
 	{
-		return GetCroppedImageShapeXml(g.Image, r, parentId, GraphicsExtensions.TransformRect(GraphicsExtensions.TransformRect(g.Bounds, g.Transform), g.Transform), g);
+		return GetCroppedImageShapeXml(g.Image, r, parentId, GraphicsExtensions.TransformRect(g.Bounds, g.Transform), g);
 	}
 
 	string GetCroppedImageShapeXml(Microsoft.Maui.Graphics.IImage image, Rect rect, int parentId, Rect cropping, ExportShape g)
@@ -916,7 +939,7 @@ public class Visio2013Exporter
 	}
 
 	/// <summary>
-	/// Each image instance is saved once as visio/media/image{n}.png, with n starting at 1, and
+	/// Each image instance is saved once per page as visio/media/image{n}.png, with n starting at 1, and
 	/// shapes that use it again refer to it by the same number.
 	/// </summary>
 	string GetImageShapeXml(Microsoft.Maui.Graphics.IImage image, ImageAlign align, Rect imageRect, int parentId, Rect cropping, ExportShape g)
@@ -1129,6 +1152,7 @@ public class Visio2013Exporter
 
 		if (map_target.ContainsKey(link))
 		{
+			z = (XmlElement)z.CloneNode(false);
 			dest_s = map_map[link.Destination].ToString(Invariant);
 			string trg = (map_target[link] + 1).ToString(Invariant);
 			dest_cellX = "Connections.X" + trg;
@@ -1259,25 +1283,25 @@ public class Visio2013Exporter
 			if (lpyel != null)
 				lpyel.Attributes["V"].Value = "0";
 			XmlElement endXel = (XmlElement)res.SelectSingleNode("v:Cell[@N='EndX'][1]", m_Mgr);
-			endXel.Attributes["V"].Value = sScale(link.EndPoint.X);
+			endXel.Attributes["V"].Value = ScaleX(link.EndPoint.X).ToString(Invariant);
 			if (!string.IsNullOrEmpty(dest_s))
 				endXel.Attributes["F"].Value = string.Format("PAR(PNT(Sheet.{0}!{1},Sheet.{0}!{2}))", dest_s, dest_cellX, dest_cellY);
 
 			XmlElement endYel = (XmlElement)res.SelectSingleNode("v:Cell[@N='EndY'][1]", m_Mgr);
-			// Diagram y is flipped against the diagram height, so a point at the top of the
+			// Diagram y is flipped against the diagram's bottom edge, so a point at the top of the
 			// diagram gets the largest Visio y.
-			endYel.Attributes["V"].Value = sScale(height - link.EndPoint.Y);
+			endYel.Attributes["V"].Value = ScaleY(link.EndPoint.Y).ToString(Invariant);
 			// If the end is not glued, this copies whatever F the prototype had.
 			endYel.Attributes["F"].Value = endXel.Attributes["F"].Value;
 
 			XmlElement beginXel = (XmlElement)res.SelectSingleNode("v:Cell[@N='BeginX'][1]", m_Mgr);
-			double beginX = Scale(link.StartPoint.X);
+			double beginX = ScaleX(link.StartPoint.X);
 			beginXel.Attributes["V"].Value = beginX.ToString(Invariant);
 			if (!string.IsNullOrEmpty(orig_s))
 				beginXel.Attributes["F"].Value = string.Format("PAR(PNT(Sheet.{0}!{1},Sheet.{0}!{2}))", orig_s, orig_cellX, orig_cellY);
 
 			XmlElement beginYel = (XmlElement)res.SelectSingleNode("v:Cell[@N='BeginY'][1]", m_Mgr);
-			double beginY = Scale(height - link.StartPoint.Y);
+			double beginY = ScaleY(link.StartPoint.Y);
 			beginYel.Attributes["V"].Value = beginY.ToString(Invariant);
 			beginYel.Attributes["F"].Value = beginXel.Attributes["F"].Value;
 
@@ -1409,14 +1433,14 @@ public class Visio2013Exporter
 					// Each point is measured from the begin point in inches. The first row
 					// inherits the begin point and the last row is tied to the far corner, so the
 					// ends follow the connector's size.
-					cellX.Attributes["V"].Value = (Scale(pts[i].X) - origX).ToString(Invariant);
+					cellX.Attributes["V"].Value = (ScaleX(pts[i].X) - origX).ToString(Invariant);
 
 					// lineto y=...
 					XmlElement cellY = (XmlElement)row.AppendChild(xmldoc.CreateElement("Cell", VISIO));
 					cellY.Attributes.Append(xmldoc.CreateAttribute("N"));
 					cellY.Attributes.Append(xmldoc.CreateAttribute("V"));
 					cellY.Attributes["N"].Value = "Y";
-					cellY.Attributes["V"].Value = (Scale(height - pts[i].Y) - origY).ToString(Invariant);
+					cellY.Attributes["V"].Value = (ScaleY(pts[i].Y) - origY).ToString(Invariant);
 
 					if (i == 0)
 					{
@@ -1534,6 +1558,7 @@ public class Visio2013Exporter
 		var file_stream = GetArchiveEntryInputStream(archive, page);
 		XmlDocument xmlDocument = new XmlDocument();
 		xmlDocument.Load(file_stream);
+		file_stream.Close();
 		return xmlDocument;
 	}
 
@@ -1647,13 +1672,13 @@ public class Visio2013Exporter
 		// Visio stores transparency, while the color stores opacity: an alpha of 0.8 gives 0.2.
 		tfg.Attributes["V"].Value = (1d - c.Alpha).ToString(Invariant);
 
-		XmlNode tbg = elem.SelectSingleNode("v:Cell[@N='FillBckgndTrans'][1]", m);
+		XmlNode tbg = elem.SelectSingleNode("v:Cell[@N='FillBkgndTrans'][1]", m);
 		if (tbg == null)
 		{
 			tbg = elem.AppendChild(doc.CreateElement("Cell", VISIO));
 			tbg.Attributes.Append(doc.CreateAttribute("N"));
 			tbg.Attributes.Append(doc.CreateAttribute("V"));
-			tbg.Attributes["N"].Value = "FillBckgndTrans";
+			tbg.Attributes["N"].Value = "FillBkgndTrans";
 		}
 		tbg.Attributes["V"].Value = (1d - c.Alpha).ToString(Invariant);
 	}
@@ -1998,7 +2023,7 @@ public class Visio2013Exporter
 	/// </summary>
 	int nextIdPage = 1;
 	/// <summary>
-	/// Not reset by Initialize.
+	/// Reset by Initialize.
 	/// </summary>
 	int nextMasterId = 1;
 	private readonly string[] TemplateFiles = new string[] { "_rels/.rels", "docProps/core.xml", "docProps/custom.xml", "docProps/thumbnail.emf", "visio/_rels/document.xml.rels", "visio/theme/theme1.xml", "visio/document.xml", "visio/windows.xml" };
