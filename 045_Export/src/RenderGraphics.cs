@@ -118,7 +118,6 @@ internal class RenderGraphics : MauiGraphics, IGraphics, IDisposable
     {
         inchUnits = MeasureUnit.Inch;
         penPath = GraphicsFactory.CreatePath();
-        penPath = GraphicsFactory.CreatePath();
         // Ids handed out to ExportShape come from this instance's counter.
         ExportShape.IdProviderChanged += NextElementId;
         elements = new List<ExportShape>();
@@ -152,6 +151,7 @@ internal class RenderGraphics : MauiGraphics, IGraphics, IDisposable
         {
             if (disposing)
             {
+                ExportShape.IdProviderChanged -= NextElementId;
                 if (penPath != null)
                 {
                     penPath.Dispose();
@@ -537,7 +537,7 @@ internal class RenderGraphics : MauiGraphics, IGraphics, IDisposable
     /// </summary>
     public void DrawString(string s, Font font, Brush brush, Point point, StringFormat format)
     {
-        DrawString(s, font, brush, new Rect(point, (Size)MeasureText(s, font)), StringFormat.Default);
+        DrawString(s, font, brush, new Rect(point, (Size)MeasureText(s, font)), format);
     }
 
     public void DrawString(string s, Font font, Brush brush, Microsoft.Maui.Graphics.Rect layoutRect)
