@@ -27,6 +27,6 @@ class UserCell
     nf.NumberGroupSeparator = "";
     return String.Format(nf,
         "<User NameU=\"{0}\" ID=\"{1}\"><Value Unit=\"IN\" F=\"{2}\">{3}</Value></User>",
-        ui.NameU, ui.Id, ui.Formula, ui.Value);
+        System.Security.SecurityElement.Escape(ui.NameU), ui.Id, System.Security.SecurityElement.Escape(ui.Formula), ui.Value);
   }
 }

@@ -35,10 +35,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
             provider.NumberDecimalSeparator = ".";
             provider.NumberGroupSeparator = "";
 
-            // Name and Formula are put into the XML as they are, without escaping.
             return string.Format(provider,
                 @"<User NameU=""{0}"" ID=""{1}""><Value Unit=""IN"" F=""{2}"">{3}</Value></User>",
-                ui.Name, ui.Index, ui.Formula, ui.Value);
+                System.Security.SecurityElement.Escape(ui.Name), ui.Index, System.Security.SecurityElement.Escape(ui.Formula), ui.Value);
         }
     }
 }
