@@ -1,3 +1,5 @@
+using System.Runtime.InteropServices;
+
 namespace IxvoTran.RealTimeCharting.Wpf
 {
     /// <summary>
@@ -5,6 +7,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
     /// handed to DwmGetCompositionTimingInfo depends on declaration order; reordering or retyping
     /// any field shifts every later field.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class DWM_TIMING_INFO
     {
         /// <summary>
@@ -12,6 +15,9 @@ namespace IxvoTran.RealTimeCharting.Wpf
         /// rejects the request.
         /// </summary>
         public int cbSize;
+
+        public DWM_UNSIGNED_RATIO rateRefresh;	// Monitor refresh rate
+        public QPC_TIME qpcRefreshPeriod;		// Actual period
 
         // Data on DWM composition overall
         // These all have the same tick frequency
@@ -33,6 +39,12 @@ namespace IxvoTran.RealTimeCharting.Wpf
         public ulong cRefreshFrame;				// Frame count when the last frame was on the screen.
         public ulong cFrameSubmitted;			// Frame count when last Present occurred
         public uint cDXPresentSubmitted;		// DX Present count when the above occurred
+        public ulong cFrameConfirmed;			// Frame count when the last frame was confirmed presented
+        public uint cDXPresentConfirmed;		// DX Present count when the above occurred
+        public ulong cRefreshConfirmed;			// Refresh count when the last frame was confirmed presented
+        public uint cDXRefreshConfirmed;		// DX refresh count when the above occurred
+        public ulong cFramesLate;				// Number of frames late
+        public uint cFramesOutstanding;			// Number of composition frames outstanding
 
         // Data on the current frame being displayed at the most recent VBlank
         public ulong cFrameDisplayed;			// Count of the last frame submitted for display
