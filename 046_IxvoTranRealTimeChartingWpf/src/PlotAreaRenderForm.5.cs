@@ -62,7 +62,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                         }
 
                         bool bMouseIsOverMiniZoomTitleBar = this.ZoomMouseIsOverMiniZoomTitleBar(mouseEventArgs.X, mouseEventArgs.Y);
-                        bMouseIsOverZoomRelatedArea = this.ZoomMouseIsOverMiniZoomWindow(mouseEventArgs.X, mouseEventArgs.Y);
+                        bMouseIsOverZoomRelatedArea = bMouseIsOverZoomRelatedArea || this.ZoomMouseIsOverMiniZoomWindow(mouseEventArgs.X, mouseEventArgs.Y);
                         if (bMouseIsOverMiniZoomTitleBar)
                         {
                             bMouseIsOverZoomRelatedArea = true;
@@ -829,6 +829,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                     int p = 0;
                     for (int row = 0; row < _height; row++)
                     {
+                        dataStream.Position = (long)row * dataRectangle.Pitch;
                         for (int column = 0; column < _width; column++)
                         {
                             byte b = (byte)dataStream.Read<byte>();
