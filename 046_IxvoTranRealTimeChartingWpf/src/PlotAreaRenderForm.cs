@@ -251,6 +251,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
             Graphics graphics = CreateGraphics();
             _fDpiX = graphics.DpiX;
             _fDpiY = graphics.DpiY;
+            graphics.Dispose();
 
             SetStyle(ControlStyles.UserPaint | ControlStyles.Opaque | ControlStyles.AllPaintingInWmPaint, true);
             AutoScaleMode = Forms.AutoScaleMode.Dpi;
