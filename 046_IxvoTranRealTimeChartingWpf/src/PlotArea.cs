@@ -274,7 +274,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                     ToolTipVisibility = Visibility.Visible;
                     DataPoint = hit.Value;
 
-                    CrosshairsDataPoint = GetScreenPoint(hit.Value, Chart.TooltipAxis);
+                    CrosshairsDataPoint = GetScreenPoint(hit.Value, Chart.GetTooltipAxis());
 
                     TooltipBackground = hit.Series.TooltipBackground;
                     TooltipStroke = hit.Series.TooltipStroke;
@@ -298,7 +298,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 
                     DataPoint = new Point(x, y);
 
-                    CrosshairsDataPoint = GetScreenPoint(DataPoint, Chart.TooltipAxis);
+                    CrosshairsDataPoint = GetScreenPoint(DataPoint, Chart.GetTooltipAxis() ?? new Axis());
                     
                     TooltipBackground = Chart.FallbackTooltipBackground;
                     TooltipStroke = Brushes.Black;
@@ -324,12 +324,13 @@ namespace IxvoTran.RealTimeCharting.Wpf
             {
                 // Screen positions depend on the Y axis, so only series on the tooltip axis are
                 // comparable.
-                if (series.YAxis != Chart.TooltipAxis)
+                Axis axis = series.YAxis ?? Chart.GetGridAxis();
+                if (axis == null || axis != Chart.GetTooltipAxis())
                     continue;
                 for (int i = 0; i < series.Data.Count; ++i)
                 {
                     Point point = series.Data[i];
-                    double d = Utilities.Distance(GetScreenPoint(point, series.YAxis), p);
+                    double d = Utilities.Distance(GetScreenPoint(point, axis), p);
                     if (d < treshold)
                     {
                         if (hit == null)

@@ -241,11 +241,11 @@ namespace IxvoTran.RealTimeCharting.Wpf
         /// </summary>
         public static readonly DependencyProperty TooltipAxisProperty =
             DependencyProperty.Register(StringTable.Get(11627), typeof(Axis), typeof(RealTimeChart),
-            new PropertyMetadata(new Axis()));
+            new PropertyMetadata((Axis)null));
 
         /// <summary>
-        /// TooltipAxis defaults to a new Axis, so the fallback to the first Y axis applies only
-        /// after TooltipAxis is explicitly set to null. With no Y axes as well, the result is null.
+        /// TooltipAxis defaults to null, so the first Y axis is used unless TooltipAxis has been
+        /// set. With no Y axes as well, the result is null.
         /// </summary>
         internal Axis GetTooltipAxis()
         {
@@ -285,11 +285,11 @@ namespace IxvoTran.RealTimeCharting.Wpf
         /// </summary>
         public static readonly DependencyProperty GridAxisProperty =
             DependencyProperty.Register(StringTable.Get(11609), typeof(Axis), typeof(RealTimeChart),
-            new PropertyMetadata(new Axis()));
+            new PropertyMetadata((Axis)null));
 
         /// <summary>
-        /// GridAxis defaults to a new Axis, so the first Y axis is used only when GridAxis has been
-        /// set to null explicitly. Callers must handle a null result when YAxisCollection is also
+        /// GridAxis defaults to null, so the first Y axis is used unless GridAxis has been set.
+        /// Callers must handle a null result when YAxisCollection is also
         /// empty.
         /// </summary>
         internal Axis GetGridAxis()
