@@ -88,6 +88,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                     if (m_lines.Count != m_nVertexBufferCount)
                     {
                         SharpDX.Utilities.Dispose(ref m_vertexBuffer);
+                        m_nVertexBufferCount = 0;
 
                         // With zero lines the buffer stays null and nothing is written below.
                         if (m_lines.Count > 0)
