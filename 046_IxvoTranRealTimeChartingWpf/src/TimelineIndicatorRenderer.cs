@@ -200,7 +200,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                 lineVertices[0].pt.X     = fX;
                 // The adjacency vertices sit one thickness beyond each end along the line, so the
                 // geometry shader sees a straight continuation and does not bend the end caps.
-                lineVertices[0].pt.Y     = fY - fLineThickness;
+                lineVertices[0].pt.Y     = fY + fLineThickness;
                 lineVertices[0].pt.W     = 1.0f;
                 lineVertices[0].pt.Z     = 1.0f;
                 lineVertices[0].color    = (Vector4)_color;
@@ -221,7 +221,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                 lineVertices[2].color    = (Vector4)_color;
 
                 lineVertices[3].pt.X     = fX;
-                lineVertices[3].pt.Y     = fY + fLineThickness;
+                lineVertices[3].pt.Y     = fY - fLineThickness;
                 lineVertices[3].pt.W     = 1.0f;
                 lineVertices[3].pt.Z     = 1.0f;
                 lineVertices[3].color    = (Vector4)_color;
