@@ -376,11 +376,10 @@ namespace IxvoTran.RealTimeCharting.Wpf
             dc.PushTransform(new TranslateTransform(p.X, p.Y));
 
             // draw the path geometry
-            SolidColorBrush penColor;
-            // The cast assumes IndicatorTextColor is a SolidColorBrush; any other brush type
-            // throws here.
+            Brush penColor;
+            // IndicatorTextColor may be any brush type; the pen accepts it as is.
             if (axis.IndicatorTextColor != null)
-                penColor = (SolidColorBrush)axis.IndicatorTextColor;
+                penColor = axis.IndicatorTextColor;
             else
                 penColor = Brushes.Black; // default
 

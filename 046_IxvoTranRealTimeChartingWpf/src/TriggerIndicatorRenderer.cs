@@ -207,7 +207,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
             SizeChanged += new SizeChangedEventHandler(OnSizeChanged);
         }
 
-        private SolidColorBrush _contrastColorBrush;
+        private Brush _contrastColorBrush;
         private bool _bMoveInProgress;
         private Point _mouseDownPt;
         private double _dMouseDownIndicatorPosition;
@@ -333,16 +333,9 @@ namespace IxvoTran.RealTimeCharting.Wpf
             if (TriggerChannelAxis != null && TriggerChannelAxis.Length > 0 &&
                 XAxis != null && TriggerChannelAxis.IndicatorTextColor != null)
             {
-                // IndicatorTextColor must be a SolidColorBrush, or this cast throws during
-                // rendering. The colour is copied channel by channel into a new brush that is used
-                // for the border pen and the symbol.
-                SolidColorBrush bckgrdColor = (SolidColorBrush)TriggerChannelAxis.IndicatorTextColor;
-                Color contrastColor = new Color();
-                contrastColor.A = bckgrdColor.Color.A;
-                contrastColor.R = bckgrdColor.Color.R;
-                contrastColor.G = bckgrdColor.Color.G;
-                contrastColor.B = bckgrdColor.Color.B;
-                _contrastColorBrush = new SolidColorBrush(contrastColor);
+                // IndicatorTextColor may be any brush type; it is used as is for the border pen
+                // and the symbol.
+                _contrastColorBrush = TriggerChannelAxis.IndicatorTextColor;
                 _iconBorderPen = new Pen(_contrastColorBrush, 0.5);
 
                 if (Orientation == Orientation.Vertical)
