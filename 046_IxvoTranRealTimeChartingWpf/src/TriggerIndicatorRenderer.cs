@@ -738,9 +738,8 @@ namespace IxvoTran.RealTimeCharting.Wpf
             pathFigure.Segments.Add(lineSegment);
 
             double dX2 = rect.X + 0.5 * dWidth;
-            // This offset is a fixed 0.09375 pixels and is not scaled by dHeight, unlike the other
-            // coordinates in this glyph.
-            double dY2 = rect.Y + 0.09375;
+            // This offset is scaled by dHeight, like the other coordinates in this glyph.
+            double dY2 = rect.Y + dHeight * 0.09375;
             lineSegment = new LineSegment(new Point(dX2, dY2), true);
             pathFigure.Segments.Add(lineSegment);
 
@@ -1056,17 +1055,18 @@ namespace IxvoTran.RealTimeCharting.Wpf
                 {
                     if (Orientation == Orientation.Vertical)
                     {
-                        // _dTopOffset and _dBottomOffset are not refreshed from the stacked band
-                        // here, so this uses the whole recorded height minus those offsets.
-                        double dViewHeight = _dViewHeight - _dTopOffset - _dBottomOffset;
+                        // The band is chosen the same way as in DrawButton: the whole control
+                        // height when overlaid, or the channel's own band when stacked.
+                        _dTopOffset = TriggerChannelAxis.OverlayChannels ? 0 : TriggerChannelAxis.StackedModeVerticalOffset;
+                        double dViewHeight = TriggerChannelAxis.OverlayChannels ? ActualHeight : TriggerChannelAxis.StackedModeVerticalHeight;
                         if (dViewHeight > 0)
                         {
                             double dPos = 0;
 
-                            // The reference pixel in vertical mode comes from this expression
-                            // using the axis origin, length and plot offset. It does not use the
-                            // zoom range.
-                            double dYPos = _dTopOffset + dViewHeight - dViewHeight * ((-TriggerChannelAxis.Length * TriggerChannelAxis.PlotOffsetPcnt - TriggerChannelAxis.Origin) / TriggerChannelAxis.Length);
+                            // The reference pixel in vertical mode is where dPos falls in the
+                            // visible zoom range, including the plot offset.
+                            ComputeTriggerChannelZoomArea();
+                            double dYPos = _dTopOffset + dViewHeight - dViewHeight * ((dPos - _dZoomOrigin) / _dZoomLength);
 
                             // see if the mouse up position is < 1% of the viewHeight from best TriggerIndicatorRendererPosY
                             Point ptMousePos = Mouse.GetPosition(this);
@@ -1091,8 +1091,9 @@ namespace IxvoTran.RealTimeCharting.Wpf
                         {
                             double dPos = 0;
 
-                            // Pixel at which the X value 0 falls on the unzoomed axis.
-                            double dXPos = _dLeftOffset + (0 - XAxis.Origin) / XAxis.Length * dViewWidth;
+                            // Pixel at which the X value 0 falls in the visible zoom range.
+                            ComputeXAxisZoomArea();
+                            double dXPos = _dLeftOffset + (dPos - _dZoomOrigin) / _dZoomLength * dViewWidth;
 
                             // see if the mouse up position is < 1% of the viewWidth from best TriggerIndicatorPosX
                             Point ptMousePos = Mouse.GetPosition(this);                            
