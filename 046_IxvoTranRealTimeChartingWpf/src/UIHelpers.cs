@@ -91,7 +91,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
                 nameof(Series),
                 typeof(Series),
                 typeof(LegendSymbolRenderer),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender | FrameworkPropertyMetadataOptions.AffectsMeasure));
 
         protected override Size MeasureOverride(Size availableSize)
         {
