@@ -93,8 +93,8 @@ class BranchLayoutItem : LayoutItem
 
 	private void RouteWithCorner(BoxEdge edge, Point start, Point end, bool cornerAtStart, FlowDirection direction)
 	{
-		Point outer = cornerAtStart ? end : start;
-		Point inner = cornerAtStart ? start : end;
+		Point outer = cornerAtStart ? start : end;
+		Point inner = cornerAtStart ? end : start;
 		Point bend;
 		if (direction == FlowDirection.Forward)
 			bend = new Point(outer.X, inner.Y);

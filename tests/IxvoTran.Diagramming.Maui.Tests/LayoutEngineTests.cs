@@ -45,6 +45,26 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			AssertNoOverlaps(tree);
 		}
 
+		// h splits into a and b, which merge again into m: the narrow head's links leave its sides and turn
+		// down into the children's tops, and the children's links turn into the merge node's sides.
+		[Fact]
+		public void TreeLayoutTurnsTheLinksOfASplitAndMergeOnceOutsideTheNodes()
+		{
+			var graph = new TestGraph();
+			TestNode h = graph.Node("h"), a = graph.Node("a"), b = graph.Node("b"), m = graph.Node("m");
+			TestLink split = graph.Link(h, a), merge = graph.Link(a, m);
+			graph.Link(h, b);
+			graph.Link(b, m);
+
+			Assert.True(new TreeLayout2().RunLayout(graph, new LayoutSettings()));
+
+			Assert.Equal(new Point(h.Bounds.Left, h.Bounds.Center.Y), split.Points[0]);
+			Assert.Equal(new Point(a.Bounds.Center.X, h.Bounds.Center.Y), split.Points[1]);
+			Assert.Equal(new Point(a.Bounds.Center.X, a.Bounds.Top), split.Points[2]);
+			Assert.Equal(new Point(a.Bounds.Center.X, m.Bounds.Center.Y), merge.Points[1]);
+			Assert.Equal(new Point(m.Bounds.Left, m.Bounds.Center.Y), merge.Points[2]);
+		}
+
 		[Fact]
 		public void CircularLayoutPutsTheNodesOnOneCircle()
 		{
