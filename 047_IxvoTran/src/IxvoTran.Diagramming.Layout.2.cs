@@ -424,7 +424,10 @@ internal class ConnectorRouter
 				{
 					return false;
 				}
-				ConnectorRouter.ApplyRoute(preserveSpaces, link, destinationSide, originSide, originSpace, destinationSpace);
+				if (!ConnectorRouter.ApplyRoute(preserveSpaces, link, destinationSide, originSide, originSpace, destinationSpace))
+				{
+					return false;
+				}
 				if (!preserveSpaces)
 				{
 					// Unless preserveSpaces is set, the used rectangles are removed from the side
@@ -450,15 +453,14 @@ internal class ConnectorRouter
 	}
 
 	/// <summary>
-	/// Builds a side-pair key on a fresh rules object only to get its Pair form; always returns
-	/// true whatever TryBuildRoute does.
+	/// Builds a side-pair key on a fresh rules object only to get its Pair form; returns what
+	/// TryBuildRoute returns.
 	/// </summary>
 	private static bool ApplyRoute(bool preserveSpaces, IConnectorLink link, object destinationSide, object originSide, Rect originSpace, Rect destinationSpace)
 	{
 		LayoutRules layoutRules = new LayoutRules();
 		object key = layoutRules.BuildKey(originSide, destinationSide);
-		ConnectionRouting.TryBuildRoute(preserveSpaces, (IxvoTran.Layout.Pair)key, link, originSpace, destinationSpace);
-		return true;
+		return ConnectionRouting.TryBuildRoute(preserveSpaces, (IxvoTran.Layout.Pair)key, link, originSpace, destinationSpace);
 	}
 
 	/// <summary>
