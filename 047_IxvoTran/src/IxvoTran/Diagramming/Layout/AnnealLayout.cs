@@ -191,7 +191,7 @@ namespace IxvoTran.Diagramming.Layout
 				gn.AnchorPoint = new Point(offsetX, offsetY);
 				gn.AnimatePositions(false, animationOptions, anims);
 
-				int remainingAnims = anims.Count;
+				int remainingAnims = anims.Count == 0 ? 1 : anims.Count;
 				// The closure counts down the animations of this subgraph, then the subgraphs
 				// themselves. Links are synced and EndArrange is called only after the last
 				// animation of the last subgraph completes.
@@ -219,6 +219,9 @@ namespace IxvoTran.Diagramming.Layout
 					ani.AnimationComplete += onComplete;
 					ani.Start();
 				}
+
+				if (anims.Count == 0)
+					onComplete(this, EventArgs.Empty);
 			}
 		}
 
@@ -333,20 +336,21 @@ namespace IxvoTran.Diagramming.Layout
 
 			_graph = CreateGraphContext(_diagram, items);
 
-			await Task.Run(() => PrepareAndIterate());
+			bool prepared = await Task.Run(() => Prepare());
+			if (!prepared)
+			{
+				EndArrange3(_diagram);
+				return false;
+			}
+
+			await Task.Run(() => Iteration(
+				0,
+				_commonParams.MaxRetries * _commonParams.RetryCount));
 			ApplyResults(offsetX, offsetY);
 
 			EndArrange();
 
 			return true;
-		}
-
-		void PrepareAndIterate()
-		{
-			Prepare();
-			Iteration(
-				0,
-				_commonParams.MaxRetries * _commonParams.RetryCount);
 		}
 
 		AnnealLayout2 CreateLayout()
