@@ -188,9 +188,27 @@ namespace IxvoTran.Diagramming.Layout
 				subgraph.AnchorPoint = new Point(root_x, root_y);
 				subgraph.AnimatePositions(false, options, animations);
 				
-				// If a part yields no animations, its handler never fires, pendingCount never
-				// reaches zero and links are not arranged.
+				// If a part yields no animations, no handler fires for it, so it is finished here
+				// at once.
 				remaining = animations.Count;
+				if (remaining == 0)
+				{
+					foreach(LayoutItemBase link in subgraph.layers)
+					{
+						DiagramLink diagramLink = link.Item as DiagramLink;
+						if(diagramLink != null)
+						{
+							diagramLink.Shape = LinkShape.Polyline;
+							diagramLink.Dynamic = false;
+						}
+						link.MoveBy(root_x, root_y);
+					}
+					pendingCount--;
+					if(pendingCount == 0)
+					{
+						ArrangeLinks(diagram, graph, subgraphs);
+					}
+				}
 				foreach (Animation anim in animations)
 				{
 					anim.AnimationComplete += delegate(object sender, EventArgs e)
