@@ -372,7 +372,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Gets or sets the zoom factor disered for the viewing area of the overview canvas.
 		/// </summary>
-		[Category("Appearance"), DefaultValue(30f)]
+		[Category("Appearance"), DefaultValue(30d)]
 		public double ScaleFactor
 		{
 			get { return overviewSurface.ScaleFactor; }

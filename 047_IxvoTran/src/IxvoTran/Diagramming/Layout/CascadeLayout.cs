@@ -318,7 +318,7 @@ namespace IxvoTran.Diagramming.Layout
 
 		[Category("Settings")]
 		[Description("The spacing between nodes in adjacent layers.")]
-		[DefaultValue(15f)]
+		[DefaultValue(15d)]
 		public double Padding
 		{
 			get

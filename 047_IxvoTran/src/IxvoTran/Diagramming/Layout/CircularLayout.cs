@@ -196,7 +196,7 @@ namespace IxvoTran.Diagramming.Layout
 
 		[Category("Settings")]
 		[Description("The radius of the layout circle.")]
-		[DefaultValue(60f)]
+		[DefaultValue(60d)]
 		public double Radius
 		{
 			get

@@ -348,7 +348,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The horizontal distance between adjacent nodes.")]
-		[DefaultValue(15f)]
+		[DefaultValue(15d)]
 		public double HorizontalPadding
 		{
 			get { return horzPadding; }
@@ -360,7 +360,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The vertical distance between adjacent nodes.")]
-		[DefaultValue(15f)]
+		[DefaultValue(15d)]
 		public double VerticalPadding
 		{
 			get { return vertPadding; }
@@ -372,7 +372,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The distance between parallel links.")]
-		[DefaultValue(2f)]
+		[DefaultValue(2d)]
 		public double LinkPadding
 		{
 			get { return linkPadding; }

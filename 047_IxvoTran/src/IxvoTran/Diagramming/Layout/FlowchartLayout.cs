@@ -502,7 +502,7 @@ namespace IxvoTran.Diagramming.Layout
 
 		[Category("Settings")]
 		[Description("")]
-		[DefaultValue(12f)]
+		[DefaultValue(12d)]
 		public double BranchPadding
 		{
 			get => branchPadding;
@@ -511,7 +511,7 @@ namespace IxvoTran.Diagramming.Layout
 
 		[Category("Settings")]
 		[Description("")]
-		[DefaultValue(4f)]
+		[DefaultValue(4d)]
 		public double LinkPadding
 		{
 			get => linkPadding;
@@ -520,7 +520,7 @@ namespace IxvoTran.Diagramming.Layout
 
 		[Category("Settings")]
 		[Description("")]
-		[DefaultValue(20f)]
+		[DefaultValue(20d)]
 		public double NodeDistance
 		{
 			get => nodeDistance;

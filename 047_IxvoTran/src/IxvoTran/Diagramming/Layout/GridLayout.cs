@@ -296,7 +296,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The size of the virtual grid where nodes are placed.")]
-		[DefaultValue(25f)]
+		[DefaultValue(25d)]
 		public double GridSize
 		{
 			get { return this.gridSize; }

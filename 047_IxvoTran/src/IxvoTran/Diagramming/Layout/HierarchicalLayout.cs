@@ -393,7 +393,7 @@ namespace IxvoTran.Diagramming.Layout
 
 		[Category("Settings")]
 		[Description("The distance between adjacent levels in the hierarchical layout.")]
-		[DefaultValue(40f)]
+		[DefaultValue(40d)]
 		public double LevelDistance
 		{
 			get

@@ -1801,7 +1801,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// <summary>
 		/// Gets or sets the value which represents the distance between the repetitive links.
 		/// </summary> 
-		[DefaultValue(2f)]
+		[DefaultValue(2d)]
 		public double RepeatingLinksPadding
 		{
 			get { return mnRepeatingLinksPadding; }

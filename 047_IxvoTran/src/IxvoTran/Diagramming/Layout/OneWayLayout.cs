@@ -335,7 +335,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </remarks>
 		[Category("Settings")]
 		[Description("The minimum spacing between adjacent nodes in the final layout.")]
-		[DefaultValue(20f)]
+		[DefaultValue(20d)]
 		public double NodeDistance
 		{
 			get { return nodeDistance; }

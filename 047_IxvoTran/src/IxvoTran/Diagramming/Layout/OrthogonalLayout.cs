@@ -260,7 +260,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         [Category("Settings"),
          Description("Specifies how much space to leave between nodes in adjacent lanes."),
-         DefaultValue(15f)]
+         DefaultValue(15d)]
         public double Padding
         {
             get { return padding; }
@@ -272,7 +272,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         [Category("Settings"),
         Description("Specifies the minimum size of a lane."),
-        DefaultValue(10f)]
+        DefaultValue(10d)]
         public double MinLaneSize
         {
             get { return minLaneSize; }

@@ -232,7 +232,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </remarks>
 		[Category("Settings")]
 		[Description("The distance between adjacent grid points when BaseLayout is set to Grid.")]
-		[DefaultValue(100f)]
+		[DefaultValue(100d)]
 		public double GridSize
 		{
 			get { return this.gridSize; }
@@ -285,7 +285,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The desired distance between layer axis lines.")]
-		[DefaultValue(25f)]
+		[DefaultValue(25d)]
 		public double LayerDistance
 		{
 			get { return this.layerDistance; }
@@ -297,7 +297,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The desired distance between adjacent nodes in a layer.")]
-		[DefaultValue(20f)]
+		[DefaultValue(20d)]
 		public double NodeDistance
 		{
 			get { return this.nodeDistance; }

@@ -242,7 +242,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings"),
 		 Description("The spacing between adjacent lanes in the final layout."),
-		 DefaultValue(20.0f)]
+		 DefaultValue(20.0)]
 		public double LaneDistance
 		{
 			get { return laneDistance; }
@@ -254,7 +254,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings"),
 		 Description("The spacing between adjacent nodes within a lane in the final layout."),
-		 DefaultValue(25.0f)]
+		 DefaultValue(25.0)]
 		public double NodeDistance
 		{
 			get { return nodeDistance; }

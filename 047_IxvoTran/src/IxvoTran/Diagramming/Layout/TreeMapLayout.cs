@@ -190,7 +190,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The distance between adjacent nodes.")]
-		[DefaultValue(1f)]
+		[DefaultValue(1d)]
 		public double Padding
 		{
 			get { return padding; }

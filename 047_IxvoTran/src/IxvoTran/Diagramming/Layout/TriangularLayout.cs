@@ -270,7 +270,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         [Category("Settings"),
         Description("The size of the virtual grid the layout will place vertices on."),
-        DefaultValue(20f)]
+        DefaultValue(20d)]
         public double GridSize
         {
             get { return gridSize; }
