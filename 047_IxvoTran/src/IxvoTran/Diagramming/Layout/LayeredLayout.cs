@@ -584,13 +584,13 @@ namespace IxvoTran.Diagramming.Layout
 					comp.AnchorPoint = new Point(sx, sy);
 					comp.AnimatePositions(false, opts, anims);
 
-					int animatinoCount = anims.Count;
+					int animatinoCount = Math.Max(anims.Count, 1);
 
 					// The completion handler is stored in a variable first so that the lambda can
 					// count down the component's animations. Links are reset and TransformLinks
 					// runs only after every animation of every component has finished. If a
-					// component has no animations, its handler never fires, and count never
-					// reaches zero.
+					// component has no animations, its handler is invoked directly, so count
+					// still reaches zero.
 					EventHandler handler = null;
 					handler = (sender, e) =>
 					{
@@ -626,6 +626,9 @@ namespace IxvoTran.Diagramming.Layout
 						a.AnimationComplete += handler;
 						a.Start();
 					}
+
+					if (anims.Count == 0)
+						handler(null, EventArgs.Empty);
 
 				}
 			}

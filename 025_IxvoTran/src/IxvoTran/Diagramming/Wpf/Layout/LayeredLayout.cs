@@ -661,28 +661,35 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 // This counter is declared inside the loop, so each component's handlers share
                 // their own count and not one for all components.
                 int pendingAnimationCount = animations.Count;
+                // The foreach variable comp is a fresh variable in each iteration, so every
+                // handler sees its own component.
+                EventHandler onComplete = delegate(object sender, EventArgs e)
+                {
+                    pendingAnimationCount--;
+                    if (pendingAnimationCount == 0)
+                    {
+                        // Nodes were moved by the animation. Links are shifted by the same
+                        // offset only once all of the component's nodes have arrived.
+                        foreach (AbstractFCLink dlink in comp.Links)
+                            dlink.Update(offsetX, offsetY);
+
+                        // This is reached once per component, when its last animation
+                        // completes.
+                        pendingItemCount--;
+                        if (pendingItemCount == 0)
+                            ArrangeLinks(diagram, subgraph, layoutNodes);
+                    }
+                };
                 foreach (Animation animation in animations)
                 {
-                    // The foreach variable comp is a fresh variable in each iteration, so every
-                    // handler sees its own component.
-                    animation.AnimationComplete += delegate(object sender, EventArgs e)
-                    {
-                        pendingAnimationCount--;
-                        if (pendingAnimationCount == 0)
-                        {
-                            // Nodes were moved by the animation. Links are shifted by the same
-                            // offset only once all of the component's nodes have arrived.
-                            foreach (AbstractFCLink dlink in comp.Links)
-                                dlink.Update(offsetX, offsetY);
-
-                            // This is reached once per component, when its last animation
-                            // completes.
-                            pendingItemCount--;
-                            if (pendingItemCount == 0)
-                                ArrangeLinks(diagram, subgraph, layoutNodes);
-                        }
-                    };
+                    animation.AnimationComplete += onComplete;
                     animation.Start();
+                }
+
+                if (animations.Count == 0)
+                {
+                    pendingAnimationCount = 1;
+                    onComplete(null, EventArgs.Empty);
                 }
             }
         }
