@@ -864,18 +864,18 @@ namespace IxvoTran.Diagramming.Layout
 
 		internal void CreateSelfLoop(DiagramLink link, double fSize, double fGap)
 		{
-			// The loop is drawn around the origin node's top-left corner with fixed offsets of 2
-			// and 5 units, as a polyline of five points.
+			// The loop is drawn around the origin node's top-left corner, offset by fGap along the
+			// left edge and extending fSize outward, as a polyline of five points.
 			Point orgPos = link.Origin.Bounds.Location;
 
 			link.Shape = LinkShape.Polyline;
 
 			link.ControlPoints.Clear();
-			link.ControlPoints.Add(new Point(orgPos.X, orgPos.Y + 2));
-			link.ControlPoints.Add(new Point(orgPos.X - 5, orgPos.Y + 2));
-			link.ControlPoints.Add(new Point(orgPos.X - 5, orgPos.Y - 5));
-			link.ControlPoints.Add(new Point(orgPos.X + 5, orgPos.Y - 5));
-			link.ControlPoints.Add(new Point(orgPos.X + 5, orgPos.Y));
+			link.ControlPoints.Add(new Point(orgPos.X, orgPos.Y + fGap));
+			link.ControlPoints.Add(new Point(orgPos.X - fSize, orgPos.Y + fGap));
+			link.ControlPoints.Add(new Point(orgPos.X - fSize, orgPos.Y - fSize));
+			link.ControlPoints.Add(new Point(orgPos.X + fSize, orgPos.Y - fSize));
+			link.ControlPoints.Add(new Point(orgPos.X + fSize, orgPos.Y));
 
 			link.UpdateFromPoints(false);
 		}
