@@ -143,7 +143,7 @@ namespace IxvoTran.Diagramming.Layout
                                         continue;
                                     }
 
-                                    if (loopsOnly == false && RectGeometry.ContainsPoint(r, p))
+                                    if (RectGeometry.ContainsPoint(r, p))
                                     {
                                         found = true;
                                         break;
@@ -329,9 +329,9 @@ namespace IxvoTran.Diagramming.Layout
 
             if (atOrigin == false)
             {
-                // The backward walk stops at index 2, so the first two points are never checked
-                // from this end; if nothing qualifies the first route point is returned.
-                for (int i = pl2.Count - 1; i > 1; --i)
+                // The backward walk stops at index 1; if nothing qualifies the last route point
+                // is returned.
+                for (int i = pl2.Count - 1; i > 0; --i)
                 {
                     Point p = pl2[i];
                     Point pp2 = pl2[(i - 1)];
@@ -348,6 +348,7 @@ namespace IxvoTran.Diagramming.Layout
                     else
                         return p;
                 }
+                return pl2[pl2.Count - 1];
             }
             return pl2[0];
         }
@@ -701,6 +702,7 @@ namespace IxvoTran.Diagramming.Layout
                                                 count++;
 
                                                 k.Remove(o0);
+                                                q = k.Count;
                                                 // After a removal the scan restarts; the loop
                                                 // increment makes the next index 1, so entry 0 is
                                                 // not checked again in this round.
@@ -762,6 +764,7 @@ namespace IxvoTran.Diagramming.Layout
                                                 k.Remove(o0);
                                                 m = 0;
                                                 count++;
+                                                q = k.Count;
                                                 break;
                                             }
                                         }
@@ -839,6 +842,8 @@ namespace IxvoTran.Diagramming.Layout
                                             position = otherPosition;
                                             swapped = true;
                                         }
+                                        if (swapped)
+                                            break;
                                     }
                                 }
 
@@ -916,6 +921,8 @@ namespace IxvoTran.Diagramming.Layout
                                             position = otherPosition;
                                             swapped = true;
                                         }
+                                        if (swapped)
+                                            break;
                                     }
                                 }
 
