@@ -111,12 +111,21 @@ namespace IxvoTran.Diagramming.Layout
 			mainGraph.AnimatePositions(false, opt, animations);
 			count = animations.Count;
 
+			if (count == 0)
+			{
+				foreach (LayoutItemBase item in mainGraph.layers)
+					item.MoveBy(dx, dy);
+
+				ArrangeLinks(diagram, mainGraph);
+				return;
+			}
+
 			foreach (IxvoTran.Animations.Animation animation in animations)
 			{
 				animation.AnimationComplete += delegate(object sender, EventArgs e)
 				{
 					// The handler relies on AnimationComplete being raised once per animation;
-					// with zero animations the links are never arranged.
+					// the case with zero animations is handled before the loop.
 					count--;
 					
 					if (count == 0)

@@ -133,23 +133,30 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			// The closure captures this counter. Each completion decrements it, and only the
 			// handler that brings it to zero applies the link points and post-processes.
 			int pendingAnimations = animations.Count;
+			System.EventHandler onComplete = delegate
+			{
+				if ( --pendingAnimations == 0 )
+				{
+					foreach ( AbstractFCLink link in group.Links )
+						link.Update ( 
+							groupOffsetX , 
+							groupOffsetY ) ;
+					this.PostProcessLayout(diagram, group);
+				}
+			} ;
 
 			foreach ( Animation a in animations )
 			{
-				a.AnimationComplete += delegate
-				{
-					if ( --pendingAnimations == 0 )
-					{
-						foreach ( AbstractFCLink link in group.Links )
-							link.Update ( 
-								groupOffsetX , 
-								groupOffsetY ) ;
-						this.PostProcessLayout(diagram, group);
-					}
-				} ;
+				a.AnimationComplete += onComplete ;
 				// Each animation starts only after its handler is attached, so no completion can
 				// go unnoticed.
 				a .Start ( ) ;
+			}
+
+			if ( animations.Count == 0 )
+			{
+				pendingAnimations = 1 ;
+				onComplete ( null , System.EventArgs.Empty ) ;
 			}
 		}
 
