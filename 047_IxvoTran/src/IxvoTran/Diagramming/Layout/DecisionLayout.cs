@@ -224,37 +224,42 @@ namespace IxvoTran.Diagramming.Layout
 				subgraph.AnchorPoint = new Point(root_x, root_y);
 				subgraph.AnimatePositions(false, options, animations);
 				
-				// If a part yields no animations, its handler never fires and links are never
-				// arranged.
+				// A part that yields no animations runs the handler at once.
 				remaining = animations.Count;
+				EventHandler onComplete = delegate(object sender, EventArgs e)
+				{
+					remaining--;
+					if(remaining == 0)
+					{
+						foreach(LayoutItemBase link in subgraph.layers)
+						{
+							DiagramLink diagramLink = link.Item as DiagramLink;
+							if(diagramLink != null)
+							{
+								diagramLink.Shape = LinkShape.Polyline;
+								diagramLink.OriginAnchor = -1;
+								diagramLink.DestinationAnchor = -1;
+							}
+
+							link.MoveBy(root_x, root_y);
+						}
+						
+						pendingCount--;
+						if(pendingCount == 0)
+						{
+							ArrangeLinks(diagram, graph, subgraphs);
+						}
+					}
+				};
 				foreach (Animation anim in animations)
 				{
-					anim.AnimationComplete += delegate(object sender, EventArgs e)
-					{
-						remaining--;
-						if(remaining == 0)
-						{
-							foreach(LayoutItemBase link in subgraph.layers)
-							{
-								DiagramLink diagramLink = link.Item as DiagramLink;
-								if(diagramLink != null)
-								{
-									diagramLink.Shape = LinkShape.Polyline;
-									diagramLink.OriginAnchor = -1;
-									diagramLink.DestinationAnchor = -1;
-								}
-
-								link.MoveBy(root_x, root_y);
-							}
-							
-							pendingCount--;
-							if(pendingCount == 0)
-							{
-								ArrangeLinks(diagram, graph, subgraphs);
-							}
-						}
-					};
+					anim.AnimationComplete += onComplete;
 					anim.Start();
+				}
+				if (animations.Count == 0)
+				{
+					remaining = 1;
+					onComplete(null, EventArgs.Empty);
 				}
 			}
 		}

@@ -405,8 +405,7 @@ namespace IxvoTran.Diagramming.Layout
 				List<Animation> animations = new List<Animation>();
 				g.AnchorPoint = new Point(x, y);
 				g.AnimatePositions(false, options, animations);
-				// If AnimatePositions adds no animations, the handler never runs and the
-				// arrangement never completes.
+				// A component that has no animations runs the handler at once.
 				animationCount = animations.Count;
 
 				// One handler is shared by all of this component's animations. The links are
@@ -439,6 +438,11 @@ namespace IxvoTran.Diagramming.Layout
 				{
 					animation.AnimationComplete += onAnimationComplete;
 					animation.Start();
+				}
+				if (animations.Count == 0)
+				{
+					animationCount = 1;
+					onAnimationComplete(null, EventArgs.Empty);
 				}
 			}
 		}

@@ -224,36 +224,41 @@ namespace IxvoTran.Diagramming.Layout
 				List<Animation> animations = new List<Animation>();
 				subgraph.AnchorPoint = new Point(root_x, root_y);
 				subgraph.AnimatePositions(false, options, animations);
-				// If a part yields no animations, its handler never fires and links are never
-				// arranged.
+				// A part that yields no animations runs the handler at once.
 				remaining = animations.Count;
-				foreach (Animation anim in animations)
+				EventHandler onComplete = delegate(object sender, EventArgs e)
 				{
-					anim.AnimationComplete += delegate(object sender, EventArgs e)
+					remaining--;
+					if(remaining == 0)
 					{
-						remaining--;
-						if(remaining == 0)
+						foreach(LayoutItemBase link in subgraph.layers)
 						{
-							foreach(LayoutItemBase link in subgraph.layers)
+							DiagramLink diagramLink = link.Item as DiagramLink;
+							if(diagramLink != null)
 							{
-								DiagramLink diagramLink = link.Item as DiagramLink;
-								if(diagramLink != null)
-								{
-									diagramLink.Shape = LinkShape.Polyline;
-									diagramLink.Dynamic = false;
-								}
-								
-								link.MoveBy(root_x, root_y);
+								diagramLink.Shape = LinkShape.Polyline;
+								diagramLink.Dynamic = false;
 							}
 							
-							pendingCount--;
-							if(pendingCount == 0)
-							{
-								ArrangeLinks(diagram, graph, subgraphs);
-							}
+							link.MoveBy(root_x, root_y);
 						}
-					};
+						
+						pendingCount--;
+						if(pendingCount == 0)
+						{
+							ArrangeLinks(diagram, graph, subgraphs);
+						}
+					}
+				};
+				foreach (Animation anim in animations)
+				{
+					anim.AnimationComplete += onComplete;
 					anim.Start();
+				}
+				if (animations.Count == 0)
+				{
+					remaining = 1;
+					onComplete(null, EventArgs.Empty);
 				}
 			}
 		}

@@ -137,9 +137,8 @@ namespace IxvoTran.Diagramming.Layout
 				animationCount = animations.Count;
 
 				// The counters are captured and decremented by each animation's completion.
-				// Arrangement ends only after the last animation of the last component. If a
-				// component has no animations, the count never reaches zero and EndArrange3 is not
-				// called.
+				// Arrangement ends only after the last animation of the last component. A
+				// component that has no animations runs the handler at once.
 				System.EventHandler onAnimationComplete = (_, __) =>
 				{
 					if (--animationCount == 0)
@@ -167,6 +166,11 @@ namespace IxvoTran.Diagramming.Layout
 				{
 					animation.AnimationComplete += onAnimationComplete;
 					animation.Start();
+				}
+				if (animations.Count == 0)
+				{
+					animationCount = 1;
+					onAnimationComplete(null, EventArgs.Empty);
 				}
 			}
 		}

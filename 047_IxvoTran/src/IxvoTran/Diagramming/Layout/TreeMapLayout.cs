@@ -104,6 +104,11 @@ namespace IxvoTran.Diagramming.Layout
 				// The counter is set before any animation starts. Otherwise an animation that
 				// finished at once could bring it to zero early and finish the arrangement twice.
 				transitionsConclusion.PendingAnimations = transList.Count;
+				if (transList.Count == 0)
+				{
+					transitionsConclusion.PendingAnimations = 1;
+					transitionsConclusion.OnAnimationComplete(this, EventArgs.Empty);
+				}
 
 				foreach (Animation anim in transList)
 				{
