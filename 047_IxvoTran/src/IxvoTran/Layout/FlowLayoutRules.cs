@@ -26,11 +26,11 @@ public class FlowLayoutRules : LayoutRules
     }
 
     /// <summary>
-    /// Stores the negation of the argument, so passing true records false under the trait key.
+    /// Stores the argument as given, so passing true records true under the trait key.
     /// </summary>
     public bool UseRuleManagedLinkBend(bool ruleManaged)
     {
-        return AddLayoutRule(FlowLayoutTraits.UseRuleManagedLinkBend, !ruleManaged);
+        return AddLayoutRule(FlowLayoutTraits.UseRuleManagedLinkBend, ruleManaged);
     }
 
     #region LayoutRules
