@@ -620,5 +620,14 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			Assert.Equal(4, back.Points.Count);
 			Assert.Equal(d.position.Y, back.Points[1].Y);
 		}
+
+		[Fact]
+		public void PairsWithEmptyMembersServeAsKeys()
+		{
+			var rules = new Dictionary<Pair, int> { [new Pair()] = 1, [new Pair("Start", null)] = 2 };
+
+			Assert.Equal(1, rules[new Pair()]);
+			Assert.Equal(2, rules[new Pair("Start", null)]);
+		}
 	}
 }

@@ -70,15 +70,15 @@ namespace IxvoTran.Layout
 
 			Pair pair = (Pair)obj;
 
-			// Uses value equality of the members; throws if FirstObject is null.
-			return (_firstObject.Equals(pair._firstObject) && _secondObject.Equals(pair._secondObject));
+			// Uses value equality of the members; null members are equal only to null.
+			return (object.Equals(_firstObject, pair._firstObject) && object.Equals(_secondObject, pair._secondObject));
 		}
 
 		public override int GetHashCode()
 		{
 			// Symmetric sum, so (a, b) and (b, a) hash alike, which keeps it consistent with
 			// Equals.
-			return _firstObject.GetHashCode()+_secondObject.GetHashCode();
+			return (_firstObject == null ? 0 : _firstObject.GetHashCode())+(_secondObject == null ? 0 : _secondObject.GetHashCode());
 		}
 
 		#endregion

@@ -76,7 +76,7 @@ namespace IxvoTran.Layout
         }
 
         /// <summary>
-        /// Uses member equality, so a null first member throws.
+        /// Uses member equality; null members are equal only to null.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -89,7 +89,7 @@ namespace IxvoTran.Layout
                 return false;
             }
             Pair pair = (Pair)obj;
-            return this.first.Equals(pair.first) && this.second.Equals(pair.second);
+            return object.Equals(this.first, pair.first) && object.Equals(this.second, pair.second);
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace IxvoTran.Layout
         /// </summary>
         public override int GetHashCode()
         {
-            return this.first.GetHashCode() + this.second.GetHashCode();
+            return (this.first == null ? 0 : this.first.GetHashCode()) + (this.second == null ? 0 : this.second.GetHashCode());
         }
     }
 }

@@ -47,15 +47,14 @@ public class Pair : IComparable
         if (GetType() != obj.GetType())
             return false;
         Pair p = (Pair)obj;
-        // Throws if either of this pair's objects is null.
-        return ((_firstObject.Equals(p._firstObject)) && (_secondObject.Equals(p._secondObject)));
+        return (object.Equals(_firstObject, p._firstObject) && object.Equals(_secondObject, p._secondObject));
 
     }
 
     /// <summary>
     /// The sum does not depend on order, so (a, b) and (b, a) have the same hash code.
     /// </summary>
-    public override int GetHashCode() { return (_firstObject.GetHashCode() + _secondObject.GetHashCode()); }
+    public override int GetHashCode() { return ((_firstObject == null ? 0 : _firstObject.GetHashCode()) + (_secondObject == null ? 0 : _secondObject.GetHashCode())); }
 
     /// <summary>
     /// The list is filled only by the two-argument constructor and does not follow later changes to
