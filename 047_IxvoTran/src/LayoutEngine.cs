@@ -19,8 +19,7 @@ internal class LayoutEngine : ILayoutExecutor
     }
 
     /// <summary>
-    /// Number of arranged nodes per progress report; it stays above 1 after a run, and later runs
-    /// on the same instance reuse it.
+    /// Number of arranged nodes per progress report; each run starts it again at 1.
     /// </summary>
     int step = 1;
 
@@ -54,6 +53,7 @@ internal class LayoutEngine : ILayoutExecutor
 
         this.count = 0;
         this.stepPosition = 0;
+        this.step = 1;
         this.progress = callback;
         this.engine.Traverse(this.engine.Root, pass);
 

@@ -196,6 +196,25 @@ namespace IxvoTran.Diagramming.Maui.Tests
 		}
 
 		[Fact]
+		public void StackedTreeLayoutCountsEachRunsProgressAfresh()
+		{
+			// 250 nodes are reported every second node; the small tree after them node by node.
+			var large = new TestGraph();
+			TestNode top = large.Node("top");
+			for (int i = 0; i < 249; i++)
+				large.Link(top, large.Node("n" + i));
+			var layout = new LayoutEngine();
+			Assert.True(layout.Execute(top, new StackOptions()));
+
+			var graph = new TestGraph();
+			TestNode root = SmallTree(graph)[0];
+			var reported = new List<int>();
+			Assert.True(layout.ExecuteWithProgress(root, new StackOptions(), (current, total) => reported.Add(current)));
+
+			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 6 }, reported);
+		}
+
+		[Fact]
 		public void FractalLayoutSpreadsATreeWithoutOverlaps()
 		{
 			var graph = new TestGraph();
