@@ -55,9 +55,13 @@ class RouteGrid
     /// <param name="y">The item's y-coordinate on the board.</param>
     public void Place(LayoutNode item, int x, int y)
     {
-        // The cell is not checked for an existing occupant. The last item placed in a cell is the
-        // one GetNodeAt returns for it.
+        // Placing an item again moves it off its old cell, and placing onto a taken cell removes
+        // the earlier item from the board.
         PointI cell = new PointI(x, y);
+        if (itemToCell.ContainsKey(item))
+            cellToItem.Remove(itemToCell[item]);
+        if (cellToItem.ContainsKey(cell))
+            itemToCell.Remove(cellToItem[cell]);
         itemToCell[item] = cell;
         cellToItem[cell] = item;
     }
@@ -464,6 +468,8 @@ class RouteGrid
         // remember these
         dblXPadding = xPadding;
         dblYPadding = yPadding;
+        rowHeights.Clear();
+        colWidths.Clear();
 
         // compute row heights and column widths
         foreach (KeyValuePair<LayoutNode, PointI> pair in itemToCell)

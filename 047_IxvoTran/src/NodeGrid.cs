@@ -10,12 +10,16 @@ using Rect = Microsoft.Maui.Graphics.Rect;
 internal class NodeGrid
 {
   /// <summary>
-  /// Placing a node again leaves its old cell mapped to it in nodesByCell, and placing onto a taken
-  /// cell drops the earlier node from that lookup only.
+  /// Placing a node again moves it off its old cell, and placing onto a taken cell removes the
+  /// earlier node from the grid.
   /// </summary>
   public void PlaceNode(ITreeMapNode node, int column, int row)
   {
     PointI cell = new PointI(column, row);
+    if (cellsByNode.ContainsKey(node))
+      nodesByCell.Remove(cellsByNode[node]);
+    if (nodesByCell.ContainsKey(cell))
+      cellsByNode.Remove(nodesByCell[cell]);
     cellsByNode[node] = cell;
     nodesByCell[cell] = node;
   }
@@ -353,6 +357,8 @@ internal class NodeGrid
   {
     columnSpacing = hSpacing;
     rowSpacing = vSpacing;
+    rowHeights.Clear();
+    columnWidths.Clear();
     foreach (KeyValuePair<ITreeMapNode, PointI> entry in cellsByNode)
     {
       ITreeMapNode node = entry.Key;

@@ -26,6 +26,10 @@ internal class GridLayout2
 	public void PlaceNode(ILayoutNode node, int col, int row)
 	{
 		Point p = new Point(col, row);
+		if (diag2Coords.ContainsKey(node))
+			coords2Diag.Remove(diag2Coords[node]);
+		if (coords2Diag.ContainsKey(p))
+			diag2Coords.Remove(coords2Diag[p]);
 		diag2Coords[node] = p;
 		coords2Diag[p] = node;
 	}
@@ -356,6 +360,8 @@ internal class GridLayout2
 	public void ComputeCoordinates(float marginX, float spaceX,float marginY, float spaceY)
 	{
 		horzSpace = spaceX; vertSpace = spaceY;
+		rowHeights.Clear();
+		colWidths.Clear();
 		foreach (ILayoutNode node in diag2Coords.Keys)
 		{
 			Point nodeGridCoords = diag2Coords[node];
