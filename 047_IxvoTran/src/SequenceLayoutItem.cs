@@ -48,15 +48,16 @@ class SequenceLayoutItem : LayoutItem
 
 			// A child hanging off a link is centred on that link's source anchor rather than on
 			// the centre of the chain.
+			double itemCenter = center;
 			if (item.ParentEdge != null)
 			{
 				Point anchor = RectAnchors.BottomOrRightAnchor(item.ParentEdge.Source, direction);
-				center = direction == FlowDirection.Forward ? anchor.X : anchor.Y;
+				itemCenter = direction == FlowDirection.Forward ? anchor.X : anchor.Y;
 			}
 			// There is no gap before the first placed item, and levelSpacing before each later
 			// one.
 			position += gap;
-			position = item.PlaceChildren(center, position, levelSpacing, direction);
+			position = item.PlaceChildren(itemCenter, position, levelSpacing, direction);
 			gap = levelSpacing;
 
 			// Tree links between consecutive items are spread evenly over the narrower of the two
