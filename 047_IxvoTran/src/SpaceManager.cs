@@ -467,7 +467,7 @@ internal class ConnectionRouting
             if (emptyRect.IsEmpty)
                 srcInnerPoint = new Microsoft.Maui.Graphics.Point(t.X, spaceBounds.Y + spaceBounds.Height / 2);
             else
-                srcInnerPoint = new Microsoft.Maui.Graphics.Point(t.X, emptyRect.Bottom);
+                srcInnerPoint = new Microsoft.Maui.Graphics.Point(t.X, emptyRect.Y + emptyRect.Height / 2);
         }
         else if (src == "Left" || src == "Right")
         {
