@@ -235,10 +235,14 @@ internal class TreeLayoutEngine
         neighbors.Sort(new Comparison<ITreeMapNode>(comparer.Compare2));
         foreach (ITreeMapNode neighbor in neighbors)
         {
+            if (this.IsVisited(neighbor))
+            {
+                continue;
+            }
             TreeNode child = new TreeNode(node, neighbor, normalize);
             node.Children.Add(child);
-            // Marked visited only as it is expanded. A node reachable twice from the same parent
-            // gets a duplicate entry, because the neighbors list is built before marking.
+            // Marked visited only as it is expanded. The neighbors list is built before marking,
+            // so entries already placed elsewhere are skipped above.
             this.visited.Add(neighbor);
             this.AddChildren(child, normalize);
         }

@@ -215,6 +215,25 @@ namespace IxvoTran.Diagramming.Maui.Tests
 		}
 
 		[Fact]
+		public void TreeEngineTakesANodeReachedTwiceOnlyOnce()
+		{
+			// b hangs off the root and off its earlier sibling a.
+			var graph = new TestGraph();
+			TestNode root = graph.Node("root"), a = graph.Node("a"), b = graph.Node("b");
+			graph.Link(root, a);
+			graph.Link(root, b);
+			graph.Link(a, b);
+
+			var engine = new TreeLayoutEngine(ShapeKind.Rectangle, null);
+			Assert.True(engine.Layout(root));
+
+			int count = 0;
+			foreach (List<TreeNode> level in engine.Levels)
+				count += level.Count;
+			Assert.Equal(3, count);
+		}
+
+		[Fact]
 		public void FractalLayoutSpreadsATreeWithoutOverlaps()
 		{
 			var graph = new TestGraph();
