@@ -37,7 +37,7 @@ namespace IxvoTran.Diagramming.WinForms.Design
 
 					// Create the diagram component
 					IComponent diagramComp = host.CreateComponent(
-						typeof(Diagram));
+						typeof(Diagram), diagramName);
 
 					if (diagramComp != null)
 						designedControl.Diagram = (diagramComp as Diagram);

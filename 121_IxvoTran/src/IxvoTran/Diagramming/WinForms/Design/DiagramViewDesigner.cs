@@ -46,7 +46,7 @@ namespace IxvoTran.Diagramming.WinForms.Design
 
 					// The diagram is created through the host so that it is sited and serialized
 					// with the form.
-					IComponent comp = dh.CreateComponent(typeof(Diagram));
+					IComponent comp = dh.CreateComponent(typeof(Diagram), diagramId);
 
 					if (comp != null)
 						dv.Diagram = comp as Diagram;
