@@ -216,8 +216,8 @@ namespace IxvoTran.Installer
 				string targetFramework = Context.Parameters["framework"];
 
 				// The archive must be extracted before Upgrade can find the .sln files it holds.
-				Unzip(zipFile, targetFolder);
-				Upgrade(targetFolder, targetVs, targetFramework);
+				if (Unzip(zipFile, targetFolder))
+					Upgrade(targetFolder, targetVs, targetFramework);
 			}
 
 			if (task == "delete")
@@ -988,7 +988,10 @@ namespace IxvoTran.Installer
 						f.CopyTo(Path.Combine(target.ToString(), f.Name), true);
 				}
 			}
-			catch { }
+			catch (Exception e)
+			{
+				LogMessage(e.Message);
+			}
 		}
 		
 		
@@ -1551,6 +1554,7 @@ namespace IxvoTran.Installer
 					if (!File.Exists(fullLogFileName))
 					{
 						LogMessage("Toolbox log file not found.");
+						key.Close();
 						continue;
 					}
 
@@ -1669,7 +1673,7 @@ namespace IxvoTran.Installer
 				Process proc = new Process();
 				// Shell execution must be off for standard output to be redirected.
 				proc.StartInfo.UseShellExecute = false;
-				proc.StartInfo.RedirectStandardOutput = true;
+				proc.StartInfo.RedirectStandardOutput = wait;
 				proc.StartInfo.FileName = exe;
 				proc.StartInfo.Arguments = args;
 				proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
@@ -1686,7 +1690,7 @@ namespace IxvoTran.Installer
 					return returnedValue;
 				}
 
-				// Without wait, the child keeps running and its output is never read.
+				// Without wait, the child keeps running and its output is not redirected.
 				return "";
 			}
 			catch (Exception e)
@@ -1707,13 +1711,15 @@ namespace IxvoTran.Installer
 			if (String.IsNullOrEmpty(vs))
 				return "";
 
-			RegistryKey keyStudioInstallDir = Registry.LocalMachine.OpenSubKey(String.Format(@"SOFTWARE\Microsoft\VisualStudio\{0}", vs));
-			if (keyStudioInstallDir == null)
-				return "";
+			using (RegistryKey keyStudioInstallDir = Registry.LocalMachine.OpenSubKey(String.Format(@"SOFTWARE\Microsoft\VisualStudio\{0}", vs)))
+			{
+				if (keyStudioInstallDir == null)
+					return "";
 
-			object installDir = keyStudioInstallDir.GetValue("InstallDir");
-			if (installDir != null)
-				return installDir.ToString();
+				object installDir = keyStudioInstallDir.GetValue("InstallDir");
+				if (installDir != null)
+					return installDir.ToString();
+			}
 
 			return "";
 		}
@@ -1791,14 +1797,19 @@ namespace IxvoTran.Installer
 		}
 
 
-		private void Unzip(string zipFile, string targetFolder)
+		private bool Unzip(string zipFile, string targetFolder)
 		{
 			try
 			{
 				FastZip fz = new FastZip();
 				fz.ExtractZip(zipFile, targetFolder, null);
 			}
-			catch { }
+			catch (Exception e)
+			{
+				LogMessage(e.Message);
+				return false;
+			}
+			return true;
 		}
 
 
