@@ -3,6 +3,7 @@ namespace IxvoTran.Installer
 	using EnvDTE;
 	using EnvDTE80;
 	using System;
+	using System.Collections.Generic;
 	using System.IO;
 	using System.Runtime.InteropServices;
 	using System.Threading;
@@ -74,7 +75,13 @@ namespace IxvoTran.Installer
 					if (dte80 != null)
 					{
 						// Close project to release references
-						dte80.Solution.Close(false);
+						try
+						{
+							dte80.Solution.Close(false);
+						}
+						catch
+						{
+						}
 						// Try multiple times to unload instance of Visual Studio
                         int i = 0;
                         // Quit is tried up to 10 times, 5 seconds apart, so it can block for about
@@ -98,7 +105,13 @@ namespace IxvoTran.Installer
 					if (dte90 != null)
 					{
 						// Close project to release references
-						dte90.Solution.Close(false);
+						try
+						{
+							dte90.Solution.Close(false);
+						}
+						catch
+						{
+						}
 						// Try multiple times to unload instance of Visual Studio
                         int i = 0;
                         while (i++ < 10)
@@ -121,6 +134,19 @@ namespace IxvoTran.Installer
 					// was created.
 					IOleMessageFilter oldFilter;
 					CoRegisterMessageFilter(null, out oldFilter);
+
+					// Remove the temporary solution folders once the IDEs have quit.
+					foreach (string tempPath in tempSolutionPaths)
+					{
+						try
+						{
+							if (Directory.Exists(tempPath))
+								Directory.Delete(tempPath, true);
+						}
+						catch
+						{
+						}
+					}
 				}
 			}
 			catch
@@ -172,12 +198,13 @@ namespace IxvoTran.Installer
             Installer.LogMessage("1");
 			// generate random solution and project names
 			string solutionName = Path.GetFileNameWithoutExtension(
-				Path.GetTempFileName());
+				Path.GetRandomFileName());
                 Installer.LogMessage("2");
 
 			// GetTempPath ends with a separator, so plain concatenation gives a valid folder path.
 			string solutionPath = string.Format("{0}{1}", Path.GetTempPath(), 
 				solutionName);
+			tempSolutionPaths.Add(solutionPath);
                 Installer.LogMessage("3");
 
 			// create a temp solution
@@ -351,6 +378,7 @@ namespace IxvoTran.Installer
 		private DTE2 dte80;
 		private DTE2 dte90;
 		private bool isDisposed;
+		private List<string> tempSolutionPaths = new List<string>();
 
 		private enum SERVERCALL
 		{
