@@ -85,7 +85,7 @@ namespace A
         {
             // A property declared on WMP stands for the "none" choice and converts back to no
             // style.
-            if ((value as PropertyInfo).DeclaringType == typeof(WMP))
+            if (value == null || (value as PropertyInfo).DeclaringType == typeof(WMP))
             {
                 return null;
             }
