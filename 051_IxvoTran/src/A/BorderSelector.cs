@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using System.Windows;
 using System.Windows.Input;
@@ -137,9 +138,9 @@ namespace A
                 return;
 
             topPath = new Path();
-            // Path markup is built with the current culture's ToString. Whole-number sizes give no
+            // Sizes in the path markup use the current culture's ToString. Whole-number sizes give no
             // decimal separator.
-            topPath.Data = Geometry.Parse("M 5,5 V 20 H " + (Width - 5).ToString() + " V " + (Width - 20).ToString() + " Z");
+            topPath.Data = Geometry.Parse("M 20,5 H " + (Width - 20).ToString() + " V 20 H 20 Z");
             leftPath = new Path();
             leftPath.Data = Geometry.Parse("M 5,20 H 20 V " + (Height - 20).ToString() + " H 5 V " + (Height - 5).ToString() + " Z");
             rightPath = new Path();
@@ -153,14 +154,14 @@ namespace A
             // diagonal band.
             double offset = 5 * Math.Sqrt(2);
             primaryDiagonalPath = new Path();
-            primaryDiagonalPath.Data = Geometry.Parse("M " + (20 + offset).ToString() + ",20 H " + (Width - 20).ToString() +
-                " V " + (Height - 20 - offset).ToString() + " H " + (Width - 20).ToString() + " V " + (Height - 20).ToString() +
-                " H " + (Width - 20 - offset).ToString() + " V " + (Height - 20).ToString() + " H " + (20 + offset).ToString() + " Z");
+            primaryDiagonalPath.Data = Geometry.Parse("M " + (20 + offset).ToString(CultureInfo.InvariantCulture) + ",20 H " + (Width - 20).ToString() +
+                " V " + (Height - 20 - offset).ToString(CultureInfo.InvariantCulture) + " H " + (Width - 20).ToString() + " V " + (Height - 20).ToString() +
+                " H " + (Width - 20 - offset).ToString(CultureInfo.InvariantCulture) + " V " + (Height - 20).ToString() + " H " + (20 + offset).ToString(CultureInfo.InvariantCulture) + " Z");
             secondaryDiagonalPath = new Path();
-            secondaryDiagonalPath.Data = Geometry.Parse("M " + (Width - 20 - offset).ToString() + ",20 H " + (Width - 20).ToString() +
-                " V " + (Width - 20).ToString() + " V " + (20 + offset).ToString() +
-                " H " + (20 + offset).ToString() + " V " + (Height - 20).ToString() +
-                " H " + (Height - 20).ToString() + " H " + (Height - 20 - offset).ToString() + " Z");
+            secondaryDiagonalPath.Data = Geometry.Parse("M " + (Width - 20 - offset).ToString(CultureInfo.InvariantCulture) + ",20 H " + (Width - 20).ToString() +
+                " V " + (Width - 20).ToString() + " V " + (20 + offset).ToString(CultureInfo.InvariantCulture) +
+                " H " + (20 + offset).ToString(CultureInfo.InvariantCulture) + " V " + (Height - 20).ToString() +
+                " H " + (Height - 20).ToString() + " H " + (Height - 20 - offset).ToString(CultureInfo.InvariantCulture) + " Z");
         }
 
         /// <summary>
