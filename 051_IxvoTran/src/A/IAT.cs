@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System;
+using System.Globalization;
 using Path = System.Windows.Shapes.Path;
 
 namespace A
@@ -195,20 +196,20 @@ namespace A
             descendingLinePath = new Path();
             descendingLinePath.Data = Geometry.Parse(
                 "M 15,5 "
-                + (20 + diagonal).ToString() + " 25 "
-                + (this.Width - 20).ToString() + " " + (this.Height - 20 - diagonal).ToString() + " 15 "
-                + (this.Width - 20).ToString() + " " + (this.Height - 20).ToString() + " 15 "
-                + (this.Width - 20 - diagonal).ToString() + " " + (this.Height - 20).ToString() + " 10 "
-                + (20 + diagonal).ToString() + @" Z");
+                + (20 + diagonal).ToString(CultureInfo.InvariantCulture) + " 25 "
+                + (this.Width - 20).ToString(CultureInfo.InvariantCulture) + " " + (this.Height - 20 - diagonal).ToString(CultureInfo.InvariantCulture) + " 15 "
+                + (this.Width - 20).ToString(CultureInfo.InvariantCulture) + " " + (this.Height - 20).ToString(CultureInfo.InvariantCulture) + " 15 "
+                + (this.Width - 20 - diagonal).ToString(CultureInfo.InvariantCulture) + " " + (this.Height - 20).ToString(CultureInfo.InvariantCulture) + " 10 "
+                + (20 + diagonal).ToString(CultureInfo.InvariantCulture) + @" Z");
             ascendingLinePath = new Path();
             ascendingLinePath.Data = Geometry.Parse(
                 "M 15,5 "
-                + (this.Width - 20 - diagonal).ToString() + " 25 "
+                + (this.Width - 20 - diagonal).ToString(CultureInfo.InvariantCulture) + " 25 "
                 + (this.Width - 20).ToString() + " 20 "
-                + (this.Width - 20).ToString() + " " + (20 + diagonal).ToString() + " 15 "
-                + (20 + diagonal).ToString() + " " + (this.Height - 20).ToString() + " 20 "
+                + (this.Width - 20).ToString() + " " + (20 + diagonal).ToString(CultureInfo.InvariantCulture) + " 15 "
+                + (20 + diagonal).ToString(CultureInfo.InvariantCulture) + " " + (this.Height - 20).ToString() + " 20 "
                 + (this.Height - 20).ToString() + " 20 "
-                + (this.Height - 20 - diagonal).ToString() + @" Z");
+                + (this.Height - 20 - diagonal).ToString(CultureInfo.InvariantCulture) + @" Z");
         }
         /// <summary>
         /// OnPropertyChanged fires for every dependency property, so only size changes trigger a
