@@ -314,10 +314,10 @@ namespace A
 					stringBuilder.AppendFormat(BIT.K(1733), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
 				case ComparisonOperator.ContainsText:
-					stringBuilder.AppendFormat(BIT.K(1712), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.Second) ? BIT.K(1665) : format.Second);
+					stringBuilder.AppendFormat(BIT.K(1712), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
 				case ComparisonOperator.EndsWith:
-					stringBuilder.AppendFormat(BIT.K(1733), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.Second) ? BIT.K(1665) : format.Second);
+					stringBuilder.AppendFormat(BIT.K(1733), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
 				}
 			} else if (format.Type == ConditionalFormatType.Custom) {
