@@ -156,8 +156,8 @@ namespace IxvoTran.Common.Wpf
             bool? strikeout,
             Brush fontBrush)
         {
-            // An unknown or null name yields a null family, which leaves no font selected and
-            // makes FontName and OnFontSelectionChanged fail on the null.
+            // An unknown or null name yields a null family, which leaves no font selected, an
+            // empty style list and a null FontName.
             this.CurrentFont = GetFontFamily(fontName);
             this.CurrentSize = fontSize;
             // true maps to Bold, false to Normal, null to no weight; for example bold = null keeps
@@ -223,8 +223,9 @@ namespace IxvoTran.Common.Wpf
             // Keeps only the four regular, italic, bold and bold-italic faces; Normal and Regular
             // are both accepted as the regular weight. A family with none of these gives an empty
             // list.
-            FontStylesList.ItemsSource = CurrentFont
-                .FamilyTypefaces.Cast<FamilyTypeface>()
+            FontStylesList.ItemsSource = (CurrentFont != null
+                ? CurrentFont.FamilyTypefaces.Cast<FamilyTypeface>()
+                : Enumerable.Empty<FamilyTypeface>())
                 .Where(f =>
                     f.Style == FontStyles.Normal &&
                         (f.Weight == FontWeights.Normal || f.Weight == FontWeights.Regular) ||
@@ -292,7 +293,7 @@ namespace IxvoTran.Common.Wpf
         /// <summary>
         /// Gets the current font name.
         /// </summary>
-        public string FontName { get { return CurrentFont.Source; } }
+        public string FontName { get { return CurrentFont != null ? CurrentFont.Source : null; } }
 
         /// <summary>
         /// Gets the italic state.
@@ -410,7 +411,7 @@ namespace IxvoTran.Common.Wpf
                     // on Remove matching those same pen instances.
                     foreach (var decoration in TextDecorations.Underline)
                     {
-                        this.PreviewControl.TextDecorations.Remove(decoration);
+                        while (this.PreviewControl.TextDecorations.Remove(decoration)) { }
                     }
                 }
             }
@@ -435,7 +436,7 @@ namespace IxvoTran.Common.Wpf
                 {
                     foreach (var decoration in TextDecorations.Strikethrough)
                     {
-                        var result = this.PreviewControl.TextDecorations.Remove(decoration);
+                        while (this.PreviewControl.TextDecorations.Remove(decoration)) { }
                     }
                 }
             }
