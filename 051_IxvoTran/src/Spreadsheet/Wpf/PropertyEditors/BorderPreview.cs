@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -183,25 +184,25 @@ namespace IxvoTran.Spreadsheet.Wpf.PropertyEditors
                 return;
             topPath = new Path();
             topPath.Data =
-                Geometry.Parse("M 1," + (Width - 5.0) + ",28 L " + (Width - 20.0) + ",45");
+                Geometry.Parse("M 1," + (Width - 5.0).ToString(CultureInfo.InvariantCulture) + ",28 L " + (Width - 20.0).ToString(CultureInfo.InvariantCulture) + ",45");
             leftPath = new Path();
             leftPath.Data =
-                Geometry.Parse("M 88," + (Height - 20.0) + ",153 L " + (Height - 5.0) + ",170");
+                Geometry.Parse("M 88," + (Height - 20.0).ToString(CultureInfo.InvariantCulture) + ",153 L " + (Height - 5.0).ToString(CultureInfo.InvariantCulture) + ",170");
             rightPath = new Path();
             rightPath.Data =
-                Geometry.Parse("M 175," + (Width - 5.0) + ",28 L " + (Width - 5.0) + ",180 " + (Height - 5.0) + ",185 " + (Width - 20.0) + ",180 " + (Height - 20.0) + ",185 " + (Width - 20.0) + ",192");
+                Geometry.Parse("M 175," + (Width - 5.0).ToString(CultureInfo.InvariantCulture) + ",28 L " + (Width - 5.0).ToString(CultureInfo.InvariantCulture) + ",180 " + (Height - 5.0).ToString(CultureInfo.InvariantCulture) + ",185 " + (Width - 20.0).ToString(CultureInfo.InvariantCulture) + ",180 " + (Height - 20.0).ToString(CultureInfo.InvariantCulture) + ",185 " + (Width - 20.0).ToString(CultureInfo.InvariantCulture) + ",192");
             bottomPath = new Path();
             bottomPath.Data =
-                Geometry.Parse("M 175," + (Width - 5.0) + ",180 " + (Height - 5.0) + ",153 L " + (Height - 5.0) + ",205 " + (Height - 20.0) + ",185 " + (Width - 20.0) + ",180 " + (Height - 20.0) + ",170");
+                Geometry.Parse("M 175," + (Width - 5.0).ToString(CultureInfo.InvariantCulture) + ",180 " + (Height - 5.0).ToString(CultureInfo.InvariantCulture) + ",153 L " + (Height - 5.0).ToString(CultureInfo.InvariantCulture) + ",205 " + (Height - 20.0).ToString(CultureInfo.InvariantCulture) + ",185 " + (Width - 20.0).ToString(CultureInfo.InvariantCulture) + ",180 " + (Height - 20.0).ToString(CultureInfo.InvariantCulture) + ",170");
             // A 5-unit offset measured along a 45° diagonal: 5·√2 ≈ 7.07, so the diagonal bands
             // keep the same width as the edge bands.
             double num = 5.0 * Math.Sqrt(2.0);
             primaryDiagonalPath = new Path();
             primaryDiagonalPath.Data =
-                Geometry.Parse("M 175," + (20.0 + num) + ",224 L " + (Width - 20.0) + ",180 " + (Height - 20.0 - num) + ",185 " + (Width - 20.0) + ",180 " + (Height - 20.0) + ",185 " + (Width - 20.0 - num) + ",180 " + (Height - 20.0) + ",205 " + (20.0 + num) + ",243");
+                Geometry.Parse("M 175," + (20.0 + num).ToString(CultureInfo.InvariantCulture) + ",224 L " + (Width - 20.0).ToString(CultureInfo.InvariantCulture) + ",180 " + (Height - 20.0 - num).ToString(CultureInfo.InvariantCulture) + ",185 " + (Width - 20.0).ToString(CultureInfo.InvariantCulture) + ",180 " + (Height - 20.0).ToString(CultureInfo.InvariantCulture) + ",185 " + (Width - 20.0 - num).ToString(CultureInfo.InvariantCulture) + ",180 " + (Height - 20.0).ToString(CultureInfo.InvariantCulture) + ",205 " + (20.0 + num).ToString(CultureInfo.InvariantCulture) + ",243");
             secondaryDiagonalPath = new Path();
             secondaryDiagonalPath.Data =
-                Geometry.Parse("M 175," + (Width - 20.0 - num) + ",224 L " + (Width - 20.0) + ",274" + (Width - 20.0) + ",180 " + (20.0 + num) + ",285 " + (20.0 + num) + ",180 " + (Height - 20.0) + ",288 " + (Height - 20.0) + ",288 " + (Height - 20.0 - num) + ",170");
+                Geometry.Parse("M 175," + (Width - 20.0 - num).ToString(CultureInfo.InvariantCulture) + ",224 L " + (Width - 20.0).ToString(CultureInfo.InvariantCulture) + ",274" + (Width - 20.0).ToString(CultureInfo.InvariantCulture) + ",180 " + (20.0 + num).ToString(CultureInfo.InvariantCulture) + ",285 " + (20.0 + num).ToString(CultureInfo.InvariantCulture) + ",180 " + (Height - 20.0).ToString(CultureInfo.InvariantCulture) + ",288 " + (Height - 20.0).ToString(CultureInfo.InvariantCulture) + ",288 " + (Height - 20.0 - num).ToString(CultureInfo.InvariantCulture) + ",170");
         }
 
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
