@@ -37,7 +37,7 @@ namespace A
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			if (((PropertyInfo)value).DeclaringType == typeof(AutomaticDashStyle))
+			if (value == null || ((PropertyInfo)value).DeclaringType == typeof(AutomaticDashStyle))
 				return null;
 			return (DashStyle)((System.Reflection.PropertyInfo)value).GetValue(value, null);
 		}

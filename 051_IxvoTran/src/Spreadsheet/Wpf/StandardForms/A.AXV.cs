@@ -41,7 +41,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
         {
             // The automatic entry maps to null so that the caller can tell "automatic" apart from
             // an explicit Solid, even though both draw alike.
-            if(((PropertyInfo)value).DeclaringType == typeof(AutomaticDashStyle))
+            if(value == null || ((PropertyInfo)value).DeclaringType == typeof(AutomaticDashStyle))
             {
                 return null;
             }

@@ -28,7 +28,7 @@ internal class PropertyToColorConverter : IValueConverter
 
     public object ConvertBack(object value, Type targetType, object par, CultureInfo culture)
     {
-        if (((PropertyInfo)value).DeclaringType == typeof(Black))
+        if (value == null || ((PropertyInfo)value).DeclaringType == typeof(Black))
             return null;
         return new SolidColorBrush(((Color)((PropertyInfo)value).GetValue(value, null)));
     }

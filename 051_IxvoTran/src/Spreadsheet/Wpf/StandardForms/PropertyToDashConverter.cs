@@ -32,7 +32,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
         {
             // An entry from SpecialDashStyles stands for no dash style, so it is written back as
             // null.
-            if (((PropertyInfo)value).DeclaringType == typeof(SpecialDashStyles))
+            if (value == null || ((PropertyInfo)value).DeclaringType == typeof(SpecialDashStyles))
             {
                 return null;
             }

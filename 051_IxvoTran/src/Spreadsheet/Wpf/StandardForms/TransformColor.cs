@@ -44,7 +44,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
 			// The automatic entry maps back to a null brush; any other entry gives a new
 			// SolidColorBrush.
-			if (((PropertyInfo)value).DeclaringType == typeof(AutomatiColor))
+			if (value == null || ((PropertyInfo)value).DeclaringType == typeof(AutomatiColor))
 			{
 				return null;
 			}

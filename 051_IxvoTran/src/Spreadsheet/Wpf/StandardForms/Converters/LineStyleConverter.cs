@@ -34,7 +34,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms.Converters
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (((System.Reflection.PropertyInfo)value).DeclaringType == typeof(DefaultBorderDSeColors2))
+            if (value == null || ((System.Reflection.PropertyInfo)value).DeclaringType == typeof(DefaultBorderDSeColors2))
                 return null;
             else
                 return (DashStyle)((System.Reflection.PropertyInfo)value).GetValue(value, null);
