@@ -14,7 +14,7 @@ internal class CellsFormConverter : IValueConverter
     }
     public object ConvertBack(object value, Type targetType, object par, CultureInfo culture)
     {
-        // Returns the button's own option whatever checked state arrives.
-        return (CellsFormResult)par;
+        // Returns the button's own option when it becomes checked; an unchecked state leaves the source as is.
+        return value is bool b && b ? (object)(CellsFormResult)par : Binding.DoNothing;
     }
 }
