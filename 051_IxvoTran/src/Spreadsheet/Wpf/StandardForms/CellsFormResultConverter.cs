@@ -23,7 +23,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		public object ConvertBack(Object value, Type targetType,
 			Object parameter, System.Globalization.CultureInfo culture)
 		{
-			return (CellsFormResult)parameter;
+			return (value is bool && (bool)value) ? (object)(CellsFormResult)parameter : Binding.DoNothing;
 		}
 	}
 }
