@@ -18,8 +18,10 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			// The parameter is returned whatever the incoming value is, so whichever option is set
+			// The parameter is returned only when the option is checked, so only the chosen option
 			// writes its own result back.
+			if (!(value is bool) || !(bool) value)
+				return Binding.DoNothing;
 			return (CellsFormResult) parameter;
 		}
 	}
