@@ -333,7 +333,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 				// matches and the entry is not "Null").
 				if ((targetColor != null ||
 					property.Name != "Null") && 
-					((Color)property.GetValue(null, null) != targetColor ||
+					(!(property.GetValue(null, null) is Color) ||
+					(Color)property.GetValue(null, null) != targetColor ||
 					property.Name == "Null"))
 					continue;
 
@@ -342,6 +343,15 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			cbox.SelectedIndex = 0;
+		}
+
+		/// <summary>
+		/// The colour of a colour-box entry: a Colors entry holds a Color, a SystemColors entry a
+		/// SolidColorBrush.
+		/// </summary>
+		static Color ToColor(object value)
+		{
+			return value is SolidColorBrush ? ((SolidColorBrush)value).Color : (Color)value;
 		}
 
 		/// <summary>
@@ -594,7 +604,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		/// first round through the palette uses the colours as they are. Each later round moves
 		/// every channel toward 220 by pass/passes of the gap, using integer arithmetic. Example:
 		/// with 10 colours and 25 series, passes = 3; index 13 is pass 1 with base colour 3, so R =
-		/// 40 gives 40 + (180 * 1) / 3 = 100, passed as 100/255f.
+		/// 40 gives 40 + (180 * 1) / 3 = 100.
 		/// </summary>
 		Color ResolveDefaultColor(int index, int seriesCount)
 		{
@@ -607,10 +617,10 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 				var passes = (int)Math.Ceiling(
 					(double)seriesCount / chartInfo.Chart.DefaultColors.Length);
 
-				return Color.FromScRgb(1,
-					(baseColor.R + (220 - baseColor.R) * pass / passes) / 255f,
-					(baseColor.G + (220 - baseColor.G) * pass / passes) / 255f,
-					(baseColor.B + (220 - baseColor.B) * pass / passes) / 255f);
+				return Color.FromArgb(255,
+					(byte)(baseColor.R + (220 - baseColor.R) * pass / passes),
+					(byte)(baseColor.G + (220 - baseColor.G) * pass / passes),
+					(byte)(baseColor.B + (220 - baseColor.B) * pass / passes));
 			}
 			else return baseColor;
 		}
@@ -706,7 +716,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			OnChartChanged();
 
 			UpdateSeriesList();
-            HandleSeriesSelectionChanged((lstSeries.Items.Count > 0) ? 0 : -1);
+            SetSelectedSeries((lstSeries.Items.Count > 0) ? 0 : -1);
 
             selectionUpdateActive = false;
 		}
@@ -906,7 +916,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			if (selectionUpdateActive)
 				return;
 
-			if (cbChartFill.SelectedIndex == 0)
+			if (((PropertyInfo)cbChartFill.SelectedItem).DeclaringType == typeof(WpfExtensions))
 			{
 				chartInfo.Chart.Fill = null;
 				return;
@@ -915,7 +925,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
             PropertyInfo property = (PropertyInfo)cbChartFill.SelectedItem;
             // The target argument of GetValue is ignored for a static property.
             chartInfo.Chart.Fill = new SolidColorBrush(
-				(Color)property.GetValue(property.Name, null));
+				ToColor(property.GetValue(property.Name, null)));
 		}
 
 		void OnChartLineColorChanged(object sender, EventArgs e)
@@ -931,7 +941,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
 			PropertyInfo property = (PropertyInfo)cbChartLineColor.SelectedItem;
 			chartInfo.Chart.LineBrush = new SolidColorBrush(
-				(Color)property.GetValue(property.Name, null));
+				ToColor(property.GetValue(property.Name, null)));
 		}
 
 		/// <summary>
@@ -1008,7 +1018,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		void OnAddSeriesClick(object sender, EventArgs e)
 		{
             var series = chartInfo.Chart.Series.Add();
-            series.Name = string.Format("EMBseries", ++new_serie);
+            series.Name = string.Format(chartInfo.Chart.DefaultSeriesNameFormat, ++new_serie);
             UpdateSeriesList();
 
             // Selecting the new entry raises the ListBox handler, which loads it into the editors.
@@ -1093,8 +1103,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			selectedSeries.Fill = new SolidColorBrush(
-				(Color)((PropertyInfo)cbSeriesFill.SelectedItem).GetValue(
-					cbSeriesFill.SelectedItem, null));
+				ToColor(((PropertyInfo)cbSeriesFill.SelectedItem).GetValue(
+					cbSeriesFill.SelectedItem, null)));
 		}
 
 		void OnSeriesLineColorChanged(object sender, EventArgs e)
@@ -1110,8 +1120,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			selectedSeries.LineBrush = new SolidColorBrush(
-				(Color)((PropertyInfo)cbSeriesLineColor.SelectedItem).GetValue(
-					cbSeriesLineColor.SelectedItem, null));
+				ToColor(((PropertyInfo)cbSeriesLineColor.SelectedItem).GetValue(
+					cbSeriesLineColor.SelectedItem, null)));
 		}
 
 		void OnSeriesLineSizeChanged(object sender, EventArgs e)
@@ -1429,8 +1439,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			chartInfo.Chart.AxisBrush = new SolidColorBrush(
-				(Color)((PropertyInfo)cbAxisBrush.SelectedItem).GetValue(
-					((PropertyInfo)cbAxisBrush.SelectedItem), null));
+				ToColor(((PropertyInfo)cbAxisBrush.SelectedItem).GetValue(
+					((PropertyInfo)cbAxisBrush.SelectedItem), null)));
 		}
 
 		void OnAxesLineSizeChanged(object sender, EventArgs e)
@@ -1543,8 +1553,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			chartInfo.Chart.LegendFill = new SolidColorBrush(
-				(Color)((PropertyInfo)cbLegendFill.SelectedItem).GetValue(
-					cbLegendFill.SelectedItem, null));
+				ToColor(((PropertyInfo)cbLegendFill.SelectedItem).GetValue(
+					cbLegendFill.SelectedItem, null)));
 		}
 
 		void OnLegendLineColorChanged(object sender, EventArgs e)
@@ -1559,8 +1569,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			chartInfo.Chart.LegendBorderBrush = new SolidColorBrush(
-				(Color)((PropertyInfo)cbLegendLineColor.SelectedItem).GetValue(
-					cbLegendLineColor.SelectedItem, null));
+				ToColor(((PropertyInfo)cbLegendLineColor.SelectedItem).GetValue(
+					cbLegendLineColor.SelectedItem, null)));
 		}
 
 		void OnLegendLineSizeChanged(object sender, EventArgs e)
@@ -1593,8 +1603,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			chartInfo.Chart.GridLineBrush = new SolidColorBrush(
-				(Color)((PropertyInfo)cbGridLineBrush.SelectedItem).GetValue(
-					cbGridLineBrush.SelectedItem, null));
+				ToColor(((PropertyInfo)cbGridLineBrush.SelectedItem).GetValue(
+					cbGridLineBrush.SelectedItem, null)));
 		}
 
 		void OnGridLineSizeChanged(object sender, EventArgs e)
@@ -1627,8 +1637,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			chartInfo.Chart.PlotFill = new SolidColorBrush(
-				(Color)((PropertyInfo)cbPlotFill.SelectedItem).GetValue(
-					cbPlotFill.SelectedItem, null));
+				ToColor(((PropertyInfo)cbPlotFill.SelectedItem).GetValue(
+					cbPlotFill.SelectedItem, null)));
 		}
 
 		void OnPlotLineColorChanged(object sender, EventArgs e)
@@ -1643,8 +1653,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			}
 
 			chartInfo.Chart.PlotBorderBrush = new SolidColorBrush(
-				(Color)((PropertyInfo)cbPlotLineColor.SelectedItem).GetValue(
-					cbPlotLineColor.SelectedItem, null));
+				ToColor(((PropertyInfo)cbPlotLineColor.SelectedItem).GetValue(
+					cbPlotLineColor.SelectedItem, null)));
 		}
 
 		void OnPlotLineSizeChanged(object sender, EventArgs e)
