@@ -268,7 +268,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			this.leftBorder.Stroke = style.BorderLeftBrush ?? Brushes.Silver;		
 			if (style.BorderLeftSize != null)
 			{
-				this.leftBorder.StrokeThickness = style.BorderLeftSize.Amount;
+				this.leftBorder.StrokeThickness = style.BorderLeftSize.ConvertToPixels();
 			}
             else
             {
@@ -282,7 +282,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			this.topBorder.Stroke = style.BorderTopBrush ?? Brushes.Silver;
 			if (style.BorderTopSize != null)
 			{
-				this.topBorder.StrokeThickness = style.BorderTopSize.Amount;
+				this.topBorder.StrokeThickness = style.BorderTopSize.ConvertToPixels();
 			}
             else
             {
@@ -296,7 +296,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			this.rightBorder.Stroke = style.BorderRightBrush ?? Brushes.Silver;
 			if (style.BorderRightSize != null)
 			{
-				this.rightBorder.StrokeThickness = style.BorderRightSize.Amount;
+				this.rightBorder.StrokeThickness = style.BorderRightSize.ConvertToPixels();
 			}
             else
             {
@@ -310,7 +310,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			this.bottomBorder.Stroke = style.BorderBottomBrush ?? Brushes.Silver;
 			if (style.BorderBottomSize != null)
 			{
-				this.bottomBorder.StrokeThickness = style.BorderBottomSize.Amount;
+				this.bottomBorder.StrokeThickness = style.BorderBottomSize.ConvertToPixels();
 			}
             else
             {
@@ -324,7 +324,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			this.diagonal1.Stroke = style.PrimaryDiagonalBrush ?? Brushes.Transparent;
 			if (style.PrimaryDiagonalSize != null)
 			{
-				this.diagonal1.StrokeThickness = style.PrimaryDiagonalSize.Amount;
+				this.diagonal1.StrokeThickness = style.PrimaryDiagonalSize.ConvertToPixels();
 			}
             else
             {
@@ -338,7 +338,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			this.diagonal2.Stroke = style.SecondaryDiagonalBrush ?? Brushes.Transparent;
             if (style.SecondaryDiagonalSize != null)
             {
-                this.diagonal2.StrokeThickness = style.SecondaryDiagonalSize.Amount;
+                this.diagonal2.StrokeThickness = style.SecondaryDiagonalSize.ConvertToPixels();
             }
             else
             {

@@ -210,7 +210,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
             this.LeftBorder.Stroke = style.BorderLeftBrush ?? System.Windows.Media.Brushes.Silver;
             if (style.BorderLeftSize != null)
-                this.LeftBorder.StrokeThickness = style.BorderLeftSize.Amount;
+                this.LeftBorder.StrokeThickness = style.BorderLeftSize.ConvertToPixels();
             else
                 this.LeftBorder.StrokeThickness = 1;
 
@@ -221,7 +221,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
             this.TopBorder.Stroke = style.BorderTopBrush ?? System.Windows.Media.Brushes.Silver;
             if (style.BorderTopSize != null)
-                this.TopBorder.StrokeThickness = style.BorderTopSize.Amount;
+                this.TopBorder.StrokeThickness = style.BorderTopSize.ConvertToPixels();
             else 
                 this.TopBorder.StrokeThickness = 1;
             if (style.BorderTopStyle != null)
@@ -229,7 +229,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
             this.RightBorder.Stroke = style.BorderRightBrush ?? System.Windows.Media.Brushes.Silver;
             if (style.BorderRightSize != null)
-                this.RightBorder.StrokeThickness = style.BorderRightSize.Amount;
+                this.RightBorder.StrokeThickness = style.BorderRightSize.ConvertToPixels();
             else
                 this.RightBorder.StrokeThickness = 1;
             if (style.BorderRightStyle != null)
@@ -237,7 +237,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
             this.BottomBorder.Stroke = style.BorderBottomBrush ?? System.Windows.Media.Brushes.Silver;
             if (style.BorderBottomSize != null)
-                this.BottomBorder.StrokeThickness = style.BorderBottomSize.Amount;
+                this.BottomBorder.StrokeThickness = style.BorderBottomSize.ConvertToPixels();
             else
                 this.BottomBorder.StrokeThickness = 1;
             if (style.BorderBottomStyle != null)
@@ -247,7 +247,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
             // brush.
             this.D1.Stroke = style.PrimaryDiagonalBrush ?? System.Windows.Media.Brushes.Transparent;
             if (style.PrimaryDiagonalSize != null)
-                this.D1.StrokeThickness = style.PrimaryDiagonalSize.Amount;
+                this.D1.StrokeThickness = style.PrimaryDiagonalSize.ConvertToPixels();
             else
                 this.D1.StrokeThickness = 1;
             if (style.PrimaryDiagonalStyle != null)
@@ -255,7 +255,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
             this.D2.Stroke = style.SecondaryDiagonalBrush ?? System.Windows.Media.Brushes.Transparent;
             if (style.SecondaryDiagonalSize != null)
-                this.D2.StrokeThickness = style.SecondaryDiagonalSize.Amount;
+                this.D2.StrokeThickness = style.SecondaryDiagonalSize.ConvertToPixels();
             else
                 this.D2.StrokeThickness = 1;
             if (style.SecondaryDiagonalStyle != null)
