@@ -93,6 +93,10 @@ namespace A
 			if (value == null) {
 				return null;
 			}
+			foreach (CultureInfo info in CultureInfo.GetCultures(CultureTypes.AllCultures)) {
+				if (info.DisplayName == value.ToString())
+					return info;
+			}
 			return CultureInfo.GetCultureInfo(value.ToString());
 		}
     }

@@ -45,14 +45,20 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             
-                // A null selection stays null. Any other value is looked up by its string as a
-                // culture name, and GetCultureInfo throws on a name it does not know.
+                // A null selection stays null. Any other value is matched against the display
+                // names shown by Convert, else looked up as a culture name, and GetCultureInfo
+                // throws on a name it does not know.
                 if (value == null)
                 {
                     return null;
                 }
                 else
                 {
+                    foreach (System.Globalization.CultureInfo info in System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.AllCultures))
+                    {
+                        if (info.DisplayName == value.ToString())
+                            return info;
+                    }
                     return System.Globalization.CultureInfo.GetCultureInfo(value.ToString());
                 }
             

@@ -18,7 +18,12 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
             object parameter, CultureInfo culture)
         {
             if (value == null) return null;
-            // Writing back expects a culture name, not the display name shown by Convert.
+            // The display name shown by Convert is matched first; any other value is taken as a
+            // culture name.
+            foreach (CultureInfo info in CultureInfo.GetCultures(CultureTypes.AllCultures))
+            {
+                if (info.DisplayName == value.ToString()) return info;
+            }
             return CultureInfo.GetCultureInfo(value.ToString());
         }
     }

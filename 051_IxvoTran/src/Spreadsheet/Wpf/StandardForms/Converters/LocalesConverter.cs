@@ -23,7 +23,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms.Converters
         }
 
         /// <summary>
-        /// The display name is passed to CultureInfo.GetCultureInfo, which expects a culture name.
+        /// The display name is matched against the known cultures; any other value is passed to
+        /// CultureInfo.GetCultureInfo as a culture name.
         /// A name it does not recognise throws CultureNotFoundException.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
@@ -32,7 +33,15 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms.Converters
             {
                 return null;
             }
-            return CultureInfo.GetCultureInfo((String)value.ToString());
+            String name = value.ToString();
+            foreach (CultureInfo info in CultureInfo.GetCultures(CultureTypes.AllCultures))
+            {
+                if (info.DisplayName == name)
+                {
+                    return info;
+                }
+            }
+            return CultureInfo.GetCultureInfo(name);
         }
     }
 }
