@@ -109,6 +109,10 @@ namespace A
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
+			foreach (EncodingInfo info in Encoding.GetEncodings()) {
+				if (info.GetEncoding().EncodingName == (string)value)
+					return info.GetEncoding();
+			}
 			return Encoding.GetEncoding((string)value);
 		}
     }

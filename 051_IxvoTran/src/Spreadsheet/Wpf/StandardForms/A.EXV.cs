@@ -29,8 +29,13 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Expects an encoding name that GetEncoding accepts. Note that Convert produces
-            // EncodingName, the display name, which is not always a name GetEncoding accepts.
+            // The EncodingName produced by Convert is matched first; any other string must be an
+            // encoding name that GetEncoding accepts.
+            foreach (System.Text.EncodingInfo info in System.Text.Encoding.GetEncodings())
+            {
+                if (info.GetEncoding().EncodingName == (string)value)
+                    return info.GetEncoding();
+            }
             return System.Text.Encoding.GetEncoding((string)value);
         }
 

@@ -17,8 +17,13 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
         public object ConvertBack(object value, Type targetType,
             object parameter, CultureInfo culture)
         {
-            // The string is resolved as an encoding name. EncodingName output from Convert is not
-            // guaranteed to round-trip.
+            // The EncodingName shown by Convert is matched first; any other string is resolved as
+            // an encoding name.
+            foreach (EncodingInfo info in Encoding.GetEncodings())
+            {
+                if (info.GetEncoding().EncodingName == (string)value)
+                    return info.GetEncoding();
+            }
             return Encoding.GetEncoding((string)value);
         }
     }

@@ -20,12 +20,19 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms.Converters
         }
 
         /// <summary>
-        /// The string is passed to Encoding.GetEncoding, which throws ArgumentException for names
-        /// it does not recognise.
+        /// The string is matched against the EncodingName of the available encodings; otherwise it is
+        /// passed to Encoding.GetEncoding, which throws ArgumentException for names it does not recognise.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            Encoding encoding = Encoding.GetEncoding((String)value);
+            String name = (String)value;
+            foreach (EncodingInfo info in Encoding.GetEncodings())
+            {
+                Encoding candidate = info.GetEncoding();
+                if (candidate.EncodingName == name)
+                    return candidate;
+            }
+            Encoding encoding = Encoding.GetEncoding(name);
             return encoding;
         }
     }
