@@ -228,17 +228,16 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
                     break;
 
                     case ComparisonOperator.LessThanOrEqualTo:
-                    // This case uses the Less template with the Second operand, unlike the other
-                    // single-operand cases, which use First.
-                    sb.AppendFormat(Strings.Less,
+                    // Less-or-equal is the same relation as not-greater, so it shares that template.
+                    sb.AppendFormat(Strings.GreaterNotGreater,
                                      format.Operator.ToString().ToLowerInvariant(),
-                                     (string.IsNullOrEmpty(format.Second) ? Strings.UspProcess : format.Second));
+                                     (string.IsNullOrEmpty(format.First) ? Strings.UspProcess : format.First));
                     break;
 
                     case ComparisonOperator.NotLessThanOrEqualTo:
-                    var sb10 = sb.AppendFormat(Strings.GreaterEqual,
+                    var sb10 = sb.AppendFormat(Strings.GreaterNotGreater,
                                      format.Operator.ToString().ToLowerInvariant(),
-                                     (string.IsNullOrEmpty(format.Second) ? Strings.UspProcess : format.Second));
+                                     (string.IsNullOrEmpty(format.First) ? Strings.UspProcess : format.First));
                     break;
                     }
                 // Operators with no case here leave only the type text.
