@@ -6,7 +6,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 {
 	/// <summary>
 	/// Option-button converter: it returns true when the bound FillDate equals the parameter, and
-	/// ConvertBack returns the parameter.
+	/// ConvertBack returns the parameter when the button is checked.
 	/// </summary>
 	internal class FillDateConverter : IValueConverter
 	{
@@ -21,7 +21,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		public object ConvertBack(Object value, Type targetType,
 			Object parameter, System.Globalization.CultureInfo culture)		
 		{
-			return (FillDate)parameter;
+			return (value is bool && (bool)value) ? (object)(FillDate)parameter : Binding.DoNothing;
 		}
 	}
 }

@@ -15,7 +15,7 @@ internal class FillDateConverter : IValueConverter
     }
     public object ConvertBack(object value, Type targetType, object par, CultureInfo culture)
     {
-        // Writes back this button's option regardless of the incoming bool.
-        return (FillDate)par;
+        // Writes back this button's option only when the incoming bool is true.
+        return value is true ? (FillDate)par : Binding.DoNothing;
     }
 }

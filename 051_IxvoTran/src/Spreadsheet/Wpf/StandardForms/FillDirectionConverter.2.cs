@@ -21,7 +21,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		public object ConvertBack(Object value, Type targetType,
 			Object parameter, System.Globalization.CultureInfo culture)
 		{
-			return (FillDirection)parameter;		
+			return (value is bool && (bool)value) ? (object)(FillDirection)parameter : Binding.DoNothing;
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		public Object ConvertBack(Object value, Type targetType, 
 			Object parameter, System.Globalization.CultureInfo culture)
 		{
-			return (FillType)parameter;
+			return (value is bool && (bool)value) ? (object)(FillType)parameter : Binding.DoNothing;
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			return (FillDirection)parameter;
+			return (value is bool && (bool)value) ? (object)(FillDirection)parameter : Binding.DoNothing;
 		}
 	}
 }
