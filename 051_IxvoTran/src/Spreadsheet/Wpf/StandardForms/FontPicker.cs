@@ -176,6 +176,11 @@ internal partial class FontPicker : UserControl, INotifyPropertyChanged, INotify
     /// </summary>
     private void OnFontFamiliyChanged(object sender, EventArgs e)
     {
+        if (this.CurrentFont == null)
+        {
+            return;
+        }
+
         this.isSettingStyle = true;
         this.lstFontStyle.ItemsSource = this.CurrentFont.FamilyTypefaces.Cast<FamilyTypeface>().Where(typeface => 
                 typeface.Style == FontStyles.Normal && (typeface.Weight == FontWeights.Normal || typeface.Weight == FontWeights.Regular) 
@@ -303,7 +308,7 @@ internal partial class FontPicker : UserControl, INotifyPropertyChanged, INotify
     {
         get
         {
-            return this.CurrentFont.Source;
+            return this.CurrentFont?.Source;
         }
     }
 
@@ -417,7 +422,9 @@ internal partial class FontPicker : UserControl, INotifyPropertyChanged, INotify
             {
                 foreach (var td in TextDecorations.Underline)
                 {
-                    this.fontPreview.TextDecorations.Remove(td);
+                    while (this.fontPreview.TextDecorations.Remove(td))
+                    {
+                    }
                 }
             }
         }
@@ -442,7 +449,9 @@ internal partial class FontPicker : UserControl, INotifyPropertyChanged, INotify
             {
                 foreach (var td in TextDecorations.Strikethrough)
                 {
-                    this.fontPreview.TextDecorations.Remove(td);
+                    while (this.fontPreview.TextDecorations.Remove(td))
+                    {
+                    }
                 }
             }
         }
