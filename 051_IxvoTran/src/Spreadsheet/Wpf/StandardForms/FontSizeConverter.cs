@@ -31,13 +31,14 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
             object parameter, CultureInfo culture)
         {
             // A value of exactly 1 is sent back as null, which clears the stored size. Any other
-            // value goes back unchanged.
+            // pixel value goes back converted to points.
             if (value is double)
             {
                 if ((double)value == 1)
                 {
                     return null;
                 }
+                return Utilities.GetPointsFromPixels((double)value);
             }
             return value;
         }

@@ -25,10 +25,14 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			// A double of exactly 1 maps back to null; any other value is returned as is.
+			// A double of exactly 1 maps back to null; any other pixel value goes back in points.
 			if (value is double && (double)value == 1)
 			{
 				return null;
+			}
+			else if (value is double)
+			{
+				return Utilities.GetPointsFromPixels((double)value);
 			}
 			else
 			{
