@@ -41,11 +41,11 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
         /// </summary>
         private Brush GetBrushFromType(Type type, string value)
         {
-            // The name match is exact and case-sensitive. Every property found is cast to Color,
-            // so each class passed in should expose only Color properties.
+            // The name match is exact and case-sensitive. Only properties of type Color are used;
+            // any other property with a matching name is skipped.
             foreach (PropertyInfo pi in type.GetProperties())
             {
-                if (pi.Name == value)
+                if (pi.Name == value && pi.PropertyType == typeof(Color))
                 {
                     return new SolidColorBrush((Color)pi.GetValue(value, null));
                 }
