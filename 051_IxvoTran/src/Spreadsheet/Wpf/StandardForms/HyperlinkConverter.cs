@@ -15,7 +15,7 @@ internal class HyperlinkConverter : IValueConverter
 
     public object ConvertBack(object value, Type targetType, object par, CultureInfo culture)
     {
-        // Writes back this button's option unchanged.
-        return (HyperlinkType)par;
+        // Writes back this button's option when it becomes checked.
+        return value is true ? (HyperlinkType)par : Binding.DoNothing;
     }
 }

@@ -19,7 +19,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			return (HyperlinkType)parameter;
+			return true.Equals(value) ? (object)(HyperlinkType)parameter : Binding.DoNothing;
 		}
 	}
 }
