@@ -17,7 +17,7 @@ internal class InsertWorksheetConverter : IValueConverter
     public object ConvertBack(object value, Type targetType, object par, CultureInfo culture)
     {
         Console.WriteLine(targetType.FullName);
-        // The parameter becomes the new bound value whatever bool arrives.
-        return (InsertWorksheetPosition)par;
+        // The parameter becomes the new bound value when the button is checked.
+        return value is true ? (InsertWorksheetPosition)par : Binding.DoNothing;
     }
 }

@@ -21,6 +21,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
 			Console.WriteLine(targetType.FullName);
+			if (!(value is bool) || !(bool)value)
+				return Binding.DoNothing;
 			return (InsertWorksheetPosition)parameter;
 		}
 	}
