@@ -21,7 +21,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			return (CellsFormResult)parameter;
+			return (value is bool && (bool)value) ? (object)(CellsFormResult)parameter : Binding.DoNothing;
 		}
 	}
 }
