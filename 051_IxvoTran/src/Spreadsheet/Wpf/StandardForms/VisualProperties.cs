@@ -69,7 +69,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		}
 		public string FontName
 		{
-			get { return CurrentFont.Source; }
+			get { return (CurrentFont != null) ? CurrentFont.Source : null; }
 		}
 
 
@@ -141,18 +141,13 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			{
 				SetValue(UnderlinedProperty, value);
 				NotifyPropertyChanged("Underline");
-				// Only true adds the underline. Both false and null remove every underline
-				// decoration from the preview.
+				// Every underline decoration is removed first, one by one from the stock collection,
+				// so a strikethrough already on the preview is kept; only true adds it back.
+				foreach (TextDecoration td in TextDecorations.Underline)
+					m_sample.TextDecorations.Remove(td);
 				if (value == true)
 				{
 					m_sample.TextDecorations.Add(TextDecorations.Underline);
-				}
-				else
-				{
-					// This removes each decoration of the stock collection one by one, so a
-					// strikethrough already on the preview is kept.
-					foreach (TextDecoration td in TextDecorations.Underline)
-						m_sample.TextDecorations.Remove(td);
 				}
 			}
 		}
@@ -165,14 +160,11 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 				SetValue(StrikeoutProperty, value);				
 				NotifyPropertyChanged("Strikeout");
 				// As with Underline, null clears the strikethrough in the preview.
+				foreach (TextDecoration td in TextDecorations.Strikethrough)
+					m_sample.TextDecorations.Remove(td);
 				if (value == true)
 				{
 					m_sample.TextDecorations.Add(TextDecorations.Strikethrough);
-				}
-				else
-				{
-					foreach (TextDecoration td in TextDecorations.Strikethrough)
-						m_sample.TextDecorations.Remove(td);
 				}
 			}
 		}
@@ -357,7 +349,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			m_filtering = true;
 			// The list keeps only four combinations: Normal or Italic, each at Normal/Regular or
 			// Bold weight. Other typefaces of the family are not offered.
-			m_fastSelect.ItemsSource = CurrentFont.FamilyTypefaces
+			m_fastSelect.ItemsSource = (CurrentFont == null) ? new FamilyTypeface[0] : CurrentFont.FamilyTypefaces
 				.Cast<FamilyTypeface>()
 				.Where<FamilyTypeface>(p => {
 					if(p.Style == FontStyles.Normal && (p.Weight == FontWeights.Normal || p.Weight == FontWeights.Regular))

@@ -209,7 +209,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms {
 		{
 			this.busy = true;
 
-			this.FontStylesList.ItemsSource =
+			this.FontStylesList.ItemsSource = (this.CurrentFont == null) ? new FamilyTypeface[0] :
 				this.CurrentFont.FamilyTypefaces.Cast<FamilyTypeface>().Where (typeface => {
 					// Only the normal and italic faces at normal, regular or bold weight are
 					// offered, because the cell format holds just bold and italic flags.
@@ -289,7 +289,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms {
 		/// </summary>
 		public string FontName
 		{
-			get { return CurrentFont.Source; }
+			get { return (CurrentFont != null) ? CurrentFont.Source : null; }
 		}
 
 		public bool? FontItalic
@@ -364,11 +364,10 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms {
 				OnPropertyChanged("Underline");
 
 				// Only true adds the decoration; false and null both take it off the preview.
+				foreach (TextDecoration td in TextDecorations.Underline)
+					this.PreviewTextBlock.TextDecorations.Remove(td);
 				if (value == true)
 					this.PreviewTextBlock.TextDecorations.Add(TextDecorations.Underline);
-				else
-					foreach (TextDecoration td in TextDecorations.Underline)
-						this.PreviewTextBlock.TextDecorations.Remove(td);
 			}
 		}
 
@@ -380,11 +379,10 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms {
 				SetValue(StrikeoutProperty, value);
 				OnPropertyChanged("Strikeout");
 
+				foreach (TextDecoration td in TextDecorations.Strikethrough)
+					this.PreviewTextBlock.TextDecorations.Remove(td);
 				if (value == true)
 					this.PreviewTextBlock.TextDecorations.Add(TextDecorations.Strikethrough);
-				else
-					foreach (TextDecoration td in TextDecorations.Strikethrough)
-						this.PreviewTextBlock.TextDecorations.Remove(td);
 			}
 		}
 
