@@ -195,8 +195,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     }
 
     /// <summary>
-    /// Discards all recorded elements, edges and page state. The transform and rotation are not
-    /// reset here.
+    /// Discards all recorded elements, edges, page state and the page translation. The rotation is
+    /// not reset here.
     /// </summary>
     public void Clear(Color color)
     {
@@ -206,6 +206,7 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
         pageEnds.Clear();
         pageOffset = 0;
         pageHeight = 0;
+        graphics.ResetTransform();
     }
 
     /// <summary>
@@ -1414,8 +1415,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
 
         // Only the translation of the current transform is applied. Scale and rotation from the
         // matrix are not applied to the position.
-        float newX = UnscalePixelSet(x + graphics.Transform.OffsetX);
-        float newY = UnscalePixelSet(y + graphics.Transform.OffsetY);
+        float newX = UnscalePixelSet(x + TransformOffsetX());
+        float newY = UnscalePixelSet(y + TransformOffsetY());
         float newWidth = UnscalePixelSet(width);
         float newHeight = UnscalePixelSet(height);
 
@@ -1489,10 +1490,10 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     [EditorBrowsable(EditorBrowsableState.Advanced)]
     public void DrawLine(Pen pen, float x1, float y1, float x2, float y2)
     {
-        float newX1 = UnscalePixelSet(x1 + graphics.Transform.OffsetX);
-        float newY1 = UnscalePixelSet(y1 + graphics.Transform.OffsetY);
-        float newX2 = UnscalePixelSet(x2 + graphics.Transform.OffsetX);
-        float newY2 = UnscalePixelSet(y2 + graphics.Transform.OffsetY);
+        float newX1 = UnscalePixelSet(x1 + TransformOffsetX());
+        float newY1 = UnscalePixelSet(y1 + TransformOffsetY());
+        float newX2 = UnscalePixelSet(x2 + TransformOffsetX());
+        float newY2 = UnscalePixelSet(y2 + TransformOffsetY());
 
         if (Math.Abs(newX1 - newX2) >= Epsilon && Math.Abs(newY1 - newY2) >= Epsilon)
         {
@@ -1597,8 +1598,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     {
         var ShapeInfo = new ShapeElement();
 
-        float newX = UnscalePixelSet(x + graphics.Transform.OffsetX);
-        float newY = UnscalePixelSet(y + graphics.Transform.OffsetY);
+        float newX = UnscalePixelSet(x + TransformOffsetX());
+        float newY = UnscalePixelSet(y + TransformOffsetY());
         float newWidth = UnscalePixelSet(width);
         float newHeight = UnscalePixelSet(height);
 
@@ -1649,8 +1650,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
         System.Drawing.StringAlignment lineAlignment, Color color)
     {
         var ShapeInfo = new TextElement();
-        float newX = UnscalePixelSet(layout.X + graphics.Transform.OffsetX);
-        float newY = UnscalePixelSet(layout.Y + graphics.Transform.OffsetY);
+        float newX = UnscalePixelSet(layout.X + TransformOffsetX());
+        float newY = UnscalePixelSet(layout.Y + TransformOffsetY());
         float newWidth = UnscalePixelSet(layout.Width);
         float newHeight = UnscalePixelSet(layout.Height);
 
@@ -1738,8 +1739,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     public void DrawString(string s, Font font, Brush brush, RectangleF layoutRectangle, StringFormat format)
     {
         var ShapeInfo = new TextElement();
-        float newX = UnscalePixelSet(layoutRectangle.X + graphics.Transform.OffsetX);
-        float newY = UnscalePixelSet(layoutRectangle.Y + graphics.Transform.OffsetY);
+        float newX = UnscalePixelSet(layoutRectangle.X + TransformOffsetX());
+        float newY = UnscalePixelSet(layoutRectangle.Y + TransformOffsetY());
         float width = UnscalePixelSet(layoutRectangle.Width);
         float height = UnscalePixelSet(layoutRectangle.Height);
 
@@ -1812,8 +1813,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
 
         var ShapeInfo = new ShapeElement();
 
-        float newX = UnscalePixelSet(rect.X + graphics.Transform.OffsetX);
-        float newY = UnscalePixelSet(rect.Y + graphics.Transform.OffsetY);
+        float newX = UnscalePixelSet(rect.X + TransformOffsetX());
+        float newY = UnscalePixelSet(rect.Y + TransformOffsetY());
         float newWidth = UnscalePixelSet(rect.Width);
         float newHeight = UnscalePixelSet(rect.Height);
 
@@ -1959,8 +1960,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     {
         var ShapeInfo = new ShapeElement();
 
-        float newX = UnscalePixelSet(x + graphics.Transform.OffsetX);
-        float newY = UnscalePixelSet(y + graphics.Transform.OffsetY);
+        float newX = UnscalePixelSet(x + TransformOffsetX());
+        float newY = UnscalePixelSet(y + TransformOffsetY());
         float newWidth = UnscalePixelSet(width);
         float newHeight = UnscalePixelSet(height);
 
@@ -2303,6 +2304,18 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     public void ResetTransform()
     {
         graphics.ResetTransform();
+    }
+
+    private float TransformOffsetX()
+    {
+        using (Matrix m = graphics.Transform)
+            return m.OffsetX;
+    }
+
+    private float TransformOffsetY()
+    {
+        using (Matrix m = graphics.Transform)
+            return m.OffsetY;
     }
 
     public bool SupportsPenWidth0()

@@ -117,6 +117,7 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 
 		yOffset = 0;
 		prevScreenHeight = 0;
+		this.graphics.ResetTransform();
 	}
 
 	/// <summary>
@@ -517,9 +518,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 		{
 			switch (tt.LineAlignment)
 			{
-				case StringAlignment.Near: style.Alignment.VerticalAlignment = VerticalAlignment.Bottom; break;
+				case StringAlignment.Near: style.Alignment.VerticalAlignment = VerticalAlignment.Top; break;
 				case StringAlignment.Center: style.Alignment.VerticalAlignment = VerticalAlignment.Center; break;
-				case StringAlignment.Far: style.Alignment.VerticalAlignment = VerticalAlignment.Top; break;
+				case StringAlignment.Far: style.Alignment.VerticalAlignment = VerticalAlignment.Bottom; break;
 			}
 		}
 
@@ -626,8 +627,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 
 	/// <summary>
 	/// Builds the Excel fill for a brush. Solid and hatch brushes become solid patterns, and hatch
-	/// brushes get an empty fill. Gradients become Excel gradient fills, or solid averages when
-	/// DisableGradients is set. The size argument is not read.
+	/// brushes use the average of their two colours. Gradients become Excel gradient fills, or
+	/// solid averages when DisableGradients is set. The size argument is not read.
 	/// </summary>
 	IxvoTran.Excel.Fill GetBrushPattern(Brush brush, SizeF size)
 	{
@@ -637,6 +638,15 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 		{
 			Pattern p = new Pattern();
 			p.ForegroundColor = Convert(sb.Color);
+			p.PatternType = PatternType.Solid;
+			f.PatternFill = p;
+		}
+
+		HatchBrush hb = brush as HatchBrush;
+		if (hb != null)
+		{
+			Pattern p = new Pattern();
+			p.ForegroundColor = Convert(GetAvgColor(hb.BackgroundColor, hb.ForegroundColor));
 			p.PatternType = PatternType.Solid;
 			f.PatternFill = p;
 		}
@@ -651,7 +661,7 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 				{
 					p.ForegroundColor = Convert(GetAvgColor(pb.InterpolationColors.Colors));
 				}
-				catch { }
+				catch { p.ForegroundColor = Convert(pb.CenterColor); }
 				p.PatternType = PatternType.Solid;
 				f.PatternFill = p;
 			}
@@ -1389,8 +1399,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	public void DrawImage(Image image, float x, float y, float width, float height)
 	{
 		ImageShape img;
-		float transX = this.Convert(x + this.graphics.Transform.OffsetX);
-		float transY = this.Convert(y + this.graphics.Transform.OffsetY);
+		float transX = this.Convert(x + this.TransformOffsetX());
+		float transY = this.Convert(y + this.TransformOffsetY());
 		float transWidth = this.Convert(width);
 		float transHeight = this.Convert(height);
 
@@ -1475,10 +1485,10 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	[EditorBrowsable(EditorBrowsableState.Advanced)]
 	public void DrawLine(Pen pen, float x1, float y1, float x2, float y2)
 	{
-		float bgcX = this.Convert(x1 + this.graphics.Transform.OffsetX);
-		float bgcY = this.Convert(y1 + this.graphics.Transform.OffsetY);
-		float endX = this.Convert(x2 + this.graphics.Transform.OffsetX);
-		float endY = this.Convert(y2 + this.graphics.Transform.OffsetY);
+		float bgcX = this.Convert(x1 + this.TransformOffsetX());
+		float bgcY = this.Convert(y1 + this.TransformOffsetY());
+		float endX = this.Convert(x2 + this.TransformOffsetX());
+		float endY = this.Convert(y2 + this.TransformOffsetY());
 
 		if (Math.Abs(bgcX - endX) >= epsilon && Math.Abs(bgcY - endY) >= epsilon)
 			return;
@@ -1527,6 +1537,18 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 			IxvoTran.Excel.Color c = GetBrushColor(p.Brush);
 			return Color.FromArgb((int)c.Rgb.Value);
 		}
+	}
+
+	private float TransformOffsetX()
+	{
+		using (Matrix m = this.graphics.Transform)
+			return m.OffsetX;
+	}
+
+	private float TransformOffsetY()
+	{
+		using (Matrix m = this.graphics.Transform)
+			return m.OffsetY;
 	}
 
 	string GetDashStyleString(DashStyle ds)
@@ -1626,8 +1648,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 
 		RectShape brdShape = new RectShape();
 
-		float transX = Convert(x + this.graphics.Transform.OffsetX);
-		float transY = Convert(y + this.graphics.Transform.OffsetY);
+		float transX = Convert(x + this.TransformOffsetX());
+		float transY = Convert(y + this.TransformOffsetY());
 		float transWidth = Convert(width);
 		float transHeight = Convert(height);
 		brdShape.Rect = new RectangleF(transX, transY, transWidth, transHeight);
@@ -1672,8 +1694,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	{
 		TextShape tt = new TextShape();
 
-		float transX = this.Convert(layoutRectangle.X + this.graphics.Transform.OffsetX);
-		float transY = this.Convert(layoutRectangle.Y + this.graphics.Transform.OffsetY);
+		float transX = this.Convert(layoutRectangle.X + this.TransformOffsetX());
+		float transY = this.Convert(layoutRectangle.Y + this.TransformOffsetY());
 		float transWidth = this.Convert(layoutRectangle.Width);
 		float transHeight = this.Convert(layoutRectangle.Height);
 		tt.Rect = new RectangleF(transX, transY, transWidth, transHeight);
@@ -1693,9 +1715,10 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 		}
 
 		tt.Font = font;
-		// Requires a brush type that GetBrushColor recognises, since its RGB value is read
-		// directly.
-		tt.Color = Color.FromArgb((int)GetBrushColor(brush).Rgb.Value);
+		// Brush types that GetBrushColor does not recognise leave the colour unset.
+		IxvoTran.Excel.Color brushColor = GetBrushColor(brush);
+		if (brushColor != null)
+			tt.Color = Color.FromArgb((int)brushColor.Rgb.Value);
 
 		this.shapes.Add(tt);
 		this.AddCol(tt);
@@ -1903,8 +1926,8 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	{
 		RectShape sq = new RectShape();
 
-		float transX = this.Convert(x + this.graphics.Transform.OffsetX);
-		float transY = this.Convert(y + this.graphics.Transform.OffsetY);
+		float transX = this.Convert(x + this.TransformOffsetX());
+		float transY = this.Convert(y + this.TransformOffsetY());
 		float transWidth = this.Convert(width);
 		float transHeight = this.Convert(height);
 		sq.Rect = new RectangleF(transX, transY, transWidth, transHeight);
