@@ -59,27 +59,27 @@ internal sealed class ErrorMessages
 		}
 		if (key == StringLookup.GetString(29895))
 		{
-			return Resources.ExAboveHighBound;
+			return Resources.ResourceManager.GetString(StringLookup.GetString(30406), culture ?? Resources.Culture);
 		}
 		if (key == StringLookup.GetString(30349))
 		{
-			return Resources.ExArrayLength;
+			return Resources.ResourceManager.GetString(StringLookup.GetString(30459), culture ?? Resources.Culture);
 		}
 		if (key == StringLookup.GetString(30370))
 		{
-			return Resources.ExBadType;
+			return Resources.ResourceManager.GetString(StringLookup.GetString(29116), culture ?? Resources.Culture);
 		}
 		if (key == StringLookup.GetString(30541))
 		{
-			return Resources.ExBelowLowBound;
+			return Resources.ResourceManager.GetString(StringLookup.GetString(29222), culture ?? Resources.Culture);
 		}
 		if (key == StringLookup.GetString(30464))
 		{
-			return Resources.ExNullArgument;
+			return Resources.ResourceManager.GetString(StringLookup.GetString(29378), culture ?? Resources.Culture);
 		}
 		if (key == StringLookup.GetString(30509))
 		{
-			return Resources.ExOutOfRange;
+			return Resources.ResourceManager.GetString(StringLookup.GetString(29397), culture ?? Resources.Culture);
 		}
 		return "";
 	}
