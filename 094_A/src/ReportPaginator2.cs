@@ -40,6 +40,8 @@ using IxvoTran.Scheduling.Reporting;
         {
             pageCount = 0;
             pageCountValid = false;
+            startAtRow = 0;
+            startAtColumn = 0;
 
             calculateColumnWidths(PageContentSize.Width, report.Options.ColumnSpacing);
         }
@@ -333,6 +335,9 @@ using IxvoTran.Scheduling.Reporting;
                 {
                     for (int c = startAtColumn; c < startAtColumn + columnCount; c++)
                     {
+                        if (!columns[c].Visible)
+                            continue;
+
                         double width = columnWidths[c];
                         string value = values[c].Second;
 
@@ -368,6 +373,9 @@ using IxvoTran.Scheduling.Reporting;
                 double x = 0;
                 for (int c = startAtColumn; c < startAtColumn + columnCount; c++)
                 {
+                    if (!columns[c].Visible)
+                        continue;
+
                     double width = columnWidths[c];
                     string value = values[c].Second;
 

@@ -42,6 +42,8 @@ namespace A
         {
             pageCount = 0;
             pageCountValid = false;
+            currentRow = 0;
+            currentColumn = 0;
             CalculateColumnWidths(PageContentSize.Width, report.Options.ColumnSpacing);
         }
         /// <summary>
@@ -280,6 +282,8 @@ namespace A
                     {
                         for (int columnIndex = this.currentColumn; columnIndex < this.currentColumn + columnCount; columnIndex++)
                         {
+                            if (!columns[columnIndex].Visible)
+                                continue;
                             double width = columnWidths[columnIndex];
                             string text = values[columnIndex].Second;
                             width -= options.CellPadding * 2;
@@ -310,6 +314,8 @@ namespace A
                     double cellLeft = 0;
                     for (int columnIndex = this.currentColumn; columnIndex < this.currentColumn + columnCount; columnIndex++)
                     {
+                        if (!columns[columnIndex].Visible)
+                            continue;
                         double width = columnWidths[columnIndex];
                         string text = values[columnIndex].Second;
                         System.Windows.Rect cellRect = new System.Windows.Rect(cellLeft, top, width, rowHeight);

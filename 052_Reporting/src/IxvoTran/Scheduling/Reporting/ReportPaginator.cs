@@ -50,6 +50,8 @@ namespace IxvoTran.Scheduling.Reporting
 		{
 			this.currentPageCount = 0;
 			this.paginationComplete = false;
+			this.printRow = 0;
+			this.printColumn = 0;
 
 			this.CalculateColumnWidths(this.PageContentSize.Width, this.report.Options.ColumnSpacing);
 		}
@@ -327,6 +329,8 @@ namespace IxvoTran.Scheduling.Reporting
 						{
 							double width = this.columnWidths[i];
 							string value = columnValues[i].Second;
+							if (!columns[i].Visible)
+								continue;
 
 							width -= options.CellPadding * 2;
 							ReportStyle style = rowStyles[i - printColumn];
@@ -363,6 +367,9 @@ namespace IxvoTran.Scheduling.Reporting
 					double x = 0;
 					for (int i = printColumn; i < printColumn + columnCount; i++)
 					{
+						if (!columns[i].Visible)
+							continue;
+
 						double width = this.columnWidths[i];
 						string value = columnValues[i].Second;
 
