@@ -106,12 +106,13 @@ namespace IxvoTran.Diagramming.WinForms
 			rf.Y += (IconSize.Height - this.FontHeight) / 2;
 
 			using (SolidBrush sb = new SolidBrush(e.ForeColor))
+			using (StringFormat sf = new StringFormat(StringFormatFlags.NoWrap))
 				e.Graphics.DrawString(
 					sn.Shape.DisplayName,
 					e.Font,
 					sb,
 					rf,
-					new StringFormat(StringFormatFlags.NoWrap));
+					sf);
 
 			e.DrawFocusRectangle();
 		}		
@@ -317,7 +318,7 @@ namespace IxvoTran.Diagramming.WinForms
 					// Matching is by Shape.Id. Rows keep allItems order, not the order of the
 					// filter array.
 					if (filterIds.Contains(sh.Id))
-						base.Items.Add(CreateItem(sh));
+						base.Items.Add(t);
 				}
 
 			this.ResumeLayout(true);
@@ -332,7 +333,7 @@ namespace IxvoTran.Diagramming.WinForms
 			// Items cannot be read, so callers go through the shape methods, which keep allItems
 			// and the displayed list together.
 			get { throw new InvalidOperationException(Resources.StringTable.ReadPrefixedString(1)); }
-			set {Items = null;}
+			set {}
 		}
 
 		/// <summary>
@@ -393,7 +394,9 @@ namespace IxvoTran.Diagramming.WinForms
 		/// </summary>
 		public void SetShapeAt(int index, Shape shape)
 		{
-			base.Items[index] = CreateItem(shape);
+			var a = CreateItem(shape);
+			allItems[allItems.IndexOf(base.Items[index])] = a;
+			base.Items[index] = a;
 		}
 
 		/// <summary>
@@ -594,6 +597,7 @@ namespace IxvoTran.Diagramming.WinForms
 			bool noDrag = 
 				this.SelectedIndex == -1
 				|| dragBox == Rectangle.Empty
+				|| (e.Button & MouseButtons.Left) == 0
 				|| dragBox.Contains(e.X, e.Y);
 
 			if (!noDrag)
