@@ -389,9 +389,10 @@ namespace IxvoTran.Diagramming.WinForms
 			clipArea.X += x;
 			clipArea.Y += (y - FontHeight) / 2;
 			using (System.Drawing.Brush brush = new SolidBrush(e.ForeColor))
+			using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
 			{
 				e.Graphics.DrawString(listItem.Label, e.Font, brush, clipArea,
-				new StringFormat(StringFormatFlags.NoWrap));
+				format);
 			}
 
 			e.DrawFocusRectangle();
@@ -540,6 +541,9 @@ namespace IxvoTran.Diagramming.WinForms
 			{
 				if (components != null)
 					components.Dispose();
+				toolTipTimer?.Stop();
+				toolTipTimer?.Dispose();
+				toolTip?.Dispose();
 			}
 			base.Dispose(disposing);
 		}
