@@ -334,8 +334,8 @@ namespace IxvoTran.Diagramming.WinForms
 				}
 			}
 		}
-		private bool ShouldSerializeItemColor() { return itemColor != Color.White; }
-		private void ResetItemColor() { itemColor = Color.White; }
+		private bool ShouldSerializeItemColor() { return itemColor != SystemColors.Control; }
+		private void ResetItemColor() { itemColor = SystemColors.Control; }
 
 		private ImageList itemImages;
 		/// <summary>
@@ -576,7 +576,11 @@ namespace IxvoTran.Diagramming.WinForms
 			// Layer handlers are detached before clearing, so discarded items stop reacting to
 			// changes on their layers.
 			foreach (LayerListViewItem item in items)
+			{
 				item.DetachLayerHandlers();
+				item.Dispose();
+			}
+			selectedItem = null;
 			items.Clear();
 			ItemsPanel.Controls.Clear();
 
@@ -610,10 +614,13 @@ namespace IxvoTran.Diagramming.WinForms
 		private void DetachItem(LayerListViewItem c)
 		{
 			c.DetachLayerHandlers();
-			// Removing a control from a container does not dispose it, so the detached item stays
-			// alive; only the handler detachment here stops it from reacting to its layer.
+			// Removing a control from a container does not dispose it, so the detached item is
+			// disposed explicitly after removal.
+			if (selectedItem == c)
+				selectedItem = null;
 			items.Remove(c);
 			ItemsPanel.Controls.Remove(c);
+			c.Dispose();
 		}
 
 		/// <summary>

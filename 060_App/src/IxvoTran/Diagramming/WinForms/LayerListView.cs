@@ -247,12 +247,12 @@ namespace IxvoTran.Diagramming.WinForms
 
 		private bool ShouldSerializeItemColor()
 		{
-			return itemColor != Color.White;
+			return itemColor != SystemColors.Control;
 		}
 
 		private void ResetItemColor()
 		{
-			itemColor = Color.White;
+			itemColor = SystemColors.Control;
 		}
 
 		/// <summary>
@@ -472,7 +472,9 @@ namespace IxvoTran.Diagramming.WinForms
 				// Each item is detached before it is dropped, so that old items stop acting on
 				// their layers.
 				i.Detach();
+				i.Dispose();
 			}
+			selectedItem = null;
 			items.Clear();
 			layerPanel.Controls.Clear();
 
@@ -503,8 +505,11 @@ namespace IxvoTran.Diagramming.WinForms
 					i.Detach();
 					// The loop must stop here because the list it walks has just been changed.
 					// This also means only the first item showing the layer is removed.
+					if (selectedItem == i)
+						selectedItem = null;
 					bool removed = items.Remove(i);
 					layerPanel.Controls.Remove(i);
+					i.Dispose();
 					break;
 				}
 			}
@@ -513,8 +518,11 @@ namespace IxvoTran.Diagramming.WinForms
 		private void RemoveItem(LayerListViewItem item)
 		{
 			item.Detach();
+			if (selectedItem == item)
+				selectedItem = null;
 			items.Remove(item);
 			layerPanel.Controls.Remove(item);
+			item.Dispose();
 		}
 
 		internal void SortItems()
@@ -588,8 +596,8 @@ namespace IxvoTran.Diagramming.WinForms
 
 			if (TriggerRemoveButtonClick())
 			{
-				// Removing the layer from the diagram drops its item through the change
-				// notification. The selected item reference is not cleared here.
+				// Removing the layer from the diagram drops its item and clears the selection
+				// through the change notification.
 				bool removed = diagram.Layers.Remove(selectedItem.Layer);
 			}
 		}
