@@ -541,7 +541,9 @@ namespace IxvoTran.Diagramming.WinForms
 
 		internal void CancelTitleEdit()
 		{
+			titleEdit.LostFocus -= OnTitleEditLostFocus;
 			titleEdit.Visible = false;
+			titleEdit.LostFocus += OnTitleEditLostFocus;
 		}
 
 		void OnPaint(object sender, PaintEventArgs e)
@@ -563,8 +565,8 @@ namespace IxvoTran.Diagramming.WinForms
 				// Unselected items show only a bottom separator line; selected ones get a filled
 				// background and a dashed outline.
 				e.Graphics.DrawLine(owner.BorderPen,
-					new Point(ClientRectangle.Left, ClientRectangle.Bottom),
-					new Point(ClientRectangle.Right, ClientRectangle.Bottom));
+					new Point(ClientRectangle.Left, ClientRectangle.Bottom - 1),
+					new Point(ClientRectangle.Right, ClientRectangle.Bottom - 1));
 			}
 		}
 

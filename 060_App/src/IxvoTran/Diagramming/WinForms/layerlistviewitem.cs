@@ -459,7 +459,7 @@ namespace IxvoTran.Diagramming.WinForms
 
 		/// <summary>
 		/// Leaving the edit box commits the text, so clicking elsewhere keeps the change. Escape
-		/// hides the box first, so it is not committed.
+		/// hides the box with this handler detached, so it is not committed.
 		/// </summary>
 		private void textTitleEdit_LostFocus(object sender, EventArgs e)
 		{
@@ -479,7 +479,9 @@ namespace IxvoTran.Diagramming.WinForms
 
 		internal void CancelTitleEdit()
 		{
+			textTitleEdit.LostFocus -= new EventHandler(textTitleEdit_LostFocus);
 			textTitleEdit.Visible = false;
+			textTitleEdit.LostFocus += new EventHandler(textTitleEdit_LostFocus);
 		}
 		#endregion
 
@@ -501,8 +503,8 @@ namespace IxvoTran.Diagramming.WinForms
 			{
 				// draw separator line
 				e.Graphics.DrawLine(owner.borderPen, 
-					new Point(ClientRectangle.Left, ClientRectangle.Bottom), 
-					new Point(ClientRectangle.Right, ClientRectangle.Bottom));
+					new Point(ClientRectangle.Left, ClientRectangle.Bottom - 1), 
+					new Point(ClientRectangle.Right, ClientRectangle.Bottom - 1));
 			}
 		}
 
