@@ -431,9 +431,9 @@ namespace IxvoTran.Diagramming.WinForms
             textRect.Y += (cy - FontHeight) / 2;
 
             using (var brush = new SolidBrush( e.ForeColor ))
+            using (var format = new StringFormat( StringFormatFlags.NoWrap ))
             {
-                e.Graphics.DrawString( node.Label, e.Font, brush, textRect,
-                    new StringFormat( StringFormatFlags.NoWrap ) );
+                e.Graphics.DrawString( node.Label, e.Font, brush, textRect, format );
             }
 
 			e.DrawFocusRectangle();
@@ -575,8 +575,12 @@ namespace IxvoTran.Diagramming.WinForms
         protected override void Dispose( bool disposing )
         {
             if ( disposing )
+            {
                 if ( components != null )
                     components.Dispose();
+                m_tipTimer?.Dispose();
+                m_toolTip?.Dispose();
+            }
 
             base.Dispose( disposing );
         }
