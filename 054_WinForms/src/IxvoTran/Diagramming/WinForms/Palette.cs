@@ -25,6 +25,9 @@ namespace IxvoTran.Diagramming.WinForms
 		private readonly System.Collections.Generic.Dictionary<DiagramItem, string> itemCaptions =
 			new System.Collections.Generic.Dictionary<DiagramItem, string>();
 
+		private readonly System.Collections.Generic.Dictionary<AccordionItem, System.Action> categoryDetachers =
+			new System.Collections.Generic.Dictionary<AccordionItem, System.Action>();
+
 		private readonly ObservableCollection<PaletteCategory> categories;
 		private Accordion accordion;
 		private System.ComponentModel.IContainer components;
@@ -184,10 +187,19 @@ namespace IxvoTran.Diagramming.WinForms
 				foreach (PaletteCategory oldCategory in e.OldItems)
 					RemovePaletteCategory(oldCategory);
 			}
+			else if (e.Action == NotifyCollectionChangedAction.Replace)
+			{
+				foreach (PaletteCategory oldCategory in e.OldItems)
+					RemovePaletteCategory(oldCategory);
+				foreach (PaletteCategory newCategory in e.NewItems)
+					AddPaletteCategory(newCategory);
+			}
 			else if (e.Action == NotifyCollectionChangedAction.Reset)
 			{
-				// Reset only clears the controls. Handlers attached to the old categories stay
-				// subscribed, and their captions are not removed.
+				// Reset releases the controls and the handlers attached to the old categories;
+				// their captions are not removed.
+				foreach (var oldAccordionItem in accordion.Controls.OfType<AccordionItem>().ToList())
+					ReleaseAccordionItem(oldAccordionItem);
 				accordion.Controls.Clear();
 			}
 		}
@@ -225,11 +237,12 @@ namespace IxvoTran.Diagramming.WinForms
 
 			// The closure captures this category's list view and accordion item, so later item
 			// changes reach the right controls without a lookup.
-			item.Items.CollectionChanged +=
+			NotifyCollectionChangedEventHandler itemsChanged =
 				delegate (object s, NotifyCollectionChangedEventArgs e)
 					{
 						OnCategoryItemsChanged(tabPage, accordionItem, item.Items, e);
 					};
+			item.Items.CollectionChanged += itemsChanged;
 
 			accordionItem.ContentPanel.Controls.Add(tabPage);
 			accordionItem.UpdateContentSize();
@@ -238,7 +251,7 @@ namespace IxvoTran.Diagramming.WinForms
 			// uses the filled list.
 			accordion.Controls.Add(accordionItem);
 
-			item.PropertyChanged += delegate(object sender, PropertyChangedEventArgs e)
+			PropertyChangedEventHandler propertyChanged = delegate(object sender, PropertyChangedEventArgs e)
 			{
 				if (e.PropertyName == nameof(PaletteCategory.Title))
 					accordionItem.Title = item.Title;
@@ -246,6 +259,13 @@ namespace IxvoTran.Diagramming.WinForms
 					accordionItem.Icon = item.Icon;
 				if (e.PropertyName == nameof(PaletteCategory.IsExpanded))
 					accordionItem.IsExpanded = item.IsExpanded;
+			};
+			item.PropertyChanged += propertyChanged;
+
+			categoryDetachers[accordionItem] = delegate
+			{
+				item.Items.CollectionChanged -= itemsChanged;
+				item.PropertyChanged -= propertyChanged;
 			};
 
 			accordionItem.IsExpandedChanged += delegate
@@ -267,7 +287,19 @@ namespace IxvoTran.Diagramming.WinForms
 				ai => ai.Tag == item);
 
 			if (accordionItem != null)
-				accordion.Controls.Remove(accordionItem);
+				ReleaseAccordionItem(accordionItem);
+		}
+
+		private void ReleaseAccordionItem(AccordionItem accordionItem)
+		{
+			System.Action detach;
+			if (categoryDetachers.TryGetValue(accordionItem, out detach))
+			{
+				detach();
+				categoryDetachers.Remove(accordionItem);
+			}
+			accordion.Controls.Remove(accordionItem);
+			accordionItem.Dispose();
 		}
 
 		private void OnCategoryItemsChanged (
@@ -285,7 +317,8 @@ namespace IxvoTran.Diagramming.WinForms
 					tabPage.AddItem(newItem, caption);
 				}
 			}
-			else if (e.Action == NotifyCollectionChangedAction.Remove)
+			else if (e.Action == NotifyCollectionChangedAction.Remove ||
+				e.Action == NotifyCollectionChangedAction.Replace)
 			{
 				// The caption is removed even when another category, or the same one, still holds
 				// this item, so that item then shows no caption.
@@ -304,12 +337,13 @@ namespace IxvoTran.Diagramming.WinForms
 			}
 			else if (e.Action == NotifyCollectionChangedAction.Reset)
 			{
-				// Clears captions for every category, not only this one.
-				itemCaptions.Clear();
+				// Drops the captions of items that no category of the palette still holds.
+				foreach (var captioned in itemCaptions.Keys.Where(k => !categories.Any(c => c.Items.Contains(k))).ToList())
+					itemCaptions.Remove(captioned);
 				tabPage.ClearItems();
 			}
 
-			// Runs after every change, including Move and Replace, which otherwise leave the list
+			// Runs after every change, including Move, which otherwise leaves the list
 			// as it was.
 			accordionItem.UpdateContentSize();
 		}
