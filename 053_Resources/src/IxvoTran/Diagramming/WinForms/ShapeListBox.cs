@@ -264,9 +264,9 @@ namespace IxvoTran.Diagramming.WinForms
 				if (shapeFillColor != value)
 				{
 					shapeFillColor = value;
-					// Existing nodes get a new brush here; nodes created later take ShapeFillColor
-					// in CreateItem.
-					foreach (ShapeNode sn in base.Items)
+					// Existing nodes, shown or filtered out, get a new brush here; nodes created
+					// later take ShapeFillColor in CreateItem.
+					foreach (ShapeNode sn in allItems)
 						sn.Brush = new IxvoTran.Drawing.SolidBrush(value);
 					this.Invalidate();
 				}

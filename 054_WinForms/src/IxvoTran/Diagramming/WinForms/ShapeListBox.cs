@@ -43,7 +43,7 @@ namespace IxvoTran.Diagramming.WinForms
 			// Set through base because the DrawMode override ignores writes. Owner drawing is
 			// required, because items are ShapeNode objects that have no text of their own to
 			// show.
-			base.DrawMode = DrawMode.OwnerDrawFixed;
+			base.DrawMode = DrawMode.OwnerDrawVariable;
 			this.IconMargin = defaultIconMargin;
 			this.IconSize = defaultIconSize;
 			this.DefaultNodeSize = defaultNodeSize;
@@ -93,11 +93,12 @@ namespace IxvoTran.Diagramming.WinForms
 			nameRect.Y += (this.IconSize.Height - this.FontHeight)/2;
 
 			using (SolidBrush brush = new SolidBrush(e.ForeColor))
+			using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
 			{
 				e.Graphics.DrawString(
 					shape.Shape.DisplayName, e.Font, 
 					brush, nameRect, 
-					new StringFormat(StringFormatFlags.NoWrap));
+					format);
 			}
 
 			e.DrawFocusRectangle();
@@ -226,8 +227,10 @@ namespace IxvoTran.Diagramming.WinForms
 				{
 					this.shapeFillColor = value;
 
-					// Only the wrappers currently shown get the new brush. Any new wrapper reads
-					// ShapeFillColor in WrapShape.
+					// The stored wrappers and the wrappers currently shown get the new brush. Any
+					// new wrapper reads ShapeFillColor in WrapShape.
+					foreach(ShapeNode shape in this.shapes)
+						shape.Brush = new IxvoTran.Drawing.SolidBrush(value);
 					foreach(ShapeNode shape in base.Items)
 						shape.Brush = new IxvoTran.Drawing.SolidBrush(value);
 
@@ -303,7 +306,7 @@ namespace IxvoTran.Diagramming.WinForms
 				// always ShapeNode wrappers added through the shape methods.
 				throw new InvalidOperationException(StringResolver.ResolveString(13921));
 			}
-			set { this.Items = null; }
+			set { }
 		}
 
 		public void AddShape(Shape shape)
@@ -379,7 +382,25 @@ namespace IxvoTran.Diagramming.WinForms
 		/// <param name="shape">The new shape.</param>
 		public void SetShapeAt(int index, Shape shape)
 		{
-			base.Items[index] = WrapShape(shape);
+			object wrapShape = WrapShape(shape);
+			int stored = IndexOfStored(base.Items[index]);
+			if(stored != -1)
+				this.shapes[stored] = wrapShape;
+			base.Items[index] = wrapShape;
+		}
+
+		private int IndexOfStored(object item)
+		{
+			int stored = this.shapes.IndexOf(item);
+			if(stored != -1)
+				return stored;
+
+			Shape shape = TypeCast(item);
+			for(int i = 0; i < this.shapes.Count; ++i)
+				if(TypeCast(this.shapes[i]) == shape)
+					return i;
+
+			return -1;
 		}
 
 		/// <summary>
@@ -407,9 +428,11 @@ namespace IxvoTran.Diagramming.WinForms
 
 			object shape = base.Items[i];
 			
-			// Remove matches by reference. Items rebuilt by the filter are different wrappers from
-			// those in the shapes list, so in that case the removal from shapes can miss.
-			this.shapes.Remove(shape);
+			// Items rebuilt by the filter are different wrappers from those in the shapes list, so
+			// in that case the stored wrapper is found by its shape.
+			int stored = IndexOfStored(shape);
+			if(stored != -1)
+				this.shapes.RemoveAt(stored);
 			
 			base.Items.RemoveAt(i);
 
@@ -601,7 +624,7 @@ namespace IxvoTran.Diagramming.WinForms
 		{
 			if(this.SelectedIndex != -1)
 			{
-				if(this.dragStart != Rectangle.Empty && !this.dragStart.Contains(e.X, e.Y))
+				if((e.Button & System.Windows.Forms.MouseButtons.Left) != 0 && this.dragStart != Rectangle.Empty && !this.dragStart.Contains(e.X, e.Y))
 				{
 					// The drag data carries the shape id and the node size. The drop target
 					// creates the node from these, not from the wrapper node in the list.
