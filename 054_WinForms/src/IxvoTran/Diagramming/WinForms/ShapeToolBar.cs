@@ -56,6 +56,17 @@ namespace IxvoTran.Diagramming.WinForms
             Shape.ShapeAdded += ShapeToolBox_ShapeAdded;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Shape.ShapeAdded -= ShapeToolBox_ShapeAdded;
+                imageList.Dispose();
+            }
+
+            base.Dispose(disposing);
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
@@ -70,6 +81,13 @@ namespace IxvoTran.Diagramming.WinForms
             }
 
             base.OnMouseDown(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            dragRect = Rectangle.Empty;
+
+            base.OnMouseUp(e);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
@@ -153,11 +171,15 @@ namespace IxvoTran.Diagramming.WinForms
             }
             else
             {
-                // An id that Shape.FromId cannot resolve is skipped by AddButton, but the index
-                // still advances, staying aligned with the image list, where RenderShape also
+                // An id that Shape.FromId cannot resolve is skipped and the index does not
+                // advance, staying aligned with the image list, where RenderShape also
                 // skips it.
                 foreach (string s in shapes)
-                    AddButton(Shape.FromId(s), index++);
+                {
+                    Shape? shape = Shape.FromId(s);
+                    if (shape != null)
+                        AddButton(shape, index++);
+                }
             }
         }
 
@@ -230,6 +252,7 @@ namespace IxvoTran.Diagramming.WinForms
         {
             // A fresh list replaces the old one each time, so images from an earlier shape set or
             // size never mix with the new ones.
+            imageList.Dispose();
             imageList = new ImageList();
             imageList.ImageSize = buttonImageSize;
             // The control colour used to clear the background is marked transparent, so the
