@@ -81,9 +81,8 @@ namespace IxvoTran.UI.WinForms
 			{
 				mainHangulSymbol = value;
 
-				// A "Content" change is raised here rather than "MainHangulSymbol", so listeners
-				// for that name are not told.
-				SendPropertyChanged("Content");
+				// LowerCase is derived from MainHangulSymbol, so both are announced.
+				SendPropertyChanged("MainHangulSymbol");
 				SendPropertyChanged("LowerCase");
 			}
 		}
