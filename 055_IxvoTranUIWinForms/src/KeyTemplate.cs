@@ -113,7 +113,10 @@ namespace IxvoTran.UI.WinForms
 			// passed.
 			if (objKey is RegularKey || objKey is UnicodeKey)
 				if (objKey.IsLocked)
+				{
+					bkgBrush?.Dispose();
 					bkgBrush = PressedBackground.CreateBrush(box);
+				}
 			if (bkgBrush != null)
 			{
 				// The fill uses the same rounded path as the border drawn later, so fill and
@@ -226,6 +229,10 @@ namespace IxvoTran.UI.WinForms
 						gr.MeasureString(Convert.ToString(uk.Character), font);
 
 						gr.DrawString(Convert.ToString(uk.Character), textFont, textBrush, boxF, format);
+
+						textFont.Dispose();
+						textBrush.Dispose();
+						format.Dispose();
 					}
 					else
 					{
@@ -235,7 +242,7 @@ namespace IxvoTran.UI.WinForms
 						SD.StringFormat format = new SD.StringFormat();
 						format.Alignment = SD.StringAlignment.Center;
 						format.LineAlignment = SD.StringAlignment.Center;
-						SD.SizeF textSize = gr.MeasureString(Convert.ToString(uk.Character), textFont);
+						SD.SizeF textSize = gr.MeasureString(Convert.ToString(Char.ToUpper(uk.Character)), font);
 
 						using (SD.SolidBrush brush = new SD.SolidBrush(UpperCaseForeground))
 						{
@@ -251,6 +258,10 @@ namespace IxvoTran.UI.WinForms
 						(float)(objKey.Top + objKey.Height - textSize.Height - spacing), textSize.Width, textSize.Height),
 						new SD.StringFormat() { Alignment = SD.StringAlignment.Center });
 						}
+
+						textFont.Dispose();
+						textBrush.Dispose();
+						format.Dispose();
 					}
 				}
 				// Content is checked apart from the branch above. A key with Content shows it
@@ -361,10 +372,13 @@ namespace IxvoTran.UI.WinForms
 				// to the bottom-right in the lower colour.
 				SD.SizeF textSize = gr.MeasureString(nk.NumCase, font);
 
-				gr.DrawString(nk.NumCase, font, new SD.SolidBrush(UpperCaseForeground),
-					new SD.RectangleF((float)objKey.Left + spacing, (float)objKey.Top + spacing,
-					textSize.Width, textSize.Height),
-					new SD.StringFormat() { Alignment = SD.StringAlignment.Center });
+				using (SD.SolidBrush numBrush = new SD.SolidBrush(UpperCaseForeground))
+				{
+					gr.DrawString(nk.NumCase, font, numBrush,
+						new SD.RectangleF((float)objKey.Left + spacing, (float)objKey.Top + spacing,
+						textSize.Width, textSize.Height),
+						new SD.StringFormat() { Alignment = SD.StringAlignment.Center });
+				}
 
 				if (nk.Content != null)
 				{
