@@ -89,9 +89,8 @@ namespace IxvoTran.UI.WinForms
         {
             for (int i = 0; i < Repeat; i++)
             {
-                // The cast throws InvalidCastException when Content is set to a non-string value;
-                // non-empty string content overrides the character.
-                if (!String.IsNullOrEmpty((string)Content))
+                // Non-empty string content overrides the character; other content is only a label.
+                if (!String.IsNullOrEmpty(Content as string))
                 {
                     NativeMethods.SendSkewedString((string)Content);
                 }

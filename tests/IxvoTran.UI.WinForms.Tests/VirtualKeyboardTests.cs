@@ -74,6 +74,14 @@ namespace IxvoTran.UI.WinForms.Tests
 		}
 
 		[Fact]
+		public void UnicodeKeyWithALabelThatIsNoTextTypesItsCharacter()
+		{
+			text.Text = "";
+			new UnicodeKey('\u00BD', 0.5).Send(false);
+			Assert.Equal("\u00BD", text.Text);
+		}
+
+		[Fact]
 		public void ShiftHoldsForTheNextKeyAndChangesTheLabels()
 		{
 			text.Text = "";
