@@ -64,6 +64,16 @@ namespace IxvoTran.UI.WinForms
         {
             base.OnHandleCreated(e);
 
+            if (m_parentLoaded)
+            {
+                Form parentForm = FindParentForm();
+                if (parentForm != null)
+                {
+                    m_parentLoaded = false;
+                    parentForm.Load += new EventHandler(OnParentFormLoad);
+                }
+            }
+
             // Runs once. Handle re-creation does not subscribe to events or add message filters
             // again. In design mode nothing is hooked, so the repeat timer stays null.
             if (!m_handleCreated)
@@ -173,7 +183,8 @@ namespace IxvoTran.UI.WinForms
                 }
                 else
                 {
-                    ApplyTheme(typeof(VirtualKeyboard).Assembly.GetManifestResourceStream(string.Format("IxvoTran.UI.WinForms.{0}.xml", m_theme)));
+                    using (Stream themeStream = typeof(VirtualKeyboard).Assembly.GetManifestResourceStream(string.Format("IxvoTran.UI.WinForms.{0}.xml", m_theme)))
+                        ApplyTheme(themeStream);
                 }
             }
         }
@@ -426,13 +437,15 @@ namespace IxvoTran.UI.WinForms
         protected override void OnParentChanged(EventArgs e)
         {
             base.OnParentChanged(e);
-            // Applies once. The flag is cleared before the handler is attached.
+            // Applies once. The flag is cleared when the handler is attached.
             if (m_parentLoaded)
             {
-                m_parentLoaded = false;
                 Form parent = FindParentForm();
                 if (parent != null)
+                {
+                    m_parentLoaded = false;
                     parent.Load += new EventHandler(OnParentFormLoad);
+                }
             }
         }
 
@@ -648,7 +661,8 @@ namespace IxvoTran.UI.WinForms
             }
             else
             {
-                graphics.FillRectangle(new SolidBrush(BackColor), area);
+                using (SolidBrush backBrush = new SolidBrush(BackColor))
+                    graphics.FillRectangle(backBrush, area);
             }
             // The saved state is restored before the license text and border are drawn, so those
             // are drawn in unscaled client coordinates.
@@ -775,6 +789,7 @@ namespace IxvoTran.UI.WinForms
                         m_keyMode = KeyTemplate.Mode.Pressed;
                     Invalidate();
                     m_hoverKey = key;
+                    m_pressedKey = key;
                     SendKey(key);
 
                     // The first tick waits RepeatDelay. OnRepeatTimer then switches the interval
@@ -813,11 +828,12 @@ namespace IxvoTran.UI.WinForms
             if (!PasswordMode)
                 m_keyMode = KeyTemplate.Mode.Hover;
 
-            // In down-only mode the release is sent here, for the key last pressed or hovered.
-            if (m_hoverKey != null && m_repeatDownOnly)
+            // In down-only mode the release is sent here, for the key that was pressed.
+            if (m_pressedKey != null && m_repeatDownOnly)
             {
-                m_hoverKey.ReleaseKey();
+                m_pressedKey.ReleaseKey();
             }
+            m_pressedKey = null;
             
             Invalidate();
 
@@ -1522,6 +1538,7 @@ namespace IxvoTran.UI.WinForms
         private int m_topKeyHeight = 40;
         private Timer m_repeatTimer;
         private Key m_hoverKey;
+        private Key m_pressedKey;
         private KeyTemplate.Mode m_keyMode;
         private XmlDocument m_skin;
         private GradientBrush m_keyboardBackground;
