@@ -372,6 +372,15 @@ namespace IxvoTran.UI.WinForms
             }
         }
 
+        private void UnsubscribeControlAddedRecursive(Control container)
+        {
+            foreach (Control child in container.Controls)
+            {
+                child.ControlAdded -= OnFormControlAdded;
+                UnsubscribeControlAddedRecursive(child);
+            }
+        }
+
         private void OnFormControlAdded(object sender, ControlEventArgs e)
         {
             if (e.Control == null) return;
@@ -557,6 +566,8 @@ namespace IxvoTran.UI.WinForms
                     form.Deactivate -= OnFormDeactivate;
                     form.LocationChanged -= OnFormMoved;
                     form.SizeChanged -= OnFormMoved;
+                    form.ControlAdded -= OnFormControlAdded;
+                    UnsubscribeControlAddedRecursive(form);
                 }
                 subscribedForms.Clear();
             }
