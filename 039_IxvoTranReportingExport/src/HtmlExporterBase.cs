@@ -98,10 +98,11 @@ namespace IxvoTran.Reporting.Export
 
             // FileMode.Create overwrites an existing file. FileShare.Read lets other readers open
             // it while it is being written.
-            StreamWriter sw = new StreamWriter(new FileStream(filePath, System.IO.FileMode.Create, 
-                System.IO.FileAccess.Write, System.IO.FileShare.Read));
-            sw.Write(target.ToString());
-            sw.Close();
+            using (StreamWriter sw = new StreamWriter(new FileStream(filePath, System.IO.FileMode.Create, 
+                System.IO.FileAccess.Write, System.IO.FileShare.Read)))
+            {
+                sw.Write(target.ToString());
+            }
         }
 
         /// <summary>
@@ -931,10 +932,10 @@ namespace IxvoTran.Reporting.Export
             if (bottomWidth == 0)
                 bottomWidth = 1;
 
-            string leftStyle = string.Format("border-left: solid {0}pt {1}; border-color: #{2:x6};", leftWidth, BorderStyle(border.LeftDashStyle), border.LeftColor.ToArgb() & 0xffffff);
-            string topStyle = string.Format("border-top: solid {0}pt {1}; border-color: #{2:x6};", topWidth, BorderStyle(border.TopDashStyle), border.TopColor.ToArgb() & 0xffffff);
-            string rightStyle = string.Format("border-right: solid {0}pt {1}; border-color: #{2:x6};", rightWidth, BorderStyle(border.RightDashStyle), border.RightColor.ToArgb() & 0xffffff);
-            string bottomStyle = string.Format("border-bottom: solid {0}pt {1}; border-color: #{2:x6};", bottomWidth, BorderStyle(border.BottomDashStyle), border.BottomColor.ToArgb() & 0xffffff);
+            string leftStyle = string.Format("border-left: {0}pt {1} #{2:x6};", leftWidth, BorderStyle(border.LeftDashStyle), border.LeftColor.ToArgb() & 0xffffff);
+            string topStyle = string.Format("border-top: {0}pt {1} #{2:x6};", topWidth, BorderStyle(border.TopDashStyle), border.TopColor.ToArgb() & 0xffffff);
+            string rightStyle = string.Format("border-right: {0}pt {1} #{2:x6};", rightWidth, BorderStyle(border.RightDashStyle), border.RightColor.ToArgb() & 0xffffff);
+            string bottomStyle = string.Format("border-bottom: {0}pt {1} #{2:x6};", bottomWidth, BorderStyle(border.BottomDashStyle), border.BottomColor.ToArgb() & 0xffffff);
 
 
             // Only sides whose Visible flag is set contribute style text. Hidden sides add an

@@ -29,6 +29,22 @@ public class ExportTests
 	}
 
 	[Fact]
+	public void Html_export_writes_border_sides_and_horizontal_text_alignment()
+	{
+		Report report = ReportRunTests.CreateReport(ReportRunTests.Sales(1));
+		var label = (Label)report.Pages[0].Items[0];
+		label.Border = new Border(Color.Red, 1);
+		label.Alignment = StringAlignment.Far;
+		report.Run();
+		string path = Path.Combine(Path.GetTempPath(), "report-border-test.html");
+		new HtmlExporter().Export(report, path);
+		string html = File.ReadAllText(path);
+		Assert.Contains("solid #ff0000;", html);
+		Assert.DoesNotContain("border-color", html);
+		Assert.Contains("text-align:right", html);
+	}
+
+	[Fact]
 	public void Pdf_and_image_exports_write_their_files()
 	{
 		string pdf = Path.Combine(Path.GetTempPath(), "report-test.pdf");
