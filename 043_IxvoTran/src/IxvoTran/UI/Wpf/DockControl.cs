@@ -876,7 +876,7 @@ namespace IxvoTran.UI.Wpf
         {
             XmlElement items = context.AddChildElement(XmlSerializationContext.ItemsElementName, element);
             for (int i = 0; i < Items.Count; i++)
-                context.WriteDockElement(Items[i], this, XmlSerializationContext.ChildItemElementName + i, items);
+                context.WriteDockElement(Items[i], this, XmlSerializationContext.ChildItemElementName + items.ChildNodes.Count, items);
 
             XmlElement floating = context.AddChildElement(FloatWindowsElementName, element);
             int index = 0;

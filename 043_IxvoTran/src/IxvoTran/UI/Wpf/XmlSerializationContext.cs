@@ -114,11 +114,12 @@ namespace IxvoTran.UI.Wpf
 				return null;
 
 			// When item is not itself a DockElement it is a data item, so its generated container
-			// is used; if no container exists yet, element is null and the dereferences below
-			// throw.
+			// is used; if no container exists yet, nothing is written and null is returned.
 			DockElement element = item is DockElement ?
 				item as DockElement :
 				control.ItemContainerGenerator.ContainerFromItem(item) as DockElement;
+			if (element == null)
+				return null;
 
 			// A FloatWindow host means the element is floating; its current window bounds are
 			// copied into FloatWindowRect so the value written below matches the window on screen.
@@ -159,13 +160,13 @@ namespace IxvoTran.UI.Wpf
 				// inferred from the parent: DockWindowBase parents hold DockItems, all other
 				// parents hold DockElements.
 				if (curObject is DockElement)
-					WriteDockElement(curObject, element, ChildItemElementName + i.ToString(), items);
+					WriteDockElement(curObject, element, ChildItemElementName + items.ChildNodes.Count, items);
 				else if (curObject is DockItem)
-					WriteDockItem(curObject, element, ChildItemElementName + i.ToString(), items);
+					WriteDockItem(curObject, element, ChildItemElementName + items.ChildNodes.Count, items);
 				else if (element is DockWindowBase) // items are DockItems
-					WriteDockItem(curObject, element, ChildItemElementName + i.ToString(), items);
+					WriteDockItem(curObject, element, ChildItemElementName + items.ChildNodes.Count, items);
 				else                                // items are DockElement's
-					WriteDockElement(curObject, element, ChildItemElementName + i.ToString(), items);
+					WriteDockElement(curObject, element, ChildItemElementName + items.ChildNodes.Count, items);
 			}
 
 			// The type attribute written here is what ReadDockElement uses to choose which class
@@ -214,10 +215,12 @@ namespace IxvoTran.UI.Wpf
 				return null;
 
 			// Same container lookup as in WriteDockElement; a data item with no generated
-			// container leaves dockItem null.
+			// container is not written.
 			DockItem dockItem = item is DockItem ?
 				item as DockItem :
 				control.ItemContainerGenerator.ContainerFromItem(item) as DockItem;
+			if (dockItem == null)
+				return null;
 
 			XmlElement elementNode = AddChildElement(elementName, parentElement);
 
@@ -1067,7 +1070,7 @@ namespace IxvoTran.UI.Wpf
 			{
 				objectType = 11;
 				// A float is written with the double writer and tagged 11; ReadObject reads it
-				// back through ReadFloat, which returns a double.
+				// back through ReadFloat and returns it as a float.
 				element = WriteDouble((float)objectValue, elementName, parentElement);
 			}
 			else if (objectValue is ushort)
@@ -1418,8 +1421,9 @@ namespace IxvoTran.UI.Wpf
 			if (rectElement == null) return Rect.Empty;
 			string[] values = rectElement.InnerText.Split(',');
 			// Width and Height are assigned through setters, which reject negative values;
-			// Rect.Empty itself is written with negative infinity sizes and so cannot be read back
-			// through this path.
+			// Rect.Empty itself is written with negative infinity sizes, so it is returned directly.
+			if (float.IsNegativeInfinity(XmlConverter.ToSingle(values[2].Trim())))
+				return Rect.Empty;
 			return new Rect()
 			{
 				X = XmlConverter.ToSingle(values[0].Trim()),
@@ -1848,7 +1852,7 @@ namespace IxvoTran.UI.Wpf
 			else if (objectType == 10)
 				return this.ReadSByte(elementName, parentElement);
 			else if (objectType == 11)
-				return this.ReadFloat(elementName, parentElement);
+				return (float)this.ReadFloat(elementName, parentElement);
 			else if (objectType == 12)
 				return this.ReadUShort(elementName, parentElement);
 			else if (objectType == 13)
