@@ -117,9 +117,9 @@ namespace IxvoTran.Diagramming.Layout
 			double root_x, 
 			double root_y)
 		{
-			// Links become non-dynamic polylines before positions refresh, so node moves do not
-			// reroute them afterwards.
-			foreach (var link in diagram.Links)
+			// The arranged links become non-dynamic polylines before positions refresh, so node
+			// moves do not reroute them afterwards.
+			foreach (var link in subgraphs.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
 			{
 				link.Shape = LinkShape.Polyline;
 				link.Dynamic = false;

@@ -108,12 +108,19 @@ namespace IxvoTran.Diagramming.Layout
         internal override void ApplyArrangement(Diagram diagram, DiagramLayout mainGraph, IDiagramModel[] childGraphs,
             double dx, double dy)
         {
-            // Every diagram link, not only those in the arranged items, becomes a fixed polyline
-            // before node positions are refreshed.
-            foreach (DiagramLink link in diagram.Links)
+            // Links among the arranged items become fixed polylines before node positions are
+            // refreshed.
+            foreach (DiagramLayout context in childGraphs)
             {
-                link.Shape = LinkShape.Polyline;
-                link.Dynamic = false;
+                foreach (LayoutItemBase item in context.layers)
+                {
+                    DiagramLink link = item.Item as DiagramLink;
+                    if (link != null)
+                    {
+                        link.Shape = LinkShape.Polyline;
+                        link.Dynamic = false;
+                    }
+                }
             }
 
             foreach (DiagramLayout context in childGraphs)

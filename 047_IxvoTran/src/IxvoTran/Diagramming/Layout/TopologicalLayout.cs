@@ -96,9 +96,9 @@ namespace IxvoTran.Diagramming.Layout
 			double x,
 			double y)
 		{
-			// Reshapes every link in the diagram, not just the arranged ones, as a one-segment
-			// polyline before the positions are refreshed. Reflexive links keep their shape.
-			foreach (DiagramLink link in diagram.Links)
+			// Reshapes the arranged links as one-segment polylines before the positions are
+			// refreshed. Reflexive links keep their shape.
+			foreach (DiagramLink link in components.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
 			{
 				if (!link.IsReflexive)
 				{

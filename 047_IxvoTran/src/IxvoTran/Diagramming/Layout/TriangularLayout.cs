@@ -102,8 +102,8 @@ namespace IxvoTran.Diagramming.Layout
         internal override void ApplyArrangement(Diagram diagram, DiagramLayout mainGraph, IDiagramModel[] childGraphs,
             double dx, double dy)
         {
-            // Every diagram link becomes a fixed polyline before positions are refreshed.
-            foreach (DiagramLink link in diagram.Links)
+            // The arranged links become fixed polylines before positions are refreshed.
+            foreach (DiagramLink link in childGraphs.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
             {
                 link.Shape = LinkShape.Polyline;
                 link.Dynamic = false;

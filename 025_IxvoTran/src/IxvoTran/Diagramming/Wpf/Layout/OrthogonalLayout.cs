@@ -142,10 +142,13 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			IDiagramDocument[] subgroups , 
 			double groupOffsetX , double groupOffsetY )
 		{
-			// This affects every link in the diagram, not only those in the group. On this path
-			// the anchor indices are reset as well; the animated path does not reset them.
-			foreach ( DiagramLink link in diagram.Links)
+			// This affects the links of the arranged subgroups. On this path the anchor indices
+			// are reset as well; the animated path does not reset them.
+			foreach ( LayoutGroup compositeVertex in subgroups )
+			foreach ( AbstractFCLink fcLink in compositeVertex.Links )
 			{
+				DiagramLink link = fcLink.Owner as DiagramLink;
+				if ( link == null ) continue;
 				link.Shape = LinkShape.Polyline ;
 				link.Dynamic = false;
 				link.OriginAnchor = -1;
@@ -199,12 +202,15 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 {
                     if (--pendingAnimations == 0)
                     {
-                        // This runs each time a subgroup finishes and resets every link in the
-                        // diagram, not only that subgroup's links.
-                        foreach (DiagramLink diagramLink in diagram.Links)
+                        // This runs each time a subgroup finishes and resets that subgroup's links.
+                        foreach (AbstractFCLink link in compositeVertex.Links)
                         {
-                            diagramLink.Shape = LinkShape.Polyline;
-                            diagramLink.Dynamic = false;
+                            DiagramLink diagramLink = link.Owner as DiagramLink;
+                            if (diagramLink != null)
+                            {
+                                diagramLink.Shape = LinkShape.Polyline;
+                                diagramLink.Dynamic = false;
+                            }
                         }
                         foreach (AbstractFCLink link in compositeVertex.Links)
                             link.Update(
