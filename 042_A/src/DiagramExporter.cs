@@ -47,6 +47,7 @@ internal sealed partial class DiagramExporter
 			// '?'.
 			output = new System.IO.StreamWriter(fileName, false, System.Text.Encoding.ASCII);
 
+			// The outline (false) path below writes no text, so text is always exported.
 			useUnderlyingLines = true;
 			
 			exportImages = saveImages;
@@ -60,11 +61,12 @@ internal sealed partial class DiagramExporter
 
             doc = new System.Xml.XmlDocument();
             string resourceText;
+            System.IO.StreamReader reader = null;
 			// Any failure here, whether the stream is missing, the resource is empty, the XML is
 			// malformed or the DPI query fails, is reported with one generic message.
 			try
 			{
-                System.IO.StreamReader reader = new System.IO.StreamReader(
+                reader = new System.IO.StreamReader(
                     System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(
                         "IxvoTran.Diagramming.Wpf.DxfExport.dxf.xml"), System.Text.Encoding.ASCII);
 				if (reader == null)
@@ -81,6 +83,11 @@ internal sealed partial class DiagramExporter
 			catch (System.Exception )
 			{
                 throw (new System.Exception("Could not load DXF filter resource"));
+			}
+			finally
+			{
+				if (reader != null)
+					reader.Close();
 			}
 
 			root = doc.DocumentElement;
@@ -112,6 +119,11 @@ internal sealed partial class DiagramExporter
 		{
 			opened = false;
 			lastError = ex.Message;
+			if (output != null)
+			{
+				output.Close();
+				output = null;
+			}
 		}
 	}
 
@@ -246,13 +258,12 @@ internal sealed partial class DiagramExporter
 	/// <summary>
 	/// The header element is appended before the tree is written, so it appears in the output.
 	/// After the first call the writer is closed and set to null, and the trailing text is written
-	/// only once. The method always returns true, even when writing failed; the failure goes only
-	/// to lastError.
+	/// only once. The method returns false when writing failed, with the failure in lastError.
 	/// </summary>
 	public bool Finish()
 	{
 		AddChildElement(header, "h", string.Format(nf, esi1, 0));
-		WriteNode(root);
+		bool written = WriteNode(root);
 
 		if (output != null)
 		{
@@ -262,7 +273,7 @@ internal sealed partial class DiagramExporter
 			output = null;
 		}
 
-		return true;
+		return written;
 	}
 
 	public bool IsSucceeded()
@@ -883,7 +894,8 @@ internal sealed partial class DiagramExporter
 			else if (hasId)
 			{
 				foreach (System.Xml.XmlNode child in node.ChildNodes)
-					WriteNode(child);
+					if (!WriteNode(child))
+						result = false;
 			}
 
 			if (hasId && CountTextNodes(node) != 0)

@@ -348,7 +348,7 @@ internal class DockHelpers
             if (current != null && !current.IsCollapsed)
             {
                 //Don't count the width of dock tool windows
-                if (index > 0 && !(current is TabbedDocument))
+                if (!(parent is DockContainer) && !(current is TabbedDocument))
                     continue;
 
                 if (orientation == Orientation.Horizontal)
@@ -398,7 +398,7 @@ internal class DockHelpers
             if (current != null && !current.IsCollapsed)
             {
                 //Don't count the width of dock tool windows
-                if (index > 0 && !(current is TabbedDocument))
+                if (!(parent is DockContainer) && !(current is TabbedDocument))
                     continue;
 
                 if (orientation == Orientation.Horizontal)
@@ -607,7 +607,10 @@ internal class DockHelpers
             animation.Begin();
         }
         else
-            element.ItemsControl.Items.Remove(element);
+        {
+            object item = element.ItemsControl.ItemContainerGenerator.ItemFromContainer(element);
+            element.ItemsControl.Items.Remove(item == DependencyProperty.UnsetValue ? element : item);
+        }
     }
     
     internal static void AnimateFloatShow(FloatWindow window)
@@ -689,6 +692,8 @@ internal class DockHelpers
                 };
             animation.Begin();
         }
+        else
+            window.RaiseWindowShow(EventArgs.Empty);
         //Must set back to 1, otherwise certain animation in the showing period won't function.
         window.Opacity = 1;
     }
@@ -760,7 +765,7 @@ internal class DockHelpers
                     animation.Children.Clear();
 
                     //Hide now
-                    Window main = GetOwnerWindow(window);
+                    Window main = GetOwnerWindow(ctrl);
                     if (main != null)
                         main.Activate();
 

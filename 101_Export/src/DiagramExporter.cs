@@ -56,7 +56,7 @@ internal sealed class DiagramExporter
 
 				try
 				{
-					var xmlReader = new StreamReader(
+					using var xmlReader = new StreamReader(
 						Assembly.GetExecutingAssembly().GetManifestResourceStream(
 							ResourceStrings.es(35223)), System.Text.Encoding.ASCII);
 
@@ -119,6 +119,11 @@ internal sealed class DiagramExporter
 			{
 				ready = false;
 				lastError = e.Message;
+				if (writer != null)
+				{
+					writer.Close();
+					writer = null;
+				}
 			}
 		}
 
@@ -260,7 +265,7 @@ internal sealed class DiagramExporter
 			// The header element must be added before the tree is serialised, because
 			// serialisation writes only what is already in the document.
 			AddChildElement(headerNode, ResourceStrings.es(35599), string.Format(formatter, ResourceStrings.es(35588), 0));
-			GenerateXmlFromTree(rootNode);
+			bool written = GenerateXmlFromTree(rootNode);
 
 			// dump the contents of the writer down to the file
 			if (writer != null)
@@ -271,7 +276,7 @@ internal sealed class DiagramExporter
 				writer = null;
 			}
 
-			return true;
+			return written;
 		}
 
 		public bool IsReady()
@@ -1027,7 +1032,8 @@ internal sealed class DiagramExporter
 						// recall all the children nodes
 						foreach (XmlNode child in rootNode.ChildNodes)
 						{
-							GenerateXmlFromTree(child);
+							if (!GenerateXmlFromTree(child))
+								fResult = false;
 						}
 					}
 				}

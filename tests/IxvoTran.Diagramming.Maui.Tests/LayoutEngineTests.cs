@@ -45,6 +45,26 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			AssertNoOverlaps(tree);
 		}
 
+		// h splits into a and b, which merge again into m: the narrow head's links leave its sides and turn
+		// down into the children's tops, and the children's links turn into the merge node's sides.
+		[Fact]
+		public void TreeLayoutTurnsTheLinksOfASplitAndMergeOnceOutsideTheNodes()
+		{
+			var graph = new TestGraph();
+			TestNode h = graph.Node("h"), a = graph.Node("a"), b = graph.Node("b"), m = graph.Node("m");
+			TestLink split = graph.Link(h, a), merge = graph.Link(a, m);
+			graph.Link(h, b);
+			graph.Link(b, m);
+
+			Assert.True(new TreeLayout2().RunLayout(graph, new LayoutSettings()));
+
+			Assert.Equal(new Point(h.Bounds.Left, h.Bounds.Center.Y), split.Points[0]);
+			Assert.Equal(new Point(a.Bounds.Center.X, h.Bounds.Center.Y), split.Points[1]);
+			Assert.Equal(new Point(a.Bounds.Center.X, a.Bounds.Top), split.Points[2]);
+			Assert.Equal(new Point(a.Bounds.Center.X, m.Bounds.Center.Y), merge.Points[1]);
+			Assert.Equal(new Point(m.Bounds.Left, m.Bounds.Center.Y), merge.Points[2]);
+		}
+
 		[Fact]
 		public void CircularLayoutPutsTheNodesOnOneCircle()
 		{
@@ -173,6 +193,44 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			Assert.Equal(a.Bounds.Top, b.Bounds.Top);
 			Assert.True(a.Bounds.Top >= root.Bounds.Bottom && a1.Bounds.Top >= a.Bounds.Bottom);
 			AssertNoOverlaps(tree);
+		}
+
+		[Fact]
+		public void StackedTreeLayoutCountsEachRunsProgressAfresh()
+		{
+			// 250 nodes are reported every second node; the small tree after them node by node.
+			var large = new TestGraph();
+			TestNode top = large.Node("top");
+			for (int i = 0; i < 249; i++)
+				large.Link(top, large.Node("n" + i));
+			var layout = new LayoutEngine();
+			Assert.True(layout.Execute(top, new StackOptions()));
+
+			var graph = new TestGraph();
+			TestNode root = SmallTree(graph)[0];
+			var reported = new List<int>();
+			Assert.True(layout.ExecuteWithProgress(root, new StackOptions(), (current, total) => reported.Add(current)));
+
+			Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 6 }, reported);
+		}
+
+		[Fact]
+		public void TreeEngineTakesANodeReachedTwiceOnlyOnce()
+		{
+			// b hangs off the root and off its earlier sibling a.
+			var graph = new TestGraph();
+			TestNode root = graph.Node("root"), a = graph.Node("a"), b = graph.Node("b");
+			graph.Link(root, a);
+			graph.Link(root, b);
+			graph.Link(a, b);
+
+			var engine = new TreeLayoutEngine(ShapeKind.Rectangle, null);
+			Assert.True(engine.Layout(root));
+
+			int count = 0;
+			foreach (List<TreeNode> level in engine.Levels)
+				count += level.Count;
+			Assert.Equal(3, count);
 		}
 
 		[Fact]
@@ -599,6 +657,15 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			Assert.Equal(b.position.Y, skip.Points[1].Y);
 			Assert.Equal(4, back.Points.Count);
 			Assert.Equal(d.position.Y, back.Points[1].Y);
+		}
+
+		[Fact]
+		public void PairsWithEmptyMembersServeAsKeys()
+		{
+			var rules = new Dictionary<Pair, int> { [new Pair()] = 1, [new Pair("Start", null)] = 2 };
+
+			Assert.Equal(1, rules[new Pair()]);
+			Assert.Equal(2, rules[new Pair("Start", null)]);
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace A
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			if (((PropertyInfo)value).DeclaringType == typeof(AutomaticDashStyle))
+			if (value == null || ((PropertyInfo)value).DeclaringType == typeof(AutomaticDashStyle))
 				return null;
 			return (DashStyle)((System.Reflection.PropertyInfo)value).GetValue(value, null);
 		}
@@ -93,6 +93,10 @@ namespace A
 			if (value == null) {
 				return null;
 			}
+			foreach (CultureInfo info in CultureInfo.GetCultures(CultureTypes.AllCultures)) {
+				if (info.DisplayName == value.ToString())
+					return info;
+			}
 			return CultureInfo.GetCultureInfo(value.ToString());
 		}
     }
@@ -105,6 +109,10 @@ namespace A
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
+			foreach (EncodingInfo info in Encoding.GetEncodings()) {
+				if (info.GetEncoding().EncodingName == (string)value)
+					return info.GetEncoding();
+			}
 			return Encoding.GetEncoding((string)value);
 		}
     }
@@ -314,10 +322,10 @@ namespace A
 					stringBuilder.AppendFormat(BIT.K(1733), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
 				case ComparisonOperator.ContainsText:
-					stringBuilder.AppendFormat(BIT.K(1712), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.Second) ? BIT.K(1665) : format.Second);
+					stringBuilder.AppendFormat(BIT.K(1712), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
 				case ComparisonOperator.EndsWith:
-					stringBuilder.AppendFormat(BIT.K(1733), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.Second) ? BIT.K(1665) : format.Second);
+					stringBuilder.AppendFormat(BIT.K(1733), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
 				}
 			} else if (format.Type == ConditionalFormatType.Custom) {

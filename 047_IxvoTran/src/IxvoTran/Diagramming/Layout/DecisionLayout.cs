@@ -119,7 +119,7 @@ namespace IxvoTran.Diagramming.Layout
 			double root_x, 
 			double root_y)
 		{
-			foreach (var link in diagram.Links)
+			foreach (var link in subgraphs.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
 			{
 				link.Shape = LinkShape.Polyline;
 				// Anchor indexes of -1 clear fixed anchor points, so link ends can attach wherever
@@ -224,37 +224,42 @@ namespace IxvoTran.Diagramming.Layout
 				subgraph.AnchorPoint = new Point(root_x, root_y);
 				subgraph.AnimatePositions(false, options, animations);
 				
-				// If a part yields no animations, its handler never fires and links are never
-				// arranged.
+				// A part that yields no animations runs the handler at once.
 				remaining = animations.Count;
+				EventHandler onComplete = delegate(object sender, EventArgs e)
+				{
+					remaining--;
+					if(remaining == 0)
+					{
+						foreach(LayoutItemBase link in subgraph.layers)
+						{
+							DiagramLink diagramLink = link.Item as DiagramLink;
+							if(diagramLink != null)
+							{
+								diagramLink.Shape = LinkShape.Polyline;
+								diagramLink.OriginAnchor = -1;
+								diagramLink.DestinationAnchor = -1;
+							}
+
+							link.MoveBy(root_x, root_y);
+						}
+						
+						pendingCount--;
+						if(pendingCount == 0)
+						{
+							ArrangeLinks(diagram, graph, subgraphs);
+						}
+					}
+				};
 				foreach (Animation anim in animations)
 				{
-					anim.AnimationComplete += delegate(object sender, EventArgs e)
-					{
-						remaining--;
-						if(remaining == 0)
-						{
-							foreach(LayoutItemBase link in subgraph.layers)
-							{
-								DiagramLink diagramLink = link.Item as DiagramLink;
-								if(diagramLink != null)
-								{
-									diagramLink.Shape = LinkShape.Polyline;
-									diagramLink.OriginAnchor = -1;
-									diagramLink.DestinationAnchor = -1;
-								}
-
-								link.MoveBy(root_x, root_y);
-							}
-							
-							pendingCount--;
-							if(pendingCount == 0)
-							{
-								ArrangeLinks(diagram, graph, subgraphs);
-							}
-						}
-					};
+					anim.AnimationComplete += onComplete;
 					anim.Start();
+				}
+				if (animations.Count == 0)
+				{
+					remaining = 1;
+					onComplete(null, EventArgs.Empty);
 				}
 			}
 		}
@@ -348,7 +353,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The horizontal distance between adjacent nodes.")]
-		[DefaultValue(15f)]
+		[DefaultValue(15d)]
 		public double HorizontalPadding
 		{
 			get { return horzPadding; }
@@ -360,7 +365,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The vertical distance between adjacent nodes.")]
-		[DefaultValue(15f)]
+		[DefaultValue(15d)]
 		public double VerticalPadding
 		{
 			get { return vertPadding; }
@@ -372,7 +377,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings")]
 		[Description("The distance between parallel links.")]
-		[DefaultValue(2f)]
+		[DefaultValue(2d)]
 		public double LinkPadding
 		{
 			get { return linkPadding; }

@@ -108,12 +108,19 @@ namespace IxvoTran.Diagramming.Layout
         internal override void ApplyArrangement(Diagram diagram, DiagramLayout mainGraph, IDiagramModel[] childGraphs,
             double dx, double dy)
         {
-            // Every diagram link, not only those in the arranged items, becomes a fixed polyline
-            // before node positions are refreshed.
-            foreach (DiagramLink link in diagram.Links)
+            // Links among the arranged items become fixed polylines before node positions are
+            // refreshed.
+            foreach (DiagramLayout context in childGraphs)
             {
-                link.Shape = LinkShape.Polyline;
-                link.Dynamic = false;
+                foreach (LayoutItemBase item in context.layers)
+                {
+                    DiagramLink link = item.Item as DiagramLink;
+                    if (link != null)
+                    {
+                        link.Shape = LinkShape.Polyline;
+                        link.Dynamic = false;
+                    }
+                }
             }
 
             foreach (DiagramLayout context in childGraphs)
@@ -260,7 +267,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         [Category("Settings"),
          Description("Specifies how much space to leave between nodes in adjacent lanes."),
-         DefaultValue(15f)]
+         DefaultValue(15d)]
         public double Padding
         {
             get { return padding; }
@@ -272,7 +279,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         [Category("Settings"),
         Description("Specifies the minimum size of a lane."),
-        DefaultValue(10f)]
+        DefaultValue(10d)]
         public double MinLaneSize
         {
             get { return minLaneSize; }

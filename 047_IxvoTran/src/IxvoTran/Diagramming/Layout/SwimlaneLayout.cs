@@ -111,12 +111,21 @@ namespace IxvoTran.Diagramming.Layout
 			mainGraph.AnimatePositions(false, opt, animations);
 			count = animations.Count;
 
+			if (count == 0)
+			{
+				foreach (LayoutItemBase item in mainGraph.layers)
+					item.MoveBy(dx, dy);
+
+				ArrangeLinks(diagram, mainGraph);
+				return;
+			}
+
 			foreach (IxvoTran.Animations.Animation animation in animations)
 			{
 				animation.AnimationComplete += delegate(object sender, EventArgs e)
 				{
 					// The handler relies on AnimationComplete being raised once per animation;
-					// with zero animations the links are never arranged.
+					// the case with zero animations is handled before the loop.
 					count--;
 					
 					if (count == 0)
@@ -242,7 +251,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings"),
 		 Description("The spacing between adjacent lanes in the final layout."),
-		 DefaultValue(20.0f)]
+		 DefaultValue(20.0)]
 		public double LaneDistance
 		{
 			get { return laneDistance; }
@@ -254,7 +263,7 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		[Category("Settings"),
 		 Description("The spacing between adjacent nodes within a lane in the final layout."),
-		 DefaultValue(25.0f)]
+		 DefaultValue(25.0)]
 		public double NodeDistance
 		{
 			get { return nodeDistance; }

@@ -102,8 +102,8 @@ namespace IxvoTran.Diagramming.Layout
         internal override void ApplyArrangement(Diagram diagram, DiagramLayout mainGraph, IDiagramModel[] childGraphs,
             double dx, double dy)
         {
-            // Every diagram link becomes a fixed polyline before positions are refreshed.
-            foreach (DiagramLink link in diagram.Links)
+            // The arranged links become fixed polylines before positions are refreshed.
+            foreach (DiagramLink link in childGraphs.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
             {
                 link.Shape = LinkShape.Polyline;
                 link.Dynamic = false;
@@ -270,7 +270,7 @@ namespace IxvoTran.Diagramming.Layout
         /// </summary>
         [Category("Settings"),
         Description("The size of the virtual grid the layout will place vertices on."),
-        DefaultValue(20f)]
+        DefaultValue(20d)]
         public double GridSize
         {
             get { return gridSize; }

@@ -88,7 +88,8 @@
 						// exactly, or loading fails with the generic message below.
 						StreamReader streamReader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("IxvoTran.Diagramming.Wpf.DxfExport.DxfRegistry.xml"), System.Text.Encoding.ASCII);
 						if (streamReader == null) throw new System.Exception("Cannot open embedded DxfRegistry.xml");
-						String reg = streamReader.ReadToEnd();
+						String reg;
+						using (streamReader) reg = streamReader.ReadToEnd();
 						if (reg == "") throw new System.Exception("Empty embedded assembly resource DxfRegistry.xml");
 
 						xmldoc.LoadXml(reg);
@@ -140,6 +141,11 @@
 				{
 					bWriteError = false;
 					strWriteError = e.Message;
+					if (writer != null)
+					{
+						writer.Close();
+						writer = null;
+					}
 				}
 			}
 
@@ -366,7 +372,7 @@ System.Windows.Media.Color.FromRgb(255,255,255)
 				writeNode(nodeTSTACKALIGN, "/UNITS-ACI:true", String.Format(dxfnumberformatter, "{0}", 0));
 				// All file output happens here; everything registered before is only held in the
 				// XML document.
-				ExportNode(docroot); // this triggers all data to be written into the output file recursively!
+				bool written = ExportNode(docroot); // this triggers all data to be written into the output file recursively!
 				if (writer != null)
 				{
 					writer.Write("disclaimer==>");
@@ -374,7 +380,7 @@ System.Windows.Media.Color.FromRgb(255,255,255)
 					writer.Close();
 					writer = null;
 				}
-				return true;
+				return written;
 			}
 
 			public bool bResult()
@@ -953,7 +959,8 @@ System.Windows.Media.Color.FromRgb(255,255,255)
 						if (hasAttribs)
 						{
 							foreach(XmlNode chnode in Node.ChildNodes)
-								ExportNode(chnode);
+								if (!ExportNode(chnode))
+									retVal = false;
 						}
 					}
 					if ((hasAttribs) && (GetAllowedChildsCount(Node) != 0))
