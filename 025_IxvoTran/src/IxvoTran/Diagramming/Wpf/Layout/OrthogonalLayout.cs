@@ -202,7 +202,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                 {
                     if (--pendingAnimations == 0)
                     {
-                        // This runs each time a subgroup finishes and resets that subgroup's links.
+                        // This runs each time a subgroup finishes and resets that subgroup's links
+                        // before shifting them by the group offset.
                         foreach (AbstractFCLink link in compositeVertex.Links)
                         {
                             DiagramLink diagramLink = link.Owner as DiagramLink;
@@ -211,11 +212,10 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                                 diagramLink.Shape = LinkShape.Polyline;
                                 diagramLink.Dynamic = false;
                             }
-                        }
-                        foreach (AbstractFCLink link in compositeVertex.Links)
                             link.Update(
                                 groupOffsetX,
                                 groupOffsetY);
+                        }
                         if (--pendingGroups == 0)
                             PostProcessLayout(diagram, group, subgroups);
                     }
