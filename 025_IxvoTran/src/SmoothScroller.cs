@@ -71,7 +71,7 @@ internal class VelocityTracker
 			return new Vector();
 
 		double sum = queue.Sum(i => i.Second);
-		Vector[] weighted = new Vector[queue.Count];
+		Vector res = new Vector();
 		for (int i = 0; i < queue.Count; i++)
 		{
 			Pair2<Vector, double> p = queue[i];
@@ -85,12 +85,8 @@ internal class VelocityTracker
 			len /= p.Second / 10000000;
 			v.Normalize();
 			v *= len;
-			weighted[i] = v;
+			res += v;
 		}
-
-		Vector res = weighted[0];
-		for (int i = 1; i < queue.Count; i++)
-			res += weighted[i];
 
 		return res;
 	}
