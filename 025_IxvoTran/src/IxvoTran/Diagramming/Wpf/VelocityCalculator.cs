@@ -58,7 +58,7 @@ namespace IxvoTran.Diagramming.Wpf
                 return new Vector();
 
             var sumTime = this.samples.Sum((s) => s.Second);
-            var weighted = new Vector[this.samples.Count];
+            var velocity = new Vector();
 
             // multiply every movement by a number which is proportional to
             // the time of the interval this sample represents and to the position
@@ -84,13 +84,8 @@ namespace IxvoTran.Diagramming.Wpf
 
                 movement.Normalize();
                 movement *= timeTakenModifier;
-                weighted[i] = movement;
+                velocity += movement;
             }
-
-            var velocity = weighted[0];
-
-            for (int i = 1; i < this.samples.Count; ++i)
-                velocity += weighted[i];
 
             return velocity;
         }
