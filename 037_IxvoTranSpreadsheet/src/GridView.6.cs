@@ -322,6 +322,19 @@ namespace IxvoTran.Spreadsheet
         }
 
         /// <summary>
+        /// Takes every auto-filter button off the view and disposes of it.
+        /// </summary>
+        private void RemoveFilterButtons()
+        {
+            foreach (AutoFilterButton button in this.bxq)
+            {
+                this.Controls.Remove(button);
+                button.Dispose();
+            }
+            this.bxq.Clear();
+        }
+
+        /// <summary>
         /// Keeps one button for each auto-filter column. The buttons are rebuilt only when forced
         /// or when the count changes. Their bounds and visibility are set again on every call.
         /// </summary>
@@ -329,23 +342,13 @@ namespace IxvoTran.Spreadsheet
         {
             if (this.bwd == null || !this.bwd.AutoFilterMode)
             {
-                foreach (AutoFilterButton button in this.bxq)
-                {
-                    this.Controls.Remove(button);
-                    button.Dispose();
-                }
-                this.bxq.Clear();
+                RemoveFilterButtons();
                 return;
             }
 
             if (forceUpdate || this.bxq.Count != this.bwd.AutoFilter.Filters.Count)
             {
-                foreach (AutoFilterButton button in this.bxq)
-                {
-                    this.Controls.Remove(button);
-                    button.Dispose();
-                }
-                this.bxq.Clear();
+                RemoveFilterButtons();
 
                 for (int i = 0; i < this.bwd.AutoFilter.Filters.Count; i++)
                 {
