@@ -61,7 +61,7 @@ class VelocityTracker
 		}
 
 		double sumOfTimes = vectors.Sum(ps => ps.Second);
-		Vector[] weighted = new Vector[vectors.Count];
+		Vector result = new Vector();
 
 		for (int i = 0; i < vectors.Count; ++i)
 		{
@@ -80,14 +80,8 @@ class VelocityTracker
 
 			vector *= factor;
 
-			weighted[i] = vector;
-		}
-
-		Vector result = weighted[0];
-
-		for (int i = 1; i < vectors.Count; ++i)
-		{
-			result += weighted[i];
+			// The weighted velocities are summed; the stored samples stay as they were.
+			result = (i == 0) ? vector : result + vector;
 		}
 
 		return result;
