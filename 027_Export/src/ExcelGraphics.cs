@@ -1415,8 +1415,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
 
         // Only the translation of the current transform is applied. Scale and rotation from the
         // matrix are not applied to the position.
-        float newX = UnscalePixelSet(x + TransformOffsetX());
-        float newY = UnscalePixelSet(y + TransformOffsetY());
+        PointF offset = TransformOffset();
+        float newX = UnscalePixelSet(x + offset.X);
+        float newY = UnscalePixelSet(y + offset.Y);
         float newWidth = UnscalePixelSet(width);
         float newHeight = UnscalePixelSet(height);
 
@@ -1490,10 +1491,11 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     [EditorBrowsable(EditorBrowsableState.Advanced)]
     public void DrawLine(Pen pen, float x1, float y1, float x2, float y2)
     {
-        float newX1 = UnscalePixelSet(x1 + TransformOffsetX());
-        float newY1 = UnscalePixelSet(y1 + TransformOffsetY());
-        float newX2 = UnscalePixelSet(x2 + TransformOffsetX());
-        float newY2 = UnscalePixelSet(y2 + TransformOffsetY());
+        PointF offset = TransformOffset();
+        float newX1 = UnscalePixelSet(x1 + offset.X);
+        float newY1 = UnscalePixelSet(y1 + offset.Y);
+        float newX2 = UnscalePixelSet(x2 + offset.X);
+        float newY2 = UnscalePixelSet(y2 + offset.Y);
 
         if (Math.Abs(newX1 - newX2) >= Epsilon && Math.Abs(newY1 - newY2) >= Epsilon)
         {
@@ -1598,8 +1600,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     {
         var ShapeInfo = new ShapeElement();
 
-        float newX = UnscalePixelSet(x + TransformOffsetX());
-        float newY = UnscalePixelSet(y + TransformOffsetY());
+        PointF offset = TransformOffset();
+        float newX = UnscalePixelSet(x + offset.X);
+        float newY = UnscalePixelSet(y + offset.Y);
         float newWidth = UnscalePixelSet(width);
         float newHeight = UnscalePixelSet(height);
 
@@ -1650,8 +1653,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
         System.Drawing.StringAlignment lineAlignment, Color color)
     {
         var ShapeInfo = new TextElement();
-        float newX = UnscalePixelSet(layout.X + TransformOffsetX());
-        float newY = UnscalePixelSet(layout.Y + TransformOffsetY());
+        PointF offset = TransformOffset();
+        float newX = UnscalePixelSet(layout.X + offset.X);
+        float newY = UnscalePixelSet(layout.Y + offset.Y);
         float newWidth = UnscalePixelSet(layout.Width);
         float newHeight = UnscalePixelSet(layout.Height);
 
@@ -1739,8 +1743,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     public void DrawString(string s, Font font, Brush brush, RectangleF layoutRectangle, StringFormat format)
     {
         var ShapeInfo = new TextElement();
-        float newX = UnscalePixelSet(layoutRectangle.X + TransformOffsetX());
-        float newY = UnscalePixelSet(layoutRectangle.Y + TransformOffsetY());
+        PointF offset = TransformOffset();
+        float newX = UnscalePixelSet(layoutRectangle.X + offset.X);
+        float newY = UnscalePixelSet(layoutRectangle.Y + offset.Y);
         float width = UnscalePixelSet(layoutRectangle.Width);
         float height = UnscalePixelSet(layoutRectangle.Height);
 
@@ -1813,8 +1818,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
 
         var ShapeInfo = new ShapeElement();
 
-        float newX = UnscalePixelSet(rect.X + TransformOffsetX());
-        float newY = UnscalePixelSet(rect.Y + TransformOffsetY());
+        PointF offset = TransformOffset();
+        float newX = UnscalePixelSet(rect.X + offset.X);
+        float newY = UnscalePixelSet(rect.Y + offset.Y);
         float newWidth = UnscalePixelSet(rect.Width);
         float newHeight = UnscalePixelSet(rect.Height);
 
@@ -1960,8 +1966,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
     {
         var ShapeInfo = new ShapeElement();
 
-        float newX = UnscalePixelSet(x + TransformOffsetX());
-        float newY = UnscalePixelSet(y + TransformOffsetY());
+        PointF offset = TransformOffset();
+        float newX = UnscalePixelSet(x + offset.X);
+        float newY = UnscalePixelSet(y + offset.Y);
         float newWidth = UnscalePixelSet(width);
         float newHeight = UnscalePixelSet(height);
 
@@ -2306,16 +2313,10 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics, IDisposable
         graphics.ResetTransform();
     }
 
-    private float TransformOffsetX()
+    private PointF TransformOffset()
     {
         using (Matrix m = graphics.Transform)
-            return m.OffsetX;
-    }
-
-    private float TransformOffsetY()
-    {
-        using (Matrix m = graphics.Transform)
-            return m.OffsetY;
+            return new PointF(m.OffsetX, m.OffsetY);
     }
 
     public bool SupportsPenWidth0()
