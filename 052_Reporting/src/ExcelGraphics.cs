@@ -1399,8 +1399,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	public void DrawImage(Image image, float x, float y, float width, float height)
 	{
 		ImageShape img;
-		float transX = this.Convert(x + this.TransformOffsetX());
-		float transY = this.Convert(y + this.TransformOffsetY());
+		PointF offset = this.TransformOffset();
+		float transX = this.Convert(x + offset.X);
+		float transY = this.Convert(y + offset.Y);
 		float transWidth = this.Convert(width);
 		float transHeight = this.Convert(height);
 
@@ -1485,10 +1486,11 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	[EditorBrowsable(EditorBrowsableState.Advanced)]
 	public void DrawLine(Pen pen, float x1, float y1, float x2, float y2)
 	{
-		float bgcX = this.Convert(x1 + this.TransformOffsetX());
-		float bgcY = this.Convert(y1 + this.TransformOffsetY());
-		float endX = this.Convert(x2 + this.TransformOffsetX());
-		float endY = this.Convert(y2 + this.TransformOffsetY());
+		PointF offset = this.TransformOffset();
+		float bgcX = this.Convert(x1 + offset.X);
+		float bgcY = this.Convert(y1 + offset.Y);
+		float endX = this.Convert(x2 + offset.X);
+		float endY = this.Convert(y2 + offset.Y);
 
 		if (Math.Abs(bgcX - endX) >= epsilon && Math.Abs(bgcY - endY) >= epsilon)
 			return;
@@ -1539,16 +1541,10 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 		}
 	}
 
-	private float TransformOffsetX()
+	private PointF TransformOffset()
 	{
 		using (Matrix m = this.graphics.Transform)
-			return m.OffsetX;
-	}
-
-	private float TransformOffsetY()
-	{
-		using (Matrix m = this.graphics.Transform)
-			return m.OffsetY;
+			return new PointF(m.OffsetX, m.OffsetY);
 	}
 
 	string GetDashStyleString(DashStyle ds)
@@ -1648,8 +1644,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 
 		RectShape brdShape = new RectShape();
 
-		float transX = Convert(x + this.TransformOffsetX());
-		float transY = Convert(y + this.TransformOffsetY());
+		PointF offset = this.TransformOffset();
+		float transX = Convert(x + offset.X);
+		float transY = Convert(y + offset.Y);
 		float transWidth = Convert(width);
 		float transHeight = Convert(height);
 		brdShape.Rect = new RectangleF(transX, transY, transWidth, transHeight);
@@ -1694,8 +1691,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	{
 		TextShape tt = new TextShape();
 
-		float transX = this.Convert(layoutRectangle.X + this.TransformOffsetX());
-		float transY = this.Convert(layoutRectangle.Y + this.TransformOffsetY());
+		PointF offset = this.TransformOffset();
+		float transX = this.Convert(layoutRectangle.X + offset.X);
+		float transY = this.Convert(layoutRectangle.Y + offset.Y);
 		float transWidth = this.Convert(layoutRectangle.Width);
 		float transHeight = this.Convert(layoutRectangle.Height);
 		tt.Rect = new RectangleF(transX, transY, transWidth, transHeight);
@@ -1926,8 +1924,9 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	{
 		RectShape sq = new RectShape();
 
-		float transX = this.Convert(x + this.TransformOffsetX());
-		float transY = this.Convert(y + this.TransformOffsetY());
+		PointF offset = this.TransformOffset();
+		float transX = this.Convert(x + offset.X);
+		float transY = this.Convert(y + offset.Y);
 		float transWidth = this.Convert(width);
 		float transHeight = this.Convert(height);
 		sq.Rect = new RectangleF(transX, transY, transWidth, transHeight);
