@@ -452,8 +452,6 @@ public class Visio2013Exporter
 		currDiagram.UpdateRuntimeIndices();
 		currDiagram.ArrangeLinkLabels();
 		DiagramItemCollection list = currDiagram.Items;
-		double width = currDiagram.Bounds.Width;
-		double height = currDiagram.Bounds.Height;
 
 		XmlNamespaceManager m_Mgr = new XmlNamespaceManager(LoadXmlDocument("visio/pages/pages.xml").NameTable);
 		m_Mgr.AddNamespace("v", VISIO);
@@ -473,7 +471,7 @@ public class Visio2013Exporter
 		map_images.Clear();
 
 		sbShapes.Append(@"<?xml version=""1.0"" encoding=""UTF-8""?><PageContents xml:space=""preserve"" xmlns:r=""http://schemas.openxmlformats.org/officeDocument/2006/relationships"" xmlns=""http://schemas.microsoft.com/office/visio/2012/main"">");
-		sbShapes.Append(ProcessShapes(xmlDoc, connectsElem, list, width, height, m_Mgr).OuterXml);
+		sbShapes.Append(ProcessShapes(xmlDoc, connectsElem, list, m_Mgr).OuterXml);
 		// Connects must come after Shapes, since they refer to shape IDs that are assigned while
 		// the shapes are written.
 		sbShapes.Append(connectsElem.OuterXml);
@@ -589,7 +587,7 @@ public class Visio2013Exporter
 	/// Nodes and links are written in collection order. The Connect records go into connectsElem,
 	/// which ProcessPage writes after the shapes.
 	/// </summary>
-	XmlElement ProcessShapes(XmlDocument xmldoc, XmlElement connectsElem, DiagramItemCollection items, double width, double height, XmlNamespaceManager m_Mgr)
+	XmlElement ProcessShapes(XmlDocument xmldoc, XmlElement connectsElem, DiagramItemCollection items, XmlNamespaceManager m_Mgr)
 	{
 		SaveAllShapeNodes(items);
 
@@ -600,7 +598,7 @@ public class Visio2013Exporter
 				shapesElem.AppendChild(ProcessNodes(item as DiagramNode, xmldoc, m_Mgr));
 
 			if (item is DiagramLink)
-				shapesElem.AppendChild(ProcessLinks(item as DiagramLink, connectsElem, xmldoc, width, height, m_Mgr));
+				shapesElem.AppendChild(ProcessLinks(item as DiagramLink, connectsElem, xmldoc, m_Mgr));
 		}
 		return shapesElem;
 	}
@@ -1111,7 +1109,7 @@ public class Visio2013Exporter
 	/// Cascading shape are written as Polyline, and the ends are glued to node connection rows
 	/// through Connect records and PAR(PNT()) formulas.
 	/// </summary>
-	XmlElement ProcessLinks(DiagramLink link, XmlElement connectsElem, XmlDocument xmldoc, double width, double height, XmlNamespaceManager m_Mgr)
+	XmlElement ProcessLinks(DiagramLink link, XmlElement connectsElem, XmlDocument xmldoc, XmlNamespaceManager m_Mgr)
 	{
 		XmlElement z = xmldoc.CreateElement("Connect");
 		z.Attributes.Append(xmldoc.CreateAttribute("FromCell"));
