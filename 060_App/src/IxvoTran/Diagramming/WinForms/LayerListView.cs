@@ -502,14 +502,9 @@ namespace IxvoTran.Diagramming.WinForms
 			{
 				if (i.Layer == l)
 				{
-					i.Detach();
+					RemoveItem(i);
 					// The loop must stop here because the list it walks has just been changed.
 					// This also means only the first item showing the layer is removed.
-					if (selectedItem == i)
-						selectedItem = null;
-					bool removed = items.Remove(i);
-					layerPanel.Controls.Remove(i);
-					i.Dispose();
 					break;
 				}
 			}
