@@ -64,15 +64,7 @@ namespace IxvoTran.UI.WinForms
         {
             base.OnHandleCreated(e);
 
-            if (m_parentLoaded)
-            {
-                Form parentForm = FindParentForm();
-                if (parentForm != null)
-                {
-                    m_parentLoaded = false;
-                    parentForm.Load += new EventHandler(OnParentFormLoad);
-                }
-            }
+            HookParentFormLoad();
 
             // Runs once. Handle re-creation does not subscribe to events or add message filters
             // again. In design mode nothing is hooked, so the repeat timer stays null.
@@ -437,7 +429,15 @@ namespace IxvoTran.UI.WinForms
         protected override void OnParentChanged(EventArgs e)
         {
             base.OnParentChanged(e);
-            // Applies once. The flag is cleared when the handler is attached.
+            HookParentFormLoad();
+        }
+
+        /// <summary>
+        /// Attaches OnParentFormLoad to the parent form while IsStandAlone waits for one. Applies
+        /// once: the flag is cleared when the handler is attached.
+        /// </summary>
+        private void HookParentFormLoad()
+        {
             if (m_parentLoaded)
             {
                 Form parent = FindParentForm();
