@@ -188,57 +188,44 @@ namespace IxvoTran.Diagramming.Layout
 				subgraph.AnchorPoint = new Point(root_x, root_y);
 				subgraph.AnimatePositions(false, options, animations);
 				
-				// If a part yields no animations, no handler fires for it, so it is finished here
-				// at once.
+				// A part that yields no animations runs the handler at once.
 				remaining = animations.Count;
-				if (remaining == 0)
+				EventHandler onComplete = delegate(object sender, EventArgs e)
 				{
-					foreach(LayoutItemBase link in subgraph.layers)
+					// The handler captures this part's own counter, so parts finish
+					// independently of one another.
+					remaining--;
+					if(remaining == 0)
 					{
-						DiagramLink diagramLink = link.Item as DiagramLink;
-						if(diagramLink != null)
+						foreach(LayoutItemBase link in subgraph.layers)
 						{
-							diagramLink.Shape = LinkShape.Polyline;
-							diagramLink.Dynamic = false;
+							DiagramLink diagramLink = link.Item as DiagramLink;
+							if(diagramLink != null)
+							{
+								diagramLink.Shape = LinkShape.Polyline;
+								diagramLink.Dynamic = false;
+							}
+							link.MoveBy(root_x, root_y);
 						}
-						link.MoveBy(root_x, root_y);
+						
+						// Shared across all parts' handlers; reaching zero means every part
+						// has finished animating.
+						pendingCount--;
+						if(pendingCount == 0)
+						{
+							ArrangeLinks(diagram, graph, subgraphs);
+						}
 					}
-					pendingCount--;
-					if(pendingCount == 0)
-					{
-						ArrangeLinks(diagram, graph, subgraphs);
-					}
-				}
+				};
 				foreach (Animation anim in animations)
 				{
-					anim.AnimationComplete += delegate(object sender, EventArgs e)
-					{
-						// Each handler captures this part's own counter, so parts finish
-						// independently of one another.
-						remaining--;
-						if(remaining == 0)
-						{
-							foreach(LayoutItemBase link in subgraph.layers)
-							{
-								DiagramLink diagramLink = link.Item as DiagramLink;
-								if(diagramLink != null)
-								{
-									diagramLink.Shape = LinkShape.Polyline;
-									diagramLink.Dynamic = false;
-								}
-								link.MoveBy(root_x, root_y);
-							}
-							
-							// Shared across all parts' handlers; reaching zero means every part
-							// has finished animating.
-							pendingCount--;
-							if(pendingCount == 0)
-							{
-								ArrangeLinks(diagram, graph, subgraphs);
-							}
-						}
-					};
+					anim.AnimationComplete += onComplete;
 					anim.Start();
+				}
+				if (animations.Count == 0)
+				{
+					remaining = 1;
+					onComplete(null, EventArgs.Empty);
 				}
 			}
 		}
