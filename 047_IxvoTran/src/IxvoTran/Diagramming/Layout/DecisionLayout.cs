@@ -119,7 +119,7 @@ namespace IxvoTran.Diagramming.Layout
 			double root_x, 
 			double root_y)
 		{
-			foreach (var link in subgraphs.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
+			foreach (var link in GetArrangedLinks(subgraphs))
 			{
 				link.Shape = LinkShape.Polyline;
 				// Anchor indexes of -1 clear fixed anchor points, so link ends can attach wherever

@@ -262,6 +262,23 @@ namespace IxvoTran.Diagramming.Layout
 			ApplyArrangement(diagram, graph, clusters, dx, dy);
 		}
 
+		/// <summary>
+		/// The diagram links among the items of the graphs acquired through
+		/// <see cref="SplitGraphs"/>.
+		/// </summary>
+		internal static IEnumerable<DiagramLink> GetArrangedLinks(IDiagramModel[] clusters)
+		{
+			foreach (DiagramLayout cluster in clusters)
+			{
+				foreach (LayoutItemBase item in cluster.layers)
+				{
+					DiagramLink link = item.Item as DiagramLink;
+					if (link != null)
+						yield return link;
+				}
+			}
+		}
+
 		internal virtual void BeginArrange2(Diagram diagram)
 		{
 			// The graph context is created after this runs, so margins, lists and the undo scope

@@ -120,7 +120,7 @@ namespace IxvoTran.Diagramming.Layout
 		{
 			// The arranged links become non-dynamic polylines before positions refresh, so node
 			// moves do not reroute them afterwards.
-			foreach (var link in subgraphs.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
+			foreach (var link in GetArrangedLinks(subgraphs))
 			{
 				link.Shape = LinkShape.Polyline;
 				link.Dynamic = false;

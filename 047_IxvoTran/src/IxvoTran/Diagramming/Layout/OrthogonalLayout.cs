@@ -110,17 +110,10 @@ namespace IxvoTran.Diagramming.Layout
         {
             // Links among the arranged items become fixed polylines before node positions are
             // refreshed.
-            foreach (DiagramLayout context in childGraphs)
+            foreach (DiagramLink link in GetArrangedLinks(childGraphs))
             {
-                foreach (LayoutItemBase item in context.layers)
-                {
-                    DiagramLink link = item.Item as DiagramLink;
-                    if (link != null)
-                    {
-                        link.Shape = LinkShape.Polyline;
-                        link.Dynamic = false;
-                    }
-                }
+                link.Shape = LinkShape.Polyline;
+                link.Dynamic = false;
             }
 
             foreach (DiagramLayout context in childGraphs)

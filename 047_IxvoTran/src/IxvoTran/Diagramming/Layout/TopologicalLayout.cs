@@ -98,7 +98,7 @@ namespace IxvoTran.Diagramming.Layout
 		{
 			// Reshapes the arranged links as one-segment polylines before the positions are
 			// refreshed. Reflexive links keep their shape.
-			foreach (DiagramLink link in components.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
+			foreach (DiagramLink link in GetArrangedLinks(components))
 			{
 				if (!link.IsReflexive)
 				{

@@ -103,7 +103,7 @@ namespace IxvoTran.Diagramming.Layout
             double dx, double dy)
         {
             // The arranged links become fixed polylines before positions are refreshed.
-            foreach (DiagramLink link in childGraphs.SelectMany(g => ((DiagramLayout)g).layers.Cast<LayoutItemBase>()).Select(e => e.Item).OfType<DiagramLink>())
+            foreach (DiagramLink link in GetArrangedLinks(childGraphs))
             {
                 link.Shape = LinkShape.Polyline;
                 link.Dynamic = false;
