@@ -111,35 +111,32 @@ namespace IxvoTran.Diagramming.Layout
 			mainGraph.AnimatePositions(false, opt, animations);
 			count = animations.Count;
 
-			if (count == 0)
+			EventHandler onComplete = delegate(object sender, EventArgs e)
 			{
-				foreach (LayoutItemBase item in mainGraph.layers)
-					item.MoveBy(dx, dy);
+				// The handler relies on AnimationComplete being raised once per animation;
+				// with zero animations it runs once, at once.
+				count--;
+				
+				if (count == 0)
+				{
+					// Items are relocated by the offset once movement is done, before links
+					// are rerouted.
+					foreach (LayoutItemBase item in mainGraph.layers)
+						item.MoveBy(dx, dy);
 
-				ArrangeLinks(diagram, mainGraph);
-				return;
-			}
+					ArrangeLinks(diagram, mainGraph);
+				}
+			};
 
 			foreach (IxvoTran.Animations.Animation animation in animations)
 			{
-				animation.AnimationComplete += delegate(object sender, EventArgs e)
-				{
-					// The handler relies on AnimationComplete being raised once per animation;
-					// the case with zero animations is handled before the loop.
-					count--;
-					
-					if (count == 0)
-					{
-						// Items are relocated by the offset once movement is done, before links
-						// are rerouted.
-						foreach (LayoutItemBase item in mainGraph.layers)
-							item.MoveBy(dx, dy);
-
-						ArrangeLinks(diagram, mainGraph);
-					}
-				};
-
+				animation.AnimationComplete += onComplete;
 				animation.Start();
+			}
+			if (animations.Count == 0)
+			{
+				count = 1;
+				onComplete(null, EventArgs.Empty);
 			}
 		}
 
