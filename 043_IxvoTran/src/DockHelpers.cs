@@ -473,13 +473,7 @@ internal class DockHelpers
                 }
                 else
                 {
-                    // ItemFromContainer returns DependencyProperty.UnsetValue when the element is
-                    // not a generated container, which means the element was added to Items
-                    // directly and must be removed as itself.
-                    object item = container.ItemContainerGenerator.ItemFromContainer(element);
-                    if (item == DependencyProperty.UnsetValue)
-                        container.Items.Remove(element);
-                    else container.Items.Remove(item);
+                    RemoveFromItems(container, element);
                 }
 
             }
@@ -607,10 +601,20 @@ internal class DockHelpers
             animation.Begin();
         }
         else
-        {
-            object item = element.ItemsControl.ItemContainerGenerator.ItemFromContainer(element);
-            element.ItemsControl.Items.Remove(item == DependencyProperty.UnsetValue ? element : item);
-        }
+            RemoveFromItems(element.ItemsControl, element);
+    }
+
+    /// <summary>
+    /// Takes the element out of the container's Items. ItemFromContainer returns
+    /// DependencyProperty.UnsetValue when the element is not a generated container, which means
+    /// the element was added to Items directly and must be removed as itself.
+    /// </summary>
+    private static void RemoveFromItems(ItemsControl container, DockElement element)
+    {
+        object item = container.ItemContainerGenerator.ItemFromContainer(element);
+        if (item == DependencyProperty.UnsetValue)
+            container.Items.Remove(element);
+        else container.Items.Remove(item);
     }
     
     internal static void AnimateFloatShow(FloatWindow window)
