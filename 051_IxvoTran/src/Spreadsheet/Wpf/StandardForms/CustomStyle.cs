@@ -210,6 +210,9 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
                     case ComparisonOperator.GreatherThan:
                     case ComparisonOperator.NotGreatherThan:
+                    // Less-or-equal is the same relation as not-greater, so it shares that template.
+                    case ComparisonOperator.LessThanOrEqualTo:
+                    case ComparisonOperator.NotLessThanOrEqualTo:
                     var sb6 = sb.AppendFormat(Strings.GreaterNotGreater,
                                      format.Operator.ToString().ToLowerInvariant(),
                                      (string.IsNullOrEmpty(format.First) ? Strings.UspProcess : format.First));
@@ -223,19 +226,6 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 
                     case ComparisonOperator.GreatherThanOrEqualTo:
                     sb.AppendFormat(Strings.GreaterEqual,
-                                     format.Operator.ToString().ToLowerInvariant(),
-                                     (string.IsNullOrEmpty(format.First) ? Strings.UspProcess : format.First));
-                    break;
-
-                    case ComparisonOperator.LessThanOrEqualTo:
-                    // Less-or-equal is the same relation as not-greater, so it shares that template.
-                    sb.AppendFormat(Strings.GreaterNotGreater,
-                                     format.Operator.ToString().ToLowerInvariant(),
-                                     (string.IsNullOrEmpty(format.First) ? Strings.UspProcess : format.First));
-                    break;
-
-                    case ComparisonOperator.NotLessThanOrEqualTo:
-                    var sb10 = sb.AppendFormat(Strings.GreaterNotGreater,
                                      format.Operator.ToString().ToLowerInvariant(),
                                      (string.IsNullOrEmpty(format.First) ? Strings.UspProcess : format.First));
                     break;
