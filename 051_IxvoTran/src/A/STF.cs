@@ -316,14 +316,10 @@ namespace A
 					stringBuilder.AppendFormat(BIT.K(1687), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
 				case ComparisonOperator.GreaterOrEqual:
-					stringBuilder.AppendFormat(BIT.K(1712), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
-					break;
-				case ComparisonOperator.DoesNotContainText:
-					stringBuilder.AppendFormat(BIT.K(1733), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
-					break;
 				case ComparisonOperator.ContainsText:
 					stringBuilder.AppendFormat(BIT.K(1712), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
+				case ComparisonOperator.DoesNotContainText:
 				case ComparisonOperator.EndsWith:
 					stringBuilder.AppendFormat(BIT.K(1733), format.Operator.ToString().ToLowerInvariant(), string.IsNullOrEmpty(format.First) ? BIT.K(1665) : format.First);
 					break;
