@@ -148,7 +148,7 @@ public class Accordion : ItemsControl
 	{
 		// In single-expand mode, the item that raised the event stays open and every other
 		// container is collapsed.
-		if (!AllowMultipleExpands)
+		if (!AllowMultipleExpands && e.OriginalSource is DependencyObject source && ItemsControlFromItemContainer(source) == this)
 		{
 			foreach (var item in Items)
 			{
