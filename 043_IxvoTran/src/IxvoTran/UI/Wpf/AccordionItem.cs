@@ -93,6 +93,8 @@ namespace IxvoTran.UI.Wpf
 
 		private void OnExpanded(object sender, RoutedEventArgs e)
 		{
+			if (e.OriginalSource != sender)
+				return;
 			// The item is set as the source, so handlers further up see the item rather than the
 			// inner expander that triggered the change.
 			RaiseEvent(new RoutedEventArgs(ExpandedEvent, this));
@@ -100,6 +102,8 @@ namespace IxvoTran.UI.Wpf
 
 		private void OnCollapsed(object sender, RoutedEventArgs e)
 		{
+			if (e.OriginalSource != sender)
+				return;
 			RaiseEvent(new RoutedEventArgs(CollapsedEvent, this));
 		}
 	}

@@ -118,6 +118,8 @@ public class AccordionItem : HeaderedContentControl
 
 	private void OnExpanderExpanded(object sender, System.Windows.RoutedEventArgs e)
 	{
+		if (e.OriginalSource != sender)
+			return;
 		// Passing this as the source is what lets Accordion.OnItemExpanded recognise which item
 		// was opened.
 		RaiseEvent(new RoutedEventArgs(ExpandedEvent, this));
@@ -125,6 +127,8 @@ public class AccordionItem : HeaderedContentControl
 
 	private void OnExpanderCollapsed(object sender, System.Windows.RoutedEventArgs e)
 	{
+		if (e.OriginalSource != sender)
+			return;
 		RaiseEvent(new RoutedEventArgs(CollapsedEvent, this));
 	}
 }
