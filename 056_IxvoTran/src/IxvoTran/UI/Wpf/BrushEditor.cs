@@ -65,7 +65,7 @@ namespace IxvoTran.UI.Wpf
 
 		public static readonly DependencyProperty CenterXProperty =
 			DependencyProperty.Register(nameof(CenterX), typeof(double),
-			typeof(BrushEditor), new PropertyMetadata(1.5,
+			typeof(BrushEditor), new PropertyMetadata(0.5,
 				new PropertyChangedCallback((a, b) => (a as BrushEditor).CenterX_PropChanged())));
 
 		public static readonly DependencyProperty CenterYProperty =
@@ -765,20 +765,13 @@ namespace IxvoTran.UI.Wpf
 				BrushMappingMode.RelativeToBoundingBox :
 				BrushMappingMode.Absolute;
 
-			// Slider ranges depend on the mapping mode only for linear brushes. In the Absolute
+			// Slider ranges depend on the mapping mode only for linear brushes. In the relative
 			// branch the points are also clamped to at most 1, and each clamped value reaches the
 			// brush through its change callback.
 			if (gradientBrush is LinearGradientBrush)
 			{
 				if ((gradientBrush as LinearGradientBrush).MappingMode ==
 					BrushMappingMode.RelativeToBoundingBox)
-				{
-					horizontalSlider.Maximum = 100;
-					verticalSlider.Maximum = 100;
-					saturationSlider.Maximum = 100;
-					luminositySlider.Maximum = 100;
-				}
-				else
 				{
 					horizontalSlider.Maximum = 1;
 					verticalSlider.Maximum = 1;
@@ -789,6 +782,13 @@ namespace IxvoTran.UI.Wpf
 					StartPointY = Math.Min(StartPointY, 1);
 					EndPointX = Math.Min(EndPointX, 1);
 					EndPointY = Math.Min(EndPointY, 1);
+				}
+				else
+				{
+					horizontalSlider.Maximum = 100;
+					verticalSlider.Maximum = 100;
+					saturationSlider.Maximum = 100;
+					luminositySlider.Maximum = 100;
 				}
 			}
 		}
