@@ -294,11 +294,11 @@ namespace IxvoTran.UI.Wpf
 						}
 						if (t == typeof(char))
 						{
-							a.SetValue("", n);
+							a.SetValue('\0', n);
 						}
 						if (t == typeof(short))
 						{
-							a.SetValue(0, n);
+							a.SetValue((short)0, n);
 						}
 						if (t == typeof(int))
 						{
@@ -310,15 +310,15 @@ namespace IxvoTran.UI.Wpf
 						}
 						if (t == typeof(ushort))
 						{
-							a.SetValue(0, n);
+							a.SetValue((ushort)0, n);
 						}
 						if (t == typeof(uint))
 						{
-							a.SetValue(0, n);
+							a.SetValue((uint)0, n);
 						}
 						if (t == typeof(ulong))
 						{
-							a.SetValue(0, n);
+							a.SetValue((ulong)0, n);
 						}
 						// Uses the last field returned by GetFields as the new enum value.
 						if (t.IsEnum)
@@ -599,6 +599,7 @@ namespace IxvoTran.UI.Wpf
 								{
 									MessageBox.Show(ex.Message);
 								}
+								break;
 							}
 						}
 					}
@@ -618,6 +619,7 @@ namespace IxvoTran.UI.Wpf
 								{
 									MessageBox.Show(ex.Message);
 								}
+								break;
 							}
 						}
 					}
@@ -628,7 +630,7 @@ namespace IxvoTran.UI.Wpf
 					{
 						try
 						{
-							((IList)SelectedObject).Remove(((IList)SelectedObject)[listItems.SelectedIndex]);
+							((IList)SelectedObject).RemoveAt(listItems.SelectedIndex);
 						}
 						catch (Exception ex)
 						{
@@ -664,7 +666,7 @@ namespace IxvoTran.UI.Wpf
 		/// </summary>
 		private void propGridValueChanged(LostFocusEventArgs e)
 		{
-			if (SelectedObject == null) return;
+			if (!(SelectedObject is IList)) return;
 
 			Type t = ((IList)SelectedObject)[listItems.SelectedIndex].GetType();
 
@@ -673,6 +675,8 @@ namespace IxvoTran.UI.Wpf
 				((IList)SelectedObject)[listItems.SelectedIndex] = (e.Sender as ComboBox).SelectedItem;
 			}
 
+			try
+			{
 			if (t == typeof(double))
 			{
 				((IList)SelectedObject)[listItems.SelectedIndex] = double.Parse((e.Sender as TextBox).Text);
@@ -714,6 +718,11 @@ namespace IxvoTran.UI.Wpf
 			{
 				object o = Enum.Parse(t, (e.Sender as ComboBox).SelectedItem.ToString(), false);
 				((IList)SelectedObject)[listItems.SelectedIndex] = o;
+			}
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message);
 			}
 
 		}
@@ -776,6 +785,7 @@ namespace IxvoTran.UI.Wpf
 							}
 
 							propGrid.SelectedObject = ((IDictionary)SelectedObject)[key];
+							break;
 						}
 					}
 				}
