@@ -227,6 +227,8 @@ namespace IxvoTran.UI.Wpf
 				return;
 
 			isSyncing = true;
+			try
+			{
 
 			// "F0" rounds to a whole number, for example 127.6 becomes "128". A value outside 0 to
 			// 255 makes byte.Parse throw OverflowException. A negative that rounds to zero, such
@@ -241,14 +243,17 @@ namespace IxvoTran.UI.Wpf
 			// The channels are set while isSyncing is true, so this Color change does not write
 			// back into Alpha through Blue.
 			Color = Color.FromArgb(a, r, g, b);
-
-			isSyncing = false;
+			}
+			finally
+			{
+				isSyncing = false;
+			}
 		}
 
 		#endregion Dependency properties
 		/// <summary>
-		/// This flag is shared by both sync directions. It stays true if the code between setting
-		/// and clearing it throws.
+		/// This flag is shared by both sync directions. In UpdateChannelValue it stays true if the
+		/// code between setting and clearing it throws.
 		/// </summary>
 		internal bool isSyncing;
 	}
