@@ -25,10 +25,11 @@ namespace IxvoTran.UI.Wpf
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if ((Visibility)value == Visibility.Visible)
-                return false;
+            var visible = (Visibility)value == Visibility.Visible;
+            if (parameter != null && (string)parameter == ResourceStrings.GetString(25908))
+                return !visible;
 
-            return true;
+            return visible;
         }
     }
 
