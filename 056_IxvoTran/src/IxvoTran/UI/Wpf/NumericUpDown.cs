@@ -198,9 +198,9 @@ namespace IxvoTran.UI.Wpf
             {
                 UpdateText(Value);
             }
-            else if (!txtBox.Text.EndsWith("."))
+            else if (!txtBox.Text.EndsWith(".") && !(txtBox.Text.Contains(".") && txtBox.Text.EndsWith("0")))
             {
-                // Text ending in '.' is left unparsed so the user can keep typing decimals.
+                // Text ending in '.', or in '0' after a point, is left unparsed so the user can keep typing decimals.
                 // Parsing "3." would reformat it and drop the point before "3.5" is complete.
                 try
                 {
