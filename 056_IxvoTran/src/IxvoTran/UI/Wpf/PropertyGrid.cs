@@ -269,8 +269,25 @@ namespace IxvoTran.UI.Wpf
 					element.IsExpanded = true;
 
 					ScrollToSelectedProperty(element.ContentPanel, text, level);
+
+					level += CountNestedItems(element.ContentPanel);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Counts every item inside the panel, nested ones included.
+		/// </summary>
+		int CountNestedItems(StackPanel panel)
+		{
+			int count = 0;
+
+			foreach (PropertyItem item in panel.Children)
+			{
+				count += 1 + CountNestedItems(item.ContentPanel);
+			}
+
+			return count;
 		}
 
 		/// <summary>
@@ -471,6 +488,7 @@ namespace IxvoTran.UI.Wpf
 							PropertyItem item = a as PropertyItem;
 							Description = item.PropertyDescription;
 						});
+						obj.ValueBoxLostFocus += new EventHandler<LostFocusEventArgs>((a, b) => OnValueBoxLostFocus(a, b));
                         obj.CollectionEditorClosed += new EventHandler((a, b) => OnCollectionEditorClosed(b));
 
 						// Create a binding to connect the value box 
@@ -544,6 +562,7 @@ namespace IxvoTran.UI.Wpf
 
 						bool isBrowsable = false;
 						bool found_category_attribute = false;
+						string property_category = null;
 
 						foreach (object attr in attributes)
 						{
@@ -558,12 +577,7 @@ namespace IxvoTran.UI.Wpf
 
 								if (a is System.ComponentModel.CategoryAttribute)
 								{
-									string category = (a as System.ComponentModel.CategoryAttribute).Category;
-
-									if (!categories.Contains(category))
-									{
-										categories.Add(category);
-									}
+									property_category = (a as System.ComponentModel.CategoryAttribute).Category;
 
 									found_category_attribute = true;
 								}
@@ -582,6 +596,11 @@ namespace IxvoTran.UI.Wpf
 						if (isBrowsable)
 						{
 							continue;
+						}
+
+						if (found_category_attribute && !categories.Contains(property_category))
+						{
+							categories.Add(property_category);
 						}
 
 						// One visible property without a CategoryAttribute is enough to add an
@@ -629,6 +648,7 @@ namespace IxvoTran.UI.Wpf
 							PropertyItem item = a as PropertyItem;
 							Description = item.PropertyDescription;
 						});
+						main_item.ValueBoxLostFocus += new EventHandler<LostFocusEventArgs>((a, b) => OnValueBoxLostFocus(a, b));
                         main_item.CollectionEditorClosed += new EventHandler((a, b) => OnCollectionEditorClosed(b));
 
                         // Create a binding to bind the item width to the main grid first column width
