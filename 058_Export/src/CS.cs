@@ -319,15 +319,15 @@ internal class DrawingPrimitive : IDisposable {
 
 
     /// <summary>
-    /// Stops are numbered from 1 upward, one per entry in GradientPos. Each stop is read at the
-    /// same index in GradientColors, so both arrays must be at least as long as GradientPos.
+    /// Stops are numbered from 1 upward, one per index present in both GradientPos and
+    /// GradientColors. Each stop is read at the same index in both arrays.
     /// </summary>
     public string BuildGradientStyle() {
         StringBuilder gradBuilder = new StringBuilder();
 
 
         int nNewPos = 0;
-        for (int i = 0; i < GradientPos.Length; i++) {
+        for (int i = 0; i < Math.Min(GradientPos.Length, GradientColors.Length); i++) {
             // The transparency column inverts alpha into the range 0 to 1. For example, A=255
             // gives 0, A=0 gives 1, and A=64 gives about 0.749.
             gradBuilder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, GradientStopFormat, nNewPos = nNewPos + 1,
