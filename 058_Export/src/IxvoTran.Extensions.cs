@@ -564,7 +564,10 @@ internal static class GdiExtensions
 		{
 			nSubPts = gpi.NextSubpath(gpp, out isClosed);
 		}
-		return gpp.Clone() as GraphicsPath;
+		var result = gpp.Clone() as GraphicsPath;
+		gpi.Dispose();
+		gpp.Dispose();
+		return result;
 	}
 
 	/// <summary>
