@@ -1601,9 +1601,8 @@ public class Visio2013Exporter
 			else
 			{
 				SetGradient(xnode, doc, dgram, m_Mgr);
-				// When the prototype already has a fill cell, a gradient brush sets the base color
-				// to red; when a new cell is created, it uses white.
-				color_node.Attributes["V"].Value = ConvertGdiColorToString(Microsoft.Maui.Graphics.Colors.Red);
+				// The base color under a gradient is white, as when a new cell is created.
+				color_node.Attributes["V"].Value = ConvertGdiColorToString(Microsoft.Maui.Graphics.Colors.White);
 			}
 		}
 		// Assumes that every shape has a Type attribute.

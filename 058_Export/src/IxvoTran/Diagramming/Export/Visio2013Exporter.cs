@@ -62,6 +62,7 @@ namespace IxvoTran.Diagramming.Export
         private Dictionary<DiagramNode, int> nodesShapesDictionary = new Dictionary<DiagramNode, int>();
         private Dictionary<DiagramLink, int> linksShapesDictionaryOrigin = new Dictionary<DiagramLink, int>(), linksShapesDictionaryDestination = new Dictionary<DiagramLink, int>();
         private Dictionary<Bitmap, int> imageShapesDictionary = new Dictionary<Bitmap, int>();
+        private HashSet<int> pageImageIndices = new HashSet<int>();
         #endregion
 
         #region Shape presets
@@ -268,64 +269,88 @@ namespace IxvoTran.Diagramming.Export
         {
             this.diagram = diagram;
 
-            InitializeExport();
-            OpenTemplateFiles();
-
-            if (this.diagram != null)
+            try
             {
-                CopyFixedParts();
-                SaveTargetPagesXML(1);
-                CreateMasters(1);
-                CreatePages(1);
+                InitializeExport();
+                OpenTemplateFiles();
+
+                try
+                {
+                    if (this.diagram != null)
+                    {
+                        CopyFixedParts();
+                        SaveTargetPagesXML(1);
+                        CreateMasters(1);
+                        CreatePages(1);
+                    }
+
+                    // Content types and relationship parts go last. Stencils loaded while building pages
+                    // append to the masters and relationship builders, so writing these earlier would miss
+                    // them.
+                    CreateContentTypes(1);
+                    // stencilCounter starts at 1 and grows once per loaded stencil, so stencilCounter - 1
+                    // is the number of stencils copied. For example, three loaded stencils leave it at 4
+                    // and pass 3.
+                    FillPagesRels(stencilCounter - 1, 1);
+                    FillContentTypes(stencilCounter - 1, 1);
+                }
+                finally
+                {
+                    visioArchive.Close();
+                }
             }
-
-            // Content types and relationship parts go last. Stencils loaded while building pages
-            // append to the masters and relationship builders, so writing these earlier would miss
-            // them.
-            CreateContentTypes(1);
-            // stencilCounter starts at 1 and grows once per loaded stencil, so stencilCounter - 1
-            // is the number of stencils copied. For example, three loaded stencils leave it at 4
-            // and pass 3.
-            FillPagesRels(stencilCounter - 1, 1);
-            FillContentTypes(stencilCounter - 1, 1);
-
-            targetArchive.Close();
-            visioArchive.Close();
+            finally
+            {
+                targetArchive.Close();
+            }
         }
 
         private void ExportDiagramDocument(DiagramDocument doc)
         {
-            OpenTemplateFiles();
-            InitializeExport();
-            if (doc != null)
+            try
             {
-                CopyFixedParts();
-                SaveTargetPagesXML(doc.Pages.Count);
-                // Pages must be created before CreateMasters. CreateMasters reads the page sizes
-                // from this array, and the first page's size comes from index 0.
-                viewRectsPerPage = new RectangleF[doc.Pages.Count];
-                int pg = 1;
-                foreach (Diagram d in doc.Pages)
+                OpenTemplateFiles();
+
+                try
                 {
-                    diagram = d;
-                    if (diagram != null)
+                    InitializeExport();
+                    if (doc != null)
                     {
-                        // The array slot is indexed from zero while page numbers start at 1. For
-                        // example, page 3 stores its bounds at index 2.
-                        viewRectsPerPage[pg - 1] = d.Bounds;
-                        CreatePages(pg);
+                        CopyFixedParts();
+                        SaveTargetPagesXML(doc.Pages.Count);
+                        // Pages must be created before CreateMasters. CreateMasters reads the page sizes
+                        // from this array, and the first page's size comes from index 0.
+                        viewRectsPerPage = new RectangleF[doc.Pages.Count];
+                        int pg = 1;
+                        foreach (Diagram d in doc.Pages)
+                        {
+                            diagram = d;
+                            if (diagram != null)
+                            {
+                                // The array slot is indexed from zero while page numbers start at 1. For
+                                // example, page 3 stores its bounds at index 2.
+                                viewRectsPerPage[pg - 1] = d.Bounds;
+                                CreatePages(pg);
+                            }
+                            // The page number advances even for a null page, so later pages keep their
+                            // position in the document.
+                            pg++;
+                        }
+                        CreateContentTypes(doc.Pages.Count);
+                        CreateMasters(doc.Pages.Count);
+                        FillPagesRels(stencilCounter - 1, doc.Pages.Count);
+                        FillContentTypes(stencilCounter - 1, doc.Pages.Count);
                     }
-                    // The page number advances even for a null page, so later pages keep their
-                    // position in the document.
-                    pg++;
                 }
-                CreateContentTypes(doc.Pages.Count);
-                CreateMasters(doc.Pages.Count);
-                FillPagesRels(stencilCounter - 1, doc.Pages.Count);
-                FillContentTypes(stencilCounter - 1, doc.Pages.Count);
+                finally
+                {
+                    visioArchive.Close();
+                }
             }
-            targetArchive.Close();
-            visioArchive.Close();
+            finally
+            {
+                targetArchive.Close();
+            }
         }
 
 
@@ -615,6 +640,7 @@ namespace IxvoTran.Diagramming.Export
             // Image relationships are collected per page and stored under that page number after
             // the shapes are built.
             imageRelsXML = new StringBuilder();
+            pageImageIndices.Clear();
 
             targetPageXML.Append(Strings.Lookup(11870));
             targetPageXML.Append(CreateShapes(pageXML1, shapes, tiCollection, divWidth, divHeight, namespaceManager).OuterXml);
@@ -1118,7 +1144,7 @@ namespace IxvoTran.Diagramming.Export
         private string ExportImage(XmlElement element, RectangleF viewBounds, int idNode, DrawingPrimitive primitive)
         {
             return CreateShapeImage(primitive.Image as Bitmap, viewBounds, idNode,
-                GdiExtensions.TransformBounds(GdiExtensions.TransformBounds(primitive.Bounds, primitive.Transform), primitive.Transform), primitive);
+                GdiExtensions.TransformBounds(primitive.Bounds, primitive.Transform), primitive);
         }
 
         private string CreateShapeImage(Bitmap image, RectangleF bounds, int idNode, RectangleF cropArea, DrawingPrimitive info)
@@ -1150,10 +1176,13 @@ namespace IxvoTran.Diagramming.Export
                 imagesIndex = imageCounter++;
                 imageShapesDictionary[image] = imagesIndex;
 
-                imageRelsXML.AppendFormat(Strings.Lookup(10861), imagesIndex);
-
                 string name = string.Format(culture, Strings.Lookup(11231), imagesIndex);
                 WriteImageToZip(image, name);
+            }
+
+            if (pageImageIndices.Add(imagesIndex))
+            {
+                imageRelsXML.AppendFormat(Strings.Lookup(10861), imagesIndex);
             }
 
             // Bounds go to WPF points to compute the aligned image rectangle, then to inches for
@@ -1318,6 +1347,7 @@ namespace IxvoTran.Diagramming.Export
 
                 destinationBegin = Strings.Lookup(10344) + idOrigin;
                 destinationEnd = Strings.Lookup(10330) + idOrigin;
+                connect = (XmlElement)connect.CloneNode(true);
 
                 connect.Attributes[Strings.Lookup(10371)].Value = Strings.Lookup(10291);
                 connect.Attributes[Strings.Lookup(10352)].Value = Strings.Lookup(10302);
@@ -1784,6 +1814,7 @@ namespace IxvoTran.Diagramming.Export
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.Load(MasterPage1);
+            MasterPage1.Close();
 
             return xmlDoc;
         }
@@ -1829,7 +1860,7 @@ namespace IxvoTran.Diagramming.Export
                 else
                 {
                     SetGradientFill(element, doc, node, namespaceManager);
-                    shapeFill.Attributes[Strings.Lookup(23899)].Value = SetFillColor(Color.Red);
+                    shapeFill.Attributes[Strings.Lookup(23899)].Value = SetFillColor(Color.White);
                 }
             }
 
