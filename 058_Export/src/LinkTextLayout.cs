@@ -49,7 +49,7 @@ class LinkTextLayout
 					{
 						// A Bezier segment spans 3 points, so this turns the point-based middle
 						// index into a curve segment index.
-						test = (test + 1) / 4;
+						test = (test + 1) / 3;
 						PointF ptAt1 = Utilities.GetBezierPt(points, test, 0.5f);
 						labelX = ptAt1.X;
 						labelY = ptAt1.Y;
@@ -170,6 +170,7 @@ class LinkTextLayout
 				// rotation.
 				textLengthHeight.Width += GetMillimeterSize(diagram.MeasureUnit);
 				textLengthHeight.Height += GetMillimeterSize(diagram.MeasureUnit);
+				justity.Dispose();
 				break;
 		}
 
