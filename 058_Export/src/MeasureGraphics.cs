@@ -416,6 +416,7 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 			if (isDisposing)
 			{
 				// dispose managed resources here...
+				DrawingPrimitive.OnPrimitiveRegistration -= GetLayerNumber;
 
 				if (buffer != null) buffer.Dispose();
 				if (prims != null)
@@ -572,9 +573,9 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 	/// <param name="angle">Angle of rotation.</param>
 	public void RotateTransform(float angle)
 	{
-		// Appends the rotation, so it applies after the existing transform. The two-argument
+		// Prepends the rotation, so it applies before the existing transform. The two-argument
 		// overload lets the caller choose the order instead.
-		base.RotateTransform(angle, MatrixOrder.Append);
+		base.RotateTransform(angle, MatrixOrder.Prepend);
 	}
 
 	/// <summary>
@@ -611,7 +612,10 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 	public void TransformPoints(CoordinateSpace src,
 		CoordinateSpace dst, Point[] points)
 	{
-		TransformPoints(src, dst, GdiExtensions.ToPointFs(points));
+		PointF[] pts = GdiExtensions.ToPointFs(points);
+		TransformPoints(src, dst, pts);
+		for (int i = 0; i < points.Length; i++)
+			points[i] = Point.Round(pts[i]);
 	}
 
 	#endregion
@@ -1135,7 +1139,7 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 	public void DrawCurve(Pen pen, PointF[] points,
 		int offset, int numberOfSegments)
 	{
-		base.DrawCurve(pen, GdiExtensions.ToPoints(points),
+		DrawCurve(pen, GdiExtensions.ToPoints(points),
 			offset, numberOfSegments, 0.0f);
 	}
 
@@ -1189,7 +1193,7 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 		int offset, int numberOfSegments, float tension)
 	{
 		buffer.SetMarkers();
-		buffer.AddCurve(points, tension);
+		buffer.AddCurve(points, offset, numberOfSegments, tension);
 		GdiExtensions.AddPenPath(prims, pen, buffer, Transform);
 
 		base.DrawCurve(pen, points, offset, numberOfSegments, tension);
@@ -1547,14 +1551,14 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 		Point[] points, FillMode fillMode)
 	{
 		FillClosedCurve(brush, GdiExtensions.ToPointFs(points),
-			FillMode.Winding, 0.0f);
+			fillMode, 0.0f);
 	}
 
 	public void FillClosedCurve(Brush brush, Point[] points,
 		FillMode fillMode, float tension)
 	{
 		FillClosedCurve(brush, GdiExtensions.ToPointFs(points),
-			FillMode.Winding, 0.0f);
+			fillMode, tension);
 	}
 
 	public void FillRegion(Brush brush, Region region)
@@ -1625,7 +1629,7 @@ internal class MeasureGraphics : GdiGraphics, IGraphics, IDisposable
 	{
 		DrawString(text, font, brush,
 			new RectangleF(point, MeasureString(text, font)),
-			StringFormat.GenericDefault);
+			format);
 	}
 
 	/// <summary>
