@@ -166,9 +166,9 @@ namespace IxvoTran.Diagramming
                 new int[] { 0, 0, -1, -1, -1 },
                 new int[] { 0, 0, -1, -1, -1 } };
 
-            // The kernel entries sum to 6, so a flat area keeps its value: gray 127 stays 127 and
+            // The kernel entries sum to 5, so a flat area keeps its value: gray 127 stays 127 and
             // white 255 stays 255.
-            int kernelWeight = 6;
+            int kernelWeight = 5;
 
             // Standard emboss lighting colors: white background, 50% gray object
             System.Drawing.Brush backBrush = new System.Drawing.SolidBrush(Color.FromArgb(255, 255, 255));
