@@ -34,9 +34,9 @@ namespace A
             this.QN = new XYQ(this);
             this.FV = bounds;
             // The outer rectangle grows by the margins. For example, bounds 0,0,100,200 with every
-            // margin set to 10 gives -10,10,120,220. Left is shifted left while top is shifted
-            // down.
-            this.SN = new RectangleF(bounds.Left - GUQ.EV.MarginLeft, bounds.Top + GUQ.EV.MarginTop, bounds.Width + (GUQ.EV.MarginRight + GUQ.EV.MarginLeft), bounds.Height + (GUQ.EV.MarginTop + GUQ.EV.MarginBottom));
+            // margin set to 10 gives -10,-10,120,220. Left is shifted left and top is shifted
+            // up.
+            this.SN = new RectangleF(bounds.Left - GUQ.EV.MarginLeft, bounds.Top - GUQ.EV.MarginTop, bounds.Width + (GUQ.EV.MarginRight + GUQ.EV.MarginLeft), bounds.Height + (GUQ.EV.MarginTop + GUQ.EV.MarginBottom));
             GUQ.DN(this.FV, GUQ.GV.Scale);
             this.PageTransform = GUQ.IV.Clone();
         }
@@ -555,7 +555,7 @@ namespace A
                 // SurroundColors must be non-empty or this throws. The radius is the larger side
                 // of the path bounds, carried in BN.Y.
                 this.MN = new Color[] { pathBrush.CenterColor, pathBrush.SurroundColors[0] };
-                this.WN = new float[] { 0f, pathBrush.CenterPoint.X };
+                this.WN = new float[] { 0f, 1f };
                 this.DN = pathBrush.CenterPoint;
                 float width = (float) Math.Max(this.PathBounds.Width, this.PathBounds.Height);
                 this.BN = new PointF(0f, width);
@@ -653,7 +653,7 @@ namespace A
             if ((base.OV as LYQ).bType == BrushTypeEnum.Texture)
             {
                 this.patternContent = this.PK((base.OV as LYQ).PathBounds, image);
-                this.patternResources = GUQ.EV.HatchAsImage ? string.Format(EOQ.K(0x4119), this.patternImage.Name, this.patternImage.ID) : string.Empty;
+                this.patternResources = string.Format(EOQ.K(0x4119), this.patternImage.Name, this.patternImage.ID);
             }
         }
 
@@ -770,6 +770,7 @@ namespace A
         {
             this.ZH = colors;
             this.TH = points;
+            this.transformedPoints = GUQ.WN(new PointF[] { this.TH[0], this.TH[1] });
         }
 
         public RYQ(MYQ owner) : base(PdfObjectTypeEnum.Shading, owner.Page)
@@ -785,7 +786,7 @@ namespace A
             this.TH = new PointF[] { (base.OV.OV as LYQ).DN, (base.OV.OV as LYQ).BN };
             // The end points are transformed once, at construction, with the state current at that
             // time. Later transform changes do not affect this shading.
-            this.transformedPoints = GUQ.WN(new PointF[] { this.TH[0], this.TH[1] });
+            this.transformedPoints = GUQ.WN(new PointF[] { this.TH[0], this.TH[1], new PointF(this.TH[0].X + this.TH[1].Y, this.TH[0].Y) });
         }
 
         public override byte[] AH()
@@ -795,7 +796,7 @@ namespace A
             {
                 // The radial shading starts at radius 0 at the center and ends at BN.Y, the radius
                 // set in RK.
-                str = string.Format(GUQ.GV, EOQ.K(0x41A5), new object[] { this.transformedPoints[0].X, this.transformedPoints[0].Y, 0, this.transformedPoints[0].X, this.transformedPoints[0].Y, (base.OV.OV as LYQ).BN.Y });
+                str = string.Format(GUQ.GV, EOQ.K(0x41A5), new object[] { this.transformedPoints[0].X, this.transformedPoints[0].Y, 0, this.transformedPoints[0].X, this.transformedPoints[0].Y, (float)Math.Sqrt((this.transformedPoints[2].X - this.transformedPoints[0].X) * (this.transformedPoints[2].X - this.transformedPoints[0].X) + (this.transformedPoints[2].Y - this.transformedPoints[0].Y) * (this.transformedPoints[2].Y - this.transformedPoints[0].Y)) });
                 return OOQ.QV(new object[] { string.Format(GUQ.XQ, EOQ.K(0x2425), str, this.CH.ID) });
             }
             str = string.Format(GUQ.GV, EOQ.K(0x8B0), new object[] { this.transformedPoints[0].X, this.transformedPoints[0].Y, this.transformedPoints[1].X, this.transformedPoints[1].Y });
@@ -861,6 +862,7 @@ namespace A
                     str = string.Format(GUQ.GV, GUQ.YQ, new object[] { this.pdfFont.Name, this.pdfFont.Size, offset.X, offset.Y, this.textBrush, OOQ.NH(this.lines[i]), matrix, EOQ.K(0x3FD9), EOQ.K(0x40A6), pageMatrix, clipPathString, VYQ.BK(this.pdfFont.Enc) ? EOQ.K(0x4259) : EOQ.K(0x4256) });
                 }
                 this.content.AddRange(Encoding.ASCII.GetBytes(str));
+                matrix.Dispose(); pageMatrix.Dispose();
                 // Fonts accepted by VYQ.DK write either glyph ids, when VYQ.BK holds, or UTF-16
                 // big-endian bytes. Other fonts write single-byte codes.
                 if (VYQ.DK(this.pdfFont.Enc))
