@@ -440,6 +440,8 @@ namespace A
             // The origin sits at the bottom of the page because PDF's y axis grows upward. The
             // negative y scale below flips drawing coordinates to match.
             PdfGlobals.Origin = new PointF(0f, PdfGlobals.PageBounds.Height);
+            PdfGlobals.ScaleMatrix?.Dispose();
+            PdfGlobals.PageMatrix?.Dispose();
             PdfGlobals.ScaleMatrix = new Matrix(scale, 0f, 0f, scale, 0f, 0f);
             PdfGlobals.PageMatrix = new Matrix();
             PdfGlobals.PageMatrix.Translate(PdfGlobals.Origin.X, PdfGlobals.Origin.Y);
@@ -1111,6 +1113,9 @@ namespace A
             this.Pages = new OYQ();
             PdfGlobals.SetupTransform(PdfGlobals.PageBounds, PdfGlobals.FormatContext.Scale);
             this.Objects = new UYQ();
+            this.cmap = null;
+            this.fontCache.Clear();
+            this.fontsByHash.Clear();
             // Save writes objects 1 and 2 straight after the header, so these two must remain the
             // first objects created after Objects is replaced.
             new MYQ(PdfObjectTypeEnum.Catalog, this);
