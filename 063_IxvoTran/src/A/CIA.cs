@@ -29,7 +29,7 @@ namespace A
 
 				// patternImage was assigned by AF just above, so its name and ID are ready for the
 				// resource entry.
-				resources = QIA.QX.HatchAsImage ? String.Format(QHA.U(16472), patternImage.Name, patternImage.ID) : String.Empty;
+				resources = String.Format(QHA.U(16472), patternImage.Name, patternImage.ID);
 			}
 		}
 
@@ -84,6 +84,7 @@ namespace A
 			// times UserScale.
 			matrix.Scale(patternImage.VZ.Width * QIA.QX.UserScale, patternImage.VZ.Height * QIA.QX.UserScale);
 			result = String.Format(QIA.LZ, QIA.GZ, patternImage.Name, matrix);
+			matrix.Dispose();
 			return result;
 		}
 
@@ -121,6 +122,7 @@ namespace A
 			patternImage = VIA.EO(Page, image, hatchPath.GetBounds());
 			Matrix matrix = new Matrix(); matrix.Scale(image.Width * QIA.QX.UserScale, image.Height * QIA.QX.UserScale);
 			result = String.Format(QIA.LZ, QIA.GZ, patternImage.Name, matrix);
+			matrix.Dispose();
 			return result;
 		}
 

@@ -17,7 +17,7 @@ namespace IxvoTran.Pdf
 			// for textures.
 			if ((Parent as PdfPath).bType == BrushTypeEnum.Texture) {
 				tiling_pattern = Texture2String((Parent as PdfPath).PathBounds, image);
-				pattern_resource = Globals.Graphics.HatchAsImage ? string.Format("/XObject<</{0} {1} 0 R>>\r\n", TilingImage.Name, TilingImage.ID) : string.Empty;
+				pattern_resource = string.Format("/XObject<</{0} {1} 0 R>>\r\n", TilingImage.Name, TilingImage.ID);
 			}
 		}
 
