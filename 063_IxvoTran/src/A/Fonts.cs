@@ -680,10 +680,11 @@ namespace A
                 // 212 is the structure size that the GDI path also passes to its metrics query.
                 // Both paths set it.
                 this.fontMetrics.O = 212u;
-                this.fontMetrics.U.U = (this.fontMetrics.RA = (this.fontMetrics.ZA = scaledFont.FontFamily.GetCellAscent(scaledFont.Style)));
-                this.fontMetrics.U.J = (this.fontMetrics.BA = (this.fontMetrics.XA = scaledFont.FontFamily.GetCellDescent(scaledFont.Style)));
-                this.fontMetrics.JA = (this.fontMetrics.GA = (uint)scaledFont.FontFamily.GetLineSpacing(scaledFont.Style));
-                this.fontMetrics.OA = (uint)scaledFont.FontFamily.GetEmHeight(scaledFont.Style);
+                int emHeight = scaledFont.FontFamily.GetEmHeight(scaledFont.Style);
+                this.fontMetrics.U.U = (this.fontMetrics.RA = (this.fontMetrics.ZA = scaledFont.FontFamily.GetCellAscent(scaledFont.Style) * 1000 / emHeight));
+                this.fontMetrics.U.J = (this.fontMetrics.BA = (this.fontMetrics.XA = scaledFont.FontFamily.GetCellDescent(scaledFont.Style) * 1000 / emHeight));
+                this.fontMetrics.JA = (this.fontMetrics.GA = (uint)(scaledFont.FontFamily.GetLineSpacing(scaledFont.Style) * 1000 / emHeight));
+                this.fontMetrics.OA = (uint)(emHeight * 1000 / emHeight);
                 // The x-height is set to half the em height, and italic fonts get a fixed angle of
                 // -120.
                 this.fontMetrics.FA = this.fontMetrics.OA / 2u;
@@ -705,8 +706,8 @@ namespace A
                 this.fontMetrics.U.JA = 0;
 
                 // A font is treated as fixed-pitch when its average and maximum widths are equal.
-                // Note that IsFixedPitch tests bit 0 as clear.
-                if (fontMetrics.U.W == fontMetrics.U.P)
+                // Note that IsFixedPitch tests bit 0 as clear, so the bit is set when they differ.
+                if (fontMetrics.U.W != fontMetrics.U.P)
                     fontMetrics.U.JA |= 1;
 
                 // The sans-serif and script bits are set by substring tests on the lower-cased
@@ -761,9 +762,9 @@ namespace A
         }
         public override byte[] CG()
         {
-            // Code page 1250 gets its own encoding name. Every other single-byte page shares the
+            // Code pages 1250 and 1252 get their own encoding name. Every other single-byte page shares the
             // default one.
-            string encodingName = (this.Enc.CodePage == 1250) ? QHA.U(8927) : QHA.U(8894);
+            string encodingName = (this.Enc.CodePage == 1250 || this.Enc.CodePage == 1252) ? QHA.U(8927) : QHA.U(8894);
             string content = string.Format(this.QA.V, QIA.EA, new object[]
             {
                 this.FirstChar,
@@ -1064,7 +1065,7 @@ namespace A
         {
             get
             {
-                return this.FZ.textMetrics.QA;
+                return this.FZ.textMetrics.QA / 10;
             }
         }
         public int Leading
