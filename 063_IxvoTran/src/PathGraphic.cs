@@ -205,7 +205,7 @@ class PathGraphic : PdfObject
 			
 			// Only the first surround color is used, so a path gradient is reduced to two colors.
 			GradientColors = new System.Drawing.Color[] { radialG.CenterColor, radialG.SurroundColors[0] };
-			Positions = new float[] { 0f, radialG.CenterPoint.X };
+			Positions = new float[] { 0f, 1f };
 
 			GradientStart = radialG.CenterPoint;
 			float max = (float)Math.Max(this.PathBounds.Width, this.PathBounds.Height);

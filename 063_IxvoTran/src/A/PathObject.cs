@@ -255,9 +255,7 @@ namespace A {
             radial = brush as System.Drawing.Drawing2D.PathGradientBrush;
             if (radial != null) {
                 this.WD = new System.Drawing.Color[] { radial.CenterColor, radial.SurroundColors[0] };
-                // The second stop takes the centre point's X coordinate as its position, not a
-                // value from the brush's blend.
-                this.HD = new float[] { 0f, radial.CenterPoint.X };
+                this.HD = new float[] { 0f, 1f };
                 this.GD = radial.CenterPoint;
                 // The end point uses the larger side of the path bounds as the extent, for example
                 // 40 for a 30 by 40 path.
@@ -434,6 +432,8 @@ namespace A {
                                     transform,
                                     clip,
                                     TSY.SK(this.pdfFont.Enc) ? SGY.O(16792) : SGY.O(16789));
+                textMatrix.Dispose();
+                transform.Dispose();
 
                 this.data.AddRange(System.Text.Encoding.ASCII.GetBytes(command));
                 if (TSY.MK(this.pdfFont.Enc)) {
