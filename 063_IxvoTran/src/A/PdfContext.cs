@@ -496,6 +496,7 @@ namespace A
 					ResourcePath = Path.GetDirectoryName(location) + Path.DirectorySeparatorChar + ResourcePath;
 				
 				PrimaryFlag = true;
+				ScaleFactor = 1.0f;
 				TextEncoding = Encoding.ASCII;
 				IntSetting = 100;
 				LongSetting = 32;
@@ -513,6 +514,10 @@ namespace A
 			// Placing the origin at the bounds' height, together with the negative y scale, turns
 			// downward y into upward y.
 			Origin = new PointF(0, PageBounds.Height);			
+			if (ScaleMatrix != null)
+				ScaleMatrix.Dispose();
+			if (PageMatrix != null)
+				PageMatrix.Dispose();
 			ScaleMatrix = new Matrix(scale, 0, 0, scale, 0, 0);
 			PageMatrix = new Matrix();
 			PageMatrix.Translate(Origin.X, Origin.Y);
