@@ -108,7 +108,8 @@ namespace A
          IntPtr hdc = IntPtr.Zero;
          IntPtr hfont = IntPtr.Zero;
          IntPtr hother = IntPtr.Zero;
-         using ( Graphics g = Graphics.FromImage( new Bitmap( 1, 1 ) ) )
+         using ( Bitmap bmp = new Bitmap( 1, 1 ) )
+         using ( Graphics g = Graphics.FromImage( bmp ) )
          {
             try
             {
@@ -931,6 +932,7 @@ namespace A
                   ) );
 
                   destGr.DrawImage( image, new Rectangle( 0, 0, image.Width, image.Height ), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, destrImgAttrs );
+                  destrImgAttrs.Dispose();
 
                   // The grayscale copy is cloned out before destImg is disposed by its using
                   // block.
@@ -952,6 +954,8 @@ namespace A
             ( img as Bitmap ).Save( ms, imgCodecInfo, prms );
             ms.Position = 0;
             data = ms.ToArray();
+            if ( grayscale == true )
+               img.Dispose();
          }
 
          return data;
@@ -1012,6 +1016,7 @@ namespace A
             // scale. For example, 300 px at 300 dpi is 96 units at 96 dpi.
             RectangleF origImageSize = RectangleF.FromLTRB( 0, 0, image.Size.Width / image.HorizontalResolution * gr.DpiX * gr.PageScale, image.Size.Height / image.VerticalResolution * gr.DpiY * gr.PageScale );
             RectangleF transformedImageSize = WorldToDevice( gr, origImageSize );
+            gr.Dispose();
 
             width = transformedImageSize.Width;
             height = transformedImageSize.Height;
@@ -1266,12 +1271,16 @@ namespace A
             ( int ) ( bounds.Bottom * image.VerticalResolution / ( GUQ.EV.DpiY * GUQ.EV.PageScale ) )
          );
 
-         if ( GUQ.EV.Clip.IsVisible( rectImageBounds ) )
-            return image;
+         using ( Region outsideClip = new Region( rectImageBounds ) )
+         {
+            outsideClip.Exclude( drgnImageBounds );
+            if ( outsideClip.IsEmpty( GUQ.EV.Graphics.Graphics ) )
+               return image;
+         }
 
          using ( Bitmap bmImageSource = new Bitmap( image ) )
          {
-            result = new Bitmap( rectImageBounds.Width, rectImageBounds.Height, image.PixelFormat );
+            result = new Bitmap( rectImageBounds.Width, rectImageBounds.Height, ( ( image.PixelFormat & PixelFormat.Indexed ) != 0 ) ? PixelFormat.Format32bppArgb : image.PixelFormat );
             result.SetResolution( image.HorizontalResolution, image.VerticalResolution );
 
             using ( Graphics grImageDestination = Graphics.FromImage( result ) )
@@ -1336,8 +1345,8 @@ namespace A
 
          for ( int i = 0; i < _imgBytes.Length; i += 4 )
          {
-            // A pixel whose first byte is zero has all four bytes cleared.
-            if ( _imgBytes[ i ] == 0 )
+            // A pixel whose alpha byte (the fourth) is zero has all four bytes cleared.
+            if ( _imgBytes[ i + 3 ] == 0 )
                _imgBytes[ i ] = _imgBytes[ i + 1 ] = _imgBytes[ i + 2 ] = _imgBytes[ i + 3 ] = 0;
          }
 
@@ -1399,7 +1408,8 @@ namespace A
          {
             // The fourth byte of each pixel is its alpha, giving one mask byte per pixel.
             result.Add( _imgBytes[ i + 3 ] );
-            isOpaque = ( _imgBytes[ i + 3 ] == 255 );
+            if ( _imgBytes[ i + 3 ] != 255 )
+               isOpaque = false;
          }
 
          bmpSource.UnlockBits( bitmapData );
@@ -1432,14 +1442,14 @@ namespace A
                   pIn = new System.IntPtr( buffer + y * stride );
                   tmp = pIn.ToInt64();
 
-                  for ( int x = 0; x < stride; x++ )
+                  for ( int x = 0; x < ( bitmap.Width + 7 ) / 8; x++ )
                   {
                      byte[] buf = new byte[ 1 ];
                      Marshal.Copy( pIn, buf, 0, buf.Length );
                      BitArray bitArray = new BitArray( buf );
                      // Bit 7, the most significant, is the leftmost pixel. A set bit takes palette
                      // entry 1 and a clear bit entry 0.
-                     for ( int i = 7; i >= 0; i-- )
+                     for ( int i = 7; i >= 0 && x * 8 + ( 7 - i ) < bitmap.Width; i-- )
                      {
                         Color clr;
 
@@ -1808,6 +1818,9 @@ namespace A
                throw new ArgumentException( string.Format( A.EOQ.K(17926), bmp.PixelFormat.ToString() ) );
          }
 
+         if ( image is Metafile )
+            bmp.Dispose();
+
          return result;
       }
 
@@ -1823,7 +1836,8 @@ namespace A
             metafile.Save( ms, System.Drawing.Imaging.ImageFormat.Bmp );
             // The image is read back from the same stream while it is still open, before the
             // MemoryStream is disposed.
-            result = Image.FromStream( ms ) as Bitmap;
+            using ( Image streamImage = Image.FromStream( ms ) )
+               result = new Bitmap( streamImage );
          }
 
          return result;
@@ -2323,7 +2337,7 @@ namespace A
             else if ( brush is HatchBrush )
                res = new HatchBrush( ( brush as HatchBrush ).HatchStyle, ( brush as HatchBrush ).ForegroundColor, ( brush as HatchBrush ).BackgroundColor );
             else if ( brush is PathGradientBrush )
-               res = new PathGradientBrush( new PointF[] { ( brush as PathGradientBrush ).CenterPoint, ( brush as PathGradientBrush ).FocusScales }, ( brush as PathGradientBrush ).WrapMode );
+               res = ( brush as PathGradientBrush ).Clone() as Brush;
             else if ( brush is TextureBrush )
                res = new TextureBrush( ( brush as TextureBrush ).Image, ( brush as TextureBrush ).WrapMode );
             else
