@@ -42,7 +42,8 @@ namespace A
             };
             // Order matters: the current graphics transform is applied first, then QIA.MZ,
             // matching the order used when the shapes themselves are drawn.
-            QIA.QX.Transform.TransformPoints(points);
+            using (Matrix transform = QIA.QX.Transform)
+                transform.TransformPoints(points);
             QIA.MZ.TransformPoints(points);
 
             this.linkBounds = RectangleF.FromLTRB(points[0].X, points[0].Y,
@@ -122,6 +123,7 @@ namespace A
                 // Non-mask images are replaced by the result of WSA.UX, built from the bounds, the
                 // current Graphics and the unit scale. The mask is then taken from that result, so
                 // image and mask keep the same pixel size.
+                this.VZ.Dispose();
                 this.VZ = WSA.UX(image, this.EZ, QIA.QX.Graphics.Graphics, QIA.QX.UnitScale);
 
                 // When QIA.JZ is set, no mask is built. CG then encodes the image through WSA.QX
@@ -210,7 +212,7 @@ namespace A
             this.VZ = image;
             this.EZ = bounds;
             IxvoTran.Drawing.ImageAlign align =
-                IxvoTran.Drawing.ImageAlign.Center;
+                IxvoTran.Drawing.ImageAlign.Stretch;
 
             if (!QIA.QX.Clip.IsInfinite(QIA.QX.Graphics.Graphics))
             {
@@ -486,9 +488,9 @@ namespace A
             this.XX = new EIA(this);
             this.AX = bounds;
             // ZX is the page rectangle widened by the left and right margins and made taller by
-            // the top and bottom margins, with its top moved down by MarginTop.
+            // the top and bottom margins, with its top moved up by MarginTop.
             this.ZX = new RectangleF(bounds.Left - QIA.QX.MarginLeft,
-                bounds.Top + QIA.QX.MarginTop,
+                bounds.Top - QIA.QX.MarginTop,
                 bounds.Width + (QIA.QX.MarginRight + QIA.QX.MarginLeft),
                 bounds.Height + (QIA.QX.MarginTop + QIA.QX.MarginBottom));
 
@@ -988,9 +990,9 @@ namespace A
                     pathGradientBrush.CenterColor,
                     pathGradientBrush.SurroundColors[0]
                 };
-                // The second stop is taken from the centre point's X value. The radius is the
+                // The stops run from 0 at the centre to 1 at the edge. The radius is the
                 // larger side of the path bounds, which QF has already computed.
-                this.TX = new float[] { 0, pathGradientBrush.CenterPoint.X };
+                this.TX = new float[] { 0, 1f };
                 this.YX = pathGradientBrush.CenterPoint;
                 float max = (float)Math.Max(this.PathBounds.Width, this.PathBounds.Height);
                 this.NX = new PointF(0, max);
