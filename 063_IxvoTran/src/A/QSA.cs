@@ -20,6 +20,7 @@ namespace A
 		{
 			this.IG = colors;
 			this.SG = points;
+			this.transformedPoints = QIA.TX(new PointF[2] { SG[0], SG[1] });
 		}
 
 		/// <summary>
