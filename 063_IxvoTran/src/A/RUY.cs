@@ -20,7 +20,7 @@ namespace A
 			if ((this.V as JUY).bType == BrushTypeEnum.Texture)
 			{
 				this.patternData = this.YV((this.V as JUY).PathBounds, image);
-				this.patternResources = (MLY.QN.HatchAsImage ? string.Format(MFY.I(16472), this.patternImage.Name, this.patternImage.ID) : string.Empty);
+				this.patternResources = string.Format(MFY.I(16472), this.patternImage.Name, this.patternImage.ID);
 			}
 		}
 
@@ -59,6 +59,7 @@ namespace A
 				this.patternImage.Name,
 				matrix
 			});
+			matrix.Dispose();
 			return result;
 		}
 
@@ -93,6 +94,7 @@ namespace A
 				this.patternImage.Name,
 				matrix
 			});
+			matrix.Dispose();
 			return result;
 		}
 
