@@ -847,7 +847,7 @@ namespace A
 		public static GraphicsPath IZ(RectangleF rectangle, float startAngle, float sweepAngle)
 		{
 			GraphicsPath graphicsPath = new GraphicsPath();
-			graphicsPath.AddPie(new Rectangle((int)rectangle.X, (int)rectangle.Y, (int)rectangle.Width, (int)rectangle.Height), startAngle, sweepAngle);
+			graphicsPath.AddPie(rectangle.X, rectangle.Y, rectangle.Width, rectangle.Height, startAngle, sweepAngle);
 			return graphicsPath;
 		}
 
@@ -1354,6 +1354,7 @@ namespace A
 							}
 						}));
 						graphics.DrawImage(image, new Rectangle(0, 0, image.Width, image.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, imageAttributes);
+						imageAttributes.Dispose();
 						// The clone must be taken inside the using block, because the bitmap it
 						// copies is disposed on leaving it.
 						source = (bitmap.Clone() as Image);
@@ -1380,6 +1381,10 @@ namespace A
 			finally
 			{
 				memoryStream?.Dispose();
+				if (source != image)
+				{
+					source.Dispose();
+				}
 			}
 			return result;
 		}
@@ -1434,6 +1439,7 @@ namespace A
 				// dpi on a 96 dpi screen with PageScale 1 gives 96.
 				RectangleF imageRect = RectangleF.FromLTRB(0f, 0f, image.Size.Width / image.HorizontalResolution * graphics.DpiX * graphics.PageScale, image.Size.Height / image.VerticalResolution * graphics.DpiY * graphics.PageScale);
 				RectangleF deviceRect = ZX(graphics, imageRect);
+				graphics.Dispose();
 				width = deviceRect.Width;
 				height = deviceRect.Height;
 				switch (align)
@@ -1679,9 +1685,13 @@ namespace A
 			area = Rectangle.FromLTRB((int)(bounds.Left * image.HorizontalResolution / (QIA.QX.DpiX * QIA.QX.PageScale)), (int)(bounds.Top * image.VerticalResolution / (QIA.QX.DpiY * QIA.QX.PageScale)), (int)(bounds.Right * image.HorizontalResolution / (QIA.QX.DpiX * QIA.QX.PageScale)), (int)(bounds.Bottom * image.VerticalResolution / (QIA.QX.DpiY * QIA.QX.PageScale)));
 			// When the whole area is inside the clip, no clipping is needed and the original image
 			// is returned as is.
-			if (QIA.QX.Clip.IsVisible(area))
+			using (Region outside = new Region(area))
 			{
-				return image;
+				outside.Exclude(QIA.QX.Clip);
+				if (outside.IsEmpty(QIA.QX.Graphics.Graphics))
+				{
+					return image;
+				}
 			}
 			using (Bitmap source = new Bitmap(image))
 			{
@@ -1733,9 +1743,9 @@ namespace A
 			Marshal.Copy(scan, pixels, 0, length);
 			for (int i = 0; i < pixels.Length; i += 4)
 			{
-				// The first byte is blue in BGRA order. Any pixel with zero blue is cleared to
+				// The fourth byte is alpha in BGRA order. Any pixel with zero alpha is cleared to
 				// fully transparent black.
-				if (pixels[i] == 0)
+				if (pixels[i + 3] == 0)
 				{
 					pixels[i + 3] = (pixels[i + 2] = (pixels[i + 1] = (pixels[i] = 0)));
 				}
@@ -1795,6 +1805,7 @@ namespace A
 				}
 			}
 			bitmap.UnlockBits(bitmapData);
+			bitmap.Dispose();
 			return alpha.ToArray(typeof(byte)) as byte[];
 		}
 
@@ -1816,15 +1827,15 @@ namespace A
 					{
 						ptr = new IntPtr(scan + y * stride);
 						address = ptr.ToInt64();
-						// Every byte of the stride is expanded into 8 pixels, most significant bit
-						// first. A clear bit maps to palette entry 0 and a set bit to entry 1.
-						// Each output row is therefore stride * 8 pixels long.
-						for (int x = 0; x < stride; x++)
+						// Every byte holding pixels of the row is expanded into up to 8 pixels, most
+						// significant bit first. A clear bit maps to palette entry 0 and a set bit to
+						// entry 1. Padding bits are skipped, so each output row is bitmap.Width pixels long.
+						for (int x = 0; x < (bitmap.Width + 7) / 8; x++)
 						{
 							byte[] destination = new byte[1];
 							Marshal.Copy(ptr, destination, 0, destination.Length);
 							BitArray bits = new BitArray(destination);
-							for (int bit = 7; bit >= 0; bit--)
+							for (int bit = 7; bit >= 0 && x * 8 + (7 - bit) < bitmap.Width; bit--)
 							{
 								Color color = (!bits[bit]) ? palette.Entries[0] : palette.Entries[1];
 								GX(memoryStream, color, grayscale);
@@ -2139,10 +2150,13 @@ namespace A
 			}
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				// Saving as BMP rasterises the metafile. The stream is disposed at the end of this
-				// block while the returned bitmap still refers to it.
+				// Saving as BMP rasterises the metafile. The returned bitmap is a copy, so it does
+				// not depend on the stream disposed at the end of this block.
 				metafile.Save(memoryStream, ImageFormat.Bmp);
-				result = (Image.FromStream(memoryStream) as Bitmap);
+				using (Image streamImage = Image.FromStream(memoryStream))
+				{
+					result = new Bitmap(streamImage);
+				}
 			}
 			return result;
 		}
@@ -2406,7 +2420,7 @@ namespace A
 					maxX = ((float)point.X > maxX) ? ((float)point.X) : maxX;
 					maxY = ((float)point.Y > maxY) ? ((float)point.Y) : maxY;
 				}
-				result = RectangleF.FromLTRB(minX, maxY, Math.Abs(maxX - minX), Math.Abs(maxY - minY));
+				result = RectangleF.FromLTRB(minX, minY, maxX, maxY);
 			}
 			catch (Exception)
 			{
@@ -2441,7 +2455,7 @@ namespace A
 					maxX = ((point.X > maxX) ? point.X : maxX);
 					maxY = ((point.Y > maxY) ? point.Y : maxY);
 				}
-				result = RectangleF.FromLTRB(minX, maxY, Math.Abs(maxX - minX), Math.Abs(maxY - minY));
+				result = RectangleF.FromLTRB(minX, minY, maxX, maxY);
 			}
 			catch (Exception)
 			{
@@ -2624,14 +2638,7 @@ namespace A
 				}
 				else if (brush is PathGradientBrush)
 				{
-					// The new brush is built from two points, CenterPoint and FocusScales, rather
-					// than from the original outline.
-					PointF[] points = new PointF[2]
-					{
-						(brush as PathGradientBrush).CenterPoint,
-						(brush as PathGradientBrush).FocusScales
-					};
-					result = new PathGradientBrush(points, (brush as PathGradientBrush).WrapMode);
+					result = (brush as PathGradientBrush).Clone() as Brush;
 				}
 				else
 				{
@@ -2898,6 +2905,7 @@ namespace A
 				int[] widths = null;
 				// The size field must be set before each GetOutlineTextMetrics call, and it
 				// matches the size passed in.
+				metrics = default(RSA);
 				metrics.O = 212u;
 				try
 				{
@@ -2927,8 +2935,8 @@ namespace A
 					// A family that fails is skipped, so no record is added for it.
 					continue;
 				}
-				// When GA returns 0, widths stays null and the character range comes from the
-				// metrics left by the previous family.
+				// When GA returns 0, widths stays null and the character range and metrics are
+				// zero.
 				fontRecords.AddItem(new IxvoTran.Pdf.FontRecord(fontFamily.GetName(0), metrics.U.XA, metrics.U.GA, widths, metrics.U.W, metrics.U.P));
 			}
 			return fontRecords;
@@ -3021,8 +3029,10 @@ namespace A
 			MemoryStream memoryStream = new MemoryStream();
 			try
 			{
-				// Writes raw deflate data with no zlib header or checksum. LG assumes a two-byte
-				// header, so its output cannot be fed straight back into LG.
+				// Writes a two-byte zlib header followed by raw deflate data with no checksum,
+				// matching the two-byte header that LG skips.
+				memoryStream.WriteByte(0x78);
+				memoryStream.WriteByte(0x9C);
 				using (DeflateStream deflateStream = new DeflateStream(memoryStream, CompressionMode.Compress))
 				{
 					deflateStream.Write(data, 0, data.Length);
