@@ -68,7 +68,7 @@ namespace A
 		public new void Dispose()
 		{
 			if (stream != null && externalStream == false) { stream.Close(); stream = null; }
-			if (targetStream != null && externalStream == true)
+			if (stream != null && targetStream != null && externalStream == true)
 			{
 				(stream as MemoryStream).WriteTo(targetStream);
 				stream.Close();
