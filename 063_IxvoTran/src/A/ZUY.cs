@@ -73,7 +73,7 @@ namespace A
 			int result;
 			if (int.TryParse(s, out result))
 			{
-				result = Math.Min(result, this.PY.V.Count - 1);
+				result = Math.Max(0, Math.Min(result, this.PY.V.Count - 1));
 				return result;
 			}
 			return 0;
