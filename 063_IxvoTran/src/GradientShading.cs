@@ -15,12 +15,14 @@ class GradientShading : PdfObject
 	public readonly System.Drawing.PointF[] Points;
 
 	private System.Drawing.PointF[] points;
+	private float radius;
 
 	public GradientShading(PdfObject parent, System.Drawing.Color[] colors, System.Drawing.PointF[] axis)
 		:this(parent)
 	{
 		this.Colors = colors;
 		this.Points = axis;
+		this.points = PdfGlobals.TransformPoints(new System.Drawing.PointF[]{ Points[0],Points[1]});
 	}
 
 	public GradientShading(PdfObject parent) 
@@ -42,6 +44,8 @@ class GradientShading : PdfObject
 		// Points are transformed once at construction, so later changes to global transforms do
 		// not affect this shading.
 		this.points = PdfGlobals.TransformPoints(new System.Drawing.PointF[]{ Points[0],Points[1]});	
+		System.Drawing.PointF[] r = PdfGlobals.TransformPoints(new System.Drawing.PointF[]{ Points[0], new System.Drawing.PointF(Points[0].X + Points[1].Y, Points[0].Y) });
+		radius = (float)Math.Sqrt((r[1].X - r[0].X) * (r[1].X - r[0].X) + (r[1].Y - r[0].Y) * (r[1].Y - r[0].Y));
 	}
 
 	public override byte[] GetContent()
@@ -53,7 +57,7 @@ class GradientShading : PdfObject
 			// Radial shading uses the same center for both circles, with radius 0 at the start and
 			// GradientEnd.Y at the end.
 			coords = string.Format((IFormatProvider)PdfGlobals.Graphics, "{0} {1} {2} {3} {4} {5}", this.points[0].X, this.points[0].Y,
-							0, this.points[0].X, this.points[0].Y, (source.source as PathGraphic).GradientEnd.Y);
+							0, this.points[0].X, this.points[0].Y, radius);
 
 			return PdfHelper.ToBytes(new object[] { string.Format(PdfGlobals.RadialShadingFormat, "/Radial", coords, this.Function.ID) });
 		}
