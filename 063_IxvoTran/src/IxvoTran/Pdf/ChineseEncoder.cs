@@ -196,13 +196,13 @@ namespace IxvoTran.Pdf
 				case 1200:
 					cg="GB1";
 					ch=IsVertical? ChineseEncoder.UniGB_UCS2_V:ChineseEncoder.UniGB_UCS2_H;
-					ci="UniGB-UCS2-H";
+					ci="utf-16";
 					ce="1";
 					break;
 				case 1201:
 					cg="GB1";
 					ch=IsVertical? ChineseEncoder.UniGB_UTF16_V:ChineseEncoder.UniGB_UTF16_H;
-					ci="UniGB-UTF16-H";
+					ci="unicodeFFFE";
 					ce="{0, 95, 1000, 231, 325, 631, 632, 633, 634, 635, 636, 637, 638, 815, 846}";
 					break;
 			}//switch
