@@ -475,6 +475,7 @@ internal class PdfGlobals
             TextEncoding = Encoding.ASCII;
             DefaultResolution = 100;
             BufferSize = 32;
+            ScaleFactor = 1;
 
             EscapePositions = new List<int>();
             posteval = true;
