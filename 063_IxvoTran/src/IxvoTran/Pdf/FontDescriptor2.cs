@@ -42,7 +42,7 @@ namespace IxvoTran.Pdf
 
         public RectangleF BBox { get { return Font.FontBBox; } }
         
-        public int ItalicAngle { get { return Font.textMetrics.otmItalicAngle; } }
+        public int ItalicAngle { get { return Font.textMetrics.otmItalicAngle / 10; } }
 
         /// <summary>
         /// The leading uses the same sum as the font's height: ascent minus descent plus line gap,
