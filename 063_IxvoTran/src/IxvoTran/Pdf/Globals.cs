@@ -75,7 +75,7 @@ namespace IxvoTran.Pdf
             "<<\r\n/Length {0}\r\n/Filter /ASCIIHexDecode\r\n>>\r\nstream\r\n{1}\r\nendstream\r\n";
 
         public static string StmFlatePattern =
-            "<<\r\n/Length {0}\r\n/Filter /FlateDecode /ASCIIHexDecode\r\n>>\r\nstream\r\n{1}\r\nendstream\r\n";
+            "<<\r\n/Length {0}\r\n/Filter [/ASCIIHexDecode /FlateDecode]\r\n>>\r\nstream\r\n{1}\r\nendstream\r\n";
 
         public static string SampledFunctionPattern =
             "<<\r\n/Range {2}\r\n/BitsPerSample 8\r\n/Size [{0}]\r\n/Length {1}\r\n/FunctionType 0\r\n/Domain [0 1]\r\n>>\r\nstream\r\n";
