@@ -71,9 +71,9 @@ namespace IxvoTran.Pdf
 		protected override void OnSet(int index, object oldValue, object newValue) {
 			if (newValue is PdfObject)
 				(newValue as PdfObject).CollectionID = index;
-			// The new object is stored under the old object's ID, so the document slot keeps its
-			// number while its contents change.
-			_page.Document._objects[(int)(oldValue as PdfObject).ID] = newValue as PdfObject;
+			_page.Document._objects.Remove(oldValue as PdfObject);
+			if (newValue is PdfObject)
+				_page.Document._objects.Add(newValue as PdfObject);
 		}
 
 		protected override void OnValidate(object value) {

@@ -747,7 +747,8 @@ namespace IxvoTran.Pdf.Internals
             // The current graphics transform is applied first and the page matrix second, taking
             // user coordinates to page coordinates. Swapping the order would give different
             // bounds.
-            PdfGlobals.CurrentGraphics.Transform.TransformPoints(corners);
+            using (Matrix transform = PdfGlobals.CurrentGraphics.Transform)
+                transform.TransformPoints(corners);
             PdfGlobals.PageMatrix.TransformPoints(corners);
             linkBounds = RectangleF.FromLTRB(corners[0].X, corners[0].Y, corners[1].X, corners[1].Y);
         }
@@ -793,7 +794,7 @@ namespace IxvoTran.Pdf.Internals
             int index;
             if (int.TryParse(link.Remove(0, StringTable.Get(15367).Length), out index))
             {
-                index = Math.Min(index, Document.Pages.Count - 1);
+                index = Math.Max(0, Math.Min(index, Document.Pages.Count - 1));
                 return index;
             }
             return 0;
@@ -826,6 +827,7 @@ namespace IxvoTran.Pdf.Internals
             {
                 // Non-mask images are rescaled for output. In JPEG mode no mask is computed, so
                 // transparency is not carried into the PDF.
+                SourceImage.Dispose();
                 SourceImage = PdfHelper.ScaleImage(image, Bounds, PdfGlobals.CurrentGraphics.Graphics.Graphics, PdfGlobals.CurrentGraphics.UnitScale);
                 if (!PdfGlobals.JpegImages)
                 {
@@ -948,6 +950,7 @@ namespace IxvoTran.Pdf.Internals
             placement.Translate(ImageBounds.Left, ImageBounds.Bottom);
             placement.Scale(ImageBounds.Width, -1f * ImageBounds.Height);
             Content = string.Format(PdfGlobals.Formatter, PdfGlobals.ImageHolderFormat, Page.PageTransform, placement, ImageObject.Name);
+            placement.Dispose();
         }
         /// <summary>
         /// Same lookup-or-create as the constructor, but this version clips the bounds to the
@@ -1285,9 +1288,11 @@ namespace IxvoTran.Pdf.Internals
             {
                 (newValue as PdfObject).CollectionID = index;
             }
-            // The document entry at the old object's id is replaced. This happens only if that id
-            // is already in the table, because the table indexer ignores new keys.
-            page.Document.Objects[(int)(oldValue as PdfObject).ID] = newValue as PdfObject;
+            page.Document.Objects.Remove(oldValue as PdfObject);
+            if (newValue is PdfObject)
+            {
+                page.Document.Objects.Store(newValue as PdfObject);
+            }
         }
         protected override void OnValidate(object value)
         {
