@@ -123,6 +123,7 @@ namespace IxvoTran.Pdf
                 ((MemoryStream)m_baseStream).WriteTo(m_forwardStream);
                 m_baseStream.Close();
                 m_baseStream = null;
+                m_forwardStream = null;
             }
             GC.SuppressFinalize(this);
         }
