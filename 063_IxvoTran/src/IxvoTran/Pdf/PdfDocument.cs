@@ -127,6 +127,10 @@ namespace IxvoTran.Pdf
 			{
 				_pages.Clear();
 				_objects.Clear();
+				m_CMap = null;
+				new PdfObject( PdfObjectTypeEnum.Catalog, this );
+				new PdfObject( PdfObjectTypeEnum.PagesRoot, this );
+				_helper.SetId( _objects.Count );
 			}
 			catch( Exception e )
 			{
@@ -155,6 +159,7 @@ namespace IxvoTran.Pdf
 		public void InitDocument()
 		{
 			_pages = new PdfPageCollection();
+			m_CMap = null;
             // Globals.Init reuses the current layout rect and scale, so Globals.Helper must
             // already be set, as the constructor does before calling this method.
             Globals.Init(Globals.LayoutRect, Globals.Helper.Scale);
