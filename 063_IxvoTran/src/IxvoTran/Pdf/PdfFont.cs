@@ -72,9 +72,8 @@ namespace IxvoTran.Pdf
 
             if (font.Bold) sPostfix += ",Bold";
             if (font.Italic) sPostfix += ",Italic";
-            // Underline adds ",BoldItalic" to the suffix, so an underlined font and a bold italic
-            // one can produce the same name.
-            if (font.Underline) sPostfix += ",BoldItalic";
+            // Underline adds ",Underline" to the suffix, so an underlined font gets its own name.
+            if (font.Underline) sPostfix += ",Underline";
             // With size included, a bold 12pt Arial gives "Arial,,Bold,,12": the separator before
             // the suffix and the suffix's own leading comma both appear.
             if (size) sPostfix = sPostfix + ",," + font.Size.ToString();
@@ -420,13 +419,14 @@ namespace IxvoTran.Pdf
                 // 212 is the structure size that is also passed to GetOutlineTextMetrics in the
                 // GDI path.
                 systemMetrics.otmSize = 212;
+                int emHeight = newFont.FontFamily.GetEmHeight(newFont.Style);
                 systemMetrics.otmTextMetrics.tmAscent = systemMetrics.otmMacAscent =
-                systemMetrics.otmAscent = newFont.FontFamily.GetCellAscent(newFont.Style);
+                systemMetrics.otmAscent = newFont.FontFamily.GetCellAscent(newFont.Style) * 1000 / emHeight;
                 systemMetrics.otmTextMetrics.tmDescent = systemMetrics.otmMacDescent =
-                systemMetrics.otmDescent = newFont.FontFamily.GetCellDescent(newFont.Style);
+                systemMetrics.otmDescent = newFont.FontFamily.GetCellDescent(newFont.Style) * 1000 / emHeight;
                 systemMetrics.otmLineGap = systemMetrics.otmMacLineGap =
-                (uint)newFont.FontFamily.GetLineSpacing(newFont.Style);
-                systemMetrics.otmsCapEmHeight = (uint)newFont.FontFamily.GetEmHeight(newFont.Style);
+                (uint)(newFont.FontFamily.GetLineSpacing(newFont.Style) * 1000 / emHeight);
+                systemMetrics.otmsCapEmHeight = 1000;
                 // No x-height is measured here, so half the em height stands in for it.
                 systemMetrics.otmsXHeight = systemMetrics.otmsCapEmHeight / 2;
 
@@ -455,9 +455,9 @@ namespace IxvoTran.Pdf
 
                 systemMetrics.otmTextMetrics.tmPitchAndFamily = 0;
 
-                // Bit 1 is read back by IsFixedPitch, which negates it. So equal average and
-                // maximum widths end up reported as not fixed pitch.
-                if (systemMetrics.otmTextMetrics.tmAveCharWidth == 
+                // Bit 1 marks variable pitch, as in GDI; IsFixedPitch negates it. So equal average
+                // and maximum widths end up reported as fixed pitch.
+                if (systemMetrics.otmTextMetrics.tmAveCharWidth != 
                     systemMetrics.otmTextMetrics.tmMaxCharWidth)
                     systemMetrics.otmTextMetrics.tmPitchAndFamily |= 1;
                 // The bit values 32 and 64 are the same masks IsSerif and IsScript test.
@@ -528,9 +528,9 @@ namespace IxvoTran.Pdf
 
 		public override byte[] GetContent()
 		{
-            // Only code page 1250 maps to WinAnsiEncoding; all others, including 1252, are written
+            // Code pages 1252 and 1250 map to WinAnsiEncoding; all others are written
             // as StandardEncoding.
-            string encodingName = (Encoding.CodePage == 1250) ? " /Encoding /WinAnsiEncoding" : " /Encoding /StandardEncoding";
+            string encodingName = (Encoding.CodePage == 1252 || Encoding.CodePage == 1250) ? " /Encoding /WinAnsiEncoding" : " /Encoding /StandardEncoding";
             string nFormatString = string.Format((IFormatProvider)PdfContext.Culture, PdfGlobals.FontFormat, new object[]{
 				FirstChar, LastChar, BriefFontName, Widths, Name, Descriptor.ID, encodingName});
 
@@ -675,8 +675,8 @@ namespace IxvoTran.Pdf
         public bool IsBold { get { return systemFont.Bold; } }
 
         /// <summary>
-        /// True when bit 0x01 is set; the metrics code sets that bit when the average and maximum
-        /// widths are equal.
+        /// True when bit 0x01 is clear; the metrics code sets that bit when the average and maximum
+        /// widths differ.
         /// </summary>
         bool IsFixedPitch { get { return !((Metrics.tmPitchAndFamily & (byte)0x01) == 0x01); } }
 
