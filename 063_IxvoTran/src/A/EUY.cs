@@ -87,6 +87,8 @@ namespace A
 										point.X,
 										point.Y
 									});
+									if (graphicsPath.PathTypes[j] == 129)
+										stringBuilder.Append(" h ");
 									break;
 								}
 								case 3:

@@ -124,11 +124,13 @@ namespace IxvoTran.Pdf
 									}									
 									case (Byte)PathPointType.Line:
 									// The close flag is matched so closing segments still emit
-									// their line, but no "h" close operator is written.
+									// their line, followed by an "h" close operator.
 									case (Byte)(PathPointType.Line | PathPointType.CloseSubpath):
 									{
 										PointF LinePoint = currPath.PathPoints[i];
 										sb.AppendFormat(this,"{0:U} {1:U} l\r\n", LinePoint.X, LinePoint.Y);
+										if ((currPath.PathTypes[i] & (Byte)PathPointType.CloseSubpath) != 0)
+											sb.Append("h\r\n");
 										break;
 									}
 									case (Byte)PathPointType.Bezier:
@@ -566,19 +568,19 @@ namespace IxvoTran.Pdf
 					
 					if(arg is byte[])
 					{
-						// The length written is the compressed byte count, while the stream body
-						// is its hex text, twice as long.
+						// The length written is that of the hex text in the stream body, twice
+						// the compressed byte count.
 						byte[] ref_bytes = Tools.FlateCompress(arg as byte[]); 
 					
 						op = string.Format(Globals.Helper,
 							"<<\r\n" +
 							"/Length {0}\r\n" +
-							"/Filter /ASCIIHexDecode /FlateDecode\r\n" +
+							"/Filter [/ASCIIHexDecode /FlateDecode]\r\n" +
 							">>\r\n" +
 							"stream\r\n" +
 							"{1}\r\n" +
 							"endstream\r\n",
-							ref_bytes.Length,
+							ref_bytes.Length * 2,
 							BitConverter.ToString(ref_bytes).Replace("-",""));
 					}
 
