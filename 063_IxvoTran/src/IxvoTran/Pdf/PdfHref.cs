@@ -40,7 +40,8 @@ namespace IxvoTran.Pdf
 
 			// The corners go through the current graphics transform and then the default transform
 			// to reach page coordinates.
-			Globals.Graphics.Transform.TransformPoints(coords);
+			using (System.Drawing.Drawing2D.Matrix graphicsTransform = Globals.Graphics.Transform)
+				graphicsTransform.TransformPoints(coords);
 			Globals.DefaultTransform2.TransformPoints(coords); 
 							
 			linkrect = RectangleF.FromLTRB(coords[0].X, coords[0].Y, coords[1].X, coords[1].Y);			
@@ -68,7 +69,7 @@ namespace IxvoTran.Pdf
 			int res;
 			if (int.TryParse(pageUri.Remove(0, PagePrefix.Length), out res))
 			{
-				res = Math.Min(res, (Document._pages.Count - 1));
+				res = Math.Max(0, Math.Min(res, (Document._pages.Count - 1)));
 				return res;
 			}
 			return 0;
