@@ -37,6 +37,7 @@ namespace IxvoTran.Pdf
 
 			if (!Mask)
 			{
+				img.Dispose();
 				img = Tools.ClipImage(
 					image, ImageRect, 
 					Globals.Graphics.Graphics.Graphics, Globals.Graphics.UnitScale);
