@@ -86,7 +86,7 @@ namespace IxvoTran.Pdf
 		#region Constructor
 		public PdfImageHolder(PdfPage _page, Image image, RectangleF rect) : base(PdfObjectTypeEnum.ImageHolder, _page) 
 		{
-			ImageAlign PositionHint = ImageAlign.keepAspectRatio;
+			ImageAlign PositionHint = ImageAlign.stretch;
 
 			this.img = image;
 			this.ImageRect = rect;
@@ -125,6 +125,7 @@ namespace IxvoTran.Pdf
 			this.imagecontent = string.Format(Globals.Helper,
 				Globals.ImageHolderPattern,
 				Page.PageTransform, TempMat, PdImage.Name);
+			TempMat.Dispose();
 		}
 		#endregion
 		#region Methods
