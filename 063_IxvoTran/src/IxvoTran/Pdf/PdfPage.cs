@@ -28,7 +28,7 @@ namespace IxvoTran.Pdf
 
 			// The crop box extends the layout rectangle by the margins on each side. For example,
 			// a width of 200 with left and right margins of 10 gives 220.
-			_cropRect = new RectangleF(pageRect.Left - Globals.Graphics.MarginLeft, pageRect.Top + Globals.Graphics.MarginTop, pageRect.Width + (Globals.Graphics.MarginRight + Globals.Graphics.MarginLeft), pageRect.Height + (Globals.Graphics.MarginTop + Globals.Graphics.MarginBottom));
+			_cropRect = new RectangleF(pageRect.Left - Globals.Graphics.MarginLeft, pageRect.Top - Globals.Graphics.MarginTop, pageRect.Width + (Globals.Graphics.MarginRight + Globals.Graphics.MarginLeft), pageRect.Height + (Globals.Graphics.MarginTop + Globals.Graphics.MarginBottom));
 
 			// This resets the shared global layout from this page, so each new page replaces the
 			// settings used by earlier ones.
