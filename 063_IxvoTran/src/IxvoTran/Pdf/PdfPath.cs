@@ -142,7 +142,7 @@ namespace IxvoTran.Pdf
 				// Only the center color and the first surround color are used. GradientPtEnd.Y
 				// carries the radius, which is the larger side of the path bounds.
 				Colors = new Color[] { brush1.CenterColor, brush1.SurroundColors[0] };
-				Positions = new float[] { 0F, brush1.CenterPoint.X };
+				Positions = new float[] { 0F, 1F };
 				GradientPtStart = brush1.CenterPoint;
 				var maxdim = Math.Max(PathBounds.Width, PathBounds.Height);
 				GradientPtEnd = new PointF(0, (float)maxdim);
@@ -212,7 +212,7 @@ namespace IxvoTran.Pdf
 					IsFill ? "" : String.Format(Globals.Helper, "{0:SCLR}\r\n", this.penColor),
 					IsFill ? (IsGradient) ? String.Format("/Pattern cs\r\n/{0} scn\r\n", Pattern.Name) : string.Format(Globals.Helper, "{0:CLR}\r\n", this.fillColor) : "",
 					Globals.PerformPathFlattening ? Globals.Helper.Polygon2String(TranslatedPoints) : Globals.Helper.Path2String(originalPath),
-					IsFill ? pathClosed ? string.Format("f{0}\r\n", (fillMode == FillMode.Winding) ? "" : "*") : "F\r\n" : pathClosed ? "s\r\n" : "S\r\n",
+					IsFill ? pathClosed ? string.Format("f{0}\r\n", (fillMode == FillMode.Winding) ? "" : "*") : ((fillMode == FillMode.Winding) ? "F\r\n" : "f*\r\n") : pathClosed ? "s\r\n" : "S\r\n",
 					"Q\r\n");
 			} catch (Exception e) {
 				throw e;
