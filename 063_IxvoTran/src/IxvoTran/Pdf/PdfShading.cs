@@ -16,6 +16,7 @@ namespace IxvoTran.Pdf
 			: this(_parent) {
 			ShadingColors = colors;
 			ShadingPostions = positions;
+			ptso = Globals.TransformPolygon(new PointF[] { ShadingPostions[0], ShadingPostions[1], new PointF(ShadingPostions[0].X + (Parent.Parent as PdfPath).GradientPtEnd.Y, ShadingPostions[0].Y) });
 		}
 
 		public PdfShading(PdfObject _parent)
@@ -31,17 +32,17 @@ namespace IxvoTran.Pdf
 
 			ShadingColors = (Parent.Parent as PdfPath).Colors;
 			ShadingPostions = new PointF[] { (Parent.Parent as PdfPath).GradientPtStart, (Parent.Parent as PdfPath).GradientPtEnd };
-			// The endpoints are transformed once here, using the global transform in effect at
-			// construction time.
-			ptso = Globals.TransformPolygon(new PointF[] { ShadingPostions[0], ShadingPostions[1] });
+			// The endpoints, and a point one radial radius from the start, are transformed once here,
+			// using the global transform in effect at construction time.
+			ptso = Globals.TransformPolygon(new PointF[] { ShadingPostions[0], ShadingPostions[1], new PointF(ShadingPostions[0].X + (Parent.Parent as PdfPath).GradientPtEnd.Y, ShadingPostions[0].Y) });
 		}
 		PointF[] ptso;
 		public override byte[] GetContent() {
 			string _coords = string.Empty;
 			if ((Parent.Parent as PdfPath).IsRadial) {
 				// Radial shading uses concentric circles at the transformed center, from radius 0
-				// to GradientPtEnd.Y, which is left untransformed.
-				_coords = string.Format(Globals.Helper, "[{0:U} {1:U} {2:U} {3:U} {4:U} {5:U}]", ptso[0].X, ptso[0].Y, 0, ptso[0].X, ptso[0].Y, (Parent.Parent as PdfPath).GradientPtEnd.Y);
+				// to GradientPtEnd.Y, transformed with the center.
+				_coords = string.Format(Globals.Helper, "[{0:U} {1:U} {2:U} {3:U} {4:U} {5:U}]", ptso[0].X, ptso[0].Y, 0, ptso[0].X, ptso[0].Y, (float)Math.Sqrt((ptso[2].X - ptso[0].X) * (ptso[2].X - ptso[0].X) + (ptso[2].Y - ptso[0].Y) * (ptso[2].Y - ptso[0].Y)));
 				return Tools.ComposeBytes(
 					string.Format(Globals.ShadingPatternRad,
 						"3", _coords, Function.ID
