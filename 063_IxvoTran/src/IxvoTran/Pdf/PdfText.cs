@@ -74,6 +74,7 @@ namespace IxvoTran.Pdf
                 // fonts, "(" for a literal string otherwise. The closing mark at TextPatternLast
                 // must match.
                 var str = string.Format(Globals.Helper, Globals.TextPatternFirst, Font.Name, Font.Size, PointF.Empty.X, PointF.Empty.Y, textBrush, Tools.EscapeString(TextLines[i]), textM, "q\r\n", "Q\r\n", tM, cM, PdfFont.TreatAsComposite(Font.Enc) ? "<" : "(");
+                textM.Dispose(); tM.Dispose();
 
                 _array.AddRange(Encoding.ASCII.GetBytes(str));
                 if (PdfFont.IsFontOriental(Font.Enc))
