@@ -194,6 +194,12 @@ class PdfDocumentWriter
         {
             pages.Clear();
             objects.Clear();
+            fontFiles.Clear();
+            fontFilesByHash.Clear();
+            cmap = null;
+            new PdfObject(IxvoTran.Pdf.PdfObjectTypeEnum.Catalog, this);
+            new PdfObject(IxvoTran.Pdf.PdfObjectTypeEnum.PagesRoot, this);
+            context.SetCounter(objects.Count);
         }
         catch (System.Exception ex)
         {
@@ -222,6 +228,7 @@ class PdfDocumentWriter
     public void Initialize()
     {
         pages = new PdfPageCollection();
+        cmap = null;
         PdfGlobals.fg(PdfGlobals.ei, PdfGlobals.es.Scale);
         objects = new PdfObjectTable();
         // Catalog and pages root are created first so they get IDs 1 and 2, which WriteDocument
