@@ -314,9 +314,10 @@ class PdfObjectList : System.Collections.CollectionBase
         if (newPdfValue is PdfObject)
             (newPdfValue as PdfObject).CollectionID = index;
 
-        // The replacement is stored under the old object's ID and only if that ID exists; the new
-        // object keeps its own ID.
-        mOwner.document.objects[((int)(oldPdfValue as PdfObject).ID)] = newPdfValue as PdfObject;
+        // The old object leaves the table and the replacement is stored under its own ID.
+        mOwner.document.objects.RemoveObject(oldPdfValue as PdfObject);
+        if (newPdfValue is PdfObject)
+            mOwner.document.objects.AddObject(newPdfValue as PdfObject);
     }
 
     /// <inheritdoc/>
