@@ -293,16 +293,16 @@ class PdfFormatProvider : ICustomFormatter, IFormatProvider
                                     pathData.AppendFormat(this, "\r\n{0:F2} {1:F2} l", end.X, end.Y);
                                     break;
                                 case PathPointType.Bezier:
-                                // Close flags are dropped here, so closed subpaths emit no "h" and
-                                // are closed only by a later fill.
+                                // Close flags are handled after the subpath, where closed subpaths
+                                // emit "h".
                                 case PathPointType.Bezier | PathPointType.CloseSubpath://Both should be processed the same way
                                     PointF bezierStart = points[j];
                                     PointF bezierEnd = points[j + 1];
                                     PointF bezierEndEnd = points[j + 2];
 
-                                    // This string has no leading CRLF, so the "c" operator follows
-                                    // the previous operator on the same line.
-                                    pathData.AppendFormat(this, "{0:F2} {1:F2} {2:F2} {3:F2} {4:F2} {5:F2} c",
+                                    // This string begins with CRLF, so the "c" operator sits on
+                                    // its own line.
+                                    pathData.AppendFormat(this, "\r\n{0:F2} {1:F2} {2:F2} {3:F2} {4:F2} {5:F2} c",
                                                            bezierStart.X, bezierStart.Y,
                                                            bezierEnd.X, bezierEnd.Y,
                                                            bezierEndEnd.X, bezierEndEnd.Y);
@@ -313,6 +313,8 @@ class PdfFormatProvider : ICustomFormatter, IFormatProvider
                                     break;
                             }
                         }
+                        if (isClosed)
+                            pathData.Append("\r\nh");
 
                     }
                 }
@@ -342,14 +344,14 @@ class PdfFormatProvider : ICustomFormatter, IFormatProvider
             if (GPath.Length < 2)
                 throw new ArgumentOutOfRangeException("path must have at least two points");
 
-            // Example: points (0,0),(1,1),(2,2) give "0.00 0.00 m", then "1.00 1.00 l", then the
-            // second point again as "1.00 1.00 l", and finally "2.00 2.00 l".
+            // Example: points (0,0),(1,1),(2,2) give "0.00 0.00 m", then "1.00 1.00 l", and
+            // finally "2.00 2.00 l".
             for (int i = 0; i < GPath.Length; i++)
             {
-                // The first pass also emits the second point, and the next pass emits it again, so
-                // point 1 always appears twice.
+                // The first pass emits the move to the first point; each later pass emits one
+                // line segment.
                 if (i == 0)
-                    pathData += string.Format(this, "{0:F2} {1:F2} m\r\n{2:F2} {3:F2} l\r\n", GPath[i].X, GPath[i].Y, GPath[i + 1].X, GPath[i + 1].Y);
+                    pathData += string.Format(this, "{0:F2} {1:F2} m\r\n", GPath[i].X, GPath[i].Y);
                 else
                     pathData += string.Format(this, "{0:F2} {1:F2} l\r\n", GPath[i].X, GPath[i].Y);
             }
@@ -433,8 +435,10 @@ class PdfFormatProvider : ICustomFormatter, IFormatProvider
     /// the current instance will be returned.</returns>
     public object GetFormat(Type formatType)
     {
-        // Only the ICustomFormatter request returns this instance; every other request falls back
-        // to the current culture.
+        // The ICustomFormatter request returns this instance and the NumberFormatInfo request the
+        // fixed number format; every other request falls back to the current culture.
+        if (formatType == typeof(NumberFormatInfo))
+            return mNumberInfo;
         return (formatType == typeof(ICustomFormatter)) ?
             this : CultureInfo.CurrentCulture.GetFormat(formatType);
     }
@@ -509,10 +513,10 @@ class PdfFormatProvider : ICustomFormatter, IFormatProvider
             case PdfNameId.Entry6:
                 // The trailing "R" follows the number after zero trimming; "1.50" becomes "1.5 R".
                 // The entry below does the same with " 0 R".
-                result = (PdfHelper.rr(arg)) ? RemoveTrailingZeros(string.Format(mNumberInfo, "{0:F2} R", Convert.ToDouble(arg))) : arg.ToString();
+                result = (PdfHelper.rr(arg)) ? RemoveTrailingZeros(string.Format(mNumberInfo, "{0:F2}", Convert.ToDouble(arg))) + " R" : arg.ToString();
                 break;
             case PdfNameId.Entry28:
-                result = (PdfHelper.rr(arg)) ? RemoveTrailingZeros(string.Format(mNumberInfo, "{0:F2} 0 R", Convert.ToDouble(arg))) : arg.ToString();
+                result = (PdfHelper.rr(arg)) ? RemoveTrailingZeros(string.Format(mNumberInfo, "{0:F2}", Convert.ToDouble(arg))) + " 0 R" : arg.ToString();
                 break;
             case PdfNameId.Entry7:
                 result = (arg is byte[]) ? string.Format(PdfGlobals.cx, (arg as byte[]).Length) : "";
@@ -735,7 +739,8 @@ class HyperlinkObject : PdfObject
         // Only two opposite corners are mapped, so under rotation the rectangle built from them
         // can be skewed or inverted.
         PointF[] corners = new PointF[] { new PointF(mBounds.Left, mBounds.Top), new PointF(mBounds.Right, mBounds.Bottom) };
-        PdfGlobals.et.Transform.TransformPoints(corners);
+        using (Matrix transform = PdfGlobals.et.Transform)
+            transform.TransformPoints(corners);
         PdfGlobals.eq.TransformPoints(corners);
         mPageBounds = RectangleF.FromLTRB(corners[0].X, corners[0].Y, corners[1].X, corners[1].Y);
     }
@@ -761,7 +766,7 @@ class HyperlinkObject : PdfObject
         // to the last page. A negative number passes through and indexes out of range.
         if (int.TryParse(url.Remove(0, StringDecoder.aad(19475).Length), out index))
         {
-            index = Math.Min(index, document.pages.Count - 1);
+            index = Math.Max(0, Math.Min(index, document.pages.Count - 1));
             return index;
         }
         return 0;
@@ -813,11 +818,12 @@ class ImageObject : PdfObject
     public ImageObject(Image image, RectangleF bounds, PdfPage page, bool isMask)
         : base(PdfObjectTypeEnum.Image, page)
     {
-        // The clone is replaced below for non-mask images, so it is kept only for masks.
+        // The clone is released and replaced below for non-mask images, so it is kept only for masks.
         this.image = image.Clone() as Image;
         this.bounds = bounds;
         if (!isMask)
         {
+            this.image.Dispose();
             this.image = PdfHelper.tx(image, this.bounds, PdfGlobals.et.Graphics.Graphics, PdfGlobals.et.UnitScale);
             if (!PdfGlobals.ee)
             {
@@ -939,6 +945,7 @@ class ImageHolderObject : PdfObject
         matrix.Translate(transformedBounds.Left, transformedBounds.Bottom);
         matrix.Scale(transformedBounds.Width, -1f * transformedBounds.Height);
         drawCommand = string.Format(PdfGlobals.es, PdfGlobals.ds, Page.PageTransform, matrix, imageObject.Name);
+        matrix.Dispose();
     }
 
     /// <inheritdoc/>
