@@ -80,7 +80,7 @@ class PdfWriter : TextWriter, IDisposable
 
 		// The buffered bytes are copied to the target stream only here, so nothing reaches that
 		// stream until Dispose runs.
-		if (stab != null && keepOpen)
+		if (stab != null && keepOpen && stream != null)
 		{
 			(stream as MemoryStream).WriteTo(stab);
 			stream.Close();
