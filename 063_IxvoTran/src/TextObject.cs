@@ -93,6 +93,7 @@ class TextObject : PdfObject
 				m, "BT", "Tf",
 				c, area, 
 				PdfFont.IsCjkEncoding(pFont.Encoding) ? "Tj" : "TJ");
+			m.Dispose(); c.Dispose();
 
 			TextBuffer.AddRange(ASCIIEncoding.ASCII.GetBytes(postString));
 
@@ -103,7 +104,7 @@ class TextObject : PdfObject
 					var builder = new StringBuilder();
 					Array.ForEach<ushort>(PdfFont.ResolveGlyphIndices(textLines[i],font), delegate(ushort item)
 					{
-						builder.AppendFormat(string.Format("{0}", item), new object[0]);
+						builder.AppendFormat(string.Format("{0:X4}", item), new object[0]);
 					});
 
 					TextBuffer.AddRange(ASCIIEncoding.ASCII.GetBytes(builder.ToString()));
