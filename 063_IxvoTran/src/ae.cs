@@ -38,11 +38,11 @@ class PdfPage : PdfObject
 		Bounds = pageSize;
 		// Margins widen the page rectangle on every side, so MarginBounds encloses Bounds; for
 		// example a 100 x 50 page with 10-unit margins gives a 120 x 70 rectangle starting at
-		// (-10, 10).
+		// (-10, -10).
 		MarginBounds = new RectangleF
 			(
 				pageSize.Left - PdfGlobals.State.MarginLeft, 
-				pageSize.Top + PdfGlobals.State.MarginTop,
+				pageSize.Top - PdfGlobals.State.MarginTop,
 				pageSize.Width + (PdfGlobals.State.MarginRight + PdfGlobals.State.MarginLeft),
 				pageSize.Height + (PdfGlobals.State.MarginTop + PdfGlobals.State.MarginBottom)
 			);
@@ -219,6 +219,8 @@ class PdfPageCollection : System.Collections.CollectionBase
 	{
 		if ( value is PdfPage )
 			(value as PdfPage).CollectionID = index;
+		for (int i = index; i < InnerList.Count; i++)
+			((PdfPage)InnerList[i]).CollectionID = i + 1;
 	}
 
 	
