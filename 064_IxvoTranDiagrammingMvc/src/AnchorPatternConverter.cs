@@ -23,7 +23,7 @@ namespace IxvoTran.Diagramming.Mvc
 		{
 			// A non-empty id wins over "points", so a payload carrying both keys loses its point
 			// list.
-			if (dictionary.ContainsKey("id") && dictionary["id"].ToString() != "")
+			if (dictionary.ContainsKey("id") && dictionary["id"] != null && dictionary["id"].ToString() != "")
 			{
 				var p = AnchorPattern.FromId(dictionary["id"].ToString());
 				return p;
