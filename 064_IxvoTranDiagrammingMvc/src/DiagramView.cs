@@ -975,7 +975,7 @@ namespace IxvoTran.Diagramming.Mvc
                 this.MagnifierWidth = this.DiagramToView((float)obj["magnifierWidth"]);
 
             if (obj.GetValue("shapeLibraryLocation") != null)
-                this.ShapeLibraryLocation = (string)obj["shapeLibraryLocation"];
+                this.shapeLibraryLocation = (string)obj["shapeLibraryLocation"];
 
             if (obj.GetValue("minVisibleFontSize") != null)
                 this.MinVisibleFontSize = (float)obj["minVisibleFontSize"];
@@ -1173,8 +1173,8 @@ namespace IxvoTran.Diagramming.Mvc
             obj.Add("tableSectionExpandedScript", this.tableSectionExpandedScript);
             obj.Add("tableSectionCollapsedScript", this.tableSectionCollapsedScript);
 
-            obj.Add("scrollLeft", this.ScrollLeft.ToString());
-            obj.Add("scrollTop", this.ScrollTop.ToString());
+            obj.Add("scrollLeft", this.ScrollLeft);
+            obj.Add("scrollTop", this.ScrollTop);
             obj.Add("zoomFactor", this.ZoomFactor);
             obj.Add("virtualScroll", this.VirtualScroll);
 
