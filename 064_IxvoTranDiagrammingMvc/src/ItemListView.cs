@@ -319,7 +319,7 @@ namespace IxvoTran.Diagramming.Mvc
             }
             if (val.GetValue("shapeLibraryLocation") != null)
             {
-                this.ShapeLibraryLocation = (string)val["shapeLibraryLocation"];
+                this.shapeLibraryLocation = (string)val["shapeLibraryLocation"];
             }
             if (val.GetValue("captions") != null)
             {
@@ -370,6 +370,7 @@ namespace IxvoTran.Diagramming.Mvc
             val.Add("labelPosition", ctx.WriteEnum(LabelPosition));
             val.Add("autoConnectLinks", AutoConnectLinks);
             val.Add("autoConnectDistance", AutoConnectDistance);
+            val.Add("minVisibleFontSize", MinVisibleFontSize);
             val.Add("measureUnit", MeasureUnit.Id);
             val.Add("orientation", ctx.WriteEnum(Orientation));
             val.Add("captions", new JsonValue(this.captions));
@@ -431,10 +432,7 @@ namespace IxvoTran.Diagramming.Mvc
             if (item != null)
             {
                 Items.Add(item);
-                if (caption != null)
-                {
-                    captions.Add(caption);
-                }
+                captions.Add(caption);
             }
             return this;
         }
