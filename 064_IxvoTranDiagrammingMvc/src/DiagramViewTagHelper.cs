@@ -23,8 +23,8 @@ namespace IxvoTran.Diagramming.Mvc
             // otherwise keeps whatever attributes it already carried.
             if (!string.IsNullOrEmpty(this.Style))
             {
-                diagramView.html = new Dictionary<string, object>();
-                diagramView.html.Add("style", this.Style);
+                diagramView.html = diagramView.html == null ? new Dictionary<string, object>() : new Dictionary<string, object>(diagramView.html);
+                diagramView.html["style"] = this.Style;
             }
 
             // Empty tag name strips the wrapper so only the generated markup and script appear in

@@ -23,8 +23,8 @@ namespace IxvoTran.Diagramming.Mvc
             ItemListView view = Component == null ? new ItemListView(Id) : Component;
             if (!string.IsNullOrEmpty(Style))
             {
-                view.htmlAttributes = new Dictionary<string, object>();
-                view.htmlAttributes.Add("style", Style);
+                view.htmlAttributes = view.htmlAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(view.htmlAttributes);
+                view.htmlAttributes["style"] = Style;
             }
             output.TagName = "";
             output.Content.SetHtmlContent(ItemListViewExtensions.Generate(view));

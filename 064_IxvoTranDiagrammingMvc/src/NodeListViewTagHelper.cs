@@ -19,10 +19,8 @@ namespace IxvoTran.Diagramming.Mvc
 
             if (!string.IsNullOrEmpty(Style))
             {
-                // A non-empty Style replaces any attributes already on the component, not just its
-                // style.
-                nodeListView.MvcAttributes = new Dictionary<string, object>();
-                nodeListView.MvcAttributes.Add("style", Style);
+                nodeListView.MvcAttributes = nodeListView.MvcAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(nodeListView.MvcAttributes);
+                nodeListView.MvcAttributes["style"] = Style;
             }
 
             // An empty tag name suppresses the outer element so only the generated content is

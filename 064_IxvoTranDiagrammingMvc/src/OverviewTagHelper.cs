@@ -20,9 +20,8 @@ namespace IxvoTran.Diagramming.Mvc
 
             if (!string.IsNullOrEmpty(Style))
             {
-                // A non-empty Style replaces all of the overview's existing attributes.
-                overview.HtmlAttributes = new Dictionary<string, object>();
-                overview.HtmlAttributes.Add("style", Style);
+                overview.HtmlAttributes = overview.HtmlAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(overview.HtmlAttributes);
+                overview.HtmlAttributes["style"] = Style;
             }
 
             output.TagName = "";

@@ -27,11 +27,9 @@ namespace IxvoTran.Diagramming.Mvc
          // A supplied Component takes precedence, and the Id attribute is then ignored.
          Palette overview = (this.Component == null) ? new Palette(this.Id) : this.Component;
 
-         // The Style attribute replaces all attributes on the component, including ones set on a
-         // passed Component.
          if (!String.IsNullOrEmpty(this.Style)){
-            overview.AdditionalAttributes = new Dictionary<string, object>();
-            overview.AdditionalAttributes.Add("style", this.Style);
+            overview.AdditionalAttributes = overview.AdditionalAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(overview.AdditionalAttributes);
+            overview.AdditionalAttributes["style"] = this.Style;
          }
 
          output.TagName = "";

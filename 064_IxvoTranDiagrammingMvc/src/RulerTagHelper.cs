@@ -20,10 +20,8 @@ namespace IxvoTran.Diagramming.Mvc
             Ruler ruler = (this.Component == null) ? new Ruler(this.Id) : this.Component;
             if (!string.IsNullOrEmpty(this.Style))
             {
-                // Replaces any attributes the component already had, so only the style survives
-                // when Style is set.
-                ruler.htmlAttributes = new Dictionary<string, object>();
-                ruler.htmlAttributes.Add("style", Style);
+                ruler.htmlAttributes = ruler.htmlAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(ruler.htmlAttributes);
+                ruler.htmlAttributes["style"] = Style;
             }
 
             // An empty tag name drops the wrapping element and emits only the generated markup.

@@ -20,10 +20,8 @@ namespace IxvoTran.Diagramming.Mvc
             TabbedDiagramView view = Component == null ? new TabbedDiagramView(Id) : Component;
             if(!String.IsNullOrEmpty(Style))
             {
-                // A supplied Component's existing htmlAttributes are replaced by a dictionary
-                // holding only style. Without Style, they are left untouched.
-                view.html = new Dictionary<string, object>();
-                view.html.Add("style", Style);
+                view.html = view.html == null ? new Dictionary<string, object>() : new Dictionary<string, object>(view.html);
+                view.html["style"] = Style;
             }
             // An empty TagName drops the custom element itself, so only the generated markup and
             // script reach the page.

@@ -50,11 +50,8 @@ namespace IxvoTran.Diagramming.Mvc
             ZoomControl helper = Component == null ? new ZoomControl(Id) : Component;
             if(!string.IsNullOrEmpty(Style))
             {
-                // Replaces any attributes the control already had, so a supplied Component loses
-                // its earlier HTML attributes when Style is set. An empty or null Style leaves
-                // them untouched.
-                helper.InputAttributes = new Dictionary<string, object>();
-                helper.InputAttributes.Add("style", Style);
+                helper.InputAttributes = helper.InputAttributes == null ? new Dictionary<string, object>() : new Dictionary<string, object>(helper.InputAttributes);
+                helper.InputAttributes["style"] = Style;
             }
 
             // An empty tag name drops the ixvotran-zoomcontrol element itself, so only the
