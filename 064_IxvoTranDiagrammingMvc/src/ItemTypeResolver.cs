@@ -13,6 +13,7 @@ namespace IxvoTran.Diagramming.Mvc
 
         private string resolverId;
         private Dictionary<string, string> autoClasses;
+        private readonly object autoClassesLock = new object();
 
         internal bool written = false;
 
@@ -32,9 +33,12 @@ namespace IxvoTran.Diagramming.Mvc
         public static void Unregister(ISession session)
         {
             string resolverId = session.Id;
-            if (resolvers.Contains(resolverId))
+            lock (resolvers.SyncRoot)
             {
-                resolvers.Remove(resolverId);
+                if (resolvers.Contains(resolverId))
+                {
+                    resolvers.Remove(resolverId);
+                }
             }
         }
 
@@ -49,9 +53,12 @@ namespace IxvoTran.Diagramming.Mvc
         public void RegisterItemType(Type itemClass, string classId, string clientClassId, int classVersion, string jsonTemplate)
         {
             RegisterItemType(itemClass, classId, clientClassId,classVersion);
-            if (!this.AutoClasses.ContainsKey(clientClassId))
+            lock (autoClassesLock)
             {
-                this.AutoClasses.Add(clientClassId, jsonTemplate);
+                if (!this.AutoClasses.ContainsKey(clientClassId))
+                {
+                    this.AutoClasses.Add(clientClassId, jsonTemplate);
+                }
             }
         }
 
@@ -79,11 +86,14 @@ namespace IxvoTran.Diagramming.Mvc
                 return new ItemTypeResolver(null);
             }
             string resolverId = session.Id;
-            if (resolvers.ContainsKey(resolverId))
+            lock (resolvers.SyncRoot)
             {
-                return (ItemTypeResolver)resolvers[resolverId];
+                if (resolvers.ContainsKey(resolverId))
+                {
+                    return (ItemTypeResolver)resolvers[resolverId];
+                }
+                return new ItemTypeResolver(session);
             }
-            return new ItemTypeResolver(session);
         }        
     }
 }
