@@ -249,6 +249,7 @@ namespace IxvoTran.Diagramming.Mvc
             result.Add("padding", Padding);
             result.Add("measureUnit", MeasureUnit.Id);
             result.Add("orientation", context.WriteEnum(Orientation));
+            result.Add("minVisibleFontSize", MinVisibleFontSize);
             result.Add("captions", new IxvoTran.Json.JsonValue(Captions));
             result.Add("backColor", context.WriteColor(BackColor));
             result.Add("textColor", context.WriteColor(TextColor));
@@ -295,13 +296,7 @@ namespace IxvoTran.Diagramming.Mvc
                 }
 
                 _items.Add(node);
-
-                // Captions line up with items by index, so a node added without a caption shifts
-                // later captions against their nodes.
-                if (caption != null)
-                {
-                    _captions.Add(caption);
-                }
+                _captions.Add(caption);
             }
             return this;
         }
