@@ -101,8 +101,8 @@ namespace IxvoTran.Diagramming.Mvc
         /// <returns>The HTML content.</returns>
         public static IHtmlContent NodeListView(this IHtmlHelper helper, NodeListView view)
         {
-            // The cast selects the dictionary overload over the one taking a string init function.
-            return NodeListView(view, (IDictionary<string, object>)null);
+            // Renders the view with the attributes it already holds.
+            return Generate(view);
         }
 
         /// <summary>Generates an instance of the NodeListView class.</summary>
