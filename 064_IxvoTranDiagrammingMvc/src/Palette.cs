@@ -327,6 +327,7 @@ namespace IxvoTran.Diagramming.Mvc
             obj.Add("labelPosition", context.WriteEnum(LabelPosition));
             obj.Add("autoConnectLinks", AutoConnectLinks);
             obj.Add("autoConnectDistance", AutoConnectDistance);
+            obj.Add("minVisibleFontSize", MinVisibleFontSize);
             obj.Add("measureUnit", MeasureUnit.Id);
             obj.Add("orientation", context.WriteEnum(Orientation));
             obj.Add("backColor", context.WriteColor(BackColor));
