@@ -246,8 +246,8 @@ namespace IxvoTran.Diagramming.Mvc
 
 		/// <summary>
 		/// Every key is optional, and a missing key keeps the current value, so JSON written
-		/// without tab settings still loads. The page script names written by SaveViewProps are not
-		/// read here and keep their current values.
+		/// without tab settings still loads. The page script names written by SaveViewProps are
+		/// read here as well.
 		/// </summary>
 		protected override void LoadViewProps(JsonObject obj, JsonPersistContext context)
 		{
@@ -265,9 +265,21 @@ namespace IxvoTran.Diagramming.Mvc
 			if (obj.GetValue("allowReorder") != null)
 				AllowReorder = (bool)obj["allowReorder"];
 			if (obj.GetValue("theme") != null)
-				ThemeId = obj["theme"].ToString();
+				ThemeId = (string)obj["theme"];
 			if (obj.GetValue("selectedIndex") != null)
 				SelectedIndex = (int)obj["selectedIndex"];
+			if (obj.GetValue("pageChangingScript") != null)
+				pageChangingScript = (string)obj["pageChangingScript"];
+			if (obj.GetValue("pageChangedScript") != null)
+				pageChangedScript = (string)obj["pageChangedScript"];
+			if (obj.GetValue("pageAddingScript") != null)
+				pageAddingScript = (string)obj["pageAddingScript"];
+			if (obj.GetValue("pageAddedScript") != null)
+				pageAddedScript = (string)obj["pageAddedScript"];
+			if (obj.GetValue("pageRemovingScript") != null)
+				pageRemovingScript = (string)obj["pageRemovingScript"];
+			if (obj.GetValue("pageRemovedScript") != null)
+				pageRemovedScript = (string)obj["pageRemovedScript"];
 		}
 
 		/// <summary>
