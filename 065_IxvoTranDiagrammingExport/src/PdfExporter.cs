@@ -163,7 +163,7 @@ namespace IxvoTran.Diagramming.Export
             if (!string.IsNullOrEmpty(HeaderFormat))
             {
                 // Header
-                float topMargin = Margins.Top * pdfDoc.UserScale / pdfDoc.UnitScale;
+                float topMargin = Margins.Top / pdfDoc.UserScale / pdfDoc.UnitScale;
 
                 RectangleF headerRectangle = visibleDiagramArea;
                 headerRectangle.Y -= topMargin;
@@ -185,7 +185,7 @@ namespace IxvoTran.Diagramming.Export
             if (!string.IsNullOrEmpty(FooterFormat))
             {
                 // Footer
-                float bottomMargin = Margins.Bottom * pdfDoc.UserScale / pdfDoc.UnitScale;
+                float bottomMargin = Margins.Bottom / pdfDoc.UserScale / pdfDoc.UnitScale;
 
                 RectangleF footerRectangle = visibleDiagramArea;
                 footerRectangle.Y = footerRectangle.Bottom;
