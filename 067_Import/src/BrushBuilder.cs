@@ -36,6 +36,7 @@ class BrushBuilder {
                     // A lin element without an ang attribute fails here, and an unparsable angle
                     // leaves it at 0.
                     double.TryParse(linear.Attributes["ang"].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out angle);
+                    angle /= 60000;
                 }
                 System.Windows.Media.GradientStopCollection stops = new System.Windows.Media.GradientStopCollection();
                 foreach (System.Xml.XmlElement stopElement in stopList.SelectNodes("p:gs", namespaces)) {
