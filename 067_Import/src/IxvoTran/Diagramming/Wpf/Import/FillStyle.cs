@@ -46,6 +46,7 @@ namespace IxvoTran.Diagramming.Wpf.Import
                             // If parsing fails, TryParse leaves direction at 0.
                             double.TryParse(linearGradient.Attributes["ang"].Value,
                                 NumberStyles.Float, CultureInfo.InvariantCulture, out direction);
+                            direction /= 60000;
                         }
 
                         // Process all colors in the gradient.
@@ -67,9 +68,9 @@ namespace IxvoTran.Diagramming.Wpf.Import
 							colors.Insert(0, new GradientStop(colors[0].Color, 0));
 						}
 						int last = colors.Count - 1;
-						if (colors[last].Offset != 0)
+						if (colors[last].Offset != 1)
 						{
-							colors.Insert(0, new GradientStop(colors[last].Color, 1));
+							colors.Add(new GradientStop(colors[last].Color, 1));
 						}
 
 						// Create brush
