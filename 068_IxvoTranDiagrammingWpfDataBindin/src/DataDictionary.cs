@@ -9,7 +9,7 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
     /// <summary>
     /// A dictionary that supports data binding.
     /// </summary>
-    [ContentProperty("BoundProperty")]
+    [ContentProperty("BoundProperties")]
     public class DataDictionary : UIElement
     {
         /// <summary>
