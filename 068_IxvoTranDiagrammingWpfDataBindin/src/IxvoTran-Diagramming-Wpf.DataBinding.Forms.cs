@@ -602,7 +602,6 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 					}
 					throw new Exception((string)value + " is not a valid property name");
 				}
-				base.diagram.Links.Add(diagramLink);
 				string text3 = properties[this.parent.LinkIdField].GetValue(data).ToString();
 				if (!this.parent.Links.ContainsKey(text3))
 				{
@@ -612,6 +611,7 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 				{
 					throw new Exception(text3 + " is already a child of the current context");
 				}
+				base.diagram.Links.Add(diagramLink);
 			}
 
 			protected override void RemoveNode(object data, string id)
@@ -638,6 +638,7 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 				// The links are rebuilt from the current view. The end nodes must already be
 				// present in Nodes.
 				base.diagram.Links.Clear();
+				this.parent.Links.Clear();
 				foreach (object current in collectionView)
 				{
 					this.AddNode(current);
@@ -742,8 +743,7 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 		}
 
 		/// <summary>
-		/// Copies a data value onto a diagram property. newValue must not be null, since its type
-		/// is read.
+		/// Copies a data value onto a diagram property. A null newValue is assigned directly.
 		/// </summary>
 		internal class PropertyValueSetter
 		{
@@ -752,7 +752,7 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 				// Only an exact type match is assigned directly. Anything else, a derived type
 				// included, goes through the TypeConverter of the target property. For example,
 				// the string "120" mapped to a double property becomes 120.0 via DoubleConverter.
-				if (info.PropertyType != newValue.GetType())
+				if (newValue != null && info.PropertyType != newValue.GetType())
 				{
 					TypeConverter converter = TypeDescriptor.GetConverter(info.PropertyType);
 					// If no conversion exists, the property is left unchanged and no error is
@@ -794,6 +794,15 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 			/// </summary>
 			protected virtual void DataContextChangedHandler(object sender, DependencyPropertyChangedEventArgs e)
 			{
+				if (e.OldValue is INotifyCollectionChanged)
+				{
+					((INotifyCollectionChanged)e.OldValue).CollectionChanged -= this.BoundCollectionChanged;
+				}
+				if (e.OldValue is IBindingList)
+				{
+					((IBindingList)e.OldValue).ListChanged -= this.ListCollectionChanged;
+				}
+				this.DetachItems(e.OldValue as IEnumerable);
 				if (base.DataContext is INotifyCollectionChanged)
 				{
 					((INotifyCollectionChanged)base.DataContext).CollectionChanged += this.BoundCollectionChanged;
@@ -811,12 +820,29 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 				// Items that arrive through collection changes get their property-change handlers
 				// here, after they have been added to the diagram.
 				this.ContentChangedAction(sender, "", e);
+				this.DetachItems(e.OldItems);
 				this.ListItemChanged();
 			}
 
 			protected virtual void ListCollectionChanged(object sender, ListChangedEventArgs e)
 			{
 				this.ContentChangedAction(sender, "", e);
+				this.ListItemChanged();
+			}
+
+			private void DetachItems(IEnumerable items)
+			{
+				if (items == null)
+				{
+					return;
+				}
+				foreach (object current in items)
+				{
+					if (current is INotifyPropertyChanged)
+					{
+						((INotifyPropertyChanged)current).PropertyChanged -= this.ItemPropertyChanged;
+					}
+				}
 			}
 
 			/// <summary>
@@ -834,6 +860,7 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 				{
 					if (current is INotifyPropertyChanged)
 					{
+						((INotifyPropertyChanged)current).PropertyChanged -= this.ItemPropertyChanged;
 						((INotifyPropertyChanged)current).PropertyChanged += this.ItemPropertyChanged;
 					}
 				}
