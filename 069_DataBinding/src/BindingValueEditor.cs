@@ -37,7 +37,7 @@ internal class BindingValueEditor : UITypeEditor
 			// The list UI and connection types are internal Windows Forms designer types reached
 			// by reflection; if any type, constructor or method is not found, the value is
 			// returned unchanged.
-			Type listType = Type.GetType("System.Windows.Forms.Design.ListBoxDesigner+ListBoxUI");
+			Type listType = typeof(ControlDesigner).Assembly.GetType("System.Windows.Forms.Design.ListBoxDesigner+ListBoxUI");
 			if (listType == null)
 				return value;
 
@@ -53,7 +53,7 @@ internal class BindingValueEditor : UITypeEditor
 
 			object boundObject = baseProp.GetValue(context.Instance);
 			object boundValue = null;
-			Type snapDatatype = Type.GetType("System.Windows.Forms.Design.ListControlStringCollectionEditor+ListControlConnection");
+			Type snapDatatype = typeof(ControlDesigner).Assembly.GetType("System.Windows.Forms.Design.ListControlStringCollectionEditor+ListControlConnection");
 			if (snapDatatype == null)
 				return value;
 
