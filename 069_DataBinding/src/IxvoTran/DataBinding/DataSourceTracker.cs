@@ -238,6 +238,8 @@ namespace IxvoTran.DataBinding
 			// The target collection is cleared first, so each load rebuilds all targets from the
 			// current source items.
 			targetItems.Clear();
+			snapShots.Clear();
+			reversedSnapshots.Clear();
 			foreach (object source in sourceItems)
 			{
 				object target = AppendTarget(source, param);
@@ -264,10 +266,23 @@ namespace IxvoTran.DataBinding
 			while (sourceItems.Count > 0)
 				sourceItems.RemoveAt(0);
 
-			foreach (object target in targetItems)
+			snapShots.Clear();
+			reversedSnapshots.Clear();
+			IBindingList bindingData = keepInSync ? sourceItems as IBindingList : null;
+			if (bindingData != null)
+				bindingData.ListChanged -= OnDataListChanged;
+			try
 			{
-				object source = StoreTarget(target, delayManyToMany);
-				TrackItems(source, target);
+				foreach (object target in targetItems)
+				{
+					object source = StoreTarget(target, delayManyToMany);
+					TrackItems(source, target);
+				}
+			}
+			finally
+			{
+				if (bindingData != null)
+					bindingData.ListChanged += OnDataListChanged;
 			}
 
 			// Edits are pushed to the database only when an adapter is set and a DataSet can be
@@ -571,8 +586,8 @@ namespace IxvoTran.DataBinding
 			{
 				for (int m = table.Rows.Count - 1; m >= 0; m--)
 				{
-					if (srcId.Equals(table.Rows[m][1]))
-						table.Rows.RemoveAt(m);
+					if (table.Rows[m].RowState != DataRowState.Deleted && srcId.Equals(table.Rows[m][1]))
+						table.Rows[m].Delete();
 				}
 			}
 
@@ -725,7 +740,7 @@ namespace IxvoTran.DataBinding
 										mt.Clear();
 										foreach (DataRow linkRow in table.Rows)
 										{
-											if (mainKeyValue.Equals(linkRow[1]))
+											if (linkRow.RowState != DataRowState.Deleted && mainKeyValue.Equals(linkRow[1]))
 											{
 												object foreignData = FindDataWithId(foreignSrc, foreignIdName, linkRow[2]);
 												if (foreignData != null)
@@ -874,10 +889,10 @@ namespace IxvoTran.DataBinding
 				return;
 			}
 
-			foreach (string sourceProperty in snapShots.Keys)
+			foreach (string sourceProperty in sourceProps.Keys)
 			{
 				PropertyDescriptor sourceProp = GetPropertyDescriptor(source, sourceProperty);
-				if (sourceProp.SupportsChangeEvents)
+				if (sourceProp != null && sourceProp.SupportsChangeEvents)
 				{
 					sourceProp.AddValueChanged(source, new EventHandler(OnPropertyValueChanged));
 				}
@@ -892,10 +907,10 @@ namespace IxvoTran.DataBinding
 				return;
 			}
 
-			foreach (string sourceProperty in snapShots.Keys)
+			foreach (string sourceProperty in sourceProps.Keys)
 			{
 				PropertyDescriptor sourceProp = GetPropertyDescriptor(source, sourceProperty);
-				if (sourceProp.SupportsChangeEvents)
+				if (sourceProp != null && sourceProp.SupportsChangeEvents)
 				{
 					sourceProp.RemoveValueChanged(source, new EventHandler(OnPropertyValueChanged));
 				}
