@@ -75,11 +75,11 @@ namespace A
 				if (expression != SDS.V(62))
 				{
 					var des = new DES(expression);
-					des.CalculatedValue = XmlNode.InnerXml;
+					des.CalculatedValue = XmlNode.InnerText;
 					return des;
 				}
 			}
-			return new DES(XmlNode.InnerXml);
+			return new DES(XmlNode.InnerText);
 		}
 
 		internal void ResetEvaluationResult()
@@ -293,7 +293,7 @@ namespace A
 						string number = lower.Replace(SDS.V(127), "");
 						int selgIndex = int.Parse(number, CultureInfo) - 1;
 
-						return Shape.Geometries[selgIndex];
+						return shape.Geometries[selgIndex];
 					}
 
 					if (lower == SDS.V(209))
@@ -534,13 +534,13 @@ namespace A
 				if (lower == SDS.V(514))
 				{
 					var color = (TFloat)p[0];
-					return this.Shape.PlatformHelper.GetR(color);
+					return this.Shape.PlatformHelper.GetG(color);
 				}
 
 				if (lower == SDS.V(525))
 				{
 					var color = (TFloat)p[0];
-					return this.Shape.PlatformHelper.GetR(color);
+					return this.Shape.PlatformHelper.GetB(color);
 				}
 
 				if (lower == SDS.V(534))
@@ -588,9 +588,7 @@ namespace A
 				if (lower == SDS.V(580))
 				{
 					double arg = Convert.ToDouble(p[0], CultureInfo);
-					// The remainder keeps the sign of the argument, so negative input stays
-					// negative.
-					return arg % (2 * Math.PI);
+					return (arg % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
 				}
 
 				if (lower == SDS.V(593))
