@@ -132,11 +132,11 @@ namespace A
 				{
 					return new BLV(value)
 					{
-						CalculatedValue = node.InnerXml
+						CalculatedValue = node.InnerText
 					};
 				}
 			}
-			return new BLV(node.InnerXml);
+			return new BLV(node.InnerText);
 		}
 
 		/// <summary>
@@ -335,8 +335,7 @@ namespace A
 					if (lower.StartsWith(ELV.K(3262)))
 					{
 						int num4 = int.Parse(lower.Replace(ELV.K(3262), ""), CultureInfo) - 1;
-						// Indexes the context's own shape rather than the referenced shape.
-						return Shape.Geometries[num4];
+						return shape.Geometries[num4];
 					}
 					if (lower == ELV.K(3342))
 					{
@@ -564,7 +563,7 @@ namespace A
 				if (lower1 == ELV.K(3630))
 				{
 					TColor color = (TColor)p[0];
-					return Shape.PlatformHelper.GetR(color);
+					return Shape.PlatformHelper.GetG(color);
 				}
 				if (lower1 == ELV.K(3641))
 				{
@@ -612,7 +611,7 @@ namespace A
 				if (lower1 == ELV.K(3722))
 				{
 					TColor color = (TColor)p[0];
-					return Shape.PlatformHelper.GetR(color);
+					return Shape.PlatformHelper.GetB(color);
 				}
 				if (lower1 == ELV.K(3731))
 				{
@@ -654,9 +653,7 @@ namespace A
 				}
 				if (lower1 == ELV.K(3787))
 				{
-					// Reduces the value modulo 2π, keeping its sign. For example, -7 gives about
-					// -0.717.
-					return Convert.ToDouble(p[0], CultureInfo) % 6.283185307179586;
+					return (Convert.ToDouble(p[0], CultureInfo) % 6.283185307179586 + 6.283185307179586) % 6.283185307179586;
 				}
 				if (lower1 == ELV.K(3800) || lower1 == ELV.K(3829))
 				{
