@@ -54,12 +54,12 @@ namespace A
                 if (expr != OJX.GetString(62))
                 {
                     CSX csx = new CSX(expr);
-                    csx.CalculatedValue = node.InnerXml;
+                    csx.CalculatedValue = node.InnerText;
                     return csx;
                 }
             }
 
-            return new CSX(node.InnerXml);
+            return new CSX(node.InnerText);
         }
 
         internal void ClearEvaluatedValue() { evaluatedValue = null; }
@@ -261,7 +261,7 @@ namespace A
                     {
                         string numStr = low.Replace(OJX.GetString(127), "");
                         int n = int.Parse(numStr, CultureInfo) - 1;
-                        return Shape.Geometries[n];
+                        return shape.Geometries[n];
                     }
 
                     if (low == OJX.GetString(209)) return shape.Properties;
@@ -474,14 +474,14 @@ namespace A
                 if (low == OJX.GetString(514))
                 {
                     O color1 = (O)p[0];
-                    int r = Shape.PlatformHelper.GetR(color1);
+                    int r = Shape.PlatformHelper.GetG(color1);
                     return r;
                 }
                 if (low == OJX.GetString(525))
                 {
                     O color0 = (O)p[0];
                     IPlatformHelper<O, I> ph = Shape.PlatformHelper;
-                    return ph.GetR(color0);
+                    return ph.GetB(color0);
                 }
                 if (low == OJX.GetString(534))
                 {
@@ -529,9 +529,7 @@ namespace A
                 if (low == OJX.GetString(580))
                 {
                     double sweepAngle = Convert.ToDouble(p[0], CultureInfo);
-                    // C# % keeps the sign of the dividend, so -1 stays -1 while 7 becomes about
-                    // 0.717.
-                    double pro = sweepAngle % (2 * Math.PI);
+                    double pro = (sweepAngle % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
                     return pro;
                 }
                 if (low == OJX.GetString(593))
