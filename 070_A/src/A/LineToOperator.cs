@@ -37,7 +37,7 @@ namespace A
 
 		internal override void JQ(GeometryVisitor visitor)
 		{
-			visitor.MoveTo(X, Y);
+			visitor.LineTo(X, Y);
 		}
 	}
 }
