@@ -62,7 +62,7 @@ namespace A
 				}
 				// The first two comma-separated parts are parsed as integer unit flags. The
 				// remaining parts are alternating x and y values.
-				string[] parts = expression.Substring(9, expression.Length - 10).Split(new char[]
+				string[] parts = expression.Substring(11, expression.Length - 12).Split(new char[]
 				{
 					','
 				}, StringSplitOptions.RemoveEmptyEntries);
@@ -75,6 +75,7 @@ namespace A
 					double number;
 					if (!double.TryParse(parts[i + 2], NumberStyles.Any, invariantCulture, out number))
 					{
+						segments = null;
 						return;
 					}
 					segments[i] = number;
@@ -82,12 +83,14 @@ namespace A
 				// Two or fewer numbers, at most a single point, draw nothing.
 				if (segments.Length <= 2)
 				{
+					segments = null;
 					return;
 				}
 				int xUnits;
 				int yUnits;
 				if (!int.TryParse(parts[0], NumberStyles.Any, invariantCulture, out xUnits) || !int.TryParse(parts[1], NumberStyles.Any, invariantCulture, out yUnits))
 				{
+					segments = null;
 					return;
 				}
 				if (xUnits == 0 || yUnits == 0)
