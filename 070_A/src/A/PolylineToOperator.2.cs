@@ -59,12 +59,17 @@ namespace A
 				CultureInfo invariantCulture = CultureInfo.InvariantCulture;
 				// The first two entries are per-axis flags and the rest are alternating x and y
 				// values. This needs at least two entries.
+				if (array.Length < 2)
+				{
+					return;
+				}
 				this.points = new double[array.Length - 2];
 				for (int i = 0; i < array.Length - 2; i++)
 				{
 					double value;
 					if (!double.TryParse(array[i + 2], NumberStyles.Any, invariantCulture, out value))
 					{
+						this.points = null;
 						return;
 					}
 					this.points[i] = value;
@@ -72,12 +77,14 @@ namespace A
 				// Fewer than two pairs of values means nothing is drawn.
 				if (this.points.Length <= 2)
 				{
+					this.points = null;
 					return;
 				}
 				int num;
 				int num2;
 				if (!int.TryParse(array[0], NumberStyles.Any, invariantCulture, out num) || !int.TryParse(array[1], NumberStyles.Any, invariantCulture, out num2))
 				{
+					this.points = null;
 					return;
 				}
 				// A zero flag scales that axis by the evaluated theme value, and a flag of 1
