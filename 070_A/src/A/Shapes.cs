@@ -160,11 +160,11 @@ internal class XCK {
       string src = node.Attributes[ICK.P(59)].Value;
       if (src != ICK.P(62)) {
         XCK formula = new XCK(src);
-        formula.CalculatedValue = node.InnerXml;
+        formula.CalculatedValue = node.InnerText;
         return formula;
       }
     }
-    return new XCK(node.InnerXml);
+    return new XCK(node.InnerText);
   }
 
   private class KCK<K, P> : EvaluationContext
@@ -234,7 +234,7 @@ internal class XCK {
         if (classic.StartsWith(ICK.P(127))) {
           string index = (classic.Replace(ICK.P(127), ""));
           int kludge = int.Parse(index, CultureInfo) - 1;
-          return Shape.Geometries[kludge];
+          return shape.Geometries[kludge];
         }
         else if (classic == ICK.P(209)) return shape.Properties;
         else if (classic == ICK.P(183)) return shape.UserValues;
@@ -412,11 +412,11 @@ internal class XCK {
       }
       else if (classic == ICK.P(514)) {
         var r_p1 = (K)p[0];
-        return Shape.PlatformHelper.GetR(r_p1);
+        return Shape.PlatformHelper.GetG(r_p1);
       }
       else if (classic == ICK.P(525)) {
         var r_p2 = (K)p[0];
-        return Shape.PlatformHelper.GetR(r_p2);
+        return Shape.PlatformHelper.GetB(r_p2);
       }
       else if (classic == ICK.P(534)) {
         double x = Convert.ToDouble(p[0], CultureInfo);
@@ -450,8 +450,7 @@ internal class XCK {
       }
       else if (classic == ICK.P(580)) {
         double x_ = Convert.ToDouble(p[0], CultureInfo);
-        // The sign of the input is kept: -1 stays -1, and 7 gives about 0.717.
-        return x_ % (2 * Math.PI);
+        return (x_ % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
       }
       else if (classic == ICK.P(593)) {
         return p[0];
