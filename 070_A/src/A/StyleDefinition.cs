@@ -110,7 +110,7 @@ namespace A
 			this.LineRoundingRaw = VsxHelper.ReadValue(element, "a:LineRounding");
 			// ReadValue dereferences the node, so this guard keeps documents without arrow
 			// elements loadable. In that case the arrows keep their current values.
-			if (element.SelectSingleNode("a:LineBeginArrow") != null)
+			if (element["a:LineBeginArrow"] != null)
 			{
 				this.LineBeginArrowRaw = VsxHelper.ReadValue(element, "a:LineBeginArrow");
 				this.LineEndArrowRaw = VsxHelper.ReadValue(element, "a:LineEndArrow");
