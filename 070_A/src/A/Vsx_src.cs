@@ -325,13 +325,13 @@ namespace A
 				bool flag2 = value == StringTable.Get(312);
 				if (flag2)
 				{
-					return new CellFormula(node.InnerXml);
+					return new CellFormula(node.InnerText);
 				}
 				CellFormula cellFormula = new CellFormula(value);
-				cellFormula.CalculatedValue = node.InnerXml;
+				cellFormula.CalculatedValue = node.InnerText;
 				return cellFormula;
 			}
-			return new CellFormula(node.InnerXml);
+			return new CellFormula(node.InnerText);
 		}
 
 		private static CompileOptions compileOptions = new CompileOptions
@@ -530,7 +530,7 @@ namespace A
 					{
 						string text2 = text.Replace(StringTable.Get(377), "");
 						int num = int.Parse(text2, base.CultureInfo) - 1;
-						return this.Shape.Geometries[num];
+						return shape.Geometries[num];
 					}
 					string a;
 					if ((a = text) != null)
@@ -960,15 +960,19 @@ namespace A
 							return v;
 						}
 						case 12:
-						case 13:
 						{
 							TColor v = (TColor)p[0];
 							return this.Shape.PlatformHelper.GetR(v);
 						}
+						case 13:
+						{
+							TColor v = (TColor)p[0];
+							return this.Shape.PlatformHelper.GetG(v);
+						}
 						case 14:
 						{
 							TColor v = (TColor)p[0];
-							return this.Shape.PlatformHelper.GetR(v);
+							return this.Shape.PlatformHelper.GetB(v);
 						}
 						case 15:
 						{
@@ -1027,9 +1031,7 @@ namespace A
 						case 19:
 						{
 							double value3 = Convert.ToDouble(p[0], base.CultureInfo);
-							// The remainder keeps the sign of the input, so -7 gives about -0.717
-							// rather than a positive angle.
-							return value3 % 6.283185307179586;
+							return (value3 % 6.283185307179586 + 6.283185307179586) % 6.283185307179586;
 						}
 						case 20:
 							// These functions return their first argument, or a fixed value,
