@@ -54,12 +54,12 @@ internal class Formula
 			{
 				return new Formula(calculatedValue)
 				{
-					CalculatedValue = node.InnerXml
+					CalculatedValue = node.InnerText
 				};
 			}
 		}
 
-		return new Formula(node.InnerXml);
+		return new Formula(node.InnerText);
 	}
 
 	class ShapeContext<T0, T1> : EvaluationContext
@@ -334,13 +334,13 @@ internal class Formula
 			if (lower == ResourceStrings.GetString(29170))
 			{
 				T0 t1 = (T0)args[0];
-				return Shape.PlatformHelper.GetR(t1);
+				return Shape.PlatformHelper.GetG(t1);
 			}
 
 			if (lower == ResourceStrings.GetString(30579))
 			{
 				T0 t2 = (T0)args[0];
-				return Shape.PlatformHelper.GetR(t2);
+				return Shape.PlatformHelper.GetB(t2);
 			}
 
 			if (lower == ResourceStrings.GetString(31336))
@@ -381,9 +381,7 @@ internal class Formula
 
 			if (lower == ResourceStrings.GetString(31304))
 			{
-				// The C# remainder keeps the sign of the input, so -1 stays -1 rather than
-				// wrapping into 0 to 2π.
-				double a = Convert.ToDouble(args[0], CultureInfo) % (2 * Math.PI);
+				double a = (Convert.ToDouble(args[0], CultureInfo) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
 				return a;
 			}
 

@@ -14,6 +14,8 @@ public class StencilTests
 		public int CreateColor(string value) { return int.Parse(value.TrimStart('#'), NumberStyles.HexNumber); }
 		public int CreateColor(int red, int green, int blue) { return (255 << 24) | (red << 16) | (green << 8) | blue; }
 		public int GetR(int color) { return (color >> 16) & 255; }
+		public int GetG(int color) { return (color >> 8) & 255; }
+		public int GetB(int color) { return color & 255; }
 		public string ToString(int color) { return "#" + color.ToString("X8"); }
 		public byte[] CreateImage(Stream stream) { var m = new MemoryStream(); stream.CopyTo(m); return m.ToArray(); }
 		public void SaveImage(Stream stream, byte[] image) { stream.Write(image, 0, image.Length); }

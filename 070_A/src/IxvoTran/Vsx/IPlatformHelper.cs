@@ -28,6 +28,16 @@ namespace IxvoTran.Vsx
         int GetR(TColor color);
 
         /// <summary>
+        /// Gets the green component of the specified color.
+        /// </summary>
+        int GetG(TColor color);
+
+        /// <summary>
+        /// Gets the blue component of the specified color.
+        /// </summary>
+        int GetB(TColor color);
+
+        /// <summary>
         /// Gets the text a stencil stores for the specified color.
         /// </summary>
         string ToString(TColor color);

@@ -113,6 +113,16 @@ namespace IxvoTran.Diagramming
 				return color.R;
 			}
 
+			public int GetG(Color color)
+			{
+				return color.G;
+			}
+
+			public int GetB(Color color)
+			{
+				return color.B;
+			}
+
 			public string ToString(Color color)
 			{
 				return "#" + color.ToArgb().ToString("X8", CultureInfo.InvariantCulture);

@@ -114,6 +114,16 @@ namespace IxvoTran.Diagramming.Wpf
 				return color.R;
 			}
 
+			public int GetG(Color color)
+			{
+				return color.G;
+			}
+
+			public int GetB(Color color)
+			{
+				return color.B;
+			}
+
 			public string ToString(Color color)
 			{
 				return "#" + color.A.ToString("X2") + color.R.ToString("X2") + color.G.ToString("X2") + color.B.ToString("X2");
