@@ -337,13 +337,13 @@ namespace IxvoTran.Vsx {
                     case "green":
                         {
                             State color = (State)p[0];
-                            int g = Shape.PlatformHelper.GetR(color);
+                            int g = Shape.PlatformHelper.GetG(color);
                             return g;
                         }
                     case "blue":
                         {
                             State color = (State)p[0];
-                            return Shape.PlatformHelper.GetR(color);
+                            return Shape.PlatformHelper.GetB(color);
                         }
                     case "sgn":
                         {
@@ -386,9 +386,7 @@ namespace IxvoTran.Vsx {
                     case "angle":
                         {
                             double radians = Convert.ToDouble(p[0], CultureInfo);
-                            // Uses the C# remainder, which keeps the sign of the input, so -1
-                            // stays -1 rather than wrapping to 2*PI-1.
-                            return radians % (Math.PI * 2);
+                            return (radians % (Math.PI * 2) + Math.PI * 2) % (Math.PI * 2);
                         }
                     // These functions return fixed or pass-through values so formulas that call
                     // them still evaluate.
@@ -453,7 +451,7 @@ namespace IxvoTran.Vsx {
                 switch (key) {
                     case "mm": return value / 25.4;
                     case "pt": return value / 72;
-                    case "in": return Functions.Rad(value);
+                    case "in": return value;
                     case "rad": return value;
                 }
 
@@ -529,12 +527,12 @@ namespace IxvoTran.Vsx {
                 string f = node.Attributes["f"].Value;
                 if (f != "<calc>") {
                     Formula result = new Formula(f);
-                    result.CalculatedValue = node.InnerXml;
+                    result.CalculatedValue = node.InnerText;
                     return result;
                 }
             }
 
-            return new Formula(node.InnerXml);
+            return new Formula(node.InnerText);
         }
         #endregion
 
