@@ -61,10 +61,10 @@ namespace A
 
 				if (formula != ZAP.P(206))
 
-					return new KFP(formula) { CalculatedValue = node.InnerXml };
+					return new KFP(formula) { CalculatedValue = node.InnerText };
 			}
 
-			return new KFP(node.InnerXml);
+			return new KFP(node.InnerText);
 		}
 
 		/// <summary>
@@ -646,14 +646,14 @@ namespace A
 						if (lowerName == ZAP.P(3649))
 						{
 							TColor color = (TColor)p[0];
-							return Shape.PlatformHelper.GetR(color);
+							return Shape.PlatformHelper.GetG(color);
 						}
 						break;
 					case 2197550541:
 						if (lowerName == ZAP.P(3660))
 						{
 							TColor color = (TColor)p[0];
-							return Shape.PlatformHelper.GetR(color);
+							return Shape.PlatformHelper.GetB(color);
 						}
 						break;
 					case 213683108:
@@ -707,9 +707,7 @@ namespace A
 					case 250352406:
 						if (lowerName == ZAP.P(3715))
 						{
-							// C# % keeps the dividend's sign, so -1 stays -1 rather than wrapping
-							// toward 2π.
-							return Convert.ToDouble(p[0], CultureInfo) % (2 * Math.PI);
+							return (Convert.ToDouble(p[0], CultureInfo) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
 						}
 						break;
 					case 735142254:

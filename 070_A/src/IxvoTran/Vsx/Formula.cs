@@ -53,10 +53,10 @@ namespace IxvoTran.Vsx
 				// The literal "No Formula" marks a cell without an expression, so the element text
 				// itself becomes the expression.
 				if (expression != "No Formula")
-					return new Formula(expression) { CalculatedValue = element.InnerXml };
+					return new Formula(expression) { CalculatedValue = element.InnerText };
 			}
 
-			return new Formula(element.InnerXml);
+			return new Formula(element.InnerText);
 		}
 
 		/// <inheritdoc/>
@@ -200,7 +200,7 @@ namespace IxvoTran.Vsx
 					{
 						// The formulas use "=" for equality and "<>" for inequality; they are
 						// rewritten into the scripting syntax before compiling.
-						string expr = Expression.Replace("=", "==").Replace("<>", "!=");
+						string expr = Expression.Replace("=", "==").Replace("<>", "!=").Replace("<==", "<=").Replace(">==", ">=");
 						code = Compiler.Compile(expr, CompileOptions);
 					}
 					catch
@@ -391,17 +391,16 @@ namespace IxvoTran.Vsx
 					case "red": 
 						TColor rcol = (TColor)p[0];
 						return Shape.PlatformHelper.GetR(rcol);
-					// Green and blue both call GetR, the same accessor used for red.
 					case "green":
 						TColor gcol = (TColor)p[0];
-						return Shape.PlatformHelper.GetR(gcol);
+						return Shape.PlatformHelper.GetG(gcol);
 					case "blue":
 						TColor bcol = (TColor)p[0];
-						return Shape.PlatformHelper.GetR(bcol);
+						return Shape.PlatformHelper.GetB(bcol);
 					case "rad": return Utilities.ToRadians(System.Convert.ToDouble(p[0], CultureInfo));
-					// Wraps an angle into the range of one turn; a negative input stays negative
-					// because % keeps the sign.
-					case "ang360": return System.Convert.ToDouble(p[0], CultureInfo) % (2 * Math.PI);
+					// Wraps an angle into the range of one turn; a negative input is shifted into
+					// the positive turn.
+					case "ang360": return ((System.Convert.ToDouble(p[0], CultureInfo) % (2 * Math.PI)) + 2 * Math.PI) % (2 * Math.PI);
 					case "_ellipse_ecc": 
 					// NaN makes CalculateValue fall back to the cell's stored value.
 					case "_ellipse_theta": return double.NaN;
