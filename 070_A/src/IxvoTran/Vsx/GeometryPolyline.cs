@@ -58,19 +58,28 @@ namespace IxvoTran.Vsx
 				string[] array = subStr.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
 				CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
+				if (array.Length < 2)
+					return;
+
 				offsets = new double[array.Length - 2];
 				for (int i = 0; i < array.Length - 2; i++)
 				{
 					double val;
 
 					if (!double.TryParse(array[i + 2], NumberStyles.Any, ci, out val))
+					{
+						offsets = null;
 						return;
+					}
 
 					offsets[i] = val;
 				}
 
 				if (offsets.Length <= 2)
+				{
+					offsets = null;
 					return;
+				}
 
 				int scaleX;
 				int scaleY;
@@ -78,7 +87,10 @@ namespace IxvoTran.Vsx
 				if (
 					!int.TryParse(array[0], NumberStyles.Any, ci, out scaleX) ||
 					!int.TryParse(array[1], NumberStyles.Any, ci, out scaleY))
+				{
+					offsets = null;
 					return;
+				}
 
 				// A flag of 0 scales that axis by the shape's scale-x or scale-y, and 1 keeps it
 				// unscaled. Even indices are x and odd are y. Example: flags 0,1 with scale-x 2
