@@ -51,13 +51,13 @@ namespace IxvoTran.Vsx
 			// Any text that parses as an invariant-culture number comes back as a double, even if
 			// it was saved as text.
 			if (double.TryParse(
-				node.InnerXml,
+				node.InnerText,
 				NumberStyles.Any,
 				CultureInfo.InvariantCulture,
 				out val))
 				return val;
 
-			return node.InnerXml;
+			return node.InnerText;
 		}
 
 		public static XmlElement AddChildElement(
