@@ -65,12 +65,12 @@ namespace IxvoTran.Vsx.Internals
 					Formula formula = new Formula(expression);
 					// The node text becomes the stored value that is returned whenever evaluation
 					// fails.
-					formula.CalculatedValue = node.InnerXml;
+					formula.CalculatedValue = node.InnerText;
 					return formula;
 				}
 			}
 
-			return new Formula(node.InnerXml);
+			return new Formula(node.InnerText);
 		}
 
 		/// <summary>
@@ -289,13 +289,11 @@ namespace IxvoTran.Vsx.Internals
 				{
 					IxvoTran.Vsx.Shape<TColor, TFont> shape = (IxvoTran.Vsx.Shape<TColor, TFont>)target;
 
-					if (lowName.StartsWith("geo"))
+					if (lowName.StartsWith("geo") && lowName != "geometrysize")
 					{
 						string numbStr = lowName.Replace("geo", "");
 						int numb = int.Parse(numbStr, CultureInfo) - 1;
-						// Indexes the context's own shape rather than the target shape, so
-						// "Other!geo1" returns this shape's geometry.
-						return Shape.Geometries[numb];
+						return shape.Geometries[numb];
 					}
 
 					switch (lowName)
@@ -549,14 +547,13 @@ namespace IxvoTran.Vsx.Internals
 					case "green":
 						{
 							TColor color = (TColor)p[0];
-							// Reads the value with GetR, so this returns the same number as "red".
-							int ret = Shape.PlatformHelper.GetR(color);
+							int ret = Shape.PlatformHelper.GetG(color);
 							return ret;
 						}
 					case "blue":
 						{
 							TColor color = (TColor)p[0];
-							int ret = Shape.PlatformHelper.GetR(color);
+							int ret = Shape.PlatformHelper.GetB(color);
 							return ret;
 						}
 					case "sign":
@@ -585,7 +582,7 @@ namespace IxvoTran.Vsx.Internals
 					case "abs":
 						{
 							double val = Convert.ToDouble(p[0], CultureInfo);
-							return SpacingHelper.AdjustSpacing(val);
+							return Math.Abs(val);
 						}
 					case "atan2":
 						{
@@ -609,9 +606,7 @@ namespace IxvoTran.Vsx.Internals
 					case "radians":
 						{
 							double val = Convert.ToDouble(p[0], CultureInfo);
-							// The remainder keeps the sign of the input, so -7 gives about -0.717,
-							// not a positive angle.
-							return val % (2 * Math.PI);
+							return (val % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
 						}
 					case "string":
 						{
