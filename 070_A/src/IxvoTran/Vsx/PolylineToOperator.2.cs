@@ -65,7 +65,7 @@ namespace IxvoTran.Vsx
                 CultureInfo invariantCulture = CultureInfo.InvariantCulture;
                 // The first two arguments are the x and y type flags. The rest are alternating x
                 // and y coordinates.
-                this.points = new double[array.Length - 2];
+                double[] parsed = new double[array.Length - 2];
                 for (int i = 0; i < array.Length - 2; i++)
                 {
                     double value;
@@ -73,11 +73,11 @@ namespace IxvoTran.Vsx
                     {
                         return;
                     }
-                    this.points[i] = value;
+                    parsed[i] = value;
                 }
                 // With two or fewer values (at most one point), the method returns before scaling
                 // and drawing.
-                if (this.points.Length <= 2)
+                if (parsed.Length <= 2)
                 {
                     return;
                 }
@@ -102,19 +102,20 @@ namespace IxvoTran.Vsx
                     {
                         yScale = 1.0;
                     }
-                    for (int j = 0; j < this.points.Length; j++)
+                    for (int j = 0; j < parsed.Length; j++)
                     {
                         // Even indexes are x values and odd indexes are y values.
                         if (j % 2 == 0)
                         {
-                            this.points[j] *= xScale;
+                            parsed[j] *= xScale;
                         }
                         else
                         {
-                            this.points[j] *= yScale;
+                            parsed[j] *= yScale;
                         }
                     }
                 }
+                this.points = parsed;
             }
             visitor.PolylineTo(X, Y, points);
         }
