@@ -69,6 +69,7 @@ namespace IxvoTran.Vsx
 					{
 						// Parsing stops at the first non-numeric coordinate, such as a nested
 						// expression, and nothing is drawn.
+						coordinates = null;
 						return;
 					}
 					coordinates[i] = num;
@@ -76,12 +77,14 @@ namespace IxvoTran.Vsx
 				// Two or fewer values, at most one point, are not drawn.
 				if (coordinates.Length <= 2)
 				{
+					coordinates = null;
 					return;
 				}
 
 				int xRelative, yRelative;
 				if (!int.TryParse(parameters[0], NumberStyles.Any, invariant, out xRelative) ||
 					!int.TryParse(parameters[1], NumberStyles.Any, invariant, out yRelative)) {
+					coordinates = null;
 					return;
 				}
 				// A flag of 1 means the axis is a fraction of the shape size; for example x 0.5
