@@ -272,7 +272,7 @@ namespace IxvoTran.Vsx
         {
             if (image != null)
             {
-                XmlElement child = ModelUtils.AddChildElement(element, "Image");
+                XmlElement child = ModelUtils.AddChildElement(element, name);
                 using (MemoryStream ms = new MemoryStream())
                 {
                     PlatformHelper.SaveImage(ms, image);
