@@ -59,7 +59,7 @@ namespace A
 			{
 				return result;
 			}
-			return node.InnerXml;
+			return node.InnerText;
 		}
 
 		public static XmlElement AddElement(XmlElement element, string name)

@@ -48,7 +48,7 @@ namespace A
 			{
 				return num;
 			}
-			return node.InnerXml;
+			return node.InnerText;
 		}
 		public static XmlElement AppendElement(XmlElement parent, string name)
 		{

@@ -54,13 +54,13 @@ namespace IxvoTran.Vsx
                 }
             }
             double value;
-            // Uses InnerXml, so escaped markup in the text is kept as written. NumberStyles.Any
+            // Uses InnerText, so escaped markup in the text is read as the actual characters. NumberStyles.Any
             // also accepts thousands separators, so "1,000" gives 1000.
-            if (double.TryParse(node.InnerXml, NumberStyles.Any, CultureInfo.InvariantCulture, out value))
+            if (double.TryParse(node.InnerText, NumberStyles.Any, CultureInfo.InvariantCulture, out value))
             {
                 return value;
             }
-            return node.InnerXml;
+            return node.InnerText;
         }
 
         public static XmlElement AppendElement(XmlElement parent, string name)
