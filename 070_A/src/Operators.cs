@@ -128,6 +128,7 @@ using IxvoTran.Vsx;
                             // always '.', whatever the machine's locale.
                             if (!Double.TryParse(parts[index + 2], System.Globalization.NumberStyles.Any, culture, out value))
                             {
+                                _points = null;
                                 return;
                             }
 
@@ -138,6 +139,7 @@ using IxvoTran.Vsx;
                     // drawn.
                     if (_points.Length <= 2)
                     {
+                        _points = null;
                         return;
                     }
 
@@ -145,6 +147,7 @@ using IxvoTran.Vsx;
                     int yRelative;
                     if (!int.TryParse(parts[0], System.Globalization.NumberStyles.Any, culture, out xRelative) || !int.TryParse(parts[1], System.Globalization.NumberStyles.Any, culture, out yRelative))
                     {
+                        _points = null;
                         return;
                     }
 
