@@ -184,10 +184,11 @@ internal class StencilStyle<T1, T2> where T1 : struct
 
 	internal void ReadXmlAttributes(XmlElement masterElement)
 	{
-		// Convert.ToInt32 returns 0 for a missing attribute, because GetAttribute then gives an
+		// A missing attribute gives 0, because GetAttribute then gives an
 		// empty string. Non-numeric text throws FormatException, unlike ReadXml, which skips a bad
 		// id quietly.
-		Id = Convert.ToInt32(masterElement.GetAttribute(ResourceStrings.GetString(31082)), System.Globalization.CultureInfo.InvariantCulture);
+		string idText = masterElement.GetAttribute(ResourceStrings.GetString(31082));
+		Id = idText.Length == 0 ? 0 : Convert.ToInt32(idText, System.Globalization.CultureInfo.InvariantCulture);
 
 		LineColorRaw = mStencil.GetColorAttribute(masterElement, ResourceStrings.GetString(31081));
 		LineColorTransparencyRaw = ModelUtils.SelectXmlValue(masterElement, ResourceStrings.GetString(31079));
