@@ -49,7 +49,7 @@ internal static class ModelUtils
             return number;
         }
 
-        return node.InnerXml;
+        return node.InnerText;
     }
 
     public static XmlElement AddChildElement(XmlElement parent, string name)
