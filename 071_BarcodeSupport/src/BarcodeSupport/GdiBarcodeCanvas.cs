@@ -74,6 +74,7 @@ namespace BarcodeSupport
 				graphics.DrawString(s, this.font, foreBrush, (float)x, (float)y, format);
 			}
 			foreBrush.Dispose();
+			format.Dispose();
 		}
 
 		/// <summary>
