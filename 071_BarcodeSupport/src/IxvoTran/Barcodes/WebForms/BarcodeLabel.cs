@@ -81,8 +81,9 @@ namespace IxvoTran.Barcodes.WebForms
 		{
 			// The bitmap uses the control's Width and Height truncated to whole pixels, so a zero
 			// or negative size makes the Bitmap constructor throw.
-			Bitmap bitmap = new Bitmap(ControlSize.Width, ControlSize.Height);
-			Graphics graphics = Graphics.FromImage(bitmap);
+			using (Bitmap bitmap = new Bitmap(ControlSize.Width, ControlSize.Height))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
 			
 			graphics.Clear(BackColor);
 			// Builds the barcode lazily, because property setters only clear it.
@@ -109,6 +110,7 @@ namespace IxvoTran.Barcodes.WebForms
 			byte[] bytes = stream.ToArray();
 			stream.Close();
 			return bytes;
+			}
 		}
 		
 		protected override void RenderContents(HtmlTextWriter output)
@@ -174,7 +176,8 @@ namespace IxvoTran.Barcodes.WebForms
 		{
 			// A throwaway bitmap supplies a Graphics with the default screen DPI for the unit
 			// conversion.
-			Graphics graphics = Graphics.FromImage(new Bitmap(100, 100));
+			Bitmap measureBitmap = new Bitmap(100, 100);
+			Graphics graphics = Graphics.FromImage(measureBitmap);
 			graphics.PageUnit = this.Font.Unit;
 			PointF p1 = new PointF(0, 0);
 			PointF p2 = new PointF(0, this.Font.Size);
@@ -184,17 +187,20 @@ namespace IxvoTran.Barcodes.WebForms
 			// font at 96 DPI gives 8 * 96 / 72 ≈ 10.7.
 			graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.Page, pts);
 			graphics.Dispose();
+			measureBitmap.Dispose();
 
 			return pts[1].Y - pts[0].Y;
 		}
 
 		private Size GetSize()
 		{
-			Graphics graphics = Graphics.FromImage(new Bitmap(100, 100));
+			Bitmap measureBitmap = new Bitmap(100, 100);
+			Graphics graphics = Graphics.FromImage(measureBitmap);
 			GdiBarcodeCanvas canvas = new GdiBarcodeCanvas(graphics, true, ForeColor, Font);
 			// Measuring always uses auto-size mode so the desired size is in whole pixels.
 			barcode.Measure(canvas);
 			graphics.Dispose();
+			measureBitmap.Dispose();
 
 			// DesiredWidth and DesiredHeight are rounded to the nearest pixel for the control's
 			// Width and Height.
