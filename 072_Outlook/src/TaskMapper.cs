@@ -131,6 +131,9 @@ internal class TaskMapper : MapperBase
             // Non-numeric text uses its first character's offset from 'A' (65): 'A' to 'I' (0 to
             // 8) give High, 'J' to 'Q' (9 to 16) Normal, anything later Low; so "C" is 2 and gives
             // High.
+            if (priority == "Low")
+                return IxvoTran.Scheduling.TaskPriority.Low;
+
             outlookPriority = (int)priority[0] - convertChar;
 
             if (outlookPriority <= 8)
