@@ -587,7 +587,10 @@ namespace IxvoTran.Reporting.Silverlight.Export
                     }
                 }
 
-                return;
+                if (border == null)
+                {
+                    return;
+                }
             }
 
             // Render the children
