@@ -39,6 +39,7 @@ namespace IxvoTran.UI.Wpf.Design
                 builder.AddCustomAttributes(typeof(TabControlPanel), new Attribute[] { ToolboxBrowsableAttribute.No });
                 builder.AddCustomAttributes(typeof(DockItem), new Attribute[] { ToolboxBrowsableAttribute.No });
                 builder.AddCustomAttributes(typeof(DockWindow), new Attribute[] { ToolboxBrowsableAttribute.No });
+                builder.AddCustomAttributes(typeof(AccordionItem), new Attribute[] { ToolboxBrowsableAttribute.No });
 
                 // The table holds only what was added above; types not listed keep their default
                 // toolbox visibility.
