@@ -48,7 +48,7 @@ internal class InertiaAnimator
     // Stops once this step's slowdown would take the speed to or below zero.
     if (velocity.Length < num1)
     {
-      timer.Stop();
+      ((System.Timers.Timer)sender).Stop();
     }
     else
     {
