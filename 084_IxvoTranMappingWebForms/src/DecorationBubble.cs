@@ -129,10 +129,9 @@ namespace IxvoTran.Mapping.WebForms
             GdiCanvas gdiCanvas = canvas as GdiCanvas;
             if (gdiCanvas == null) return;
 
-            // Unlike Draw and DrawLabel, this does not apply gdiCanvas.Transform. Only the
-            // Graphics world transform maps the point.
             PointF point = new PointF((float)Longitude, (float)Latitude);
             PointF[] points = new PointF[] { point };
+            gdiCanvas.Transform.TransformPoints(points);
 
             Graphics g = gdiCanvas.Graphics;
             g.TransformPoints(

@@ -117,6 +117,8 @@ namespace IxvoTran.Mapping.WinForms
 			PointF point = new PointF((float)Longitude, (float)Latitude);
 			PointF[] worldPointArr = new PointF[] { point };
 
+			gdiCanvas.Transform.TransformPoints(worldPointArr);
+
 			Graphics g = gdiCanvas.Graphics;
 
 			// Apply the graphics transform
