@@ -477,6 +477,7 @@ namespace IxvoTran.Mapping.WebForms
 			else
 				strSize = Graphics.MeasureString(label.Text, font, 
 					int.MaxValue, stringFormat);
+			font.Dispose();
 
 			// x
 			double x = 0;
@@ -562,6 +563,7 @@ namespace IxvoTran.Mapping.WebForms
 				return;
 
 			Font font = new Font(label.FontName, fontSize);
+			SolidBrush textBrush = new SolidBrush(pen != null? pen.Color: lineColor);
 			
 			GraphicsState state = Graphics.Save();
 
@@ -581,7 +583,7 @@ namespace IxvoTran.Mapping.WebForms
 				List<String> lines = CreateWordWrappedLines(label.Text);
 				foreach (string line in lines)
 				{ 
-					Graphics.DrawString(line, font, new SolidBrush(pen != null? pen.Color: lineColor), p1,
+					Graphics.DrawString(line, font, textBrush, p1,
 						new StringFormat { Alignment = (StringAlignment)horzAlign, LineAlignment = (StringAlignment)vertAlign });
 					// Each wrapped line moves down by the font's line height. It relies on the
 					// same split that GetStringSize measured.
@@ -589,10 +591,11 @@ namespace IxvoTran.Mapping.WebForms
 				}
 			}
 			else
-				Graphics.DrawString(label.Text, font, new SolidBrush(pen != null? pen.Color: lineColor), p1,
+				Graphics.DrawString(label.Text, font, textBrush, p1,
 					new StringFormat { Alignment = (StringAlignment)horzAlign, LineAlignment = (StringAlignment)vertAlign });
 			Graphics.Restore(state);
 
+			textBrush.Dispose();
 			font.Dispose();
 		}
 
@@ -686,6 +689,7 @@ namespace IxvoTran.Mapping.WebForms
 			GraphicsPath path = new GraphicsPath();
 			path.AddPolygon(mapPoints);
 			Graphics.SetClip(path, CombineMode.Exclude);
+			path.Dispose();
 		}
 
 
@@ -708,6 +712,7 @@ namespace IxvoTran.Mapping.WebForms
 			}
 
 			Graphics.SetClip(path, CombineMode.Exclude);
+			path.Dispose();
 		}
 
 

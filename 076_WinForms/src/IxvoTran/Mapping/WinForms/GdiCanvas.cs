@@ -589,6 +589,7 @@ namespace IxvoTran.Mapping.WinForms
                 size = MeasureString(label.Text, font, stringFormat);
             else
                 size = Graphics.MeasureString(label.Text, font, Int32.MaxValue, stringFormat);
+            font.Dispose();
 
             double x = 0;
             switch (stringFormat.Alignment)
@@ -659,15 +660,16 @@ namespace IxvoTran.Mapping.WinForms
 
             // Text color comes from the pen set by SetPen, so SetPen must have been called before
             // a label is drawn.
+            SolidBrush textBrush = new SolidBrush(pen.Color);
             if(!label.WordWrap)
-                Graphics.DrawString(label.Text, font, new SolidBrush(pen.Color), location, new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment });
+                Graphics.DrawString(label.Text, font, textBrush, location, new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment });
             else
             {
                 List<string> textGroups = GetTextGroups(label.Text);
 
                 foreach (string texts in textGroups)
                 {
-                    Graphics.DrawString(texts, font, new SolidBrush(pen.Color), location, new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment });
+                    Graphics.DrawString(texts, font, textBrush, location, new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment });
                     // Each group is drawn one font height lower, starting at the box's top-left
                     // corner.
                     location.Y += font.Height;
@@ -677,6 +679,7 @@ namespace IxvoTran.Mapping.WinForms
             // Restore graphics
             Graphics.Restore(state);
 
+            textBrush.Dispose();
             font.Dispose();
         }
 
@@ -848,6 +851,7 @@ namespace IxvoTran.Mapping.WinForms
             // until ResetClip.
             clip.AddPolygon(ToPointFArray(points));
             Graphics.SetClip(clip, CombineMode.Exclude);
+            clip.Dispose();
         }
 
 
@@ -870,6 +874,7 @@ namespace IxvoTran.Mapping.WinForms
                 clip.AddPolygon(ToPointFArray(polyline));
             }
             Graphics.SetClip(clip, CombineMode.Exclude);
+            clip.Dispose();
         }
 
         /// <summary>
