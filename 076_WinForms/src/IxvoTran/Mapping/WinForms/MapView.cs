@@ -508,8 +508,8 @@ namespace IxvoTran.Mapping.WinForms
         {
             g.SmoothingMode = SmoothingMode.AntiAlias;
             SolidBrush backgBrush = new SolidBrush(BackColor);
-            // The fill always covers ClientRectangle, even when bounds is a different image size.
-            g.FillRectangle(backgBrush, ClientRectangle);
+            // The fill always covers bounds, which may be a different image size than the control.
+            g.FillRectangle(backgBrush, bounds);
             backgBrush.Dispose();
 
             foreach (Layer<Color, GdiPalette> layer in layers)
@@ -568,8 +568,9 @@ namespace IxvoTran.Mapping.WinForms
 
             GdiCanvas canvas = new GdiCanvas(g, isDrawing ? this.Bounds.Location : new System.Drawing.Point(0, 0));
 
-            // Unlike DrawLayer, labels are drawn with each layer's own transform.
-            canvas.Transform = this.Transform(layer, bounds);
+            // Like DrawLayer, labels are drawn with the first layer's transform. Street layers use
+            // their own transform, matching their tiles.
+            canvas.Transform = this.Transform(layer is StreetMapLayer ? layer : layers[0], bounds);
             g.Transform = canvas.Transform;
             Rect screenClipRect = GetTransformedClip(g, clipBounds);
             g.ResetTransform();
@@ -696,6 +697,10 @@ namespace IxvoTran.Mapping.WinForms
                 // handed over through Invoke.
                 view.Invoke(new TileRenderedHandler(view.RenderingComplete), new Object[] { view, key, img });
             }
+            else
+            {
+                Interlocked.Decrement(ref LoadingThreadCount);
+            }
         }
 
         private delegate void TileRenderedHandler(MapView view, ItemSnapshot key, Bitmap img);
@@ -742,13 +747,21 @@ namespace IxvoTran.Mapping.WinForms
         public void ClearCache()
         {
             //clear images cache
+            if (imagesCache != null)
+                foreach (Bitmap bmp in imagesCache.Values)
+                    if (bmp != null)
+                        bmp.Dispose();
             imagesCache = new Dictionary<ItemSnapshot, Bitmap>();
             imagesAreUpToDate = true;
         }
 
         internal void PruneTileCache(TimeSpan dateDiff)
         {
-            imagesCache = imagesCache.Where(x => x.Key.Timestamp > DateTime.Now - dateDiff).ToDictionary(x => x.Key, x => x.Value);
+            DateTime cutoff = DateTime.Now - dateDiff;
+            foreach (var x in imagesCache)
+                if (x.Key.Timestamp <= cutoff && x.Value != null)
+                    x.Value.Dispose();
+            imagesCache = imagesCache.Where(x => x.Key.Timestamp > cutoff).ToDictionary(x => x.Key, x => x.Value);
         }
 
         /// <summary>
