@@ -255,9 +255,7 @@ class GeometryHelper
 
    internal static Point NearestPointOnSegment(Point pt, Point p1, Point p2)
    {
-      // Only the same instance counts as a degenerate segment; equal but distinct points go on to
-      // the line intersection.
-      if (ReferenceEquals(p1, p2))
+      if (p1.X == p2.X && p1.Y == p2.Y)
          return p1;
 
       double abx = p2.X - p1.X;

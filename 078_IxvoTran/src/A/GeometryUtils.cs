@@ -212,8 +212,8 @@ namespace A {
 			IxvoTran.Mapping.Point point, IxvoTran.Mapping.Point start,
 			IxvoTran.Mapping.Point end)
 		{
-			// Reference check only; equal but distinct points continue below.
-			if (ReferenceEquals(start, end)) {
+			// A zero-length segment reduces to its start point.
+			if (start.X == end.X && start.Y == end.Y) {
 				return start;
 			}
 
