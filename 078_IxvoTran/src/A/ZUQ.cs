@@ -183,9 +183,9 @@ namespace A
                     List<Point> cached = new List<Point>();
                     foreach (Point p in part)
                     {
-                        // The far-off seed guarantees the first point of each part is kept.
+                        // The first point of each part is always kept.
                         Point last = cached.Count == 0 ? new Point(-100000, -100000) : cached[cached.Count - 1];
-                        if (last.Distance(p) > eps)
+                        if (cached.Count == 0 || last.Distance(p) > eps)
                             cached.Add(p);
                     }
 
