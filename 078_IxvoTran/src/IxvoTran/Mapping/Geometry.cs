@@ -101,8 +101,9 @@ namespace IxvoTran.Mapping
 				Rect[] subrects = bounds.Divide();
 				foreach (var subrect in subrects)
 				{
-					var subpoints1 = PointsInRect(points1, subrect);
-					var subpoints2 = PointsInRect(points2, subrect);
+					var cell = new Rect(subrect.XMin - 1e-5, subrect.YMin - 1e-5, subrect.XMax + 1e-5, subrect.YMax + 1e-5);
+					var subpoints1 = PointsInRect(points1, cell);
+					var subpoints2 = PointsInRect(points2, cell);
 					if (AdjacentPolygons(subrect, subpoints1, subpoints2))
 						return true;
 				}
