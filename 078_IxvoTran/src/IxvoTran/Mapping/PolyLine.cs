@@ -73,7 +73,14 @@ namespace IxvoTran.Mapping
 			if (!BoundingBox.ContainsPoint(point, HitTestDistance))
 				return false;
 
-			return Geometry.DistToPolyline(point, Points) <= HitTestDistance;
+			foreach (var part in partPoints)
+			{
+				var partArray = new Mapping.Point[part.Count];
+				part.CopyTo(partArray, 0);
+				if (Geometry.DistToPolyline(point, partArray) <= HitTestDistance)
+					return true;
+			}
+			return false;
 		}
 
 		public override Mapping.Point GetCenter()
@@ -130,13 +137,13 @@ namespace IxvoTran.Mapping
 						// The first point of a part is kept because its distance to this far-away
 						// sentinel is normally larger than a pixel.
 						var prevPt = reduced.Count == 0 ? new IxvoTran.Mapping.Point(-100000, -100000) : reduced[reduced.Count - 1];
-						if (prevPt.Distance(pt) > pixelSize)
+						if (reduced.Count == 0 || prevPt.Distance(pt) > pixelSize)
 							reduced.Add(pt);
 					}
 
 					// Pads a part to three points by repeating its first point, e.g. a 2-point
 					// line becomes A, B, A.
-					while (reduced.Count < 3)
+					while (reduced.Count > 0 && reduced.Count < 3)
 						reduced.Add(reduced[0]);
 
 					cachedPartPoints.Add(reduced);
