@@ -148,7 +148,10 @@ internal class PolyLineShape : Shape
 		{
 			if (!this.BoundingRect.ContainsPoint(point, Shape.HitTestDistance))
 				return false;
-			return GeometryHelper.DistanceToPolyline(point, this.Points) <= Shape.HitTestDistance;
+			foreach (var ring in Rings)
+				if (GeometryHelper.DistanceToPolyline(point, ring) <= Shape.HitTestDistance)
+					return true;
+			return false;
 		}
 	}
 
@@ -227,13 +230,13 @@ internal class PolyLineShape : Shape
 				{
 					IxvoTran.Mapping.Point lastInCache = cache.Count == 0 ? new IxvoTran.Mapping.Point(-100000, -100000) : cache[cache.Count - 1];
 					var dist = lastInCache.Distance(point);
-					if (dist > pixelSize)
+					if (cache.Count == 0 || dist > pixelSize)
 						cache.Add(point);
 				}
 
 				// Pads short rings by repeating the first point so every cached ring has at least
-				// three points. A ring with no points would make cache[0] throw.
-				while (cache.Count < 3)
+				// three points. A ring with no points is left empty.
+				while (cache.Count > 0 && cache.Count < 3)
 					cache.Add(cache[0]);
 
 				ringsCache.Add(cache);
