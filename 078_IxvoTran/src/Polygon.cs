@@ -190,7 +190,7 @@ internal class PolygonShape : PolyLineShape
 
 	public bool IsHoleRing(int ringIndex)
 	{
-		return this.SignedArea(ringIndex) < 0;
+		return !this.IsNegativeArea(this.SignedArea(ringIndex));
 	}
 
 	public bool IsNegativeArea(double ringArea)
