@@ -165,6 +165,7 @@ namespace A
 						// The returned point is where this span ended on the path; the next span
 						// resumes from it.
 						this.lastPathPoint = SvgHelper.ZE(g, text, dVM, svgText.Font, svgText.Pen, svgText.Brush, svgText.Rotate, svgText.Path, this.lastPathPoint, this.offsetX, this.offsetY - this.lineHeight);
+						graphicsPath.Dispose();
 					}
 					else
 					{
@@ -229,6 +230,7 @@ namespace A
 							graphicsPath3.Dispose();
 						}
 					}
+					stringFormat.Dispose();
 				}
 				if (spanElement is SvgText)
 				{
