@@ -101,6 +101,7 @@ namespace A
 					count += segment.Length - 1;
 				}
 			}
+			graphicsPath.Dispose();
 			segment = new PointF[count];
 			Array.Copy(points, segment, count);
 			// With repeats removed, neighbouring points are one pixel step apart, so an index
@@ -232,6 +233,7 @@ namespace A
 			stringFormat.SetMeasurableCharacterRanges(ranges);
 			RectangleF layoutRectangle = new RectangleF(0f, 0f, textSize.Width, textSize.Height);
 			RectangleF[] regions = g.MeasureCharacterRanges(letter, font, layoutRectangle, stringFormat);
+			stringFormat.Dispose();
 			return regions[0].Width;
 		}
 
@@ -282,10 +284,12 @@ namespace A
 				graphicsPath.AddString(letter, this.font.FontFamily, (int)this.font.Style, this.font.Size, new Point(x, (int)((float)y - this.font.Size / 2f)), stringFormat);
 				break;
 			}
+			stringFormat.Dispose();
 			Matrix matrix = new Matrix();
 			// Each letter turns about its own anchor point on the path.
 			matrix.RotateAt(letterAngle, new PointF(x, y));
 			graphicsPath.Transform(matrix);
+			matrix.Dispose();
 			int index = span.Paths.Add(graphicsPath.Clone());
 			RectangleF bounds = graphicsPath.GetBounds();
 			if (span.Bounds.IsEmpty)
