@@ -329,17 +329,17 @@ namespace A {
 			//style attribute found
 			this._style = (string)this.element.Attributes["style"];
 
-			// Visible is settled here from the attributes alone. Styles applied below write
-			// display and visibility into Attributes but never update Visible.
-			if ((string)this.element.Attributes["display"] == "none")
-				this.element.Visible = false;
-			if ((string)this.element.Attributes["visibility"] == "visible")
-				this.element.Visible = true;
-
 			// The inline style overrides plain attributes, and the referenced style is applied
 			// last, so it overrides both.
 			ApplyStyle(this._style);		//set style attributes
 			ApplyReferencedStyle();
+
+			// Visible is settled here from the attributes, including the display and visibility
+			// values that the styles above wrote into Attributes.
+			if ((string)this.element.Attributes["display"] == "none")
+				this.element.Visible = false;
+			if ((string)this.element.Attributes["visibility"] == "visible")
+				this.element.Visible = true;
 			#endregion style
 
 			#endregion set all attributes
@@ -362,10 +362,12 @@ namespace A {
 			Hashtable styleElements = new Hashtable();
 
 			foreach (string element in elements) {
-				// Each entry must contain a colon, and only the text between the first and second
-				// colon is kept. A property repeated within one style throws, because
-				// Hashtable.Add rejects duplicate keys.
-				styleElements.Add(element.Split(':')[0].Trim(), element.Split(':')[1].Trim());
+				// Entries without a colon are skipped, and only the text between the first and
+				// second colon is kept. A property repeated within one style keeps its last value.
+				string[] parts = element.Split(':');
+				if (parts.Length < 2)
+					continue;
+				styleElements[parts[0].Trim()] = parts[1].Trim();
 			}
 			foreach (string strKey in styleElements.Keys) {
 
