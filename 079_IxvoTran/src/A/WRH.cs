@@ -257,11 +257,11 @@ namespace A {
                 }
             }
             this.style = (string)this.target.Attributes[MRH.U(2334)];
-            // The element's own attributes are applied again here, so its own display and
-            // visibility take precedence over the parent-based hiding above.
+            // The element's own attributes are applied again here. Its own visibility does not
+            // show an element whose display is MRH.U(917), whether set by itself or by the parent.
             if ((string)this.target.Attributes[MRH.U(5575)] == MRH.U(917))
                 this.target.Visible = false;
-            if ((string)this.target.Attributes[MRH.U(5554)] == MRH.U(5590))
+            if ((string)this.target.Attributes[MRH.U(5554)] == MRH.U(5590) && this.target.Display != MRH.U(917))
                 this.target.Visible = true;
             // The inline style is applied after attributes and inheritance, so its declarations
             // win. The named style is applied after that and wins over both.
@@ -284,12 +284,11 @@ namespace A {
             // Empty segments, such as from a trailing semicolon, are dropped.
             string[] styles = newStyle.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             Hashtable styleCollection = new Hashtable();
-            // Declarations without a colon are ignored. Only the text between the first and second
-            // colon becomes the value, so anything after a second colon is lost. A property
-            // repeated in one string makes Hashtable.Add throw.
+            // Declarations without a colon are ignored. All text after the first colon becomes the
+            // value. A property repeated in one string keeps its last value.
             foreach (string s in styles)
                 if (s.IndexOf(':') >= 0)
-                    styleCollection.Add(s.Split(':')[0].Trim(), s.Split(':')[1].Trim());
+                    styleCollection[s.Split(new char[] { ':' }, 2)[0].Trim()] = s.Split(new char[] { ':' }, 2)[1].Trim();
             // Hashtable order is not the order in the text. That does not matter here because each
             // key sets its own property.
             foreach (object keyObj in styleCollection.Keys) {
