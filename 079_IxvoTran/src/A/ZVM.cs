@@ -93,6 +93,7 @@ namespace A
             matrix.Rotate(rotation);
             matrix.Translate((float)(-centerX), (float)(-centerY));
             path.Transform(matrix);
+            matrix.Dispose();
         }
 
         private double SinDegrees(double x)
@@ -145,16 +146,15 @@ namespace A
             double distTopRight = J(topRight, center);
             double distBottomLeft = J(bottomLeft, center);
             double distBottomRight = J(bottomRight, center);
-            // SortedList is keyed by distance, so equal corner distances throw on Add. The catch
-            // keeps only the corners added before the duplicate, and the farthest corner is still
-            // taken from the last index.
+            // SortedList is keyed by distance, so a corner at an equal distance replaces the
+            // earlier one. The farthest corner is taken from the last index.
             SortedList sortedList = new SortedList();
             try
             {
-                sortedList.Add(distTopLeft, topLeft);
-                sortedList.Add(distTopRight, topRight);
-                sortedList.Add(distBottomLeft, bottomLeft);
-                sortedList.Add(distBottomRight, bottomRight);
+                sortedList[distTopLeft] = topLeft;
+                sortedList[distTopRight] = topRight;
+                sortedList[distBottomLeft] = bottomLeft;
+                sortedList[distBottomRight] = bottomRight;
             }
             catch (Exception)
             {
@@ -258,7 +258,7 @@ namespace A
         /// </summary>
         public static void ME(System.Drawing.RectangleF ellipse, System.Drawing.PointF lineStart, System.Drawing.PointF lineEnd, ref System.Drawing.PointF result)
         {
-            System.Drawing.RectangleF rectangleF = System.Drawing.RectangleF.FromLTRB(lineStart.X, lineStart.Y, lineEnd.X, lineEnd.Y);
+            System.Drawing.RectangleF rectangleF = System.Drawing.RectangleF.FromLTRB(Math.Min(lineStart.X, lineEnd.X), Math.Min(lineStart.Y, lineEnd.Y), Math.Max(lineStart.X, lineEnd.X), Math.Max(lineStart.Y, lineEnd.Y));
             float x = lineStart.X;
             float y = lineStart.Y;
             float x2 = lineEnd.X;
@@ -369,7 +369,7 @@ namespace A
                         if (!(point == lastPoint))
                         {
                             System.Drawing.PointF next;
-                            if (((GVM)points[i + 1]).Point != point)
+                            if (((GVM)points[i + 1]).Point != point || i + 2 >= points.Count)
                             {
                                 next = ((GVM)points[i + 1]).Point;
                             }
@@ -378,7 +378,7 @@ namespace A
                                 next = ((GVM)points[i + 2]).Point;
                             }
                             System.Drawing.PointF previous;
-                            if (((GVM)points[i - 1]).Point != point)
+                            if (((GVM)points[i - 1]).Point != point || i < 2)
                             {
                                 previous = ((GVM)points[i - 1]).Point;
                             }
@@ -396,9 +396,18 @@ namespace A
                             {
                                 float outAngle = O(point, next);
                                 float inAngle = O(previous, point);
-                                // The plain average of the in and out angles, without wrap
-                                // handling.
-                                angle = (outAngle + inAngle) / 2f;
+                                // The average of the in and out angles, taken along the
+                                // shorter turn.
+                                float delta = outAngle - inAngle;
+                                if (delta > 180f)
+                                {
+                                    delta -= 360f;
+                                }
+                                else if (delta < -180f)
+                                {
+                                    delta += 360f;
+                                }
+                                angle = inAngle + delta / 2f;
                             }
                             else
                             {
@@ -415,6 +424,11 @@ namespace A
                             graphicsPath.Dispose();
                             lastPoint = point;
                         }
+                        else
+                        {
+                            matrix.Dispose();
+                            graphicsPath.Dispose();
+                        }
                     }
                 }
                 return;
@@ -422,20 +436,22 @@ namespace A
             System.Drawing.Drawing2D.GraphicsPath graphicsPath2 = (System.Drawing.Drawing2D.GraphicsPath)marker.Path.Clone();
             System.Drawing.Drawing2D.Matrix matrix2 = new System.Drawing.Drawing2D.Matrix();
             System.Drawing.PointF first = ((GVM)points[0]).Point;
-            System.Drawing.PointF second;
-            if (((GVM)points[1]).Point != first)
+            System.Drawing.PointF second = first;
+            if (points.Count > 1 && ((GVM)points[1]).Point != first)
             {
                 second = ((GVM)points[1]).Point;
             }
-            else
+            else if (points.Count > 2)
             {
                 second = ((GVM)points[2]).Point;
             }
             matrix2.Translate(first.X, first.Y);
             matrix2.Scale(scale, scale);
             System.Drawing.PointF closingPoint = System.Drawing.PointF.Empty;
-            if (closed)
+            bool hasClosingPoint = false;
+            if (closed && points.Count > 1)
             {
+                hasClosingPoint = true;
                 if (((GVM)points[points.Count - 1]).Point != first)
                 {
                     closingPoint = ((GVM)points[points.Count - 1]).Point;
@@ -448,7 +464,7 @@ namespace A
             float markerAngle = 0f;
             if (marker.Orient == YQM.U(164))
             {
-                if (closingPoint == System.Drawing.PointF.Empty)
+                if (!hasClosingPoint)
                 {
                     if (position == YQM.U(173))
                     {
