@@ -360,6 +360,8 @@ namespace IxvoTran.Svg
             // A new figure is only started once points exist. This keeps an empty first figure out
             // of the path.
             if (Path.PointCount != 0) Path.StartFigure();
+
+            _startPoint = LastPoint;
         }
 
         /// <summary>
@@ -373,6 +375,7 @@ namespace IxvoTran.Svg
             typeIndex = PathDescriptor.Add(new PathPoint(_startPoint, 1));
 
             Path.CloseFigure();
+            LastPoint = _startPoint;
         }
 
         private void LineTo(string path, bool absValues)
@@ -493,6 +496,7 @@ namespace IxvoTran.Svg
             typeIndex = PathDescriptor.Add(new PathPoint(controlPoint2, 0));
             typeIndex = PathDescriptor.Add(new PathPoint(controlPoint1, 1));
 
+            _controlPoint = controlPoint2;
             _lastPoint = controlPoint1;
         }
 
@@ -620,6 +624,8 @@ namespace IxvoTran.Svg
                 if (_startPoint == PointF.Empty)
                     _startPoint = LastPoint;
 
+                LastPoint = ToPoint(x2, y2);
+
                 return;
             }
 
@@ -687,8 +693,8 @@ namespace IxvoTran.Svg
             int segments = (int)Math.Ceiling(Math.Abs(deltatheta / 1.570796326795));
             double delta = deltatheta / segments;
             // t is the length of the handle along the tangent, per unit of radius. It works out to
-            // (2/3) * tan(delta / 4). Example: a quarter turn gives about 0.2761.
-            double t = (8.0 / 6.0) * Math.Sin(delta / 4) * Math.Sin(delta / 4) / Math.Sin(delta / 2);
+            // (4/3) * tan(delta / 4). Example: a quarter turn gives about 0.5523.
+            double t = (8.0 / 3.0) * Math.Sin(delta / 4) * Math.Sin(delta / 4) / Math.Sin(delta / 2);
 
             for (int i = 0; i < segments; i++)
             {
