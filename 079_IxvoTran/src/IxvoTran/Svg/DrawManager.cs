@@ -90,7 +90,8 @@ namespace IxvoTran.Svg
                     if (element.NonScalingStroke)
                     {
                         Matrix moveMatrix = new Matrix();
-                        moveMatrix.Scale(1 / graphics.Transform.Elements[0], 1 / graphics.Transform.Elements[3]);
+                        float[] elements = graphics.Transform.Elements;
+                        moveMatrix.Scale(1 / (float)Math.Sqrt(elements[0] * elements[0] + elements[1] * elements[1]), 1 / (float)Math.Sqrt(elements[2] * elements[2] + elements[3] * elements[3]));
                         matrix.Multiply(moveMatrix, MatrixOrder.Prepend);
                         pen.Transform = matrix;
                         moveMatrix.Dispose();
@@ -108,9 +109,9 @@ namespace IxvoTran.Svg
                     if (element.NonScalingStroke)
                     {
                         pen.Transform = originalTransform;
-                        matrix.Dispose();
-                        originalTransform.Dispose();
                     }
+                    matrix.Dispose();
+                    originalTransform.Dispose();
                 }
             }
         }
@@ -207,6 +208,7 @@ namespace IxvoTran.Svg
             }
 
             PathGradientBrush pgb = new PathGradientBrush(path);
+            path.Dispose();
             pgb.CenterPoint = center;
             pgb.CenterColor = gradient.GradientColors[0];
 
@@ -285,6 +287,7 @@ namespace IxvoTran.Svg
             }
 
             PathGradientBrush pgb = new PathGradientBrush(path);
+            path.Dispose();
             pgb.CenterPoint = center;
             pgb.CenterColor = gradient.GradientColors[0];
 
@@ -393,7 +396,7 @@ namespace IxvoTran.Svg
 
                 Array.Copy(blendColors, 0, newcolors, 0, blendColors.Length);
                 Array.Reverse(blendColors);
-                Array.Copy(blendColors, 1, newcolors, blendColors.Length, blendColors.Length - 2);
+                Array.Copy(blendColors, 1, newcolors, blendColors.Length, count1 - blendColors.Length);
                 pathBegin = pathBegin * newpos[newpos.Length - 1];
                 count = Convert.ToSingle(Math.Floor(pathEnd / pathBegin));
                 int ff = 0;
@@ -419,7 +422,7 @@ namespace IxvoTran.Svg
                         }
                     }
                 }
-                if (!positions.ContainsKey(0f)) { positions.Add(0f, blendColors[0]); }
+                if (!positions.ContainsKey(0f)) { positions.Add(0f, newcolors[0]); }
                 if (!positions.ContainsKey(1f)) { positions.Add(1f, blendColors[blendColors.Length - 1]); }
             }
             if (spread == "pad")
@@ -648,6 +651,7 @@ namespace IxvoTran.Svg
                         oldBlend.Positions[i + 1] = (blend.Positions[i] * length1 + length0) / totallen;
                     }
 
+                    lgb.Dispose();
                     lgb = new LinearGradientBrush(p22, p3, Color.Empty, Color.Empty);
                     matrix = lgb.Transform;
                     matrix.Multiply(transform, MatrixOrder.Append);
@@ -809,6 +813,7 @@ namespace IxvoTran.Svg
                         oldBlend.Positions[i + 1] = (blend.Positions[i] * length1 + length0) / totallen;
                     }
 
+                    lgb.Dispose();
                     lgb = new LinearGradientBrush(p22, p3, Color.Empty, Color.Empty);
                     matrix = lgb.Transform;
                     matrix.Multiply(transform, MatrixOrder.Append);
@@ -872,16 +877,17 @@ namespace IxvoTran.Svg
             rGdi.Dispose();
 
             TextureBrush textureele = new TextureBrush(bmp);
+            bmp.Dispose();
             textureele.TranslateTransform(pattern.X, pattern.Y);
+
+            Matrix m2 = TransformParser.GetTransform(pattern, true, false);
+            textureele.MultiplyTransform(m2, MatrixOrder.Append);
 
             Matrix transform = textureele.Transform;
             Matrix cumulativeTransform = TransformParser.GetTransform(element, true, false);
             transform.Multiply(cumulativeTransform, MatrixOrder.Append);
             textureele.Transform = transform;
             transform.Dispose();
-
-            Matrix m2 = TransformParser.GetTransform(pattern, true, false);
-            textureele.MultiplyTransform(m2, MatrixOrder.Append);
 
             return textureele;
         }
@@ -905,6 +911,7 @@ namespace IxvoTran.Svg
             rGdi.Dispose();
 
             TextureBrush textureele = new TextureBrush(bmp);
+            bmp.Dispose();
             textureele.TranslateTransform(bounds.X + bounds.Width * pattern.X, bounds.Y + bounds.Height * pattern.Y);
 
             Matrix m2 = TransformParser.GetTransform(pattern, true, false);
@@ -930,6 +937,11 @@ namespace IxvoTran.Svg
                 return;
             }
 
+            if (element.Path == null)
+            {
+                DrawElement(graphics, element);
+                return;
+            }
             GraphicsPath oldpath = (GraphicsPath)element.Path.Clone();
             if (pattern.PatternContentUnits == "objectBoundingBox")
             {
