@@ -40,9 +40,16 @@ namespace IxvoTran.Svg
 			double x1new = cos(fi) * ((x1 - x2) /2) + sin(fi) * ((y1 - y2) / 2); 
 			double y1new = -sin(fi) * ((x1 - x2) /2) + cos(fi) * ((y1 - y2) / 2); 
 
-			// Math.Abs keeps the square root argument non-negative when the radii are too small to
-			// span both endpoints. The denominator is zero when start and end coincide, and rX and
-			// rY must be nonzero for lines 53 and 54.
+			double lambda = (x1new * x1new) / (rX * rX) + (y1new * y1new) / (rY * rY);
+			if (lambda > 1)
+			{
+				rX *= (float)Math.Sqrt(lambda);
+				rY *= (float)Math.Sqrt(lambda);
+			}
+
+			// Math.Abs keeps the square root argument non-negative against rounding once the radii
+			// are scaled up to span both endpoints. The denominator is zero when start and end
+			// coincide, and rX and rY must be nonzero for cxnew and cynew.
 			double ppp = Math.Abs((rX * rX * rY * rY - rX * rX * y1new * y1new - rY * rY * x1new * x1new) / (rX * rX * y1new * y1new + rY * rY * x1new * x1new));
 			double kvz = Math.Sqrt(ppp); 
 
@@ -121,6 +128,7 @@ namespace IxvoTran.Svg
 			transform.Rotate(fi);
 			transform.Translate(-(float)cx, -(float)cy);
 			path.Transform(transform);
+			transform.Dispose();
 		  
 			       
 		}
@@ -187,16 +195,19 @@ namespace IxvoTran.Svg
             double dRightBott = GetDistance(ptRightBot, pp);
 
 
-            // SortedList throws on a duplicate key, and one catch covers all four adds, so after
-            // the first tie no later corner is listed. The last entry is the listed corner
+            // SortedList throws on a duplicate key, so a corner tied with one already listed is
+            // skipped. The last entry is the listed corner
             // farthest from the path centre.
             SortedList slist = new SortedList();
             try
             {
                 slist.Add(dLeftTop, ptLeftTop);
-                slist.Add(dRightTop, ptRightTop);
-                slist.Add(dLeftBott, ptLeftBot);
-                slist.Add(dRightBott, ptRightBot);
+                if (!slist.ContainsKey(dRightTop))
+                    slist.Add(dRightTop, ptRightTop);
+                if (!slist.ContainsKey(dLeftBott))
+                    slist.Add(dLeftBott, ptLeftBot);
+                if (!slist.ContainsKey(dRightBott))
+                    slist.Add(dRightBott, ptRightBot);
                 
             }
             catch(Exception)
@@ -215,6 +226,7 @@ namespace IxvoTran.Svg
             RectangleF rt = new RectangleF(
                 (new PointF(pp.X - z1 / 2, pp.Y - y1 / 2)), 
                 new SizeF(z1, y1));
+            ptb.Dispose();
             
             // Equals r1 / r2 + 2. For 10x10 bounds centred in a 10x10 rect, the corner lies 7.07
             // from the centre and the inscribed ellipse 5, giving about 3.41. Zero-width bounds
@@ -452,7 +464,11 @@ namespace IxvoTran.Svg
                                 PointF pt = ((PathDecriptorData)points[i]).Point;
 
                                 if (pt == startPoint)
+                                {
+                                    mx.Dispose();
+                                    gp.Dispose();
                                     continue;
+                                }
 
                                 // When a neighbour repeats pt, the one beyond is used, so a repeat
                                 // at i+1 needs an entry at i+2, and one at i-1 needs an entry at
@@ -481,6 +497,8 @@ namespace IxvoTran.Svg
                                     // Mean of outgoing and incoming directions, e.g. 0 and 90 give
                                     // 45.
                                     angle = (angle0 + angleOut) / 2;
+                                    if (Math.Abs(angle0 - angleOut) > 180)
+                                        angle += 180;
                                 }
                                 else
                                     angle = SvgHelper.LengthToFloat(marker.Orient);
@@ -543,7 +561,7 @@ namespace IxvoTran.Svg
                             // On an open path the start marker follows the first segment; since
                             // the list is reversed for "end", the end marker follows the arrival
                             // direction of the last segment.
-                            if (p1 == PointF.Empty)
+                            if (!closed)
                                 if (markerType == "start")
                                     angle1 = GetAngle(p, p0);
                                 else angle1 = GetAngle(p0, p);
@@ -552,6 +570,8 @@ namespace IxvoTran.Svg
                                 float angle0 = GetAngle(p, p0);
                                 float angleOut = GetAngle(p1, p);
                                 angle1 = (angle0 + angleOut) / 2;
+                                if (Math.Abs(angle0 - angleOut) > 180)
+                                    angle1 += 180;
                             }
                         }
                         else
