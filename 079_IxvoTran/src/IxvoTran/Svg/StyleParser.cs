@@ -494,11 +494,11 @@ namespace IxvoTran.Svg
 				svgElement.Visible = true;
 			}
 
+			// Class rules are applied first so inline style overrides them for any key they share.
+			ParseClass();
+
 			// style config attributes.
 			ParseStyleAttribute ( style );
-
-			// Class rules are applied last and override inline style for any key they share.
-			ParseClass();
 
 			// A container with no parent of its own is dropped after parsing; the placeholder made
 			// above always ends up cleared this way.
@@ -521,10 +521,14 @@ namespace IxvoTran.Svg
 
 			foreach ( string pair in stPairs )
 			{
-				// Hashtable.Add throws on a duplicate property name, and a pair with no ':' throws
-				// IndexOutOfRangeException; a value containing ':' keeps only the text before the
-				// second colon.
-				attributes.Add ( pair.Split ( ':' )[ 0 ].Trim(), pair.Split ( ':' )[ 1 ].Trim() );
+				// A repeated property name keeps its last value and blank pairs are skipped; a
+				// non-blank pair with no ':' throws IndexOutOfRangeException; a value containing
+				// ':' keeps only the text before the second colon.
+				if ( pair.Trim().Length == 0 )
+				{
+					continue;
+				}
+				attributes[ pair.Split ( ':' )[ 0 ].Trim() ] = pair.Split ( ':' )[ 1 ].Trim();
 			}
 
 			foreach ( string key in attributes.Keys )
