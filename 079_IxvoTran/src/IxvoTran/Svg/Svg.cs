@@ -6,6 +6,7 @@ namespace IxvoTran.Svg
     using System.Collections.Generic;
     using System.Drawing;
     using System.Drawing.Drawing2D;
+    using System.Globalization;
     using System.Xml;
 
     /// <summary>
@@ -48,6 +49,16 @@ namespace IxvoTran.Svg
             clone.Elements.AddRange(this.Elements);
             clone.Styles = this.Styles;
             clone.TransformCommands.AddRange(this.TransformCommands);
+            clone.eq = this.eq;
+            clone.er = this.er;
+            clone.es = this.es;
+            clone.et = this.et;
+            clone.eu = this.eu;
+            clone.ev = this.ev;
+            clone.ew = this.ew;
+            clone.ex = this.ex;
+            clone.ey = this.ey;
+            clone.Pen = this.Pen;
             return clone;
         }
 
@@ -93,7 +104,7 @@ namespace IxvoTran.Svg
 
                 var align = this.ew;
                 // This branch scales each axis separately, so the aspect ratio is not preserved,
-                // yet it still offsets by the centred uniform size.
+                // and the stretched area fills the target from its origin.
                 if (align == global::Strings.GetString(38181))
                 {
                     var scaleX = svgWidth / rect.Width;
@@ -101,8 +112,8 @@ namespace IxvoTran.Svg
                     // Each branch translates first, then scales, then moves the view origin to
                     // zero. Because Matrix operations prepend by default, points are shifted by
                     // the view origin first, then scaled, and then offset.
-                    matrix.Translate(svgWidth / 2 - errWidth/2,
-                                    svgHeight / 2 - errHeight/2);
+                    matrix.Translate(0,
+                                    0);
                     matrix.Scale(scaleX, scaleY);
                     matrix.Translate(-rect.X, -rect.Y);
                 }
@@ -307,10 +318,10 @@ namespace IxvoTran.Svg
                 var vb = viewBox.Split(new char[] { ',' },
                     StringSplitOptions.RemoveEmptyEntries);
                 this.eu = new RectangleF(
-                    Convert.ToSingle(vb[0]),
-                    Convert.ToSingle(vb[1]),
-                    Convert.ToSingle(vb[2]),
-                    Convert.ToSingle(vb[3]));
+                    Convert.ToSingle(vb[0], CultureInfo.InvariantCulture),
+                    Convert.ToSingle(vb[1], CultureInfo.InvariantCulture),
+                    Convert.ToSingle(vb[2], CultureInfo.InvariantCulture),
+                    Convert.ToSingle(vb[3], CultureInfo.InvariantCulture));
             }
             this.ev = xmlElement.GetAttribute(global::Strings.GetString(37952));
             var parts = this.PreserveAspectRatio.Split(new char[] { ',', ' ' },
