@@ -35,7 +35,7 @@ namespace IxvoTran.Svg
         /// <summary>
         /// Loads the container from its XML representation.
         /// </summary>
-        public virtual bool LoadFromXml(XmlElement xmlElement)
+        public override bool LoadFromXml(XmlElement xmlElement)
         {
             // The source element is kept so Clone can rebuild a container from the same XML.
             element = xmlElement;
