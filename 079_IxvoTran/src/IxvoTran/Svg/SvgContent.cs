@@ -28,9 +28,10 @@ namespace IxvoTran.Svg
         /// </summary>
         public SvgContent()
         {
-            // The result list is created here, but pages is only created by the splitting entry
-            // points, so group splitting needs one of those to run first.
+            // The result and page lists are created here; the splitting entry points replace
+            // pages with a fresh list before parsing.
             this.result = new System.Collections.Generic.List<Svg>();
+            this.pages = new System.Collections.Generic.List<SvgPage>();
             this.defAndLinks = new System.Collections.Generic.List<string>();
             // Elements named in this list are not walked as drawable content by ParseElements, and
             // their children are not entered either.
@@ -93,6 +94,7 @@ namespace IxvoTran.Svg
             // With no points there is no hull, so an empty array is returned.
             if (gp.PathData.Points.Length == 0)
             {
+                gp.Dispose();
                 return new PointF[0];
             }
 
@@ -589,7 +591,10 @@ namespace IxvoTran.Svg
                 if (gradient.LoadFromXml(gElement))
                 {
                     postponed.Remove(gElement);
-                    rootSvg.Elements.Add(gradient);
+                    if (rootSvg.GetElement(gradient.xmlElement) == null)
+                    {
+                        rootSvg.Elements.Add(gradient);
+                    }
                 }
             }
 
@@ -600,7 +605,10 @@ namespace IxvoTran.Svg
                 if (gradient.LoadFromXml(gElement))
                 {
                     postponed.Remove(gElement);
-                    rootSvg.Elements.Add(gradient);
+                    if (rootSvg.GetElement(gradient.xmlElement) == null)
+                    {
+                        rootSvg.Elements.Add(gradient);
+                    }
                 }
             }
             foreach (XmlElement gElement in xElement.GetElementsByTagName(Strings.GetString(40319)))
@@ -704,9 +712,9 @@ namespace IxvoTran.Svg
                         {
                             var key = t.Split(splitData)[0].Trim();
                             var value = t.Split(splitData)[1].Trim();
-                            // The last character of the body is dropped. Styles.Add throws on a
-                            // duplicate selector.
-                            rootSvg.Styles.Add(key, value.Substring(0, value.Length - 1));
+                            // The last character of the body is dropped. A repeated selector
+                            // replaces the earlier body.
+                            rootSvg.Styles[key] = value.Substring(0, value.Length - 1);
                         }
                     }
                 }
@@ -942,8 +950,10 @@ namespace IxvoTran.Svg
             // The size is cut down to whole pixels; the caller owns and disposes the returned
             // image.
             var image = new Bitmap((int)bounds.Width, (int)bounds.Height);
-            IGraphics g = new GdiGraphics(Graphics.FromImage(image));
+            var gdi = Graphics.FromImage(image);
+            IGraphics g = new GdiGraphics(gdi);
             Draw(g, bounds);
+            gdi.Dispose();
             return image;
         }
 
@@ -992,12 +1002,12 @@ namespace IxvoTran.Svg
                     XmlElement move = document.CreateElement(Strings.GetString(40567), document.DocumentElement.NamespaceURI);
                     // The group is wrapped in a translation by minus its bounds' origin, so it
                     // starts at (0,0). The new width and height are then set to the bounds' size.
-                    move.SetAttribute(Strings.GetString(40563), string.Format(Strings.GetString(40553), -bounds.X, -bounds.Y));
+                    move.SetAttribute(Strings.GetString(40563), string.Format(System.Globalization.CultureInfo.InvariantCulture, Strings.GetString(40553), -bounds.X, -bounds.Y));
                     copy.ParentNode.AppendChild(move);
                     move.AppendChild(copy);
 
-                    svgContent.SetAttribute(Strings.GetString(40534), bounds.Width.ToString() + Strings.GetString(40528));
-                    svgContent.SetAttribute(Strings.GetString(40525), bounds.Height.ToString() + Strings.GetString(40528));
+                    svgContent.SetAttribute(Strings.GetString(40534), bounds.Width.ToString(System.Globalization.CultureInfo.InvariantCulture) + Strings.GetString(40528));
+                    svgContent.SetAttribute(Strings.GetString(40525), bounds.Height.ToString(System.Globalization.CultureInfo.InvariantCulture) + Strings.GetString(40528));
 
                     group.Content = content;
 
