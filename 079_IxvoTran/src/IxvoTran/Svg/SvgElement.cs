@@ -145,12 +145,14 @@ namespace IxvoTran.Svg
 				viewMatrix.Scale(scale, scale);
 				viewMatrix.Translate(-viewBox.X, -viewBox.Y);
 				p.Transform(viewMatrix);
+				viewMatrix.Dispose();
 			}
 
 			// The parent's transform and its X/Y offset are applied after the view box mapping.
 			Matrix parentMatrix = TransformHelper.GetTransform(Parent, true, false);
 			parentMatrix.Translate(Parent.X, Parent.Y);
 			p.Transform(parentMatrix);
+			parentMatrix.Dispose();
 
 			return p;
 		}
@@ -322,12 +324,15 @@ namespace IxvoTran.Svg
 			if (Parent != null && GetBounds() != RectangleF.Empty)
 			{
 				SvgRenderer gradient = new SvgRenderer(parentSvg);
+				Brush solid = Brush;
 				if(Fill is SvgLinearGradient)
 					Brush = gradient.CreateLinearGradientBrush(this,(SvgLinearGradient)Fill) ;
 				if(Fill is SvgRadialGradient)
 					Brush = gradient.CreateRadialGradientBrush(this,(SvgRadialGradient)Fill);
 				if(Fill is SvgPattern)
 					Brush = gradient.CreatePatternBrush(this,(SvgPattern)Fill);
+				if (Brush != solid)
+					solid.Dispose();
 			}
 
 			// The font is rebuilt on every style pass so that weight and style changes take
@@ -371,17 +376,17 @@ namespace IxvoTran.Svg
 			if (StrokeLineJoin == Strings.GetString(40142))
 				result.LineJoin = LineJoin.Bevel;
 
-			if (StrokeLineJoin == Strings.GetString(40130))
+			if (StrokeLineCap == Strings.GetString(40130))
 			{
 				result.StartCap = LineCap.Flat;
 				result.EndCap = LineCap.Flat;
 			}
-			if (StrokeLineJoin == Strings.GetString(40155))
+			if (StrokeLineCap == Strings.GetString(40155))
 			{
 				result.StartCap = LineCap.Round;
 				result.EndCap = LineCap.Round;
 			}
-			if (StrokeLineJoin == Strings.GetString(40120))
+			if (StrokeLineCap == Strings.GetString(40120))
 			{
 				result.StartCap = LineCap.Square;
 				result.EndCap = LineCap.Square;
@@ -463,6 +468,7 @@ namespace IxvoTran.Svg
 			// The base pen is cloned so that its join, cap, miter and dash settings carry over to
 			// the gradient pen.
 			Pen result = (Pen)basePen.Clone();
+			basePen.Dispose();
 
 			SvgRenderer renderer = new SvgRenderer(parentSvg);
 
