@@ -509,6 +509,7 @@ return scale;
 }
 public static bool  GetImageBounds(System.Drawing.Image  image, System.Drawing.RectangleF bounds, ImageAlign  align, ref float  width, ref float  height, ref float  x, ref float  y)
 {
+System.Drawing.Graphics  graphics = null;
 try
 {
 // Empty bounds return false, and the outputs keep their previous values.
@@ -518,7 +519,7 @@ return false;
 }
 x = 0f;
 y = 0f;
-System.Drawing.Graphics  graphics = System.Drawing.Graphics.FromHwnd(GetActiveWindow());
+graphics = System.Drawing.Graphics.FromHwnd(GetActiveWindow());
 PrepareGraphics(graphics);
 // Converts the image's physical size to pixels of the active window's graphics. For example, 300
 // px at 300 dpi on a 96 dpi screen with page scale 1 gives 96.
@@ -640,6 +641,13 @@ catch (Exception ex)
 {
 System.Diagnostics.Trace.WriteLine(string.Format(YQM.U(2915), YQM.U(6439), ex.Message));
 return false;
+}
+finally
+{
+if (graphics != null)
+{
+graphics.Dispose();
+}
 }
 }
 public static void  PrepareGraphics(System.Drawing.Graphics  graphics)
@@ -890,8 +898,8 @@ number = (long)argToBeFormatted;
 }
 else
 {
-// Numeric types other than float, double and long are unboxed as int.
-number = (int)argToBeFormatted;
+// Numeric types other than float, double and long are converted to double.
+number = argToBeFormatted is char ? (char)argToBeFormatted : Convert.ToDouble(argToBeFormatted);
 }
 }
 catch (Exception ex)
