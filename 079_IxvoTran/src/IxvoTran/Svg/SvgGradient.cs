@@ -68,16 +68,16 @@ namespace IxvoTran.Svg
                     {
                         if (svgGradientStop.Offset != 0)
                         {
-                            if (k - 1 < offsetList.Count)
-                                offsetList[k - 1] = (float)offsetList[k - 1] - 0.00001f;
+                            if (offsetList.Count - 1 < offsetList.Count)
+                                offsetList[offsetList.Count - 1] = (float)offsetList[offsetList.Count - 1] - 0.00001f;
                         }
                         else
                         {
-                            if (k - 1 < opacityList.Count)
+                            if (offsetList.Count - 1 < opacityList.Count)
                             {
-                                opacityList.RemoveAt(k - 1);
-                                offsetList.RemoveAt(k - 1);
-                                colorList.RemoveAt(k - 1);
+                                opacityList.RemoveAt(offsetList.Count - 1);
+                                colorList.RemoveAt(offsetList.Count - 1);
+                                offsetList.RemoveAt(offsetList.Count - 1);
                             }
                         }
                     }
