@@ -65,12 +65,15 @@ try {
 HttpWebRequest _HttpWebRequest = (HttpWebRequest)WebRequest.Create(_URL);
 _HttpWebRequest.AllowWriteStreamBuffering = true;
 _HttpWebRequest.Timeout = 30000;
-HttpWebResponse _HttpWebResponse = (HttpWebResponse)_HttpWebRequest.GetResponse();
+using (HttpWebResponse _HttpWebResponse = (HttpWebResponse)_HttpWebRequest.GetResponse()) {
 // Request response:
 Stream _Stream = _HttpWebResponse.GetResponseStream();
+MemoryStream _Memory = new MemoryStream();
+_Stream.CopyTo(_Memory);
 // Create a new bitmap from the response
-_tmpImage = Image.FromStream(_Stream);
+_tmpImage = Image.FromStream(_Memory);
 _HttpWebResponse.Close();
+}
 } catch {
 return null;
 }
