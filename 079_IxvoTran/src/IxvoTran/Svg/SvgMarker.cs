@@ -39,7 +39,7 @@ Orient = xmlElement.GetAttribute("orient");
 string viewBox = xmlElement.GetAttribute("viewBox");
 if (viewBox != String.Empty) {
 viewBox = viewBox.Replace("-", ",-");
-string[] viewBoxArray = viewBox.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+string[] viewBoxArray = viewBox.Split(new char[] { ',', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 ViewBox = new RectangleF(Convert.ToSingle(viewBoxArray[0]), Convert.ToSingle(viewBoxArray[1]), Convert.ToSingle(viewBoxArray[2]), Convert.ToSingle(viewBoxArray[3]));
 }
 base.LoadFromXml(xmlElement);
