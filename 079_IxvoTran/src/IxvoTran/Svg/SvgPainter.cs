@@ -115,6 +115,11 @@ namespace IxvoTran.Svg
 							strokeTransform.Dispose();
 							originalTransform.Dispose();
 						}
+						else
+						{
+							strokeTransform.Dispose();
+							originalTransform.Dispose();
+						}
 					}
 				}
 			}
@@ -400,7 +405,7 @@ namespace IxvoTran.Svg
                 float[] mirroredPositions = new float[count];
                 Array.Copy(positions, 0, mirroredPositions, 0, positions.Length);
                 Array.Reverse(positions);
-                Array.Copy(positions, 1, mirroredPositions, positions.Length, positions.Length - 2);
+                Array.Copy(positions, 1, mirroredPositions, positions.Length, count - positions.Length);
                 float[] steps = new float[count - 1];
                 for (int j = 0; j < (count - 1); j++)
                 {
@@ -416,7 +421,7 @@ namespace IxvoTran.Svg
                 }
                 Array.Copy(colors, 0, mirroredColors, 0, colors.Length);
                 Array.Reverse(colors);
-                Array.Copy(colors, 1, mirroredColors, colors.Length, colors.Length - 2);
+                Array.Copy(colors, 1, mirroredColors, colors.Length, count - colors.Length);
                 // One reflected cycle spans the whole mirrored run, so the radius grows by the
                 // last stop, and the floored ratio counts how many full cycles fit in the widened
                 // ellipse.
@@ -452,11 +457,11 @@ namespace IxvoTran.Svg
                 }
                 if (!sortedList.ContainsKey((float)0f))
                 {
-                    sortedList.Add((float)0f, colors[0]);
+                    sortedList.Add((float)0f, blend.Colors[0]);
                 }
                 if (!sortedList.ContainsKey((float)1f))
                 {
-                    sortedList.Add((float)1f, colors[colors.Length - 1]);
+                    sortedList.Add((float)1f, blend.Colors[blend.Colors.Length - 1]);
                 }
             }
             if (spreadMethod == YQM.U(92))
@@ -695,6 +700,7 @@ namespace IxvoTran.Svg
 					// stop at 0 moves to 0.25.
 					padBlend.Positions[i + 1] = ((blend.Positions[i] * lineLength) + startOffset) / totalLength;
 				}
+				brush.Dispose();
 				brush = new LinearGradientBrush(first, second, Color.Empty, Color.Empty);
 				Matrix matrix3 = brush.Transform;
 				matrix3.Multiply(transform, MatrixOrder.Append);
@@ -841,6 +847,7 @@ namespace IxvoTran.Svg
 				{
 					padBlend.Positions[i + 1] = ((blend.Positions[i] * lineLength) + startOffset) / totalLength;
 				}
+				brush.Dispose();
 				brush = new LinearGradientBrush(first, second, Color.Empty, Color.Empty);
 				Matrix matrix3 = brush.Transform;
 				matrix3.Multiply(transform, MatrixOrder.Append);
@@ -903,15 +910,16 @@ namespace IxvoTran.Svg
 			}
 			((IDisposable)graphics).Dispose();
 			TextureBrush brush = new TextureBrush(image);
+			image.Dispose();
 			brush.TranslateTransform(pattern.X, pattern.Y);
+			Matrix matrix4 = SVM.U(pattern, true, false);
+			brush.MultiplyTransform(matrix4, MatrixOrder.Append);
 			Matrix matrix2 = brush.Transform;
 			Matrix matrix3 = SVM.U(element, true, false);
 			matrix2.Multiply(matrix3, MatrixOrder.Append);
 			brush.Transform = matrix2;
 			matrix2.Dispose();
 			matrix2 = null;
-			Matrix matrix4 = SVM.U(pattern, true, false);
-			brush.MultiplyTransform(matrix4, MatrixOrder.Append);
 			return brush;
 		}
 
@@ -933,6 +941,7 @@ namespace IxvoTran.Svg
 			}
 			((IDisposable)graphics).Dispose();
 			TextureBrush brush = new TextureBrush(image);
+			image.Dispose();
 			// The tile origin is placed at the box corner plus the pattern offset scaled by the
 			// box size.
 			brush.TranslateTransform(bounds.X + (bounds.Width * pattern.X), bounds.Y + (bounds.Height * pattern.Y));
@@ -961,8 +970,8 @@ namespace IxvoTran.Svg
 
 			// The clone is taken before any unit scaling so the element's own path can be put back
 			// once it has been drawn into the tile.
-			GraphicsPath path = (GraphicsPath)element.Path.Clone();
-			if (pattern.PatternContentUnits == YQM.U(99))
+			GraphicsPath path = element.Path != null ? (GraphicsPath)element.Path.Clone() : null;
+			if (path != null && pattern.PatternContentUnits == YQM.U(99))
 			{
 				if (pattern.ViewBox.IsEmpty)
 				{
