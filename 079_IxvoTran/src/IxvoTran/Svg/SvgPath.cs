@@ -13,7 +13,8 @@ private XmlElement xmlNode;
 public SvgPath() {
 }
 
-public SvgPath(Svg parent, SvgElement prototype) {
+public SvgPath(Svg parent, SvgElement prototype)
+: base(parent) {
 this.CloneAttributes = prototype.Attributes;
 }
 
@@ -46,9 +47,9 @@ return pathCopy;
 }
 private GraphicsPath CreatePath(string d) {
 System.Text.StringBuilder sb = new System.Text.StringBuilder(d);
-sb.Replace("e-", "");
+sb.Replace("e-", "*~*");
 sb.Replace("E-", "*~*");
-sb.Replace("e", "");
+sb.Replace("e", "*~*");
 sb.Replace("E", "*~*");
 string[] commandStrings = new string[] {
 " m", " M", " l", " L", " v", " V", " h", " H", " C", " c",
