@@ -39,7 +39,7 @@ XLink = xmlElement.GetAttribute("href");
 string viewBox = xmlElement.GetAttribute("viewBox");
 if (viewBox != "") {
 viewBox = viewBox.Replace("-", ",-");
-string[] viewBoxArray = viewBox.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+string[] viewBoxArray = viewBox.Split(new char[] { ',', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 ViewBox = new RectangleF(Convert.ToSingle(viewBoxArray[0]), Convert.ToSingle(viewBoxArray[1]), Convert.ToSingle(viewBoxArray[2]), Convert.ToSingle(viewBoxArray[3]));
 }
 this.Visible = false;
@@ -78,6 +78,9 @@ public List<SvgElement> GetElementsFromXLink(SvgPattern pattern, List<SvgElement
 if (XLink != "") {
 string href = XLink.Remove(0, 1);
 SvgElement referenceElement = Parent.GetElementById(href);
+if (referenceElement == null) {
+return elements;
+}
 elements.AddRange(((SvgPattern)referenceElement).Elements);
 ((SvgPattern)referenceElement).GetElementsFromXLink((SvgPattern)referenceElement, elements);
 }
