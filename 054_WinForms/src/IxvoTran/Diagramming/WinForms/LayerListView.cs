@@ -335,7 +335,7 @@ namespace IxvoTran.Diagramming.WinForms
 			}
 		}
 		private bool ShouldSerializeItemColor() { return itemColor != SystemColors.Control; }
-		private void ResetItemColor() { itemColor = SystemColors.Control; }
+		private void ResetItemColor() { ItemColor = SystemColors.Control; }
 
 		private ImageList itemImages;
 		/// <summary>
@@ -372,7 +372,7 @@ namespace IxvoTran.Diagramming.WinForms
 			set
 			{
 				OverviewRenderOptions.EnableText = value;
-				Invalidate();
+				Invalidate(true);
 			}
 		}
 
@@ -527,6 +527,13 @@ namespace IxvoTran.Diagramming.WinForms
 		#region Layout and appearance
 		private void InitializeLayout()
 		{
+			if (ItemsPanel != null)
+			{
+				ItemsPanel.Controls.Clear();
+				ItemsPanel.Dispose();
+			}
+			if (buttonsPanel != null)
+				buttonsPanel.Dispose();
 			Controls.Clear();
 
 			// Setup the view panel.
@@ -674,7 +681,7 @@ namespace IxvoTran.Diagramming.WinForms
 
 		private void OnAddButton_Clicked(object sender, EventArgs args)
 		{
-			if (RaiseAddButtonClick())
+			if (diagram != null && RaiseAddButtonClick())
 			{
 				// The new layer is not inserted into the items directly. It appears through
 				// OnLayersChanged, and only when Layers raises CollectionChanged.

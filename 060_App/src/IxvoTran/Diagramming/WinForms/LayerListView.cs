@@ -252,7 +252,7 @@ namespace IxvoTran.Diagramming.WinForms
 
 		private void ResetItemColor()
 		{
-			itemColor = SystemColors.Control;
+			ItemColor = SystemColors.Control;
 		}
 
 		/// <summary>
@@ -299,7 +299,7 @@ namespace IxvoTran.Diagramming.WinForms
 				renderOptions.EnableText = value;
 				// The text flag lives in the shared render options, and Invalidate repaints the
 				// overviews with it.
-				this.Invalidate();
+				this.Invalidate(true);
 			}
 		}
 
@@ -425,6 +425,13 @@ namespace IxvoTran.Diagramming.WinForms
 
 		private void InitializeComponent()
 		{
+			if (layerPanel != null)
+			{
+				layerPanel.Controls.Clear();
+				layerPanel.Dispose();
+			}
+			if (buttonsPanel != null)
+				buttonsPanel.Dispose();
 			Controls.Clear();
 
 			layerPanel = new Panel();
@@ -574,7 +581,7 @@ namespace IxvoTran.Diagramming.WinForms
 
 		private void AddButton_Click(object sender, EventArgs e)
 		{
-			if (TriggerAddButtonClick())
+			if (diagram != null && TriggerAddButtonClick())
 			{
 				// The item is not created here. It appears through the Layers change notification,
 				// which also sorts it into place.
