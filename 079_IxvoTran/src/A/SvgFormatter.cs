@@ -511,6 +511,7 @@ namespace A
                     RectangleF deviceRect = SvgFormatter.TransformToDevice(graphics, imageRect);
                     width = deviceRect.Width;
                     height = deviceRect.Height;
+                    graphics.Dispose();
                     switch (align)
                     {
                         case ImageAlign.TopLeft:
@@ -872,7 +873,7 @@ namespace A
                     }
                     else
                     {
-                        value = (int)argToBeFormatted;
+                        value = argToBeFormatted is char ? (char)argToBeFormatted : Convert.ToDouble(argToBeFormatted);
                     }
                 }
                 catch (Exception ex)
