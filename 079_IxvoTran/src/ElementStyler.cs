@@ -259,17 +259,16 @@ internal class ElementStyler
         // later passes only override the keys they set.
         styleText = (string)element.Attributes[Strings.GetString(40877)];
 
-        // This repeats the element's own display and visibility checks after the source-based
-        // rules; the element's own visibility does not show it again once a hidden source hid it.
-        if ((string)element.Attributes[Strings.GetString(40907)] == Strings.GetString(38760)) element.Visible = false;
-        if ((string)element.Attributes[Strings.GetString(40920)] == Strings.GetString(40895) && !hiddenBySource) element.Visible = true;
-
         // The order matters because each call overwrites the keys it sets. Class styles override
         // inline styles, id styles override class styles, and tag styles override id styles.
         ApplyStyleString(styleText);
         ApplyClassStyles();
         ApplyIdStyles();
         ApplyTagStyles();
+        // This repeats the element's own display and visibility checks after the source-based
+        // rules; the element's own visibility does not show it again once a hidden source hid it.
+        if ((string)element.Attributes[Strings.GetString(40907)] == Strings.GetString(38760)) element.Visible = false;
+        if ((string)element.Attributes[Strings.GetString(40920)] == Strings.GetString(40895) && !hiddenBySource) element.Visible = true;
         // This clears the placeholder container created above, which has no parent, so it does not
         // stay attached to the element.
         if (element.Container.Parent == null) element.Container = null;
@@ -354,7 +353,7 @@ internal class ElementStyler
                 {
                     string style;
                     if (element is Svg) style = (string)(element as Svg).Styles[Strings.GetString(33950) + className];
-                    else style = (string)element.Parent.Styles[Strings.GetString(33950) + className];
+                    else style = element.Parent != null ? (string)element.Parent.Styles[Strings.GetString(33950) + className] : null;
                     ApplyStyleString(style);
                 }
     }
