@@ -101,6 +101,110 @@ namespace IxvoTran.Pdf.Tests
 			}
 		}
 
+		[Fact]
+		public void FillsWithTextureBrush()
+		{
+			string pdf = Path.Combine(folder, "texture.pdf");
+			RectangleF bounds = new RectangleF(0, 0, 200, 200);
+			using (PdfGraphics g = new PdfGraphics(bounds, pdf))
+			using (Bitmap image = new Bitmap(20, 20))
+			{
+				using (Graphics ig = Graphics.FromImage(image))
+					ig.Clear(Color.Yellow);
+
+				g.CreatePage(bounds);
+				using (TextureBrush brush = new TextureBrush(image))
+					g.FillRectangle(brush, 20, 20, 160, 160);
+			}
+
+			using (Bitmap page = Render(pdf))
+			{
+				AssertColor(Color.Yellow, page.GetPixel(100, 100));
+				AssertColor(Color.White, page.GetPixel(10, 10));
+			}
+		}
+
+		[Fact]
+		public void WritesPageLinkWithNegativeNumber()
+		{
+			string pdf = Path.Combine(folder, "link.pdf");
+			RectangleF bounds = new RectangleF(0, 0, 200, 200);
+			using (PdfGraphics g = new PdfGraphics(bounds, pdf))
+			{
+				g.CreatePage(bounds);
+				g.BeginHyperLink("page://-1", null);
+				g.FillRectangle(Brushes.Red, 20, 20, 160, 160);
+				g.EndHyperLink();
+			}
+
+			using (Bitmap page = Render(pdf))
+				AssertColor(Color.Red, page.GetPixel(100, 100));
+		}
+
+		[Fact]
+		public void ClosesEveryFigureOfAStrokedPath()
+		{
+			string pdf = Path.Combine(folder, "figures.pdf");
+			RectangleF bounds = new RectangleF(0, 0, 200, 100);
+			using (PdfGraphics g = new PdfGraphics(bounds, pdf))
+			using (GraphicsPath path = new GraphicsPath())
+			{
+				g.CreatePage(bounds);
+				path.AddRectangle(new RectangleF(20, 20, 60, 60));
+				path.AddRectangle(new RectangleF(120, 20, 60, 60));
+				g.DrawPath(new Pen(Color.Blue, 6), path);
+			}
+
+			using (Bitmap page = Render(pdf))
+			{
+				AssertColor(Color.Blue, page.GetPixel(20, 50));
+				AssertColor(Color.Blue, page.GetPixel(120, 50));
+			}
+		}
+
+		[Fact]
+		public void StretchesImageOverItsRectangle()
+		{
+			string pdf = Path.Combine(folder, "stretch.pdf");
+			RectangleF bounds = new RectangleF(0, 0, 200, 200);
+			using (PdfGraphics g = new PdfGraphics(bounds, pdf))
+			using (Bitmap image = new Bitmap(40, 20))
+			{
+				using (Graphics ig = Graphics.FromImage(image))
+					ig.Clear(Color.Yellow);
+				g.CreatePage(bounds);
+				g.DrawImage(image, new RectangleF(50, 50, 80, 80));
+			}
+
+			using (Bitmap page = Render(pdf))
+			{
+				AssertColor(Color.Yellow, page.GetPixel(90, 55));
+				AssertColor(Color.Yellow, page.GetPixel(90, 125));
+			}
+		}
+
+		[Fact]
+		public void FillsOpenFiguresWithTheAlternateFillMode()
+		{
+			string pdf = Path.Combine(folder, "evenodd.pdf");
+			RectangleF bounds = new RectangleF(0, 0, 200, 200);
+			using (PdfGraphics g = new PdfGraphics(bounds, pdf))
+			using (GraphicsPath path = new GraphicsPath(FillMode.Alternate))
+			{
+				g.CreatePage(bounds);
+				path.AddLines(new PointF[] { new PointF(20, 20), new PointF(180, 20), new PointF(180, 180), new PointF(20, 180) });
+				path.StartFigure();
+				path.AddLines(new PointF[] { new PointF(60, 60), new PointF(140, 60), new PointF(140, 140), new PointF(60, 140) });
+				g.FillPath(Brushes.Red, path);
+			}
+
+			using (Bitmap page = Render(pdf))
+			{
+				AssertColor(Color.Red, page.GetPixel(40, 100));
+				AssertColor(Color.White, page.GetPixel(100, 100));
+			}
+		}
+
 		private Bitmap Render(string pdf)
 		{
 			string prefix = Path.Combine(folder, Path.GetFileNameWithoutExtension(pdf));
