@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -143,5 +144,38 @@ public class DataBinderTests
 		DataSourceTracker untyped = noType.AddDataSource(pets, "");
 		untyped.TargetItems = new List<PetCard>();
 		Assert.Throws<InvalidOperationException>(() => noType.LoadSourceData(null));
+	}
+
+	[Fact]
+	public void LoadingTheSourceAgainRebuildsTheTargets()
+	{
+		List<Person> people = new List<Person> { new Person { Name = "Ann" }, new Person { Name = "Bob" } };
+		List<Card> cards = new List<Card>();
+		DataBinder binder = new DataBinder(false);
+		DataSourceTracker tracker = binder.AddDataSource(people, "");
+		tracker.SetTargetType(typeof(Card));
+		tracker.TargetItems = cards;
+		tracker.AddProperty("Name", "Title");
+		binder.LoadSourceData(null);
+		people[1].Name = "Bo";
+		binder.LoadSourceData(null);
+
+		Assert.Equal(new[] { "Ann", "Bo" }, cards.ConvertAll(c => c.Title));
+	}
+
+	[Fact]
+	public void SyncedBindingListTakesTheTargetsBack()
+	{
+		BindingList<Person> people = new BindingList<Person> { new Person { Name = "Ann" } };
+		List<Card> cards = new List<Card> { new Card { Title = "Cy" }, new Card { Title = "Di" } };
+		DataBinder binder = new DataBinder(true);
+		DataSourceTracker tracker = binder.AddDataSource(people, "");
+		tracker.SetTargetType(typeof(Card));
+		tracker.TargetItems = cards;
+		tracker.AddProperty("Name", "Title");
+		binder.LoadTargetData(false);
+
+		Assert.Equal(new[] { "Cy", "Di" }, new List<Person>(people).ConvertAll(p => p.Name));
+		Assert.Equal(2, cards.Count);
 	}
 }
