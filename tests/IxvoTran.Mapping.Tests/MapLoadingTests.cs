@@ -93,6 +93,23 @@ namespace IxvoTran.Mapping.Tests
 		}
 
 		[Fact]
+		public void PolyLineOfTwoEqualPointsIsHitNearThem()
+		{
+			Map map = Load(new double[] { 5, 5, 5, 5 }, PolyRecord(3, new double[] { 5, 5, 5, 5 }));
+
+			Assert.Same(map.Shapes[0], Layer(map).HitTest(new Point(5, 5.2), null));
+		}
+
+		[Fact]
+		public void PolyLineIsNotHitBetweenItsParts()
+		{
+			Map map = Load(new double[] { 0, 0, 20, 10 }, PolyRecord(3, new double[] { 0, 0, 10, 0 }, new double[] { 10, 10, 20, 10 }));
+
+			Assert.Null(Layer(map).HitTest(new Point(10, 5), null));
+			Assert.Same(map.Shapes[0], Layer(map).HitTest(new Point(15, 10), null));
+		}
+
+		[Fact]
 		public void MeasuredAndZRecordsReadTheirExtraValues()
 		{
 			Map map = Load(new double[] { 0, 0, 10, 10 },
