@@ -408,13 +408,13 @@ namespace IxvoTran.Layout
       }
 
       // Added only when absent, so a list already stored under this key is kept.
-      if(!GetLayoutRule("FirstGroupLevelPstv", out disposableObj))
+      if(!GetLayoutRule(SimpleKeys.FirstGroupLevelPositive, out disposableObj))
       {
-        AddLayoutRule("FirstGroupLevelPstv", firstLevelPositiveOrder);
+        AddLayoutRule(SimpleKeys.FirstGroupLevelPositive, firstLevelPositiveOrder);
       }
-      if(!GetLayoutRule("FirstGroupLevelNgtv", out disposableObj))
+      if(!GetLayoutRule(SimpleKeys.FirstGroupLevelNegative, out disposableObj))
       {
-        AddLayoutRule("FirstGroupLevelNgtv", firstLevelNegativeOrder);
+        AddLayoutRule(SimpleKeys.FirstGroupLevelNegative, firstLevelNegativeOrder);
       }
 
       Pair startEndPair = new Pair("root", "leaf");
