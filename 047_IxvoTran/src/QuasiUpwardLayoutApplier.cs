@@ -116,6 +116,13 @@ internal class QuasiUpwardLayoutApplier
 				}
 			}
 
+			// Consecutive duplicates are removed first: a straight link gets no zero-length segment,
+			// and a rounded one keeps its 3-point stride.
+			for (int i = bends.Count - 1; i > 0; i--)
+			{
+				if (bends[i].Equals(bends[i - 1]))
+					bends.RemoveAt(i);
+			}
 			if (!options.IsActive)
 			{
 				for (int i = 0; i < bends.Count; ++i)
@@ -124,22 +131,11 @@ internal class QuasiUpwardLayoutApplier
 					pt.X *= scaleFactorX;
 					pt.Y *= scaleFactorY;
 
-					// The duplicate test compares the unscaled bends, which is equivalent because
-					// both share one scale.
-					if (i != 0 && bends[i].Equals(bends[i - 1]))
-						continue;
-					
 					linkPoints.Add(new Point(options.MarkerSize.Width + pt.X, options.MarkerSize.Height + pt.Y));
 				}
 			}
 			else
 			{
-				// Consecutive duplicates are removed first so every kept bend yields the 3-point stride.
-				for (int i = bends.Count - 1; i > 0; i--)
-				{
-					if (bends[i].Equals(bends[i - 1]))
-						bends.RemoveAt(i);
-				}
 				for (int i = 0; i < bends.Count; ++i)
 				{
 					GraphPointF b = bends[i];

@@ -117,6 +117,13 @@ internal class QuasiUpwardLayout
                 }
             }
             
+            // Consecutive duplicates are removed first: a straight link gets no zero-length segment,
+            // and a rounded one keeps its 3-point stride.
+            for (int i = points.Count - 1; i > 0; i--)
+            {
+                if (points[i].Equals(points[i - 1]))
+                    points.RemoveAt(i);
+            }
             if (layout.RoundedLinks == false)
             {
                 for (int i = 0; i < points.Count; i++)
@@ -124,11 +131,6 @@ internal class QuasiUpwardLayout
                     Graphs.PointF pt = points[i];
                     pt.X = pt.X * xStep;
                     pt.Y = pt.Y * yStep;
-                    // The duplicate test compares unscaled grid points; it skips a point equal to
-                    // its predecessor so no zero-length segment is emitted.
-                    if (i != 0 && points[i].Equals(points[i-1]))
-                            continue;
-
                     diagLinkPoints.Add(new PointF(
                         layout.Margins.Width + pt.X,
                         layout.Margins.Height + pt.Y));
@@ -136,12 +138,6 @@ internal class QuasiUpwardLayout
             }
             else
             {
-                // Consecutive duplicates are removed first so every kept point yields the 3-point stride.
-                for (int i = points.Count - 1; i > 0; i--)
-                {
-                    if (points[i].Equals(points[i - 1]))
-                        points.RemoveAt(i);
-                }
                 for (int i = 0; i < points.Count; i++)
                 {
                     Graphs.PointF pt = points[i];

@@ -163,6 +163,13 @@ namespace IxvoTran.Layout
 					}
 				}
 
+				// Consecutive duplicates are removed first: a straight link gets no zero-length segment,
+				// and a rounded one keeps its 3-point stride.
+				for (int i = el.Count - 1; i > 0; i--)
+				{
+					if (el[i].Equals(el[i - 1]))
+						el.RemoveAt(i);
+				}
 				if (!info.RoundedLinks)
 				{
 					for (int i = 0; i < el.Count; i++)
@@ -170,20 +177,12 @@ namespace IxvoTran.Layout
 						PointF pos = el[i];
                         pos.X = (float)(pos.X * cellWidth);
                         pos.Y = (float)(pos.Y * cellHeight);
-						// The test is on the unscaled grid points; equal neighbors add nothing.
-						if (i == 0 || !el[i].Equals(el[i - 1]))
-							points.Add(new System.Windows.Point(info.Margins.Width + pos.X, info.Margins.Height + pos.Y));
+						points.Add(new System.Windows.Point(info.Margins.Width + pos.X, info.Margins.Height + pos.Y));
 					}
 				}
 				else
 				{
 					// Rounded edges.
-					// Consecutive duplicates are removed first so every kept point yields the 3-point stride.
-					for (int i = el.Count - 1; i > 0; i--)
-					{
-						if (el[i].Equals(el[i - 1]))
-							el.RemoveAt(i);
-					}
 					for (int i = 0; i < el.Count; i++)
 					{
 						PointF pos = el[i];

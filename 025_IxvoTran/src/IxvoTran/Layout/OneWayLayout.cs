@@ -178,6 +178,13 @@ namespace IxvoTran.Layout
             listPoints[i] = tempB;
           }
         }
+        // Consecutive duplicates are removed first: a straight link gets no zero-length segment,
+        // and a rounded one keeps its 3-point stride.
+        for (int i = listPoints.Count - 1; i > 0; i--)
+        {
+          if (listPoints[i].Equals(listPoints[i - 1]))
+            listPoints.RemoveAt(i);
+        }
         if (!info.RoundedLinks)
         {
           for (int i = 0; i < listPoints.Count; i++)
@@ -185,9 +192,6 @@ namespace IxvoTran.Layout
             PointF tempB = listPoints[i];
             tempB.X = (float)(tempB.X * ratioX);
             tempB.Y = (float)(tempB.Y * ratioY);
-            // Compares the raw points before scaling, so consecutive duplicates are dropped.
-            if (i != 0 && listPoints[i].Equals(listPoints[i - 1]))
-              continue;
             pointList.Add(new System.Windows.Point(
               info.Margins.Width + tempB.X,
               info.Margins.Height + tempB.Y));
@@ -195,12 +199,6 @@ namespace IxvoTran.Layout
         }
         else
         {
-          // Consecutive duplicates are removed first so every kept point yields the 3-point stride.
-          for (int i = listPoints.Count - 1; i > 0; i--)
-          {
-            if (listPoints[i].Equals(listPoints[i - 1]))
-              listPoints.RemoveAt(i);
-          }
           for (int i = 0; i < listPoints.Count; i++)
           {
             PointF tempB = listPoints[i];
