@@ -39,6 +39,22 @@ namespace QuanoRex.Tests
             return (Worksheet)wb.Sheets.First();
         }
 
+        // A catalog over the SQLite file that the SQL makes, with one item for each named column of its sales table.
+        static CommonCatalog SalesCatalog(string path, string sql, params string[] items)
+        {
+            var dataSource = new SqliteDataSource { ConnectionString = "Data Source=" + path };
+            using (var cn = dataSource.CreateConnection())
+            using (var cmd = cn.CreateCommand())
+            {
+                cn.Open();
+                cmd.CommandText = sql;
+                cmd.ExecuteNonQuery();
+            }
+            var sales = new Table(null, "sales");
+            return new CommonCatalog { Name = "Sales", DataSource = dataSource, Items = items.Select(name =>
+                (IBusinessItem)new CommonBusinessItem { Name = name, Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, name.ToLowerInvariant()) }).ToArray() };
+        }
+
         [Fact]
         public void ImportDataTable_WritesTheResultIntoAMappedTableThatALoadReadsBack()
         {
@@ -84,18 +100,7 @@ namespace QuanoRex.Tests
         public void UpdateTable_RefillsTheMappedTableFromTheCatalogsDatabase()
         {
             var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".db");
-            var dataSource = new SqliteDataSource { ConnectionString = "Data Source=" + path };
-            using (var cn = dataSource.CreateConnection())
-            using (var cmd = cn.CreateCommand())
-            {
-                cn.Open();
-                cmd.CommandText = "CREATE TABLE sales (customer TEXT, amount REAL); INSERT INTO sales VALUES ('Ann', 10.5); INSERT INTO sales VALUES ('Cid', 7.25)";
-                cmd.ExecuteNonQuery();
-            }
-            var sales = new Table(null, "sales");
-            var catalog = new CommonCatalog { Name = "Sales", DataSource = dataSource, Items = new IBusinessItem[] {
-                new CommonBusinessItem { Name = "Customer", Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, "customer") },
-                new CommonBusinessItem { Name = "Amount", Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, "amount") } } };
+            var catalog = SalesCatalog(path, "CREATE TABLE sales (customer TEXT, amount REAL); INSERT INTO sales VALUES ('Ann', 10.5); INSERT INTO sales VALUES ('Cid', 7.25)", "Customer", "Amount");
             var sheet = NewSheet(out var wb);
             sheet.ImportDataTable(wb, Result(), sheet.Range["A1"], NewQuery());
             var table = sheet.ListObjects.Cast<ListObject>().Single();
@@ -112,19 +117,7 @@ namespace QuanoRex.Tests
         public void UpdateTable_AppendsANewQueryColumnBesideACustomColumnAndSavesToTheTablesWorkbook()
         {
             var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".db");
-            var dataSource = new SqliteDataSource { ConnectionString = "Data Source=" + path };
-            using (var cn = dataSource.CreateConnection())
-            using (var cmd = cn.CreateCommand())
-            {
-                cn.Open();
-                cmd.CommandText = "CREATE TABLE sales (customer TEXT, amount REAL, region TEXT); INSERT INTO sales VALUES ('Ann', 10.5, 'North')";
-                cmd.ExecuteNonQuery();
-            }
-            var sales = new Table(null, "sales");
-            var catalog = new CommonCatalog { Name = "Sales", DataSource = dataSource, Items = new IBusinessItem[] {
-                new CommonBusinessItem { Name = "Customer", Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, "customer") },
-                new CommonBusinessItem { Name = "Amount", Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, "amount") },
-                new CommonBusinessItem { Name = "Region", Definition = new Sydadex.Sql.Lambda.ColumnExpression(sales, "region") } } };
+            var catalog = SalesCatalog(path, "CREATE TABLE sales (customer TEXT, amount REAL, region TEXT); INSERT INTO sales VALUES ('Ann', 10.5, 'North')", "Customer", "Amount", "Region");
             var sheet = NewSheet(out var wb);
             sheet.ImportDataTable(wb, Result(), sheet.Range["A1"], NewQuery());
             var table = sheet.ListObjects.Cast<ListObject>().Single();
