@@ -369,15 +369,7 @@ namespace IxvoTran.UI.Wpf
 					}
 					else
 					{
-						object obj = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
-						if (obj == DependencyProperty.UnsetValue)
-						{
-							itemsControl.Items.Remove(element);
-						}
-						else
-						{
-							itemsControl.Items.Remove(obj);
-						}
+						DockHelper.RemoveFromItems(itemsControl, element);
 					}
 				}
 				else
@@ -443,8 +435,20 @@ namespace IxvoTran.UI.Wpf
 				storyboard.Begin();
 				return;
 			}
-			object obj = element.ItemsControl.ItemContainerGenerator.ItemFromContainer(element);
-			element.ItemsControl.Items.Remove(obj == DependencyProperty.UnsetValue ? element : obj);
+			DockHelper.RemoveFromItems(element.ItemsControl, element);
+		}
+
+		private static void RemoveFromItems(ItemsControl itemsControl, DockElement element)
+		{
+			object obj = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
+			if (obj == DependencyProperty.UnsetValue)
+			{
+				itemsControl.Items.Remove(element);
+			}
+			else
+			{
+				itemsControl.Items.Remove(obj);
+			}
 		}
 
 		internal static void ShowFloatingWindow(FloatingWindow floatingWindow)

@@ -456,16 +456,7 @@ namespace IxvoTran.UI.Wpf
 							(element as DockWindowBase).SelectedItem = null;
 					}
 					else
-					{
-						object parentItem = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
-						// An element added directly to Items has no separate data item, and
-						// ItemFromContainer returns UnsetValue for it. In that case the element
-						// itself is removed.
-						if (parentItem == DependencyProperty.UnsetValue)
-							itemsControl.Items.Remove(element);
-						else
-							itemsControl.Items.Remove(parentItem);
-					}
+						RemoveFromItems(itemsControl, element);
 				}
 				else
 					DoCloseAnimation(element);
@@ -557,9 +548,19 @@ namespace IxvoTran.UI.Wpf
 					return;
 				}
 			}
-			ItemsControl owner = element.ItemsControl as ItemsControl;
-			object ownerItem = owner.ItemContainerGenerator.ItemFromContainer(element);
-			owner.Items.Remove(ownerItem == DependencyProperty.UnsetValue ? element : ownerItem);
+			RemoveFromItems(element.ItemsControl as ItemsControl, element);
+		}
+		//----------------------------------------------------------------------
+		private static void RemoveFromItems(ItemsControl itemsControl, DockElement element)
+		{
+			object parentItem = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
+			// An element added directly to Items has no separate data item, and
+			// ItemFromContainer returns UnsetValue for it. In that case the element
+			// itself is removed.
+			if (parentItem == DependencyProperty.UnsetValue)
+				itemsControl.Items.Remove(element);
+			else
+				itemsControl.Items.Remove(parentItem);
 		}
 		//----------------------------------------------------------------------
 		static internal void SetStoryboardParams(Storyboard story, Timeline animation, DependencyObject target, PropertyPath path)
@@ -576,49 +577,42 @@ namespace IxvoTran.UI.Wpf
 			window.Opacity = 0;
 			window.Show();
 			DockControl dockControl = window.DockControl;
-			if (dockControl != null)
+			if (dockControl != null && dockControl.EnableAnimations && window.RootElement != null)
 			{
-				if (dockControl.EnableAnimations)
+				ScaleTransform transform = new ScaleTransform();
+				transform.CenterX = window.Width / 2;
+				transform.CenterY = window.Height / 2;
+				window.RootElement.RenderTransform = transform;
+				window.AnimationInProgress = true;
+				Duration dur = new Duration(TimeSpan.FromSeconds(0.3));
+				DoubleAnimation deltaX = new DoubleAnimation(0.7, 1, dur, FillBehavior.Stop);
+				DoubleAnimation deltaY = new DoubleAnimation(0.7, 1, dur, FillBehavior.Stop);
+				DoubleAnimation opacity = new DoubleAnimation(0, 1, dur, FillBehavior.Stop);
+				Storyboard story = new Storyboard();
+				story.DecelerationRatio = 0.6;
+				// scale
+				SetStoryboardParams(story, deltaX, window.RootElement,
+					new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleX)"));
+				SetStoryboardParams(story, deltaY, window.RootElement,
+					new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleY)"));
+				// opacity
+				SetStoryboardParams(story, opacity, window.RootElement, 
+					new PropertyPath(FrameworkElement.OpacityProperty));
+				story.Completed += delegate(object sender, EventArgs e)
 				{
-					if (window.RootElement != null)
-					{
-						ScaleTransform transform = new ScaleTransform();
-						transform.CenterX = window.Width / 2;
-						transform.CenterY = window.Height / 2;
-						window.RootElement.RenderTransform = transform;
-						window.AnimationInProgress = true;
-						Duration dur = new Duration(TimeSpan.FromSeconds(0.3));
-						DoubleAnimation deltaX = new DoubleAnimation(0.7, 1, dur, FillBehavior.Stop);
-						DoubleAnimation deltaY = new DoubleAnimation(0.7, 1, dur, FillBehavior.Stop);
-						DoubleAnimation opacity = new DoubleAnimation(0, 1, dur, FillBehavior.Stop);
-						Storyboard story = new Storyboard();
-						story.DecelerationRatio = 0.6;
-						// scale
-						SetStoryboardParams(story, deltaX, window.RootElement,
-							new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleX)"));
-						SetStoryboardParams(story, deltaY, window.RootElement,
-							new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleY)"));
-						// opacity
-						SetStoryboardParams(story, opacity, window.RootElement, 
-							new PropertyPath(FrameworkElement.OpacityProperty));
-						story.Completed += delegate(object sender, EventArgs e)
-						{
-							story.Stop();
-							story.Children.Clear();
-							window.AnimationInProgress = false;
-							// Shown is raised only after the animation ends when animations run.
-							window.RaiseShown(EventArgs.Empty);
-							story = null;
-						};
-						story.Begin();
-						window.Opacity = 1;
-						return;
-					}
-				}
+					story.Stop();
+					story.Children.Clear();
+					window.AnimationInProgress = false;
+					// Shown is raised only after the animation ends when animations run.
+					window.RaiseShown(EventArgs.Empty);
+					story = null;
+				};
+				story.Begin();
 			}
-			window.RaiseShown(EventArgs.Empty);
-			// The window opacity goes back to 1 on every path (the animated one sets it before
-			// returning). The fade-in is applied to RootElement, not to the window itself.
+			else
+				window.RaiseShown(EventArgs.Empty);
+			// This sets the window opacity back to 1 on every path. The fade-in is applied to
+			// RootElement, not to the window itself.
 			window.Opacity = 1;
 		}
 		//----------------------------------------------------------------------
