@@ -323,6 +323,25 @@ namespace IxvoTran.RealTimeCharting.Wpf
         }
 
         /// <summary>
+        /// Sets _dTopOffset to the top of the trigger channel's vertical band and returns the band
+        /// height. Overlaid channels share the whole control height. Stacked channels draw only
+        /// inside their own band, which starts at StackedModeVerticalOffset.
+        /// </summary>
+        private double SelectVerticalBand()
+        {
+            if (TriggerChannelAxis.OverlayChannels)
+            {
+                _dTopOffset = 0;
+                return ActualHeight;
+            }
+            else
+            {
+                _dTopOffset = TriggerChannelAxis.StackedModeVerticalOffset;
+                return TriggerChannelAxis.StackedModeVerticalHeight;
+            }
+        }
+
+        /// <summary>
         /// Draws the marker for the current orientation: vertical mode places it along the left
         /// edge at the trigger channel's level, horizontal mode places it along the top at the X
         /// position. Nothing is drawn unless both axes are set, the trigger channel axis has a
@@ -340,19 +359,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
 
                 if (Orientation == Orientation.Vertical)
                 {
-                    double dViewHeight;
-                    // Overlaid channels share the whole control height. Stacked channels draw only
-                    // inside their own band, which starts at StackedModeVerticalOffset.
-                    if (TriggerChannelAxis.OverlayChannels)
-                    {
-                        _dTopOffset = 0;
-                        dViewHeight = ActualHeight;
-                    }
-                    else
-                    {
-                        _dTopOffset = TriggerChannelAxis.StackedModeVerticalOffset;
-                        dViewHeight = TriggerChannelAxis.StackedModeVerticalHeight;
-                    }
+                    double dViewHeight = SelectVerticalBand();
 
                     if (dViewHeight > 0)
                     {
@@ -1055,10 +1062,8 @@ namespace IxvoTran.RealTimeCharting.Wpf
                 {
                     if (Orientation == Orientation.Vertical)
                     {
-                        // The band is chosen the same way as in DrawButton: the whole control
-                        // height when overlaid, or the channel's own band when stacked.
-                        _dTopOffset = TriggerChannelAxis.OverlayChannels ? 0 : TriggerChannelAxis.StackedModeVerticalOffset;
-                        double dViewHeight = TriggerChannelAxis.OverlayChannels ? ActualHeight : TriggerChannelAxis.StackedModeVerticalHeight;
+                        // The same band as in DrawButton.
+                        double dViewHeight = SelectVerticalBand();
                         if (dViewHeight > 0)
                         {
                             double dPos = 0;
