@@ -333,8 +333,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 				// matches and the entry is not "Null").
 				if ((targetColor != null ||
 					property.Name != "Null") && 
-					(!(property.GetValue(null, null) is Color) ||
-					(Color)property.GetValue(null, null) != targetColor ||
+					(!(property.GetValue(null, null) is Color entryColor) ||
+					entryColor != targetColor ||
 					property.Name == "Null"))
 					continue;
 
