@@ -23,9 +23,6 @@ namespace IxvoTran.Spreadsheet
 	{
 		#region Static
 
-		private static readonly Regex reTimeFix1 = new Regex(@"[\s0:]*$", RegexOptions.Compiled);
-		private static readonly Regex reTimeFix2 = new Regex(@"^[\s0:]*", RegexOptions.Compiled);
-		private static readonly Regex reTimeFix3 = new Regex(@"^[\s0:h]*", RegexOptions.Compiled);
 		private static readonly Regex reValidationDoubleQuote = new Regex(@"^\[""(.+)""\]$", RegexOptions.Compiled);
 		private static readonly Regex reValidationSingleQuote = new Regex(@"^\[([>=<\*/\+\-\^ &gt;º&deg; M:;&amp;%@t,\.,';”!“'=/\w\-]*)\]$", RegexOptions.Compiled);
 		private static readonly Regex reValidationAny = new Regex(@"^\[[>=<\*/\+\-\^ &gt;º&deg; M:;&amp;%@t,\.,';”!“'=/\w\-]*\]$", RegexOptions.Compiled);
@@ -569,28 +566,6 @@ namespace IxvoTran.Spreadsheet
 			}
 
 			return stringText.ToString();
-		}
-
-		private void ImportDataCell(Worksheet sheet, int startColumn, int startRow, XAttribute attData)
-		{
-			string val = attData.Value;
-			Match match = reTimeFix1.Match(attData.Value, 0);
-			if (match != null)
-			{
-				if (match.Success)
-				{
-					val = reTimeFix2.Replace(val, "");
-					val = val.Replace(@".", @",");
-				}
-				else
-					val = reTimeFix3.Replace(val, "");
-			}
-			else
-			{
-				val = reTimeFix3.Replace(val, "");
-			}
-
-			sheet.Cells[startColumn, startRow].SetData(val, 0, 0, false, true);
 		}
 		#endregion Process cell
 
