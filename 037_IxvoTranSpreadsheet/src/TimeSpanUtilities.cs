@@ -80,7 +80,7 @@ namespace IxvoTran.Spreadsheet
 
 				return false;
 			}
-			else if (strParts.Length == 2)
+			else if (strParts.Length == 2 || strParts.Length == 3)
 			{
 				// In the two and three part forms, a leading "d.h" supplies days, e.g. "2.03:15"
 				// gives 2 days, 3 hours and 15 minutes.
@@ -105,32 +105,10 @@ namespace IxvoTran.Spreadsheet
 					return false;
 
 				// Hours and minutes are not range-checked; out-of-range values carry over, so
-				// "0:90" gives 1 hour 30 minutes. The span is built below, with no seconds.
-			}
-			else if (strParts.Length == 3)
-			{
-				string[] daysHours = strParts[0].Split('.');
-				if (daysHours.Length == 2)
-				{
-					if (!int.TryParse(daysHours[0], out wholeDays) ||
-						!int.TryParse(daysHours[1], out hours))
-						return false;
-				}
-				else if (daysHours.Length == 1)
-				{
-					if (!int.TryParse(daysHours[0], out hours))
-						return false;
-				}
-				else
-				{
-					return false;
-				}
-
-				if (!int.TryParse(strParts[1], out minutes))
-					return false;
-
-				if (!NumberUtilities.TryParseDouble(strParts[2], NumberStyles.Any,
-					provider, out secFraction))
+				// "0:90" gives 1 hour 30 minutes. Only the three part form has seconds; the two
+				// part form leaves secFraction at 0.
+				if (strParts.Length == 3 &&
+					!NumberUtilities.TryParseDouble(strParts[2], NumberStyles.Any, provider, out secFraction))
 					return false;
 			}
 			else if (strParts.Length == 4)
