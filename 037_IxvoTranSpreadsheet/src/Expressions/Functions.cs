@@ -87,18 +87,13 @@ namespace IxvoTran.Spreadsheet.Expressions
             if (Math.Sign(number) != Math.Sign(factor))
                 return double.NaN;
 
-            if (mode == 0)
-            {
-                // Mode 0 adds one step to a positive number with a fractional quotient after
-                // flooring it. Example: 2.5 with factor 1 gives (2 + 1) * 1 = 3, while 2 stays 2.
-                return (Int(number / factor) - (number > 0 && (number / factor - Int(number / factor)) > 0 ? -1 : 0)) * factor;
-            }
-            else
-            {
-                // Any other mode adds a step only when the quotient has a fractional part.
-                // Example: 2.5 with factor 1 gives 3, while 2 stays 2.
-                return (Int(number / factor) - ((number / factor - Int(number / factor)) > 0 ? -1 : 0)) * factor;
-            }
+            // One step is added to the floored quotient only when the quotient has a fractional
+            // part, and in mode 0 only for a positive number. Example: 2.5 with factor 1 gives
+            // (2 + 1) * 1 = 3, while 2 stays 2; -2.5 with factor -1 gives -2 in mode 0 and -3 in
+            // any other mode.
+            double quotient = number / factor;
+            bool addStep = quotient - Int(quotient) > 0 && (mode != 0 || number > 0);
+            return (Int(quotient) + (addStep ? 1 : 0)) * factor;
         }
 
         /// <summary>
