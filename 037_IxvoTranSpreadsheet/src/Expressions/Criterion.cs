@@ -60,40 +60,37 @@ namespace IxvoTran.Spreadsheet.Expressions
         {
             // Every part of the pattern is optional, so it matches any text.
             Match match = regex.Match(value);
-            if (match.Success)
+            Group opt = match.Groups["operator"];
+            if (opt.Length > 0)
             {
-                Group opt = match.Groups["operator"];
-                if (opt.Length > 0)
+                switch (opt.Value)
                 {
-                    switch (opt.Value)
-                    {
-                        case "<>":
-                            op = CriterionOp.NotEqual;
-                            break;
-                        case "<":
-                            op = CriterionOp.LessThan;
-                            break;
-                        case "<=":
-                            op = CriterionOp.LessThanOrEqual;
-                            break;
-                        case ">":
-                            op = CriterionOp.GreaterThan;
-                            break;
-                        case ">=":
-                            op = CriterionOp.GreaterThanOrEqual;
-                            break;
-                        case "=":
-                            op = CriterionOp.Equal;
-                            break;
-                    }
+                    case "<>":
+                        op = CriterionOp.NotEqual;
+                        break;
+                    case "<":
+                        op = CriterionOp.LessThan;
+                        break;
+                    case "<=":
+                        op = CriterionOp.LessThanOrEqual;
+                        break;
+                    case ">":
+                        op = CriterionOp.GreaterThan;
+                        break;
+                    case ">=":
+                        op = CriterionOp.GreaterThanOrEqual;
+                        break;
+                    case "=":
+                        op = CriterionOp.Equal;
+                        break;
+                }
 
-                    text = match.Groups["value"].Value;
-                }
-                else
-                {
-                    op = CriterionOp.Equal;
-                    text = match.Groups["prefix"].Value + match.Groups["value"].Value;
-                }
+                text = match.Groups["value"].Value;
+            }
+            else
+            {
+                op = CriterionOp.Equal;
+                text = match.Groups["prefix"].Value + match.Groups["value"].Value;
             }
 
             // A '*' or '?' anywhere in the text turns the criterion into a wildcard match, which
