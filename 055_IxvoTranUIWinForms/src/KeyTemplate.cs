@@ -237,11 +237,6 @@ namespace IxvoTran.UI.WinForms
 					else
 					{
 						string chrnUnmut = Convert.ToString(uk.Character);
-						SD.Font textFont = new SD.Font("Arial", 16);
-						SD.Brush textBrush = new SD.SolidBrush(SD.Color.Black);
-						SD.StringFormat format = new SD.StringFormat();
-						format.Alignment = SD.StringAlignment.Center;
-						format.LineAlignment = SD.StringAlignment.Center;
 						SD.SizeF textSize = gr.MeasureString(Convert.ToString(Char.ToUpper(uk.Character)), font);
 
 						using (SD.SolidBrush brush = new SD.SolidBrush(UpperCaseForeground))
@@ -258,10 +253,6 @@ namespace IxvoTran.UI.WinForms
 						(float)(objKey.Top + objKey.Height - textSize.Height - spacing), textSize.Width, textSize.Height),
 						new SD.StringFormat() { Alignment = SD.StringAlignment.Center });
 						}
-
-						textFont.Dispose();
-						textBrush.Dispose();
-						format.Dispose();
 					}
 				}
 				// Content is checked apart from the branch above. A key with Content shows it
