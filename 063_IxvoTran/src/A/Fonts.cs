@@ -684,7 +684,7 @@ namespace A
                 this.fontMetrics.U.U = (this.fontMetrics.RA = (this.fontMetrics.ZA = scaledFont.FontFamily.GetCellAscent(scaledFont.Style) * 1000 / emHeight));
                 this.fontMetrics.U.J = (this.fontMetrics.BA = (this.fontMetrics.XA = scaledFont.FontFamily.GetCellDescent(scaledFont.Style) * 1000 / emHeight));
                 this.fontMetrics.JA = (this.fontMetrics.GA = (uint)(scaledFont.FontFamily.GetLineSpacing(scaledFont.Style) * 1000 / emHeight));
-                this.fontMetrics.OA = (uint)(emHeight * 1000 / emHeight);
+                this.fontMetrics.OA = 1000u;
                 // The x-height is set to half the em height, and italic fonts get a fixed angle of
                 // -120.
                 this.fontMetrics.FA = this.fontMetrics.OA / 2u;
