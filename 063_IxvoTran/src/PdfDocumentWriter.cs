@@ -197,9 +197,7 @@ class PdfDocumentWriter
             fontFiles.Clear();
             fontFilesByHash.Clear();
             cmap = null;
-            new PdfObject(IxvoTran.Pdf.PdfObjectTypeEnum.Catalog, this);
-            new PdfObject(IxvoTran.Pdf.PdfObjectTypeEnum.PagesRoot, this);
-            context.SetCounter(objects.Count);
+            AddRootObjects();
         }
         catch (System.Exception ex)
         {
@@ -231,6 +229,15 @@ class PdfDocumentWriter
         cmap = null;
         PdfGlobals.fg(PdfGlobals.ei, PdfGlobals.es.Scale);
         objects = new PdfObjectTable();
+        AddRootObjects();
+    }
+
+    /// <summary>
+    /// Adds the catalog and root page objects to the empty object table and restarts the object
+    /// counter after them.
+    /// </summary>
+    private void AddRootObjects()
+    {
         // Catalog and pages root are created first so they get IDs 1 and 2, which WriteDocument
         // writes directly by those IDs.
         new PdfObject(IxvoTran.Pdf.PdfObjectTypeEnum.Catalog, this);

@@ -128,9 +128,7 @@ namespace IxvoTran.Pdf
 				_pages.Clear();
 				_objects.Clear();
 				m_CMap = null;
-				new PdfObject( PdfObjectTypeEnum.Catalog, this );
-				new PdfObject( PdfObjectTypeEnum.PagesRoot, this );
-				_helper.SetId( _objects.Count );
+				AddRootObjects();
 			}
 			catch( Exception e )
 			{
@@ -165,6 +163,15 @@ namespace IxvoTran.Pdf
             Globals.Init(Globals.LayoutRect, Globals.Helper.Scale);
             _objects = new PdfObjectHash();
 
+			AddRootObjects();
+		}
+
+		/// <summary>
+		/// Adds the catalog and pages root objects to the empty object table and sets the start
+		/// id after them.
+		/// </summary>
+		private void AddRootObjects()
+		{
 			// The creation order fixes the IDs: the catalog becomes 1 and the pages root becomes
 			// 2, which Save relies on.
 			new PdfObject( PdfObjectTypeEnum.Catalog, this ); //1
@@ -172,7 +179,6 @@ namespace IxvoTran.Pdf
 			// Later object IDs continue after the two root objects, so this call must come after
 			// they are created and before any page is added.
 			_helper.SetId( _objects.Count ); // - start id must be set here!,
-
 		}
 
 		/// <summary>
