@@ -209,8 +209,7 @@ internal class PolyLineShape : Shape
 	}
 
 	/// <summary>
-	/// Drops points closer than one pixel to the last kept point. The first point is compared with
-	/// a far-off sentinel so it is always kept.
+	/// Drops points closer than one pixel to the last kept point. The first point is always kept.
 	/// </summary>
 	protected List<IList<IxvoTran.Mapping.Point>> GetRings(ICanvas canvas)
 	{
@@ -228,9 +227,7 @@ internal class PolyLineShape : Shape
 				List<IxvoTran.Mapping.Point> cache = new List<IxvoTran.Mapping.Point>();
 				foreach (var point in ring)
 				{
-					IxvoTran.Mapping.Point lastInCache = cache.Count == 0 ? new IxvoTran.Mapping.Point(-100000, -100000) : cache[cache.Count - 1];
-					var dist = lastInCache.Distance(point);
-					if (cache.Count == 0 || dist > pixelSize)
+					if (cache.Count == 0 || cache[cache.Count - 1].Distance(point) > pixelSize)
 						cache.Add(point);
 				}
 

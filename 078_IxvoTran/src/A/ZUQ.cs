@@ -184,8 +184,7 @@ namespace A
                     foreach (Point p in part)
                     {
                         // The first point of each part is always kept.
-                        Point last = cached.Count == 0 ? new Point(-100000, -100000) : cached[cached.Count - 1];
-                        if (cached.Count == 0 || last.Distance(p) > eps)
+                        if (cached.Count == 0 || cached[cached.Count - 1].Distance(p) > eps)
                             cached.Add(p);
                     }
 

@@ -74,12 +74,8 @@ namespace IxvoTran.Mapping
 				return false;
 
 			foreach (var part in partPoints)
-			{
-				var partArray = new Mapping.Point[part.Count];
-				part.CopyTo(partArray, 0);
-				if (Geometry.DistToPolyline(point, partArray) <= HitTestDistance)
+				if (Geometry.DistToPolyline(point, part) <= HitTestDistance)
 					return true;
-			}
 			return false;
 		}
 
@@ -134,10 +130,8 @@ namespace IxvoTran.Mapping
 					var reduced = new List<IxvoTran.Mapping.Point>();
 					foreach (var pt in part)
 					{
-						// The first point of a part is kept because its distance to this far-away
-						// sentinel is normally larger than a pixel.
-						var prevPt = reduced.Count == 0 ? new IxvoTran.Mapping.Point(-100000, -100000) : reduced[reduced.Count - 1];
-						if (reduced.Count == 0 || prevPt.Distance(pt) > pixelSize)
+						// The first point of a part is always kept.
+						if (reduced.Count == 0 || reduced[reduced.Count - 1].Distance(pt) > pixelSize)
 							reduced.Add(pt);
 					}
 
