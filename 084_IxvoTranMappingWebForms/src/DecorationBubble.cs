@@ -31,21 +31,8 @@ namespace IxvoTran.Mapping.WebForms
             GdiCanvas gdiCanvas = canvas as GdiCanvas;
             if (gdiCanvas == null) return;
 
-            // X is longitude and Y is latitude, which matches the world space the canvas transform
-            // expects.
-            PointF point = new PointF((float)Longitude, (float)Latitude);
-            PointF[] points = new PointF[] { point };
-            // Both the canvas projection and the Graphics world transform are applied here, so the
-            // final point is in device pixels.
-            gdiCanvas.Transform.TransformPoints(points);
-
+            PointF point = ToDevicePoint(gdiCanvas);
             Graphics g = gdiCanvas.Graphics;
-            g.TransformPoints(
-                CoordinateSpace.Device,
-                CoordinateSpace.World,
-                points);
-
-            point = points[0];
 
             // The state is saved and the transform reset so that the ellipse is drawn in raw
             // pixels. This keeps the bubble the same size at any zoom. Restore puts the caller's
@@ -83,17 +70,8 @@ namespace IxvoTran.Mapping.WebForms
             GdiCanvas gdiCanvas = canvas as GdiCanvas;
             if (gdiCanvas == null) return;
 
-            PointF point = new PointF((float)Longitude, (float)Latitude);
-            PointF[] points = new PointF[] { point };
-            gdiCanvas.Transform.TransformPoints(points);
-
+            PointF point = ToDevicePoint(gdiCanvas);
             Graphics g = gdiCanvas.Graphics;
-            g.TransformPoints(
-                CoordinateSpace.Device,
-                CoordinateSpace.World,
-                points);
-
-            point = points[0];
 
             GraphicsState state = g.Save();
             g.ResetTransform();
@@ -129,17 +107,8 @@ namespace IxvoTran.Mapping.WebForms
             GdiCanvas gdiCanvas = canvas as GdiCanvas;
             if (gdiCanvas == null) return;
 
-            PointF point = new PointF((float)Longitude, (float)Latitude);
-            PointF[] points = new PointF[] { point };
-            gdiCanvas.Transform.TransformPoints(points);
-
+            PointF point = ToDevicePoint(gdiCanvas);
             Graphics g = gdiCanvas.Graphics;
-            g.TransformPoints(
-                CoordinateSpace.Device,
-                CoordinateSpace.World,
-                points);
-
-            point = points[0];
 
             GraphicsState state = g.Save();
             g.ResetTransform();
@@ -155,6 +124,23 @@ namespace IxvoTran.Mapping.WebForms
             brush.Dispose();
 
             g.Restore(state);
+        }
+
+        /// <summary>
+        /// Maps the bubble center to device pixels. Both the canvas projection and the Graphics
+        /// world transform are applied.
+        /// </summary>
+        private PointF ToDevicePoint(GdiCanvas gdiCanvas)
+        {
+            // X is longitude and Y is latitude, which matches the world space the canvas transform
+            // expects.
+            PointF[] points = new PointF[] { new PointF((float)Longitude, (float)Latitude) };
+            gdiCanvas.Transform.TransformPoints(points);
+            gdiCanvas.Graphics.TransformPoints(
+                CoordinateSpace.Device,
+                CoordinateSpace.World,
+                points);
+            return points[0];
         }
 
         /// <summary>

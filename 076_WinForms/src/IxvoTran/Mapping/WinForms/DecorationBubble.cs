@@ -40,19 +40,8 @@ namespace IxvoTran.Mapping.WinForms
 			if (!(canvas is GdiCanvas gdiCanvas))
 				return;
 
-			// X holds the longitude and Y the latitude, the same order HitTest uses.
-			PointF point = new PointF((float)Longitude, (float)Latitude);
-			PointF[] worldPointArr = new PointF[] { point };
-
-			// The map transform turns geographic coordinates into world space, and the Graphics
-			// transform then turns them into device pixels.
-			gdiCanvas.Transform.TransformPoints(worldPointArr);
-
+			PointF point = ToDevicePoint(gdiCanvas);
 			Graphics g = gdiCanvas.Graphics;
-
-			// Apply the transform again, since it may have been changed
-			g.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, worldPointArr);
-			point = worldPointArr[0];
 
 			GraphicsState state = g.Save();
 			// The transform is cleared so Radius is measured in device pixels and the bubble keeps
@@ -80,16 +69,8 @@ namespace IxvoTran.Mapping.WinForms
 			if (!(canvas is GdiCanvas gdiCanvas))
 				return;
 
-			PointF point = new PointF((float)Longitude, (float)Latitude);
-			PointF[] worldPointArr = new PointF[] { point };
-
-			gdiCanvas.Transform.TransformPoints(worldPointArr);
-
+			PointF point = ToDevicePoint(gdiCanvas);
 			Graphics g = gdiCanvas.Graphics;
-
-			// Apply the transform again, since it may have been changed
-			g.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, worldPointArr);
-			point = worldPointArr[0];
 
 			GraphicsState state = g.Save();
 			g.ResetTransform();
@@ -114,16 +95,8 @@ namespace IxvoTran.Mapping.WinForms
 			if (!(canvas is GdiCanvas gdiCanvas))
 				return;
 
-			PointF point = new PointF((float)Longitude, (float)Latitude);
-			PointF[] worldPointArr = new PointF[] { point };
-
-			gdiCanvas.Transform.TransformPoints(worldPointArr);
-
+			PointF point = ToDevicePoint(gdiCanvas);
 			Graphics g = gdiCanvas.Graphics;
-
-			// Apply the graphics transform
-			g.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, worldPointArr);
-			point = worldPointArr[0];
 
 			GraphicsState state = g.Save();
 			g.ResetTransform();
@@ -133,6 +106,20 @@ namespace IxvoTran.Mapping.WinForms
 			g.FillEllipse(fillBrush, (int)point.X - Radius, (int)point.Y - Radius, 2 * Radius, 2 * Radius);
 
 			g.Restore(state);
+		}
+
+		/// <summary>
+		/// Converts the bubble center to device pixels. The map transform turns geographic
+		/// coordinates into world space, and the Graphics transform then turns them into device
+		/// pixels.
+		/// </summary>
+		private PointF ToDevicePoint(GdiCanvas gdiCanvas)
+		{
+			// X holds the longitude and Y the latitude, the same order HitTest uses.
+			PointF[] worldPointArr = new PointF[] { new PointF((float)Longitude, (float)Latitude) };
+			gdiCanvas.Transform.TransformPoints(worldPointArr);
+			gdiCanvas.Graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, worldPointArr);
+			return worldPointArr[0];
 		}
 
 		/// <summary>
