@@ -64,21 +64,18 @@ namespace IxvoTran.Svg
                     // Equal offsets are made strictly increasing. For a nonzero duplicate the
                     // earlier stop moves down by 0.00001, so 0.5, 0.5 becomes 0.49999, 0.5. For a
                     // duplicate at 0 the earlier stop is dropped, so the later one wins.
-                    if (svgGradientStop.Offset == (float)offsetList[offsetList.Count - 1])
+                    int last = offsetList.Count - 1;
+                    if (svgGradientStop.Offset == (float)offsetList[last])
                     {
                         if (svgGradientStop.Offset != 0)
                         {
-                            if (offsetList.Count - 1 < offsetList.Count)
-                                offsetList[offsetList.Count - 1] = (float)offsetList[offsetList.Count - 1] - 0.00001f;
+                            offsetList[last] = (float)offsetList[last] - 0.00001f;
                         }
                         else
                         {
-                            if (offsetList.Count - 1 < opacityList.Count)
-                            {
-                                opacityList.RemoveAt(offsetList.Count - 1);
-                                colorList.RemoveAt(offsetList.Count - 1);
-                                offsetList.RemoveAt(offsetList.Count - 1);
-                            }
+                            opacityList.RemoveAt(last);
+                            colorList.RemoveAt(last);
+                            offsetList.RemoveAt(last);
                         }
                     }
                     opacityList.Add(svgGradientStop.StopOpacity);
