@@ -112,14 +112,9 @@ namespace IxvoTran.Svg
 							// The pen is shared with the element, so its transform is put back
 							// after a non-scaling stroke.
 							pen.Transform = originalTransform;
-							strokeTransform.Dispose();
-							originalTransform.Dispose();
 						}
-						else
-						{
-							strokeTransform.Dispose();
-							originalTransform.Dispose();
-						}
+						strokeTransform.Dispose();
+						originalTransform.Dispose();
 					}
 				}
 			}
