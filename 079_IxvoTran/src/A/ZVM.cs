@@ -149,16 +149,10 @@ namespace A
             // SortedList is keyed by distance, so a corner at an equal distance replaces the
             // earlier one. The farthest corner is taken from the last index.
             SortedList sortedList = new SortedList();
-            try
-            {
-                sortedList[distTopLeft] = topLeft;
-                sortedList[distTopRight] = topRight;
-                sortedList[distBottomLeft] = bottomLeft;
-                sortedList[distBottomRight] = bottomRight;
-            }
-            catch (Exception)
-            {
-            }
+            sortedList[distTopLeft] = topLeft;
+            sortedList[distTopRight] = topRight;
+            sortedList[distBottomLeft] = bottomLeft;
+            sortedList[distBottomRight] = bottomRight;
             System.Drawing.PointF farthest = (System.Drawing.PointF)sortedList.GetByIndex(sortedList.Count - 1);
             System.Drawing.PointF intersection = System.Drawing.PointF.Empty;
             // The point where the line from the centre to that corner crosses the ellipse
@@ -362,12 +356,12 @@ namespace A
                 {
                     if (((GVM)points[i]).Type == 1)
                     {
-                        System.Drawing.Drawing2D.GraphicsPath graphicsPath = (System.Drawing.Drawing2D.GraphicsPath)marker.Path.Clone();
-                        System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
                         System.Drawing.PointF point = ((GVM)points[i]).Point;
                         // Repeated consecutive vertices get only one marker.
                         if (!(point == lastPoint))
                         {
+                            System.Drawing.Drawing2D.GraphicsPath graphicsPath = (System.Drawing.Drawing2D.GraphicsPath)marker.Path.Clone();
+                            System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
                             System.Drawing.PointF next;
                             if (((GVM)points[i + 1]).Point != point || i + 2 >= points.Count)
                             {
@@ -423,11 +417,6 @@ namespace A
                             matrix.Dispose();
                             graphicsPath.Dispose();
                             lastPoint = point;
-                        }
-                        else
-                        {
-                            matrix.Dispose();
-                            graphicsPath.Dispose();
                         }
                     }
                 }

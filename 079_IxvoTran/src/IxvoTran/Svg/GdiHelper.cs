@@ -199,20 +199,13 @@ namespace IxvoTran.Svg
             // skipped. The last entry is the listed corner
             // farthest from the path centre.
             SortedList slist = new SortedList();
-            try
-            {
-                slist.Add(dLeftTop, ptLeftTop);
-                if (!slist.ContainsKey(dRightTop))
-                    slist.Add(dRightTop, ptRightTop);
-                if (!slist.ContainsKey(dLeftBott))
-                    slist.Add(dLeftBott, ptLeftBot);
-                if (!slist.ContainsKey(dRightBott))
-                    slist.Add(dRightBott, ptRightBot);
-                
-            }
-            catch(Exception)
-            {
-            }
+            slist.Add(dLeftTop, ptLeftTop);
+            if (!slist.ContainsKey(dRightTop))
+                slist.Add(dRightTop, ptRightTop);
+            if (!slist.ContainsKey(dLeftBott))
+                slist.Add(dLeftBott, ptLeftBot);
+            if (!slist.ContainsKey(dRightBott))
+                slist.Add(dRightBott, ptRightBot);
 
             PointF ptOut = (PointF)slist.GetByIndex(slist.Count - 1);
             PointF pTemp = PointF.Empty;
@@ -458,17 +451,13 @@ namespace IxvoTran.Svg
 						    // placed point so a repeated vertex gets one marker.
 						    if (((PathDecriptorData)points[i]).Type == 1)
 						    {
-                                GraphicsPath gp = (GraphicsPath)marker.Path.Clone();
-                                Matrix mx = new Matrix();
-
                                 PointF pt = ((PathDecriptorData)points[i]).Point;
 
                                 if (pt == startPoint)
-                                {
-                                    mx.Dispose();
-                                    gp.Dispose();
                                     continue;
-                                }
+
+                                GraphicsPath gp = (GraphicsPath)marker.Path.Clone();
+                                Matrix mx = new Matrix();
 
                                 // When a neighbour repeats pt, the one beyond is used, so a repeat
                                 // at i+1 needs an entry at i+2, and one at i-1 needs an entry at
