@@ -109,11 +109,9 @@ namespace IxvoTran.Svg
                 {
                     var scaleX = svgWidth / rect.Width;
                     var scaleY = svgHeight / rect.Height;
-                    // Each branch translates first, then scales, then moves the view origin to
-                    // zero. Because Matrix operations prepend by default, points are shifted by
-                    // the view origin first, then scaled, and then offset.
-                    matrix.Translate(0,
-                                    0);
+                    // This branch scales, then moves the view origin to zero. Because Matrix
+                    // operations prepend by default, points are shifted by the view origin first,
+                    // then scaled.
                     matrix.Scale(scaleX, scaleY);
                     matrix.Translate(-rect.X, -rect.Y);
                 }
