@@ -42,10 +42,6 @@ namespace A
                 // Letters not listed in the switch are skipped without error. The case of the
                 // letter picks absolute (upper) or relative (lower) coordinates.
                 char command = commands[index][0];
-                if ("cCsSqQtT".IndexOf(command) < 0)
-                {
-                    ControlPoint = new Point(Double.NaN, Double.NaN);
-                }
                 switch (command)
                 {
                     case 'm':
