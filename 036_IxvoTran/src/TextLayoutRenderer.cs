@@ -87,7 +87,7 @@ internal class TextLayoutRenderer
 
 		/* Set start of path for display along path */
 		// Define the point the text starts from (if it has path)
-		if (txt.Path != null)
+		if (txt.Path != null && txt.Path.Figures.Count > 0)
 		{
 			// The path start is taken only once, so later spans keep going from where the previous
 			// one ended along the path.
@@ -169,7 +169,7 @@ internal class TextLayoutRenderer
 				if (isSpacePreserved)
 					newPoint = new Point(_currPoint.X + firstLetterWidth, _currPoint.Y);
 
-				if(txt.Path != null)
+				if(txt.Path != null && txt.Path.Figures.Count > 0)
 				{
 					//In case of running multiple texts on path add offset between the texts (span)
 					if (_statingPoint != txt.Path.GetFlattenedPathGeometry().Figures[0].StartPoint)
@@ -189,7 +189,7 @@ internal class TextLayoutRenderer
 																_dx, 
 																_dy - _numbersInRow);
 				}
-				else
+				else if (txt.Path == null)
 				{
 					if (!frmtTxt.PositionIsSet)
 						frmtTxt.Position = new Point(newPoint.X, newPoint.Y);

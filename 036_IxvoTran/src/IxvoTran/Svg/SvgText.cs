@@ -144,11 +144,11 @@ namespace IxvoTran.Svg
 				else
 				{
 					// The rotations left after the container's own characters go on.
-					int count = container.rotateValues.Length - container.characterCount - 1;
+					int count = container.rotateValues.Length - container.characterCount;
 					if (count > 0)
 					{
 						this.rotateValues = new double[count];
-						Array.Copy(container.rotateValues, container.characterCount + 1, this.rotateValues, 0, count);
+						Array.Copy(container.rotateValues, container.characterCount, this.rotateValues, 0, count);
 					}
 					else
 					{

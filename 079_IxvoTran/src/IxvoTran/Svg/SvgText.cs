@@ -126,14 +126,14 @@ namespace IxvoTran.Svg
 						{
 							// A child with no rotate attribute takes the container's rotate values
 							// that follow the characters already counted. With 5 values and 2
-							// characters counted, count is 5 - 2 - 1 = 2, so indices 3 and 4 are
+							// characters counted, count is 5 - 2 = 3, so indices 2, 3 and 4 are
 							// copied.
-							int count = TextContainer.rotateValues.Length - TextContainer.characterCount - 1;
+							int count = TextContainer.rotateValues.Length - TextContainer.characterCount;
 							if (count > 0)
 							{
 								this.rotateValues = new float[count];
 								for (int i = 0; i < this.rotateValues.Length; i++)
-									this.rotateValues[i] = TextContainer.rotateValues[i + TextContainer.characterCount + 1];
+									this.rotateValues[i] = TextContainer.rotateValues[i + TextContainer.characterCount];
 							}
 							else
 							{
@@ -735,7 +735,7 @@ class TextLayoutRenderer
 
 		// The first path point seeds the path cursor only once. Later spans continue from where
 		// DrawPathLabel left it.
-		if (sText.Path != null && pathPosition.IsEmpty)
+		if (sText.Path != null && sText.Path.PointCount > 0 && pathPosition.IsEmpty)
 			pathPosition = sText.Path.PathPoints[0];
 
 		Matrix matrix = TransformHelper.GetCombinedTransform(element, true, false);
@@ -812,7 +812,7 @@ class TextLayoutRenderer
 				if (posXFlag)
 					realPosition = new PointF(position.X + indent, position.Y);
 
-				if (sText.Path != null)
+				if (sText.Path != null && sText.Path.PointCount > 0)
 				{
 					// A fixed prefix is added when the path cursor is not at this path's first
 					// point. DrawPathLabel returns the cursor for the next span.
@@ -821,7 +821,7 @@ class TextLayoutRenderer
 
 					pathPosition = SvgHelper.DrawPathLabel(graphics, text, textSpan, sText.Font, sText.Pen, sText.Brush, sText.Rotate, sText.Path, pathPosition, offsetX, offsetY - lineOffset);
 				}
-				else
+				else if (sText.Path == null)
 				{
 					if (!textSpan.PositionIsSet)
 						textSpan.Position = new PointF(realPosition.X, realPosition.Y);
@@ -833,10 +833,10 @@ class TextLayoutRenderer
 					if (sText.Decoration != null)
 					{
 						decoration = sText.Decoration;
-						// The overline rectangle starts one font size below Position.Y. The
-						// underline rectangle starts half a font size below it.
+						// The overline rectangle starts at Position.Y, the top of the span. The
+						// underline rectangle starts one font size below it.
 						PointFrontPosition = new PointF(textSpan.Position.X + offsetX + textSpan.Indent, textSpan.Position.Y + sText.Font.Size + offsetY);
-						pointBackPosition = new PointF(textSpan.Position.X + offsetX + textSpan.Indent, textSpan.Position.Y + sText.Font.Size / 2 + offsetY);
+						pointBackPosition = new PointF(textSpan.Position.X + offsetX + textSpan.Indent, textSpan.Position.Y + offsetY);
 					}
 
 					if (decoration != null && decoration.TextDecoration == "overline")
@@ -844,7 +844,7 @@ class TextLayoutRenderer
 						GraphicsPath path = new GraphicsPath();
 						// The decoration is 5% of the font size thick, so a 20 unit font gives a 1
 						// unit bar.
-						path.AddRectangle(new RectangleF(PointFrontPosition, new SizeF(textSpan.Size.Width + textSpan.Indent, sText.Font.Size * 0.05f)));
+						path.AddRectangle(new RectangleF(pointBackPosition, new SizeF(textSpan.Size.Width + textSpan.Indent, sText.Font.Size * 0.05f)));
 						textSpan.DecorBack = (GraphicsPath)path.Clone();
 						path.Dispose();
 					}
@@ -879,11 +879,13 @@ class TextLayoutRenderer
 					if (decoration != null && decoration.TextDecoration == "underline")
 					{
 						GraphicsPath path = new GraphicsPath();
-						path.AddRectangle(new RectangleF(pointBackPosition, new SizeF(measuredSize.Width + textSpan.Indent, sText.Font.Size * 0.05f)));
+						path.AddRectangle(new RectangleF(PointFrontPosition, new SizeF(measuredSize.Width + textSpan.Indent, sText.Font.Size * 0.05f)));
 						textSpan.DecorFront = (GraphicsPath)path.Clone();
 						path.Dispose();
 					}
 				}
+
+				format.Dispose();
 			}
 
 			if (obj is SvgText)
