@@ -54,7 +54,10 @@ namespace IxvoTran.Svg
 			if(textElement.SpanElements.Count == 0) return;
 
 			// The offsets add up across all processed elements, so a child's dx/dy is added to its
-			// ancestors'.
+			// ancestors'. An explicit x or y restarts the pen, so earlier shifts on that axis no
+			// longer apply.
+			if(textElement.Attributes["x"] != null) ldx = 0;
+			if(textElement.Attributes["y"] != null) ldy = 0;
 			ldx += textElement.DX;
 			ldy += textElement.DY;
 

@@ -305,6 +305,15 @@ namespace IxvoTran.Svg
 				return;
 			}
 
+			// An explicit x or y restarts the pen, so earlier shifts on that axis no longer apply.
+			if ( text.Attributes[ "x" ] != null )
+			{
+				ldx = 0F;
+			}
+			if ( text.Attributes[ "y" ] != null )
+			{
+				ldy = 0F;
+			}
 			// Append dx to ldx
 			ldx += text.DX;
 			ldy += text.DY;
@@ -445,6 +454,7 @@ namespace IxvoTran.Svg
 						}
 
 						currentTextPathPosition = SvgHelper.DrawTextOnPath ( graphics, drawString, positionedText, text.Font, text.Pen, text.Brush, text.Rotate, text.Path, currentTextPathPosition, ldx, ldy - dy );
+						path.Dispose();
 					}
 					else
 					{
@@ -518,6 +528,7 @@ namespace IxvoTran.Svg
 							decPath.Dispose();
 						}
 					}
+					stringFormat.Dispose();
 
 				}
 
