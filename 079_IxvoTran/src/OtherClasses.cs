@@ -83,6 +83,7 @@ class PathTextPlacer
 			}
 		}
 
+		gpath.Dispose();
 		tmpPts = new PointF[fullIndex];
 		Array.Copy(fullPts, tmpPts, fullIndex);
 
@@ -215,7 +216,9 @@ class PathTextPlacer
 		var range = new CharacterRange[] { new CharacterRange(0, letter.Length) };
 		format.SetMeasurableCharacterRanges(range);
 		var rect = new RectangleF(0.0f, 0.0f, strSize.Width, strSize.Height);
-		return g.MeasureCharacterRanges(letter, this.font, rect, format)[0].Width;
+		float width = g.MeasureCharacterRanges(letter, this.font, rect, format)[0].Width;
+		format.Dispose();
+		return width;
 	}
 
 	private static double CalcRotation(PointF p1, PointF p2)
@@ -289,6 +292,8 @@ class PathTextPlacer
 			this.tpath.Bounds = RectangleF.Union(this.tpath.Bounds, r);
 		LastPoint = center;
 		letterGPath.Dispose();
+		sFormat.Dispose();
+		m.Dispose();
 	}
 
 	#region Bresenham algorithm
