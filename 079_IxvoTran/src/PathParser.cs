@@ -111,9 +111,9 @@ class PathParser
                     break;
             }
 
-            // Stored in its original case, so the smooth commands compare only against upper-case
-            // letters. A lower-case q, t, c or s before them does not count.
-            lastPath = pathType;
+            // Stored in upper case, so the smooth commands compare only against upper-case
+            // letters. A lower-case q, t, c or s before them counts as well.
+            lastPath = char.ToUpper(pathType);
         }
 
         // Hands the segment list to the element by reference, so later parser calls keep adding to
@@ -643,9 +643,9 @@ class PathParser
             ? GetPointFromString(x, y)
             : ApplyOffset(GetPointFromString(x, y), m_lastPoint);
 
-        // A quadratic curve is drawn as a cubic by using its control point for both handles. This
-        // gives a close shape, not the exact quadratic curve.
-        m_path.AddBezier(m_lastPoint, m_controlPoint, m_controlPoint, endPoint);
+        // A quadratic curve is drawn as the equivalent cubic, with handles two-thirds of the way
+        // toward its control point.
+        AddQuadraticBezier(m_lastPoint, m_controlPoint, endPoint);
 
         if (m_initialPoint == PointF.Empty)
         {
@@ -677,24 +677,23 @@ class PathParser
             : ApplyOffset(GetPointFromString(x, y), m_lastPoint);
 
         PointF controlPoint;
-        // The reflected control point is reused only after upper-case Q or T. In that case the
-        // relative form adds the end point to the already absolute reflection.
+        // The reflected control point is reused only after a Q or T command. The reflection is
+        // already absolute for both forms.
         if (lastPath == 'Q' || lastPath == 'T')
         {
-            controlPoint = isUpper
-                ? GetInverseOfControlPoint()
-                : ApplyOffset(GetInverseOfControlPoint(), endPoint);
+            controlPoint = GetInverseOfControlPoint();
         }
         else
         {
-            // With no earlier quadratic curve, the control point falls on the end point, so the
-            // curve is drawn straight.
-            controlPoint = endPoint;
+            // With no earlier quadratic curve, the control point falls on the current point, so
+            // the curve is drawn straight.
+            controlPoint = m_lastPoint;
         }
 
-        // This control point is not stored in m_controlPoint, so a chain of T commands keeps
-        // reflecting the control point from the last Q.
-        m_path.AddBezier(m_lastPoint, controlPoint, controlPoint, endPoint);
+        // This control point is stored in m_controlPoint, so a chain of T commands reflects the
+        // control point of the segment before each one.
+        AddQuadraticBezier(m_lastPoint, controlPoint, endPoint);
+        m_controlPoint = controlPoint;
 
         if (m_initialPoint == PointF.Empty)
         {
@@ -862,6 +861,9 @@ class PathParser
             {
                 m_initialPoint = m_lastPoint;
             }
+            m_pathDescriptor.Add(new PathSegment(m_lastPoint, 1));
+            m_pathDescriptor.Add(new PathSegment(new PointF(endX, endY), 1));
+            m_lastPoint = new PointF(endX, endY);
             return;
         }
 
@@ -1004,6 +1006,14 @@ class PathParser
     {
         m_path.AddBezier(m_lastPoint.X, m_lastPoint.Y, c1x, c1y, c2x, c2y, eX, eY);
         m_lastPoint = GetPointFromString(eX, eY);
+    }
+
+    private void AddQuadraticBezier(PointF start, PointF control, PointF end)
+    {
+        m_path.AddBezier(start,
+            new PointF(start.X + 2f / 3f * (control.X - start.X), start.Y + 2f / 3f * (control.Y - start.Y)),
+            new PointF(end.X + 2f / 3f * (control.X - end.X), end.Y + 2f / 3f * (control.Y - end.Y)),
+            end);
     }
 
     /// <summary>

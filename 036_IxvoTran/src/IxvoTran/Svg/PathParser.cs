@@ -503,6 +503,8 @@ namespace IxvoTran.Svg
                 {
                     this.firstPoint = LastPoint;
                 }
+                this.pathDescriptor.Add(new PathDecriptorData(LastPoint, 1));
+                this.pathDescriptor.Add(new PathDecriptorData(NRoundPoint(x2, y2), 1));
                 LastPoint = NRoundPoint(x2, y2);
                 return;
             }
