@@ -125,8 +125,8 @@ internal sealed class UnitFormatter : ICustomFormatter, IFormatProvider
 		{
 			try
 			{
-				// The cast is chosen by runtime type, so short, byte, char, uint and ulong reach
-				// the int unbox and throw. The catch then leaves d at 0.
+				// The cast is chosen by runtime type. Other numeric types, including char, are
+				// converted to double. The catch leaves d at 0 on failure.
 				if (arg is float)
 					d = (float)arg;
 				else if (arg is double)
@@ -134,7 +134,7 @@ internal sealed class UnitFormatter : ICustomFormatter, IFormatProvider
 				else if (arg is long)
 					d = (long)arg;
 				else
-					d = (int)arg;
+					d = arg is char ? (char)arg : Convert.ToDouble(arg, CultureInfo.InvariantCulture);
 			}
 			catch (Exception) { }
 
@@ -194,12 +194,18 @@ internal sealed class UnitFormatter : ICustomFormatter, IFormatProvider
 			for (int i = 0; i < num / 2; i++)
 				text1 += Strings.GetString(39034);
 
-			var bounds = g.MeasureString(text, f);
-			var bounds1 = g.MeasureString(text1, f);
-			// Comparing 100 spaces against twice 50 spaces cancels any fixed padding MeasureString
-			// adds, leaving only the per-space width. The result is divided by 49. Any failure
+			// Trailing spaces are left out of a measurement by default, so they are counted here.
+			SizeF bounds, bounds1;
+			using (StringFormat format = new StringFormat(StringFormat.GenericDefault))
+			{
+				format.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
+				bounds = g.MeasureString(text, f, PointF.Empty, format);
+				bounds1 = g.MeasureString(text1, f, PointF.Empty, format);
+			}
+			// Comparing 100 spaces against 50 spaces cancels any fixed padding MeasureString
+			// adds, leaving only the per-space width. The result is divided by 50. Any failure
 			// yields 0.
-			width = Math.Abs(bounds.Width - (bounds1.Width * 2)) / (text1.Length - 1);
+			width = Math.Abs(bounds.Width - bounds1.Width) / (num - num / 2);
 		}
 		catch (Exception) { width = 0; }
 
@@ -542,7 +548,7 @@ internal sealed class UnitFormatter : ICustomFormatter, IFormatProvider
 		try
 		{
 			// Calculate image extents in canvas coordinates.
-			Graphics g = Graphics.FromHwnd(GetActiveWindow());
+			using Graphics g = Graphics.FromHwnd(GetActiveWindow());
 			PrepareGraphics(g);
 			// Pixels are converted to inches by the image resolution, then back to device pixels
 			// by the screen DPI and page scale.
