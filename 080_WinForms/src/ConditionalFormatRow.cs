@@ -141,7 +141,7 @@ internal class ConditionalFormatRow : System.Windows.Forms.UserControl
 		if ( this.conditionalFormat.Style == null )
 			return;
 
-		Rectangle bounds = e.ClipRectangle;
+		Rectangle bounds = stylePanel.ClientRectangle;
 
 		// A null background falls back to the default style's background.
 		using ( Brush b = this.conditionalFormat.Style.Background != null ?
