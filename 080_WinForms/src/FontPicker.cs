@@ -286,6 +286,8 @@ internal partial class FontPicker : UserControl
         // controls.
         this.updating = true;
         this.styleClone = new FontSettings(this.style.FontName, this.style.FontSize, this.style.Bold, this.style.Italic, this.style.Underline, this.style.Strikeout, this.style.TextColor);
+        this.styleClone.SettingsChanged += styleClone_SettingsChanged;
+        this.FillFontStyles();
         this.UpdateControl();
         this.updating = false;
     }
@@ -332,25 +334,7 @@ internal partial class FontPicker : UserControl
         this.fontStyleListBox.SelectedIndex = -1;
         this.fontStyleListBox.DrawItem += fontStyleListBox_DrawItem;
         this.fontStyleListBox.MeasureItem += fontStyleListBox_MeasureItem;
-        // Names are matched ignoring case. An unknown or empty name leaves the style list empty.
-        var fontFamily = string.IsNullOrEmpty(styleClone.FontName) ? null : this.fontFamilyListBox.Items.OfType<FontFaceItem>().Where(ff => ff.Family.Name.ToLowerInvariant() == this.styleClone.FontName.ToLowerInvariant()).FirstOrDefault();
-        if (fontFamily != null)
-        {
-            if (fontFamily.Family.IsStyleAvailable(FontStyle.Regular))
-                this.fontStyleListBox.Items.Add(FontStyle.Regular);
-            if (fontFamily.Family.IsStyleAvailable(FontStyle.Bold))
-                this.fontStyleListBox.Items.Add(FontStyle.Bold);
-            if (fontFamily.Family.IsStyleAvailable(FontStyle.Italic))
-                this.fontStyleListBox.Items.Add(FontStyle.Italic);
-            // The combined entry is offered only when both faces exist.
-            if (fontFamily.Family.IsStyleAvailable(FontStyle.Bold) && fontFamily.Family.IsStyleAvailable(FontStyle.Italic))
-                this.fontStyleListBox.Items.Add(FontStyle.Bold | FontStyle.Italic);
-
-            // Autocomplete offers only the styles this family lists.
-            var fontStyleAutoComleteMode = new AutoCompleteStringCollection();
-            fontStyleAutoComleteMode.AddRange(this.fontStyleListBox.Items.OfType<FontStyle>().Select(font => font.ToString()).ToArray());
-            this.fontStyleTextBox.AutoCompleteCustomSource = fontStyleAutoComleteMode;
-        }
+        this.FillFontStyles();
 
         // Preset sizes. Any other number can still be typed into the size box.
         this.fontSizeListBox.DataSource = new int[] { 8, 9, 10, 11, 12, 14, 16, 18, 20, 22, 24, 26, 28, 36, 48, 72};
@@ -489,6 +473,33 @@ internal partial class FontPicker : UserControl
             return;
 
         this.fontSizeTextBox.Text = this.fontSizeListBox.Text;
+    }
+
+    /// <summary>
+    /// Lists the styles of the family that styleClone names.
+    /// </summary>
+    private void FillFontStyles()
+    {
+        this.fontStyleListBox.Items.Clear();
+        // Names are matched ignoring case. An unknown or empty name leaves the style list empty.
+        var fontFamily = string.IsNullOrEmpty(styleClone.FontName) ? null : this.fontFamilyListBox.Items.OfType<FontFaceItem>().Where(ff => ff.Family.Name.ToLowerInvariant() == this.styleClone.FontName.ToLowerInvariant()).FirstOrDefault();
+        if (fontFamily != null)
+        {
+            if (fontFamily.Family.IsStyleAvailable(FontStyle.Regular))
+                this.fontStyleListBox.Items.Add(FontStyle.Regular);
+            if (fontFamily.Family.IsStyleAvailable(FontStyle.Bold))
+                this.fontStyleListBox.Items.Add(FontStyle.Bold);
+            if (fontFamily.Family.IsStyleAvailable(FontStyle.Italic))
+                this.fontStyleListBox.Items.Add(FontStyle.Italic);
+            // The combined entry is offered only when both faces exist.
+            if (fontFamily.Family.IsStyleAvailable(FontStyle.Bold) && fontFamily.Family.IsStyleAvailable(FontStyle.Italic))
+                this.fontStyleListBox.Items.Add(FontStyle.Bold | FontStyle.Italic);
+
+            // Autocomplete offers only the styles this family lists.
+            var fontStyleAutoComleteMode = new AutoCompleteStringCollection();
+            fontStyleAutoComleteMode.AddRange(this.fontStyleListBox.Items.OfType<FontStyle>().Select(font => font.ToString()).ToArray());
+            this.fontStyleTextBox.AutoCompleteCustomSource = fontStyleAutoComleteMode;
+        }
     }
 
     private void fontFamilyListBox_SelectedIndexChanged(object sender, EventArgs e)
@@ -696,13 +707,15 @@ internal partial class FontPicker : UserControl
         if (selectedItem != null)
         {
             var invalid = false;
-            var itemFont = selectedItem.CreateFont(e.Graphics, out invalid);
+            var createdFont = selectedItem.CreateFont(e.Graphics, out invalid);
+            var itemFont = createdFont;
 
             // Falls back to the list's own font when the family cannot be used for the sample.
             if (invalid == true)
                 itemFont = this.fontFamilyListBox.Font;
 
             e.Graphics.DrawString(selectedItem.Family.Name, itemFont, textBrush, e.Bounds.Left, e.Bounds.Top);
+            createdFont.Dispose();
         }
 
         textBrush.Dispose();
@@ -717,13 +730,17 @@ internal partial class FontPicker : UserControl
         var selectedItem = this.fontFamilyListBox.Items[e.Index] as FontFaceItem;
 
         var invalid = false;
-        var itemFont = selectedItem.CreateFont(e.Graphics, out invalid);
+        var createdFont = selectedItem.CreateFont(e.Graphics, out invalid);
+        var itemFont = createdFont;
 
         if (invalid == true)
             itemFont = new Font(this.fontFamilyListBox.Font, selectedItem.Style);
 
         // Rows are at least 20 pixels tall, even for small samples.
         e.ItemHeight = Math.Max(20, itemFont.Height);
+        if (itemFont != createdFont)
+            itemFont.Dispose();
+        createdFont.Dispose();
     }
 
     private void fontStyleListBox_DrawItem(object sender, DrawItemEventArgs e)
@@ -761,12 +778,16 @@ internal partial class FontPicker : UserControl
         if (selectedFont != null)
         {
             var invalid = false;
-            var itemFont = selectedFont.CreateFont(e.Graphics, out invalid, selectedItem);
+            var createdFont = selectedFont.CreateFont(e.Graphics, out invalid, selectedItem);
+            var itemFont = createdFont;
 
             if (invalid == true)
                 itemFont = new Font(this.fontFamilyListBox.Font, selectedItem);
 
             e.Graphics.DrawString(selectedItem.ToString(), itemFont, textBrush, e.Bounds.Left, e.Bounds.Top);
+            if (itemFont != createdFont)
+                itemFont.Dispose();
+            createdFont.Dispose();
         }
         else
             e.Graphics.DrawString(selectedItem.ToString(), this.Font, textBrush, e.Bounds.Left, e.Bounds.Top);
