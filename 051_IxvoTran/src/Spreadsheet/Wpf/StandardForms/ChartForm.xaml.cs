@@ -95,6 +95,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		)
 		{
 			InitializeComponent();
+			// Cancel and the title bar's close box both end here; only OK keeps a new chart.
+			Closed += (s, e) => { if (DialogResult != true) HandleChartLoaded(s, e); };
 
 			this.Name = "ChartForm";
 
@@ -684,6 +686,10 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 		/// </summary>
 		bool selectionUpdateActive;
 
+		/// <summary>
+		/// Runs when the dialog closes without OK. The chart is removed from the drawing
+		/// only when isCancelled is false, which is the case for a chart this form added.
+		/// </summary>
 		void HandleChartLoaded(object sender, System.EventArgs e)
 		{
 			if (!isCancelled)
@@ -1680,19 +1686,6 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 			// A true DialogResult makes ShowDialog return true.
 			DialogResult = true;
 			Close();
-		}
-
-		/// <summary>
-		/// Wired to Cancel, whose IsCancel closes the dialog. The chart is removed from the drawing
-		/// only when isCancelled is false, which is the case for a chart this form added.
-		/// </summary>
-		void HandleChartLoaded(object sender, RoutedEventArgs e)
-		{
-			if (!isCancelled)
-			{
-				if (this.chartInfo.Chart != null)
-					this.worksheet.Drawing.Remove(this.chartInfo.Chart);
-			}
 		}
 
 		/// <summary>

@@ -275,8 +275,8 @@ namespace IxvoTran.Spreadsheet.WinForms
                 DataSource = dataSource,
                 PlotBy = plotBy,
                 Origin = new Point(column, row),
-                FirstColumnAsLabel = firstRowAsLabel,
-                FirstRowAsLabel = firstColumnAsLabel
+                FirstColumnAsLabel = firstColumnAsLabel,
+                FirstRowAsLabel = firstRowAsLabel
             };
 
             // The chart's series are built from the data source before lbxCollection is filled
@@ -625,7 +625,7 @@ namespace IxvoTran.Spreadsheet.WinForms
         /// </summary>
         private void createDataUI()
         {
-            template.Chart.SetDataSource(template.DataSource, template.PlotBy, template.FirstRowAsLabel, template.FirstColumnAsLabel);
+            template.Chart.SetDataSource(template.DataSource, template.PlotBy, template.FirstColumnAsLabel, template.FirstRowAsLabel);
         }
 
         /// <summary>
@@ -660,7 +660,7 @@ namespace IxvoTran.Spreadsheet.WinForms
         /// </summary>
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            if (!this.chartReadOnly)
+            if (!this.chartReadOnly && this.DialogResult != DialogResult.OK)
             {
                 if (template.Chart != null)
                     worksheet.Drawing.Remove(template.Chart);
@@ -803,7 +803,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 
             createDataUI();
             refreshSeriesUI();
-            loadSeriesData(lbxCollection.Items.Count > 0 ? 0 : -1);
+            selectSeries(lbxCollection.Items.Count > 0 ? 0 : -1);
 
             refreshingUI = false;
         }
@@ -1027,6 +1027,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                 template.Chart.TitleFontStrikeout = f.Strikeout;
                 template.Chart.TitleTextColor = f.TextColor;
             }
+            f.Dispose();
         }
 
         private void tbxDescription_TextChanged(object sender, EventArgs e)
@@ -1071,6 +1072,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                 // Refreshes the font preview box, since it is not bound to the chart.
                 updateFontRepresentation(tbxFont, template.Chart.FontName, template.Chart.FontSize, template.Chart.FontBold, template.Chart.FontItalic, template.Chart.FontUnderline, template.Chart.FontStrikeout, template.Chart.TextColor);
             }
+            f.Dispose();
         }
 
         /// <summary>
@@ -1441,6 +1443,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                 settings.TitleFontStrikeout = f.Strikeout;
                 settings.TitleTextColor = f.TextColor;
             }
+            f.Dispose();
         }
 
         /// <summary>
@@ -1790,6 +1793,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                      template.Chart.LegendFontStrikeout.HasValue ? template.Chart.LegendFontStrikeout.Value : template.Chart.FontStrikeout,
                      template.Chart.LegendTextColor.HasValue ? template.Chart.LegendTextColor.Value : template.Chart.TextColor);
             }
+            f.Dispose();
         }
 
         /// <summary>
@@ -3418,7 +3422,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             this.btnCancel.Size = new Size(75, 23);
             this.btnCancel.TabIndex = 1;
             this.btnCancel.UseVisualStyleBackColor = true;
-            this.btnCancel.Click += new EventHandler(this.btnCancel_Click);
+            this.FormClosed += new FormClosedEventHandler(this.btnCancel_Click);
             //
             // pnlButtons
             //
