@@ -242,6 +242,8 @@ namespace IxvoTran.Spreadsheet.WinForms
 
         private void BbtonApply_Click(object sender, EventArgs e)
         {
+            if (this.currentStyle != null)
+                Apply(this.currentStyle);
             Rebuild();
         }
 
