@@ -173,9 +173,9 @@ namespace IxvoTran.Spreadsheet.WinForms
         /// </summary>
         public char Quote 
         { 
-            // Returns the value passed to the constructor. Choices made in the dialog go to the
-            // exporter, not to this field.
-            get { return quote; } 
+            // Returns the exporter's value, which holds the constructor value until the dialog is
+            // confirmed.
+            get { return exporter.Quote; } 
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace IxvoTran.Spreadsheet.WinForms
         /// </summary>
         public char Separator 
         { 
-            get { return separator; } 
+            get { return exporter.Separator; } 
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace IxvoTran.Spreadsheet.WinForms
         /// </summary>
         public Encoding Encoding 
         {
-            get { return encoding; }
+            get { return exporter.Encoding; }
         }
 
         private void PopulateControls()
