@@ -82,7 +82,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			FileInfo fileInfo = new FileInfo(filePath);
 			if (fileInfo.Exists)
 			{
-				Text = string.Format("Workbook.CsvImport.Title", fileInfo.Name);
+				Text = string.Format(workbook.Localization["Workbook.CsvImport.Title"], fileInfo.Name);
 			}
 
 			// Order matters: this creates helperSheet and fills the combo boxes before any
@@ -131,8 +131,8 @@ namespace IxvoTran.Spreadsheet.WinForms
 		/// Gets the quote delimiter character used to parse the CSV file.
 		/// </summary>
 		public char Quote {
-			// This returns the value given to the constructor. Choices made in the dialog change
-			// only the importer.
+			// This returns the value given to the constructor, or the latest choice made in the
+			// dialog.
 			get { return quote; }
 		}
 
@@ -256,11 +256,10 @@ namespace IxvoTran.Spreadsheet.WinForms
 				importer.Import(this.filePath, helperSheet);
 			}
 
-			// The import is expected to leave at least one cell, because Max on an empty sequence
-			// throws.
-			int maxColumns = helperSheet.Cells.Max(cell => cell.Column);
+			// An empty file leaves no cells, in which case both maxima default to zero.
+			int maxColumns = helperSheet.Cells.Select(cell => cell.Column).DefaultIfEmpty().Max();
 			worksheetView.ResizeColumnsToFit(0, maxColumns);
-			int maxRows = helperSheet.Cells.Max(cell => cell.Row);
+			int maxRows = helperSheet.Cells.Select(cell => cell.Row).DefaultIfEmpty().Max();
 
 			// Init column title
 			columnTitles.Clear();
@@ -302,13 +301,13 @@ namespace IxvoTran.Spreadsheet.WinForms
 
 		private void OnEncodingChanged(object sender, EventArgs args)
 		{
-			importer.Encoding = cmbEncoding.SelectedItem as System.Text.Encoding;
+			importer.Encoding = encoding = cmbEncoding.SelectedItem as System.Text.Encoding;
 			SetPreviewData();
 		}
 
 		private void OnQuoteChanged(object sender, EventArgs args)
 		{
-			importer.Quote = (char)cmbQuote.SelectedItem;
+			importer.Quote = quote = (char)cmbQuote.SelectedItem;
 			SetPreviewData();
 		}
 
@@ -359,12 +358,12 @@ namespace IxvoTran.Spreadsheet.WinForms
 				{
 					// Only the first character is used: "||" gives '|'. An empty box leaves the
 					// previous separator in place.
-					importer.Separator = txtOther.Text.ToCharArray()[0];
+					importer.Separator = separator = txtOther.Text.ToCharArray()[0];
 				}
 			}
 			else
 			{
-				importer.Separator = (char)((sender as RadioButton).Tag);
+				importer.Separator = separator = (char)((sender as RadioButton).Tag);
 			}
 
 			txtOther.Enabled = radioOther.Checked;
@@ -406,7 +405,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			// separator.
 			if (txtOther.Text.Length != 0)
 			{
-				importer.Separator = txtOther.Text.ToCharArray()[0];
+				importer.Separator = separator = txtOther.Text.ToCharArray()[0];
 				SetPreviewData();
 			}
 		}
