@@ -109,6 +109,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             Interop.SendMessage(this.txtTopPadding.Handle, 0x1500 + 1, 1, ResourceStrings.GetString(15208));
 
 			this.workbook = workbook;
+			this.initNumericLocale = workbook.DefaultNumericFormats.Locale;
 
             // A null locale falls back to the workbook's own locale.
             if (locale != null)
@@ -225,6 +226,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			if (this.DialogResult == DialogResult.Cancel)
 			{
 				this.currentLocale = this.selectLocale;
+				this.workbook.DefaultNumericFormats.Locale = this.initNumericLocale;
 			}
 			else
 			{
@@ -330,6 +332,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 
 			// Setting Checked here does not reach OnChangeBorderLinePreset, because
 			// updatingControls is set. So the matching bits are OR-ed into borders by hand.
+			this.borders = BorderFlag.None;
 			this.chBorderLeft.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Left, this.ts);
 			if (this.chBorderLeft.Checked)
 				this.borders |= BorderFlag.Left;
@@ -710,6 +713,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             if (this.txtDateFormat.ReadOnly == false)
             {
                 AcceptButton = okButton;
+                this.customInputMode = false;
                 this.cmdEditCustomFormat.Text = ResourceStrings.GetString(9111);
                 this.cmdAddRemoveCustomFormat.Text = ResourceStrings.GetString(9096);
                 this.txtDateFormat.ReadOnly = true;
@@ -999,12 +1003,13 @@ namespace IxvoTran.Spreadsheet.WinForms
 			System.Drawing.Brush brush = new SolidBrush(Color.FromArgb(240, 240, 240));
 			Pen pen = new Pen(brush, 8);
 
-			int width = e.ClipRectangle.Width;
-			int height = e.ClipRectangle.Height;
-			int tlx = e.ClipRectangle.Left;
-			int tly = e.ClipRectangle.Top;
-			int brx = e.ClipRectangle.Right;
-			int bry = e.ClipRectangle.Bottom;
+			Rectangle area = this.fBorderPreview.ClientRectangle;
+			int width = area.Width;
+			int height = area.Height;
+			int tlx = area.Left;
+			int tly = area.Top;
+			int brx = area.Right;
+			int bry = area.Bottom;
 
 			// draw edge preset buttons
 			Rectangle left   = new Rectangle(tlx+5, tly+5, 10, height-10);
@@ -1767,10 +1772,10 @@ namespace IxvoTran.Spreadsheet.WinForms
         {
             if (this.ts.Background == null ) return;
             
-            // The GDI brush is made for the area being painted and is disposed after the fill.
-            using(Brush br = this.ts.Background.CreateGdiBrush(e.ClipRectangle))
+            // The GDI brush is made for the whole preview and is disposed after the fill.
+            using(Brush br = this.ts.Background.CreateGdiBrush(this.fBrush.ClientRectangle))
             {
-			    e.Graphics.FillRectangle(br, e.ClipRectangle);
+			    e.Graphics.FillRectangle(br, this.fBrush.ClientRectangle);
 
 			    if (br is System.Drawing.Drawing2D.PathGradientBrush)
 			    {
@@ -2026,6 +2031,9 @@ namespace IxvoTran.Spreadsheet.WinForms
         /// </summary>
         private void OnGradientChanged(object sender, EventArgs e)
         {
+            if (this.updatingControls && sender != this.rbNoFill)
+                return;
+
             this.FormatGroup_CheckedChanged(
                 this.rbBgSolid.Checked ? this.rbBgSolid
                 : this.rbBgGradient.Checked ? this.rbBgGradient
@@ -2246,6 +2254,7 @@ namespace IxvoTran.Spreadsheet.WinForms
         private void ResetForm()
         {
             this.currentLocale = this.selectLocale;
+            this.workbook.DefaultNumericFormats.Locale = this.initNumericLocale;
 
             // do not modify the original object
             this.ts = new Style(this.is_.Worksheet, is_);
@@ -3512,6 +3521,10 @@ namespace IxvoTran.Spreadsheet.WinForms
 		/// The locale at opening. It is restored on Cancel and on reset.
 		/// </summary>
 		private CultureInfo selectLocale;
+		/// <summary>
+		/// The workbook's number-format locale at opening.
+		/// </summary>
+		private CultureInfo initNumericLocale;
 		private IStyle is_;
 		/// <summary>
 		/// The dialog's own list of custom formats. It is merged into the workbook only on close
