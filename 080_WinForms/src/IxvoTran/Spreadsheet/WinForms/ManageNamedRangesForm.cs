@@ -175,7 +175,7 @@ namespace IxvoTran.Spreadsheet.WinForms
         private void OnDefineButtonClick(object sender, EventArgs e)
         {
             // The new name starts empty and defaults to the current selection and its worksheet.
-            DefineNamedRangeForm dlg = new DefineNamedRangeForm(this.workbook, selection.Worksheet, "", this.selection);
+            using (DefineNamedRangeForm dlg = new DefineNamedRangeForm(this.workbook, selection.Worksheet, "", this.selection))
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
                 if (dlg.NamedRange != null)
