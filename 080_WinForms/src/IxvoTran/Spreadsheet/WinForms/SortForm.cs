@@ -338,9 +338,6 @@ namespace IxvoTran.Spreadsheet.WinForms
       _headersCkBox.Enabled = (_options.Direction == SortDirection.Rows) ? _top != _bottom : _left != _right;
       _headersCkBox.Text = (_options.Direction == SortDirection.Rows) ? _workbook.Localization[ResourceStrings.GetString(8706)] : _workbook.Localization[ResourceStrings.GetString(8763)];
 
-      if (_keyList.Count == 0)
-        return;
-
       bool vertical = _options.Direction == SortDirection.Rows;
 
       _keyList.RaiseListChangedEvents = false;
