@@ -220,7 +220,7 @@ internal static class FormatHelpers
                     break;
                 case ComparisonOperator.NotEqualTo:
                 case ComparisonOperator.LessThan:
-                    sb.AppendFormat("not {0} {1}", cf.Operator.EnumToText().ToLowerInvariant(), string.IsNullOrEmpty(cf.First) ? "value" : cf.First);
+                    sb.AppendFormat("{0} {1}", cf.Operator.EnumToText().ToLowerInvariant(), string.IsNullOrEmpty(cf.First) ? "value" : cf.First);
                     break;
                 case ComparisonOperator.GreaterThanOrEqual:
                     sb.AppendFormat("{0} {1}", cf.Operator.EnumToText().ToLowerInvariant(), string.IsNullOrEmpty(cf.First) ? "value" : cf.First);
