@@ -52,9 +52,9 @@ internal class ItemContainerNode : ReportItemNode
 			Pen p = IxvoTran.Utilities.NewPen(Color.Black, 0, g);
 			p.DashStyle = DashStyle.Dot;
 
-			g.FillRectangle(new SolidBrush(Color.FromArgb(50, Color.Yellow)), r);
+			using(SolidBrush b = new SolidBrush(Color.FromArgb(50, Color.Yellow))) g.FillRectangle(b, r);
 			g.DrawRectangle(p, r.X, r.Y, r.Width, r.Height);
-			g.FillRectangle(new SolidBrush(Color.FromArgb(50, Color.Blue)), bodyr);
+			using(SolidBrush b = new SolidBrush(Color.FromArgb(50, Color.Blue))) g.FillRectangle(b, bodyr);
 			g.DrawRectangle(p, bodyr.X, bodyr.Y, bodyr.Width, bodyr.Height);
 
 			p.Dispose();
