@@ -302,9 +302,9 @@ namespace IxvoTran.Reporting
 
 						series.Title = Chart.GetLabelOrDefault(legendLabels, i);
 
-						// Every series shares one category axis, so the x labels are taken from
-						// the first row only. If row 0 is skipped, no series sets them.
-						if (i == 0) // set labels at first iteration only
+						// Every series shares one category axis, so the x labels are set on
+						// the first series added, even when earlier rows were skipped.
+						if (Series.Count == 0) // set labels on the first added series only
 							series.XAxisLabels = Utilities2.ToStringList(labels);
 
 						Series.Add(series);
