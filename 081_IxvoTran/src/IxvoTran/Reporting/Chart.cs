@@ -498,7 +498,7 @@ namespace IxvoTran.Reporting
 			subTitleFont = source.subTitleFont;
 			subTitleBrush = source.subTitleBrush;
 
-			border = source.Border;
+			border = source.Border != null ? (Border)source.Border.Clone() : null;
 
 			dataSource = source.dataSource;
 			dataMember = source.dataMember;
