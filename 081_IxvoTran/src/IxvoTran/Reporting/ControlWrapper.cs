@@ -50,7 +50,7 @@ namespace IxvoTran.Reporting
 		/// </summary>
 		internal override void DrawCore(IGraphics g, RectangleF contents, DrawContext dctx)
 		{
-			if (image == null && control != null)
+			if (image == null && control != null && !control.IsDisposed)
 			{
 				PointF[] distance = new PointF[] 
 					{ 
@@ -101,7 +101,15 @@ namespace IxvoTran.Reporting
                     control.Height = (int)newHeight;
 
                     Bitmap newLogo = new Bitmap(control.Width, control.Height);
-					control.DrawToBitmap(newLogo, new Rectangle(0, 0, newLogo.Width, newLogo.Height));
+					try
+					{
+						control.DrawToBitmap(newLogo, new Rectangle(0, 0, newLogo.Width, newLogo.Height));
+					}
+					catch
+					{
+						newLogo.Dispose();
+						throw;
+					}
 					image = newLogo;
 				}
 				catch
