@@ -58,40 +58,50 @@ namespace IxvoTran.Reporting.Export
 
             // Rounding up keeps a fractional last pixel row or column from being cut off.
             Bitmap result = new Bitmap((int)Math.Ceiling(width), (int)Math.Ceiling(height));
-            Graphics rg = Graphics.FromImage(result);
-            rg.PageUnit = report.MeasureUnit;
-
-            // account for scaling
-            rg.ScaleTransform(scale, scale);
-
-            GdiGraphics resultg = new GdiGraphics(rg);
-            PointF[] unitPixel = new PointF[] {
-                new PointF(0, 0),
-                new PointF(1, 1) };
-            resultg.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, unitPixel);
-            // One device pixel in world units. Pulling the far edges in by it keeps the right and
-            // bottom border lines inside the page.
-            float offset = unitPixel[1].X - unitPixel[0].X;
-            System.Drawing.Pen border = Utilities.NewPen(Color.Black, 0, resultg);
-
-            DrawContext drawContext = new DrawContext(report);
-
-            // draw each page and move down
-            for (int i = 0; i < layout.PageCount; i++)
+            Graphics rg = null;
+            System.Drawing.Pen border = null;
+            try
             {
-                SizeF pageSize = layout.GetPageSize(i);
-                resultg.DrawRectangle(border, 0, 0, pageSize.Width - offset, pageSize.Height - offset);
-                layout.DrawPage(resultg, i, drawContext);
-                // The shift adds up over the loop, in scaled world units, so each page starts just
-                // below the one before it.
-                resultg.TranslateTransform(0, pageSize.Height);
-            }
-            border.Dispose();
+                rg = Graphics.FromImage(result);
+                rg.PageUnit = report.MeasureUnit;
 
-            // save to disk
-            result.Save(filePath);
-            rg.Dispose();
-            result.Dispose();
+                // account for scaling
+                rg.ScaleTransform(scale, scale);
+
+                GdiGraphics resultg = new GdiGraphics(rg);
+                PointF[] unitPixel = new PointF[] {
+                    new PointF(0, 0),
+                    new PointF(1, 1) };
+                resultg.TransformPoints(CoordinateSpace.World, CoordinateSpace.Device, unitPixel);
+                // One device pixel in world units. Pulling the far edges in by it keeps the right and
+                // bottom border lines inside the page.
+                float offset = unitPixel[1].X - unitPixel[0].X;
+                border = Utilities.NewPen(Color.Black, 0, resultg);
+
+                DrawContext drawContext = new DrawContext(report);
+
+                // draw each page and move down
+                for (int i = 0; i < layout.PageCount; i++)
+                {
+                    SizeF pageSize = layout.GetPageSize(i);
+                    resultg.DrawRectangle(border, 0, 0, pageSize.Width - offset, pageSize.Height - offset);
+                    layout.DrawPage(resultg, i, drawContext);
+                    // The shift adds up over the loop, in scaled world units, so each page starts just
+                    // below the one before it.
+                    resultg.TranslateTransform(0, pageSize.Height);
+                }
+
+                // save to disk
+                result.Save(filePath);
+            }
+            finally
+            {
+                if (border != null)
+                    border.Dispose();
+                if (rg != null)
+                    rg.Dispose();
+                result.Dispose();
+            }
         }
 
         /// <summary>
