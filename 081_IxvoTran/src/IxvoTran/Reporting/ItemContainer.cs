@@ -129,7 +129,7 @@ namespace IxvoTran.Reporting
 			foreach (ReportItem item in _items)
 				clone.Items.Add(item.Run(source));
 
-			SortItems();
+			clone.SortItems();
 
 			return clone;
 		}
