@@ -88,12 +88,13 @@ namespace IxvoTran.Reporting
 
 			if (Utilities2.SelectSingleElement(xml, "font-name") != null)
             {
-				// A "font-name" element is read as a whole font whose name, size and style replace
-				// all three separate settings at once.
-				Font font = context.ReadFont("font-name", xml);
-				this.fontName = font.Name;
-				this.fontSize = font.Size;
-				this.fontStyle = font.Style;
+				// A "font-name" element holds only the font name; size and style are read from their
+				// own elements.
+				this.fontName = context.ReadString("font-name", xml);
+				if (Utilities2.SelectSingleElement(xml, "font-size") != null)
+					this.fontSize = context.ReadFloat("font-size", xml);
+				if (Utilities2.SelectSingleElement(xml, "font-style") != null)
+					this.fontStyle = (FontStyle)context.ReadEnum("font-style", xml);
             }
             else
             {
@@ -297,6 +298,7 @@ namespace IxvoTran.Reporting
 					case "curpage":
 						return this.label.PageCurrent;
 					case "parameters_count":
+					case "pagecount":
 						return this.label.PageCount;
 					case "range_item":
 						return label.RangeItemCurrent;
@@ -712,6 +714,8 @@ namespace IxvoTran.Reporting
 							size = g.MeasureString(txt, font, new SizeF(padded.Width, float.MaxValue), this.flags);
                         }
                     }
+
+				font.Dispose();
 
 				// The padding was removed for wrapping, so it is added back to give the full outer
 				// size.
