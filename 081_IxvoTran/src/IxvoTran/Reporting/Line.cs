@@ -33,6 +33,8 @@ namespace IxvoTran.Reporting
 
             m_startPoint = base.Location;
             m_endPoint = new Location(base.Location.X + 10, base.Location.Y + 10);
+            base.Size = new Dimension(
+                System.Math.Abs(m_startPoint.X - m_endPoint.X), System.Math.Abs(m_startPoint.Y - m_endPoint.Y));
         }
 
         internal Line(Line copyFrom)
