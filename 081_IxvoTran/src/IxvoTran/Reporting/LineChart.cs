@@ -370,9 +370,9 @@ namespace IxvoTran.Reporting
             }
             else
             {
-                // A single flat series needs X data on this path, even though NewSeries could
-                // index by position.
-                if (dataX == null || dataX.Count == 0)
+                // A single flat series without X data is plotted by position, which NewSeries
+                // can do only when the Y values are numeric.
+                if ((dataX == null || dataX.Count == 0) && !Utilities2.CanConvertToDouble(dataY[0]))
                     return;
 
                 this.Series.Add(
