@@ -759,7 +759,7 @@ namespace IxvoTran.Reporting
 			foreach (ReportItem item in Items)
 				result.Items.Add(item.Run(report));
 
-			SortItems();
+			result.SortItems();
 			return result;
 		}
 	}

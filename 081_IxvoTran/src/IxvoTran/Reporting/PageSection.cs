@@ -63,7 +63,7 @@ namespace IxvoTran.Reporting
 			foreach (ReportItem item in Items)
 				clone.Items.Add(item.Run(parent));
 
-			SortItems();
+			clone.SortItems();
 
 			return clone;
 		}
