@@ -149,10 +149,12 @@ namespace IxvoTran.Reporting
 				RadarScatterRenderer radrScttrr = new RadarScatterRenderer(Series);
 				radrScttrr.ShapeSize = 2;
 				Plot.SeriesRenderers.Add(radrScttrr);
+				if (Legend != null)
+					Legend.Content.Add(radrScttrr);
 			}
 			else Plot.SeriesRenderers.Add(sRndr);
 
-			if (Legend != null) 
+			if (Legend != null && itnnnRadarStyle != RadarStyle.Points) 
 			{
 			    Legend.Content.Add(sRndr);
 			}
