@@ -1532,9 +1532,11 @@ namespace IxvoTran.Reporting
 
 		private Brush ReadBrush(XmlElement element)
 		{
-			if (element.HasAttribute("Ref"))
+			// WriteBrush marks a reference with "Id"; "Ref" is read as well.
+			string refName = element.HasAttribute("Ref") ? "Ref" : "Id";
+			if (element.HasAttribute(refName))
 			{
-				int id = ValueConverter.ParseInt(element.GetAttribute("Ref"));
+				int id = ValueConverter.ParseInt(element.GetAttribute(refName));
 				if (!_brushes.Contains(id))
 					return null;
 
@@ -1797,7 +1799,7 @@ namespace IxvoTran.Reporting
 			if (element == null)
 				return null;
 
-			int id = ValueConverter.ParseInt(element.GetAttribute("Ref"));
+			int id = ValueConverter.ParseInt(element.GetAttribute(element.HasAttribute("Ref") ? "Ref" : "Id"));
 			if (!_images.Contains(id))
 				return null;
 
