@@ -206,7 +206,7 @@ class MarginsTypeConverter : TypeConverter
 		{
 			throw new ArgumentException("Invalid property value entry specified.");
 		}
-		return new Margins((float)obj, (float)obj2, (float)obj3, (float)obj4);
+		return new Margins((float)obj, (float)obj4, (float)obj2, (float)obj3);
 	}
 	public override bool GetCreateInstanceSupported(ITypeDescriptorContext context)
 	{
