@@ -104,23 +104,23 @@ namespace IxvoTran.Scheduling.WinForms
 
             // Items are relabelled by position, so the combo must already hold at least 19 items
             // from the designer.
-            this.reminderTimes.Items[0] = string.Format("5 {0}", localizationInfo.MinutesValue);
-            this.reminderTimes.Items[1] = string.Format("10 {0}", localizationInfo.MinutesValue);
-            this.reminderTimes.Items[2] = string.Format("15 {0}", localizationInfo.MinutesValue);
-            this.reminderTimes.Items[3] = string.Format("30 {0}", localizationInfo.MinutesValue);
-            this.reminderTimes.Items[4] = string.Format("1 {0}", localizationInfo.MinutesValue);
+            this.reminderTimes.Items[0] = string.Format("0 {0}", localizationInfo.MinutesValue);
+            this.reminderTimes.Items[1] = string.Format("5 {0}", localizationInfo.MinutesValue);
+            this.reminderTimes.Items[2] = string.Format("10 {0}", localizationInfo.MinutesValue);
+            this.reminderTimes.Items[3] = string.Format("15 {0}", localizationInfo.MinutesValue);
+            this.reminderTimes.Items[4] = string.Format("30 {0}", localizationInfo.MinutesValue);
             this.reminderTimes.Items[5] = string.Format("1 {0}", localizationInfo.HourValue);
             this.reminderTimes.Items[6] = string.Format("2 {0}", localizationInfo.HoursValue);
             this.reminderTimes.Items[7] = string.Format("3 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[8] = string.Format("5 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[9] = string.Format("10 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[10] = string.Format("12 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[11] = string.Format("18 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[12] = string.Format("1 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[13] = string.Format("2 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[14] = string.Format("15 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[15] = string.Format("4 {0}", localizationInfo.HoursValue);
-            this.reminderTimes.Items[16] = string.Format("5 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[8] = string.Format("4 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[9] = string.Format("5 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[10] = string.Format("6 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[11] = string.Format("7 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[12] = string.Format("8 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[13] = string.Format("9 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[14] = string.Format("10 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[15] = string.Format("11 {0}", localizationInfo.HoursValue);
+            this.reminderTimes.Items[16] = string.Format("12 {0}", localizationInfo.HoursValue);
             this.reminderTimes.Items[17] = string.Format("1 {0}", localizationInfo.DayValue);
             this.reminderTimes.Items[18] = string.Format("2 {0}", localizationInfo.DaysValue);
         }
@@ -692,6 +692,7 @@ namespace IxvoTran.Scheduling.WinForms
             {
                 recurrence = null;
             }
+            rf.Dispose();
 
             // While a pattern is set, times come from recStart and recEnd, so the date fields are
             // hidden.
