@@ -604,6 +604,13 @@ public class RecurrenceForm : System.Windows.Forms.Form
 			case RecurrencePattern.Yearly:
 				radioButtonYearly.Checked = true;
 				break;
+			case RecurrencePattern.ByTimeInterval:
+				radioButtonDurationRadio.Checked = true;
+				numericUpDownDurationDays.Value = Math.Min(userRecurrence.Interval.Days, (int)numericUpDownDurationDays.Maximum);
+				numericUpDownDurationHours.Value = userRecurrence.Interval.Hours;
+				numericUpDownDurationMinutes.Value = userRecurrence.Interval.Minutes;
+				numericUpDownDurationSeconds.Value = userRecurrence.Interval.Seconds;
+				break;
 		}
 		// Setting Checked in code does not raise the Click handlers that normally update the
 		// panels, so they are updated here.
@@ -765,15 +772,15 @@ public class RecurrenceForm : System.Windows.Forms.Form
 	private void UpdateDuration()
 	{
 		string[] spl = comboBoxDuration.Text.Split(' ');
-		long i = 1;
+		double i = 1;
         string add = (localizationInfo != null) ? localizationInfo.HourValue : "Hour";
         if (spl.Length >= 2)
 		{
 			try
 			{
-				// Convert.ToInt64 rejects fractions, so a listed item such as "1.5 Hours" falls
-				// back to 1 and yields one hour, not ninety minutes.
-				i = Convert.ToInt64(spl[0]);
+				// A fractional count such as "1.5 Hours" is read with the invariant decimal
+				// point, so it yields ninety minutes.
+				i = System.Convert.ToDouble(spl[0], CultureInfo.InvariantCulture);
 			}
 			catch
 			{
@@ -789,19 +796,19 @@ public class RecurrenceForm : System.Windows.Forms.Form
 
 		if (add.StartsWith((localizationInfo != null) ? localizationInfo.WeekValue[0].ToString() : "W",
 			StringComparison.InvariantCultureIgnoreCase))
-			additive = i * (864000000000 * 7);
+			additive = (long)(i * (864000000000 * 7));
 
 		else if (add.StartsWith((localizationInfo != null) ? localizationInfo.DayValue[0].ToString() : "D",
 			StringComparison.InvariantCultureIgnoreCase))
-			additive = i * 864000000000;
+			additive = (long)(i * 864000000000);
 
 		else if (add.StartsWith((localizationInfo != null) ? localizationInfo.HourValue[0].ToString() : "H",
 			StringComparison.InvariantCultureIgnoreCase))
-			additive = i * 36000000000;
+			additive = (long)(i * 36000000000);
 
 		else if (add.StartsWith((localizationInfo != null) ? localizationInfo.MinuteValue[0].ToString() : "M",
 			StringComparison.InvariantCultureIgnoreCase))
-			additive = i * 600000000;
+			additive = (long)(i * 600000000);
 
 		// Setting the end picker raises OnEndChanged, which rewrites the combo text through
 		// InitDurationCombo, so a typed "60 Minutes" comes back as "1 Hour".
@@ -871,7 +878,8 @@ public class RecurrenceForm : System.Windows.Forms.Form
 				else
 					add = (localizationInfo != null) ? localizationInfo.HoursValue : "Hours";
 
-			else if (add.StartsWith((localizationInfo != null) ? localizationInfo.MinuteValue[0].ToString() : "M"))
+			else if (add.StartsWith((localizationInfo != null) ? localizationInfo.MinuteValue[0].ToString() : "M",
+				StringComparison.InvariantCultureIgnoreCase))
 				// min
 				if (i == 1)
 					add = (localizationInfo != null) ? localizationInfo.MinuteValue : "Minute";
