@@ -504,13 +504,24 @@ namespace A
 						}
 					}
 
-					// All four resource kinds are cleared first, then refilled by type from the
-					// saved list. Under a non-resource grouping the saved list is empty, so
-					// everything is left cleared.
-					item.Contacts.Clear();
-					item.Task = null;
-					item.Location = null;
-					item.Resources.Clear();
+					// Only the resource kind of the current grouping is cleared, then refilled by
+					// type from the saved list. Under a non-resource grouping nothing is cleared.
+					if (this.groupType == GroupType.GroupByContacts)
+					{
+						item.Contacts.Clear();
+					}
+					if (this.groupType == GroupType.GroupByTasks)
+					{
+						item.Task = null;
+					}
+					if (this.groupType == GroupType.GroupByLocations)
+					{
+						item.Location = null;
+					}
+					if (this.groupType == GroupType.GroupByResources)
+					{
+						item.Resources.Clear();
+					}
 
 					if (this.OldResources != null)
 					{
@@ -558,8 +569,13 @@ namespace A
 					}
 					else if (this.calendar.GroupType == GroupType.GroupByContacts)
 					{
-						// If the saved list is empty, the loop body never runs, so adding contacts
-						// to an item that had none goes undetected here.
+						// The counts are compared first, so adding contacts to an item that had
+						// none is detected even though the loop body never runs.
+						if (this.GetOldContacts(i).Count != item.Contacts.Count)
+						{
+							xChanged = true;
+						}
+
 						foreach (Contact itemCon in this.GetOldContacts(i))
 						{
 							if (this.GetOldContacts(i).Count != item.Contacts.Count)
@@ -591,6 +607,11 @@ namespace A
 					}
 					else if (this.calendar.GroupType == GroupType.GroupByResources)
 					{
+						if (this.GetOldResources(i).Count != item.Resources.Count)
+						{
+							xChanged = true;
+						}
+
 						foreach (Resource itemRes in this.GetOldResources(i))
 						{
 							if (this.GetOldResources(i).Count != item.Resources.Count)
@@ -673,13 +694,13 @@ namespace A
 		public override void Cancel()
 		{
 			ItemSelection selection = this.calendar.ItemSelection;
+			// The composite operation is canceled once, before the items are restored.
+			this.calendar.Schedule.CancelCompositeOperation();
+
 			// This loop walks the calendar's current selection, not Items. It assumes both have
 			// the same order and length as the lists captured at construction.
 			for (int i = 0; i < selection.Items.Length; i++)
 			{
-				// The composite operation is canceled again on every pass of the loop.
-				this.calendar.Schedule.CancelCompositeOperation();
-
 				YSJ itemStatus = this.calendar.RG(selection.Items[i]);
 
 				itemStatus.ListLane = this.OldLane[i];
