@@ -137,7 +137,7 @@ internal static class TimelineHelper
             settings.BottomTimelineSettings.Unit = IxvoTran.Scheduling.WinForms.TimeUnit.Year;
             settings.BottomTimelineSettings.UnitCount = 1;
             settings.BottomTimelineSettings.Format = StringResources.GetString(20264);
-            settings.MiddleTimelineSettings.Unit = IxvoTran.Scheduling.WinForms.TimeUnit.Month;
+            settings.MiddleTimelineSettings.Unit = IxvoTran.Scheduling.WinForms.TimeUnit.Year;
             settings.MiddleTimelineSettings.UnitCount = 5;
             settings.MiddleTimelineSettings.Format = StringResources.GetString(20264);
             settings.TopTimelineSettings.Unit = IxvoTran.Scheduling.WinForms.TimeUnit.Year;
@@ -149,7 +149,7 @@ internal static class TimelineHelper
     /// <summary>
     /// Returns the first candidate that is strictly greater than the value, so a value equal to a
     /// candidate moves on to the next one. For example, 5 gives 10 with candidates 1, 5, 10. If the
-    /// value reaches the last candidate, the result falls back to 1. The candidates must be in
+    /// value reaches the last candidate, the result is the last candidate. The candidates must be in
     /// ascending order.
     /// </summary>
     private static int PickUnitCount(double value, params int [] candidates)
@@ -157,7 +157,7 @@ internal static class TimelineHelper
         foreach (int candidate in candidates)
             if (value < candidate)
                 return candidate;
-        return 1;
+        return candidates[candidates.Length - 1];
     }
 
     /// <summary>

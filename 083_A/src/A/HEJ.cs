@@ -130,7 +130,7 @@ namespace A
 				settings.BottomTimelineSettings.UnitCount = 1;
 				settings.BottomTimelineSettings.Format = LZJ.J(20798);
 
-				settings.MiddleTimelineSettings.Unit = TimeUnit.Month;
+				settings.MiddleTimelineSettings.Unit = TimeUnit.Year;
 				settings.MiddleTimelineSettings.UnitCount = 5;
 				settings.MiddleTimelineSettings.Format = LZJ.J(20798);
 
@@ -142,14 +142,14 @@ namespace A
 
 		/// <summary>
 		/// Returns the first step strictly greater than value, e.g. 7 with steps 1, 5, 10 gives 10.
-		/// A value at or above every step falls back to 1, not the largest step.
+		/// A value at or above every step gives the largest step.
 		/// </summary>
 		private static int ChooseStep(double value, params int[] steps)
 		{
 			foreach (int step in steps)
 				if (value < step)
 					return step;
-			return 1;
+			return steps[steps.Length - 1];
 		}
 
 		/// <summary>
