@@ -169,7 +169,7 @@ namespace A
 			resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Year;
 			resourceViewSettings.BottomTimelineSettings.UnitCount = 1;
 			resourceViewSettings.BottomTimelineSettings.Format = DVA.U(12076);
-			resourceViewSettings.MiddleTimelineSettings.Unit = TimeUnit.Month;
+			resourceViewSettings.MiddleTimelineSettings.Unit = TimeUnit.Year;
 			resourceViewSettings.MiddleTimelineSettings.UnitCount = 5;
 			resourceViewSettings.MiddleTimelineSettings.Format = DVA.U(12076);
 			resourceViewSettings.TopTimelineSettings.Unit = TimeUnit.Year;
@@ -179,8 +179,7 @@ namespace A
 
 		/// <summary>
 		/// Returns the first step that is strictly greater than value, so a value equal to a step
-		/// moves to the next one: 5.0 gives 10. Past the last step it falls back to 1, not to the
-		/// largest step.
+		/// moves to the next one: 5.0 gives 10. Past the last step it returns the largest step.
 		/// </summary>
 		private static int RoundUpToStep(double value, params int[] steps)
 		{
@@ -191,7 +190,7 @@ namespace A
 					return num;
 				}
 			}
-			return 1;
+			return steps[steps.Length - 1];
 		}
 
 		/// <summary>
