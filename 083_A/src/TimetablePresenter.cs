@@ -442,7 +442,7 @@ internal class TimetablePresenter : CalendarViewBase
     {            
         if (this.children == null || this.children.Count == 0)
             return DateTime.MaxValue;
-        if (this.VisibleColumnCount == 0)
+        if (this.VisibleColumnCount == 0 || (!Calendar.TimetableSettings.IsVertical && this.VisibleRowCount == 0))
             return DateTime.MaxValue;
         
         // The last visible child is the scroll offset plus the visible count minus one. For

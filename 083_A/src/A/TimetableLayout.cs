@@ -277,7 +277,7 @@ namespace A
     public override DateTime YF()
     {
       // The last visible column is the scroll offset plus the visible count minus one.
-      if (this.columns == null || this.columns.Count == 0 || this.VisibleColumnCount == 0)
+      if (this.columns == null || this.columns.Count == 0 || this.VisibleColumnCount == 0 || (!this.Calendar.TimetableSettings.IsVertical && this.VisibleRowCount == 0))
         return DateTime.MaxValue;
       if (this.Calendar.TimetableSettings.IsVertical)
         return this.columns[(int) this.ScrollPosition.X + this.VisibleColumnCount - 1].YF();
