@@ -387,6 +387,9 @@ namespace A
 				catch (ArgumentException)
 				{
 				}
+				catch (FormatException)
+				{
+				}
 			}
 			return null;
 		}

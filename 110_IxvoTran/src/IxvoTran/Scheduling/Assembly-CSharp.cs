@@ -656,6 +656,9 @@ internal sealed class StringValueConverter
 			catch(ArgumentException)
 			{
 			}
+			catch(FormatException)
+			{
+			}
 
 			//Then take substring starting with the first uppercase character
 			int renameChangeIndex = 0;
