@@ -279,6 +279,8 @@ internal sealed class DateRangeSet
 				rangeBounds.Remove(rangeBounds[j]);
 			}
 		}
+
+		OnChanged(EventArgs.Empty);
 	}
 
 	public bool Overlaps(DateTime start, DateTime end)

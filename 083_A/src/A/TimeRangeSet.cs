@@ -259,7 +259,7 @@ namespace A
 
         /// <summary>
         /// Walks backwards so that removals do not shift pairs not yet visited. Ranges that only
-        /// touch are kept. Unlike Add and Remove, this raises no Changed event.
+        /// touch are kept. Like Add and Remove, this raises the Changed event.
         /// </summary>
         public void RemoveOverlapping(DateTime start, DateTime end)
         {
@@ -273,6 +273,8 @@ namespace A
                     ranges.Remove(ranges[i]);
                 }
             }
+
+            OnChanged(EventArgs.Empty);
         }
 
         /// <summary>
