@@ -6,9 +6,9 @@ static class ImageLoader
 {
 	public static Uri GetImageUri(string imageName)
 	{
-		// Builds a pack-style component path; for "a.png" the result is the BasePath string
-		// followed by ";component\Images\a.png".
-		return new Uri(String.Format(@"{0};component\Images\{1}", BasePath, imageName));
+		// Builds a relative pack-style component path; for "a.png" the result is the BasePath
+		// string followed by "/a.png".
+		return new Uri(String.Format(@"{0}/{1}", BasePath, imageName), UriKind.Relative);
 	}
 
 	public static BitmapImage LoadFrozenImage(string imageName)
