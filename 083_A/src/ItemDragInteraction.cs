@@ -522,12 +522,16 @@ internal class ItemDragInteraction : CalendarInteraction
 					item.Recurrence.RemoveException(item);
 				}
 
-				// All resource kinds are cleared first, then refilled by runtime type from the
-				// snapshot. A Contact goes back to Contacts, a Task to Task, and so on.
-				item.Contacts.Clear();
-				item.Task = null;
-				item.Location = null;
-				item.Resources.Clear();
+				// Only the resource kind of the grouping is cleared, then refilled by runtime type
+				// from the snapshot. A Contact goes back to Contacts, a Task to Task, and so on.
+				if (group == GroupType.GroupByContacts)
+					item.Contacts.Clear();
+				if (group == GroupType.GroupByTasks)
+					item.Task = null;
+				if (group == GroupType.GroupByLocations)
+					item.Location = null;
+				if (group == GroupType.GroupByResources)
+					item.Resources.Clear();
 
                 if (OldResources != null && i < OldResources.Count)
                 {
@@ -576,10 +580,11 @@ internal class ItemDragInteraction : CalendarInteraction
 				}
 				else if (cal.GroupType == GroupType.GroupByContacts)
 				{
+					args = GetItemContacts(i).Count != item.Contacts.Count;
 					foreach (Contact contact in GetItemContacts(i))
 					{
-						// The count is compared inside the loop, so an empty snapshot never
-						// detects a change here, even if contacts were added.
+						// The count is also compared before the loop, so an empty snapshot
+						// still detects a change here when contacts were added.
 						if (GetItemContacts(i).Count != item.Contacts.Count)
 						{
 							args = true;
@@ -608,6 +613,7 @@ internal class ItemDragInteraction : CalendarInteraction
 				}
 				else if (cal.GroupType == GroupType.GroupByResources)
 				{
+					args = GetItemResources(i).Count != item.Resources.Count;
 					foreach (Resource resource in GetItemResources(i))
 					{
 						if (GetItemResources(i).Count != item.Resources.Count)
@@ -690,10 +696,10 @@ internal class ItemDragInteraction : CalendarInteraction
 	public override void OnCancel()
 	{
 		ItemSelection sel = cal.ItemSelection;
+		cal.Schedule.CancelCompositeOperation();
 
 		for (int i = 0; i < sel.Items.Length; i++)
 		{					
-			cal.Schedule.CancelCompositeOperation();
 
 			
 			// Both the list lane and the actual list lane are restored, so the layout does not
