@@ -259,6 +259,7 @@ namespace IxvoTran.Scheduling {
                     return Enum.Parse(type, name, false);
                 }
                 catch(ArgumentException){}
+                catch(FormatException){}
             }
             return null;
         }
