@@ -500,9 +500,9 @@ namespace IxvoTran.Scheduling.Wpf
                     else if (this.ResourceViewSettings.EnableSnapping)
                     {
                         unit = this.ResourceViewSettings.SnapUnit;
-                        // The ResourceView snap count is used as it stands, unlike List and
-                        // Timetable, which clamp it to the 1 to 1000 range.
-                        count = this.ResourceViewSettings.SnapUnitCount;
+                        // The ResourceView snap count is raised to at least 1, so zero or a
+                        // negative setting never reaches the span arithmetic.
+                        count = Math.Max(1, this.ResourceViewSettings.SnapUnitCount);
                     }
                     else
                     {
