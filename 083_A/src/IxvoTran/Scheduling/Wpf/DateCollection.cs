@@ -49,6 +49,8 @@ namespace IxvoTran.Scheduling.Wpf
 						lastAdded = tmp[i];
 					}
 				}
+				e = new System.Collections.Specialized.NotifyCollectionChangedEventArgs(
+					System.Collections.Specialized.NotifyCollectionChangedAction.Reset );
 			}
 
 			// With Notify false, changes still happen but no CollectionChanged is raised, so
