@@ -17,7 +17,7 @@ namespace IxvoTran.Scheduling.Wpf
 			var normalText = 12.0;
 			// Font sizes are in device-independent units (1/96 inch). These locals are read by
 			// every style below, so changing one changes every view that uses it.
-			var smallText = 13.0;
+			var smallText = 11.0;
 			var sectionText = 16.0;
 			var mainText = 18.0;
 			// A single FontFamily instance is shared by all styles.
