@@ -29,9 +29,9 @@ namespace IxvoTran.Scheduling.Wpf
 			SetBinding(ListItemOrientationProperty, new Binding("ListViewSettings.ItemOrientation") { Source = calendar });
 			SetBinding(TimetableItemOrientationProperty, new Binding("TimetableSettings.Orientation") { Source = calendar });
 				
-			// The reminder icon shows whenever an item is assigned. NullVisibilityConverter maps a
+			// The reminder icon shows whenever the item has a reminder. NullVisibilityConverter maps a
 			// non-null value to Visible and null to Collapsed.
-			Binding showReminderIconBinding = new Binding("Item") { Source = this };
+			Binding showReminderIconBinding = new Binding("Item.Reminder") { Source = this };
 			showReminderIconBinding.Converter = new NullVisibilityConverter();
 			SetBinding(ReminderIconVisibilityProperty, showReminderIconBinding);
 
