@@ -1335,8 +1335,8 @@ namespace A
 					else
 					{
 						// With no cell settings or a zero header size, these items are always
-						// collapsed.
-						presenter.Visibility = Visibility.Collapsed;
+						// shown.
+						presenter.Visibility = Visibility.Visible;
 					}
 					bool shortened = false;
 					if (this.GroupsWeekends(calendar))

@@ -752,7 +752,7 @@ namespace IxvoTran.Scheduling.Wpf
 									Visibility.Visible : Visibility.Collapsed;
 							}
 						}
-						else presenter.Visibility = Visibility.Collapsed;
+						else presenter.Visibility = Visibility.Visible;
 					}
 
 					// If true the items that span two days are seen as one.

@@ -1401,7 +1401,7 @@ namespace IxvoTran.Scheduling.Silverlight
 							int span = Interop.GetGridRowSpan(info.StartElement);
 
 							// An item is shown only if it fits fully inside its cell below the
-							// header margin. With no cell header size, every item is collapsed.
+							// header margin. With no cell header size, every item is shown.
 							double maxWidth = grid.RowDefinitions[Interop.GetGridRow(info)].ActualHeight * span
 								- offset.Bottom;
 
@@ -1421,7 +1421,7 @@ namespace IxvoTran.Scheduling.Silverlight
 					}
 					else
 					{
-						info.Visibility = Visibility.Collapsed;
+						info.Visibility = Visibility.Visible;
 					}
 
 					bool cut = false;
