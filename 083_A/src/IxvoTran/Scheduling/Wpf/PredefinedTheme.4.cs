@@ -1168,8 +1168,8 @@ namespace IxvoTran.Scheduling.Wpf
 
             // CalendarStyle - Timeline settings
             Style tlsSettings = new Style(typeof(TimelineSettings));
-            // The year-level timeline reuses the timetable's hour format text.
-            tlsSettings.Setters.Add(new Setter(TimelineSettings.FormatProperty, "%hh:mm%%=%$$tt$"));
+            // The year-level timeline shows the year number.
+            tlsSettings.Setters.Add(new Setter(TimelineSettings.FormatProperty, "%yyyy%"));
             tlsSettings.Setters.Add(new Setter(TimelineSettings.NowBrushProperty, red));
             tlsSettings.Setters.Add(new Setter(TimelineSettings.NowFillBrushProperty, transparent));
             tlsSettings.Setters.Add(new Setter(TimelineSettings.ShowCurrentTimeProperty, false));
@@ -1243,9 +1243,8 @@ namespace IxvoTran.Scheduling.Wpf
 
             // CalendarStyle - Timeline settings 3
             Style tlsSettings3 = new Style(typeof(TimelineSettings));
-            // This format is kept as written. Lowercase "mm" is used here while the other patterns
-            // use "MM" for the month.
-            tlsSettings3.Setters.Add(new Setter(TimelineSettings.FormatProperty, "%dd/%mm%"));
+            // This format uses "MM" for the month, as the other patterns do.
+            tlsSettings3.Setters.Add(new Setter(TimelineSettings.FormatProperty, "%dd/%MM%"));
             tlsSettings3.Setters.Add(new Setter(TimelineSettings.NowBrushProperty, red));
             tlsSettings3.Setters.Add(new Setter(TimelineSettings.NowFillBrushProperty, transparent));
             tlsSettings3.Setters.Add(new Setter(TimelineSettings.ShowCurrentTimeProperty, false));
