@@ -67,9 +67,20 @@ public class ResourceRowCellPresenter : Control
 		Resource = referenceSource.Reference;
 		Tag = referenceSource;
 
-		// The row takes its expanded state from whichever expander is in use for the current
-		// header orientation.
-		if (Calendar.ResourceViewSettings.GroupRowHeader)
+		// When rows can be expanded, the expanders take the new row's expanded state. Otherwise
+		// the row takes its state from whichever expander is in use for the current header
+		// orientation.
+		ResourceViewSettings settings = Calendar.ResourceViewSettings;
+		if (settings.ViewStyle == ResourceViewStyle.Lanes && settings.ExpandableRows)
+		{
+			suspendSyncExpand = false;
+			if (expanderH != null)
+				expanderH.IsExpanded = referenceSource.Expanded;
+			if (expanderV != null)
+				expanderV.IsExpanded = referenceSource.Expanded;
+			suspendSyncExpand = true;
+		}
+		else if (settings.GroupRowHeader)
 			referenceSource.Expanded = expanderV.IsExpanded;
 		else
 			referenceSource.Expanded = expanderH.IsExpanded;
