@@ -289,8 +289,11 @@ namespace IxvoTran.Scheduling.Wpf
 
                 itemRowMain.Children.Remove(lines[i]);
                 lines.Remove(lines[i]);
+            }
 
-                itemRowMain.ColumnDefinitions.Remove(itemRowMain.ColumnDefinitions[i]);
+            for (int i = itemRowMain.ColumnDefinitions.Count - 1; i >= columnIndex; i--)
+            {
+                itemRowMain.ColumnDefinitions.RemoveAt(i);
             }
 
             // Sets visibility from ShowCurrentTime; the two checks below then find nothing more to
