@@ -966,7 +966,7 @@ namespace IxvoTran.Scheduling.Wpf.Themes
       uiSwatch.ResourceViewTodayCellStyle = style48;
 
       Style style49 = new Style(typeof (TimelineSettings));
-      style49.Setters.Add(new Setter(TimelineSettings.FormatProperty, (object) "MMMM"));
+      style49.Setters.Add(new Setter(TimelineSettings.FormatProperty, (object) "yyyy"));
       style49.Setters.Add(new Setter(TimelineSettings.NowBrushProperty, red));
       style49.Setters.Add(new Setter(TimelineSettings.NowFillBrushProperty, nullBrown));
       style49.Setters.Add(new Setter(TimelineSettings.ShowCurrentTimeProperty, (object)false));
