@@ -278,7 +278,7 @@ namespace IxvoTran.Scheduling.Wpf
 		/// The default resolves to an empty Thickness, since a Thickness value type cannot hold
 		/// null.
 		/// </summary>
-		public static readonly DependencyProperty NowMarginProperty = DependencyProperty.Register("NowMargin", typeof(Thickness), typeof(TimelineControl), new PropertyMetadata(null));
+		public static readonly DependencyProperty NowMarginProperty = DependencyProperty.Register("NowMargin", typeof(Thickness), typeof(TimelineControl), new PropertyMetadata(new Thickness()));
 		public Thickness NowMargin
 		{
 			get { return (Thickness)GetValue(NowMarginProperty); }
