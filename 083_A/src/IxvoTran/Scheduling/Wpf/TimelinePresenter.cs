@@ -127,8 +127,8 @@ namespace IxvoTran.Scheduling.Wpf
 								string f = "";
 								switch (ParentControl.MinuteFormat)
 								{
-									case MinuteFormat.Colons: f = "mm"; break;
-									case MinuteFormat.LeadingZero: f = "mm"; break;
+									case MinuteFormat.Colons: f = "00"; break;
+									case MinuteFormat.LeadingZero: f = "00"; break;
 									// An empty format gives the plain number, e.g. "5" instead of
 									// "05".
 									case MinuteFormat.NoLeadingZero: f = ""; break;
