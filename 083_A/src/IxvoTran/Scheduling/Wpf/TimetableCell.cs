@@ -167,13 +167,13 @@ namespace IxvoTran.Scheduling.Wpf
 						this.start = new DateTime(day.Date.Year, day.Date.Month, 1);
 						this.end = this.start;
 
-                        tmp = new TimeSpan(Durations.Days(
+                        tmp = this.start.Ticks + new TimeSpan(Durations.Days(
                             DateTime.DaysInMonth( this.end.Year, this.end.Month ) ).Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
                         ticks = Math.Min(tmp, max);
 
-                        this.end += new TimeSpan(ticks);
+                        this.end = new DateTime(ticks);
 						
 						break;
 
