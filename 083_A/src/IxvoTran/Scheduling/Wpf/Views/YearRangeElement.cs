@@ -165,7 +165,7 @@ namespace IxvoTran.Scheduling.Wpf.Views
                 if (Calendar.MonthSettings.CellLayout == MonthCellLayout.Horizontal
                     && index != 0)
                 {
-                    showHeader = true;
+                    showHeader = false;
                 }
 
                 IViewElement monthElement = new MonthElement(Calendar, this, monthStart, showLeadingDays, showTrailingDays, showHeader);
