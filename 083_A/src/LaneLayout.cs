@@ -1494,7 +1494,7 @@ internal class LaneLayout
 						}
 					}
 					else
-						presenter.Visibility = Visibility.Collapsed;
+						presenter.Visibility = Visibility.Visible;
 				}
 
 				bool startRounded = false;
@@ -1685,8 +1685,8 @@ internal class LaneLayout
             // generate all occurrences for all resource recurrences. 
             else
             {
-                // Occurrences are generated and filtered by the window, but none of them are added
-                // to wantedItems.
+                // Occurrences are generated and filtered by the window, and the connected ones are
+                // added to wantedItems.
                 ItemCollection occurrences = finalSource.Recurrence.GenerateItems(calendar.RealStartDate, calendar.RealEndDate);
                 foreach (Item syncOccurrence in occurrences)
                 {
@@ -1697,6 +1697,10 @@ internal class LaneLayout
                         if (syncOccurrence.StartTime.Ticks > maxVisibleTime.Ticks)
                             continue;
                     }
+
+                    if (ItemVisibility.ConnectedItem(
+                        calendar, currentView, enableGroupTypeBehavior, groupType, syncOccurrence, resource))
+                        wantedItems.Add(syncOccurrence);
                 }
             }
         }

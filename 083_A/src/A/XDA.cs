@@ -1040,7 +1040,7 @@ namespace A {
 						presenter.Visibility = (lane < calendar.TimetableSettings.MaxAllDayItems) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
 					} else {
 						// With no cell settings or a zero HeaderSize, every item in these views is
-						// collapsed. Otherwise an item shows only if it fits between the top
+						// shown. Otherwise an item shows only if it fits between the top
 						// padding and the bottom margin.
 						if (cellSettings != null && cellSettings.HeaderSize != 0) {
 							if (itemOrientation == System.Windows.Controls.Orientation.Horizontal) {
@@ -1053,7 +1053,7 @@ namespace A {
 								presenter.Visibility = (margin.Left + itemSize < available && margin.Left >= padding.Left) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
 							}
 						} else {
-							presenter.Visibility = System.Windows.Visibility.Collapsed;
+							presenter.Visibility = System.Windows.Visibility.Visible;
 						}
 					}
 					bool clipped = false;
