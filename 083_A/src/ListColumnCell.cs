@@ -131,12 +131,11 @@ internal class ListColumnCell : CalendarViewBase
 					int year = mStartDate.Year;
 					int month = mStartDate.Month;
 					date = mStartDate;
-					// Months are stepped by the length of each calendar month in turn. From Jan
-					// 31, step 1 adds 31 days and gives Mar 3, so dates that fall past the 28th
-					// drift away from AddMonths.
+					// Months are stepped with AddMonths from the start date. From Jan 31, step 1
+					// gives the last day of February, so each cell stays on its own calendar month.
 					for (int m = 0; m < i; m++)
 					{
-						date += TimeSpanFactory.FromDays(DateTime.DaysInMonth(year, month));
+						date = mStartDate.AddMonths(m + 1);
 						month++;
 						if (month > 12)
 						{

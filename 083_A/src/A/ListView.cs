@@ -475,15 +475,15 @@ namespace A
 					case IxvoTran.Scheduling.Wpf.TimeUnit.Week:
 						date = startDate + GSJ.BJ(i * 7);
 						break;
-					// Months are added one at a time using each month's real length, so from 31
-					// January two steps give 31 March.
+					// Months are added with AddMonths, so from 31 January one step gives the last
+					// day of February and two steps give 31 March.
 					case IxvoTran.Scheduling.Wpf.TimeUnit.Month:
 					{
 						int year = startDate.Year, month = startDate.Month;
 						date = startDate;
 						for (int j = 0; j < i; j++)
 						{
-							date += GSJ.BJ(DateTime.DaysInMonth(year, month));
+							date = startDate.AddMonths(j + 1);
 							month++;
 							if (month > 12)
 							{

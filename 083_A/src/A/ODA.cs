@@ -156,13 +156,11 @@ namespace A
                         int year = date.Year;
                         int month = date.Month;
                         valid = date;
-                        // This advances by each month's own length, starting with the month of
-                        // date and rolling to January of the next year after December. For a
-                        // November date and i = 2, DaysInMonth gives 30 and then 31.
+                        // This advances by calendar months with AddMonths, so a date after the
+                        // 28th stays in its own month (January 31 plus one gives February's end).
                         for (int j = 0; j < i; j++)
                         {
-                            valid += GVA.XA(
-                                DateTime.DaysInMonth(year, month));
+                            valid = date.AddMonths(j + 1);
 
                             month++;
                             if (month > 12)

@@ -136,12 +136,11 @@ namespace IxvoTran.Scheduling.Silverlight
                             int year = _date.Year;
                             int month = _date.Month;
                             dateTime = _date;
-                            // Month steps add whole month lengths instead of calling AddMonths.
-                            // From the 31st of January, one step adds 31 days and lands on the 3rd
-                            // of March, or the 2nd in a leap year.
+                            // Month steps call AddMonths, so from the 31st of January one step
+                            // lands on the last day of February.
                             for (int j = 0; j < i; j++)
                             {
-                                dateTime += TimeSpans.FromDays(System.DateTime.DaysInMonth(year, month));
+                                dateTime = _date.AddMonths(j + 1);
                                 ++month;
                                 if (month > 12)
                                 {
