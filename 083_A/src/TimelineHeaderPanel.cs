@@ -144,6 +144,7 @@ internal class TimelineHeaderPanel : StackPanel
 				Border clickBorder = new Border()
 				{
 					Child = textBlock,
+					Width = ((to) - (from)).Ticks / (timeElementBox),
 					Tag = new Pair<DateTime, DateTime>(from, to),
 					Background = Brushes.Transparent
 				};

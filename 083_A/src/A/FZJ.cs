@@ -116,6 +116,7 @@ namespace A
                     Border border = new Border()
                     {
                         Child = text,
+                        Width = i / scale,
                         Tag = new JZJ<DateTime, DateTime>(t3, t4),
                         Background = Brushes.Transparent,
                     };
