@@ -110,7 +110,7 @@ internal sealed class TimelineScaling
             settings.BottomTimelineSettings.UnitCount = 1;
             settings.BottomTimelineSettings.Format = "yyyy";
 
-            settings.MiddleTimelineSettings.Unit = TimeUnit.Month;
+            settings.MiddleTimelineSettings.Unit = TimeUnit.Year;
             settings.MiddleTimelineSettings.UnitCount = 5;
             settings.MiddleTimelineSettings.Format = "yyyy";
 
@@ -121,7 +121,7 @@ internal sealed class TimelineScaling
     }
 
     /// <summary>
-    /// This returns the first candidate strictly greater than testValue, or 1 when none is. For
+    /// This returns the first candidate strictly greater than testValue, or the largest when none is. For
     /// example, 12 gives 15 from 1, 5, 10, 15, 20, 30, and 6 gives 10. A value equal to a candidate
     /// moves on to the next one.
     /// </summary>
@@ -130,7 +130,7 @@ internal sealed class TimelineScaling
         foreach (int val in values)
             if (testValue < val)
                 return val;
-        return 1;
+        return values[values.Length - 1];
     }
 
     /// <summary>
