@@ -47,7 +47,7 @@ namespace Codec
     {
       // Alpha is rounded to one decimal, so 76 becomes 0.3 and reads back as 76, while 200 becomes
       // 0.8 and reads back as 204.
-      return string.Format("rgba({0},{1},{2},{3})", color.R, color.G, color.B, Math.Round(color.A / 255f, 1));
+      return string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3})", color.R, color.G, color.B, Math.Round(color.A / 255f, 1));
     }
   }
 }
