@@ -24,7 +24,10 @@ namespace IxvoTran.Mapping.WebForms
         public override object Deserialize(System.Collections.Generic.IDictionary<string, object> dictionary,
             Type type, System.Web.Script.Serialization.JavaScriptSerializer serializer)
         {
-            // Deserialize always produces a PointF, even when the target is Point.
+            // Deserialize produces a Point when the target is Point, and a PointF otherwise.
+            if (type == typeof(Point))
+                return new Point(((IConvertible)dictionary["x"]).ToInt32(CultureInfo.InvariantCulture),
+                    ((IConvertible)dictionary["y"]).ToInt32(CultureInfo.InvariantCulture));
             PointF p = new PointF();
             // Numbers come in as whatever numeric type the JSON reader produced, so they go
             // through IConvertible with the invariant culture. A missing key throws
