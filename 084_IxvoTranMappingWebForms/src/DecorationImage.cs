@@ -182,12 +182,13 @@ namespace IxvoTran.Mapping.WebForms
 
             Font font = new Font(Label.FontName, 
                 (float)Label.FontSize);
-            g.DrawString(Label.Text, font, Brushes.Black,
-                ptLbl, new StringFormat
+            using (StringFormat format = new StringFormat
                 {
                     Alignment = StringAlignment.Center,
                     LineAlignment = StringAlignment.Near
-                });
+                })
+                g.DrawString(Label.Text, font, Brushes.Black,
+                    ptLbl, format);
 
             // Each label call creates a new font, so it is disposed here to release the GDI
             // handle.

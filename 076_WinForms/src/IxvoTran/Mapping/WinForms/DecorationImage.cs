@@ -92,7 +92,8 @@ namespace IxvoTran.Mapping.WinForms
         LineAlignment = StringAlignment.Near
       };
       graphics.DrawString(Label.Text, font, Brushes.Black, (System.Drawing.PointF) p, format);
-      // A new font is created on every draw, so it is disposed here.
+      // A new font and format are created on every draw, so they are disposed here.
+      format.Dispose();
       font.Dispose();
       graphics.Restore(gstate);
     }
