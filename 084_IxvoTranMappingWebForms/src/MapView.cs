@@ -145,7 +145,7 @@ namespace IxvoTran.Mapping.WebForms
                     double zoom1 = Math.Max(zoomFactor / 100, 1);
                     double dx1 = (Width.Value * zoom1 - Width.Value) / 2;
                     double dy1 = (Height.Value * zoom1 - Height.Value) / 2;
-                    double zoom2 = Math.Max(value / 100, 1);
+                    double zoom2 = Math.Max(Math.Min(maxZoomFactor, Math.Max(minZoomFactor, value)) / 100, 1);
                     double dx2 = (Width.Value * zoom2 - Width.Value) / 2;
                     double dy2 = (Height.Value * zoom2 - Height.Value) / 2;
 
@@ -723,7 +723,7 @@ namespace IxvoTran.Mapping.WebForms
         public void LoadFromFile(string fileName, bool loadDatabase, string labelField)
         {
             scrollX = scrollY = 0f;
-            if (BaseMap == null)
+            if (BaseMap == null || !(layers[0] is MapLayer))
                 BaseMap = new Map();
 
             (layers[0] as MapLayer).LoadFromFile(fileName, loadDatabase, labelField);
@@ -1188,10 +1188,14 @@ namespace IxvoTran.Mapping.WebForms
         {
             if (layer is StreetMapLayer)
             {
-                GdiCanvas graph = new GdiCanvas(Graphics.FromImage(new Bitmap(1, 1)), new System.Drawing.Point(0, 0));
-                graph.Transform = DrawingTransform(layer, viewport, new Rectangle(0, 0, 1, 1));
-                graph.ZoomFactor = zoomFactor / 100;
-                (layer as StreetMapLayer).UpdateLabels(graph);
+                using (Bitmap bitmap = new Bitmap(1, 1))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    GdiCanvas graph = new GdiCanvas(g, new System.Drawing.Point(0, 0));
+                    graph.Transform = DrawingTransform(layer, viewport, new Rectangle(0, 0, 1, 1));
+                    graph.ZoomFactor = zoomFactor / 100;
+                    (layer as StreetMapLayer).UpdateLabels(graph);
+                }
             }
         }
 
@@ -1228,6 +1232,7 @@ namespace IxvoTran.Mapping.WebForms
                 dev.Dispose();
             }
 
+            graph.Dispose();
             return image;
         }
 
