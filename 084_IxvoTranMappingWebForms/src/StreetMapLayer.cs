@@ -207,6 +207,7 @@ namespace IxvoTran.Mapping.WebForms
                 // can change the caps, colour and width without altering the shared entry. A key
                 // that is missing from the table throws here, because the dictionary indexer
                 // requires the key to exist.
+                p.Dispose();
                 lock (((ICollection)StreetMapFeatures.StreetMapPens).SyncRoot)
                     p = (Pen)((Pen)StreetMapFeatures.StreetMapPens[mapFeature]).Clone();
                 p.StartCap = LineCap.Round;
@@ -255,7 +256,8 @@ namespace IxvoTran.Mapping.WebForms
             MapFeature mapTag = new MapFeature(tagKey, tagValue);
             // The table is static, so a pen added here affects every StreetMapLayer instance, not
             // just this one. The pen object is stored as given and is cloned only when it is read.
-            StreetMapFeatures.StreetMapPens[mapTag] = pen;
+            lock (((ICollection)StreetMapFeatures.StreetMapPens).SyncRoot)
+                StreetMapFeatures.StreetMapPens[mapTag] = pen;
         }
 
         /// <summary>
@@ -269,7 +271,8 @@ namespace IxvoTran.Mapping.WebForms
             MapFeature mapTag = new MapFeature(tagKey, tagValue);
             // This uses the same static table and replace-on-duplicate rule as AddPen. A repeated
             // key simply overwrites the earlier brush.
-            StreetMapFeatures.StreetMapBrushes[mapTag] = brush;
+            lock (((ICollection)StreetMapFeatures.StreetMapBrushes).SyncRoot)
+                StreetMapFeatures.StreetMapBrushes[mapTag] = brush;
         }
 
         #endregion

@@ -134,6 +134,7 @@ namespace IxvoTran.Mapping.WinForms
 				{
 					if (StreetMapFeatures.StreetMapPens.ContainsKey(feature))
 					{
+						pen.Dispose();
 						pen = (Pen)((Pen)StreetMapFeatures.StreetMapPens[feature]).Clone();
 						pen.StartCap = LineCap.Round;
 						pen.EndCap = LineCap.Round;
@@ -171,13 +172,15 @@ namespace IxvoTran.Mapping.WinForms
 		}
 		public void AddPen(string tagKey, string tagValue, Pen pen)
 		{			
-			StreetMapFeatures.StreetMapPens[new MapFeature(tagKey, tagValue)] = pen;
+			lock (StreetMapFeatures.StreetMapPens)
+				StreetMapFeatures.StreetMapPens[new MapFeature(tagKey, tagValue)] = pen;
 		}
 
 
 		public void AddBrush(string tagKey, string tagValue, SolidBrush brush)
 		{
-			StreetMapFeatures.StreetMapBrushes[new MapFeature(tagKey, tagValue)] = brush;
+			lock (StreetMapFeatures.StreetMapBrushes)
+				StreetMapFeatures.StreetMapBrushes[new MapFeature(tagKey, tagValue)] = brush;
 		}
 
 		void BuildStreetMapFeaturePens()
