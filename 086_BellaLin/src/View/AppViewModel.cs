@@ -758,7 +758,6 @@ namespace BellaLin.View
 			if (MainWindow!.PermisoParaCerrar())
 			{
 				Dashboard = null;
-				IsBackStageViewOpen = false;
 
 				// A Save As tab makes no sense without a document, so the default tab is selected
 				// instead.
