@@ -1170,15 +1170,14 @@ namespace BellaLin.View
             if (EsDiagramaXY() && serie is not null && (serie.ActualArgumentScaleType == ScaleType.DateTime | serie.ActualArgumentScaleType == ScaleType.Numerical))
             {
                 ValmeZo.QueryColumn col = ColumnaOrden();
-                // Both operands test for DateTime, so a numeric first argument leaves this false.
-                // The later checks depend on this value as it stands.
-                bool usingDatesOrNumbers = serie.Points.FirstOrDefault()?.CurrentArgument() is DateTime | serie.Points.FirstOrDefault()?.CurrentArgument() is DateTime;
+                // A date or numeric first argument makes this true.
+                bool usingDatesOrNumbers = serie.Points.FirstOrDefault()?.CurrentArgument() is DateTime | (serie.Points.FirstOrDefault()?.CurrentArgument()?.GetType().IsNumericType() ?? false);
 
                 // Función lambda que detecta si dentro de la serie hay algún point con un tooltip que contiene una fecha.
                 Func<bool> hayTooltipsEnFechaIndividuales = () =>
                 {
                     if (usingDatesOrNumbers)
-                        return serie.Points.Any(p => p.ToolTipHint is DateTime & Conversions.ToDate(p.ToolTipHint).IsDateWithTime());
+                        return serie.Points.Any(p => p.ToolTipHint is DateTime && Conversions.ToDate(p.ToolTipHint).IsDateWithTime());
                     return false;
                 };
                 bool usingNumbersOrDates = usingDatesOrNumbers;
