@@ -382,6 +382,7 @@ namespace BellaLin.View
 		{
 			if (CanShowData())
 			{
+				Boolean ownsUpdate = !_IsUpdating;
 				BeginUpdate();
 
 				// The selection is captured before the hierarchy is cleared, because clearing it
@@ -442,7 +443,8 @@ namespace BellaLin.View
 							DataGrid.AddDefaultTotalSummaryIfNotExists(col);
 				}
 
-				EndUpdate();
+				if (ownsUpdate)
+					EndUpdate();
 			}
 		}
 		// ------------------------------------------------------------------------
