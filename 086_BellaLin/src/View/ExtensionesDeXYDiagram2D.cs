@@ -19,13 +19,13 @@ namespace BellaLin.View
 
         /// <summary>
         /// Unlike the X axis, no null check: col must not be null, and an empty format gives
-        /// "{A:}".
+        /// "{V:}".
         /// </summary>
         public static void EstablecerFormatoEjeY(this AxisY2D axisY, QueryColumn col)
         {
                 axisY.Label = new AxisLabel()
                 {
-                    TextPattern = string.Format("{{A:{0}}}", col.StringFormat)
+                    TextPattern = string.Format("{{V:{0}}}", col.StringFormat)
                 };
         }
 
