@@ -101,9 +101,9 @@ namespace BellaLin.View
         // ------------------------------------------------------------------
         protected override void HandleGroupMoveAction(ColumnBase source, int newVisibleIndex, HeaderPresenterType moveFrom, HeaderPresenterType moveTo, MergeGroupPosition mergeGroupPosition = MergeGroupPosition.None)
         {
-            // mergeGroupPosition is not passed to the base, which therefore gets its default
-            // value.
-            base.HandleGroupMoveAction(source, newVisibleIndex, moveFrom, moveTo);
+            // mergeGroupPosition is passed to the base, which therefore keeps the requested
+            // placement.
+            base.HandleGroupMoveAction(source, newVisibleIndex, moveFrom, moveTo, mergeGroupPosition);
             _GridViewHelper.HandleGroupMoveAction(source, newVisibleIndex, moveFrom, moveTo);
         }
 
