@@ -109,6 +109,11 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
         {
             Dashboard.ImposibleAccederCatalogo += OnDashboardCatalogInaccessible;
             ReportDefinition.AskReportPasswordEvent += OnReportDefinitionAskPaswword;
+            Closed += delegate
+            {
+                Dashboard.ImposibleAccederCatalogo -= OnDashboardCatalogInaccessible;
+                ReportDefinition.AskReportPasswordEvent -= OnReportDefinitionAskPaswword;
+            };
         }
         PanelNuevo.EstablecerDataContext(AppViewModel);
         PanelAbrir.EstablecerDataContext(AppViewModel);
