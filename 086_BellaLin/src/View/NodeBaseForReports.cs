@@ -43,7 +43,7 @@ namespace BellaLin.View
             if (ValmeZo.UserInteraction.Question(nodeBase.DeletePrompt()))
             {
                 // The window must reopen a report if this node is selected, or if one of its
-                // report sub-nodes is selected and a window exists to show it.
+                // report sub-nodes is selected, and only when a window exists to show it.
                 bool amIWindowContent;
                 if (!nodeBase.IsSelected)
                 {
@@ -51,7 +51,7 @@ namespace BellaLin.View
                 }
                 else
                 {
-                    amIWindowContent = true;
+                    amIWindowContent = nodeBase.WindowContent != null;
                 }
 
                 // Removal happens before reopening, so the first remaining report is chosen from
