@@ -49,8 +49,8 @@ namespace BellaLin.View
             // the tree is filled.
             ConstructorNodos = o => ChildSelector((IReportBase) o);
             // Popup items are built once from Commands(), which is virtual, so overrides in
-            // derived nodes run here before their own constructors have executed; commands they
-            // create in their constructors are still null at this point.
+            // derived nodes run here before their own constructors have executed; a command they
+            // yield here is created on first use, not in their constructors.
             PopupItems = Commands().CreateBarItems(true);
         }
         
@@ -346,7 +346,7 @@ namespace BellaLin.View
     }
     public class NodeReportFolder :NodeReportContainer, INodeReorganizable<IReportBase>
     {
-        private readonly Comando ShowPropertiesCommand;
+        private Comando ShowPropertiesCommand;
 
         /// <summary>
         /// Folder nodes are always built with an IReportContainer, which is also an IReportBase
@@ -356,7 +356,8 @@ namespace BellaLin.View
 
         public NodeReportFolder(IReportContainer reportBase, Dashboard dashboard, WindowContent wc, bool changeSelected ) : base(reportBase, dashboard, wc, changeSelected)
         {
-            ShowPropertiesCommand = new Comando(Literals.Properties, o => ShowProperties(), o => CanShowProperties());
+            if (ShowPropertiesCommand == null)
+                ShowPropertiesCommand = new Comando(Literals.Properties, o => ShowProperties(), o => CanShowProperties());
             Icono = DorsaVel.Recursos.BitmapImage("/Resources/img/16x16/folder_closed.png");
             Texto = reportBase.Name;
             ObtenedorHijos = o => reportBase.Items;
@@ -381,6 +382,8 @@ namespace BellaLin.View
         /// </summary>
         public override IEnumerable<Comando> Commands()
         {
+            if (this.ShowPropertiesCommand == null)
+                this.ShowPropertiesCommand = new Comando(Literals.Properties, o => ShowProperties(), o => CanShowProperties());
             yield return this.ShowPropertiesCommand;
             foreach (Comando comando in base.Commands())
             {
