@@ -136,8 +136,13 @@ namespace BellaLin.View
         public override bool CanSaveChanges()
         {
             var function = default(bool);
-            // Empty query text, or a column with no panel, skips validation and allows saving.
-            if (!SydadexSqlDataInput.IsNullOrEmpty() && Column.Panel() is object)
+            // Empty query text clears the values query and allows saving. A column with no panel,
+            // whose data-input tab is hidden, skips validation.
+            if (SydadexSqlDataInput.IsNullOrEmpty())
+            {
+                ValuesSql = null;
+            }
+            else if (Column.Panel() is object)
             {
                 if (!ComprobarSqlValoresDataInput())
                 {
