@@ -84,7 +84,7 @@ public partial class PanelDashboardProperties : PanelBase
 
         // Parameters, actions and fonts are copied so the dialog edits copies; the dashboard
         // changes only when GuardarCambios succeeds.
-        Parameters = new ObservableCollection<Parameter>(_Dashboard.Parameters);
+        Parameters = new ObservableCollection<Parameter>(_Dashboard.Parameters.EmptyIfNull().SydadexClone());
         CustomActions = new ObservableCollection<CustomDashboardAction>(_Dashboard.CustomActions.EmptyIfNull().SydadexClone());
 
         // A dashboard without fonts gets an empty FontProperties to edit; on save an empty one is
