@@ -101,7 +101,12 @@ namespace BellaLin.View
 			                           ?? dashboard.Server?.Reports;
 			// Rebuilds the server list whenever the common configuration changes, for as long as
 			// the subscription stays in place.
-			CommonConfiguration.Changed += (sender, e) => OnCommonConfigurationChanged();
+			CommonConfiguration.Changed += CommonConfiguration_Changed;
+		}
+
+		private void CommonConfiguration_Changed(object sender, object e)
+		{
+			OnCommonConfigurationChanged();
 		}
 
 		private void OnCommonConfigurationChanged()
@@ -213,9 +218,10 @@ namespace BellaLin.View
 								Dashboard.OnBeforeSaveAs();
 							}
 						}
+						ReportDefinition previousReportDefinition = Dashboard.ReportDefinition;
 						Dashboard.ReportDefinition = ok;
 						// Dashboard.ReportDefinition has already been replaced by then, so a
-						// failed save leaves it pointing at the new, unsaved definition.
+						// failed save restores the previous definition.
 						if (Dashboard.Save())
 						{
 							SelectedServer.RefreshServerItemsAndSave(RegisteredServerItemKind.Report);
@@ -227,6 +233,7 @@ namespace BellaLin.View
 						}
 						else
 						{
+							Dashboard.ReportDefinition = previousReportDefinition;
 							resultado = false;
 						}
 					}
@@ -242,7 +249,10 @@ namespace BellaLin.View
 
 		public static new bool SaveDashboardInRegisteredServer(Dashboard dashboard)
 		{
-			return VentanaBase.MostrarVentana(new PanelSaveReportInRegisteredServer(dashboard));
+			var panel = new PanelSaveReportInRegisteredServer(dashboard);
+			bool result = VentanaBase.MostrarVentana(panel);
+			CommonConfiguration.Changed -= panel.CommonConfiguration_Changed;
+			return result;
 		}
 	}
 }
