@@ -77,7 +77,7 @@ public class PanelViewModel : NotifyPropertyChanged
         {
             // Accepting changes is offered only when at least one of the three data-input business
             // actions is configured. Discarding has no such condition.
-            return !string.IsNullOrEmpty(Panel.DataInputAccionDeNegocioParaRows) || !string.IsNullOrEmpty(Panel.DataInputAccionDeNegocioAlPrincipio) || !string.IsNullOrEmpty(Panel.DataInputAccionDeNegocioAlFinal);
+            return Panel is not null && (!string.IsNullOrEmpty(Panel.DataInputAccionDeNegocioParaRows) || !string.IsNullOrEmpty(Panel.DataInputAccionDeNegocioAlPrincipio) || !string.IsNullOrEmpty(Panel.DataInputAccionDeNegocioAlFinal));
         });
 
         _DescartarCambiosCommand = new Comando(_ =>
