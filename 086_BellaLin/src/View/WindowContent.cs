@@ -94,6 +94,7 @@ namespace BellaLin.View
         private static void OnDashboardChanged(WindowContent wc, DependencyPropertyChangedEventArgs e)
         {
             wc.GoToDashboardHomeCommand.RaiseCanExecuteChanged();
+            wc.UpdateReportsCount();
             // Cleared first so a null dashboard leaves no view models from the previous one.
             wc.ReportsViewModels = null;
             if (e.NewValue is not null)
