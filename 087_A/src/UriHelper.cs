@@ -40,8 +40,8 @@ static class UriHelper
 
 		StringBuilder builder = new StringBuilder();
 		int index = match;
-		// At most one "../" is ever added, so only one level of upward difference is handled.
-		if (index < uriSegments.Length - 1)
+		// One "../" is added for each folder of uri below the common prefix.
+		while (index < uriSegments.Length - 1)
 		{
 			builder.Append("../");
 			index++;

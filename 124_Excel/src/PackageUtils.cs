@@ -22,7 +22,7 @@ internal static class PackageUtils
 	/// <summary>
 	/// Compares the '/'-separated segments and keeps only the part of target after the shared
 	/// prefix. For example, "xl/worksheets/sheet1.xml" against "xl/workbook.xml" gives
-	/// "worksheets/sheet1.xml". At most one "../" is added, however deep other is.
+	/// "worksheets/sheet1.xml". One "../" is added for each folder of other below the prefix.
 	/// </summary>
 	public static Uri GetRelativeUri(Uri target, Uri other)
 	{
@@ -38,7 +38,7 @@ internal static class PackageUtils
 
 		StringBuilder sb = new StringBuilder();
 		int j = i;
-		if (j < otherParts.Length - 1)
+		while (j < otherParts.Length - 1)
 		{
 			sb.Append("../");
 			j++;

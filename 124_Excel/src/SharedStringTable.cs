@@ -70,6 +70,8 @@ internal class SharedStringTable
 
 		indices.Remove(item);
 		items.RemoveAt(index);
+		for (int i = index; i < items.Count; i++)
+			indices[items[i]] = i;
 		return true;
 	}
 

@@ -168,6 +168,8 @@ namespace A
 
             bool res = stringIndexes.Remove(si);
             strings.RemoveAt(index);
+            for (int i = index; i < strings.Count; i++)
+                stringIndexes[strings[i]] = i;
 
             return true;
         }
@@ -484,6 +486,8 @@ namespace A
 
             bool res = stylesIndexes.Remove(style);
             styles.RemoveAt(index);
+            for (int i = index; i < styles.Count; i++)
+                stylesIndexes[styles[i]] = i;
 
             return true;
         }
@@ -590,10 +594,10 @@ namespace A
 
             StringBuilder path = new StringBuilder();
 
-            // A prefix is added only when the source has more than one unshared segment. In the
+            // A prefix is added for each unshared source segment before the last. In the
             // example, 1 < 2 - 1 is false, so the result is just the unshared destination
             // segments, "worksheets" and "sheet1.xml", joined by the separator.
-            if (matchEnd < srcParts.Length - 1)
+            for (int i = matchEnd; i < srcParts.Length - 1; i++)
                 path.Append(KWQ.K(4145));
 
             for (int i = matchEnd; i < destParts.Length; i++)
