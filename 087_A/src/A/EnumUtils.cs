@@ -11,6 +11,8 @@ namespace A
         public static string GetXmlName(System.Type enumType, object value)
         {
             string			name = System.Enum.GetName(enumType, value);
+            if (name == null)
+                return null;
             
 			FieldInfo		field = enumType.GetField(name);
             if (field == null)
