@@ -53,7 +53,7 @@ namespace A
             WriteableBitmap bmp = null;
             try
             {
-                bmp = new WriteableBitmap(frame);
+                bmp = new WriteableBitmap(new FormatConvertedBitmap(frame, PixelFormats.Bgra32, null, 0));
             }
             catch
             {

@@ -803,7 +803,7 @@ namespace A {
 			}
 			System.Windows.Media.Imaging.WriteableBitmap writeableBitmap = null;
 			try {
-				writeableBitmap = new System.Windows.Media.Imaging.WriteableBitmap(source);
+				writeableBitmap = new System.Windows.Media.Imaging.WriteableBitmap(new System.Windows.Media.Imaging.FormatConvertedBitmap(source, System.Windows.Media.PixelFormats.Bgra32, null, 0));
 			}
 			catch {
 				return;
