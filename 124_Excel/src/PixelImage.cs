@@ -86,15 +86,16 @@ internal class PixelImage
             started = true;
         }
 
-        // After an out-of-range error is reported, execution continues and the write goes ahead
-        // anyway.
-        if (x > width || x < 0)
+        // An out-of-range pixel is reported and not written.
+        if (x >= width || x < 0)
         {
             Error( "");
+            return;
         }
-        else if (y > height || y < 0)
+        else if (y >= height || y < 0)
         {
             Error( "");
+            return;
         }
 
         // Adding 1 skips the row's filter byte, so pixel (2,1) starts at stride + 9.
@@ -108,14 +109,18 @@ internal class PixelImage
 
     public System.Drawing.Color GetPixel( int x, int y)
     {
-        if (x > width || x < 0)
+        if (x >= width || x < 0)
         {
             Error( "");
+            return new System.Drawing.Color();
         }
-        else if (y > height || y < 0)
+        else if (y >= height || y < 0)
         {
             Error( "");
+            return new System.Drawing.Color();
         }
+        if (!started)
+            return new System.Drawing.Color();
 
         int pos = rowStride * y + x * 4 + 1;
 

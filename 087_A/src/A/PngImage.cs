@@ -95,10 +95,13 @@ internal class PngImage {
 			allocated = true;
 		}
 
-		if (X > width || X < 0)
+		if (X >= width || X < 0) {
 			OnError (StringTable.Get (3523));
-		else if (Y > height || Y < 0)
+			return;
+		} else if (Y >= height || Y < 0) {
 			OnError (StringTable.Get (3644));
+			return;
+		}
 
 		// The +1 skips the row's leading filter byte. Example: with rowSize 41, pixel (2,3) starts
 		// at 41*3+2*4+1 = 132.
@@ -110,12 +113,17 @@ internal class PngImage {
 	}
 
 	public Color GetPixel (int x, int y) {
-		if (x > width || x < 0)
+		if (x >= width || x < 0) {
 			OnError (StringTable.Get (3523));
-		else if (y > height || y < 0)
+			return new Color ();
+		} else if (y >= height || y < 0) {
 			OnError (StringTable.Get (3644));
+			return new Color ();
+		}
 
 		Color result = new Color ();
+		if (! allocated)
+			return result;
 		int offset = rowSize * y + x * 4 + 1;
 		result.R = data [offset];
 		result.G = data [offset + 1];
