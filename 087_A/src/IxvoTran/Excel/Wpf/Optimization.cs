@@ -114,8 +114,8 @@ namespace IxvoTran.Excel.Wpf
         }
 
         /// <summary>
-        /// RemoveAt moves every later item down one place, while the stored indexes of those items
-        /// are left unchanged.
+        /// RemoveAt moves every later item down one place, and the stored indexes of those items
+        /// are updated to match.
         /// </summary>
         public bool Remove(StringItem value)
         {
@@ -125,6 +125,8 @@ namespace IxvoTran.Excel.Wpf
 
             bool res = dictIndexes.Remove(value);
             values.RemoveAt(index);
+            for (int i = index; i < values.Count; i++)
+                dictIndexes[values[i]] = i;
 
             return true;
         }
@@ -442,8 +444,8 @@ namespace IxvoTran.Excel.Wpf
         }
 
         /// <summary>
-        /// RemoveAt moves every later style down one place, while the indexes stored for those
-        /// styles are left unchanged.
+        /// RemoveAt moves every later style down one place, and the indexes stored for those
+        /// styles are updated to match.
         /// </summary>
         public bool Remove(Style style)
         {
@@ -453,6 +455,8 @@ namespace IxvoTran.Excel.Wpf
 
             bool res = dictStyles.Remove(style);
             styles.RemoveAt(index);
+            for (int i = index; i < styles.Count; i++)
+                dictStyles[styles[i]] = i;
 
             return true;
         }
@@ -488,8 +492,8 @@ namespace IxvoTran.Excel.Wpf
         /// <returns>Reference from source part to target part.</returns>
         public static Uri GetRelative(Uri source, Uri target)
         {
-            // Both paths are split on '/' and the shared leading segments are skipped. A single
-            // "../" is added when the target has more than one segment left, and the rest of the
+            // Both paths are split on '/' and the shared leading segments are skipped. One "../"
+            // is added for each folder the target has left, and the rest of the
             // source path is then appended. For example, source "/xl/media/a.png" with target
             // "/xl/drawings/d1.xml" gives "../media/a.png".
             var folders1 = source.ToString().Split(new[] { '/' });
@@ -505,7 +509,7 @@ namespace IxvoTran.Excel.Wpf
 
             StringBuilder relativePath = new StringBuilder();
 
-            if (i < folders2.Length - 1)
+            for (int k = i; k < folders2.Length - 1; k++)
                 relativePath.Append("../");
 
             for (int j = i; j < folders1.Length; j++)
