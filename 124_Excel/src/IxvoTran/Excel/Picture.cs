@@ -258,16 +258,15 @@ namespace IxvoTran.Excel
 
 			System.Xml.Linq.XElement clientData = new System.Xml.Linq.XElement(
 				XmlNamespaces.Drawing + "clientData");
-			// The lock and print flags are attributes of the anchor's picture element itself, not
-			// of clientData, and are omitted when null.
+			// The lock and print flags are attributes of clientData, and are omitted when null.
 			if (LocksWithSheet != null)
 			{
-				pic.Add(new System.Xml.Linq.XAttribute("fLocksWithSheet",
+				clientData.Add(new System.Xml.Linq.XAttribute("fLocksWithSheet",
 					(bool)LocksWithSheet));
 			}
 			if (PrintsWithSheet != null)
 			{
-				pic.Add(new System.Xml.Linq.XAttribute("fPrintsWithSheet",
+				clientData.Add(new System.Xml.Linq.XAttribute("fPrintsWithSheet",
 					(bool)PrintsWithSheet));
 			}
 			pic.Add(clientData);

@@ -135,12 +135,12 @@ public class Picture
         twoCellAnchor.Add(graphicFrame);
 
         XElement clientData = new XElement(XmlNamespaces.Drawing + "clientData");
-        // These flags go on the anchor element itself, not on clientData, and each is written only
+        // These flags go on clientData, and each is written only
         // when it has a value.
         if (LocksWithSheet.HasValue)
-            twoCellAnchor.Add(new XAttribute("fLocksWithSheet", LocksWithSheet.Value));
+            clientData.Add(new XAttribute("fLocksWithSheet", LocksWithSheet.Value));
         if (PrintsWithSheet.HasValue)
-            twoCellAnchor.Add(new XAttribute("fPrintsWithSheet", PrintsWithSheet.Value));
+            clientData.Add(new XAttribute("fPrintsWithSheet", PrintsWithSheet.Value));
         twoCellAnchor.Add(clientData);
 
         // The anchor is appended to the parent last, so the parent never receives a partly built
