@@ -133,7 +133,7 @@ namespace IxvoTran.Excel
 				propsElement.Add(new XElement(XmlNamespaces.Main + "sz", new XAttribute("val", this.FontSize.Value)));
 
 			if (Underline.HasValue)
-				propsElement.Add(new XElement(XmlNamespaces.Main + "u", new XAttribute("val", Underline.Value)));
+				propsElement.Add(new XElement(XmlNamespaces.Main + "u", new XAttribute("val", Underline.Value ? "single" : "none")));
 
 			// The enum is written under the name returned by ExcelHelpers.GetFieldAttributeName,
 			// not under its C# member name.

@@ -157,7 +157,7 @@ namespace IxvoTran.Excel.Wpf
 
 			if (Underline.HasValue)
 				rPr.Add(new XElement(XmlNamespaces.Main + "u",
-					new XAttribute("val", Underline.Value)));
+					new XAttribute("val", Underline.Value ? "single" : "none")));
 
 			if (VerticalAlignment.HasValue)
 				rPr.Add(new XElement(XmlNamespaces.Main + "vertAlign",
