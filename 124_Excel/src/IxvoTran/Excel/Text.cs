@@ -35,13 +35,12 @@ namespace IxvoTran.Excel
 		/// <returns>A 32-bit signed integer hash code.</returns>
 		public override int GetHashCode()
 		{
-			// Two texts with equal non-null values hash the same, which matches Equals. A null
-			// value falls back to the identity hash, so two separate null texts compare equal but
-			// may hash differently.
+			// Two texts with equal values hash the same, which matches Equals; a null value
+			// hashes to zero.
 			if (Value != null)
 				return Value.GetHashCode();
 
-			return base.GetHashCode();
+			return 0;
 		}
 
 		/// <summary>

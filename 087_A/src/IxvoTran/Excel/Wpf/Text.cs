@@ -15,14 +15,14 @@ namespace IxvoTran.Excel.Wpf
 		}
 
 		/// <summary>
-		/// Equal values give equal hashes; a null Value falls back to the reference hash while
-		/// Equals still treats two null-valued texts as equal.
+		/// Equal values give equal hashes; a null Value hashes to zero, consistent with Equals,
+		/// which treats two null-valued texts as equal.
 		/// </summary>
 		public override int GetHashCode()
 		{
 			if (this.Value != null)
 				return this.Value.GetHashCode();
-			return base.GetHashCode();
+			return 0;
 		}
 
 		public override bool Equals(object obj)
