@@ -79,8 +79,9 @@ namespace WebCrawler {
             // The timer callback runs off the UI thread, so it re-posts itself through the
             // dispatcher and touches controls and collections only there.
             if (this.url.Dispatcher.CheckAccess()) {
-                // Adds the start address to the queue on each tick until it has a node.
-                if (!this.domainToItem.ContainsKey(this.url.Text)) { 
+                // While no request is in flight, adds the start address to the queue until it has
+                // a node.
+                if (this.referer == null && !this.domainToItem.ContainsKey(this.url.Text) && !this.domainsToVisit.Contains(this.url.Text)) { 
                     this.domainsToVisit.Add(this.url.Text);
                 }
                 this.Index();
@@ -148,8 +149,13 @@ namespace WebCrawler {
         }
         
         protected void DownloadCompleted(object s, System.Net.DownloadStringCompletedEventArgs e) {
-            // e.Result throws if the download failed or was cancelled, which leaves referer set
-            // and no further sites are requested.
+            // A failed or cancelled download has no result; referer is cleared so the next tick
+            // can request the next site.
+            if (e.Error != null || e.Cancelled) {
+                this.referer.Brush = diagram.ShapeBrush;
+                this.referer = null;
+                return;
+            }
             this.Parse(e.Result);
         }
         
