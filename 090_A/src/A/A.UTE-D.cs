@@ -418,6 +418,7 @@ namespace A
                             
                             if (data.Length == 3)
                             {
+                                data[0] = ReplaceHiraganaModified(data[0]);
                                 if (!Entries.ContainsKey(data[0]))
                                 {
                                     Entries.Add(data[0], new List<LTE>());
@@ -469,7 +470,7 @@ namespace A
                             return;
 
                         LTE e = new LTE();
-                        e.Key = data[3];
+                        e.Key = ReplaceHiraganaModified(data[3]);
                         // Scores above about 21474 overflow int in an unchecked cast, so ranking
                         // only holds for smaller scores.
                         e.Cost = (int) (double.Parse(data[1],

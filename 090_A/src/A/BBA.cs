@@ -448,6 +448,7 @@ namespace A
                                     string[] contents = line.Split(new char[] { ' ', '\t' });
                                     if (contents.Length == 3)
                                     {
+                                        contents[0] = NormalizeSmallKana(contents[0]);
                                         if (!entries.ContainsKey(contents[0]))
                                             entries.Add(contents[0], new List<JBA>());
 
@@ -504,7 +505,7 @@ namespace A
                         }
 
                         JBA oneentry = new JBA();
-                        oneentry.Key = fields[3];
+                        oneentry.Key = NormalizeSmallKana(fields[3]);
                         // The cost is a decimal fraction read with the invariant culture and
                         // scaled to an integer. For example, 0.5 becomes 50000. Any fraction
                         // beyond five decimal places is truncated.

@@ -449,7 +449,7 @@ namespace A {
 				var parts = line.Split(new char[] {' ', '\t'});
 				if (parts.Length != 4) return;
 				BSO phrase = new BSO();
-				phrase.Key = parts[3];
+				phrase.Key = removeDiacritics(parts[3]);
 				// Scales the decimal score to an int, truncating. For example, 0.00123 becomes
 				// 123. Keys come from the fourth field and values from the first.
 				phrase.Cost = ((int)(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)*100000));
@@ -494,6 +494,7 @@ namespace A {
 								} else {
 									var parts = line.Split(new char[] { ' ', '\t' });
 									if (parts.Length != 3) continue;
+									parts[0] = removeDiacritics(parts[0]);
 									
 									if (!Entries.ContainsKey(parts[0])) {
 										Entries.Add(parts[0], new List<BSO>());

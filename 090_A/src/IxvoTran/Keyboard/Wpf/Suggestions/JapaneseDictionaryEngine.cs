@@ -438,6 +438,7 @@ namespace IxvoTran.Keyboard.Wpf.Suggestions
                             string[] fields = line.Split(new char[2] { ' ', '\t' });
                             if (fields.Length == 3)
                             {
+                                fields[0] = NormalizeSmallKana(fields[0]);
                                 if (!Entries.ContainsKey(fields[0]))
                                 {
                                     Entries.Add(fields[0], new List<DictionaryWord>());
@@ -488,7 +489,7 @@ namespace IxvoTran.Keyboard.Wpf.Suggestions
                             break;
                         }
                         DictionaryWord word = new DictionaryWord();
-                        word.Key = fields[3];
+                        word.Key = NormalizeSmallKana(fields[3]);
                         // The fractional score is scaled to an integer Cost. For example, 0.00123
                         // becomes 123. The fraction is truncated.
                         word.Cost = (int)(double.Parse(fields[1], CultureInfo.InvariantCulture) * 100000.0);
