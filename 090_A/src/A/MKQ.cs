@@ -473,6 +473,8 @@ namespace A
                             continue;
                         }
 
+                        words[0] = this.ChangeColl(words[0]);
+
                         if (!this.Entries.ContainsKey(words[0]))
                         {
                             this.Entries.Add(words[0], new List<OKQ>());
@@ -501,8 +503,8 @@ namespace A
                                 return;
                             }
 
-                            // Only this layout normalizes keys through ChangeColl. The other
-                            // layouts store keys as they appear in the file.
+                            // Keys are normalized through ChangeColl, as in the "elm" and
+                            // four-column layouts.
                             OKQ newEntry = new OKQ()
                             {
                                 Key = this.ChangeColl(words[0]),
@@ -535,7 +537,7 @@ namespace A
                                 // In this layout the key is the fourth column and the value the
                                 // first. The score is scaled to an int, so 0.5 becomes a Cost of
                                 // 50000, and the fraction below 0.00001 is truncated.
-                                newEntry.Key = words[3];
+                                newEntry.Key = this.ChangeColl(words[3]);
                                 newEntry.Cost = (int)(double.Parse(
                                     words[1], CultureInfo.InvariantCulture) * 100000);
                                 newEntry.Value = words[0];
