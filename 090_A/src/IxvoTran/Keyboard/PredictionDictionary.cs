@@ -506,7 +506,7 @@ namespace IxvoTran.Keyboard
         public void AddDictionary(string filename)
         {
             Regex kanjiRegex = new Regex(@"[^0-9０-９%]");
-            Regex hiraganaRegex = new Regex(@"[。〜°○◎◯]*$");
+            Regex hiraganaRegex = new Regex(@"^[\p{IsHiragana}。〜°○◎◯]+$");
 
             try
             {
@@ -519,7 +519,7 @@ namespace IxvoTran.Keyboard
                     for (int i = 0; i < lines.Length; i++)
                     {
                         string Text = lines[i].Trim();
-                        if (!Text.StartsWith(";"))
+                        if (!Text.StartsWith(";") || Text.StartsWith(";;"))
                         {
                             // Data lines count only after a ";;" header line has been seen, and
                             // lines starting with ";" are skipped.
@@ -533,6 +533,7 @@ namespace IxvoTran.Keyboard
                                     var splitted = Text.Split(' ', '\t');
                                     if (splitted.Length == 3)
                                     {
+                                        splitted[0] = RemapJapanese(splitted[0]);
                                         if (!Entries.ContainsKey(splitted[0]))
                                             Entries.Add(splitted[0], new List<PredictionEntry>());
                                         PredictionEntry newDictEntry = new PredictionEntry();
@@ -582,7 +583,7 @@ namespace IxvoTran.Keyboard
                             return;
 
                         var Res = new PredictionEntry();
-                        Res.Key = splitted[3];
+                        Res.Key = RemapJapanese(splitted[3]);
                         // The fractional score is scaled by 100000 into the integer Cost, so
                         // 0.00123 becomes 123. Parsing uses the invariant culture, so "." is the
                         // decimal separator.
