@@ -103,10 +103,13 @@ namespace IxvoTran.UI.Wpf
 				{
 					var bitmap = new BitmapImage();
 					bitmap.BeginInit();
-					// The resource stream is set without an OnLoad cache option or disposal, so
-					// loading is tied to that stream.
-					bitmap.StreamSource = info.Stream;
-					bitmap.EndInit();
+					// The image is decoded on load, so the resource stream can be closed afterwards.
+					bitmap.CacheOption = BitmapCacheOption.OnLoad;
+					using (Stream stream = info.Stream)
+					{
+						bitmap.StreamSource = stream;
+						bitmap.EndInit();
+					}
 					return bitmap;
 				}
 			}
