@@ -234,8 +234,8 @@ class JapaneseDictionary
 		{
 
 
-			// Keys loaded from the five-column format are normalized, so input is normalized the
-			// same way before an exact lookup.
+			// Keys loaded from the header, five- and four-column formats are normalized, so input
+			// is normalized the same way before an exact lookup.
 			if (KeyboardPlatform.CurrentPlatform.GetWindowHandle().ToInt64() == JapaneseLayoutId) {
 				_indexStrConvert = NormalizeSmallKana (_indexStrConvert);					
 			}					
@@ -408,6 +408,7 @@ class JapaneseDictionary
 							var cols = row.Split(new[] { ' ', '\t', });
 							if (cols.Length == 3)
 							{
+								cols[0] = NormalizeSmallKana(cols[0]);
 								if (!Entries.ContainsKey(cols[0]))
 								{
 									Entries.Add(cols[0], new List<LexiconEntry>());
@@ -448,14 +449,14 @@ class JapaneseDictionary
 
 				}
 			}
-			else if (regex0.IsMatch (rows[0].Trim()[0].ToString ())){
+			else if (regex0.IsMatch (rows[0].Trim())){
 				foreach(string row in rows) {
 					var cols = row.Split(new[] { ' ', '\t', });
 					if (cols.Length != 4) {
 						return;
 					}
 					LexiconEntry entry = new LexiconEntry () {
-						Key = cols [3],
+						Key = NormalizeSmallKana( cols [3] ),
 						Cost = (int)(double.Parse(cols[1],CultureInfo.InvariantCulture)*100000),
 						Value = cols[0]
 					};
