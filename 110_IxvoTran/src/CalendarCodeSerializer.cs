@@ -45,15 +45,13 @@ class CalendarCodeSerializer : CodeDomSerializer
                 attributes[0] is DefaultValueAttribute &&
                 (Keys)(attributes[0] as DefaultValueAttribute).Value != calendar.ItemDragKey)
             {
-                // Emits this.<calendarName>.<property> = Keys.<value>; the value is written as the
-                // enum member name returned by ToString().
+                // Emits this.<calendarName>.<property> = Keys.<value>; a combination of keys is
+                // written as Keys.<a> | Keys.<b>.
                 CodeStatement itemDragKeyStatement = new CodeAssignStatement(
                     new CodePropertyReferenceExpression(
                     new CodeFieldReferenceExpression(
                     new CodeThisReferenceExpression(), calendar.Name), StringResources.GetString(37966)),
-                    new CodeFieldReferenceExpression(
-                    new CodeTypeReferenceExpression(typeof(Keys)),
-                    calendar.ItemDragKey.ToString()));
+                    KeysExpression(calendar.ItemDragKey));
                 statements.Add(itemDragKeyStatement);
             }
 
@@ -67,9 +65,7 @@ class CalendarCodeSerializer : CodeDomSerializer
                     new CodePropertyReferenceExpression(
                     new CodeFieldReferenceExpression(
                     new CodeThisReferenceExpression(), calendar.Name), StringResources.GetString(37860)),
-                    new CodeFieldReferenceExpression(
-                    new CodeTypeReferenceExpression(typeof(Keys)),
-                    calendar.ItemChangeResourceKey.ToString()));
+                    KeysExpression(calendar.ItemChangeResourceKey));
                 statements.Add(itemChangeResourceKeyStatement);
             }
 
@@ -83,11 +79,21 @@ class CalendarCodeSerializer : CodeDomSerializer
                     new CodePropertyReferenceExpression(
                     new CodeFieldReferenceExpression(
                     new CodeThisReferenceExpression(), calendar.Name), StringResources.GetString(40901)),
-                    new CodeFieldReferenceExpression(
-                    new CodeTypeReferenceExpression(typeof(Keys)),
-                    calendar.ItemCloneKey.ToString()));
+                    KeysExpression(calendar.ItemCloneKey));
                 statements.Add(itemCloneKeyStatement);
             }
+        }
+        return result;
+    }
+
+    private static CodeExpression KeysExpression(Keys keys)
+    {
+        CodeExpression result = null;
+        foreach (string name in keys.ToString().Split(new[] { ", " }, StringSplitOptions.None))
+        {
+            CodeExpression field = new CodeFieldReferenceExpression(
+                new CodeTypeReferenceExpression(typeof(Keys)), name);
+            result = result == null ? field : new CodeBinaryOperatorExpression(result, CodeBinaryOperatorType.BitwiseOr, field);
         }
         return result;
     }

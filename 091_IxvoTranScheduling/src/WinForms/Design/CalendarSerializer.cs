@@ -47,9 +47,7 @@ namespace IxvoTran.Scheduling.WinForms.Design
                             CodePropertyReferenceExpression(new
                             CodeFieldReferenceExpression(new
                             CodeThisReferenceExpression(), cal.Name), "ItemDragKey"),
-                            new CodeFieldReferenceExpression(new
-                            CodeTypeReferenceExpression(typeof(System.Windows.Forms.Keys)),
-                            cal.ItemDragKey.ToString()));
+                            KeysExpression(cal.ItemDragKey));
 
                         // Appended after the standard statements, so it runs after them in the
                         // generated code.
@@ -67,9 +65,7 @@ namespace IxvoTran.Scheduling.WinForms.Design
                             CodePropertyReferenceExpression(new
                             CodeFieldReferenceExpression(new
                             CodeThisReferenceExpression(), cal.Name), "ItemChangeResourceKey"),
-                            new CodeFieldReferenceExpression(new
-                            CodeTypeReferenceExpression(typeof(System.Windows.Forms.Keys)),
-                            cal.ItemChangeResourceKey.ToString()));
+                            KeysExpression(cal.ItemChangeResourceKey));
 
                         statements.Add(statement);
                     }
@@ -85,9 +81,7 @@ namespace IxvoTran.Scheduling.WinForms.Design
                             CodePropertyReferenceExpression(new
                             CodeFieldReferenceExpression(new
                             CodeThisReferenceExpression(), cal.Name), "ItemCloneKey"),
-                            new CodeFieldReferenceExpression(new
-                            CodeTypeReferenceExpression(typeof(System.Windows.Forms.Keys)),
-                            cal.ItemCloneKey.ToString()));
+                            KeysExpression(cal.ItemCloneKey));
 
                         statements.Add(statement);
                     }
@@ -97,6 +91,18 @@ namespace IxvoTran.Scheduling.WinForms.Design
             return codeObject;
         }
 
+
+        private static CodeExpression KeysExpression(Keys keys)
+        {
+            CodeExpression result = null;
+            foreach (string name in keys.ToString().Split(new[] { ", " }, StringSplitOptions.None))
+            {
+                CodeExpression field = new CodeFieldReferenceExpression(new
+                    CodeTypeReferenceExpression(typeof(System.Windows.Forms.Keys)), name);
+                result = result == null ? field : new CodeBinaryOperatorExpression(result, CodeBinaryOperatorType.BitwiseOr, field);
+            }
+            return result;
+        }
 
         public override object Deserialize(IDesignerSerializationManager manager, object codeObject)
         {
