@@ -56,6 +56,7 @@ namespace IxvoTran.Scheduling.WinForms.Design
 				// Parenting the dialog to the host's owner window keeps it modal over the
 				// designer.
 				form.ShowDialog(ui.GetDialogOwnerWindow());
+				form.Dispose();
             }
         }
 

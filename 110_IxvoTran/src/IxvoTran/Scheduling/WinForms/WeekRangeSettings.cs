@@ -1130,7 +1130,8 @@ internal class CalendarActionList : Design.DesignerActionList
 		if (uiService == null)
 			return;
 
-		new AboutForm().ShowDialog(uiService.GetDialogOwnerWindow());
+		using (AboutForm form = new AboutForm())
+			form.ShowDialog(uiService.GetDialogOwnerWindow());
 	}
 
 	public void DockToFill()
