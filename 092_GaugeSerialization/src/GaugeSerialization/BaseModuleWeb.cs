@@ -76,8 +76,8 @@ namespace GaugeSerialization
         {
             return new PointF()
             {
-                X = (float)Convert.ToInt32(dictionary["X"], CultureInfo.InvariantCulture),
-                Y = (float)Convert.ToInt32(dictionary["Y"], CultureInfo.InvariantCulture)
+                X = Convert.ToSingle(dictionary["X"], CultureInfo.InvariantCulture),
+                Y = Convert.ToSingle(dictionary["Y"], CultureInfo.InvariantCulture)
             };
         }
 
