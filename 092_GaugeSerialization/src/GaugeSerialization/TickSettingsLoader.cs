@@ -140,10 +140,16 @@ namespace GaugeSerialization
 				if (dict["fontstyle"] != null)
 				{
 					var fontStyle = System.Drawing.FontStyle.Regular;
+					int styleValue;
 
-					// Only one style is recognised per value: the names Bold, Italic and
-					// Underline, or the numbers 1, 2 and 4 as text. A combined value such as "3"
-					// matches none of these and leaves the style Regular.
+					if (int.TryParse(dict["fontstyle"].ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out styleValue))
+					{
+						fontStyle = (System.Drawing.FontStyle)styleValue;
+					}
+
+					// Only one style name is recognised per value: Bold, Italic or Underline.
+					// A numeric value, including a combined one such as "3", is taken as the
+					// whole style.
 					if (dict["fontstyle"].ToString() == "Bold" || dict["fontstyle"].ToString() == "1")
 					{
 						fontStyle |= System.Drawing.FontStyle.Bold;
