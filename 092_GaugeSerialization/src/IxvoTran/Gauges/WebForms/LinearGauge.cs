@@ -101,7 +101,7 @@ namespace IxvoTran.Gauges.WebForms
                 "  var p = document.getElementById('" + PostDataFieldId + "');" +
                 "  b.updatePostData();" +
                 "  p.value = b.client_state; " +
-                "};";
+                "}; postProc_" + ClientID + "();";
 
             Page.ClientScript.RegisterOnSubmitStatement(GetType(),
                 UniqueID + "POST", script);
@@ -138,11 +138,12 @@ namespace IxvoTran.Gauges.WebForms
                         // serialized again and read back as a LinearScale, so the registered
                         // LinearScaleConverter is the code that builds the scale.
                         object[] scales = ((ArrayList)dict["Scales"]).ToArray();
+                        Scales.Clear();
                         for (int i = 0, cnt = scales.Length; i < cnt; i++)
                         {
                             Dictionary<string, object> scale_dict = ser.Deserialize<Dictionary<string, object>>(ser.Serialize(scales[i]));
                             LinearScale s = ser.Deserialize<LinearScale>(ser.Serialize(scales[i]));
-                            // Restored scales are added after any scales already in the
+                            // Restored scales replace the scales that were in the
                             // collection.
                             Scales.Add(s);
                         }
