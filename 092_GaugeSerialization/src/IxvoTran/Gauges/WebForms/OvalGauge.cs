@@ -99,7 +99,7 @@ namespace IxvoTran.Gauges.WebForms
                 "  var p = document.getElementById('" + PostDataFieldId + "');" +
                 "  b.updatePostData();" +
                 "  p.value = b.client_state; " +
-                "};";
+                "}; postProc_" + ClientID + "();";
 
             Page.ClientScript.RegisterOnSubmitStatement(GetType(), 
                 UniqueID + "POST", script);
@@ -136,11 +136,12 @@ namespace IxvoTran.Gauges.WebForms
                                 // entry is serialized again and read back as an OvalScale, so the
                                 // registered OvalScaleConverter is the code that builds the scale.
                                 object[] scales = ((ArrayList)dict["Scales"]).ToArray();
+                                Scales.Clear();
                                 for (int i = 0, cnt = scales.Length; i < cnt; i++)
                                 {
                                     Dictionary<string, object> scale_dict = ser.Deserialize<Dictionary<string, object>>(ser.Serialize(scales[i]));
                                     OvalScale s = ser.Deserialize<OvalScale>(ser.Serialize(scales[i]));
-                                    // Restored scales are added after any scales already in the
+                                    // Restored scales replace the scales that were in the
                                     // collection.
                                     Scales.Add(s);
                                 }
