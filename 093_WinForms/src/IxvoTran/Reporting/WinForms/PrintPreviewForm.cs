@@ -200,6 +200,7 @@ namespace IxvoTran.Reporting.WinForms
         {
             Document.DefaultPageSettings.Landscape = !Document.DefaultPageSettings.Landscape;
             ResetPreviewArea();
+            AdjustLandscapeButtonIcon();
         }
 
         /// <summary>
@@ -453,7 +454,7 @@ namespace IxvoTran.Reporting.WinForms
             mPerc25 = new System.Windows.Forms.ToolStripMenuItem();
             mPerc50 = new System.Windows.Forms.ToolStripMenuItem();
             mPerc100 = new System.Windows.Forms.ToolStripMenuItem();
-            cmsZoom = new System.Windows.Forms.ContextMenuStrip();
+            cmsZoom = new System.Windows.Forms.ContextMenuStrip(components);
             mZoomAuto = new System.Windows.Forms.ToolStripMenuItem();
             mPerc150 = new System.Windows.Forms.ToolStripMenuItem();
             mPerc200 = new System.Windows.Forms.ToolStripMenuItem();
@@ -463,7 +464,7 @@ namespace IxvoTran.Reporting.WinForms
             textPageNo = new System.Windows.Forms.TextBox();
             toolBar1 = new System.Windows.Forms.ToolStrip();
             buttonPrint = new System.Windows.Forms.ToolStripMenuItem();
-            menuPrinterList = new System.Windows.Forms.ContextMenuStrip();
+            menuPrinterList = new System.Windows.Forms.ContextMenuStrip(components);
             buttonZoom = new System.Windows.Forms.ToolStripMenuItem();
             toolBarButtonSeparator = new System.Windows.Forms.ToolStripSeparator();
             buttonOnePage = new System.Windows.Forms.ToolStripButton();
