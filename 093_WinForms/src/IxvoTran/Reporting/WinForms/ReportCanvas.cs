@@ -89,6 +89,7 @@ namespace IxvoTran.Reporting.WinForms
 
 				// Setup new report
 				report = value;
+				firstPage = 1;
 				if (report != null)
 				{
 					report.ReportRun += new EventHandler( ReportRunHandler );
@@ -490,14 +491,16 @@ namespace IxvoTran.Reporting.WinForms
 					int col = pageLayoutInfo.GetCol(displayedPage);
 					float height = pageLayoutInfo.GetPageColHeight(row);
 					float width = pageLayoutInfo.GetPageRowWidth(col);
-					// Page three moves back two columns (layoutDir.X is -2), but only one column
-					// width is used for that move.
+					// Page three moves back two columns (layoutDir.X is -2), so the average of the
+					// first two column widths is used for that move.
 					if (pageLayoutType == PageLayout.Three && (page % 3 == 2))
 					{
-						// Third page of a row, take the width of the row's first column
+						// Third page of a row, average the widths of the row's first two columns
 						width = 0;
 						col = pageLayoutInfo.GetCol(page - 2);
 						width += pageLayoutInfo.GetPageRowWidth(col);
+						width += pageLayoutInfo.GetPageRowWidth(col + 1);
+						width /= 2;
 					}
 
 					// Position next page	
@@ -794,6 +797,11 @@ namespace IxvoTran.Reporting.WinForms
 		{
 			// The parent must be a ScrollViewer or null. Any other parent type makes this cast
 			// throw.
+			if( scrollControl != null )
+			{
+				scrollControl.ClientSizeChanged -= new System.EventHandler(this.OnParentResized);
+				scrollControl.VerticalScrollBar.Scroll -= new ScrollEventHandler(this.OnVerticalScroll);
+			}
 			scrollControl = (ScrollViewer)this.Parent;
 
 			if( scrollControl != null )
@@ -901,7 +909,9 @@ namespace IxvoTran.Reporting.WinForms
 			// paint.
 			g.Transform = matrix;
 			IGraphics a = new GdiGraphics(g);
-			return MeasureRect(a, rect);
+			RectangleF r = MeasureRect(a, rect);
+			g.Dispose();
+			return r;
 		}
 
 		private RectangleF MeasureRect(IGraphics g, Rectangle rect)
@@ -1004,6 +1014,8 @@ namespace IxvoTran.Reporting.WinForms
 			{
 				if (components != null)
 					components.Dispose();
+				if (report != null)
+					report.ReportRun -= new EventHandler( ReportRunHandler );
 			}
 			base.Dispose( disposing );
 		}
