@@ -76,9 +76,9 @@ namespace IxvoTran.Reporting.WinForms
                     currentPage = Math.Max(0, PrinterSettings.FromPage - 1);
                 }
 
-				// Printing is cancelled when the layout has no pages, so OnPrintPage never runs
-				// against an empty layout.
-				e.Cancel = layout.PageCount <= 0;
+				// Printing is cancelled when the layout has no pages or the start page lies beyond
+				// them, so OnPrintPage never runs against a missing page.
+				e.Cancel = layout.PageCount <= 0 || currentPage >= layout.PageCount;
 			}
 			else
 				e.Cancel = true;
