@@ -73,7 +73,10 @@ namespace IxvoTran.Reporting.WinForms
 				if (scrollable != null)
 				{
 					scrollable.ScrollRangeChanged -= OnScrollRangeChanged;
+				}
 
+				if (scrollableControl != null)
+				{
 					Controls.Remove(scrollableControl);
 				}
 
