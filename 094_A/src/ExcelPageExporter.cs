@@ -687,8 +687,10 @@ class ExcelPageExporter : ReportPaginator2
 			return false;
 
 		// The element is measured and arranged at its own rounded-up size outside any layout so it
-		// can be rendered standalone. An element without an explicit Width or Height has NaN here.
-		fmEle.Measure(new System.Windows.Size(Math.Ceiling(fmEle.Width), Math.Ceiling(fmEle.Height)));
+		// can be rendered standalone. An element without an explicit Width or Height has NaN there
+		// and is measured unconstrained on that axis.
+		fmEle.Measure(new System.Windows.Size(double.IsNaN(fmEle.Width) ? double.PositiveInfinity : Math.Ceiling(fmEle.Width),
+			double.IsNaN(fmEle.Height) ? double.PositiveInfinity : Math.Ceiling(fmEle.Height)));
 		fmEle.Arrange(new Rect(0, 0, fmEle.DesiredSize.Width, fmEle.DesiredSize.Height));
 
 		// Rendered at 96 DPI, so one bitmap pixel matches one WPF unit.

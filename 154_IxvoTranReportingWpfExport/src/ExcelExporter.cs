@@ -561,8 +561,8 @@ namespace IxvoTran.Reporting.Wpf.Export
         return false;
       // Measure and Arrange give the element a layout at its own size, so ActualWidth and
       // ActualHeight are set before rendering. At 96 dpi one pixel equals one device-independent
-      // unit.
-      frameworkElement.Measure(new System.Windows.Size(Math.Ceiling(frameworkElement.Width), Math.Ceiling(frameworkElement.Height)));
+      // unit. An axis without an explicit size (NaN) is measured unconstrained.
+      frameworkElement.Measure(new System.Windows.Size(double.IsNaN(frameworkElement.Width) ? double.PositiveInfinity : Math.Ceiling(frameworkElement.Width), double.IsNaN(frameworkElement.Height) ? double.PositiveInfinity : Math.Ceiling(frameworkElement.Height)));
       frameworkElement.Arrange(new Rect(0.0, 0.0, frameworkElement.DesiredSize.Width, frameworkElement.DesiredSize.Height));
       RenderTargetBitmap renderTargetBitmap = new RenderTargetBitmap((int) Math.Ceiling(frameworkElement.ActualWidth), (int) Math.Ceiling(frameworkElement.ActualHeight), 96.0, 96.0, PixelFormats.Pbgra32);
       renderTargetBitmap.Render((Visual) element);

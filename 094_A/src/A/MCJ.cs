@@ -718,8 +718,10 @@ namespace A
             }
 
             // Gives the element a laid-out size and arrangement before it is rendered. The size is
-            // rounded up so the bitmap can hold every whole pixel.
-            frameworkElement.Measure(new Size(Math.Ceiling(frameworkElement.Width), Math.Ceiling(frameworkElement.Height)));
+            // rounded up so the bitmap can hold every whole pixel; an axis without an explicit size
+            // (NaN) is measured unconstrained.
+            frameworkElement.Measure(new Size(double.IsNaN(frameworkElement.Width) ? double.PositiveInfinity : Math.Ceiling(frameworkElement.Width),
+                double.IsNaN(frameworkElement.Height) ? double.PositiveInfinity : Math.Ceiling(frameworkElement.Height)));
             frameworkElement.Arrange(new Rect(0, 0, frameworkElement.DesiredSize.Width, frameworkElement.DesiredSize.Height));
             // The bitmap uses 96 DPI, so one bitmap pixel is one WPF unit.
             RenderTargetBitmap bitmap = new RenderTargetBitmap((int) Math.Ceiling(frameworkElement.ActualWidth),

@@ -728,9 +728,11 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
             }
 
             FrameworkElement container = cell as FrameworkElement;
-            // The element is laid out at its explicit size, rounded up, before rendering. An
-            // element that is not measured or arranged would render as an empty bitmap.
-            container.Measure(new Size(Math.Ceiling(container.Width), Math.Ceiling(container.Height)));
+            // The element is laid out at its explicit size, rounded up, before rendering; an axis
+            // without an explicit size (NaN) is measured unconstrained. An element that is not
+            // measured or arranged would render as an empty bitmap.
+            container.Measure(new Size(double.IsNaN(container.Width) ? double.PositiveInfinity : Math.Ceiling(container.Width),
+                double.IsNaN(container.Height) ? double.PositiveInfinity : Math.Ceiling(container.Height)));
             container.Arrange(new Rect(0, 0, container.DesiredSize.Width, container.DesiredSize.Height));
 
             // At 96 DPI one bitmap pixel equals one DIP, so the bitmap matches the element's
