@@ -298,11 +298,11 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
 
                             // Retrieve the text area.
                             Rect textRect = new Rect(cellRect.X, cellRect.Y, cellRect.Width, cellRect.Height);
-                            // Text is placed only when the cell is larger than the padding, so
-                            // inflating by the negative padding leaves a usable area.
-                            if (textRect.Width > options.CellPadding)
+                            // Text is placed only when the cell is larger than twice the padding,
+                            // so inflating by the negative padding leaves a usable area.
+                            if (textRect.Width > options.CellPadding * 2)
                             {
-                                if (textRect.Height > options.CellPadding)
+                                if (textRect.Height > options.CellPadding * 2)
                                 {
                                     textRect.Inflate(-options.CellPadding, -options.CellPadding);
 
@@ -348,10 +348,6 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
                 Item item = rowData.Item;
 
                 double pageHeight = PageContentSize.Height;
-                if (options.ShowHeader && rowId == 0 && options.ShowHeadersOnAllPages)
-                {
-                    pageHeight -= options.HeaderHeight + options.HeaderSpacing;
-                }
 
                 // A row without an Item is a group header. It spans every column on this page and
                 // uses HeaderHeight, not RowHeight.
@@ -359,7 +355,7 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
                 {
                     Resource groupResource = rowData.Resource;
 
-                    if (y + options.HeaderHeight > pageHeight)
+                    if (y + options.HeaderHeight > pageHeight && i != rowId)
                     {
                         rowCount = i - rowId;
                         break;
@@ -388,9 +384,9 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
 
                     // Retrieve the text area.
                     Rect textRect = new Rect(cellRect.X, cellRect.Y, cellRect.Width, cellRect.Height);
-                    if (textRect.Width > options.CellPadding)
+                    if (textRect.Width > options.CellPadding * 2)
                     {
-                        if (textRect.Height > options.CellPadding)
+                        if (textRect.Height > options.CellPadding * 2)
                         {
                             textRect.Inflate(-options.CellPadding, -options.CellPadding);
 
@@ -442,6 +438,9 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
                     {
                         for (int j = columnId; j < columnId + columnCount; j++)
                         {
+                            if (columns[j].Visible == false)
+                                continue;
+
                             double columnWidth = columnWidths[j];
                             string text = cellsValue[j].Second;
                             columnWidth -= options.CellPadding * 2;
@@ -477,6 +476,9 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
                     double x = 0;
                     for (int j = columnId; j < columnId + columnCount; j++)
                     {
+                        if (columns[j].Visible == false)
+                            continue;
+
                         double columnWidth = columnWidths[j];
                         string text = cellsValue[j].Second;
 
@@ -493,9 +495,9 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
 
                         // Retrieve the text area.
                         Rect textRect = new Rect(cellRect.X, cellRect.Y, cellRect.Width, cellRect.Height);
-                        if (textRect.Width > options.CellPadding)
+                        if (textRect.Width > options.CellPadding * 2)
                         {
-                            if (textRect.Height > options.CellPadding)
+                            if (textRect.Height > options.CellPadding * 2)
                             {
                                 textRect.Inflate(-options.CellPadding, -options.CellPadding);
 
@@ -595,6 +597,7 @@ namespace IxvoTran.Scheduling.Wpf.Reporting
                 FontFamily = new FontFamily(style.FontFamily),
                 FontSize = style.FontSize,
                 FontWeight = style.FontWeight,
+                FontStyle = style.FontStyle,
                 Foreground = style.Foreground,
                 Padding = new Thickness(0),
                 TextWrapping = TextWrapping.Wrap,
