@@ -21,6 +21,7 @@ internal /*not sealed for inheritance*/ class SwfMovie : SwfContainer, IDisposab
     }
     readonly SwfObjectList buffer = new SwfObjectList();
     readonly string filename = "";
+    bool saved = false;
     public SwfMovie()
     {
     }
@@ -40,10 +41,11 @@ internal /*not sealed for inheritance*/ class SwfMovie : SwfContainer, IDisposab
         // Writes to the current writer; the constructor with no arguments leaves it null, which
         // makes WriteTo throw.
         WriteTo(writer);
+        saved = true;
 
 
         // Writing output as HTML.
-        if (Settings.writeHtml)
+        if (Settings.writeHtml && filename.Length > 0)
         {
             // The HTML page takes the movie's name with a .html extension and embeds the movie by
             // its file name only.
@@ -85,18 +87,33 @@ internal /*not sealed for inheritance*/ class SwfMovie : SwfContainer, IDisposab
     /// </summary>
     public void SaveAs(string filename)
     {
+        if (writer != null)
+        {
+            writer.Dispose();
+        }
         writer = new SwfWriter(filename);
         WriteTo(writer);
+        saved = true;
     }
     /// <summary>
-    /// Saving happens only when a writer exists; disposing therefore writes the movie.
+    /// Saving happens only when a writer exists and the movie has not been saved yet (Save,
+    /// Close or SaveAs); the writer is always disposed, even when saving throws.
     /// </summary>
     public void Dispose()
     {
         if (writer != null)
         {
-            Save();
-            writer.Dispose();
+            try
+            {
+                if (!saved)
+                {
+                    Save();
+                }
+            }
+            finally
+            {
+                writer.Dispose();
+            }
         }
     }
     /* Creation */
