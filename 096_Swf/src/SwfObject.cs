@@ -87,13 +87,13 @@ internal class SwfObject : SwfContainer, IComparable
 		ushort code = (ushort)((Tag << 6) | 0x3f);
 
 		// write the tag and the  data size
-		currentSettings.Writer.Write(code);
+		writer.Write(code);
 		// A null data array is written as a length of zero. The stored length is always the full
 		// 32-bit field, even for short data.
-		currentSettings.Writer.Write((uint)(data == null ? 0 : data.Length));
+		writer.Write((uint)(data == null ? 0 : data.Length));
 
 		// write the object data
-		currentSettings.Writer.Write(data);
+		writer.Write(data);
 	}
 
 	#endregion
