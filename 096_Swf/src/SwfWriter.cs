@@ -74,8 +74,8 @@ internal class SwfWriter : BinaryWriter, System.IDisposable
 	public long Write(params object[] objs)
 	{
 		long ret = 0;
-		// Each non-null item adds Position minus init. Because init is never reset, the total
-		// counts earlier bytes again. For example, two 2-byte items return 2 + 4 = 6.
+		// Each non-null item adds Position minus init. init is moved past each item, so every
+		// byte is counted once. For example, two 2-byte items return 2 + 2 = 4.
 		long init = Position;
 
 		foreach (object obj in objs)
@@ -91,9 +91,8 @@ internal class SwfWriter : BinaryWriter, System.IDisposable
 				if (obj is SwfContainer)
 				{
 					val = obj as SwfContainer;
-					// A container's bytes are counted twice: once by Write(val) and again through
-					// the Position difference below.
-					ret += Write(val);
+					// A container's bytes are counted through the Position difference below.
+					Write(val);
 				}
 				else if (obj is byte[])
 				{
@@ -128,6 +127,7 @@ internal class SwfWriter : BinaryWriter, System.IDisposable
 				}
 
 				ret += Position - init;
+				init = Position;
 			}
 		}
 
