@@ -78,8 +78,8 @@ internal class TextObject : SwfObject
 		: base(
 			 outline ? SwfObjectTypeEnum.Morph : SwfObjectTypeEnum.Static)
 	{
-		// The text is measured inside the given rectangle, and the field is placed at the
-		// rectangle's origin with the measured size.
+		// The text is measured inside the given rectangle, and the field takes the rectangle's
+		// width and the measured height, so the alignment shift keeps it inside the rectangle.
 		SizeF dimension = SizeF.Empty;
 
 		twipsdims = rect;
@@ -97,7 +97,7 @@ internal class TextObject : SwfObject
 
 		// The offset area is converted to twips only after the shift, so the shift is applied in
 		// the input units.
-		un = Tools.Units.toTwips(twipsdims);
+		un = Tools.Units.toTwips(new RectangleF(twipsdims.X, twipsdims.Y, twipsdims.Width, pixeldims.Height));
 
 		// The brush is cloned, so disposing the caller's brush does not affect this object.
 		color = (Brush)brush.Clone();
