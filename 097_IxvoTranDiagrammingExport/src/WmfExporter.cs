@@ -15,6 +15,9 @@ namespace IxvoTran.Diagramming.Export
 		[DllImport("gdi32.dll")]
 		private static extern UInt32 GetEnhMetaFileBits (IntPtr hemf, UInt32 cbBuffer, [Out] byte[] lpbBuffer);
 
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteEnhMetaFile (IntPtr hemf);
+
 		/// <summary>
 		/// Initializes a new instance of the WmfExporter class.
 		/// </summary>
@@ -113,7 +116,14 @@ namespace IxvoTran.Diagramming.Export
 			uint m_B  = GetEnhMetaFileBits(m_E, 0, null); 
 			byte[] wmfByte = new byte[m_B];
 			GetEnhMetaFileBits(m_E, m_B, wmfByte);
-			s.Write(wmfByte, 0, (int) m_B);
+			try
+			{
+				s.Write(wmfByte, 0, (int) m_B);
+			}
+			finally
+			{
+				DeleteEnhMetaFile(m_E);
+			}
 		}
 
 		private string description;
