@@ -211,14 +211,14 @@ internal class CellGrid : IPersists
 				ce.QueryDefaultFormat -= this.OnQueryDefaultFormat;
 			}
 		}
-		// The array is allocated as [rowCount, columnCount] and filled as this[i, j] with i over
-		// rows. This differs from SaveToJson's column-major order, so any change must keep the two
+		// The array is allocated as [columnCount, rowCount] and filled as this[i, j] with i over
+		// columns. This matches SaveToJson's column-major order, so any change must keep the two
 		// consistent.
-		this.cells = new Lanes.ICell[rowCount, columnCount];
+		this.cells = new Lanes.ICell[columnCount, rowCount];
 		int index = 0;
-		for (int i = 0; i < rowCount; i++)
+		for (int i = 0; i < columnCount; i++)
 		{
-			for (int j = 0; j < columnCount; j++)
+			for (int j = 0; j < rowCount; j++)
 			{
 				var cell =
 				    new CellContent();
