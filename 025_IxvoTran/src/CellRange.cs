@@ -59,8 +59,7 @@ internal sealed class CellRange : ICell
 	public CellRange(Grid grid, int columnStart, int columnEnd, int rowStart, int rowEnd)
 	{
 		_grid = grid;
-		// This subscription is never removed, so the grid keeps a reference to this range for as
-		// long as the grid exists.
+		// This subscription holds the range alive until the grid is next invalidated.
 		_grid.Invalidated += LaneCell_Invalidated;
 		_colStart = columnStart;
 		_colEnd = columnEnd;
@@ -71,6 +70,7 @@ internal sealed class CellRange : ICell
 
 	private void LaneCell_Invalidated(object sender, EventArgs e)
 	{
+		_grid.Invalidated -= LaneCell_Invalidated;
 		_isValid = false;
 	}
 }

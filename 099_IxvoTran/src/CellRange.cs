@@ -12,7 +12,7 @@ internal sealed class CellRange : Lanes.ICell
 		: base()
 	{
 		this.grid = grid;
-		// This subscription holds the range alive for as long as the grid lives.
+		// This subscription holds the range alive until the grid is next invalidated.
 		this.grid.Invalidated += this.OnGridInvalidated;
 		this.columnStart = columnStart;
 		this.columnEnd = columnEnd;
@@ -23,6 +23,7 @@ internal sealed class CellRange : Lanes.ICell
 
 	private void OnGridInvalidated(object sender, EventArgs e)
 	{
+		this.grid.Invalidated -= this.OnGridInvalidated;
 		this.valid = false;
 	}
 

@@ -29,6 +29,7 @@ namespace A
         private void OnGridInvalidated(object sender, EventArgs e)
         {
             this.valid = false;
+            this.grid.Invalidated -= new EventHandler(OnGridInvalidated);
         }
 
         public Style Style

@@ -31,6 +31,7 @@ namespace IxvoTran.Diagramming.Lanes
         private void OnGridInvalidated(object sender, EventArgs e)
         {
             this.valid = false;
+            this.grid.Invalidated -= OnGridInvalidated;
         }
 
 

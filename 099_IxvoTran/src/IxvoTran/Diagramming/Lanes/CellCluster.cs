@@ -23,8 +23,7 @@ namespace IxvoTran.Diagramming.Lanes
         public CellCluster(Grid gridControl, int row1, int row2, int column1, int column2)
         {
             this.gridControl = gridControl;
-            // Subscribes for its whole lifetime, so the grid keeps every cluster it created
-            // reachable.
+            // Subscribes until the grid's next layout change, which makes the cluster stale.
             this.gridControl.LayoutChanged += GridChanged;
 
             this.row1 = row1;
@@ -37,6 +36,7 @@ namespace IxvoTran.Diagramming.Lanes
         private void GridChanged(object sender, EventArgs e)
         {
             valid = false;
+            gridControl.LayoutChanged -= GridChanged;
         }
 
         /// <summary>

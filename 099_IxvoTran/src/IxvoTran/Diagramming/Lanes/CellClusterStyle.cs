@@ -31,6 +31,7 @@ namespace IxvoTran.Diagramming.Lanes
         private void GridChanged(object sender, EventArgs e)
         {
             valid = false;
+            gridControl.LayoutChanged -= GridChanged;
         }
 
         public override Brush BackgroundBrush

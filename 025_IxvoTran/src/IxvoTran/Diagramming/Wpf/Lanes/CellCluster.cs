@@ -37,6 +37,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 		private void OnGridInvalidated(object sender, EventArgs e)
 		{
 			valid = false;
+			grid.Invalidated -= OnGridInvalidated;
 		}
 
 		/// <summary>
