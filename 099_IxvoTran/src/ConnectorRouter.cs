@@ -809,7 +809,7 @@ internal class ConnectorRouter {
         System.Drawing.PointF bend3 = new System.Drawing.PointF(startNode.Bounds.Right,
             startNode.Bounds.Top + verticalDistance);
         System.Drawing.PointF end = new System.Drawing.PointF(startNode.Bounds.Right,
-            endNode.Bounds.Top);
+            endNode.Bounds.Bottom);
 
         points.Add(start);
         points.Add(bend1);
@@ -1210,9 +1210,9 @@ internal class ConnectorRouter {
                 } else {
                     endX = endNode.Bounds.Right;
                 }
-                // The vertical run lies halfway across the span from the start node's left edge to
-                // the end node's right edge, measured from startX.
-                float halfDistance = (endNode.Bounds.Right - startNode.Bounds.Left) / 2f;
+                // The vertical run lies halfway across the gap from the start node's right edge to
+                // the end node's left edge, measured from startX.
+                float halfDistance = (endNode.Bounds.Left - startNode.Bounds.Right) / 2f;
                 System.Drawing.PointF start, bend1, bend2, end;
                 System.Collections.ArrayList points = new System.Collections.ArrayList();
                 start = new System.Drawing.PointF(startX, startY);
