@@ -46,13 +46,13 @@ internal class RouterTypeConverter : TypeConverter
 	{
 		if (value is string name)
 		{
-			if (name == "RouterTypeQuick")
+			if (name == "RouterTypeQuick" || name == "QuickRouter")
 				return new QuickRouter();
-			else if (name == "RouterTypeGrid")
+			else if (name == "RouterTypeGrid" || name == "GridRouter")
 				return new GridRouter();
-			else if (name == "RouterTypePattern")
+			else if (name == "RouterTypePattern" || name == "PatternRouter")
 				return new PatternRouter();
-			else if (name == "RouterTypeComposite")
+			else if (name == "RouterTypeComposite" || name == "CompositeRouter")
 				return new CompositeRouter();
 
 			return null;
