@@ -158,10 +158,11 @@ internal class DiagramLoader
 			msCompressed = new MemoryStream(Convert.FromBase64String(fileBody));
 
 			// Decompress data to XML file
-			StreamReader reader = new StreamReader(
-				new GZipStream(msCompressed, CompressionMode.Decompress));
-
-			fileBody = reader.ReadToEnd();
+			using (StreamReader reader = new StreamReader(
+				new GZipStream(msCompressed, CompressionMode.Decompress)))
+			{
+				fileBody = reader.ReadToEnd();
+			}
 
 			msCompressed.Close();
 		}
@@ -200,8 +201,14 @@ internal class DiagramLoader
 	public void LoadFromFile(string fileName)
 	{
 		Stream stream = File.OpenRead(fileName);
-		LoadFromStream(stream);
-		stream.Close();
+		try
+		{
+			LoadFromStream(stream);
+		}
+		finally
+		{
+			stream.Close();
+		}
 	}
 
 	/// <summary>
@@ -918,6 +925,7 @@ internal class DiagramLoader
 				else
 				{
 					link = new DiagramLink(diagram, PointF.Empty, PointF.Empty);
+					diagram.InnerAddNoActionDiag(link, false);
 				}
 			}
 			// if both nodes specified, create a link with

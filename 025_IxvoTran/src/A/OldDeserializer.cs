@@ -121,7 +121,8 @@ namespace A {
         public void LoadFromBase64(string s) {
             if (s[0] != '<') {
                 MemoryStream result1 = new MemoryStream(Convert.FromBase64String(s));
-                s = new StreamReader(new System.IO.Compression.GZipStream(result1, System.IO.Compression.CompressionMode.Decompress)).ReadToEnd();
+                using (StreamReader reader = new StreamReader(new System.IO.Compression.GZipStream(result1, System.IO.Compression.CompressionMode.Decompress)))
+                    s = reader.ReadToEnd();
                 result1.Close();
             }
 

@@ -123,7 +123,8 @@ namespace IxvoTran.Diagramming.Wpf.Xml
 			if (diagram[0] != '<')
 			{ // it appears to be compressed ...
 				MemoryStream s = new MemoryStream(Convert.FromBase64String(diagram));
-				diagram = new StreamReader(new GZipStream(s, CompressionMode.Decompress)).ReadToEnd();
+				using (StreamReader reader = new StreamReader(new GZipStream(s, CompressionMode.Decompress)))
+					diagram = reader.ReadToEnd();
 				s.Close();
 			}
 
