@@ -241,6 +241,7 @@ internal class LaneRangeStyle : Lanes.Style
 	private void OnGridInvalidated(object sender, EventArgs e)
 	{
 		this.valid = false;
+		this.grid.Invalidated -= new EventHandler( OnGridInvalidated );
 	}
 
 	public override System.Windows.Media.Brush BackgroundBrush

@@ -22,8 +22,8 @@ internal class GridRangeStyle : Style
 	{
 		this.grid = grid;
 		// Any grid change, even one outside this block, permanently disables this style, because
-		// the stored indices may no longer point at the same cells. The handler is never removed,
-		// so the grid keeps this object alive.
+		// the stored indices may no longer point at the same cells. The handler removes itself
+		// once it has run.
 		this.grid.Invalidated += new EventHandler(InvalidateStyle);
 
 		this.firstIndexStart = firstIndexStart;
@@ -38,6 +38,7 @@ internal class GridRangeStyle : Style
 	private void InvalidateStyle(object sender, EventArgs e)
 	{
 		valid = false;
+		grid.Invalidated -= new EventHandler(InvalidateStyle);
 	}
 
 	public override IxvoTran.Drawing.Brush BackgroundBrush
