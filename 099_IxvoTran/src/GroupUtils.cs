@@ -402,13 +402,13 @@ internal class GroupUtils
         if (RuntimeDataAccess.TryGetRuntimeData(node, ShapeKind.LinkedTo, out node_attr))
         {
             def_children = node_attr as System.Collections.ArrayList;
-            // var counts the listed children not yet in nodes. When it reaches 0 the branch stops,
-            // which is the only stop condition.
+            // var counts the listed children not yet in nodes that would be added. When it reaches 0
+            // the branch stops, which is the only stop condition.
             int var = def_children.Count;
 
             foreach (ILayoutNode n in def_children)
             {
-                if (nodes.Contains(n))
+                if (nodes.Contains(n) || (node_attr = n.Traits[IxvoTran.Layout.FlowLayoutTraits.LogicID]) == null || controll_nodes.Contains(node_attr.ToString()))
                 {
                     --var;
                 }
