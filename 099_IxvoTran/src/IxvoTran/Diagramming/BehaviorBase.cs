@@ -308,9 +308,10 @@ namespace IxvoTran.Diagramming
 				}
 				else
 				{
-					// This click test uses the raw threshold without the measure-unit conversion
-					// that the drag start uses.
-					if (Utilities.Distance(newPos, action.firstEventPos) < ClickSize(e.Pointer.PointerDeviceType))
+					// This click test converts the threshold into the diagram's measure unit, as
+					// the drag start does.
+					if (Utilities.Distance(newPos, action.firstEventPos) < MeasureUnit.WpfPoint.Convert(
+						ClickSize(e.Pointer.PointerDeviceType), this.Diagram.MeasureUnit))
 						DoMouseClick(newPos);
 				}
 
