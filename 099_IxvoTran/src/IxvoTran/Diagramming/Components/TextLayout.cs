@@ -489,7 +489,10 @@ namespace IxvoTran.Diagramming.Components
         {
             // Lays out against the given bounds only when the cached layout is stale.
             if (!isValid)
-                PerformLayout(graphics, new RectangleF(0, 0, bounds.Width, bounds.Height));
+            {
+                this.layoutSpace = new RectangleF(0, 0, bounds.Width, bounds.Height);
+                PerformLayout(graphics, this.layoutSpace);
+            }
 
             float maxLineWidth = 0;
             float height = 0;
@@ -664,8 +667,8 @@ namespace IxvoTran.Diagramming.Components
             this.graphics = graphics;
             this.font = font;
             format = new StringFormat(StringFormat.GenericTypographic);
-            // The range starts at index 1, but the measured string has one character, at index 0.
-            format.SetMeasurableCharacterRanges(new CharacterRange[] { new CharacterRange(1, 1) });
+            // The range covers the single measured character, at index 0.
+            format.SetMeasurableCharacterRanges(new CharacterRange[] { new CharacterRange(0, 1) });
             layoutRect = new RectangleF(0, 0, float.MaxValue, float.MaxValue);
             sizes = new Dictionary<char, SizeF>();
         }
