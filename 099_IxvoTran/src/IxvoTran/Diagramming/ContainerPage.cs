@@ -29,7 +29,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		internal void WriteBinaryState(BinaryWriter output, PersistContext context)
 		{
-			output.Write(title);
+			output.Write(title ?? "");
 			// Nodes and links go through the context so shared items are stored once and resolved
 			// by reference.
 			context.SaveObject(nodes);
