@@ -130,9 +130,13 @@ namespace IxvoTran.Diagramming.Controls
             // dropped and the template stays in the list.
             if (Device.RuntimePlatform == sw.jou(61186))
                 item = (item as DraggedNode).Node.Clone(false) as DiagramNode;
+            // On the others it arrives as the list entry too (HandlePointerUp, the UWP drop), and
+            // is copied the same way.
+            else if (item is DraggedNode)
+                item = (item as DraggedNode).Node.Clone(false) as DiagramNode;
 
-            // On other platforms item must already be a DiagramNode. If it is not, node is null
-            // and the next steps fail.
+            // Otherwise item must already be a DiagramNode. If it is not, node is null and the
+            // next steps fail.
             DiagramNode node = item as DiagramNode;
             bool drop = true;
 
@@ -253,6 +257,7 @@ namespace IxvoTran.Diagramming.Controls
             // past the end. In an empty list it becomes -1.
             bool isSelected = index == selectedIndex;
             int src = selectedIndex;
+            DiagramNode removed = nodes[index];
 
             nodes.RemoveAt(index);
             draggedNodes.RemoveAt(index);
@@ -262,7 +267,13 @@ namespace IxvoTran.Diagramming.Controls
             {
                 src = Math.Min(src, draggedNodes.Count - 1);
             }
+            else if (index < src)
+            {
+                src--;
+            }
             selectedIndex = src;
+
+            OnNodeRemoved(new DiagramNodeEventArgs(removed, index));
         }
 
         public void RemoveNode(DiagramNode node)
@@ -274,9 +285,12 @@ namespace IxvoTran.Diagramming.Controls
 
         public void ClearNodes()
         {
+            List<DiagramNode> removed = new List<DiagramNode>(nodes);
             nodes.Clear();
             draggedNodes.Clear();
             RefreshItemsSource();
+            for (int i = 0; i < removed.Count; i++)
+                OnNodeRemoved(new DiagramNodeEventArgs(removed[i], i));
         }
 
         public DiagramNode GetNodeAt(int index)
