@@ -660,7 +660,8 @@ namespace IxvoTran.Diagramming
             target.enableStyledText = this.enableStyledText;
             target.linkShadowsVisible = this.linkShadowsVisible;
             target.defaultNodeText = this.defaultNodeText;
-            target.nodeEffects = this.nodeEffects;
+            target.nodeEffects = new ObservableCollection<NodeEffect>(this.nodeEffects);
+            target.nodeEffects.CollectionChanged += target.OnNodeEffectsChanged;
 
             target.textFormat = this.textFormat;
             // Font and BackgroundImage are set through properties rather than fields, so their
@@ -729,7 +730,8 @@ namespace IxvoTran.Diagramming
             // The item id counter is copied so that items created later in the target continue
             // from the same counter value as the source.
             target.itemIdCounter = this.itemIdCounter;
-            target.layers = this.layers;
+            target.layers = new ObservableCollection<Layer>(this.layers);
+            target.layers.CollectionChanged += target.LayersChanged;
             target.activeLayer = this.activeLayer;
             target.bookmarks =
                 new ObservableCollection<DiagramBookmark>( bookmarks );
@@ -942,12 +944,11 @@ namespace IxvoTran.Diagramming
         /// <param name="clearDirty">Whether to invoke DiagramDocument.ClearDirty after the document has been saved.</param>
         public void SaveToFile(string fileName, bool clearDirty)
         {
-            Stream stream = new FileStream(fileName,
-                FileMode.Create, FileAccess.Write, FileShare.None);
-
-            SaveToStream(stream, clearDirty);
-
-            stream.Close();
+            using (Stream stream = new FileStream(fileName,
+                FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                SaveToStream(stream, clearDirty);
+            }
         }
 
         /// <summary>
@@ -956,12 +957,11 @@ namespace IxvoTran.Diagramming
         /// <param name="fileName">an absolute or relative path to the file.</param>
         public void LoadFromFile(string fileName)
         {
-            Stream stream = new FileStream(fileName,
-                FileMode.Open, FileAccess.Read, FileShare.Read);
-
-            LoadFromStream(stream);
-
-            stream.Close();
+            using (Stream stream = new FileStream(fileName,
+                FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                LoadFromStream(stream);
+            }
         }
 
         /// <summary>
@@ -1017,12 +1017,11 @@ namespace IxvoTran.Diagramming
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void TryLoadCorruptedFile(string fileName)
         {
-            Stream stream = new FileStream(fileName,
-                FileMode.Open, FileAccess.Read, FileShare.Read);
-
-            TryLoadFromStreamInternal(stream, true);
-
-            stream.Close();
+            using (Stream stream = new FileStream(fileName,
+                FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                TryLoadFromStreamInternal(stream, true);
+            }
         }
 
         /// <summary>
