@@ -442,26 +442,29 @@ static class WpfToGdiConverter
 						path.AddEllipse(ToRectangleF(boundingRectangle));
 
 						PathGradientBrush brush = new PathGradientBrush(path);
+						path.Dispose();
 						brush.CenterColor = ToDrawingColor(radialBrush.GradientStops[0].Color);
 
 						brush.SurroundColors = new Color[] { ToDrawingColor(radialBrush.GradientStops[count - 1].Color) };
 
-						brush.FocusScales = ToDrawingPointF(radialBrush.GradientOrigin);
 						brush.CenterPoint = ToDrawingPointF(radialBrush.MappingMode == BrushMappingMode.Absolute ? radialBrush.Center : new Point(boundingRectangle.X + radialBrush.Center.X * boundingRectangle.Width, boundingRectangle.Y + radialBrush.Center.Y * boundingRectangle.Height));
 
 						if (count > 2) // wpf supports more than 2 stops, but pathgradientbrush has only 2 colors to begin and end with
 						{
 							// InterpolationColors overrides CenterColor and SurroundColors with
-							// every stop at its offset.
+							// every stop at its offset, in reverse order since blend position 0 is
+							// the boundary; the end positions are pinned to 0 and 1.
 							ColorBlend blend = new ColorBlend();
 							blend.Colors = new Color[count];
 							blend.Positions = new float[count];
 
 							for (int i = 0; i < count; ++i)
 							{
-								blend.Colors[i] = ToDrawingColor(radialBrush.GradientStops[i].Color);
-								blend.Positions[i] = (float)radialBrush.GradientStops[i].Offset;
+								blend.Colors[i] = ToDrawingColor(radialBrush.GradientStops[count - 1 - i].Color);
+								blend.Positions[i] = (float)(1 - radialBrush.GradientStops[count - 1 - i].Offset);
 							}
+							blend.Positions[0] = 0f;
+							blend.Positions[count - 1] = 1f;
 							brush.InterpolationColors = blend;
 						}
 

@@ -789,18 +789,23 @@ internal static class WpfDrawingConverter
             gp.AddEllipse(ConvertToDrawingRect(tempBounds));
 
             var result = new PathGradientBrush(gp);
+            gp.Dispose();
 
             result.CenterColor = ConvertToSDColor((rgb.GradientStops[0]).Color);
             result.SurroundColors = new System.Drawing.Color[] { ConvertToSDColor((rgb.GradientStops[count - 1]).Color) };
 
-            // The gradient origin is passed as it is; a relative centre is placed inside the
-            // ellipse.
-            result.FocusScales = ConvertToDrawingPointF(rgb.GradientOrigin);
+            // A relative centre is placed inside the ellipse.
             result.CenterPoint = ConvertToDrawingPointF(rgb.MappingMode == BrushMappingMode.Absolute ? rgb.Center : new WPF.Point(tempBounds.X + rgb.Center.X * tempBounds.Width, tempBounds.Y + rgb.Center.Y * tempBounds.Height));
 
             if (rgb.GradientStops.Count > 2)
             {
-                result.InterpolationColors = CompleteStops((rgb as RadialGradientBrush).GradientStops);
+                // Blend position 0 is the boundary of a path gradient, so the stops are reversed.
+                var blend = CompleteStops((rgb as RadialGradientBrush).GradientStops);
+                Array.Reverse(blend.Colors);
+                Array.Reverse(blend.Positions);
+                for (int i = 0; i < blend.Positions.Length; i++)
+                    blend.Positions[i] = 1 - blend.Positions[i];
+                result.InterpolationColors = blend;
             }
 
             return result;

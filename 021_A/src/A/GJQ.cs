@@ -470,12 +470,13 @@ namespace A
 				GraphicsPath graphicsPath = new GraphicsPath();
 				graphicsPath.AddEllipse(NQ(rect));
 				PathGradientBrush pathGradientBrush = new PathGradientBrush(graphicsPath);
+				graphicsPath.Dispose();
 				pathGradientBrush.CenterColor = HQ(gradientStops[0].Color);
 				pathGradientBrush.SurroundColors = new Color[1] { HQ(gradientStops[count - 1].Color) };
-				pathGradientBrush.FocusScales = CQ(radialGradientBrush.GradientOrigin);
 				pathGradientBrush.CenterPoint = CQ((radialGradientBrush.MappingMode == BrushMappingMode.Absolute) ? radialGradientBrush.Center : new System.Windows.Point(rect.X + radialGradientBrush.Center.X * rect.Width, rect.Y + radialGradientBrush.Center.Y * rect.Height));
-				// InterpolationColors takes the stop offsets directly. GDI+ rejects blends whose
-				// first position is not 0 or whose last is not 1.
+				// InterpolationColors takes the stops in reverse order, since blend position 0 is the
+				// boundary. GDI+ rejects blends whose first position is not 0 or whose last is not 1,
+				// so the end positions are pinned.
 				if (count > 2)
 				{
 					ColorBlend colorBlend = new ColorBlend();
@@ -483,9 +484,11 @@ namespace A
 					colorBlend.Positions = new float[count];
 					for (int i = 0; i < count; i++)
 					{
-						colorBlend.Colors[i] = HQ(gradientStops[i].Color);
-						colorBlend.Positions[i] = (float)gradientStops[i].Offset;
+						colorBlend.Colors[i] = HQ(gradientStops[count - 1 - i].Color);
+						colorBlend.Positions[i] = (float)(1 - gradientStops[count - 1 - i].Offset);
 					}
+					colorBlend.Positions[0] = 0f;
+					colorBlend.Positions[count - 1] = 1f;
 					pathGradientBrush.InterpolationColors = colorBlend;
 				}
 				return pathGradientBrush;

@@ -561,18 +561,23 @@ namespace A
                 GraphicsPath path = new GraphicsPath();
                 path.AddEllipse(ToRectangleF(rect));
                 PathGradientBrush result = new PathGradientBrush(path);
+                path.Dispose();
                 result.CenterColor = ToDrawingColor(radialBrush.GradientStops[0].Color);
                 result.SurroundColors = new Color[1]
                 {
                     ToDrawingColor(radialBrush.GradientStops[count - 1].Color)
                 };
-                // The gradient origin is reused as the focus scale, and a relative centre point is
-                // placed inside the ellipse.
-                result.FocusScales = ToPointF(radialBrush.GradientOrigin);
+                // A relative centre point is placed inside the ellipse.
                 result.CenterPoint = ToPointF((radialBrush.MappingMode == BrushMappingMode.Absolute) ? radialBrush.Center : new Point(rect.X + radialBrush.Center.X * rect.Width, rect.Y + radialBrush.Center.Y * rect.Height));
                 if (radialBrush.GradientStops.Count > 2)
                 {
-                    result.InterpolationColors = CreateColorBlend(radialBrush.GradientStops);
+                    // Blend position 0 is the boundary of a path gradient, so the stops are reversed.
+                    ColorBlend blend = CreateColorBlend(radialBrush.GradientStops);
+                    Array.Reverse(blend.Colors);
+                    Array.Reverse(blend.Positions);
+                    for (int i = 0; i < blend.Positions.Length; i++)
+                        blend.Positions[i] = 1 - blend.Positions[i];
+                    result.InterpolationColors = blend;
                 }
 
                 return result;

@@ -470,13 +470,15 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
                 path.AddEllipse(RectFMaker(rect));
                 var brush = new System.Drawing.Drawing2D.PathGradientBrush(path);
+                path.Dispose();
                 brush.CenterColor = ColorMaker(rgb.GradientStops[0].Color);
                 brush.SurroundColors = new Color[] { ColorMaker(rgb.GradientStops[stopCount - 1].Color) };
-                brush.FocusScales = PointFMaker(rgb.GradientOrigin);
                 brush.CenterPoint = PointFMaker(rgb.MappingMode == BrushMappingMode.Absolute ? rgb.Center : new Point(rect.X + rgb.Center.X * rect.Width, rect.Y + rgb.Center.Y * rect.Height));
 
                 // With only two stops, the center and surround colors already describe the
-                // gradient. Beyond that, a ColorBlend copies every stop with its offset.
+                // gradient. Beyond that, a ColorBlend copies every stop with its offset, in reverse
+                // order since blend position 0 is the boundary; the end positions are pinned to 0
+                // and 1.
                 if (stopCount > 2)
                 {
                     // If there are more control colors, create a color blend to match WPF greadient mode
@@ -485,9 +487,11 @@ namespace IxvoTran.Diagramming.Wpf.Export
                     blend.Positions = new float[stopCount];
                     for (int i = 0; i < stopCount; i++)
                     {
-                        blend.Colors[i] = ColorMaker(rgb.GradientStops[i].Color);
-                        blend.Positions[i] = (float)rgb.GradientStops[i].Offset;
+                        blend.Colors[i] = ColorMaker(rgb.GradientStops[stopCount - 1 - i].Color);
+                        blend.Positions[i] = (float)(1 - rgb.GradientStops[stopCount - 1 - i].Offset);
                     }
+                    blend.Positions[0] = 0f;
+                    blend.Positions[stopCount - 1] = 1f;
                     brush.InterpolationColors = blend;
 
                 }

@@ -472,12 +472,13 @@ namespace IxvoTran.Diagramming.Wpf.Export
         gp.AddEllipse(RectFMaker(gdiRect));
 
         System.Drawing.Drawing2D.PathGradientBrush pg = new System.Drawing.Drawing2D.PathGradientBrush(gp);
+        gp.Dispose();
         pg.CenterColor = ColorMaker(br.GradientStops[0].Color);
         pg.SurroundColors = new Color[] { ColorMaker(br.GradientStops[Count - 1].Color) };
-        pg.FocusScales = PointFMaker(br.GradientOrigin);
         pg.CenterPoint = PointFMaker(br.MappingMode == BrushMappingMode.Absolute ? br.Center : new WpfPoint(gdiRect.X + br.Center.X * gdiRect.Width, gdiRect.Y + br.Center.Y * gdiRect.Height));
         // With more than two stops, every stop color and offset is copied into an interpolation
-        // blend. The stop offsets become the blend positions in stop order.
+        // blend. The stops are taken in reverse order, since blend position 0 is the boundary,
+        // and the end positions are pinned to 0 and 1.
         if (Count > 2)
         {
           System.Drawing.Drawing2D.ColorBlend cb = new System.Drawing.Drawing2D.ColorBlend();
@@ -485,9 +486,11 @@ namespace IxvoTran.Diagramming.Wpf.Export
           cb.Positions = new float[Count];
           for (int i = 0; i < Count; i++)
           {
-            cb.Colors[i] = ColorMaker(br.GradientStops[i].Color);
-            cb.Positions[i] = (float)br.GradientStops[i].Offset;
+            cb.Colors[i] = ColorMaker(br.GradientStops[Count - 1 - i].Color);
+            cb.Positions[i] = (float)(1 - br.GradientStops[Count - 1 - i].Offset);
           }
+          cb.Positions[0] = 0;
+          cb.Positions[Count - 1] = 1;
           pg.InterpolationColors = cb;
         }
         Result = pg;
@@ -647,9 +650,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
               ar.Add(startPoint);
               ar.AddRange((ps as System.Windows.Media.PolyLineSegment).Points);
               pointsF = PointFMakerA(ar.ToArray(typeof(WpfPoint)) as WpfPoint[]);
-              // The start point plus the polyline points are added as a closed polygon. The next
+              // The start point plus the polyline points are added as open lines. The next
               // segment then starts at the last polyline point.
-              gp.AddPolygon(pointsF);
+              gp.AddLines(pointsF);
               startPoint = (ps as System.Windows.Media.PolyLineSegment).Points[(ps as System.Windows.Media.PolyLineSegment).Points.Count - 1];
             }
 
@@ -695,6 +698,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
             else
               throw new Exception("Incorrect segment type");
           }
+
+          if (pf.IsClosed)
+            gp.CloseFigure();
 
           // Each figure becomes its own GraphicsPath with the transform already applied. A fresh
           // path is then started, so the figures never share segments.
