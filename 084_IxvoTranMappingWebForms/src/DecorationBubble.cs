@@ -85,15 +85,17 @@ namespace IxvoTran.Mapping.WebForms
             Font font = new Font(Label.FontName, (float)Label.FontSize);
 
             // Brushes.Black is a shared system brush, so it must not be disposed. The StringFormat
-            // is created per call.
-            g.DrawString(
-                Label.Text, font, Brushes.Black,
-                offset, new StringFormat()
+            // is created per call and disposed with the font.
+            StringFormat format = new StringFormat()
                 {
                   Alignment = StringAlignment.Center,
                   LineAlignment = StringAlignment.Near
-                });
+                };
+            g.DrawString(
+                Label.Text, font, Brushes.Black,
+                offset, format);
 
+            format.Dispose();
             font.Dispose();
 
             g.Restore(state);

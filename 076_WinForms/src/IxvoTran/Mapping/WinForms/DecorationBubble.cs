@@ -79,8 +79,9 @@ namespace IxvoTran.Mapping.WinForms
 			System.Drawing.Point labelPoint = new System.Drawing.Point((int)point.X, (int)point.Y + Radius + 2);
 
 			System.Drawing.Font font = new System.Drawing.Font(Label.FontName, (float)Label.FontSize);
-			g.DrawString(Label.Text, font, Brushes.Black, labelPoint,
-				new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Near });
+			StringFormat format = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Near };
+			g.DrawString(Label.Text, font, Brushes.Black, labelPoint, format);
+			format.Dispose();
 			font.Dispose();
 
 			g.Restore(state);
