@@ -90,6 +90,7 @@ namespace IxvoTran.Mapping.WebForms
 				stringFormat.LineAlignment = (StringAlignment)vertAlign;
 
 				Graphics.DrawString(s, font, Brushes.Black, drawPos, stringFormat);
+				stringFormat.Dispose();
 			}
 		
 			font.Dispose();
@@ -510,6 +511,7 @@ namespace IxvoTran.Mapping.WebForms
 			}
 
 			RectangleF box = new RectangleF((float)x, (float)y, strSize.Width, strSize.Height);
+			stringFormat.Dispose();
 
 			label.BoundingBox = new Rect(box.X, box.Y, box.Right,
 				box.Bottom);
@@ -564,6 +566,7 @@ namespace IxvoTran.Mapping.WebForms
 
 			Font font = new Font(label.FontName, fontSize);
 			SolidBrush textBrush = new SolidBrush(pen != null? pen.Color: lineColor);
+			StringFormat textFormat = new StringFormat { Alignment = (StringAlignment)horzAlign, LineAlignment = (StringAlignment)vertAlign };
 			
 			GraphicsState state = Graphics.Save();
 
@@ -584,7 +587,7 @@ namespace IxvoTran.Mapping.WebForms
 				foreach (string line in lines)
 				{ 
 					Graphics.DrawString(line, font, textBrush, p1,
-						new StringFormat { Alignment = (StringAlignment)horzAlign, LineAlignment = (StringAlignment)vertAlign });
+						textFormat);
 					// Each wrapped line moves down by the font's line height. It relies on the
 					// same split that GetStringSize measured.
 					p1.Y += font.Height;
@@ -592,9 +595,10 @@ namespace IxvoTran.Mapping.WebForms
 			}
 			else
 				Graphics.DrawString(label.Text, font, textBrush, p1,
-					new StringFormat { Alignment = (StringAlignment)horzAlign, LineAlignment = (StringAlignment)vertAlign });
+					textFormat);
 			Graphics.Restore(state);
 
+			textFormat.Dispose();
 			textBrush.Dispose();
 			font.Dispose();
 		}
@@ -672,10 +676,12 @@ namespace IxvoTran.Mapping.WebForms
 			PointF[] mapPoints = ToPointFArray(points);
 			Transform.TransformPoints(mapPoints);
 
-			// A brush made here, or the one set by SetBrush, is disposed after the single fill.
+			// A brush made here is disposed after the single fill; the one set by SetBrush is kept
+			// for later fills and disposed when SetBrush replaces it.
 			SolidBrush brush = this.brush != null? this.brush: new SolidBrush(this.fillColor);
 			Graphics.FillPolygon(brush, mapPoints);
-			brush.Dispose();
+			if (brush != this.brush)
+				brush.Dispose();
 		}
 
 		/// <summary>
@@ -685,6 +691,7 @@ namespace IxvoTran.Mapping.WebForms
 		public void ClipExclude(IList<Point> points)
 		{            
 			PointF[] mapPoints = ToPointFArray(points);
+			Transform.TransformPoints(mapPoints);
 
 			GraphicsPath path = new GraphicsPath();
 			path.AddPolygon(mapPoints);
@@ -707,6 +714,7 @@ namespace IxvoTran.Mapping.WebForms
 			foreach (IList<Point> polygon in points)
 			{
 				PointF[] mapPoints = ToPointFArray(polygon);
+				Transform.TransformPoints(mapPoints);
 
 				path.AddPolygon(mapPoints);
 			}
@@ -867,6 +875,8 @@ namespace IxvoTran.Mapping.WebForms
 
 		public void SetBrush(MapFeature brushKey)
 		{
+			if (brush != null)
+				brush.Dispose();
 			brush = StreetMapLayer.GetFeatureBrush(brushKey);
 		}
 

@@ -138,12 +138,14 @@ namespace IxvoTran.Mapping.WinForms
             if (canDraw)
             {
                 // Draw the string
+                StringFormat format = new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment };
                 Graphics.DrawString(
                     s,
                     font,
                     Brushes.Black,
                     pointF,
-                    new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment });
+                    format);
+                format.Dispose();
             }
 
             font.Dispose();
@@ -610,6 +612,7 @@ namespace IxvoTran.Mapping.WinForms
             // Example: a centered 40 by 10 label at (100, 50) gives x 80, y 45 and the box (80,
             // 45)-(120, 55).
             RectangleF rect = new RectangleF((float)x, (float)y, size.Width, size.Height);
+            stringFormat.Dispose();
 
             label.BoundingBox = new Rect(rect.X, rect.Y, rect.Right, rect.Bottom);
             return label.BoundingBox;
@@ -661,15 +664,16 @@ namespace IxvoTran.Mapping.WinForms
             // Text color comes from the pen set by SetPen, so SetPen must have been called before
             // a label is drawn.
             SolidBrush textBrush = new SolidBrush(pen.Color);
+            StringFormat textFormat = new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment };
             if(!label.WordWrap)
-                Graphics.DrawString(label.Text, font, textBrush, location, new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment });
+                Graphics.DrawString(label.Text, font, textBrush, location, textFormat);
             else
             {
                 List<string> textGroups = GetTextGroups(label.Text);
 
                 foreach (string texts in textGroups)
                 {
-                    Graphics.DrawString(texts, font, textBrush, location, new StringFormat() { Alignment = (StringAlignment)horzTextAlignment, LineAlignment = (StringAlignment)vertTextAlignment });
+                    Graphics.DrawString(texts, font, textBrush, location, textFormat);
                     // Each group is drawn one font height lower, starting at the box's top-left
                     // corner.
                     location.Y += font.Height;
@@ -679,6 +683,7 @@ namespace IxvoTran.Mapping.WinForms
             // Restore graphics
             Graphics.Restore(state);
 
+            textFormat.Dispose();
             textBrush.Dispose();
             font.Dispose();
         }
@@ -831,12 +836,14 @@ namespace IxvoTran.Mapping.WinForms
             Transform.TransformPoints(pointFs);
 
             // Without a brush from SetBrush, the fill uses the fillColor set by SetFillColor or
-            // SetHighlightColor.
+            // SetHighlightColor. Only a brush made here is disposed; the one from SetBrush is
+            // disposed when SetBrush replaces it.
             SolidBrush brush = this.brush != null ? this.brush : new SolidBrush(fillColor);
             Graphics.FillPolygon(
                 brush,
                 pointFs);
-            brush.Dispose();
+            if (brush != this.brush)
+                brush.Dispose();
         }
 
         /// <summary>
@@ -846,10 +853,11 @@ namespace IxvoTran.Mapping.WinForms
         public void ClipExclude(IList<Point> points)
         {
             GraphicsPath clip = new GraphicsPath();
-            // The points are used without Transform, unlike the drawing methods, so they must
-            // already be in Graphics world space. Each call excludes more from the current clip
-            // until ResetClip.
-            clip.AddPolygon(ToPointFArray(points));
+            // The points go through Transform, as in the drawing methods. Each call excludes more
+            // from the current clip until ResetClip.
+            PointF[] pointFs = ToPointFArray(points);
+            Transform.TransformPoints(pointFs);
+            clip.AddPolygon(pointFs);
             Graphics.SetClip(clip, CombineMode.Exclude);
             clip.Dispose();
         }
@@ -871,7 +879,9 @@ namespace IxvoTran.Mapping.WinForms
             {
                 // All polygons go into one path with the default alternate fill mode, so an area
                 // covered by two polygons is not excluded.
-                clip.AddPolygon(ToPointFArray(polyline));
+                PointF[] pointFs = ToPointFArray(polyline);
+                Transform.TransformPoints(pointFs);
+                clip.AddPolygon(pointFs);
             }
             Graphics.SetClip(clip, CombineMode.Exclude);
             clip.Dispose();
@@ -1030,6 +1040,8 @@ namespace IxvoTran.Mapping.WinForms
         /// <param name="brushKey"></param>
         public void SetBrush(MapFeature brushKey)
         {
+            if (brush != null)
+                brush.Dispose();
             brush = StreetMapLayer.GetBrush(brushKey);
         }
     }
