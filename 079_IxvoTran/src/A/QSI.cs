@@ -517,6 +517,7 @@ namespace A
             ref float w, ref float h, ref float x, ref float y)
         {
             bool result;
+            Graphics g = null;
 
             try
             {
@@ -530,7 +531,7 @@ namespace A
                 x = 0f;
                 y = 0f;
 
-                Graphics g = Graphics.FromHwnd(GetActiveWindow());
+                g = Graphics.FromHwnd(GetActiveWindow());
                 GK(g);
 
                 // The natural size is converted from the image's own resolution to the screen's
@@ -652,6 +653,11 @@ namespace A
                 Trace.WriteLine(String.Format(GSI.K(1779),
                     GSI.K(4524), ex.Message));
                 result = false;
+            }
+            finally
+            {
+                if (g != null)
+                    g.Dispose();
             }
 
             return result;
@@ -962,8 +968,7 @@ namespace A
             {
                 try
                 {
-                    // Types other than float, double and long are unboxed as int. A uint, short,
-                    // byte or char therefore throws here and is only traced, which leaves d at 0.
+                    // Other numeric types are converted to double; a char gives its code value.
                     if (argToBeFormatted is float)
                     {
                         d = (float)argToBeFormatted;
@@ -978,7 +983,7 @@ namespace A
                     }
                     else
                     {
-                        d = (int)argToBeFormatted;
+                        d = argToBeFormatted is char ? (char)argToBeFormatted : Convert.ToDouble(argToBeFormatted, CultureInfo.InvariantCulture);
                     }
                 }
                 catch (Exception ex)

@@ -657,16 +657,17 @@ namespace IxvoTran.Svg
             {
                 try
                 {
-                    // Only float, double, long and int are unboxed. Other numeric types fail this
-                    // cast, are logged, and format as 0.
+                    // Every numeric type is converted to double; a char gives its code value.
                     if (argToBeFormatted is float)
                         value = (float)argToBeFormatted;
                     else if (argToBeFormatted is double)
                         value = (double)argToBeFormatted;
                     else if (argToBeFormatted is long)
                         value = (long)argToBeFormatted;
+                    else if (argToBeFormatted is char)
+                        value = (char)argToBeFormatted;
                     else
-                        value = (int)argToBeFormatted;
+                        value = System.Convert.ToDouble(argToBeFormatted, CultureInfo.InvariantCulture);
                 }
                 catch (Exception err)
                 {
@@ -715,6 +716,7 @@ namespace IxvoTran.Svg
         public static bool GetImageDim(System.Drawing.Image pict, RectangleF rect, ImageAlign ppos, ref float picw, ref float pich, ref float xoff, ref float yoff)
         {
             bool bret;
+            Graphics g = null;
 
             try
             {
@@ -730,7 +732,7 @@ namespace IxvoTran.Svg
 
                 // The measuring Graphics is built from the active window, so the result depends on
                 // that window's DPI and transform.
-                Graphics g = Graphics.FromHwnd(GetActiveWindow());
+                g = Graphics.FromHwnd(GetActiveWindow());
                 setTransforms(g);
                 
 
@@ -871,6 +873,11 @@ namespace IxvoTran.Svg
                 Trace.WriteLine(string.Format("{0} error {1}\n", "SvgManager.GetImageDim", err.Message));
                 bret = false;
             }
+            finally
+            {
+                if (g != null)
+                    g.Dispose();
+            }
             return bret;
         }
         #endregion
@@ -966,8 +973,8 @@ namespace IxvoTran.Svg
         /// <returns>Является или нет</returns>
         public static bool IsNumericType(Type type)
         {
-            // char counts as numeric here, but the unboxing in Format does not handle it, so it
-            // formats as 0. decimal is not in the list.
+            // char counts as numeric here, and Format writes its code value. decimal is not in
+            // the list.
             if(
                     type == typeof(int) ||     // signed 32-bit
                     type == typeof(uint) ||    // unsigned 32-bit
