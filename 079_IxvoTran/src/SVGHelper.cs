@@ -110,6 +110,7 @@ class GeometryHelper
         // This rotates every figure already in path about the arc centre, not only the arc just
         // added.
         path.Transform(matrix);
+        matrix.Dispose();
     }
 
     /// <summary>
@@ -448,7 +449,7 @@ class GeometryHelper
         float scaleXViewBox = (scaleMWidth) / viewBox.Width;
         float scaleYViewBox = (scaleMHeight) / viewBox.Height;
         float scale = Math.Min(scaleXViewBox, scaleYViewBox);
-        PointF old = PointF.Empty;
+        PointF old = new PointF(float.NaN, float.NaN);
         if (pos == Strings.GetString(38883)) {
             for (int i = 1; i < path.Count - 1; i++) {
                 // Only segments of type 1 get mid markers.
@@ -457,7 +458,7 @@ class GeometryHelper
                     Matrix marix = new Matrix();
                     PointF p = ((PathSegment)path[i]).Point;
                     // A repeated point would place a second marker at the same spot.
-                    if (p == old) continue;
+                    if (p == old) { marix.Dispose(); gp.Dispose(); continue; }
 
                     // Neighbours that coincide with p are skipped by one more step, so the
                     // direction is not taken from a zero-length segment.

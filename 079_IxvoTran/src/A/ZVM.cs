@@ -347,7 +347,7 @@ namespace A
             float scaleX = markerWidth / viewBox.Width;
             float scaleY = markerHeight / viewBox.Height;
             float scale = Math.Max(scaleX, scaleY);
-            System.Drawing.PointF lastPoint = System.Drawing.PointF.Empty;
+            System.Drawing.PointF lastPoint = new System.Drawing.PointF(float.NaN, float.NaN);
             if (position == YQM.U(157))
             {
                 // Mid markers skip the first and last points and are placed only at entries of

@@ -440,7 +440,7 @@ namespace IxvoTran.Svg
             float scaleY = markerH / viewBox.Height;
             // One uniform scale, the larger of the two axes.
             float scale = Math.Max(scaleX, scaleY);                
-               PointF startPoint = PointF.Empty;
+               PointF startPoint = new PointF(float.NaN, float.NaN);
                
                switch (markerType)
                {
