@@ -69,13 +69,13 @@ return gp1;
 List<string> commands = new List<string>();
 commands.Add(string.Format(CultureInfo.InvariantCulture, "M {0},{1}", x + rx, y));
 commands.Add(string.Format(CultureInfo.InvariantCulture, "H {0}", x + width - rx));
-commands.Add(string.Format(CultureInfo.InvariantCulture, "a {0},{1} 0 0 1 {2},{3}", rx, ry, x + width, y + ry));
+commands.Add(string.Format(CultureInfo.InvariantCulture, "A {0},{1} 0 0 1 {2},{3}", rx, ry, x + width, y + ry));
 commands.Add(string.Format(CultureInfo.InvariantCulture, "V {0}", y + height - ry));
-commands.Add(string.Format(CultureInfo.InvariantCulture, "a {0},{1} 0 0 1 {2},{3}", rx, ry, x + width - rx, y + height));
+commands.Add(string.Format(CultureInfo.InvariantCulture, "A {0},{1} 0 0 1 {2},{3}", rx, ry, x + width - rx, y + height));
 commands.Add(string.Format(CultureInfo.InvariantCulture, "H {0}", x + rx));
-commands.Add(string.Format(CultureInfo.InvariantCulture, "a {0},{1} 0 0 1 {2},{3}", rx, ry, x, y + height - ry));
+commands.Add(string.Format(CultureInfo.InvariantCulture, "A {0},{1} 0 0 1 {2},{3}", rx, ry, x, y + height - ry));
 commands.Add(string.Format(CultureInfo.InvariantCulture, "V {0}", y + ry));
-commands.Add(string.Format(CultureInfo.InvariantCulture, "a {0},{1} 0 0 1 {2},{3}", rx, ry, x + rx, y));
+commands.Add(string.Format(CultureInfo.InvariantCulture, "A {0},{1} 0 0 1 {2},{3}", rx, ry, x + rx, y));
 PathParser creator = new PathParser();
 return creator.Parse(commands.ToArray(), this);
 }
