@@ -264,9 +264,9 @@ namespace A
                 startAngle = 6.2831853071795862 - startAngle;
                 sweepAngle = 6.2831853071795862 - sweepAngle;
             }
-            // Note that multiplying by 360/pi gives twice the degree value.
-            startAngle = startAngle * 360.0 / 3.1415926535897931;
-            sweepAngle = Math.Abs(sweepAngle * 360.0 / 3.1415926535897931) - Math.Abs(startAngle);
+            // Radians are converted to degrees.
+            startAngle = startAngle * 180.0 / 3.1415926535897931;
+            sweepAngle = Math.Abs(sweepAngle * 180.0 / 3.1415926535897931) - Math.Abs(startAngle);
         }
         public static void CalculateEllipticalArc(Point start, Point end, bool isLargeArc, bool isCounterclockwise, double radiusX, double radiusY, double rotationAngle, out Point center, out double startAngle, out double sweepAngle)
         {
@@ -432,14 +432,14 @@ namespace A
                 GraphicsPath path = new GraphicsPath();
                 path.AddEllipse(GdiConverter.ToRectangleF(rect));
                 PathGradientBrush pathGradientBrush = new PathGradientBrush(path);
+                path.Dispose();
                 pathGradientBrush.CenterColor = GdiConverter.ToDrawingColor(gradientStops[0].Color);
                 pathGradientBrush.SurroundColors = new System.Drawing.Color[] { GdiConverter.ToDrawingColor(gradientStops[stopCount - 1].Color) };
-                // GradientOrigin is passed through in the brush's own coordinates; a relative
-                // Center is placed inside the ellipse.
-                pathGradientBrush.FocusScales = GdiConverter.ToPointF(radialGradientBrush.GradientOrigin);
+                // A relative Center is placed inside the ellipse.
                 pathGradientBrush.CenterPoint = GdiConverter.ToPointF((radialGradientBrush.MappingMode == BrushMappingMode.Absolute) ? radialGradientBrush.Center : new Point(rect.X + radialGradientBrush.Center.X * rect.Width, rect.Y + radialGradientBrush.Center.Y * rect.Height));
                 // With more than two stops the full stop list replaces the center and surround
-                // colors.
+                // colors, in reverse order since blend position 0 is the boundary; the end
+                // positions are pinned to 0 and 1.
                 if (stopCount > 2)
                 {
                     ColorBlend colorBlend = new ColorBlend();
@@ -447,9 +447,11 @@ namespace A
                     colorBlend.Positions = new float[stopCount];
                     for (int i = 0; i < stopCount; i++)
                     {
-                        colorBlend.Colors[i] = GdiConverter.ToDrawingColor(gradientStops[i].Color);
-                        colorBlend.Positions[i] = (float)gradientStops[i].Offset;
+                        colorBlend.Colors[i] = GdiConverter.ToDrawingColor(gradientStops[stopCount - 1 - i].Color);
+                        colorBlend.Positions[i] = (float)(1 - gradientStops[stopCount - 1 - i].Offset);
                     }
+                    colorBlend.Positions[0] = 0f;
+                    colorBlend.Positions[stopCount - 1] = 1f;
                     pathGradientBrush.InterpolationColors = colorBlend;
                 }
                 result = pathGradientBrush;
@@ -465,16 +467,16 @@ namespace A
                 }
                 System.Drawing.Color color = System.Drawing.Color.Black;
                 DrawingBrush drawingBrush = brush as DrawingBrush;
-                // The pen of a single geometry drawing sets the color. Because this is not the
-                // group branch, it then falls into the else below and throws.
+                // The pen of a single geometry drawing sets the color.
                 if (drawingBrush.Drawing is GeometryDrawing)
                 {
                     if ((drawingBrush.Drawing as GeometryDrawing).Pen != null)
                     {
-                        color = GdiConverter.ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen).Color;
+                        using (System.Drawing.Pen drawingPen = GdiConverter.ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen))
+                            color = drawingPen.Color;
                     }
                 }
-                if (drawingBrush.Drawing is DrawingGroup)
+                else if (drawingBrush.Drawing is DrawingGroup)
                 {
                     foreach (System.Windows.Media.Drawing drawing in (drawingBrush.Drawing as DrawingGroup).Children)
                     {
@@ -483,7 +485,8 @@ namespace A
                             System.Windows.Media.Pen pen = (drawing as GeometryDrawing).Pen;
                             if (pen != null)
                             {
-                                color = GdiConverter.ToDrawingPen(pen).Color;
+                                using (System.Drawing.Pen drawingPen = GdiConverter.ToDrawingPen(pen))
+                                    color = drawingPen.Color;
                                 break;
                             }
                         }
@@ -663,9 +666,9 @@ namespace A
                             arrayList2.Add(point);
                             arrayList2.AddRange(polyLineSegment.Points);
                             System.Drawing.PointF[] points = GdiConverter.ToPointFArray(arrayList2.ToArray(typeof(Point)) as Point[]);
-                            // The current point is prepended and the points are added as a closed
-                            // polygon, so the last point connects back to the start.
-                            path.AddPolygon(points);
+                            // The current point is prepended and the points are added as open
+                            // lines that continue the current figure.
+                            path.AddLines(points);
                             point = polyLineSegment.Points[polyLineSegment.Points.Count - 1];
                         }
                         else if (segment is ArcSegment)
@@ -702,6 +705,10 @@ namespace A
                         {
                             throw new Exception(SBQ.K(217));
                         }
+                    }
+                    if (figure.IsClosed)
+                    {
+                        path.CloseFigure();
                     }
                     // Each figure becomes its own path, transformed separately, and a fresh path
                     // is started for the next figure.
