@@ -399,13 +399,13 @@ internal static class GraphicsConverter
 			path2.AddEllipse(ToRectangleF(gradientRect));
 
 			PathGradientBrush pathGradBrush = new PathGradientBrush(path2);
+			path2.Dispose();
 			pathGradBrush.CenterColor = ToDrawingColor(rgbrush.GradientStops[0].Color);
 			pathGradBrush.SurroundColors = new Color[] { ToDrawingColor(rgbrush.GradientStops[stopCount - 1].Color) };
-			pathGradBrush.FocusScales = ToDrawingPointF(rgbrush.GradientOrigin);
 			pathGradBrush.CenterPoint = ToDrawingPointF(rgbrush.MappingMode == BrushMappingMode.Absolute ? rgbrush.Center : new Point(gradientRect.X + rgbrush.Center.X * gradientRect.Width, gradientRect.Y + rgbrush.Center.Y * gradientRect.Height));
 
-			// Intermediate stops are passed only when there are more than two. Their offsets are
-			// used as the blend positions.
+			// Intermediate stops are passed only when there are more than two, in reverse order
+			// since blend position 0 is the boundary; the end positions are pinned to 0 and 1.
 			if (stopCount > 2)
 			{
 				ColorBlend blend = new ColorBlend();
@@ -414,9 +414,11 @@ internal static class GraphicsConverter
 
 				for (int i = 0; i < stopCount; i++)
 				{
-					blend.Colors[i] = ToDrawingColor(rgbrush.GradientStops[i].Color);
-					blend.Positions[i] = (float)rgbrush.GradientStops[i].Offset;
+					blend.Colors[i] = ToDrawingColor(rgbrush.GradientStops[stopCount - 1 - i].Color);
+					blend.Positions[i] = (float)(1 - rgbrush.GradientStops[stopCount - 1 - i].Offset);
 				}
+				blend.Positions[0] = 0f;
+				blend.Positions[stopCount - 1] = 1f;
 				pathGradBrush.InterpolationColors = blend;
 			}
 			nbrush = pathGradBrush;
@@ -478,17 +480,24 @@ internal static class GraphicsConverter
 			return null;
 		// A non-solid pen brush goes through the brush converter, so it can throw for brush kinds
 		// that converter rejects.
-		System.Drawing.Pen pen = n.Brush == null ? new Pen(Color.Transparent) : n.Brush is SolidColorBrush ? new Pen(GraphicsConverter.ToDrawingColor((n.Brush as SolidColorBrush).Color)) : new Pen(GraphicsConverter.ToDrawingBrush(n.Brush));
+		System.Drawing.Pen pen = n.Brush == null ? new Pen(Color.Transparent) : n.Brush is SolidColorBrush ? new Pen(GraphicsConverter.ToDrawingColor((n.Brush as SolidColorBrush).Color)) : PenFromBrush(GraphicsConverter.ToDrawingBrush(n.Brush));
 		pen.Width = (float)n.Thickness;
 		pen.DashStyle = ToDashStyle(n.DashStyle);
 		return pen;
+	}
+
+	// The pen keeps its own copy of the brush, so the converted brush is released here.
+	private static Pen PenFromBrush(System.Drawing.Brush brush)
+	{
+		using (brush)
+			return new Pen(brush);
 	}
 
 	public static System.Drawing.Pen ToDrawingPenWithBounds(System.Windows.Media.Pen n, Rect rect, System.Windows.Media.Transform tf)
 	{
 		if (n == null)
 			return null;
-		System.Drawing.Pen pen = n.Brush == null ? new Pen(Color.Transparent) : n.Brush is SolidColorBrush ? new Pen(GraphicsConverter.ToDrawingColor((n.Brush as SolidColorBrush).Color)) : new Pen(GraphicsConverter.ToDrawingBrushWithBounds(n.Brush, rect, tf));
+		System.Drawing.Pen pen = n.Brush == null ? new Pen(Color.Transparent) : n.Brush is SolidColorBrush ? new Pen(GraphicsConverter.ToDrawingColor((n.Brush as SolidColorBrush).Color)) : PenFromBrush(GraphicsConverter.ToDrawingBrushWithBounds(n.Brush, rect, tf));
 		// The width is multiplied by the length of the transformed unit Y vector. For example,
 		// ScaleTransform(2,3) gives a factor of 3.
 		pen.Width = (float)(n.Thickness * GetScale(tf));
@@ -603,9 +612,9 @@ internal static class GraphicsConverter
 						aryPoints.Add(ptStart);
 						aryPoints.AddRange((segement as PolyLineSegment).Points);
 						PointF[] pts = ToDrawingPointFArray(aryPoints.ToArray(typeof(Point)) as Point[]);
-						// AddPolygon closes the shape, so a polyline segment is added as a closed
-						// figure that starts at the current point.
-						path.AddPolygon(pts);
+						// AddLines keeps the shape open, so a polyline segment continues the current
+						// figure from the current point.
+						path.AddLines(pts);
 						ptStart = (segement as PolyLineSegment).Points[(segement as PolyLineSegment).Points.Count - 1];
 					}
 					else if (segement is ArcSegment)
@@ -657,6 +666,9 @@ internal static class GraphicsConverter
 						throw new Exception(StringTable.GetString(11097));
 					}
 				}
+
+				if (figure.IsClosed)
+					path.CloseFigure();
 
 				// Each figure becomes its own GraphicsPath, with the transform applied once after
 				// all its segments are added.
