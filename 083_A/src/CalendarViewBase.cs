@@ -22,11 +22,6 @@ internal abstract class CalendarViewBase : ICalendarLayout
     /// that property.
     /// </summary>
     private static List<ICalendarLayout> m_Children;
-    /// <summary>
-    /// Both bounds start at DateTime.MinValue and are only read by IsAncestorOf.
-    /// </summary>
-    private DateTime _VisibleStartTime = DateTime.MinValue;
-    private DateTime _VisibleEndTime = DateTime.MinValue;
 
     protected CalendarViewBase(Calendar calendar, ICalendarLayout parent)
     {
@@ -223,10 +218,10 @@ internal abstract class CalendarViewBase : ICalendarLayout
     {
         // An item ending exactly at the start bound, or starting exactly at the end bound, counts
         // as outside, so touching ranges do not overlap.
-        if (item.LastVisibleDate() <= _VisibleStartTime)
+        if (item.LastVisibleDate() <= FirstVisibleDate())
             return false;
 
-        if (item.FirstVisibleDate() >= _VisibleEndTime)
+        if (item.FirstVisibleDate() >= LastVisibleDate())
             return false;
 
         return true;

@@ -28,10 +28,6 @@ namespace A
 		/// </summary>
 		private static List<MSJ> children;
 
-        private DateTime rangeStart = DateTime.MinValue;
-        
-        private DateTime rangeEnd = DateTime.MinValue;
-
         protected XSJ(Calendar calendar, MSJ parent)
         {
             this.calendar = calendar;
@@ -169,8 +165,8 @@ namespace A
         /// </summary>
         public virtual bool IB(MSJ item)
         {
-            return  rangeStart < item.QF()
-                &&  rangeEnd > item.HF() ? true : false;
+            return  HF() < item.QF()
+                &&  QF() > item.HF() ? true : false;
         }
         
         /// <summary>
