@@ -23,8 +23,8 @@ namespace App.MultiCalendarCells
 		/// </summary>
 		private static List<IViewElement> children;
 		/// <summary>
-		/// Both bounds start at DateTime.MinValue, so until they are set IsVisible returns false
-		/// for every child, because no first date is below MinValue.
+		/// The visible range of this element, taken by IsVisible from GetFirstVisibleDate and
+		/// GetLastVisibleDate.
 		/// </summary>
 		private DateTime visibleStart = DateTime.MinValue;
 		private DateTime visibleEnd = DateTime.MinValue;
@@ -177,6 +177,8 @@ namespace App.MultiCalendarCells
 		/// </summary>
 		public virtual bool IsVisible(IViewElement child)
 		{
+			visibleStart = GetFirstVisibleDate();
+			visibleEnd = GetLastVisibleDate();
 			if (child.GetLastDate() <= visibleStart)
 				return false;
 			if (child.GetFirstDate() >= visibleEnd)

@@ -139,6 +139,8 @@ namespace IxvoTran.Scheduling.Wpf
 		{
 			// Both bounds are exclusive: a child ending exactly on the first visible date, or
 			// starting exactly on the last one, counts as hidden.
+			_firstVisibleDateTemp = GetFirstVisibleDate();
+			_lastVisibleDateTemp = GetLastVisibleDate();
 			if (child.GetLastDate() <= _firstVisibleDateTemp)
 				return false;
 
@@ -265,7 +267,7 @@ namespace IxvoTran.Scheduling.Wpf
 			get { return new Size(0, 0); }
 		}
 
-		private static List<ICell> children = new List<ICell>();
+		private List<ICell> children = new List<ICell>();
 
 		private Calendar _calendar;
 		private ICell _parent;
