@@ -196,9 +196,9 @@ using IxvoTran.Scheduling.Reporting;
                             drawCellFrame(rect, style);
 
                             Rect innerRect = rect;
-                            // Text is drawn only when the cell is larger than the padding; smaller
+                            // Text is drawn only when the cell is larger than twice the padding; smaller
                             // cells get a frame only.
-                            if ((innerRect.Width > options.CellPadding) && (innerRect.Height > options.CellPadding))
+                            if ((innerRect.Width > options.CellPadding * 2) && (innerRect.Height > options.CellPadding * 2))
                             {
                                 innerRect.Inflate(-options.CellPadding, -options.CellPadding);
 
@@ -242,11 +242,9 @@ using IxvoTran.Scheduling.Reporting;
                 var values = rowData.Values;
                 var item = rowData.Item;
 
-                // Takes the header off the height budget only when it was drawn on the first row
-                // band with ShowHeadersOnAllPages; otherwise currentHeight already includes it.
+                // The height budget is the whole content height; a drawn header is already
+                // included in currentHeight.
                 double pageHeight = PageContentSize.Height;
-                if (options.ShowHeader && startAtRow == 0 && options.ShowHeadersOnAllPages)
-                    pageHeight -= options.HeaderHeight + options.HeaderSpacing;
 
                 // group node
                 if (item == null)
@@ -254,8 +252,8 @@ using IxvoTran.Scheduling.Reporting;
                     Resource resource = rowData.Resource;
 
                     // A group header that does not fit ends the page here, so it starts the next
-                    // page.
-                    if (currentHeight + options.HeaderHeight > pageHeight)
+                    // page, unless it is the first row on the page.
+                    if (currentHeight + options.HeaderHeight > pageHeight && rowNumber != startAtRow)
                     {
                         rowCount = rowNumber - startAtRow;
                         break;
@@ -284,7 +282,7 @@ using IxvoTran.Scheduling.Reporting;
                     drawCellFrame(rect, style);
 
                     Rect innerRect = rect;
-                    if ((innerRect.Width > options.CellPadding) && (innerRect.Height > options.CellPadding))
+                    if ((innerRect.Width > options.CellPadding * 2) && (innerRect.Height > options.CellPadding * 2))
                     {
                         innerRect.Inflate(-options.CellPadding, -options.CellPadding);
 
@@ -392,7 +390,7 @@ using IxvoTran.Scheduling.Reporting;
                     drawCellFrame(rect, style);
 
                     Rect innerRect = rect;
-                    if ((innerRect.Width > options.CellPadding) && (innerRect.Height > options.CellPadding))
+                    if ((innerRect.Width > options.CellPadding * 2) && (innerRect.Height > options.CellPadding * 2))
                     {
                         innerRect.Inflate(-options.CellPadding, -options.CellPadding);
 
@@ -511,6 +509,7 @@ using IxvoTran.Scheduling.Reporting;
                 FontFamily = new FontFamily(style.FontFamily),
                 FontSize = style.FontSize,
                 FontWeight = style.FontWeight,
+                FontStyle = style.FontStyle,
                 Foreground = style.Foreground,
                 Padding = new Thickness(0),
                 TextWrapping = TextWrapping.Wrap,

@@ -198,7 +198,7 @@ namespace IxvoTran.Scheduling.Reporting
 							this.RenderJaggedRectangle(canvas, bounds, style);
 				
 							Rect textRect = bounds;
-							if (textRect.Width > options.CellPadding && textRect.Height > options.CellPadding)
+							if (textRect.Width > options.CellPadding * 2 && textRect.Height > options.CellPadding * 2)
 							{
 								textRect.Inflate(-options.CellPadding, -options.CellPadding);
 								FormattedText formattedText = this.FormatText(this.report.GetItemPropertyName(column), textRect, style);
@@ -245,16 +245,13 @@ namespace IxvoTran.Scheduling.Reporting
 				List<Pair<object, string>> columnValues = rowData.Values;
 				Item item = rowData.Item;
 
+				// A drawn header is already counted in y.
 				double pageContentHeight = this.PageContentSize.Height;
-				// Only the first page has this adjustment, and only when headers repeat on all
-				// pages; on other pages the header height is already counted in y.
-				if (options.ShowHeader && printRow == 0 && options.ShowHeadersOnAllPages)
-					pageContentHeight -= options.HeaderHeight + options.HeaderSpacing;
 
 				if (item == null)
 				{
 					Resource resource = rowData.Resource;
-					if (y + options.HeaderHeight > pageContentHeight)
+					if (y + options.HeaderHeight > pageContentHeight && row != printRow)
 					{
 						// No room for row header
 						rowCount = row - printRow;
@@ -283,7 +280,7 @@ namespace IxvoTran.Scheduling.Reporting
 					this.RenderJaggedRectangle(canvas, bounds, style);
 			
 					Rect textRect = bounds;
-					if (textRect.Width > options.CellPadding && textRect.Height > options.CellPadding)
+					if (textRect.Width > options.CellPadding * 2 && textRect.Height > options.CellPadding * 2)
 					{
 						textRect.Inflate(-options.CellPadding, -options.CellPadding);
 						System.Windows.Media.FormattedText formattedText = this.FormatText(report.GetResourceName(resource), textRect, style);
@@ -383,7 +380,7 @@ namespace IxvoTran.Scheduling.Reporting
 						this.RenderJaggedRectangle(canvas, bounds, style);
 				
 						Rect textRect = bounds;
-						if (textRect.Width > options.CellPadding && textRect.Height > options.CellPadding)
+						if (textRect.Width > options.CellPadding * 2 && textRect.Height > options.CellPadding * 2)
 						{
 							textRect.Inflate(-options.CellPadding, -options.CellPadding);
 							FormattedText formattedText = this.FormatText(value, textRect, style);
@@ -489,6 +486,7 @@ namespace IxvoTran.Scheduling.Reporting
 				FontFamily = new FontFamily(style.FontFamily),
 				FontSize = style.FontSize,
 				FontWeight = style.FontWeight,
+				FontStyle = style.FontStyle,
 				Foreground = style.Foreground,
 				Padding = new Thickness(0),
 				TextWrapping = TextWrapping.Wrap,
