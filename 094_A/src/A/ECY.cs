@@ -649,7 +649,8 @@ namespace A
                 if (db.Drawing is GeometryDrawing)
                 {
                     if ((db.Drawing as GeometryDrawing).Pen != null)
-                        col = ConvPen((db.Drawing as GeometryDrawing).Pen).Color;
+                        using (System.Drawing.Pen gp = ConvPen((db.Drawing as GeometryDrawing).Pen))
+                            col = gp.Color;
                 }
                 else if (db.Drawing is DrawingGroup)
                 {
@@ -660,7 +661,8 @@ namespace A
                             Pen p = (d as GeometryDrawing).Pen;
                             if (p != null)
                             {
-                                col = ConvPen(p).Color;
+                                using (System.Drawing.Pen gp = ConvPen(p))
+                                    col = gp.Color;
                                 break;
                             }
                         }
@@ -696,7 +698,12 @@ namespace A
 
             // A solid pen brush maps straight to a colour. Other brushes go through ConvBrush,
             // which can throw for unlisted types.
-            System.Drawing.Pen ret = (pen.Brush == null) ? new System.Drawing.Pen(Color.Transparent) : (pen.Brush is SolidColorBrush) ? new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(ConvBrush(pen.Brush));
+            System.Drawing.Pen ret;
+            if (pen.Brush == null || pen.Brush is SolidColorBrush)
+                ret = (pen.Brush == null) ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color));
+            else
+                using (System.Drawing.Brush tmpBrush = ConvBrush(pen.Brush))
+                    ret = new System.Drawing.Pen(tmpBrush);
 
             (ret as System.Drawing.Pen).Width = (float)pen.Thickness;
 
@@ -708,7 +715,12 @@ namespace A
             if (pen == null)
                 return null;
 
-            System.Drawing.Pen ret = (pen.Brush == null) ? new System.Drawing.Pen(Color.Transparent) : (pen.Brush is SolidColorBrush) ? new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(ConvBrush(pen.Brush, geomRect, tf));
+            System.Drawing.Pen ret;
+            if (pen.Brush == null || pen.Brush is SolidColorBrush)
+                ret = (pen.Brush == null) ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color));
+            else
+                using (System.Drawing.Brush tmpBrush = ConvBrush(pen.Brush, geomRect, tf))
+                    ret = new System.Drawing.Pen(tmpBrush);
 
             (ret as System.Drawing.Pen).Width = (float)(pen.Thickness * ScaleOfTransform(tf));
 
@@ -832,8 +844,8 @@ namespace A
                             pts = alTmp.ToArray(typeof(System.Windows.Point)) as System.Windows.Point[];
 
                             var conPts = ConvPointFs(pts);
-                            // AddPolygon closes the shape back to last, unlike a polyline.
-                            path.AddPolygon(conPts);
+                            // AddLines leaves the segment open, like a polyline.
+                            path.AddLines(conPts);
 
                             last = (ps as PolyLineSegment).Points[(ps as PolyLineSegment).Points.Count - 1];
                         }
@@ -880,6 +892,7 @@ namespace A
                         else
                             throw new Exception(XCY.I(780));
                     }
+                    if (pf.IsClosed) path.CloseFigure();
                     // The transform is applied per figure before the path is stored, and then a
                     // fresh path is started, so figures never share a GraphicsPath.
                     if (tf != null) using (Matrix gdiMatrix = ConvMatrix(tf)) path.Transform(gdiMatrix);
