@@ -523,7 +523,8 @@ namespace A
 				if (brush.Drawing is System.Windows.Media.GeometryDrawing)
 				{
 					if ((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen != null)
-						objColor = Pen(((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen)).Color;
+						using (System.Drawing.Pen gdiPen = Pen(((brush.Drawing as System.Windows.Media.GeometryDrawing).Pen)))
+							objColor = gdiPen.Color;
 				}
 				else if (brush.Drawing is System.Windows.Media.DrawingGroup)
 				{
@@ -534,7 +535,8 @@ namespace A
                             System.Windows.Media.Pen pen = (drawing as System.Windows.Media.GeometryDrawing).Pen;
 							if (pen != null)
 							{
-								objColor = Pen(pen).Color;
+								using (System.Drawing.Pen gdiPen = Pen(pen))
+									objColor = gdiPen.Color;
 								break;
 							}
 						}
@@ -573,7 +575,8 @@ namespace A
 			}
 			else if (!(pen.Brush is SolidColorBrush))
 			{
-				result = new System.Drawing.Pen(Brush(pen.Brush));
+				using (System.Drawing.Brush gdiBrush = Brush(pen.Brush))
+					result = new System.Drawing.Pen(gdiBrush);
 			}
 			else
 			{
@@ -598,7 +601,8 @@ namespace A
 			}
 			else if (!(pen.Brush is SolidColorBrush))
 			{
-				result = new System.Drawing.Pen(Convert(pen.Brush, bounds, transform));
+				using (System.Drawing.Brush gdiBrush = Convert(pen.Brush, bounds, transform))
+					result = new System.Drawing.Pen(gdiBrush);
 			}
 			else
 			{
@@ -723,9 +727,8 @@ namespace A
 							list.Add( lastPoint );
 							list.AddRange( (pathSegment as System.Windows.Media.PolyLineSegment).Points );
 							PointF[] points = PointsF(list.ToArray( typeof( System.Windows.Point ) ) as System.Windows.Point[]);
-							// AddPolygon closes the shape, so the polyline is joined back to its
-							// starting point.
-							path.AddPolygon( points );
+							// AddLines continues the current figure and leaves the polyline open.
+							path.AddLines( points );
 							
 							lastPoint = (pathSegment as System.Windows.Media.PolyLineSegment).Points[(pathSegment as System.Windows.Media.PolyLineSegment).Points.Count-1];
 						}
@@ -785,6 +788,9 @@ namespace A
 						else
 							throw new System.Exception( Localization.UnknownWPFPathId );
 					}
+
+					if( pathFigure.IsClosed )
+						path.CloseFigure();
 
 					if( transform != null )
 						using( System.Drawing.Drawing2D.Matrix gdiMatrix = Extensions.Matrix( transform ) )
