@@ -162,9 +162,9 @@ namespace A
                             IxvoTran.Scheduling.Reporting.ReportStyle style = column.HeaderStyle;
                             DrawCell(cellRect, style);
                             System.Windows.Rect textRect = cellRect;
-                            // Text is drawn only when the cell is larger than the padding.
+                            // Text is drawn only when the cell is larger than twice the padding.
                             // Otherwise the cell shows only its border and background.
-                            if (textRect.Width > options.CellPadding && textRect.Height > options.CellPadding)
+                            if (textRect.Width > options.CellPadding * 2 && textRect.Height > options.CellPadding * 2)
                             {
                                 textRect.Inflate(-options.CellPadding, -options.CellPadding);
                                 System.Windows.Media.FormattedText formattedText = CreateText(this.report.AJ(column), textRect, style);
@@ -201,13 +201,6 @@ namespace A
                 System.Collections.Generic.List<Pair<object, string>> values = row.Values;
                 IxvoTran.Scheduling.Item item = row.Item;
                 double availableHeight = PageContentSize.Height;
-                if (options.ShowHeader && currentRow == 0)
-                {
-                    if (options.ShowHeadersOnAllPages)
-                    {
-                        availableHeight -= options.HeaderHeight + options.HeaderSpacing;
-                    }
-                }
 
                 // A row without an Item is a group header for its Resource. It spans all columns
                 // on this page.
@@ -215,9 +208,9 @@ namespace A
                 {
                     double groupWidth = 0;
                     IxvoTran.Scheduling.Resource resource = row.Resource;
-                    // A group header that does not fit ends the page before it. The rows already
-                    // drawn stay on this page.
-                    if (top + options.HeaderHeight > availableHeight)
+                    // A group header that does not fit ends the page before it, unless it is the
+                    // first row on the page. The rows already drawn stay on this page.
+                    if (top + options.HeaderHeight > availableHeight && rowIndex != this.currentRow)
                     {
                         rowCount = rowIndex - this.currentRow;
                         break;
@@ -240,7 +233,7 @@ namespace A
                     IxvoTran.Scheduling.Reporting.ReportStyle groupStyle = options.GroupHeaderStyle;
                     DrawCell(groupRect, groupStyle);
                     System.Windows.Rect groupTextRect = groupRect;
-                    if (groupTextRect.Width > options.CellPadding && groupTextRect.Height > options.CellPadding)
+                    if (groupTextRect.Width > options.CellPadding * 2 && groupTextRect.Height > options.CellPadding * 2)
                     {
                         groupTextRect.Inflate(-options.CellPadding, -options.CellPadding);
                         System.Windows.Media.FormattedText groupText = CreateText(this.report.NJ(resource), groupTextRect, groupStyle);
@@ -327,7 +320,7 @@ namespace A
                         IxvoTran.Scheduling.Reporting.ReportStyle style = styles[columnIndex - this.currentColumn];
                         DrawCell(cellRect, style);
                         System.Windows.Rect textRect = cellRect;
-                        if (textRect.Width > options.CellPadding && textRect.Height > options.CellPadding)
+                        if (textRect.Width > options.CellPadding * 2 && textRect.Height > options.CellPadding * 2)
                         {
                             textRect.Inflate(-options.CellPadding, -options.CellPadding);
                             System.Windows.Media.FormattedText formattedText = CreateText(text, textRect, style);
@@ -400,6 +393,7 @@ namespace A
             textBlock.FontFamily = new System.Windows.Media.FontFamily(style.FontFamily);
             textBlock.FontSize = style.FontSize;
             textBlock.FontWeight = style.FontWeight;
+            textBlock.FontStyle = style.FontStyle;
             textBlock.Foreground = style.Foreground;
             textBlock.Padding = new System.Windows.Thickness(0);
             textBlock.TextWrapping = System.Windows.TextWrapping.Wrap;
