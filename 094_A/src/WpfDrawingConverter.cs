@@ -303,7 +303,7 @@ internal static class WpfDrawingConverter
       // The side of the chord the center falls on depends on whether the large-arc and
       // sweep-direction flags agree; swapping the two normals moves the center to the mirror
       // position across the chord.
-      Vector normal = (isLargeArc == !isCounterclockwise) ? new Vector(-chord.Y, chord.X) : new Vector(chord.Y, -chord.X);
+      Vector normal = (isLargeArc == isCounterclockwise) ? new Vector(-chord.Y, chord.X) : new Vector(chord.Y, -chord.X);
       normal.Normalize();
       // The center lies on the chord's perpendicular bisector at this distance from the midpoint;
       // only radiusX is used, so the arc is treated as circular. If half the chord exceeds
@@ -343,8 +343,7 @@ internal static class WpfDrawingConverter
         (start.Y + end.Y) / 2);
       Vector chord = end - start;
       double halfLength = chord.Length / 2;
-      // This test compares the flags directly; GetArcAngles compares the large-arc flag with the
-      // negated direction.
+      // This test compares the flags directly, as GetArcAngles does.
       Vector normal;
       if (isLargeArc == isCounterclockwise)
       {
@@ -534,7 +533,10 @@ internal static class WpfDrawingConverter
           // A null pen leaves the colour black, as in the DrawingGroup branch.
           if ((drawingBrush.Drawing as GeometryDrawing).Pen != null)
           {
-            color = ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen).Color;
+            using (global::System.Drawing.Pen drawingPen = ToDrawingPen((drawingBrush.Drawing as GeometryDrawing).Pen))
+            {
+              color = drawingPen.Color;
+            }
           }
         }
         else if (drawingBrush.Drawing is DrawingGroup)
@@ -546,7 +548,10 @@ internal static class WpfDrawingConverter
               System.Windows.Media.Pen pen = (drawing as GeometryDrawing).Pen;
               if (pen != null)
               {
-                color = ToDrawingPen(pen).Color;
+                using (global::System.Drawing.Pen drawingPen = ToDrawingPen(pen))
+                {
+                  color = drawingPen.Color;
+                }
                 break;
               }
             }
@@ -588,7 +593,10 @@ internal static class WpfDrawingConverter
       }
       else
       {
-        result = new global::System.Drawing.Pen(ToDrawingBrush(pen.Brush));
+        using (global::System.Drawing.Brush drawingBrush = ToDrawingBrush(pen.Brush))
+        {
+          result = new global::System.Drawing.Pen(drawingBrush);
+        }
       }
 
       result.Width = (float)pen.Thickness;
@@ -614,7 +622,10 @@ internal static class WpfDrawingConverter
       }
       else
       {
-        result = new global::System.Drawing.Pen(CreateDrawingBrush(pen.Brush, bounds, transform));
+        using (global::System.Drawing.Brush drawingBrush = CreateDrawingBrush(pen.Brush, bounds, transform))
+        {
+          result = new global::System.Drawing.Pen(drawingBrush);
+        }
       }
 
       // The WPF thickness is multiplied by how much the transform stretches the Y axis, so the
@@ -719,9 +730,9 @@ internal static class WpfDrawingConverter
               PointF[] drawingPoints = ToDrawingPointFs(
                   polyPoints.ToArray(typeof(System.Windows.Point)) as
                   System.Windows.Point[]);
-              // AddPolygon closes the figure, so a polyline comes out as a closed polygon that
-              // starts from the current point.
-              path.AddPolygon(drawingPoints);
+              // AddLines leaves the figure open, so a polyline comes out as connected lines that
+              // start from the current point.
+              path.AddLines(drawingPoints);
               current = ((PolyLineSegment)segment).Points[((PolyLineSegment)segment).
                   Points.Count - 1];
             }
@@ -776,6 +787,10 @@ internal static class WpfDrawingConverter
             {
               throw new Exception(StringLookup.ip(32749));
             }
+          }
+          if (figure.IsClosed)
+          {
+            path.CloseFigure();
           }
           // The transform is applied to each figure's path, and each figure becomes its own
           // GraphicsPath.

@@ -823,7 +823,10 @@ internal static class WpfDrawingConverter
             {
                 if ((db.Drawing as GeometryDrawing).Pen != null)
                 {
-                    color = GetPen((db.Drawing as GeometryDrawing).Pen).Color;
+                    using (var pen = GetPen((db.Drawing as GeometryDrawing).Pen))
+                    {
+                        color = pen.Color;
+                    }
                 }
             }
             else if (db.Drawing is DrawingGroup)
@@ -836,7 +839,10 @@ internal static class WpfDrawingConverter
 
                         if (geometry.Pen != null)
                         {
-                            color = GetPen(geometry.Pen).Color;
+                            using (var pen = GetPen(geometry.Pen))
+                            {
+                                color = pen.Color;
+                            }
                             break;
                         }
                     }
@@ -912,12 +918,20 @@ internal static class WpfDrawingConverter
         {
             return null;
         }
-        var brush =
-            source.Brush == null
+        System.Drawing.Pen brush;
+        if (source.Brush == null || source.Brush is SolidColorBrush)
+        {
+            brush = source.Brush == null
                 ? new System.Drawing.Pen(System.Drawing.Color.Transparent)
-                : source.Brush is SolidColorBrush
-                ? new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color))
-                : new System.Drawing.Pen(GetBrush(source.Brush));
+                : new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color));
+        }
+        else
+        {
+            using (var fill = GetBrush(source.Brush))
+            {
+                brush = new System.Drawing.Pen(fill);
+            }
+        }
 
         // The thickness is copied without any transform, unlike the overload below.
         brush.Width = (float)source.Thickness;
@@ -937,12 +951,20 @@ internal static class WpfDrawingConverter
         {
             return null;
         }
-        var brush =
-            source.Brush == null
+        System.Drawing.Pen brush;
+        if (source.Brush == null || source.Brush is SolidColorBrush)
+        {
+            brush = source.Brush == null
                 ? new System.Drawing.Pen(System.Drawing.Color.Transparent)
-                : source.Brush is SolidColorBrush
-                ? new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color))
-                : new System.Drawing.Pen(GetBrush(source.Brush, paintBounds, paintTransform));
+                : new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color));
+        }
+        else
+        {
+            using (var fill = GetBrush(source.Brush, paintBounds, paintTransform))
+            {
+                brush = new System.Drawing.Pen(fill);
+            }
+        }
 
         // The thickness is scaled by the length of the transformed vertical unit vector. Under a
         // uniform 2× scale a 1-unit pen becomes 2 wide. Non-uniform scales use only the Y

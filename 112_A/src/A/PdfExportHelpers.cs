@@ -342,7 +342,7 @@ namespace A
                 return;
             }
             double halfChord = chord.Length / 2;
-            Vector normal = ((isLargeArc == !counterClockwise) ? new Vector(0 - chord.Y, chord.X) : new Vector(chord.Y, 0 - chord.X));
+            Vector normal = ((isLargeArc == counterClockwise) ? new Vector(0 - chord.Y, chord.X) : new Vector(chord.Y, 0 - chord.X));
             normal.Normalize();
             double num = radiusX * radiusX - halfChord * halfChord;
             // When the chord exceeds the diameter, the distance is clamped to 0 so Math.Sqrt never
@@ -605,7 +605,8 @@ namespace A
                 System.Windows.Media.Pen pen = geometryDrawing.Pen;
                 if (pen != null)
                 {
-                    lineColor = ToDrawingPen(pen).Color;
+                    using (Pen drawingPen = ToDrawingPen(pen))
+                        lineColor = drawingPen.Color;
                 }
             }
 
@@ -622,7 +623,8 @@ namespace A
                         if (childGeometry != null && childGeometry.Pen != null)
                         {
                             System.Windows.Media.Pen pen = childGeometry.Pen;
-                            lineColor = ToDrawingPen(pen).Color;
+                            using (Pen drawingPen = ToDrawingPen(pen))
+                                lineColor = drawingPen.Color;
                             // The first child with a pen decides the line colour. Later children
                             // are not examined.
                             break;
@@ -691,7 +693,12 @@ namespace A
         public static Pen ToDrawingPen(System.Windows.Media.Pen wpfPen) {
             if (wpfPen == null) return null;
 
-            Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(ToDrawingBrush(wpfPen.Brush)) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color))));
+            Pen pen;
+            if (wpfPen.Brush != null && !(wpfPen.Brush is SolidColorBrush))
+                using (System.Drawing.Brush drawingBrush = ToDrawingBrush(wpfPen.Brush))
+                    pen = new Pen(drawingBrush);
+            else
+                pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color)));
             pen.Width = (float)wpfPen.Thickness;
             ApplyPenStyle(wpfPen, pen, Transform.Identity);
             return pen;
@@ -700,7 +707,12 @@ namespace A
         public static Pen ToDrawingPen(System.Windows.Media.Pen wpfPen, Rect bounds, Transform transform) {
             if (wpfPen == null) return null;
             
-            Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(ToDrawingBrush(wpfPen.Brush, bounds, transform)) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color))));
+            Pen pen;
+            if (wpfPen.Brush != null && !(wpfPen.Brush is SolidColorBrush))
+                using (System.Drawing.Brush drawingBrush = ToDrawingBrush(wpfPen.Brush, bounds, transform))
+                    pen = new Pen(drawingBrush);
+            else
+                pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color)));
             // The thickness is multiplied by the transform's vertical unit length. For example,
             // ScaleTransform(2,2) turns thickness 1 into 2.
             pen.Width = (float)(wpfPen.Thickness * GetTransformScale(transform));

@@ -514,7 +514,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
                     {
                         var geopen = (bgrush.Drawing as GeometryDrawing).Pen;
                         if (geopen != null)
-                            pen_col = PenMaker(geopen).Color;
+                            using (var gdipen = PenMaker(geopen))
+                                pen_col = gdipen.Color;
                     }
                     else if (bgrush.Drawing is DrawingGroup)
                     {
@@ -525,7 +526,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
                                 var geogrouppen = (it as GeometryDrawing).Pen;
                                 if (geogrouppen != null)
                                 {
-                                    pen_col = PenMaker(geogrouppen).Color;
+                                    using (var gdipen = PenMaker(geogrouppen))
+                                        pen_col = gdipen.Color;
                                     break;
                                 }
                             }
@@ -554,7 +556,12 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 return null;
             }
             // Only consider the simple case for the PEN
-            System.Drawing.Pen result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : wppen.Brush is SolidColorBrush ? new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(BrushMaker(wppen.Brush));
+            System.Drawing.Pen result;
+            if (wppen.Brush == null || wppen.Brush is SolidColorBrush)
+                result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
+            else
+                using (var gdibrush = BrushMaker(wppen.Brush))
+                    result = new System.Drawing.Pen(gdibrush);
             // The width follows the global export scale. For example, thickness 2 at scale 1.5
             // gives a width of 3.
             result.Width = (float)((double)wppen.Thickness * scale);
@@ -574,7 +581,12 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 return null;
             }
             // Only consider the simple case for the PEN
-            System.Drawing.Pen result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : wppen.Brush is SolidColorBrush ? new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(BrushMaker(wppen.Brush, bounds, transform));
+            System.Drawing.Pen result;
+            if (wppen.Brush == null || wppen.Brush is SolidColorBrush)
+                result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
+            else
+                using (var gdibrush = BrushMaker(wppen.Brush, bounds, transform))
+                    result = new System.Drawing.Pen(gdibrush);
             // The width is also multiplied by the length of the transformed vertical unit vector.
             // For example, thickness 2, scale 1.5 and a ScaleTransform(3, 2) give 2 * 1.5 * 2 = 6.
             double scale_tran = ScaleFromTransform(transform);
