@@ -634,8 +634,7 @@ internal class AnnealLayouter
 	}
 
 	/// <summary>
-	/// Returns a squared distance in every branch except the horizontal-segment case, which returns
-	/// a plain distance.
+	/// Returns a squared distance in every branch.
 	/// </summary>
 	private static double PointSegmentDistance(PointF point, PointF start, PointF end)
 	{
