@@ -159,7 +159,7 @@ internal class GraphLayoutHelper
 									continue;
 								}
 
-								if (!isCycle && RectGeometry.RectContainsPointTolerant(rectangle, point))
+								if (RectGeometry.RectContainsPointTolerant(rectangle, point))
 								{
 									shouldKeep = true;
 									break;
