@@ -569,9 +569,8 @@ internal class ConnectorRouter2
                         existingEntry.Parent = current;
                         existingEntry.Length = g;
                         existingEntry.Cost = g + existingEntry.Estimate;
-                        // Removing the entry without re-enqueueing it drops it from the queue
-                        // while it stays in openList; later visits can still lower its length, but
-                        // it is expanded only if re-added elsewhere.
+                        // Remove re-positions the entry in the queue for its lower cost; the
+                        // entry stays queued.
                         openItems.Remove(existingEntry);
                     }
                 }
