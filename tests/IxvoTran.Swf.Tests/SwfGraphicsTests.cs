@@ -104,6 +104,34 @@ public class SwfGraphicsTests
 		}
 	}
 
+	[Fact]
+	public void BottomAlignedTextFieldStaysInsideItsRectangle()
+	{
+		string file = Path.Combine(Path.GetTempPath(), "swftest-" + Guid.NewGuid() + ".swf");
+		try
+		{
+			using (var g = new SwfGraphics(new RectangleF(0, 0, 200, 100), file))
+			using (var font = new Font(FontFamily.GenericSansSerif, 10))
+			using (var format = new StringFormat { LineAlignment = StringAlignment.Far })
+			{
+				g.DrawString("Low", font, Brushes.Black, new RectangleF(0, 0, 200, 100), format);
+			}
+
+			byte[] swf = File.ReadAllBytes(file);
+			int pos = 8;
+			ReadRect(swf, ref pos);
+			byte[] text = ReadTags(swf, pos + 4).First(t => t.Key == DefineEditText).Value;
+			int at = 2;
+			int[] bounds = ReadRect(text, ref at);
+			Assert.InRange(bounds[3], 1999, 2001);
+			Assert.True(bounds[2] > 0);
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+
 	/// <summary>Reads the tags up to the End tag, which must come before the file's end.</summary>
 	static List<KeyValuePair<int, byte[]>> ReadTags(byte[] swf, int pos)
 	{
