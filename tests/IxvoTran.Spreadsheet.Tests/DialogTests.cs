@@ -82,6 +82,23 @@ public class DialogTests
 	}
 
 	[Fact]
+	public void CsvImportFormOpensAnEmptyFile()
+	{
+		var workbook = new Workbook();
+		string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+		File.WriteAllText(path, "");
+		try
+		{
+			using (var form = new CsvImportForm(workbook, path))
+				Assert.Equal(',', form.Separator);
+		}
+		finally
+		{
+			File.Delete(path);
+		}
+	}
+
+	[Fact]
 	public void FontPickerFormStartsFromTheStyle()
 	{
 		var workbook = new Workbook();
