@@ -35,6 +35,20 @@ public class DialogTests
     }
 
     [Fact]
+    public void RecurrenceDialogKeepsATimeIntervalRecurrence()
+    {
+        Recurrence recurrence = new Recurrence { Pattern = RecurrencePattern.ByTimeInterval, Interval = new TimeSpan(0, 2, 30, 0) };
+        using (RecurrenceForm form = new RecurrenceForm())
+        {
+            form.SetRecurrence(recurrence, new DateTime(2026, 1, 5, 9, 0, 0), new DateTime(2026, 1, 5, 10, 0, 0));
+            form.Show();
+            Find<Button>(form, "buttonOK").PerformClick();
+        }
+        Assert.Equal(RecurrencePattern.ByTimeInterval, recurrence.Pattern);
+        Assert.Equal(new TimeSpan(0, 2, 30, 0), recurrence.Interval);
+    }
+
+    [Fact]
     public void LocalizationLoadedFromXmlLabelsTheDialogs()
     {
         LocalizationInfo saved = new LocalizationInfo();
