@@ -91,5 +91,15 @@ namespace IxvoTran.Gauges.WebForms.Tests
 			OvalGauge quiet = new OvalGauge { ID = "oval" };
 			Assert.False(((IPostBackDataHandler)quiet).LoadPostData("oval", new NameValueCollection { { "oval_postdata", "" } }));
 		}
+
+		[Fact]
+		public void PostedScalesReplaceTheScalesFromMarkup()
+		{
+			OvalGauge gauge = new OvalGauge { ID = "oval" };
+			gauge.Scales.Add(new OvalScale());
+			NameValueCollection form = new NameValueCollection { { "oval_postdata", "{\"Scales\":[{}]}" } };
+			((IPostBackDataHandler)gauge).LoadPostData("oval", form);
+			Assert.Single(gauge.Scales);
+		}
 	}
 }

@@ -26,4 +26,22 @@ public class XmlTests
 		Assert.Equal("Product", items.SelectSingleNode("DataRange/Items/Barcode/data-field").InnerText);
 		Assert.Equal("Q1", xml.SelectSingleNode("/Report/Parameters/Parameter[Name='Title']/Value").InnerText);
 	}
+
+	[Fact]
+	public void Saved_label_background_brush_reads_back()
+	{
+		Report report = ReportRunTests.CreateReport(null);
+		((Label)report.Pages[0].Items[0]).Background = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.Red);
+		var stream = new MemoryStream();
+		report.SaveToXml(stream);
+
+		var xml = new XmlDocument();
+		stream.Position = 0;
+		xml.Load(stream);
+		var context = new XmlSerializationContext(new Report(), 1, xml);
+		context.ReadBrushTable((XmlElement)xml.SelectSingleNode("/Report/ObjectReferences"));
+		var brush = context.ReadBrush("background", (XmlElement)xml.SelectSingleNode("/Report/Pages/Page/items/Label")) as IxvoTran.Drawing.SolidBrush;
+		Assert.NotNull(brush);
+		Assert.Equal(System.Drawing.Color.Red.ToArgb(), brush.Color.ToArgb());
+	}
 }
