@@ -36,5 +36,32 @@ namespace IxvoTran.Diagramming.Maui.Tests
 				Array.ConvertAll(colors, c => c.ToArgb()));
 			Assert.Equal(42, reader.ReadInt32());
 		}
+
+		// A lane grid of 3 columns and 2 rows saved to JSON loads back with the same size, and each cell at its place.
+		[Fact]
+		public void NonSquareCellGridLoadsBackFromJson()
+		{
+			var grid = new global::CellGrid(null, null);
+			grid.InsertColumns(0, 3);
+			grid.InsertRows(0, 2);
+			grid[2, 1].Text = "c2r1";
+			var json = new IxvoTran.Json.JsonObject();
+			grid.SaveToJson(json, new JsonPersistContext(null, JsonPersistContext.LatestFormat));
+
+			var loaded = new global::CellGrid(null, null);
+			loaded.LoadFromJson(json, new JsonPersistContext(null, JsonPersistContext.LatestFormat));
+			Assert.Equal(3, loaded.ColumnCount);
+			Assert.Equal(2, loaded.RowCount);
+			Assert.Equal("c2r1", loaded[2, 1].Text);
+		}
+
+		// The text the router converter writes for a router (a properties grid's standard value) converts back to that router.
+		[Fact]
+		public void RouterConvertedToTextConvertsBack()
+		{
+			var converter = new global::RouterTypeConverter();
+			object text = converter.ConvertTo(null, null, new GridRouter(), typeof(string));
+			Assert.IsType<GridRouter>(converter.ConvertFrom(null, null, text));
+		}
 	}
 }
