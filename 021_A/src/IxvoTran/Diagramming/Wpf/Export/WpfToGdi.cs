@@ -470,13 +470,15 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
                 path.AddEllipse(RectFMaker(rect));
                 var brush = new System.Drawing.Drawing2D.PathGradientBrush(path);
+                path.Dispose();
                 brush.CenterColor = ColorMaker(rgb.GradientStops[0].Color);
                 brush.SurroundColors = new Color[] { ColorMaker(rgb.GradientStops[stopCount - 1].Color) };
-                brush.FocusScales = PointFMaker(rgb.GradientOrigin);
                 brush.CenterPoint = PointFMaker(rgb.MappingMode == BrushMappingMode.Absolute ? rgb.Center : new Point(rect.X + rgb.Center.X * rect.Width, rect.Y + rgb.Center.Y * rect.Height));
 
                 // With only two stops, the center and surround colors already describe the
-                // gradient. Beyond that, a ColorBlend copies every stop with its offset.
+                // gradient. Beyond that, a ColorBlend copies every stop with its offset, in reverse
+                // order since blend position 0 is the boundary; the end positions are pinned to 0
+                // and 1.
                 if (stopCount > 2)
                 {
                     // If there are more control colors, create a color blend to match WPF greadient mode
@@ -485,9 +487,11 @@ namespace IxvoTran.Diagramming.Wpf.Export
                     blend.Positions = new float[stopCount];
                     for (int i = 0; i < stopCount; i++)
                     {
-                        blend.Colors[i] = ColorMaker(rgb.GradientStops[i].Color);
-                        blend.Positions[i] = (float)rgb.GradientStops[i].Offset;
+                        blend.Colors[i] = ColorMaker(rgb.GradientStops[stopCount - 1 - i].Color);
+                        blend.Positions[i] = (float)(1 - rgb.GradientStops[stopCount - 1 - i].Offset);
                     }
+                    blend.Positions[0] = 0f;
+                    blend.Positions[stopCount - 1] = 1f;
                     brush.InterpolationColors = blend;
 
                 }
@@ -510,7 +514,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
                     {
                         var geopen = (bgrush.Drawing as GeometryDrawing).Pen;
                         if (geopen != null)
-                            pen_col = PenMaker(geopen).Color;
+                            using (var gdipen = PenMaker(geopen))
+                                pen_col = gdipen.Color;
                     }
                     else if (bgrush.Drawing is DrawingGroup)
                     {
@@ -521,7 +526,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
                                 var geogrouppen = (it as GeometryDrawing).Pen;
                                 if (geogrouppen != null)
                                 {
-                                    pen_col = PenMaker(geogrouppen).Color;
+                                    using (var gdipen = PenMaker(geogrouppen))
+                                        pen_col = gdipen.Color;
                                     break;
                                 }
                             }
@@ -550,7 +556,12 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 return null;
             }
             // Only consider the simple case for the PEN
-            System.Drawing.Pen result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : wppen.Brush is SolidColorBrush ? new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(BrushMaker(wppen.Brush));
+            System.Drawing.Pen result;
+            if (wppen.Brush == null || wppen.Brush is SolidColorBrush)
+                result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
+            else
+                using (var gdibrush = BrushMaker(wppen.Brush))
+                    result = new System.Drawing.Pen(gdibrush);
             // The width follows the global export scale. For example, thickness 2 at scale 1.5
             // gives a width of 3.
             result.Width = (float)((double)wppen.Thickness * scale);
@@ -570,7 +581,12 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 return null;
             }
             // Only consider the simple case for the PEN
-            System.Drawing.Pen result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : wppen.Brush is SolidColorBrush ? new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color)) : new System.Drawing.Pen(BrushMaker(wppen.Brush, bounds, transform));
+            System.Drawing.Pen result;
+            if (wppen.Brush == null || wppen.Brush is SolidColorBrush)
+                result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
+            else
+                using (var gdibrush = BrushMaker(wppen.Brush, bounds, transform))
+                    result = new System.Drawing.Pen(gdibrush);
             // The width is also multiplied by the length of the transformed vertical unit vector.
             // For example, thickness 2, scale 1.5 and a ScaleTransform(3, 2) give 2 * 1.5 * 2 = 6.
             double scale_tran = ScaleFromTransform(transform);
