@@ -128,21 +128,9 @@ internal class ListColumnCell : CalendarViewBase
 					date = mStartDate + TimeSpanFactory.FromDays(i * 7);
 					break;
 				case TimeUnit.Month:
-					int year = mStartDate.Year;
-					int month = mStartDate.Month;
-					date = mStartDate;
 					// Months are stepped with AddMonths from the start date. From Jan 31, step 1
 					// gives the last day of February, so each cell stays on its own calendar month.
-					for (int m = 0; m < i; m++)
-					{
-						date = mStartDate.AddMonths(m + 1);
-						month++;
-						if (month > 12)
-						{
-							month = 1;
-							year++;
-						}
-					}
+					date = mStartDate.AddMonths(i);
 					break;
 				case TimeUnit.Year:
 					date = mStartDate.AddYears(i);

@@ -478,21 +478,8 @@ namespace A
 					// Months are added with AddMonths, so from 31 January one step gives the last
 					// day of February and two steps give 31 March.
 					case IxvoTran.Scheduling.Wpf.TimeUnit.Month:
-					{
-						int year = startDate.Year, month = startDate.Month;
-						date = startDate;
-						for (int j = 0; j < i; j++)
-						{
-							date = startDate.AddMonths(j + 1);
-							month++;
-							if (month > 12)
-							{
-								month = 1;
-								year++;
-							}
-						}
+						date = startDate.AddMonths(i);
 						break;
-					}
 					// Adding years keeps month and day; a 29 February start gives 28 February in a
 					// non-leap target year.
 					case IxvoTran.Scheduling.Wpf.TimeUnit.Year:

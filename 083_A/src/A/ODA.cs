@@ -153,22 +153,9 @@ namespace A
                         valid += GVA.XA(i * 7);
                         break;
                     case IxvoTran.Scheduling.Wpf.TimeUnit.Month:
-                        int year = date.Year;
-                        int month = date.Month;
-                        valid = date;
                         // This advances by calendar months with AddMonths, so a date after the
                         // 28th stays in its own month (January 31 plus one gives February's end).
-                        for (int j = 0; j < i; j++)
-                        {
-                            valid = date.AddMonths(j + 1);
-
-                            month++;
-                            if (month > 12)
-                            {
-                                month = 1;
-                                year++;
-                            }
-                        }
+                        valid = date.AddMonths(i);
                         break;
                     case IxvoTran.Scheduling.Wpf.TimeUnit.Year:
                         valid = date.Date.AddYears(i);

@@ -132,23 +132,9 @@ namespace IxvoTran.Scheduling.Silverlight
                         dateTime = _date + TimeSpans.FromDays(i * 7);
                         break;
                     case TimeUnit.Month:
-                        {
-                            int year = _date.Year;
-                            int month = _date.Month;
-                            dateTime = _date;
-                            // Month steps call AddMonths, so from the 31st of January one step
-                            // lands on the last day of February.
-                            for (int j = 0; j < i; j++)
-                            {
-                                dateTime = _date.AddMonths(j + 1);
-                                ++month;
-                                if (month > 12)
-                                {
-                                    month = 1;
-                                    ++year;
-                                }
-                            }
-                        }
+                        // Month steps call AddMonths, so from the 31st of January one step
+                        // lands on the last day of February.
+                        dateTime = _date.AddMonths(i);
                         break;
                     case TimeUnit.Year:
                         // Keeps month and day and changes only the year. Starting from the 29th of
