@@ -22,12 +22,6 @@ namespace App.MultiCalendarCells
 		/// list; ScheduleColumn declares its own per-instance list.
 		/// </summary>
 		private static List<IViewElement> children;
-		/// <summary>
-		/// The visible range of this element, taken by IsVisible from GetFirstVisibleDate and
-		/// GetLastVisibleDate.
-		/// </summary>
-		private DateTime visibleStart = DateTime.MinValue;
-		private DateTime visibleEnd = DateTime.MinValue;
 
 		public abstract DateTime GetFirstDate();
 		public abstract DateTime GetLastDate();
@@ -177,8 +171,8 @@ namespace App.MultiCalendarCells
 		/// </summary>
 		public virtual bool IsVisible(IViewElement child)
 		{
-			visibleStart = GetFirstVisibleDate();
-			visibleEnd = GetLastVisibleDate();
+			DateTime visibleStart = GetFirstVisibleDate();
+			DateTime visibleEnd = GetLastVisibleDate();
 			if (child.GetLastDate() <= visibleStart)
 				return false;
 			if (child.GetFirstDate() >= visibleEnd)

@@ -139,12 +139,12 @@ namespace IxvoTran.Scheduling.Wpf
 		{
 			// Both bounds are exclusive: a child ending exactly on the first visible date, or
 			// starting exactly on the last one, counts as hidden.
-			_firstVisibleDateTemp = GetFirstVisibleDate();
-			_lastVisibleDateTemp = GetLastVisibleDate();
-			if (child.GetLastDate() <= _firstVisibleDateTemp)
+			DateTime firstVisibleDate = GetFirstVisibleDate();
+			DateTime lastVisibleDate = GetLastVisibleDate();
+			if (child.GetLastDate() <= firstVisibleDate)
 				return false;
 
-			if (child.GetFirstDate() >= _lastVisibleDateTemp)
+			if (child.GetFirstDate() >= lastVisibleDate)
 				return false;
 
 			return true;
@@ -160,9 +160,6 @@ namespace IxvoTran.Scheduling.Wpf
 			// 23:59 of that day, is still contained.
 			return (GetFirstDate() <= date.Date && date.Date <= GetLastDate());
 		}
-
-		private DateTime _firstVisibleDateTemp = DateTime.MinValue;
-		private DateTime _lastVisibleDateTemp = DateTime.MinValue;
 
 		public abstract DateTime GetFirstDate();
 		
