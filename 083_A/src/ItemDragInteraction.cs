@@ -580,17 +580,12 @@ internal class ItemDragInteraction : CalendarInteraction
 				}
 				else if (cal.GroupType == GroupType.GroupByContacts)
 				{
+					// The count is compared before the loop, so an empty snapshot still detects
+					// a change when contacts were added.
 					args = GetItemContacts(i).Count != item.Contacts.Count;
 					foreach (Contact contact in GetItemContacts(i))
 					{
-						// The count is also compared before the loop, so an empty snapshot
-						// still detects a change here when contacts were added.
-						if (GetItemContacts(i).Count != item.Contacts.Count)
-						{
-							args = true;
-							break;
-						}
-						else if (!item.Contacts.Contains(contact))
+						if (!item.Contacts.Contains(contact))
 						{
 							args = true;
 							break;
@@ -616,12 +611,7 @@ internal class ItemDragInteraction : CalendarInteraction
 					args = GetItemResources(i).Count != item.Resources.Count;
 					foreach (Resource resource in GetItemResources(i))
 					{
-						if (GetItemResources(i).Count != item.Resources.Count)
-						{
-							args = true;
-							break;
-						}
-						else if (!item.Resources.Contains(resource))
+						if (!item.Resources.Contains(resource))
 						{
 							args = true;
 							break;

@@ -578,12 +578,6 @@ namespace A
 
 						foreach (Contact itemCon in this.GetOldContacts(i))
 						{
-							if (this.GetOldContacts(i).Count != item.Contacts.Count)
-							{
-								xChanged = true;
-								break;
-							}
-
 							if (!item.Contacts.Contains(itemCon))
 							{
 								xChanged = true;
@@ -614,12 +608,6 @@ namespace A
 
 						foreach (Resource itemRes in this.GetOldResources(i))
 						{
-							if (this.GetOldResources(i).Count != item.Resources.Count)
-							{
-								xChanged = true;
-								break;
-							}
-
 							if (!item.Resources.Contains(itemRes))
 							{
 								xChanged = true;
