@@ -44,15 +44,7 @@ namespace BellaLin.View
             {
                 // The window must reopen a report if this node is selected, or if one of its
                 // report sub-nodes is selected, and only when a window exists to show it.
-                bool amIWindowContent;
-                if (!nodeBase.IsSelected)
-                {
-                    amIWindowContent = nodeBase.SubNodos<NodeReport>().Any(n => n.IsSelected) && nodeBase.WindowContent != null;
-                }
-                else
-                {
-                    amIWindowContent = nodeBase.WindowContent != null;
-                }
+                bool amIWindowContent = (nodeBase.IsSelected || nodeBase.SubNodos<NodeReport>().Any(n => n.IsSelected)) && nodeBase.WindowContent != null;
 
                 // Removal happens before reopening, so the first remaining report is chosen from
                 // what is left after this node is gone.

@@ -356,8 +356,6 @@ namespace BellaLin.View
 
         public NodeReportFolder(IReportContainer reportBase, Dashboard dashboard, WindowContent wc, bool changeSelected ) : base(reportBase, dashboard, wc, changeSelected)
         {
-            if (ShowPropertiesCommand == null)
-                ShowPropertiesCommand = new Comando(Literals.Properties, o => ShowProperties(), o => CanShowProperties());
             Icono = DorsaVel.Recursos.BitmapImage("/Resources/img/16x16/folder_closed.png");
             Texto = reportBase.Name;
             ObtenedorHijos = o => reportBase.Items;
