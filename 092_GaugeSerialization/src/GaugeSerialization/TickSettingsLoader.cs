@@ -150,17 +150,17 @@ namespace GaugeSerialization
 					// Only one style name is recognised per value: Bold, Italic or Underline.
 					// A numeric value, including a combined one such as "3", is taken as the
 					// whole style.
-					if (dict["fontstyle"].ToString() == "Bold" || dict["fontstyle"].ToString() == "1")
+					if (dict["fontstyle"].ToString() == "Bold")
 					{
 						fontStyle |= System.Drawing.FontStyle.Bold;
 					}
 
-					if (dict["fontstyle"].ToString() == "Italic" || dict["fontstyle"].ToString() == "2")
+					if (dict["fontstyle"].ToString() == "Italic")
 					{
 						fontStyle |= System.Drawing.FontStyle.Italic;
 					}
 
-					if (dict["fontstyle"].ToString() == "Underline" || dict["fontstyle"].ToString() == "4")
+					if (dict["fontstyle"].ToString() == "Underline")
 					{
 						fontStyle |= System.Drawing.FontStyle.Underline;
 					}
