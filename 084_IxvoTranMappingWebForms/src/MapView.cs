@@ -142,14 +142,15 @@ namespace IxvoTran.Mapping.WebForms
             {
                 if (value != zoomFactor)
                 {
+                    double clamped = Math.Min(maxZoomFactor, Math.Max(minZoomFactor, value));
                     double zoom1 = Math.Max(zoomFactor / 100, 1);
                     double dx1 = (Width.Value * zoom1 - Width.Value) / 2;
                     double dy1 = (Height.Value * zoom1 - Height.Value) / 2;
-                    double zoom2 = Math.Max(Math.Min(maxZoomFactor, Math.Max(minZoomFactor, value)) / 100, 1);
+                    double zoom2 = Math.Max(clamped / 100, 1);
                     double dx2 = (Width.Value * zoom2 - Width.Value) / 2;
                     double dy2 = (Height.Value * zoom2 - Height.Value) / 2;
 
-                    zoomFactor = Math.Min(maxZoomFactor, Math.Max(minZoomFactor, value));
+                    zoomFactor = clamped;
                     scrollX = (float)(scrollX + dx2 - dx1);
                     scrollY = (float)(scrollY + dy2 - dy1);
 
