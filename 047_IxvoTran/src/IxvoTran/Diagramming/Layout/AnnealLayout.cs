@@ -336,20 +336,27 @@ namespace IxvoTran.Diagramming.Layout
 
 			_graph = CreateGraphContext(_diagram, items);
 
-			bool prepared = await Task.Run(() => Prepare());
+			bool prepared = await Task.Run(() => PrepareAndIterate());
 			if (!prepared)
 			{
 				EndArrange3(_diagram);
 				return false;
 			}
 
-			await Task.Run(() => Iteration(
-				0,
-				_commonParams.MaxRetries * _commonParams.RetryCount));
 			ApplyResults(offsetX, offsetY);
 
 			EndArrange();
 
+			return true;
+		}
+
+		bool PrepareAndIterate()
+		{
+			if (!Prepare())
+				return false;
+			Iteration(
+				0,
+				_commonParams.MaxRetries * _commonParams.RetryCount);
 			return true;
 		}
 
