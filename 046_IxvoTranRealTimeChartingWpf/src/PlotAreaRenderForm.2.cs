@@ -255,15 +255,10 @@ namespace IxvoTran.RealTimeCharting.Wpf
 
 				retIsQualityChecked = true;
 			}
-			catch (SharpDXException ex)
+			catch (Exception ex)
 			{
 				// Any failure counts as no usable support, and the temporary device is still
 				// disposed below.
-				_createStatus = "Failed to create temporary DirectX device, error: " + ex.Message;
-				retIsQualityChecked = false;
-			}
-			catch (Exception ex)
-			{
 				_createStatus = "Failed to create temporary DirectX device, error: " + ex.Message;
 				retIsQualityChecked = false;
 			}

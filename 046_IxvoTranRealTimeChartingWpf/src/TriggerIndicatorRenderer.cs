@@ -197,7 +197,6 @@ namespace IxvoTran.RealTimeCharting.Wpf
             _dViewWidth = 0;
             _dViewHeight = 0;
             _dTopOffset = 0;
-            _dBottomOffset = 0;
             _dLeftOffset = 0;
             _dRightOffset = 0;
             _dMouseDownIndicatorPosition = 0;
@@ -212,7 +211,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
         private Point _mouseDownPt;
         private double _dMouseDownIndicatorPosition;
         private Rect _currentButtonLocation;
-        private double _dViewWidth, _dViewHeight, _dTopOffset, _dBottomOffset, _dLeftOffset, _dRightOffset;
+        private double _dViewWidth, _dViewHeight, _dTopOffset, _dLeftOffset, _dRightOffset;
         private double _dZoomOrigin, _dZoomLength;
         private Timer _delayUpdateTimer;
 
