@@ -163,8 +163,6 @@ internal class DiagramLoader
 			{
 				fileBody = reader.ReadToEnd();
 			}
-
-			msCompressed.Close();
 		}
 
 		MemoryStream ms = new MemoryStream();

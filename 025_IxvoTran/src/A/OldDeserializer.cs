@@ -123,7 +123,6 @@ namespace A {
                 MemoryStream result1 = new MemoryStream(Convert.FromBase64String(s));
                 using (StreamReader reader = new StreamReader(new System.IO.Compression.GZipStream(result1, System.IO.Compression.CompressionMode.Decompress)))
                     s = reader.ReadToEnd();
-                result1.Close();
             }
 
             // The text is written back into a stream so that every entry point ends in

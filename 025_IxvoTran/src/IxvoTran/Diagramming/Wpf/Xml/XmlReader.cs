@@ -125,7 +125,6 @@ namespace IxvoTran.Diagramming.Wpf.Xml
 				MemoryStream s = new MemoryStream(Convert.FromBase64String(diagram));
 				using (StreamReader reader = new StreamReader(new GZipStream(s, CompressionMode.Decompress)))
 					diagram = reader.ReadToEnd();
-				s.Close();
 			}
 
 			MemoryStream stream = new MemoryStream();
