@@ -919,11 +919,13 @@ internal static class WpfDrawingConverter
             return null;
         }
         System.Drawing.Pen brush;
-        if (source.Brush == null || source.Brush is SolidColorBrush)
+        if (source.Brush == null)
         {
-            brush = source.Brush == null
-                ? new System.Drawing.Pen(System.Drawing.Color.Transparent)
-                : new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color));
+            brush = new System.Drawing.Pen(System.Drawing.Color.Transparent);
+        }
+        else if (source.Brush is SolidColorBrush)
+        {
+            brush = new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color));
         }
         else
         {
@@ -952,11 +954,13 @@ internal static class WpfDrawingConverter
             return null;
         }
         System.Drawing.Pen brush;
-        if (source.Brush == null || source.Brush is SolidColorBrush)
+        if (source.Brush == null)
         {
-            brush = source.Brush == null
-                ? new System.Drawing.Pen(System.Drawing.Color.Transparent)
-                : new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color));
+            brush = new System.Drawing.Pen(System.Drawing.Color.Transparent);
+        }
+        else if (source.Brush is SolidColorBrush)
+        {
+            brush = new System.Drawing.Pen(ConvertToSDColor((source.Brush as SolidColorBrush).Color));
         }
         else
         {

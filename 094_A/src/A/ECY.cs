@@ -699,8 +699,10 @@ namespace A
             // A solid pen brush maps straight to a colour. Other brushes go through ConvBrush,
             // which can throw for unlisted types.
             System.Drawing.Pen ret;
-            if (pen.Brush == null || pen.Brush is SolidColorBrush)
-                ret = (pen.Brush == null) ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color));
+            if (pen.Brush == null)
+                ret = new System.Drawing.Pen(Color.Transparent);
+            else if (pen.Brush is SolidColorBrush)
+                ret = new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color));
             else
                 using (System.Drawing.Brush tmpBrush = ConvBrush(pen.Brush))
                     ret = new System.Drawing.Pen(tmpBrush);
@@ -716,8 +718,10 @@ namespace A
                 return null;
 
             System.Drawing.Pen ret;
-            if (pen.Brush == null || pen.Brush is SolidColorBrush)
-                ret = (pen.Brush == null) ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color));
+            if (pen.Brush == null)
+                ret = new System.Drawing.Pen(Color.Transparent);
+            else if (pen.Brush is SolidColorBrush)
+                ret = new System.Drawing.Pen(ConvColor((pen.Brush as SolidColorBrush).Color));
             else
                 using (System.Drawing.Brush tmpBrush = ConvBrush(pen.Brush, geomRect, tf))
                     ret = new System.Drawing.Pen(tmpBrush);

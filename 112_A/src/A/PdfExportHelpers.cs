@@ -694,11 +694,13 @@ namespace A
             if (wpfPen == null) return null;
 
             Pen pen;
-            if (wpfPen.Brush != null && !(wpfPen.Brush is SolidColorBrush))
+            if (wpfPen.Brush == null)
+                pen = new Pen(Color.Transparent);
+            else if (wpfPen.Brush is SolidColorBrush)
+                pen = new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color));
+            else
                 using (System.Drawing.Brush drawingBrush = ToDrawingBrush(wpfPen.Brush))
                     pen = new Pen(drawingBrush);
-            else
-                pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color)));
             pen.Width = (float)wpfPen.Thickness;
             ApplyPenStyle(wpfPen, pen, Transform.Identity);
             return pen;
@@ -708,11 +710,13 @@ namespace A
             if (wpfPen == null) return null;
             
             Pen pen;
-            if (wpfPen.Brush != null && !(wpfPen.Brush is SolidColorBrush))
+            if (wpfPen.Brush == null)
+                pen = new Pen(Color.Transparent);
+            else if (wpfPen.Brush is SolidColorBrush)
+                pen = new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color));
+            else
                 using (System.Drawing.Brush drawingBrush = ToDrawingBrush(wpfPen.Brush, bounds, transform))
                     pen = new Pen(drawingBrush);
-            else
-                pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : new Pen(ToDrawingColor((wpfPen.Brush as SolidColorBrush).Color)));
             // The thickness is multiplied by the transform's vertical unit length. For example,
             // ScaleTransform(2,2) turns thickness 1 into 2.
             pen.Width = (float)(wpfPen.Thickness * GetTransformScale(transform));

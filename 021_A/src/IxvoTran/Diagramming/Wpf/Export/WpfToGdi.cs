@@ -557,8 +557,10 @@ namespace IxvoTran.Diagramming.Wpf.Export
             }
             // Only consider the simple case for the PEN
             System.Drawing.Pen result;
-            if (wppen.Brush == null || wppen.Brush is SolidColorBrush)
-                result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
+            if (wppen.Brush == null)
+                result = new System.Drawing.Pen(Color.Transparent);
+            else if (wppen.Brush is SolidColorBrush)
+                result = new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
             else
                 using (var gdibrush = BrushMaker(wppen.Brush))
                     result = new System.Drawing.Pen(gdibrush);
@@ -582,8 +584,10 @@ namespace IxvoTran.Diagramming.Wpf.Export
             }
             // Only consider the simple case for the PEN
             System.Drawing.Pen result;
-            if (wppen.Brush == null || wppen.Brush is SolidColorBrush)
-                result = wppen.Brush == null ? new System.Drawing.Pen(Color.Transparent) : new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
+            if (wppen.Brush == null)
+                result = new System.Drawing.Pen(Color.Transparent);
+            else if (wppen.Brush is SolidColorBrush)
+                result = new System.Drawing.Pen(ColorMaker((wppen.Brush as SolidColorBrush).Color));
             else
                 using (var gdibrush = BrushMaker(wppen.Brush, bounds, transform))
                     result = new System.Drawing.Pen(gdibrush);
