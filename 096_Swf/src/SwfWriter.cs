@@ -73,9 +73,8 @@ internal class SwfWriter : BinaryWriter, System.IDisposable
 	/// <returns>The length in bytes of the written data.</returns>
 	public long Write(params object[] objs)
 	{
-		long ret = 0;
-		// Each non-null item adds Position minus init. init is moved past each item, so every
-		// byte is counted once. For example, two 2-byte items return 2 + 2 = 4.
+		// The count is how far the items move Position, so every byte is counted once. For
+		// example, two 2-byte items return 4.
 		long init = Position;
 
 		foreach (object obj in objs)
@@ -125,13 +124,10 @@ internal class SwfWriter : BinaryWriter, System.IDisposable
 						throw new System.ArgumentException(StringTable.Get(7310) + ex.Message);
 					}
 				}
-
-				ret += Position - init;
-				init = Position;
 			}
 		}
 
-		return ret;
+		return Position - init;
 	}
 
 	/// <summary>
