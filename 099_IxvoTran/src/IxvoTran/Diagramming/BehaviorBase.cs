@@ -236,8 +236,7 @@ namespace IxvoTran.Diagramming
 				// An interaction starts only after the pointer moves past the click threshold,
 				// converted into the diagram's measure unit; for example a touch threshold of 5
 				// needs more than 5 units of travel.
-				if (Utilities.Distance(currPos, pointerPos) > MeasureUnit.WpfPoint.Convert(
-					this.ClickSize(e.Pointer.PointerDeviceType), this.Diagram.MeasureUnit))
+				if (Utilities.Distance(currPos, pointerPos) > this.ClickSize(e.Pointer.PointerDeviceType))
 				{
 					// The composite operation opens before StartInteraction so every change made
 					// by the interaction is grouped, and is cancelled if no interaction starts.
@@ -308,10 +307,9 @@ namespace IxvoTran.Diagramming
 				}
 				else
 				{
-					// This click test converts the threshold into the diagram's measure unit, as
-					// the drag start does.
-					if (Utilities.Distance(newPos, action.firstEventPos) < MeasureUnit.WpfPoint.Convert(
-						ClickSize(e.Pointer.PointerDeviceType), this.Diagram.MeasureUnit))
+					// This click test uses the threshold in the diagram's measure unit, as the drag
+					// start does.
+					if (Utilities.Distance(newPos, action.firstEventPos) < ClickSize(e.Pointer.PointerDeviceType))
 						DoMouseClick(newPos);
 				}
 
@@ -497,12 +495,12 @@ namespace IxvoTran.Diagramming
 		double ClickSize(Windows.Devices.Input.PointerDeviceType pdt)
 		{
 			// Touch gets a larger click tolerance than mouse or pen because finger contacts are
-			// less precise.
+			// less precise. The tolerance is in WPF points, returned in the diagram's measure unit.
 			double maxMouseError = 2;
 			if (pdt == Windows.Devices.Input.PointerDeviceType.Touch)
 				maxMouseError = 5;
 
-			return maxMouseError;
+			return MeasureUnit.WpfPoint.Convert(maxMouseError, this.Diagram.MeasureUnit);
 		}
 
 		/// <summary>
