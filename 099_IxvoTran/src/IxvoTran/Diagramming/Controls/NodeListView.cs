@@ -126,13 +126,10 @@ namespace IxvoTran.Diagramming.Controls
             if (Target == null)
                 return;
 
-            // On this platform the item arrives as the list entry, so a copy of its node is
-            // dropped and the template stays in the list.
-            if (Device.RuntimePlatform == sw.jou(61186))
-                item = (item as DraggedNode).Node.Clone(false) as DiagramNode;
-            // On the others it arrives as the list entry too (HandlePointerUp, the UWP drop), and
-            // is copied the same way.
-            else if (item is DraggedNode)
+            // On this platform, and on the others when it comes from HandlePointerUp or the UWP
+            // drop, the item arrives as the list entry, so a copy of its node is dropped and the
+            // template stays in the list.
+            if (Device.RuntimePlatform == sw.jou(61186) || item is DraggedNode)
                 item = (item as DraggedNode).Node.Clone(false) as DiagramNode;
 
             // Otherwise item must already be a DiagramNode. If it is not, node is null and the
