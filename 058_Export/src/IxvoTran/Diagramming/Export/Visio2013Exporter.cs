@@ -1810,13 +1810,7 @@ namespace IxvoTran.Diagramming.Export
         {
             string targetPath = Strings.Lookup(23940) + pageNumber.ToString() + Strings.Lookup(23923);
 
-            Stream MasterPage1 = visioArchive.GetUnzipStream(targetPath);
-
-            XmlDocument xmlDoc = new XmlDocument();
-            xmlDoc.Load(MasterPage1);
-            MasterPage1.Close();
-
-            return xmlDoc;
+            return ReadTemplateXML(targetPath);
         }
 
         private void SetFillStencil(XmlElement element, XmlDocument doc, DiagramNode node, XmlNamespaceManager namespaceManager)
