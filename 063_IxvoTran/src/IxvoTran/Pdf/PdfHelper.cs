@@ -572,14 +572,7 @@ namespace IxvoTran.Pdf
 						// the compressed byte count.
 						byte[] ref_bytes = Tools.FlateCompress(arg as byte[]); 
 					
-						op = string.Format(Globals.Helper,
-							"<<\r\n" +
-							"/Length {0}\r\n" +
-							"/Filter [/ASCIIHexDecode /FlateDecode]\r\n" +
-							">>\r\n" +
-							"stream\r\n" +
-							"{1}\r\n" +
-							"endstream\r\n",
+						op = string.Format(Globals.Helper, Globals.StmFlatePattern,
 							ref_bytes.Length * 2,
 							BitConverter.ToString(ref_bytes).Replace("-",""));
 					}
