@@ -564,10 +564,8 @@ internal static class GdiExtensions
 		{
 			nSubPts = gpi.NextSubpath(gpp, out isClosed);
 		}
-		var result = gpp.Clone() as GraphicsPath;
 		gpi.Dispose();
-		gpp.Dispose();
-		return result;
+		return gpp;
 	}
 
 	/// <summary>
