@@ -161,16 +161,11 @@ class LinkTextLayout
 				break;
 
 			case LinkTextStyle.Follow:
-				StringFormat justity = new StringFormat();
-				justity.Alignment = StringAlignment.Center;
-				justity.LineAlignment = StringAlignment.Center;
-
 				SizeF textLengthHeight = gr.MeasureString(text, font);
 				// Follow style only measures the text and leaves the label at the origin with no
 				// rotation.
 				textLengthHeight.Width += GetMillimeterSize(diagram.MeasureUnit);
 				textLengthHeight.Height += GetMillimeterSize(diagram.MeasureUnit);
-				justity.Dispose();
 				break;
 		}
 
