@@ -231,13 +231,14 @@ namespace IxvoTran.UI.Wpf
 		/// <summary>
 		/// Depth-first search for the first item whose header starts with the text. level counts
 		/// every item visited so far, nested ones included, and serves as a row index. With an
-		/// empty text every header matches, so it stops at the first item.
+		/// empty text every header matches, so it stops at the first item. Returns the count
+		/// after the panel's items, so the caller's rows continue from there.
 		/// </summary>
-		void ScrollToSelectedProperty(StackPanel panel, string text, int level)
+		int ScrollToSelectedProperty(StackPanel panel, string text, int level)
 		{
 			if (scrolled)
 			{
-				return;
+				return level;
 			}
 
 			foreach (PropertyItem element in panel.Children)
@@ -257,7 +258,7 @@ namespace IxvoTran.UI.Wpf
                         scrollViewer.ScrollToVerticalOffset(h * level - scrollViewer.ViewportHeight);
 
 						scrolled = true;
-						return;
+						return level;
 					}
 				}
 
@@ -268,26 +269,11 @@ namespace IxvoTran.UI.Wpf
 					// groups open.
 					element.IsExpanded = true;
 
-					ScrollToSelectedProperty(element.ContentPanel, text, level);
-
-					level += CountNestedItems(element.ContentPanel);
+					level = ScrollToSelectedProperty(element.ContentPanel, text, level);
 				}
 			}
-		}
 
-		/// <summary>
-		/// Counts every item inside the panel, nested ones included.
-		/// </summary>
-		int CountNestedItems(StackPanel panel)
-		{
-			int count = 0;
-
-			foreach (PropertyItem item in panel.Children)
-			{
-				count += 1 + CountNestedItems(item.ContentPanel);
-			}
-
-			return count;
+			return level;
 		}
 
 		/// <summary>
