@@ -633,20 +633,10 @@ internal class ExcelGraphics : IxvoTran.Drawing.IGraphics
 	IxvoTran.Excel.Fill GetBrushPattern(Brush brush, SizeF size)
 	{
 		IxvoTran.Excel.Fill f = new IxvoTran.Excel.Fill();
-		SolidBrush sb = brush as SolidBrush;
-		if (sb != null)
+		if (brush is SolidBrush || brush is HatchBrush)
 		{
 			Pattern p = new Pattern();
-			p.ForegroundColor = Convert(sb.Color);
-			p.PatternType = PatternType.Solid;
-			f.PatternFill = p;
-		}
-
-		HatchBrush hb = brush as HatchBrush;
-		if (hb != null)
-		{
-			Pattern p = new Pattern();
-			p.ForegroundColor = Convert(GetAvgColor(hb.BackgroundColor, hb.ForegroundColor));
+			p.ForegroundColor = GetBrushColor(brush);
 			p.PatternType = PatternType.Solid;
 			f.PatternFill = p;
 		}
