@@ -200,14 +200,13 @@ namespace IxvoTran.Mapping.WebForms
         {
             // A feature with a null key gets a transparent pen, so drawing it leaves no visible
             // mark.
-            Pen p = new Pen(Color.Transparent);
+            Pen p = null;
             if (!StreetMapFeatures.KeyIsNull(mapFeature))
             {
                 // The shared table is read under its SyncRoot, and the pen is cloned, so callers
                 // can change the caps, colour and width without altering the shared entry. A key
                 // that is missing from the table throws here, because the dictionary indexer
                 // requires the key to exist.
-                p.Dispose();
                 lock (((ICollection)StreetMapFeatures.StreetMapPens).SyncRoot)
                     p = (Pen)((Pen)StreetMapFeatures.StreetMapPens[mapFeature]).Clone();
                 p.StartCap = LineCap.Round;
@@ -227,7 +226,7 @@ namespace IxvoTran.Mapping.WebForms
                     }
                 }
             }
-            return p;
+            return p ?? new Pen(Color.Transparent);
         }
 
         internal static SolidBrush GetFeatureBrush(MapFeature mapFeature)

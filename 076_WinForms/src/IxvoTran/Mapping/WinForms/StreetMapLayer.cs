@@ -126,7 +126,7 @@ namespace IxvoTran.Mapping.WinForms
 
 		internal static Pen GetPen(MapFeature feature, bool selected)
 		{
-			Pen pen = new Pen(Color.Transparent);
+			Pen pen = null;
 
 			if (!StreetMapFeatures.KeyIsNull(feature))
 			{
@@ -134,7 +134,6 @@ namespace IxvoTran.Mapping.WinForms
 				{
 					if (StreetMapFeatures.StreetMapPens.ContainsKey(feature))
 					{
-						pen.Dispose();
 						pen = (Pen)((Pen)StreetMapFeatures.StreetMapPens[feature]).Clone();
 						pen.StartCap = LineCap.Round;
 						pen.EndCap = LineCap.Round;
@@ -150,7 +149,8 @@ namespace IxvoTran.Mapping.WinForms
 				}
 			}
 
-			return pen;
+			// A null or unknown key gets a transparent pen.
+			return pen ?? new Pen(Color.Transparent);
 		}
 
 		internal static SolidBrush GetBrush(MapFeature feature)
