@@ -233,13 +233,13 @@ namespace IxvoTran.Mapping.WebForms
         {
             // As with pens, a null key yields a transparent brush, and a stored brush is cloned
             // under the table lock so callers can dispose or change their copy.
-            SolidBrush gdiBrush = new SolidBrush(Color.Transparent);
+            SolidBrush gdiBrush = null;
             if (!StreetMapFeatures.KeyIsNull(mapFeature))
             {
                 lock (((ICollection)StreetMapFeatures.StreetMapBrushes).SyncRoot)
                     gdiBrush = (SolidBrush)((SolidBrush)StreetMapFeatures.StreetMapBrushes[mapFeature]).Clone();
             }
-            return gdiBrush;
+            return gdiBrush ?? new SolidBrush(Color.Transparent);
         }
 
         /// <summary>

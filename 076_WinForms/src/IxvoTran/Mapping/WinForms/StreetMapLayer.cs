@@ -155,7 +155,7 @@ namespace IxvoTran.Mapping.WinForms
 
 		internal static SolidBrush GetBrush(MapFeature feature)
 		{
-			SolidBrush brush = new SolidBrush(Color.Transparent);
+			SolidBrush brush = null;
 
 			if (!StreetMapFeatures.KeyIsNull(feature))
 			{
@@ -168,7 +168,8 @@ namespace IxvoTran.Mapping.WinForms
 				}
 			}
 
-			return brush;
+			// A null or unknown key gets a transparent brush.
+			return brush ?? new SolidBrush(Color.Transparent);
 		}
 		public void AddPen(string tagKey, string tagValue, Pen pen)
 		{			
