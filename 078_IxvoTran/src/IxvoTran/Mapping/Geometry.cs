@@ -101,9 +101,8 @@ namespace IxvoTran.Mapping
 				Rect[] subrects = bounds.Divide();
 				foreach (var subrect in subrects)
 				{
-					var cell = new Rect(subrect.XMin - 1e-5, subrect.YMin - 1e-5, subrect.XMax + 1e-5, subrect.YMax + 1e-5);
-					var subpoints1 = PointsInRect(points1, cell);
-					var subpoints2 = PointsInRect(points2, cell);
+					var subpoints1 = PointsInRect(points1, subrect, 1e-5);
+					var subpoints2 = PointsInRect(points2, subrect, 1e-5);
 					if (AdjacentPolygons(subrect, subpoints1, subpoints2))
 						return true;
 				}
@@ -122,11 +121,11 @@ namespace IxvoTran.Mapping
 			return false;
 		}
 
-		private static IList<Point> PointsInRect(IList<Point> points, Rect rect)
+		private static IList<Point> PointsInRect(IList<Point> points, Rect rect, double tolerance = 0)
 		{
 			var pointsInRect = new List<Point>();
 			foreach (var point in points)
-				if (rect.ContainsPoint(point))
+				if (rect.ContainsPoint(point, tolerance))
 					pointsInRect.Add(point);
 
 			return pointsInRect;
