@@ -454,11 +454,11 @@ class GeometryHelper
             for (int i = 1; i < path.Count - 1; i++) {
                 // Only segments of type 1 get mid markers.
                 if (((PathSegment)path[i]).Type == 1) {
-                    GraphicsPath gp = (GraphicsPath)m.Path.Clone();
-                    Matrix marix = new Matrix();
                     PointF p = ((PathSegment)path[i]).Point;
                     // A repeated point would place a second marker at the same spot.
-                    if (p == old) { marix.Dispose(); gp.Dispose(); continue; }
+                    if (p == old) continue;
+                    GraphicsPath gp = (GraphicsPath)m.Path.Clone();
+                    Matrix marix = new Matrix();
 
                     // Neighbours that coincide with p are skipped by one more step, so the
                     // direction is not taken from a zero-length segment.
