@@ -131,23 +131,23 @@ namespace IxvoTran.Spreadsheet.WinForms
 		/// Gets the quote delimiter character used to parse the CSV file.
 		/// </summary>
 		public char Quote {
-			// This returns the value given to the constructor, or the latest choice made in the
-			// dialog.
-			get { return quote; }
+			// This returns the importer's value: the one given to the constructor, or the latest
+			// choice made in the dialog.
+			get { return importer.Quote; }
 		}
 
 		/// <summary>
 		/// Gets the separator character used to parse the CSV file.
 		/// </summary>
 		public char Separator {
-			get { return separator; }
+			get { return importer.Separator; }
 		}
 
 		/// <summary>
 		/// Gets the encoding used to read the csv file. By default UTF8.
 		/// </summary>
 		public System.Text.Encoding Encoding {
-			get { return encoding; }
+			get { return importer.Encoding; }
 		}
 
 		#region ' Initialization '
@@ -301,13 +301,13 @@ namespace IxvoTran.Spreadsheet.WinForms
 
 		private void OnEncodingChanged(object sender, EventArgs args)
 		{
-			importer.Encoding = encoding = cmbEncoding.SelectedItem as System.Text.Encoding;
+			importer.Encoding = cmbEncoding.SelectedItem as System.Text.Encoding;
 			SetPreviewData();
 		}
 
 		private void OnQuoteChanged(object sender, EventArgs args)
 		{
-			importer.Quote = quote = (char)cmbQuote.SelectedItem;
+			importer.Quote = (char)cmbQuote.SelectedItem;
 			SetPreviewData();
 		}
 
@@ -358,12 +358,12 @@ namespace IxvoTran.Spreadsheet.WinForms
 				{
 					// Only the first character is used: "||" gives '|'. An empty box leaves the
 					// previous separator in place.
-					importer.Separator = separator = txtOther.Text.ToCharArray()[0];
+					importer.Separator = txtOther.Text.ToCharArray()[0];
 				}
 			}
 			else
 			{
-				importer.Separator = separator = (char)((sender as RadioButton).Tag);
+				importer.Separator = (char)((sender as RadioButton).Tag);
 			}
 
 			txtOther.Enabled = radioOther.Checked;
@@ -405,7 +405,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			// separator.
 			if (txtOther.Text.Length != 0)
 			{
-				importer.Separator = separator = txtOther.Text.ToCharArray()[0];
+				importer.Separator = txtOther.Text.ToCharArray()[0];
 				SetPreviewData();
 			}
 		}
