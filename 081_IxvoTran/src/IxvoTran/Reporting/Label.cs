@@ -89,22 +89,18 @@ namespace IxvoTran.Reporting
 			if (Utilities2.SelectSingleElement(xml, "font-name") != null)
             {
 				// A "font-name" element holds only the font name; size and style are read from their
-				// own elements.
+				// own elements below.
 				this.fontName = context.ReadString("font-name", xml);
-				if (Utilities2.SelectSingleElement(xml, "font-size") != null)
-					this.fontSize = context.ReadFloat("font-size", xml);
-				if (Utilities2.SelectSingleElement(xml, "font-style") != null)
-					this.fontStyle = (FontStyle)context.ReadEnum("font-style", xml);
             }
             else
             {
 				if (Utilities2.SelectSingleElement(xml, StringTable.zs(13697)) != null)
 					this.fontName = context.ReadString(StringTable.zs(13697), xml);
-				if (Utilities2.SelectSingleElement(xml, "font-size") != null)
-					this.fontSize = context.ReadFloat("font-size", xml);				
-				if (Utilities2.SelectSingleElement(xml, "font-style") != null)
-					this.fontStyle = (FontStyle)context.ReadEnum("font-style", xml);				
             }
+			if (Utilities2.SelectSingleElement(xml, "font-size") != null)
+				this.fontSize = context.ReadFloat("font-size", xml);				
+			if (Utilities2.SelectSingleElement(xml, "font-style") != null)
+				this.fontStyle = (FontStyle)context.ReadEnum("font-style", xml);				
 			if (Utilities2.SelectSingleElement(xml, "string-format") != null)
 				this.Format = context.ReadStringFormat("string-format", xml);
 			if (Utilities2.SelectSingleElement(xml, "padding") != null)
