@@ -144,19 +144,18 @@ namespace IxvoTran.Reporting
 			}
 
 			// The Points style adds a scatter renderer over the same Series in place of sRndr.
+			SeriesRenderer shown = sRndr;
 			if (itnnnRadarStyle == RadarStyle.Points)
 			{
 				RadarScatterRenderer radrScttrr = new RadarScatterRenderer(Series);
 				radrScttrr.ShapeSize = 2;
-				Plot.SeriesRenderers.Add(radrScttrr);
-				if (Legend != null)
-					Legend.Content.Add(radrScttrr);
+				shown = radrScttrr;
 			}
-			else Plot.SeriesRenderers.Add(sRndr);
+			Plot.SeriesRenderers.Add(shown);
 
-			if (Legend != null && itnnnRadarStyle != RadarStyle.Points) 
+			if (Legend != null) 
 			{
-			    Legend.Content.Add(sRndr);
+			    Legend.Content.Add(shown);
 			}
 
 			ChartPanel.Children.Add(framedPlot);
