@@ -758,10 +758,13 @@ namespace IxvoTran.Mapping.WinForms
         internal void PruneTileCache(TimeSpan dateDiff)
         {
             DateTime cutoff = DateTime.Now - dateDiff;
+            var kept = new Dictionary<ItemSnapshot, Bitmap>();
             foreach (var x in imagesCache)
-                if (x.Key.Timestamp <= cutoff && x.Value != null)
+                if (x.Key.Timestamp > cutoff)
+                    kept.Add(x.Key, x.Value);
+                else if (x.Value != null)
                     x.Value.Dispose();
-            imagesCache = imagesCache.Where(x => x.Key.Timestamp > cutoff).ToDictionary(x => x.Key, x => x.Value);
+            imagesCache = kept;
         }
 
         /// <summary>
