@@ -356,25 +356,28 @@ namespace BellaLin.View
 			return IsLoaded && _DataTable != null && ColumnsSource != null;
 		}
 		// ------------------------------------------------------------------------
-		private Boolean _IsUpdating = false;
+		private int _UpdateDepth = 0;
 		/// <summary>
-		/// The flag keeps begin and end calls paired, so nested calls, as from OnViewKindChanged
-		/// into Actualizar, open and close the grid update only once.
+		/// The depth keeps begin and end calls paired, so nested calls, as from OnViewKindChanged
+		/// into Actualizar, open the grid update at the outermost begin and close it at the
+		/// outermost end.
 		/// </summary>
 		private void BeginUpdate()
 		{
-			if (!_IsUpdating)
+			if (_UpdateDepth++ == 0)
 			{
-				_IsUpdating = true;
 				DataGrid.BeginDataUpdate();
 			}
 		}
 		private void EndUpdate()
 		{
-			if (_IsUpdating)
+			if (_UpdateDepth == 1)
 			{
 				DataGrid.EndDataUpdate();
-				_IsUpdating = false;
+			}
+			if (_UpdateDepth > 0)
+			{
+				_UpdateDepth--;
 			}
 		}
 		// ------------------------------------------------------------------------
@@ -382,7 +385,6 @@ namespace BellaLin.View
 		{
 			if (CanShowData())
 			{
-				Boolean ownsUpdate = !_IsUpdating;
 				BeginUpdate();
 
 				// The selection is captured before the hierarchy is cleared, because clearing it
@@ -443,8 +445,7 @@ namespace BellaLin.View
 							DataGrid.AddDefaultTotalSummaryIfNotExists(col);
 				}
 
-				if (ownsUpdate)
-					EndUpdate();
+				EndUpdate();
 			}
 		}
 		// ------------------------------------------------------------------------
