@@ -180,11 +180,9 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				// decompress the XML stream
 				MemoryStream memCompr = new MemoryStream(Convert.FromBase64String(str));
-				dest = new StreamReader(
-						new System.IO.Compression.GZipStream(memCompr, System.IO.Compression.CompressionMode.Decompress)
-					).ReadToEnd();
-
-				memCompr.Close();
+				using (StreamReader decompressed = new StreamReader(
+						new System.IO.Compression.GZipStream(memCompr, System.IO.Compression.CompressionMode.Decompress)))
+					dest = decompressed.ReadToEnd();
 			}
 
             // load the XML
