@@ -87,8 +87,9 @@ namespace IxvoTran.Diagramming
 			_allowScroll = true;
 			_asRemainder = 5;
 
-			// Runs every 0.1 s for the lifetime of the view; returning true from AutoScrollTick
+			// Runs every 0.1 s while the view has a parent; returning true from AutoScrollTick
 			// keeps the timer alive.
+			_timerRunning = true;
 			Device.StartTimer(TimeSpan.FromSeconds(.1), AutoScrollTick);
 			LayoutChanged += OnLayoutChanged;			
 		}
@@ -589,10 +590,21 @@ namespace IxvoTran.Diagramming
 		{
 			base.OnParentSet();
 			PlatformProvider.AddKeyboardNotifications(this.Parent);
+			if (Parent != null && !_timerRunning)
+			{
+				_timerRunning = true;
+				Device.StartTimer(TimeSpan.FromSeconds(.1), AutoScrollTick);
+			}
 		}
 
 		private bool AutoScrollTick()
 		{
+			if (Parent == null)
+			{
+				_timerRunning = false;
+				return false;
+			}
+
 			if (_offsetAllowed)
 			{
 				_diagram.ScrollX += _pdx;
@@ -686,6 +698,7 @@ namespace IxvoTran.Diagramming
 		private ScrollToggleView _scrollToggle;
 		private bool _allowScroll;
 		private bool _offsetAllowed;
+		private bool _timerRunning;
 		private double _asMargin;
 		private double _pdx;
 		private double _pdy;
