@@ -50,11 +50,11 @@ namespace IxvoTran.Diagramming
 		/// <param name="useTransitions">if set to <c>true</c> use transitions.</param>
 		protected virtual void UpdateStates (bool useTransitions)
 		{
-			// Transitions are always turned off in GoToState, whatever useTransitions says.
+			// GoToState uses transitions as useTransitions says.
 			if (Expanded) {
-				VisualStateManager.GoToState (this, Strings.tf + uiState0c + uiState0e, false);
+				VisualStateManager.GoToState (this, Strings.tf + uiState0c + uiState0e, useTransitions);
 			} else {
-				VisualStateManager.GoToState (this, Strings.tf + uiState0b + uiState0a, false);
+				VisualStateManager.GoToState (this, Strings.tf + uiState0b + uiState0a, useTransitions);
 			}
 		}
 	}

@@ -50,11 +50,11 @@ namespace IxvoTran.Diagramming
 		/// <param name="useTransitions">if set to <c>true</c> use transitions.</param>
 		protected virtual void UpdateStates (bool useTransitions)
 		{
-			// Transitions are always turned off in GoToState, whatever useTransitions says.
+			// GoToState uses transitions as useTransitions says.
 			if (Folded) {
-				VisualStateManager.GoToState (this, Strings.tf + uiState0d + uiState0f, false);
+				VisualStateManager.GoToState (this, Strings.tf + uiState0d + uiState0f, useTransitions);
 			} else {
-				VisualStateManager.GoToState (this, Strings.tf + uiState0e + uiState10, false);
+				VisualStateManager.GoToState (this, Strings.tf + uiState0e + uiState10, useTransitions);
 			}
 		}
 	}

@@ -73,9 +73,9 @@ namespace IxvoTran.Diagramming.Silverlight
         protected virtual void UpdateStates(bool useTransitions)
         {
             if (Expanded)
-                VisualStateManager.GoToState(this, "Expanded", false);
+                VisualStateManager.GoToState(this, "Expanded", useTransitions);
             else
-                VisualStateManager.GoToState(this, "Collapsed", false);
+                VisualStateManager.GoToState(this, "Collapsed", useTransitions);
         }
     }
 }
