@@ -123,10 +123,12 @@ namespace IxvoTran.Diagramming
 				m.Translate((float)-cx, (float)-cy);
 
 				arcPath.Transform(m);
+				m.Dispose();
 			}
 
 			// Connecting joins the arc to the current figure instead of opening a new one.
 			Path.AddPath(arcPath, true);
+			arcPath.Dispose();
 
 			posX = x1Mast;
 			posY = y1Mast;
