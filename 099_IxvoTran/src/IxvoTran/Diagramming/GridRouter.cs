@@ -107,7 +107,7 @@ namespace IxvoTran.Diagramming
                         RouteRequest here = link.CreateRouteRequest(
                             originConnection, originPoint,
                             destinationConnection, destinationPoint,
-                            false, null, new RoutingGrid(this.diagram, route.Grid));
+                            false, null, new RoutingGrid(diagram, route.Grid));
 
                         if (here == null)
                             continue;
