@@ -29,7 +29,7 @@ namespace IxvoTran.Diagramming
 				new PropertyMetadata(Colors.Black));
 
 			BackColorProperty = DependencyProperty.RegisterAttached(
-				"ForeColor",
+				"BackColor",
 				typeof(Color),
 				typeof(HatchBrush),
 				new PropertyMetadata(Colors.White));
