@@ -91,6 +91,7 @@ namespace IxvoTran.Diagramming
 		public virtual void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
 		{
             xmlElement.SetAttribute("Type", "Basic");
+            xmlElement.SetAttribute("S1", "2");
 
 			context.WriteString(TextContent, "Text", xmlElement);
 			context.WriteInt(LabelIndex, "Index", xmlElement);
@@ -678,17 +679,15 @@ namespace IxvoTran.Diagramming
             IxvoTran.Text.StyledText styledText = new IxvoTran.Text.StyledText();
             styledText.Setup(this.Text, g, font);
 
-            // The layout below uses these fresh default options, so the alignment and wrap
-            // settings written to textLayoutOptions do not affect this measurement.
-            var options = new IxvoTran.Text.LayoutOptions();
-
+            // The layout below uses textLayoutOptions, so the alignment and wrap settings
+            // written to it affect this measurement.
             this.textLayoutOptions.Alignment = this.HorizontalTextAlign;
             this.textLayoutOptions.LineAlignment = this.VerticalTextAlign;
             this.textLayoutOptions.NoWrap = !this.WrapText;
             this.textLayoutOptions.SplitWords = false;
 
             var styledTextLayout = new IxvoTran.Text.Layout();
-            styledTextLayout.LayoutInRectangle(styledText, rect, options, g, font);
+            styledTextLayout.LayoutInRectangle(styledText, rect, this.textLayoutOptions, g, font);
 
             var drawTextHint = new IxvoTran.Text.DrawTextHint(g, font, GdiBrushes.Black, StringFormat.GenericDefault, false);
             // Only the size is used, so the layout is measured at the origin with a throwaway

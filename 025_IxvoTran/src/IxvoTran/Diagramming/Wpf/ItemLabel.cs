@@ -500,6 +500,7 @@ namespace IxvoTran.Diagramming.Wpf
 		public virtual void SaveToXml(XmlElement xmlElement, XmlPersistContext context)
 		{
 			xmlElement.SetAttribute("type", "ItemLabel");
+			xmlElement.SetAttribute("Version", "2");
 
 			SaveTextAttributes(xmlElement, context);
 			context.WriteInt(Index, "Index", xmlElement);
