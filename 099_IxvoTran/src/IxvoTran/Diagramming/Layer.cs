@@ -236,8 +236,8 @@ public class Layer : INotifyPropertyChanged
         writer.Write(zindex);
         writer.Write(visible);
         writer.Write(locked);
-        // BinaryWriter.Write(string) throws on null, so Title must not be null when saving.
-        writer.Write(title);
+        // BinaryWriter.Write(string) throws on null, so a null Title is written as an empty string.
+        writer.Write(title ?? "");
     }
 
     internal void LoadFromBinary(System.IO.BinaryReader reader, PersistContext context)
