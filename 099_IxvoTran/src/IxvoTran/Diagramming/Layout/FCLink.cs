@@ -193,10 +193,10 @@ namespace IxvoTran.Diagramming.Layout
 			if (this.link.IgnoreLayout)
 				return;
 
-			// AutoRoute is read before IgnoreAnchoring is cleared, and IgnoreAnchoring is set back
-			// to it after the points are written.
+			// AutoRoute is saved and turned off while the points are written, and is set back to
+			// that value afterwards.
 			bool autoRoute = link.AutoRoute;
-			link.IgnoreAnchoring = false;
+			link.AutoRoute = false;
 
 			if (this.controlPointIndex != -1)
 			{
@@ -228,7 +228,7 @@ namespace IxvoTran.Diagramming.Layout
 					this.link.SetBothAnchoringPoints(Anchoring.Ignore);
 			}
 
-			link.IgnoreAnchoring = autoRoute;
+			link.AutoRoute = autoRoute;
 
 			this.link.UpdateLabel();
 
