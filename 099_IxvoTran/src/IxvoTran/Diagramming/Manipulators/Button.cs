@@ -475,6 +475,7 @@ namespace IxvoTran.Diagramming.Manipulators
                 if (bounds.Equals(value))
                     return;
 
+                Invalidate();
                 bounds = value;
                 Invalidate();
             }
