@@ -66,8 +66,8 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		protected virtual void OnIsEnabledChanged()
 		{
-			// A disabled manipulator gives up the focus here, because the IsFocused setter
-			// returns early while disabled.
+			// Disabling drops focus in the IsEnabled setter before the state changes, because the
+			// IsFocused setter returns early while disabled. Re-enabling also reaches this call.
 			if (IsFocused)
 				IsFocused = false;
 		}
@@ -196,6 +196,8 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				if (isEnabled != value)
 				{
+					if (!value && IsFocused)
+						IsFocused = false;
 					isEnabled = value;
 					OnIsEnabledChanged();
 				}
@@ -212,9 +214,11 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				if (focusable != value)
 				{
-					focusable = value;
-					if (!focusable && IsFocused)
+					// Focus is cleared before the field changes, because the IsFocused setter
+					// returns early while the manipulator is not focusable.
+					if (!value && IsFocused)
 						IsFocused = false;
+					focusable = value;
 				}
 			}
 		}

@@ -76,8 +76,8 @@ namespace IxvoTran.Diagramming.Manipulators
 		/// </summary>
 		protected virtual void OnIsEnabledChanged()
 		{
-			// Disabling must drop focus here, because the IsFocused setter returns early while
-			// disabled and focus could not be cleared afterwards. Note that re-enabling also
+			// Disabling drops focus in the IsEnabled setter before the state changes, because the
+			// IsFocused setter returns early while disabled. Note that re-enabling also
 			// reaches this call, so an enabled manipulator that somehow holds focus loses it.
 			if (IsFocused)
 				IsFocused = false;
@@ -246,6 +246,8 @@ namespace IxvoTran.Diagramming.Manipulators
 			{
 				if (isEnabled != value)
 				{
+					if (!value && IsFocused)
+						IsFocused = false;
 					isEnabled = value;
 					OnIsEnabledChanged();
 				}
@@ -265,13 +267,13 @@ namespace IxvoTran.Diagramming.Manipulators
 			{
 				if (this.focusable != value)
 				{
-					this.focusable = value;
-
-					// The field is cleared first, yet clearing focus still works, because only the
-					// transition to false is checked here.
-					if (!this.focusable)
+					// Focus is cleared before the field changes, because the IsFocused setter
+					// returns early while the manipulator is not focusable.
+					if (!value)
 						if (this.IsFocused)
 							this.IsFocused = false;
+
+					this.focusable = value;
 				}
 			}
 		}
