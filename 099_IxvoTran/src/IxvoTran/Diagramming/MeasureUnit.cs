@@ -257,6 +257,7 @@ namespace IxvoTran.Diagramming
             if (mSystemUnit != null && !isBlazorClient)
             {
                 graphics.PageUnit = mSystemUnit.Value;
+                graphics.PageScale = 1;
                 graphics.ScaleTransform(1, 1);
             }
             else
@@ -290,6 +291,7 @@ namespace IxvoTran.Diagramming
             if (mSystemUnit != null && !isBlazorClient)
             {
                 graphics.PageUnit = mSystemUnit.Value;
+                graphics.PageScale = 1;
                 graphics.ScaleTransform(1, 1);
             }
             else
@@ -689,9 +691,9 @@ namespace IxvoTran.Diagramming
                 size = units.Convert(size, pixel, view, axis);
 
                 // For example, with a diagram 800 px wide, 50 % gives 800 / 100 × 50 = 400 px,
-                // then converted to the target unit. Percent Amount is 1, so the division by
+                // then converted to the target unit. Percent Amount is 1, so the multiplication by
                 // a.Amount has no effect for it.
-                return pixel.Convert(size / 100 / a.Amount * value, b, view, axis);
+                return pixel.Convert(size / 100 * a.Amount * value, b, view, axis);
             }
         }
 
