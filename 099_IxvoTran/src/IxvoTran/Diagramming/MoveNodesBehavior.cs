@@ -86,9 +86,11 @@ namespace IxvoTran.Diagramming
 					SetModfCursor(point, handle, acceptsLinks, adjustable);
 			}
 
-			// Whatever the handle checks above chose, this step always overwrites the cursor:
+			// When no handle was hit, this step sets the cursor:
 			// SizeAll over a node, otherwise Arrow.
-			if (Diagram.GetNodeAt(point) != null)
+			if (ah != null || acceptsLinks || adjustable)
+				startInteraction = true;
+			else if (Diagram.GetNodeAt(point) != null)
 				cursor = Cursor.SizeAll;
 			else
 			{
