@@ -237,7 +237,7 @@ namespace IxvoTran.Diagramming
 			if (diagram == null)
 				return;
 
-			canvas.ReleasePointerCapture(e.Pointer);
+			canvas.CapturePointer(e.Pointer);
 			var p = InteropExtensions.dp(e, canvas);
 			// The drag applies the press point at once, so the frame jumps under the pointer.
 			dragTool = new ViewDrag(this, p);
