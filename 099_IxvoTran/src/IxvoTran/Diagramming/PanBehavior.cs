@@ -47,7 +47,7 @@ namespace IxvoTran.Diagramming
             var scrollViewer = Diagram.scrollViewer;
             // With two touch points panning takes over from whatever the first finger started,
             // re-anchored at this pointer.
-            if ((scrollViewer != null && !IsTouch(e.Pointer)) || Diagram.touchPoints.Count == 2)
+            if (scrollViewer != null && (!IsTouch(e.Pointer) || Diagram.touchPoints.Count == 2))
             {
                 touchId = e.Pointer.PointerId;
                 oldMousePos = e.GetCurrentPoint(scrollViewer).Position;
