@@ -1641,7 +1641,7 @@ namespace IxvoTran.Diagramming
                         }
                         else if (b == 1)
                         {
-                            IList list = property.GetValue() as IList;
+                            IList list = (property != null ? property.GetValue() as IList : null) ?? new ArrayList();
                             LoadItems(list);
                         }
                         else
