@@ -92,7 +92,7 @@ namespace IxvoTran.Diagramming
 		{
 			int size = reader.ReadInt32 ();
 			// A negative count throws here, before any point is read.
-			InnerList.Capacity = size;
+			InnerList.Capacity = InnerList.Count + size;
 			for (int i = 0; i < size; i ++)
 			{
                 // Values were saved as doubles from floats, so narrowing back returns the saved
