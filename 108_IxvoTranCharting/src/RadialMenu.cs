@@ -92,13 +92,14 @@ namespace IxvoTran.Charting
 			double midY = mMenuBounds.Height / 2;
 
 			// Integer division on the angle span: with 180 degrees and 4 items the step is 60,
-			// while with 7 items it is 30 and the loop produces more angles than there are items.
+			// while with 18 items it is 10 and the angles outnumber the items, so the loop stops
+			// at the last item.
 			double dA = Math.Abs(angleStart - angleEnd) / (mItems.Count != 1 ? mItems.Count - 1 : Math.Abs(angleStart - angleEnd));
 
 			int i = 0;
 			// Both ends are included, so the first item sits at angleStart and the last at
 			// angleEnd.
-			for (double itA = angleStart; itA <= angleEnd; itA += dA)
+			for (double itA = angleStart; itA <= angleEnd && i < mItems.Count; itA += dA)
 			{
 				double r1 = mMenuBounds.Width / 2;
 				double r2 = mMenuBounds.Height / 2;

@@ -359,7 +359,7 @@ namespace IxvoTran.Diagramming
             // instead of 180.
             double step = Math.Abs(leftBound - rightBound) / (items.Count != 1 ? items.Count - 1 : Math.Abs(leftBound - rightBound));
             int j = 0;
-            for (double alfa = leftBound; alfa <= rightBound; alfa += step)
+            for (double alfa = leftBound; alfa <= rightBound && j < items.Count; alfa += step)
             {
                 double radiusX = size.Width / 2;
                 double radiusY = size.Height / 2;
