@@ -159,11 +159,10 @@ namespace IxvoTran.Diagramming
 
                     Rect nodeBounds = node.GetRotatedBounds();
 
-                    if (Utilities.IsEqual(bounds, nodeBounds))
+                    Rect intersection = bounds;
+                    intersection.Intersect(nodeBounds);
+                    if (!intersection.IsEmpty)
                     {
-                        Rect intersection = bounds;
-                        intersection.Intersect(nodeBounds);
-
                         PointI minPoint = new PointI((int)((intersection.Left - bounds.Left) / gridSize),
                             (int)((intersection.Top - bounds.Top) / gridSize));
                         PointI maxPoint = new PointI((int)((intersection.Right - bounds.Left) / gridSize),
