@@ -139,7 +139,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		private static readonly Regex regexTokens = new Regex(@"[A-Z](\s*-?((\d+[\.,]\d+)|(\d+[\.,]?)|([\.,]\d+))(\s*(,|\s)\s*-?((\d+[\.,]\d+)|(\d+[\.,]?)|([\.,]\d+)))*)", RegexOptions.Compiled);
 		private static readonly Regex regexPoints = new Regex(@"(-?((\d+[\.,]\d+)|(\d+[\.,]?)|([\.,]\d+))(\s*(,|\s)\s*-?((\d+[\.,]\d+)|(\d+[\.,]?)|([\.,]\d+))))");
-		private static readonly Regex regexNumbers = new Regex(@"(-?((\d+[\.,]\d+)|(\d+[\.,]?)|([\.,]\d+)))|(F|S|C|E|I|G)");
+		private static readonly Regex regexNumbers = new Regex(@"(-?((\d+\.\d+)|(\d+\.?)|(\.\d+))\s*,\s*-?((\d+\.\d+)|(\d+\.?)|(\.\d+)))|(-?((\d+[\.,]\d+)|(\d+[\.,]?)|([\.,]\d+)))|(F|S|C|E|I|G)");
 
 		private ElementTemplate[] ParseGeometry(string spec)
 		{
@@ -159,13 +159,14 @@ namespace IxvoTran.Diagramming
 			string letter = "";
 			foreach (Match match in matches)
 			{
-				// Each pass hands ParseLines the previous match and the text between that match
-				// and the current one. The text after the last match is flushed after the loop.
+				// Each pass hands ParseLines the previous match's letter and the text from after
+				// that letter up to the current match. The text after the last letter is flushed
+				// after the loop.
 				string partial = spec.Substring(start, match.Index - start);
 				ParseLines(letter, partial, templates, ref firstPoint, ref lastPoint);
-				letter = match.Value;
+				letter = match.Value.Substring(0, 1);
 
-				start = match.Index + match.Length;
+				start = match.Index + 1;
 			}
 
 			string lastpart = spec.Substring(start, spec.Length - start);
@@ -276,11 +277,11 @@ namespace IxvoTran.Diagramming
 			MatchCollection matches = regexPoints.Matches(values);
 			foreach (Match match in matches)
 			{
-				// Each match is split on commas only and must yield exactly two invariant-culture
-				// floats. For example, "10,20" gives (10, 20), and anything else throws. Text
-				// between matches is ignored, and no match gives an empty array.
+				// Each match is split on commas and white space and must yield exactly two
+				// invariant-culture floats. For example, "10,20" gives (10, 20), and anything else
+				// throws. Text between matches is ignored, and no match gives an empty array.
 				string[] coords = match.Value.Split(
-					new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+					new char[] { ',', ' ', '\t', '\r', '\n', '\f', '\v' }, StringSplitOptions.RemoveEmptyEntries);
 
 				float x, y;
 				if (coords.Length != 2 ||
@@ -301,7 +302,7 @@ namespace IxvoTran.Diagramming
 			MatchCollection matches = regexNumbers.Matches(values);
 			foreach (Match match in matches)
 			{
-				if (match.Value.Contains("F"))
+				if (match.Value.Contains(","))
 				{
 					string[] coords = match.Value.Split(
 						new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -330,7 +331,8 @@ namespace IxvoTran.Diagramming
 
 					args.Add(new PointF(x, y));
 				}
-				else
+				// A lone letter, such as a close command after the arc, is no argument and is skipped.
+				else if (!char.IsLetter(match.Value, 0))
 				{
 					float number;
 					// The invariant culture makes '.' the decimal point whatever the current
