@@ -69,6 +69,9 @@ namespace IxvoTran.Diagramming
 		void IProperty.Unset ()
 		{
 			object oldValue = Value;
+			ICollectionSource collection = oldValue as ICollectionSource;
+			if (collection != null)
+				collection.CollectionChanged -= OnCollectionChanged;
 			value = NotSet;
 			if (handler != null)
 				handler (this, new PropertyChangeArgs(this, oldValue, Value));
