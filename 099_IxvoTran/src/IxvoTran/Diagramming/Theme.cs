@@ -140,8 +140,11 @@ namespace IxvoTran.Diagramming
 
 			styles.Clear();
 
-			foreach (XmlElement child in node.ChildNodes)
+			foreach (XmlNode childNode in node.ChildNodes)
 			{
+				var child = childNode as XmlElement;
+				if (child == null)
+					continue;
 				string clsid = child.GetAttribute("ClsId");
 				var type = Diagram.ClsidTable[clsid] as ClassDescriptor;
 				if (type != null)

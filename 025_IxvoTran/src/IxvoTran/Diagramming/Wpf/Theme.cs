@@ -149,10 +149,13 @@ namespace IxvoTran.Diagramming.Wpf
             // the styles read so far.
             styles.Clear();
 
-            // Each child node is cast to XmlElement, so a comment or other non-element child
-            // throws InvalidCastException.
-            foreach (XmlElement xmlStyle in xmlDiagram.ChildNodes)
+            // A comment or other non-element child is skipped.
+            foreach (XmlNode node in xmlDiagram.ChildNodes)
             {
+                XmlElement xmlStyle = node as XmlElement;
+                if (xmlStyle == null)
+                    continue;
+
                 string clsid = xmlStyle.GetAttribute("Id");
                 ClassRegistration sampleItem = Diagram.ClsidTable[clsid] as ClassRegistration;
 
