@@ -29,8 +29,8 @@ namespace IxvoTran.Diagramming
 		{
 			RectangleGeometry clip = new RectangleGeometry();
 			// Insets the clip by one pixel on each side, so a 30 by 20 button clips to (1, 1, 28,
-			// 18). This reads Width and Height, not the actual size, so an unset Width gives NaN.
-			clip.Rect = new Windows.Foundation.Rect(1, 1, Width - 2, Height - 2);
+			// 18). This reads the actual size, and a size below 2 gives an empty clip.
+			clip.Rect = new Windows.Foundation.Rect(1, 1, System.Math.Max(0, ActualWidth - 2), System.Math.Max(0, ActualHeight - 2));
 			ClipGeometry = clip;
 		}
 
