@@ -44,9 +44,9 @@ namespace IxvoTran.Layout
 				y = info.Margins.Height;
 			}
 
-			// These fields persist between calls, so they are reset here. Step is not reset and
-			// keeps its value from an earlier run.
+			// These fields persist between calls, so they are reset here.
 			steps = 0;
+			step = 1;
 			current = 0;
 
 			this.progress = progress;
