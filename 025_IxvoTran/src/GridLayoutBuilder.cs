@@ -248,10 +248,12 @@ internal class GridLayoutBuilder
 			{
 				points = new ArrayList();
 
-				LayoutNode first = (link.Origin.Bounds.Y < link.Destination.Bounds.Y) ?
+				double originCenter = Math.Round(link.Origin.Bounds.Y + link.Origin.Bounds.Height / 2, 2);
+				double destinationCenter = Math.Round(link.Destination.Bounds.Y + link.Destination.Bounds.Height / 2, 2);
+				LayoutNode first = (originCenter < destinationCenter) ?
 					link.Origin : link.Destination;
-				LayoutNode last = (link.Origin.Bounds.Y > link.Destination.Bounds.Y) ?
-					link.Origin : link.Destination;
+				LayoutNode last = (originCenter < destinationCenter) ?
+					link.Destination : link.Origin;
 
 				// Anchors spread evenly along the bottom face; the third of two links is at 2/3 of
 				// the width.
@@ -289,10 +291,12 @@ internal class GridLayoutBuilder
 			{
 				points = new ArrayList();
 
-				LayoutNode first = (link.Origin.Bounds.X < link.Destination.Bounds.X) ?
+				double originCenter = Math.Round(link.Origin.Bounds.X + link.Origin.Bounds.Width / 2, 2);
+				double destinationCenter = Math.Round(link.Destination.Bounds.X + link.Destination.Bounds.Width / 2, 2);
+				LayoutNode first = (originCenter < destinationCenter) ?
 					link.Origin : link.Destination;
-				LayoutNode last = (link.Origin.Bounds.X > link.Destination.Bounds.X) ?
-					link.Origin : link.Destination;
+				LayoutNode last = (originCenter < destinationCenter) ?
+					link.Destination : link.Origin;
 
 				double y1 = first.Bounds.Y + (linkInvIndex[link] + 1) * first.Bounds.Height /
 					(numOutLinks[first] + 1);

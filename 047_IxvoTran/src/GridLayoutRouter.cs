@@ -228,8 +228,10 @@ internal class GridLayoutRouter
 			{
 				ArrayList points = new ArrayList();
 
-				ITreeMapNode closestNode = link.Origin.Bounds.Y < link.Destination.Bounds.Y ? link.Origin : link.Destination;
-				ITreeMapNode furthestNode = link.Origin.Bounds.Y > link.Destination.Bounds.Y ? link.Origin : link.Destination;
+				double originCenter = Math.Round(link.Origin.Bounds.Y + link.Origin.Bounds.Height / 2, 2);
+				double destinationCenter = Math.Round(link.Destination.Bounds.Y + link.Destination.Bounds.Height / 2, 2);
+				ITreeMapNode closestNode = originCenter < destinationCenter ? link.Origin : link.Destination;
+				ITreeMapNode furthestNode = originCenter < destinationCenter ? link.Destination : link.Origin;
 
 				// End i of n is placed at X + (i+1)·W/(n+1). For W 90 and n 2, that gives 30 and
 				// 60.
@@ -268,8 +270,10 @@ internal class GridLayoutRouter
 			{
 				ArrayList points = new ArrayList();
 
-				ITreeMapNode closestNode = link.Origin.Bounds.X < link.Destination.Bounds.X ? link.Origin : link.Destination;
-				ITreeMapNode furthestNode = link.Origin.Bounds.X > link.Destination.Bounds.X ? link.Origin : link.Destination;
+				double originCenter = Math.Round(link.Origin.Bounds.X + link.Origin.Bounds.Width / 2, 2);
+				double destinationCenter = Math.Round(link.Destination.Bounds.X + link.Destination.Bounds.Width / 2, 2);
+				ITreeMapNode closestNode = originCenter < destinationCenter ? link.Origin : link.Destination;
+				ITreeMapNode furthestNode = originCenter < destinationCenter ? link.Destination : link.Origin;
 
 				double startY = closestNode.Bounds.Y + ((this.origIndex[link] + 1) * closestNode.Bounds.Height) / (this.trailingLinks[closestNode] + 1);
 				double startX = closestNode.Bounds.Right;

@@ -195,12 +195,14 @@ internal class GridLayoutEngine
 
 			// The route is always built from the upper node down; if the link runs the other way,
 			// the point list is reversed below so the first point stays at lk.Origin.
+			double originCenter = Math.Round(lk.Origin.Bounds.Y + lk.Origin.Bounds.Height / 2.0f, 2);
+			double destinationCenter = Math.Round(lk.Destination.Bounds.Y + lk.Destination.Bounds.Height / 2.0f, 2);
 			ILayoutNode origin =
-				lk.Origin.Bounds.Y < lk.Destination.Bounds.Y ?
+				originCenter < destinationCenter ?
 					lk.Origin : lk.Destination;
 			ILayoutNode destination =
-				lk.Origin.Bounds.Y > lk.Destination.Bounds.Y ?
-					lk.Origin : lk.Destination;
+				originCenter < destinationCenter ?
+					lk.Destination : lk.Origin;
 
 			// Spreads links evenly across the node's width: with 3 links on the side, index 0
 			// lands at a quarter of the width, index 2 at three quarters.
@@ -239,12 +241,14 @@ internal class GridLayoutEngine
 
 			ArrayList route = new ArrayList();
 
+			double originCenter = Math.Round(lk.Origin.Bounds.X + lk.Origin.Bounds.Width / 2.0f, 2);
+			double destinationCenter = Math.Round(lk.Destination.Bounds.X + lk.Destination.Bounds.Width / 2.0f, 2);
 			ILayoutNode origin =
-				lk.Origin.Bounds.X < lk.Destination.Bounds.X ?
+				originCenter < destinationCenter ?
 					lk.Origin : lk.Destination;
 			ILayoutNode destination =
-				lk.Origin.Bounds.X > lk.Destination.Bounds.X ?
-					lk.Origin : lk.Destination;
+				originCenter < destinationCenter ?
+					lk.Destination : lk.Origin;
 
 			float y1 = origin.Bounds.Y +
 				(secondSideIndex[lk] + 1) * origin.Bounds.Height / (secondSideCount[origin] + 1);

@@ -291,10 +291,12 @@ namespace IxvoTran.Layout
                 List<Point> points = new List<Point>();
 
                 /// first assign the topNode and bottom node
-                INode topNode = link.Origin.Bounds.Y < link.Destination.Bounds.Y ?
+                double originCenter = System.Math.Round(link.Origin.Bounds.Y + link.Origin.Bounds.Height / 2f, 2);
+                double destinationCenter = System.Math.Round(link.Destination.Bounds.Y + link.Destination.Bounds.Height / 2f, 2);
+                INode topNode = originCenter < destinationCenter ?
                     link.Origin : link.Destination;
-                INode bottomNode = link.Origin.Bounds.Y > link.Destination.Bounds.Y ?
-                    link.Origin : link.Destination;
+                INode bottomNode = originCenter < destinationCenter ?
+                    link.Destination : link.Origin;
 
                 /// calculate the x coordinates for the start and finish points
                 double x0 = topNode.Bounds.X +
@@ -339,10 +341,12 @@ namespace IxvoTran.Layout
                 List<Point> points = new List<Point>();
 
                 /// first assign the rightNode and leftNode node
-                INode rightNode = link.Origin.Bounds.X < link.Destination.Bounds.X ?
+                double originCenter = System.Math.Round(link.Origin.Bounds.X + link.Origin.Bounds.Width / 2f, 2);
+                double destinationCenter = System.Math.Round(link.Destination.Bounds.X + link.Destination.Bounds.Width / 2f, 2);
+                INode rightNode = originCenter < destinationCenter ?
                     link.Origin : link.Destination;
-                INode leftNode = link.Origin.Bounds.X > link.Destination.Bounds.X ?
-                    link.Origin : link.Destination;
+                INode leftNode = originCenter < destinationCenter ?
+                    link.Destination : link.Origin;
 
                 /// calculate the y coordinates for the start and finish points
                 double y0 = rightNode.Bounds.Y

@@ -242,11 +242,13 @@ namespace IxvoTran.Layout
 				{
 					ArrayList points = new ArrayList();
 
-					INode top = link.Origin.Bounds.Y < link.Destination.Bounds.Y ?
+					double originCenter = Math.Round(link.Origin.Bounds.Y + link.Origin.Bounds.Height / 2, 2);
+					double destinationCenter = Math.Round(link.Destination.Bounds.Y + link.Destination.Bounds.Height / 2, 2);
+					INode top = originCenter < destinationCenter ?
 						link.Origin : link.Destination;
 
-					INode bottom = link.Origin.Bounds.Y > link.Destination.Bounds.Y ?
-						link.Origin : link.Destination;
+					INode bottom = originCenter < destinationCenter ?
+						link.Destination : link.Origin;
 
 					// Slots split the side evenly: width 90 with 2 links gives X+30 and X+60.
 					double x1 = top.Bounds.X + (topX[link] + 1) *
@@ -285,11 +287,13 @@ namespace IxvoTran.Layout
 				{
 					ArrayList points = new ArrayList();
 
-					INode left = link.Origin.Bounds.X < link.Destination.Bounds.X ?
+					double originCenter = Math.Round(link.Origin.Bounds.X + link.Origin.Bounds.Width / 2, 2);
+					double destinationCenter = Math.Round(link.Destination.Bounds.X + link.Destination.Bounds.Width / 2, 2);
+					INode left = originCenter < destinationCenter ?
 						link.Origin : link.Destination;
 
-					INode right = link.Origin.Bounds.X > link.Destination.Bounds.X ?
-						link.Origin : link.Destination;
+					INode right = originCenter < destinationCenter ?
+						link.Destination : link.Origin;
 
 					double y1 = left.Bounds.Y + (topX[link] + 1) *
 						left.Bounds.Height / (bottomL[left] + 1);

@@ -193,8 +193,10 @@ namespace IxvoTran.Layout
                 List<Windows.Foundation.Point> points = new List<Windows.Foundation.Point>();
                 Windows.Foundation.Rect ODR = link.Origin.Bounds;
 
-                var north = ODR.Y < link.Destination.Bounds.Y ? link.Origin : link.Destination;
-                var south = ODR.Y > link.Destination.Bounds.Y ? link.Origin : link.Destination;
+                double originCenter = Math.Round(ODR.Y + ODR.Height / 2, 2);
+                double destinationCenter = Math.Round(link.Destination.Bounds.Y + link.Destination.Bounds.Height / 2, 2);
+                var north = originCenter < destinationCenter ? link.Origin : link.Destination;
+                var south = originCenter < destinationCenter ? link.Destination : link.Origin;
 
                 // Slots split the edge into equal parts. For example, width 60 with 2 links gives
                 // offsets 20 and 40.
@@ -231,8 +233,10 @@ namespace IxvoTran.Layout
                 List<Windows.Foundation.Point> points = new List<Windows.Foundation.Point>();
                 Windows.Foundation.Rect ODR = link.Origin.Bounds;
 
-                var left = ODR.X < link.Destination.Bounds.X ? link.Origin : link.Destination;
-                var right = ODR.X > link.Destination.Bounds.X ? link.Origin : link.Destination;
+                double originCenter = Math.Round(ODR.X + ODR.Width / 2, 2);
+                double destinationCenter = Math.Round(link.Destination.Bounds.X + link.Destination.Bounds.Width / 2, 2);
+                var left = originCenter < destinationCenter ? link.Origin : link.Destination;
+                var right = originCenter < destinationCenter ? link.Destination : link.Origin;
 
                 double yL = left.Bounds.Y + (firstEnumerator[link] + 1) * left.Bounds.Height / (outgoingLinks[left] + 1);
                 double yR = right.Bounds.Y + (lastEnumerator[link] + 1) * right.Bounds.Height / (ingoingLinks[right] + 1);
