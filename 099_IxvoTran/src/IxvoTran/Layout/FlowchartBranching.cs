@@ -88,7 +88,7 @@ namespace IxvoTran.Layout
 				{
 					childsBranchTopLeft += comm.Width / 2;
 					result = Math.Max(result, comm.Position(childsBranchTopLeft, branchTopLeft, vSpace, o));
-					childsBranchTopLeft += comm.Height - comm.Width / 2 + hSpace;
+					childsBranchTopLeft += comm.Width - comm.Width / 2 + hSpace;
 				}
 			}
 			else
