@@ -337,10 +337,10 @@ namespace IxvoTran.Layout
 			}
 
 			// Without cycle removal or a start node, layers follow the path from the root, and
-			// nodes hanging off the path are added around it. A null path leaves phases unset.
+			// nodes hanging off the path are added around it. A null path fails the ranking.
 			Path path = PathFinder.GetPath(graph, options.FrameRootNode);
 			if (path == null) 
-				return true;
+				return false;
 
 			if (this.progress != null)
 				this.progress(progressValue++, progressRange);
@@ -430,7 +430,8 @@ namespace IxvoTran.Layout
 								if (nWeight > 0)
 								{
 									weights[nWeight] = node;
-									keys.Add(nWeight);
+									if (!keys.Contains(nWeight))
+										keys.Add(nWeight);
 								}
 							}
 
@@ -751,7 +752,7 @@ namespace IxvoTran.Layout
 						foreach (var linked in temp_list)
 						{
 							if (lower[linked] < group_counter)
-								l.Add(yvalue[node] - yvalue[linked]);
+								l.Add(yvalue[linked] - yvalue[node]);
 						}
 					}
 					l.Sort();
@@ -1209,7 +1210,7 @@ namespace IxvoTran.Layout
 
 						double after = 0;
 						if (leftOverlaps.ContainsKey(column + 1))
-							after = (double)rightOverlaps[column + 1];
+							after = (double)leftOverlaps[column + 1];
 
 						double width = 0;
 						if (spaces.ContainsKey(column))
@@ -1724,7 +1725,7 @@ namespace IxvoTran.Layout
 						}
 
 						Layer phase = phases[curLayer];
-						double pos = (curLayer - layer2) * delta + start;
+						double pos = (layer1 - curLayer) * delta + start;
 
 						if (pos > phase.Count)
 							pos = phase.Count;
