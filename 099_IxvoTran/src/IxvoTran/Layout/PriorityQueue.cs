@@ -33,9 +33,10 @@ namespace IxvoTran.Layout
 		/// <param name="node">Element to insert.</param>
 		public void Insert(T node)
 		{
-			// The list grows on every insert but never shrinks on delete, so the slot at size+1
-			// may already exist. The Add keeps the list's Count at or above size+1.
-			heap.Add(default(T));
+			// The list never shrinks on delete, so the slot at size+1 may already exist and is
+			// reused. The Add runs only when it is missing, keeping the list's Count at or above size+1.
+			if (heap.Count <= size + 1)
+				heap.Add(default(T));
             heap[++size] = node;
 			FloatUp(size);
 		}
@@ -52,17 +53,19 @@ namespace IxvoTran.Layout
 			Exch(1, size);
 			SinkDown(1, size - 1);
 
-            return heap[size--];
+            T max = heap[size];
+            heap[size--] = default(T);
+            return max;
 		}
 
 		/// <summary>
-		/// Checks whether the specified element has greater value
+		/// Checks whether the specified element has smaller value
 		/// than another specified element.
 		/// </summary>
-		/// <returns>True if the A element is greater, otherwise it returns false.</returns>
+		/// <returns>True if the A element is smaller, otherwise it returns false.</returns>
 		bool Less(int a, int b)
 		{
-			return heap[a].CompareTo(heap[b]) > 0;
+			return heap[a].CompareTo(heap[b]) < 0;
 		}
 
 		/// <summary>
