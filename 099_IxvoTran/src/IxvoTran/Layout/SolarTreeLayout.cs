@@ -69,7 +69,7 @@ namespace IxvoTran.Layout
                     // already sits on.
                     ILink link = child.ParentLink.SourceLinks[0];
                     Windows.Foundation.Point linkTerminal = (link.SourceNode == root.ParentLink) ?
-                        Interop.GetSecondToLastPoint(link.SourcePoints) : Interop.GetSecondPoint(link.SourcePoints);
+                        Interop.GetSecondPoint(link.SourcePoints) : Interop.GetSecondToLastPoint(link.SourcePoints);
 					double LDX = linkTerminal.X - rootPos.X, LDY = linkTerminal.Y - rootPos.Y;
 					double r = 0, phi = 0;
 					Convert.CartesianToPolar(rootPos, new Windows.Foundation.Point(rootPos.X+ LDX, rootPos.Y + LDY), ref phi, ref r);
