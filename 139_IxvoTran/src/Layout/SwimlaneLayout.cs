@@ -278,10 +278,8 @@ namespace IxvoTran.Layout
 
                 for (int i = 0; i < laneCount; i++)
                 {
-                    for (int j = 0; j < layerCount; j++)
+                    for (int j = 0; j < layerCount / 2; j++)
                     {
-                        // This swaps each row pair twice, so the grid ends in its original order;
-                        // only levelMap is mirrored here, and later steps read only levelMap.
                         int n = j;
                         int k = layerCount - 1 - n;
 

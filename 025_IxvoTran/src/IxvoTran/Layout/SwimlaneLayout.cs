@@ -205,7 +205,7 @@ class SwimlaneLayout
 
             for (int sl = 0; sl < swimlaneCount; sl++)
             {
-                for (int lr = 0; lr < layerCount; lr++)
+                for (int lr = 0; lr < layerCount / 2; lr++)
                 {
                     int l1 = lr;
                     int l2 = layerCount - 1 - l1;

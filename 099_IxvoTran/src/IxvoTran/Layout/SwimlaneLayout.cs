@@ -166,7 +166,7 @@ namespace IxvoTran.Layout
 				// Mirrors each lane row so the grid matches the reversed layer indexes.
 				for (int lane = 0; lane < lanesCount; lane++)
 				{
-					for (int layer1 = 0; layer1 < layersCount; layer1++)
+					for (int layer1 = 0; layer1 < layersCount / 2; layer1++)
 					{
 						int layer2 = layer1;
 						int mirroredIndex = layersCount - 1 - layer2;
