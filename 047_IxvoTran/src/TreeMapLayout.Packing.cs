@@ -226,25 +226,25 @@ internal class TreeMapLayouter
       rowWeight += mapWeights[node];
     }
 
-    // A total weight of zero gives NaN or infinite sizes; nothing here guards against it.
-    double fullArea = area * rowWeight / totalWeight;
-    double commonSide = fullArea / side;
+    double fullArea = totalWeight != 0 ? area * rowWeight / totalWeight : 0;
+    double commonSide = side != 0 ? fullArea / side : 0;
     double runner = horizontal ? rem.X : rem.Y;
 
     foreach (ITreeMapNode node in nodes)
     {
       double nodeWeight = mapWeights[node];
+      double extent = commonSide != 0 ? (fullArea * nodeWeight) / rowWeight / commonSide : 0;
       var rc = horizontal ?
         new Rect(
           runner,
           rem.Y,
-          (fullArea * nodeWeight) / rowWeight / commonSide,
+          extent,
           commonSide) :
         new Rect(
           rem.X,
           runner,
           commonSide,
-          (fullArea * nodeWeight) / rowWeight / commonSide);
+          extent);
 
       rc = GetLayoutRectangle(rc);
 
@@ -252,7 +252,7 @@ internal class TreeMapLayouter
 
       // The runner advances by the unshrunk length, so the margins come out of each node's own
       // slot and rows still tile exactly.
-      runner += (fullArea * nodeWeight) / rowWeight / commonSide;
+      runner += extent;
 
       // if it's a group node
       if (node.children != null)

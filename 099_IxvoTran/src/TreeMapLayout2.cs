@@ -178,20 +178,21 @@ internal class TreeMapLayout2
 
 		// Example: a 100x50 area, total weight 10 and row weight 4 give a row area of 2000; with w
 		// = 50, h = 40.
-		float rowArea = rectArea * rowWeight / totalWeight;
-		float h = rowArea / w;
+		float rowArea = totalWeight != 0 ? rectArea * rowWeight / totalWeight : 0;
+		float h = w != 0 ? rowArea / w : 0;
 
 		float p = horizontal ? rect.X : rect.Y;
 
 		foreach (ILayoutNode node in row)
 		{
 			float weight = weights[node];
+			float extent = h != 0 ? rowArea * weight / rowWeight / h : 0;
 
 			RectangleF cell = horizontal ? 
 				new RectangleF(p, rect.Y, 
-					rowArea * weight / rowWeight / h, h) :
+					extent, h) :
 				new RectangleF(rect.X, p, 
-					h, rowArea * weight / rowWeight / h);
+					h, extent);
 
 			DecreaseBounds(ref cell);
 
@@ -199,7 +200,7 @@ internal class TreeMapLayout2
 			node.Bounds = cell;
 
 			// advance pointer
-			p += rowArea * weight / rowWeight / h;
+			p += extent;
 
 			if (node.Subordinates != null)
 			{

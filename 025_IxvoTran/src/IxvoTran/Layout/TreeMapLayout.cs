@@ -194,20 +194,21 @@ namespace IxvoTran.Layout
             foreach (INode node in row)
                 rowWeight += weights[node];
 
-            double thisRowWeight = layoutAreaWeight * rowWeight / parentWeight;
-            double width = thisRowWeight / side;
+            double thisRowWeight = parentWeight != 0 ? layoutAreaWeight * rowWeight / parentWeight : 0;
+            double width = side != 0 ? thisRowWeight / side : 0;
 
             double offset = horizontal ? layoutArea.X : layoutArea.Y;
             foreach (INode node in row)
             {
                 double nodeWeight = weights[node];
+                double extent = width != 0 ? thisRowWeight * nodeWeight / rowWeight / width : 0;
                 Rect nodeRect = horizontal ?
-                    new Rect(offset, layoutArea.Y, thisRowWeight * nodeWeight / rowWeight / width, width) :
-                    new Rect(layoutArea.X, offset, width, thisRowWeight * nodeWeight / rowWeight / width);
+                    new Rect(offset, layoutArea.Y, extent, width) :
+                    new Rect(layoutArea.X, offset, width, extent);
                 SubtractPadding(ref nodeRect);
                 node.Bounds = nodeRect;
 
-                offset += thisRowWeight * nodeWeight / rowWeight / width;
+                offset += extent;
 
                 if (node.Subordinates != null)
                 {

@@ -168,8 +168,8 @@ internal class TreeMapLayout
 		
 	    // Here "thickness" is the row's area and "length" is its depth. For example, 2000 / 50 =
 	    // 40, and each item's extent along the row is its share of 2000 divided by 40.
-	    double thickness = area * totWeight / remaining;
-	    double length = thickness / width;
+	    double thickness = remaining != 0 ? area * totWeight / remaining : 0;
+	    double length = width != 0 ? thickness / width : 0;
 
         double acc = 0;
         if (hor)
@@ -180,15 +180,16 @@ internal class TreeMapLayout
         foreach (INode n in p)
 		{
             double weight = costs[n];
+            double extent = length != 0 ? thickness * weight / totWeight / length : 0;
 
-            Rect node = isHorPadding ? new Rect( acc, rect.Y, thickness * weight / totWeight / length, length)
-                                     : new Rect( rect.X, acc, length, thickness * weight / totWeight / length);
+            Rect node = isHorPadding ? new Rect( acc, rect.Y, extent, length)
+                                     : new Rect( rect.X, acc, length, extent);
 
             // add header adjustment
             AddHeader(ref node );
 
 		    n.Bounds = node;
-		    acc += thickness * weight / totWeight / length;
+		    acc += extent;
 				
             if (n.Children != null)
             {
