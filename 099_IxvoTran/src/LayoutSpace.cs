@@ -125,8 +125,8 @@ internal class LayoutSpace
         minRectX = firstRect.X;
         maxRectY = firstRect.Bottom;
         minRectY = firstRect.Y;
-        commonHeigth = 0f;
-        commonWidth = 0f;
+        commonHeigth = firstRect.Height;
+        commonWidth = firstRect.Width;
         minNodeDistance = 0d;
         layoutNodes = nodes;
 
@@ -323,6 +323,7 @@ internal class LayoutSpace
 
                                 ArrayList sideSpaces = (ArrayList)entry.Value;
                                 if (!sideSpaces.Contains(space)) continue;
+                                bool keyUpdated = false;
 
                                 foreach (RectangleF newSpace in newSpaces)
                                 {
@@ -334,6 +335,7 @@ internal class LayoutSpace
                                     {
                                         sideSpaces.Add(newSpace);
                                         updated = true;
+                                        keyUpdated = true;
 
                                         ArrayList spaceOwners;
                                         if (spaceNodes.Contains(newSpace)) spaceOwners = (ArrayList)spaceNodes[newSpace];
@@ -347,7 +349,7 @@ internal class LayoutSpace
                                     }
                                 }
 
-                                if (updated)
+                                if (keyUpdated)
                                 {
                                     sideSpaces.Remove(space);
                                     node.RuntimeData[entry.Key] = sideSpaces;

@@ -135,13 +135,11 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             minRectX = bounds.X;
             maxRectY = bounds.Bottom;
             minRectY = bounds.Y;
-            commonHeight = 0;
-            commonWidth = 0;
+            commonHeight = bounds.Height;
+            commonWidth = bounds.Width;
             minNodeDistance = 0;
             nodes = nodeList;
 
-            // The first node feeds the min/max values but not commonWidth or commonHeight, so the
-            // averages below leave it out of the sums while dividing by the full count.
             object previous = first;
             objectsBounds.Add(bounds);
 
@@ -381,6 +379,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                                             ArrayList nodeSpaces = (ArrayList)entry.Value;
                                             if (nodeSpaces.Contains(hitSpace))
                                             {
+                                                bool keyUpdated = false;
                                                 foreach (Rect splitSpace in splitSpaces)
                                                 {
                                                     Rect nearOverlap = splitSpace;
@@ -394,6 +393,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                                                             {
                                                                 nodeSpaces.Add(splitSpace);
                                                                 updated = true;
+                                                                keyUpdated = true;
                                                                 ArrayList splitOwners;
                                                                 if (spaceOwners.Contains(splitSpace))
                                                                 {
@@ -414,7 +414,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
                                                 }
                                                 // The old space is dropped from a node's list only
                                                 // when at least one piece replaced it.
-                                                if (updated)
+                                                if (keyUpdated)
                                                 {
                                                     nodeSpaces.Remove(hitSpace);
                                                     if (owners[ownerIndex] is INode)
