@@ -269,12 +269,12 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
         var lastToken = string.Empty;
         foreach (var token in tokens)
         {
-            // Tokens shorter than 4 characters are carried forward without a space and joined to
+            // Tokens shorter than 4 characters are carried forward and joined, with a space, to
             // the next longer token. Short tokens at the end of the text, after the last long
-            // token, are dropped.
+            // token, form a last line of their own.
             if (token.Length < 4)
             {
-                lastToken += token;
+                lastToken = (lastToken + " " + token).Trim();
                 continue;
             }
             else
@@ -284,6 +284,8 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
                 continue;
             }
         }
+        if (lastToken.Length > 0)
+            res.Add(lastToken);
         return res;
     }
 
@@ -336,6 +338,7 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
             textSize = GetCommentBounds(label.Text, lfont, format);
         else
             textSize = graphics.MeasureString(label.Text, lfont, int.MaxValue, format);
+        lfont.Dispose();
 
         double left = 0;
         switch (format.Alignment)
@@ -359,6 +362,7 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
                 top = point.Y - textSize.Height; break;
         }
 
+        format.Dispose();
         var bounds = new RectangleF((float)left, (float)top, textSize.Width, textSize.Height);
         label.BoundingBox = new Mapping.Rect(bounds.X, bounds.Y, bounds.Right, bounds.Bottom);
 
@@ -398,14 +402,16 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
             graphics.TranslateTransform(-center.X, -center.Y);
         }
 
+        var textBrush = new SolidBrush(textPen.Color);
+        var textFormat = new StringFormat() { Alignment = (StringAlignment)alignment, LineAlignment = (StringAlignment)valignment };
+
         if (label.WordWrap)
         {
             var tokens = GetCommentTokens(label.Text);
 
             foreach (var token in tokens)
             {
-                graphics.DrawString(token, lfont, new SolidBrush(textPen.Color), point,
-                    new StringFormat() { Alignment = (StringAlignment)alignment, LineAlignment = (StringAlignment)valignment });
+                graphics.DrawString(token, lfont, textBrush, point, textFormat);
 
                 // Each wrapped line is moved down by the font's line height, matching the per-line
                 // height used in GetCommentBounds.
@@ -414,12 +420,13 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
         }
         else
         {
-            graphics.DrawString(label.Text, lfont, new SolidBrush(textPen.Color), point,
-                new StringFormat() { Alignment = (StringAlignment)alignment, LineAlignment = (StringAlignment)valignment });
+            graphics.DrawString(label.Text, lfont, textBrush, point, textFormat);
         }
 
         graphics.Restore(g);
         lfont.Dispose();
+        textBrush.Dispose();
+        textFormat.Dispose();
     }
 
     public void DrawPoint(Mapping.Point mousePt)
@@ -492,11 +499,12 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
         }
         else
         {
-            // The brush is disposed after use, whether it is a new SolidBrush or the one held in
-            // fillBrush.
+            // A new SolidBrush is disposed after use; the one held in fillBrush is kept until
+            // SetBrush replaces it.
             var brush = fillBrush ?? new SolidBrush(fillColor);
             graphics.FillPolygon(brush, lpoints);
-            brush.Dispose();
+            if (brush != fillBrush)
+                brush.Dispose();
         }
     }
 
@@ -507,6 +515,7 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
         // Exclude removes each hole from the current clip, so a fill drawn afterwards leaves the
         // holes empty until ResetClip is called.
         graphics.SetClip(holePath, CombineMode.Exclude);
+        holePath.Dispose();
     }
 
     public void ClipExclude(List<IList<Mapping.Point>> holes)
@@ -519,6 +528,7 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
             holePath.AddPolygon(ToPointFArray(ll));
 
         graphics.SetClip(holePath, CombineMode.Exclude);
+        holePath.Dispose();
     }
 
     public void ResetClip()
@@ -555,6 +565,8 @@ internal class MapCanvas : Mapping.ICanvasWithPalette<Color>
 
     public void SetBrush(Mapping.MapFeature feature)
     {
+        if (fillBrush != null)
+            fillBrush.Dispose();
         fillBrush = IxvoTran.Diagramming.MapContent.CreateBrush(feature);
     }
 
