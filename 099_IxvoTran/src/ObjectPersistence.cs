@@ -92,7 +92,8 @@ internal sealed class TypeBinder : System.Runtime.Serialization.SerializationBin
 		if (asm != null)
 		{
 			Type type = asm.GetType(typeName, false);
-			return type.IsSerializable ? type : typeof(object);
+			if (type != null)
+				return type.IsSerializable ? type : typeof(object);
 		}
 
 		try
