@@ -190,8 +190,8 @@ internal static class NavigationQuery
             final = "Invalid expression. Wrong keyword: " + properties;
             throw new ArgumentException(final);
         }
-        // With "current" on more than one item, control falls through and invokes the null
-        // handler.
+        // With "current" on more than one item, control falls through and the null handler is
+        // rejected with an error.
         if (properties == QueryTokens.Current && items.Count == 1)
         {
             itemsToReturn = new DiagramItemCollection();
@@ -204,6 +204,11 @@ internal static class NavigationQuery
         }
 	    
         NavigationHandler currentItemsHandler = myDispatcher[properties];
+        if (currentItemsHandler == null)
+        {
+            final = "Invalid expression. Keyword requires a single item: " + properties;
+            throw new ArgumentException(final);
+        }
         DiagramItemCollection itemsFound = new DiagramItemCollection();
 
         foreach (DiagramItem item in items)
@@ -227,7 +232,7 @@ internal static class NavigationQuery
             // path text occurs in the original expression.
             if (!string.IsNullOrEmpty(final)) //if we have some problem the function will return an error
             {
-                int d = resultString.IndexOf(predicates);
+                int d = string.IsNullOrEmpty(predicates) ? resultString.Length : resultString.IndexOf(predicates);
                 final += " string: " + d.ToString();
                 itemsToReturn = null;
                 throw new ArgumentException(final);
@@ -271,9 +276,9 @@ internal static class NavigationQuery
 
             string[] currentPredicates = predicates[i].Split(new string[] { QueryTokens.OpenBracket, QueryTokens.Slash }, StringSplitOptions.RemoveEmptyEntries);
 
-            if (!myDispatcher.ContainsKey(currentPredicates[0]))
+            if (currentPredicates.Length == 0 || !myDispatcher.ContainsKey(currentPredicates[0]))
             {
-                descriptionString = "Incorrect or unknown keyword: " + currentPredicates[0];
+                descriptionString = "Incorrect or unknown keyword: " + (currentPredicates.Length > 0 ? currentPredicates[0] : predicates[i]);
                 // The reported index is the length of the text checked so far, including the
                 // failing segment plus a trailing "foreach".
                 int strIndex = checkExpression.Length;
@@ -505,7 +510,8 @@ internal static class NavigationQuery
         DiagramLink link = a as DiagramLink;
         if (link == null)
         {
-            // This path returns null without setting a message, unlike the other link handlers.
+            // Like the other link handlers, this path sets a message before returning null.
+            c = "Last links collection was not completed. The last object was not DiagramLink";
             return null;
         }
 
