@@ -11,11 +11,6 @@ internal class QuadTree<T0>
   private int bucketSize = 0;
   private QuadTree<T0>.QuadNode root = null;
   private System.Collections.Generic.Dictionary<T0, RectangleF> outsideItems = null;
-  /// <summary>
-  /// Static, so it is shared by every QuadTree with the same T0. Each Query clears it, so two
-  /// enumerations running at once, even on different trees, drop each other's results.
-  /// </summary>
-  private static System.Collections.Generic.Dictionary<T0, bool> visited = new System.Collections.Generic.Dictionary<T0, bool>();
   private int maxDepth = 0;
   class QuadNode
   {
@@ -67,11 +62,10 @@ internal class QuadTree<T0>
           {
             T0 item = entry.Key;
             RectangleF rect = entry.Value;
-            // An item that lies in several leaves is reported only once per query, because visited
-            // is filled lazily as results are enumerated.
-            if (!QuadTree<T0>.visited.ContainsKey(item) && predicate(rect))
+            // An item that lies in several leaves is yielded once per leaf here; the tree's Query
+            // reports it only once per enumeration.
+            if (predicate(rect))
             {
-              QuadTree<T0>.visited[item] = true;
               yield return item;
             }
           }
@@ -228,15 +222,13 @@ internal class QuadTree<T0>
   }
   private System.Collections.Generic.IEnumerable<T0> Query(System.Func<RectangleF, bool> predicate, bool includeOutside)
   {
-    // The results are lazy, so the dedup state belongs to whichever query is enumerated last.
-    // Finish enumerating one result before you start another query.
-    QuadTree<T0>.visited.Clear();
+    // The results are lazy; each enumeration removes duplicates with its own set.
     System.Collections.Generic.IEnumerable<T0> result = this.root.Query(predicate);
     if (includeOutside)
     {
       result = System.Linq.Enumerable.Concat<T0>(result, this.QueryOutsideItems(predicate));
     }
-    return result;
+    return System.Linq.Enumerable.Distinct<T0>(result);
   }
   private System.Collections.Generic.IEnumerable<T0> QueryOutsideItems(System.Func<RectangleF, bool> predicate)
   {
@@ -244,9 +236,8 @@ internal class QuadTree<T0>
     {
       RectangleF rect = entry.Value;
       T0 item = entry.Key;
-      if (!QuadTree<T0>.visited.ContainsKey(item) && predicate(rect))
+      if (predicate(rect))
       {
-        QuadTree<T0>.visited[item] = true;
         yield return item;
       }
     }
