@@ -141,10 +141,11 @@ internal class RadialLayout : ILayoutPlacer
 				// past any span it falls inside.
 				foreach(RectangleF r in rootRegions)
 				{
-					// RectangleF is a value type, so inflating the loop copy leaves the stored
+					// RectangleF is a value type, so inflating a local copy leaves the stored
 					// region unchanged.
-					r.Inflate(regionRadius + _settings.NodeDistance, regionRadius + _settings.NodeDistance);
-					FindRegionInterSection(r, centerPt, p, boundaries);
+					RectangleF grown = r;
+					grown.Inflate(regionRadius + _settings.NodeDistance, regionRadius + _settings.NodeDistance);
+					FindRegionInterSection(grown, centerPt, p, boundaries);
 				}
 				rootRadius = boundaries.ClampToFreeAngle(rootRadius);
 

@@ -145,8 +145,9 @@ namespace IxvoTran.Layout
                     Point aimAngle = Convert.PolarToCartesian(start, angle, 1);
                     Interval interval = new Interval();
 
-                    foreach (Rect rect in visited)
+                    foreach (Rect visitedRect in visited)
                     {
+                        Rect rect = visitedRect;
                         rect.Inflate(branchLen + _info.NodeDistance, branchLen + _info.NodeDistance);
                         IntersectEllipse(rect, start, aimAngle, interval);
                     }
