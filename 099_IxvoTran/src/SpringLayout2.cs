@@ -741,6 +741,10 @@ internal class SpringLayout2
 			// before the springs pull it back.
 			pdProblemChild.SlowDown = 9;
 		}
+		else
+		{
+			problemChild.Center = pos;
+		}
 	}
 
 	public double Stretch
