@@ -36,8 +36,8 @@ internal class SwimlaneLayout2
 		layoutGraph = new GraphLayoutBuilder(model);
 		this.handler = handler;
 		progress = 0;
-		// Seven is the fixed number of progress steps this method reports.
-		max_progress = 7;
+		// Six progress steps are reported, from 0 up to the total.
+		max_progress = 5;
 
 		if (this.handler != null)
 		{

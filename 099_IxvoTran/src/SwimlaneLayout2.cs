@@ -21,8 +21,9 @@ class SwimlaneLayout2
 		layoutModel = new LayoutModel(graph);
 		progressCallback = progress;
 		progressStep = 0;
-		// Seven progress reports, from 0 to 6. Add to this count if a report is added.
-		progressTotal = 7;
+		// Six progress reports, from 0 to 5, so the last one reaches the total. Add to this count
+		// if a report is added.
+		progressTotal = 5;
 
 		// init progress reporting
 		if (progressCallback != null)

@@ -77,9 +77,9 @@ namespace IxvoTran.Layout
             _graph = new Graph(graph);
             _progress = progress;
             _current = 0;
-            // Matches the number of progress calls below, so progress is reported from 0 up to 6
-            // of 7.
-            _total = 7;
+            // Matches the number of progress calls below, so progress is reported from 0 up to 5
+            // of 5.
+            _total = 5;
 
             if (_progress != null)
                 _progress(_current++, _total);

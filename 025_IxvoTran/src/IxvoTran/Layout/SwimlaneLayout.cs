@@ -44,7 +44,7 @@ class SwimlaneLayout
         this._graph = new Graph(graph);
         this._progress = progress;
         this._current = 0;
-        this._total = 7;
+        this._total = 5;
 
         if (this._progress != null)
             this._progress(this._current++, this._total);
