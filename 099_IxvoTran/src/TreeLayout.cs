@@ -355,6 +355,8 @@ internal class TreeLayout2
 
         foreach (ILayoutNode childNode in childNodes)
         {
+            if (IsVisited(childNode))
+                continue;
             TreeNode childTreeNode = new TreeNode(r, childNode, fromGraphLayout);
             r.Children.Add(childTreeNode);
             // A node is marked visited only when its tree node is made, so a node reachable from
