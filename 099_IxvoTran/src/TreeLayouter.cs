@@ -46,6 +46,7 @@ internal class TreeLayouter : ILayoutPlacer
         // count all nodes
         progressTotal = 0;
         progressStep = 0;
+        progressInterval = 1;
         progress = aOnProgress;
         TreeVisitor dummyOperation = new TreeVisitor(new NodeVisitAction(CountNode));
         tree.Traverse(tree.Root, dummyOperation);
