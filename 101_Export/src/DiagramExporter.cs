@@ -544,10 +544,13 @@ internal sealed class DiagramExporter
 					// if there is an image to export
 					if (shape.Image != null)
 					{
-						WriteImageAligned(shape.Bounds,
-							shape.Image.Clone() as Image, NextNumber(), shape.ImageAlign,
-							ToColor(diagram.EffectiveBackBrush,
-							Color.White));
+						using (Image imageCopy = shape.Image.Clone() as Image)
+						{
+							WriteImageAligned(shape.Bounds,
+								imageCopy, NextNumber(), shape.ImageAlign,
+								ToColor(diagram.EffectiveBackBrush,
+								Color.White));
+						}
 					}
 
 					DrawTextOf(shape);
@@ -753,11 +756,14 @@ internal sealed class DiagramExporter
 
 								if (crCell.Image != null)
 								{
-									WriteImageAligned(rcCell,
-										crCell.Image.Clone() as Image,
-										NextNumber(), crCell.ImageAlign,
-										ToColor(tn.EffectiveBrush,
-										Color.LightGray));
+									using (Image imageCopy = crCell.Image.Clone() as Image)
+									{
+										WriteImageAligned(rcCell,
+											imageCopy,
+											NextNumber(), crCell.ImageAlign,
+											ToColor(tn.EffectiveBrush,
+											Color.LightGray));
+									}
 								}
 							} // cell duplicated or not
 
@@ -1106,10 +1112,11 @@ internal sealed class DiagramExporter
 			float pivot = 0f;
 
 			bool result = false;
+			GraphicsPath gp = null;
 
 			try
 			{
-				GraphicsPath gp = new GraphicsPath(FillMode.Winding);
+				gp = new GraphicsPath(FillMode.Winding);
 
 				// common switch factors
 				string text;
@@ -1205,17 +1212,20 @@ internal sealed class DiagramExporter
 
 					var clr = ToColor(lo.EffectiveTextBrush, Color.Black);
 
-					rcLoc = BuildDxfXmlNodeTextSpace(
-						System.Drawing.Graphics.FromHwnd(
-							GetActiveWindowHandle()),
-						lo.Shape,
-						lo.TextStyle,
-						lo.ControlPoints,
-						clr,
-						lo.SegmentCount,
-						lo.Text,
-						lo.EffectiveFont,
-						ref pivot);
+					using (System.Drawing.Graphics xg = System.Drawing.Graphics.FromHwnd(
+						GetActiveWindowHandle()))
+					{
+						rcLoc = BuildDxfXmlNodeTextSpace(
+							xg,
+							lo.Shape,
+							lo.TextStyle,
+							lo.ControlPoints,
+							clr,
+							lo.SegmentCount,
+							lo.Text,
+							lo.EffectiveFont,
+							ref pivot);
+					}
 
 					bounds = rcLoc;
 
@@ -1357,11 +1367,19 @@ internal sealed class DiagramExporter
 				out00.Draw(0f, 0f, new IxvoTran.Text.RenderTextCallback(OnDrawText), hint);
 
 				((IDisposable)graphics).Dispose();
+				sb.Dispose();
+				font.Dispose();
+
+				result = true;
 			}
 			catch (Exception e)
 			{
 				result = false;
 				lastError = e.Message;
+			}
+			finally
+			{
+				if (gp != null) gp.Dispose();
 			}
 
 			return result;
@@ -1913,7 +1931,7 @@ internal sealed class DiagramExporter
 		{
 			return DrawTemplateElements(rcBounds, fRectangle, eltTemplates, colLines,
 				xfOrientation, gpStyle, xfThickness, xfRotation,
-				initiallyDetermined, ref xgPath, ref outputString, ShapeLayer,
+				initiallyDetermined, ref xgPath, ref outputString, layerName,
 				CenterOf(rcBounds));
 		}
 
@@ -2079,7 +2097,7 @@ internal sealed class DiagramExporter
 									0,
 									z * Math.PI / 180d,
 									z1 * Math.PI / 180d,
-									ShapeLayer, colLines,
+									layerName, colLines,
 									aw,
 									ah,
 									(rx < ry ? rx / ry : ry / rx));
@@ -2093,7 +2111,7 @@ internal sealed class DiagramExporter
 									rx,
 									z,
 									z1,
-									ShapeLayer, colLines);
+									layerName, colLines);
 							}
 						}
 						else if (etElt is BezierTemplate)
@@ -2214,6 +2232,8 @@ internal sealed class DiagramExporter
 			{
 				result = false;
 			}
+
+			pt.Dispose();
 
 			return result;
 		}
@@ -2377,7 +2397,7 @@ internal sealed class DiagramExporter
 				// JPEG has no alpha channel, so pixels that are exactly (0,0,0,0) are painted with
 				// the substitute colour before saving. Partly transparent pixels are left as they
 				// are.
-				if (colSub != Color.Empty)
+				if (colSub != Color.Empty && xiBitmap is Bitmap)
 				{
 					// fill the fully transparent pixels
 					Bitmap xfBitmap = (xiBitmap as Bitmap);
@@ -2537,7 +2557,7 @@ internal sealed class DiagramExporter
 			{
 				add = true;
 
-				if (point == previous)
+				if (output.Count > 0 && point == previous)
 				{
 					add = false;
 				}
@@ -2910,6 +2930,8 @@ internal sealed class DiagramExporter
 					AppendShapeElement(String.Format(ResourceStrings.es(34634), link.RuntimeIndex, pointIndex), entity);
 				}
 			}
+
+			gp.Dispose();
 
 			return result;
 		}
