@@ -46,7 +46,7 @@ namespace IxvoTran.Diagramming.Wpf.DxfExport
             int id1 = filePath.LastIndexOf(ZOA.U(35078));
             int boo = filePath.Length;
             string s1 = filePath.Substring(id1 + 1, boo - (id1 + 5));
-            string s2 = filePath.Substring(0, id1);
+            string s2 = id1 < 0 ? string.Empty : filePath.Substring(0, id1);
             DxfWriter conv = new DxfWriter(filePath, diagram, exportTextAsMultiline, exportImages, s1, s2);
 
             if (!conv.IsInitialized())
