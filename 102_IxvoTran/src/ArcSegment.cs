@@ -205,6 +205,12 @@ using IxvoTran.Gauges;
             {
                 sweepAngleDegrees -= 360;
             }
+            if (!scale.IsInvertible)
+            {
+                center = new PointF(float.NaN, float.NaN);
+                scale.Dispose();
+                return;
+            }
             scale.Invert();
             center = Utils.Transform(scale, centerF);
 
