@@ -646,9 +646,9 @@ namespace IxvoTran.Gauges
 			else
 				x += fromPosition;
 
-			// Values outside the scale are not clamped here, unlike the positions above, so the
-			// sweep can reach past the scale ends.
-			float sweep = AbsoluteLength * (toValue - fromValue) / (MaxValue - MinValue);
+			// The sweep follows the clamped positions above, so the band stays within the scale
+			// ends.
+			float sweep = toPosition - fromPosition;
 
 			float startWidth, endWidth;
 			if (range.AutoSize)
@@ -817,8 +817,8 @@ namespace IxvoTran.Gauges
 		/// <returns>True if the property has been changed; false otherwise.</returns>
 		private bool ShouldSerializeTop()
 		{
-			// The defaults compared here are 50% horizontal and 10% vertical, which is the
-			// opposite of what ResetTop assigns.
+			// The defaults compared here are 50% horizontal and 10% vertical, the same values
+			// that ResetTop assigns.
 			if (this.Orientation == Orientation.Horizontal)
 				return !this.top.Equals(new Length(50, LengthType.Relative));
 			else
@@ -830,7 +830,7 @@ namespace IxvoTran.Gauges
 		/// </summary>
 		private void ResetTop()
 		{
-			this.Top = new Length(this.Orientation == Orientation.Vertical ? 50 : 10, LengthType.Relative);
+			this.Top = new Length(this.Orientation == Orientation.Vertical ? 10 : 50, LengthType.Relative);
 		}
 
 		Length scaleLength;
@@ -896,9 +896,10 @@ namespace IxvoTran.Gauges
 		/// </summary>
 		private void ResetOrientation()
 		{
-			// Clearing goes back to the ambient orientation, but the scale geometry is not
+			// Clearing goes back to the ambient orientation, and the scale geometry is
 			// invalidated here as it is in the setter.
 			orientation = null;
+			InvalidateScaleGeometry();
 			InvalidateMeasure(false);
 		}
 
