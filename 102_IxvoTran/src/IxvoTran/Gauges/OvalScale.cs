@@ -338,6 +338,8 @@ namespace IxvoTran.Gauges
             matrix.Translate(
                 tickCenterPoint.X - (float)tick.DesiredSize.Width,
                 tickCenterPoint.Y - (float)tick.DesiredSize.Height / 2);
+            if (tick.Transform != null)
+                tick.Transform.Dispose();
             tick.Transform = matrix;
         }
 
@@ -549,6 +551,7 @@ namespace IxvoTran.Gauges
         void ResetScaleRelativeRadius()
         {
             this.scaleRadiusRelative = null;
+            InvalidatePointer();
             Invalidate();
         }
 
