@@ -384,9 +384,18 @@ namespace IxvoTran.Gauges
                 if (this.customShape == value)
                     return;
 
+                string oldCustomShape = this.customShape;
                 this.customShape = value;
                 // Rebuilds even when Shape is not Custom. Data is parsed only for Custom.
-                RebuildShape();
+                try
+                {
+                    RebuildShape();
+                }
+                catch
+                {
+                    this.customShape = oldCustomShape;
+                    throw;
+                }
             }
         }
 
