@@ -435,14 +435,9 @@ namespace IxvoTran.Gauges
             // instead of infinities.
             if (RenderSize.IsEmpty)
                 return default(PointF);
-            // Undoes the offset, then the relative scaling, then the element transform, which is
+            // Undoes the offset, then the element transform, then the relative scaling, which is
             // the reverse of the paint order.
             PointF local = Utils.nu(point, -offsetX, -offsetY);
-            if (RelativeCoordinates)
-            {
-                local.X = local.X / RenderSize.Width;
-                local.Y /= renderSize.Height;
-            }
             if (Transform != null)
             {
                 using (Matrix inverse = Transform.Clone())
@@ -450,6 +445,11 @@ namespace IxvoTran.Gauges
                     inverse.Invert();
                     local = Utils.Transform(inverse, local);
                 }
+            }
+            if (RelativeCoordinates)
+            {
+                local.X = local.X / RenderSize.Width;
+                local.Y /= renderSize.Height;
             }
             return local;
         }
@@ -555,6 +555,21 @@ namespace IxvoTran.Gauges
 
         public void Dispose()
         {
+            if (filling != null)
+            {
+                filling.Dispose();
+                filling = null;
+            }
+            if (outline != null)
+            {
+                outline.Dispose();
+                outline = null;
+            }
+            if (transform != null)
+            {
+                transform.Dispose();
+                transform = null;
+            }
         }
     }
 }
