@@ -377,7 +377,7 @@ namespace IxvoTran.Spreadsheet
 			// month name's first letter.
 			format = new Regex(@"(?<!^|/|\\)[M:]+")
 				.Replace(format, m => string.Format("'{0}'",
-					((DateTime)date).ToString("MMMM").Substring(0, 1).ToUpperInvariant()));
+					((DateTime)date).ToString("MMMM", provider).Substring(0, 1).ToUpperInvariant()));
 			// "fff" is replaced by the actual millisecond digits; shorter runs become the
 			// trailing-zero-free "F" specifiers.
 			format = rxMilliseconds1.Replace(format, m =>
@@ -561,7 +561,7 @@ namespace IxvoTran.Spreadsheet
 				fractionalPart = 1 / (fractionalPart - Math.Floor(fractionalPart));
 				double nn = d;
 				d = Math.Floor(fractionalPart) * d + prev;
-				if ((long)d == long.MinValue || (long)d == long.MinValue) //overflow
+				if ((long)d == long.MinValue || (long)d == long.MaxValue) //overflow
 				{
 					d = nn;
 					break;

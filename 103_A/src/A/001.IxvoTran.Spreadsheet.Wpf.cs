@@ -374,7 +374,7 @@ namespace A
                 var lastDen = den;
 
                 den = Math.Floor(remainder) * den + previousDen;
-                if ((long)den == long.MinValue || (long)den == long.MinValue)
+                if ((long)den == long.MinValue || (long)den == long.MaxValue)
                 {
                     den = lastDen;
                     break;
@@ -718,7 +718,7 @@ namespace A
             {
                 // Only the first letter of the formatted date text is kept, upper-cased and
                 // escaped so the later ToString call prints it literally.
-                return string.Format(AMV.K(54498), Date.WN(this.Value).ToString(AMV.K(54173)).Substring(0, 1).ToUpperInvariant());
+                return string.Format(AMV.K(54498), Date.WN(this.Value).ToString(AMV.K(54173), this.Provider).Substring(0, 1).ToUpperInvariant());
             }
             /// <summary>
             /// The matched token is used as the numeric format for the millisecond value, so its

@@ -259,7 +259,7 @@ namespace A {
             format = UpperCaseRegex.Replace(format, ToUpper);
             // This pattern is replaced by the quoted upper-case first letter of the text that
             // Date.TX gives for the date.
-            format = new Regex(ERZ.U(40973)).Replace(format, match => string.Format(ERZ.U(41012), Date.TX(date).ToString(ERZ.U(12745)).Substring(0, 1).ToUpperInvariant()));
+            format = new Regex(ERZ.U(40973)).Replace(format, match => string.Format(ERZ.U(41012), Date.TX(date).ToString(ERZ.U(12745), provider).Substring(0, 1).ToUpperInvariant()));
             // Millisecond tokens are replaced by the millisecond value itself, formatted with the
             // token as its numeric format.
             format = MillisecondRegex.Replace(format, match => Date.TX(date).Millisecond.ToString(match.Value, provider));

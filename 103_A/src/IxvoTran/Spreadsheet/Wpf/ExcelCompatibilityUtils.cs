@@ -486,7 +486,7 @@ namespace IxvoTran.Spreadsheet.Wpf
                 double D2 = D;
                 D = Math.Floor(x1) * D + D0;
 
-                if ((long)D == long.MinValue || (long)D == long.MinValue)
+                if ((long)D == long.MinValue || (long)D == long.MaxValue)
                 {
                     D = D2;
                     break;
@@ -791,7 +791,7 @@ namespace IxvoTran.Spreadsheet.Wpf
             internal string HandleMonthInitial(Match m)
             {
                 DateTime date = Date.ToDateTime(Value);
-                return string.Format(TextFormatChars.LiteralFormat, date.ToString(MathParser.MonthNameFormat).Substring(0, 1).ToUpperInvariant());
+                return string.Format(TextFormatChars.LiteralFormat, date.ToString(MathParser.MonthNameFormat, Provider).Substring(0, 1).ToUpperInvariant());
             }
 
             internal string HandleMilliseconds(Match m)
