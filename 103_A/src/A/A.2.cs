@@ -420,6 +420,7 @@ namespace A {
 					continue;
 				}
 
+				bool split = false;
 				for (int k = 0; k < second.scanLines.Count; k++)
 				{
 					ScanLine scan2 = second.scanLines[k];
@@ -430,6 +431,8 @@ namespace A {
 					if (scan2.Rows.Start >= overlap.End) break;
 
 					if (!aScan.Rows.Overlaps(scan2.Rows)) continue;
+
+					split = true;
 
 					// The split pieces that overlap scan2 get scan2's sections added. Pieces that
 					// fall outside scan2 are still added with only this line's sections, and
@@ -447,6 +450,9 @@ namespace A {
 						result.scanLines.Add(l);
 					}
 				}
+
+				if (!split)
+					result.scanLines.Add(aScan.Clone());
 			}
 
 			//Copy the rest of the second area
@@ -454,19 +460,21 @@ namespace A {
 			{
 				ScanLine l = second.scanLines[j];
 
-				// The parts of the second area inside the overlap were already added through the
-				// split above, so only the parts outside it are copied here.
+				// The parts of the second area sharing rows with the first area were already added
+				// through the split above, so only the remaining parts are copied here.
 				if (l.Rows.End <= overlap.Start || l.Rows.Start >= overlap.End)
 				{
 					result.scanLines.Add(l.Clone());
 				}
-				else if (!overlap.Contains(l.Rows))
+				else
 				{
 					foreach (ScanLine l2 in l.Split(overlap)) //For each part of the scan line split by the overlap
 					{
-						//Only copy the parts which are not included in the overlap
+						//Parts outside the overlap are copied whole, parts inside it only where the first area has no rows
 						if (!overlap.Contains(l2.Rows))
 							result.scanLines.Add(l2);
+						else
+							AddUncoveredRows(result.scanLines, l2, first);
 					}
 				}
 			}
@@ -474,6 +482,23 @@ namespace A {
 			result.Data = first.Data;
 			result.Normalize();
 			return result;
+		}
+
+		private static void AddUncoveredRows(List<ScanLine> target, ScanLine line, CellArea other)
+		{
+			List<ScanLine> pieces = new List<ScanLine> { line.Clone() };
+			foreach (ScanLine o in other.scanLines)
+			{
+				List<ScanLine> remaining = new List<ScanLine>();
+				foreach (ScanLine p in pieces)
+				{
+					if (!p.Rows.Overlaps(o.Rows)) { remaining.Add(p); continue; }
+					foreach (ScanLine q in p.Split(o))
+						if (!q.Rows.Overlaps(o.Rows)) remaining.Add(q);
+				}
+				pieces = remaining;
+			}
+			target.AddRange(pieces);
 		}
 
 		/// <summary>
