@@ -141,7 +141,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			foreach (var fragment in transformed.m_fragments)
 			{
 				fragment.Index = idx;
-				idx += fragment.Text.Length;
+				idx += fragment.Length;
 			}
 
 			return transformed;

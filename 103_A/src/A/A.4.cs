@@ -145,7 +145,7 @@ namespace A
                     tokenizer.tokens.Add(token2);
                 }
             }
-            // Indices are rebuilt as running sums of Text lengths, because transformed text may
+            // Indices are rebuilt as running sums of token lengths, because transformed text may
             // differ in length. For example, "=", "A1", "+", "2" get indices 0, 1, 3, 4.
             int num = 0;
             using (List<Token>.Enumerator enumerator = tokenizer.allTokens.GetEnumerator())
@@ -154,7 +154,7 @@ namespace A
                 {
                     Token token3 = enumerator.Current;
                     token3.Index = num;
-                    num += token3.Text.Length;
+                    num += token3.Length;
                 }
             }
             return tokenizer;

@@ -241,7 +241,7 @@ namespace A
             foreach (var token in result.originTokens)
             {
                 token.Index = pos;
-                pos += token.Text.Length;
+                pos += token.Text.Length + (token.Type == TokenKind.String ? 2 : 0);
             }
 
             return result;

@@ -188,7 +188,7 @@ namespace A
             foreach (Token token in expression.expressionTokens)
             {
                 token.Index = index;
-                index += token.Text.Length;
+                index += token.Length;
             }
 
             return expression;

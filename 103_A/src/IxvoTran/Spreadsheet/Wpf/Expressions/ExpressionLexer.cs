@@ -216,7 +216,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             foreach (var item in newExp.types)
             {
                 item.Index = index;
-                index += item.Text.Length;
+                index += item.Text.Length + (item.Type == ExpressionType.Literal ? 2 : 0);
             }
 
             return newExp;

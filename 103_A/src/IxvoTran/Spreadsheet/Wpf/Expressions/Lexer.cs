@@ -422,14 +422,14 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 					lexer.tokens.Add(u);
 			}
 
-			// Indexes are recomputed as running sums of text lengths, because replacements may
+			// Indexes are recomputed as running sums of token lengths, because replacements may
 			// change a token's length. For example, "A1", " " and "+" get indexes 0, 2 and 3.
 			int num = 0;
 
 			foreach(Token l in lexer.whiteSpaceTokens)
 			{
 				l.Index = num;
-				num += l.Text.Length;
+				num += l.Length;
 			}
 
 			return lexer;
