@@ -109,8 +109,12 @@ namespace A
 					return false;
 				}
 				string text = cell.CQ();
-				// This assumes a first bound exists and is convertible; the second bound is not
-				// used for text comparison.
+				// A first bound that is missing or not convertible never matches; the second bound
+				// is not used for text comparison.
+				if (!(firstBound is IConvertible))
+				{
+					return false;
+				}
 				string right = ((IConvertible)firstBound).ToString(locale);
 				return SNV.K(locale, text, Operator, right, true);
 			}

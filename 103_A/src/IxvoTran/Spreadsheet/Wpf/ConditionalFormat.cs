@@ -129,9 +129,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 							// apply and always ignores case.
 							string str = cell.GetDisplayValueWithoutConditionalFormats();
 
-							// A missing first limit matches nothing; one that is not convertible
-							// makes this cast throw.
-							if (first == null)
+							// A missing or not convertible first limit matches nothing.
+							if (!(first is IConvertible))
 								return false;
 							string param = ((IConvertible)first).ToString(locale);
 
