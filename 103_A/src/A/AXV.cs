@@ -2369,6 +2369,10 @@ namespace A
 
             protected abstract void RecordChanges(HashSet<ZEV> removed, HashSet<ZEV> inserted);
 
+            protected abstract void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted);
+
+            protected abstract NHV CreateStyle(Worksheet worksheet, NHV style);
+
             protected ValidationAccessor(AXV stylers, StyleAccessor owner, TEV rect)
             {
                 this.stylers = stylers;
@@ -2408,7 +2412,7 @@ namespace A
                     }
                     else
                     {
-                        if (((object)o).Equals((object)w) == false)
+                        if (object.Equals((object)o, (object)w) == false)
                             return default(T);
                     }
                 }
@@ -2426,7 +2430,7 @@ namespace A
                 var box = new Func<ZEV, bool>(bx =>
                 {
                     var style = (NHV)bx.Data;
-                    var copy = new NHV(stylers.worksheet, (IStyle)style);
+                    var copy = CreateStyle(stylers.worksheet, style);
                     var vd = copy.Validation;
                     if (vd == null)
                     {
@@ -2456,12 +2460,11 @@ namespace A
                     inserted = new HashSet<ZEV>();
                 }
 
-                // This always edits the cell style tree through GF, even for row and column
-                // accessors. Only the recording step is shared with the subclasses.
-                Styles.GF(Rect, box, removed, inserted, false);
+                // Each accessor edits and records changes in its own tree.
+                Alter(box, removed, inserted);
 
                 if (track)
-                    Styles.RecordStyleChanges(removed, inserted);
+                    RecordChanges(removed, inserted);
             }
 
             public Worksheet Worksheet
@@ -2694,6 +2697,16 @@ namespace A
             {
             }
 
+            protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+            {
+                Styles.GF(Rect, select, removed, inserted, false);
+            }
+
+            protected override NHV CreateStyle(Worksheet worksheet, NHV style)
+            {
+                return new NHV(worksheet, (IStyle)style);
+            }
+
             protected override System.Collections.IEnumerable GetStyles()
             {
                 return Styles.ReadStyles(Rect);
@@ -2720,6 +2733,16 @@ namespace A
             {
             }
 
+            protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+            {
+                Styles.OF(Rect, select, removed, inserted, false);
+            }
+
+            protected override NHV CreateStyle(Worksheet worksheet, NHV style)
+            {
+                return new XHV(worksheet, (IStyle)style);
+            }
+
             protected override System.Collections.IEnumerable GetStyles()
             {
                 return Styles.ReadRows(Rect);
@@ -2744,6 +2767,16 @@ namespace A
             public ColumnValidationAccessor(AXV stylers, StyleAccessor owner, TEV rect)
                 : base(stylers, owner, rect)
             {
+            }
+
+            protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+            {
+                Styles.KF(Rect, select, removed, inserted, false);
+            }
+
+            protected override NHV CreateStyle(Worksheet worksheet, NHV style)
+            {
+                return new FVV(worksheet, (IStyle)style);
             }
 
             protected override System.Collections.IEnumerable GetStyles()
