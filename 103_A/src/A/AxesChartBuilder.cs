@@ -155,8 +155,8 @@ namespace A
 
       xAxis.SetBinding(Axis.StrokeThicknessProperty, new Binding(A.ERZ.U(15133)) { Source = this.Chart, Converter = converter});
       yAxis.SetBinding(Axis.StrokeThicknessProperty, new Binding(A.ERZ.U(15133)) { Source = this.Chart, Converter = converter });
-      xAxis.TitleStroke = Chart.XAxisSettings.TitleTextBrush ?? Chart.TextBrush;
-      yAxis.TitleStroke = Chart.YAxisSettings.TitleTextBrush ?? Chart.TextBrush;
+      xAxis.TitleStroke = (this.AA() ? Chart.YAxisSettings.TitleTextBrush : Chart.XAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
+      yAxis.TitleStroke = (this.AA() ? Chart.XAxisSettings.TitleTextBrush : Chart.YAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
 
       xAxis.LabelStroke = Chart.TextBrush;
       yAxis.LabelStroke = Chart.TextBrush;

@@ -126,8 +126,8 @@ namespace A {
 			yax.SetBinding(IxvoTran.Charting.Wpf.Axis.StrokeThicknessProperty,
 				new Binding("PlotAreaStrokeThickness")
 					{ Source = Chart, Converter = mvc });
-			xax.TitleStroke = Chart.XAxisSettings.TitleTextBrush ?? Chart.TextBrush;
-			yax.TitleStroke = Chart.YAxisSettings.TitleTextBrush ?? Chart.TextBrush;
+			xax.TitleStroke = (SQ() ? Chart.YAxisSettings.TitleTextBrush : Chart.XAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
+			yax.TitleStroke = (SQ() ? Chart.XAxisSettings.TitleTextBrush : Chart.YAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
 
 			xax.LabelStroke = Chart.TextBrush;
 			yax.LabelStroke = Chart.TextBrush;

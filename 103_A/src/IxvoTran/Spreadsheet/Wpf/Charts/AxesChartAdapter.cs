@@ -132,8 +132,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
             xAxis.SetBinding(Axis.StrokeThicknessProperty, new Binding(_("ksnCPIM")) { Source = Chart, Converter = converter });
             yAxis.SetBinding(Axis.StrokeThicknessProperty, new Binding(_("ksnCPIM")) { Source = Chart, Converter = converter });
 
-            xAxis.TitleStroke = Chart.XAxisSettings.TitleTextBrush ?? Chart.TextBrush;
-            yAxis.TitleStroke = Chart.YAxisSettings.TitleTextBrush ?? Chart.TextBrush;
+            xAxis.TitleStroke = (IsHorizontal() ? Chart.YAxisSettings.TitleTextBrush : Chart.XAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
+            yAxis.TitleStroke = (IsHorizontal() ? Chart.XAxisSettings.TitleTextBrush : Chart.YAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
             xAxis.LabelStroke = Chart.TextBrush;
             yAxis.LabelStroke = Chart.TextBrush;
 
