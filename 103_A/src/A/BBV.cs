@@ -21,9 +21,9 @@ namespace A
 
         protected override ExpressionTreeNode Create()
         {
-            // The copy is built from the upper-cased name, so it loses the original spelling that
-            // OriginalName keeps.
-            return new BBV(upperName_);
+            // The copy is built from the original name, so it keeps the spelling that
+            // OriginalName returns.
+            return new BBV(name_);
         }
 
         internal override void Accept(UBV visitor)

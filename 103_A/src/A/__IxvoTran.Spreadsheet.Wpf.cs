@@ -851,7 +851,7 @@ namespace A
 
 		protected override ExpressionNode CreateCopy()
 		{
-			return new FunctionNode(this.name);
+			return new FunctionNode(this.originalName);
 		}
 
 		public override void Accept(ExpressionVisitor visitor)

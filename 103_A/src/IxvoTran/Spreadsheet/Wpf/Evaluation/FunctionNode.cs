@@ -13,9 +13,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Evaluation {
             this.name = name.ToUpper();
         }
         protected override ExpressionNode CreateCopy() {
-            // The copy is built from the upper-cased name, so its OriginalName loses the original
-            // casing.
-            return new FunctionNode(name);
+            // The copy is built from the original name, so its OriginalName keeps the casing.
+            return new FunctionNode(originalName);
         }
         public override void Accept(NodeVisitor visitor) {
             visitor.VisitFunction(this);
