@@ -1206,7 +1206,7 @@ namespace IxvoTran.Spreadsheet
                 {
                     // Offsets map each source slot to the count of non-null values before it, so
                     // empty slots inside the block do not advance the series.
-                    subindex = offsets[offset % jumps];
+                    subindex = offsets[from + offset % jumps];
                     mult = offset / jumps;
                 }
                 else

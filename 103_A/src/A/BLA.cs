@@ -353,6 +353,7 @@ namespace A
                 }
                 catch
                 {
+                    result = false;
                     if (command != null)
                     {
                         command.Undo();
@@ -831,9 +832,12 @@ namespace A
                 TimeSpan diff;
                 int mDiff, yDiff;
 
+                object[] run = new object[to - from + 1];
+                Array.Copy(sequence, from, run, 0, run.Length);
+
                 // Dates whose pairwise shift is not constant are copied unchanged.
-                if (GetDateShift(sequence, out diff, out mDiff, out yDiff))
-                    return new DateProvider(sequence, from, to, diff, mDiff, yDiff);
+                if (GetDateShift(run, out diff, out mDiff, out yDiff))
+                    return new DateProvider(run, from, to, diff, mDiff, yDiff);
 
                 return ForwardProvider.Instance;
             }
@@ -842,8 +846,11 @@ namespace A
             {
                 TimeSpan diff;
 
-                if (GetTimeShift(sequence, out diff))
-                    return new TimeProvider(sequence, from, to, diff);
+                object[] run = new object[to - from + 1];
+                Array.Copy(sequence, from, run, 0, run.Length);
+
+                if (GetTimeShift(run, out diff))
+                    return new TimeProvider(run, from, to, diff);
 
                 return ForwardProvider.Instance;
             }
@@ -1292,7 +1299,7 @@ namespace A
                 int times;
                 if (step >= 0)
                 {
-                    offset = offsets[step % nonEmptyWidth];
+                    offset = offsets[from + step % nonEmptyWidth];
                     times = step / nonEmptyWidth;
                 }
                 else

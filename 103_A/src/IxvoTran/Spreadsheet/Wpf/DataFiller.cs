@@ -1298,7 +1298,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 				if (offset >= 0)
 				{
-					index = indices[offset % segmentLength];
+					index = indices[from + offset % segmentLength];
 					counter = offset / segmentLength;
 				}
 				else
