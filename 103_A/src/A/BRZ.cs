@@ -483,8 +483,8 @@ namespace A
 				// aligned to the bottom-right corner.
 				r.X += 2;
 				r.Y += 2;
-				r.Width -= 3;
-				r.Height -= 3;
+				r.Width = Math.Max(0, r.Width - 3);
+				r.Height = Math.Max(0, r.Height - 3);
 				
 				double size = Math.Min(Math.Min(r.Width, 18), Math.Min(r.Height, 18));
 				Canvas.SetLeft(button, r.Right - size);

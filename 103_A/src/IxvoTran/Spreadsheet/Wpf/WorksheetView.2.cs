@@ -473,8 +473,8 @@ namespace IxvoTran.Spreadsheet.Wpf
                 // larger than the inset cell. A 64x20 cell gives a 17 px button.
                 headerR.X += 2;
                 headerR.Y += 2;
-                headerR.Width -= 3;
-                headerR.Height -= 3;
+                headerR.Width = Math.Max(0, headerR.Width - 3);
+                headerR.Height = Math.Max(0, headerR.Height - 3);
                 double size = Math.Min(Math.Min(headerR.Width, 18), Math.Min(headerR.Height, 18));
                 Canvas.SetLeft(afb, headerR.Right - size);
                 Canvas.SetTop(afb, headerR.Bottom - size);

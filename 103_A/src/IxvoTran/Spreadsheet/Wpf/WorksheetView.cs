@@ -415,8 +415,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 				var rect = this.GetCellRect(col, row);
 				rect.X += 2;
 				rect.Y += 2;
-				rect.Width -= 3;
-				rect.Height -= 3;
+				rect.Width = Math.Max(0, rect.Width - 3);
+				rect.Height = Math.Max(0, rect.Height - 3);
 				var side = Math.Min(Math.Min(rect.Width, 18), Math.Min(rect.Height, 18));
 
 				Canvas.SetLeft(button, rect.Right - side);
