@@ -164,6 +164,7 @@ namespace A
                     // Any failure rolls back whatever the command recorded before it is disposed.
                     if (command != null)
                         command.Undo();
+                    return false;
                 }
             }
             return true;
