@@ -542,6 +542,13 @@ namespace A
             {
                 var rows = cellsByRow[oldName];
                 cellsByRow.Remove(oldName);
+                foreach (var rowCells in rows.Values)
+                {
+                    for (int i = 0; i < rowCells.Count; i++)
+                    {
+                        rowCells[i] = rowCells[i].O(oldName, newName);
+                    }
+                }
                 cellsByRow[newName] = rows;
             }
 
@@ -549,7 +556,7 @@ namespace A
             {
                 var sheetRanges = rangesBySheet[oldName];
                 rangesBySheet.Remove(oldName);
-                rangesBySheet[newName] = sheetRanges;
+                rangesBySheet[newName] = sheetRanges.ConvertAll(r => r.O(oldName, newName));
             }
         }
 

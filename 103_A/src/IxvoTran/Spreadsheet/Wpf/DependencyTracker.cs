@@ -535,6 +535,13 @@ namespace IxvoTran.Spreadsheet.Wpf
             {
                 var rows = this.cellIndex[oldName];
                 this.cellIndex.Remove(oldName);
+                foreach (var rowCells in rows.Values)
+                {
+                    for (int i = 0; i < rowCells.Count; i++)
+                    {
+                        rowCells[i] = rowCells[i].O(oldName, newName);
+                    }
+                }
                 this.cellIndex[newName] = rows;
             }
 
@@ -542,7 +549,7 @@ namespace IxvoTran.Spreadsheet.Wpf
             {
                 var sheetRanges = this.rangeIndex[oldName];
                 this.rangeIndex.Remove(oldName);
-                this.rangeIndex[newName] = sheetRanges;
+                this.rangeIndex[newName] = sheetRanges.ConvertAll(r => r.O(oldName, newName));
             }
         }
 
