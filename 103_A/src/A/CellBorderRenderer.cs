@@ -139,6 +139,7 @@ namespace A
             Dictionary<int, int> columnWidthMap = layout.ColumnWidthMap;
             if ((rows.Count == 0) || (columns.Count == 0))
             {
+                drawingContext.Close();
                 return;
             }
             int firstVisibleColumn = layout.FirstColumn;
@@ -179,6 +180,20 @@ namespace A
                         info = rowCells[m];
                     }
                     ZCV style = (info != null ? info.Style : null);
+                    if (info == null)
+                    {
+                        if (m == 0)
+                        {
+                            borders[m, k, 0] = new BorderInfo(columns[m], rows[k]);
+                        }
+                        if (k == 0)
+                        {
+                            borders[m, k, 1] = new BorderInfo(columns[m], rows[k]);
+                        }
+                        borders[m + 1, k, 0] = new BorderInfo(columns[m], rows[k]);
+                        borders[m, k + 1, 1] = new BorderInfo(columns[m], rows[k]);
+                        continue;
+                    }
                     // The left edge of the first visible column faces a cell that may be scrolled
                     // out of view, so that neighbour's style has to be read from the worksheet
                     // rather than from the layout.
@@ -453,6 +468,10 @@ namespace A
                     {
                         foreach (IQV info in rowInfos)
                         {
+                            if (info == null)
+                            {
+                                continue;
+                            }
                             System.Windows.Rect rect = info.Rect;
                             ZCV cellStyle = info.Style;
                             // info.X and info.Y are used as indexes into borders. A cell without
@@ -531,6 +550,10 @@ namespace A
             {
                 foreach (IQV info in rowInfos)
                 {
+                    if (info == null)
+                    {
+                        continue;
+                    }
                     System.Windows.Rect rect = info.Rect;
                     int? index = info.X;
                     if (!index.HasValue)

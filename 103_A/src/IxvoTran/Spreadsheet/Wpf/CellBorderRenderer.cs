@@ -21,8 +21,6 @@ namespace IxvoTran.Spreadsheet.Wpf
         /// </summary>
         public void Render(WorksheetRenderContext context, double offsetX, double offsetY, VisibleLayout layout)
         {
-            // The drawing context is only closed at the end of the method, so the early return for
-            // an empty layout leaves it open.
             DrawingContext drawingContext = this.BeginRender();
             Pen gridPen = new Pen(new SolidColorBrush(Color.FromArgb(255, 212, 212, 212)), 1);
             gridPen.Freeze();
@@ -31,7 +29,10 @@ namespace IxvoTran.Spreadsheet.Wpf
             List<int> rows = layout.Rows;
             List<int> columns = layout.Columns;
             if (rows.Count == 0 || columns.Count == 0)
+            {
+                drawingContext.Close();
                 return;
+            }
 
             int firstColumn = layout.FirstColumn;
             int firstRow = layout.FirstRow;

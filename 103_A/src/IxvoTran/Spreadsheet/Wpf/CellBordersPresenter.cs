@@ -31,7 +31,10 @@ namespace IxvoTran.Spreadsheet.Wpf
             Dictionary<int, int> columnWidthMap = paintInfo.ColumnWidthMap;
 
             if (rows.Count == 0 || columns.Count == 0)
+            {
+                dc.Close();
                 return;
+            }
 
             int firstColumn = paintInfo.FirstColumn;
             int firstRow = paintInfo.FirstRow;
