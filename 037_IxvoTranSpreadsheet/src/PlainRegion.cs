@@ -176,6 +176,10 @@ namespace IxvoTran.Spreadsheet
 			if (top >= row)
 				top = Math.Min(top + count, maxRow - 1);
 
+			// Bands outside [left, right) stay, so the top is kept above them.
+			foreach (var line in result.ScanLines)
+				top = Math.Min(top, line.YRange.Min);
+
 			if (bottom >= row)
 				bottom = Math.Min(bottom + count, maxRow);
 
@@ -300,6 +304,10 @@ namespace IxvoTran.Spreadsheet
 			{
 				bottom = row;
 			}
+
+			// Bands outside [left, right) stay, so the bottom is kept below them.
+			foreach (var line in result.ScanLines)
+				bottom = Math.Max(bottom, line.YRange.Max);
 
 			if (bottom <= top)
 				return null;
@@ -802,6 +810,9 @@ namespace IxvoTran.Spreadsheet
 		{
 			// A minus B is computed as A intersected with the complement of B; null means nothing
 			// remains.
+			if (r2.scanLines.Count == 0)
+				return r1.Clone();
+
 			var result = Intersect(r1, r2.Complement());
 			if (result == null)
 				return null;

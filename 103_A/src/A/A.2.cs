@@ -175,6 +175,7 @@ namespace A {
 			int t = cr.Top;
 			int b = cr.Bottom;
 			if (t >= row) t = Math.Min(t + delta, maxRow - 1);
+			foreach (ScanLine scan in area2.ScanLines) t = Math.Min(t, scan.Rows.Start);
 			if (b >= row) b = Math.Min(b + delta, maxRow);
 
 			area2.Bounds = YCV.O(cr.Left, t, cr.Right, b);
@@ -292,6 +293,7 @@ namespace A {
 			}
 			else if (b > row)
 				b = row;
+			foreach (ScanLine scan in area2.ScanLines) b = Math.Max(b, scan.Rows.End);
 
 			//Bounds invalid now, all deleted
 			if (b <= t) return null;
@@ -783,11 +785,11 @@ namespace A {
 
 					if (tScan.Rows.Overlaps(oScan.Rows))
 					{
-						//When two rows are overlapping, check if their bounds intersect
-						YCV int1 = tScan.GetBounds();
-						YCV int2 = oScan.GetBounds();
+						//When two rows are overlapping, check if their sections share a column
+						ScanLine common = tScan.Clone();
+						common.IntersectWith(oScan);
 
-						if (int1.DQ(int2))
+						if (!common.IsEmpty())
 							return true;
 					}
 				}
@@ -804,6 +806,7 @@ namespace A {
 		{
 			// Subtraction is done as the intersection with the complement, so it returns null in
 			// the same cases as Intersect.
+			if (other.scanLines.Count == 0) return area.Clone();
 			CellArea result = Intersect(area, other.Complement());
 			if (result == null) return null;
 

@@ -221,6 +221,10 @@ namespace A
 			{
 				top = Math.Min(top + count, maxRow - 1);
 			}
+			foreach (ScanLine current in result.ScanLines)
+			{
+				top = Math.Min(top, current.Span.Start);
+			}
 			if (bottom >= row)
 			{
 				bottom = Math.Min(bottom + count, maxRow);
@@ -353,6 +357,10 @@ namespace A
 			else if (bottom > row)
 			{
 				bottom = row;
+			}
+			foreach (ScanLine current in result.ScanLines)
+			{
+				bottom = Math.Max(bottom, current.Span.End);
 			}
 			// Returns null when all rows of the region are deleted, and callers must handle that.
 			if (bottom <= top)
@@ -498,17 +506,19 @@ namespace A
 									{
 										piece.Edges.AddRange(other.CloneEdges());
 										piece.Edges.Sort((Edge left, Edge right) => left.Position.CompareTo(right.Position));
+										result.scanLines.Add(piece);
 									}
-									result.scanLines.Add(piece);
 								}
 							}
 						}
 					}
+					result.scanLines.AddRange(CellRegion.SplitOutside(line, second.scanLines));
 				}
 				i++;
 			}
 			// Bands of the second region, or their pieces, outside the shared row span are added
-			// here. The parts inside that span were merged above.
+			// here, and so are parts inside that span that no band of the first overlaps. The
+			// overlapping parts were merged above.
 			for (int k = 0; k < second.scanLines.Count; k++)
 			{
 				ScanLine secondLine = second.scanLines[k];
@@ -524,7 +534,15 @@ namespace A
 						{
 							result.scanLines.Add(piece);
 						}
+						else
+						{
+							result.scanLines.AddRange(CellRegion.SplitOutside(piece, first.scanLines));
+						}
 					}
+				}
+				else
+				{
+					result.scanLines.AddRange(CellRegion.SplitOutside(secondLine, first.scanLines));
 				}
 			}
 			result.Data = first.Data;
@@ -784,8 +802,9 @@ namespace A
 							}
 							if (line.Span.Overlaps(otherLine.Span))
 							{
-								bounds = line.GetBounds();
-								if (bounds.XV(otherLine.GetBounds()))
+								ScanLine piece = line.Clone();
+								piece.Intersect(otherLine);
+								if (!piece.IsEmpty())
 								{
 									return true;
 								}
@@ -801,6 +820,10 @@ namespace A
 		{
 			// Subtraction is the intersection with the complement. The result is null when nothing
 			// remains.
+			if (second.scanLines.Count == 0)
+			{
+				return first.Clone();
+			}
 			CellRegion result = CellRegion.Intersect(first, second.Complement());
 			if (result == null)
 			{
@@ -841,6 +864,33 @@ namespace A
 				}
 			}
 			return length;
+		}
+
+		// Returns the pieces of the line whose rows overlap none of the given lines.
+		private static List<ScanLine> SplitOutside(ScanLine line, List<ScanLine> lines)
+		{
+			List<ScanLine> rest = new List<ScanLine> { line.Clone() };
+			foreach (ScanLine other in lines)
+			{
+				List<ScanLine> next = new List<ScanLine>();
+				foreach (ScanLine piece in rest)
+				{
+					if (!piece.Span.Overlaps(other.Span))
+					{
+						next.Add(piece);
+						continue;
+					}
+					foreach (ScanLine part in piece.Split(other))
+					{
+						if (!part.Span.Overlaps(other.Span))
+						{
+							next.Add(part);
+						}
+					}
+				}
+				rest = next;
+			}
+			return rest;
 		}
 
 		private Span GetRowSpan()
