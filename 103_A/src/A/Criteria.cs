@@ -155,8 +155,8 @@ namespace A
               if (this.wildcard == null)
               {
                 if (this.comparison == PLH.J)
-                  return string.Compare(this.text, actualText, culture, CompareOptions.None) == 0;
-                return string.Compare(this.text, actualText, culture, CompareOptions.None) != 0;
+                  return string.Compare(this.text, actualText, culture, CompareOptions.IgnoreCase) == 0;
+                return string.Compare(this.text, actualText, culture, CompareOptions.IgnoreCase) != 0;
               }
               Match match = this.wildcard.Match(actualText);
               if (this.comparison == PLH.J)
