@@ -67,11 +67,11 @@ internal class DMV : GWV
             return;
         }
 
-        // One colour per chart series is added, taken from JO by index and series count, not one
-        // per data value.
-        for (int i = 0; i < base.Chart.Series.Count; i++)
+        // One colour per data value is added, taken from JO by index and data value count.
+        double[] values = JQ(V);
+        for (int i = 0; i < values.Length; i++)
         {
-            K.Fills.Add(new media::SolidColorBrush(base.Chart.JO(i, base.Chart.Series.Count)));
+            K.Fills.Add(new media::SolidColorBrush(base.Chart.JO(i, values.Length)));
         }
     }
 }

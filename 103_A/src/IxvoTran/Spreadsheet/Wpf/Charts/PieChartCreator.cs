@@ -64,13 +64,16 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
 		{
  			base.InitSeries(series, wpfSeries, seriesContribution);
 
-			// A single series fill colours every slice the same; without one, the code adds one
-			// generated colour per chart series, not per data point.
+			// A single series fill colours every slice the same; without one, one generated
+			// colour is added per data point.
 			if (series.Fill != null)
 				wpfSeries.Fills.Add(series.Fill);
 			else
-				for (int k = 0; k < Chart.Series.Count; k++)
-					wpfSeries.Fills.Add(new SolidColorBrush(Chart.CreateColor(k, Chart.Series.Count)));
+			{
+				double[] data = GetDataSeries(series);
+				for (int k = 0; k < data.Length; k++)
+					wpfSeries.Fills.Add(new SolidColorBrush(Chart.CreateColor(k, data.Length)));
+			}
 		}
 		#endregion
 	}
