@@ -151,7 +151,7 @@ namespace IxvoTran.Spreadsheet
             return true;
         }
 
-        public static bool IsInteger(double value) => Math.Abs(Math.Truncate(value) - value) < Epsilon;
+        public static bool IsInteger(double value) => Math.Abs(Math.Round(value) - value) < Epsilon;
 
         public static bool IsZero(double value) => Math.Abs(value) < Epsilon;
     }

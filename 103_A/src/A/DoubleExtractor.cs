@@ -10,12 +10,12 @@ namespace A {
         /// </summary>
         public static bool TryParse(string s, System.Globalization.NumberStyles style, IFormatProvider provider, out double result) {
             if (double.TryParse(s, style, provider, out result)) {
-                // The number rules are used when AllowCurrencySymbol is set, and the currency
+                // The currency rules are used when AllowCurrencySymbol is set, and the number
                 // rules otherwise.
                 if ((style & System.Globalization.NumberStyles.AllowCurrencySymbol) > 0)
-                    return ParseNumber(s, provider);
-                else
                     return ParseCurrency(s, provider);
+                else
+                    return ParseNumber(s, provider);
             }
 
             return false;
@@ -114,7 +114,7 @@ namespace A {
         /// Both checks allow an error of up to 1e-10, so 2.00000000001 counts as an integer.
         /// </summary>
         public static bool IsInteger(double value) {
-            var truncate = Math.Truncate(value);
+            var truncate = Math.Round(value);
             return Math.Abs(truncate - value) < Precision;
         }
 

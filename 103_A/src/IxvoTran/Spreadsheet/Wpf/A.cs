@@ -793,8 +793,8 @@ namespace IxvoTran.Spreadsheet.Wpf
                 // The group check used here depends on whether the currency symbol is allowed. A
                 // string that double.TryParse rejects never reaches the grouping check.
                 if ((numberStyles & NumberStyles.AllowCurrencySymbol) > 0)
-                    return CheckThousands(input, provider);
-                else return CheckCurrencyThousands(input, provider);
+                    return CheckCurrencyThousands(input, provider);
+                else return CheckThousands(input, provider);
             }
 
             return false;
@@ -930,7 +930,7 @@ namespace IxvoTran.Spreadsheet.Wpf
         {
             // Differences below 1e-10 count as whole. For example 3.00000000001 is treated as an
             // integer.
-            return Math.Abs(Math.Truncate(dbl) - dbl) < DOUBLE_EPSILON;
+            return Math.Abs(Math.Round(dbl) - dbl) < DOUBLE_EPSILON;
         }
 
         public static bool IsZero(double dbl)

@@ -20,9 +20,9 @@ namespace IxvoTran.Spreadsheet.Wpf
             if( double.TryParse( s, style, provider, out result ) )
             {
                 if( ( style & System.Globalization.NumberStyles.AllowCurrencySymbol ) > 0 )
-                    return IsThousandedCorrectly( s, provider );
-                else
                     return IsCurrencyedCorrectly( s, provider );
+                else
+                    return IsThousandedCorrectly( s, provider );
             }
 
             return false;
@@ -151,7 +151,7 @@ namespace IxvoTran.Spreadsheet.Wpf
         /// </summary>
         public static bool IsInteger( double value )
         {
-            return Math.Abs( Math.Truncate( value ) - value ) < Epsilon;
+            return Math.Abs( Math.Round( value ) - value ) < Epsilon;
         }
 
         public static bool IsZero( double value )
