@@ -29,6 +29,8 @@ namespace A
 
         private static Regex cellRegex;
 
+        private static Regex booleanRegex;
+
         private static Dictionary<string, Regex> decimalSeparatorRegexCache;
 
         private static Regex newlineRegex;
@@ -54,7 +56,7 @@ namespace A
             var flags = RegexOptions.None;
             flags = RegexOptions.Compiled;
 
-            idRegex = new Regex(@"^[a-zA-Z_]\w*", flags);
+            idRegex = new Regex(@"^((?<id>[a-zA-Z_]\w*)|`(?<quotedid>([^`]|``)*)`)(?=[!.])", flags);
 
             stringRegex = new Regex(@"^""([^""]|"""")*""", flags);
 
@@ -64,11 +66,13 @@ namespace A
 
             longRegex = new Regex(@"^\d+", flags);
 
-            varRegex = new Regex(@"^\$[a-zA-Z_]\w*", flags);
+            varRegex = new Regex(@"^\$?[a-zA-Z_]\w*", flags);
 
-            funcRegex = new Regex(@"^[a-zA-Z_]\w*(?=\()", flags);
+            funcRegex = new Regex(@"^(?<id>[a-zA-Z_]\w*)(?=\()", flags);
 
-            cellRegex = new Regex(@"^[a-z]+\d+", flags);
+            cellRegex = new Regex(@"^(?<colid>[a-z]+)(?<rowid>\d+)", flags);
+
+            booleanRegex = new Regex(@"^(?i:true|false)\b", flags);
 
             decimalSeparatorRegexCache = new Dictionary<string, Regex>();
 
@@ -107,7 +111,7 @@ namespace A
                 return false;
             }
 
-            if (!firstIteration)
+            if (!firstIteration || HandleToken(whitespaceRegex) != null)
             {
                 int length;
                 if (HandleToken(whitespaceRegex, out length))
@@ -261,7 +265,7 @@ namespace A
                 if (item.Type == TokenKind.String)
                     sb.Append('"');
 
-                sb.Append(item.Text);
+                sb.Append(item.Type == TokenKind.String ? item.Text.Replace("\"", "\"\"") : item.Text);
 
                 if (item.Type == TokenKind.String)
                     sb.Append('"');
@@ -310,7 +314,7 @@ namespace A
 
         Match HandleToken(Regex regex)
         {
-            Match result = regex.Match(this.expression, pos);
+            Match result = regex.Match(this.expression, pos, this.expression.Length - pos);
             if (result == null)
             {
                 return null;
@@ -635,7 +639,7 @@ namespace A
 
         bool HandleFunction()
         {
-            Match m = HandleToken(stringRegex);
+            Match m = HandleToken(funcRegex);
             if (m != null)
             {
                 int length = 0;
@@ -690,7 +694,7 @@ namespace A
             Match m = HandleToken(funcRegex);
             if (m != null)
             {
-                AddToken(new ExpressionToken(m.Value.TrimEnd(), TokenKind.CellReference, pos));
+                AddToken(new ExpressionToken(m.Value.TrimEnd(), TokenKind.Function, pos));
                 pos += m.Length;
                 return true;
             }
@@ -717,7 +721,7 @@ namespace A
         bool HandleShortString()
         {
             int length = 0;
-            if (this.HandleToken(doubleRegex, out length))
+            if (this.HandleToken(stringRegex, out length))
             {
                 string value = this.expression.Substring(pos, length);
                 value = value.Substring(1, value.Length - 2);
@@ -733,7 +737,7 @@ namespace A
         bool HandleBoolean()
         {
             int length = 0;
-            if (this.HandleToken(quotedIdRegex, out length))
+            if (this.HandleToken(booleanRegex, out length))
             {
                 AddToken(new ExpressionToken(this.expression.Substring(pos, length), TokenKind.Boolean, pos));
                 pos += length;

@@ -275,7 +275,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
         Match CheckChar(Regex regEx)
         {
-            var match = regEx.Match(this.end, this.index);
+            var match = regEx.Match(this.end, this.index, this.end.Length - this.index);
 
             if (match == null)
                 return null;
