@@ -585,7 +585,10 @@ namespace A
                 }, false);
 
                 if (row == null)
-                    break;
+                {
+                    index = start;
+                    return null;
+                }
 
                 // Validate the new row.
                 if (row.Count == 0)

@@ -523,6 +523,11 @@ namespace A
 					return null;
 				}
 			}
+			if (row == null)
+			{
+				this.position = start;
+				return null;
+			}
 			return rows;
 		}
 		/// <summary>

@@ -601,6 +601,11 @@ namespace A
 					return null;
 				}
 			}
+			if(row == null)
+			{
+				position = start;
+				return null;
+			}
 			return rows;
 		}
 
