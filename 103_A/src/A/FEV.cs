@@ -737,8 +737,8 @@ namespace A
 
 			foreach (InteractiveObject obj1 in objects)
 			{
-				// Only the active object is checked, once for each selected object.
-				if (!view.NE(activeObject))
+				// Each selected object is checked in turn.
+				if (!view.NE(obj1))
 				{
 					return false;
 				}
@@ -746,7 +746,7 @@ namespace A
 
 			foreach (InteractiveObject obj2 in objects)
 			{
-				if (!view.AG(activeObject, this, false))
+				if (!view.AG(obj2, this, false))
 				{
 					return false;
 				}
