@@ -29,7 +29,7 @@ namespace A
 
         private static void FormattedTextChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
-            string text = e.NewValue as string;
+            string text = (e.NewValue as string) ?? "";
             TextBlock textBlock = obj as TextBlock;
             if (textBlock != null)
             {
