@@ -263,12 +263,13 @@ namespace IxvoTran.Spreadsheet.Expressions
 
             if (factorials == null)
             {
-                // Filling the table on first use is not guarded against two threads doing it at
-                // once. Both would write the same values.
-                factorials = new double[171];
-                factorials[0] = 1;
-                for (int i = 1; i < factorials.Length; i++)
-                    factorials[i] = factorials[i - 1] * i;
+                // The table is filled before it is published, so another thread sees either
+                // no table or a full one.
+                double[] table = new double[171];
+                table[0] = 1;
+                for (int i = 1; i < table.Length; i++)
+                    table[i] = table[i - 1] * i;
+                factorials = table;
             }
 
             int n = (int)number;

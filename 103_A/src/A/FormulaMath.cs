@@ -61,11 +61,11 @@ namespace A
             {
                 return double.NaN;
             }
-            // Mode 0 always steps one multiple past the floor for positive input, so an exact
-            // multiple such as 6 by 2 gives 8.
+            // Mode 0 steps one multiple past the floor for positive input only when the quotient
+            // has a fractional part, so an exact multiple such as 6 by 2 stays 6.
             if (mode == 0)
             {
-                return (Floor(number / significance) - ((number > 0d) ? -1 : 0)) * significance;
+                return (Floor(number / significance) - ((number > 0d && number / significance - Floor(number / significance) > 0d) ? -1 : 0)) * significance;
             }
             // Other modes add a step only when the quotient has a fractional part, so 6 by 2 stays
             // 6 and 7 by 2 gives 8.
@@ -78,7 +78,7 @@ namespace A
             {
                 return double.NaN;
             }
-            if (Math.Sign(number) != Math.Sign(significance))
+            if (!IsZero(number) && Math.Sign(number) != Math.Sign(significance))
             {
                 return double.NaN;
             }
@@ -165,7 +165,7 @@ namespace A
         /// </summary>
         public static double RoundToMultiple(double number, double multiple)
         {
-            if (Math.Sign(number) != Math.Sign(multiple))
+            if (!IsZero(number) && Math.Sign(number) != Math.Sign(multiple))
             {
                 return double.NaN;
             }
@@ -192,7 +192,8 @@ namespace A
             {
                 return 1d;
             }
-            double result = Truncate(number);
+            number = Truncate(number);
+            double result = number;
             while (number > 0d)
             {
                 number -= (double)step;
@@ -215,12 +216,13 @@ namespace A
             // it.
             if (FormulaMath.factorials == null)
             {
-                FormulaMath.factorials = new double[171];
-                FormulaMath.factorials[0] = 1d;
-                for (int i = 1; i < FormulaMath.factorials.Length; i++)
+                double[] table = new double[171];
+                table[0] = 1d;
+                for (int i = 1; i < table.Length; i++)
                 {
-                    FormulaMath.factorials[i] = FormulaMath.factorials[i - 1] * (double)i;
+                    table[i] = table[i - 1] * (double)i;
                 }
+                FormulaMath.factorials = table;
             }
             // A fractional number is truncated toward zero, so 4.9 is treated as 4.
             int index = (int)number;
@@ -494,7 +496,7 @@ namespace A
         public static double RateByIteration(double periods, double payment, double presentValue, double futureValue, double type, double guess, double tolerance, int maxIterations)
         {
             type = ((type < 1d) ? 0 : 1);
-            double rate = guess;
+            double rate = (guess == 0d) ? tolerance : guess;
             double value;
             double growth = 0d;
             if (Math.Abs(rate) < tolerance)
@@ -507,9 +509,8 @@ namespace A
                 value = presentValue * growth + payment * (1d / rate + type) * (growth - 1d) + futureValue;
             }
             double lowValue = presentValue + payment * periods + futureValue;
-            // This repeats the guess branch even when the guess is below tolerance. In that case
-            // growth is 0 and 1 / rate may be infinite.
-            double highValue = presentValue * growth + payment * (1d / rate + type) * (growth - 1d) + futureValue;
+            // This reuses the value already computed for the guess.
+            double highValue = value;
             int iteration = 0;
             double lowRate = 0d;
             double highRate = rate;
@@ -687,9 +688,8 @@ namespace A
 
         public static double PopulationVariance(IList<double> values)
         {
-            // A single value is rejected here too, even though population variance would be
-            // defined for it.
-            if (values.Count <= 1)
+            // Only an empty list is rejected; a single value gives 0.
+            if (values.Count == 0)
             {
                 throw new DivideByZeroException();
             }
