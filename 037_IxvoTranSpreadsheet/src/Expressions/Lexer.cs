@@ -670,7 +670,8 @@ namespace IxvoTran.Spreadsheet.Expressions
 			{
 				if (CellIndex.GetColumnIndex(m.Groups["Column"].Value) >= Constants.MaxColumn)
 					return false;
-				if (int.Parse(m.Groups["Row"].Value) > Constants.MaxRow)
+				int row;
+				if (!int.TryParse(m.Groups["Row"].Value, out row) || row > Constants.MaxRow)
 					return false;
 
 				AddToken(new Token(m.Value.TrimEnd(), TokenType.CellIndex, m_pos));
@@ -765,7 +766,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			if (Match(s_error, out length))
 			{
 				AddToken(new Token(
-					m_input.Substring(m_pos, length).ToUpper(), TokenType.Error, m_pos));
+					m_input.Substring(m_pos, length).ToUpperInvariant(), TokenType.Error, m_pos));
 				m_pos += length;
 				return true;
 			}
@@ -789,23 +790,26 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 		private static Regex MakeFloatNumberRegex(string decimalSeparator)
 		{
-			Regex regex;
+			lock (s_separatorsCache)
+			{
+				Regex regex;
 
-			if (s_separatorsCache.TryGetValue(decimalSeparator, out regex))
-				return regex;
+				if (s_separatorsCache.TryGetValue(decimalSeparator, out regex))
+					return regex;
 
-			var defaultOptions = RegexOptions.None;
+				var defaultOptions = RegexOptions.None;
 #if DEBUG_refpatterns
-			defaultOptions |= RegexOptions.Debug;
+				defaultOptions |= RegexOptions.Debug;
 #else
-			defaultOptions |= RegexOptions.Compiled;
+				defaultOptions |= RegexOptions.Compiled;
 #endif
-			regex = new Regex(
-				string.Format(@"^(((([0-9]+{0}[0-9]*)|({0}[0-9]+)|([0-9]+)))([Ee][+-]?[0-9+]+)?)", Regex.Escape(decimalSeparator)),
-				defaultOptions);
-			s_separatorsCache.Add(decimalSeparator, regex);
+				regex = new Regex(
+					string.Format(@"^(((([0-9]+{0}[0-9]*)|({0}[0-9]+)|([0-9]+)))([Ee][+-]?[0-9+]+)?)", Regex.Escape(decimalSeparator)),
+					defaultOptions);
+				s_separatorsCache.Add(decimalSeparator, regex);
 
-			return regex;
+				return regex;
+			}
 		}
 
 		public bool Done { get { return m_pos >= m_input.Length; } }

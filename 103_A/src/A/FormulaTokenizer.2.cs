@@ -140,7 +140,7 @@ namespace A
             foreach (GPE token in result.allTokens)
             {
                 token.Index = index;
-                index += token.Text.Length;
+                index += token.Type == ECH.IE ? token.Text.Replace("\"", "\"\"").Length + 2 : token.Text.Length;
             }
 
             return result;
@@ -159,12 +159,11 @@ namespace A
             foreach (GPE token in allTokens)
             {
                 // String tokens store their value without the surrounding quotes, so the quotes
-                // are added back here. Doubled inner quotes that TryReadString collapsed are not
-                // restored.
+                // are added back here. Inner quotes that TryReadString collapsed are doubled again.
                 if (token.Type == ECH.IE)
                     builder.Append('"');
 
-                builder.Append(token.Text);
+                builder.Append(token.Type == ECH.IE ? token.Text.Replace("\"", "\"\"") : token.Text);
 
                 if (token.Type == ECH.IE)
                     builder.Append('"');
@@ -667,10 +666,10 @@ namespace A
                         return false;
                     }
 
-                    // int.Parse throws if the row group does not hold digits, or holds a value too
-                    // large for an int.
-                    int row = int.Parse(match.Groups[WSH.I(42755)].Value);
-                    if (row > JXE.K)
+                    // int.TryParse fails if the row group does not hold digits, or holds a value too
+                    // large for an int. The text is then left to a later reader as well.
+                    int row;
+                    if (!int.TryParse(match.Groups[WSH.I(42755)].Value, out row) || row > JXE.K)
                     {
                         return false;
                     }
@@ -740,7 +739,7 @@ namespace A
             {
                 // Keywords are stored in upper case, so later comparisons do not depend on how the
                 // keyword was typed.
-                GPE token = new GPE(text.Substring(position, length).ToUpper(), ECH.HE, position);
+                GPE token = new GPE(text.Substring(position, length).ToUpperInvariant(), ECH.HE, position);
                 this.AddToken(token);
                 position += length;
                 return true;
@@ -769,17 +768,20 @@ namespace A
         /// </summary>
         private static Regex GetNumberRegex(string decimalSeparator)
         {
-            Regex regex;
-            if (numberRegexCache.TryGetValue(decimalSeparator, out regex))
+            lock (numberRegexCache)
             {
+                Regex regex;
+                if (numberRegexCache.TryGetValue(decimalSeparator, out regex))
+                {
+                    return regex;
+                }
+
+                RegexOptions options = RegexOptions.None;
+                options = RegexOptions.Compiled;
+                regex = new Regex(string.Format(WSH.I(42765), Regex.Escape(decimalSeparator)), options);
+                numberRegexCache.Add(decimalSeparator, regex);
                 return regex;
             }
-
-            RegexOptions options = RegexOptions.None;
-            options = RegexOptions.Compiled;
-            regex = new Regex(string.Format(WSH.I(42765), Regex.Escape(decimalSeparator)), options);
-            numberRegexCache.Add(decimalSeparator, regex);
-            return regex;
         }
         
         public FormulaTokenizer.TokenSequence GetTokens()

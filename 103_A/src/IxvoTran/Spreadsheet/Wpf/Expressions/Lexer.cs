@@ -965,7 +965,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 				if(CellIndex.GetColumnIndex(match.Groups["col"].Value) >= Constants.MaxColumn)
 					return false;
 
-				if(int.Parse(match.Groups["row"].Value) > Constants.MaxRow)
+				if(!int.TryParse(match.Groups["row"].Value, out int row) || row > Constants.MaxRow)
 					return false;
 
 				AddToken(new Token(match.Value.TrimEnd(), TokenType.CellIndex, ip));
@@ -1082,7 +1082,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 			int length = 0;
 			if(MatchLength(ErrorRegex, out length))
 			{
-				AddToken(new Token(input.Substring(ip, length).ToUpper(), TokenType.Error, ip));
+				AddToken(new Token(input.Substring(ip, length).ToUpperInvariant(), TokenType.Error, ip));
 
 				ip += length;
 				return true;
@@ -1111,21 +1111,24 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 		/// </summary>
 		private static Regex GetDecimalRegex(string separator)
 		{
-			if(decimalRegex.TryGetValue(separator, out var regex))
+			lock(decimalRegex)
+			{
+				if(decimalRegex.TryGetValue(separator, out var regex))
+					return regex;
+
+				var options = RegexOptions.None;
+
+				options |= RegexOptions.Compiled;
+
+				// The integer part follows IntRegex, and the fraction may be empty. "(?!\.)" rejects a
+				// second dot right after the separator, and an exponent is accepted only after a
+				// digit. For example, with "." the text "12.5e3" matches whole, while "1.." does not
+				// match.
+				regex = new Regex($@"^(?:(?>-?(?:(?>0)|(?>[1-9,٬](?:\d|,|٬)*))){Regex.Escape(separator)}(?!\.)(?>\d*(?>(?<=\d)[eE][+-]?\d+)?))", options);
+
+				decimalRegex.Add(separator, regex);
 				return regex;
-
-			var options = RegexOptions.None;
-
-			options |= RegexOptions.Compiled;
-
-			// The integer part follows IntRegex, and the fraction may be empty. "(?!\.)" rejects a
-			// second dot right after the separator, and an exponent is accepted only after a
-			// digit. For example, with "." the text "12.5e3" matches whole, while "1.." does not
-			// match.
-			regex = new Regex($@"^(?:(?>-?(?:(?>0)|(?>[1-9,٬](?:\d|,|٬)*))){Regex.Escape(separator)}(?!\.)(?>\d*(?>(?<=\d)[eE][+-]?\d+)?))", options);
-
-			decimalRegex.Add(separator, regex);
-			return regex;
+			}
 		}
 
 		/// <summary>
