@@ -157,7 +157,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			{
 				if (token.Type == TokenType.String)
 					sb.Append('"');
-				sb.Append(token.Text);
+				sb.Append(token.Type == TokenType.String ? token.Text.Replace("\"", "\"\"") : token.Text);
 				if (token.Type == TokenType.String)
 					sb.Append('"');
 			}

@@ -84,11 +84,11 @@ namespace IxvoTran.Spreadsheet.Expressions
 		{
 			get
 			{
-				// String tokens hold their text without the surrounding quotes, so two is added
-				// for them. For example, "ab" gives 4.
+				// String tokens hold their text without the surrounding quotes and with doubled
+				// inner quotes made single, so both are counted back. For example, "a""b" gives 6.
 				int result = text.Length;
 				if (type == TokenType.String)
-					result += 2;
+					result = text.Replace("\"", "\"\"").Length + 2;
 				return result;
 			}
 		}

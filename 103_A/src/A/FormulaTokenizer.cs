@@ -161,7 +161,7 @@ namespace A
 			}
 
 			// Each token starts where the previous one's Text ends, for example tokens of length
-			// 1, 2 and 1 get indexes 0, 1 and 3. String tokens count without their quotes here.
+			// 1, 2 and 1 get indexes 0, 1 and 3. String tokens count with their quotes here.
 			int index = 0;
 			using (System.Collections.Generic.List<FormulaToken>.Enumerator enumerator2 = result.allTokens.GetEnumerator())
 			{
@@ -169,7 +169,7 @@ namespace A
 				{
 					FormulaToken token = enumerator2.Current;
 					token.Index = index;
-					index += token.Text.Length;
+					index += token.Type == KOC.BV ? token.Text.Replace("\"", "\"\"").Length + 2 : token.Text.Length;
 				}
 			}
 			return result;
@@ -194,7 +194,7 @@ namespace A
 					if (token.Type == KOC.BV)
 						stringBuilder.Append('"');
 
-					stringBuilder.Append(token.Text);
+					stringBuilder.Append(token.Type == KOC.BV ? token.Text.Replace("\"", "\"\"") : token.Text);
 					if (token.Type == KOC.BV)
 						stringBuilder.Append('"');
 				}
@@ -590,9 +590,9 @@ namespace A
 				if (IxvoTran.Spreadsheet.Wpf.CellIndex.GetColumnIndex(match.Groups[MLC.W(50901)].Value) >= GVC.V)
 					return false;
 
-				// int.Parse throws on a row number too large for an int, rather than returning
-				// false.
-				if (int.Parse(match.Groups[MLC.W(50906)].Value) > GVC.O)
+				// A row number too large for an int is rejected like any row beyond the limit.
+				int row;
+				if (!int.TryParse(match.Groups[MLC.W(50906)].Value, out row) || row > GVC.O)
 					return false;
 
 				AddToken(new FormulaToken(match.Value.TrimEnd(new char[0]), KOC.SV, this.position));
@@ -647,7 +647,7 @@ namespace A
 			if (Peek(keywordRegex, out length))
 			{
 				// Keywords are upper-cased, so ToString does not reproduce their original casing.
-				AddToken(new FormulaToken(this.text.Substring(this.position, length).ToUpper(), KOC.CV, this.position));
+				AddToken(new FormulaToken(this.text.Substring(this.position, length).ToUpperInvariant(), KOC.CV, this.position));
 				this.position += length;
 				return true;
 			}
@@ -665,18 +665,21 @@ namespace A
 			return false;
 		}
 		/// <summary>
-		/// One compiled regex per decimal separator, shared by all instances. The cache is a plain
-		/// Dictionary with no locking.
+		/// One compiled regex per decimal separator, shared by all instances. The cache is locked,
+		/// since tokenizers may be made on several threads.
 		/// </summary>
 		private static Regex GetNumberRegex(string decimalSeparator)
 		{
-			Regex regex;
-			if (numberRegexCache.TryGetValue(decimalSeparator, out regex))
-				return regex;
+			lock (numberRegexCache)
+			{
+				Regex regex;
+				if (numberRegexCache.TryGetValue(decimalSeparator, out regex))
+					return regex;
 
-			regex = new Regex(string.Format(MLC.W(50916), Regex.Escape(decimalSeparator)), System.Text.RegularExpressions.RegexOptions.Compiled);
-			numberRegexCache.Add(decimalSeparator, regex);
-			return regex;
+				regex = new Regex(string.Format(MLC.W(50916), Regex.Escape(decimalSeparator)), System.Text.RegularExpressions.RegexOptions.Compiled);
+				numberRegexCache.Add(decimalSeparator, regex);
+				return regex;
+			}
 		}
 		public FormulaTokenizer.TokenSequence GetTokens()
 		{
