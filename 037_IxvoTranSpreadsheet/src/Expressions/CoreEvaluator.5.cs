@@ -182,14 +182,14 @@ namespace IxvoTran.Spreadsheet.Expressions
 							for (int criterIdx = 0; criterIdx < width; ++criterIdx)
 							{
 								object criterValue = criteria[criterIdx, selectedRowIdx];
-								if (criterValue == null)
+								if (criterValue == null || fieldsIdxs[criterIdx] == 0)
 								{
 									rowMatch = false;
 									break;
 								}
 
 								// fieldsIdxs are one-based; a criteria header not found in the
-								// database gives 0, so this reads the column left of the range.
+								// database fails its criteria row above.
 								Base currentRowCriterCellValue = context.GetCellValue(reference.SheetRef, reference.Left + fieldsIdxs[criterIdx] - 1, row) as Base;
 
 								Criterion criterion = new Criterion(criterValue.ToString());
@@ -434,9 +434,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 			if (criterias is Reference reference)
 			{
 				CellRef criteriaRange = reference.Value;
-				// The range is rejected only when both limits fail; a single-row criteria range
-				// passes here and is then filtered out in GetValues.
-				if (criteriaRange.Width < 1 && criteriaRange.Height < 2)
+				// The range is rejected when it lacks a column or a condition row below the
+				// header, so a single-row criteria range is an error.
+				if (criteriaRange.Width < 1 || criteriaRange.Height < 2)
 					return Error.Value.WithMessage(Strings.InvalidRange, funcName);
 
 				// Arrays are indexed [column, row], matching the layout of Matrix values.
@@ -457,7 +457,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 				int columns = matrix.GetLength(0);
 				int rows = matrix.GetLength(1);
 
-				if (columns < 1 && rows < 2)
+				if (columns < 1 || rows < 2)
 					return Error.Value.WithMessage(Strings.InvalidRange, funcName);
 
 				return matrix;

@@ -66,7 +66,7 @@ namespace A
 			if (param is Reference)
 			{
 				CellRef range = ((Reference)param).Value;
-				if (range.Width < 1 && range.Height < 2)
+				if (range.Width < 1 || range.Height < 2)
 					return Error.InvalidValue.WithMessage(StringTable.Get(46230), new object[] { name });
 
 				var table = new object[range.Width, range.Height];
@@ -84,7 +84,7 @@ namespace A
 				Base[,] values = ((CellRefsRange)param).Value;
 				int columns = values.GetLength(0);
 				int rows = values.GetLength(1);
-				if (columns < 1 && rows < 2)
+				if (columns < 1 || rows < 2)
 					return Error.InvalidValue.WithMessage(StringTable.Get(46230), new object[] { name });
 				return values;
 			}
@@ -757,9 +757,11 @@ namespace A
 						yield break;
 
 					keys[i] = key.ToString();
-					// A key name absent from the header row gets index 0. Its criteria are then
-					// tested against the column just left of the range.
+					// A key name absent from the header row gets index 0, and then no line can
+					// match, so the lookup returns nothing.
 					keyIndices[i] = Lookup(keys[i], ctx); // column index of each lookup key in given range
+					if (keyIndices[i] == 0)
+						yield break;
 				}
 
 				if (!(m_LookupColumn is Reference))
