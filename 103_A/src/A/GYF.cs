@@ -712,7 +712,9 @@ namespace A {
 				TimeSpan interval;
 				int months;
 				int years;
-				if (TryGetDateStep(values, out interval, out months, out years))
+				object[] segmentValues = new object[to - from + 1];
+				Array.Copy(values, from, segmentValues, 0, segmentValues.Length);
+				if (TryGetDateStep(segmentValues, out interval, out months, out years))
 				{
 					return new DateSeries(values, from, to, interval, months, years);
 				}
@@ -721,7 +723,9 @@ namespace A {
 			if (type == XGF.I)
 			{
 				TimeSpan interval;
-				if (TryGetTimeStep(values, out interval))
+				object[] segmentValues = new object[to - from + 1];
+				Array.Copy(values, from, segmentValues, 0, segmentValues.Length);
+				if (TryGetTimeStep(segmentValues, out interval))
 				{
 					return new TimeSeries(values, from, to, interval);
 				}
@@ -796,7 +800,7 @@ namespace A {
 
 		private static bool TryGetDateStep(object[] values, out TimeSpan interval, out int months, out int years)
 		{
-			// Values are read from index 0, not from the segment, and cast to Date. One date steps
+			// Values are the segment's own entries, read from index 0 and cast to Date. One date steps
 			// one day, and two dates step by their difference.
 			if (values.Length < 3)
 			{
@@ -908,7 +912,7 @@ namespace A {
 				// The trailing digits become a zero-padded placeholder as wide as the digits
 				// found, so the width survives the fill. With four trailing digits the padding is
 				// four zeros.
-				format = text.Substring(0, position + 1) + LCF.V(17489) + new string('0', digits) + LCF.V(17496);
+				format = text.Substring(0, position + 1).Replace("{", "{{").Replace("}", "}}") + LCF.V(17489) + new string('0', digits) + LCF.V(17496);
 				// int.Parse throws on digit runs too long for int, and the caller undoes the fill
 				// when that happens.
 				return int.Parse(text.Substring(position + 1), CultureInfo.InvariantCulture);
@@ -1276,7 +1280,7 @@ namespace A {
 
 			public DateSeries(object[] values, int from, int to, TimeSpan interval, int months, int years)
 			{
-				start = ((IxvoTran.Spreadsheet.Wpf.Expressions.Date)values[0]).KY();
+				start = ((IxvoTran.Spreadsheet.Wpf.Expressions.Date)values[from]).KY();
 				this.from = from;
 				this.to = to;
 				this.interval = interval;
@@ -1321,7 +1325,7 @@ namespace A {
 
 			public TimeSeries(object[] values, int from, int to, TimeSpan step)
 			{
-				start = ((IxvoTran.Spreadsheet.Wpf.Expressions.Time)values[0]).ZY();
+				start = ((IxvoTran.Spreadsheet.Wpf.Expressions.Time)values[from]).ZY();
 				this.from = from;
 				this.to = to;
 				this.step = step;

@@ -1077,7 +1077,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					zeros++;
 				}
 
-				formula = s.Substring(0, i + 1) + "{0:" + new string('0', zeros) + "}";
+				formula = s.Substring(0, i + 1).Replace("{", "{{").Replace("}", "}}") + "{0:" + new string('0', zeros) + "}";
                 return int.Parse(s.Substring(i + 1), CultureInfo.InvariantCulture);
 			}
 
