@@ -30,6 +30,8 @@ namespace A
             {
                 // When the button is held for one second without a drag, the tick handler starts a
                 // view selection from the original press point.
+                if (this.delayTimer != null)
+                    this.delayTimer.Stop();
                 this.delayTimer = new DispatcherTimer();
                 this.delayTimer.Interval = TimeSpan.FromSeconds(1);
                 this.delayTimer.Tick += this.OnDelayTimerTick;
