@@ -556,18 +556,25 @@ namespace IxvoTran.Spreadsheet
 		{
 			if (currencySymbols == null)
 			{
-				currencySymbols = new Dictionary<string, string>();
+				Dictionary<string, string> symbols = new Dictionary<string, string>();
 				CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.InstalledWin32Cultures);
 				foreach (CultureInfo c in cultures)
 				{
 					if (!(c.IsNeutralCulture || c.LCID == 0x7f))
 					{
-						if (!currencySymbols.ContainsKey(c.NumberFormat.CurrencySymbol))
+						if (!symbols.ContainsKey(c.NumberFormat.CurrencySymbol))
 						{
-							currencySymbols.Add(c.NumberFormat.CurrencySymbol, new RegionInfo(c.LCID).ISOCurrencySymbol);
+							try
+							{
+								symbols.Add(c.NumberFormat.CurrencySymbol, new RegionInfo(c.Name).ISOCurrencySymbol);
+							}
+							catch (ArgumentException)
+							{
+							}
 						}
 					}
 				}
+				currencySymbols = symbols;
 			}
 			return currencySymbols;
 		}

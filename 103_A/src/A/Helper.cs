@@ -736,15 +736,23 @@ namespace A
         {
             if (currencySymbols == null)
             {
-                currencySymbols = new Dictionary<string, string>();
+                Dictionary<string, string> symbols = new Dictionary<string, string>();
                 CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.InstalledWin32Cultures);
                 foreach (CultureInfo cultureInfo in cultures)
                 {
-                    if (!cultureInfo.IsNeutralCulture && cultureInfo.LCID != 127 && !currencySymbols.ContainsKey(cultureInfo.NumberFormat.CurrencySymbol))
+                    if (!cultureInfo.IsNeutralCulture && cultureInfo.LCID != 127 && !symbols.ContainsKey(cultureInfo.NumberFormat.CurrencySymbol))
                     {
-                        currencySymbols.Add(cultureInfo.NumberFormat.CurrencySymbol, new RegionInfo(cultureInfo.LCID).ISOCurrencySymbol);
+                        try
+                        {
+                            symbols.Add(cultureInfo.NumberFormat.CurrencySymbol, new RegionInfo(cultureInfo.Name).ISOCurrencySymbol);
+                        }
+                        catch (ArgumentException)
+                        {
+                        }
                     }
                 }
+
+                currencySymbols = symbols;
             }
 
             return currencySymbols;

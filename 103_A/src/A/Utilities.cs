@@ -698,7 +698,7 @@ namespace A
         {
             if (currencySymbols == null)
             {
-                currencySymbols = new Dictionary<string, string>();
+                Dictionary<string, string> symbols = new Dictionary<string, string>();
                 foreach (CultureInfo culture in CultureInfo.GetCultures(
                     CultureTypes.InstalledWin32Cultures))
                 {
@@ -706,12 +706,19 @@ namespace A
                         continue;
                     if (culture.LCID == 0x7f) // invariant locale
                         continue;
-                    if (currencySymbols.ContainsKey(culture.NumberFormat.CurrencySymbol))
+                    if (symbols.ContainsKey(culture.NumberFormat.CurrencySymbol))
                         continue;
 
-                    currencySymbols.Add(culture.NumberFormat.CurrencySymbol,
-                          new RegionInfo(culture.LCID).ISOCurrencySymbol);
+                    try
+                    {
+                        symbols.Add(culture.NumberFormat.CurrencySymbol,
+                              new RegionInfo(culture.Name).ISOCurrencySymbol);
+                    }
+                    catch (ArgumentException)
+                    {
+                    }
                 }
+                currencySymbols = symbols;
             }
             return currencySymbols;
         }

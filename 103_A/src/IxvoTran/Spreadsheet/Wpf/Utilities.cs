@@ -652,7 +652,7 @@ namespace IxvoTran.Spreadsheet.Wpf
         {
             if (currencySymbols == null)
             {
-                currencySymbols = new Dictionary<string, string>();
+                var symbols = new Dictionary<string, string>();
                 // Builds the map from symbol to ISO code once and caches it. Only the first
                 // culture seen for each symbol is kept, so shared symbols map to one code.
                 foreach (var culture in CultureInfo.GetCultures(CultureTypes.InstalledWin32Cultures))
@@ -662,11 +662,18 @@ namespace IxvoTran.Spreadsheet.Wpf
                     if (culture.IsNeutralCulture || culture.LCID == 127)
                         continue;
 
-                    if (!currencySymbols.ContainsKey(culture.NumberFormat.CurrencySymbol))
+                    if (!symbols.ContainsKey(culture.NumberFormat.CurrencySymbol))
                     {
-                        currencySymbols.Add(culture.NumberFormat.CurrencySymbol, new RegionInfo(culture.LCID).ISOCurrencySymbol);
+                        try
+                        {
+                            symbols.Add(culture.NumberFormat.CurrencySymbol, new RegionInfo(culture.Name).ISOCurrencySymbol);
+                        }
+                        catch (ArgumentException)
+                        {
+                        }
                     }
                 }
+                currencySymbols = symbols;
             }
             return currencySymbols;
         }
