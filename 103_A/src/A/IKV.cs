@@ -157,9 +157,12 @@ namespace A {
 			if (current != null)
 			{
 				Rect currentRect = view.PV(current);
-				currentRect.Width -= 1;
-				currentRect.Height = currentRect.Height - 1;
-				context.DrawRectangle(null, dotPen, currentRect);
+				if (!currentRect.IsEmpty && currentRect.Width > 0 && currentRect.Height > 0)
+				{
+					currentRect.Width -= 1;
+					currentRect.Height = currentRect.Height - 1;
+					context.DrawRectangle(null, dotPen, currentRect);
+				}
 			}
 
 			context.Close();

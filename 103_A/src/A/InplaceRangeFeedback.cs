@@ -30,10 +30,14 @@ namespace IxvoTran.Spreadsheet.Wpf
 			if (range != null)
 			{
 				Rect rect = view.GetRangeRect(range);
-				// Shrinking by one keeps the 2-unit outline inside the range rectangle.
-				rect.Width -= 1;
-				rect.Height -= 1;
-				context.DrawRectangle(null, pen, rect);
+				// Shrinking by one keeps the 2-unit outline inside the range rectangle. An empty
+				// or zero-sized rectangle (a range out of view) is not drawn.
+				if (!rect.IsEmpty && rect.Width > 0 && rect.Height > 0)
+				{
+					rect.Width -= 1;
+					rect.Height -= 1;
+					context.DrawRectangle(null, pen, rect);
+				}
 			}
 
 			// The context is closed even when there is no range to outline.
