@@ -812,9 +812,10 @@ namespace A
                             // value, so the compare sees the number formatting shown to the user.
                             // The compare always ignores case.
                             string s1 = cell.GetDisplayText();
-                            // v1 can be null here: with no First, or with a First formula that
-                            // evaluates to null, the cast call throws, and unlike the numeric
-                            // branch no try/catch covers it.
+                            // v1 can be null or an error here: with no First, or with a First
+                            // formula that evaluates to null or to an error, the rule matches nothing.
+                            if (!(v1 is IConvertible))
+                                return false;
                             string s2 = ((IConvertible)v1).ToString(culture);
                             return CFHelper.Compare(culture, s1, this.op, s2, true);
                         }
