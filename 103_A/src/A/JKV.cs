@@ -48,9 +48,28 @@ namespace A
             // The handler is removed before writing so the write does not re-enter it, and so
             // repeated changes never register it twice.
             desc.RemoveValueChanged(FlowDoc, FlowDocumentChanged);
+            FlowDoc.Loaded -= FlowDocLoaded;
+            FlowDoc.Unloaded -= FlowDocUnloaded;
 
             FlowDoc.PagePadding = (Thickness)e.NewValue;
             desc.AddValueChanged(FlowDoc, FlowDocumentChanged);
+            FlowDoc.Loaded += FlowDocLoaded;
+            FlowDoc.Unloaded += FlowDocUnloaded;
+        }
+
+        static void FlowDocLoaded(object sender, RoutedEventArgs e)
+        {
+            DependencyPropertyDescriptor desc =
+                DependencyPropertyDescriptor.FromProperty(FlowDocument.PagePaddingProperty, typeof(FlowDocument));
+            desc.RemoveValueChanged(sender, FlowDocumentChanged);
+            FlowDocumentChanged(sender, e);
+            desc.AddValueChanged(sender, FlowDocumentChanged);
+        }
+
+        static void FlowDocUnloaded(object sender, RoutedEventArgs e)
+        {
+            DependencyPropertyDescriptor.FromProperty(FlowDocument.PagePaddingProperty, typeof(FlowDocument))
+                .RemoveValueChanged(sender, FlowDocumentChanged);
         }
 
         /// <summary>
