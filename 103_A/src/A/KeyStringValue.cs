@@ -243,9 +243,22 @@ namespace A
 
         public override int GetHashCode()
         {
-            // The hash is per instance, so two LSV objects that are Equal can hash differently in
-            // a dictionary or set.
-            return base.GetHashCode();
+            // The hash uses the same settings as Equals, so two LSV objects that are Equal hash
+            // the same in a dictionary or set.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (this.FontName != null ? this.FontName.GetHashCode() : 0);
+                hash = hash * 31 + this.FontSize.GetHashCode();
+                hash = hash * 31 + this.FontBold.GetHashCode();
+                hash = hash * 31 + this.FontItalic.GetHashCode();
+                hash = hash * 31 + this.FontUnderlined.GetHashCode();
+                hash = hash * 31 + this.FontStrikeout.GetHashCode();
+                hash = hash * 31 + this.Superscript.GetHashCode();
+                hash = hash * 31 + this.Subscript.GetHashCode();
+                hash = hash * 31 + (this.Brush != null ? this.Brush.GetHashCode() : 0);
+                return hash;
+            }
         }
 
         public string FontName { get; set; }

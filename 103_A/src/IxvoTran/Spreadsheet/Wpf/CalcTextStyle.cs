@@ -73,12 +73,25 @@ namespace IxvoTran.Spreadsheet.Wpf
         }
 
         /// <summary>
-        /// Uses the reference hash, so two styles that Equals reports as equal can hash
-        /// differently; hash-based lookups of styles will not find value-equal instances.
+        /// Uses the same settings as Equals, so two styles that Equals reports as equal hash the
+        /// same.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (FontName != null ? FontName.GetHashCode() : 0);
+                hash = hash * 31 + FontSize.GetHashCode();
+                hash = hash * 31 + FontBold.GetHashCode();
+                hash = hash * 31 + FontItalic.GetHashCode();
+                hash = hash * 31 + FontUnderlined.GetHashCode();
+                hash = hash * 31 + FontStrikeout.GetHashCode();
+                hash = hash * 31 + Superscript.GetHashCode();
+                hash = hash * 31 + Subscript.GetHashCode();
+                hash = hash * 31 + (Brush != null ? Brush.GetHashCode() : 0);
+                return hash;
+            }
         }
 
         #endregion
