@@ -40,11 +40,14 @@ namespace A
         {
             AddParenthese(expr);
 
-            // Text values are wrapped in quotes. The text inside is written as it is.
+            // Text values are wrapped in quotes. Any quote inside the text is doubled.
             if (expr.Value is IxvoTran.Spreadsheet.Wpf.Expressions.Text)
                 builder_.AppendFormat("\"");
 
-            builder_.AppendFormat(format_, "{0}", expr.Value);
+            if (expr.Value is IxvoTran.Spreadsheet.Wpf.Expressions.Text)
+                builder_.Append(string.Format(format_, "{0}", expr.Value).Replace("\"", "\"\""));
+            else
+                builder_.AppendFormat(format_, "{0}", expr.Value);
 
             if (expr.Value is IxvoTran.Spreadsheet.Wpf.Expressions.Text)
                 builder_.AppendFormat("\"");
