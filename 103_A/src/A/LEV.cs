@@ -78,7 +78,10 @@ namespace A
 			String name = val.Name;
 
 			// The element is looked up by the control's Name; XName rejects an empty name, so
-			// unnamed controls throw here.
+			// unnamed controls are skipped here.
+			if (String.IsNullOrEmpty(name))
+				return;
+
 			XElement uientry =
 				root.Element(name);
 
