@@ -205,12 +205,12 @@ namespace A
 		/// <summary>
 		/// Gets a cell style for a given cell.
 		/// </summary>
-		/// <param name="row">The cell's row.</param>
 		/// <param name="column">The cell's column.</param>
+		/// <param name="row">The cell's row.</param>
 		/// <returns>The cell style, if any, null otherwise.</returns>
-		public TCA RA(int row, int column)
+		public TCA RA(int column, int row)
 		{
-			WGZ entry = cells.K(row, column);
+			WGZ entry = cells.K(column, row);
 			return entry != null ? (TCA)entry.Data : null;
 		}
 
@@ -3181,6 +3181,16 @@ namespace A
 			protected abstract void ValidationUndo(HashSet<WGZ> removed, HashSet<WGZ> added);
 
 			/// <summary>
+			/// Applies the style on the range.
+			/// </summary>
+			protected abstract void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added);
+
+			/// <summary>
+			/// Creates a modifiable copy of the given style.
+			/// </summary>
+			protected abstract TCA Map(Worksheet sheet, TCA style);
+
+			/// <summary>
 			/// Constructs a validation.
 			/// </summary>
 			/// <param name="styles">The table of all styles.</param>
@@ -3258,13 +3268,12 @@ namespace A
 					added = new HashSet<WGZ>();
 				}
 
-				// Validations are written through IA on the cell table and recorded as cell undo.
-				Styles.IA(
-					Rect,
+				// Validations are written through the table of the range and recorded on its undo.
+				this.ApplyStyle(
 					delegate(WGZ style)
 					{
 						TCA cse = ((TCA)style.Data);
-						TCA s = new TCA(styles.worksheet, (IStyle)cse);
+						TCA s = this.Map(styles.worksheet, cse);
 						IValidation val = s.Validation;
 						// A piece without a validation gets a new one bound to the new style, so
 						// the setter always has a target.
@@ -3285,11 +3294,10 @@ namespace A
 						return true;
 					},
 					removed,
-					added,
-					false);
+					added);
 
 				if (undo)
-					Styles.RecordCellUndo(removed, added);
+					this.ValidationUndo(removed, added);
 			}
 
 			/// <summary>
@@ -3627,6 +3635,16 @@ namespace A
 			{
 				Styles.RecordCellUndo(removed, added);
 			}
+
+			protected override void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added)
+			{
+				Styles.IA(Rect, fn, removed, added, false);
+			}
+
+			protected override TCA Map(Worksheet sheet, TCA style)
+			{
+				return new TCA(sheet, (IStyle)style);
+			}
 		}
 
 		/// <summary>
@@ -3656,6 +3674,16 @@ namespace A
 			{
 				Styles.RecordRowUndo(removed, added);
 			}
+
+			protected override void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added)
+			{
+				Styles.SA(Rect, fn, removed, added, false);
+			}
+
+			protected override TCA Map(Worksheet sheet, TCA style)
+			{
+				return new IOZ(sheet, (IStyle)style);
+			}
 		}
 
 		/// <summary>
@@ -3684,6 +3712,16 @@ namespace A
 			protected override void ValidationUndo(HashSet<WGZ> removed, HashSet<WGZ> added)
 			{
 				Styles.RecordColumnUndo(removed, added);
+			}
+
+			protected override void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added)
+			{
+				Styles.HA(Rect, fn, removed, added, false);
+			}
+
+			protected override TCA Map(Worksheet sheet, TCA style)
+			{
+				return new DCA(sheet, (IStyle)style);
 			}
 		}
 
