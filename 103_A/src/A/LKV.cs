@@ -277,9 +277,10 @@ namespace A {
 				IxvoTran.Spreadsheet.Wpf.RowHeader rowHeader =
 					(IxvoTran.Spreadsheet.Wpf.RowHeader)header;
 				bool selected = selection != null && selection.InRow(rowIndex);
-				// Template and z-order change only when the selected state flips. Selected headers
-				// are drawn above their neighbours.
-				if (rowHeader.IsSelected != selected)
+				// Template and z-order change when the selected state flips or the unselected
+				// template is not yet applied. Selected headers are drawn above their neighbours.
+				if (rowHeader.IsSelected != selected ||
+					(!selected && rowHeader.ContentTemplate != ContentTemplate))
 				{
 					rowHeader.IsSelected = selected;
 					if (rowHeader.IsSelected)
@@ -300,7 +301,8 @@ namespace A {
 				IxvoTran.Spreadsheet.Wpf.ColumnHeader columnHeader =
 					(IxvoTran.Spreadsheet.Wpf.ColumnHeader)header;
 				bool selected = selection != null && selection.InColumn(columnIndex);
-				if (columnHeader.IsSelected != selected)
+				if (columnHeader.IsSelected != selected ||
+					(!selected && columnHeader.ContentTemplate != ContentTemplate))
 				{
 					columnHeader.IsSelected = selected;
 					if (columnHeader.IsSelected)

@@ -253,9 +253,10 @@ internal class HeadersPresenter : Canvas
             var rowHeader = (RowHeader)element;
             var selected = selection != null && selection.InRow(rowIndex);
 
-            // Template and z-order change only when selection state flips; z-index 1 raises
-            // selected headers above neighbours.
-            if (rowHeader.IsSelected != selected)
+            // Template and z-order change when selection state flips or the unselected template
+            // is not yet applied; z-index 1 raises selected headers above neighbours.
+            if (rowHeader.IsSelected != selected ||
+                (!selected && rowHeader.ContentTemplate != ContentTemplate))
             {
                 rowHeader.IsSelected = selected;
                 if (rowHeader.IsSelected)
@@ -276,7 +277,8 @@ internal class HeadersPresenter : Canvas
             var columnHeader = (ColumnHeader)element;
             var selected = selection != null && selection.InColumn(columnIndex);
 
-            if (columnHeader.IsSelected != selected)
+            if (columnHeader.IsSelected != selected ||
+                (!selected && columnHeader.ContentTemplate != ContentTemplate))
             {
                 columnHeader.IsSelected = selected;
                 if (columnHeader.IsSelected)
