@@ -114,6 +114,7 @@ namespace IxvoTran.Spreadsheet
 						// not rethrown.
 						if (track != null)
 							track.Undo();
+						View.Selection.Set(cut.Left, cut.Top, cut.Right, cut.Bottom);
 					}
 				Worksheet.EndInit();
 			}

@@ -110,6 +110,7 @@ namespace A
                     catch
                     {
                         cmd?.Undo();
+                        sel.Set(sourceRef.Left, sourceRef.Top, sourceRef.Right, sourceRef.Bottom);
                     }
                 }
                 // Ends the initialization even after an undo, so notifications resume.

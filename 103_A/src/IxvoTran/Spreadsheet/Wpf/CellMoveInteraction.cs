@@ -85,6 +85,7 @@ namespace IxvoTran.Spreadsheet.Wpf
                     {
                         if (trackChangesCommand != null)
                             trackChangesCommand.Undo();
+                        this.View.Selection.Set(cellRef.Left, cellRef.Top, cellRef.Right, cellRef.Bottom);
                     }
                 }
                 this.Worksheet.EndInit();

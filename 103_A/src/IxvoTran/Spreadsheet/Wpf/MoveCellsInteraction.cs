@@ -92,6 +92,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					{
 						if(changes != null)
 							changes.Undo();
+						View.Selection.Set(target.Left, target.Top, target.Right, target.Bottom);
 					}
 				}
 
