@@ -19,7 +19,7 @@ namespace A
 
 		/// <summary>
 		/// Fills the drawing context returned by XA and closes it at the end. Nothing is drawn when
-		/// the layout has no rows or no columns, and the context is not closed on that path.
+		/// the layout has no rows or no columns, and the context is still closed on that path.
 		/// </summary>
 		public void GA(BRZ options, double x, double y, NKA layout)
 		{
@@ -32,6 +32,7 @@ namespace A
 			List<int> columns = layout.Columns;
 			if (rows.Count == 0 || columns.Count == 0)
 			{
+				drawingContext.Close();
 				return;
 			}
 
