@@ -138,7 +138,7 @@ namespace A
 
 		public static bool IsInteger(double value)
 		{
-			return Math.Abs(Math.Truncate(value) - value) < NumberParsing.Epsilon;
+			return Math.Abs(Math.Round(value) - value) < NumberParsing.Epsilon;
 		}
 
         public static bool IsZero(double value)
