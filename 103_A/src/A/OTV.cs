@@ -2673,12 +2673,14 @@ namespace A
                     added = new HashSet<WCV>();
                 }
 
-                Styles.TQ(Rect, span =>
+                Func<WCV, bool> update = span =>
                 {
                     Style current = (Style)span.Data;
                     // The span's style is copied before the validation is changed, so the stored
                     // style object is not edited in place.
-                    Style style = new Style(styles.worksheet, current);
+                    Style style = this is RowValidation ? new VZV(styles.worksheet, current)
+                        : this is ColumnValidation ? (Style)new FVV(styles.worksheet, current)
+                        : new Style(styles.worksheet, current);
                     IValidation validation = style.Validation;
                     if (validation == null)
                     {
@@ -2692,11 +2694,18 @@ namespace A
                     if (style.IsEmpty())
                         return false;
                     return true;
-                }, removed, added, false);
+                };
+
+                if (this is RowValidation)
+                    Styles.JQ(Rect, update, removed, added, false);
+                else if (this is ColumnValidation)
+                    Styles.DQ(Rect, update, removed, added, false);
+                else
+                    Styles.TQ(Rect, update, removed, added, false);
 
                 if (undo)
                 {
-                    Styles.RecordCellUndo(removed, added);
+                    RecordUndo(removed, added);
                 }
             }
 
