@@ -621,14 +621,14 @@ namespace A
 
 			foreach (InteractiveObject obj in this.objects)
 			{
-				// These loops check the initial object on every pass, not the object of that pass.
-				if (!workbookView.QF(this.initialObject))
+				// These loops check the object of each pass.
+				if (!workbookView.QF(obj))
 					return false;
 			}
 
 			foreach (InteractiveObject obj in this.objects)
 			{
-				if (!workbookView.LR(this.initialObject, this, false))
+				if (!workbookView.LR(obj, this, false))
 					return false;
 			}
 
