@@ -45,8 +45,9 @@ namespace A
             // form.
             if (valueType == WWV.SQ)
             {
+                var originalValue = value;
                 if (!MWV.J(value, WWV.J, context, out value))
-                    return Error.CQ.AN(AMV.K(45317), new object[] { value, valueType, WWV.J });
+                    return Error.CQ.AN(AMV.K(45317), new object[] { originalValue, valueType, WWV.J });
             }
 
             // Blank counts as zero for every unary operator handled here.
@@ -212,11 +213,13 @@ namespace A
 
             // Both operands are converted in place to targetType. Each branch below casts on that
             // basis, so a conversion failure must return here, before any cast.
+            var originalLeft = left;
             if (!MWV.J(left, targetType, context, out left))
-                return Error.CQ.AN(AMV.K(45317), new object[] { left, leftType, targetType });
+                return Error.CQ.AN(AMV.K(45317), new object[] { originalLeft, leftType, targetType });
 
+            var originalRight = right;
             if (!MWV.J(right, targetType, context, out right))
-                return Error.CQ.AN(AMV.K(45317), new object[] { right, rightType, targetType });
+                return Error.CQ.AN(AMV.K(45317), new object[] { originalRight, rightType, targetType });
 
             if (targetType == WWV.J)
             {
