@@ -232,6 +232,7 @@ namespace A
 			List<int> columns = layout.Columns;
 			if (rows.Count == 0 || columns.Count == 0)
 			{
+				drawingContext.Close();
 				return;
 			}
 			int firstColumn = layout.FirstColumn;
@@ -266,6 +267,10 @@ namespace A
 						info = rowCells[j];
 					}
 					PHH style = info?.Style;
+					if (info == null)
+					{
+						continue;
+					}
 					if (j == 0)
 					{
 						BorderEdge leftEdge = new BorderEdge(columns[j], rows[i]);
