@@ -713,7 +713,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 				}
 
 				if (type != null)
-					return FromDouble(sum, type.GetType());
+					return FromDouble(sum, type.GetType()) ?? new Number(sum);
 
 				return new Number(sum);
 			}

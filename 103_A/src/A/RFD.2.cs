@@ -171,7 +171,7 @@ namespace A
                 // With no numeric operand the sum is a plain Number holding zero.
                 if (firstNumeric != null)
                 {
-                    return SumToNumeric(sumValue, firstNumeric.GetType());
+                    return SumToNumeric(sumValue, firstNumeric.GetType()) ?? new Number(sumValue);
                 }
                 return new Number(sumValue);
             }

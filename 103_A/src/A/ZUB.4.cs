@@ -172,7 +172,7 @@ namespace A
         object result;
         if (flag3)
         {
-          result = TUB.CreateNumeric(num, @base.GetType());
+          result = TUB.CreateNumeric(num, @base.GetType()) ?? new Number(num);
         }
         else
         {

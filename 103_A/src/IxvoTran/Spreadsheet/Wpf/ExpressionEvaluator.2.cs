@@ -208,9 +208,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 				}
 
 				// If that type is Numeric but not one of the five MakeNumeric handles, for example
-				// Logical, MakeNumeric returns null.
+				// Logical, the sum is a plain number.
 				if (expr != null)
-					return MakeNumeric(result, expr.GetType());
+					return MakeNumeric(result, expr.GetType()) ?? new Number(result);
 
 				// Having no numeric arguments gives a plain Number 0.
 				return new Number(result);

@@ -109,8 +109,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Evaluation {
                 }
                 // With no numeric values at all the sum is a plain zero number.
                 if (first != null) {
-                    // If the first type is not one CreateNumeric knows, this returns null.
-                    return CreateNumeric(total, first.GetType());
+                    // If the first type is not one CreateNumeric knows, a plain number is returned.
+                    return CreateNumeric(total, first.GetType()) ?? new Number(total);
                 }
                 return new Number(total);
             }

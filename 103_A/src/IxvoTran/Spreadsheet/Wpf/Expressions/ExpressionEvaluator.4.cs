@@ -2405,7 +2405,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 				}
 
 				if (first != null)
-					return CreateNumeric(sum, first.GetType());
+					return CreateNumeric(sum, first.GetType()) ?? new Number(sum);
 				return new Number(sum);
 			}
 
