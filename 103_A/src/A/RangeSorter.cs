@@ -137,6 +137,7 @@ namespace A
                     {
                         command.Undo();
                     }
+                    return false;
                 }
             }
             return true;
