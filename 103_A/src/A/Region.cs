@@ -516,6 +516,8 @@ namespace A
                 // current scanline is outside the intersecting scanline range
                 if (scanLine1._range.Bottom <= range.Top || scanLine1._range.Top >= range.Bottom)
                     union._scanLines.Add(scanLine1.Clone());
+                else if (!second._scanLines.Any(s => scanLine1._range.VerticallyIntersects(s._range)))
+                    union._scanLines.Add(scanLine1.Clone());
                 else
                 {
                     for (int j = 0; j < second._scanLines.Count; j++)
@@ -561,6 +563,8 @@ namespace A
 
                 // scanline is above or below union range
                 if (scanLine._range.Bottom <= range.Top || scanLine._range.Top >= range.Bottom)
+                    union._scanLines.Add(scanLine.Clone());
+                else if (!first._scanLines.Any(s => s._range.VerticallyIntersects(scanLine._range)))
                     union._scanLines.Add(scanLine.Clone());
                 else if (!range.Includes(scanLine._range))
                 {

@@ -414,6 +414,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 					{
 						result.scanLines.Add(line.Clone());
 					}
+					else if (!r2.scanLines.Any(s => line.YRange.Intersects(s.YRange)))
+					{
+						result.scanLines.Add(line.Clone());
+					}
 					else
 					{
 						for (int j = 0; j < r2.scanLines.Count; j++)
@@ -452,6 +456,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 				{
 					ScanLine line = r2.scanLines[i];
 					if (line.YRange.Max <= range.Min || line.YRange.Min >= range.Max)
+					{
+						result.scanLines.Add(line.Clone());
+					}
+					else if (!r1.scanLines.Any(s => s.YRange.Intersects(line.YRange)))
 					{
 						result.scanLines.Add(line.Clone());
 					}
