@@ -13,6 +13,7 @@ namespace A {
 
         public ResizeHandlesDecorator()
         {
+            AddVisualChild(_handles);
         }
 
         #endregion
@@ -27,13 +28,15 @@ namespace A {
         public static readonly DependencyProperty HandleBackgroundProperty = DependencyProperty.Register(ERZ.U(42450), typeof(Brush), typeof(ResizeHandlesDecorator), new PropertyMetadata(Brushes.White));
         public static readonly DependencyProperty HandleBorderBrushProperty = DependencyProperty.Register(ERZ.U(42483), typeof(Brush), typeof(ResizeHandlesDecorator), new PropertyMetadata(Brushes.Black));
 
+        private readonly DrawingVisual _handles = new DrawingVisual();
+
         #endregion
 
         #region Methods
 
         protected override void OnRender(DrawingContext drawingContext)
         {
-            // The base content is drawn first so that the handles appear over it.
+            // The handles are drawn into a visual kept above the child so that they appear over it.
             base.OnRender(drawingContext);
 
             // Points run down the left side, then the top and bottom midpoints, then down the
@@ -54,10 +57,23 @@ namespace A {
             // brush.
             var pen = new Pen(HandleBorderBrush, 1);
 
-            foreach (var p in oPoints)
+            using (var dc = _handles.RenderOpen())
             {
-                drawingContext.DrawRectangle(HandleBackground, pen, new Rect(p.X - half, p.Y - half, HandleSize, HandleSize));
+                foreach (var p in oPoints)
+                {
+                    dc.DrawRectangle(HandleBackground, pen, new Rect(p.X - half, p.Y - half, HandleSize, HandleSize));
+                }
             }
+        }
+
+        protected override int VisualChildrenCount
+        {
+            get { return base.VisualChildrenCount + 1; }
+        }
+
+        protected override Visual GetVisualChild(int index)
+        {
+            return index == base.VisualChildrenCount ? _handles : base.GetVisualChild(index);
         }
 
         #endregion
