@@ -56,7 +56,19 @@ namespace A
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = FontName?.GetHashCode() ?? 0;
+                hash = hash * 31 + FontSize.GetHashCode();
+                hash = hash * 31 + FontBold.GetHashCode();
+                hash = hash * 31 + FontItalic.GetHashCode();
+                hash = hash * 31 + FontUnderlined.GetHashCode();
+                hash = hash * 31 + FontStrikeout.GetHashCode();
+                hash = hash * 31 + Superscript.GetHashCode();
+                hash = hash * 31 + Subscript.GetHashCode();
+                hash = hash * 31 + (Brush?.GetHashCode() ?? 0);
+                return hash;
+            }
         }
 
         public string FontName { get; set; }
