@@ -627,7 +627,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 						return CoreEvaluator.FunctionHelper.Average(values);
 					case 2:
 					case 102:
-						return new Number(values.Count);
+						return new Number(values.Count(value => value is Numeric && !(value is Logical)));
 					case 3:
 					case 103:
 						return new Number(values.Count);

@@ -34,12 +34,11 @@ namespace A
                     case 101:
                         return BB(operands);
 
-                    // Both counting codes return the number of operands as passed in, so the list
-                    // must already be filtered by the caller. Operands are not checked for type
-                    // here.
+                    // Code 2 counts the numeric operands, leaving out text and logicals; code 3
+                    // counts the operands as passed in.
                     case 2:
                     case 102:
-                        return new Number(operands.Count);
+                        return new Number(operands.Count(value => value is Numeric && !(value is Logical)));
 
                     case 3:
                     case 103:

@@ -281,8 +281,8 @@ namespace A
 					return SBV.LDV.QQ(values);
 				case 2:
 				case 102:
-					// Count returns the number of collected values of any kind, not only numbers.
-					return new Number(values.Count);
+					// Count returns the number of numeric values, leaving out text and logicals.
+					return new Number(values.Count(value => value is Numeric && !(value is Logical)));
 				case 3:
 				case 103:
 					return new Number(values.Count);
@@ -393,7 +393,7 @@ namespace A
 				{
 					return new Number(num);
 				}
-				return SBV.LDV.CreateNumeric(num, @base.GetType());
+				return SBV.LDV.CreateNumeric(num, @base.GetType()) ?? new Number(num);
 			}
 
 			public static object U(IEnumerable<object> values)
@@ -624,14 +624,20 @@ namespace A
 				else
 				{
 					num = 1;
-					// The dates are swapped and the sign set to -1, but the day, month and year
-					// fields were read before the swap and are not reloaded.
+					// The dates are swapped and the sign set to -1, and the day, month and year
+					// fields are reloaded from the swapped dates.
 					if (dateTime > dateTime2)
 					{
 						num = -1;
 						DateTime dateTime3 = dateTime;
 						dateTime = dateTime2;
 						dateTime2 = dateTime3;
+						day = dateTime.Day;
+						num2 = dateTime.Month;
+						year = dateTime.Year;
+						day2 = dateTime2.Day;
+						num3 = dateTime2.Month;
+						year2 = dateTime2.Year;
 					}
 					if (day == 31)
 					{

@@ -25,11 +25,11 @@ namespace A
           case 101:
             result = TUB.MB(values);
             break;
-          // Codes 2 and 3 both return the number of entries in values, whatever their type, so
-          // non-numeric entries and errors are counted too.
+          // Code 2 counts the numeric entries, leaving out text and logicals; code 3 counts
+          // every entry.
           case 2:
           case 102:
-            result = new Number((double)values.Count);
+            result = new Number((double)values.Count(value => value is Numeric && !(value is Logical)));
             break;
           case 3:
           case 103:

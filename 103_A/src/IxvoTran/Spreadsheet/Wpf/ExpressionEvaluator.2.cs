@@ -151,7 +151,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 						return AVERAGE(arguments);
 					case 2:
 					case 102:
-						return new Number(arguments.Count);
+						return new Number(arguments.Count(value => value is Numeric && !(value is Logical)));
 					case 3:
 					case 103:
 						return new Number(arguments.Count);

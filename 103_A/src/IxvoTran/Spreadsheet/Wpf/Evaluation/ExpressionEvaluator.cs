@@ -21,9 +21,9 @@ namespace IxvoTran.Spreadsheet.Wpf.Evaluation {
                         return Average(values);
                     case 2:
                     case 102:
-                        return new Number(values.Count);
-                    // Codes 2 and 3 both return the count of every value passed in, not only the
-                    // numeric ones.
+                        return new Number(values.Count(value => value is Numeric && !(value is Logical)));
+                    // Code 3 returns the count of every value passed in, not only the numeric
+                    // ones.
                     case 3:
                     case 103:
                         return new Number(values.Count);

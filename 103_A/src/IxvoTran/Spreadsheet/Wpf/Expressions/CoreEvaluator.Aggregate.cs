@@ -12,8 +12,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
       public static object SubTotal(string functionName, int f, List<object> values) {
         switch (f) {
           case 1: case 101:   return Average(values);
-          // Both count codes return the number of entries passed in, whatever their kind.
-          case 2: case 102:   return new Number(values.Count);
+          // Code 2 counts the numeric entries, leaving out logicals; code 3 counts every entry.
+          case 2: case 102:   return new Number(values.Count(value => value is Numeric && !(value is Logical)));
           case 3: case 103:   return new Number(values.Count);
           case 4: case 104:   return Max(values);
           case 5: case 105:   return Min(values);
