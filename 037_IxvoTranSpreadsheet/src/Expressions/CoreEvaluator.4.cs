@@ -31,7 +31,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 			// Lookup in the signature table and the switch both use the upper-cased name, so
 			// formulas may spell functions in any case.
-			string funcName = name.ToUpper();
+			string funcName = name.ToUpperInvariant();
 			Internal signature;
 			if (!imap.TryGetValue(funcName, out signature))
 				return null;

@@ -746,7 +746,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		{
 			Internal func;
 			// Names are looked up upper-cased, which makes the check case insensitive.
-			if (!imap.TryGetValue(name.ToUpper(), out func))
+			if (!imap.TryGetValue(name.ToUpperInvariant(), out func))
 				return false;
 
 			return func.IsInvariant;
@@ -761,7 +761,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		public static bool IsVolatile(string name)
 		{
 			Internal func;
-			if (!imap.TryGetValue(name.ToUpper(), out func))
+			if (!imap.TryGetValue(name.ToUpperInvariant(), out func))
 				return false;
 
 			return func.IsVolatile;
@@ -776,7 +776,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		public static bool IsDynamic(string name)
 		{
 			Internal func;
-			if (!imap.TryGetValue(name.ToUpper(), out func))
+			if (!imap.TryGetValue(name.ToUpperInvariant(), out func))
 				return false;
 
 			return func.IsDynamic;

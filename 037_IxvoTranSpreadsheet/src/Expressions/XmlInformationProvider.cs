@@ -39,7 +39,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 
                         // The key is uppercased here, and lookups uppercase the requested name the
                         // same way, which makes lookup case-insensitive.
-                        FunctionInformation function = new FunctionInformation(name.ToUpper());
+                        FunctionInformation function = new FunctionInformation(name.ToUpperInvariant());
                         function.Summary = context.ReadString(ns + global::ig.fkn(3274), functionElement);
                         function.Example = context.ReadString(ns + global::ig.fkn(3266), functionElement);
                         // A missing flag attribute reads as false. The same holds for the optional
@@ -127,7 +127,7 @@ namespace IxvoTran.Spreadsheet.Expressions
         {
             FunctionInformation functionInformation;
             // The name must not be null, because it is uppercased before the lookup.
-            if (!functions.TryGetValue(name.ToUpper(), out functionInformation))
+            if (!functions.TryGetValue(name.ToUpperInvariant(), out functionInformation))
             {
                 return null;
             }

@@ -256,7 +256,7 @@ namespace A {
 		/// written.
 		/// </summary>
 		public UIK(string name) {
-			this.originalName = name; this.name = name.ToUpper();
+			this.originalName = name; this.name = name.ToUpperInvariant();
 		}
 		/// <summary>
 		/// The copy is built from the upper-cased name, so its OriginalName is upper case as well.

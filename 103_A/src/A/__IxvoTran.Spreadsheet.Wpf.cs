@@ -846,7 +846,7 @@ namespace A
 			this.originalName = name;
 			// Lookups and function classification use the upper-cased name. OriginalName keeps the
 			// casing as written for formatting.
-			this.name = name.ToUpper();
+			this.name = name.ToUpperInvariant();
 		}
 
 		protected override ExpressionNode CreateCopy()

@@ -10,7 +10,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Evaluation {
         private string name;
         public FunctionNode(string name) {
             originalName = name;
-            this.name = name.ToUpper();
+            this.name = name.ToUpperInvariant();
         }
         protected override ExpressionNode CreateCopy() {
             // The copy is built from the original name, so its OriginalName keeps the casing.

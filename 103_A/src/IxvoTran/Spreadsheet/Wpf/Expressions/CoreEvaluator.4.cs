@@ -37,7 +37,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
             // Function names are matched case-insensitively by upper-casing before the table
             // lookup and before the switch, so both must use upper-case keys.
-            string functionName = name.ToUpper();
+            string functionName = name.ToUpperInvariant();
             CoreFunction function;
             // An unknown name yields null rather than an error value, so the next evaluator in the
             // chain can still claim the name.
