@@ -163,7 +163,10 @@ namespace A
             // With no visible column there is nothing to draw. The row visuals stay collapsed from
             // above.
             if (columns.Count == 0)
+            {
+                _lastRowCornerIndicator.XA().Close();
                 return;
+            }
             lastColumn = columns[columns.Count - 1];
 
             int colCount = columns.Count;
@@ -376,7 +379,7 @@ namespace A
                     var colStyle = ws.Columns[mergeInfo.Cell.Column].I();
                     var content = mergeInfo.Value;
 
-                    if (cellStyle is not null || rowStyle is not null || columnStyles is not null)
+                    if (cellStyle is not null || rowStyle is not null || colStyle is not null)
                         mergeInfo.Style = new NGZ(ws, mergeInfo.Cell, content, cellStyle, rowStyle, colStyle);
                     else
                         mergeInfo.Style = new NGZ(ws, mergeInfo.Cell, content);
@@ -680,10 +683,10 @@ namespace A
                                 if (align == IxvoTran.Spreadsheet.Wpf.HorizontalAlignment.Right || align == IxvoTran.Spreadsheet.Wpf.HorizontalAlignment.Center)
                                 {
                                     int inner = i;
-                                    // The condition is --inner > 0, so the leftward scan stops
-                                    // before index 0 and never extends over the first visible
-                                    // cell.
-                                    while (--inner > 0)
+                                    // The condition is --inner >= 0, so the leftward scan can
+                                    // extend over the first visible cell, like the rightward
+                                    // scan does over the last.
+                                    while (--inner >= 0)
                                     {
                                         if (cellInfos[inner].Content is not null ||
                                             cellInfos[inner].IsMerged)

@@ -357,7 +357,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					IColumnStyle columnStyle = worksheet.Columns[merged.Cell.Column].GetStyle();
 
 					object val = merged.Value;
-					if ((mergedCellStyle != null) || (rowStyle != null) || (columnStyles != null))
+					if ((mergedCellStyle != null) || (rowStyle != null) || (columnStyle != null))
 						merged.Style = new MixedStyle(worksheet, merged.Cell, val, mergedCellStyle, rowStyle, columnStyle);
 					else
 						merged.Style = new MixedStyle(worksheet, merged.Cell, val);
@@ -673,7 +673,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 									if (hAlign == Wpf.HorizontalAlignment.Right || hAlign == Wpf.HorizontalAlignment.Center)
 									{
-										for (int j = i - 1; j > 0; j--)
+										for (int j = i - 1; j >= 0; j--)
 										{
 											CellPaintInfo prev = paintInfos[j];
 

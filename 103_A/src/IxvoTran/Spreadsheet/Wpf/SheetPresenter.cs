@@ -389,7 +389,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					IColumnStyle extraColumnStyle = worksheet.Columns[mergeInfo.Cell.Column].GetStyle();
 					object val = mergeInfo.Value;
 
-					if( (extraRowStyle != null) || (rowStyle != null) || (columnStyles != null))
+					if( (extraRowStyle != null) || (rowStyle != null) || (extraColumnStyle != null))
 					{
 						mergeInfo.Style = new JCellStyle(worksheet, mergeInfo.Cell, val, 
 							new IStyle[] {extraRowStyle, rowStyle, extraColumnStyle});
