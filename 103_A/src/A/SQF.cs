@@ -69,7 +69,19 @@ namespace A
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = this.FontName != null ? this.FontName.GetHashCode() : 0;
+                hash = hash * 31 + this.FontSize.GetHashCode();
+                hash = hash * 31 + this.FontBold.GetHashCode();
+                hash = hash * 31 + this.FontItalic.GetHashCode();
+                hash = hash * 31 + this.FontUnderlined.GetHashCode();
+                hash = hash * 31 + this.FontStrikeout.GetHashCode();
+                hash = hash * 31 + this.Superscript.GetHashCode();
+                hash = hash * 31 + this.Subscript.GetHashCode();
+                hash = hash * 31 + (this.Brush != null ? System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this.Brush) : 0);
+                return hash;
+            }
         }
 
         public string FontName
