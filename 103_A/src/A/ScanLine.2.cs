@@ -223,9 +223,9 @@ namespace A
         /// </summary>
         public void DeleteInterval(int left, int right)
         {
-            IntersectionPoint startPoint = new IntersectionPoint(left, true);
-            IntersectionPoint endPoint = new IntersectionPoint(right, false);
-            MergePoints(new IntersectionPoint[] { startPoint, endPoint });
+            IntersectionPoint startPoint = new IntersectionPoint(left, false);
+            IntersectionPoint endPoint = new IntersectionPoint(right, true);
+            MergePoints(new IntersectionPoint[] { new IntersectionPoint(int.MinValue, true), startPoint, endPoint, new IntersectionPoint(int.MaxValue, false) });
         }
 
         /// <summary>
