@@ -37,10 +37,9 @@ namespace IxvoTran.Spreadsheet
 		}
 
 		/// <summary>
-		/// Keyed by x ^ y, so different leaves can share a bucket, e.g. (1,2) and (2,1) both map to
-		/// 3; results are always re-checked against bounds.
+		/// Keyed by the leaf's (x, y).
 		/// </summary>
-		Dictionary<int, Cell> _cells;
+		Dictionary<Point, Cell> _cells;
 		HashSet<PlainRegion> _largeRegions;
 
 		int _leafSize;
@@ -50,7 +49,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			_leafSize = leafSize;
 			_maxSpatialSubdivision = 5;
-			_cells = new Dictionary<int, Cell>();
+			_cells = new Dictionary<Point, Cell>();
 			_largeRegions = new HashSet<PlainRegion>();
 		}
 
@@ -150,7 +149,7 @@ namespace IxvoTran.Spreadsheet
 
 		Cell getExistingCell(int x, int y)
 		{
-			int z = x ^ y;
+			Point z = new Point(x, y);
 
 			if (!_cells.ContainsKey(z))
 				return null;
@@ -160,7 +159,7 @@ namespace IxvoTran.Spreadsheet
 
 		Cell getOrCreateCell(int x, int y)
 		{
-			int z = x ^ y;
+			Point z = new Point(x, y);
 
 			if (!_cells.ContainsKey(z))
 			{

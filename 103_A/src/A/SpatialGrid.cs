@@ -7,13 +7,13 @@ namespace A {
 	/// cells across or down go to largeItems and are checked one by one.
 	/// </summary>
 	internal class SpatialGrid {
-		private Dictionary<int, Cell> cells;
+		private Dictionary<CellKey, Cell> cells;
 		private HashSet<A.WGZ> largeItems;
 		private int cellSize, maxCellSpan;
 		public SpatialGrid(int cellSize) {
 			this.cellSize = cellSize;
 			maxCellSpan = 5;
-			this.cells = new Dictionary<int, Cell>();
+			this.cells = new Dictionary<CellKey, Cell>();
 			largeItems = new HashSet<WGZ>();
 		}
 		/// <summary>
@@ -22,9 +22,8 @@ namespace A {
 		/// </summary>
 		public IEnumerable<A.WGZ> GetNeighbors(A.WGZ item) {
 			HashSet<WGZ> result = new HashSet<WGZ>();
-			// Cells are keyed by column ^ row, so different cells can share one Cell. For example,
-			// (1,2) and (2,1) both give key 3. Cell contents are candidates only; they are not
-			// tested against the bounds.
+			// Cells are keyed by column and row, so each cell has its own Cell. Cell contents are
+			// candidates only; they are not tested against the bounds.
 			foreach (Cell cell in GetCells(item.Bounds)) {
 				foreach (WGZ other in cell.Data) {
 					if (!ReferenceEquals(other, item)) {
@@ -146,14 +145,14 @@ namespace A {
 		}
 		private Cell FindCell(int column, int row) {
 			// The key must match the one used in GetOrCreateCell, or stored cells are not found.
-			int key = column ^ row;
+			CellKey key = new CellKey(column, row);
 			if (!this.cells.ContainsKey(key)) {
 				return null;
 			}
 			return this.cells[key];
 		}
 		private Cell GetOrCreateCell(int column, int row) {
-			int key = column ^ row;
+			CellKey key = new CellKey(column, row);
 			if (!this.cells.ContainsKey(key)) {
 				Cell cell = new Cell();
 				this.cells[key] = cell;

@@ -10,7 +10,7 @@ namespace A
     /// </summary>
     internal class XZV
     {
-        private Dictionary<int, Cell> Cells { get; }
+        private Dictionary<GridPoint, Cell> Cells { get; }
 
         private HashSet<WCV> LargeItems { get; }
 
@@ -24,7 +24,7 @@ namespace A
             // With a span limit of 5, an item covering cells 0 to 5 is still stored in cells,
             // while one covering cells 0 to 6 goes to the large list.
             this.MaxSpan = 5;
-            this.Cells = new Dictionary<int, Cell>();
+            this.Cells = new Dictionary<GridPoint, Cell>();
             this.LargeItems = new HashSet<WCV>();
         }
 
@@ -208,9 +208,7 @@ namespace A
 
         private Cell FindCell(int x, int y)
         {
-            // The key is x ^ y, so different cell positions can share one entry. Cells (1,2) and
-            // (2,1) both map to 3, and so do (0,3) and (3,0).
-            int key = x ^ y;
+            GridPoint key = new GridPoint(x, y);
             if (!this.Cells.ContainsKey(key))
             {
                 return null;
@@ -219,12 +217,11 @@ namespace A
         }
 
         /// <summary>
-        /// Creates and stores an empty cell on first access. It uses the same x ^ y key as
-        /// FindCell.
+        /// Creates and stores an empty cell on first access. It uses the same key as FindCell.
         /// </summary>
         private Cell GetOrCreateCell(int x, int y)
         {
-            int key = x ^ y;
+            GridPoint key = new GridPoint(x, y);
             if (!this.Cells.ContainsKey(key))
             {
                 Cell cell = new Cell();

@@ -132,7 +132,7 @@ namespace IxvoTran.Spreadsheet.Wpf
             }
         }
 
-        private System.Collections.Generic.Dictionary<int, Bucket> buckets;
+        private System.Collections.Generic.Dictionary<GridPoint, Bucket> buckets;
 
         private System.Collections.Generic.HashSet<CellRegion> largeItems;
 
@@ -144,7 +144,7 @@ namespace IxvoTran.Spreadsheet.Wpf
         {
             this.bucketSize = bucketSize;
             maxBucketSpan = 5;
-            buckets = new System.Collections.Generic.Dictionary<int, Bucket>();
+            buckets = new System.Collections.Generic.Dictionary<GridPoint, Bucket>();
             largeItems = new System.Collections.Generic.HashSet<CellRegion>();
         }
 
@@ -311,7 +311,7 @@ namespace IxvoTran.Spreadsheet.Wpf
         public System.Collections.Generic.IEnumerable<CellRegion> GetAllItems()
         {
             System.Collections.Generic.HashSet<CellRegion> hashSet = new System.Collections.Generic.HashSet<CellRegion>();
-            using (System.Collections.Generic.Dictionary<int, Bucket>.ValueCollection.Enumerator enumerator = buckets.Values.GetEnumerator())
+            using (System.Collections.Generic.Dictionary<GridPoint, Bucket>.ValueCollection.Enumerator enumerator = buckets.Values.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -347,9 +347,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
         private Bucket FindBucket(int column, int row)
         {
-            // The key column ^ row is not unique, e.g. (1,2) and (2,1) both give 3, so distinct
-            // bucket positions share one Bucket and its contents.
-            int key = column ^ row;
+            GridPoint key = new GridPoint(column, row);
             if (!buckets.ContainsKey(key))
             {
                 return null;
@@ -359,7 +357,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
         private Bucket GetOrCreateBucket(int column, int row)
         {
-            int key = column ^ row;
+            GridPoint key = new GridPoint(column, row);
             if (!buckets.ContainsKey(key))
             {
                 Bucket bucket = new Bucket();
