@@ -117,7 +117,7 @@ namespace A
                 style.FontName = FontName;
             }
 
-            if (FontSize != 0d)
+            if (FontSize.HasValue && FontSize.Value != 0d)
             {
                 style.FontSize = FontSize;
             }

@@ -138,9 +138,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 				style.FontName = this.FontName;
 			}
 
-			// A null size is still copied, so it clears the style's size; only an explicit 0.0 is
-			// skipped.
-			if (this.FontSize != 0.0 || !this.FontSize.HasValue)
+			// A null or 0.0 size is skipped, so it leaves the style's size as it is.
+			if (this.FontSize.HasValue && this.FontSize != 0.0)
 			{
 				style.FontSize = this.FontSize;
 			}
