@@ -72,6 +72,7 @@ namespace A
                 // Backward mode: this local shadows the property and holds the anchor index. For
                 // example, FirstTab = -5 anchors tab 5.
                 int FirstTab = -this.FirstTab;
+                firstIndex = FirstTab;
                 // Walks leftward from the anchor and stops before the tab that would overflow, so
                 // the anchor stays fully visible at the right edge.
                 for (int i = FirstTab; i >= 0; i--)

@@ -96,6 +96,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				// Walks backward from the anchor item so that it ends flush at the right edge. An
 				// anchor past the last child stops the loop at once, leaving nothing visible from
 				// this pass.
+				firstIndex = -FirstTab;
 				for (int i = -FirstTab; i >= 0; i--)
 				{
 					if (i >= InternalChildren.Count)

@@ -70,6 +70,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 			{
 				// Walks leftward from tab -FirstTab, stopping before the first tab that no longer
 				// fits, so the anchor tab stays fully visible.
+				lastVisible = -FirstTab;
 				for (int i = -FirstTab; i >= 0; i--)
 				{
 					if (i >= InternalChildren.Count)

@@ -67,6 +67,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 				// Negative mode: walk backwards from tab -FirstTab until the width runs out, so
 				// that tab ends up as the last fully visible one. Example: FirstTab = -5 with room
 				// for three tabs gives firstVisible 3 and visibleCount 3.
+				firstVisible = -FirstTab;
 				for (int i = -FirstTab; i >= 0; i--)
 				{
 					if (i >= InternalChildren.Count)
