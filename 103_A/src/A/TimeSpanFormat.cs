@@ -132,6 +132,7 @@ namespace A
                 }
                 catch (OverflowException)
                 {
+                    return false;
                 }
 
 
@@ -159,6 +160,7 @@ namespace A
                 }
                 catch (OverflowException)
                 {
+                    return false;
                 }
 
                 if (negative)

@@ -163,6 +163,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				}
 				catch (OverflowException)
 				{
+					return false;
 				}
 
 				if (isNeg)
@@ -183,8 +184,6 @@ namespace IxvoTran.Spreadsheet.Wpf
 				if (!double.TryParse(timespanFormats[3], NumberStyles.Any, formatProvider, out fraction))
 					return false;
 
-				// If either step overflows, the result stays zero, but the method still returns
-				// true.
 				try
 				{
 					var time = new TimeSpan(hours, minutes, seconds, 0);
@@ -192,6 +191,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				}
 				catch (OverflowException)
 				{
+					return false;
 				}
 
 				if (isNeg)

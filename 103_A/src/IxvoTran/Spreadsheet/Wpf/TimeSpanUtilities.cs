@@ -128,12 +128,12 @@ namespace IxvoTran.Spreadsheet.Wpf
 					return false;
 
 				// Seconds may be fractional or larger than 59; 90.5 seconds adds 905000000 ticks.
-				// On overflow, result keeps its earlier value of zero and true is still returned.
+				// On overflow false is returned.
 				try
 				{
 					result = new TimeSpan(int1, int2, int3, 0).Add(TimeSpan.FromTicks((long)(double2 * 10000000)));
 				}
-				catch (OverflowException) { }
+				catch (OverflowException) { return false; }
 
 				if (negative)
 					result = result.Negate();
@@ -152,7 +152,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				{
 					result = new TimeSpan(int1, int2, int3, 0).Add(TimeSpan.FromTicks((long)(double2 * 10000000)));
 				}
-				catch (OverflowException) { }
+				catch (OverflowException) { return false; }
 
 				if (negative)
 					result = result.Negate();
