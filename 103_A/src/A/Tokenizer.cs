@@ -41,8 +41,8 @@ namespace A
             #if !SILVERLIGHT
             options |= RegexOptions.Compiled;
             #endif
-            sheetRegex = new Regex(@"(#(\#|(N/?A)|(VALUE|DIV)/?O|(REF|NULL|NAME)[!?]|NUM[!?])|(('((?<EscQ>'')|[^']+))+')|((?<1stP>[\p{L}_][0-9\p{L}\._]*)))", options);
-            functionRegex = new Regex(@"(@?[_Ā-､c][_Ȁ-㹿0-9Ⰰ-\ufaff.0-9]*)", options);
+            sheetRegex = new Regex(@"(#(\#|(N/?A)|(VALUE|DIV)/?O|(REF|NULL|NAME)[!?]|NUM[!?])|('(?<ConstWithEscQs>((?<EscQ>'')|[^']+)+)')|((?<1stConst>[\p{L}_][0-9\p{L}\._]*)))", options);
+            functionRegex = new Regex(@"(@?(?<1stConst>[_Ā-､c][_Ȁ-㹿0-9Ⰰ-\ufaff.0-9]*))", options);
             numberRegex = new Regex(@"([-+]?\d*\.?\d+([eE]([-+]?\d+))?)", options);
             stringRegex = new Regex(@"""((""(?<EscQ>"")|[^""]+))+""", options);
             rangeRegex = new Regex(@"((?<Sheet>(('((?<EscQ>'')|[^']+))+')|((?<1stP>[\p{L}_][0-9\p{L}\._]*)))#)?((?<StartRef>[A-Z]{1,4}[1-9]\d*)|(?<StartRef>R(?<RefRow>(\[[+-]\d+\])|(\d+))C(?<RefCol>(\[[+-]\d+\])|(\d+)))):((?<EndRef>[A-Z]{1,4}[1-9]\d*)|(?<EndRef>R(?<RefRow>(\[[+-]\d+\])|(\d+))C(?<RefCol>(\[[+-]\d+\])|(\d+))))", options);
@@ -50,7 +50,7 @@ namespace A
             referenceRegex = new Regex(@"(?<Name>(('((?<EscQ>'')|[^']+))+')|((?<1stP>[\p{L}_][0-9\p{L}\._]*)))#", options);
             boundedReferenceRegex = new Regex(@"\[[\p{L}_][0-9\p{L}\._]*\]", options);
             decimalRegexDictionary = new Dictionary<string, Regex>();
-            whitespaceRegex = new Regex(@"#(\#|(N/?A)|(VALUE|DIV)/?O|(REF|NULL|NAME)[!?]|NUM[!?])", options);
+            whitespaceRegex = new Regex(@"\s+", options);
             commentRegex = new Regex(@"("")((""(?<EscQ>"")|[^""]+))+("")", options);
         }
 
@@ -209,7 +209,7 @@ namespace A
             {
                 if (token.Type == TokenType.String)
                     exprString.Append('"');
-                exprString.Append(token.Text);
+                exprString.Append(token.Type == TokenType.String ? token.Text.Replace("\"", "\"\"") : token.Text);
                 if (token.Type == TokenType.String)
                     exprString.Append('"');
             }
@@ -605,9 +605,9 @@ namespace A
             m = Contains(boundedReferenceRegex);
             if (m != null)
             {
-                if (CellIndex.GetColumnIndex(m.Groups["StartCol"].Value) >= SheetLimits.MaxColumns)
+                if (m.Groups["StartCol"].Success && CellIndex.GetColumnIndex(m.Groups["StartCol"].Value) >= SheetLimits.MaxColumns)
                     return false;
-                if (int.Parse(m.Groups["StartRow"].Value) > SheetLimits.MaxRows)
+                if (m.Groups["StartRow"].Success && int.Parse(m.Groups["StartRow"].Value) > SheetLimits.MaxRows)
                     return false;
                 
                 Add(new Token(m.Value.TrimEnd(), TokenType.CellReference, position));
@@ -690,7 +690,7 @@ namespace A
             #if !SILVERLIGHT
             options |= RegexOptions.Compiled;
             #endif
-            x = new Regex(String.Format(CultureInfo.InvariantCulture, @"\s+", Regex.Escape(decimalSeparator)), options);
+            x = new Regex(String.Format(CultureInfo.InvariantCulture, @"\d*{0}\d+([eE][-+]?\d+)?", Regex.Escape(decimalSeparator)), options);
             decimalRegexDictionary.Add(decimalSeparator, x);
             return x;
         }
