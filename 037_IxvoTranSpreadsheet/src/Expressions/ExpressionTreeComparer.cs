@@ -113,7 +113,11 @@ namespace IxvoTran.Spreadsheet.Expressions
             }
             else if (a is MatrixNode)
             {
-                // no specific checks needed here
+                if (((MatrixNode)a).Columns != ((MatrixNode)b).Columns)
+                {
+                    offset = null;
+                    return false;
+                }
             }
             else if (a is BinaryOpNode)
             {

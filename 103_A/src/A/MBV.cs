@@ -102,7 +102,11 @@ namespace A
             }
             else if (tree1 is KBV)
             {
-                // matrices are always equal
+                if (((KBV)tree1).Columns != ((KBV)tree2).Columns)
+                {
+                    distance = null;
+                    return false;
+                }
             }
             else if (tree1 is CBV)
             {

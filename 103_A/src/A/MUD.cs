@@ -377,7 +377,11 @@ namespace A
             }
             else if (first is XFD)
             {
-                // nothing to do
+                if ((first as XFD).Columns != (second as XFD).Columns)
+                {
+                    difference = null;
+                    return false;
+                }
             }
             else if (first is ZFD)
             {

@@ -96,7 +96,11 @@ namespace A
             }
             else if (left is WKV)
             {
-                // Compared through the children only
+                if (((WKV)left).Columns != ((WKV)right).Columns)
+                {
+                    delta = null;
+                    return false;
+                }
             }
             else if (left is RKV)
             {

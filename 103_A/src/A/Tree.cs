@@ -98,6 +98,11 @@ namespace A
             }
             else if (first is FJP)
             {
+                if (((FJP)first).Columns != ((FJP)second).Columns)
+                {
+                    offset = null;
+                    return false;
+                }
             }
             else if (first is VJP)
             {

@@ -82,6 +82,11 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 			}
 			else if (a is MatrixNode)
 			{
+				if (((MatrixNode)a).Columns != ((MatrixNode)b).Columns)
+				{
+					offset = null;
+					return false;
+				}
 			}
 			else if (a is BinaryOpNode)
 			{
