@@ -593,7 +593,7 @@ namespace A
 				rows.Add(row);
 				if(MatchCloseBrace() != null)
 				{
-					break;
+					return rows;
 				}
 				if(MatchRowSeparator() == null)
 				{
@@ -601,12 +601,8 @@ namespace A
 					return null;
 				}
 			}
-			if(row == null)
-			{
-				position = start;
-				return null;
-			}
-			return rows;
+			position = start;
+			return null;
 		}
 
 		/// <summary>

@@ -584,7 +584,7 @@ namespace A
 
                 items.Add(row);
                 if (ArrayConstantEnd() != null)
-                    break;
+                    return items;
 
                 if (ArrayRowSeparator() == null)
                 {
@@ -593,7 +593,8 @@ namespace A
                 }
             }
 
-            return items;
+            position = priorIndex;
+            return null;
         }
 
         List<Node> ExprList(TokenType[] staticOperators, TokenType[] operatorList, bool allowEmpty)

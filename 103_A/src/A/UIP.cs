@@ -548,7 +548,7 @@ namespace         A
 
                 res.Add(line);
                 if (ReadArrayEnd() != null)
-                    break;
+                    return res;
 
                 if (ReadRowSeparator() == null)
                 {
@@ -556,7 +556,8 @@ namespace         A
                     return null;
                 }
             }
-            return res;
+            position = oldPosition;
+            return null;
         }
 
         /// <summary>

@@ -744,11 +744,12 @@ namespace IxvoTran.Spreadsheet.Wpf.ExpressionParser
 
                     matrix.Add(cols);
 
-                    if (SquareBrace() != null) break;
+                    if (SquareBrace() != null) return matrix;
                     if (CloseSquareBrace() == null) { this.CurrentRecord = record; return null; }
                 }
 
-                return matrix;
+                this.CurrentRecord = record;
+                return null;
             }
         }
 
