@@ -616,7 +616,7 @@ namespace A
         if (false == c.IsNeutralCulture && c.LCID != 127)
         {
           if (false == currencySymbols.ContainsKey(c.NumberFormat.CurrencySymbol))
-            currencySymbols.Add(c.NumberFormat.CurrencySymbol, new RegionInfo(c.LCID).ISOCurrencySymbol);
+            currencySymbols.Add(c.NumberFormat.CurrencySymbol, new RegionInfo(c.Name).ISOCurrencySymbol);
         }
       }
     }
