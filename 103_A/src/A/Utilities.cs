@@ -481,7 +481,7 @@ namespace A
             end = name.IndexOf("<WindowedWorksheet ");
             if (end > -1)
             {
-                name = name.Remove(0, end + 12);
+                name = name.Remove(0, end + "<WindowedWorksheet ".Length);
             }
             return name;
         }
