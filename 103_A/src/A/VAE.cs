@@ -507,10 +507,9 @@ namespace A {
 
             public string FormatDayInitial(System.Text.RegularExpressions.Match match) {
                 System.DateTime dateTime = IxvoTran.Spreadsheet.Wpf.Expressions.Date.ZC(this.Value);
-                // Formats without a provider, so the day name comes from the current thread
-                // culture, not the culture passed in. Only its first letter is kept, in upper
-                // case.
-                return string.Format(WSH.I(23112), dateTime.ToString(WSH.I(41786)).Substring(0, 1).ToUpperInvariant());
+                // Formats with the passed provider, so the day name comes from the culture passed
+                // in. Only its first letter is kept, in upper case.
+                return string.Format(WSH.I(23112), dateTime.ToString(WSH.I(41786), this.Provider).Substring(0, 1).ToUpperInvariant());
             }
 
             public string FormatMilliseconds(System.Text.RegularExpressions.Match match) {
