@@ -175,14 +175,16 @@ namespace IxvoTran.Spreadsheet.Expressions
 						bool match = false;
 						// A data row matches if any criteria row matches (OR across rows); within
 						// one criteria row every column must match (AND across columns). A null
-						// criterion cell fails only that criteria row.
+						// criterion cell places no condition on its column.
 						for (int selectedRowIdx = 1; selectedRowIdx < height; ++selectedRowIdx)
 						{
 							bool rowMatch = true;
 							for (int criterIdx = 0; criterIdx < width; ++criterIdx)
 							{
 								object criterValue = criteria[criterIdx, selectedRowIdx];
-								if (criterValue == null || fieldsIdxs[criterIdx] == 0)
+								if (criterValue == null)
+									continue;
+								if (fieldsIdxs[criterIdx] == 0)
 								{
 									rowMatch = false;
 									break;

@@ -510,9 +510,11 @@ namespace A
                             for (int column = 0; column < columns; ++column)
                             {
                                 condition = criteria[column, criteriaRow];
-                                // An empty condition cell makes its criteria row fail for every
-                                // data row.
+                                // An empty condition cell places no condition on its column.
                                 if (condition == null)
+                                    continue;
+                                // A header that names no database column cannot be tested.
+                                if (fieldIndices[column] == 0)
                                 {
                                     rowMatches = false;
                                     break;

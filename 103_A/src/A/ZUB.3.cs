@@ -533,6 +533,8 @@ namespace A
                         {
                             object condition = criteria[column, criteriaRow];
                             if (condition == null)
+                                continue;
+                            if (criteriaFields[column] == 0)
                             {
                                 rowMatches = false;
                                 break;
@@ -542,7 +544,7 @@ namespace A
                             // Rules are combined as in database functions: within one criteria row
                             // every column must match (AND), and the criteria rows are
                             // alternatives, so the first matching row is enough (OR). An empty
-                            // criteria cell makes its row fail.
+                            // criteria cell places no condition on its column.
                             if (!matcher.BB(context.EK(range.SheetRef, range.Left + criteriaFields[column] - 1, row) as Base, context.Locale))
                             {
                                 rowMatches = false;

@@ -162,9 +162,10 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                             bool rowMatch = true;
                             for (int f = 0; f < numCriteria; f++) {
                                 var condition = criteria[f, criterion];
-                                // An empty condition cell makes that criteria row fail as a whole,
-                                // not just that column.
-                                if (condition == null) {
+                                // An empty condition cell places no condition on its column.
+                                if (condition == null)
+                                    continue;
+                                if (criteriaIndices[f] == 0) {
                                     rowMatch = false;
                                     break;
                                 }
