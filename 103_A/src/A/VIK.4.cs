@@ -44,12 +44,11 @@ namespace A {
 				case 1:
 				case 101:
 					return EE(values);
-				// Count receives the values as they are passed in, so its result is the list
-				// length with no type filtering.
+				// Count takes only numeric values, leaving out text and logical values.
 				case 2:
 				case 102:
-					return new Number(values.Count);
-				// Same as code 2: the count is taken over the list as given, not over numeric
+					return new Number(values.Count(v => v is Numeric && !(v is Logical)));
+				// Unlike code 2, the count is taken over the list as given, not over numeric
 				// values only.
 				case 3:
 				case 103:
@@ -158,11 +157,11 @@ namespace A {
 						sum += ((Numeric) value).Value;
 					}
 				}
-				// KE returns null for any type it does not list, so the sum can come back null.
+				// KE returns null for any type it does not list, so the sum falls back to a Number.
 				if (first != null) {
 					return KE(
 						sum, first.GetType()
-					);
+					) ?? new Number(sum);
 				}
 				return new Number(sum);
 			}
