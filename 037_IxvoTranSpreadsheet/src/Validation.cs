@@ -603,7 +603,7 @@ namespace IxvoTran.Spreadsheet
                     }
                 }
             }
-            else
+            else if (firstValue != null)
             {
                 string firstValueArr = ((IConvertible)firstValue).ToString(CultureInfo.InvariantCulture);
                 // Splitting drops empty pieces, so "a,,b" yields two entries; spaces around

@@ -264,7 +264,7 @@ namespace A
                     }
                 }
             }
-            else
+            else if (txt != null)
             {
                 // split string
                 String[] arr = ((IConvertible) txt).ToString(CultureInfo.InvariantCulture)
