@@ -183,6 +183,8 @@ namespace IxvoTran.Spreadsheet.Expressions
 				return c.ToDateTime(provider);	
 			if(targetType == types[18])	// string
 				return c.ToString(provider);
+			if(targetType == Types.Text)
+				return new Text(c.ToString(provider));
 			// The specific types are checked first, so a target of object returns the input
 			// unchanged without converting it.
 			if(targetType == types[1])	// object

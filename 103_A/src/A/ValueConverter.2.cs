@@ -136,6 +136,8 @@ namespace A
         return convertible.ToDateTime(provider);
       if (type == ValueConverter.KnownTypes[18])
         return convertible.ToString(provider);
+      if (type == ValueTypes.TextType)
+        return new Text(convertible.ToString(provider));
       // Target object returns the value unchanged; remaining targets go through
       // IConvertible.ToType.
       if (type == ValueConverter.KnownTypes[1])

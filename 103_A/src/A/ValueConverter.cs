@@ -147,6 +147,8 @@ namespace A
             // last.
             if (type == ValueConverter.knownTypes[18])
                 return convertible.ToString(provider);
+            if (type == ExpressionTypes.TextType)
+                return new IxvoTran.Spreadsheet.Wpf.Expressions.Text(convertible.ToString(provider));
             // For object the value is returned unchanged. Any other type, such as an enum, goes
             // through IConvertible.ToType, which may throw.
             return type == ValueConverter.knownTypes[1] ? value : convertible.ToType(type, provider);

@@ -185,6 +185,10 @@ internal static class Conversion
         {
             return convertable.ToString(provider);
         }
+        else if (type == CoreTypes.Text)
+        {
+            return new Text(convertable.ToString(provider));
+        }
         else if (type == coreTypes[1])
         {
             return argument;
