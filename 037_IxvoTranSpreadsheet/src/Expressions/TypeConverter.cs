@@ -261,7 +261,7 @@ namespace IxvoTran.Spreadsheet.Expressions
                 return new Time((TimeSpan)value);
             else if (value is bool)
                 return new Logical((bool)value);
-            else if (value is IConvertible)
+            else if (value is IConvertible && !(value is char) && !(value is DBNull))
                 return new Number(((IConvertible)value).ToDouble(null));
             else if(value is Array)
             {

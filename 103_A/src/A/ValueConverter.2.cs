@@ -200,6 +200,8 @@ namespace A
         return new Time((TimeSpan) value);
       if (value is bool)
         return new Logical((bool) value);
+      if (value is char || value is DBNull)
+        return null;
       // Other convertible values become numbers; a string that does not parse throws here.
       if (value is IConvertible)
         return new Number(((IConvertible) value).ToDouble(null));

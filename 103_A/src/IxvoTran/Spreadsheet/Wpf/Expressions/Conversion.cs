@@ -283,6 +283,10 @@ internal static class Conversion
         {
             return new Logical((bool)argument);
         }
+        else if (argument is char || argument is DBNull)
+        {
+            return null;
+        }
         else if (argument is IConvertible)
         {
             return new Number(((IConvertible)argument).ToDouble(null));
