@@ -379,7 +379,7 @@ namespace A {
 
                 savedDen = den;
                 den = Math.Floor(rest) * den + previousDen;
-                if ((long)den == long.MinValue || (long)den == long.MinValue) {
+                if ((long)den == long.MinValue || (long)den == long.MaxValue) {
                     den = savedDen;
                     break;
                 }
