@@ -513,7 +513,7 @@ namespace A
 
         /// <summary>
         /// Every structure keyed by sheet name is rebuilt: vertex data, both vertex dictionaries,
-        /// and the two per-sheet indexes. Spill maps are left as they are.
+        /// the two per-sheet indexes and the two spill maps.
         /// </summary>
         public void RenameSheet(string oldName, string newName)
         {
@@ -537,6 +537,20 @@ namespace A
                 ranges.Add(pair.Key.O(oldName, newName), pair.Value);
             }
             rangeVertices = ranges;
+
+            Dictionary<CellRef, CellRef> origins = new Dictionary<CellRef, CellRef>();
+            foreach (var pair in spillOrigins)
+            {
+                origins.Add(pair.Key.O(oldName, newName), pair.Value.O(oldName, newName));
+            }
+            spillOrigins = origins;
+
+            Dictionary<CellRef, CellRef> spills = new Dictionary<CellRef, CellRef>();
+            foreach (var pair in spillRanges)
+            {
+                spills.Add(pair.Key.O(oldName, newName), pair.Value.O(oldName, newName));
+            }
+            spillRanges = spills;
 
             if (cellsByRow.ContainsKey(oldName))
             {

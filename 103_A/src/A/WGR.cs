@@ -445,6 +445,18 @@ namespace A
                 ranges.Add(itemKey.P(oldName, newName), itemCopy.Value);
             }
             rangeVertices = ranges;
+            var origins = new Dictionary<CellRef, CellRef>();
+            foreach (var item in spillOrigins)
+            {
+                origins.Add(item.Key.P(oldName, newName), item.Value.P(oldName, newName));
+            }
+            spillOrigins = origins;
+            var spills = new Dictionary<CellRef, CellRef>();
+            foreach (var item in spillRanges)
+            {
+                spills.Add(item.Key.P(oldName, newName), item.Value.P(oldName, newName));
+            }
+            spillRanges = spills;
         }
 
         /// <summary>

@@ -531,6 +531,20 @@ namespace IxvoTran.Spreadsheet.Wpf
             }
             this.rangeVertices = ranges;
 
+            var spilled = new Dictionary<CellRef, CellRef>();
+            foreach (var entry in this.spilledCells)
+            {
+                spilled.Add(entry.Key.O(oldName, newName), entry.Value.O(oldName, newName));
+            }
+            this.spilledCells = spilled;
+
+            var arrays = new Dictionary<CellRef, CellRef>();
+            foreach (var entry in this.arrayRanges)
+            {
+                arrays.Add(entry.Key.O(oldName, newName), entry.Value.O(oldName, newName));
+            }
+            this.arrayRanges = arrays;
+
             if (this.cellIndex.ContainsKey(oldName))
             {
                 var rows = this.cellIndex[oldName];
