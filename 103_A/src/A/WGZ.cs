@@ -447,10 +447,11 @@ namespace A
 								edgeComparison = CompareEdges;
 							}
 							edges.Sort(edgeComparison);
+							result.scanLines.Add(item3);
 						}
-						result.scanLines.Add(item3);
 					}
 				}
+				result.scanLines.AddRange(UncoveredParts(line, second));
 			}
 			for (int k = 0; k < second.scanLines.Count; k++)
 			{
@@ -460,10 +461,11 @@ namespace A
 					result.scanLines.Add(line2.I());
 					continue;
 				}
-				// Bands of the second region that lie inside the overlap were already merged in
-				// the first loop, so only their parts outside the overlap are added here.
+				// Rows of the second region inside the overlap that a band of the first region
+				// covers were merged in the first loop; the uncovered rows are added here.
 				if (overlap.V(line2.O))
 				{
+					result.scanLines.AddRange(UncoveredParts(line2, first));
 					continue;
 				}
 				foreach (MGZ item4 in line2.V(overlap))
@@ -472,11 +474,41 @@ namespace A
 					{
 						result.scanLines.Add(item4);
 					}
+					else
+					{
+						result.scanLines.AddRange(UncoveredParts(item4, first));
+					}
 				}
 			}
 			result.Data = first.Data;
 			result.QA();
 			return result;
+		}
+
+		// The parts of the band's rows that no band of the region covers.
+		private static List<MGZ> UncoveredParts(MGZ line, WGZ region)
+		{
+			List<MGZ> parts = new List<MGZ> { line.I() };
+			foreach (MGZ other in region.scanLines)
+			{
+				if (!other.O.I(line.O))
+				{
+					continue;
+				}
+				List<MGZ> rest = new List<MGZ>();
+				foreach (MGZ part in parts)
+				{
+					foreach (MGZ piece in part.V(other))
+					{
+						if (!piece.O.I(other.O))
+						{
+							rest.Add(piece);
+						}
+					}
+				}
+				parts = rest;
+			}
+			return parts;
 		}
 
 		/// <summary>
