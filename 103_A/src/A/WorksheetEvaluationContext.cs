@@ -88,7 +88,7 @@ namespace A
 				return Error.GA.MX(ERZ.U(34631));
 			WPA data;
 			if (!TryGetCellData(sheetRef, column, row, out data))
-				return Error.XA;
+				return Error.GA;
 			if (null == data)
 				return Blank.Instance;
 			return data.Value;
