@@ -350,6 +350,7 @@ namespace A
             {
                 if (command != null)
                     command.Undo();
+                result = false;
             }
             finally
             {
@@ -818,7 +819,7 @@ namespace A
             {
                 TimeSpan delta;
                 int dmonths, dyears;
-                if (GetDateDeltas(srcList, out delta, out dmonths, out dyears))
+                if (GetDateDeltas(Slice(srcList, start, end), out delta, out dmonths, out dyears))
                     return new DateSequence(srcList, start, end, delta, dmonths, dyears);
                 else
                     return CopySequence.Instance;
@@ -826,7 +827,7 @@ namespace A
             else if (type == WWV.U)
             {
                 TimeSpan delta;
-                if (GetTimeDelta(srcList, out delta))
+                if (GetTimeDelta(Slice(srcList, start, end), out delta))
                     return new TimeSequence(srcList, start, end, delta);
                 else
                     return CopySequence.Instance;
@@ -841,6 +842,14 @@ namespace A
             }
             else
                 return null;
+        }
+
+        // Copies the cells of one part, so its deltas are read from its own values.
+        private static object[] Slice(object[] srcList, int start, int end)
+        {
+            object[] part = new object[end - start + 1];
+            Array.Copy(srcList, start, part, 0, part.Length);
+            return part;
         }
 
         private static int GetIntegerDelta(IList<int> nl)
@@ -1052,10 +1061,14 @@ namespace A
                 }
 
                 // Returns formatting (as used by string.Format()).
-                pattern = str.Substring(0, test + 1) + AMV.K(17489) + new string('0', degree) + AMV.K(17496);
+                pattern = str.Substring(0, test + 1).Replace("{", "{{").Replace("}", "}}") + AMV.K(17489) + new string('0', degree) + AMV.K(17496);
 
                 // Returns value.
-                return int.Parse(str.Substring(test + 1), CultureInfo.InvariantCulture);
+                if (int.TryParse(str.Substring(test + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
+                    return result;
+
+                pattern = null;
+                return null;
             }
             else if (char.IsDigit(str[0]))
             {
@@ -1064,10 +1077,14 @@ namespace A
                     test++;
 
                 // Returns formatting (as used by string.Format()).
-                pattern = AMV.K(3268) + str.Substring(test);
+                pattern = AMV.K(3268) + str.Substring(test).Replace("{", "{{").Replace("}", "}}");
 
                 // Returns value.
-                return int.Parse(str.Substring(0, test), CultureInfo.InvariantCulture);
+                if (int.TryParse(str.Substring(0, test), NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
+                    return result;
+
+                pattern = null;
+                return null;
             }
 
             if ((result = Utilities.FindIgnoreCase(shortDayNames, str)) != -1)
@@ -1451,9 +1468,8 @@ namespace A
 
             public DateSequence(object[] srcList, int start, int end, TimeSpan dayDelta, int monthDelta, int yearDelta)
             {
-                // The start is always srcList[0], not srcList[start]. GetDateDeltas also reads
-                // from index 0.
-                startDate = ((IxvoTran.Spreadsheet.Wpf.Expressions.Date)srcList[0]).DN();
+                // The start is the first cell of this part, srcList[start].
+                startDate = ((IxvoTran.Spreadsheet.Wpf.Expressions.Date)srcList[start]).DN();
                 from = start;
                 to = end;
                 this.dayDelta = dayDelta;
@@ -1497,9 +1513,8 @@ namespace A
 
             public TimeSequence(object[] srcList, int start, int end, TimeSpan delta)
             {
-                // Like DateSequence, the start comes from index 0 of the whole list, not from
-                // start.
-                startTime = ((Time)srcList[0]).MN();
+                // Like DateSequence, the start comes from the first cell of this part.
+                startTime = ((Time)srcList[start]).MN();
                 from = start;
                 to = end;
                 this.delta = delta;
