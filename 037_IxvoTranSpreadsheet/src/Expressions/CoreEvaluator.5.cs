@@ -547,7 +547,12 @@ namespace IxvoTran.Spreadsheet.Expressions
 				}
 				else
 				{
-					if (!expType.IsAssignableFrom(resultValue.GetType()))
+					if (resultValue == null)
+					{
+						if (!allowNull)
+							return Error.Value.WithMessage(Strings.ExpectedValueOfType, funcName);
+					}
+					else if (!expType.IsAssignableFrom(resultValue.GetType()))
 					{
 						if (TypeConverter.TryChangeType(resultValue, expType, context, out resultValue))
 							return resultValue;

@@ -43,7 +43,7 @@ namespace A
             if (value is Reference)
             {
                 var range = ((Reference)value).Value;
-                if (range.Width < 1 && range.Height < 2)
+                if (range.Width < 1 || range.Height < 2)
                     return Error.XE.WP(PTK.P(45939), name);
                 var cells = new object[range.Width, range.Height];
                 for (int column = range.Left; column <= range.Right; ++column)
@@ -55,7 +55,7 @@ namespace A
             {
                 var array = ((RFK)value).Value;
                 int columns = array.GetLength(0), rows = array.GetLength(1);
-                if (columns < 1 && rows < 2)
+                if (columns < 1 || rows < 2)
                     return Error.XE.WP(PTK.P(45939), name);
                 return array;
             }
@@ -130,6 +130,11 @@ namespace A
                             cells[column - range.Left, row - range.Top] = (Base)cell;
                         }
                     return new RFK(cells);
+                }
+                else if (value == null)
+                {
+                    if (!allowNull)
+                        return Error.XE.WP(PTK.P(49163), name);
                 }
                 else if (!(type.IsAssignableFrom(value.GetType()) || ZFK.O(value, type, evaluator, out value)))
                     return Error.XE.WP(PTK.P(45939), name);

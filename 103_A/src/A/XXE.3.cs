@@ -45,7 +45,7 @@ namespace A
             {
                 CellRef range = ((Expr.Reference)arg).Value;
 
-                if (range.Width < 1 && range.Height < 2)
+                if (range.Width < 1 || range.Height < 2)
                     return Expr.Error.GE.OC(SR.ValueTypeMismatch, functionName);
 
                 // Indexed [column, row]; row 0 is the criteria header row read by RXE.V.
@@ -62,7 +62,7 @@ namespace A
 
                 int columns = matrix.GetLength(0);
                 int rows = matrix.GetLength(1);
-                if (columns < 1 && rows < 2)
+                if (columns < 1 || rows < 2)
                     return Expr.Error.GE.OC(SR.ValueTypeMismatch, functionName);
 
                 return matrix;
@@ -160,6 +160,11 @@ namespace A
                         }
 
                     return new MLH(matrix);
+                }
+                else if (value == null)
+                {
+                    if (!allowNull)
+                        return Expr.Error.GE.OC(SR.FunctionParamMissing, name);
                 }
                 else if (!type.IsAssignableFrom(value.GetType()))
                     if (!YLH.K(value, type, evaluator, out value))
@@ -458,9 +463,10 @@ namespace A
                         for (int column = 0; column < columns; column++)
                         {
                             object condition = criteria[column, criteriaRow];
-                            // An empty condition cell makes the whole criteria row fail, not just
-                            // that column.
+                            // An empty condition cell places no condition on its column.
                             if (condition == null)
+                                continue;
+                            if (indices[column] == 0)
                             {
                                 rowMatches = false;
                                 break;
@@ -580,7 +586,7 @@ namespace A
 
                         for (int row = 0; row < matrix.Rows; row++)
                             for (int column = 0; column < matrix.Columns; column++)
-                                yield return cells[row, column];
+                                yield return cells[column, row];
 
                         continue;
                     }

@@ -43,7 +43,7 @@ namespace A
             if (criteria is Reference)
             {
                 CellRef range = ((Reference)criteria).Value;
-                if (range.Width < 1 && range.Height < 2)
+                if (range.Width < 1 || range.Height < 2)
                     return Error.DB.YF(CPK.P(7500), name);
 
                 // The array is indexed [column, row], the layout WUB.V expects.
@@ -59,7 +59,7 @@ namespace A
                 Base[,] values = ((GQK)criteria).Value;
                 int columns = values.GetLength(0);
                 int rows = values.GetLength(1);
-                if (columns < 1 && rows < 2)
+                if (columns < 1 || rows < 2)
                     return Error.DB.YF(CPK.P(7500), name);
 
                 return values;
@@ -146,7 +146,12 @@ namespace A
                         }
                     return new GQK(cells);
                 }
-                if (!type.IsAssignableFrom(value.GetType()) &&
+                if (value == null)
+                {
+                    if (!allowNull)
+                        return Error.DB.YF(CPK.P(10765), name);
+                }
+                else if (!type.IsAssignableFrom(value.GetType()) &&
                     !LQK.W(value, type, context, out value))
                     return Error.DB.YF(CPK.P(7500), name);
 

@@ -381,7 +381,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
         private object Evaluate_Criteria(EvaluationContext context, object param, string name) {
             if (param is Reference) {
                 var paramRef = ((Reference) param).Value;
-                if (paramRef.Width < 1 && paramRef.Height < 2) {
+                if (paramRef.Width < 1 || paramRef.Height < 2) {
                     return Error.Value.WithMessage(Strings.Error_InvalidCriteria, name);
                 }
                 var range = new object[paramRef.Width, paramRef.Height];
@@ -398,7 +398,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                 var paramMatrix = ((Matrix) param).Value;
                 var numCriteria = paramMatrix.GetLength(0);
                 var criteriaLength = paramMatrix.GetLength(1);
-                if (numCriteria < 1 && criteriaLength < 2) {
+                if (numCriteria < 1 || criteriaLength < 2) {
                     return Error.Value.WithMessage(Strings.Error_InvalidCriteria, name);
                 }
                 return paramMatrix;
@@ -478,7 +478,11 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                 } else {
                     // A non-reference value such as an array literal is accepted if it is already,
                     // or converts to, the matrix type.
-                    if (!paramType.IsAssignableFrom(paramRange.GetType()) &&
+                    if (paramRange == null) {
+                        if (!nullable) {
+                            return Error.Value.WithMessage(Strings.Error_MissingFunctionParam, functionName);
+                        }
+                    } else if (!paramType.IsAssignableFrom(paramRange.GetType()) &&
                         !TypeConverter.TryChangeType(paramRange, paramType,
                             context, out paramRange)) {
                         return Error.Value.WithMessage(Strings.Error_Conversion, functionName);

@@ -1676,7 +1676,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 			if (value is Reference)
 			{
 				CellRef cellRef = ((Reference)value).Value;
-				if (cellRef.Width < 1 && cellRef.Height < 2)
+				if (cellRef.Width < 1 || cellRef.Height < 2)
 					return Error.VALUE.WithMessage(StringTable.Get(34960), new object[] { functionName });
 
 				// The array is indexed [column - Left, row - Top]. With Left = 3 and Top = 5, the
@@ -1694,7 +1694,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 				Base[,] matrixValue = ((Matrix)value).Value;
 				int width = matrixValue.GetLength(0);
 				int height = matrixValue.GetLength(1);
-				if (width < 1 && height < 2)
+				if (width < 1 || height < 2)
 					return Error.VALUE.WithMessage(StringTable.Get(34960), new object[] { functionName });
 
 				return matrixValue;
