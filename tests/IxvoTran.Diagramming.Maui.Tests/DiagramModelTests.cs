@@ -63,5 +63,21 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			object text = converter.ConvertTo(null, null, new GridRouter(), typeof(string));
 			Assert.IsType<GridRouter>(converter.ConvertFrom(null, null, text));
 		}
+
+		// Loading appends to the points already in the collection, even when it holds more than the stored count.
+		[Fact]
+		public void PointsLoadAfterExistingOnes()
+		{
+			var stream = new MemoryStream();
+			var writer = new BinaryWriter(stream);
+			new PointCollection(new[] { new PointF(5, 6) }).SaveTo(writer, null);
+			writer.Flush();
+
+			stream.Position = 0;
+			var points = new PointCollection(2);
+			points.LoadFrom(new BinaryReader(stream), null);
+			Assert.Equal(3, points.Count);
+			Assert.Equal(new PointF(5, 6), points[2]);
+		}
 	}
 }
