@@ -244,14 +244,14 @@ namespace IxvoTran.Diagramming
 				// An unknown Origin is registered as in AddLinks; a null one leaves Origin null.
 				VirtualNode origV = GetOrAddNode(GetPropertyValue(sender, "Origin"));
 				link.Origin = origV;
-				if (link.ActualLink != null && origV != null)
+				if (link.ActualLink != null && origV != null && origV.ActualNode != null)
 					link.ActualLink.Origin = origV.ActualNode;
 			}
 			if (e.PropertyName == "Destination")
 			{
 				VirtualNode destV = GetOrAddNode(GetPropertyValue(sender, "Destination"));
 				link.Destination = destV;
-				if (link.ActualLink != null && destV != null)
+				if (link.ActualLink != null && destV != null && destV.ActualNode != null)
 					link.ActualLink.Destination = destV.ActualNode;
 			}
 		}

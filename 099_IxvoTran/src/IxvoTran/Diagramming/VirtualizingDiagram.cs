@@ -235,7 +235,7 @@ namespace IxvoTran.Diagramming
                 // An unregistered endpoint is registered as in AddLink; a null one leaves it null.
                 var fromNode = AddItem(GetPropertyValue(sender, "FromVirtualNode"));
                 vlink.FromVirtualNode = fromNode;
-                if (vlink.instantiated != null && fromNode != null)
+                if (vlink.instantiated != null && fromNode != null && fromNode.instantiated != null)
                     vlink.instantiated.Origin = fromNode.instantiated;
             }
 
@@ -243,7 +243,7 @@ namespace IxvoTran.Diagramming
             {
                 var toNode = AddItem(GetPropertyValue(sender, "ToVirtualNode"));
                 vlink.ToVirtualNode = toNode;
-                if (vlink.instantiated != null && toNode != null)
+                if (vlink.instantiated != null && toNode != null && toNode.instantiated != null)
                     vlink.instantiated.Destination = toNode.instantiated;
             }
         }
@@ -312,13 +312,14 @@ namespace IxvoTran.Diagramming
             foreach (var item in collection)
                 AddItem(item);
 
-			// The timer is only created here and is never started in this file;
+			// The timer is only created and started here;
 			// UpdateViewportProperty stops it and sets the field to null.
 			if (scrollViewTimer == null)
 			{
 				scrollViewTimer = new DispatcherTimer();
 				scrollViewTimer.Interval = TimeSpan.FromSeconds(1);
 				scrollViewTimer.Tick += scrollViewTimer_Complete;
+				scrollViewTimer.Start();
 			}
 		}
 
