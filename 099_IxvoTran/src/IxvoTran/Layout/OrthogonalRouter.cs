@@ -59,7 +59,7 @@ namespace IxvoTran.Layout
         public bool RouteLinks(IGraph a, OrthogonalRouterInfo b, BaseLayout layout, bool blockLine, RoutingOptions base1, ProcessLink handler)
         {
             //end nodes          
-            string[] arr = new string[] { "north", "south", "west", "east", "any", "west", "any", "src_north", "src_south", "src_west" };
+            string[] arr = new string[] { "north", "south", "west", "east", "any", "west", "any", "src_north", "src_south", "src_west", "src_east", "src_any" };
             foreach (INode t in a.Nodes)
             {
                 // This condition is always true, so every node is collected whatever the cascading
