@@ -376,7 +376,7 @@ internal class LayeredLayoutSolver
 			Cycle path = PathFinder.FindCycleWithinTime(data, settings.TimeLimit);
 			if (path == null)
 			{
-				return true;
+				return false;
 			}
 			if (progress != null)
 			{
@@ -559,7 +559,7 @@ internal class LayeredLayoutSolver
 							// A link between boxes in one layer is resolved by moving its target
 							// one layer down. Each change restarts the scan, since the layer list
 							// may grow.
-							if ((edge5.Target.Tag as NodeMetrics).Rank == layerIndex2)
+							if (edge5.Target != box7 && (edge5.Target.Tag as NodeMetrics).Rank == layerIndex2)
 							{
 								if (!toMove.Contains(edge5.Target))
 								{

@@ -341,7 +341,7 @@ internal class LayeredLayoutSolver
 		{
 			var sol = GraphCycles.FindCycleWithin(graph, options.TimeLimit);
 			if (sol == null)
-				return true;
+				return false;
 
 			if (this.progress != null)
 				this.progress(progressValue++, progressMax);
@@ -489,9 +489,9 @@ internal class LayeredLayoutSolver
 				}
 			}
 
-			// While any link ends in the same layer it starts in, its destination is pushed one
-			// layer down, adding a layer when needed. The layer is left alone when it would become
-			// empty.
+			// While any link between two distinct nodes ends in the same layer it starts in, its
+			// destination is pushed one layer down, adding a layer when needed. The layer is left
+			// alone when it would become empty.
 			var needsIteration = true;
 			while (needsIteration)
 			{
@@ -507,7 +507,7 @@ internal class LayeredLayoutSolver
 					{
 						foreach (var outLink in currNode.OutLinks)
 						{
-							if ((outLink.Destination.Tag as LayoutData).Layer == iCounter)
+							if (outLink.Destination != currNode && (outLink.Destination.Tag as LayoutData).Layer == iCounter)
 							{
 								if (!emptyNodes.Contains(outLink.Destination))
 									emptyNodes.Add(outLink.Destination);
