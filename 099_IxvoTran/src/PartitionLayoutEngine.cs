@@ -1283,6 +1283,7 @@ internal class PartitionLayoutEngine
 			matrix.RotateAt(angle, center);
 			PointF[] array = new PointF[1] { pointF };
 			matrix.TransformPoints(array);
+			matrix.Dispose();
 			pointF = array[0];
 			num += IxvoTran.Utilities.Distance(pointF, pt);
 		}
@@ -1326,6 +1327,7 @@ internal class PartitionLayoutEngine
 		matrix.RotateAt(angle, center);
 		PointF[] array = new PointF[1] { pt };
 		matrix.TransformPoints(array);
+		matrix.Dispose();
 		return array[0];
 	}
 
