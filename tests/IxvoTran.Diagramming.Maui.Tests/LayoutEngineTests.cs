@@ -182,6 +182,25 @@ namespace IxvoTran.Diagramming.Maui.Tests
 		}
 
 		[Fact]
+		public void TreeMapLayoutGivesAZeroWeightNodeFiniteBounds()
+		{
+			var graph = new TestGraph();
+			var nodes = new List<TestNode>();
+			foreach (double weight in new[] { 0d, 1d, 2d, 3d })
+			{
+				TestNode node = graph.Node("w" + weight);
+				node.Weight = weight;
+				nodes.Add(node);
+			}
+
+			var options = new LayoutItemState { Bounds = new Rect(0, 0, 120, 100), Weight = 0, Offset = 0 };
+			Assert.True(new TreeMapLayouter().Layout(graph, options));
+
+			foreach (TestNode node in nodes)
+				Assert.False(double.IsNaN(node.Bounds.X + node.Bounds.Y + node.Bounds.Width + node.Bounds.Height), node + " has NaN bounds");
+		}
+
+		[Fact]
 		public void StackedTreeLayoutPutsEachLevelBelowTheOneAbove()
 		{
 			var graph = new TestGraph();
