@@ -550,7 +550,7 @@ namespace A
 
         public static double Varp(IList<double> list)
         {
-            if (list.Count > 1)
+            if (list.Count > 0)
             {
                 double v1 = 0;
                 double v2 = 0;
