@@ -189,6 +189,18 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void InsertingRowsInOtherColumnsKeepsARegionsTopRows()
+	{
+		var left = new PlainRegion();
+		left.FromRect(new Rectangle(0, 0, 2, 2));
+		var right = new PlainRegion();
+		right.FromRect(new Rectangle(5, 4, 2, 2));
+
+		PlainRegion moved = PlainRegion.InflateVertically(PlainRegion.Union(left, right), 5, 10, 0, 3);
+		Assert.True(moved.Contains(0, 0));
+	}
+
+	[Fact]
 	public void ATimeTooLongForATimeSpanIsKeptAsText()
 	{
 		var workbook = new Workbook();
