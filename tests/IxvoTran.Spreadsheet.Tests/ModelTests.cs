@@ -201,6 +201,12 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void AValueJustBelowAnIntegerCountsAsAnInteger()
+	{
+		Assert.True(NumberUtilities.IsInteger(0.29 * 100));
+	}
+
+	[Fact]
 	public void ATimeTooLongForATimeSpanIsKeptAsText()
 	{
 		var workbook = new Workbook();
