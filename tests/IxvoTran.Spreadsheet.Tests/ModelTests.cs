@@ -108,6 +108,15 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void ListValidationWithoutSourceGivesEmptyList()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["C2"].Validation.Type = ValidationType.List;
+		Assert.Empty(Validator.GetValidationList(sheet.Cells["C2"].GetValidation(), workbook, sheet.Cells["C2"]));
+	}
+
+	[Fact]
 	public void MergedCellsAreReportedAndUnmerged()
 	{
 		Workbook workbook;
