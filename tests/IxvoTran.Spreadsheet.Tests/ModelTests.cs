@@ -108,6 +108,15 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void ListValidationWithoutSourceGivesEmptyList()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["C2"].Validation.Type = ValidationType.List;
+		Assert.Empty(Validator.GetValidationList(sheet.Cells["C2"].GetValidation(), workbook, sheet.Cells["C2"]));
+	}
+
+	[Fact]
 	public void MergedCellsAreReportedAndUnmerged()
 	{
 		Workbook workbook;
@@ -186,6 +195,24 @@ public class ModelTests
 		PlainRegion union = PlainRegion.Union(PlainRegion.Union(top, bottom), middle);
 		Assert.True(union.Contains(5, 3));
 		Assert.Single(union.ScanLines);
+	}
+
+	[Fact]
+	public void InsertingRowsInOtherColumnsKeepsARegionsTopRows()
+	{
+		var left = new PlainRegion();
+		left.FromRect(new Rectangle(0, 0, 2, 2));
+		var right = new PlainRegion();
+		right.FromRect(new Rectangle(5, 4, 2, 2));
+
+		PlainRegion moved = PlainRegion.InflateVertically(PlainRegion.Union(left, right), 5, 10, 0, 3);
+		Assert.True(moved.Contains(0, 0));
+	}
+
+	[Fact]
+	public void AValueJustBelowAnIntegerCountsAsAnInteger()
+	{
+		Assert.True(NumberUtilities.IsInteger(0.29 * 100));
 	}
 
 	[Fact]

@@ -175,7 +175,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 						bool match = false;
 						// A data row matches if any criteria row matches (OR across rows); within
 						// one criteria row every column must match (AND across columns). A null
-						// criterion cell fails only that criteria row.
+						// criterion cell places no condition on its column.
 						for (int selectedRowIdx = 1; selectedRowIdx < height; ++selectedRowIdx)
 						{
 							bool rowMatch = true;
@@ -183,13 +183,15 @@ namespace IxvoTran.Spreadsheet.Expressions
 							{
 								object criterValue = criteria[criterIdx, selectedRowIdx];
 								if (criterValue == null)
+									continue;
+								if (fieldsIdxs[criterIdx] == 0)
 								{
 									rowMatch = false;
 									break;
 								}
 
 								// fieldsIdxs are one-based; a criteria header not found in the
-								// database gives 0, so this reads the column left of the range.
+								// database fails its criteria row above.
 								Base currentRowCriterCellValue = context.GetCellValue(reference.SheetRef, reference.Left + fieldsIdxs[criterIdx] - 1, row) as Base;
 
 								Criterion criterion = new Criterion(criterValue.ToString());
@@ -434,9 +436,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 			if (criterias is Reference reference)
 			{
 				CellRef criteriaRange = reference.Value;
-				// The range is rejected only when both limits fail; a single-row criteria range
-				// passes here and is then filtered out in GetValues.
-				if (criteriaRange.Width < 1 && criteriaRange.Height < 2)
+				// The range is rejected when it lacks a column or a condition row below the
+				// header, so a single-row criteria range is an error.
+				if (criteriaRange.Width < 1 || criteriaRange.Height < 2)
 					return Error.Value.WithMessage(Strings.InvalidRange, funcName);
 
 				// Arrays are indexed [column, row], matching the layout of Matrix values.
@@ -457,7 +459,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 				int columns = matrix.GetLength(0);
 				int rows = matrix.GetLength(1);
 
-				if (columns < 1 && rows < 2)
+				if (columns < 1 || rows < 2)
 					return Error.Value.WithMessage(Strings.InvalidRange, funcName);
 
 				return matrix;
@@ -545,7 +547,12 @@ namespace IxvoTran.Spreadsheet.Expressions
 				}
 				else
 				{
-					if (!expType.IsAssignableFrom(resultValue.GetType()))
+					if (resultValue == null)
+					{
+						if (!allowNull)
+							return Error.Value.WithMessage(Strings.ExpectedValueOfType, funcName);
+					}
+					else if (!expType.IsAssignableFrom(resultValue.GetType()))
 					{
 						if (TypeConverter.TryChangeType(resultValue, expType, context, out resultValue))
 							return resultValue;
@@ -627,7 +634,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 						return CoreEvaluator.FunctionHelper.Average(values);
 					case 2:
 					case 102:
-						return new Number(values.Count);
+						return new Number(values.Count(value => value is Numeric && !(value is Logical)));
 					case 3:
 					case 103:
 						return new Number(values.Count);
@@ -713,7 +720,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 				}
 
 				if (type != null)
-					return FromDouble(sum, type.GetType());
+					return FromDouble(sum, type.GetType()) ?? new Number(sum);
 
 				return new Number(sum);
 			}
@@ -746,7 +753,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		{
 			Internal func;
 			// Names are looked up upper-cased, which makes the check case insensitive.
-			if (!imap.TryGetValue(name.ToUpper(), out func))
+			if (!imap.TryGetValue(name.ToUpperInvariant(), out func))
 				return false;
 
 			return func.IsInvariant;
@@ -761,7 +768,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		public static bool IsVolatile(string name)
 		{
 			Internal func;
-			if (!imap.TryGetValue(name.ToUpper(), out func))
+			if (!imap.TryGetValue(name.ToUpperInvariant(), out func))
 				return false;
 
 			return func.IsVolatile;
@@ -776,7 +783,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		public static bool IsDynamic(string name)
 		{
 			Internal func;
-			if (!imap.TryGetValue(name.ToUpper(), out func))
+			if (!imap.TryGetValue(name.ToUpperInvariant(), out func))
 				return false;
 
 			return func.IsDynamic;

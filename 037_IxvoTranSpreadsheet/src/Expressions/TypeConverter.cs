@@ -183,6 +183,8 @@ namespace IxvoTran.Spreadsheet.Expressions
 				return c.ToDateTime(provider);	
 			if(targetType == types[18])	// string
 				return c.ToString(provider);
+			if(targetType == Types.Text)
+				return new Text(c.ToString(provider));
 			// The specific types are checked first, so a target of object returns the input
 			// unchanged without converting it.
 			if(targetType == types[1])	// object
@@ -259,7 +261,7 @@ namespace IxvoTran.Spreadsheet.Expressions
                 return new Time((TimeSpan)value);
             else if (value is bool)
                 return new Logical((bool)value);
-            else if (value is IConvertible)
+            else if (value is IConvertible && !(value is char) && !(value is DBNull))
                 return new Number(((IConvertible)value).ToDouble(null));
             else if(value is Array)
             {

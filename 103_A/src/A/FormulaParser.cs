@@ -593,7 +593,7 @@ namespace A
 				rows.Add(row);
 				if(MatchCloseBrace() != null)
 				{
-					break;
+					return rows;
 				}
 				if(MatchRowSeparator() == null)
 				{
@@ -601,7 +601,8 @@ namespace A
 					return null;
 				}
 			}
-			return rows;
+			position = start;
+			return null;
 		}
 
 		/// <summary>

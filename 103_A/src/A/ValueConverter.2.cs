@@ -136,6 +136,8 @@ namespace A
         return convertible.ToDateTime(provider);
       if (type == ValueConverter.KnownTypes[18])
         return convertible.ToString(provider);
+      if (type == ValueTypes.TextType)
+        return new Text(convertible.ToString(provider));
       // Target object returns the value unchanged; remaining targets go through
       // IConvertible.ToType.
       if (type == ValueConverter.KnownTypes[1])
@@ -198,6 +200,8 @@ namespace A
         return new Time((TimeSpan) value);
       if (value is bool)
         return new Logical((bool) value);
+      if (value is char || value is DBNull)
+        return null;
       // Other convertible values become numbers; a string that does not parse throws here.
       if (value is IConvertible)
         return new Number(((IConvertible) value).ToDouble(null));

@@ -77,9 +77,9 @@ namespace IxvoTran.Layout
             _graph = new Graph(graph);
             _progress = progress;
             _current = 0;
-            // Matches the number of progress calls below, so progress is reported from 0 up to 6
-            // of 7.
-            _total = 7;
+            // Matches the number of progress calls below, so progress is reported from 0 up to 5
+            // of 5.
+            _total = 5;
 
             if (_progress != null)
                 _progress(_current++, _total);
@@ -278,10 +278,8 @@ namespace IxvoTran.Layout
 
                 for (int i = 0; i < laneCount; i++)
                 {
-                    for (int j = 0; j < layerCount; j++)
+                    for (int j = 0; j < layerCount / 2; j++)
                     {
-                        // This swaps each row pair twice, so the grid ends in its original order;
-                        // only levelMap is mirrored here, and later steps read only levelMap.
                         int n = j;
                         int k = layerCount - 1 - n;
 

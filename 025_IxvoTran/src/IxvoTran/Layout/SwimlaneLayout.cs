@@ -44,7 +44,7 @@ class SwimlaneLayout
         this._graph = new Graph(graph);
         this._progress = progress;
         this._current = 0;
-        this._total = 7;
+        this._total = 5;
 
         if (this._progress != null)
             this._progress(this._current++, this._total);
@@ -205,7 +205,7 @@ class SwimlaneLayout
 
             for (int sl = 0; sl < swimlaneCount; sl++)
             {
-                for (int lr = 0; lr < layerCount; lr++)
+                for (int lr = 0; lr < layerCount / 2; lr++)
                 {
                     int l1 = lr;
                     int l2 = layerCount - 1 - l1;

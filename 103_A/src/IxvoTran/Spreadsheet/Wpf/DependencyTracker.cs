@@ -531,10 +531,31 @@ namespace IxvoTran.Spreadsheet.Wpf
             }
             this.rangeVertices = ranges;
 
+            var spilled = new Dictionary<CellRef, CellRef>();
+            foreach (var entry in this.spilledCells)
+            {
+                spilled.Add(entry.Key.O(oldName, newName), entry.Value.O(oldName, newName));
+            }
+            this.spilledCells = spilled;
+
+            var arrays = new Dictionary<CellRef, CellRef>();
+            foreach (var entry in this.arrayRanges)
+            {
+                arrays.Add(entry.Key.O(oldName, newName), entry.Value.O(oldName, newName));
+            }
+            this.arrayRanges = arrays;
+
             if (this.cellIndex.ContainsKey(oldName))
             {
                 var rows = this.cellIndex[oldName];
                 this.cellIndex.Remove(oldName);
+                foreach (var rowCells in rows.Values)
+                {
+                    for (int i = 0; i < rowCells.Count; i++)
+                    {
+                        rowCells[i] = rowCells[i].O(oldName, newName);
+                    }
+                }
                 this.cellIndex[newName] = rows;
             }
 
@@ -542,7 +563,7 @@ namespace IxvoTran.Spreadsheet.Wpf
             {
                 var sheetRanges = this.rangeIndex[oldName];
                 this.rangeIndex.Remove(oldName);
-                this.rangeIndex[newName] = sheetRanges;
+                this.rangeIndex[newName] = sheetRanges.ConvertAll(r => r.O(oldName, newName));
             }
         }
 

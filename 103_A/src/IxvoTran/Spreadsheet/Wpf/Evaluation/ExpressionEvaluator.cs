@@ -21,9 +21,9 @@ namespace IxvoTran.Spreadsheet.Wpf.Evaluation {
                         return Average(values);
                     case 2:
                     case 102:
-                        return new Number(values.Count);
-                    // Codes 2 and 3 both return the count of every value passed in, not only the
-                    // numeric ones.
+                        return new Number(values.Count(value => value is Numeric && !(value is Logical)));
+                    // Code 3 returns the count of every value passed in, not only the numeric
+                    // ones.
                     case 3:
                     case 103:
                         return new Number(values.Count);
@@ -109,8 +109,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Evaluation {
                 }
                 // With no numeric values at all the sum is a plain zero number.
                 if (first != null) {
-                    // If the first type is not one CreateNumeric knows, this returns null.
-                    return CreateNumeric(total, first.GetType());
+                    // If the first type is not one CreateNumeric knows, a plain number is returned.
+                    return CreateNumeric(total, first.GetType()) ?? new Number(total);
                 }
                 return new Number(total);
             }

@@ -10,12 +10,11 @@ namespace IxvoTran.Spreadsheet.Wpf.Evaluation {
         private string name;
         public FunctionNode(string name) {
             originalName = name;
-            this.name = name.ToUpper();
+            this.name = name.ToUpperInvariant();
         }
         protected override ExpressionNode CreateCopy() {
-            // The copy is built from the upper-cased name, so its OriginalName loses the original
-            // casing.
-            return new FunctionNode(name);
+            // The copy is built from the original name, so its OriginalName keeps the casing.
+            return new FunctionNode(originalName);
         }
         public override void Accept(NodeVisitor visitor) {
             visitor.VisitFunction(this);

@@ -185,6 +185,10 @@ internal static class Conversion
         {
             return convertable.ToString(provider);
         }
+        else if (type == CoreTypes.Text)
+        {
+            return new Text(convertable.ToString(provider));
+        }
         else if (type == coreTypes[1])
         {
             return argument;
@@ -278,6 +282,10 @@ internal static class Conversion
         else if (argument is bool)
         {
             return new Logical((bool)argument);
+        }
+        else if (argument is char || argument is DBNull)
+        {
+            return null;
         }
         else if (argument is IConvertible)
         {

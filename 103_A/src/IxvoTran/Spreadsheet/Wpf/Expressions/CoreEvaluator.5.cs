@@ -162,9 +162,10 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                             bool rowMatch = true;
                             for (int f = 0; f < numCriteria; f++) {
                                 var condition = criteria[f, criterion];
-                                // An empty condition cell makes that criteria row fail as a whole,
-                                // not just that column.
-                                if (condition == null) {
+                                // An empty condition cell places no condition on its column.
+                                if (condition == null)
+                                    continue;
+                                if (criteriaIndices[f] == 0) {
                                     rowMatch = false;
                                     break;
                                 }
@@ -380,7 +381,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
         private object Evaluate_Criteria(EvaluationContext context, object param, string name) {
             if (param is Reference) {
                 var paramRef = ((Reference) param).Value;
-                if (paramRef.Width < 1 && paramRef.Height < 2) {
+                if (paramRef.Width < 1 || paramRef.Height < 2) {
                     return Error.Value.WithMessage(Strings.Error_InvalidCriteria, name);
                 }
                 var range = new object[paramRef.Width, paramRef.Height];
@@ -397,7 +398,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                 var paramMatrix = ((Matrix) param).Value;
                 var numCriteria = paramMatrix.GetLength(0);
                 var criteriaLength = paramMatrix.GetLength(1);
-                if (numCriteria < 1 && criteriaLength < 2) {
+                if (numCriteria < 1 || criteriaLength < 2) {
                     return Error.Value.WithMessage(Strings.Error_InvalidCriteria, name);
                 }
                 return paramMatrix;
@@ -477,7 +478,11 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                 } else {
                     // A non-reference value such as an array literal is accepted if it is already,
                     // or converts to, the matrix type.
-                    if (!paramType.IsAssignableFrom(paramRange.GetType()) &&
+                    if (paramRange == null) {
+                        if (!nullable) {
+                            return Error.Value.WithMessage(Strings.Error_MissingFunctionParam, functionName);
+                        }
+                    } else if (!paramType.IsAssignableFrom(paramRange.GetType()) &&
                         !TypeConverter.TryChangeType(paramRange, paramType,
                             context, out paramRange)) {
                         return Error.Value.WithMessage(Strings.Error_Conversion, functionName);
