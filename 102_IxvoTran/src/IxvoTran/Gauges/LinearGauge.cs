@@ -633,8 +633,7 @@ namespace IxvoTran.Gauges
 
 		internal override PathFigure CreateRangeFigure(Range range)
 		{
-			// An empty range of values produces no figure, avoiding a division by zero in the
-			// sweep.
+			// An empty range of values produces no figure.
 			if (MaxValue - MinValue == 0)
 				return null;
 
