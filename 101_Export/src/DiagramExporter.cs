@@ -1320,8 +1320,6 @@ internal sealed class DiagramExporter
 
 				// polygonal export
 
-				if (gp != null) gp.Dispose();
-
 				// In polygon mode, the caption is laid out inside the shape's text area (or the
 				// cell, caption or link rectangle) and each line is written separately through
 				// OnDrawText.
