@@ -408,8 +408,6 @@ namespace IxvoTran.Gauges
 				// pointer is centred on it.
 				transform.Translate(location.X + position - p.DesiredSize.Width / 2, location.Y - p.DesiredSize.Height);
 			}
-			if (p.Transform != null)
-				p.Transform.Dispose();
 			p.Transform = transform;
 		}
 
@@ -531,8 +529,6 @@ namespace IxvoTran.Gauges
 				// across the scale.
 				transform.RotateAt(90, new System.Drawing.PointF(t.DesiredSize.Width / 2, t.DesiredSize.Height / 2));
 			}
-			if (t.Transform != null)
-				t.Transform.Dispose();
 			t.Transform = transform;
 		}
 
@@ -621,8 +617,6 @@ namespace IxvoTran.Gauges
 			// placement is unaffected.
 			transform.RotateAt(angle, new System.Drawing.PointF(label.WidthF / 2, label.HeightF / 2));
 
-			if (label.Transform != null)
-				label.Transform.Dispose();
 			label.Transform = transform;
 		}
 

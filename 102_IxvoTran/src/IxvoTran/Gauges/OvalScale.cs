@@ -309,10 +309,6 @@ namespace IxvoTran.Gauges
             matrix.RotateAt(angle,
                 new PointF(pointer.DesiredSize.Height / 2 + newOffset, pointer.DesiredSize.Height / 2));
 
-            // The previous matrix is disposed before replacement, since each arrange creates a new
-            // one.
-            if (pointer.Transform != null)
-                pointer.Transform.Dispose();
             pointer.Transform = matrix;
         }
 
@@ -338,8 +334,6 @@ namespace IxvoTran.Gauges
             matrix.Translate(
                 tickCenterPoint.X - (float)tick.DesiredSize.Width,
                 tickCenterPoint.Y - (float)tick.DesiredSize.Height / 2);
-            if (tick.Transform != null)
-                tick.Transform.Dispose();
             tick.Transform = matrix;
         }
 
@@ -394,8 +388,6 @@ namespace IxvoTran.Gauges
             matrix.RotateAt(rotationAngle,
                 new PointF(label.WidthF / 2, label.HeightF / 2));
 
-            if (label.Transform != null)
-                label.Transform.Dispose();
             label.Transform = matrix;
         }
 

@@ -457,7 +457,14 @@ namespace IxvoTran.Gauges
         internal Matrix Transform
         {
             get { return transform; }
-            set { transform = value; }
+            set
+            {
+                // The previous matrix is disposed when a different one replaces it, since each
+                // arrange creates a new one.
+                if (transform != null && transform != value)
+                    transform.Dispose();
+                transform = value;
+            }
         }
 
         internal double Width
