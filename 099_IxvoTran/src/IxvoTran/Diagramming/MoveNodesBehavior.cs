@@ -82,20 +82,17 @@ namespace IxvoTran.Diagramming
 					adjustable = true;
 				}
 
+				// A hit handle sets the cursor; with none, it is SizeAll over a node, otherwise
+				// Arrow.
 				if (acceptsLinks || adjustable)
 					SetModfCursor(point, handle, acceptsLinks, adjustable);
-			}
-
-			// When no handle was hit, this step sets the cursor:
-			// SizeAll over a node, otherwise Arrow.
-			if (ah != null || acceptsLinks || adjustable)
-				startInteraction = true;
-			else if (Diagram.GetNodeAt(point) != null)
-				cursor = Cursor.SizeAll;
-			else
-			{
-				cursor = Cursor.Arrow;
-				startInteraction = false;
+				else if (Diagram.GetNodeAt(point) != null)
+					cursor = Cursor.SizeAll;
+				else
+				{
+					cursor = Cursor.Arrow;
+					startInteraction = false;
+				}
 			}
 
 			return cursor;
