@@ -1273,18 +1273,7 @@ internal class PartitionLayoutEngine
 			bool flag = set.Contains(item2.Origin);
 			PointF pointF = (flag ? item2.Origin.Center : item2.Destination.Center);
 			PointF pt = (flag ? item2.Destination.Center : item2.Origin.Center);
-			if (reflect)
-			{
-				// The mirror is across the vertical line through the center.
-				float num2 = pointF.X - center.X;
-				pointF.X = center.X - num2;
-			}
-			Matrix matrix = new Matrix();
-			matrix.RotateAt(angle, center);
-			PointF[] array = new PointF[1] { pointF };
-			matrix.TransformPoints(array);
-			matrix.Dispose();
-			pointF = array[0];
+			pointF = Transform(pointF, center, reflect, angle);
 			num += IxvoTran.Utilities.Distance(pointF, pt);
 		}
 		return num;
@@ -1320,6 +1309,7 @@ internal class PartitionLayoutEngine
 	{
 		if (reflect)
 		{
+			// The mirror is across the vertical line through the center.
 			float num = pt.X - center.X;
 			pt.X = center.X - num;
 		}
