@@ -115,7 +115,7 @@ namespace IxvoTran.Spreadsheet
                         // conditional formats applied so the check cannot depend on its own
                         // result. Comparison ignores case.
                         string cellText = cell.GetDisplayValueWithoutConditionalFormats();
-                        if (!(val1 is IConvertible))
+                        if (val1 == null)
                             return false;
                         string param1 = ((IConvertible)val1).ToString(locale);
 

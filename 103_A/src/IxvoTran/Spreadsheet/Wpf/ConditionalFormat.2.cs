@@ -107,7 +107,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					// Reached only for Contain, NotContain, Equal and NotEqual. The cell's
 					// underlying text is matched against the first operand, ignoring case.
 					var valStr = self.UnderlyingText();
-					if (!(first is IConvertible))
+					if (first == null)
 						return false;
 					var val0Str = ((IConvertible)first).ToString(culture);
 					return StringUtility.Compare(culture, valStr, this.Operator, val0Str, true);

@@ -129,8 +129,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 							// apply and always ignores case.
 							string str = cell.GetDisplayValueWithoutConditionalFormats();
 
-							// A missing or not convertible first limit matches nothing.
-							if (!(first is IConvertible))
+							// A missing first limit matches nothing.
+							if (first == null)
 								return false;
 							string param = ((IConvertible)first).ToString(locale);
 
