@@ -515,7 +515,7 @@ namespace A
 				rows.Add(row);
 				if (this.AcceptCloseBrace() != null)
 				{
-					break;
+					return rows;
 				}
 				if (this.AcceptPipe() == null)
 				{
@@ -523,12 +523,8 @@ namespace A
 					return null;
 				}
 			}
-			if (row == null)
-			{
-				this.position = start;
-				return null;
-			}
-			return rows;
+			this.position = start;
+			return null;
 		}
 		/// <summary>
 		/// Returns an empty list when a terminator is next. With allowEmpty, an item may be missing
