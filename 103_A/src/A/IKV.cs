@@ -157,7 +157,7 @@ namespace A {
 			if (current != null)
 			{
 				Rect currentRect = view.PV(current);
-				if (!currentRect.IsEmpty && currentRect.Width > 0 && currentRect.Height > 0)
+				if (currentRect.Width > 0 && currentRect.Height > 0)
 				{
 					currentRect.Width -= 1;
 					currentRect.Height = currentRect.Height - 1;

@@ -32,7 +32,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				Rect rect = view.GetRangeRect(range);
 				// Shrinking by one keeps the 2-unit outline inside the range rectangle. An empty
 				// or zero-sized rectangle (a range out of view) is not drawn.
-				if (!rect.IsEmpty && rect.Width > 0 && rect.Height > 0)
+				if (rect.Width > 0 && rect.Height > 0)
 				{
 					rect.Width -= 1;
 					rect.Height -= 1;
