@@ -74,11 +74,11 @@ namespace A
 					{
 						cellData = rowCells[columnIndex];
 					}
-					NGZ style = cellData?.Style;
 					if (cellData == null)
 					{
 						continue;
 					}
+					NGZ style = cellData.Style;
 
 					// Only the first visible column resolves its left edge here. Each inner
 					// vertical edge is written once, as the right edge of the cell before it.

@@ -266,11 +266,11 @@ namespace A
 					{
 						info = rowCells[j];
 					}
-					PHH style = info?.Style;
 					if (info == null)
 					{
 						continue;
 					}
+					PHH style = info.Style;
 					if (j == 0)
 					{
 						BorderEdge leftEdge = new BorderEdge(columns[j], rows[i]);
