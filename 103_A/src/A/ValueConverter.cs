@@ -216,11 +216,11 @@ namespace A
                     return (IxvoTran.Spreadsheet.Wpf.Expressions.Base)new IxvoTran.Spreadsheet.Wpf.Expressions.Time(time);
                 case bool logical:
                     return (IxvoTran.Spreadsheet.Wpf.Expressions.Base)new IxvoTran.Spreadsheet.Wpf.Expressions.Logical(logical);
-                // This case comes after double, string, DateTime and bool, so only the remaining
-                // IConvertible types, such as int or decimal, are widened to a Number here.
                 case char _:
                 case DBNull _:
                     return null;
+                // This case comes after double, string, DateTime and bool, so only the remaining
+                // IConvertible types, such as int or decimal, are widened to a Number here.
                 case IConvertible _:
                     return (IxvoTran.Spreadsheet.Wpf.Expressions.Base)new IxvoTran.Spreadsheet.Wpf.Expressions.Number((double)((IConvertible)value).ToDouble((IFormatProvider)null));
                 // An array of any rank other than 1 is read as two-dimensional through
