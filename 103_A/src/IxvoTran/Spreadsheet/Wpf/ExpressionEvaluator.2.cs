@@ -141,9 +141,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 			/// <returns>Shell with properties for evaluated result</returns>
 			public static object Evaluate(string name, int value, List<object> arguments)
 			{
-				// Codes 1-11 and 101-111 map to the same function. Both count cases return the
-				// plain argument count, so every argument counts, whatever its type. Any other
-				// code gives a name error.
+				// Codes 1-11 and 101-111 map to the same function. Code 2 counts the numeric
+				// arguments that are not logical; code 3 returns the plain argument count, so every
+				// argument counts there, whatever its type. Any other code gives a name error.
 				switch (value)
 				{
 					case 1:
@@ -151,7 +151,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 						return AVERAGE(arguments);
 					case 2:
 					case 102:
-						return new Number(arguments.Count(value => value is Numeric && !(value is Logical)));
+						return new Number(arguments.Count(argument => argument is Numeric && !(argument is Logical)));
 					case 3:
 					case 103:
 						return new Number(arguments.Count);
