@@ -605,11 +605,6 @@ namespace A
             m = Contains(boundedReferenceRegex);
             if (m != null)
             {
-                if (m.Groups["StartCol"].Success && CellIndex.GetColumnIndex(m.Groups["StartCol"].Value) >= SheetLimits.MaxColumns)
-                    return false;
-                if (m.Groups["StartRow"].Success && int.Parse(m.Groups["StartRow"].Value) > SheetLimits.MaxRows)
-                    return false;
-                
                 Add(new Token(m.Value.TrimEnd(), TokenType.CellReference, position));
                 position += m.Length;
                 return true;
