@@ -397,9 +397,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 		}
 
 		/// <summary>
-		/// Bands outside the shared Y range are copied; inside it, each r1 band is split at r2 band
-		/// edges and the overlapping pieces get r2's segments. Merged segment lists may overlap
-		/// until Normalize resolves them. Data comes from r1.
+		/// Bands outside the shared Y range, or meeting no band of the other region, are copied; the
+		/// other r1 bands are split at r2 band edges and the overlapping pieces get r2's segments.
+		/// Merged segment lists may overlap until Normalize resolves them. Data comes from r1.
 		/// </summary>
 		public static PlainRegion Union(PlainRegion r1, PlainRegion r2)
 		{
@@ -410,11 +410,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 				for (int i = 0; i < r1.scanLines.Count; i++)
 				{
 					ScanLine line = r1.scanLines[i];
-					if (line.YRange.Max <= range.Min || line.YRange.Min >= range.Max)
-					{
-						result.scanLines.Add(line.Clone());
-					}
-					else if (!r2.scanLines.Any(s => line.YRange.Intersects(s.YRange)))
+					if (line.YRange.Max <= range.Min || line.YRange.Min >= range.Max ||
+						!r2.scanLines.Any(s => line.YRange.Intersects(s.YRange)))
 					{
 						result.scanLines.Add(line.Clone());
 					}
@@ -455,11 +452,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 				for (int i = 0; i < r2.scanLines.Count; i++)
 				{
 					ScanLine line = r2.scanLines[i];
-					if (line.YRange.Max <= range.Min || line.YRange.Min >= range.Max)
-					{
-						result.scanLines.Add(line.Clone());
-					}
-					else if (!r1.scanLines.Any(s => s.YRange.Intersects(line.YRange)))
+					if (line.YRange.Max <= range.Min || line.YRange.Min >= range.Max ||
+						!r1.scanLines.Any(s => s.YRange.Intersects(line.YRange)))
 					{
 						result.scanLines.Add(line.Clone());
 					}
