@@ -132,8 +132,6 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
             xAxis.SetBinding(Axis.StrokeThicknessProperty, new Binding(_("ksnCPIM")) { Source = Chart, Converter = converter });
             yAxis.SetBinding(Axis.StrokeThicknessProperty, new Binding(_("ksnCPIM")) { Source = Chart, Converter = converter });
 
-            xAxis.TitleStroke = (IsHorizontal() ? Chart.YAxisSettings.TitleTextBrush : Chart.XAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
-            yAxis.TitleStroke = (IsHorizontal() ? Chart.XAxisSettings.TitleTextBrush : Chart.YAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
             xAxis.LabelStroke = Chart.TextBrush;
             yAxis.LabelStroke = Chart.TextBrush;
 
@@ -145,6 +143,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
             AxisSettings xAxisSettings = this.Chart.XAxisSettings;
             AxisSettings yAxisSettings = this.Chart.YAxisSettings;
 
+            valueAxis.TitleStroke = xAxisSettings.TitleTextBrush ?? Chart.TextBrush;
+            categoryAxis.TitleStroke = yAxisSettings.TitleTextBrush ?? Chart.TextBrush;
 
             if (xAxisSettings.Title != null)
             {
