@@ -49,8 +49,6 @@ namespace A
 
         private string expression;
 
-        private bool firstIteration;
-
         static ExpressionGrammar()
         {
             var flags = RegexOptions.None;
@@ -111,17 +109,12 @@ namespace A
                 return false;
             }
 
-            if (!firstIteration || HandleToken(whitespaceRegex) != null)
+            int length;
+            if (HandleToken(whitespaceRegex, out length))
             {
-                int length;
-                if (HandleToken(whitespaceRegex, out length))
-                {
-                    AddToken(new ExpressionToken(this.expression.Substring(pos, length), TokenKind.Whitespace, pos));
-                    pos += length;
-                    return true;
-                }
-
-                firstIteration = true;
+                AddToken(new ExpressionToken(this.expression.Substring(pos, length), TokenKind.Whitespace, pos));
+                pos += length;
+                return true;
             }
 
             if (HandleNewLine())
