@@ -238,7 +238,7 @@ namespace A
             foreach (var token in result.originTokens)
             {
                 token.Index = pos;
-                pos += token.Text.Length + (token.Type == TokenKind.String ? 2 : 0);
+                pos += token.Type == TokenKind.String ? token.Text.Replace("\"", "\"\"").Length + 2 : token.Text.Length;
             }
 
             return result;
