@@ -61,14 +61,14 @@ namespace A
             {
                 return double.NaN;
             }
-            // Mode 0 steps one multiple past the floor for positive input only when the quotient
-            // has a fractional part, so an exact multiple such as 6 by 2 stays 6.
-            if (mode == 0)
+            // Mode 0 takes negative input to the floor of the quotient, toward zero, so -7 by -2
+            // gives -6.
+            if (mode == 0 && number < 0d)
             {
-                return (Floor(number / significance) - ((number > 0d && number / significance - Floor(number / significance) > 0d) ? -1 : 0)) * significance;
+                return Floor(number / significance) * significance;
             }
-            // Other modes add a step only when the quotient has a fractional part, so 6 by 2 stays
-            // 6 and 7 by 2 gives 8.
+            // Otherwise a step is added only when the quotient has a fractional part, so 6 by 2
+            // stays 6 and 7 by 2 gives 8.
             return (Floor(number / significance) - ((number / significance - Floor(number / significance) > 0d) ? -1 : 0)) * significance;
         }
 
