@@ -388,10 +388,10 @@ namespace IxvoTran.Spreadsheet
             string firstText = first.ToString();
             string secondText = second.ToString();
 
-            // Both options compare ordinally, so the culture does not affect ordering, only case
-            // folding.
+            // Text is ordered by the culture's rules; CaseSensitive only chooses whether case is
+            // ignored.
             CompareOptions compareOptions =
-				(this.options.CaseSensitive ? CompareOptions.Ordinal : CompareOptions.OrdinalIgnoreCase);
+				(this.options.CaseSensitive ? CompareOptions.None : CompareOptions.IgnoreCase);
 
             return this.culture.CompareInfo.Compare(firstText, secondText, compareOptions);
         }

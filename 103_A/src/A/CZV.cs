@@ -349,9 +349,9 @@ namespace A
             string firstText = first.ToString();
             string secondText = second.ToString();
 
-            // Both options are ordinal, so the culture's linguistic rules do not affect the order.
-            // Only case folding depends on CaseSensitive.
-            var opts = options.CaseSensitive ? System.Globalization.CompareOptions.Ordinal : System.Globalization.CompareOptions.OrdinalIgnoreCase;
+            // Text is ordered by the culture's linguistic rules. Only case folding depends on
+            // CaseSensitive.
+            var opts = options.CaseSensitive ? System.Globalization.CompareOptions.None : System.Globalization.CompareOptions.IgnoreCase;
             return culture.CompareInfo.Compare(firstText, secondText, opts);
         }
 

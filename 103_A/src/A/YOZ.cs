@@ -180,12 +180,12 @@ namespace A
             }
             catch
             {
-                // Any failure is undone and then swallowed, so the method still returns true after
-                // a rolled-back sort.
+                // Any failure is undone, and the method then returns false.
                 if (changes != null)
                 {
                     changes.Undo();
                 }
+                return false;
             }
             finally
             {
@@ -423,12 +423,12 @@ namespace A
         {
             string text1 = first.ToString();
             string text2 = second.ToString();
-            // Ordinal comparison orders by character code, so the culture does not affect text
-            // order here. CaseSensitive only chooses whether case is ignored.
+            // Text is ordered by the culture's rules. CaseSensitive only chooses whether case is
+            // ignored.
             return culture.CompareInfo.Compare(text1, text2,
                 options.CaseSensitive ?
-                CompareOptions.Ordinal
-                : CompareOptions.OrdinalIgnoreCase);
+                CompareOptions.None
+                : CompareOptions.IgnoreCase);
         }
     }
 }
