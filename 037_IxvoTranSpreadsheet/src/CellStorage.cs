@@ -530,6 +530,7 @@ namespace IxvoTran.Spreadsheet
 					return;
 
 				locale = value;
+				ResetCachedValues();
 
 				this.worksheet.RaiseCellUpdated(this);
 			}

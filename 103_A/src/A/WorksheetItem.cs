@@ -568,6 +568,7 @@ namespace A {
 
 				// assign
 				this.cultureInfo = value;
+				ResetCachedValues ();
 
 				// and recalculate
 				this.worksheet.HC (this);

@@ -527,6 +527,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					return;
 
 				cellLocale = value;
+				ResetCachedValues();
 				worksheet.SU(this);
 			}
 		}

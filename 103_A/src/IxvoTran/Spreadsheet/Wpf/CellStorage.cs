@@ -554,6 +554,7 @@ namespace IxvoTran.Spreadsheet.Wpf
                 if (cultureInfo == value)
                     return;
                 cultureInfo = value;
+                ResetCachedValues();
                 Worksheet.RaiseCellUpdated(this);
             }
         }
