@@ -785,7 +785,7 @@ namespace IxvoTran.Spreadsheet.Charts
 							foreach (var cell in source)
 							{
 								// Text, errors and empty cells in the values range plot as 0.
-								if (cell.Value is Numeric)
+								if (cell.Column == valuesRef.Left && cell.Value is Numeric)
 									cellValues[cell.Row - valuesRef.Top] = ((Numeric)cell.Value).Value;
 							}
 						}
@@ -794,7 +794,7 @@ namespace IxvoTran.Spreadsheet.Charts
 							cellValues = new double[valuesRef.Width];
 							foreach (var cell in source)
 							{
-								if (cell.Value is Numeric)
+								if (cell.Row == valuesRef.Top && cell.Value is Numeric)
 									cellValues[cell.Column - valuesRef.Left] = ((Numeric)cell.Value).Value;
 							}
 						}

@@ -294,7 +294,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
                         result = new double[valueRef.Width];
                         foreach (var cell in cells)
                         {
-                            if (cell.Value is Expressions.Numeric)
+                            if (cell.Row == valueRef.Top && cell.Value is Expressions.Numeric)
                             {
                                 result[cell.Column - valueRef.Left] = ((Expressions.Numeric)cell.Value).Value;
                             }

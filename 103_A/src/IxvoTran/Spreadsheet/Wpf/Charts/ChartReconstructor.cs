@@ -293,7 +293,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
                     var cells = sheet.CellStorage.Where(c => range.Contains(c.Column, c.Row));
                     double[] values = null;
                     // One column means the values go down the rows; any wider range is read along
-                    // its columns, and each cell's position in the range decides its array index.
+                    // the columns of its first row.
                     if (range.Width == 1)
                     {
                         values = new double[range.Height];
@@ -311,7 +311,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
 
                         foreach (var item in cells)
                         {
-                            if (item.Value is Numeric)
+                            if (item.Row == range.Top && item.Value is Numeric)
                                 values[item.Column - range.Left] =
                                     (item.Value as Numeric).Value;
                         }

@@ -261,9 +261,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
 						.Where(c => valuesRef.IncludesCell(c.Column, c.Row));
 
 					double[] values = null;
-					// A one-column range is read down its rows; any wider range is read along its
-					// columns, so for a block only the column offset is used as index and rows
-					// share slots.
+					// A one-column range is read down its rows; any wider range is read along the
+					// columns of its first row.
 					if (valuesRef.Width == 1)
 					{
 						values = new double[valuesRef.Height];
@@ -278,7 +277,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
 						values = new double[valuesRef.Width];
 						foreach (CellData cell in cells)
 						{
-							if (cell.Value is Numeric)
+							if (cell.Row == valuesRef.Top && cell.Value is Numeric)
 								values[cell.Column - valuesRef.Left] = ((Numeric)cell.Value).Value;
 						}
 					}
