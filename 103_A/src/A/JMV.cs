@@ -101,8 +101,7 @@ internal class JMV : YWV
     }
 
     /// <summary>
-    /// True for line types with marks and for every scatter type listed, including scatter with
-    /// lines but no marks.
+    /// True for line and scatter types with marks.
     /// </summary>
     private bool HasMarkers()
     {
@@ -120,7 +119,7 @@ internal class JMV : YWV
                             {
                                 if (base.Chart.Type != ChartType.ScatterWithMarks)
                                 {
-                                    if (base.Chart.Type != ChartType.ScatterWithLines && base.Chart.Type != ChartType.ScatterWithLinesAndMarks && base.Chart.Type != ChartType.ScatterWithSmoothLines)
+                                    if (base.Chart.Type != ChartType.ScatterWithLinesAndMarks)
                                     {
                                         return base.Chart.Type == ChartType.ScatterWithSmoothLinesAndMarks;
                                     }

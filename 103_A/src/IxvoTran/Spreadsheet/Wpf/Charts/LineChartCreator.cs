@@ -125,9 +125,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
 				Chart.Type != ChartType.SmoothLineWithMarksStacked &&
 				Chart.Type != ChartType.SmoothLineWithMarksStacked100Percent &&
 				Chart.Type != ChartType.ScatterWithMarks &&
-				Chart.Type != ChartType.ScatterWithLines &&
 				Chart.Type != ChartType.ScatterWithLinesAndMarks &&
-				Chart.Type != ChartType.ScatterWithSmoothLines &&
 				Chart.Type != ChartType.ScatterWithSmoothLinesAndMarks)
 			{
 				return false;
