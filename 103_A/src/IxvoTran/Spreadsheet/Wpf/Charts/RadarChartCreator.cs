@@ -120,7 +120,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
 		/// <summary>
 		/// Picks a step of 2, 5 or 10 times a power of ten from one fifth of the largest magnitude,
 		/// so about five rings cover the range. Example: max 37, min 0: 37/5 = 7.4, rounds up to
-		/// step 10, max floors to 30, and 37 - 30 = 7 is not under 10/3, so the max stays 30 with
+		/// step 10, max rounds up to 40, and 40 - 37 = 3 is under 10/3, so the max becomes 50 with
 		/// step 10.
 		/// </summary>
 		private static void CreateYAxis(RadarChart chart, double lowestMinVal, double highestMaxVal, AxisSettings settings, bool isXMajorUnitNotNull)
@@ -182,9 +182,9 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
 					chart.MinValue = lowestMinVal;
 				else
 				{
-					// Negative minimums are floored by magnitude and the sign reapplied, so the
+					// Negative minimums are rounded up by magnitude and the sign reapplied, so the
 					// bound moves away from zero.
-					chart.MinValue = RoundingUtils.FloorToStep(Math.Abs(lowestMinVal), testme, 0) * Math.Sign(lowestMinVal);
+					chart.MinValue = Math.Ceiling(Math.Abs(lowestMinVal) / testme) * testme * Math.Sign(lowestMinVal);
 					// A bound closer than a third of a step to the data gets one more step of
 					// padding.
 					if (Math.Abs(lowestMinVal - chart.MinValue) < testme / 3)
@@ -198,7 +198,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Charts
 					chart.MaxValue = highestMaxVal;
 				else
 				{
-					chart.MaxValue = RoundingUtils.FloorToStep(highestMaxVal, testme, 0);
+					chart.MaxValue = Math.Ceiling(highestMaxVal / testme) * testme;
 					if (Math.Abs(highestMaxVal - chart.MaxValue) < testme / 3)
 						chart.MaxValue += testme;
 				}
