@@ -31,9 +31,9 @@ namespace IxvoTran.Spreadsheet
 
 		public int GetHashCode(string obj)
 		{
-			// Hashing lower-cases with the same culture as Equals so that names differing only in
-			// case land in the same bucket. A null name throws here.
-			return obj.ToLower(cultureInfo).GetHashCode();
+			// Hashing uses the culture's compare info with the same options as Equals so that names
+			// Equals treats as equal land in the same bucket. A null name throws here.
+			return cultureInfo.CompareInfo.GetHashCode(obj, CompareOptions.IgnoreCase);
 		}
 
 		#endregion

@@ -19,9 +19,9 @@ namespace A
         }
         public int GetHashCode(string obj)
         {
-            // The hash lowercases the string with the same culture, so strings that differ only in
-            // case get the same hash.
-            return obj.ToLower(culture).GetHashCode();
+            // The hash uses the culture's compare info with the same options as Equals, so strings
+            // that compare equal get the same hash.
+            return culture.CompareInfo.GetHashCode(obj, CompareOptions.IgnoreCase);
         }
         private CultureInfo culture;
     }

@@ -875,9 +875,9 @@ namespace A
 
 		public int GetHashCode(string obj)
 		{
-			// Hashes the lower-case form in the same culture so strings that Equals treats as
-			// equal usually hash alike; a null string throws here.
-			return obj.ToLower(culture).GetHashCode();
+			// Hashes through the culture's compare info with the same options as Equals, so strings
+			// that Equals treats as equal hash alike; a null string throws here.
+			return culture.CompareInfo.GetHashCode(obj, CompareOptions.IgnoreCase);
 		}
 	}
 }

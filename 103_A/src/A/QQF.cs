@@ -33,9 +33,9 @@ namespace A
 
         public int GetHashCode(string obj)
         {
-            // Hashing the culture-lowercased form keeps strings that Equals treats as equal in the
-            // same bucket. A null obj throws.
-            return obj.ToLower(this.culture).GetHashCode();
+            // Hashing with the culture's compare info and the same options keeps strings that
+            // Equals treats as equal in the same bucket. A null obj throws.
+            return this.culture.CompareInfo.GetHashCode(obj, CompareOptions.IgnoreCase);
         }
     }
 }

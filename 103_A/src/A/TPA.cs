@@ -28,9 +28,9 @@ namespace A
 
 		public int GetHashCode(string obj)
 		{
-			// Lower-casing with the same culture keeps hashes consistent with Equals for ordinary
-			// case differences. A null argument throws.
-			return obj.ToLower(culture).GetHashCode();
+			// Hashing with the culture's compare info and the same options keeps hashes consistent
+			// with Equals. A null argument throws.
+			return culture.CompareInfo.GetHashCode(obj, CompareOptions.IgnoreCase);
 		}
 	}
 }

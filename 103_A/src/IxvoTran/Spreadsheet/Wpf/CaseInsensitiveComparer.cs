@@ -27,12 +27,12 @@ namespace IxvoTran.Spreadsheet.Wpf
         }
 
         /// <summary>
-        /// Lower-cases with the same culture so strings that Equals treats as equal hash alike. A
-        /// null argument throws here, while Equals accepts null.
+        /// Hashes with the culture's compare info and the same options so strings that Equals
+        /// treats as equal hash alike. A null argument throws here, while Equals accepts null.
         /// </summary>
         public int GetHashCode(string obj)
         {
-            return obj.ToLower(culture).GetHashCode();
+            return culture.CompareInfo.GetHashCode(obj, CompareOptions.IgnoreCase);
         }
 
         private CultureInfo culture;

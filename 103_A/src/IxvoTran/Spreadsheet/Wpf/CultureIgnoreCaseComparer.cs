@@ -27,12 +27,12 @@ namespace IxvoTran.Spreadsheet.Wpf
         }
 
         /// <summary>
-        /// The hash is computed from the culture's lowercase form, so strings that compare equal
-        /// should produce the same hash.
+        /// The hash is computed by the culture's compare info with the same options, so strings
+        /// that compare equal should produce the same hash.
         /// </summary>
         public int GetHashCode(string obj)
         {
-            return obj.ToLower(this.culture).GetHashCode();
+            return this.culture.CompareInfo.GetHashCode(obj, CompareOptions.IgnoreCase);
         }
     }
 }
