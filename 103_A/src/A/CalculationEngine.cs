@@ -150,10 +150,14 @@ namespace A
             {
  
                 workbook.QC();
-
-                Update(cells, removedCells);
-
-                workbook.PC();
+                try
+                {
+                    Update(cells, removedCells);
+                }
+                finally
+                {
+                    workbook.PC();
+                }
             }
         }
 

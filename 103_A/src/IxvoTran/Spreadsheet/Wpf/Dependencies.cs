@@ -124,11 +124,17 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 			lock (this)
 			{
-				// Freeze and UnFreeze bracket the whole pass; an exception in RecalculateCore
-				// skips UnFreeze and leaves the workbook frozen.
+				// Freeze and UnFreeze bracket the whole pass; UnFreeze runs even if
+				// RecalculateCore throws.
 				workbook.Freeze();
-				RecalculateCore(cellsToCalculate, cellsToClear);
-				workbook.UnFreeze();
+				try
+				{
+					RecalculateCore(cellsToCalculate, cellsToClear);
+				}
+				finally
+				{
+					workbook.UnFreeze();
+				}
 			}
 		}
 
