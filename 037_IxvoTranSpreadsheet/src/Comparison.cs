@@ -6,9 +6,8 @@ namespace IxvoTran.Spreadsheet
     static class Comparison
     {
         /// <summary>
-        /// For the one-bound operators, LessThan and LessThanOrEqual read first while GreaterThan
-        /// and GreaterThanOrEqual read second. A missing bound gives false, except for NotEqual,
-        /// which gives true.
+        /// The one-bound operators, LessThan, LessThanOrEqual, GreaterThan and GreaterThanOrEqual,
+        /// read first. A missing bound gives false, except for NotEqual, which gives true.
         /// </summary>
         public static bool CompareNumbers(double number, ComparisonOperator op, double? first, double? second)
         {

@@ -621,17 +621,15 @@ namespace A
                     else
                         return value <= first.Value;
                 case ComparisonOperator.GreaterThan:
-                    // GreaterThan and GreaterThanOrEqual read the second bound, not the first. A
-                    // rule that sets only First with these operators never matches.
-                    if (second == null)
+                    if (first == null)
                         return false;
                     else
-                        return value > second.Value;
+                        return value > first.Value;
                 case ComparisonOperator.GreaterThanOrEqual:
-                    if (second == null)
+                    if (first == null)
                         return false;
                     else
-                        return value >= second.Value;
+                        return value >= first.Value;
                 default:
                     return false;
             }

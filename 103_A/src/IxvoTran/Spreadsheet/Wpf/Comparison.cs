@@ -59,18 +59,16 @@ namespace IxvoTran.Spreadsheet.Wpf
 					return number <= first.Value;
 
 				case ComparisonOperator.GreaterThan:
-					// The greater-than operators read the second limit while the less-than ones
-					// read the first, so a caller must fill the matching slot.
-					if (second == null)
+					if (first == null)
 						return false;
 
-					return number > second.Value;
+					return number > first.Value;
 
 				case ComparisonOperator.GreaterThanOrEqual:
-					if (second == null)
+					if (first == null)
 						return false;
 
-					return number >= second.Value;
+					return number >= first.Value;
 
 				default:
 					return false;

@@ -6,8 +6,8 @@ namespace IxvoTran.Spreadsheet.Wpf
     internal static class ComparisonHelper
     {
         /// <summary>
-        /// For a range, minValue is the lower bound and maxValue the upper. Less-than tests use
-        /// minValue and greater-than tests use maxValue.
+        /// For a range, minValue is the lower bound and maxValue the upper. The single-operand
+        /// tests, less-than and greater-than alike, use minValue.
         /// </summary>
         public static bool Compare(
            double number,
@@ -94,21 +94,21 @@ namespace IxvoTran.Spreadsheet.Wpf
 
                 case ComparisonOperator.GreaterThan:
 
-                    if (maxValue == null)
+                    if (minValue == null)
                     {
                         return false;
                     }
 
-                    return number > maxValue.Value;
+                    return number > minValue.Value;
 
                 case ComparisonOperator.GreaterThanOrEqual:
 
-                    if (maxValue == null)
+                    if (minValue == null)
                     {
                         return false;
                     }
 
-                    return number >= maxValue.Value;
+                    return number >= minValue.Value;
 
                 default:
                     return false;

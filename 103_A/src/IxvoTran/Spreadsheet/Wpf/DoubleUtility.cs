@@ -26,9 +26,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 				case ComparisonOperator.LessThanOrEqual:
 					return val0 == null ? false : current <= val0.Value;
 				case ComparisonOperator.GreaterThan:
-					return val1 == null ? false : current > val1.Value;
+					return val0 == null ? false : current > val0.Value;
 				case ComparisonOperator.GreaterThanOrEqual:
-					return val1 == null ? false : current >= val1.Value;
+					return val0 == null ? false : current >= val0.Value;
 				default:
 					return false;
 			}
