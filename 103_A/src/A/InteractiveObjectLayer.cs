@@ -270,6 +270,7 @@ namespace A
             presenter.Height = rect.Height;
             Canvas.SetLeft(presenter, rect.X);
             Canvas.SetTop(presenter, rect.Y);
+            presenter.K();
 
             var z = 0;
             foreach (var worksheObject in view.Worksheet.Drawing.Objects)

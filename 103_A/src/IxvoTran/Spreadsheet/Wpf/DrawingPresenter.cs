@@ -308,6 +308,8 @@ namespace IxvoTran.Spreadsheet.Wpf
             SetLeft(presenter, objRect.X);
             SetTop(presenter, objRect.Y);
 
+            presenter.Invalidate();
+
             // make sure all z indices are still consistent
             int presenterIndex = 0;
             // Numbering follows the object order in Drawing.Objects, so indices stay dense and
