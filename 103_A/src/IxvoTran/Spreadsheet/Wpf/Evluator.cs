@@ -214,15 +214,16 @@ namespace IxvoTran.Spreadsheet.Wpf
             }
 
             // convert 'lhs' and 'rhs'
+            object lorig = lhs, rorig = rhs;
             if (!ValueConverter.TryConvert(lhs, type, formatter, out lhs))
             {
-                Error err = Error.VALUE.WithMessage("The value '{0}' of type '{1}' was not able to be converted to '{2}'", lhs, ltp, type);
+                Error err = Error.VALUE.WithMessage("The value '{0}' of type '{1}' was not able to be converted to '{2}'", lorig, ltp, type);
                 return err;
             }
 
             if (!ValueConverter.TryConvert(rhs, type, formatter, out rhs))
             {
-                Error err = Error.VALUE.WithMessage("The value '{0}' of type '{1}' was not able to be converted to '{2}'", rhs, rtp, type);
+                Error err = Error.VALUE.WithMessage("The value '{0}' of type '{1}' was not able to be converted to '{2}'", rorig, rtp, type);
                 return err;
             }
 
