@@ -542,10 +542,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 					switch (unit.Value.ToLowerInvariant())
 					{
 						case "y":
-							// Whole years are counted only when the day and month are the same;
-							// any other anniversary position subtracts one, including when the end
-							// date is later in the year.
-							if (dateTime1.Day == dateTime2.Day && dateTime1.Month == dateTime2.Month)
+							// Whole years are counted once the end date has reached the start's
+							// month and day; before that anniversary one is subtracted.
+							if (dateTime2.Month > dateTime1.Month || (dateTime2.Month == dateTime1.Month && dateTime2.Day >= dateTime1.Day))
 								return new Number(dateTime2.Year - dateTime1.Year);
 							else
 								return new Number(dateTime2.Year - dateTime1.Year - 1);
@@ -593,9 +592,10 @@ namespace IxvoTran.Spreadsheet.Expressions
 							}
 							else
 							{
-								// The start date is moved into the year before the end date, so
-								// only the part since the last anniversary counts.
-								DateTime dateTime1Custom = new DateTime(dateTime2.Year - 1, dateTime1.Month, dateTime1.Day);
+								// The start date is moved to its last anniversary on or before the
+								// end date, so only the part since then counts.
+								int ydYear = (dateTime2.Month > dateTime1.Month || (dateTime2.Month == dateTime1.Month && dateTime2.Day >= dateTime1.Day)) ? dateTime2.Year : dateTime2.Year - 1;
+								DateTime dateTime1Custom = new DateTime(ydYear, dateTime1.Month, Math.Min(dateTime1.Day, DateTime.DaysInMonth(ydYear, dateTime1.Month)));
 								TimeSpan fstY2 = (dateTime2 - dateTime1Custom);
 								return new Number(Math.Floor(fstY2.TotalDays));
 							}
@@ -3773,8 +3773,10 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 				case "BITLSHIFT":
 				{
-					ulong number = Convert.ToUInt64(args[0]);
+					long number = Convert.ToInt64(args[0]);
 					int shift = Convert.ToInt32(args[1]);
+					if (number < 0)
+						return Error.Num.WithMessage("Invalid value {0}.", number);
 					if (number > Math.Pow(2, 48) - 1)
 						return Error.Num.WithMessage("The value {0} exceeds the size of the range.", number);
 					if (Math.Abs(shift) > 53)
@@ -3807,8 +3809,10 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 				case "BITRSHIFT":
 				{
-					ulong number = Convert.ToUInt64(args[0]);
+					long number = Convert.ToInt64(args[0]);
 					int shift = Convert.ToInt32(args[1]);
+					if (number < 0)
+						return Error.Num.WithMessage("Invalid value {0}.", number);
 					if (number > Math.Pow(2, 48) - 1)
 						return Error.Num.WithMessage("The value {0} exceeds the size of the range.", number);
 					if (Math.Abs(shift) > 53)

@@ -3316,7 +3316,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             switch (interval)
             {
                 case "y":
-                    if (aDate.Day == bDate.Day && aDate.Month == bDate.Month)
+                    if (bDate.Month > aDate.Month || (bDate.Month == aDate.Month && bDate.Day >= aDate.Day))
                         return new Number(bDate.Year - aDate.Year);
                     return new Number(bDate.Year - aDate.Year - 1);
                 case "m":
@@ -3361,9 +3361,10 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                         return new Number(Math.Floor(timediff2.TotalDays));
                     }
 
-                    // Across years, "yd" measures from the start's month and day in the year
-                    // before the end date.
-                    var calc_date = bDate - new DateTime(bDate.Year - 1, aDate.Month, aDate.Day);
+                    // Across years, "yd" measures from the start's month and day in the latest
+                    // year where that date is not after the end date.
+                    int ydYear = (bDate.Month > aDate.Month || (bDate.Month == aDate.Month && bDate.Day >= aDate.Day)) ? bDate.Year : bDate.Year - 1;
+                    var calc_date = bDate - new DateTime(ydYear, aDate.Month, Math.Min(aDate.Day, DateTime.DaysInMonth(ydYear, aDate.Month)));
                     return new Number(Math.Floor(calc_date.TotalDays));
 
                 default:
@@ -4858,7 +4859,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
         private object BitLShift(Number a, Number b)
         {
-            var number1 = Convert.ToUInt64(a);
+            var number1 = Convert.ToInt64(a);
             var number2 = Convert.ToInt32(b);
 
             if (number1 < 0)
@@ -4892,7 +4893,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
         private object BitRShift(Number a, Number b)
         {
-            var number1 = Convert.ToUInt64(a);
+            var number1 = Convert.ToInt64(a);
             var number2 = Convert.ToInt32(b);
 
             if (number1 < 0)
