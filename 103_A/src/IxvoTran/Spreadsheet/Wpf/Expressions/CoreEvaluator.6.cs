@@ -192,6 +192,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 					{
 						daysBetween = -1;
 						DateTime tmp = start; start = end; end = tmp;
+						sd = start.Day; sm = start.Month; sy = start.Year;
+						ed = end.Day; em = end.Month; ey = end.Year;
 					}
 
 					// Any 31st becomes the 30th on either end. Jan 31 to Mar 31 gives 60.
