@@ -47,6 +47,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             this.worksheet = worksheet;
             this.column = column;
             this.row = row;
+            oldValue = null;
             dynamicDependencies = new HashSet<IxvoTran.Spreadsheet.Wpf.CellRef>();
         }
 
@@ -276,7 +277,11 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                 IxvoTran.Spreadsheet.Wpf.CellRef reference = ((Expressions.Reference)node).Value;
                 // A reference yields every value in its range. Any other node becomes a
                 // one-element array, so callers always get an array.
-                return ((IEnumerable<IxvoTran.Spreadsheet.Wpf.Cell>)GetWorksheet(reference).CellRanges[reference]).Select(cell => cell.CellStorage.Value).ToArray();
+                Worksheet sheet = GetWorksheet(reference);
+                if (sheet == null)
+                    return new object[] { IxvoTran.Spreadsheet.Wpf.Expressions.Error.CB };
+
+                return ((IEnumerable<IxvoTran.Spreadsheet.Wpf.Cell>)sheet.CellRanges[reference]).Select(cell => cell.CellStorage.Value).ToArray();
             }
 
             return new object[] { node };
