@@ -82,9 +82,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 		}
 
 		/// <summary>
-		/// Solid brushes hash by colour, matching Equals. Other brushes use the record's own hash,
-		/// so two records sharing one non-solid brush can hash differently even though Equals calls
-		/// them equal.
+		/// Solid brushes hash by colour, matching Equals. Other brushes use the brush's own hash,
+		/// so two records sharing one non-solid brush hash alike, as Equals calls them equal.
 		/// </summary>
 		public override int GetHashCode()
 		{
@@ -95,7 +94,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				return brush.Color.GetHashCode();
 			}
 			else
-				return base.GetHashCode();
+				return this.Background != null ? this.Background.GetHashCode() : 0;
 		}
 	}
 }
