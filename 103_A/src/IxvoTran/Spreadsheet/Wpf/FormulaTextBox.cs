@@ -454,7 +454,9 @@ namespace IxvoTran.Spreadsheet.Wpf
                                     newRefs.Add(here, colorIndex);
                                 }
 
-                                Brush bl = WorkbookView.GetCellRangeBrush(colorIndex);
+                                Brush bl = colorPalette != null && colorPalette.Length > 0
+                                    ? new SolidColorBrush(colorPalette[colorIndex % colorPalette.Length])
+                                    : WorkbookView.GetCellRangeBrush(colorIndex);
 
                                 list.Add(new StyledRange(refStart, refLength, bl));
                             }
