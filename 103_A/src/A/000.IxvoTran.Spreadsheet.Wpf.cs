@@ -22,9 +22,9 @@ namespace A
         /// <summary>
         /// The default handle size is 7, so each handle reaches 3.5 units out from its point.
         /// </summary>
-        public static readonly DependencyProperty HandleSizeProperty = DependencyProperty.Register(AMV.K(33047), typeof(double), typeof(HandlesDecorator), new PropertyMetadata(7d));
-        public static readonly DependencyProperty HandleBackgroundProperty = DependencyProperty.Register(AMV.K(33068), typeof(Brush), typeof(HandlesDecorator), new PropertyMetadata(Brushes.White));
-        public static readonly DependencyProperty HandleBorderBrushProperty = DependencyProperty.Register(AMV.K(33101), typeof(Brush), typeof(HandlesDecorator), new PropertyMetadata(Brushes.Black));
+        public static readonly DependencyProperty HandleSizeProperty = DependencyProperty.Register(AMV.K(33047), typeof(double), typeof(HandlesDecorator), new FrameworkPropertyMetadata(7d, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty HandleBackgroundProperty = DependencyProperty.Register(AMV.K(33068), typeof(Brush), typeof(HandlesDecorator), new FrameworkPropertyMetadata(Brushes.White, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty HandleBorderBrushProperty = DependencyProperty.Register(AMV.K(33101), typeof(Brush), typeof(HandlesDecorator), new FrameworkPropertyMetadata(Brushes.Black, FrameworkPropertyMetadataOptions.AffectsRender));
         protected override void OnRender(DrawingContext drawingContext)
         {
             base.OnRender(drawingContext);

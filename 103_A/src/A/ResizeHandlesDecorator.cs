@@ -24,9 +24,9 @@ namespace A {
         /// Default size is 7 device-independent pixels, so each handle spans 3.5 on each side of
         /// its centre point.
         /// </summary>
-        public static readonly DependencyProperty HandleSizeProperty = DependencyProperty.Register(ERZ.U(42429), typeof(double), typeof(ResizeHandlesDecorator), new PropertyMetadata(7.0d));
-        public static readonly DependencyProperty HandleBackgroundProperty = DependencyProperty.Register(ERZ.U(42450), typeof(Brush), typeof(ResizeHandlesDecorator), new PropertyMetadata(Brushes.White));
-        public static readonly DependencyProperty HandleBorderBrushProperty = DependencyProperty.Register(ERZ.U(42483), typeof(Brush), typeof(ResizeHandlesDecorator), new PropertyMetadata(Brushes.Black));
+        public static readonly DependencyProperty HandleSizeProperty = DependencyProperty.Register(ERZ.U(42429), typeof(double), typeof(ResizeHandlesDecorator), new FrameworkPropertyMetadata(7.0d, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty HandleBackgroundProperty = DependencyProperty.Register(ERZ.U(42450), typeof(Brush), typeof(ResizeHandlesDecorator), new FrameworkPropertyMetadata(Brushes.White, FrameworkPropertyMetadataOptions.AffectsRender));
+        public static readonly DependencyProperty HandleBorderBrushProperty = DependencyProperty.Register(ERZ.U(42483), typeof(Brush), typeof(ResizeHandlesDecorator), new FrameworkPropertyMetadata(Brushes.Black, FrameworkPropertyMetadataOptions.AffectsRender));
 
         private readonly DrawingVisual _handles = new DrawingVisual();
 

@@ -12,13 +12,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 		/// Handle side length, 7 by default.
 		/// </summary>
 		public static readonly DependencyProperty HandleSizeProperty = DependencyProperty.Register("HandleSize",
-			typeof(double), typeof(GraphicsHelper), new PropertyMetadata(7d));
+			typeof(double), typeof(GraphicsHelper), new FrameworkPropertyMetadata(7d, FrameworkPropertyMetadataOptions.AffectsRender));
 
 		public static readonly DependencyProperty HandleBackgroundProperty = DependencyProperty.Register("HandleBackground",
-			typeof(Brush), typeof(GraphicsHelper), new PropertyMetadata(Brushes.White));
+			typeof(Brush), typeof(GraphicsHelper), new FrameworkPropertyMetadata(Brushes.White, FrameworkPropertyMetadataOptions.AffectsRender));
 
 		public static readonly DependencyProperty HandleBorderBrushProperty = DependencyProperty.Register("HandleBorderBrush",
-			typeof(Brush), typeof(GraphicsHelper), new PropertyMetadata(Brushes.Black));
+			typeof(Brush), typeof(GraphicsHelper), new FrameworkPropertyMetadata(Brushes.Black, FrameworkPropertyMetadataOptions.AffectsRender));
 
 		protected override void OnRender(DrawingContext drawingContext)
 		{

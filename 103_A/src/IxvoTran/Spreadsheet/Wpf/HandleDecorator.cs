@@ -88,7 +88,7 @@ namespace IxvoTran.Spreadsheet.Wpf
             DependencyProperty.Register("HandleSize",
                 typeof(double),
                 typeof(HandleDecorator),
-                new PropertyMetadata(7.0));
+                new FrameworkPropertyMetadata(7.0, FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
         /// Identifies the <see cref="HandleBackground"/> dependency property.
@@ -97,7 +97,7 @@ namespace IxvoTran.Spreadsheet.Wpf
             DependencyProperty.Register("HandleBackground",
                 typeof(Brush),
                 typeof(HandleDecorator),
-                new PropertyMetadata(Brushes.White));
+                new FrameworkPropertyMetadata(Brushes.White, FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
         /// Identifies the <see cref="HandleBorderBrush"/> dependency property.
@@ -106,6 +106,6 @@ namespace IxvoTran.Spreadsheet.Wpf
             DependencyProperty.Register("HandleBorderBrush",
                 typeof(Brush),
                 typeof(HandleDecorator),
-                new PropertyMetadata(Brushes.Black));
+                new FrameworkPropertyMetadata(Brushes.Black, FrameworkPropertyMetadataOptions.AffectsRender));
     }
 }
