@@ -57,12 +57,14 @@ namespace IxvoTran.Spreadsheet
         }
 
         /// <summary>Used internally.</summary>
-        /// <returns>Just calls the base method.</returns>
+        /// <returns>A hash of the type, operator and first value, so equal validations hash alike.</returns>
         public override int GetHashCode()
         {
-            // Equality compares settings but the hash is per instance, so equal validations can
-            // have different hash codes and should not be used as dictionary keys by value.
-            return base.GetHashCode();
+            int hash = Type.GetHashCode() ^ (Operator.GetHashCode() << 4);
+            string firstText = First;
+            if (firstText != null)
+                hash ^= firstText.GetHashCode();
+            return hash;
         }
 
         /// <summary>Used internally.</summary>
@@ -466,9 +468,8 @@ namespace IxvoTran.Spreadsheet
                         txtFirst = (Expressions.Base)txtFirstValue.Evaluate(context);
                     else
                         txtFirst = ownValidation.FirstValue;
-                    // The first constraint is cast to IConvertible with no check, so a Text
-                    // validation relies on First holding a value.
-                    string txtFirstText = ((IConvertible)txtFirst).ToString(locale);
+                    // A Text validation without a First value compares against empty text.
+                    string txtFirstText = txtFirst != null ? ((IConvertible)txtFirst).ToString(locale) : string.Empty;
 
                     return Comparison.CompareTexts(locale, txtValue, validation.Operator, txtFirstText);
                 case ValidationType.List:

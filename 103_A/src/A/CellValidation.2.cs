@@ -78,7 +78,11 @@ namespace A
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int hash = Type.GetHashCode() ^ (Operator.GetHashCode() << 4);
+            string firstText = First;
+            if (firstText != null)
+                hash ^= firstText.GetHashCode();
+            return hash;
         }
 
         public override bool Equals(object obj)

@@ -64,13 +64,13 @@ namespace A
         /// </summary>
         public static CellValidation Default = new CellValidation(null, NHV.RF);
 
-        /// <summary>
-        /// Hashes by reference while Equals compares by value, so two equal rules can hash
-        /// differently; keep that in mind before using this type as a dictionary or set key.
-        /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int hash = Type.GetHashCode() ^ (Operator.GetHashCode() << 4);
+            string firstText = First;
+            if (firstText != null)
+                hash ^= firstText.GetHashCode();
+            return hash;
         }
 
         public override bool Equals(object obj)

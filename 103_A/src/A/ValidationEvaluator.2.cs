@@ -113,8 +113,8 @@ namespace A
                     else
                         criteria = cellValidation.FirstValue;
 
-                    // Throws if the criteria value is null or does not implement IConvertible.
-                    String criteriaStr = ((IConvertible)criteria).ToString(culture);
+                    // A missing criteria value compares against empty text.
+                    String criteriaStr = criteria != null ? ((IConvertible)criteria).ToString(culture) : String.Empty;
 
                     // apply the validation criteria
                     return VVV.V(culture, srcConverted, v.Operator, criteriaStr);

@@ -121,9 +121,8 @@ namespace A
                         {
                             first = cellValidation.FirstValue;
                         }
-                        // The limit is cast to IConvertible, so First must give a value that
-                        // implements it.
-                        string firstString = ((IConvertible)first).ToString(locale);
+                        // A Text validation without a First value compares against empty text.
+                        string firstString = first != null ? ((IConvertible)first).ToString(locale) : string.Empty;
 
                         return VCA.U(locale, valueString, validation.Operator, firstString);
                     }

@@ -85,7 +85,7 @@ namespace A {
                         : settings.FirstValue;
                     // The criterion is rendered with the workbook culture so both sides of the
                     // comparison share one culture.
-                    string criterionText = ((IConvertible)criterion).ToString(culture);
+                    string criterionText = criterion != null ? ((IConvertible)criterion).ToString(culture) : string.Empty;
                     return SNV.K(culture, displayText, validation.Operator, criterionText);
 
                 case ValidationType.List:

@@ -83,7 +83,11 @@ namespace IxvoTran.Spreadsheet.Wpf {
 			}
 	
 			public override int GetHashCode(){
-				return base.GetHashCode();
+				int hash = Type.GetHashCode() ^ (Operator.GetHashCode() << 4);
+				string firstText = First;
+				if(firstText != null)
+					hash ^= firstText.GetHashCode();
+				return hash;
 			}
 	
 			/// <summary>
@@ -457,7 +461,7 @@ namespace IxvoTran.Spreadsheet.Wpf {
 						else
 							first = validation2.FirstValue;
 	
-						string firstText = ((IConvertible)first).ToString(locale);
+						string firstText = first != null ? ((IConvertible)first).ToString(locale) : string.Empty;
 						return Comparison.CompareTexts(locale,
 									text, validation.Operator, firstText);
 					}
@@ -617,7 +621,7 @@ namespace IxvoTran.Spreadsheet.Wpf {
 						}
 					}
 				}
-			}else{
+			}else if(list != null){
 				// Empty pieces are dropped, so "a,,b" gives two entries. Pieces are not trimmed,
 				// so " b" and "b" are different entries.
 				string[] elements = ((IConvertible)list).ToString(CultureInfo.InvariantCulture).Split(new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);
