@@ -370,17 +370,18 @@ namespace A
                     }
                 }
 
-                // Runs once per row, but over every merge collected so far, so the styles of
-                // earlier merges are rebuilt each time. Those rebuilds use the current row's
-                // rowStyle.
                 foreach (var mergeInfo in mergeLookup.Values)
                 {
+                    if (mergeInfo.Style is not null)
+                        continue;
+
                     var cellStyle = ws.Styles.RA(mergeInfo.Cell.Column, mergeInfo.Cell.Row);
+                    var mergeRowStyle = ws.Styles.BA(mergeInfo.Cell.Row);
                     var colStyle = ws.Columns[mergeInfo.Cell.Column].I();
                     var content = mergeInfo.Value;
 
-                    if (cellStyle is not null || rowStyle is not null || colStyle is not null)
-                        mergeInfo.Style = new NGZ(ws, mergeInfo.Cell, content, cellStyle, rowStyle, colStyle);
+                    if (cellStyle is not null || mergeRowStyle is not null || colStyle is not null)
+                        mergeInfo.Style = new NGZ(ws, mergeInfo.Cell, content, cellStyle, mergeRowStyle, colStyle);
                     else
                         mergeInfo.Style = new NGZ(ws, mergeInfo.Cell, content);
                 }
@@ -620,9 +621,9 @@ namespace A
                         {
                             YKA cellInfo = cellInfos[i];
 
-                            // Cells without storage have nothing to draw. Merged cells drawn here
-                            // still need their top-left cell to have storage.
-                            if (cellInfo.CellStorage is null)
+                            // Cells without storage or overflow have nothing to draw. Merged cells
+                            // drawn here still need their top-left cell to have storage.
+                            if (cellInfo.CellStorage is null && cellInfo.OverflowInfo is null)
                                 continue;
 
                             // Merges spanning several rows are drawn once on the overlay below,
@@ -660,7 +661,7 @@ namespace A
                             {
                                 double rectLeft = renderRect.Left;
                                 double rectRight = renderRect.Right;
-                                HorizontalAlignment align = cellInfo.HorizontalAlignment;
+                                HorizontalAlignment align = (cellInfo.OverflowInfo ?? cellInfo).HorizontalAlignment;
 
                                 // Left- or center-aligned text may extend rightward over empty,
                                 // unmerged neighbours. The clip grows until the next cell that has
@@ -703,8 +704,9 @@ namespace A
                                     rectRight - rectLeft, renderRect.Height);
                             }
 
-                            RenderCell(info, ws, cellInfo, context, renderRect, alignmentRect);
-                            RenderIndicators(cellInfo, context, renderRect);
+                            RenderCell(info, ws, cellInfo.OverflowInfo ?? cellInfo, context, renderRect, alignmentRect);
+                            if (cellInfo.CellStorage is not null)
+                                RenderIndicators(cellInfo, context, renderRect);
                         }
                         // The context must be closed before the row visual shows the new drawing.
                         context.Close();
@@ -924,7 +926,7 @@ namespace A
 
                     height -= UUZ.HZ(style.PaddingLeft) + UUZ.HZ(style.PaddingRight);
 
-                    text2.MaxTextWidth = height;
+                    text2.MaxTextWidth = Math.Max(0, height);
                 }
 
                 cellInfo.Content = text2;

@@ -946,7 +946,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					// area PaintCell draws into after padding.
 					width -= Utilities.GetPixels(style.PaddingLeft) + Utilities.GetPixels(style.PaddingRight);
 
-					formattedText.MaxTextWidth = width;
+					formattedText.MaxTextWidth = Math.Max(0, width);
 				}
 
 				paintInfo.Content = formattedText;

@@ -274,11 +274,15 @@ namespace IxvoTran.Spreadsheet.Wpf
 				// Merged cell styles
 				foreach (IQV mergeInfo in mergedCells.Values)
 				{
+					if (mergeInfo.Style != null)
+						continue;
+
 					Style cellStyle = worksheet.Styles.KQ(mergeInfo.Cell.Column, mergeInfo.Cell.Row);
+					VZV mergeRowStyle = worksheet.Styles.CQ(mergeInfo.Cell.Row);
 					IColumnStyle columnStyle = worksheet.Columns[mergeInfo.Cell.Column].W();
 					object value = mergeInfo.Value;
-					if (cellStyle != null || rowStyle != null || columnStyle != null)
-						mergeInfo.Style = new ZCV(worksheet, mergeInfo.Cell, value, new IStyle[] { cellStyle, rowStyle, columnStyle });
+					if (cellStyle != null || mergeRowStyle != null || columnStyle != null)
+						mergeInfo.Style = new ZCV(worksheet, mergeInfo.Cell, value, new IStyle[] { cellStyle, mergeRowStyle, columnStyle });
 					else
 						mergeInfo.Style = new ZCV(worksheet, mergeInfo.Cell, value, Array.Empty<IStyle>());
 				}
@@ -486,8 +490,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 					{
 						IQV info = rowCells[i];
 						// Multi-row merged ranges are painted in the merged layer below, and cells
-						// without storage have nothing to paint.
-						if (info.CellStorage == null || info.IsMultiRowMerged)
+						// without storage or overflow have nothing to paint.
+						if ((info.CellStorage == null && info.OverflowInfo == null) || info.IsMultiRowMerged)
 							continue;
 
 						if (info.IsMerged)
@@ -519,7 +523,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 							// Let the content spread over empty neighbouring cells
 							double clipLeft = bounds.Left;
 							double clipRight = bounds.Right;
-							HorizontalAlignment alignment = info.HorizontalAlignment;
+							HorizontalAlignment alignment = (info.OverflowInfo ?? info).HorizontalAlignment;
 							// Left- and centre-aligned content may extend right across empty
 							// neighbours. It stops at the first neighbour that has content or is
 							// merged.
@@ -539,7 +543,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 							// Right- and centre-aligned content may extend left in the same way.
 							if (alignment == HorizontalAlignment.Right || alignment == HorizontalAlignment.Center)
 							{
-								for (int previous = i - 1; previous > 0; previous--)
+								for (int previous = i - 1; previous >= 0; previous--)
 								{
 									IQV neighbor = rowCells[previous];
 									if (neighbor.Content != null || neighbor.IsMerged)
@@ -553,8 +557,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 							clip = new Rect(clipLeft, bounds.Top, clipRight - clipLeft, bounds.Height);
 						}
 
-						DrawContent(view, worksheet, info, dc, bounds, clip);
-						DrawIndicator(info, dc, bounds);
+						DrawContent(view, worksheet, info.OverflowInfo ?? info, dc, bounds, clip);
+						if (info.CellStorage != null)
+							DrawIndicator(info, dc, bounds);
 					}
 					dc.Close();
 				}
@@ -743,7 +748,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					int maxWidth = info.Width;
 					// The wrap width excludes horizontal padding.
 					maxWidth -= Utilities.GetPixels(style.PaddingLeft) + Utilities.GetPixels(style.PaddingRight);
-					formatted.MaxTextWidth = maxWidth;
+					formatted.MaxTextWidth = Math.Max(0, maxWidth);
 				}
 
 				info.Content = formatted;

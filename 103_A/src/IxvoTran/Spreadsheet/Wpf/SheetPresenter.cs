@@ -930,7 +930,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 					// Wrapping width is the cell width minus horizontal padding: a 100-pixel cell
 					// with 3 pixels of padding on each side wraps at 94.
-					formattedText.MaxTextWidth = availWidth;
+					formattedText.MaxTextWidth = Math.Max(0, availWidth);
 				}
 				
 				cp.Content = formattedText;
