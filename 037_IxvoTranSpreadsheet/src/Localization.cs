@@ -55,6 +55,8 @@ namespace IxvoTran.Spreadsheet
 		public void Localize(Control control)
 		{
 			string name = control.Name;
+			if (string.IsNullOrEmpty(name))
+				return;
 			// Throws if no source has been set, because loc is still null.
 			XElement root = this.loc.Element(name);
 			if (root == null)

@@ -53,6 +53,8 @@ namespace IxvoTran.Spreadsheet.Wpf
             control.Loaded -= LocalizeControlAndContent;
 
             string controlName = control.Name;
+            if (string.IsNullOrEmpty(controlName))
+                return;
             // A control is matched to the child of "local" that has the same name as its Name;
             // unnamed or unlisted controls are left unchanged.
             XElement localControl = xmlRoot.Element(controlName);
