@@ -469,6 +469,22 @@ namespace IxvoTran.Spreadsheet.Wpf
             }
 
             this.areaVertices = T2;
+
+            Dictionary<CellRef, CellRef> S2 = new Dictionary<CellRef, CellRef>();
+            foreach (var kvp in this.spillSources)
+            {
+                S2[kvp.Key.RefactorSheet(oldName, newName)] = kvp.Value.RefactorSheet(oldName, newName);
+            }
+
+            this.spillSources = S2;
+
+            Dictionary<CellRef, CellRef> A2 = new Dictionary<CellRef, CellRef>();
+            foreach (var kvp in this.spillAreas)
+            {
+                A2[kvp.Key.RefactorSheet(oldName, newName)] = kvp.Value.RefactorSheet(oldName, newName);
+            }
+
+            this.spillAreas = A2;
         }
 
         /// <summary>
