@@ -45,7 +45,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 		{
 			// Escapes ampersands so plain text containing '&' still parses as XML. A side effect
 			// is that entity references written in the text come out literally.
-			xml = xml.Replace("&", "&amp;");
+			xml = (xml ?? "").Replace("&", "&amp;");
 
 			// Wraps the fragment in a single root so several top-level nodes and bare text form
 			// one document; the namespace lets tags use the map: prefix.
