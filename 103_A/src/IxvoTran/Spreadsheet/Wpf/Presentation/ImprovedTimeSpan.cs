@@ -16,7 +16,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 		/// </summary>
 		private static string[] fractions = new string[] 
 		{ 
-			"d", "dd", "ddd", "dddd", "ddddd", "dddddd", "ddddddd" 
+			"D1", "D2", "D3", "D4", "D5", "D6", "D7" 
 		};
 
 		public static bool TryParse(string s, out TimeSpan result)
@@ -57,8 +57,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 				s = s.Trim();
 			}
 			// Tokens are split on the culture's time separator; the number of tokens decides the
-			// layout. Example: "1.02:30" gives 2 tokens and reads as 1 hour, 2 minutes and 30
-			// seconds.
+			// layout: [d.]hh:mm, [d.]hh:mm:ss or d:hh:mm:ss. Example: "1.02:30" gives 2 tokens and
+			// reads as 1 day, 2 hours and 30 minutes.
 			string[] tokens = s.Split(new string[] { dtf.TimeSeparator }, StringSplitOptions.None);
 			if (tokens.Length == 0)
 				return false;
@@ -82,7 +82,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 			}
 			else if (tokens.Length == 2)
 			{
-				// <mm>:<ss> or <hh>.<mm>:<ss>
+				// <hh>:<mm> or <d>.<hh>:<mm>
 
 				string[] tk = tokens[0].Split('.');
 				if (tk.Length == 2)
@@ -112,7 +112,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 			}
 			else if (tokens.Length == 3)
 			{
-				// <mm>:<ss>:<s.fff> or <hh>.<mm>:<ss>:<s.fff>
+				// <hh>:<mm>:<s.fff> or <d>.<hh>:<mm>:<s.fff>
 
 				string[] tk = tokens[0].Split('.');
 				if (tk.Length == 2)
@@ -144,6 +144,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 				}
 				catch (OverflowException)
 				{
+					return false;
 				}
 
 				if (negative)
@@ -153,7 +154,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 			}
 			else if (tokens.Length == 4)
 			{
-				// <hh>:<mm>:<ss>:<s.fff>
+				// <d>:<hh>:<mm>:<s.fff>
 
 				// Parse
 				if (!int.TryParse(tokens[0], out h))
@@ -176,6 +177,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Presentation
 				}
 				catch (OverflowException)
 				{
+					return false;
 				}
 
 				if (negative)
