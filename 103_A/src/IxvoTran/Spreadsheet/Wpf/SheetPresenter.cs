@@ -221,7 +221,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 						}
 						if(cs.Column > visibleColumns)
 						{
-							if(lastCell == null || lastCell.Column < cs.Column)
+							if(lastCell == null || lastCell.Column > cs.Column)
 							{
 								if(!worksheet.Columns[cs.Column].IsHidden)
 								lastCell = cs;
@@ -701,9 +701,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 								if(align == HorizontalAlignment.Right || align == HorizontalAlignment.Center)
 								{
-									// The leftward scan stops before index 0, so the first visible
-									// cell never widens the clip to the left.
-									for(int it = j - 1; it > 0; it--)
+									// The leftward scan runs down to index 0, so the first visible
+									// cell can also widen the clip to the left.
+									for(int it = j - 1; it >= 0; it--)
 									{
 										CellPresenter prev = cpRow[it];
 
