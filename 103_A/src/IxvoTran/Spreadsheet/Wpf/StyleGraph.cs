@@ -2242,7 +2242,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				bool Update(FlexRange set)
 				{
 					Style source = (Style)set.Data;
-					Style v = new Style(graphs.worksheet, (IStyle)source);
+					Style v = CreateStyle(graphs.worksheet, source);
 					IValidation s = v.Validation;
 					if (s == null)
 					{
@@ -2267,11 +2267,11 @@ namespace IxvoTran.Spreadsheet.Wpf
 					diff = new HashSet<FlexRange>();
 				}
 
-				// Validation lives on styles in the range tree, so edits go there and are reported
-				// as range style changes.
-				Styles.EditRangeStyles(Rect, Update, original, diff, false);
+				// Validation lives on styles in the tree of this view, so edits go there and are
+				// reported as changes of that tree.
+				EditStyles(Update, original, diff);
 				if (checkRecalc)
-					Styles.NotifyRangeStylesChanged(original, diff);
+					Notify(original, diff);
 			}
 
 			public Worksheet Worksheet
@@ -2411,12 +2411,26 @@ namespace IxvoTran.Spreadsheet.Wpf
 			protected abstract bool IsTracked();
 
 			protected abstract void Notify(HashSet<FlexRange> original, HashSet<FlexRange> diff);
+
+			protected abstract void EditStyles(Func<FlexRange, bool> pred, HashSet<FlexRange> removed, HashSet<FlexRange> added);
+
+			protected abstract Style CreateStyle(Worksheet worksheet, Style v);
 		}
 
 		private class RangeValidationView : ValidationView
 		{
 			public RangeValidationView(StyleGraph graphs, StyleView stylable, CellRect rect) : base(graphs, stylable, rect)
 			{
+			}
+
+			protected override void EditStyles(Func<FlexRange, bool> pred, HashSet<FlexRange> removed, HashSet<FlexRange> added)
+			{
+				Styles.EditRangeStyles(Rect, pred, removed, added, false);
+			}
+
+			protected override Style CreateStyle(Worksheet worksheet, Style v)
+			{
+				return new Style(worksheet, (IStyle)v);
 			}
 
 			protected override System.Collections.IEnumerable GetStyles()
@@ -2441,6 +2455,16 @@ namespace IxvoTran.Spreadsheet.Wpf
 			{
 			}
 
+			protected override void EditStyles(Func<FlexRange, bool> pred, HashSet<FlexRange> removed, HashSet<FlexRange> added)
+			{
+				Styles.EditRowStyles(Rect, pred, removed, added, false);
+			}
+
+			protected override Style CreateStyle(Worksheet worksheet, Style v)
+			{
+				return new RowStyleEntry(worksheet, (IStyle)v);
+			}
+
 			protected override System.Collections.IEnumerable GetStyles()
 			{
 				return Styles.GetRowStyles(Rect);
@@ -2461,6 +2485,16 @@ namespace IxvoTran.Spreadsheet.Wpf
 		{
 			public ColumnValidationView(StyleGraph graphs, StyleView stylable, CellRect rect) : base(graphs, stylable, rect)
 			{
+			}
+
+			protected override void EditStyles(Func<FlexRange, bool> pred, HashSet<FlexRange> removed, HashSet<FlexRange> added)
+			{
+				Styles.EditColumnStyles(Rect, pred, removed, added, false);
+			}
+
+			protected override Style CreateStyle(Worksheet worksheet, Style v)
+			{
+				return new ColumnStyleEntry(worksheet, (IStyle)v);
 			}
 
 			protected override System.Collections.IEnumerable GetStyles()
