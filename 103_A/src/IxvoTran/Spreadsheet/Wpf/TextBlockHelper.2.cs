@@ -32,7 +32,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 		private static void OnFormattedTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			string htmlInput = e.NewValue as string;
+			string htmlInput = e.NewValue as string ?? "";
 			var text = d as TextBlock;
 
 			if (text != null)

@@ -46,8 +46,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 			DependencyObject sender,
 			DependencyPropertyChangedEventArgs e)
 		{
-			// Non-string values become null here and are then passed to the parser.
-			string newText = e.NewValue as string;
+			// Non-string values become an empty text here.
+			string newText = e.NewValue as string ?? "";
 
 			if (sender is TextBlock textBlock)
 			{

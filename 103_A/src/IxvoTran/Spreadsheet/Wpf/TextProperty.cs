@@ -35,7 +35,7 @@ internal static class TextProperty
 	   DependencyObject target,
 	   DependencyPropertyChangedEventArgs e)
 	{
-		string newText = (e.NewValue as string);
+		string newText = (e.NewValue as string) ?? "";
 
 		var text = target as TextBlock;
 		if (text != null)
