@@ -58,9 +58,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 		static Inline ParseFormattedText(string text)
 		{
-			// Newlines become a #br# marker before wrapping in a root element, so the markup
+			// Newlines become <br/> elements before wrapping in a root element, so the markup
 			// parses as one XML document; malformed markup makes XDocument.Parse throw.
-			text = text.Replace("\n", "#br#");
+			text = text.Replace("\n", "<br/>");
 			text = $"<root>{text}</root>";
 			var doc = XDocument.Parse(text);
 			Span container = new Span();
