@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Xml;
 using System.Xml.Linq;
 
 namespace IxvoTran.Spreadsheet.Wpf
@@ -48,11 +49,20 @@ namespace IxvoTran.Spreadsheet.Wpf
 			// Normalizes line endings before wrapping the text.
 			htmlInput = htmlInput.Replace("\r\n", "\n");
 			// A single root element lets markup with several top-level nodes, or plain text, be
-			// parsed as XML. Text that is not well-formed XML, such as a bare '<' or '&', makes
-			// XDocument.Parse throw.
+			// parsed as XML. Text that is not well-formed XML, such as a bare '<' or '&', is
+			// shown as it is.
+			string source = htmlInput;
 			htmlInput = $"<node>{htmlInput}</node>";
 
-			var xDocument = XDocument.Parse(htmlInput);
+			XDocument xDocument;
+			try
+			{
+				xDocument = XDocument.Parse(htmlInput);
+			}
+			catch (XmlException)
+			{
+				return new System.Windows.Documents.Run(source);
+			}
 			var node = new Span();
 			ProcessNode(node, xDocument.Elements().First());
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Xml;
 using System.Xml.Linq;
 
 namespace IxvoTran.Spreadsheet.Wpf
@@ -59,10 +60,19 @@ namespace IxvoTran.Spreadsheet.Wpf
 		static Inline ParseFormattedText(string text)
 		{
 			// Newlines become <br/> elements before wrapping in a root element, so the markup
-			// parses as one XML document; malformed markup makes XDocument.Parse throw.
+			// parses as one XML document; malformed markup is shown as it is.
+			string source = text;
 			text = text.Replace("\n", "<br/>");
 			text = $"<root>{text}</root>";
-			var doc = XDocument.Parse(text);
+			XDocument doc;
+			try
+			{
+				doc = XDocument.Parse(text);
+			}
+			catch (XmlException)
+			{
+				return new Run(source);
+			}
 			Span container = new Span();
 			ParseText(container, doc.Elements().First());
 

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Linq;
 using System.Windows.Controls;
+using System.Xml;
 using System.Xml.Linq;
 using System.Windows.Documents;
 
@@ -49,13 +50,22 @@ internal static class TextProperty
 	private static Inline ConvertTextToInline(string text)
 	{
 		// A literal "<>" would make the XML invalid, so its "<" is escaped first. Any other stray
-		// "<" or "&" still makes XDocument.Parse throw.
+		// "<" or "&" makes XDocument.Parse throw, and the text is then shown as it is.
+		string source = text;
 		text = text.Replace("<>", "&lt;>");
 		// Wrapping the text in a root element lets plain text and several top-level tags parse as
 		// one document.
 		text = string.Format("<root>{0}</root>", text);
 
-		var xml = XDocument.Parse(text);
+		XDocument xml;
+		try
+		{
+			xml = XDocument.Parse(text);
+		}
+		catch (XmlException)
+		{
+			return new System.Windows.Documents.Run(source);
+		}
 		Span span = new Span();
 		ParseElement(span, xml.Elements().First());
 
