@@ -369,7 +369,7 @@ namespace IxvoTran.Spreadsheet.Wpf
         public static void SetText(this RichTextBox textBox, string text)
         {
             textBox.Document.Blocks.Clear();
-            textBox.Document.Blocks.Add(new Paragraph(new System.Windows.Documents.Run("")));
+            textBox.Document.Blocks.Add(new Paragraph(new System.Windows.Documents.Run(text)));
         }
 
         public static string GetText(this RichTextBox textBox)
