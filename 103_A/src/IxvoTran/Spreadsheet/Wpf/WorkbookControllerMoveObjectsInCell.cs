@@ -22,7 +22,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 			this.view = view;
 			this.worksheetView = worksheetView;
 			this.primaryObject = primaryObject;
-			this.objects = objects.ToArray() ?? new InteractiveObject[] { primaryObject }; // copy enumerable
+			this.objects = objects != null ? objects.ToArray() : new InteractiveObject[] { primaryObject }; // copy enumerable
 			this.handle = handle;
 			originalStates = new Dictionary<InteractiveObject, ObjectState>();
 		}
