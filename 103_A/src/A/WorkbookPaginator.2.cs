@@ -57,7 +57,8 @@ namespace A
                     {
                         // The page count only grows as pages are requested, and counts as final
                         // once the last sheet reports a valid count.
-                        this.maxPageCount = Math.Max(idx + 1, this.maxPageCount);
+                        this.maxPageCount = Math.Max(Math.Max(idx + 1,
+                            idx - page + paginator.PageCount), this.maxPageCount);
                         this.valid = paginator.IsPageCountValid &&
                             i == to; // last
 
@@ -68,7 +69,7 @@ namespace A
                     ++page;
 
                     if (paginator.IsPageCountValid &&
-                        page == paginator.PageCount)
+                        page >= paginator.PageCount)
                     {
                         break;
                     }
@@ -76,7 +77,7 @@ namespace A
             }
             
             // Returned when pageNumber is past the last page.
-            return null;
+            return DocumentPage.Missing;
         }
 
         /// <summary>

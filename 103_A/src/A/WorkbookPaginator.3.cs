@@ -53,7 +53,8 @@ namespace A
                     DocumentPage documentPage = worksheetPaginator.GetPage(localPage);
                     if (globalPage == pageNumber)
                     {
-                        this.pageCount = Math.Max(globalPage + 1, this.pageCount);
+                        this.pageCount = Math.Max(Math.Max(globalPage + 1,
+                            globalPage - localPage + worksheetPaginator.PageCount), this.pageCount);
                         // The count is final only when the requested page is on the last sheet and
                         // that sheet knows its own count.
                         this.isPageCountValid = worksheetPaginator.IsPageCountValid && fromWorksheet == toWorksheet;
@@ -62,10 +63,10 @@ namespace A
                     ++globalPage;
                     ++localPage;
                 }
-                while (!worksheetPaginator.IsPageCountValid || localPage != worksheetPaginator.PageCount);
+                while (!worksheetPaginator.IsPageCountValid || localPage < worksheetPaginator.PageCount);
             }
-            // A page number past the end gives null.
-            return null;
+            // A page number past the end gives the missing-page marker.
+            return DocumentPage.Missing;
         }
 
         /// <summary>

@@ -63,9 +63,10 @@ namespace A {
                     paginator.GlobalPageNumber = globalPage;
                     DocumentPage page = paginator.GetPage(localPage);
                     if (globalPage == pageNumber) {
-                        // The page count only grows as pages are requested, so it reflects the
-                        // furthest page reached so far.
-                        pageCount = Math.Max(globalPage + 1, pageCount);
+                        // The page count only grows as pages are requested, and covers at least
+                        // the rest of the current sheet.
+                        pageCount = Math.Max(Math.Max(globalPage + 1,
+                            globalPage - localPage + paginator.PageCount), pageCount);
                         // The total is only final once the last sheet's own count is final.
                         pageCountValid = paginator.IsPageCountValid
                             && sheetIndex == lastWorksheet;
@@ -75,14 +76,14 @@ namespace A {
 
                     globalPage++;
                     if (paginator.IsPageCountValid) {
-                        if (localPage + 1 == paginator.PageCount)
+                        if (localPage + 1 >= paginator.PageCount)
                             break;
                     }
                 }
             }
 
-            // A page number past the end of all selected sheets yields null.
-            return null;
+            // A page number past the end of all selected sheets yields the missing-page marker.
+            return DocumentPage.Missing;
         }
 
         /// <summary>

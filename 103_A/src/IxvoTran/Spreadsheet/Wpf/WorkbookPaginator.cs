@@ -59,7 +59,8 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 					if (flatPageIndex == pageNumber)
 					{
-						this.pageCount = Math.Max(flatPageIndex + 1, this.pageCount);
+						this.pageCount = Math.Max(Math.Max(flatPageIndex + 1,
+							flatPageIndex - sheetPageIndex + sheetPaginator.PageCount), this.pageCount);
 						// The total is final only when the requested page sits on the last
 						// requested sheet and that sheet's count is settled.
 						this.hasValidPageCount = sheetPaginator.IsPageCountValid &&
@@ -73,11 +74,11 @@ namespace IxvoTran.Spreadsheet.Wpf
 				// Keeps asking a sheet for pages until it reports a valid count and that count is
 				// reached, so a sheet still laying out is never cut short.
 				while (!sheetPaginator.IsPageCountValid ||
-					sheetPageIndex != sheetPaginator.PageCount);
+					sheetPageIndex < sheetPaginator.PageCount);
 			}
 
 			// Reached when pageNumber lies beyond the last page.
-			return null;
+			return DocumentPage.Missing;
 		}
 
 		private WorksheetPaginator getSheetPaginator(Worksheet worksheet)
