@@ -339,6 +339,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 							{
 								coordinate = this.outlineMaxCoordinate;
 								outside = true;
+								return;
 							}
 						}
 
@@ -651,6 +652,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 							{
 								coordinate = this.outlineMaxCoordinate;
 								outside = true;
+								return;
 							}
 						}
 
