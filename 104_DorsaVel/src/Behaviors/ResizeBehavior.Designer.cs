@@ -36,6 +36,17 @@ namespace DorsaVel.Behaviors
         {
             if (obj is FrameworkElement & args.NewValue is Boolean) 
             {
+                if (!(Boolean)args.NewValue)
+                {
+                    ((FrameworkElement)obj).Loaded -= CreateAdorner;
+                    RemoveResizeAdorners((UIElement)obj);
+                    if (obj is System.Windows.Controls.Primitives.Popup)
+                    {
+                        ((System.Windows.Controls.Primitives.Popup)obj).Opened -= CreateAdorner;
+                        RemoveResizeAdorners(((System.Windows.Controls.Primitives.Popup)obj).Child);
+                    }
+                    return;
+                }
                 // Si no se ha particularizado un Elemento de Referencia, usar el elemento que va adorned
                 if (GetPointReferenceElement(obj as FrameworkElement) == null)
                 {
@@ -48,12 +59,25 @@ namespace DorsaVel.Behaviors
                 }
                 else if (obj is System.Windows.Controls.Primitives.Popup)
                 {
+                    ((System.Windows.Controls.Primitives.Popup)obj).Opened -= CreateAdorner;
                     ((System.Windows.Controls.Primitives.Popup)obj).Opened += CreateAdorner;
                 }
                 else
                 {
                     ((FrameworkElement)obj).Loaded += CreateAdorner;
                 }
+            }
+        }
+
+        private static void RemoveResizeAdorners(UIElement element)
+        {
+            if (element == null) return;
+            System.Windows.Documents.AdornerLayer layer = System.Windows.Documents.AdornerLayer.GetAdornerLayer(element);
+            System.Windows.Documents.Adorner[] adorners = layer?.GetAdorners(element);
+            if (adorners == null) return;
+            foreach (System.Windows.Documents.Adorner adorner in adorners)
+            {
+                if (adorner is ResizeAdorner) layer.Remove(adorner);
             }
         }
 
