@@ -110,13 +110,14 @@ namespace DorsaVel.Behaviors
                     }
                     else
                     {
-                        double newWidth = ResizingElement.ActualWidth;
-                        double newHeight = ResizingElement.ActualHeight;
+                        UIElement popupChild = (ResizingElement as System.Windows.Controls.Primitives.Popup)?.Child;
+                        double newWidth = popupChild is object ? popupChild.RenderSize.Width : ResizingElement.ActualWidth;
+                        double newHeight = popupChild is object ? popupChild.RenderSize.Height : ResizingElement.ActualHeight;
 
                         // Width compares unequal to itself only when it is NaN (Auto), so an
-                        // explicit Width is the base and ActualWidth is used otherwise. For
-                        // example, an Auto width with ActualWidth 300 and a 12 px drag becomes
-                        // Width 312.
+                        // explicit Width is the base and ActualWidth (a popup's child size) is
+                        // used otherwise. For example, an Auto width with ActualWidth 300 and a
+                        // 12 px drag becomes Width 312.
                         if ((double)ResizingElement.Width == (double)ResizingElement.Width)
                         {
                             newWidth = ResizingElement.Width;
