@@ -109,9 +109,10 @@ namespace DorsaVel.Controls
             };
 
             var seleccionado = PanelSeleccionNodo.SelectSingleNode(ops);
-            // If no node comes back, the parameter gets an expression wrapping null, which
-            // replaces its previous value.
-            Parametro.Value = new SydadexExpression(seleccionado?.Objeto);
+            // If no node comes back, the parameter keeps its previous value.
+            if (seleccionado == null)
+                return;
+            Parametro.Value = new SydadexExpression(seleccionado.Objeto);
         }
 
         private bool ValidateSelectedBusinessItem(Nodo n)
