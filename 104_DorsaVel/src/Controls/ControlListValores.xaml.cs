@@ -242,7 +242,7 @@ public partial class ControlListValores : UserControl
     private void LoadCheckBoxes()
     {
         var itemsSeleccionados = ItemsSeleccionados.ToList();
-        EstablecerListViewItems((List<ItemSeleccionable>)Items);
+        EstablecerListViewItems(Items.ToList());
         ItemsSeleccionados = itemsSeleccionados;
         if (ItemsSeleccionados.Count() != 0)
             if (ListView is not null)
@@ -363,7 +363,7 @@ public partial class ControlListValores : UserControl
                 valores = new object[0];
             }
 
-            TodosItems = valores.Select(obj => new ItemSeleccionable(obj, objeto));
+            TodosItems = valores.Select(obj => new ItemSeleccionable(obj, objeto)).ToList();
             // On failure the list is left empty, and ErrorActualizar is raised after IsLoading has
             // been cleared.
             IsLoading = false;
@@ -584,6 +584,7 @@ public partial class ControlListValores : UserControl
             // the text restores the full list. An empty text matches every item.
             var items = TodosItems.Where(o => o.Valor.ToString().ToUpperInvariant().Contains(texto.ToUpperInvariant()))
                                   .AsParallel()
+                                  .AsOrdered()
                                   .WithDegreeOfParallelism(10)
                                   .ToList();
             Items = items;
