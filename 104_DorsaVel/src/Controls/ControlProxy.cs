@@ -211,6 +211,8 @@ namespace DorsaVel.Controls
             if (!IsUpdatingProperties)
             {
                 IsUpdatingProperties = true;
+                try
+                {
                 NetworkProxy p = null;
                 // Any type other than NoProxy builds a proxy object, and NoProxy sets Proxy to
                 // null. A null SelectedValue converts to 0.
@@ -218,7 +220,7 @@ namespace DorsaVel.Controls
                 {
                     // A new object is built on every edit, so Proxy changes reference each time
                     // and bindings see each change. A null port EditValue gives 0, and text that
-                    // is not a number makes Convert.ToInt32 throw.
+                    // is not a number makes Convert.ToInt32 throw, which leaves Proxy as it was.
                     p = new()
                     {
                         ProxyType = (ProxyTypes)Convert.ToInt32(_ProxyType.SelectedValue),
@@ -232,7 +234,13 @@ namespace DorsaVel.Controls
                 // This assignment reaches the property callback, which returns at once because the
                 // guard is set.
                 Proxy = p;
-                IsUpdatingProperties = false;
+                }
+                catch (FormatException) { }
+                catch (OverflowException) { }
+                finally
+                {
+                    IsUpdatingProperties = false;
+                }
             }
         }
 
