@@ -23,6 +23,20 @@ public partial class ControlRegisteredServerItems: UserControl, IUpdateRegistere
     public ControlRegisteredServerItems()
     {
         IsVisibleChanged += (a, e) => OnIsVisibleChanged();
+        Loaded += (a, e) =>
+        {
+            if (Server is not null)
+            {
+                Server.Updated -= UpdateFiles;
+                Server.Updated += UpdateFiles;
+                UpdateFiles();
+            }
+        };
+        Unloaded += (a, e) =>
+        {
+            if (Server is not null)
+                Server.Updated -= UpdateFiles;
+        };
         // The command parameters are cast directly. A parameter of another type throws
         // InvalidCastException.
         _OpenCommand = new Comando(a => RaiseOpen((IFileDefinition)a));
@@ -139,6 +153,8 @@ public partial class ControlRegisteredServerItems: UserControl, IUpdateRegistere
         {
             ServerCatalogs = null;
             ServerReports = null;
+            CatalogsList = null;
+            ReportsList = null;
         }
     }
 
