@@ -254,6 +254,7 @@ namespace DorsaVel.Controls
             object selectedItem = SelectedItem;
 
             ActualItems.Clear();
+            if (CustomItemsControl != null) CustomItemsControl.Children.Clear();
 
             foreach (object item in Items)
             {
@@ -300,13 +301,14 @@ namespace DorsaVel.Controls
                 }
 
                 // Fewer pages than items means some containers were not realized or yielded no
-                // page. The group copy is then rebuilt instead of inserting a partial set.
-                if (group.Paginas().ToList().Count < group.Items.Count)
+                // page. The group copy is then rebuilt once instead of inserting a partial set.
+                if (!group.Refrecado && group.Paginas().ToList().Count < group.Items.Count)
                 {
                     RefrecarGrupo(group);
                 }
                 else
                 {
+                    if (index > ActualItems.Count) index = ActualItems.Count;
                     foreach (PaginaViewItem item in group.Paginas())
                     {
                         // Setting null first guarantees a change notification even when the new
@@ -334,7 +336,7 @@ namespace DorsaVel.Controls
         {
             CustomItemsControl.Children.Remove(group);
             group.ItemsSource = null;
-            CustomItemsControl.Children.Add(new PaginaViewGroupItem(group.SourceGroup, this));
+            CustomItemsControl.Children.Add(new PaginaViewGroupItem(group.SourceGroup, this) { Refrecado = true });
         }
 
         /// <summary>
@@ -394,6 +396,8 @@ namespace DorsaVel.Controls
         internal PaginaView PaginaView;
 
         internal PaginaViewGroupItem SourceGroup;
+
+        internal bool Refrecado;
 
         public PaginaViewGroupItem()
         {
