@@ -65,12 +65,12 @@ namespace DorsaVel.Controls
         }
 
         /// <summary>
-        /// Only a non-null menu is pushed to the header. Before the template is applied this does
+        /// The new menu, or its removal, is pushed to the header. Before the template is applied this does
         /// nothing, and OnApplyTemplate attaches the menu later.
         /// </summary>
         private static void HeaderContextMenuPropertyChanged(SydadexTabItem cti, DependencyPropertyChangedEventArgs e)
         {
-            if (e.NewValue != null)
+            if (e.NewValue != null || e.OldValue != null)
             {
                 cti.OverrideContextMenu();
             }
