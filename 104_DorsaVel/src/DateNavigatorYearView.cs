@@ -206,7 +206,9 @@ using DevExpress.Xpf.Editors.DateNavigator;using DevExpress.Xpf.Editors.DateNavi
                 calendar.Padding = padding;
                 calendar.FindTemplateElement<System.Windows.Controls.Border>("PART_HeaderBorder").Margin = headerMargin;
                 var element = calendar.FindTemplateElement<DateNavigatorCalendarContentControl>("PART_CalendarContent").FindTemplateElement<System.Windows.Controls.ItemsControl>("PART_WeekNumbersItemsControl");
+                element.ItemContainerGenerator.StatusChanged -= this.OnWeekNumberGeneratorStatusChanged;
                 element.ItemContainerGenerator.StatusChanged += this.OnWeekNumberGeneratorStatusChanged;
+                this.OnWeekNumberGeneratorStatusChanged(element.ItemContainerGenerator, EventArgs.Empty);
             }
         }
         private void OnWeekNumberGeneratorStatusChanged(object sender, EventArgs e)
@@ -214,10 +216,16 @@ using DevExpress.Xpf.Editors.DateNavigator;using DevExpress.Xpf.Editors.DateNavi
             var generator = (System.Windows.Controls.ItemContainerGenerator)sender;
             if (generator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
             {
-                // Each week-number container is adjusted once on Loaded. Both handlers detach
-                // themselves after running.
+                // Each week-number container is adjusted on Loaded, or at once if it is already
+                // loaded. Both handlers detach themselves after running.
                 foreach (var item in generator.Items)
-                    ((System.Windows.Controls.ContentPresenter)generator.ContainerFromItem(item)).Loaded += this.OnWeekNumberLoaded;
+                {
+                    var container = (System.Windows.Controls.ContentPresenter)generator.ContainerFromItem(item);
+                    container.Loaded -= this.OnWeekNumberLoaded;
+                    container.Loaded += this.OnWeekNumberLoaded;
+                    if (container.IsLoaded)
+                        this.OnWeekNumberLoaded(container, null);
+                }
                 generator.StatusChanged -= this.OnWeekNumberGeneratorStatusChanged;
             }
         }
