@@ -296,7 +296,11 @@ namespace DorsaVel
                 }
             }
 
-            public event EventHandler CanExecuteChanged;
+            public event EventHandler CanExecuteChanged
+            {
+                add { ((ICommand)OriginalCommand).CanExecuteChanged += value; }
+                remove { ((ICommand)OriginalCommand).CanExecuteChanged -= value; }
+            }
 
             /// <summary>
             /// When set to close, the box closes with None before the wrapped command runs.
