@@ -99,8 +99,11 @@ namespace DorsaVel
                 encoder.Save(stream);
                 stream.Flush();
 
-                var bmp = (System.Drawing.Bitmap)System.Drawing.Image.FromStream(stream);
-                return bmp;
+                using (var loaded = System.Drawing.Image.FromStream(stream))
+                {
+                    var bmp = new System.Drawing.Bitmap(loaded);
+                    return bmp;
+                }
             }
         }
 
