@@ -353,15 +353,15 @@ namespace DorsaVel
         {
             if (_IsInEditMode)
             {
+                StackPanel p = (StackPanel)this.Header;
+                TextBox eb = (TextBox)p.Children[p.Children.Count - 1];
+                // Detached before this.Focus() below moves focus away from the box.
+                eb.LostFocus -= OnTextEditLostFocus;
                 if (acceptChanges)
                 {
-                    StackPanel p = (StackPanel)this.Header;
-                    TextBox eb = (TextBox)p.Children[p.Children.Count - 1];
                     // Assigned while the edit flag is still true, so UpdateTextSource gets the new
                     // text.
                     Texto = eb.Text;
-                    // Detached before this.Focus() below moves focus away from the box.
-                    eb.LostFocus -= OnTextEditLostFocus;
                 }
             }
             this.Focus();
@@ -694,7 +694,7 @@ namespace DorsaVel
                 });
 
 
-                Avisos.Clear();
+                this.Dispatcher.Invoke(() => Avisos.Clear());
                 IEnumerable<Aviso> avisosObtenidos;
                 try
                 {
@@ -706,7 +706,8 @@ namespace DorsaVel
                     // node still turns red.
                     avisosObtenidos = new[] { new Aviso(ex.Message) };
                 }
-                Avisos.AddRange(avisosObtenidos);
+                List<Aviso> nuevosAvisos = avisosObtenidos.ToList();
+                this.Dispatcher.Invoke(() => Avisos.AddRange(nuevosAvisos));
                 if (this.Comandos != null && Comandos.Contains(MostrarAvisosCommand))
                 {
                     // The show-warnings command is removed and then added back below only if
@@ -1159,7 +1160,7 @@ namespace DorsaVel
         {
             if (nodo.HasItems)
             {
-                foreach (Nodo n in nodo.Items)
+                foreach (Nodo n in nodo.Items.OfType<Nodo>())
                 {
                     if (n.Visibility == Visibility.Visible)
                     {
