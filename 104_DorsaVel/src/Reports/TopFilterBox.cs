@@ -132,8 +132,8 @@ namespace DorsaVel.Reports
         {
             // A null or empty name falls back to "TOP". For example, a Name of "" shows "TOP", and
             // a Name of "Top 10" shows "Top 10".
-            Text = TopFilter.Name.NullIfEmpty().IfIsNull("TOP");
-            IsTopFilterEnabled = TopFilter.IsEnabled;
+            Text = (TopFilter?.Name).NullIfEmpty().IfIsNull("TOP");
+            IsTopFilterEnabled = TopFilter?.IsEnabled ?? false;
         }
         #endregion
     }
