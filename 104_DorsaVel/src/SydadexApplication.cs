@@ -24,6 +24,7 @@ namespace DorsaVel
         private DateTime _CreationDatetime;
         private int ExceptionsNotified;
         private List<Exception> ExceptionsPendingToNotify;
+        private readonly object ExceptionsLock = new object();
 
         internal static NamedColor DifColor = new NamedColor("#002B6582");
         public new static SydadexApplication Current => Application.Current as SydadexApplication;
@@ -229,9 +230,15 @@ namespace DorsaVel
         /// </summary>
         private void NotifyExceptionAndCloseApplication(Exception ex)
         {
-            this.ExceptionsPendingToNotify.Add(ex);
-            var first = this.ExceptionsNotified == 0;
-            this.ExceptionsNotified += 1;
+            bool first;
+            int notified;
+            lock (ExceptionsLock)
+            {
+                this.ExceptionsPendingToNotify.Add(ex);
+                first = this.ExceptionsNotified == 0;
+                this.ExceptionsNotified += 1;
+                notified = this.ExceptionsNotified;
+            }
             try
             {
                 if (first)
@@ -239,13 +246,18 @@ namespace DorsaVel
                     UserInteraction.Box(Language.Literals.AnErrorOccurredInTheApplicationAndWillNowClose, ex);
                     return;
                 }
-                else if (ExceptionsNotified < 5)
+                else if (notified < 5)
                     ex.LogException();
             }
             finally
             {
-                ExceptionsPendingToNotify.Remove(ex);
-                if (ExceptionsPendingToNotify.Count == 0)
+                bool nothingPending;
+                lock (ExceptionsLock)
+                {
+                    ExceptionsPendingToNotify.Remove(ex);
+                    nothingPending = ExceptionsPendingToNotify.Count == 0;
+                }
+                if (nothingPending)
                     Shutdown();
             }
         }
