@@ -123,9 +123,9 @@ internal class DockHandlerPanel : Control
         // rad is fixed at 20, so the square-corner branch below never runs unless this value
         // changes.
         float rad = 20;
-        // The plate is offset by the panel's own Location, so it lines up with the handlers only
-        // while the panel sits at 0,0.
-        PointF point = Location;
+        // The plate is drawn in client coordinates from the origin, so it lines up with the
+        // handlers wherever the panel sits.
+        PointF point = PointF.Empty;
         float w = 85;
         float h = 85;
 
@@ -199,8 +199,9 @@ internal class DockHandlerPanel : Control
         if (handlersType == DockHandlerType.DefaultWithMarker)
         {
             // The Left and Right handlers sit on the opposite sides: Left at x=70, Right at x=0.
-            // Left's arrow points left, so Left on the right-hand side points inward toward the
-            // centre, and Right on the left-hand side does the same.
+            // Left's arrow points right, so Left on the right-hand side points outward away from
+            // the centre as Top's and Bottom's do, and Right on the left-hand side does the same.
+            // The drop side comes from where a handler sits (DockControl.CrossSide).
             this.dockTopCenter.Location = new Point(35, 0);
             this.dockLeftCenter.Location = new Point(70, 35);
             this.dockRightCenter.Location = new Point(0, 35);
