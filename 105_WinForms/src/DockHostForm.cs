@@ -224,7 +224,7 @@ class DockHostForm : Form
                 Bounds = new Rectangle(Bounds.Left, top, Bounds.Width, height);
             }
             
-            if (Height == 2 || Width == 2)
+            if (Height <= 2 || Width <= 2)
             {
                 timer.Enabled = false;
                 firstAutoHide = false;
@@ -366,6 +366,11 @@ class DockHostForm : Form
             if (components != null)
             {
                 components.Dispose();
+            }
+            if (timer != null)
+            {
+                timer.Enabled = false;
+                timer.Dispose();
             }
         }
         base.Dispose(disposing);
