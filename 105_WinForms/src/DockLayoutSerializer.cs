@@ -197,8 +197,8 @@ internal sealed class DockLayoutSerializer : LayoutSerializerBase
 
     /// <summary>
     /// Each panel is stored under DockSR.Item plus its zero-based index, for example Item0, Item1.
-    /// ReadPanelList rebuilds the names the same way, so the two indexing schemes must stay in
-    /// step. A null list writes nothing and returns null.
+    /// ReadPanelList reads each child by its own name, so a null entry's unused index does no
+    /// harm. A null list writes nothing and returns null.
     /// </summary>
     internal XElement WritePanelList(List<DockPanel> value, string elementName, XContainer addTo)
     {
@@ -223,12 +223,11 @@ internal sealed class DockLayoutSerializer : LayoutSerializerBase
 
         List<DockPanel> result = new List<DockPanel>();
         int i = 0;
-        // The loop only counts children. Each panel is then looked up by its generated indexed
-        // name rather than taken from the loop variable. If a child has some other name, the
-        // lookup returns null and a null entry is added to the list.
+        // Each panel is looked up by the name of the child element itself, so gaps in the
+        // indexed names written for skipped entries do not shift the lookup.
         foreach (XElement element in list.Elements())
         {
-            result.Add(ReadPanel(DockSR.Item + i.ToString(), list));
+            result.Add(ReadPanel(element.Name.LocalName, list));
             i++;
         }
 
@@ -262,8 +261,7 @@ internal sealed class DockLayoutSerializer : LayoutSerializerBase
 
         ObservableCollection<DockItem> result = new ObservableCollection<DockItem>();
         int i = 0;
-        // This works like ReadPanelList. Each child only increments the index, and the item is
-        // located by its generated name.
+        // Each child only increments the index, and the item is located by its generated name.
         foreach (XElement element in list.Elements())
         {
             result.Add(ReadItem(DockSR.ProxyItem + i.ToString(), list));
@@ -1071,9 +1069,10 @@ internal sealed class DockLayoutSerializer : LayoutSerializerBase
                     DockSR.Positions, DockSR.Item, blend);
                 float[] factors = ReadFloatArray(
                     DockSR.Factors, DockSR.Item, blend);
-                brush.Blend = new Blend();
-                brush.Blend.Positions = positions;
-                brush.Blend.Factors = factors;
+                Blend savedBlend = new Blend();
+                savedBlend.Positions = positions;
+                savedBlend.Factors = factors;
+                brush.Blend = savedBlend;
             }
 
             brush.LinearColors = new Color[]
@@ -1091,9 +1090,10 @@ internal sealed class DockLayoutSerializer : LayoutSerializerBase
                     DockSR.Positions, DockSR.Item, children);
                 Color[] colors = ReadColorArray(
                     DockSR.Colors, DockSR.Color, children);
-                brush.InterpolationColors = new ColorBlend();
-                brush.InterpolationColors.Positions = positions;
-                brush.InterpolationColors.Colors = colors;
+                ColorBlend colorBlend = new ColorBlend();
+                colorBlend.Positions = positions;
+                colorBlend.Colors = colors;
+                brush.InterpolationColors = colorBlend;
             }
 
             result = brush;
@@ -1238,7 +1238,7 @@ internal sealed class DockLayoutSerializer : LayoutSerializerBase
         if (strikeout)
             style |= FontStyle.Strikeout;
 
-        return new Font(name, size, style);
+        return new Font(name, size, style, unit, charset);
     }
 
     /// <summary>
@@ -1298,7 +1298,7 @@ internal sealed class DockLayoutSerializer : LayoutSerializerBase
             // The text is split at the first ':' only, so converted text that contains colons
             // stays whole. If there is no ':' part, typeParts[1] is out of range.
             string[] typeParts =
-                typeDescr.Split(new char[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                typeDescr.Split(new char[] { ':' }, 2, StringSplitOptions.None);
 
             // Every loaded assembly is searched for the full type name, and the first match wins.
             // If no assembly has the type, the method falls through and returns null.

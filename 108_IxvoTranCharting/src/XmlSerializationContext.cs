@@ -981,7 +981,7 @@ namespace IxvoTran.Charting
 				fontStyle |= System.Drawing.FontStyle.Strikeout;
 
 			// create object
-			return new System.Drawing.Font(name, size, fontStyle);
+			return new System.Drawing.Font(name, size, fontStyle, unit, (byte)gdiCharSet);
 		}
 
 		/// <summary>
@@ -1060,7 +1060,7 @@ namespace IxvoTran.Charting
 
 				// type converter usage
 				string typeAndData = ReadString(elementName, parentElement);
-				string[] typeDataParts = typeAndData.Split(new char[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
+				string[] typeDataParts = typeAndData.Split(new char[] { ':' }, 2, StringSplitOptions.None);
 
 				AppDomain domain = AppDomain.CurrentDomain;
 				Assembly[] assemblies = domain.GetAssemblies();

@@ -1909,7 +1909,7 @@ namespace IxvoTran.Reporting
 				catch { }
 
 				string[] tokens = ReadString(elementName, parentElement).Split(new char[] { ':' },
-					2, StringSplitOptions.RemoveEmptyEntries);
+					2, StringSplitOptions.None);
 
 				Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
 				Type type = null;

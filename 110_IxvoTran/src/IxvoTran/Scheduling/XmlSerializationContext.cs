@@ -1813,7 +1813,7 @@ namespace IxvoTran.Scheduling
                 catch { }
 
                 string[] parts = ReadString(elementName, parentElement).Split(
-                    new char[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                    new char[] { ':' }, 2, StringSplitOptions.None);
 
                 Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
                 Type valueType = null;

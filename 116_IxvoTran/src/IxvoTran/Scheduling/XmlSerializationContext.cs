@@ -1689,7 +1689,7 @@ namespace IxvoTran.Scheduling
             {
                 fontStyle = fontStyle | FontStyle.Strikeout;
             }
-            return new Font(name, size, fontStyle);
+            return new Font(name, size, fontStyle, unit, (byte)gdiCharSet);
         }
 
         internal Unit ReadUnit(string elementName, XmlElement parentElement)
@@ -1848,7 +1848,7 @@ namespace IxvoTran.Scheduling
                 catch
                 {
                 }
-                string[] typeAndValue = ReadString(elementName, parentElement).Split(new char[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                string[] typeAndValue = ReadString(elementName, parentElement).Split(new char[] { ':' }, 2, StringSplitOptions.None);
                 Type t = null;
                 foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
