@@ -62,9 +62,6 @@ internal sealed class ImageRenderer
 		// Matrix33 scales the alpha channel. For example, alpha 128 gives 128 / 255, about 0.5.
 		matrx.Matrix33 = ((float)alpha) / 255f;
 
-		ImageAttributes imgattr = new ImageAttributes();
-		imgattr.SetColorMatrix(matrx);
-		
 		float dleft = 0;
 		float dtop = 0;
 
@@ -151,6 +148,9 @@ internal sealed class ImageRenderer
 				dleft = (float)Math.Round(dleft);
 		}
 
+		using (ImageAttributes imgattr = new ImageAttributes())
+		{
+		imgattr.SetColorMatrix(matrx);
 		if ((alignment & ImageLayout.Repeat) > 0)
 		{
 			float cx = rect.X+dleft;
@@ -172,6 +172,7 @@ internal sealed class ImageRenderer
 		{
 			Rectangle rc = new Rectangle((int)(rect.X + dleft), (int)(rect.Y + dtop), (int)(dwidth), (int)(dheight));
 			graph.DrawImage(image, rc,0,0, image.Width, image.Height, GraphicsUnit.Pixel, imgattr);
+		}
 		}
 	}
 }

@@ -80,7 +80,8 @@ internal sealed class ImageRenderer
         // Matrix33 scales the alpha channel, so 128 gives about 50% opacity.
         colorMatrix.Matrix33 = (float)trans / 255f;
 
-        System.Drawing.Imaging.ImageAttributes imageAttributes = new System.Drawing.Imaging.ImageAttributes();
+        using (System.Drawing.Imaging.ImageAttributes imageAttributes = new System.Drawing.Imaging.ImageAttributes())
+        {
 	   imageAttributes.SetColorMatrix(colorMatrix);
 
         float imageLeft = 0;
@@ -189,6 +190,7 @@ internal sealed class ImageRenderer
                 (int)(bounds.X + imageLeft), (int)(bounds.Y + imageTop), (int)imageDrawWidth, (int)imageDrawHeight);
             g.DrawImage(
                 image, qq, 0, 0, image.Width, image.Height, System.Drawing.GraphicsUnit.Pixel, imageAttributes);
+        }
         }
     }
 
