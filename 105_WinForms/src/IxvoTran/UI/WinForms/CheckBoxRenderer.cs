@@ -55,11 +55,14 @@ namespace IxvoTran.UI.WinForms
                 // The wrap width is what remains after the box and the 2-pixel gap that separates
                 // it from the caption. RenderText measures with the same width, so both methods
                 // agree on the layout.
-                textSize = graphics.MeasureString(
-                    state.Text,
-                    state.Font,
-                    bounds.Width - state.BoxSize - 2,
-                    state.GetEffectiveTextFormat());
+                using (StringFormat format = state.GetEffectiveTextFormat())
+                {
+                    textSize = graphics.MeasureString(
+                        state.Text,
+                        state.Font,
+                        bounds.Width - state.BoxSize - 2,
+                        format);
+                }
             }
 
             // Calculate layout
@@ -222,11 +225,14 @@ namespace IxvoTran.UI.WinForms
 
             if (!string.IsNullOrEmpty(state.Text))
             {
-                textSize = graphics.MeasureString(
-                    state.Text,
-                    state.Font,
-                    bounds.Width - state.BoxSize - 2,
-                    state.GetEffectiveTextFormat());
+                using (StringFormat format = state.GetEffectiveTextFormat())
+                {
+                    textSize = graphics.MeasureString(
+                        state.Text,
+                        state.Font,
+                        bounds.Width - state.BoxSize - 2,
+                        format);
+                }
             }
 
             // Sanity check
