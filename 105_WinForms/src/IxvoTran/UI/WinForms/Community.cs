@@ -126,8 +126,8 @@ namespace IxvoTran.UI.WinForms
             else
             {
                 // Without an image, painting depends entirely on the Draw handler; a button with
-                // neither an image nor a handler cannot be painted.
-                this.Draw(this, new DrawEventArgs(control, graphics, bounds));
+                // neither an image nor a handler paints nothing.
+                this.Draw?.Invoke(this, new DrawEventArgs(control, graphics, bounds));
             }
 
         }
@@ -151,7 +151,10 @@ namespace IxvoTran.UI.WinForms
             result.MakeTransparent();
             Graphics graphics = Graphics.FromImage(result);
             graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-            graphics.FillRectangle(new SolidBrush(Color.Transparent), target);
+            using (SolidBrush transparentBrush = new SolidBrush(Color.Transparent))
+            {
+                graphics.FillRectangle(transparentBrush, target);
+            }
             // A wide or square image fills the width. For example, 32x16 gets scale 0.5, height 8,
             // and 4 pixels above and below.
             if (((float)image.Width / (float)image.Height) >= 1)
@@ -170,6 +173,7 @@ namespace IxvoTran.UI.WinForms
                 float horizontalSpace = target.Width - scaledWidth;
                 graphics.DrawImage(image, horizontalSpace / 2, 0, scaledWidth, target.Height);
             }
+            graphics.Dispose();
             return result;
         }
 
