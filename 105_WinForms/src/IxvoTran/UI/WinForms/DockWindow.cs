@@ -73,6 +73,11 @@ namespace IxvoTran.UI.WinForms
 		/// Bounds of each item's tab.
 		/// </summary>
 		Dictionary<DockItem, Rectangle> items = new Dictionary<DockItem, Rectangle>();
+
+		/// <summary>
+		/// Copy of the item collection as of the last change, used when the collection is cleared.
+		/// </summary>
+		List<DockItem> lastItems = new List<DockItem>();
 		TitleBarButton mouseDownButtonInstance;
 		TitleBarButton hoverButton;
 
@@ -478,15 +483,17 @@ namespace IxvoTran.UI.WinForms
 				}
 			}
 
-			if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset && !inAutoHideForm && e.OldItems != null)
+			if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset && !inAutoHideForm)
 			{
-				foreach (DockItem item in e.OldItems)
+				foreach (DockItem item in e.OldItems ?? (System.Collections.IList)lastItems)
 				{
 					item.DockWindow = null;
 					item.DockControl = null;
 					item.DockParent = null;
 				}
 			}
+
+			lastItems = new List<DockItem>(dockItems);
 
 			RecalculateLayout();
 
@@ -570,12 +577,13 @@ namespace IxvoTran.UI.WinForms
 		{
 			if (selectedIndex == -1 || selectedIndex >= dockItems.Count) return;
 
-			Brush brushText = ContainsFocus ? new SolidBrush(DockControl.ForeColor) :
-				new SolidBrush(DockControl.InactiveForeColor);
-
 			Rectangle rect = HeaderArea;
 			rect.Width = Math.Min(rect.Width, AllButtonArea.X - 4);
 			if (rect.Height <= 0 || rect.Width <= 0) return;
+
+			Brush brushText = ContainsFocus ? new SolidBrush(DockControl.ForeColor) :
+				new SolidBrush(DockControl.InactiveForeColor);
+
 			rect.X += 4;
             StringFormat format = new StringFormat();
             format.Alignment = StringAlignment.Near;
@@ -586,6 +594,7 @@ namespace IxvoTran.UI.WinForms
 			e.DrawString(dockItems[selectedIndex].Header, DockControl.Font, brushText, rect, format);
 
 			format.Dispose();
+			brushText.Dispose();
 		}
 
 		ButtonState GetState(TitleBarButton button)
@@ -991,7 +1000,7 @@ namespace IxvoTran.UI.WinForms
 					g.FillRectangle(gradbrush, rect);
 				}
 
-				using (Pen matchTheOutherBorder = new Pen(new SolidBrush(DockControl.BorderColor), 1))
+				using (Pen matchTheOutherBorder = new Pen(DockControl.BorderColor, 1))
 				{
 					g.DrawRectangle(matchTheOutherBorder, rect);
 				}
