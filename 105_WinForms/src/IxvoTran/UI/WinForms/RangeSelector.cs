@@ -152,6 +152,8 @@ namespace IxvoTran.UI.WinForms
                     _selectionStart = _minimum;
                 if (_selectionEnd > _maximum)
                     _selectionEnd = _maximum;
+                if (_selectionStart > _selectionEnd)
+                    _selectionStart = _selectionEnd;
                 Invalidate();
             }
         }
@@ -533,7 +535,8 @@ namespace IxvoTran.UI.WinForms
                 g.FillRectangle(br, projRect);
             }
 
-            using (Pen p = new Pen(_borderBrush.CreateGdiBrush(RectangleF.Empty), 0))
+            using (System.Drawing.Brush bb = _borderBrush.CreateGdiBrush(RectangleF.Empty))
+            using (Pen p = new Pen(bb, 0))
             {
                 g.DrawLine(p, 0, 0, Width, 0);
                 g.DrawLine(p, selRect.Left, selRect.Top, selRect.Left, selRect.Bottom);
