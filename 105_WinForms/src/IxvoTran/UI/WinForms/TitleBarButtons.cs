@@ -224,11 +224,15 @@ namespace IxvoTran.UI.WinForms
 				form.DockControl.GetDockItems(form, items);
 
 				// Every item must accept closing before any is removed; a refusal stops the loop,
-				// but items already passed stay deactivated.
+				// and no item is deactivated.
 				foreach (DockItem item in items)
 				{
 					if (!form.DockControl.OnItemClosing(item))
 						return;
+				}
+
+				foreach (DockItem item in items)
+				{
 					item.DockWindow.DeactivateItem(item);
 				}
 
