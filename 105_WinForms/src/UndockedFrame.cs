@@ -350,7 +350,7 @@ internal class UndockedFrame : Form
                 int newX = Math.Min(ptRight.X - dockControl.MinWindowSize, cursor.X - ptAbsolute.X);
                 int dockWidth = ptRight.X - newX;
 
-                this.DockSize = new Size(dockWidth, newHeight);
+                this.DockSize = new Size(dockWidth - 13, newHeight);
                 Bounds = new Rectangle(new Point(newX, base.Location.Y), new Size(this.DockSize.Width + 13, this.DockSize.Height + 31));
             }
 
@@ -451,7 +451,11 @@ internal class UndockedFrame : Form
         // buttons.
         r.Width -= 30;
 
-        if (r.Height <= 0 || r.Width <= 0) return;
+        if (r.Height <= 0 || r.Width <= 0)
+        {
+            brush.Dispose();
+            return;
+        }
         r.X += 4;
 
         StringFormat format = new StringFormat();
@@ -465,6 +469,7 @@ internal class UndockedFrame : Form
         g.DrawString(window.Items[window.SelectedIndex].Header, dockControl.Font, brush, r, format);
 
         format.Dispose();
+        brush.Dispose();
     }
 
     private ButtonState GetTitleBarButtonState(TitleBarButton button)
