@@ -63,6 +63,7 @@ namespace IxvoTran.Charting.WinForms
 					if (renderer.LabelAlignment != value)
 					{
 						renderer.LabelAlignment = value;
+						Invalidate();
 					}
 				}
 			}
