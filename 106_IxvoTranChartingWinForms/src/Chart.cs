@@ -986,7 +986,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (xDataFields == null)
+				{
 					xDataFields = new ObservableCollection<string>();
+					xDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return xDataFields; 
 			}
@@ -1050,7 +1055,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (yDataFields == null)
+				{
 					yDataFields = new ObservableCollection<string>();
+					yDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return yDataFields; 
 			}
@@ -1106,7 +1116,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (zDataFields == null)
+				{
 					zDataFields = new ObservableCollection<string>();
+					zDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return zDataFields; 
 			}
@@ -1162,7 +1177,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (innerLabelsDataFields == null)
+				{
 					innerLabelsDataFields = new ObservableCollection<string>();
+					innerLabelsDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return innerLabelsDataFields; 
 			}
@@ -1218,7 +1238,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (outerLabelsDataFields == null)
+				{
 					outerLabelsDataFields = new ObservableCollection<string>();
+					outerLabelsDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return outerLabelsDataFields; 
 			}
@@ -1274,7 +1299,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (toolTipsDataFields == null)
+				{
 					toolTipsDataFields = new ObservableCollection<string>();
+					toolTipsDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return toolTipsDataFields; 
 			}
@@ -1330,7 +1360,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (xAxisLabelsDataFields == null)
+				{
 					xAxisLabelsDataFields = new ObservableCollection<string>();
+					xAxisLabelsDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return xAxisLabelsDataFields; 
 			}
@@ -1386,7 +1421,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (yAxisLabelsDataFields == null)
+				{
 					yAxisLabelsDataFields = new ObservableCollection<string>();
+					yAxisLabelsDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return yAxisLabelsDataFields; 
 			}
@@ -1442,7 +1482,12 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (zAxisLabelsDataFields == null)
+				{
 					zAxisLabelsDataFields = new ObservableCollection<string>();
+					zAxisLabelsDataFields.CollectionChanged +=
+						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+							DataFieldsCollectionChanged);
+				}
 		
 				return zAxisLabelsDataFields; 
 			}

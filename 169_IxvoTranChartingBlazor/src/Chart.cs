@@ -756,7 +756,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (xDataFields == null)
+				{
 					xDataFields = new ObservableCollection<string>();
+					xDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return xDataFields;
 			}
 			set
@@ -790,7 +793,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (yDataFields == null)
+				{
 					yDataFields = new ObservableCollection<string>();
+					yDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return yDataFields;
 			}
 			set
@@ -824,7 +830,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (zDataFields == null)
+				{
 					zDataFields = new ObservableCollection<string>();
+					zDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return zDataFields;
 			}
 			set
@@ -858,7 +867,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (innerLabelsDataFields == null)
+				{
 					innerLabelsDataFields = new ObservableCollection<string>();
+					innerLabelsDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return innerLabelsDataFields;
 			}
 			set
@@ -892,7 +904,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (outerLabelsDataFields == null)
+				{
 					outerLabelsDataFields = new ObservableCollection<string>();
+					outerLabelsDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return outerLabelsDataFields;
 			}
 			set
@@ -926,7 +941,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (toolTipsDataFields == null)
+				{
 					toolTipsDataFields = new ObservableCollection<string>();
+					toolTipsDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return toolTipsDataFields;
 			}
 			set
@@ -960,7 +978,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (xAxisLabelsDataFields == null)
+				{
 					xAxisLabelsDataFields = new ObservableCollection<string>();
+					xAxisLabelsDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return xAxisLabelsDataFields;
 			}
 			set
@@ -994,7 +1015,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (yAxisLabelsDataFields == null)
+				{
 					yAxisLabelsDataFields = new ObservableCollection<string>();
+					yAxisLabelsDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return yAxisLabelsDataFields;
 			}
 			set
@@ -1028,7 +1052,10 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (zAxisLabelsDataFields == null)
+				{
 					zAxisLabelsDataFields = new ObservableCollection<string>();
+					zAxisLabelsDataFields.CollectionChanged += DataFieldsChanged;
+				}
 				return zAxisLabelsDataFields;
 			}
 			set
