@@ -87,21 +87,21 @@ namespace IxvoTran.Charting.WinForms
 				PageSettings settings = this.DefaultPageSettings;
 
 				// PaperSize and Margins are in hundredths of an inch, so dividing by 100 gives
-				// inches and converting at 96 per inch gives pixels; 850 becomes 8.5 in, then 816
-				// px.
+				// inches, which are then converted to the unit the page is drawn in; 850 becomes
+				// 8.5 in.
 				float paperWidth = ConvertUnits(
-					settings.PaperSize.Width / 100f, GraphicsUnit.Inch, GraphicsUnit.Pixel);
+					settings.PaperSize.Width / 100f, GraphicsUnit.Inch, e.Graphics.PageUnit);
 				float paperHeight = ConvertUnits(
-					settings.PaperSize.Height / 100f, GraphicsUnit.Inch, GraphicsUnit.Pixel);
+					settings.PaperSize.Height / 100f, GraphicsUnit.Inch, e.Graphics.PageUnit);
 
 				float marginLeft = ConvertUnits(
-					settings.Margins.Left / 100f, GraphicsUnit.Inch, GraphicsUnit.Pixel);
+					settings.Margins.Left / 100f, GraphicsUnit.Inch, e.Graphics.PageUnit);
 				float marginTop = ConvertUnits(
-					settings.Margins.Top / 100f, GraphicsUnit.Inch, GraphicsUnit.Pixel);
+					settings.Margins.Top / 100f, GraphicsUnit.Inch, e.Graphics.PageUnit);
 				float marginRight = ConvertUnits(
-					settings.Margins.Right / 100f, GraphicsUnit.Inch, GraphicsUnit.Pixel);
+					settings.Margins.Right / 100f, GraphicsUnit.Inch, e.Graphics.PageUnit);
 				float marginBottom = ConvertUnits(
-					settings.Margins.Bottom / 100f, GraphicsUnit.Inch, GraphicsUnit.Pixel);
+					settings.Margins.Bottom / 100f, GraphicsUnit.Inch, e.Graphics.PageUnit);
 
 				// In landscape the paper's height becomes the printable width, and the left and
 				// right margins are taken from it.
