@@ -39,7 +39,7 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 			settings = new BarChartSettings();
 			readDataSources();
 
-			toolTip = new ToolTip();
+			toolTip = new ToolTip(components);
 			toolTip.SetToolTip(tb_topLabelRAngle, tb_topLabelRAngle.Value.ToString());
 
 			initialize_guideLabels();
@@ -1276,6 +1276,8 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 		}
 
 		private void cb_dataMembers_SelectedIndexChanged(object sender, EventArgs e) {
+			if (cb_dataMembers.SelectedItem == null)
+				return;
 			string dataMembers = cb_dataMembers.SelectedItem.ToString();
 			object ds = cb_DataDB.SelectedItem;
 			if (ds != null) {

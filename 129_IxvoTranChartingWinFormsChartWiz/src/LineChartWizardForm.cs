@@ -1151,6 +1151,9 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
         }
         private void cb_dataMembers_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (this.cb_dataMembers.SelectedItem == null)
+                return;
+
             string dataMember = this.cb_dataMembers.SelectedItem.ToString();
             Object source = this.cb_DataDB.SelectedItem;
 

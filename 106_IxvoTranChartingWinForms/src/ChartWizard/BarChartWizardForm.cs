@@ -149,7 +149,7 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 			this.m_componentSite = cSite;
 			this.m_labels = new ChartLabels();
 			this.setupDataBindings();
-			this.m_helptip = new ToolTip();
+			this.m_helptip = new ToolTip(this.components);
 			// The tooltip shows the initial trackbar value; trkAngleScroll shows the live value
 			// while dragging.
 			this.m_helptip.SetToolTip(this.trkAngle, this.trkAngle.Value.ToString());
@@ -2670,6 +2670,10 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 		/// </summary>
 		private void onChangeDataMember(object sender, EventArgs e)
 		{
+			if (this.cmbDataMember.SelectedItem == null)
+			{
+				return;
+			}
 			string selectedItem = this.cmbDataMember.SelectedItem.ToString();
 			object selectedItem2 = this.cmbDataSource.SelectedItem;
 			if (selectedItem2 != null)
