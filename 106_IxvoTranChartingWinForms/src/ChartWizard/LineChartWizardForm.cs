@@ -1273,7 +1273,7 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 				if (index < listBox4.Items.Count)
 				{
 					listBox4.Items.RemoveAt(index);
-					listBox4.Text = "";
+					tbxYLabel.Text = "";
 					if (index == 0 && listBox4.Items.Count > 0)
 					{
 						listBox4.SelectedIndex = 0;
