@@ -1032,8 +1032,8 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 			// which type each entry sets.
 			switch ( this.pieTypeListView.SelectedIndices[0] ){
 				case 0:	buffer.PieType = PieType.Simple;	break;
-				case 1:	buffer.PieType = PieType.Doughnut;	break;
-				case 2:	buffer.PieType = PieType.Pie3d;		break;
+				case 1:	buffer.PieType = PieType.Pie3d;		break;
+				case 2:	buffer.PieType = PieType.Doughnut;	break;
 				case 3:	buffer.PieType = PieType.DoughnutCrossSection;	break;
 			}
 		}
@@ -1096,7 +1096,7 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 
 			// The selected item itself, the component, becomes the DataSource, not its display
 			// text.
-			if(dataMemberComboBox.SelectedItem != null)
+			if(dataMemberComboBox.SelectedItem != null && dataMemberComboBox.SelectedIndex > 0)
 				pieChart.DataSource = dataMemberComboBox.SelectedItem;
 
 			if (dataFieldComboBox.SelectedItem != null) {
@@ -1397,11 +1397,12 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 		}
 
 		private void dataFieldComboBox_SelectedIndexChanged( object sender, EventArgs e ){
-			string dataMem = dataFieldComboBox.SelectedItem.ToString();
 			object dataSrc = dataMemberComboBox.SelectedItem;
 
-			if (null == dataSrc)
+			if (null == dataSrc || null == dataFieldComboBox.SelectedItem)
 				return;
+
+			string dataMem = dataFieldComboBox.SelectedItem.ToString();
 
 			// This is the second level: the properties of the member picked in dataFieldComboBox,
 			// under the source picked in dataMemberComboBox. The same names go into all three
@@ -1466,8 +1467,8 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
         private void cancelButton_Click( object sender, EventArgs e ){
-            Apply();
-			OnComponentChanged();
+            this.DialogResult = DialogResult.Cancel;
+			this.Close();
         }
     }
 }
