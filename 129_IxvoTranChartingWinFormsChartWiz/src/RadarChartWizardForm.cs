@@ -35,7 +35,7 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 			initializeGuideLabels();
 			settings = new RadarChartSettings();
 
-			toolTip = new ToolTip();
+			toolTip = new ToolTip(components);
 			// The trackbar ranges from 100 to 300. This tooltip shows the starting value until the
 			// first scroll replaces it.
 			toolTip.SetToolTip(tb_radiusLength, tb_radiusLength.Value.ToString());
@@ -544,6 +544,9 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 
 		private void cb_dataMember_SelectedIndexChanged(object sender, EventArgs e)
 		{
+			if (cb_dataMember.SelectedItem == null)
+				return;
+
 			string dataMember = cb_dataMember.SelectedItem.ToString();
 			object dataSource = cb_dataSource.SelectedItem;
 

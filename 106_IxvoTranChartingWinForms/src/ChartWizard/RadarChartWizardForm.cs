@@ -34,7 +34,7 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
             FillHelpLabels();
 			// The settings object holds combo-box choices until Commit copies them to the chart.
 			m_settings = new WizardRadar();
-			m_toolTip = new System.Windows.Forms.ToolTip();
+			m_toolTip = new System.Windows.Forms.ToolTip(components);
 
             m_toolTip.SetToolTip(this.m_radiusLengthBar,
 					this.m_radiusLengthBar.Value.ToString());
@@ -710,6 +710,9 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
         #region OnDataMemberChanged
         private void OnDataMemberChanged(object sender, EventArgs args)
         {
+            if (this.m_dataMember.SelectedItem == null)
+                return;
+
             string columnName = this.m_dataMember.SelectedItem.ToString();
 
             object dataSourceType = this.m_dataSourceType.SelectedItem;
