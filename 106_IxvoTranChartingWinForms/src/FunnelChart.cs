@@ -141,6 +141,7 @@ namespace IxvoTran.Charting.WinForms
                     if (funnelPanel.Dimension != value)
                     {
                         funnelPanel.Dimension = value;
+                        Invalidate();
                     }
                 }
             }

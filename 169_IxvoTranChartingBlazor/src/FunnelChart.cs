@@ -124,10 +124,10 @@ namespace IxvoTran.Charting.Blazor
             set
             {
                 FunnelRenderer funnel = this.funnel;
-                // Unlike the other setters, a change here does not call Rebind.
                 if (funnel != null && funnel.Dimension != value)
             {
                 funnel.Dimension = value;
+                Rebind();
             }
         }
     }
