@@ -40,7 +40,7 @@ namespace IxvoTran.Charting.WinForms
 				if (string.IsNullOrEmpty(items))
 					return new ObservableCollection<string>();
 				else
-					return new ObservableCollection<string>(items.Split(',').ToList());
+					return new ObservableCollection<string>(items.Split(',').Select(s => s.Trim()).ToList());
 			}
 
 			return base.ConvertFrom(context, culture, value);
