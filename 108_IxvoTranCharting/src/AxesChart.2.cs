@@ -316,12 +316,13 @@ namespace IxvoTran.Charting
                             switch (HandleEmptyValue)
                             {
                                 case HandleEmptyValue.PutMinimalValue:
-                                    // NaN marks a missing neighbour at either end of the list.
+                                    // NaN marks a missing or non-numeric neighbour, including at
+                                    // either end of the list.
                                     double prev = double.NaN;
                                     double next = double.NaN;
-                                    if (j > 0)
+                                    if (j > 0 && ilist[j - 1] is double)
                                         prev = (double)ilist[j - 1];
-                                    if (j < ilist.Count - 1)
+                                    if (j < ilist.Count - 1 && ilist[j + 1] is double)
                                         next = (double)ilist[j + 1];
                                     ilist[j] = DataUtil.GetEmptyValueReplacement(HandleEmptyValue, prev, next);
                                     break;
@@ -498,9 +499,10 @@ namespace IxvoTran.Charting
             m_graphics.FillRectangle(selectionBrush, m_rcSelection);
             selectionBrush.Dispose();
 
-            m_graphics.DrawRectangle(
-                new Pen(Color.FromArgb(100, 102, 102, 255)),
-                Rectangle.Truncate(m_rcSelection));
+            using (Pen selectionPen = new Pen(Color.FromArgb(100, 102, 102, 255)))
+                m_graphics.DrawRectangle(
+                    selectionPen,
+                    Rectangle.Truncate(m_rcSelection));
         }
 
         /// <summary>

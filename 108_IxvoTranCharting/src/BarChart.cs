@@ -1871,13 +1871,13 @@ namespace IxvoTran.Charting
                             if (points[i] == null)
                             {
                                 // Empty items are filled left to right, so the previous item has
-                                // already been replaced by a double. The following item is used
-                                // only if it is already a double. At the ends of a series the
-                                // missing neighbour stays NaN.
+                                // already been replaced by a double unless it is unparsable text.
+                                // A neighbour is used only if it is a double. At the ends of a
+                                // series the missing neighbour stays NaN.
                                 double before = Double.NaN;
                                 double next = Double.NaN;
 
-                                if (i > 0)
+                                if (i > 0 && points[i - 1] is double)
                                     before = (double)(points[i - 1]);
 
                                 if (i < points.Count - 1 && points[i + 1] is double)
@@ -1949,7 +1949,7 @@ namespace IxvoTran.Charting
                             {
                                 double before = Double.NaN;
                                 double next = Double.NaN;
-                                if (i > 0)
+                                if (i > 0 && points[i - 1] is double)
                                     before = (double)(points[i - 1]);
 
                                 if (i < points.Count - 1 && points[i + 1] is double)

@@ -175,14 +175,14 @@ public class PieChart : Chart {
         for (int i = 0; i < data.Count; i++) {
             if (data[i] == null) {
                 // The AsZero branch passes the neighbouring values to the shared handler. The
-                // previous neighbour has already been filled by this loop. A next value that is
-                // null or missing is passed as NaN.
+                // previous neighbour has already been filled by this loop. A neighbour that is
+                // missing or not a number is passed as NaN.
                 if (this.HandleEmptyValue == HandleEmptyValue.AsZero) {
                     double prev = Double.NaN;
                     double next = Double.NaN;
-                    if (i != 0)
+                    if (i != 0 && data[i - 1] is double)
                         prev = (double)data[i - 1];
-                    if (i < data.Count - 1 && data[i + 1] != null)
+                    if (i < data.Count - 1 && data[i + 1] is double)
                         next = (double)data[i + 1];
                     data[i] = Utilities.ApplyEmptyValuesHandling(this.HandleEmptyValue, prev, next);
                 }
