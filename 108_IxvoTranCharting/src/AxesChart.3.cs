@@ -144,7 +144,7 @@ namespace IxvoTran.Charting
 
 						break;
 
-					case DataFormat.Text:
+					case DataFormat.DateTime:
 						if (YAxisSettings.StartDateTime > System.DateTime.MinValue)
 							YC[1] = XR(YAxisSettings.StartDateTime.Ticks, AxisType.YAxis);
 		
@@ -585,7 +585,7 @@ namespace IxvoTran.Charting
 
 					// If the paired series is too short, first and second stay 0 and the fitted
 					// line is built from zeros.
-					if (others.Count > upperIndex)
+					if (others.Count > upperIndex && others.Count > lowerIndex)
 					{
 						first = (double)others[lowerIndex];
 						second = (double)others[upperIndex];
@@ -683,7 +683,7 @@ namespace IxvoTran.Charting
 							lowerIndex = l;
 						}
 					}
-					else if (value > y1 && value <= upperValue)
+					else if (value > y1 && value < upperValue)
 					{
 						upperValue = value;
 						upperIndex = l;
@@ -699,7 +699,7 @@ namespace IxvoTran.Charting
 					else if (YD.Count > 0)
 						others = (ArrayList)YD[0];
 
-					if (others.Count > upperIndex)
+					if (others.Count > upperIndex && others.Count > lowerIndex)
 					{
 						first = (double)others[lowerIndex];
 						second = (double)others[upperIndex];
