@@ -252,7 +252,7 @@ namespace IxvoTran.Charting
 				{
 					if (Y2AxisSettings.StartDateTime > DateTime.MinValue)
 						min = XR(Y2AxisSettings.StartDateTime.Ticks, 
-							AxisType.YAxis);
+							AxisType.Y2Axis);
 					else if (values.Count > 0)
 						min = (double) values[0];
 
