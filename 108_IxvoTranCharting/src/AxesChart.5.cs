@@ -709,10 +709,12 @@ namespace IxvoTran.Charting
 			this.GF = false;
 			this.EF = false;
 			this.QF = false;
-			this.EF = false;
+			this.OF = false;
 			
 			this.JE = false;
 			this.PE = false;
+			this.NE = false;
+			this.LE = false;
 
 			this.HN();
 		}
