@@ -919,11 +919,11 @@ namespace IxvoTran.Charting
                 if (index < chart.y2DataCalc.Count)
                     y2esCalc = chart.y2DataCalc[index] as IList;
 
-				// With no primary series, Coordinates.Count - 1 is -1 and the cast throws. The
-				// other Y2 methods guard this case.
+				// With no primary series, coords stays empty and X falls back to 0, as in the
+				// other Y2 methods.
 				if (i < chart.Coordinates.Count)
                     coords = (PointF[])chart.Coordinates[i];
-				else
+				else if (chart.Coordinates.Count > 0)
                     coords = (PointF[])chart.Coordinates[chart.Coordinates.Count - 1];
 
 
@@ -935,10 +935,8 @@ namespace IxvoTran.Charting
 					seriesBrush = chart.Y2ChartBrushes[brushIndex];
 				}
 
-				// The loop runs over the label texts, not the points. If there are more texts than
-				// Y2 points, indexing newY2Coords[j] goes out of range. Points without text are
-				// not moved.
-				for (int j = 0; j < y2es.Count; j++)
+				// The loop runs over the Y2 points. Points without text get an empty label.
+				for (int j = 0; j < newY2Coords.Length; j++)
 				{
 					y2Calc = 0;
 					if (j < y2esCalc.Count)
@@ -1131,9 +1129,8 @@ namespace IxvoTran.Charting
 					seriesBrush = chart.ChartBrushes[brushIndex];
 				}
 
-				// The loop runs over the value list, not the points. If there are more values than
-				// points, indexing coords[j] goes out of range.
-				for (int j = 0; j < yesCalc.Count; j++)
+				// The loop runs over the points. Points beyond the value list use its last value.
+				for (int j = 0; j < coords.Length; j++)
 				{
 					yCalc = 0;
 					if (j < yesCalc.Count)
@@ -1222,8 +1219,8 @@ namespace IxvoTran.Charting
 					seriesBrush = chart.Y2ChartBrushes[brushIndex];
 				}
 
-				// As in the Y empty case, the loop runs over the value list, not the Y2 points.
-				for (int j = 0; j <  y2esCalc.Count; j++)
+				// As in the Y empty case, the loop runs over the Y2 points.
+				for (int j = 0; j < Y2coords.Length; j++)
 				{
 					y2Calc = 0;
 					if (j < y2esCalc.Count)
@@ -1402,9 +1399,9 @@ namespace IxvoTran.Charting
 
 				chart.Coordinates[i] = coords;
 
-				// This checks YAxisSettings.SingleSeriesLabels, not the X axis setting, to decide
-				// whether X label rows stack.
-				if (!chart.YAxisSettings.SingleSeriesLabels)
+				// This checks XAxisSettings.SingleSeriesLabels to decide whether X label rows
+				// stack.
+				if (!chart.XAxisSettings.SingleSeriesLabels)
 				{
 					if (index < xHeights.Length)
 					{
@@ -1997,6 +1994,7 @@ namespace IxvoTran.Charting
 				{
 					AxisData data;
 					chart.yAxisLengthCalc += chart.Offset;
+					float startY = chart.XAxis_StartCoord.Y;
 					chart.XAxis_StartCoord.Y += chart.Offset;
 					chart.axesCrossPoint.Y += chart.Offset;
 					for (int i = 0; i < chart.Coordinates.Count; i++)
@@ -2004,9 +2002,9 @@ namespace IxvoTran.Charting
 						PointF[] coords = (PointF[])chart.Coordinates[i];
 						for (int j = 0; j < coords.Length; j++)
 						{
-							// Y was already increased by Offset above, so this compares against
-							// the shifted start line. Points exactly on it also move.
-							if (coords[j].Y >= chart.XAxis_StartCoord.Y)
+							// This compares against the start line as it was before the shift.
+							// Points exactly on it also move.
+							if (coords[j].Y >= startY)
 								coords[j].Y += chart.Offset;
 						}
 					}
@@ -2015,7 +2013,7 @@ namespace IxvoTran.Charting
 						PointF[] coords = (PointF[])chart.Coordinates2[i];
 						for (int j = 0; j < coords.Length; j++)
 						{
-							if (coords[j].Y >= chart.XAxis_StartCoord.Y)
+							if (coords[j].Y >= startY)
 								coords[j].Y += chart.Offset;
 						}
 					}
@@ -2096,8 +2094,8 @@ namespace IxvoTran.Charting
 						PointF[] coords = (PointF[])chart.Coordinates[i];
 						for (int j = 0; j < coords.Length; j++)
 						{
-							// Coordinates are shifted only to the right of the Y axis, but
-							// Coordinates2 below is shifted with no condition.
+							// Coordinates, and Coordinates2 below, are shifted only to the right
+							// of the Y axis.
 							if (coords[j].X >= chart.YAxis_StartCoord.X)
 								coords[j].X += chart.Offset;
 						}
@@ -2120,7 +2118,8 @@ namespace IxvoTran.Charting
 						PointF[] coords = (PointF[])chart.Coordinates2[i];
 						for (int j = 0; j < coords.Length; j++)
 						{
-							coords[j].X += chart.Offset;
+							if (coords[j].X >= chart.YAxis_StartCoord.X)
+								coords[j].X += chart.Offset;
 						}
 					}
 					chart.Y2Axis_StartCoord.X += chart.Offset;
