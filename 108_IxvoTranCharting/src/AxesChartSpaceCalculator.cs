@@ -271,8 +271,8 @@ namespace IxvoTran.Charting
                     chart.ChartMargins.Left, chart.ChartMargins.Top);
             }
 
-            // An empty point means no extra placement offset. Any other value moves the axes and
-            // plot rect but not the legend coordinates.
+            // An empty point means no extra placement offset. Any other value moves the axes,
+            // plot rect and legend coordinates.
             if (!chart.TopLeftPosition.Equals(PointF.Empty))
             {
                 chart.XAxis_StartCoord.X += chart.TopLeftPosition.X;
@@ -286,6 +286,11 @@ namespace IxvoTran.Charting
                 chart.axesCrossPoint.Y += chart.TopLeftPosition.Y;
 
                 chart.plotAreaWLabelsRect.Offset(chart.TopLeftPosition);
+                if (chart.LegendLabels.Count > 0)
+                {
+                    CorrectLegendCoordsWithOffset(
+                        chart.TopLeftPosition.X, chart.TopLeftPosition.Y);
+                }
             }
         }
         #endregion
