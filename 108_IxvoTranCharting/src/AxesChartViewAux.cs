@@ -689,6 +689,8 @@ namespace IxvoTran.Charting
 						labelColor = ad.AxisDataBrush.CreateGdiBrush(this.chart.ChartRect);
 					else labelColor = this.chart.Y2AxisSettings.LabelBrush.CreateGdiBrush(this.chart.ChartRect);
 
+					labelCoord = ad.Coordinate;
+
 					if(this.chart.Y2AxisSettings.LabelAlignment == StringAlignment.Near)
 					{
 						float distFromAxis = 0;
@@ -699,7 +701,7 @@ namespace IxvoTran.Charting
 						}						
 					}
 
-					this.drawLabel(ad.Text, ad.Coordinate, xLabelFormat, labelColor, 0, this.chart.Y2AxisSettings.LabelFont);
+					this.drawLabel(ad.Text, labelCoord, xLabelFormat, labelColor, 0, this.chart.Y2AxisSettings.LabelFont);
 					
 					labelColor.Dispose();
 				}
@@ -719,7 +721,7 @@ namespace IxvoTran.Charting
 			{
 				if(i < this.chart.ClusterLabels.Count)
 				{
-					Brush labelColor = new SolidBrush(Color.Black);
+					Brush labelColor = null;
 					pos = (PointF)this.chart.clusterLabelsCoords[i];
 
 					if(this.chart.Horizontal)
