@@ -167,10 +167,9 @@ namespace IxvoTran.Charting
                     {
                         this.xExplLabelsRect.Y = chart.YAxis_StartCoord.Y + chart.yAxisLengthCalc;
                     }
-                    // Right-aligns the title with the axis end. Bottom and Top then subtract the
-                    // title width a second time, so the title ends one title width before the axis
-                    // end.
-                    this.xExplLabelsRect.X = chart.XAxis_StartCoord.X + chart.xAxisLengthCalc - chart.xExplLabelsSize.Width;
+                    // Starts at the axis end. Bottom and Top then subtract the title width, so the
+                    // title ends at the axis end.
+                    this.xExplLabelsRect.X = chart.XAxis_StartCoord.X + chart.xAxisLengthCalc;
                     // calculating y-coordinate
                     switch (this.chart.XAxisSettings.TitleLabelPosition)
                     {
@@ -290,7 +289,6 @@ namespace IxvoTran.Charting
                         case Position.Right:
                             if (this.chart.YAxisSettings.LabelAlignment == StringAlignment.Near)
                                 this.yExplLabelsRect.X += yLabelsSpace.Width;
-                            this.yExplLabelsRect.X += this.chart.yExplLabelsSize.Width;
                             this.yExplLabelsRect.Y -= this.chart.yExplLabelsSize.Height;
                             break;
                         // A Bottom or Top position puts the title below the axis end, half a label
