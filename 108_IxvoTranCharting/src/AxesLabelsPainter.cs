@@ -145,10 +145,10 @@ namespace IxvoTran.Charting
 
 						drawLabel(item.Text, labelLoc, format, brush, chart.XAxisSettings.RotationAngle,
                             chart.XAxisSettings.LabelFont);
-						// Each label gets its own brush, so the brush is disposed here. Skipped
-						// items never reach this line, so their brush is not disposed here.
-						brush.Dispose();
 					}
+					// Each label gets its own brush, so the brush is disposed here, for drawn
+					// and skipped items alike.
+					brush.Dispose();
 				}
 			}
 
@@ -193,8 +193,8 @@ namespace IxvoTran.Charting
 						}
 
 						drawLabel(item.Text, labelLoc, lblFormat, brush, 0f, chart.YAxisSettings.LabelFont);
-						brush.Dispose();
 					}
+					brush.Dispose();
 				}
 			}
 
@@ -212,7 +212,7 @@ namespace IxvoTran.Charting
 					}
 					else
 					{
-						brush = chart.YAxisSettings.LabelBrush.CreateGdiBrush(chart.ChartRect);
+						brush = chart.Y2AxisSettings.LabelBrush.CreateGdiBrush(chart.ChartRect);
 					}
 					labelLoc = item.Coordinate;
 
@@ -322,7 +322,7 @@ namespace IxvoTran.Charting
 							else
 							{
 								yAxisOffset = chart.XAxis_StartCoord.X - item.Coordinate.X;
-								labelLoc.X = chart.XAxis_StartCoord.X - yAxisOffset;
+								labelLoc.X = chart.XAxis_StartCoord.X + yAxisOffset;
 							}
 						}
 
@@ -717,7 +717,7 @@ namespace IxvoTran.Charting
 					{
 						xLabelPoint.X -= titleLabelSize.Width;
 						xDivPoint.X -= xDivLabelSize.Width;
-						xDivPoint.X -= xDivLabelSize.Width;
+						xLabelPoint.X -= xDivLabelSize.Width;
 						xLabelPoint.Y -= titleLabelSize.Height;
 						xDivPoint.Y -= xDivLabelSize.Height;
 					}
@@ -1072,9 +1072,9 @@ namespace IxvoTran.Charting
 
 					if (chart.Y2AxisSettings.TitleLabelOrientation == LabelOrientation.InRow)
 					{
-						y2DivPoint.X -= titleLabelSize.Width;
+						y2LabelPoint.X -= titleLabelSize.Width;
 						y2DivPoint.X -= yDivLabelSize.Width;
-						y2DivPoint.Y += titleLabelSize.Width;
+						y2DivPoint.Y += titleLabelSize.Height;
 					}
 					else
 					{
@@ -1288,9 +1288,10 @@ namespace IxvoTran.Charting
 				RectangleF labelRect = new RectangleF(lblLocation.X,
 					lblLocation.Y, lblSize.Width, lblSize.Height);
 
-                // TopToBottom replaces the brush made above with one from the chart's label brush
+                // TopToBottom replaces the brush made above with one made over the label rectangle
                 // before drawing.
-                brush = chart.LabelBrush.CreateGdiBrush(labelRect);
+                brush.Dispose();
+                brush = lblBrush.CreateGdiBrush(labelRect);
                 chart.g.DrawString(label, lblFont, brush, labelRect, format);
 				brush.Dispose();
 			}
@@ -1390,10 +1391,11 @@ namespace IxvoTran.Charting
 						lblLocation.Y -= lblSize.Height;
 					}
 
-					// The brush made in this call is not disposed within this method.
+					// The brush made here is disposed right after the label is drawn.
+					Brush zeroBrush = chart.XAxisSettings.LabelBrush.CreateGdiBrush(new RectangleF(lblLocation, lblSize));
 					drawLabel(zeroPoint, lblLocation, format,
-						chart.XAxisSettings.LabelBrush.CreateGdiBrush(RectangleF.FromLTRB(lblLocation.X, lblLocation.Y,
-						lblSize.Width, lblSize.Height)), chart.XAxisSettings.RotationAngle, chart.XAxisSettings.LabelFont);
+						zeroBrush, chart.XAxisSettings.RotationAngle, chart.XAxisSettings.LabelFont);
+					zeroBrush.Dispose();
 
 					// draw divider
 					// for x axis
@@ -1464,14 +1466,14 @@ namespace IxvoTran.Charting
 					else
 					{
 						lblLocation.X += halfDiv;
-						// On this side the clearance adds the full marker length rather than the
-						// label span used on the Far side.
-						lblLocation.X += chart.YAxisSettings.DivMarkerLength;
+						// On this side the clearance adds the label span, as on the Far side.
+						lblLocation.X += chart.YAxisSettings.LabelSpan;
 					}
 
+					Brush zeroBrush = chart.YAxisSettings.LabelBrush.CreateGdiBrush(new RectangleF(lblLocation, lblSize));
 					drawLabel(zeroPoint, lblLocation, format,
-						chart.YAxisSettings.LabelBrush.CreateGdiBrush(RectangleF.FromLTRB(lblLocation.X, lblLocation.Y,
-						lblSize.Width, lblSize.Height)), 0, chart.YAxisSettings.LabelFont);
+						zeroBrush, 0, chart.YAxisSettings.LabelFont);
+					zeroBrush.Dispose();
 
 					if (halfDiv > 0)
 					{
@@ -1542,9 +1544,10 @@ namespace IxvoTran.Charting
 						lblLocation.X += chart.Y2AxisSettings.LabelSpan;
 					}
 
+					Brush zeroBrush = chart.Y2AxisSettings.LabelBrush.CreateGdiBrush(new RectangleF(lblLocation, lblSize));
 					drawLabel(zeroPoint, lblLocation, format,
-						chart.Y2AxisSettings.LabelBrush.CreateGdiBrush(RectangleF.FromLTRB(lblLocation.X, lblLocation.Y,
-						lblSize.Width, lblSize.Height)), 0, chart.Y2AxisSettings.LabelFont);
+						zeroBrush, 0, chart.Y2AxisSettings.LabelFont);
+					zeroBrush.Dispose();
 
 					if (halfDiv > 0)
 					{
