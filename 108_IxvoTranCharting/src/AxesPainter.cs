@@ -126,7 +126,7 @@ namespace IxvoTran.Charting
 			
 			RectangleF shadowBounds = new RectangleF(
 				new PointF(chart.YAxis_StartCoord.X, chart.YAxis_StartCoord.Y - (chart.depth3DSpace * radians)),
-				new SizeF(chart.yAxisLengthCalc + chart.depth3DSpace, chart.depth3DSpace * radians));
+				new SizeF(chart.depth3DSpace, chart.yAxisLengthCalc + (chart.depth3DSpace * radians)));
 			Brush AxisShadowBr = chart.AxisShadowBrush.CreateGdiBrush( shadowBounds );
 			
 			PointF[] axesPt = new PointF[4];
@@ -216,7 +216,7 @@ namespace IxvoTran.Charting
 		
 			RectangleF shadowBounds = new RectangleF(
 				new PointF(chart.Y2Axis_StartCoord.X, chart.Y2Axis_StartCoord.Y - (chart.depth3DSpace * radians)),
-				new SizeF(chart.yAxisLengthCalc + chart.depth3DSpace, chart.depth3DSpace * radians )) ;
+				new SizeF(chart.depth3DSpace, chart.yAxisLengthCalc + (chart.depth3DSpace * radians) )) ;
 			Brush Br = chart.AxisShadowBrush.CreateGdiBrush( shadowBounds );
 			
 			chart.g.FillPolygon(Br, poly);
