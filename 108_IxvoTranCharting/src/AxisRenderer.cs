@@ -451,11 +451,14 @@ namespace IxvoTran.Charting
         protected internal System.Drawing.Pen EffectivePen(RenderContext context)
         {
             // A new Pen is returned on every call, and the caller must dispose it.
-            return new System.Drawing.Pen(EffectiveAxisStroke(context).CreateGdiBrush(GetPen()),
+            using (System.Drawing.Brush gdiBrush = EffectiveAxisStroke(context).CreateGdiBrush(GetPen()))
+            {
+                return new System.Drawing.Pen(gdiBrush,
 				(float)EffectiveAxisStrokeThickness(context))
-            { 
-                DashStyle = EffectiveAxisDashStyle(context)
-            };
+                { 
+                    DashStyle = EffectiveAxisDashStyle(context)
+                };
+            }
         }
 #endif
 
