@@ -1247,7 +1247,7 @@ namespace IxvoTran.Charting
 			// brushes are cloned, so the clone's brush can be changed without touching this one.
 			// Empty brushes keep the shared Chart.EmptyBrush that the constructor assigned.
 			if (!BrushIsEmpty(titleLabelBrushValue))
-				clone.titleLabelBrushValue = titleLabelBrushValue.Clone() as Brush;
+				clone.titleLabelBrushValue = titleLabelBrushValue == null ? null : titleLabelBrushValue.Clone() as Brush;
 			// Fonts are assigned by reference, not cloned, so the clone and this object hold the
 			// same Font instance.
 			if (titleLabelFontValue != null)
@@ -1272,13 +1272,13 @@ namespace IxvoTran.Charting
 			// Pens are cloned only when set. Empty ones stay on the shared Chart.EmptyPen from the
 			// constructor.
 			if (!PenIsEmpty(majorTickPenValue))
-				clone.majorTickPenValue = majorTickPenValue.Clone() as Pen;
+				clone.majorTickPenValue = majorTickPenValue == null ? null : majorTickPenValue.Clone() as Pen;
 			if (!PenIsEmpty(minorTickPenValue))
-				clone.minorTickPenValue = minorTickPenValue.Clone() as Pen;
+				clone.minorTickPenValue = minorTickPenValue == null ? null : minorTickPenValue.Clone() as Pen;
 			// Label brushes follow the same rule as the title brush. They are cloned only when
 			// BrushIsEmpty is false.
 			if (!BrushIsEmpty(labelBrushValue))
-				clone.labelBrushValue = labelBrushValue.Clone() as Brush;
+				clone.labelBrushValue = labelBrushValue == null ? null : labelBrushValue.Clone() as Brush;
 			if (labelFontValue != null)
 				clone.labelFontValue = labelFontValue;
 			clone.labelPrefix = labelPrefix;
@@ -1292,6 +1292,12 @@ namespace IxvoTran.Charting
 			clone.axisRotation = axisRotation;
 			clone.startDateTime = startDateTime;
 			clone.timeSpan = timeSpan;
+			clone.drawTicksUniformly = drawTicksUniformly;
+			clone.labelSeriesIndex = labelSeriesIndex;
+			clone.drawAllSeriesLabels = drawAllSeriesLabels;
+			clone.DefaultDrawZero = DefaultDrawZero;
+			clone.DefaultAxisLabelType = DefaultAxisLabelType;
+			clone.DefaultTitleLabelOrientation = DefaultTitleLabelOrientation;
 
 			return clone;
 		}
@@ -1299,7 +1305,7 @@ namespace IxvoTran.Charting
 		/// <summary>
 		/// Returns true only for a SolidBrush whose colour is Color.Empty. Null brushes and brushes
 		/// of any other type count as non-empty. So a null brush is treated as set, and the caller
-		/// would then call Clone on it.
+		/// copies it as null.
 		/// </summary>
 		private bool BrushIsEmpty(Brush brush)
 		{
