@@ -82,8 +82,9 @@ internal class AxisZoomHistory {
   } // ApplySnapshot
 
   private void OnChanged(System.EventArgs e) {
-    if (changed != null) {
-      changed.Invoke(this, e);
+    System.EventHandler handler = changed;
+    if (handler != null) {
+      handler.Invoke(this, e);
     }
   } // OnChanged
 
