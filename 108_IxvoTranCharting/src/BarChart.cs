@@ -340,12 +340,12 @@ namespace IxvoTran.Charting
                 if (Horizontal)
                 {
                     selectionRect = new RectangleF(XAxis_StartCoord.X,
-                        selectionStart.Y, xAxisLengthCalc,
+                        Math.Min(selectionStart.Y, selectionEnd.Y), xAxisLengthCalc,
                         Math.Abs(selectionEnd.Y - selectionStart.Y));
                 }
                 else
                 {
-                    selectionRect = new RectangleF(selectionStart.X,
+                    selectionRect = new RectangleF(Math.Min(selectionStart.X, selectionEnd.X),
                         YAxis_StartCoord.Y,
                         Math.Abs(selectionEnd.X - selectionStart.X),
                         yAxisLengthCalc);
@@ -461,7 +461,7 @@ namespace IxvoTran.Charting
         {
             // Uses the same strips as GetBarsDraggableArea with strict bounds. A point exactly on
             // a strip edge is not a hit. The first matching bar wins.
-            foreach (List<Bar> list in ptBars)
+            ArrayList list = ptBars;
             {
                 foreach (Bar bar in list)
                 {
@@ -755,8 +755,12 @@ namespace IxvoTran.Charting
                     // total as separate range values. For example, [3, -1, 2] adds 5 and -1. A
                     // zero counts toward the negative total. A sign with no values adds nothing,
                     // because its sum stays NaN.
-                    foreach (double value in (IList)(Data[i]))
+                    foreach (object item in (IList)(Data[i]))
                     {
+                        double value;
+                        if (!TryGetStackValue(item, out value))
+                            continue;
+
                         if (value > 0)
                         {
                             if (Double.IsNaN(currentValue))
@@ -803,7 +807,9 @@ namespace IxvoTran.Charting
                         // Shorter series simply have no bar at that index.
                         if (((IList)Data[j]).Count > i)
                         {
-                            double value = (double)((IList)Data[j])[i];
+                            double value;
+                            if (!TryGetStackValue(((IList)Data[j])[i], out value))
+                                continue;
 
                             if (value > 0)
                             {
@@ -831,6 +837,17 @@ namespace IxvoTran.Charting
             }
 
             return barQuantity;
+        }
+
+        private static bool TryGetStackValue(object item, out double value)
+        {
+            if (item is double)
+            {
+                value = (double)item;
+                return true;
+            }
+
+            return Double.TryParse(Convert.ToString(item), out value);
         }
 
         #endregion
@@ -1286,12 +1303,12 @@ namespace IxvoTran.Charting
             int endIndex = GetEndIndex();
 
             // Width of the zoomed index range, inclusive. For example, start 2 and end 5 gives 3,
-            // raised to 4 items. When start equals end it stays 0, so no slots are counted.
+            // raised to 4 items. When start equals end it is raised to 1 item.
             int minIndex = Math.Abs(endIndex - startIndex);
 
             dataHorizCount = 0;
 
-            if (minIndex > 0)
+            if (minIndex >= 0)
                 minIndex++;
 
             switch (barType)
@@ -1404,7 +1421,7 @@ namespace IxvoTran.Charting
 
             dataHorizCount = 0;
 
-            if (minIndex > 0)
+            if (minIndex >= 0)
                 minIndex++;
 
             switch (barType)
