@@ -265,7 +265,7 @@ namespace IxvoTran.Charting
 					chart.summarySize = CalculateSummarySize(chart.summaryValuesHolder, false);
 
 					if (chart.YDataSize.Width > 0)
-						chart.summarySize.Width += chart.YAxisSettings.LabelSpan;
+						chart.summarySize.Width += chart.YAxisSettings.LabelOffset;
 
 					chart.YDataSize.Width += chart.summarySize.Width;
 				}
