@@ -460,9 +460,9 @@ namespace IxvoTran.Charting
 				( seriesIndex, dataIndex, bounds, oppositeDirection ) =>
 				{
 					float d = DistanceToRectangle( point, bounds );
-    	            // "<=" lets later (narrower, front) bars win ties, such as when the point lies
+    	            // "<" lets earlier (narrower, front) bars win ties, such as when the point lies
     	            // inside several overlapping bars at distance 0.
-    	            if (d <= distance)
+    	            if (d < distance)
 						{
         	        	distance = d;
 
