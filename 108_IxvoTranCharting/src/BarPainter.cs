@@ -464,6 +464,8 @@ namespace IxvoTran.Charting
 
 			GraphicsPath path3 = path1.Clone() as GraphicsPath;
 			path3.Transform(matrix2);
+			matrix.Dispose();
+			matrix2.Dispose();
 			//save current matrix transformation but next shift coordinates to main point of the cylinder
 			var currentTransformationMatrix = this.chart.g.Save();
 			chart.g.TranslateTransform(bottomCenterCalced.X, bottomCenterCalced.Y);
@@ -578,6 +580,8 @@ namespace IxvoTran.Charting
 
 			GraphicsPath path3 = path1.Clone() as GraphicsPath;
 			path3.Transform(matrix2);
+			matrix.Dispose();
+			matrix2.Dispose();
 
 			//save current matrix transformation by next shift coordinates to main point of the cylinder
 			var currentTransformationMatrix = this.chart.g.Save();
@@ -706,7 +710,7 @@ namespace IxvoTran.Charting
 								bar.layoutRect.Height,
 								bar.brush, true);
 			}
-			else if (chart.BarSeriesLayout == BarSeriesLayout.Stacked)
+			else if (is3DBarChart && chart.BarSeriesLayout == BarSeriesLayout.Stacked)
 				theSame = DrawVert3DCylinder(
 							new PointF(bar.layoutRect.X + chart.barWidthCalc / 2,
 								bar.layoutRect.Y + bar.layoutRect.Height), bar.layoutRect.Height,
@@ -816,8 +820,9 @@ namespace IxvoTran.Charting
 
 			path.Reset();
 			path.AddPolygon(points);
-			// This result replaces the flag set by the two faces above rather than adding to it.
-			bBoundsIntersect = chart.pathOperator(path, brush, chart.AxisPen);
+			// This result is added to the flag set by the two faces above.
+			if (chart.pathOperator(path, brush, chart.AxisPen))
+				bBoundsIntersect = true;
 
 			//draw shadow
 			chart.pathOperator(path, shadowBrush, null);
