@@ -399,25 +399,25 @@ namespace IxvoTran.Charting
 						// downward.
 						if(bar.InnerLabelAlignment == StringAlignment.Near) 
 						{
-							if (bar.InnerLabelCoord.Y - size.Height < chart.plotAreaWLabelsRect.Top)
-								topSize = chart.plotAreaWLabelsRect.Top - bar.InnerLabelCoord.Y + size.Height;
+							if (bar.InnerLabelCoord.Y - size.Width < chart.plotAreaWLabelsRect.Top)
+								topSize = chart.plotAreaWLabelsRect.Top - bar.InnerLabelCoord.Y + size.Width;
 						}
 						else 
 						{
-							if (bar.InnerLabelCoord.Y + size.Height > chart.plotAreaWLabelsRect.Bottom)
-								bottomSize = bar.InnerLabelCoord.Y + size.Height - chart.plotAreaWLabelsRect.Bottom;
+							if (bar.InnerLabelCoord.Y + size.Width > chart.plotAreaWLabelsRect.Bottom)
+								bottomSize = bar.InnerLabelCoord.Y + size.Width - chart.plotAreaWLabelsRect.Bottom;
 						}
 						break;
 					case StringAlignment.Far:
 						if(bar.InnerLabelAlignment == StringAlignment.Far) 
 						{
-							if (bar.InnerLabelCoord.Y + size.Height > chart.plotAreaWLabelsRect.Bottom)
-								bottomSize = bar.InnerLabelCoord.Y + size.Height - chart.plotAreaWLabelsRect.Bottom;
+							if (bar.InnerLabelCoord.Y + size.Width > chart.plotAreaWLabelsRect.Bottom)
+								bottomSize = bar.InnerLabelCoord.Y + size.Width - chart.plotAreaWLabelsRect.Bottom;
 						}
 						else 
 						{
-							if (bar.InnerLabelCoord.Y - size.Height < chart.plotAreaWLabelsRect.Top)
-								topSize = chart.plotAreaWLabelsRect.Top - bar.InnerLabelCoord.Y + size.Height;
+							if (bar.InnerLabelCoord.Y - size.Width < chart.plotAreaWLabelsRect.Top)
+								topSize = chart.plotAreaWLabelsRect.Top - bar.InnerLabelCoord.Y + size.Width;
 						}
 						break;
 				}//end of switch
@@ -461,9 +461,9 @@ namespace IxvoTran.Charting
 				}
 				else 
 				{
-					// This side does not include TopLabelOffset.
-					if (bar.topLabelCoord.X - size.Width < chart.plotAreaWLabelsRect.Left)
-						leftSize = chart.plotAreaWLabelsRect.Left - bar.TopLabelCoord.X  + size.Width;
+					// The label ends at its coordinate and needs its width plus TopLabelOffset.
+					if (bar.topLabelCoord.X - size.Width - chart.TopLabelOffset < chart.plotAreaWLabelsRect.Left)
+						leftSize = chart.plotAreaWLabelsRect.Left - bar.TopLabelCoord.X  + size.Width + chart.TopLabelOffset;
 				}
 
 				if(leftSize > leftSpace)
