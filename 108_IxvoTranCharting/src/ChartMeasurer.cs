@@ -66,8 +66,8 @@ namespace IxvoTran.Charting
                 if (text.Length > 0 && angle > 0)
                 {
                     double theta = angle * Math.PI / 180;
-                    float newWidth = original.Height * (float)Math.Sin(theta) + original.Width * (float)Math.Cos(theta);
-                    float newHeight = original.Width * (float)Math.Sin(theta) + original.Height * (float)Math.Cos(theta);
+                    float newWidth = original.Height * (float)Math.Abs(Math.Sin(theta)) + original.Width * (float)Math.Abs(Math.Cos(theta));
+                    float newHeight = original.Width * (float)Math.Abs(Math.Sin(theta)) + original.Height * (float)Math.Abs(Math.Cos(theta));
                     retVal.Width = newWidth;
                     retVal.Height = newHeight;
                 }
