@@ -47,6 +47,7 @@ namespace IxvoTran.Spreadsheet
         protected internal override void Undo()
         {
             base.Undo();
+            target.PropertyValueChanged -= OnPropertyValueChanged;
 
             BeginChange();
             // Revert newest first so repeated changes to one property unwind correctly: 1→2 then

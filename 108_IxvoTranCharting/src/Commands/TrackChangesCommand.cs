@@ -49,6 +49,7 @@ namespace IxvoTran.Charting.Commands
         protected internal override void Undo()
         {
             base.Undo();
+            target.PropertyValueChanged -= OnPropertyValueChanged;
 
             BeginChange();
             // Reverted newest first so properties changed more than once end at their first old
