@@ -166,7 +166,7 @@ namespace IxvoTran.Charting.Components
 			{
 				// A component can have only one parent; it must be detached elsewhere before being
 				// set here.
-				if (value != null && value.Parent != null)
+				if (value != null && value != _content && value.Parent != null)
 					throw new InvalidOperationException(
 					  "The content component is already owned by another object.");
 

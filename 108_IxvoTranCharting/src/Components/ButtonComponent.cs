@@ -143,7 +143,7 @@ namespace IxvoTran.Charting.Components
 				// A component that already has a parent is rejected, so one component can never
 				// sit in two trees.
 				if (value != null)
-					if (value.Parent != null)
+					if (value != content && value.Parent != null)
 						throw new InvalidOperationException(
 							StringResources.GetString(20206));
 				if (content != value)
