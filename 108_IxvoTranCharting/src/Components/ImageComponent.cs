@@ -99,6 +99,8 @@ namespace IxvoTran.Charting.Components
 						throw e;
 					}
 					Invalidate();
+					if (autoSize)
+						InvalidateLayout();
 				}
 			}
 		}
