@@ -295,6 +295,7 @@ namespace IxvoTran.Charting.Components
 #if MAUI || XAMARIN
             var thumbBrush = ThumbBrush;
 #else
+            if (ThumbBrush != null)
             using (var thumbBrush = ThumbBrush.CreateGdiBrush(selectionRect))
 #endif
             {
@@ -318,6 +319,7 @@ namespace IxvoTran.Charting.Components
 #if MAUI || XAMARIN
             var handleBrush = HandleBrush;
 #else
+            if (HandleBrush != null)
             using (var handleBrush = HandleBrush.CreateGdiBrush(selectionRect))
 #endif
             {
