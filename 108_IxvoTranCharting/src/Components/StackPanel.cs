@@ -37,9 +37,9 @@ namespace IxvoTran.Charting.Components
         /// <param name="context">The context.</param>
         public override void Measure(double maxWidth, double maxHeight, RenderContext context)
         {
-            // The maximum height is passed for both bounds of the base measure; children below
-            // still receive the true maxWidth.
-            base.Measure(maxHeight, maxHeight, context);
+            // The maximum width and height are passed as the bounds of the base measure; children
+            // below receive the same bounds.
+            base.Measure(maxWidth, maxHeight, context);
 
             double? mainSize = null, secondarySize = null;
 
