@@ -223,6 +223,8 @@ namespace IxvoTran.Charting.Blazor
                 mController.DrawInteraction(g);
                 g.Restore(opaqueToken);
             }
+
+            DrawToolTip(renderContext);
         }
 
         internal void ShowInvalidLicenseWatermark(IGraphics g)
@@ -378,6 +380,8 @@ namespace IxvoTran.Charting.Blazor
             // maybe the component under this position has an assigned
             // tool tip text?
             var hoverText = HitTestHover(location.X, location.Y);
+            ToolTip.Text = hoverText;
+            ToolTip.Position = location;
             // Repaints only when the hover text changes, so moving within one component does not
             // trigger redraws.
             if (hoverText != mTooltipBuffer)

@@ -235,6 +235,8 @@ namespace IxvoTran.Charting.Controls
 				g.Restore(state);
 			}
 
+			DrawTooltip(context);
+
 			// Without a valid license, a red notice is drawn in the top-right corner over
 			// everything else on every paint.
 			if (!IsLicenseValid)
@@ -411,6 +413,8 @@ namespace IxvoTran.Charting.Controls
 			// from null, so hovering over the same component does not cause repeated
 			// invalidations.
 			string tooltip = GetTooltip(location.X, location.Y);
+			ToolTip.Text = tooltip;
+			ToolTip.Position = location;
 			if (tooltip != currentlyShownTooltip)
 			{
 				currentlyShownTooltip = tooltip;
