@@ -48,7 +48,7 @@ namespace IxvoTran.Charting
 			{
 				bottomPoints.Add(this.points[i]);
 				// Drops the middle point while the last three make a turn that is not allowed, so
-				// collinear points stay in the result.
+				// collinear points are left out of the result.
 				while (bottomPoints.Count > 2 && IsEdgeLowerThanBottom(ref bottomPoints))
 					bottomPoints.RemoveAt(bottomPoints.Count - 2);
 			}
@@ -109,7 +109,7 @@ namespace IxvoTran.Charting
 			int cross = (end.X - start.X) * (bottomPoint.Y - start.Y)
 						- (end.Y - start.Y) * (bottomPoint.X - start.X);
 
-			return cross < 0;
+			return cross <= 0;
 		}
 	}
 }

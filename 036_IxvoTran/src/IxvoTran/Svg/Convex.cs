@@ -112,10 +112,10 @@ namespace IxvoTran.Svg
             Point p1 = hull[hull.Count - 3];
             Point p2 = hull[hull.Count - 2];
             Point p3 = hull[hull.Count- 1];
-            // Cross product of p3-p2 and p1-p2. A negative result drops the middle point, while
-            // zero (collinear) keeps it. For example, (0,0),(1,1),(2,0) gives 1*(-1) - (-1)*(-1) =
+            // Cross product of p3-p2 and p1-p2. A negative or zero (collinear) result drops the
+            // middle point. For example, (0,0),(1,1),(2,0) gives 1*(-1) - (-1)*(-1) =
             // -2, so (1,1) is removed.
-            return ((p3.X - p2.X) * (p1.Y - p2.Y) - (p3.Y - p2.Y) * (p1.X - p2.X)) < 0;
+            return ((p3.X - p2.X) * (p1.Y - p2.Y) - (p3.Y - p2.Y) * (p1.X - p2.X)) <= 0;
         }
     }
 }

@@ -94,7 +94,7 @@ namespace IxvoTran.Svg
 
 		/// <summary>
 		/// The sign of the cross product of the last three points tells the turn direction; a
-		/// negative value removes the middle point.
+		/// negative or zero (collinear) value removes the middle point.
 		/// </summary>
 		private bool IsClockwise(ref List<PointF> sample)
 		{
@@ -106,7 +106,7 @@ namespace IxvoTran.Svg
 
 			float value = (c.X - b.X)*(a.Y - b.Y) - (c.Y - b.Y)*(a.X - b.X);
 
-			return value < 0;
+			return value <= 0;
 		}
 	}
 }
