@@ -67,7 +67,7 @@ namespace IxvoTran.Charting
 			// Only an exact XAxisLabel request produces text; combined flags return an empty
 			// string.
 			if (kind == LabelKinds.XAxisLabel)
-				return ChartGeometry.FormatDateTime(dates[index].Ticks, DateTimeFormat, CustomDateTimeFormat, "", "");
+				return ChartGeometry.FormatDateTime(dates[index].Ticks, DateTimeFormat, CustomDateTimeFormat, labelPrefix ?? "", labelSuffix ?? "");
 			
 			return string.Empty;
 		}
