@@ -56,6 +56,8 @@ namespace IxvoTran.Charting.Design
 			// Convert.FromDouble.
 			ICollection new_value = value as ICollection;
 			IList list = new_value as IList;
+			if (list == null)
+				return base.ConvertTo(context, info, value, destType);
 
 			// First goal is to make a string out of the collection
 			StringBuilder attGenerator = new StringBuilder();
