@@ -51,6 +51,11 @@ namespace IxvoTran.Charting.Design
 					value = frmEditSeries.Collection.Clone() as SeriesCollection;
 					context.OnComponentChanged();
 				}
+				else
+				{
+					// restore old values
+					collection.Restore(valuesHash);
+				}
 			}
 			else
 			{
