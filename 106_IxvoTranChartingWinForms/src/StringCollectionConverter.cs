@@ -52,7 +52,7 @@ namespace IxvoTran.Charting.WinForms
 			object value,
 			Type destinationType)
 		{
-			if (destinationType == typeof(string))
+			if (destinationType == typeof(string) && value != null)
 			{
 				return string.Join(", ",
 					(value as ObservableCollection<string>).ToArray());

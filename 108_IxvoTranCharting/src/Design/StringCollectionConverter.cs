@@ -93,9 +93,10 @@ namespace IxvoTran.Charting.Design
 		/// <returns>An Object that represents the converted value.</returns>
 		public override object ConvertTo( ITypeDescriptorContext context, CultureInfo info, object value, Type destType )
 		{
-			// A value that is not an IList makes col null, and reading Count then throws
-			// NullReferenceException; this includes null.
+			// A value that is not an IList, including null, is passed to the base class.
 			IList col = value as IList;
+			if( col == null )
+				return base.ConvertTo( context, info, value, destType );
 			StringBuilder str = new StringBuilder();
 
 			// every time, except for the last
