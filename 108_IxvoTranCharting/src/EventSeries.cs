@@ -53,6 +53,8 @@ namespace IxvoTran.Charting
 				return values[index].InnerLabel;
 			else if (kind == LabelKinds.OuterLabel)
 				return values[index].OuterLabel;
+			else if (kind == LabelKinds.ToolTip)
+				return values[index].ToolTip;
 			return string.Empty;
 		}
 
@@ -152,7 +154,7 @@ namespace IxvoTran.Charting
 		#endregion
 
 		/// <summary>
-		/// ToolTip is advertised, but GetLabel returns an empty string for it.
+		/// The label kinds this series supports.
 		/// </summary>
 		private LabelKinds supportedLabels = (LabelKinds)(
 			LabelKinds.InnerLabel | 
