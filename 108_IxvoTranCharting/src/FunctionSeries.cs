@@ -40,8 +40,8 @@ namespace IxvoTran.Charting
         /// <param name="maxX">Upper limit on the X axis.</param>
 		public FunctionSeries(string fxExpression, int size, double minX, double maxX)
 		{
-			// The range is split into size steps and Size also returns size, so indexes 0 to size
-			// - 1 never reach maxX. A size of zero makes the step a division by zero, which yields
+			// The range is split into size steps and Size returns size + 1, so indexes 0 to size
+			// cover both minX and maxX. A size of zero makes the step a division by zero, which yields
 			// infinity or NaN instead of throwing.
 			m_size = size;
 			m_minX = minX;
@@ -113,7 +113,7 @@ namespace IxvoTran.Charting
 		{
 			get
 			{
-				return m_size;
+				return m_size + 1;
 			}
 		}
 
