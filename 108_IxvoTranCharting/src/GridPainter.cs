@@ -181,10 +181,10 @@ namespace IxvoTran.Charting
 			{
 				PointF sp0 = (PointF)chart.xGridCoords[i];
 
-				// The left-part test uses a strict > while the other uses >=, so a band starting
+				// The left-part test uses a strict < while the other uses >=, so a band starting
 				// exactly at the cross X is drawn only in the right pass.
 				if ((leftPart &&
-					sp0.X > chart.axesCrossPoint.X) ||
+					sp0.X < chart.axesCrossPoint.X) ||
 					(!leftPart &&
 					 sp0.X >= chart.axesCrossPoint.X))
 				{
@@ -617,14 +617,17 @@ namespace IxvoTran.Charting
 			if (chart.GridPen == null)
 				return;
 
-			// This pen is not disposed on any path in this method.
+			// This pen is disposed before every return in this method.
 			System.Drawing.Pen gridPen = chart.GridPen.CreateGdiPen();
 
 			// The step is left at 0 for grid types other than those handled here, and the check
 			// below then skips drawing.
 			if (chart.GridType == GridType.VertScale ||
 				chart.GridType == GridType.Custom)
+			{
+				gridPen.Dispose();
 				return;
+			}
 
 			float gridSpace = 0;
 			if (chart.gridType == GridType.Circular)
@@ -679,6 +682,8 @@ namespace IxvoTran.Charting
 					}
 				}
 			}
+
+			gridPen.Dispose();
 		}
 
 		/// <summary>
@@ -698,7 +703,10 @@ namespace IxvoTran.Charting
 			// lines belong to vertical scales.
 			if (chart.GridType == GridType.HorScale ||
 				chart.GridType == GridType.Custom)
+			{
+				gridPen.Dispose();
 				return;
+			}
 
 			float gridSpace = 0;
 			if (chart.gridType == GridType.Circular)
@@ -730,6 +738,8 @@ namespace IxvoTran.Charting
 					}
 				}
 			}
+
+			gridPen.Dispose();
 		}
 
 		private void drawVertYAxisGridLines(bool bottomPart, int startIndex,
@@ -758,10 +768,13 @@ namespace IxvoTran.Charting
 
 			System.Drawing.Pen gridPen = chart.GridPen.CreateGdiPen();
 
-			// The early returns above leave the GDI pen undisposed; only the full path reaches the
-			// Dispose at the end.
+			// The GDI pen is disposed before the early return below and at the end of the full
+			// path.
 			if (chart.GridType == GridType.HorScale || chart.GridType == GridType.Custom)
+			{
+				gridPen.Dispose();
 				return;
+			}
 
 			float gridSpace = 0;
 			if (chart.gridType == GridType.Circular)
@@ -884,8 +897,11 @@ namespace IxvoTran.Charting
 				String label = chart.XGridLabels[i].ToString();
 				PointF pt = PointF.Empty;
 				if (nextBrush > -1)
+				{
+					brush.Dispose();
 					brush = chart.XGridLabelBrushes[nextBrush].CreateGdiBrush(
 						new RectangleF(0, 0, 1, 1));
+				}
 
 				// With GridLabelsAtLines a label sits on its grid line; otherwise it is centred
 				// between line i and i + 1. The last label then keeps PointF.Empty's X.
@@ -940,9 +956,9 @@ namespace IxvoTran.Charting
 						chart.g.Restore(gs);
 						break;
 					case LabelOrientation.InColumn:
-						// The row height comes from chart.LabelFont, while each character is drawn
-						// with XAxisSettings.LabelFont.
-						float height = chart.LabelFont.GetHeight();
+						// The row height comes from XAxisSettings.LabelFont, the font each
+						// character is drawn with.
+						float height = chart.XAxisSettings.LabelFont.GetHeight();
 						RectangleF size = chart.ChartMeasurer.MeasureString(
 							label, chart.XAxisSettings.LabelFont, 0, false,
 							true);
@@ -980,6 +996,9 @@ namespace IxvoTran.Charting
 				if (nextBrush >= chart.XGridLabelBrushes.Count)
 					nextBrush = 0;
 			}
+
+			brush.Dispose();
+			sf.Dispose();
 		}
 
 		private void drawCustomYLabels()
@@ -1002,8 +1021,11 @@ namespace IxvoTran.Charting
 			{
 				String label = chart.YGridLabels[i].ToString();
 				if (nextBrush > -1)
+				{
+					brush.Dispose();
 					brush = chart.YGridLabelBrushes[nextBrush].CreateGdiBrush(
 						new RectangleF(0, 0, 1, 1));
+				}
 				PointF pt = PointF.Empty;
 				if (chart.GridLabelsAtLines && chart.yGridCoords.Count > i)
 				{
@@ -1091,6 +1113,9 @@ namespace IxvoTran.Charting
 				if (nextBrush >= chart.YGridLabelBrushes.Count)
 					nextBrush = 0;
 			}
+
+			brush.Dispose();
+			sf.Dispose();
 		}
 
 		private void drawCustomY2Labels()
@@ -1113,8 +1138,11 @@ namespace IxvoTran.Charting
 				String label = chart.Y2GridLabels[i].ToString();
 				PointF pt = PointF.Empty;
 				if (nextBrush > -1)
+				{
+					brush.Dispose();
 					brush = chart.Y2GridLabelBrushes[nextBrush].CreateGdiBrush(
 						new RectangleF(0, 0, 1, 1));
+				}
 				if (chart.GridLabelsAtLines && chart.yGridCoords.Count > i)
 				{
 					pt = (PointF)chart.yGridCoords[i];
@@ -1205,6 +1233,7 @@ namespace IxvoTran.Charting
 			}
 
 			brush.Dispose();
+			sf.Dispose();
 		}
 
 		private void drawYGridLabelPointers()
