@@ -744,6 +744,12 @@ namespace IxvoTran.Charting
                 bitmap = null;
             }
 
+            if (imageAttributes != null)
+            {
+                imageAttributes.Dispose();
+                imageAttributes = null;
+            }
+
             disposed = true;
         }
 
@@ -795,7 +801,10 @@ namespace IxvoTran.Charting
                 // Dropping the cached attributes makes the next gradient draw rebuild the remap
                 // table with the new palette.
                 if (imageAttributes != null)
+                {
+                    imageAttributes.Dispose();
                     imageAttributes = null;
+                }
 
                 colors = value;
                 OnPropertyChanged("Colors");
@@ -815,7 +824,10 @@ namespace IxvoTran.Charting
 
                 // Opacity is built into the remap table alpha, so that table must be rebuilt.
                 if (imageAttributes != null)
+                {
+                    imageAttributes.Dispose();
                     imageAttributes = null;
+                }
 
                 opacity = value;
                 OnPropertyChanged("Opacity");
