@@ -236,9 +236,9 @@ namespace IxvoTran.Charting
 				bool custClusterNotNeeded = true; // modify if it's BarType.Single and chart.ClusterLabels.Count > 0
 				if(chart.ClusterLabels.Count > 0)
 				{
-					// This condition is true for every BarType, so any cluster labels suppress the
-					// per-bar custom text.
-					if(chart.BarType != BarType.Single2D ||
+					// Cluster labels suppress the per-bar custom text for every BarType except
+					// single bars.
+					if(chart.BarType != BarType.Single2D &&
 						chart.BarType != BarType.Single3D)
 					{
 						custClusterNotNeeded = false;
@@ -749,8 +749,8 @@ namespace IxvoTran.Charting
 			}
 			// Row layouts count as one series for the axis length.
 			chart.countOfSeries = 1;
-			// The loop bound subtracts startIndex, so a nonzero start shortens the range it walks.
-			for ( int K = startIndex ; K < endIndex - startIndex; K++ )
+			// The loop walks every item from startIndex up to the exclusive endIndex.
+			for ( int K = startIndex ; K < endIndex; K++ )
 			{		
 				int i = 0; 
 				for(int j = 0; j < chart.xDataCalc.Count; j++)
@@ -858,7 +858,7 @@ namespace IxvoTran.Charting
 				for(int i = 0; i < chart.summaryValuesHolder.Count; i++)
 				{
 					AxisData axisData = (AxisData)chart.summaryValuesHolder[i];
-					IxvoTran.Charting.Bar bar = createBar(axisData, j, singleSeries.Count + i);//will work only for shifted data
+					IxvoTran.Charting.Bar bar = createBar(axisData, j, endIndex - startIndex + i);//will work only for shifted data
 					if(chart.MultiColored)
 					{
 						bar.brush = chart.getBrush(i, chart.SummaryBrushes, chart.SummaryPens);
@@ -906,8 +906,8 @@ namespace IxvoTran.Charting
 			float declinerer = 0;
 			chart.countOfSeries = 1;
 			ArrayList holderOfBarsInRow = new ArrayList();
-			// Same bound as prepareClustBarsInRow, so a nonzero start shortens the range.
-			for( int K = startIndex ; K < endIndex - startIndex; K++ )
+			// Same bound as prepareClustBarsInRow.
+			for( int K = startIndex ; K < endIndex; K++ )
 			{	
 				holderOfBarsInRow.Clear();
 				increaser = 0;
@@ -952,7 +952,7 @@ namespace IxvoTran.Charting
 							setBarYLabel( ref bar, K, j );
 						if(chart.MultiColored)
 						{
-							bar.brush = chart.getBrush(j - startIndex);
+							bar.brush = chart.getBrush(j);
 						}
 						else
 						{
@@ -1035,9 +1035,9 @@ namespace IxvoTran.Charting
 				increaser = 0;
 				declinerer = 0;
 				holderOfBarsInRow.Clear();
-				for( int K = startIndex; K < endIndex ; K++ )
+				for( int K = startIndex; K < endIndex && K < singleSeries.Count; K++ )
 				{
-					// No bounds check here, so every series must have at least endIndex values.
+					// Items past the end of a shorter series are skipped.
 					double d = (double)singleSeries[K];
 					AxisData axisData = getAxisData(d);
 					Bar bar = new Bar();
@@ -1105,7 +1105,7 @@ namespace IxvoTran.Charting
 					declinerer += bar.layoutRect.Height;
 				}
 				if(chart.YAxisSettings.LabelType != AxisLabelType.Empty && j== 0)				
-					setSummaryYLabel(ref bar, 0, chart.xDataCalc.Count);
+					setSummaryYLabel(ref bar, 0, j);
 				if(chart.MultiColored)
 				{
 					bar.brush = chart.getBrush(j, chart.SummaryBrushes, chart.SummaryPens );
@@ -1174,7 +1174,7 @@ namespace IxvoTran.Charting
 				for(int j = 0; j < chart.summaryValuesHolder.Count; j++)
 				{
 					AxisData axisData = (AxisData)chart.summaryValuesHolder[j];
-					IxvoTran.Charting.Bar bar = createBar(axisData, K, i + j);
+					IxvoTran.Charting.Bar bar = createBar(axisData, K - startIndex, i + j);
 					if(chart.MultiColored)					
 						bar.brush = chart.getBrush(j , chart.SummaryBrushes, chart.SummaryPens);
 					else
@@ -1220,9 +1220,9 @@ namespace IxvoTran.Charting
 			for(int j = 0; j < chart.xDataCalc.Count; j++)
 			{
 				ArrayList singleSeries = (ArrayList)chart.xDataCalc[j];
-				for( int K = startIndex; K < endIndex; K++ )
+				for( int K = startIndex; K < endIndex && K < singleSeries.Count; K++ )
 				{
-					// No bounds check here, so every series must have at least endIndex values.
+					// Items past the end of a shorter series are skipped.
 					double d = (double)singleSeries[K];
 					AxisData axisData = getAxisData(d);
 					IxvoTran.Charting.Bar bar = createBar(axisData, j, K);
@@ -1693,10 +1693,10 @@ namespace IxvoTran.Charting
 			//init xHeights;
 			xHeights = new float[countOfLabelsToCalc];
 
-			for(int i = 0; i < countOfLabelsToCalc; i++)
+			for(int i = 0; i < labelsData.Count; i++)
 			{
-				if(chart.XAxisSettings.SingleSeriesLabels == false ||
-					i == chart.XAxisSettings.LabelSeriesIndex)
+				if((chart.XAxisSettings.SingleSeriesLabels == false && i < countOfLabelsToCalc) ||
+					(chart.XAxisSettings.SingleSeriesLabels && i == chart.XAxisSettings.LabelSeriesIndex))
 				{
 					// With single-series labels only the chosen series is measured; its index must
 					// be within labelsData.
