@@ -199,7 +199,8 @@ namespace IxvoTran.Charting
 						// getAxisData can return null when no axis entry matches this point's
 						// coordinate.
 						AxisData axData = getAxisData(topLeft);
-						strLabel = chart.formatNumber(axData.Number, chart.LabelFormat, string.Empty, string.Empty);
+						if(axData != null)
+							strLabel = chart.formatNumber(axData.Number, chart.LabelFormat, string.Empty, string.Empty);
 					}
 					line.labels.Add(strLabel);
 
@@ -284,9 +285,10 @@ namespace IxvoTran.Charting
 								}
 								break;
 							case LabelType.Data:
-								// Data labels read axData.Number, so they need a matching axis
-								// entry for the point.
-								scatter.label = chart.formatNumber(axData.Number, chart.LabelFormat, string.Empty, string.Empty);
+								// Data labels read axData.Number, so a point without a matching
+								// axis entry gets no label.
+								if(axData != null)
+									scatter.label = chart.formatNumber(axData.Number, chart.LabelFormat, string.Empty, string.Empty);
 								break;
 						}
 						scatter.labelLayoutRect = getLabelLayoutRect(scatter.Label, scatter.center, (float)scatter.Size);
@@ -322,8 +324,7 @@ namespace IxvoTran.Charting
 			ArrayList arrLabelsData = new ArrayList();
 			if(chart.Horizontal)
 			{
-				// SortHorCoords sorts chart.Coordinates only, so Coordinates2 stays unsorted on
-				// this path.
+				// SortHorCoords sorts both chart.Coordinates and Coordinates2 on this path.
 				SortHorCoords();
 			}
 			else
@@ -367,7 +368,8 @@ namespace IxvoTran.Charting
 								}
 								break;
 							case LabelType.Data:
-								scatter.label = chart.formatNumber(axData.Number, AxisType.Y2Axis);
+								if(axData != null)
+									scatter.label = chart.formatNumber(axData.Number, AxisType.Y2Axis);
 								break;
 						}
 						scatter.labelLayoutRect = getLabelLayoutRect(scatter.label, scatter.center, (float)scatter.Size);
@@ -687,9 +689,8 @@ namespace IxvoTran.Charting
 				{
 					arrLabelsData = (ArrayList)chart.labelsCalc[count];
 				}
-				// The guard checks counterY2, which is always 0 here, so Y2 data is chosen
-				// whenever any exists.
-				if(chart.y2DataCalc.Count > counterY2)
+				// Y2 data of this series, when it has some, gives the bubble sizes; else its Y data.
+				if(chart.y2DataCalc.Count > count)
 				{
 					yData = (ArrayList)chart.y2DataCalc[count];
 				}
@@ -712,6 +713,8 @@ namespace IxvoTran.Charting
 				double positiveCoef = 1;
 				if(yDataCalcSorted.Count > 0)
 					positiveCoef = (double)yDataCalcSorted[yDataCalcSorted.Count-1] - (double)yDataCalcSorted[0];
+				if(positiveCoef == 0)
+					positiveCoef = 1;
 
 				if(chart.LabelType == LabelType.Percents)
 				{
@@ -1395,6 +1398,25 @@ namespace IxvoTran.Charting
 						}
 				}
 				chart.Coordinates[i] = coordinates;
+			}
+
+			// sort chart.Coordinates2
+			for(int i = 0; i < chart.Coordinates2.Count; i ++)
+			{
+				PointF[] coordinates = (PointF[])chart.Coordinates2[i];
+				for(int j = 0; j < coordinates.Length - 1; j ++)
+				{
+					for(int k = j + 1; k < coordinates.Length; k++)
+					{
+						if(coordinates[k].Y > coordinates[j].Y)
+						{
+							PointF temp = coordinates[j];
+							coordinates[j] = coordinates[k];
+							coordinates[k] = temp;
+						}
+					}
+				}
+				chart.Coordinates2[i] = coordinates;
 			}
 		}
 		#endregion
