@@ -66,6 +66,7 @@ namespace IxvoTran.Charting
                             labelBrush,
                             shape.LabelLayoutRect,
                             sf);
+                        sf.Dispose();
                     }
                 }
             }
@@ -114,6 +115,7 @@ namespace IxvoTran.Charting
                         sf.Alignment = StringAlignment.Center;
 
                         chart.g.DrawString(label, chart.LabelFont, labelBrush, labelRect, sf);
+                        sf.Dispose();
                         index++;
                     }
                 }
