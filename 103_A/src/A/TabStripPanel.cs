@@ -132,8 +132,8 @@ namespace A
             {
                 var child = InternalChildren[k];
                 // Tabs outside the range get an empty rect so they draw nothing. The range reaches
-                // up to two slots past the visible count.
-                if (k < firstIndex || k > firstIndex + visibleCount + 1)
+                // one slot past the visible count, so a clipped tab still shows.
+                if (k < firstIndex || k > firstIndex + visibleCount)
                 {
                     child.Arrange(new Rect());
                 }

@@ -130,7 +130,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				var child = InternalChildren[i];
 				// Tabs outside the visible range get an empty rect so they take no space; one
 				// extra tab past last is arranged so a clipped tab still shows.
-				if (i < lastVisible || i > lastVisible + last + 1)
+				if (i < lastVisible || i > lastVisible + last)
 				{
 					child.Arrange(new Rect());
 				}
