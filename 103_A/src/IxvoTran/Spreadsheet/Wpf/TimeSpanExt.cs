@@ -14,7 +14,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 		/// Zero-padding patterns for fraction output. Entry n-1 gives n digits, up to the seven
 		/// digits of tick precision.
 		/// </summary>
-		static string[] FractionLengths = { "f", "ff", "fff", "ffff", "fffff", "ffffff", "fffffff" };
+		static string[] FractionLengths = { "0", "00", "000", "0000", "00000", "000000", "0000000" };
 
 		#region Public methods
 
@@ -245,12 +245,15 @@ namespace IxvoTran.Spreadsheet.Wpf
 			{
 				NumberFormatInfo nfi = NumberFormatInfo.GetInstance(formatProvider);
 
-				format = @"c";
-				// For negative values the culture's negative sign is written first, as a literal
-				// between escapes.
+				format = value.Days != 0 ? @"d.hh:mm:ss" : @"hh:mm:ss";
+				if (value.Ticks % TimeSpan.TicksPerSecond != 0)
+					format += @".fffffff";
+				// For negative values the culture's negative sign is written first, as a quoted
+				// literal, and the fields are formatted from the absolute value.
 				if (value.Ticks < 0)
 				{
-					format = @"\-" + nfi.NegativeSign + @"\-" + format;
+					value = value.Duration();
+					format = "\"" + nfi.NegativeSign + "\"" + format;
 				}
 			}
 			return FormatCustomized(value, format, formatProvider, true);
