@@ -99,7 +99,11 @@ namespace IxvoTran.Spreadsheet.Wpf
 				if (!int.TryParse(parts[1], out int3))
 					return false;
 
-				result = new TimeSpan(int1, int2, int3, 0);
+				try
+				{
+					result = new TimeSpan(int1, int2, int3, 0);
+				}
+				catch (ArgumentOutOfRangeException) { return false; }
 				if (negative)
 					result = result.Negate();
 				return true;
@@ -134,6 +138,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					result = new TimeSpan(int1, int2, int3, 0).Add(TimeSpan.FromTicks((long)(double2 * 10000000)));
 				}
 				catch (OverflowException) { return false; }
+				catch (ArgumentOutOfRangeException) { return false; }
 
 				if (negative)
 					result = result.Negate();
@@ -153,6 +158,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					result = new TimeSpan(int1, int2, int3, 0).Add(TimeSpan.FromTicks((long)(double2 * 10000000)));
 				}
 				catch (OverflowException) { return false; }
+				catch (ArgumentOutOfRangeException) { return false; }
 
 				if (negative)
 					result = result.Negate();
@@ -184,13 +190,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 			if (string.IsNullOrEmpty(format))
 				format = Excel2007Formatting.TimeSpanGeneralFormat;
 			// A single character format such as "g" becomes days, a literal dot and the general
-			// format, with a literal minus for negative values.
+			// format, with a literal minus for negative values whose day count carries no sign.
 			if (format.Length == 1)
 			{
 				var nFormat = NumberFormatInfo.GetInstance(provider);
 				format = @"%d\." + Excel2007Formatting.TimeSpanGeneralFormat;
-				if (value.Ticks < 0)
-					format = @"\" + nFormat.NegativeSign + @"\" + format;
+				if (value.Ticks < 0 && value.Days == 0)
+					format = @"\" + nFormat.NegativeSign + format;
 			}
 			return InternalCustomFormat(value, format, provider, true);
 		}
