@@ -205,7 +205,7 @@ namespace IxvoTran.Charting.WinForms
 					return;
 
 				// The axis renderer is rebuilt, since a renderer keeps the Axis instance it was
-				// constructed with; any open RangeSelector still references the previous Axis.
+				// constructed with; so is any open RangeSelector.
 				xAxes[0] = value;
 				var oldXRenderer = xAxisRenderers[0];
 				var newXRenderer = new XAxisRenderer(value)
@@ -220,6 +220,13 @@ namespace IxvoTran.Charting.WinForms
 				xAxisPanel.Children.Remove(oldXRenderer);
 				xAxisPanel.Children.Insert(xIndex, newXRenderer);
 				xAxisRenderers[0] = newXRenderer;
+				if (xRangePanel != null)
+				{
+					xAxisPanel.Children.Remove(xRangePanel);
+					xRangePanel = new RangeSelector(value, xScrollMin, xScrollMax);
+					xRangePanel.Orientation = Orientation.Horizontal;
+					xAxisPanel.Children.Insert(0, xRangePanel);
+				}
 				Invalidate();
 			}
 		}
@@ -251,6 +258,13 @@ namespace IxvoTran.Charting.WinForms
 				yAxisPanel.Children.Remove(oldYRenderer);
 				yAxisPanel.Children.Insert(yIndex, newYRenderer);
 				yAxisRenderers[0] = newYRenderer;
+				if (yRangePanel != null)
+				{
+					yAxisPanel.Children.Remove(yRangePanel);
+					yRangePanel = new RangeSelector(value, yScrollMin, yScrollMax);
+					yRangePanel.Orientation = Orientation.Vertical;
+					yAxisPanel.Children.Add(yRangePanel);
+				}
 				Invalidate();
 			}
 		}

@@ -182,7 +182,7 @@ public abstract class BiaxialChart : Chart
             }
 
             // Replaces the axis in the list and rebuilds its renderer, since a renderer keeps the
-            // Axis instance it was constructed with.
+            // Axis instance it was constructed with; so is any open range selector.
             xAxes[0] = value;
             var oldXRenderer = xAxisRenderers[0];
             var newXRenderer = new XAxisRenderer(value)
@@ -197,6 +197,15 @@ public abstract class BiaxialChart : Chart
             bottomPanel.Children.Remove(oldXRenderer);
             bottomPanel.Children.Insert(xIndex, newXRenderer);
             xAxisRenderers[0] = newXRenderer;
+            if (xRangeSelector != null)
+            {
+                bottomPanel.Children.Remove(xRangeSelector);
+                xRangeSelector = new RangeSelector(value, xScrollRangeMin, xScrollRangeMax)
+                {
+                    Orientation = Orientation.Horizontal
+                };
+                bottomPanel.Children.Insert(0, xRangeSelector);
+            }
             InvalidateChart();
         }
     }
@@ -227,6 +236,15 @@ public abstract class BiaxialChart : Chart
             topPanel.Children.Remove(oldYRenderer);
             topPanel.Children.Insert(yIndex, newYRenderer);
             yAxisRenderers[0] = newYRenderer;
+            if (yRangeSelector != null)
+            {
+                topPanel.Children.Remove(yRangeSelector);
+                yRangeSelector = new RangeSelector(value, yScrollRangeMin, yScrollRangeMax)
+                {
+                    Orientation = Orientation.Vertical
+                };
+                topPanel.Children.Add(yRangeSelector);
+            }
             InvalidateChart();
         }
     }
