@@ -87,5 +87,30 @@ namespace IxvoTran.Charting.WinForms.Tests
 				Assert.True(CountInk(image, IsInk) > 100, type + " drew no series");
 			}
 		}
+
+		[Fact]
+		public void FieldAddedAfterBindingRebindsSeries()
+		{
+			using (LineChart chart = new LineChart())
+			{
+				chart.DataSource = new List<Point> { new Point(1, 3), new Point(2, 5) };
+				chart.XDataFields.Add("X");
+				chart.DataBind();
+				int bound = chart.Series.Count;
+				chart.XDataFields.Add("Y");
+				chart.DataBind();
+				Assert.Equal(bound + 1, chart.Series.Count);
+			}
+		}
+
+		[Fact]
+		public void FieldNamesSurviveTextRoundTrip()
+		{
+			StringCollectionConverter converter = new StringCollectionConverter();
+			ObservableCollection<string> fields = new ObservableCollection<string> { "Sales", "Cost" };
+			string text = (string)converter.ConvertTo(null, null, fields, typeof(string));
+			ObservableCollection<string> back = (ObservableCollection<string>)converter.ConvertFrom(null, null, text);
+			Assert.Equal(fields, back);
+		}
 	}
 }
