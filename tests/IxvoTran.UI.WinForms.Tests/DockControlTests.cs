@@ -170,6 +170,17 @@ namespace IxvoTran.UI.WinForms.Tests
 		}
 
 		[Fact]
+		public void ClearedWindowReleasesItsItems()
+		{
+			DockItem item = Add("Tools", DockStyle.Bottom);
+			DockWindow window = item.DockWindow;
+
+			window.Items.Clear();
+			Assert.Null(item.DockWindow);
+			Assert.Null(item.DockControl);
+		}
+
+		[Fact]
 		public void DraggedWindowDocksWhereItIsDropped()
 		{
 			DockItem item = Add("Tools", DockStyle.Left);
