@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.ComponentModel;
 using System.Linq;
 using System.Xml;
 using IxvoTran.Reporting;
@@ -43,5 +44,24 @@ public class XmlTests
 		var brush = context.ReadBrush("background", (XmlElement)xml.SelectSingleNode("/Report/Pages/Page/items/Label")) as IxvoTran.Drawing.SolidBrush;
 		Assert.NotNull(brush);
 		Assert.Equal(System.Drawing.Color.Red.ToArgb(), brush.Color.ToArgb());
+	}
+
+	[TypeConverter(typeof(BlankConverter))]
+	public class Blank { }
+
+	public class BlankConverter : TypeConverter
+	{
+		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) { return sourceType == typeof(string); }
+		public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value) { return new Blank(); }
+	}
+
+	// An object kept through its type converter is stored as "type:text"; an empty text reads back.
+	[Fact]
+	public void Object_saved_with_an_empty_converted_text_reads_back()
+	{
+		var xml = new XmlDocument();
+		xml.LoadXml("<Item><value>" + typeof(Blank).FullName + ":</value></Item>");
+		var context = new XmlSerializationContext(new Report(), 1, xml);
+		Assert.IsType<Blank>(context.ReadObject("value", xml.DocumentElement));
 	}
 }
