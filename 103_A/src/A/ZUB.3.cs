@@ -648,6 +648,8 @@ namespace A
                         foreach (object item in list)
                             yield return item;
                     }
+                    else
+                        yield return value;
                 }
             }
 
