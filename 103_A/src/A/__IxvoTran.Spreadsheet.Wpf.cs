@@ -539,6 +539,7 @@ namespace A
 		public virtual ExpressionNode Clone()
 		{
 			ExpressionNode node = this.CreateCopy();
+			node.enclosed = this.enclosed;
 			foreach (ExpressionNode current in this.children)
 			{
 				node.children.Add(current.Clone());
