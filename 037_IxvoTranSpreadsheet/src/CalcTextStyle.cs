@@ -87,9 +87,21 @@ namespace IxvoTran.Spreadsheet
 
 		override public int GetHashCode()
 		{
-			// Hashing uses object identity, so two equal styles can hash differently; instances
-			// should not be used as keys in hashed collections.
-			return base.GetHashCode();
+			// Hashes the same settings that Equals compares, so equal styles hash the same.
+			unchecked
+			{
+				int hash = 17;
+				hash = hash * 31 + (this.FontName != null ? this.FontName.GetHashCode() : 0);
+				hash = hash * 31 + this.FontSize.GetHashCode();
+				hash = hash * 31 + this.FontBold.GetHashCode();
+				hash = hash * 31 + this.FontItalic.GetHashCode();
+				hash = hash * 31 + this.FontUnderlined.GetHashCode();
+				hash = hash * 31 + this.FontStrikeout.GetHashCode();
+				hash = hash * 31 + this.Superscript.GetHashCode();
+				hash = hash * 31 + this.Subscript.GetHashCode();
+				hash = hash * 31 + this.Color.GetHashCode();
+				return hash;
+			}
 		}
 
 
