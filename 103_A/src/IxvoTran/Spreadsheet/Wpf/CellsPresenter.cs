@@ -212,7 +212,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 									overflowLeft = storage;
 
 						if (storage.Column > lastColumn)
-							if (overflowRight == null || overflowRight.Column < storage.Column)
+							if (overflowRight == null || overflowRight.Column > storage.Column)
 								if (!worksheet.Columns[storage.Column].IsHidden)
 									overflowRight = storage;
 					}
