@@ -45,6 +45,20 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void CaseSensitiveSortFollowsTheLocale()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "cherry";
+		sheet.Cells["A2"].Data = "Banana";
+		sheet.Cells["A3"].Data = "apple";
+		var options = new SortOptions { CaseSensitive = true, Locale = System.Globalization.CultureInfo.GetCultureInfo("en-US") };
+		options.Keys.Add(new SortKey(0));
+		Assert.True(sheet.CellRanges["A1:A3"].Sort(options));
+		Assert.Equal(new object[] { "apple", "Banana", "cherry" }, Column(sheet, 0, 0, 2));
+	}
+
+	[Fact]
 	public void AutoFilterHidesRowsThatDoNotMatch()
 	{
 		Workbook workbook;
