@@ -175,6 +175,19 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void ChangingACellsLocaleReformatsItsText()
+	{
+		var workbook = new Workbook();
+		Cell cell = workbook.Worksheets.Add("Data").Cells["A1"];
+		cell.Data = 1234.5;
+		cell.Style.Format = "#,##0.00";
+		cell.Locale = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+		Assert.Equal("1,234.50", cell.GetDisplayValue());
+		cell.Locale = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+		Assert.Equal("1.234,50", cell.GetDisplayValue());
+	}
+
+	[Fact]
 	public void AutoFillContinuesTimesAfterAText()
 	{
 		var workbook = new Workbook();
