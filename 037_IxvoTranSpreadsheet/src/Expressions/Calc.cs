@@ -277,7 +277,14 @@ namespace IxvoTran.Spreadsheet.Expressions
 										return Error.Div0.WithMessage(ig.fkn(49157));
 
 									return da / db;
-								case BinaryOp.Exponent: return da ^ db;
+								case BinaryOp.Exponent:
+									{
+										Number nc = da ^ db;
+										if (nc.IsNaN)
+											return Error.Num.WithMessage(ig.fkn(49203));
+
+										return nc;
+									}
 							}
 						}
 						else if (rt == Types.Time)
@@ -294,7 +301,14 @@ namespace IxvoTran.Spreadsheet.Expressions
 										return Error.Div0.WithMessage(ig.fkn(49157));
 
 									return sa / sb;
-								case BinaryOp.Exponent: return sa ^ sb;
+								case BinaryOp.Exponent:
+									{
+										Number nc = sa ^ sb;
+										if (nc.IsNaN)
+											return Error.Num.WithMessage(ig.fkn(49203));
+
+										return nc;
+									}
 							}
 						}
 						else if (rt == Types.Percent)
@@ -311,7 +325,14 @@ namespace IxvoTran.Spreadsheet.Expressions
 										return Error.Div0.WithMessage(ig.fkn(49157));
 
 									return pa / pb;
-								case BinaryOp.Exponent: return pa ^ pb;
+								case BinaryOp.Exponent:
+									{
+										Number nc = pa ^ pb;
+										if (nc.IsNaN)
+											return Error.Num.WithMessage(ig.fkn(49203));
+
+										return nc;
+									}
 							}
 						}
 						else if (rt == Types.Currency)
@@ -328,7 +349,14 @@ namespace IxvoTran.Spreadsheet.Expressions
 										return Error.Div0.WithMessage(ig.fkn(49157));
 
 									return ua / ub;
-								case BinaryOp.Exponent: return ua ^ ub;
+								case BinaryOp.Exponent:
+									{
+										Number nc = ua ^ ub;
+										if (nc.IsNaN)
+											return Error.Num.WithMessage(ig.fkn(49203));
+
+										return nc;
+									}
 							}
 						}
 						else

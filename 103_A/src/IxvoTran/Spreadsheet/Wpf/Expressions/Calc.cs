@@ -282,7 +282,12 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return (Numeric)da1 / (Numeric)db1;
                     case BinaryOp.Exponent:
-                        return (Numeric)da1 ^ (Numeric)db1;
+                        Number no = (Numeric)da1 ^ (Numeric)db1;
+                        if (no.IsNaN)
+                            return Error.Num
+                                .WithMessage("Invalid numeric value");
+
+                        return no;
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
@@ -312,7 +317,12 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return (Numeric)da1 / (Numeric)db1;
                     case BinaryOp.Exponent:
-                        return (Numeric)da1 ^ (Numeric)db1;
+                        Number no = (Numeric)da1 ^ (Numeric)db1;
+                        if (no.IsNaN)
+                            return Error.Num
+                                .WithMessage("Invalid numeric value");
+
+                        return no;
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
@@ -342,7 +352,12 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return (Numeric)da1 / (Numeric)db1;
                     case BinaryOp.Exponent:
-                        return (Numeric)da1 ^ (Numeric)db1;
+                        Number no = (Numeric)da1 ^ (Numeric)db1;
+                        if (no.IsNaN)
+                            return Error.Num
+                                .WithMessage("Invalid numeric value");
+
+                        return no;
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
@@ -372,7 +387,12 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return da1 / db1;
                     case BinaryOp.Exponent:
-                        return (Numeric)da1 ^ (Numeric)db1;
+                        Number no = (Numeric)da1 ^ (Numeric)db1;
+                        if (no.IsNaN)
+                            return Error.Num
+                                .WithMessage("Invalid numeric value");
+
+                        return no;
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
