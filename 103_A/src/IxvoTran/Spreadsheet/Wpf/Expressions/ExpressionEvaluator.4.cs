@@ -1912,8 +1912,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 		/// <returns>true if the function is not registered; false otherwise.</returns>
 		public static bool CannotBeEvaluatedOnServer(string functionName)
 		{
-			// Looks the name up exactly as given, without upper-casing it.
-			return !m_Functions.ContainsKey(functionName);
+			// Upper-cases the name before looking it up, like the other lookups.
+			return !m_Functions.ContainsKey(functionName.ToUpper());
 		}
 
 		/// <summary>
@@ -2310,9 +2310,9 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 						return Average(values);
 					case 2:
 					case 102:
-						// Both this case and the next return the number of values in the list,
-						// whatever their types.
-						return new Number(values.Count);
+						// Counts only the numeric values, leaving out logicals; the next case
+						// counts all values, whatever their types.
+						return new Number(values.Count(v => v is Numeric && !(v is Logical)));
 					case 3:
 					case 103:
 						return new Number(values.Count);
