@@ -797,8 +797,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 		/// <returns></returns>
 		public static bool IsCustom(string name)
 		{
-			// This lookup uses the name as given, without upper-casing.
-			return !imap.ContainsKey(name);
+			return !imap.ContainsKey(name.ToUpperInvariant());
 		}
 
 		#endregion

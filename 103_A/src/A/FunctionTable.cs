@@ -306,7 +306,7 @@ namespace A
 		/// </returns>
 		public static bool IsFunction(string functionName)
 		{
-			return !m_BuiltInFunctions.ContainsKey(functionName);
+			return !m_BuiltInFunctions.ContainsKey(functionName.ToUpper());
 		}
 
 		/// <summary>

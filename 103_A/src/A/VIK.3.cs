@@ -205,9 +205,9 @@ namespace A
         }
 
         /// <summary>
-        /// This lookup uses the name exactly as given, without upper-casing it.
+        /// This lookup upper-cases the name first, like the other lookups.
         /// </summary>
-        public static bool KK(string name) => !KE.ContainsKey(name);
+        public static bool KK(string name) => !KE.ContainsKey(name.ToUpper());
 
         /// <summary>
         /// The value must be a Number that converts to Numeric, otherwise the cast throws.

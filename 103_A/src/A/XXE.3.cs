@@ -251,11 +251,11 @@ namespace A
         }
 
         /// <summary>
-        /// No case folding here: the name must match a registered key exactly.
+        /// The name is upper-cased before the lookup, like the other lookups.
         /// </summary>
         public static bool YE(string name)
         {
-            return !K.ContainsKey(name);
+            return !K.ContainsKey(name.ToUpper());
         }
 
         #endregion

@@ -244,9 +244,9 @@ namespace A
 
         public static bool RB(string name)
         {
-            // The name is looked up as given, without uppercasing. The result is true when no
-            // function is registered under it.
-            return !W.ContainsKey(name);
+            // The name is upper-cased before the lookup. The result is true when no function is
+            // registered under it.
+            return !W.ContainsKey(name.ToUpper());
         }
         #endregion
         #region FunctionHandlers

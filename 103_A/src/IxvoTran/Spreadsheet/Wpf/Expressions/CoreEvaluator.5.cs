@@ -565,7 +565,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
         }
 
         public static bool IsCustom(string name) {
-            return !functions.ContainsKey(name);
+            return !functions.ContainsKey(name.ToUpper());
         }
 
         #region Static methods
