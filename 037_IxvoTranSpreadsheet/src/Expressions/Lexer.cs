@@ -22,7 +22,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 			s_sheetRef = new Regex(@"^((?<Unqouted>((([_A-Z0-9]|([+]?[0-9]*\.[0-9]+([Ee][+-]?[0-9+]+)?)|([0-9]+))|[\u007F-\uFFFF])+))|'(?<Qouted>([^']|'')+)') ?!", defaultOptions);
 			s_functionCall = new Regex(@"^((?<Unqouted>[_A-Z][_A-Z0-9.]*)|`(?<Qouted>(\\`|[^`])+)`)(?=[ \t]*[(])", defaultOptions);
 			s_identifier = new Regex(@"^([_A-Z]+)(?![ \t]*[(])", defaultOptions);
-			s_string = new Regex(@"^""[^""]*""", defaultOptions);
+			s_string = new Regex(@"^""([^""]|"""")*""", defaultOptions);
 			s_constants = new Regex(@"^[0-9]+", defaultOptions);
 			s_error = new Regex(@"^#((N/A)|(NAME[?])|(NULL[!])|(NUM!)|(VALUE!)|([R]EF!)|([D]IV/0!))", defaultOptions);
 			s_cellRef0 = new Regex(@"^\$?[A-Z]+\$?[1-9][0-9]*(?![\w($@])", defaultOptions);

@@ -36,7 +36,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             sheetName = new Regex(@"^((?<name>[^![\-+* /()\[\]:;,=<>&%\^\.']+)|'(?<quoted>([^']|'')+)')(?=!)", options);
             sheetReference = new Regex(@"^\$?((?<name>[^![\-+* /()\[\]:;,=<>&%\^\.']+)|'(?<quoted>([^']|'')+)')(?=\.)", options);
             functionName = new Regex(@"^[a-zA-Z]+", options);
-            stringLiteral = new Regex(@"^[""].*?[""]", options);
+            stringLiteral = new Regex(@"^[""]([^""]|[""][""])*[""]", options);
             booleanLiteral = new Regex(@"^(true|false)", options);
             errorLiteral = new Regex(@"^(#(ref|value|name\?|null|div/0)!?)|(#(n/a))", options);
             colReference = new Regex(@"^'[^']*'\.\$?[a-zA-Z]{1,3}((?=[^0-9!])|$)", options);
@@ -689,7 +689,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             var match = CheckChar(colReference);
             if (match != null)
             {
-                if (CellIndex.GetColumnIndex(match.Value.Substring(1)) >= Constants.MaxColumn)
+                if (CellIndex.GetColumnIndex(match.Value.Substring(match.Value.LastIndexOf('.') + 1).TrimStart('$')) >= Constants.MaxColumn)
                     return false;
 
                 AddToken(new ExpressionToken(match.Value.TrimEnd(), ExpressionType.ColReference, this.index));
@@ -708,7 +708,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             if (match != null)
             {
                 int refValue;
-                if (!int.TryParse(match.Value.Substring(1), out refValue) ||
+                if (!int.TryParse(match.Value.Substring(match.Value.LastIndexOf('.') + 1).TrimStart('$'), out refValue) ||
                     refValue < 1 ||
                     refValue > Constants.MaxRow)
                 {
