@@ -720,6 +720,11 @@ namespace IxvoTran.Spreadsheet.Wpf
 			"May",
 			"June",
 			"July",
+			"August",
+			"September",
+			"October",
+			"November",
+			"December",
 		};
 
 		private static string[] fullWeek = new string[] { 
@@ -1092,7 +1097,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					}
 				}
 
-				formula = "{:0" + s.Substring(i);
+				formula = "{0:" + new string('0', i) + "}" + s.Substring(i).Replace("{", "{{").Replace("}", "}}");
 				return int.Parse(s.Substring(0, i), CultureInfo.InvariantCulture);
 			}
 
