@@ -85,6 +85,15 @@ public class FormulaTests
 	}
 
 	[Fact]
+	public void StringLiteralsKeepTheirDoubledQuotes()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		sheet.Cells["A1"].Data = "=\"say \"\"hi\"\"\"&\"!\"";
+		Assert.Equal("say \"hi\"!", sheet.Cells["A1"].Value);
+	}
+
+	[Fact]
 	public void FormulasRecalculateAfterTheirSheetIsRenamed()
 	{
 		Workbook workbook;
