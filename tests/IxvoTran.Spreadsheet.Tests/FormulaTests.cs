@@ -94,6 +94,16 @@ public class FormulaTests
 	}
 
 	[Fact]
+	public void NegativePercentToAFractionalPowerGivesNumError()
+	{
+		Workbook workbook;
+		Worksheet sheet = NewSheet(out workbook);
+		sheet.Cells["A1"].Data = "-50%";
+		sheet.Cells["B1"].Data = "=A1^0.5";
+		Assert.Equal("#NUM!", sheet.Cells["B1"].GetDisplayValue());
+	}
+
+	[Fact]
 	public void FormulasRecalculateAfterTheirSheetIsRenamed()
 	{
 		Workbook workbook;
