@@ -47,7 +47,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
 			SheetRefRegex1 = new Regex("^#REF!", options);
 
-			SheetRefRegex2 = new Regex(@"^(?:'((?>[^']|'')*)')!", options);
+			SheetRefRegex2 = new Regex(@"^(?:'(?<quoted>(?>[^']|'')*)')!", options);
 
 			IdentifierRegex = new Regex(@"^(?:(?>[\u0024\u002B\u003C-\u003E\u005E\u007C\u00A2-" +
 				@"\u00A6\u00AC\u00AF-\u00B1\u00B4\u00B6-\u00B8\u00D7\u00F7\u02C2-\u02C5\u02D2-" +
@@ -131,10 +131,10 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 			// literal.
 			StringRegex = new Regex(@"^(?:""(?>(?:""""|\\[_\d\p{L}\s]|(?:.(?!\\[_\d\p{L}\s])))*)"")", options);
 
-			// The integer part may contain ',' or the Arabic thousands separator after its first
-			// digit. This only decides how much text the token spans; the value is not parsed
-			// here.
-			IntRegex = new Regex(@"^(?:(?>-?(?:(?>0)|(?>[1-9,٬](?:\d|,|٬)*))))", options);
+			// The integer part may contain the Arabic thousands separator after its first digit;
+			// ',' separates arguments. This only decides how much text the token spans; the value
+			// is not parsed here.
+			IntRegex = new Regex(@"^(?:(?>-?(?:(?>0)|(?>[1-9](?:\d|٬)*))))", options);
 
 			// An error code runs from '#' up to the first '!' or '#', for example "#DIV/0!".
 			// Error() upper-cases it, so the token text does not depend on how it was typed.
@@ -166,7 +166,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 				@"O0-9]{2}|0[O0-9]{4}\d|1[O0-9]{4,}))))(?![^\s\$&'\+\-!:<-\^\|])))|(?>(?>" +
 				@":)\b)))))", options);
 
-			FunctionRegex = new Regex(@"^(?:=?(?>(?!=)(?>(?:(?>\\[\!-/\:-" +
+			FunctionRegex = new Regex(@"^(?:=?(?<simple>(?>(?!=)(?>(?:(?>\\[\!-/\:-" +
 				@"@\[-`\{-~¡-¿×÷]|(?>(?:(?>[\u0024\u002B\u003C-\u003E\u005E\u007C\u00A2-" +
 				@"\u00A6\u00AC\u00AF-\u00B1\u00B4\u00B6-\u00B8\u00D7\u00F7\u02C2-\u02C5\u02D2-" +
 				@"\u02DF\u02E5-\u02EB\u02ED\u02EF-\u02FF\u0375\u0384-\u0385\u03F6\u0482\u058F" +
@@ -242,7 +242,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 				@"\u{1FA6D}\u{1FA70}-\u{1FA7C}\u{1FA80}-\u{1FA88}\u{1FA90}-\u{1FABD}\u{1FABF}-" +
 				@"\u{1FAC5}\u{1FACE}-\u{1FADB}\u{1FAE0}-\u{1FAE8}\u{1FAF0}-\u{1FAF8}\u{1FB00}-" +
 				@"\u{1FB92}\u{1FB94}-\u{1FBCA}])))*(?![\s\p{P}\p{Z}])[\p{Ll}\p{Lu}\p{Lt}\p{Lo}\p{" +
-				@"Lm}\p{Nl}\p{Nd}\p{Mn}\p{Pc}]+)))", options);
+				@"Lm}\p{Nl}\p{Nd}\p{Mn}\p{Pc}]+)))(?=[ \t]*[(]))", options);
 
 			// This pattern is the decimal-number form with a fixed '.' separator.
 			ColumnRefRegex = new Regex(@"^(?:(?>-?(?:(?>0)|(?>[1-9,٬](?:" +
@@ -1124,7 +1124,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 				// second dot right after the separator, and an exponent is accepted only after a
 				// digit. For example, with "." the text "12.5e3" matches whole, while "1.." does not
 				// match.
-				regex = new Regex($@"^(?:(?>-?(?:(?>0)|(?>[1-9,٬](?:\d|,|٬)*))){Regex.Escape(separator)}(?!\.)(?>\d*(?>(?<=\d)[eE][+-]?\d+)?))", options);
+				regex = new Regex($@"^(?:(?>-?(?:(?>0)|(?>[1-9](?:\d|٬)*))){Regex.Escape(separator)}(?!\.)(?>\d*(?>(?<=\d)[eE][+-]?\d+)?))", options);
 
 				decimalRegex.Add(separator, regex);
 				return regex;
