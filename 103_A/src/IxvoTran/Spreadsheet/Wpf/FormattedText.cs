@@ -192,9 +192,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 				foreach (Run r in runs)
 				{
 					if (r.FontName != null)
-						sb.AppendFormat(invariant, "[f='{0}']", r.FontName);
+						sb.AppendFormat(invariant, "[fontname='{0}']", r.FontName);
 					if (r.FontSize != null)
-						sb.AppendFormat(invariant, "[fs='{0}']", r.FontSize);
+						sb.AppendFormat(invariant, "[fontsize='{0}']", r.FontSize);
 					if (r.FontBold == true)
 						sb.Append("[b]");
 					if (r.FontItalic == true)
@@ -204,24 +204,24 @@ namespace IxvoTran.Spreadsheet.Wpf
 					if (r.FontStrikeout == true)
 						sb.Append("[s]");
 					if (r.Superscript == true)
-						sb.Append("[p]");
+						sb.Append("[sup]");
 					if (r.Subscript == true)
-						sb.Append("[n]");
+						sb.Append("[sub]");
 					if (r.Brush != null)
 					{
 						Color? c = Utilities.ColorFromBrush(r.Brush);
 						if (c != null)
-							sb.AppendFormat(invariant, "[c='{0}']", ColorTranslator.ToHtml(c.Value));
+							sb.AppendFormat(invariant, "[color='{0}']", ColorTranslator.ToHtml(c.Value));
 					}
-					sb.Append(r.Text);
+					sb.Append(r.Text == null ? null : r.Text.Replace("[", "[[").Replace("]", "]]"));
 					// Closing tags are written in reverse order of the opening ones so they nest
 					// around each run.
 					if (r.Brush != null)
-						sb.Append("[/c]");
+						sb.Append("[/color]");
 					if (r.Subscript == true)
-						sb.Append("[/n]");
+						sb.Append("[/sub]");
 					if (r.Superscript == true)
-						sb.Append("[/p]");
+						sb.Append("[/sup]");
 					if (r.FontStrikeout == true)
 						sb.Append("[/s]");
 					if (r.FontUnderlined == true)
@@ -231,9 +231,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 					if (r.FontBold == true)
 						sb.Append("[/b]");
 					if (r.FontSize != null)
-						sb.Append("[/fs]");
+						sb.Append("[/fontsize]");
 					if (r.FontName != null)
-						sb.Append("[/f]");
+						sb.Append("[/fontname]");
 				}
 
 				return sb.ToString();
