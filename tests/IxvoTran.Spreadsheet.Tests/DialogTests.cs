@@ -123,4 +123,17 @@ public class DialogTests
 		using (var form = (Form)create.Invoke(editor, null))
 			Assert.NotNull(form);
 	}
+
+	[Fact]
+	public void LocalizationLeavesAnUnnamedControlUnchanged()
+	{
+		var localization = new IxvoTran.Spreadsheet.Localization();
+		localization.SetSource(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(
+			"<Localization><OkButton><Text>Fertig</Text></OkButton></Localization>")));
+		using (var button = new Button { Text = "OK" })
+		{
+			localization.Localize(button);
+			Assert.Equal("OK", button.Text);
+		}
+	}
 }
