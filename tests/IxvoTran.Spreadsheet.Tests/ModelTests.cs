@@ -131,6 +131,25 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void EqualValidationsAreOneEntryInASet()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		foreach (string name in new[] { "A1", "C3" })
+		{
+			IValidation validation = sheet.Cells[name].Validation;
+			validation.Type = ValidationType.WholeNumber;
+			validation.Operator = ComparisonOperator.Between;
+			validation.First = "1";
+			validation.Second = "9";
+		}
+		IValidation a1 = sheet.Cells["A1"].GetValidation();
+		IValidation c3 = sheet.Cells["C3"].GetValidation();
+		Assert.NotSame(a1, c3);
+		Assert.Single(new System.Collections.Generic.HashSet<IValidation> { a1, c3 });
+	}
+
+	[Fact]
 	public void MergedCellsAreReportedAndUnmerged()
 	{
 		Workbook workbook;
