@@ -112,5 +112,15 @@ namespace IxvoTran.Charting.WinForms.Tests
 			ObservableCollection<string> back = (ObservableCollection<string>)converter.ConvertFrom(null, null, text);
 			Assert.Equal(fields, back);
 		}
+
+		[Fact]
+		public void FunctionSeriesSamplesTheUpperLimit()
+		{
+			// Split into 4 steps, the range 0..8 is sampled at 0, 2, 4, 6 and 8.
+			FunctionSeries series = new FunctionSeries("x * x", 4, 0, 8);
+			Assert.Equal(5, series.Size);
+			Assert.Equal(8, series.GetValue(series.Size - 1, 0));
+			Assert.Equal(64, series.GetValue(series.Size - 1, 1));
+		}
 	}
 }
