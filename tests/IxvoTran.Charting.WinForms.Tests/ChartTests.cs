@@ -122,5 +122,12 @@ namespace IxvoTran.Charting.WinForms.Tests
 			Assert.Equal(8, series.GetValue(series.Size - 1, 0));
 			Assert.Equal(64, series.GetValue(series.Size - 1, 1));
 		}
+
+		[Fact]
+		public void ConvexHullOfPointsOnOneLineHoldsEachPointOnce()
+		{
+			List<Point> hull = new Convex(new List<Point> { new Point(0, 0), new Point(5, 0), new Point(10, 0) }).GenerateConvexHull();
+			Assert.Equal(new[] { new Point(0, 0), new Point(10, 0) }, hull);
+		}
 	}
 }
