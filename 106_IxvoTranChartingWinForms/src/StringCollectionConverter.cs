@@ -40,7 +40,7 @@ namespace IxvoTran.Charting.WinForms
 				if (string.IsNullOrEmpty(items))
 					return new ObservableCollection<string>();
 				else
-					return new ObservableCollection<string>(items.Split(',').ToList());
+					return new ObservableCollection<string>(items.Split(',').Select(s => s.Trim()).ToList());
 			}
 
 			return base.ConvertFrom(context, culture, value);
@@ -52,7 +52,7 @@ namespace IxvoTran.Charting.WinForms
 			object value,
 			Type destinationType)
 		{
-			if (destinationType == typeof(string))
+			if (destinationType == typeof(string) && value != null)
 			{
 				return string.Join(", ",
 					(value as ObservableCollection<string>).ToArray());

@@ -87,5 +87,47 @@ namespace IxvoTran.Charting.WinForms.Tests
 				Assert.True(CountInk(image, IsInk) > 100, type + " drew no series");
 			}
 		}
+
+		[Fact]
+		public void FieldAddedAfterBindingRebindsSeries()
+		{
+			using (LineChart chart = new LineChart())
+			{
+				chart.DataSource = new List<Point> { new Point(1, 3), new Point(2, 5) };
+				chart.XDataFields.Add("X");
+				chart.DataBind();
+				int bound = chart.Series.Count;
+				chart.XDataFields.Add("Y");
+				chart.DataBind();
+				Assert.Equal(bound + 1, chart.Series.Count);
+			}
+		}
+
+		[Fact]
+		public void FieldNamesSurviveTextRoundTrip()
+		{
+			StringCollectionConverter converter = new StringCollectionConverter();
+			ObservableCollection<string> fields = new ObservableCollection<string> { "Sales", "Cost" };
+			string text = (string)converter.ConvertTo(null, null, fields, typeof(string));
+			ObservableCollection<string> back = (ObservableCollection<string>)converter.ConvertFrom(null, null, text);
+			Assert.Equal(fields, back);
+		}
+
+		[Fact]
+		public void FunctionSeriesSamplesTheUpperLimit()
+		{
+			// Split into 4 steps, the range 0..8 is sampled at 0, 2, 4, 6 and 8.
+			FunctionSeries series = new FunctionSeries("x * x", 4, 0, 8);
+			Assert.Equal(5, series.Size);
+			Assert.Equal(8, series.GetValue(series.Size - 1, 0));
+			Assert.Equal(64, series.GetValue(series.Size - 1, 1));
+		}
+
+		[Fact]
+		public void ConvexHullOfPointsOnOneLineHoldsEachPointOnce()
+		{
+			List<Point> hull = new Convex(new List<Point> { new Point(0, 0), new Point(5, 0), new Point(10, 0) }).GenerateConvexHull();
+			Assert.Equal(new[] { new Point(0, 0), new Point(10, 0) }, hull);
+		}
 	}
 }

@@ -45,6 +45,20 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void CaseSensitiveSortFollowsTheLocale()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "cherry";
+		sheet.Cells["A2"].Data = "Banana";
+		sheet.Cells["A3"].Data = "apple";
+		var options = new SortOptions { CaseSensitive = true, Locale = System.Globalization.CultureInfo.GetCultureInfo("en-US") };
+		options.Keys.Add(new SortKey(0));
+		Assert.True(sheet.CellRanges["A1:A3"].Sort(options));
+		Assert.Equal(new object[] { "apple", "Banana", "cherry" }, Column(sheet, 0, 0, 2));
+	}
+
+	[Fact]
 	public void AutoFilterHidesRowsThatDoNotMatch()
 	{
 		Workbook workbook;
@@ -117,6 +131,25 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void EqualValidationsAreOneEntryInASet()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		foreach (string name in new[] { "A1", "C3" })
+		{
+			IValidation validation = sheet.Cells[name].Validation;
+			validation.Type = ValidationType.WholeNumber;
+			validation.Operator = ComparisonOperator.Between;
+			validation.First = "1";
+			validation.Second = "9";
+		}
+		IValidation a1 = sheet.Cells["A1"].GetValidation();
+		IValidation c3 = sheet.Cells["C3"].GetValidation();
+		Assert.NotSame(a1, c3);
+		Assert.Single(new System.Collections.Generic.HashSet<IValidation> { a1, c3 });
+	}
+
+	[Fact]
 	public void MergedCellsAreReportedAndUnmerged()
 	{
 		Workbook workbook;
@@ -158,6 +191,19 @@ public class ModelTests
 		cell.Data = 12.5;
 		cell.Style.Format = "[$USD-409]#,##0.00";
 		Assert.Contains("12.50", cell.GetDisplayValue());
+	}
+
+	[Fact]
+	public void ChangingACellsLocaleReformatsItsText()
+	{
+		var workbook = new Workbook();
+		Cell cell = workbook.Worksheets.Add("Data").Cells["A1"];
+		cell.Data = 1234.5;
+		cell.Style.Format = "#,##0.00";
+		cell.Locale = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+		Assert.Equal("1,234.50", cell.GetDisplayValue());
+		cell.Locale = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+		Assert.Equal("1.234,50", cell.GetDisplayValue());
 	}
 
 	[Fact]

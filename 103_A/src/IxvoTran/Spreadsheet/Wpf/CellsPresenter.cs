@@ -212,7 +212,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 									overflowLeft = storage;
 
 						if (storage.Column > lastColumn)
-							if (overflowRight == null || overflowRight.Column < storage.Column)
+							if (overflowRight == null || overflowRight.Column > storage.Column)
 								if (!worksheet.Columns[storage.Column].IsHidden)
 									overflowRight = storage;
 					}
@@ -946,7 +946,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					// area PaintCell draws into after padding.
 					width -= Utilities.GetPixels(style.PaddingLeft) + Utilities.GetPixels(style.PaddingRight);
 
-					formattedText.MaxTextWidth = width;
+					formattedText.MaxTextWidth = Math.Max(0, width);
 				}
 
 				paintInfo.Content = formattedText;
