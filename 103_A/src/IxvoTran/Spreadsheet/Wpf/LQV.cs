@@ -505,9 +505,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 								continue;
 						}
 
-						Rect bounds = info.Rect;
-						if (info.OverflowInfo != null)
-							bounds = info.OverflowInfo.Rect;
+						// An empty cell that text spills into draws the spilling cell: its rect,
+						// alignment and content.
+						IQV drawInfo = info.OverflowInfo ?? info;
+						Rect bounds = drawInfo.Rect;
 						// Y is zeroed because each row visual is positioned by Canvas.SetTop.
 						bounds.Y = 0;
 
@@ -523,7 +524,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 							// Let the content spread over empty neighbouring cells
 							double clipLeft = bounds.Left;
 							double clipRight = bounds.Right;
-							HorizontalAlignment alignment = (info.OverflowInfo ?? info).HorizontalAlignment;
+							HorizontalAlignment alignment = drawInfo.HorizontalAlignment;
 							// Left- and centre-aligned content may extend right across empty
 							// neighbours. It stops at the first neighbour that has content or is
 							// merged.
@@ -557,7 +558,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 							clip = new Rect(clipLeft, bounds.Top, clipRight - clipLeft, bounds.Height);
 						}
 
-						DrawContent(view, worksheet, info.OverflowInfo ?? info, dc, bounds, clip);
+						DrawContent(view, worksheet, drawInfo, dc, bounds, clip);
 						if (info.CellStorage != null)
 							DrawIndicator(info, dc, bounds);
 					}
