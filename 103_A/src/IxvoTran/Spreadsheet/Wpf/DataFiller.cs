@@ -743,25 +743,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 			"Case5",
 		};
 
-		private static string[] fullYear = new string[] { 
-			"January",
-			"February",
-			"March",
-			"April",
-			"May",
-			"June",
-			"July",
-			"August",
-			"September",
-			"October",
-			"November",
-			"December",
-		};
-
 		private static string dayRoot = "Day";
 		private static string monthRoot = "Month";
 		private static string itemRoot = "Item";
-		private static string caseRoot = @"Case {0}";
 
 		private static IDataProvider CreateProvider(Type commonType, object[]values, int start, int end, 
 			string root, List<int> counters)
@@ -1132,13 +1116,6 @@ namespace IxvoTran.Spreadsheet.Wpf
 				return index;
 			}
 
-			index = Utilities.FindIgnoreCase(fullYear, s);
-			if (index != -1)
-			{
-				formula = caseRoot;
-				return index;
-			}
-
 			formula = null;
 			return null;
 		}
@@ -1391,8 +1368,6 @@ namespace IxvoTran.Spreadsheet.Wpf
 					roots = months;
 				if (root == itemRoot)
 					roots = fullWeek;
-				if (root == caseRoot)
-					roots = fullYear;
 
 				if (roots != null)
 				{
