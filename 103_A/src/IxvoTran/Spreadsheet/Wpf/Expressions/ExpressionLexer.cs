@@ -39,8 +39,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             stringLiteral = new Regex(@"^[""]([^""]|[""][""])*[""]", options);
             booleanLiteral = new Regex(@"^(true|false)", options);
             errorLiteral = new Regex(@"^(#(ref|value|name\?|null|div/0)!?)|(#(n/a))", options);
-            colReference = new Regex(@"^'[^']*'\.\$?[a-zA-Z]{1,3}((?=[^0-9!])|$)", options);
-            rowReference = new Regex(@"^'[^']*'\.\$?[1-9][0-9]*((?=[^0-9!])|$)", options);
+            colReference = new Regex(@"^'[^']*'\.\$?(?<column>[a-zA-Z]{1,3})((?=[^0-9!])|$)", options);
+            rowReference = new Regex(@"^'[^']*'\.\$?(?<row>[1-9][0-9]*)((?=[^0-9!])|$)", options);
             emptyCell = new Regex(@"^\{empty\}", options);
             blankCell = new Regex(@"^\{blank\}", options);
         }
@@ -689,7 +689,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             var match = CheckChar(colReference);
             if (match != null)
             {
-                if (CellIndex.GetColumnIndex(match.Value.Substring(match.Value.LastIndexOf('.') + 1).TrimStart('$')) >= Constants.MaxColumn)
+                if (CellIndex.GetColumnIndex(match.Groups["column"].Value) >= Constants.MaxColumn)
                     return false;
 
                 AddToken(new ExpressionToken(match.Value.TrimEnd(), ExpressionType.ColReference, this.index));
@@ -708,7 +708,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             if (match != null)
             {
                 int refValue;
-                if (!int.TryParse(match.Value.Substring(match.Value.LastIndexOf('.') + 1).TrimStart('$'), out refValue) ||
+                if (!int.TryParse(match.Groups["row"].Value, out refValue) ||
                     refValue < 1 ||
                     refValue > Constants.MaxRow)
                 {
