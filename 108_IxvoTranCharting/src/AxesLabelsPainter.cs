@@ -1288,12 +1288,8 @@ namespace IxvoTran.Charting
 				RectangleF labelRect = new RectangleF(lblLocation.X,
 					lblLocation.Y, lblSize.Width, lblSize.Height);
 
-                // TopToBottom replaces the brush made above with one made over the label rectangle
-                // before drawing.
-                brush.Dispose();
-                brush = lblBrush.CreateGdiBrush(labelRect);
+                // The brush made above already fills this same rectangle.
                 chart.g.DrawString(label, lblFont, brush, labelRect, format);
-				brush.Dispose();
 			}
 			else if (orientation == LabelOrientation.BottomToTop)
 			{
