@@ -461,47 +461,44 @@ namespace IxvoTran.Charting
         {
             // Uses the same strips as GetBarsDraggableArea with strict bounds. A point exactly on
             // a strip edge is not a hit. The first matching bar wins.
-            ArrayList list = ptBars;
+            foreach (Bar bar in ptBars)
             {
-                foreach (Bar bar in list)
+                if (this.Horizontal)
                 {
-                    if (this.Horizontal)
+                    if (bar.F >= 0)
                     {
-                        if (bar.F >= 0)
-                        {
-                            if (bar.LayoutRect.Top - HitTestOffset < point.Y
-                                && bar.LayoutRect.Top + bar.LayoutRect.Width + HitTestOffset > point.Y
-                                && bar.LayoutRect.Left + bar.LayoutRect.Height - HitTestOffset < point.X
-                                && bar.LayoutRect.Left + bar.LayoutRect.Height + HitTestOffset > point.X)
-                                return bar;
-                        }
-                        else
-                        {
-                            if (bar.LayoutRect.Top - HitTestOffset < point.Y
-                                && bar.LayoutRect.Top + bar.LayoutRect.Width + HitTestOffset > point.Y
-                                && bar.LayoutRect.Left - HitTestOffset < point.X
-                                && bar.LayoutRect.Left + HitTestOffset > point.X)
-                                return bar;
-                        }
+                        if (bar.LayoutRect.Top - HitTestOffset < point.Y
+                            && bar.LayoutRect.Top + bar.LayoutRect.Width + HitTestOffset > point.Y
+                            && bar.LayoutRect.Left + bar.LayoutRect.Height - HitTestOffset < point.X
+                            && bar.LayoutRect.Left + bar.LayoutRect.Height + HitTestOffset > point.X)
+                            return bar;
                     }
                     else
                     {
-                        if (bar.F >= 0)
-                        {
-                            if (bar.LayoutRect.Left - HitTestOffset < point.X
-                                && bar.LayoutRect.Right + HitTestOffset > point.X
-                                && bar.LayoutRect.Top - HitTestOffset < point.Y
-                                && bar.LayoutRect.Top + HitTestOffset > point.Y)
-                                return bar;
-                        }
-                        else
-                        {
-                            if (bar.LayoutRect.Left - HitTestOffset < point.X
-                                && bar.LayoutRect.Right + HitTestOffset > point.X
-                                && bar.LayoutRect.Bottom - HitTestOffset < point.Y
-                                && bar.LayoutRect.Bottom + HitTestOffset > point.Y)
-                                return bar;
-                        }
+                        if (bar.LayoutRect.Top - HitTestOffset < point.Y
+                            && bar.LayoutRect.Top + bar.LayoutRect.Width + HitTestOffset > point.Y
+                            && bar.LayoutRect.Left - HitTestOffset < point.X
+                            && bar.LayoutRect.Left + HitTestOffset > point.X)
+                            return bar;
+                    }
+                }
+                else
+                {
+                    if (bar.F >= 0)
+                    {
+                        if (bar.LayoutRect.Left - HitTestOffset < point.X
+                            && bar.LayoutRect.Right + HitTestOffset > point.X
+                            && bar.LayoutRect.Top - HitTestOffset < point.Y
+                            && bar.LayoutRect.Top + HitTestOffset > point.Y)
+                            return bar;
+                    }
+                    else
+                    {
+                        if (bar.LayoutRect.Left - HitTestOffset < point.X
+                            && bar.LayoutRect.Right + HitTestOffset > point.X
+                            && bar.LayoutRect.Bottom - HitTestOffset < point.Y
+                            && bar.LayoutRect.Bottom + HitTestOffset > point.Y)
+                            return bar;
                     }
                 }
             }
