@@ -1305,8 +1305,7 @@ namespace IxvoTran.Charting
 
             dataHorizCount = 0;
 
-            if (minIndex >= 0)
-                minIndex++;
+            minIndex++;
 
             switch (barType)
             {
@@ -1418,8 +1417,7 @@ namespace IxvoTran.Charting
 
             dataHorizCount = 0;
 
-            if (minIndex >= 0)
-                minIndex++;
+            minIndex++;
 
             switch (barType)
             {
