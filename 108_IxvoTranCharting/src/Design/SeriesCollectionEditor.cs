@@ -40,22 +40,13 @@ namespace IxvoTran.Charting.Design
 
 			frmEditSeries.Collection = collection;
 
-			// Cancel leaves the edited collection in place but rolls its values back from the
-			// saved hash.
-			if(frmEditSeries.ShowDialog()==DialogResult.OK)
+			// The change is committed only if the designer allows it, and a clone is returned so
+			// the result is a new instance. Cancel, or a change the designer refuses, leaves the
+			// edited collection in place but rolls its values back from the saved hash.
+			if(frmEditSeries.ShowDialog()==DialogResult.OK && context.OnComponentChanging())
 			{
-				// The change is committed only if the designer allows it, and a clone is returned
-				// so the result is a new instance.
-				if (context.OnComponentChanging())
-				{
-					value = frmEditSeries.Collection.Clone() as SeriesCollection;
-					context.OnComponentChanged();
-				}
-				else
-				{
-					// restore old values
-					collection.Restore(valuesHash);
-				}
+				value = frmEditSeries.Collection.Clone() as SeriesCollection;
+				context.OnComponentChanged();
 			}
 			else
 			{
