@@ -222,13 +222,11 @@ internal sealed class DockLayoutSerializer : LayoutSerializerBase
             return null;
 
         List<DockPanel> result = new List<DockPanel>();
-        int i = 0;
         // Each panel is looked up by the name of the child element itself, so gaps in the
         // indexed names written for skipped entries do not shift the lookup.
         foreach (XElement element in list.Elements())
         {
             result.Add(ReadPanel(element.Name.LocalName, list));
-            i++;
         }
 
         return result;
