@@ -444,18 +444,16 @@ internal class UndockedFrame : Form
 
         DockWindow window = Controls[0] as DockWindow;
 
-        Brush brush = ContainsFocus ? new SolidBrush(dockControl.ForeColor) : new SolidBrush(dockControl.InactiveForeColor);
         Rectangle r = GetTitleBarRect();
 
         // Leaves room on the right of the title bar so the title text does not run under the
         // buttons.
         r.Width -= 30;
 
-        if (r.Height <= 0 || r.Width <= 0)
-        {
-            brush.Dispose();
-            return;
-        }
+        if (r.Height <= 0 || r.Width <= 0) return;
+
+        Brush brush = ContainsFocus ? new SolidBrush(dockControl.ForeColor) : new SolidBrush(dockControl.InactiveForeColor);
+
         r.X += 4;
 
         StringFormat format = new StringFormat();
