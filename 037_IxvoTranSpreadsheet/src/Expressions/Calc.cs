@@ -251,16 +251,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 									if (nb.IsZero)
 										return Error.Div0.WithMessage(ig.fkn(49157));
 									return na / nb;
-								case BinaryOp.Exponent:
-									{
-										Number nc = na ^ nb;
-										// A NaN result, such as a negative base with a fractional
-										// exponent, becomes a Num error.
-										if (nc.IsNaN)
-											return Error.Num.WithMessage(ig.fkn(49203));
-
-										return nc;
-									}
+								case BinaryOp.Exponent: return exponent(na, nb);
 							}
 						}
 						else if (rt == Types.Date)
@@ -277,14 +268,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 										return Error.Div0.WithMessage(ig.fkn(49157));
 
 									return da / db;
-								case BinaryOp.Exponent:
-									{
-										Number nc = da ^ db;
-										if (nc.IsNaN)
-											return Error.Num.WithMessage(ig.fkn(49203));
-
-										return nc;
-									}
+								case BinaryOp.Exponent: return exponent(da, db);
 							}
 						}
 						else if (rt == Types.Time)
@@ -301,14 +285,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 										return Error.Div0.WithMessage(ig.fkn(49157));
 
 									return sa / sb;
-								case BinaryOp.Exponent:
-									{
-										Number nc = sa ^ sb;
-										if (nc.IsNaN)
-											return Error.Num.WithMessage(ig.fkn(49203));
-
-										return nc;
-									}
+								case BinaryOp.Exponent: return exponent(sa, sb);
 							}
 						}
 						else if (rt == Types.Percent)
@@ -325,14 +302,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 										return Error.Div0.WithMessage(ig.fkn(49157));
 
 									return pa / pb;
-								case BinaryOp.Exponent:
-									{
-										Number nc = pa ^ pb;
-										if (nc.IsNaN)
-											return Error.Num.WithMessage(ig.fkn(49203));
-
-										return nc;
-									}
+								case BinaryOp.Exponent: return exponent(pa, pb);
 							}
 						}
 						else if (rt == Types.Currency)
@@ -349,14 +319,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 										return Error.Div0.WithMessage(ig.fkn(49157));
 
 									return ua / ub;
-								case BinaryOp.Exponent:
-									{
-										Number nc = ua ^ ub;
-										if (nc.IsNaN)
-											return Error.Num.WithMessage(ig.fkn(49203));
-
-										return nc;
-									}
+								case BinaryOp.Exponent: return exponent(ua, ub);
 							}
 						}
 						else
@@ -382,6 +345,19 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 			// Shared fallback for any operator that the chosen result type does not support.
 			return Error.Value.WithMessage(ig.fkn(49229), new object[] { op, typeDisplayName(at), typeDisplayName(bt) });
+		}
+
+		/// <summary>
+		/// Raises a to the power b for every numeric result type. A NaN result, such as a negative
+		/// base with a fractional exponent, becomes a Num error.
+		/// </summary>
+		private static object exponent(Numeric a, Numeric b)
+		{
+			Number nc = a ^ b;
+			if (nc.IsNaN)
+				return Error.Num.WithMessage(ig.fkn(49203));
+
+			return nc;
 		}
 
 		private static object compareValues(System.IComparable a, System.IComparable b, BinaryOp op)
