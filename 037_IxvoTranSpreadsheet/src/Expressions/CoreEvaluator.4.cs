@@ -538,13 +538,15 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 					DateTime dateTime1 = startDate.ToDateTime();
 					DateTime dateTime2 = endDate.ToDateTime();
+					// Whether the end date has reached the start's month and day in its own year.
+					bool anniversaryReached = dateTime2.Month > dateTime1.Month || (dateTime2.Month == dateTime1.Month && dateTime2.Day >= dateTime1.Day);
 
 					switch (unit.Value.ToLowerInvariant())
 					{
 						case "y":
 							// Whole years are counted once the end date has reached the start's
 							// month and day; before that anniversary one is subtracted.
-							if (dateTime2.Month > dateTime1.Month || (dateTime2.Month == dateTime1.Month && dateTime2.Day >= dateTime1.Day))
+							if (anniversaryReached)
 								return new Number(dateTime2.Year - dateTime1.Year);
 							else
 								return new Number(dateTime2.Year - dateTime1.Year - 1);
@@ -594,7 +596,7 @@ namespace IxvoTran.Spreadsheet.Expressions
 							{
 								// The start date is moved to its last anniversary on or before the
 								// end date, so only the part since then counts.
-								int ydYear = (dateTime2.Month > dateTime1.Month || (dateTime2.Month == dateTime1.Month && dateTime2.Day >= dateTime1.Day)) ? dateTime2.Year : dateTime2.Year - 1;
+								int ydYear = anniversaryReached ? dateTime2.Year : dateTime2.Year - 1;
 								DateTime dateTime1Custom = new DateTime(ydYear, dateTime1.Month, Math.Min(dateTime1.Day, DateTime.DaysInMonth(ydYear, dateTime1.Month)));
 								TimeSpan fstY2 = (dateTime2 - dateTime1Custom);
 								return new Number(Math.Floor(fstY2.TotalDays));
