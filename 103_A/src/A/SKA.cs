@@ -643,9 +643,10 @@ namespace A
                                     continue;
                             }
 
-                            Rect renderRect = cellInfo.Rect;
-                            if (cellInfo.OverflowInfo is not null)
-                                renderRect = cellInfo.OverflowInfo.Rect;
+                            // An empty cell that text spills into draws the spilling cell: its
+                            // rect, alignment and content.
+                            YKA drawInfo = cellInfo.OverflowInfo ?? cellInfo;
+                            Rect renderRect = drawInfo.Rect;
 
                             // Rects are kept in whole-grid coordinates. Each row visual is
                             // positioned by Canvas.SetTop, so drawing uses a row-local Y of 0.
@@ -661,7 +662,7 @@ namespace A
                             {
                                 double rectLeft = renderRect.Left;
                                 double rectRight = renderRect.Right;
-                                HorizontalAlignment align = (cellInfo.OverflowInfo ?? cellInfo).HorizontalAlignment;
+                                HorizontalAlignment align = drawInfo.HorizontalAlignment;
 
                                 // Left- or center-aligned text may extend rightward over empty,
                                 // unmerged neighbours. The clip grows until the next cell that has
@@ -704,7 +705,7 @@ namespace A
                                     rectRight - rectLeft, renderRect.Height);
                             }
 
-                            RenderCell(info, ws, cellInfo.OverflowInfo ?? cellInfo, context, renderRect, alignmentRect);
+                            RenderCell(info, ws, drawInfo, context, renderRect, alignmentRect);
                             if (cellInfo.CellStorage is not null)
                                 RenderIndicators(cellInfo, context, renderRect);
                         }
