@@ -394,8 +394,8 @@ namespace IxvoTran.Charting
 							DrawHorLine3DCharts(indexes[j] as ArrayList,
 												j);
 						else
-							DrawHorLine3DCharts(indexes[j] as ArrayList,
-												j);
+							DrawHorCurve3DCharts(indexes[j] as ArrayList,
+												 j);
 				}
 				// draw areas
 				for (int j = 0; j < indexes.Count; j++)
@@ -597,19 +597,22 @@ namespace IxvoTran.Charting
 			if (chart.Stacked)
 				seriesIndex = 0;
 
-			// The step per series is half of (column depth + gap) plus Offset3D. With depth3D 20,
+			// The step per series is half of (column depth + gap); Offset3D is added once for 3D
+			// and shadow types. With depth3D 20,
 			// gap 10, Offset3D 0 and series 2 the shift is 2 * 15 = 30 on X and about 21.2 up on
 			// Y.
 			float dist = (depth3D + distBtwSeriesCalc)/2;
-			dist += chart.Offset3D;
+			dist *= seriesIndex;
+			if (((lineType & LineTypes.AreaShadow) > 0) ||
+				((lineType & LineTypes.Line3D) > 0))
+				dist += chart.Offset3D;
 
 			for (int i = 0; i < indexes.Count; i++)
 			{
 				PointF p = line.Coords[(int)indexes[i]];
-				// Offset3D is multiplied by seriesIndex here, while the area and 3D methods add it
-				// once after the product, so series 0 gets no Offset3D on this path.
-				p.X += seriesIndex * dist;
-				p.Y -= seriesIndex * dist * sin;
+				// Offset3D is already added once after the product, as in the area and 3D methods.
+				p.X += dist;
+				p.Y -= dist * sin;
 
 				curveCoords[i] = p;
 			}
@@ -650,7 +653,7 @@ namespace IxvoTran.Charting
 			PointF[] curveCoords = new PointF[indexes.Count];
 			float dist = 0f;
 
-			// Unlike DrawHorLine, Offset3D is added once here rather than multiplied by the series
+			// As in DrawHorLine, Offset3D is added once here rather than multiplied by the series
 			// index.
 			if (((lineType & LineTypes.AreaShadow) > 0) ||
 				((lineType & LineTypes.Line3D) > 0))
@@ -682,6 +685,9 @@ namespace IxvoTran.Charting
 					path.AddLines(curveCoords);
 
 				succeeded = pathOperator(path, null, line.Pen);
+
+				// release
+				path.Dispose();
 			}
 
 			return succeeded;
@@ -778,10 +784,12 @@ namespace IxvoTran.Charting
 
 			float sin = (float)Math.Sin(Math.PI/4);
 
+			if (lineIndexes.Count == 0)
+				return succeeded;
+
 			// Create graphics path which will be filled with brush
 			GraphicsPath path = new GraphicsPath();
-			// lineIndexes[0] is read before any length check, so an empty index list throws here,
-			// while DrawHorArea tolerates it.
+			// An empty index list returns above, so lineIndexes[0] is safe to read here.
 			PointF start = new PointF(line.Coords[(int)lineIndexes[0]].X, XAxis_StartCoord.Y);
 			PointF end = new PointF(line.Coords[(int)lineIndexes[lineIndexes.Count - 1]].X, XAxis_StartCoord.Y);
 
