@@ -377,9 +377,10 @@ namespace IxvoTran.Charting
 					}
 				}
 
-				// Writes null back when there is no scatter label set for this series, which keeps
+				// Writes back only where the list has an entry for this series, which keeps
 				// the indices of y2ScatterLabelsCalc unchanged.
-				chart.y2ScatterLabelsCalc[ i ] = scatterLabelSet;
+				if( chart.y2ScatterLabelsCalc.Count > i )
+					chart.y2ScatterLabelsCalc[ i ] = scatterLabelSet;
 			}
 
 			// The range is cut only when both ends are set; -1 means the range is not used.
@@ -393,7 +394,7 @@ namespace IxvoTran.Charting
 		private void extractY2ArrayMembers()
 		{
 			int currIndex = 0;
-			foreach (object data in chart.y2DataCalc)
+			foreach (object data in chart.y2DataCalc.ToArray())
 			{
 				// extract data
 				ArrayList newDataSet = chart.y2DataCalc[currIndex] as ArrayList;
