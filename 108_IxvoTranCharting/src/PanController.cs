@@ -164,6 +164,8 @@ namespace IxvoTran.Charting
 			double prevTime;
 			double panPos;
 
+			readonly object sync = new object();
+
 			public PanAnimation(PanController ctrl, Vector direction, bool vertical, double startValue)
 			{
 				this.ctrl = ctrl;
@@ -187,40 +189,49 @@ namespace IxvoTran.Charting
 
 			public void Stop()
 			{
-				timer.Stop();
-				timer.Dispose();
-				timer = null;
+				lock (sync)
+				{
+					timer.Stop();
+					timer.Dispose();
+					timer = null;
+				}
 			}
 
 			private void UpdatePan()
 			{
-				// Ticks are divided by ten million to get seconds, so direction is read as pixels
-				// per second.
-				double time = (DateTime.Now.Ticks - prevTime) / 1e7;
-				prevTime = DateTime.Now.Ticks;
-
-				Vector offs = direction;
-				offs *= time;
-				
-				panPos -= vertical ? offs.Y : offs.X;
-
-				ctrl.Pan(panPos);
-
-				// Deceleration is at least 200 per second, or three times the current speed if
-				// larger; at speed 1000 over 0.01 s the speed drops by 30.
-				double decel = Math.Max(200, 3.0 * direction.Length) * time;
-
-				// Once the remaining speed is below one step's deceleration the timer stops
-				// instead of reversing direction.
-				if (direction.Length < decel)
+				lock (sync)
 				{
-					timer.Stop();
-				}
-				else
-				{
-					double dlen = direction.Length - decel;
-					direction.Normalize();
-					direction *= dlen;
+					if (timer == null)
+						return;
+
+					// Ticks are divided by ten million to get seconds, so direction is read as pixels
+					// per second.
+					double time = (DateTime.Now.Ticks - prevTime) / 1e7;
+					prevTime = DateTime.Now.Ticks;
+
+					Vector offs = direction;
+					offs *= time;
+					
+					panPos -= vertical ? offs.Y : offs.X;
+
+					ctrl.Pan(panPos);
+
+					// Deceleration is at least 200 per second, or three times the current speed if
+					// larger; at speed 1000 over 0.01 s the speed drops by 30.
+					double decel = Math.Max(200, 3.0 * direction.Length) * time;
+
+					// Once the remaining speed is below one step's deceleration the timer stops
+					// instead of reversing direction.
+					if (direction.Length < decel)
+					{
+						timer.Stop();
+					}
+					else
+					{
+						double dlen = direction.Length - decel;
+						direction.Normalize();
+						direction *= dlen;
+					}
 				}
 			}
 		}
