@@ -174,10 +174,10 @@ public class PieChart : Chart {
         // translate missing values
         for (int i = 0; i < data.Count; i++) {
             if (data[i] == null) {
-                // The AsZero branch passes the neighbouring values to the shared handler. The
+                // Modes other than AsZero pass the neighbouring values to the shared handler. The
                 // previous neighbour has already been filled by this loop. A neighbour that is
                 // missing or not a number is passed as NaN.
-                if (this.HandleEmptyValue == HandleEmptyValue.AsZero) {
+                if (this.HandleEmptyValue != HandleEmptyValue.AsZero) {
                     double prev = Double.NaN;
                     double next = Double.NaN;
                     if (i != 0 && data[i - 1] is double)
@@ -252,7 +252,7 @@ public class PieChart : Chart {
             // Only non-empty labels are measured. Empty labels keep their default rectangle size
             // and take no layout space.
             if (currentPiece.outerLabel.Length > 0) {
-                currentPiece.OuterLabelRect.Size = getMeasuredString(currentPiece.OuterLabel, this.OuterLabelBorder, outerLabelBorderMargin);
+                currentPiece.OuterLabelRect.Size = getMeasuredString(currentPiece.OuterLabel, Border.None, outerLabelBorderMargin);
                 if (OuterLabelBorder != Border.None)
                     currentPiece.OuterLabelRect.Size = SpaceCalculator.calculateSizeOfDecoratedRect(currentPiece.OuterLabelRect.Size, OuterLabelBorder, OuterLabelBorderMargin);
             }
@@ -279,7 +279,7 @@ public class PieChart : Chart {
             }
 
             if (currentPiece.innerLabel.Length > 0) {
-                currentPiece.InnerLabelRect.Size = getMeasuredString(currentPiece.InnerLabel, InnerLabelBorder, innerLabelBorderMargin);
+                currentPiece.InnerLabelRect.Size = getMeasuredString(currentPiece.InnerLabel, Border.None, innerLabelBorderMargin);
                 if (InnerLabelBorder != Border.None)
                     currentPiece.InnerLabelRect.Size = SpaceCalculator.calculateSizeOfDecoratedRect(currentPiece.InnerLabelRect.Size, InnerLabelBorder, InnerLabelBorderMargin);
             }
@@ -313,6 +313,7 @@ public class PieChart : Chart {
             // The brush is switched only after the inner label has been drawn, so only the outer
             // label takes the piece colour.
             if (MultiColoredLabels) {
+                labelBrush.Dispose();
                 labelBrush = currentPiece.CustomBrush.CreateGdiBrush(ChartRect);
             }
 
@@ -331,9 +332,11 @@ public class PieChart : Chart {
                 graphic.DrawString(currentPiece.OuterLabel, LabelFont, labelBrush, currentPiece.OuterLabelLayoutRect, format);
             }
 
-            // One brush is disposed per piece. When MultiColoredLabels replaces it, only the
-            // replacement is released here.
+            // One brush is disposed per piece. When MultiColoredLabels replaces it, the first one
+            // is released at the switch and the replacement here.
             labelBrush.Dispose();
+            pointerPen.Dispose();
+            format.Dispose();
         }
     }
 
@@ -591,6 +594,8 @@ public class PieChart : Chart {
         base.DrawChart();
 
         bool releaseImageSpace = false;
+        Bitmap bitmap = null;
+        System.Drawing.Graphics measureGraphics = null;
         ResetPropVavlues();
         // Data and label lists are copied here and restored at the end. The resizing, filtering
         // and conversions made during layout then never leave this method.
@@ -609,8 +614,9 @@ public class PieChart : Chart {
         // Without a target surface, a throwaway 100x100 bitmap supplies a Graphics for measuring.
         // It is dropped again at the end so later drawing does not use it.
         if (graphic == null) {
-            Bitmap bitmap = new Bitmap(100, 100);
-            graphic = new GdiGraphics(System.Drawing.Graphics.FromImage(bitmap));
+            bitmap = new Bitmap(100, 100);
+            measureGraphics = System.Drawing.Graphics.FromImage(bitmap);
+            graphic = new GdiGraphics(measureGraphics);
             releaseImageSpace = true;
         }
 
@@ -655,7 +661,11 @@ public class PieChart : Chart {
         this.innerLabels = oldInnerLabels;
         this.values = oldValues;
 
-        if (releaseImageSpace) graphic = null;
+        if (releaseImageSpace) {
+            graphic = null;
+            measureGraphics.Dispose();
+            bitmap.Dispose();
+        }
     }
 
 
@@ -1750,7 +1760,7 @@ public class PieChart : Chart {
 
         XmlSerializationContext ctx = new XmlSerializationContext (this, 6, doc);
 
-        if (Utilities.FindOrCreateChild (pieElement, DataName) != null)
+        if (pieElement[DataName] != null)
             data = ctx.ReadValueList (DataName, pieElement);
         this.pieType = (PieType) ctx.ReadEnum (PieTypeName, pieElement);
         this.prevDivisionCoef = ctx.ReadDouble (PrevDivisionCoefName, pieElement);
@@ -1760,14 +1770,14 @@ public class PieChart : Chart {
         this.innerLabelPosition = ctx.ReadInt (InnerLabelPosName, pieElement);
         this.innerLabelFormat = (NumberFormat) ctx.ReadEnum (InnerLabelFormatName, pieElement);
 
-        XmlElement innerLabelCsutomFormatElement = Utilities.FindOrCreateChild(pieElement, InnerLabelCustomFormatName);
+        XmlElement innerLabelCsutomFormatElement = pieElement[InnerLabelCustomFormatName];
         // A custom format missing from the markup falls back to "0.00", the constructor default.
         if (innerLabelCsutomFormatElement != null)
             this.innerLabelCustomFormat = ctx.ReadString(InnerLabelCustomFormatName, pieElement);
         else
             this.innerLabelCustomFormat = "0.00";
 
-        XmlElement innerLabelsElement = Utilities.FindOrCreateChild (pieElement, InnerLabelsName);
+        XmlElement innerLabelsElement = pieElement[InnerLabelsName];
         // Lists, brushes and pens are read only when their element is found; otherwise the current
         // value stays.
         if (innerLabelsElement != null)
@@ -1787,12 +1797,12 @@ public class PieChart : Chart {
         this.labelPrefix = ctx.ReadString (LabelPrefixName, pieElement);
         this.labelSuffix = ctx.ReadString (LabelSuffixName, pieElement);
 
-        if (Utilities.FindOrCreateChild (pieElement, OuterLabelsName) != null)
+        if (pieElement[OuterLabelsName] != null)
             this.outerLabels = ctx.ReadValueList (OuterLabelsName, pieElement);
         this.outerLabelType = (LabelType) ctx.ReadEnum (OuterLabelTypeName, pieElement);
         this.labelFormat = (NumberFormat) ctx.ReadEnum (OuterLabelFormatName, pieElement);
 
-        XmlElement customFormatElement = Utilities.FindOrCreateChild(pieElement, OuterLabelCustomFormatName);
+        XmlElement customFormatElement = pieElement[OuterLabelCustomFormatName];
         if (customFormatElement != null)
             this.labelCustomFormat = ctx.ReadString(OuterLabelCustomFormatName, pieElement);
         else
