@@ -204,7 +204,7 @@ namespace IxvoTran.Charting
             pieRect.Offset(0, -depth3D);
             doughnutRect.Offset(0, -depth3D);
 
-            bottom = new GraphicsPath();
+            bottom.Reset();
             bottom.AddArc(doughnutRect.Left, doughnutRect.Top, doughnutRect.Width, doughnutRect.Height, 0, 360);
             bottom.AddArc(pieRect.Left, pieRect.Top, pieRect.Width, pieRect.Height, 0, 360);
             isDrawn = pathOperator(bottom, brushes[0], null);
