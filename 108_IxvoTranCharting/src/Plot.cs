@@ -176,9 +176,10 @@ namespace IxvoTran.Charting
 #if MAUI || XAMARIN
                 context.Graphics.FillRectangle(bgndBrush, plotBounds);
 #else
-                context.Graphics.FillRectangle(
-                    bgndBrush.CreateGdiBrush(plotBounds),
-                    plotBounds);
+                using (var gdiBrush = bgndBrush.CreateGdiBrush(plotBounds))
+                    context.Graphics.FillRectangle(
+                        gdiBrush,
+                        plotBounds);
 #endif
             }
 
@@ -188,9 +189,10 @@ namespace IxvoTran.Charting
 #if MAUI || XAMARIN
                 context.Graphics.DrawRectangle(borderPen, plotBounds);
 #else
-                context.Graphics.DrawRectangle(
-                    borderPen.CreateGdiPen(context.Graphics),
-                    plotBounds);
+                using (var gdiPen = borderPen.CreateGdiPen(context.Graphics))
+                    context.Graphics.DrawRectangle(
+                        gdiPen,
+                        plotBounds);
 #endif
             }
         }
@@ -262,14 +264,18 @@ namespace IxvoTran.Charting
             }
         }
 
+        private readonly List<SeriesRenderer> subscribedRenderers = new List<SeriesRenderer>();
+
         private void SubscribeSeriesRenderer(SeriesRenderer renderer)
         {
+            subscribedRenderers.Add(renderer);
             renderer.DataChanged += OnRendererDataChanged;
             renderer.PropertyChanged += OnRendererPropertyChanged;
         }
 
         private void UnsubscribeSeriesRenderer(SeriesRenderer renderer)
         {
+            subscribedRenderers.Remove(renderer);
             renderer.DataChanged -= OnRendererDataChanged;
             renderer.PropertyChanged -= OnRendererPropertyChanged;
         }
@@ -278,8 +284,20 @@ namespace IxvoTran.Charting
             object sender,
             NotifyCollectionChangedEventArgs e)
         {
-            // For a Reset change the old items are null, so renderers cleared from the collection
-            // stay subscribed.
+            // For a Reset change the old items are null, so every tracked renderer is unsubscribed
+            // and the current items are subscribed again.
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (SeriesRenderer renderer in subscribedRenderers.ToList())
+                    UnsubscribeSeriesRenderer(renderer);
+
+                if (seriesRenderers != null)
+                {
+                    foreach (SeriesRenderer renderer in seriesRenderers)
+                        SubscribeSeriesRenderer(renderer);
+                }
+            }
+
             if (e.OldItems != null)
             {
                 foreach (SeriesRenderer renderer in e.OldItems)
