@@ -367,6 +367,10 @@ namespace IxvoTran.Charting
 
                     xaxis.EnumerateTicksWithEnds(this.PinGrid, true, evaluateX);
                 }
+
+                brush0.Dispose();
+                brush1.Dispose();
+                brush2.Dispose();
             }
         }
 
