@@ -163,7 +163,7 @@ namespace IxvoTran.Charting
                 else//Default
                 {
                     chart.altAxesCountCalc = 5;
-                    chart.spanCalc = span / (chart.dataCalc.Count + 1);
+                    chart.spanCalc = span / (chart.altAxesCountCalc + 1);
                 }
             }
         }
@@ -451,7 +451,7 @@ namespace IxvoTran.Charting
                      {
                          coords.Add(pos);
                      }
-                     else
+                     else if (pieceRadiusLength > 0)
                      {
                          GraphicsPath gp = new GraphicsPath();
 
