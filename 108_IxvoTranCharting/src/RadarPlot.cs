@@ -202,6 +202,7 @@ namespace IxvoTran.Charting
 						context.Graphics.FillPath(brush, p);
 
 					context.Graphics.DrawPath(axisPen, p);
+					p.Dispose();
 				}
 				else
 				{
@@ -228,6 +229,10 @@ namespace IxvoTran.Charting
 
 			// cleanup
 			axisPen.Dispose();
+			if (color1 != null)
+				color1.Dispose();
+			if (color2 != null)
+				color2.Dispose();
 
 			if (ShowCoordinates == false)
 				return;
@@ -245,10 +250,10 @@ namespace IxvoTran.Charting
 						Axis axis = GetEffectiveAxis(axisIndex);
 						float axisMinMax = (float)Math.Abs((axis.EffectiveMaxValue - axis.EffectiveMinValue));
 						float length = UniformScale ? maxRadius / size : axisMinMax;
-						// The range is truncated to an integer before stepping down; for a range
+						// The labels step down from the full range; for a range
 						// of 10, a minimum of 0 and 10 divisions, the rings read 10, 9 and so on
 						// down to 1.
-						double value = (int)length - ((length / GridDivisions) * lineIndex) + axis.EffectiveMinValue;
+						double value = length - ((length / GridDivisions) * lineIndex) + axis.EffectiveMinValue;
 
 						// create label text:
 						string text = axis.CustomFormat != null
