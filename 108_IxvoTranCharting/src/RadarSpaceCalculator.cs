@@ -265,10 +265,11 @@ namespace IxvoTran.Charting
                 angle += chart.segmentAngle / 2;
             }
 
-            // Unioning with RectangleF.Empty, when there is no inner axis label, also pulls in the
-            // origin (0,0).
-            chart.plotAreaWLabelsRect = RectangleF.Union(lastInnerAxisLabelRect,
-                                        chart.plotAreaWLabelsRect);
+            // The inner axis label rect is unioned only when it was set, since unioning with
+            // RectangleF.Empty would also pull in the origin (0,0).
+            if (lastInnerAxisLabelRect != RectangleF.Empty)
+                chart.plotAreaWLabelsRect = RectangleF.Union(lastInnerAxisLabelRect,
+                                            chart.plotAreaWLabelsRect);
 
             //Update chart coords
             float leftCorr = rect.X - chart.plotAreaWLabelsRect.X;
