@@ -57,6 +57,7 @@ namespace IxvoTran.Charting
 
 			foreach (Series s in col)
 				Subscribe(s);
+			hookedSeries = new List<Series>(col);
 		}
 
 		private void UnsubscribeFromSeriesCollection(
@@ -72,6 +73,15 @@ namespace IxvoTran.Charting
 			object sender,
 			NotifyCollectionChangedEventArgs e)
 		{
+			// A Reset (Clear) carries no old items, so the series hooked before it are unhooked.
+			if (e.Action == NotifyCollectionChangedAction.Reset)
+			{
+				foreach (Series s in hookedSeries)
+					Unsubscribe(s);
+				foreach (Series s in series)
+					Subscribe(s);
+			}
+
 			// A Replace action carries both old and new items, so both branches can run for one
 			// event; old items are unsubscribed first.
 			if (e.OldItems != null)
@@ -81,6 +91,7 @@ namespace IxvoTran.Charting
 			if (e.NewItems != null)
 				foreach (Series s in e.NewItems)
 					Subscribe(s);
+			hookedSeries = new List<Series>(series);
 		}
 
 		/// <summary>
@@ -435,6 +446,7 @@ namespace IxvoTran.Charting
 		}
 
 		protected ObservableCollection<Series> series;
+		private List<Series> hookedSeries = new List<Series>();
 		private double areaOpacity;
 
 		protected delegate void ProcessRange(int seriesIndex, List<PointF> points);

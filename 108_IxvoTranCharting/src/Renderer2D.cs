@@ -19,6 +19,7 @@ namespace IxvoTran.Charting
         /// going through the Series setter leaves handlers on the old collection.
         /// </summary>
         private ObservableCollection<Series> series;
+        private List<Series> hookedSeries = new List<Series>();
         /// <summary>
         /// Tolerance handed to Axis.InRange when filtering unsorted points; MeasureDataRange resets
         /// it to zero on every measure pass.
@@ -70,6 +71,7 @@ namespace IxvoTran.Charting
             series.CollectionChanged += OnSeriesCollectionChanged;
             foreach (Series s in series)
                 Subscribe(s);
+            hookedSeries = new List<Series>(series);
         }
 
         private void UnhookSeriesCollection(ObservableCollection<Series> series)
@@ -85,6 +87,13 @@ namespace IxvoTran.Charting
         /// </summary>
         private void OnSeriesCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
+            if (args.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (Series old in hookedSeries)
+                    Unsubscribe(old);
+                foreach (Series s in series)
+                    Subscribe(s);
+            }
             if (args.OldItems != null)
             {
                 foreach (Series old in args.OldItems)
@@ -95,6 +104,7 @@ namespace IxvoTran.Charting
                 foreach (Series s in args.NewItems)
                     Subscribe(s);
             }
+            hookedSeries = new List<Series>(series);
 
             OnSeriesDataChanged(this, args);
         }
@@ -454,12 +464,13 @@ namespace IxvoTran.Charting
         }
 
         /// <summary>
-        /// Divides by ten until twice the result is no more than d. For d = 50, Ceiling(Log10(50))
-        /// is 2; 4 &gt; 50 is false, so the result is 2.
+        /// Starts at the power of ten at or above d and divides by ten until twice the result is no
+        /// more than d. For d = 50 it starts at 100; 200 &gt; 50, then 20 &gt; 50 is false, so the
+        /// result is 10.
         /// </summary>
         internal double GetNiceStep(double d)
         {
-            double result = Math.Ceiling(Math.Log10(d));
+            double result = Math.Pow(10, Math.Ceiling(Math.Log10(d)));
             while (2 * result > d)
                 result /= 10;
 
