@@ -246,7 +246,7 @@ namespace IxvoTran.Charting
                 // Once the remaining speed is below this step's deceleration the timer stops; it
                 // is not disposed here and the controller still holds the animation.
                 if (lastDelta.Length < deceleration)
-                  timer.Stop();
+                  ((Timer)sender).Stop();
                 else
                 {
                     // The vector keeps its direction while its length falls by the deceleration.
