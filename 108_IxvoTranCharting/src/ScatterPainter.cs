@@ -122,11 +122,11 @@ namespace IxvoTran.Charting
                             chart.DrawLabelBorder(chart.LabelBorder, bubble.labelLayoutRect,
                                 chart.LabelBorderOutline, chart.LabelBorderBackground);
 
-                        // The gradient bounds use the shifted X but the unshifted Y. The rectangle
+                        // The gradient bounds use the shifted centre. The rectangle
                         // is only one radius square, so the label brush gradient spans part of the
                         // bubble.
                         System.Drawing.Brush brush = chart.LabelBrush.CreateGdiBrush(
-                            new RectangleF(lCenter.X - bubble.Radius, bubble.Center.Y - bubble.Radius,
+                            new RectangleF(lCenter.X - bubble.Radius, lCenter.Y - bubble.Radius,
                                 bubble.Radius, bubble.Radius));
 
                         // The label is centred in its layout rectangle, which is not moved by the
@@ -136,6 +136,7 @@ namespace IxvoTran.Charting
                         format1.LineAlignment = StringAlignment.Center;
                         chart.g.DrawString(bubble.Label, chart.LabelFont, brush, bubble.labelLayoutRect, format1);
                         brush.Dispose();
+                        format1.Dispose();
                     }
                 }
 
