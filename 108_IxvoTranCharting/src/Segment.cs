@@ -499,6 +499,7 @@ namespace IxvoTran.Charting
                 pieRect.Offset(0, -depth3D);
                 gptemp.AddArc(pieRect, angle + sweep, -sweep);
 
+                gptemp.Flatten();
                 outerPointCollection.Add(gptemp.PathPoints);
                 gptemp.Dispose();
             }
@@ -552,6 +553,7 @@ namespace IxvoTran.Charting
 
             res = pathOperator(gp, sbrush, pen);
             gp.Dispose();
+            gp1.Dispose();
 
             return res;
         }
@@ -590,6 +592,7 @@ namespace IxvoTran.Charting
 
             res = pathOperator(gp, sbrush, pen);
             gp.Dispose();
+            gp1.Dispose();
 
             return res;
         }
