@@ -36,9 +36,9 @@ namespace IxvoTran.Charting
 				{
 					// At equal index, a segment that starts drawing sorts before one that does
 					// not.
-					if (a.drawStart)
+					if (a.drawStart && !b.drawStart)
 						return -1;
-					if (b.drawStart)
+					if (b.drawStart && !a.drawStart)
 						return 1;
 					if (!a.drawStart && !b.drawStart)
 						return 0;
