@@ -100,10 +100,11 @@ namespace IxvoTran.Charting
                     }
                 }
 
-                // The last two entries are the bottom corners added for the fill; removing them
-                // leaves only the step line to stroke.
+                // The last three entries are the bottom corners added for the fill and the step corner
+                // inserted between them; removing them leaves only the step line to stroke.
                 points.RemoveAt(points.Count - 1); // remove |
                 points.RemoveAt(points.Count - 1); // remove --
+                points.RemoveAt(points.Count - 1);
 
 #if MAUI || XAMARIN
                 Pen p = EffectiveStrokePen(s, 0, context);
