@@ -32,11 +32,11 @@ namespace IxvoTran.Charting
 		{
 			if(!string.IsNullOrEmpty(representation))
 			{
-                // The items are split on ',' only, so the ", " that ToString writes leaves a
-                // leading space on every item after the first.
+                // The items are split on ','; the one space that ToString writes after each ','
+                // is dropped from every item after the first.
                 string[] list = representation.Split(',');
-                foreach (string v in list)
-                    InnerList.Add(v);
+                for (int i = 0; i < list.Length; i++)
+                    InnerList.Add(i > 0 && list[i].Length > 0 && list[i][0] == ' ' ? list[i].Substring(1) : list[i]);
 			}
 		}
 
