@@ -316,7 +316,9 @@ namespace IxvoTran.Charting
 
                 // Appending the current transform applies the rotation first, in local
                 // coordinates, and then any existing page or zoom transform.
-                r.Multiply(g.Transform, MatrixOrder.Append);
+                var current = g.Transform;
+                r.Multiply(current, MatrixOrder.Append);
+                current.Dispose();
 
 #if MAUI || XAMARIN
                 g.SetTransform(r);
@@ -353,6 +355,8 @@ namespace IxvoTran.Charting
                 g.DrawString(text, font, textBrush, orig, format);
 
                 g.Restore(s);
+                format.Dispose();
+                r.Dispose();
             }
         }
 
@@ -531,14 +535,14 @@ namespace IxvoTran.Charting
                     bounds.Width -= pad;
                 }
 
-                if (background != null || borderPen != null)
+                if (!string.IsNullOrEmpty(name) && (background != null || borderPen != null))
                 {
                     RectangleF labelBounds = MeasureStringRel(context.Graphics, name, bounds, flags);
                     DrawBackgound(labelBounds);
                 }
 
-                // Unlike the point-based draws, a null or empty name is not filtered out here;
-                // only the background step depends on the brush and pen.
+                // Unlike the point-based draws, a null or empty name is not filtered out of
+                // DrawString here; only the background step skips it.
                 context.Graphics.DrawString(name, font, textBrush, bounds, flags);
             }
         }
@@ -576,7 +580,9 @@ namespace IxvoTran.Charting
                 // anchor.
                 r.RotateAt((float)angle, pos);
 
-                r.Multiply(graph.Transform, MatrixOrder.Append);
+                var current = graph.Transform;
+                r.Multiply(current, MatrixOrder.Append);
+                current.Dispose();
 
 #if MAUI || XAMARIN
                 graph.SetTransform(r);
@@ -595,6 +601,8 @@ namespace IxvoTran.Charting
                 graph.DrawString(text, font, textBrush, pos, format);
 
                 graph.Restore(s);
+                format.Dispose();
+                r.Dispose();
             }
         }
 

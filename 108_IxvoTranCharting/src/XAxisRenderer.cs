@@ -267,7 +267,9 @@ namespace IxvoTran.Charting
 												// at yloc instead of straddling it.
 												rp.Y += labelSize.Height / 2;
 
-												Matrix m = (Matrix)g.Transform.Clone();
+												var current = g.Transform;
+												Matrix m = (Matrix)current.Clone();
+												current.Dispose();
 												m.RotateAt((float)LabelRotationAngle, rp);
 
 												// The graphics state is saved before the transform
@@ -286,6 +288,8 @@ namespace IxvoTran.Charting
 												g.DrawString(label, labelFont, brush, rp, format);
 
 												g.Restore(backUp);
+												format.Dispose();
+												m.Dispose();
 											}
 										}
 									}

@@ -398,7 +398,9 @@ namespace IxvoTran.Charting
                   // turn in place without changing their row.
                   rotationCenter.X += longestLabel / 2;
 
-                  Matrix m = (Matrix)graphics.Transform.Clone();
+                  var current = graphics.Transform;
+                  Matrix m = (Matrix)current.Clone();
+                  current.Dispose();
                   m.RotateAt((float)LabelRotationAngle, rotationCenter);
 
                   // The state is saved before the transform is replaced and restored afterwards,
@@ -413,6 +415,8 @@ namespace IxvoTran.Charting
                   graphics.DrawString(local, labelFont, labelBrush, rect, format);
 
                   graphics.Restore(state);
+                  format.Dispose();
+                  m.Dispose();
                 }
               }
             }
