@@ -286,6 +286,7 @@ namespace IxvoTran.Charting
 
 				GaugeFontName = context.ReadString("GaugeFontName", themeSettingsNode);
 				GaugeFontStyle = (FontStyle)context.ReadEnum("GaugeFontStyle", themeSettingsNode);
+				GaugeFontSize = context.ReadDouble("GaugeFontSize", themeSettingsNode, 0.0);
 
 				UniformSeriesFill = context.ReadBrush("UniformSeriesFill", themeSettingsNode);
 				UniformSeriesStroke = context.ReadBrush("UniformSeriesStroke", themeSettingsNode);
@@ -517,6 +518,7 @@ namespace IxvoTran.Charting
 
 			context.WriteString(GaugeFontName, "GaugeFontName", themeSettings);
 			context.WriteEnum(GaugeFontStyle, "GaugeFontStyle", themeSettings);
+			context.WriteDouble(GaugeFontSize, "GaugeFontSize", themeSettings);
 
 			context.WriteBrush(UniformSeriesFill, "UniformSeriesFill", themeSettings);
 			context.WriteBrush(UniformSeriesStroke, "UniformSeriesStroke", themeSettings);
@@ -1087,12 +1089,12 @@ namespace IxvoTran.Charting
 
 		bool ShouldSerializeUniformSeriesStroke()
 		{
-			return !IsColor(UniformSeriesStroke, WHITE);
+			return !IsColor(UniformSeriesStroke, DARK_GRAY);
 		}
 
 		void ResetUniformSeriesStroke()
 		{
-			UniformSeriesStroke = new SolidBrush(WHITE);
+			UniformSeriesStroke = new SolidBrush(DARK_GRAY);
 		}
 
 		/// <summary>
