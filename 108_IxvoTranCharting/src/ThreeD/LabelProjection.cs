@@ -76,36 +76,36 @@ namespace IxvoTran.Charting.ThreeD {
         return;
       }
       IxvoTran.Drawing.IGraphics graphics = context.Graphics;
+      float left = (float)System.Math.Min(topLeft.X, bottomRight.X);
+      float top = (float)System.Math.Min(topLeft.Y, bottomRight.Y);
 #if XAMARIN
       object state = graphics.Save();
       // The frame uses the measured text size, not the projected size, so rotation pivots around
       // the text itself; the rotation replaces the transform, as in the GDI+ flavour.
       SizeF textSize = graphics.MeasureString(Label.Text, Label.Font, width, new IxvoTran.Drawing.StringFormat());
-      RectangleF frame = new RectangleF(topLeft.X, topLeft.Y, textSize.Width, textSize.Height);
+      RectangleF frame = new RectangleF(left, top, textSize.Width, textSize.Height);
       if (Label.RotationAngle != 0f) {
         graphics.ResetTransform();
         graphics.RotateTransformAt(Label.RotationAngle, frame.Center);
       }
       graphics.DrawRectangle(new IxvoTran.Drawing.Pen(Color.Black, 2), frame);
-      graphics.DrawString(Label.Text, Label.Font, Label.Brush, topLeft.X, topLeft.Y);
+      graphics.DrawString(Label.Text, Label.Font, Label.Brush, left, top);
       graphics.Restore(state);
 #elif MAUI
       object state = graphics.Save();
       // The frame uses the measured text size, not the projected size, so rotation pivots around
       // the text itself.
       Microsoft.Maui.Graphics.Size textSize = graphics.MeasureString(Label.Text, Label.Font, width, new IxvoTran.Drawing.StringFormat());
-      Microsoft.Maui.Graphics.Rect frame = new Microsoft.Maui.Graphics.Rect(topLeft.X, topLeft.Y, textSize.Width, textSize.Height);
+      Microsoft.Maui.Graphics.Rect frame = new Microsoft.Maui.Graphics.Rect(left, top, textSize.Width, textSize.Height);
       if (Label.RotationAngle != 0f) {
         IxvoTran.Drawing.MauiMatrix rotation = new IxvoTran.Drawing.MauiMatrix();
         rotation.RotateAt(Label.RotationAngle, frame.Center);
         graphics.SetTransform(rotation);
       }
       graphics.DrawRectangle(new IxvoTran.Drawing.Pen(Microsoft.Maui.Graphics.Colors.Black, 2), frame);
-      graphics.DrawString(Label.Text, Label.Font, Label.Brush, topLeft.X, topLeft.Y);
+      graphics.DrawString(Label.Text, Label.Font, Label.Brush, left, top);
       graphics.Restore(state);
 #else
-      float left = (float)topLeft.X;
-      float top = (float)topLeft.Y;
       // Brush origin and area follow the top-left corner, so gradients line up with the label.
       System.Drawing.Brush textBrush = Label.Brush.CreateGdiBrush(new System.Drawing.RectangleF(left, top, width, height), left, top);
       System.Drawing.Drawing2D.GraphicsState state = graphics.Save();
@@ -116,17 +116,24 @@ namespace IxvoTran.Charting.ThreeD {
       // The frame uses the measured text size, not the projected size, so rotation pivots around
       // the text itself.
       System.Drawing.RectangleF frame = new System.Drawing.RectangleF(bounds.X, bounds.Y, textSize.Width, textSize.Height);
+      System.Drawing.Drawing2D.Matrix rotation = null;
       if (Label.RotationAngle != 0f) {
         System.Drawing.PointF center = ChartGeometry.GetCenter(frame);
-        System.Drawing.Drawing2D.Matrix rotation = new System.Drawing.Drawing2D.Matrix();
+        rotation = new System.Drawing.Drawing2D.Matrix();
         // Replaces the current transform rather than combining with it; Restore below puts the
         // previous one back.
         rotation.RotateAt(Label.RotationAngle, center);
         graphics.Transform = rotation;
       }
-      graphics.DrawRectangle(new System.Drawing.Pen(System.Drawing.Color.Black, 2), frame);
+      using (System.Drawing.Pen framePen = new System.Drawing.Pen(System.Drawing.Color.Black, 2)) {
+        graphics.DrawRectangle(framePen, frame);
+      }
       graphics.DrawString(Label.Text, Label.Font, textBrush, left, top);
       graphics.Restore(state);
+      textBrush.Dispose();
+      if (rotation != null) {
+        rotation.Dispose();
+      }
 #endif
     } // DrawAsProjection
   }
