@@ -61,14 +61,14 @@ namespace IxvoTran.Charting
 			{
 				if (leftSeries_ != value)
 				{
-					// The old series is unsubscribed and the new one subscribed before validation.
-					// An invalid series therefore stays assigned even though this throws.
+					// The new series is validated before the old one is unsubscribed and the new
+					// one subscribed, so an invalid series is never assigned.
+					if (value != null && value.Dimensions < 3)
+						throw new ArgumentException(StringResources.GetString(19701));
+
 					Unsubscribe(leftSeries_);
 					leftSeries_ = value;
 					Subscribe(leftSeries_);
-
-					if (leftSeries_ != null && leftSeries_.Dimensions < 3)
-						throw new ArgumentException(StringResources.GetString(19701));
 				}
 			}
 		}
@@ -83,12 +83,12 @@ namespace IxvoTran.Charting
 			{
 				if (rightSeries_ != value)
 				{
+					if (value != null && value.Dimensions < 3)
+						throw new ArgumentException(StringResources.GetString(19654));
+
 					Unsubscribe(rightSeries_);
 					rightSeries_ = value;
 					Subscribe(rightSeries_);
-
-					if (rightSeries_ != null && rightSeries_.Dimensions < 3)
-						throw new ArgumentException(StringResources.GetString(19654));
 				}
 			}
 		}
@@ -665,8 +665,8 @@ namespace IxvoTran.Charting
 				DrawSeries(context, (seg) =>
 				{
 					List<PointF> points = seg.Polygon;
-					// The fill is chosen by series position, 0 for left and 1 for right. The
-					// stroke always uses position 0.
+					// The fill and stroke are chosen by series position, 0 for left and 1 for
+					// right.
 					int leftSeries = seg.Left ? 0 : 1;
 					int i = seg.DataIndex;
 					RectangleF box = ChartGeometry.GetPointsBounds(points);
@@ -679,9 +679,9 @@ namespace IxvoTran.Charting
 						context.Graphics.FillPolygon(brush, points.ToArray());
 
 #if MAUI || XAMARIN
-					Pen pen = EffectiveStrokePen(0, i, context);
+					Pen pen = EffectiveStrokePen(leftSeries, i, context);
 #else
-					using (Pen pen = EffectiveStrokePen(0, i, context).CreateGdiPen(context.Graphics))
+					using (Pen pen = EffectiveStrokePen(leftSeries, i, context).CreateGdiPen(context.Graphics))
 #endif
 						context.Graphics.DrawPolygon(pen, points.ToArray());
 
