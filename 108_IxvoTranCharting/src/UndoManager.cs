@@ -175,11 +175,11 @@ internal class UndoManager
     {
         if (CanRedo)
         {
-            // Position moves forward first because the step to redo sits just past the last
-            // applied one.
-            position += 1;
-            Command command = commands[position];
+            // The step to redo sits just past the last applied one; position moves forward only
+            // after the redo has run.
+            Command command = commands[position + 1];
             command.Redo();
+            position += 1;
 
             RaiseActionRedone(command);
         }
