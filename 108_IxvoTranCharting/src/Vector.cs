@@ -114,7 +114,7 @@ namespace IxvoTran.Charting
 
 			string r = string.Format(provider,
 
-				"{0}{1:" + format + "}{0}{2:" + format + "}",
+				"{1:" + format + "}{0}{2:" + format + "}",
 				separator,
 				_x,
 				_y);
