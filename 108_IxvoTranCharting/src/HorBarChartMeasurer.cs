@@ -785,7 +785,7 @@ namespace IxvoTran.Charting
 				{
 					AxisData axisData = (AxisData)chart.summaryValuesHolder[j];
 					// Summary bars continue the cluster after the data bars.
-					IxvoTran.Charting.Bar bar = createBar(axisData, K, i+j);
+					IxvoTran.Charting.Bar bar = createBar(axisData, K, i);
 					IxvoTran.Drawing.Brush b = new IxvoTran.Drawing.SolidBrush( Color.Blue );
 						
 					if(chart.MultiColored)
@@ -1253,7 +1253,7 @@ namespace IxvoTran.Charting
 					chart.bars.Add( bar );
 				}
 				if(chart.ClusterLabels.Count > 0)
-					setClusterLabel( endIndex - startIndex + chart.SummaryValues.Count, j );
+					setClusterLabel( Math.Max(0, Math.Min(endIndex, singleSeries.Count) - startIndex) + chart.SummaryValues.Count, j );
 			}//for J
 	
 		}

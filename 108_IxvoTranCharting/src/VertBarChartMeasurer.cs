@@ -576,7 +576,7 @@ namespace IxvoTran.Charting
 								inDataTop = inDataTop/inSumTop;
 						}
 
-						string innerDataStr = chart.formatNumber(inDataTop*100, AxisType.YAxis);
+						string innerDataStr = chart.formatNumber(inDataTop*100, chart.InnerLabelFormat, string.Empty, string.Empty);
 						innerDataStr = innerDataStr.Insert(innerDataStr.Length, "%");
 						bar.innerLabel = innerDataStr;
 					
@@ -782,6 +782,7 @@ namespace IxvoTran.Charting
 					Tempbar.index=j;
 					Tempbar.bValue = axisData.Number;
 					Tempbar.layoutRect.Height = Math.Abs(chart.XAxis_StartCoord.Y - axisData.Coordinate.Y);
+					Tempbar.layoutRect.Width = chart.barWidthCalc;
 
 					// All segments of series i share column i. Only their Y differs, through the
 					// stacking below.
@@ -1109,8 +1110,7 @@ namespace IxvoTran.Charting
 				{
 					AxisData data = (AxisData)chart.summaryValuesHolder[j];
 
-					++barInd;
-					Bar Tempbar = createBar(data, i, barInd + j);
+					Bar Tempbar = createBar(data, i, barInd);
 
 					if (chart.MultiColored)
 					{
@@ -1259,10 +1259,12 @@ namespace IxvoTran.Charting
 
 				for (int j = Math.Abs(endInd - startInd)-1; j >= 0; j--)
 				{
-					double dataInd = (double)serie[j];
+					if (startInd + j >= serie.Count)
+						continue;
+					double dataInd = (double)serie[startInd + j];
 					AxisData axisData = getAxisData(dataInd);
 	
-					Bar Tempbar = createBar(axisData, startInd + j, i);
+					Bar Tempbar = createBar(axisData, j, i);
 				
 					Tempbar.seriesIndex = i;
 					Tempbar.index=j;
@@ -1343,6 +1345,8 @@ namespace IxvoTran.Charting
 				for (int j = startInd; j < endInd; j++)
 				{
 
+					if (j >= serie.Count)
+						continue;
 					AxisData axisData = getAxisData((double)serie[j]);
 	
 					Bar Tempbar = createBar(axisData, i, j);								
@@ -1384,7 +1388,7 @@ namespace IxvoTran.Charting
 				// points plus its summary bars.
 				if (chart.XAxisSettings.LabelType == AxisLabelType.CustomText && chart.ClusterLabels.Count > 0)
 				{
-					setClusterLabel(endInd - startInd + chart.summaryValuesHolder.Count, i);
+					setClusterLabel(Math.Max(0, Math.Min(endInd, serie.Count) - startInd) + chart.summaryValuesHolder.Count, i);
 				}
 			}
 		}
@@ -1868,13 +1872,13 @@ namespace IxvoTran.Charting
 				}
 
 			if (perLine)
-				xHeights = new float[maxCount];
+				xHeights = new float[labelsData.Count];
 			else
 				xHeights = new float[1];
 
 			for (int i = 0; i < labelsData.Count; i++)
 			{				
-				// Here the loop runs over series, while xHeights has maxCount entries. Each series
+				// Here the loop runs over series, and xHeights has one entry per series. Each series
 				// index is one label row.
 				if (perLine || chart.XAxisSettings.LabelSeriesIndex == i)
 				{
@@ -1885,7 +1889,7 @@ namespace IxvoTran.Charting
 					checkSummarySize(ref s, AxisType.XAxis);				
 				}
 			
-				if (i < maxCount -1)
+				if (i < labelsData.Count -1)
 				{
 					if (perLine)
 						s.Height += chart.XAxisSettings.LabelSpan;
