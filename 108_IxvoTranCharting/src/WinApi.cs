@@ -45,6 +45,7 @@ namespace IxvoTran.Charting
 		/// writes one cumulative width per character it fits.
 		/// </summary>
 		[DllImport("Gdi32.dll",
+			EntryPoint = "GetTextExtentExPoint",
 			CharSet = CharSet.Auto)]
 		public static extern IntPtr GetTextExtentExPointI(
 			IntPtr hdc,         // Device context handle.
