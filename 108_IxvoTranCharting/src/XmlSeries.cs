@@ -286,7 +286,7 @@ namespace IxvoTran.Charting
           return;
 
         ystr = value;
-        seriesY = xmlDocument.SelectNodes(ystr);
+        seriesY = GetNodes(xmlDocument, ystr);
         this.OnDataChanged( );
       }
     }
@@ -305,8 +305,12 @@ namespace IxvoTran.Charting
         if (zstr == value)
           return;
 
+        XmlNodeList nodes = GetNodes(xmlDocument, value);
+        if ((nodes != null) && (nodes.Count > 0) && ((seriesY == null) || (seriesY.Count == 0)))
+          throw new InvalidOperationException(StringResources.GetString(20405));
+
         zstr = value;
-        seriesZ = xmlDocument.SelectNodes(zstr);
+        seriesZ = nodes;
         this.OnDataChanged( );
       }
     }
