@@ -135,8 +135,10 @@ namespace IxvoTran.Charting
       {
         // Both ends are converted before the axis is updated, and the same pixel span is applied
         // to every axis in the group.
-        axis.MaxValue = PlotToAxisValue( axis, end );
-        axis.MinValue = PlotToAxisValue( axis, start );
+        var newMax = PlotToAxisValue( axis, end );
+        var newMin = PlotToAxisValue( axis, start );
+        axis.MaxValue = newMax;
+        axis.MinValue = newMin;
       }
 
       Component.InvalidateLayout();      
