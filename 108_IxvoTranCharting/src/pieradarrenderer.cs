@@ -134,7 +134,15 @@ namespace IxvoTran.Charting
 					}
 				}
 
-				process(i, points, paths);
+				try
+				{
+					process(i, points, paths);
+				}
+				finally
+				{
+					foreach (GraphicsPath path in paths)
+						path.Dispose();
+				}
 			}
 		}
 		
