@@ -281,10 +281,10 @@ namespace IxvoTran.Common.WinForms
 
         private TreeNode CreateNodeFromDirInfo(DirectoryInfo dirInfo)
         {
-            // The current folder gets index 1, and its ancestors are created recursively, each
-            // later overwritten to index 1 too. Only subfolders keep index 0.
+            // The current folder gets index 0, and its ancestors are created recursively, each
+            // later overwritten to index 0 too. Only subfolders keep index 1.
             TreeNode node = CreateNodeFromDirInfoInner(dirInfo);
-            node.ImageIndex = 1;
+            node.ImageIndex = 0;
 
             DirectoryInfo? parent = dirInfo.Parent;
             if (parent != null)
@@ -303,7 +303,15 @@ namespace IxvoTran.Common.WinForms
 
         private void AddSubdirectories(DirectoryInfo currentDir, TreeNode node)
         {
-            DirectoryInfo[] childDirs = currentDir.GetDirectories();
+            DirectoryInfo[] childDirs;
+            try
+            {
+                childDirs = currentDir.GetDirectories();
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return;
+            }
 
             foreach (DirectoryInfo childDir in childDirs)
             {
@@ -318,7 +326,7 @@ namespace IxvoTran.Common.WinForms
             {
                 Text = dirInfo.Name,
                 Tag = dirInfo,
-                ImageIndex = 0,
+                ImageIndex = 1,
             };
         }
 

@@ -152,7 +152,15 @@ namespace IxvoTran.Common.WinForms
                 DirectoryInfo directoryInfo = new DirectoryInfo(this.path);
                 // GetFiles lists only the top-level files of the folder that match the pattern, so
                 // "*.txt" skips other extensions.
-                var files = directoryInfo.GetFiles(this.Pattern);
+                FileInfo[] files;
+                try
+                {
+                    files = directoryInfo.GetFiles(this.Pattern);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    return;
+                }
 
                 foreach (var file in files)
                 {
