@@ -49,16 +49,15 @@ namespace IxvoTran.Common.WinForms
             get { return this.path; }
             set
             {
-                // The full path is used only for the comparison. The raw value is what gets
-                // stored, so Path returns the text exactly as it was assigned.
+                // The full path is used for the comparison and is what gets stored, so the list
+                // stays tied to the folder that was meant when the value was assigned.
                 string path = System.IO.Path.GetFullPath(value);
 
                 if (this.path != path)
                 {
-                    // The list is refilled whenever the stored text differs from the full form of
-                    // the new value. A relative value, for example, never equals its full form, so
-                    // assigning it again still refreshes.
-                    this.path = value;
+                    // The list is refilled whenever the stored full path differs from the full form
+                    // of the new value.
+                    this.path = path;
                     PopulateFileListView();
                 }
             }
