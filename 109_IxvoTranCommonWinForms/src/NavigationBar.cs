@@ -456,7 +456,7 @@ public class NavigationBar : Control
 
         // Remove sits at index 5 when Add is shown and at index 4 when it is not; the earlier
         // return leaves only those two cases here.
-        if (showRemoveButton && b >= 4)
+        if (showRemoveButton && b == ButtonCount() - 1)
         {
             OnRemoveClicked();
         }
