@@ -186,7 +186,9 @@ namespace IxvoTran.Common.WinForms
             get
             {
                 int y = Padding.Top + 90;
-                int h = Math.Max(9, this.Height - (Padding.Top + Padding.Bottom) - 90 - 20);
+                int h = ShowLabel
+                         ? Math.Max(9, this.Height - (Padding.Top + Padding.Bottom) - 90 - 20 - NumberHeight)
+                         : Math.Max(9, this.Height - (Padding.Top + Padding.Bottom) - 90 - 20);
                 int x = Math.Max(this.Width / 2 - 8, Padding.Left + 17);
                 Point p = new Point(x, y);
                 return new Rectangle(p, new Size(17, h));
@@ -1377,6 +1379,7 @@ namespace IxvoTran.Common.WinForms
             {
                 if (components != null)
                     components.Dispose();
+                Target = null;
             }
             base.Dispose(disposing);
         }

@@ -147,15 +147,15 @@ namespace IxvoTran.Diagramming.WinForms
 
         /// <summary>
         /// The full-width (17 px) clickable column over the slider. It is wider than the drawn 3 px
-        /// track so that clicks beside the line still jump the zoom. It does not subtract the label
-        /// height, so it can reach below the track.
+        /// track so that clicks beside the line still jump the zoom. Like the track, it leaves out
+        /// the label height, so it ends where the track ends.
         /// </summary>
         private Rectangle thumb
         {
             get
             {
                 int top = this.Padding.Top + 90;
-                int height = Math.Max(9, this.Height - (this.Padding.Top + this.Padding.Bottom + 90 + 20));
+                int height = showLabel ? Math.Max(9, this.Height - (this.Padding.Top + this.Padding.Bottom + 90 + 20 + 23)) : Math.Max(9, this.Height - (this.Padding.Top + this.Padding.Bottom + 90 + 20));
                 int left = Math.Max(this.Width / 2 - 8, this.Padding.Left + 17);
 
                 return new Rectangle(left, top, 17, height);
@@ -1193,6 +1193,8 @@ namespace IxvoTran.Diagramming.WinForms
         {
             if (disposing && this.components != null)
                 this.components.Dispose();
+            if (disposing)
+                this.Target = null;
 
             base.Dispose(disposing);
         }
