@@ -1393,6 +1393,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
                 if (thumbFill != null)
                 {
                     e.Graphics.FillRectangle(thumbFill, r);
+                    thumbFill.Dispose();
                 }
 
 							  // DrawRectangle paints one pixel past the width and height, so the
@@ -1451,6 +1452,7 @@ using Orientation = IxvoTran.Scheduling.WinForms.Orientation;
                 if (thumbFill != null)
                 {
                     e.Graphics.FillRectangle(thumbFill, r);
+                    thumbFill.Dispose();
                 }
 
 							  r.Width -= 1;
