@@ -190,8 +190,9 @@ class ItemLayout3 : ItemLayoutBase
 					itemBounds.Width = itemSize;
 					itemBounds.Y = cellBounds.Bounds.Bottom - (visibleItem.Order + 1) * itemSize;
 					itemBounds.Height = itemSize;
-					// The spacing is added back only on this edge, so the gap removed below falls
+					// The spacing is added back only on the anchored edges, so the gap removed below falls
 					// on the far side.
+					itemBounds.X += ItemSpacing;
 					itemBounds.Y += ItemSpacing;
 				}
 				else
