@@ -63,13 +63,13 @@ internal class ScheduledItemEntry : ILayoutItem, IComparable<ILayoutItem>
 			LaneState da = o.Data;
 			LaneState db = b.Data;
 			
-			int la = da.ListLane;
-			int lb = db.ListLane;
+			int la = da != null ? da.ListLane : -1;
+			int lb = db != null ? db.ListLane : -1;
 			if (la != lb)
 				return la.CompareTo(lb);
 
-			int fa = da.ForcePriority;
-			int fb = db.ForcePriority;
+			int fa = da != null ? da.ForcePriority : 0;
+			int fb = db != null ? db.ForcePriority : 0;
 			// Negated so that a higher forced priority sorts first.
 			if (fa != fb)
 				return -fa.CompareTo(fb);
