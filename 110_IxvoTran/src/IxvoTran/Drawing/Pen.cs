@@ -43,12 +43,12 @@ namespace IxvoTran.Drawing
 		}
 
 		/// <summary>
-		/// Unit is not copied, so a Dip pen clones as a Pixel pen; DashPattern is shared by
+		/// Unit is copied; DashPattern is shared by
 		/// reference.
 		/// </summary>
 		public Pen Clone()
 		{
-			return new Pen(this.Color, this.Width)
+			return new Pen(this.Color, this.Width, this.Unit)
 			{
 				Brush = this.Brush,
 				DashStyle = this.DashStyle,
