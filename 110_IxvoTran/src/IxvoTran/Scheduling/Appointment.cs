@@ -232,7 +232,7 @@ namespace IxvoTran.Scheduling
       allDayEvent = context.ReadBool(reader);
 
 			subject = context.ReadString(reader);
-			string locId = reader.ReadString();
+			string locId = context.ReadString(reader);
 			// Locations, tasks, contacts and resources are looked up by id in the schedule. They
 			// must be loaded there before the appointment is.
 			location = schedule.Locations[locId];
