@@ -118,7 +118,8 @@ namespace IxvoTran.Scheduling
             // Each date is inserted into the target, which skips days it already holds, then
             // re-sorts; the index therefore does not guarantee contiguous placement.
             foreach (DateTime date in dates)
-                collection.Insert(index++, date);
+                if (!collection.Contains(date))
+                    collection.Insert(index++, date);
 
             OnDatesCollPropChanged(EventArgs.Empty);
         }
