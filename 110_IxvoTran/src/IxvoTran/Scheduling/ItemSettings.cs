@@ -672,7 +672,7 @@ namespace IxvoTran.Scheduling
 				// The offset must be between 1 and 5 inclusive, or -1 for unspecified. Zero is
 				// rejected.
 				if (value != -1 && (value < 1 || value > 5))
-					throw new ArgumentNullException("value",
+					throw new ArgumentOutOfRangeException("value",
 						String.Format(Resources.ExOutOfRange, value, "value", 1, 5));
 				if (this.shadowOff == value)
 					return;
