@@ -365,8 +365,8 @@ public sealed class Selection
 
 	public bool Contains(DateTime date)
 	{
-		// Both ends are exclusive, so the start instant itself is not contained.
-		return StartTime < date && date < EndTime;
+		// The range is half-open: the start instant is contained, the end instant is not.
+		return StartTime <= date && date < EndTime;
 	}
 
 	internal bool Overlaps(DateTime start, DateTime end)
@@ -392,9 +392,9 @@ public sealed class Selection
 		DateTime day = date.Date;
 		if (StartTime.Date <= day)
 		{
-			// The end day is excluded. A selection from 3 May 00:00 to 4 May 12:00 contains 3 May
-			// but not 4 May.
-			return day < EndTime.Date;
+			// A day is contained when it begins before the end instant. A selection from 3 May
+			// 00:00 to 4 May 12:00 contains 3 May and 4 May.
+			return day < EndTime;
 		}
 		return false;
 	}

@@ -322,9 +322,9 @@ namespace IxvoTran.Scheduling.WebForms
             DateTime start = ranges[i];
             DateTime end = ranges[i + 1];
 
-            // Only calendar days are compared and the end day is exclusive, so a range ending at
-            // 12 Jan 00:00 marks 11 Jan but not 12 Jan.
-            if (start.Date <= dateOnly && dateOnly < end.Date)
+            // A day counts when it begins before the range ends, so a range ending at 12 Jan
+            // 00:00 marks 11 Jan but not 12 Jan, and 11 Jan 01:30 to 02:30 marks 11 Jan.
+            if (start.Date <= dateOnly && dateOnly < end)
                return true;
          }
 
