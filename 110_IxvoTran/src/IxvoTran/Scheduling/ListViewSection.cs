@@ -632,6 +632,7 @@ namespace IxvoTran.Scheduling
 
 					args.Target.Clip = oldClip;
 					cr.Dispose();
+					oldClip.Dispose();
 				}
 			}
 		}
@@ -692,6 +693,10 @@ namespace IxvoTran.Scheduling
 				{					
 					System.DateTime cellStart = Children[0].Children[pos + i].GetStartTime();
 
+					int myi = i;
+					if (settings.IsHorizontal && Calendar.IsRightToLeft)
+						myi = VisibleColumnCount - myi - 1;
+
 					Rectangle bounds = Rectangle.Empty;
 					if (settings.IsVertical)
 					{
@@ -708,12 +713,12 @@ namespace IxvoTran.Scheduling
 					else
 					{
 						bounds.X = (int)Math.Round(
-							(double)(headerRow.Left + i * cellSize));
+							(double)(headerRow.Left + myi * cellSize));
 						bounds.Y = (int)Math.Round(
 							(double)headerRow.Top);
 						bounds.Width = 
 							(int)Math.Round(
-							(double)(headerRow.Left + (i + 1) * cellSize)) - bounds.X;
+							(double)(headerRow.Left + (myi + 1) * cellSize)) - bounds.X;
 						bounds.Height = headerRow.Height;
 
 					}
@@ -789,6 +794,7 @@ namespace IxvoTran.Scheduling
 
             // Main header
 
+            this.mainHeaderRow = Rectangle.Empty;
             int mainHeaderSize = settings.MainHeaderSize;
             if ((settings.HeaderStyle & 
                 WinForms.ListViewHeaderStyles.MainHeader) > 0 &&
@@ -845,6 +851,7 @@ namespace IxvoTran.Scheduling
 
             // Footer
 
+            this.footerRow = Rectangle.Empty;
             int footerSize = settings.FooterSize;
 			if ((settings.HeaderStyle &
                 WinForms.ListViewHeaderStyles.Footer) > 0 &&
@@ -1230,10 +1237,10 @@ namespace IxvoTran.Scheduling
 
 						// The position is clamped to the range 0 to Count - VisibleColumns, so the
 						// window stays full when enough groups exist.
-						if (newPos < 0)
-							newPos = 0;
 						if (newPos > Children.Count - settings.VisibleColumns)
 							newPos = Children.Count - settings.VisibleColumns;
+						if (newPos < 0)
+							newPos = 0;
 
 						if (settings.IsVertical)
 							ScrollPosition = new Point(newPos, ScrollPosition.Y);
