@@ -78,11 +78,15 @@ namespace IxvoTran.Scheduling
 			this.EnableSnapping = State.Unspecified;
 			this.EnableVirtualItemSpace = State.Unspecified;
 			this.EvenWeeksBrush = null;
+			this.FooterFormat = null;
+			this.FooterSize = -1;
 			this.FreeDrag = State.Unspecified;
 			this.GroupHeaderSize = -1;
 			GroupHeaderStyle.Reset();
 			this.HeaderSize = -1;
 			this.HeaderStyle = ListViewHeaderStyles.Unspecified;
+			this.MainHeaderFormat = null;
+			this.MainHeaderSize = -1;
 			this.NumberOfCells = -1;
 			this.OddWeeksBrush = null;
 			this.Orientation = IxvoTran.Scheduling.Orientation.Unspecified;
@@ -783,9 +787,9 @@ namespace IxvoTran.Scheduling
 		{
 			get
 			{
-				// This reads the field set on this instance, not the EnableMilestoneMode getter.
-				// An explicit Enabled here switches snapping off whatever EnableSnapping says.
-				if (milestoneMode == State.Enabled) return false;
+				// This reads the resolved EnableMilestoneMode, so launch info counts too.
+				// Milestone mode switches snapping off whatever EnableSnapping says.
+				if (EnableMilestoneMode == State.Enabled) return false;
 				return EnableSnapping == State.Enabled;
 			}
 		}
@@ -972,16 +976,16 @@ namespace IxvoTran.Scheduling
 		State milestoneMode = State.Unspecified;
 
 		/// <summary>
-		/// These two test the resolved Orientation, so they follow launch info when Orientation is
-		/// unset.
+		/// These two test the resolved ItemOrientation, so they follow Orientation when
+		/// ItemOrientation is unset.
 		/// </summary>
 		internal bool IsHorizontalItemOrientation
 		{
-			get { return Orientation == Orientation.Horizontal; }
+			get { return ItemOrientation == Orientation.Horizontal; }
 		}
 		internal bool IsVerticalItemOrientation
 		{
-			get { return Orientation == Orientation.Vertical; }
+			get { return ItemOrientation == Orientation.Vertical; }
 		}
 		/// <summary>
 		/// Header text runs along the same axis as the cells.
