@@ -29,9 +29,9 @@ namespace IxvoTran.Scheduling
         internal ModifiedItemInfo(Item item)
         {
             Item = item;
-            // The constructor sets the lane through its setter, so ListLaneChanged is already true
-            // for every instance. -1 stands for no recorded lane.
-            OldListLane = -1;
+            // The constructor sets the lane field directly, so ListLaneChanged stays false until
+            // the setter is used. -1 stands for no recorded lane.
+            oldListLane = -1;
         }
 
         /// <summary>
