@@ -414,6 +414,7 @@ internal class MonthView : ViewElementBase
 
 				context.Target.Clip = r;
 				rgn.Dispose();
+				r.Dispose();
 			}
 
 			R = weekHeaderBounds;
@@ -437,6 +438,7 @@ internal class MonthView : ViewElementBase
 
 				context.Target.Clip = r;
 				rgn.Dispose();
+				r.Dispose();
 			}
 		}
 

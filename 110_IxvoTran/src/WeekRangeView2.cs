@@ -149,6 +149,7 @@ internal class WeekRangeView2 : ViewElementBase {
                 painter.DrawShadow(headerBounds, settings.HeaderShadowStyle, settings.HeaderShadowColor, settings.HeaderShadowOffset);
                 context.Target.Clip = oldClip;
                 clipRegion.Dispose();
+                oldClip.Dispose();
             }
         }
         // Items are painted after the cells and the header shadow so they appear above both.

@@ -181,6 +181,7 @@ namespace IxvoTran.Scheduling
 					args.Target.Clip = origClip;
 
 					clip.Dispose();
+					origClip.Dispose();
 				}
 			}
 		}
@@ -486,12 +487,12 @@ namespace IxvoTran.Scheduling
 				date.Date <= GetRangeEnd())
 				return false;
 
+			System.Globalization.Calendar cal = Calendar.GetCalendar();
 			for (int m = 0; m < children.Count; ++m)
 			{
 				DateTime start = children[m].GetStartTime();
-				// The month is matched by the Gregorian Year and Month of DateTime, not through
-				// the calendar used for layout.
-				if (start.Year == date.Year && start.Month == date.Month)
+				// The month is matched by year and month through the calendar used for layout.
+				if (cal.GetYear(start) == cal.GetYear(date) && cal.GetMonth(start) == cal.GetMonth(date))
 				{
 					int first = ScrollPosition.Y;
 					int next = m / Calendar.MonthRangeSettings.MonthsPerRow;
