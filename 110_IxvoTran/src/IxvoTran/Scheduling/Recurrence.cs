@@ -326,10 +326,10 @@ namespace IxvoTran.Scheduling
             }
             // Matches only the known {key} tokens. Any other braces in the localized text pass
             // through unchanged.
-            System.Text.RegularExpressions.Regex findSquareBrackets = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape("{") + "(" + string.Join("|", new List<string>(replacements.Keys).ToArray()) + ")" + System.Text.RegularExpressions.Regex.Escape("}"));
+            System.Text.RegularExpressions.Regex findSquareBrackets = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape("{") + "(" + string.Join("|", new List<string>(replacements.Keys).ToArray()).Replace("{", "").Replace("}", "") + ")" + System.Text.RegularExpressions.Regex.Escape("}"));
             return findSquareBrackets.Replace(joinedLocales, m =>
             {
-                string replacedValue = m.Value.Replace("{", "").Replace("}", "");
+                string replacedValue = m.Value;
                 if (replacements.ContainsKey(replacedValue))
                 {
                     return replacements[replacedValue];
@@ -1898,8 +1898,7 @@ namespace IxvoTran.Scheduling
                     }
                     break;
                 case RecurrencePattern.ByTimeInterval:
-                    // Interval patterns add delta a second time here, on top of the shift above.
-                    startDate = startDate + delta;
+                    // Interval patterns need no further adjustment beyond the shift above.
                     break;
             }
 
@@ -2644,7 +2643,7 @@ namespace IxvoTran.Scheduling
 			get { return endDate; }
 			set
 			{
-                if(endDate == value.Date)
+                if(endDate == value)
                     return;
                 
                 endDate = value;
