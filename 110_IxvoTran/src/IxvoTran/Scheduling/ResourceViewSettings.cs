@@ -809,12 +809,12 @@ namespace IxvoTran.Scheduling {
             set {
                 // End must stay strictly after the current start. Set VisibleStartTime first when
                 // moving the range earlier.
-                if (value <= visibleStartTime)
+                if (TimeSpan.FromHours((int)value.TotalHours) <= visibleStartTime)
                     throw new ArgumentOutOfRangeException("VisibleEndTime",
                         string.Format(Resources.ExBelowLowBound, value, "VisibleEndTime", "VisibleStartTime"));
 
                 // This stores whole hours only, clamped to 0..24. For example, 17:45 is stored as
-                // 17 hours. The comparison with VisibleStartTime uses the value before truncation.
+                // 17 hours. The comparison with VisibleStartTime uses the value after truncation.
                 if (visibleEndTime != value) {
                     int hours = (int) value.TotalHours;
                     if (hours < 0) hours = 0;
@@ -834,7 +834,7 @@ namespace IxvoTran.Scheduling {
                 // raises a change, even if it is equal to the current one.
                 if (value <= 0)
                     throw new ArgumentOutOfRangeException("NumberOfDays",
-                        string.Format(Resources.ExBelowLowBound, value, "NumberOfDays"));
+                        string.Format(Resources.ExBelowLowBound, value, "NumberOfDays", 1));
 
                 numberOfDays = value;
                 OnPropertyChanged(PropertyType.Settings);
