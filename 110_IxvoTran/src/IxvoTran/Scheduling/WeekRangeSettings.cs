@@ -244,9 +244,9 @@ namespace IxvoTran.Scheduling
       }
       set
       {
-        // While fewer than 7 days are visible (3 in SingleWeek), the value is silently ignored and
-        // no event is raised.
-        if (this.VisibleDays < 7)
+        // While fewer than 7 days are visible (3 in SingleWeek), any value other than Unspecified
+        // is silently ignored and no event is raised.
+        if (this.VisibleDays < 7 && value != State.Unspecified)
           return;
 
         if (this.showDayOfWeek == value)
@@ -556,12 +556,12 @@ namespace IxvoTran.Scheduling
           return;
 
         this.viewStyle = value;
-        // The switch reads the resolved ViewStyle. WeekOnTop and Unspecified leave visibleDays as
-        // it was, so a 3 left by SingleWeek survives into WeekOnTop.
+        // The switch reads the resolved ViewStyle. Every style other than SingleWeek shows 7 days.
         switch (this.ViewStyle)
         {
           case WeekRangeViewStyle.WeekPerRow: visibleDays = 7; break;
           case WeekRangeViewStyle.SingleWeek: visibleDays = 3; break;
+          default: visibleDays = 7; break;
         }
 
         // Raises DateRange, since the style changes how many days each row holds.
