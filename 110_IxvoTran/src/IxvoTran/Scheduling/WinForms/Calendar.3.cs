@@ -598,7 +598,7 @@ namespace IxvoTran.Scheduling.WinForms
 					if (contactType != null)
 					{
 						IList<Resource>
-							typed = ScheduleHelpers.ToTypedList<Resource>(resources, contactType);
+							typed = ScheduleHelpers.ToTypedList<Resource>(item.Resources, contactType);
 
 						if (typed.Count > 0)
 							resource = typed[0];
@@ -763,7 +763,7 @@ namespace IxvoTran.Scheduling.WinForms
 				if (endTime < visibleStart)
 					end = end.Date;
 
-				if (endTime > visibleEnd)
+				if (visibleEnd.Ticks != 0L && endTime > visibleEnd)
 					end = end.Date.Add(visibleEnd);
 			}
 
@@ -1132,7 +1132,7 @@ namespace IxvoTran.Scheduling.WinForms
 					foreach (RecurrenceException
 						exception in item.Recurrence.Exceptions)
 						if (exception.Item.ViewData != null)
-							laidOut.Add(item);
+							laidOut.Add(exception.Item);
 				}
 				else if (item.ViewData != null)
 					laidOut.Add(item);
@@ -1149,6 +1149,7 @@ namespace IxvoTran.Scheduling.WinForms
 			List<Item>
 				ordered = new List<Item>();
 
+			candidates.AddRange(laidOut);
 			foreach (Item item in candidates)
 				ordered.Add(item);
 			ordered.Sort(new ItemListLaneComparer(this, true));
