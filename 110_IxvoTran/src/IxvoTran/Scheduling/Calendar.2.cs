@@ -324,7 +324,8 @@ namespace IxvoTran.Scheduling
         internal void BeginItemsModify()
         {
             modifyID++; // increment to handle nested calls of the method
-            oldProperties = new Dictionary<Item, ModifiedItemInfo>();
+            if (oldProperties == null)
+                oldProperties = new Dictionary<Item, ModifiedItemInfo>();
         }
 
         /// <summary>

@@ -945,10 +945,11 @@ namespace IxvoTran.Scheduling.WinForms
 		/// </summary>
 		internal void BeginItemModification()
 		{
-			// Every call, nested ones included, starts a fresh dictionary, so entries recorded by
-			// an enclosing scope before this call are dropped.
+			// Only the outermost call starts a fresh dictionary, so entries recorded by an
+			// enclosing scope before a nested call are kept.
 			modificationCount++;
-			modifiedItems = new Dictionary<Item, ModifiedItemInfo>();
+			if (modifiedItems == null)
+				modifiedItems = new Dictionary<Item, ModifiedItemInfo>();
 		}
 
 		/// <summary>
@@ -1022,7 +1023,7 @@ namespace IxvoTran.Scheduling.WinForms
 			// Times and resources are overwritten on every call, but the list lane is kept when
 			// RecordOldListLane already stored one, so a lane recorded during a resize takes
 			// precedence over the lane the item has now.
-			arg.ResizeEnd = resizeStart;
+			arg.ResizeStart = resizeStart;
 			arg.ResizeEnd = resizeEnd;
 		}
 
