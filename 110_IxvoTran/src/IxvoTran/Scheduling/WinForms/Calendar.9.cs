@@ -341,12 +341,13 @@ namespace IxvoTran.Scheduling.WinForms
 			Component itemResourcesTableAdapter, Component recurrenceTableAdapter,
 			Component recurrenceExceptionTableAdapter, Component recurrenceExceptionsTableAdapter)
 		{
+			// Kept outside the registration block so the constraint setting can be restored
+			// after the save.
+			DataSet dataSet = null;
+			bool constrEnabled = false;
+
             try
             {
-			    // Kept outside the registration block so the constraint setting can be restored
-			    // after the save.
-			    DataSet dataSet = null;
-			    bool constrEnabled = false;
 
 			    DataBinder processingHost = BuildBindings(false);
 
@@ -428,6 +429,9 @@ namespace IxvoTran.Scheduling.WinForms
 		        // always cleared before the next call.
 		        ClearCachedViewStates();
                 adapterBindings = null;
+
+                if (dataSet != null)
+                    dataSet.EnforceConstraints = constrEnabled;
             }
 		}
 
