@@ -98,7 +98,10 @@ namespace IxvoTran.Scheduling.WinForms
 			if (adapterBindings.ContainsKey(adapter))
 			{
 				PropertyTracker engine = adapterBindings[adapter];
-				row[engine.IdField] = identityQuery.ExecuteScalar();
+				if (engine != null)
+					row[engine.IdField] = identityQuery.ExecuteScalar();
+				else
+					row[0] = identityQuery.ExecuteScalar();
 				// Accepting the row marks it unchanged, so the key just stored is not sent back as
 				// an edit.
 				row.AcceptChanges();
