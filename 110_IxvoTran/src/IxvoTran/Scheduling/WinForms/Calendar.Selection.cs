@@ -486,11 +486,11 @@ namespace IxvoTran.Scheduling.WinForms
         /// <returns>true of the day is selected</returns>
         public bool ContainsDay(DateTime date)
         {
-            // Start and end are reduced to their day, so a range ending exactly at midnight does
-            // not include that day, and a range within one day, e.g. 10:00 to 14:00, matches no
-            // day at all.
+            // The day ranges are widened to whole days, so a range ending exactly at midnight does
+            // not include that day, and a range within one day, e.g. 10:00 to 14:00, matches that
+            // day.
             DateTime date_only = date.Date;
-            IList<DateTime> day_ranges = this.ranges.Ranges;
+            IList<DateTime> day_ranges = this.DayRanges;
 
             // search for the day in given range list
             for (int i = 0; i < day_ranges.Count; i += 2)
