@@ -474,6 +474,12 @@ namespace IxvoTran.Scheduling.WinForms
 			        tooltipTimer.Dispose();
                     tooltipTimer = null;
 				}
+
+			    if (toolTip != null)
+			    {
+			        toolTip.Dispose();
+			        toolTip = null;
+			    }
 			}
 
             // The base control is disposed on both paths, including when only unmanaged resources
@@ -619,6 +625,8 @@ namespace IxvoTran.Scheduling.WinForms
             // it appears on top of the cells.
             if (activeDrag != null)
                 activeDrag.Draw(graphics);
+
+            graphics.TranslateTransform(-gridRect.X, -gridRect.Y);
 			
 			// The hint is restored before the evaluation notice is drawn, so the notice uses the
 			// device's original hint and not textRendering.
@@ -665,7 +673,10 @@ namespace IxvoTran.Scheduling.WinForms
             Rectangle contentBounds = GetContentBounds(visibleOnly);
             // A zero width or zero height means there is nothing to draw.
             if (contentBounds.Width == 0 || contentBounds.Height == 0)
+            {
+                graphics.TranslateTransform(-gridRect.X, -gridRect.Y);
                 return;
+            }
 
             global::ViewElement grid = null;
             // The visible case reuses the live grid. Otherwise a separate element is built with
