@@ -790,7 +790,7 @@ namespace IxvoTran.Scheduling.WinForms
                         case DragAction.ChangeEnd:
                             newEnd = item.StartTime + orOffset;
 
-                            if (newEnd.Hour != 0 && newEnd.Minute != 0)
+                            if (newEnd.Hour != 0 || newEnd.Minute != 0)
                             {
                                 if (item.AllDayEvent)
                                     item.AllDayEvent = false;
