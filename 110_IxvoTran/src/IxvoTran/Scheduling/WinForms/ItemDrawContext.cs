@@ -529,9 +529,9 @@ namespace IxvoTran.Scheduling.WinForms
 			{
 				Image image = Calendar.Images["Reminder"] as Bitmap;
 
-				// Unlike the other icons, this check ignores useSettings, so ShowReminderIcons
-				// always applies.
-				if(settings.ShowReminderIcons == State.Enabled)
+				// As with the other icons, ShowReminderIcons applies only when useSettings is
+				// true.
+				if(settings.ShowReminderIcons == State.Enabled || !useSettings)
 				{
 					if(IsHorizontal)
 					{
