@@ -128,8 +128,13 @@ namespace IxvoTran.Scheduling.WinForms
 		internal bool ShouldSerialize()
 		{
 			// MainHeaderSize, FooterSize, MainHeaderFormat, FooterFormat and FilterWeekends are
-			// not checked here, so they alone never make this return true.
+			// checked here as well, so any of them alone makes this return true.
 			return ShouldSerializeContentsMargin() ||
+				ShouldSerializeMainHeaderSize() ||
+				ShouldSerializeFooterSize() ||
+				ShouldSerializeMainHeaderFormat() ||
+				ShouldSerializeFooterFormat() ||
+				ShouldSerializeFilterWeekends() ||
 				ShouldSerializeCellSettings() ||
 				ShouldSerializeCellSpacing() ||
 				ShouldSerializeCellUnits() ||
@@ -172,6 +177,11 @@ namespace IxvoTran.Scheduling.WinForms
 		internal void Reset()
 		{
 			ResetContentsMargin();
+			ResetMainHeaderSize();
+			ResetFooterSize();
+			ResetMainHeaderFormat();
+			ResetFooterFormat();
+			ResetFilterWeekends();
 			ResetCellSettings();
 			ResetCellSpacing();
 			ResetCellUnits();
