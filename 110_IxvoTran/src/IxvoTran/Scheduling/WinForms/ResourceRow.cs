@@ -369,6 +369,7 @@ namespace IxvoTran.Scheduling.WinForms
 						painter.DrawShadow(shadow, settings.HeaderShadowStyle, settings.HeaderShadowColor, settings.HeaderShadowOffset);
 						context.Target.Clip = oldClip;
 						clipRegion.Dispose();
+						oldClip.Dispose();
 					}
 
 					// The first visible row gets a 10 px shadow strip just above its first shown
@@ -411,6 +412,7 @@ namespace IxvoTran.Scheduling.WinForms
 								settings.HeaderShadowColor, settings.HeaderShadowOffset);
 							context.Target.Clip = oldClip;
 							clipRegion.Dispose();
+							oldClip.Dispose();
 						}
 					}
 				}
@@ -1276,7 +1278,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 				this.headerBounds.Height = headerHeight;
 
-				area.Y = headerHeight;
+				area.Y += headerHeight;
 				area.Height -= headerHeight;
 			}
 
@@ -1474,7 +1476,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 						// The last lane gains 1 px so it overlaps the grid line shared with the
 						// next row. The last child gets nothing extra.
-						if(i == lastLane && !settings.RealGroupRowHeader && this.rowIndex != this.Parent.Children.Count - 1)
+						if(i == lastLane && !settings.RealGroupRowHeader && !this.IsLastChild)
 							lane.Height += 1;
 
 						entries.Add(lane);
