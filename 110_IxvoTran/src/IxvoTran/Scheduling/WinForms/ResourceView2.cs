@@ -638,6 +638,7 @@ namespace IxvoTran.Scheduling.WinForms
 					
 					painter.Target.Clip = regWindow;
 					oldRegion.Dispose();
+					regWindow.Dispose();
 				}
 
 				if (Calendar.HasDrawListeners())
@@ -1009,7 +1010,7 @@ namespace IxvoTran.Scheduling.WinForms
 			{
 				// With too many visible rows the row height stays at MinRowSize, and the rows
 				// below then run past the content bounds.
-				float rowHeight = (float)bounds.Height / (float)this.VisibleRowCount;
+				float rowHeight = this.VisibleRowCount > 0 ? (float)bounds.Height / (float)this.VisibleRowCount : vs.MinRowSize;
 				if (rowHeight < vs.MinRowSize)
 					rowHeight = vs.MinRowSize;
 
@@ -1155,13 +1156,16 @@ namespace IxvoTran.Scheduling.WinForms
 
 			if (vs.ViewStyle == ResourceViewStyle.Lanes)
 			{
-				int last_r = ScrollPosition.Y +	contentBounds.Height / vs.LaneSize; 
+				int last_r = ScrollPosition.Y +	contentBounds.Height / vs.LaneSize - 1; 
 				if (contentBounds.Height % vs.LaneSize > 0) last_r++;
-				// This clamps against the number of resource rows although the index counts lanes,
-				// so GetRowByIndex can return a row for a lower lane.
-				if (last_r >= rows.Count) last_r = rows.Count - 1;
+				// The index counts lanes, so it is clamped to the last lane and then walked
+				// over the leaf rows, each spanning RowCount lanes, to the row holding that lane.
+				if (last_r >= this.RowCount) last_r = this.RowCount - 1;
+				int leaf = 0;
+				while (GetRowByIndex(leaf + 1) != null && last_r >= GetRowByIndex(leaf).RowCount)
+					last_r -= GetRowByIndex(leaf++).RowCount;
 
-				return GetRowByIndex(last_r).GetLastResource();
+				return GetRowByIndex(leaf).GetLastResource();
 			}
 			else
 			{
