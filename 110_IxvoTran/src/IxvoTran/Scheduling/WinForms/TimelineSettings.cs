@@ -52,7 +52,7 @@ namespace IxvoTran.Scheduling.WinForms
 
 		/// <summary>
 		/// True when any value differs from its unset sentinel, so a designer persists the whole
-		/// group only when something was set. ExtendedCurrentTimeMarker is not part of this check.
+		/// group only when something was set. ExtendedCurrentTimeMarker is part of this check.
 		/// </summary>
 		internal bool ShouldSerialize()
 		{
@@ -68,7 +68,8 @@ namespace IxvoTran.Scheduling.WinForms
 				ShouldSerializeStyle() ||
 				ShouldSerializeTickSize() ||
 				ShouldSerializeUnit() ||
-				ShouldSerializeUnitCount()
+				ShouldSerializeUnitCount() ||
+				ShouldSerializeExtendedCurrentTimeMarker()
 			;
 		}
 
