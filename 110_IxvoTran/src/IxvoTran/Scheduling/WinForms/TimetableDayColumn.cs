@@ -215,6 +215,7 @@ namespace IxvoTran.Scheduling.WinForms
 					p.Target.Clip = rClipOld;
 
 					rgnClip.Dispose();
+					rClipOld.Dispose();
 				}
 
 				if (firstVisible)
@@ -257,6 +258,7 @@ namespace IxvoTran.Scheduling.WinForms
 						p.Target.Clip = rClipOld;
 
 						rgnClip.Dispose();
+						rClipOld.Dispose();
 					}
 				}
 			}
@@ -847,6 +849,8 @@ namespace IxvoTran.Scheduling.WinForms
 			Rectangle areaRect;
 			if (tts.IsVertical)
 				areaRect = new Rectangle(contents.X, contents.Y + (cellIndex - scroll) * size, contents.Width, size);
+			else if (Calendar.IsRightToLeft)
+				areaRect = new Rectangle(contents.Right - (cellIndex - scroll + 1) * size, contents.Y, size, contents.Height);
 			else
 				areaRect = new Rectangle(contents.X + (cellIndex - scroll) * size, contents.Y, size, contents.Height);
 
@@ -1096,7 +1100,7 @@ namespace IxvoTran.Scheduling.WinForms
 				// space left after the day header.
 				int vcount = CalculateSegmentSize(bounds.Width - itemSize, bounds.Height - itemSize);
 
-				if (tts.UseZoom == State.Enabled)
+				if (tts.UseZoom == State.Enabled && vcount != 0)
 				{
 					int segCount = (int)Math.Ceiling(
 						(tts.RealEndTime - tts.StartTime) * 60f / tts.CellTime.TotalSeconds);
