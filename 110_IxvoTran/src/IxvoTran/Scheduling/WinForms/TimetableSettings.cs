@@ -147,6 +147,7 @@ namespace IxvoTran.Scheduling.WinForms
                 ShouldSerializeDayHeaderMinSize() ||
                 ShouldSerializeDates() ||
                 ShouldSerializeEnableCollisions() ||
+                ShouldSerializeEnableWorkOnWeekends() ||
                 ShouldSerializeEnableAutoDayChange() ||
                 ShouldSerializeEnableDayItems() ||
                 ShouldSerializeEnableSnapping() ||
@@ -179,6 +180,7 @@ namespace IxvoTran.Scheduling.WinForms
                 ShouldSerializeSelectWholeDayOnHeaderClick() ||
                 ShouldSerializeShowAM() ||
                 ShouldSerializeShowCurrentTime() ||
+                ShouldSerializeExtendedCurrentTimeMarker() ||
                 ShouldSerializeShowDayHeader() ||
                 ShouldSerializeShowInfoHeader() ||
                 ShouldSerializeShowItemSpans() ||
@@ -190,6 +192,7 @@ namespace IxvoTran.Scheduling.WinForms
                 ShouldSerializeSnapInterval () ||
                 ShouldSerializeStartTime() ||
                 ShouldSerializeStyle() ||
+                ShouldSerializeMainHeaderSize() ||
                 ShouldSerializeSubHeaderSize() ||
                 ShouldSerializeTimelineSize() ||
                 ShouldSerializeTimelineStyle() ||
@@ -1640,7 +1643,7 @@ namespace IxvoTran.Scheduling.WinForms
                 return HourFormat;
 
             if (TwelveHourFormat == State.Enabled)
-                return "zzh";
+                return "%h";
 
             return "HH";
         }
