@@ -944,7 +944,7 @@ namespace IxvoTran.Scheduling
             if (!Schedule.SaveTag(item, tagValue, tagElem, this))
             {
                 parentElement.RemoveChild(tagElem);
-                WriteObject(tagValue, elementName, parentElement, false);
+                tagElem = WriteObject(tagValue, elementName, parentElement, false);
             }
 
             return tagElem;

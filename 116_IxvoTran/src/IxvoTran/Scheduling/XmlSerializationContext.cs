@@ -1017,7 +1017,7 @@ namespace IxvoTran.Scheduling
             {
                 // Write tag value, default algorithm
                 parentElement.RemoveChild(result);
-                XmlElement xeTag = WriteObjectFallbackStream(tagValue, elementName, parentElement, true);
+                result = WriteObjectFallbackStream(tagValue, elementName, parentElement, true);
             }
             return result;
         }
