@@ -220,9 +220,11 @@ namespace IxvoTran
 
 			if (inv != null)
 			{
-				// This and the next overload do not dispose the inverse matrix, unlike the point
-				// version.
-				return inv.TransformRect(rect);
+				// As in the point version, the inverse matrix is released once the rectangle has
+				// been mapped.
+				var transformedRect = inv.TransformRect(rect);
+				inv.Dispose();
+				return transformedRect;
 			}
 
 			return Rectangle.Zero;
@@ -240,7 +242,9 @@ namespace IxvoTran
 
 			if (inv != null)
 			{
-				return inv.TransformRect(rect);
+				var transformedRect = inv.TransformRect(rect);
+				inv.Dispose();
+				return transformedRect;
 			}
 
 			return Rectangle.Zero;
