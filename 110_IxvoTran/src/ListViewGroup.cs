@@ -137,6 +137,8 @@ internal class ListViewGroup : ViewElementBase {
 			// The first visible cell serves as the lane geometry reference for the whole group.
 			// All cells share the same padding and size along the lane axis.
 			Rectangle cntBounds = cells[scroll].ContentsBounds;
+			Point cellLoc = cells[scroll].Bounds.Location;
+			cntBounds.Offset(cellLoc.X, cellLoc.Y);
 			cntBounds = i.InsetByPadding(cntBounds);
 			// A lane is one item size plus spacing. For example, Size 18 and Spacing 2 give 20 px,
 			// so a point 45 px into the padded cell is lane 2, plus ItemScroll. In vertical
@@ -216,7 +218,7 @@ internal class ListViewGroup : ViewElementBase {
 		do {
 			List<ScheduledItemEntry> ordResources = Calendar.findResourceChain(range.First, range.Second, resource);
 
-			if (begin != realBegin || to != end) {
+			if (begin > range.First || end < range.Second) {
 				DateTime count = begin;
 				// begin to buffer begin
 				while (count > range.First) {
