@@ -89,7 +89,7 @@ internal sealed class ResourceDragOperation :
             if (moveRes)
                 settings.RowHeaderSize += resizeVal;
         }
-        else if (moveRes && target != null && target != resource)
+        else if (moveRes && target != null && target != resource && !targetRect.IsEmpty)
         {
             // The collection is chosen by the target's type and the dragged resource is looked up
             // in that same collection; with different types the cast throws or the index is -1.
