@@ -416,7 +416,7 @@ internal sealed class ResourceReorderTool : CalendarTool
 				// 1 rows. For example, with 3 resources and target 1, the rows are 2, 6 and 10.
 				int rowIndex = resourceAtDropTargetIndex + 1;
 
-				for (int i = 0; i < resourceAtDropTargetCollectionCount; i++, rowIndex += resourceAtDropTargetCollectionCount + 1)
+				for (int i = 0; i < resourceAtDropTargetCollectionCount; i++, rowIndex += resourceCollection.Count + 1)
 				{
 					Rectangle resourceAtDropTargetHeaderCell = calendar.Root.GetElementBounds(CalendarElement.ResourceViewCell, rowIndex);
 					int resourceAtDropTargetHeight = resourceAtDropTargetHeaderCell.Height;
