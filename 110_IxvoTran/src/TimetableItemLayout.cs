@@ -521,7 +521,7 @@ internal class TimetableItemLayout : ItemRenderer
 			if (item.StartTime == item.EndTime)
 			{
 				Point[] triangle = null;
-				var padding = ib.StartPadding;
+				var padding = tSettings.ShowPadding == State.Disabled ? 0 : ib.StartPadding;
 
 				if (orientation == Orientation.Vertical)
 				{
@@ -537,10 +537,9 @@ internal class TimetableItemLayout : ItemRenderer
 
 					int ibTop = moveBand.Top;
 
-					// Without padding display, the triangle is anchored at coordinate 0 rather
-					// than the band's edge.
+					// Without padding display, the triangle is anchored at the band's edge.
 					if (tSettings.ShowPadding == State.Disabled)
-						ibTop = 0;
+						padding = 0;
 
 					triangle = new Point[]
 							{
@@ -564,7 +563,7 @@ internal class TimetableItemLayout : ItemRenderer
 						int ibRight = moveBand.Right;
 
 						if (tSettings.ShowPadding == State.Disabled)
-							ibRight = 0;
+							padding = 0;
 
 						triangle = new Point[]
 								{
@@ -578,7 +577,7 @@ internal class TimetableItemLayout : ItemRenderer
 						int ibLeft = moveBand.Left;
 
 						if (tSettings.ShowPadding == State.Disabled)
-							ibLeft = 0;
+							padding = 0;
 
 						triangle = new Point[]
 								{
