@@ -60,19 +60,24 @@ namespace IxvoTran.Diagramming.Import
       // previous state. This keeps the import out of the undo history.
       bool undoEnabled = diagram.UndoManager.UndoEnabled;
       diagram.UndoManager.UndoEnabled = false;
-      diagram.BackBrush = new SolidBrush(Color.White);
-      // Millimetres match the units that every imported size and position is converted to.
-      diagram.MeasureUnit = MeasureUnit.Millimeter;      
-      diagram.ClearAll();
-      DiagramImportHandler c = new DiagramImportHandler(diagram);
+      try
+      {
+        diagram.BackBrush = new SolidBrush(Color.White);
+        // Millimetres match the units that every imported size and position is converted to.
+        diagram.MeasureUnit = MeasureUnit.Millimeter;      
+        diagram.ClearAll();
+        DiagramImportHandler c = new DiagramImportHandler(diagram);
 
-      ReadDrawDocument(filePath, c);
+        ReadDrawDocument(filePath, c);
 
-      diagram.GetContentBounds(false, false);
-      // The diagram bounds cover every tiled page, starting at the origin.
-      diagram.Bounds = new RectangleF(new PointF(0, 0), c.BoundsSize);
-
-      diagram.UndoManager.UndoEnabled = undoEnabled;
+        diagram.GetContentBounds(false, false);
+        // The diagram bounds cover every tiled page, starting at the origin.
+        diagram.Bounds = new RectangleF(new PointF(0, 0), c.BoundsSize);
+      }
+      finally
+      {
+        diagram.UndoManager.UndoEnabled = undoEnabled;
+      }
     }
 
     /// <summary>
@@ -233,15 +238,15 @@ namespace IxvoTran.Diagramming.Import
       }
 
       // End links are resolved only after every item on the page is read, because a link may refer
-      // to a node that appears after it. An ID missing from drawItems throws KeyNotFoundException.
-      // An ID of a non-node item leaves that end null.
+      // to a node that appears after it. An ID missing from drawItems, or of a non-node item, leaves
+      // that end null.
       foreach (DiagramLink link in diagram.Links)
       {
         DiagramNode origin = null;
         DiagramNode destination = null;
-        if (drawOrigins.ContainsKey(link))
+        if (drawOrigins.ContainsKey(link) && drawItems.ContainsKey(drawOrigins[link]))
           origin = drawItems[drawOrigins[link]] as DiagramNode;
-        if (drawDestinations.ContainsKey(link))
+        if (drawDestinations.ContainsKey(link) && drawItems.ContainsKey(drawDestinations[link]))
           destination = drawItems[drawDestinations[link]] as DiagramNode;
 
         // If neither end resolves, the link keeps its dummy ends and its original points.

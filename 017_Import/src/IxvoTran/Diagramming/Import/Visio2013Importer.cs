@@ -191,20 +191,24 @@ namespace IxvoTran.Diagramming.Import
             // afterwards.
             bool enabled = diagram.UndoManager.UndoEnabled;
             diagram.UndoManager.UndoEnabled = false;
+            try
+            {
+                diagram.BackBrush = new SolidBrush(Color.White);
+                diagram.MeasureUnit = MeasureUnit.Millimeter;
+                diagram.ClearAll();
+                DiagramPageImporter builder = new DiagramPageImporter(diagram);
 
-            diagram.BackBrush = new SolidBrush(Color.White);
-            diagram.MeasureUnit = MeasureUnit.Millimeter;
-            diagram.ClearAll();
-            DiagramPageImporter builder = new DiagramPageImporter(diagram);
+                Import(filePath, builder);
 
-            Import(filePath, builder);
+                diagram.ShapeNodeStyle.Brush = CreateDefaultBrush();
 
-            diagram.ShapeNodeStyle.Brush = CreateDefaultBrush();
-
-            diagram.GetContentBounds(false, false);
-            diagram.Bounds = new RectangleF(new PointF(0, 0), builder.BoundsSize);
-
-            diagram.UndoManager.UndoEnabled = enabled;
+                diagram.GetContentBounds(false, false);
+                diagram.Bounds = new RectangleF(new PointF(0, 0), builder.BoundsSize);
+            }
+            finally
+            {
+                diagram.UndoManager.UndoEnabled = enabled;
+            }
         }
 
         /// <summary>

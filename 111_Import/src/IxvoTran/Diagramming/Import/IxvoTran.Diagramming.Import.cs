@@ -42,20 +42,26 @@ namespace IxvoTran.Diagramming.Import
             // to its previous state.
             bool ure = diagram.UndoManager.UndoEnabled;
             diagram.UndoManager.UndoEnabled = false;
-            diagram.BackBrush = new SolidBrush(Colors.White);
-            diagram.MeasureUnit = MeasureUnit.Millimeter;
-            // The diagram is cleared after setting millimetres, so the imported coordinates, which
-            // are all in mm, match the unit.
-            diagram.ClearAll();
+            try
+            {
+                diagram.BackBrush = new SolidBrush(Colors.White);
+                diagram.MeasureUnit = MeasureUnit.Millimeter;
+                // The diagram is cleared after setting millimetres, so the imported coordinates, which
+                // are all in mm, match the unit.
+                diagram.ClearAll();
 
-            PageSizeTracker importer = new PageSizeTracker(diagram);
-            InternalImport(filePath, importer);
+                PageSizeTracker importer = new PageSizeTracker(diagram);
+                InternalImport(filePath, importer);
 
-            diagram.GetContentBounds(false, false);
+                diagram.GetContentBounds(false, false);
 
-            // adjust diagram bounds to page size
-            diagram.Bounds = new Microsoft.Maui.Graphics.Rect(0, 0, importer.Size.Width, importer.Size.Height);
-            diagram.UndoManager.UndoEnabled = ure;
+                // adjust diagram bounds to page size
+                diagram.Bounds = new Microsoft.Maui.Graphics.Rect(0, 0, importer.Size.Width, importer.Size.Height);
+            }
+            finally
+            {
+                diagram.UndoManager.UndoEnabled = ure;
+            }
         }
         #endregion
 
@@ -92,9 +98,9 @@ namespace IxvoTran.Diagramming.Import
 
         private void InternalImport(string filePath, IPageHandler monitor)
         {
-            // The archive is disposed only at the end of this method, so an exception part-way
-            // through leaves it open.
-            ZipArchive odx = ZipFile.Open(filePath, ZipArchiveMode.Read);
+            // The archive is disposed when this method exits, including when an exception is
+            // thrown part-way through.
+            using ZipArchive odx = ZipFile.Open(filePath, ZipArchiveMode.Read);
             using (Stream s = GetStream(odx, "content.xml"))
                 content = Open(s);
             ns = new XmlNamespaceManager(content.NameTable);
@@ -223,12 +229,12 @@ namespace IxvoTran.Diagramming.Import
                 DiagramNode destination = null;
 
                 // The end shapes are resolved only after all figures on the page are registered,
-                // because a connector may name a shape that appears later in the page XML. The
-                // indexer throws if the id was never registered.
-                if (startItems.ContainsKey(link))
+                // because a connector may name a shape that appears later in the page XML. An id
+                // that was never registered leaves that end unbound.
+                if (startItems.ContainsKey(link) && itemRegistry.ContainsKey(startItems[link]))
                     origin = itemRegistry[startItems[link]] as DiagramNode;
 
-                if (endItems.ContainsKey(link))
+                if (endItems.ContainsKey(link) && itemRegistry.ContainsKey(endItems[link]))
                     destination = itemRegistry[endItems[link]] as DiagramNode;
 
                 // Origin and Destination are reassigned only when a registered endpoint exists.

@@ -84,6 +84,8 @@ namespace IxvoTran.Diagramming.Import
             // caller's setting is restored at the end.
             bool undoEnabled = diagram.UndoManager.UndoEnabled;
             diagram.UndoManager.UndoEnabled = false;
+			try
+			{
 
             diagram.BackBrush = new Drawing.SolidBrush(Colors.White);
 			diagram.MeasureUnit = MeasureUnit.Millimeter;
@@ -96,7 +98,11 @@ namespace IxvoTran.Diagramming.Import
 			// The diagram is sized to the area covered by all pages laid out in rows, which is
 			// never smaller than 297 x 210 mm.
 			diagram.Bounds = new Rect(new Point(0, 0), builder.ContentSize);
-            diagram.UndoManager.UndoEnabled = undoEnabled;
+			}
+			finally
+			{
+				diagram.UndoManager.UndoEnabled = undoEnabled;
+			}
 		}
 
 		private void ResetInk()
