@@ -456,6 +456,8 @@ namespace IxvoTran.Diagramming.Import
                     float fromCellsYOffset = info != null ? info.OffsetY : 0;
                     bool fromCellsXInverted = info != null ? info.IsHidden : false;
                     bool fromCellsYInverted = info != null ? info.IsLocked : false;
+                    linkPinPosition.X -= fromCellsXOffset;
+                    linkPinPosition.Y += fromCellsYOffset;
 
                     foreach (XmlElement cell in shapeElem.SelectNodes("./a:Cell", nsmgr))
                     {
@@ -522,12 +524,14 @@ namespace IxvoTran.Diagramming.Import
 
                         if (cell.Attributes["N"].Value == "DynConnLineFormats_ConnectorOffsetX")
                         {
+                            linkPinPosition.X += fromCellsXOffset;
                             fromCellsXOffset = GetLength(cell);
                             linkPinPosition.X -= fromCellsXOffset;
                         }
 
                         if (cell.Attributes["N"].Value == "DynConnLineFormats_ConnectorOffsetY")
                         {
+                            linkPinPosition.Y -= fromCellsYOffset;
                             fromCellsYOffset = GetLength(cell);
                             linkPinPosition.Y += fromCellsYOffset;
                         }
@@ -919,7 +923,9 @@ namespace IxvoTran.Diagramming.Import
             }
 
             // Stops are padded so the blend spans 0 to 1, repeating the end colours. A gradient
-            // with no usable stops throws here because positions is empty.
+            // with no usable stops gives no brush.
+            if (positions.Count == 0)
+                return null;
             if (positions[0] != 0)
             {
                 positions.Insert(0, 0);

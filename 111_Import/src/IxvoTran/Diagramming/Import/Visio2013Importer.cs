@@ -386,6 +386,8 @@ namespace IxvoTran.Diagramming.Import
 					double locPinY = masterShape != null ? masterShape.Top : 0;
 					bool flipX = masterShape != null ? masterShape.IsHidden : false;
 					bool flipY = masterShape != null ? masterShape.IsLocked : false;
+					center.X -= locPinX;
+					center.Y += locPinY;
 
 					foreach (XmlElement cell in element.SelectNodes("v:Cell", nsMgr))
 					{
@@ -453,12 +455,14 @@ namespace IxvoTran.Diagramming.Import
 
 						if (cell.Attributes["N"].Value == "LocPinX")
 						{
+							center.X += locPinX;
 							locPinX = GetCellAttributeValueFromInches(cell);
 							center.X -= locPinX;
 						}
 
 						if (cell.Attributes["N"].Value == "LocPinY")
 						{
+							center.Y -= locPinY;
 							locPinY = GetCellAttributeValueFromInches(cell);
 							center.Y += locPinY;
 						}
@@ -681,7 +685,7 @@ namespace IxvoTran.Diagramming.Import
 					// A quick style colour from 200 to 206 selects entry 0 to 6 of colors2, and
 					// the fill matrix is 1-based. For example, colour 203 with matrix 2 uses
 					// colors2[3] with fillStyles[1]. This overrides any brush set from the cells.
-					if (quickStyleFillColor >= 200 && quickStyleFillColor < 207 && quickStyleFillMatrix > 0)
+					if (quickStyleFillColor >= 200 && quickStyleFillColor < 207 && quickStyleFillMatrix > 0 && colors2 != null && fillStyles != null)
 					{
 						var baseColor = colors2[quickStyleFillColor - 200];
 						node.Brush = fillStyles[quickStyleFillMatrix - 1].CreateBrush(baseColor);
@@ -905,6 +909,9 @@ namespace IxvoTran.Diagramming.Import
 
 			// The gradient is padded so its stops run from 0 to 1, repeating the first and last
 			// colours. For example, stops at 0.2 and 0.8 become 0, 0.2, 0.8 and 1.
+			if (positions.Count == 0) {
+				return null;
+			}
 			if (positions[0] != 0)
 			{
 				positions.Insert(0, 0);
