@@ -102,9 +102,9 @@ class BorderClickControl : Control
 		Rectangle bounds = ClientRectangle;
 		bounds.Inflate(-2 * indent - BorderWidth, -2 * indent - BorderWidth);
 
-		// Rectangle takes width and height, not right and bottom, so each hit area reaches from
-		// its start point by the coordinate values rather than to the opposite edge.
-		Rectangle leftLine = new Rectangle(bounds.Left, bounds.Top, bounds.Left, bounds.Bottom);
+		// Each hit area is built from left, top, right and bottom coordinates so it spans the
+		// side line from one end to the other.
+		Rectangle leftLine = Rectangle.FromLTRB(bounds.Left, bounds.Top, bounds.Left, bounds.Bottom);
 		// Inflating by the indent gives a band of 4 pixels on each side of the line so a click
 		// need not land exactly on it.
 		leftLine.Inflate(indent, indent);
@@ -116,7 +116,7 @@ class BorderClickControl : Control
 			return;
 		}
 
-		Rectangle topLine = new Rectangle(bounds.Left, bounds.Top, bounds.Right, bounds.Top);
+		Rectangle topLine = Rectangle.FromLTRB(bounds.Left, bounds.Top, bounds.Right, bounds.Top);
 		topLine.Inflate(indent, indent);
 		if (topLine.Contains(e.X, e.Y))
 		{
@@ -124,7 +124,7 @@ class BorderClickControl : Control
 			return;
 		}
 
-		Rectangle rightLine = new Rectangle(bounds.Right, bounds.Top, bounds.Right, bounds.Bottom);
+		Rectangle rightLine = Rectangle.FromLTRB(bounds.Right, bounds.Top, bounds.Right, bounds.Bottom);
 		rightLine.Inflate(indent, indent);
 		if (rightLine.Contains(e.X, e.Y))
 		{
@@ -132,7 +132,7 @@ class BorderClickControl : Control
 			return;
 		}
 
-		Rectangle bottomLine = new Rectangle(bounds.Left, bounds.Bottom, bounds.Right, bounds.Bottom);
+		Rectangle bottomLine = Rectangle.FromLTRB(bounds.Left, bounds.Bottom, bounds.Right, bounds.Bottom);
 		bottomLine.Inflate(indent, indent);
 		if (bottomLine.Contains(e.X, e.Y))
 		{
