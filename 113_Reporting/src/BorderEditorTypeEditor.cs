@@ -25,13 +25,15 @@ class BorderEditorTypeEditor : UITypeEditor
 		if (edsvc == null)
 			return value;
 
-		BorderEditorForm dlgBorderStyleEditor = new BorderEditorForm();
-		// The dialog edits a clone, so cancelling leaves the original border untouched; a null
-		// value starts from a new Border.
-		dlgBorderStyleEditor.Border = value == null ? new Border() : (value as Border).Clone() as Border;
+		using (BorderEditorForm dlgBorderStyleEditor = new BorderEditorForm())
+		{
+			// The dialog edits a clone, so cancelling leaves the original border untouched; a null
+			// value starts from a new Border.
+			dlgBorderStyleEditor.Border = value == null ? new Border() : (value as Border).Clone() as Border;
 
-		if (edsvc.ShowDialog(dlgBorderStyleEditor) == DialogResult.OK)
-			return dlgBorderStyleEditor.Border;
+			if (edsvc.ShowDialog(dlgBorderStyleEditor) == DialogResult.OK)
+				return dlgBorderStyleEditor.Border;
+		}
 
 		// Any result other than OK returns the original value unchanged.
 		return value;
