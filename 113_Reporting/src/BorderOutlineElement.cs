@@ -31,9 +31,9 @@ internal class BorderOutlineElement : ReportItemAdorner
 	{
 		base.PreFilterProperties(properties);
 
-		// expose the Data property through the designer
-		properties["Data"] = TypeDescriptor.CreateProperty(
-			GetType(), "Data", typeof(object), new Attribute[0]);
+		// expose the DataSource property through the designer
+		properties["DataSource"] = TypeDescriptor.CreateProperty(
+			GetType(), "DataSource", typeof(object), new Attribute[0]);
 	}
 
 	///
