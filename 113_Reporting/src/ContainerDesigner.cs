@@ -254,9 +254,9 @@ class ContainerDesigner : ReportItemAdorner
 		
 		// Children are clipped to the container, intersected with any clip already in force.
 		Region clipRegion = new Region(new RectangleF(0, 0, docSize.Width, docSize.Height));
-		if (gfx.Clip != null)
-			clipRegion.Intersect(gfx.Clip);
 		Region oldclip = gfx.Clip;
+		if (oldclip != null)
+			clipRegion.Intersect(oldclip);
 		
 		gfx.Clip = clipRegion;
 
@@ -286,6 +286,8 @@ class ContainerDesigner : ReportItemAdorner
 		// The clip and smoothing are restored before the border so the frame is not clipped.
 		gfx.Clip = oldclip;
 		clipRegion.Dispose();
+		if (oldclip != null)
+			oldclip.Dispose();
 
 		gfx.SmoothingMode = oldSmoothing2;
 
