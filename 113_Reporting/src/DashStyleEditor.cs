@@ -164,6 +164,7 @@ class DashStyleEditor : UITypeEditor
       format.LineAlignment = StringAlignment.Center;
 
       e.Graphics.DrawString(dashString, this.Font, brush, textRect, format);
+      format.Dispose();
       brush.Dispose();
     }
 
