@@ -136,8 +136,8 @@ internal class DataSourceForm : Form
 
 		ignoreAfterCheck = true;
 
-		// Checking a node checks all its ancestors. If it has children (a table), its sibling
-		// tables and their fields are unchecked, so at most one table per data set stays selected.
+		// Checking a node checks all its ancestors. Checking a table, or a field of one, unchecks
+		// its sibling tables and their fields, so at most one table per data set stays selected.
 		if (e.Node.Checked)
 		{
 			TreeNode treeParent = e.Node.Parent;
@@ -147,14 +147,15 @@ internal class DataSourceForm : Form
 				treeParent = treeParent.Parent;
 			}
 
-			if (e.Node.Nodes.Count > 0)
+			TreeNode table = e.Node.Nodes.Count > 0 ? e.Node : e.Node.Parent;
+			if (table != null)
 			{
-				treeParent = e.Node.Parent;
+				treeParent = table.Parent;
 				if (treeParent != null)
 				{
 					foreach (TreeNode node in treeParent.Nodes)
 					{
-						if (node != e.Node)
+						if (node != table)
 						{
 							node.Checked = false;
 							UncheckAll(node.Nodes);
@@ -269,7 +270,7 @@ internal class DataSourceForm : Form
 			{
 				changeSvc.OnComponentChanging(newRange, propDataSrc);
 				// A binding source is bound directly; for a data set the range binds to the data
-				// set and the table is selected by name through IncludedColumns.
+				// set and the table is selected by name through DataMember.
 				if (baseNode == null)
 					propDataSrc.SetValue(newRange, tableNode.Tag);
 				else
@@ -280,7 +281,7 @@ internal class DataSourceForm : Form
 
 			if (baseNode != null)
 			{
-				PropertyDescriptor includedColumns = rangeProps["IncludedColumns"];
+				PropertyDescriptor includedColumns = rangeProps["DataMember"];
 				if (includedColumns != null)
 				{
 					changeSvc.OnComponentChanging(newRange, includedColumns);
@@ -377,9 +378,9 @@ internal class DataSourceForm : Form
 
 				if (labelMode == false)
 				{
-					// In the data row the field name is written to DateTimeField; in label mode it
+					// In the data row the field name is written to DataField; in label mode it
 					// becomes the visible text.
-					PropertyDescriptor propField = fieldProps["DateTimeField"];
+					PropertyDescriptor propField = fieldProps["DataField"];
 					if (propField != null)
 					{
 						changeSvc.OnComponentChanging(field, propField);
