@@ -53,6 +53,8 @@ class ImageListBox : ListBox
 			evt.Graphics.FillRectangle(SystemBrushes.Window, itemRect);
 		
 		// draw the item
+		if (evt.Index < 0)
+			return;
 		ComboItem item = Items[evt.Index] as ComboItem;
 		Rectangle rect = evt.Bounds;
 		
@@ -107,7 +109,7 @@ class ImageListBox : ListBox
 			if (getter == null || !getter.IsPublic)
 				continue;
 
-			object[] browsable = getter.GetCustomAttributes(
+			object[] browsable = prop.GetCustomAttributes(
 				typeof(EditorBrowsableAttribute), false);
 			// Properties without the attribute are kept; with it, only the Always state is shown.
 			if (browsable.Length > 0)
