@@ -55,6 +55,8 @@ internal class FormulaEditorDialog : Form
 
 	private ListBox itemsList;
 
+	private Font italicFont;
+
 	public string DisplayedText
 	{
 		get
@@ -432,7 +434,7 @@ internal class FormulaEditorDialog : Form
 		{
 			if (!completionPanel.Visible)
 			{
-				if (editor.Focused)
+				if (editor.Focused && keyCode == Keys.Return)
 				{
 					// Auto-indent copies the leading whitespace of the caret line after the
 					// prefix. With no leading whitespace the indent stays equal to the prefix, and
@@ -476,7 +478,7 @@ internal class FormulaEditorDialog : Form
 					{
 						word = string.Empty;
 					}
-					word += (char)code;
+					word += keyCode == Keys.OemMinus ? '_' : (char)code;
 					completionList.SelectItemByText(editor.GetLastSegment(word));
 				}
 				else if (keyCode != Keys.ShiftKey && keyCode != Keys.ControlKey && keyCode != Keys.Menu)
@@ -673,7 +675,14 @@ internal class FormulaEditorDialog : Form
 		List<ReportParameter> reportParameters = tag as List<ReportParameter>;
 		if (reportParameters != null)
 		{
-			descriptionBox.Text = reportParameters[itemsList.SelectedIndex].Description;
+			foreach (ReportParameter parameter in reportParameters)
+			{
+				if (parameter.Name == itemsList.SelectedItem.ToString())
+				{
+					descriptionBox.Text = parameter.Description;
+					break;
+				}
+			}
 		}
 	}
 
@@ -704,7 +713,11 @@ internal class FormulaEditorDialog : Form
 		foreach (Pair<int, int> range in nameRanges)
 		{
 			box.Select(range.First, range.Second - range.First);
-			box.SelectionFont = new Font(box.Font, FontStyle.Italic);
+			if (italicFont == null)
+			{
+				italicFont = new Font(box.Font, FontStyle.Italic);
+			}
+			box.SelectionFont = italicFont;
 		}
 		box.SelectionStart = box.TextLength;
 		box.SelectionLength = 0;
@@ -1144,6 +1157,10 @@ internal class FormulaEditorDialog : Form
 		if (disposing && components != null)
 		{
 			components.Dispose();
+		}
+		if (disposing && italicFont != null)
+		{
+			italicFont.Dispose();
 		}
 		base.Dispose(disposing);
 	}
