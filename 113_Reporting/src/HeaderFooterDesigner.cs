@@ -145,10 +145,13 @@ using IxvoTran.Reporting;
       }
 
       // The width of the passed component becomes the width of all three bands; if it has no
-      // Height property the flag stays set and later layout calls return early.
+      // Height property the flag is cleared and nothing is laid out.
       PropertyDescriptor wpd = GetPropertyDescriptor(component, "Height");
       if (wpd == null)
+      {
+        ignoreTransform = false;
         return;
+      }
 
       Dimension height = (Dimension)(wpd.GetValue(component) ?? Report.DefaultItemSize);
 
