@@ -26,9 +26,8 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 		DataMembers = null;
 		ReportParameters = null;
 
-		// Highlighting starts off even though the designer default says true, so callers must
-		// switch it on.
-		EnableHighlighting = false;
+		// Highlighting starts on, matching the designer default.
+		EnableHighlighting = true;
 		HighlightKeywords = true;
 		HighlightFunctions = true;
 		HighlightStrings = true;
@@ -123,7 +122,8 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 		windowsFormsEventsSuppressed = true;
 
 		string currentLine = GetCurrentLine();
-		int currentLineOffset = this.GetFirstCharIndexOfCurrentLine();		
+		int caretIndex = this.SelectionStart;
+		int currentLineOffset = caretIndex > 0 ? this.Text.LastIndexOf('\n', caretIndex - 1) + 1 : 0;
 		HighlightText(currentLine, currentLineOffset);
 
 		windowsFormsEventsSuppressed = false;
@@ -163,8 +163,8 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 	public void CutPreservingClipboard()
 	{
 		// Cut goes through the clipboard, so the prior contents are saved and put back afterwards.
-		// If the clipboard was empty, the cut text stays on it.
-		IDataObject existing = Clipboard.GetDataObject();
+		// If the clipboard cannot be read, the cut text stays on it.
+		IDataObject existing = CopyClipboard();
 		base.Cut();
 		if(existing != null)
 			Clipboard.SetDataObject(existing);
@@ -178,13 +178,32 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 	{
 		// The text is inserted by pasting, which keeps the edit in the control's undo history. The
 		// clipboard is set only for the duration of the paste and then restored.
-		IDataObject existing = Clipboard.GetDataObject();
+		IDataObject existing = CopyClipboard();
 		Clipboard.SetText(insertingText);
 		
 		base.Paste();
 
 		if(existing != null)
 			Clipboard.SetDataObject(existing);
+	}
+
+	/// <summary>
+	/// Copies the current clipboard contents into a separate data object.
+	/// </summary>
+	private static IDataObject CopyClipboard()
+	{
+		IDataObject source = Clipboard.GetDataObject();
+		if(source == null)
+			return null;
+
+		DataObject copy = new DataObject();
+		foreach(string format in source.GetFormats(false))
+		{
+			object data = source.GetData(format, false);
+			if(data != null)
+				copy.SetData(format, false, data);
+		}
+		return copy;
 	}
 
 	/// <summary>
@@ -274,7 +293,7 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 			return "";
 
 		int start = this.SelectionStart;
-		int number = this.GetLineFromCharIndex(start);
+		int number = this.Text.Substring(0, start).Split('\n').Length - 1;
 		string line;
 
 		// Unlike GetCurrentLine, this falls back to the last line when the caret is past the end
@@ -293,7 +312,7 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 			return "";
 
 		int start = this.SelectionStart;
-		int number = this.GetLineFromCharIndex(start);
+		int number = this.Text.Substring(0, start).Split('\n').Length - 1;
 		
 		// After a trailing newline the caret can sit on a line that Lines does not contain. In
 		// that case an empty string is returned, so nothing is coloured.
@@ -419,7 +438,7 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 			string dataMemberPatterns = string.Empty;
 			for(int i = 0; i < DataMembers.Count; ++i)
 			{
-				dataMemberPatterns += @"\b" + DataMembers[i].Name + @"\b";
+				dataMemberPatterns += @"\b" + Regex.Escape(DataMembers[i].Name) + @"\b";
 
 				if(i != DataMembers.Count - 1)
 					dataMemberPatterns += "|";
@@ -448,9 +467,9 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 			reportParametersRegex = null;
 		}			
 
-		// This pattern matches single quote characters rather than whole quoted runs, so only the
-		// quote marks themselves are coloured.
-		stringRegex = new Regex(@"\""",RegexOptions.Multiline | RegexOptions.Compiled);
+		// This pattern matches whole quoted runs, so the quote marks and the text between them
+		// are coloured.
+		stringRegex = new Regex(@"""[^""]*""",RegexOptions.Multiline | RegexOptions.Compiled);
 		// Matches integers and decimals such as "12" or "3.5". The \b boundaries keep digits
 		// inside identifiers like "a1" from matching.
 		numberRegex = new Regex(@"\b([0-9]*\.)?[0-9]+\b",RegexOptions.Multiline | RegexOptions.Compiled);
@@ -676,10 +695,10 @@ internal class HighlightingRichTextBox : RichTextBox, ISupportInitialize
 		get { return base.Text; }
 		set
 		{
-			// Assigning Text re-colours everything, so a program-loaded script is coloured without
-			// any typing.
+			// Assigning Text re-colours everything when highlighting is enabled, so a program-loaded
+			// script is coloured without any typing.
 			base.Text = value;
-			if (!updatingInternally)
+			if (!updatingInternally && EnableHighlighting)
 			{
 				HighlightText();
 			}
