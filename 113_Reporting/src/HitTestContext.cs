@@ -55,12 +55,12 @@ sealed class HitTestContext
 	}
 	
 	/// <summary>
-	/// An empty current clip means unclipped, so the first push takes r as is; later pushes only
+	/// An empty clip stack means unclipped, so the first push takes r as is; later pushes only
 	/// narrow it by intersection.
 	/// </summary>
 	public void PushClip(RectangleF r)
 	{
-		RectangleF newClip = (clip.IsEmpty)
+		RectangleF newClip = (clipStack.Count == 0)
 			? r : RectangleF.Intersect(r, clip);
 		
 		// The previous clip is saved, not the new one, so PopClip restores the outer state.
