@@ -19,14 +19,16 @@ namespace IxvoTran.Reporting.Design
 			if (edSvc == null)
 				return value;
 
-			BorderDialog dialog = new BorderDialog();
-			// The dialog edits a copy, so cancelling leaves the original border untouched; a null
-			// value starts from a new Border.
-			dialog.Border = value != null ? (value as Border).Clone() as Border :  new Border();
-			if (edSvc.ShowDialog(dialog) == DialogResult.OK) 
-				return dialog.Border; 
-			else
-				return value;
+			using (BorderDialog dialog = new BorderDialog())
+			{
+				// The dialog edits a copy, so cancelling leaves the original border untouched; a null
+				// value starts from a new Border.
+				dialog.Border = value != null ? (value as Border).Clone() as Border :  new Border();
+				if (edSvc.ShowDialog(dialog) == DialogResult.OK) 
+					return dialog.Border; 
+				else
+					return value;
+			}
 		}
     }
 }
