@@ -87,6 +87,8 @@ class ComponentListView : ListView
 				componentChange.ComponentRename -= new ComponentRenameEventHandler(OnComponentRenamed);
 				componentChange.ComponentRemoved -= new ComponentEventHandler(OnComponentRemoved);
 			}
+			if (imageList != null)
+				imageList.Dispose();
 		}
 		base.Dispose (disposing);
 	}

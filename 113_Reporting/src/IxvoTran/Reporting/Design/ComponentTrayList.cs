@@ -98,6 +98,8 @@ namespace IxvoTran.Reporting.Design
 					ccs.ComponentRename -= new ComponentRenameEventHandler(OnComponentRename);
 					ccs.ComponentRemoved -= new ComponentEventHandler(OnComponentRemoved);
 				}
+				if (imageList != null)
+					imageList.Dispose();
 			}
 
 			base.Dispose (disposing);
