@@ -49,11 +49,12 @@ namespace IxvoTran.Reporting.Design
                 return;
 
             Control control = controlProp.GetValue(Component) as Control;
-            // The cached Image is cleared when the wrapped control changes or the wrapper is moved
-            // or resized, so it is rebuilt for the new state. e.Member is read only when the
-            // wrapper itself is the changed component.
+            // The cached Image is cleared when the wrapped control changes or the wrapper is moved,
+            // resized or changed as a whole, so it is rebuilt for the new state. e.Member is read
+            // only when the wrapper itself is the changed component.
             if (control == e.Component || (Component == e.Component && 
-                (e.Member.Name == "BoundingBox" ||
+                (e.Member == null ||
+                e.Member.Name == "BoundingBox" ||
                 e.Member.Name == "Location" ||
                 e.Member.Name == "Size")))
             {
