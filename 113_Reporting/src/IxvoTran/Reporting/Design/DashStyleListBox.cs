@@ -73,6 +73,7 @@ namespace IxvoTran.Reporting.Design
 				Font, b, new RectangleF(txtRect.X, txtRect.Y,
 				txtRect.Width, txtRect.Height), f);
 			b.Dispose();
+			f.Dispose();
 		}
 
 		#region Hidden Properties
