@@ -146,6 +146,12 @@ namespace IxvoTran.Reporting.Design
 					transformGraphics = null;
 				}
 
+				if(components != null)
+				{
+					components.Dispose();
+					components = null;
+				}
+
 				IDesignerHost host = DesignerHost;
 				if(host != null)
 				{
@@ -789,7 +795,12 @@ namespace IxvoTran.Reporting.Design
         {
             base.OnDragOver(e);
             
-            e.Effect = DragDropEffects.Move;
+            IToolboxService toolboxService = this.ToolboxService;
+            if (dragObject != null || (toolboxService != null &&
+                toolboxService.IsToolboxItem(e.Data, this.DesignerHost)))
+                e.Effect = DragDropEffects.Move;
+            else
+                e.Effect = DragDropEffects.None;
         }
 
         protected override void OnDragEnter(DragEventArgs e)
