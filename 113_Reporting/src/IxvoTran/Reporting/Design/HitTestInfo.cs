@@ -106,8 +106,8 @@ namespace IxvoTran.Reporting.Design
         {
             // Nested clips only shrink: a 0,0,100,100 clip pushed inside 50,50,100,100 leaves
             // 50,50,50,50. Rectangles that do not overlap intersect to an empty rectangle, which
-            // the next push then treats as no clip at all.
-            RectangleF newClip = this.clip.IsEmpty ? 
+            // stays empty for any further nested push.
+            RectangleF newClip = clips.Count == 0 ? 
                 clip : RectangleF.Intersect(clip, this.clip);
 
             // The outer clip is saved before the field is replaced, so PopClip restores it as it
