@@ -51,6 +51,8 @@ namespace IxvoTran.Reporting.Design
 			else
 				e.Graphics.FillRectangle(SystemBrushes.Window, r);
 
+			if (e.Index < 0)
+				return;
 			IntelliSenseListBoxItem item = this.Items[e.Index] as IntelliSenseListBoxItem;
 
 			Rectangle b = e.Bounds;
@@ -93,7 +95,7 @@ namespace IxvoTran.Reporting.Design
 				
 				// Properties marked EditorBrowsable with any state other than Always are hidden;
 				// unmarked ones are listed.
-				object[] atts = mi.GetCustomAttributes(typeof(EditorBrowsableAttribute), false);
+				object[] atts = pi.GetCustomAttributes(typeof(EditorBrowsableAttribute), false);
 				if (atts.Length > 0)
 				{
 					EditorBrowsableAttribute att = atts[0] as EditorBrowsableAttribute;
