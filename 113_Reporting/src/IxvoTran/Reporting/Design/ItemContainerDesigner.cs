@@ -192,10 +192,10 @@ namespace IxvoTran.Reporting.Design
 			// Children are clipped to the container's size in translated coordinates, intersected
 			// with any clip already set.
 			Region clipSel = new Region(new RectangleF(0, 0, (float)size.Width, (float)size.Height));
-			if (graphics.Clip != null)
-				clipSel.Intersect(graphics.Clip);
-
 			Region savedClip = graphics.Clip;
+			if (savedClip != null)
+				clipSel.Intersect(savedClip);
+
 			graphics.Clip = clipSel;
 
 			IDesignerHost host = DesignerHost;
@@ -222,6 +222,8 @@ namespace IxvoTran.Reporting.Design
 			graphics.Clip = savedClip;
 
 			clipSel.Dispose();
+			if (savedClip != null)
+				savedClip.Dispose();
 			graphics.SmoothingMode = smoothMode;
 
 			// The transform is restored before the border so the border uses the same untranslated
