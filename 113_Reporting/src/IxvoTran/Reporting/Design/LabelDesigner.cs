@@ -58,6 +58,9 @@ namespace IxvoTran.Reporting.Design
 			fontNameProperty = properties["FontName"] as PropertyDescriptor;
 			fontSizeProperty = properties["FontSize"] as PropertyDescriptor;
 			fontStyleProperty = properties["FontStyle"] as PropertyDescriptor;
+			if (fontNameProperty != null)
+				properties["FontName"] = TypeDescriptor.CreateProperty(GetType(),
+					fontNameProperty, new Attribute[] {});
             
 			// Exposes this designer's DataSource so that editors can list the fields of the parent
 			// container's data.
@@ -276,8 +279,8 @@ namespace IxvoTran.Reporting.Design
 		{
 			if (fontNameProperty == null)
 				return false;
-			Font font = fontNameProperty.GetValue(Component) as Font;
-			return font != null;
+			string fontName = fontNameProperty.GetValue(Component) as string;
+			return fontName != null;
 		}
 
 		private void ResetFontName()
