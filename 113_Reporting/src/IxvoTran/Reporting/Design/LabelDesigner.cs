@@ -87,19 +87,20 @@ namespace IxvoTran.Reporting.Design
 
 			PropertyDescriptorCollection props = 
 				System.Windows.Forms.ListBindingHelper.GetListItemProperties(DataSource);
-			TextDialog dlg = new TextDialog(Component as Label, props,
-				host.RootComponent as Report);
-
-			string currentText = textProperty.GetValue(Component) as string;
-			dlg.DisplayedText = currentText;			
+			using (TextDialog dlg = new TextDialog(Component as Label, props,
+				host.RootComponent as Report))
+			{
+				string currentText = textProperty.GetValue(Component) as string;
+				dlg.DisplayedText = currentText;			
 			
-			IUIService ui = host.GetService(typeof(IUIService)) as IUIService;
-			IWin32Window owner = null;
-			if (ui != null)
-				owner = ui.GetDialogOwnerWindow();
-			// The text is set only on OK; a cancelled dialog leaves the label unchanged.
-			if (dlg.ShowDialog(owner) == DialogResult.OK)
-				textProperty.SetValue(Component, dlg.DisplayedText);		
+				IUIService ui = host.GetService(typeof(IUIService)) as IUIService;
+				IWin32Window owner = null;
+				if (ui != null)
+					owner = ui.GetDialogOwnerWindow();
+				// The text is set only on OK; a cancelled dialog leaves the label unchanged.
+				if (dlg.ShowDialog(owner) == DialogResult.OK)
+					textProperty.SetValue(Component, dlg.DisplayedText);		
+			}
 		}
 
 		#endregion

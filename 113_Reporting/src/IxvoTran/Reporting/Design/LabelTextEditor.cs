@@ -85,14 +85,16 @@ namespace IxvoTran.Reporting.Design
 
 			PropertyDescriptorCollection datum =
 				ListBindingHelper.GetListItemProperties(dataSource, dataMember, null);
-			TextDialog dlg = new TextDialog(label, datum, host.RootComponent as Report);
-			dlg.DisplayedText = value as string;
-			// On cancel, the original value is returned so the property does not change.
-			if( editorService.ShowDialog(dlg) != DialogResult.OK)
-				return value;
+			using(TextDialog dlg = new TextDialog(label, datum, host.RootComponent as Report))
+			{
+				dlg.DisplayedText = value as string;
+				// On cancel, the original value is returned so the property does not change.
+				if( editorService.ShowDialog(dlg) != DialogResult.OK)
+					return value;
 
 			
-			return dlg.DisplayedText;
+				return dlg.DisplayedText;
+			}
 		}
 		#endregion
 	}
