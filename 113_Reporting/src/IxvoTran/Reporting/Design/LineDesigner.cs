@@ -186,6 +186,14 @@ namespace IxvoTran.Reporting.Design
                 else
                     dist = Math.Abs(startY - pt.Y);
             }
+            else if (Math.Abs(B) < 1e-5)
+            {
+                if ((pt.Y > startY && pt.Y > endY) || 
+                    (pt.Y < startY && pt.Y < endY))
+                    dist = Math.Min(Distance(p1, pt), Distance(p2, pt));
+                else
+                    dist = Math.Abs(startX - pt.X);
+            }
             else
             {
                 // The foot of the perpendicular. Solving x from the line equation divides by A,
