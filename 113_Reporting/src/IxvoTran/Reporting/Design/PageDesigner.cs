@@ -516,7 +516,7 @@ namespace IxvoTran.Reporting.Design
             if (changeSvc == null)
                 return;
 
-            SelectDataSourceDialog sourcePicker = new SelectDataSourceDialog(host);
+            using (SelectDataSourceDialog sourcePicker = new SelectDataSourceDialog(host))
 
             // The Items property is looked up only after the user confirms the dialog; if it is
             // missing, nothing is created.
