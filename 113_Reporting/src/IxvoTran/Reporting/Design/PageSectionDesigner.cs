@@ -369,6 +369,7 @@ namespace IxvoTran.Reporting.Design
 					new RectangleF(space + size.Width, 0, contentSize.Width, headerHeight), sf);
 
 				f.Dispose();
+				sf.Dispose();
 
 				shadowBrush.Dispose();
 
