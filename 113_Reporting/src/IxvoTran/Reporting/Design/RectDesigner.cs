@@ -98,8 +98,11 @@ namespace IxvoTran.Reporting.Design
 
 			// The dialog result is written through the property descriptor, so the change goes
 			// through the designer's change notifications.
-			if (dialog.ShowDialog(parent) == DialogResult.OK)
-				border.SetValue(this.Component, dialog.Border);
+			using (dialog)
+			{
+				if (dialog.ShowDialog(parent) == DialogResult.OK)
+					border.SetValue(this.Component, dialog.Border);
+			}
 		}
 
 		/// <summary>
