@@ -596,7 +596,7 @@ namespace IxvoTran.Reporting.Design
 			using (DesignerTransaction t = dh.CreateTransaction("Next page"))
 			{
 				pdCurrentPage.SetValue(
-					rootDesigner.Component,
+					rootDesigner,
 					(int)pdCurrentPage.GetValue(
 						rootDesigner)+1);
 				t.Commit();
@@ -678,9 +678,12 @@ namespace IxvoTran.Reporting.Design
 			rootDesigner.Report.Run();
 			rp.Report = rootDesigner.Report;
 
-			PrintPreviewDialog pp = new PrintPreviewDialog();
-			pp.Document = rp;
-			pp.ShowDialog();
+			using (PrintPreviewDialog pp = new PrintPreviewDialog())
+			{
+				pp.Document = rp;
+				pp.ShowDialog();
+			}
+			rp.Dispose();
 		}
 
 		private void toolZoom_KeyPress(object sender, KeyPressEventArgs e)
