@@ -29,11 +29,11 @@ namespace IxvoTran.Reporting.Design
 
 		protected override void PreFilterProperties( IDictionary properties )
 		{
-			// Exposes this designer's View property under a surrogate key so the property grid
+			// Exposes this designer's View property under the same key so the property grid
 			// shows it in place of the control's own.
 			base.PreFilterProperties( properties );
-			properties.Add( "DesignerView_Surrogate", TypeDescriptor.CreateProperty( typeof( RulerDesigner ),
-				"View", typeof(Control), null ) );
+			properties["View"] = TypeDescriptor.CreateProperty( typeof( RulerDesigner ),
+				"View", typeof(Control), null );
 		}
 
 		[
