@@ -169,22 +169,27 @@ namespace IxvoTran.Reporting.Design
 				//
 				//	If the checked node is has children, uncheck all the siblings.
 				//	
-				if (e.Node.Nodes.Count > 0)
+				TreeNode current = e.Node;
+				while(current != null)
 				{
-					// Checking a table unchecks the sibling tables and their fields, which keeps
-					// one table per data set. Root nodes have no parent, so several roots can stay
-					// checked.
-					parent = e.Node.Parent;
-					if (parent != null)
-					{	
-						// uncheck all the siblings
-						foreach(TreeNode sibling in parent.Nodes)
-							if (sibling != e.Node)
-							{
-								sibling.Checked = false;
-								this.UncheckAll(sibling.Nodes);
-							}
+					if (current.Nodes.Count > 0)
+					{
+						// Checking a table unchecks the sibling tables and their fields, which keeps
+						// one table per data set. Root nodes have no parent, so several roots can stay
+						// checked.
+						parent = current.Parent;
+						if (parent != null)
+						{	
+							// uncheck all the siblings
+							foreach(TreeNode sibling in parent.Nodes)
+								if (sibling != current)
+								{
+									sibling.Checked = false;
+									this.UncheckAll(sibling.Nodes);
+								}
+						}
 					}
+					current = current.Parent;
 				}
 			}
 			else
