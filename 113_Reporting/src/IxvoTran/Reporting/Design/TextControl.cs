@@ -30,9 +30,8 @@ namespace IxvoTran.Reporting.Design
                 this.functions = null;
                 this.dataMembers = null;
                 this.reportParameters = null;
-                // EnableHighlighting starts as false, although its DefaultValue attribute says
-                // true.
-                this.enableHighlighting = false;
+                // EnableHighlighting starts as true, matching its DefaultValue attribute.
+                this.enableHighlighting = true;
                 this.highlightKeywords = true;
                 this.highlightFunctions = true;
                 this.highlightStrings = true;
@@ -105,7 +104,7 @@ namespace IxvoTran.Reporting.Design
 			this.paintControl = false;
 
 			string line = GetCurrentLine();
-			int lineStart = this.GetFirstCharIndexOfCurrentLine();
+			int lineStart = this.SelectionStart > 0 ? this.Text.LastIndexOf('\n', this.SelectionStart - 1) + 1 : 0;
 			
 			ProcessLine (line, lineStart);
 
@@ -143,7 +142,7 @@ namespace IxvoTran.Reporting.Design
         public void DeleteSelection()
         {
             // Save clipboard
-            IDataObject cData = Clipboard.GetDataObject();
+            IDataObject cData = CopyClipboard();
 
             // Deleting is done by cutting, which overwrites the clipboard, so its earlier contents
             // are saved first and put back afterwards.
@@ -162,7 +161,7 @@ namespace IxvoTran.Reporting.Design
         public void InsertAtCaret(string text)
         {
             // Save clipboard
-            IDataObject cData = Clipboard.GetDataObject();
+            IDataObject cData = CopyClipboard();
 
             // Paste
             Clipboard.SetText(text);
@@ -175,6 +174,24 @@ namespace IxvoTran.Reporting.Design
             if (cData != null)
                 Clipboard.SetDataObject(cData);
         }
+
+
+		// Copies the current clipboard contents into a separate data object.
+		private static IDataObject CopyClipboard()
+		{
+			IDataObject source = Clipboard.GetDataObject();
+			if (source == null)
+				return null;
+
+			DataObject copy = new DataObject();
+			foreach (string format in source.GetFormats(false))
+			{
+				object data = source.GetData(format, false);
+				if (data != null)
+					copy.SetData(format, false, data);
+			}
+			return copy;
+		}
 
 
 		/// <summary>
@@ -263,7 +280,7 @@ namespace IxvoTran.Reporting.Design
                 return "";
 
             int pos = this.SelectionStart;
-            int line = this.GetLineFromCharIndex(pos);
+            int line = this.Text.Substring(0, pos).Split('\n').Length - 1;
 
             // The caret can report a line index past the end of Lines, for example after a
             // trailing newline, so the last line is used instead.
@@ -280,7 +297,7 @@ namespace IxvoTran.Reporting.Design
 				return "";
 
 			int pos = this.SelectionStart;
-			int line = this.GetLineFromCharIndex(pos);
+			int line = this.Text.Substring(0, pos).Split('\n').Length - 1;
 
             // Unlike GetLastLine, an out-of-range line gives an empty string here.
             return line < this.Lines.Length ?
@@ -395,7 +412,7 @@ namespace IxvoTran.Reporting.Design
                 string dataMembersPattern = string.Empty;
                 for (int i = 0; i < dataMembers.Count; i++)
                 {
-                    dataMembersPattern += "\\b" + dataMembers[i].Name + "\\b";
+                    dataMembersPattern += "\\b" + Regex.Escape(dataMembers[i].Name) + "\\b";
                     if (i != dataMembers.Count - 1)
                         dataMembersPattern += "|";
                 }
@@ -557,9 +574,8 @@ namespace IxvoTran.Reporting.Design
 			set
 			{
 				base.Text = value;
-				// The whole text is coloured even when EnableHighlighting is false; only typing
-				// checks that flag.
-				if (!this.suppressHightlighting)
+				// The whole text is coloured when EnableHighlighting is true.
+				if (!this.suppressHightlighting && this.enableHighlighting)
 					ProcessAllLines();
 			}
 		}
