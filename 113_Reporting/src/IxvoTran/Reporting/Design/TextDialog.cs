@@ -53,6 +53,9 @@ namespace IxvoTran.Reporting.Design
         // List of report parameters
         private List<ReportParameter> reportParameters;
 
+        // Italic font of the parameter names in the info box, made once and disposed with the dialog
+        private Font italicFont;
+
         // Size of the border around the IntelliSense box
         private const int IntellisenseBorderSize = 3;
         // Width of IntelliSense box enlarged with this amount of additional space
@@ -70,6 +73,8 @@ namespace IxvoTran.Reporting.Design
             {
                 components.Dispose();
             }
+            if (disposing && italicFont != null)
+                italicFont.Dispose();
             base.Dispose(disposing);
         }
         #endregion dispose method
@@ -710,7 +715,7 @@ namespace IxvoTran.Reporting.Design
                                             break;
                                     }
 
-                                    if (append != "\r\n")
+                                    if (key == Keys.Return && append != "\r\n")
                                     {
                                         text.InsertAtCaret(append);
                                         text.Focus();
@@ -751,7 +756,7 @@ namespace IxvoTran.Reporting.Design
                                     if (lastWord == "[")
                                         lastWord = string.Empty;
 
-                                    lastWord += (char)c;
+                                    lastWord += key == Keys.OemMinus ? '_' : (char)c;
                                     iBox.Prefix(text.GetLastMember(lastWord));
                                 }
                                 else if (key == Keys.ShiftKey ||
@@ -996,8 +1001,9 @@ namespace IxvoTran.Reporting.Design
             List<ReportParameter> parameters = tag as List<ReportParameter>;
             if (parameters != null)
             {
-                ReportParameter param = parameters[itemList.SelectedIndex];
-                infoText.Text = param.Description;
+                ReportParameter param = GetReportParameter(itemList.SelectedItem.ToString());
+                if (param != null)
+                    infoText.Text = param.Description;
             }
         }
 
@@ -1033,7 +1039,9 @@ namespace IxvoTran.Reporting.Design
             {
                 // Each span covers just the parameter name, not its type.
                 text.Select(pair.First, pair.Second - pair.First);
-                text.SelectionFont = new Font(text.Font, FontStyle.Italic);
+                if (italicFont == null)
+                    italicFont = new Font(text.Font, FontStyle.Italic);
+                text.SelectionFont = italicFont;
             }
 
             text.SelectionStart = text.TextLength;
