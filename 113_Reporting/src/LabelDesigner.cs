@@ -63,17 +63,19 @@ class LabelDesigner : ReportItemAdorner
 			ListBindingHelper.GetListItemProperties(DataSource);
 		
 		// Columns may be null when there is no data source.
-		FormulaEditorDialog editor = new FormulaEditorDialog(Component as IxvoTran.Reporting.Label, columns, host.RootComponent as Report);
-		string value = text.GetValue(Component) as String;
-		editor.DisplayedText = value;
+		using (FormulaEditorDialog editor = new FormulaEditorDialog(Component as IxvoTran.Reporting.Label, columns, host.RootComponent as Report))
+		{
+			string value = text.GetValue(Component) as String;
+			editor.DisplayedText = value;
 
-		IUIService uiService = host.GetService(typeof(IUIService)) as IUIService;
-		IWin32Window owner = null;
-		if (uiService != null)
-			owner = uiService.GetDialogOwnerWindow();
+			IUIService uiService = host.GetService(typeof(IUIService)) as IUIService;
+			IWin32Window owner = null;
+			if (uiService != null)
+				owner = uiService.GetDialogOwnerWindow();
 
-		if (DialogResult.OK == editor.ShowDialog(owner))
-			text.SetValue(Component, editor.DisplayedText);
+			if (DialogResult.OK == editor.ShowDialog(owner))
+				text.SetValue(Component, editor.DisplayedText);
+		}
 	}
 	
 	// Draws the label with its sample text and frame
@@ -162,7 +164,7 @@ class LabelDesigner : ReportItemAdorner
 	}
 	
 	/// <summary>
-	/// Caches the font descriptors before the designer's own property is added to the dictionary.
+	/// Caches the font descriptors before the designer's own properties are added to the dictionary.
 	/// </summary>
 	protected override void PreFilterProperties(IDictionary properties)
 	{
@@ -170,6 +172,8 @@ class LabelDesigner : ReportItemAdorner
 		fontNameProp = properties[ResourceStrings.GetString(9828)] as PropertyDescriptor;
 		fontSizeProp = properties[ResourceStrings.GetString(9307)] as PropertyDescriptor;
 		fontStyleProp = properties[ResourceStrings.GetString(9602)] as PropertyDescriptor;
+		if (fontNameProp != null)
+			properties[fontNameProp.Name] = TypeDescriptor.CreateProperty(GetType(), fontNameProp, new Attribute[0]);
 		
 		properties[ResourceStrings.GetString(9133)] = TypeDescriptor.CreateProperty(GetType(), ResourceStrings.GetString(9133), typeof(object),
 			new Attribute[0]);
@@ -273,8 +277,8 @@ class LabelDesigner : ReportItemAdorner
 		if (fontNameProp == null)
 			return false;
 			
-		// Serialized only when the stored value is a Font.
-		return (fontNameProp.GetValue(Component) is Font);
+		// Serialized only when a font name is stored on the label.
+		return (fontNameProp.GetValue(Component) is string);
 	}
 	
 	void ResetFontName()
