@@ -221,8 +221,6 @@ internal class PageDesigner : SectionHeaderDesigner
         if (this.arranging)
             return System.Drawing.SizeF.Empty;
 
-        this.arranging = true;
-
         // The list order sets the vertical stacking: header, then page, then footer. It also
         // decides which section counts as the "previous" one above. Absent sections stay in the
         // list as null entries.
@@ -257,6 +255,8 @@ internal class PageDesigner : SectionHeaderDesigner
             if (pageIdx == -1)
                 return System.Drawing.SizeF.Empty;
         }
+
+        this.arranging = true;
 
         // if the page is not the first section, adjust the
         // height of the previous section so that they line up
@@ -501,7 +501,7 @@ internal class PageDesigner : SectionHeaderDesigner
         if (cs == null)
             return;
 
-        DataSourceForm form = new DataSourceForm(dh);
+        using (DataSourceForm form = new DataSourceForm(dh))
         if (form.ShowDialog(uis.GetDialogOwnerWindow()) == DialogResult.OK)
         {
             PropertyDescriptor dataSources = GetComponentProperty(ResourceStrings.ahd(15038));
