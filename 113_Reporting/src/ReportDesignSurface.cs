@@ -144,6 +144,12 @@ class ReportDesignSurface : System.Windows.Forms.Control, IReportView, IDesignCa
 				m_brush = null;
 			}
 
+			if (m_components != null)
+			{
+				m_components.Dispose();
+				m_components = null;
+			}
+
 			// The cached transformed Graphics comes from CreateGraphics and has to be disposed
 			// explicitly.
 			if (m_graphics != null)
@@ -2187,9 +2193,9 @@ class ReportDesignSurface : System.Windows.Forms.Control, IReportView, IDesignCa
 				if (d != null)
 					db = d.DocumentBounds;
 
-				// Shifts the Y offset by the page X, so the X extents are returned without the
+				// Shifts the X offset by the page X, so the X extents are returned without the
 				// page offset.
-				db.Offset(0, -pageOffset.X);
+				db.Offset(-pageOffset.X, 0);
 				ret.Add(new Pair<float, float>(db.Left, db.Right));
 			}
 
