@@ -321,7 +321,7 @@ partial class ReportDesignerPane : System.Windows.Forms.UserControl
 
         using (DesignerTransaction dt = host.CreateTransaction("ChangeReportPage"))
         {
-            pReportPage.SetValue(root.Component, (int)pReportPage.GetValue(root) + 1);
+            pReportPage.SetValue(root, (int)pReportPage.GetValue(root) + 1);
             dt.Commit();
         }
     }
@@ -387,12 +387,16 @@ partial class ReportDesignerPane : System.Windows.Forms.UserControl
 
     private void DoPreview(object sender, EventArgs e)
     {
-        ReportPrintDocument prtDoc = new ReportPrintDocument();
-        root.Report.Run();
-        prtDoc.Report = root.Report;
-        PrintPreviewDialog preview = new PrintPreviewDialog();
-        preview.Document = prtDoc;
-        preview.ShowDialog();
+        using (ReportPrintDocument prtDoc = new ReportPrintDocument())
+        {
+            root.Report.Run();
+            prtDoc.Report = root.Report;
+            using (PrintPreviewDialog preview = new PrintPreviewDialog())
+            {
+                preview.Document = prtDoc;
+                preview.ShowDialog();
+            }
+        }
     }
 
     private void ValidateZoom(object sender, KeyPressEventArgs e)
