@@ -74,6 +74,7 @@ internal class ReportItemAdorner : ReportItemDesigner
             // Commit changes
             descriptor.SetValue(Component, borderForm.Border);
         }
+        borderForm.Dispose();
     }
     #endregion
 
