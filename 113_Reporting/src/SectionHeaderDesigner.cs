@@ -415,6 +415,7 @@ internal class SectionHeaderDesigner : ContainerDesigner
 			title, captionFont, SystemBrushes.ControlText, new RectangleF (
 				ox + size.Width, 0, ContentSize.Width, headerSize), format);
 		captionFont.Dispose();
+		format.Dispose();
 
 		shadowBrush.Dispose();
 		graph.Restore(saved);
