@@ -40,12 +40,14 @@ internal class TextValueEditor : UITypeEditor
     Report report = host != null ? host.RootComponent as Report : null;
 
     // The report may be null when there is no designer host or its root component is not a Report.
-    FormulaEditorDialog dlg = new FormulaEditorDialog(null, null, report);
-    dlg.DisplayedText = value as string;
-    // Cancelling the dialog returns the original value, so nothing is written back.
-    if (edSvc.ShowDialog(dlg) == DialogResult.OK)
+    using (FormulaEditorDialog dlg = new FormulaEditorDialog(null, null, report))
     {
-      return dlg.DisplayedText;
+      dlg.DisplayedText = value as string;
+      // Cancelling the dialog returns the original value, so nothing is written back.
+      if (edSvc.ShowDialog(dlg) == DialogResult.OK)
+      {
+        return dlg.DisplayedText;
+      }
     }
 
     return value;

@@ -32,17 +32,19 @@ namespace IxvoTran.Reporting.Design
             // a null report.
             IDesignerHost host = context.GetService(typeof(IDesignerHost)) as IDesignerHost;
             
-            TextDialog editorDialog = new TextDialog(null, null, 
-                host != null ? host.RootComponent as Report : null);
-            // A value that is not a string opens with null text.
-            editorDialog.DisplayedText = value as string;
+            using (TextDialog editorDialog = new TextDialog(null, null, 
+                host != null ? host.RootComponent as Report : null))
+            {
+                // A value that is not a string opens with null text.
+                editorDialog.DisplayedText = value as string;
 
-            // Any result other than OK returns the original value, so the property stays
-            // unchanged.
-            if (editorService.ShowDialog(editorDialog) != DialogResult.OK)
-                return value;
+                // Any result other than OK returns the original value, so the property stays
+                // unchanged.
+                if (editorService.ShowDialog(editorDialog) != DialogResult.OK)
+                    return value;
 
-            return editorDialog.DisplayedText;
+                return editorDialog.DisplayedText;
+            }
         }
     }
 }
