@@ -239,9 +239,9 @@ internal class AppointmentConverter : MapperBase
       Outlook.RecurrencePattern pattern = olItem.GetRecurrencePattern();
 
       pattern.PatternStartDate = item.Recurrence.StartDate;
-      // Start and end times of the pattern are set to midnight today.
-      pattern.StartTime = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
-      pattern.EndTime = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
+      // Start and end times of the pattern come from the item; only their time parts count.
+      pattern.StartTime = item.StartTime;
+      pattern.EndTime = item.EndTime;
 
       if (item.Recurrence.Pattern == RecurrencePattern.Daily)
       {
@@ -268,9 +268,7 @@ internal class AppointmentConverter : MapperBase
 
       if (item.Recurrence.Pattern == RecurrencePattern.Monthly)
       {
-        // The month interval is set before the recurrence type for both monthly kinds.
-        pattern.Interval = item.Recurrence.Months;
-
+        // The month interval is set after the recurrence type for both monthly kinds.
         if (item.Recurrence.MonthlyRecurrence == MonthlyRecurrence.ByDayNumber)
         {
           pattern.RecurrenceType = Outlook.OlRecurrenceType.olRecursMonthly;
@@ -282,6 +280,7 @@ internal class AppointmentConverter : MapperBase
           pattern.Instance = CvtToOlOccurrence(item.Recurrence.Occurrence);
           pattern.DayOfWeekMask = CvtToOlDaysOfWeek(item.Recurrence.Day);
         }
+        pattern.Interval = item.Recurrence.Months;
       }
 
   

@@ -175,10 +175,10 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 				// only when the item has a recurrence.
 				Microsoft.Office.Interop.Outlook.RecurrencePattern pattern = appointment.GetRecurrencePattern();
 				pattern.PatternStartDate = item.Recurrence.StartDate;
-				// Pattern start and end times are both set to today at midnight. Only the date
-				// parts are meaningful here.
-				pattern.StartTime = new System.DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, System.DateTime.Today.Day);
-				pattern.EndTime = new System.DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, System.DateTime.Today.Day);
+				// Pattern start and end times come from the item. Only the time parts are
+				// meaningful here.
+				pattern.StartTime = item.StartTime;
+				pattern.EndTime = item.EndTime;
 				if (item.Recurrence.Pattern == IxvoTran.Scheduling.RecurrencePattern.Daily) {
 					pattern.RecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType.olRecursDaily;
 					if (item.Recurrence.DailyRecurrence == IxvoTran.Scheduling.DailyRecurrence.ByDayInterval) {
@@ -192,9 +192,8 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 					}
 				}
 				if (item.Recurrence.Pattern == IxvoTran.Scheduling.RecurrencePattern.Monthly) {
-					// The interval is set before RecurrenceType, and it applies to both monthly
+					// The interval is set after RecurrenceType, and it applies to both monthly
 					// forms.
-					pattern.Interval = item.Recurrence.Months;
 					if (item.Recurrence.MonthlyRecurrence == IxvoTran.Scheduling.MonthlyRecurrence.ByDayNumber) {
 						pattern.RecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType.olRecursMonthly;
 						pattern.DayOfMonth = item.Recurrence.DayOfMonth;
@@ -203,6 +202,7 @@ namespace IxvoTran.Scheduling.Outlook.Support {
 						pattern.Instance = ToInstance(item.Recurrence.Occurrence);
 						pattern.DayOfWeekMask = ToOlDayOfWeek(item.Recurrence.Day);
 					}
+					pattern.Interval = item.Recurrence.Months;
 				}
 				if (item.Recurrence.Pattern == IxvoTran.Scheduling.RecurrencePattern.Weekly) {
 					pattern.RecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType.olRecursWeekly;

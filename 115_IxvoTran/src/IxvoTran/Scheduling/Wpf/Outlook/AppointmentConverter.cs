@@ -369,10 +369,9 @@ namespace IxvoTran.Scheduling.Wpf.Outlook
 				Outlook.RecurrencePattern pattern = newAppItem.GetRecurrencePattern();
 				pattern.PatternStartDate = item.Recurrence.StartDate;
 
-				// Both times are set to today's midnight, so each occurrence carries no
-				// time-of-day span from this pattern.
-				pattern.StartTime = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
-				pattern.EndTime = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day);
+				// Both times come from the item; only their time-of-day parts count.
+				pattern.StartTime = item.StartTime;
+				pattern.EndTime = item.EndTime;
 
 				if (item.Recurrence.Pattern == RecurrencePattern.Daily)
 				{
