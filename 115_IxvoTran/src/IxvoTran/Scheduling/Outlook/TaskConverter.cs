@@ -111,6 +111,8 @@ namespace IxvoTran.Scheduling.Outlook
 				// Non-numeric priorities use the first letter's offset from 'A', for example "C"
 				// gives 2 and maps to Low, and "K" gives 10 and maps to Normal.
 				char c = 'A';
+				if (string.IsNullOrEmpty (priority))
+					return TaskPriority.Normal;
 				int prio = priority[0] - c;
 
 				if (prio <= 8)
