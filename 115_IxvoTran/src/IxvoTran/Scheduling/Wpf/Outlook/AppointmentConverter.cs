@@ -397,7 +397,6 @@ namespace IxvoTran.Scheduling.Wpf.Outlook
 
 				if (item.Recurrence.Pattern == RecurrencePattern.Monthly)
 				{
-					pattern.Interval = item.Recurrence.Months;
 					if (item.Recurrence.MonthlyRecurrence == MonthlyRecurrence.DayOfMonth)
 					{
 						pattern.RecurrenceType = Outlook.OlRecurrenceType.olRecursMonthly;
@@ -411,6 +410,7 @@ namespace IxvoTran.Scheduling.Wpf.Outlook
 						// 62 or 65.
 						pattern.DayOfWeekMask = GetOLDayOfWeek(item.Recurrence.Day);
 					}
+					pattern.Interval = item.Recurrence.Months;
 				}
 
 				if (item.Recurrence.Pattern == RecurrencePattern.Weekly)
