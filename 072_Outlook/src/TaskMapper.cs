@@ -133,6 +133,8 @@ internal class TaskMapper : MapperBase
             // High.
             if (priority == "Low")
                 return IxvoTran.Scheduling.TaskPriority.Low;
+            if (string.IsNullOrEmpty(priority))
+                return IxvoTran.Scheduling.TaskPriority.Normal;
 
             outlookPriority = (int)priority[0] - convertChar;
 
