@@ -22,7 +22,7 @@ namespace Converters
         internal DateRangeSet()
         {
             this.dates = new List<DateTime>();
-            this.readOnlyDates = new ReadOnlyCollection<DateTime>(this.dates);
+            this.readOnlyDates = new ReadOnlyCollection<DateTime>(this.dates.ToArray());
         }
 
         /// <summary>
