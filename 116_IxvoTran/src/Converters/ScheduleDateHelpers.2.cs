@@ -97,10 +97,7 @@ namespace Converters
 					return result;
 
 				case IxvoTran.Scheduling.TimeUnit.Year:
-					return new DateTime(
-						date.Year + count, 
-						date.Month, 
-						date.Day);
+					return date.AddYears(count);
 			}
 
 			
@@ -172,6 +169,7 @@ namespace Converters
 						current = current.AddHours(frequency);
 						break;
 
+					case IxvoTran.Scheduling.TimeUnit.Unspecified:
 					case IxvoTran.Scheduling.TimeUnit.Day:
 						current = current.AddDays(frequency);
 						break;
@@ -315,7 +313,7 @@ namespace Converters
 					break;
 
 				case IxvoTran.Scheduling.TimeUnit.Year:
-					units = date.Year;
+					units = date.Year - 1;
 					break;
 
 				default:
