@@ -28,16 +28,16 @@ namespace Converters
 		{
 			TimeSpan val = new TimeSpan();
 			// Accepts "totalms", or days, hours, minutes, seconds and ms, which are summed; for
-			// example 1 day and 30 minutes gives 88,200,000 ms. Each value must be boxed as an
-			// int, or the cast throws.
+			// example 1 day and 30 minutes gives 88,200,000 ms. Each value may be boxed as any
+			// numeric type.
 			if (dictionary.ContainsKey("totalms"))
-				val = TimeSpan.FromMilliseconds((int)dictionary["totalms"]);
+				val = TimeSpan.FromMilliseconds(Convert.ToDouble(dictionary["totalms"]));
 			else
-				val = TimeSpan.FromDays((int)dictionary["days"])
-					+ TimeSpan.FromHours((int)dictionary["hours"])
-					+ TimeSpan.FromMinutes((int)dictionary["minutes"])
-					+ TimeSpan.FromSeconds((int)dictionary["seconds"])
-					+ TimeSpan.FromMilliseconds((int)dictionary["ms"]);
+				val = TimeSpan.FromDays(Convert.ToDouble(dictionary["days"]))
+					+ TimeSpan.FromHours(Convert.ToDouble(dictionary["hours"]))
+					+ TimeSpan.FromMinutes(Convert.ToDouble(dictionary["minutes"]))
+					+ TimeSpan.FromSeconds(Convert.ToDouble(dictionary["seconds"]))
+					+ TimeSpan.FromMilliseconds(Convert.ToDouble(dictionary["ms"]));
 			return val;
 		}
 
