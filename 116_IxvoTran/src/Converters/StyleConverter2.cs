@@ -18,9 +18,9 @@ namespace Converters
 
         public override object Deserialize( IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer )
         {
-            // Deserialization always produces a plain Style, even when the requested type is
-            // HeaderStyle or ItemStyle.
-            Style style = new Style();
+            // Deserialization produces an instance of the requested type (Style, HeaderStyle or
+            // ItemStyle).
+            Style style = ( Style )Activator.CreateInstance( type );
             style.SetProperties( dictionary );
             return style;
         }
