@@ -199,7 +199,7 @@ namespace Converters
                                     // width falls back to a fixed value when DayHeaderMinSize is
                                     // not positive.
                                     writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(43007));
-                                    writer.AddAttribute(HtmlTextWriterAttribute.Rowspan, this.dateCount.ToString());
+                                    writer.AddAttribute(HtmlTextWriterAttribute.Rowspan, this.dayCount.ToString());
                                     writer.RenderBeginTag(HtmlTextWriterTag.Td);
                                     writer.AddStyleAttribute(HtmlTextWriterStyle.Height, StringTable.GetString(31137));
                                     if (this.settings.DayHeaderMinSize.Value > 0)
