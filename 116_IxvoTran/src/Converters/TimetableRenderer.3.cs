@@ -43,7 +43,7 @@ namespace Converters
                     writer.AddAttribute(HtmlTextWriterAttribute.Cellpadding, StringTable.GetString(12302));
                     writer.AddAttribute(HtmlTextWriterAttribute.Cellspacing, StringTable.GetString(12302));
                     if (this.settings.GroupHeaderSize.Value > 0)
-                        writer.AddStyleAttribute(HtmlTextWriterStyle.Width, this.settings.GroupHeaderSize.ToString());
+                        writer.AddStyleAttribute(HtmlTextWriterStyle.Width, this.settings.GroupHeaderSize.ToString(CultureInfo.InvariantCulture));
                     // These attributes go to the nested table opened below, not to the cell above,
                     // because the cell's queue was already flushed by its RenderBeginTag.
                     writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42876));
@@ -121,7 +121,7 @@ namespace Converters
                                             }
 
                                             if (this.settings.MainHeaderSize.Value > 0)
-                                                writer.AddStyleAttribute(StringTable.GetString(42939), this.settings.MainHeaderSize.ToString());
+                                                writer.AddStyleAttribute(StringTable.GetString(42939), this.settings.MainHeaderSize.ToString(CultureInfo.InvariantCulture));
                                             writer.RenderBeginTag(HtmlTextWriterTag.Th);
                                             writer.Write(headerText);
                                             writer.RenderEndTag();
@@ -203,7 +203,7 @@ namespace Converters
                                     writer.RenderBeginTag(HtmlTextWriterTag.Td);
                                     writer.AddStyleAttribute(HtmlTextWriterStyle.Height, StringTable.GetString(31137));
                                     if (this.settings.DayHeaderMinSize.Value > 0)
-                                        writer.AddStyleAttribute(HtmlTextWriterStyle.Width, this.settings.DayHeaderMinSize.ToString());
+                                        writer.AddStyleAttribute(HtmlTextWriterStyle.Width, this.settings.DayHeaderMinSize.ToString(CultureInfo.InvariantCulture));
                                     else
                                         writer.AddStyleAttribute(HtmlTextWriterStyle.Width, StringTable.GetString(43024));
                                     writer.AddAttribute(HtmlTextWriterAttribute.Cellpadding, StringTable.GetString(12302));

@@ -77,7 +77,7 @@ namespace Converters {
                 if (settings.ShowExpandButton == State.Enabled) {
                     writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(41764));
                     if (settings.MainHeaderSize.Value > 0.0) {
-                        writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.MainHeaderSize.ToString());
+                        writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.MainHeaderSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                     if (settings.TimelineSize.Value > 0.0) {
                         writer.AddStyleAttribute(HtmlTextWriterStyle.Width, settings.TimelineSize.ToString());
@@ -197,7 +197,7 @@ namespace Converters {
                 // its height only when positive.
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(43007));
                 if (settings.DayHeaderMinSize.Value > 0.0) {
-                    writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.DayHeaderMinSize.ToString());
+                    writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.DayHeaderMinSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
                 for (int column = 0; column < columnCount; column++) {
@@ -238,7 +238,7 @@ namespace Converters {
                                 writer.AddAttribute(HtmlTextWriterAttribute.Title, settings.Dates[date].Value.ToString(DateFormat.LongDatePattern, DateFormat));
                             }
                             if (settings.GroupHeaderSize.Value > 0.0) {
-                                writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.GroupHeaderSize.ToString());
+                                writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.GroupHeaderSize.ToString(System.Globalization.CultureInfo.InvariantCulture));
                             }
                             writer.RenderBeginTag(HtmlTextWriterTag.Th);
                             writer.Write(text);

@@ -50,7 +50,7 @@ namespace Converters
 
 						if ((settings.MainHeaderSize.Value > 0))
 						{
-							writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.MainHeaderSize.ToString());
+							writer.AddStyleAttribute(HtmlTextWriterStyle.Height, settings.MainHeaderSize.ToString(CultureInfo.InvariantCulture));
 						}
 
 						settings.MainHeaderStyle.RenderBorders(writer);
