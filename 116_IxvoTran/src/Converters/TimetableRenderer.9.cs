@@ -35,7 +35,7 @@ namespace Converters
 
 						// Only the last adjacent cell in processedCells decides the outcome,
 						// because each match overwrites the previous one.
-						if (columns[selectedCell.ColumnIndex].Resource.Equals(
+						if (!columns[selectedCell.ColumnIndex].Resource.Equals(
 							columns[cell.ColumnIndex].Resource))
 							existing = null;
 					}
