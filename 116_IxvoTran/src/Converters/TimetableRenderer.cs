@@ -169,6 +169,7 @@ namespace Converters
 				{
 					jSBuilder.Append("headeritems: ");
 					jSBuilder.Append(json);
+					jSBuilder.Append(", ");
 				}
 			}
 			if (list.Count > 0)
