@@ -390,12 +390,13 @@ namespace Converters
 			} catch (System.ArgumentException) {
 				try {
 					// Numeric text is accepted only when it equals a defined member; a number
-					// outside int range throws from ParseInt32 and leaves this block, because that
-					// exception derives from ArgumentException.
+					// outside int range throws OverflowException from ParseInt32, which neither
+					// handler below catches.
 					int number = ParseInt32(text);
 					foreach (int enumValue in System.Enum.GetValues(enumType))
 						if (enumValue == number) return System.Enum.Parse(enumType, System.Enum.GetName(enumType, number), false);
-				} catch (System.ArgumentException) {}
+				} catch (System.ArgumentException) {
+				} catch (System.FormatException) {}
 				// As a last try, everything before the first upper-case ASCII letter is dropped
 				// and the rest is checked as a member name; text with no upper-case letter is
 				// tested whole.
