@@ -90,7 +90,7 @@ namespace Converters
         {
             try
             {
-                return float.Parse(text, invariantCulture);
+                return float.Parse(text, System.Globalization.NumberStyles.Float, invariantCulture);
             }
             catch
             {
@@ -116,7 +116,7 @@ namespace Converters
         {
             try
             {
-                return double.Parse(text, invariantCulture);
+                return double.Parse(text, System.Globalization.NumberStyles.Float, invariantCulture);
             }
             catch
             {
