@@ -149,9 +149,9 @@ namespace IxvoTran.Scheduling
 			}
 			allDayEvent = context.ReadBool(reader);
 			subject = context.ReadString(reader);
-			// The location id is read with reader.ReadString directly rather than through the
-			// context, unlike every other string in this method.
-			location = schedule.Locations[reader.ReadString()];
+			// The location id is read through the context, like every other string in this
+			// method.
+			location = schedule.Locations[context.ReadString(reader)];
 			details = context.ReadString(reader);
 			task = schedule.Tasks[context.ReadString(reader)];
 			locked = context.ReadBool(reader);
@@ -871,7 +871,7 @@ namespace IxvoTran.Scheduling
 
 		private bool ShouldSerializeStyle()
 		{
-			return style.ShouldSerialize();
+			return style != null && style.ShouldSerialize();
 		}
 		private void ResetStyle()
 		{
