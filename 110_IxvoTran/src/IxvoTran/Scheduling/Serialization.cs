@@ -1120,7 +1120,14 @@ namespace IxvoTran.Scheduling
 			long length = ReadLong(reader);
 			
 			byte[] data = new byte[length];
-			reader.Read(data, 0, (int)length);
+			int offset = 0;
+			while (offset < length)
+			{
+				int bytesRead = reader.Read(data, offset, (int)length - offset);
+				if (bytesRead == 0)
+					throw new EndOfStreamException();
+				offset += bytesRead;
+			}
 			
 			return new MemoryStream(data, false);
 		}

@@ -1052,7 +1052,14 @@ namespace IxvoTran.Scheduling
 			long size = ReadLong(reader);
 			byte[] buffer = new byte[size];
 
-			reader.Read(buffer, 0, (int)size);
+			int offset = 0;
+			while (offset < size)
+			{
+				int bytesRead = reader.Read(buffer, offset, (int)size - offset);
+				if (bytesRead == 0)
+					throw new EndOfStreamException();
+				offset += bytesRead;
+			}
 			return new MemoryStream(buffer, false);
 		}
 
