@@ -244,19 +244,31 @@ namespace IxvoTran.Scheduling
 		public override object SaveViewState()
 		{
 			// Only non-empty values are written. When a field is empty, any value already stored
-			// under its key stays in ViewState as it was.
+			// under its key is overwritten with an empty string.
 			if (!String.IsNullOrEmpty(firstName))
 				ViewState["FirstName"] = firstName;
+			else if (ViewState["FirstName"] != null)
+				ViewState["FirstName"] = String.Empty;
 			if (!String.IsNullOrEmpty(middleName))
 				ViewState["MiddleName"] = middleName;
+			else if (ViewState["MiddleName"] != null)
+				ViewState["MiddleName"] = String.Empty;
 			if (!String.IsNullOrEmpty(lastName))
 				ViewState["LastName"] = lastName;
+			else if (ViewState["LastName"] != null)
+				ViewState["LastName"] = String.Empty;
 			if (!String.IsNullOrEmpty(address))
 				ViewState["Address"] = address;
+			else if (ViewState["Address"] != null)
+				ViewState["Address"] = String.Empty;
 			if (!String.IsNullOrEmpty(phone))
 				ViewState["Phone"] = phone;
+			else if (ViewState["Phone"] != null)
+				ViewState["Phone"] = String.Empty;
 			if (!String.IsNullOrEmpty(email))
 				ViewState["Email"] = email;
+			else if (ViewState["Email"] != null)
+				ViewState["Email"] = String.Empty;
 
 			// The fields must be copied into ViewState before the base class serializes it, or
 			// they would not travel with the postback.

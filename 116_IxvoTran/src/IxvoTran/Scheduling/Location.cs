@@ -208,8 +208,8 @@ namespace IxvoTran.Scheduling
 		}
 
 		/// <summary>
-		/// Each field is stored only when non-empty, so an empty value leaves any earlier ViewState
-		/// entry in place and it is what LoadViewState restores.
+		/// Each field is stored only when non-empty; an empty value removes any earlier ViewState
+		/// entry, so LoadViewState does not restore it.
 		/// </summary>
 		public override object SaveViewState()
 		{
@@ -217,25 +217,45 @@ namespace IxvoTran.Scheduling
 			{
 				ViewState[StringTable.GetString(6658)] = address;
 			}
+			else
+			{
+				ViewState.Remove(StringTable.GetString(6658));
+			}
 
 			if (!string.IsNullOrEmpty(country))
 			{
 				ViewState[StringTable.GetString(6673)] = country;
+			}
+			else
+			{
+				ViewState.Remove(StringTable.GetString(6673));
 			}
 
 			if (!string.IsNullOrEmpty(city))
 			{
 				ViewState[StringTable.GetString(6690)] = city;
 			}
+			else
+			{
+				ViewState.Remove(StringTable.GetString(6690));
+			}
 
 			if (!string.IsNullOrEmpty(state))
 			{
 				ViewState[StringTable.GetString(6701)] = state;
 			}
+			else
+			{
+				ViewState.Remove(StringTable.GetString(6701));
+			}
 
 			if (!string.IsNullOrEmpty(zipCode))
 			{
 				ViewState[StringTable.GetString(6714)] = zipCode;
+			}
+			else
+			{
+				ViewState.Remove(StringTable.GetString(6714));
 			}
 
 			// The fields must be copied into ViewState before the base call, which produces the

@@ -230,6 +230,8 @@ namespace IxvoTran.Scheduling
 
             if (!string.IsNullOrEmpty(this.name))
                 ViewState["Name"] = this.Name;
+            else
+                ViewState.Remove("Name");
 
             if (this.tag != null)
                 ViewState["Tag"] = this.Tag;
