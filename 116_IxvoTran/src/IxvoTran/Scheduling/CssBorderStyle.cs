@@ -80,20 +80,22 @@ namespace IxvoTran.Scheduling
             // sides adds no attributes for that side.
             if (oneBordersShorthandAttr)
             {
-                // When any All* value is set, it alone is written. The per-side values are then
-                // ignored, even when they match each other and are set.
+                // When any All* value is set, each property takes the common side value and falls
+                // back to the All value when the sides leave it unset.
                 if (AllStyle != BorderStyle.NotSet || !AllWidth.IsEmpty ||
                     !AllColor.IsEmpty)
                 {
-                    if (AllStyle != BorderStyle.NotSet)
-                        writer.AddStyleAttribute(HtmlTextWriterStyle.BorderStyle, AllStyle.ToString());
+                    if (TopStyle != BorderStyle.NotSet || AllStyle != BorderStyle.NotSet)
+                        writer.AddStyleAttribute(HtmlTextWriterStyle.BorderStyle,
+                                    (TopStyle == BorderStyle.NotSet ? AllStyle : TopStyle).ToString());
 
-                    if (!AllWidth.IsEmpty)
-                        writer.AddStyleAttribute(HtmlTextWriterStyle.BorderWidth, AllWidth.ToString());
+                    if (!TopWidth.IsEmpty || !AllWidth.IsEmpty)
+                        writer.AddStyleAttribute(HtmlTextWriterStyle.BorderWidth,
+                                    TopWidth.IsEmpty ? AllWidth.ToString() : TopWidth.ToString());
 
-                    if (!AllColor.IsEmpty)
+                    if (!TopColor.IsEmpty || !AllColor.IsEmpty)
                         writer.AddStyleAttribute(HtmlTextWriterStyle.BorderColor,
-                                    ColorTranslator.ToHtml(AllColor));
+                                    ColorTranslator.ToHtml(TopColor.IsEmpty ? AllColor : TopColor));
                 }
                 else
                 {
@@ -1316,9 +1318,9 @@ namespace IxvoTran.Scheduling
             copy._topBorderColor = _topBorderColor;
             copy._topStyle = _topStyle;
             copy._topWidth = _topWidth;
-            // The clone shares this instance's StateBag rather than getting its own, so view state
-            // written through either object is seen by both.
-            copy.viewState = viewState;
+            // The clone gets its own StateBag, created on first use, so view state written through
+            // one object is not seen by the other.
+            copy.viewState = null;
             copy.tracking = tracking;
 
             return copy;
