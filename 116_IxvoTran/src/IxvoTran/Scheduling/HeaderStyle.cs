@@ -583,9 +583,9 @@ namespace IxvoTran.Scheduling
             TextMargins.Top = ValueConverter.ParseUnit(separators[i]);
             i++;
 
-            // Compares the font holder with the text form of a fresh Style and resets it when they
-            // match.
-            if (innerStyle.ToString() == new System.Web.UI.WebControls.Style().ToString())
+            // Resets the font holder when every loaded font value equals its default.
+            if (!Font.Bold && !Font.Italic && string.IsNullOrEmpty(Font.Name) && Font.Names.Length == 0 &&
+                !Font.Overline && Font.Size.IsEmpty && !Font.Strikeout && !Font.Underline)
                 innerStyle.Reset();
         }
 
@@ -727,12 +727,16 @@ namespace IxvoTran.Scheduling
                 ViewState["innerStyle"] = ((IStateManager)_innerStyle).SaveViewState();
 			if (_textMargins != null)
 				ViewState["TextMargins"] = ((IStateManager)_textMargins).SaveViewState();
-			// Default values are not stored, so a value that was later reset to its default may
-			// still remain in the bag from an earlier save.
+			// Default values are not stored, and an entry from an earlier save is removed once the
+			// value is back at its default.
 			if (_textAlignment != TextAlignment.Unspecified)
 				ViewState["TextAlignment"] = _textAlignment;
+			else
+				ViewState.Remove("TextAlignment");
 			if (!_textColor.IsEmpty)
 				ViewState["TextColor"] = _textColor;
+			else
+				ViewState.Remove("TextColor");
 			// This runs last so the entries stored above end up in the bag that the base class
 			// saves.
 			return base.SaveViewState();

@@ -250,12 +250,20 @@ namespace IxvoTran.Scheduling
 				ViewState["HeaderTextMargins"] = ((IStateManager)_headerTextMargins).SaveViewState();
 			if (_headerTextAlignment != TextAlignment.Unspecified)
 				ViewState["HeaderTextAlignment"] = _headerTextAlignment;
+			else
+				ViewState.Remove("HeaderTextAlignment");
 			if (!_headerTextColor.IsEmpty)
 				ViewState["HeaderTextColor"] = _headerTextColor;
+			else
+				ViewState.Remove("HeaderTextColor");
 			if (!_lineColor.IsEmpty)
 				ViewState["LineColor"] = _lineColor;
+			else
+				ViewState.Remove("LineColor");
 			if (!_fillColor.IsEmpty)
 				ViewState["FillColor"] = _fillColor;
+			else
+				ViewState.Remove("FillColor");
 			return base.SaveViewState();
 		}
 
