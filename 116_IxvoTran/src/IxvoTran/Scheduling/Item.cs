@@ -637,6 +637,8 @@ namespace IxvoTran.Scheduling
 
 			if (priority != 0)
 				ViewState["Priority"] = priority;
+			else if (ViewState["Priority"] != null)
+				ViewState.Remove("Priority");
 
 			if (recurrenceState != RecurrenceState.None)
 				ViewState["RecurrenceState"] = recurrenceState;
