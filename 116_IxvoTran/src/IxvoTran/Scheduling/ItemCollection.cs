@@ -354,15 +354,15 @@ namespace IxvoTran.Scheduling
 		}
 		
 		/// <summary>
-		/// This path puts the entry straight into the list, bypassing Add, so it gets no duplicate
-		/// check, no view-state tracking, no event wiring and no change notice; if T is not
+		/// This path builds the entry from bare state and stores it through Add, so it gets the
+		/// duplicate check, view-state tracking, event wiring and change notice; if T is not
 		/// Appointment or a base of it, the cast yields null.
 		/// </summary>
 		void AppendNewItem(object state)
 		{
 			T item = new Appointment() as T;
 			((IStateManager) item).LoadViewState(state);
-			items.Add(item);
+			Add(item);
 		}
 
 		/// <summary>
