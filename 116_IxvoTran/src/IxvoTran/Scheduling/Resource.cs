@@ -119,10 +119,8 @@ namespace IxvoTran.Scheduling
         /// <exclude />
         public override int GetHashCode()
         {
-            // The hash comes from the base object, not from Id, so equal resources can hash
-            // differently; hash-based containers may not find a resource through a different
-            // instance with the same Id.
-            return base.GetHashCode();
+            // The hash comes from Id, matching Equals, so equal resources hash the same.
+            return id != null ? id.GetHashCode() : 0;
         }
 
         /// <summary>
