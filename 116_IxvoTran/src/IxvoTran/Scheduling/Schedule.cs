@@ -117,8 +117,14 @@ namespace IxvoTran.Scheduling
 			if (contentType == ContentType.Binary)
 			{
 				Stream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None);
-				SaveToStream(stream);
-				stream.Close();
+				try
+				{
+					SaveToStream(stream);
+				}
+				finally
+				{
+					stream.Close();
+				}
 			}
 			else if (contentType == ContentType.Xml)
 			{
@@ -138,8 +144,14 @@ namespace IxvoTran.Scheduling
 			if (contentType == ContentType.Binary)
 			{
 				Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-				LoadFromStream(stream);
-				stream.Close();
+				try
+				{
+					LoadFromStream(stream);
+				}
+				finally
+				{
+					stream.Close();
+				}
 			}
 			else if (contentType == ContentType.Xml)
 			{
