@@ -111,10 +111,17 @@ namespace IxvoTran.Scheduling
 			}
 			set
 			{
-				// A brush assigned through the setter is not hooked to OnChanged and is not told
-				// to track view state, so later changes inside it neither raise Changed nor are
-				// guaranteed to be saved.
+				// A brush assigned through the setter is hooked to OnChanged and tracks view state
+				// when this style does, like one created by the getter.
+				if (_brush != null)
+					_brush.Changed -= new EventHandler(OnChanged);
 				_brush = value;
+				if (_brush != null)
+				{
+					_brush.Changed += new EventHandler(OnChanged);
+					if (IsTrackingViewState)
+						((IStateManager)_brush).TrackViewState();
+				}
 				OnChanged(this, EventArgs.Empty);
 			}
 		}

@@ -318,7 +318,15 @@ namespace IxvoTran.Scheduling.WebForms
             }
             set
             {
+                if (_evenWeeksFillColor != null)
+                    _evenWeeksFillColor.Changed -= new EventHandler(OnStyleChanged);
                 _evenWeeksFillColor = value;
+                if (_evenWeeksFillColor != null)
+                {
+                    _evenWeeksFillColor.Changed += new EventHandler(OnStyleChanged);
+                    if (IsTrackingViewState)
+                        ((IStateManager)_evenWeeksFillColor).TrackViewState();
+                }
                 // Assigning a new background raises a Background update. Lazy creation in the
                 // getter raises a Render update instead.
                 OnViewChanged(ChangeSources.ListView, UpdateKind.Background);
@@ -366,7 +374,15 @@ namespace IxvoTran.Scheduling.WebForms
             }
             set
             {
+                if (_oddWeeksFillColor != null)
+                    _oddWeeksFillColor.Changed -= new EventHandler(OnStyleChanged);
                 _oddWeeksFillColor = value;
+                if (_oddWeeksFillColor != null)
+                {
+                    _oddWeeksFillColor.Changed += new EventHandler(OnStyleChanged);
+                    if (IsTrackingViewState)
+                        ((IStateManager)_oddWeeksFillColor).TrackViewState();
+                }
                 // Assigning a new background raises a Background update, the same as for even
                 // weeks.
                 OnViewChanged(ChangeSources.ListView, UpdateKind.Background);

@@ -214,10 +214,17 @@ namespace IxvoTran.Scheduling.WebForms
             }
             set
             {
-                // The assigned instance replaces the lazy one without a Changed subscription or
-                // view-state tracking. Assigning null makes the next read create a new default
-                // instance.
+                // The assigned instance replaces the lazy one and is hooked and tracked like it.
+                // Assigning null makes the next read create a new default instance.
+                if (_evenMonthsFillColor != null)
+                    _evenMonthsFillColor.Changed -= new EventHandler(this.OnStyleChanged);
                 _evenMonthsFillColor = value;
+                if (_evenMonthsFillColor != null)
+                {
+                    _evenMonthsFillColor.Changed += new EventHandler(this.OnStyleChanged);
+                    if (IsTrackingViewState)
+                        ((IStateManager)_evenMonthsFillColor).TrackViewState();
+                }
                 OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
             }
         }
@@ -255,10 +262,17 @@ namespace IxvoTran.Scheduling.WebForms
             }
             set
             {
-                // The assigned instance replaces the lazy one without a Changed subscription or
-                // view-state tracking. Assigning null makes the next read create a new default
-                // instance.
+                // The assigned instance replaces the lazy one and is hooked and tracked like it.
+                // Assigning null makes the next read create a new default instance.
+                if (_oddMonthsFillColor != null)
+                    _oddMonthsFillColor.Changed -= new EventHandler(this.OnStyleChanged);
                 _oddMonthsFillColor = value;
+                if (_oddMonthsFillColor != null)
+                {
+                    _oddMonthsFillColor.Changed += new EventHandler(this.OnStyleChanged);
+                    if (IsTrackingViewState)
+                        ((IStateManager)_oddMonthsFillColor).TrackViewState();
+                }
                 OnViewChanged(ChangeSources.Layout, UpdateKind.Any);
             }
         }
