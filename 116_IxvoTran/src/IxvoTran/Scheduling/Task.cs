@@ -174,11 +174,12 @@ namespace IxvoTran.Scheduling
 			get { return _dueDate; }
 			set
 			{ 
-				// The setter keeps only the date part, so a time of day is dropped. For example,
-				// 10:30 on a day is stored as 00:00 of that day.
-				if (_dueDate == value.Date)
+				// The setter keeps only the date part, except for the MaxValue sentinel, so a time
+				// of day is dropped. For example, 10:30 on a day is stored as 00:00 of that day.
+				DateTime date = value == DateTime.MaxValue ? value : value.Date;
+				if (_dueDate == date)
 					return;
-				_dueDate = value.Date;
+				_dueDate = date;
 			}
 		}
 
@@ -231,9 +232,10 @@ namespace IxvoTran.Scheduling
 			get { return _actualEnd; }
 			set
 			{ 
-				if (_actualEnd == value.Date)
+				DateTime date = value == DateTime.MaxValue ? value : value.Date;
+				if (_actualEnd == date)
 					return;
-				_actualEnd = value.Date;
+				_actualEnd = date;
 			}
 		}
 
@@ -550,33 +552,61 @@ namespace IxvoTran.Scheduling
 			// in place.
 			if (_dueDate != DateTime.MaxValue)
 				ViewState["due_date"] = _dueDate.Ticks;
+			else
+				ViewState.Remove("due_date");
 			if (_startDate != DateTime.MinValue)
 				ViewState["start_date"] = _startDate.Ticks;
+			else
+				ViewState.Remove("start_date");
 			if (_actualEnd != DateTime.MaxValue)
 				ViewState["actual_end"] = _actualEnd.Ticks;
+			else
+				ViewState.Remove("actual_end");
 			if (_actualStart != DateTime.MinValue)
 				ViewState["actual_start"] = _actualStart.Ticks;
+			else
+				ViewState.Remove("actual_start");
 			// Only true is ever stored, so LoadViewState treats the presence of the key as true.
 			if (_completed != false)
 				ViewState["completed"] = _completed;
+			else
+				ViewState.Remove("completed");
 			if (!String.IsNullOrEmpty(_subject))
 				ViewState["subject"] = _subject;
+			else
+				ViewState.Remove("subject");
 			if (!String.IsNullOrEmpty(_details))
 				ViewState["details"] = _details;
+			else
+				ViewState.Remove("details");
 			if (_status != TaskStatus.NotStarted)
 				ViewState["status"] = _status;
+			else
+				ViewState.Remove("status");
 			if (_priority != TaskPriority.Normal)
 				ViewState["priority"] = _priority;
+			else
+				ViewState.Remove("priority");
 			if (_progress != 0)
 				ViewState["progress"] = _progress;
+			else
+				ViewState.Remove("progress");
 			if (_estimatedDuration != 0)
 				ViewState["estimated_duration"] = _estimatedDuration;
+			else
+				ViewState.Remove("estimated_duration");
 			if (_actualDuration != 0)
 				ViewState["actual_duration"] = _actualDuration;
+			else
+				ViewState.Remove("actual_duration");
 			if (_estimatedCost != 0f)
 				ViewState["estimated_cost"] = _estimatedCost;
+			else
+				ViewState.Remove("estimated_cost");
 			if (_actualCost != 0f)
 				ViewState["actual_cost"] = _actualCost;
+			else
+				ViewState.Remove("actual_cost");
 			// A reminder that is not an IStateManager contributes nothing here.
 			IStateManager reminder = _reminder as IStateManager;
 			object reminderState = null; 
@@ -599,6 +629,8 @@ namespace IxvoTran.Scheduling
 				ViewState.Remove("reminder");
 			if (_imageIndex != -1)
 				ViewState["image_index"] = _imageIndex;
+			else
+				ViewState.Remove("image_index");
 			// The fields must be copied into ViewState before this call, or they would be missing
 			// from the returned state.
 			return base.SaveViewState();
