@@ -490,12 +490,11 @@ namespace IxvoTran.Scheduling
         ///<summary>Computes the object hash code</summary>
         public override int GetHashCode()
         {
-            // XOR of the five parts; All is included here as well.
+            // XOR of the four sides; All is left out, matching Equals.
             return Bottom.GetHashCode() ^
                    Left.GetHashCode() ^
                    Right.GetHashCode() ^
-                   Top.GetHashCode() ^
-                   All.GetHashCode();
+                   Top.GetHashCode();
         }
         #endregion
 
@@ -700,7 +699,7 @@ namespace IxvoTran.Scheduling
 
         public object Clone()
         {
-            //Shallow copy
+            //Copy with its own state snapshot
             return new Thickness()
             {
                 _allThickness = _allThickness,
@@ -708,7 +707,7 @@ namespace IxvoTran.Scheduling
                 _left = _left,
                 _right = _right,
                 _top = _top,
-                viewState = viewState,
+                thicknessProp = thicknessProp != null ? new Dictionary<string, object>(thicknessProp) : null,
                 isTrackingViewState = isTrackingViewState
             };
         }
