@@ -91,15 +91,14 @@ namespace IxvoTran.Charting
 			double midX = mMenuBounds.Width / 2;
 			double midY = mMenuBounds.Height / 2;
 
-			// Integer division on the angle span: with 180 degrees and 4 items the step is 60,
-			// while with 18 items it is 10 and the angles outnumber the items, so the loop stops
-			// at the last item.
-			double dA = Math.Abs(angleStart - angleEnd) / (mItems.Count != 1 ? mItems.Count - 1 : Math.Abs(angleStart - angleEnd));
+			// Floating-point division on the angle span: with 180 degrees and 4 items the step is
+			// 60, and with 18 items it is 180/17, so each item gets exactly one angle.
+			double dA = (double)Math.Abs(angleStart - angleEnd) / (mItems.Count != 1 ? mItems.Count - 1 : Math.Abs(angleStart - angleEnd));
 
 			int i = 0;
 			// Both ends are included, so the first item sits at angleStart and the last at
 			// angleEnd.
-			for (double itA = angleStart; itA <= angleEnd && i < mItems.Count; itA += dA)
+			for (double itA = angleStart; i < mItems.Count; itA += dA)
 			{
 				double r1 = mMenuBounds.Width / 2;
 				double r2 = mMenuBounds.Height / 2;
@@ -222,9 +221,8 @@ namespace IxvoTran.Charting
 			set
 			{
 				mDefaultItem = value;
-				// The default item's stroke is remembered first, so the SelectedItem setter below
-				// restores that stroke when selection moves away.
-				mSelectedItemStrokeColor = mDefaultItem.StrokeColor;
+				// The SelectedItem setter below remembers the default item's stroke and restores
+				// it when selection moves away.
 				SelectedItem = value;
 			}
 		}
@@ -244,9 +242,12 @@ namespace IxvoTran.Charting
 					mSelectedItem.StrokeColor = mSelectedItemStrokeColor;
 				}
 				mSelectedItem = value;
-				mSelectedItemStrokeColor = mSelectedItem.StrokeColor;
-				// The highlight keeps the item's own stroke width and changes only the colour.
-				mSelectedItem.StrokeColor = new Pen(IxvoTran.Drawing.Colors.Orange, mSelectedItemStrokeColor.Width);
+				if (mSelectedItem != null)
+				{
+					mSelectedItemStrokeColor = mSelectedItem.StrokeColor;
+					// The highlight keeps the item's own stroke width and changes only the colour.
+					mSelectedItem.StrokeColor = new Pen(IxvoTran.Drawing.Colors.Orange, mSelectedItemStrokeColor.Width);
+				}
 			}
 		}
 

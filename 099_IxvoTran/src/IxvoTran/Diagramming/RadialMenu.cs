@@ -314,11 +314,6 @@ namespace IxvoTran.Diagramming
 			set
 			{
 				defaultitem = value;
-
-				if(value == null) 
-					return;
-				
-				pen = defaultitem.StrokeColor;
 			}
 		}
         private IMenuItem defaultitem = null;
@@ -354,12 +349,11 @@ namespace IxvoTran.Diagramming
             double centerX = size.Width / 2;
             double centerY = size.Height / 2;
 
-            // The division is integer division, so the step is truncated. With 4 items, 180/3 = 60
-            // divides evenly; with 8 items, 180/7 = 25, so the last item sits at 175 degrees
-            // instead of 180.
-            double step = Math.Abs(leftBound - rightBound) / (items.Count != 1 ? items.Count - 1 : Math.Abs(leftBound - rightBound));
+            // The division is floating-point, so the step is not truncated. With 4 items, 180/3 = 60;
+            // with 8 items, 180/7, so the last item sits at 180 degrees.
+            double step = (double)Math.Abs(leftBound - rightBound) / (items.Count != 1 ? items.Count - 1 : Math.Abs(leftBound - rightBound));
             int j = 0;
-            for (double alfa = leftBound; alfa <= rightBound && j < items.Count; alfa += step)
+            for (double alfa = leftBound; j < items.Count; alfa += step)
             {
                 double radiusX = size.Width / 2;
                 double radiusY = size.Height / 2;
