@@ -67,6 +67,19 @@ namespace IxvoTran.Charting.XamarinForms.Tests
 		}
 
 		[Fact]
+		public void BarChartOfSmallValuesDrawsItsBarsFromZero()
+		{
+			var chart = new BarChart();
+			chart.Series.Add(new BarSeries(new List<double> { 0.01, 0.02, 0.04 }, null, null));
+
+			var bars = Paint(chart).Shapes.Where(s => s.Operation == "FillRectangle")
+				.GroupBy(s => s.Brush.ToColor()).Single(g => g.Count() == 3).Select(s => s.Bounds).ToList();
+
+			// The value axis starts at 0, so 0.01 is a quarter as high as 0.04.
+			Assert.Equal(0.25, bars[0].Height / bars[2].Height, 4);
+		}
+
+		[Fact]
 		public void RadialMenuLaysItsItemsOnTheArcAndPicksThem()
 		{
 			var menu = new RadialMenu(new Rectangle(0, 0, 200, 100));
