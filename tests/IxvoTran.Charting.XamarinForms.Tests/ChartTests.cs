@@ -103,5 +103,19 @@ namespace IxvoTran.Charting.XamarinForms.Tests
 			Assert.Equal(IxvoTran.Drawing.Colors.Orange, top.StrokeColor.Color);
 			Assert.Equal(stroke, left.StrokeColor.Color);
 		}
+
+		[Fact]
+		public void RadialMenuSelectionClearedWithNullRestoresTheItemsStroke()
+		{
+			var menu = new RadialMenu(new Rectangle(0, 0, 200, 100));
+			IMenuItem item = menu.AddMenuItem("item.png");
+			Color stroke = item.StrokeColor.Color;
+
+			menu.SelectedItem = item;
+			menu.SelectedItem = null;
+
+			Assert.Null(menu.SelectedItem);
+			Assert.Equal(stroke, item.StrokeColor.Color);
+		}
 	}
 }
