@@ -47,5 +47,19 @@ namespace IxvoTran.Common.WinForms.Tests
 				Assert.Equal(-10, view.ScrollX);
 			}
 		}
+
+		[Fact]
+		public void ClickOnTheLabelLeavesTheZoom()
+		{
+			var view = new View();
+			using (var zoom = new Zoom { Width = 100, Height = 300, Target = view })
+			{
+				// The label under the - button spans the last NumberHeight px (about 24) above
+				// the bottom padding; y 274 is in it, below the - button.
+				zoom.Click(50, 274);
+				Assert.Equal(100, view.Zoom);
+				Assert.Equal(100, zoom.ZoomFactor);
+			}
+		}
 	}
 }
