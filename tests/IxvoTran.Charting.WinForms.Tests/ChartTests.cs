@@ -114,6 +114,16 @@ namespace IxvoTran.Charting.WinForms.Tests
 		}
 
 		[Fact]
+		public void ThemeKeepsItsGaugeFontSizeThroughSaveAndLoad()
+		{
+			System.Xml.Linq.XDocument doc = new System.Xml.Linq.XDocument(new System.Xml.Linq.XElement("Root"));
+			new Theme { GaugeFontSize = 14 }.SaveTo(doc.Root);
+			Theme loaded = new Theme();
+			loaded.LoadFrom(doc.Root);
+			Assert.Equal(14, loaded.GaugeFontSize);
+		}
+
+		[Fact]
 		public void FunctionSeriesSamplesTheUpperLimit()
 		{
 			// Split into 4 steps, the range 0..8 is sampled at 0, 2, 4, 6 and 8.
