@@ -66,4 +66,25 @@ public class RecurrenceTests
         Assert.Equal(new[] { 2, 3, 4 }, items.Select(i => i.OccurrenceIndex).ToArray());
         Assert.All(items, i => Assert.Equal(RecurrenceState.Occurrence, i.RecurrenceState));
     }
+
+    [Fact]
+    public void MovingAnIntervalSeriesShiftsItOnce()
+    {
+        Recurrence r = new Recurrence
+        {
+            Pattern = RecurrencePattern.ByTimeInterval, Interval = TimeSpan.FromHours(6),
+            RecurrenceEnd = RecurrenceEnd.NumOccurrences, NumOccurrences = 3
+        };
+        List<Item> items = Expand(r, D(2026, 1, 5, 0), D(2026, 1, 1, 0), D(2026, 2, 1, 0));
+        Item master = items[0].Recurrence.Master;
+
+        // As a drag does: the master is put an hour later and handed its old start.
+        master.StartTime = D(2026, 1, 5, 1);
+        master.EndTime = D(2026, 1, 5, 2);
+        r.MoveSeriesStart(master, D(2026, 1, 5, 0));
+
+        Assert.Equal(D(2026, 1, 5, 1), master.StartTime);
+        Assert.Equal(new[] { D(2026, 1, 5, 1), D(2026, 1, 5, 7), D(2026, 1, 5, 13) },
+            Starts(r.GenerateItems(D(2026, 1, 1, 0), D(2026, 2, 1, 0)).ToList()));
+    }
 }
