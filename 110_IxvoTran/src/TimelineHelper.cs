@@ -598,7 +598,6 @@ internal static class TimelineHelper
                         else
                         {
                             result += new System.TimeSpan(visibleLeft);
-                            current += new System.TimeSpan(visibleLeft);
                         }
                     }
                 }
