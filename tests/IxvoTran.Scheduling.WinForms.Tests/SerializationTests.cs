@@ -60,6 +60,19 @@ public class SerializationTests
         }
     }
 
+    // A tag that no SerializeTag handler writes goes out by the default rules, and the element
+    // handed back is the one left in the document.
+    [Fact]
+    public void WriteTagReturnsTheElementInTheDocument()
+    {
+        XmlDocument document = new XmlDocument();
+        XmlElement parent = document.CreateElement("item");
+        document.AppendChild(parent);
+        XmlElement tag = new XmlSerializationContext(new Schedule(), document).WriteTag(new TestItem(), "blue", "Tag", parent);
+        Assert.Same(parent, tag.ParentNode);
+        Assert.Equal("blue", tag.InnerText);
+    }
+
     [Fact]
     public void StreamToBase64EncodesAStreamReadInChunks()
     {
