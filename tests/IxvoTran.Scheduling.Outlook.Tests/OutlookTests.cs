@@ -117,6 +117,9 @@ public class OutlookTests
 		Assert.Equal(OlDaysOfWeek.olTuesday | OlDaysOfWeek.olFriday, weekly.DayOfWeekMask);
 		Assert.Equal(7, weekly.Occurrences);
 		Assert.False(weekly.NoEndDate);
+		// The occurrences keep the item's time of day, 9:00 to 10:00.
+		Assert.Equal(new TimeSpan(9, 0, 0), weekly.StartTime.TimeOfDay);
+		Assert.Equal(new TimeSpan(10, 0, 0), weekly.EndTime.TimeOfDay);
 
 		AppointmentItem second = (AppointmentItem)calendar[before + 2];
 		Assert.Equal("", second.Location);
