@@ -18,5 +18,25 @@ namespace IxvoTran.Scheduling.WebForms.Tests
 			using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
 			File.Delete(path);
 		}
+
+		[Fact]
+		public void PriorityResetToZeroOnAPostBackStaysZero()
+		{
+			TestItem item = new TestItem { Priority = 2 };
+			((IStateManager)item).TrackViewState();
+			object firstPost = item.SaveViewState();
+
+			TestItem restored = new TestItem();
+			((IStateManager)restored).TrackViewState();
+			restored.LoadViewState(firstPost);
+			Assert.Equal(2, restored.Priority);
+			restored.Priority = 0;
+			object secondPost = restored.SaveViewState();
+
+			TestItem next = new TestItem();
+			((IStateManager)next).TrackViewState();
+			next.LoadViewState(secondPost);
+			Assert.Equal(0, next.Priority);
+		}
 	}
 }
