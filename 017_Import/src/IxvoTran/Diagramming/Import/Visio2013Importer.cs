@@ -191,20 +191,24 @@ namespace IxvoTran.Diagramming.Import
             // afterwards.
             bool enabled = diagram.UndoManager.UndoEnabled;
             diagram.UndoManager.UndoEnabled = false;
+            try
+            {
+                diagram.BackBrush = new SolidBrush(Color.White);
+                diagram.MeasureUnit = MeasureUnit.Millimeter;
+                diagram.ClearAll();
+                DiagramPageImporter builder = new DiagramPageImporter(diagram);
 
-            diagram.BackBrush = new SolidBrush(Color.White);
-            diagram.MeasureUnit = MeasureUnit.Millimeter;
-            diagram.ClearAll();
-            DiagramPageImporter builder = new DiagramPageImporter(diagram);
+                Import(filePath, builder);
 
-            Import(filePath, builder);
+                diagram.ShapeNodeStyle.Brush = CreateDefaultBrush();
 
-            diagram.ShapeNodeStyle.Brush = CreateDefaultBrush();
-
-            diagram.GetContentBounds(false, false);
-            diagram.Bounds = new RectangleF(new PointF(0, 0), builder.BoundsSize);
-
-            diagram.UndoManager.UndoEnabled = enabled;
+                diagram.GetContentBounds(false, false);
+                diagram.Bounds = new RectangleF(new PointF(0, 0), builder.BoundsSize);
+            }
+            finally
+            {
+                diagram.UndoManager.UndoEnabled = enabled;
+            }
         }
 
         /// <summary>
@@ -452,6 +456,8 @@ namespace IxvoTran.Diagramming.Import
                     float fromCellsYOffset = info != null ? info.OffsetY : 0;
                     bool fromCellsXInverted = info != null ? info.IsHidden : false;
                     bool fromCellsYInverted = info != null ? info.IsLocked : false;
+                    linkPinPosition.X -= fromCellsXOffset;
+                    linkPinPosition.Y += fromCellsYOffset;
 
                     foreach (XmlElement cell in shapeElem.SelectNodes("./a:Cell", nsmgr))
                     {
@@ -518,12 +524,14 @@ namespace IxvoTran.Diagramming.Import
 
                         if (cell.Attributes["N"].Value == "DynConnLineFormats_ConnectorOffsetX")
                         {
+                            linkPinPosition.X += fromCellsXOffset;
                             fromCellsXOffset = GetLength(cell);
                             linkPinPosition.X -= fromCellsXOffset;
                         }
 
                         if (cell.Attributes["N"].Value == "DynConnLineFormats_ConnectorOffsetY")
                         {
+                            linkPinPosition.Y -= fromCellsYOffset;
                             fromCellsYOffset = GetLength(cell);
                             linkPinPosition.Y += fromCellsYOffset;
                         }
@@ -915,7 +923,9 @@ namespace IxvoTran.Diagramming.Import
             }
 
             // Stops are padded so the blend spans 0 to 1, repeating the end colours. A gradient
-            // with no usable stops throws here because positions is empty.
+            // with no usable stops gives no brush.
+            if (positions.Count == 0)
+                return null;
             if (positions[0] != 0)
             {
                 positions.Insert(0, 0);

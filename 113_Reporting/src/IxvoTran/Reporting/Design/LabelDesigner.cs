@@ -58,6 +58,9 @@ namespace IxvoTran.Reporting.Design
 			fontNameProperty = properties["FontName"] as PropertyDescriptor;
 			fontSizeProperty = properties["FontSize"] as PropertyDescriptor;
 			fontStyleProperty = properties["FontStyle"] as PropertyDescriptor;
+			if (fontNameProperty != null)
+				properties["FontName"] = TypeDescriptor.CreateProperty(GetType(),
+					fontNameProperty, new Attribute[] {});
             
 			// Exposes this designer's DataSource so that editors can list the fields of the parent
 			// container's data.
@@ -84,19 +87,20 @@ namespace IxvoTran.Reporting.Design
 
 			PropertyDescriptorCollection props = 
 				System.Windows.Forms.ListBindingHelper.GetListItemProperties(DataSource);
-			TextDialog dlg = new TextDialog(Component as Label, props,
-				host.RootComponent as Report);
-
-			string currentText = textProperty.GetValue(Component) as string;
-			dlg.DisplayedText = currentText;			
+			using (TextDialog dlg = new TextDialog(Component as Label, props,
+				host.RootComponent as Report))
+			{
+				string currentText = textProperty.GetValue(Component) as string;
+				dlg.DisplayedText = currentText;			
 			
-			IUIService ui = host.GetService(typeof(IUIService)) as IUIService;
-			IWin32Window owner = null;
-			if (ui != null)
-				owner = ui.GetDialogOwnerWindow();
-			// The text is set only on OK; a cancelled dialog leaves the label unchanged.
-			if (dlg.ShowDialog(owner) == DialogResult.OK)
-				textProperty.SetValue(Component, dlg.DisplayedText);		
+				IUIService ui = host.GetService(typeof(IUIService)) as IUIService;
+				IWin32Window owner = null;
+				if (ui != null)
+					owner = ui.GetDialogOwnerWindow();
+				// The text is set only on OK; a cancelled dialog leaves the label unchanged.
+				if (dlg.ShowDialog(owner) == DialogResult.OK)
+					textProperty.SetValue(Component, dlg.DisplayedText);		
+			}
 		}
 
 		#endregion
@@ -276,8 +280,8 @@ namespace IxvoTran.Reporting.Design
 		{
 			if (fontNameProperty == null)
 				return false;
-			Font font = fontNameProperty.GetValue(Component) as Font;
-			return font != null;
+			string fontName = fontNameProperty.GetValue(Component) as string;
+			return fontName != null;
 		}
 
 		private void ResetFontName()
