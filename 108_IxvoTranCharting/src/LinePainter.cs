@@ -598,9 +598,8 @@ namespace IxvoTran.Charting
 				seriesIndex = 0;
 
 			// The step per series is half of (column depth + gap); Offset3D is added once for 3D
-			// and shadow types. With depth3D 20,
-			// gap 10, Offset3D 0 and series 2 the shift is 2 * 15 = 30 on X and about 21.2 up on
-			// Y.
+			// and shadow types. With depth3D 20, gap 10, Offset3D 0 and series 2 the shift is
+			// 2 * 15 = 30 on X and about 21.2 up on Y.
 			float dist = (depth3D + distBtwSeriesCalc)/2;
 			dist *= seriesIndex;
 			if (((lineType & LineTypes.AreaShadow) > 0) ||
