@@ -538,9 +538,6 @@ internal class TimetableItemLayout : ItemRenderer
 					int ibTop = moveBand.Top;
 
 					// Without padding display, the triangle is anchored at the band's edge.
-					if (tSettings.ShowPadding == State.Disabled)
-						padding = 0;
-
 					triangle = new Point[]
 							{
 								new Point(moveBand.Left, ibTop + padding),
@@ -562,9 +559,6 @@ internal class TimetableItemLayout : ItemRenderer
 					{
 						int ibRight = moveBand.Right;
 
-						if (tSettings.ShowPadding == State.Disabled)
-							padding = 0;
-
 						triangle = new Point[]
 								{
 									new Point(ibRight - padding, moveBand.Top),
@@ -575,9 +569,6 @@ internal class TimetableItemLayout : ItemRenderer
 					else
 					{
 						int ibLeft = moveBand.Left;
-
-						if (tSettings.ShowPadding == State.Disabled)
-							padding = 0;
 
 						triangle = new Point[]
 								{
