@@ -150,8 +150,6 @@ namespace IxvoTran.Diagramming.Import
                     monitor.HandlePage(drawPages[i], this);
                 }
             }
-
-            odx.Dispose();
         }
 
         void ProcessMasterStyles(XmlDocument styles)
