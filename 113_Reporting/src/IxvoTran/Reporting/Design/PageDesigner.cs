@@ -516,10 +516,9 @@ namespace IxvoTran.Reporting.Design
             if (changeSvc == null)
                 return;
 
-            using (SelectDataSourceDialog sourcePicker = new SelectDataSourceDialog(host))
-
             // The Items property is looked up only after the user confirms the dialog; if it is
             // missing, nothing is created.
+            using (SelectDataSourceDialog sourcePicker = new SelectDataSourceDialog(host))
             if (sourcePicker.ShowDialog(UIService.GetDialogOwnerWindow()) == DialogResult.OK)
             {
                 PropertyDescriptor pdItems = GetProperty("Items");
