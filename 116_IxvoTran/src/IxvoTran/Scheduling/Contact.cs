@@ -243,8 +243,8 @@ namespace IxvoTran.Scheduling
 
 		public override object SaveViewState()
 		{
-			// Only non-empty values are written. When a field is empty, any value already stored
-			// under its key is overwritten with an empty string.
+			// Non-empty values are written. When a field is empty, no new key is added, but any
+			// value already stored under its key is overwritten with an empty string.
 			if (!String.IsNullOrEmpty(firstName))
 				ViewState["FirstName"] = firstName;
 			else if (ViewState["FirstName"] != null)
