@@ -1318,9 +1318,8 @@ namespace IxvoTran.Scheduling
             copy._topBorderColor = _topBorderColor;
             copy._topStyle = _topStyle;
             copy._topWidth = _topWidth;
-            // The clone gets its own StateBag, created on first use, so view state written through
-            // one object is not seen by the other.
-            copy.viewState = null;
+            // The StateBag is not copied: the clone gets its own, created on first use, so view
+            // state written through one object is not seen by the other.
             copy.tracking = tracking;
 
             return copy;
