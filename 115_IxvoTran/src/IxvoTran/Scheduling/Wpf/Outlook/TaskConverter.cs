@@ -122,9 +122,8 @@ namespace IxvoTran.Scheduling.Wpf.Outlook
 				// Convert
 				const int asciiValue = 65;
 				// "Low", as written by GetOLPriority, gives Low. Otherwise only the first character
-				// counts, measured from 'A': 'A' to 'I' give High, 'J' to
-				// 'Q' Normal, and later ones Low. "High" gives 7, so High, and "Normal" gives 13,
-				// so Normal.
+				// counts, measured from 'A': 'A' to 'I' give High, 'J' to 'Q' Normal, and later
+				// ones Low. "High" gives 7, so High, and "Normal" gives 13, so Normal.
 				if (olPriority == "Low")
 					return TaskPriority.Low;
 				if (string.IsNullOrEmpty(olPriority))
