@@ -244,13 +244,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return (Numeric)na / (Numeric)nb;
                     case BinaryOp.Exponent:
-                        Number no = (Numeric)na ^ (Numeric)nb;
-                        // A NaN result, e.g. (-8)^0.5, is reported as #NUM!.
-                        if (no.IsNaN)
-                            return Error.Num
-                                .WithMessage("Invalid numeric value");
-
-                        return no;
+                        return Power((Numeric)na, (Numeric)nb);
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
@@ -282,12 +276,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return (Numeric)da1 / (Numeric)db1;
                     case BinaryOp.Exponent:
-                        Number no = (Numeric)da1 ^ (Numeric)db1;
-                        if (no.IsNaN)
-                            return Error.Num
-                                .WithMessage("Invalid numeric value");
-
-                        return no;
+                        return Power((Numeric)da1, (Numeric)db1);
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
@@ -317,12 +306,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return (Numeric)da1 / (Numeric)db1;
                     case BinaryOp.Exponent:
-                        Number no = (Numeric)da1 ^ (Numeric)db1;
-                        if (no.IsNaN)
-                            return Error.Num
-                                .WithMessage("Invalid numeric value");
-
-                        return no;
+                        return Power((Numeric)da1, (Numeric)db1);
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
@@ -352,12 +336,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return (Numeric)da1 / (Numeric)db1;
                     case BinaryOp.Exponent:
-                        Number no = (Numeric)da1 ^ (Numeric)db1;
-                        if (no.IsNaN)
-                            return Error.Num
-                                .WithMessage("Invalid numeric value");
-
-                        return no;
+                        return Power((Numeric)da1, (Numeric)db1);
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
@@ -387,12 +366,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                         return da1 / db1;
                     case BinaryOp.Exponent:
-                        Number no = (Numeric)da1 ^ (Numeric)db1;
-                        if (no.IsNaN)
-                            return Error.Num
-                                .WithMessage("Invalid numeric value");
-
-                        return no;
+                        return Power((Numeric)da1, (Numeric)db1);
                     case BinaryOp.Equal:
                     case BinaryOp.Greater:
                     case BinaryOp.GreaterOrEqual:
@@ -420,6 +394,19 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             // Reached when the chosen type has no case for the operator.
             return Error.Value
                 .WithMessage("Binary operator '{0}' is not supported for {1} and {2}", op, GetTypeName(ta), GetTypeName(tb));
+        }
+
+        /// <summary>
+        /// Raises a to the power b. A NaN result, e.g. (-8)^0.5, is reported as #NUM!.
+        /// </summary>
+        static object Power(Numeric a, Numeric b)
+        {
+            Number no = a ^ b;
+            if (no.IsNaN)
+                return Error.Num
+                    .WithMessage("Invalid numeric value");
+
+            return no;
         }
 
         /// <summary>
