@@ -3312,11 +3312,13 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             var aDate = a.ToDateTime();
             var bDate = b.ToDateTime();
             string interval = c.Value.ToLowerInvariant();
+            // Whether the end date has reached the start's month and day in its own year.
+            bool anniversaryReached = bDate.Month > aDate.Month || (bDate.Month == aDate.Month && bDate.Day >= aDate.Day);
 
             switch (interval)
             {
                 case "y":
-                    if (bDate.Month > aDate.Month || (bDate.Month == aDate.Month && bDate.Day >= aDate.Day))
+                    if (anniversaryReached)
                         return new Number(bDate.Year - aDate.Year);
                     return new Number(bDate.Year - aDate.Year - 1);
                 case "m":
@@ -3363,7 +3365,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
                     // Across years, "yd" measures from the start's month and day in the latest
                     // year where that date is not after the end date.
-                    int ydYear = (bDate.Month > aDate.Month || (bDate.Month == aDate.Month && bDate.Day >= aDate.Day)) ? bDate.Year : bDate.Year - 1;
+                    int ydYear = anniversaryReached ? bDate.Year : bDate.Year - 1;
                     var calc_date = bDate - new DateTime(ydYear, aDate.Month, Math.Min(aDate.Day, DateTime.DaysInMonth(ydYear, aDate.Month)));
                     return new Number(Math.Floor(calc_date.TotalDays));
 
