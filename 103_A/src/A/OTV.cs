@@ -2615,6 +2615,10 @@ namespace A
             StyleBase owner;
             YCV rect;
 
+            protected abstract void ApplyToRange(Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added);
+
+            protected abstract Style CreateStyle(Worksheet worksheet, Style style);
+
             protected abstract IEnumerable GetStyles();
 
             protected abstract bool IsUndoEnabled();
@@ -2678,9 +2682,7 @@ namespace A
                     Style current = (Style)span.Data;
                     // The span's style is copied before the validation is changed, so the stored
                     // style object is not edited in place.
-                    Style style = this is RowValidation ? new VZV(styles.worksheet, current)
-                        : this is ColumnValidation ? (Style)new FVV(styles.worksheet, current)
-                        : new Style(styles.worksheet, current);
+                    Style style = CreateStyle(styles.worksheet, current);
                     IValidation validation = style.Validation;
                     if (validation == null)
                     {
@@ -2696,12 +2698,7 @@ namespace A
                     return true;
                 };
 
-                if (this is RowValidation)
-                    Styles.JQ(Rect, update, removed, added, false);
-                else if (this is ColumnValidation)
-                    Styles.DQ(Rect, update, removed, added, false);
-                else
-                    Styles.TQ(Rect, update, removed, added, false);
+                ApplyToRange(update, removed, added);
 
                 if (undo)
                 {
@@ -3067,6 +3064,16 @@ namespace A
             {
             }
 
+            protected override void ApplyToRange(Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
+            {
+                Styles.TQ(Rect, update, removed, added, false);
+            }
+
+            protected override Style CreateStyle(Worksheet worksheet, Style style)
+            {
+                return new Style(worksheet, style);
+            }
+
             protected override IEnumerable GetStyles()
             {
                 return Styles.GetCellStyles(Rect);
@@ -3091,6 +3098,16 @@ namespace A
             {
             }
 
+            protected override void ApplyToRange(Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
+            {
+                Styles.JQ(Rect, update, removed, added, false);
+            }
+
+            protected override Style CreateStyle(Worksheet worksheet, Style style)
+            {
+                return new VZV(worksheet, style);
+            }
+
             protected override IEnumerable GetStyles()
             {
                 return Styles.GetRowStyles(Rect);
@@ -3113,6 +3130,16 @@ namespace A
             public ColumnValidation(OTV styles, StyleBase owner, YCV rect)
                 : base(styles, owner, rect)
             {
+            }
+
+            protected override void ApplyToRange(Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
+            {
+                Styles.DQ(Rect, update, removed, added, false);
+            }
+
+            protected override Style CreateStyle(Worksheet worksheet, Style style)
+            {
+                return new FVV(worksheet, style);
             }
 
             protected override IEnumerable GetStyles()
