@@ -42,15 +42,13 @@ namespace A
 
             // Text values are wrapped in quotes. Any quote inside the text is doubled.
             if (expr.Value is IxvoTran.Spreadsheet.Wpf.Expressions.Text)
+            {
                 builder_.AppendFormat("\"");
-
-            if (expr.Value is IxvoTran.Spreadsheet.Wpf.Expressions.Text)
                 builder_.Append(string.Format(format_, "{0}", expr.Value).Replace("\"", "\"\""));
+                builder_.AppendFormat("\"");
+            }
             else
                 builder_.AppendFormat(format_, "{0}", expr.Value);
-
-            if (expr.Value is IxvoTran.Spreadsheet.Wpf.Expressions.Text)
-                builder_.AppendFormat("\"");
 
             RemoveParenthese(expr);
         }
