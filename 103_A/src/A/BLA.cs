@@ -832,8 +832,7 @@ namespace A
                 TimeSpan diff;
                 int mDiff, yDiff;
 
-                object[] run = new object[to - from + 1];
-                Array.Copy(sequence, from, run, 0, run.Length);
+                object[] run = Slice(sequence, from, to);
 
                 // Dates whose pairwise shift is not constant are copied unchanged.
                 if (GetDateShift(run, out diff, out mDiff, out yDiff))
@@ -846,8 +845,7 @@ namespace A
             {
                 TimeSpan diff;
 
-                object[] run = new object[to - from + 1];
-                Array.Copy(sequence, from, run, 0, run.Length);
+                object[] run = Slice(sequence, from, to);
 
                 if (GetTimeShift(run, out diff))
                     return new TimeProvider(run, from, to, diff);
@@ -862,6 +860,14 @@ namespace A
                 return ForwardProvider.Instance;
 
             return null;
+        }
+
+        // Copies the cells from..to, so a run's shift is read from its own values.
+        static object[] Slice(object[] sequence, int from, int to)
+        {
+            object[] run = new object[to - from + 1];
+            Array.Copy(sequence, from, run, 0, run.Length);
+            return run;
         }
 
 
