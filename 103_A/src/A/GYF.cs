@@ -712,9 +712,7 @@ namespace A {
 				TimeSpan interval;
 				int months;
 				int years;
-				object[] segmentValues = new object[to - from + 1];
-				Array.Copy(values, from, segmentValues, 0, segmentValues.Length);
-				if (TryGetDateStep(segmentValues, out interval, out months, out years))
+				if (TryGetDateStep(Slice(values, from, to), out interval, out months, out years))
 				{
 					return new DateSeries(values, from, to, interval, months, years);
 				}
@@ -723,9 +721,7 @@ namespace A {
 			if (type == XGF.I)
 			{
 				TimeSpan interval;
-				object[] segmentValues = new object[to - from + 1];
-				Array.Copy(values, from, segmentValues, 0, segmentValues.Length);
-				if (TryGetTimeStep(segmentValues, out interval))
+				if (TryGetTimeStep(Slice(values, from, to), out interval))
 				{
 					return new TimeSeries(values, from, to, interval);
 				}
@@ -740,6 +736,14 @@ namespace A {
 				return CopySeries.Instance;
 			}
 			return null;
+		}
+
+		// Copies the values from..to, so a segment's step is read from its own entries.
+		private static object[] Slice(object[] values, int from, int to)
+		{
+			object[] segmentValues = new object[to - from + 1];
+			Array.Copy(values, from, segmentValues, 0, segmentValues.Length);
+			return segmentValues;
 		}
 
 		private static int GetIntegerStep(IList<int> values)
