@@ -179,7 +179,6 @@ namespace A
                     {
                         info = rowCells[m];
                     }
-                    ZCV style = (info != null ? info.Style : null);
                     if (info == null)
                     {
                         if (m == 0)
@@ -194,6 +193,7 @@ namespace A
                         borders[m, k + 1, 1] = new BorderInfo(columns[m], rows[k]);
                         continue;
                     }
+                    ZCV style = info.Style;
                     // The left edge of the first visible column faces a cell that may be scrolled
                     // out of view, so that neighbour's style has to be read from the worksheet
                     // rather than from the layout.
