@@ -252,9 +252,7 @@ public class PieChart : Chart {
             // Only non-empty labels are measured. Empty labels keep their default rectangle size
             // and take no layout space.
             if (currentPiece.outerLabel.Length > 0) {
-                currentPiece.OuterLabelRect.Size = getMeasuredString(currentPiece.OuterLabel, Border.None, outerLabelBorderMargin);
-                if (OuterLabelBorder != Border.None)
-                    currentPiece.OuterLabelRect.Size = SpaceCalculator.calculateSizeOfDecoratedRect(currentPiece.OuterLabelRect.Size, OuterLabelBorder, OuterLabelBorderMargin);
+                currentPiece.OuterLabelRect.Size = getMeasuredString(currentPiece.OuterLabel, this.OuterLabelBorder, outerLabelBorderMargin);
             }
 
             switch (innerLabelType) {
@@ -279,9 +277,7 @@ public class PieChart : Chart {
             }
 
             if (currentPiece.innerLabel.Length > 0) {
-                currentPiece.InnerLabelRect.Size = getMeasuredString(currentPiece.InnerLabel, Border.None, innerLabelBorderMargin);
-                if (InnerLabelBorder != Border.None)
-                    currentPiece.InnerLabelRect.Size = SpaceCalculator.calculateSizeOfDecoratedRect(currentPiece.InnerLabelRect.Size, InnerLabelBorder, InnerLabelBorderMargin);
+                currentPiece.InnerLabelRect.Size = getMeasuredString(currentPiece.InnerLabel, InnerLabelBorder, innerLabelBorderMargin);
             }
 
             pieces.Add(currentPiece);
