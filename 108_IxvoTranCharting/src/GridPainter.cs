@@ -617,17 +617,14 @@ namespace IxvoTran.Charting
 			if (chart.GridPen == null)
 				return;
 
-			// This pen is disposed before every return in this method.
-			System.Drawing.Pen gridPen = chart.GridPen.CreateGdiPen();
-
 			// The step is left at 0 for grid types other than those handled here, and the check
 			// below then skips drawing.
 			if (chart.GridType == GridType.VertScale ||
 				chart.GridType == GridType.Custom)
-			{
-				gridPen.Dispose();
 				return;
-			}
+
+			// The pen is made only past the early returns and disposed at the end.
+			System.Drawing.Pen gridPen = chart.GridPen.CreateGdiPen();
 
 			float gridSpace = 0;
 			if (chart.gridType == GridType.Circular)
@@ -697,16 +694,13 @@ namespace IxvoTran.Charting
 			if (chart.GridPen == null)
 				return;
 
-			System.Drawing.Pen gridPen = chart.GridPen.CreateGdiPen();
-
 			// Here HorScale is excluded, the reverse of the x version, because vertical depth
 			// lines belong to vertical scales.
 			if (chart.GridType == GridType.HorScale ||
 				chart.GridType == GridType.Custom)
-			{
-				gridPen.Dispose();
 				return;
-			}
+
+			System.Drawing.Pen gridPen = chart.GridPen.CreateGdiPen();
 
 			float gridSpace = 0;
 			if (chart.gridType == GridType.Circular)
@@ -766,15 +760,12 @@ namespace IxvoTran.Charting
 			if (chart.GridPen == null)
 				return;
 
-			System.Drawing.Pen gridPen = chart.GridPen.CreateGdiPen();
-
-			// The GDI pen is disposed before the early return below and at the end of the full
-			// path.
 			if (chart.GridType == GridType.HorScale || chart.GridType == GridType.Custom)
-			{
-				gridPen.Dispose();
 				return;
-			}
+
+			// The GDI pen is made only past the early returns and disposed at the end of the
+			// full path.
+			System.Drawing.Pen gridPen = chart.GridPen.CreateGdiPen();
 
 			float gridSpace = 0;
 			if (chart.gridType == GridType.Circular)
