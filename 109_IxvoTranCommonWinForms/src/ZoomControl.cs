@@ -182,16 +182,12 @@ namespace IxvoTran.Common.WinForms
         private Rectangle AxisHitTestBounds
         {
             // Same column and start as the thumb but 17 px wide, so clicks just beside the thin
-            // axis still count.
+            // axis still count. The top and height are the axis's own, so both end together.
             get
             {
-                int y = Padding.Top + 90;
-                int h = ShowLabel
-                         ? Math.Max(9, this.Height - (Padding.Top + Padding.Bottom) - 90 - 20 - NumberHeight)
-                         : Math.Max(9, this.Height - (Padding.Top + Padding.Bottom) - 90 - 20);
                 int x = Math.Max(this.Width / 2 - 8, Padding.Left + 17);
-                Point p = new Point(x, y);
-                return new Rectangle(p, new Size(17, h));
+                Point p = new Point(x, AxisBounds.Y);
+                return new Rectangle(p, new Size(17, AxisBounds.Height));
             }
         }
 
