@@ -147,18 +147,16 @@ namespace IxvoTran.Diagramming.WinForms
 
         /// <summary>
         /// The full-width (17 px) clickable column over the slider. It is wider than the drawn 3 px
-        /// track so that clicks beside the line still jump the zoom. Like the track, it leaves out
-        /// the label height, so it ends where the track ends.
+        /// track so that clicks beside the line still jump the zoom. It takes the track's top and
+        /// height, so like the track it leaves out the label height and ends where the track ends.
         /// </summary>
         private Rectangle thumb
         {
             get
             {
-                int top = this.Padding.Top + 90;
-                int height = showLabel ? Math.Max(9, this.Height - (this.Padding.Top + this.Padding.Bottom + 90 + 20 + 23)) : Math.Max(9, this.Height - (this.Padding.Top + this.Padding.Bottom + 90 + 20));
                 int left = Math.Max(this.Width / 2 - 8, this.Padding.Left + 17);
 
-                return new Rectangle(left, top, 17, height);
+                return new Rectangle(left, this.track.Y, 17, this.track.Height);
             }
         }
 
