@@ -1117,9 +1117,6 @@ namespace IxvoTran.Scheduling.WinForms
 		public void CompactItemLanes(ICollection<Item> items)
 		{
 			List<Item>
-				candidates = new List<Item>();
-
-			List<Item>
 				laidOut = new List<Item>();
 
 			foreach (Item item in items)
@@ -1149,8 +1146,7 @@ namespace IxvoTran.Scheduling.WinForms
 			List<Item>
 				ordered = new List<Item>();
 
-			candidates.AddRange(laidOut);
-			foreach (Item item in candidates)
+			foreach (Item item in laidOut)
 				ordered.Add(item);
 			ordered.Sort(new ItemListLaneComparer(this, true));
 
