@@ -216,18 +216,9 @@ namespace IxvoTran
 		/// <returns>The transformed document rectangle.</returns>
 		public static Rectangle DeviceToDoc(IGraphics graphics, Rectangle rect)
 		{
-			IMatrix inv = graphics.Transform.Inverse();
-
-			if (inv != null)
-			{
-				// As in the point version, the inverse matrix is released once the rectangle has
-				// been mapped.
-				var transformedRect = inv.TransformRect(rect);
-				inv.Dispose();
-				return transformedRect;
-			}
-
-			return Rectangle.Zero;
+			// The matrix overload below inverts the current transformation and, as in the point
+			// version, releases the inverse once the rectangle has been mapped.
+			return DeviceToDoc(graphics.Transform, rect);
 		}
 
 		/// <summary>
