@@ -156,10 +156,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 			foreach (Token token in m_fragments)
 			{
 				if (token.Type == TokenType.String)
-					sb.Append('"');
-				sb.Append(token.Type == TokenType.String ? token.Text.Replace("\"", "\"\"") : token.Text);
-				if (token.Type == TokenType.String)
-					sb.Append('"');
+					sb.Append('"').Append(token.Text.Replace("\"", "\"\"")).Append('"');
+				else
+					sb.Append(token.Text);
 			}
 
 			return sb.ToString();
