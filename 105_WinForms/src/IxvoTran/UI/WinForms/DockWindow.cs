@@ -485,7 +485,7 @@ namespace IxvoTran.UI.WinForms
 
 			if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset && !inAutoHideForm)
 			{
-				foreach (DockItem item in e.OldItems ?? (System.Collections.IList)lastItems)
+				foreach (DockItem item in lastItems)
 				{
 					item.DockWindow = null;
 					item.DockControl = null;
