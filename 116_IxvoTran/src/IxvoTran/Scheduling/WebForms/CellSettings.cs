@@ -126,11 +126,11 @@ namespace IxvoTran.Scheduling.WebForms
 					if (value.Value < 0)
 						throw new ArgumentException("HeaderSize property must be a nonnegative value");
 				}
-				// Clearing raises no change notification, so the layout is not refreshed until
-				// another setting changes.
+				// Clearing also raises a layout change, so the layout is refreshed at once.
 				if (value.Value == -1)
 				{
 					ViewState.Remove("HeaderSize");
+					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 				else
 				{
@@ -428,7 +428,7 @@ namespace IxvoTran.Scheduling.WebForms
 				}
 				else
 				{
-					// Unlike HeaderSize, clearing the margin still raises a layout change.
+					// Like HeaderSize, clearing the margin still raises a layout change.
 					ViewState.Remove("Margin");
 					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 					return;
@@ -501,9 +501,10 @@ namespace IxvoTran.Scheduling.WebForms
 			clone.ShowToday = this.ShowToday;
 			clone.TodayColor = this.TodayColor;
 			clone.TodayFillColor = this.TodayFillColor;
-			// Only the common style is copied; HeaderStyle and Margin stay at their defaults in
-			// the clone.
+			clone.Margin = this.Margin;
+			// Both the common style and the header style are copied.
 			clone.Style.SetProperties(this.Style.GetProperties());
+			clone.HeaderStyle.SetProperties(this.HeaderStyle.GetProperties());
 			return clone;
 		}
 
