@@ -224,7 +224,7 @@ namespace IxvoTran.Scheduling.WebForms
             set
             {
                 if ((value != -1) &&
-                    ((value < 0) && (value > 20)))
+                    ((value < 0) || (value > 20)))
                 {
                     throw new System.ArgumentException("Value (" + value + ") must be one of -1, 0, 1, 2, ..., 19 or 20.", "value");
                 }
