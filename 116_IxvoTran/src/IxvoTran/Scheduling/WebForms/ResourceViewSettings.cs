@@ -313,10 +313,10 @@ namespace IxvoTran.Scheduling.WebForms
 			}
 			set
 			{
-                // Only an upper bound is checked: values up to 3 pass, including 0 and negatives
-                // other than -1. -1 and the default 2 remove the entry, and neither raises a
+                // Valid values are -1 and 1 to 3; anything else throws. -1 and the default 2
+                // remove the entry, and neither raises a
                 // layout change.
-                if (value > 3 && value != -1)
+                if ((value > 3 || value < 1) && value != -1)
                     throw new ArgumentException("The value \"" + value + "\" is invalid.", "value");
                 
                 if (value == -1 || value == 2)
