@@ -337,7 +337,7 @@ namespace IxvoTran.Scheduling.WebForms
 			// Dates count as default only when the collection holds exactly one date and that date
 			// equals the calendar's current date, the state ResetDates produces. An empty or
 			// longer list is persisted.
-			if(_dates.Count != 1)
+			if(Dates.Count != 1)
 				return true;
 
 			if(_dates[0].Value != Calendar.Date.Date)
@@ -352,7 +352,7 @@ namespace IxvoTran.Scheduling.WebForms
 		/// </summary>
 		internal void ResetDates()
 		{
-			_dates.Clear();
+			Dates.Clear();
 			_dates.Add(new TimetableDate(Calendar.Date.Date));
 		}
 		#endregion
