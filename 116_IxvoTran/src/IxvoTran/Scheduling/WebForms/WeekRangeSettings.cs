@@ -410,7 +410,7 @@ namespace IxvoTran.Scheduling.WebForms
             get { return (ViewState["VisibleRows"] == null) ? 5 : (int)ViewState["VisibleRows"]; }
             set
             {
-                if (value < -1 && value > 10)
+                if (value < -1 || value > 10)
                     throw new ArgumentException("The value '" + value.ToString() + "' is not valid for property 'VisibleRows'.", "value");
 
                 // Both -1 and the default 5 remove the entry, so the getter returns 5. Any other
@@ -437,7 +437,7 @@ namespace IxvoTran.Scheduling.WebForms
             }
             set
             {
-                if (value != -1 && value < 0 && value > 20)
+                if (value != -1 && (value < 0 || value > 20))
                     throw new ArgumentException("The value '" + value.ToString() + "' is not valid for property 'MaxItems'.", "value");
 
                 // Both -1 and the default 0 remove the entry, so the getter then returns 0.
