@@ -532,13 +532,13 @@ namespace IxvoTran.Reporting.WinForms
             if (previewUpdateSuspended)
             {
                 previewUpdatePending = true;
-                return true;
+                return false;
             }
 
             // Running is skipped while another tab is shown. The run happens when the preview is
             // next updated with that tab selected.
             if (tabControl.SelectedTab != previewTab)
-                return true;
+                return false;
 
             if (report != null)
             {
@@ -904,7 +904,7 @@ namespace IxvoTran.Reporting.WinForms
         {
             if (e.TabPage == previewTab)
             {
-                UpdatePreview();
+                BeginInvoke(new MethodInvoker(delegate { UpdatePreview(); }));
             }
         }
 
