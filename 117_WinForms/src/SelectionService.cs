@@ -132,8 +132,9 @@ internal class SelectionService : ISelectionService
 				if (component != null)
 					selection.Add(component);
 		}
-		// Unlike Replace, an empty selection leaves the old primary in place.
+		// As with Replace, an empty selection clears the primary.
 		if (selection.Count > 0) primary = selection[0];
+		else primary = null;
 
 		OnSelectionChanged(System.EventArgs.Empty);
 	}
