@@ -76,6 +76,11 @@ internal class ToolboxService : IToolboxService, INotifyPropertyChanged
 			throw new InvalidOperationException(StringResources.GetString(37452));
 
 		items.Remove(item);
+		if (selectedItem == item)
+		{
+			selectedItem = pointerItem;
+			OnSelectedItemChanged(new ToolboxItemEventArgs(selectedItem));
+		}
 		OnItemRemoved(new ToolboxItemEventArgs(item));
 	}
 
