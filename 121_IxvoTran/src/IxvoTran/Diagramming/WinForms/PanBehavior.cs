@@ -129,7 +129,7 @@ namespace IxvoTran.Diagramming.WinForms
                     return CurrentCursor;
 
                 // set adjustment handle cursor, start modify interaction
-                AdjustmentHandle handle = Diagram.ActiveItem != null
+                AdjustmentHandle handle = Diagram.ActiveItem != null && Diagram.IsItemInteractive(Diagram.ActiveItem)
                     ? Diagram.ActiveItem.HitTestHandle(point)
                     : null;
 

@@ -56,7 +56,7 @@ namespace IxvoTran.Diagramming.WinForms.Behaviors
 				return CurrentCursor;
 
 			// if the mouse hits a resize handle, we should modify an existing node
-			AdjustmentHandle handle = Diagram.ActiveItem != null
+			AdjustmentHandle handle = Diagram.ActiveItem != null && Diagram.IsItemInteractive(Diagram.ActiveItem)
 				? Diagram.ActiveItem.HitTestHandle(point, 0) : null;
 			if (handle != null)
 			{

@@ -80,7 +80,7 @@ namespace IxvoTran.Diagramming.WinForms.Behaviors
 			if (SetDragAreaCursor(point))
 				return CurrentCursor;
 
-			AdjustmentHandle handle = Diagram.ActiveItem != null
+			AdjustmentHandle handle = Diagram.ActiveItem != null && Diagram.IsItemInteractive(Diagram.ActiveItem)
 				? Diagram.ActiveItem.HitTestHandle(point, 0) : null;
 
 			if (handle != null)

@@ -48,7 +48,7 @@ namespace IxvoTran.Diagramming.WinForms.Behaviors
 		public override CursorHint SetMouseCursor(PointF point, out bool startInteraction)
 		{
 			startInteraction = true;
-			AdjustmentHandle handle = Diagram.ActiveItem != null
+			AdjustmentHandle handle = Diagram.ActiveItem != null && Diagram.IsItemInteractive(Diagram.ActiveItem)
 				? Diagram.ActiveItem.HitTestHandle(point) : null;
 			if (handle != null)
 				return SetModfCursor(point, handle, true, false);
