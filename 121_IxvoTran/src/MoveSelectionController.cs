@@ -90,6 +90,12 @@ class MoveSelectionController : SinglePointerController
 	public override void OnCancel(PointerInfo info)
 	{
 		base.OnCancel(info);
+		if (mInteraction != null)
+		{
+			mInteraction.Cancel(Diagram);
+			mInteraction = null;
+			Diagram.Invalidate();
+		}
 	}
 
 	public override void DrawInteraction(IGraphics graphics)

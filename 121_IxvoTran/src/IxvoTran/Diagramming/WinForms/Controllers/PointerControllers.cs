@@ -335,6 +335,12 @@ internal class LinkHandleDragController : SinglePointerController
 		base.OnCancel(pointer);
 		// The base call already sets the flag; this repeats it.
 		isCancelled = true;
+		if (interaction != null)
+		{
+			interaction.Cancel(Diagram);
+			interaction = null;
+			Diagram.Invalidate();
+		}
 	}
 
 	/// <summary>
@@ -523,6 +529,12 @@ internal class NodeHandleDragController : SinglePointerController
 	{
 		base.OnCancel(pointer);
 		var pt = pointer.CurrentPoint;
+		if (interaction != null)
+		{
+			interaction.Cancel(Diagram);
+			interaction = null;
+			Diagram.Invalidate();
+		}
 	}
 
 	internal static void CollectContainers(DiagramNode[] arr, NodeHandleType type)
@@ -684,9 +696,14 @@ internal class SelectionResizeController : SinglePointerController
 	public override void OnCancel(PointerInfo pointer)
 	{
 		base.OnCancel(pointer);
-		// Cancel only clears the hit list; the base marks the controller cancelled so move and
-		// release return early.
+		// The base marks the controller cancelled so move and release return early.
 		nodesUnderMouse.Clear();
+		if (interaction != null)
+		{
+			interaction.Cancel(Diagram);
+			interaction = null;
+			Diagram.Invalidate();
+		}
 	}
 }
 
