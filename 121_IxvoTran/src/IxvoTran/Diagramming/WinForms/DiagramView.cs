@@ -230,10 +230,12 @@ namespace IxvoTran.Diagramming.WinForms
             string newText = ir.Text;
 
             ComboBox combo = ir as ComboBox;
+            int selectedIndex = combo != null ? combo.SelectedIndex : -1;
 
             ir.Visible = false;
             ir.KeyPress -= TextBox_KeyPress;
             this.Controls.Remove(ir);
+            ir.Dispose();
             // The editor and item references are cleared and the flag reset before the command
             // runs. A reentrant EndEdit triggered by the command or the events then returns at
             // once.
@@ -252,7 +254,7 @@ namespace IxvoTran.Diagramming.WinForms
                     // For list items, the chosen index is applied only when the editor was the
                     // built-in combo box.
                     if (combo != null)
-                        itemList.SetCurrentItem(combo.SelectedIndex);
+                        itemList.SetCurrentItem(selectedIndex);
                 }
 
                 // The edit goes through ExecuteCommand so it can be undone. The matching
