@@ -218,6 +218,7 @@ namespace IxvoTran.Diagramming.WinForms
 				GraphicsUnit.Pixel);
 
 			((IDisposable)g).Dispose();
+			bmp.Dispose();
 			gu.Dispose();
 		}
 
