@@ -170,6 +170,8 @@ namespace IxvoTran.Diagramming.WinForms
                 // from CreateControl.
                 foreach (Control c in repeater.VisibleControls)
                     ((DiagramView)c).ZoomFactor = _zoom;
+
+                OnZoomLevelChanged(EventArgs.Empty);
 			}
 		}
 
