@@ -724,7 +724,9 @@ namespace IxvoTran.Diagramming.WinForms
                 sf.LineAlignment = StringAlignment.Center;
             
                 // The zoom factor is shown divided by 100, so the default 100 is shown as 1.
-                g.DrawString((this.zoomFactor / 100d).ToString(A.Get("AllObjects39")), new Font(new FontFamily(A.Get("AllObjects40")), 8), this.labelFill, r, sf);
+                using (FontFamily labelFamily = new FontFamily(A.Get("AllObjects40")))
+                using (Font labelFont = new Font(labelFamily, 8))
+                    g.DrawString((this.zoomFactor / 100d).ToString(A.Get("AllObjects39")), labelFont, this.labelFill, r, sf);
                 sf.Dispose();
             }
 
