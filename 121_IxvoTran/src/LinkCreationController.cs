@@ -63,6 +63,8 @@ class LinkCreationController :
 		{
 			mInteraction.Cancel(diagram);
 			mInteraction = null;
+			Link = null;
+			isCancelled = true;
 			diagram.Invalidate();
 			return;
 		}
