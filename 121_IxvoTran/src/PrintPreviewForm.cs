@@ -604,7 +604,7 @@ internal class PrintPreviewForm : System.Windows.Forms.Form
 		BNext.ToolTipText = options.NextPageToolTip;
 		BLast.ToolTipText = options.LastPageToolTip;
 		BFitToPage.ToolTipText = options.FitToPageToolTip;
-		BChangeOrientation.ToolTipText = options.LandscapeToolTip;
+		BChangeOrientation.ToolTipText = landscape ? options.PortraitToolTip : options.LandscapeToolTip;
 		Auto.Text = options.ZoomAutoCmdText;
 		ScaleFitToPage.Text = options.ScaleFitToPageCmdText;
 		OriginalScale.Text = options.OriginalScaleCmdText;
