@@ -61,6 +61,9 @@ internal class TabStrip: Control
 	{
 		if (disposing)
 		{
+			if (components != null)
+				components.Dispose();
+
 			if (animationTimer != null)
 			{
 				animationTimer.Stop();
@@ -483,6 +486,7 @@ internal class TabStrip: Control
 					closeBounds.Y + closeBounds.Height * 0.7f);
 
 				e.Graphics.Clip = prevClip;
+				prevClip.Dispose();
 
 				closePen.Dispose();
 				closeFill.Dispose();
@@ -642,6 +646,7 @@ internal class TabStrip: Control
 									string title = rename.Title;
 									rename.Title = editor.Text;
 									Controls.Remove(editor);
+									BeginInvoke(new Action(editor.Dispose));
 
 									if (title != editor.Text)
 										OnPageRenamed(new PageRenamedEventArgs(rename.Tag as DiagramPage, title, editor.Text));
@@ -658,6 +663,7 @@ internal class TabStrip: Control
 									string newTitle = editor.Text;
 									rename.Title = editor.Text;
 									Controls.Remove(editor);
+									BeginInvoke(new Action(editor.Dispose));
 
 									if (title != newTitle)
 										OnPageRenamed(new PageRenamedEventArgs(rename.Tag as DiagramPage, title, newTitle));
@@ -671,6 +677,7 @@ internal class TabStrip: Control
 									// been aborted
 									editor.Tag = 0;
 									Controls.Remove(editor);
+									BeginInvoke(new Action(editor.Dispose));
 								}
 							});
 
@@ -747,6 +754,7 @@ internal class TabStrip: Control
 			{
 				TextBox editor = child as TextBox;
 				Controls.Remove(editor);
+				editor.Dispose();
 			}
 		}
 	}
@@ -1126,7 +1134,7 @@ internal class TabStrip: Control
 			else
 			{
 				base_.Height += 20;
-				base_.Width = System.Math.Max(base_.Height, 24);
+				base_.Width = System.Math.Max(base_.Width, 24);
 			}
 		}
 
@@ -1173,6 +1181,7 @@ internal class TabStrip: Control
 		if (e.PropertyName == "Title" || e.PropertyName == "Icon")
 		{
 			InitializeTab(info);
+			SetDirty();
 			Invalidate();
 		}
 		else if (e.PropertyName == "TitleColor")
