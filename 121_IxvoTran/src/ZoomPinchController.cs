@@ -16,8 +16,8 @@ class ZoomPinchController :
 	{
 		this.view = view;
 		diagram = view.Diagram;
-		// The zoom and scroll are captured when the controller is built, and every move is
-		// computed from them rather than from the previous move.
+		// The zoom and scroll are captured when the controller is built, and every move computes
+		// the zoom from them rather than from the previous move.
 		originalZoomFactor = view.ZoomFactor;
 		originalScrollX = view.ScrollX;
 		originalScrollY = view.ScrollY;
@@ -66,7 +66,7 @@ class ZoomPinchController :
 		float offsetY = zooms.Y - middlePoint.Y;
 
 		// The view scrolls back by that offset, so the anchor point follows the fingers.
-		view.ScrollTo(originalScrollX - offsetX, originalScrollY - offsetY);
+		view.ScrollTo(view.ScrollX - offsetX, view.ScrollY - offsetY);
 	}
 
 	public override void OnTwoPointerUp(PointerInfo pointerA, PointerInfo pointerB)
