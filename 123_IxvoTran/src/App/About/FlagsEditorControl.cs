@@ -162,7 +162,7 @@ namespace App.About
                     if (itemList.GetItemChecked(i))
                         val |= EnumToLong(values.GetValue(i), underlyingType);
 
-                return Enum.Parse(enumType, val.ToString(), true);
+                return Enum.ToObject(enumType, underlyingType == typeof(ulong) ? (object)unchecked((ulong)val) : val);
             }
             // Rows are added only for [Flags] enums, and for other enums the list stays empty.
             // Width is the widest name plus 30 px; the height shows at most 10 rows plus 15 px.
