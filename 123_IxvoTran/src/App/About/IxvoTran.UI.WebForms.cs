@@ -151,7 +151,7 @@ namespace IxvoTran.UI.WebForms {
           return MaxPixelWidth + StringPool.ReadString(2449);
 
         case UnitType.Point:
-          isAuto = true;
+          isAuto = false;
           // Points are converted to pixels, then 10 is subtracted. For example, 72pt becomes 96px
           // and then 86, which is raised to 128.
           double i = f /e*d;
