@@ -71,7 +71,7 @@ namespace App.About
         {
             // NaN is compared in lowercase against the XML spelling before number parsing is
             // tried.
-            if (text.ToLower() == System.Xml.XmlConvert.ToString(Double.NaN))
+            if (text.ToLower() == System.Xml.XmlConvert.ToString(Double.NaN).ToLower())
                 return Single.NaN;
 
             try
@@ -98,7 +98,7 @@ namespace App.About
 
         public static double ParseDouble(string text)
         {
-            if (text.ToLower() == System.Xml.XmlConvert.ToString(Double.NaN))
+            if (text.ToLower() == System.Xml.XmlConvert.ToString(Double.NaN).ToLower())
                 return Double.NaN;
 
             try
