@@ -527,6 +527,7 @@ namespace IxvoTran.UI.WebForms
 
 			viewState["navigateUrl"] = NavigateUrl;
 			viewState["useFrameTitle"] = UseFrameTitle;
+			viewState["Theme"] = Theme;
 			viewState["HeaderCssClass"] = HeaderCssClass;
 			viewState["ContentCssClass"] = ContentCssClass;
 
