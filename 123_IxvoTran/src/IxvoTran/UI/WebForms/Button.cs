@@ -293,7 +293,9 @@ namespace IxvoTran.UI.WebForms
                     writer.RenderEndTag();
                     break;
                 default:
+                    writer.RenderBeginTag(HtmlTextWriterTag.Span);
                     writer.WriteEncodedText(Text);
+                    writer.RenderEndTag();
                     break;
             }
 
@@ -408,11 +410,10 @@ namespace IxvoTran.UI.WebForms
 
 				Dictionary<string, object> obj = state;
 
-				this.Enabled = (bool)obj["Enabled"];
+				this.Enabled = this.Enabled && (bool)obj["Enabled"];
 				this.Text = obj["Text"].ToString();
-				this.CausesValidation = (bool)obj["CausesValidation"];
+				this.CausesValidation = this.CausesValidation || (bool)obj["CausesValidation"];
 				this.ValidationGroup = obj["ValidationGroup"].ToString();
-				this.PostBackUrl = obj["postBackUrl"].ToString();
 			
 			}
 			return false;
