@@ -360,8 +360,6 @@ namespace IxvoTran.UI.WebForms
       {
         JavaScriptSerializer serializer = new JavaScriptSerializer();
 
-        serializer.RecursionLimit = 10000;
-
         Dictionary<string, object> properties = serializer.Deserialize<Dictionary<string, object>>(data);
 
         this.Enabled = (bool)properties["enabled"];

@@ -405,7 +405,6 @@ namespace IxvoTran.UI.WebForms
 			if (!string.IsNullOrEmpty(json))
 			{
 				JavaScriptSerializer js = new JavaScriptSerializer();
-				js.RecursionLimit = 10000;
 				var state = js.Deserialize<Dictionary<string, object>>(json);
 
 				Dictionary<string, object> obj = state;

@@ -81,6 +81,8 @@ namespace IxvoTran.UI.WebForms
         /// </summary>
         private void AddCssLink()
         {
+            if (Page.Header == null)
+                return;
             string url = Page.ClientScript.GetWebResourceUrl(this.GetType(),
             "IxvoTran.UI.WebForms.Resources.Calendar.Calendar.css");
             var links = from link in Page.Header.Controls.OfType<HtmlLink>()
@@ -643,9 +645,9 @@ namespace IxvoTran.UI.WebForms
             string signature = postCollection[SelectionStateFieldName];
             if (!string.IsNullOrEmpty(signature))
             {
-                // The raised recursion limit lets deeply nested state deserialize without an
-                // exception.
-                var serializer = new JavaScriptSerializer() { RecursionLimit = 10000 };
+                // The default recursion limit makes overly nested state fail with an exception
+                // instead of exhausting the stack.
+                var serializer = new JavaScriptSerializer();
                 var dictionary = serializer.Deserialize<Dictionary<string, object>>(signature);
 
                 // These direct casts need the keys to be present with the expected types. A

@@ -155,9 +155,6 @@ namespace IxvoTran.UI.WebForms
             if (!String.IsNullOrEmpty(currentDataValue))
             {
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                // Client state can be deeply nested, so the default recursion limit of the
-                // serializer is raised.
-                serializer.RecursionLimit = 10000;
                 var receivedEvents = serializer.Deserialize<Dictionary<String, Object>>(currentDataValue);
 
                 Enabled = (bool)receivedEvents["enabled"];

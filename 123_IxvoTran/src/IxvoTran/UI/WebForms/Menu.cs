@@ -456,7 +456,6 @@ namespace IxvoTran.UI.WebForms
 			if (!String.IsNullOrEmpty(data))
 			{
 				JavaScriptSerializer serializer = new JavaScriptSerializer();
-                serializer.RecursionLimit = 10000;
 				Dictionary<string, object> container = serializer.Deserialize<Dictionary<string, object>>(data);
 
 				ArrayList changes = (ArrayList)container["Items"];

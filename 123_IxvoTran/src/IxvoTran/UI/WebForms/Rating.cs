@@ -53,7 +53,7 @@ namespace IxvoTran.UI.WebForms
 
             // The stylesheet link is added only once per page, even when several Rating controls
             // share the page. Links are matched by their exact resource URL.
-            if (Page.Header.Controls.OfType<HtmlLink>().Where(l => l.Href == sheetUrl).ToList().Count == 0)
+            if (Page.Header != null && Page.Header.Controls.OfType<HtmlLink>().Where(l => l.Href == sheetUrl).ToList().Count == 0)
             {
                 HtmlLink link = new HtmlLink();
                 link.Href = sheetUrl;
@@ -378,10 +378,7 @@ namespace IxvoTran.UI.WebForms
             if (!string.IsNullOrEmpty(value) && IsEnabled)
             {
                 JavaScriptSerializer jsonSerial = new JavaScriptSerializer();
-                // The client posts its state as JSON in the hidden field. The recursion limit is
-                // raised above the serializer's default so that a deeply nested payload still
-                // deserializes.
-                jsonSerial.RecursionLimit = 10000;
+                // The client posts its state as JSON in the hidden field.
                 var dict = jsonSerial.Deserialize<Dictionary<string, object>>(value);
 
                 Dictionary<string, object> node = dict;

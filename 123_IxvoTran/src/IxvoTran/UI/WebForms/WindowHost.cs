@@ -447,9 +447,7 @@ namespace IxvoTran.UI.WebForms
             HtmlLink link = new HtmlLink();
 
             webResourceUrl = this.Page.ClientScript.GetWebResourceUrl(this.GetType(), Common.WebForms.StyleResource._standard.ResourceName);
-            // The header is read here before the null check further down, so a page without a
-            // server-side head throws at this point.
-            if (this.Page.Header.Controls.OfType<HtmlLink>().Where(e => e.Href == webResourceUrl).ToList().Count == 0)
+            if (this.Page.Header != null && this.Page.Header.Controls.OfType<HtmlLink>().Where(e => e.Href == webResourceUrl).ToList().Count == 0)
             {
                 link.Href = webResourceUrl;
                 link.Attributes.Add("rel", "stylesheet");
@@ -463,7 +461,7 @@ namespace IxvoTran.UI.WebForms
 
             link = new HtmlLink();
             webResourceUrl = this.Page.ClientScript.GetWebResourceUrl(this.GetType(), Common.WebForms.StyleResource._dark.ResourceName);
-            if (this.Page.Header.Controls.OfType<HtmlLink>().Where(e => e.Href == webResourceUrl).ToList().Count == 0)
+            if (this.Page.Header != null && this.Page.Header.Controls.OfType<HtmlLink>().Where(e => e.Href == webResourceUrl).ToList().Count == 0)
             {
                 link.Href = webResourceUrl;
                 link.Attributes.Add("rel", "stylesheet");
@@ -566,9 +564,6 @@ namespace IxvoTran.UI.WebForms
             if (!string.IsNullOrEmpty(state))
             {
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                // The client state can nest deeply, so the serializer's default recursion limit is
-                // raised.
-                serializer.RecursionLimit = 10000;
                 Dictionary<string, object> dic = serializer.Deserialize<Dictionary<string, object>>(state);
                 // The client state must contain "enabled", "childDiff" and "winDiff". If any key
                 // is missing, or a value has the wrong type, the indexing and casts here throw.

@@ -107,6 +107,8 @@ namespace IxvoTran.UI.WebForms
 
 			// The stylesheet link is added only once per page, even when several Zoom controls
 			// share it, by comparing against the resource URL that is already in the header.
+			if (Page.Header == null)
+				return;
 			List<HtmlLink> styles = Page.Header.Controls.OfType<HtmlLink>().Where(hl => hl.Href == path).ToList<HtmlLink>();
 
 			if (styles.Count == 0)
@@ -239,7 +241,7 @@ namespace IxvoTran.UI.WebForms
 				// JavaScriptSerializer turns JSON numbers into int only when they fit, so the
 				// (int) casts below throw InvalidCastException for fractional or very large sizes.
 				// A missing key throws KeyNotFoundException.
-				dict = new JavaScriptSerializer { RecursionLimit = 10000 }.Deserialize<Dictionary<string, object>>(storedInfo);
+				dict = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(storedInfo);
 
 				Dictionary<string, object> JSONProperties = dict;
 
