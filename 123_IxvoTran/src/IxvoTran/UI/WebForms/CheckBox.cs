@@ -84,6 +84,9 @@ namespace IxvoTran.UI.WebForms
             string cssUrl = this.Page.ClientScript.GetWebResourceUrl(this.GetType(),
                 "IxvoTran.UI.WebForms.Resources.stylesheet.css");
 
+            if (this.Page.Header == null)
+                return;
+
             var links = this.Page.Header.Controls.OfType<HtmlLink>()
                 .Where(q => q.Href == cssUrl).ToList();
 
@@ -448,7 +451,6 @@ namespace IxvoTran.UI.WebForms
             if (!string.IsNullOrEmpty(data))
             {
                 JavaScriptSerializer jss = new JavaScriptSerializer();
-                jss.RecursionLimit = 10000;
                 var cState = jss.Deserialize<Dictionary<string, object>>(data);
                 this.Enabled = (bool)cState["enabled"];
                 this.AutoPostBack = (bool)cState["autoPostBack"];
