@@ -124,6 +124,8 @@ namespace IxvoTran.UI.WebForms
 				
 			// get all link controls in the header and select only the ColorEditor since
 			// this will be the only one with the specified href
+			if (Page.Header == null)
+				return;
 			List<HtmlLink> linkedControls = Page.Header.Controls.OfType<HtmlLink>().Where(pr => pr.Href == cssFilePath).ToList();
 
 			// reference only when page doesn't include one
@@ -349,8 +351,8 @@ namespace IxvoTran.UI.WebForms
                 // Deserialize the value from JSON format
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 // JavaScriptSerializer rejects deeper nesting than its RecursionLimit, so this
-                // raises the limit well above the default.
-                serializer.RecursionLimit = 10000;
+                // keeps the limit at the default of 100.
+                serializer.RecursionLimit = 100;
                 Dictionary<string, object> d = serializer.Deserialize<Dictionary<string, object>>(val);
 
                 Dictionary<string, object> htProps = (Dictionary<string, object>)d;
