@@ -657,7 +657,7 @@ namespace IxvoTran.UI.WebForms
 				// The hidden field holds a JSON object that the client script writes just before
 				// the form submits. Every key read below must be present, or the indexer throws
 				// KeyNotFoundException. Each flag must be a JSON boolean, or the cast throws.
-				Dictionary<string, object> deserializedvalues = new JavaScriptSerializer { RecursionLimit = 10000 }.Deserialize<Dictionary<string, object>>(post);
+				Dictionary<string, object> deserializedvalues = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(post);
 
 				this.Enabled = (bool)deserializedvalues["enabled"];
 				AutoPostBack = (bool)deserializedvalues["autopostback"];
