@@ -106,7 +106,7 @@ namespace IxvoTran.UI.WebForms
         {
             HtmlLink el = new HtmlLink();
             var commonCss = Page.ClientScript.GetWebResourceUrl(this.GetType(), "Date_Picker.css");
-            if (Page.Header.Controls.OfType<HtmlLink>().Where(hl => hl.Href == commonCss).ToList().Count == 0)
+            if (Page.Header != null && Page.Header.Controls.OfType<HtmlLink>().Where(hl => hl.Href == commonCss).ToList().Count == 0)
             {
                 el.Href = commonCss;
                 el.Attributes.Add("rel", "stylesheet");
@@ -117,7 +117,7 @@ namespace IxvoTran.UI.WebForms
 
             el = new HtmlLink();
             var themeCss = Page.ClientScript.GetWebResourceUrl(this.GetType(), Theme + ".css");
-            if (Page.Header.Controls.OfType<HtmlLink>().Where(hl => hl.Href == themeCss).ToList().Count == 0)
+            if (Page.Header != null && Page.Header.Controls.OfType<HtmlLink>().Where(hl => hl.Href == themeCss).ToList().Count == 0)
             {
                 el.Href = themeCss;
                 el.Attributes.Add("rel", "stylesheet");
@@ -136,7 +136,7 @@ namespace IxvoTran.UI.WebForms
         /// <param name="writer">The HtmlTextWriter that represents the output stream to render HTML content on the client.</param>
         protected override void Render(HtmlTextWriter writer)
         {
-            string cssClass = string.Format("{0} {1}", Theme, ShowButton ? "DateHideButton" : "");
+            string cssClass = string.Format("{0} {1}", Theme, !ShowButton ? "DateHideButton" : "");
 
             Style controlStyle = new Style();
             controlStyle.Font.MergeWith(this.Font);
@@ -182,7 +182,7 @@ namespace IxvoTran.UI.WebForms
                 writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "inline-block");
 
             if (!string.IsNullOrEmpty(Label) && LabelPosition == TabAlignment.Right)
-                writer.AddStyleAttribute("float", "inline-block");
+                writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "inline-block");
 
             writer.AddAttribute(HtmlTextWriterAttribute.Tabindex, "-1");
 
@@ -237,7 +237,7 @@ namespace IxvoTran.UI.WebForms
             textControlStyle.AddAttributesToRender(writer);
             writer.RenderBeginTag(HtmlTextWriterTag.Span);
 
-            writer.Write(DateToString());
+            writer.WriteEncodedText(DateToString());
 
             writer.RenderEndTag();
 
@@ -453,7 +453,7 @@ namespace IxvoTran.UI.WebForms
             string data = postCollection[PostDataKey];
             if (!string.IsNullOrEmpty(data))
             {
-                var ser = new JavaScriptSerializer() { RecursionLimit = 10000 };
+                var ser = new JavaScriptSerializer();
                 var o = ser.Deserialize<Dictionary<string, object>>(data);
                 Dictionary<string, object> values = o;
                 this.Enabled = (bool)values["enabled"];
