@@ -107,19 +107,16 @@ namespace IxvoTran.UI.WebForms
             string state = postCollection[StateFieldName];
             if (!string.IsNullOrEmpty(state))
             {
-                JavaScriptSerializer jss = new JavaScriptSerializer() { RecursionLimit = 10000 };
+                JavaScriptSerializer jss = new JavaScriptSerializer();
 
                 var data = jss.Deserialize<Dictionary<string, object>>(state);
 
-                this.Enabled = (bool)data["enabled"];
+                if (!this.Enabled)
+                    return false;
                 this.AutoPostBack = (bool)data["autoPostBack"];
                 this.AllowEmptyInput = (bool)data["allowEmptyInput"];
                 this.SubmitOnEnter = (bool)data["submitOnEnter"];
                 this.CustomDateFormat = data["format"].ToString();
-                this.MinDate = FromJavaScriptTime(double.Parse(data["minDate"].ToString()));
-                this.MaxDate = FromJavaScriptTime(double.Parse(data["maxDate"].ToString()));
-                this.MinTime = TimeSpan.FromMilliseconds(double.Parse(data["minTime"].ToString()));
-                this.MaxTime = TimeSpan.FromMilliseconds(double.Parse(data["maxTime"].ToString()));
                 this.Interval = TimeSpan.FromMilliseconds(double.Parse(data["interval"].ToString()));
                 this.ShowButtons = (bool)data["showButtons"];
                 this.PopupAlignRight = (bool)data["popupRight"];
@@ -1156,7 +1153,7 @@ namespace IxvoTran.UI.WebForms
 
             if (DesignMode)
             {
-                string iconType = string.Format("url(picons.datetime-small.{0}.png)", this.Theme.ToString());
+                string iconType = string.Format("picons.datetime-small.{0}.png", this.Theme.ToString());
                 writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, this.Page.ClientScript.GetWebResourceUrl(this.GetType(), iconType));
             }
             writer.AddAttribute("data-required", "false");
@@ -1169,7 +1166,7 @@ namespace IxvoTran.UI.WebForms
 
             if (DesignMode)
             {
-                string iconType = string.Format("url(picons.datetime-small.{0}.png)", this.Theme.ToString());
+                string iconType = string.Format("picons.datetime-small.{0}.png", this.Theme.ToString());
                 writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, this.Page.ClientScript.GetWebResourceUrl(this.GetType(), iconType));
             }
             writer.AddAttribute("data-required", "false");
