@@ -207,7 +207,7 @@ namespace IxvoTran.UI.WebForms
 
             // This should be here in order for the windows to be restored to
             // correct location when maximized/dropped onto docking target.
-            if (json.Keys.Contains<string>("restoreLocation"))
+            if (json.Keys.Contains<string>("restoreLocation") && json["restoreLocation"] is int)
                 this.ZOrder = (int)json["restoreLocation"];
 
             // The posted restoreLocation arrives as a loose dictionary. Serializing it and
