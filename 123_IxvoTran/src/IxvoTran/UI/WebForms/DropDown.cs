@@ -97,6 +97,7 @@ namespace IxvoTran.UI.WebForms
 				Controls.Add(item);
 				if (ItemTemplate != null)
 				{
+					item.Controls.Clear();
 					ItemTemplate.InstantiateIn(item);
 				}
 				item.DataBind();
@@ -276,7 +277,7 @@ namespace IxvoTran.UI.WebForms
 				if (SelectedValue == null)
 					writer.Write(EmptyText);
 				else
-					writer.Write(SelectedValue);
+					writer.Write(HttpUtility.HtmlEncode(SelectedValue));
 
 			writer.RenderEndTag();
 
@@ -439,6 +440,8 @@ namespace IxvoTran.UI.WebForms
 				int dataItemIndex = 0;
 				foreach (object item in retrievedData)
 				{
+					text = null;
+					id = null;
 					PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(item);
 					DropDownItem value = new DropDownItem();
 
@@ -548,9 +551,7 @@ namespace IxvoTran.UI.WebForms
 
 			if (!string.IsNullOrEmpty(clientValue))
 			{
-				JavaScriptSerializer serializer = new JavaScriptSerializer {
-					RecursionLimit = 10000
-				};
+				JavaScriptSerializer serializer = new JavaScriptSerializer();
 
 				Dictionary<string, object> obj = serializer.Deserialize<Dictionary<string, object>>(clientValue);
 				Dictionary<string, object> properties = obj;
