@@ -325,9 +325,9 @@ namespace IxvoTran.UI.WebForms
         {
             var themeStyleSheetLink = new HtmlLink();
             var styleSheetURL = Page.ClientScript.GetWebResourceUrl(GetType(), "IxvoTran.UI.WebForms.Resources.resourcesLib.IxvoTran.UI.WebForms.css");
-            // Page.Header is read here before the null check further down, so a page without a
-            // server-side head fails on this line.
-            var styleSheetExists = Page.Header.Controls.OfType<HtmlLink>().Where(l => l.Href == styleSheetURL).ToList().Count != 0;
+            // A page without a server-side head counts as already having the link, so nothing is
+            // added to it.
+            var styleSheetExists = Page.Header == null || Page.Header.Controls.OfType<HtmlLink>().Where(l => l.Href == styleSheetURL).ToList().Count != 0;
 
             if (!styleSheetExists)
             {
@@ -568,19 +568,18 @@ namespace IxvoTran.UI.WebForms
             if (retrievedData != null)
             {
                 IEnumerator dataEnumerator = retrievedData.GetEnumerator();
-                // The result of MoveNext is not checked, so empty data reaches Current with no
-                // item.
+                // Empty data leaves DataItem null and, outside the designer, the bound value null.
                 bool ok = dataEnumerator.MoveNext();
                 string theValue = null;
 
-                this.DataItem = dataEnumerator.Current;
+                this.DataItem = ok ? dataEnumerator.Current : null;
                 if (this.DesignMode)
                 {
                     // In the designer a resource string stands in for the data, so no data source
                     // is needed.
                     theValue = Properties.WebResources.Location;
                 }
-                else
+                else if (ok)
                 {
                     if (!string.IsNullOrEmpty(this.DataValueField))
                     {
@@ -686,15 +685,17 @@ namespace IxvoTran.UI.WebForms
             // A missing or empty field leaves every property as it was and reports no change.
             if (!string.IsNullOrEmpty(state))
             {
-                var d = new System.Web.Script.Serialization.JavaScriptSerializer() { RecursionLimit = 10000 };
+                var d = new System.Web.Script.Serialization.JavaScriptSerializer();
                 var parsed = d.Deserialize<Dictionary<string, object>>(state);
 
                 // The posted state must contain all four flags as booleans. A missing key or a
                 // different type throws.
-                Enabled = (bool)parsed["enabled"];
+                Enabled = Enabled && (bool)parsed["enabled"];
                 AutoPostBack = (bool)parsed["autoPostBack"];
                 AllowEmptyInput = (bool)parsed["allowEmptyInput"];
                 SubmitOnEnter = (bool)parsed["submitOnEnter"];
+                if (!Enabled)
+                    return dataChanged;
                 // The old value is captured before Value is replaced, so the ValueChanged event
                 // can carry both.
                 oldValue = Value;
@@ -877,8 +878,9 @@ namespace IxvoTran.UI.WebForms
             SubmitOnEnter = context.ReadBool("SubmitOnEnter", node, true);
             TextAlignment = (TextAlignment)context.ReadEnum("TextAlignment", node, TextAlignment.Left);
             EmptyText = context.ReadString("EmptyText", node, "");
-            // Mask is assigned before Value. Each setter checks the pair, so the Mask setter
-            // checks the value that is still current from before the load.
+            // Mask is assigned before Value. Value is cleared first, so the Mask setter does not
+            // check the new mask against the value from before the load.
+            Value = "";
             Mask = context.ReadString("Mask", node, "");
             PromptChar = context.ReadChar("PromptChar", node, '_');
             Value = context.ReadString("Value", node, "");
