@@ -216,8 +216,8 @@ namespace IxvoTran.UI.WebForms
 
             Page.RegisterRequiresPostBack(this);
 
-            string post = "document.getElementById(\"" + ClientID +
-                "_saved_state\").value = toJson();";
+            string post = "document.getElementById(\"" + HiddenFieldName +
+                "\").value = toJson();";
 
             Page.ClientScript.RegisterOnSubmitStatement(GetType(), ClientID + "_control_state", post);
         }
@@ -227,7 +227,7 @@ namespace IxvoTran.UI.WebForms
             HtmlLink style = new HtmlLink();
             string styleUrl = Page.ClientScript.GetWebResourceUrl(this.GetType(),
             "IxvoTran.UI.WebForms.Resources.numericupdown.css");
-            if (Page.Header.Controls.OfType<HtmlLink>().Where(c => c.Href == styleUrl).ToList().Count == 0)
+            if (Page.Header != null && Page.Header.Controls.OfType<HtmlLink>().Where(c => c.Href == styleUrl).ToList().Count == 0)
             {
                 style.Href = styleUrl;
                 style.Attributes.Add("type", "text/css");
@@ -242,7 +242,7 @@ namespace IxvoTran.UI.WebForms
         protected override void Render(HtmlTextWriter writer)
         {
             string className = string.Format("mf-controls mf-{0}{1} mf-widget mf-state-default mf-corner-all",
-                Theme.ToString(), ShowButtons ? " mf-numericupdown-no-buttons" : string.Empty);
+                Theme.ToString(), ShowButtons ? string.Empty : " mf-numericupdown-no-buttons");
 
             Style style = new Style();
             style.Font.MergeWith(Font);
@@ -463,6 +463,9 @@ namespace IxvoTran.UI.WebForms
                 IEnumerator e = retrievedData.GetEnumerator();
                 bool hasData = e.MoveNext();
                 string dbValue = null;
+
+                if (!hasData)
+                    return;
 
                 DataItem = e.Current;
 
@@ -749,7 +752,6 @@ namespace IxvoTran.UI.WebForms
 
                 //JSON
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                serializer.RecursionLimit = 10000;
                 Dictionary<string, object> values =
                     serializer.Deserialize<Dictionary<string, object>>(hidden);
                 {

@@ -91,11 +91,9 @@ namespace IxvoTran.UI.WebForms
 			Page.RegisterRequiresPostBack(this);
 
 			// On submit the client component's _save() result is copied into the hidden field, so
-			// state changed in the browser reaches LoadPostData. The element id is ClientID +
-			// "_InfoVal", while HiddenFieldName builds "ZoomToolID" + ClientID + "_Info"; the
-			// script and the field only meet if these two names refer to the same element.
+			// state changed in the browser reaches LoadPostData.
 			string saveInfoScript =
-			"document.getElementById('" + this.ClientID + "_InfoVal').value = " +
+			"document.getElementById('" + HiddenFieldName + "').value = " +
 			"$find('" + this.ClientID + "').get_component()._save();";
 
 			Page.ClientScript.RegisterOnSubmitStatement(this.GetType(), this.ClientID + "_SaveInfo", saveInfoScript);
