@@ -13,7 +13,7 @@ namespace IxvoTran.UI.WebForms
 	[ToolboxItem(false)]
 	class PaletteSlider : PaletteModifier
 	{
-		private string label;
+		private string label = "";
 		private int minimum;
 		private Orientation orientation;
 		private string controlClass;
@@ -213,7 +213,7 @@ namespace IxvoTran.UI.WebForms
 				"IxvoTran.WebFormsEditor.WFE_Slider.js", this.GetType().Assembly.FullName);
 			scripts.Add(reference);
 
-			return base.GetScriptReferences();
+			return scripts;
 		}
 
 		public int Minimum
