@@ -96,7 +96,7 @@ namespace IxvoTran.UI.WebForms
 
             HtmlLink link = new HtmlLink();
             // A link is added only when none with the same href already exists in the header.
-            if (Page.Header.Controls
+            if (Page.Header != null && Page.Header.Controls
                 .OfType<HtmlLink>()
                 .Where(c => c.Href == script).ToList().Count == 0)
             {
@@ -233,7 +233,7 @@ namespace IxvoTran.UI.WebForms
 			// Example: the Value "abc" with the default mask gives "●●●". The displayed text keeps
 			// the length of the value but never its characters.
 			string textContent = "";
-			if (Value == null)
+			if (String.IsNullOrEmpty(Value))
 				textContent = EmptyText;
 			else
 				textContent = new String(MaskChar, Value.Length);
@@ -251,7 +251,7 @@ namespace IxvoTran.UI.WebForms
 			if (!ForeColor.IsEmpty)
 				writer.AddStyleAttribute("color", ColorTranslator.ToHtml(ForeColor));
 
-			writer.AddStyleAttribute("width", Height.ToString());
+			writer.AddStyleAttribute("width", Width.ToString());
 			writer.AddStyleAttribute("height", Height.ToString());
 
 			p.AddAttributesToRender(writer);
@@ -753,8 +753,6 @@ namespace IxvoTran.UI.WebForms
 				// The payload is expected to hold "autoPostBack", "allowEmptyInput",
 				// "submitOnEnter" and "value". A missing key or a non-boolean flag makes the
 				// lookups or casts below throw.
-				jsonParser.RecursionLimit = 10000;
-
 				var parsedData = jsonParser.Deserialize<Dictionary<string, object>>(data);
                 this.AutoPostBack = (bool)parsedData["autoPostBack"];
 				this.AllowEmptyInput = (bool)parsedData["allowEmptyInput"];
@@ -1028,6 +1026,8 @@ namespace IxvoTran.UI.WebForms
 
 				// Move to the first record.
 				bool valid = enumer.MoveNext();
+				if (!valid)
+					return;
 				// Only the first record of the result set is used to set the value.
 				string val = null;
 
