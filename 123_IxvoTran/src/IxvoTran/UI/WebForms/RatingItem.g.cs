@@ -338,7 +338,21 @@ namespace App.About
 
         public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)
         {
-            return new RatingItem() { Value = float.Parse(dictionary["value"].ToString()), ToolTip = dictionary["toolTip"].ToString() };
+            RatingItem item = new RatingItem() { Value = float.Parse(dictionary["value"].ToString()), ToolTip = dictionary["toolTip"].ToString() };
+            object v;
+            if (dictionary.TryGetValue("uniqueId", out v) && v != null)
+                item.Id = v.ToString();
+            if (dictionary.TryGetValue("index", out v) && v != null)
+                item.Index = Convert.ToInt32(v);
+            if (dictionary.TryGetValue("imageUrl", out v) && v != null)
+                item.ImageUrl = v.ToString();
+            if (dictionary.TryGetValue("selectedImageUrl", out v) && v != null)
+                item.SelectedImageUrl = v.ToString();
+            if (dictionary.TryGetValue("activeImageUrl", out v) && v != null)
+                item.ActiveImageUrl = v.ToString();
+            if (dictionary.TryGetValue("activeSelectedImageUrl", out v) && v != null)
+                item.ActiveSelectedImageUrl = v.ToString();
+            return item;
         }
     }
 }
