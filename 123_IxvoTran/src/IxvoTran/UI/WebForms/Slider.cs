@@ -41,7 +41,6 @@ namespace IxvoTran.UI.WebForms
             if (!string.IsNullOrEmpty(result))
             {
                 var serializer = new JavaScriptSerializer();
-                serializer.RecursionLimit = 10000;
                 var c = serializer.Deserialize<Dictionary<string, object>>(result);
                 Dictionary<string, object> data = c;
 
@@ -496,6 +495,11 @@ namespace IxvoTran.UI.WebForms
             {
                 var enumerator = retrievedData.GetEnumerator();
                 bool available = enumerator.MoveNext();
+                if (!available)
+                {
+                    DataItem = null;
+                    return;
+                }
 
                 string bindingValue = null;
                 DataItem = enumerator.Current;
@@ -520,7 +524,8 @@ namespace IxvoTran.UI.WebForms
                         }
                     }
                 }
-                Value = double.Parse(bindingValue);                   
+                if (!string.IsNullOrEmpty(bindingValue))
+                    Value = double.Parse(bindingValue);                   
             }
         }
 
@@ -873,9 +878,9 @@ namespace IxvoTran.UI.WebForms
             DataValueField = context.ReadString("DataValueField", elem, "");
             Label = context.ReadString("Label", elem, "");
 			LabelPosition = (TabAlignment)context.ReadEnum("LabelPosition", elem, TabAlignment.Left);
-            Value = context.ReadDouble("Value", elem, 0d);
             Step = context.ReadDouble("Step", elem, 1d);
             DecimalDigits = context.ReadInt("DecimalDigits", elem, 0);
+            Value = context.ReadDouble("Value", elem, 0d);
             Orientation = (Orientation)context.ReadEnum("Orientation", elem, Orientation.Horizontal);
         }
         #endregion
