@@ -81,7 +81,7 @@ namespace IxvoTran.UI.WebForms
 			base.OnPreRender(e);
 
 			// The hidden field name must match the one read back in LoadPostData; the submit
-			// script below writes the client state into an element whose id ends in '$Data'.
+			// script below writes the client state into the element registered under that name.
 			this.Page.ClientScript.RegisterHiddenField(HiddenFieldName, "");
 			// Registering for postback makes ASP.NET call LoadPostData on every postback, even
 			// when no form field carries this control's ID.
@@ -89,7 +89,7 @@ namespace IxvoTran.UI.WebForms
 
 			// Force save the data-carrying hidden field when the slideshow is submitting data 
 			string onSubmitScript = "var slideshowId = '" + this.ClientID +
-				"';var dataField = document.getElementById(slideshowId + '$Data');dataField.value = \"\";" +
+				"';var dataField = document.getElementById('" + HiddenFieldName + "');dataField.value = \"\";" +
 				"if ($find(slideshowId)) dataField.value = $find(slideshowId).serializeItemState();";
 			Page.ClientScript.RegisterOnSubmitStatement(
 				GetType(), ClientID + "_OnSubmit", onSubmitScript);
@@ -105,8 +105,10 @@ namespace IxvoTran.UI.WebForms
 					this.GetType(), "IxvoTran.UI.WebForms.assets.slideshow.css");
 
 			// The stylesheet link is added only once per page, so several slideshows on one page
-			// share a single link. Page.Header is dereferenced before the null check below, so a
-			// page without a runat=server head throws here.
+			// share a single link. A page without a runat=server head gets no link.
+			if (Page.Header == null)
+				return;
+
 			List<HtmlLink> links = 
 				Page.Header.Controls.OfType<HtmlLink>().Where
 					(x => x.Href == sThemeURL).ToList();
@@ -204,10 +206,9 @@ namespace IxvoTran.UI.WebForms
 			else
 			{
 				writer.AddStyleAttribute("width", Width.ToString());
-				// With the defaults 300px and 30px the image area height is 270px. This
-				// subtraction happens even when ThumbnailsPlacement is None, because None is not a
-				// horizontal placement.
-				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, new Unit(Height.Value - ThumbnailsHeight.Value, UnitType.Pixel).ToString());
+				// With the defaults 300px and 30px the image area height is 270px. When
+				// ThumbnailsPlacement is None no strip is rendered, so the full height is kept.
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, new Unit(showThumbnails ? Height.Value - ThumbnailsHeight.Value : Height.Value, UnitType.Pixel).ToString());
 			}
 
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, "slideshow_container");
@@ -255,7 +256,7 @@ namespace IxvoTran.UI.WebForms
 			else
 			{
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Width, Width.ToString());
-				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, new Unit(Height.Value - ThumbnailsHeight.Value, UnitType.Pixel).ToString());
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, new Unit(showThumbnails ? Height.Value - ThumbnailsHeight.Value : Height.Value, UnitType.Pixel).ToString());
 			}
 
 			// Only the designer gets a server-side src; at run time the client script fills the
@@ -654,9 +655,8 @@ namespace IxvoTran.UI.WebForms
 
             if (!string.IsNullOrEmpty(data))
             {
-                // The raised recursion limit allows deeply nested item state to be deserialized.
                 JavaScriptSerializer serializer =
-                    new JavaScriptSerializer(){ RecursionLimit = 10000 };
+                    new JavaScriptSerializer();
                 Dictionary<string, object> state =
                     serializer.Deserialize<Dictionary<string, object>>(data);
 
