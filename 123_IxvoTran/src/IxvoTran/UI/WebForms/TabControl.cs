@@ -381,9 +381,9 @@ namespace IxvoTran.UI.WebForms
 			if (!String.IsNullOrEmpty(postValue))
 			{
 				JavaScriptSerializer serializer = new JavaScriptSerializer();
-				// The limit is raised so deeply nested tab state in the posted JSON still
-				// deserializes.
-				serializer.RecursionLimit = 10000;
+				// The limit is kept at the serializer's default depth, so nested posted JSON
+				// stays within a bounded recursion.
+				serializer.RecursionLimit = 100;
 
 				var all = serializer.Deserialize<Dictionary<string, Object>>(postValue);
 				// TabsPlusAlien is an ordered log of client edits. Each entry may hold Created,
@@ -495,8 +495,8 @@ namespace IxvoTran.UI.WebForms
 				TabPage page2 = (idx2 > -1 && idx2 < this.Tabs.Count) ? this.Tabs[idx2] : null;
 
 
-				OnDeselected(new TabControlEventArgs(TabControlAction.Deselected, page1, idx1));
-				OnSelected(new TabControlEventArgs(TabControlAction.Selected, page2, idx2));
+				OnDeselected(new TabControlEventArgs(TabControlAction.Deselected, page2, idx2));
+				OnSelected(new TabControlEventArgs(TabControlAction.Selected, page1, idx1));
 				OnSelectedIndexChanged(new EventArgs());
 			}
 
