@@ -190,10 +190,10 @@ namespace IxvoTran.UI.WebForms
 					tabCssClass += " " + ParentHost.TabHeaderCssClass;
 
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, tabCssClass);
-			// Right and bottom strips use inline-block; every other placement, or a page with no
+			// Top and bottom strips use inline-block; every other placement, or a page with no
 			// host, uses block.
 			if (ParentHost != null && (
-				ParentHost.TabStripPlacement == TabAlignment.Right ||
+				ParentHost.TabStripPlacement == TabAlignment.Top ||
 				ParentHost.TabStripPlacement == TabAlignment.Bottom))
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "inline-block");
 			else
