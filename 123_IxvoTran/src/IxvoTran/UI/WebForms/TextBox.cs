@@ -86,6 +86,9 @@ namespace IxvoTran.UI.WebForms
 
 			var link = new HtmlLink();
 
+			if (Page.Header == null)
+				return;
+
 			var styleSheets = Page.Header.Controls.OfType<HtmlLink>()
 				.Where(l => l.Href == defaultItems.StyleSheet).ToList();
 
@@ -341,7 +344,8 @@ namespace IxvoTran.UI.WebForms
 			if (retrievedData != null)
 			{
 				IEnumerator enumerator = retrievedData.GetEnumerator();
-				enumerator.MoveNext();
+				if (!enumerator.MoveNext())
+					return;
 
 				string textValue = null;
 				DataItem = enumerator.Current;
@@ -436,10 +440,9 @@ namespace IxvoTran.UI.WebForms
 			bool changed = false;
 
 			string state = postCollection[StateFieldName];
-			if (!string.IsNullOrEmpty(state))
+			if (!string.IsNullOrEmpty(state) && Enabled)
 			{
 				JavaScriptSerializer jss = new JavaScriptSerializer();
-				jss.RecursionLimit = 10000;
 
 				var states = jss.Deserialize<Dictionary<string, object>>(state);
 				Enabled = (bool)states["enabled"];
