@@ -48,7 +48,14 @@ namespace IxvoTran.UI.WebForms
 
                     writer.Write(sb);
                 }
+            }
+        }
 
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null)
+            {
                 // Controls that already have a theme of their own are left unchanged. This manager
                 // is in the tree too, but it is skipped because IsThemed is always true.
                 foreach (Control control in AllControls<Control>(Page.Controls))
