@@ -54,7 +54,7 @@ namespace IxvoTran.UI.WebForms {
 
 
         string valueString() {
-            if (Value != null) return ((DateTime)Value).ToString(EffectiveDateFormat);
+            if (Value != null) return ((DateTime)Value).ToString(EffectiveDateFormat, Culture);
             else return String.Empty;
         }
 
@@ -489,16 +489,11 @@ namespace IxvoTran.UI.WebForms {
             if (!String.IsNullOrEmpty (data)) {
 
                 JavaScriptSerializer serializer = new JavaScriptSerializer ();
-                serializer.RecursionLimit = 10000;
                 var obj = serializer.Deserialize<Dictionary<string, object>> (data);
                 var d = obj;
-                Enabled = (bool)d["enabled"];
                 AutoPostBack = (bool)d["autopostback"];
                 AllowEmptyInput = (bool)d["allowemptyinput"];
                 SubmitOnEnter = (bool)d["submitonenter"];
-                CustomDateFormat = d["customdateformat"].ToString ();
-                MinTime = TimeSpan.FromMilliseconds(Double.Parse(d["mintime"].ToString()));
-                MaxTime = TimeSpan.FromMilliseconds(Double.Parse(d["maxtime"].ToString()));
                 Interval = TimeSpan.FromMilliseconds(Double.Parse( d["interval"].ToString()));
                 ShowButton = (bool)d["showbutton"];
                 PopupAlignRight = (bool)d["popupalignright"];
@@ -509,7 +504,9 @@ namespace IxvoTran.UI.WebForms {
 
 
                 cachedValue = Value;
-                  Value= d["value"] == null ? null : (DateTime?)FromJavaScriptTime(Double.Parse(d["value"].ToString()));
+                DateTime? posted = d["value"] == null ? null : (DateTime?)FromJavaScriptTime(Double.Parse(d["value"].ToString()));
+                if (Enabled && (posted == null || (posted.Value.TimeOfDay >= MinTime && posted.Value.TimeOfDay <= MaxTime)))
+                    Value = posted;
 
                 if (cachedValue != Value)
                     postBack = true;
