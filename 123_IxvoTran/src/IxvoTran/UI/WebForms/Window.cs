@@ -376,7 +376,6 @@ namespace IxvoTran.UI.WebForms
             if (!String.IsNullOrEmpty(data))
             {
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                serializer.RecursionLimit = 10000;
 
                 Dictionary<string, object> deserializedData =
                     serializer.Deserialize<Dictionary<string, object>>(data);
@@ -490,6 +489,11 @@ namespace IxvoTran.UI.WebForms
         {
             string styleSheet = this.Page.ClientScript.GetWebResourceUrl(this.GetType(), "IxvoTran.UI.Window.css");
 
+            if (this.Page.Header == null)
+            {
+                return;
+            }
+
             var styles = this.Page.Header.Controls.OfType<HtmlLink>().Where(h => h.Href == styleSheet);
 
             if (styles.ToList().Count == 0)
@@ -534,8 +538,6 @@ namespace IxvoTran.UI.WebForms
                 }
             }
 
-            writer.AddAttribute(HtmlTextWriterAttribute.Class, cssClass);
-
             writer.AddStyleAttribute(HtmlTextWriterStyle.Position, "absolute");
             writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "block");
             writer.AddStyleAttribute("margin", "0px 0px 0px 0px");
@@ -548,19 +550,21 @@ namespace IxvoTran.UI.WebForms
 
             if (this.Visibility == IxvoTran.UI.WebForms.Visibility.Hidden)
             {
-                writer.AddAttribute(HtmlTextWriterAttribute.Class, "ixvoTranWindowHidden");
+                cssClass += " ixvoTranWindowHidden";
             }
 
             switch (this.WindowState)
             {
                 case IxvoTran.UI.WebForms.WindowState.Minimized:
-                    writer.AddAttribute(HtmlTextWriterAttribute.Class, "ixvoTranWindowMinimized");
+                    cssClass += " ixvoTranWindowMinimized";
                     break;
 
                 case IxvoTran.UI.WebForms.WindowState.Maximized:
-                    writer.AddAttribute(HtmlTextWriterAttribute.Class, "ixvoTranWindowMaximized");
+                    cssClass += " ixvoTranWindowMaximized";
                     break;
             }
+
+            writer.AddAttribute(HtmlTextWriterAttribute.Class, cssClass);
 
             base.Render(writer);
 
@@ -855,9 +859,8 @@ namespace IxvoTran.UI.WebForms
 
             output.AddAttribute(HtmlTextWriterAttribute.Class, "ixvoTranWindowStatusText");
 
-            output.AddAttribute(HtmlTextWriterAttribute.Value, StatusText);
-
             output.RenderBeginTag(HtmlTextWriterTag.Span);
+            output.Write(HttpUtility.HtmlEncode(StatusText));
 
             output.RenderEndTag();
 
