@@ -439,7 +439,7 @@ namespace IxvoTran.UI.WebForms
             if (!sea.Handled)
             {
                 parentElement.RemoveChild(element);
-                WriteObjectCore(tag, elementName, parentElement, false);
+                element = WriteObjectCore(tag, elementName, parentElement, false);
             }
 
             return element;
@@ -933,7 +933,7 @@ namespace IxvoTran.UI.WebForms
                     int k = str.LastIndexOf(':');
                     string[] type = str.Substring(0, k).Split(':');
                     string val = str.Substring(k + 1);
-                    key = Enum.Parse(GetType(), val);
+                    key = Enum.Parse(Type.GetType(string.Join(", ", type), true), val);
                     if (item.HasAttribute(StringPool.ReadString(24234)))
                     {
                         value = ReadInt("Value", item, 0);
