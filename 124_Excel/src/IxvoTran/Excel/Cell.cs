@@ -136,7 +136,7 @@ namespace IxvoTran.Excel
                     case CellType.String:
                         // The value is written through XElement's own conversion of the object,
                         // with no check that it matches the declared type.
-                        fragment.Add(new XElement(XmlNamespaces.Main + "v", Value));
+                        fragment.Add(new XElement(XmlNamespaces.Main + "v", Value is bool ? ((bool)Value ? 1 : 0) : Value));
                         break;
 
                     case CellType.InlineString:
