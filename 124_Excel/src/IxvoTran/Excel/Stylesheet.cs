@@ -83,7 +83,7 @@ internal class CellStyleFormat
 {
 	internal XElement ToXml(XElement xparent, SerializationContext context)
 	{
-		return ToXmlNamed(xparent, XmlNamespaces.Main + "cellXfs", context);
+		return ToXmlNamed(xparent, XmlNamespaces.Main + "dxf", context);
 	}
 	internal XElement ToXmlNamed(XElement xparent, XName xname, SerializationContext context)
 	{
