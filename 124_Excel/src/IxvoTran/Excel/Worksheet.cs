@@ -176,8 +176,7 @@ namespace IxvoTran.Excel
             {
                 List<CellRegion> mergedRanges = new List<CellRegion>();
 
-                // The count attribute holds the number of candidate merged cells, not the number
-                // of ranges left after skipping, so the two may differ.
+                // The count attribute is set after skipping to the number of ranges written.
                 XElement mergeCellsElem = new XElement(
                     XmlNamespaces.Main + "mergeCells",
                     new XAttribute( "count", mergedCells.Count)
@@ -199,9 +198,9 @@ namespace IxvoTran.Excel
                         {
                             validRange = false;
                             CellRegion intersectingRange = null;
-                            // The scan keeps the last intersecting range found and later starts
-                            // from that index. Ranges before it are not checked again after
-                            // trimming.
+                            // The scan stops at the first intersecting range and later resumes
+                            // from that index. Ranges before it did not intersect, and trimming
+                            // only shrinks ranges.
                             for( int i=startIndex; i<mergedRanges.Count; i++)
                             {
                                 CellRegion mrange = mergedRanges[i];
@@ -210,6 +209,7 @@ namespace IxvoTran.Excel
                                     startIndex = i;
                                     intersectingRange = mrange;
                                     validRange = true;
+                                    break;
                                 }
                             }
 
@@ -284,7 +284,9 @@ namespace IxvoTran.Excel
                     mergeCellsElem.Add( new XElement( XmlNamespaces.Main + "mergeCell", new XAttribute( "ref", reference)));
                 }
 
-                worksheet.Add( mergeCellsElem);
+                mergeCellsElem.SetAttributeValue( "count", mergedRanges.Count);
+                if (mergedRanges.Count > 0)
+                    worksheet.Add( mergeCellsElem);
             }
 
             // Page margins and page setup are added after mergeCells and before the breaks. This

@@ -178,8 +178,7 @@ namespace IxvoTran.Excel.Wpf
             {
                 List<CellRange> mergedRanges = new List<CellRange>();
 
-                // The count attribute holds the number of candidate merged cells, not the number
-                // of ranges left after skipping, so the two may differ.
+                // The count attribute is set after skipping to the number of ranges written.
                 XElement mergeCellsElem = new XElement(
                     XmlNamespaces.Main + "mergeCells",
                     new XAttribute( "count", mergedCells.Count)
@@ -201,9 +200,9 @@ namespace IxvoTran.Excel.Wpf
                         {
                             validRange = false;
                             CellRange intersectingRange = null;
-                            // The scan keeps the last intersecting range found and later starts
-                            // from that index. Ranges before it are not checked again after
-                            // trimming.
+                            // The scan stops at the first intersecting range and later resumes
+                            // from that index. Ranges before it did not intersect, and trimming
+                            // only shrinks ranges.
                             for( int i=startIndex; i<mergedRanges.Count; i++)
                             {
                                 CellRange mrange = mergedRanges[i];
@@ -212,6 +211,7 @@ namespace IxvoTran.Excel.Wpf
                                     startIndex = i;
                                     intersectingRange = mrange;
                                     validRange = true;
+                                    break;
                                 }
                             }
 
@@ -286,7 +286,9 @@ namespace IxvoTran.Excel.Wpf
                     mergeCellsElem.Add( new XElement( XmlNamespaces.Main + "mergeCell", new XAttribute( "ref", reference)));
                 }
 
-                worksheet.Add( mergeCellsElem);
+                mergeCellsElem.SetAttributeValue( "count", mergedRanges.Count);
+                if (mergedRanges.Count > 0)
+                    worksheet.Add( mergeCellsElem);
             }
 
             // Page margins and page setup are added after mergeCells and before the breaks. This
