@@ -56,7 +56,7 @@ namespace IxvoTran.Excel.Wpf
                 throw new System.InvalidOperationException("Worksheet name cannot be null or empty.");
             }
 
-            char[] invalidChars = System.IO.Path.GetInvalidPathChars();
+            char[] invalidChars = System.IO.Path.GetInvalidPathChars().Concat( new[] { '\\', '/', '?', '*', '[', ']', ':' }).ToArray();
                 if (name.IndexOfAny( invalidChars) != -1)
                 {
                     throw new System.InvalidOperationException("Worksheet name cannot contain invalid characters.");
