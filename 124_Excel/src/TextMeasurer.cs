@@ -29,6 +29,7 @@ internal static class TextMeasurer
 		int width = int.MaxValue;
 		System.Drawing.SizeF size = graphics.MeasureString(text, f, width,
 			System.Drawing.StringFormat.GenericTypographic);
+		f.Dispose();
 		return size.Width;
 	}
 
