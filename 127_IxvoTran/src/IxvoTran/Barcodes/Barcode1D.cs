@@ -467,34 +467,34 @@ namespace IxvoTran.Barcodes
 			switch (str[6])
 			{
 				case '0':
-					return str[0] + str.Substring(1, 2) + "02" + str.Substring(3, 3); 
+					return str[0] + str.Substring(1, 2) + "00000" + str.Substring(3, 3); 
 
 				case '1':
-					return str[0] + str.Substring(1, 2) + "12" + str.Substring(3, 3); 
+					return str[0] + str.Substring(1, 2) + "10000" + str.Substring(3, 3); 
 
 				case '2':
-					return str[0] + str.Substring(1, 2) + "22" + str.Substring(3, 3); 
+					return str[0] + str.Substring(1, 2) + "20000" + str.Substring(3, 3); 
  
 				case '3':
-					return str[0] + str.Substring(1, 3) + "02" + str.Substring(4, 2); 
+					return str[0] + str.Substring(1, 3) + "00000" + str.Substring(4, 2); 
  
 				case '4':
-					return str[0] + str.Substring(1, 4) + "02" + str.Substring(5, 1); 
+					return str[0] + str.Substring(1, 4) + "00000" + str.Substring(5, 1); 
 
 				case '5':
-					return str[0] + str.Substring(1, 5) + "05"; 
+					return str[0] + str.Substring(1, 5) + "00005"; 
 
 				case '6':
-					return str[0] + str.Substring(1, 5) + "06"; 
+					return str[0] + str.Substring(1, 5) + "00006"; 
 
 				case '7':
-					return str[0] + str.Substring(1, 5) + "07"; 
+					return str[0] + str.Substring(1, 5) + "00007"; 
 
 				case '8':
-					return str[0] + str.Substring(1, 5) + "08"; 
+					return str[0] + str.Substring(1, 5) + "00008"; 
 
 				case '9':
-					return str[0] + str.Substring(1, 5) + "09"; 
+					return str[0] + str.Substring(1, 5) + "00009"; 
 
 				default:
 					return "";
