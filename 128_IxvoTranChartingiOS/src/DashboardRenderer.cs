@@ -125,10 +125,10 @@ namespace IxvoTran.Charting.iOS
 
 				double left = 0;
 				double top = 0;
-				double width = rect.Width;
-				double height = rect.Height;
-				// The clip starts at the origin and uses only the dirty rect's size, so a partial
-				// redraw still paints from the top-left.
+				double width = Bounds.Width;
+				double height = Bounds.Height;
+				// Paint lays the dashboard out in this rect, so it is the whole view; UIKit has
+				// already clipped the context to the dirty rect.
 				Rectangle clipRect = new Rectangle(left, top, width, height);
 				Element.SetTransform(graphics);
 				Element.Paint(graphics, clipRect);
