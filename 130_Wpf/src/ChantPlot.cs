@@ -203,10 +203,11 @@ internal class AxesShiftTool : AxesChartMouseHandler
 				{
 					// The shift grows by the start value minus the current value; moving right by
 					// a span worth 5 units adds -5, so content follows the pointer. The start
-					// value is not updated, so the change is measured from the drag start each
-					// move.
+					// value is then replaced by the current value, so each move adds only its own
+					// change.
 					value += previousValue - Chart.GetXValueForOffset(eventData.X, Chart.XAxes[index]);
 					shift[Chart.XAxes[index]] = value;
+					previousMousePosition[Chart.XAxes[index]] = Chart.GetXValueForOffset(eventData.X, Chart.XAxes[index]);
 				}
 			}
 			for (int index = 0; index < Chart.X2Axes.Count; ++index)
@@ -219,6 +220,7 @@ internal class AxesShiftTool : AxesChartMouseHandler
 				{
 					value += previousValue - Chart.GetXValueForOffset(eventData.X, Chart.X2Axes[index]);
 					shift[Chart.X2Axes[index]] = value;
+					previousMousePosition[Chart.X2Axes[index]] = Chart.GetXValueForOffset(eventData.X, Chart.X2Axes[index]);
 				}
 			}
 		}
@@ -233,6 +235,7 @@ internal class AxesShiftTool : AxesChartMouseHandler
 				{
 					value += previousValue - Chart.GetYValueForOffset(eventData.Y, Chart.YAxes[index]);
 					shift[Chart.YAxes[index]] = value;
+					previousMousePosition[Chart.YAxes[index]] = Chart.GetYValueForOffset(eventData.Y, Chart.YAxes[index]);
 				}
 			}
 			for (int index = 0; index < Chart.Y2Axes.Count; ++index)
@@ -244,6 +247,7 @@ internal class AxesShiftTool : AxesChartMouseHandler
 				{
 					value += previousValue - Chart.GetYValueForOffset(eventData.Y, Chart.Y2Axes[index]);
 					shift[Chart.Y2Axes[index]] = value;
+					previousMousePosition[Chart.Y2Axes[index]] = Chart.GetYValueForOffset(eventData.Y, Chart.Y2Axes[index]);
 				}
 			}
 		}
