@@ -33,6 +33,9 @@ internal class ChartDragBehavior : AxesChartMouseHandler
 		// Any button other than the left one cancels a pending drag and does not start a new one.
 		if (button != MouseButton.Left)
 		{
+			if (selectedLine != null && Chart._plotAreaCanvas.Children.Contains(selectedLine))
+				Chart._plotAreaCanvas.Children.Remove(selectedLine);
+			selectedLine = null;
 			ResetDrag();
 			return;
 		}
