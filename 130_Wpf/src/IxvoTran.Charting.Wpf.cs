@@ -82,9 +82,9 @@ internal class GeometryHelper
         {
             intersection = new Point(x, y);
             // A point lies on a segment when its distances to both ends sum to the segment length.
-            // The 0.00001 tolerance allows for rounding, which matters because Distance returns a
-            // float.
-            if ((Math.Abs((double)(first.length - (Distance(intersection, beginPnt) + Distance(intersection, endPnt)))) <= 0.00001) && (Math.Abs((double)(second.length - (Distance(intersection, otherBegin) + Distance(intersection, otherEnd)))) <= 0.00001))
+            // The 0.00001 tolerance allows for rounding; the distances and lengths here are kept
+            // in double, because a float loses more than that on long segments.
+            if ((Math.Abs((double)(DistanceDouble(beginPnt, endPnt) - (DistanceDouble(intersection, beginPnt) + DistanceDouble(intersection, endPnt)))) <= 0.00001) && (Math.Abs((double)(DistanceDouble(otherBegin, otherEnd) - (DistanceDouble(intersection, otherBegin) + DistanceDouble(intersection, otherEnd)))) <= 0.00001))
             {
                 return true;
             }
@@ -138,7 +138,7 @@ internal class GeometryHelper
         if (!parallel)
         {
             point = new Point(x, y);
-            if ((Math.Abs((double)(first.length - (Distance(point, beginPnt) + Distance(point, endPnt)))) <= 0.00001) && (Math.Abs((double)(second.length - (Distance(point, otherBegin) + Distance(point, otherEnd)))) <= 0.00001))
+            if ((Math.Abs((double)(DistanceDouble(beginPnt, endPnt) - (DistanceDouble(point, beginPnt) + DistanceDouble(point, endPnt)))) <= 0.00001) && (Math.Abs((double)(DistanceDouble(otherBegin, otherEnd) - (DistanceDouble(point, otherBegin) + DistanceDouble(point, otherEnd)))) <= 0.00001))
             {
                 return true;
             }
@@ -148,12 +148,16 @@ internal class GeometryHelper
     }
 
     /// <summary>
-    /// Euclidean distance narrowed to float. Callers compare its sums against a length with a
-    /// 0.00001 tolerance, so precision lost here shows up in those tests.
+    /// Euclidean distance narrowed to float.
     /// </summary>
     internal static float Distance(Point first, Point second)
     {
         return (float)Math.Sqrt((double)(((first.X - second.X) * (first.X - second.X)) + ((first.Y - second.Y) * (first.Y - second.Y))));
+    }
+
+    private static double DistanceDouble(Point first, Point second)
+    {
+        return Math.Sqrt(((first.X - second.X) * (first.X - second.X)) + ((first.Y - second.Y) * (first.Y - second.Y)));
     }
 
     /// <summary>
