@@ -137,9 +137,11 @@ namespace IxvoTran.Charting.Wpf
                     var hitElements = HitTest(e.GetPosition(this));
                     if (hitElements.Count > 0)
                     {
-                        // Only the topmost hit element is used; the code takes it to be a Bubble,
-                        // so a hit on any other element type makes the next lines fail.
+                        // Only the topmost hit element is used; a hit on any other element type
+                        // starts no drag.
                         clickedBubble = hitElements[0] as Bubble;
+                        if (clickedBubble == null)
+                            return;
 
                         int xi = clickedBubble.XDataIndex;
                         int yi = clickedBubble.YDataIndex;
@@ -173,6 +175,7 @@ namespace IxvoTran.Charting.Wpf
                         Canvas.SetTop(newBubble, Canvas.GetTop(clickedBubble.Shape));
                         newBubble.MouseMove += OnDragBubbleMouseMove;
                         newBubble.MouseUp += OnDragBubbleMouseUp;
+                        newBubble.LostMouseCapture += OnDragBubbleLostMouseCapture;
 
                         // Gives the copy the same drag cursor as the original bubble, so the
                         // cursor does not change when capture moves to it.
@@ -238,9 +241,25 @@ namespace IxvoTran.Charting.Wpf
             // chart.
             ellipse.MouseMove -= OnDragBubbleMouseMove;
             ellipse.MouseUp -= OnDragBubbleMouseUp;
+            ellipse.LostMouseCapture -= OnDragBubbleLostMouseCapture;
             ellipse.ReleaseMouseCapture();
             _plotAreaCanvas.Children.Remove(ellipse);
             // Clearing this re-enables drag starts in OnChartPreviewMouseDown.
+            clickedBubble = null;
+        }
+
+        /// <summary>
+        /// Removes the copy and ends the drag without changing data when capture is lost early.
+        /// </summary>
+        void OnDragBubbleLostMouseCapture(object sender, MouseEventArgs e)
+        {
+            Ellipse ellipse = sender as Ellipse;
+            if (ellipse == null)
+                return;
+            ellipse.MouseMove -= OnDragBubbleMouseMove;
+            ellipse.MouseUp -= OnDragBubbleMouseUp;
+            ellipse.LostMouseCapture -= OnDragBubbleLostMouseCapture;
+            _plotAreaCanvas.Children.Remove(ellipse);
             clickedBubble = null;
         }
 
@@ -360,8 +379,14 @@ namespace IxvoTran.Charting.Wpf
 
                     // Without SizeData every point uses size 2 against a range of 1 to 3, which
                     // gives the mid diameter, 35 by default.
-                    double minSize = series.SizeData != null ? series.SizeData.Min() : 1;
-                    double maxSize = series.SizeData != null ? series.SizeData.Max() : 3;
+                    double minSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Min() : 1;
+                    double maxSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Max() : 3;
+                    // Equal sizes are widened by one on each side so they give the mid diameter.
+                    if (maxSize == minSize)
+                    {
+                        minSize -= 1;
+                        maxSize += 1;
+                    }
 
                     Rect bounds = _plotAreaRect;
 
@@ -377,8 +402,8 @@ namespace IxvoTran.Charting.Wpf
                         if (BubbleScaleType == BubbleScaleType.Linear)
                         {
                             // Maps size linearly onto diameter: with sizes 0 to 10 and diameters
-                            // 20 to 50, size 5 gives 30/10*5+20 = 35. When every size is equal the
-                            // divisor is zero.
+                            // 20 to 50, size 5 gives 30/10*5+20 = 35. The size range is never zero
+                            // here.
                             width = (maxBubbleSize - minBubbleSize) / (maxSize - minSize) * (size - minSize) + minBubbleSize;
                         }
                         else if (BubbleScaleType == BubbleScaleType.Area)
@@ -473,8 +498,13 @@ namespace IxvoTran.Charting.Wpf
                     if (numPts == 0 || series.LabelType == BubbleLabelType.Empty)
                         continue;
 
-                    double minSize = series.SizeData != null ? series.SizeData.Min() : 1;
-                    double maxSize = series.SizeData != null ? series.SizeData.Max() : 3;
+                    double minSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Min() : 1;
+                    double maxSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Max() : 3;
+                    if (maxSize == minSize)
+                    {
+                        minSize -= 1;
+                        maxSize += 1;
+                    }
                     for (int j = 0; j < numPts; j++)
                     {
                         Axis xAxis = series.ActualXAxis(this);
@@ -505,9 +535,9 @@ namespace IxvoTran.Charting.Wpf
                         }
                         else if (series.LabelType == BubbleLabelType.Size)
                         {
-                            // Unlike DrawBubbles, this indexes SizeData directly with no null or
-                            // length check.
-                            label.Text = series.SizeData[j].ToString("G");
+                            // A point with no matching SizeData entry gets no size label.
+                            if (series.SizeData != null && series.SizeData.Count > j)
+                                label.Text = series.SizeData[j].ToString("G");
                         }
                         else if (series.LabelType == BubbleLabelType.Location)
                         {
