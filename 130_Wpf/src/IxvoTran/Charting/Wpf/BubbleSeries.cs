@@ -213,9 +213,9 @@ namespace IxvoTran.Charting.Wpf
                 {
                     foreach (var label in Labels)
                     {
-                        // Each label is turned into text with ToString, so a null entry in Labels
-                        // throws here.
-                        labelTexts.Add(label.ToString());
+                        // Each label is turned into text with ToString; a null entry in Labels
+                        // becomes an empty text so the indices stay aligned with the data points.
+                        labelTexts.Add(label == null ? string.Empty : label.ToString());
                     }
                 }
             }

@@ -115,7 +115,7 @@ namespace IxvoTran.Charting.Wpf
                     {
                         // Each label object is stored as its ToString() text, so non-string items
                         // are accepted.
-                        this.LabelTexts.Add(value.ToString());
+                        this.LabelTexts.Add(value == null ? string.Empty : value.ToString());
                     }
                 }
             }
