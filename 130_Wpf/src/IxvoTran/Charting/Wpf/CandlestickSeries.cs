@@ -202,6 +202,8 @@ namespace IxvoTran.Charting.Wpf
             this.topLabelBlocks = new List<TextBlock>();
             this.topLabelTexts = new List<string>();
             this.innerLabelTexts = new List<string>();
+            this.SetCurrentValue(TopLabelsProperty, new ArrayList());
+            this.SetCurrentValue(InnerLabelsProperty, new ArrayList());
         }
 
         /// <summary>
@@ -213,6 +215,8 @@ namespace IxvoTran.Charting.Wpf
             this.topLabelBlocks = new List<TextBlock>();
             this.topLabelTexts = new List<string>();
             this.innerLabelTexts = new List<string>();
+            this.SetCurrentValue(TopLabelsProperty, new ArrayList());
+            this.SetCurrentValue(InnerLabelsProperty, new ArrayList());
         }
         #endregion
 
@@ -339,8 +343,7 @@ namespace IxvoTran.Charting.Wpf
         TypeConverter(typeof(StringArrayConverter))]
         public IList TopLabels
         {
-            // The default ArrayList is created once in the metadata. Every instance that never
-            // sets TopLabels shares it, so adding items to it affects all such series.
+            // Each instance starts with its own ArrayList, assigned in the constructors.
             get { return (IList)GetValue(TopLabelsProperty); }
             set { SetValue(TopLabelsProperty, value); }
         }
@@ -378,7 +381,7 @@ namespace IxvoTran.Charting.Wpf
         TypeConverter(typeof(StringArrayConverter))]
         public IList InnerLabels
         {
-            // The default list is shared across instances, as with TopLabels.
+            // Each instance starts with its own list, as with TopLabels.
             get { return (IList)GetValue(InnerLabelsProperty); }
             set { SetValue(InnerLabelsProperty, value); }
         }
