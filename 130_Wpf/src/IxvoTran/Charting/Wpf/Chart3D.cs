@@ -1442,17 +1442,25 @@ namespace IxvoTran.Charting.Wpf
         internal static void OnLightsPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             Chart3D chart = d as Chart3D;
+            ObservableCollection<Light> oldLights = e.OldValue as ObservableCollection<Light>;
+            if (oldLights != null)
+                oldLights.CollectionChanged -= chart.Lights_CollectionChanged;
             // Removing before adding keeps the handler attached exactly once, even if the callback
             // runs again for the same collection.
             chart.Lights.CollectionChanged -= chart.Lights_CollectionChanged;
             chart.Lights.CollectionChanged += chart.Lights_CollectionChanged;
+            chart.Lights_CollectionChanged(chart.Lights, null);
         }
 
         internal static void OnStaticLightsPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             Chart3D chart = d as Chart3D;
+            ObservableCollection<Light> oldLights = e.OldValue as ObservableCollection<Light>;
+            if (oldLights != null)
+                oldLights.CollectionChanged -= chart.StaticLights_CollectionChanged;
             chart.StaticLights.CollectionChanged -= chart.StaticLights_CollectionChanged;
             chart.StaticLights.CollectionChanged += chart.StaticLights_CollectionChanged;
+            chart.StaticLights_CollectionChanged(chart.StaticLights, null);
         }
 
         private void OnRebuildPropertyChanged(ChartPropertyMetadata metaData)
