@@ -101,10 +101,10 @@ namespace IxvoTran.Charting.Wpf
 
                     // The crossing of the infinite lines lies on a segment only if its distances
                     // to both ends add up to that segment's length. Both segments must pass this
-                    // within 0.00001. This relies on length matching the distance between beginPnt
-                    // and endPnt.
-                    if (Math.Abs(l1.length - (DistanceBetweenPoints(crossingPoint, beginPntForLine1) + DistanceBetweenPoints(crossingPoint, endPntForLine1))) <= 0.00001 &&
-                        Math.Abs(l2.length - (DistanceBetweenPoints(crossingPoint, beginPntForLine2) + DistanceBetweenPoints(crossingPoint, endPntForLine2))) <= 0.00001)
+                    // within 0.00001. The lengths are taken from beginPnt and endPnt in double, as
+                    // the float length is rounded by more than that on long segments.
+                    if (Math.Abs((endPntForLine1 - beginPntForLine1).Length - ((crossingPoint - beginPntForLine1).Length + (crossingPoint - endPntForLine1).Length)) <= 0.00001 &&
+                        Math.Abs((endPntForLine2 - beginPntForLine2).Length - ((crossingPoint - beginPntForLine2).Length + (crossingPoint - endPntForLine2).Length)) <= 0.00001)
                         // This is the crossing.
                         return true;
 
@@ -177,8 +177,8 @@ namespace IxvoTran.Charting.Wpf
 
                     // The point lies on both segments only when, for each segment, its distances
                     // to the two ends sum to that segment's length within 0.00001.
-                    if (Math.Abs(l1.length - (DistanceBetweenPoints(intersection, beginPntForLine1) + DistanceBetweenPoints(intersection, endPntForLine1))) <= 0.00001 &&
-                        Math.Abs(l2.length - (DistanceBetweenPoints(intersection, beginPntForLine2) + DistanceBetweenPoints(intersection, endPntForLine2))) <= 0.00001)
+                    if (Math.Abs((endPntForLine1 - beginPntForLine1).Length - ((intersection - beginPntForLine1).Length + (intersection - endPntForLine1).Length)) <= 0.00001 &&
+                        Math.Abs((endPntForLine2 - beginPntForLine2).Length - ((intersection - beginPntForLine2).Length + (intersection - endPntForLine2).Length)) <= 0.00001)
                         // This is the crossing.
                         return true;
 
