@@ -203,10 +203,10 @@ namespace IxvoTran.Charting.Wpf
                             continue;
 
                         case Dock.Top:
-                            // Top and bottom children start at the full rect's X but take the
+                            // Top and bottom children start at the remaining rect's X and take the
                             // remaining width, which already excludes earlier left and right
                             // children.
-                            this.ArrangeDockedElement(element, Dock.Top, new Rect(fullRect.X, remainingRect.Top, remainingRect.Width, desiredSize.Height));
+                            this.ArrangeDockedElement(element, Dock.Top, new Rect(remainingRect.X, remainingRect.Top, remainingRect.Width, desiredSize.Height));
                             remainingRect.Y += desiredSize.Height;
                             remainingRect.Height -= desiredSize.Height;
                             continue;
@@ -221,7 +221,7 @@ namespace IxvoTran.Charting.Wpf
 
                         case Dock.Bottom:
                             remainingRect.Height -= desiredSize.Height;
-                            this.ArrangeDockedElement(element, Dock.Bottom, new Rect(fullRect.X, remainingRect.Bottom, remainingRect.Width, desiredSize.Height));
+                            this.ArrangeDockedElement(element, Dock.Bottom, new Rect(remainingRect.X, remainingRect.Bottom, remainingRect.Width, desiredSize.Height));
                             continue;
                     }
                 }
