@@ -119,7 +119,7 @@ namespace IxvoTran.Charting.Wpf
 				return 0;
 			}
 
-			IList<AxesSeries> allSeries = Series.OfType<AxesSeries>().ToList();
+			IList<AxesSeries> allSeries = Series.OfType<LineSeries>().ToList<AxesSeries>();
 			bool hasStackedSeries = false;
 			foreach (AxesSeries iterator in allSeries)
 			{
