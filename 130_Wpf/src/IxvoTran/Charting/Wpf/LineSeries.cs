@@ -53,6 +53,7 @@ namespace IxvoTran.Charting.Wpf
             LabelBlocks = new List<TextBlock>();
             Scatters = new List<Scatter>();
             State = BubbleState.NoLabels;
+            this.Labels = new System.Collections.ArrayList();
             // The ScatterFills and ScatterStrokes properties default to null. Each instance gets
             // its own empty collection here because the Effective* getters read Count on them.
             this.ScatterFills = new BrushCollection();
@@ -73,6 +74,7 @@ namespace IxvoTran.Charting.Wpf
             LabelBlocks = new List<TextBlock>();
             Scatters = new List<Scatter>();
             State = BubbleState.NoLabels;
+            this.Labels = new System.Collections.ArrayList();
             this.ScatterFills = new BrushCollection();
             this.ScatterStrokes = new BrushCollection();
         }
@@ -454,7 +456,7 @@ namespace IxvoTran.Charting.Wpf
         /// <summary>Identifies the Curve dependency property.</summary>
         public static DependencyProperty CurveProperty =
             DependencyProperty.Register(
-            "BarForms",
+            "Curve",
             typeof(bool),
             typeof(LineSeries),
             new PropertyMetadata(false, OnDataPropertyChanged));
