@@ -225,8 +225,10 @@ public class PieChart3D : Chart3D
 
             PieSeries s = series as PieSeries;
 
-            s.InnerLabel.Clear();
-            s.OuterLabel.Clear();
+            if (s.InnerLabelType != LabelType.CustomText || s.InnerLabelPath.Length > 0)
+                s.InnerLabel.Clear();
+            if (s.OuterLabelType != LabelType.CustomText || s.OuterLabelPath.Length > 0)
+                s.OuterLabel.Clear();
 
             if (s.InnerLabelType == LabelType.CustomText)
             {
