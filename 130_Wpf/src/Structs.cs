@@ -608,7 +608,7 @@ internal class LabelPositioner
 
       // This check uses the raw sum without normalizing, so it catches slices that cross 360 or 0
       // before the angle wraps.
-      slAnglePrevN = angles[slAnglePosNoPrev] + einfo.Rotation;
+      slAnglePrevN = (i == 0 ? 0 : angles[slAnglePosNoPrev]) + einfo.Rotation;
       slAngleN = angles[i] + einfo.Rotation;
       if ((slAnglePrevN < 360 && slAngleN > 360) || (slAnglePrevN < 0 && slAngleN > 0))
       {

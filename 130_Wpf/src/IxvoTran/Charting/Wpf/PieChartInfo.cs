@@ -86,9 +86,9 @@ namespace IxvoTran.Charting.Wpf
             }
             else
             {
-                // This aliases degree rather than copying it, so sectorAngles and degree are the
-                // same array from here on.
-                sectorAngles = degree;
+                // This copies degree, so sectorAngles keeps the widths while degree becomes end
+                // angles.
+                sectorAngles = (double[])degree.Clone();
                 double argTmp = 0;
                 for (int i = 0; i < degree.Length; i++)
                 {
@@ -150,7 +150,7 @@ namespace IxvoTran.Charting.Wpf
                     shiftx1 = w / 2;
 
                 }
-                nD1 = degree[prevIndx] + ei.Rotation;
+                nD1 = (i == 0 ? 0 : degree[prevIndx]) + ei.Rotation;
                 nD2 = degree[i] + ei.Rotation;
                 // Uses the raw angles plus rotation, without normalizing, to spot a sector that
                 // crosses 0 or 360 degrees.
