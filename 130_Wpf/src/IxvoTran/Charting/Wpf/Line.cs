@@ -87,7 +87,7 @@ namespace IxvoTran.Charting.Wpf
             shape.StrokeEndLineCap = base.StrokeEndLineCap;
             shape.StrokeLineJoin = base.StrokeLineJoin;
             shape.StrokeMiterLimit = base.StrokeMiterLimit;
-            shape.StrokeEndLineCap = base.StrokeEndLineCap;
+            shape.StrokeStartLineCap = base.StrokeStartLineCap;
             return shape;
         }
 
@@ -225,6 +225,7 @@ namespace IxvoTran.Charting.Wpf
             path.StrokeDashCap = base.StrokeDashCap;
             path.StrokeDashOffset = base.StrokeDashOffset;
             path.StrokeEndLineCap = base.StrokeEndLineCap;
+            path.StrokeStartLineCap = base.StrokeStartLineCap;
             path.StrokeLineJoin = base.StrokeLineJoin;
             path.StrokeMiterLimit = base.StrokeMiterLimit;
             // Freezes the shared Stroke brush so the path can render without change tracking. A

@@ -36,9 +36,9 @@ namespace IxvoTran.Charting.Wpf
 		/// </summary>
 		public override Shape CreateShape()
 		{
-			// A full turn is detected when start angle plus 360 equals the sweep within 0.0001,
+			// A full turn is detected when the sweep equals 360 within 0.0001,
 			// and is drawn as ellipses instead of an arc figure.
-			if (Math.Abs(this.startAngle + 360 - this.sweepAngle) <= 0.0001)
+			if (Math.Abs(this.sweepAngle - 360) <= 0.0001)
 			{
 				Path path = new Path();
 				GeometryGroup group = new GeometryGroup();
@@ -107,7 +107,7 @@ namespace IxvoTran.Charting.Wpf
 				path.StrokeEndLineCap = this.StrokeEndLineCap;
 				path.StrokeLineJoin = this.StrokeLineJoin;
 				path.StrokeMiterLimit = this.StrokeMiterLimit;
-				path.StrokeEndLineCap = this.StrokeEndLineCap;
+				path.StrokeStartLineCap = this.StrokeStartLineCap;
 				path.Tag = this;
 				path.Effect = this.Effect;
 				this.Shape = path;
@@ -204,7 +204,7 @@ namespace IxvoTran.Charting.Wpf
 			slice.StrokeEndLineCap = this.StrokeEndLineCap;
 			slice.StrokeLineJoin = this.StrokeLineJoin;
 			slice.StrokeMiterLimit = this.StrokeMiterLimit;
-			slice.StrokeEndLineCap = this.StrokeEndLineCap;
+			slice.StrokeStartLineCap = this.StrokeStartLineCap;
 			// Tag points back to this piece so hit-tested shapes can be mapped to their slice.
 			slice.Tag = this;
 			slice.Effect = this.Effect;
