@@ -865,13 +865,12 @@ namespace IxvoTran.Charting.Wpf
 					RectangleGeometry clipGeometry = new RectangleGeometry();
 					if (chart.ClipToPlotArea || chart.Behavior == Behavior.ZoomChart)
 					{
-						// Clip rect for shapes placed at topLeftPoint. Left and Top are measured
-						// relative to the shape, while Right and Bottom stay in plot-area
-						// coordinates as computed.
+						// Clip rect for shapes placed at topLeftPoint. All four edges are measured
+						// relative to the shape.
 						double allowedLeft = chart._plotAreaRect.Left - topLeftPoint.X;
 						double allowedTop = chart._plotAreaRect.Top - topLeftPoint.Y;
-						double allowedRight = Math.Min(bottomRightPoint.X, chart._plotAreaRect.Right);
-						double allowedBottom = Math.Min(bottomRightPoint.Y, chart._plotAreaRect.Bottom);
+						double allowedRight = Math.Min(bottomRightPoint.X, chart._plotAreaRect.Right) - topLeftPoint.X;
+						double allowedBottom = Math.Min(bottomRightPoint.Y, chart._plotAreaRect.Bottom) - topLeftPoint.Y;
 
 						Rect clipWithinRect = new Rect(new Point(allowedLeft, allowedTop), new Point(allowedRight, allowedBottom));
 						clipGeometry.Rect = clipWithinRect;
@@ -2933,9 +2932,9 @@ namespace IxvoTran.Charting.Wpf
 			mesh.Positions.Add(p1);
 			mesh.Positions.Add(p2);
 
-			mesh.TriangleIndices.Add(mesh.Positions.Count - 4);
 			mesh.TriangleIndices.Add(mesh.Positions.Count - 3);
 			mesh.TriangleIndices.Add(mesh.Positions.Count - 2);
+			mesh.TriangleIndices.Add(mesh.Positions.Count - 1);
 
 			mesh.TextureCoordinates.Add(new Point(p0.X, p0.Z));
 			mesh.TextureCoordinates.Add(new Point(p1.X, p1.Z));
