@@ -28,8 +28,8 @@ internal class LabelPlacement
       rect = rc;
       segment = seg;
       SegmentAngle = 0f;
-      // Must run after einfo is set, because it reads einfo.Rotation; the two constructors without
-      // an ellipse argument reach it with einfo still null.
+      // Reads einfo.Rotation when einfo is set; the two constructors without an ellipse argument
+      // reach it with einfo still null, and then no rotation is applied.
       getQuadPostions(seg);
       CrossInfo = new CrossingInfo();
       detached = false;
@@ -66,7 +66,7 @@ internal class LabelPlacement
    {
       // Sides are decided on the angle after adding the chart rotation, so the same slice angle
       // can land on a different side once the chart is rotated.
-      double angle = GeometryHelper.NormalizedAngleSum(seg.angle, einfo.Rotation);
+      double angle = GeometryHelper.NormalizedAngleSum(seg.angle, einfo == null ? 0 : einfo.Rotation);
 
       // Exactly 180 counts as right, so a label at the bottom turning point stays with the right
       // half.

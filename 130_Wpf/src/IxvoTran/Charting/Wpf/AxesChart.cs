@@ -803,7 +803,7 @@ namespace IxvoTran.Charting.Wpf
 		/// </summary>
 		private void DefineLblPos(Pointer l)
 		{
-			double a = CommonMethod.RealAngle(l.angle, _ei.Rotation);
+			double a = CommonMethod.RealAngle(l.angle, _ei == null ? 0 : _ei.Rotation);
 			if (a <= 180)
 				_xlp = LblPos.Right;
 			else _xlp = LblPos.Left;
