@@ -525,7 +525,7 @@ internal class LabelPositioner
     foreach (double an in angles) cangle += an;
     // If the input does not sum to 360 it is taken as cumulative end angles, and spans are the
     // differences, e.g. 90,200,360 gives 90,110,160. If it does sum to 360 it is taken as spans
-    // and rewritten in place to ends, e.g. 90,110,160 becomes 90,200,360.
+    // and turned into ends in a new array, e.g. 90,110,160 gives 90,200,360.
     if (cangle != 360d)
     {
       angles2[0] = angles[0];
@@ -536,9 +536,10 @@ internal class LabelPositioner
     }
     else
     {
-      // angles2 becomes the same array as angles, so the loop overwrites the spans too; the spans
-      // are lost and both hold the cumulative ends.
-      angles2 = angles;
+      // angles2 keeps a copy of the spans, and angles gets a new array holding the cumulative
+      // ends.
+      angles2 = (double[])angles.Clone();
+      angles = new double[angles2.Length];
       double cPos = 0;
       for (int i = 0; i < angles.Length; i++)
       {
@@ -660,9 +661,9 @@ internal class LabelPositioner
           else
           {
             x = llx;
-            // When all three tests fail, y goes back to the leader end point even on the top side,
-            // dropping the shift by the box height.
-            y = slFull.endPnt.Y;
+            // When all three tests fail, the box keeps its base position without the extra
+            // offsets.
+            y = lly;
           }
         }
 

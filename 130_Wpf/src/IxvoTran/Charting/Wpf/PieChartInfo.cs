@@ -190,8 +190,8 @@ namespace IxvoTran.Charting.Wpf
                 Rect r;
 
                 // Tries the full shift first, then the vertical shift only, then the horizontal
-                // shift only. If all of these touch the ellipse, the box is put below the leader
-                // end with no shift.
+                // shift only. If all of these touch the ellipse, the box keeps its base position
+                // with no shift.
                 if (!ei.IntersectWith(new Rect(lblx + signX * shiftx1, lbly + signY * shifty1, w, h)))
                 {
                     shiftx1 = signX * shiftx1;
@@ -211,8 +211,6 @@ namespace IxvoTran.Charting.Wpf
                 {
                     shiftx1 = 0;
                     shifty1 = 0;
-
-                    lbly = intlLnk.endPnt.Y;
                 }
 
                 r = new Rect(lblx + shiftx1, (lbly) + shifty1, w, h);
