@@ -67,15 +67,34 @@ namespace IxvoTran.Common.Android
 
 		public void Flatten(double flatness)
 		{
-			// The points are read before Reset, because GetPoints measures the native path that
-			// Reset clears.
-			var points = this.GetPoints(flatness);
+			// The contours are read before Reset, because Reset clears the native path.
+			var pm = new PathMeasure(this.native, false);
+			var figures = new List<List<Point>>();
+			var closed = new List<bool>();
+			do
+			{
+				var contour = new Path();
+				pm.GetSegment(0, pm.Length, contour, true);
+				figures.Add(new AndroidGraphicsPath(contour).GetPoints(flatness));
+				closed.Add(pm.IsClosed);
+			} while (pm.NextContour());
 			this.native.Reset();
-			this.AddLines(points);
+			this.pointCache = null;
+			for (int i = 0; i < figures.Count; i++)
+			{
+				this.currentPoint = null;
+				this.AddLines(figures[i]);
+				if (closed[i] && figures[i].Count > 0)
+					this.native.Close();
+			}
+			this.currentPoint = null;
 		}
 
 		private List<Point> GetPoints(double flatness)
 		{
+			if (this.native.IsEmpty)
+				return new List<Point>();
+
 			var pm = new PathMeasure(this.native, false);
 
 			// Samples are taken at fractions of each contour's length, so flatness 1 gives about
@@ -345,12 +364,13 @@ namespace IxvoTran.Common.Android
 		}
 
 		/// <summary>
-		/// Unlike the other Add methods, currentPoint is left as it was.
+		/// Like the other closed shapes, currentPoint is cleared.
 		/// </summary>
 		public void AddRoundRect(double x, double y, double width, double height, double radius)
 		{
 			this.native.AddRoundRect(AndroidUtilities.ToRectF(x, y, width, height), (float)radius, (float)radius, Path.Direction.Cw);
 			this.pointCache = null;
+			this.currentPoint = null;
 		}
 
 		public void AddPolygon(IList<Point> points)
@@ -362,11 +382,10 @@ namespace IxvoTran.Common.Android
 				this.native.MoveTo((float)points[0].X, (float)points[0].Y);
 			for (int i = 1; i < points.Count; i++)
 				this.native.LineTo((float)points[i].X, (float)points[i].Y);
-			// Close returns to the first point, but currentPoint is still set to the last given
-			// point.
+			// Close returns to the first point, so currentPoint is cleared.
 			this.native.Close();
 			this.pointCache = null;
-			this.currentPoint = points[points.Count - 1];
+			this.currentPoint = null;
 		}
 
 		private bool ShouldMoveTo(double x, double y)

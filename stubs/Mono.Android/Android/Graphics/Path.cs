@@ -234,6 +234,7 @@ namespace Android.Graphics
 	public class PathMeasure : Java.Lang.Object
 	{
 		readonly List<float[]> contours = new List<float[]>();
+		readonly List<bool> closed = new List<bool>();
 		int index;
 
 		public PathMeasure(Path path, bool forceClosed)
@@ -246,8 +247,11 @@ namespace Android.Graphics
 					points.Add(points[0]); points.Add(points[1]);
 				}
 				contours.Add(points.ToArray());
+				closed.Add(c.Closed || forceClosed);
 			}
 		}
+
+		public bool IsClosed => index < closed.Count && closed[index];
 
 		float[] Points => index < contours.Count ? contours[index] : new float[0];
 
@@ -297,6 +301,33 @@ namespace Android.Graphics
 				pos[0] = p[0];
 				pos[1] = p[1];
 			}
+			return true;
+		}
+
+		/// <summary>Appends the part of the current contour between two distances (clamped to
+		/// its length) to dst.</summary>
+		public bool GetSegment(float startD, float stopD, Path dst, bool startWithMoveTo)
+		{
+			var p = Points;
+			startD = Math.Max(0, startD);
+			stopD = Math.Min(Length, stopD);
+			if (p.Length < 2 || startD > stopD)
+				return false;
+			float[] pos = new float[2];
+			GetPosTan(startD, pos, null);
+			if (startWithMoveTo)
+				dst.MoveTo(pos[0], pos[1]);
+			else
+				dst.LineTo(pos[0], pos[1]);
+			float distance = 0;
+			for (int i = 2; i + 1 < p.Length; i += 2)
+			{
+				distance += (float)Math.Sqrt((p[i] - p[i - 2]) * (p[i] - p[i - 2]) + (p[i + 1] - p[i - 1]) * (p[i + 1] - p[i - 1]));
+				if (distance > startD && distance < stopD)
+					dst.LineTo(p[i], p[i + 1]);
+			}
+			GetPosTan(stopD, pos, null);
+			dst.LineTo(pos[0], pos[1]);
 			return true;
 		}
 
