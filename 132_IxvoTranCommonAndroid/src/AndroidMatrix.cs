@@ -85,7 +85,8 @@ namespace IxvoTran.Common.Android
             }
 			
 			// Returns null when the matrix is singular, when Invert throws, or when this instance
-			// has been disposed. On those paths the matrix taken from the pool is not put back.
+			// has been disposed. On the first two paths the matrix taken from the pool is put back.
+			cache.Enqueue(matrix);
 			return null;
 		}
 
