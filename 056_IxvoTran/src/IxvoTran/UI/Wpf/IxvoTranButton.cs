@@ -140,5 +140,16 @@ namespace IxvoTran.UI.Wpf
 			if (!mouseDown)
 				ButtonState = ButtonState.Normal;
 		}
+
+		protected override void OnLostMouseCapture(MouseEventArgs e)
+		{
+			base.OnLostMouseCapture(e);
+			if (mouseDown)
+			{
+				timer.Stop();
+				mouseDown = false;
+				ButtonState = ButtonState.Normal;
+			}
+		}
 	}
 }

@@ -110,6 +110,15 @@ public class ButtonElement : ContentControl
         ButtonState = ButtonState.Normal;
     }
 
+    protected override void OnLostMouseCapture(MouseEventArgs e) {
+        base.OnLostMouseCapture(e);
+        if (mousedown) {
+            timer.Stop();
+            mousedown = false;
+            ButtonState = ButtonState.Normal;
+        }
+    }
+
     public Brush OverBackground {
         get { return (Brush)GetValue(OverBackgroundProperty); }
         set { SetValue(OverBackgroundProperty, value); }
