@@ -37,7 +37,7 @@ namespace IxvoTran.UI.Silverlight
         /// <summary>ButtonBorderThickness dependency property.</summary>
         public static readonly DependencyProperty ButtonBorderThicknessProperty =
             DependencyProperty.Register("ButtonBorderThickness", typeof(Thickness), typeof(IxvoTran.UI.Silverlight.ColorEditor),
-            new PropertyMetadata(null));
+            new PropertyMetadata(new Thickness()));
 		/// <summary>ColorEditorMode dependency property.</summary>
 		public static readonly DependencyProperty ColorEditorModeProperty =
 			DependencyProperty.Register("ColorEditorMode", typeof(IxvoTran.UI.Silverlight.ColorEditorMode), typeof(IxvoTran.UI.Silverlight.ColorEditor),
@@ -540,7 +540,9 @@ namespace IxvoTran.UI.Silverlight
 					// Writing back the formatted text raises TextChanged again, and this time
 					// doUpdate is true. The second pass parses the formatted text, which gives the
 					// same value, and its write-back of equal text does not raise the event again.
-					tbHue.Text = this.hue.ToString("N2");
+					// Text typed into the focused box is left as entered.
+					if (tb != activeTextBox)
+						tbHue.Text = this.hue.ToString("N2");
 				}
 				else if (tb == tbSaturation)
 				{
@@ -554,7 +556,8 @@ namespace IxvoTran.UI.Silverlight
 						this.saturation = Math.Min(Math.Max(saturation, 0), 100);
 						this.saturation = this.saturation / 100;
 					}
-					tbSaturation.Text = (saturation * 100).ToString("N2");
+					if (tb != activeTextBox)
+						tbSaturation.Text = (saturation * 100).ToString("N2");
 				}
 				else if (tb == tbLuminance)
 				{
@@ -568,7 +571,8 @@ namespace IxvoTran.UI.Silverlight
 						this.luminance = Math.Min(Math.Max(luminance, 0), 100);
 						this.luminance = this.luminance / 100;
 					}
-					tbLuminance.Text = (luminance * 100).ToString("N2");                 
+					if (tb != activeTextBox)
+						tbLuminance.Text = (luminance * 100).ToString("N2");                 
 				}
 				else if (tb == tbRed)
 				{
