@@ -63,7 +63,7 @@ namespace IxvoTran.UI.Silverlight
               "ButtonBorderThickness",
               typeof(Thickness),
               typeof(ColorPicker),
-              new PropertyMetadata(null));
+              new PropertyMetadata(new Thickness()));
 
         /// <summary>
         /// Every template part is optional here. Each one is wired only if the template supplies it
@@ -120,7 +120,7 @@ namespace IxvoTran.UI.Silverlight
         private static bool IsTextAllowed(string text)
         {
             Regex regex = new Regex(@"^[\s,0-9]*$");
-            return !regex.IsMatch(text);
+            return regex.IsMatch(text);
         }
 
         /// <summary>
@@ -140,6 +140,7 @@ namespace IxvoTran.UI.Silverlight
         void OnDropDownButDropDownClosed(object sender, EventArgs e)
         {
             colorEditor.ColorEditorMode = ColorEditorMode.ShowBasicColors; 
+            OnDropDownClosed(e);
         }
 
         /// <summary>
@@ -264,7 +265,7 @@ namespace IxvoTran.UI.Silverlight
                 // comma. Text with no commas therefore gives one field, and empty text gives none.
                 if (s[i] == ',' || i == s.Length - 1)
                 {
-                    if (i == s.Length - 1)
+                    if (i == s.Length - 1 && s[i] != ',')
                     {
                         list.Add(s[i]);
                     }
