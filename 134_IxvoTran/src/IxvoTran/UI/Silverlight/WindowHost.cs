@@ -100,6 +100,10 @@ namespace IxvoTran.UI.Silverlight
             if (e.OldValue != null)
             {
                 (e.OldValue as ObservableCollection<Window>).CollectionChanged -= new NotifyCollectionChangedEventHandler(whost.OnWindowsChanged);
+                foreach (Window wnd in e.OldValue as ObservableCollection<Window>)
+                {
+                    whost.Windows_Remove(wnd);
+                }
             }
             if (e.NewValue != null)
             {
@@ -116,6 +120,20 @@ namespace IxvoTran.UI.Silverlight
 
         private void OnWindowsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // A Reset notification carries no item lists, so every window on the canvas is removed.
+            if (e.Action == NotifyCollectionChangedAction.Reset && windowPanel != null)
+            {
+                List<Window> shown = new List<Window>();
+                foreach (UIElement uie in windowPanel.Children)
+                {
+                    if (uie is Window)
+                        shown.Add(uie as Window);
+                }
+                foreach (Window wnd in shown)
+                {
+                    Windows_Remove(wnd);
+                }
+            }
             // A Replace notification carries both lists, so the new items are added before the old
             // ones are removed.
             if (e.NewItems != null)
@@ -172,6 +190,7 @@ namespace IxvoTran.UI.Silverlight
                 // Alpha 40 of 255 is a light translucent black that dims the content underneath.
                 Border pane = new Border { Background = new SolidColorBrush(Color.FromArgb(40, 0, 0, 0)), Width = windowPanel.ActualWidth, Height = windowPanel.ActualHeight };
                 Canvas.SetZIndex(pane, modalLayer);
+                Canvas.SetZIndex(wnd, modalLayer);
                 modalPanes.Add(pane);
                 windowPanel.Children.Add(pane);
             }
@@ -271,7 +290,7 @@ namespace IxvoTran.UI.Silverlight
                 wnd.DetachContent(windowPanel);
             }
 
-            if (wnd.IsModal)
+            if (wnd.IsModal && modalPanes.Count > 0)
             {
                 // The most recently added pane is removed. This matches panes to modal windows
                 // only when modal windows close in the reverse order of opening.
@@ -282,7 +301,7 @@ namespace IxvoTran.UI.Silverlight
                 // keyboard input goes back to the active dialog.
                 foreach (Window item in Windows)
                 {
-                    if (item.IsModal)
+                    if (item.IsModal && modalPanes.Count > 0)
                         if (Canvas.GetZIndex(item) > Canvas.GetZIndex(modalPanes[modalPanes.Count - 1]))
                         {
                             item.Focus();
