@@ -182,7 +182,7 @@ namespace IxvoTran.Common.Universal
             if (clip == null)
                 return source;
 
-            var bitmap = await UniversalUtilities.LoadImageAsync(source, _renderTarget);
+            using var bitmap = await UniversalUtilities.LoadImageAsync(source, _renderTarget);
             // Clearing erases everything drawn so far, so afterwards the render target holds only
             // the clipped image.
             Session.Clear(Colors.Transparent);
