@@ -100,9 +100,8 @@ namespace IxvoTran.Common.Universal
 				}
 				else if (angle == 180)
 				{
-					// At 180 the start point is the centre, not the right edge. The colours
-					// therefore cover only half the width.
-					x1 = r.X + r.Width / 2;
+					// At 180 the start point is the right edge, mirroring the 0 degree case.
+					x1 = r.X + r.Width;
 					y1 = r.Y + r.Height / 2;
 					x2 = r.X;
 					y2 = r.Y + r.Height / 2;
@@ -419,9 +418,9 @@ namespace IxvoTran.Common.Universal
 			}
 
 			// The point count grows with the ellipse size and the swept angle, and shrinks with
-			// arcLengthInIntervalsPerPi. When the result truncates to 0, the division in the loop
-			// is 0/0 and yields NaN points.
-			int numberOfPoints = (int)(CircleLengthInIntervalsPerSweep * (xRadius + yRadius) * Math.Abs(A2 - A1) / (2 * Math.PI) / arcLengthInIntervalsPerPi / 100);
+			// arcLengthInIntervalsPerPi. When the result truncates to 0, a single interval is
+			// used so the endpoints are still produced.
+			int numberOfPoints = Math.Max(1, (int)(CircleLengthInIntervalsPerSweep * (xRadius + yRadius) * Math.Abs(A2 - A1) / (2 * Math.PI) / arcLengthInIntervalsPerPi / 100));
 
 			Windows.UI.Xaml.Media.GeneralTransform toInitial = m.Inverse;
 			for (int i = 0; i <= numberOfPoints; i++)
@@ -864,8 +863,12 @@ namespace IxvoTran.Common.Universal
 
 				if (stream != null)
 				{
-					return await CanvasBitmap.LoadAsync(
-						canvas, stream.AsRandomAccessStream());
+					using (stream)
+					using (var randomAccessStream = stream.AsRandomAccessStream())
+					{
+						return await CanvasBitmap.LoadAsync(
+							canvas, randomAccessStream);
+					}
 				}
 			}
 			return null;
