@@ -35,6 +35,13 @@ namespace IxvoTran.Diagramming.Android
 			if (Control != null)
 				Control.Touch -= OnTouch;
 
+			var oldNodeList = e.OldElement as IxvoTran.Diagramming.Controls.NodeListView;
+			if (oldNodeList != null)
+			{
+				oldNodeList.DragStarting -= OnDragStarting;
+				oldNodeList.DragComplete -= OnDragComplete;
+			}
+
 			base.OnElementChanged(e);
 
 			// Once disposal has started, nothing new is attached to a list view that is being torn
@@ -51,11 +58,19 @@ namespace IxvoTran.Diagramming.Android
 
             if (e.NewElement != null)
             {
-                NodeList.DragStarting += (s, args) =>
-                    this.isDragging = true;
-                NodeList.DragComplete += (s, args) =>
-                    this.isDragging = false;
+                NodeList.DragStarting += OnDragStarting;
+                NodeList.DragComplete += OnDragComplete;
             }
+		}
+
+		void OnDragStarting(object sender, EventArgs args)
+		{
+			this.isDragging = true;
+		}
+
+		void OnDragComplete(object sender, EventArgs args)
+		{
+			this.isDragging = false;
 		}
 
 		void OnTouch(object sender, TouchEventArgs e)
