@@ -26,6 +26,7 @@ namespace IxvoTran.Diagramming.Android
     {
         int activePointerId = -1;
         bool thumbPressed;
+        bool pointerCaptureRequested;
         bool isDisposing = false;
 
         Point pointerRelative = Point.Zero;
@@ -110,8 +111,11 @@ namespace IxvoTran.Diagramming.Android
                     this.pointerAbsolute = mousePos;
 
                     // Pointer capture needs API level 26 or higher, so older devices skip it.
-                    if ((int)global::Android.OS.Build.VERSION.SdkInt >= 26)
+                    if ((int)global::Android.OS.Build.VERSION.SdkInt >= 26 && !this.pointerCaptureRequested)
+                    {
+                        this.pointerCaptureRequested = true;
                         this.RequestPointerCapture();
+                    }
 
                     this.Element.ScrollThumb(this.pointer, this.pointerRelative);
                     break;
@@ -149,12 +153,46 @@ namespace IxvoTran.Diagramming.Android
                     // fresh.
                     this.activePointerId = -1;
                     this.thumbPressed = false;
+                    this.pointerCaptureRequested = false;
 
                     if ((int)global::Android.OS.Build.VERSION.SdkInt >= 26)
                         ReleasePointerCapture();
                     break;
                 }
             }
+        }
+
+        public override bool OnHoverEvent(MotionEvent e)
+        {
+            if (this.Element != null)
+                OnTouch(this, new TouchEventArgs(true, e));
+            return base.OnHoverEvent(e);
+        }
+
+        public override bool OnCapturedPointerEvent(MotionEvent e)
+        {
+            switch (e.ActionMasked)
+            {
+                case MotionEventActions.Move:
+                    if (this.thumbPressed && this.Element != null)
+                    {
+                        // Captured mouse events report movement relative to the last position.
+                        this.pointerAbsolute = new Point(this.pointerAbsolute.X + e.GetX(), this.pointerAbsolute.Y + e.GetY());
+                        Rectangle rect = this.Element.GetThumbRect();
+                        this.pointer = new Point(this.pointerAbsolute.X - rect.X, this.pointerAbsolute.Y - rect.Y);
+                        this.Element.ScrollThumb(this.pointer, this.pointerRelative);
+                    }
+                    return true;
+
+                case MotionEventActions.Up:
+                case MotionEventActions.ButtonRelease:
+                    this.activePointerId = -1;
+                    this.thumbPressed = false;
+                    this.pointerCaptureRequested = false;
+                    ReleasePointerCapture();
+                    return true;
+            }
+            return base.OnCapturedPointerEvent(e);
         }
 
         protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -138,6 +138,10 @@ namespace Android.Views
 
 		public virtual bool OnTouchEvent(MotionEvent e) => false;
 
+		public virtual bool OnHoverEvent(MotionEvent e) => false;
+
+		public virtual bool OnCapturedPointerEvent(MotionEvent e) => false;
+
 		public virtual bool DispatchGenericMotionEvent(MotionEvent e)
 		{
 			var args = new GenericMotionEventArgs(true, e);
@@ -203,7 +207,8 @@ namespace Android.Views
 		PointerIndexShift = 8,
 		HoverMove = 7,
 		HoverEnter = 9,
-		HoverExit = 10
+		HoverExit = 10,
+		ButtonRelease = 12
 	}
 
 	[Flags]
