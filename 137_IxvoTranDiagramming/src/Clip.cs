@@ -45,8 +45,8 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
-		/// This runs on every change of ToBounds, including true to false. Each call adds new
-		/// Loaded and SizeChanged handlers, and none are removed.
+		/// This runs on every change of ToBounds, including true to false. Each call keeps a
+		/// single Loaded and a single SizeChanged handler attached to the element.
 		/// </summary>
 		private static void CoerceClip(
 			DependencyObject e,
@@ -63,15 +63,23 @@ namespace IxvoTran.Diagramming
 			FrameworkElement frameworkElement = fe as FrameworkElement;
 			if (frameworkElement != null)
 			{
-				frameworkElement.Loaded += delegate
-				{
-					Clip.Update(fe);
-				};
+				frameworkElement.Loaded -= Clip.OnLoaded;
+				frameworkElement.Loaded += Clip.OnLoaded;
 			}
 			// Resizing rebuilds the clip so it tracks the current size, for example 200x100 gives
 			// Rect(0,0,200,100).
-			fe.SizeChanged += (object _, SizeChangedEventArgs _) =>
-				Clip.Update(fe);
+			fe.SizeChanged -= Clip.OnSizeChanged;
+			fe.SizeChanged += Clip.OnSizeChanged;
+		}
+
+		private static void OnLoaded(object sender, RoutedEventArgs e)
+		{
+			Clip.Update((FrameworkElement)sender);
+		}
+
+		private static void OnSizeChanged(object sender, SizeChangedEventArgs e)
+		{
+			Clip.Update((FrameworkElement)sender);
 		}
 
 		private static void Update(FrameworkElement e)
