@@ -38,8 +38,10 @@ namespace IxvoTran.Diagramming.Controls
 		/// </summary>
 		protected void OnShowTabCloseButtonsChanged(bool oldValue, bool newValue)
 		{
-			// This and the other change handlers dereference tabHeaders, so they assume the
-			// template has already supplied PART_TabHeaders.
+			// This and the other change handlers skip the headers until the template has
+			// supplied PART_TabHeaders.
+			if (tabHeaders == null)
+				return;
 			foreach (DiagramTabItem item in tabHeaders.Children)
 			{
 				item.ShowCloseButton = newValue;
@@ -52,7 +54,7 @@ namespace IxvoTran.Diagramming.Controls
 		protected void OnShowCreateNewTabChanged(bool oldValue, bool newValue)
 		{
 			// The add button is optional in the header template, so a missing one is skipped.
-			if (tabHeaders.AddButton != null)
+			if (tabHeaders != null && tabHeaders.AddButton != null)
 				tabHeaders.AddButton.Visibility = newValue ? Visibility.Visible : Visibility.Collapsed;
 		}
 
@@ -61,7 +63,8 @@ namespace IxvoTran.Diagramming.Controls
 		/// </summary>
 		protected void OnShowNavigationButtonsChanged(bool oldValue, bool newValue)
 		{
-			tabHeaders.ShowNavigationButtons = newValue;
+			if (tabHeaders != null)
+				tabHeaders.ShowNavigationButtons = newValue;
 		}
 
 		/// <summary>
@@ -85,7 +88,8 @@ namespace IxvoTran.Diagramming.Controls
 		/// </summary>
 		protected void OnScrollStepChanged(double oldValue, double newValue)
 		{
-			tabHeaders.ScrollStep = newValue;
+			if (tabHeaders != null)
+				tabHeaders.ScrollStep = newValue;
 		}
 
 		/// <summary>
@@ -218,13 +222,13 @@ namespace IxvoTran.Diagramming.Controls
 		/// </summary>
 		protected void OnShowCloseButtonChanged(bool oldValue, bool newValue)
 		{
-			// The host is reached through the items control's Parent. A null host, or one with
-			// ShowTabCloseButtons false, leaves the close button untouched.
+			// The host is reached through the items control's Parent. A null host leaves the
+			// close button untouched; otherwise it is shown only when the host allows close buttons.
 			DiagramTabControl tabHost = ItemsControl.ItemsControlFromItemContainer(this)?.Parent as DiagramTabControl;
-            if (tabHost?.ShowTabCloseButtons == true)
+            if (tabHost != null)
 			{
 				if (closeButton != null)
-					closeButton.Visibility = newValue ? Visibility.Visible : Visibility.Collapsed;
+					closeButton.Visibility = newValue && tabHost.ShowTabCloseButtons ? Visibility.Visible : Visibility.Collapsed;
 			}
 		}
 
