@@ -116,6 +116,13 @@ namespace IxvoTran.Diagramming
 
 			// The tree is walked after base.OnApplyTemplate, because the template's elements exist
 			// only once it has been applied. Every Button found at any depth gets OnClick.
+			for (int i = 0; i < visualChildren.Count; i++)
+			{
+				var oldButton = visualChildren[i] as Button;
+				if (oldButton != null)
+					oldButton.Click -= OnClick;
+			}
+			visualChildren.Clear();
 			GetVisualChildren(this);
 			for (int i = 0; i < visualChildren.Count; i++)
 			{
