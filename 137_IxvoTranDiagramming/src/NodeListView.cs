@@ -107,10 +107,10 @@ namespace IxvoTran.Diagramming
         {
             for (int i = 0; i < Items.Count; i++)
             {
-                // An item without a realized container gives null here; hit-testing then runs with
-                // no subtree.
+                // An item without a realized container gives null here; such an item is skipped,
+                // as it cannot be under the pointer.
                 UIElement child = (UIElement)ContainerFromIndex(i);
-                if (VisualTreeHelper.FindElementsInHostCoordinates(point, child).FirstOrDefault() != null)
+                if (child != null && VisualTreeHelper.FindElementsInHostCoordinates(point, child).FirstOrDefault() != null)
                 {
                     return i;
                 }

@@ -120,6 +120,7 @@ namespace IxvoTran.Diagramming.Silverlight
             for (int i = 0, count = Items.Count; i < count; i++)
             {
                 UIElement element = (UIElement)ItemContainerGenerator.ContainerFromIndex(i);
+                if (null == element) continue;
 
                 UIElement fe = VisualTreeHelper
                     .FindElementsInHostCoordinates(point, element)
