@@ -28,6 +28,7 @@ namespace IxvoTran.Diagramming.iOS
     {
         private UILongPressGestureRecognizer longPress;
         private bool isDisposing;
+        private UIGestureRecognizer tableRecognizer;
 
         /// <summary>
         /// Initializes the renderer.
@@ -68,6 +69,20 @@ namespace IxvoTran.Diagramming.iOS
         {
             base.OnElementChanged(e);
 
+            var oldList = e.OldElement as NodeListView;
+            if (oldList != null)
+            {
+                oldList.DragStarting -= OnNodeListDragStarting;
+                oldList.DragComplete -= OnNodeListDragComplete;
+            }
+
+            if (tableRecognizer != null)
+            {
+                if (tableRecognizer.View != null)
+                    tableRecognizer.View.RemoveGestureRecognizer(tableRecognizer);
+                tableRecognizer = null;
+            }
+
             // No recognizer or drag handlers are attached once disposal has started.
             if (isDisposing)
                 return;
@@ -82,23 +97,28 @@ namespace IxvoTran.Diagramming.iOS
                 ListViewGestureRecognizer recognizer = new ListViewGestureRecognizer(NodeList, e.NewElement);
                 recognizer.Enabled = true;
                 Control.AddGestureRecognizer(recognizer);
+                tableRecognizer = recognizer;
             }
 
             // Scrolling is turned off for the duration of a drag so moving an item out of the list
-            // does not scroll the list instead. The handlers are not removed when the element
+            // does not scroll the list instead. The handlers are removed when the element
             // changes.
             if (e.NewElement != null)
             {
-                NodeList.DragStarting += (s, args) =>
-                {
-                    Control.ScrollEnabled = false;
-                };
+                NodeList.DragStarting += OnNodeListDragStarting;
 
-                NodeList.DragComplete += (s, args) =>
-                {
-                    Control.ScrollEnabled = true;
-                };
+                NodeList.DragComplete += OnNodeListDragComplete;
             }
+        }
+
+        private void OnNodeListDragStarting(object sender, EventArgs args)
+        {
+            Control.ScrollEnabled = false;
+        }
+
+        private void OnNodeListDragComplete(object sender, EventArgs args)
+        {
+            Control.ScrollEnabled = true;
         }
 
         class ListViewGestureRecognizer : UIGestureRecognizer
@@ -181,7 +201,7 @@ namespace IxvoTran.Diagramming.iOS
 
                     // Cancelled touches are reported as a pointer up, ending any drag started in
                     // TouchesBegan.
-                    CGPoint p = t.LocationInView(t.View);
+                    CGPoint p = t.LocationInView(View);
                     nodeList.HandlePointerUp(this, IOSTypecast.ToPoint(p), 1);
                 }
             }
@@ -287,8 +307,8 @@ namespace IxvoTran.Diagramming.iOS
         [Export("AnalyzeLongPress:")]
         public void AnalyzeLongPress(UILongPressGestureRecognizer rec)
         {
-            // Only Began, Changed and Ended are forwarded; other states such as Cancelled or
-            // Failed send nothing to the diagram.
+            // Began, Changed and Ended are forwarded and Cancelled is reported as a touch cancel;
+            // other states such as Failed send nothing to the diagram.
             if (rec.State == UIGestureRecognizerState.Began)
             {
                 CGPoint p = rec.LocationOfTouch(0, this);
@@ -308,6 +328,12 @@ namespace IxvoTran.Diagramming.iOS
             {
                 CGPoint p = rec.LocationInView(this);
                 base.Element.HandleTouchUp(22, IOSTypecast.ToPoint(p), new Size(0, 0), 0, 0, 0);
+            }
+
+            if (rec.State == UIGestureRecognizerState.Cancelled)
+            {
+                CGPoint p = rec.LocationInView(this);
+                base.Element.HandleTouchCancel(22, IOSTypecast.ToPoint(p), new Size(0, 0), 0, 0, 0);
             }
         }
 
@@ -352,7 +378,7 @@ namespace IxvoTran.Diagramming.iOS
                 UITouch t = touchesArray[i];
                 // The native touch handle serves as the touch id, so the same finger reports the
                 // same id across Began, Moved, Ended and Cancelled.
-                int touchId = t.Handle.ToInt32();
+                int touchId = unchecked((int)t.Handle.ToInt64());
                 Size delta = new Size(0, 0);
                 CGPoint point = t.LocationInView(t.View);
                 Element.HandleTouchDown(touchId, IOSTypecast.ToPoint(point), delta, 0, 0, 0);
@@ -369,7 +395,7 @@ namespace IxvoTran.Diagramming.iOS
             for (int i = 0; i < touchesArray.Length; i++)
             {
                 UITouch t = touchesArray[i];
-                int touchId = t.Handle.ToInt32();
+                int touchId = unchecked((int)t.Handle.ToInt64());
                 Size delta = new Size(0, 0);
                 CGPoint point = t.LocationInView(t.View);
                 Element.HandleTouchMove(touchId, IOSTypecast.ToPoint(point), delta, 0, 0, 0);
@@ -385,7 +411,7 @@ namespace IxvoTran.Diagramming.iOS
             for (int i = 0; i < touchesArray.Length; i++)
             {
                 UITouch t = touchesArray[i];
-                int touchId = t.Handle.ToInt32();
+                int touchId = unchecked((int)t.Handle.ToInt64());
                 Size delta = new Size(0, 0);
                 CGPoint point = t.LocationInView(t.View);
                 Element.HandleTouchUp(touchId, IOSTypecast.ToPoint(point), delta, 0, 0, 0);
@@ -408,7 +434,7 @@ namespace IxvoTran.Diagramming.iOS
             for (int i = 0; i < touchesArray.Length; i++)
             {
                 UITouch t = touchesArray[i];
-                int touchId = t.Handle.ToInt32();
+                int touchId = unchecked((int)t.Handle.ToInt64());
                 Size delta = new Size(0, 0);
                 CGPoint point = t.LocationInView(t.View);
                 Element.HandleTouchCancel(touchId, IOSTypecast.ToPoint(point), delta, 0, 0, 0);

@@ -245,6 +245,12 @@ namespace UIKit
 			recognizer.View = this;
 		}
 
+		public void RemoveGestureRecognizer(UIGestureRecognizer recognizer)
+		{
+			recognizers.Remove(recognizer);
+			recognizer.View = null;
+		}
+
 		public void SetNeedsDisplay() => NeedsDisplay.Add(Bounds);
 		public void SetNeedsDisplayInRect(CGRect rect) => NeedsDisplay.Add(rect);
 
