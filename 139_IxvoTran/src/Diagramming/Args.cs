@@ -112,7 +112,7 @@ namespace IxvoTran.Diagramming
             {
                 // While the destination is being dragged, the node under the pointer stands in for
                 // the current destination. Returns null when there is no link.
-                if (ChangingDestination)
+                if (Link != null && ChangingDestination)
                     return node;
                 else
                     return Link == null ? null : Link.Destination;

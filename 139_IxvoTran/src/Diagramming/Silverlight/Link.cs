@@ -320,9 +320,8 @@ namespace IxvoTran.Diagramming.Silverlight
 		{
 			get
 			{
-				// ChangingDestination dereferences Link, so a null link throws here before the
-				// null check below is reached.
-				if (ChangingDestination)
+				// ChangingDestination dereferences Link, so it is read only when there is a link.
+				if (Link != null && ChangingDestination)
 					return node;
 				return Link == null ? null : Link.Destination;
 			}
