@@ -255,7 +255,7 @@ namespace IxvoTran.Diagramming
             }
             else if (
                 mouseDownPoint.HasValue &&
-                Utilities.Distance(point, mouseDownPoint.Value) < 2)
+                Utilities.Distance(point, mouseDownPoint.Value) <= GraphicsUnit.WpfPoint.Convert(2, Diagram.MeasureUnit))
             {
                 SelectItemAt(point);
             }

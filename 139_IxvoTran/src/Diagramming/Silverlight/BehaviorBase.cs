@@ -177,9 +177,9 @@ namespace IxvoTran.Diagramming.Silverlight
             }
 			else if (mouseDownPoint.HasValue)
 			{
-				// Any release that does not end a drag counts as a click; the 2 here is raw
-				// document units, unlike the MeasureUnit-converted threshold in OnMouseMove.
-				if (Utilities.Distance(pt, mouseDownPoint.Value) < 2)
+				// Any release that does not end a drag counts as a click; the 2 here is the same
+				// MeasureUnit-converted threshold as in OnMouseMove.
+				if (Utilities.Distance(pt, mouseDownPoint.Value) <= GraphicsUnit.WpfPoint.Convert(2, Diagram.MeasureUnit))
 				{
 					// Without Ctrl, or when multiple selection is off, the selection is cleared
 					// first; with Ctrl the click toggles the item in the existing selection.
