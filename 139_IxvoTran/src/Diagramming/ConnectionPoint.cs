@@ -235,7 +235,7 @@ namespace IxvoTran.Diagramming
 					Point pt = new Point();
 					if (GetAnchorPos(value, ref pt))
 					{
-						AnchorPointDetails.SetAnchor(AnchorPointDetails.AnchorPattern, value);
+						AnchorPointDetails.SetAnchor(Node.AnchorPattern, value);
 						AnchorPointDetails.SetDiagramLocation(node, pt);
 					}
 					else
