@@ -442,9 +442,10 @@ namespace IxvoTran.Diagramming
 				foreach (DiagramNode n in sel.Nodes)
 				{
 					Rect nodeBounds = n.GetBounds();
-					if (!Utilities.Contains(GetBounds(), nodeBounds))
+					if (nodes.Contains(n) && !Utilities.Contains(GetBounds(), nodeBounds))
 					{
 						nodes.Remove(n, false);
+						n.Container = null;
 						if (n.Diagram != null)
 							n.Diagram.RaiseContainerChildRemoved(this, n);
 					}
