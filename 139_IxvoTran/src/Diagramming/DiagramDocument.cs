@@ -129,6 +129,8 @@ namespace IxvoTran.Diagramming
 			{
 				// Existing pages are removed before parsing, so a failed load leaves the document
 				// empty or partly filled.
+				foreach (DiagramPage existing in pages)
+					existing.EventTarget = existing;
 				pages.Clear();
 
 				XElement root = document.Element("DiagramDocument");
@@ -188,11 +190,19 @@ namespace IxvoTran.Diagramming
 		/// <param name="clearDirty">Determines if the dirty indicator will be cleared.</param>
 		public string SaveToString(SaveToStringFormat format, bool clearDirty)
 		{
-			switch (format)
+			bool wasDirty = dirty;
+			try
 			{
-				case SaveToStringFormat.Base64: return SaveToBase64String();
-				case SaveToStringFormat.Xml: return SaveToPlainString();
-				default: return "";
+				switch (format)
+				{
+					case SaveToStringFormat.Base64: return SaveToBase64String();
+					case SaveToStringFormat.Xml: return SaveToPlainString();
+					default: return "";
+				}
+			}
+			finally
+			{
+				if (!clearDirty) dirty = wasDirty;
 			}
 		}
 
