@@ -331,7 +331,7 @@ namespace IxvoTran.Diagramming {
             }
             this.EndPoint = location;
             this.UpdatePoints(location);
-            this.destinationConnection = new DummyConnectionPoint(this, false, location);
+            this.destinationConnection = new DummyConnectionPoint(this, true, location);
         }
         
         /// <summary>
@@ -592,8 +592,8 @@ namespace IxvoTran.Diagramming {
         public override void RestoreLocationState(DiagramItemState state) {
             DiagramLinkState linkState = (state as DiagramLinkState);
             if ((linkState != null)) {
-                // The saved list is used directly, not copied.
-                this.points = linkState.ControlPoints;
+                // The saved list is copied so later edits do not change the saved state.
+                this.points = new List<Point>(linkState.ControlPoints);
                 this.OnShapeChanged(false, false);
             }
         }
@@ -1148,8 +1148,8 @@ namespace IxvoTran.Diagramming {
                 if ((LinkShape.Bezier == this.shape)) {
                     // For Bezier segments the direction is taken from two nearby curve parameters
                     // (0.45 and 0.5) rather than from control points.
-                    dir = Utilities.GetBezierPt(this.points, i, 0.5);
-                    pos = Utilities.GetBezierPt(this.points, i, 0.45);
+                    dir = Utilities.GetBezierPt(this.points, i, 0.45);
+                    pos = Utilities.GetBezierPt(this.points, i, 0.5);
                 }
                 else {
                     dir = this.points[i];
@@ -1173,7 +1173,7 @@ namespace IxvoTran.Diagramming {
                 outline.Data = null;
             }
             else {
-                if (!geometryValid) outline.Data = shape.CreateOutlineGeometry(shapeSize, shapeSize, this.MeasureUnit);
+                if (!geometryValid || (outline.Data == null)) outline.Data = shape.CreateOutlineGeometry(shapeSize, shapeSize, this.MeasureUnit);
                 Vector delta = Utilities.Subtract(pos, dir);
                 // Arrowhead geometry is built pointing up in a 100×100 box. It is rotated by the
                 // direction angle plus 90°, centred on X=50, shifted to X=0, scaled to
