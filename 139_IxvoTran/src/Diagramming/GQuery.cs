@@ -39,7 +39,7 @@ namespace IxvoTran.Diagramming
         public const string logicalOR = "||";
         public const string operatorEqual = "==";
         public const string operatorLessOREqual = "<=";
-        public const string operatorGreatOREqual = "=>";
+        public const string operatorGreatOREqual = ">=";
         public const string operatorLess = "<";
         public const string operatorGreat = ">";
         public const string operatorDifferent = "!=";
@@ -179,9 +179,8 @@ namespace IxvoTran.Diagramming
             }
 
             #region collection logic
-            // "current" keeps the set as it is and only works when there is exactly one item; with
-            // more items it falls through to the lookup, where the method is null.
-            if (GQueryKeys.current == methodText && dItems.Count == 1)
+            // "current" keeps the set as it is and never reaches the lookup, where the method is null.
+            if (GQueryKeys.current == methodText)
             {
                 collectItems = new DiagramItemCollection();
                 foreach (DiagramItem di in dItems) collectItems.Add(di);
@@ -205,9 +204,9 @@ namespace IxvoTran.Diagramming
                         dc = (DiagramItemCollection)res;
                     if (!string.IsNullOrEmpty(MSSGBoxErrors))
                     {
-                        // The position is where the remaining query text first appears in the
+                        // The position is where the failing step first appears in the
                         // whole query, so repeated substrings can report an earlier position.
-                        int errorPos = WholeQuery.IndexOf(queryText);
+                        int errorPos = WholeQuery.IndexOf(currSintax);
                         MSSGBoxErrors += "problem at position: " + errorPos;
                         collectItems = null;
                         throw new ArgumentException(MSSGBoxErrors);
@@ -252,9 +251,10 @@ namespace IxvoTran.Diagramming
                 string[] splitPrefix = splitsintax[cnt].Split(new string[] { GQueryKeys.predicatStart, GQueryKeys.predicatEnd }, StringSplitOptions.RemoveEmptyEntries);
                 // Only step names are checked here; a step like "[x]" with no name yields the
                 // predicate as splitPrefix[0] and is reported as an unknown step.
-                if (!GQueriesHash.ContainsKey(splitPrefix[0]))
+                string stepName = splitPrefix.Length > 0 ? splitPrefix[0] : splitsintax[cnt];
+                if (!GQueriesHash.ContainsKey(stepName))
                 {
-                    mssgText = "Incorrect query sintax: " + splitPrefix[0];
+                    mssgText = "Incorrect query sintax: " + stepName;
                     int errorPos = incrementalText.Length;
                     mssgText += "\nproblem at position: " + errorPos;
                     return false;
@@ -487,8 +487,8 @@ namespace IxvoTran.Diagramming
             DiagramLink link = dItem as DiagramLink;
             if (link == null)
             {
-                // This path leaves the message empty, so a non-link item gives an empty result
-                // here and does not raise an error.
+                // A non-link item sets the message, so it raises an error like the other steps.
+                mssgbox = "Wrong sequence: ";
                 return null;
             }
             DiagramItemCollection resColl = new DiagramItemCollection();

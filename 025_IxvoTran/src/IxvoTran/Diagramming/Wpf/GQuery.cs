@@ -131,9 +131,8 @@ namespace IxvoTran.Diagramming.Wpf
                 mssgTxt = "Incorrect query syntax: " + methodName;
                 throw new System.ArgumentException(mssgTxt);
             }
-            // "current" passes the single item through unchanged; with more than one item it falls
-            // through to the table lookup.
-            if (methodName == "current" && dItems.Count == 1)
+            // "current" passes the set through unchanged and never reaches the table lookup.
+            if (methodName == "current")
             {
                 collectItems = new DiagramItemCollection();
                 foreach (DiagramItem d in dItems)
@@ -166,10 +165,10 @@ namespace IxvoTran.Diagramming.Wpf
                 if (arrResult != null && arrResult is DiagramItemCollection)
                     newResults = (DiagramItemCollection)arrResult;
                 // An error from any item aborts the whole query; the position is where the
-                // remaining path starts in the full query, or -1 if it cannot be found.
+                // failing step starts in the full query, or -1 if it cannot be found.
                 if (!string.IsNullOrEmpty(mssgTxt))
                 {
-                    int index = WholeQuery.IndexOf(queryText);
+                    int index = WholeQuery.IndexOf(syntax);
                     mssgTxt += "problem at position: " + index;
                     collectItems = null;
                     throw new System.ArgumentException(mssgTxt);
@@ -213,9 +212,10 @@ namespace IxvoTran.Diagramming.Wpf
                 strError += queries[i] + "/";
                 string[] stepArr = queries[i].Split(new[] { "[", "]" },
                                                     System.StringSplitOptions.RemoveEmptyEntries);
-                if (!GQueriesHash.ContainsKey(stepArr[0]))
+                string stepName = stepArr.Length > 0 ? stepArr[0] : queries[i];
+                if (!GQueriesHash.ContainsKey(stepName))
                 {
-                    mssgText = "Incorrect query syntax: " + stepArr[0];
+                    mssgText = "Incorrect query syntax: " + stepName;
                     // The reported position is the length of the query prefix up to and including
                     // the failing step and its trailing slash.
                     int index = strError.Length;
@@ -296,7 +296,7 @@ namespace IxvoTran.Diagramming.Wpf
             {
                 // For "weight > 2" this yields ["weight ", " 2"], which passes the check; a
                 // condition with no operator yields one part and is rejected.
-                string[] predicate = condition.Split(new[] { "!=", "=>", "<=", "==", "<", ">" },
+                string[] predicate = condition.Split(new[] { "!=", ">=", "<=", "==", "<", ">" },
                                                      System.StringSplitOptions.RemoveEmptyEntries);
                 if (predicate.Length != 2)
                 {
@@ -445,10 +445,12 @@ namespace IxvoTran.Diagramming.Wpf
         {
             mssgbox = string.Empty;
             DiagramLink link = dItem as DiagramLink;
-            // A non-link here returns null with no message, so the step yields nothing instead of
-            // raising an error.
+            // A non-link sets the message, so it raises an error like the other steps.
             if (link == null)
+            {
+                mssgbox = "Wrong sequence: ";
                 return null;
+            }
 
             DiagramItemCollection destination = new DiagramItemCollection();
             if (CheckPredicatesStatement(link.Destination, predicates))
