@@ -45,9 +45,11 @@ namespace IxvoTran.Diagramming.Lanes
                         "Cannot query or modify the state of a cell cluster after its underlying grid's structure has changed.");
                 }
 
-                // Each read returns a new CellClusterStyle bound to the same range, not a stored
-                // object.
-                return new CellClusterStyle(this.grid, this.columnStart, this.columnEnd, this.rowStart, this.rowEnd);
+                // The CellClusterStyle bound to this range is created on first read and reused
+                // afterwards.
+                if (this.style == null)
+                    this.style = new CellClusterStyle(this.grid, this.columnStart, this.columnEnd, this.rowStart, this.rowEnd);
+                return this.style;
             }
             set
             {
@@ -92,5 +94,6 @@ namespace IxvoTran.Diagramming.Lanes
         private int rowStart;
         private int rowEnd;
         private bool valid;
+        private CellClusterStyle style;
     }
 }

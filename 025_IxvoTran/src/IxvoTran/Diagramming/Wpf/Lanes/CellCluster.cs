@@ -51,9 +51,11 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 				if (!valid)
 					throw new System.InvalidOperationException("Cannot query or modify the state of a cell cluster after its underlying grid's structure has changed.");
 
-				// A new range style object is returned on every read, each one registering on the
-				// grid's invalidation. Setting a property on it writes into the individual cells.
-				return new CellClusterStyle(grid, columnStart, columnEnd, rowStart, rowEnd);
+				// The range style object is created on first read and reused afterwards. Setting a
+				// property on it writes into the individual cells.
+				if (style == null)
+					style = new CellClusterStyle(grid, columnStart, columnEnd, rowStart, rowEnd);
+				return style;
 			}
 			set
 			{
@@ -133,5 +135,6 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
 		/// Indicates whether the cell cluster is still valid.
 		/// </summary>
 		private bool valid;
+		private CellClusterStyle style;
 	}
 }
