@@ -1059,7 +1059,7 @@ namespace IxvoTran.Diagramming.Lanes
 				return;
 
 			// Only leaf headers map to a column. A parent resize is reported through its leaves.
-			int hc = GetIndex(header);
+			int hc = GetColumnIndex(header);
 			if (hc == -1)
 				return;
 
@@ -1212,7 +1212,7 @@ namespace IxvoTran.Diagramming.Lanes
 			if (!ShouldRaiseCellBoundsChanged())
 				return;
 
-			int hr = GetIndex(header);
+			int hr = GetRowIndex(header);
 			if (hr == -1)
 				return;
 
