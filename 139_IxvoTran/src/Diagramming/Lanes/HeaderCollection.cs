@@ -20,8 +20,7 @@ namespace IxvoTran.Diagramming.Lanes
         }
 
         /// <summary>
-        /// A null parent means a top-level list, and the parent notifications then dereference it
-        /// directly.
+        /// A null parent means a top-level list, and the parent notifications are then skipped.
         /// </summary>
         internal HeaderCollection(Header parent)
         {
@@ -46,7 +45,7 @@ namespace IxvoTran.Diagramming.Lanes
         { 		
             // Loading replaces the contents; each header goes through Add so it gets its parent
             // set and raises an Add event.
-            innerList.Clear();
+            Clear();
 
             IEnumerable<XElement> headerNodes = element.SelectNodes("Header");
             foreach (XElement headerNode in headerNodes)
@@ -66,12 +65,12 @@ namespace IxvoTran.Diagramming.Lanes
 		/// </summary>
 		private void OnHeaderAdded(Header header)
 		{
-            this.parent.NotifyHeaderAdded(header);
+            if (this.parent != null) this.parent.NotifyHeaderAdded(header);
         }
 		
 		private void OnHeaderRemoved(Header header)
 		{
-            this.parent.NotifyHeaderRemoved(header);
+            if (this.parent != null) this.parent.NotifyHeaderRemoved(header);
         }
 
         private void RaiseCollectionChanged(NotifyCollectionChangedAction action)
