@@ -656,11 +656,12 @@ namespace IxvoTran.Diagramming.Layout
         }
 
         /// <summary>
-        /// Removes only the backing virtual node; the graph's node collection is not changed here.
+        /// Removes the backing virtual node and the node's entry in the graph's node collection.
         /// </summary>
         protected override void RemoveNode(INode node)
         {
             (this.Diagram as VirtualizingDiagram).VirtualNodes.Remove((node as VirtualFCNode).Owner as VirtualNode);
+            this.Nodes.Remove(node);
         }
 
         protected override object CreateLink(INode origin, INode destination)

@@ -128,11 +128,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		}
 
 		/// <summary>
-		/// Unlike the base, this does not take the node out of the graph's own Nodes collection.
+		/// Like the base, this also takes the node out of the graph's own Nodes collection.
 		/// </summary>
 		protected override void RemoveNode(INode virtualNode)
 		{
 			(Diagram as VirtualizingDiagram).VirtualNodes.Remove((virtualNode as VirtualFCNode).Owner as NodeItem);
+			Nodes.Remove(virtualNode);
 		}
 
 		/// <summary>
