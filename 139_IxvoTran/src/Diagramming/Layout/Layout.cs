@@ -529,9 +529,9 @@ namespace IxvoTran.Diagramming.Layout
 				foreach (CoupleObjectBounds co in arrangedBounds)
 				{
 					FCGraph graph = co.Obj as FCGraph;
-					// The packed bounds were measured with GetBounds(true); here GetBounds(false)
-					// is used for the offset, so the two may differ.
-					Rect gr = graph.GetBounds(false);
+					// The packed bounds were measured with GetBounds(true), and the offset uses
+					// the same bounds.
+					Rect gr = graph.GetBounds(true);
 					double xoffset = co.Bounds.X - gr.X;
 					double yoffset = co.Bounds.Y - gr.Y;
 
@@ -1206,15 +1206,18 @@ namespace IxvoTran.Diagramming.Layout
 
 
 		/// <summary>
-		/// Same merging as the ILink overload, but when uniq is set the copy scanned for removal
-		/// still holds the duplicates, while the link itself already has the unique points.
+		/// Same merging as the ILink overload; when uniq is set the copy is taken again after the
+		/// link has received the unique points.
 		/// </summary>
 		internal static void RemoveMidleSegmentPoint(DiagramLink link, bool uniq)
 		{
 			List<Point> pointsCollection = Utilities.Clone(link.ControlPoints);
 
 			if (uniq)
+			{
 				SetPoints(link, Unique(pointsCollection));
+				pointsCollection = Utilities.Clone(link.ControlPoints);
+			}
 
 			double Epsilon = Math.Pow(Math.E, -10);
 

@@ -440,9 +440,8 @@ namespace IxvoTran.Diagramming.Silverlight.Layout
                 foreach (CoupleObjectBounds coupl in coupleObjs)
                 {
                     FCGraph tmpGraph = coupl.Obj as FCGraph;
-                    // Bounds are taken with false here, while MoveGraph recorded them with true.
-                    // The translation is measured against this second bounds.
-                    Rect tmpBounds = tmpGraph.GetBounds(false);
+                    // Bounds are taken with true here, as MoveGraph recorded them.
+                    Rect tmpBounds = tmpGraph.GetBounds(true);
                     double xTranslate = coupl.Bounds.X - tmpBounds.X;
                     double yTranslate = coupl.Bounds.Y - tmpBounds.Y;
                     MoveGraph(tmpGraph, xTranslate, yTranslate);
@@ -1006,8 +1005,8 @@ namespace IxvoTran.Diagramming.Silverlight.Layout
         }
 
         /// <summary>
-        /// Same as the ILink overload, except that when uniq is set the collection being edited is
-        /// not refreshed after deduplication. It also handles a three-point result whose ends
+        /// Same as the ILink overload; when uniq is set the collection being edited is taken again
+        /// after deduplication. It also handles a three-point result whose ends
         /// coincide by doubling the middle point, so the route is four points long.
         /// </summary>
         internal static void RemoveMidleSegmentPoint(DiagramLink link, bool uniq)
@@ -1015,7 +1014,10 @@ namespace IxvoTran.Diagramming.Silverlight.Layout
             List<Point> uniqCollctn = Utilities.Clone(link.ControlPoints);
 
             if (uniq)
+            {
                 SetPoints(link, Unique(uniqCollctn));
+                uniqCollctn = Utilities.Clone(link.ControlPoints);
+            }
 
             double touleran = Math.Pow(Math.E, -10);
             for (int i = 0; i < link.ControlPoints.Count - 2; i++)

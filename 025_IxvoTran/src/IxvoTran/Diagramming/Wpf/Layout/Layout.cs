@@ -392,7 +392,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			foreach (CoupleObjectBounds item in arranged)
 			{
 				LayoutGroup graph = (LayoutGroup)item.Obj;
-				Rect bounds = graph.GetBounds(false);
+				Rect bounds = graph.GetBounds(true);
 				OrganizeGroup(graph, item.Bounds.X - bounds.X, item.Bounds.Y - bounds.Y);
 			}
 		}
