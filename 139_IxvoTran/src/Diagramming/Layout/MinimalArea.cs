@@ -30,9 +30,9 @@ namespace IxvoTran.Diagramming.Layout
 
             foreach (CoupleObjectBounds cpl in graphBounds)
             {
-                // Each node is padded by half of each gap. Two neighbours together add one full
-                // gap; for example, margins of 10 turn a 40 wide node into 45.
-                Size sz = new Size(cpl.Bounds.Width + margins.Width / 2, cpl.Bounds.Height + margins.Height / 2);
+                // Each node is padded by half of each gap on each side. Two neighbours together add one full
+                // gap; for example, margins of 10 turn a 40 wide node into 50.
+                Size sz = new Size(cpl.Bounds.Width + margins.Width, cpl.Bounds.Height + margins.Height);
                 Point pt = new Point(cpl.Bounds.X, cpl.Bounds.Y);
                 Rect rt = new Rect(pt, sz);
                 nodesBoundsEnlarged.Add(rt);
@@ -187,7 +187,7 @@ namespace IxvoTran.Diagramming.Layout
                 coupleTemp.Bounds = new Rect(mPt, mSize);
                 newGraphBounds.Add(coupleTemp);
 
-                yPos += coupleTemp.Bounds.Height;
+                yPos += coupleTemp.Bounds.Height + margins.Height;
             }
             return true;
         }

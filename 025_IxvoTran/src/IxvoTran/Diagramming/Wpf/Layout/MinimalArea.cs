@@ -24,11 +24,11 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			ArrayList objects = new ArrayList();
 			foreach (CoupleObjectBounds couple in graphBounds)
 			{
-				// Each rect grows by half a margin on each axis, and the top-left offset is added
-				// back later. For a 100x50 block with 20x10 margins, the packed cell is 110x55.
+				// Each rect grows by half a margin on each side, and the top-left offset is added
+				// back later. For a 100x50 block with 20x10 margins, the packed cell is 120x60.
 				Size boundsSize = new Size(
-					couple.Bounds.Width + margins.Width / 2,
-					couple.Bounds.Height + margins.Height / 2);
+					couple.Bounds.Width + margins.Width,
+					couple.Bounds.Height + margins.Height);
 				Point boundsLocation = new Point(
 					couple.Bounds.X,
 					couple.Bounds.Y);
@@ -184,7 +184,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 					actGlobHeight1 + margins.Height / 2);
 				actObject.Bounds = new Rect(p, actSize);
 				newGraphBounds.Add(actObject);
-				actGlobHeight1 = actGlobHeight1 + actObject.Bounds.Height;
+				actGlobHeight1 = actGlobHeight1 + actObject.Bounds.Height + margins.Height;
 			}
 			return true;
 		}
