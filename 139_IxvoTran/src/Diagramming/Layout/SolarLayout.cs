@@ -59,17 +59,6 @@ namespace IxvoTran.Diagramming.Layout
 			// allow any link direction for any node
 			IxvoTran.Layout.IGraph[] graphs = Split(fcGraph, diagram, true, this.reversedLinks);
 
-			// Reset every link to a single straight segment so the tree layout starts from plain
-			// links; links that don't belong to a DiagramLink are skipped.
-			foreach (AbstractFCLink link in fcGraph.Links)
-			{
-				DiagramLink dlink = link.Owner as DiagramLink;
-				if (dlink == null) continue;
-
-				dlink.Shape = LinkShape.Polyline;
-				dlink.SegmentCount = 1;
-			}
-
 			// A Root that matches no node gives null, and then each component is handled with its
 			// own root.
 			IxvoTran.Layout.INode forcedRoot = FindNode(fcGraph, this.root);
@@ -114,6 +103,17 @@ namespace IxvoTran.Diagramming.Layout
 				// Only components added here are registered and processed in later steps, and each
 				// component is added once because graphs holds distinct objects.
 				rootIndex.Add(fcg, otherRoot);
+
+				// Reset every link of an arranged component to a single straight segment so the tree
+				// layout starts from plain links; links that don't belong to a DiagramLink are skipped.
+				foreach (AbstractFCLink link in fcg.Links)
+				{
+					DiagramLink dlink = link.Owner as DiagramLink;
+					if (dlink == null) continue;
+
+					dlink.Shape = LinkShape.Polyline;
+					dlink.SegmentCount = 1;
+				}
 
 				RegisterNodes(fcg);
 				RegisterLinks(fcg);
