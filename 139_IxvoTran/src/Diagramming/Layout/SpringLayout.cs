@@ -184,7 +184,11 @@ namespace IxvoTran.Diagramming.Layout
 					RepulsionFactor = RepulsionFactor,
 					Root = Root,
 					SplitGraph = SplitGraph,
-					Stretch = Stretch
+					Stretch = Stretch,
+					LayoutMethod = LayoutMethod,
+					RandomSeed = RandomSeed,
+					Randomize = Randomize,
+					LayoutArea = LayoutArea
 				};
 
 				// The straight layout moves the diagram nodes before this instance builds its own
