@@ -28,7 +28,7 @@ namespace IxvoTran.Layout
 
         /// <summary>
         /// Identical references, including two nulls, are equal. A null sorts before any value. An
-        /// object that has no bounds gets -1 in either argument position.
+        /// object that has no bounds sorts before any object that has; two such objects are equal.
         /// </summary>
         public int Compare(object y, object x)
         {
@@ -48,10 +48,10 @@ namespace IxvoTran.Layout
                 return 1;
 
             if (!(y is Rect) && !(y is InfoArray) && !(y is Windows.Foundation.Rect) && !(y is INode))
-                return -1;
+                return (x is Rect || x is InfoArray || x is Windows.Foundation.Rect || x is INode) ? -1 : 0;
 
             if (!(x is Rect) && !(x is InfoArray) && !(x is Windows.Foundation.Rect) && !(x is INode))
-                return -1;
+                return 1;
 
             Rect r1;
             if (y is INode)

@@ -40,12 +40,12 @@ namespace IxvoTran.Diagramming.Layout
                 return -1;
             if (x == null)
                 return 1;
-            // An item of any other type sorts before everything, even when both items are of other
-            // types, so the ordering is not consistent for mixed input.
+            // An item of any other type sorts before every item of a known type; two items of other
+            // types compare as equal.
             if (!(y is Rect) && !(y is InfoArray) && !(y is ShapeNode) && !(y is Layout.CoupleObjectBounds))
-                return -1;
+                return (x is Rect || x is InfoArray || x is ShapeNode || x is Layout.CoupleObjectBounds) ? -1 : 0;
             if (!(x is Rect) && !(x is InfoArray) && !(x is ShapeNode) && !(x is Layout.CoupleObjectBounds))
-                return -1;
+                return 1;
 
             //bounds from object1
 
