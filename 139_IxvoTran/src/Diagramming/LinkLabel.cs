@@ -200,7 +200,7 @@ namespace IxvoTran.Diagramming
 			
 			double x = 0, y = 0;
 			// Left places the label wholly left of the pivot and Right wholly right of it; with
-			// width 40 and pivot x 100, Left gives x = 60 - Margin.Right and Right gives x = 140 +
+			// width 40 and pivot x 100, Left gives x = 60 - Margin.Right and Right gives x = 100 +
 			// Margin.Left. Stretch is treated like Left.
 			switch (HorizontalContentAlignment)
 			{
@@ -212,7 +212,7 @@ namespace IxvoTran.Diagramming
 					x = p.X - size.Width / 2;
 					break;
 				case HorizontalAlignment.Right:
-					x = p.X + size.Width + Margin.Left;
+					x = p.X + Margin.Left;
 					break;
 			}
 			
@@ -228,7 +228,7 @@ namespace IxvoTran.Diagramming
 					y = p.Y - size.Height / 2;
 					break;
 				case VerticalAlignment.Bottom:
-					y = p.Y + size.Height + Margin.Top;
+					y = p.Y + Margin.Top;
 					break;
 			}
 
@@ -332,8 +332,8 @@ namespace IxvoTran.Diagramming
 			}
 
 			// Reached when the target is at or past the end (factor >= 1) or the polyline is empty
-			// or a single point; it falls back to the first point, not the last.
-			return segments[0];
+			// or a single point; it falls back to the last point.
+			return segments[segments.Count - 1];
 		}
 
 		private double Length(List<Point> segments)
