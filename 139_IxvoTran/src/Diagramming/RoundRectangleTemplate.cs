@@ -132,7 +132,7 @@ namespace IxvoTran.Diagramming
 		internal override bool HitTest(Point point, double[] data, double maxDist)
 		{
 			Rect rc = new Rect(data[0], data[1], data[2], data[3]);
-			return point.PointInRect(new Size(rc.Width, rc.Height));
+			return rc.Contains(point);
 		}
 
 		internal override void CreatePath(PathFigure figure)
