@@ -114,6 +114,7 @@ namespace IxvoTran.Diagramming
                     ClearInternal();
 
                 AddItemInternal(item);
+                RecalcRect();
                 Diagram.ActiveItem = item;
             }
 
@@ -266,6 +267,8 @@ namespace IxvoTran.Diagramming
             foreach (DiagramItem it in selectedItems)
             {
                 it.SetSelected(false);
+                if (it is DiagramNode)
+                    ((DiagramNode)it).UpdateAnchorVisibility();
             }
 
             ClearCollections();
@@ -447,6 +450,7 @@ namespace IxvoTran.Diagramming
 
 			foreach (DiagramItem item in hits)
 				AddItemInternal(item);
+			RecalcRect();
 
 			hits.Clear();
 
@@ -495,7 +499,15 @@ namespace IxvoTran.Diagramming
 
 		void OnClearingItems(object sender, EventArgs e)
 		{
-            DiagramItemCollection items = (DiagramItemCollection)sender;
+            DiagramNodeCollection nodes = sender as DiagramNodeCollection;
+            if (nodes != null)
+                while (nodes.Count > 0)
+                    RemoveItem(nodes[nodes.Count - 1]);
+            DiagramLinkCollection links = sender as DiagramLinkCollection;
+            if (links != null)
+                while (links.Count > 0)
+                    RemoveItem(links[links.Count - 1]);
+            DiagramItemCollection items = sender as DiagramItemCollection;
             if (items != null)
             {
                 // Removes from the end until the collection is empty, each time through RemoveItem

@@ -376,7 +376,15 @@ namespace IxvoTran.Diagramming.Silverlight
 
 		private void OnClearingItems(object sender, EventArgs e)
 		{
-			DiagramItemCollection coll = (DiagramItemCollection)sender;
+			DiagramNodeCollection nodes = sender as DiagramNodeCollection;
+			if (nodes != null)
+				while (nodes.Count > 0)
+					RemoveItem(nodes[nodes.Count - 1]);
+			DiagramLinkCollection links = sender as DiagramLinkCollection;
+			if (links != null)
+				while (links.Count > 0)
+					RemoveItem(links[links.Count - 1]);
+			DiagramItemCollection coll = sender as DiagramItemCollection;
 			if (coll != null)
 			{
 				// Removes from the end so indices stay valid while the collection shrinks.
