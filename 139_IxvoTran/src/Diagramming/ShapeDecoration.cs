@@ -45,11 +45,11 @@ namespace IxvoTran.Diagramming
 
 			// With an empty elements array the figure keeps its default start point and gets no
 			// segments.
-			if (elements.Length > 0)
+			if (elements != null && elements.Length > 0)
 				figure.StartPoint = elements[0].StartPoint;
 
 			// Elements are appended in array order, so the outline follows the stored order.
-			for (int i = 0; i < elements.Length; i++)
+			for (int i = 0; elements != null && i < elements.Length; i++)
 			{
 				ElementTemplate e = elements[i];
 				e.CreatePath(figure);
@@ -57,7 +57,7 @@ namespace IxvoTran.Diagramming
             
 			geometry = 
                 new PathGeometry() 
-                { Transform = transform };
+                { Transform = transform, FillRule = rule };
 			geometry.Figures.Add(figure);
 			
             path = new Path();
@@ -89,7 +89,7 @@ namespace IxvoTran.Diagramming
 
             geometry = new PathGeometry();
             
-			for (int i = 0; i < elements.Length; i++)
+			for (int i = 0; elements != null && i < elements.Length; i++)
 			{
 				if (i == 0) 
 					figure.StartPoint = elements[0].StartPoint;
@@ -100,6 +100,7 @@ namespace IxvoTran.Diagramming
 			
             geometry.Figures.Add(figure);
             geometry.Transform = transform;
+            geometry.FillRule = rule;
 
 			return geometry;
 		}
@@ -179,7 +180,7 @@ namespace IxvoTran.Diagramming
                 return null;
                 
 			List<ElementTemplate> list = new List<ElementTemplate>();
-			foreach (XElement xmlElt in xmlElts.Nodes())
+			foreach (XElement xmlElt in xmlElts.Elements())
 			{
 				ElementTemplate template =
 					ElementTemplate.FromXmlName(xmlElt.Name.LocalName);
