@@ -100,8 +100,9 @@ namespace IxvoTran.Diagramming
 
 			target.SetAttributeValue("version", FileFormatVersion.ToString());
 
-			// Throws if Shapes is null, which is the state right after the parameterless
-			// constructor.
+			// Shapes is null right after the parameterless constructor; an empty library is
+			// written then.
+			if (shapes != null)
 			foreach (Shape shape in shapes)
 			{
 				XElement shapeElement = context.AddChildElement("shape", target);

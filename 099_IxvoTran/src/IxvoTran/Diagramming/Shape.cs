@@ -586,8 +586,7 @@ namespace IxvoTran.Diagramming
 		/// <param name="shapes">Shapes to be included in the library.</param>
 		public ShapeLibrary(Shape[] shapes)
 		{
-			// The parameterless constructor leaves this null, so Shapes must be set before saving
-			// or the loop throws.
+			// The parameterless constructor leaves this null; an empty library is saved then.
 			this.shapes = shapes;
 		}
 
@@ -630,6 +629,7 @@ namespace IxvoTran.Diagramming
 			document.AppendChild(root);
 			root.SetAttribute("version", currentVersion.ToString());
 
+			if (shapes != null)
 			foreach (Shape shape in shapes)
 			{
 				XmlElement shapeElem = context.AddChildElement("Shape", root);
