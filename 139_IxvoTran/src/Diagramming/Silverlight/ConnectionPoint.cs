@@ -236,7 +236,7 @@ namespace IxvoTran.Diagramming.Silverlight
 				Point anchorPoint = new Point();
 				if (GetAnchorPos(value, ref anchorPoint))
 				{
-                    AnchorPointDetails.SetAnchor(AnchorPointDetails.AnchorPattern, value);
+                    AnchorPointDetails.SetAnchor(Node.AnchorPattern, value);
                     AnchorPointDetails.SetDiagramLocation(node, anchorPoint);
 				}
 				else
