@@ -60,6 +60,8 @@ namespace IxvoTran.Diagramming
 		{
 			this.nodes = new DiagramNodeCollection(true);
 			AttachHandlers(nodes);
+			allowAddChildren = prototype.allowAddChildren;
+			allowRemoveChildren = prototype.allowRemoveChildren;
 		}
 
 		private void AttachHandlers(DiagramNodeCollection collection)
@@ -314,7 +316,7 @@ namespace IxvoTran.Diagramming
 			else
 			{
 				DiagramNode node = item as DiagramNode;
-				if (node != null && !this.nodes.Contains(node))
+				if (node != null)
 				{
 					// Dropping a node that already belongs here counts as accepted without a
 					// change.

@@ -45,6 +45,8 @@ namespace IxvoTran.Diagramming.Silverlight
 		{
 			this.nodes = new DiagramNodeCollection(true);
 			this.AttachHandlers(nodes);
+			this.allowAddChildren = prototype.allowAddChildren;
+			this.allowRemoveChildren = prototype.allowRemoveChildren;
 		}
 
 		void AttachHandlers(DiagramNodeCollection collection)
@@ -266,7 +268,7 @@ namespace IxvoTran.Diagramming.Silverlight
 			else if (item is DiagramNode)
 			{
 				DiagramNode node = item as DiagramNode;
-				if (node != null && !this.nodes.Contains(node))
+				if (node != null)
 				{
 					// A node that already belongs to this container counts as a successful drop
 					// without any changes.
@@ -367,9 +369,10 @@ namespace IxvoTran.Diagramming.Silverlight
 				foreach (DiagramNode node in selection.Nodes)
 				{
 					Rect nb = node.GetBounds();
-					if (!Utilities.Contains(this.GetBounds(), nb))
+					if (!Utilities.Contains(this.GetBounds(), nb) && nodes.Contains(node))
 					{
 						this.nodes.Remove(node, false);
+						node.Container = null;
 						if (node.Diagram != null)
 							node.Diagram.RaiseContainerChildRemoved(this, node);
 					}
