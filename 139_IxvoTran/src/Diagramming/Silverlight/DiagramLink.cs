@@ -118,6 +118,8 @@ namespace IxvoTran.Diagramming.Silverlight
 		{
 			InitStart();
 
+			HeadPen = prototype.HeadPen;
+			BindStrokeProperties(path);
 			dynamic = prototype.Dynamic;
 			style = prototype.Style;
 			SetSegments(prototype.SegmentCount);
@@ -248,7 +250,7 @@ namespace IxvoTran.Diagramming.Silverlight
 
 			EndPoint = location;
 			UpdatePoints(location);
-			destinationConnection = new DummyConnectionPoint(this, false, location);
+			destinationConnection = new DummyConnectionPoint(this, true, location);
 		}
 
 		internal void UpdatePosFromOrgAndDest()
@@ -1055,8 +1057,8 @@ namespace IxvoTran.Diagramming.Silverlight
 
 				if (LinkStyle.Bezier == style)
 				{
-					dir = Utilities.GetBezierPt(points, i, 0.5);
-					pos = Utilities.GetBezierPt(points, i, 0.45);
+					dir = Utilities.GetBezierPt(points, i, 0.45);
+					pos = Utilities.GetBezierPt(points, i, 0.5);
 				}
 				else
 				{
@@ -1107,7 +1109,7 @@ namespace IxvoTran.Diagramming.Silverlight
 
 			if (ls != null)
 			{
-				points = ls.ControlPoints;
+				points = new List<Point>(ls.ControlPoints);
 				OnShapeChanged(false, false);
 			}
 		}
@@ -2463,11 +2465,11 @@ namespace IxvoTran.Diagramming.Silverlight
 			DiagramLinkState s = itemState as DiagramLinkState;
 
 			originConnection.RemoveLinkFromNode();
-			originConnection = s.originConnection.Clone(this, Origin);
+			originConnection = s.originConnection.Clone(this, s.originConnection.Node);
 			originConnection.AddLinkToNode();
 
 			destinationConnection.RemoveLinkFromNode();
-			destinationConnection = s.destinationConnection.Clone(this, Destination);
+			destinationConnection = s.destinationConnection.Clone(this, s.destinationConnection.Node);
 			destinationConnection.AddLinkToNode();
 
 			style = s.style;
