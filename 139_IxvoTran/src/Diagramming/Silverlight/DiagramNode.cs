@@ -1344,7 +1344,9 @@ namespace IxvoTran.Diagramming.Silverlight
 
 		public override Rect GetRotatedBounds()
 		{
-			return Bounds;
+			if (RotationAngle == 0)
+				return Bounds;
+			return GetRotatedBounds(Bounds, GetCenter(), RotationAngle);
 		}
 
 		/// <summary>
