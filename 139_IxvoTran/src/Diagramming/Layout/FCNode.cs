@@ -168,12 +168,22 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		private Rect GetGroupBounds(DiagramNode node)
 		{
+			return this.GetGroupBounds(node, new List<DiagramNode>());
+		}
+
+		/// <summary>
+		/// Children already visited are skipped, so containers that form a cycle end the recursion.
+		/// </summary>
+		private Rect GetGroupBounds(DiagramNode node, List<DiagramNode> visited)
+		{
+			visited.Add(node);
 			Rect bounds = node.Bounds;
 			ContainerNode container = node as ContainerNode;
 			if (container == null)
 				return bounds;
 			foreach (DiagramNode child in container.Children)
-				bounds.Union(this.GetGroupBounds(child));
+				if (!visited.Contains(child))
+					bounds.Union(this.GetGroupBounds(child, visited));
 			return bounds;
 		}
 

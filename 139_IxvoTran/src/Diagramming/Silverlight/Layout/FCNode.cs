@@ -204,13 +204,23 @@ namespace IxvoTran.Diagramming.Silverlight.Layout
         /// <returns>The bounding rectangle.</returns>
 		Rect GetGroupBounds(DiagramNode node) 
 		{
+			return GetGroupBounds(node, new List<DiagramNode>());
+		}
+
+		/// <summary>
+		/// Get bounds of virtual node, skipping children already visited in cyclic groups.
+		/// </summary>
+		Rect GetGroupBounds(DiagramNode node, List<DiagramNode> visited) 
+		{
+			visited.Add(node);
 			Rect rect = node.Bounds;
 			ContainerNode cn = node as ContainerNode;
 			if(cn == null)
 				return rect;
 
 			foreach(DiagramNode child in cn.Children) {
-				rect.Union(GetGroupBounds(child));
+				if(!visited.Contains(child))
+					rect.Union(GetGroupBounds(child, visited));
 			}
 			return rect;
 		}
