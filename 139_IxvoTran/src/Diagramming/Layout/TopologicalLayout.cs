@@ -143,7 +143,8 @@ namespace IxvoTran.Diagramming.Layout
 				Orientation = (mfl.Orientation)Orientation,
 				Direction = (mfl.Direction)Direction,
 				Margins = Margins,
-				NodeDistance = NodeDistance
+				NodeDistance = NodeDistance,
+				BendAdjacentLinks = BendAdjacentLinks
 			};
 		}
 

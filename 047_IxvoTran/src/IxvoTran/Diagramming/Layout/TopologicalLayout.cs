@@ -190,6 +190,7 @@ namespace IxvoTran.Diagramming.Layout
 			options.Spacing = NodeDistance;
 			// The layout margins are passed as the node size used by EdgeRouteLayout.
 			options.NodeSize = Margins;
+			options.Compact = bendAdjacentLinks;
 			return options;
 		}
 

@@ -799,6 +799,7 @@ namespace IxvoTran.Diagramming.Silverlight.Layout
             info.Direction = (IxvoTran.Layout.Direction)this.Direction;
             info.Margins = this.Margins;
             info.NodeDistance = NodeDistance;
+            info.BendAdjacentLinks = BendAdjacentLinks;
 
             foreach (IxvoTran.Layout.IGraph fg in subGraphs)
             {

@@ -133,7 +133,8 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 				Orientation = (Orientation2)this.Orientation,
 				Direction = (DirectionKind)this.Direction,
 				Margins = this.Margins,
-				NodeDistance = this.NodeDistance
+				NodeDistance = this.NodeDistance,
+				BendAdjacentLinks = this.BendAdjacentLinks
 			};
 		}
 		#endregion
