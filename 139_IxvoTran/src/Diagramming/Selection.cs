@@ -200,6 +200,7 @@ namespace IxvoTran.Diagramming
 		{
             if (!RemoveItemInternal(item))
                 return false;
+            RecalcRect();
 
 			if (!Diagram.ActiveItem.Selected)
 			{
@@ -254,6 +255,7 @@ namespace IxvoTran.Diagramming
             // Counted before clearing so SelectionChanged fires only if something was selected.
             int prevItemsCount = selectedItems.Count;
 			ClearInternal();
+			RecalcRect();
 			
 			Diagram.ActiveItem = null;
 

@@ -164,6 +164,8 @@ namespace IxvoTran.Diagramming.Silverlight
 
 				if (node != null)
 					node.UpdateAnchorVisibility();
+
+				RecalcRect();
 			}
 
 			return itemRemoved;
@@ -210,6 +212,7 @@ namespace IxvoTran.Diagramming.Silverlight
 				item.RemoveHandlesFromCanvas();
 
 			selectedItems.Clear();
+			RecalcRect();
 		}
 
 		#region DiagramItem overrides
