@@ -663,8 +663,10 @@ namespace IxvoTran.Diagramming.Silverlight
 			// image properties have been checked.
 			ImageAlign savedImageAlign = (ImageAlign)context.ReadInt("ImageAlign", xmlElement);
 			Transparent = context.ReadBool("Transparent", xmlElement);
-			ImageResourceLocation = context.ReadString("ImageResourceLocation", xmlElement, null);
-			ImageWebLocation = context.ReadString("ImageWebLocation", xmlElement, null);
+			string resourceLocation = context.ReadString("ImageResourceLocation", xmlElement, null);
+			if (resourceLocation != null) ImageResourceLocation = resourceLocation; else imageResourceLocation = null;
+			string webLocation = context.ReadString("ImageWebLocation", xmlElement, null);
+			if (webLocation != null) ImageWebLocation = webLocation; else imageWebLocation = null;
 
 			XElement TextWrappingXElement = xmlElement.Element("TextWrapping");
 			if (TextWrappingXElement != null)
@@ -687,6 +689,8 @@ namespace IxvoTran.Diagramming.Silverlight
 			// ImageAlign case sets or clears all three properties.
 			if (ImageStretchXElement == null && HorizontalImageAlignmentXElement == null && VerticalImageAlignmentXElement == null)
 				ImageAlign = savedImageAlign;
+			else
+				imageAlign = savedImageAlign;
 
 			XElement TextAlignmentXElement = xmlElement.Element("TextAlignment");
 			if (TextAlignmentXElement != null)
@@ -821,12 +825,11 @@ namespace IxvoTran.Diagramming.Silverlight
 			{
                 TextBlock tb = new TextBlock() { Text = Text, TextWrapping = TextWrapping.Wrap, Width = double.NaN, Height = double.NaN, FontFamily = this.FontFamily, FontSize = this.FontSize };
 				tb.UpdateLayout();
+				tb.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
 				// The node size is the measured text size, plus the margins, plus the stroke on
 				// both sides. For example, text 80 wide with left and right margins of 5 and a
 				// stroke of 1 gives 80 + 5 + 5 + 2 = 92.
-				Size r = new Size(tb.ActualWidth + TextMargin.Left + TextMargin.Right + StrokeThickness * 2, tb.ActualHeight + TextMargin.Top + TextMargin.Bottom + StrokeThickness * 2);
-
-				tb.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+				Size r = new Size(tb.DesiredSize.Width + TextMargin.Left + TextMargin.Right + StrokeThickness * 2, tb.DesiredSize.Height + TextMargin.Top + TextMargin.Bottom + StrokeThickness * 2);
 
 				SetBounds(new Rect(Utilities.TopLeft(Bounds), r), true);
 			}
