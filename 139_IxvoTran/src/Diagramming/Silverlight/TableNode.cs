@@ -478,6 +478,8 @@ namespace IxvoTran.Diagramming.Silverlight
                 var col = colsList[i];
                 col.ColumnDefinition.Width = new GridLength(col.Width, GridUnitType.Pixel);
             }
+            if (colsList.Count == 0)
+                return;
             var lastCol = colsList[colsList.Count - 1];
             lastCol.ColumnDefinition.Width = new GridLength(1, GridUnitType.Star);
         }
@@ -1449,12 +1451,14 @@ namespace IxvoTran.Diagramming.Silverlight
             rowsGrid.ColumnDefinitions.Clear();
 
             colsList = state.Columns;
+            columnsCount = colsList.Count;
             foreach (Column col in colsList)
                 rowsGrid.ColumnDefinitions.Add(col.ColumnDefinition);
 
             rowsGrid.RowDefinitions.Clear();
 
             rowsList = state.Rows;
+            rowsCount = rowsList.Count;
             foreach (Row row in rowsList)
                 rowsGrid.RowDefinitions.Add(row.RowDefinition);
 
