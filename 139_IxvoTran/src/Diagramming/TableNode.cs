@@ -336,10 +336,12 @@ namespace IxvoTran.Diagramming
             // The cloned lists from SaveState are used directly, so the definitions they hold
             // become the grid's definitions.
             colsList = state.Columns;
+            columnsCount = colsList.Count;
             foreach (Column col in colsList)
                 rowsGrid.ColumnDefinitions.Add(col.ColumnDefinition);
             rowsGrid.RowDefinitions.Clear();
             rowsList = state.Rows;
+            rowsCount = rowsList.Count;
             foreach (Row row in rowsList)
                 rowsGrid.RowDefinitions.Add(row.RowDefinition);
             cells = state.cells;
@@ -818,8 +820,9 @@ namespace IxvoTran.Diagramming
                     (col.Width, GridUnitType.Pixel);
 			}
 
-            // This reads the last element without checking, so the table must have at least one
-            // column here.
+            // With no columns there is no last column to expand.
+            if (colsList.Count == 0)
+                return;
             Column last = colsList[colsList.Count - 1];
             last.ColumnDefinition.Width = new GridLength(1.0, GridUnitType.Star);
 		}
