@@ -100,7 +100,7 @@ namespace IxvoTran.Diagramming
 
             // The encoding and standalone values are left unset.
             XDeclaration declaration = new XDeclaration("1.0", null, null);
-			document.Add(declaration);
+			document.Declaration = declaration;
 			XmlPersistContext context = new XmlPersistContext(
 				null, document, FileFormat);
 			context.InplaceResources = true;
