@@ -727,7 +727,7 @@ namespace IxvoTran.Diagramming
 		}
 
 		/// <summary>
-		/// An empty or null label measures as 0 by 0. The size is taken from the TextBlock's actual
+		/// An empty or null label measures as 0 by 0. The size is taken from the TextBlock's desired
 		/// width and height.
 		/// </summary>
 		internal Size GetTextSize()
@@ -747,8 +747,8 @@ namespace IxvoTran.Diagramming
 				};
 
 				text.UpdateLayout();
-				result = new Size(text.ActualWidth, text.ActualHeight);
 				text.Measure(new Size(Double.PositiveInfinity, Double.PositiveInfinity));
+				result = new Size(text.DesiredSize.Width, text.DesiredSize.Height);
 			}
 			return result;
 		}
