@@ -824,7 +824,7 @@ namespace IxvoTran.Diagramming
 				Utilities.DistanceSq(pt, TransformDiagramToItem(details.DiagramLocation));
 
 			// Find close tree view item
-			TreeViewItem item = this.ItemFromPoint(pt, isDiagramCoordinate);
+			TreeViewItem item = this.ItemFromPoint(pt, false);
 			if (item != null && this.ConnectionStyle == TreeViewConnectionStyle.Items)
 			{
 				details.SetDiagramLocation(this, TransformItemToDiagram(pt));
@@ -1146,10 +1146,10 @@ namespace IxvoTran.Diagramming
 				};
 
 				// Measure string without wrapping
-				tmp.UpdateLayout();
-				// The size is read before Measure, from a block that is not in the visual tree.
-				textSize = new Size(tmp.ActualWidth, tmp.ActualHeight);
 				tmp.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+				tmp.UpdateLayout();
+				// The block is not in the visual tree, so its size is the one Measure desired.
+				textSize = new Size(tmp.DesiredSize.Width, tmp.DesiredSize.Height);
 			}
 
 			// take into account the caption image if any
@@ -1241,9 +1241,9 @@ namespace IxvoTran.Diagramming
 			AttachRootItemsEvents();
 
 			buffScrollValue = TreeViewNodeState.ScrollPosision;
-			// This call needs the template to have been applied, since it uses the scroll viewer
-			// without a null check.
-			scrollViewer.ScrollToVerticalOffset(buffScrollValue);
+			// The offset is applied only when the template has supplied a scroll viewer.
+			if (scrollViewer != null)
+				scrollViewer.ScrollToVerticalOffset(buffScrollValue);
 		}
 
 		#endregion Undo
