@@ -190,7 +190,7 @@ namespace IxvoTran.Diagramming
 
 			// The default of 1.0 leaves the viewbox unscaled.
 			ScaleFactorProperty = DependencyProperty.Register(
-				"ZoomFactor", typeof(double), typeof(VisualImage),
+				"ScaleFactor", typeof(double), typeof(VisualImage),
 				new PropertyMetadata(1.0,
 					new PropertyChangedCallback(OnScaleFactorChanged)));
 		}
