@@ -77,6 +77,7 @@ class NodeRotateScaleController : MultiPointerController
 
 		newBounds = InternalUtils.SetCenter(newBounds, center);
 
+		float newAngle = Node.RotationAngle;
 		if ((Node.EnabledHandles & NodeHandleType.Rotate) != 0)
 		{
 			float afterSpan = 0;
@@ -88,7 +89,7 @@ class NodeRotateScaleController : MultiPointerController
 			// 360) by %.
 			float rotationDelta = initialSpan - afterSpan;
 
-			Node.RotationAngle = (originalAngle + rotationDelta) % 360;
+			newAngle = (originalAngle + rotationDelta) % 360;
 		}
 
 		if (Diagram.AlignToGrid)
@@ -138,6 +139,7 @@ class NodeRotateScaleController : MultiPointerController
 			return;
 		}
 
+		Node.RotationAngle = newAngle;
 		Node.SetBounds(newBounds, true, true);
 
 		if ((Diagram.RoutingOptions.TriggerRerouting & RerouteLinks.WhileModifying) != 0)
@@ -192,6 +194,8 @@ class NodeRotateScaleController : MultiPointerController
 	public override void OnCancel(PointerInfo pointerA, PointerInfo pointerB)
 	{
 		this.isCancelled = true;
+		Node.RotationAngle = originalAngle;
+		Node.SetBounds(originalBounds, true, true);
 	}
 
 	public override void DrawInteraction(IGraphics graphics)

@@ -78,6 +78,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
             center.Y += dy;
             newBounds = Utilities.SetCenter(newBounds, center);
 
+            var newAngle = node.RotationAngle;
             if ((this.node.EnabledHandles & AdjustmentHandles.Rotate) != 0)
             {
                 double angle = 0;
@@ -93,7 +94,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
                 // the start touch angle minus the current angle, taken modulo 360.
                 var deltaAngle = this.startTouchAngle - startTouchAngle;
 
-                node.RotationAngle = (startAngle + deltaAngle) % 360;
+                newAngle = (startAngle + deltaAngle) % 360;
             }
 
             if (Diagram.AlignToGrid)
@@ -154,6 +155,7 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
                 return;
             }
 
+            node.RotationAngle = newAngle;
             node.SetBounds(
                 newBounds,
                 true,
@@ -215,8 +217,10 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
 
 		public override void OnCancel(PointerInfo touch1, PointerInfo touch2)
 		{
-			// Only sets the flag. Bounds already applied by earlier moves stay as they are.
+			// Sets the flag and restores the bounds and angle that earlier moves applied.
 			canceled = true;
+			node.RotationAngle = startAngle;
+			node.SetBounds(startBounds, true, true);
 		}
 
 		private Diagram Diagram
