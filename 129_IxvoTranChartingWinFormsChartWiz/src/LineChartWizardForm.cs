@@ -573,7 +573,7 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
                     changeLblControlsState(false);
                     break;
                 case 2://empty
-                    settings.LabelType = LabelType.Percentages;
+                    settings.LabelType = LabelType.Empty;
                     changeLblControlsState(false);
                     break;
             }
