@@ -34,4 +34,18 @@ public class XmlPersistenceTests
         loadedRating.LoadFromXml(document);
         Assert.Equal(2, loadedRating.Items.Count);
     }
+
+    [Fact]
+    public void SliderLoadsAFractionalValueWithItsDecimalDigits()
+    {
+        Slider slider = new Slider();
+        slider.DecimalDigits = 2;
+        slider.Value = 1.25;
+        XmlDocument document = new XmlDocument();
+        slider.SaveToXml(document);
+
+        Slider loaded = new Slider();
+        loaded.LoadFromXml(document);
+        Assert.Equal(1.25, loaded.Value);
+    }
 }
