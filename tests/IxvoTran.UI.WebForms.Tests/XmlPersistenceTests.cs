@@ -48,4 +48,21 @@ public class XmlPersistenceTests
         loaded.LoadFromXml(document);
         Assert.Equal(1.25, loaded.Value);
     }
+
+    [Fact]
+    public void MaskTextBoxLoadsAMaskThatItsOldValueDoesNotFit()
+    {
+        MaskTextBox saved = new MaskTextBox();
+        saved.Mask = "00-00";
+        saved.Value = "12-34";
+        XmlDocument document = new XmlDocument();
+        saved.SaveToXml(document);
+
+        MaskTextBox loaded = new MaskTextBox();
+        loaded.Mask = "000";
+        loaded.Value = "123";
+        loaded.LoadFromXml(document);
+        Assert.Equal("00-00", loaded.Mask);
+        Assert.Equal("12-34", loaded.Value);
+    }
 }
