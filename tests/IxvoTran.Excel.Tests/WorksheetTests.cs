@@ -80,4 +80,22 @@ public class WorksheetTests
 		SerializationOptions ignore = new SerializationOptions { IntersectingMergeCellsHandling = IntersectingMergeCellsHandling.Ignore };
 		Assert.Single(WriteSheet(sheet, NewContext(ignore)).Descendants(Main + "mergeCell"));
 	}
+
+	[Fact]
+	public void BooleanCellsHoldOneOrZero()
+	{
+		Document document = new Document();
+		Worksheet sheet = document.Workbook.Worksheets.Add("Flags");
+		Cell yes = sheet.Cell(0, 0);
+		yes.Value = true;
+		yes.Type = CellType.Boolean;
+		Cell no = sheet.Cell(1, 0);
+		no.Value = false;
+		no.Type = CellType.Boolean;
+
+		XElement[] cells = WriteSheet(sheet, NewContext(SerializationOptions.Default)).Descendants(Main + "c").ToArray();
+		Assert.Equal("b", (string)cells[0].Attribute("t"));
+		Assert.Equal(new[] { "1", "0" }, cells.Select(c => (string)c.Element(Main + "v")));
+	}
+
 }
