@@ -98,4 +98,18 @@ public class WorksheetTests
 		Assert.Equal(new[] { "1", "0" }, cells.Select(c => (string)c.Element(Main + "v")));
 	}
 
+	[Fact]
+	public void AMergeOverlappingTwoOthersIsTrimmedClearOfBoth()
+	{
+		Document document = new Document();
+		Worksheet sheet = document.Workbook.Worksheets.Add("Merged");
+		sheet.Cell(2, 0).MergeDown = 1;
+		sheet.Cell(4, 0).MergeDown = 1;
+		sheet.Cell(0, 0).MergeAcross = 5;
+
+		SerializationOptions fix = new SerializationOptions { IntersectingMergeCellsHandling = IntersectingMergeCellsHandling.Fix };
+		XElement merges = WriteSheet(sheet, NewContext(fix)).Descendants(Main + "mergeCells").Single();
+		Assert.Equal(new[] { "C1:C2", "E1:E2", "A1:B1" }, merges.Elements(Main + "mergeCell").Select(m => (string)m.Attribute("ref")));
+		Assert.Equal("3", (string)merges.Attribute("count"));
+	}
 }
