@@ -606,7 +606,7 @@ namespace IxvoTran.Diagramming.Silverlight
 			}
 			else
 			{
-				brushIndex = images.Count;
+				brushIndex = imageToId.Count;
 				imageToId[image] = brushIndex;
 			}
 
@@ -1382,6 +1382,10 @@ namespace IxvoTran.Diagramming.Silverlight
 			XElement brushElement = parentElement.Element(elementName);
 			if (brushElement == null)
 				return null;
+
+			// A pen written with its brush content inline has no Id.
+			if (brushElement.Attribute("Id") == null)
+				return ReadBrushContent(brushElement);
 
 			// Only brushes loaded by ReadBrushes can be found here, so that must run first; an id
 			// missing from the table throws.
