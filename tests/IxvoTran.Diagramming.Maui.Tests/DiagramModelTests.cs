@@ -79,5 +79,15 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			Assert.Equal(3, points.Count);
 			Assert.Equal(new PointF(5, 6), points[2]);
 		}
+
+		// A shape library made with the parameterless constructor holds no shapes yet: it saves as an empty library.
+		[Fact]
+		public void LibraryWithoutShapesSavesEmpty()
+		{
+			var document = new System.Xml.XmlDocument();
+			new ShapeLibrary().SaveToXml(document);
+			Assert.Equal("Root", document.DocumentElement.Name);
+			Assert.Equal(0, document.DocumentElement.ChildNodes.Count);
+		}
 	}
 }
