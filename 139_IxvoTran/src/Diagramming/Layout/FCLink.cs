@@ -360,7 +360,7 @@ namespace IxvoTran.Diagramming.Layout
 	internal class FCLink : AbstractFCLink
 	{
 		DiagramLink _link;
-		double _weight;
+		double _weight = 1;
 		bool _keepGroups;
 		bool _ignoreLinkDirection;
 		bool _ignoreReflexiveLinks;
@@ -674,7 +674,7 @@ namespace IxvoTran.Diagramming.Layout
 
         public override double Weight
         {
-            get { return 1; }
+            get { return _weight; }
         }
 		
 		public DiagramLink Link

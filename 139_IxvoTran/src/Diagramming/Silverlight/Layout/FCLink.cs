@@ -14,7 +14,7 @@ namespace IxvoTran.Diagramming.Silverlight.Layout
 		/// </summary>
 		DiagramLink _link;
 
-		double _weight;
+		double _weight = 1;
 		int _segmentIndex = -1;
 
 		bool _keepGroups;
@@ -425,13 +425,13 @@ namespace IxvoTran.Diagramming.Silverlight.Layout
 		}
 
 		/// <summary>
-		/// Gets a weight of a link, not currently used
+		/// Gets a weight of a link
 		/// </summary>
 		public virtual double Weight 
 		{
 			get 
 			{
-				return 1.0;
+				return _weight;
 			}
 		}
 
