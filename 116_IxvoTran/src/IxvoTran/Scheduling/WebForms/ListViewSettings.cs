@@ -451,7 +451,7 @@ namespace IxvoTran.Scheduling.WebForms
             set
             {
                 // -1 is the reset marker. 0 and -1 both remove the key, so the getter returns 0.
-                if ((value != -1) && ((value < 0) && (value > 20)))
+                if ((value != -1) && ((value < 0) || (value > 20)))
                     throw new ArgumentException(
                         "Invalid value: " + value.ToString() + ". MaxItems must be between 0 and 20.", "value");
 
