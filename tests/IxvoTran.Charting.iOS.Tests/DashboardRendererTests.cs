@@ -43,6 +43,38 @@ namespace IxvoTran.Charting.iOS.Tests
 		}
 
 		[Fact]
+		public void PartialRedrawPaintsTheBarsWhereAFullDrawDoes()
+		{
+			var chart = new BarChart();
+			chart.Series.Add(new BarSeries(new List<double> { 10, 20, 40 }, null, null));
+			chart.Layout(new Rectangle(0, 0, 400, 300));
+			var renderer = new DashboardRenderer();
+			renderer.SetElement(chart);
+			var full = new CGContext(400, 300);
+			renderer.DrawInContext(full);
+
+			// UIKit asks for the lower right quarter only, as after a partial invalidation.
+			var part = new CGContext(400, 300);
+			UIGraphics.PushContext(part);
+			try
+			{
+				renderer.Draw(new CGRect(200, 150, 200, 150));
+			}
+			finally
+			{
+				UIGraphics.PopContext();
+			}
+
+			Assert.Equal(Bars(full), Bars(part));
+		}
+
+		static List<CGRect> Bars(CGContext context)
+		{
+			return context.Operations.Where(o => o.Name == "Fill").GroupBy(o => string.Join(",", o.FillColor.Components))
+				.Single(g => g.Count() == 3).Select(o => o.Bounds).ToList();
+		}
+
+		[Fact]
 		public void LongPressEndsWithoutTouchesLeft()
 		{
 			var chart = new BarChart();
