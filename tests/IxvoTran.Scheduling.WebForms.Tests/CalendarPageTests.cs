@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -51,6 +52,19 @@ namespace IxvoTran.Scheduling.WebForms.Tests
 
 			// Without the field the calendar has nothing to do.
 			Assert.False(((IPostBackDataHandler)calendar).LoadPostData(calendar.UniqueID, new NameValueCollection()));
+		}
+
+		[Fact]
+		public void ResettingTheTimetableSettingsOfANewCalendarLeavesOneDateAndNothingToSave()
+		{
+			Calendar calendar = new Calendar { ID = "calendar" };
+			// As the property grid does: reset, then ask whether the property is saved.
+			PropertyDescriptor settings = TypeDescriptor.GetProperties(calendar)["TimetableSettings"];
+
+			settings.ResetValue(calendar);
+
+			Assert.Equal(new[] { calendar.Date.Date }, calendar.TimetableSettings.Dates.Select(d => d.Value));
+			Assert.False(settings.ShouldSerializeValue(calendar));
 		}
 	}
 }
