@@ -34,4 +34,35 @@ public class XmlPersistenceTests
         loadedRating.LoadFromXml(document);
         Assert.Equal(2, loadedRating.Items.Count);
     }
+
+    [Fact]
+    public void SliderLoadsAFractionalValueWithItsDecimalDigits()
+    {
+        Slider slider = new Slider();
+        slider.DecimalDigits = 2;
+        slider.Value = 1.25;
+        XmlDocument document = new XmlDocument();
+        slider.SaveToXml(document);
+
+        Slider loaded = new Slider();
+        loaded.LoadFromXml(document);
+        Assert.Equal(1.25, loaded.Value);
+    }
+
+    [Fact]
+    public void MaskTextBoxLoadsAMaskThatItsOldValueDoesNotFit()
+    {
+        MaskTextBox saved = new MaskTextBox();
+        saved.Mask = "00-00";
+        saved.Value = "12-34";
+        XmlDocument document = new XmlDocument();
+        saved.SaveToXml(document);
+
+        MaskTextBox loaded = new MaskTextBox();
+        loaded.Mask = "000";
+        loaded.Value = "123";
+        loaded.LoadFromXml(document);
+        Assert.Equal("00-00", loaded.Mask);
+        Assert.Equal("12-34", loaded.Value);
+    }
 }

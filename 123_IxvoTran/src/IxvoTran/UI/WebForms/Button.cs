@@ -293,7 +293,9 @@ namespace IxvoTran.UI.WebForms
                     writer.RenderEndTag();
                     break;
                 default:
+                    writer.RenderBeginTag(HtmlTextWriterTag.Span);
                     writer.WriteEncodedText(Text);
+                    writer.RenderEndTag();
                     break;
             }
 
@@ -403,16 +405,14 @@ namespace IxvoTran.UI.WebForms
 			if (!string.IsNullOrEmpty(json))
 			{
 				JavaScriptSerializer js = new JavaScriptSerializer();
-				js.RecursionLimit = 10000;
 				var state = js.Deserialize<Dictionary<string, object>>(json);
 
 				Dictionary<string, object> obj = state;
 
-				this.Enabled = (bool)obj["Enabled"];
+				this.Enabled = this.Enabled && (bool)obj["Enabled"];
 				this.Text = obj["Text"].ToString();
-				this.CausesValidation = (bool)obj["CausesValidation"];
+				this.CausesValidation = this.CausesValidation || (bool)obj["CausesValidation"];
 				this.ValidationGroup = obj["ValidationGroup"].ToString();
-				this.PostBackUrl = obj["postBackUrl"].ToString();
 			
 			}
 			return false;

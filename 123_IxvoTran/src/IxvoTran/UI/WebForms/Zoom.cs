@@ -91,11 +91,9 @@ namespace IxvoTran.UI.WebForms
 			Page.RegisterRequiresPostBack(this);
 
 			// On submit the client component's _save() result is copied into the hidden field, so
-			// state changed in the browser reaches LoadPostData. The element id is ClientID +
-			// "_InfoVal", while HiddenFieldName builds "ZoomToolID" + ClientID + "_Info"; the
-			// script and the field only meet if these two names refer to the same element.
+			// state changed in the browser reaches LoadPostData.
 			string saveInfoScript =
-			"document.getElementById('" + this.ClientID + "_InfoVal').value = " +
+			"document.getElementById('" + HiddenFieldName + "').value = " +
 			"$find('" + this.ClientID + "').get_component()._save();";
 
 			Page.ClientScript.RegisterOnSubmitStatement(this.GetType(), this.ClientID + "_SaveInfo", saveInfoScript);
@@ -107,6 +105,8 @@ namespace IxvoTran.UI.WebForms
 
 			// The stylesheet link is added only once per page, even when several Zoom controls
 			// share it, by comparing against the resource URL that is already in the header.
+			if (Page.Header == null)
+				return;
 			List<HtmlLink> styles = Page.Header.Controls.OfType<HtmlLink>().Where(hl => hl.Href == path).ToList<HtmlLink>();
 
 			if (styles.Count == 0)
@@ -239,7 +239,7 @@ namespace IxvoTran.UI.WebForms
 				// JavaScriptSerializer turns JSON numbers into int only when they fit, so the
 				// (int) casts below throw InvalidCastException for fractional or very large sizes.
 				// A missing key throws KeyNotFoundException.
-				dict = new JavaScriptSerializer { RecursionLimit = 10000 }.Deserialize<Dictionary<string, object>>(storedInfo);
+				dict = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(storedInfo);
 
 				Dictionary<string, object> JSONProperties = dict;
 

@@ -86,9 +86,9 @@ namespace IxvoTran.Charting.Wpf
             }
             else
             {
-                // This aliases degree rather than copying it, so sectorAngles and degree are the
-                // same array from here on.
-                sectorAngles = degree;
+                // This copies degree, so sectorAngles keeps the widths while degree becomes end
+                // angles.
+                sectorAngles = (double[])degree.Clone();
                 double argTmp = 0;
                 for (int i = 0; i < degree.Length; i++)
                 {
@@ -150,7 +150,7 @@ namespace IxvoTran.Charting.Wpf
                     shiftx1 = w / 2;
 
                 }
-                nD1 = degree[prevIndx] + ei.Rotation;
+                nD1 = (i == 0 ? 0 : degree[prevIndx]) + ei.Rotation;
                 nD2 = degree[i] + ei.Rotation;
                 // Uses the raw angles plus rotation, without normalizing, to spot a sector that
                 // crosses 0 or 360 degrees.
@@ -190,8 +190,8 @@ namespace IxvoTran.Charting.Wpf
                 Rect r;
 
                 // Tries the full shift first, then the vertical shift only, then the horizontal
-                // shift only. If all of these touch the ellipse, the box is put below the leader
-                // end with no shift.
+                // shift only. If all of these touch the ellipse, the box keeps its base position
+                // with no shift.
                 if (!ei.IntersectWith(new Rect(lblx + signX * shiftx1, lbly + signY * shifty1, w, h)))
                 {
                     shiftx1 = signX * shiftx1;
@@ -211,8 +211,6 @@ namespace IxvoTran.Charting.Wpf
                 {
                     shiftx1 = 0;
                     shifty1 = 0;
-
-                    lbly = intlLnk.endPnt.Y;
                 }
 
                 r = new Rect(lblx + shiftx1, (lbly) + shifty1, w, h);
