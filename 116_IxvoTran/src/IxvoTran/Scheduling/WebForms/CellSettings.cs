@@ -130,13 +130,12 @@ namespace IxvoTran.Scheduling.WebForms
 				if (value.Value == -1)
 				{
 					ViewState.Remove("HeaderSize");
-					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
 				else
 				{
 					this.ViewState["HeaderSize"] = value;
-					OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 				}
+				OnViewChanged(ChangeSources.Settings, UpdateKind.Layout);
 			}
 		}
 
