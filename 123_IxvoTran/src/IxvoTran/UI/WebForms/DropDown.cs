@@ -427,9 +427,6 @@ namespace IxvoTran.UI.WebForms
 		{
 			base.PerformDataBinding(retrievedData);
 
-			string text = null;
-			string id = null;
-
 			if (DesignMode)
 				return;
 
@@ -440,8 +437,8 @@ namespace IxvoTran.UI.WebForms
 				int dataItemIndex = 0;
 				foreach (object item in retrievedData)
 				{
-					text = null;
-					id = null;
+					string text = null;
+					string id = null;
 					PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(item);
 					DropDownItem value = new DropDownItem();
 
