@@ -179,10 +179,7 @@ namespace IxvoTran.Excel.Wpf
                 List<CellRange> mergedRanges = new List<CellRange>();
 
                 // The count attribute is set after skipping to the number of ranges written.
-                XElement mergeCellsElem = new XElement(
-                    XmlNamespaces.Main + "mergeCells",
-                    new XAttribute( "count", mergedCells.Count)
-                );
+                XElement mergeCellsElem = new XElement( XmlNamespaces.Main + "mergeCells");
 
                 foreach( Cell cell in mergedCells)
                 {
