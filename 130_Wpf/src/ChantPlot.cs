@@ -205,9 +205,10 @@ internal class AxesShiftTool : AxesChartMouseHandler
 					// a span worth 5 units adds -5, so content follows the pointer. The start
 					// value is then replaced by the current value, so each move adds only its own
 					// change.
-					value += previousValue - Chart.GetXValueForOffset(eventData.X, Chart.XAxes[index]);
+					double currentValue = Chart.GetXValueForOffset(eventData.X, Chart.XAxes[index]);
+					value += previousValue - currentValue;
 					shift[Chart.XAxes[index]] = value;
-					previousMousePosition[Chart.XAxes[index]] = Chart.GetXValueForOffset(eventData.X, Chart.XAxes[index]);
+					previousMousePosition[Chart.XAxes[index]] = currentValue;
 				}
 			}
 			for (int index = 0; index < Chart.X2Axes.Count; ++index)
@@ -218,9 +219,10 @@ internal class AxesShiftTool : AxesChartMouseHandler
 				if (shift.TryGetValue(Chart.X2Axes[index], out value) &&
 					previousMousePosition.TryGetValue(Chart.X2Axes[index], out previousValue))
 				{
-					value += previousValue - Chart.GetXValueForOffset(eventData.X, Chart.X2Axes[index]);
+					double currentValue = Chart.GetXValueForOffset(eventData.X, Chart.X2Axes[index]);
+					value += previousValue - currentValue;
 					shift[Chart.X2Axes[index]] = value;
-					previousMousePosition[Chart.X2Axes[index]] = Chart.GetXValueForOffset(eventData.X, Chart.X2Axes[index]);
+					previousMousePosition[Chart.X2Axes[index]] = currentValue;
 				}
 			}
 		}
@@ -233,9 +235,10 @@ internal class AxesShiftTool : AxesChartMouseHandler
 				if (shift.TryGetValue(Chart.YAxes[index], out value) &&
 					previousMousePosition.TryGetValue(Chart.YAxes[index], out previousValue))
 				{
-					value += previousValue - Chart.GetYValueForOffset(eventData.Y, Chart.YAxes[index]);
+					double currentValue = Chart.GetYValueForOffset(eventData.Y, Chart.YAxes[index]);
+					value += previousValue - currentValue;
 					shift[Chart.YAxes[index]] = value;
-					previousMousePosition[Chart.YAxes[index]] = Chart.GetYValueForOffset(eventData.Y, Chart.YAxes[index]);
+					previousMousePosition[Chart.YAxes[index]] = currentValue;
 				}
 			}
 			for (int index = 0; index < Chart.Y2Axes.Count; ++index)
@@ -245,9 +248,10 @@ internal class AxesShiftTool : AxesChartMouseHandler
 				if (shift.TryGetValue(Chart.Y2Axes[index], out value) &&
 					previousMousePosition.TryGetValue(Chart.Y2Axes[index], out previousValue))
 				{
-					value += previousValue - Chart.GetYValueForOffset(eventData.Y, Chart.Y2Axes[index]);
+					double currentValue = Chart.GetYValueForOffset(eventData.Y, Chart.Y2Axes[index]);
+					value += previousValue - currentValue;
 					shift[Chart.Y2Axes[index]] = value;
-					previousMousePosition[Chart.Y2Axes[index]] = Chart.GetYValueForOffset(eventData.Y, Chart.Y2Axes[index]);
+					previousMousePosition[Chart.Y2Axes[index]] = currentValue;
 				}
 			}
 		}
