@@ -356,6 +356,22 @@ namespace IxvoTran.Charting.Wpf
 
 
         /// <summary>
+        /// The size range a series' bubbles are scaled against. Without SizeData every point uses
+        /// size 2 against a range of 1 to 3, which gives the mid diameter, 35 by default; equal
+        /// sizes are widened by one on each side so they give the mid diameter too.
+        /// </summary>
+        static void GetSizeRange(BubbleSeries series, out double minSize, out double maxSize)
+        {
+            minSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Min() : 1;
+            maxSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Max() : 3;
+            if (maxSize == minSize)
+            {
+                minSize -= 1;
+                maxSize += 1;
+            }
+        }
+
+        /// <summary>
         /// Adds one Ellipse per data point of each bubble series; points beyond the shorter of
         /// XData and YData are ignored.
         /// </summary>
@@ -377,16 +393,8 @@ namespace IxvoTran.Charting.Wpf
                     if (numPts == 0)
                         continue;
 
-                    // Without SizeData every point uses size 2 against a range of 1 to 3, which
-                    // gives the mid diameter, 35 by default.
-                    double minSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Min() : 1;
-                    double maxSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Max() : 3;
-                    // Equal sizes are widened by one on each side so they give the mid diameter.
-                    if (maxSize == minSize)
-                    {
-                        minSize -= 1;
-                        maxSize += 1;
-                    }
+                    double minSize, maxSize;
+                    GetSizeRange(series, out minSize, out maxSize);
 
                     Rect bounds = _plotAreaRect;
 
@@ -498,13 +506,8 @@ namespace IxvoTran.Charting.Wpf
                     if (numPts == 0 || series.LabelType == BubbleLabelType.Empty)
                         continue;
 
-                    double minSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Min() : 1;
-                    double maxSize = series.SizeData != null && series.SizeData.Count > 0 ? series.SizeData.Max() : 3;
-                    if (maxSize == minSize)
-                    {
-                        minSize -= 1;
-                        maxSize += 1;
-                    }
+                    double minSize, maxSize;
+                    GetSizeRange(series, out minSize, out maxSize);
                     for (int j = 0; j < numPts; j++)
                     {
                         Axis xAxis = series.ActualXAxis(this);
