@@ -47,10 +47,11 @@ namespace IxvoTran.Layout
             if (nullCheckB == null)
                 return 1;
 
+            bool xHasBounds = x is Rect || x is InfoArray || x is Windows.Foundation.Rect || x is INode;
             if (!(y is Rect) && !(y is InfoArray) && !(y is Windows.Foundation.Rect) && !(y is INode))
-                return (x is Rect || x is InfoArray || x is Windows.Foundation.Rect || x is INode) ? -1 : 0;
+                return xHasBounds ? -1 : 0;
 
-            if (!(x is Rect) && !(x is InfoArray) && !(x is Windows.Foundation.Rect) && !(x is INode))
+            if (!xHasBounds)
                 return 1;
 
             Rect r1;
