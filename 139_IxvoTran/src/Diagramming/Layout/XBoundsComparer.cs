@@ -42,9 +42,10 @@ namespace IxvoTran.Diagramming.Layout
                 return 1;
             // An item of any other type sorts before every item of a known type; two items of other
             // types compare as equal.
+            bool xHasBounds = x is Rect || x is InfoArray || x is ShapeNode || x is Layout.CoupleObjectBounds;
             if (!(y is Rect) && !(y is InfoArray) && !(y is ShapeNode) && !(y is Layout.CoupleObjectBounds))
-                return (x is Rect || x is InfoArray || x is ShapeNode || x is Layout.CoupleObjectBounds) ? -1 : 0;
-            if (!(x is Rect) && !(x is InfoArray) && !(x is ShapeNode) && !(x is Layout.CoupleObjectBounds))
+                return xHasBounds ? -1 : 0;
+            if (!xHasBounds)
                 return 1;
 
             //bounds from object1
