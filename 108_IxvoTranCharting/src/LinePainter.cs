@@ -586,30 +586,28 @@ namespace IxvoTran.Charting
 			bool succeeded = false;
 
 			PointF[] curveCoords = new PointF[indexes.Count];
-			int seriesIndex = 0;
+			float dist = 0f;
 			
 			// Series are only spread along the depth axis when a 3D or shadow type is set; in
 			// stacked mode every series shares depth slot 0.
 			if (((lineType & LineTypes.AreaShadow) > 0) ||
 				((lineType & LineTypes.Line3D) > 0))
-				seriesIndex = lines.Count - 1 - lineIndex;
+			{
+				int seriesIndex = lines.Count - 1 - lineIndex;
+				if (chart.Stacked)
+					seriesIndex = 0;
 
-			if (chart.Stacked)
-				seriesIndex = 0;
-
-			// The step per series is half of (column depth + gap); Offset3D is added once for 3D
-			// and shadow types. With depth3D 20, gap 10, Offset3D 0 and series 2 the shift is
-			// 2 * 15 = 30 on X and about 21.2 up on Y.
-			float dist = (depth3D + distBtwSeriesCalc)/2;
-			dist *= seriesIndex;
-			if (((lineType & LineTypes.AreaShadow) > 0) ||
-				((lineType & LineTypes.Line3D) > 0))
+				// The step per series is half of (column depth + gap); Offset3D is added once. With
+				// depth3D 20, gap 10, Offset3D 0 and series 2 the shift is 2 * 15 = 30 on X and
+				// about 21.2 up on Y.
+				dist = (depth3D + distBtwSeriesCalc)/2;
+				dist *= seriesIndex;
 				dist += chart.Offset3D;
+			}
 
 			for (int i = 0; i < indexes.Count; i++)
 			{
 				PointF p = line.Coords[(int)indexes[i]];
-				// Offset3D is already added once after the product, as in the area and 3D methods.
 				p.X += dist;
 				p.Y -= dist * sin;
 
