@@ -393,8 +393,7 @@ namespace IxvoTran.Charting
 		// copy from CompleteAndParseData
 		private void extractY2ArrayMembers()
 		{
-			int currIndex = 0;
-			foreach (object data in chart.y2DataCalc.ToArray())
+			for (int currIndex = 0; currIndex < chart.y2DataCalc.Count; currIndex++)
 			{
 				// extract data
 				ArrayList newDataSet = chart.y2DataCalc[currIndex] as ArrayList;
@@ -441,8 +440,6 @@ namespace IxvoTran.Charting
 				{
 					chart.y2ScatterLabelsCalc[currIndex] = scLabelSet;
 				}
-
-				currIndex++;
 			}
 
 		}
