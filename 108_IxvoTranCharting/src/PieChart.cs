@@ -589,7 +589,6 @@ public class PieChart : Chart {
     public override void DrawChart() {
         base.DrawChart();
 
-        bool releaseImageSpace = false;
         Bitmap bitmap = null;
         System.Drawing.Graphics measureGraphics = null;
         ResetPropVavlues();
@@ -613,7 +612,6 @@ public class PieChart : Chart {
             bitmap = new Bitmap(100, 100);
             measureGraphics = System.Drawing.Graphics.FromImage(bitmap);
             graphic = new GdiGraphics(measureGraphics);
-            releaseImageSpace = true;
         }
 
         // Empty-value handling must run before createLabelRects, which casts every data entry to
@@ -657,7 +655,7 @@ public class PieChart : Chart {
         this.innerLabels = oldInnerLabels;
         this.values = oldValues;
 
-        if (releaseImageSpace) {
+        if (bitmap != null) {
             graphic = null;
             measureGraphics.Dispose();
             bitmap.Dispose();
