@@ -666,17 +666,14 @@ namespace IxvoTran.Scheduling.WinForms
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void DrawDirect(IGraphics graphics, bool visibleOnly)
         {
-            // Offset drawing by the calendar position
-            Rectangle gridRect = GetViewBounds();
-            graphics.TranslateTransform(gridRect.X, gridRect.Y);
-
             Rectangle contentBounds = GetContentBounds(visibleOnly);
             // A zero width or zero height means there is nothing to draw.
             if (contentBounds.Width == 0 || contentBounds.Height == 0)
-            {
-                graphics.TranslateTransform(-gridRect.X, -gridRect.Y);
                 return;
-            }
+
+            // Offset drawing by the calendar position
+            Rectangle gridRect = GetViewBounds();
+            graphics.TranslateTransform(gridRect.X, gridRect.Y);
 
             global::ViewElement grid = null;
             // The visible case reuses the live grid. Otherwise a separate element is built with
