@@ -469,22 +469,20 @@ namespace IxvoTran.Spreadsheet.Wpf
             }
 
             this.areaVertices = T2;
+            this.spillSources = RefactorSheet(this.spillSources, oldName, newName);
+            this.spillAreas = RefactorSheet(this.spillAreas, oldName, newName);
+        }
 
-            Dictionary<CellRef, CellRef> S2 = new Dictionary<CellRef, CellRef>();
-            foreach (var kvp in this.spillSources)
+        // Renames the sheet in both the keys and the values of a spill map.
+        static Dictionary<CellRef, CellRef> RefactorSheet(Dictionary<CellRef, CellRef> refs, string oldName, string newName)
+        {
+            Dictionary<CellRef, CellRef> renamed = new Dictionary<CellRef, CellRef>();
+            foreach (var kvp in refs)
             {
-                S2[kvp.Key.RefactorSheet(oldName, newName)] = kvp.Value.RefactorSheet(oldName, newName);
+                renamed[kvp.Key.RefactorSheet(oldName, newName)] = kvp.Value.RefactorSheet(oldName, newName);
             }
 
-            this.spillSources = S2;
-
-            Dictionary<CellRef, CellRef> A2 = new Dictionary<CellRef, CellRef>();
-            foreach (var kvp in this.spillAreas)
-            {
-                A2[kvp.Key.RefactorSheet(oldName, newName)] = kvp.Value.RefactorSheet(oldName, newName);
-            }
-
-            this.spillAreas = A2;
+            return renamed;
         }
 
         /// <summary>
