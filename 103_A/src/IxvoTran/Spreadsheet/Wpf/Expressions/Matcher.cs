@@ -17,7 +17,7 @@ internal class Matcher
     {
         // Leading spaces are skipped. An optional operator or "~" is followed by the rest of the
         // text, matched lazily up to the end.
-        parseRegex = new Regex(@"^\s*(?:(?:(?<operator>!=|<=|<>|>=|!)|(?<operator><|>|=))|(?<then>~))?(?<parameter>.*?)$");
+        parseRegex = new Regex(@"^\s*(?:(?<operator>!=|<=|<>|>=|!|<|>|=)|(?<then>~))?(?<parameter>.*?)$");
         Default = new Matcher(string.Empty);
         // Fixed matchers that return a constant result for every item and ignore relation and
         // parameters.
