@@ -986,12 +986,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (xDataFields == null)
-				{
-					xDataFields = new ObservableCollection<string>();
-					xDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					xDataFields = NewDataFields();
 		
 				return xDataFields; 
 			}
@@ -1055,12 +1050,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (yDataFields == null)
-				{
-					yDataFields = new ObservableCollection<string>();
-					yDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					yDataFields = NewDataFields();
 		
 				return yDataFields; 
 			}
@@ -1116,12 +1106,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (zDataFields == null)
-				{
-					zDataFields = new ObservableCollection<string>();
-					zDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					zDataFields = NewDataFields();
 		
 				return zDataFields; 
 			}
@@ -1177,12 +1162,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (innerLabelsDataFields == null)
-				{
-					innerLabelsDataFields = new ObservableCollection<string>();
-					innerLabelsDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					innerLabelsDataFields = NewDataFields();
 		
 				return innerLabelsDataFields; 
 			}
@@ -1238,12 +1218,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (outerLabelsDataFields == null)
-				{
-					outerLabelsDataFields = new ObservableCollection<string>();
-					outerLabelsDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					outerLabelsDataFields = NewDataFields();
 		
 				return outerLabelsDataFields; 
 			}
@@ -1299,12 +1274,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (toolTipsDataFields == null)
-				{
-					toolTipsDataFields = new ObservableCollection<string>();
-					toolTipsDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					toolTipsDataFields = NewDataFields();
 		
 				return toolTipsDataFields; 
 			}
@@ -1360,12 +1330,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (xAxisLabelsDataFields == null)
-				{
-					xAxisLabelsDataFields = new ObservableCollection<string>();
-					xAxisLabelsDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					xAxisLabelsDataFields = NewDataFields();
 		
 				return xAxisLabelsDataFields; 
 			}
@@ -1421,12 +1386,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (yAxisLabelsDataFields == null)
-				{
-					yAxisLabelsDataFields = new ObservableCollection<string>();
-					yAxisLabelsDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					yAxisLabelsDataFields = NewDataFields();
 		
 				return yAxisLabelsDataFields; 
 			}
@@ -1482,12 +1442,7 @@ namespace IxvoTran.Charting.WinForms
 			get 
 			{
 				if (zAxisLabelsDataFields == null)
-				{
-					zAxisLabelsDataFields = new ObservableCollection<string>();
-					zAxisLabelsDataFields.CollectionChanged +=
-						new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
-							DataFieldsCollectionChanged);
-				}
+					zAxisLabelsDataFields = NewDataFields();
 		
 				return zAxisLabelsDataFields; 
 			}
@@ -1528,6 +1483,19 @@ namespace IxvoTran.Charting.WinForms
 		}
 
 		#endregion
+
+		/// <summary>
+		/// A new, empty field list for a getter's first read, subscribed as the setters subscribe
+		/// an assigned one.
+		/// </summary>
+		private ObservableCollection<string> NewDataFields()
+		{
+			ObservableCollection<string> fields = new ObservableCollection<string>();
+			fields.CollectionChanged +=
+				new System.Collections.Specialized.NotifyCollectionChangedEventHandler(
+					DataFieldsCollectionChanged);
+			return fields;
+		}
 
 		/// <summary>
 		/// Any add, remove or replace in a subscribed field list marks the binding stale and
