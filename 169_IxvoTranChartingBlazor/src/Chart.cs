@@ -756,10 +756,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (xDataFields == null)
-				{
-					xDataFields = new ObservableCollection<string>();
-					xDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					xDataFields = NewDataFields();
 				return xDataFields;
 			}
 			set
@@ -793,10 +790,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (yDataFields == null)
-				{
-					yDataFields = new ObservableCollection<string>();
-					yDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					yDataFields = NewDataFields();
 				return yDataFields;
 			}
 			set
@@ -830,10 +824,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (zDataFields == null)
-				{
-					zDataFields = new ObservableCollection<string>();
-					zDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					zDataFields = NewDataFields();
 				return zDataFields;
 			}
 			set
@@ -867,10 +858,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (innerLabelsDataFields == null)
-				{
-					innerLabelsDataFields = new ObservableCollection<string>();
-					innerLabelsDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					innerLabelsDataFields = NewDataFields();
 				return innerLabelsDataFields;
 			}
 			set
@@ -904,10 +892,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (outerLabelsDataFields == null)
-				{
-					outerLabelsDataFields = new ObservableCollection<string>();
-					outerLabelsDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					outerLabelsDataFields = NewDataFields();
 				return outerLabelsDataFields;
 			}
 			set
@@ -941,10 +926,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (toolTipsDataFields == null)
-				{
-					toolTipsDataFields = new ObservableCollection<string>();
-					toolTipsDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					toolTipsDataFields = NewDataFields();
 				return toolTipsDataFields;
 			}
 			set
@@ -978,10 +960,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (xAxisLabelsDataFields == null)
-				{
-					xAxisLabelsDataFields = new ObservableCollection<string>();
-					xAxisLabelsDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					xAxisLabelsDataFields = NewDataFields();
 				return xAxisLabelsDataFields;
 			}
 			set
@@ -1015,10 +994,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (yAxisLabelsDataFields == null)
-				{
-					yAxisLabelsDataFields = new ObservableCollection<string>();
-					yAxisLabelsDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					yAxisLabelsDataFields = NewDataFields();
 				return yAxisLabelsDataFields;
 			}
 			set
@@ -1052,10 +1028,7 @@ namespace IxvoTran.Charting.Blazor
 			get
 			{
 				if (zAxisLabelsDataFields == null)
-				{
-					zAxisLabelsDataFields = new ObservableCollection<string>();
-					zAxisLabelsDataFields.CollectionChanged += DataFieldsChanged;
-				}
+					zAxisLabelsDataFields = NewDataFields();
 				return zAxisLabelsDataFields;
 			}
 			set
@@ -1076,6 +1049,15 @@ namespace IxvoTran.Charting.Blazor
 		private bool ShouldSerializeZAxisLabelsDataFields() => zAxisLabelsDataFields != null && zAxisLabelsDataFields.Count > 0;
 
 		private void ResetZAxisLabelsDataFields() => zAxisLabelsDataFields = null;
+
+		// A new, empty field list for a getter's first read, subscribed as the setters subscribe
+		// an assigned one.
+		private ObservableCollection<string> NewDataFields()
+		{
+			var fields = new ObservableCollection<string>();
+			fields.CollectionChanged += DataFieldsChanged;
+			return fields;
+		}
 
 		private void DataFieldsChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
 		{
