@@ -30,8 +30,7 @@ namespace IxvoTran.Charting.iOS.Tests
 
 			// The bars: three fills of one colour side by side on one baseline, as high as their
 			// values on one scale.
-			var bars = context.Operations.Where(o => o.Name == "Fill").GroupBy(o => string.Join(",", o.FillColor.Components))
-				.Single(g => g.Count() == 3).Select(o => o.Bounds).ToList();
+			var bars = Bars(context);
 			Assert.True(bars[0].Right <= bars[1].Left && bars[1].Right <= bars[2].Left);
 			Assert.Equal(bars[0].Bottom, bars[2].Bottom, 6);
 			Assert.Equal(1.0 / 3, (bars[1].Height - bars[0].Height) / (bars[2].Height - bars[0].Height), 4);
