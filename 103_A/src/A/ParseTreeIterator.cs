@@ -17,7 +17,7 @@ namespace A
 	/// <remarks>The analyzer is a syntax tree visitor. 
 	/// It crawls the tree and collects references and function names
 	/// used in the expression.</remarks>
-	internal class ParseTreeIterator : Node
+	internal class ParseTreeIterator : TermVisitor
 	{
 		HashSet<CellRef> refs;
 		HashSet<string> ids;

@@ -18,102 +18,102 @@ namespace A
 	/// <summary>
 	/// Represents a base class for syntax tree visitors.
 	/// </summary>
-	internal abstract class Node
+	internal abstract class TermVisitor
 	{
 		/// <summary>
 		/// Default visit for every node kind descends into the children, so subclasses override
 		/// only the kinds they handle and call base to keep walking.
 		/// </summary>
-		protected Node()
+		protected TermVisitor()
 		{
 		}
 
 		/// <summary>
 		/// Visits the children of the specified node.
 		/// </summary>
-		/// <param name="visitor">The node.</param>
-		protected virtual void DoAccept(Term visitor)
+		/// <param name="term">The node.</param>
+		protected virtual void DoAccept(Term term)
 		{
-			visitor.AcceptChildren(this);
+			term.AcceptChildren(this);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a free cell reference node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public virtual void Visit(FreeRef visitor)
+		/// <param name="term">The node.</param>
+		public virtual void Visit(FreeRef term)
 		{
-			DoAccept(visitor);
+			DoAccept(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a literal node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public virtual void Visit(Literal visitor)
+		/// <param name="term">The node.</param>
+		public virtual void Visit(Literal term)
 		{
-			DoAccept(visitor);
+			DoAccept(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into an identifier node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public virtual void Visit(Identifier visitor)
+		/// <param name="term">The node.</param>
+		public virtual void Visit(Identifier term)
 		{
-			DoAccept(visitor);
+			DoAccept(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into an array node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public virtual void Visit(ArrayExpr visitor)
+		/// <param name="term">The node.</param>
+		public virtual void Visit(ArrayExpr term)
 		{
-			DoAccept(visitor);
+			DoAccept(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a binary operation node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public virtual void Visit(BinaryOperation visitor)
+		/// <param name="term">The node.</param>
+		public virtual void Visit(BinaryOperation term)
 		{
-			DoAccept(visitor);
+			DoAccept(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a unary operation node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public virtual void Visit(UnaryOperation visitor)
+		/// <param name="term">The node.</param>
+		public virtual void Visit(UnaryOperation term)
 		{
-			DoAccept(visitor);
+			DoAccept(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a solid cell reference node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public virtual void Visit(SolidRef visitor)
+		/// <param name="term">The node.</param>
+		public virtual void Visit(SolidRef term)
 		{
-			DoAccept(visitor);
+			DoAccept(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a function call node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public virtual void Visit(FunctionCall visitor)
+		/// <param name="term">The node.</param>
+		public virtual void Visit(FunctionCall term)
 		{
-			DoAccept(visitor);
+			DoAccept(term);
 		}
 	}
 
 	/// <summary>
 	/// Serializes a formula syntax tree into a string using the specified culture settings.
 	/// </summary>
-	internal class Writer : Node
+	internal class Writer : TermVisitor
 	{
 		private StringBuilder builder;
 		private IFormatProvider culture;
@@ -140,70 +140,70 @@ namespace A
 		/// <summary>
 		/// Accepts a visitor into a free cell reference node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public override void Visit(FreeRef visitor)
+		/// <param name="term">The node.</param>
+		public override void Visit(FreeRef term)
 		{
 			// Enclosed nodes are wrapped in parentheses so that the grouping of the parsed formula
 			// survives being written back out.
-			WriteEnclosedOpen(visitor);
+			WriteEnclosedOpen(term);
 
-			builder.Append(visitor.CellRef.ToString());
+			builder.Append(term.CellRef.ToString());
 
-			WriteEnclosedClose(visitor);
+			WriteEnclosedClose(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a literal node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public override void Visit(Literal visitor)
+		/// <param name="term">The node.</param>
+		public override void Visit(Literal term)
 		{
-			WriteEnclosedOpen(visitor);
+			WriteEnclosedOpen(term);
 
-			if (visitor.Value is Text)
+			if (term.Value is Text)
 				builder.AppendFormat("\"");
 
 			// Values are formatted with the writer's culture, so numbers use that culture's
 			// decimal separator. Only Text values are wrapped in double quotes.
-			builder.AppendFormat(culture, "{0}", visitor.Value);
+			builder.AppendFormat(culture, "{0}", term.Value);
 
-			if (visitor.Value is Text)
+			if (term.Value is Text)
 				builder.AppendFormat(@"""");
 
-			WriteEnclosedClose(visitor);
+			WriteEnclosedClose(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into an identifier node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public override void Visit(Identifier visitor)
+		/// <param name="term">The node.</param>
+		public override void Visit(Identifier term)
 		{
-			WriteEnclosedOpen(visitor);
+			WriteEnclosedOpen(term);
 
-			builder.Append(visitor.Identifier);
+			builder.Append(term.Identifier);
 
-			WriteEnclosedClose(visitor);
+			WriteEnclosedClose(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into an array node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public override void Visit(ArrayExpr visitor)
+		/// <param name="term">The node.</param>
+		public override void Visit(ArrayExpr term)
 		{
-			WriteEnclosedOpen(visitor);
+			WriteEnclosedOpen(term);
 			builder.Append("{");
-			for (int index = 0; index < visitor.Children.Count; index++)
+			for (int index = 0; index < term.Children.Count; index++)
 			{
-				visitor.Children[index].Accept(this);
+				term.Children[index].Accept(this);
 
-				if (index != visitor.Children.Count - 1)
+				if (index != term.Children.Count - 1)
 				{
 					// Children are stored row by row. After every Columns items a row separator ";
 					// " is written instead of ",". For example, with 2 columns and 4 items the
 					// output is {a,b; c,d}.
-					if ((index + 1) % visitor.Columns == 0)
+					if ((index + 1) % term.Columns == 0)
 					{
 						builder.Append("; ");
 					}
@@ -214,22 +214,22 @@ namespace A
 				}
 			}
 			builder.Append("}");
-			WriteEnclosedClose(visitor);
+			WriteEnclosedClose(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a binary operation node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public override void Visit(BinaryOperation visitor)
+		/// <param name="term">The node.</param>
+		public override void Visit(BinaryOperation term)
 		{
-			WriteEnclosedOpen(visitor);
+			WriteEnclosedOpen(term);
 
 			// A binary node is expected to have exactly two children, the left and right operands.
 			// Operators without a case here write nothing between them.
-			visitor.Children[0].Accept(this);
+			term.Children[0].Accept(this);
 
-			switch (visitor.Op)
+			switch (term.Op)
 			{
 				case BinOp.Add: builder.Append(" + "); break;
 				case BinOp.Subtract: builder.Append(" - "); break;
@@ -246,69 +246,69 @@ namespace A
 				case BinOp.Power: builder.Append("^"); break;
 			}
 
-			visitor.Children[1].Accept(this);
+			term.Children[1].Accept(this);
 
-			WriteEnclosedClose(visitor);
+			WriteEnclosedClose(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a unary operation node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public override void Visit(UnaryOperation visitor)
+		/// <param name="term">The node.</param>
+		public override void Visit(UnaryOperation term)
 		{
-			WriteEnclosedOpen(visitor);
+			WriteEnclosedOpen(term);
 
 			// Postfix operators such as percent are written after their operand, and prefix ones
 			// such as negate before it.
-			if (visitor.IsPostfix)
+			if (term.IsPostfix)
 			{
-				visitor.AcceptChildren(this);
+				term.AcceptChildren(this);
 			}
 
-			switch (visitor.Op)
+			switch (term.Op)
 			{
 				case UnOp.Exponent: builder.Append('^'); break;
 				case UnOp.Percent: builder.Append('%'); break;
 				case UnOp.Negate: builder.Append('-'); break;
 			}
 
-			if (!visitor.IsPostfix)
+			if (!term.IsPostfix)
 			{
-				visitor.AcceptChildren(this);
+				term.AcceptChildren(this);
 			}
 
-			WriteEnclosedClose(visitor);
+			WriteEnclosedClose(term);
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a solid cell reference node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public override void Visit(SolidRef visitor)
+		/// <param name="term">The node.</param>
+		public override void Visit(SolidRef term)
 		{
 		}
 
 		/// <summary>
 		/// Accepts a visitor into a function call node.
 		/// </summary>
-		/// <param name="visitor">The visitor.</param>
-		public override void Visit(FunctionCall visitor)
+		/// <param name="term">The node.</param>
+		public override void Visit(FunctionCall term)
 		{
-			WriteEnclosedOpen(visitor);
+			WriteEnclosedOpen(term);
 
 			// OriginalName is passed through ArchAssist.ExprName before it is written.
-			builder.Append(ArchAssist.ExprName(visitor.OriginalName));
+			builder.Append(ArchAssist.ExprName(term.OriginalName));
 
 			builder.Append('(');
 
 			// Separators go only between arguments, so a call with no arguments is written as
 			// "name()".
-			for (int index = 0; index < visitor.Children.Count; index++)
+			for (int index = 0; index < term.Children.Count; index++)
 			{
-				visitor.Children[index].Accept(this);
+				term.Children[index].Accept(this);
 
-				if (index != visitor.Children.Count - 1)
+				if (index != term.Children.Count - 1)
 				{
 					builder.Append(argSep);
 				}
@@ -316,20 +316,20 @@ namespace A
 
 			builder.Append(')');
 
-			WriteEnclosedClose(visitor);
+			WriteEnclosedClose(term);
 		}
 
-		private void WriteEnclosedOpen(Term visitor)
+		private void WriteEnclosedOpen(Term term)
 		{
-			if (visitor.Enclosed)
+			if (term.Enclosed)
 			{
 				builder.Append('(');
 			}
 		}
 
-		private void WriteEnclosedClose(Term visitor)
+		private void WriteEnclosedClose(Term term)
 		{
-			if (visitor.Enclosed)
+			if (term.Enclosed)
 			{
 				builder.Append(')');
 			}
