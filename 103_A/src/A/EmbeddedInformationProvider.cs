@@ -8,11 +8,11 @@ namespace A
     /// Supplies descriptions of the built-in functions from an XML resource embedded in this
     /// assembly.
     /// </summary>
-    class ABV : IInformationProvider
+    class EmbeddedInformationProvider : IInformationProvider
     {
         private XmlInformationProvider info_;
 
-        public ABV()
+        public EmbeddedInformationProvider()
         {
             // The resource is read once, when the object is built. If the resource cannot be found
             // the stream is null and the constructor fails.
