@@ -11,14 +11,14 @@ namespace A
 	/// <summary>
 	/// Provides information about functions defined in an embedded XML resource.
 	/// </summary>
-	internal class JIP : IxvoTran.Spreadsheet.Wpf.Expressions.IInformationProvider
+	internal class XmlResourceInformationProvider : IxvoTran.Spreadsheet.Wpf.Expressions.IInformationProvider
 	{
 		private IxvoTran.Spreadsheet.Wpf.Expressions.XmlInformationProvider provider;
 
 		/// <summary>
 		/// Initializes the provider from the embedded resource.
 		/// </summary>
-		public JIP()
+		public XmlResourceInformationProvider()
 		{
 			// If the named resource is not embedded, the stream is null and constructing the
 			// reader fails, so the provider cannot be created.
