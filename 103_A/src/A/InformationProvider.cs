@@ -67,7 +67,7 @@ namespace A
 	/// parameters. The name and the parameter list are fixed once constructed. The list itself is
 	/// mutable, and it starts empty rather than null.
 	/// </summary>
-	internal class IIP
+	internal class FunctionHelpData
 	{
 		private string name;
 		private string summary;
@@ -75,7 +75,7 @@ namespace A
 		private bool isAggregate;
 		private IList<XIP> parameters;
 
-		public IIP(string name)
+		public FunctionHelpData(string name)
 		{
 			Name = name;
 			Parameters = new List<XIP>();
