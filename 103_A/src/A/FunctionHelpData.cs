@@ -6,7 +6,7 @@ namespace         A
     /// Visitor for tree walks: O is called on entry and decides whether children are visited, K is
     /// called on exit.
     /// </summary>
-    internal interface IIP<W>
+    internal interface ITreeWalkVisitor<W>
     {
         bool O(W item);
 

@@ -5,9 +5,9 @@ namespace         A
     /// <summary>
     /// Base class that leaves both visitor methods to subclasses.
     /// </summary>
-    internal abstract class LIP<W> : IIP<W>
+    internal abstract class LIP<W> : ITreeWalkVisitor<W>
     {
-        #region IIP<W> Members
+        #region ITreeWalkVisitor<W> Members
 
         public abstract bool O(W item);
 

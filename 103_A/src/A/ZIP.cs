@@ -32,7 +32,7 @@ namespace         A
         /// <summary>
         /// Traverses this tree node and its children in prefix order.
         /// </summary>
-        public void I(IIP<ZIP> visitor)
+        public void I(ITreeWalkVisitor<ZIP> visitor)
         {
             // O decides whether children are visited; K is always called for the node, even when
             // its children are skipped.
