@@ -7,9 +7,9 @@ namespace A
     /// Describes one function: its summary, an example, whether it aggregates, and its parameters
     /// in order.
     /// </summary>
-    class IBV
+    class FunctionDescriptor
     {
-        public IBV(string name)
+        public FunctionDescriptor(string name)
         {
             Name = name;
             Parameters = new List<RBV>();
