@@ -8,7 +8,7 @@ namespace         A
     /// <summary>
     /// Holds the expression value types and their priorities.
     /// </summary>
-    internal static class AIP
+    internal static class ExpressionValueTypes
     {
         /// <summary>
         /// Built on first use and not locked, so the first access from two threads at once could
