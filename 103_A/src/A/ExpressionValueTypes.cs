@@ -19,62 +19,62 @@ namespace         A
         /// <summary>
         /// Represents the <see cref="Base">Base</see> type.
         /// </summary>
-        public static readonly Type W = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Base);
+        public static readonly Type BaseType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Base);
 
         /// <summary>
         /// Represents the <see cref="Numeric">Numeric</see> type.
         /// </summary>
-        public static readonly Type P = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Numeric);
+        public static readonly Type NumericType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Numeric);
 
         /// <summary>
         /// Represents the <see cref="Number">Number</see> type.
         /// </summary>
-        public static readonly Type U = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Number);
+        public static readonly Type NumberType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Number);
 
         /// <summary>
         /// Represents the <see cref="Date">Date</see> type.
         /// </summary>
-        public static readonly Type I = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Date);
+        public static readonly Type DateType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Date);
 
         /// <summary>
         /// Represents the <see cref="Time">Time</see> type.
         /// </summary>
-        public static readonly Type O = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Time);
+        public static readonly Type TimeType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Time);
 
         /// <summary>
         /// Represents the <see cref="Logical">Logical</see> type.
         /// </summary>
-        public static readonly Type K = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Logical);
+        public static readonly Type LogicalType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Logical);
 
         /// <summary>
         /// Represents the <see cref="Percent">Percent</see> type.
         /// </summary>
-        public static readonly Type J = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Percent);
+        public static readonly Type PercentType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Percent);
 
         /// <summary>
         /// Represents the <see cref="Currency">Currency</see> type.
         /// </summary>
-        public static readonly Type V = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Currency);
+        public static readonly Type CurrencyType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Currency);
 
         /// <summary>
         /// Represents the <see cref="Text">Text</see> type.
         /// </summary>
-        public static readonly Type WN = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Text);
+        public static readonly Type TextType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Text);
 
         /// <summary>
         /// Represents the <see cref="Error">Error</see> type.
         /// </summary>
-        public static readonly Type NN = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Error);
+        public static readonly Type ErrorType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Error);
 
         /// <summary>
         /// Represents the <see cref="Blank">Blank</see> type.
         /// </summary>
-        public static readonly Type PN = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Blank);
+        public static readonly Type BlankType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Blank);
 
         /// <summary>
         /// Represents the <see cref="Reference">Reference</see> type.
         /// </summary>
-        public static readonly Type SN = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Reference);
+        public static readonly Type ReferenceType = typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Reference);
 
         /// <summary>
         /// Represents the <see cref="HIP"/> type.
@@ -89,7 +89,7 @@ namespace         A
         /// <summary>
         /// Represents an <see cref="XIP">array</see>.
         /// </summary>
-        public static readonly Type ZN = typeof(XIP);
+        public static readonly Type ArrayType = typeof(XIP);
 
         /// <summary>
         /// Gets a collection that specifies which base type has a higher priority.
@@ -104,14 +104,14 @@ namespace         A
                 if (baseTypesPriority == null)
                 {
                     baseTypesPriority = new Dictionary<Type, int>();
-                    baseTypesPriority.Add(U, 1);
-                    baseTypesPriority.Add(WN, 2);
-                    baseTypesPriority.Add(K, 3);
-                    baseTypesPriority.Add(P, 3);
-                    baseTypesPriority.Add(I, 1);
-                    baseTypesPriority.Add(O, 1);
-                    baseTypesPriority.Add(J, 1);
-                    baseTypesPriority.Add(V, 1);
+                    baseTypesPriority.Add(NumberType, 1);
+                    baseTypesPriority.Add(TextType, 2);
+                    baseTypesPriority.Add(LogicalType, 3);
+                    baseTypesPriority.Add(NumericType, 3);
+                    baseTypesPriority.Add(DateType, 1);
+                    baseTypesPriority.Add(TimeType, 1);
+                    baseTypesPriority.Add(PercentType, 1);
+                    baseTypesPriority.Add(CurrencyType, 1);
                 }
                 return baseTypesPriority;
             }
