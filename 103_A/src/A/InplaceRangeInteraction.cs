@@ -4,9 +4,9 @@ namespace A {
 	using F;
 	
 	// Modifies (drag) the range referenced while editing a formula.
-	internal class AKV : NZV
+	internal class InplaceRangeInteraction : NZV
 	{
-		protected internal AKV(IxvoTran.Spreadsheet.Wpf.WorkbookView view, VDV worksheetView, 
+		protected internal InplaceRangeInteraction(IxvoTran.Spreadsheet.Wpf.WorkbookView view, VDV worksheetView, 
 			IxvoTran.Spreadsheet.Wpf.Cell cell) : base(view, worksheetView, cell)
 		{}
 
