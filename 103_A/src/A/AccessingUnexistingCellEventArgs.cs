@@ -4,7 +4,7 @@ namespace A
 	using System.Collections.Generic;
 
 	/// <summary>Contains data about the <see cref="E:IxvoTran.Spreadsheet.Wpf.Worksheet.AccessingUnexistingCell" /> event.</summary>
-	internal class AYY : EventArgs
+	internal class AccessingUnexistingCellEventArgs : EventArgs
 	{
 		/// <summary>The list of cells that are about to be created.</summary>
 		private IEnumerable<ZAC> cells;
@@ -25,10 +25,10 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.AYY" /> class with a list of cells.
+		/// Initializes a new instance of the <see cref="T:A.AccessingUnexistingCellEventArgs" /> class with a list of cells.
 		/// </summary>
 		/// <param name="cells">The list of cells that are about to be created.</param>
-		public AYY(IEnumerable<ZAC> cells)
+		public AccessingUnexistingCellEventArgs(IEnumerable<ZAC> cells)
 		{
 			// The sequence is stored without being enumerated or copied. Handlers see these cells
 			// before they are added to the worksheet.
