@@ -4,7 +4,7 @@ namespace A
 	using System;
 
 	/// <summary>Contains information about the <see cref="E:IxvoTran.Spreadsheet.Wpf.Worksheet.CellStorageCreated" /> and <see cref="E:IxvoTran.Spreadsheet.Wpf.Worksheet.CellStorageDestroyed" /> events.</summary>
-	internal class BYY : EventArgs
+	internal class CellStorageLifetimeEventArgs : EventArgs
 	{
 		/// <summary>The created or destroyed CellStorage.</summary>
 		private ZAC cellStorage;
@@ -23,9 +23,9 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.BYY" /> class for this event raiser.
+		/// Initializes a new instance of the <see cref="T:A.CellStorageLifetimeEventArgs" /> class for this event raiser.
 		/// </summary>
-		public BYY(ZAC cellStorage)
+		public CellStorageLifetimeEventArgs(ZAC cellStorage)
 		{
 			// The same instance serves both the creation and the destruction event. Which one
 			// happened is known only from the event that carries it.
