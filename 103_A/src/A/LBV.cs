@@ -186,7 +186,7 @@ namespace A
         {
         }
 
-        public override void VisitFunction(BBV expr)
+        public override void VisitFunction(FunctionCallTreeNode expr)
         {
             AddParenthese(expr);
 

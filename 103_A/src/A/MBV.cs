@@ -133,10 +133,10 @@ namespace A
             else if (tree1 is DBV)
             {
             }
-            else if (tree1 is BBV)
+            else if (tree1 is FunctionCallTreeNode)
             {
-                BBV f1 = (BBV)tree1;
-                BBV f2 = (BBV)tree2;
+                FunctionCallTreeNode f1 = (FunctionCallTreeNode)tree1;
+                FunctionCallTreeNode f2 = (FunctionCallTreeNode)tree2;
 
                 // The names are upper-cased, so calls that differ only in letter case count as
                 // equal.

@@ -57,7 +57,7 @@ namespace A
             Iterate(emptyOp);
         }
 
-        public virtual void VisitFunction(BBV functionExpression)
+        public virtual void VisitFunction(FunctionCallTreeNode functionExpression)
         {
             Iterate(functionExpression);
         }

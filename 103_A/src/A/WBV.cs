@@ -38,7 +38,7 @@ namespace A
                 switch (ptn.Token.Type)
                 {
                     case HWV.IDENTIFIER:
-                        node = new BBV(ptn.Token.Text);
+                        node = new FunctionCallTreeNode(ptn.Token.Text);
                         break;
 
                     case HWV.CELL:

@@ -45,7 +45,7 @@ namespace A
             // A reference anywhere inside an invariant function is not recorded as a dependency.
             foreach (ExpressionTreeNode parent in parents_)
             {
-                BBV func = parent as BBV;
+                FunctionCallTreeNode func = parent as FunctionCallTreeNode;
                 if (func != null)
                 {
                     if (func.Invariant())
@@ -66,7 +66,7 @@ namespace A
         /// Once a flag is set it stays set, so one matching call anywhere in the tree marks the
         /// whole formula.
         /// </summary>
-        public override void VisitFunction(BBV expr)
+        public override void VisitFunction(FunctionCallTreeNode expr)
         {
             base.VisitFunction(expr);
 

@@ -8,12 +8,12 @@ namespace A
     /// Function call node. Its children are the arguments. Lookups and comparisons use the
     /// upper-cased name, so function names are matched case-insensitively.
     /// </summary>
-    class BBV : ExpressionTreeNode
+    class FunctionCallTreeNode : ExpressionTreeNode
     {
         private string name_;
         private string upperName_;
 
-        public BBV(string name)
+        public FunctionCallTreeNode(string name)
         {
             name_ = name;
             upperName_ = name.ToUpper();
@@ -23,7 +23,7 @@ namespace A
         {
             // The copy is built from the original name, so it keeps the spelling that
             // OriginalName returns.
-            return new BBV(name_);
+            return new FunctionCallTreeNode(name_);
         }
 
         internal override void Accept(UBV visitor)
