@@ -84,7 +84,7 @@ namespace A
             RemoveParenthese(expr);
         }
 
-        public override void VisitBinaryOperation(CBV expr)
+        public override void VisitBinaryOperation(BinaryOperationTreeNode expr)
         {
             AddParenthese(expr);
 

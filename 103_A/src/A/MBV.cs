@@ -108,10 +108,10 @@ namespace A
                     return false;
                 }
             }
-            else if (tree1 is CBV)
+            else if (tree1 is BinaryOperationTreeNode)
             {
-                CBV op1 = (CBV)tree1;
-                CBV op2 = (CBV)tree2;
+                BinaryOperationTreeNode op1 = (BinaryOperationTreeNode)tree1;
+                BinaryOperationTreeNode op2 = (BinaryOperationTreeNode)tree2;
 
                 if (op1.Op != op2.Op)
                 {

@@ -42,7 +42,7 @@ namespace A
             Iterate(matrixExpression);
         }
 
-        public virtual void VisitBinaryOperation(CBV binaryExpression)
+        public virtual void VisitBinaryOperation(BinaryOperationTreeNode binaryExpression)
         {
             Iterate(binaryExpression);
         }

@@ -99,47 +99,47 @@ namespace A
                         break;
 
                     case HWV.EQUAL:
-                        node = new CBV(ZBV.Equal);
+                        node = new BinaryOperationTreeNode(ZBV.Equal);
                         break;
 
                     case HWV.NOT_EQUAL:
-                        node = new CBV(ZBV.NotEqual);
+                        node = new BinaryOperationTreeNode(ZBV.NotEqual);
                         break;
 
                     case HWV.GREATER:
-                        node = new CBV(ZBV.Greater);
+                        node = new BinaryOperationTreeNode(ZBV.Greater);
                         break;
 
                     case HWV.GREATER_EQUAL:
-                        node = new CBV(ZBV.GreaterEqual);
+                        node = new BinaryOperationTreeNode(ZBV.GreaterEqual);
                         break;
 
                     case HWV.LESS:
-                        node = new CBV(ZBV.Less);
+                        node = new BinaryOperationTreeNode(ZBV.Less);
                         break;
 
                     case HWV.LESS_EQUAL:
-                        node = new CBV(ZBV.LessEqual);
+                        node = new BinaryOperationTreeNode(ZBV.LessEqual);
                         break;
 
                     case HWV.MULTIPLY:
-                        node = new CBV(ZBV.Multiplication);
+                        node = new BinaryOperationTreeNode(ZBV.Multiplication);
                         break;
 
                     case HWV.DIVIDE:
-                        node = new CBV(ZBV.Division);
+                        node = new BinaryOperationTreeNode(ZBV.Division);
                         break;
 
                     case HWV.POWER:
-                        node = new CBV(ZBV.Powering);
+                        node = new BinaryOperationTreeNode(ZBV.Powering);
                         break;
 
                     case HWV.CONCATENATION:
-                        node = new CBV(ZBV.Concatenation);
+                        node = new BinaryOperationTreeNode(ZBV.Concatenation);
                         break;
 
                     case HWV.INTERSECTION:
-                        node = new CBV(ZBV.Intersection);
+                        node = new BinaryOperationTreeNode(ZBV.Intersection);
                         break;
 
                     // A minus sign with one child is negation, and with two it is subtraction.
@@ -148,14 +148,14 @@ namespace A
                         if (ptn.Children.Count == 1)
                             node = new TBV(JBV.NEGATE);
                         else
-                            node = new CBV(ZBV.Subtraction);
+                            node = new BinaryOperationTreeNode(ZBV.Subtraction);
                         break;
 
                     case HWV.PLUS:
                         if (ptn.Children.Count == 1)
                             node = new TBV(JBV.UNARY_PLUS);
                         else
-                            node = new CBV(ZBV.Addition);
+                            node = new BinaryOperationTreeNode(ZBV.Addition);
                         break;
 
                     case HWV.PERCENT_OP:

@@ -9,11 +9,11 @@ namespace A
     /// Expression node for a binary operator applied to its two children, Children[0] on the left
     /// and Children[1] on the right.
     /// </summary>
-    class CBV : ExpressionTreeNode
+    class BinaryOperationTreeNode : ExpressionTreeNode
     {
         private ZBV op_;
 
-        public CBV(ZBV op)
+        public BinaryOperationTreeNode(ZBV op)
         {
             op_ = op;
         }
@@ -23,7 +23,7 @@ namespace A
         /// </summary>
         protected override ExpressionTreeNode Create()
         {
-            return new CBV(op_);
+            return new BinaryOperationTreeNode(op_);
         }
 
         internal override void Accept(UBV visitor)
