@@ -182,7 +182,7 @@ namespace A
         /// <summary>
         /// An omitted operand prints as nothing, which leaves an empty slot between separators.
         /// </summary>
-        public override void VisitEmptyOperand(DBV emptyOp)
+        public override void VisitEmptyOperand(EmptyOperandTreeNode emptyOp)
         {
         }
 

@@ -130,7 +130,7 @@ namespace A
                     return false;
                 }
             }
-            else if (tree1 is DBV)
+            else if (tree1 is EmptyOperandTreeNode)
             {
             }
             else if (tree1 is FunctionCallTreeNode)

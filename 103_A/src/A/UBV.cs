@@ -52,7 +52,7 @@ namespace A
             Iterate(unaryExpression);
         }
 
-        public virtual void VisitEmptyOperand(DBV emptyOp)
+        public virtual void VisitEmptyOperand(EmptyOperandTreeNode emptyOp)
         {
             Iterate(emptyOp);
         }

@@ -30,7 +30,7 @@ namespace A
             // A null parse node marks a missing operand and becomes an empty-operand leaf.
             if (ptn == null)
             {
-                node = new DBV();
+                node = new EmptyOperandTreeNode();
                 doNotDescend = true;
             }
             else

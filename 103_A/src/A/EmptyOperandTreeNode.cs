@@ -7,15 +7,15 @@ namespace A
     /// Stands for an omitted operand or argument, such as a skipped function argument. Evaluating
     /// it gives null.
     /// </summary>
-    class DBV : ExpressionTreeNode
+    class EmptyOperandTreeNode : ExpressionTreeNode
     {
-        public DBV()
+        public EmptyOperandTreeNode()
         {
         }
 
         protected override ExpressionTreeNode Create()
         {
-            return new DBV();
+            return new EmptyOperandTreeNode();
         }
 
         internal override void Accept(UBV visitor)
