@@ -53,7 +53,7 @@ namespace A
             RemoveParenthese(expr);
         }
 
-        public override void VisitIdentifier(HBV expr)
+        public override void VisitIdentifier(IdentifierTreeNode expr)
         {
             AddParenthese(expr);
             builder_.Append(expr.Identifier);

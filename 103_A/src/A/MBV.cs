@@ -89,10 +89,10 @@ namespace A
                     return false;
                 }
             }
-            else if (tree1 is HBV)
+            else if (tree1 is IdentifierTreeNode)
             {
-                HBV id1 = (HBV)tree1;
-                HBV id2 = (HBV)tree2;
+                IdentifierTreeNode id1 = (IdentifierTreeNode)tree1;
+                IdentifierTreeNode id2 = (IdentifierTreeNode)tree2;
 
                 if (!IxvoTran.Spreadsheet.Wpf.Utilities.SameName(id1.Identifier, id2.Identifier))
                 {

@@ -32,7 +32,7 @@ namespace A
             Iterate(numberExpression);
         }
 
-        public virtual void VisitIdentifier(HBV identifierExpression)
+        public virtual void VisitIdentifier(IdentifierTreeNode identifierExpression)
         {
             Iterate(identifierExpression);
         }

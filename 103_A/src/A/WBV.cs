@@ -65,7 +65,7 @@ namespace A
                         }
                         else if (cellNode.Token.Type == HWV.REFERENCE)
                         {
-                            node = new HBV(cellNode.Token.Text);
+                            node = new IdentifierTreeNode(cellNode.Token.Text);
                         }
                         else
                         {
@@ -91,11 +91,11 @@ namespace A
                         break;
 
                     case HWV.REFERENCE:
-                        node = new HBV(ptn.Token.Text);
+                        node = new IdentifierTreeNode(ptn.Token.Text);
                         break;
 
                     case HWV.CUSTOM_DATA:
-                        node = new HBV(ptn.Token.Text);
+                        node = new IdentifierTreeNode(ptn.Token.Text);
                         break;
 
                     case HWV.EQUAL:

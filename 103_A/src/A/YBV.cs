@@ -56,7 +56,7 @@ namespace A
             var added = dependencies_.Add(expr.CellRef);
         }
 
-        public override void VisitIdentifier(HBV expr)
+        public override void VisitIdentifier(IdentifierTreeNode expr)
         {
             base.VisitIdentifier(expr);
             var added = identifiers_.Add(expr.Identifier);

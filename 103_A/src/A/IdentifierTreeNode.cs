@@ -2,18 +2,18 @@ using IxvoTran.Spreadsheet.Wpf.Expressions;
 
 namespace A
 {
-	internal class HBV : ExpressionTreeNode
+	internal class IdentifierTreeNode : ExpressionTreeNode
 	{
 		private string identifier;
 
-		public HBV(string identifier)
+		public IdentifierTreeNode(string identifier)
 		{
 			this.identifier = identifier;
 		}
 
 		protected override ExpressionTreeNode Create()
 		{
-			return new HBV(this.identifier);
+			return new IdentifierTreeNode(this.identifier);
 		}
 
 		internal override void QQ(UBV visitor)
