@@ -7,7 +7,7 @@ using System.Globalization;
 
 namespace A
 {
-    internal sealed class BLA
+    internal sealed class CellRangeFiller
     {
         static string[] ShortDayNames = new string[] { ERZ.U(20432), ERZ.U(20439), ERZ.U(20446), ERZ.U(20453), ERZ.U(20460), ERZ.U(20467), ERZ.U(20474) };
         static string[] DayNames = new string[] { ERZ.U(20481), ERZ.U(20494), ERZ.U(20507), ERZ.U(20522), ERZ.U(20541), ERZ.U(20558), ERZ.U(20571) };
