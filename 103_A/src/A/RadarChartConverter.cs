@@ -11,9 +11,9 @@ namespace A;
 /// <summary>
 /// Builds radar series and works out the radial axis range and grid strokes.
 /// </summary>
-internal class BMV : GWV
+internal class RadarChartConverter : GWV
 {
-    public BMV(Chart V) : base(V)
+    public RadarChartConverter(Chart V) : base(V)
     {
     }
 
