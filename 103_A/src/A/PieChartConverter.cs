@@ -11,9 +11,9 @@ namespace A;
 /// <summary>
 /// Builds pie and donut series, with exploded slices and labels drawn inside the slices.
 /// </summary>
-internal class DMV : GWV
+internal class PieChartConverter : GWV
 {
-    public DMV(Chart V) : base(V)
+    public PieChartConverter(Chart V) : base(V)
     {
     }
 
