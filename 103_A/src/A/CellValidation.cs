@@ -253,7 +253,7 @@ namespace A
             get { return this.firstValue; }
         }
 
-        public BOV FirstExpression
+        public FormulaExpression FirstExpression
         {
             get { return this.firstExpr; }
         }
@@ -313,7 +313,7 @@ namespace A
             get { return this.secondValue; }
         }
 
-        public BOV SecondExpression
+        public FormulaExpression SecondExpression
         {
             get { return this.secondExpr; }
         }
@@ -421,7 +421,7 @@ namespace A
         private Base firstValue;
         private Base secondValue;
 
-        private BOV firstExpr;
-        private BOV secondExpr;
+        private FormulaExpression firstExpr;
+        private FormulaExpression secondExpr;
     }
 }

@@ -80,7 +80,7 @@ namespace A
             return text.StartsWith(VWV.V(752)) && text.Length > 1;
         }
 
-        public static BOV ParseFormula(string text)
+        public static FormulaExpression ParseFormula(string text)
         {
             return ParseFormula(text, CultureInfo.InvariantCulture);
         }
@@ -90,7 +90,7 @@ namespace A
         /// the parser stops before the end of the input. The last check rejects input with trailing
         /// junk after a valid expression.
         /// </summary>
-        public static BOV ParseFormula(string text, CultureInfo culture)
+        public static FormulaExpression ParseFormula(string text, CultureInfo culture)
         {
             if (IsFormula(text))
             {
@@ -104,7 +104,7 @@ namespace A
                         // consumed.
                         if (parser.Done)
                         {
-                            return new BOV(expression, culture);
+                            return new FormulaExpression(expression, culture);
                         }
                     }
                 }

@@ -45,7 +45,7 @@ namespace A
                 case ValidationType.Time:
                     // validate the source input
                     Base value;
-                    BOV expr = ValidationEvaluator.ParseSource(text, v, cell, culture);
+                    FormulaExpression expr = ValidationEvaluator.ParseSource(text, v, cell, culture);
                     if (expr != null)
                         value = (Base) expr.VF(ctx);
                     else
@@ -94,7 +94,7 @@ namespace A
                 case ValidationType.Text:
                     // validate the source value
                     Base srcValue;
-                    BOV src = ValidationEvaluator.ParseSource(text, v, cell, culture);
+                    FormulaExpression src = ValidationEvaluator.ParseSource(text, v, cell, culture);
                     if (src != null)
                         srcValue = (Base) src.VF(ctx);
                     else
@@ -122,7 +122,7 @@ namespace A
                 case ValidationType.List:
                     // validate the source value
                     Base newValue;
-                    BOV newExpr = ValidationEvaluator.ParseSource(text, v, cell, culture);
+                    FormulaExpression newExpr = ValidationEvaluator.ParseSource(text, v, cell, culture);
                     if (newExpr != null)
                         newValue = (Base)newExpr.VF(ctx);
                     else
@@ -142,7 +142,7 @@ namespace A
                 case ValidationType.TextLength:
                     // validate the source value
                     Base srcValue1;
-                    BOV src11 = ValidationEvaluator.ParseSource(text, v, cell, culture);
+                    FormulaExpression src11 = ValidationEvaluator.ParseSource(text, v, cell, culture);
                     if (src11 != null)
                         srcValue1 = (Base)src11.VF(ctx);
                     else
@@ -153,7 +153,7 @@ namespace A
 
                     // extract the validation criteria value
                     Base first1 = null;
-                    BOV expr1 = ValidationEvaluator.AdjustExpression(cellValidation.FirstExpression, v, cell);
+                    FormulaExpression expr1 = ValidationEvaluator.AdjustExpression(cellValidation.FirstExpression, v, cell);
                     if (expr1 != null)
                         first1 = (Base)expr1.VF(ctx);
                     else
@@ -164,7 +164,7 @@ namespace A
                         firstValue1 = ((Numeric)first1).Value;
 
                     Base second1 = null;
-                    BOV sexpr1 = ValidationEvaluator.AdjustExpression(cellValidation.SecondExpression, v, cell);
+                    FormulaExpression sexpr1 = ValidationEvaluator.AdjustExpression(cellValidation.SecondExpression, v, cell);
                     if (sexpr1 != null)
                         second1 = (Base)sexpr1.VF(ctx);
                     else
@@ -213,7 +213,7 @@ namespace A
             CellValidation cellValidation = (CellValidation) v;
 
             Object txt = null;
-            BOV expr = ValidationEvaluator.AdjustExpression(cellValidation.FirstExpression, v, cell);
+            FormulaExpression expr = ValidationEvaluator.AdjustExpression(cellValidation.FirstExpression, v, cell);
             if (expr != null)
                 txt = expr.LF(ctx);
             else
@@ -305,12 +305,12 @@ namespace A
         /// Shifts relative references by the offset from the rule's origin cell to the cell being
         /// checked, working on a copy.
         /// </summary>
-        private static BOV AdjustExpression(BOV f, IValidation validation, Cell cell)
+        private static FormulaExpression AdjustExpression(FormulaExpression f, IValidation validation, Cell cell)
         {
             return ValidationEvaluator.AdjustExpression(f, validation, cell, true);
         }
 
-        private static BOV AdjustExpression(BOV f, IValidation validation, Cell cell, bool adjust)
+        private static FormulaExpression AdjustExpression(FormulaExpression f, IValidation validation, Cell cell, bool adjust)
         {
             int dx;
             int dy;
@@ -348,7 +348,7 @@ namespace A
         /// <summary>
         /// Typed input that parses as an expression is shifted the same way as the rule values.
         /// </summary>
-        private static BOV ParseSource(string source, IValidation v, Cell cell, CultureInfo culture)
+        private static FormulaExpression ParseSource(string source, IValidation v, Cell cell, CultureInfo culture)
         {
             return ValidationEvaluator.AdjustExpression(HGV.J(source, culture), v, cell, false); // no copying
         }

@@ -304,7 +304,7 @@ namespace A
             {
                 IxvoTran.Spreadsheet.Wpf.CellRef cellRef = ((Reference)node).Value;
                 // Assumes the sheet exists; FindWorksheet returning null would throw here, and
-                // BOV.EvaluateArray turns that into an error value.
+                // FormulaExpression.EvaluateArray turns that into an error value.
                 return FindWorksheet(cellRef)
                             .CellRanges[cellRef]
                             .Select<IxvoTran.Spreadsheet.Wpf.Cell, object>(cell => cell.CellStorage.Value)

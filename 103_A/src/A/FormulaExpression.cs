@@ -9,7 +9,7 @@ namespace A
     /// Represents an expression, that could be used within a spreadsheet cell,
     /// or within a spreadsheet expression-based formatting rule.
     /// </summary>
-    internal class BOV
+    internal class FormulaExpression
     {
         private OKV node;
 
@@ -24,7 +24,7 @@ namespace A
         /// </summary>
         /// <param name="parser">Root of the parse tree.</param>
         /// <param name="formatProvider">Format used to read numbers.</param>
-        public BOV(IIV parser, IFormatProvider formatProvider)
+        public FormulaExpression(IIV parser, IFormatProvider formatProvider)
         {
             SKV treeCreator = new SKV(formatProvider);
             // The parse tree is walked with the tree builder, and the finished root is read from
@@ -41,7 +41,7 @@ namespace A
         /// Constructs an Expression using the evaluation tree.
         /// </summary>
         /// <param name="node">Root of the evaluation tree.</param>
-        public BOV(OKV node)
+        public FormulaExpression(OKV node)
         {
             this.node = node;
             Analyze();
@@ -67,11 +67,11 @@ namespace A
         /// <summary>
         /// Returns a clone of this Expression.
         /// </summary>
-        public BOV Clone()
+        public FormulaExpression Clone()
         {
             // The cloned tree is analysed again in the constructor, and then the lists are copied
             // over from this instance.
-            BOV clone = new BOV(node.FF());
+            FormulaExpression clone = new FormulaExpression(node.FF());
             clone.dependencies = new List<IxvoTran.Spreadsheet.Wpf.CellRef>(this.dependencies);
             clone.identifiers = new List<string>(this.identifiers);
             clone.isVolatile = isVolatile;
@@ -178,7 +178,7 @@ namespace A
         /// Gives the shared column/row shift, or null when the trees differ in any other way or
         /// their references shift by different amounts.
         /// </summary>
-        public NKV<int> GetOffset(BOV another)
+        public NKV<int> GetOffset(FormulaExpression another)
         {
             return new TKV().V(this.node, another.node);
         }
