@@ -53,7 +53,7 @@ namespace A
             if (node == null)
                 return;
  
-            DKV x = new DKV();
+            ReferenceCollector x = new ReferenceCollector();
             node.CF(x);
             dependencies = new List<IxvoTran.Spreadsheet.Wpf.CellRef>(x.Dependencies);
             this.identifiers = new List<string>(x.Identifiers);

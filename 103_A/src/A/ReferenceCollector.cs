@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Provides access to dependency references.
     /// </summary>
-    internal class DKV : AKV
+    internal class ReferenceCollector : AKV
     {
         private Stack<OKV> path;
         private HashSet<IxvoTran.Spreadsheet.Wpf.CellRef> dependencies;
@@ -16,7 +16,7 @@ namespace A
         /// <summary>
         /// Constructs an instance.
         /// </summary>
-        public DKV()
+        public ReferenceCollector()
         {
             path = new Stack<OKV>();
             dependencies = new HashSet<IxvoTran.Spreadsheet.Wpf.CellRef>();
