@@ -4,7 +4,7 @@ namespace A
 	using IxvoTran.Spreadsheet.Wpf;
 
 	/// <summary>Contains information about a cell shift operation that removes cells.</summary>
-	internal class CSY : KSY
+	internal class CellDeleteShiftEventArgs : KSY
 	{
 		/// <summary>The reference of the first element that will be shifted.</summary>
 		private IxvoTran.Spreadsheet.Wpf.CellRef cellRef;
@@ -151,9 +151,9 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.CSY" /> class for this event raiser with the provided arguments.
+		/// Initializes a new instance of the <see cref="T:A.CellDeleteShiftEventArgs" /> class for this event raiser with the provided arguments.
 		/// </summary>
-		public CSY(IxvoTran.Spreadsheet.Wpf.CellRef cellRef, IxvoTran.Spreadsheet.Wpf.ShiftDirection direction, IEnumerable<ZAC> deletedCells, List<IxvoTran.Spreadsheet.Wpf.Pair<ZAC, object>> originalCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.InteractiveObject, object>> originalObjectData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.CellRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<int, IxvoTran.Spreadsheet.Wpf.CellRange>> deletedMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.NamedRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalNamedRangeData, IEnumerable<SKY> oldCellRegions, IEnumerable<SKY> newCellRegions, IEnumerable<SKY> oldColumnRegions, IEnumerable<SKY> newColumnRegions, IEnumerable<SKY> oldRowRegions, IEnumerable<SKY> newRowRegions, List<IxvoTran.Spreadsheet.Wpf.CellAnnotation> oldAnnotations)
+		public CellDeleteShiftEventArgs(IxvoTran.Spreadsheet.Wpf.CellRef cellRef, IxvoTran.Spreadsheet.Wpf.ShiftDirection direction, IEnumerable<ZAC> deletedCells, List<IxvoTran.Spreadsheet.Wpf.Pair<ZAC, object>> originalCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.InteractiveObject, object>> originalObjectData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.CellRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<int, IxvoTran.Spreadsheet.Wpf.CellRange>> deletedMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.NamedRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalNamedRangeData, IEnumerable<SKY> oldCellRegions, IEnumerable<SKY> newCellRegions, IEnumerable<SKY> oldColumnRegions, IEnumerable<SKY> newColumnRegions, IEnumerable<SKY> oldRowRegions, IEnumerable<SKY> newRowRegions, List<IxvoTran.Spreadsheet.Wpf.CellAnnotation> oldAnnotations)
 			: base(oldCellRegions, newCellRegions, oldColumnRegions, newColumnRegions, oldRowRegions, newRowRegions)
 		{
 			// This marks the first cell that moves. It is stored as given, with no bounds check.
