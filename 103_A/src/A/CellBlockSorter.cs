@@ -18,9 +18,9 @@ namespace A
     /// Sorts a rectangular block of cells by key columns (top to bottom) or key rows (left to
     /// right) and records each moved cell so the move can be replayed or reversed through K.
     /// </summary>
-    internal sealed class CZV
+    internal sealed class CellBlockSorter
     {
-        public CZV()
+        public CellBlockSorter()
         {
         }
 
