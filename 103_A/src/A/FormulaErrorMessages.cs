@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Formula error message templates; placeholders in braces are filled in with string.Format.
 /// </summary>
-internal static class DDV
+internal static class FormulaErrorMessages
 {
     /// <summary>
     /// {0} is the range name that could not be resolved.
