@@ -8,7 +8,7 @@ namespace A
     /// Mouse interaction for a placed worksheet object: it waits for a drag before starting a move
     /// or resize, and without a drag a left click only changes the selection.
     /// </summary>
-    internal class DGZ : VWA
+    internal class ObjectPressInteraction : VWA
     {
         private Point? pressPoint;
 
@@ -20,7 +20,7 @@ namespace A
 
         private int handle;
 
-        protected internal DGZ(WorkbookView view, BRZ context, InteractiveObject target, int handle)
+        protected internal ObjectPressInteraction(WorkbookView view, BRZ context, InteractiveObject target, int handle)
             : base(view, context)
         {
             this.target = target;
