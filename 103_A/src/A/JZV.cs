@@ -168,7 +168,7 @@ namespace A
     /// Sparse list keyed by index. Count is never below 256 and otherwise is one past the highest
     /// index set. Removing an item never lowers it.
     /// </summary>
-    internal class DZV<T0> : FKV<T0>, IEnumerable<T0>, IEnumerable where T0 : class
+    internal class DZV<T0> : IIndexedCollection<T0>, IEnumerable<T0>, IEnumerable where T0 : class
     {
         public DZV()
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace A;
 
 /// <typeparam name="V">Type of elements contained in the collection.</typeparam>
-internal interface FKV<V> : IEnumerable<V>, IEnumerable
+internal interface IIndexedCollection<V> : IEnumerable<V>, IEnumerable
 {
     /// <summary>
     /// Index-based access to an element of the collection.
