@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace         A
 {
-    internal interface HNP<W> : IEnumerable<W>
+    internal interface IGridCollection<W> : IEnumerable<W>
     {
         W this[int column, int row] { get; set; }
 
