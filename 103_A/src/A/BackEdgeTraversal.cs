@@ -4,7 +4,7 @@ using IxvoTran.Graphs;
 
 namespace A {
 	// encapsulates dfs using backedges
-	class EBP {
+	class BackEdgeTraversal {
 		private Graph graph;
 		private bool forward;
 		private Action<Vertex> action;
@@ -13,9 +13,9 @@ namespace A {
 		private Stack<Vertex> stack;
 		private bool hasCycles;
 
-		public EBP(Graph graph) : this(graph, true) { }
+		public BackEdgeTraversal(Graph graph) : this(graph, true) { }
 
-		public EBP(Graph graph, bool forward) {
+		public BackEdgeTraversal(Graph graph, bool forward) {
 			this.graph = graph;
 			this.forward = forward;
 		}
