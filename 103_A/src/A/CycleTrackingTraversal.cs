@@ -1,9 +1,9 @@
 using IxvoTran.Graphs;
 using System.Collections.Generic;
 namespace A {
-    internal class EWC {
-        public EWC(Graph graph) : this(graph, true) { }
-        public EWC(Graph graph, bool followIncoming) {
+    internal class CycleTrackingTraversal {
+        public CycleTrackingTraversal(Graph graph) : this(graph, true) { }
+        public CycleTrackingTraversal(Graph graph, bool followIncoming) {
             this.graph = graph;
             this.followIncoming = followIncoming;
         }
