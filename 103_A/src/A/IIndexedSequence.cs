@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace         A
 {
-    internal interface DNP<W> : IEnumerable<W>
+    internal interface IIndexedSequence<W> : IEnumerable<W>
     {
         W this[int index] { get; set; }
         
