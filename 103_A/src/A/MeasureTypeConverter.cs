@@ -11,9 +11,9 @@ using IxvoTran.Spreadsheet.Wpf;
 
 namespace A
 {
-	internal class EEV : TypeConverter
+	internal class MeasureTypeConverter : TypeConverter
 	{
-		public EEV() { }
+		public MeasureTypeConverter() { }
 
 		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
 		{
