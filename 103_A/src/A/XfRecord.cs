@@ -7,7 +7,7 @@ namespace A
     /// alignment, protection and quote prefix, compared field by field so identical records can be
     /// shared.
     /// </summary>
-    class EHV
+    class XfRecord
     {
         private int numFmtId = 0;
         private int fontId = 0;
@@ -33,18 +33,18 @@ namespace A
 
         private bool quotePrefix;
 
-        public EHV()
+        public XfRecord()
         {
         }
 
         #region Equals & GetHashCode
 
         /// <summary>
-        /// Any non EHV argument, including null, is unequal.
+        /// Any non XfRecord argument, including null, is unequal.
         /// </summary>
         public override bool Equals(object obj)
         {
-            EHV other = obj as EHV;
+            XfRecord other = obj as XfRecord;
             if (other != null)
                 return this.Equals(other);
             return false;
@@ -54,7 +54,7 @@ namespace A
         /// Throws NullReferenceException when other is null; only the object overload guards
         /// against null.
         /// </summary>
-        public bool Equals(EHV other)
+        public bool Equals(XfRecord other)
         {
             if (this.NumFmtId != other.NumFmtId)
                 return false;
