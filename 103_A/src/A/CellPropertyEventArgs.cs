@@ -3,7 +3,7 @@ namespace A
 	using IxvoTran.Spreadsheet.Wpf;
 
 	/// <summary>Contains information about the cell property update events.</summary>
-	internal class FSY : PropertyEventArgs
+	internal class CellPropertyEventArgs : PropertyEventArgs
 	{
 		/// <summary>The event source.</summary>
 		private object source;
@@ -38,9 +38,9 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.FSY" /> class for this event raiser.
+		/// Initializes a new instance of the <see cref="T:A.CellPropertyEventArgs" /> class for this event raiser.
 		/// </summary>
-		public FSY(object source, string propertyName, object oldValue, object newValue)
+		public CellPropertyEventArgs(object source, string propertyName, object oldValue, object newValue)
 			: base(propertyName, oldValue, newValue)
 		{
 			// Tag stays null with this overload. Handlers must allow for that.
@@ -48,9 +48,9 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.FSY" /> class for this event raiser.
+		/// Initializes a new instance of the <see cref="T:A.CellPropertyEventArgs" /> class for this event raiser.
 		/// </summary>
-		public FSY(object source, string propertyName, object oldValue, object newValue, object tag)
+		public CellPropertyEventArgs(object source, string propertyName, object oldValue, object newValue, object tag)
 			: base(propertyName, oldValue, newValue)
 		{
 			// Tag is an arbitrary extra object. Its meaning depends on whichever code raised the
