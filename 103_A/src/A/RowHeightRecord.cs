@@ -7,7 +7,7 @@ namespace A
    /// Plain holder for one row-height setting; setters store values unchecked, so ranges such as
    /// FromColumn not exceeding ToColumn are never enforced here.
    /// </summary>
-   internal class HSF : ZDX
+   internal class RowHeightRecord : ZDX
    {
       // Fields
       private int row;
