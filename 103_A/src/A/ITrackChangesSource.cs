@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Gives a track-changes command from the implementer.
 /// </summary>
-internal interface GTV
+internal interface ITrackChangesSource
 {
     IxvoTran.Spreadsheet.Wpf.TrackChangesCommand SB();
 }
