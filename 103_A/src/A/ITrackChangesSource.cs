@@ -5,5 +5,5 @@ namespace A;
 /// </summary>
 internal interface ITrackChangesSource
 {
-    IxvoTran.Spreadsheet.Wpf.TrackChangesCommand SB();
+    IxvoTran.Spreadsheet.Wpf.TrackChangesCommand TrackChanges();
 }
