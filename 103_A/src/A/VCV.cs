@@ -1,7 +1,7 @@
 namespace A;
 
 /// <summary>
-/// Internal enumeration with two members that selects the HCV conversion mode.
+/// Internal enumeration with two members that selects the IMeasureConverter conversion mode.
 /// </summary>
 internal enum VCV
 {

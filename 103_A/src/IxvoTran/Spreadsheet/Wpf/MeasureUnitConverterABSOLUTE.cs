@@ -8,7 +8,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 	using IxvoTran.Spreadsheet.Shapes.WpfViews;
 #endif
 	
-	internal class MeasureUnitConverterABSOLUTE : HCV
+	internal class MeasureUnitConverterABSOLUTE : IMeasureConverter
     {
         public MeasureUnitConverterABSOLUTE()
 		{ }

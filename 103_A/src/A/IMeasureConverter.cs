@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Converts values between measure units, with a check that goes before each conversion.
 /// </summary>
-internal interface HCV
+internal interface IMeasureConverter
 {
     bool V(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K);
 
