@@ -16,7 +16,7 @@ namespace A
 	/// Handles modifications for multiple selected objects
 	/// in sequence.
 	/// </summary>
-	internal class FEV
+	internal class MultiObjectModification
 	{
 		private bool keepRatio;
 
@@ -42,9 +42,9 @@ namespace A
 
 		/// <summary>
 		/// Initializes a new instance of the
-		/// FEV class.
+		/// MultiObjectModification class.
 		/// </summary>
-		public FEV(WorkbookView view, OOV pane, InteractiveObject activeObject,
+		public MultiObjectModification(WorkbookView view, OOV pane, InteractiveObject activeObject,
 			IEnumerable<InteractiveObject> selection, int handle)
 		{
 			if (activeObject == null)
@@ -60,7 +60,7 @@ namespace A
 				selection.ToArray() : new InteractiveObject[] { activeObject };
 
 			handleIndex = handle;
-			states = new Dictionary<InteractiveObject, FEV.ObjectState>();
+			states = new Dictionary<InteractiveObject, MultiObjectModification.ObjectState>();
 		}
 
 		/// <summary>
