@@ -7,9 +7,9 @@ using IxvoTran.Spreadsheet.Wpf.Charts;
 
 namespace         A
 {
-    internal class FLP : MIP
+    internal class RadarChartBuilder : MIP
     {
-        public FLP(Chart chart) : base(chart)
+        public RadarChartBuilder(Chart chart) : base(chart)
         {
         }
 
