@@ -8,14 +8,14 @@ namespace A
     /// This draws the outline of the first selected range, with an inner white border and an
     /// optional fill handle at the bottom-right corner.
     /// </summary>
-    internal class FQF : IGV
+    internal class SelectionOutlineRenderer : IGV
     {
         private System.Windows.Media.Brush outlineBrush;
         private Pen outlinePen;
         private System.Windows.Media.Brush innerBrush;
         private Pen innerPen;
 
-        public FQF()
+        public SelectionOutlineRenderer()
         {
             // The brushes and pens are frozen once and then reused on every render, which avoids
             // change tracking.
