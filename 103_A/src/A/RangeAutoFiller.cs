@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using System.Globalization;
 
 namespace A {
-	internal sealed class GYF
+	internal sealed class RangeAutoFiller
 	{
-		public GYF() {
+		public RangeAutoFiller() {
 		}
 		private static string[] ShortDayNames = new string[]{LCF.V(17499), LCF.V(17506), LCF.V(17513), LCF.V(17520), LCF.V(17527), LCF.V(17534), LCF.V(17541)};
 		private static string[] LongDayNames = new string[]{LCF.V(17548), LCF.V(17561), LCF.V(17574), LCF.V(17589), LCF.V(17608), LCF.V(17625), LCF.V(17638)};
@@ -1169,21 +1169,21 @@ namespace A {
 				// numbered text it comes from the spacing between the numbers.
 				int index = start + offset * step;
 				string[] names = null;
-				if (format == GYF.ShortDayFormat)
+				if (format == RangeAutoFiller.ShortDayFormat)
 				{
-					names = GYF.ShortDayNames;
+					names = RangeAutoFiller.ShortDayNames;
 				}
-				if (format == GYF.LongDayFormat)
+				if (format == RangeAutoFiller.LongDayFormat)
 				{
-					names = GYF.LongDayNames;
+					names = RangeAutoFiller.LongDayNames;
 				}
-				if (format == GYF.ShortMonthFormat)
+				if (format == RangeAutoFiller.ShortMonthFormat)
 				{
-					names = GYF.ShortMonthNames;
+					names = RangeAutoFiller.ShortMonthNames;
 				}
-				if (format == GYF.LongMonthFormat)
+				if (format == RangeAutoFiller.LongMonthFormat)
 				{
-					names = GYF.LongMonthNames;
+					names = RangeAutoFiller.LongMonthNames;
 				}
 				if (names != null)
 				{
