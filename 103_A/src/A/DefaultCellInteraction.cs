@@ -7,11 +7,11 @@ using IxvoTran.Spreadsheet.Wpf;
 namespace A
 {
     // Represents default action within the Worksheet.
-    class HZV : NZV
+    class DefaultCellInteraction : NZV
     {
         #region Event listeners
 
-        protected internal HZV(WorkbookView workbookView, VDV view, Cell origin) : 
+        protected internal DefaultCellInteraction(WorkbookView workbookView, VDV view, Cell origin) : 
             base(workbookView, view, origin)
         {
         }
