@@ -6,11 +6,11 @@ namespace A {
 	using F;
 	
 	// Highlights cell refs used in formula editing.
-	internal class IKV : NJV
+	internal class FormulaReferenceHighlighter : NJV
 	{
 		private Pen dotPen;
 
-		public IKV()
+		public FormulaReferenceHighlighter()
 		{
 			// The pen is frozen, so it can be shared across redraws without change tracking.
 			dotPen = new Pen(Brushes.DarkOrange, 2);
