@@ -6,7 +6,7 @@ namespace         A
     /// <summary>
     /// Error messages thrown by various components.
     /// </summary>
-    internal static class HRP
+    internal static class ComponentErrorMessages
     {
         /// <summary>
         /// Unknown range name: {0}.
