@@ -17,7 +17,7 @@ namespace A
         /// <param name="formatProvider">Format provider to use when parsing the expression.</param>
         public MUD(IFormatProvider formatProvider)
         {
-            this.parents = new Stack<IFD>();
+            this.parents = new Stack<FormulaTreeNode>();
             this.formatProvider = formatProvider;
         }
         #endregion
@@ -33,7 +33,7 @@ namespace A
         {
             // Builds the node tree by keeping the current node and a stack of its ancestors. Each
             // hit node is attached under the current node.
-            IFD node = null;
+            FormulaTreeNode node = null;
             bool endNode = false;
             bool topLevel = false;
 
@@ -252,15 +252,15 @@ namespace A
         /// <summary>
         /// Gives the root once traversal has finished; it is null if no node was built.
         /// </summary>
-        public IFD Tree
+        public FormulaTreeNode Tree
         {
             get { return current; }
         }
         #endregion
 
         #region Fields
-        private Stack<IFD> parents;
-        private IFD current;
+        private Stack<FormulaTreeNode> parents;
+        private FormulaTreeNode current;
         private IFormatProvider formatProvider;
         #endregion
     }
@@ -283,7 +283,7 @@ namespace A
         /// <param name="first">First parse tree </param>
         /// <param name="second">Second parse tree</param>
         /// <returns>true if the structure of both trees match and false otherwise.</returns>
-        public bool W(IFD first, IFD second)
+        public bool W(FormulaTreeNode first, FormulaTreeNode second)
         {
             // The difference starts as null so that the first matching cell reference sets the
             // expected offset.
@@ -297,7 +297,7 @@ namespace A
         /// <param name="first">First parse tree </param>
         /// <param name="second">Second parse tree</param>
         /// <returns>The difference between both trees in the form of a <see cref="KUD{T0}"/> object class.</returns>
-        public KUD<int> K(IFD first, IFD second)
+        public KUD<int> K(FormulaTreeNode first, FormulaTreeNode second)
         {
             KUD<int> diff = null;
             bool result = CompareNodes(first, second, ref diff);
@@ -311,7 +311,7 @@ namespace A
         /// <param name="second">Second parse tree.</param>
         /// <param name="difference">The cell offset found so far; set to null when the trees do not match.</param>
         /// <returns>true if the structure of both trees match and false otherwise.</returns>
-        private bool CompareNodes(IFD first, IFD second, ref KUD<int> difference)
+        private bool CompareNodes(FormulaTreeNode first, FormulaTreeNode second, ref KUD<int> difference)
         {
             // Nodes of different concrete types never match, so the casts below are safe.
             if (first.GetType() != second.GetType())

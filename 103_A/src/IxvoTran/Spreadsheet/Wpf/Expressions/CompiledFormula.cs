@@ -11,7 +11,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
     /// </summary>
     class CompiledFormula
     {
-        private IFD tree;
+        private FormulaTreeNode tree;
         private IList<IxvoTran.Spreadsheet.Wpf.CellRef> dependencies;
         private IList<string> identifiers;
         private bool isVolatile;
@@ -27,7 +27,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             Analyze();
         }
 
-        public CompiledFormula(IFD tree)
+        public CompiledFormula(FormulaTreeNode tree)
         {
             this.tree = tree;
             Analyze();

@@ -228,8 +228,8 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
         {
             // Tree nodes are evaluated; non-expression objects are converted; expression values
             // are returned as they are.
-            if (node is IFD)
-                return ((IFD)node).CB(this);
+            if (node is FormulaTreeNode)
+                return ((FormulaTreeNode)node).CB(this);
 
             if (!(node is Expressions.Base))
                 return KLD.I(node);

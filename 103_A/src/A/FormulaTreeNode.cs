@@ -7,18 +7,18 @@ namespace A
     /// <summary>
     /// An abstract class serving as a base for the expression parse tree node classes.
     /// </summary>
-    internal abstract class IFD
+    internal abstract class FormulaTreeNode
     {
         #region Fields
         private bool enclosed;
-        private List<IFD> children;
+        private List<FormulaTreeNode> children;
         #endregion
 
         #region Methods
         /// <summary>
         /// Creates a bare copy of this node without its children; BB adds the copied children.
         /// </summary>
-        protected abstract IFD DB();
+        protected abstract FormulaTreeNode DB();
 
         public abstract void QB(PUD visitor);
 
@@ -29,22 +29,22 @@ namespace A
         /// <summary>
         /// Constructs a Node instance.
         /// </summary>
-        protected IFD()
+        protected FormulaTreeNode()
         {
-            children = new List<IFD>();
+            children = new List<FormulaTreeNode>();
         }
 
         /// <summary>
         /// Makes a copy of this node.
         /// </summary>
         /// <returns>A copy of this node.</returns>
-        public virtual IFD BB()
+        public virtual FormulaTreeNode BB()
         {
             // Children are copied recursively, so the copy shares no child nodes with the
             // original. The Enclosed flag is carried over explicitly because DB does not set it.
-            IFD copy = DB();
+            FormulaTreeNode copy = DB();
             copy.Enclosed = Enclosed;
-            foreach (IFD child in children)
+            foreach (FormulaTreeNode child in children)
             {
                 copy.children.Add(child.BB());
             }
@@ -60,7 +60,7 @@ namespace A
         {
             // Only the direct children are visited here; deeper nodes depend on each visitor
             // callback continuing the walk.
-            foreach (IFD node in children)
+            foreach (FormulaTreeNode node in children)
             {
                 node.QB(visitor);
             }
@@ -71,7 +71,7 @@ namespace A
         /// <summary>
         /// Gets the list of this node's children.
         /// </summary>
-        public List<IFD> Children
+        public List<FormulaTreeNode> Children
         {
             get { return children; }
         }
@@ -90,7 +90,7 @@ namespace A
     /// <summary>
     /// Parse tree node corresponding to a cell reference with no column/row anchoring.
     /// </summary>
-    internal class YFD : IFD
+    internal class YFD : FormulaTreeNode
     {
         #region Constructors
         /// <summary>
@@ -107,7 +107,7 @@ namespace A
         /// <summary>
         /// Builds a new Reference from the same CellRef rather than sharing the field.
         /// </summary>
-        protected override IFD DB()
+        protected override FormulaTreeNode DB()
         {
             return new YFD(CellRef);
         }
@@ -148,7 +148,7 @@ namespace A
     /// <summary>
     /// Parse tree node representing a value.
     /// </summary>
-    internal class TFD : IFD
+    internal class TFD : FormulaTreeNode
     {
         #region Constructors
         /// <summary>
@@ -162,7 +162,7 @@ namespace A
         #endregion
 
         #region Methods
-        protected override IFD DB()
+        protected override FormulaTreeNode DB()
         {
             return new TFD(value);
         }
@@ -198,7 +198,7 @@ namespace A
     /// <summary>
     /// Parse tree node containing an identifier string.
     /// </summary>
-    internal class HFD : IFD
+    internal class HFD : FormulaTreeNode
     {
         #region Constructors
         /// <summary>
@@ -212,7 +212,7 @@ namespace A
         #endregion
 
         #region Methods
-        protected override IFD DB()
+        protected override FormulaTreeNode DB()
         {
             return new HFD(identifier);
         }
@@ -249,7 +249,7 @@ namespace A
     /// <summary>
     /// Parse tree node representing an array.
     /// </summary>
-    internal class XFD : IFD
+    internal class XFD : FormulaTreeNode
     {
         #region Constructors
         /// <summary>
@@ -265,7 +265,7 @@ namespace A
         #endregion
 
         #region Methods
-        protected override IFD DB()
+        protected override FormulaTreeNode DB()
         {
             return new XFD(columns, rows);
         }
