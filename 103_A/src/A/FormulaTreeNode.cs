@@ -90,14 +90,14 @@ namespace A
     /// <summary>
     /// Parse tree node corresponding to a cell reference with no column/row anchoring.
     /// </summary>
-    internal class YFD : FormulaTreeNode
+    internal class FormulaReferenceNode : FormulaTreeNode
     {
         #region Constructors
         /// <summary>
         /// Constructs a cell reference node.
         /// </summary>
         /// <param name="cellRef">The referenced cells.</param>
-        public YFD(CellRef cellRef)
+        public FormulaReferenceNode(CellRef cellRef)
         {
             reference = new Reference(cellRef);
         }
@@ -109,7 +109,7 @@ namespace A
         /// </summary>
         protected override FormulaTreeNode DB()
         {
-            return new YFD(CellRef);
+            return new FormulaReferenceNode(CellRef);
         }
 
         /// <inheritdoc />

@@ -53,13 +53,13 @@ namespace A
                         break;
 
                     case XUD.QB:
-                        node = new YFD(new CellRef(parseNode.Token.Text));
+                        node = new FormulaReferenceNode(new CellRef(parseNode.Token.Text));
                         break;
 
                     case XUD.ZB:
                         // A range node is built whole from its two child tokens, so its children
                         // are not visited again.
-                        node = new YFD(new CellRef(new CellIndex(parseNode.Children[0].Token.Text), new CellIndex(parseNode.Children[1].Token.Text)));
+                        node = new FormulaReferenceNode(new CellRef(new CellIndex(parseNode.Children[0].Token.Text), new CellIndex(parseNode.Children[1].Token.Text)));
                         endNode = true;
                         break;
 
@@ -70,7 +70,7 @@ namespace A
                         // range, a name on that sheet, or a single cell.
                         if (second.Token.Type == XUD.ZB)
                         {
-                            node = new YFD(new CellRef(new CellIndex(second.Children[0].Token.Text), new CellIndex(second.Children[1].Token.Text), sheetRef.Token.Text));
+                            node = new FormulaReferenceNode(new CellRef(new CellIndex(second.Children[0].Token.Text), new CellIndex(second.Children[1].Token.Text), sheetRef.Token.Text));
                         }
                         else if (second.Token.Type == XUD.BB)
                         {
@@ -78,7 +78,7 @@ namespace A
                         }
                         else
                         {
-                            node = new YFD(new CellRef(new CellIndex(second.Token.Text), sheetRef.Token.Text));
+                            node = new FormulaReferenceNode(new CellRef(new CellIndex(second.Token.Text), sheetRef.Token.Text));
                         }
                         // The children of a sheet-qualified token are already used up above, so
                         // the traversal does not descend into them.
@@ -320,10 +320,10 @@ namespace A
                 return false;
             }
 
-            if (first is YFD)
+            if (first is FormulaReferenceNode)
             {
-                CellRef CellRef1 = (first as YFD).CellRef;
-                CellRef CellRef2 = (second as YFD).CellRef;
+                CellRef CellRef1 = (first as FormulaReferenceNode).CellRef;
+                CellRef CellRef2 = (second as FormulaReferenceNode).CellRef;
 
                 // Reference pairs that fail this check are not compared further, and they add no
                 // offset.

@@ -90,7 +90,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             {
                 object result = context.ResolveValue(this.tree);
                 // When the tree is this node type, a blank result becomes the number 0.
-                if (this.tree is YFD)
+                if (this.tree is FormulaReferenceNode)
                 {
                     if (result == Blank.Instance)
                         result = new Number(0);
