@@ -148,14 +148,14 @@ namespace A
     /// <summary>
     /// Parse tree node representing a value.
     /// </summary>
-    internal class TFD : FormulaTreeNode
+    internal class FormulaValueNode : FormulaTreeNode
     {
         #region Constructors
         /// <summary>
         /// Constructs a value node.
         /// </summary>
         /// <param name="value">The stored value.</param>
-        public TFD(Base value)
+        public FormulaValueNode(Base value)
         {
             this.value = value;
         }
@@ -164,7 +164,7 @@ namespace A
         #region Methods
         protected override FormulaTreeNode DB()
         {
-            return new TFD(value);
+            return new FormulaValueNode(value);
         }
 
         /// <inheritdoc />

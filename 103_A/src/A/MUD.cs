@@ -86,17 +86,17 @@ namespace A
                         break;
 
                     case XUD.NB:
-                        node = new TFD(new Number(Double.Parse(parseNode.Token.Text, formatProvider)));
+                        node = new FormulaValueNode(new Number(Double.Parse(parseNode.Token.Text, formatProvider)));
                         break;
 
                     case XUD.KB:
                         double d = Double.Parse(parseNode.Token.Text, formatProvider);
-                        node = new TFD(new Number(d));
+                        node = new FormulaValueNode(new Number(d));
                         break;
 
                     case XUD.PB:
                         string value = parseNode.Token.Text;
-                        node = new TFD(new Text(value));
+                        node = new FormulaValueNode(new Text(value));
                         break;
 
                     case XUD.BB:
@@ -353,10 +353,10 @@ namespace A
                     }
                 }
             }
-            else if (first is TFD)
+            else if (first is FormulaValueNode)
             {
-                TFD valueNode1 = (first as TFD);
-                TFD valueNode2 = (second as TFD);
+                FormulaValueNode valueNode1 = (first as FormulaValueNode);
+                FormulaValueNode valueNode2 = (second as FormulaValueNode);
 
                 if (!valueNode1.Value.Equals(valueNode2.Value))
                 {
