@@ -198,14 +198,14 @@ namespace A
     /// <summary>
     /// Parse tree node containing an identifier string.
     /// </summary>
-    internal class HFD : FormulaTreeNode
+    internal class FormulaIdentifierNode : FormulaTreeNode
     {
         #region Constructors
         /// <summary>
         /// Constructs an identifier node.
         /// </summary>
         /// <param name="identifier">The identifier the parse tree node will represent.</param>
-        public HFD(string identifier)
+        public FormulaIdentifierNode(string identifier)
         {
             this.identifier = identifier;
         }
@@ -214,7 +214,7 @@ namespace A
         #region Methods
         protected override FormulaTreeNode DB()
         {
-            return new HFD(identifier);
+            return new FormulaIdentifierNode(identifier);
         }
 
         /// <inheritdoc />

@@ -74,7 +74,7 @@ namespace A
                         }
                         else if (second.Token.Type == XUD.BB)
                         {
-                            node = new HFD(second.Token.Text);
+                            node = new FormulaIdentifierNode(second.Token.Text);
                         }
                         else
                         {
@@ -100,11 +100,11 @@ namespace A
                         break;
 
                     case XUD.BB:
-                        node = new HFD(parseNode.Token.Text);
+                        node = new FormulaIdentifierNode(parseNode.Token.Text);
                         break;
 
                     case XUD.DB:
-                        node = new HFD(parseNode.Token.Text);
+                        node = new FormulaIdentifierNode(parseNode.Token.Text);
                         break;
 
                     case XUD.VB:
@@ -364,10 +364,10 @@ namespace A
                     return false;
                 }
             }
-            else if (first is HFD)
+            else if (first is FormulaIdentifierNode)
             {
-                HFD identifierNode1 = (first as HFD);
-                HFD identifierNode2 = (second as HFD);
+                FormulaIdentifierNode identifierNode1 = (first as FormulaIdentifierNode);
+                FormulaIdentifierNode identifierNode2 = (second as FormulaIdentifierNode);
 
                 if (!RKD.BB(identifierNode1.Identifier, identifierNode2.Identifier))
                 {
