@@ -249,7 +249,7 @@ namespace A
     /// <summary>
     /// Parse tree node representing an array.
     /// </summary>
-    internal class XFD : FormulaTreeNode
+    internal class FormulaArrayNode : FormulaTreeNode
     {
         #region Constructors
         /// <summary>
@@ -257,7 +257,7 @@ namespace A
         /// </summary>
         /// <param name="columns">The columns in the array.</param>
         /// <param name="rows">The rows in the array.</param>
-        public XFD(int columns, int rows)
+        public FormulaArrayNode(int columns, int rows)
         {
             this.columns = columns;
             this.rows = rows;
@@ -267,7 +267,7 @@ namespace A
         #region Methods
         protected override FormulaTreeNode DB()
         {
-            return new XFD(columns, rows);
+            return new FormulaArrayNode(columns, rows);
         }
 
         /// <inheritdoc />

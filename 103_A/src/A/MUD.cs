@@ -186,7 +186,7 @@ namespace A
                         int rows = 0;
                         if (columns > 0)
                             rows = parseNode.Children[0].Children.Count;
-                        node = new XFD(rows, columns);
+                        node = new FormulaArrayNode(rows, columns);
                         break;
 
                     case XUD.WB:
@@ -375,9 +375,9 @@ namespace A
                     return false;
                 }
             }
-            else if (first is XFD)
+            else if (first is FormulaArrayNode)
             {
-                if ((first as XFD).Columns != (second as XFD).Columns)
+                if ((first as FormulaArrayNode).Columns != (second as FormulaArrayNode).Columns)
                 {
                     difference = null;
                     return false;
