@@ -25,14 +25,14 @@ namespace A
         private double? number;
         private string text;
         private Regex wildcard;
-        private BWV comparison;
+        private CriterionComparison comparison;
 
         private Criterion(bool value) => this.constant = new bool?(value);
 
         public Criterion(double value)
         {
             this.number = new double?(value);
-            this.comparison = BWV.V;
+            this.comparison = CriterionComparison.V;
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace A
                 Group operatorGroup = match.Groups[AMV.K(52461)];
                 if (operatorGroup.Length == 0)
                 {
-                    this.comparison = BWV.V;
+                    this.comparison = CriterionComparison.V;
                     // With no operator, two captured groups are joined to form the text.
                     this.text = match.Groups[AMV.K(52466)].Value + match.Groups[AMV.K(3331)].Value;
                 }
@@ -65,28 +65,28 @@ namespace A
                                     if (!(op == AMV.K(808)))
                                     {
                                         if (op == AMV.K(752))
-                                            this.comparison = BWV.V;
+                                            this.comparison = CriterionComparison.V;
                                     }
                                     else
-                                        this.comparison = BWV.U;
+                                        this.comparison = CriterionComparison.U;
                                 }
                                 else
-                                    this.comparison = BWV.O;
+                                    this.comparison = CriterionComparison.O;
                             }
                             else
-                                this.comparison = BWV.J;
+                                this.comparison = CriterionComparison.J;
                         }
                         else
-                            this.comparison = BWV.K;
+                            this.comparison = CriterionComparison.K;
                     }
                     else
-                        this.comparison = BWV.W;
+                        this.comparison = CriterionComparison.W;
                     this.text = match.Groups[AMV.K(3331)].Value;
                 }
             }
             else
             {
-                this.comparison = BWV.V;
+                this.comparison = CriterionComparison.V;
                 this.text = string.Empty;
             }
             // A wildcard regex is built only when the text contains * or ?. Otherwise text
@@ -122,17 +122,17 @@ namespace A
                         return false;
                     switch (this.comparison)
                     {
-                        case BWV.V:
+                        case CriterionComparison.V:
                             return DoubleUtil.AreClose(cellValue, operand);
-                        case BWV.K:
+                        case CriterionComparison.K:
                             return !DoubleUtil.AreClose(cellValue, operand);
-                        case BWV.J:
+                        case CriterionComparison.J:
                             return DoubleUtil.IsLess(cellValue, operand);
-                        case BWV.W:
+                        case CriterionComparison.W:
                             return DoubleUtil.IsLessOrClose(cellValue, operand);
-                        case BWV.U:
+                        case CriterionComparison.U:
                             return DoubleUtil.IsGreater(cellValue, operand);
-                        case BWV.O:
+                        case CriterionComparison.O:
                             return DoubleUtil.IsGreaterOrClose(cellValue, operand);
                         default:
                             return false;
@@ -142,9 +142,9 @@ namespace A
                         return false;
                     if (!string.IsNullOrEmpty(this.text))
                         return false;
-                    return this.comparison == BWV.V;
+                    return this.comparison == CriterionComparison.V;
                 case IxvoTran.Spreadsheet.Wpf.Expressions.Text _:
-                    if (this.comparison == BWV.J || this.comparison == BWV.W || this.comparison == BWV.U || this.comparison == BWV.O)
+                    if (this.comparison == CriterionComparison.J || this.comparison == CriterionComparison.W || this.comparison == CriterionComparison.U || this.comparison == CriterionComparison.O)
                         return false;
                     string cellText = ((IxvoTran.Spreadsheet.Wpf.Expressions.Text)value).Value;
                     if (this.number.HasValue)
@@ -152,12 +152,12 @@ namespace A
                         // A numeric criterion compares against a Text cell as the number formatted
                         // in the given culture, compared ordinally and case-sensitively.
                         string numberText = this.number.Value.ToString((IFormatProvider)culture);
-                        return this.comparison == BWV.V ? string.Equals(cellText, numberText, StringComparison.Ordinal) : !string.Equals(cellText, numberText, StringComparison.Ordinal);
+                        return this.comparison == CriterionComparison.V ? string.Equals(cellText, numberText, StringComparison.Ordinal) : !string.Equals(cellText, numberText, StringComparison.Ordinal);
                     }
                     if (this.wildcard == null)
-                        return this.comparison == BWV.V ? string.Compare(this.text, cellText, culture, CompareOptions.IgnoreCase) == 0 : string.Compare(this.text, cellText, culture, CompareOptions.IgnoreCase) != 0;
+                        return this.comparison == CriterionComparison.V ? string.Compare(this.text, cellText, culture, CompareOptions.IgnoreCase) == 0 : string.Compare(this.text, cellText, culture, CompareOptions.IgnoreCase) != 0;
                     Match wildcardMatch = this.wildcard.Match(cellText);
-                    return this.comparison == BWV.V ? wildcardMatch.Success : !wildcardMatch.Success;
+                    return this.comparison == CriterionComparison.V ? wildcardMatch.Success : !wildcardMatch.Success;
             }
             return false;
         }
@@ -174,7 +174,7 @@ namespace A
             {
                 if (this.number.HasValue || !string.IsNullOrEmpty(this.text))
                     return false;
-                return this.comparison == BWV.V;
+                return this.comparison == CriterionComparison.V;
             }
         }
 
@@ -187,7 +187,7 @@ namespace A
             {
                 if (this.number.HasValue || !string.IsNullOrEmpty(this.text))
                     return false;
-                return this.comparison == BWV.K;
+                return this.comparison == CriterionComparison.K;
             }
         }
     }

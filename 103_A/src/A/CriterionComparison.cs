@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Internal enumeration with six members.
 /// </summary>
-internal enum BWV
+internal enum CriterionComparison
 {
     V,
     K,
