@@ -32,7 +32,7 @@ namespace A
         public Criterion(double value)
         {
             this.number = new double?(value);
-            this.comparison = CriterionComparison.V;
+            this.comparison = CriterionComparison.Equal;
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace A
                 Group operatorGroup = match.Groups[AMV.K(52461)];
                 if (operatorGroup.Length == 0)
                 {
-                    this.comparison = CriterionComparison.V;
+                    this.comparison = CriterionComparison.Equal;
                     // With no operator, two captured groups are joined to form the text.
                     this.text = match.Groups[AMV.K(52466)].Value + match.Groups[AMV.K(3331)].Value;
                 }
@@ -65,28 +65,28 @@ namespace A
                                     if (!(op == AMV.K(808)))
                                     {
                                         if (op == AMV.K(752))
-                                            this.comparison = CriterionComparison.V;
+                                            this.comparison = CriterionComparison.Equal;
                                     }
                                     else
-                                        this.comparison = CriterionComparison.U;
+                                        this.comparison = CriterionComparison.Greater;
                                 }
                                 else
-                                    this.comparison = CriterionComparison.O;
+                                    this.comparison = CriterionComparison.GreaterOrEqual;
                             }
                             else
-                                this.comparison = CriterionComparison.J;
+                                this.comparison = CriterionComparison.Less;
                         }
                         else
-                            this.comparison = CriterionComparison.K;
+                            this.comparison = CriterionComparison.NotEqual;
                     }
                     else
-                        this.comparison = CriterionComparison.W;
+                        this.comparison = CriterionComparison.LessOrEqual;
                     this.text = match.Groups[AMV.K(3331)].Value;
                 }
             }
             else
             {
-                this.comparison = CriterionComparison.V;
+                this.comparison = CriterionComparison.Equal;
                 this.text = string.Empty;
             }
             // A wildcard regex is built only when the text contains * or ?. Otherwise text
@@ -122,17 +122,17 @@ namespace A
                         return false;
                     switch (this.comparison)
                     {
-                        case CriterionComparison.V:
+                        case CriterionComparison.Equal:
                             return DoubleUtil.AreClose(cellValue, operand);
-                        case CriterionComparison.K:
+                        case CriterionComparison.NotEqual:
                             return !DoubleUtil.AreClose(cellValue, operand);
-                        case CriterionComparison.J:
+                        case CriterionComparison.Less:
                             return DoubleUtil.IsLess(cellValue, operand);
-                        case CriterionComparison.W:
+                        case CriterionComparison.LessOrEqual:
                             return DoubleUtil.IsLessOrClose(cellValue, operand);
-                        case CriterionComparison.U:
+                        case CriterionComparison.Greater:
                             return DoubleUtil.IsGreater(cellValue, operand);
-                        case CriterionComparison.O:
+                        case CriterionComparison.GreaterOrEqual:
                             return DoubleUtil.IsGreaterOrClose(cellValue, operand);
                         default:
                             return false;
@@ -142,9 +142,9 @@ namespace A
                         return false;
                     if (!string.IsNullOrEmpty(this.text))
                         return false;
-                    return this.comparison == CriterionComparison.V;
+                    return this.comparison == CriterionComparison.Equal;
                 case IxvoTran.Spreadsheet.Wpf.Expressions.Text _:
-                    if (this.comparison == CriterionComparison.J || this.comparison == CriterionComparison.W || this.comparison == CriterionComparison.U || this.comparison == CriterionComparison.O)
+                    if (this.comparison == CriterionComparison.Less || this.comparison == CriterionComparison.LessOrEqual || this.comparison == CriterionComparison.Greater || this.comparison == CriterionComparison.GreaterOrEqual)
                         return false;
                     string cellText = ((IxvoTran.Spreadsheet.Wpf.Expressions.Text)value).Value;
                     if (this.number.HasValue)
@@ -152,12 +152,12 @@ namespace A
                         // A numeric criterion compares against a Text cell as the number formatted
                         // in the given culture, compared ordinally and case-sensitively.
                         string numberText = this.number.Value.ToString((IFormatProvider)culture);
-                        return this.comparison == CriterionComparison.V ? string.Equals(cellText, numberText, StringComparison.Ordinal) : !string.Equals(cellText, numberText, StringComparison.Ordinal);
+                        return this.comparison == CriterionComparison.Equal ? string.Equals(cellText, numberText, StringComparison.Ordinal) : !string.Equals(cellText, numberText, StringComparison.Ordinal);
                     }
                     if (this.wildcard == null)
-                        return this.comparison == CriterionComparison.V ? string.Compare(this.text, cellText, culture, CompareOptions.IgnoreCase) == 0 : string.Compare(this.text, cellText, culture, CompareOptions.IgnoreCase) != 0;
+                        return this.comparison == CriterionComparison.Equal ? string.Compare(this.text, cellText, culture, CompareOptions.IgnoreCase) == 0 : string.Compare(this.text, cellText, culture, CompareOptions.IgnoreCase) != 0;
                     Match wildcardMatch = this.wildcard.Match(cellText);
-                    return this.comparison == CriterionComparison.V ? wildcardMatch.Success : !wildcardMatch.Success;
+                    return this.comparison == CriterionComparison.Equal ? wildcardMatch.Success : !wildcardMatch.Success;
             }
             return false;
         }
@@ -174,7 +174,7 @@ namespace A
             {
                 if (this.number.HasValue || !string.IsNullOrEmpty(this.text))
                     return false;
-                return this.comparison == CriterionComparison.V;
+                return this.comparison == CriterionComparison.Equal;
             }
         }
 
@@ -187,7 +187,7 @@ namespace A
             {
                 if (this.number.HasValue || !string.IsNullOrEmpty(this.text))
                     return false;
-                return this.comparison == CriterionComparison.K;
+                return this.comparison == CriterionComparison.NotEqual;
             }
         }
     }

@@ -5,10 +5,10 @@ namespace A;
 /// </summary>
 internal enum CriterionComparison
 {
-    V,
-    K,
-    J,
-    W,
-    U,
-    O
+    Equal,
+    NotEqual,
+    Less,
+    LessOrEqual,
+    Greater,
+    GreaterOrEqual
 }
