@@ -468,14 +468,14 @@ namespace A {
 
 			// hovering
 			Rect cellRect; int column;
-			GNV columnHit = View.MK(point, out cellRect, out column);
+			HeaderHit columnHit = View.MK(point, out cellRect, out column);
 			// The column hit is checked before the row hit, so when both apply the column result
 			// wins.
-			if (columnHit == GNV.K)
+			if (columnHit == HeaderHit.K)
 			{
 				return CursorHint.VerticalSplit;
 			}
-			else if (columnHit == GNV.J)
+			else if (columnHit == HeaderHit.J)
 			{
 				if (View.Selection.ZQ(column))
 				{
@@ -484,12 +484,12 @@ namespace A {
 			}
 
 			int row;
-			GNV rowHit = View.XK(point, out cellRect, out row);
-			if (rowHit == GNV.K)
+			HeaderHit rowHit = View.XK(point, out cellRect, out row);
+			if (rowHit == HeaderHit.K)
 			{
 				return CursorHint.HorizontalSplit;
 			}
-			else if (rowHit == GNV.J)
+			else if (rowHit == HeaderHit.J)
 			{
 				if (View.Selection.CQ(row))
 				{
