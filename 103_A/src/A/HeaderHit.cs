@@ -5,7 +5,7 @@ namespace A;
 /// </summary>
 internal enum HeaderHit
 {
-    V,
-    K,
-    J
+    None,
+    Resize,
+    Inside
 }

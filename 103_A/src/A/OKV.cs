@@ -471,11 +471,11 @@ namespace A {
 			HeaderHit columnHit = View.MK(point, out cellRect, out column);
 			// The column hit is checked before the row hit, so when both apply the column result
 			// wins.
-			if (columnHit == HeaderHit.K)
+			if (columnHit == HeaderHit.Resize)
 			{
 				return CursorHint.VerticalSplit;
 			}
-			else if (columnHit == HeaderHit.J)
+			else if (columnHit == HeaderHit.Inside)
 			{
 				if (View.Selection.ZQ(column))
 				{
@@ -485,11 +485,11 @@ namespace A {
 
 			int row;
 			HeaderHit rowHit = View.XK(point, out cellRect, out row);
-			if (rowHit == HeaderHit.K)
+			if (rowHit == HeaderHit.Resize)
 			{
 				return CursorHint.HorizontalSplit;
 			}
-			else if (rowHit == HeaderHit.J)
+			else if (rowHit == HeaderHit.Inside)
 			{
 				if (View.Selection.CQ(row))
 				{
