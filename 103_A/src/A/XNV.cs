@@ -115,7 +115,7 @@ namespace A
 
                                 // Autofill always extends forwards, to the right or down, past the
                                 // data.
-                                bool flag = this.Paste(worksheet, source, destCell, fillDirection == FillDirection.Across ? ANV.W : ANV.U, false, false);
+                                bool flag = this.Paste(worksheet, source, destCell, fillDirection == FillDirection.Across ? PasteOperation.W : PasteOperation.U, false, false);
                             }
                         }
                     }
@@ -316,7 +316,7 @@ namespace A
         /// <param name="operation">The operation to be performed.</param>
         /// <param name="cellDataOnly">True if only the data from the cells is copied; false otherwise.</param>
         /// <returns>True if the operation is performed successfully; otherwise false.</returns>
-        public bool QQ(Worksheet worksheet, CellRef source, CellRef target, ANV operation, bool cellDataOnly)
+        public bool QQ(Worksheet worksheet, CellRef source, CellRef target, PasteOperation operation, bool cellDataOnly)
         {
             return this.QQ(worksheet, source, target, operation, cellDataOnly, false);
         }
@@ -331,7 +331,7 @@ namespace A
         /// <param name="cellDataOnly">True if only the data from the cells is copied; false otherwise.</param>
         /// <param name="pasteAttributes">Describes where to paste various attributes, like cell content and cell style.</param>
         /// <returns>True if the operation is performed successfully; otherwise false.</returns>
-        public bool QQ(Worksheet worksheet, CellRef source, CellRef target, ANV operation, bool cellDataOnly, bool pasteAttributes)
+        public bool QQ(Worksheet worksheet, CellRef source, CellRef target, PasteOperation operation, bool cellDataOnly, bool pasteAttributes)
         {
             // The fill is refused when target and source overlap as SQ reports, and false is
             // returned.
@@ -362,14 +362,14 @@ namespace A
             return result;
         }
 
-        private bool Paste(Worksheet worksheet, CellRef source, CellRef target, ANV operation, bool cellDataOnly, bool pasteAttributes)
+        private bool Paste(Worksheet worksheet, CellRef source, CellRef target, PasteOperation operation, bool cellDataOnly, bool pasteAttributes)
         {
             if (target.SQ(source))
                 return false;
 
             switch (operation)
             {
-                case ANV.K:
+                case PasteOperation.K:
                     {
                         for (int row = source.Top; row <= source.Bottom; row++)
                         {
@@ -426,7 +426,7 @@ namespace A
                         }
                         break;
                     }
-                case ANV.J:
+                case PasteOperation.J:
                     {
                         for (int col = source.Left; col <= source.Right; col++)
                         {
@@ -479,7 +479,7 @@ namespace A
                         }
                         break;
                     }
-                case ANV.W:
+                case PasteOperation.W:
                     {
                         for (int row = source.Top; row <= source.Bottom; row++)
                         {
@@ -532,7 +532,7 @@ namespace A
                         }
                         break;
                     }
-                case ANV.U:
+                case PasteOperation.U:
                     {
                         for (int col = source.Left; col <= source.Right; col++)
                         {
