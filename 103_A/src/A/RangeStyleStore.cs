@@ -5,14 +5,14 @@ namespace A
     using System.Collections.Generic;
     using System.Linq;
 
-    internal class AXV
+    internal class RangeStyleStore
     {
         private Worksheet worksheet;
         private BHV styles;
         private BHV rows;
         private BHV columns;
 
-        public AXV(Worksheet worksheet)
+        public RangeStyleStore(Worksheet worksheet)
         {
             this.worksheet = worksheet;
             this.styles = new BHV(50);
@@ -1213,7 +1213,7 @@ namespace A
         /// </summary>
         abstract class ConditionalFormatAccessor : IConditionalFormatCollection
         {
-            private AXV stylers;
+            private RangeStyleStore stylers;
 
             private StyleAccessor owner;
 
@@ -1235,7 +1235,7 @@ namespace A
 
             protected abstract void Update();
 
-            protected ConditionalFormatAccessor(AXV stylers, StyleAccessor owner, TEV rect)
+            protected ConditionalFormatAccessor(RangeStyleStore stylers, StyleAccessor owner, TEV rect)
             {
                 this.stylers = stylers;
                 this.owner = owner;
@@ -1428,7 +1428,7 @@ namespace A
                 }
             }
 
-            protected AXV Styles
+            protected RangeStyleStore Styles
             {
                 get
                 {
@@ -1450,7 +1450,7 @@ namespace A
         /// </summary>
         class CellConditionalFormatAccessor : ConditionalFormatAccessor
         {
-            public CellConditionalFormatAccessor(AXV stylers, StyleAccessor owner, TEV rect)
+            public CellConditionalFormatAccessor(RangeStyleStore stylers, StyleAccessor owner, TEV rect)
                 : base(stylers, owner, rect)
             {
             }
@@ -1494,7 +1494,7 @@ namespace A
         /// </summary>
         class RowConditionalFormatAccessor : ConditionalFormatAccessor
         {
-            public RowConditionalFormatAccessor(AXV stylers, StyleAccessor owner, TEV rect)
+            public RowConditionalFormatAccessor(RangeStyleStore stylers, StyleAccessor owner, TEV rect)
                 : base(stylers, owner, rect)
             {
             }
@@ -1535,7 +1535,7 @@ namespace A
         /// </summary>
         class ColumnConditionalFormatAccessor : ConditionalFormatAccessor
         {
-            public ColumnConditionalFormatAccessor(AXV stylers, StyleAccessor owner, TEV rect)
+            public ColumnConditionalFormatAccessor(RangeStyleStore stylers, StyleAccessor owner, TEV rect)
                 : base(stylers, owner, rect)
             {
             }
@@ -1580,7 +1580,7 @@ namespace A
 
             private int index;
 
-            private AXV stylers;
+            private RangeStyleStore stylers;
 
             private TEV rect;
 
@@ -1608,7 +1608,7 @@ namespace A
 
             protected abstract NHV DefaultStyle { get; }
 
-            protected StyleAccessor(AXV stylers, TEV rect)
+            protected StyleAccessor(RangeStyleStore stylers, TEV rect)
             {
                 this.stylers = stylers;
                 this.rect = rect;
@@ -1996,7 +1996,7 @@ namespace A
                 get { return stylers.worksheet; }
             }
 
-            protected AXV Styles
+            protected RangeStyleStore Styles
             {
                 get { return stylers; }
             }
@@ -2012,7 +2012,7 @@ namespace A
         /// </summary>
         class CellStyleAccessor : StyleAccessor
         {
-            public CellStyleAccessor(AXV stylers, TEV rect)
+            public CellStyleAccessor(RangeStyleStore stylers, TEV rect)
                 : base(stylers, rect)
             {
             }
@@ -2090,7 +2090,7 @@ namespace A
             /// A row is stored as the span row..row+1 on the x axis, with y fixed to 0..1. For
             /// example, row 5 becomes J(5,0,6,1).
             /// </summary>
-            public RowStyleAccessor(AXV stylers, int row) :
+            public RowStyleAccessor(RangeStyleStore stylers, int row) :
                 base(stylers, TEV.J(row, 0, row + 1, 1))
             {
             }
@@ -2098,7 +2098,7 @@ namespace A
             /// <summary>
             /// last is inclusive, so rows 2..4 become the span 2..5.
             /// </summary>
-            public RowStyleAccessor(AXV stylers, int row, int last)
+            public RowStyleAccessor(RangeStyleStore stylers, int row, int last)
                 : base(stylers, TEV.J(row, 0, last + 1, 1))
             {
             }
@@ -2230,12 +2230,12 @@ namespace A
         /// </summary>
         class ColumnStyleAccessor : StyleAccessor, IColumnStyle, IStyle
         {
-            public ColumnStyleAccessor(AXV stylers, int column)
+            public ColumnStyleAccessor(RangeStyleStore stylers, int column)
                 : base(stylers, TEV.J(column, 0, column + 1, 1))
             {
             }
 
-            public ColumnStyleAccessor(AXV stylers, int column, int last)
+            public ColumnStyleAccessor(RangeStyleStore stylers, int column, int last)
                 : base(stylers, TEV.J(column, 0, last + 1, 1))
             {
             }
@@ -2357,7 +2357,7 @@ namespace A
         /// </summary>
         abstract class ValidationAccessor : IValidation
         {
-            private AXV stylers;
+            private RangeStyleStore stylers;
 
             private StyleAccessor owner;
 
@@ -2373,7 +2373,7 @@ namespace A
 
             protected abstract NHV CreateStyle(Worksheet worksheet, NHV style);
 
-            protected ValidationAccessor(AXV stylers, StyleAccessor owner, TEV rect)
+            protected ValidationAccessor(RangeStyleStore stylers, StyleAccessor owner, TEV rect)
             {
                 this.stylers = stylers;
                 this.owner = owner;
@@ -2670,7 +2670,7 @@ namespace A
                 set { Func<IValidation, int, int> a = (wv, v) => { int r = wv.OriginRow; wv.OriginRow = v; return r; }; SetValue<int>(a, VWV.V(54321), value); }
             }
 
-            protected AXV Styles
+            protected RangeStyleStore Styles
             {
                 get
                 {
@@ -2692,7 +2692,7 @@ namespace A
         /// </summary>
         class CellValidationAccessor : ValidationAccessor
         {
-            public CellValidationAccessor(AXV stylers, StyleAccessor owner, TEV rect)
+            public CellValidationAccessor(RangeStyleStore stylers, StyleAccessor owner, TEV rect)
                 : base(stylers, owner, rect)
             {
             }
@@ -2728,7 +2728,7 @@ namespace A
         /// </summary>
         class RowValidationAccessor : ValidationAccessor
         {
-            public RowValidationAccessor(AXV stylers, StyleAccessor owner, TEV rect)
+            public RowValidationAccessor(RangeStyleStore stylers, StyleAccessor owner, TEV rect)
                 : base(stylers, owner, rect)
             {
             }
@@ -2764,7 +2764,7 @@ namespace A
         /// </summary>
         class ColumnValidationAccessor : ValidationAccessor
         {
-            public ColumnValidationAccessor(AXV stylers, StyleAccessor owner, TEV rect)
+            public ColumnValidationAccessor(RangeStyleStore stylers, StyleAccessor owner, TEV rect)
                 : base(stylers, owner, rect)
             {
             }
