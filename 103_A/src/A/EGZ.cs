@@ -7,7 +7,7 @@ namespace A
     {
         private bool option;
 
-        protected internal EGZ(WorkbookView view, BRZ context, bool option)
+        protected internal EGZ(WorkbookView view, WorksheetViewControl context, bool option)
             : base(view, context)
         {
             this.option = option;

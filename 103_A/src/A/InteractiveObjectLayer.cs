@@ -30,7 +30,7 @@ namespace A
         /// Rebuilds every object view for the visible area. A zero or negative size returns early
         /// and leaves the current views as they are.
         /// </summary>
-        public void UpdateObjects(BRZ view, double width, double height, NKA context)
+        public void UpdateObjects(WorksheetViewControl view, double width, double height, NKA context)
         {
             if (width <= 0 || height <= 0)
             {
@@ -163,7 +163,7 @@ namespace A
         /// Updates the view of a single object. It then renumbers z across all objects that have a
         /// view, so the order matches a full update.
         /// </summary>
-        public void UpdateObject(InteractiveObject interactiveObject, BRZ view, double width, double height, NKA context)
+        public void UpdateObject(InteractiveObject interactiveObject, WorksheetViewControl view, double width, double height, NKA context)
         {
             var worksheetView = view;
             var selection = worksheetView.Selection;
@@ -286,7 +286,7 @@ namespace A
         /// <summary>
         /// Updates only the selection flags; it does nothing while the view has no selection.
         /// </summary>
-        public void UpdateSelection(BRZ view)
+        public void UpdateSelection(WorksheetViewControl view)
         {
             var selection = view.Selection;
             if (selection == null)

@@ -13,7 +13,7 @@ namespace A
     /// </summary>
     internal class MoveCellsInteraction : VWA
     {
-        protected internal MoveCellsInteraction(WorkbookView view, BRZ fragment, Cell cell) : base(view, fragment) 
+        protected internal MoveCellsInteraction(WorkbookView view, WorksheetViewControl fragment, Cell cell) : base(view, fragment) 
         {
             if (cell == null)
                 throw new ArgumentNullException(ERZ.U(13789));

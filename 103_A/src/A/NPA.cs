@@ -21,7 +21,7 @@ namespace A
 		/// Fills the drawing context returned by XA and closes it at the end. Nothing is drawn when
 		/// the layout has no rows or no columns, and the context is still closed on that path.
 		/// </summary>
-		public void GA(BRZ options, double x, double y, NKA layout)
+		public void GA(WorksheetViewControl options, double x, double y, NKA layout)
 		{
 			DrawingContext drawingContext = XA();
 			// Grid lines share one frozen 1-unit pen in opaque light grey (212, 212, 212).

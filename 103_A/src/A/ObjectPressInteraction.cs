@@ -20,7 +20,7 @@ namespace A
 
         private int handle;
 
-        protected internal ObjectPressInteraction(WorkbookView view, BRZ context, InteractiveObject target, int handle)
+        protected internal ObjectPressInteraction(WorkbookView view, WorksheetViewControl context, InteractiveObject target, int handle)
             : base(view, context)
         {
             this.target = target;

@@ -13,7 +13,7 @@ namespace A
 	class ObjectResizeInteraction
 	{
 		private WorkbookView workbookView;
-		private BRZ pane;
+		private WorksheetViewControl pane;
 		private InteractiveObject initialObject;
 		private IEnumerable<InteractiveObject> objects;
 		private int handle;
@@ -40,7 +40,7 @@ namespace A
 		/// <summary>
 		/// Konstruktor klase ObjectResizeInteraction.
 		/// </summary>
-		public ObjectResizeInteraction(WorkbookView workbookView, BRZ pane, InteractiveObject initialObject, IEnumerable<InteractiveObject> objects, int handle)
+		public ObjectResizeInteraction(WorkbookView workbookView, WorksheetViewControl pane, InteractiveObject initialObject, IEnumerable<InteractiveObject> objects, int handle)
 		{
 			if (initialObject == null)
 				throw new ArgumentNullException("initialObject");

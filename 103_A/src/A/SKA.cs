@@ -66,7 +66,7 @@ namespace A
 		/// geometry matches. Returns early, leaving the old row visuals collapsed, if no column or
 		/// no row fits.
 		/// </summary>
-		public void AA(BRZ info, double width, double height, bool ignoreMatchingRowHeight)
+		public void AA(WorksheetViewControl info, double width, double height, bool ignoreMatchingRowHeight)
         {
             SortedList<int, HKA> newRows = new SortedList<int, HKA>();
             // Every existing row visual starts collapsed. Rows still visible after layout are
@@ -763,7 +763,7 @@ namespace A
 		/// ImageSource, GlyphRun lines, or a FormattedText. Does nothing when Content is already
 		/// set, so calling it twice is cheap.
 		/// </summary>
-		private void PrepareContent(BRZ info, Worksheet ws, 
+		private void PrepareContent(WorksheetViewControl info, Worksheet ws, 
 			YKA cellInfo, Dictionary<int, int> colWidths, bool merge)
 		{
 			if (cellInfo.Content is not null)
@@ -1011,7 +1011,7 @@ namespace A
         /// Draws a cell's measured content inside renderRect after padding. Drawing is clipped to
         /// alignRect when one is given, so overflowing text is confined to the spill area.
         /// </summary>
-        private void RenderCell(BRZ info, Worksheet ws, YKA cellInfo,
+        private void RenderCell(WorksheetViewControl info, Worksheet ws, YKA cellInfo,
             DrawingContext dc, Rect renderRect, Rect? alignRect)
         {
             var style = cellInfo.Style;

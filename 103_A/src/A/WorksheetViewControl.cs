@@ -16,7 +16,7 @@ namespace A
     ///   Control that represents the view of a worksheet.
     /// </summary>
 	[TemplatePart(Name = "PART_RootContainer", Type = typeof(Grid))]
-	internal class BRZ : Control
+	internal class WorksheetViewControl : Control
 	{
 		#region Fields
 
@@ -54,28 +54,28 @@ namespace A
 		/// <summary>
 		///   Statically initializes the control.
 		/// </summary>
-		static BRZ()
+		static WorksheetViewControl()
 		{
 			// Dependency-property names come from a string table. These names must match the CLR
 			// property names below for bindings such as the ShowHeaders binding on the headers
 			// view to resolve.
-			ShowRowHeadersProperty = DependencyProperty.Register(ERZ.U(49971), typeof(bool), typeof(BRZ), new PropertyMetadata(true));
-			ShowColumnHeadersProperty = DependencyProperty.Register(ERZ.U(50000), typeof(bool), typeof(BRZ), new PropertyMetadata(true));
-			ShowGridLinesProperty = DependencyProperty.Register(ERZ.U(47783), typeof(bool), typeof(BRZ), new PropertyMetadata(true));
-			ShowHeadersProperty = DependencyProperty.Register(ERZ.U(47707), typeof(bool), typeof(BRZ), new PropertyMetadata(true));
-			FirstRowProperty = DependencyProperty.Register(ERZ.U(50035), typeof(int), typeof(BRZ));
-			FirstColumnProperty = DependencyProperty.Register(ERZ.U(50052), typeof(int), typeof(BRZ));
-			LastRowProperty = DependencyProperty.Register(ERZ.U(50075), typeof(int?), typeof(BRZ));
-			LastColumnProperty = DependencyProperty.Register(ERZ.U(50090), typeof(int?), typeof(BRZ));
+			ShowRowHeadersProperty = DependencyProperty.Register(ERZ.U(49971), typeof(bool), typeof(WorksheetViewControl), new PropertyMetadata(true));
+			ShowColumnHeadersProperty = DependencyProperty.Register(ERZ.U(50000), typeof(bool), typeof(WorksheetViewControl), new PropertyMetadata(true));
+			ShowGridLinesProperty = DependencyProperty.Register(ERZ.U(47783), typeof(bool), typeof(WorksheetViewControl), new PropertyMetadata(true));
+			ShowHeadersProperty = DependencyProperty.Register(ERZ.U(47707), typeof(bool), typeof(WorksheetViewControl), new PropertyMetadata(true));
+			FirstRowProperty = DependencyProperty.Register(ERZ.U(50035), typeof(int), typeof(WorksheetViewControl));
+			FirstColumnProperty = DependencyProperty.Register(ERZ.U(50052), typeof(int), typeof(WorksheetViewControl));
+			LastRowProperty = DependencyProperty.Register(ERZ.U(50075), typeof(int?), typeof(WorksheetViewControl));
+			LastColumnProperty = DependencyProperty.Register(ERZ.U(50090), typeof(int?), typeof(WorksheetViewControl));
 
-			DefaultStyleKeyProperty.OverrideMetadata(typeof(BRZ),
-				new FrameworkPropertyMetadata(typeof(BRZ)));
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(WorksheetViewControl),
+				new FrameworkPropertyMetadata(typeof(WorksheetViewControl)));
 		}
 
 		/// <summary>
 		///   Initializes the control.
 		/// </summary>
-		public BRZ(Spreadsheet.Wpf.WorkbookView workbookView) 
+		public WorksheetViewControl(Spreadsheet.Wpf.WorkbookView workbookView) 
 		{
 			this.workbookView = workbookView;
 			this.DrawPartialCells = true;
