@@ -37,33 +37,33 @@ namespace A
             {
                 switch (ptn.Token.Type)
                 {
-                    case HWV.IDENTIFIER:
+                    case FormulaTokenType.IDENTIFIER:
                         node = new FunctionCallTreeNode(ptn.Token.Text);
                         break;
 
-                    case HWV.CELL:
+                    case FormulaTokenType.CELL:
                         node = new VBV(new CellRef(ptn.Token.Text));
                         break;
 
                     // The two endpoint tokens are consumed here to form a single range reference,
                     // so their nodes are not visited.
-                    case HWV.INTERVAL:
+                    case FormulaTokenType.INTERVAL:
                         node = new VBV(CellRef.FromRange(ptn.Children[0].Token.Text, ptn.Children[1].Token.Text, null));
                         doNotDescend = true;
                         break;
 
                     // A sheet-qualified reference is built in one step from the sheet name and the
                     // cell, range or name that follows it. Its children are not visited.
-                    case HWV.SHEET_REF:
+                    case FormulaTokenType.SHEET_REF:
                         ParseTreeNode sheetNode = ptn.Children[0];
                         ParseTreeNode cellNode = ptn.Children[1];
                         string sheetName = sheetNode.Token.Text;
 
-                        if (cellNode.Token.Type == HWV.INTERVAL)
+                        if (cellNode.Token.Type == FormulaTokenType.INTERVAL)
                         {
                             node = new VBV(IxvoTran.Spreadsheet.Wpf.CellRef.FromRange(cellNode.Children[0].Token.Text, cellNode.Children[1].Token.Text, sheetName));
                         }
-                        else if (cellNode.Token.Type == HWV.REFERENCE)
+                        else if (cellNode.Token.Type == FormulaTokenType.REFERENCE)
                         {
                             node = new IdentifierTreeNode(cellNode.Token.Text);
                         }
@@ -76,95 +76,95 @@ namespace A
                         doNotDescend = true;
                         break;
 
-                    case HWV.INT:
+                    case FormulaTokenType.INT:
                         // The number is parsed with the supplied format provider, so the decimal
                         // separator depends on the culture in use.
                         node = new NBV(new Number(double.Parse(ptn.Token.Text, format_)));
                         break;
 
-                    case HWV.FLOAT:
+                    case FormulaTokenType.FLOAT:
                         node = new NBV(new Number(double.Parse(ptn.Token.Text, format_)));
                         break;
 
-                    case HWV.STRING:
+                    case FormulaTokenType.STRING:
                         node = new NBV(new Text(ptn.Token.Text));
                         break;
 
-                    case HWV.REFERENCE:
+                    case FormulaTokenType.REFERENCE:
                         node = new IdentifierTreeNode(ptn.Token.Text);
                         break;
 
-                    case HWV.CUSTOM_DATA:
+                    case FormulaTokenType.CUSTOM_DATA:
                         node = new IdentifierTreeNode(ptn.Token.Text);
                         break;
 
-                    case HWV.EQUAL:
+                    case FormulaTokenType.EQUAL:
                         node = new BinaryOperationTreeNode(ZBV.Equal);
                         break;
 
-                    case HWV.NOT_EQUAL:
+                    case FormulaTokenType.NOT_EQUAL:
                         node = new BinaryOperationTreeNode(ZBV.NotEqual);
                         break;
 
-                    case HWV.GREATER:
+                    case FormulaTokenType.GREATER:
                         node = new BinaryOperationTreeNode(ZBV.Greater);
                         break;
 
-                    case HWV.GREATER_EQUAL:
+                    case FormulaTokenType.GREATER_EQUAL:
                         node = new BinaryOperationTreeNode(ZBV.GreaterEqual);
                         break;
 
-                    case HWV.LESS:
+                    case FormulaTokenType.LESS:
                         node = new BinaryOperationTreeNode(ZBV.Less);
                         break;
 
-                    case HWV.LESS_EQUAL:
+                    case FormulaTokenType.LESS_EQUAL:
                         node = new BinaryOperationTreeNode(ZBV.LessEqual);
                         break;
 
-                    case HWV.MULTIPLY:
+                    case FormulaTokenType.MULTIPLY:
                         node = new BinaryOperationTreeNode(ZBV.Multiplication);
                         break;
 
-                    case HWV.DIVIDE:
+                    case FormulaTokenType.DIVIDE:
                         node = new BinaryOperationTreeNode(ZBV.Division);
                         break;
 
-                    case HWV.POWER:
+                    case FormulaTokenType.POWER:
                         node = new BinaryOperationTreeNode(ZBV.Powering);
                         break;
 
-                    case HWV.CONCATENATION:
+                    case FormulaTokenType.CONCATENATION:
                         node = new BinaryOperationTreeNode(ZBV.Concatenation);
                         break;
 
-                    case HWV.INTERSECTION:
+                    case FormulaTokenType.INTERSECTION:
                         node = new BinaryOperationTreeNode(ZBV.Intersection);
                         break;
 
                     // A minus sign with one child is negation, and with two it is subtraction.
                     // Plus is handled the same way below.
-                    case HWV.NEGATE:
+                    case FormulaTokenType.NEGATE:
                         if (ptn.Children.Count == 1)
                             node = new TBV(JBV.NEGATE);
                         else
                             node = new BinaryOperationTreeNode(ZBV.Subtraction);
                         break;
 
-                    case HWV.PLUS:
+                    case FormulaTokenType.PLUS:
                         if (ptn.Children.Count == 1)
                             node = new TBV(JBV.UNARY_PLUS);
                         else
                             node = new BinaryOperationTreeNode(ZBV.Addition);
                         break;
 
-                    case HWV.PERCENT_OP:
+                    case FormulaTokenType.PERCENT_OP:
                         node = new TBV(JBV.POSTFIX);
                         break;
 
                     // The number of rows is the child count, and the number of columns is taken
                     // from the first row. An empty matrix literal gets 0 columns.
-                    case HWV.MATRIX:
+                    case FormulaTokenType.MATRIX:
                         int rows = ptn.Children.Count;
                         int cols = 0;
                         if (rows > 0)
@@ -174,7 +174,7 @@ namespace A
 
                     // A row separator adds no node. Its children are attached straight to the
                     // current matrix, which keeps the cells flat in row order.
-                    case HWV.SEMICOLON:
+                    case FormulaTokenType.SEMICOLON:
                         node = treeNode_; // ignore node, use parent
                         alreadyCreated = true;
                         break;

@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Internal enumeration whose member order sets its numeric values.
 /// </summary>
-internal enum HWV
+internal enum FormulaTokenType
 {
     V,
     K,
