@@ -16,7 +16,7 @@ namespace A {
 		private static string LongDayFormat = LCF.V(17909);
 		private static string ShortMonthFormat = LCF.V(17924);
 		private static string LongMonthFormat = LCF.V(17945);
-		public void AM(IxvoTran.Spreadsheet.Wpf.Worksheet worksheet, IxvoTran.Spreadsheet.Wpf.CellRef range, IxvoTran.Spreadsheet.Wpf.FillType fillType, IxvoTran.Spreadsheet.Wpf.FillDirection direction, IxvoTran.Spreadsheet.Wpf.FillDate dateUnit, double step, double? stopValue, bool trend)
+		public void Fill(IxvoTran.Spreadsheet.Wpf.Worksheet worksheet, IxvoTran.Spreadsheet.Wpf.CellRef range, IxvoTran.Spreadsheet.Wpf.FillType fillType, IxvoTran.Spreadsheet.Wpf.FillDirection direction, IxvoTran.Spreadsheet.Wpf.FillDate dateUnit, double step, double? stopValue, bool trend)
 		{
 			if (!range.IsValid)
 			{
@@ -236,12 +236,12 @@ namespace A {
 			worksheet.EndInit();
 		}
 
-		public bool MM(IxvoTran.Spreadsheet.Wpf.Worksheet worksheet, IxvoTran.Spreadsheet.Wpf.CellRef source, IxvoTran.Spreadsheet.Wpf.CellRef target, LYF direction, bool copyOnly)
+		public bool AutoFill(IxvoTran.Spreadsheet.Wpf.Worksheet worksheet, IxvoTran.Spreadsheet.Wpf.CellRef source, IxvoTran.Spreadsheet.Wpf.CellRef target, LYF direction, bool copyOnly)
 		{
-			return MM(worksheet, source, target, direction, copyOnly, false);
+			return AutoFill(worksheet, source, target, direction, copyOnly, false);
 		}
 
-		public bool MM(IxvoTran.Spreadsheet.Wpf.Worksheet worksheet, IxvoTran.Spreadsheet.Wpf.CellRef source, IxvoTran.Spreadsheet.Wpf.CellRef target, LYF direction, bool copyOnly, bool checkTarget)
+		public bool AutoFill(IxvoTran.Spreadsheet.Wpf.Worksheet worksheet, IxvoTran.Spreadsheet.Wpf.CellRef source, IxvoTran.Spreadsheet.Wpf.CellRef target, LYF direction, bool copyOnly, bool checkTarget)
 		{
 			// Returns false when the target overlaps or lies within the source, as tested by AM.
 			if (target.AM(source))
