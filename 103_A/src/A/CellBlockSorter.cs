@@ -16,7 +16,7 @@ namespace A
 
     /// <summary>
     /// Sorts a rectangular block of cells by key columns (top to bottom) or key rows (left to
-    /// right) and records each moved cell so the move can be replayed or reversed through K.
+    /// right) and records each moved cell so the move can be replayed or reversed through ApplySort.
     /// </summary>
     internal sealed class CellBlockSorter
     {
@@ -28,7 +28,7 @@ namespace A
         /// Returns false and changes nothing when the range is invalid, belongs to another sheet,
         /// or no sort key falls inside the range. Otherwise it returns true.
         /// </summary>
-        public bool V(Worksheet worksheet, CellRef range, SortOptions options)
+        public bool Sort(Worksheet worksheet, CellRef range, SortOptions options)
         {
             if (!range.IsValid)
                 return false;
@@ -143,7 +143,7 @@ namespace A
                 try {
                     // Cells move first. Styles are then permuted with the same newPositions, so
                     // formatting follows the values.
-                    K(worksheet, moves, options.Direction, true);
+                    ApplySort(worksheet, moves, options.Direction, true);
 
                     HashSet<WCV> addedStyles = null;
                     HashSet<WCV> removedStyles = null;
@@ -174,7 +174,7 @@ namespace A
         /// Applies the recorded moves. forward = false swaps each pair, which puts cells back where
         /// they came from.
         /// </summary>
-        public void K(Worksheet worksheet, Dictionary<QQV, Pair> moves, SortDirection direction, bool forward)
+        public void ApplySort(Worksheet worksheet, Dictionary<QQV, Pair> moves, SortDirection direction, bool forward)
         {
             worksheet.BeginInit();
             // All old slots are cleared before any cell is placed. If both steps happened per
