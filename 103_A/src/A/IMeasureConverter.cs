@@ -5,14 +5,14 @@ namespace A;
 /// </summary>
 internal interface IMeasureConverter
 {
-    bool V(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K);
+    bool CanConvertTo(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination);
 
     /// <summary>
-    /// Converts value J from unit V to unit K, using a VCV mode and an extra context object.
+    /// Converts amount from unit source to unit destination, using a VCV mode and an extra context object.
     /// </summary>
-    double K(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K, double J, VCV W, object U);
+    double ConvertTo(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination, double amount, VCV axis, object context);
 
-    bool J(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K);
+    bool CanConvertFrom(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination);
 
-    double W(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K, double J, VCV W, object U);
+    double ConvertFrom(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination, double amount, VCV axis, object context);
 }

@@ -13,12 +13,12 @@ namespace IxvoTran.Spreadsheet.Wpf
         public MeasureUnitConverterABSOLUTE()
 		{ }
 
-		public bool V(MeasureUnit source, MeasureUnit destination)
+		public bool CanConvertTo(MeasureUnit source, MeasureUnit destination)
 		{
 			return destination.Type == QCV.V;
 		}
 
-		public double K(MeasureUnit source, MeasureUnit destination, double amount, 
+		public double ConvertTo(MeasureUnit source, MeasureUnit destination, double amount, 
 			VCV helper, object context)
 		{
 			if (destination.Type != QCV.V)
@@ -28,12 +28,12 @@ namespace IxvoTran.Spreadsheet.Wpf
 			return (source.Amount / dpi) * amount / destination.Amount;
 		}
 
-		public bool J(MeasureUnit source, MeasureUnit destination)
+		public bool CanConvertFrom(MeasureUnit source, MeasureUnit destination)
 		{
 			return destination.Type == QCV.V;
 		}
 
-		public double W(MeasureUnit source, MeasureUnit destination, double amount,
+		public double ConvertFrom(MeasureUnit source, MeasureUnit destination, double amount,
 			VCV helper, object context)
 		{
 			if (destination.Type != QCV.V)
