@@ -7,10 +7,10 @@ namespace A {
             this.graph = graph;
             this.followIncoming = followIncoming;
         }
-        public void J(Vertex start, System.Action<Vertex> visitAction) {
-            J(start, null, visitAction, null);
+        public void Traverse(Vertex start, System.Action<Vertex> visitAction) {
+            Traverse(start, null, visitAction, null);
         }
-        public void J(Vertex start, HashSet<Vertex> visited, System.Action<Vertex> visitAction, System.Action<Vertex> cycleAction) {
+        public void Traverse(Vertex start, HashSet<Vertex> visited, System.Action<Vertex> visitAction, System.Action<Vertex> cycleAction) {
             this.visitAction = visitAction;
             this.cycleAction = cycleAction;
             // A caller's set is filled in place, and vertices already in it are skipped, so
