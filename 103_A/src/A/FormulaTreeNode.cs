@@ -16,13 +16,13 @@ namespace A
 
         #region Methods
         /// <summary>
-        /// Creates a bare copy of this node without its children; BB adds the copied children.
+        /// Creates a bare copy of this node without its children; Clone adds the copied children.
         /// </summary>
-        protected abstract FormulaTreeNode DB();
+        protected abstract FormulaTreeNode Create();
 
-        public abstract void QB(PUD visitor);
+        public abstract void Accept(PUD visitor);
 
-        public abstract object CB(CFD evaluator);
+        public abstract object Evaluate(CFD evaluator);
         #endregion
 
         #region Constructors
@@ -38,15 +38,15 @@ namespace A
         /// Makes a copy of this node.
         /// </summary>
         /// <returns>A copy of this node.</returns>
-        public virtual FormulaTreeNode BB()
+        public virtual FormulaTreeNode Clone()
         {
             // Children are copied recursively, so the copy shares no child nodes with the
-            // original. The Enclosed flag is carried over explicitly because DB does not set it.
-            FormulaTreeNode copy = DB();
+            // original. The Enclosed flag is carried over explicitly because Create does not set it.
+            FormulaTreeNode copy = Create();
             copy.Enclosed = Enclosed;
             foreach (FormulaTreeNode child in children)
             {
-                copy.children.Add(child.BB());
+                copy.children.Add(child.Clone());
             }
             return copy;
         }
@@ -56,13 +56,13 @@ namespace A
         /// in the parse tree.
         /// </summary>
         /// <param name="visitor">Parse tree visitor.</param>
-        public void MB(PUD visitor)
+        public void AcceptChildren(PUD visitor)
         {
             // Only the direct children are visited here; deeper nodes depend on each visitor
             // callback continuing the walk.
             foreach (FormulaTreeNode node in children)
             {
-                node.QB(visitor);
+                node.Accept(visitor);
             }
         }
         #endregion
@@ -107,19 +107,19 @@ namespace A
         /// <summary>
         /// Builds a new Reference from the same CellRef rather than sharing the field.
         /// </summary>
-        protected override FormulaTreeNode DB()
+        protected override FormulaTreeNode Create()
         {
             return new FormulaReferenceNode(CellRef);
         }
 
         /// <inheritdoc />
-        public override void QB(PUD visitor)
+        public override void Accept(PUD visitor)
         {
             visitor.CB(this);
         }
 
         /// <inheritdoc />
-        public override object CB(CFD evaluator)
+        public override object Evaluate(CFD evaluator)
         {
             // The node yields the Reference wrapper, not the cell values; resolving them is left
             // to the caller.
@@ -135,7 +135,7 @@ namespace A
         {
             get { return reference.Value; }
             // The setter wraps the new cell reference in a new Reference object, so a Reference
-            // already returned by CB is not changed.
+            // already returned by Evaluate is not changed.
             set { reference = new Reference(value); }
         }
         #endregion
@@ -162,19 +162,19 @@ namespace A
         #endregion
 
         #region Methods
-        protected override FormulaTreeNode DB()
+        protected override FormulaTreeNode Create()
         {
             return new FormulaValueNode(value);
         }
 
         /// <inheritdoc />
-        public override void QB(PUD visitor)
+        public override void Accept(PUD visitor)
         {
             visitor.MB(this);
         }
 
         /// <inheritdoc />
-        public override object CB(CFD evaluator)
+        public override object Evaluate(CFD evaluator)
         {
             return value;
         }
@@ -212,19 +212,19 @@ namespace A
         #endregion
 
         #region Methods
-        protected override FormulaTreeNode DB()
+        protected override FormulaTreeNode Create()
         {
             return new FormulaIdentifierNode(identifier);
         }
 
         /// <inheritdoc />
-        public override void QB(PUD visitor)
+        public override void Accept(PUD visitor)
         {
             visitor.NB(this);
         }
 
         /// <inheritdoc />
-        public override object CB(CFD evaluator)
+        public override object Evaluate(CFD evaluator)
         {
             // Identifiers are resolved when the tree is evaluated, not while it is built.
             return evaluator.EvaluateIdentifier(evaluator, identifier);
@@ -265,19 +265,19 @@ namespace A
         #endregion
 
         #region Methods
-        protected override FormulaTreeNode DB()
+        protected override FormulaTreeNode Create()
         {
             return new FormulaArrayNode(columns, rows);
         }
 
         /// <inheritdoc />
-        public override void QB(PUD visitor)
+        public override void Accept(PUD visitor)
         {
             visitor.KB(this);
         }
 
         /// <inheritdoc />
-        public override object CB(CFD evaluator)
+        public override object Evaluate(CFD evaluator)
         {
             // The first array index is the column and the second is the row.
             Base[,] values = new Base[columns, rows];

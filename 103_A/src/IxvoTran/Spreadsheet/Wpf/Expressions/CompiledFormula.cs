@@ -40,7 +40,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
                 return;
 
             FUD analyzer = new FUD();
-            tree.QB(analyzer);
+            tree.Accept(analyzer);
 
             this.dependencies = new List<IxvoTran.Spreadsheet.Wpf.CellRef>(analyzer.Dependencies);
             this.identifiers = new List<string>(analyzer.Identifiers);
@@ -53,7 +53,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
         {
             // The tree copy is analyzed again in its constructor; the lists are then replaced with
             // copies of this formula's lists, so the clone shares no list with the original.
-            return new CompiledFormula(tree.BB())
+            return new CompiledFormula(tree.Clone())
             {
                 dependencies = new List<IxvoTran.Spreadsheet.Wpf.CellRef>(dependencies),
                 identifiers = new List<string>(identifiers),
@@ -71,7 +71,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
         public string ToString(IFormatProvider formatProvider)
         {
             LUD writer = new LUD(formatProvider);
-            this.tree.QB(writer);
+            this.tree.Accept(writer);
             // The same format string wraps the printed tree text for both the given culture and
             // the invariant culture.
             return string.Format(OED.K(9042), writer.Text);
@@ -80,7 +80,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
         public string ToInvariantString()
         {
             LUD writer = new LUD(System.Globalization.CultureInfo.InvariantCulture);
-            this.tree.QB(writer);
+            this.tree.Accept(writer);
             return string.Format(OED.K(9042), writer.Text);
         }
 
@@ -130,7 +130,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
         public bool UpdateReferences(Func<CellRef, CellRef> update)
         {
             UUD updater = new UUD(update);
-            this.tree.QB(updater);
+            this.tree.Accept(updater);
 
             // Only the dependencies are rebuilt after updating references; identifiers and flags
             // keep the values found by the first analysis.

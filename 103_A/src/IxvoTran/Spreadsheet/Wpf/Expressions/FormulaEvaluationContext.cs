@@ -229,7 +229,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
             // Tree nodes are evaluated; non-expression objects are converted; expression values
             // are returned as they are.
             if (node is FormulaTreeNode)
-                return ((FormulaTreeNode)node).CB(this);
+                return ((FormulaTreeNode)node).Evaluate(this);
 
             if (!(node is Expressions.Base))
                 return KLD.I(node);
