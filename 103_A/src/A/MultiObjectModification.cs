@@ -66,7 +66,7 @@ namespace A
 		/// <summary>
 		/// Begins a new modification process.
 		/// </summary>
-		public bool CF(Point point)
+		public bool Begin(Point point)
 		{
 			// Every incoming point is shifted into the same coordinate space as the stored object
 			// bounds, so the handle math below compares like with like.
@@ -87,7 +87,7 @@ namespace A
 			return flag;
 		}
 
-		public void LF(Point point)
+		public void Update(Point point)
 		{
 			point = TransformPoint(point);
 
@@ -109,7 +109,7 @@ namespace A
 		/// <summary>
 		/// Ends the current modification process.
 		/// </summary>
-		public void EF(Point point)
+		public void End(Point point)
 		{
 			point = TransformPoint(point);
 			Complete(point);
@@ -134,7 +134,7 @@ namespace A
 			return point;
 		}
 
-		public void XF()
+		public void Abort()
 		{
 			Cancel();
 
@@ -713,7 +713,7 @@ namespace A
 		/// adjust the object.
 		/// </summary>
 		[SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-		public bool YF(Point point)
+		public bool CanAdjust(Point point)
 		{
 			Vector vector = GetAdjustmentVector(activeObject, point);
 
@@ -755,7 +755,7 @@ namespace A
 			return true;
 		}
 
-		public CursorHint BF(Point point)
+		public CursorHint GetCursorHint(Point point)
 		{
 			point = TransformPoint(point);
 
@@ -767,7 +767,7 @@ namespace A
 
 			if (mouseMoved)
 			{
-				if (!YF(point))
+				if (!CanAdjust(point))
 				{
 					return CursorHint.Disallow;
 				}
@@ -777,12 +777,12 @@ namespace A
 			return CursorHint.DontChange;
 		}
 
-		public void SF()
+		public void Mark()
 		{
 			marked = true;
 		}
 
-		public bool TF()
+		public bool IsMarked()
 		{
 			return marked;
 		}
