@@ -13,12 +13,12 @@ namespace A
         {
         }
 
-        public bool O(MeasureUnit source, MeasureUnit target)
+        public bool CanConvertTo(MeasureUnit source, MeasureUnit target)
         {
             return target.Type == BGZ.O;
         }
 
-        public double U(MeasureUnit source, MeasureUnit target, double value, JGZ orientation, object context)
+        public double ConvertTo(MeasureUnit source, MeasureUnit target, double value, JGZ orientation, object context)
         {
             if (target.Type != BGZ.O)
                 throw new InvalidOperationException(ERZ.U(43154));
@@ -31,19 +31,19 @@ namespace A
             return result / target.Amount;
         }
 
-        public bool J(MeasureUnit source, MeasureUnit target)
+        public bool CanConvertFrom(MeasureUnit source, MeasureUnit target)
         {
             return target.Type == BGZ.O;
         }
 
-        public double I(MeasureUnit source, MeasureUnit target, double value, JGZ orientation, object context)
+        public double ConvertFrom(MeasureUnit source, MeasureUnit target, double value, JGZ orientation, object context)
         {
             if (target.Type != BGZ.O)
                 throw new InvalidOperationException(ERZ.U(43154));
 
             double dpi = orientation == JGZ.Horizontal ? GetDpiX(context) : GetDpiY(context);
 
-            // This is the reverse of U: value times DPI times target.Amount, divided by
+            // This is the reverse of ConvertTo: value times DPI times target.Amount, divided by
             // source.Amount.
             double result = value * dpi * target.Amount;
             return result / source.Amount;
