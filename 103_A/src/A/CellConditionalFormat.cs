@@ -50,7 +50,7 @@ namespace A
 			ownerStyle.ConditionalFormats.Remove(this);
 		}
 
-		public bool NQ(Workbook workbook, Cell cell, object value)
+		public bool Check(Workbook workbook, Cell cell, object value)
 		{
 			// Errors, blanks and the other excluded value kinds never match, whatever the rule
 			// type.
