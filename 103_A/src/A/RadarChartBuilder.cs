@@ -83,7 +83,7 @@ namespace         A
             res.ScatterType = SLP.I(Chart.Type);
 
 
-            if (BN())
+            if (HasTransparentStrokes())
             {
                 res.Strokes = new IxvoTran.Charting.Wpf.BrushCollection
                               {
@@ -91,7 +91,7 @@ namespace         A
                               };
             }
             
-            if (EN())
+            if (HasTransparentFills())
             {
                 res.Fills  = new IxvoTran.Charting.Wpf.BrushCollection
                              {
@@ -115,7 +115,7 @@ namespace         A
             IxvoTran.Charting.Wpf.RadarSeries s = (IxvoTran.Charting.Wpf.RadarSeries)chartSeries;
             // Marked types use the chart's mark shape when set, else a shape picked by the series
             // index so each series differs.
-            if (TN())
+            if (HasMarkers())
             {
                 if (Chart.MarkShape != null)
                 {
@@ -220,17 +220,17 @@ namespace         A
                 chart.Interval = settings.MajorUnit.Value;
         }
 
-        private bool BN()
+        private bool HasTransparentStrokes()
         {
             return Chart.Type == ChartType.RadarFilled || Chart.Type == ChartType.RadarWithMarks;
         }
 
-        private bool EN()
+        private bool HasTransparentFills()
         {
             return Chart.Type != ChartType.RadarFilled && Chart.Type != ChartType.RadarFilledWithLines;
         }
 
-        private bool TN()
+        private bool HasMarkers()
         {
             return Chart.Type == ChartType.RadarWithMarks || Chart.Type == ChartType.RadarWithLinesAndMarks;
         }
