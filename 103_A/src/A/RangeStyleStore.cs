@@ -20,32 +20,32 @@ namespace A
             this.columns = new BHV(50);
         }
 
-        public IRowStyle I(int row)
+        public IRowStyle GetRowStyle(int row)
         {
             return new RowStyleAccessor(this, row);
         }
 
-        public IRowStyle I(int row, int last)
+        public IRowStyle GetRowStyle(int row, int last)
         {
             return new RowStyleAccessor(this, row, last);
         }
 
-        public IColumnStyle J(int column)
+        public IColumnStyle GetColumnStyle(int column)
         {
             return new ColumnStyleAccessor(this, column);
         }
 
-        public IColumnStyle J(int column, int last)
+        public IColumnStyle GetColumnStyle(int column, int last)
         {
             return new ColumnStyleAccessor(this, column, last);
         }
 
-        public IStyle W(int x, int y)
+        public IStyle GetCellStyle(int x, int y)
         {
             return new CellStyleAccessor(this, new TEV(x, y, 1, 1));
         }
 
-        public IStyle W(CellRef cells)
+        public IStyle GetCellStyle(CellRef cells)
         {
             // The cell reference has inclusive Right and Bottom, and the +1 turns them into
             // exclusive edges. For example, Left 2 and Right 4 give the span 2..5, which is three
@@ -78,7 +78,7 @@ namespace A
             return hits.Select(bx => { return (FVV)bx.Data; });
         }
 
-        public IEnumerable<ZEV> VF(int left, int top, int right, int bottom)
+        public IEnumerable<ZEV> GetStyleBoxes(int left, int top, int right, int bottom)
         {
             // right and bottom are inclusive, so each gets +1 to make the exclusive edge the tree
             // expects.
@@ -86,7 +86,7 @@ namespace A
             return this.styles.J(range);
         }
 
-        public IEnumerable<ZEV> CF(int first, int last)
+        public IEnumerable<ZEV> GetRowBoxes(int first, int last)
         {
             // A reversed span yields nothing.
             if (last < first)
@@ -102,7 +102,7 @@ namespace A
             }
         }
 
-        public IEnumerable<ZEV> LF(int first, int last)
+        public IEnumerable<ZEV> GetColumnBoxes(int first, int last)
         {
             if (last < first)
                 yield break;
@@ -115,7 +115,7 @@ namespace A
             }
         }
 
-        public NHV EF(int x, int y)
+        public NHV GetStyleData(int x, int y)
         {
             // Returns null when no box covers the cell, which means the cell has no style of its
             // own.
@@ -123,45 +123,45 @@ namespace A
             return bx != null ? (NHV)bx.Data : null;
         }
 
-        public XHV HF(int row)
+        public XHV GetRowData(int row)
         {
             // A row is looked up at x = row, y = 0, because row spans lie on the x axis.
             ZEV bx = this.rows.U(row, 0);
             return bx != null ? (XHV)bx.Data : null;
         }
 
-        public FVV XF(int column)
+        public FVV GetColumnData(int column)
         {
             ZEV bx = this.columns.U(column, 0);
             return bx != null ? (FVV)bx.Data : null;
         }
 
-        public void GF(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void ClearStyles(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             Clear(this.styles, range, select, removed, inserted, true);
         }
 
-        public void GF(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted, bool merge)
+        public void ClearStyles(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted, bool merge)
         {
             Clear(this.styles, range, select, removed, inserted, merge);
         }
 
-        public void OF(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void ClearRows(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             Clear(this.rows, range, select, removed, inserted, true);
         }
 
-        public void OF(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted, bool merge)
+        public void ClearRows(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted, bool merge)
         {
             Clear(this.rows, range, select, removed, inserted, merge);
         }
 
-        public void KF(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void ClearColumns(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             Clear(this.columns, range, select, removed, inserted, true);
         }
         
-        public void KF(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted, bool merge)
+        public void ClearColumns(TEV range, Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted, bool merge)
         {
             Clear(this.columns, range, select, removed, inserted, merge);
         }
@@ -307,17 +307,17 @@ namespace A
             }
         }
 
-        public List<ZEV> JF(TEV range)
+        public List<ZEV> CopyStyles(TEV range)
         {
             return Copy(styles, range);
         }
 
-        public List<ZEV> WF(TEV range)
+        public List<ZEV> CopyRows(TEV range)
         {
             return Copy(rows, range);
         }
 
-        public List<ZEV> RF(TEV range)
+        public List<ZEV> CopyColumns(TEV range)
         {
             return Copy(columns, range);
         }
@@ -622,7 +622,7 @@ namespace A
             // For a partial width, boxes are first split at the left and right edges, without
             // merging, so no box that crosses those edges gets pushed down.
             if (!entire)
-                GF(TEV.J(left, 0, right, XVV.O), null, removedStyles, insertedStyles, false);
+                ClearStyles(TEV.J(left, 0, right, XVV.O), null, removedStyles, insertedStyles, false);
 
             // The query starts one row above row, so boxes that end right at the insertion point
             // are visited too.
@@ -700,7 +700,7 @@ namespace A
             bool entire = top == 0 && bottom == XVV.O;
 
             if (!entire)
-                GF(TEV.J(0, top, XVV.P, bottom), null, removedStyles, insertedStyles, false);
+                ClearStyles(TEV.J(0, top, XVV.P, bottom), null, removedStyles, insertedStyles, false);
 
             foreach (var bx1 in this.styles.J(TEV.J(column - 1, top, XVV.P, bottom)))
             {
@@ -771,7 +771,7 @@ namespace A
             bool entire = left == 0 && right == XVV.P;
 
             if (!entire)
-                GF(TEV.J(left, 0, right, XVV.O), null, removedStyles, insertedStyles, false);
+                ClearStyles(TEV.J(left, 0, right, XVV.O), null, removedStyles, insertedStyles, false);
 
             foreach (var bx1 in this.styles.J(TEV.J(left, row, right, XVV.O)))
             {
@@ -847,7 +847,7 @@ namespace A
             bool entire = top == 0 && bottom == XVV.O;
 
             if (!entire)
-                GF(TEV.J(0, top, XVV.P, bottom), null, removedStyles, insertedStyles, false);
+                ClearStyles(TEV.J(0, top, XVV.P, bottom), null, removedStyles, insertedStyles, false);
 
             foreach (var bx1 in this.styles.J(TEV.J(column, top, XVV.P, bottom)))
             {
@@ -1005,38 +1005,38 @@ namespace A
         /// Every box is recorded in removed before the tree is emptied, so undo can restore all of
         /// them.
         /// </summary>
-        public void CV(HashSet<ZEV> removed)
+        public void RemoveAllStyles(HashSet<ZEV> removed)
         {
             if (removed != null)
                 removed.UnionWith(styles.J());
             styles.W();
         }
 
-        public void LV(HashSet<ZEV> removed)
+        public void RemoveAllRows(HashSet<ZEV> removed)
         {
             if (removed != null)
                 removed.UnionWith(rows.J());
             rows.W();
         }
 
-        public void EV(HashSet<ZEV> removed)
+        public void RemoveAllColumns(HashSet<ZEV> removed)
         {
             if (removed != null)
                 removed.UnionWith(columns.J());
             columns.W();
         }
 
-        public void HV(TEV range, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void CutStyles(TEV range, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             Cut(this.styles, range, removed, inserted, null);
         }
 
-        public void XV(TEV range, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void CutRows(TEV range, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             Cut(this.rows, range, removed, inserted, null);
         }
 
-        public void GV(TEV range, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void CutColumns(TEV range, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             Cut(columns, range, removed, inserted, null);
         }
@@ -1083,7 +1083,7 @@ namespace A
             }
         }
 
-        public IEnumerable<ZEV> VF()
+        public IEnumerable<ZEV> GetStyleBoxes()
         {
             return this.styles.J();
         }
@@ -1092,68 +1092,68 @@ namespace A
         /// Replaces the whole style tree with the given boxes. Nothing is recorded, so this suits
         /// restoring a saved state.
         /// </summary>
-        public void KV(List<ZEV> boxes)
+        public void ResetStyles(List<ZEV> boxes)
         {
             this.styles.W();
             foreach (ZEV bx in boxes)
                 this.styles.PF(bx);
         }
 
-        public void IV(IEnumerable<ZEV> boxes)
+        public void AddStyles(IEnumerable<ZEV> boxes)
         {
             foreach (ZEV bx in boxes)
                 this.styles.PF(bx);
         }
 
-        public void JV(IEnumerable<ZEV> boxes)
+        public void RemoveStyles(IEnumerable<ZEV> boxes)
         {
             foreach (ZEV bx in boxes)
                 this.styles.FF(bx);
         }
 
-        public IEnumerable<ZEV> CF()
+        public IEnumerable<ZEV> GetRowBoxes()
         {
             return this.rows.J();
         }
 
-        public void WV(List<ZEV> boxes)
+        public void ResetRows(List<ZEV> boxes)
         {
             this.rows.W();
             foreach (ZEV bx in boxes)
                 this.rows.PF(bx);
         }
 
-        public void RV(IEnumerable<ZEV> boxes)
+        public void AddRows(IEnumerable<ZEV> boxes)
         {
             foreach (ZEV bx in boxes)
                 this.rows.PF(bx);
         }
 
-        public void UV(IEnumerable<ZEV> boxes)
+        public void RemoveRows(IEnumerable<ZEV> boxes)
         {
             foreach (ZEV bx in boxes)
                 this.rows.FF(bx);
         }
 
-        public IEnumerable<ZEV> LF()
+        public IEnumerable<ZEV> GetColumnBoxes()
         {
             return this.columns.J();
         }
 
-        public void MV(List<ZEV> boxes)
+        public void ResetColumns(List<ZEV> boxes)
         {
             this.columns.W();
             foreach (ZEV bx in boxes)
                 this.columns.PF(bx);
         }
 
-        public void ZV(IEnumerable<ZEV> boxes)
+        public void AddColumns(IEnumerable<ZEV> boxes)
         {
             foreach (ZEV bx in boxes)
                 this.columns.PF(bx);
         }
 
-        public void YV(IEnumerable<ZEV> boxes)
+        public void RemoveColumns(IEnumerable<ZEV> boxes)
         {
             foreach (ZEV bx in boxes)
                 this.columns.FF(bx);
@@ -1457,7 +1457,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.GF(Rect, select, removed, inserted, false);
+                Styles.ClearStyles(Rect, select, removed, inserted, false);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
@@ -1501,7 +1501,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.OF(Rect, select, removed, inserted, false);
+                Styles.ClearRows(Rect, select, removed, inserted, false);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
@@ -1542,7 +1542,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.KF(Rect, select, removed, inserted, false);
+                Styles.ClearColumns(Rect, select, removed, inserted, false);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
@@ -2019,7 +2019,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> alter, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.GF(Rect, alter, removed, inserted);
+                Styles.ClearStyles(Rect, alter, removed, inserted);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
@@ -2034,12 +2034,12 @@ namespace A
 
             protected override void ClearRange(HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.HV(Rect, removed, inserted);
+                Styles.CutStyles(Rect, removed, inserted);
             }
 
             protected override void ClearAll(HashSet<ZEV> removed)
             {
-                Styles.CV(removed);
+                Styles.RemoveAllStyles(removed);
             }
 
             protected override bool IsTracking()
@@ -2105,7 +2105,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> alter, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.OF(Rect, alter, removed, inserted);
+                Styles.ClearRows(Rect, alter, removed, inserted);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
@@ -2120,12 +2120,12 @@ namespace A
 
             protected override void ClearRange(HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.XV(Rect, removed, inserted);
+                Styles.CutRows(Rect, removed, inserted);
             }
 
             protected override void ClearAll(HashSet<ZEV> removed)
             {
-                Styles.LV(removed);
+                Styles.RemoveAllRows(removed);
             }
 
             protected override bool IsTracking()
@@ -2242,7 +2242,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> alter, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.KF(Rect, alter, removed, inserted);
+                Styles.ClearColumns(Rect, alter, removed, inserted);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
@@ -2257,12 +2257,12 @@ namespace A
 
             protected override void ClearRange(HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.GV(Rect, removed, inserted);
+                Styles.CutColumns(Rect, removed, inserted);
             }
 
             protected override void ClearAll(HashSet<ZEV> removed)
             {
-                Styles.EV(removed);
+                Styles.RemoveAllColumns(removed);
             }
 
             protected override bool IsTracking()
@@ -2699,7 +2699,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.GF(Rect, select, removed, inserted, false);
+                Styles.ClearStyles(Rect, select, removed, inserted, false);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
@@ -2735,7 +2735,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.OF(Rect, select, removed, inserted, false);
+                Styles.ClearRows(Rect, select, removed, inserted, false);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
@@ -2771,7 +2771,7 @@ namespace A
 
             protected override void Alter(Func<ZEV, bool> select, HashSet<ZEV> removed, HashSet<ZEV> inserted)
             {
-                Styles.KF(Rect, select, removed, inserted, false);
+                Styles.ClearColumns(Rect, select, removed, inserted, false);
             }
 
             protected override NHV CreateStyle(Worksheet worksheet, NHV style)
