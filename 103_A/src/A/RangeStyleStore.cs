@@ -362,7 +362,7 @@ namespace A
             return copied;
         }
 
-        public void ZF(TEV source, TEV target, TEV clip, List<ZEV> boxes, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void PasteStyles(TEV source, TEV target, TEV clip, List<ZEV> boxes, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             Paste(this.styles, source, target, clip, boxes, removed, inserted);
         }
@@ -411,7 +411,7 @@ namespace A
         /// are [10,12] plus the end. The run starting at 10 shifts by 3 - 0 = 3, and the run
         /// starting at 12 shifts by 0 - 2 = -2.
         /// </summary>
-        public void BF(TEV range, SortDirection direction, List<int> order, int first, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void ReorderStyles(TEV range, SortDirection direction, List<int> order, int first, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             // An empty range has nothing to reorder.
             if (range.Width <= 0 || range.Height <= 0)
@@ -615,7 +615,7 @@ namespace A
         /// below are pushed down through ZEV.U. Row sizes are shifted only when the whole width is
         /// affected, because a row entry spans every column.
         /// </summary>
-        public void NF(int left, int right, int row, int count, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedRows, HashSet<ZEV> insertedRows)
+        public void InsertRows(int left, int right, int row, int count, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedRows, HashSet<ZEV> insertedRows)
         {
             bool entire = left == 0 && right == XVV.P;
 
@@ -692,10 +692,10 @@ namespace A
         }
 
         /// <summary>
-        /// Does the same as NF for inserting count columns at column within rows top..bottom. XVV.O
+        /// Does the same as InsertRows for inserting count columns at column within rows top..bottom. XVV.O
         /// bounds the bottom edge, and column sizes shift only when the full height is affected.
         /// </summary>
-        public void AF(int top, int bottom, int column, int count, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedColumns, HashSet<ZEV> insertedColumns)
+        public void InsertColumns(int top, int bottom, int column, int count, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedColumns, HashSet<ZEV> insertedColumns)
         {
             bool entire = top == 0 && bottom == XVV.O;
 
@@ -766,7 +766,7 @@ namespace A
         /// deleted rows can come back null or with no scan lines. In that case it is not
         /// reinserted.
         /// </summary>
-        public void DF(int left, int right, int row, int count, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedRows, HashSet<ZEV> insertedRows)
+        public void DeleteRows(int left, int right, int row, int count, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedRows, HashSet<ZEV> insertedRows)
         {
             bool entire = left == 0 && right == XVV.P;
 
@@ -840,9 +840,9 @@ namespace A
         }
 
         /// <summary>
-        /// Does the same as DF for deleting count columns at column within rows top..bottom.
+        /// Does the same as DeleteRows for deleting count columns at column within rows top..bottom.
         /// </summary>
-        public void QF(int top, int bottom, int column, int count, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedColumns, HashSet<ZEV> insertedColumns)
+        public void DeleteColumns(int top, int bottom, int column, int count, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedColumns, HashSet<ZEV> insertedColumns)
         {
             bool entire = top == 0 && bottom == XVV.O;
 
@@ -922,7 +922,7 @@ namespace A
         /// shifts every piece by 3,1. Clearing the target before inserting keeps the moved pieces
         /// from landing on top of boxes already there.
         /// </summary>
-        public void PV(int x, int y, int width, int height, int targetX, int targetY, HashSet<ZEV> removed, HashSet<ZEV> inserted)
+        public void MoveStyles(int x, int y, int width, int height, int targetX, int targetY, HashSet<ZEV> removed, HashSet<ZEV> inserted)
         {
             TEV rs = new TEV(x, y, width, height);
             TEV rd = new TEV(targetX, targetY, width, height);
@@ -953,7 +953,7 @@ namespace A
         /// rows 5..7 move up by 3 to 2..4. With from = 8, count = 2 and to = 3, the points are 3, 8
         /// and 10. Rows 3..7 move down by 2, and rows 8..9 move up by 5 to 3..4.
         /// </summary>
-        public void FV(int from, int count, int to, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedRows, HashSet<ZEV> insertedRows)
+        public void MoveRows(int from, int count, int to, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedRows, HashSet<ZEV> insertedRows)
         {
             int left = from < to ? from : to;
             int right = from < to ? to : from + count;
@@ -977,10 +977,10 @@ namespace A
         }
 
         /// <summary>
-        /// Does the same as FV for columns, with top, mid and bottom in place of left, next and
+        /// Does the same as MoveRows for columns, with top, mid and bottom in place of left, next and
         /// right.
         /// </summary>
-        public void VV(int from, int count, int to, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedColumns, HashSet<ZEV> insertedColumns)
+        public void MoveColumns(int from, int count, int to, HashSet<ZEV> removedStyles, HashSet<ZEV> insertedStyles, HashSet<ZEV> removedColumns, HashSet<ZEV> insertedColumns)
         {
             int top = from < to ? from : to;
             int bottom = from < to ? to : from + count;
