@@ -13,22 +13,22 @@ namespace A;
 /// </summary>
 internal class PieChartConverter : GWV
 {
-    public PieChartConverter(Chart V) : base(V)
+    public PieChartConverter(Chart chart) : base(chart)
     {
     }
 
     /// <inheritdoc />
-    protected internal override void O(wpfChart V)
+    protected internal override void O(wpfChart chart)
     {
-        base.O(V);
+        base.O(chart);
     }
 
     /// <inheritdoc />
-    protected override wpfCharts.ChartSeries P(wpfChart V, Series K)
+    protected override wpfCharts.ChartSeries P(wpfChart chart, Series series)
     {
         wpfCharts.PieSeries pieSeries = new wpfCharts.PieSeries();
         pieSeries.PieType = SMV.K(base.Chart.Type);
-        double[] values = JQ(K);
+        double[] values = JQ(series);
         pieSeries.Data = new media::DoubleCollection(values);
         // Exploded types detach every slice by the same offset of 10, one entry per data value.
         if (base.Chart.Type == ChartType.PieExploded || base.Chart.Type == ChartType.DonutExploded)
@@ -40,7 +40,7 @@ internal class PieChartConverter : GWV
             }
         }
 
-        string[] labels = VQ(K);
+        string[] labels = VQ(series);
         // Inner labels are set only when label text exists for the series.
         if (labels != null)
         {
@@ -56,22 +56,22 @@ internal class PieChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected override void QQ(Series V, wpfCharts.ChartSeries K, int J)
+    protected override void QQ(Series series, wpfCharts.ChartSeries chartSeries, int index)
     {
-        base.QQ(V, K, J);
+        base.QQ(series, chartSeries, index);
         // A fill set on the series gives one brush for the whole pie; otherwise each slice gets a
         // generated colour.
-        if (V.Fill != null)
+        if (series.Fill != null)
         {
-            K.Fills.Add(V.Fill);
+            chartSeries.Fills.Add(series.Fill);
             return;
         }
 
         // One colour per data value is added, taken from JO by index and data value count.
-        double[] values = JQ(V);
+        double[] values = JQ(series);
         for (int i = 0; i < values.Length; i++)
         {
-            K.Fills.Add(new media::SolidColorBrush(base.Chart.JO(i, values.Length)));
+            chartSeries.Fills.Add(new media::SolidColorBrush(base.Chart.JO(i, values.Length)));
         }
     }
 }

@@ -13,15 +13,15 @@ namespace A;
 /// </summary>
 internal class RadarChartConverter : GWV
 {
-    public RadarChartConverter(Chart V) : base(V)
+    public RadarChartConverter(Chart chart) : base(chart)
     {
     }
 
     /// <inheritdoc />
-    protected internal override void O(wpfChart V)
+    protected internal override void O(wpfChart chart)
     {
-        base.O(V);
-        wpfCharts.RadarChart radarChart = (wpfCharts.RadarChart)V;
+        base.O(chart);
+        wpfCharts.RadarChart radarChart = (wpfCharts.RadarChart)chart;
         radarChart.InnerAxisStroke = base.Chart.AxisBrush;
         // With no axis size given, inner axis lines are drawn one pixel thick.
         if (base.Chart.AxisSize != null)
@@ -53,14 +53,14 @@ internal class RadarChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected internal override void I(wpfChart V)
+    protected internal override void I(wpfChart chart)
     {
-        base.I(V);
+        base.I(chart);
         // The range starts inverted so the first value sets both ends; with no data, SetAxisRange
         // still forces the range to include zero.
         double min = double.MaxValue;
         double max = double.MinValue;
-        foreach (wpfCharts.RadarSeries item in V.Series)
+        foreach (wpfCharts.RadarSeries item in chart.Series)
         {
             // Entries that are not RadarSeries come out null from the foreach cast and are
             // skipped.
@@ -74,11 +74,11 @@ internal class RadarChartConverter : GWV
             }
         }
 
-        SetAxisRange((wpfCharts.RadarChart)V, min, max, base.Chart.YAxisSettings, false);
+        SetAxisRange((wpfCharts.RadarChart)chart, min, max, base.Chart.YAxisSettings, false);
     }
 
     /// <inheritdoc />
-    protected override wpfCharts.ChartSeries P(wpfChart V, Series K)
+    protected override wpfCharts.ChartSeries P(wpfChart chart, Series series)
     {
         wpfCharts.RadarSeries radarSeries = new wpfCharts.RadarSeries();
         radarSeries.ScatterType = SMV.W(base.Chart.Type);
@@ -94,9 +94,9 @@ internal class RadarChartConverter : GWV
             ((wpfCharts::ChartSeries)radarSeries).Fills = new wpfCharts::BrushCollection { media::Brushes.Transparent };
         }
 
-        double[] values = JQ(K);
+        double[] values = JQ(series);
         radarSeries.Data = new media::DoubleCollection(values);
-        string[] labels = VQ(K);
+        string[] labels = VQ(series);
         if (labels != null)
         {
             radarSeries.Labels = labels;
@@ -107,10 +107,10 @@ internal class RadarChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected override void QQ(Series V, wpfCharts.ChartSeries K, int J)
+    protected override void QQ(Series series, wpfCharts.ChartSeries chartSeries, int index)
     {
-        base.QQ(V, K, J);
-        wpfCharts.RadarSeries radarSeries = (wpfCharts.RadarSeries)K;
+        base.QQ(series, chartSeries, index);
+        wpfCharts.RadarSeries radarSeries = (wpfCharts.RadarSeries)chartSeries;
         if (HasMarkers())
         {
             if (base.Chart.MarkShape.HasValue)
@@ -119,7 +119,7 @@ internal class RadarChartConverter : GWV
             }
             else
             {
-                radarSeries.ScatterType = SMV.W(J);
+                radarSeries.ScatterType = SMV.W(index);
             }
 
             // Unlike the line builder, the radar marker size is 10 without converting points to
