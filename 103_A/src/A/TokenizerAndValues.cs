@@ -970,7 +970,7 @@ namespace A
 			throw new InvalidOperationException();
 		}
 
-		protected override Base RD(IFormatProvider W)
+		protected override Base RD(IFormatProvider provider)
 		{
 			return this;
 		}
@@ -1052,7 +1052,7 @@ namespace A
 		/// <summary>
 		/// Converts to an n x 1 matrix. For example, 3 values give Columns 3 and Rows 1.
 		/// </summary>
-		protected override Base RD(IFormatProvider W)
+		protected override Base RD(IFormatProvider provider)
 		{
 			Base[,] array = new Base[this.values.Length, 1];
 			for (int i = 0; i < this.values.Length; i++)
@@ -1062,7 +1062,7 @@ namespace A
 			return new MatrixValue(array);
 		}
 
-		protected override Base JD(IFormatProvider W)
+		protected override Base JD(IFormatProvider provider)
 		{
 			return this;
 		}
