@@ -85,12 +85,12 @@ namespace A
 					double? nullable = null;
 					if (firstBound is Numeric)
 					{
-						nullable = new double?(((Numeric)(object)firstBound).Value);
+						nullable = new double?(((Numeric)firstBound).Value);
 					}
 					double? nullable2 = null;
 					if (secondBound is Numeric)
 					{
-						nullable2 = new double?(((Numeric)(object)secondBound).Value);
+						nullable2 = new double?(((Numeric)secondBound).Value);
 					}
 					// A conversion failure of the cell value means the rule does not match instead
 					// of throwing out of the evaluation.

@@ -18,7 +18,7 @@ namespace A
 
     public static void SetFormattedText(DependencyObject obj, string value)
     {
-      obj.SetValue(FormattedTextBehavior.FormattedTextProperty, (object) value);
+      obj.SetValue(FormattedTextBehavior.FormattedTextProperty, value);
     }
 
     private static void OnFormattedTextChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)

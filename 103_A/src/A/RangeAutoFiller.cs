@@ -1200,7 +1200,7 @@ namespace A {
 				// Numbered text has no place for a sign, so counting below zero mirrors back into
 				// positive numbers.
 				index = Math.Abs(index);
-				return new IxvoTran.Spreadsheet.Wpf.Expressions.Text(string.Format(format, (object)index));
+				return new IxvoTran.Spreadsheet.Wpf.Expressions.Text(string.Format(format, index));
 			}
 
 			public int From => from;

@@ -2412,7 +2412,7 @@ namespace A
                     }
                     else
                     {
-                        if (object.Equals((object)o, (object)w) == false)
+                        if (object.Equals(o, w) == false)
                             return default(T);
                     }
                 }

@@ -19,7 +19,7 @@ namespace A
         {
             // The brushes and pens are frozen once and then reused on every render, which avoids
             // change tracking.
-            this.outlineBrush = (System.Windows.Media.Brush)new SolidColorBrush(Color.FromArgb((byte)byte.MaxValue, (byte)10, (byte)106, (byte)63));
+            this.outlineBrush = new SolidColorBrush(Color.FromArgb(byte.MaxValue, 10, 106, 63));
             this.outlineBrush.Freeze();
             this.outlinePen = new Pen(this.outlineBrush, 2.0);
             this.outlinePen.Freeze();
