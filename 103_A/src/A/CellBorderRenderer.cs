@@ -792,8 +792,7 @@ namespace A
             {
                 if (interval.O(column, row))
                 {
-                    Style style = (Style)interval.Data;
-                    return style;
+                    return (Style)interval.Data;
                 }
             }
             return null;

@@ -34,7 +34,7 @@ namespace A
             // functions enclose it.
             path.Push(value);
             base.CF(value);
-            OKV popped = path.Pop();
+            path.Pop();
         }
 
         /// <inheritdoc />
@@ -54,7 +54,7 @@ namespace A
                 }
             }
 
-            bool result = dependencies.Add(value.CellRef);
+            dependencies.Add(value.CellRef);
         }
 
         public override void HF(JKV value)
