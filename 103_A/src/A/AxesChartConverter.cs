@@ -9,7 +9,7 @@ using IxvoTran.Spreadsheet.Wpf.Charts;
 
 namespace A {
 	/// <summary>
-	/// Base for charts with a value axis and a category axis; derived classes decide through SQ
+	/// Base for charts with a value axis and a category axis; derived classes decide through IsHorizontal
 	/// whether values run along the X axis (horizontal bars) or the Y axis.
 	/// </summary>
 	internal abstract class AxesChartConverter : GWV {
@@ -24,8 +24,8 @@ namespace A {
 
 		}
 
-		protected internal override void O(IxvoTran.Charting.Wpf.Chart chart) {
-			base.O(chart);
+		protected internal override void SetCoreChartProperties(IxvoTran.Charting.Wpf.Chart chart) {
+			base.SetCoreChartProperties(chart);
 			IxvoTran.Charting.Wpf.AxesChart axesChart = (IxvoTran.Charting.Wpf.AxesChart)chart;
 
 			// The existing axes should be cleared before adding the new ones.
@@ -38,8 +38,8 @@ namespace A {
 			}
 		}
 
-		protected internal override void I(IxvoTran.Charting.Wpf.Chart chart) {
-			base.I(chart);
+		protected internal override void AddDataToCoreChart(IxvoTran.Charting.Wpf.Chart chart) {
+			base.AddDataToCoreChart(chart);
 			// Sums must be computed before the percentage conversion, which both reads and
 			// rewrites them.
 			CalculateSums(chart);
@@ -71,7 +71,7 @@ namespace A {
 				foreach (ChartSeries chartSeries in chart.Series) {
 					IxvoTran.Charting.Wpf.AxesSeries series = (IxvoTran.Charting.Wpf.AxesSeries)chartSeries;
 					if (series != null) {
-						foreach (double value in SQ() ? series.XData : series.YData) {
+						foreach (double value in IsHorizontal() ? series.XData : series.YData) {
 							min = Math.Min(min, value);
 							max = Math.Max(max, value);
 						}
@@ -79,8 +79,8 @@ namespace A {
 				}
 			}
 
-			SetupValueAxis(SQ() ? axesChart.XAxes[0] : axesChart.YAxes[0], min, max, Chart.YAxisSettings, IsStacked());
-			var ax = SQ() ? axesChart.YAxes[0] : axesChart.XAxes[0];
+			SetupValueAxis(IsHorizontal() ? axesChart.XAxes[0] : axesChart.YAxes[0], min, max, Chart.YAxisSettings, IsStacked());
+			var ax = IsHorizontal() ? axesChart.YAxes[0] : axesChart.XAxes[0];
 			if (axesChart.Series.Count > 1) {
 				// One interval per series on the category axis when there is more than one series.
 				ax.IntervalCount = axesChart.Series.Count;
@@ -126,8 +126,8 @@ namespace A {
 			yax.SetBinding(IxvoTran.Charting.Wpf.Axis.StrokeThicknessProperty,
 				new Binding("PlotAreaStrokeThickness")
 					{ Source = Chart, Converter = mvc });
-			xax.TitleStroke = (SQ() ? Chart.YAxisSettings.TitleTextBrush : Chart.XAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
-			yax.TitleStroke = (SQ() ? Chart.XAxisSettings.TitleTextBrush : Chart.YAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
+			xax.TitleStroke = (IsHorizontal() ? Chart.YAxisSettings.TitleTextBrush : Chart.XAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
+			yax.TitleStroke = (IsHorizontal() ? Chart.XAxisSettings.TitleTextBrush : Chart.YAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
 
 			xax.LabelStroke = Chart.TextBrush;
 			yax.LabelStroke = Chart.TextBrush;
@@ -135,8 +135,8 @@ namespace A {
 			// The sheet's X axis settings describe the category axis, so on column charts they go
 			// to the chart's Y axis and on bar charts to the X axis; the names here follow the
 			// sheet, not the control.
-			IxvoTran.Charting.Wpf.Axis yAxis = SQ() ? yax : xax;
-			IxvoTran.Charting.Wpf.Axis xAxis = SQ() ? xax : yax;
+			IxvoTran.Charting.Wpf.Axis yAxis = IsHorizontal() ? yax : xax;
+			IxvoTran.Charting.Wpf.Axis xAxis = IsHorizontal() ? xax : yax;
 
 			IxvoTran.Spreadsheet.Wpf.Charts.AxisSettings xAS = Chart.XAxisSettings;
 			IxvoTran.Spreadsheet.Wpf.Charts.AxisSettings yAS = Chart.YAxisSettings;
@@ -225,7 +225,7 @@ namespace A {
 					double num3 = num / num2;
 					foreach (ChartSeries chartSeries in chart.Series) {
 						IxvoTran.Charting.Wpf.AxesSeries axesSeries = (IxvoTran.Charting.Wpf.AxesSeries)chartSeries;
-						DoubleCollection doubleCollection = (!SQ()) ? axesSeries.YData : axesSeries.XData;
+						DoubleCollection doubleCollection = (!IsHorizontal()) ? axesSeries.YData : axesSeries.XData;
 						if (doubleCollection.Count > i) {
 							doubleCollection[i] *= num3;
 						}
@@ -377,7 +377,7 @@ namespace A {
 		private void CalculateSums(IxvoTran.Charting.Wpf.Chart chart) {
 			foreach (ChartSeries chartSeries in chart.Series) {
 				IxvoTran.Charting.Wpf.AxesSeries axesSeries = (IxvoTran.Charting.Wpf.AxesSeries)chartSeries;
-				DoubleCollection doubleCollection = (!SQ()) ? axesSeries.YData : axesSeries.XData;
+				DoubleCollection doubleCollection = (!IsHorizontal()) ? axesSeries.YData : axesSeries.XData;
 				this.maxValueCount = Math.Max(this.maxValueCount, doubleCollection.Count);
 			}
 
@@ -385,7 +385,7 @@ namespace A {
 			negativeSums = new double[this.maxValueCount];
 			foreach (ChartSeries chartSeries2 in chart.Series) {
 				IxvoTran.Charting.Wpf.AxesSeries axesSeries2 = (IxvoTran.Charting.Wpf.AxesSeries)chartSeries2;
-				DoubleCollection doubleCollection2 = (!SQ()) ? axesSeries2.YData : axesSeries2.XData;
+				DoubleCollection doubleCollection2 = (!IsHorizontal()) ? axesSeries2.YData : axesSeries2.XData;
 				for (int i = 0; i < doubleCollection2.Count; i++) {
 					double num = doubleCollection2[i];
 					this.absoluteSums[i] += Math.Abs(num);

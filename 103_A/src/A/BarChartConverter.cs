@@ -11,7 +11,7 @@ namespace A {
 		/// <summary>
 		/// True for all three bar types: plain, stacked and 100% stacked.
 		/// </summary>
-		protected override bool SQ() {
+		protected override bool IsHorizontal() {
 			if (Chart.Type != ChartType.Bar && Chart.Type != ChartType.BarStacked) {
 				return Chart.Type == ChartType.BarStacked100Percent;
 			}

@@ -12,7 +12,7 @@ namespace A {
 		/// <summary>
 		/// Builds a bubble series whose Y values come from JQ and X values from DQ.
 		/// </summary>
-		protected override ChartSeries P(IxvoTran.Charting.Wpf.Chart chart, IxvoTran.Spreadsheet.Wpf.Charts.Series series) {
+		protected override ChartSeries CreateCoreSeries(IxvoTran.Charting.Wpf.Chart chart, IxvoTran.Spreadsheet.Wpf.Charts.Series series) {
 			var bubbleSeries = new BubbleSeries();
 			double[] array = JQ(series);
 			bubbleSeries.YData = new DoubleCollection(array);

@@ -18,13 +18,13 @@ internal class PieChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected internal override void O(wpfChart chart)
+    protected internal override void SetCoreChartProperties(wpfChart chart)
     {
-        base.O(chart);
+        base.SetCoreChartProperties(chart);
     }
 
     /// <inheritdoc />
-    protected override wpfCharts.ChartSeries P(wpfChart chart, Series series)
+    protected override wpfCharts.ChartSeries CreateCoreSeries(wpfChart chart, Series series)
     {
         wpfCharts.PieSeries pieSeries = new wpfCharts.PieSeries();
         pieSeries.PieType = SMV.K(base.Chart.Type);
@@ -56,9 +56,9 @@ internal class PieChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected override void QQ(Series series, wpfCharts.ChartSeries chartSeries, int index)
+    protected override void ApplySeriesProperties(Series series, wpfCharts.ChartSeries chartSeries, int index)
     {
-        base.QQ(series, chartSeries, index);
+        base.ApplySeriesProperties(series, chartSeries, index);
         // A fill set on the series gives one brush for the whole pie; otherwise each slice gets a
         // generated colour.
         if (series.Fill != null)

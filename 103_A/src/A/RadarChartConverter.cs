@@ -18,9 +18,9 @@ internal class RadarChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected internal override void O(wpfChart chart)
+    protected internal override void SetCoreChartProperties(wpfChart chart)
     {
-        base.O(chart);
+        base.SetCoreChartProperties(chart);
         wpfCharts.RadarChart radarChart = (wpfCharts.RadarChart)chart;
         radarChart.InnerAxisStroke = base.Chart.AxisBrush;
         // With no axis size given, inner axis lines are drawn one pixel thick.
@@ -53,9 +53,9 @@ internal class RadarChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected internal override void I(wpfChart chart)
+    protected internal override void AddDataToCoreChart(wpfChart chart)
     {
-        base.I(chart);
+        base.AddDataToCoreChart(chart);
         // The range starts inverted so the first value sets both ends; with no data, SetAxisRange
         // still forces the range to include zero.
         double min = double.MaxValue;
@@ -78,7 +78,7 @@ internal class RadarChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected override wpfCharts.ChartSeries P(wpfChart chart, Series series)
+    protected override wpfCharts.ChartSeries CreateCoreSeries(wpfChart chart, Series series)
     {
         wpfCharts.RadarSeries radarSeries = new wpfCharts.RadarSeries();
         radarSeries.ScatterType = SMV.W(base.Chart.Type);
@@ -107,9 +107,9 @@ internal class RadarChartConverter : GWV
     }
 
     /// <inheritdoc />
-    protected override void QQ(Series series, wpfCharts.ChartSeries chartSeries, int index)
+    protected override void ApplySeriesProperties(Series series, wpfCharts.ChartSeries chartSeries, int index)
     {
-        base.QQ(series, chartSeries, index);
+        base.ApplySeriesProperties(series, chartSeries, index);
         wpfCharts.RadarSeries radarSeries = (wpfCharts.RadarSeries)chartSeries;
         if (HasMarkers())
         {
