@@ -29,9 +29,9 @@ namespace A
     /// <summary>
     /// Axes are rebuilt before plot styling so the plot area settings apply to the fresh axis pair.
     /// </summary>
-    protected internal override void P(IxvoTran.Charting.Wpf.Chart chart)
+    protected internal override void SetCoreChartProperties(IxvoTran.Charting.Wpf.Chart chart)
     {
-      base.P(chart);
+      base.SetCoreChartProperties(chart);
 
       AxesChart axesChart = (AxesChart)chart;
       SetupAxes(axesChart);
@@ -51,9 +51,9 @@ namespace A
     /// Order matters: totals must be taken from the raw data before ScaleToPercent rewrites it, and
     /// the value range is read only after scaling.
     /// </summary>
-    protected internal override void W(IxvoTran.Charting.Wpf.Chart chart)
+    protected internal override void AddDataToCoreChart(IxvoTran.Charting.Wpf.Chart chart)
     {
-      base.W(chart);
+      base.AddDataToCoreChart(chart);
       ComputeTotals(chart);
       if (IsPercentStacked())
         ScaleToPercent(chart);
@@ -89,8 +89,8 @@ namespace A
           if (s == null)
             continue;
 
-          // AA means the bars lie horizontally, so values sit on X and categories on Y.
-          DoubleCollection data = this.AA() ? s.XData : s.YData;
+          // IsHorizontal means the bars lie horizontally, so values sit on X and categories on Y.
+          DoubleCollection data = this.IsHorizontal() ? s.XData : s.YData;
 
           foreach (double value in data) 
           {
@@ -101,10 +101,10 @@ namespace A
       }
 
 
-      Axis valueAxis = this.AA() ? axesChart.XAxes[0] : axesChart.YAxes[0];
+      Axis valueAxis = this.IsHorizontal() ? axesChart.XAxes[0] : axesChart.YAxes[0];
       SetupValueAxis(valueAxis, min, max, Chart.YAxisSettings, IsPercentStacked());
 
-      Axis categoryAxis = this.AA() ? axesChart.YAxes[0] : axesChart.XAxes[0];
+      Axis categoryAxis = this.IsHorizontal() ? axesChart.YAxes[0] : axesChart.XAxes[0];
       // With more than one series, the category axis gets one interval for each series.
       if (axesChart.Series.Count > 1)
       {
@@ -155,16 +155,16 @@ namespace A
 
       xAxis.SetBinding(Axis.StrokeThicknessProperty, new Binding(A.ERZ.U(15133)) { Source = this.Chart, Converter = converter});
       yAxis.SetBinding(Axis.StrokeThicknessProperty, new Binding(A.ERZ.U(15133)) { Source = this.Chart, Converter = converter });
-      xAxis.TitleStroke = (this.AA() ? Chart.YAxisSettings.TitleTextBrush : Chart.XAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
-      yAxis.TitleStroke = (this.AA() ? Chart.XAxisSettings.TitleTextBrush : Chart.YAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
+      xAxis.TitleStroke = (this.IsHorizontal() ? Chart.YAxisSettings.TitleTextBrush : Chart.XAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
+      yAxis.TitleStroke = (this.IsHorizontal() ? Chart.XAxisSettings.TitleTextBrush : Chart.YAxisSettings.TitleTextBrush) ?? Chart.TextBrush;
 
       xAxis.LabelStroke = Chart.TextBrush;
       yAxis.LabelStroke = Chart.TextBrush;
 
-      // X settings style the category axis and Y settings the value axis, even when AA swaps which
+      // X settings style the category axis and Y settings the value axis, even when IsHorizontal swaps which
       // physical axis each one is.
-      Axis categoryAxis = this.AA() ? yAxis : xAxis;
-      Axis valueAxis = this.AA() ? xAxis : yAxis;
+      Axis categoryAxis = this.IsHorizontal() ? yAxis : xAxis;
+      Axis valueAxis = this.IsHorizontal() ? xAxis : yAxis;
 
       IxvoTran.Spreadsheet.Wpf.Charts.AxisSettings xSettings = Chart.XAxisSettings;
       IxvoTran.Spreadsheet.Wpf.Charts.AxisSettings ySettings = Chart.YAxisSettings;
@@ -255,7 +255,7 @@ namespace A
 
         foreach (AxesSeries series in chart.Series)
         {
-          var data = this.AA() ? series.XData : series.YData;
+          var data = this.IsHorizontal() ? series.XData : series.YData;
           if (data.Count > i)
             data[i] *= factor;
         }
@@ -413,7 +413,7 @@ namespace A
     {
       foreach (AxesSeries series in chart.Series)
       {
-        var data = !this.AA() ? series.YData : series.XData;
+        var data = !this.IsHorizontal() ? series.YData : series.XData;
         this.categoryCount = Math.Max(this.categoryCount, data.Count);
       }
 
@@ -422,7 +422,7 @@ namespace A
 
       foreach (AxesSeries series in chart.Series)
       {
-        var data = this.AA() ? series.XData : series.YData;
+        var data = this.IsHorizontal() ? series.XData : series.YData;
         for (int i = 0; i < data.Count; i++)
         {
           double value = data[i];

@@ -9,7 +9,7 @@ using System.Windows;
 namespace A
 {
   /// <summary>
-  /// Builds bar and column charts. AA is true for the horizontal Bar types.
+  /// Builds bar and column charts. IsHorizontal is true for the horizontal Bar types.
   /// </summary>
   internal class BarChartBuilder : AxesChartBuilder
   {
@@ -18,14 +18,14 @@ namespace A
     {
     }
 
-    protected internal override void P(IxvoTran.Charting.Wpf.Chart chart)
+    protected internal override void SetCoreChartProperties(IxvoTran.Charting.Wpf.Chart chart)
     {
-      base.P(chart);
+      base.SetCoreChartProperties(chart);
       IxvoTran.Charting.Wpf.BarChart barChart = (IxvoTran.Charting.Wpf.BarChart)chart;
       barChart.BarType = BarTypeConverter.GetBarType(this.Chart.Type);
     }
 
-    protected override ChartSeries QA(IxvoTran.Charting.Wpf.Chart chart, Series series)
+    protected override ChartSeries CreateCoreSeries(IxvoTran.Charting.Wpf.Chart chart, Series series)
     {
       IxvoTran.Charting.Wpf.BarSeries barSeries = new IxvoTran.Charting.Wpf.BarSeries();
       barSeries.XAxis = ((IxvoTran.Charting.Wpf.BarChart)chart).XAxes[0];
@@ -38,7 +38,7 @@ namespace A
       // Categories are placed at sequential positions, one for each value.
       double[] positions = this.FA(values.Length, 1);
 
-      if (this.AA())
+      if (this.IsHorizontal())
       {
         barSeries.XData = new DoubleCollection(values);
         barSeries.YData = new DoubleCollection(positions);
@@ -54,7 +54,7 @@ namespace A
       return barSeries;
     }
 
-    protected override bool AA()
+    protected override bool IsHorizontal()
     {
       return Chart.Type == IxvoTran.Spreadsheet.Wpf.Charts.ChartType.Bar ||
         Chart.Type == IxvoTran.Spreadsheet.Wpf.Charts.ChartType.BarStacked ||

@@ -18,7 +18,7 @@ namespace A
     /// Y holds the values. X uses the series' own X values when there are any, otherwise sequential
     /// positions.
     /// </summary>
-    protected override ChartSeries QA(IxvoTran.Charting.Wpf.Chart chart, Series series)
+    protected override ChartSeries CreateCoreSeries(IxvoTran.Charting.Wpf.Chart chart, Series series)
     {
       IxvoTran.Charting.Wpf.BubbleSeries bubbleSeries = new IxvoTran.Charting.Wpf.BubbleSeries();
       

@@ -13,9 +13,9 @@ namespace         A
         {
         }
 
-        protected internal override void K(IxvoTran.Charting.Wpf.Chart target)
+        protected internal override void SetCoreChartProperties(IxvoTran.Charting.Wpf.Chart target)
         {
-            base.K(target);
+            base.SetCoreChartProperties(target);
        
             IxvoTran.Charting.Wpf.RadarChart chart = (IxvoTran.Charting.Wpf.RadarChart)target;            
             // Axis thickness defaults to 1 when no axis size is set.
@@ -46,9 +46,9 @@ namespace         A
         /// <summary>
         /// Scans all radar series for the data range, then sets the axis range with rounding.
         /// </summary>
-        protected internal override void J(IxvoTran.Charting.Wpf.Chart target)
+        protected internal override void AddDataToCoreChart(IxvoTran.Charting.Wpf.Chart target)
         {
-            base.J(target);
+            base.AddDataToCoreChart(target);
             double min = double.MaxValue;
             double max = double.MinValue;
 
@@ -77,7 +77,7 @@ namespace         A
         /// Strokes are hidden for the filled and marks-only types; fills are hidden for every type
         /// except the filled ones.
         /// </summary>
-        protected override IxvoTran.Charting.Wpf.ChartSeries V(IxvoTran.Charting.Wpf.Chart target, Series series)
+        protected override IxvoTran.Charting.Wpf.ChartSeries CreateCoreSeries(IxvoTran.Charting.Wpf.Chart target, Series series)
         {
             IxvoTran.Charting.Wpf.RadarSeries res = new IxvoTran.Charting.Wpf.RadarSeries();
             res.ScatterType = SLP.I(Chart.Type);
@@ -109,9 +109,9 @@ namespace         A
             return res;
         }
 
-        protected override void NN(Series series, IxvoTran.Charting.Wpf.ChartSeries chartSeries, int index)
+        protected override void ApplySeriesProperties(Series series, IxvoTran.Charting.Wpf.ChartSeries chartSeries, int index)
         {
-            base.NN(series, chartSeries, index);
+            base.ApplySeriesProperties(series, chartSeries, index);
             IxvoTran.Charting.Wpf.RadarSeries s = (IxvoTran.Charting.Wpf.RadarSeries)chartSeries;
             // Marked types use the chart's mark shape when set, else a shape picked by the series
             // index so each series differs.
