@@ -125,7 +125,7 @@ namespace A
         public CellBorderRenderer():base()
         {
         }
-        public void NQ(VDV view, double offsetX, double offsetY, RQV layout)
+        public void Render(VDV view, double offsetX, double offsetY, RQV layout)
         {
             DrawingContext drawingContext = this.TQ();
             Pen pen = new Pen(new SolidColorBrush(Color.FromArgb(0xff, 0xD4, 0xD4, 0xD4)), 1);

@@ -18,7 +18,7 @@ namespace A {
 			dotPen.Freeze();
 		}
 
-		public void NQ(VDV view)
+		public void Render(VDV view)
 		{
 			IxvoTran.Spreadsheet.Wpf.Worksheet worksheet = view.
 				Worksheet;
