@@ -7,7 +7,7 @@ namespace A
     /// <summary>
     /// Day cell marked as today.
     /// </summary>
-    internal class BZJ : VZJ
+    internal class BZJ : CellInfo
     {
         public BZJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime date)
                 : base(calendar, parent, date, null, TimeUnit.Day)

@@ -244,7 +244,7 @@ namespace A
 
 			for (int i = 0; i < dayCount; i++)
 			{
-				days.Add(new VZJ(Calendar, this, monthStart + GSJ.BJ(i), null, 
+				days.Add(new CellInfo(Calendar, this, monthStart + GSJ.BJ(i), null, 
 					IxvoTran.Scheduling.Wpf.TimeUnit.Day));
 			}
 

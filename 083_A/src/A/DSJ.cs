@@ -167,7 +167,7 @@ namespace A
             // The loop bound is inclusive, so the cell for EndDate's day is created too.
             int days = (int)(Calendar.EndDate - start).TotalDays;
             for (int i = 0; i <= days; i++)
-                children.Add(new VZJ(Calendar, this, start + GSJ.BJ(i), reference, TimeUnit.Day));
+                children.Add(new CellInfo(Calendar, this, start + GSJ.BJ(i), reference, TimeUnit.Day));
         }
         
         public Resource Reference

@@ -16,7 +16,7 @@ namespace A
             this.flags = flags;
         }
 
-        public void J(VZJ view)
+        public void J(CellInfo view)
         {
             if ((flags & IEJ.I) > 0)
 				view.PF();

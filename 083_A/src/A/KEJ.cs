@@ -69,7 +69,7 @@ class KEJ  : XSJ, INotifyPropertyChanged {
         	do
         	{
             	DateTime chunkEnd = LB(chunkStart, profile.BottomTimelineSettings.Unit, profile.BottomTimelineSettings.UnitCount);
-            	VZJ timeHeader = new VZJ(Calendar, this, chunkStart, chunkEnd, _resource, profile.BottomTimelineSettings.Unit);
+            	CellInfo timeHeader = new CellInfo(Calendar, this, chunkStart, chunkEnd, _resource, profile.BottomTimelineSettings.Unit);
             	timeHeader.ShowHeader = false;
             	_children.Add(timeHeader);
 
@@ -92,7 +92,7 @@ class KEJ  : XSJ, INotifyPropertyChanged {
         	do
         	{
             	DateTime chunkEnd = LB(chunkStart, profile.BottomTimelineSettings.Unit, profile.BottomTimelineSettings.UnitCount);
-            	VZJ timeHeader = new VZJ(Calendar, this, chunkStart, chunkEnd, _resource, profile.BottomTimelineSettings.Unit);
+            	CellInfo timeHeader = new CellInfo(Calendar, this, chunkStart, chunkEnd, _resource, profile.BottomTimelineSettings.Unit);
             	timeHeader.ShowHeader = false;
             	_children.Add(timeHeader);
 

@@ -486,7 +486,7 @@ namespace A
 						date = startDate.Date.AddYears(i);
 						break;
 				}
-				cells.Add(new VZJ(Calendar, this, date, resource, timeUnit));
+				cells.Add(new CellInfo(Calendar, this, date, resource, timeUnit));
 			}
 		}
 

@@ -9,7 +9,7 @@ namespace A {
 	/// <summary>
 	/// Padding day cell. It covers one day with no resource and always reports itself as padding.
 	/// </summary>
-	class MEJ : VZJ
+	class MEJ : CellInfo
 	{
     	public MEJ(Calendar calendar, MSJ parent, DateTime dateTime)
         : base(calendar, parent, dateTime, null, TimeUnit.Day) { }

@@ -304,7 +304,7 @@ namespace A
           {
             // The ends are inclusive on both sides. A null resource on either the request or the
             // cell matches any resource.
-            if (element.Tag is VZJ cell && time >= cell.HF() && time <= cell.QF() && (cell.BB() == resource || resource == null || cell.BB() == null))
+            if (element.Tag is CellInfo cell && time >= cell.HF() && time <= cell.QF() && (cell.BB() == resource || resource == null || cell.BB() == null))
             {
               this.presenter.OJ(element);
               found = true;
