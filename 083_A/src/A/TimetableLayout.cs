@@ -9,7 +9,7 @@ using IxvoTran.Scheduling.Wpf;
 namespace A
 {
   /// <summary>
-  /// Lays out the timetable view as one TimetableColumnLayout per date, or per date and resource
+  /// Lays out the timetable view as one AllDayHost per date, or per date and resource
   /// when a resource collection is present, and answers row, column and visible-range queries over
   /// those columns.
   /// </summary>
@@ -30,7 +30,7 @@ namespace A
     {
       if (this.presenter != null)
         this.presenter.UJ();
-      foreach (TimetableColumnLayout current in this.Children)
+      foreach (AllDayHost current in this.Children)
       {
         if (current.Presenter != null)
           current.Presenter.NJ();
@@ -202,7 +202,7 @@ namespace A
       {
         if (resources == null)
         {
-          TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, DateTime.Now.Date, null, this.columns.Count);
+          AllDayHost column = new AllDayHost(this.Calendar, this, DateTime.Now.Date, null, this.columns.Count);
           this.columns.Add(column);
           column.FB(this.rangeStart, this.rangeEnd);
         }
@@ -210,7 +210,7 @@ namespace A
         {
           foreach (Resource resource in resources)
           {
-            TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, DateTime.Now.Date, resource, this.columns.Count);
+            AllDayHost column = new AllDayHost(this.Calendar, this, DateTime.Now.Date, resource, this.columns.Count);
             this.columns.Add(column);
             column.FB(this.rangeStart, this.rangeEnd);
           }
@@ -220,7 +220,7 @@ namespace A
       {
         for (int index = 0; index < timetableSettings.Dates.Count; ++index)
         {
-          TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, timetableSettings.Dates[index], null, index);
+          AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], null, index);
           this.columns.Add(column);
           column.FB(this.rangeStart, this.rangeEnd);
         }
@@ -231,7 +231,7 @@ namespace A
         {
           for (int index = 0; index < timetableSettings.Dates.Count; ++index)
           {
-            TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, timetableSettings.Dates[index], resource, index);
+            AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], resource, index);
             this.columns.Add(column);
             column.FB(this.rangeStart, this.rangeEnd);
           }
@@ -244,7 +244,7 @@ namespace A
         {
           foreach (Resource resource in resources)
           {
-            TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, timetableSettings.Dates[index], resource, index);
+            AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], resource, index);
             this.columns.Add(column);
             column.FB(this.rangeStart, this.rangeEnd);
           }
@@ -295,7 +295,7 @@ namespace A
       {
         foreach (MSJ child in this.Children)
         {
-          List<FrameworkElement> cellGridChildren = (child as TimetableColumnLayout).CellGridChildren;
+          List<FrameworkElement> cellGridChildren = (child as AllDayHost).CellGridChildren;
           // A column with no presenter yet stops the search, so later columns are not checked.
           if (cellGridChildren == null)
             break;
@@ -322,7 +322,7 @@ namespace A
         {
           if (current.Tag == null)
             continue;
-          foreach (FrameworkElement element in (current.Tag as TimetableColumnLayout).ItemCollection)
+          foreach (FrameworkElement element in (current.Tag as AllDayHost).ItemCollection)
           {
             ItemPresenter itemPresenter = (ItemPresenter) element;
             if (time != itemPresenter.Item.StartTime)
