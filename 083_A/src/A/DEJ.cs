@@ -56,7 +56,7 @@ namespace A
 
 		internal IxvoTran.Scheduling.Wpf.MonthCellPresenter W;
 
-		internal void YB(object sender, DZJ e)
+		internal void YB(object sender, LayoutChangeEventArgs e)
 		{
 			if (W != null)
 				W.YJ();

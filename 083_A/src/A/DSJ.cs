@@ -33,7 +33,7 @@ namespace A
             children = new List<MSJ>();
         }
 
-        internal void DB(object sender, DZJ e)
+        internal void DB(object sender, LayoutChangeEventArgs e)
         {
             if (presenter != null)
                 presenter.VJ();

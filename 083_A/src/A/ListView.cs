@@ -40,7 +40,7 @@ namespace A
 		private List<MSJ> columns;
 		internal IxvoTran.Scheduling.Wpf.ListCellPresenter W;
 
-		internal void KB(object sender, DZJ e)
+		internal void KB(object sender, LayoutChangeEventArgs e)
 		{
 			if (W != null)
 				W.LJ();

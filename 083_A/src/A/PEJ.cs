@@ -18,7 +18,7 @@ namespace A {
         	_children = new System.Collections.Generic.List<MSJ>();
     	}
 
-		internal void IA(object sender, DZJ e)
+		internal void IA(object sender, LayoutChangeEventArgs e)
     	{
         	if (_presenter != null)
             	_presenter.O();

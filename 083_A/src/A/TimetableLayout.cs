@@ -26,7 +26,7 @@ namespace A
       this.columns = new List<MSJ>();
     }
 
-    internal void OnLayoutChanged(object sender, DZJ e)
+    internal void OnLayoutChanged(object sender, LayoutChangeEventArgs e)
     {
       if (this.presenter != null)
         this.presenter.UJ();

@@ -11,9 +11,9 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 
 namespace A
 {
-    internal class DZJ : EventArgs
+    internal class LayoutChangeEventArgs : EventArgs
     {
-		public DZJ(LayoutChangeKind updateType) { this.updateType = updateType; }
+		public LayoutChangeEventArgs(LayoutChangeKind updateType) { this.updateType = updateType; }
 
 		public LayoutChangeKind UpdateType
 		{
