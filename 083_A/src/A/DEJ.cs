@@ -12,7 +12,7 @@ namespace A
     /// Month view layout: the month's days, with optional leading and trailing padding days, in a
     /// 7-column grid or a 37-cell single row.
     /// </summary>
-    internal class DEJ : XSJ
+    internal class DEJ : CalendarViewBase
     {
         private List<MSJ> days;
 		private DateTime monthStart;

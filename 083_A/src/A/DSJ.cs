@@ -13,7 +13,7 @@ namespace A
     /// Week-range view. PF builds one day cell per date, and the start and end of the view come
     /// from the first and last cells.
     /// </summary>
-    internal class DSJ : XSJ
+    internal class DSJ : CalendarViewBase
     {
         private DateTime date;
 

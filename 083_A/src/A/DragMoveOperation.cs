@@ -121,7 +121,7 @@ namespace A
 		{
 			ItemSelection selection = this.calendar.ItemSelection;
 			DateTime mouseTime = arg.SnapDate;
-			XSJ cell = arg.Cell;
+			CalendarViewBase cell = arg.Cell;
 
 			this.calendar.HA = false;
 			this.calendar.KA = true;

@@ -498,7 +498,7 @@ namespace A
 			return itemPresenterAttribute.PresenterType == presenterType;
 		}
 
-		private Grid GetItemsGrid(XSJ cell, bool allDay)
+		private Grid GetItemsGrid(CalendarViewBase cell, bool allDay)
 		{
 			if (allDay)
 			{
@@ -533,7 +533,7 @@ namespace A
 			return null;
 		}
 
-		private List<FrameworkElement> GetCellElements(XSJ cell, bool allDay)
+		private List<FrameworkElement> GetCellElements(CalendarViewBase cell, bool allDay)
 		{
 			if (allDay)
 			{
@@ -572,7 +572,7 @@ namespace A
 			return null;
 		}
 
-		private List<FrameworkElement> GetItemElements(XSJ cell, bool allDay)
+		private List<FrameworkElement> GetItemElements(CalendarViewBase cell, bool allDay)
 		{
 			if (allDay)
 			{
@@ -607,7 +607,7 @@ namespace A
 			return null;
 		}
 
-		private List<FrameworkElement> GetHiddenItemElements(XSJ cell, bool allDay)
+		private List<FrameworkElement> GetHiddenItemElements(CalendarViewBase cell, bool allDay)
 		{
 			if (allDay)
 			{
@@ -642,7 +642,7 @@ namespace A
 			return null;
 		}
 
-		private List<FrameworkElement> GetProjections(XSJ cell, bool allDay)
+		private List<FrameworkElement> GetProjections(CalendarViewBase cell, bool allDay)
 		{
 			if (cell is ZEJ && (cell as ZEJ).Presenter != null && !allDay)
 			{
@@ -651,7 +651,7 @@ namespace A
 			return null;
 		}
 
-		private List<FrameworkElement> GetHiddenProjections(XSJ cell, bool allDay)
+		private List<FrameworkElement> GetHiddenProjections(CalendarViewBase cell, bool allDay)
 		{
 			if (cell is ZEJ && (cell as ZEJ).Presenter != null && !allDay)
 			{
@@ -668,8 +668,8 @@ namespace A
 			{
 				return;
 			}
-			DateTime start = (cellElements[0].Tag as XSJ).HF();
-			DateTime end = (cellElements[cellElements.Count - 1].Tag as XSJ).QF();
+			DateTime start = (cellElements[0].Tag as CalendarViewBase).HF();
+			DateTime end = (cellElements[cellElements.Count - 1].Tag as CalendarViewBase).QF();
 			IList<DateTime> timeRanges = calendar.Selection.TimeRanges;
 			// All borders are hidden first and then reused for ranges that overlap. Borders that
 			// are not needed stay collapsed and are not removed.
@@ -677,7 +677,7 @@ namespace A
 			{
 				selectionElements[i].Visibility = Visibility.Collapsed;
 			}
-			if (MZJ.K(calendar, (cellElements[0].Tag as XSJ).BB()))
+			if (MZJ.K(calendar, (cellElements[0].Tag as CalendarViewBase).BB()))
 			{
 				// TimeRanges holds start and end pairs one after another, so the loop moves by
 				// two.
@@ -801,7 +801,7 @@ namespace A
 		/// rebuilt over the covered cells, and lanes or rows are laid out. A null or unknown
 		/// changed value rebuilds every item.
 		/// </summary>
-		public void FF(Calendar calendar, XSJ cell, object changed, bool allDay, WZJ mode)
+		public void FF(Calendar calendar, CalendarViewBase cell, object changed, bool allDay, WZJ mode)
 		{
 			List<FrameworkElement> cellElements = this.GetCellElements(cell, allDay);
 			List<FrameworkElement> itemElements = this.GetItemElements(cell, allDay);
@@ -983,7 +983,7 @@ namespace A
 											{
 												if (cellPresenter.Visibility != Visibility.Collapsed)
 												{
-													XSJ currentCell = cellPresenter.Cell;
+													CalendarViewBase currentCell = cellPresenter.Cell;
 													if (calendar.WG(currentCell.HF(), currentCell.QF(), occurrence.StartTime, occurrence.EndTime))
 													{
 														// A new segment starts at the first covered cell and

@@ -12,7 +12,7 @@ namespace A {
 /// One resource row in the resource view, split into time chunks of the bottom timeline's unit. It
 /// raises PropertyChanged when Expanded changes.
 /// </summary>
-class KEJ  : XSJ, INotifyPropertyChanged {
+class KEJ  : CalendarViewBase, INotifyPropertyChanged {
 		public KEJ(Calendar calendar, MSJ parent, DateTime startTime, DateTime endTime, Resource resource, int lane) :
       base(calendar, parent)
     	{

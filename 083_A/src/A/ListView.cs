@@ -12,7 +12,7 @@ namespace A
     /// Layout model for the whole list view; it owns one VEJ per resource and the ListCellPresenter
     /// that shows them.
     /// </summary>
-    internal class REJ : XSJ
+    internal class REJ : CalendarViewBase
     {
         private DateTime startDate;
 		private int firstIndex, lastIndex;
@@ -334,7 +334,7 @@ namespace A
     /// One list view row: a resource paired with a run of consecutive time cells starting at the
     /// calendar date.
     /// </summary>
-    internal class VEJ : XSJ
+    internal class VEJ : CalendarViewBase
     {
         private DateTime startDate;
 		private int firstIndex, lastIndex;

@@ -10,7 +10,7 @@ namespace A {
 	/// Resource-view cell holding one KEJ row per resource, all sharing the same start and end
 	/// times.
 	/// </summary>
-	class PEJ : XSJ
+	class PEJ : CalendarViewBase
 	{
     	public PEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent)
         	: base(calendar, parent)
@@ -137,7 +137,7 @@ namespace A {
         	if (_children == null || _children.Count == 0)
             	return DateTime.MinValue;
 
-        	XSJ timelineCell = (_children[0] as KEJ).Presenter.ChildrenElements[0].Tag as XSJ;
+        	CalendarViewBase timelineCell = (_children[0] as KEJ).Presenter.ChildrenElements[0].Tag as CalendarViewBase;
         	return timelineCell.HF();
     	}
 		public override DateTime YF()
@@ -146,7 +146,7 @@ namespace A {
             	return DateTime.MaxValue;
 
         	System.Collections.Generic.List<FrameworkElement> children = (_children[0] as KEJ).Presenter.ChildrenElements;
-        	XSJ timelineCell = children[children.Count - 1].Tag as XSJ;
+        	CalendarViewBase timelineCell = children[children.Count - 1].Tag as CalendarViewBase;
         	return timelineCell.QF();
     	}
 

@@ -13,7 +13,7 @@ namespace A
   /// when a resource collection is present, and answers row, column and visible-range queries over
   /// those columns.
   /// </summary>
-  internal class TimetableLayout : XSJ
+  internal class TimetableLayout : CalendarViewBase
   {
     private int rangeStart = -1;
     private int rangeEnd = -1;
@@ -132,7 +132,7 @@ namespace A
         // being iterated.
         for (int index = this.presenter.ItemCollection.Count - 1; index >= 0; --index)
         {
-          if (this.presenter.ItemCollection[index] is ItemPresenter itemCollection && XSJ.XB(itemCollection.Item, objB))
+          if (this.presenter.ItemCollection[index] is ItemPresenter itemCollection && CalendarViewBase.XB(itemCollection.Item, objB))
           {
             // The projection is removed from the grid before the presenter itself, while the
             // presenter is still reachable through the collection.

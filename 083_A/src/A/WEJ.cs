@@ -12,7 +12,7 @@ namespace A {
 	/// the calendar supplies no resources. Date bounds, row counts and title come from the first
 	/// and last columns.
 	/// </summary>
-	class WEJ : XSJ
+	class WEJ : CalendarViewBase
 	{
     	public WEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime startTime)
        	 : base(calendar, parent)

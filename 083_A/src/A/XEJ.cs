@@ -35,18 +35,18 @@ namespace A {
         	set { _timelineCell = value; }
     	}
 		/// <summary>
-		/// Returns the cell stored in the element's Tag, or null when the Tag is not an XSJ.
+		/// Returns the cell stored in the element's Tag, or null when the Tag is not an CalendarViewBase.
 		/// </summary>
-		internal XSJ O(FrameworkElement element)
+		internal CalendarViewBase O(FrameworkElement element)
     	{
-        	return element.Tag as XSJ;
+        	return element.Tag as CalendarViewBase;
     	}
 		internal DateTime SnapDate
     	{
         	get { return _snapDate; }
         	set { _snapDate = value; }
     	}
-		internal XSJ Cell
+		internal CalendarViewBase Cell
     	{
         	get { return _cell; }
         	set { _cell = value; }
@@ -58,6 +58,6 @@ namespace A {
 		private FrameworkElement _headerElement;
 		private FrameworkElement _timelineCell;
 		private DateTime _snapDate;
-		private XSJ _cell;
+		private CalendarViewBase _cell;
 	}
 }

@@ -14,7 +14,7 @@ namespace A
     /// Base for calendar views. Most hit-tests and element lookups go to the children depth-first
     /// and return the first non-null result.
     /// </summary>
-    internal abstract class XSJ : MSJ
+    internal abstract class CalendarViewBase : MSJ
     {
         private Calendar calendar;
 
@@ -28,7 +28,7 @@ namespace A
 		/// </summary>
 		private static List<MSJ> children;
 
-        protected XSJ(Calendar calendar, MSJ parent)
+        protected CalendarViewBase(Calendar calendar, MSJ parent)
         {
             this.calendar = calendar;
             this.parent = parent;
@@ -58,7 +58,7 @@ namespace A
         public virtual void VF(WZJ type, object sender)
         {
             if (Children != null)
-                foreach (XSJ child in Children)
+                foreach (CalendarViewBase child in Children)
                     child.VF(type, sender);
         }
         
@@ -66,7 +66,7 @@ namespace A
         {
             if (Children != null)
             {
-                foreach (XSJ child in Children)
+                foreach (CalendarViewBase child in Children)
                 {
                     DateTime? result = child.RB(point);
                     if (result.HasValue) return result;
@@ -81,7 +81,7 @@ namespace A
         /// </summary>
         public virtual List<FrameworkElement> DF(Item item)
         {
-            foreach (XSJ child in Children)
+            foreach (CalendarViewBase child in Children)
             {
                 List<FrameworkElement> result = child.DF(item);
                 if (result != null)
@@ -92,7 +92,7 @@ namespace A
 
         public virtual List<FrameworkElement> WF()
         {
-            foreach (XSJ child in Children)
+            foreach (CalendarViewBase child in Children)
             {
                 List<FrameworkElement> result = child.WF();
                 if (result != null)
