@@ -9,7 +9,7 @@ namespace A
     /// </summary>
     internal class BZJ : CellInfo
     {
-        public BZJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime date)
+        public BZJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
                 : base(calendar, parent, date, null, TimeUnit.Day)
         {
         }

@@ -14,11 +14,11 @@ namespace A
     /// Base for calendar views. Most hit-tests and element lookups go to the children depth-first
     /// and return the first non-null result.
     /// </summary>
-    internal abstract class CalendarViewBase : MSJ
+    internal abstract class CalendarViewBase : ICalendarLayout
     {
         private Calendar calendar;
 
-        private MSJ parent;
+        private ICalendarLayout parent;
 
         private Point scrollPosition;
 
@@ -26,9 +26,9 @@ namespace A
 		/// This field is static, so every instance of a subclass that does not override Children
 		/// shares the same list.
 		/// </summary>
-		private static List<MSJ> children;
+		private static List<ICalendarLayout> children;
 
-        protected CalendarViewBase(Calendar calendar, MSJ parent)
+        protected CalendarViewBase(Calendar calendar, ICalendarLayout parent)
         {
             this.calendar = calendar;
             this.parent = parent;
@@ -47,7 +47,7 @@ namespace A
         public virtual void CF()
         {	
 			if (Children != null)
-				foreach (MSJ child in Children)
+				foreach (ICalendarLayout child in Children)
 					child.CF();
         }
         
@@ -106,7 +106,7 @@ namespace A
             return null;
         }
                 
-        public virtual List<MSJ> Children
+        public virtual List<ICalendarLayout> Children
         {
             get { return children; }
         }
@@ -115,7 +115,7 @@ namespace A
         
         public abstract DateTime QF();
 
-        public virtual MSJ Parent
+        public virtual ICalendarLayout Parent
         {
             get { return parent; }
         }
@@ -163,7 +163,7 @@ namespace A
         /// True only when the item overlaps this view's range with strict bounds on both ends, so
         /// an item that only touches the range edge does not count.
         /// </summary>
-        public virtual bool IB(MSJ item)
+        public virtual bool IB(ICalendarLayout item)
         {
             return  HF() < item.QF()
                 &&  QF() > item.HF() ? true : false;
@@ -248,7 +248,7 @@ namespace A
 			if (Children == null)
 				return;
             
-			foreach (MSJ child in Children)
+			foreach (ICalendarLayout child in Children)
                 child.GB(vertical, horizontal);
         }
 

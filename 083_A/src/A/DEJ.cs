@@ -14,7 +14,7 @@ namespace A
     /// </summary>
     internal class DEJ : CalendarViewBase
     {
-        private List<MSJ> days;
+        private List<ICalendarLayout> days;
 		private DateTime monthStart;
 		private DateTime monthEnd;
 		private DateTime currentDate;
@@ -27,12 +27,12 @@ namespace A
 		private int firstDayIndex;
 		private int lastDayIndex;
 
-        public DEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime date)
+        public DEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
           : this(calendar, parent, date, calendar.MonthSettings.ShowPaddingDays, calendar.MonthSettings.ShowPaddingDays, true)
         {
         }
 
-        public DEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime date, bool leading, bool trailing, bool flag)
+        public DEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date, bool leading, bool trailing, bool flag)
           : base(calendar, parent)
         {
             currentDate = date.Date;
@@ -199,7 +199,7 @@ namespace A
 		/// </summary>
 		public override void PF()
 		{
-			days = new List<MSJ>();
+			days = new List<ICalendarLayout>();
 			if (Calendar.CurrentView == 
 				IxvoTran.Scheduling.Wpf.CalendarView.SingleMonth)
 				UB(Calendar.Date, showLeadingDays, showTrailingDays);
@@ -332,7 +332,7 @@ namespace A
 			}
 		}
 
-		public override System.Collections.Generic.List<MSJ> Children
+		public override System.Collections.Generic.List<ICalendarLayout> Children
 		{
 			get
 			{

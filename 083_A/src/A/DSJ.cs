@@ -18,19 +18,19 @@ namespace A
         private DateTime date;
 
         internal int J = 0;
-        private List<MSJ> children;
+        private List<ICalendarLayout> children;
         
         private CalendarCellPresenter presenter;
         private Resource reference;
 
-        public DSJ(Calendar calendar, MSJ parent, DateTime date, Resource reference)
+        public DSJ(Calendar calendar, ICalendarLayout parent, DateTime date, Resource reference)
             : base(calendar, parent)
         {
             this.date = date;
             this.reference = reference;
 
             J = 0;
-            children = new List<MSJ>();
+            children = new List<ICalendarLayout>();
         }
 
         internal void DB(object sender, LayoutChangeEventArgs e)
@@ -136,7 +136,7 @@ namespace A
             return presenter;
         }
         
-        public override List<MSJ> Children
+        public override List<ICalendarLayout> Children
         {
             get { return children; }
         }
@@ -153,7 +153,7 @@ namespace A
         /// </summary>
         public override void PF()
         {
-            children = new List<MSJ>();
+            children = new List<ICalendarLayout>();
             WeekRangeSettings settings = Calendar.WeekRangeSettings;
             DateTimeFormatInfo format = Calendar.JG();
 

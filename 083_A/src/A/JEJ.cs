@@ -91,7 +91,7 @@ namespace A
         /// <summary>
         /// Root views have no parent and are skipped.
         /// </summary>
-        private void NotifyParent(MSJ view)
+        private void NotifyParent(ICalendarLayout view)
         {
             if (view.Parent != null)
             {

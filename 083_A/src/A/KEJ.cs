@@ -13,7 +13,7 @@ namespace A {
 /// raises PropertyChanged when Expanded changes.
 /// </summary>
 class KEJ  : CalendarViewBase, INotifyPropertyChanged {
-		public KEJ(Calendar calendar, MSJ parent, DateTime startTime, DateTime endTime, Resource resource, int lane) :
+		public KEJ(Calendar calendar, ICalendarLayout parent, DateTime startTime, DateTime endTime, Resource resource, int lane) :
       base(calendar, parent)
     	{
         	_startTime = startTime;
@@ -21,7 +21,7 @@ class KEJ  : CalendarViewBase, INotifyPropertyChanged {
         	_resource = resource;
         	_lane = lane;
         	_expanded = true;
-        	_children = new List<MSJ>();
+        	_children = new List<ICalendarLayout>();
     	}
 		public override void VF(WZJ  filter, object feature)
     	{
@@ -283,7 +283,7 @@ class KEJ  : CalendarViewBase, INotifyPropertyChanged {
             	return 0; 
         	}
     	}
-		public override List<MSJ> Children
+		public override List<ICalendarLayout> Children
     	{
         	get { return _children; }
     	}
@@ -321,7 +321,7 @@ class KEJ  : CalendarViewBase, INotifyPropertyChanged {
     	}
 
 		public event PropertyChangedEventHandler PropertyChanged;
-		private List<MSJ> _children;
+		private List<ICalendarLayout> _children;
     	private Resource _resource;
     	private bool _expanded, _firstVisible;
     	private int _lane;

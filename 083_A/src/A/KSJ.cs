@@ -18,7 +18,7 @@ namespace A
         /// Builds the root view for the given mode, with no parent and no resource. An unlisted
         /// mode returns null.
         /// </summary>
-        public static MSJ I(CalendarView type, Calendar parent, DateTime date)
+        public static ICalendarLayout I(CalendarView type, Calendar parent, DateTime date)
         {
             switch (type)
             {
@@ -26,7 +26,7 @@ namespace A
                     return new XZJ(parent, null, date);
 					
                 case CalendarView.SingleMonth:					
-					return new DEJ(parent, (MSJ)null, date);
+					return new DEJ(parent, (ICalendarLayout)null, date);
 
                 case CalendarView.WeekRange:
                     return new DSJ(parent, null, date, null);

@@ -24,12 +24,12 @@ namespace A
         /// A <see cref="T:IxvoTran.Scheduling.Wpf.Calendar"/>
         /// </param>
         /// <param name="parent">
-        /// A <see cref="T:MSJ"/>
+        /// A <see cref="T:ICalendarLayout"/>
         /// </param>
         /// <param name="date">
         /// A <see cref="T:DateTime"/>
         /// </param>
-        public REJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime date)
+        public REJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
           : base(calendar, parent)
         {
             startDate = date.Date;
@@ -37,7 +37,7 @@ namespace A
 			lastIndex = -1;
 		}
 
-		private List<MSJ> columns;
+		private List<ICalendarLayout> columns;
 		internal IxvoTran.Scheduling.Wpf.ListCellPresenter W;
 
 		internal void KB(object sender, LayoutChangeEventArgs e)
@@ -147,7 +147,7 @@ namespace A
 
 		public override void XF(System.Collections.ICollection items)
 		{
-			foreach (MSJ child in Children)
+			foreach (ICalendarLayout child in Children)
 				child.XF(items);
 		}
 
@@ -191,7 +191,7 @@ namespace A
 		{
 			ListViewSettings settings = Calendar.ListViewSettings;
 
-			columns = new List<MSJ>();
+			columns = new List<ICalendarLayout>();
 			startDate = Calendar.Date;
 			VEJ prev = null;
 			ICollection resources = Calendar.GV();
@@ -231,7 +231,7 @@ namespace A
 			return columns[0].QF();
 		}
 
-		public override List<MSJ> Children
+		public override List<ICalendarLayout> Children
 		{
 			get
 			{
@@ -320,7 +320,7 @@ namespace A
 			int retval = 0;
 			if (Children != null)
 			{
-				foreach (VEJ column in (Children as List<MSJ>))
+				foreach (VEJ column in (Children as List<ICalendarLayout>))
 				{
 					if (column.ItemProcessor.I > retval)
 						retval = column.ItemProcessor.I;
@@ -339,7 +339,7 @@ namespace A
         private DateTime startDate;
 		private int firstIndex, lastIndex;
 		private IxvoTran.Scheduling.Wpf.TimeUnit timeUnit;
-		private List<MSJ> cells;
+		private List<ICalendarLayout> cells;
 		private int rowIndex;
 		private IxvoTran.Scheduling.Resource resource;
 
@@ -350,7 +350,7 @@ namespace A
 		/// A <see cref="T:IxvoTran.Scheduling.Wpf.Calendar"/>
 		/// </param>
 		/// <param name="parent">
-		/// A <see cref="T:MSJ"/>
+		/// A <see cref="T:ICalendarLayout"/>
 		/// </param>
 		/// <param name="date">
 		/// A <see cref="T:DateTime"/>
@@ -364,7 +364,7 @@ namespace A
 		/// <param name="unit">
 		/// A <see cref="T:IxvoTran.Scheduling.Wpf.TimeUnit"/>
 		/// </param>
-		public VEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime date, IxvoTran.Scheduling.Resource resource, int rowIndex, IxvoTran.Scheduling.Wpf.TimeUnit unit)
+		public VEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date, IxvoTran.Scheduling.Resource resource, int rowIndex, IxvoTran.Scheduling.Wpf.TimeUnit unit)
           : base(calendar, parent)
         {
             timeUnit = unit;
@@ -453,7 +453,7 @@ namespace A
 		{
 			ListViewSettings settings = Calendar.ListViewSettings;
 
-			cells = new System.Collections.Generic.List<MSJ>();
+			cells = new System.Collections.Generic.List<ICalendarLayout>();
 			startDate = Calendar.Date;
 			for (int i = 0; i < CalendarSettings.YJ(settings.NumberOfCells, 1, 10000); i++)
 			{
@@ -585,7 +585,7 @@ namespace A
 			return cells[time].QF();
 		}
 
-		public override List<MSJ> Children
+		public override List<ICalendarLayout> Children
 		{
 			get
 			{

@@ -11,7 +11,7 @@ namespace A {
 	/// </summary>
 	class MEJ : CellInfo
 	{
-    	public MEJ(Calendar calendar, MSJ parent, DateTime dateTime)
+    	public MEJ(Calendar calendar, ICalendarLayout parent, DateTime dateTime)
         : base(calendar, parent, dateTime, null, TimeUnit.Day) { }
 
 		public override bool IsPadding

@@ -12,10 +12,10 @@ namespace A {
 	/// </summary>
 	class PEJ : CalendarViewBase
 	{
-    	public PEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent)
+    	public PEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent)
         	: base(calendar, parent)
     	{
-        	_children = new System.Collections.Generic.List<MSJ>();
+        	_children = new System.Collections.Generic.List<ICalendarLayout>();
     	}
 
 		internal void IA(object sender, LayoutChangeEventArgs e)
@@ -112,7 +112,7 @@ namespace A {
     	}
 		public override void XF(System.Collections.ICollection items)
     	{
-        	foreach (MSJ child in Children)
+        	foreach (ICalendarLayout child in Children)
            		child.XF(items);
     	}
 		public override DateTime HF()
@@ -150,7 +150,7 @@ namespace A {
         	return timelineCell.QF();
     	}
 
-    	public override System.Collections.Generic.List<MSJ> Children
+    	public override System.Collections.Generic.List<ICalendarLayout> Children
     	{
         	get { return _children; }
     	}
@@ -242,7 +242,7 @@ namespace A {
             	{
                 	if (Children.Count > 0)
                 	{
-                    	foreach (MSJ child in Children)
+                    	foreach (ICalendarLayout child in Children)
                     	{
                         	KEJ cell = (KEJ)child;
                         	count += cell.MaxLane + 1;
@@ -259,7 +259,7 @@ namespace A {
     	}
 
     	private ResourceViewCellPresenter _presenter;
-    	private System.Collections.Generic.List<MSJ> _children;
+    	private System.Collections.Generic.List<ICalendarLayout> _children;
     	private DateTime _startTime, _endTime;    	
 	}  
 }

@@ -17,13 +17,13 @@ namespace A
   {
     private int rangeStart = -1;
     private int rangeEnd = -1;
-    private List<MSJ> columns;
+    private List<ICalendarLayout> columns;
     private ScheduleCellPresenter presenter;
 
-    public TimetableLayout(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent)
+    public TimetableLayout(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent)
       : base(calendar, parent)
     {
-      this.columns = new List<MSJ>();
+      this.columns = new List<ICalendarLayout>();
     }
 
     internal void OnLayoutChanged(object sender, LayoutChangeEventArgs e)
@@ -144,7 +144,7 @@ namespace A
       }
       // Deleted items are then passed to every column, since each column keeps its own item
       // presenters.
-      foreach (MSJ child in this.Children)
+      foreach (ICalendarLayout child in this.Children)
         child.XF(items);
     }
 
@@ -194,7 +194,7 @@ namespace A
     public override void PF()
     {
       TimetableSettings timetableSettings = this.Calendar.TimetableSettings;
-      this.columns = new List<MSJ>();
+      this.columns = new List<ICalendarLayout>();
       ICollection resources = this.Calendar.GV();
       // With no dates set, the view falls back to today, with one column per resource or a single
       // column when there are no resources.
@@ -293,7 +293,7 @@ namespace A
     {
       if (item == null)
       {
-        foreach (MSJ child in this.Children)
+        foreach (ICalendarLayout child in this.Children)
         {
           List<FrameworkElement> cellGridChildren = (child as AllDayHost).CellGridChildren;
           // A column with no presenter yet stops the search, so later columns are not checked.
@@ -377,7 +377,7 @@ namespace A
       return true;
     }
 
-    public override List<MSJ> Children => this.columns;
+    public override List<ICalendarLayout> Children => this.columns;
 
     public override void SF(OSJ visitor) => visitor.IJ(this);
   }

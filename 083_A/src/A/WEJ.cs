@@ -14,7 +14,7 @@ namespace A {
 	/// </summary>
 	class WEJ : CalendarViewBase
 	{
-    	public WEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent, DateTime startTime)
+    	public WEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime startTime)
        	 : base(calendar, parent)
     	{
         	// Only the date part is kept, so every column starts at midnight of the given day.
@@ -54,7 +54,7 @@ namespace A {
 		/// and that position plus VisibleColumnCount minus one, inclusive. A cell not in the list
 		/// has index -1 and is never visible.
 		/// </summary>
-		public override bool IB(MSJ cell)
+		public override bool IB(ICalendarLayout cell)
     	{
         	int index = _columns.IndexOf(cell);
 
@@ -81,10 +81,10 @@ namespace A {
 		public override void PF()
     	{
         	WeekRangeSettings set = Calendar.WeekRangeSettings;
-        	_columns = new List<MSJ>();
+        	_columns = new List<ICalendarLayout>();
 
         	System.Collections.ICollection resources = Calendar.GV();
-        	MSJ cell = null;
+        	ICalendarLayout cell = null;
         	// A null resource collection still yields one column with a null resource, so the view
         	// never ends up with zero columns from this path.
         	if (resources == null)
@@ -161,12 +161,12 @@ namespace A {
         	base.FB(rowCount, columnCount);
 
         	_visibleColumnCount = columnCount;
-        	foreach (MSJ column in _columns)
+        	foreach (ICalendarLayout column in _columns)
         	{
            		column.FB(rowCount, -1);
         	}
     	}
-		public override System.Collections.Generic.List<MSJ> Children
+		public override System.Collections.Generic.List<ICalendarLayout> Children
     	{
         	get { return _columns; }
     	}
@@ -213,6 +213,6 @@ namespace A {
     	}
 		private int _visibleColumnCount;
     	private DateTime _startTime;
-    	private List<MSJ> _columns = new List<MSJ>();
+    	private List<ICalendarLayout> _columns = new List<ICalendarLayout>();
 	}
 }
