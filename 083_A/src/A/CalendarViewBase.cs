@@ -55,7 +55,7 @@ namespace A
         {
         }
         
-        public virtual void VF(WZJ type, object sender)
+        public virtual void VF(LayoutChangeKind type, object sender)
         {
             if (Children != null)
                 foreach (CalendarViewBase child in Children)

@@ -116,7 +116,7 @@ namespace A
 			}
 		}
 
-		public override void VF(WZJ change, object value)
+		public override void VF(LayoutChangeKind change, object value)
 		{
 			if (W != null)
 			{

@@ -39,7 +39,7 @@ namespace A
                 presenter.VJ();
         }
                 
-        public override void VF(WZJ type, object sender)
+        public override void VF(LayoutChangeKind type, object sender)
         {
             if (presenter != null)
             {

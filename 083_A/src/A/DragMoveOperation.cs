@@ -463,7 +463,7 @@ namespace A
 
 			if (needsRefresh)
 			{
-				this.calendar.IR(WZJ.U, this.Items);
+				this.calendar.IR(LayoutChangeKind.U, this.Items);
 			}
 		}
 
@@ -552,7 +552,7 @@ namespace A
 
 				this.calendar.KA = false;
 
-				bool needsRefresh = this.calendar.IR(WZJ.U, null);
+				bool needsRefresh = this.calendar.IR(LayoutChangeKind.U, null);
 			}
 			else
 			{

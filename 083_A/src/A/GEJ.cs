@@ -801,7 +801,7 @@ namespace A
 		/// rebuilt over the covered cells, and lanes or rows are laid out. A null or unknown
 		/// changed value rebuilds every item.
 		/// </summary>
-		public void FF(Calendar calendar, CalendarViewBase cell, object changed, bool allDay, WZJ mode)
+		public void FF(Calendar calendar, CalendarViewBase cell, object changed, bool allDay, LayoutChangeKind mode)
 		{
 			List<FrameworkElement> cellElements = this.GetCellElements(cell, allDay);
 			List<FrameworkElement> itemElements = this.GetItemElements(cell, allDay);
@@ -1170,7 +1170,7 @@ namespace A
 			}
 		}
 
-		public void BF(Calendar calendar, List<FrameworkElement> items, Grid grid, object changed, int firstRow, int lastRow, WZJ mode)
+		public void BF(Calendar calendar, List<FrameworkElement> items, Grid grid, object changed, int firstRow, int lastRow, LayoutChangeKind mode)
 		{
 			this.I = 0;
 			Thickness cellPadding = MZJ.V(calendar, true);
@@ -1505,7 +1505,7 @@ namespace A
 			}
 		}
 
-		public void RF(Calendar calendar, List<FrameworkElement> items, Grid grid, object changed, WZJ mode)
+		public void RF(Calendar calendar, List<FrameworkElement> items, Grid grid, object changed, LayoutChangeKind mode)
 		{
 			Dictionary<Item, Item> changedItems = new Dictionary<Item, Item>();
 			if (changed is Item)
@@ -1522,9 +1522,9 @@ namespace A
 			this.AssignLanes(calendar, grid, items);
 			if (this.GetLaneOrientation(calendar) == Orientation.Vertical)
 			{
-				// Lane definitions are rebuilt only when the count changes or the mode is WZJ.J.
+				// Lane definitions are rebuilt only when the count changes or the mode is LayoutChangeKind.J.
 				// This keeps existing star sizes for unchanged layouts.
-				if (grid.ColumnDefinitions.Count != this.maxLane + 1 || mode == WZJ.J)
+				if (grid.ColumnDefinitions.Count != this.maxLane + 1 || mode == LayoutChangeKind.J)
 				{
 					grid.ColumnDefinitions.Clear();
 					for (int i = 0; i < this.maxLane + 1; i++)
@@ -1544,7 +1544,7 @@ namespace A
 				{
 					rowCount = 1;
 				}
-				if (grid.RowDefinitions.Count != rowCount || mode == WZJ.J)
+				if (grid.RowDefinitions.Count != rowCount || mode == LayoutChangeKind.J)
 				{
 					grid.RowDefinitions.Clear();
 					for (int j = 0; j < rowCount; j++)

@@ -23,7 +23,7 @@ class KEJ  : CalendarViewBase, INotifyPropertyChanged {
         	_expanded = true;
         	_children = new List<ICalendarLayout>();
     	}
-		public override void VF(WZJ  filter, object feature)
+		public override void VF(LayoutChangeKind  filter, object feature)
     	{
         	if (_presenter != null)
         	{

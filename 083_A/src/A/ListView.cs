@@ -46,7 +46,7 @@ namespace A
 				W.LJ();
 		}
 
-		public override void VF(WZJ change, object value)
+		public override void VF(LayoutChangeKind change, object value)
 		{
 			if (W != null)
 			{
@@ -382,7 +382,7 @@ namespace A
 			}
 		}
 
-		public override void VF(WZJ change, object value)
+		public override void VF(LayoutChangeKind change, object value)
 		{
 			if (W != null)
 			{

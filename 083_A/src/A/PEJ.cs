@@ -23,7 +23,7 @@ namespace A {
         	if (_presenter != null)
             	_presenter.O();
     	}
-		public override void VF(WZJ  filter, object feature)
+		public override void VF(LayoutChangeKind  filter, object feature)
     	{
         	if (_presenter != null)
         	{

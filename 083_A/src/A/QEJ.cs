@@ -3,20 +3,20 @@ using System;
 namespace A
 {
 	/// <summary>
-	/// Event data pairing a WZJ value with an untyped parameter; both are fixed at construction.
+	/// Event data pairing a LayoutChangeKind value with an untyped parameter; both are fixed at construction.
 	/// </summary>
 	internal class QEJ : EventArgs
 	{
-		private WZJ type;
+		private LayoutChangeKind type;
 		private object parameter;
 
-		internal QEJ(WZJ type, object parameter)
+		internal QEJ(LayoutChangeKind type, object parameter)
 		{
 			this.type = type;
 			this.parameter = parameter;
 		}
 
-		public WZJ Type
+		public LayoutChangeKind Type
 		{
 			get { return this.type; }
 		}

@@ -51,7 +51,7 @@ namespace A
       return flag;
     }
 
-    public override void VF(WZJ change, object value)
+    public override void VF(LayoutChangeKind change, object value)
     {
       if (this.presenter == null)
         return;

@@ -7,34 +7,34 @@ namespace A
     /// </summary>
     internal class WSJ : PropertyMetadata
     {
-        private WZJ updateType;
+        private LayoutChangeKind updateType;
         /// <summary>
-        /// Every constructor without an explicit update type defaults to WZJ.AJ.
+        /// Every constructor without an explicit update type defaults to LayoutChangeKind.AJ.
         /// </summary>
         public WSJ() 
         {
-            updateType = WZJ.AJ;
+            updateType = LayoutChangeKind.AJ;
         }
         
         public WSJ(object defaultValue) 
             : base(defaultValue) 
         {
-            this.updateType = WZJ.AJ;
+            this.updateType = LayoutChangeKind.AJ;
         }
         
         public WSJ(PropertyChangedCallback propertyChangedCallback)
             : base(propertyChangedCallback) 
         {
-            this.updateType = WZJ.AJ;
+            this.updateType = LayoutChangeKind.AJ;
         }
         
         public WSJ(object defaultValue,  PropertyChangedCallback propertyChangedCallback)
             : base(defaultValue, propertyChangedCallback) 
         {
-            this.updateType = WZJ.AJ;
+            this.updateType = LayoutChangeKind.AJ;
         }
         
-        public WSJ(object defaultValue, PropertyChangedCallback propertyChangedCallback, WZJ updateType)
+        public WSJ(object defaultValue, PropertyChangedCallback propertyChangedCallback, LayoutChangeKind updateType)
             : base(defaultValue, propertyChangedCallback) 
         {
             this.updateType = updateType;
@@ -43,15 +43,15 @@ namespace A
         public WSJ(object defaultValue, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback)
             : base(defaultValue, propertyChangedCallback, coerceValueCallback)
         {
-            this.updateType = WZJ.AJ;
+            this.updateType = LayoutChangeKind.AJ;
         }
         
-        public WSJ(object defaultValue, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback, WZJ updateType)
+        public WSJ(object defaultValue, PropertyChangedCallback propertyChangedCallback, CoerceValueCallback coerceValueCallback, LayoutChangeKind updateType)
             : base(defaultValue, propertyChangedCallback, coerceValueCallback)
         {
             this.updateType = updateType;
         }
-        public WZJ UpdateType
+        public LayoutChangeKind UpdateType
         {
             get
             {
