@@ -278,6 +278,6 @@ namespace A
             get { return new Size(0, 0); }        
         }
 
-        public abstract void SF(OSJ visitor);
+        public abstract void SF(ILayoutVisitor visitor);
     }
 }

@@ -360,7 +360,7 @@ namespace A
 			return monthEnd;
 		}
 
-		public override void SF(OSJ visitor)
+		public override void SF(ILayoutVisitor visitor)
 		{
 			visitor.W(this);
 		}

@@ -208,7 +208,7 @@ namespace A
             }
         }
         
-        public override void SF(OSJ visitor)
+        public override void SF(ILayoutVisitor visitor)
         {
             visitor.K(this);
         }

@@ -7,7 +7,7 @@ namespace A
     /// Visitor that rebuilds views by calling PF, but only for view kinds whose flag is set in the
     /// mask.
     /// </summary>
-    internal class FEJ : OSJ
+    internal class FEJ : ILayoutVisitor
     {
         private IEJ flags;
 

@@ -7,7 +7,7 @@ namespace A
     /// Visitor that asks a view's parent to handle the view, but only for view kinds whose flag is
     /// set in the mask.
     /// </summary>
-    internal class JEJ : OSJ
+    internal class JEJ : ILayoutVisitor
     {
         private IEJ flags;
 

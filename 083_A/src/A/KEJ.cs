@@ -301,7 +301,7 @@ class KEJ  : CalendarViewBase, INotifyPropertyChanged {
         	get { return _firstVisible; }
         	set { _firstVisible = value; }
     	}      	
-		public override void SF(OSJ visitor)
+		public override void SF(ILayoutVisitor visitor)
     	{
         	visitor.BJ(this);
     	}

@@ -239,7 +239,7 @@ namespace A
 			}
 		}
 
-		public override void SF(OSJ visitor)
+		public override void SF(ILayoutVisitor visitor)
 		{
 			visitor.O(this);
 		}
@@ -603,7 +603,7 @@ namespace A
 			lastIndex = last;			
 		}
 
-		public override void SF(OSJ visitor)
+		public override void SF(ILayoutVisitor visitor)
 		{
 			visitor.AJ(this);
 		}

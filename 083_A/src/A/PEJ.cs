@@ -155,7 +155,7 @@ namespace A {
         	get { return _children; }
     	}
 
-		public override void SF(OSJ visitor)
+		public override void SF(ILayoutVisitor visitor)
     	{
         	visitor.FJ(this);
     	}       

@@ -66,7 +66,7 @@ namespace A {
 
         	return false;
     	}
-		public override void SF(OSJ visitor)
+		public override void SF(ILayoutVisitor visitor)
     	{
         	visitor.P(this);
     	}
