@@ -28,7 +28,7 @@ namespace A
 				view.PF();
         }
 
-        public void W(DEJ view)
+        public void W(MonthLayout view)
         {
             if ((flags & IEJ.W) > 0)
 				view.PF();

@@ -509,9 +509,9 @@ namespace A
 			}
 			else
 			{
-				if (cell is DEJ && (cell as DEJ).Presenter != null)
+				if (cell is MonthLayout && (cell as MonthLayout).Presenter != null)
 				{
-					return (cell as DEJ).Presenter.ChildrenGrid;
+					return (cell as MonthLayout).Presenter.ChildrenGrid;
 				}
 				if (cell is DSJ && (cell as DSJ).Presenter != null)
 				{
@@ -548,9 +548,9 @@ namespace A
 			}
 			else
 			{
-				if (cell is DEJ && (cell as DEJ).Presenter != null)
+				if (cell is MonthLayout && (cell as MonthLayout).Presenter != null)
 				{
-					return (cell as DEJ).Presenter.ChildrenElements;
+					return (cell as MonthLayout).Presenter.ChildrenElements;
 				}
 				if (cell is DSJ && (cell as DSJ).Presenter != null)
 				{
@@ -583,9 +583,9 @@ namespace A
 			}
 			else
 			{
-				if (cell is DEJ && (cell as DEJ).Presenter != null)
+				if (cell is MonthLayout && (cell as MonthLayout).Presenter != null)
 				{
-					return (cell as DEJ).Presenter.ItemCollection;
+					return (cell as MonthLayout).Presenter.ItemCollection;
 				}
 				if (cell is DSJ && (cell as DSJ).Presenter != null)
 				{
@@ -618,9 +618,9 @@ namespace A
 			}
 			else
 			{
-				if (cell is DEJ && (cell as DEJ).Presenter != null)
+				if (cell is MonthLayout && (cell as MonthLayout).Presenter != null)
 				{
-					return (cell as DEJ).Presenter.HiddenItemCollection;
+					return (cell as MonthLayout).Presenter.HiddenItemCollection;
 				}
 				if (cell is DSJ && (cell as DSJ).Presenter != null)
 				{

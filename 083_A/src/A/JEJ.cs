@@ -28,7 +28,7 @@ namespace A
 				NotifyParent(view);
         }
 
-        public void W(DEJ view)
+        public void W(MonthLayout view)
         {
             if ((flags & IEJ.W) > 0)
 				NotifyParent(view);

@@ -26,7 +26,7 @@ namespace A
                     return new XZJ(parent, null, date);
 					
                 case CalendarView.SingleMonth:					
-					return new DEJ(parent, (ICalendarLayout)null, date);
+					return new MonthLayout(parent, (ICalendarLayout)null, date);
 
                 case CalendarView.WeekRange:
                     return new DSJ(parent, null, date, null);

@@ -12,7 +12,7 @@ namespace A
     /// Month view layout: the month's days, with optional leading and trailing padding days, in a
     /// 7-column grid or a 37-cell single row.
     /// </summary>
-    internal class DEJ : CalendarViewBase
+    internal class MonthLayout : CalendarViewBase
     {
         private List<ICalendarLayout> days;
 		private DateTime monthStart;
@@ -27,12 +27,12 @@ namespace A
 		private int firstDayIndex;
 		private int lastDayIndex;
 
-        public DEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
+        public MonthLayout(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
           : this(calendar, parent, date, calendar.MonthSettings.ShowPaddingDays, calendar.MonthSettings.ShowPaddingDays, true)
         {
         }
 
-        public DEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date, bool leading, bool trailing, bool flag)
+        public MonthLayout(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date, bool leading, bool trailing, bool flag)
           : base(calendar, parent)
         {
             currentDate = date.Date;
