@@ -34,7 +34,7 @@ namespace A
 				view.PF();
         }
         
-        public void K(DSJ view)
+        public void K(ResourceWeekRow view)
         {
             if ((flags & IEJ.K) > 0)
 				view.PF();

@@ -513,9 +513,9 @@ namespace A
 				{
 					return (cell as MonthLayout).Presenter.ChildrenGrid;
 				}
-				if (cell is DSJ && (cell as DSJ).Presenter != null)
+				if (cell is ResourceWeekRow && (cell as ResourceWeekRow).Presenter != null)
 				{
-					return (cell as DSJ).Presenter.ChildrenGrid;
+					return (cell as ResourceWeekRow).Presenter.ChildrenGrid;
 				}
 				if (cell is VEJ && (cell as VEJ).Presenter != null)
 				{
@@ -552,9 +552,9 @@ namespace A
 				{
 					return (cell as MonthLayout).Presenter.ChildrenElements;
 				}
-				if (cell is DSJ && (cell as DSJ).Presenter != null)
+				if (cell is ResourceWeekRow && (cell as ResourceWeekRow).Presenter != null)
 				{
-					return (cell as DSJ).Presenter.ChildrenElements;
+					return (cell as ResourceWeekRow).Presenter.ChildrenElements;
 				}
 				if (cell is VEJ && (cell as VEJ).Presenter != null)
 				{
@@ -587,9 +587,9 @@ namespace A
 				{
 					return (cell as MonthLayout).Presenter.ItemCollection;
 				}
-				if (cell is DSJ && (cell as DSJ).Presenter != null)
+				if (cell is ResourceWeekRow && (cell as ResourceWeekRow).Presenter != null)
 				{
-					return (cell as DSJ).Presenter.ItemCollection;
+					return (cell as ResourceWeekRow).Presenter.ItemCollection;
 				}
 				if (cell is VEJ && (cell as VEJ).Presenter != null)
 				{
@@ -622,9 +622,9 @@ namespace A
 				{
 					return (cell as MonthLayout).Presenter.HiddenItemCollection;
 				}
-				if (cell is DSJ && (cell as DSJ).Presenter != null)
+				if (cell is ResourceWeekRow && (cell as ResourceWeekRow).Presenter != null)
 				{
-					return (cell as DSJ).Presenter.HiddenItemCollection;
+					return (cell as ResourceWeekRow).Presenter.HiddenItemCollection;
 				}
 				if (cell is VEJ && (cell as VEJ).Presenter != null)
 				{

@@ -34,7 +34,7 @@ namespace A
 				NotifyParent(view);
         }
         
-        public void K(DSJ view)
+        public void K(ResourceWeekRow view)
         {
             if ((flags & IEJ.K) > 0)
 				NotifyParent(view);

@@ -29,7 +29,7 @@ namespace A
 					return new MonthLayout(parent, (ICalendarLayout)null, date);
 
                 case CalendarView.WeekRange:
-                    return new DSJ(parent, null, date, null);
+                    return new ResourceWeekRow(parent, null, date, null);
 
                 case CalendarView.List:
                     return new REJ(parent, null, date);

@@ -89,13 +89,13 @@ namespace A {
         	// never ends up with zero columns from this path.
         	if (resources == null)
         	{
-            	_columns.Add(cell = new DSJ(Calendar, this, _startTime, null));
+            	_columns.Add(cell = new ResourceWeekRow(Calendar, this, _startTime, null));
             	cell.FB(-1, _visibleColumnCount);
             	return;
         	}
         	foreach (Resource res in resources)
         	{
-            	_columns.Add(cell = new DSJ(Calendar, this, _startTime, res));
+            	_columns.Add(cell = new ResourceWeekRow(Calendar, this, _startTime, res));
             	cell.FB(-1, _visibleColumnCount);
         	}
     	}

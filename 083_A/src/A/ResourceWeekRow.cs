@@ -13,7 +13,7 @@ namespace A
     /// Week-range view. PF builds one day cell per date, and the start and end of the view come
     /// from the first and last cells.
     /// </summary>
-    internal class DSJ : CalendarViewBase
+    internal class ResourceWeekRow : CalendarViewBase
     {
         private DateTime date;
 
@@ -23,7 +23,7 @@ namespace A
         private CalendarCellPresenter presenter;
         private Resource reference;
 
-        public DSJ(Calendar calendar, ICalendarLayout parent, DateTime date, Resource reference)
+        public ResourceWeekRow(Calendar calendar, ICalendarLayout parent, DateTime date, Resource reference)
             : base(calendar, parent)
         {
             this.date = date;
