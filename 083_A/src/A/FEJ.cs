@@ -40,7 +40,7 @@ namespace A
 				view.PF();
         }
         
-        public void P(WEJ view)
+        public void P(ResourceWeekGroup view)
         {
             if ((flags & IEJ.P) > 0)
 				view.PF();

@@ -40,7 +40,7 @@ namespace A
 				NotifyParent(view);
         }
         
-        public void P(WEJ view)
+        public void P(ResourceWeekGroup view)
         {
             if ((flags & IEJ.P) > 0)
 				NotifyParent(view);

@@ -12,9 +12,9 @@ namespace A {
 	/// the calendar supplies no resources. Date bounds, row counts and title come from the first
 	/// and last columns.
 	/// </summary>
-	class WEJ : CalendarViewBase
+	class ResourceWeekGroup : CalendarViewBase
 	{
-    	public WEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime startTime)
+    	public ResourceWeekGroup(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime startTime)
        	 : base(calendar, parent)
     	{
         	// Only the date part is kept, so every column starts at midnight of the given day.
