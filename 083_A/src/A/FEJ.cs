@@ -22,7 +22,7 @@ namespace A
 				view.PF();
         }
 
-        public void V(MEJ view)
+        public void V(PaddingDay view)
         {
             if ((flags & IEJ.V) > 0)
 				view.PF();

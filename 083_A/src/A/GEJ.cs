@@ -979,7 +979,7 @@ namespace A
 										CellPresenter cellPresenter = cellElements[k] as CellPresenter;
 										if (cellPresenter.Cell != null)
 										{
-											if (!(cellPresenter.Cell is MEJ) || showPaddingItems)
+											if (!(cellPresenter.Cell is PaddingDay) || showPaddingItems)
 											{
 												if (cellPresenter.Visibility != Visibility.Collapsed)
 												{

@@ -22,7 +22,7 @@ namespace A
 				NotifyParent(view);
         }
 
-        public void V(MEJ view)
+        public void V(PaddingDay view)
         {
             if ((flags & IEJ.V) > 0)
 				NotifyParent(view);

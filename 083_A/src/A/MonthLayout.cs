@@ -232,7 +232,7 @@ namespace A
 			{
 				for (int i = 0; i < day; i++)
 				{
-					MEJ n = new MEJ(Calendar, this, date + GSJ.BJ(i));
+					PaddingDay n = new PaddingDay(Calendar, this, date + GSJ.BJ(i));
 
 					days.Add(n);
 				}
@@ -258,7 +258,7 @@ namespace A
 				{
 					if (monthStart.Ticks + GSJ.BJ(i - day).Ticks < DateTime.MaxValue.Ticks)
 					{
-						MEJ n = new MEJ(Calendar, this, monthStart + GSJ.BJ(i - day));
+						PaddingDay n = new PaddingDay(Calendar, this, monthStart + GSJ.BJ(i - day));
 						days.Add(n);
 					}
 				}

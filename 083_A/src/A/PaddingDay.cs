@@ -9,9 +9,9 @@ namespace A {
 	/// <summary>
 	/// Padding day cell. It covers one day with no resource and always reports itself as padding.
 	/// </summary>
-	class MEJ : CellInfo
+	class PaddingDay : CellInfo
 	{
-    	public MEJ(Calendar calendar, ICalendarLayout parent, DateTime dateTime)
+    	public PaddingDay(Calendar calendar, ICalendarLayout parent, DateTime dateTime)
         : base(calendar, parent, dateTime, null, TimeUnit.Day) { }
 
 		public override bool IsPadding
