@@ -52,7 +52,7 @@ namespace A
 				NotifyParent(view);
         }
 
-        public void O(REJ view)
+        public void O(ListViewCellGroup view)
         {
             if ((flags & IEJ.O) > 0)
 				NotifyParent(view);

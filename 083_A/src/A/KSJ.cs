@@ -32,7 +32,7 @@ namespace A
                     return new ResourceWeekRow(parent, null, date, null);
 
                 case CalendarView.List:
-                    return new REJ(parent, null, date);
+                    return new ListViewCellGroup(parent, null, date);
 
                 case CalendarView.Timetable:
                     return new SEJ(parent, null);

@@ -12,13 +12,13 @@ namespace A
     /// Layout model for the whole list view; it owns one VEJ per resource and the ListCellPresenter
     /// that shows them.
     /// </summary>
-    internal class REJ : CalendarViewBase
+    internal class ListViewCellGroup : CalendarViewBase
     {
         private DateTime startDate;
 		private int firstIndex, lastIndex;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="T:A.REJ"/> class.
+        /// Initializes a new instance of the <see cref="T:A.ListViewCellGroup"/> class.
         /// </summary>
         /// <param name="calendar">
         /// A <see cref="T:IxvoTran.Scheduling.Wpf.Calendar"/>
@@ -29,7 +29,7 @@ namespace A
         /// <param name="date">
         /// A <see cref="T:DateTime"/>
         /// </param>
-        public REJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
+        public ListViewCellGroup(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
           : base(calendar, parent)
         {
             startDate = date.Date;
