@@ -82,7 +82,7 @@ namespace A
 				view.PF();
         }
         
-        public void AJ(VEJ view)
+        public void AJ(ListColumnCell view)
         {
             if ((flags & IEJ.AJ) > 0)
                 view.PF();

@@ -517,9 +517,9 @@ namespace A
 				{
 					return (cell as ResourceWeekRow).Presenter.ChildrenGrid;
 				}
-				if (cell is VEJ && (cell as VEJ).Presenter != null)
+				if (cell is ListColumnCell && (cell as ListColumnCell).Presenter != null)
 				{
-					return (cell as VEJ).Presenter.ChildrenGrid;
+					return (cell as ListColumnCell).Presenter.ChildrenGrid;
 				}
 				if (cell is KEJ && (cell as KEJ).Presenter != null)
 				{
@@ -556,9 +556,9 @@ namespace A
 				{
 					return (cell as ResourceWeekRow).Presenter.ChildrenElements;
 				}
-				if (cell is VEJ && (cell as VEJ).Presenter != null)
+				if (cell is ListColumnCell && (cell as ListColumnCell).Presenter != null)
 				{
-					return (cell as VEJ).Presenter.ChildrenElements;
+					return (cell as ListColumnCell).Presenter.ChildrenElements;
 				}
 				if (cell is KEJ && (cell as KEJ).Presenter != null)
 				{
@@ -591,9 +591,9 @@ namespace A
 				{
 					return (cell as ResourceWeekRow).Presenter.ItemCollection;
 				}
-				if (cell is VEJ && (cell as VEJ).Presenter != null)
+				if (cell is ListColumnCell && (cell as ListColumnCell).Presenter != null)
 				{
-					return (cell as VEJ).Presenter.ItemCollection;
+					return (cell as ListColumnCell).Presenter.ItemCollection;
 				}
 				if (cell is KEJ && (cell as KEJ).Presenter != null)
 				{
@@ -626,9 +626,9 @@ namespace A
 				{
 					return (cell as ResourceWeekRow).Presenter.HiddenItemCollection;
 				}
-				if (cell is VEJ && (cell as VEJ).Presenter != null)
+				if (cell is ListColumnCell && (cell as ListColumnCell).Presenter != null)
 				{
-					return (cell as VEJ).Presenter.HiddenItemCollection;
+					return (cell as ListColumnCell).Presenter.HiddenItemCollection;
 				}
 				if (cell is KEJ && (cell as KEJ).Presenter != null)
 				{

@@ -82,7 +82,7 @@ namespace A
 				NotifyParent(view);
         }
         
-        public void AJ(VEJ view)
+        public void AJ(ListColumnCell view)
         {
             if ((flags & IEJ.AJ) > 0)
                 NotifyParent(view);

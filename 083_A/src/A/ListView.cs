@@ -9,7 +9,7 @@ using System.Windows.Input;
 namespace A
 {
     /// <summary>
-    /// Layout model for the whole list view; it owns one VEJ per resource and the ListCellPresenter
+    /// Layout model for the whole list view; it owns one ListColumnCell per resource and the ListCellPresenter
     /// that shows them.
     /// </summary>
     internal class ListViewCellGroup : CalendarViewBase
@@ -193,13 +193,13 @@ namespace A
 
 			columns = new List<ICalendarLayout>();
 			startDate = Calendar.Date;
-			VEJ prev = null;
+			ListColumnCell prev = null;
 			ICollection resources = Calendar.GV();
 			// With no resource collection, one row without a resource is built so the view still
 			// has a time axis.
 			if (resources == null)
 			{
-				columns.Add(prev = new VEJ(Calendar, this, startDate, null, 0, Calendar.ListViewSettings.CellUnits));
+				columns.Add(prev = new ListColumnCell(Calendar, this, startDate, null, 0, Calendar.ListViewSettings.CellUnits));
 				prev.FB(firstIndex, lastIndex);
 				return;
 			}
@@ -207,7 +207,7 @@ namespace A
 			{
 				// Each row's index is its position in the list, so rows follow the order of the
 				// resource collection.
-				columns.Add(prev = new VEJ(Calendar, this, startDate, resource, columns.Count, 
+				columns.Add(prev = new ListColumnCell(Calendar, this, startDate, resource, columns.Count, 
 					Calendar.ListViewSettings.CellUnits));
 				prev.FB(firstIndex, lastIndex);
 			}
@@ -320,7 +320,7 @@ namespace A
 			int retval = 0;
 			if (Children != null)
 			{
-				foreach (VEJ column in (Children as List<ICalendarLayout>))
+				foreach (ListColumnCell column in (Children as List<ICalendarLayout>))
 				{
 					if (column.ItemProcessor.I > retval)
 						retval = column.ItemProcessor.I;
@@ -334,7 +334,7 @@ namespace A
     /// One list view row: a resource paired with a run of consecutive time cells starting at the
     /// calendar date.
     /// </summary>
-    internal class VEJ : CalendarViewBase
+    internal class ListColumnCell : CalendarViewBase
     {
         private DateTime startDate;
 		private int firstIndex, lastIndex;
@@ -344,7 +344,7 @@ namespace A
 		private IxvoTran.Scheduling.Resource resource;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.VEJ"/> class.
+		/// Initializes a new instance of the <see cref="T:A.ListColumnCell"/> class.
 		/// </summary>
 		/// <param name="calendar">
 		/// A <see cref="T:IxvoTran.Scheduling.Wpf.Calendar"/>
@@ -364,7 +364,7 @@ namespace A
 		/// <param name="unit">
 		/// A <see cref="T:IxvoTran.Scheduling.Wpf.TimeUnit"/>
 		/// </param>
-		public VEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date, IxvoTran.Scheduling.Resource resource, int rowIndex, IxvoTran.Scheduling.Wpf.TimeUnit unit)
+		public ListColumnCell(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date, IxvoTran.Scheduling.Resource resource, int rowIndex, IxvoTran.Scheduling.Wpf.TimeUnit unit)
           : base(calendar, parent)
         {
             timeUnit = unit;
