@@ -70,7 +70,7 @@ namespace A
 				NotifyParent(view);
         }
         
-        public void FJ(PEJ view)
+        public void FJ(ResourceRow2 view)
         {
             if ((flags & IEJ.FJ) > 0)
 				NotifyParent(view);

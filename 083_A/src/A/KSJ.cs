@@ -38,7 +38,7 @@ namespace A
                     return new SEJ(parent, null);
 
 				case CalendarView.ResourceView:
-                    return new PEJ(parent, null);                    
+                    return new ResourceRow2(parent, null);                    
 			}
             
             return null;

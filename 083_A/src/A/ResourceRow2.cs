@@ -10,9 +10,9 @@ namespace A {
 	/// Resource-view cell holding one KEJ row per resource, all sharing the same start and end
 	/// times.
 	/// </summary>
-	class PEJ : CalendarViewBase
+	class ResourceRow2 : CalendarViewBase
 	{
-    	public PEJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent)
+    	public ResourceRow2(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent)
         	: base(calendar, parent)
     	{
         	_children = new System.Collections.Generic.List<ICalendarLayout>();
