@@ -76,7 +76,7 @@ namespace A
 				view.PF();
         }
         
-        public void BJ(KEJ view)
+        public void BJ(ResourceRow view)
         {
             if ((flags & IEJ.BJ) > 0)
 				view.PF();

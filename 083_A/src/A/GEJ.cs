@@ -521,9 +521,9 @@ namespace A
 				{
 					return (cell as ListColumnCell).Presenter.ChildrenGrid;
 				}
-				if (cell is KEJ && (cell as KEJ).Presenter != null)
+				if (cell is ResourceRow && (cell as ResourceRow).Presenter != null)
 				{
-					return (cell as KEJ).Presenter.ChildrenGrid;
+					return (cell as ResourceRow).Presenter.ChildrenGrid;
 				}
 				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
 				{
@@ -560,9 +560,9 @@ namespace A
 				{
 					return (cell as ListColumnCell).Presenter.ChildrenElements;
 				}
-				if (cell is KEJ && (cell as KEJ).Presenter != null)
+				if (cell is ResourceRow && (cell as ResourceRow).Presenter != null)
 				{
-					return (cell as KEJ).Presenter.ChildrenElements;
+					return (cell as ResourceRow).Presenter.ChildrenElements;
 				}
 				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
 				{
@@ -595,9 +595,9 @@ namespace A
 				{
 					return (cell as ListColumnCell).Presenter.ItemCollection;
 				}
-				if (cell is KEJ && (cell as KEJ).Presenter != null)
+				if (cell is ResourceRow && (cell as ResourceRow).Presenter != null)
 				{
-					return (cell as KEJ).Presenter.ItemCollection;
+					return (cell as ResourceRow).Presenter.ItemCollection;
 				}
 				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
 				{
@@ -630,9 +630,9 @@ namespace A
 				{
 					return (cell as ListColumnCell).Presenter.HiddenItemCollection;
 				}
-				if (cell is KEJ && (cell as KEJ).Presenter != null)
+				if (cell is ResourceRow && (cell as ResourceRow).Presenter != null)
 				{
-					return (cell as KEJ).Presenter.HiddenItemCollection;
+					return (cell as ResourceRow).Presenter.HiddenItemCollection;
 				}
 				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
 				{
@@ -1535,7 +1535,7 @@ namespace A
 			}
 			else
 			{
-				KEJ resourceCell = grid.Tag as KEJ;
+				ResourceRow resourceCell = grid.Tag as ResourceRow;
 				ResourceViewSettings resourceViewSettings = calendar.ResourceViewSettings;
 				int rowCount = this.maxLane + 1;
 				// A collapsed resource in lane style shows a single row, whatever the number of

@@ -76,7 +76,7 @@ namespace A
 				NotifyParent(view);
         }
         
-        public void BJ(KEJ view)
+        public void BJ(ResourceRow view)
         {
             if ((flags & IEJ.BJ) > 0)
 				NotifyParent(view);

@@ -7,7 +7,7 @@ namespace A {
 	using IxvoTran.Scheduling.Wpf;
 
 	/// <summary>
-	/// Resource-view cell holding one KEJ row per resource, all sharing the same start and end
+	/// Resource-view cell holding one ResourceRow row per resource, all sharing the same start and end
 	/// times.
 	/// </summary>
 	class ResourceRow2 : CalendarViewBase
@@ -77,7 +77,7 @@ namespace A {
         	{
             	foreach (Resource res in resources)
             	{
-                	_children.Add(new KEJ(Calendar, this, _startTime, _endTime, res, 0));
+                	_children.Add(new ResourceRow(Calendar, this, _startTime, _endTime, res, 0));
             	}
         	}
     	}
@@ -119,14 +119,14 @@ namespace A {
     	{
         	if (_children == null || _children.Count == 0)
             	return DateTime.MinValue;
-     	   return (_children[0] as KEJ).HF();
+     	   return (_children[0] as ResourceRow).HF();
     	}
 		public override DateTime QF()
     	{
         	if (_children == null || _children.Count == 0)
             	return DateTime.MaxValue;
 
-        	return (_children[0] as KEJ).QF();
+        	return (_children[0] as ResourceRow).QF();
     	}
 		/// <summary>
 		/// Visible bounds are read from the first row presenter's first and last chunk elements, so
@@ -137,7 +137,7 @@ namespace A {
         	if (_children == null || _children.Count == 0)
             	return DateTime.MinValue;
 
-        	CalendarViewBase timelineCell = (_children[0] as KEJ).Presenter.ChildrenElements[0].Tag as CalendarViewBase;
+        	CalendarViewBase timelineCell = (_children[0] as ResourceRow).Presenter.ChildrenElements[0].Tag as CalendarViewBase;
         	return timelineCell.HF();
     	}
 		public override DateTime YF()
@@ -145,7 +145,7 @@ namespace A {
         	if (_children == null || _children.Count == 0)
             	return DateTime.MaxValue;
 
-        	System.Collections.Generic.List<FrameworkElement> children = (_children[0] as KEJ).Presenter.ChildrenElements;
+        	System.Collections.Generic.List<FrameworkElement> children = (_children[0] as ResourceRow).Presenter.ChildrenElements;
         	CalendarViewBase timelineCell = children[children.Count - 1].Tag as CalendarViewBase;
         	return timelineCell.QF();
     	}
@@ -202,7 +202,7 @@ namespace A {
                 	if (Children.Count > 0)
                 	{
                    	 	if (Children[0].Children != null)
-                        	return (Children[0] as KEJ).VisibleCells;
+                        	return (Children[0] as ResourceRow).VisibleCells;
                 	}
             	}
             	return 0; 
@@ -217,7 +217,7 @@ namespace A {
                 	if (Children.Count > 0)
                 	{
                     	if (Children[0].Children != null)
-                        	return (Children[0] as KEJ).Children.Count;
+                        	return (Children[0] as ResourceRow).Children.Count;
                 	}
             	}
             	return 0; 
@@ -244,7 +244,7 @@ namespace A {
                 	{
                     	foreach (ICalendarLayout child in Children)
                     	{
-                        	KEJ cell = (KEJ)child;
+                        	ResourceRow cell = (ResourceRow)child;
                         	count += cell.MaxLane + 1;
                     	}
                 	}

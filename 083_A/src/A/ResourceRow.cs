@@ -12,8 +12,8 @@ namespace A {
 /// One resource row in the resource view, split into time chunks of the bottom timeline's unit. It
 /// raises PropertyChanged when Expanded changes.
 /// </summary>
-class KEJ  : CalendarViewBase, INotifyPropertyChanged {
-		public KEJ(Calendar calendar, ICalendarLayout parent, DateTime startTime, DateTime endTime, Resource resource, int lane) :
+class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
+		public ResourceRow(Calendar calendar, ICalendarLayout parent, DateTime startTime, DateTime endTime, Resource resource, int lane) :
       base(calendar, parent)
     	{
         	_startTime = startTime;
