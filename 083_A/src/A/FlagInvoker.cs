@@ -7,11 +7,11 @@ namespace A
     /// Visitor that rebuilds views by calling PF, but only for view kinds whose flag is set in the
     /// mask.
     /// </summary>
-    internal class FEJ : ILayoutVisitor
+    internal class FlagInvoker : ILayoutVisitor
     {
         private IEJ flags;
 
-        public FEJ(IEJ flags)
+        public FlagInvoker(IEJ flags)
         {
             this.flags = flags;
         }
