@@ -7,11 +7,11 @@ namespace A
     /// Visitor that asks a view's parent to handle the view, but only for view kinds whose flag is
     /// set in the mask.
     /// </summary>
-    internal class JEJ : ILayoutVisitor
+    internal class FlagNotifier : ILayoutVisitor
     {
         private IEJ flags;
 
-        public JEJ(IEJ flags)
+        public FlagNotifier(IEJ flags)
         {
             this.flags = flags;
         }
