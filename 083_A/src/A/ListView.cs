@@ -374,7 +374,7 @@ namespace A
 		}
 
 		internal IxvoTran.Scheduling.Wpf.ListColumnCellPresenter W;
-		internal GEJ ItemProcessor
+		internal LaneLayout ItemProcessor
 		{
 			get
 			{

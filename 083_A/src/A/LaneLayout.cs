@@ -13,7 +13,7 @@ using DateTime = System.DateTime;
 
 namespace A
 {
-	internal class GEJ
+	internal class LaneLayout
 	{
 		internal int I;
 
