@@ -9,82 +9,82 @@ namespace A
     /// </summary>
     internal class FlagNotifier : ILayoutVisitor
     {
-        private IEJ flags;
+        private CalendarFeatures flags;
 
-        public FlagNotifier(IEJ flags)
+        public FlagNotifier(CalendarFeatures flags)
         {
             this.flags = flags;
         }
 
         public void J(CellInfo view)
         {
-            if ((flags & IEJ.I) > 0)
+            if ((flags & CalendarFeatures.I) > 0)
 				NotifyParent(view);
         }
 
         public void V(PaddingDay view)
         {
-            if ((flags & IEJ.V) > 0)
+            if ((flags & CalendarFeatures.V) > 0)
 				NotifyParent(view);
         }
 
         public void W(MonthLayout view)
         {
-            if ((flags & IEJ.W) > 0)
+            if ((flags & CalendarFeatures.W) > 0)
 				NotifyParent(view);
         }
         
         public void K(ResourceWeekRow view)
         {
-            if ((flags & IEJ.K) > 0)
+            if ((flags & CalendarFeatures.K) > 0)
 				NotifyParent(view);
         }
         
         public void P(ResourceWeekGroup view)
         {
-            if ((flags & IEJ.P) > 0)
+            if ((flags & CalendarFeatures.P) > 0)
 				NotifyParent(view);
         }
 
         public void U(XZJ view)
         {
-            if ((flags & IEJ.U) > 0)
+            if ((flags & CalendarFeatures.U) > 0)
 				NotifyParent(view);
         }
 
         public void O(ListViewCellGroup view)
         {
-            if ((flags & IEJ.O) > 0)
+            if ((flags & CalendarFeatures.O) > 0)
 				NotifyParent(view);
         }
 
         public void IJ(SEJ view)
         {
-            if ((flags & IEJ.IJ) > 0)
+            if ((flags & CalendarFeatures.IJ) > 0)
 				NotifyParent(view);
         }
         
         public void JJ(ZEJ view)
         {
-            if ((flags & IEJ.JJ) > 0)
+            if ((flags & CalendarFeatures.JJ) > 0)
 				NotifyParent(view);
         }
         
         public void FJ(ResourceRow2 view)
         {
-            if ((flags & IEJ.FJ) > 0)
+            if ((flags & CalendarFeatures.FJ) > 0)
 				NotifyParent(view);
         }
         
         public void BJ(ResourceRow view)
         {
-            if ((flags & IEJ.BJ) > 0)
+            if ((flags & CalendarFeatures.BJ) > 0)
 				NotifyParent(view);
         }
         
         public void AJ(ListColumnCell view)
         {
-            if ((flags & IEJ.AJ) > 0)
+            if ((flags & CalendarFeatures.AJ) > 0)
                 NotifyParent(view);
         }
 
