@@ -64,7 +64,7 @@ namespace A
 				NotifyParent(view);
         }
         
-        public void JJ(ZEJ view)
+        public void JJ(AllDayHost view)
         {
             if ((flags & CalendarFeatures.JJ) > 0)
 				NotifyParent(view);

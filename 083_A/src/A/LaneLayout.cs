@@ -502,9 +502,9 @@ namespace A
 		{
 			if (allDay)
 			{
-				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
+				if (cell is AllDayHost && (cell as AllDayHost).Presenter != null)
 				{
-					return (cell as ZEJ).Presenter.AllDayHolder;
+					return (cell as AllDayHost).Presenter.AllDayHolder;
 				}
 			}
 			else
@@ -525,9 +525,9 @@ namespace A
 				{
 					return (cell as ResourceRow).Presenter.ChildrenGrid;
 				}
-				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
+				if (cell is AllDayHost && (cell as AllDayHost).Presenter != null)
 				{
-					return (cell as ZEJ).Presenter.ChildrenGrid;
+					return (cell as AllDayHost).Presenter.ChildrenGrid;
 				}
 			}
 			return null;
@@ -537,9 +537,9 @@ namespace A
 		{
 			if (allDay)
 			{
-				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
+				if (cell is AllDayHost && (cell as AllDayHost).Presenter != null)
 				{
-					Grid allDayHolder = (cell as ZEJ).Presenter.AllDayHolder;
+					Grid allDayHolder = (cell as AllDayHost).Presenter.AllDayHolder;
 					return new List<FrameworkElement>
 					{
 						allDayHolder.Children[0] as FrameworkElement
@@ -564,9 +564,9 @@ namespace A
 				{
 					return (cell as ResourceRow).Presenter.ChildrenElements;
 				}
-				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
+				if (cell is AllDayHost && (cell as AllDayHost).Presenter != null)
 				{
-					return (cell as ZEJ).Presenter.ChildrenElements;
+					return (cell as AllDayHost).Presenter.ChildrenElements;
 				}
 			}
 			return null;
@@ -576,9 +576,9 @@ namespace A
 		{
 			if (allDay)
 			{
-				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
+				if (cell is AllDayHost && (cell as AllDayHost).Presenter != null)
 				{
-					return (cell as ZEJ).Presenter.AllDayItemCollection;
+					return (cell as AllDayHost).Presenter.AllDayItemCollection;
 				}
 			}
 			else
@@ -599,9 +599,9 @@ namespace A
 				{
 					return (cell as ResourceRow).Presenter.ItemCollection;
 				}
-				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
+				if (cell is AllDayHost && (cell as AllDayHost).Presenter != null)
 				{
-					return (cell as ZEJ).Presenter.ItemCollection;
+					return (cell as AllDayHost).Presenter.ItemCollection;
 				}
 			}
 			return null;
@@ -611,9 +611,9 @@ namespace A
 		{
 			if (allDay)
 			{
-				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
+				if (cell is AllDayHost && (cell as AllDayHost).Presenter != null)
 				{
-					return (cell as ZEJ).Presenter.AllDayHiddenItemCollection;
+					return (cell as AllDayHost).Presenter.AllDayHiddenItemCollection;
 				}
 			}
 			else
@@ -634,9 +634,9 @@ namespace A
 				{
 					return (cell as ResourceRow).Presenter.HiddenItemCollection;
 				}
-				if (cell is ZEJ && (cell as ZEJ).Presenter != null)
+				if (cell is AllDayHost && (cell as AllDayHost).Presenter != null)
 				{
-					return (cell as ZEJ).Presenter.HiddenItemCollection;
+					return (cell as AllDayHost).Presenter.HiddenItemCollection;
 				}
 			}
 			return null;
@@ -644,18 +644,18 @@ namespace A
 
 		private List<FrameworkElement> GetProjections(CalendarViewBase cell, bool allDay)
 		{
-			if (cell is ZEJ && (cell as ZEJ).Presenter != null && !allDay)
+			if (cell is AllDayHost && (cell as AllDayHost).Presenter != null && !allDay)
 			{
-				return (cell as ZEJ).Presenter.ProjectionCollection;
+				return (cell as AllDayHost).Presenter.ProjectionCollection;
 			}
 			return null;
 		}
 
 		private List<FrameworkElement> GetHiddenProjections(CalendarViewBase cell, bool allDay)
 		{
-			if (cell is ZEJ && (cell as ZEJ).Presenter != null && !allDay)
+			if (cell is AllDayHost && (cell as AllDayHost).Presenter != null && !allDay)
 			{
-				return (cell as ZEJ).Presenter.HiddenProjectionCollection;
+				return (cell as AllDayHost).Presenter.HiddenProjectionCollection;
 			}
 			return null;
 		}
