@@ -46,7 +46,7 @@ namespace A
 				view.PF();
         }
 
-        public void U(XZJ view)
+        public void U(MonthRangeView view)
         {
             if ((flags & CalendarFeatures.U) > 0)
 				view.PF();

@@ -46,7 +46,7 @@ namespace A
 				NotifyParent(view);
         }
 
-        public void U(XZJ view)
+        public void U(MonthRangeView view)
         {
             if ((flags & CalendarFeatures.U) > 0)
 				NotifyParent(view);

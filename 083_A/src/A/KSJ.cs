@@ -23,7 +23,7 @@ namespace A
             switch (type)
             {
                 case CalendarView.MonthRange:
-                    return new XZJ(parent, null, date);
+                    return new MonthRangeView(parent, null, date);
 					
                 case CalendarView.SingleMonth:					
 					return new MonthLayout(parent, (ICalendarLayout)null, date);
