@@ -58,7 +58,7 @@ namespace A
 				view.PF();
         }
 
-        public void IJ(SEJ view)
+        public void IJ(TimetableLayout view)
         {
             if ((flags & CalendarFeatures.IJ) > 0)
 				view.PF();

@@ -58,7 +58,7 @@ namespace A
 				NotifyParent(view);
         }
 
-        public void IJ(SEJ view)
+        public void IJ(TimetableLayout view)
         {
             if ((flags & CalendarFeatures.IJ) > 0)
 				NotifyParent(view);

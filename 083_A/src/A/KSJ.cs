@@ -35,7 +35,7 @@ namespace A
                     return new ListViewCellGroup(parent, null, date);
 
                 case CalendarView.Timetable:
-                    return new SEJ(parent, null);
+                    return new TimetableLayout(parent, null);
 
 				case CalendarView.ResourceView:
                     return new ResourceRow2(parent, null);                    
