@@ -278,6 +278,6 @@ namespace A
             get { return new Size(0, 0); }        
         }
 
-        public abstract void SF(ILayoutVisitor visitor);
+        public abstract void Accept(ILayoutVisitor visitor);
     }
 }

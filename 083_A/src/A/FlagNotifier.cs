@@ -16,75 +16,75 @@ namespace A
             this.flags = flags;
         }
 
-        public void J(CellInfo view)
+        public void VisitCellLayout(CellInfo view)
         {
-            if ((flags & CalendarFeatures.I) > 0)
+            if ((flags & CalendarFeatures.CellLayout) > 0)
 				NotifyParent(view);
         }
 
-        public void V(PaddingDay view)
+        public void VisitRowLayout(PaddingDay view)
         {
-            if ((flags & CalendarFeatures.V) > 0)
+            if ((flags & CalendarFeatures.RowLayout) > 0)
 				NotifyParent(view);
         }
 
-        public void W(MonthLayout view)
+        public void VisitColumnLayout(MonthLayout view)
         {
-            if ((flags & CalendarFeatures.W) > 0)
+            if ((flags & CalendarFeatures.ColumnLayout) > 0)
 				NotifyParent(view);
         }
         
-        public void K(ResourceWeekRow view)
+        public void VisitItemLayout(ResourceWeekRow view)
         {
-            if ((flags & CalendarFeatures.K) > 0)
+            if ((flags & CalendarFeatures.ItemLayout) > 0)
 				NotifyParent(view);
         }
         
-        public void P(ResourceWeekGroup view)
+        public void VisitGroupLayout(ResourceWeekGroup view)
         {
-            if ((flags & CalendarFeatures.P) > 0)
+            if ((flags & CalendarFeatures.GroupLayout) > 0)
 				NotifyParent(view);
         }
 
-        public void U(MonthRangeView view)
+        public void VisitHeaderLayout(MonthRangeView view)
         {
-            if ((flags & CalendarFeatures.U) > 0)
+            if ((flags & CalendarFeatures.HeaderLayout) > 0)
 				NotifyParent(view);
         }
 
-        public void O(ListViewCellGroup view)
+        public void VisitTaskLayout(ListViewCellGroup view)
         {
-            if ((flags & CalendarFeatures.O) > 0)
+            if ((flags & CalendarFeatures.TaskLayout) > 0)
 				NotifyParent(view);
         }
 
-        public void IJ(TimetableLayout view)
+        public void VisitTimetableLayout(TimetableLayout view)
         {
-            if ((flags & CalendarFeatures.IJ) > 0)
+            if ((flags & CalendarFeatures.TimetableLayout) > 0)
 				NotifyParent(view);
         }
         
-        public void JJ(AllDayHost view)
+        public void VisitDayLayout(AllDayHost view)
         {
-            if ((flags & CalendarFeatures.JJ) > 0)
+            if ((flags & CalendarFeatures.DayLayout) > 0)
 				NotifyParent(view);
         }
         
-        public void FJ(ResourceRow2 view)
+        public void VisitMonthLayout(ResourceRow2 view)
         {
-            if ((flags & CalendarFeatures.FJ) > 0)
+            if ((flags & CalendarFeatures.MonthLayout) > 0)
 				NotifyParent(view);
         }
         
-        public void BJ(ResourceRow view)
+        public void VisitWeekLayout(ResourceRow view)
         {
-            if ((flags & CalendarFeatures.BJ) > 0)
+            if ((flags & CalendarFeatures.WeekLayout) > 0)
 				NotifyParent(view);
         }
         
-        public void AJ(ListColumnCell view)
+        public void VisitResourceLayout(ListColumnCell view)
         {
-            if ((flags & CalendarFeatures.AJ) > 0)
+            if ((flags & CalendarFeatures.ResourceLayout) > 0)
                 NotifyParent(view);
         }
 

@@ -239,9 +239,9 @@ namespace A
 			}
 		}
 
-		public override void SF(ILayoutVisitor visitor)
+		public override void Accept(ILayoutVisitor visitor)
 		{
-			visitor.O(this);
+			visitor.VisitTaskLayout(this);
 		}
 
 		/// <summary>
@@ -603,9 +603,9 @@ namespace A
 			lastIndex = last;			
 		}
 
-		public override void SF(ILayoutVisitor visitor)
+		public override void Accept(ILayoutVisitor visitor)
 		{
-			visitor.AJ(this);
+			visitor.VisitResourceLayout(this);
 		}
 
 		internal List<FrameworkElement> CellGridChildren

@@ -360,9 +360,9 @@ namespace A
 			return monthEnd;
 		}
 
-		public override void SF(ILayoutVisitor visitor)
+		public override void Accept(ILayoutVisitor visitor)
 		{
-			visitor.W(this);
+			visitor.VisitColumnLayout(this);
 		}
 
 		internal List<FrameworkElement> CellGridChildren

@@ -301,9 +301,9 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
         	get { return _firstVisible; }
         	set { _firstVisible = value; }
     	}      	
-		public override void SF(ILayoutVisitor visitor)
+		public override void Accept(ILayoutVisitor visitor)
     	{
-        	visitor.BJ(this);
+        	visitor.VisitWeekLayout(this);
     	}
 
     	internal List<FrameworkElement> CellGridChildren

@@ -155,9 +155,9 @@ namespace A {
         	get { return _children; }
     	}
 
-		public override void SF(ILayoutVisitor visitor)
+		public override void Accept(ILayoutVisitor visitor)
     	{
-        	visitor.FJ(this);
+        	visitor.VisitMonthLayout(this);
     	}       
 		/// <summary>
 		/// An empty-slot click is aligned to the timeline unit before showing. An item is shown at

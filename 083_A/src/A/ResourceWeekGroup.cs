@@ -66,9 +66,9 @@ namespace A {
 
         	return false;
     	}
-		public override void SF(ILayoutVisitor visitor)
+		public override void Accept(ILayoutVisitor visitor)
     	{
-        	visitor.P(this);
+        	visitor.VisitGroupLayout(this);
     	}
 		public override FrameworkElement KF()
     	{

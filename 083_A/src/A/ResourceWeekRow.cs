@@ -208,9 +208,9 @@ namespace A
             }
         }
         
-        public override void SF(ILayoutVisitor visitor)
+        public override void Accept(ILayoutVisitor visitor)
         {
-            visitor.K(this);
+            visitor.VisitItemLayout(this);
         }
         
         /// <summary>

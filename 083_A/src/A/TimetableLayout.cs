@@ -379,6 +379,6 @@ namespace A
 
     public override List<ICalendarLayout> Children => this.columns;
 
-    public override void SF(ILayoutVisitor visitor) => visitor.IJ(this);
+    public override void Accept(ILayoutVisitor visitor) => visitor.VisitTimetableLayout(this);
   }
 }
