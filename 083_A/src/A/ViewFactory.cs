@@ -10,9 +10,9 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 
 namespace A
 {
-    internal sealed class KSJ
+    internal sealed class ViewFactory
     {
-        private KSJ() { }
+        private ViewFactory() { }
 
         /// <summary>
         /// Builds the root view for the given mode, with no parent and no resource. An unlisted
