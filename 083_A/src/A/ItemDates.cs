@@ -5,9 +5,9 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-	internal sealed class SSJ
+	internal sealed class ItemDates
 	{
-		private SSJ()
+		private ItemDates()
 		{
 		}
 
@@ -17,7 +17,7 @@ namespace A
 		public static bool I(DateTime start, DateTime end, Item item)
 		{
 			DateTime date = item.StartTime.Date;
-			DateTime date2 = SSJ.J(item);
+			DateTime date2 = ItemDates.J(item);
 			if (date <= end.Date)
 			{
 				return start.Date <= date2;
@@ -27,7 +27,7 @@ namespace A
 
 		public static DateTime J(Item item)
 		{
-			return SSJ.J(item.AllDayEvent, item.StartTime, item.EndTime);
+			return ItemDates.J(item.AllDayEvent, item.StartTime, item.EndTime);
 		}
 
 		/// <summary>
@@ -62,7 +62,7 @@ namespace A
 
 		public static USJ V(Item item, GroupType type, DateTime rangeStart, DateTime rangeEnd, Resource compare)
 		{
-			return SSJ.V(item, DateTime.MinValue, DateTime.MinValue, type, rangeStart, rangeEnd, compare);
+			return ItemDates.V(item, DateTime.MinValue, DateTime.MinValue, type, rangeStart, rangeEnd, compare);
 		}
 
 		/// <summary>
