@@ -64,13 +64,13 @@ namespace A
             DateTime cts = start;
             // The start is snapped to a unit boundary before stepping, so the first unit can begin
             // before start. That is why t3 below is clamped up to start.
-            cts = HEJ.W(cts, timeline.Unit, timeline.UnitCount);
-            cts = HEJ.K(cts, timeline.Unit, timeline.UnitCount);
+            cts = TimelineScaling.W(cts, timeline.Unit, timeline.UnitCount);
+            cts = TimelineScaling.K(cts, timeline.Unit, timeline.UnitCount);
 
             // A do-while builds at least one unit even when start is not before end.
             do
             {
-                DateTime t2 = HEJ.P(cts, timeline.Unit, timeline.UnitCount);
+                DateTime t2 = TimelineScaling.P(cts, timeline.Unit, timeline.UnitCount);
                 DateTime t3 = cts;
                 if (t3 < start)
                     t3 = start;

@@ -54,19 +54,19 @@ namespace A {
     	}
 		/// <summary>
 		/// The start is aligned to the timeline unit; if alignment moved it past Calendar.Date,
-		/// HEJ.K is applied so the range still covers that date. The end is aligned the same way.
+		/// TimelineScaling.K is applied so the range still covers that date. The end is aligned the same way.
 		/// </summary>
 		public override void PF()
     	{
         	TimelineSettings timelineSettings = Calendar.ResourceViewSettings.BottomTimelineSettings;
 
         	_startTime = Calendar.Date;
-        	_startTime = HEJ.W(_startTime, timelineSettings.Unit, timelineSettings.UnitCount);
+        	_startTime = TimelineScaling.W(_startTime, timelineSettings.Unit, timelineSettings.UnitCount);
         	if (_startTime > Calendar.Date)
-            	_startTime = HEJ.K(_startTime, timelineSettings.Unit, timelineSettings.UnitCount);
+            	_startTime = TimelineScaling.K(_startTime, timelineSettings.Unit, timelineSettings.UnitCount);
 
         	_endTime = Calendar.EndDate;
-        	_endTime = HEJ.W(_endTime, timelineSettings.Unit, timelineSettings.UnitCount);
+        	_endTime = TimelineScaling.W(_endTime, timelineSettings.Unit, timelineSettings.UnitCount);
 
         	System.Collections.ICollection resources = Calendar.GV();
         	_children.Clear();
@@ -168,7 +168,7 @@ namespace A {
         	if (item == null)
         	{
             	TimelineSettings timelineSettings = Calendar.ResourceViewSettings.BottomTimelineSettings;
-            	DateTime d = HEJ.P(date, timelineSettings.Unit, timelineSettings.UnitCount);
+            	DateTime d = TimelineScaling.P(date, timelineSettings.Unit, timelineSettings.UnitCount);
             	_presenter.AJ(d, r);
         	}
         	else
@@ -186,7 +186,7 @@ namespace A {
     	{
         	ResourceViewSettings prof = Calendar.ResourceViewSettings;
         	DateTime startTime = HF();
-        	long unitTicks = HEJ.U(prof.BottomTimelineSettings.Unit, prof.BottomTimelineSettings.UnitCount).Ticks;
+        	long unitTicks = TimelineScaling.U(prof.BottomTimelineSettings.Unit, prof.BottomTimelineSettings.UnitCount).Ticks;
         	float column = (float)System.Math.Round((float)(date.Ticks - startTime.Ticks) / unitTicks);
 
         	ScrollPosition = new Point((int)column, ScrollPosition.Y);

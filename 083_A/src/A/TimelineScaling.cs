@@ -8,9 +8,9 @@ namespace A
 	/// Static helpers for the resource view's three timeline rows and for date arithmetic by time
 	/// unit; the private constructor blocks instances.
 	/// </summary>
-	internal sealed class HEJ
+	internal sealed class TimelineScaling
 	{
-		private HEJ() { }
+		private TimelineScaling() { }
 
 		private static DateTime[] monthEnds = new DateTime[]
 		{
