@@ -117,7 +117,7 @@ namespace A
                     {
                         Child = text,
                         Width = i / scale,
-                        Tag = new JZJ<DateTime, DateTime>(t3, t4),
+                        Tag = new Pair<DateTime, DateTime>(t3, t4),
                         Background = Brushes.Transparent,
                     };
 
@@ -154,9 +154,9 @@ namespace A
                     e.RightButton,
                     e.ClickCount));
             }
-            else if (border.Tag is JZJ<DateTime, DateTime>)
+            else if (border.Tag is Pair<DateTime, DateTime>)
             {
-                JZJ<DateTime, DateTime> range = border.Tag as JZJ<DateTime, DateTime>;
+                Pair<DateTime, DateTime> range = border.Tag as Pair<DateTime, DateTime>;
 
                 Rect r = TUJ.J(border, calendar);
                 DateTime min = range.First;

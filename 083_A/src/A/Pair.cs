@@ -4,17 +4,17 @@ namespace A
     /// Mutable pair of two values. The parameterless constructor leaves both at their type
     /// defaults.
     /// </summary>
-    internal class JZJ<T0, T1>
+    internal class Pair<T0, T1>
     {
         private T0 first;
 
         private T1 second;
 
-        public JZJ()
+        public Pair()
         {
         }
 
-        public JZJ(T0 first, T1 second)
+        public Pair(T0 first, T1 second)
         {
             this.first = first;
             this.second = second;
