@@ -7,7 +7,7 @@ namespace A
     /// Linear undo/redo history. Entries after currentIndex are redo candidates; currentIndex is -1
     /// when nothing can be undone.
     /// </summary>
-    internal class RSJ
+    internal class UndoManager
     {
         private Schedule schedule;
 
@@ -17,7 +17,7 @@ namespace A
         private CompositeCommand compositeCommand;
         private int compositeDepth = 0;
 
-        public RSJ(Schedule schedule)
+        public UndoManager(Schedule schedule)
         {
             this.schedule = schedule;
         }
