@@ -42,7 +42,7 @@ namespace A
 			{
 				if (dateTime.Hour != 0 || dateTime.Minute != 0)
 				{
-					dateTime = dateTime.Date + GSJ.I;
+					dateTime = dateTime.Date + TimeSpanFactory.I;
 				}
 				else
 				{
@@ -55,7 +55,7 @@ namespace A
 			}
 			if (dateTime.Date > itemStart.Date)
 			{
-				return dateTime.Date - GSJ.I;
+				return dateTime.Date - TimeSpanFactory.I;
 			}
 			return dateTime.Date;
 		}

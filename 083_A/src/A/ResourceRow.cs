@@ -111,15 +111,15 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
         	switch (unit)
         	{
             	case TimeUnit.Second:
-                	return dtm + GSJ.IJ(count);
+                	return dtm + TimeSpanFactory.IJ(count);
             	case TimeUnit.Minute:
-                	return dtm + GSJ.JJ(count);
+                	return dtm + TimeSpanFactory.JJ(count);
             	case TimeUnit.Hour:
-                	return dtm + GSJ.FJ(count);
+                	return dtm + TimeSpanFactory.FJ(count);
             	case TimeUnit.Day:
-                	return dtm + GSJ.BJ(count);
+                	return dtm + TimeSpanFactory.BJ(count);
             	case TimeUnit.Week:
-                	return dtm + GSJ.BJ(count * 7);
+                	return dtm + TimeSpanFactory.BJ(count * 7);
             	case TimeUnit.Month:
             	{
                 	DateTime result = dtm;

@@ -159,15 +159,15 @@ namespace A
 
             DateTime start = Calendar.Date;
             while (start.DayOfWeek != format.FirstDayOfWeek)
-                start -= GSJ.I;
+                start -= TimeSpanFactory.I;
 
             if (format.FirstDayOfWeek == Calendar.SecondWeekendDay && settings.GroupWeekends)
-                start -= GSJ.I;
+                start -= TimeSpanFactory.I;
 
             // The loop bound is inclusive, so the cell for EndDate's day is created too.
             int days = (int)(Calendar.EndDate - start).TotalDays;
             for (int i = 0; i <= days; i++)
-                children.Add(new CellInfo(Calendar, this, start + GSJ.BJ(i), reference, TimeUnit.Day));
+                children.Add(new CellInfo(Calendar, this, start + TimeSpanFactory.BJ(i), reference, TimeUnit.Day));
         }
         
         public Resource Reference

@@ -223,15 +223,15 @@ namespace A
 			switch (unit)
 			{
 				case TimeUnit.Second:
-					return date - GSJ.IJ(count);
+					return date - TimeSpanFactory.IJ(count);
 				case TimeUnit.Minute:
-					return date - GSJ.JJ(count);
+					return date - TimeSpanFactory.JJ(count);
 				case TimeUnit.Hour:
-					return date - GSJ.FJ(count);
+					return date - TimeSpanFactory.FJ(count);
 				case TimeUnit.Day:
-					return date - GSJ.BJ(count);
+					return date - TimeSpanFactory.BJ(count);
 				case TimeUnit.Week:
-					return date - GSJ.BJ(count * 7);
+					return date - TimeSpanFactory.BJ(count * 7);
 				case TimeUnit.Month:
 					DateTime result = date;
 					for (; count > 0; --count)
@@ -245,7 +245,7 @@ namespace A
 							month = 12;
 						}
 						int days = DateTime.DaysInMonth(year, month);
-						result -= GSJ.BJ(days);
+						result -= TimeSpanFactory.BJ(days);
 					}
 					return result;
 				case TimeUnit.Year:
@@ -271,15 +271,15 @@ namespace A
 			switch (unit)
 			{
 				case TimeUnit.Second:
-					return date + GSJ.IJ(count);
+					return date + TimeSpanFactory.IJ(count);
 				case TimeUnit.Minute:
-					return date + GSJ.JJ(count);
+					return date + TimeSpanFactory.JJ(count);
 				case TimeUnit.Hour:
-					return date + GSJ.FJ(count);
+					return date + TimeSpanFactory.FJ(count);
 				case TimeUnit.Day:
-					return date + GSJ.BJ(count);
+					return date + TimeSpanFactory.BJ(count);
 				case TimeUnit.Week:
-					return date + GSJ.BJ(count * 7);
+					return date + TimeSpanFactory.BJ(count * 7);
 				case TimeUnit.Month:
 					DateTime result = date;
 					if (count > 0)
@@ -308,19 +308,19 @@ namespace A
 			switch (unit)
 			{
 				case TimeUnit.Second:
-					ticks = GSJ.IJ(1).Ticks;
+					ticks = TimeSpanFactory.IJ(1).Ticks;
 					break;
 				case TimeUnit.Minute:
-					ticks = GSJ.JJ(1).Ticks;
+					ticks = TimeSpanFactory.JJ(1).Ticks;
 					break;
 				case TimeUnit.Hour:
-					ticks = GSJ.FJ(1).Ticks;
+					ticks = TimeSpanFactory.FJ(1).Ticks;
 					break;
 				case TimeUnit.Day:
-					ticks = GSJ.BJ(1).Ticks;
+					ticks = TimeSpanFactory.BJ(1).Ticks;
 					break;
 				case TimeUnit.Week:
-					ticks = GSJ.BJ(7).Ticks;
+					ticks = TimeSpanFactory.BJ(7).Ticks;
 					break;
 			}
 			return TimeSpan.FromTicks((long)(ticks * factor));

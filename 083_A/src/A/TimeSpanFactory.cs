@@ -2,7 +2,7 @@ using System;
 
 namespace A
 {
-	internal static class GSJ
+	internal static class TimeSpanFactory
 	{
 		/// <summary>
 		/// TimeSpan ticks are 100 ns. These are one day, minus one day, one week, minus one week,
