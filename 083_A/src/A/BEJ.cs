@@ -40,8 +40,8 @@ namespace A
             // start time is considered.
             if (calendar.KeepItemOrder)
             {
-                YSJ properties = calendar.RG(itemA);
-                YSJ otherProperties = calendar.RG(itemB);
+                ItemLayoutState properties = calendar.RG(itemA);
+                ItemLayoutState otherProperties = calendar.RG(itemB);
                 if (properties.CreationTime.HasValue)
                 {
                     if (otherProperties.CreationTime.HasValue)

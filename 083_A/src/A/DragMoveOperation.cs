@@ -689,7 +689,7 @@ namespace A
 			// the same order and length as the lists captured at construction.
 			for (int i = 0; i < selection.Items.Length; i++)
 			{
-				YSJ itemStatus = this.calendar.RG(selection.Items[i]);
+				ItemLayoutState itemStatus = this.calendar.RG(selection.Items[i]);
 
 				itemStatus.ListLane = this.OldLane[i];
 				itemStatus.ActualListLane = this.OldLane[i];

@@ -42,7 +42,7 @@ namespace A
 		/// up through the lanes above it until one overlaps the time range. With no occupancy data
 		/// the span is 1.
 		/// </summary>
-		private int GetLaneSpan(YSJ itemData, DateTime start, DateTime end)
+		private int GetLaneSpan(ItemLayoutState itemData, DateTime start, DateTime end)
 		{
 			int span = 1;
 			if (this.occupied != null)
@@ -1221,7 +1221,7 @@ namespace A
 					DateTime start = this.GetDisplayStart(presenter, calendar);
 					DateTime end = this.GetDisplayEnd(presenter, calendar);
 					Thickness margin = default(Thickness);
-					YSJ itemData = presenter.ItemData;
+					ItemLayoutState itemData = presenter.ItemData;
 					int firstLane = 0;
 					// In free drag the item first tries its stored lane, so it stays where it was
 					// dropped unless that lane is taken; -1 means no stored lane and counts as
@@ -1454,7 +1454,7 @@ namespace A
 				ItemPresenter itemPresenter = items[i] as ItemPresenter;
 				DateTime start = this.GetDisplayStart(itemPresenter, calendar);
 				DateTime end = this.GetDisplayEnd(itemPresenter, calendar);
-				YSJ itemData = itemPresenter.ItemData;
+				ItemLayoutState itemData = itemPresenter.ItemData;
 				if ((calendar.ResourceViewSettings.ViewStyle != ResourceViewStyle.Rows && calendar.CurrentView == CalendarView.ResourceView) || calendar.VG(itemPresenter, grid))
 				{
 					int firstLane = 0;

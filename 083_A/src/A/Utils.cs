@@ -75,8 +75,8 @@ namespace A
 
             if (calendar.CurrentView == CalendarView.List && calendar.ListViewSettings.FreeDrag)
             {
-                YSJ aInfo = calendar.RG(a);
-                YSJ bInfo = calendar.RG(b);
+                ItemLayoutState aInfo = calendar.RG(a);
+                ItemLayoutState bInfo = calendar.RG(b);
 
                 var aLane = aInfo.ListLane;
                 var bLane = bInfo.ListLane;
@@ -101,8 +101,8 @@ namespace A
 
             if(calendar.KeepItemOrder)
             {
-                YSJ aInfo = calendar.RG(a);
-                YSJ bInfo = calendar.RG(b);
+                ItemLayoutState aInfo = calendar.RG(a);
+                ItemLayoutState bInfo = calendar.RG(b);
                 // Applies only when both creation times are set and differ; the newer item sorts
                 // earlier.
                 if (aInfo.CreationTime.HasValue && bInfo.CreationTime.HasValue && aInfo.CreationTime.Value != bInfo.CreationTime.Value)

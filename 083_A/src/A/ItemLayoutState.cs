@@ -6,7 +6,7 @@ namespace A
     /// Per-item layout state: the requested list lane (-1 means none), the forced priority, and the
     /// lane actually used.
     /// </summary>
-    internal sealed class YSJ
+    internal sealed class ItemLayoutState
 	{
         private System.Nullable<System.DateTime> creationTime;
 
@@ -20,7 +20,7 @@ namespace A
 
         private int actualListLane;
 
-		public YSJ()
+		public ItemLayoutState()
 		{
 			this.listLane = -1;
 			this.forcePriority = 0;
@@ -31,7 +31,7 @@ namespace A
 		/// Copies only the lane and priority values. The snap times and creation time are not
 		/// copied.
 		/// </summary>
-		public void U(YSJ other)
+		public void U(ItemLayoutState other)
 		{
 			this.ListLane = other.ListLane;
 			this.ForcePriority = other.ForcePriority;
