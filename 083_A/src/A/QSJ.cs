@@ -26,7 +26,7 @@ namespace A
 				{
 					return bitmapImage;
 				}
-				bitmapImage = HSJ.V(name);
+				bitmapImage = ImageLoader.V(name);
 				QSJ.cache.Add(name, bitmapImage);
 				return bitmapImage;
 			}
