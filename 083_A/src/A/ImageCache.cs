@@ -4,13 +4,13 @@ using System.Windows.Media.Imaging;
 
 namespace A
 {
-	internal static class QSJ
+	internal static class ImageCache
 	{
 		private static Dictionary<string, BitmapImage> cache;
 
-		static QSJ()
+		static ImageCache()
 		{
-			QSJ.cache = new Dictionary<string, BitmapImage>();
+			ImageCache.cache = new Dictionary<string, BitmapImage>();
 		}
 
 		/// <summary>
@@ -19,15 +19,15 @@ namespace A
 		/// </summary>
 		public static BitmapImage J(string name)
 		{
-			lock (typeof(QSJ))
+			lock (typeof(ImageCache))
 			{
 				BitmapImage bitmapImage = null;
-				if (QSJ.cache.TryGetValue(name, out bitmapImage))
+				if (ImageCache.cache.TryGetValue(name, out bitmapImage))
 				{
 					return bitmapImage;
 				}
 				bitmapImage = ImageLoader.V(name);
-				QSJ.cache.Add(name, bitmapImage);
+				ImageCache.cache.Add(name, bitmapImage);
 				return bitmapImage;
 			}
 		}
