@@ -7,34 +7,34 @@ namespace A
     /// viewport and the right side is what remains after it. For example Offset 100, ViewPort 300
     /// and Extent 1000 give Left 100 and Right 600.
     /// </summary>
-    internal class IZJ : DependencyObject
+    internal class ScrollViewportThickness : DependencyObject
     {
         public static DependencyProperty OffsetProperty = 
                 DependencyProperty.Register(
                 "Offset", 
                 typeof(double), 
-                typeof(IZJ), 
+                typeof(ScrollViewportThickness), 
                 new PropertyMetadata(0.0, new PropertyChangedCallback(OnOffsetChanged)));
 
         public static DependencyProperty ExtentProperty =
                 DependencyProperty.Register(
                 "Extent",
                 typeof(double),
-                typeof(IZJ),
+                typeof(ScrollViewportThickness),
                 new PropertyMetadata(0.0, new PropertyChangedCallback(OnExtentChanged)));
 
         public static DependencyProperty ViewPortProperty =
                 DependencyProperty.Register(
                 "ViewPort",
                 typeof(double),
-                typeof(IZJ),
+                typeof(ScrollViewportThickness),
                 new PropertyMetadata(0.0, new PropertyChangedCallback(OnViewPortChanged)));
 
         public static DependencyProperty ThicknessProperty =
                 DependencyProperty.Register(
                 "Thickness",
                 typeof(Thickness),
-                typeof(IZJ));
+                typeof(ScrollViewportThickness));
 
         /// <summary>
         /// Each of the three inputs recomputes the whole margin, so changing them one at a time
@@ -44,7 +44,7 @@ namespace A
             DependencyObject d,
             DependencyPropertyChangedEventArgs e)
         {
-            (d as IZJ).UpdateThickness();
+            (d as ScrollViewportThickness).UpdateThickness();
         }
 
         public double Offset
@@ -57,7 +57,7 @@ namespace A
             DependencyObject d,
             DependencyPropertyChangedEventArgs e)
         {
-            (d as IZJ).UpdateThickness();
+            (d as ScrollViewportThickness).UpdateThickness();
         }
 
         public double Extent
@@ -70,7 +70,7 @@ namespace A
             DependencyObject d,
             DependencyPropertyChangedEventArgs e)
         {
-            (d as IZJ).UpdateThickness();
+            (d as ScrollViewportThickness).UpdateThickness();
         }
 
         public double ViewPort
