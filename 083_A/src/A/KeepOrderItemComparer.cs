@@ -11,15 +11,15 @@ namespace A
     /// Orders items for display. The parameterless constructor leaves calendar null, so Compare
     /// would throw when it reads KeepItemOrder.
     /// </summary>
-    internal class BEJ : IComparer<Item>, IComparer
+    internal class KeepOrderItemComparer : IComparer<Item>, IComparer
     {
         private Calendar calendar;
 
-        public BEJ()
+        public KeepOrderItemComparer()
         {
         }
 
-        public BEJ(Calendar calendar)
+        public KeepOrderItemComparer(Calendar calendar)
         {
             this.calendar = calendar;
         }
