@@ -4,12 +4,12 @@ using IxvoTran.Scheduling;
 
 namespace A
 {
-    internal class ESJ : IEqualityComparer<Item>
+    internal class RecurrenceItemComparer : IEqualityComparer<Item>
     {
         private bool noExceptions;
 
-        public ESJ() : this(true) { }
-        public ESJ(bool noExceptions)
+        public RecurrenceItemComparer() : this(true) { }
+        public RecurrenceItemComparer(bool noExceptions)
         {
             this.noExceptions = noExceptions;
         }
