@@ -7,9 +7,9 @@ namespace A
     /// <summary>
     /// Day cell marked as today.
     /// </summary>
-    internal class BZJ : CellInfo
+    internal class TodayCell : CellInfo
     {
-        public BZJ(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
+        public TodayCell(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent, DateTime date)
                 : base(calendar, parent, date, null, TimeUnit.Day)
         {
         }
