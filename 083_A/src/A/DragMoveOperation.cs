@@ -117,7 +117,7 @@ namespace A
 		/// Updates the start and the end times of the selected items.
 		/// </summary>
 		/// <param name="e">Current state of the pointing device and mouse buttons.</param>
-		public override void Advance(MouseEventArgs e, XEJ arg)
+		public override void Advance(MouseEventArgs e, HitTestRecord arg)
 		{
 			ItemSelection selection = this.calendar.ItemSelection;
 			DateTime mouseTime = arg.SnapDate;

@@ -14,7 +14,7 @@ namespace A
 		/// Advances the operation to its next state.
 		/// </summary>
 		/// <param name="e">Current state of the pointing device and mouse buttons.</param>
-		public virtual void Advance(MouseEventArgs e, XEJ arg)
+		public virtual void Advance(MouseEventArgs e, HitTestRecord arg)
 		{
 		}
 

@@ -7,7 +7,7 @@ namespace A {
 	/// Hit-test record: the item, cell, resize, header and timeline elements found at a point, plus
 	/// the snapped date and the owning cell.
 	/// </summary>
-	class XEJ
+	class HitTestRecord
 	{
     	internal ItemPresenter ItemElement 
     	{ 
