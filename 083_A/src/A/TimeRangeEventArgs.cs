@@ -5,12 +5,12 @@ namespace A
 	/// <summary>
 	/// Event data carrying a start and end time; no ordering between them is enforced.
 	/// </summary>
-	internal class YEJ : EventArgs
+	internal class TimeRangeEventArgs : EventArgs
 	{
 		private DateTime start;
 		private DateTime end;
 
-		public YEJ(DateTime start, DateTime end)
+		public TimeRangeEventArgs(DateTime start, DateTime end)
 		{
 			this.start = start;
 			this.end = end;
