@@ -7,12 +7,12 @@ namespace A
 	/// Exposes a ScrollViewer offset as a dependency property so it can be animated or bound, which
 	/// ScrollViewer's own offsets do not allow.
 	/// </summary>
-	internal class LEJ : DependencyObject
+	internal class ScrollOffsetMediator : DependencyObject
 	{
 		private ScrollViewer scrollViewer;
 		private bool horizontal;
 
-		public LEJ(ScrollViewer scrollViewer, bool horizontal)
+		public ScrollOffsetMediator(ScrollViewer scrollViewer, bool horizontal)
 		{
 			this.scrollViewer = scrollViewer;
 			this.horizontal = horizontal;
@@ -21,12 +21,12 @@ namespace A
 		/// <summary>
 		/// Default 0.0; every change scrolls the wrapped viewer immediately.
 		/// </summary>
-		public static DependencyProperty I = DependencyProperty.Register(LZJ.J(22372), typeof(double), typeof(LEJ),
+		public static DependencyProperty I = DependencyProperty.Register(LZJ.J(22372), typeof(double), typeof(ScrollOffsetMediator),
 			new PropertyMetadata(0.0, new PropertyChangedCallback(OnOffsetChanged)));
 
 		private static void OnOffsetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			LEJ value = d as LEJ;
+			ScrollOffsetMediator value = d as ScrollOffsetMediator;
 
 			// Only one axis is driven, chosen at construction.
 			if (value.horizontal)
@@ -39,11 +39,11 @@ namespace A
 		{
 			get
 			{
-				return (double)GetValue(LEJ.I);
+				return (double)GetValue(ScrollOffsetMediator.I);
 			}
 			set
 			{
-				SetValue(LEJ.I, value);
+				SetValue(ScrollOffsetMediator.I, value);
 			}
 		}
 
