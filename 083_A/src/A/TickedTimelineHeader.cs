@@ -12,7 +12,7 @@ namespace A
     /// Horizontal header strip where each time unit gets a one-pixel tick cell followed by a text
     /// cell, so Children alternates tick, text, tick, text.
     /// </summary>
-    internal class FZJ : StackPanel
+    internal class TickedTimelineHeader : StackPanel
     {
         #region Fields
         IxvoTran.Scheduling.Wpf.Calendar calendar;
@@ -29,7 +29,7 @@ namespace A
 
         #endregion
 
-        public FZJ(
+        public TickedTimelineHeader(
             DateTime start,
             DateTime end,
             IxvoTran.Scheduling.Wpf.Calendar calendar,
