@@ -15,7 +15,7 @@ namespace A
 
         internal IxvoTran.Scheduling.Wpf.MonthCellPresenter cellPresenter;
         private DateTime date;
-        private List<CNA> cells;
+        private List<ICell> cells;
         private int daysInMonth;
         private DateTime start;
         private DateTime end;
@@ -37,7 +37,7 @@ namespace A
         /// <param name="owner">The owner calendar.</param>
         /// <param name="parent">The parent cell.</param>
         /// <param name="d">The cell date.</param>
-        public FDA(IxvoTran.Scheduling.Wpf.Calendar owner, CNA parent, DateTime d)
+        public FDA(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d)
             : this(owner, parent, d, owner.MonthSettings.ShowPaddingDays,
                     owner.MonthSettings.ShowPaddingDays, true) { }
 
@@ -50,7 +50,7 @@ namespace A
         /// <param name="leading">Whether the month grid contains cells from the previous month.</param>
         /// <param name="trailing">Whether the month grid contains cells from the next month.</param>
         /// <param name="header">Whether the month grid contains a header row.</param>
-        public FDA(IxvoTran.Scheduling.Wpf.Calendar owner, CNA parent, DateTime d,
+        public FDA(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d,
             bool leading, bool trailing, bool header)
             : base(owner, parent)
         {
@@ -239,7 +239,7 @@ namespace A
               /// </summary>
               public override void HZ()
               {
-                  cells = new List<CNA>();
+                  cells = new List<ICell>();
 
                   // In SingleMonth view the date is reset from Calendar.Date with the current
                   // padding flags. This must happen before start is read below.
@@ -401,7 +401,7 @@ namespace A
                   }
               }
 
-              public override List<CNA> Children
+              public override List<ICell> Children
               {
                   get
                   {

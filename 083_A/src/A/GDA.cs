@@ -16,7 +16,7 @@ namespace A
         internal IxvoTran.Scheduling.Wpf.ListCellPresenter cellPresenter;
         private DateTime date;
 
-        private List<CNA> columnCells = null;
+        private List<ICell> columnCells = null;
         private int leadingCells;
         private int trailingCells;
 
@@ -31,7 +31,7 @@ namespace A
         /// <param name="owner">The owner calendar.</param>
         /// <param name="parent">The parent cell.</param>
         /// <param name="d">The cell date.</param>
-        public GDA(IxvoTran.Scheduling.Wpf.Calendar owner, CNA parent, DateTime d)
+        public GDA(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d)
             : base(owner, parent)
         {
             date = d.Date;
@@ -180,7 +180,7 @@ namespace A
         }
         public override void XX(ICollection cStart)
         {
-            foreach (CNA cell in Children)
+            foreach (ICell cell in Children)
                 cell.XX(cStart);
         }
 
@@ -221,7 +221,7 @@ namespace A
         /// </summary>
         public override void HZ()
         {
-            columnCells = new List<CNA>();
+            columnCells = new List<ICell>();
 
             // Calendar.Date replaces the date given to the constructor, so every column is built
             // from the same date.
@@ -270,7 +270,7 @@ namespace A
             return columnCells[0].NZ();
         }
 
-        public override List<CNA> Children
+        public override List<ICell> Children
         {
             get
             {

@@ -18,7 +18,7 @@ namespace A
         private int leadingCells;
         private int trailingCells;
         private IxvoTran.Scheduling.Wpf.TimeUnit unit;
-        private List<CNA> timeCells;
+        private List<ICell> timeCells;
         private int columnIndex;
         private Resource resource;
 
@@ -26,7 +26,7 @@ namespace A
 
         #region Constructor
 
-        public ODA(IxvoTran.Scheduling.Wpf.Calendar owner, CNA parent, DateTime d, Resource r, int index, IxvoTran.Scheduling.Wpf.TimeUnit unit)
+        public ODA(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d, Resource r, int index, IxvoTran.Scheduling.Wpf.TimeUnit unit)
             : base(owner, parent)
         {
             this.unit = unit;
@@ -122,7 +122,7 @@ namespace A
         public override void HZ()
         {
             IxvoTran.Scheduling.Wpf.ListViewSettings list = Calendar.ListViewSettings;
-            timeCells = new List<CNA>();
+            timeCells = new List<ICell>();
 
             date = Calendar.Date;
 
@@ -263,7 +263,7 @@ namespace A
             return timeCells[indx].NZ();
         }
 
-        public override List<CNA> Children
+        public override List<ICell> Children
         {
             get
             {

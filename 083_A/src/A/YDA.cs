@@ -10,7 +10,7 @@ namespace A
 	using System.Windows;
 	internal class YDA : LNA
 	{
-		private List<CNA> rows;
+		private List<ICell> rows;
 
 		private DateTime startDate;
 
@@ -18,9 +18,9 @@ namespace A
 
 		private ResourceViewCellPresenter presenter;
 
-		public YDA(Calendar calendar, CNA parent) : base(calendar, parent)
+		public YDA(Calendar calendar, ICell parent) : base(calendar, parent)
 		{
-			rows = new List<CNA>();
+			rows = new List<ICell>();
 		}
 
 		internal void UG(object sender, JVA e)
@@ -138,7 +138,7 @@ namespace A
 
 		public override void XX(ICollection items)
 		{
-			foreach (CNA cna in Children)
+			foreach (ICell cna in Children)
 			{
 				cna.XX(items);
 			}
@@ -187,7 +187,7 @@ namespace A
 			return (childrenElements[childrenElements.Count - 1].Tag as LNA).NZ();
 		}
 
-		public override List<CNA> Children
+		public override List<ICell> Children
 		{
 			get
 			{
