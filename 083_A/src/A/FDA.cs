@@ -9,7 +9,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    internal class FDA : LNA
+    internal class FDA : Cell
     {
         #region Fields
 

@@ -9,7 +9,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    internal class GDA : LNA
+    internal class GDA : Cell
     {
         #region Fields
 

@@ -9,7 +9,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    internal class ODA : LNA
+    internal class ODA : Cell
     {
         #region Fields
 

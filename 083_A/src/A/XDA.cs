@@ -130,7 +130,7 @@ namespace A {
 			if (itemEnd == presenter.Item.StartTime) {
 				if (timetableSettings.EnableSnapping) {
 					if (!timetableSettings.ShowPadding) {
-						itemEnd = calendar.HF(itemEnd, MDA.U, (LNA) null, true);
+						itemEnd = calendar.HF(itemEnd, MDA.U, (Cell) null, true);
 					}
 				}
 			}
@@ -386,7 +386,7 @@ namespace A {
 		/// The all-day grid exists only for KDA cells. Otherwise the first matching cell type with
 		/// a presenter wins.
 		/// </summary>
-		private System.Windows.Controls.Grid GetItemGrid(LNA cell, bool allDay) {
+		private System.Windows.Controls.Grid GetItemGrid(Cell cell, bool allDay) {
 			if (allDay) {
 				if (cell is KDA && (cell as KDA).Presenter != null) {
 					return (cell as KDA).Presenter.AllDayHolder;
@@ -418,7 +418,7 @@ namespace A {
 			}
 			return null;
 		}
-		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetCellElements(LNA cell, bool allDay) {
+		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetCellElements(Cell cell, bool allDay) {
 			if (allDay) {
 				if (cell is KDA) {
 					if ((cell as KDA).Presenter != null) {
@@ -456,7 +456,7 @@ namespace A {
 			}
 			return null;
 		}
-		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetItemCollection(LNA cell, bool allDay) {
+		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetItemCollection(Cell cell, bool allDay) {
 			if (allDay) {
 				if (cell is KDA) {
 					if ((cell as KDA).Presenter != null) {
@@ -492,7 +492,7 @@ namespace A {
 			}
 			return null;
 		}
-		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetHiddenItemCollection(LNA cell, bool allDay) {
+		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetHiddenItemCollection(Cell cell, bool allDay) {
 			if (allDay) {
 				if (cell is KDA && (cell as KDA).Presenter != null) {
 					return (cell as KDA).Presenter.AllDayHiddenItemCollection;
@@ -524,7 +524,7 @@ namespace A {
 			}
 			return null;
 		}
-		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetProjectionCollection(LNA cell, bool allDay) {
+		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetProjectionCollection(Cell cell, bool allDay) {
 			// Projections exist only for non-all-day KDA cells.
 			if (cell is KDA) {
 				if ((cell as KDA).Presenter != null && !allDay) {
@@ -533,7 +533,7 @@ namespace A {
 			}
 			return null;
 		}
-		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetHiddenProjectionCollection(LNA cell, bool allDay) {
+		private System.Collections.Generic.List<System.Windows.FrameworkElement> GetHiddenProjectionCollection(Cell cell, bool allDay) {
 			if (cell is KDA) {
 				if ((cell as KDA).Presenter != null && !allDay) {
 					return (cell as KDA).Presenter.HiddenProjectionCollection;
@@ -546,8 +546,8 @@ namespace A {
 			if (cellElements.Count < 1) {
 				return;
 			}
-			System.DateTime start = (cellElements[0].Tag as LNA).YZ();
-			System.DateTime end = (cellElements[cellElements.Count - 1].Tag as LNA).NZ();
+			System.DateTime start = (cellElements[0].Tag as Cell).YZ();
+			System.DateTime end = (cellElements[cellElements.Count - 1].Tag as Cell).NZ();
 			System.Collections.Generic.IList<System.DateTime> ranges = calendar.Selection.TimeRanges;
 			for (int index = selectionElements.Count - 1; index >= 0; index--) {
 				// All highlights are collapsed first, then reused in list order before new ones
@@ -556,7 +556,7 @@ namespace A {
 			}
 			// Highlights are placed only when SVA.V accepts the calendar and the first cell's
 			// resource.
-			if (SVA.V(calendar, (cellElements[0].Tag as LNA).ZX())) {
+			if (SVA.V(calendar, (cellElements[0].Tag as Cell).ZX())) {
 				int rangeIndex = 0;
 				while (rangeIndex < ranges.Count) {
 					if (!(ranges[rangeIndex] >= end)) {
@@ -633,7 +633,7 @@ namespace A {
 				}
 			}
 		}
-		public void GZ(IxvoTran.Scheduling.Wpf.Calendar calendar, LNA cell, object changedItems, bool allDay, IVA reason) {
+		public void GZ(IxvoTran.Scheduling.Wpf.Calendar calendar, Cell cell, object changedItems, bool allDay, IVA reason) {
 			System.Collections.Generic.List<System.Windows.FrameworkElement> cells = GetCellElements(cell, allDay);
 			System.Collections.Generic.List<System.Windows.FrameworkElement> items = GetItemCollection(cell, allDay);
 			System.Collections.Generic.List<System.Windows.FrameworkElement> hiddenItems = GetHiddenItemCollection(cell, allDay);
@@ -780,7 +780,7 @@ namespace A {
 							if (cellPresenter.Cell != null) {
 								if (!(cellPresenter.Cell is BDA) || showPaddingItems) {
 									if (cellPresenter.Visibility != System.Windows.Visibility.Collapsed) {
-										LNA itemCell = cellPresenter.Cell;
+										Cell itemCell = cellPresenter.Cell;
 										if (calendar.JF(itemCell.YZ(), itemCell.NZ(), occurrence.StartTime, occurrence.EndTime)) {
 											// A new segment starts for the first matching cell.
 											// For non-timeline items, one also starts when the

@@ -8,7 +8,7 @@ namespace A
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.Windows;
-	internal class YDA : LNA
+	internal class YDA : Cell
 	{
 		private List<ICell> rows;
 
@@ -172,9 +172,9 @@ namespace A
 				return DateTime.MinValue;
 			}
 			// This reads the first row's presenter elements and assumes the list holds at least
-			// one element whose Tag is an LNA.
+			// one element whose Tag is an Cell.
 			List<FrameworkElement> childrenElements = (rows[0] as HDA).Presenter.ChildrenElements;
-			return (childrenElements[0].Tag as LNA).YZ();
+			return (childrenElements[0].Tag as Cell).YZ();
 		}
 
 		public override DateTime WZ()
@@ -184,7 +184,7 @@ namespace A
 				return DateTime.MaxValue;
 			}
 			List<FrameworkElement> childrenElements = (rows[0] as HDA).Presenter.ChildrenElements;
-			return (childrenElements[childrenElements.Count - 1].Tag as LNA).NZ();
+			return (childrenElements[childrenElements.Count - 1].Tag as Cell).NZ();
 		}
 
 		public override List<ICell> Children
