@@ -9,7 +9,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    internal class GDA : Cell
+    internal class ListCell : Cell
     {
         #region Fields
 
@@ -31,7 +31,7 @@ namespace A
         /// <param name="owner">The owner calendar.</param>
         /// <param name="parent">The parent cell.</param>
         /// <param name="d">The cell date.</param>
-        public GDA(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d)
+        public ListCell(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d)
             : base(owner, parent)
         {
             date = d.Date;
