@@ -8,7 +8,7 @@ namespace A
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.Windows;
-	internal class YDA : Cell
+	internal class ResourceViewCell : Cell
 	{
 		private List<ICell> rows;
 
@@ -18,7 +18,7 @@ namespace A
 
 		private ResourceViewCellPresenter presenter;
 
-		public YDA(Calendar calendar, ICell parent) : base(calendar, parent)
+		public ResourceViewCell(Calendar calendar, ICell parent) : base(calendar, parent)
 		{
 			rows = new List<ICell>();
 		}
