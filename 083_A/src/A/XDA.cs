@@ -392,9 +392,9 @@ namespace A {
 					return (cell as KDA).Presenter.AllDayHolder;
 				}
 			} else {
-				if (cell is FDA) {
-					if ((cell as FDA).Presenter != null) {
-						return (cell as FDA).Presenter.ChildrenGrid;
+				if (cell is CalendarMonthCell) {
+					if ((cell as CalendarMonthCell).Presenter != null) {
+						return (cell as CalendarMonthCell).Presenter.ChildrenGrid;
 					}
 				}
 				if (cell is QTA) {
@@ -428,9 +428,9 @@ namespace A {
 					}
 				}
 			} else {
-				if (cell is FDA) {
-					if ((cell as FDA).Presenter != null) {
-						return (cell as FDA).Presenter.ChildrenElements;
+				if (cell is CalendarMonthCell) {
+					if ((cell as CalendarMonthCell).Presenter != null) {
+						return (cell as CalendarMonthCell).Presenter.ChildrenElements;
 					}
 				}
 				if (cell is QTA) {
@@ -464,9 +464,9 @@ namespace A {
 					}
 				}
 			} else {
-				if (cell is FDA) {
-					if ((cell as FDA).Presenter != null) {
-						return (cell as FDA).Presenter.ItemCollection;
+				if (cell is CalendarMonthCell) {
+					if ((cell as CalendarMonthCell).Presenter != null) {
+						return (cell as CalendarMonthCell).Presenter.ItemCollection;
 					}
 				}
 				if (cell is QTA) {
@@ -498,9 +498,9 @@ namespace A {
 					return (cell as KDA).Presenter.AllDayHiddenItemCollection;
 				}
 			} else {
-				if (cell is FDA) {
-					if ((cell as FDA).Presenter != null) {
-						return (cell as FDA).Presenter.HiddenItemCollection;
+				if (cell is CalendarMonthCell) {
+					if ((cell as CalendarMonthCell).Presenter != null) {
+						return (cell as CalendarMonthCell).Presenter.HiddenItemCollection;
 					}
 				}
 				if (cell is QTA) {

@@ -9,7 +9,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    internal class FDA : Cell
+    internal class CalendarMonthCell : Cell
     {
         #region Fields
 
@@ -37,7 +37,7 @@ namespace A
         /// <param name="owner">The owner calendar.</param>
         /// <param name="parent">The parent cell.</param>
         /// <param name="d">The cell date.</param>
-        public FDA(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d)
+        public CalendarMonthCell(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d)
             : this(owner, parent, d, owner.MonthSettings.ShowPaddingDays,
                     owner.MonthSettings.ShowPaddingDays, true) { }
 
@@ -50,7 +50,7 @@ namespace A
         /// <param name="leading">Whether the month grid contains cells from the previous month.</param>
         /// <param name="trailing">Whether the month grid contains cells from the next month.</param>
         /// <param name="header">Whether the month grid contains a header row.</param>
-        public FDA(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d,
+        public CalendarMonthCell(IxvoTran.Scheduling.Wpf.Calendar owner, ICell parent, DateTime d,
             bool leading, bool trailing, bool header)
             : base(owner, parent)
         {
