@@ -70,17 +70,17 @@ namespace A
 			startDate = Calendar.Date;
 			// Rounds Calendar.Date up to the next multiple of the bottom timeline unit, for
 			// example 10:07 with a 15-minute unit becomes 10:15.
-			startDate = NDA.I(startDate, bottomTimelineSettings.Unit, bottomTimelineSettings.UnitCount);
+			startDate = ResourceViewHelper.I(startDate, bottomTimelineSettings.Unit, bottomTimelineSettings.UnitCount);
 			// If rounding up moved past Calendar.Date, step back one unit so the first cell still
 			// covers Calendar.Date; 10:15 becomes 10:00.
 			if (startDate > Calendar.Date)
 			{
-				startDate = NDA.V(startDate, bottomTimelineSettings.Unit, bottomTimelineSettings.UnitCount);
+				startDate = ResourceViewHelper.V(startDate, bottomTimelineSettings.Unit, bottomTimelineSettings.UnitCount);
 			}
 			endDate = Calendar.EndDate;
 			// The end date is only rounded up and never stepped back, so the last cell reaches or
 			// passes Calendar.EndDate.
-			endDate = NDA.I(endDate, bottomTimelineSettings.Unit, bottomTimelineSettings.UnitCount);
+			endDate = ResourceViewHelper.I(endDate, bottomTimelineSettings.Unit, bottomTimelineSettings.UnitCount);
 			ICollection collection = Calendar.FR();
 			// Rows are rebuilt on each call; without the Clear, resources from an earlier call
 			// would stay in the list.
@@ -207,7 +207,7 @@ namespace A
 				TimelineSettings bottomTimelineSettings = Calendar.ResourceViewSettings.BottomTimelineSettings;
 				// With no item, the scroll target is the date moved forward by one bottom unit, so
 				// the whole cell at that date comes into view.
-				presenter.GA(NDA.W(date, bottomTimelineSettings.Unit, bottomTimelineSettings.UnitCount), resource);
+				presenter.GA(ResourceViewHelper.W(date, bottomTimelineSettings.Unit, bottomTimelineSettings.UnitCount), resource);
 			}
 			else
 			{
@@ -222,7 +222,7 @@ namespace A
 			ResourceViewSettings resourceViewSettings = Calendar.ResourceViewSettings;
 			DateTime dateTime = YZ();
 			// P gives a zero span for Month and Year, so ticks is zero here for those units.
-			long ticks = NDA.P(resourceViewSettings.BottomTimelineSettings.Unit, resourceViewSettings.BottomTimelineSettings.UnitCount).Ticks;
+			long ticks = ResourceViewHelper.P(resourceViewSettings.BottomTimelineSettings.Unit, resourceViewSettings.BottomTimelineSettings.UnitCount).Ticks;
 			long num = date.Ticks - dateTime.Ticks;
 			// Number of whole cells from the view start, rounded to the nearest cell; for example
 			// 2.6 hours with a 1-hour unit gives 3.

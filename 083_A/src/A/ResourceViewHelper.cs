@@ -5,9 +5,9 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    internal sealed class NDA
+    internal sealed class ResourceViewHelper
     {
-		private NDA()
+		private ResourceViewHelper()
 		{
 		}
 
@@ -43,7 +43,7 @@ namespace A
 			{
 				resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Second;
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
-				int num = NDA.RoundUpToStep(span.TotalSeconds / divisor, new int[]
+				int num = ResourceViewHelper.RoundUpToStep(span.TotalSeconds / divisor, new int[]
 				{
 					1,
 					5,
@@ -66,7 +66,7 @@ namespace A
 			{
 				resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Minute;
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
-				int num = NDA.RoundUpToStep(span.TotalMinutes / divisor, new int[]
+				int num = ResourceViewHelper.RoundUpToStep(span.TotalMinutes / divisor, new int[]
 				{
 					1,
 					5,
@@ -89,7 +89,7 @@ namespace A
 			{
 				resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Hour;
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
-				int num = NDA.RoundUpToStep(span.TotalHours / divisor, new int[]
+				int num = ResourceViewHelper.RoundUpToStep(span.TotalHours / divisor, new int[]
 				{
 					1,
 					2,
@@ -112,7 +112,7 @@ namespace A
 			{
 				resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Day;
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
-				int num = NDA.RoundUpToStep(span.TotalDays / divisor, new int[]
+				int num = ResourceViewHelper.RoundUpToStep(span.TotalDays / divisor, new int[]
 				{
 					1,
 					2
@@ -146,7 +146,7 @@ namespace A
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
 				// Months are counted as 30 days here; 120 days over divisor 1 is 4.0, which rounds
 				// up to 6.
-				int num = NDA.RoundUpToStep(span.TotalDays / 30.0 / divisor, new int[]
+				int num = ResourceViewHelper.RoundUpToStep(span.TotalDays / 30.0 / divisor, new int[]
 				{
 					1,
 					2,
