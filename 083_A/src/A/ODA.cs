@@ -38,7 +38,7 @@ namespace A
 
         #endregion
 
-        internal XDA ItemProcessor
+        internal ItemProcessor ItemProcessor
         {
             // This throws until JZ or the Presenter setter supplies cellPresenter.
             get { return cellPresenter.ItemProcessor; }

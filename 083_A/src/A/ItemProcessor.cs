@@ -4,7 +4,7 @@ namespace A {
 	/// for the items in a cell range, stacks overlapping items into lanes, and sets their grid
 	/// spans, margins, borders and visibility. It also places the selection highlights.
 	/// </summary>
-	internal class XDA {
+	internal class ItemProcessor {
 
 		#region Fields
 		internal int O;
