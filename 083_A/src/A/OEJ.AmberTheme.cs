@@ -7,7 +7,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    internal sealed partial class OEJ : TEJ
+    internal sealed partial class OEJ : CalendarTheme
     {
         /// <summary>
         /// Builds every style of this theme in one pass and seals each one as soon as its setters

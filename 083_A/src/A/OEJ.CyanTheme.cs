@@ -6,7 +6,7 @@ using System.Windows.Media;
 
 namespace A
 {
-	internal sealed partial class OEJ : TEJ
+	internal sealed partial class OEJ : CalendarTheme
 	{
 		/// <summary>
 		/// Builds every default style, seals it and stores it on a new OEJ held in GJ. GJ is

@@ -8,7 +8,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    sealed partial class OEJ : TEJ
+    sealed partial class OEJ : CalendarTheme
     {
         private static void FA()
         {

@@ -7,7 +7,7 @@ using Orientation = System.Windows.Controls.Orientation;
 
 namespace A {
 
-internal sealed partial class OEJ:TEJ{private static void BA(){O=new OEJ();DropShadowEffect shadow=new DropShadowEffect();
+internal sealed partial class OEJ:CalendarTheme{private static void BA(){O=new OEJ();DropShadowEffect shadow=new DropShadowEffect();
 // BA fills the single shared O instance with the built-in default look, one sealed Style per part.
 // It builds a fresh OEJ every time it runs, so any earlier O is replaced rather than merged. The
 // shadow below is frozen so that one instance can serve as the Effect of all four item styles (FB,

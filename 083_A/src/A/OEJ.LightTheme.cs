@@ -7,7 +7,7 @@ using IxvoTran.Scheduling.Wpf;
 namespace A
 {
 	internal sealed partial class OEJ :
-		TEJ
+		CalendarTheme
 	{
 		/// <summary>
 		/// Builds the single shared default instance and fills every style slot on it. Each block

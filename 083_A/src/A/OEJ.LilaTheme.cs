@@ -10,7 +10,7 @@ using System.Windows.Documents;
 
 namespace A
 {
-	internal sealed partial class OEJ : TEJ
+	internal sealed partial class OEJ : CalendarTheme
 	{
 		/// <summary>
 		/// Builds the whole theme in one pass: each block creates a Style, adds setters, seals it

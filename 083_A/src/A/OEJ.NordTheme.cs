@@ -11,7 +11,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-	internal sealed partial class OEJ : TEJ
+	internal sealed partial class OEJ : CalendarTheme
 	{
 		/// <summary>
 		/// Builds the whole theme in one pass. Each Style gets all its setters and is then sealed

@@ -10,7 +10,7 @@ namespace A
     /// <summary>
     /// Presents a predefined theme for the scheduling components.
     /// </summary>
-    internal sealed partial class OEJ : TEJ
+    internal sealed partial class OEJ : CalendarTheme
     {
         /// <summary>
         /// Builds the one theme instance and every style it holds. Each block keeps the same order:

@@ -9,7 +9,7 @@ namespace A
     using IxvoTran;
     using IxvoTran.Scheduling.Wpf;
 
-    internal sealed partial class OEJ : TEJ
+    internal sealed partial class OEJ : CalendarTheme
     {
         /// <summary>
         /// Builds the whole theme in one pass: one shared font, a palette of frozen brushes and
