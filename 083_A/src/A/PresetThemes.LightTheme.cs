@@ -6,7 +6,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-	internal sealed partial class OEJ :
+	internal sealed partial class PresetThemes :
 		CalendarTheme
 	{
 		/// <summary>
@@ -19,7 +19,7 @@ namespace A
 		{
 			// The instance is created first because every block below writes into its fields.
 			// Moving this line lower would leave those assignments with no target.
-			BJ = new OEJ();
+			BJ = new PresetThemes();
 			// This one FontFamily object is reused by every CalendarStyle block. Replacing it here
 			// changes the typeface of every header, cell and item at once.
 			FontFamily fontFamily = new FontFamily(LZJ.J(22653));

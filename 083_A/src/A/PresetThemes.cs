@@ -9,12 +9,12 @@ namespace A
     using IxvoTran;
     using IxvoTran.Scheduling.Wpf;
 
-    internal sealed partial class OEJ : CalendarTheme
+    internal sealed partial class PresetThemes : CalendarTheme
     {
         /// <summary>
         /// Builds the whole theme in one pass: one shared font, a palette of frozen brushes and
         /// four font sizes, then one Style per settings or look object. Each Style is sealed before
-        /// it is stored. A second call creates a new OEJ and replaces NJ, so styles from the
+        /// it is stored. A second call creates a new PresetThemes and replaces NJ, so styles from the
         /// earlier call stay with the old instance.
         /// </summary>
         static void CB()
@@ -22,7 +22,7 @@ namespace A
             // NJ is created before anything else because every block below ends by storing its
             // sealed style through NJ. If this assignment moved further down, the first such store
             // would throw a NullReferenceException.
-            NJ = new OEJ();
+            NJ = new PresetThemes();
             // One FontFamily instance is shared by every CalendarStyle below, so changing the
             // family here changes text in every view. The name comes from LZJ.J. WPF resolves font
             // names when text is rendered, not when the FontFamily is built.

@@ -10,7 +10,7 @@ namespace A
     /// <summary>
     /// Presents a predefined theme for the scheduling components.
     /// </summary>
-    internal sealed partial class OEJ : CalendarTheme
+    internal sealed partial class PresetThemes : CalendarTheme
     {
         /// <summary>
         /// Builds the one theme instance and every style it holds. Each block keeps the same order:
@@ -23,7 +23,7 @@ namespace A
             // The stores at the end of every block go through JJ, so JJ has to hold the new
             // instance before the first of them. If this line moved lower, the earlier styles
             // would go to whatever JJ held before, or to a null reference.
-            JJ = new OEJ();
+            JJ = new PresetThemes();
 
             // One variable serves every block in turn. A setter added after the next new Style
             // lands in the following style, and one added after Seal throws. So each block has to

@@ -6,10 +6,10 @@ using System.Windows.Media;
 
 namespace A
 {
-	internal sealed partial class OEJ : CalendarTheme
+	internal sealed partial class PresetThemes : CalendarTheme
 	{
 		/// <summary>
-		/// Builds every default style, seals it and stores it on a new OEJ held in GJ. GJ is
+		/// Builds every default style, seals it and stores it on a new PresetThemes held in GJ. GJ is
 		/// replaced at the start of each call, so calling this again discards the styles built
 		/// earlier and builds a fresh set. Most blocks below follow one pattern: create a Style,
 		/// add setters, Seal it, then store it on GJ before the local variable is reused for the
@@ -19,7 +19,7 @@ namespace A
 		{
 			// This must stay first. Every block below ends by storing its style on GJ, and a null
 			// GJ would throw NullReferenceException at the first of those stores.
-			GJ = new OEJ();
+			GJ = new PresetThemes();
 			// The four font sizes used throughout. In WPF units of 1/96 inch they are 12 → 9 pt,
 			// 13 → 9.75 pt, 16 → 12 pt and 18 → 13.5 pt. num4 (18) is used by one style only, the
 			// one stored in GJ.CJ.

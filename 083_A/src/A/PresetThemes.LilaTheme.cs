@@ -10,7 +10,7 @@ using System.Windows.Documents;
 
 namespace A
 {
-	internal sealed partial class OEJ : CalendarTheme
+	internal sealed partial class PresetThemes : CalendarTheme
 	{
 		/// <summary>
 		/// Builds the whole theme in one pass: each block creates a Style, adds setters, seals it
@@ -22,7 +22,7 @@ namespace A
 			// Created before anything else because every later step writes a sealed style into it.
 			// A write placed above this line would land on whatever IJ held before, and each run
 			// of this method replaces IJ with a fresh instance.
-			IJ = new OEJ();
+			IJ = new PresetThemes();
 			DropShadowEffect d = new DropShadowEffect();
 			// ShadowDepth 2 and BlurRadius 7 are device-independent units, and the shadow colour
 			// is fully opaque.

@@ -7,7 +7,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    internal sealed partial class OEJ : CalendarTheme
+    internal sealed partial class PresetThemes : CalendarTheme
     {
         /// <summary>
         /// Builds every style of this theme in one pass and seals each one as soon as its setters
@@ -21,7 +21,7 @@ namespace A
             // Every later statement assigns through DJ, so this must run before any style is
             // stored. Running the method again replaces the instance and rebuilds every style from
             // scratch, not just the ones that changed.
-            DJ = new OEJ();
+            DJ = new PresetThemes();
 
             // These are doubles on purpose: the boxed setter values stay double, which the font
             // size properties are checked against at seal time. If, like WPF's own FontSize, the

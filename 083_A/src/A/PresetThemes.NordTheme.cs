@@ -11,7 +11,7 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-	internal sealed partial class OEJ : CalendarTheme
+	internal sealed partial class PresetThemes : CalendarTheme
 	{
 		/// <summary>
 		/// Builds the whole theme in one pass. Each Style gets all its setters and is then sealed
@@ -23,7 +23,7 @@ namespace A
 			// Assigned before any style is built, because every style below is stored on this
 			// instance. Each later block creates a style, fills it, seals it, and then attaches it
 			// to RJ.
-			RJ = new OEJ();
+			RJ = new PresetThemes();
 			// The font sizes are declared as doubles because FontSize is a double property in WPF.
 			// A boxed int in a Setter for a double property fails value validation.
 			double smallFontSize = 12d;

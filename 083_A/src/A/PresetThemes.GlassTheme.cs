@@ -8,12 +8,12 @@ using IxvoTran.Scheduling.Wpf;
 
 namespace A
 {
-    sealed partial class OEJ : CalendarTheme
+    sealed partial class PresetThemes : CalendarTheme
     {
         private static void FA()
         {
             // FJ must exist before any slot is assigned, because every block below writes into it.
-            FJ = new OEJ();
+            FJ = new PresetThemes();
 
             // One drop shadow is shared by the four item styles at the end, on both Effect and
             // ForegroundEffect, so a change here changes all eight uses.

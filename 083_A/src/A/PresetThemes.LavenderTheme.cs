@@ -7,9 +7,9 @@ using Orientation = System.Windows.Controls.Orientation;
 
 namespace A {
 
-internal sealed partial class OEJ:CalendarTheme{private static void BA(){O=new OEJ();DropShadowEffect shadow=new DropShadowEffect();
+internal sealed partial class PresetThemes:CalendarTheme{private static void BA(){O=new PresetThemes();DropShadowEffect shadow=new DropShadowEffect();
 // BA fills the single shared O instance with the built-in default look, one sealed Style per part.
-// It builds a fresh OEJ every time it runs, so any earlier O is replaced rather than merged. The
+// It builds a fresh PresetThemes every time it runs, so any earlier O is replaced rather than merged. The
 // shadow below is frozen so that one instance can serve as the Effect of all four item styles (FB,
 // BB, NB, GB). A frozen Freezable cannot be changed afterwards and can be read from any thread.
 shadow.ShadowDepth=2;shadow.BlurRadius=7;shadow.Color=Color.FromArgb(255,215,215,225);shadow.Freeze();Color accent=Colors.Orange;Brush
