@@ -16,7 +16,7 @@ namespace A
         /// creates a fresh Style before adding setters, so a sealed style is never touched again
         /// after its field is assigned.
         /// </summary>
-        private static void GA()
+        private static void CreateAmberTheme()
         {
             // Every later statement assigns through DJ, so this must run before any style is
             // stored. Running the method again replaces the instance and rebuilds every style from

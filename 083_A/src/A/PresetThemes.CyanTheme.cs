@@ -15,7 +15,7 @@ namespace A
 		/// add setters, Seal it, then store it on GJ before the local variable is reused for the
 		/// next style.
 		/// </summary>
-		private static void VA()
+		private static void CreateCyanTheme()
 		{
 			// This must stay first. Every block below ends by storing its style on GJ, and a null
 			// GJ would throw NullReferenceException at the first of those stores.

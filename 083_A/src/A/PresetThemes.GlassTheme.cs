@@ -10,7 +10,7 @@ namespace A
 {
     sealed partial class PresetThemes : CalendarTheme
     {
-        private static void FA()
+        private static void CreateGlassTheme()
         {
             // FJ must exist before any slot is assigned, because every block below writes into it.
             FJ = new PresetThemes();

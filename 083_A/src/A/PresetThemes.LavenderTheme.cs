@@ -7,8 +7,8 @@ using Orientation = System.Windows.Controls.Orientation;
 
 namespace A {
 
-internal sealed partial class PresetThemes:CalendarTheme{private static void BA(){O=new PresetThemes();DropShadowEffect shadow=new DropShadowEffect();
-// BA fills the single shared O instance with the built-in default look, one sealed Style per part.
+internal sealed partial class PresetThemes:CalendarTheme{private static void CreateLavenderTheme(){O=new PresetThemes();DropShadowEffect shadow=new DropShadowEffect();
+// CreateLavenderTheme fills the single shared O instance with the built-in default look, one sealed Style per part.
 // It builds a fresh PresetThemes every time it runs, so any earlier O is replaced rather than merged. The
 // shadow below is frozen so that one instance can serve as the Effect of all four item styles (FB,
 // BB, NB, GB). A frozen Freezable cannot be changed afterwards and can be read from any thread.
@@ -653,7 +653,7 @@ style=new Style(typeof(TimelineSettings));style.Setters.Add(new Setter(TimelineS
 true));style.Setters.Add(new Setter(TimelineSettings.SizeProperty,24));style.Setters.Add(new Setter(TimelineSettings.UnitProperty,TimeUnit.Day));style.Setters.Add(
 new Setter(TimelineSettings.UnitCountProperty,1));style.Seal();O.LB=style;
 // YB differs from PB and QB in having no bottom overlap and in its visible SteelBlue LineBrush. It
-// is the last style set, and BA ends without any further processing of O.
+// is the last style set, and CreateLavenderTheme ends without any further processing of O.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
 FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,

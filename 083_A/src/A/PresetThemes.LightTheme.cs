@@ -15,7 +15,7 @@ namespace A
 		/// seal it, then store it in one field of the instance. A field read before this method has
 		/// run holds no style.
 		/// </summary>
-		private static void TB()
+		private static void CreateLightTheme()
 		{
 			// The instance is created first because every block below writes into its fields.
 			// Moving this line lower would leave those assignments with no target.

@@ -17,7 +17,7 @@ namespace A
 		/// and stores it in one field of IJ. Shared colours and brushes are computed near the top
 		/// and reused by blocks far below, so those declarations must stay above their first use.
 		/// </summary>
-		static void OB()
+		static void CreateLilaTheme()
 		{
 			// Created before anything else because every later step writes a sealed style into it.
 			// A write placed above this line would land on whatever IJ held before, and each run

@@ -18,7 +18,7 @@ namespace A
 		/// before being stored. Once a WPF Style is sealed, adding another setter throws
 		/// InvalidOperationException, so any new setter must go above the matching Seal call.
 		/// </summary>
-		private static void RA()
+		private static void CreateNordTheme()
 		{
 			// Assigned before any style is built, because every style below is stored on this
 			// instance. Each later block creates a style, fills it, seals it, and then attaches it

@@ -18,7 +18,7 @@ namespace A
         /// JJ. A second run replaces JJ with a fresh instance and fresh styles. Code that kept the
         /// earlier JJ, or one of its styles, keeps those older objects.
         /// </summary>
-        private static void IA()
+        private static void CreateSilverTheme()
         {
             // The stores at the end of every block go through JJ, so JJ has to hold the new
             // instance before the first of them. If this line moved lower, the earlier styles

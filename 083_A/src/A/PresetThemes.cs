@@ -17,7 +17,7 @@ namespace A
         /// it is stored. A second call creates a new PresetThemes and replaces NJ, so styles from the
         /// earlier call stay with the old instance.
         /// </summary>
-        static void CB()
+        static void CreateDarkTheme()
         {
             // NJ is created before anything else because every block below ends by storing its
             // sealed style through NJ. If this assignment moved further down, the first such store
