@@ -117,10 +117,10 @@ namespace IxvoTran.Scheduling.Wpf
             // Builds the theme on first request and returns the stored instance on later calls.
             get
             {
-                if (Preset01 == null)
+                if (standardTheme == null)
                     CreateStandard();
 
-                return Preset01;
+                return standardTheme;
             }
         }
 
@@ -131,10 +131,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset02 == null)
+                if (windows2003Theme == null)
                     CreateWindows2003();
 
-                return Preset02;
+                return windows2003Theme;
             }
         }
 
@@ -143,15 +143,13 @@ namespace IxvoTran.Scheduling.Wpf
         /// </summary>
         public static CalendarTheme Lila
         {
-            // Lila is built by ApplyThemeStyles, and the other themes' builder names also differ
-            // from their theme names. The builder must assign this same field, or every get runs
-            // it again.
+            // The builder must assign this same field, or every get runs it again.
             get
             {
-                if (Preset03 == null)
-                    ApplyThemeStyles();
+                if (lilaTheme == null)
+                    CreateLila();
 
-                return Preset03;
+                return lilaTheme;
             }
         }
 
@@ -162,10 +160,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset04 == null)
-                    InitializeStyles2();
+                if (silverTheme == null)
+                    CreateSilver();
 
-                return Preset04;
+                return silverTheme;
             }
         }
 
@@ -176,10 +174,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset05 == null)
+                if (vistaTheme == null)
                     CreateVista();
 
-                return Preset05;
+                return vistaTheme;
             }
         }
 
@@ -190,10 +188,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset06 == null)
-                    CreateThemeStyles();
+                if (lightTheme == null)
+                    CreateLight();
 
-                return Preset06;
+                return lightTheme;
             }
         }
 
@@ -204,13 +202,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                // Dark is stored in Preset08 and Black in Preset07. The field numbering does not
-                // follow the order of these properties, so check the field when adding or editing
-                // a theme.
-                if (Preset08 == null)
-                    BuildPredefinedStyles();
+                if (darkTheme == null)
+                    CreateDark();
 
-                return Preset08;
+                return darkTheme;
             }
         }
 
@@ -221,10 +216,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset07 == null)
-                    InitializeStyles();
+                if (blackTheme == null)
+                    CreateBlack();
 
-                return Preset07;
+                return blackTheme;
             }
         }
 
@@ -235,10 +230,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset09 == null)
+                if (vibrantTheme == null)
                     CreateVibrant();
 
-                return Preset09;
+                return vibrantTheme;
             }
         }
 
@@ -249,10 +244,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset10 == null)
+                if (nordTheme == null)
                     CreateNord();
 
-                return Preset10;
+                return nordTheme;
             }
         }
 
@@ -263,10 +258,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset11 == null)
+                if (modernDarkTheme == null)
                     CreateModernDark();
 
-                return Preset11;
+                return modernDarkTheme;
             }
         }
 
@@ -277,10 +272,10 @@ namespace IxvoTran.Scheduling.Wpf
         {
             get
             {
-                if (Preset12 == null)
+                if (modernLightTheme == null)
                     CreateModernLight();
 
-                return Preset12;
+                return modernLightTheme;
             }
         }
 

@@ -8,14 +8,14 @@ namespace IxvoTran.Scheduling.Wpf
     internal sealed partial class PredefinedTheme : CalendarTheme
     {
         /// <summary>
-        /// Builds every style of this theme once and stores each on Preset08. Each style is sealed
+        /// Builds every style of this theme once and stores each on darkTheme. Each style is sealed
         /// before it is stored, so the theme only ever holds styles that can no longer be changed.
         /// </summary>
-        private static void BuildPredefinedStyles()
+        private static void CreateDark()
         {
             // This is created first because every block below assigns its finished style to a
             // member of this instance.
-            Preset08 = new PredefinedTheme();
+            darkTheme = new PredefinedTheme();
 
             // This one family is shared by every text style below, so changing it here changes the
             // typeface of the whole theme.
@@ -80,7 +80,7 @@ namespace IxvoTran.Scheduling.Wpf
 
             // Sealing locks the setters, so no setter can be added or changed after this point.
             msSettings.Seal();
-            Preset08.month = msSettings;
+            darkTheme.month = msSettings;
 
             // MonthHeaderStyle - main header (view headers - titles, buttons)
             Style mhStyle = new Style(typeof(CalendarStyle));
@@ -103,7 +103,7 @@ namespace IxvoTran.Scheduling.Wpf
             mhStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkerGray1));
 
             mhStyle.Seal();
-            Preset08.Style04 = mhStyle;
+            darkTheme.Style04 = mhStyle;
 
             // MonthHeaderStyle - weeknumber header
             Style mhwStyle = new Style(typeof(CalendarStyle));
@@ -124,7 +124,7 @@ namespace IxvoTran.Scheduling.Wpf
             mhwStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             mhwStyle.Seal();
-            Preset08.Style05 = mhwStyle;
+            darkTheme.Style05 = mhwStyle;
 
             // MonthHeaderStyle - weekday header
             Style mhdStyle = new Style(typeof(CalendarStyle));
@@ -149,7 +149,7 @@ namespace IxvoTran.Scheduling.Wpf
             mhdStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 
             mhdStyle.Seal();
-            Preset08.Style06 = mhdStyle;
+            darkTheme.Style06 = mhdStyle;
 
             // CellSettings
             Style cellSettings = new Style(typeof(CellSettings));
@@ -166,7 +166,7 @@ namespace IxvoTran.Scheduling.Wpf
             cellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
 
             cellSettings.Seal();
-            Preset08.Style01 = cellSettings;
+            darkTheme.Style01 = cellSettings;
 
             // CalendarStyle - month cell, this month
             Style mcIn = new Style(typeof(CalendarStyle));
@@ -189,7 +189,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcIn.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcIn.Seal();
-            Preset08.Style02 = mcIn;
+            darkTheme.Style02 = mcIn;
 
             // CalendarStyle - month cell, adjacent month
             Style mcOut = new Style(typeof(CalendarStyle));
@@ -215,7 +215,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcOut.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcOut.Seal();
-            Preset08.Style03 = mcOut;
+            darkTheme.Style03 = mcOut;
 
             // CalendarStyle - month cell, first day of month
             Style mcFirst1 = new Style(typeof(CalendarStyle));
@@ -237,7 +237,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcFirst1.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcFirst1.Seal();
-            Preset08.Style07 = mcFirst1;
+            darkTheme.Style07 = mcFirst1;
 
             // CalendarStyle - month cell, first day of next month
             Style mcFirst2 = new Style(typeof(CalendarStyle));
@@ -257,7 +257,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcFirst2.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcFirst2.Seal();
-            Preset08.Style08 = mcFirst2;
+            darkTheme.Style08 = mcFirst2;
 
             // CalendarStyle - month cell, first day of year
             Style mcFirst3 = new Style(typeof(CalendarStyle));
@@ -279,7 +279,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcFirst3.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray2));
 
             mcFirst3.Seal();
-            Preset08.Style09 = mcFirst3;
+            darkTheme.Style09 = mcFirst3;
 
             // CalendarStyle - month cell, first day next to month cell
             Style mcFirstEnd = new Style(typeof(CalendarStyle));
@@ -299,7 +299,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcFirstEnd.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcFirstEnd.Seal();
-            Preset08.Style10 = mcFirstEnd;
+            darkTheme.Style10 = mcFirstEnd;
 
             // MonthRangeSettings
             Style mrSettings = new Style(typeof(MonthRangeSettings));
@@ -320,7 +320,7 @@ namespace IxvoTran.Scheduling.Wpf
             mrSettings.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty, 2));
 
             mrSettings.Seal();
-            Preset08.Style11 = mrSettings;
+            darkTheme.Style11 = mrSettings;
 
             // CalendarStyle - RangeSettings header
             Style rcHeader = new Style(typeof(CalendarStyle));
@@ -343,7 +343,7 @@ namespace IxvoTran.Scheduling.Wpf
             rcHeader.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkerGray1));
 
             rcHeader.Seal();
-            Preset08.Style12 = rcHeader;
+            darkTheme.Style12 = rcHeader;
 
             // CalendarStyle - RangeSettings title
             Style rcTitle = new Style(typeof(CalendarStyle));
@@ -365,7 +365,7 @@ namespace IxvoTran.Scheduling.Wpf
             rcTitle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             rcTitle.Seal();
-            Preset08.Style13 = rcTitle;
+            darkTheme.Style13 = rcTitle;
 
             // WeekRangeSettings
             Style weekSettings = new Style(typeof(WeekRangeSettings));
@@ -398,7 +398,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekSettings.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
 
             weekSettings.Seal();
-            Preset08.Style14 = weekSettings;
+            darkTheme.Style14 = weekSettings;
 
             // CalendarStyle - WeekRangeSettings header
             Style wrcHeader = new Style(typeof(CalendarStyle));
@@ -419,7 +419,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrcHeader.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             wrcHeader.Seal();
-            Preset08.Style18 = wrcHeader;
+            darkTheme.Style18 = wrcHeader;
 
             // CalendarStyle - WeekRangeSettings title
             Style wrcTitle = new Style(typeof(CalendarStyle));
@@ -440,7 +440,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrcTitle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             wrcTitle.Seal();
-            Preset08.Style19 = wrcTitle;
+            darkTheme.Style19 = wrcTitle;
 
             // CalendarStyle - WeekRangeSettings names header
             Style wrcnHeader = new Style(typeof(CalendarStyle));
@@ -463,7 +463,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrcnHeader.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             wrcnHeader.Seal();
-            Preset08.Style20 = wrcnHeader;
+            darkTheme.Style20 = wrcnHeader;
 
             // CalendarStyle - WeekRangeSettings names day
             Style wrcdHeader = new Style(typeof(CalendarStyle));
@@ -484,7 +484,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrcdHeader.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 
             wrcdHeader.Seal();
-            Preset08.Style21 = wrcdHeader;
+            darkTheme.Style21 = wrcdHeader;
 
             // CellSettings
             Style hsCellSettings = new Style(typeof(CellSettings));
@@ -499,7 +499,7 @@ namespace IxvoTran.Scheduling.Wpf
             hsCellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
 
             hsCellSettings.Seal();
-            Preset08.Style15 = hsCellSettings;
+            darkTheme.Style15 = hsCellSettings;
 
             // CalendarStyle - cell, general cells
             Style hscGeneral = new Style(typeof(CalendarStyle));
@@ -521,7 +521,7 @@ namespace IxvoTran.Scheduling.Wpf
             hscGeneral.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             hscGeneral.Seal();
-            Preset08.Style16 = hscGeneral;
+            darkTheme.Style16 = hscGeneral;
 
             // CalendarStyle - cell, row headers
             Style hscRow = new Style(typeof(CalendarStyle));
@@ -541,7 +541,7 @@ namespace IxvoTran.Scheduling.Wpf
             hscRow.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             hscRow.Seal();
-            Preset08.Style17 = hscRow;
+            darkTheme.Style17 = hscRow;
 
             // CalendarStyle - cell, row general
             Style hscCell = new Style(typeof(CalendarStyle));
@@ -562,7 +562,7 @@ namespace IxvoTran.Scheduling.Wpf
             hscCell.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray2));
 
             hscCell.Seal();
-            Preset08.Style22 = hscCell;
+            darkTheme.Style22 = hscCell;
 
             // CalendarStyle - cell, general weekend cells
             Style hscwGeneral = new Style(typeof(CalendarStyle));
@@ -582,7 +582,7 @@ namespace IxvoTran.Scheduling.Wpf
             hscwGeneral.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray2));
 
             hscwGeneral.Seal();
-            Preset08.Style23 = hscwGeneral;
+            darkTheme.Style23 = hscwGeneral;
 
             // EventList settings
             Style elSettings = new Style(typeof(ListViewSettings));
@@ -621,7 +621,7 @@ namespace IxvoTran.Scheduling.Wpf
             elSettings.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 1));
 
             elSettings.Seal();
-            Preset08.Style24 = elSettings;
+            darkTheme.Style24 = elSettings;
 
             // EventListHeaderStyles (view headers, top header)
             Style thsStyle = new Style(typeof(CalendarStyle));
@@ -642,7 +642,7 @@ namespace IxvoTran.Scheduling.Wpf
             thsStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkerGray1));
 
             thsStyle.Seal();
-            Preset08.Style28 = thsStyle;
+            darkTheme.Style28 = thsStyle;
 
             // EventListHeaderStyles (view headers, bottom header)
             Style bhsStyle = new Style(typeof(CalendarStyle));
@@ -663,7 +663,7 @@ namespace IxvoTran.Scheduling.Wpf
             bhsStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             bhsStyle.Seal();
-            Preset08.Style29 = bhsStyle;
+            darkTheme.Style29 = bhsStyle;
 
             // EventListHeaderStyles (view headers, left header)
             Style lhsStyle = new Style(typeof(CalendarStyle));
@@ -683,7 +683,7 @@ namespace IxvoTran.Scheduling.Wpf
             lhsStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkGray));
 
             lhsStyle.Seal();
-            Preset08.Style30 = lhsStyle;
+            darkTheme.Style30 = lhsStyle;
 
             // EventListHeaderStyles (view headers, right header)
             Style rhsStyle = new Style(typeof(CalendarStyle));
@@ -703,7 +703,7 @@ namespace IxvoTran.Scheduling.Wpf
             rhsStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkGray));
 
             rhsStyle.Seal();
-            Preset08.Style31 = rhsStyle;
+            darkTheme.Style31 = rhsStyle;
 
             // CellSettings
             Style elCellSettings = new Style(typeof(CellSettings));
@@ -718,7 +718,7 @@ namespace IxvoTran.Scheduling.Wpf
             elCellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
 
             elCellSettings.Seal();
-            Preset08.Style25 = elCellSettings;
+            darkTheme.Style25 = elCellSettings;
 
             // EventListHeaderStyles (view headers, cells )
             Style thcStyle = new Style(typeof(CalendarStyle));
@@ -738,7 +738,7 @@ namespace IxvoTran.Scheduling.Wpf
             thcStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray1));
 
             thcStyle.Seal();
-            Preset08.Style26 = thcStyle;
+            darkTheme.Style26 = thcStyle;
 
             // CalendarStyle - cell, row htoday headers
             Style hstRow = new Style(typeof(CalendarStyle));
@@ -758,7 +758,7 @@ namespace IxvoTran.Scheduling.Wpf
             hstRow.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             hstRow.Seal();
-            Preset08.Style27 = hstRow;
+            darkTheme.Style27 = hstRow;
 
             // CalendarStyle - cell, row htoday cell
             Style hstCell = new Style(typeof(CalendarStyle));
@@ -780,7 +780,7 @@ namespace IxvoTran.Scheduling.Wpf
             hstCell.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray2));
 
             hstCell.Seal();
-            Preset08.Style32 = hstCell;
+            darkTheme.Style32 = hstCell;
 
             // CalendarStyle - cell, row htoday general cells
             Style hstGeneral = new Style(typeof(CalendarStyle));
@@ -800,7 +800,7 @@ namespace IxvoTran.Scheduling.Wpf
             hstGeneral.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             hstGeneral.Seal();
-            Preset08.Style33 = hstGeneral;
+            darkTheme.Style33 = hstGeneral;
 
             // TimetableSettings
             Style tsSettings = new Style(typeof(TimetableSettings));
@@ -869,7 +869,7 @@ namespace IxvoTran.Scheduling.Wpf
             tsSettings.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 75d));
 
             tsSettings.Seal();
-            Preset08.Style34 = tsSettings;
+            darkTheme.Style34 = tsSettings;
 
             // CalendarStyle - header
             Style tscHeader = new Style(typeof(CalendarStyle));
@@ -890,7 +890,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscHeader.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray1));
 
             tscHeader.Seal();
-            Preset08.Style36 = tscHeader;
+            darkTheme.Style36 = tscHeader;
 
             // CalendarStyle - general cell
             Style tscGeneral = new Style(typeof(CalendarStyle));
@@ -911,7 +911,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscGeneral.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             tscGeneral.Seal();
-            Preset08.Style37 = tscGeneral;
+            darkTheme.Style37 = tscGeneral;
 
             // CalendarStyle - special cell
             Style tscSpecial = new Style(typeof(CalendarStyle));
@@ -932,7 +932,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscSpecial.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             tscSpecial.Seal();
-            Preset08.Style38 = tscSpecial;
+            darkTheme.Style38 = tscSpecial;
 
             // CalendarStyle - title header
             Style tscHeader00 = new Style(typeof(CalendarStyle));
@@ -956,7 +956,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscHeader00.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineGray2));
 
             tscHeader00.Seal();
-            Preset08.Style40 = tscHeader00;
+            darkTheme.Style40 = tscHeader00;
 
             // CalendarStyle - row headers
             Style tscRHeader = new Style(typeof(CalendarStyle));
@@ -977,7 +977,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscRHeader.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             tscRHeader.Seal();
-            Preset08.Style39 = tscRHeader;
+            darkTheme.Style39 = tscRHeader;
 
             // CalendarStyle - main date header
             Style tscHeaderMain = new Style(typeof(CalendarStyle));
@@ -1000,7 +1000,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscHeaderMain.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 50, 57, 62))));
 
             tscHeaderMain.Seal();
-            Preset08.Style35 = tscHeaderMain;
+            darkTheme.Style35 = tscHeaderMain;
 
             // CalendarStyle - sub date header
             Style tscHeaderSub = new Style(typeof(CalendarStyle));
@@ -1025,7 +1025,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscHeaderSub.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 
             tscHeaderSub.Seal();
-            Preset08.Style41 = tscHeaderSub;
+            darkTheme.Style41 = tscHeaderSub;
 
             // ResourceViewSettings
             Style rvSettings = new Style(typeof(ResourceViewSettings));
@@ -1053,7 +1053,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvSettings.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 1));
 
             rvSettings.Seal();
-            Preset08.Style47 = rvSettings;
+            darkTheme.Style47 = rvSettings;
 
             // CalendarStyle - resource view header
             Style rvHeader = new Style(typeof(CalendarStyle));
@@ -1075,7 +1075,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvHeader.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineGray2));
 
             rvHeader.Seal();
-            Preset08.Style48 = rvHeader;
+            darkTheme.Style48 = rvHeader;
 
             // CalendarStyle - resource view row header
             Style rvRowHeader = new Style(typeof(CalendarStyle));
@@ -1099,7 +1099,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvRowHeader.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, lineGray2));
 
             rvRowHeader.Seal();
-            Preset08.Style49 = rvRowHeader;
+            darkTheme.Style49 = rvRowHeader;
 
             // CalendarStyle - resource view cell
             Style rvCell = new Style(typeof(CalendarStyle));
@@ -1120,7 +1120,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvCell.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             rvCell.Seal();
-            Preset08.Style50 = rvCell;
+            darkTheme.Style50 = rvCell;
 
             // CalendarStyle - resource view alternate cell
             Style rvCellAlt = new Style(typeof(CalendarStyle));
@@ -1141,7 +1141,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvCellAlt.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, seedGray));
 
             rvCellAlt.Seal();
-            Preset08.Style51 = rvCellAlt;
+            darkTheme.Style51 = rvCellAlt;
 
             // CalendarStyle - resource view special cell
             Style rvSpecial = new Style(typeof(CalendarStyle));
@@ -1164,7 +1164,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvSpecial.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, seedGray));
 
             rvSpecial.Seal();
-            Preset08.Style52 = rvSpecial;
+            darkTheme.Style52 = rvSpecial;
 
             // CalendarStyle - Timeline settings
             Style tlsSettings = new Style(typeof(TimelineSettings));
@@ -1180,7 +1180,7 @@ namespace IxvoTran.Scheduling.Wpf
             tlsSettings.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 
             tlsSettings.Seal();
-            Preset08.Style53 = tlsSettings;
+            darkTheme.Style53 = tlsSettings;
 
             // CalendarStyle - Timeline cell
             Style hsltGeneral = new Style(typeof(CalendarStyle));
@@ -1204,7 +1204,7 @@ namespace IxvoTran.Scheduling.Wpf
             hsltGeneral.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineGray2));
 
             hsltGeneral.Seal();
-            Preset08.Style54 = hsltGeneral;
+            darkTheme.Style54 = hsltGeneral;
 
             // CalendarStyle - Timeline settings 2
             Style tlsSettings2 = new Style(typeof(TimelineSettings));
@@ -1217,7 +1217,7 @@ namespace IxvoTran.Scheduling.Wpf
             tlsSettings2.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 
             tlsSettings2.Seal();
-            Preset08.Style55 = tlsSettings2;
+            darkTheme.Style55 = tlsSettings2;
 
             // CalendarStyle - Timeline cell 2
             Style hsltGeneral2 = new Style(typeof(CalendarStyle));
@@ -1239,7 +1239,7 @@ namespace IxvoTran.Scheduling.Wpf
             hsltGeneral2.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, lineGray2));
 
             hsltGeneral2.Seal();
-            Preset08.Style56 = hsltGeneral2;
+            darkTheme.Style56 = hsltGeneral2;
 
             // CalendarStyle - Timeline settings 3
             Style tlsSettings3 = new Style(typeof(TimelineSettings));
@@ -1253,7 +1253,7 @@ namespace IxvoTran.Scheduling.Wpf
             tlsSettings3.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 
             tlsSettings3.Seal();
-            Preset08.Style57 = tlsSettings3;
+            darkTheme.Style57 = tlsSettings3;
 
             // CalendarStyle - Timeline cell 3
             Style hsltGeneral3 = new Style(typeof(CalendarStyle));
@@ -1277,7 +1277,7 @@ namespace IxvoTran.Scheduling.Wpf
             hsltGeneral3.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, lineGray2));
 
             hsltGeneral3.Seal();
-            Preset08.Style58 = hsltGeneral3;
+            darkTheme.Style58 = hsltGeneral3;
 
             // ItemSettings - general
             Style isGeneral = new Style(typeof(ItemSettings));
@@ -1302,7 +1302,7 @@ namespace IxvoTran.Scheduling.Wpf
             isGeneral.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty, false));
 
             isGeneral.Seal();
-            Preset08.Style42 = isGeneral;
+            darkTheme.Style42 = isGeneral;
 
             // CalendarStyle - General item style
             Style isiGeneral = new Style(typeof(CalendarStyle));
@@ -1331,7 +1331,7 @@ namespace IxvoTran.Scheduling.Wpf
             isiGeneral.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
 
             isiGeneral.Seal();
-            Preset08.Style43 = isiGeneral;
+            darkTheme.Style43 = isiGeneral;
 
             // CalendarStyle - pressed item
             Style isiGeneralP = new Style(typeof(CalendarStyle));
@@ -1361,7 +1361,7 @@ namespace IxvoTran.Scheduling.Wpf
             isiGeneralP.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
 
             isiGeneralP.Seal();
-            Preset08.Style44 = isiGeneralP;
+            darkTheme.Style44 = isiGeneralP;
 
             // CalendarStyle - general item style
             Style isiGeneral2 = new Style(typeof(CalendarStyle));
@@ -1389,7 +1389,7 @@ namespace IxvoTran.Scheduling.Wpf
             isiGeneral2.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
 
             isiGeneral2.Seal();
-            Preset08.Style45 = isiGeneral2;
+            darkTheme.Style45 = isiGeneral2;
 
             // CalendarStyle - highlight item
             Style isiGeneralH = new Style(typeof(CalendarStyle));
@@ -1419,7 +1419,7 @@ namespace IxvoTran.Scheduling.Wpf
             isiGeneralH.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
 
             isiGeneralH.Seal();
-            Preset08.Style46 = isiGeneralH;
+            darkTheme.Style46 = isiGeneralH;
         }
     }
 }

@@ -8,37 +8,37 @@ namespace IxvoTran.Scheduling.Wpf
 	{
 		private static void CreateStandard()
 		{
-			Preset01 = new PredefinedTheme();
+			standardTheme = new PredefinedTheme();
 		}
 
 		private static void CreateWindows2003()
 		{
-			Preset02 = new PredefinedTheme();
+			windows2003Theme = new PredefinedTheme();
 		}
 
 		private static void CreateVista()
 		{
-			Preset05 = new PredefinedTheme();
+			vistaTheme = new PredefinedTheme();
 		}
 
 		private static void CreateVibrant()
 		{
-			Preset09 = new PredefinedTheme();
+			vibrantTheme = new PredefinedTheme();
 		}
 
 		private static void CreateNord()
 		{
-			Preset10 = new PredefinedTheme();
+			nordTheme = new PredefinedTheme();
 		}
 
 		private static void CreateModernDark()
 		{
-			Preset11 = new PredefinedTheme();
+			modernDarkTheme = new PredefinedTheme();
 		}
 
 		private static void CreateModernLight()
 		{
-			Preset12 = new PredefinedTheme();
+			modernLightTheme = new PredefinedTheme();
 		}
 	}
 }

@@ -12,18 +12,18 @@ namespace IxvoTran.Scheduling.Wpf
 		/// <summary>
 		/// Static, so the presets are shared by all instances rather than held per theme.
 		/// </summary>
-		static PredefinedTheme Preset01;
-		static PredefinedTheme Preset02;
-		static PredefinedTheme Preset03;
-		static PredefinedTheme Preset04;
-		static PredefinedTheme Preset05;
-		static PredefinedTheme Preset06;
-		static PredefinedTheme Preset07;
-		static PredefinedTheme Preset08;
-		static PredefinedTheme Preset09;
-		static PredefinedTheme Preset10;
-		static PredefinedTheme Preset11;
-		static PredefinedTheme Preset12;
+		static PredefinedTheme standardTheme;
+		static PredefinedTheme windows2003Theme;
+		static PredefinedTheme lilaTheme;
+		static PredefinedTheme silverTheme;
+		static PredefinedTheme vistaTheme;
+		static PredefinedTheme lightTheme;
+		static PredefinedTheme blackTheme;
+		static PredefinedTheme darkTheme;
+		static PredefinedTheme vibrantTheme;
+		static PredefinedTheme nordTheme;
+		static PredefinedTheme modernDarkTheme;
+		static PredefinedTheme modernLightTheme;
 
 		/// <summary>
 		/// Style for the month view; the numbered styles below cover the other parts.
