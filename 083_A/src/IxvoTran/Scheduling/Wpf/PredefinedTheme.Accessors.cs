@@ -291,292 +291,292 @@ namespace IxvoTran.Scheduling.Wpf
 
         public override Style MonthDaySettings
         {
-            get { return this.Style01; }
+            get { return this.monthDaySettings; }
         }
 
         public override Style MonthDaySettingsStyle
         {
-            get { return this.Style02; }
+            get { return this.monthDaySettingsStyle; }
         }
 
         public override Style MonthDaySettingsHeaderStyle
         {
-            get { return this.Style03; }
+            get { return this.monthDaySettingsHeaderStyle; }
         }
 
         public override Style MonthStyle
         {
-            get { return this.Style04; }
+            get { return this.monthStyle; }
         }
 
         public override Style MonthHeaderStyle
         {
-            get { return this.Style05; }
+            get { return this.monthHeaderStyle; }
         }
 
         public override Style MonthSubHeaderStyle
         {
-            get { return this.Style06; }
+            get { return this.monthSubHeaderStyle; }
         }
 
         public override Style MonthPaddingDaysStyle
         {
-            get { return this.Style07; }
+            get { return this.monthPaddingDaysStyle; }
         }
 
         public override Style MonthPaddingDaysHeaderStyle
         {
-            get { return this.Style08; }
+            get { return this.monthPaddingDaysHeaderStyle; }
         }
 
         public override Style MonthSelectedElementsStyle
         {
-            get { return this.Style09; }
+            get { return this.monthSelectedElementsStyle; }
         }
 
         public override Style MonthSelectedElementsHeaderStyle
         {
-            get { return this.Style10; }
+            get { return this.monthSelectedElementsHeaderStyle; }
         }
 
         public override Style MonthRange
         {
-            get { return this.Style11; }
+            get { return this.monthRange; }
         }
 
         public override Style MonthRangeStyle
         {
-            get { return this.Style12; }
+            get { return this.monthRangeStyle; }
         }
 
         public override Style MonthRangeHeaderStyle
         {
-            get { return this.Style13; }
+            get { return this.monthRangeHeaderStyle; }
         }
 
         public override Style WeekRange
         {
-            get { return this.Style14; }
+            get { return this.weekRange; }
         }
 
         public override Style WeekRangeCellSettings
         {
-            get { return this.Style15; }
+            get { return this.weekRangeCellSettings; }
         }
 
         public override Style WeekRangeCellSettingsStyle
         {
-            get { return this.Style16; }
+            get { return this.weekRangeCellSettingsStyle; }
         }
 
         public override Style WeekRangeCellSettingsHeaderStyle
         {
-            get { return this.Style17; }
+            get { return this.weekRangeCellSettingsHeaderStyle; }
         }
 
         public override Style WeekRangeStyle
         {
-            get { return this.Style18; }
+            get { return this.weekRangeStyle; }
         }
 
         public override Style WeekRangeHeaderStyle
         {
-            get { return this.Style19; }
+            get { return this.weekRangeHeaderStyle; }
         }
 
         public override Style WeekRangeSubHeaderStyle
         {
-            get { return this.Style20; }
+            get { return this.weekRangeSubHeaderStyle; }
         }
 
         public override Style WeekRangeWeekHeaderStyle
         {
-            get { return this.Style21; }
+            get { return this.weekRangeWeekHeaderStyle; }
         }
 
         public override Style WeekRangeSelectedElementsStyle
         {
-            get { return this.Style22; }
+            get { return this.weekRangeSelectedElementsStyle; }
         }
 
         public override Style WeekRangeSelectedElementsHeaderStyle
         {
-            get { return this.Style23; }
+            get { return this.weekRangeSelectedElementsHeaderStyle; }
         }
 
         public override Style ListView
         {
-            get { return this.Style24; }
+            get { return this.listView; }
         }
 
         public override Style ListViewCellSettings
         {
-            get { return this.Style25; }
+            get { return this.listViewCellSettings; }
         }
 
         public override Style ListViewCellSettingsStyle
         {
-            get { return this.Style26; }
+            get { return this.listViewCellSettingsStyle; }
         }
 
         public override Style ListViewCellSettingsHeaderStyle
         {
-            get { return this.Style27; }
+            get { return this.listViewCellSettingsHeaderStyle; }
         }
 
         public override Style ListViewStyle
         {
-            get { return this.Style28; }
+            get { return this.listViewStyle; }
         }
 
         public override Style ListViewHeaderStyle
         {
-            get { return this.Style29; }
+            get { return this.listViewHeaderStyle; }
         }
 
         public override Style ListViewSubHeaderStyle
         {
-            get { return this.Style30; }
+            get { return this.listViewSubHeaderStyle; }
         }
 
         public override Style ListViewGroupHeaderStyle
         {
-            get { return this.Style31; }
+            get { return this.listViewGroupHeaderStyle; }
         }
 
         public override Style ListViewSelectedElementsStyle
         {
-            get { return this.Style32; }
+            get { return this.listViewSelectedElementsStyle; }
         }
 
         public override Style ListViewSelectedElementsHeaderStyle
         {
-            get { return this.Style33; }
+            get { return this.listViewSelectedElementsHeaderStyle; }
         }
 
         public override Style Timetable
         {
-            get { return this.Style34; }
+            get { return this.timetable; }
         }
 
         public override Style TimetableCellStyle
         {
-            get { return this.Style35; }
+            get { return this.timetableCellStyle; }
         }
 
         public override Style TimetableStyle
         {
-            get { return this.Style36; }
+            get { return this.timetableStyle; }
         }
 
         public override Style TimetableHeaderStyle
         {
-            get { return this.Style37; }
+            get { return this.timetableHeaderStyle; }
         }
 
         public override Style TimetableSubHeaderStyle
         {
-            get { return this.Style38; }
+            get { return this.timetableSubHeaderStyle; }
         }
 
         public override Style TimetableWorkTimeCellStyle
         {
-            get { return this.Style39; }
+            get { return this.timetableWorkTimeCellStyle; }
         }
 
         public override Style TimetableTimelineStyle
         {
-            get { return this.Style40; }
+            get { return this.timetableTimelineStyle; }
         }
 
         public override Style TimetableSelectedElementsStyle
         {
-            get { return this.Style41; }
+            get { return this.timetableSelectedElementsStyle; }
         }
 
         public override Style Item
         {
-            get { return this.Style42; }
+            get { return this.item; }
         }
 
         public override Style ItemStyle
         {
-            get { return this.Style43; }
+            get { return this.itemStyle; }
         }
 
         public override Style ItemSelectedItemStyle
         {
-            get { return this.Style44; }
+            get { return this.itemSelectedItemStyle; }
         }
 
         public override Style ItemPointedItemStyle
         {
-            get { return this.Style45; }
+            get { return this.itemPointedItemStyle; }
         }
 
         public override Style ItemPointedSelectedItemStyle
         {
-            get { return this.Style46; }
+            get { return this.itemPointedSelectedItemStyle; }
         }
 
         public override Style ResourceView
         {
-            get { return this.Style47; }
+            get { return this.resourceView; }
         }
 
         public override Style ResourceViewCalendarStyle
         {
-            get { return this.Style48; }
+            get { return this.resourceViewCalendarStyle; }
         }
 
         public override Style ResourceViewHeaderStyle
         {
-            get { return this.Style49; }
+            get { return this.resourceViewHeaderStyle; }
         }
 
         public override Style ResourceViewCellStyle
         {
-            get { return this.Style50; }
+            get { return this.resourceViewCellStyle; }
         }
 
         public override Style ResourceViewWeekendStyle
         {
-            get { return this.Style51; }
+            get { return this.resourceViewWeekendStyle; }
         }
 
         public override Style ResourceViewSelectedElementsStyle
         {
-            get { return this.Style52; }
+            get { return this.resourceViewSelectedElementsStyle; }
         }
 
         public override Style ResourceViewTopTimelineSettings
         {
-            get { return this.Style53; }
+            get { return this.resourceViewTopTimelineSettings; }
         }
 
         public override Style ResourceViewTopTimelineSettingsStyle
         {
-            get { return this.Style54; }
+            get { return this.resourceViewTopTimelineSettingsStyle; }
         }
 
         public override Style ResourceViewMiddleTimelineSettings
         {
-            get { return this.Style55; }
+            get { return this.resourceViewMiddleTimelineSettings; }
         }
 
         public override Style ResourceViewMiddleTimelineSettingsStyle
         {
-            get { return this.Style56; }
+            get { return this.resourceViewMiddleTimelineSettingsStyle; }
         }
 
         public override Style ResourceViewBottomTimelineSettings
         {
-            get { return this.Style57; }
+            get { return this.resourceViewBottomTimelineSettings; }
         }
 
         public override Style ResourceViewBottomTimelineSettingsStyle
         {
-            get { return this.Style58; }
+            get { return this.resourceViewBottomTimelineSettingsStyle; }
         }
     }
 }

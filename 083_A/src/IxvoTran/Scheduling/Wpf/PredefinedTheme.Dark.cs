@@ -103,7 +103,7 @@ namespace IxvoTran.Scheduling.Wpf
             mhStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkerGray1));
 
             mhStyle.Seal();
-            darkTheme.Style04 = mhStyle;
+            darkTheme.monthStyle = mhStyle;
 
             // MonthHeaderStyle - weeknumber header
             Style mhwStyle = new Style(typeof(CalendarStyle));
@@ -124,7 +124,7 @@ namespace IxvoTran.Scheduling.Wpf
             mhwStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             mhwStyle.Seal();
-            darkTheme.Style05 = mhwStyle;
+            darkTheme.monthHeaderStyle = mhwStyle;
 
             // MonthHeaderStyle - weekday header
             Style mhdStyle = new Style(typeof(CalendarStyle));
@@ -149,7 +149,7 @@ namespace IxvoTran.Scheduling.Wpf
             mhdStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 
             mhdStyle.Seal();
-            darkTheme.Style06 = mhdStyle;
+            darkTheme.monthSubHeaderStyle = mhdStyle;
 
             // CellSettings
             Style cellSettings = new Style(typeof(CellSettings));
@@ -166,7 +166,7 @@ namespace IxvoTran.Scheduling.Wpf
             cellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
 
             cellSettings.Seal();
-            darkTheme.Style01 = cellSettings;
+            darkTheme.monthDaySettings = cellSettings;
 
             // CalendarStyle - month cell, this month
             Style mcIn = new Style(typeof(CalendarStyle));
@@ -189,7 +189,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcIn.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcIn.Seal();
-            darkTheme.Style02 = mcIn;
+            darkTheme.monthDaySettingsStyle = mcIn;
 
             // CalendarStyle - month cell, adjacent month
             Style mcOut = new Style(typeof(CalendarStyle));
@@ -215,7 +215,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcOut.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcOut.Seal();
-            darkTheme.Style03 = mcOut;
+            darkTheme.monthDaySettingsHeaderStyle = mcOut;
 
             // CalendarStyle - month cell, first day of month
             Style mcFirst1 = new Style(typeof(CalendarStyle));
@@ -237,7 +237,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcFirst1.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcFirst1.Seal();
-            darkTheme.Style07 = mcFirst1;
+            darkTheme.monthPaddingDaysStyle = mcFirst1;
 
             // CalendarStyle - month cell, first day of next month
             Style mcFirst2 = new Style(typeof(CalendarStyle));
@@ -257,7 +257,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcFirst2.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcFirst2.Seal();
-            darkTheme.Style08 = mcFirst2;
+            darkTheme.monthPaddingDaysHeaderStyle = mcFirst2;
 
             // CalendarStyle - month cell, first day of year
             Style mcFirst3 = new Style(typeof(CalendarStyle));
@@ -279,7 +279,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcFirst3.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray2));
 
             mcFirst3.Seal();
-            darkTheme.Style09 = mcFirst3;
+            darkTheme.monthSelectedElementsStyle = mcFirst3;
 
             // CalendarStyle - month cell, first day next to month cell
             Style mcFirstEnd = new Style(typeof(CalendarStyle));
@@ -299,7 +299,7 @@ namespace IxvoTran.Scheduling.Wpf
             mcFirstEnd.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             mcFirstEnd.Seal();
-            darkTheme.Style10 = mcFirstEnd;
+            darkTheme.monthSelectedElementsHeaderStyle = mcFirstEnd;
 
             // MonthRangeSettings
             Style mrSettings = new Style(typeof(MonthRangeSettings));
@@ -320,7 +320,7 @@ namespace IxvoTran.Scheduling.Wpf
             mrSettings.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty, 2));
 
             mrSettings.Seal();
-            darkTheme.Style11 = mrSettings;
+            darkTheme.monthRange = mrSettings;
 
             // CalendarStyle - RangeSettings header
             Style rcHeader = new Style(typeof(CalendarStyle));
@@ -343,7 +343,7 @@ namespace IxvoTran.Scheduling.Wpf
             rcHeader.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkerGray1));
 
             rcHeader.Seal();
-            darkTheme.Style12 = rcHeader;
+            darkTheme.monthRangeStyle = rcHeader;
 
             // CalendarStyle - RangeSettings title
             Style rcTitle = new Style(typeof(CalendarStyle));
@@ -365,7 +365,7 @@ namespace IxvoTran.Scheduling.Wpf
             rcTitle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             rcTitle.Seal();
-            darkTheme.Style13 = rcTitle;
+            darkTheme.monthRangeHeaderStyle = rcTitle;
 
             // WeekRangeSettings
             Style weekSettings = new Style(typeof(WeekRangeSettings));
@@ -398,7 +398,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekSettings.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
 
             weekSettings.Seal();
-            darkTheme.Style14 = weekSettings;
+            darkTheme.weekRange = weekSettings;
 
             // CalendarStyle - WeekRangeSettings header
             Style wrcHeader = new Style(typeof(CalendarStyle));
@@ -419,7 +419,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrcHeader.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             wrcHeader.Seal();
-            darkTheme.Style18 = wrcHeader;
+            darkTheme.weekRangeStyle = wrcHeader;
 
             // CalendarStyle - WeekRangeSettings title
             Style wrcTitle = new Style(typeof(CalendarStyle));
@@ -440,7 +440,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrcTitle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             wrcTitle.Seal();
-            darkTheme.Style19 = wrcTitle;
+            darkTheme.weekRangeHeaderStyle = wrcTitle;
 
             // CalendarStyle - WeekRangeSettings names header
             Style wrcnHeader = new Style(typeof(CalendarStyle));
@@ -463,7 +463,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrcnHeader.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             wrcnHeader.Seal();
-            darkTheme.Style20 = wrcnHeader;
+            darkTheme.weekRangeSubHeaderStyle = wrcnHeader;
 
             // CalendarStyle - WeekRangeSettings names day
             Style wrcdHeader = new Style(typeof(CalendarStyle));
@@ -484,7 +484,7 @@ namespace IxvoTran.Scheduling.Wpf
             wrcdHeader.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 
             wrcdHeader.Seal();
-            darkTheme.Style21 = wrcdHeader;
+            darkTheme.weekRangeWeekHeaderStyle = wrcdHeader;
 
             // CellSettings
             Style hsCellSettings = new Style(typeof(CellSettings));
@@ -499,7 +499,7 @@ namespace IxvoTran.Scheduling.Wpf
             hsCellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
 
             hsCellSettings.Seal();
-            darkTheme.Style15 = hsCellSettings;
+            darkTheme.weekRangeCellSettings = hsCellSettings;
 
             // CalendarStyle - cell, general cells
             Style hscGeneral = new Style(typeof(CalendarStyle));
@@ -521,7 +521,7 @@ namespace IxvoTran.Scheduling.Wpf
             hscGeneral.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             hscGeneral.Seal();
-            darkTheme.Style16 = hscGeneral;
+            darkTheme.weekRangeCellSettingsStyle = hscGeneral;
 
             // CalendarStyle - cell, row headers
             Style hscRow = new Style(typeof(CalendarStyle));
@@ -541,7 +541,7 @@ namespace IxvoTran.Scheduling.Wpf
             hscRow.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             hscRow.Seal();
-            darkTheme.Style17 = hscRow;
+            darkTheme.weekRangeCellSettingsHeaderStyle = hscRow;
 
             // CalendarStyle - cell, row general
             Style hscCell = new Style(typeof(CalendarStyle));
@@ -562,7 +562,7 @@ namespace IxvoTran.Scheduling.Wpf
             hscCell.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray2));
 
             hscCell.Seal();
-            darkTheme.Style22 = hscCell;
+            darkTheme.weekRangeSelectedElementsStyle = hscCell;
 
             // CalendarStyle - cell, general weekend cells
             Style hscwGeneral = new Style(typeof(CalendarStyle));
@@ -582,7 +582,7 @@ namespace IxvoTran.Scheduling.Wpf
             hscwGeneral.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray2));
 
             hscwGeneral.Seal();
-            darkTheme.Style23 = hscwGeneral;
+            darkTheme.weekRangeSelectedElementsHeaderStyle = hscwGeneral;
 
             // EventList settings
             Style elSettings = new Style(typeof(ListViewSettings));
@@ -621,7 +621,7 @@ namespace IxvoTran.Scheduling.Wpf
             elSettings.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 1));
 
             elSettings.Seal();
-            darkTheme.Style24 = elSettings;
+            darkTheme.listView = elSettings;
 
             // EventListHeaderStyles (view headers, top header)
             Style thsStyle = new Style(typeof(CalendarStyle));
@@ -642,7 +642,7 @@ namespace IxvoTran.Scheduling.Wpf
             thsStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkerGray1));
 
             thsStyle.Seal();
-            darkTheme.Style28 = thsStyle;
+            darkTheme.listViewStyle = thsStyle;
 
             // EventListHeaderStyles (view headers, bottom header)
             Style bhsStyle = new Style(typeof(CalendarStyle));
@@ -663,7 +663,7 @@ namespace IxvoTran.Scheduling.Wpf
             bhsStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             bhsStyle.Seal();
-            darkTheme.Style29 = bhsStyle;
+            darkTheme.listViewHeaderStyle = bhsStyle;
 
             // EventListHeaderStyles (view headers, left header)
             Style lhsStyle = new Style(typeof(CalendarStyle));
@@ -683,7 +683,7 @@ namespace IxvoTran.Scheduling.Wpf
             lhsStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkGray));
 
             lhsStyle.Seal();
-            darkTheme.Style30 = lhsStyle;
+            darkTheme.listViewSubHeaderStyle = lhsStyle;
 
             // EventListHeaderStyles (view headers, right header)
             Style rhsStyle = new Style(typeof(CalendarStyle));
@@ -703,7 +703,7 @@ namespace IxvoTran.Scheduling.Wpf
             rhsStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkGray));
 
             rhsStyle.Seal();
-            darkTheme.Style31 = rhsStyle;
+            darkTheme.listViewGroupHeaderStyle = rhsStyle;
 
             // CellSettings
             Style elCellSettings = new Style(typeof(CellSettings));
@@ -718,7 +718,7 @@ namespace IxvoTran.Scheduling.Wpf
             elCellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
 
             elCellSettings.Seal();
-            darkTheme.Style25 = elCellSettings;
+            darkTheme.listViewCellSettings = elCellSettings;
 
             // EventListHeaderStyles (view headers, cells )
             Style thcStyle = new Style(typeof(CalendarStyle));
@@ -738,7 +738,7 @@ namespace IxvoTran.Scheduling.Wpf
             thcStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray1));
 
             thcStyle.Seal();
-            darkTheme.Style26 = thcStyle;
+            darkTheme.listViewCellSettingsStyle = thcStyle;
 
             // CalendarStyle - cell, row htoday headers
             Style hstRow = new Style(typeof(CalendarStyle));
@@ -758,7 +758,7 @@ namespace IxvoTran.Scheduling.Wpf
             hstRow.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             hstRow.Seal();
-            darkTheme.Style27 = hstRow;
+            darkTheme.listViewCellSettingsHeaderStyle = hstRow;
 
             // CalendarStyle - cell, row htoday cell
             Style hstCell = new Style(typeof(CalendarStyle));
@@ -780,7 +780,7 @@ namespace IxvoTran.Scheduling.Wpf
             hstCell.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray2));
 
             hstCell.Seal();
-            darkTheme.Style32 = hstCell;
+            darkTheme.listViewSelectedElementsStyle = hstCell;
 
             // CalendarStyle - cell, row htoday general cells
             Style hstGeneral = new Style(typeof(CalendarStyle));
@@ -800,7 +800,7 @@ namespace IxvoTran.Scheduling.Wpf
             hstGeneral.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
 
             hstGeneral.Seal();
-            darkTheme.Style33 = hstGeneral;
+            darkTheme.listViewSelectedElementsHeaderStyle = hstGeneral;
 
             // TimetableSettings
             Style tsSettings = new Style(typeof(TimetableSettings));
@@ -869,7 +869,7 @@ namespace IxvoTran.Scheduling.Wpf
             tsSettings.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 75d));
 
             tsSettings.Seal();
-            darkTheme.Style34 = tsSettings;
+            darkTheme.timetable = tsSettings;
 
             // CalendarStyle - header
             Style tscHeader = new Style(typeof(CalendarStyle));
@@ -890,7 +890,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscHeader.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, darkerGray1));
 
             tscHeader.Seal();
-            darkTheme.Style36 = tscHeader;
+            darkTheme.timetableStyle = tscHeader;
 
             // CalendarStyle - general cell
             Style tscGeneral = new Style(typeof(CalendarStyle));
@@ -911,7 +911,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscGeneral.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             tscGeneral.Seal();
-            darkTheme.Style37 = tscGeneral;
+            darkTheme.timetableHeaderStyle = tscGeneral;
 
             // CalendarStyle - special cell
             Style tscSpecial = new Style(typeof(CalendarStyle));
@@ -932,7 +932,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscSpecial.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             tscSpecial.Seal();
-            darkTheme.Style38 = tscSpecial;
+            darkTheme.timetableSubHeaderStyle = tscSpecial;
 
             // CalendarStyle - title header
             Style tscHeader00 = new Style(typeof(CalendarStyle));
@@ -956,7 +956,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscHeader00.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineGray2));
 
             tscHeader00.Seal();
-            darkTheme.Style40 = tscHeader00;
+            darkTheme.timetableTimelineStyle = tscHeader00;
 
             // CalendarStyle - row headers
             Style tscRHeader = new Style(typeof(CalendarStyle));
@@ -977,7 +977,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscRHeader.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             tscRHeader.Seal();
-            darkTheme.Style39 = tscRHeader;
+            darkTheme.timetableWorkTimeCellStyle = tscRHeader;
 
             // CalendarStyle - main date header
             Style tscHeaderMain = new Style(typeof(CalendarStyle));
@@ -1000,7 +1000,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscHeaderMain.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 50, 57, 62))));
 
             tscHeaderMain.Seal();
-            darkTheme.Style35 = tscHeaderMain;
+            darkTheme.timetableCellStyle = tscHeaderMain;
 
             // CalendarStyle - sub date header
             Style tscHeaderSub = new Style(typeof(CalendarStyle));
@@ -1025,7 +1025,7 @@ namespace IxvoTran.Scheduling.Wpf
             tscHeaderSub.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 
             tscHeaderSub.Seal();
-            darkTheme.Style41 = tscHeaderSub;
+            darkTheme.timetableSelectedElementsStyle = tscHeaderSub;
 
             // ResourceViewSettings
             Style rvSettings = new Style(typeof(ResourceViewSettings));
@@ -1053,7 +1053,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvSettings.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 1));
 
             rvSettings.Seal();
-            darkTheme.Style47 = rvSettings;
+            darkTheme.resourceView = rvSettings;
 
             // CalendarStyle - resource view header
             Style rvHeader = new Style(typeof(CalendarStyle));
@@ -1075,7 +1075,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvHeader.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineGray2));
 
             rvHeader.Seal();
-            darkTheme.Style48 = rvHeader;
+            darkTheme.resourceViewCalendarStyle = rvHeader;
 
             // CalendarStyle - resource view row header
             Style rvRowHeader = new Style(typeof(CalendarStyle));
@@ -1099,7 +1099,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvRowHeader.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, lineGray2));
 
             rvRowHeader.Seal();
-            darkTheme.Style49 = rvRowHeader;
+            darkTheme.resourceViewHeaderStyle = rvRowHeader;
 
             // CalendarStyle - resource view cell
             Style rvCell = new Style(typeof(CalendarStyle));
@@ -1120,7 +1120,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvCell.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkGray));
 
             rvCell.Seal();
-            darkTheme.Style50 = rvCell;
+            darkTheme.resourceViewCellStyle = rvCell;
 
             // CalendarStyle - resource view alternate cell
             Style rvCellAlt = new Style(typeof(CalendarStyle));
@@ -1141,7 +1141,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvCellAlt.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, seedGray));
 
             rvCellAlt.Seal();
-            darkTheme.Style51 = rvCellAlt;
+            darkTheme.resourceViewWeekendStyle = rvCellAlt;
 
             // CalendarStyle - resource view special cell
             Style rvSpecial = new Style(typeof(CalendarStyle));
@@ -1164,7 +1164,7 @@ namespace IxvoTran.Scheduling.Wpf
             rvSpecial.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, seedGray));
 
             rvSpecial.Seal();
-            darkTheme.Style52 = rvSpecial;
+            darkTheme.resourceViewSelectedElementsStyle = rvSpecial;
 
             // CalendarStyle - Timeline settings
             Style tlsSettings = new Style(typeof(TimelineSettings));
@@ -1180,7 +1180,7 @@ namespace IxvoTran.Scheduling.Wpf
             tlsSettings.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 
             tlsSettings.Seal();
-            darkTheme.Style53 = tlsSettings;
+            darkTheme.resourceViewTopTimelineSettings = tlsSettings;
 
             // CalendarStyle - Timeline cell
             Style hsltGeneral = new Style(typeof(CalendarStyle));
@@ -1204,7 +1204,7 @@ namespace IxvoTran.Scheduling.Wpf
             hsltGeneral.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineGray2));
 
             hsltGeneral.Seal();
-            darkTheme.Style54 = hsltGeneral;
+            darkTheme.resourceViewTopTimelineSettingsStyle = hsltGeneral;
 
             // CalendarStyle - Timeline settings 2
             Style tlsSettings2 = new Style(typeof(TimelineSettings));
@@ -1217,7 +1217,7 @@ namespace IxvoTran.Scheduling.Wpf
             tlsSettings2.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 
             tlsSettings2.Seal();
-            darkTheme.Style55 = tlsSettings2;
+            darkTheme.resourceViewMiddleTimelineSettings = tlsSettings2;
 
             // CalendarStyle - Timeline cell 2
             Style hsltGeneral2 = new Style(typeof(CalendarStyle));
@@ -1239,7 +1239,7 @@ namespace IxvoTran.Scheduling.Wpf
             hsltGeneral2.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, lineGray2));
 
             hsltGeneral2.Seal();
-            darkTheme.Style56 = hsltGeneral2;
+            darkTheme.resourceViewMiddleTimelineSettingsStyle = hsltGeneral2;
 
             // CalendarStyle - Timeline settings 3
             Style tlsSettings3 = new Style(typeof(TimelineSettings));
@@ -1253,7 +1253,7 @@ namespace IxvoTran.Scheduling.Wpf
             tlsSettings3.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 
             tlsSettings3.Seal();
-            darkTheme.Style57 = tlsSettings3;
+            darkTheme.resourceViewBottomTimelineSettings = tlsSettings3;
 
             // CalendarStyle - Timeline cell 3
             Style hsltGeneral3 = new Style(typeof(CalendarStyle));
@@ -1277,7 +1277,7 @@ namespace IxvoTran.Scheduling.Wpf
             hsltGeneral3.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, lineGray2));
 
             hsltGeneral3.Seal();
-            darkTheme.Style58 = hsltGeneral3;
+            darkTheme.resourceViewBottomTimelineSettingsStyle = hsltGeneral3;
 
             // ItemSettings - general
             Style isGeneral = new Style(typeof(ItemSettings));
@@ -1302,7 +1302,7 @@ namespace IxvoTran.Scheduling.Wpf
             isGeneral.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty, false));
 
             isGeneral.Seal();
-            darkTheme.Style42 = isGeneral;
+            darkTheme.item = isGeneral;
 
             // CalendarStyle - General item style
             Style isiGeneral = new Style(typeof(CalendarStyle));
@@ -1331,7 +1331,7 @@ namespace IxvoTran.Scheduling.Wpf
             isiGeneral.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
 
             isiGeneral.Seal();
-            darkTheme.Style43 = isiGeneral;
+            darkTheme.itemStyle = isiGeneral;
 
             // CalendarStyle - pressed item
             Style isiGeneralP = new Style(typeof(CalendarStyle));
@@ -1361,7 +1361,7 @@ namespace IxvoTran.Scheduling.Wpf
             isiGeneralP.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
 
             isiGeneralP.Seal();
-            darkTheme.Style44 = isiGeneralP;
+            darkTheme.itemSelectedItemStyle = isiGeneralP;
 
             // CalendarStyle - general item style
             Style isiGeneral2 = new Style(typeof(CalendarStyle));
@@ -1389,7 +1389,7 @@ namespace IxvoTran.Scheduling.Wpf
             isiGeneral2.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
 
             isiGeneral2.Seal();
-            darkTheme.Style45 = isiGeneral2;
+            darkTheme.itemPointedItemStyle = isiGeneral2;
 
             // CalendarStyle - highlight item
             Style isiGeneralH = new Style(typeof(CalendarStyle));
@@ -1419,7 +1419,7 @@ namespace IxvoTran.Scheduling.Wpf
             isiGeneralH.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
 
             isiGeneralH.Seal();
-            darkTheme.Style46 = isiGeneralH;
+            darkTheme.itemPointedSelectedItemStyle = isiGeneralH;
         }
     }
 }

@@ -86,7 +86,7 @@ namespace IxvoTran.Scheduling.Wpf
             // With no week header, the WeekNumbersHeaderWidth below has no visible column to size.
             monthSettings.Setters.Add(new Setter(MonthSettings.WeekHeaderStyleProperty, MonthWeekHeaderStyle.None));
             // Padding days fill the first and last grid rows with days from the neighbouring
-            // months. They get their own grey styles (Style07 and Style08) further down.
+            // months. They get their own grey styles (monthPaddingDaysStyle and monthPaddingDaysHeaderStyle) further down.
             monthSettings.Setters.Add(new Setter(MonthSettings.ShowPaddingDaysProperty, true));
             // 28 for the main header and 24 for the sub header. The same pair is used for the week
             // range and the timetable, which keeps header bands the same height across views.
@@ -128,7 +128,7 @@ namespace IxvoTran.Scheduling.Wpf
             headerStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             headerStyle.Seal();
 
-            lightTheme.Style04 = headerStyle;
+            lightTheme.monthStyle = headerStyle;
 
             // Header style with a transparent background and no border, so whatever is behind it
             // shows through. Its text uses the 16-point MediumFont.
@@ -150,7 +150,7 @@ namespace IxvoTran.Scheduling.Wpf
             controlHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
             controlHeaderStyle.Seal();
 
-            lightTheme.Style05 = controlHeaderStyle;
+            lightTheme.monthHeaderStyle = controlHeaderStyle;
 
             // Sub header. Only its left and top borders are drawn; the right and bottom edges are
             // supplied by the neighbouring element or cell.
@@ -171,7 +171,7 @@ namespace IxvoTran.Scheduling.Wpf
             subHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             subHeaderStyle.Seal();
 
-            lightTheme.Style06 = subHeaderStyle;
+            lightTheme.monthSubHeaderStyle = subHeaderStyle;
 
             // month cell settings
             var monthCellSettings = new Style(typeof(CellSettings));
@@ -190,7 +190,7 @@ namespace IxvoTran.Scheduling.Wpf
             monthCellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
             monthCellSettings.Seal();
 
-            lightTheme.Style01 = monthCellSettings;
+            lightTheme.monthDaySettings = monthCellSettings;
 
             // Normal day cell. The margin of -1 on the right and bottom makes each cell overlap
             // the next one by one unit, so the 1-unit borders of neighbouring cells fall on the
@@ -212,7 +212,7 @@ namespace IxvoTran.Scheduling.Wpf
             dayStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             dayStyle.Seal();
 
-            lightTheme.Style02 = dayStyle;
+            lightTheme.monthDaySettingsStyle = dayStyle;
 
             // Day header inside a cell. A margin of -1 on all sides lays the header over its
             // cell's border. The bottom border is 0, so the header joins the cell body without a
@@ -234,7 +234,7 @@ namespace IxvoTran.Scheduling.Wpf
             dayHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             dayHeaderStyle.Seal();
 
-            lightTheme.Style03 = dayHeaderStyle;
+            lightTheme.monthDaySettingsHeaderStyle = dayHeaderStyle;
 
             // Padding day. It matches dayStyle except that the text is the lighter grey. Keep
             // margin and border in step with dayStyle, or the grid lines will not align where
@@ -256,7 +256,7 @@ namespace IxvoTran.Scheduling.Wpf
             paddingDayStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             paddingDayStyle.Seal();
 
-            lightTheme.Style07 = paddingDayStyle;
+            lightTheme.monthPaddingDaysStyle = paddingDayStyle;
 
             // Header for a padding day. It matches dayHeaderStyle except for the lighter grey
             // text.
@@ -277,7 +277,7 @@ namespace IxvoTran.Scheduling.Wpf
             paddingDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             paddingDayHeaderStyle.Seal();
 
-            lightTheme.Style08 = paddingDayHeaderStyle;
+            lightTheme.monthPaddingDaysHeaderStyle = paddingDayHeaderStyle;
 
             // Marked day. It uses the darker text and the faint red afterWork background. Geometry
             // matches dayStyle so the grid stays aligned.
@@ -298,7 +298,7 @@ namespace IxvoTran.Scheduling.Wpf
             markedDayStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, afterWork));
             markedDayStyle.Seal();
 
-            lightTheme.Style09 = markedDayStyle;
+            lightTheme.monthSelectedElementsStyle = markedDayStyle;
 
             // Header for a marked day. Only the text colour differs from dayHeaderStyle; the
             // background stays transparent, so the cell's red tint shows through.
@@ -319,7 +319,7 @@ namespace IxvoTran.Scheduling.Wpf
             markedDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             markedDayHeaderStyle.Seal();
 
-            lightTheme.Style10 = markedDayHeaderStyle;
+            lightTheme.monthSelectedElementsHeaderStyle = markedDayHeaderStyle;
 
             // month range
             var monthRangeSettings = new Style(typeof(MonthRangeSettings));
@@ -336,7 +336,7 @@ namespace IxvoTran.Scheduling.Wpf
             monthRangeSettings.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty, 2));
             monthRangeSettings.Seal();
 
-            lightTheme.Style11 = monthRangeSettings;
+            lightTheme.monthRange = monthRangeSettings;
 
             // Month range header. It has no border; only a white background is drawn.
             var monthRangeHeaderStyle = new Style(typeof(CalendarStyle));
@@ -356,7 +356,7 @@ namespace IxvoTran.Scheduling.Wpf
             monthRangeHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             monthRangeHeaderStyle.Seal();
 
-            lightTheme.Style12 = monthRangeHeaderStyle;
+            lightTheme.monthRangeStyle = monthRangeHeaderStyle;
 
             // Week header in the month range. It is the only style that uses LargeFont (18). Its
             // bottom border is 0 so it joins the content below it.
@@ -378,7 +378,7 @@ namespace IxvoTran.Scheduling.Wpf
             monthRangeWeekStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, transparent));
             monthRangeWeekStyle.Seal();
 
-            lightTheme.Style13 = monthRangeWeekStyle;
+            lightTheme.monthRangeHeaderStyle = monthRangeWeekStyle;
 
             // week range
             var weekRangeOptions = new Style(typeof(WeekRangeSettings));
@@ -407,7 +407,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeOptions.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
             weekRangeOptions.Seal();
 
-            lightTheme.Style14 = weekRangeOptions;
+            lightTheme.weekRange = weekRangeOptions;
 
             // Week range header. Only the left border is drawn.
             var weekRangeHeaderStyle = new Style(typeof(CalendarStyle));
@@ -427,7 +427,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             weekRangeHeaderStyle.Seal();
 
-            lightTheme.Style18 = weekRangeHeaderStyle;
+            lightTheme.weekRangeStyle = weekRangeHeaderStyle;
 
             // Title of the week range. It is drawn on the top and right edges and filled white.
             var weekRangeTitleStyle = new Style(typeof(CalendarStyle));
@@ -448,7 +448,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeTitleStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
             weekRangeTitleStyle.Seal();
 
-            lightTheme.Style19 = weekRangeTitleStyle;
+            lightTheme.weekRangeHeaderStyle = weekRangeTitleStyle;
 
             // Day names row. The top margin of -1 pulls it up over the border of the title above
             // it, so the two share one line.
@@ -469,7 +469,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeDayNameStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             weekRangeDayNameStyle.Seal();
 
-            lightTheme.Style20 = weekRangeDayNameStyle;
+            lightTheme.weekRangeSubHeaderStyle = weekRangeDayNameStyle;
 
             // Week header in the week range. Only a bottom border is drawn.
             var weekRangeWeekHeaderStyle = new Style(typeof(CalendarStyle));
@@ -489,7 +489,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeWeekHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             weekRangeWeekHeaderStyle.Seal();
 
-            lightTheme.Style21 = weekRangeWeekHeaderStyle;
+            lightTheme.weekRangeWeekHeaderStyle = weekRangeWeekHeaderStyle;
 
             // week range cell settings
             var weekRangeCellSettings = new Style(typeof(CellSettings));
@@ -504,7 +504,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeCellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
             weekRangeCellSettings.Seal();
 
-            lightTheme.Style15 = weekRangeCellSettings;
+            lightTheme.weekRangeCellSettings = weekRangeCellSettings;
 
             // Day cell in the week range. The -1 top margin and the missing left border let the
             // vertical lines come from the right border of the cell on the left. This avoids
@@ -526,7 +526,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeDayStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             weekRangeDayStyle.Seal();
 
-            lightTheme.Style16 = weekRangeDayStyle;
+            lightTheme.weekRangeCellSettingsStyle = weekRangeDayStyle;
 
             // Day header in the week range. It has no border and a transparent background, so the
             // cell's own border and background show around it.
@@ -547,7 +547,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             weekRangeDayHeaderStyle.Seal();
 
-            lightTheme.Style17 = weekRangeDayHeaderStyle;
+            lightTheme.weekRangeCellSettingsHeaderStyle = weekRangeDayHeaderStyle;
 
             // Marked day in the week range. It matches weekRangeDayStyle except for the darker
             // text and the faint red background.
@@ -568,7 +568,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeMarkedDayStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, afterWork));
             weekRangeMarkedDayStyle.Seal();
 
-            lightTheme.Style22 = weekRangeMarkedDayStyle;
+            lightTheme.weekRangeSelectedElementsStyle = weekRangeMarkedDayStyle;
 
             // Header for a marked day in the week range. Only the text colour differs from
             // weekRangeDayHeaderStyle.
@@ -589,7 +589,7 @@ namespace IxvoTran.Scheduling.Wpf
             weekRangeMarkedDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             weekRangeMarkedDayHeaderStyle.Seal();
 
-            lightTheme.Style23 = weekRangeMarkedDayHeaderStyle;
+            lightTheme.weekRangeSelectedElementsHeaderStyle = weekRangeMarkedDayHeaderStyle;
 
             // list view settings
             var listViewSettings = new Style(typeof(ListViewSettings));
@@ -623,7 +623,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewSettings.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 1));
             listViewSettings.Seal();
 
-            lightTheme.Style24 = listViewSettings;
+            lightTheme.listView = listViewSettings;
 
             // List view header. Only its left and top borders are drawn.
             var listViewHeaderStyle = new Style(typeof(CalendarStyle));
@@ -643,7 +643,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             listViewHeaderStyle.Seal();
 
-            lightTheme.Style28 = listViewHeaderStyle;
+            lightTheme.listViewStyle = listViewHeaderStyle;
 
             // Group header. Only its right border is drawn. The group header texts are rotated, as
             // set in listViewSettings.
@@ -665,7 +665,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewGroupHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
             listViewGroupHeaderStyle.Seal();
 
-            lightTheme.Style29 = listViewGroupHeaderStyle;
+            lightTheme.listViewHeaderStyle = listViewGroupHeaderStyle;
 
             // Item header. It uses the 13-point size and is drawn on its top and right edges.
             var listViewItemHeaderStyle = new Style(typeof(CalendarStyle));
@@ -685,7 +685,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewItemHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             listViewItemHeaderStyle.Seal();
 
-            lightTheme.Style30 = listViewItemHeaderStyle;
+            lightTheme.listViewSubHeaderStyle = listViewItemHeaderStyle;
 
             // Per-cell header. It matches the item header in borders but uses 16-point text and no
             // content margin.
@@ -706,7 +706,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewItemHeaderPerCellStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             listViewItemHeaderPerCellStyle.Seal();
 
-            lightTheme.Style31 = listViewItemHeaderPerCellStyle;
+            lightTheme.listViewGroupHeaderStyle = listViewItemHeaderPerCellStyle;
 
             // list view cell settings
             var listViewCellSettings = new Style(typeof(CellSettings));
@@ -721,7 +721,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewCellSettings.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparent));
             listViewCellSettings.Seal();
 
-            lightTheme.Style25 = listViewCellSettings;
+            lightTheme.listViewCellSettings = listViewCellSettings;
 
             // List view cell. It has top and right borders only, so neighbouring cells do not draw
             // a shared edge twice.
@@ -742,7 +742,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewCellStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             listViewCellStyle.Seal();
 
-            lightTheme.Style26 = listViewCellStyle;
+            lightTheme.listViewCellSettingsStyle = listViewCellStyle;
 
             // Cell header in the list view. It has no border and a transparent background.
             var listViewCellHeaderStyle = new Style(typeof(CalendarStyle));
@@ -762,7 +762,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewCellHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             listViewCellHeaderStyle.Seal();
 
-            lightTheme.Style27 = listViewCellHeaderStyle;
+            lightTheme.listViewCellSettingsHeaderStyle = listViewCellHeaderStyle;
 
             // Marked cell in the list view. It matches listViewCellStyle except for the darker
             // text and the faint red background.
@@ -783,7 +783,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewMarkedCellStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, afterWork));
             listViewMarkedCellStyle.Seal();
 
-            lightTheme.Style32 = listViewMarkedCellStyle;
+            lightTheme.listViewSelectedElementsStyle = listViewMarkedCellStyle;
 
             // Header for a marked list view cell. Unlike the other marked headers, its text stays
             // the standard blackFont colour.
@@ -804,7 +804,7 @@ namespace IxvoTran.Scheduling.Wpf
             listViewMarkedCellHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparent));
             listViewMarkedCellHeaderStyle.Seal();
 
-            lightTheme.Style33 = listViewMarkedCellHeaderStyle;
+            lightTheme.listViewSelectedElementsHeaderStyle = listViewMarkedCellHeaderStyle;
 
             // timetable settings
             var timetableSettings = new Style(typeof(TimetableSettings));
@@ -863,7 +863,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetableSettings.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 75));
             timetableSettings.Seal();
 
-            lightTheme.Style34 = timetableSettings;
+            lightTheme.timetable = timetableSettings;
 
             // Timetable header. A full 1-unit border and a white background.
             var timetableHeaderStyle = new Style(typeof(CalendarStyle));
@@ -883,7 +883,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetableHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             timetableHeaderStyle.Seal();
 
-            lightTheme.Style36 = timetableHeaderStyle;
+            lightTheme.timetableStyle = timetableHeaderStyle;
 
             // Timetable title. The -1 right and bottom margins make it overlap its neighbours, so
             // their shared border lines fall on the same pixel.
@@ -905,7 +905,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetableTitleStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
             timetableTitleStyle.Seal();
 
-            lightTheme.Style37 = timetableTitleStyle;
+            lightTheme.timetableHeaderStyle = timetableTitleStyle;
 
             // Per-day header. It uses the same overlap as the title so that the day columns line
             // up under it.
@@ -926,7 +926,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetablePerDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             timetablePerDayHeaderStyle.Seal();
 
-            lightTheme.Style38 = timetablePerDayHeaderStyle;
+            lightTheme.timetableSubHeaderStyle = timetablePerDayHeaderStyle;
 
             // Time column. It has no border; LineBrush supplies the hour lines, in the same grey
             // as the cell borders.
@@ -948,7 +948,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetableTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, grayLines));
             timetableTimelineStyle.Seal();
 
-            lightTheme.Style40 = timetableTimelineStyle;
+            lightTheme.timetableTimelineStyle = timetableTimelineStyle;
 
             // Corner where the header row and the time column meet. It uses the same -1 overlap as
             // the cells so that its edges line up with both.
@@ -969,7 +969,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetableCornerStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             timetableCornerStyle.Seal();
 
-            lightTheme.Style39 = timetableCornerStyle;
+            lightTheme.timetableWorkTimeCellStyle = timetableCornerStyle;
 
             // Timetable cell. The -1 right and bottom margin gives single grid lines between
             // cells, as in the month view.
@@ -990,7 +990,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetableCellStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             timetableCellStyle.Seal();
 
-            lightTheme.Style35 = timetableCellStyle;
+            lightTheme.timetableCellStyle = timetableCellStyle;
 
             // Out-of-hours area. It has no border of its own and is drawn with the faint red tint.
             // Only the right margin is -1, so it overlaps the next column but not the row below.
@@ -1011,7 +1011,7 @@ namespace IxvoTran.Scheduling.Wpf
             timetableNoWorkTimeStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, afterWork));
             timetableNoWorkTimeStyle.Seal();
 
-            lightTheme.Style41 = timetableNoWorkTimeStyle;
+            lightTheme.timetableSelectedElementsStyle = timetableNoWorkTimeStyle;
 
             // resource view settings
             var resourceViewSettings = new Style(typeof(ResourceViewSettings));
@@ -1022,7 +1022,7 @@ namespace IxvoTran.Scheduling.Wpf
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.GroupRowHeaderProperty, true));
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.SnapUnitCountProperty, 1));
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.SnapUnitProperty, TimeUnit.Day));
-            // Three timelines. Below, Style53, Style55 and Style57 set them to units of one year,
+            // Three timelines. Below, resourceViewTopTimelineSettings, resourceViewMiddleTimelineSettings and resourceViewBottomTimelineSettings set them to units of one year,
             // one month and one day.
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.TimelinesProperty, 3));
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.ViewStyleProperty, ResourceViewStyle.Lanes));
@@ -1034,7 +1034,7 @@ namespace IxvoTran.Scheduling.Wpf
             resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 1));
             resourceViewSettings.Seal();
 
-            lightTheme.Style47 = resourceViewSettings;
+            lightTheme.resourceView = resourceViewSettings;
 
             // Resource view header. It has no border; lines come from LineBrush, in the silver
             // grey.
@@ -1057,7 +1057,7 @@ namespace IxvoTran.Scheduling.Wpf
             resourceViewHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, silverLines));
             resourceViewHeaderStyle.Seal();
 
-            lightTheme.Style48 = resourceViewHeaderStyle;
+            lightTheme.resourceViewCalendarStyle = resourceViewHeaderStyle;
 
             // Manual header. The 16-unit left content margin pushes the text to the right,
             // compared with 2 units on the other sides.
@@ -1080,7 +1080,7 @@ namespace IxvoTran.Scheduling.Wpf
             resourceViewManualHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, silverLines));
             resourceViewManualHeaderStyle.Seal();
 
-            lightTheme.Style49 = resourceViewManualHeaderStyle;
+            lightTheme.resourceViewHeaderStyle = resourceViewManualHeaderStyle;
 
             // Column header. Its left and bottom borders are drawn.
             var resourceViewColumnHeaderStyle = new Style(typeof(CalendarStyle));
@@ -1100,7 +1100,7 @@ namespace IxvoTran.Scheduling.Wpf
             resourceViewColumnHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             resourceViewColumnHeaderStyle.Seal();
 
-            lightTheme.Style50 = resourceViewColumnHeaderStyle;
+            lightTheme.resourceViewCellStyle = resourceViewColumnHeaderStyle;
 
             // Group header. Its borders match the column header.
             var resourceViewGroupHeaderStyle = new Style(typeof(CalendarStyle));
@@ -1120,7 +1120,7 @@ namespace IxvoTran.Scheduling.Wpf
             resourceViewGroupHeaderStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             resourceViewGroupHeaderStyle.Seal();
 
-            lightTheme.Style51 = resourceViewGroupHeaderStyle;
+            lightTheme.resourceViewWeekendStyle = resourceViewGroupHeaderStyle;
 
             // Group timeline. It has no border, darker text and the faint red background.
             var resourceViewGroupTimelineStyle = new Style(typeof(CalendarStyle));
@@ -1140,7 +1140,7 @@ namespace IxvoTran.Scheduling.Wpf
             resourceViewGroupTimelineStyle.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, afterWork));
             resourceViewGroupTimelineStyle.Seal();
 
-            lightTheme.Style52 = resourceViewGroupTimelineStyle;
+            lightTheme.resourceViewSelectedElementsStyle = resourceViewGroupTimelineStyle;
 
             // timeline settings
             var timelineSettings = new Style(typeof(TimelineSettings));
@@ -1153,7 +1153,7 @@ namespace IxvoTran.Scheduling.Wpf
             timelineSettings.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
             timelineSettings.Seal();
 
-            lightTheme.Style53 = timelineSettings;
+            lightTheme.resourceViewTopTimelineSettings = timelineSettings;
 
             // Date header for the timelines. A -1 bottom margin overlaps it with the band below,
             // so they share one line.
@@ -1175,7 +1175,7 @@ namespace IxvoTran.Scheduling.Wpf
             timelineDateStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, silverLines));
             timelineDateStyle.Seal();
 
-            lightTheme.Style54 = timelineDateStyle;
+            lightTheme.resourceViewTopTimelineSettingsStyle = timelineDateStyle;
 
             // Despite the variable name, this sets up a month-unit timeline, not a week one.
             var timelineWeekStyle = new Style(typeof(TimelineSettings));
@@ -1188,7 +1188,7 @@ namespace IxvoTran.Scheduling.Wpf
             timelineWeekStyle.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
             timelineWeekStyle.Seal();
 
-            lightTheme.Style55 = timelineWeekStyle;
+            lightTheme.resourceViewMiddleTimelineSettings = timelineWeekStyle;
 
             // Month header style. It is identical to timelineDateStyle.
             var timelineMonthStyle = new Style(typeof(CalendarStyle));
@@ -1209,7 +1209,7 @@ namespace IxvoTran.Scheduling.Wpf
             timelineMonthStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, silverLines));
             timelineMonthStyle.Seal();
 
-            lightTheme.Style56 = timelineMonthStyle;
+            lightTheme.resourceViewMiddleTimelineSettingsStyle = timelineMonthStyle;
 
             // Third timeline: one day per unit.
             var timelineDayStyle = new Style(typeof(TimelineSettings));
@@ -1222,7 +1222,7 @@ namespace IxvoTran.Scheduling.Wpf
             timelineDayStyle.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
             timelineDayStyle.Seal();
 
-            lightTheme.Style57 = timelineDayStyle;
+            lightTheme.resourceViewBottomTimelineSettings = timelineDayStyle;
 
             // Day-of-month header. Same as the month header, but with no negative margin, so it
             // does not overlap what is below it.
@@ -1244,7 +1244,7 @@ namespace IxvoTran.Scheduling.Wpf
             timelineDayOfMonthStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, silverLines));
             timelineDayOfMonthStyle.Seal();
 
-            lightTheme.Style58 = timelineDayOfMonthStyle;
+            lightTheme.resourceViewBottomTimelineSettingsStyle = timelineDayOfMonthStyle;
 
             // item style
             var itemSettings = new Style(typeof(ItemSettings));
@@ -1268,7 +1268,7 @@ namespace IxvoTran.Scheduling.Wpf
             itemSettings.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty, false));
             itemSettings.Seal();
 
-            lightTheme.Style42 = itemSettings;
+            lightTheme.item = itemSettings;
 
             // Continued-item style. It is drawn on the left, top and bottom edges, but only the
             // left edge has a visible (white) brush. The other edge brushes are transparent, so a
@@ -1298,7 +1298,7 @@ namespace IxvoTran.Scheduling.Wpf
             continueItem.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
             continueItem.Seal();
 
-            lightTheme.Style43 = continueItem;
+            lightTheme.itemStyle = continueItem;
 
             // On-time item. It uses a lighter green than continueItem and darker text, with the
             // same single white left edge.
@@ -1325,7 +1325,7 @@ namespace IxvoTran.Scheduling.Wpf
             onTimeBeginItem.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
             onTimeBeginItem.Seal();
 
-            lightTheme.Style44 = onTimeBeginItem;
+            lightTheme.itemSelectedItemStyle = onTimeBeginItem;
 
             // This style matches continueItem except that its border thickness is 0. The white
             // left border brush is still set but has no width to draw on.
@@ -1352,7 +1352,7 @@ namespace IxvoTran.Scheduling.Wpf
             negativeItem1.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
             negativeItem1.Seal();
 
-            lightTheme.Style45 = negativeItem1;
+            lightTheme.itemPointedItemStyle = negativeItem1;
 
             // This style matches onTimeBeginItem except for its border thickness of 0. As in
             // negativeItem1, the left border brush therefore has no visible effect.
@@ -1379,7 +1379,7 @@ namespace IxvoTran.Scheduling.Wpf
             negativeItem.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparent));
             negativeItem.Seal();
 
-            lightTheme.Style46 = negativeItem;
+            lightTheme.itemPointedSelectedItemStyle = negativeItem;
         }
     }
 }

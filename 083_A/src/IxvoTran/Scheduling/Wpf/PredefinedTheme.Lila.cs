@@ -20,7 +20,7 @@ namespace IxvoTran.Scheduling.Wpf
 			// theme rather than patching the old one.
 			lilaTheme = new PredefinedTheme();
 
-			// One drop shadow is shared by four item styles further down (Style43 to Style46), so
+			// One drop shadow is shared by four item styles further down (itemStyle to itemPointedSelectedItemStyle), so
 			// changing it here changes all of them at once.
 			var ds = new DropShadowEffect();
 			ds.ShadowDepth = 2;
@@ -135,8 +135,8 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s04.Seal();
 			// The slot numbers do not follow the creation order. For example, s04 is stored before
-			// Style01 to Style03 are set.
-			lilaTheme.Style04 = s04;
+			// monthDaySettings to monthDaySettingsHeaderStyle are set.
+			lilaTheme.monthStyle = s04;
 			
 			var s05 = new Style(typeof(CalendarStyle));
 			s05.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -177,7 +177,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s05.Seal();
-			lilaTheme.Style05 = s05;
+			lilaTheme.monthHeaderStyle = s05;
 			
 			var s06 = new Style(typeof(CalendarStyle));
 			s06.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -212,7 +212,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s06.Seal();
-			lilaTheme.Style06 = s06;
+			lilaTheme.monthSubHeaderStyle = s06;
 
 			// CellSettings
 			var cell = new Style(typeof(CellSettings));
@@ -237,9 +237,9 @@ namespace IxvoTran.Scheduling.Wpf
 			cell.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,
 				fg));
 			cell.Seal();
-			// These cell settings go into Style01, not a CellSettings-named slot. The slot number
-			// decides where the control applies them.
-			lilaTheme.Style01 = cell;
+			// These cell settings go into the month's day-settings slot. The slot decides where the
+			// control applies them.
+			lilaTheme.monthDaySettings = cell;
 
 			var s02 = new Style(typeof(CalendarStyle));
 			s02.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -273,7 +273,7 @@ namespace IxvoTran.Scheduling.Wpf
 			s02.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s02.Seal();
-			lilaTheme.Style02 = s02;
+			lilaTheme.monthDaySettingsStyle = s02;
 
 			var s03 = new Style(typeof(CalendarStyle));
 			s03.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -305,7 +305,7 @@ namespace IxvoTran.Scheduling.Wpf
 			s03.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s03.Seal();
-			lilaTheme.Style03 = s03;
+			lilaTheme.monthDaySettingsHeaderStyle = s03;
 
 			// cc is the base colour for the edge-fade gradients below, which run transparent, then
 			// cc, then transparent.
@@ -341,7 +341,7 @@ namespace IxvoTran.Scheduling.Wpf
 			s09.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(255, 240, 180, 240))));
 			s09.Seal();
-			lilaTheme.Style09 = s09;
+			lilaTheme.monthSelectedElementsStyle = s09;
 
 			var s10 = new Style(typeof(CalendarStyle));
 			s10.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -376,7 +376,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(0, cc.R, cc.G, cc.B), cc, Color.FromArgb(0, cc.R, cc.G, cc.B) })));
 			s10.Seal();
-			lilaTheme.Style10 = s10;
+			lilaTheme.monthSelectedElementsHeaderStyle = s10;
 
 			var s07 = new Style(typeof(CalendarStyle));
 			s07.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -408,7 +408,7 @@ namespace IxvoTran.Scheduling.Wpf
 			s07.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s07.Seal();
-			lilaTheme.Style07 = s07;
+			lilaTheme.monthPaddingDaysStyle = s07;
 
 			var s08 = new Style(typeof(CalendarStyle));
 			s08.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -442,7 +442,7 @@ namespace IxvoTran.Scheduling.Wpf
 			s08.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s08.Seal();
-			lilaTheme.Style08 = s08;
+			lilaTheme.monthPaddingDaysHeaderStyle = s08;
 			
 			// MonthRangeSettings
 			var mrs = new Style(typeof(MonthRangeSettings));
@@ -469,7 +469,7 @@ namespace IxvoTran.Scheduling.Wpf
 			mrs.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty,
 				2));
 			mrs.Seal();
-			lilaTheme.Style11 = mrs;
+			lilaTheme.monthRange = mrs;
 
 			var mrs1 = new Style(typeof(CalendarStyle));
 			mrs1.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -503,7 +503,7 @@ namespace IxvoTran.Scheduling.Wpf
 			mrs1.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			mrs1.Seal();
-			lilaTheme.Style12 = mrs1;
+			lilaTheme.monthRangeStyle = mrs1;
 			
 			var mrs2 = new Style(typeof(CalendarStyle));
 			mrs2.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -541,7 +541,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			mrs2.Seal();
-			lilaTheme.Style13 = mrs2;
+			lilaTheme.monthRangeHeaderStyle = mrs2;
 			
 			// WeekRangeSettings
 			var wrs = new Style(typeof(WeekRangeSettings));
@@ -587,7 +587,7 @@ namespace IxvoTran.Scheduling.Wpf
 			wrs.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty,
 				false));
 			wrs.Seal();
-			lilaTheme.Style14 = wrs;
+			lilaTheme.weekRange = wrs;
 			
 			var wrs1 = new Style(typeof(CalendarStyle));
 			wrs1.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -621,7 +621,7 @@ namespace IxvoTran.Scheduling.Wpf
 			wrs1.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			wrs1.Seal();
-			lilaTheme.Style18 = wrs1;
+			lilaTheme.weekRangeStyle = wrs1;
 						
 			var wrs2 = new Style(typeof(CalendarStyle));
 			wrs2.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -659,7 +659,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			wrs2.Seal();
-			lilaTheme.Style19 = wrs2;
+			lilaTheme.weekRangeHeaderStyle = wrs2;
 			
 			var wrs3 = new Style(typeof(CalendarStyle));
 			wrs3.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -693,7 +693,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			wrs3.Seal();
-			lilaTheme.Style20 = wrs3;
+			lilaTheme.weekRangeSubHeaderStyle = wrs3;
 
 			var wrs4 = new Style(typeof(CalendarStyle));
 			wrs4.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -726,7 +726,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			wrs4.Seal();
-			lilaTheme.Style21 = wrs4;
+			lilaTheme.weekRangeWeekHeaderStyle = wrs4;
 			
 			// CellSettings
 			var ces = new Style(typeof(CellSettings));
@@ -749,7 +749,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ces.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,
 				fg));
 			ces.Seal();
-			lilaTheme.Style15 = ces;
+			lilaTheme.weekRangeCellSettings = ces;
 			
 			var ts = new Style(typeof(CalendarStyle));
 			ts.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -781,7 +781,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ts.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			ts.Seal();
-			lilaTheme.Style16 = ts;
+			lilaTheme.weekRangeCellSettingsStyle = ts;
 			
 			var ts2 = new Style(typeof(CalendarStyle));
 			ts2.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -819,7 +819,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 238, 130, 238), Color.FromArgb(255, 255, 255, 255) })));
 			ts2.Seal();
-			lilaTheme.Style17 = ts2;
+			lilaTheme.weekRangeCellSettingsHeaderStyle = ts2;
 
 			var s22 = new Style(typeof(CalendarStyle));
 			s22.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -851,7 +851,7 @@ namespace IxvoTran.Scheduling.Wpf
 			s22.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(255, 240, 180, 240))));
 			s22.Seal();
-			lilaTheme.Style22 = s22;
+			lilaTheme.weekRangeSelectedElementsStyle = s22;
 
 			var s23 = new Style(typeof(CalendarStyle));
 			s23.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -884,7 +884,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(0, cc.R, cc.G, cc.B), cc, Color.FromArgb(0, cc.R, cc.G, cc.B) })));
 			s23.Seal();
-			lilaTheme.Style23 = s23;
+			lilaTheme.weekRangeSelectedElementsHeaderStyle = s23;
 			
 			// ListViewSettings
 			var cs1 = new Style(typeof(ListViewSettings));
@@ -943,7 +943,7 @@ namespace IxvoTran.Scheduling.Wpf
 			cs1.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty,
 				1));
 			cs1.Seal();
-			lilaTheme.Style24 = cs1;
+			lilaTheme.listView = cs1;
 
 			var bs1 = new Style(typeof(CalendarStyle));
 			bs1.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -977,7 +977,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs1.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			bs1.Seal();
-			lilaTheme.Style28 = bs1;
+			lilaTheme.listViewStyle = bs1;
 
 			var bs2 = new Style(typeof(CalendarStyle));
 			bs2.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1013,7 +1013,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			bs2.Seal();
-			lilaTheme.Style29 = bs2;
+			lilaTheme.listViewHeaderStyle = bs2;
 
 			var ps4 = new Style(typeof(CalendarStyle));
 			ps4.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1047,7 +1047,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ps4.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(255, 186, 85, 211))));
 			ps4.Seal();
-			lilaTheme.Style30 = ps4;
+			lilaTheme.listViewSubHeaderStyle = ps4;
 
 			var bs3 = new Style(typeof(CalendarStyle));
 			bs3.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1080,7 +1080,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			bs3.Seal();
-			lilaTheme.Style31 = bs3;
+			lilaTheme.listViewGroupHeaderStyle = bs3;
 			
 			// CellSettings
 			var bcs = new Style(typeof(CellSettings));
@@ -1105,7 +1105,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bcs.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,
 				fg));
 			bcs.Seal();
-			lilaTheme.Style25 = bcs;
+			lilaTheme.listViewCellSettings = bcs;
 				
 			var bs5 = new Style(typeof(CalendarStyle));
 			bs5.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1137,7 +1137,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs5.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			bs5.Seal();
-			lilaTheme.Style26 = bs5;
+			lilaTheme.listViewCellSettingsStyle = bs5;
 			
 			var bs6 = new Style(typeof(CalendarStyle));
 			bs6.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1170,7 +1170,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 238, 130, 238), Color.FromArgb(255, 255, 255, 255) })));
 			bs6.Seal();
-			lilaTheme.Style27 = bs6;
+			lilaTheme.listViewCellSettingsHeaderStyle = bs6;
 			
 			var bs7 = new Style(typeof(CalendarStyle));
 			bs7.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1202,7 +1202,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs7.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(255, 240, 180, 240))));
 			bs7.Seal();
-			lilaTheme.Style32 = bs7;
+			lilaTheme.listViewSelectedElementsStyle = bs7;
 
 			var bs8 = new Style(typeof(CalendarStyle));
 			bs8.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1235,7 +1235,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(0, cc.R, cc.G, cc.B), cc, Color.FromArgb(0, cc.R, cc.G, cc.B) })));
 			bs8.Seal();
-			lilaTheme.Style33 = bs8;
+			lilaTheme.listViewSelectedElementsHeaderStyle = bs8;
 			
 			// TimetableSettings
 			var ts1 = new Style(typeof(TimetableSettings));
@@ -1257,7 +1257,7 @@ namespace IxvoTran.Scheduling.Wpf
 				true));
 			ts1.Setters.Add(new Setter(TimetableSettings.HeaderDateFormatProperty,
 				LocalizedStrings.GetString(14442)));
-			// 0xba, 0x55, 0xd3 is MediumOrchid again, used for hour cells and below for Style38
+			// 0xba, 0x55, 0xd3 is MediumOrchid again, used for hour cells and below for timetableSubHeaderStyle
 			// and the header column.
 			ts1.Setters.Add(new Setter(TimetableSettings.InfoHeaderBrushProperty,
 				new SolidColorBrush(Color.FromArgb(0xff, 0xba, 0x55, 0xd3))));
@@ -1339,7 +1339,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ts1.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty,
 				45));
 			ts1.Seal();
-			lilaTheme.Style34 = ts1;
+			lilaTheme.timetable = ts1;
 			
 			var ts3 = new Style(typeof(CalendarStyle));
 			ts3.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1371,7 +1371,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ts3.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			ts3.Seal();
-			lilaTheme.Style36 = ts3;
+			lilaTheme.timetableStyle = ts3;
 			
 			var ts4 = new Style(typeof(CalendarStyle));
 			ts4.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1407,7 +1407,7 @@ namespace IxvoTran.Scheduling.Wpf
 				CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			ts4.Seal();
-			lilaTheme.Style37 = ts4;
+			lilaTheme.timetableHeaderStyle = ts4;
 			
 			var ts5 = new Style(typeof(CalendarStyle));
 			ts5.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1439,7 +1439,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ts5.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0xff, 0xba, 0x55, 0xd3))));
 			ts5.Seal();
-			lilaTheme.Style38 = ts5;
+			lilaTheme.timetableSubHeaderStyle = ts5;
 			
 			var ts6 = new Style(typeof(CalendarStyle));
 			ts6.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1476,7 +1476,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ts6.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,
 				new SolidColorBrush(Colors.Purple)));
 			ts6.Seal();
-			lilaTheme.Style40 = ts6;
+			lilaTheme.timetableTimelineStyle = ts6;
 
 			var bs9 = new Style(typeof(CalendarStyle));
 			bs9.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1510,7 +1510,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs9.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			bs9.Seal();
-			lilaTheme.Style39 = bs9;
+			lilaTheme.timetableWorkTimeCellStyle = bs9;
 
 			var bs10 = new Style(typeof(CalendarStyle));
 			bs10.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1542,7 +1542,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs10.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(255, 255, 200, 255))));
 			bs10.Seal();
-			lilaTheme.Style35 = bs10;
+			lilaTheme.timetableCellStyle = bs10;
 
 			// Header Column CalendarStyle
 			var ts8 = new Style(typeof(CalendarStyle));
@@ -1577,7 +1577,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ts8.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(120, lb.R, lb.G, lb.B))));
 			ts8.Seal();
-			lilaTheme.Style41 = ts8;
+			lilaTheme.timetableSelectedElementsStyle = ts8;
 				
 			// ItemSettings
 			var items = new Style(typeof(ItemSettings));
@@ -1618,7 +1618,7 @@ namespace IxvoTran.Scheduling.Wpf
 			items.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty,
 				true));
 			items.Seal();
-			lilaTheme.Style42 = items;
+			lilaTheme.item = items;
 			
 			var ms1 = new Style(typeof(CalendarStyle));
 			ms1.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1671,7 +1671,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ms1.Setters.Add(new Setter(CalendarStyle.EffectProperty,
 				ds));
 			ms1.Seal();
-			lilaTheme.Style43 = ms1;
+			lilaTheme.itemStyle = ms1;
 
 			var ms2 = new Style(typeof(CalendarStyle));
 			ms2.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1724,7 +1724,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ms2.Setters.Add(new Setter(CalendarStyle.EffectProperty,
 				ds));
 			ms2.Seal();
-			lilaTheme.Style44 = ms2;
+			lilaTheme.itemSelectedItemStyle = ms2;
 				
 			var ms3 = new Style(typeof(CalendarStyle));
 			ms3.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1766,8 +1766,8 @@ namespace IxvoTran.Scheduling.Wpf
 				new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 110, 163, 255), Color.FromArgb(255, 193, 215, 244) })));
 			ms3.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,
 				CreateSolidBrush(Color.FromArgb(0xff, 0xc1, 0xd7, 0xf4))));
-			// These explicit colours set Style45 and Style46 apart from the named-colour ones
-			// (Style43 and Style44).
+			// These explicit colours set itemPointedItemStyle and itemPointedSelectedItemStyle apart from the named-colour ones
+			// (itemStyle and itemSelectedItemStyle).
 			lc = Color.FromArgb(0xff, 0x4d, 0x8f, 0xc6);
 			ms3.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,
 				ControlExtensions.CreateTwoColorBrush(
@@ -1777,7 +1777,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ms3.Setters.Add(new Setter(CalendarStyle.EffectProperty,
 				ds));
 			ms3.Seal();
-			lilaTheme.Style45 = ms3;
+			lilaTheme.itemPointedItemStyle = ms3;
 
 			var ms4 = new Style(typeof(CalendarStyle));
 			ms4.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1828,7 +1828,7 @@ namespace IxvoTran.Scheduling.Wpf
 			ms4.Setters.Add(new Setter(CalendarStyle.EffectProperty,
 				ds));
 			ms4.Seal();
-			lilaTheme.Style46 = ms4;
+			lilaTheme.itemPointedSelectedItemStyle = ms4;
 				
 			// ResourceViewSettings
 			var rs = new Style(typeof(ResourceViewSettings));
@@ -1847,8 +1847,8 @@ namespace IxvoTran.Scheduling.Wpf
 			// Snapping is on, to whole days, 1 unit at a time.
 			rs.Setters.Add(new Setter(ResourceViewSettings.SnapUnitProperty,
 				TimeUnit.Day));
-			// The resource view has two timelines (year, then month or day, in Style53 to
-			// Style58), with lanes of 26 units, 50-unit cells and an 80-unit row header.
+			// The resource view has two timelines (year, then month or day, in resourceViewTopTimelineSettings to
+			// resourceViewBottomTimelineSettingsStyle), with lanes of 26 units, 50-unit cells and an 80-unit row header.
 			rs.Setters.Add(new Setter(ResourceViewSettings.TimelinesProperty,
 				2));
 			rs.Setters.Add(new Setter(ResourceViewSettings.ViewStyleProperty,
@@ -1866,7 +1866,7 @@ namespace IxvoTran.Scheduling.Wpf
 			rs.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty,
 				1));
 			rs.Seal();
-			lilaTheme.Style47 = rs;
+			lilaTheme.resourceView = rs;
 
 			var bs12 = new Style(typeof(CalendarStyle));
 			bs12.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1903,7 +1903,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs12.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,
 				new SolidColorBrush(Colors.Purple)));
 			bs12.Seal();
-			lilaTheme.Style48 = bs12;
+			lilaTheme.resourceViewCalendarStyle = bs12;
 
 			var bs13 = new Style(typeof(CalendarStyle));
 			bs13.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1938,7 +1938,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs13.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,
 				new SolidColorBrush(Colors.Purple)));
 			bs13.Seal();
-			lilaTheme.Style49 = bs13;
+			lilaTheme.resourceViewHeaderStyle = bs13;
 
 			var bs11 = new Style(typeof(CalendarStyle));
 			bs11.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1971,7 +1971,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs11.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(255, 255, 200, 255))));
 			bs11.Seal();
-			lilaTheme.Style50 = bs11;
+			lilaTheme.resourceViewCellStyle = bs11;
 
 			var bs14 = new Style(typeof(CalendarStyle));
 			bs14.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -2003,7 +2003,7 @@ namespace IxvoTran.Scheduling.Wpf
 			bs14.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			bs14.Seal();
-			lilaTheme.Style51 = bs14;
+			lilaTheme.resourceViewWeekendStyle = bs14;
 
 			var bs15 = new Style(typeof(CalendarStyle));
 			bs15.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -2038,12 +2038,12 @@ namespace IxvoTran.Scheduling.Wpf
 			bs15.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 				new SolidColorBrush(Color.FromArgb(120, lb.R, lb.G, lb.B))));
 			bs15.Seal();
-			lilaTheme.Style52 = bs15;
+			lilaTheme.resourceViewSelectedElementsStyle = bs15;
 
 			// TimelineSettings
 			var tl1 = new Style(typeof(TimelineSettings));
 			// Three timeline levels share the now brushes nh and ng and a size of 24: year
-			// (Style53), month (Style55) and day (Style57). Each is followed by its own caption
+			// (resourceViewTopTimelineSettings), month (resourceViewMiddleTimelineSettings) and day (resourceViewBottomTimelineSettings). Each is followed by its own caption
 			// style.
 			tl1.Setters.Add(new Setter(TimelineSettings.FormatProperty,
 				LocalizedStrings.GetString(14819)));
@@ -2061,7 +2061,7 @@ namespace IxvoTran.Scheduling.Wpf
 			tl1.Setters.Add(new Setter(TimelineSettings.UnitCountProperty,
 				1));
 			tl1.Seal();
-			lilaTheme.Style53 = tl1;
+			lilaTheme.resourceViewTopTimelineSettings = tl1;
 
 			var tc1 = new Style(typeof(CalendarStyle));
 			tc1.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -2101,7 +2101,7 @@ namespace IxvoTran.Scheduling.Wpf
 			tc1.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,
 				Brushes.Purple));
 			tc1.Seal();
-			lilaTheme.Style54 = tc1;
+			lilaTheme.resourceViewTopTimelineSettingsStyle = tc1;
 
 			var tl2 = new Style(typeof(TimelineSettings));
 			tl2.Setters.Add(new Setter(TimelineSettings.FormatProperty,
@@ -2119,7 +2119,7 @@ namespace IxvoTran.Scheduling.Wpf
 			tl2.Setters.Add(new Setter(TimelineSettings.UnitCountProperty,
 				1));
 			tl2.Seal();
-			lilaTheme.Style55 = tl2;
+			lilaTheme.resourceViewMiddleTimelineSettings = tl2;
 
 			var tc2 = new Style(typeof(CalendarStyle));
 			tc2.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -2157,7 +2157,7 @@ namespace IxvoTran.Scheduling.Wpf
 			tc2.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,
 				Brushes.Purple));
 			tc2.Seal();
-			lilaTheme.Style56 = tc2;
+			lilaTheme.resourceViewMiddleTimelineSettingsStyle = tc2;
 
 			var tl3 = new Style(typeof(TimelineSettings));
 			tl3.Setters.Add(new Setter(TimelineSettings.FormatProperty,
@@ -2175,7 +2175,7 @@ namespace IxvoTran.Scheduling.Wpf
 			tl3.Setters.Add(new Setter(TimelineSettings.UnitCountProperty,
 				1));
 			tl3.Seal();
-			lilaTheme.Style57 = tl3;
+			lilaTheme.resourceViewBottomTimelineSettings = tl3;
 
 			var tc3 = new Style(typeof(CalendarStyle));
 			tc3.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -2213,7 +2213,7 @@ namespace IxvoTran.Scheduling.Wpf
 			tc3.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,
 				Brushes.Purple));
 			tc3.Seal();
-			lilaTheme.Style58 = tc3;
+			lilaTheme.resourceViewBottomTimelineSettingsStyle = tc3;
 		}
 	}
 }

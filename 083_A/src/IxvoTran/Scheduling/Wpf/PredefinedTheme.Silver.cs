@@ -89,7 +89,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style04.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateEvenlySpacedGradientBrush(new Point(1, 1), new Point(0, 0),
 				new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 230, 230, 240) })));
 			style04.Seal();
-			silverTheme.Style04 = style04;
+			silverTheme.monthStyle = style04;
 
 			// Header style. Its background and its fill are two separate brush instances with the
 			// same top-to-bottom grey gradient.
@@ -114,7 +114,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style05.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style05.Seal();
-			silverTheme.Style05 = style05;
+			silverTheme.monthHeaderStyle = style05;
 
 			// This matches style05 except for the weight, the text colour and the missing fill
 			// brush.
@@ -135,7 +135,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style06.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style06.Seal();
-			silverTheme.Style06 = style06;
+			silverTheme.monthSubHeaderStyle = style06;
 
 			// Cell settings for the month view. A header size of 0 gives the day header no room of
 			// its own.
@@ -152,7 +152,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style01.Setters.Add(new Setter(CellSettings.TodayBrushProperty, todayBrush));
 			style01.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, todayFillBrush));
 			style01.Seal();
-			silverTheme.Style01 = style01;
+			silverTheme.monthDaySettings = style01;
 
 			// A colour of ARGB (0,0,0,0) is fully transparent. The border and background here draw
 			// nothing, even though the border thickness is already 0.
@@ -172,7 +172,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style02.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style02.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style02.Seal();
-			silverTheme.Style02 = style02;
+			silverTheme.monthDaySettingsStyle = style02;
 
 			// The border brush is purple, but the border thickness is 0, so it is never seen. The
 			// same holds for style07, style08, style17 and style27.
@@ -192,7 +192,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style03.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style03.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style03.Seal();
-			silverTheme.Style03 = style03;
+			silverTheme.monthDaySettingsHeaderStyle = style03;
 
 			// This matches style02 except for the border brush, which is purple.
 			Style style07 = new Style(typeof(CalendarStyle));
@@ -211,7 +211,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style07.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Purple)));
 			style07.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style07.Seal();
-			silverTheme.Style07 = style07;
+			silverTheme.monthPaddingDaysStyle = style07;
 
 			// Light-grey text (160,160,160) on a transparent background, in the 10-point size.
 			Style style08 = new Style(typeof(CalendarStyle));
@@ -230,7 +230,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style08.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style08.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style08.Seal();
-			silverTheme.Style08 = style08;
+			silverTheme.monthPaddingDaysHeaderStyle = style08;
 
 			// Opaque light-grey fill (220) with no border.
 			Style style09 = new Style(typeof(CalendarStyle));
@@ -249,7 +249,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style09.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Gray)));
 			style09.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 220, 220, 220))));
 			style09.Seal();
-			silverTheme.Style09 = style09;
+			silverTheme.monthSelectedElementsStyle = style09;
 
 			// Slightly darker grey fill (200) with a silver border brush and no border thickness.
 			Style style10 = new Style(typeof(CalendarStyle));
@@ -268,7 +268,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style10.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style10.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 200, 200, 200))));
 			style10.Seal();
-			silverTheme.Style10 = style10;
+			silverTheme.monthSelectedElementsHeaderStyle = style10;
 
 			// Month-range settings. The grid is 2 months per row by 2 visible rows, which is 4
 			// months, the same as NumberOfMonths. The scroll interval of 4 moves the view by one
@@ -286,7 +286,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style11.Setters.Add(new Setter(MonthRangeSettings.TitleSeparatorProperty, StringLookup.beu(1933)));
 			style11.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty, 2));
 			style11.Seal();
-			silverTheme.Style11 = style11;
+			silverTheme.monthRange = style11;
 
 			// This matches style04 except for the margin and the content margin.
 			Style style12 = new Style(typeof(CalendarStyle));
@@ -307,7 +307,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style12.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateEvenlySpacedGradientBrush(new Point(1, 1), new Point(0, 0),
 				new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 230, 230, 240) })));
 			style12.Seal();
-			silverTheme.Style12 = style12;
+			silverTheme.monthRangeStyle = style12;
 
 			// Header style for the month range. With a bottom margin of 0, the header sits flush
 			// against the month below it.
@@ -330,7 +330,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style13.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style13.Seal();
-			silverTheme.Style13 = style13;
+			silverTheme.monthRangeHeaderStyle = style13;
 
 			// Week-range settings. Five rows with one week per row show five weeks, which covers
 			// the span of any month.
@@ -357,7 +357,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style14.Setters.Add(new Setter(WeekRangeSettings.WeekHeaderFormatProperty, StringLookup.beu(1983)));
 			style14.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
 			style14.Seal();
-			silverTheme.Style14 = style14;
+			silverTheme.weekRange = style14;
 
 			// This matches style04 except for the content margin, which takes 1 unit off the right
 			// and bottom sides.
@@ -378,7 +378,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style18.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateEvenlySpacedGradientBrush(new Point(1, 1), new Point(0, 0),
 				new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 230, 230, 240) })));
 			style18.Seal();
-			silverTheme.Style18 = style18;
+			silverTheme.weekRangeStyle = style18;
 
 			// The bottom margin of -1 pulls the header one unit over the element below, so its
 			// bottom border lies on top of the next top edge instead of beside it.
@@ -401,7 +401,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style19.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style19.Seal();
-			silverTheme.Style19 = style19;
+			silverTheme.weekRangeHeaderStyle = style19;
 
 			// The full 1-unit border runs on all four sides, unlike the right-and-bottom-only
 			// borders of the month headers.
@@ -422,7 +422,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style20.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style20.Seal();
-			silverTheme.Style20 = style20;
+			silverTheme.weekRangeSubHeaderStyle = style20;
 
 			// Same values as style20, held as a separate style instance.
 			Style style21 = new Style(typeof(CalendarStyle));
@@ -442,7 +442,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style21.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style21.Seal();
-			silverTheme.Style21 = style21;
+			silverTheme.weekRangeWeekHeaderStyle = style21;
 
 			// Cell settings for the week range. These match style01 except for the
 			// first-day-of-month format and a 20-unit header.
@@ -457,7 +457,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style15.Setters.Add(new Setter(CellSettings.TodayBrushProperty, todayBrush));
 			style15.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, todayFillBrush));
 			style15.Seal();
-			silverTheme.Style15 = style15;
+			silverTheme.weekRangeCellSettings = style15;
 
 			// The right and bottom margins of -1 let each cell's border overlap the next cell.
 			// Neighbouring 1-unit silver borders then merge into one line.
@@ -477,7 +477,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style16.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Silver)));
 			style16.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style16.Seal();
-			silverTheme.Style16 = style16;
+			silverTheme.weekRangeCellSettingsStyle = style16;
 
 			// The cell header sits in the top-right corner. The right content margin of 2 keeps
 			// the text off the edge.
@@ -497,7 +497,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style17.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Right));
 			style17.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 210, 210, 210))));
 			style17.Seal();
-			silverTheme.Style17 = style17;
+			silverTheme.weekRangeCellSettingsHeaderStyle = style17;
 
 			// Grey fill (220) with the same -1 overlap margins as style16.
 			Style style22 = new Style(typeof(CalendarStyle));
@@ -516,7 +516,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style22.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Gray)));
 			style22.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 220, 220, 220))));
 			style22.Seal();
-			silverTheme.Style22 = style22;
+			silverTheme.weekRangeSelectedElementsStyle = style22;
 
 			// This matches style17 but uses a darker fill (200) and a silver border brush.
 			Style style23 = new Style(typeof(CalendarStyle));
@@ -535,7 +535,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style23.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Right));
 			style23.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 200, 200, 200))));
 			style23.Seal();
-			silverTheme.Style23 = style23;
+			silverTheme.weekRangeSelectedElementsHeaderStyle = style23;
 
 			// List view settings. Of the 14 day cells, 7 are visible at once, and a scroll step of
 			// 1 moves the view by one day.
@@ -567,7 +567,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style24.Setters.Add(new Setter(ListViewSettings.HeaderSizeProperty, 36));
 			style24.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 1));
 			style24.Seal();
-			silverTheme.Style24 = style24;
+			silverTheme.listView = style24;
 
 			// Base cell style for the list view. It has the same corner-to-corner gradient as
 			// style04, with black text.
@@ -588,7 +588,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style28.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateEvenlySpacedGradientBrush(new Point(1, 1), new Point(0, 0),
 				new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 230, 230, 240) })));
 			style28.Seal();
-			silverTheme.Style28 = style28;
+			silverTheme.listViewStyle = style28;
 
 			// Header style for the list view. It is bold at 10 points and has a gradient
 			// background and fill.
@@ -611,7 +611,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style29.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style29.Seal();
-			silverTheme.Style29 = style29;
+			silverTheme.listViewHeaderStyle = style29;
 
 			// Flat grey background (211) with no fill brush.
 			Style style30 = new Style(typeof(CalendarStyle));
@@ -630,7 +630,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style30.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style30.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 211, 211, 211))));
 			style30.Seal();
-			silverTheme.Style30 = style30;
+			silverTheme.listViewSubHeaderStyle = style30;
 
 			// The same layout as style30, but with the top-to-bottom gradient instead of the flat
 			// grey.
@@ -651,7 +651,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style31.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style31.Seal();
-			silverTheme.Style31 = style31;
+			silverTheme.listViewGroupHeaderStyle = style31;
 
 			// Cell settings for the list view. These match style15 except for the
 			// first-day-of-month format.
@@ -666,7 +666,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style25.Setters.Add(new Setter(CellSettings.TodayBrushProperty, todayBrush));
 			style25.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, todayFillBrush));
 			style25.Seal();
-			silverTheme.Style25 = style25;
+			silverTheme.listViewCellSettings = style25;
 
 			// Only the right and bottom borders are drawn, in silver, on a transparent background.
 			Style style26 = new Style(typeof(CalendarStyle));
@@ -685,7 +685,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style26.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Silver)));
 			style26.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style26.Seal();
-			silverTheme.Style26 = style26;
+			silverTheme.listViewCellSettingsStyle = style26;
 
 			// Cell header style. The purple border brush is set, but the border thickness is 0.
 			Style style27 = new Style(typeof(CalendarStyle));
@@ -704,7 +704,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style27.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style27.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 210, 210, 210))));
 			style27.Seal();
-			silverTheme.Style27 = style27;
+			silverTheme.listViewCellSettingsHeaderStyle = style27;
 
 			// The left and top margins of -1 pull the cell up and left by one unit, so its 1-unit
 			// border overlaps the previous cell's border.
@@ -724,7 +724,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style32.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Gray)));
 			style32.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 220, 220, 220))));
 			style32.Seal();
-			silverTheme.Style32 = style32;
+			silverTheme.listViewSelectedElementsStyle = style32;
 
 			// Flat grey (200) with no visible border.
 			Style style33 = new Style(typeof(CalendarStyle));
@@ -743,7 +743,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style33.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style33.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 200, 200, 200))));
 			style33.Seal();
-			silverTheme.Style33 = style33;
+			silverTheme.listViewSelectedElementsHeaderStyle = style33;
 
 			// Timetable settings. Start and end are in minutes: 0 * 60 = 0 is midnight, and 24 *
 			// 60 = 1440 is the end of the day, so the full 24 hours are covered.
@@ -804,7 +804,7 @@ namespace IxvoTran.Scheduling.Wpf
 			// twelve-hour format.
 			style34.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 45));
 			style34.Seal();
-			silverTheme.Style34 = style34;
+			silverTheme.timetable = style34;
 
 			// Timetable cell style: light-grey fill (240) with a 1-unit silver border on all
 			// sides.
@@ -824,7 +824,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style36.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Silver));
 			style36.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 240, 240, 240))));
 			style36.Seal();
-			silverTheme.Style36 = style36;
+			silverTheme.timetableStyle = style36;
 
 			// Timetable header style. Its borders are right and bottom only, and it uses the
 			// gradient background and fill.
@@ -847,7 +847,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style37.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateEvenlySpacedGradientBrush(new Point(0.5, 0), new Point(0.5, 1),
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style37.Seal();
-			silverTheme.Style37 = style37;
+			silverTheme.timetableHeaderStyle = style37;
 
 			// The content margin of 2 on all sides keeps the text off the cell edges. No border is
 			// drawn.
@@ -867,7 +867,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style38.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style38.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 211, 211, 211))));
 			style38.Seal();
-			silverTheme.Style38 = style38;
+			silverTheme.timetableSubHeaderStyle = style38;
 
 			// Timeline style. The gradient points differ only in X, so this grey gradient runs
 			// left to right. The line brush is grey.
@@ -889,7 +889,7 @@ namespace IxvoTran.Scheduling.Wpf
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style40.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Colors.Gray)));
 			style40.Seal();
-			silverTheme.Style40 = style40;
+			silverTheme.timetableTimelineStyle = style40;
 
 			// This style and style35, style50 and style51 use a different font family from the
 			// lookup table than the rest of the method.
@@ -910,7 +910,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style39.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style39.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style39.Seal();
-			silverTheme.Style39 = style39;
+			silverTheme.timetableWorkTimeCellStyle = style39;
 
 			// Left-aligned black text at 8 points with a silver border.
 			Style style35 = new Style(typeof(CalendarStyle));
@@ -929,7 +929,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style35.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Silver)));
 			style35.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 240, 240, 240))));
 			style35.Seal();
-			silverTheme.Style35 = style35;
+			silverTheme.timetableCellStyle = style35;
 
 			// Translucent grey: alpha 120 of 255 is about 47 %, so whatever is behind it shows
 			// through.
@@ -952,7 +952,7 @@ namespace IxvoTran.Scheduling.Wpf
 			Color translucentGray = Color.FromArgb(120, 200, 200, 200);
 			style41.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(translucentGray)));
 			style41.Seal();
-			silverTheme.Style41 = style41;
+			silverTheme.timetableSelectedElementsStyle = style41;
 
 			// Resource view settings. Snapping is on and the snap unit is 1 day, so moved or
 			// resized items land on day boundaries.
@@ -975,7 +975,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style47.Setters.Add(new Setter(ResourceViewSettings.RowHeaderSizeProperty, 80));
 			style47.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 1));
 			style47.Seal();
-			silverTheme.Style47 = style47;
+			silverTheme.resourceView = style47;
 
 			// Resource cell style. The background is flat; the fill is a left-to-right gradient.
 			Style style48 = new Style(typeof(CalendarStyle));
@@ -997,7 +997,7 @@ namespace IxvoTran.Scheduling.Wpf
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style48.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Colors.Gray)));
 			style48.Seal();
-			silverTheme.Style48 = style48;
+			silverTheme.resourceViewCalendarStyle = style48;
 
 			// Resource header style, with a 2-unit content margin and a left-to-right gradient.
 			Style style49 = new Style(typeof(CalendarStyle));
@@ -1018,7 +1018,7 @@ namespace IxvoTran.Scheduling.Wpf
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style49.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Colors.Gray)));
 			style49.Seal();
-			silverTheme.Style49 = style49;
+			silverTheme.resourceViewHeaderStyle = style49;
 
 			// The border is drawn only on the left and bottom edges, 1 unit each.
 			Style style50 = new Style(typeof(CalendarStyle));
@@ -1037,7 +1037,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style50.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Silver)));
 			style50.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 240, 240, 240))));
 			style50.Seal();
-			silverTheme.Style50 = style50;
+			silverTheme.resourceViewCellStyle = style50;
 
 			// This matches style50 but has a transparent background.
 			Style style51 = new Style(typeof(CalendarStyle));
@@ -1056,7 +1056,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style51.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Silver)));
 			style51.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			style51.Seal();
-			silverTheme.Style51 = style51;
+			silverTheme.resourceViewWeekendStyle = style51;
 
 			// No border thickness; the translucent grey is shared with style41.
 			Style style52 = new Style(typeof(CalendarStyle));
@@ -1075,7 +1075,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style52.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Gray)));
 			style52.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(translucentGray)));
 			style52.Seal();
-			silverTheme.Style52 = style52;
+			silverTheme.resourceViewSelectedElementsStyle = style52;
 
 			// Top timeline: one unit per year, with current-time marking. It uses the now brushes,
 			// not the today ones.
@@ -1088,7 +1088,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style53.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Year));
 			style53.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			style53.Seal();
-			silverTheme.Style53 = style53;
+			silverTheme.resourceViewTopTimelineSettings = style53;
 
 			// Year timeline header. The text is left-aligned, with a 3-unit content margin and a
 			// grey line brush.
@@ -1112,7 +1112,7 @@ namespace IxvoTran.Scheduling.Wpf
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style54.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Brushes.Gray));
 			style54.Seal();
-			silverTheme.Style54 = style54;
+			silverTheme.resourceViewTopTimelineSettingsStyle = style54;
 
 			// Middle timeline: one unit per month. The size of 24 matches the other two timelines.
 			Style style55 = new Style(typeof(TimelineSettings));
@@ -1124,7 +1124,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style55.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Month));
 			style55.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			style55.Seal();
-			silverTheme.Style55 = style55;
+			silverTheme.resourceViewMiddleTimelineSettings = style55;
 
 			// Same values as style54, held as a separate style for the month timeline.
 			Style style56 = new Style(typeof(CalendarStyle));
@@ -1147,7 +1147,7 @@ namespace IxvoTran.Scheduling.Wpf
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style56.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Brushes.Gray));
 			style56.Seal();
-			silverTheme.Style56 = style56;
+			silverTheme.resourceViewMiddleTimelineSettingsStyle = style56;
 
 			// Bottom timeline: one unit per day.
 			Style style57 = new Style(typeof(TimelineSettings));
@@ -1159,7 +1159,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style57.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Day));
 			style57.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			style57.Seal();
-			silverTheme.Style57 = style57;
+			silverTheme.resourceViewBottomTimelineSettings = style57;
 
 			// Same values as style54, held as a separate style for the day timeline.
 			Style style58 = new Style(typeof(CalendarStyle));
@@ -1182,7 +1182,7 @@ namespace IxvoTran.Scheduling.Wpf
 				new object[] { Color.FromArgb(255, 240, 240, 240), Color.FromArgb(255, 192, 192, 192) })));
 			style58.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Brushes.Gray));
 			style58.Seal();
-			silverTheme.Style58 = style58;
+			silverTheme.resourceViewBottomTimelineSettingsStyle = style58;
 
 			// Item settings. Move and resize bands are 5 units each, so an item needs more than 10
 			// units of length to leave any middle part that neither band covers.
@@ -1206,7 +1206,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style42.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, true));
 			style42.Setters.Add(new Setter(ItemSettings.UseStyledTextProperty, true));
 			style42.Seal();
-			silverTheme.Style42 = style42;
+			silverTheme.item = style42;
 
 			// Item style. White top and left borders against grey right and bottom borders give
 			// the item a raised edge.
@@ -1238,7 +1238,7 @@ namespace IxvoTran.Scheduling.Wpf
 			// The frozen shadow instance is shared with style44, style45 and style46.
 			style43.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
 			style43.Seal();
-			silverTheme.Style43 = style43;
+			silverTheme.itemStyle = style43;
 
 			// This matches style43 but uses a flat background (240) and a lighter fill (200).
 			Style style44 = new Style(typeof(CalendarStyle));
@@ -1264,7 +1264,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style44.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, ControlExtensions.CreateTwoColorBrush(Color.FromArgb(255, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), Color.FromArgb(0, Colors.Gray.R, Colors.Gray.G, Colors.Gray.B), 0)));
 			style44.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
 			style44.Seal();
-			silverTheme.Style44 = style44;
+			silverTheme.itemSelectedItemStyle = style44;
 
 			// This uses darker grey (144) borders, with the same white top and left edges for the
 			// raised look.
@@ -1296,7 +1296,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style45.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, ControlExtensions.CreateTwoColorBrush(Color.FromArgb(255, 144, 144, 144), Color.FromArgb(0, 144, 144, 144), 0)));
 			style45.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
 			style45.Seal();
-			silverTheme.Style45 = style45;
+			silverTheme.itemPointedItemStyle = style45;
 
 			// This matches style45 but uses a flat near-white background (250) and a lighter fill
 			// (210).
@@ -1323,7 +1323,7 @@ namespace IxvoTran.Scheduling.Wpf
 			style46.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, ControlExtensions.CreateTwoColorBrush(Color.FromArgb(255, 144, 144, 144), Color.FromArgb(0, 144, 144, 144), 0)));
 			style46.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
 			style46.Seal();
-			silverTheme.Style46 = style46;
+			silverTheme.itemPointedSelectedItemStyle = style46;
 		}
 	}
 }
