@@ -42,7 +42,7 @@ namespace IxvoTran.Scheduling.Wpf.Themes
 		/// Every element of values must be a Color, or the cast in the loop throws. An empty values
 		/// array throws when values[0] is read.
 		/// </summary>
-		static Brush LGC(Point start, Point end, params object[] values)
+		static Brush CreateEvenlySpacedGradientBrush(Point start, Point end, params object[] values)
 		{
 			System.Windows.Media.GradientStopCollection collection = new GradientStopCollection();
 
@@ -80,7 +80,7 @@ namespace IxvoTran.Scheduling.Wpf.Themes
 		/// for example (c1, 0.0, c2, 0.4, c3, 1.0). The count must be even, or values[index + 1]
 		/// runs past the end.
 		/// </summary>
-		static Brush LGC2(Point start, Point end, params object[] values)
+		static Brush CreateOffsetGradientBrush(Point start, Point end, params object[] values)
 		{
 			System.Windows.Media.GradientStopCollection collection = new GradientStopCollection();
 
