@@ -131,15 +131,15 @@ internal class ForcePriorityComparer : IComparer<Item>, IComparer
 
 internal class RecurrenceItemComparer : IEqualityComparer<Item>
 {
-	private bool treatExceptionsAsOccurrences;
+	private bool exceptionsAreDifferent;
 
 	public RecurrenceItemComparer() : this( true )
 	{
 	}
 
-	public RecurrenceItemComparer(bool treatExceptionsAsOccurrences)
+	public RecurrenceItemComparer(bool exceptionsAreDifferent)
 	{
-		this.treatExceptionsAsOccurrences = treatExceptionsAsOccurrences;
+		this.exceptionsAreDifferent = exceptionsAreDifferent;
 	}
 
 	/// <summary>
@@ -156,7 +156,7 @@ internal class RecurrenceItemComparer : IEqualityComparer<Item>
 
 		// When set, an occurrence and an exception are never equal even with the same master and
 		// index.
-		if (treatExceptionsAsOccurrences)
+		if (exceptionsAreDifferent)
 		{
 			if ((x.RecurrenceState == RecurrenceState.Occurrence && y.RecurrenceState == RecurrenceState.Exception) ||
 				(x.RecurrenceState == RecurrenceState.Exception && y.RecurrenceState == RecurrenceState.Occurrence))
