@@ -5,12 +5,12 @@ namespace A
 	/// <summary>
 	/// Event data pairing a LayoutChangeKind value with an untyped parameter; both are fixed at construction.
 	/// </summary>
-	internal class QEJ : EventArgs
+	internal class ParameterizedLayoutChangeEventArgs : EventArgs
 	{
 		private LayoutChangeKind type;
 		private object parameter;
 
-		internal QEJ(LayoutChangeKind type, object parameter)
+		internal ParameterizedLayoutChangeEventArgs(LayoutChangeKind type, object parameter)
 		{
 			this.type = type;
 			this.parameter = parameter;
