@@ -34,41 +34,41 @@ namespace A
             this.parent = parent;
         }
 
-        public virtual FrameworkElement KF()
+        public virtual FrameworkElement ContentElement()
         {
             return null;
         }
         
-        public virtual FrameworkElement ZF()
+        public virtual FrameworkElement BackgroundElement()
         {
             return null;
         }
 
-        public virtual void CF()
+        public virtual void Invalidate()
         {	
 			if (Children != null)
 				foreach (ICalendarLayout child in Children)
-					child.CF();
+					child.Invalidate();
         }
         
-        public virtual void PF()
+        public virtual void Arrange()
         {
         }
         
-        public virtual void VF(LayoutChangeKind type, object sender)
+        public virtual void NotifyChanged(LayoutChangeKind type, object sender)
         {
             if (Children != null)
                 foreach (CalendarViewBase child in Children)
-                    child.VF(type, sender);
+                    child.NotifyChanged(type, sender);
         }
         
-        public virtual DateTime? RB(Point point)
+        public virtual DateTime? GetDateAtPoint(Point point)
         {
             if (Children != null)
             {
                 foreach (CalendarViewBase child in Children)
                 {
-                    DateTime? result = child.RB(point);
+                    DateTime? result = child.GetDateAtPoint(point);
                     if (result.HasValue) return result;
                 }
             }
@@ -79,29 +79,29 @@ namespace A
         /// Unlike CF and RB, DF and WF do not check Children for null, so subclasses that call them
         /// must supply a non-null list.
         /// </summary>
-        public virtual List<FrameworkElement> DF(Item item)
+        public virtual List<FrameworkElement> GetItemElements(Item item)
         {
             foreach (CalendarViewBase child in Children)
             {
-                List<FrameworkElement> result = child.DF(item);
+                List<FrameworkElement> result = child.GetItemElements(item);
                 if (result != null)
                     return result;
             }
             return null;
         }
 
-        public virtual List<FrameworkElement> WF()
+        public virtual List<FrameworkElement> GetHeaderElements()
         {
             foreach (CalendarViewBase child in Children)
             {
-                List<FrameworkElement> result = child.WF();
+                List<FrameworkElement> result = child.GetHeaderElements();
                 if (result != null)
                     return result;
             }
             return null;
         }
 
-        public virtual List<FrameworkElement> MF()
+        public virtual List<FrameworkElement> GetSelectedElements()
         {
             return null;
         }
@@ -111,9 +111,9 @@ namespace A
             get { return children; }
         }
 
-        public abstract DateTime HF();
+        public abstract DateTime FirstVisibleDate();
         
-        public abstract DateTime QF();
+        public abstract DateTime LastVisibleDate();
 
         public virtual ICalendarLayout Parent
         {
@@ -130,18 +130,18 @@ namespace A
             }
         }
         
-        public virtual DateTime TF()
+        public virtual DateTime StartDate()
         {
-            return HF();
+            return FirstVisibleDate();
         }
 
-        public abstract DateTime LF();
+        public abstract DateTime TodayDate();
 
-        public abstract DateTime YF();
+        public abstract DateTime SelectedDate();
         
-        public virtual DateTime OF()
+        public virtual DateTime EndDate()
         {
-            return QF();
+            return LastVisibleDate();
         }
         
         public virtual int RowCount 
@@ -163,22 +163,22 @@ namespace A
         /// True only when the item overlaps this view's range with strict bounds on both ends, so
         /// an item that only touches the range edge does not count.
         /// </summary>
-        public virtual bool IB(ICalendarLayout item)
+        public virtual bool IsAncestorOf(ICalendarLayout item)
         {
-            return  HF() < item.QF()
-                &&  QF() > item.HF() ? true : false;
+            return  FirstVisibleDate() < item.LastVisibleDate()
+                &&  LastVisibleDate() > item.FirstVisibleDate() ? true : false;
         }
         
         /// <summary>
         /// Compares whole dates, so any time of day on the last day still falls inside the range.
         /// </summary>
-        public virtual bool JB(DateTime date)
+        public virtual bool IsVisibleDate(DateTime date)
         {
-            return HF() <= date.Date 
-                && date.Date <= QF();
+            return FirstVisibleDate() <= date.Date 
+                && date.Date <= LastVisibleDate();
         }
         
-        public virtual void FB(int row, int column)
+        public virtual void ScrollToCell(int row, int column)
         {
         }
         
@@ -207,7 +207,7 @@ namespace A
             get { return TimeUnit.Day; }
         }
         
-		protected Grid WB(Grid grid, int columns, int rows)
+		protected Grid AddGridDefinitions(Grid grid, int columns, int rows)
 		{
             for (int i = 0; i < columns; i++)
 				grid.ColumnDefinitions.Add(new ColumnDefinition());
@@ -220,50 +220,50 @@ namespace A
         /// <summary>
         /// True when the view's start lies within the item, both ends inclusive.
         /// </summary>
-        public bool MB(Item item)
+        public bool ContainsItemOnDate(Item item)
         {
-           if( HF() >= item.StartTime)
-            if (HF() <= item.EndTime)
+           if( FirstVisibleDate() >= item.StartTime)
+            if (FirstVisibleDate() <= item.EndTime)
                 return true;
 
             return false;
         }
         
-        public virtual void XF(System.Collections.ICollection items)
+        public virtual void FillList(System.Collections.ICollection items)
         {
         }
         
-        public virtual bool EF(DateTime dateTime, Resource resource, Item item)
-        {
-            return false;
-        }
-        
-        public virtual bool NB(DateTime dateTime)
+        public virtual bool CanPlaceItem(DateTime dateTime, Resource resource, Item item)
         {
             return false;
         }
         
-        public virtual void GB(ScrollBarVisibility vertical, ScrollBarVisibility horizontal)
+        public virtual bool IsWorkingDay(DateTime dateTime)
+        {
+            return false;
+        }
+        
+        public virtual void SetScrollBarVisibility(ScrollBarVisibility vertical, ScrollBarVisibility horizontal)
         {
 			if (Children == null)
 				return;
             
 			foreach (ICalendarLayout child in Children)
-                child.GB(vertical, horizontal);
+                child.SetScrollBarVisibility(vertical, horizontal);
         }
 
         /// <summary>
         /// When right is a recurrence master, any occurrence of that master counts as a match, so
         /// removing a master also removes every displayed occurrence.
         /// </summary>
-        protected bool XB(Item left, Item right)
+        protected bool IsSameOrRecurrenceMaster(Item left, Item right)
         {
             if (right.RecurrenceState == RecurrenceState.Master)
                 return left.Recurrence != null && left.Recurrence.Master == right;
             return left == right; 
         }
         
-        public virtual Resource BB()
+        public virtual Resource GetResource()
         {
             return null;
         }

@@ -140,7 +140,7 @@ namespace A
 
 			Item activeItem = GetActiveItem;
 
-			Resource res = arg.O(arg.CellElement).BB();
+			Resource res = arg.O(arg.CellElement).GetResource();
 
 			if (this.calendar.GA)
 			{
@@ -337,18 +337,18 @@ namespace A
 							// keeps its original length, or fills the cell if it was all-day.
 							if (item.EndTime - item.StartTime < TimeSpan.FromDays(1))
 							{
-								if (cell.QF() - cell.HF() >= TimeSpan.FromDays(1))
+								if (cell.LastVisibleDate() - cell.FirstVisibleDate() >= TimeSpan.FromDays(1))
 								{
-									newStart = cell.HF();
-									newEnd = cell.QF();
+									newStart = cell.FirstVisibleDate();
+									newEnd = cell.LastVisibleDate();
 								}
 							}
 							else
 							{
-								if (cell.QF() - cell.HF() < TimeSpan.FromDays(1))
+								if (cell.LastVisibleDate() - cell.FirstVisibleDate() < TimeSpan.FromDays(1))
 								{
-									newStart = cell.HF();
-									newEnd = this.IsAllDay[i] ? cell.QF() : cell.HF() + (this.ItemOldEndTime[i] - this.ItemOldStartTime[i]);
+									newStart = cell.FirstVisibleDate();
+									newEnd = this.IsAllDay[i] ? cell.LastVisibleDate() : cell.FirstVisibleDate() + (this.ItemOldEndTime[i] - this.ItemOldStartTime[i]);
 								}
 							}
 						}
@@ -403,7 +403,7 @@ namespace A
 					// when the drag began.
 					bool changed = item.StartTime != newStartDates[i] || item.EndTime != newEndDates[i];
 
-					Resource resource = cell.BB();
+					Resource resource = cell.GetResource();
 					if (resources[i] != null && resource != null)
 					{
 						// A single previous resource counts as changed only if it differs from the

@@ -95,7 +95,7 @@ namespace A
         {
             if (view.Parent != null)
             {
-                view.Parent.IB(view);
+                view.Parent.IsAncestorOf(view);
             }
         }
     }

@@ -71,13 +71,13 @@ namespace A
 			{
 				// A start border is drawn only if the item starts in this cell and the start row
 				// has no tag. A tagged row counts as a continuation.
-				presenter.DrawTopBorder = (presenter.Item.StartTime >= presenter.StartCell.HF() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.StartElement)]) == null);
+				presenter.DrawTopBorder = (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.StartElement)]) == null);
 				presenter.StartArrowImageVisibility = calendar.FR(presenter.DrawTopBorder);
 				if (calendar.ItemSettings.CapIncompleteSegments)
 				{
 					presenter.DrawTopBorder = true;
 				}
-				presenter.DrawBottomBorder = (presenter.Item.EndTime <= presenter.EndCell.QF() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.EndElement)]) == null);
+				presenter.DrawBottomBorder = (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.EndElement)]) == null);
 				presenter.EndArrowImageVisibility = calendar.FR(presenter.DrawBottomBorder);
 				if (calendar.ItemSettings.CapIncompleteSegments)
 				{
@@ -87,13 +87,13 @@ namespace A
 				presenter.DrawRightBorder = true;
 				return;
 			}
-			presenter.DrawLeftBorder = (presenter.Item.StartTime >= presenter.StartCell.HF() && TUJ.GetTag(grid.ColumnDefinitions[TUJ.GetGridColumn(presenter.StartElement)]) == null);
+			presenter.DrawLeftBorder = (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && TUJ.GetTag(grid.ColumnDefinitions[TUJ.GetGridColumn(presenter.StartElement)]) == null);
 			presenter.StartArrowImageVisibility = calendar.FR(presenter.DrawLeftBorder);
 			if (calendar.ItemSettings.CapIncompleteSegments)
 			{
 				presenter.DrawLeftBorder = true;
 			}
-			presenter.DrawRightBorder = (presenter.Item.EndTime <= presenter.EndCell.QF() && TUJ.GetTag(grid.ColumnDefinitions[TUJ.GetGridColumn(presenter.EndElement)]) == null);
+			presenter.DrawRightBorder = (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && TUJ.GetTag(grid.ColumnDefinitions[TUJ.GetGridColumn(presenter.EndElement)]) == null);
 			// A cut item keeps no closing edge, even when its real end falls inside the last cell.
 			if (clipEnd)
 			{
@@ -129,8 +129,8 @@ namespace A
 					size = (double)calendar.TimetableSettings.CellSize - (padding.Top + padding.Bottom);
 				}
 			}
-			DateTime cellStart = itemPresenter.StartCell.HF();
-			DateTime cellEnd = itemPresenter.StartCell.QF();
+			DateTime cellStart = itemPresenter.StartCell.FirstVisibleDate();
+			DateTime cellEnd = itemPresenter.StartCell.LastVisibleDate();
 			DateTime startTime = itemPresenter.Item.StartTime;
 			// Divides by the cell length in ticks, so a cell whose start equals its end would give
 			// a non-finite offset.
@@ -165,8 +165,8 @@ namespace A
 					size = (double)calendar.TimetableSettings.CellSize - (padding.Top + padding.Bottom);
 				}
 			}
-			DateTime cellStart = itemPresenter.EndCell.HF();
-			DateTime cellEnd = itemPresenter.EndCell.QF();
+			DateTime cellStart = itemPresenter.EndCell.FirstVisibleDate();
+			DateTime cellEnd = itemPresenter.EndCell.LastVisibleDate();
 			DateTime endTime = itemPresenter.Item.EndTime;
 			// A zero-length item that snaps with no padding is widened by one step through KG, so
 			// it still has a visible length.
@@ -205,18 +205,18 @@ namespace A
 			DateTime result;
 			if (calendar.IsSnapping && !this.HasPadding(calendar))
 			{
-				if (presenter.Item.StartTime >= presenter.StartCell.HF())
+				if (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate())
 				{
 					result = presenter.Item.StartTime;
 				}
 				else
 				{
-					result = presenter.StartCell.HF();
+					result = presenter.StartCell.FirstVisibleDate();
 				}
 			}
 			else
 			{
-				result = presenter.StartCell.HF();
+				result = presenter.StartCell.FirstVisibleDate();
 			}
 			return result;
 		}
@@ -226,18 +226,18 @@ namespace A
 			DateTime result;
 			if (calendar.IsSnapping && !this.HasPadding(calendar))
 			{
-				if (presenter.Item.EndTime <= presenter.EndCell.QF())
+				if (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate())
 				{
 					result = presenter.Item.EndTime;
 				}
 				else
 				{
-					result = presenter.EndCell.QF();
+					result = presenter.EndCell.LastVisibleDate();
 				}
 			}
 			else
 			{
-				result = presenter.EndCell.QF();
+				result = presenter.EndCell.LastVisibleDate();
 			}
 			return result;
 		}
@@ -668,8 +668,8 @@ namespace A
 			{
 				return;
 			}
-			DateTime start = (cellElements[0].Tag as CalendarViewBase).HF();
-			DateTime end = (cellElements[cellElements.Count - 1].Tag as CalendarViewBase).QF();
+			DateTime start = (cellElements[0].Tag as CalendarViewBase).FirstVisibleDate();
+			DateTime end = (cellElements[cellElements.Count - 1].Tag as CalendarViewBase).LastVisibleDate();
 			IList<DateTime> timeRanges = calendar.Selection.TimeRanges;
 			// All borders are hidden first and then reused for ranges that overlap. Borders that
 			// are not needed stay collapsed and are not removed.
@@ -677,7 +677,7 @@ namespace A
 			{
 				selectionElements[i].Visibility = Visibility.Collapsed;
 			}
-			if (MZJ.K(calendar, (cellElements[0].Tag as CalendarViewBase).BB()))
+			if (MZJ.K(calendar, (cellElements[0].Tag as CalendarViewBase).GetResource()))
 			{
 				// TimeRanges holds start and end pairs one after another, so the loop moves by
 				// two.
@@ -811,7 +811,7 @@ namespace A
 			Grid grid = this.GetItemsGrid(cell, allDay);
 			CalendarView currentView = calendar.CurrentView;
 			GroupType realGroupType = calendar.RealGroupType;
-			Resource resource = cell.BB();
+			Resource resource = cell.GetResource();
 			bool? groupTypeBehavior = calendar.GroupTypeBehavior;
 			if (cellElements == null || cellElements.Count == 0)
 			{
@@ -821,7 +821,7 @@ namespace A
 			{
 				return;
 			}
-			DateTime rangeStart = (cellElements[0] as CellPresenter).Cell.HF();
+			DateTime rangeStart = (cellElements[0] as CellPresenter).Cell.FirstVisibleDate();
 			DateTime rangeEnd = DateTime.MinValue;
 			if (currentView == CalendarView.MonthRange || currentView == CalendarView.SingleMonth || currentView == CalendarView.WeekRange)
 			{
@@ -833,7 +833,7 @@ namespace A
 					{
 						if (cellElements[i].Visibility == Visibility.Visible)
 						{
-							rangeEnd = (cellElements[i] as CellPresenter).Cell.QF();
+							rangeEnd = (cellElements[i] as CellPresenter).Cell.LastVisibleDate();
 							break;
 						}
 					}
@@ -841,7 +841,7 @@ namespace A
 			}
 			else
 			{
-				rangeEnd = (cellElements[cellElements.Count - 1] as CellPresenter).Cell.QF();
+				rangeEnd = (cellElements[cellElements.Count - 1] as CellPresenter).Cell.LastVisibleDate();
 			}
 			Dictionary<Item, Item> scheduleItems = new Dictionary<Item, Item>();
 			// Building this dictionary throws if the schedule holds the same item twice.
@@ -984,7 +984,7 @@ namespace A
 												if (cellPresenter.Visibility != Visibility.Collapsed)
 												{
 													CalendarViewBase currentCell = cellPresenter.Cell;
-													if (calendar.WG(currentCell.HF(), currentCell.QF(), occurrence.StartTime, occurrence.EndTime))
+													if (calendar.WG(currentCell.FirstVisibleDate(), currentCell.LastVisibleDate(), occurrence.StartTime, occurrence.EndTime))
 													{
 														// A new segment starts at the first covered cell and
 														// whenever a non-lane item crosses to another grid
@@ -1294,13 +1294,13 @@ namespace A
 					{
 						// The snap offset is added only when the item starts inside its first cell
 						// and that row has no tag. Otherwise the item runs flush to the cell edge.
-						if (presenter.Item.StartTime >= presenter.StartCell.HF() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.StartElement)]) == null)
+						if (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.StartElement)]) == null)
 						{
 							// The offset is cut to an int before it is added to the margin, so the
 							// item starts on a whole-pixel position.
 							margin.Top += (double)((int)this.GetStartOffset(calendar, presenter, grid, cellPadding));
 						}
-						if (presenter.Item.EndTime <= presenter.EndCell.QF() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.EndElement)]) == null)
+						if (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.EndElement)]) == null)
 						{
 							margin.Bottom += (double)((int)this.GetEndOffset(calendar, presenter, grid, cellPadding));
 						}

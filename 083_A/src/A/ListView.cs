@@ -46,17 +46,17 @@ namespace A
 				W.LJ();
 		}
 
-		public override void VF(LayoutChangeKind change, object value)
+		public override void NotifyChanged(LayoutChangeKind change, object value)
 		{
 			if (W != null)
 			{
 				W.EJ(change, value);
 				foreach (FrameworkElement element in W.ChildrenElements)
-					((IxvoTran.Scheduling.Wpf.ListColumnCellPresenter)element).Cell.VF(change, value);
+					((IxvoTran.Scheduling.Wpf.ListColumnCellPresenter)element).Cell.NotifyChanged(change, value);
 			}
 		}
 
-		public override List<FrameworkElement> DF(IxvoTran.Scheduling.Item item)
+		public override List<FrameworkElement> GetItemElements(IxvoTran.Scheduling.Item item)
 		{
 			List<FrameworkElement> retval = new List<FrameworkElement>();
 			if (W != null)
@@ -75,7 +75,7 @@ namespace A
 			return retval;
 		}
 
-		public override List<FrameworkElement> WF()
+		public override List<FrameworkElement> GetHeaderElements()
 		{
 			List<FrameworkElement> retval = new List<FrameworkElement>();
 			if (W != null)
@@ -145,10 +145,10 @@ namespace A
 			}
 		}
 
-		public override void XF(System.Collections.ICollection items)
+		public override void FillList(System.Collections.ICollection items)
 		{
 			foreach (ICalendarLayout child in Children)
-				child.XF(items);
+				child.FillList(items);
 		}
 
 		#endregion
@@ -156,7 +156,7 @@ namespace A
 		/// <summary>
 		/// Calls W without a null check, so it must run only after KF has created the presenter.
 		/// </summary>
-		public override List<FrameworkElement> MF()
+		public override List<FrameworkElement> GetSelectedElements()
 		{
 			List<FrameworkElement> retval = new List<FrameworkElement>();
 			retval.Add(W.ChildrenGrid);
@@ -171,7 +171,7 @@ namespace A
 			return retval;
 		}
 
-		public override FrameworkElement KF()
+		public override FrameworkElement ContentElement()
 		{
 			W = new IxvoTran.Scheduling.Wpf.ListCellPresenter(Calendar, this);
 			return W;
@@ -180,14 +180,14 @@ namespace A
 		private void OnCellMouseDown(object sender, MouseButtonEventArgs e)
 		{
 			Rect bounds = TUJ.J(sender as FrameworkElement, Calendar);
-			Calendar.TV(HF(), bounds, e.LeftButton, e.MiddleButton, e.RightButton, e.ClickCount, 0);
+			Calendar.TV(FirstVisibleDate(), bounds, e.LeftButton, e.MiddleButton, e.RightButton, e.ClickCount, 0);
 		}
 
 		/// <summary>
 		/// Rebuilds the rows from scratch on every call, restarting at Calendar.Date rather than
 		/// the date given to the constructor.
 		/// </summary>
-		public override void PF()
+		public override void Arrange()
 		{
 			ListViewSettings settings = Calendar.ListViewSettings;
 
@@ -200,7 +200,7 @@ namespace A
 			if (resources == null)
 			{
 				columns.Add(prev = new ListColumnCell(Calendar, this, startDate, null, 0, Calendar.ListViewSettings.CellUnits));
-				prev.FB(firstIndex, lastIndex);
+				prev.ScrollToCell(firstIndex, lastIndex);
 				return;
 			}
 			foreach (IxvoTran.Scheduling.Resource resource in resources)
@@ -209,7 +209,7 @@ namespace A
 				// resource collection.
 				columns.Add(prev = new ListColumnCell(Calendar, this, startDate, resource, columns.Count, 
 					Calendar.ListViewSettings.CellUnits));
-				prev.FB(firstIndex, lastIndex);
+				prev.ScrollToCell(firstIndex, lastIndex);
 			}
 		}
 
@@ -217,18 +217,18 @@ namespace A
 		/// All rows share the same start date, so the first row stands for the whole view; with no
 		/// rows the range is MinValue to MaxValue.
 		/// </summary>
-		public override DateTime HF()
+		public override DateTime FirstVisibleDate()
 		{
 			if (columns == null || columns.Count == 0)
 				return DateTime.MinValue;
-			return columns[0].HF();
+			return columns[0].FirstVisibleDate();
 		}
 
-		public override DateTime QF()
+		public override DateTime LastVisibleDate()
 		{
 			if (columns == null || columns.Count == 0)
 				return DateTime.MaxValue;
-			return columns[0].QF();
+			return columns[0].LastVisibleDate();
 		}
 
 		public override List<ICalendarLayout> Children
@@ -270,28 +270,28 @@ namespace A
 			}
 		}
 
-		public override DateTime LF()
+		public override DateTime TodayDate()
 		{
 			if (columns == null || columns.Count == 0)
 				return DateTime.MinValue;
-			return columns[0].LF();
+			return columns[0].TodayDate();
 		}
 
 		/// <summary>
 		/// The visible end is taken from the last row, whereas the visible start comes from the
 		/// first.
 		/// </summary>
-		public override DateTime YF()
+		public override DateTime SelectedDate()
 		{
 			if (columns == null || columns.Count == 0)
 				return DateTime.MinValue;
-			return columns[columns.Count - 1].YF();
+			return columns[columns.Count - 1].SelectedDate();
 		}
 
 		/// <summary>
 		/// With an item, the view is brought to the item's end time rather than its start.
 		/// </summary>
-		public override bool EF(DateTime date, IxvoTran.Scheduling.Resource resource, IxvoTran.Scheduling.Item item)
+		public override bool CanPlaceItem(DateTime date, IxvoTran.Scheduling.Resource resource, IxvoTran.Scheduling.Item item)
 		{
 			TimelineSettings timelineSettings = Calendar.ResourceViewSettings.BottomTimelineSettings;
 			
@@ -382,23 +382,23 @@ namespace A
 			}
 		}
 
-		public override void VF(LayoutChangeKind change, object value)
+		public override void NotifyChanged(LayoutChangeKind change, object value)
 		{
 			if (W != null)
 			{
 				W.JJ(change, value);
 				foreach (FrameworkElement element in W.ChildrenElements)
-					((IxvoTran.Scheduling.Wpf.CellPresenter)element).Cell.VF(change, value);
+					((IxvoTran.Scheduling.Wpf.CellPresenter)element).Cell.NotifyChanged(change, value);
 			}
 		}
 
-		public override FrameworkElement KF()
+		public override FrameworkElement ContentElement()
 		{
 			W = new IxvoTran.Scheduling.Wpf.ListColumnCellPresenter(Calendar, this);
 			return W;
 		}
 
-		public override List<FrameworkElement> DF(IxvoTran.Scheduling.Item item)
+		public override List<FrameworkElement> GetItemElements(IxvoTran.Scheduling.Item item)
 		{
 			List<FrameworkElement> retval = new List<FrameworkElement>();
 			if (W != null)
@@ -410,7 +410,7 @@ namespace A
 			return retval;
 		}
 
-		public override List<FrameworkElement> MF()
+		public override List<FrameworkElement> GetSelectedElements()
 		{
 			List<FrameworkElement> retval = new List<FrameworkElement>();
 			if (W != null)
@@ -422,7 +422,7 @@ namespace A
 		/// Walks backwards so that removing an entry does not shift the indexes still to be
 		/// visited.
 		/// </summary>
-		public override void XF(ICollection items)
+		public override void FillList(ICollection items)
 		{
 			if (W != null)
 			{
@@ -432,7 +432,7 @@ namespace A
 					{
 						IxvoTran.Scheduling.Wpf.ItemPresenter cell = W.ItemCollection[i] as IxvoTran.Scheduling.Wpf.ItemPresenter;
 
-						if (XB(cell.Item, item))
+						if (IsSameOrRecurrenceMaster(cell.Item, item))
 						{
 							W.ChildrenGrid.Children.Remove(cell);
 							bool res = W.ItemCollection.Remove(cell);
@@ -449,7 +449,7 @@ namespace A
 		/// Cell i starts i units after the start; for example, with Hour units, cell 3 starts at
 		/// 03:00 of the start day.
 		/// </summary>
-		public override void PF()
+		public override void Arrange()
 		{
 			ListViewSettings settings = Calendar.ListViewSettings;
 
@@ -490,7 +490,7 @@ namespace A
 			}
 		}
 
-		public override DateTime HF()
+		public override DateTime FirstVisibleDate()
 		{
 			return startDate;
 		}
@@ -499,7 +499,7 @@ namespace A
 		/// The end lies SnapUnitCount times NumberOfCells units after the start; with 10 cells of 2
 		/// hours, that is 20 hours.
 		/// </summary>
-		public override DateTime QF()
+		public override DateTime LastVisibleDate()
 		{
 			return startDate + (CellForDate(startDate, Calendar.ListViewSettings.NumberOfCells) -
 				startDate);
@@ -553,7 +553,7 @@ namespace A
 		/// The scroll bar value is used directly as a cell index, so it must stay within the cell
 		/// count.
 		/// </summary>
-		public override DateTime LF()
+		public override DateTime TodayDate()
 		{
 			int time = 0;
 			
@@ -562,10 +562,10 @@ namespace A
 			else
 				time = (int) Calendar.GetHScrollBar.Value;
 
-			return cells[time].HF();
+			return cells[time].FirstVisibleDate();
 		}
 
-		public override DateTime YF()
+		public override DateTime SelectedDate()
 		{
 			int time = 0;
 			ListViewSettings settings = Calendar.ListViewSettings;
@@ -582,7 +582,7 @@ namespace A
 			if (time >= cells.Count)
 				time = cells.Count - 1;
 
-			return cells[time].QF();
+			return cells[time].LastVisibleDate();
 		}
 
 		public override List<ICalendarLayout> Children
@@ -596,9 +596,9 @@ namespace A
 		/// <summary>
 		/// Stores the index range on this row as well as passing it to the base.
 		/// </summary>
-		public override void FB(int first, int last)
+		public override void ScrollToCell(int first, int last)
 		{
-			base.FB(first, last);
+			base.ScrollToCell(first, last);
 			firstIndex = first;
 			lastIndex = last;			
 		}
@@ -636,7 +636,7 @@ namespace A
 			}
 		}
 
-		public override IxvoTran.Scheduling.Resource BB()
+		public override IxvoTran.Scheduling.Resource GetResource()
 		{
 			return resource;
 		}

@@ -116,17 +116,17 @@ namespace A
 			}
 		}
 
-		public override void VF(LayoutChangeKind change, object value)
+		public override void NotifyChanged(LayoutChangeKind change, object value)
 		{
 			if (W != null)
 			{
 				W.XJ(change, value);
 				foreach (FrameworkElement element in W.ChildrenElements)
-					((IxvoTran.Scheduling.Wpf.CellPresenter)element).Cell.VF(change, value);
+					((IxvoTran.Scheduling.Wpf.CellPresenter)element).Cell.NotifyChanged(change, value);
 			}
 		}
 
-		public override List<FrameworkElement> DF(IxvoTran.Scheduling.Item item)
+		public override List<FrameworkElement> GetItemElements(IxvoTran.Scheduling.Item item)
 		{
 			List<FrameworkElement> retval = new List<FrameworkElement>();
 			foreach (FrameworkElement element in W.ItemCollection)
@@ -135,7 +135,7 @@ namespace A
 			return retval;
 		}
 
-		public override List<FrameworkElement> WF()
+		public override List<FrameworkElement> GetHeaderElements()
 		{
 			List<FrameworkElement> retval = new List<FrameworkElement>();
 			foreach (FrameworkElement item in W.ItemCollection)
@@ -145,7 +145,7 @@ namespace A
 			return retval;
 		}
 
-		public override List<FrameworkElement> MF()
+		public override List<FrameworkElement> GetSelectedElements()
 		{
 			List<FrameworkElement> retval = new List<FrameworkElement>();
 			if (W != null)
@@ -154,13 +154,13 @@ namespace A
 			return retval;
 		}
 
-		public override void XF(ICollection items)
+		public override void FillList(ICollection items)
 		{
 			foreach (IxvoTran.Scheduling.Item item in items)
 			{
 				for (int i = W.ItemCollection.Count - 1; i >= 0; i--)
 				{
-					if (XB(
+					if (IsSameOrRecurrenceMaster(
 						(W.ItemCollection[i] as IxvoTran.Scheduling.Wpf.ItemPresenter)
 							.Item, item))
 					{
@@ -172,7 +172,7 @@ namespace A
 			}
 		}
 
-		public override FrameworkElement KF()
+		public override FrameworkElement ContentElement()
 		{
 			W = new IxvoTran.Scheduling.Wpf.MonthCellPresenter(Calendar, this);
 			return W;
@@ -197,7 +197,7 @@ namespace A
 		/// <summary>
 		/// In the SingleMonth view the shown month always follows Calendar.Date.
 		/// </summary>
-		public override void PF()
+		public override void Arrange()
 		{
 			days = new List<ICalendarLayout>();
 			if (Calendar.CurrentView == 
@@ -340,22 +340,22 @@ namespace A
 			}
 		}
 
-		public override DateTime HF()
+		public override DateTime FirstVisibleDate()
 		{
 			return monthStart;
 		}
 
-		public override DateTime QF()
+		public override DateTime LastVisibleDate()
 		{
 			return monthEnd;
 		}
 
-		public override DateTime LF()
+		public override DateTime TodayDate()
 		{
 			return monthStart;
 		}
 
-		public override DateTime YF()
+		public override DateTime SelectedDate()
 		{
 			return monthEnd;
 		}

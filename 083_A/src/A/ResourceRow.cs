@@ -23,7 +23,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
         	_expanded = true;
         	_children = new List<ICalendarLayout>();
     	}
-		public override void VF(LayoutChangeKind  filter, object feature)
+		public override void NotifyChanged(LayoutChangeKind  filter, object feature)
     	{
         	if (_presenter != null)
         	{
@@ -31,7 +31,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
 
             	foreach (CellPresenter cellPresenter in _presenter.ChildrenElements)
             	{
-                	cellPresenter.Cell.VF(filter, feature);
+                	cellPresenter.Cell.NotifyChanged(filter, feature);
             	}
         	}
     	}
@@ -51,7 +51,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
             	return maxLane;
         	}
     	}
-		public override FrameworkElement KF()
+		public override FrameworkElement ContentElement()
     	{
         	_presenter = new ResourceRowCellPresenter(Calendar, this);
         	return _presenter;
@@ -60,7 +60,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
 		/// Always creates at least one chunk, even when the start is not before the end. The last
 		/// chunk may extend past QF.
 		/// </summary>
-		public override void PF()
+		public override void Arrange()
     	{
         	_children.Clear();
 
@@ -75,7 +75,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
 
             	chunkStart = chunkEnd;
         	}
-        	while (chunkStart < QF());
+        	while (chunkStart < LastVisibleDate());
     	}
     	/// <summary>
     	/// Builds exactly columnsCount chunks regardless of the end time, with a minimum of one
@@ -142,7 +142,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
         	}
         	return dtm;
     }
-		public override List<FrameworkElement> DF(Item item)
+		public override List<FrameworkElement> GetItemElements(Item item)
     	{
         	List<FrameworkElement> elements = new List<FrameworkElement>();
 
@@ -157,7 +157,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
         	}
         	return elements;
     	}
-		public override List<FrameworkElement> WF()
+		public override List<FrameworkElement> GetHeaderElements()
     	{
         	List<FrameworkElement> elements = new List<FrameworkElement>();
 
@@ -171,7 +171,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
         	}
         	return elements;
     	}
-		public override List<FrameworkElement> MF()
+		public override List<FrameworkElement> GetSelectedElements()
     	{
         	return new List<FrameworkElement>() { _presenter.ChildrenGrid };
     	}
@@ -179,7 +179,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
 		/// Walks backwards so removing at index i does not skip the next presenter. The item's
 		/// projection is removed along with it, and the active tool is reset after each removal.
 		/// </summary>
-		public override void XF(ICollection items)
+		public override void FillList(ICollection items)
     	{
         	foreach (Item item in items)
         	{
@@ -187,7 +187,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
             	{
                 	ItemPresenter itemPresenter =
 						_presenter.ItemCollection[i] as ItemPresenter;
-                	if (XB(itemPresenter.Item, item))
+                	if (IsSameOrRecurrenceMaster(itemPresenter.Item, item))
                 	{
                     	_presenter.ChildrenGrid.Children.Remove(itemPresenter.Projection);
                     	_presenter.ChildrenGrid.Children.Remove(_presenter.ItemCollection[i]);
@@ -219,24 +219,24 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
             	return _rowCount + 1;
         	}
     	}
-		public override DateTime HF()
+		public override DateTime FirstVisibleDate()
     	{
         	return _startTime;
     	}
-		public override DateTime QF()
+		public override DateTime LastVisibleDate()
     	{
         	return _endTime;
     	}
 		/// <summary>
 		/// Visible bounds are shared across rows, so they come from the parent view.
 		/// </summary>
-		public override DateTime LF()
+		public override DateTime TodayDate()
     	{
-        	return Parent.LF();
+        	return Parent.TodayDate();
     	}
-		public override DateTime YF()
+		public override DateTime SelectedDate()
     	{
-        	return Parent.YF();
+        	return Parent.SelectedDate();
     	}
 
     	public bool Expanded
@@ -292,7 +292,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
     	{
         	get { return _resource; }
     	}
-    	public override Resource BB()
+    	public override Resource GetResource()
     	{
         	return _resource;
     	}

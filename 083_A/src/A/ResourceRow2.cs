@@ -23,7 +23,7 @@ namespace A {
         	if (_presenter != null)
             	_presenter.O();
     	}
-		public override void VF(LayoutChangeKind  filter, object feature)
+		public override void NotifyChanged(LayoutChangeKind  filter, object feature)
     	{
         	if (_presenter != null)
         	{
@@ -31,11 +31,11 @@ namespace A {
 
             	foreach (FrameworkElement resourcePresenter in _presenter.ChildrenElements)
             	{
-               	 	((ResourceRowCellPresenter)resourcePresenter).Cell.VF(filter, feature);
+               	 	((ResourceRowCellPresenter)resourcePresenter).Cell.NotifyChanged(filter, feature);
             	}
         	}
     	}
-		public override FrameworkElement KF()
+		public override FrameworkElement ContentElement()
     	{
         	_presenter = new ResourceViewCellPresenter(Calendar, this);
         	return _presenter;
@@ -56,7 +56,7 @@ namespace A {
 		/// The start is aligned to the timeline unit; if alignment moved it past Calendar.Date,
 		/// TimelineScaling.K is applied so the range still covers that date. The end is aligned the same way.
 		/// </summary>
-		public override void PF()
+		public override void Arrange()
     	{
         	TimelineSettings timelineSettings = Calendar.ResourceViewSettings.BottomTimelineSettings;
 
@@ -81,7 +81,7 @@ namespace A {
             	}
         	}
     	}
-		public override System.Collections.Generic.List<FrameworkElement> MF()
+		public override System.Collections.Generic.List<FrameworkElement> GetSelectedElements()
     	{
         	return new System.Collections.Generic.List<FrameworkElement>() { _presenter.ChildrenGrid };
     	}
@@ -89,65 +89,65 @@ namespace A {
     	{
         	return _presenter.ChildrenElements;
     	}
-		public override System.Collections.Generic.List<FrameworkElement> DF(Item item)
+		public override System.Collections.Generic.List<FrameworkElement> GetItemElements(Item item)
     	{
         	System.Collections.Generic.List<FrameworkElement> elements = new System.Collections.Generic.List<FrameworkElement>();
         	for (int i = 0; i < _children.Count; i++)
         	{
-            	foreach (FrameworkElement element in _children[i].DF(item))
+            	foreach (FrameworkElement element in _children[i].GetItemElements(item))
                 	elements.Add(element);
         	}
         	return elements;
     	}
-		public override System.Collections.Generic.List<FrameworkElement> WF()
+		public override System.Collections.Generic.List<FrameworkElement> GetHeaderElements()
     	{
     	    System.Collections.Generic.List<FrameworkElement> elements = 
 				new System.Collections.Generic.List<FrameworkElement>();
         	for (int i = 0; i < _children.Count; i++)
         	{
-            	foreach (FrameworkElement element in _children[i].WF())
+            	foreach (FrameworkElement element in _children[i].GetHeaderElements())
                 	elements.Add(element);
         	}
         	return elements;
     	}
-		public override void XF(System.Collections.ICollection items)
+		public override void FillList(System.Collections.ICollection items)
     	{
         	foreach (ICalendarLayout child in Children)
-           		child.XF(items);
+           		child.FillList(items);
     	}
-		public override DateTime HF()
+		public override DateTime FirstVisibleDate()
     	{
         	if (_children == null || _children.Count == 0)
             	return DateTime.MinValue;
-     	   return (_children[0] as ResourceRow).HF();
+     	   return (_children[0] as ResourceRow).FirstVisibleDate();
     	}
-		public override DateTime QF()
+		public override DateTime LastVisibleDate()
     	{
         	if (_children == null || _children.Count == 0)
             	return DateTime.MaxValue;
 
-        	return (_children[0] as ResourceRow).QF();
+        	return (_children[0] as ResourceRow).LastVisibleDate();
     	}
 		/// <summary>
 		/// Visible bounds are read from the first row presenter's first and last chunk elements, so
 		/// they need the presenters to be built.
 		/// </summary>
-		public override DateTime LF()
+		public override DateTime TodayDate()
     	{
         	if (_children == null || _children.Count == 0)
             	return DateTime.MinValue;
 
         	CalendarViewBase timelineCell = (_children[0] as ResourceRow).Presenter.ChildrenElements[0].Tag as CalendarViewBase;
-        	return timelineCell.HF();
+        	return timelineCell.FirstVisibleDate();
     	}
-		public override DateTime YF()
+		public override DateTime SelectedDate()
     	{
         	if (_children == null || _children.Count == 0)
             	return DateTime.MaxValue;
 
         	System.Collections.Generic.List<FrameworkElement> children = (_children[0] as ResourceRow).Presenter.ChildrenElements;
         	CalendarViewBase timelineCell = children[children.Count - 1].Tag as CalendarViewBase;
-        	return timelineCell.QF();
+        	return timelineCell.LastVisibleDate();
     	}
 
     	public override System.Collections.Generic.List<ICalendarLayout> Children
@@ -163,7 +163,7 @@ namespace A {
 		/// An empty-slot click is aligned to the timeline unit before showing. An item is shown at
 		/// its end time.
 		/// </summary>
-		public override bool EF(DateTime date, Resource r, Item item)
+		public override bool CanPlaceItem(DateTime date, Resource r, Item item)
     	{
         	if (item == null)
         	{
@@ -182,10 +182,10 @@ namespace A {
 		/// For example, a date 36 hours after the start with 1-day units gives 1.5, which
 		/// Math.Round turns into column 2. The vertical position is kept.
 		/// </summary>
-		public override bool NB(DateTime date)
+		public override bool IsWorkingDay(DateTime date)
     	{
         	ResourceViewSettings prof = Calendar.ResourceViewSettings;
-        	DateTime startTime = HF();
+        	DateTime startTime = FirstVisibleDate();
         	long unitTicks = TimelineScaling.U(prof.BottomTimelineSettings.Unit, prof.BottomTimelineSettings.UnitCount).Ticks;
         	float column = (float)System.Math.Round((float)(date.Ticks - startTime.Ticks) / unitTicks);
 

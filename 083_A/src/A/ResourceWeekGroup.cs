@@ -22,7 +22,7 @@ namespace A {
         	// -1 means no explicit visible column count; VisibleColumnCount then falls back to the
         	// calendar's value.
         	_visibleColumnCount = -1;
-        	PF();
+        	Arrange();
     	}
 		/// <summary>
 		/// Single date when the first and last visible dates are equal, otherwise "start +
@@ -33,8 +33,8 @@ namespace A {
         	WeekRangeSettings settings = Calendar.WeekRangeSettings;
         	DateTimeFormatInfo format = Calendar.JG();
 
-        	DateTime startTime = LF();
-        	DateTime endTime = YF();
+        	DateTime startTime = TodayDate();
+        	DateTime endTime = SelectedDate();
 
         	string str = "";
         	if (startTime != endTime)
@@ -54,7 +54,7 @@ namespace A {
 		/// and that position plus VisibleColumnCount minus one, inclusive. A cell not in the list
 		/// has index -1 and is never visible.
 		/// </summary>
-		public override bool IB(ICalendarLayout cell)
+		public override bool IsAncestorOf(ICalendarLayout cell)
     	{
         	int index = _columns.IndexOf(cell);
 
@@ -70,15 +70,15 @@ namespace A {
     	{
         	visitor.VisitGroupLayout(this);
     	}
-		public override FrameworkElement KF()
+		public override FrameworkElement ContentElement()
     	{
-        	return base.KF();
+        	return base.ContentElement();
     	}
 		/// <summary>
 		/// Rebuilds all columns. Each column gets -1 rows (its own default) and this cell's current
 		/// visible column count.
 		/// </summary>
-		public override void PF()
+		public override void Arrange()
     	{
         	WeekRangeSettings set = Calendar.WeekRangeSettings;
         	_columns = new List<ICalendarLayout>();
@@ -90,80 +90,80 @@ namespace A {
         	if (resources == null)
         	{
             	_columns.Add(cell = new ResourceWeekRow(Calendar, this, _startTime, null));
-            	cell.FB(-1, _visibleColumnCount);
+            	cell.ScrollToCell(-1, _visibleColumnCount);
             	return;
         	}
         	foreach (Resource res in resources)
         	{
             	_columns.Add(cell = new ResourceWeekRow(Calendar, this, _startTime, res));
-            	cell.FB(-1, _visibleColumnCount);
+            	cell.ScrollToCell(-1, _visibleColumnCount);
         	}
     	}
 		/// <summary>
 		/// Start and visible-start bounds come from the first column, end bounds from the last;
 		/// with no columns they widen to MinValue and MaxValue.
 		/// </summary>
-		public override DateTime HF()
+		public override DateTime FirstVisibleDate()
     	{
         	if (_columns == null || _columns.Count == 0)
             	return DateTime.MinValue;
-        	return _columns[0].HF();
+        	return _columns[0].FirstVisibleDate();
     	}
-		public override DateTime TF()
+		public override DateTime StartDate()
     	{
         	if (_columns == null || _columns.Count == 0)
-        		return base.TF();
-        	return _columns[0].TF();
+        		return base.StartDate();
+        	return _columns[0].StartDate();
     	}
-		public override DateTime OF()
+		public override DateTime EndDate()
     	{
         	if (_columns == null || _columns.Count == 0)
-            	return base.OF();
+            	return base.EndDate();
 
-        	return _columns[_columns.Count - 1].OF();
+        	return _columns[_columns.Count - 1].EndDate();
     	}
-		public override DateTime QF()
+		public override DateTime LastVisibleDate()
     	{
         	if (_columns == null || _columns.Count == 0)
             	return DateTime.MaxValue;
-        	return _columns[_columns.Count - 1].QF();
+        	return _columns[_columns.Count - 1].LastVisibleDate();
     	}
 		/// <summary>
 		/// Only the first column is asked, so all columns are expected to cover the same dates.
 		/// </summary>
-		public override bool JB(DateTime date)
+		public override bool IsVisibleDate(DateTime date)
     	{
         	if (_columns == null || _columns.Count == 0)
             	return false;
 
-        	return _columns[0].JB(date);
+        	return _columns[0].IsVisibleDate(date);
     	}
-		public override DateTime LF()
+		public override DateTime TodayDate()
     	{
         	if (_columns == null || _columns.Count == 0)
             	return DateTime.MinValue;
 
-       		return _columns[0].LF();
+       		return _columns[0].TodayDate();
     	}
-		public override DateTime YF()
+		public override DateTime SelectedDate()
     	{
         	if (_columns == null || _columns.Count == 0)
             	return DateTime.MaxValue;
 
-        	return _columns[_columns.Count - 1].YF();
+        	return _columns[_columns.Count - 1].SelectedDate();
     	}
 		/// <summary>
 		/// The column count is stored here, while each child gets -1 so it keeps its own column
 		/// default and only the row count is passed down.
 		/// </summary>
-		public override void FB(int rowCount, int columnCount)
+		public override void ScrollToCell(int rowCount, int columnCount)
     	{
-        	base.FB(rowCount, columnCount);
+        	base.ScrollToCell(rowCount, columnCount);
 
         	_visibleColumnCount = columnCount;
         	foreach (ICalendarLayout column in _columns)
         	{
-           		column.FB(rowCount, -1);
+           		column.ScrollToCell(rowCount, -1);
         	}
     	}
 		public override System.Collections.Generic.List<ICalendarLayout> Children

@@ -39,18 +39,18 @@ namespace A
                 presenter.VJ();
         }
                 
-        public override void VF(LayoutChangeKind type, object sender)
+        public override void NotifyChanged(LayoutChangeKind type, object sender)
         {
             if (presenter != null)
             {
                 presenter.XJ(type, sender);
                 foreach (CellPresenter child in presenter.ChildrenElements)
                     if (child.Cell != null)
-                        child.Cell.VF(type, sender);
+                        child.Cell.NotifyChanged(type, sender);
             }
         }
                 
-        public override List<FrameworkElement> DF(Item item)
+        public override List<FrameworkElement> GetItemElements(Item item)
         {
             var result = new List<FrameworkElement>();
             foreach (FrameworkElement element in presenter.ItemCollection)
@@ -64,7 +64,7 @@ namespace A
             return result;
         }
 
-        public override List<FrameworkElement> WF()
+        public override List<FrameworkElement> GetHeaderElements()
         {
             var result = new List<FrameworkElement>();
             foreach (FrameworkElement element in presenter.ItemCollection)
@@ -76,7 +76,7 @@ namespace A
             return result;
         }
         
-        public override List<FrameworkElement> MF()
+        public override List<FrameworkElement> GetSelectedElements()
         {
             return new List<FrameworkElement>() { presenter.ChildrenGrid };
         }
@@ -85,22 +85,22 @@ namespace A
         /// With no cells yet, the range is MinValue to MaxValue, so range checks pass instead of
         /// failing.
         /// </summary>
-        public override DateTime HF()
+        public override DateTime FirstVisibleDate()
         {
-            return children.Count == 0 ? DateTime.MinValue : children[0].HF();
+            return children.Count == 0 ? DateTime.MinValue : children[0].FirstVisibleDate();
         }
 
-        public override DateTime QF()
+        public override DateTime LastVisibleDate()
         {
-            return children.Count == 0 ? DateTime.MaxValue : children[children.Count - 1].QF();
+            return children.Count == 0 ? DateTime.MaxValue : children[children.Count - 1].LastVisibleDate();
         }
 
-        public override DateTime LF()
+        public override DateTime TodayDate()
         {
             var style = Calendar.WeekRangeSettings.ViewStyle;
             // Each step of the vertical scroll bar moves one week, so the visible start is the
             // first cell plus 7 days per step.
-            return children[0].HF() + TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
+            return children[0].FirstVisibleDate() + TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace A
         /// scroll weeks, and clamped to the last cell. For example, 6 rows gives index 42, which is
         /// lowered to Count-1 when there are fewer cells.
         /// </summary>
-        public override DateTime YF()
+        public override DateTime SelectedDate()
         {
             if (Calendar.WeekRangeSettings.ViewStyle == WeekRangeViewStyle.Month)
             {
@@ -116,20 +116,20 @@ namespace A
                 if (n > children.Count - 1)
                     n = children.Count - 1;
 
-                DateTime result = children[n].HF() +
+                DateTime result = children[n].FirstVisibleDate() +
                     TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
 
-                if (result > children[children.Count - 1].HF())
-                    result = children[children.Count - 1].HF();
+                if (result > children[children.Count - 1].FirstVisibleDate())
+                    result = children[children.Count - 1].FirstVisibleDate();
 
                 return result;
             }
 
-            return children[0].HF() + TimeSpan.FromDays(
+            return children[0].FirstVisibleDate() + TimeSpan.FromDays(
 				(int)(Calendar.GetVScrollBar.Value + 1) * 7);
         }
         
-        public override FrameworkElement KF()
+        public override FrameworkElement ContentElement()
         {
             presenter = new CalendarCellPresenter(Calendar, this);
             
@@ -151,7 +151,7 @@ namespace A
         /// weekends are grouped and the week starts on the second weekend day, it goes back one
         /// more day so the weekend pair stays together.
         /// </summary>
-        public override void PF()
+        public override void Arrange()
         {
             children = new List<ICalendarLayout>();
             WeekRangeSettings settings = Calendar.WeekRangeSettings;
@@ -185,7 +185,7 @@ namespace A
             get { return System.Windows.Controls.Orientation.Horizontal; }
         }
 
-        public override void XF(System.Collections.ICollection items)
+        public override void FillList(System.Collections.ICollection items)
         {
             if (presenter == null)
                 return;
@@ -197,7 +197,7 @@ namespace A
             {                
                 for (int i = presenter.ItemCollection.Count - 1; i >= 0; i--)
 				{
-                    if (XB((presenter.ItemCollection[i] as ItemPresenter).Item, item))
+                    if (IsSameOrRecurrenceMaster((presenter.ItemCollection[i] as ItemPresenter).Item, item))
 				    {
 					    presenter.ChildrenGrid.Children.Remove(presenter.ItemCollection[i]);
 					    bool result = presenter.ItemCollection.Remove(presenter.ItemCollection[i]);
@@ -217,7 +217,7 @@ namespace A
         /// With no item, the presenter is told the clicked time. With an item, it is told the
         /// item's end time.
         /// </summary>
-        public override bool EF(DateTime dateTime, Resource resource, Item item)
+        public override bool CanPlaceItem(DateTime dateTime, Resource resource, Item item)
         {
 			if (item == null)
 			{

@@ -51,13 +51,13 @@ namespace A
       return flag;
     }
 
-    public override void VF(LayoutChangeKind change, object value)
+    public override void NotifyChanged(LayoutChangeKind change, object value)
     {
       if (this.presenter == null)
         return;
       this.presenter.TJ(change, value);
       foreach (FrameworkElement childrenElement in this.presenter.ChildrenElements)
-        ((ScheduleColumnPresenter) childrenElement).Cell.VF(change, value);
+        ((ScheduleColumnPresenter) childrenElement).Cell.NotifyChanged(change, value);
     }
 
     public override Orientation Orientation => this.Calendar.TimetableSettings.Orientation;
@@ -124,7 +124,7 @@ namespace A
       }
     }
 
-    public override void XF(ICollection items)
+    public override void FillList(ICollection items)
     {
       foreach (Item objB in items)
       {
@@ -132,7 +132,7 @@ namespace A
         // being iterated.
         for (int index = this.presenter.ItemCollection.Count - 1; index >= 0; --index)
         {
-          if (this.presenter.ItemCollection[index] is ItemPresenter itemCollection && CalendarViewBase.XB(itemCollection.Item, objB))
+          if (this.presenter.ItemCollection[index] is ItemPresenter itemCollection && CalendarViewBase.IsSameOrRecurrenceMaster(itemCollection.Item, objB))
           {
             // The projection is removed from the grid before the presenter itself, while the
             // presenter is still reachable through the collection.
@@ -145,33 +145,33 @@ namespace A
       // Deleted items are then passed to every column, since each column keeps its own item
       // presenters.
       foreach (ICalendarLayout child in this.Children)
-        child.XF(items);
+        child.FillList(items);
     }
 
-    public override List<FrameworkElement> MF() => new List<FrameworkElement>()
+    public override List<FrameworkElement> GetSelectedElements() => new List<FrameworkElement>()
     {
       (FrameworkElement) this.presenter.ChildrenGrid
     };
 
     internal FrameworkElement GetScrollViewer() => this.Calendar.TimetableSettings.Orientation != Orientation.Vertical ? (FrameworkElement) this.presenter.ScrollViewerHorizontal : (FrameworkElement) this.presenter.ScrollViewerVertical;
 
-    public override List<FrameworkElement> DF(Item item)
+    public override List<FrameworkElement> GetItemElements(Item item)
     {
       List<FrameworkElement> frameworkElementList = new List<FrameworkElement>();
       for (int index = 0; index < this.columns.Count; ++index)
       {
-        foreach (FrameworkElement frameworkElement in this.columns[index].DF(item))
+        foreach (FrameworkElement frameworkElement in this.columns[index].GetItemElements(item))
           frameworkElementList.Add(frameworkElement);
       }
       return frameworkElementList;
     }
 
-    public override List<FrameworkElement> WF()
+    public override List<FrameworkElement> GetHeaderElements()
     {
       List<FrameworkElement> frameworkElementList = new List<FrameworkElement>();
       for (int index = 0; index < this.columns.Count; ++index)
       {
-        foreach (FrameworkElement frameworkElement in this.columns[index].WF())
+        foreach (FrameworkElement frameworkElement in this.columns[index].GetHeaderElements())
           frameworkElementList.Add(frameworkElement);
       }
       return frameworkElementList;
@@ -181,7 +181,7 @@ namespace A
 
     public override Size MainHeaderBounds => this.presenter == null ? new Size() : new Size(this.presenter.HeaderGrid.ActualWidth, this.presenter.HeaderGrid.ActualHeight);
 
-    public override FrameworkElement KF()
+    public override FrameworkElement ContentElement()
     {
       this.presenter = new ScheduleCellPresenter(this.Calendar, this);
       return (FrameworkElement) this.presenter;
@@ -191,7 +191,7 @@ namespace A
     /// Rebuilds the column list from scratch on every layout pass. Column order drives the index
     /// used by LF and YF and the first and last columns used by HF and QF.
     /// </summary>
-    public override void PF()
+    public override void Arrange()
     {
       TimetableSettings timetableSettings = this.Calendar.TimetableSettings;
       this.columns = new List<ICalendarLayout>();
@@ -204,7 +204,7 @@ namespace A
         {
           AllDayHost column = new AllDayHost(this.Calendar, this, DateTime.Now.Date, null, this.columns.Count);
           this.columns.Add(column);
-          column.FB(this.rangeStart, this.rangeEnd);
+          column.ScrollToCell(this.rangeStart, this.rangeEnd);
         }
         else
         {
@@ -212,7 +212,7 @@ namespace A
           {
             AllDayHost column = new AllDayHost(this.Calendar, this, DateTime.Now.Date, resource, this.columns.Count);
             this.columns.Add(column);
-            column.FB(this.rangeStart, this.rangeEnd);
+            column.ScrollToCell(this.rangeStart, this.rangeEnd);
           }
         }
       }
@@ -222,7 +222,7 @@ namespace A
         {
           AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], null, index);
           this.columns.Add(column);
-          column.FB(this.rangeStart, this.rangeEnd);
+          column.ScrollToCell(this.rangeStart, this.rangeEnd);
         }
       }
       else if (timetableSettings.ReverseGrouping && this.Calendar.GroupType != default(GroupType))
@@ -233,7 +233,7 @@ namespace A
           {
             AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], resource, index);
             this.columns.Add(column);
-            column.FB(this.rangeStart, this.rangeEnd);
+            column.ScrollToCell(this.rangeStart, this.rangeEnd);
           }
         }
       }
@@ -246,7 +246,7 @@ namespace A
           {
             AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], resource, index);
             this.columns.Add(column);
-            column.FB(this.rangeStart, this.rangeEnd);
+            column.ScrollToCell(this.rangeStart, this.rangeEnd);
           }
         }
       }
@@ -256,11 +256,11 @@ namespace A
     /// An empty layout reports MinValue as its start and MaxValue as its end, so range checks
     /// against it never exclude a time.
     /// </summary>
-    public override DateTime HF() => this.columns == null || this.columns.Count == 0 ? DateTime.MinValue : this.columns[0].HF();
+    public override DateTime FirstVisibleDate() => this.columns == null || this.columns.Count == 0 ? DateTime.MinValue : this.columns[0].FirstVisibleDate();
 
-    public override DateTime QF() => this.columns == null || this.columns.Count == 0 ? DateTime.MaxValue : this.columns[this.columns.Count - 1].QF();
+    public override DateTime LastVisibleDate() => this.columns == null || this.columns.Count == 0 ? DateTime.MaxValue : this.columns[this.columns.Count - 1].LastVisibleDate();
 
-    public override DateTime LF()
+    public override DateTime TodayDate()
     {
       if (this.columns == null || this.columns.Count == 0)
         return DateTime.MinValue;
@@ -271,17 +271,17 @@ namespace A
         num = (int) this.ScrollPosition.X;
       else
         num = (int) this.ScrollPosition.Y;
-      return this.columns[num].LF();
+      return this.columns[num].TodayDate();
     }
 
-    public override DateTime YF()
+    public override DateTime SelectedDate()
     {
       // The last visible column is the scroll offset plus the visible count minus one.
       if (this.columns == null || this.columns.Count == 0 || this.VisibleColumnCount == 0 || (!this.Calendar.TimetableSettings.IsVertical && this.VisibleRowCount == 0))
         return DateTime.MaxValue;
       if (this.Calendar.TimetableSettings.IsVertical)
-        return this.columns[(int) this.ScrollPosition.X + this.VisibleColumnCount - 1].YF();
-      return this.columns[(int) this.ScrollPosition.Y + this.VisibleRowCount - 1].YF();
+        return this.columns[(int) this.ScrollPosition.X + this.VisibleColumnCount - 1].SelectedDate();
+      return this.columns[(int) this.ScrollPosition.Y + this.VisibleRowCount - 1].SelectedDate();
     }
 
     /// <summary>
@@ -289,7 +289,7 @@ namespace A
     /// matches. With an item, focuses the first item presenter that starts exactly at the time.
     /// Returns true in both cases.
     /// </summary>
-    public override bool EF(DateTime time, Resource resource, Item item)
+    public override bool CanPlaceItem(DateTime time, Resource resource, Item item)
     {
       if (item == null)
       {
@@ -304,7 +304,7 @@ namespace A
           {
             // The ends are inclusive on both sides. A null resource on either the request or the
             // cell matches any resource.
-            if (element.Tag is CellInfo cell && time >= cell.HF() && time <= cell.QF() && (cell.BB() == resource || resource == null || cell.BB() == null))
+            if (element.Tag is CellInfo cell && time >= cell.FirstVisibleDate() && time <= cell.LastVisibleDate() && (cell.GetResource() == resource || resource == null || cell.GetResource() == null))
             {
               this.presenter.OJ(element);
               found = true;

@@ -18,9 +18,9 @@ namespace A
         /// Relies on the base presenter being a CellPresenter; a different type makes the cast
         /// yield null and the next line throw.
         /// </summary>
-        public override FrameworkElement KF()
+        public override FrameworkElement ContentElement()
         {
-            CellPresenter presenter = base.KF() as CellPresenter;
+            CellPresenter presenter = base.ContentElement() as CellPresenter;
             presenter.StyleKey = "todayCell";
             presenter.IsToday = true;
             return presenter;
