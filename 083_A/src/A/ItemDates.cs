@@ -42,7 +42,7 @@ namespace A
 			{
 				if (dateTime.Hour != 0 || dateTime.Minute != 0)
 				{
-					dateTime = dateTime.Date + TimeSpanFactory.I;
+					dateTime = dateTime.Date + TimeSpanFactory.OneDay;
 				}
 				else
 				{
@@ -55,7 +55,7 @@ namespace A
 			}
 			if (dateTime.Date > itemStart.Date)
 			{
-				return dateTime.Date - TimeSpanFactory.I;
+				return dateTime.Date - TimeSpanFactory.OneDay;
 			}
 			return dateTime.Date;
 		}

@@ -470,10 +470,10 @@ namespace A
 						date = startDate + TimeSpan.FromHours(i);
 						break;
 					case IxvoTran.Scheduling.Wpf.TimeUnit.Day:
-						date = startDate + TimeSpanFactory.BJ(i);
+						date = startDate + TimeSpanFactory.FromDays(i);
 						break;
 					case IxvoTran.Scheduling.Wpf.TimeUnit.Week:
-						date = startDate + TimeSpanFactory.BJ(i * 7);
+						date = startDate + TimeSpanFactory.FromDays(i * 7);
 						break;
 					// Months are added with AddMonths, so from 31 January one step gives the last
 					// day of February and two steps give 31 March.
@@ -521,10 +521,10 @@ namespace A
 					result = startDate + System.TimeSpan.FromHours(count);
 					break;
 				case IxvoTran.Scheduling.Wpf.TimeUnit.Day:
-					result = startDate + TimeSpanFactory.BJ(count);
+					result = startDate + TimeSpanFactory.FromDays(count);
 					break;
 				case IxvoTran.Scheduling.Wpf.TimeUnit.Week:
-					result = startDate + TimeSpanFactory.BJ(count * 7);
+					result = startDate + TimeSpanFactory.FromDays(count * 7);
 					break;
 				case IxvoTran.Scheduling.Wpf.TimeUnit.Month:
 				{
@@ -532,7 +532,7 @@ namespace A
 					result = startDate;
 					for (int i = 0; i < count; i++)
 					{
-						result += TimeSpanFactory.BJ(DateTime.DaysInMonth(year, month));
+						result += TimeSpanFactory.FromDays(DateTime.DaysInMonth(year, month));
 						month++;
 						if (month > 12)
 						{

@@ -45,7 +45,7 @@ namespace A
             monthStart = new DateTime(year, month, 1);
             // The end is the first day of the next month, capped at DateTime.MaxValue so December
             // 9999 does not overflow.
-            long endTicks = monthStart.Ticks + TimeSpanFactory.BJ(dayCount).Ticks;
+            long endTicks = monthStart.Ticks + TimeSpanFactory.FromDays(dayCount).Ticks;
             long ticks;
             {
                 DateTime maxDate = DateTime.MaxValue;
@@ -91,7 +91,7 @@ namespace A
 			month = currentDate.Month;
 			dayCount = System.DateTime.DaysInMonth(year, month);
 			monthStart = new DateTime(year, month, 1);
-			long endTicks = monthStart.Ticks + TimeSpanFactory.BJ(dayCount).Ticks;
+			long endTicks = monthStart.Ticks + TimeSpanFactory.FromDays(dayCount).Ticks;
 			long ticks;
 			{
 				DateTime maxDate = DateTime.MaxValue;
@@ -214,9 +214,9 @@ namespace A
 			int day = 0;
 			while (date2.DayOfWeek != format.FirstDayOfWeek)
 			{
-				date2 -= TimeSpanFactory.I;
+				date2 -= TimeSpanFactory.OneDay;
 				// Clamped at DateTime.MinValue so January of year 1 cannot underflow.
-				date = new DateTime(Math.Max(date.Ticks - TimeSpanFactory.I.Ticks, DateTime.MinValue.Ticks));
+				date = new DateTime(Math.Max(date.Ticks - TimeSpanFactory.OneDay.Ticks, DateTime.MinValue.Ticks));
 				day++;
 			}
 
@@ -224,15 +224,15 @@ namespace A
 			for (int i = 0; i < LeadingWeeks; i++)
 			{
 				day += 7;
-				date2 -= TimeSpanFactory.BJ(7L);
-				date = new DateTime(Math.Max(date.Ticks - TimeSpanFactory.BJ(7L).Ticks, DateTime.MinValue.Ticks));
+				date2 -= TimeSpanFactory.FromDays(7L);
+				date = new DateTime(Math.Max(date.Ticks - TimeSpanFactory.FromDays(7L).Ticks, DateTime.MinValue.Ticks));
 			}
 
 			if (HasLeadingDays)
 			{
 				for (int i = 0; i < day; i++)
 				{
-					PaddingDay n = new PaddingDay(Calendar, this, date + TimeSpanFactory.BJ(i));
+					PaddingDay n = new PaddingDay(Calendar, this, date + TimeSpanFactory.FromDays(i));
 
 					days.Add(n);
 				}
@@ -244,7 +244,7 @@ namespace A
 
 			for (int i = 0; i < dayCount; i++)
 			{
-				days.Add(new CellInfo(Calendar, this, monthStart + TimeSpanFactory.BJ(i), null, 
+				days.Add(new CellInfo(Calendar, this, monthStart + TimeSpanFactory.FromDays(i), null, 
 					IxvoTran.Scheduling.Wpf.TimeUnit.Day));
 			}
 
@@ -256,9 +256,9 @@ namespace A
 				// any day past DateTime.MaxValue.
 				for (int i = day + dayCount; i < RowCount * ColumnCount; i++)
 				{
-					if (monthStart.Ticks + TimeSpanFactory.BJ(i - day).Ticks < DateTime.MaxValue.Ticks)
+					if (monthStart.Ticks + TimeSpanFactory.FromDays(i - day).Ticks < DateTime.MaxValue.Ticks)
 					{
-						PaddingDay n = new PaddingDay(Calendar, this, monthStart + TimeSpanFactory.BJ(i - day));
+						PaddingDay n = new PaddingDay(Calendar, this, monthStart + TimeSpanFactory.FromDays(i - day));
 						days.Add(n);
 					}
 				}

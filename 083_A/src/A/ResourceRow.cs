@@ -111,15 +111,15 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
         	switch (unit)
         	{
             	case TimeUnit.Second:
-                	return dtm + TimeSpanFactory.IJ(count);
+                	return dtm + TimeSpanFactory.FromSeconds(count);
             	case TimeUnit.Minute:
-                	return dtm + TimeSpanFactory.JJ(count);
+                	return dtm + TimeSpanFactory.FromMinutes(count);
             	case TimeUnit.Hour:
-                	return dtm + TimeSpanFactory.FJ(count);
+                	return dtm + TimeSpanFactory.FromHours(count);
             	case TimeUnit.Day:
-                	return dtm + TimeSpanFactory.BJ(count);
+                	return dtm + TimeSpanFactory.FromDays(count);
             	case TimeUnit.Week:
-                	return dtm + TimeSpanFactory.BJ(count * 7);
+                	return dtm + TimeSpanFactory.FromDays(count * 7);
             	case TimeUnit.Month:
             	{
                 	DateTime result = dtm;

@@ -159,15 +159,15 @@ namespace A
 
             DateTime start = Calendar.Date;
             while (start.DayOfWeek != format.FirstDayOfWeek)
-                start -= TimeSpanFactory.I;
+                start -= TimeSpanFactory.OneDay;
 
             if (format.FirstDayOfWeek == Calendar.SecondWeekendDay && settings.GroupWeekends)
-                start -= TimeSpanFactory.I;
+                start -= TimeSpanFactory.OneDay;
 
             // The loop bound is inclusive, so the cell for EndDate's day is created too.
             int days = (int)(Calendar.EndDate - start).TotalDays;
             for (int i = 0; i <= days; i++)
-                children.Add(new CellInfo(Calendar, this, start + TimeSpanFactory.BJ(i), reference, TimeUnit.Day));
+                children.Add(new CellInfo(Calendar, this, start + TimeSpanFactory.FromDays(i), reference, TimeUnit.Day));
         }
         
         public Resource Reference

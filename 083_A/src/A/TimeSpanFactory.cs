@@ -8,34 +8,34 @@ namespace A
 		/// TimeSpan ticks are 100 ns. These are one day, minus one day, one week, minus one week,
 		/// one hour, one minute, one second and one tick.
 		/// </summary>
-		public static readonly TimeSpan I = new TimeSpan(864000000000L);
-		public static readonly TimeSpan J = new TimeSpan(-864000000000L);
-		public static readonly TimeSpan V = new TimeSpan(6048000000000L);
-		public static readonly TimeSpan W = new TimeSpan(-6048000000000L);
-		public static readonly TimeSpan K = new TimeSpan(36000000000L);
-		public static readonly TimeSpan P = new TimeSpan(600000000L);
-		public static readonly TimeSpan U = new TimeSpan(10000000L);
-		public static readonly TimeSpan O = new TimeSpan(1L);
+		public static readonly TimeSpan OneDay = new TimeSpan(864000000000L);
+		public static readonly TimeSpan NegativeOneDay = new TimeSpan(-864000000000L);
+		public static readonly TimeSpan OneWeek = new TimeSpan(6048000000000L);
+		public static readonly TimeSpan NegativeOneWeek = new TimeSpan(-6048000000000L);
+		public static readonly TimeSpan OneHour = new TimeSpan(36000000000L);
+		public static readonly TimeSpan OneMinute = new TimeSpan(600000000L);
+		public static readonly TimeSpan OneSecond = new TimeSpan(10000000L);
+		public static readonly TimeSpan OneTick = new TimeSpan(1L);
 		/// <summary>
-		/// Multiplies by ticks per unit with no overflow check. For example, BJ(2) returns
+		/// Multiplies by ticks per unit with no overflow check. For example, FromDays(2) returns
 		/// 1,728,000,000,000 ticks.
 		/// </summary>
-		public static TimeSpan IJ(long seconds)
+		public static TimeSpan FromSeconds(long seconds)
 		{
 			return new TimeSpan(seconds * 10000000L);
 		}
 
-		public static TimeSpan JJ(long minutes)
+		public static TimeSpan FromMinutes(long minutes)
 		{
 			return new TimeSpan(minutes * 600000000L);
 		}
 
-		public static TimeSpan FJ(long hours)
+		public static TimeSpan FromHours(long hours)
 		{
 			return new TimeSpan(hours * 36000000000L);
 		}
 
-		public static TimeSpan BJ(long days)
+		public static TimeSpan FromDays(long days)
 		{
 			return new TimeSpan(days * 864000000000L);
 		}

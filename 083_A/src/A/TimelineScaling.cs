@@ -223,15 +223,15 @@ namespace A
 			switch (unit)
 			{
 				case TimeUnit.Second:
-					return date - TimeSpanFactory.IJ(count);
+					return date - TimeSpanFactory.FromSeconds(count);
 				case TimeUnit.Minute:
-					return date - TimeSpanFactory.JJ(count);
+					return date - TimeSpanFactory.FromMinutes(count);
 				case TimeUnit.Hour:
-					return date - TimeSpanFactory.FJ(count);
+					return date - TimeSpanFactory.FromHours(count);
 				case TimeUnit.Day:
-					return date - TimeSpanFactory.BJ(count);
+					return date - TimeSpanFactory.FromDays(count);
 				case TimeUnit.Week:
-					return date - TimeSpanFactory.BJ(count * 7);
+					return date - TimeSpanFactory.FromDays(count * 7);
 				case TimeUnit.Month:
 					DateTime result = date;
 					for (; count > 0; --count)
@@ -245,7 +245,7 @@ namespace A
 							month = 12;
 						}
 						int days = DateTime.DaysInMonth(year, month);
-						result -= TimeSpanFactory.BJ(days);
+						result -= TimeSpanFactory.FromDays(days);
 					}
 					return result;
 				case TimeUnit.Year:
@@ -271,15 +271,15 @@ namespace A
 			switch (unit)
 			{
 				case TimeUnit.Second:
-					return date + TimeSpanFactory.IJ(count);
+					return date + TimeSpanFactory.FromSeconds(count);
 				case TimeUnit.Minute:
-					return date + TimeSpanFactory.JJ(count);
+					return date + TimeSpanFactory.FromMinutes(count);
 				case TimeUnit.Hour:
-					return date + TimeSpanFactory.FJ(count);
+					return date + TimeSpanFactory.FromHours(count);
 				case TimeUnit.Day:
-					return date + TimeSpanFactory.BJ(count);
+					return date + TimeSpanFactory.FromDays(count);
 				case TimeUnit.Week:
-					return date + TimeSpanFactory.BJ(count * 7);
+					return date + TimeSpanFactory.FromDays(count * 7);
 				case TimeUnit.Month:
 					DateTime result = date;
 					if (count > 0)
@@ -308,19 +308,19 @@ namespace A
 			switch (unit)
 			{
 				case TimeUnit.Second:
-					ticks = TimeSpanFactory.IJ(1).Ticks;
+					ticks = TimeSpanFactory.FromSeconds(1).Ticks;
 					break;
 				case TimeUnit.Minute:
-					ticks = TimeSpanFactory.JJ(1).Ticks;
+					ticks = TimeSpanFactory.FromMinutes(1).Ticks;
 					break;
 				case TimeUnit.Hour:
-					ticks = TimeSpanFactory.FJ(1).Ticks;
+					ticks = TimeSpanFactory.FromHours(1).Ticks;
 					break;
 				case TimeUnit.Day:
-					ticks = TimeSpanFactory.BJ(1).Ticks;
+					ticks = TimeSpanFactory.FromDays(1).Ticks;
 					break;
 				case TimeUnit.Week:
-					ticks = TimeSpanFactory.BJ(7).Ticks;
+					ticks = TimeSpanFactory.FromDays(7).Ticks;
 					break;
 			}
 			return TimeSpan.FromTicks((long)(ticks * factor));
