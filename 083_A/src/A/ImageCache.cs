@@ -17,7 +17,7 @@ namespace A
 		/// Loads each name only once. The lock keeps two threads from both adding the same key,
 		/// which would make Dictionary.Add throw.
 		/// </summary>
-		public static BitmapImage J(string name)
+		public static BitmapImage GetCachedImage(string name)
 		{
 			lock (typeof(ImageCache))
 			{
@@ -26,7 +26,7 @@ namespace A
 				{
 					return bitmapImage;
 				}
-				bitmapImage = ImageLoader.V(name);
+				bitmapImage = ImageLoader.LoadFrozenImage(name);
 				ImageCache.cache.Add(name, bitmapImage);
 				return bitmapImage;
 			}
