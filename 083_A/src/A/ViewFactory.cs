@@ -18,7 +18,7 @@ namespace A
         /// Builds the root view for the given mode, with no parent and no resource. An unlisted
         /// mode returns null.
         /// </summary>
-        public static ICalendarLayout I(CalendarView type, Calendar parent, DateTime date)
+        public static ICalendarLayout CreateView(CalendarView type, Calendar parent, DateTime date)
         {
             switch (type)
             {
