@@ -71,13 +71,13 @@ namespace A
 			{
 				// A start border is drawn only if the item starts in this cell and the start row
 				// has no tag. A tagged row counts as a continuation.
-				presenter.DrawTopBorder = (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.StartElement)]) == null);
+				presenter.DrawTopBorder = (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && Utilities.GetTag(grid.RowDefinitions[Utilities.GetGridRow(presenter.StartElement)]) == null);
 				presenter.StartArrowImageVisibility = calendar.FR(presenter.DrawTopBorder);
 				if (calendar.ItemSettings.CapIncompleteSegments)
 				{
 					presenter.DrawTopBorder = true;
 				}
-				presenter.DrawBottomBorder = (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.EndElement)]) == null);
+				presenter.DrawBottomBorder = (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && Utilities.GetTag(grid.RowDefinitions[Utilities.GetGridRow(presenter.EndElement)]) == null);
 				presenter.EndArrowImageVisibility = calendar.FR(presenter.DrawBottomBorder);
 				if (calendar.ItemSettings.CapIncompleteSegments)
 				{
@@ -87,13 +87,13 @@ namespace A
 				presenter.DrawRightBorder = true;
 				return;
 			}
-			presenter.DrawLeftBorder = (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && TUJ.GetTag(grid.ColumnDefinitions[TUJ.GetGridColumn(presenter.StartElement)]) == null);
+			presenter.DrawLeftBorder = (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && Utilities.GetTag(grid.ColumnDefinitions[Utilities.GetGridColumn(presenter.StartElement)]) == null);
 			presenter.StartArrowImageVisibility = calendar.FR(presenter.DrawLeftBorder);
 			if (calendar.ItemSettings.CapIncompleteSegments)
 			{
 				presenter.DrawLeftBorder = true;
 			}
-			presenter.DrawRightBorder = (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && TUJ.GetTag(grid.ColumnDefinitions[TUJ.GetGridColumn(presenter.EndElement)]) == null);
+			presenter.DrawRightBorder = (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && Utilities.GetTag(grid.ColumnDefinitions[Utilities.GetGridColumn(presenter.EndElement)]) == null);
 			// A cut item keeps no closing edge, even when its real end falls inside the last cell.
 			if (clipEnd)
 			{
@@ -186,7 +186,7 @@ namespace A
 				// If the item ends in the last column and the grid is wider than the visible area,
 				// the end margin grows to the overflow width. This stops the item from reaching
 				// into space that scrolls out of view.
-				if (endOffset < extraWidth && TUJ.GetGridColumn(itemPresenter.EndElement) == grid.ColumnDefinitions.Count - 1)
+				if (endOffset < extraWidth && Utilities.GetGridColumn(itemPresenter.EndElement) == grid.ColumnDefinitions.Count - 1)
 				{
 					endOffset = extraWidth;
 				}
@@ -392,8 +392,8 @@ namespace A
 			Thickness result = new Thickness(0.0, 0.0, 0.0, 0.0);
 			double cellSize = (double)this.GetCellSize(calendar);
 			double totalSize = (calendar.ViewOrientation == Orientation.Horizontal) ? (cellSize * (double)grid.ColumnDefinitions.Count) : (cellSize * (double)grid.RowDefinitions.Count);
-			DateTime rangeStart = (TUJ.GetTag(element) as NSJ).Ranges[0];
-			DateTime rangeEnd = (TUJ.GetTag(element) as NSJ).Ranges[1];
+			DateTime rangeStart = (Utilities.GetTag(element) as NSJ).Ranges[0];
+			DateTime rangeEnd = (Utilities.GetTag(element) as NSJ).Ranges[1];
 			double startOffset = (double)(rangeStart.Ticks - start.Ticks) / (double)(end.Ticks - start.Ticks) * totalSize;
 			double endOffset = (double)(rangeEnd.Ticks - start.Ticks) / (double)(end.Ticks - start.Ticks) * totalSize;
 			double endGap = totalSize - endOffset;
@@ -737,16 +737,16 @@ namespace A
 						}
 						NSJ range = new NSJ();
 						range.W(timeRanges[j], timeRanges[j + 1]);
-						TUJ.SetTag(border, range);
+						Utilities.SetTag(border, range);
 						// The selection border is drawn behind items and spans the whole grid. Its
 						// position comes only from its margin.
-						TUJ.SetZIndex(border, -1);
+						Utilities.SetZIndex(border, -1);
 						if (calendar.ShowSelectionToolTips)
 						{
 							ToolTipService.SetToolTip(border, string.Format("{0} - {1}", timeRanges[j].ToString(calendar.SelectionToolTipFormat), timeRanges[j + 1].ToString(calendar.SelectionToolTipFormat)));
 						}
-						TUJ.SetGridRowSpan(border, 2147483647);
-						TUJ.SetGridColumnSpan(border, 2147483647);
+						Utilities.SetGridRowSpan(border, 2147483647);
+						Utilities.SetGridColumnSpan(border, 2147483647);
 						border.Margin = this.GetSelectionMargin(calendar, border, grid, start, end);
 					}
 				}
@@ -774,18 +774,18 @@ namespace A
 							itemPresenter.Selected = selected;
 							if (itemPresenter.Selected)
 							{
-								TUJ.SetZIndex(element, 1);
+								Utilities.SetZIndex(element, 1);
 								if (itemPresenter.Projection != null)
 								{
-									TUJ.SetZIndex(itemPresenter.Projection, -1);
+									Utilities.SetZIndex(itemPresenter.Projection, -1);
 								}
 							}
 							else
 							{
-								TUJ.SetZIndex(element, 0);
+								Utilities.SetZIndex(element, 0);
 								if (itemPresenter.Projection != null)
 								{
-									TUJ.SetZIndex(itemPresenter.Projection, -2);
+									Utilities.SetZIndex(itemPresenter.Projection, -2);
 								}
 							}
 							MZJ.I(calendar, itemPresenter);
@@ -991,7 +991,7 @@ namespace A
 														// row, or in vertical layout another column.
 														// Otherwise the current presenter is stretched by
 														// one cell.
-														if (presenter == null || (k > 0 && ((TUJ.GetGridRow(cellPresenter) != TUJ.GetGridRow(cellElements[k - 1]) && orientation == Orientation.Horizontal && !isLaneItem) || (k > 0 && (TUJ.GetGridColumn(cellPresenter) != TUJ.GetGridColumn(cellElements[k - 1]) && orientation == Orientation.Vertical && !isLaneItem)))))
+														if (presenter == null || (k > 0 && ((Utilities.GetGridRow(cellPresenter) != Utilities.GetGridRow(cellElements[k - 1]) && orientation == Orientation.Horizontal && !isLaneItem) || (k > 0 && (Utilities.GetGridColumn(cellPresenter) != Utilities.GetGridColumn(cellElements[k - 1]) && orientation == Orientation.Vertical && !isLaneItem)))))
 														{
 															bool createNew = true;
 															if (hiddenItems.Count > 0)
@@ -1082,12 +1082,12 @@ namespace A
 															}
 															if (orientation == Orientation.Horizontal)
 															{
-																presenter.Column = TUJ.GetGridColumn(cellPresenter);
+																presenter.Column = Utilities.GetGridColumn(cellPresenter);
 																presenter.ColumnSpan = 1;
 																if (presenter.ItemType == TSJ.I)
 																{
-																	presenter.Row = TUJ.GetGridRow(cellPresenter);
-																	presenter.RowSpan = TUJ.GetGridRowSpan(cellPresenter);
+																	presenter.Row = Utilities.GetGridRow(cellPresenter);
+																	presenter.RowSpan = Utilities.GetGridRowSpan(cellPresenter);
 																}
 																else
 																{
@@ -1096,12 +1096,12 @@ namespace A
 															}
 															else if (orientation == Orientation.Vertical)
 															{
-																presenter.Row = TUJ.GetGridRow(cellPresenter);
+																presenter.Row = Utilities.GetGridRow(cellPresenter);
 																presenter.RowSpan = 1;
 																if (presenter.ItemType == TSJ.I)
 																{
-																	presenter.Column = TUJ.GetGridColumn(cellPresenter);
-																	presenter.ColumnSpan = TUJ.GetGridColumnSpan(cellPresenter);
+																	presenter.Column = Utilities.GetGridColumn(cellPresenter);
+																	presenter.ColumnSpan = Utilities.GetGridColumnSpan(cellPresenter);
 																}
 																else
 																{
@@ -1110,7 +1110,7 @@ namespace A
 															}
 															if (presenter.Projection != null)
 															{
-																TUJ.SetZIndex(presenter.Projection, presenter.Selected ? -1 : -2);
+																Utilities.SetZIndex(presenter.Projection, presenter.Selected ? -1 : -2);
 																if (calendar.TimetableSettings.Orientation == Orientation.Horizontal)
 																{
 																	presenter.Projection.Height = (double)calendar.TimetableSettings.ColumnBandSize;
@@ -1201,10 +1201,10 @@ namespace A
 					ItemPresenter itemPresenter = items[j] as ItemPresenter;
 					if (viewOrientation == Orientation.Vertical || itemPresenter.Row == row)
 					{
-						TUJ.SetGridColumn(itemPresenter, itemPresenter.Column);
-						TUJ.SetGridColumnSpan(itemPresenter, itemPresenter.ColumnSpan);
-						TUJ.SetGridRow(itemPresenter, itemPresenter.Row);
-						TUJ.SetGridRowSpan(itemPresenter, itemPresenter.RowSpan);
+						Utilities.SetGridColumn(itemPresenter, itemPresenter.Column);
+						Utilities.SetGridColumnSpan(itemPresenter, itemPresenter.ColumnSpan);
+						Utilities.SetGridRow(itemPresenter, itemPresenter.Row);
+						Utilities.SetGridRowSpan(itemPresenter, itemPresenter.RowSpan);
 						rowItems.Add(itemPresenter);
 					}
 				}
@@ -1294,13 +1294,13 @@ namespace A
 					{
 						// The snap offset is added only when the item starts inside its first cell
 						// and that row has no tag. Otherwise the item runs flush to the cell edge.
-						if (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.StartElement)]) == null)
+						if (presenter.Item.StartTime >= presenter.StartCell.FirstVisibleDate() && Utilities.GetTag(grid.RowDefinitions[Utilities.GetGridRow(presenter.StartElement)]) == null)
 						{
 							// The offset is cut to an int before it is added to the margin, so the
 							// item starts on a whole-pixel position.
 							margin.Top += (double)((int)this.GetStartOffset(calendar, presenter, grid, cellPadding));
 						}
-						if (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && TUJ.GetTag(grid.RowDefinitions[TUJ.GetGridRow(presenter.EndElement)]) == null)
+						if (presenter.Item.EndTime <= presenter.EndCell.LastVisibleDate() && Utilities.GetTag(grid.RowDefinitions[Utilities.GetGridRow(presenter.EndElement)]) == null)
 						{
 							margin.Bottom += (double)((int)this.GetEndOffset(calendar, presenter, grid, cellPadding));
 						}
@@ -1318,8 +1318,8 @@ namespace A
 					{
 						if (orientation == Orientation.Horizontal)
 						{
-							int rowSpan = TUJ.GetGridRowSpan(presenter.StartElement);
-							double availableHeight = grid.RowDefinitions[TUJ.GetGridRow(presenter)].ActualHeight * (double)rowSpan - margin.Bottom;
+							int rowSpan = Utilities.GetGridRowSpan(presenter.StartElement);
+							double availableHeight = grid.RowDefinitions[Utilities.GetGridRow(presenter)].ActualHeight * (double)rowSpan - margin.Bottom;
 							// An item is shown only if it fits fully above the bottom margin of
 							// the rows its start cell spans, and its top margin is not less than
 							// the cell padding.
@@ -1327,8 +1327,8 @@ namespace A
 						}
 						else if (orientation == Orientation.Vertical)
 						{
-							int columnSpan = TUJ.GetGridColumnSpan(presenter.StartElement);
-							double availableWidth = grid.ColumnDefinitions[TUJ.GetGridColumn(presenter)].ActualWidth * (double)columnSpan - margin.Right;
+							int columnSpan = Utilities.GetGridColumnSpan(presenter.StartElement);
+							double availableWidth = grid.ColumnDefinitions[Utilities.GetGridColumn(presenter)].ActualWidth * (double)columnSpan - margin.Right;
 							presenter.Visibility = ((itemSize + margin.Left < availableWidth && margin.Left >= cellPadding.Left) ? Visibility.Visible : Visibility.Collapsed);
 						}
 					}
@@ -1343,18 +1343,18 @@ namespace A
 					{
 						if (presenter.Visibility == Visibility.Visible)
 						{
-							int endRowSpan = TUJ.GetGridRowSpan(presenter.EndElement);
+							int endRowSpan = Utilities.GetGridRowSpan(presenter.EndElement);
 							// When weekends are grouped, an item that overflows the last cell is
 							// cut back by one column instead of being hidden, as long as it spans
 							// more than one. The cut is passed to UpdateBorders as clipEnd, so no
 							// right border is drawn where the item is cut off.
-							if (margin.Top + itemSize >= grid.RowDefinitions[TUJ.GetGridRow(presenter.EndElement)].ActualHeight * (double)endRowSpan - margin.Bottom)
+							if (margin.Top + itemSize >= grid.RowDefinitions[Utilities.GetGridRow(presenter.EndElement)].ActualHeight * (double)endRowSpan - margin.Bottom)
 							{
-								if (TUJ.GetGridColumnSpan(presenter) > 1)
+								if (Utilities.GetGridColumnSpan(presenter) > 1)
 								{
 									presenter.Visibility = Visibility.Visible;
 									shortened = true;
-									TUJ.SetGridColumnSpan(presenter, TUJ.GetGridColumnSpan(presenter) - 1);
+									Utilities.SetGridColumnSpan(presenter, Utilities.GetGridColumnSpan(presenter) - 1);
 								}
 								else
 								{
@@ -1615,27 +1615,27 @@ namespace A
 						itemPresenter.RowSpan = span;
 					}
 				}
-				TUJ.SetGridColumn(itemPresenter, itemPresenter.Column);
-				TUJ.SetGridColumnSpan(itemPresenter, itemPresenter.ColumnSpan);
-				TUJ.SetGridRow(itemPresenter, itemPresenter.Row);
-				TUJ.SetGridRowSpan(itemPresenter, itemPresenter.RowSpan);
+				Utilities.SetGridColumn(itemPresenter, itemPresenter.Column);
+				Utilities.SetGridColumnSpan(itemPresenter, itemPresenter.ColumnSpan);
+				Utilities.SetGridRow(itemPresenter, itemPresenter.Row);
+				Utilities.SetGridRowSpan(itemPresenter, itemPresenter.RowSpan);
 				if (itemPresenter.Projection != null)
 				{
 					if (calendar.ViewOrientation == Orientation.Horizontal)
 					{
-						TUJ.SetGridColumn(itemPresenter.Projection, itemPresenter.Column);
-						TUJ.SetGridColumnSpan(itemPresenter.Projection, itemPresenter.ColumnSpan);
+						Utilities.SetGridColumn(itemPresenter.Projection, itemPresenter.Column);
+						Utilities.SetGridColumnSpan(itemPresenter.Projection, itemPresenter.ColumnSpan);
 						// Projections cover the whole cross axis of the grid and follow the item
 						// only along the time axis.
-						TUJ.SetGridRow(itemPresenter.Projection, 0);
-						TUJ.SetGridRowSpan(itemPresenter.Projection, int.MaxValue);
+						Utilities.SetGridRow(itemPresenter.Projection, 0);
+						Utilities.SetGridRowSpan(itemPresenter.Projection, int.MaxValue);
 					}
 					if (calendar.ViewOrientation == Orientation.Vertical)
 					{
-						TUJ.SetGridRow(itemPresenter.Projection, itemPresenter.Row);
-						TUJ.SetGridRowSpan(itemPresenter.Projection, itemPresenter.RowSpan);
-						TUJ.SetGridColumn(itemPresenter.Projection, 0);
-						TUJ.SetGridColumnSpan(itemPresenter.Projection, int.MaxValue);
+						Utilities.SetGridRow(itemPresenter.Projection, itemPresenter.Row);
+						Utilities.SetGridRowSpan(itemPresenter.Projection, itemPresenter.RowSpan);
+						Utilities.SetGridColumn(itemPresenter.Projection, 0);
+						Utilities.SetGridColumnSpan(itemPresenter.Projection, int.MaxValue);
 					}
 				}
 				// Margins are worked out again only for changed items, for a full rebuild, and for

@@ -179,7 +179,7 @@ namespace A
 
 		private void OnCellMouseDown(object sender, MouseButtonEventArgs e)
 		{
-			Rect bounds = TUJ.J(sender as FrameworkElement, Calendar);
+			Rect bounds = Utilities.GetBounds(sender as FrameworkElement, Calendar);
 			Calendar.TV(FirstVisibleDate(), bounds, e.LeftButton, e.MiddleButton, e.RightButton, e.ClickCount, 0);
 		}
 

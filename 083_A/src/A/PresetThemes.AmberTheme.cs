@@ -80,14 +80,14 @@ namespace A
             // are built from identical colours and differ only in the last argument, 90.0 here
             // against 0.0 there. This one goes to the timetable, which is set to vertical
             // orientation; the 0.0 one goes to the three timeline styles.
-            System.Windows.Media.Brush verticalNowFillBrush = TUJ.U(System.Windows.Media.Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), System.Windows.Media.Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 90.0);
+            System.Windows.Media.Brush verticalNowFillBrush = Utilities.CreateGradient(System.Windows.Media.Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), System.Windows.Media.Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 90.0);
             // An alias, not a copy: nowBrush is the very same object as amberBrush, so the
             // current-time marker in the timetable and timelines always matches the amber used for
             // highlighted cells. Assign a different brush here to separate them.
             System.Windows.Media.Brush nowBrush = amberBrush;
             // Same colours as the fill above, with 0.0 as the last argument instead of 90.0. All
             // three TimelineSettings styles share this one instance.
-            System.Windows.Media.Brush horizontalNowFillBrush = TUJ.U(System.Windows.Media.Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), System.Windows.Media.Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 0.0);
+            System.Windows.Media.Brush horizontalNowFillBrush = Utilities.CreateGradient(System.Windows.Media.Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), System.Windows.Media.Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 0.0);
 
             // Month view layout settings. No CalendarStyle properties are set here, so this block
             // never refers to the brushes or fonts. The integer literals must match the declared

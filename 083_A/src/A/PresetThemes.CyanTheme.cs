@@ -64,13 +64,13 @@ namespace A
 			Color color = Color.FromRgb(0, 255, 255);
 			// Both colours passed here share cyan's RGB and differ only in alpha. The first is 0
 			// (fully transparent) and the second is 130 of 255, about 51% opaque.
-			Brush targetBackground = TUJ.U(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
+			Brush targetBackground = Utilities.CreateGradient(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
 			// This is the same object as brush6, not a copy, because brushes are reference types.
 			Brush targetBackground2 = brush6;
 			// Built with the same arguments as targetBackground on line 35, but it is a separate
 			// object. The timetable style uses the first object and the three timeline styles use
 			// this one.
-			Brush targetBackground3 = TUJ.U(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
+			Brush targetBackground3 = Utilities.CreateGradient(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
 			// Month view settings, stored in GJ.WJ.
 			Style style = new Style(typeof(MonthSettings));
 			// The two header flags are combined with bitwise OR, so the title and the month

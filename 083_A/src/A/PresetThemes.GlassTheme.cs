@@ -33,11 +33,11 @@ namespace A
             // Fades from alpha 0 to alpha 130 of the orange RGB, so the today fill is never fully
             // opaque. At its strongest end it is 130/255, about 51% opaque. The last argument is
             // 90 here and 0 in nowFillBrush; that is the only difference between the two fills.
-            Brush todayFillBrush = TUJ.U(Color.FromArgb((byte)0, todayColor.R, todayColor.G, todayColor.B), Color.FromArgb((byte)130, todayColor.R, todayColor.G, todayColor.B), 90);
+            Brush todayFillBrush = Utilities.CreateGradient(Color.FromArgb((byte)0, todayColor.R, todayColor.G, todayColor.B), Color.FromArgb((byte)130, todayColor.R, todayColor.G, todayColor.B), 90);
             Brush nowBrush = Brushes.Orange;
             // Same colours and alpha range as todayFillBrush, but the last argument is 0 instead
             // of 90.
-            Brush nowFillBrush = TUJ.U(Color.FromArgb((byte)0, todayColor.R, todayColor.G, todayColor.B), Color.FromArgb((byte)130, todayColor.R, todayColor.G, todayColor.B), 0);
+            Brush nowFillBrush = Utilities.CreateGradient(Color.FromArgb((byte)0, todayColor.R, todayColor.G, todayColor.B), Color.FromArgb((byte)130, todayColor.R, todayColor.G, todayColor.B), 0);
             // This one variable is reused for every block. Each block must finish with Seal and
             // its slot assignment before the next new Style replaces it.
             Style style;
@@ -2153,7 +2153,7 @@ namespace A
             // The line brush goes from full alpha of lineColor to alpha 0 of the same RGB. The
             // last argument is 0, as in nowFillBrush.
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
-                TUJ.U(
+                Utilities.CreateGradient(
                 Color.FromArgb(255, lineColor.R, lineColor.G, lineColor.B),
                 Color.FromArgb(0, lineColor.R, lineColor.G, lineColor.B), 0)));
             // The frozen shadow instance is shared here and in BB, NB and GB.
@@ -2212,7 +2212,7 @@ namespace A
             // blue.
             lineColor = Color.FromArgb(255, 14, 116, 0);
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
-                TUJ.U(
+                Utilities.CreateGradient(
                 Color.FromArgb(255, lineColor.R, lineColor.G, lineColor.B),
                 Color.FromArgb(0, lineColor.R, lineColor.G, lineColor.B), 0)));
             style.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
@@ -2269,7 +2269,7 @@ namespace A
                 UB(Color.FromArgb(255, 42, 134, 168))));
             lineColor = Color.FromArgb(255, 28, 84, 130);
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
-                TUJ.U(
+                Utilities.CreateGradient(
                 Color.FromArgb(255, lineColor.R, lineColor.G, lineColor.B),
                 Color.FromArgb(0, lineColor.R, lineColor.G, lineColor.B), 0)));
             style.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
@@ -2325,7 +2325,7 @@ namespace A
             // This is the last reassignment of lineColor, and GB's LineBrush uses this colour.
             lineColor = Color.FromArgb(255, 39, 141, 25);
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
-                TUJ.U(
+                Utilities.CreateGradient(
                 Color.FromArgb(255, lineColor.R, lineColor.G, lineColor.B),
                 Color.FromArgb(0, lineColor.R, lineColor.G, lineColor.B), 0)));
             style.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));

@@ -13,8 +13,8 @@ internal sealed partial class PresetThemes:CalendarTheme{private static void Cre
 // shadow below is frozen so that one instance can serve as the Effect of all four item styles (FB,
 // BB, NB, GB). A frozen Freezable cannot be changed afterwards and can be read from any thread.
 shadow.ShadowDepth=2;shadow.BlurRadius=7;shadow.Color=Color.FromArgb(255,215,215,225);shadow.Freeze();Color accent=Colors.Orange;Brush
-accentBrush=Brushes.Orange;Color clearAccent=Color.FromArgb(0,accent.R,accent.G,accent.B);Color halfAccent=Color.FromArgb(130,accent.R,accent.G,accent.B);Brush accentFill=TUJ.U(clearAccent
-,halfAccent,90);Brush nowBrush=Brushes.Orange;LinearGradientBrush nowGradient=TUJ.U(Color.FromArgb(0,accent.R,accent.G,accent.B),Color.FromArgb(130,accent.R,accent.G,accent.B),
+accentBrush=Brushes.Orange;Color clearAccent=Color.FromArgb(0,accent.R,accent.G,accent.B);Color halfAccent=Color.FromArgb(130,accent.R,accent.G,accent.B);Brush accentFill=Utilities.CreateGradient(clearAccent
+,halfAccent,90);Brush nowBrush=Brushes.Orange;LinearGradientBrush nowGradient=Utilities.CreateGradient(Color.FromArgb(0,accent.R,accent.G,accent.B),Color.FromArgb(130,accent.R,accent.G,accent.B),
 0);Brush nowFill=nowGradient;Style style=new Style(typeof(MonthSettings));style.Setters.Add(new Setter(MonthSettings.HeaderStylesProperty,MonthHeaderStyles.Title|MonthHeaderStyles.MonthButtons));
 // MonthSettings defaults. The header shows only the title and month buttons, and the week-number
 // header is turned off. Because of that, the 16-unit WeekNumbersHeaderWidth set below only matters
@@ -496,7 +496,7 @@ style.Setters.Add(new Setter(CalendarStyle.TopBorderBrushProperty,new SolidColor
 .RightBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,130,140,255))));style.Setters.Add(new Setter(CalendarStyle.BottomBorderBrushProperty,new
  SolidColorBrush(Color.FromArgb(255,130,140,255))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),
 Color.FromArgb(222,220,220,240),0d,Color.FromArgb(222,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,new SolidColorBrush
-(Color.FromArgb(255,170,180,255))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,TUJ.U(Color.FromArgb(255,130,140,255),Color.FromArgb(0,
+(Color.FromArgb(255,170,180,255))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,130,140,255),Color.FromArgb(0,
 130,140,255),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();O.FB=style;
 // BB is the orange counterpart to FB. It uses a brown 128,64,0 foreground on an orange gradient,
 // and its border and fill are built from the 255,96,0 and 255,128,32 values.
@@ -513,7 +513,7 @@ VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.Horizontal
 (Color.FromArgb(255,255,96,0))));style.Setters.Add(new Setter(CalendarStyle.BottomBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,255,96,0))));
 style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,254,141,75),0d,Color.FromArgb(255,255,
 198,130),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,new SolidColorBrush(Color.FromArgb(255,255,128,32))));style.Setters.Add(new Setter
-(CalendarStyle.LineBrushProperty,TUJ.U(Color.FromArgb(255,255,96,0),Color.FromArgb(0,255,96,0),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,
+(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,255,96,0),Color.FromArgb(0,255,96,0),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,
 shadow));style.Seal();O.BB=style;
 // NB and GB wrap their fill colour with UB instead of creating a SolidColorBrush directly, as FB
 // and BB do. Their background alpha is 223 rather than FB's 222.
@@ -529,7 +529,7 @@ new SolidColorBrush(Color.FromArgb(255,90,110,200))));style.Setters.Add(new Sett
 255,90,110,200))));style.Setters.Add(new Setter(CalendarStyle.RightBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,90,110,200))));style.Setters.Add(
 new Setter(CalendarStyle.BottomBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,90,110,200))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(223,210,210,240),0d,Color.FromArgb(223,150,160,220),1d)));style.Setters.Add(new Setter(CalendarStyle
-.FillBrushProperty,UB(Color.FromArgb(255,170,180,255))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,TUJ.U(Color.FromArgb(255,90,110,200),
+.FillBrushProperty,UB(Color.FromArgb(255,170,180,255))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,90,110,200),
 Color.FromArgb(0,90,110,200),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();O.NB=style;
 style=new Style(typeof(CalendarStyle));
 style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));
@@ -544,7 +544,7 @@ new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new Setter
  Setter(CalendarStyle.RightBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new Setter(CalendarStyle.BottomBorderBrushProperty,
 new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),
 Color.FromArgb(255,250,130,70),0d,Color.FromArgb(255,250,180,120),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,UB(Color.FromArgb(255,
-255,128,32))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,TUJ.U(Color.FromArgb(255,240,80,0),Color.FromArgb(0,240,80,0),0)));style.Setters.Add
+255,128,32))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,240,80,0),Color.FromArgb(0,240,80,0),0)));style.Setters.Add
 (new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();O.GB=style;
 // ResourceViewSettings snaps to whole days with a snap count of 1, and shows two timelines. The
 // 80-unit row header is wider than the 50-unit cell, so resource names get more room than a single

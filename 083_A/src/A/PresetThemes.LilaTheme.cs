@@ -40,14 +40,14 @@ namespace A
 			// Both colour arguments carry lightActive's RGB and differ only in alpha, 0 and 130;
 			// 130 of 255 is about 51 percent opacity. Changing lightActive moves both ends
 			// together.
-			var todayFillBrush = TUJ.U(Color.FromArgb(0, lightActive.R, lightActive.G, lightActive.B), Color.FromArgb(130, lightActive.R, lightActive.G, lightActive.B), 90);
+			var todayFillBrush = Utilities.CreateGradient(Color.FromArgb(0, lightActive.R, lightActive.G, lightActive.B), Color.FromArgb(130, lightActive.R, lightActive.G, lightActive.B), 90);
 			// Brushes.Orange is a frozen predefined brush. It serves as the today and now outline
 			// in every cell, timetable and timeline settings block below.
 			var todayBrush = Brushes.Orange;
 			// Same colour pair as todayFillBrush; only the last argument differs, 0 here instead
 			// of 90. Only the three TimelineSettings blocks use this one, while the cell and
 			// timetable blocks take todayFillBrush.
-			var todayActiveFill = TUJ.U(Color.FromArgb(0, lightActive.R, lightActive.G, lightActive.B), Color.FromArgb(130, lightActive.R, lightActive.G, lightActive.B), 0);
+			var todayActiveFill = Utilities.CreateGradient(Color.FromArgb(0, lightActive.R, lightActive.G, lightActive.B), Color.FromArgb(130, lightActive.R, lightActive.G, lightActive.B), 0);
 			Style s = new Style(typeof(MonthSettings));
 			s.Setters.Add(new Setter(MonthSettings.HeaderStylesProperty, MonthHeaderStyles.Title | MonthHeaderStyles.MonthButtons));
 			s.Setters.Add(new Setter(MonthSettings.ShowDayOfWeekProperty, true));
@@ -937,7 +937,7 @@ namespace A
 			var ccolor = Colors.SteelBlue;
 			// Both arguments carry ccolor's RGB and differ only in alpha, 255 first and 0 second.
 			// That is the reverse order of the today fill brushes at the top.
-			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, TUJ.U(Color.FromArgb(255, ccolor.R, ccolor.G, ccolor.B), Color.FromArgb(0, ccolor.R, ccolor.G, ccolor.B), 0)));
+			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Utilities.CreateGradient(Color.FromArgb(255, ccolor.R, ccolor.G, ccolor.B), Color.FromArgb(0, ccolor.R, ccolor.G, ccolor.B), 0)));
 			// This is the same frozen shadow instance as in the BB, NB and GB blocks, so editing d
 			// changes all four.
 			s.Setters.Add(new Setter(CalendarStyle.EffectProperty, d));
@@ -965,7 +965,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 176, 196, 222), Color.FromArgb(255, 175, 238, 238) })));
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.LightSteelBlue));
 			var chcolor = Colors.CornflowerBlue;
-			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, TUJ.U(Color.FromArgb(255, chcolor.R, chcolor.G, chcolor.B), Color.FromArgb(0, chcolor.R, chcolor.G, chcolor.B), 0)));
+			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Utilities.CreateGradient(Color.FromArgb(255, chcolor.R, chcolor.G, chcolor.B), Color.FromArgb(0, chcolor.R, chcolor.G, chcolor.B), 0)));
 			s.Setters.Add(new Setter(CalendarStyle.EffectProperty, d));
 			s.Seal();
 			IJ.BB = s;
@@ -994,7 +994,7 @@ namespace A
 			// setter already received the value computed from SteelBlue, so only the NB line below
 			// reads the new colour.
 			ccolor = Color.FromArgb(255, 77, 143, 198);
-			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, TUJ.U(Color.FromArgb(255, ccolor.R, ccolor.G, ccolor.B), Color.FromArgb(0, ccolor.R, ccolor.G, ccolor.B), 0)));
+			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Utilities.CreateGradient(Color.FromArgb(255, ccolor.R, ccolor.G, ccolor.B), Color.FromArgb(0, ccolor.R, ccolor.G, ccolor.B), 0)));
 			s.Setters.Add(new Setter(CalendarStyle.EffectProperty, d));
 			s.Seal();
 			IJ.NB = s;
@@ -1022,7 +1022,7 @@ namespace A
 			// As with ccolor, the BB block keeps the line brush built from CornflowerBlue, and
 			// only the GB line below uses this value.
 			chcolor = Color.FromArgb(255, 110, 156, 255);
-			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, TUJ.U(Color.FromArgb(255, chcolor.R, chcolor.G, chcolor.B), Color.FromArgb(0, chcolor.R, chcolor.G, chcolor.B), 0)));
+			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Utilities.CreateGradient(Color.FromArgb(255, chcolor.R, chcolor.G, chcolor.B), Color.FromArgb(0, chcolor.R, chcolor.G, chcolor.B), 0)));
 			s.Setters.Add(new Setter(CalendarStyle.EffectProperty, d));
 			s.Seal();
 			IJ.GB = s;

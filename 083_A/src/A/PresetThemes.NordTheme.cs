@@ -51,13 +51,13 @@ namespace A
 			// Runs from fully transparent (alpha 0) to alpha 130 of 255, about 51% opacity, in the
 			// accent colour. This vertical variant is used only by the timetable, whose
 			// Orientation is set to Vertical.
-			Brush verticalNowFillBrush = TUJ.U(Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 90d);
+			Brush verticalNowFillBrush = Utilities.CreateGradient(Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 90d);
 			// An alias of highlightBrush, not a copy. The now-marker and every highlight fill
 			// share one brush instance.
 			Brush nowBrush = highlightBrush;
 			// Same transparent-to-130 alpha ramp as the vertical fill, but with 0d instead of 90d.
 			// Used by the three timeline settings below.
-			Brush horizontalNowFillBrush = TUJ.U(Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 0d);
+			Brush horizontalNowFillBrush = Utilities.CreateGradient(Color.FromArgb(0, accentColor.R, accentColor.G, accentColor.B), Color.FromArgb(130, accentColor.R, accentColor.G, accentColor.B), 0d);
 
 			Style monthSettings = new Style(typeof(MonthSettings));
 			// The flags are combined, so both the title and the month navigation buttons are

@@ -51,7 +51,7 @@ namespace A
             // Both colour arguments carry todayColor's channels and differ only in alpha, 0 and
             // 130. 130/255 is about 0.51, so the denser colour lets roughly half of what lies
             // beneath show through, and the other is fully clear.
-            LinearGradientBrush todayFillBrush = TUJ.U(
+            LinearGradientBrush todayFillBrush = Utilities.CreateGradient(
                 Color.FromArgb(0, todayColor.R, todayColor.G,
                     todayColor.B),
                 Color.FromArgb(130, todayColor.R, todayColor.G,
@@ -62,7 +62,7 @@ namespace A
             // This is built from todayColor, not from nowBrush, with the same two alphas as
             // todayFillBrush. The two calls differ only in their last argument, 0 here against 90
             // above.
-            LinearGradientBrush nowFillBrush = TUJ.U(
+            LinearGradientBrush nowFillBrush = Utilities.CreateGradient(
                 Color.FromArgb(0, todayColor.R, todayColor.G,
                     todayColor.B),
                 Color.FromArgb(130, todayColor.R, todayColor.G,
@@ -2744,7 +2744,7 @@ namespace A
             // one hue and differ only in alpha, 255 and 0.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.LineBrushProperty,
-                TUJ.U(
+                Utilities.CreateGradient(
                 Color.FromArgb(255, Colors.Gray.R, Colors.Gray.G,
                     Colors.Gray.B),
                 Color.FromArgb(0, Colors.Gray.R, Colors.Gray.G,
@@ -2820,7 +2820,7 @@ namespace A
                     200))));
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.LineBrushProperty,
-                TUJ.U(
+                Utilities.CreateGradient(
                 Color.FromArgb(255, Colors.Gray.R, Colors.Gray.G,
                     Colors.Gray.B),
                 Color.FromArgb(0, Colors.Gray.R, Colors.Gray.G,
@@ -2900,7 +2900,7 @@ namespace A
             // 255 to 0.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.LineBrushProperty,
-                TUJ.U(
+                Utilities.CreateGradient(
                 Color.FromArgb(255, 144, 144, 144),
                 Color.FromArgb(0, 144, 144, 144),
                 0)));
@@ -2973,7 +2973,7 @@ namespace A
                 UB(Color.FromArgb(255, 210, 210, 210))));
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.LineBrushProperty,
-                TUJ.U(
+                Utilities.CreateGradient(
                 Color.FromArgb(255, 144, 144, 144),
                 Color.FromArgb(0, 144, 144, 144),
                 0)));

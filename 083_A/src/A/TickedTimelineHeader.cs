@@ -145,7 +145,7 @@ namespace A
 
             if (border.Tag is DateTime)
             {
-                Rect r = TUJ.J(border, calendar);
+                Rect r = Utilities.GetBounds(border, calendar);
 
                 OnClicked(new DateEventArgs((DateTime)border.Tag,
                     r,
@@ -158,7 +158,7 @@ namespace A
             {
                 Pair<DateTime, DateTime> range = border.Tag as Pair<DateTime, DateTime>;
 
-                Rect r = TUJ.J(border, calendar);
+                Rect r = Utilities.GetBounds(border, calendar);
                 DateTime min = range.First;
                 DateTime max = range.Second;
                 Point p = e.GetPosition(border);
