@@ -43,31 +43,31 @@ namespace A
             // opaque. Each line builds its own brush object. whiteBrush and highlightTextBrush
             // hold the same colour, but a change to one does not reach the other: whiteBrush fills
             // backgrounds, while highlightTextBrush is the foreground on amber fills.
-            System.Windows.Media.Brush whiteBrush = UB(System.Windows.Media.Color.FromRgb(255, 255, 255));
-            System.Windows.Media.Brush textBrush = UB(System.Windows.Media.Color.FromRgb(0, 0, 0));
-            System.Windows.Media.Brush lightGrayBrush = UB(System.Windows.Media.Color.FromRgb(240, 240, 240));
+            System.Windows.Media.Brush whiteBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+            System.Windows.Media.Brush textBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(0, 0, 0));
+            System.Windows.Media.Brush lightGrayBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(240, 240, 240));
             // Used only by the style stored in DJ.FB, as both background and fill.
-            System.Windows.Media.Brush cyanBrush = UB(System.Windows.Media.Color.FromRgb(0, 207, 255));
+            System.Windows.Media.Brush cyanBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(0, 207, 255));
             // The most widely shared brush. It fills the amber cell styles and the item styles,
             // and it is also the current-time brush through nowBrush. It is cast to
             // SolidColorBrush further down, so it must stay a solid colour for those casts to
             // succeed.
-            System.Windows.Media.Brush amberBrush = UB(System.Windows.Media.Color.FromRgb(255, 193, 7));
+            System.Windows.Media.Brush amberBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(255, 193, 7));
             // Same RGB as whiteBrush, kept as a separate object so the text on amber fills can be
             // recoloured without touching any background.
-            System.Windows.Media.Brush highlightTextBrush = UB(System.Windows.Media.Color.FromRgb(255, 255, 255));
+            System.Windows.Media.Brush highlightTextBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
             // Must keep the same channels as accentColor below, or the current-time fills and the
             // accent text and borders drift apart.
-            System.Windows.Media.Brush accentBrush = UB(System.Windows.Media.Color.FromRgb(0, 122, 204));
+            System.Windows.Media.Brush accentBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(0, 122, 204));
             // Appears only as the border and line colour of the styles stored in DJ.NB and DJ.GB.
-            System.Windows.Media.Brush darkGrayBrush = UB(System.Windows.Media.Color.FromRgb(60, 60, 60));
+            System.Windows.Media.Brush darkGrayBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(60, 60, 60));
 
             // Used for all four side border brushes and the line brush in nearly every
             // CalendarStyle. A change here moves the whole grid colour at once, except the item
             // styles that use accentBrush or darkGrayBrush instead.
-            System.Windows.Media.Brush borderBrush = UB(System.Windows.Media.Color.FromRgb(211, 211, 211));
+            System.Windows.Media.Brush borderBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(211, 211, 211));
             // The foreground of only two styles, those stored in DJ.LJ and DJ.YJ.
-            System.Windows.Media.Brush grayBrush = UB(System.Windows.Media.Color.FromRgb(128, 128, 128));
+            System.Windows.Media.Brush grayBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(128, 128, 128));
 
             // Holds the same RGB as accentBrush (0, 122, 204) but is a separate value. The two
             // fill brushes below are built from this colour, not from accentBrush, so editing one

@@ -34,30 +34,30 @@ namespace A
 			// background and fill. brush2 is dark grey (33,33,33) and is the usual text colour.
 			// brush3 is blue (0,0,205) and is used with white text (brush4) for the strong header
 			// blocks.
-			Brush brush = UB(Color.FromRgb(250, 250, 250));
-			Brush brush2 = UB(Color.FromRgb(33, 33, 33));
-			Brush brush3 = UB(Color.FromRgb(0, 0, 205));
-			Brush brush4 = UB(Color.FromRgb(255, 255, 255));
+			Brush brush = CreateSolidBrush(Color.FromRgb(250, 250, 250));
+			Brush brush2 = CreateSolidBrush(Color.FromRgb(33, 33, 33));
+			Brush brush3 = CreateSolidBrush(Color.FromRgb(0, 0, 205));
+			Brush brush4 = CreateSolidBrush(Color.FromRgb(255, 255, 255));
 			// brush5 (139,0,139) is used only as the background and fill of the style stored in
 			// GJ.FB. brush9 (255,0,255) is used only for the borders and lines of the styles
 			// stored in GJ.NB and GJ.GB.
-			Brush brush5 = UB(Color.FromRgb(139, 0, 139));
+			Brush brush5 = CreateSolidBrush(Color.FromRgb(139, 0, 139));
 			// brush6 (0,255,255) is the cyan used for highlighted blocks. Lines 36, 968 and 1214
 			// also depend on it: line 36 takes the same object, and lines 968 and 1214 cast it to
 			// SolidColorBrush and read its colour.
-			Brush brush6 = UB(Color.FromRgb(0, 255, 255));
+			Brush brush6 = CreateSolidBrush(Color.FromRgb(0, 255, 255));
 			// brush7 (26,26,26) is the text colour for the cyan blocks. brush8 (0,128,128) is the
 			// teal text colour of the 13-size blocks and the border colour of the styles stored in
 			// GJ.FB and GJ.BB.
-			Brush brush7 = UB(Color.FromRgb(26, 26, 26));
-			Brush brush8 = UB(Color.FromRgb(0, 128, 128));
-			Brush brush9 = UB(Color.FromRgb(255, 0, 255));
+			Brush brush7 = CreateSolidBrush(Color.FromRgb(26, 26, 26));
+			Brush brush8 = CreateSolidBrush(Color.FromRgb(0, 128, 128));
+			Brush brush9 = CreateSolidBrush(Color.FromRgb(255, 0, 255));
 			// brush10 (211,211,211) is the light grey used for nearly every border and line. Every
 			// style holds this same object, so any change made to it reaches all of them at once.
 			// brush11 (169,169,169) is a mid grey used only as text colour in the styles stored in
 			// GJ.LJ and GJ.YJ.
-			Brush brush10 = UB(Color.FromRgb(211, 211, 211));
-			Brush brush11 = UB(Color.FromRgb(169, 169, 169));
+			Brush brush10 = CreateSolidBrush(Color.FromRgb(211, 211, 211));
+			Brush brush11 = CreateSolidBrush(Color.FromRgb(169, 169, 169));
 			// This Color repeats brush6's RGB by value rather than reading it from brush6. If the
 			// colour on line 28 is changed, this line must be changed with it, or the "now"
 			// brushes will drift from the cyan blocks.

@@ -2144,7 +2144,7 @@ namespace A
                     Color.FromArgb(222, 1, 59, 99), 0.6,
                     Color.FromArgb(222, 9, 182, 220), 1.0
                 })));
-            // Solid fill, not built by UB as in the later item styles.
+            // Solid fill, not built by CreateSolidBrush as in the later item styles.
             style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, 
                 new SolidColorBrush(Color.FromArgb(255, 17, 109, 143))));
             // lineColor is reused for each item style. Each block must reassign it before its
@@ -2263,10 +2263,10 @@ namespace A
                     Color.FromArgb(223, 26, 84, 124), 0.6,
                     Color.FromArgb(223, 34, 207, 245), 1.0
                 })));
-            // The fill comes from UB with one colour, not from a plain SolidColorBrush as in FB
+            // The fill comes from CreateSolidBrush with one colour, not from a plain SolidColorBrush as in FB
             // and BB.
             style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, 
-                UB(Color.FromArgb(255, 42, 134, 168))));
+                CreateSolidBrush(Color.FromArgb(255, 42, 134, 168))));
             lineColor = Color.FromArgb(255, 28, 84, 130);
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
                 Utilities.CreateGradient(
@@ -2321,7 +2321,7 @@ namespace A
                     Color.FromArgb(255, 82, 238, 43), 1.0
                 })));
             style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, 
-                UB(Color.FromArgb(255, 46, 191, 32))));
+                CreateSolidBrush(Color.FromArgb(255, 46, 191, 32))));
             // This is the last reassignment of lineColor, and GB's LineBrush uses this colour.
             lineColor = Color.FromArgb(255, 39, 141, 25);
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 

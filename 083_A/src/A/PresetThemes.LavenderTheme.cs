@@ -515,7 +515,7 @@ style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0
 198,130),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,new SolidColorBrush(Color.FromArgb(255,255,128,32))));style.Setters.Add(new Setter
 (CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,255,96,0),Color.FromArgb(0,255,96,0),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,
 shadow));style.Seal();O.BB=style;
-// NB and GB wrap their fill colour with UB instead of creating a SolidColorBrush directly, as FB
+// NB and GB wrap their fill colour with CreateSolidBrush instead of creating a SolidColorBrush directly, as FB
 // and BB do. Their background alpha is 223 rather than FB's 222.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters
 .Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(
@@ -529,7 +529,7 @@ new SolidColorBrush(Color.FromArgb(255,90,110,200))));style.Setters.Add(new Sett
 255,90,110,200))));style.Setters.Add(new Setter(CalendarStyle.RightBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,90,110,200))));style.Setters.Add(
 new Setter(CalendarStyle.BottomBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,90,110,200))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(223,210,210,240),0d,Color.FromArgb(223,150,160,220),1d)));style.Setters.Add(new Setter(CalendarStyle
-.FillBrushProperty,UB(Color.FromArgb(255,170,180,255))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,90,110,200),
+.FillBrushProperty,CreateSolidBrush(Color.FromArgb(255,170,180,255))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,90,110,200),
 Color.FromArgb(0,90,110,200),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();O.NB=style;
 style=new Style(typeof(CalendarStyle));
 style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));
@@ -543,7 +543,7 @@ new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new Setter
 (255,240,80,0))));style.Setters.Add(new Setter(CalendarStyle.TopBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new
  Setter(CalendarStyle.RightBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new Setter(CalendarStyle.BottomBorderBrushProperty,
 new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),
-Color.FromArgb(255,250,130,70),0d,Color.FromArgb(255,250,180,120),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,UB(Color.FromArgb(255,
+Color.FromArgb(255,250,130,70),0d,Color.FromArgb(255,250,180,120),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,CreateSolidBrush(Color.FromArgb(255,
 255,128,32))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,240,80,0),Color.FromArgb(0,240,80,0),0)));style.Setters.Add
 (new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();O.GB=style;
 // ResourceViewSettings snaps to whole days with a snap count of 1, and shows two timelines. The

@@ -92,9 +92,9 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Purple));
-			// The RGB 255, 240, 255 is passed to UB in the PJ, ZJ, FF, XF, EF and VB blocks. Each
+			// The RGB 255, 240, 255 is passed to CreateSolidBrush in the PJ, ZJ, FF, XF, EF and VB blocks. Each
 			// copy is a separate literal, so a palette change has to touch all six.
-			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, UB(Color.FromArgb(255, 255, 240, 255))));
+			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
 			IJ.PJ = s;
 			s = new Style(typeof(CalendarStyle));
@@ -300,7 +300,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(1, 1, 0, 0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Purple));
-			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, UB(Color.FromArgb(255, 255, 240, 255))));
+			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
 			IJ.ZJ = s;
 			// Same as the HJ block except the margin: 1 on left, top and right and 0 at the
@@ -365,7 +365,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0, 0, -1, 0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Purple));
-			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, UB(Color.FromArgb(255, 255, 240, 255))));
+			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
 			IJ.FF = s;
 			// Same as the HJ block except the 0, 0, 0, -1 margin.
@@ -557,7 +557,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0, 0, 0, 0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Purple));
-			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, UB(Color.FromArgb(255, 255, 240, 255))));
+			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
 			IJ.XF = s;
 			// Same as the HJ block except a content margin of 0.5 on every side.
@@ -770,7 +770,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Violet));
-			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, UB(Color.FromArgb(255, 255, 240, 255))));
+			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
 			IJ.EF = s;
 			// Same as the HJ block except the font size, 11 instead of 12.
@@ -989,7 +989,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BottomBorderBrushProperty, Brushes.SteelBlue));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 110, 163, 255), Color.FromArgb(255, 193, 215, 244) })));
 			// Uses the same RGB, 193, 215, 244, as the last background entry above.
-			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, UB(Color.FromArgb(255, 193, 215, 244))));
+			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateSolidBrush(Color.FromArgb(255, 193, 215, 244))));
 			// Reassigning ccolor leaves the FB block as it was. Color is a struct and that block's
 			// setter already received the value computed from SteelBlue, so only the NB line below
 			// reads the new colour.
@@ -1018,7 +1018,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BottomBorderBrushProperty, Brushes.CornflowerBlue));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 193, 215, 244), Color.FromArgb(255, 192, 255, 255) })));
 			// Uses the same RGB, 193, 215, 244, as the middle background entry above.
-			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, UB(Color.FromArgb(255, 193, 215, 244))));
+			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateSolidBrush(Color.FromArgb(255, 193, 215, 244))));
 			// As with ccolor, the BB block keeps the line brush built from CornflowerBlue, and
 			// only the GB line below uses this value.
 			chcolor = Color.FromArgb(255, 110, 156, 255);
@@ -1058,8 +1058,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Violet));
-			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, UB(Color.FromArgb(255, 255, 240, 255))));
-			// Background goes through UB, while FillBrush uses the X-varying pair. The Purple
+			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
+			// Background goes through CreateSolidBrush, while FillBrush uses the X-varying pair. The Purple
 			// LineBrush matches the OF and DB blocks.
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0, 0.5), new Point(1, 0.5), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Colors.Purple)));

@@ -31,20 +31,20 @@ namespace A
 			double largeFontSize = 16d;
 			double titleFontSize = 18d;
 			FontFamily fontFamily = new FontFamily(LZJ.J(22653));
-			Brush backgroundBrush = UB(Color.FromRgb(59, 66, 82));
-			Brush foregroundBrush = UB(Color.FromRgb(216, 222, 233));
-			Brush headerBrush = UB(Color.FromRgb(67, 76, 94));
+			Brush backgroundBrush = CreateSolidBrush(Color.FromRgb(59, 66, 82));
+			Brush foregroundBrush = CreateSolidBrush(Color.FromRgb(216, 222, 233));
+			Brush headerBrush = CreateSolidBrush(Color.FromRgb(67, 76, 94));
 			// Same RGB as accentBrush but a separate brush. Changing one of them leaves item fills
 			// and accent text/borders out of step.
-			Brush itemBrush = UB(Color.FromRgb(136, 192, 208));
-			Brush highlightBrush = UB(Color.FromRgb(235, 203, 139));
-			Brush darkBrush = UB(Color.FromRgb(46, 52, 64));
-			Brush accentBrush = UB(Color.FromRgb(136, 192, 208));
-			Brush markerBorderBrush = UB(Color.FromRgb(94, 129, 172));
-			Brush borderBrush = UB(Color.FromRgb(76, 86, 106));
+			Brush itemBrush = CreateSolidBrush(Color.FromRgb(136, 192, 208));
+			Brush highlightBrush = CreateSolidBrush(Color.FromRgb(235, 203, 139));
+			Brush darkBrush = CreateSolidBrush(Color.FromRgb(46, 52, 64));
+			Brush accentBrush = CreateSolidBrush(Color.FromRgb(136, 192, 208));
+			Brush markerBorderBrush = CreateSolidBrush(Color.FromRgb(94, 129, 172));
+			Brush borderBrush = CreateSolidBrush(Color.FromRgb(76, 86, 106));
 			// Same RGB as borderBrush. Dimmed text therefore matches the grid lines unless one of
 			// the two is changed.
-			Brush dimForegroundBrush = UB(Color.FromRgb(76, 86, 106));
+			Brush dimForegroundBrush = CreateSolidBrush(Color.FromRgb(76, 86, 106));
 			// Kept as a Color, not a Brush, so its channels can be reused with different alpha
 			// values in the two now-fill gradients below.
 			Color accentColor = Color.FromRgb(136, 192, 208);

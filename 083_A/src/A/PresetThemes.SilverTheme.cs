@@ -2891,11 +2891,11 @@ namespace A
                 SB(new Point(0.5, 0), new Point(0.5, 1),
                     new object[] { Color.FromArgb(255, 240, 240, 250),
                     Color.FromArgb(255, 200, 200, 215) })));
-            // The fill comes from UB with a 200 grey, and GB does the same with 210. FB and BB use
+            // The fill comes from CreateSolidBrush with a 200 grey, and GB does the same with 210. FB and BB use
             // a plain SolidColorBrush for their fill instead.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.FillBrushProperty,
-                UB(Color.FromArgb(255, 200, 200, 200))));
+                CreateSolidBrush(Color.FromArgb(255, 200, 200, 200))));
             // The line colour matches the 144 grey of this style's borders, with alpha going from
             // 255 to 0.
             setStyle.Setters.Add(new Setter(
@@ -2970,7 +2970,7 @@ namespace A
                     250))));
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.FillBrushProperty,
-                UB(Color.FromArgb(255, 210, 210, 210))));
+                CreateSolidBrush(Color.FromArgb(255, 210, 210, 210))));
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.LineBrushProperty,
                 Utilities.CreateGradient(
