@@ -18,10 +18,10 @@ namespace A
         /// </summary>
         private static void CreateAmberTheme()
         {
-            // Every later statement assigns through DJ, so this must run before any style is
+            // Every later statement assigns through amberTheme, so this must run before any style is
             // stored. Running the method again replaces the instance and rebuilds every style from
             // scratch, not just the ones that changed.
-            DJ = new PresetThemes();
+            amberTheme = new PresetThemes();
 
             // These are doubles on purpose: the boxed setter values stay double, which the font
             // size properties are checked against at seal time. If, like WPF's own FontSize, the
@@ -30,7 +30,7 @@ namespace A
             double normalFontSize = 12.0;
             double headerFontSize = 13.0;
             double largeFontSize = 16.0;
-            // Used by one style only, the one stored in DJ.CJ; every other style takes 12, 13 or
+            // Used by one style only, the one stored in amberTheme.monthRangeHeaderStyle; every other style takes 12, 13 or
             // 16.
             double titleFontSize = 18.0;
 
@@ -46,7 +46,7 @@ namespace A
             System.Windows.Media.Brush whiteBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
             System.Windows.Media.Brush textBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(0, 0, 0));
             System.Windows.Media.Brush lightGrayBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(240, 240, 240));
-            // Used only by the style stored in DJ.FB, as both background and fill.
+            // Used only by the style stored in amberTheme.itemStyle, as both background and fill.
             System.Windows.Media.Brush cyanBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(0, 207, 255));
             // The most widely shared brush. It fills the amber cell styles and the item styles,
             // and it is also the current-time brush through nowBrush. It is cast to
@@ -59,14 +59,14 @@ namespace A
             // Must keep the same channels as accentColor below, or the current-time fills and the
             // accent text and borders drift apart.
             System.Windows.Media.Brush accentBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(0, 122, 204));
-            // Appears only as the border and line colour of the styles stored in DJ.NB and DJ.GB.
+            // Appears only as the border and line colour of the styles stored in amberTheme.itemPointedItemStyle and amberTheme.itemPointedSelectedItemStyle.
             System.Windows.Media.Brush darkGrayBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(60, 60, 60));
 
             // Used for all four side border brushes and the line brush in nearly every
             // CalendarStyle. A change here moves the whole grid colour at once, except the item
             // styles that use accentBrush or darkGrayBrush instead.
             System.Windows.Media.Brush borderBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(211, 211, 211));
-            // The foreground of only two styles, those stored in DJ.LJ and DJ.YJ.
+            // The foreground of only two styles, those stored in amberTheme.monthPaddingDaysStyle and amberTheme.monthPaddingDaysHeaderStyle.
             System.Windows.Media.Brush grayBrush = CreateSolidBrush(System.Windows.Media.Color.FromRgb(128, 128, 128));
 
             // Holds the same RGB as accentBrush (0, 122, 204) but is a separate value. The two
@@ -124,7 +124,7 @@ namespace A
             style.Seal();
             // Stored only after Seal, so nothing else can get hold of this style while it can
             // still be changed.
-            DJ.WJ = style;
+            amberTheme.month = style;
 
             // Margin 1 on every side with a 0 border, plus a content margin only on the right and
             // bottom. Thickness takes left, top, right, bottom, so (0, 0, 1, 1) pads only the
@@ -154,10 +154,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.PJ = style;
+            amberTheme.monthStyle = style;
 
             // The large-font header look: 16 on light gray with no border and no margins. The
-            // styles stored in DJ.BF, DJ.KF, DJ.HF and DJ.DB carry the same setter values, but
+            // styles stored in amberTheme.weekRangeHeaderStyle, amberTheme.listViewHeaderStyle, amberTheme.listViewGroupHeaderStyle and amberTheme.resourceViewHeaderStyle carry the same setter values, but
             // each is its own Style object, so an edit here does not reach them.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -183,10 +183,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.HJ = style;
+            amberTheme.monthHeaderStyle = style;
 
-            // 13-size text in accentBrush on white with no border. The styles stored in DJ.AF,
-            // DJ.NF and DJ.PF use the same values.
+            // 13-size text in accentBrush on white with no border. The styles stored in amberTheme.weekRangeSubHeaderStyle,
+            // amberTheme.weekRangeWeekHeaderStyle and amberTheme.listViewSubHeaderStyle use the same values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, headerFontSize));
@@ -212,10 +212,10 @@ namespace A
             // on the result.
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.ForegroundProperty, accentBrush));
             style.Seal();
-            DJ.QJ = style;
+            amberTheme.monthSubHeaderStyle = style;
 
-            // Cell settings for the month view. The styles stored in DJ.OJ and DJ.DF are built
-            // separately; DJ.OJ repeats these values exactly, while DJ.DF differs only in
+            // Cell settings for the month view. The styles stored in amberTheme.weekRangeCellSettings and amberTheme.listViewCellSettings are built
+            // separately; amberTheme.weekRangeCellSettings repeats these values exactly, while amberTheme.listViewCellSettings differs only in
             // FirstDayOfMonthFormat.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CellSettings));
             // All three format properties receive the same LZJ.J argument (22705), so
@@ -230,13 +230,13 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CellSettings.RotateHeaderProperty, false));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CellSettings.ShowTodayProperty, true));
             style.Seal();
-            DJ.MJ = style;
+            amberTheme.monthDaySettings = style;
 
             // A bordered cell style. The 1-unit border on all sides is paired with a -1 right and
             // bottom margin. The intent is that each cell reaches one unit into its right and
             // lower neighbours, so two touching 1-unit borders lie on one line instead of forming
             // a 2-unit seam. Changing the border thickness without changing the margin to match
-            // breaks that overlap. The style stored in DJ.IF uses the same values.
+            // breaks that overlap. The style stored in amberTheme.weekRangeCellSettingsStyle uses the same values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, normalFontSize));
@@ -261,11 +261,11 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.XJ = style;
+            amberTheme.monthDaySettingsStyle = style;
 
             // A header strip with only a bottom rule: Thickness (0, 0, 0, 1) draws a 1-unit line
             // under the content and nothing on the other three sides. The side brushes are still
-            // set, but only the bottom one has width to draw. The styles stored in DJ.JF and DJ.MF
+            // set, but only the bottom one has width to draw. The styles stored in amberTheme.weekRangeCellSettingsHeaderStyle and amberTheme.listViewCellSettingsHeaderStyle
             // use the same values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -289,7 +289,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.KJ = style;
+            amberTheme.monthDaySettingsHeaderStyle = style;
 
             // The same overlapping-border layout as the bordered cell style above, but with gray
             // text and a Transparent line and fill over a white background. Only the text colour
@@ -318,7 +318,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, System.Windows.Media.Brushes.Transparent));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, System.Windows.Media.Brushes.Transparent));
             style.Seal();
-            DJ.LJ = style;
+            amberTheme.monthPaddingDaysStyle = style;
 
             // Gray 13-size text with a bottom rule. The 2-unit bottom margin plus the 1-unit
             // bottom border leave 3 units below the content area, unlike the 0-margin header
@@ -345,11 +345,11 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, System.Windows.Media.Brushes.Transparent));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, System.Windows.Media.Brushes.Transparent));
             style.Seal();
-            DJ.YJ = style;
+            amberTheme.monthPaddingDaysHeaderStyle = style;
 
             // White text on amber with the same -1 right and bottom overlap and 1-unit border as
             // the plain cell style. Background, line and fill are all amber, so any inner lines
-            // blend into the fill. The styles stored in DJ.GF and DJ.QF use the same values.
+            // blend into the fill. The styles stored in amberTheme.weekRangeSelectedElementsStyle and amberTheme.listViewSelectedElementsStyle use the same values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, normalFontSize));
@@ -373,10 +373,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Seal();
-            DJ.UJ = style;
+            amberTheme.monthSelectedElementsStyle = style;
 
             // The header-size counterpart of the amber cell style: 13-size white text on amber
-            // with only a bottom rule. The styles stored in DJ.RF and DJ.LF use the same values.
+            // with only a bottom rule. The styles stored in amberTheme.weekRangeSelectedElementsHeaderStyle and amberTheme.listViewSelectedElementsHeaderStyle use the same values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, headerFontSize));
@@ -399,7 +399,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Seal();
-            DJ.SJ = style;
+            amberTheme.monthSelectedElementsHeaderStyle = style;
 
             // Month-range layout. The grid and the page size are linked: 2 months per row × 2
             // visible rows = 4 cells, and NumberOfMonths is also 4, so exactly one full page
@@ -421,10 +421,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.MonthRangeSettings.TitleSeparatorProperty, LZJ.J(22710)));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.MonthRangeSettings.VisibleRowsProperty, 2));
             style.Seal();
-            DJ.EJ = style;
+            amberTheme.monthRange = style;
 
             // Normal text on white with a 1-unit margin, no border and no content margin. It
-            // differs from the month style stored in DJ.PJ only in the content margin, which is 0
+            // differs from the month style stored in amberTheme.monthStyle only in the content margin, which is 0
             // here instead of (0, 0, 1, 1).
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -448,7 +448,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.ZJ = style;
+            amberTheme.monthRangeStyle = style;
 
             // The only style that uses titleFontSize (18), with a 1-unit margin on light gray.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -473,7 +473,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.CJ = style;
+            amberTheme.monthRangeHeaderStyle = style;
 
             // Week-range layout: one week per row with 5 visible rows and 1 visible column, so
             // five weeks show at once.
@@ -506,7 +506,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.WeekRangeSettings.WeekHeaderFormatProperty, LZJ.J(22689)));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
             style.Seal();
-            DJ.TJ = style;
+            amberTheme.weekRange = style;
 
             // These setters repeat those of the first CellSettings style exactly. It is still a
             // separate Style object, so changes to one do not reach the other.
@@ -519,9 +519,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CellSettings.RotateHeaderProperty, false));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CellSettings.ShowTodayProperty, true));
             style.Seal();
-            DJ.OJ = style;
+            amberTheme.weekRangeCellSettings = style;
 
-            // The same overlapping-border cell layout as the month cell style stored in DJ.XJ. The
+            // The same overlapping-border cell layout as the month cell style stored in amberTheme.monthDaySettingsStyle. The
             // values match, but the objects are independent.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -545,10 +545,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.IF = style;
+            amberTheme.weekRangeCellSettingsStyle = style;
 
             // The bottom-rule header strip again, with the same values as the style stored in
-            // DJ.KJ.
+            // amberTheme.monthDaySettingsHeaderStyle.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, headerFontSize));
@@ -571,10 +571,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.JF = style;
+            amberTheme.weekRangeCellSettingsHeaderStyle = style;
 
             // Normal text on white with no border, a 0 margin and a (0, 0, 1, 1) content margin.
-            // It matches the month style stored in DJ.PJ except that the outer margin here is 0
+            // It matches the month style stored in amberTheme.monthStyle except that the outer margin here is 0
             // instead of 1.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -598,10 +598,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.FF = style;
+            amberTheme.weekRangeStyle = style;
 
             // The large-font light-gray header look once more; its values match the style stored
-            // in DJ.HJ.
+            // in amberTheme.monthHeaderStyle.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, largeFontSize));
@@ -624,7 +624,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.BF = style;
+            amberTheme.weekRangeHeaderStyle = style;
 
             // Accent-coloured 13-size text on white with no border.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -649,7 +649,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.AF = style;
+            amberTheme.weekRangeSubHeaderStyle = style;
 
             // Its setter values match the block just above; the two are kept as separate Style
             // objects.
@@ -675,7 +675,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.NF = style;
+            amberTheme.weekRangeWeekHeaderStyle = style;
 
             // The amber overlapping cell once more, with white 12-size text.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -700,10 +700,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Seal();
-            DJ.GF = style;
+            amberTheme.weekRangeSelectedElementsStyle = style;
 
             // The amber header strip with a bottom rule, with the same values as the style stored
-            // in DJ.SJ.
+            // in amberTheme.monthSelectedElementsHeaderStyle.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, headerFontSize));
@@ -726,7 +726,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Seal();
-            DJ.RF = style;
+            amberTheme.weekRangeSelectedElementsHeaderStyle = style;
 
             // List view settings: 14 cells in day units, with 7 visible and a scroll step of 1. At
             // most half the cells show at once, and each scroll shifts the view by one cell rather
@@ -765,7 +765,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.ListViewSettings.HeaderSizeProperty, 36));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.ListViewSettings.VisibleColumnsProperty, 1));
             style.Seal();
-            DJ.VF = style;
+            amberTheme.listView = style;
 
             // Differs from the other two CellSettings styles only in FirstDayOfMonthFormat (22844
             // instead of 22705). The first day of each month is therefore labelled differently,
@@ -779,7 +779,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CellSettings.RotateHeaderProperty, false));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CellSettings.ShowTodayProperty, true));
             style.Seal();
-            DJ.DF = style;
+            amberTheme.listViewCellSettings = style;
 
             // Bordered cells with a -1 right margin only. Cells overlap their right neighbour by
             // one unit, but the bottom margin stays 0, so vertically stacked cells keep two
@@ -808,9 +808,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.WF = style;
+            amberTheme.listViewCellSettingsStyle = style;
 
-            // The bottom-rule header strip; its values match the styles stored in DJ.KJ and DJ.JF.
+            // The bottom-rule header strip; its values match the styles stored in amberTheme.monthDaySettingsHeaderStyle and amberTheme.weekRangeCellSettingsHeaderStyle.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, headerFontSize));
@@ -833,7 +833,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.MF = style;
+            amberTheme.listViewCellSettingsHeaderStyle = style;
 
             // A full 1-unit border with no negative margin and a (0, 0, 1, 1) content margin.
             // Neighbouring cells therefore keep their own borders, and the content is inset one
@@ -860,7 +860,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.XF = style;
+            amberTheme.listViewStyle = style;
 
             // The large-font light-gray header look again.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -885,9 +885,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.KF = style;
+            amberTheme.listViewHeaderStyle = style;
 
-            // Accent 13-size text on white; its values match the style stored in DJ.AF.
+            // Accent 13-size text on white; its values match the style stored in amberTheme.weekRangeSubHeaderStyle.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, headerFontSize));
@@ -910,9 +910,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.PF = style;
+            amberTheme.listViewSubHeaderStyle = style;
 
-            // Its setter values match the block stored in DJ.KF above.
+            // Its setter values match the block stored in amberTheme.listViewHeaderStyle above.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, largeFontSize));
@@ -935,7 +935,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.HF = style;
+            amberTheme.listViewGroupHeaderStyle = style;
 
             // The amber overlapping cell with white text.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -960,7 +960,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Seal();
-            DJ.QF = style;
+            amberTheme.listViewSelectedElementsStyle = style;
 
             // The amber bottom-rule header strip.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -985,7 +985,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Seal();
-            DJ.LF = style;
+            amberTheme.listViewSelectedElementsHeaderStyle = style;
 
             // Timetable settings. The time range, work hours, sizes and current-time brushes are
             // all set here. Integer sizes and times are int literals and the work hours are
@@ -1062,10 +1062,10 @@ namespace A
             // TimelineSize 45 is the widest of the timetable sizes set here.
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.TimetableSettings.TimelineSizeProperty, 45));
             style.Seal();
-            DJ.YF = style;
+            amberTheme.timetable = style;
 
             // Normal text on white with a 1-unit border, no negative margin and no content margin,
-            // so neighbouring cells keep separate borders. The styles stored in DJ.TF and DJ.VB
+            // so neighbouring cells keep separate borders. The styles stored in amberTheme.timetableWorkTimeCellStyle and amberTheme.resourceViewCalendarStyle
             // use the same values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1089,7 +1089,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.SF = style;
+            amberTheme.timetableCellStyle = style;
 
             // Like the style above, but with a content margin of 2 on every side, so text sits 2
             // units inside the 1-unit border, 3 units from the outer edge.
@@ -1115,10 +1115,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.EF = style;
+            amberTheme.timetableStyle = style;
 
             // The large-font light-gray look with a 2-unit content margin and no border. The style
-            // stored in DJ.OF uses the same values.
+            // stored in amberTheme.timetableTimelineStyle uses the same values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, largeFontSize));
@@ -1141,10 +1141,10 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.ZF = style;
+            amberTheme.timetableHeaderStyle = style;
 
             // Accent 13-size text on white with a 2-unit content margin. It differs from the style
-            // stored in DJ.AF only in that margin.
+            // stored in amberTheme.weekRangeSubHeaderStyle only in that margin.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, headerFontSize));
@@ -1167,9 +1167,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.CF = style;
+            amberTheme.timetableSubHeaderStyle = style;
 
-            // Its setter values match the style stored in DJ.SF; the two are independent objects.
+            // Its setter values match the style stored in amberTheme.timetableCellStyle; the two are independent objects.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, normalFontSize));
@@ -1192,9 +1192,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.TF = style;
+            amberTheme.timetableWorkTimeCellStyle = style;
 
-            // Its setter values match the style stored in DJ.ZF.
+            // Its setter values match the style stored in amberTheme.timetableHeaderStyle.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, largeFontSize));
@@ -1217,7 +1217,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.OF = style;
+            amberTheme.timetableTimelineStyle = style;
 
             // White text over translucent amber with the overlapping 1-unit border. It is the only
             // bordered style whose fill lets the content beneath show through.
@@ -1252,7 +1252,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(150, amberSolidBrush.Color.R, amberSolidBrush.Color.G, amberSolidBrush.Color.B))));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(150, amberSolidBrush.Color.R, amberSolidBrush.Color.G, amberSolidBrush.Color.B))));
             style.Seal();
-            DJ.IB = style;
+            amberTheme.timetableSelectedElementsStyle = style;
 
             // Item settings. Every value is an int, bool or Thickness, and each must match its
             // property's declared type, which is checked when Seal runs.
@@ -1281,7 +1281,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.ItemSettings.UseExtendedStylesProperty, true));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.ItemSettings.J, true));
             style.Seal();
-            DJ.JB = style;
+            amberTheme.item = style;
 
             // Normal text on a cyan fill with a 1-unit accent border and a 1-unit margin on every
             // side. Unlike the grid cells, this margin is positive, so neighbours keep a gap
@@ -1310,7 +1310,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, cyanBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, accentBrush));
             style.Seal();
-            DJ.FB = style;
+            amberTheme.itemStyle = style;
 
             // White text on amber with the accent border and a 1-unit margin. The layout matches
             // the cyan style above; only the fill and text colour differ.
@@ -1336,7 +1336,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, accentBrush));
             style.Seal();
-            DJ.BB = style;
+            amberTheme.itemSelectedItemStyle = style;
 
             // Black text on amber with a dark gray border and line.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -1361,7 +1361,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, darkGrayBrush));
             style.Seal();
-            DJ.NB = style;
+            amberTheme.itemPointedItemStyle = style;
 
             // The same as the block above, except for white text instead of black.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -1386,7 +1386,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, amberBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, darkGrayBrush));
             style.Seal();
-            DJ.GB = style;
+            amberTheme.itemPointedSelectedItemStyle = style;
 
             // Resource view settings. Unlike the timetable and list view, snapping is on here,
             // with a step of SnapUnit Second × SnapUnitCount 1 = one second.
@@ -1413,10 +1413,10 @@ namespace A
             // Only one row is visible, and ExpandableRows above is true.
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.ResourceViewSettings.VisibleRowsProperty, 1));
             style.Seal();
-            DJ.RB = style;
+            amberTheme.resourceView = style;
 
             // Normal text on white with a 1-unit border and no margin. Its values match the style
-            // stored in DJ.SF.
+            // stored in amberTheme.timetableCellStyle.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, normalFontSize));
@@ -1439,9 +1439,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.VB = style;
+            amberTheme.resourceViewCalendarStyle = style;
 
-            // The large-font light-gray header look; its values match the style stored in DJ.HJ.
+            // The large-font light-gray header look; its values match the style stored in amberTheme.monthHeaderStyle.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, largeFontSize));
@@ -1464,11 +1464,11 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.DB = style;
+            amberTheme.resourceViewHeaderStyle = style;
 
             // Borders only on the left and bottom: Thickness (1, 0, 0, 1) is left 1, top 0, right
             // 0, bottom 1. When such cells sit side by side, each left edge draws the line the
-            // right edge leaves out. The style stored in DJ.MB repeats these values.
+            // right edge leaves out. The style stored in amberTheme.resourceViewWeekendStyle repeats these values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontSizeProperty, normalFontSize));
@@ -1491,7 +1491,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.WB = style;
+            amberTheme.resourceViewCellStyle = style;
 
             // Its setter values match the block above, including the left and bottom border.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -1516,9 +1516,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, whiteBrush));
             style.Seal();
-            DJ.MB = style;
+            amberTheme.resourceViewWeekendStyle = style;
 
-            // Translucent amber with white text, like the style stored in DJ.IB, but with no
+            // Translucent amber with white text, like the style stored in amberTheme.timetableSelectedElementsStyle, but with no
             // border and no negative margin.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1548,7 +1548,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(150, amberSolidBrush.Color.R, amberSolidBrush.Color.G, amberSolidBrush.Color.B))));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(150, amberSolidBrush.Color.R, amberSolidBrush.Color.G, amberSolidBrush.Color.B))));
             style.Seal();
-            DJ.XB = style;
+            amberTheme.resourceViewSelectedElementsStyle = style;
 
             // Year timeline: one unit of one year per step, 24 high, with current-time display on.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.TimelineSettings));
@@ -1564,11 +1564,11 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.TimelineSettings.UnitProperty, IxvoTran.Scheduling.Wpf.TimeUnit.Year));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.TimelineSettings.UnitCountProperty, 1));
             style.Seal();
-            DJ.KB = style;
+            amberTheme.resourceViewTopTimelineSettings = style;
 
             // Left-aligned large text with a 3-unit content margin on light gray. These are the
             // only styles that are not centred horizontally. The line brush is also
-            // lightGrayBrush, so lines match the background. The style stored in DJ.QB uses the
+            // lightGrayBrush, so lines match the background. The style stored in amberTheme.resourceViewMiddleTimelineSettingsStyle uses the
             // same values.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1595,7 +1595,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, lightGrayBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.PB = style;
+            amberTheme.resourceViewTopTimelineSettingsStyle = style;
 
             // Month timeline: one month per unit, 24 high, sharing nowBrush and the 0.0 fill with
             // the year and day timelines.
@@ -1608,9 +1608,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.TimelineSettings.UnitProperty, IxvoTran.Scheduling.Wpf.TimeUnit.Month));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.TimelineSettings.UnitCountProperty, 1));
             style.Seal();
-            DJ.HB = style;
+            amberTheme.resourceViewMiddleTimelineSettings = style;
 
-            // Its setter values match the style stored in DJ.PB: left-aligned, 3-unit content
+            // Its setter values match the style stored in amberTheme.resourceViewTopTimelineSettingsStyle: left-aligned, 3-unit content
             // margin, light gray lines.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1634,7 +1634,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, lightGrayBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.QB = style;
+            amberTheme.resourceViewMiddleTimelineSettingsStyle = style;
 
             // Day timeline: one day per unit, the same size and current-time brushes as the year
             // and month timelines.
@@ -1647,9 +1647,9 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.TimelineSettings.UnitProperty, IxvoTran.Scheduling.Wpf.TimeUnit.Day));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.TimelineSettings.UnitCountProperty, 1));
             style.Seal();
-            DJ.LB = style;
+            amberTheme.resourceViewBottomTimelineSettings = style;
 
-            // Left-aligned light gray like the two styles stored in DJ.PB and DJ.QB, except that
+            // Left-aligned light gray like the two styles stored in amberTheme.resourceViewTopTimelineSettingsStyle and amberTheme.resourceViewMiddleTimelineSettingsStyle, except that
             // the line brush here is borderBrush. Lines therefore stand out against the gray
             // background.
             style = new System.Windows.Style(typeof(IxvoTran.Scheduling.Wpf.CalendarStyle));
@@ -1676,7 +1676,7 @@ namespace A
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.LineBrushProperty, borderBrush));
             style.Setters.Add(new System.Windows.Setter(IxvoTran.Scheduling.Wpf.CalendarStyle.FillBrushProperty, lightGrayBrush));
             style.Seal();
-            DJ.YB = style;
+            amberTheme.resourceViewBottomTimelineSettingsStyle = style;
         }
     }
 }

@@ -9,20 +9,20 @@ namespace A
 	internal sealed partial class PresetThemes : CalendarTheme
 	{
 		/// <summary>
-		/// Builds every default style, seals it and stores it on a new PresetThemes held in GJ. GJ is
+		/// Builds every default style, seals it and stores it on a new PresetThemes held in cyanTheme. cyanTheme is
 		/// replaced at the start of each call, so calling this again discards the styles built
 		/// earlier and builds a fresh set. Most blocks below follow one pattern: create a Style,
-		/// add setters, Seal it, then store it on GJ before the local variable is reused for the
+		/// add setters, Seal it, then store it on cyanTheme before the local variable is reused for the
 		/// next style.
 		/// </summary>
 		private static void CreateCyanTheme()
 		{
-			// This must stay first. Every block below ends by storing its style on GJ, and a null
-			// GJ would throw NullReferenceException at the first of those stores.
-			GJ = new PresetThemes();
+			// This must stay first. Every block below ends by storing its style on cyanTheme, and a null
+			// cyanTheme would throw NullReferenceException at the first of those stores.
+			cyanTheme = new PresetThemes();
 			// The four font sizes used throughout. In WPF units of 1/96 inch they are 12 → 9 pt,
 			// 13 → 9.75 pt, 16 → 12 pt and 18 → 13.5 pt. num4 (18) is used by one style only, the
-			// one stored in GJ.CJ.
+			// one stored in cyanTheme.monthRangeHeaderStyle.
 			double num = 12.0;
 			double num2 = 13.0;
 			double num3 = 16.0;
@@ -39,8 +39,8 @@ namespace A
 			Brush brush3 = CreateSolidBrush(Color.FromRgb(0, 0, 205));
 			Brush brush4 = CreateSolidBrush(Color.FromRgb(255, 255, 255));
 			// brush5 (139,0,139) is used only as the background and fill of the style stored in
-			// GJ.FB. brush9 (255,0,255) is used only for the borders and lines of the styles
-			// stored in GJ.NB and GJ.GB.
+			// cyanTheme.itemStyle. brush9 (255,0,255) is used only for the borders and lines of the styles
+			// stored in cyanTheme.itemPointedItemStyle and cyanTheme.itemPointedSelectedItemStyle.
 			Brush brush5 = CreateSolidBrush(Color.FromRgb(139, 0, 139));
 			// brush6 (0,255,255) is the cyan used for highlighted blocks. Lines 36, 968 and 1214
 			// also depend on it: line 36 takes the same object, and lines 968 and 1214 cast it to
@@ -48,14 +48,14 @@ namespace A
 			Brush brush6 = CreateSolidBrush(Color.FromRgb(0, 255, 255));
 			// brush7 (26,26,26) is the text colour for the cyan blocks. brush8 (0,128,128) is the
 			// teal text colour of the 13-size blocks and the border colour of the styles stored in
-			// GJ.FB and GJ.BB.
+			// cyanTheme.itemStyle and cyanTheme.itemSelectedItemStyle.
 			Brush brush7 = CreateSolidBrush(Color.FromRgb(26, 26, 26));
 			Brush brush8 = CreateSolidBrush(Color.FromRgb(0, 128, 128));
 			Brush brush9 = CreateSolidBrush(Color.FromRgb(255, 0, 255));
 			// brush10 (211,211,211) is the light grey used for nearly every border and line. Every
 			// style holds this same object, so any change made to it reaches all of them at once.
 			// brush11 (169,169,169) is a mid grey used only as text colour in the styles stored in
-			// GJ.LJ and GJ.YJ.
+			// cyanTheme.monthPaddingDaysStyle and cyanTheme.monthPaddingDaysHeaderStyle.
 			Brush brush10 = CreateSolidBrush(Color.FromRgb(211, 211, 211));
 			Brush brush11 = CreateSolidBrush(Color.FromRgb(169, 169, 169));
 			// This Color repeats brush6's RGB by value rather than reading it from brush6. If the
@@ -71,7 +71,7 @@ namespace A
 			// object. The timetable style uses the first object and the three timeline styles use
 			// this one.
 			Brush targetBackground3 = Utilities.CreateGradient(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
-			// Month view settings, stored in GJ.WJ.
+			// Month view settings, stored in cyanTheme.month.
 			Style style = new Style(typeof(MonthSettings));
 			// The two header flags are combined with bitwise OR, so the title and the month
 			// buttons are both enabled. Dropping either flag removes that part only.
@@ -99,8 +99,8 @@ namespace A
 			// After Seal the style is read-only, and adding or changing a setter throws
 			// InvalidOperationException. Any change to a default has to be made above this call.
 			style.Seal();
-			GJ.WJ = style;
-			// Stored in GJ.PJ: 12-size dark text on near-white, with a 1-unit margin all round and
+			cyanTheme.month = style;
+			// Stored in cyanTheme.monthStyle: 12-size dark text on near-white, with a 1-unit margin all round and
 			// no border. The content margin of 0,0,1,1 pulls the content in by one unit on the
 			// right and bottom only.
 			style = new Style(typeof(CalendarStyle));
@@ -127,10 +127,10 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.PJ = style;
-			// Stored in GJ.HJ: 16-size white text on blue, with no margin, no content margin and
-			// no border. The same look is used for the styles stored in GJ.BF, GJ.KF, GJ.HF and
-			// GJ.DB.
+			cyanTheme.monthStyle = style;
+			// Stored in cyanTheme.monthHeaderStyle: 16-size white text on blue, with no margin, no content margin and
+			// no border. The same look is used for the styles stored in cyanTheme.weekRangeHeaderStyle, cyanTheme.listViewHeaderStyle, cyanTheme.listViewGroupHeaderStyle and
+			// cyanTheme.resourceViewHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
@@ -155,8 +155,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.HJ = style;
-			// Stored in GJ.QJ: 13-size teal text on near-white with no border. Foreground is added
+			cyanTheme.monthHeaderStyle = style;
+			// Stored in cyanTheme.monthSubHeaderStyle: 13-size teal text on near-white with no border. Foreground is added
 			// last here. The order of setters does not matter because each setter targets a
 			// different property.
 			style = new Style(typeof(CalendarStyle));
@@ -181,9 +181,9 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
 			style.Seal();
-			GJ.QJ = style;
-			// Cell settings stored in GJ.MJ. The block at line 350 (GJ.OJ) has identical values
-			// but builds a separate Style object. The block at line 569 (GJ.DF) differs only in
+			cyanTheme.monthSubHeaderStyle = style;
+			// Cell settings stored in cyanTheme.monthDaySettings. The block at line 350 (cyanTheme.weekRangeCellSettings) has identical values
+			// but builds a separate Style object. The block at line 569 (cyanTheme.listViewCellSettings) differs only in
 			// the first-day-of-month format.
 			style = new Style(typeof(CellSettings));
 			// All three formats use the same string id (22705), so the first day of a month, the
@@ -198,8 +198,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CellSettings.RotateHeaderProperty, false));
 			style.Setters.Add(new System.Windows.Setter(CellSettings.ShowTodayProperty, true));
 			style.Seal();
-			GJ.MJ = style;
-			// Stored in GJ.XJ: 12-size grid cell with a 1-unit border on every side.
+			cyanTheme.monthDaySettings = style;
+			// Stored in cyanTheme.monthDaySettingsStyle: 12-size grid cell with a 1-unit border on every side.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -226,8 +226,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.XJ = style;
-			// Stored in GJ.KJ: 13-size header row with only a bottom line.
+			cyanTheme.monthDaySettingsStyle = style;
+			// Stored in cyanTheme.monthDaySettingsHeaderStyle: 13-size header row with only a bottom line.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -252,8 +252,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.KJ = style;
-			// Stored in GJ.LJ: the same overlapping 1-unit grid cell as GJ.XJ, but with mid-grey
+			cyanTheme.monthDaySettingsHeaderStyle = style;
+			// Stored in cyanTheme.monthPaddingDaysStyle: the same overlapping 1-unit grid cell as cyanTheme.monthDaySettingsStyle, but with mid-grey
 			// text and transparent lines and fill.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -280,8 +280,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, Brushes.Transparent));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, Brushes.Transparent));
 			style.Seal();
-			GJ.LJ = style;
-			// Stored in GJ.YJ: mid-grey 13-size header with a bottom line and a 2-unit bottom
+			cyanTheme.monthPaddingDaysStyle = style;
+			// Stored in cyanTheme.monthPaddingDaysHeaderStyle: mid-grey 13-size header with a bottom line and a 2-unit bottom
 			// margin.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -307,8 +307,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, Brushes.Transparent));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, Brushes.Transparent));
 			style.Seal();
-			GJ.YJ = style;
-			// Stored in GJ.UJ: cyan grid cell with the same -1 right and bottom overlap as GJ.XJ,
+			cyanTheme.monthPaddingDaysHeaderStyle = style;
+			// Stored in cyanTheme.monthSelectedElementsStyle: cyan grid cell with the same -1 right and bottom overlap as cyanTheme.monthDaySettingsStyle,
 			// and near-black text.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -334,8 +334,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Seal();
-			GJ.UJ = style;
-			// Stored in GJ.SJ: cyan 13-size header with only a bottom border.
+			cyanTheme.monthSelectedElementsStyle = style;
+			// Stored in cyanTheme.monthSelectedElementsHeaderStyle: cyan 13-size header with only a bottom border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -358,8 +358,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Seal();
-			GJ.SJ = style;
-			// Month-range settings, stored in GJ.EJ.
+			cyanTheme.monthSelectedElementsHeaderStyle = style;
+			// Month-range settings, stored in cyanTheme.monthRange.
 			style = new Style(typeof(MonthRangeSettings));
 			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.HeaderHeightProperty, 24));
 			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.HeaderStylesProperty, MonthRangeHeaderStyles.Title | MonthRangeHeaderStyles.Buttons));
@@ -375,8 +375,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.TitleSeparatorProperty, LZJ.J(22710)));
 			style.Setters.Add(new System.Windows.Setter(MonthRangeSettings.VisibleRowsProperty, 2));
 			style.Seal();
-			GJ.EJ = style;
-			// Stored in GJ.ZJ: the same as GJ.PJ except that the content margin is 0 on every
+			cyanTheme.monthRange = style;
+			// Stored in cyanTheme.monthRangeStyle: the same as cyanTheme.monthStyle except that the content margin is 0 on every
 			// side.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -400,8 +400,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.ZJ = style;
-			// Stored in GJ.CJ: white text on blue at size 18, the largest in the method, with a
+			cyanTheme.monthRangeStyle = style;
+			// Stored in cyanTheme.monthRangeHeaderStyle: white text on blue at size 18, the largest in the method, with a
 			// 1-unit margin.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -425,8 +425,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.CJ = style;
-			// Week-range settings, stored in GJ.TJ.
+			cyanTheme.monthRangeHeaderStyle = style;
+			// Week-range settings, stored in cyanTheme.weekRange.
 			style = new Style(typeof(WeekRangeSettings));
 			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.TimePeriodHeaderHeightProperty, 24));
 			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.DayNamesHeaderHeightProperty, 20));
@@ -453,8 +453,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.WeekHeaderFormatProperty, LZJ.J(22689)));
 			style.Setters.Add(new System.Windows.Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
 			style.Seal();
-			GJ.TJ = style;
-			// Cell settings stored in GJ.OJ. The values are the same as GJ.MJ at line 124, but
+			cyanTheme.weekRange = style;
+			// Cell settings stored in cyanTheme.weekRangeCellSettings. The values are the same as cyanTheme.monthDaySettings at line 124, but
 			// this is a separate Style object.
 			style = new Style(typeof(CellSettings));
 			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfMonthFormatProperty, LZJ.J(22705)));
@@ -465,8 +465,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CellSettings.RotateHeaderProperty, false));
 			style.Setters.Add(new System.Windows.Setter(CellSettings.ShowTodayProperty, true));
 			style.Seal();
-			GJ.OJ = style;
-			// Stored in GJ.IF: the same values as GJ.XJ, the 12-size grid cell with the -1 right
+			cyanTheme.weekRangeCellSettings = style;
+			// Stored in cyanTheme.weekRangeCellSettingsStyle: the same values as cyanTheme.monthDaySettingsStyle, the 12-size grid cell with the -1 right
 			// and bottom overlap.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -490,8 +490,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.IF = style;
-			// Stored in GJ.JF: the same values as GJ.KJ, a 13-size row with only a bottom border.
+			cyanTheme.weekRangeCellSettingsStyle = style;
+			// Stored in cyanTheme.weekRangeCellSettingsHeaderStyle: the same values as cyanTheme.monthDaySettingsHeaderStyle, a 13-size row with only a bottom border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -514,8 +514,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.JF = style;
-			// Stored in GJ.FF: like GJ.PJ but with no outer margin. It keeps the 0,0,1,1 content
+			cyanTheme.weekRangeCellSettingsHeaderStyle = style;
+			// Stored in cyanTheme.weekRangeStyle: like cyanTheme.monthStyle but with no outer margin. It keeps the 0,0,1,1 content
 			// margin and has no border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -539,8 +539,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.FF = style;
-			// Stored in GJ.BF: 16-size white on blue, like GJ.HJ.
+			cyanTheme.weekRangeStyle = style;
+			// Stored in cyanTheme.weekRangeHeaderStyle: 16-size white on blue, like cyanTheme.monthHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
@@ -563,8 +563,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.BF = style;
-			// Stored in GJ.AF. The block at line 475 (GJ.NF) sets exactly the same values into a
+			cyanTheme.weekRangeHeaderStyle = style;
+			// Stored in cyanTheme.weekRangeSubHeaderStyle. The block at line 475 (cyanTheme.weekRangeWeekHeaderStyle) sets exactly the same values into a
 			// separate Style object. Changing one does not change the other.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -588,7 +588,7 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.AF = style;
+			cyanTheme.weekRangeSubHeaderStyle = style;
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -611,8 +611,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.NF = style;
-			// Stored in GJ.GF: cyan grid cell with the -1 right and bottom overlap, like GJ.UJ.
+			cyanTheme.weekRangeWeekHeaderStyle = style;
+			// Stored in cyanTheme.weekRangeSelectedElementsStyle: cyan grid cell with the -1 right and bottom overlap, like cyanTheme.monthSelectedElementsStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -635,8 +635,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Seal();
-			GJ.GF = style;
-			// Stored in GJ.RF: cyan 13-size header with only a bottom border, like GJ.SJ.
+			cyanTheme.weekRangeSelectedElementsStyle = style;
+			// Stored in cyanTheme.weekRangeSelectedElementsHeaderStyle: cyan 13-size header with only a bottom border, like cyanTheme.monthSelectedElementsHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -659,8 +659,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Seal();
-			GJ.RF = style;
-			// List view settings, stored in GJ.VF.
+			cyanTheme.weekRangeSelectedElementsHeaderStyle = style;
+			// List view settings, stored in cyanTheme.listView.
 			style = new Style(typeof(ListViewSettings));
 			style.Setters.Add(new System.Windows.Setter(ListViewSettings.CellUnitsProperty, TimeUnit.Day));
 			style.Setters.Add(new System.Windows.Setter(ListViewSettings.EnableSnappingProperty, false));
@@ -694,9 +694,9 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(ListViewSettings.HeaderSizeProperty, 36));
 			style.Setters.Add(new System.Windows.Setter(ListViewSettings.VisibleColumnsProperty, 1));
 			style.Seal();
-			GJ.VF = style;
-			// Cell settings stored in GJ.DF. The first-day-of-month format uses id 22844, while
-			// the other two formats keep 22705 as in GJ.MJ and GJ.OJ.
+			cyanTheme.listView = style;
+			// Cell settings stored in cyanTheme.listViewCellSettings. The first-day-of-month format uses id 22844, while
+			// the other two formats keep 22705 as in cyanTheme.monthDaySettings and cyanTheme.weekRangeCellSettings.
 			style = new Style(typeof(CellSettings));
 			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfMonthFormatProperty, LZJ.J(22844)));
 			style.Setters.Add(new System.Windows.Setter(CellSettings.FirstDayOfYearFormatProperty, LZJ.J(22705)));
@@ -706,8 +706,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CellSettings.RotateHeaderProperty, false));
 			style.Setters.Add(new System.Windows.Setter(CellSettings.ShowTodayProperty, true));
 			style.Seal();
-			GJ.DF = style;
-			// Stored in GJ.WF: a 1-unit border on all sides, with only the right margin at -1.
+			cyanTheme.listViewCellSettings = style;
+			// Stored in cyanTheme.listViewCellSettingsStyle: a 1-unit border on all sides, with only the right margin at -1.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -732,8 +732,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.WF = style;
-			// Stored in GJ.MF: 13-size row with only a bottom border, like GJ.KJ.
+			cyanTheme.listViewCellSettingsStyle = style;
+			// Stored in cyanTheme.listViewCellSettingsHeaderStyle: 13-size row with only a bottom border, like cyanTheme.monthDaySettingsHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -756,8 +756,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.MF = style;
-			// Stored in GJ.XF: a full 1-unit border with no outer margin, so neighbouring borders
+			cyanTheme.listViewCellSettingsHeaderStyle = style;
+			// Stored in cyanTheme.listViewStyle: a full 1-unit border with no outer margin, so neighbouring borders
 			// do not overlap. The content is inset one unit on the right and bottom.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -781,8 +781,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.XF = style;
-			// Stored in GJ.KF: 16-size white on blue, like GJ.HJ.
+			cyanTheme.listViewStyle = style;
+			// Stored in cyanTheme.listViewHeaderStyle: 16-size white on blue, like cyanTheme.monthHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
@@ -805,8 +805,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.KF = style;
-			// Stored in GJ.PF: 13-size teal text on near-white with no border, like GJ.QJ.
+			cyanTheme.listViewHeaderStyle = style;
+			// Stored in cyanTheme.listViewSubHeaderStyle: 13-size teal text on near-white with no border, like cyanTheme.monthSubHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -829,8 +829,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.PF = style;
-			// Stored in GJ.HF: 16-size white on blue, like GJ.HJ.
+			cyanTheme.listViewSubHeaderStyle = style;
+			// Stored in cyanTheme.listViewGroupHeaderStyle: 16-size white on blue, like cyanTheme.monthHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
@@ -853,8 +853,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.HF = style;
-			// Stored in GJ.QF: cyan grid cell with the -1 right and bottom overlap, like GJ.UJ.
+			cyanTheme.listViewGroupHeaderStyle = style;
+			// Stored in cyanTheme.listViewSelectedElementsStyle: cyan grid cell with the -1 right and bottom overlap, like cyanTheme.monthSelectedElementsStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -877,8 +877,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Seal();
-			GJ.QF = style;
-			// Stored in GJ.LF: cyan 13-size header with only a bottom border, like GJ.SJ.
+			cyanTheme.listViewSelectedElementsStyle = style;
+			// Stored in cyanTheme.listViewSelectedElementsHeaderStyle: cyan 13-size header with only a bottom border, like cyanTheme.monthSelectedElementsHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -901,8 +901,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Seal();
-			GJ.LF = style;
-			// Timetable settings, stored in GJ.YF.
+			cyanTheme.listViewSelectedElementsHeaderStyle = style;
+			// Timetable settings, stored in cyanTheme.timetable.
 			style = new Style(typeof(TimetableSettings));
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.EnableCollisionsProperty, true));
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.EnableDayItemsProperty, true));
@@ -969,9 +969,9 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.SubHeaderSizeProperty, 24));
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.TimelineSizeProperty, 45));
 			style.Seal();
-			GJ.YF = style;
-			// Stored in GJ.SF: a full 1-unit border with no margin and no overlap. The style
-			// stored in GJ.TF at line 904 has the same values.
+			cyanTheme.timetable = style;
+			// Stored in cyanTheme.timetableCellStyle: a full 1-unit border with no margin and no overlap. The style
+			// stored in cyanTheme.timetableWorkTimeCellStyle at line 904 has the same values.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -994,8 +994,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.SF = style;
-			// Stored in GJ.EF: a full 1-unit border with a 2-unit content margin, so the content
+			cyanTheme.timetableCellStyle = style;
+			// Stored in cyanTheme.timetableStyle: a full 1-unit border with a 2-unit content margin, so the content
 			// sits 2 units in from every edge.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1019,8 +1019,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.EF = style;
-			// Stored in GJ.ZF: 16-size white on blue with a 2-unit content margin.
+			cyanTheme.timetableStyle = style;
+			// Stored in cyanTheme.timetableHeaderStyle: 16-size white on blue with a 2-unit content margin.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
@@ -1043,8 +1043,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.ZF = style;
-			// Stored in GJ.CF: 13-size teal with a 2-unit content margin and no border.
+			cyanTheme.timetableHeaderStyle = style;
+			// Stored in cyanTheme.timetableSubHeaderStyle: 13-size teal with a 2-unit content margin and no border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
@@ -1067,8 +1067,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.CF = style;
-			// Stored in GJ.TF: the same values as GJ.SF, but a separate Style object.
+			cyanTheme.timetableSubHeaderStyle = style;
+			// Stored in cyanTheme.timetableWorkTimeCellStyle: the same values as cyanTheme.timetableCellStyle, but a separate Style object.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -1091,8 +1091,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.TF = style;
-			// Stored in GJ.OF: 16-size white on blue with a 2-unit content margin, like GJ.ZF.
+			cyanTheme.timetableWorkTimeCellStyle = style;
+			// Stored in cyanTheme.timetableTimelineStyle: 16-size white on blue with a 2-unit content margin, like cyanTheme.timetableHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
@@ -1115,8 +1115,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.OF = style;
-			// Stored in GJ.IB: grid cell with the -1 right and bottom overlap and a translucent
+			cyanTheme.timetableTimelineStyle = style;
+			// Stored in cyanTheme.timetableSelectedElementsStyle: grid cell with the -1 right and bottom overlap and a translucent
 			// cyan body.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1146,8 +1146,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush.Color.R, solidColorBrush.Color.G, solidColorBrush.Color.B))));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush.Color.R, solidColorBrush.Color.G, solidColorBrush.Color.B))));
 			style.Seal();
-			GJ.IB = style;
-			// Item settings, stored in GJ.JB.
+			cyanTheme.timetableSelectedElementsStyle = style;
+			// Item settings, stored in cyanTheme.item.
 			style = new Style(typeof(ItemSettings));
 			style.Setters.Add(new System.Windows.Setter(ItemSettings.CapIncompleteSegmentsProperty, false));
 			style.Setters.Add(new System.Windows.Setter(ItemSettings.W, true));
@@ -1172,8 +1172,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(ItemSettings.UseExtendedStylesProperty, true));
 			style.Setters.Add(new System.Windows.Setter(ItemSettings.J, true));
 			style.Seal();
-			GJ.JB = style;
-			// Stored in GJ.FB: white text on the 139,0,139 background with teal (brush8) borders
+			cyanTheme.item = style;
+			// Stored in cyanTheme.itemStyle: white text on the 139,0,139 background with teal (brush8) borders
 			// and line. This is the only use of brush5.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1199,8 +1199,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush5));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush8));
 			style.Seal();
-			GJ.FB = style;
-			// Stored in GJ.BB: near-black text on cyan with teal borders and line, and a 1-unit
+			cyanTheme.itemStyle = style;
+			// Stored in cyanTheme.itemSelectedItemStyle: near-black text on cyan with teal borders and line, and a 1-unit
 			// margin all round.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1224,9 +1224,9 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush8));
 			style.Seal();
-			GJ.BB = style;
-			// Stored in GJ.NB: white text on cyan with 255,0,255 borders and line. The style
-			// stored in GJ.GB at line 1063 uses the same colours but near-black text.
+			cyanTheme.itemSelectedItemStyle = style;
+			// Stored in cyanTheme.itemPointedItemStyle: white text on cyan with 255,0,255 borders and line. The style
+			// stored in cyanTheme.itemPointedSelectedItemStyle at line 1063 uses the same colours but near-black text.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -1249,8 +1249,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush9));
 			style.Seal();
-			GJ.NB = style;
-			// Stored in GJ.GB: like GJ.NB but with brush7 text.
+			cyanTheme.itemPointedItemStyle = style;
+			// Stored in cyanTheme.itemPointedSelectedItemStyle: like cyanTheme.itemPointedItemStyle but with brush7 text.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -1273,8 +1273,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush9));
 			style.Seal();
-			GJ.GB = style;
-			// Resource view settings, stored in GJ.RB.
+			cyanTheme.itemPointedSelectedItemStyle = style;
+			// Resource view settings, stored in cyanTheme.resourceView.
 			style = new Style(typeof(ResourceViewSettings));
 			// Snapping is on here, unlike the list view (line 546) and the timetable (line 766).
 			// The one-second unit from line 1093 therefore applies.
@@ -1300,8 +1300,8 @@ namespace A
 			// One visible row.
 			style.Setters.Add(new System.Windows.Setter(ResourceViewSettings.VisibleRowsProperty, 1));
 			style.Seal();
-			GJ.RB = style;
-			// Stored in GJ.VB: a full 1-unit border with no margin and no content margin.
+			cyanTheme.resourceView = style;
+			// Stored in cyanTheme.resourceViewCalendarStyle: a full 1-unit border with no margin and no content margin.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -1324,8 +1324,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.VB = style;
-			// Stored in GJ.DB: 16-size white on blue, like GJ.HJ.
+			cyanTheme.resourceViewCalendarStyle = style;
+			// Stored in cyanTheme.resourceViewHeaderStyle: 16-size white on blue, like cyanTheme.monthHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
@@ -1348,8 +1348,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.DB = style;
-			// Stored in GJ.WB: left and bottom borders only (1,0,0,1). The style stored in GJ.MB
+			cyanTheme.resourceViewHeaderStyle = style;
+			// Stored in cyanTheme.resourceViewCellStyle: left and bottom borders only (1,0,0,1). The style stored in cyanTheme.resourceViewWeekendStyle
 			// at line 1173 has the same values as a separate object.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1375,7 +1375,7 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.WB = style;
+			cyanTheme.resourceViewCellStyle = style;
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
@@ -1398,8 +1398,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
 			style.Seal();
-			GJ.MB = style;
-			// Stored in GJ.XB: no border and a translucent cyan body, like GJ.IB without the -1
+			cyanTheme.resourceViewWeekendStyle = style;
+			// Stored in cyanTheme.resourceViewSelectedElementsStyle: no border and a translucent cyan body, like cyanTheme.timetableSelectedElementsStyle without the -1
 			// overlap and the border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1428,8 +1428,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush2.Color.R, solidColorBrush2.Color.G, solidColorBrush2.Color.B))));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush2.Color.R, solidColorBrush2.Color.G, solidColorBrush2.Color.B))));
 			style.Seal();
-			GJ.XB = style;
-			// Timeline settings with a unit of one year, stored in GJ.KB. The blocks at lines 1253
+			cyanTheme.resourceViewSelectedElementsStyle = style;
+			// Timeline settings with a unit of one year, stored in cyanTheme.resourceViewTopTimelineSettings. The blocks at lines 1253
 			// and 1286 repeat this with month and day units and their own format ids.
 			style = new Style(typeof(TimelineSettings));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(20798)));
@@ -1443,8 +1443,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitProperty, TimeUnit.Year));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitCountProperty, 1));
 			style.Seal();
-			GJ.KB = style;
-			// Stored in GJ.PB: 16-size white on blue, aligned left, with a 3-unit content margin
+			cyanTheme.resourceViewTopTimelineSettings = style;
+			// Stored in cyanTheme.resourceViewTopTimelineSettingsStyle: 16-size white on blue, aligned left, with a 3-unit content margin
 			// and no border. Line, fill and background are all blue.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1471,8 +1471,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush3));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.PB = style;
-			// Timeline settings with a unit of one month, stored in GJ.HB.
+			cyanTheme.resourceViewTopTimelineSettingsStyle = style;
+			// Timeline settings with a unit of one month, stored in cyanTheme.resourceViewMiddleTimelineSettings.
 			style = new Style(typeof(TimelineSettings));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(22780)));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, targetBackground2));
@@ -1482,8 +1482,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitProperty, TimeUnit.Month));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitCountProperty, 1));
 			style.Seal();
-			GJ.HB = style;
-			// Stored in GJ.QB: the same values as GJ.PB.
+			cyanTheme.resourceViewMiddleTimelineSettings = style;
+			// Stored in cyanTheme.resourceViewMiddleTimelineSettingsStyle: the same values as cyanTheme.resourceViewTopTimelineSettingsStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
@@ -1506,8 +1506,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush3));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.QB = style;
-			// Timeline settings with a unit of one day, stored in GJ.LB.
+			cyanTheme.resourceViewMiddleTimelineSettingsStyle = style;
+			// Timeline settings with a unit of one day, stored in cyanTheme.resourceViewBottomTimelineSettings.
 			style = new Style(typeof(TimelineSettings));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(14052)));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, targetBackground2));
@@ -1517,8 +1517,8 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitProperty, TimeUnit.Day));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitCountProperty, 1));
 			style.Seal();
-			GJ.LB = style;
-			// Stored in GJ.YB: like GJ.PB and GJ.QB except that the line brush is the grey brush10
+			cyanTheme.resourceViewBottomTimelineSettings = style;
+			// Stored in cyanTheme.resourceViewBottomTimelineSettingsStyle: like cyanTheme.resourceViewTopTimelineSettingsStyle and cyanTheme.resourceViewMiddleTimelineSettingsStyle except that the line brush is the grey brush10
 			// rather than blue.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1542,7 +1542,7 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
 			style.Seal();
-			GJ.YB = style;
+			cyanTheme.resourceViewBottomTimelineSettingsStyle = style;
 		}
 	}
 }

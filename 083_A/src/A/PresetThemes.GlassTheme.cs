@@ -12,8 +12,8 @@ namespace A
     {
         private static void CreateGlassTheme()
         {
-            // FJ must exist before any slot is assigned, because every block below writes into it.
-            FJ = new PresetThemes();
+            // glassTheme must exist before any slot is assigned, because every block below writes into it.
+            glassTheme = new PresetThemes();
 
             // One drop shadow is shared by the four item styles at the end, on both Effect and
             // ForegroundEffect, so a change here changes all eight uses.
@@ -70,9 +70,9 @@ namespace A
             // Once sealed, the Style cannot take more setters, so every setter must be added above
             // this call.
             style.Seal();
-            FJ.WJ = style;
+            glassTheme.month = style;
 
-            // Month-view style in slot PJ: small 8-point black text on a light-grey vertical
+            // Month-view style in slot monthStyle: small 8-point black text on a light-grey vertical
             // gradient with no border.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, 
@@ -110,7 +110,7 @@ namespace A
                     Color.FromArgb(255, 186, 186, 188), 1.0
                 })));
             style.Seal();
-            FJ.PJ = style;
+            glassTheme.monthStyle = style;
 
             // Bold 12-point white on the dark "glass" gradient used by most headers in this theme.
             // The same four stops are used for both Background and FillBrush.
@@ -162,7 +162,7 @@ namespace A
                     Color.FromArgb(255, 87, 87, 87), 1.0
                 })));
             style.Seal();
-            FJ.HJ = style;
+            glassTheme.monthHeaderStyle = style;
 
             // 11-point white on a flat dark grey. A top margin of 1 separates it from the row
             // above.
@@ -190,7 +190,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(255, 94, 94, 94))));
             style.Seal();
-            FJ.QJ = style;
+            glassTheme.monthSubHeaderStyle = style;
 
             // Cell settings for the month view. The general, first-of-month and first-of-year
             // headers all use "{MMMM d}", so the first day of a month or year is labelled the same
@@ -204,8 +204,8 @@ namespace A
                 "{MMMM d}"));
             style.Setters.Add(new Setter(CellSettings.HeaderPositionProperty,
                 Position.Top));
-            // Header size 20 is an integer. It is the same in the three CellSettings blocks, MJ,
-            // OJ and DF.
+            // Header size 20 is an integer. It is the same in the three CellSettings blocks, monthDaySettings,
+            // weekRangeCellSettings and listViewCellSettings.
             style.Setters.Add(new Setter(CellSettings.HeaderSizeProperty,
                 20));
             style.Setters.Add(new Setter(CellSettings.RotateHeaderProperty,
@@ -219,7 +219,7 @@ namespace A
             style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,
                 todayFillBrush));
             style.Seal();
-            FJ.MJ = style;
+            glassTheme.monthDaySettings = style;
 
             // 8-point black, left-aligned text with a transparent border and background (alpha 0).
             // The right and bottom margins of 1 leave a one-unit gap between neighbouring cells.
@@ -249,7 +249,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, 
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             style.Seal();
-            FJ.XJ = style;
+            glassTheme.monthDaySettingsStyle = style;
 
             // 11-point white on a four-stop grey gradient with only a bottom border line,
             // Thickness(0,0,0,1). The darkest stop is at 0.6, so the band below the middle is
@@ -289,9 +289,9 @@ namespace A
                     Color.FromArgb(255, 133, 133, 133), 1.0
                 })));
             style.Seal();
-            FJ.KJ = style;
+            glassTheme.monthDaySettingsHeaderStyle = style;
 
-            // Same layout as XJ: left-aligned 8-point black text with a one-unit right and bottom
+            // Same layout as monthDaySettingsStyle: left-aligned 8-point black text with a one-unit right and bottom
             // gap. The border brush is purple, but the border thickness is 0, so no border is
             // drawn.
             style = new Style(typeof(CalendarStyle));
@@ -318,10 +318,10 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             style.Seal();
-            FJ.LJ = style;
+            glassTheme.monthPaddingDaysStyle = style;
 
             // A bottom margin of 2 on top of a 1-unit bottom border leaves 3 units below this
-            // header. Its gradient uses the same four offsets as KJ, in a lighter grey.
+            // header. Its gradient uses the same four offsets as monthDaySettingsHeaderStyle, in a lighter grey.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -355,7 +355,7 @@ namespace A
                     Color.FromArgb(255, 165, 165, 165), 1.0
                 })));
             style.Seal();
-            FJ.YJ = style;
+            glassTheme.monthPaddingDaysHeaderStyle = style;
 
             // Both background stops have alpha 48, about 19% opaque, so this gradient only tints
             // whatever lies behind it.
@@ -392,7 +392,7 @@ namespace A
                     Color.FromArgb(48, 50, 50, 50), 1.0
                 })));
             style.Seal();
-            FJ.UJ = style;
+            glassTheme.monthSelectedElementsStyle = style;
 
             // Semi-transparent green gradient (alpha 222, about 87% opaque) with the same 0.4/0.6
             // offsets as the grey headers.
@@ -431,7 +431,7 @@ namespace A
                     Color.FromArgb(222, 57, 213, 18), 1.0
                 })));
             style.Seal();
-            FJ.SJ = style;
+            glassTheme.monthSelectedElementsHeaderStyle = style;
 
             // Month range settings: four months laid out two per row.
             style = new Style(typeof(MonthRangeSettings));
@@ -457,9 +457,9 @@ namespace A
             style.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty,
                 2));
             style.Seal();
-            FJ.EJ = style;
+            glassTheme.monthRange = style;
 
-            // Month-range version of the light-grey day style PJ. The difference is that the
+            // Month-range version of the light-grey day style monthStyle. The difference is that the
             // content is moved down one unit by ContentMargin, while the right margin stays at 0.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -494,7 +494,7 @@ namespace A
                     Color.FromArgb(255, 186, 186, 188), 1.0
                 })));
             style.Seal();
-            FJ.ZJ = style;
+            glassTheme.monthRangeStyle = style;
 
             // Month-range main header. Margin (1,1,1,0) leaves a one-unit gap on the left, top and
             // right but not below, so it sits directly on the content beneath.
@@ -542,7 +542,7 @@ namespace A
                     Color.FromArgb(255, 87, 87, 87), 1.0
                 })));
             style.Seal();
-            FJ.CJ = style;
+            glassTheme.monthRangeHeaderStyle = style;
 
             // Week range settings: one week per row, with five rows visible.
             style = new Style(typeof(WeekRangeSettings));
@@ -590,9 +590,9 @@ namespace A
             style.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty,
                 false));
             style.Seal();
-            FJ.TJ = style;
+            glassTheme.weekRange = style;
 
-            // Week-range day style in slot FF. It matches PJ except for the ContentMargin, which
+            // Week-range day style in slot weekRangeStyle. It matches monthStyle except for the ContentMargin, which
             // is 0 here.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -625,10 +625,10 @@ namespace A
                     Color.FromArgb(255, 186, 186, 188), 1.0
                 })));
             style.Seal();
-            FJ.FF = style;
+            glassTheme.weekRangeStyle = style;
 
             // Week-range main header. It uses the same dark glass gradient and border colour as
-            // HJ.
+            // monthHeaderStyle.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -672,9 +672,9 @@ namespace A
                     Color.FromArgb(255, 87, 87, 87), 1.0
                 })));
             style.Seal();
-            FJ.BF = style;
+            glassTheme.weekRangeHeaderStyle = style;
 
-            // AF and NF are identical: 11-point white on flat grey with a top margin of 1. They
+            // weekRangeSubHeaderStyle and weekRangeWeekHeaderStyle are identical: 11-point white on flat grey with a top margin of 1. They
             // are separate Style instances, so one can be changed without affecting the other.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, 
@@ -700,7 +700,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(255, 94, 94, 94))));
             style.Seal();
-            FJ.AF = style;
+            glassTheme.weekRangeSubHeaderStyle = style;
 
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, 
@@ -726,9 +726,9 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(255, 94, 94, 94))));
             style.Seal();
-            FJ.NF = style;
+            glassTheme.weekRangeWeekHeaderStyle = style;
 
-            // Week-range cell settings. They are the same as MJ and use the same today brushes.
+            // Week-range cell settings. They are the same as monthDaySettings and use the same today brushes.
             style = new Style(typeof(CellSettings));
             style.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty,
                 "{MMMM d}"));
@@ -749,9 +749,9 @@ namespace A
             style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,
                 todayFillBrush));
             style.Seal();
-            FJ.OJ = style;
+            glassTheme.weekRangeCellSettings = style;
 
-            // Like XJ, but with no margin, so cells in this view have no gap between them.
+            // Like monthDaySettingsStyle, but with no margin, so cells in this view have no gap between them.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -776,7 +776,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, 
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             style.Seal();
-            FJ.IF = style;
+            glassTheme.weekRangeCellSettingsStyle = style;
 
             // ContentMargin 3 with right alignment keeps the text 3 units in from the right edge
             // of the header.
@@ -815,9 +815,9 @@ namespace A
                     Color.FromArgb(255, 133, 133, 133), 1.0
                 })));
             style.Seal();
-            FJ.JF = style;
+            glassTheme.weekRangeCellSettingsHeaderStyle = style;
 
-            // Same faint alpha-48 tint as UJ.
+            // Same faint alpha-48 tint as monthSelectedElementsStyle.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -850,9 +850,9 @@ namespace A
                     Color.FromArgb(48, 50, 50, 50), 1.0
                 })));
             style.Seal();
-            FJ.GF = style;
+            glassTheme.weekRangeSelectedElementsStyle = style;
 
-            // Green gradient header with the same right alignment and 3-unit content margin as JF.
+            // Green gradient header with the same right alignment and 3-unit content margin as weekRangeCellSettingsHeaderStyle.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -888,7 +888,7 @@ namespace A
                     Color.FromArgb(222, 57, 213, 18), 1.0
                 })));
             style.Seal();
-            FJ.RF = style;
+            glassTheme.weekRangeSelectedElementsHeaderStyle = style;
 
             // List view settings. Each cell is one day, so NumberOfCells 14 covers two weeks, of
             // which VisibleCells 7, one week, is on screen at a time.
@@ -948,7 +948,7 @@ namespace A
             style.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 
                 1));
             style.Seal();
-            FJ.VF = style;
+            glassTheme.listView = style;
 
             // List-view day style. ContentMargin 0.5 on each side insets the content by half a
             // unit.
@@ -986,10 +986,10 @@ namespace A
                     Color.FromArgb(255, 186, 186, 188), 1.0
                 })));
             style.Seal();
-            FJ.XF = style;
+            glassTheme.listViewStyle = style;
 
-            // KF and PF both keep a 1-unit border with a 0.5 content margin. KF uses the glass
-            // gradient, PF a flat grey.
+            // listViewHeaderStyle and listViewSubHeaderStyle both keep a 1-unit border with a 0.5 content margin. listViewHeaderStyle uses the glass
+            // gradient, listViewSubHeaderStyle a flat grey.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -1036,7 +1036,7 @@ namespace A
                     Color.FromArgb(255, 87, 87, 87), 1.0
                 })));
             style.Seal();
-            FJ.KF = style;
+            glassTheme.listViewHeaderStyle = style;
 
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1064,7 +1064,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, 
                 new SolidColorBrush(Color.FromArgb(255, 94, 94, 94))));
             style.Seal();
-            FJ.PF = style;
+            glassTheme.listViewSubHeaderStyle = style;
 
             // The only horizontal glass gradient among the headers, running left to right, (0,0.5)
             // to (1,0.5), so the hard edge at 0.49/0.51 runs vertically.
@@ -1103,9 +1103,9 @@ namespace A
                     Color.FromArgb(255, 87, 87, 87), 1.0
                 })));
             style.Seal();
-            FJ.HF = style;
+            glassTheme.listViewGroupHeaderStyle = style;
 
-            // List-view cell settings. They are the same as MJ and OJ.
+            // List-view cell settings. They are the same as monthDaySettings and weekRangeCellSettings.
             style = new Style(typeof(CellSettings));
             style.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty,
                 "{MMMM d}"));
@@ -1126,7 +1126,7 @@ namespace A
             style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,
                 todayFillBrush));
             style.Seal();
-            FJ.DF = style;
+            glassTheme.listViewCellSettings = style;
 
             // Margin 0.5 on every side leaves one unit between neighbouring cells.
             style = new Style(typeof(CalendarStyle));
@@ -1155,9 +1155,9 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, 
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             style.Seal();
-            FJ.WF = style;
+            glassTheme.listViewCellSettingsStyle = style;
 
-            // List-view header with only a bottom border, like KJ.
+            // List-view header with only a bottom border, like monthDaySettingsHeaderStyle.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -1193,7 +1193,7 @@ namespace A
                     Color.FromArgb(255, 133, 133, 133), 1.0
                 })));
             style.Seal();
-            FJ.MF = style;
+            glassTheme.listViewCellSettingsHeaderStyle = style;
 
             // ContentMargin 2 keeps the content 2 units inside the alpha-48 tint.
             style = new Style(typeof(CalendarStyle));
@@ -1229,9 +1229,9 @@ namespace A
                     Color.FromArgb(48, 50, 50, 50), 1.0
                 })));
             style.Seal();
-            FJ.QF = style;
+            glassTheme.listViewSelectedElementsStyle = style;
 
-            // List-view green header, with the same gradient as SJ and RF.
+            // List-view green header, with the same gradient as monthSelectedElementsHeaderStyle and weekRangeSelectedElementsHeaderStyle.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -1267,7 +1267,7 @@ namespace A
                     Color.FromArgb(222, 57, 213, 18), 1.0
                 })));
             style.Seal();
-            FJ.LF = style;
+            glassTheme.listViewSelectedElementsHeaderStyle = style;
             
             // Timetable settings.
             style = new Style(typeof(TimetableSettings));
@@ -1377,7 +1377,7 @@ namespace A
             style.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty,
                 45));
             style.Seal();
-            FJ.YF = style;
+            glassTheme.timetable = style;
 
             // Timetable day style. Its gradient runs left to right with a lighter middle stop at
             // 0.5.
@@ -1412,7 +1412,7 @@ namespace A
                     Color.FromArgb(255, 153, 153, 153), 1.0
                 })));
             style.Seal();
-            FJ.EF = style;
+            glassTheme.timetableStyle = style;
 
             // Timetable main header. It uses the vertical glass gradient of the other main
             // headers.
@@ -1459,7 +1459,7 @@ namespace A
                     Color.FromArgb(255, 87, 87, 87), 1.0
                 })));
             style.Seal();
-            FJ.ZF = style;
+            glassTheme.timetableHeaderStyle = style;
 
             // Flat-ended horizontal gradient: the first and last stops are equal and the middle
             // stop at 0.5 is lighter.
@@ -1497,7 +1497,7 @@ namespace A
                     Color.FromArgb(255, 94, 98, 107), 1.0
                 })));
             style.Seal();
-            FJ.CF = style;
+            glassTheme.timetableSubHeaderStyle = style;
 
             // Bold timeline header on the horizontal glass gradient. It is the only style here
             // with a white LineBrush.
@@ -1538,7 +1538,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
                 new SolidColorBrush(Colors.White)));
             style.Seal();
-            FJ.OF = style;
+            glassTheme.timetableTimelineStyle = style;
 
             // Background alpha 18, about 7% opaque, gives a very faint tint behind a 1-unit
             // border.
@@ -1568,7 +1568,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, 
                 new SolidColorBrush(Color.FromArgb(18, 0, 0, 0))));
             style.Seal();
-            FJ.TF = style;
+            glassTheme.timetableWorkTimeCellStyle = style;
 
             // Left-aligned cell style with a visible 1-unit border on a transparent background.
             style = new Style(typeof(CalendarStyle));
@@ -1595,9 +1595,9 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, 
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             style.Seal();
-            FJ.SF = style;
+            glassTheme.timetableCellStyle = style;
 
-            // Same faint alpha-48 tint as UJ, GF and QF.
+            // Same faint alpha-48 tint as monthSelectedElementsStyle, weekRangeSelectedElementsStyle and listViewSelectedElementsStyle.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -1628,7 +1628,7 @@ namespace A
                     Color.FromArgb(48, 50, 50, 50), 1.0
                 })));
             style.Seal();
-            FJ.IB = style;
+            glassTheme.timetableSelectedElementsStyle = style;
             
             // Resource view settings. Unlike the list view and the timetable, snapping is enabled
             // here, with a snap unit of one second.
@@ -1667,7 +1667,7 @@ namespace A
             style.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 
                 1));
             style.Seal();
-            FJ.RB = style;
+            glassTheme.resourceView = style;
 
             // Resource-view day style. The background runs left to right, but the FillBrush is the
             // vertical glass gradient.
@@ -1718,7 +1718,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
                 new SolidColorBrush(Color.FromArgb(255, 39, 44, 63))));
             style.Seal();
-            FJ.VB = style;
+            glassTheme.resourceViewCalendarStyle = style;
 
             // Background and FillBrush use the same stops in different directions: horizontal for
             // Background, vertical for FillBrush.
@@ -1770,9 +1770,9 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
                 new SolidColorBrush(Color.FromArgb(255, 39, 44, 63))));
             style.Seal();
-            FJ.DB = style;
+            glassTheme.resourceViewHeaderStyle = style;
 
-            // WB and MB are the same except for the gradient colours. Border (1,0,0,1) draws only
+            // resourceViewCellStyle and resourceViewWeekendStyle are the same except for the gradient colours. Border (1,0,0,1) draws only
             // the left and bottom edges, so neighbouring cells do not double their lines.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1806,7 +1806,7 @@ namespace A
                     Color.FromArgb(255, 186, 186, 188), 1.0
                 })));
             style.Seal();
-            FJ.WB = style;
+            glassTheme.resourceViewCellStyle = style;
 
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -1840,7 +1840,7 @@ namespace A
                     Color.FromArgb(255, 202, 202, 204), 1.0
                 })));
             style.Seal();
-            FJ.MB = style;
+            glassTheme.resourceViewWeekendStyle = style;
 
             // Same faint alpha-48 tint as the other *B day styles.
             style = new Style(typeof(CalendarStyle));
@@ -1873,7 +1873,7 @@ namespace A
                     Color.FromArgb(48, 50, 50, 50), 1.0
                 })));
             style.Seal();
-            FJ.XB = style;
+            glassTheme.resourceViewSelectedElementsStyle = style;
             
             // First timeline. Its unit is one year, while the label format "{dddd}" shows a
             // weekday name.
@@ -1894,7 +1894,7 @@ namespace A
             style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 
                 1));
             style.Seal();
-            FJ.KB = style;
+            glassTheme.resourceViewTopTimelineSettings = style;
 
             // A bottom margin of -1 makes the header overlap the line below it by one unit, so the
             // two 1-unit borders do not stack.
@@ -1935,7 +1935,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
                 new SolidColorBrush(Color.FromArgb(255, 39, 44, 63))));
             style.Seal();
-            FJ.PB = style;
+            glassTheme.resourceViewTopTimelineSettingsStyle = style;
 
             // Second timeline, with a unit of one month and the format "{dddd d}".
             style = new Style(typeof(TimelineSettings));
@@ -1954,9 +1954,9 @@ namespace A
             style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 
                 1));
             style.Seal();
-            FJ.HB = style;
+            glassTheme.resourceViewMiddleTimelineSettings = style;
 
-            // Same as PB, including the -1 bottom overlap.
+            // Same as resourceViewTopTimelineSettingsStyle, including the -1 bottom overlap.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -1994,7 +1994,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
                 new SolidColorBrush(Color.FromArgb(255, 39, 44, 63))));
             style.Seal();
-            FJ.QB = style;
+            glassTheme.resourceViewMiddleTimelineSettingsStyle = style;
 
             // Third timeline, with a unit of one day and a "{t}" time label.
             style = new Style(typeof(TimelineSettings));
@@ -2013,9 +2013,9 @@ namespace A
             style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 
                 1));
             style.Seal();
-            FJ.LB = style;
+            glassTheme.resourceViewBottomTimelineSettings = style;
 
-            // Same as PB and QB, but with margin 0, so it does not overlap the line below.
+            // Same as resourceViewTopTimelineSettingsStyle and resourceViewMiddleTimelineSettingsStyle, but with margin 0, so it does not overlap the line below.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -2053,7 +2053,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
                 new SolidColorBrush(Color.FromArgb(255, 39, 44, 63))));
             style.Seal();
-            FJ.YB = style;
+            glassTheme.resourceViewBottomTimelineSettingsStyle = style;
 
             // Item settings. The move and resize bands are both 5 units, and the padding is 2 on
             // every side.
@@ -2096,7 +2096,7 @@ namespace A
             style.Setters.Add(new Setter(ItemSettings.ShowItemIconsProperty,
                 true));
             style.Seal();
-            FJ.JB = style;
+            glassTheme.item = style;
 
             // First item style: blue border on all four sides, a blue gradient at alpha 222, and
             // the shared shadow.
@@ -2156,13 +2156,13 @@ namespace A
                 Utilities.CreateGradient(
                 Color.FromArgb(255, lineColor.R, lineColor.G, lineColor.B),
                 Color.FromArgb(0, lineColor.R, lineColor.G, lineColor.B), 0)));
-            // The frozen shadow instance is shared here and in BB, NB and GB.
+            // The frozen shadow instance is shared here and in itemSelectedItemStyle, itemPointedItemStyle and itemPointedSelectedItemStyle.
             style.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
             style.Setters.Add(new Setter(CalendarStyle.ForegroundEffectProperty, shadow));
             style.Seal();
-            FJ.FB = style;
+            glassTheme.itemStyle = style;
 
-            // Green item style. It is built the same way as FB, with an opaque gradient (alpha
+            // Green item style. It is built the same way as itemStyle, with an opaque gradient (alpha
             // 255).
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -2208,7 +2208,7 @@ namespace A
                 })));
             style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, 
                 new SolidColorBrush(Color.FromArgb(255, 21, 166, 7))));
-            // lineColor must be reassigned before this LineBrush. Otherwise it would keep FB's
+            // lineColor must be reassigned before this LineBrush. Otherwise it would keep itemStyle's
             // blue.
             lineColor = Color.FromArgb(255, 14, 116, 0);
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
@@ -2218,9 +2218,9 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
             style.Setters.Add(new Setter(CalendarStyle.ForegroundEffectProperty, shadow));
             style.Seal();
-            FJ.BB = style;
+            glassTheme.itemSelectedItemStyle = style;
 
-            // Lighter blue item style. Its gradient alpha is 223, one more than FB's 222.
+            // Lighter blue item style. Its gradient alpha is 223, one more than itemStyle's 222.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -2263,8 +2263,8 @@ namespace A
                     Color.FromArgb(223, 26, 84, 124), 0.6,
                     Color.FromArgb(223, 34, 207, 245), 1.0
                 })));
-            // The fill comes from CreateSolidBrush with one colour, not from a plain SolidColorBrush as in FB
-            // and BB.
+            // The fill comes from CreateSolidBrush with one colour, not from a plain SolidColorBrush as in itemStyle
+            // and itemSelectedItemStyle.
             style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, 
                 CreateSolidBrush(Color.FromArgb(255, 42, 134, 168))));
             lineColor = Color.FromArgb(255, 28, 84, 130);
@@ -2275,9 +2275,9 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
             style.Setters.Add(new Setter(CalendarStyle.ForegroundEffectProperty, shadow));
             style.Seal();
-            FJ.NB = style;
+            glassTheme.itemPointedItemStyle = style;
 
-            // Lighter green item style, paired with NB in the same way that BB is paired with FB.
+            // Lighter green item style, paired with itemPointedItemStyle in the same way that itemSelectedItemStyle is paired with itemStyle.
             style = new Style(typeof(CalendarStyle));
             style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
                 new FontFamily("Arial")));
@@ -2322,7 +2322,7 @@ namespace A
                 })));
             style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, 
                 CreateSolidBrush(Color.FromArgb(255, 46, 191, 32))));
-            // This is the last reassignment of lineColor, and GB's LineBrush uses this colour.
+            // This is the last reassignment of lineColor, and itemPointedSelectedItemStyle's LineBrush uses this colour.
             lineColor = Color.FromArgb(255, 39, 141, 25);
             style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, 
                 Utilities.CreateGradient(
@@ -2331,7 +2331,7 @@ namespace A
             style.Setters.Add(new Setter(CalendarStyle.EffectProperty, shadow));
             style.Setters.Add(new Setter(CalendarStyle.ForegroundEffectProperty, shadow));
             style.Seal();
-            FJ.GB = style;
+            glassTheme.itemPointedSelectedItemStyle = style;
         }
     }
 }

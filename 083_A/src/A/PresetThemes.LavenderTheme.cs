@@ -7,11 +7,11 @@ using Orientation = System.Windows.Controls.Orientation;
 
 namespace A {
 
-internal sealed partial class PresetThemes:CalendarTheme{private static void CreateLavenderTheme(){O=new PresetThemes();DropShadowEffect shadow=new DropShadowEffect();
-// CreateLavenderTheme fills the single shared O instance with the built-in default look, one sealed Style per part.
-// It builds a fresh PresetThemes every time it runs, so any earlier O is replaced rather than merged. The
-// shadow below is frozen so that one instance can serve as the Effect of all four item styles (FB,
-// BB, NB, GB). A frozen Freezable cannot be changed afterwards and can be read from any thread.
+internal sealed partial class PresetThemes:CalendarTheme{private static void CreateLavenderTheme(){lavenderTheme=new PresetThemes();DropShadowEffect shadow=new DropShadowEffect();
+// CreateLavenderTheme fills the single shared lavenderTheme instance with the built-in default look, one sealed Style per part.
+// It builds a fresh PresetThemes every time it runs, so any earlier lavenderTheme is replaced rather than merged. The
+// shadow below is frozen so that one instance can serve as the Effect of all four item styles (itemStyle,
+// itemSelectedItemStyle, itemPointedItemStyle, itemPointedSelectedItemStyle). A frozen Freezable cannot be changed afterwards and can be read from any thread.
 shadow.ShadowDepth=2;shadow.BlurRadius=7;shadow.Color=Color.FromArgb(255,215,215,225);shadow.Freeze();Color accent=Colors.Orange;Brush
 accentBrush=Brushes.Orange;Color clearAccent=Color.FromArgb(0,accent.R,accent.G,accent.B);Color halfAccent=Color.FromArgb(130,accent.R,accent.G,accent.B);Brush accentFill=Utilities.CreateGradient(clearAccent
 ,halfAccent,90);Brush nowBrush=Brushes.Orange;LinearGradientBrush nowGradient=Utilities.CreateGradient(Color.FromArgb(0,accent.R,accent.G,accent.B),Color.FromArgb(130,accent.R,accent.G,accent.B),
@@ -28,10 +28,10 @@ style.Setters.Add(new Setter(MonthSettings.WeekHeaderFormatProperty,LZJ.J(22689)
 // Leading and trailing week counts of 0 add no extra weeks around the month. Padding days from
 // neighbouring months still show because ShowPaddingDays is true.
 style.Setters.Add(new Setter(MonthSettings.LeadingWeekCountProperty,0));style.Setters.Add(new Setter(MonthSettings.TrailingWeekCountProperty,0));style.Setters.Add(new Setter(MonthSettings.CellLayoutProperty,
-MonthCellLayout.Grid));style.Seal();O.WJ=style;
+MonthCellLayout.Grid));style.Seal();lavenderTheme.month=style;
 // Every Style is sealed before the variable is reused for the next one. After Seal, adding a
 // setter throws, so each default must be complete at the point it is sealed. The 8-point style
-// stored in PJ is the first of several small-text styles that share the same font-family lookup,
+// stored in monthStyle is the first of several small-text styles that share the same font-family lookup,
 // LZJ.J(22953).
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
 FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,
@@ -40,8 +40,8 @@ TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignm
 HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,
 new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,
 new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,
-255,255,255),0d,Color.FromArgb(255,220,220,240),1d)));style.Seal();O.PJ=style;
-// HJ and QJ differ only in font weight (Bold versus Normal), foreground colour, and HJ also
+255,255,255),0d,Color.FromArgb(255,220,220,240),1d)));style.Seal();lavenderTheme.monthStyle=style;
+// monthHeaderStyle and monthSubHeaderStyle differ only in font weight (Bold versus Normal), foreground colour, and monthHeaderStyle also
 // setting FillBrush. Both use the same 220,220,240 to 160,170,220 gradient, so header parts look
 // the same apart from the text.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
@@ -52,7 +52,7 @@ new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushPropert
 TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,
 HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,
 240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb
-(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();O.HJ=style;
+(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();lavenderTheme.monthHeaderStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
 FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,
 FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProperty,new SolidColorBrush(Colors.SlateBlue)));style.Setters.Add(new
@@ -61,17 +61,17 @@ FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProper
 .LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new
  Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));
-style.Seal();O.QJ=style;
-// MJ uses a HeaderSize of 0, which takes the per-cell header out of the month-view cells entirely.
-// The month-range CellSettings in OJ and DF use 20 instead. The three format properties all use
+style.Seal();lavenderTheme.monthSubHeaderStyle=style;
+// monthDaySettings uses a HeaderSize of 0, which takes the per-cell header out of the month-view cells entirely.
+// The month-range CellSettings in weekRangeCellSettings and listViewCellSettings use 20 instead. The three format properties all use
 // the same LZJ.J(22705) string, so first-of-month, first-of-year and ordinary days are labelled
 // alike.
 style=new Style(typeof(CellSettings));style.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty,LZJ.J(22705)));
 style.Setters.Add(new Setter(CellSettings.FirstDayOfYearFormatProperty,LZJ.J(22705)));style.Setters.Add(new Setter(CellSettings.GeneralFormatProperty,LZJ.J(22705)));
 style.Setters.Add(new Setter(CellSettings.HeaderPositionProperty,Position.Top));style.Setters.Add(new Setter(CellSettings.HeaderSizeProperty,0));style.Setters.Add(new
  Setter(CellSettings.RotateHeaderProperty,false));style.Setters.Add(new Setter(CellSettings.ShowTodayProperty,true));style.Setters.Add(new Setter(CellSettings.TodayBrushProperty,
-accentBrush));style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,accentFill));style.Seal();O.MJ=style;
-// XJ and LJ are identical apart from the foreground colour: DarkSlateBlue here, and the lighter
+accentBrush));style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,accentFill));style.Seal();lavenderTheme.monthDaySettings=style;
+// monthDaySettingsStyle and monthPaddingDaysStyle are identical apart from the foreground colour: DarkSlateBlue here, and the lighter
 // 160,160,200 there. They likely separate ordinary cells from padding cells, but only the colour
 // differs in this code.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
@@ -81,8 +81,8 @@ FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProper
 .Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,
 new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,
 new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,200,200,240))));style.Setters.Add
-(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.XJ=style;
-// KJ and YJ form the 11-point pair matching XJ and LJ, again differing only in foreground colour.
+(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.monthDaySettingsStyle=style;
+// monthDaySettingsHeaderStyle and monthPaddingDaysHeaderStyle form the 11-point pair matching monthDaySettingsStyle and monthPaddingDaysStyle, again differing only in foreground colour.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));
 style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));
 style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProperty,Brushes.DarkSlateBlue));
@@ -90,7 +90,7 @@ style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness(0)));sty
 0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new
  SolidColorBrush(Color.FromArgb(255,200,200,240))));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(
 new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,
-HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.KJ
+HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.monthDaySettingsHeaderStyle
 =style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new
  Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new
@@ -100,7 +100,7 @@ TextAlignment.Left));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmen
 .HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness(0)));style.Setters.Add(new
  Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters
 .Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,200,200,240))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
-new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.LJ=style;
+new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.monthPaddingDaysStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
 FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,
@@ -109,8 +109,8 @@ FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProper
  Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Color
 .FromArgb(255,200,200,240))));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));
-style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.YJ=style;
-// UJ's gradient uses an alpha of 48 (about 19% of 255) at both stops. The part is drawn as a light
+style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.monthPaddingDaysHeaderStyle=style;
+// monthSelectedElementsStyle's gradient uses an alpha of 48 (about 19% of 255) at both stops. The part is drawn as a light
 // darkening over the content below rather than an opaque fill.
 style=new Style(typeof(CalendarStyle));
 style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));
@@ -121,8 +121,8 @@ VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.Horizontal
  Setter(CalendarStyle.MarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(
 new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.SteelBlue));
 style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(48,0,0,0),0d,Color.FromArgb(48,50,50,
-50),1d)));style.Seal();O.UJ=style;
-// SJ uses a solid blue at alpha 40, which is about 16% opacity. This gives a faint blue tint that
+50),1d)));style.Seal();lavenderTheme.monthSelectedElementsStyle=style;
+// monthSelectedElementsHeaderStyle uses a solid blue at alpha 40, which is about 16% opacity. This gives a faint blue tint that
 // lets cell content stay readable.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));
 style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters
@@ -132,7 +132,7 @@ new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginPrope
 new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.SteelBlue));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,
 TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(
-40,0,0,255))));style.Seal();O.SJ=style;
+40,0,0,255))));style.Seal();lavenderTheme.monthSelectedElementsHeaderStyle=style;
 // MonthRangeSettings keeps one invariant: 2 months per row × 2 visible rows = 4 months, which
 // matches NumberOfMonths 4 and ScrollInterval 4. With these values, one scroll step replaces the
 // whole visible page. Changing one of these numbers without the others makes a scroll step overlap
@@ -142,7 +142,7 @@ style=new Style(typeof(MonthRangeSettings));style.Setters.Add(new Setter(MonthRa
 .MonthSpacingProperty,new Thickness(1)));style.Setters.Add(new Setter(MonthRangeSettings.MonthsPerRowProperty,2));style.Setters.Add(new Setter(MonthRangeSettings
 .NumberOfMonthsProperty,4));style.Setters.Add(new Setter(MonthRangeSettings.ScrollIntervalProperty,4));style.Setters.Add(new Setter(MonthRangeSettings.TitleFormatProperty,
 LZJ.J(22789)));style.Setters.Add(new Setter(MonthRangeSettings.TitleSeparatorProperty,LZJ.J(22710)));style.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty,
-2));style.Seal();O.EJ=style;
+2));style.Seal();lavenderTheme.monthRange=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));
 style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters
 .Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Normal));
@@ -151,7 +151,7 @@ style.Setters.Add(new Setter(CalendarStyle.ForegroundProperty,Brushes.SlateBlue)
 HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,
 new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,
 new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb
-(255,255,255,255),0d,Color.FromArgb(255,220,220,240),1d)));style.Seal();O.ZJ=style;
+(255,255,255,255),0d,Color.FromArgb(255,220,220,240),1d)));style.Seal();lavenderTheme.monthRangeStyle=style;
 // CB is the only header style with an outer Margin of 1. This leaves a one-unit gap around each
 // month header in the month-range grid.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
@@ -163,7 +163,7 @@ new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushPropert
 .TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add
 (new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new
  Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,
-EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();O.CJ=style;
+EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();lavenderTheme.monthRangeHeaderStyle=style;
 // WeekRangeSettings shows 5 rows × 1 column, one week per row. OddMonths is transparent (alpha 0)
 // and EvenMonths is a solid 210,210,240, so alternating months are told apart only by the
 // even-month tint.
@@ -177,7 +177,7 @@ true));style.Setters.Add(new Setter(WeekRangeSettings.TitleFormatProperty,LZJ.J(
 LZJ.J(22710)));style.Setters.Add(new Setter(WeekRangeSettings.ViewStyleProperty,WeekRangeViewStyle.WeekPerRow));style.Setters.Add(new Setter(WeekRangeSettings.VisibleColumnsProperty,
 1));style.Setters.Add(new Setter(WeekRangeSettings.VisibleRowsProperty,5));style.Setters.Add(new Setter(WeekRangeSettings.WeekHeaderPositionProperty,MonthWeekHeaderStyle.None));
 style.Setters.Add(new Setter(WeekRangeSettings.WeekNumbersHeaderWidthProperty,16));style.Setters.Add(new Setter(WeekRangeSettings.WeekHeaderFormatProperty,
-LZJ.J(22689)));style.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty,false));style.Seal();O.TJ=style;
+LZJ.J(22689)));style.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty,false));style.Seal();lavenderTheme.weekRange=style;
 // A ContentMargin of (0,0,1,1) trims one unit from the right and bottom of the content. This keeps
 // the content clear of the neighbouring cells' borders.
 style=new Style(typeof(CalendarStyle));
@@ -188,7 +188,7 @@ style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.C
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,
 new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0,0,1,1)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,
 new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle
-.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,255,255,255),0d,Color.FromArgb(255,220,220,240),1d)));style.Seal();O.FF=style;
+.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,255,255,255),0d,Color.FromArgb(255,220,220,240),1d)));style.Seal();lavenderTheme.weekRangeStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle
 .FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,
 FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Bold));style.Setters.Add(new Setter(CalendarStyle.ForegroundProperty,
@@ -198,7 +198,7 @@ new SolidColorBrush(Colors.DarkSlateBlue)));style.Setters.Add(new Setter(Calenda
 style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,
 HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,
 240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb
-(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();O.BF=style;
+(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();lavenderTheme.weekRangeHeaderStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle
 .FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle
 .FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle
@@ -207,7 +207,7 @@ style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyl
 .Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush
 (Colors.LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
-.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();O.AF=style;
+.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();lavenderTheme.weekRangeSubHeaderStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle
 .FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,
 FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Bold));style.Setters.Add(new Setter(CalendarStyle.ForegroundProperty,
@@ -216,15 +216,15 @@ new SolidColorBrush(Colors.DarkSlateBlue)));style.Setters.Add(new Setter(Calenda
 .BorderBrushProperty,new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));
 style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,
 HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,
-240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();O.NF=style;
-// OJ and DF use LZJ.J(22899) for the first day of a month, unlike the other days. This lets the
+240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();lavenderTheme.weekRangeWeekHeaderStyle=style;
+// weekRangeCellSettings and listViewCellSettings use LZJ.J(22899) for the first day of a month, unlike the other days. This lets the
 // first of each month be labelled differently within a run of weeks.
 style=new Style(typeof(CellSettings));style.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty,
 LZJ.J(22899)));style.Setters.Add(new Setter(CellSettings.FirstDayOfYearFormatProperty,LZJ.J(22705)));style.Setters.Add(new Setter(CellSettings.GeneralFormatProperty,
 LZJ.J(22705)));style.Setters.Add(new Setter(CellSettings.HeaderPositionProperty,Position.Top));style.Setters.Add(new Setter(CellSettings.HeaderSizeProperty,
 20));style.Setters.Add(new Setter(CellSettings.RotateHeaderProperty,false));style.Setters.Add(new Setter(CellSettings.ShowTodayProperty,true));style.Setters.Add(new
- Setter(CellSettings.TodayBrushProperty,accentBrush));style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,accentFill));style.Seal();O.OJ=style;
-// IF, GF, WF and QF use a Margin of (0,0,-1,-1) together with a BorderThickness of 1. Each cell
+ Setter(CellSettings.TodayBrushProperty,accentBrush));style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty,accentFill));style.Seal();lavenderTheme.weekRangeCellSettings=style;
+// weekRangeCellSettingsStyle, weekRangeSelectedElementsStyle, listViewCellSettingsStyle and listViewSelectedElementsStyle use a Margin of (0,0,-1,-1) together with a BorderThickness of 1. Each cell
 // extends one unit past its right and bottom edge, so when cells sit edge to edge, neighbouring
 // borders overlap into a single line instead of forming a two-unit line.
 style=new Style(typeof(CalendarStyle));
@@ -235,10 +235,10 @@ style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Normal
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .MarginProperty,new Thickness(0,0,-1,-1)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle
 .BorderThicknessProperty,new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,200,200,
-240))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.IF=style;
-// JF and RF are the cell-header text styles. They align to the top-right, with a ContentMargin
-// right inset of 2 that keeps the text off the cell's edge. JF is transparent, while RF carries
-// the same 40-alpha blue tint as GF.
+240))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.weekRangeCellSettingsStyle=style;
+// weekRangeCellSettingsHeaderStyle and weekRangeSelectedElementsHeaderStyle are the cell-header text styles. They align to the top-right, with a ContentMargin
+// right inset of 2 that keeps the text off the cell's edge. weekRangeCellSettingsHeaderStyle is transparent, while weekRangeSelectedElementsHeaderStyle carries
+// the same 40-alpha blue tint as weekRangeSelectedElementsStyle.
 style=new Style(typeof(
 CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,
 11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles
@@ -247,7 +247,7 @@ style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness(0,0,0,0)
 style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Color
 .FromArgb(255,200,200,240))));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .VerticalAlignmentProperty,VerticalAlignment.Top));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Right));style.Setters
-.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.JF=style;
+.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.weekRangeCellSettingsHeaderStyle=style;
 style=new Style(typeof(CalendarStyle));
 style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));
 style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));
@@ -256,7 +256,7 @@ style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.C
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .MarginProperty,new Thickness(0,0,-1,-1)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle
 .BorderThicknessProperty,new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.SteelBlue));style.Setters.Add(new Setter(CalendarStyle
-.BackgroundProperty,new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();O.GF=style;
+.BackgroundProperty,new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();lavenderTheme.weekRangeSelectedElementsStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle
 .FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle
 .FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle
@@ -265,7 +265,7 @@ style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyl
 0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes
 .SteelBlue));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,
 VerticalAlignment.Top));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Right));style.Setters.Add(new Setter(CalendarStyle
-.BackgroundProperty,new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();O.RF=style;
+.BackgroundProperty,new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();lavenderTheme.weekRangeSelectedElementsHeaderStyle=style;
 // ListViewSettings shows 7 of its 14 cells at a time, and ScrollStep 1 moves by one cell. Both the
 // even-week and odd-week brushes are null, so weeks get no alternating tint.
 style=new Style(typeof(ListViewSettings));style.Setters.Add(new Setter(ListViewSettings
@@ -282,7 +282,7 @@ true));style.Setters.Add(new Setter(ListViewSettings.ScrollStepProperty,1));styl
 // default.
 style.Setters.Add(new Setter(ListViewSettings.SnapUnitCountProperty,1));style.Setters.Add(new Setter(ListViewSettings.TotalLaneCountProperty,0));style.Setters.Add
 (new Setter(ListViewSettings.TitleFormatProperty,LZJ.J(22821)));style.Setters.Add(new Setter(ListViewSettings.VisibleCellsProperty,7));style.Setters.Add(new
- Setter(ListViewSettings.HeaderSizeProperty,36));style.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty,1));style.Seal();O.VF=style;
+ Setter(ListViewSettings.HeaderSizeProperty,36));style.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty,1));style.Seal();lavenderTheme.listView=style;
 style=new Style(typeof
 (CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,
 8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles
@@ -292,7 +292,7 @@ VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.Horizontal
 .MarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0,0,1,1)));style.Setters.Add(new Setter(CalendarStyle
 .BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Colors.LightSteelBlue)));
 style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,255,255,255),0d,Color.FromArgb(255,
-220,220,240),1d)));style.Seal();O.XF=style;
+220,220,240),1d)));style.Seal();lavenderTheme.listViewStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J
 (22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));
 style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Bold));
@@ -302,9 +302,9 @@ new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushPropert
 .TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add
 (new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new
  Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,
-EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();O.KF=style;
-// PF uses a solid 160,170,220 background, which matches only the end colour of the header gradient
-// used by HF. It is therefore a flat variant of the same palette.
+EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();lavenderTheme.listViewHeaderStyle=style;
+// listViewSubHeaderStyle uses a solid 160,170,220 background, which matches only the end colour of the header gradient
+// used by listViewGroupHeaderStyle. It is therefore a flat variant of the same palette.
 style=new Style(typeof(
 CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,
 11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles
@@ -314,7 +314,7 @@ CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,ne
 .BorderBrushProperty,new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));
 style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,
 HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(255,160,170,220))));style.Seal
-();O.PF=style;
+();lavenderTheme.listViewSubHeaderStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(
 new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new
  Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Bold));style.Setters.Add(
@@ -323,13 +323,13 @@ new Setter(CalendarStyle.ForegroundProperty,new SolidColorBrush(Colors.DarkSlate
 new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle
 .TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add
 (new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new
- Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();O.HF=style;
+ Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Seal();lavenderTheme.listViewGroupHeaderStyle=style;
 style=new Style(typeof(CellSettings));
 style.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty,LZJ.J(22899)));style.Setters.Add(new Setter(CellSettings.FirstDayOfYearFormatProperty,
 LZJ.J(22705)));style.Setters.Add(new Setter(CellSettings.GeneralFormatProperty,LZJ.J(22705)));style.Setters.Add(new Setter(CellSettings.HeaderPositionProperty,
 Position.Top));style.Setters.Add(new Setter(CellSettings.HeaderSizeProperty,20));style.Setters.Add(new Setter(CellSettings.RotateHeaderProperty,false));style.Setters
 .Add(new Setter(CellSettings.ShowTodayProperty,true));style.Setters.Add(new Setter(CellSettings.TodayBrushProperty,accentBrush));style.Setters.Add(new Setter(CellSettings
-.TodayFillBrushProperty,accentFill));style.Seal();O.DF=style;
+.TodayFillBrushProperty,accentFill));style.Seal();lavenderTheme.listViewCellSettings=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J
 (22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));
 style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Normal));
@@ -338,7 +338,7 @@ TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignm
 .HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness(0,0,-1,-1)));style.Setters.Add
 (new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(1)));
 style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,200,200,240))));style.Setters.Add(new Setter(CalendarStyle
-.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.WF=style;
+.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.listViewCellSettingsStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle
 .FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle
 .FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle
@@ -347,7 +347,7 @@ style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyl
 (CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Color.FromArgb(
 255,200,200,240))));style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,
 VerticalAlignment.Top));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Right));style.Setters.Add(new Setter(CalendarStyle
-.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.MF=style;
+.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.listViewCellSettingsHeaderStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle
 .FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle
 .FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle
@@ -356,7 +356,7 @@ style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyl
 (new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness
 (0,0,-1,-1)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,
 new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.SteelBlue));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
-new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();O.QF=style;
+new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();lavenderTheme.listViewSelectedElementsStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
 FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,
@@ -365,7 +365,7 @@ FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProper
  Setter(CalendarStyle.BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.SteelBlue));style.Setters
 .Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment
 .Top));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Right));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
-new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();O.LF=style;
+new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();lavenderTheme.listViewSelectedElementsHeaderStyle=style;
 // TimetableSettings. StartTime 0 and EndTime 1440 (24 × 60) cover the full range. Work time runs
 // from 8 to 17 hours, which marks 9 hours as working time inside that range.
 style=new Style(typeof(TimetableSettings));style.Setters.Add(new Setter(TimetableSettings.EnableCollisionsProperty,
@@ -394,7 +394,7 @@ TimeUnit.Second));style.Setters.Add(new Setter(TimetableSettings.SnapUnitCountPr
 .FromHours(17)));style.Setters.Add(new Setter(TimetableSettings.WorkTimeStartProperty,System.TimeSpan.FromHours(8)));style.Setters.Add(new Setter(TimetableSettings
 .CellSizeProperty,25));style.Setters.Add(new Setter(TimetableSettings.ColumnBandSizeProperty,4));style.Setters.Add(new Setter(TimetableSettings.DayHeaderMinSizeProperty,
 20));style.Setters.Add(new Setter(TimetableSettings.AJ,20));style.Setters.Add(new Setter(TimetableSettings.MainHeaderSizeProperty,24));style.Setters.Add(new Setter(
-TimetableSettings.SubHeaderSizeProperty,24));style.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty,45));style.Seal();O.YF=style;
+TimetableSettings.SubHeaderSizeProperty,24));style.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty,45));style.Seal();lavenderTheme.timetable=style;
 style=new Style(typeof(
 CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,
 8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles
@@ -403,7 +403,7 @@ CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,ne
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .MarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle
 .BorderThicknessProperty,new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Colors.LightSteelBlue)));
-style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(255,220,220,240))));style.Seal();O.EF=style;
+style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(255,220,220,240))));style.Seal();lavenderTheme.timetableStyle=style;
 style=new Style(typeof(
 CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,
 11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles
@@ -414,7 +414,7 @@ new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(Calend
 .VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));
 style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,
 160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color
-.FromArgb(255,160,170,220),1d)));style.Seal();O.ZF=style;
+.FromArgb(255,160,170,220),1d)));style.Seal();lavenderTheme.timetableHeaderStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily
 (LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));
 style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Bold));
@@ -423,8 +423,8 @@ new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginPrope
 new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(CalendarStyle
 .TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add
 (new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush
-(Color.FromArgb(255,160,170,220))));style.Seal();O.CF=style;
-// In OF, the gradient points run from (0,0.5) to (1,0.5), across the width instead of down the
+(Color.FromArgb(255,160,170,220))));style.Seal();lavenderTheme.timetableSubHeaderStyle=style;
+// In timetableTimelineStyle, the gradient points run from (0,0.5) to (1,0.5), across the width instead of down the
 // height as in the header styles. This suits the timeline column.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new
  FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,10d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
@@ -435,8 +435,8 @@ FontWeights.Bold));style.Setters.Add(new Setter(CalendarStyle.ForegroundProperty
 style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,
 VerticalAlignment.Top));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Right));style.Setters.Add(new Setter(CalendarStyle
 .BackgroundProperty,EB(new Point(0,0.5),new Point(1,0.5),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new
- Setter(CalendarStyle.LineBrushProperty,Brushes.SteelBlue));style.Seal();O.OF=style;
-// TF is the only style with a different font-family lookup, LZJ.J(22810). It also has white text
+ Setter(CalendarStyle.LineBrushProperty,Brushes.SteelBlue));style.Seal();lavenderTheme.timetableTimelineStyle=style;
+// timetableWorkTimeCellStyle is the only style with a different font-family lookup, LZJ.J(22810). It also has white text
 // on a transparent background, so it relies on whatever is drawn beneath it for contrast.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22810))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
@@ -446,7 +446,7 @@ FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProper
 .BorderThicknessProperty,new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.LightSteelBlue));style.Setters.Add(new Setter
 (CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,VerticalAlignment.Center));
 style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
-new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.TF=style;
+new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.timetableWorkTimeCellStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
 FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,
@@ -455,8 +455,8 @@ FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProper
 (new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness
 (0,0,0,0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,
 new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.LightSteelBlue));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
-new SolidColorBrush(Color.FromArgb(255,210,210,240))));style.Seal();O.SF=style;
-// IB sets only a bottom Margin of -1. This overlaps borders vertically while leaving horizontal
+new SolidColorBrush(Color.FromArgb(255,210,210,240))));style.Seal();lavenderTheme.timetableCellStyle=style;
+// timetableSelectedElementsStyle sets only a bottom Margin of -1. This overlaps borders vertically while leaving horizontal
 // neighbours apart.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
@@ -466,7 +466,7 @@ TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignm
 .HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.MarginProperty,new Thickness(0,0,0,-1)));style.Setters.Add
 (new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty,new Thickness(1)));
 style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.SteelBlue));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush
-(Color.FromArgb(40,0,0,255))));style.Seal();O.IB=style;
+(Color.FromArgb(40,0,0,255))));style.Seal();lavenderTheme.timetableSelectedElementsStyle=style;
 // ItemSettings. MoveBandSize and ResizeBandSize are both 5, so the grab zones for moving and
 // resizing an item are equally thick. The item Size of 18 plus 2 units of Padding on each side
 // leaves 14 units of content height.
@@ -479,8 +479,8 @@ ItemSettings.ResizeBandSizeProperty,5));style.Setters.Add(new Setter(ItemSetting
 true));style.Setters.Add(new Setter(ItemSettings.ShowRecurrenceIconsProperty,true));style.Setters.Add(new Setter(ItemSettings.ShowReminderIconsProperty,true));
 // ItemSettings.W, V and J are set by field like the timetable's short-named properties. All three
 // are true.
-style.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty,true));style.Setters.Add(new Setter(ItemSettings.J,true));style.Seal();O.JB=style;
-// FB, BB, NB and GB are the four appointment item looks. Each one sets all four side border
+style.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty,true));style.Setters.Add(new Setter(ItemSettings.J,true));style.Seal();lavenderTheme.item=style;
+// itemStyle, itemSelectedItemStyle, itemPointedItemStyle and itemPointedSelectedItemStyle are the four appointment item looks. Each one sets all four side border
 // brushes to the same colour as BorderBrush, so no side differs unless a caller overrides one.
 // Each also shares the single frozen shadow.
 style=new Style(typeof(
@@ -497,8 +497,8 @@ style.Setters.Add(new Setter(CalendarStyle.TopBorderBrushProperty,new SolidColor
  SolidColorBrush(Color.FromArgb(255,130,140,255))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),
 Color.FromArgb(222,220,220,240),0d,Color.FromArgb(222,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,new SolidColorBrush
 (Color.FromArgb(255,170,180,255))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,130,140,255),Color.FromArgb(0,
-130,140,255),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();O.FB=style;
-// BB is the orange counterpart to FB. It uses a brown 128,64,0 foreground on an orange gradient,
+130,140,255),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();lavenderTheme.itemStyle=style;
+// itemSelectedItemStyle is the orange counterpart to itemStyle. It uses a brown 128,64,0 foreground on an orange gradient,
 // and its border and fill are built from the 255,96,0 and 255,128,32 values.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle
 .FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle
@@ -514,9 +514,9 @@ VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.Horizontal
 style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,254,141,75),0d,Color.FromArgb(255,255,
 198,130),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,new SolidColorBrush(Color.FromArgb(255,255,128,32))));style.Setters.Add(new Setter
 (CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,255,96,0),Color.FromArgb(0,255,96,0),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,
-shadow));style.Seal();O.BB=style;
-// NB and GB wrap their fill colour with CreateSolidBrush instead of creating a SolidColorBrush directly, as FB
-// and BB do. Their background alpha is 223 rather than FB's 222.
+shadow));style.Seal();lavenderTheme.itemSelectedItemStyle=style;
+// itemPointedItemStyle and itemPointedSelectedItemStyle wrap their fill colour with CreateSolidBrush instead of creating a SolidColorBrush directly, as itemStyle
+// and itemSelectedItemStyle do. Their background alpha is 223 rather than itemStyle's 222.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters
 .Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(
 new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Normal));style.Setters.Add(
@@ -530,7 +530,7 @@ new SolidColorBrush(Color.FromArgb(255,90,110,200))));style.Setters.Add(new Sett
 new Setter(CalendarStyle.BottomBorderBrushProperty,new SolidColorBrush(Color.FromArgb(255,90,110,200))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,
 EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(223,210,210,240),0d,Color.FromArgb(223,150,160,220),1d)));style.Setters.Add(new Setter(CalendarStyle
 .FillBrushProperty,CreateSolidBrush(Color.FromArgb(255,170,180,255))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,90,110,200),
-Color.FromArgb(0,90,110,200),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();O.NB=style;
+Color.FromArgb(0,90,110,200),0)));style.Setters.Add(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();lavenderTheme.itemPointedItemStyle=style;
 style=new Style(typeof(CalendarStyle));
 style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));
 style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles
@@ -545,7 +545,7 @@ new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new Setter
 new SolidColorBrush(Color.FromArgb(255,240,80,0))));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),
 Color.FromArgb(255,250,130,70),0d,Color.FromArgb(255,250,180,120),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,CreateSolidBrush(Color.FromArgb(255,
 255,128,32))));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Utilities.CreateGradient(Color.FromArgb(255,240,80,0),Color.FromArgb(0,240,80,0),0)));style.Setters.Add
-(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();O.GB=style;
+(new Setter(CalendarStyle.EffectProperty,shadow));style.Seal();lavenderTheme.itemPointedSelectedItemStyle=style;
 // ResourceViewSettings snaps to whole days with a snap count of 1, and shows two timelines. The
 // 80-unit row header is wider than the 50-unit cell, so resource names get more room than a single
 // time cell.
@@ -556,7 +556,7 @@ style=new Style(typeof(ResourceViewSettings));style.Setters.Add(new Setter(Resou
 TimeUnit.Day));style.Setters.Add(new Setter(ResourceViewSettings.TimelinesProperty,2));style.Setters.Add(new Setter(ResourceViewSettings.ViewStyleProperty,ResourceViewStyle
 .Lanes));style.Setters.Add(new Setter(ResourceViewSettings.TickSizeProperty,7));style.Setters.Add(new Setter(ResourceViewSettings.CellSizeProperty,50));style.Setters
 .Add(new Setter(ResourceViewSettings.LaneSizeProperty,26));style.Setters.Add(new Setter(ResourceViewSettings.MinItemSizeProperty,15));style.Setters.Add(new
- Setter(ResourceViewSettings.RowHeaderSizeProperty,80));style.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty,1));style.Seal();O.RB=style;
+ Setter(ResourceViewSettings.RowHeaderSizeProperty,80));style.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty,1));style.Seal();lavenderTheme.resourceView=style;
 style=new
  Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle
 .FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,
@@ -567,8 +567,8 @@ VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.Horizontal
 .BorderThicknessProperty,new Thickness(1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,new SolidColorBrush(Colors.LightSteelBlue)));
 style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(255,220,220,240))));style.Setters.Add(new Setter(CalendarStyle
 .FillBrushProperty,EB(new Point(0,0.5),new Point(1,0.5),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new
- Setter(CalendarStyle.LineBrushProperty,Brushes.SteelBlue));style.Seal();O.VB=style;
-// DB's BorderThickness of (1,0,1,1) omits only the top edge, so it can sit directly under another
+ Setter(CalendarStyle.LineBrushProperty,Brushes.SteelBlue));style.Seal();lavenderTheme.resourceViewCalendarStyle=style;
+// resourceViewHeaderStyle's BorderThickness of (1,0,1,1) omits only the top edge, so it can sit directly under another
 // part without drawing a double line there.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,10d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
@@ -579,8 +579,8 @@ FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProper
 style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty,
 VerticalAlignment.Top));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Right));style.Setters.Add(new Setter(CalendarStyle
 .BackgroundProperty,EB(new Point(0,0.5),new Point(1,0.5),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new
- Setter(CalendarStyle.LineBrushProperty,Brushes.SteelBlue));style.Seal();O.DB=style;
-// WB and MB draw only the left and bottom borders. When cells are placed in a row or grid, each
+ Setter(CalendarStyle.LineBrushProperty,Brushes.SteelBlue));style.Seal();lavenderTheme.resourceViewHeaderStyle=style;
+// resourceViewCellStyle and resourceViewWeekendStyle draw only the left and bottom borders. When cells are placed in a row or grid, each
 // neighbour supplies the missing right and top edge.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
@@ -590,7 +590,7 @@ FontWeights.Normal));style.Setters.Add(new Setter(CalendarStyle.ForegroundProper
 (new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .MarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle
 .BorderThicknessProperty,new Thickness(1,0,0,1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.LightSteelBlue));style.Setters.Add(
-new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(255,210,210,240))));style.Seal();O.WB=style;
+new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(255,210,210,240))));style.Seal();lavenderTheme.resourceViewCellStyle=style;
 style=new Style(typeof(CalendarStyle));
 style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));
 style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));
@@ -599,7 +599,7 @@ style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Normal
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .MarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle
 .BorderThicknessProperty,new Thickness(1,0,0,1)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.LightSteelBlue));style.Setters.Add(
-new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.MB=style;
+new Setter(CalendarStyle.BackgroundProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.resourceViewWeekendStyle=style;
 style=new Style(typeof(CalendarStyle));style.Setters
 .Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,8d));style.Setters
 .Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));
@@ -608,17 +608,17 @@ style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.C
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle
 .MarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle
 .BorderThicknessProperty,new Thickness(0)));style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty,Brushes.SteelBlue));style.Setters.Add(new Setter(CalendarStyle
-.BackgroundProperty,new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();O.XB=style;
-// The three TimelineSettings in KB, HB and LB differ only in the format string and in the unit:
+.BackgroundProperty,new SolidColorBrush(Color.FromArgb(40,0,0,255))));style.Seal();lavenderTheme.resourceViewSelectedElementsStyle=style;
+// The three TimelineSettings in resourceViewTopTimelineSettings, resourceViewMiddleTimelineSettings and resourceViewBottomTimelineSettings differ only in the format string and in the unit:
 // one year, one month or one day. Each has a unit count of 1. Together they form the stacked ruler
 // for the timeline view.
 style=new Style(typeof(TimelineSettings));style.Setters.Add(new Setter
 (TimelineSettings.FormatProperty,LZJ.J(20798)));style.Setters.Add(new Setter(TimelineSettings.NowBrushProperty,nowBrush));style.Setters.Add(new Setter(TimelineSettings
 .NowFillBrushProperty,nowFill));style.Setters.Add(new Setter(TimelineSettings.ShowCurrentTimeProperty,true));style.Setters.Add(new Setter(TimelineSettings.SizeProperty,
-24));style.Setters.Add(new Setter(TimelineSettings.UnitProperty,TimeUnit.Year));style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty,1));style.Seal();O.KB
+24));style.Setters.Add(new Setter(TimelineSettings.UnitProperty,TimeUnit.Year));style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty,1));style.Seal();lavenderTheme.resourceViewTopTimelineSettings
 =style;
-// PB, QB and YB are the timeline header styles. A Margin of -1 at the bottom overlaps the row
-// below by one unit. PB and QB use a transparent LineBrush, while YB draws SteelBlue lines.
+// resourceViewTopTimelineSettingsStyle, resourceViewMiddleTimelineSettingsStyle and resourceViewBottomTimelineSettingsStyle are the timeline header styles. A Margin of -1 at the bottom overlaps the row
+// below by one unit. resourceViewTopTimelineSettingsStyle and resourceViewMiddleTimelineSettingsStyle use a transparent LineBrush, while resourceViewBottomTimelineSettingsStyle draws SteelBlue lines.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter
 (CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle
 .FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,FontWeights.Bold));style.Setters.Add(new Setter(CalendarStyle
@@ -629,12 +629,12 @@ TextAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.VerticalAlignm
 .HorizontalAlignmentProperty,HorizontalAlignment.Left));style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),
 Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,EB(new Point(0.5,0),new
  Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,new SolidColorBrush
-(Color.FromArgb(0,0,0,0))));style.Seal();O.PB=style;
-// HB is the middle ruler with a month unit, between KB's year unit and LB's day unit.
+(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.resourceViewTopTimelineSettingsStyle=style;
+// resourceViewMiddleTimelineSettings is the middle ruler with a month unit, between resourceViewTopTimelineSettings's year unit and resourceViewBottomTimelineSettings's day unit.
 style=new Style(typeof(TimelineSettings));style.Setters.Add(new Setter(TimelineSettings.FormatProperty,LZJ.J(22780)));
 style.Setters.Add(new Setter(TimelineSettings.NowBrushProperty,nowBrush));style.Setters.Add(new Setter(TimelineSettings.NowFillBrushProperty,nowFill));style.Setters.Add(new Setter
 (TimelineSettings.ShowCurrentTimeProperty,true));style.Setters.Add(new Setter(TimelineSettings.SizeProperty,24));style.Setters.Add(new Setter(TimelineSettings
-.UnitProperty,TimeUnit.Month));style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty,1));style.Seal();O.HB=style;
+.UnitProperty,TimeUnit.Month));style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty,1));style.Seal();lavenderTheme.resourceViewMiddleTimelineSettings=style;
 style=new Style(typeof(CalendarStyle));style.Setters
 .Add(new Setter(CalendarStyle.FontFamilyProperty,new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters
 .Add(new Setter(CalendarStyle.FontStretchProperty,FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));
@@ -645,15 +645,15 @@ new SolidColorBrush(Colors.LightSteelBlue)));style.Setters.Add(new Setter(Calend
 .VerticalAlignmentProperty,VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Left));
 style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,
 160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color
-.FromArgb(255,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();O.QB
+.FromArgb(255,160,170,220),1d)));style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,new SolidColorBrush(Color.FromArgb(0,0,0,0))));style.Seal();lavenderTheme.resourceViewMiddleTimelineSettingsStyle
 =style;
-// LB is the finest ruler, with a unit count of 1 and a unit of one day.
+// resourceViewBottomTimelineSettings is the finest ruler, with a unit count of 1 and a unit of one day.
 style=new Style(typeof(TimelineSettings));style.Setters.Add(new Setter(TimelineSettings.FormatProperty,LZJ.J(14052)));style.Setters.Add(new Setter(TimelineSettings
 .NowBrushProperty,nowBrush));style.Setters.Add(new Setter(TimelineSettings.NowFillBrushProperty,nowFill));style.Setters.Add(new Setter(TimelineSettings.ShowCurrentTimeProperty,
 true));style.Setters.Add(new Setter(TimelineSettings.SizeProperty,24));style.Setters.Add(new Setter(TimelineSettings.UnitProperty,TimeUnit.Day));style.Setters.Add(
-new Setter(TimelineSettings.UnitCountProperty,1));style.Seal();O.LB=style;
-// YB differs from PB and QB in having no bottom overlap and in its visible SteelBlue LineBrush. It
-// is the last style set, and CreateLavenderTheme ends without any further processing of O.
+new Setter(TimelineSettings.UnitCountProperty,1));style.Seal();lavenderTheme.resourceViewBottomTimelineSettings=style;
+// resourceViewBottomTimelineSettingsStyle differs from resourceViewTopTimelineSettingsStyle and resourceViewMiddleTimelineSettingsStyle in having no bottom overlap and in its visible SteelBlue LineBrush. It
+// is the last style set, and CreateLavenderTheme ends without any further processing of lavenderTheme.
 style=new Style(typeof(CalendarStyle));style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty,
 new FontFamily(LZJ.J(22953))));style.Setters.Add(new Setter(CalendarStyle.FontSizeProperty,11d));style.Setters.Add(new Setter(CalendarStyle.FontStretchProperty,
 FontStretches.Normal));style.Setters.Add(new Setter(CalendarStyle.FontStyleProperty,FontStyles.Normal));style.Setters.Add(new Setter(CalendarStyle.FontWeightProperty,
@@ -664,4 +664,4 @@ style.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty,TextAlignment.C
 VerticalAlignment.Center));style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty,HorizontalAlignment.Left));style.Setters.Add(new Setter(CalendarStyle
 .BackgroundProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));style.Setters.Add(new
  Setter(CalendarStyle.FillBrushProperty,EB(new Point(0.5,0),new Point(0.5,1),Color.FromArgb(255,220,220,240),0d,Color.FromArgb(255,160,170,220),1d)));
-style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Brushes.SteelBlue));style.Seal();O.YB=style;}}}
+style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty,Brushes.SteelBlue));style.Seal();lavenderTheme.resourceViewBottomTimelineSettingsStyle=style;}}}

@@ -19,7 +19,7 @@ namespace A
 		{
 			// The instance is created first because every block below writes into its fields.
 			// Moving this line lower would leave those assignments with no target.
-			BJ = new PresetThemes();
+			lightTheme = new PresetThemes();
 			// This one FontFamily object is reused by every CalendarStyle block. Replacing it here
 			// changes the typeface of every header, cell and item at once.
 			FontFamily fontFamily = new FontFamily(LZJ.J(22653));
@@ -87,7 +87,7 @@ namespace A
 			// each block finishes all of its setters before calling Seal and reassigning the
 			// variable.
 			style.Seal();
-			BJ.WJ = style;
+			lightTheme.month = style;
 
 			// Base look with a full 1-pixel border on a white background. Text is top-aligned
 			// here, where the header styles that follow centre it vertically.
@@ -107,7 +107,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.PJ = style;
+			lightTheme.monthStyle = style;
 
 			// Large-font header style with no border and a transparent background. Its FillBrush
 			// is set separately to white, so the fill and the background are two different values.
@@ -128,7 +128,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 			style.Seal();
-			BJ.HJ = style;
+			lightTheme.monthHeaderStyle = style;
 
 			// The border covers only the left and top edges (Thickness order is left, top, right,
 			// bottom). Adjoining elements are expected to supply the right and bottom lines, so a
@@ -149,7 +149,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.QJ = style;
+			lightTheme.monthSubHeaderStyle = style;
 
 			// Cell header defaults. The same setters appear again for two more CellSettings slots
 			// further down, so an edit here does not carry over to them.
@@ -168,7 +168,7 @@ namespace A
 			style.Setters.Add(new Setter(CellSettings.TodayBrushProperty, accentBrush));
 			style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparentBrush));
 			style.Seal();
-			BJ.MJ = style;
+			lightTheme.monthDaySettings = style;
 
 			// Cell style with a full 1-pixel border and a margin of -1 on the right and bottom.
 			// Each cell therefore overlaps its right and lower neighbour by one pixel, and the two
@@ -192,7 +192,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.XJ = style;
+			lightTheme.monthDaySettingsStyle = style;
 
 			// Header variant with a -1 margin on every side and no bottom border. It overlaps its
 			// surroundings by one pixel so its left, top and right lines merge with the
@@ -213,7 +213,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.KJ = style;
+			lightTheme.monthDaySettingsHeaderStyle = style;
 
 			// Same geometry as the cell style above but with the lighter text brush. This keeps
 			// its grid lines aligned with ordinary cells while the text appears dimmer.
@@ -233,7 +233,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.LJ = style;
+			lightTheme.monthPaddingDaysStyle = style;
 
 			// Header counterpart of the light-text cell. It uses the same -1 overlap and open
 			// bottom as the regular header.
@@ -253,7 +253,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.YJ = style;
+			lightTheme.monthPaddingDaysHeaderStyle = style;
 
 			// Cell variant with dark text and the faint red tint as its background. Because of the
 			// 4 % alpha, the tint only shades the white beneath it.
@@ -273,7 +273,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, tintBrush));
 			style.Seal();
-			BJ.UJ = style;
+			lightTheme.monthSelectedElementsStyle = style;
 
 			// Header matching the tinted cell. It uses dark text but keeps a transparent
 			// background, so only the cell body is tinted.
@@ -293,7 +293,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.SJ = style;
+			lightTheme.monthSelectedElementsHeaderStyle = style;
 
 			// Month-range defaults. Two months per row over two visible rows gives 2 × 2 = 4
 			// places, which matches NumberOfMonths = 4. Changing one of these without the others
@@ -313,7 +313,7 @@ namespace A
 			style.Setters.Add(new Setter(MonthRangeSettings.TitleSeparatorProperty, LZJ.J(22710)));
 			style.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty, 2));
 			style.Seal();
-			BJ.EJ = style;
+			lightTheme.monthRange = style;
 
 			// Plain white style with no border and no margin.
 			style = new Style(typeof(CalendarStyle));
@@ -332,7 +332,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.ZJ = style;
+			lightTheme.monthRangeStyle = style;
 
 			// Largest font size. It has a transparent background and fill and no bottom border, so
 			// whatever lies below it provides the dividing line.
@@ -353,7 +353,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, transparentBrush));
 			style.Seal();
-			BJ.CJ = style;
+			lightTheme.monthRangeHeaderStyle = style;
 
 			// Week-range defaults: one week per row, five visible rows and a single column.
 			style = new Style(typeof(WeekRangeSettings));
@@ -381,7 +381,7 @@ namespace A
 			style.Setters.Add(new Setter(WeekRangeSettings.WeekHeaderFormatProperty, LZJ.J(22689)));
 			style.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
 			style.Seal();
-			BJ.TJ = style;
+			lightTheme.weekRange = style;
 
 			// Only the left edge has a border (1, 0, 0, 0), so a row of these draws one divider
 			// between neighbours and no outer box.
@@ -401,7 +401,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.FF = style;
+			lightTheme.weekRangeStyle = style;
 
 			// Top and right borders only. Together with left-only styles nearby, this lets
 			// adjacent parts share single lines.
@@ -422,7 +422,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 			style.Seal();
-			BJ.BF = style;
+			lightTheme.weekRangeHeaderStyle = style;
 
 			// A -1 top margin pulls the element up by one pixel, so its top border sits on the
 			// line of the element above instead of next to it.
@@ -442,7 +442,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.AF = style;
+			lightTheme.weekRangeSubHeaderStyle = style;
 
 			// Only a bottom border, which draws a single underline separating this band from what
 			// follows.
@@ -462,7 +462,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.NF = style;
+			lightTheme.weekRangeWeekHeaderStyle = style;
 
 			// Same CellSettings values as the earlier block, kept as a separate sealed style.
 			// Editing one does not change the other.
@@ -477,7 +477,7 @@ namespace A
 			style.Setters.Add(new Setter(CellSettings.TodayBrushProperty, accentBrush));
 			style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparentBrush));
 			style.Seal();
-			BJ.OJ = style;
+			lightTheme.weekRangeCellSettings = style;
 
 			// Cell with a -1 top margin and top, right and bottom borders. The missing left line
 			// is expected from the neighbour to its left.
@@ -497,7 +497,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.IF = style;
+			lightTheme.weekRangeCellSettingsStyle = style;
 
 			// Borderless header style with a transparent background.
 			style = new Style(typeof(CalendarStyle));
@@ -516,7 +516,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.JF = style;
+			lightTheme.weekRangeCellSettingsHeaderStyle = style;
 
 			// Tinted, dark-text cell. Its geometry matches the plain cell above so that switching
 			// between them does not shift the layout.
@@ -536,7 +536,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, tintBrush));
 			style.Seal();
-			BJ.GF = style;
+			lightTheme.weekRangeSelectedElementsStyle = style;
 
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -554,7 +554,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.RF = style;
+			lightTheme.weekRangeSelectedElementsHeaderStyle = style;
 
 			// List view defaults. NumberOfCells is 14 while VisibleCells is 7, so half the cells
 			// are on screen at a time. ScrollStep 1 moves the view one cell per step.
@@ -589,7 +589,7 @@ namespace A
 			style.Setters.Add(new Setter(ListViewSettings.HeaderSizeProperty, 28));
 			style.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 1));
 			style.Seal();
-			BJ.VF = style;
+			lightTheme.listView = style;
 
 			// Top and left borders only. Used with right and bottom lines from neighbouring parts
 			// to form a single-line grid.
@@ -609,7 +609,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.XF = style;
+			lightTheme.listViewStyle = style;
 
 			// Only a right border, which divides this block from the next one across.
 			style = new Style(typeof(CalendarStyle));
@@ -629,7 +629,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 			style.Seal();
-			BJ.KF = style;
+			lightTheme.listViewHeaderStyle = style;
 
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -647,7 +647,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.PF = style;
+			lightTheme.listViewSubHeaderStyle = style;
 
 			// Same borders as the style above but with the large font and no content margin.
 			style = new Style(typeof(CalendarStyle));
@@ -666,7 +666,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.HF = style;
+			lightTheme.listViewGroupHeaderStyle = style;
 
 			// A third copy of the same CellSettings values, sealed independently.
 			style = new Style(typeof(CellSettings));
@@ -680,7 +680,7 @@ namespace A
 			style.Setters.Add(new Setter(CellSettings.TodayBrushProperty, accentBrush));
 			style.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, transparentBrush));
 			style.Seal();
-			BJ.DF = style;
+			lightTheme.listViewCellSettings = style;
 
 			// Cell with top and right borders, 2-pixel content padding and a transparent
 			// background.
@@ -700,7 +700,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.WF = style;
+			lightTheme.listViewCellSettingsStyle = style;
 
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -718,7 +718,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.MF = style;
+			lightTheme.listViewCellSettingsHeaderStyle = style;
 
 			// Tinted, dark-text variant of the cell above with the same border geometry.
 			style = new Style(typeof(CalendarStyle));
@@ -737,7 +737,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, tintBrush));
 			style.Seal();
-			BJ.QF = style;
+			lightTheme.listViewSelectedElementsStyle = style;
 
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -755,7 +755,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, transparentBrush));
 			style.Seal();
-			BJ.LF = style;
+			lightTheme.listViewSelectedElementsHeaderStyle = style;
 
 			// Timetable defaults. EndTime is 1440, which is 24 × 60, and it is paired with
 			// StartTime 0 below.
@@ -818,7 +818,7 @@ namespace A
 			style.Setters.Add(new Setter(TimetableSettings.SubHeaderSizeProperty, 24));
 			style.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 75));
 			style.Seal();
-			BJ.YF = style;
+			lightTheme.timetable = style;
 
 			// Timetable cell style: full border, top-aligned text and 2-pixel content padding.
 			style = new Style(typeof(CalendarStyle));
@@ -837,7 +837,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.EF = style;
+			lightTheme.timetableStyle = style;
 
 			// Large-font header with a full border and -1 margins on the right and bottom. It
 			// overlaps its right and lower neighbours so shared edges draw once.
@@ -858,7 +858,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 			style.Seal();
-			BJ.ZF = style;
+			lightTheme.timetableHeaderStyle = style;
 
 			// Medium-font version of the header above with the same overlap geometry.
 			style = new Style(typeof(CalendarStyle));
@@ -877,7 +877,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.CF = style;
+			lightTheme.timetableSubHeaderStyle = style;
 
 			// Borderless style whose LineBrush uses the border grey, so any drawn lines match the
 			// grid colour.
@@ -898,7 +898,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			style.Seal();
-			BJ.OF = style;
+			lightTheme.timetableTimelineStyle = style;
 
 			// Full border with -1 right and bottom overlap and no content padding.
 			style = new Style(typeof(CalendarStyle));
@@ -917,7 +917,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.TF = style;
+			lightTheme.timetableWorkTimeCellStyle = style;
 
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -935,7 +935,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.SF = style;
+			lightTheme.timetableCellStyle = style;
 
 			// Tinted, borderless band. A -1 right margin makes it reach one pixel into its right
 			// neighbour.
@@ -955,7 +955,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, tintBrush));
 			style.Seal();
-			BJ.IB = style;
+			lightTheme.timetableSelectedElementsStyle = style;
 
 			// Resource view defaults. Snapping is on here at one-day steps, unlike the list and
 			// timetable views, where it is off.
@@ -980,7 +980,7 @@ namespace A
 			style.Setters.Add(new Setter(ResourceViewSettings.RowHeaderSizeProperty, 100));
 			style.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 1));
 			style.Seal();
-			BJ.RB = style;
+			lightTheme.resourceView = style;
 
 			// LineBrush uses the darker line grey rather than the border grey, so drawn lines
 			// stand out slightly from the borders.
@@ -1002,7 +1002,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineBrush));
 			style.Seal();
-			BJ.VB = style;
+			lightTheme.resourceViewCalendarStyle = style;
 
 			// A content margin of 16 on the left and 2 elsewhere leaves room at the start of each
 			// row header before its text.
@@ -1024,7 +1024,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineBrush));
 			style.Seal();
-			BJ.DB = style;
+			lightTheme.resourceViewHeaderStyle = style;
 
 			// Left and bottom borders only, with top-aligned small text on white.
 			style = new Style(typeof(CalendarStyle));
@@ -1043,7 +1043,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.WB = style;
+			lightTheme.resourceViewCellStyle = style;
 
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1061,7 +1061,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Seal();
-			BJ.MB = style;
+			lightTheme.resourceViewWeekendStyle = style;
 
 			// Tinted, borderless variant with dark text.
 			style = new Style(typeof(CalendarStyle));
@@ -1080,7 +1080,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, borderBrush));
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, tintBrush));
 			style.Seal();
-			BJ.XB = style;
+			lightTheme.resourceViewSelectedElementsStyle = style;
 
 			// Top timeline level: one year per unit and 28 high. It is the coarsest of the three
 			// levels.
@@ -1093,7 +1093,7 @@ namespace A
 			style.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Year));
 			style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			style.Seal();
-			BJ.KB = style;
+			lightTheme.resourceViewTopTimelineSettings = style;
 
 			// Header for a timeline level. A -1 bottom margin overlaps the level below so their
 			// dividing lines merge. This block and the next one are identical apart from the field
@@ -1115,7 +1115,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineBrush));
 			style.Seal();
-			BJ.PB = style;
+			lightTheme.resourceViewTopTimelineSettingsStyle = style;
 
 			// Middle timeline level: one month per unit and the same 28 height as the other
 			// levels.
@@ -1128,7 +1128,7 @@ namespace A
 			style.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Month));
 			style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			style.Seal();
-			BJ.HB = style;
+			lightTheme.resourceViewMiddleTimelineSettings = style;
 
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1147,7 +1147,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineBrush));
 			style.Seal();
-			BJ.QB = style;
+			lightTheme.resourceViewMiddleTimelineSettingsStyle = style;
 
 			// Finest timeline level: one day per unit. This matches the one-day snap unit set for
 			// the resource view above.
@@ -1160,7 +1160,7 @@ namespace A
 			style.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Day));
 			style.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			style.Seal();
-			BJ.LB = style;
+			lightTheme.resourceViewBottomTimelineSettings = style;
 
 			// Lowest header level. It has no negative margin because no further level overlaps it
 			// below.
@@ -1181,7 +1181,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, lineBrush));
 			style.Seal();
-			BJ.YB = style;
+			lightTheme.resourceViewBottomTimelineSettingsStyle = style;
 
 			// Item defaults. Items are 19 high with 2 pixels of padding on every side. A resize
 			// band of 0 gives no resize grip area, while the move band is 5.
@@ -1206,7 +1206,7 @@ namespace A
 			style.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, false));
 			style.Setters.Add(new Setter(ItemSettings.J, false));
 			style.Seal();
-			BJ.JB = style;
+			lightTheme.item = style;
 
 			// Item appearance. The uniform border is transparent, and only the left side brush is
 			// white. With a 1-pixel left border, this draws a thin white strip at the item's
@@ -1237,7 +1237,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, textBrush));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparentBrush));
 			style.Seal();
-			BJ.FB = style;
+			lightTheme.itemStyle = style;
 
 			// Dark-text version of the item style on a lighter green background. It has the same
 			// border layout so items do not shift when switching between the two.
@@ -1263,7 +1263,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkTextBrush));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparentBrush));
 			style.Seal();
-			BJ.BB = style;
+			lightTheme.itemSelectedItemStyle = style;
 
 			// Same colours as the first item style, but all border widths are 0. The white left
 			// brush is still set but has no width to draw in.
@@ -1289,7 +1289,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, textBrush));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparentBrush));
 			style.Seal();
-			BJ.NB = style;
+			lightTheme.itemPointedItemStyle = style;
 
 			// Borderless counterpart of the dark-text item style, using the lighter green.
 			style = new Style(typeof(CalendarStyle));
@@ -1314,7 +1314,7 @@ namespace A
 			style.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, darkTextBrush));
 			style.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, transparentBrush));
 			style.Seal();
-			BJ.GB = style;
+			lightTheme.itemPointedSelectedItemStyle = style;
 		}
 	}
 }

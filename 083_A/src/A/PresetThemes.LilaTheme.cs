@@ -14,15 +14,15 @@ namespace A
 	{
 		/// <summary>
 		/// Builds the whole theme in one pass: each block creates a Style, adds setters, seals it
-		/// and stores it in one field of IJ. Shared colours and brushes are computed near the top
+		/// and stores it in one field of lilaTheme. Shared colours and brushes are computed near the top
 		/// and reused by blocks far below, so those declarations must stay above their first use.
 		/// </summary>
 		static void CreateLilaTheme()
 		{
 			// Created before anything else because every later step writes a sealed style into it.
-			// A write placed above this line would land on whatever IJ held before, and each run
-			// of this method replaces IJ with a fresh instance.
-			IJ = new PresetThemes();
+			// A write placed above this line would land on whatever lilaTheme held before, and each run
+			// of this method replaces lilaTheme with a fresh instance.
+			lilaTheme = new PresetThemes();
 			DropShadowEffect d = new DropShadowEffect();
 			// ShadowDepth 2 and BlurRadius 7 are device-independent units, and the shadow colour
 			// is fully opaque.
@@ -30,7 +30,7 @@ namespace A
 			d.BlurRadius = 7;
 			d.Color = Color.FromArgb(255, 200, 200, 210);
 			// Frozen before any setter takes it, because this one effect instance is shared by the
-			// FB, BB, NB and GB blocks further down. A frozen Freezable is read-only, so no
+			// itemStyle, itemSelectedItemStyle, itemPointedItemStyle and itemPointedSelectedItemStyle blocks further down. A frozen Freezable is read-only, so no
 			// consumer can change the shadow for the other three, and it can be used from any
 			// thread.
 			d.Freeze();
@@ -70,7 +70,7 @@ namespace A
 			// InvalidOperationException. All setters must therefore be added before this call. The
 			// variable s is then pointed at a new Style, so no two fields share an instance.
 			s.Seal();
-			IJ.WJ = s;
+			lilaTheme.month = s;
 			// The previous style is already sealed and stored, so reusing s here starts from an
 			// empty Style.
 			s = new Style(typeof(CalendarStyle));
@@ -92,11 +92,11 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Purple));
-			// The RGB 255, 240, 255 is passed to CreateSolidBrush in the PJ, ZJ, FF, XF, EF and VB blocks. Each
+			// The RGB 255, 240, 255 is passed to CreateSolidBrush in the monthStyle, monthRangeStyle, weekRangeStyle, listViewStyle, timetableStyle and resourceViewCalendarStyle blocks. Each
 			// copy is a separate literal, so a palette change has to touch all six.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
-			IJ.PJ = s;
+			lilaTheme.monthStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 12.0));
@@ -120,7 +120,7 @@ namespace A
 			// objects. Changing one call leaves the other as it was.
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.HJ = s;
+			lilaTheme.monthHeaderStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -139,14 +139,14 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.QJ = s;
+			lilaTheme.monthSubHeaderStyle = s;
 			s = new Style(typeof(CellSettings));
 			// All three formats are "MMMM", the full month name when read as a .NET custom format.
 			s.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty, "MMMM"));
 			s.Setters.Add(new Setter(CellSettings.FirstDayOfYearFormatProperty, "MMMM"));
 			s.Setters.Add(new Setter(CellSettings.GeneralFormatProperty, "MMMM"));
 			s.Setters.Add(new Setter(CellSettings.HeaderPositionProperty, Position.Top));
-			// HeaderSize is 0 here and 20 in the OJ and DF blocks. Apart from that, and DF's "d"
+			// HeaderSize is 0 here and 20 in the weekRangeCellSettings and listViewCellSettings blocks. Apart from that, and listViewCellSettings's "d"
 			// first-day format, the three CellSettings blocks match.
 			s.Setters.Add(new Setter(CellSettings.HeaderSizeProperty, 0));
 			s.Setters.Add(new Setter(CellSettings.RotateHeaderProperty, false));
@@ -154,7 +154,7 @@ namespace A
 			s.Setters.Add(new Setter(CellSettings.TodayBrushProperty, todayBrush));
 			s.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, todayFillBrush));
 			s.Seal();
-			IJ.MJ = s;
+			lilaTheme.monthDaySettings = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -173,7 +173,7 @@ namespace A
 			// recurs in every transparent background below.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s.Seal();
-			IJ.XJ = s;
+			lilaTheme.monthDaySettingsStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -190,9 +190,9 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s.Seal();
-			IJ.KJ = s;
+			lilaTheme.monthDaySettingsHeaderStyle = s;
 			s = new Style(typeof(CalendarStyle));
-			// Declared here but not read by this block. Only the SJ, RF and LF backgrounds use it,
+			// Declared here but not read by this block. Only the monthSelectedElementsHeaderStyle, weekRangeSelectedElementsHeaderStyle and listViewSelectedElementsHeaderStyle backgrounds use it,
 			// so it must stay above them.
 			var activeColor = Colors.MediumOrchid;
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
@@ -208,10 +208,10 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Purple)));
-			// The same 240, 180, 240 literal appears again in the GF and QF backgrounds.
+			// The same 240, 180, 240 literal appears again in the weekRangeSelectedElementsStyle and listViewSelectedElementsStyle backgrounds.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 240, 180, 240))));
 			s.Seal();
-			IJ.UJ = s;
+			lilaTheme.monthSelectedElementsStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -227,11 +227,11 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			// The three entries share activeColor's RGB with alpha 0, 255 and 0, so only the
-			// middle entry is opaque. The RF and LF blocks pass the same array.
+			// middle entry is opaque. The weekRangeSelectedElementsHeaderStyle and listViewSelectedElementsHeaderStyle blocks pass the same array.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(0, activeColor.R, activeColor.G, activeColor.B), activeColor, Color.FromArgb(0, activeColor.R, activeColor.G, activeColor.B) })));
 			s.Seal();
-			IJ.SJ = s;
-			// Identical to the XJ block. UJ differs from both only in its opaque 240, 180, 240
+			lilaTheme.monthSelectedElementsHeaderStyle = s;
+			// Identical to the monthDaySettingsStyle block. monthSelectedElementsStyle differs from both only in its opaque 240, 180, 240
 			// background.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
@@ -249,8 +249,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Purple)));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s.Seal();
-			IJ.LJ = s;
-			// Differs from the KJ block only in foreground, 200, 160, 200 instead of Purple.
+			lilaTheme.monthPaddingDaysStyle = s;
+			// Differs from the monthDaySettingsHeaderStyle block only in foreground, 200, 160, 200 instead of Purple.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -267,7 +267,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s.Seal();
-			IJ.YJ = s;
+			lilaTheme.monthPaddingDaysHeaderStyle = s;
 			s = new Style(typeof(MonthRangeSettings));
 			s.Setters.Add(new Setter(MonthRangeSettings.HeaderHeightProperty, 24));
 			s.Setters.Add(new Setter(MonthRangeSettings.HeaderStylesProperty, MonthRangeHeaderStyles.Title | MonthRangeHeaderStyles.Buttons));
@@ -284,7 +284,7 @@ namespace A
 			s.Setters.Add(new Setter(MonthRangeSettings.TitleSeparatorProperty, ".."));
 			s.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty, 2));
 			s.Seal();
-			IJ.EJ = s;
+			lilaTheme.monthRange = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -302,8 +302,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Purple));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
-			IJ.ZJ = s;
-			// Same as the HJ block except the margin: 1 on left, top and right and 0 at the
+			lilaTheme.monthRangeStyle = s;
+			// Same as the monthHeaderStyle block except the margin: 1 on left, top and right and 0 at the
 			// bottom.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
@@ -322,13 +322,13 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.CJ = s;
+			lilaTheme.monthRangeHeaderStyle = s;
 			s = new Style(typeof(WeekRangeSettings));
 			s.Setters.Add(new Setter(WeekRangeSettings.TimePeriodHeaderHeightProperty, 30));
 			s.Setters.Add(new Setter(WeekRangeSettings.DayNamesHeaderHeightProperty, 20));
 			s.Setters.Add(new Setter(WeekRangeSettings.DayOfWeekFormatProperty, DayOfWeekFormat.Abbreviated));
 			// The same 255, 200, 255 literal also serves as the list view's EvenWeeksBrush and as
-			// the SF and WB backgrounds.
+			// the timetableCellStyle and resourceViewCellStyle backgrounds.
 			s.Setters.Add(new Setter(WeekRangeSettings.EvenMonthsBrushProperty, new SolidColorBrush(Color.FromArgb(255, 255, 200, 255))));
 			s.Setters.Add(new Setter(WeekRangeSettings.GroupWeekendsProperty, true));
 			s.Setters.Add(new Setter(WeekRangeSettings.GroupWeekendsTitleSeparatorProperty, " | "));
@@ -348,7 +348,7 @@ namespace A
 			s.Setters.Add(new Setter(WeekRangeSettings.WeekHeaderFormatProperty, "Wk d"));
 			s.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
 			s.Seal();
-			IJ.TJ = s;
+			lilaTheme.weekRange = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -367,8 +367,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Purple));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
-			IJ.FF = s;
-			// Same as the HJ block except the 0, 0, 0, -1 margin.
+			lilaTheme.weekRangeStyle = s;
+			// Same as the monthHeaderStyle block except the 0, 0, 0, -1 margin.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 12.0));
@@ -376,7 +376,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			s.Setters.Add(new Setter(CalendarStyle.FontWeightProperty, FontWeights.Bold));
 			s.Setters.Add(new Setter(CalendarStyle.ForegroundProperty, new SolidColorBrush(Colors.Black)));
-			// A -1 bottom margin paired with the 1-unit border two lines below. The PB and QB
+			// A -1 bottom margin paired with the 1-unit border two lines below. The resourceViewTopTimelineSettingsStyle and resourceViewMiddleTimelineSettingsStyle
 			// blocks repeat the same pair.
 			s.Setters.Add(new Setter(CalendarStyle.MarginProperty, new Thickness(0, 0, 0, -1)));
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
@@ -388,7 +388,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.BF = s;
+			lilaTheme.weekRangeHeaderStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -396,7 +396,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			s.Setters.Add(new Setter(CalendarStyle.FontWeightProperty, FontWeights.Bold));
 			s.Setters.Add(new Setter(CalendarStyle.ForegroundProperty, new SolidColorBrush(Colors.Black)));
-			// A margin of 2 at the bottom only. The NF block repeats it.
+			// A margin of 2 at the bottom only. The weekRangeWeekHeaderStyle block repeats it.
 			s.Setters.Add(new Setter(CalendarStyle.MarginProperty, new Thickness(0, 0, 0, 2)));
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1)));
@@ -406,8 +406,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.AF = s;
-			// Identical setter for setter to the AF block, so a change meant for both must be made
+			lilaTheme.weekRangeSubHeaderStyle = s;
+			// Identical setter for setter to the weekRangeSubHeaderStyle block, so a change meant for both must be made
 			// twice.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
@@ -425,7 +425,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.NF = s;
+			lilaTheme.weekRangeWeekHeaderStyle = s;
 			s = new Style(typeof(CellSettings));
 			s.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty, "MMMM"));
 			s.Setters.Add(new Setter(CellSettings.FirstDayOfYearFormatProperty, "MMMM"));
@@ -437,7 +437,7 @@ namespace A
 			s.Setters.Add(new Setter(CellSettings.TodayBrushProperty, todayBrush));
 			s.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, todayFillBrush));
 			s.Seal();
-			IJ.OJ = s;
+			lilaTheme.weekRangeCellSettings = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -448,14 +448,14 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Left));
 			s.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
-			// Margin of 1 on the right and bottom only. The GF block repeats it.
+			// Margin of 1 on the right and bottom only. The weekRangeSelectedElementsStyle block repeats it.
 			s.Setters.Add(new Setter(CalendarStyle.MarginProperty, new Thickness(0, 0, 1, 1)));
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Violet)));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s.Seal();
-			IJ.IF = s;
+			lilaTheme.weekRangeCellSettingsStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -466,18 +466,18 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.MarginProperty, new Thickness(0, 0, 0, 0)));
 			// Gap of 2 on top and right, paired with the Top and Right alignments set below.
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0, 2, 2, 0)));
-			// Only a bottom border. The RF, MF and LF blocks use the same edge.
+			// Only a bottom border. The weekRangeSelectedElementsHeaderStyle, listViewCellSettingsHeaderStyle and listViewSelectedElementsHeaderStyle blocks use the same edge.
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0, 0, 0, 1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Violet));
 			s.Setters.Add(new Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Top));
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Right));
 			// 238, 130, 238 is the RGB of Colors.Violet and 255, 255, 255 is white, written out as
-			// literals. The same array recurs in the MF block.
+			// literals. The same array recurs in the listViewCellSettingsHeaderStyle block.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 238, 130, 238), Color.FromArgb(255, 255, 255, 255) })));
 			s.Seal();
-			IJ.JF = s;
-			// Same as the IF block except a Purple border and an opaque 240, 180, 240 background.
+			lilaTheme.weekRangeCellSettingsHeaderStyle = s;
+			// Same as the weekRangeCellSettingsStyle block except a Purple border and an opaque 240, 180, 240 background.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -494,8 +494,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Purple)));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 240, 180, 240))));
 			s.Seal();
-			IJ.GF = s;
-			// Same as the JF block except the background, which uses the activeColor array instead
+			lilaTheme.weekRangeSelectedElementsStyle = s;
+			// Same as the weekRangeCellSettingsHeaderStyle block except the background, which uses the activeColor array instead
 			// of the white and Violet stops.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
@@ -513,7 +513,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Right));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(0, activeColor.R, activeColor.G, activeColor.B), activeColor, Color.FromArgb(0, activeColor.R, activeColor.G, activeColor.B) })));
 			s.Seal();
-			IJ.RF = s;
+			lilaTheme.weekRangeSelectedElementsHeaderStyle = s;
 			s = new Style(typeof(ListViewSettings));
 			s.Setters.Add(new Setter(ListViewSettings.CellUnitsProperty, TimeUnit.Day));
 			s.Setters.Add(new Setter(ListViewSettings.EnableSnappingProperty, false));
@@ -541,7 +541,7 @@ namespace A
 			s.Setters.Add(new Setter(ListViewSettings.HeaderSizeProperty, 36));
 			s.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 1));
 			s.Seal();
-			IJ.VF = s;
+			lilaTheme.listView = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -559,8 +559,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Purple));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
-			IJ.XF = s;
-			// Same as the HJ block except a content margin of 0.5 on every side.
+			lilaTheme.listViewStyle = s;
+			// Same as the monthHeaderStyle block except a content margin of 0.5 on every side.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 12.0));
@@ -578,7 +578,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.KF = s;
+			lilaTheme.listViewHeaderStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -594,12 +594,12 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			// 186, 85, 211 is the RGB of Colors.MediumOrchid written as a literal, so it does not
-			// follow activeColor. The same literal appears in SelectedDayBrush, in the CF
+			// follow activeColor. The same literal appears in SelectedDayBrush, in the timetableSubHeaderStyle
 			// background and in itemColor.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 186, 85, 211))));
 			s.Seal();
-			IJ.PF = s;
-			// Same as the PF block except the background, which uses the three-entry array instead
+			lilaTheme.listViewSubHeaderStyle = s;
+			// Same as the listViewSubHeaderStyle block except the background, which uses the three-entry array instead
 			// of a solid colour.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
@@ -617,10 +617,10 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.HF = s;
+			lilaTheme.listViewGroupHeaderStyle = s;
 			s = new Style(typeof(CellSettings));
 			// Used alone as a .NET format string, "d" is the standard short-date pattern, not the
-			// day of the month. The other two formats here stay "MMMM", and the LB timeline block
+			// day of the month. The other two formats here stay "MMMM", and the resourceViewBottomTimelineSettings timeline block
 			// also uses a lone "d".
 			s.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty, "d"));
 			s.Setters.Add(new Setter(CellSettings.FirstDayOfYearFormatProperty, "MMMM"));
@@ -632,7 +632,7 @@ namespace A
 			s.Setters.Add(new Setter(CellSettings.TodayBrushProperty, todayBrush));
 			s.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, todayFillBrush));
 			s.Seal();
-			IJ.DF = s;
+			lilaTheme.listViewCellSettings = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -649,7 +649,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Violet)));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s.Seal();
-			IJ.WF = s;
+			lilaTheme.listViewCellSettingsStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -666,8 +666,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 238, 130, 238), Color.FromArgb(255, 255, 255, 255) })));
 			s.Seal();
-			IJ.MF = s;
-			// Same as the WF block except a Purple border and an opaque 240, 180, 240 background.
+			lilaTheme.listViewCellSettingsHeaderStyle = s;
+			// Same as the listViewCellSettingsStyle block except a Purple border and an opaque 240, 180, 240 background.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -684,8 +684,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Purple)));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 240, 180, 240))));
 			s.Seal();
-			IJ.QF = s;
-			// Same as the MF block except the background, which uses the activeColor array.
+			lilaTheme.listViewSelectedElementsStyle = s;
+			// Same as the listViewCellSettingsHeaderStyle block except the background, which uses the activeColor array.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -702,7 +702,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(0, activeColor.R, activeColor.G, activeColor.B), activeColor, Color.FromArgb(0, activeColor.R, activeColor.G, activeColor.B) })));
 			s.Seal();
-			IJ.LF = s;
+			lilaTheme.listViewSelectedElementsHeaderStyle = s;
 			s = new Style(typeof(TimetableSettings));
 			s.Setters.Add(new Setter(TimetableSettings.EnableCollisionsProperty, true));
 			s.Setters.Add(new Setter(TimetableSettings.EnableDayItemsProperty, true));
@@ -755,7 +755,7 @@ namespace A
 			s.Setters.Add(new Setter(TimetableSettings.SubHeaderSizeProperty, 24));
 			s.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 45));
 			s.Seal();
-			IJ.YF = s;
+			lilaTheme.timetable = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -772,8 +772,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Violet));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			s.Seal();
-			IJ.EF = s;
-			// Same as the HJ block except the font size, 11 instead of 12.
+			lilaTheme.timetableStyle = s;
+			// Same as the monthHeaderStyle block except the font size, 11 instead of 12.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -791,7 +791,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Seal();
-			IJ.ZF = s;
+			lilaTheme.timetableHeaderStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -808,7 +808,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 186, 85, 211))));
 			s.Seal();
-			IJ.CF = s;
+			lilaTheme.timetableSubHeaderStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -824,11 +824,11 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			// These points vary in X from 0 to 1 at Y 0.5, unlike the Y-varying pairs elsewhere.
-			// The VB fill and the DB background use the same pair.
+			// The resourceViewCalendarStyle fill and the resourceViewHeaderStyle background use the same pair.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0, 0.5), new Point(1, 0.5), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Colors.Purple)));
 			s.Seal();
-			IJ.OF = s;
+			lilaTheme.timetableTimelineStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -847,7 +847,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s.Seal();
-			IJ.TF = s;
+			lilaTheme.timetableWorkTimeCellStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -865,7 +865,7 @@ namespace A
 			// Same 255, 200, 255 as WeekRange EvenMonthsBrush above.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 255, 200, 255))));
 			s.Seal();
-			IJ.SF = s;
+			lilaTheme.timetableCellStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -884,7 +884,7 @@ namespace A
 			// Only the alpha is replaced here, 120; R, G and B come from itemColor.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(120, itemColor.R, itemColor.G, itemColor.B))));
 			s.Seal();
-			IJ.IB = s;
+			lilaTheme.timetableSelectedElementsStyle = s;
 			s = new Style(typeof(ItemSettings));
 			s.Setters.Add(new Setter(ItemSettings.CapIncompleteSegmentsProperty, false));
 			s.Setters.Add(new Setter(ItemSettings.AllowMoveProperty, true));
@@ -904,8 +904,8 @@ namespace A
 			s.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, true));
 			s.Setters.Add(new Setter(ItemSettings.UsePrintingStylesProperty, true));
 			s.Seal();
-			IJ.JB = s;
-			// The FB and NB blocks use SteelBlue outlines, and the BB and GB blocks use
+			lilaTheme.item = s;
+			// The itemStyle and itemPointedItemStyle blocks use SteelBlue outlines, and the itemSelectedItemStyle and itemPointedSelectedItemStyle blocks use
 			// CornflowerBlue. Within each pair, only the background entries, fill brush and line
 			// colour differ.
 			s = new Style(typeof(CalendarStyle));
@@ -938,11 +938,11 @@ namespace A
 			// Both arguments carry ccolor's RGB and differ only in alpha, 255 first and 0 second.
 			// That is the reverse order of the today fill brushes at the top.
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Utilities.CreateGradient(Color.FromArgb(255, ccolor.R, ccolor.G, ccolor.B), Color.FromArgb(0, ccolor.R, ccolor.G, ccolor.B), 0)));
-			// This is the same frozen shadow instance as in the BB, NB and GB blocks, so editing d
+			// This is the same frozen shadow instance as in the itemSelectedItemStyle, itemPointedItemStyle and itemPointedSelectedItemStyle blocks, so editing d
 			// changes all four.
 			s.Setters.Add(new Setter(CalendarStyle.EffectProperty, d));
 			s.Seal();
-			IJ.FB = s;
+			lilaTheme.itemStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -968,7 +968,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Utilities.CreateGradient(Color.FromArgb(255, chcolor.R, chcolor.G, chcolor.B), Color.FromArgb(0, chcolor.R, chcolor.G, chcolor.B), 0)));
 			s.Setters.Add(new Setter(CalendarStyle.EffectProperty, d));
 			s.Seal();
-			IJ.BB = s;
+			lilaTheme.itemSelectedItemStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -990,14 +990,14 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 110, 163, 255), Color.FromArgb(255, 193, 215, 244) })));
 			// Uses the same RGB, 193, 215, 244, as the last background entry above.
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateSolidBrush(Color.FromArgb(255, 193, 215, 244))));
-			// Reassigning ccolor leaves the FB block as it was. Color is a struct and that block's
-			// setter already received the value computed from SteelBlue, so only the NB line below
+			// Reassigning ccolor leaves the itemStyle block as it was. Color is a struct and that block's
+			// setter already received the value computed from SteelBlue, so only the itemPointedItemStyle line below
 			// reads the new colour.
 			ccolor = Color.FromArgb(255, 77, 143, 198);
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Utilities.CreateGradient(Color.FromArgb(255, ccolor.R, ccolor.G, ccolor.B), Color.FromArgb(0, ccolor.R, ccolor.G, ccolor.B), 0)));
 			s.Setters.Add(new Setter(CalendarStyle.EffectProperty, d));
 			s.Seal();
-			IJ.NB = s;
+			lilaTheme.itemPointedItemStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -1019,13 +1019,13 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Color.FromArgb(255, 255, 255, 255), Color.FromArgb(255, 193, 215, 244), Color.FromArgb(255, 192, 255, 255) })));
 			// Uses the same RGB, 193, 215, 244, as the middle background entry above.
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, CreateSolidBrush(Color.FromArgb(255, 193, 215, 244))));
-			// As with ccolor, the BB block keeps the line brush built from CornflowerBlue, and
-			// only the GB line below uses this value.
+			// As with ccolor, the itemSelectedItemStyle block keeps the line brush built from CornflowerBlue, and
+			// only the itemPointedSelectedItemStyle line below uses this value.
 			chcolor = Color.FromArgb(255, 110, 156, 255);
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Utilities.CreateGradient(Color.FromArgb(255, chcolor.R, chcolor.G, chcolor.B), Color.FromArgb(0, chcolor.R, chcolor.G, chcolor.B), 0)));
 			s.Setters.Add(new Setter(CalendarStyle.EffectProperty, d));
 			s.Seal();
-			IJ.GB = s;
+			lilaTheme.itemPointedSelectedItemStyle = s;
 			s = new Style(typeof(ResourceViewSettings));
 			s.Setters.Add(new Setter(ResourceViewSettings.EnableSnappingProperty, true));
 			s.Setters.Add(new Setter(ResourceViewSettings.ExpandableRowsProperty, true));
@@ -1043,7 +1043,7 @@ namespace A
 			s.Setters.Add(new Setter(ResourceViewSettings.RowHeaderSizeProperty, 80));
 			s.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 1));
 			s.Seal();
-			IJ.RB = s;
+			lilaTheme.resourceView = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -1060,12 +1060,12 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Brushes.Violet));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, CreateSolidBrush(Color.FromArgb(255, 255, 240, 255))));
 			// Background goes through CreateSolidBrush, while FillBrush uses the X-varying pair. The Purple
-			// LineBrush matches the OF and DB blocks.
+			// LineBrush matches the timetableTimelineStyle and resourceViewHeaderStyle blocks.
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0, 0.5), new Point(1, 0.5), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Colors.Purple)));
 			s.Seal();
-			IJ.VB = s;
-			// Differs from the OF block only in normal rather than bold weight.
+			lilaTheme.resourceViewCalendarStyle = s;
+			// Differs from the timetableTimelineStyle block only in normal rather than bold weight.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -1083,7 +1083,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, SB(new Point(0, 0.5), new Point(1, 0.5), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Colors.Purple)));
 			s.Seal();
-			IJ.DB = s;
+			lilaTheme.resourceViewHeaderStyle = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -1096,14 +1096,14 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			s.Setters.Add(new Setter(CalendarStyle.MarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
-			// Left and bottom borders only. The MB block repeats this.
+			// Left and bottom borders only. The resourceViewWeekendStyle block repeats this.
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1, 0, 0, 1)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Violet)));
-			// Same 255, 200, 255 background as the SF block.
+			// Same 255, 200, 255 background as the timetableCellStyle block.
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 255, 200, 255))));
 			s.Seal();
-			IJ.WB = s;
-			// Same as the WB block except its background, which is transparent.
+			lilaTheme.resourceViewCellStyle = s;
+			// Same as the resourceViewCellStyle block except its background, which is transparent.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -1120,8 +1120,8 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Violet)));
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
 			s.Seal();
-			IJ.MB = s;
-			// Differs from the IB block only in border thickness, 0 instead of 1.
+			lilaTheme.resourceViewWeekendStyle = s;
+			// Differs from the timetableSelectedElementsStyle block only in border thickness, 0 instead of 1.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 8.0));
@@ -1136,12 +1136,12 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.ContentMarginProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0)));
 			s.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, new SolidColorBrush(Colors.Purple)));
-			// Assigns the same value itemColor already held. The IB background above already has
+			// Assigns the same value itemColor already held. The timetableSelectedElementsStyle background above already has
 			// its own brush, so this feeds only the setter below.
 			itemColor = Color.FromArgb(255, 186, 85, 211);
 			s.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(120, itemColor.R, itemColor.G, itemColor.B))));
 			s.Seal();
-			IJ.XB = s;
+			lilaTheme.resourceViewSelectedElementsStyle = s;
 			s = new Style(typeof(TimelineSettings));
 			s.Setters.Add(new Setter(TimelineSettings.FormatProperty, "MMM"));
 			// Timeline blocks pair todayBrush with todayActiveFill rather than todayFillBrush, and
@@ -1153,7 +1153,7 @@ namespace A
 			s.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Year));
 			s.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			s.Seal();
-			IJ.KB = s;
+			lilaTheme.resourceViewTopTimelineSettings = s;
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -1161,7 +1161,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			s.Setters.Add(new Setter(CalendarStyle.FontWeightProperty, FontWeights.Bold));
 			s.Setters.Add(new Setter(CalendarStyle.ForegroundProperty, new SolidColorBrush(Colors.Black)));
-			// Same -1 bottom margin and 1-unit border as the BF block, plus a content margin of 3
+			// Same -1 bottom margin and 1-unit border as the weekRangeHeaderStyle block, plus a content margin of 3
 			// on every side. HorizontalAlignment Left below sets this group of blocks apart from
 			// the centred ones.
 			s.Setters.Add(new Setter(CalendarStyle.MarginProperty, new Thickness(0, 0, 0, -1)));
@@ -1175,7 +1175,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Brushes.Purple));
 			s.Seal();
-			IJ.PB = s;
+			lilaTheme.resourceViewTopTimelineSettingsStyle = s;
 			s = new Style(typeof(TimelineSettings));
 			s.Setters.Add(new Setter(TimelineSettings.FormatProperty, "yyyy"));
 			s.Setters.Add(new Setter(TimelineSettings.NowBrushProperty, todayBrush));
@@ -1185,8 +1185,8 @@ namespace A
 			s.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Month));
 			s.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			s.Seal();
-			IJ.HB = s;
-			// Identical to the PB block setter for setter.
+			lilaTheme.resourceViewMiddleTimelineSettings = s;
+			// Identical to the resourceViewTopTimelineSettingsStyle block setter for setter.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
 			s.Setters.Add(new Setter(CalendarStyle.FontSizeProperty, 11.0));
@@ -1205,9 +1205,9 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Brushes.Purple));
 			s.Seal();
-			IJ.QB = s;
+			lilaTheme.resourceViewMiddleTimelineSettingsStyle = s;
 			s = new Style(typeof(TimelineSettings));
-			// As at the DF cell settings, a lone "d" passed to DateTime formatting is the
+			// As at the listViewCellSettings cell settings, a lone "d" passed to DateTime formatting is the
 			// short-date pattern, not the day number.
 			s.Setters.Add(new Setter(TimelineSettings.FormatProperty, "d"));
 			s.Setters.Add(new Setter(TimelineSettings.NowBrushProperty, todayBrush));
@@ -1217,8 +1217,8 @@ namespace A
 			s.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Day));
 			s.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			s.Seal();
-			IJ.LB = s;
-			// Same as the PB and QB blocks except for a zero margin in place of the -1 bottom
+			lilaTheme.resourceViewBottomTimelineSettings = s;
+			// Same as the resourceViewTopTimelineSettingsStyle and resourceViewMiddleTimelineSettingsStyle blocks except for a zero margin in place of the -1 bottom
 			// offset.
 			s = new Style(typeof(CalendarStyle));
 			s.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, new FontFamily("Palatino Linotype")));
@@ -1238,7 +1238,7 @@ namespace A
 			s.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, SB(new Point(0.5, 0), new Point(0.5, 1), new object[] { Colors.White, Colors.MediumOrchid, Colors.Violet })));
 			s.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Brushes.Purple));
 			s.Seal();
-			IJ.YB = s;
+			lilaTheme.resourceViewBottomTimelineSettingsStyle = s;
 		}
 	}
 }

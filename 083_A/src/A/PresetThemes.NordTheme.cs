@@ -22,8 +22,8 @@ namespace A
 		{
 			// Assigned before any style is built, because every style below is stored on this
 			// instance. Each later block creates a style, fills it, seals it, and then attaches it
-			// to RJ.
-			RJ = new PresetThemes();
+			// to nordTheme.
+			nordTheme = new PresetThemes();
 			// The font sizes are declared as doubles because FontSize is a double property in WPF.
 			// A boxed int in a Setter for a double property fails value validation.
 			double smallFontSize = 12d;
@@ -79,7 +79,7 @@ namespace A
 			monthSettings.Setters.Add(new Setter(MonthSettings.TrailingWeekCountProperty, 0));
 			monthSettings.Setters.Add(new Setter(MonthSettings.CellLayoutProperty, MonthCellLayout.Grid));
 			monthSettings.Seal();
-			RJ.WJ = monthSettings;
+			nordTheme.month = monthSettings;
 
 			Style allDayBarStyle = new Style(typeof(CalendarStyle));
 			allDayBarStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -103,7 +103,7 @@ namespace A
 			allDayBarStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			allDayBarStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			allDayBarStyle.Seal();
-			RJ.PJ = allDayBarStyle;
+			nordTheme.monthStyle = allDayBarStyle;
 
 			Style allDayBarHeaderStyle = new Style(typeof(CalendarStyle));
 			allDayBarHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -127,7 +127,7 @@ namespace A
 			allDayBarHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			allDayBarHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			allDayBarHeaderStyle.Seal();
-			RJ.HJ = allDayBarHeaderStyle;
+			nordTheme.monthHeaderStyle = allDayBarHeaderStyle;
 
 			Style allDayBarHeaderStyleAlternate = new Style(typeof(CalendarStyle));
 			allDayBarHeaderStyleAlternate.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -151,7 +151,7 @@ namespace A
 			allDayBarHeaderStyleAlternate.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			allDayBarHeaderStyleAlternate.Setters.Add(new Setter(CalendarStyle.ForegroundProperty, accentBrush));
 			allDayBarHeaderStyleAlternate.Seal();
-			RJ.QJ = allDayBarHeaderStyleAlternate;
+			nordTheme.monthSubHeaderStyle = allDayBarHeaderStyleAlternate;
 
 			Style cellSettings = new Style(typeof(CellSettings));
 			cellSettings.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty, LZJ.J(22705)));
@@ -162,7 +162,7 @@ namespace A
 			cellSettings.Setters.Add(new Setter(CellSettings.RotateHeaderProperty, false));
 			cellSettings.Setters.Add(new Setter(CellSettings.ShowTodayProperty, true));
 			cellSettings.Seal();
-			RJ.MJ = cellSettings;
+			nordTheme.monthDaySettings = cellSettings;
 
 			Style currentDayStyle = new Style(typeof(CalendarStyle));
 			currentDayStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -190,7 +190,7 @@ namespace A
 			currentDayStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			currentDayStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			currentDayStyle.Seal();
-			RJ.XJ = currentDayStyle;
+			nordTheme.monthDaySettingsStyle = currentDayStyle;
 
 			Style currentDayStyleAlternate = new Style(typeof(CalendarStyle));
 			currentDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -216,7 +216,7 @@ namespace A
 			currentDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			currentDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			currentDayStyleAlternate.Seal();
-			RJ.KJ = currentDayStyleAlternate;
+			nordTheme.monthDaySettingsHeaderStyle = currentDayStyleAlternate;
 
 			Style currentMonthStyle = new Style(typeof(CalendarStyle));
 			currentMonthStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -242,7 +242,7 @@ namespace A
 			currentMonthStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Brushes.Transparent));
 			currentMonthStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.Transparent));
 			currentMonthStyle.Seal();
-			RJ.LJ = currentMonthStyle;
+			nordTheme.monthPaddingDaysStyle = currentMonthStyle;
 
 			Style disabledDayStyle = new Style(typeof(CalendarStyle));
 			disabledDayStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -268,7 +268,7 @@ namespace A
 			disabledDayStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Brushes.Transparent));
 			disabledDayStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.Transparent));
 			disabledDayStyle.Seal();
-			RJ.YJ = disabledDayStyle;
+			nordTheme.monthPaddingDaysHeaderStyle = disabledDayStyle;
 
 			Style disabledDayStyleAlternate = new Style(typeof(CalendarStyle));
 			disabledDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -294,7 +294,7 @@ namespace A
 			disabledDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, highlightBrush));
 			disabledDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			disabledDayStyleAlternate.Seal();
-			RJ.UJ = disabledDayStyleAlternate;
+			nordTheme.monthSelectedElementsStyle = disabledDayStyleAlternate;
 
 			Style disabledMonthStyle = new Style(typeof(CalendarStyle));
 			disabledMonthStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -318,7 +318,7 @@ namespace A
 			disabledMonthStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, highlightBrush));
 			disabledMonthStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			disabledMonthStyle.Seal();
-			RJ.SJ = disabledMonthStyle;
+			nordTheme.monthSelectedElementsHeaderStyle = disabledMonthStyle;
 
 			Style monthRangeSettings = new Style(typeof(MonthRangeSettings));
 			monthRangeSettings.Setters.Add(new Setter(MonthRangeSettings.HeaderHeightProperty, 24));
@@ -335,7 +335,7 @@ namespace A
 			monthRangeSettings.Setters.Add(new Setter(MonthRangeSettings.TitleSeparatorProperty, LZJ.J(22710)));
 			monthRangeSettings.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty, 2));
 			monthRangeSettings.Seal();
-			RJ.EJ = monthRangeSettings;
+			nordTheme.monthRange = monthRangeSettings;
 
 			Style monthRangeOddMonthsStyle = new Style(typeof(CalendarStyle));
 			monthRangeOddMonthsStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -359,7 +359,7 @@ namespace A
 			monthRangeOddMonthsStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			monthRangeOddMonthsStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			monthRangeOddMonthsStyle.Seal();
-			RJ.ZJ = monthRangeOddMonthsStyle;
+			nordTheme.monthRangeStyle = monthRangeOddMonthsStyle;
 
 			Style monthRangeHeaderStyle = new Style(typeof(CalendarStyle));
 			monthRangeHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -383,7 +383,7 @@ namespace A
 			monthRangeHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			monthRangeHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			monthRangeHeaderStyle.Seal();
-			RJ.CJ = monthRangeHeaderStyle;
+			nordTheme.monthRangeHeaderStyle = monthRangeHeaderStyle;
 
 			Style weekRangeSettings = new Style(typeof(WeekRangeSettings));
 			weekRangeSettings.Setters.Add(new Setter(WeekRangeSettings.TimePeriodHeaderHeightProperty, 24));
@@ -406,7 +406,7 @@ namespace A
 			weekRangeSettings.Setters.Add(new Setter(WeekRangeSettings.WeekHeaderFormatProperty, LZJ.J(22689)));
 			weekRangeSettings.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
 			weekRangeSettings.Seal();
-			RJ.TJ = weekRangeSettings;
+			nordTheme.weekRange = weekRangeSettings;
 
 			Style weekRangeCellSettings = new Style(typeof(CellSettings));
 			weekRangeCellSettings.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty, LZJ.J(22705)));
@@ -417,7 +417,7 @@ namespace A
 			weekRangeCellSettings.Setters.Add(new Setter(CellSettings.RotateHeaderProperty, false));
 			weekRangeCellSettings.Setters.Add(new Setter(CellSettings.ShowTodayProperty, true));
 			weekRangeCellSettings.Seal();
-			RJ.OJ = weekRangeCellSettings;
+			nordTheme.weekRangeCellSettings = weekRangeCellSettings;
 
 			Style validDayStyle = new Style(typeof(CalendarStyle));
 			validDayStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -441,7 +441,7 @@ namespace A
 			validDayStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			validDayStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			validDayStyle.Seal();
-			RJ.IF = validDayStyle;
+			nordTheme.weekRangeCellSettingsStyle = validDayStyle;
 
 			Style validDayStyleAlternate = new Style(typeof(CalendarStyle));
 			validDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -465,7 +465,7 @@ namespace A
 			validDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			validDayStyleAlternate.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			validDayStyleAlternate.Seal();
-			RJ.JF = validDayStyleAlternate;
+			nordTheme.weekRangeCellSettingsHeaderStyle = validDayStyleAlternate;
 
 			Style dayOfWeekHeaderStyle = new Style(typeof(CalendarStyle));
 			dayOfWeekHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -489,7 +489,7 @@ namespace A
 			dayOfWeekHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			dayOfWeekHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			dayOfWeekHeaderStyle.Seal();
-			RJ.FF = dayOfWeekHeaderStyle;
+			nordTheme.weekRangeStyle = dayOfWeekHeaderStyle;
 
 			Style dayOfWeekHeaderStyleAlternate = new Style(typeof(CalendarStyle));
 			dayOfWeekHeaderStyleAlternate.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -513,7 +513,7 @@ namespace A
 			dayOfWeekHeaderStyleAlternate.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			dayOfWeekHeaderStyleAlternate.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			dayOfWeekHeaderStyleAlternate.Seal();
-			RJ.BF = dayOfWeekHeaderStyleAlternate;
+			nordTheme.weekRangeHeaderStyle = dayOfWeekHeaderStyleAlternate;
 
 			Style weekHeaderStyle = new Style(typeof(CalendarStyle));
 			weekHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -537,7 +537,7 @@ namespace A
 			weekHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			weekHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			weekHeaderStyle.Seal();
-			RJ.AF = weekHeaderStyle;
+			nordTheme.weekRangeSubHeaderStyle = weekHeaderStyle;
 
 			Style weekTitleStyle = new Style(typeof(CalendarStyle));
 			weekTitleStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -561,7 +561,7 @@ namespace A
 			weekTitleStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			weekTitleStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			weekTitleStyle.Seal();
-			RJ.NF = weekTitleStyle;
+			nordTheme.weekRangeWeekHeaderStyle = weekTitleStyle;
 
 			Style weekEndsHeaderStyle = new Style(typeof(CalendarStyle));
 			weekEndsHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -585,7 +585,7 @@ namespace A
 			weekEndsHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, highlightBrush));
 			weekEndsHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			weekEndsHeaderStyle.Seal();
-			RJ.GF = weekEndsHeaderStyle;
+			nordTheme.weekRangeSelectedElementsStyle = weekEndsHeaderStyle;
 
 			Style monthHeaderStyle = new Style(typeof(CalendarStyle));
 			monthHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -609,7 +609,7 @@ namespace A
 			monthHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, highlightBrush));
 			monthHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			monthHeaderStyle.Seal();
-			RJ.RF = monthHeaderStyle;
+			nordTheme.weekRangeSelectedElementsHeaderStyle = monthHeaderStyle;
 
 			Style listViewSettings = new Style(typeof(ListViewSettings));
 			listViewSettings.Setters.Add(new Setter(ListViewSettings.CellUnitsProperty, IxvoTran.Scheduling.Wpf.TimeUnit.Day));
@@ -639,7 +639,7 @@ namespace A
 			listViewSettings.Setters.Add(new Setter(ListViewSettings.HeaderSizeProperty, 36));
 			listViewSettings.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 1));
 			listViewSettings.Seal();
-			RJ.VF = listViewSettings;
+			nordTheme.listView = listViewSettings;
 
 			Style listViewCellSettings = new Style(typeof(CellSettings));
 			listViewCellSettings.Setters.Add(new Setter(CellSettings.FirstDayOfMonthFormatProperty, LZJ.J(22844)));
@@ -650,7 +650,7 @@ namespace A
 			listViewCellSettings.Setters.Add(new Setter(CellSettings.RotateHeaderProperty, false));
 			listViewCellSettings.Setters.Add(new Setter(CellSettings.ShowTodayProperty, true));
 			listViewCellSettings.Seal();
-			RJ.DF = listViewCellSettings;
+			nordTheme.listViewCellSettings = listViewCellSettings;
 
 			Style listViewStartTimelineStyle = new Style(typeof(CalendarStyle));
 			listViewStartTimelineStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -676,7 +676,7 @@ namespace A
 			listViewStartTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			listViewStartTimelineStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			listViewStartTimelineStyle.Seal();
-			RJ.WF = listViewStartTimelineStyle;
+			nordTheme.listViewCellSettingsStyle = listViewStartTimelineStyle;
 
 			Style listViewEndTimelineStyle = new Style(typeof(CalendarStyle));
 			listViewEndTimelineStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -700,7 +700,7 @@ namespace A
 			listViewEndTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			listViewEndTimelineStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			listViewEndTimelineStyle.Seal();
-			RJ.MF = listViewEndTimelineStyle;
+			nordTheme.listViewCellSettingsHeaderStyle = listViewEndTimelineStyle;
 
 			Style listViewDayHeaderStyle = new Style(typeof(CalendarStyle));
 			listViewDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -724,7 +724,7 @@ namespace A
 			listViewDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			listViewDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			listViewDayHeaderStyle.Seal();
-			RJ.XF = listViewDayHeaderStyle;
+			nordTheme.listViewStyle = listViewDayHeaderStyle;
 
 			Style listViewGroupHeaderStyle = new Style(typeof(CalendarStyle));
 			listViewGroupHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -748,7 +748,7 @@ namespace A
 			listViewGroupHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			listViewGroupHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			listViewGroupHeaderStyle.Seal();
-			RJ.KF = listViewGroupHeaderStyle;
+			nordTheme.listViewHeaderStyle = listViewGroupHeaderStyle;
 
 			Style listViewGroupHeaderAlternateStyle = new Style(typeof(CalendarStyle));
 			listViewGroupHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -772,7 +772,7 @@ namespace A
 			listViewGroupHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			listViewGroupHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			listViewGroupHeaderAlternateStyle.Seal();
-			RJ.PF = listViewGroupHeaderAlternateStyle;
+			nordTheme.listViewSubHeaderStyle = listViewGroupHeaderAlternateStyle;
 
 			Style listViewCellHeaderStyle = new Style(typeof(CalendarStyle));
 			listViewCellHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -796,7 +796,7 @@ namespace A
 			listViewCellHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			listViewCellHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			listViewCellHeaderStyle.Seal();
-			RJ.HF = listViewCellHeaderStyle;
+			nordTheme.listViewGroupHeaderStyle = listViewCellHeaderStyle;
 
 			Style listViewOddWeeksDayHeaderStyle = new Style(typeof(CalendarStyle));
 			listViewOddWeeksDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -820,7 +820,7 @@ namespace A
 			listViewOddWeeksDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, highlightBrush));
 			listViewOddWeeksDayHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			listViewOddWeeksDayHeaderStyle.Seal();
-			RJ.QF = listViewOddWeeksDayHeaderStyle;
+			nordTheme.listViewSelectedElementsStyle = listViewOddWeeksDayHeaderStyle;
 
 			Style listViewOddWeeksDayHeaderAlternateStyle = new Style(typeof(CalendarStyle));
 			listViewOddWeeksDayHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -844,7 +844,7 @@ namespace A
 			listViewOddWeeksDayHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, highlightBrush));
 			listViewOddWeeksDayHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			listViewOddWeeksDayHeaderAlternateStyle.Seal();
-			RJ.LF = listViewOddWeeksDayHeaderAlternateStyle;
+			nordTheme.listViewSelectedElementsHeaderStyle = listViewOddWeeksDayHeaderAlternateStyle;
 
 			Style scheduleViewSettings = new Style(typeof(TimetableSettings));
 			scheduleViewSettings.Setters.Add(new Setter(TimetableSettings.EnableCollisionsProperty, true));
@@ -904,7 +904,7 @@ namespace A
 			scheduleViewSettings.Setters.Add(new Setter(TimetableSettings.SubHeaderSizeProperty, 24));
 			scheduleViewSettings.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 45));
 			scheduleViewSettings.Seal();
-			RJ.YF = scheduleViewSettings;
+			nordTheme.timetable = scheduleViewSettings;
 
 			Style startTimelineStyle = new Style(typeof(CalendarStyle));
 			startTimelineStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -928,7 +928,7 @@ namespace A
 			startTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			startTimelineStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			startTimelineStyle.Seal();
-			RJ.SF = startTimelineStyle;
+			nordTheme.timetableCellStyle = startTimelineStyle;
 
 			Style startTimelineAlternateStyle = new Style(typeof(CalendarStyle));
 			startTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -952,7 +952,7 @@ namespace A
 			startTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			startTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			startTimelineAlternateStyle.Seal();
-			RJ.EF = startTimelineAlternateStyle;
+			nordTheme.timetableStyle = startTimelineAlternateStyle;
 
 			Style endTimelineStyle = new Style(typeof(CalendarStyle));
 			endTimelineStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -976,7 +976,7 @@ namespace A
 			endTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			endTimelineStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			endTimelineStyle.Seal();
-			RJ.ZF = endTimelineStyle;
+			nordTheme.timetableHeaderStyle = endTimelineStyle;
 
 			Style endTimelineAlternateStyle = new Style(typeof(CalendarStyle));
 			endTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1000,7 +1000,7 @@ namespace A
 			endTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			endTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			endTimelineAlternateStyle.Seal();
-			RJ.CF = endTimelineAlternateStyle;
+			nordTheme.timetableSubHeaderStyle = endTimelineAlternateStyle;
 
 			Style timelineHeaderStyle = new Style(typeof(CalendarStyle));
 			timelineHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1024,7 +1024,7 @@ namespace A
 			timelineHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			timelineHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			timelineHeaderStyle.Seal();
-			RJ.TF = timelineHeaderStyle;
+			nordTheme.timetableWorkTimeCellStyle = timelineHeaderStyle;
 
 			Style timelineHeaderAlternateStyle = new Style(typeof(CalendarStyle));
 			timelineHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1048,7 +1048,7 @@ namespace A
 			timelineHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			timelineHeaderAlternateStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			timelineHeaderAlternateStyle.Seal();
-			RJ.OF = timelineHeaderAlternateStyle;
+			nordTheme.timetableTimelineStyle = timelineHeaderAlternateStyle;
 
 			Style overlayStyle = new Style(typeof(CalendarStyle));
 			overlayStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1078,7 +1078,7 @@ namespace A
 			overlayStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, highlightSolidBrush.Color.R, highlightSolidBrush.Color.G, highlightSolidBrush.Color.B))));
 			overlayStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, highlightSolidBrush.Color.R, highlightSolidBrush.Color.G, highlightSolidBrush.Color.B))));
 			overlayStyle.Seal();
-			RJ.IB = overlayStyle;
+			nordTheme.timetableSelectedElementsStyle = overlayStyle;
 
 			Style itemSettings = new Style(typeof(ItemSettings));
 			itemSettings.Setters.Add(new Setter(ItemSettings.CapIncompleteSegmentsProperty, false));
@@ -1103,7 +1103,7 @@ namespace A
 			itemSettings.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, true));
 			itemSettings.Setters.Add(new Setter(ItemSettings.VisibilityProperty, true));
 			itemSettings.Seal();
-			RJ.JB = itemSettings;
+			nordTheme.item = itemSettings;
 
 			Style normalItemStyle = new Style(typeof(CalendarStyle));
 			normalItemStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1127,7 +1127,7 @@ namespace A
 			normalItemStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, itemBrush));
 			normalItemStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, accentBrush));
 			normalItemStyle.Seal();
-			RJ.FB = normalItemStyle;
+			nordTheme.itemStyle = normalItemStyle;
 
 			Style normalItemAlternateStyle = new Style(typeof(CalendarStyle));
 			normalItemAlternateStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1153,7 +1153,7 @@ namespace A
 			normalItemAlternateStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			normalItemAlternateStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, accentBrush));
 			normalItemAlternateStyle.Seal();
-			RJ.BB = normalItemAlternateStyle;
+			nordTheme.itemSelectedItemStyle = normalItemAlternateStyle;
 
 			Style normalItemMarkerStyle = new Style(typeof(CalendarStyle));
 			normalItemMarkerStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1179,7 +1179,7 @@ namespace A
 			normalItemMarkerStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			normalItemMarkerStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, markerBorderBrush));
 			normalItemMarkerStyle.Seal();
-			RJ.NB = normalItemMarkerStyle;
+			nordTheme.itemPointedItemStyle = normalItemMarkerStyle;
 
 			Style normalItemHeaderStyle = new Style(typeof(CalendarStyle));
 			normalItemHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1203,7 +1203,7 @@ namespace A
 			normalItemHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, highlightBrush));
 			normalItemHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, markerBorderBrush));
 			normalItemHeaderStyle.Seal();
-			RJ.GB = normalItemHeaderStyle;
+			nordTheme.itemPointedSelectedItemStyle = normalItemHeaderStyle;
 
 			Style resourceViewSettings = new Style(typeof(ResourceViewSettings));
 			resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.EnableSnappingProperty, true));
@@ -1226,7 +1226,7 @@ namespace A
 			resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.RowHeaderSizeProperty, 80));
 			resourceViewSettings.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 1));
 			resourceViewSettings.Seal();
-			RJ.RB = resourceViewSettings;
+			nordTheme.resourceView = resourceViewSettings;
 
 			Style resourceRowHeaderStyle = new Style(typeof(CalendarStyle));
 			resourceRowHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1250,7 +1250,7 @@ namespace A
 			resourceRowHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			resourceRowHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			resourceRowHeaderStyle.Seal();
-			RJ.VB = resourceRowHeaderStyle;
+			nordTheme.resourceViewCalendarStyle = resourceRowHeaderStyle;
 
 			Style resourceGroupHeaderStyle = new Style(typeof(CalendarStyle));
 			resourceGroupHeaderStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1274,7 +1274,7 @@ namespace A
 			resourceGroupHeaderStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			resourceGroupHeaderStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			resourceGroupHeaderStyle.Seal();
-			RJ.DB = resourceGroupHeaderStyle;
+			nordTheme.resourceViewHeaderStyle = resourceGroupHeaderStyle;
 
 			Style selectedTimelineStyle = new Style(typeof(CalendarStyle));
 			selectedTimelineStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1300,7 +1300,7 @@ namespace A
 			selectedTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			selectedTimelineStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			selectedTimelineStyle.Seal();
-			RJ.WB = selectedTimelineStyle;
+			nordTheme.resourceViewCellStyle = selectedTimelineStyle;
 
 			Style selectedTimelineAlternateStyle = new Style(typeof(CalendarStyle));
 			selectedTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1324,7 +1324,7 @@ namespace A
 			selectedTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			selectedTimelineAlternateStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			selectedTimelineAlternateStyle.Seal();
-			RJ.MB = selectedTimelineAlternateStyle;
+			nordTheme.resourceViewWeekendStyle = selectedTimelineAlternateStyle;
 
 			Style selectionOverlayStyle = new Style(typeof(CalendarStyle));
 			selectionOverlayStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1353,7 +1353,7 @@ namespace A
 			selectionOverlayStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, highlightSolidBrush.Color.R, highlightSolidBrush.Color.G, highlightSolidBrush.Color.B))));
 			selectionOverlayStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, highlightSolidBrush.Color.R, highlightSolidBrush.Color.G, highlightSolidBrush.Color.B))));
 			selectionOverlayStyle.Seal();
-			RJ.XB = selectionOverlayStyle;
+			nordTheme.resourceViewSelectedElementsStyle = selectionOverlayStyle;
 
 			Style timelineSettings = new Style(typeof(TimelineSettings));
 			timelineSettings.Setters.Add(new Setter(TimelineSettings.FormatProperty, LZJ.J(20798)));
@@ -1366,7 +1366,7 @@ namespace A
 			timelineSettings.Setters.Add(new Setter(TimelineSettings.UnitProperty, IxvoTran.Scheduling.Wpf.TimeUnit.Year));
 			timelineSettings.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			timelineSettings.Seal();
-			RJ.KB = timelineSettings;
+			nordTheme.resourceViewTopTimelineSettings = timelineSettings;
 
 			Style yearTimelineStyle = new Style(typeof(CalendarStyle));
 			yearTimelineStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1394,7 +1394,7 @@ namespace A
 			yearTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, headerBrush));
 			yearTimelineStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			yearTimelineStyle.Seal();
-			RJ.PB = yearTimelineStyle;
+			nordTheme.resourceViewTopTimelineSettingsStyle = yearTimelineStyle;
 
 			Style monthTimelineSettings = new Style(typeof(TimelineSettings));
 			monthTimelineSettings.Setters.Add(new Setter(TimelineSettings.FormatProperty, LZJ.J(22780)));
@@ -1405,7 +1405,7 @@ namespace A
 			monthTimelineSettings.Setters.Add(new Setter(TimelineSettings.UnitProperty, IxvoTran.Scheduling.Wpf.TimeUnit.Month));
 			monthTimelineSettings.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			monthTimelineSettings.Seal();
-			RJ.HB = monthTimelineSettings;
+			nordTheme.resourceViewMiddleTimelineSettings = monthTimelineSettings;
 
 			Style monthTimelineStyle = new Style(typeof(CalendarStyle));
 			monthTimelineStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1429,7 +1429,7 @@ namespace A
 			monthTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, headerBrush));
 			monthTimelineStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			monthTimelineStyle.Seal();
-			RJ.QB = monthTimelineStyle;
+			nordTheme.resourceViewMiddleTimelineSettingsStyle = monthTimelineStyle;
 
 			Style dayTimelineSettings = new Style(typeof(TimelineSettings));
 			dayTimelineSettings.Setters.Add(new Setter(TimelineSettings.FormatProperty, LZJ.J(14052)));
@@ -1440,7 +1440,7 @@ namespace A
 			dayTimelineSettings.Setters.Add(new Setter(TimelineSettings.UnitProperty, IxvoTran.Scheduling.Wpf.TimeUnit.Day));
 			dayTimelineSettings.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
 			dayTimelineSettings.Seal();
-			RJ.LB = dayTimelineSettings;
+			nordTheme.resourceViewBottomTimelineSettings = dayTimelineSettings;
 
 			Style dayTimelineStyle = new Style(typeof(CalendarStyle));
 			dayTimelineStyle.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, fontFamily));
@@ -1464,7 +1464,7 @@ namespace A
 			dayTimelineStyle.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, borderBrush));
 			dayTimelineStyle.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, headerBrush));
 			dayTimelineStyle.Seal();
-			RJ.YB = dayTimelineStyle;
+			nordTheme.resourceViewBottomTimelineSettingsStyle = dayTimelineStyle;
 		}
 	}
 }

@@ -15,19 +15,19 @@ namespace A
         /// <summary>
         /// Builds the one theme instance and every style it holds. Each block keeps the same order:
         /// create a Style for one target type, add its setters, seal it, then store it in a slot of
-        /// JJ. A second run replaces JJ with a fresh instance and fresh styles. Code that kept the
-        /// earlier JJ, or one of its styles, keeps those older objects.
+        /// silverTheme. A second run replaces silverTheme with a fresh instance and fresh styles. Code that kept the
+        /// earlier silverTheme, or one of its styles, keeps those older objects.
         /// </summary>
         private static void CreateSilverTheme()
         {
-            // The stores at the end of every block go through JJ, so JJ has to hold the new
+            // The stores at the end of every block go through silverTheme, so silverTheme has to hold the new
             // instance before the first of them. If this line moved lower, the earlier styles
-            // would go to whatever JJ held before, or to a null reference.
-            JJ = new PresetThemes();
+            // would go to whatever silverTheme held before, or to a null reference.
+            silverTheme = new PresetThemes();
 
             // One variable serves every block in turn. A setter added after the next new Style
             // lands in the following style, and one added after Seal throws. So each block has to
-            // stay whole between its new Style and its store into JJ.
+            // stay whole between its new Style and its store into silverTheme.
             Style setStyle;
 
             DropShadowEffect itemShadowEffect = new DropShadowEffect();
@@ -37,7 +37,7 @@ namespace A
             // as faint and slightly cool on the near-white item backgrounds.
             itemShadowEffect.Color = Color.FromRgb(215, 215, 225);
             // Freeze makes the effect read-only and usable from any thread. The same instance goes
-            // into four item styles (FB, BB, NB and GB), so none of them can alter the shadow the
+            // into four item styles (itemStyle, itemSelectedItemStyle, itemPointedItemStyle and itemPointedSelectedItemStyle), so none of them can alter the shadow the
             // others show.
             itemShadowEffect.Freeze();
 
@@ -109,9 +109,9 @@ namespace A
                 MonthCellLayout.Grid));
             // Seal makes the style read-only, and calling Setters.Add afterwards throws
             // InvalidOperationException. So all setters of a block come first and the store into
-            // JJ comes after, and JJ never receives a style that can still change.
+            // silverTheme comes after, and silverTheme never receives a style that can still change.
             setStyle.Seal();
-            JJ.WJ = setStyle;
+            silverTheme.month = setStyle;
 
             // calendar
             setStyle = new Style(typeof(CalendarStyle));
@@ -160,7 +160,7 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BorderBrushProperty,
                 Brushes.Gray));
-            // The same points and colours are also passed for ZJ, FF and XF. Because each is
+            // The same points and colours are also passed for monthRangeStyle, weekRangeStyle and listViewStyle. Because each is
             // written out separately, a change here does not reach those styles.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BackgroundProperty,
@@ -168,7 +168,7 @@ namespace A
                 new object[] { Color.FromArgb(255, 255, 255, 255),
                 Color.FromArgb(255, 230, 230, 240) })));
             setStyle.Seal();
-            JJ.PJ = setStyle;
+            silverTheme.monthStyle = setStyle;
 
             // month header
             setStyle = new Style(typeof(CalendarStyle));
@@ -229,7 +229,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.HJ = setStyle;
+            silverTheme.monthHeaderStyle = setStyle;
 
             // month sub header
             setStyle = new Style(typeof(CalendarStyle));
@@ -276,7 +276,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.QJ = setStyle;
+            silverTheme.monthSubHeaderStyle = setStyle;
 
             // month date
             setStyle = new Style(typeof(CellSettings));
@@ -298,14 +298,14 @@ namespace A
                 RotateHeaderProperty, false));
             setStyle.Setters.Add(new Setter(CellSettings.
                 ShowTodayProperty, true));
-            // todayBrush and todayFillBrush are single instances shared by MJ, OJ, DF and YF. Each
+            // todayBrush and todayFillBrush are single instances shared by monthDaySettings, weekRangeCellSettings, listViewCellSettings and timetable. Each
             // style holds the same object, not a copy.
             setStyle.Setters.Add(new Setter(CellSettings.
                 TodayBrushProperty, todayBrush));
             setStyle.Setters.Add(new Setter(CellSettings.
                 TodayFillBrushProperty, todayFillBrush));
             setStyle.Seal();
-            JJ.MJ = setStyle;
+            silverTheme.monthDaySettings = setStyle;
 
             // month non-work date
             setStyle = new Style(typeof(CalendarStyle));
@@ -356,7 +356,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             setStyle.Seal();
-            JJ.XJ = setStyle;
+            silverTheme.monthDaySettingsStyle = setStyle;
 
             // month non-style day
             setStyle = new Style(typeof(CalendarStyle));
@@ -402,7 +402,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             setStyle.Seal();
-            JJ.KJ = setStyle;
+            silverTheme.monthDaySettingsHeaderStyle = setStyle;
 
             // month non-style header
             setStyle = new Style(typeof(CalendarStyle));
@@ -448,7 +448,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             setStyle.Seal();
-            JJ.LJ = setStyle;
+            silverTheme.monthPaddingDaysStyle = setStyle;
 
             // month padding day
             setStyle = new Style(typeof(CalendarStyle));
@@ -466,7 +466,7 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.FontWeightProperty,
                 FontWeights.Normal));
-            // 160 grey is lighter than the 64 grey of ordinary day text in KJ, and that is what
+            // 160 grey is lighter than the 64 grey of ordinary day text in monthDaySettingsHeaderStyle, and that is what
             // sets padding days apart. ShowPaddingDays is on in the month settings, so these cells
             // are drawn.
             setStyle.Setters.Add(new Setter(
@@ -497,7 +497,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             setStyle.Seal();
-            JJ.YJ = setStyle;
+            silverTheme.monthPaddingDaysHeaderStyle = setStyle;
 
             // month header week
             setStyle = new Style(typeof(CalendarStyle));
@@ -546,7 +546,7 @@ namespace A
                 new SolidColorBrush(Color.FromArgb(255, 220,
                     220, 220))));
             setStyle.Seal();
-            JJ.UJ = setStyle;
+            silverTheme.monthSelectedElementsStyle = setStyle;
 
             // month header shared
             setStyle = new Style(typeof(CalendarStyle));
@@ -593,7 +593,7 @@ namespace A
                 new SolidColorBrush(Color.FromArgb(255, 200,
                     200, 200))));
             setStyle.Seal();
-            JJ.SJ = setStyle;
+            silverTheme.monthSelectedElementsHeaderStyle = setStyle;
 
             // month range
             setStyle = new Style(typeof(MonthRangeSettings));
@@ -621,7 +621,7 @@ namespace A
             setStyle.Setters.Add(new Setter(MonthRangeSettings.
                 VisibleRowsProperty, 2));
             setStyle.Seal();
-            JJ.EJ = setStyle;
+            silverTheme.monthRange = setStyle;
 
             // month days
             setStyle = new Style(typeof(CalendarStyle));
@@ -664,14 +664,14 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BorderBrushProperty,
                 Brushes.Gray));
-            // Same points and colours as the PJ background.
+            // Same points and colours as the monthStyle background.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BackgroundProperty,
                 SB(new Point(1, 1), new Point(0, 0),
                 new object[] { Color.FromArgb(255, 255, 255, 255),
                 Color.FromArgb(255, 230, 230, 240) })));
             setStyle.Seal();
-            JJ.ZJ = setStyle;
+            silverTheme.monthRangeStyle = setStyle;
 
             // work month date
             setStyle = new Style(typeof(CalendarStyle));
@@ -725,7 +725,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.CJ = setStyle;
+            silverTheme.monthRangeHeaderStyle = setStyle;
 
             // week range
             setStyle = new Style(typeof(WeekRangeSettings));
@@ -774,7 +774,7 @@ namespace A
             setStyle.Setters.Add(new Setter(WeekRangeSettings.
                 RotateWeekHeaderTextsProperty, false));
             setStyle.Seal();
-            JJ.TJ = setStyle;
+            silverTheme.weekRange = setStyle;
 
             // week calendar
             setStyle = new Style(typeof(CalendarStyle));
@@ -805,7 +805,7 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.MarginProperty,
                 new Thickness(1)));
-            // Unlike PJ, this content margin is on the right and bottom only.
+            // Unlike monthStyle, this content margin is on the right and bottom only.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.ContentMarginProperty,
                 new Thickness(0, 0, 1, 1)));
@@ -815,14 +815,14 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BorderBrushProperty,
                 Brushes.Gray));
-            // Same points and colours as the PJ background.
+            // Same points and colours as the monthStyle background.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BackgroundProperty,
                 SB(new Point(1, 1), new Point(0, 0),
                 new object[] { Color.FromArgb(255, 255, 255, 255),
                 Color.FromArgb(255, 230, 230, 240) })));
             setStyle.Seal();
-            JJ.FF = setStyle;
+            silverTheme.weekRangeStyle = setStyle;
 
             // week calendar header
             setStyle = new Style(typeof(CalendarStyle));
@@ -878,7 +878,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.BF = setStyle;
+            silverTheme.weekRangeHeaderStyle = setStyle;
 
             // week calendar sub header
             setStyle = new Style(typeof(CalendarStyle));
@@ -925,7 +925,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.AF = setStyle;
+            silverTheme.weekRangeSubHeaderStyle = setStyle;
 
             // week calendar shared
             setStyle = new Style(typeof(CalendarStyle));
@@ -973,7 +973,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.NF = setStyle;
+            silverTheme.weekRangeWeekHeaderStyle = setStyle;
 
             // week date
             setStyle = new Style(typeof(CellSettings));
@@ -1000,7 +1000,7 @@ namespace A
             setStyle.Setters.Add(new Setter(CellSettings.
                 TodayFillBrushProperty, todayFillBrush));
             setStyle.Seal();
-            JJ.OJ = setStyle;
+            silverTheme.weekRangeCellSettings = setStyle;
 
             // week date left
             setStyle = new Style(typeof(CalendarStyle));
@@ -1032,7 +1032,7 @@ namespace A
                 HorizontalAlignment.Center));
             // Right and bottom are -1 against a border of 1 on every side, so those two sides can
             // each reach one border width into the neighbouring cell. The week non-work date style
-            // GF uses the same margin.
+            // weekRangeSelectedElementsStyle uses the same margin.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.MarginProperty,
                 new Thickness(0, 0, -1, -1)));
@@ -1049,7 +1049,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             setStyle.Seal();
-            JJ.IF = setStyle;
+            silverTheme.weekRangeCellSettingsStyle = setStyle;
 
             // week date bottom
             setStyle = new Style(typeof(CalendarStyle));
@@ -1098,7 +1098,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(255, 210, 210, 210))));
             setStyle.Seal();
-            JJ.JF = setStyle;
+            silverTheme.weekRangeCellSettingsHeaderStyle = setStyle;
 
             // week non-work date
             setStyle = new Style(typeof(CalendarStyle));
@@ -1128,7 +1128,7 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.HorizontalAlignmentProperty,
                 HorizontalAlignment.Center));
-            // This is the same negative right and bottom margin as IF, against a 1-unit border.
+            // This is the same negative right and bottom margin as weekRangeCellSettingsStyle, against a 1-unit border.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.MarginProperty,
                 new Thickness(0, 0, -1, -1)));
@@ -1146,7 +1146,7 @@ namespace A
                 new SolidColorBrush(Color.FromArgb(255, 220,
                     220, 220))));
             setStyle.Seal();
-            JJ.GF = setStyle;
+            silverTheme.weekRangeSelectedElementsStyle = setStyle;
 
             // week non-work date bottom
             setStyle = new Style(typeof(CalendarStyle));
@@ -1193,7 +1193,7 @@ namespace A
                 new SolidColorBrush(Color.FromArgb(255, 200,
                     200, 200))));
             setStyle.Seal();
-            JJ.RF = setStyle;
+            silverTheme.weekRangeSelectedElementsHeaderStyle = setStyle;
 
             // list view
             setStyle = new Style(typeof(ListViewSettings));
@@ -1252,7 +1252,7 @@ namespace A
             setStyle.Setters.Add(new Setter(ListViewSettings.
                 VisibleColumnsProperty, 1));
             setStyle.Seal();
-            JJ.VF = setStyle;
+            silverTheme.listView = setStyle;
 
             // list normal
             setStyle = new Style(typeof(CalendarStyle));
@@ -1294,14 +1294,14 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BorderBrushProperty,
                 Brushes.Gray));
-            // Same points and colours as the PJ background.
+            // Same points and colours as the monthStyle background.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BackgroundProperty,
                 SB(new Point(1, 1), new Point(0, 0),
                 new object[] { Color.FromArgb(255, 255, 255, 255),
                 Color.FromArgb(255, 230, 230, 240) })));
             setStyle.Seal();
-            JJ.XF = setStyle;
+            silverTheme.listViewStyle = setStyle;
 
             // list header
             setStyle = new Style(typeof(CalendarStyle));
@@ -1354,7 +1354,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.KF = setStyle;
+            silverTheme.listViewHeaderStyle = setStyle;
 
             // list sub header
             setStyle = new Style(typeof(CalendarStyle));
@@ -1401,7 +1401,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(255, 211, 211, 211))));
             setStyle.Seal();
-            JJ.PF = setStyle;
+            silverTheme.listViewSubHeaderStyle = setStyle;
 
             // list non-work day
             setStyle = new Style(typeof(CalendarStyle));
@@ -1449,7 +1449,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.HF = setStyle;
+            silverTheme.listViewGroupHeaderStyle = setStyle;
 
             // list date
             setStyle = new Style(typeof(CellSettings));
@@ -1472,7 +1472,7 @@ namespace A
             setStyle.Setters.Add(new Setter(CellSettings.
                 TodayFillBrushProperty, todayFillBrush));
             setStyle.Seal();
-            JJ.DF = setStyle;
+            silverTheme.listViewCellSettings = setStyle;
 
             // list date left
             setStyle = new Style(typeof(CalendarStyle));
@@ -1518,7 +1518,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             setStyle.Seal();
-            JJ.WF = setStyle;
+            silverTheme.listViewCellSettingsStyle = setStyle;
 
             // list date bottom
             setStyle = new Style(typeof(CalendarStyle));
@@ -1564,7 +1564,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(255, 210, 210, 210))));
             setStyle.Seal();
-            JJ.MF = setStyle;
+            silverTheme.listViewCellSettingsHeaderStyle = setStyle;
 
             // list non-work date
             setStyle = new Style(typeof(CalendarStyle));
@@ -1613,7 +1613,7 @@ namespace A
                 new SolidColorBrush(Color.FromArgb(255, 220,
                     220, 220))));
             setStyle.Seal();
-            JJ.QF = setStyle;
+            silverTheme.listViewSelectedElementsStyle = setStyle;
 
             // list non-work date bottom
             setStyle = new Style(typeof(CalendarStyle));
@@ -1660,7 +1660,7 @@ namespace A
                 new SolidColorBrush(Color.FromArgb(255, 200,
                     200, 200))));
             setStyle.Seal();
-            JJ.LF = setStyle;
+            silverTheme.listViewSelectedElementsHeaderStyle = setStyle;
 
             // week time table
             setStyle = new Style(typeof(TimetableSettings));
@@ -1766,7 +1766,7 @@ namespace A
             setStyle.Setters.Add(new Setter(TimetableSettings.
                 TimelineSizeProperty, 45));
             setStyle.Seal();
-            JJ.YF = setStyle;
+            silverTheme.timetable = setStyle;
 
             // week time day date
             setStyle = new Style(typeof(CalendarStyle));
@@ -1813,7 +1813,7 @@ namespace A
                 new SolidColorBrush(
                     Color.FromArgb(255, 240, 240, 240))));
             setStyle.Seal();
-            JJ.EF = setStyle;
+            silverTheme.timetableStyle = setStyle;
 
             // week time day header
             setStyle = new Style(typeof(CalendarStyle));
@@ -1866,7 +1866,7 @@ namespace A
                     new object[] { Color.FromArgb(255, 240, 240, 240),
                     Color.FromArgb(255, 192, 192, 192) })));
             setStyle.Seal();
-            JJ.ZF = setStyle;
+            silverTheme.timetableHeaderStyle = setStyle;
 
             // week time day cell
             setStyle = new Style(typeof(CalendarStyle));
@@ -1912,7 +1912,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(255, 211, 211, 211))));
             setStyle.Seal();
-            JJ.CF = setStyle;
+            silverTheme.timetableSubHeaderStyle = setStyle;
 
             // week time day sub header
             setStyle = new Style(typeof(CalendarStyle));
@@ -1964,7 +1964,7 @@ namespace A
                 CalendarStyle.LineBrushProperty,
                 new SolidColorBrush(Colors.Gray)));
             setStyle.Seal();
-            JJ.OF = setStyle;
+            silverTheme.timetableTimelineStyle = setStyle;
 
             // week time hour
             setStyle = new Style(typeof(CalendarStyle));
@@ -2012,7 +2012,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             setStyle.Seal();
-            JJ.TF = setStyle;
+            silverTheme.timetableWorkTimeCellStyle = setStyle;
 
             // week time minute
             setStyle = new Style(typeof(CalendarStyle));
@@ -2058,7 +2058,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(255, 240, 240, 240))));
             setStyle.Seal();
-            JJ.SF = setStyle;
+            silverTheme.timetableCellStyle = setStyle;
 
             // translucent cell
             Color shadeColor = Color.FromArgb(120, 200, 200, 200);
@@ -2101,14 +2101,14 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BorderBrushProperty,
                 new SolidColorBrush(Colors.Gray)));
-            // Alpha 120 is 120/255, about 0.47 opacity. Color is a struct, so IB and XB each wrap
+            // Alpha 120 is 120/255, about 0.47 opacity. Color is a struct, so timetableSelectedElementsStyle and resourceViewSelectedElementsStyle each wrap
             // their own copy of shadeColor in a separate brush, and changing its one declaration
             // restyles both.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(shadeColor)));
             setStyle.Seal();
-            JJ.IB = setStyle;
+            silverTheme.timetableSelectedElementsStyle = setStyle;
 
             // resources
             setStyle = new Style(typeof(ResourceViewSettings));
@@ -2145,7 +2145,7 @@ namespace A
             setStyle.Setters.Add(new Setter(ResourceViewSettings.
                 VisibleRowsProperty, 1));
             setStyle.Seal();
-            JJ.RB = setStyle;
+            silverTheme.resourceView = setStyle;
 
             // resources header
             setStyle = new Style(typeof(CalendarStyle));
@@ -2201,7 +2201,7 @@ namespace A
                 CalendarStyle.LineBrushProperty,
                 new SolidColorBrush(Colors.Gray)));
             setStyle.Seal();
-            JJ.VB = setStyle;
+            silverTheme.resourceViewCalendarStyle = setStyle;
 
             // resources sub header
             setStyle = new Style(typeof(CalendarStyle));
@@ -2252,7 +2252,7 @@ namespace A
                 CalendarStyle.LineBrushProperty,
                 new SolidColorBrush(Colors.Gray)));
             setStyle.Seal();
-            JJ.DB = setStyle;
+            silverTheme.resourceViewHeaderStyle = setStyle;
 
             // resources normal cell
             setStyle = new Style(typeof(CalendarStyle));
@@ -2289,7 +2289,7 @@ namespace A
                 CalendarStyle.ContentMarginProperty,
                 new Thickness(0)));
             // Lines go on the left and bottom only, where the header styles use right and bottom.
-            // The non-work cell style MB uses the same sides.
+            // The non-work cell style resourceViewWeekendStyle uses the same sides.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BorderThicknessProperty,
                 new Thickness(1, 0, 0, 1)));
@@ -2301,7 +2301,7 @@ namespace A
                 new SolidColorBrush(Color.FromArgb(255, 240, 240,
                 240))));
             setStyle.Seal();
-            JJ.WB = setStyle;
+            silverTheme.resourceViewCellStyle = setStyle;
 
             // resources non-work cell
             setStyle = new Style(typeof(CalendarStyle));
@@ -2349,7 +2349,7 @@ namespace A
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(Color.FromArgb(0, 0, 0, 0))));
             setStyle.Seal();
-            JJ.MB = setStyle;
+            silverTheme.resourceViewWeekendStyle = setStyle;
 
             // resources now cell
             setStyle = new Style(typeof(CalendarStyle));
@@ -2391,12 +2391,12 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BorderBrushProperty,
                 new SolidColorBrush(Colors.Gray)));
-            // This takes the same shadeColor as IB, in its own brush.
+            // This takes the same shadeColor as timetableSelectedElementsStyle, in its own brush.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.BackgroundProperty,
                 new SolidColorBrush(shadeColor)));
             setStyle.Seal();
-            JJ.XB = setStyle;
+            silverTheme.resourceViewSelectedElementsStyle = setStyle;
 
             // time line
             setStyle = new Style(typeof(TimelineSettings));
@@ -2404,7 +2404,7 @@ namespace A
             // "yyyy" would print all four.
             setStyle.Setters.Add(new Setter(TimelineSettings.
                 FormatProperty, "yy"));
-            // KB, HB and LB all receive these same nowBrush and nowFillBrush instances, so a
+            // resourceViewTopTimelineSettings, resourceViewMiddleTimelineSettings and resourceViewBottomTimelineSettings all receive these same nowBrush and nowFillBrush instances, so a
             // change to either brush affects every timeline at once.
             setStyle.Setters.Add(new Setter(TimelineSettings.
                 NowBrushProperty, nowBrush));
@@ -2419,7 +2419,7 @@ namespace A
             setStyle.Setters.Add(new Setter(TimelineSettings.
                 UnitCountProperty, 1));
             setStyle.Seal();
-            JJ.KB = setStyle;
+            silverTheme.resourceViewTopTimelineSettings = setStyle;
 
             // year date
             setStyle = new Style(typeof(CalendarStyle));
@@ -2477,7 +2477,7 @@ namespace A
                 CalendarStyle.LineBrushProperty,
                 Brushes.Gray));
             setStyle.Seal();
-            JJ.PB = setStyle;
+            silverTheme.resourceViewTopTimelineSettingsStyle = setStyle;
 
             // month time line
             setStyle = new Style(typeof(TimelineSettings));
@@ -2498,7 +2498,7 @@ namespace A
             setStyle.Setters.Add(new Setter(TimelineSettings.
                 UnitCountProperty, 1));
             setStyle.Seal();
-            JJ.HB = setStyle;
+            silverTheme.resourceViewMiddleTimelineSettings = setStyle;
 
             // month date
             setStyle = new Style(typeof(CalendarStyle));
@@ -2554,7 +2554,7 @@ namespace A
                 CalendarStyle.LineBrushProperty,
                 Brushes.Gray));
             setStyle.Seal();
-            JJ.QB = setStyle;
+            silverTheme.resourceViewMiddleTimelineSettingsStyle = setStyle;
 
             // day time line
             setStyle = new Style(typeof(TimelineSettings));
@@ -2575,7 +2575,7 @@ namespace A
             setStyle.Setters.Add(new Setter(TimelineSettings.
                 UnitCountProperty, 1));
             setStyle.Seal();
-            JJ.LB = setStyle;
+            silverTheme.resourceViewBottomTimelineSettings = setStyle;
 
             // day date
             setStyle = new Style(typeof(CalendarStyle));
@@ -2631,7 +2631,7 @@ namespace A
                 CalendarStyle.LineBrushProperty,
                 Brushes.Gray));
             setStyle.Seal();
-            JJ.YB = setStyle;
+            silverTheme.resourceViewBottomTimelineSettingsStyle = setStyle;
 
             // item
             setStyle = new Style(typeof(ItemSettings));
@@ -2672,7 +2672,7 @@ namespace A
             setStyle.Setters.Add(new Setter(ItemSettings.
                 J, true));
             setStyle.Seal();
-            JJ.JB = setStyle;
+            silverTheme.item = setStyle;
 
             // item month
             setStyle = new Style(typeof(CalendarStyle));
@@ -2715,7 +2715,7 @@ namespace A
                 CalendarStyle.BorderBrushProperty,
                 Brushes.Gray));
             // White left and top edges against gray right and bottom edges give each item a
-            // raised, bevelled look. BB, NB and GB use the same split of light top-left and darker
+            // raised, bevelled look. itemSelectedItemStyle, itemPointedItemStyle and itemPointedSelectedItemStyle use the same split of light top-left and darker
             // bottom-right.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.LeftBorderBrushProperty,
@@ -2750,13 +2750,13 @@ namespace A
                 Color.FromArgb(0, Colors.Gray.R, Colors.Gray.G,
                     Colors.Gray.B),
                 0)));
-            // This is the same frozen shadow instance that BB, NB and GB receive.
+            // This is the same frozen shadow instance that itemSelectedItemStyle, itemPointedItemStyle and itemPointedSelectedItemStyle receive.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.EffectProperty, itemShadowEffect));
 
             // Every setter, including the shared shadow effect, has to be added before this point.
             setStyle.Seal();
-            JJ.FB = setStyle;
+            silverTheme.itemStyle = setStyle;
 
             // week item
             setStyle = new Style(typeof(CalendarStyle));
@@ -2829,7 +2829,7 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.EffectProperty, itemShadowEffect));
             setStyle.Seal();
-            JJ.BB = setStyle;
+            silverTheme.itemSelectedItemStyle = setStyle;
 
             // week item
             setStyle = new Style(typeof(CalendarStyle));
@@ -2891,7 +2891,7 @@ namespace A
                 SB(new Point(0.5, 0), new Point(0.5, 1),
                     new object[] { Color.FromArgb(255, 240, 240, 250),
                     Color.FromArgb(255, 200, 200, 215) })));
-            // The fill comes from CreateSolidBrush with a 200 grey, and GB does the same with 210. FB and BB use
+            // The fill comes from CreateSolidBrush with a 200 grey, and itemPointedSelectedItemStyle does the same with 210. itemStyle and itemSelectedItemStyle use
             // a plain SolidColorBrush for their fill instead.
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.FillBrushProperty,
@@ -2907,7 +2907,7 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.EffectProperty, itemShadowEffect));
             setStyle.Seal();
-            JJ.NB = setStyle;
+            silverTheme.itemPointedItemStyle = setStyle;
 
             // day item
             setStyle = new Style(typeof(CalendarStyle));
@@ -2980,7 +2980,7 @@ namespace A
             setStyle.Setters.Add(new Setter(
                 CalendarStyle.EffectProperty, itemShadowEffect));
             setStyle.Seal();
-            JJ.GB = setStyle;
+            silverTheme.itemPointedSelectedItemStyle = setStyle;
         }
     }
 }

@@ -14,15 +14,15 @@ namespace A
         /// <summary>
         /// Builds the whole theme in one pass: one shared font, a palette of frozen brushes and
         /// four font sizes, then one Style per settings or look object. Each Style is sealed before
-        /// it is stored. A second call creates a new PresetThemes and replaces NJ, so styles from the
+        /// it is stored. A second call creates a new PresetThemes and replaces darkTheme, so styles from the
         /// earlier call stay with the old instance.
         /// </summary>
         static void CreateDarkTheme()
         {
-            // NJ is created before anything else because every block below ends by storing its
-            // sealed style through NJ. If this assignment moved further down, the first such store
+            // darkTheme is created before anything else because every block below ends by storing its
+            // sealed style through darkTheme. If this assignment moved further down, the first such store
             // would throw a NullReferenceException.
-            NJ = new PresetThemes();
+            darkTheme = new PresetThemes();
             // One FontFamily instance is shared by every CalendarStyle below, so changing the
             // family here changes text in every view. The name comes from LZJ.J. WPF resolves font
             // names when text is rendered, not when the FontFamily is built.
@@ -92,9 +92,9 @@ namespace A
             // InvalidOperationException. Every setter for a style therefore has to be added above
             // its Seal call. The same rule applies to every block that follows.
             MonthSettings1.Seal();
-            // The style is stored only after it is sealed, so what NJ receives here is already
+            // The style is stored only after it is sealed, so what darkTheme receives here is already
             // read-only. The same order (seal, then store) is kept for every block below.
-            NJ.WJ = MonthSettings1;
+            darkTheme.month = MonthSettings1;
             // 12-unit text in Silver2, top-aligned, on the darkest tone. It has a 1-unit Silver2
             // border on every side and no margins. Background and FillBrush use the same frozen
             // instance.
@@ -115,7 +115,7 @@ namespace A
             CalendarStyle2.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray43));
             CalendarStyle2.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray43));
             CalendarStyle2.Seal();
-            NJ.PJ = CalendarStyle2;
+            darkTheme.monthStyle = CalendarStyle2;
             // 16-unit text, vertically centred, on 69, 74, 84. Border thickness is 0, so the
             // Silver45 border brush has nothing to draw unless a thickness is added.
             var CalendarStyle3 = new Style(typeof(CalendarStyle));
@@ -135,7 +135,7 @@ namespace A
             CalendarStyle3.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle3.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle3.Seal();
-            NJ.HJ = CalendarStyle3;
+            darkTheme.monthHeaderStyle = CalendarStyle3;
             // 13-unit text. Thickness takes left, top, right, bottom, so (1,1,0,0) draws only the
             // left and top lines. FillBrush is Brushes.White, not the dark background tone.
             var CalendarStyle4 = new Style(typeof(CalendarStyle));
@@ -157,7 +157,7 @@ namespace A
             // like the palette brushes.
             CalendarStyle4.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
             CalendarStyle4.Seal();
-            NJ.QJ = CalendarStyle4;
+            darkTheme.monthSubHeaderStyle = CalendarStyle4;
             // Cell settings: a 20-unit header at the top, not rotated. The first-day-of-month and
             // first-day-of-year formats share id 22694. The general format uses id 22705.
             var CellSettings5 = new Style(typeof(CellSettings));
@@ -173,7 +173,7 @@ namespace A
             CellSettings5.Setters.Add(new Setter(CellSettings.TodayBrushProperty, Red));
             CellSettings5.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, Transparent));
             CellSettings5.Seal();
-            NJ.MJ = CellSettings5;
+            darkTheme.monthDaySettings = CellSettings5;
             // Margin (0,0,-1,-1) lets the right and bottom edges run one unit past the cell's
             // slot. Every side has a 1-unit border, so two neighbouring cells overlap by exactly
             // one border width. Between two cells this shows one 1-unit line rather than two lines
@@ -195,7 +195,7 @@ namespace A
             CalendarStyle6.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle6.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle6.Seal();
-            NJ.XJ = CalendarStyle6;
+            darkTheme.monthDaySettingsStyle = CalendarStyle6;
             // 13-unit text, centred, with a transparent background. The border has no bottom line,
             // and the margin is -1 all round.
             var CalendarStyle7 = new Style(typeof(CalendarStyle));
@@ -220,7 +220,7 @@ namespace A
             CalendarStyle7.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle7.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle7.Seal();
-            NJ.KJ = CalendarStyle7;
+            darkTheme.monthDaySettingsHeaderStyle = CalendarStyle7;
             // Same geometry as the 12-unit cell style above: margin (0,0,-1,-1) and a full 1-unit
             // border. The text is 168, 168, 168 instead of Silver2, so it is dimmer.
             var CalendarStyle8 = new Style(typeof(CalendarStyle));
@@ -239,7 +239,7 @@ namespace A
             CalendarStyle8.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle8.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle8.Seal();
-            NJ.LJ = CalendarStyle8;
+            darkTheme.monthPaddingDaysStyle = CalendarStyle8;
             // Same as the 13-unit style with margin -1 and border (1,1,1,0) above, but with the
             // dimmer 168, 168, 168 text.
             var CalendarStyle9 = new Style(typeof(CalendarStyle));
@@ -258,7 +258,7 @@ namespace A
             CalendarStyle9.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle9.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle9.Seal();
-            NJ.YJ = CalendarStyle9;
+            darkTheme.monthPaddingDaysHeaderStyle = CalendarStyle9;
             // Same as the first 12-unit cell style with the one-unit overlap, except the
             // background is 60, 63, 72 instead of Transparent, so the cell is filled.
             var CalendarStyle10 = new Style(typeof(CalendarStyle));
@@ -277,7 +277,7 @@ namespace A
             CalendarStyle10.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle10.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Silver10));
             CalendarStyle10.Seal();
-            NJ.UJ = CalendarStyle10;
+            darkTheme.monthSelectedElementsStyle = CalendarStyle10;
             // Same geometry as the earlier 13-unit style with margin -1 and no bottom border. It
             // uses Silver2 text on a transparent background.
             var CalendarStyle11 = new Style(typeof(CalendarStyle));
@@ -296,7 +296,7 @@ namespace A
             CalendarStyle11.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle11.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle11.Seal();
-            NJ.SJ = CalendarStyle11;
+            darkTheme.monthSelectedElementsHeaderStyle = CalendarStyle11;
             // MonthRangeSettings: 2 months per row × 2 visible rows = 4, which equals
             // NumberOfMonths. ScrollInterval is also 4, so a scroll moves by as many months as are
             // on screen. Change these four values together to keep that relation.
@@ -314,7 +314,7 @@ namespace A
             MonthRangeSettings12.Setters.Add(new Setter(MonthRangeSettings.TitleSeparatorProperty, LZJ.J(22710)));
             MonthRangeSettings12.Setters.Add(new Setter(MonthRangeSettings.VisibleRowsProperty, 2));
             MonthRangeSettings12.Seal();
-            NJ.EJ = MonthRangeSettings12;
+            darkTheme.monthRange = MonthRangeSettings12;
             // 12-unit top-aligned text and no border. The background is 69, 74, 84 while the
             // FillBrush is the darker 52, 56, 64, so the two brushes differ here.
             var CalendarStyle13 = new Style(typeof(CalendarStyle));
@@ -334,7 +334,7 @@ namespace A
             CalendarStyle13.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle13.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray43));
             CalendarStyle13.Seal();
-            NJ.ZJ = CalendarStyle13;
+            darkTheme.monthRangeStyle = CalendarStyle13;
             // The only style using the 18-unit size (13.5 pt). The border covers left, top and
             // right, with none at the bottom.
             var CalendarStyle14 = new Style(typeof(CalendarStyle));
@@ -354,7 +354,7 @@ namespace A
             CalendarStyle14.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle14.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle14.Seal();
-            NJ.CJ = CalendarStyle14;
+            darkTheme.monthRangeHeaderStyle = CalendarStyle14;
             // Week range settings: one week per row, 5 rows in 1 column visible. Weekends are
             // grouped, and day names are abbreviated in a 24-unit header below a 28-unit one.
             var WeekRangeSettings15 = new Style(typeof(WeekRangeSettings));
@@ -383,7 +383,7 @@ namespace A
             WeekRangeSettings15.Setters.Add(new Setter(WeekRangeSettings.WeekHeaderFormatProperty, LZJ.J(22689)));
             WeekRangeSettings15.Setters.Add(new Setter(WeekRangeSettings.RotateWeekHeaderTextsProperty, false));
             WeekRangeSettings15.Seal();
-            NJ.TJ = WeekRangeSettings15;
+            darkTheme.weekRange = WeekRangeSettings15;
             // Border on the left side only (1,0,0,0). Background 52, 56, 64, fill 69, 74, 84.
             var CalendarStyle16 = new Style(typeof(CalendarStyle));
             CalendarStyle16.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -402,7 +402,7 @@ namespace A
             CalendarStyle16.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray43));
             CalendarStyle16.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle16.Seal();
-            NJ.FF = CalendarStyle16;
+            darkTheme.weekRangeStyle = CalendarStyle16;
             // 16-unit text with the border on top and right only, in Silver45.
             var CalendarStyle17 = new Style(typeof(CalendarStyle));
             CalendarStyle17.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -421,7 +421,7 @@ namespace A
             CalendarStyle17.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle17.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle17.Seal();
-            NJ.BF = CalendarStyle17;
+            darkTheme.weekRangeHeaderStyle = CalendarStyle17;
             // Margin (0,-1,0,0) raises the top edge by one unit, so its top border lies over the
             // line of the row above. The border is drawn on top and right only.
             var CalendarStyle18 = new Style(typeof(CalendarStyle));
@@ -441,7 +441,7 @@ namespace A
             CalendarStyle18.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle18.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle18.Seal();
-            NJ.AF = CalendarStyle18;
+            darkTheme.weekRangeSubHeaderStyle = CalendarStyle18;
             // 13-unit text with only a bottom border. It is the only style here with Brushes.White
             // as its Background.
             var CalendarStyle19 = new Style(typeof(CalendarStyle));
@@ -460,7 +460,7 @@ namespace A
             CalendarStyle19.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle19.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Brushes.White));
             CalendarStyle19.Seal();
-            NJ.NF = CalendarStyle19;
+            darkTheme.weekRangeWeekHeaderStyle = CalendarStyle19;
             // The same values as the first CellSettings block, kept as a separate sealed instance.
             // Editing one block does not change the other.
             var CellSettings20 = new Style(typeof(CellSettings));
@@ -474,7 +474,7 @@ namespace A
             CellSettings20.Setters.Add(new Setter(CellSettings.TodayBrushProperty, Red));
             CellSettings20.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, Transparent));
             CellSettings20.Seal();
-            NJ.OJ = CellSettings20;
+            darkTheme.weekRangeCellSettings = CellSettings20;
             // The top edge moves up one unit (margin 0,-1,0,0), and the border covers top, right
             // and bottom. That top line overlaps the bottom line of the row above, so only one
             // line shows between rows.
@@ -494,7 +494,7 @@ namespace A
             CalendarStyle21.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle21.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle21.Seal();
-            NJ.IF = CalendarStyle21;
+            darkTheme.weekRangeCellSettingsStyle = CalendarStyle21;
             // 13-unit text with no border on a transparent background.
             var CalendarStyle22 = new Style(typeof(CalendarStyle));
             CalendarStyle22.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -512,7 +512,7 @@ namespace A
             CalendarStyle22.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle22.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle22.Seal();
-            NJ.JF = CalendarStyle22;
+            darkTheme.weekRangeCellSettingsHeaderStyle = CalendarStyle22;
             // Same as the 12-unit style with margin (0,-1,0,0) and border (0,1,1,1) above, but
             // with a 60, 63, 72 background.
             var CalendarStyle23 = new Style(typeof(CalendarStyle));
@@ -531,7 +531,7 @@ namespace A
             CalendarStyle23.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle23.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Silver10));
             CalendarStyle23.Seal();
-            NJ.GF = CalendarStyle23;
+            darkTheme.weekRangeSelectedElementsStyle = CalendarStyle23;
             // Same as the borderless 13-unit transparent style above, but with a 60, 63, 72
             // background.
             var CalendarStyle24 = new Style(typeof(CalendarStyle));
@@ -550,7 +550,7 @@ namespace A
             CalendarStyle24.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle24.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Silver10));
             CalendarStyle24.Seal();
-            NJ.RF = CalendarStyle24;
+            darkTheme.weekRangeSelectedElementsHeaderStyle = CalendarStyle24;
             // ListViewSettings: 14 cells of one day each make 14 days, and 7 of them are visible
             // at once, which is half. ScrollStep is 1 and snapping is off.
             var ListViewSettings25 = new Style(typeof(ListViewSettings));
@@ -584,7 +584,7 @@ namespace A
             ListViewSettings25.Setters.Add(new Setter(ListViewSettings.HeaderSizeProperty, 28));
             ListViewSettings25.Setters.Add(new Setter(ListViewSettings.VisibleColumnsProperty, 1));
             ListViewSettings25.Seal();
-            NJ.VF = ListViewSettings25;
+            darkTheme.listView = ListViewSettings25;
             // Border on left and top only, with both background and fill at 52, 56, 64.
             var CalendarStyle26 = new Style(typeof(CalendarStyle));
             CalendarStyle26.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -603,7 +603,7 @@ namespace A
             CalendarStyle26.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray43));
             CalendarStyle26.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray43));
             CalendarStyle26.Seal();
-            NJ.XF = CalendarStyle26;
+            darkTheme.listViewStyle = CalendarStyle26;
             // 16-unit text with a right border only, drawn in Silver2 rather than Silver45.
             var CalendarStyle27 = new Style(typeof(CalendarStyle));
             CalendarStyle27.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -622,7 +622,7 @@ namespace A
             CalendarStyle27.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle27.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle27.Seal();
-            NJ.KF = CalendarStyle27;
+            darkTheme.listViewHeaderStyle = CalendarStyle27;
             // 13-unit text, border on top and right, background 69, 74, 84. No FillBrush setter.
             var CalendarStyle28 = new Style(typeof(CalendarStyle));
             CalendarStyle28.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -640,7 +640,7 @@ namespace A
             CalendarStyle28.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle28.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle28.Seal();
-            NJ.PF = CalendarStyle28;
+            darkTheme.listViewSubHeaderStyle = CalendarStyle28;
             // 16-unit text with no content margin. The top and right border is drawn in Silver2.
             var CalendarStyle29 = new Style(typeof(CalendarStyle));
             CalendarStyle29.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -658,7 +658,7 @@ namespace A
             CalendarStyle29.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle29.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle29.Seal();
-            NJ.HF = CalendarStyle29;
+            darkTheme.listViewGroupHeaderStyle = CalendarStyle29;
             // A third CellSettings block with the same values as the two above. Each block is
             // sealed separately.
             var CellSettings30 = new Style(typeof(CellSettings));
@@ -672,7 +672,7 @@ namespace A
             CellSettings30.Setters.Add(new Setter(CellSettings.TodayBrushProperty, Red));
             CellSettings30.Setters.Add(new Setter(CellSettings.TodayFillBrushProperty, Transparent));
             CellSettings30.Seal();
-            NJ.DF = CellSettings30;
+            darkTheme.listViewCellSettings = CellSettings30;
             // 12-unit text, border on top and right in Silver2, background 52, 56, 64.
             var CalendarStyle31 = new Style(typeof(CalendarStyle));
             CalendarStyle31.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -690,7 +690,7 @@ namespace A
             CalendarStyle31.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver2));
             CalendarStyle31.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray43));
             CalendarStyle31.Seal();
-            NJ.WF = CalendarStyle31;
+            darkTheme.listViewCellSettingsStyle = CalendarStyle31;
             // 13-unit text with no border on a transparent background.
             var CalendarStyle32 = new Style(typeof(CalendarStyle));
             CalendarStyle32.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -708,7 +708,7 @@ namespace A
             CalendarStyle32.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle32.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle32.Seal();
-            NJ.MF = CalendarStyle32;
+            darkTheme.listViewCellSettingsHeaderStyle = CalendarStyle32;
             // Text 80, 86, 98 on a 60, 63, 72 background, about 20 units per channel apart. The
             // border is on top and right.
             var CalendarStyle33 = new Style(typeof(CalendarStyle));
@@ -727,7 +727,7 @@ namespace A
             CalendarStyle33.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle33.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Silver10));
             CalendarStyle33.Seal();
-            NJ.QF = CalendarStyle33;
+            darkTheme.listViewSelectedElementsStyle = CalendarStyle33;
             // The same values as the borderless 13-unit transparent style just above.
             var CalendarStyle34 = new Style(typeof(CalendarStyle));
             CalendarStyle34.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -745,7 +745,7 @@ namespace A
             CalendarStyle34.Setters.Add(new Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
             CalendarStyle34.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, Transparent));
             CalendarStyle34.Seal();
-            NJ.LF = CalendarStyle34;
+            darkTheme.listViewSelectedElementsHeaderStyle = CalendarStyle34;
             // Timetable settings: vertical, with collisions and day items on. Hours are grouped,
             // and work time is shown.
             var TimetableSettings35 = new Style(typeof(TimetableSettings));
@@ -809,7 +809,7 @@ namespace A
             TimetableSettings35.Setters.Add(new Setter(TimetableSettings.SubHeaderSizeProperty, 24));
             TimetableSettings35.Setters.Add(new Setter(TimetableSettings.TimelineSizeProperty, 75));
             TimetableSettings35.Seal();
-            NJ.YF = TimetableSettings35;
+            darkTheme.timetable = TimetableSettings35;
             // 12-unit top-aligned text with a 1-unit Silver2 border on every side. The background
             // is 52, 56, 64 and the fill is 69, 74, 84.
             var CalendarStyle36 = new Style(typeof(CalendarStyle));
@@ -829,7 +829,7 @@ namespace A
             CalendarStyle36.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle36.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray43));
             CalendarStyle36.Seal();
-            NJ.EF = CalendarStyle36;
+            darkTheme.timetableStyle = CalendarStyle36;
             // 16-unit text with a full 1-unit Silver45 border and margin (0,0,-1,-1). Neighbours
             // overlap by one border width, as with the cell styles above.
             var CalendarStyle37 = new Style(typeof(CalendarStyle));
@@ -849,7 +849,7 @@ namespace A
             CalendarStyle37.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle37.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle37.Seal();
-            NJ.ZF = CalendarStyle37;
+            darkTheme.timetableHeaderStyle = CalendarStyle37;
             // The same as the style just above, with 13-unit text.
             var CalendarStyle38 = new Style(typeof(CalendarStyle));
             CalendarStyle38.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -868,7 +868,7 @@ namespace A
             CalendarStyle38.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle38.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle38.Seal();
-            NJ.CF = CalendarStyle38;
+            darkTheme.timetableSubHeaderStyle = CalendarStyle38;
             // 16-unit text with no border. LineBrush is set to Silver45, one of the few non-item
             // styles that set LineBrush.
             var CalendarStyle39 = new Style(typeof(CalendarStyle));
@@ -889,7 +889,7 @@ namespace A
             CalendarStyle39.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle39.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Silver45));
             CalendarStyle39.Seal();
-            NJ.OF = CalendarStyle39;
+            darkTheme.timetableTimelineStyle = CalendarStyle39;
             // 12-unit text with no content margin. It has a full Silver2 border with margin
             // (0,0,-1,-1), so adjacent boxes share one line.
             var CalendarStyle40 = new Style(typeof(CalendarStyle));
@@ -909,7 +909,7 @@ namespace A
             CalendarStyle40.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray54));
             CalendarStyle40.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle40.Seal();
-            NJ.TF = CalendarStyle40;
+            darkTheme.timetableWorkTimeCellStyle = CalendarStyle40;
             // Background and FillBrush are two separate brushes with the same colour, 50, 57, 62.
             // Changing one does not change the other.
             var CalendarStyle41 = new Style(typeof(CalendarStyle));
@@ -929,7 +929,7 @@ namespace A
             CalendarStyle41.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(255, 50, 57, 62))));
             CalendarStyle41.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(255, 50, 57, 62))));
             CalendarStyle41.Seal();
-            NJ.SF = CalendarStyle41;
+            darkTheme.timetableCellStyle = CalendarStyle41;
             // Text 80, 86, 98. There is no border, and a -1 right margin overlaps the next box by
             // one unit.
             var CalendarStyle42 = new Style(typeof(CalendarStyle));
@@ -952,7 +952,7 @@ namespace A
             CalendarStyle42.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(120, 115, 123, 140))));
             CalendarStyle42.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
             CalendarStyle42.Seal();
-            NJ.IB = CalendarStyle42;
+            darkTheme.timetableSelectedElementsStyle = CalendarStyle42;
             // Resource view settings in lanes style. Snapping is on at 1 day, rows are expandable,
             // and there are 3 timelines. Three TimelineSettings styles follow below, with units
             // Year, Month and Day.
@@ -975,7 +975,7 @@ namespace A
             ResourceViewSettings43.Setters.Add(new Setter(ResourceViewSettings.RowHeaderSizeProperty, 100));
             ResourceViewSettings43.Setters.Add(new Setter(ResourceViewSettings.VisibleRowsProperty, 1));
             ResourceViewSettings43.Seal();
-            NJ.RB = ResourceViewSettings43;
+            darkTheme.resourceView = ResourceViewSettings43;
             // 12-unit top-aligned text with no border. The background is 52, 56, 64, the fill 69,
             // 74, 84, and the LineBrush Silver45.
             var CalendarStyle44 = new Style(typeof(CalendarStyle));
@@ -996,7 +996,7 @@ namespace A
             CalendarStyle44.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle44.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Silver45));
             CalendarStyle44.Seal();
-            NJ.VB = CalendarStyle44;
+            darkTheme.resourceViewCalendarStyle = CalendarStyle44;
             // Content margin (16,2,2,2) leaves 16 units on the left and 2 on the other sides. The
             // border is on left and bottom.
             var CalendarStyle45 = new Style(typeof(CalendarStyle));
@@ -1017,7 +1017,7 @@ namespace A
             CalendarStyle45.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
             CalendarStyle45.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle45.Seal();
-            NJ.DB = CalendarStyle45;
+            darkTheme.resourceViewHeaderStyle = CalendarStyle45;
             // Border on left and bottom, background 52, 56, 64, fill 69, 74, 84.
             var CalendarStyle46 = new Style(typeof(CalendarStyle));
             CalendarStyle46.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -1036,7 +1036,7 @@ namespace A
             CalendarStyle46.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray43));
             CalendarStyle46.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle46.Seal();
-            NJ.WB = CalendarStyle46;
+            darkTheme.resourceViewCellStyle = CalendarStyle46;
             // Same geometry as the style just above, with both background and fill at 80, 86, 98.
             var CalendarStyle47 = new Style(typeof(CalendarStyle));
             CalendarStyle47.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -1055,7 +1055,7 @@ namespace A
             CalendarStyle47.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, DarkSlateGray74));
             CalendarStyle47.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray74));
             CalendarStyle47.Seal();
-            NJ.MB = CalendarStyle47;
+            darkTheme.resourceViewWeekendStyle = CalendarStyle47;
             // No border, and its brush is Transparent. Text 80, 86, 98.
             var CalendarStyle48 = new Style(typeof(CalendarStyle));
             CalendarStyle48.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -1077,7 +1077,7 @@ namespace A
             CalendarStyle48.Setters.Add(new Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(120, 60, 63, 72))));
             CalendarStyle48.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray74));
             CalendarStyle48.Seal();
-            NJ.XB = CalendarStyle48;
+            darkTheme.resourceViewSelectedElementsStyle = CalendarStyle48;
             // Timeline with a unit of 1 Year and size 28. The format is id 20798.
             var TimelineSettings49 = new Style(typeof(TimelineSettings));
             TimelineSettings49.Setters.Add(new Setter(TimelineSettings.FormatProperty, LZJ.J(20798)));
@@ -1088,7 +1088,7 @@ namespace A
             TimelineSettings49.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Year));
             TimelineSettings49.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
             TimelineSettings49.Seal();
-            NJ.KB = TimelineSettings49;
+            darkTheme.resourceViewTopTimelineSettings = TimelineSettings49;
             // 16-unit text with content margin 3. The border covers left, right and bottom, with
             // no top. Margin (0,0,0,-1) makes the bottom line overlap whatever sits below.
             var CalendarStyle50 = new Style(typeof(CalendarStyle));
@@ -1109,7 +1109,7 @@ namespace A
             CalendarStyle50.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle50.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Silver45));
             CalendarStyle50.Seal();
-            NJ.PB = CalendarStyle50;
+            darkTheme.resourceViewTopTimelineSettingsStyle = CalendarStyle50;
             // Timeline with a unit of 1 Month and size 28. The format is id 22780.
             var TimelineSettings51 = new Style(typeof(TimelineSettings));
             TimelineSettings51.Setters.Add(new Setter(TimelineSettings.FormatProperty, LZJ.J(22780)));
@@ -1120,7 +1120,7 @@ namespace A
             TimelineSettings51.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Month));
             TimelineSettings51.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
             TimelineSettings51.Seal();
-            NJ.HB = TimelineSettings51;
+            darkTheme.resourceViewMiddleTimelineSettings = TimelineSettings51;
             // The same layout as the Year timeline's style above, but with a white FillBrush.
             var CalendarStyle52 = new Style(typeof(CalendarStyle));
             CalendarStyle52.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -1140,7 +1140,7 @@ namespace A
             CalendarStyle52.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Brushes.White));
             CalendarStyle52.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle52.Seal();
-            NJ.QB = CalendarStyle52;
+            darkTheme.resourceViewMiddleTimelineSettingsStyle = CalendarStyle52;
             // Timeline with a unit of 1 Day and size 28. The format is id 14052.
             var TimelineSettings53 = new Style(typeof(TimelineSettings));
             TimelineSettings53.Setters.Add(new Setter(TimelineSettings.FormatProperty, LZJ.J(14052)));
@@ -1151,7 +1151,7 @@ namespace A
             TimelineSettings53.Setters.Add(new Setter(TimelineSettings.UnitProperty, TimeUnit.Day));
             TimelineSettings53.Setters.Add(new Setter(TimelineSettings.UnitCountProperty, 1));
             TimelineSettings53.Seal();
-            NJ.LB = TimelineSettings53;
+            darkTheme.resourceViewBottomTimelineSettings = TimelineSettings53;
             // Content margin 3 and border on left, right and bottom, with no negative margin.
             var CalendarStyle54 = new Style(typeof(CalendarStyle));
             CalendarStyle54.Setters.Add(new Setter(CalendarStyle.FontFamilyProperty, FontFamily114));
@@ -1171,7 +1171,7 @@ namespace A
             CalendarStyle54.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray54));
             CalendarStyle54.Setters.Add(new Setter(CalendarStyle.BorderBrushProperty, Silver45));
             CalendarStyle54.Seal();
-            NJ.YB = CalendarStyle54;
+            darkTheme.resourceViewBottomTimelineSettingsStyle = CalendarStyle54;
             // Item settings: item size 19, header 20 and padding 2. The move band is 5 and the
             // resize band 0. Continuation arrows and the recurrence and reminder icons are shown.
             var ItemSettings55 = new Style(typeof(ItemSettings));
@@ -1194,7 +1194,7 @@ namespace A
             ItemSettings55.Setters.Add(new Setter(ItemSettings.UseExtendedStylesProperty, false));
             ItemSettings55.Setters.Add(new Setter(ItemSettings.J, false));
             ItemSettings55.Seal();
-            NJ.JB = ItemSettings55;
+            darkTheme.item = ItemSettings55;
             // The item styles from here on are the only ones with left-aligned text. Here the
             // border is (1,1,0,1) with per-side brushes: top Transparent, and left, right and
             // bottom 223, 231, 236.
@@ -1221,7 +1221,7 @@ namespace A
             CalendarStyle56.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Silver2));
             CalendarStyle56.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Transparent));
             CalendarStyle56.Seal();
-            NJ.FB = CalendarStyle56;
+            darkTheme.itemStyle = CalendarStyle56;
             // Dark text 50, 50, 50. The left border is white and the other sides are transparent.
             // The fill is 64, 64, 64.
             var CalendarStyle57 = new Style(typeof(CalendarStyle));
@@ -1248,7 +1248,7 @@ namespace A
             CalendarStyle57.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(255, 64, 64, 64))));
             CalendarStyle57.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Transparent));
             CalendarStyle57.Seal();
-            NJ.BB = CalendarStyle57;
+            darkTheme.itemSelectedItemStyle = CalendarStyle57;
             // Border thickness is 0. Background and fill both use the shared palette Gray
             // instance.
             var CalendarStyle58 = new Style(typeof(CalendarStyle));
@@ -1273,7 +1273,7 @@ namespace A
             CalendarStyle58.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, Gray));
             CalendarStyle58.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Transparent));
             CalendarStyle58.Seal();
-            NJ.NB = CalendarStyle58;
+            darkTheme.itemPointedItemStyle = CalendarStyle58;
             // Dark text 32, 32, 32 on a 209, 255, 151 background. Every side brush is white, and
             // the border is (1,0,1,1), so there is no top line.
             var CalendarStyle59 = new Style(typeof(CalendarStyle));
@@ -1299,7 +1299,7 @@ namespace A
             CalendarStyle59.Setters.Add(new Setter(CalendarStyle.FillBrushProperty, DarkSlateGray74));
             CalendarStyle59.Setters.Add(new Setter(CalendarStyle.LineBrushProperty, Transparent));
             CalendarStyle59.Seal();
-            NJ.GB = CalendarStyle59;
+            darkTheme.itemPointedSelectedItemStyle = CalendarStyle59;
         }
     }
 }
