@@ -381,8 +381,7 @@ internal class Formula
 
 			if (lower == ResourceStrings.GetString(31304))
 			{
-				double a = (Convert.ToDouble(args[0], CultureInfo) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
-				return a;
+				return (Convert.ToDouble(args[0], CultureInfo) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
 			}
 
 			if (lower == ResourceStrings.GetString(29146))

@@ -323,22 +323,19 @@ namespace IxvoTran.Vsx {
                             int g = Convert.ToInt32(p[1], CultureInfo);
                             int b = Convert.ToInt32(p[2], CultureInfo);
                             // The color is created as the State type parameter of the shape.
-                            State state = Shape.PlatformHelper.CreateColor(r, g, b);
-                            return state;
+                            return Shape.PlatformHelper.CreateColor(r, g, b);
                         }
                     case "red":
                         {
                             // The cast requires a boxed State value, otherwise it throws
                             // InvalidCastException.
                             State color = (State)p[0];
-                            int r = Shape.PlatformHelper.GetR(color);
-                            return r;
+                            return Shape.PlatformHelper.GetR(color);
                         }
                     case "green":
                         {
                             State color = (State)p[0];
-                            int g = Shape.PlatformHelper.GetG(color);
-                            return g;
+                            return Shape.PlatformHelper.GetG(color);
                         }
                     case "blue":
                         {

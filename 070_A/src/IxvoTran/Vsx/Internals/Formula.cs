@@ -535,26 +535,22 @@ namespace IxvoTran.Vsx.Internals
 							int green = Convert.ToInt32(p[1], CultureInfo);
 							int blue = Convert.ToInt32(p[2], CultureInfo);
 
-							TColor color = Shape.PlatformHelper.CreateColor(red, green, blue);
-							return color;
+							return Shape.PlatformHelper.CreateColor(red, green, blue);
 						}
 					case "red":
 						{
 							TColor color = (TColor)p[0];
-							int ret = Shape.PlatformHelper.GetR(color);
-							return ret;
+							return Shape.PlatformHelper.GetR(color);
 						}
 					case "green":
 						{
 							TColor color = (TColor)p[0];
-							int ret = Shape.PlatformHelper.GetG(color);
-							return ret;
+							return Shape.PlatformHelper.GetG(color);
 						}
 					case "blue":
 						{
 							TColor color = (TColor)p[0];
-							int ret = Shape.PlatformHelper.GetB(color);
-							return ret;
+							return Shape.PlatformHelper.GetB(color);
 						}
 					case "sign":
 						{
@@ -668,8 +664,7 @@ namespace IxvoTran.Vsx.Internals
 				string methodName = name.ToLowerInvariant();
 				var firstChar = methodName[0];
 				methodName = firstChar.ToString().ToUpperInvariant() + methodName.Substring(1);
-				var result = base.InvokeFunction(methodName, p);
-				return result;
+				return base.InvokeFunction(methodName, p);
 			}
 
 			/// <summary>
@@ -680,13 +675,11 @@ namespace IxvoTran.Vsx.Internals
 			{
 				if (value is IxvoTran.Vsx.Property)
 				{
-					object dret = Evaluate(ctxt, ((IxvoTran.Vsx.Property)value).Value);
-					return dret;
+					return Evaluate(ctxt, ((IxvoTran.Vsx.Property)value).Value);
 				}
 				if (value is IxvoTran.Vsx.UserValue)
 				{
-					object dret = Evaluate(ctxt, ((IxvoTran.Vsx.UserValue)value).Value);
-					return dret;
+					return Evaluate(ctxt, ((IxvoTran.Vsx.UserValue)value).Value);
 				}
 				if (value is Formula)
 				{
