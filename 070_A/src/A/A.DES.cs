@@ -638,8 +638,7 @@ namespace A
 				// "sqrt" becomes "Sqrt".
 				string correctName = name.ToLowerInvariant();
 				string invariantName = correctName[0].ToString().ToUpperInvariant() + correctName.Substring(1);
-				var invokeResult = base.InvokeFunction(invariantName, p);
-				return invokeResult;
+				return base.InvokeFunction(invariantName, p);
 			}
 
 			/// <summary>

@@ -512,8 +512,7 @@ namespace A
                 {
                     double sy = Convert.ToDouble(p[0], CultureInfo);
                     double sx = Convert.ToDouble(p[1], CultureInfo);
-                    double angle = Math.Atan2(sy, sx);
-                    return angle;
+                    return Math.Atan2(sy, sx);
                 }
                 if (low == OJX.GetString(561))
                 {
@@ -523,8 +522,7 @@ namespace A
                     double b2 = Convert.ToDouble(p[3], CultureInfo);
                     // Computes sqrt((a1*b1)^2 + (a2*b2)^2). For example, 3,1,4,1 gives 5.
                     double d = Math.Pow(a1 * b1, 2.0) + Math.Pow(a2 * b2, 2.0);
-                    double dist = Math.Sqrt(d);
-                    return dist;
+                    return Math.Sqrt(d);
                 }
                 if (low == OJX.GetString(580))
                 {

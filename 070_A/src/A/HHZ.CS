@@ -493,8 +493,7 @@ namespace A
                 {
                     double y = Convert.ToDouble(p[0], CultureInfo);
                     double x = Convert.ToDouble(p[1], CultureInfo);
-                    double angle = System.Math.Atan2(y, x);
-                    return angle;
+                    return System.Math.Atan2(y, x);
                 }
                 if (key == QYZ.U(811))
                 {

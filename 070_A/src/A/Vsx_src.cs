@@ -927,8 +927,7 @@ namespace A
 						}
 						case 7:
 						{
-							bool flag3 = string.Compare(Convert.ToString(p[0], base.CultureInfo), Convert.ToString(p[1], base.CultureInfo), true) == 0;
-							return flag3;
+							return string.Compare(Convert.ToString(p[0], base.CultureInfo), Convert.ToString(p[1], base.CultureInfo), true) == 0;
 						}
 						case 8:
 						{
