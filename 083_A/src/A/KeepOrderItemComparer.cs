@@ -48,8 +48,7 @@ namespace A
                     {
                         if (properties.CreationTime.Value != otherProperties.CreationTime.Value)
                         {
-                            int r = -properties.CreationTime.Value.Ticks.CompareTo(otherProperties.CreationTime.Value.Ticks);
-                            return r;
+                            return -properties.CreationTime.Value.Ticks.CompareTo(otherProperties.CreationTime.Value.Ticks);
                         }
                     }
                 }
@@ -82,9 +81,7 @@ namespace A
             }
             int itemAHash = itemA.GetHashCode();
             int itemBHash = itemB.GetHashCode();
-            int result2 = itemAHash.CompareTo(itemBHash);
-
-            return result2;
+            return itemAHash.CompareTo(itemBHash);
         }
     }
 }

@@ -346,8 +346,7 @@ namespace A
 		{
 			// ColorConverter accepts named colours and "#" hex forms. Unrecognised text makes it
 			// throw.
-			Color result =  (Color)(new System.Windows.Media.ColorConverter()).ConvertFrom(val);
-			return result;
+			return (Color)(new System.Windows.Media.ColorConverter()).ConvertFrom(val);
 		}
 
 		public static string ParseWpfColorEnum(Color color)
