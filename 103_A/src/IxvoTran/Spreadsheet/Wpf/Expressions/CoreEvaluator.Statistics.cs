@@ -9,7 +9,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 {
 	internal sealed partial class CoreEvaluator : IExpressionEvaluator
 	{
-		private static partial class aan
+		private static partial class AggregateFunctions
 		{
 			/// <summary>
 			/// Only Numeric arguments count, including Logical ones. Fewer than two gives #N/A, and
@@ -208,9 +208,9 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 			}
 		}
 
-		struct aap
+		struct RangeSize
 		{
-			public aap(int width, int height)
+			public RangeSize(int width, int height)
 			{
 				Width = width;
 				Height = height;
