@@ -45,26 +45,26 @@ namespace IxvoTran.Spreadsheet.Wpf {
       } else {
         selectionRect = view.GetRangeRect(firstRange);
       }
-      Geometry geometry = (Geometry) null;
+      Geometry geometry = null;
       // The main rectangle is left out for a lone merged selection, so no highlight is drawn over
       // the active merged cell.
       if (!selectionRect.IsEmpty && (selection.Ranges.Count > 1 || !isSingleMerged)) {
-        geometry = (Geometry) new RectangleGeometry(selectionRect);
+        geometry = new RectangleGeometry(selectionRect);
       }
       foreach (Rect rect in rects) {
         if (geometry == null) {
-          geometry = (Geometry) new RectangleGeometry(rect);
+          geometry = new RectangleGeometry(rect);
         } else {
-          geometry = (Geometry) new CombinedGeometry(GeometryCombineMode.Union, geometry, (Geometry) new RectangleGeometry(rect));
+          geometry = new CombinedGeometry(GeometryCombineMode.Union, geometry, new RectangleGeometry(rect));
         }
       }
       if (geometry != null) {
         Rect excludedRect = view.GetActiveCellRect();
-        geometry = (Geometry) new CombinedGeometry(GeometryCombineMode.Exclude, geometry, (Geometry) new RectangleGeometry(excludedRect));
+        geometry = new CombinedGeometry(GeometryCombineMode.Exclude, geometry, new RectangleGeometry(excludedRect));
         // The finished geometry is frozen before it is handed to the drawing context, since it is
         // not changed after this point.
         geometry.Freeze();
-        context.DrawGeometry((Brush) view.SelectionBrush, (Pen) null, geometry);
+        context.DrawGeometry(view.SelectionBrush, null, geometry);
       }
       // The context must be closed to commit what was drawn, and this also happens when there is
       // no geometry.

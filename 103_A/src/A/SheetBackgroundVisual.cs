@@ -5,10 +5,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 {
     internal class CellBackgroundPresenter : VisualElement
     {
-        public void Update(WorksheetView endCol, double endX, double endY, PaintInfo ViewModel)
+        public void Update(WorksheetView parent, double availableWidth, double availableHeight, PaintInfo paintInfo)
         {
             var dc = RenderOpen();
-            var cellsColl = ViewModel.CellInfo;
+            var cellsColl = paintInfo.CellInfo;
             foreach (var arr in cellsColl.Values)
             {
                 foreach (var crd in arr)
