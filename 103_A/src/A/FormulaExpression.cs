@@ -112,7 +112,7 @@ namespace A
                 var result = evaluator.ToValueAll(this.node);
                 // A formula that is just a reference to an empty cell gives 0, not Blank, so =A1
                 // on an empty A1 shows 0.
-                if (this.node is KKV)
+                if (this.node is CellReferenceNode)
                 {
                     if (result == Blank.Instance)
                         result = new Number(0d);

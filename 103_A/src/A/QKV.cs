@@ -20,7 +20,7 @@ namespace A
             this.causedChanges = false;
         }
 
-        public override void LF(KKV value)
+        public override void LF(CellReferenceNode value)
         {
             base.LF(value);
 

@@ -38,7 +38,7 @@ namespace A
         }
 
         /// <inheritdoc />
-        public override void LF(KKV value)
+        public override void LF(CellReferenceNode value)
         {
             base.LF(value);
 

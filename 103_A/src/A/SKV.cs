@@ -44,11 +44,11 @@ namespace A
                         break;
 
                     case WIV.CF:
-                        next = new KKV(new IxvoTran.Spreadsheet.Wpf.CellRef(node.Token.Text));
+                        next = new CellReferenceNode(new IxvoTran.Spreadsheet.Wpf.CellRef(node.Token.Text));
                         break;
 
                     case WIV.QF:
-                        next = new KKV(new IxvoTran.Spreadsheet.Wpf.CellRef(
+                        next = new CellReferenceNode(new IxvoTran.Spreadsheet.Wpf.CellRef(
                             new IxvoTran.Spreadsheet.Wpf.CellIndex(node.Children[0].Token.Text),
                             new IxvoTran.Spreadsheet.Wpf.CellIndex(node.Children[1].Token.Text)));
                         // The two children are only row and column parts already used to build the
@@ -61,7 +61,7 @@ namespace A
                         IIV cellRef = node.Children[1];
                         if (cellRef.Token.Type == WIV.QF)
                         {
-                            next = new KKV(new IxvoTran.Spreadsheet.Wpf.CellRef(
+                            next = new CellReferenceNode(new IxvoTran.Spreadsheet.Wpf.CellRef(
                                 new IxvoTran.Spreadsheet.Wpf.CellIndex(cellRef.Children[0].Token.Text),
                                 new IxvoTran.Spreadsheet.Wpf.CellIndex(cellRef.Children[1].Token.Text),
                                 sheetRef.Token.Text));
@@ -70,7 +70,7 @@ namespace A
                             next = new JKV(cellRef.Token.Text);
                         else
                         {
-                            next = new KKV(new IxvoTran.Spreadsheet.Wpf.CellRef(
+                            next = new CellReferenceNode(new IxvoTran.Spreadsheet.Wpf.CellRef(
                                 new IxvoTran.Spreadsheet.Wpf.CellIndex(cellRef.Token.Text),
                                 sheetRef.Token.Text));
                         }

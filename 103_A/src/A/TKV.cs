@@ -43,10 +43,10 @@ namespace A
             }
 
             // Check sheet & cell references
-            if (left is KKV)
+            if (left is CellReferenceNode)
             {
-                IxvoTran.Spreadsheet.Wpf.CellRef leftRef = ((KKV)left).CellRef;
-                IxvoTran.Spreadsheet.Wpf.CellRef rightRef = ((KKV)right).CellRef;
+                IxvoTran.Spreadsheet.Wpf.CellRef leftRef = ((CellReferenceNode)left).CellRef;
+                IxvoTran.Spreadsheet.Wpf.CellRef rightRef = ((CellReferenceNode)right).CellRef;
 
                 // Only reference pairs that pass CellRef.U take part in the offset check; other
                 // pairs are skipped.

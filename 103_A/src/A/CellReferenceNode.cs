@@ -5,18 +5,18 @@ namespace A
     /// <summary>
     /// Represents a cell reference in an evaluation tree.
     /// </summary>
-    internal class KKV : OKV
+    internal class CellReferenceNode : OKV
     {
         private Reference reference;
 
-        public KKV(IxvoTran.Spreadsheet.Wpf.CellRef cellRef)
+        public CellReferenceNode(IxvoTran.Spreadsheet.Wpf.CellRef cellRef)
         {
             this.reference = new Reference(cellRef);
         }
 
         protected override OKV VF()
         {
-            return new KKV(CellRef);
+            return new CellReferenceNode(CellRef);
         }
 
         public override void CF(AKV visitor)
