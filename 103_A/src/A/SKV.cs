@@ -172,9 +172,9 @@ namespace A
                         if (columns > 0)
                             rows = node.Children[0].Children.Count;
 
-                        // The arguments are passed as (rows, columns), while the WKV constructor
+                        // The arguments are passed as (rows, columns), while the ArrayConstantNode constructor
                         // parameters are named (columns, rows).
-                        next = new WKV(rows, columns);
+                        next = new ArrayConstantNode(rows, columns);
                         break;
 
                         // Ignored

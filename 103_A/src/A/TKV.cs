@@ -94,9 +94,9 @@ namespace A
                     return false;
                 }
             }
-            else if (left is WKV)
+            else if (left is ArrayConstantNode)
             {
-                if (((WKV)left).Columns != ((WKV)right).Columns)
+                if (((ArrayConstantNode)left).Columns != ((ArrayConstantNode)right).Columns)
                 {
                     delta = null;
                     return false;

@@ -5,12 +5,12 @@ namespace A
     /// <summary>
     /// Represents an array constant in an evaluation tree.
     /// </summary>
-    internal class WKV : OKV
+    internal class ArrayConstantNode : OKV
     {
         private int columns;
         private int rows;
 
-        public WKV(int columns, int rows)
+        public ArrayConstantNode(int columns, int rows)
         {
             this.columns = columns;
             this.rows = rows;
@@ -18,7 +18,7 @@ namespace A
 
         protected override OKV VF()
         {
-            return new WKV(this.columns, this.rows);
+            return new ArrayConstantNode(this.columns, this.rows);
         }
 
         public override void CF(AKV visitor)
