@@ -148,20 +148,20 @@ namespace A
                     case WIV.IF:
                         // The same token is unary or binary depending on how many operands it has.
                         if (node.Children.Count == 1)
-                            next = new MKV(ZKV.P);
+                            next = new UnaryOperatorNode(ZKV.P);
                         else
                             next = new RKV(UKV.FF);
                         break;
 
                     case WIV.JF:
                         if (node.Children.Count == 1)
-                            next = new MKV(ZKV.V);
+                            next = new UnaryOperatorNode(ZKV.V);
                         else
                             next = new RKV(UKV.VF);
                         break;
 
                     case WIV.MF:
-                        next = new MKV(ZKV.O);
+                        next = new UnaryOperatorNode(ZKV.O);
                         break;
 
                     case WIV.U:

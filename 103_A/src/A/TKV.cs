@@ -112,10 +112,10 @@ namespace A
                     return false;
                 }
             }
-            else if (left is MKV)
+            else if (left is UnaryOperatorNode)
             {
-                MKV leftOp = (MKV)left;
-                MKV rightOp = (MKV)right;
+                UnaryOperatorNode leftOp = (UnaryOperatorNode)left;
+                UnaryOperatorNode rightOp = (UnaryOperatorNode)right;
                 if (leftOp.Op != rightOp.Op)
                 {
                     delta = null;

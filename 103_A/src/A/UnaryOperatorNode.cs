@@ -5,18 +5,18 @@ namespace A
     /// <summary>
     /// Represents a unary operator in an evaluation tree.
     /// </summary>
-    internal class MKV : OKV
+    internal class UnaryOperatorNode : OKV
     {
         private ZKV op;
 
-        public MKV(ZKV op)
+        public UnaryOperatorNode(ZKV op)
         {
             this.op = op;
         }
 
         protected override OKV VF()
         {
-            return new MKV(this.op);
+            return new UnaryOperatorNode(this.op);
         }
 
         public override void CF(AKV visitor)
