@@ -26,7 +26,7 @@ namespace A
         /// <param name="formatProvider">Format used to read numbers.</param>
         public FormulaExpression(IIV parser, IFormatProvider formatProvider)
         {
-            SKV treeCreator = new SKV(formatProvider);
+            EvaluationTreeBuilder treeCreator = new EvaluationTreeBuilder(formatProvider);
             // The parse tree is walked with the tree builder, and the finished root is read from
             // Tree once the walk is done.
             parser.K(treeCreator);

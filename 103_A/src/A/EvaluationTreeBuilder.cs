@@ -7,13 +7,13 @@ namespace A
     /// <summary>
     /// Turns a parse tree into an evaluation tree.
     /// </summary>
-    internal class SKV : UIV<IIV>
+    internal class EvaluationTreeBuilder : UIV<IIV>
     {
         private Stack<OKV> stack;
         private OKV current;
         private IFormatProvider formatProvider;
 
-        public SKV(IFormatProvider formatProvider)
+        public EvaluationTreeBuilder(IFormatProvider formatProvider)
         {
             this.stack = new Stack<OKV>();
             this.formatProvider = formatProvider;
