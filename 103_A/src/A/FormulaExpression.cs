@@ -180,7 +180,7 @@ namespace A
         /// </summary>
         public NKV<int> GetOffset(FormulaExpression another)
         {
-            return new TKV().V(this.node, another.node);
+            return new EvaluationTreeComparer().V(this.node, another.node);
         }
 
         /// <summary>

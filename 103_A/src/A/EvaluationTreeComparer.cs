@@ -6,9 +6,9 @@ namespace A
     /// Compares evaluation trees.
     /// As part of the comparison, designates the difference in cell references.
     /// </summary>
-    internal class TKV
+    internal class EvaluationTreeComparer
     {
-        public TKV()
+        public EvaluationTreeComparer()
         {
         }
 
