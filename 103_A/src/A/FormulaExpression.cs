@@ -157,7 +157,7 @@ namespace A
         {
             // The mapping rewrites the tree in place. Dependencies are rebuilt from the new
             // references, while identifiers and the flags are left as they were.
-            QKV x = new QKV(change);
+            ReferenceCorrector x = new ReferenceCorrector(change);
             node.CF(x);
             dependencies = new List<IxvoTran.Spreadsheet.Wpf.CellRef>(x.Dependencies);
             // True if at least one reference was changed by the mapping.

@@ -7,13 +7,13 @@ namespace A
     /// <summary>
     /// Provides a correction scheme for expression trees.
     /// </summary>
-    internal class QKV : AKV
+    internal class ReferenceCorrector : AKV
     {
         private Func<IxvoTran.Spreadsheet.Wpf.CellRef, IxvoTran.Spreadsheet.Wpf.CellRef> correction;
         private HashSet<IxvoTran.Spreadsheet.Wpf.CellRef> dependencies;
         private bool causedChanges;
 
-        public QKV(Func<IxvoTran.Spreadsheet.Wpf.CellRef, IxvoTran.Spreadsheet.Wpf.CellRef> mapping)
+        public ReferenceCorrector(Func<IxvoTran.Spreadsheet.Wpf.CellRef, IxvoTran.Spreadsheet.Wpf.CellRef> mapping)
         {
             this.correction = mapping;
             this.dependencies = new HashSet<IxvoTran.Spreadsheet.Wpf.CellRef>();
