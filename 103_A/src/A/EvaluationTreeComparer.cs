@@ -24,7 +24,7 @@ namespace A
         public NKV<int> V(OKV left, OKV right)
         {
             NKV<int> delta = null;
-            bool equal = Compare(left, right, ref delta);
+            Compare(left, right, ref delta);
             return delta;
         }
 

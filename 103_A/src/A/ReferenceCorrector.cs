@@ -31,7 +31,7 @@ namespace A
             if (!object.Equals(previous, value.CellRef))
                 this.causedChanges = true;
 
-            bool result = this.dependencies.Add(value.CellRef);
+            this.dependencies.Add(value.CellRef);
         }
 
         /// <summary>
