@@ -6,7 +6,7 @@ namespace A {
 	using F;
 	
 	// Modifies (drag) row height or column width, or moves rows and columns.
-	internal class OKV : RKV {
+	internal class RowColumnResizeInteraction : RKV {
 		private int index; // index of the resized row or column
 		private bool isRow; // sizing a row or a column?
 		private Rect headerRect; // dest.rect of the resized row or column
@@ -20,12 +20,12 @@ namespace A {
 		private bool isValid;
 		private bool firstMove;
 
-		protected internal OKV(WorkbookView view, VDV worksheetView, int index, 
+		protected internal RowColumnResizeInteraction(WorkbookView view, VDV worksheetView, int index, 
 			bool isRow, Rect headerRect) 
 			: this (view, worksheetView, index, isRow, headerRect, true)
 		{}
 
-		protected internal OKV(WorkbookView view, VDV worksheetView, int index,
+		protected internal RowColumnResizeInteraction(WorkbookView view, VDV worksheetView, int index,
 			bool isRow, Rect headerRect, bool isResizing) : base(view, worksheetView)
 		{
 			this.index = index;
