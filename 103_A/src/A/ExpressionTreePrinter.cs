@@ -9,13 +9,13 @@ namespace A
     /// Prints an expression tree back to formula text, adding the brackets that the parser
     /// recorded.
     /// </summary>
-    class LBV : UBV
+    class ExpressionTreePrinter : UBV
     {
         private StringBuilder builder_;
         private IFormatProvider format_;
         private string separator_;
 
-        public LBV(IFormatProvider formater)
+        public ExpressionTreePrinter(IFormatProvider formater)
         {
             format_ = formater;
             builder_ = new StringBuilder();
