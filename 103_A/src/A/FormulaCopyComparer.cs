@@ -7,9 +7,9 @@ namespace A
     /// Checks whether two formulas are copies of each other: the same structure, with every
     /// reference moved by one shared offset.
     /// </summary>
-    class MBV
+    class FormulaCopyComparer
     {
-        public MBV()
+        public FormulaCopyComparer()
         {
         }
 
