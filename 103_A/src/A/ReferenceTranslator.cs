@@ -9,13 +9,13 @@ namespace A
     /// Rewrites every reference in place through the translator and collects the references that
     /// result.
     /// </summary>
-    class OBV : UBV
+    class ReferenceTranslator : UBV
     {
         private Func<CellRef, CellRef> translator_;
         private HashSet<CellRef> dependencies_;
         private bool causedChanges_;
 
-        public OBV(Func<CellRef, CellRef> translator)
+        public ReferenceTranslator(Func<CellRef, CellRef> translator)
         {
             translator_ = translator;
             dependencies_ = new HashSet<CellRef>();
