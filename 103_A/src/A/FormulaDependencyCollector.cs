@@ -8,7 +8,7 @@ namespace A
     /// Gathers a formula's cell dependencies and identifiers, and records whether any function it
     /// calls is volatile, dynamic or custom.
     /// </summary>
-    class YBV : UBV
+    class FormulaDependencyCollector : UBV
     {
         private Stack<ExpressionTreeNode> parents_;
         private HashSet<CellRef> dependencies_;
@@ -17,7 +17,7 @@ namespace A
         private bool isDynamic;
         private bool isCustom;
 
-        public YBV()
+        public FormulaDependencyCollector()
         {
             parents_ = new Stack<ExpressionTreeNode>();
             dependencies_ = new HashSet<CellRef>();
