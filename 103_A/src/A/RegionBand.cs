@@ -7,7 +7,7 @@ namespace A {
   /// x positions of the covered intervals.
   /// </summary>
   internal class RegionBand {
-    public PGZ Span = new PGZ();
+    public IntInterval Span = new IntInterval();
     public List<KGZ> Edges = new List<KGZ>();
 
     public RegionBand() {
@@ -24,10 +24,10 @@ namespace A {
     /// Each returned band gets its own copy of the edges, so later changes to one band never affect
     /// the others.
     /// </summary>
-    public List<RegionBand> Split(PGZ span) {
-      List<PGZ> spans = this.Span.QA(span);
+    public List<RegionBand> Split(IntInterval span) {
+      List<IntInterval> spans = this.Span.QA(span);
       List<RegionBand> bands = new List<RegionBand>();
-      foreach (PGZ part in spans) {
+      foreach (IntInterval part in spans) {
         RegionBand band = new RegionBand();
         band.Span = part;
         band.Edges = this.CloneEdges();

@@ -396,7 +396,7 @@ namespace A
 		{
 			// When the row ranges do not overlap, both band lists are simply joined and
 			// normalized.
-			PGZ overlap = PGZ.W(first.TA(), second.TA());
+			IntInterval overlap = IntInterval.W(first.TA(), second.TA());
 			if (overlap == null)
 			{
 				WGZ union = new WGZ();
@@ -575,7 +575,7 @@ namespace A
 		/// </summary>
 		public static WGZ RA(WGZ first, WGZ second)
 		{
-			PGZ overlap = PGZ.W(first.TA(), second.TA());
+			IntInterval overlap = IntInterval.W(first.TA(), second.TA());
 			if (overlap == null)
 			{
 				return null;
@@ -667,7 +667,7 @@ namespace A
 			{
 				return false;
 			}
-			PGZ overlap = PGZ.W(self.TA(), other.TA());
+			IntInterval overlap = IntInterval.W(self.TA(), other.TA());
 			if (overlap == null)
 			{
 				if (self.scanLines.Count == 1 && other.scanLines.Count == 1)
@@ -759,7 +759,7 @@ namespace A
 			{
 				return false;
 			}
-			PGZ overlap = PGZ.W(self.TA(), other.TA());
+			IntInterval overlap = IntInterval.W(self.TA(), other.TA());
 			if (overlap == null)
 			{
 				return false;
@@ -855,13 +855,13 @@ namespace A
 		/// The row range from the first band's top to the last band's bottom. It relies on sorted
 		/// bands and returns null when there are none.
 		/// </summary>
-		private PGZ TA()
+		private IntInterval TA()
 		{
 			if (scanLines.Count == 0)
 			{
 				return null;
 			}
-			return new PGZ
+			return new IntInterval
 			{
 				O = scanLines[0].O.O,
 				U = scanLines.Last().O.U

@@ -7,20 +7,20 @@ namespace A
     /// <summary>
     /// A half-open integer interval [O, U).
     /// </summary>
-    internal class PGZ
+    internal class IntInterval
     {
         public int O;
 
         public int U;
 
-        public PGZ()
+        public IntInterval()
         {
         }
 
         /// <summary>
         /// True when the two intervals share an endpoint value.
         /// </summary>
-        public bool J(PGZ other)
+        public bool J(IntInterval other)
         {
             if (this.O != other.O && this.O != other.U)
             {
@@ -32,7 +32,7 @@ namespace A
         /// <summary>
         /// Half-open overlap: [0,3) and [3,5) do not intersect.
         /// </summary>
-        public bool I(PGZ other)
+        public bool I(IntInterval other)
         {
             if (U <= other.O)
             {
@@ -48,7 +48,7 @@ namespace A
         /// <summary>
         /// True when the other interval lies inside this one.
         /// </summary>
-        public bool V(PGZ other)
+        public bool V(IntInterval other)
         {
             if (this.O > other.O)
             {
@@ -57,28 +57,28 @@ namespace A
             return other.U <= U;
         }
 
-        public static PGZ W(PGZ first, PGZ second)
+        public static IntInterval W(IntInterval first, IntInterval second)
         {
             if (!first.I(second))
             {
                 return null;
             }
-            PGZ result = new PGZ();
+            IntInterval result = new IntInterval();
             result.O = Math.Max(first.O, second.O);
             result.U = Math.Min(first.U, second.U);
             return result;
         }
 
-        public PGZ P()
+        public IntInterval P()
         {
-            return new PGZ
+            return new IntInterval
             {
                 O = O,
                 U = U
             };
         }
 
-        public bool K(PGZ other)
+        public bool K(IntInterval other)
         {
             return other.O == this.O && other.U == U;
         }
@@ -87,7 +87,7 @@ namespace A
         /// Splits this interval at the endpoints of the other interval that fall inside it. For
         /// example, [0,10) split by [3,5) gives [0,3), [3,5) and [5,10).
         /// </summary>
-        public List<PGZ> QA(PGZ other)
+        public List<IntInterval> QA(IntInterval other)
         {
             List<int> list = new List<int>();
             list.Add(this.O);
@@ -97,10 +97,10 @@ namespace A
             List<int> list2 = list;
             list2.Sort();
             list2 = list2.Distinct().Where(IsWithin).ToList();
-            List<PGZ> list3 = new List<PGZ>();
+            List<IntInterval> list3 = new List<IntInterval>();
             for (int i = 0; i < list2.Count - 1; i++)
             {
-                PGZ item = new PGZ
+                IntInterval item = new IntInterval
                 {
                     O = list2[i],
                     U = list2[i + 1]
