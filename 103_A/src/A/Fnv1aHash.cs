@@ -1,6 +1,6 @@
 namespace A;
 
-internal sealed class OMV
+internal sealed class Fnv1aHash
 {
     /// <summary>
     /// FNV-1a 32-bit hash over UTF-16 chars; null hashes to 0 and an empty string to the offset
