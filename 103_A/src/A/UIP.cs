@@ -372,7 +372,7 @@ namespace         A
             {
                 // The array node gets a synthetic token with empty text, placed at the index of
                 // the opening token.
-                result = new ZIP(new RIP("", QIP.V, CurrentToken.Index));
+                result = new ZIP(new LexerToken("", QIP.V, CurrentToken.Index));
                 if (ReadArrayStart() == null)
                 {
                     position = oldPosition;
@@ -405,7 +405,7 @@ namespace         A
                 {
                     // Row nodes also get synthetic tokens; an empty row would take index 0, though
                     // row parsing never yields one.
-                    ZIP rowNode = new ZIP(new RIP("", QIP.WN, row.Count > 0 ? row[0].Token.Index : 0));
+                    ZIP rowNode = new ZIP(new LexerToken("", QIP.WN, row.Count > 0 ? row[0].Token.Index : 0));
                     foreach (ZIP item in row)
                         rowNode.Children.Add(item);
                     result.Children.Add(rowNode);
@@ -770,7 +770,7 @@ namespace         A
             }
         }      
 
-        private RIP CurrentToken
+        private LexerToken CurrentToken
         {
             get
             {
@@ -785,7 +785,7 @@ namespace         A
         {
             get
             {
-                RIP token = this.CurrentToken;
+                LexerToken token = this.CurrentToken;
                 return token == null ? (QIP)(-1) : token.Type;
             }
         }

@@ -9,7 +9,7 @@ namespace         A
     internal class ZIP
     {
         private bool enclosed;
-        private RIP token;
+        private LexerToken token;
         private List<ZIP> children;
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace         A
         /// Initializes a tree node with empty children list.
         /// </summary>
         /// <param name="token">The token stored in this tree node.</param>
-        public ZIP(RIP token)
+        public ZIP(LexerToken token)
         {
             this.token = token;
             this.children = new List<ZIP>();
@@ -84,7 +84,7 @@ namespace         A
         /// <summary>
         /// Gets the token stored in this tree node.
         /// </summary>
-        public RIP Token 
+        public LexerToken Token 
         { 
             get 
             { 

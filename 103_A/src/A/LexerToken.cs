@@ -6,7 +6,7 @@ namespace         A
     /// <summary>
     /// A token resulting from the lexical analysis of an expression.
     /// </summary>
-    internal class RIP : ICloneable
+    internal class LexerToken : ICloneable
     {        
         /// <summary>
         /// Text can change after construction, while the type is fixed.
@@ -18,7 +18,7 @@ namespace         A
         /// <summary>
         /// Initializes the token and sets its text and type.
         /// </summary>
-        public RIP(string text, QIP type)
+        public LexerToken(string text, QIP type)
         {
             this.text = text;
             this.tType = type;
@@ -27,7 +27,7 @@ namespace         A
         /// <summary>
         /// Initializes the token and sets its text, type and index.
         /// </summary>
-        public RIP(string text, QIP type, int index)
+        public LexerToken(string text, QIP type, int index)
         {
             this.text = text;
             this.tType = type;
@@ -58,7 +58,7 @@ namespace         A
         /// </summary>
         public object Clone()
         {
-            return new RIP(this.text, this.tType, this.index);
+            return new LexerToken(this.text, this.tType, this.index);
         }
                
 
