@@ -7,7 +7,7 @@ namespace         A
     /// <summary>
     /// A recursive descent parser that builds <see cref="ZIP">syntactic trees</see> from a token stream.
     /// </summary>
-    internal class UIP
+    internal class SyntaxParser
     {
         /// <summary>
         /// Token buffer taken from the source once in the constructor; the position indexes into it
@@ -19,7 +19,7 @@ namespace         A
         /// <summary>
         /// Initializes the parser.
         /// </summary>
-        public UIP(SIP tokens)
+        public SyntaxParser(SIP tokens)
         {
             this.tokens = tokens.YP();
         }
