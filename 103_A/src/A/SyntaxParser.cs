@@ -5,7 +5,7 @@ using System.Windows;
 namespace         A
 {
     /// <summary>
-    /// A recursive descent parser that builds <see cref="ZIP">syntactic trees</see> from a token stream.
+    /// A recursive descent parser that builds <see cref="SyntaxTreeNode">syntactic trees</see> from a token stream.
     /// </summary>
     internal class SyntaxParser
     {
@@ -28,7 +28,7 @@ namespace         A
         /// Parses from the first token and returns the root, or null when no expression can be read
         /// at the start. Trailing tokens are left unread; callers check Done.
         /// </summary>
-        public ZIP U()
+        public SyntaxTreeNode U()
         {
             position = 0;
             return ParseExpression();
@@ -38,12 +38,12 @@ namespace         A
         /// Entry point of the precedence ladder, lowest binding first: relation, comparison,
         /// concatenation, additive, multiplicative, power, postfix, term.
         /// </summary>
-        private ZIP ParseExpression()
+        private SyntaxTreeNode ParseExpression()
         {
             // Every parse method restores the position on failure so the caller can try another
             // alternative from the same token.
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ParseRelation()) == null)
             {
                 position = oldPosition;
@@ -52,10 +52,10 @@ namespace         A
             return result;
         }
 
-        private ZIP ParseRelation()
+        private SyntaxTreeNode ParseRelation()
         {
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ParseComparison()) == null)
             {
                 position = oldPosition;
@@ -66,7 +66,7 @@ namespace         A
             // the operator token as the parent node.
             while (CurrentType == QIP.KN || CurrentType == QIP.CN)
             {
-                ZIP node = new ZIP(CurrentToken);
+                SyntaxTreeNode node = new SyntaxTreeNode(CurrentToken);
                 // The loop condition already guarantees one of these reads succeeds; the failure
                 // branch only keeps the position rule.
                 if (ReadFirstRelation() == null && ReadSecondRelation() == null)
@@ -77,7 +77,7 @@ namespace         A
                     return null;
                 }
 
-                ZIP right = null;
+                SyntaxTreeNode right = null;
                 if ((right = ParseComparison()) == null)
                 {
                     position = oldPosition;
@@ -90,10 +90,10 @@ namespace         A
             return result;
         }
 
-        private ZIP ParseComparison()
+        private SyntaxTreeNode ParseComparison()
         {
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ParseConcatenation()) == null)
             {
                 position = oldPosition;
@@ -102,7 +102,7 @@ namespace         A
 
             while (CurrentType == QIP.BN || CurrentType == QIP.JN || CurrentType == QIP.EN || CurrentType == QIP.VN)
             {
-                ZIP node = new ZIP(CurrentToken);
+                SyntaxTreeNode node = new SyntaxTreeNode(CurrentToken);
                 if (ReadFirstComparison() == null &&
                     ReadSecondComparison() == null &&
                     ReadThirdComparison() == null &&
@@ -112,7 +112,7 @@ namespace         A
                     return null;
                 }
 
-                ZIP right = null;
+                SyntaxTreeNode right = null;
                 if ((right = ParseConcatenation()) == null)
                 {
                     position = oldPosition;
@@ -125,10 +125,10 @@ namespace         A
             return result;
         }
 
-        private ZIP ParseConcatenation()
+        private SyntaxTreeNode ParseConcatenation()
         {
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ParseAdditive()) == null)
             {
                 position = oldPosition;
@@ -137,14 +137,14 @@ namespace         A
 
             while (CurrentType == QIP.LN)
             {
-                ZIP node = new ZIP(CurrentToken);
+                SyntaxTreeNode node = new SyntaxTreeNode(CurrentToken);
                 if (ReadConcatenation() == null)
                 {
                     position = oldPosition;
                     return null;
                 }
 
-                ZIP right = null;
+                SyntaxTreeNode right = null;
                 if ((right = ParseAdditive()) == null)
                 {
                     position = oldPosition;
@@ -157,10 +157,10 @@ namespace         A
             return result;
         }
 
-        private ZIP ParseAdditive()
+        private SyntaxTreeNode ParseAdditive()
         {
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ParseMultiplicative()) == null)
             {
                 position = oldPosition;
@@ -169,14 +169,14 @@ namespace         A
 
             while (CurrentType == QIP.HN || CurrentType == QIP.XN)
             {
-                ZIP node = new ZIP(CurrentToken);
+                SyntaxTreeNode node = new SyntaxTreeNode(CurrentToken);
                 if (ReadFirstAdditive() == null && ReadSecondAdditive() == null)
                 {
                     position = oldPosition;
                     return null;
                 }
 
-                ZIP right = null;
+                SyntaxTreeNode right = null;
                 if ((right = ParseMultiplicative()) == null)
                 {
                     position = oldPosition;
@@ -189,10 +189,10 @@ namespace         A
             return result;
         }
 
-        private ZIP ParseMultiplicative()
+        private SyntaxTreeNode ParseMultiplicative()
         {
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ParsePower()) == null)
             {
                 position = oldPosition;
@@ -201,14 +201,14 @@ namespace         A
 
             while (CurrentType == QIP.TN || CurrentType == QIP.FN)
             {
-                ZIP node = new ZIP(CurrentToken);
+                SyntaxTreeNode node = new SyntaxTreeNode(CurrentToken);
                 if (ReadFirstMultiplicative() == null && ReadSecondMultiplicative() == null)
                 {
                     position = oldPosition;
                     return null;
                 }
 
-                ZIP right = null;
+                SyntaxTreeNode right = null;
                 if ((right = ParsePower()) == null)
                 {
                     position = oldPosition;
@@ -221,10 +221,10 @@ namespace         A
             return result;
         }
 
-        private ZIP ParsePower()
+        private SyntaxTreeNode ParsePower()
         {
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ParsePostfix()) == null)
             {
                 position = oldPosition;
@@ -235,14 +235,14 @@ namespace         A
             // first pair first.
             while (CurrentType == QIP.ON)
             {
-                ZIP node = new ZIP(CurrentToken);
+                SyntaxTreeNode node = new SyntaxTreeNode(CurrentToken);
                 if (ReadPower() == null)
                 {
                     position = oldPosition;
                     return null;
                 }
 
-                ZIP right = null;
+                SyntaxTreeNode right = null;
                 if ((right = ParsePostfix()) == null)
                 {
                     position = oldPosition;
@@ -258,17 +258,17 @@ namespace         A
         /// <summary>
         /// Only a single postfix operator is taken; the operand becomes its only child.
         /// </summary>
-        private ZIP ParsePostfix()
+        private SyntaxTreeNode ParsePostfix()
         {
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ParseTerm()) == null)
             {
                 position = oldPosition;
                 return null;
             }
 
-            ZIP postfix = null;
+            SyntaxTreeNode postfix = null;
             if ((postfix = ReadPostfix()) != null)
             {
                 postfix.Children.Add(result);
@@ -281,10 +281,10 @@ namespace         A
         /// Order matters: sheet references and ranges are tried before a lone cell, because a cell
         /// token also starts both of them.
         /// </summary>
-        private ZIP ParseTerm()
+        private SyntaxTreeNode ParseTerm()
         {
             int oldPosition = position;
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ReadFirstLiteral()) != null)
                 return result;
             if ((result = ReadSecondLiteral()) != null)
@@ -312,14 +312,14 @@ namespace         A
                     return null;
                 }
 
-                List<ZIP> arguments;
+                List<SyntaxTreeNode> arguments;
                 if ((arguments = ParseArguments()) == null)
                 {
                     position = oldPosition;
                     return null;
                 }
 
-                foreach (ZIP argument in arguments)
+                foreach (SyntaxTreeNode argument in arguments)
                     result.Children.Add(argument);
 
                 if (ReadRightParenthesis() == null)
@@ -340,7 +340,7 @@ namespace         A
                     return null;
                 }
 
-                ZIP operand = null;
+                SyntaxTreeNode operand = null;
                 if ((operand = ParseTerm()) == null)
                 {
                     position = oldPosition;
@@ -358,7 +358,7 @@ namespace         A
                     return null;
                 }
 
-                ZIP operand = null;
+                SyntaxTreeNode operand = null;
                 if ((operand = ParseTerm()) == null)
                 {
                     position = oldPosition;
@@ -372,14 +372,14 @@ namespace         A
             {
                 // The array node gets a synthetic token with empty text, placed at the index of
                 // the opening token.
-                result = new ZIP(new LexerToken("", QIP.V, CurrentToken.Index));
+                result = new SyntaxTreeNode(new LexerToken("", QIP.V, CurrentToken.Index));
                 if (ReadArrayStart() == null)
                 {
                     position = oldPosition;
                     return null;
                 }
 
-                List<List<ZIP>> rows = null;
+                List<List<SyntaxTreeNode>> rows = null;
                 if ((rows = ParseArrayRows()) == null)
                 {
                     position = oldPosition;
@@ -401,12 +401,12 @@ namespace         A
                     }
                 }
 
-                foreach (List<ZIP> row in rows)
+                foreach (List<SyntaxTreeNode> row in rows)
                 {
                     // Row nodes also get synthetic tokens; an empty row would take index 0, though
                     // row parsing never yields one.
-                    ZIP rowNode = new ZIP(new LexerToken("", QIP.WN, row.Count > 0 ? row[0].Token.Index : 0));
-                    foreach (ZIP item in row)
+                    SyntaxTreeNode rowNode = new SyntaxTreeNode(new LexerToken("", QIP.WN, row.Count > 0 ? row[0].Token.Index : 0));
+                    foreach (SyntaxTreeNode item in row)
                         rowNode.Children.Add(item);
                     result.Children.Add(rowNode);
                 }
@@ -446,24 +446,24 @@ namespace         A
         /// The separator token becomes the parent, with the sheet name as first child and the range
         /// or cell as second.
         /// </summary>
-        private ZIP ParseSheetReference()
+        private SyntaxTreeNode ParseSheetReference()
         {
             int oldPosition = position;
-            ZIP sheet = null;
+            SyntaxTreeNode sheet = null;
             if ((sheet = ReadSheetName()) == null)
             {
                 position = oldPosition;
                 return null;
             }
 
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ReadSheetSeparator()) == null)
             {
                 position = oldPosition;
                 return null;
             }
 
-            ZIP target = null;
+            SyntaxTreeNode target = null;
             // A range is tried first; if it fails its position is restored, so the lone cell read
             // starts at the same token.
             if ((target = ParseCellRange()) == null)
@@ -483,24 +483,24 @@ namespace         A
         /// The range operator node has the two corner cells as children, first and second in source
         /// order.
         /// </summary>
-        private ZIP ParseCellRange()
+        private SyntaxTreeNode ParseCellRange()
         {
             int oldPosition = position;
-            ZIP first = null;
+            SyntaxTreeNode first = null;
             if ((first = ReadCell()) == null)
             {
                 position = oldPosition;
                 return null;
             }
 
-            ZIP result = null;
+            SyntaxTreeNode result = null;
             if ((result = ReadRangeOperator()) == null)
             {
                 position = oldPosition;
                 return null;
             }
 
-            ZIP second = null;
+            SyntaxTreeNode second = null;
             if ((second = ReadCell()) == null)
             {
                 position = oldPosition;
@@ -515,17 +515,17 @@ namespace         A
         /// <summary>
         /// An empty argument list is accepted only when the right parenthesis follows directly.
         /// </summary>
-        private List<ZIP> ParseArguments()
+        private List<SyntaxTreeNode> ParseArguments()
         {
             if (CurrentType == QIP.I)
-                return new List<ZIP>();
+                return new List<SyntaxTreeNode>();
             return ParseList(new QIP[] { QIP.I }, new QIP[] { QIP.WP, QIP.MN }, true);
         }
 
-        private List<List<ZIP>> ParseArrayRows()
+        private List<List<SyntaxTreeNode>> ParseArrayRows()
         {
             if (ReadArrayEnd() != null)
-                return new List<List<ZIP>>();
+                return new List<List<SyntaxTreeNode>>();
             return ParseArrayRowList();
         }
 
@@ -533,11 +533,11 @@ namespace         A
         /// Rows are read until the closing token; each must hold at least one item, and rows are
         /// split by the row separator.
         /// </summary>
-        private List<List<ZIP>> ParseArrayRowList()
+        private List<List<SyntaxTreeNode>> ParseArrayRowList()
         {
             int oldPosition = position;
-            List<List<ZIP>> res = new List<List<ZIP>>();
-            List<ZIP> line = null;
+            List<List<SyntaxTreeNode>> res = new List<List<SyntaxTreeNode>>();
+            List<SyntaxTreeNode> line = null;
             while ((line = ParseList(new QIP[] { QIP.J, QIP.K }, new QIP[] { QIP.MN }, false)) != null)
             {
                 if (line.Count == 0)
@@ -564,14 +564,14 @@ namespace         A
         /// Reads items split by any of the separators. Stops without consuming at a terminator.
         /// With allowEmpty, an empty slot becomes a null entry, as in "f(1,,2)".
         /// </summary>
-        private List<ZIP> ParseList(QIP[] terminators, QIP[] separators, bool allowEmpty)
+        private List<SyntaxTreeNode> ParseList(QIP[] terminators, QIP[] separators, bool allowEmpty)
         {
             int oldPosition = this.position;
-            List<ZIP> res = new List<ZIP>();
+            List<SyntaxTreeNode> res = new List<SyntaxTreeNode>();
             if (Array.IndexOf(terminators, CurrentType) != -1)
                 return res;
 
-            ZIP line = ParseExpression();
+            SyntaxTreeNode line = ParseExpression();
             // With allowEmpty a null first item is added as is, so an empty leading argument is
             // kept too.
             if (!allowEmpty && line == null)
@@ -606,153 +606,153 @@ namespace         A
         /// <summary>
         /// Consumes the current token only when it matches the type, and wraps it in a fresh node.
         /// </summary>
-        private ZIP Read(QIP type)
+        private SyntaxTreeNode Read(QIP type)
         {
             if (CurrentType == type)
             {
-                ZIP node = new ZIP(this.CurrentToken);
+                SyntaxTreeNode node = new SyntaxTreeNode(this.CurrentToken);
                 this.position++;
                 return node;
             }
             return null;
         }
 
-        private ZIP ReadLeftParenthesis()
+        private SyntaxTreeNode ReadLeftParenthesis()
         {
             return Read(QIP.U);
         }
 
-        private ZIP ReadRightParenthesis()
+        private SyntaxTreeNode ReadRightParenthesis()
         {
             return Read(QIP.I);
         }
 
-        private ZIP ReadArrayStart()
+        private SyntaxTreeNode ReadArrayStart()
         {
             return Read(QIP.O);
         }
 
-        private ZIP ReadArrayEnd()
+        private SyntaxTreeNode ReadArrayEnd()
         {
             return Read(QIP.K);
         }
 
-        private ZIP ReadRowSeparator()
+        private SyntaxTreeNode ReadRowSeparator()
         {
             return Read(QIP.J);
         }
 
-        private ZIP ReadFirstAdditive()
+        private SyntaxTreeNode ReadFirstAdditive()
         {
             return Read(QIP.HN);
         }
 
-        private ZIP ReadSecondAdditive()
+        private SyntaxTreeNode ReadSecondAdditive()
         {
             return Read(QIP.XN);
         }
 
-        private ZIP ReadFirstMultiplicative()
+        private SyntaxTreeNode ReadFirstMultiplicative()
         {
             return Read(QIP.TN);
         }
 
-        private ZIP ReadSecondMultiplicative()
+        private SyntaxTreeNode ReadSecondMultiplicative()
         {
             return Read(QIP.FN);
         }
 
-        private ZIP ReadPostfix()
+        private SyntaxTreeNode ReadPostfix()
         {
             return Read(QIP.AN);
         }
 
-        private ZIP ReadConcatenation()
+        private SyntaxTreeNode ReadConcatenation()
         {
             return Read(QIP.LN);
         }
 
-        private ZIP ReadPower()
+        private SyntaxTreeNode ReadPower()
         {
             return Read(QIP.ON);
         }
 
-        private ZIP ReadFirstComparison()
+        private SyntaxTreeNode ReadFirstComparison()
         {
             return Read(QIP.BN);
         }
 
-        private ZIP ReadSecondComparison()
+        private SyntaxTreeNode ReadSecondComparison()
         {
             return Read(QIP.JN);
         }
 
-        private ZIP ReadThirdComparison()
+        private SyntaxTreeNode ReadThirdComparison()
         {
             return Read(QIP.EN);
         }
 
-        private ZIP ReadFourthComparison()
+        private SyntaxTreeNode ReadFourthComparison()
         {
             return Read(QIP.VN);
         }
 
-        private ZIP ReadFirstRelation()
+        private SyntaxTreeNode ReadFirstRelation()
         {
             return Read(QIP.KN);
         }
 
-        private ZIP ReadSecondRelation()
+        private SyntaxTreeNode ReadSecondRelation()
         {
             return Read(QIP.CN);
         }
 
-        private ZIP ReadRangeOperator()
+        private SyntaxTreeNode ReadRangeOperator()
         {
             return Read(QIP.GN);
         }
 
-        private ZIP ReadSheetSeparator()
+        private SyntaxTreeNode ReadSheetSeparator()
         {
             return Read(QIP.DN);
         }
 
-        private ZIP ReadCell()
+        private SyntaxTreeNode ReadCell()
         {
             return Read(QIP.SN);
         }
 
-        private ZIP ReadSheetName()
+        private SyntaxTreeNode ReadSheetName()
         {
             return Read(QIP.UN);
         }
 
-        private ZIP ReadThirdLiteral()
+        private SyntaxTreeNode ReadThirdLiteral()
         {
             return Read(QIP.NN);
         }
 
-        private ZIP ReadFourthLiteral()
+        private SyntaxTreeNode ReadFourthLiteral()
         {
             return Read(QIP.PN);
         }
 
-        private ZIP ReadFunctionName()
+        private SyntaxTreeNode ReadFunctionName()
         {
             return Read(QIP.ZN);
         }
 
-        private ZIP ReadFirstLiteral()
+        private SyntaxTreeNode ReadFirstLiteral()
         {
             return Read(QIP.QN);
         }
 
-        private ZIP ReadString()
+        private SyntaxTreeNode ReadString()
         {
             return Read(QIP.IN);
         }
 
-        private ZIP ReadSecondLiteral()
+        private SyntaxTreeNode ReadSecondLiteral()
         {
             return Read(QIP.RN);
         }

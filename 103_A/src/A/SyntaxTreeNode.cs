@@ -6,16 +6,16 @@ namespace         A
     /// <summary>
     /// A syntactic tree node.
     /// </summary>
-    internal class ZIP
+    internal class SyntaxTreeNode
     {
         private bool enclosed;
         private LexerToken token;
-        private List<ZIP> children;
+        private List<SyntaxTreeNode> children;
 
         /// <summary>
         /// Initializes a tree node with empty children list.
         /// </summary>
-        public ZIP() : this(null)
+        public SyntaxTreeNode() : this(null)
         {
         }
 
@@ -23,22 +23,22 @@ namespace         A
         /// Initializes a tree node with empty children list.
         /// </summary>
         /// <param name="token">The token stored in this tree node.</param>
-        public ZIP(LexerToken token)
+        public SyntaxTreeNode(LexerToken token)
         {
             this.token = token;
-            this.children = new List<ZIP>();
+            this.children = new List<SyntaxTreeNode>();
         }
 
         /// <summary>
         /// Traverses this tree node and its children in prefix order.
         /// </summary>
-        public void I(ITreeWalkVisitor<ZIP> visitor)
+        public void I(ITreeWalkVisitor<SyntaxTreeNode> visitor)
         {
             // O decides whether children are visited; K is always called for the node, even when
             // its children are skipped.
             if (visitor.O(this))
             {
-                foreach (ZIP child in children)
+                foreach (SyntaxTreeNode child in children)
                 {
                     if (child != null)
                     {
@@ -73,7 +73,7 @@ namespace         A
         /// <summary>
         /// Gets the list of children of this tree node.
         /// </summary>
-        public List<ZIP> Children 
+        public List<SyntaxTreeNode> Children 
         { 
             get 
             {                 
