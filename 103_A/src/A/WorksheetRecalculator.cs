@@ -10,7 +10,7 @@ namespace A
     /// <summary>
     /// A faster way to recalculate a worksheet, while preserving formula dependencies.
     /// </summary>
-    internal class WGR
+    internal class WorksheetRecalculator
     {
         private Workbook workbook;
         private EvaluationContext context;
@@ -36,7 +36,7 @@ namespace A
         /// <summary>
         /// Initializes a new instance of this class.
         /// </summary>
-        public WGR(Workbook workbook)
+        public WorksheetRecalculator(Workbook workbook)
         {
             this.workbook = workbook;
             context = new EvaluationContext(workbook);
