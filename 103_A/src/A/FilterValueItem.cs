@@ -6,14 +6,14 @@ namespace A
     /// This is one entry in a filter value list. Equality and hashing ignore Value except when Type
     /// is 0, where only the date part of the DateTime is compared.
     /// </summary>
-    internal class XQF : IComparable<XQF>, IEquatable<XQF>
+    internal class FilterValueItem : IComparable<FilterValueItem>, IEquatable<FilterValueItem>
     {
         private object value;
         private string displayValue;
         private int type;
         private LEV strings;
 
-        public XQF(object value, string displayValue, int type, LEV strings)
+        public FilterValueItem(object value, string displayValue, int type, LEV strings)
         {
             this.strings = strings;
             // Values that cannot be compared are stored as their display text with Type 2, so that
@@ -51,12 +51,12 @@ namespace A
 
         public override bool Equals(object obj)
         {
-            if (!(obj is XQF))
+            if (!(obj is FilterValueItem))
                 return false;
-            return this.Equals((XQF)obj);
+            return this.Equals((FilterValueItem)obj);
         }
 
-        public int CompareTo(XQF other)
+        public int CompareTo(FilterValueItem other)
         {
             // Entries are ordered by Type first and by value within the same Type. A null value
             // sorts before non-null ones.
@@ -71,7 +71,7 @@ namespace A
             return this.Type.CompareTo(other.Type);
         }
 
-        public bool Equals(XQF other)
+        public bool Equals(FilterValueItem other)
         {
             if (other == null)
                 return false;
