@@ -6,9 +6,9 @@ namespace A
     /// Resolved cell style holding the font, fill and border objects themselves rather than ids,
     /// with alignment; equality is by value so identical styles collapse to one entry.
     /// </summary>
-    class PHV
+    class ResolvedCellStyle
     {
-        public PHV()
+        public ResolvedCellStyle()
         {
             // Every new instance starts with this fixed concatenated string as its format code, so
             // two fresh instances compare equal on it until one is reassigned.
@@ -56,11 +56,11 @@ namespace A
 
         public override bool Equals(object obj)
         {
-            PHV other = obj as PHV;
+            ResolvedCellStyle other = obj as ResolvedCellStyle;
             if (other != null)
                 return Equals(other);
 
-            // For a non PHV argument this falls back to reference equality, which is false for any
+            // For a non ResolvedCellStyle argument this falls back to reference equality, which is false for any
             // object other than this one.
             return base.Equals(obj);
         }
@@ -68,7 +68,7 @@ namespace A
         /// <summary>
         /// Throws NullReferenceException when other is null.
         /// </summary>
-        public bool Equals(PHV other)
+        public bool Equals(ResolvedCellStyle other)
         {
             // object.Equals tolerates null on either side and otherwise defers to the font type's
             // own Equals, so nested styles compare by value only if those types override it.
