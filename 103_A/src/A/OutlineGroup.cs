@@ -7,7 +7,7 @@ namespace A
     /// A row or column outline group spanning Start to End at a given level, with nested groups in
     /// SubOutlines.
     /// </summary>
-    internal class VGZ : IComparable<VGZ>
+    internal class OutlineGroup : IComparable<OutlineGroup>
     {
         private bool isRow;
 
@@ -21,9 +21,9 @@ namespace A
 
         private int outlineLevel;
 
-        private List<VGZ> subOutlines;
+        private List<OutlineGroup> subOutlines;
 
-        public VGZ(bool row, int first, int level)
+        public OutlineGroup(bool row, int first, int level)
         {
             IsRow = row;
 
@@ -31,14 +31,14 @@ namespace A
 
             OutlineLevel = level;
 
-            SubOutlines = new List<VGZ>();
+            SubOutlines = new List<OutlineGroup>();
 
             // A new group counts as top level until a caller sets IsTopLevel, which is public, to
             // false.
             IsTopLevel = true;
         }
 
-        public int CompareTo(VGZ other)
+        public int CompareTo(OutlineGroup other)
         {
             // When starts are equal, the longer group sorts first, so an enclosing group comes
             // before the groups nested in it. For example, 2 to 9 sorts before 2 to 5.
@@ -128,7 +128,7 @@ namespace A
             }
         }
 
-        public List<VGZ> SubOutlines
+        public List<OutlineGroup> SubOutlines
         {
             get
             {
