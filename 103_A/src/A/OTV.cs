@@ -19,14 +19,14 @@ namespace A
         /// Row and column stores put the row or column index on the X axis and use the band 0..1 on
         /// Y. For example, row 5 is stored as YCV.O(5, 0, 6, 1).
         /// </summary>
-        XZV cellStyles, rowStyles, columnStyles;
+        CoarseSpatialGrid cellStyles, rowStyles, columnStyles;
 
         public OTV(Worksheet worksheet)
         {
             this.worksheet = worksheet;
-            this.cellStyles = new XZV(50);
-            this.rowStyles = new XZV(50);
-            this.columnStyles = new XZV(50);
+            this.cellStyles = new CoarseSpatialGrid(50);
+            this.rowStyles = new CoarseSpatialGrid(50);
+            this.columnStyles = new CoarseSpatialGrid(50);
         }
 
         public IRowStyle U(int row)
@@ -197,7 +197,7 @@ namespace A
         /// it. update is applied to each inside part, and to any part of rect no span covered. The
         /// region is then optionally merged with neighbours that hold equal data.
         /// </summary>
-        static void UpdateRange(XZV tree, YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
+        static void UpdateRange(CoarseSpatialGrid tree, YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
         {
             WCV remaining = new WCV();
             remaining.BQ(rect);
@@ -341,7 +341,7 @@ namespace A
         /// Returns the parts of stored spans that lie inside rect, each with its own copy of the
         /// style.
         /// </summary>
-        List<WCV> CopyStyles(XZV tree, YCV rect)
+        List<WCV> CopyStyles(CoarseSpatialGrid tree, YCV rect)
         {
             WCV remaining = new WCV();
             remaining.BQ(rect);
@@ -380,7 +380,7 @@ namespace A
             PasteStyles(this.cellStyles, source, target, clip, spans, removed, added);
         }
 
-        void PasteStyles(XZV tree, YCV source, YCV target, YCV clip, List<WCV> spans, HashSet<WCV> removed, HashSet<WCV> added)
+        void PasteStyles(CoarseSpatialGrid tree, YCV source, YCV target, YCV clip, List<WCV> spans, HashSet<WCV> removed, HashSet<WCV> added)
         {
             // The paste offset comes from the difference between the two origins. For example,
             // source (2,3) and target (5,3) give dx = 3, dy = 0.
@@ -554,7 +554,7 @@ namespace A
         /// Same band-wise move as ReorderCells, but for a header store, where indices run along X
         /// on the 0..1 band.
         /// </summary>
-        void ReorderHeaders(XZV tree, YCV range, List<int> bounds, List<int> order, int start, HashSet<WCV> removed, HashSet<WCV> added)
+        void ReorderHeaders(CoarseSpatialGrid tree, YCV range, List<int> bounds, List<int> order, int start, HashSet<WCV> removed, HashSet<WCV> added)
         {
             WCV region = new WCV();
             region.BQ(YCV.O(range.Top, 0, range.Bottom, 1));
@@ -1046,7 +1046,7 @@ namespace A
         /// Cuts rect out of every span that meets it and re-inserts the outside parts. When cut is
         /// given, it receives the inside parts so the caller can move them.
         /// </summary>
-        void RemoveRange(XZV tree, YCV rect, HashSet<WCV> removed, HashSet<WCV> added, HashSet<WCV> cut)
+        void RemoveRange(CoarseSpatialGrid tree, YCV rect, HashSet<WCV> removed, HashSet<WCV> added, HashSet<WCV> cut)
         {
             WCV region = new WCV();
             region.BQ(rect);

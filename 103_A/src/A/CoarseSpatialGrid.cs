@@ -8,7 +8,7 @@ namespace A
     /// either direction are kept in a separate list and tested directly against bounds instead of
     /// being stored in cells.
     /// </summary>
-    internal class XZV
+    internal class CoarseSpatialGrid
     {
         private Dictionary<GridPoint, Cell> Cells { get; }
 
@@ -18,7 +18,7 @@ namespace A
 
         private int MaxSpan { get; }
 
-        public XZV(int cellSize)
+        public CoarseSpatialGrid(int cellSize)
         {
             this.CellSize = cellSize;
             // With a span limit of 5, an item covering cells 0 to 5 is still stored in cells,
