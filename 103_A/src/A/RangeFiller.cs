@@ -10,12 +10,12 @@ namespace A
     /// <summary>
     /// Performs Fill operations.
     /// </summary>
-    internal sealed class XNV
+    internal sealed class RangeFiller
     {
         /// <summary>
         /// Performs Fill operations.
         /// </summary>
-        public XNV()
+        public RangeFiller()
         {
         }
 
@@ -1346,14 +1346,14 @@ namespace A
                 // Negative indexes step backwards.
                 int newValue = startValue + index * delta;
                 string[] nameArray = null;
-                if (format == XNV.shortDayPattern)
-                    nameArray = XNV.shortDayNames;
-                else if (format == XNV.dayPattern)
-                    nameArray = XNV.dayNames;
-                else if (format == XNV.shortMonthPattern)
-                    nameArray = XNV.shortMonthNames;
-                else if (format == XNV.monthPattern)
-                    nameArray = XNV.monthNames;
+                if (format == RangeFiller.shortDayPattern)
+                    nameArray = RangeFiller.shortDayNames;
+                else if (format == RangeFiller.dayPattern)
+                    nameArray = RangeFiller.dayNames;
+                else if (format == RangeFiller.shortMonthPattern)
+                    nameArray = RangeFiller.shortMonthNames;
+                else if (format == RangeFiller.monthPattern)
+                    nameArray = RangeFiller.monthNames;
 
                 // Day and month names cycle through their list, keeping the case of the original text.
                 if (nameArray != null)
