@@ -9,7 +9,7 @@ namespace A
     /// This is the mouse interaction for dragging the fill handle. It extends sourceRange toward
     /// the cell under the pointer in one of four directions.
     /// </summary>
-    internal class VQF : QLV
+    internal class FillHandleInteraction : QLV
     {
         private bool copyOnly;
         private CellRef sourceRange;
@@ -18,7 +18,7 @@ namespace A
         private DVV direction;
         private bool overSource;
 
-        protected internal VQF(IxvoTran.Spreadsheet.Wpf.WorkbookView view, OOV pane, CellRef range)
+        protected internal FillHandleInteraction(IxvoTran.Spreadsheet.Wpf.WorkbookView view, OOV pane, CellRef range)
           : base(view, pane)
         {
             this.sourceRange = range;
