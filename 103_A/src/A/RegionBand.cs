@@ -8,7 +8,7 @@ namespace A {
   /// </summary>
   internal class RegionBand {
     public IntInterval Span = new IntInterval();
-    public List<KGZ> Edges = new List<KGZ>();
+    public List<BandEdge> Edges = new List<BandEdge>();
 
     public RegionBand() {
     }
@@ -43,7 +43,7 @@ namespace A {
     public void MergeOverlapping() {
       int maxDepth = 0;
       int depth = 0;
-      foreach (KGZ edge in this.Edges) {
+      foreach (BandEdge edge in this.Edges) {
         if (edge.U) {
           ++depth;
         } else {
@@ -57,8 +57,8 @@ namespace A {
       if (maxDepth <= 1) {
         return;
       }
-      List<KGZ> merged = new List<KGZ>();
-      foreach (KGZ edge in this.Edges) {
+      List<BandEdge> merged = new List<BandEdge>();
+      foreach (BandEdge edge in this.Edges) {
         if (edge.U) {
           ++depth;
           // Only the outermost open and close are kept, so nested or overlapping intervals
@@ -76,9 +76,9 @@ namespace A {
       this.Edges = merged;
     }
 
-    public List<KGZ> CloneEdges() {
-      List<KGZ> edges = new List<KGZ>();
-      foreach (KGZ edge in this.Edges) {
+    public List<BandEdge> CloneEdges() {
+      List<BandEdge> edges = new List<BandEdge>();
+      foreach (BandEdge edge in this.Edges) {
         edges.Add(edge.V());
       }
       return edges;
@@ -88,8 +88,8 @@ namespace A {
       RegionBand band = new RegionBand();
       band.Span.O = rect.Top;
       band.Span.U = rect.Bottom;
-      band.Edges.Add(new KGZ(rect.Left, true));
-      band.Edges.Add(new KGZ(rect.Right, false));
+      band.Edges.Add(new BandEdge(rect.Left, true));
+      band.Edges.Add(new BandEdge(rect.Right, false));
       return band;
     }
 
@@ -132,37 +132,37 @@ namespace A {
     }
 
     public void IntersectWith(int left, int right) {
-      KGZ open = new KGZ(left, true);
-      KGZ close = new KGZ(right, false);
-      this.IntersectEdges(new KGZ[2]{open, close});
+      BandEdge open = new BandEdge(left, true);
+      BandEdge close = new BandEdge(right, false);
+      this.IntersectEdges(new BandEdge[2]{open, close});
     }
 
     public void Exclude(int left, int right) {
       // The complement of [left, right) is written as two open-ended intervals; intersecting with
       // it removes that span.
-      KGZ open = new KGZ(int.MinValue, true);
-      KGZ close = new KGZ(left, false);
-      KGZ reopen = new KGZ(right, true);
-      KGZ end = new KGZ(int.MaxValue, false);
-      this.IntersectEdges(new KGZ[4]{open, close, reopen, end});
+      BandEdge open = new BandEdge(int.MinValue, true);
+      BandEdge close = new BandEdge(left, false);
+      BandEdge reopen = new BandEdge(right, true);
+      BandEdge end = new BandEdge(int.MaxValue, false);
+      this.IntersectEdges(new BandEdge[4]{open, close, reopen, end});
     }
 
     public void IntersectWith(RegionBand other) {
-      this.IntersectEdges((IList<KGZ>) other.CloneEdges());
+      this.IntersectEdges((IList<BandEdge>) other.CloneEdges());
     }
 
-    private void IntersectEdges(IList<KGZ> edges) {
+    private void IntersectEdges(IList<BandEdge> edges) {
       int depth = 0;
-      this.Edges.AddRange((IEnumerable<KGZ>) edges);
+      this.Edges.AddRange((IEnumerable<BandEdge>) edges);
       // Edges are kept sorted by position so a single sweep can track how many intervals cover
       // each point.
-      this.Edges.Sort((System.Comparison<KGZ>) ((x, y) => x.O.CompareTo(y.O)));
+      this.Edges.Sort((System.Comparison<BandEdge>) ((x, y) => x.O.CompareTo(y.O)));
       int i = 0;
       // Drop a close and open at the same position so touching intervals, such as [0,5) and [5,9),
       // join into one run instead of leaving a zero-width gap.
       while (i < this.Edges.Count - 1) {
-        KGZ current = this.Edges[i];
-        KGZ next = this.Edges[i + 1];
+        BandEdge current = this.Edges[i];
+        BandEdge next = this.Edges[i + 1];
         if (current.O == next.O && current.U == !next.U) {
           this.Edges.RemoveAt(i);
           this.Edges.RemoveAt(i);
@@ -172,8 +172,8 @@ namespace A {
         }
         ++i;
       }
-      List<KGZ> result = new List<KGZ>();
-      foreach (KGZ edge in this.Edges) {
+      List<BandEdge> result = new List<BandEdge>();
+      foreach (BandEdge edge in this.Edges) {
         if (edge.U) {
           ++depth;
           // Depth 2 means both edge sets cover this point, so only stretches covered by both
@@ -198,22 +198,22 @@ namespace A {
     public RegionBand Invert() {
       RegionBand band = new RegionBand();
       band.Span = this.Span.P();
-      band.Edges.Add(new KGZ(int.MinValue, true));
+      band.Edges.Add(new BandEdge(int.MinValue, true));
       int i = 0;
       // Flipping each edge and bracketing the list with the int limits yields the complement; for
       // example, [3,7) becomes [MinValue,3) plus [7,MaxValue).
       while (i < this.Edges.Count) {
-        KGZ edge = this.Edges[i];
-        band.Edges.Add(new KGZ(edge.O, !edge.U));
+        BandEdge edge = this.Edges[i];
+        band.Edges.Add(new BandEdge(edge.O, !edge.U));
         ++i;
       }
-      band.Edges.Add(new KGZ(int.MaxValue, false));
+      band.Edges.Add(new BandEdge(int.MaxValue, false));
       return band;
     }
 
     public IntRect GetBounds() {
       // Throws on an empty band, because the first and last edges give the horizontal extent.
-      return IntRect.FromLTRB(this.Edges[0].O, this.Span.O, this.Edges.Last<KGZ>().O, this.Span.U);
+      return IntRect.FromLTRB(this.Edges[0].O, this.Span.O, this.Edges.Last<BandEdge>().O, this.Span.U);
     }
   }
 }

@@ -286,7 +286,7 @@ namespace A
                         // i steps by 2 and the right edge is reduced by one.
                         if (s.O.O <= rowIndex && s.O.U > rowIndex)
                         {
-                            List<KGZ> scanline = s.U;
+                            List<BandEdge> scanline = s.U;
                             for (int i = 0; i < scanline.Count; i += 2)
                             {
                                 int patchLeft = scanline[i].O;

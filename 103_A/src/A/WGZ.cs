@@ -22,7 +22,7 @@ namespace A
 
 		private static Comparison<MGZ> scanLineComparison;
 
-		private static Comparison<KGZ> edgeComparison;
+		private static Comparison<BandEdge> edgeComparison;
 
 		public WGZ()
 		{
@@ -94,7 +94,7 @@ namespace A
 				{
 					continue;
 				}
-				List<KGZ> edges = item.U;
+				List<BandEdge> edges = item.U;
 				for (int i = 0; i < edges.Count; i++)
 				{
 					if (item.U[i].O > column)
@@ -441,7 +441,7 @@ namespace A
 						if (item3.O.I(other.O))
 						{
 							item3.U.AddRange(other.P());
-							List<KGZ> edges = item3.U;
+							List<BandEdge> edges = item3.U;
 							if (edgeComparison == null)
 							{
 								edgeComparison = CompareEdges;
@@ -917,7 +917,7 @@ namespace A
 			return first.O.O.CompareTo(second.O.O);
 		}
 
-		private static int CompareEdges(KGZ first, KGZ second)
+		private static int CompareEdges(BandEdge first, BandEdge second)
 		{
 			return first.O.CompareTo(second.O);
 		}

@@ -4,7 +4,7 @@ namespace A
     /// One column edge of a band: position O, and flag U, which tells whether the edge opens a
     /// span.
     /// </summary>
-    internal class KGZ
+    internal class BandEdge
     {
         public int O;
 
@@ -12,7 +12,7 @@ namespace A
 
         public object J;
 
-        public KGZ(int position, bool inside)
+        public BandEdge(int position, bool inside)
         {
             this.O = position;
 
@@ -28,14 +28,14 @@ namespace A
             return string.Format(ERZ.U(44195), O);
         }
 
-        public bool I(KGZ other)
+        public bool I(BandEdge other)
         {
             return this.O == other.O && U == other.U;
         }
 
-        public KGZ V()
+        public BandEdge V()
         {
-            return new KGZ(O, U);
+            return new BandEdge(O, U);
         }
     }
 }
