@@ -574,17 +574,17 @@ namespace A
             LGZ format = LGZ.W(source.Left, source.Top,
                 source.Right + 1, source.Bottom + 1);
             // The rectangles below use right and bottom coordinates one past the last cell.
-            List<WGZ> formats = worksheet.Styles.TA(format);
+            List<BandRegion> formats = worksheet.Styles.TA(format);
 
-            HashSet<WGZ> oldFormats = null;
-            HashSet<WGZ> newFormats = null;
+            HashSet<BandRegion> oldFormats = null;
+            HashSet<BandRegion> newFormats = null;
             // The old and new format sets are collected only when change tracking is on, and
             // handed to HL at the end so the style change joins the undo history.
             bool trackChanges = worksheet.YL();
             if (trackChanges)
             {
-                oldFormats = new HashSet<WGZ>();
-                newFormats = new HashSet<WGZ>();
+                oldFormats = new HashSet<BandRegion>();
+                newFormats = new HashSet<BandRegion>();
             }
 
             LGZ fillRect = LGZ.W(destination.Left, destination.Top,

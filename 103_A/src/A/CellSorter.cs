@@ -154,15 +154,15 @@ namespace A
             {
                 // perform the swapping
                 this.MoveCells(worksheet, moves, options.Direction, true);
-                HashSet<WGZ> styles = null;
-                HashSet<WGZ> formats = null;
+                HashSet<BandRegion> styles = null;
+                HashSet<BandRegion> formats = null;
                 // Styles and formats are collected only when the sheet has conditional formats;
                 // otherwise null sets are passed on.
                 bool hasConditionalFormats = worksheet.YL();
                 if (hasConditionalFormats)
                 {
-                    styles = new HashSet<WGZ>();
-                    formats = new HashSet<WGZ>();
+                    styles = new HashSet<BandRegion>();
+                    formats = new HashSet<BandRegion>();
                 }
 
                 // The bounds are exclusive on the right and bottom, hence the +1.

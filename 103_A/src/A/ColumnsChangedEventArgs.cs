@@ -23,7 +23,7 @@ namespace A
         /// </summary>
         private object originalAutoFilter;
 
-        public ColumnsChangedEventArgs(int index, int count, IEnumerable<WGZ> oldCellRegions, IEnumerable<WGZ> newCellRegions, IEnumerable<WGZ> oldColumnRegions, IEnumerable<WGZ> newColumnRegions, object autoFilter)
+        public ColumnsChangedEventArgs(int index, int count, IEnumerable<BandRegion> oldCellRegions, IEnumerable<BandRegion> newCellRegions, IEnumerable<BandRegion> oldColumnRegions, IEnumerable<BandRegion> newColumnRegions, object autoFilter)
             : base(oldCellRegions, newCellRegions, oldColumnRegions, newColumnRegions, null, null)
         {
             // Index is the first column affected and Count is how many. Neither is range-checked

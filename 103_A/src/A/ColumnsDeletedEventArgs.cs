@@ -46,7 +46,7 @@ namespace A
         /// Every collection is stored by reference without copying. The caller must not reuse or
         /// change them after raising the event.
         /// </summary>
-        public ColumnsDeletedEventArgs(int index, int count, IEnumerable<WPA> deletedCells, IEnumerable<NCA> deletedColumns, List<Pair<WPA, object>> cellData, List<Pair<InteractiveObject, object>> objectData, List<Pair<CellRange, CellRef>> mergedCellData, List<Pair<int, CellRange>> deletedMergedCells, List<Pair<NamedRange, CellRef>> namedRangeData, IEnumerable<WGZ> oldCellRegions, IEnumerable<WGZ> newCellRegions, IEnumerable<WGZ> oldColumnRegions, IEnumerable<WGZ> newColumnRegions, List<CellAnnotation> annotations, object autoFilter)
+        public ColumnsDeletedEventArgs(int index, int count, IEnumerable<WPA> deletedCells, IEnumerable<NCA> deletedColumns, List<Pair<WPA, object>> cellData, List<Pair<InteractiveObject, object>> objectData, List<Pair<CellRange, CellRef>> mergedCellData, List<Pair<int, CellRange>> deletedMergedCells, List<Pair<NamedRange, CellRef>> namedRangeData, IEnumerable<BandRegion> oldCellRegions, IEnumerable<BandRegion> newCellRegions, IEnumerable<BandRegion> oldColumnRegions, IEnumerable<BandRegion> newColumnRegions, List<CellAnnotation> annotations, object autoFilter)
             : base(index, count, oldCellRegions, newCellRegions, oldColumnRegions, newColumnRegions, autoFilter)
         {
             DeletedCells = deletedCells;

@@ -40,7 +40,7 @@ namespace A
         /// The lists are kept by reference, not copied, so a caller that changes them later also
         /// changes what handlers see.
         /// </summary>
-        public ColumnsMovedEventArgs(int index, int count, int target, List<Pair<WPA, object>> cellData, List<Pair<InteractiveObject, object>> objectData, List<Pair<CellRange, CellRef>> mergedCellData, List<Pair<NamedRange, CellRef>> namedRangeData, IEnumerable<WGZ> oldCellRegions, IEnumerable<WGZ> newCellRegions, IEnumerable<WGZ> oldColumnRegions, IEnumerable<WGZ> newColumnRegions, object autoFilter)
+        public ColumnsMovedEventArgs(int index, int count, int target, List<Pair<WPA, object>> cellData, List<Pair<InteractiveObject, object>> objectData, List<Pair<CellRange, CellRef>> mergedCellData, List<Pair<NamedRange, CellRef>> namedRangeData, IEnumerable<BandRegion> oldCellRegions, IEnumerable<BandRegion> newCellRegions, IEnumerable<BandRegion> oldColumnRegions, IEnumerable<BandRegion> newColumnRegions, object autoFilter)
             : base(index, count, oldCellRegions, newCellRegions, oldColumnRegions, newColumnRegions, autoFilter)
         {
             Target = target;

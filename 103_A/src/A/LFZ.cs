@@ -110,11 +110,11 @@ namespace A
 		/// <returns>An enumerable over the styles.</returns>
 		private IEnumerable<TCA> CellStyles(LGZ rect)
 		{
-			WGZ clip = new WGZ();
+			BandRegion clip = new BandRegion();
 			clip.HA(rect);
-			// The table query is followed by a second filter: an entry is kept only when WGZ.RA
+			// The table query is followed by a second filter: an entry is kept only when BandRegion.RA
 			// with the range clip gives a non-null result.
-			IEnumerable<WGZ> apple = cells.W(rect).Where(entry => WGZ.RA(entry, clip) != null);
+			IEnumerable<BandRegion> apple = cells.W(rect).Where(entry => BandRegion.RA(entry, clip) != null);
 			return apple.Select(ToCellStyle);
 		}
 
@@ -125,9 +125,9 @@ namespace A
 		/// <returns>An enumerable over the styles.</returns>
 		private IEnumerable<IOZ> RowStyles(LGZ rect)
 		{
-			WGZ clip = new WGZ();
+			BandRegion clip = new BandRegion();
 			clip.HA(rect);
-			IEnumerable<WGZ> meat = rows.W(rect).Where(entry => WGZ.RA(entry, clip) != null);
+			IEnumerable<BandRegion> meat = rows.W(rect).Where(entry => BandRegion.RA(entry, clip) != null);
 			return meat.Select(ToRowStyle);
 		}
 
@@ -138,9 +138,9 @@ namespace A
 		/// <returns>An enumerable over the styles.</returns>
 		private IEnumerable<DCA> ColumnStyles(LGZ rect)
 		{
-			WGZ clip = new WGZ();
+			BandRegion clip = new BandRegion();
 			clip.HA(rect);
-			IEnumerable<WGZ> cake = columns.W(rect).Where(entry => WGZ.RA(entry, clip) != null);
+			IEnumerable<BandRegion> cake = columns.W(rect).Where(entry => BandRegion.RA(entry, clip) != null);
 			return cake.Select(ToColumnStyle);
 		}
 
@@ -152,7 +152,7 @@ namespace A
 		/// <param name="right">The right index.</param>
 		/// <param name="bottom">The bottom index.</param>
 		/// <returns>An enumerable over the entries.</returns>
-		public IEnumerable<WGZ> OA(int left, int top, int right, int bottom)
+		public IEnumerable<BandRegion> OA(int left, int top, int right, int bottom)
 		{
 			// The arguments are inclusive; the rectangle is built with exclusive right and bottom
 			// edges.
@@ -166,7 +166,7 @@ namespace A
 		/// <param name="start">The first row.</param>
 		/// <param name="end">The last row.</param>
 		/// <returns>An enumerable over the entries.</returns>
-		public IEnumerable<WGZ> FA(int start, int end)
+		public IEnumerable<BandRegion> FA(int start, int end)
 		{
 			if (end < start)
 				yield break;
@@ -174,8 +174,8 @@ namespace A
 			// A row range is stored as X from start to end + 1, with Y from 0 to 1. JA on the
 			// bounds then keeps only the entries that match the range.
 			LGZ rect = LGZ.W(start, 0, end + 1, 1);
-			IEnumerable<WGZ> entries = rows.W(rect);
-			foreach (WGZ entry in entries)
+			IEnumerable<BandRegion> entries = rows.W(rect);
+			foreach (BandRegion entry in entries)
 			{
 				if (entry.Bounds.JA(rect))
 					yield return entry;
@@ -188,14 +188,14 @@ namespace A
 		/// <param name="start">The first column.</param>
 		/// <param name="end">The last column.</param>
 		/// <returns>An enumerable over the entries.</returns>
-		public IEnumerable<WGZ> UA(int start, int end)
+		public IEnumerable<BandRegion> UA(int start, int end)
 		{
 			if (end < start)
 				yield break;
 
 			LGZ rect = LGZ.W(start, 0, end + 1, 1);
-			IEnumerable<WGZ> entries = columns.W(rect);
-			foreach (WGZ entry in entries)
+			IEnumerable<BandRegion> entries = columns.W(rect);
+			foreach (BandRegion entry in entries)
 			{
 				if (entry.Bounds.JA(rect))
 					yield return entry;
@@ -210,7 +210,7 @@ namespace A
 		/// <returns>The cell style, if any, null otherwise.</returns>
 		public TCA RA(int column, int row)
 		{
-			WGZ entry = cells.K(column, row);
+			BandRegion entry = cells.K(column, row);
 			return entry != null ? (TCA)entry.Data : null;
 		}
 
@@ -222,7 +222,7 @@ namespace A
 		public IOZ BA(int row)
 		{
 			// Row entries are looked up at Y 0, since every header entry spans Y 0 to 1.
-			WGZ entry = rows.K(row, 0);
+			BandRegion entry = rows.K(row, 0);
 			return entry != null ? (IOZ)entry.Data : null;
 		}
 
@@ -233,7 +233,7 @@ namespace A
 		/// <returns>The column style, if any, null otherwise.</returns>
 		public DCA JA(int column)
 		{
-			WGZ entry = columns.K(column, 0);
+			BandRegion entry = columns.K(column, 0);
 			return entry != null ? (DCA)entry.Data : null;
 		}
 
@@ -250,9 +250,9 @@ namespace A
 		/// <param name="added">The new entries.</param>
 		public void IA(
 			LGZ rect,
-			Func<WGZ, bool> fn,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			Func<BandRegion, bool> fn,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			Apply(cells, rect, fn, removed, added, true);
 		}
@@ -267,9 +267,9 @@ namespace A
 		/// <param name="merge">True to merge adjacent equal entries, false otherwise.</param>
 		public void IA(
 			LGZ rect,
-			Func<WGZ, bool> fn,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added,
+			Func<BandRegion, bool> fn,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added,
 			bool merge)
 		{
 			Apply(cells, rect, fn, removed, added, merge);
@@ -284,9 +284,9 @@ namespace A
 		/// <param name="added">The new entries.</param>
 		public void SA(
 			LGZ rect,
-			Func<WGZ, bool> fn,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			Func<BandRegion, bool> fn,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			Apply(rows, rect, fn, removed, added, true);
 		}
@@ -301,9 +301,9 @@ namespace A
 		/// <param name="merge">True to merge adjacent equal entries, false otherwise.</param>
 		public void SA(
 			LGZ rect,
-			Func<WGZ, bool> fn,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added,
+			Func<BandRegion, bool> fn,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added,
 			bool merge)
 		{
 			Apply(rows, rect, fn, removed, added, merge);
@@ -318,9 +318,9 @@ namespace A
 		/// <param name="added">The new entries.</param>
 		public void HA(
 			LGZ rect,
-			Func<WGZ, bool> fn,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			Func<BandRegion, bool> fn,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			Apply(columns, rect, fn, removed, added, true);
 		}
@@ -335,9 +335,9 @@ namespace A
 		/// <param name="merge">True to merge adjacent equal entries, false otherwise.</param>
 		public void HA(
 			LGZ rect,
-			Func<WGZ, bool> fn,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added,
+			Func<BandRegion, bool> fn,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added,
 			bool merge)
 		{
 			Apply(columns, rect, fn, removed, added, merge);
@@ -356,19 +356,19 @@ namespace A
 		private static void Apply(
 			KOZ entries,
 			LGZ rect,
-			Func<WGZ, bool> fn,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added,
+			Func<BandRegion, bool> fn,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added,
 			bool merge)
 		{
 			// rb starts as the whole target range and shrinks as existing entries claim parts of
 			// it; whatever is left after the loop is the part that no entry covered yet.
-			WGZ rb = new WGZ();
+			BandRegion rb = new BandRegion();
 			rb.HA(rect);
-			IEnumerable<WGZ> range = entries.V(rb);
+			IEnumerable<BandRegion> range = entries.V(rb);
 
-			List<WGZ> styles = new List<WGZ>();
-			foreach (WGZ cell in range)
+			List<BandRegion> styles = new List<BandRegion>();
+			foreach (BandRegion cell in range)
 			{
 				// Once rb is null, every part of the range has been handled, so the remaining
 				// entries need no visit.
@@ -381,13 +381,13 @@ namespace A
 				// before is the part of the existing entry that is being restyled. The rest of the
 				// entry, after, is put back unchanged below, so one style is split in two without
 				// losing its outer part.
-				WGZ before = WGZ.RA(cell, rb);
+				BandRegion before = BandRegion.RA(cell, rb);
 				if (before == null)
 					continue;
 
 				// This part is taken out of rb so the leftover pass below does not apply the style
 				// twice to the same area.
-				rb = WGZ.SA(rb, before);
+				rb = BandRegion.SA(rb, before);
 
 				// The whole old entry is recorded as removed before it is split, so undo can put
 				// back the original piece as it was.
@@ -404,7 +404,7 @@ namespace A
 					entries.QA(before);
 				}
 
-				WGZ after = WGZ.SA(cell, before);
+				BandRegion after = BandRegion.SA(cell, before);
 				if (after != null)
 				{
 					if (added != null) added.Add(after);
@@ -433,23 +433,23 @@ namespace A
 			if (merge)
 			{
 				// merge same adjacent entries
-				WGZ clone = new WGZ();
+				BandRegion clone = new BandRegion();
 				clone.HA(rect);
 				range = entries.V(clone);
 
 				// Each merged result is queued again, so one area can keep growing through a chain
 				// of equal neighbours.
-				Queue<WGZ> todo = new Queue<WGZ>(styles);
-				LinkedList<WGZ> cands = new LinkedList<WGZ>(range);
+				Queue<BandRegion> todo = new Queue<BandRegion>(styles);
+				LinkedList<BandRegion> cands = new LinkedList<BandRegion>(range);
 				// rem holds candidates that were already absorbed into a combined entry, so a seed
 				// that was consumed is not merged a second time.
-				HashSet<WGZ> rem = new HashSet<WGZ>();
+				HashSet<BandRegion> rem = new HashSet<BandRegion>();
 				while (todo.Count > 0)
 				{
-					WGZ cc = todo.Dequeue();
+					BandRegion cc = todo.Dequeue();
 					if (!rem.Contains(cc))
 					{
-						foreach (WGZ cand in cands)
+						foreach (BandRegion cand in cands)
 						{
 							// Reference comparison is used here, so an entry is never merged with
 							// itself even if its type compares equal by value.
@@ -461,7 +461,7 @@ namespace A
 								entries.AA(cand);
 								entries.AA(cc);
 
-								WGZ comb = WGZ.OA(cand, cc);
+								BandRegion comb = BandRegion.OA(cand, cc);
 								if (added != null)
 								{
 									// If cand was created in this same operation, it is dropped
@@ -495,7 +495,7 @@ namespace A
 		/// </summary>
 		/// <param name="rect">The range to get the styles for.</param>
 		/// <returns>The copied entries.</returns>
-		public List<WGZ> TA(LGZ rect)
+		public List<BandRegion> TA(LGZ rect)
 		{
 			// get styled cells
 			return CopyStyles(cells, rect);
@@ -506,7 +506,7 @@ namespace A
 		/// </summary>
 		/// <param name="rect">The range to get the styles for.</param>
 		/// <returns>The copied entries.</returns>
-		public List<WGZ> DA(LGZ rect)
+		public List<BandRegion> DA(LGZ rect)
 		{
 			// get styled rows
 			return CopyStyles(rows, rect);
@@ -517,7 +517,7 @@ namespace A
 		/// </summary>
 		/// <param name="rect">The range to get the styles for.</param>
 		/// <returns>The copied entries.</returns>
-		public List<WGZ> VA(LGZ rect)
+		public List<BandRegion> VA(LGZ rect)
 		{
 			// get styled columns
 			return CopyStyles(columns, rect);
@@ -529,16 +529,16 @@ namespace A
 		/// <param name="entries">The entries to get the styles from.</param>
 		/// <param name="rect">The range to get the styles for.</param>
 		/// <returns>The copied entries.</returns>
-		private List<WGZ> CopyStyles(KOZ entries, LGZ rect)
+		private List<BandRegion> CopyStyles(KOZ entries, LGZ rect)
 		{
 			// The same shrinking-rb walk as in Apply, but read-only: the table is not changed.
-			WGZ rb = new WGZ();
+			BandRegion rb = new BandRegion();
 			rb.HA(rect);
 
-			List<WGZ> styles = new List<WGZ>();
-			IEnumerable<WGZ> range = entries.V(rb);
+			List<BandRegion> styles = new List<BandRegion>();
+			IEnumerable<BandRegion> range = entries.V(rb);
 
-			foreach (WGZ cell in range)
+			foreach (BandRegion cell in range)
 			{
 				if (rb == null)
 					break;
@@ -546,17 +546,17 @@ namespace A
 				if (!cell.IA(rb))
 					continue;
 
-				WGZ before = WGZ.RA(cell, rb);
+				BandRegion before = BandRegion.RA(cell, rb);
 				if (before == null)
 					continue;
 
-				rb = WGZ.SA(rb, before);
+				rb = BandRegion.SA(rb, before);
 
 				styles.Add(before);
 			}
 
 			// duplicate style entries
-			foreach (WGZ cand in styles)
+			foreach (BandRegion cand in styles)
 				cand.Data = ((TCA)cand.Data).Clone();
 
 			return styles;
@@ -575,9 +575,9 @@ namespace A
 			LGZ source,
 			LGZ target,
 			LGZ active,
-			List<WGZ> styles,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			List<BandRegion> styles,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			Paste(cells, source, target, active, styles, removed, added);
 		}
@@ -597,20 +597,20 @@ namespace A
 			LGZ source,
 			LGZ target,
 			LGZ active,
-			List<WGZ> styles,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			List<BandRegion> styles,
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			// Pasted entries move by the offset between the two corners. For example, source at
 			// (2,3) and target at (5,3) give dx = 3 and dy = 0.
 			int dx = target.X - source.X;
 			int dy = target.Y - source.Y;
 
-			foreach (WGZ style in styles)
+			foreach (BandRegion style in styles)
 			{
 				// active is passed along with the offset. An entry for which UA returns null is
 				// skipped.
-				WGZ comb = WGZ.UA(style, dx, dy, active);
+				BandRegion comb = BandRegion.UA(style, dx, dy, active);
 
 				if (comb != null)
 				{
@@ -639,8 +639,8 @@ namespace A
 			SortDirection direction,
 			List<int> indices,
 			int origin,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			// An empty or inverted range has nothing to reorder.
 			if (rect.Width <= 0 || rect.Height <= 0)
@@ -703,16 +703,16 @@ namespace A
 			List<int> runs,
 			List<int> indices,
 			int origin,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			// Only cell entries are reordered here. Row and column headers go through
 			// PermuteHeaders.
-			WGZ clone = new WGZ();
+			BandRegion clone = new BandRegion();
 			clone.HA(rect);
-			IEnumerable<WGZ> range = cells.V(clone);
+			IEnumerable<BandRegion> range = cells.V(clone);
 
-			foreach (WGZ style in range)
+			foreach (BandRegion style in range)
 			{
 				if (!style.IA(clone))
 					continue;
@@ -722,7 +722,7 @@ namespace A
 				LGZ bounds = style.Bounds;
 				// current is whatever is left of the entry after the pieces that moved were cut
 				// out of it.
-				WGZ current = style;
+				BandRegion current = style;
 
 				// current run start
 				int temp = origin;
@@ -750,9 +750,9 @@ namespace A
 
 					if (run.BA(bounds))
 					{
-						WGZ ccell = new WGZ();
+						BandRegion ccell = new BandRegion();
 						ccell.HA(run);
-						WGZ cur = WGZ.RA(current, ccell);
+						BandRegion cur = BandRegion.RA(current, ccell);
 						if (cur != null)
 						{
 							// The original entry is taken out and recorded only once, however many
@@ -769,12 +769,12 @@ namespace A
 
 							// The moved piece is shifted only along the sort axis. A null clip is
 							// passed here, unlike Paste, which clips to active.
-							WGZ after = WGZ.UA(cur, dx, dy, null);
+							BandRegion after = BandRegion.UA(cur, dx, dy, null);
 
 							if (added != null) added.Add(after);
 							cells.QA(after);
 
-							current = WGZ.SA(current, cur);
+							current = BandRegion.SA(current, cur);
 							// Once nothing of the entry is left, the later runs have nothing to
 							// move.
 							if (current == null)
@@ -809,16 +809,16 @@ namespace A
 			List<int> runs,
 			List<int> indices,
 			int origin,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			// Header entries are one-dimensional: the index lies along X and Y always spans 0 to
 			// 1. That is why the range is built from the sort range's Top and Bottom.
-			WGZ clone = new WGZ();
+			BandRegion clone = new BandRegion();
 			clone.HA(LGZ.W(rect.Top, 0, rect.Bottom, 1));
-			IEnumerable<WGZ> range = entries.V(clone);
+			IEnumerable<BandRegion> range = entries.V(clone);
 
-			foreach (WGZ style in range)
+			foreach (BandRegion style in range)
 			{
 				if (!style.IA(clone))
 					continue;
@@ -826,7 +826,7 @@ namespace A
 				bool modified = false;
 
 				LGZ bounds = style.Bounds;
-				WGZ current = style;
+				BandRegion current = style;
 
 				// current run start
 				int temp = origin;
@@ -851,9 +851,9 @@ namespace A
 
 					if (run.BA(bounds))
 					{
-						WGZ ccell = new WGZ();
+						BandRegion ccell = new BandRegion();
 						ccell.HA(run);
-						WGZ cur = WGZ.RA(current, ccell);
+						BandRegion cur = BandRegion.RA(current, ccell);
 						if (cur != null)
 						{
 							if (!modified)
@@ -864,12 +864,12 @@ namespace A
 							}
 
 							// Header entries only ever move along X, their index axis.
-							WGZ after = WGZ.UA(cur, normal, 0, null);
+							BandRegion after = BandRegion.UA(cur, normal, 0, null);
 
 							if (added != null) added.Add(after);
 							entries.QA(after);
 
-							current = WGZ.SA(current, cur);
+							current = BandRegion.SA(current, cur);
 							if (current == null)
 								break;
 						}
@@ -900,10 +900,10 @@ namespace A
 			int right,
 			int index,
 			int count,
-			HashSet<WGZ> removedCells,
-			HashSet<WGZ> addedCells,
-			HashSet<WGZ> removedRows,
-			HashSet<WGZ> addedRows)
+			HashSet<BandRegion> removedCells,
+			HashSet<BandRegion> addedCells,
+			HashSet<BandRegion> removedRows,
+			HashSet<BandRegion> addedRows)
 		{
 			// Only an insert across all columns also shifts the row headers. A partial-width
 			// insert moves cells alone.
@@ -921,8 +921,8 @@ namespace A
 			}
 
 			// get affected cells
-			IEnumerable<WGZ> entries = cells.W(LGZ.W(left, index - 1, right, MCA.J));
-			foreach (WGZ cell in entries)
+			IEnumerable<BandRegion> entries = cells.W(LGZ.W(left, index - 1, right, MCA.J));
+			foreach (BandRegion cell in entries)
 			{
 				LGZ bounds = cell.Bounds;
 
@@ -945,7 +945,7 @@ namespace A
 					// process
 					if (lines)
 					{
-						WGZ tmp = WGZ.AA(cell, left, right, index, count);
+						BandRegion tmp = BandRegion.AA(cell, left, right, index, count);
 						if (removedCells != null && addedCells != null)
 						{
 							// An entry created earlier in this operation, such as by the split
@@ -966,10 +966,10 @@ namespace A
 			if (process)
 			{
 				// row heights
-				IEnumerable<WGZ> headers = rows.W(LGZ.W(index - 1, 0, MCA.J, 1));
-				foreach (WGZ entry in headers)
+				IEnumerable<BandRegion> headers = rows.W(LGZ.W(index - 1, 0, MCA.J, 1));
+				foreach (BandRegion entry in headers)
 				{
-					WGZ tmp = WGZ.ZA(entry, 0, 1, index, count, MCA.J);
+					BandRegion tmp = BandRegion.ZA(entry, 0, 1, index, count, MCA.J);
 					if (removedRows != null && addedRows != null)
 					{
 						if (!addedRows.Remove(entry))
@@ -1000,10 +1000,10 @@ namespace A
 			int bottom,
 			int index,
 			int count,
-			HashSet<WGZ> removedCells,
-			HashSet<WGZ> addedCells,
-			HashSet<WGZ> removedColumns,
-			HashSet<WGZ> addedColumns)
+			HashSet<BandRegion> removedCells,
+			HashSet<BandRegion> addedCells,
+			HashSet<BandRegion> removedColumns,
+			HashSet<BandRegion> addedColumns)
 		{
 			// Mirror of the row insert: only an insert across all rows also shifts the column
 			// headers.
@@ -1021,8 +1021,8 @@ namespace A
 			}
 
 			// get affected cells
-			IEnumerable<WGZ> entries = cells.W(LGZ.W(index - 1, top, MCA.O, bottom));
-			foreach (WGZ cell in entries)
+			IEnumerable<BandRegion> entries = cells.W(LGZ.W(index - 1, top, MCA.O, bottom));
+			foreach (BandRegion cell in entries)
 			{
 				LGZ bounds = cell.Bounds;
 
@@ -1043,7 +1043,7 @@ namespace A
 					// process
 					if (lines)
 					{
-						WGZ tmp = WGZ.ZA(cell, top, bottom, index, count);
+						BandRegion tmp = BandRegion.ZA(cell, top, bottom, index, count);
 						if (removedCells != null && addedCells != null)
 						{
 							if (!addedCells.Remove(cell))
@@ -1061,10 +1061,10 @@ namespace A
 			if (process)
 			{
 				// column widths
-				IEnumerable<WGZ> headers = columns.W(LGZ.W(index - 1, 0, MCA.O, 1));
-				foreach (WGZ entry in headers)
+				IEnumerable<BandRegion> headers = columns.W(LGZ.W(index - 1, 0, MCA.O, 1));
+				foreach (BandRegion entry in headers)
 				{
-					WGZ tmp = WGZ.ZA(entry, 0, 1, index, count, MCA.O);
+					BandRegion tmp = BandRegion.ZA(entry, 0, 1, index, count, MCA.O);
 					if (removedColumns != null && addedColumns != null)
 					{
 						if (!addedColumns.Remove(entry))
@@ -1095,10 +1095,10 @@ namespace A
 			int right,
 			int index,
 			int count,
-			HashSet<WGZ> removedCells,
-			HashSet<WGZ> addedCells,
-			HashSet<WGZ> removedRows,
-			HashSet<WGZ> addedRows)
+			HashSet<BandRegion> removedCells,
+			HashSet<BandRegion> addedCells,
+			HashSet<BandRegion> removedRows,
+			HashSet<BandRegion> addedRows)
 		{
 			// Only a delete across all columns also shifts the row headers.
 			bool process = (left == 0 && right == MCA.O);
@@ -1115,8 +1115,8 @@ namespace A
 			}
 
 			// get affected cells
-			IEnumerable<WGZ> entries = cells.W(LGZ.W(left, index, right, MCA.J));
-			foreach (WGZ cell in entries)
+			IEnumerable<BandRegion> entries = cells.W(LGZ.W(left, index, right, MCA.J));
+			foreach (BandRegion cell in entries)
 			{
 				LGZ bounds = cell.Bounds;
 
@@ -1141,7 +1141,7 @@ namespace A
 						// process
 						if (lines)
 						{
-							WGZ tmp = WGZ.XA(cell, left, right, index, count);
+							BandRegion tmp = BandRegion.XA(cell, left, right, index, count);
 							if (removedCells != null && addedCells != null)
 							{
 								if (!addedCells.Remove(cell))
@@ -1168,10 +1168,10 @@ namespace A
 			if (process)
 			{
 				// row heights
-				IEnumerable<WGZ> headers = rows.W(LGZ.W(index, 0, MCA.J, 1));
-				foreach (WGZ entry in headers)
+				IEnumerable<BandRegion> headers = rows.W(LGZ.W(index, 0, MCA.J, 1));
+				foreach (BandRegion entry in headers)
 				{
-					WGZ tmp = WGZ.GA(entry, 0, 1, index, count, MCA.J);
+					BandRegion tmp = BandRegion.GA(entry, 0, 1, index, count, MCA.J);
 					if (removedRows != null && addedRows != null)
 					{
 						if (!addedRows.Remove(entry))
@@ -1210,10 +1210,10 @@ namespace A
 			int bottom,
 			int index,
 			int count,
-			HashSet<WGZ> removedCells,
-			HashSet<WGZ> addedCells,
-			HashSet<WGZ> removedColumns,
-			HashSet<WGZ> addedColumns)
+			HashSet<BandRegion> removedCells,
+			HashSet<BandRegion> addedCells,
+			HashSet<BandRegion> removedColumns,
+			HashSet<BandRegion> addedColumns)
 		{
 			// Mirror of the row delete, along columns.
 			bool process = (top == 0 && bottom == MCA.J);
@@ -1230,8 +1230,8 @@ namespace A
 			}
 
 			// get affected cells
-			IEnumerable<WGZ> entries = cells.W(LGZ.W(index, top, MCA.O, bottom));
-			foreach (WGZ cell in entries)
+			IEnumerable<BandRegion> entries = cells.W(LGZ.W(index, top, MCA.O, bottom));
+			foreach (BandRegion cell in entries)
 			{
 				LGZ bounds = cell.Bounds;
 
@@ -1254,7 +1254,7 @@ namespace A
 						// process
 						if (lines)
 						{
-							WGZ tmp = WGZ.GA(cell, top, bottom, index, count);
+							BandRegion tmp = BandRegion.GA(cell, top, bottom, index, count);
 							// The null checks and the added lookup are combined in one condition
 							// here, with the same effect as in the other three shift methods.
 							if (removedCells != null && addedCells != null && !addedCells.Remove(cell))
@@ -1279,10 +1279,10 @@ namespace A
 			if (process)
 			{
 				// column widths
-				IEnumerable<WGZ> headers = columns.W(LGZ.W(index, 0, MCA.O, 1));
-				foreach (WGZ entry in headers)
+				IEnumerable<BandRegion> headers = columns.W(LGZ.W(index, 0, MCA.O, 1));
+				foreach (BandRegion entry in headers)
 				{
-					WGZ tmp = WGZ.GA(entry, 0, 1, index, count, MCA.O);
+					BandRegion tmp = BandRegion.GA(entry, 0, 1, index, count, MCA.O);
 					if (removedColumns != null && addedColumns != null)
 					{
 						if (!addedColumns.Remove(entry))
@@ -1322,8 +1322,8 @@ namespace A
 			int height,
 			int offx,
 			int offy,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			// LGZ's constructor takes position and size. LGZ.W elsewhere takes the edges, right
 			// and bottom exclusive.
@@ -1331,7 +1331,7 @@ namespace A
 			LGZ target = new LGZ(offx, offy, width, height);
 
 			// cut the source and clear the target
-			HashSet<WGZ> rem = new HashSet<WGZ>();
+			HashSet<BandRegion> rem = new HashSet<BandRegion>();
 			// The source is cut first and the parts inside it are collected. Then the target is
 			// cleared, so the moved entries do not overlap whatever was there.
 			RemoveRange(cells, source, removed, added, rem);
@@ -1343,7 +1343,7 @@ namespace A
 			int dy = offy - top;
 
 			// reinsert the source entries at the target
-			foreach (WGZ style in rem)
+			foreach (BandRegion style in rem)
 			{
 				// The cut entries are moved in place and reused, not copied. They are recorded as
 				// added only after the move, so undo sees them at their new position.
@@ -1368,10 +1368,10 @@ namespace A
 			int index,
 			int count,
 			int limit,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added,
-			HashSet<WGZ> removedRows,
-			HashSet<WGZ> addedRows)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added,
+			HashSet<BandRegion> removedRows,
+			HashSet<BandRegion> addedRows)
 		{
 			// temp, min and max split the span into two blocks that trade places: [temp, min) and
 			// [min, max).
@@ -1418,10 +1418,10 @@ namespace A
 			int index,
 			int count,
 			int limit,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added,
-			HashSet<WGZ> removedColumns,
-			HashSet<WGZ> addedColumns)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added,
+			HashSet<BandRegion> removedColumns,
+			HashSet<BandRegion> addedColumns)
 		{
 			// Same block swap as for rows, along columns.
 			int temp = index < limit ? index : limit;
@@ -1452,7 +1452,7 @@ namespace A
 		/// Removes all cell entries.
 		/// </summary>
 		/// <param name="cc">The collection of removed entries.</param>
-		public void UZ(HashSet<WGZ> cc)
+		public void UZ(HashSet<BandRegion> cc)
 		{
 			// The entries are collected for undo before the table is emptied.
 			if (cc != null)
@@ -1464,7 +1464,7 @@ namespace A
 		/// Removes all row entries.
 		/// </summary>
 		/// <param name="cc">The collection of removed entries.</param>
-		public void RZ(HashSet<WGZ> cc)
+		public void RZ(HashSet<BandRegion> cc)
 		{
 			if (cc != null)
 				cc.UnionWith(rows.W());
@@ -1475,7 +1475,7 @@ namespace A
 		/// Removes all column entries.
 		/// </summary>
 		/// <param name="cc">The collection of removed entries.</param>
-		public void BZ(HashSet<WGZ> cc)
+		public void BZ(HashSet<BandRegion> cc)
 		{
 			if (cc != null)
 				cc.UnionWith(columns.W());
@@ -1490,8 +1490,8 @@ namespace A
 		/// <param name="added">The collection of new entries.</param>
 		public void JZ(
 			LGZ rect,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			RemoveRange(cells, rect, removed, added, null);
 		}
@@ -1504,8 +1504,8 @@ namespace A
 		/// <param name="added">The collection of new entries.</param>
 		public void IZ(
 			LGZ rect,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			RemoveRange(rows, rect, removed, added, null);
 		}
@@ -1518,8 +1518,8 @@ namespace A
 		/// <param name="added">The collection of new entries.</param>
 		public void SZ(
 			LGZ rect,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added)
 		{
 			RemoveRange(columns, rect, removed, added, null);
 		}
@@ -1535,14 +1535,14 @@ namespace A
 		private void RemoveRange(
 			KOZ entries,
 			LGZ rect,
-			HashSet<WGZ> removed,
-			HashSet<WGZ> added,
-			HashSet<WGZ> cut)
+			HashSet<BandRegion> removed,
+			HashSet<BandRegion> added,
+			HashSet<BandRegion> cut)
 		{
-			WGZ rb = new WGZ();
+			BandRegion rb = new BandRegion();
 			rb.HA(rect);
 
-			foreach (WGZ cand in entries.V(rb))
+			foreach (BandRegion cand in entries.V(rb))
 			{
 				if (!cand.IA(rb))
 					continue;
@@ -1559,14 +1559,14 @@ namespace A
 				// cut is filled only when moving. Plain removal throws the inner part away.
 				if (cut != null)
 				{
-					WGZ inside = WGZ.RA(cand, rb);
+					BandRegion inside = BandRegion.RA(cand, rb);
 					if (inside != null)
 						cut.Add(inside);
 				}
 
 				// The part outside the range goes back as a new entry, so removal never touches
 				// styles beyond the range.
-				WGZ outside = WGZ.SA(cand, rb);
+				BandRegion outside = BandRegion.SA(cand, rb);
 				if (outside != null)
 				{
 					if (added != null) added.Add(outside);
@@ -1579,7 +1579,7 @@ namespace A
 		/// Gets all cell entries.
 		/// </summary>
 		/// <returns>An enumerable over the entries.</returns>
-		public IEnumerable<WGZ> OA()
+		public IEnumerable<BandRegion> OA()
 		{
 			return cells.W();
 		}
@@ -1588,12 +1588,12 @@ namespace A
 		/// Sets new cell entries.
 		/// </summary>
 		/// <param name="s">The new entries.</param>
-		public void YZ(List<WGZ> s)
+		public void YZ(List<BandRegion> s)
 		{
 			// Replaces the whole table, as when undo or redo restores a saved state. The entries
 			// are inserted as given, with no merging.
 			cells.P();
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				cells.QA(y);
 		}
 
@@ -1601,9 +1601,9 @@ namespace A
 		/// Adds cell entries.
 		/// </summary>
 		/// <param name="s">The new entries.</param>
-		public void NZ(IEnumerable<WGZ> s)
+		public void NZ(IEnumerable<BandRegion> s)
 		{
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				cells.QA(y);
 		}
 
@@ -1611,9 +1611,9 @@ namespace A
 		/// Removes cell entries.
 		/// </summary>
 		/// <param name="s">The entries to remove.</param>
-		public void TZ(IEnumerable<WGZ> s)
+		public void TZ(IEnumerable<BandRegion> s)
 		{
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				cells.AA(y);
 		}
 
@@ -1621,7 +1621,7 @@ namespace A
 		/// Gets all row entries.
 		/// </summary>
 		/// <returns>An enumerable over the entries.</returns>
-		public IEnumerable<WGZ> FA()
+		public IEnumerable<BandRegion> FA()
 		{
 			return rows.W();
 		}
@@ -1630,10 +1630,10 @@ namespace A
 		/// Sets new row entries.
 		/// </summary>
 		/// <param name="s">The new entries.</param>
-		public void VZ(List<WGZ> s)
+		public void VZ(List<BandRegion> s)
 		{
 			rows.P();
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				rows.QA(y);
 		}
 
@@ -1641,9 +1641,9 @@ namespace A
 		/// Adds row entries.
 		/// </summary>
 		/// <param name="s">The new entries.</param>
-		public void EZ(IEnumerable<WGZ> s)
+		public void EZ(IEnumerable<BandRegion> s)
 		{
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				rows.QA(y);
 		}
 
@@ -1651,9 +1651,9 @@ namespace A
 		/// Removes row entries.
 		/// </summary>
 		/// <param name="s">The entries to remove.</param>
-		public void WZ(IEnumerable<WGZ> s)
+		public void WZ(IEnumerable<BandRegion> s)
 		{
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				rows.AA(y);
 		}
 
@@ -1661,7 +1661,7 @@ namespace A
 		/// Gets all column entries.
 		/// </summary>
 		/// <returns>An enumerable over the entries.</returns>
-		public IEnumerable<WGZ> UA()
+		public IEnumerable<BandRegion> UA()
 		{
 			return columns.W();
 		}
@@ -1670,10 +1670,10 @@ namespace A
 		/// Sets new column entries.
 		/// </summary>
 		/// <param name="s">The new entries.</param>
-		public void PZ(List<WGZ> s)
+		public void PZ(List<BandRegion> s)
 		{
 			columns.P();
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				columns.QA(y);
 		}
 
@@ -1681,9 +1681,9 @@ namespace A
 		/// Adds column entries.
 		/// </summary>
 		/// <param name="s">The new entries.</param>
-		public void KZ(IEnumerable<WGZ> s)
+		public void KZ(IEnumerable<BandRegion> s)
 		{
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				columns.QA(y);
 		}
 
@@ -1691,9 +1691,9 @@ namespace A
 		/// Removes column entries.
 		/// </summary>
 		/// <param name="s">The entries to remove.</param>
-		public void MZ(IEnumerable<WGZ> s)
+		public void MZ(IEnumerable<BandRegion> s)
 		{
-			foreach (WGZ y in s)
+			foreach (BandRegion y in s)
 				columns.AA(y);
 		}
 
@@ -1714,7 +1714,7 @@ namespace A
 		/// </summary>
 		/// <param name="removed">Removed entries.</param>
 		/// <param name="added">New entries.</param>
-		private void RecordCellUndo(ICollection<WGZ> removed, ICollection<WGZ> added)
+		private void RecordCellUndo(ICollection<BandRegion> removed, ICollection<BandRegion> added)
 		{
 			// Undo is skipped when nothing changed. Both sets must be non-null here, so callers
 			// only record when undo was required.
@@ -1737,7 +1737,7 @@ namespace A
 		/// </summary>
 		/// <param name="removed">Removed entries.</param>
 		/// <param name="added">New entries.</param>
-		private void RecordRowUndo(ICollection<WGZ> removed, ICollection<WGZ> added)
+		private void RecordRowUndo(ICollection<BandRegion> removed, ICollection<BandRegion> added)
 		{
 			if (removed.Count == 0 && added.Count == 0)
 				return;
@@ -1766,7 +1766,7 @@ namespace A
 		/// </summary>
 		/// <param name="removed">Removed entries.</param>
 		/// <param name="added">New entries.</param>
-		private void RecordColumnUndo(ICollection<WGZ> removed, ICollection<WGZ> added)
+		private void RecordColumnUndo(ICollection<BandRegion> removed, ICollection<BandRegion> added)
 		{
 			if (removed.Count == 0 && added.Count == 0)
 				return;
@@ -1785,7 +1785,7 @@ namespace A
 		/// <summary>
 		/// Gets the cell style of an entry.
 		/// </summary>
-		private static TCA ToCellStyle(WGZ entry)
+		private static TCA ToCellStyle(BandRegion entry)
 		{
 			return (TCA)entry.Data;
 		}
@@ -1793,7 +1793,7 @@ namespace A
 		/// <summary>
 		/// Gets the row style of an entry.
 		/// </summary>
-		private static IOZ ToRowStyle(WGZ entry)
+		private static IOZ ToRowStyle(BandRegion entry)
 		{
 			return (IOZ)entry.Data;
 		}
@@ -1801,7 +1801,7 @@ namespace A
 		/// <summary>
 		/// Gets the column style of an entry.
 		/// </summary>
-		private static DCA ToColumnStyle(WGZ entry)
+		private static DCA ToColumnStyle(BandRegion entry)
 		{
 			return (DCA)entry.Data;
 		}
@@ -1826,9 +1826,9 @@ namespace A
 			/// <param name="removed">Replaced entries.</param>
 			/// <param name="added">New entries.</param>
 			protected abstract void ApplyStyle(
-				Func<WGZ, bool> fn,
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added);
+				Func<BandRegion, bool> fn,
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added);
 
 			/// <summary>
 			/// Creates a modifiable copy of the given style.
@@ -1857,8 +1857,8 @@ namespace A
 			/// <param name="removed">Removed entries.</param>
 			/// <param name="added">New entries.</param>
 			protected abstract void ConditionalFormatUndo(
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added);
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added);
 
 			/// <summary>
 			/// Performs additional actions after an application of styles in the range.
@@ -1952,16 +1952,16 @@ namespace A
 			/// </summary>
 			private void Add(IConditionalFormat format)
 			{
-				HashSet<WGZ> removed = null;
-				HashSet<WGZ> added = null;
+				HashSet<BandRegion> removed = null;
+				HashSet<BandRegion> added = null;
 				bool undo = this.IsConditionalFormatUndoRequired();
 				if (undo)
 				{
-					removed = new HashSet<WGZ>();
-					added = new HashSet<WGZ>();
+					removed = new HashSet<BandRegion>();
+					added = new HashSet<BandRegion>();
 				}
 
-				this.ApplyStyle(delegate(WGZ style)
+				this.ApplyStyle(delegate(BandRegion style)
 				{
 					// Map builds a new style object instead of changing the old entry's data,
 					// which the removed set still references for undo.
@@ -1985,16 +1985,16 @@ namespace A
 			/// <param name="format">The format to remove.</param>
 			public void Remove(IConditionalFormat format)
 			{
-				HashSet<WGZ> removed = null;
-				HashSet<WGZ> added = null;
+				HashSet<BandRegion> removed = null;
+				HashSet<BandRegion> added = null;
 				bool undo = this.IsConditionalFormatUndoRequired();
 				if (undo)
 				{
-					removed = new HashSet<WGZ>();
-					added = new HashSet<WGZ>();
+					removed = new HashSet<BandRegion>();
+					added = new HashSet<BandRegion>();
 				}
 
-				this.ApplyStyle(delegate(WGZ style)
+				this.ApplyStyle(delegate(BandRegion style)
 				{
 					TCA s = this.Map(styles.worksheet, (TCA)style.Data);
 					s.ConditionalFormats.Remove(format);
@@ -2018,16 +2018,16 @@ namespace A
 			/// </summary>
 			public void Clear()
 			{
-				HashSet<WGZ> removed = null;
-				HashSet<WGZ> added = null;
+				HashSet<BandRegion> removed = null;
+				HashSet<BandRegion> added = null;
 				bool undo = this.IsConditionalFormatUndoRequired();
 				if (undo)
 				{
-					removed = new HashSet<WGZ>();
-					added = new HashSet<WGZ>();
+					removed = new HashSet<BandRegion>();
+					added = new HashSet<BandRegion>();
 				}
 
-				this.ApplyStyle(delegate(WGZ style)
+				this.ApplyStyle(delegate(BandRegion style)
 				{
 					TCA s = this.Map(styles.worksheet, (TCA)style.Data);
 					s.ConditionalFormats.Clear();
@@ -2099,9 +2099,9 @@ namespace A
 			}
 
 			protected override void ApplyStyle(
-				Func<WGZ, bool> fn,
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				Func<BandRegion, bool> fn,
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				// Merging is off, so conditional format changes leave the surrounding entry
 				// borders as they are.
@@ -2116,7 +2116,7 @@ namespace A
 			}
 
 			/// <summary>
-			/// All reads go through CellStyles, which keeps only entries for which WGZ.RA with the
+			/// All reads go through CellStyles, which keeps only entries for which BandRegion.RA with the
 			/// range gives a non-null result.
 			/// </summary>
 			protected override IEnumerable ConvertedRange()
@@ -2130,8 +2130,8 @@ namespace A
 			}
 
 			protected override void ConditionalFormatUndo(
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.RecordCellUndo(removed, added);
 			}
@@ -2152,9 +2152,9 @@ namespace A
 			}
 
 			protected override void ApplyStyle(
-				Func<WGZ, bool> fn,
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				Func<BandRegion, bool> fn,
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.SA(Rect, fn, removed, added, false);
 			}
@@ -2179,8 +2179,8 @@ namespace A
 			}
 
 			protected override void ConditionalFormatUndo(
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.RecordRowUndo(removed, added);
 			}
@@ -2202,9 +2202,9 @@ namespace A
 			}
 
 			protected override void ApplyStyle(
-				Func<WGZ, bool> fn,
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				Func<BandRegion, bool> fn,
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.HA(Rect, fn, removed, added, false);
 			}
@@ -2227,8 +2227,8 @@ namespace A
 			}
 
 			protected override void ConditionalFormatUndo(
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.RecordColumnUndo(removed, added);
 			}
@@ -2256,7 +2256,7 @@ namespace A
 			/// <summary>
 			/// Applies the style on the range.
 			/// </summary>
-			protected abstract void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added);
+			protected abstract void ApplyStyle(Func<BandRegion, bool> fn, HashSet<BandRegion> removed, HashSet<BandRegion> added);
 
 			/// <summary>
 			/// Creates a modifiable copy of the given style.
@@ -2271,12 +2271,12 @@ namespace A
 			/// <summary>
 			/// Removes the entries within the range.
 			/// </summary>
-			protected abstract void Replace(HashSet<WGZ> removed, HashSet<WGZ> added);
+			protected abstract void Replace(HashSet<BandRegion> removed, HashSet<BandRegion> added);
 
 			/// <summary>
 			/// Removes all entries.
 			/// </summary>
-			protected abstract void Clear(HashSet<WGZ> removed);
+			protected abstract void Clear(HashSet<BandRegion> removed);
 
 			/// <summary>
 			/// Determines if undo is required.
@@ -2286,7 +2286,7 @@ namespace A
 			/// <summary>
 			/// Makes an undo object.
 			/// </summary>
-			protected abstract void Undo(HashSet<WGZ> removed, HashSet<WGZ> added);
+			protected abstract void Undo(HashSet<BandRegion> removed, HashSet<BandRegion> added);
 
 			/// <summary>
 			/// Performs additional actions after an application of styles in the range.
@@ -2318,13 +2318,13 @@ namespace A
 			/// </summary>
 			public void Reset()
 			{
-				HashSet<WGZ> removed = null;
-				HashSet<WGZ> added = null;
+				HashSet<BandRegion> removed = null;
+				HashSet<BandRegion> added = null;
 				bool undo = IsUndoRequired();
 				if (undo)
 				{
-					removed = new HashSet<WGZ>();
-					added = new HashSet<WGZ>();
+					removed = new HashSet<BandRegion>();
+					added = new HashSet<BandRegion>();
 				}
 
 				// A reset of the whole sheet empties the table outright. A partial reset cuts only
@@ -2393,18 +2393,18 @@ namespace A
 			/// <param name="value">The property value.</param>
 			protected void SetStyleProperty<T>(Action<TCA, T> fn, T value)
 			{
-				HashSet<WGZ> removed = null;
-				HashSet<WGZ> added = null;
+				HashSet<BandRegion> removed = null;
+				HashSet<BandRegion> added = null;
 				bool undo = IsUndoRequired();
 				if (undo)
 				{
-					removed = new HashSet<WGZ>();
-					added = new HashSet<WGZ>();
+					removed = new HashSet<BandRegion>();
+					added = new HashSet<BandRegion>();
 				}
 
 				// The setter is called on a new copy of each piece. That includes the uncovered
 				// remainder, so the whole range gets the value.
-				ApplyStyle(delegate(WGZ entry)
+				ApplyStyle(delegate(BandRegion entry)
 				{
 					TCA style = Map(styles.worksheet, (TCA)entry.Data);
 					fn(style, value);
@@ -2429,17 +2429,17 @@ namespace A
 			/// <param name="fn">Modifies a style and returns whether it has changed.</param>
 			protected void IV(Func<TCA, bool> fn)
 			{
-				HashSet<WGZ> removed = null;
-				HashSet<WGZ> added = null;
+				HashSet<BandRegion> removed = null;
+				HashSet<BandRegion> added = null;
 				bool undo = IsUndoRequired();
 				if (undo)
 				{
-					removed = new HashSet<WGZ>();
-					added = new HashSet<WGZ>();
+					removed = new HashSet<BandRegion>();
+					added = new HashSet<BandRegion>();
 				}
 
 				bool changed = false;
-				ApplyStyle(delegate(WGZ entry)
+				ApplyStyle(delegate(BandRegion entry)
 				{
 					TCA style = Map(styles.worksheet, (TCA)entry.Data);
 					// changed is set by the delegate while Apply runs, so it is complete by the
@@ -2718,7 +2718,7 @@ namespace A
 			{
 			}
 
-			protected override void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void ApplyStyle(Func<BandRegion, bool> fn, HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.IA(Rect, fn, removed, added);
 			}
@@ -2733,12 +2733,12 @@ namespace A
 				return Styles.CellStyles(Rect);
 			}
 
-			protected override void Replace(HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void Replace(HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.JZ(Rect, removed, added);
 			}
 
-			protected override void Clear(HashSet<WGZ> removed)
+			protected override void Clear(HashSet<BandRegion> removed)
 			{
 				Styles.UZ(removed);
 			}
@@ -2748,7 +2748,7 @@ namespace A
 				return Styles.IsCellUndoRequired();
 			}
 
-			protected override void Undo(HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void Undo(HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.RecordCellUndo(removed, added);
 			}
@@ -2815,9 +2815,9 @@ namespace A
 			}
 
 			protected override void ApplyStyle(
-				Func<WGZ, bool> fn,
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				Func<BandRegion, bool> fn,
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.SA(Rect, fn, removed, added);
 			}
@@ -2833,14 +2833,14 @@ namespace A
 			}
 
 			protected override void Replace(
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.IZ(Rect, removed, added);
 			}
 
 			protected override void Clear(
-				HashSet<WGZ> removed)
+				HashSet<BandRegion> removed)
 			{
 				Styles.RZ(removed);
 			}
@@ -2851,8 +2851,8 @@ namespace A
 			}
 
 			protected override void Undo(
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.RecordRowUndo(removed, added);
 			}
@@ -2998,9 +2998,9 @@ namespace A
 			}
 
 			protected override void ApplyStyle(
-				Func<WGZ, bool> fn,
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				Func<BandRegion, bool> fn,
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.HA(Rect, fn, removed, added);
 			}
@@ -3018,14 +3018,14 @@ namespace A
 			}
 
 			protected override void Replace(
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.SZ(Rect, removed, added);
 			}
 
 			protected override void Clear(
-				HashSet<WGZ> removed)
+				HashSet<BandRegion> removed)
 			{
 				Styles.BZ(removed);
 			}
@@ -3036,8 +3036,8 @@ namespace A
 			}
 
 			protected override void Undo(
-				HashSet<WGZ> removed,
-				HashSet<WGZ> added)
+				HashSet<BandRegion> removed,
+				HashSet<BandRegion> added)
 			{
 				Styles.RecordColumnUndo(removed, added);
 			}
@@ -3178,12 +3178,12 @@ namespace A
 			/// </summary>
 			/// <param name="removed">Removed entries.</param>
 			/// <param name="added">New entries.</param>
-			protected abstract void ValidationUndo(HashSet<WGZ> removed, HashSet<WGZ> added);
+			protected abstract void ValidationUndo(HashSet<BandRegion> removed, HashSet<BandRegion> added);
 
 			/// <summary>
 			/// Applies the style on the range.
 			/// </summary>
-			protected abstract void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added);
+			protected abstract void ApplyStyle(Func<BandRegion, bool> fn, HashSet<BandRegion> removed, HashSet<BandRegion> added);
 
 			/// <summary>
 			/// Creates a modifiable copy of the given style.
@@ -3259,18 +3259,18 @@ namespace A
 			/// <param name="value">The property value.</param>
 			protected void SetStyleProperty<T>(Func<IValidation, T, T> fn, string desc, T value)
 			{
-				HashSet<WGZ> removed = null;
-				HashSet<WGZ> added = null;
+				HashSet<BandRegion> removed = null;
+				HashSet<BandRegion> added = null;
 				bool undo = this.IsValidationUndoRequired();
 				if (undo)
 				{
-					removed = new HashSet<WGZ>();
-					added = new HashSet<WGZ>();
+					removed = new HashSet<BandRegion>();
+					added = new HashSet<BandRegion>();
 				}
 
 				// Validations are written through the table of the range and recorded on its undo.
 				this.ApplyStyle(
-					delegate(WGZ style)
+					delegate(BandRegion style)
 					{
 						TCA cse = ((TCA)style.Data);
 						TCA s = this.Map(styles.worksheet, cse);
@@ -3631,12 +3631,12 @@ namespace A
 				return Styles.IsCellUndoRequired();
 			}
 
-			protected override void ValidationUndo(HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void ValidationUndo(HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.RecordCellUndo(removed, added);
 			}
 
-			protected override void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void ApplyStyle(Func<BandRegion, bool> fn, HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.IA(Rect, fn, removed, added, false);
 			}
@@ -3670,12 +3670,12 @@ namespace A
 				return Styles.IsRowUndoRequired();
 			}
 
-			protected override void ValidationUndo(HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void ValidationUndo(HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.RecordRowUndo(removed, added);
 			}
 
-			protected override void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void ApplyStyle(Func<BandRegion, bool> fn, HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.SA(Rect, fn, removed, added, false);
 			}
@@ -3709,12 +3709,12 @@ namespace A
 				return Styles.IsColumnUndoRequired();
 			}
 
-			protected override void ValidationUndo(HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void ValidationUndo(HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.RecordColumnUndo(removed, added);
 			}
 
-			protected override void ApplyStyle(Func<WGZ, bool> fn, HashSet<WGZ> removed, HashSet<WGZ> added)
+			protected override void ApplyStyle(Func<BandRegion, bool> fn, HashSet<BandRegion> removed, HashSet<BandRegion> added)
 			{
 				Styles.HA(Rect, fn, removed, added, false);
 			}

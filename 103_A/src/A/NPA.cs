@@ -42,7 +42,7 @@ namespace A
 			int lastRow = layout.LastRow;
 			// Formats and merged ranges are fetched once for the visible rectangle, so neighbour
 			// lookups below scan only these sets.
-			IEnumerable<WGZ> formats = worksheet.Styles.OA(firstColumn, firstRow, lastColumn, lastRow);
+			IEnumerable<BandRegion> formats = worksheet.Styles.OA(firstColumn, firstRow, lastColumn, lastRow);
 			HashSet<CellRange> mergedRanges = worksheet.GQA(firstColumn, firstRow, lastColumn, lastRow);
 			Dictionary<int, YKA[]> cellInfo = layout.CellInfo;
 			// Edge table. Index [c, r, 0] is the vertical edge left of column c, and [c, r, 1] is
@@ -625,9 +625,9 @@ namespace A
 		/// Returns the data of the first format whose area contains the cell, or null when none
 		/// does. Formats are taken in the enumeration order given.
 		/// </summary>
-		private TCA FindFormat(IEnumerable<WGZ> formats, int column, int row)
+		private TCA FindFormat(IEnumerable<BandRegion> formats, int column, int row)
 		{
-			foreach (WGZ current in formats)
+			foreach (BandRegion current in formats)
 			{
 				if (current.K(column, row))
 				{

@@ -14,23 +14,23 @@ namespace A
     /// </summary>
     internal class RegionsChangedEventArgs : EventArgs
     {
-        private IEnumerable<WGZ> oldCellRegions;
+        private IEnumerable<BandRegion> oldCellRegions;
 
-        private IEnumerable<WGZ> newCellRegions;
+        private IEnumerable<BandRegion> newCellRegions;
 
-        private IEnumerable<WGZ> oldColumnRegions;
+        private IEnumerable<BandRegion> oldColumnRegions;
 
-        private IEnumerable<WGZ> newColumnRegions;
+        private IEnumerable<BandRegion> newColumnRegions;
 
-        private IEnumerable<WGZ> oldRowRegions;
+        private IEnumerable<BandRegion> oldRowRegions;
 
-        private IEnumerable<WGZ> newRowRegions;
+        private IEnumerable<BandRegion> newRowRegions;
 
         /// <summary>
         /// The regions are stored as given, so a lazy sequence is enumerated each time a handler
         /// reads it.
         /// </summary>
-        public RegionsChangedEventArgs(IEnumerable<WGZ> oldCellRegions, IEnumerable<WGZ> newCellRegions, IEnumerable<WGZ> oldColumnRegions, IEnumerable<WGZ> newColumnRegions, IEnumerable<WGZ> oldRowRegions, IEnumerable<WGZ> newRowRegions)
+        public RegionsChangedEventArgs(IEnumerable<BandRegion> oldCellRegions, IEnumerable<BandRegion> newCellRegions, IEnumerable<BandRegion> oldColumnRegions, IEnumerable<BandRegion> newColumnRegions, IEnumerable<BandRegion> oldRowRegions, IEnumerable<BandRegion> newRowRegions)
         {
             OldCellRegions = oldCellRegions;
             NewCellRegions = newCellRegions;
@@ -40,7 +40,7 @@ namespace A
             NewRowRegions = newRowRegions;
         }
 
-        public IEnumerable<WGZ> OldCellRegions
+        public IEnumerable<BandRegion> OldCellRegions
         {
             get
             {
@@ -53,7 +53,7 @@ namespace A
             }
         }
 
-        public IEnumerable<WGZ> NewCellRegions
+        public IEnumerable<BandRegion> NewCellRegions
         {
             get
             {
@@ -66,7 +66,7 @@ namespace A
             }
         }
 
-        public IEnumerable<WGZ> OldColumnRegions
+        public IEnumerable<BandRegion> OldColumnRegions
         {
             get
             {
@@ -79,7 +79,7 @@ namespace A
             }
         }
 
-        public IEnumerable<WGZ> NewColumnRegions
+        public IEnumerable<BandRegion> NewColumnRegions
         {
             get
             {
@@ -92,7 +92,7 @@ namespace A
             }
         }
 
-        public IEnumerable<WGZ> OldRowRegions
+        public IEnumerable<BandRegion> OldRowRegions
         {
             get
             {
@@ -105,7 +105,7 @@ namespace A
             }
         }
 
-        public IEnumerable<WGZ> NewRowRegions
+        public IEnumerable<BandRegion> NewRowRegions
         {
             get
             {

@@ -23,7 +23,7 @@ namespace A
         /// <summary>
         /// Neither index nor count is checked, and the filter object is stored as given.
         /// </summary>
-        public RowsChangedEventArgs(int index, int count, IEnumerable<WGZ> oldCellRegions, IEnumerable<WGZ> newCellRegions, IEnumerable<WGZ> oldRowRegions, IEnumerable<WGZ> newRowRegions, object autoFilter)
+        public RowsChangedEventArgs(int index, int count, IEnumerable<BandRegion> oldCellRegions, IEnumerable<BandRegion> newCellRegions, IEnumerable<BandRegion> oldRowRegions, IEnumerable<BandRegion> newRowRegions, object autoFilter)
             : base(oldCellRegions, newCellRegions, null, null, oldRowRegions, newRowRegions)
         {
             // Index is the first row affected and Count is how many.

@@ -8,30 +8,30 @@ namespace A {
 	/// </summary>
 	internal class SpatialGrid {
 		private Dictionary<CellKey, Cell> cells;
-		private HashSet<A.WGZ> largeItems;
+		private HashSet<A.BandRegion> largeItems;
 		private int cellSize, maxCellSpan;
 		public SpatialGrid(int cellSize) {
 			this.cellSize = cellSize;
 			maxCellSpan = 5;
 			this.cells = new Dictionary<CellKey, Cell>();
-			largeItems = new HashSet<WGZ>();
+			largeItems = new HashSet<BandRegion>();
 		}
 		/// <summary>
 		/// One item can sit in several cells, so the HashSet keeps each neighbour once. The item
 		/// itself is left out by reference.
 		/// </summary>
-		public IEnumerable<A.WGZ> GetNeighbors(A.WGZ item) {
-			HashSet<WGZ> result = new HashSet<WGZ>();
+		public IEnumerable<A.BandRegion> GetNeighbors(A.BandRegion item) {
+			HashSet<BandRegion> result = new HashSet<BandRegion>();
 			// Cells are keyed by column and row, so each cell has its own Cell. Cell contents are
 			// candidates only; they are not tested against the bounds.
 			foreach (Cell cell in GetCells(item.Bounds)) {
-				foreach (WGZ other in cell.Data) {
+				foreach (BandRegion other in cell.Data) {
 					if (!ReferenceEquals(other, item)) {
 						result.Add(other);
 					}
 				}
 			}
-			foreach (WGZ element in largeItems) {
+			foreach (BandRegion element in largeItems) {
 				if (!ReferenceEquals(element, item)) {
 					var bounds = element.Bounds;
 					if (bounds.JA(item.Bounds)) {
@@ -45,12 +45,12 @@ namespace A {
 		/// Cell items are returned as found, without an overlap test. Only largeItems are filtered
 		/// with JA.
 		/// </summary>
-		public IEnumerable<A.WGZ> GetItems(LGZ rect) {
-			HashSet<WGZ> result = new HashSet<WGZ>();
+		public IEnumerable<A.BandRegion> GetItems(LGZ rect) {
+			HashSet<BandRegion> result = new HashSet<BandRegion>();
 			foreach (Cell cell in GetCells(rect)) {
 				result.UnionWith(cell.Data);
 			}
-			foreach (WGZ element in largeItems) {
+			foreach (BandRegion element in largeItems) {
 				if (element.Bounds.JA(rect)) {
 					result.Add(element);
 				}
@@ -61,7 +61,7 @@ namespace A {
 			cells.Clear();
 			largeItems.Clear();
 		}
-		public A.WGZ HitTest(int x, int y) {
+		public A.BandRegion HitTest(int x, int y) {
 			// Integer division maps the point to its cell. For example, with cellSize 100, (250,
 			// 30) falls in column 2, row 0.
 			Cell cell = GetOrCreateCell(x / cellSize, y / cellSize);
@@ -71,19 +71,19 @@ namespace A {
 			// Items from the cell are checked first. The first item whose K accepts the point
 			// wins, so overlapping items are returned in set order.
 			foreach (var candidate in cell.Data) {
-				WGZ item = candidate;
+				BandRegion item = candidate;
 				if (item.K(x, y)) {
 					return item;
 				}
 			}
-			foreach (WGZ element in this.largeItems) {
+			foreach (BandRegion element in this.largeItems) {
 				if (element.Bounds.AA(x, y)) {
 					return element;
 				}
 			}
 			return null;
 		}
-		public void Add(WGZ item) {
+		public void Add(BandRegion item) {
 			int left, top, right, bottom, column;
 			// Right and Bottom are treated as exclusive. With cellSize 100, bounds from 0 to 100
 			// cover column 0 only.
@@ -103,7 +103,7 @@ namespace A {
 				}
 			}
 		}
-		public void Remove(WGZ item) {
+		public void Remove(BandRegion item) {
 			// Large items are never stored in cells, so removal from largeItems ends the work.
 			if (largeItems.Remove(item)) {
 				return;
@@ -119,8 +119,8 @@ namespace A {
 				}
 			}
 		}
-		public IEnumerable<WGZ> GetAllItems() {
-			HashSet<WGZ> result = new HashSet<WGZ>();
+		public IEnumerable<BandRegion> GetAllItems() {
+			HashSet<BandRegion> result = new HashSet<BandRegion>();
 			foreach (Cell cell in cells.Values) {
 				result.UnionWith(cell.Data);
 			}
@@ -161,17 +161,17 @@ namespace A {
 			return this.cells[key];
 		}
 		private class Cell {
-			private HashSet<A.WGZ> items;
+			private HashSet<A.BandRegion> items;
 			public Cell() {
-				items = new HashSet<WGZ>();
+				items = new HashSet<BandRegion>();
 			}
-			public void Add(A.WGZ item) {
+			public void Add(A.BandRegion item) {
 				this.items.Add(item);
 			}
-			public void Remove(A.WGZ item) {
+			public void Remove(A.BandRegion item) {
 				this.items.Remove(item);
 			}
-			public IEnumerable<A.WGZ> Data {
+			public IEnumerable<A.BandRegion> Data {
 				get {
 					return items;
 				}

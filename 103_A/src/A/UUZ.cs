@@ -465,10 +465,10 @@ namespace A
       sign = -1;
     }
 
-    IEnumerable<WGZ> ranges = sheet.Styles.UA(from, to - 1);
+    IEnumerable<BandRegion> ranges = sheet.Styles.UA(from, to - 1);
     int total = 0, counted = 0;
 
-    foreach (WGZ range in ranges)
+    foreach (BandRegion range in ranges)
     {
       int count = range.YA(from, to);
       
@@ -526,10 +526,10 @@ namespace A
       sign = -1;
     }
 
-    IEnumerable<WGZ> ranges = sheet.Styles.FA(from, to - 1);
+    IEnumerable<BandRegion> ranges = sheet.Styles.FA(from, to - 1);
     int total = 0, counted = 0;
 
-    foreach (WGZ range in ranges)
+    foreach (BandRegion range in ranges)
     {
       int count = range.YA(from, to);
 

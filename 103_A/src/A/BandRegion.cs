@@ -10,7 +10,7 @@ namespace A
 	/// up to, but not including, O.U, and holds a sorted list of column edges taken in pairs as
 	/// half-open spans [start, end).
 	/// </summary>
-	internal class WGZ
+	internal class BandRegion
 	{
 		private List<MGZ> scanLines;
 
@@ -24,7 +24,7 @@ namespace A
 
 		private static Comparison<BandEdge> edgeComparison;
 
-		public WGZ()
+		public BandRegion()
 		{
 			scanLines = new List<MGZ>();
 		}
@@ -59,9 +59,9 @@ namespace A
 			return stringBuilder.ToString();
 		}
 
-		public WGZ P()
+		public BandRegion P()
 		{
-			WGZ copy = new WGZ();
+			BandRegion copy = new BandRegion();
 			copy.scanLines = new List<MGZ>(scanLines.Count);
 			for (int i = 0; i < scanLines.Count; i++)
 			{
@@ -166,7 +166,7 @@ namespace A
 			}
 		}
 
-		public static WGZ AA(WGZ region, int rangeStart, int rangeEnd, int position, int count)
+		public static BandRegion AA(BandRegion region, int rangeStart, int rangeEnd, int position, int count)
 		{
 			return AA(region, rangeStart, rangeEnd, position, count, MCA.J);
 		}
@@ -177,9 +177,9 @@ namespace A
 		/// For example, with maximum 100, position 5 and count 10, a band covering rows 95 to 98 is
 		/// clamped to 99 to 100 instead of becoming 105 to 108.
 		/// </summary>
-		public static WGZ AA(WGZ region, int rangeStart, int rangeEnd, int position, int count, int maximum)
+		public static BandRegion AA(BandRegion region, int rangeStart, int rangeEnd, int position, int count, int maximum)
 		{
-			WGZ result = new WGZ();
+			BandRegion result = new BandRegion();
 			foreach (MGZ scanLine in region.ScanLines)
 			{
 				MGZ line = scanLine.I();
@@ -215,7 +215,7 @@ namespace A
 			return result;
 		}
 
-		public static WGZ ZA(WGZ region, int rangeStart, int rangeEnd, int position, int count)
+		public static BandRegion ZA(BandRegion region, int rangeStart, int rangeEnd, int position, int count)
 		{
 			return ZA(region, rangeStart, rangeEnd, position, count, MCA.O);
 		}
@@ -224,9 +224,9 @@ namespace A
 		/// The same as the row insert, but applied to the column edges of the bands that pass AA on
 		/// the range, and to the left and right bounds.
 		/// </summary>
-		public static WGZ ZA(WGZ region, int rangeStart, int rangeEnd, int position, int count, int maximum)
+		public static BandRegion ZA(BandRegion region, int rangeStart, int rangeEnd, int position, int count, int maximum)
 		{
-			WGZ result = new WGZ();
+			BandRegion result = new BandRegion();
 			foreach (MGZ scanLine in region.ScanLines)
 			{
 				MGZ line = scanLine.I();
@@ -267,7 +267,7 @@ namespace A
 			return result;
 		}
 
-		public static WGZ XA(WGZ region, int rangeStart, int rangeEnd, int position, int count)
+		public static BandRegion XA(BandRegion region, int rangeStart, int rangeEnd, int position, int count)
 		{
 			return XA(region, rangeStart, rangeEnd, position, count, MCA.J);
 		}
@@ -277,9 +277,9 @@ namespace A
 		/// position, and a band end inside it collapses to position. A band that becomes empty is
 		/// dropped, and null is returned when nothing remains.
 		/// </summary>
-		public static WGZ XA(WGZ region, int rangeStart, int rangeEnd, int position, int count, int maximum)
+		public static BandRegion XA(BandRegion region, int rangeStart, int rangeEnd, int position, int count, int maximum)
 		{
-			WGZ result = new WGZ();
+			BandRegion result = new BandRegion();
 			foreach (MGZ scanLine in region.ScanLines)
 			{
 				MGZ line = scanLine.I();
@@ -321,7 +321,7 @@ namespace A
 			return result;
 		}
 
-		public static WGZ GA(WGZ region, int rangeStart, int rangeEnd, int position, int count)
+		public static BandRegion GA(BandRegion region, int rangeStart, int rangeEnd, int position, int count)
 		{
 			return GA(region, rangeStart, rangeEnd, position, count, MCA.O);
 		}
@@ -330,9 +330,9 @@ namespace A
 		/// Removes count columns starting at position. The removed span is cut out of each matching
 		/// band, the edges past it are moved left, and spans that now touch are rejoined.
 		/// </summary>
-		public static WGZ GA(WGZ region, int rangeStart, int rangeEnd, int position, int count, int maximum)
+		public static BandRegion GA(BandRegion region, int rangeStart, int rangeEnd, int position, int count, int maximum)
 		{
-			WGZ result = new WGZ();
+			BandRegion result = new BandRegion();
 			foreach (MGZ scanLine in region.ScanLines)
 			{
 				MGZ line = scanLine.I();
@@ -392,14 +392,14 @@ namespace A
 		/// other region's band boundaries, and the edges are combined and sorted. QA then merges
 		/// the result.
 		/// </summary>
-		public static WGZ OA(WGZ first, WGZ second)
+		public static BandRegion OA(BandRegion first, BandRegion second)
 		{
 			// When the row ranges do not overlap, both band lists are simply joined and
 			// normalized.
 			IntInterval overlap = IntInterval.W(first.TA(), second.TA());
 			if (overlap == null)
 			{
-				WGZ union = new WGZ();
+				BandRegion union = new BandRegion();
 				foreach (MGZ item in first.scanLines)
 				{
 					union.scanLines.Add(item.I());
@@ -412,7 +412,7 @@ namespace A
 				union.QA();
 				return union;
 			}
-			WGZ result = new WGZ();
+			BandRegion result = new BandRegion();
 			for (int i = 0; i < first.scanLines.Count; i++)
 			{
 				MGZ line = first.scanLines[i];
@@ -486,7 +486,7 @@ namespace A
 		}
 
 		// The parts of the band's rows that no band of the region covers.
-		private static List<MGZ> UncoveredParts(MGZ line, WGZ region)
+		private static List<MGZ> UncoveredParts(MGZ line, BandRegion region)
 		{
 			List<MGZ> parts = new List<MGZ> { line.I() };
 			foreach (MGZ other in region.scanLines)
@@ -534,9 +534,9 @@ namespace A
 		/// Returns a moved copy, optionally intersected with a clip rectangle; it returns null when
 		/// nothing survives the clip.
 		/// </summary>
-		public static WGZ UA(WGZ region, int offsetX, int offsetY, LGZ? clip)
+		public static BandRegion UA(BandRegion region, int offsetX, int offsetY, LGZ? clip)
 		{
-			WGZ result = new WGZ();
+			BandRegion result = new BandRegion();
 			foreach (MGZ item in region.scanLines)
 			{
 				MGZ line = item.I();
@@ -550,7 +550,7 @@ namespace A
 			}
 			if (clip.HasValue)
 			{
-				WGZ clipRegion = new WGZ();
+				BandRegion clipRegion = new BandRegion();
 				clipRegion.HA(clip.Value);
 				result = RA(result, clipRegion);
 				if (result == null)
@@ -573,14 +573,14 @@ namespace A
 		/// early. It returns null when the row ranges do not overlap or when no band keeps any
 		/// span.
 		/// </summary>
-		public static WGZ RA(WGZ first, WGZ second)
+		public static BandRegion RA(BandRegion first, BandRegion second)
 		{
 			IntInterval overlap = IntInterval.W(first.TA(), second.TA());
 			if (overlap == null)
 			{
 				return null;
 			}
-			WGZ result = new WGZ();
+			BandRegion result = new BandRegion();
 			for (int i = 0; i < first.scanLines.Count; i++)
 			{
 				MGZ line = first.scanLines[i];
@@ -630,7 +630,7 @@ namespace A
 		/// bands filled by full-width bands and each band replaced by its complement. It needs at
 		/// least one band, because scanLines[0] is read.
 		/// </summary>
-		private WGZ CreateComplement()
+		private BandRegion CreateComplement()
 		{
 			List<MGZ> list = new List<MGZ>();
 			MGZ item = MGZ.K(LGZ.W(int.MinValue, int.MinValue, int.MaxValue, scanLines[0].O.O));
@@ -646,7 +646,7 @@ namespace A
 			}
 			MGZ item3 = MGZ.K(LGZ.W(int.MinValue, scanLines.Last().O.U, int.MaxValue, int.MaxValue));
 			list.Add(item3);
-			return new WGZ
+			return new BandRegion
 			{
 				scanLines = list
 			};
@@ -656,9 +656,9 @@ namespace A
 		/// Tests whether the regions touch at a shared boundary. The bounds are first grown by one
 		/// so that adjacent regions pass the quick rejection.
 		/// </summary>
-		public bool JA(WGZ other)
+		public bool JA(BandRegion other)
 		{
-			WGZ self = this;
+			BandRegion self = this;
 			LGZ selfBounds = self.Bounds;
 			LGZ otherBounds = other.Bounds;
 			selfBounds.XA(1, 1);
@@ -752,9 +752,9 @@ namespace A
 		/// <summary>
 		/// Tests whether the regions overlap, comparing the bounds of bands that share rows.
 		/// </summary>
-		public bool IA(WGZ other)
+		public bool IA(BandRegion other)
 		{
-			WGZ self = this;
+			BandRegion self = this;
 			if (!self.Bounds.JA(other.Bounds))
 			{
 				return false;
@@ -804,9 +804,9 @@ namespace A
 		/// Subtraction, done as an intersection with the complement of the second region.
 		/// CreateComplement fails if the second region has no bands.
 		/// </summary>
-		public static WGZ SA(WGZ first, WGZ second)
+		public static BandRegion SA(BandRegion first, BandRegion second)
 		{
-			WGZ result = RA(first, second.CreateComplement());
+			BandRegion result = RA(first, second.CreateComplement());
 			if (result == null)
 			{
 				return null;
