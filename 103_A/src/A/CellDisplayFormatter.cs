@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 
 namespace A {
-    internal static class VAE {
+    internal static class CellDisplayFormatter {
         private static readonly System.Text.RegularExpressions.Regex literalRegexA = new System.Text.RegularExpressions.Regex(WSH.I(3135));
         private static readonly System.Text.RegularExpressions.Regex literalRegexB = new System.Text.RegularExpressions.Regex(WSH.I(23104));
         private static readonly System.Text.RegularExpressions.Regex sectionLiteralRegex = new System.Text.RegularExpressions.Regex(WSH.I(1545));
@@ -23,7 +23,7 @@ namespace A {
         private static readonly System.Text.RegularExpressions.Regex currencyRegex = new System.Text.RegularExpressions.Regex(WSH.I(2579), System.Text.RegularExpressions.RegexOptions.IgnorePatternWhitespace);
 
         public static string YE(object value, string format, System.Globalization.CultureInfo culture) {
-            return VAE.YE(value, format, culture, false);
+            return CellDisplayFormatter.YE(value, format, culture, false);
         }
 
         /// <summary>
@@ -33,12 +33,12 @@ namespace A {
         public static string YE(object value, string format, System.Globalization.CultureInfo culture, bool defaultFormat) {
             if (null == value) return string.Empty;
             // A matrix-like value is shown by its top-left element only.
-            if (value is MLH) return VAE.YE(((MLH)value).Value[0, 0], format, culture, defaultFormat);
+            if (value is MLH) return CellDisplayFormatter.YE(((MLH)value).Value[0, 0], format, culture, defaultFormat);
             
             try {
                 if (!string.IsNullOrEmpty(format)) {
                     format = format.Replace(WSH.I(1576), "");
-                    format = VAE.QuoteMatches(VAE.sectionLiteralRegex, format);
+                    format = CellDisplayFormatter.QuoteMatches(CellDisplayFormatter.sectionLiteralRegex, format);
                     // This format keyword bypasses all section handling and uses the value's
                     // culture-aware default text.
                     if (format.ToLowerInvariant() == WSH.I(13641) && value is System.IFormattable) return ((System.IFormattable)value).ToString((string)null, culture);
@@ -83,29 +83,29 @@ namespace A {
                         // the culture's plain number text.
                         if (format.Contains("@")) return new IxvoTran.Spreadsheet.Wpf.Expressions.Text(placeholderRegex.Replace(format, ReplaceNumberPlaceholder).Replace(WSH.I(1520), "").Replace(WSH.I(3226), number.Value.ToString(culture))).ToString(); ;
                         if (number is IxvoTran.Spreadsheet.Wpf.Expressions.Date)
-                            if (VAE.datePartRegex.IsMatch(format)) return VAE.FormatDate(number as IxvoTran.Spreadsheet.Wpf.Expressions.Date, !defaultFormat ? format : (string)null, culture);
+                            if (CellDisplayFormatter.datePartRegex.IsMatch(format)) return CellDisplayFormatter.FormatDate(number as IxvoTran.Spreadsheet.Wpf.Expressions.Date, !defaultFormat ? format : (string)null, culture);
 
                         if (number is IxvoTran.Spreadsheet.Wpf.Expressions.Time)
-                            if (VAE.timePartRegex.IsMatch(format)) return VAE.FormatTime(number as IxvoTran.Spreadsheet.Wpf.Expressions.Time, !defaultFormat ? format : (string)null, culture);
+                            if (CellDisplayFormatter.timePartRegex.IsMatch(format)) return CellDisplayFormatter.FormatTime(number as IxvoTran.Spreadsheet.Wpf.Expressions.Time, !defaultFormat ? format : (string)null, culture);
 
                         // A plain number whose format looks like a date, and not like currency, is
                         // treated as a date serial.
                         if (number != null)
-                            if (VAE.datePartRegex.IsMatch(format) && !VAE.currencyRegex.IsMatch(format)) {
+                            if (CellDisplayFormatter.datePartRegex.IsMatch(format) && !CellDisplayFormatter.currencyRegex.IsMatch(format)) {
                                 // Serials up to 1.0 carry no meaningful calendar day. With
                                 // defaultFormat these, and formats that include a time, get the
                                 // culture's short date plus short time pattern rather than the
                                 // date-only default.
-                                if (dateTimeRegex.IsMatch(format) || number.Value <= 1.0) return VAE.FormatDate(new IxvoTran.Spreadsheet.Wpf.Expressions.Date(number.Value), defaultFormat ? culture.DateTimeFormat.ShortDatePattern + WSH.I(13907) + culture.DateTimeFormat.ShortTimePattern : format, culture);
-                                return VAE.FormatDate(new IxvoTran.Spreadsheet.Wpf.Expressions.Date(number.Value), defaultFormat ? (string)null : format, culture);
+                                if (dateTimeRegex.IsMatch(format) || number.Value <= 1.0) return CellDisplayFormatter.FormatDate(new IxvoTran.Spreadsheet.Wpf.Expressions.Date(number.Value), defaultFormat ? culture.DateTimeFormat.ShortDatePattern + WSH.I(13907) + culture.DateTimeFormat.ShortTimePattern : format, culture);
+                                return CellDisplayFormatter.FormatDate(new IxvoTran.Spreadsheet.Wpf.Expressions.Date(number.Value), defaultFormat ? (string)null : format, culture);
                             }
 
                         if (number != null)
-                            if (VAE.timePartRegex.IsMatch(format) && !VAE.currencyRegex.IsMatch(format)) return VAE.FormatTime(new IxvoTran.Spreadsheet.Wpf.Expressions.Time(number.Value), defaultFormat ? (string)null : format, culture);
+                            if (CellDisplayFormatter.timePartRegex.IsMatch(format) && !CellDisplayFormatter.currencyRegex.IsMatch(format)) return CellDisplayFormatter.FormatTime(new IxvoTran.Spreadsheet.Wpf.Expressions.Time(number.Value), defaultFormat ? (string)null : format, culture);
 
                         // Fallthrough for every numeric value that is not a date or time. Percent
                         // and currency subclasses are also rewrapped as plain numbers here.
-                        return VAE.FormatNumber(new IxvoTran.Spreadsheet.Wpf.Expressions.Number(number.Value), defaultFormat ? (string)null : format, culture);
+                        return CellDisplayFormatter.FormatNumber(new IxvoTran.Spreadsheet.Wpf.Expressions.Number(number.Value), defaultFormat ? (string)null : format, culture);
                     }
                 }
                 if (value is System.IFormattable) return ((System.IFormattable)value).ToString(format, culture);
@@ -125,17 +125,17 @@ namespace A {
             if (format.Contains(WSH.I(1587))) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Percent);
             if (format.ToLowerInvariant() == WSH.I(13715)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Logical);
             if (LLH.EH().Keys.Any(new System.Func<string, bool>(format.Contains))) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Currency);
-            if (VAE.timePartRegex.IsMatch(format)) {
-                if (!VAE.currencyRegex.IsMatch(format)) {
-                    if (VAE.datePartRegex.IsMatch(format)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Date);
+            if (CellDisplayFormatter.timePartRegex.IsMatch(format)) {
+                if (!CellDisplayFormatter.currencyRegex.IsMatch(format)) {
+                    if (CellDisplayFormatter.datePartRegex.IsMatch(format)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Date);
                     return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Time);
                 }
             }
-            if (VAE.datePartRegex.IsMatch(format)) {
-                if (!VAE.currencyRegex.IsMatch(format)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Date);
+            if (CellDisplayFormatter.datePartRegex.IsMatch(format)) {
+                if (!CellDisplayFormatter.currencyRegex.IsMatch(format)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Date);
             }
-            if (VAE.numberRegex.IsMatch(format)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Number);
-            if (VAE.secondNumberRegex.IsMatch(format)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Number);
+            if (CellDisplayFormatter.numberRegex.IsMatch(format)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Number);
+            if (CellDisplayFormatter.secondNumberRegex.IsMatch(format)) return typeof(IxvoTran.Spreadsheet.Wpf.Expressions.Number);
             return null;
         }
 
@@ -149,9 +149,9 @@ namespace A {
                 return date.ToString(format, provider);
             }
             bool padded = false;
-            format = VAE.QuoteLiterals(format);
-            format = VAE.QuoteMatches(VAE.dateLiteralRegex, format);
-            format = VAE.lowerCaseRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(VAE.ToLower));
+            format = CellDisplayFormatter.QuoteLiterals(format);
+            format = CellDisplayFormatter.QuoteMatches(CellDisplayFormatter.dateLiteralRegex, format);
+            format = CellDisplayFormatter.lowerCaseRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ToLower));
             // For these two exact formats, one character is prepended so that the string is not
             // taken on its own. The first character of the result is removed afterwards to undo
             // it.
@@ -159,21 +159,21 @@ namespace A {
                 format = format.Insert(0, WSH.I(13907));
                 padded = true;
             }
-            format = VAE.upperCaseRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(VAE.ToUpper));
+            format = CellDisplayFormatter.upperCaseRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ToUpper));
             // The day initial is emitted as a quoted literal, so the later DateTime formatting
             // copies it through unchanged.
-            format = new System.Text.RegularExpressions.Regex(WSH.I(23068)).Replace(format, new System.Text.RegularExpressions.MatchEvaluator(new VAE.DateFormatState
+            format = new System.Text.RegularExpressions.Regex(WSH.I(23068)).Replace(format, new System.Text.RegularExpressions.MatchEvaluator(new CellDisplayFormatter.DateFormatState
             {
                 Value = date,
                 Provider = provider
             }.FormatDayInitial));
-            format = VAE.millisecondRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(new VAE.DateFormatState
+            format = CellDisplayFormatter.millisecondRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(new CellDisplayFormatter.DateFormatState
             {
                 Value = date,
                 Provider = provider
             }.FormatMilliseconds));
-            format = VAE.firstDateTokenRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(VAE.ReplaceFirstDateToken));
-            format = VAE.secondDateTokenRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(VAE.ReplaceSecondDateToken));
+            format = CellDisplayFormatter.firstDateTokenRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ReplaceFirstDateToken));
+            format = CellDisplayFormatter.secondDateTokenRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ReplaceSecondDateToken));
             string result = date.ToString(format, provider);
             if (padded) {
                 result = result.Substring(1, result.Length - 1);
@@ -194,13 +194,13 @@ namespace A {
             if (string.IsNullOrEmpty(format)) return number.ToString(format, provider);
             string result = string.Empty;
             bool hasCurrency = false;
-            if (VAE.currencyRegex.IsMatch(format)) {
+            if (CellDisplayFormatter.currencyRegex.IsMatch(format)) {
                 // Apostrophes are swapped for '&' while currency tokens are rewritten, and swapped
                 // back after formatting, so apostrophes in the format survive the currency pass.
                 if (format.Contains("\'")) {
                     format = format.Replace('\'', '&');
                 }
-                format = VAE.currencyRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(VAE.FormatCurrencyToken));
+                format = CellDisplayFormatter.currencyRegex.Replace(format, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.FormatCurrencyToken));
                 hasCurrency = true;
             }
             if (format.Contains("?")) {
@@ -210,14 +210,14 @@ namespace A {
                     // leading minus is kept.
                     string zeroFormat = format.Replace('?', '0');
                     result = number.ToString(zeroFormat, provider);
-                    result = VAE.numberRegex.Replace(result, new System.Text.RegularExpressions.MatchEvaluator(VAE.ReplaceDigitsKeepSign));
-                    result = VAE.secondNumberRegex.Replace(result, new System.Text.RegularExpressions.MatchEvaluator(VAE.ReplaceDigits));
+                    result = CellDisplayFormatter.numberRegex.Replace(result, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ReplaceDigitsKeepSign));
+                    result = CellDisplayFormatter.secondNumberRegex.Replace(result, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ReplaceDigits));
                 } else {
                     int sign;
                     long whole;
                     long numerator;
                     long denominator;
-                    VAE.ToFraction(number.Value, format, provider, out sign, out whole, out numerator, out denominator);
+                    CellDisplayFormatter.ToFraction(number.Value, format, provider, out sign, out whole, out numerator, out denominator);
                     // A zero numerator prints only the signed whole part. For example, 3.0 with a
                     // '#' gives "3", and -3.0 gives "-3". Without '#' the whole part is 0, so the
                     // output is "0".
@@ -228,10 +228,10 @@ namespace A {
                     // The numerator and denominator are formatted with the widths from their own
                     // parts of the format. Their digits are then replaced in the same way as the
                     // '?' path.
-                    string numeratorText = numerator.ToString(VAE.numeratorRegex.Match(format).Value.Replace(WSH.I(14801), WSH.I(2980)), provider);
-                    string denominatorText = denominator.ToString(VAE.denominatorRegex.Match(format).Value.Replace(WSH.I(14801), WSH.I(2980)), provider);
-                    numeratorText = VAE.numberRegex.Replace(numeratorText, new System.Text.RegularExpressions.MatchEvaluator(VAE.ReplaceNumeratorDigits));
-                    denominatorText = VAE.numberRegex.Replace(denominatorText, new System.Text.RegularExpressions.MatchEvaluator(VAE.ReplaceDenominatorDigits));
+                    string numeratorText = numerator.ToString(CellDisplayFormatter.numeratorRegex.Match(format).Value.Replace(WSH.I(14801), WSH.I(2980)), provider);
+                    string denominatorText = denominator.ToString(CellDisplayFormatter.denominatorRegex.Match(format).Value.Replace(WSH.I(14801), WSH.I(2980)), provider);
+                    numeratorText = CellDisplayFormatter.numberRegex.Replace(numeratorText, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ReplaceNumeratorDigits));
+                    denominatorText = CellDisplayFormatter.numberRegex.Replace(denominatorText, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ReplaceDenominatorDigits));
                     result = string.Format(WSH.I(23077), new object[]
                     {
                         sign == -1 ? WSH.I(1584) : string.Empty,
@@ -245,8 +245,8 @@ namespace A {
             }
             // Currency tokens wrapped earlier are resolved to their symbols only after numeric
             // formatting, so the formatter never interprets them.
-            if (hasCurrency) result = VAE.currencyRegex.Replace(result, new System.Text.RegularExpressions.MatchEvaluator(VAE.ResolveCurrencyCode)).Replace('&', '\'');
-            result = VAE.placeholderRegex.Replace(result, new System.Text.RegularExpressions.MatchEvaluator(VAE.ReplacePlaceholder));
+            if (hasCurrency) result = CellDisplayFormatter.currencyRegex.Replace(result, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ResolveCurrencyCode)).Replace('&', '\'');
+            result = CellDisplayFormatter.placeholderRegex.Replace(result, new System.Text.RegularExpressions.MatchEvaluator(CellDisplayFormatter.ReplacePlaceholder));
             return result;
         }
 
@@ -270,7 +270,7 @@ namespace A {
             }
             // The largest denominator with as many digits as the denominator match: a match of
             // length 2 gives 10^2 - 1 = 99.
-            int maxDenominator = (int)Math.Pow(10.0, (double)VAE.denominatorRegex.Match(format).Length) - 1;
+            int maxDenominator = (int)Math.Pow(10.0, (double)CellDisplayFormatter.denominatorRegex.Match(format).Length) - 1;
             long numerator = (long)value;
             double denominator = 1.0;
             double previousDenominator = 0.0;
@@ -304,7 +304,7 @@ namespace A {
             }
             // Reduces to lowest terms. Signs are then dropped because the sign travels separately
             // in sign.
-            long divisor = VAE.GreatestCommonDivisor(Math.Abs(numerator), (long)Math.Abs(denominator));
+            long divisor = CellDisplayFormatter.GreatestCommonDivisor(Math.Abs(numerator), (long)Math.Abs(denominator));
             numerator /= divisor;
             denominator /= divisor;
             if (numerator < 0L) {
@@ -399,16 +399,16 @@ namespace A {
 
         private static string QuoteLiterals(string format) {
             if (format.Contains(WSH.I(3135))) {
-                format = VAE.QuoteMatches(VAE.literalRegexA, format);
+                format = CellDisplayFormatter.QuoteMatches(CellDisplayFormatter.literalRegexA, format);
             }
             if (format.Contains(WSH.I(23104))) {
-                format = VAE.QuoteMatches(VAE.literalRegexB, format);
+                format = CellDisplayFormatter.QuoteMatches(CellDisplayFormatter.literalRegexB, format);
             }
             return format;
         }
 
         private static string QuoteMatches(System.Text.RegularExpressions.Regex regex, string format) {
-            return regex.Replace(format, VAE.QuoteMatch);
+            return regex.Replace(format, CellDisplayFormatter.QuoteMatch);
         }
 
         private static string ReplaceTextPlaceholder(System.Text.RegularExpressions.Match match) {
