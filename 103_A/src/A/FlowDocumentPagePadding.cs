@@ -9,13 +9,13 @@ namespace A
     /// Attached PagePadding property that is kept in sync with
     /// System.Windows.Documents.FlowDocument.PagePadding.
     /// </summary>
-    static class JKV
+    static class FlowDocumentPagePadding
     {
         public static readonly DependencyProperty PagePaddingProperty =
             DependencyProperty.RegisterAttached(
                             "Pagepadding",
                             typeof(Thickness),
-                            typeof(JKV),
+                            typeof(FlowDocumentPagePadding),
                             new UIPropertyMetadata(
                                 new Thickness(double.NegativeInfinity),
                                 PagePaddingPropertyChanged)
