@@ -78,7 +78,7 @@ namespace A
         /// </summary>
         public static void FlowDocumentChanged(object sender, EventArgs e)
         {
-            ((FlowDocument)sender).PagePadding = (Thickness)GetPagePadding((FlowDocument)sender);
+            ((FlowDocument)sender).PagePadding = GetPagePadding((FlowDocument)sender);
         }
     }
 }
