@@ -17,13 +17,13 @@ namespace A
         /// </summary>
         public bool P(OKV left, OKV right)
         {
-            NKV<int> delta = null;
+            ReferenceOffset<int> delta = null;
             return Compare(left, right, ref delta);
         }
 
-        public NKV<int> V(OKV left, OKV right)
+        public ReferenceOffset<int> V(OKV left, OKV right)
         {
-            NKV<int> delta = null;
+            ReferenceOffset<int> delta = null;
             Compare(left, right, ref delta);
             return delta;
         }
@@ -33,7 +33,7 @@ namespace A
         /// example B2 against C4 gives (1, 2), and a later A1 against B3 also has to give (1, 2).
         /// Any mismatch resets delta to null.
         /// </summary>
-        private bool Compare(OKV left, OKV right, ref NKV<int> delta)
+        private bool Compare(OKV left, OKV right, ref ReferenceOffset<int> delta)
         {
             // Check the node type
             if (left.GetType() != right.GetType())
@@ -66,7 +66,7 @@ namespace A
                     // The first reference pair fixes the offset, and every later pair has to
                     // repeat it.
                     if (delta == null)
-                        delta = new NKV<int> { DX = dx, DY = dy };
+                        delta = new ReferenceOffset<int> { DX = dx, DY = dy };
                     else if (delta.DX != dx || delta.DY != dy)
                     {
                         delta = null;

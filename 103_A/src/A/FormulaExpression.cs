@@ -178,7 +178,7 @@ namespace A
         /// Gives the shared column/row shift, or null when the trees differ in any other way or
         /// their references shift by different amounts.
         /// </summary>
-        public NKV<int> GetOffset(FormulaExpression another)
+        public ReferenceOffset<int> GetOffset(FormulaExpression another)
         {
             return new EvaluationTreeComparer().V(this.node, another.node);
         }

@@ -4,7 +4,7 @@ namespace A
     /// Provides a generic object pair representation.
     /// </summary>
     /// <typeparam name="T0">First type.</typeparam>
-    internal class NKV<T0>
+    internal class ReferenceOffset<T0>
     {
         /// <summary>
         /// Stores the first generic value.
@@ -19,14 +19,14 @@ namespace A
         /// <summary>
         /// Constructs an empty instance.
         /// </summary>
-        public NKV()
+        public ReferenceOffset()
         {
         }
 
         /// <summary>
         /// Overloaded constructor.
         /// </summary>
-        public NKV(T0 dx, T0 dy)
+        public ReferenceOffset(T0 dx, T0 dy)
         {
             this.DX = dx;
             this.DY = dy;
