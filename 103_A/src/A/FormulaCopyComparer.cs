@@ -21,7 +21,7 @@ namespace A
         {
             // The first pair of references that differ fixes the offset. Every later pair must
             // match that offset.
-            XBV<int> distance = null;
+            CopyOffset<int> distance = null;
             return Equal(tree1, tree2, ref distance);
         }
 
@@ -30,9 +30,9 @@ namespace A
         // it is assumed they have the same shape and all cell references
         // between them differ with same horizontal and vertical distance
         //
-        public XBV<int> GetDistance(ExpressionTreeNode tree1, ExpressionTreeNode tree2)
+        public CopyOffset<int> GetDistance(ExpressionTreeNode tree1, ExpressionTreeNode tree2)
         {
-            XBV<int> distance = null;
+            CopyOffset<int> distance = null;
             Equal(tree1, tree2, ref distance);
             return distance;
         }
@@ -41,7 +41,7 @@ namespace A
         /// Sets distance to null whenever it returns false. When every pair of references is
         /// identical, distance can stay null even though the trees are equal.
         /// </summary>
-        private bool Equal(ExpressionTreeNode tree1, ExpressionTreeNode tree2, ref XBV<int> distance)
+        private bool Equal(ExpressionTreeNode tree1, ExpressionTreeNode tree2, ref CopyOffset<int> distance)
         {
             if (tree1.GetType() != tree2.GetType())
             {
@@ -70,7 +70,7 @@ namespace A
                     int dy = cellRef2.Top - cellRef1.Top;
 
                     if (distance == null)
-                        distance = new XBV<int>(dx, dy);
+                        distance = new CopyOffset<int>(dx, dy);
                     else if (distance.DX != dx || distance.DY != dy)
                     {
                         distance = null;

@@ -3,12 +3,12 @@ namespace A
     /// <summary>
     /// Holds a horizontal and a vertical offset.
     /// </summary>
-    class XBV<T0>
+    class CopyOffset<T0>
     {
-        public XBV()
+        public CopyOffset()
         {
         }
-        public XBV(T0 dx, T0 dy)
+        public CopyOffset(T0 dx, T0 dy)
         {
             DX = dx;
             DY = dy;
