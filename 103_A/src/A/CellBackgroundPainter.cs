@@ -8,9 +8,9 @@ namespace A
     /// This paints the background fills of laid-out cells. Cells without an explicit background are
     /// skipped.
     /// </summary>
-    internal class TQF : IGV
+    internal class CellBackgroundPainter : IGV
     {
-        public TQF()
+        public CellBackgroundPainter()
         {
         }
 
