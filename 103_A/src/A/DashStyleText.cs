@@ -12,9 +12,9 @@ using System.Windows.Threading;
 
 namespace A
 {
-  internal class LUB
+  internal class DashStyleText
   {
-    public LUB()
+    public DashStyleText()
     {
     }
 
