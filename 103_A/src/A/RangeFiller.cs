@@ -1365,7 +1365,7 @@ namespace A
 
                     // The name is rewritten in the letter case of the source text, so upper-case
                     // names stay upper-case.
-                    return new Text(UZV.K(nameArray[newValue % nameArray.Length], UZV.V(((Text)target).Value)));
+                    return new Text(CasingClassifier.K(nameArray[newValue % nameArray.Length], CasingClassifier.V(((Text)target).Value)));
                 }
 
                 // Else use string.Format().

@@ -1,6 +1,6 @@
 namespace A
 {
-    internal static class UZV
+    internal static class CasingClassifier
     {
         /// <summary>
         /// Classifies casing. No upper-case letters gives K, including text without letters. Upper
