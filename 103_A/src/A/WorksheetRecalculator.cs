@@ -308,7 +308,7 @@ namespace A
                         standaloneCells.Add(dirtyCell);
                     continue;
                 }
-                MGR.U(vertex, false);
+                VertexTraitHelpers.U(vertex, false);
                 if (!isCleared)
                 {
                     foreach (CellRef dependency in dependencies)
@@ -329,7 +329,7 @@ namespace A
                             {
                                 // A formula that refers to its own cell gets a trait instead of a
                                 // self-loop edge.
-                                MGR.U(vertex, true);
+                                VertexTraitHelpers.U(vertex, true);
                             }
                         }
                         else

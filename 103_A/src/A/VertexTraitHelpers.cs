@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Extension helpers for the vertex traits and edges used by the dependency graph.
     /// </summary>
-    internal static class MGR
+    internal static class VertexTraitHelpers
     {
         /// <summary>
         /// Tells if a vertex represents an array cell
