@@ -45,9 +45,9 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 		private double dpiX(object context)
 		{
-			if (context is NCV)
+			if (context is IDisplayResolution)
 			{
-				return ((NCV)context).DpiX;
+				return ((IDisplayResolution)context).DpiX;
 			}
 
 			return 96;
@@ -55,9 +55,9 @@ namespace IxvoTran.Spreadsheet.Wpf
         
 		private double dpiY(object context)
 		{
-			if (context is NCV)
+			if (context is IDisplayResolution)
 			{
-				return ((NCV)context).DpiY;
+				return ((IDisplayResolution)context).DpiY;
 			}
 
 			return 96;

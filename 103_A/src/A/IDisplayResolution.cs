@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Gives the horizontal and vertical display resolution.
 /// </summary>
-internal interface NCV
+internal interface IDisplayResolution
 {
     double DpiX { get; }
 
