@@ -24,7 +24,7 @@ namespace A
     /// locale. The == tests compare references, so a separate DashStyle with the same dashes as a
     /// built-in one takes the numeric form.
     /// </summary>
-    public static string K(DashStyle dashStyle)
+    public static string Format(DashStyle dashStyle)
     {
       bool flag = dashStyle == DashStyles.Solid;
       string result;
@@ -72,9 +72,9 @@ namespace A
     }
 
     /// <summary>
-    /// Inverse of K: the five fixed names are checked first, then the offset and dash form.
+    /// Inverse of Format: the five fixed names are checked first, then the offset and dash form.
     /// </summary>
-    public static DashStyle P(string text)
+    public static DashStyle Parse(string text)
     {
       bool flag = text == CPK.P(11844);
       DashStyle result;
