@@ -27,14 +27,14 @@ namespace         A
         #endregion
 
         /// <summary>
-        /// Chart types with no ZLP attribute default to vertical bars.
+        /// Chart types with no ChartBarTypeAttribute attribute default to vertical bars.
         /// </summary>
         internal static BarType W(ChartType type)
         {
             Type t = typeof(ChartType);
-            object[] attribs = t.GetMember(type.ToString())[0].GetCustomAttributes(typeof(ZLP), false);
+            object[] attribs = t.GetMember(type.ToString())[0].GetCustomAttributes(typeof(ChartBarTypeAttribute), false);
             if (attribs.Length != 0)
-                return ((ZLP)attribs[0]).BarType;
+                return ((ChartBarTypeAttribute)attribs[0]).BarType;
             return BarType.Vertical;
         }
     }

@@ -6,9 +6,9 @@ namespace         A
     /// <summary>
     /// Marks a chart type enum member with the bar orientation that PLP.W returns.
     /// </summary>
-    internal class ZLP : Attribute
+    internal class ChartBarTypeAttribute : Attribute
     {
-        public ZLP(BarType type)
+        public ChartBarTypeAttribute(BarType type)
         {
             BarType = type;
         }
