@@ -6,9 +6,9 @@ namespace         A
     /// <summary>
     /// Marks a chart type enum member with its line type.
     /// </summary>
-    internal class QLP : Attribute
+    internal class ChartLineTypeAttribute : Attribute
     {
-        public QLP(LineType type)
+        public ChartLineTypeAttribute(LineType type)
         {
             LineType = type;
         }
