@@ -6,9 +6,9 @@ namespace         A
     /// <summary>
     /// Marks a chart type enum member with its pie type.
     /// </summary>
-    internal class RLP : Attribute
+    internal class ChartPieTypeAttribute : Attribute
     {
-        public RLP(PieType type)
+        public ChartPieTypeAttribute(PieType type)
         {
             PieType = type;
         }
