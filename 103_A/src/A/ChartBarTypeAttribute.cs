@@ -4,7 +4,7 @@ using IxvoTran.Charting.Wpf;
 namespace         A
 {
     /// <summary>
-    /// Marks a chart type enum member with the bar orientation that PLP.W returns.
+    /// Marks a chart type enum member with the bar orientation that ChartBarTypeConverter.W returns.
     /// </summary>
     internal class ChartBarTypeAttribute : Attribute
     {

@@ -7,7 +7,7 @@ using IxvoTran.Spreadsheet.Wpf.Charts;
 
 namespace         A
 {
-    internal class PLP : IValueConverter
+    internal class ChartBarTypeConverter : IValueConverter
     {
         #region IValueConverter Members
 
