@@ -13,15 +13,15 @@ namespace A
     /// This string comparer ignores case under the given culture, which defaults to the invariant
     /// culture.
     /// </summary>
-    internal class QQF : IEqualityComparer<string>
+    internal class CultureIgnoreCaseComparer : IEqualityComparer<string>
     {
         private CultureInfo culture;
 
-        public QQF() : this(CultureInfo.InvariantCulture)
+        public CultureIgnoreCaseComparer() : this(CultureInfo.InvariantCulture)
         {
         }
 
-        public QQF(CultureInfo culture)
+        public CultureIgnoreCaseComparer(CultureInfo culture)
         {
             this.culture = culture;
         }
