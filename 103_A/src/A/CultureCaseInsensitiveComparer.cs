@@ -7,16 +7,16 @@ namespace A
 	/// Compares strings case-insensitively under the given culture, or the invariant culture by
 	/// default.
 	/// </summary>
-	internal class TPA : IEqualityComparer<string>
+	internal class CultureCaseInsensitiveComparer : IEqualityComparer<string>
 	{
 		private CultureInfo culture;
 
-		public TPA()
+		public CultureCaseInsensitiveComparer()
 			: this(CultureInfo.InvariantCulture)
 		{
 		}
 
-		public TPA(CultureInfo culture)
+		public CultureCaseInsensitiveComparer(CultureInfo culture)
 		{
 			this.culture = culture;
 		}
