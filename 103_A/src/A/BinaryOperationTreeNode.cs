@@ -26,7 +26,7 @@ namespace A
             return new BinaryOperationTreeNode(op_);
         }
 
-        internal override void Accept(UBV visitor)
+        internal override void Accept(ExpressionNodeVisitor visitor)
         {
             visitor.VisitBinaryOperation(this);
         }

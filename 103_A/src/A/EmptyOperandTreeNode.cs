@@ -18,7 +18,7 @@ namespace A
             return new EmptyOperandTreeNode();
         }
 
-        internal override void Accept(UBV visitor)
+        internal override void Accept(ExpressionNodeVisitor visitor)
         {
             visitor.VisitEmptyOperand(this);
         }

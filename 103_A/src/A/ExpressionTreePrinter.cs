@@ -9,7 +9,7 @@ namespace A
     /// Prints an expression tree back to formula text, adding the brackets that the parser
     /// recorded.
     /// </summary>
-    class ExpressionTreePrinter : UBV
+    class ExpressionTreePrinter : ExpressionNodeVisitor
     {
         private StringBuilder builder_;
         private IFormatProvider format_;

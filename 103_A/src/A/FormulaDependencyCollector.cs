@@ -8,7 +8,7 @@ namespace A
     /// Gathers a formula's cell dependencies and identifiers, and records whether any function it
     /// calls is volatile, dynamic or custom.
     /// </summary>
-    class FormulaDependencyCollector : UBV
+    class FormulaDependencyCollector : ExpressionNodeVisitor
     {
         private Stack<ExpressionTreeNode> parents_;
         private HashSet<CellRef> dependencies_;

@@ -26,7 +26,7 @@ namespace A
             return new FunctionCallTreeNode(name_);
         }
 
-        internal override void Accept(UBV visitor)
+        internal override void Accept(ExpressionNodeVisitor visitor)
         {
             visitor.VisitFunction(this);
         }

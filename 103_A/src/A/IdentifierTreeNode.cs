@@ -16,7 +16,7 @@ namespace A
 			return new IdentifierTreeNode(this.identifier);
 		}
 
-		internal override void QQ(UBV visitor)
+		internal override void QQ(ExpressionNodeVisitor visitor)
 		{
 			visitor.CQ(this);
 		}

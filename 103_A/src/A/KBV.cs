@@ -19,7 +19,7 @@ namespace A
 			return new KBV(this.columns, this.rows);
 		}
 
-		internal override void QQ(UBV visitor)
+		internal override void QQ(ExpressionNodeVisitor visitor)
 		{
 			visitor.ZQ(this);
 		}

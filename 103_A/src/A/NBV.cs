@@ -20,7 +20,7 @@ namespace A
 			return new NBV(this.value);
 		}
 
-		internal override void QQ(UBV visitor)
+		internal override void QQ(ExpressionNodeVisitor visitor)
 		{
 			visitor.KQ(this);
 		}

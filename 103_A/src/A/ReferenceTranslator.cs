@@ -9,7 +9,7 @@ namespace A
     /// Rewrites every reference in place through the translator and collects the references that
     /// result.
     /// </summary>
-    class ReferenceTranslator : UBV
+    class ReferenceTranslator : ExpressionNodeVisitor
     {
         private Func<CellRef, CellRef> translator_;
         private HashSet<CellRef> dependencies_;

@@ -21,7 +21,7 @@ namespace A
             return new TBV(op_);
         }
 
-        internal override void Accept(UBV visitor)
+        internal override void Accept(ExpressionNodeVisitor visitor)
         {
             visitor.VisitUnaryOperation(this);
         }

@@ -21,7 +21,7 @@ namespace A
 			return new VBV(this.CellRef);
 		}
 
-		internal override void QQ(UBV visitor)
+		internal override void QQ(ExpressionNodeVisitor visitor)
 		{
 			visitor.HQ(this);
 		}

@@ -7,9 +7,9 @@ namespace A
     /// Base visitor. Each Visit method simply goes on to the node's children, so a subclass only
     /// overrides the node kinds it needs.
     /// </summary>
-    abstract class UBV
+    abstract class ExpressionNodeVisitor
     {
-        protected UBV()
+        protected ExpressionNodeVisitor()
         {
         }
 
