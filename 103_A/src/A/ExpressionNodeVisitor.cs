@@ -37,7 +37,7 @@ namespace A
             Iterate(identifierExpression);
         }
 
-        public virtual void VisitMatrix(KBV matrixExpression)
+        public virtual void VisitMatrix(MatrixExpressionNode matrixExpression)
         {
             Iterate(matrixExpression);
         }

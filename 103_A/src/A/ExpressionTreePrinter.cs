@@ -60,7 +60,7 @@ namespace A
             RemoveParenthese(expr);
         }
 
-        public override void VisitMatrix(KBV expr)
+        public override void VisitMatrix(MatrixExpressionNode expr)
         {
             AddParenthese(expr);
 

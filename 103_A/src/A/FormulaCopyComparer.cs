@@ -100,9 +100,9 @@ namespace A
                     return false;
                 }
             }
-            else if (tree1 is KBV)
+            else if (tree1 is MatrixExpressionNode)
             {
-                if (((KBV)tree1).Columns != ((KBV)tree2).Columns)
+                if (((MatrixExpressionNode)tree1).Columns != ((MatrixExpressionNode)tree2).Columns)
                 {
                     distance = null;
                     return false;

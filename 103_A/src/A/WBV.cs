@@ -169,7 +169,7 @@ namespace A
                         int cols = 0;
                         if (rows > 0)
                             cols = ptn.Children[0].Children.Count;
-                        node = new KBV(cols, rows);
+                        node = new MatrixExpressionNode(cols, rows);
                         break;
 
                     // A row separator adds no node. Its children are attached straight to the

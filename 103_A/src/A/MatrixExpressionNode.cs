@@ -2,13 +2,13 @@ using IxvoTran.Spreadsheet.Wpf.Expressions;
 
 namespace A
 {
-	internal class KBV : ExpressionTreeNode
+	internal class MatrixExpressionNode : ExpressionTreeNode
 	{
 		private int columns;
 
 		private int rows;
 
-		public KBV(int columns, int rows)
+		public MatrixExpressionNode(int columns, int rows)
 		{
 			this.columns = columns;
 			this.rows = rows;
@@ -16,7 +16,7 @@ namespace A
 
 		protected override ExpressionTreeNode Create()
 		{
-			return new KBV(this.columns, this.rows);
+			return new MatrixExpressionNode(this.columns, this.rows);
 		}
 
 		internal override void QQ(ExpressionNodeVisitor visitor)
