@@ -27,7 +27,7 @@ namespace A
             Iterate(binaryExpression);
         }
 
-        public virtual void VisitNumber(NBV numberExpression)
+        public virtual void VisitNumber(ConstantExpressionNode numberExpression)
         {
             Iterate(numberExpression);
         }

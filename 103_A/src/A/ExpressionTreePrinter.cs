@@ -36,7 +36,7 @@ namespace A
             RemoveParenthese(expr);
         }
 
-        public override void VisitNumber(NBV expr)
+        public override void VisitNumber(ConstantExpressionNode expr)
         {
             AddParenthese(expr);
 

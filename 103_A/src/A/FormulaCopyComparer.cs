@@ -78,10 +78,10 @@ namespace A
                     }
                 }
             }
-            else if (tree1 is NBV)
+            else if (tree1 is ConstantExpressionNode)
             {
-                NBV num1 = (NBV)tree1;
-                NBV num2 = (NBV)tree2;
+                ConstantExpressionNode num1 = (ConstantExpressionNode)tree1;
+                ConstantExpressionNode num2 = (ConstantExpressionNode)tree2;
 
                 if (!num1.Value.Equals(num2.Value))
                 {

@@ -79,15 +79,15 @@ namespace A
                     case FormulaTokenType.INT:
                         // The number is parsed with the supplied format provider, so the decimal
                         // separator depends on the culture in use.
-                        node = new NBV(new Number(double.Parse(ptn.Token.Text, format_)));
+                        node = new ConstantExpressionNode(new Number(double.Parse(ptn.Token.Text, format_)));
                         break;
 
                     case FormulaTokenType.FLOAT:
-                        node = new NBV(new Number(double.Parse(ptn.Token.Text, format_)));
+                        node = new ConstantExpressionNode(new Number(double.Parse(ptn.Token.Text, format_)));
                         break;
 
                     case FormulaTokenType.STRING:
-                        node = new NBV(new Text(ptn.Token.Text));
+                        node = new ConstantExpressionNode(new Text(ptn.Token.Text));
                         break;
 
                     case FormulaTokenType.REFERENCE:

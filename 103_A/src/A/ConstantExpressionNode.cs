@@ -2,7 +2,7 @@ using IxvoTran.Spreadsheet.Wpf.Expressions;
 
 namespace A
 {
-	internal class NBV : ExpressionTreeNode
+	internal class ConstantExpressionNode : ExpressionTreeNode
 	{
 		/// <summary>
 		/// The constant is returned as the same instance, and Create passes that instance into the
@@ -10,14 +10,14 @@ namespace A
 		/// </summary>
 		private Base value;
 
-		public NBV(Base value)
+		public ConstantExpressionNode(Base value)
 		{
 			this.value = value;
 		}
 
 		protected override ExpressionTreeNode Create()
 		{
-			return new NBV(this.value);
+			return new ConstantExpressionNode(this.value);
 		}
 
 		internal override void QQ(ExpressionNodeVisitor visitor)
