@@ -47,7 +47,7 @@ namespace A
             Iterate(binaryExpression);
         }
 
-        public virtual void VisitUnaryOperation(TBV unaryExpression)
+        public virtual void VisitUnaryOperation(UnaryExpressionNode unaryExpression)
         {
             Iterate(unaryExpression);
         }

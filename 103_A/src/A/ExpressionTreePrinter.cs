@@ -149,7 +149,7 @@ namespace A
             RemoveParenthese(expr);
         }
 
-        public override void VisitUnaryOperation(TBV expr)
+        public override void VisitUnaryOperation(UnaryExpressionNode expr)
         {
             AddParenthese(expr);
 

@@ -119,10 +119,10 @@ namespace A
                     return false;
                 }
             }
-            else if (tree1 is TBV)
+            else if (tree1 is UnaryExpressionNode)
             {
-                TBV op1 = (TBV)tree1;
-                TBV op2 = (TBV)tree2;
+                UnaryExpressionNode op1 = (UnaryExpressionNode)tree1;
+                UnaryExpressionNode op2 = (UnaryExpressionNode)tree2;
 
                 if (op1.Op != op2.Op)
                 {

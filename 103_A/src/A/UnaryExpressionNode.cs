@@ -7,18 +7,18 @@ namespace A
     /// <summary>
     /// Expression node for a unary operator: negation, unary plus, or the postfix percent operator.
     /// </summary>
-    class TBV : ExpressionTreeNode
+    class UnaryExpressionNode : ExpressionTreeNode
     {
         private JBV op_;
 
-        public TBV(JBV op)
+        public UnaryExpressionNode(JBV op)
         {
             op_ = op;
         }
 
         protected override ExpressionTreeNode Create()
         {
-            return new TBV(op_);
+            return new UnaryExpressionNode(op_);
         }
 
         internal override void Accept(ExpressionNodeVisitor visitor)
