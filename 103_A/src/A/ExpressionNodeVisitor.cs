@@ -22,7 +22,7 @@ namespace A
             expr.AcceptChildren(this);
         }
 
-        public virtual void VisitReference(VBV binaryExpression)
+        public virtual void VisitReference(ReferenceExpressionNode binaryExpression)
         {
             Iterate(binaryExpression);
         }

@@ -29,7 +29,7 @@ namespace A
                 separator_ = AMV.K(3262);
         }
 
-        public override void VisitReference(VBV expr)
+        public override void VisitReference(ReferenceExpressionNode expr)
         {
             AddParenthese(expr);
             builder_.Append(expr.CellRef.ToString());

@@ -49,10 +49,10 @@ namespace A
                 return false;
             }
 
-            if (tree1 is VBV)
+            if (tree1 is ReferenceExpressionNode)
             {
-                CellRef cellRef1 = ((VBV)tree1).CellRef;
-                CellRef cellRef2 = ((VBV)tree2).CellRef;
+                CellRef cellRef1 = ((ReferenceExpressionNode)tree1).CellRef;
+                CellRef cellRef2 = ((ReferenceExpressionNode)tree2).CellRef;
 
                 if (cellRef1 != cellRef2)
                 {

@@ -37,7 +37,7 @@ namespace A
             ExpressionTreeNode popped = parents_.Pop();
         }
 
-        public override void VisitReference(VBV expr)
+        public override void VisitReference(ReferenceExpressionNode expr)
         {
             // The children are visited before this node is checked.
             base.VisitReference(expr);

@@ -21,7 +21,7 @@ namespace A
             dependencies_ = new HashSet<CellRef>();
         }
 
-        public override void VisitReference(VBV expr)
+        public override void VisitReference(ReferenceExpressionNode expr)
         {
             base.VisitReference(expr);
 

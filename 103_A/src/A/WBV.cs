@@ -42,13 +42,13 @@ namespace A
                         break;
 
                     case FormulaTokenType.CELL:
-                        node = new VBV(new CellRef(ptn.Token.Text));
+                        node = new ReferenceExpressionNode(new CellRef(ptn.Token.Text));
                         break;
 
                     // The two endpoint tokens are consumed here to form a single range reference,
                     // so their nodes are not visited.
                     case FormulaTokenType.INTERVAL:
-                        node = new VBV(CellRef.FromRange(ptn.Children[0].Token.Text, ptn.Children[1].Token.Text, null));
+                        node = new ReferenceExpressionNode(CellRef.FromRange(ptn.Children[0].Token.Text, ptn.Children[1].Token.Text, null));
                         doNotDescend = true;
                         break;
 
@@ -61,7 +61,7 @@ namespace A
 
                         if (cellNode.Token.Type == FormulaTokenType.INTERVAL)
                         {
-                            node = new VBV(IxvoTran.Spreadsheet.Wpf.CellRef.FromRange(cellNode.Children[0].Token.Text, cellNode.Children[1].Token.Text, sheetName));
+                            node = new ReferenceExpressionNode(IxvoTran.Spreadsheet.Wpf.CellRef.FromRange(cellNode.Children[0].Token.Text, cellNode.Children[1].Token.Text, sheetName));
                         }
                         else if (cellNode.Token.Type == FormulaTokenType.REFERENCE)
                         {
@@ -69,7 +69,7 @@ namespace A
                         }
                         else
                         {
-                            node = new VBV(new IxvoTran.Spreadsheet.Wpf.CellRef(
+                            node = new ReferenceExpressionNode(new IxvoTran.Spreadsheet.Wpf.CellRef(
                                 new IxvoTran.Spreadsheet.Wpf.CellIndex(cellNode.Token.Text), sheetName));
                         }
 

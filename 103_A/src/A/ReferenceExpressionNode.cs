@@ -3,7 +3,7 @@ using IxvoTran.Spreadsheet.Wpf.Expressions;
 
 namespace A
 {
-	internal class VBV : ExpressionTreeNode
+	internal class ReferenceExpressionNode : ExpressionTreeNode
 	{
 		/// <summary>
 		/// The Reference is rebuilt whenever CellRef is set, so Evaluate always returns the current
@@ -11,14 +11,14 @@ namespace A
 		/// </summary>
 		private Reference reference;
 
-		public VBV(CellRef cellRef)
+		public ReferenceExpressionNode(CellRef cellRef)
 		{
 			this.reference = new Reference(cellRef);
 		}
 
 		protected override ExpressionTreeNode Create()
 		{
-			return new VBV(this.CellRef);
+			return new ReferenceExpressionNode(this.CellRef);
 		}
 
 		internal override void QQ(ExpressionNodeVisitor visitor)
