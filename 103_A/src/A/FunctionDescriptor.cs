@@ -12,13 +12,13 @@ namespace A
         public FunctionDescriptor(string name)
         {
             Name = name;
-            Parameters = new List<RBV>();
+            Parameters = new List<FunctionArgumentInfo>();
         }
 
         public string Name { get; private set; }
         public string Summary { get; set; }
         public string Example { get; set; }
         public bool IsAggregate { get; set; }
-        public IList<RBV> Parameters { get; private set; }
+        public IList<FunctionArgumentInfo> Parameters { get; private set; }
     }
 }

@@ -5,9 +5,9 @@ namespace A
     /// Describes one function parameter. It can be marked optional, or as the start of a repeating
     /// sequence.
     /// </summary>
-    class RBV
+    class FunctionArgumentInfo
     {
-        public RBV(string name)
+        public FunctionArgumentInfo(string name)
         {
             Name = name;
         }
