@@ -11,9 +11,9 @@ namespace A
         private object value;
         private string displayValue;
         private int type;
-        private LEV strings;
+        private LocalizationArchive strings;
 
-        public FilterValueItem(object value, string displayValue, int type, LEV strings)
+        public FilterValueItem(object value, string displayValue, int type, LocalizationArchive strings)
         {
             this.strings = strings;
             // Values that cannot be compared are stored as their display text with Type 2, so that

@@ -15,7 +15,7 @@ using IxvoTran.Spreadsheet.Wpf;
 
 namespace A
 {
-	internal class LEV
+	internal class LocalizationArchive
 	{
 		private XDocument document;
 
@@ -23,7 +23,7 @@ namespace A
 
 		//*****************************************************
 
-		public LEV()
+		public LocalizationArchive()
 		{
 		}
 
