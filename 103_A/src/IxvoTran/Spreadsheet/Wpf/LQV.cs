@@ -1127,10 +1127,10 @@ namespace IxvoTran.Spreadsheet.Wpf
 		private static GlyphRun[] EmptyGlyphRuns = new GlyphRun[0];
 
 		public static readonly DependencyProperty K = DependencyProperty.Register(
-			AMV.K(14657), typeof(double), typeof(LKV));
+			AMV.K(14657), typeof(double), typeof(RowColumnHeadersCanvas));
 
 		public static readonly DependencyProperty J = DependencyProperty.Register(
-			AMV.K(14678), typeof(double), typeof(LKV));
+			AMV.K(14678), typeof(double), typeof(RowColumnHeadersCanvas));
 
 		private static Point BaselineOrigin = new Point(0, 0);
 	}

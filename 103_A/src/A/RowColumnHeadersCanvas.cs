@@ -7,35 +7,35 @@ namespace A {
 	using F;
 	
 	// Displays the row and column headers.
-	internal class LKV : Canvas
+	internal class RowColumnHeadersCanvas : Canvas
 	{
 		public static readonly DependencyProperty RowHeaderWidthProperty =
 			DependencyProperty.Register("RowHeaderWidth", typeof(double),
-			typeof(LKV), new PropertyMetadata(double.NaN, OnRowHeaderWidthChanged));
+			typeof(RowColumnHeadersCanvas), new PropertyMetadata(double.NaN, OnRowHeaderWidthChanged));
 
 		public static readonly DependencyProperty ColumnHeaderHeightProperty =
 			DependencyProperty.Register("ColumnHeaderHeight", typeof(double),
-			typeof(LKV), new PropertyMetadata(double.NaN));
+			typeof(RowColumnHeadersCanvas), new PropertyMetadata(double.NaN));
 
 		public static readonly DependencyProperty ContentTemplateProperty =
 			DependencyProperty.Register("ContentTemplate", typeof(DataTemplate),
-			typeof(LKV));
+			typeof(RowColumnHeadersCanvas));
 
 		public static readonly DependencyProperty SelectedContentTemplateProperty =
 			DependencyProperty.Register("SelectedContentTemplate", typeof(DataTemplate),
-			typeof(LKV));
+			typeof(RowColumnHeadersCanvas));
 
 		private static Size InfiniteSize = new Size(Double.PositiveInfinity, Double.PositiveInfinity);
 		
 		private IxvoTran.Spreadsheet.Wpf.CornerHeader cornerHeader;
 
-		static LKV()
+		static RowColumnHeadersCanvas()
 		{
-			DefaultStyleKeyProperty.OverrideMetadata(typeof(LKV), 
-				new FrameworkPropertyMetadata(typeof(LKV)));
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(RowColumnHeadersCanvas), 
+				new FrameworkPropertyMetadata(typeof(RowColumnHeadersCanvas)));
 		}
 
-		public LKV()
+		public RowColumnHeadersCanvas()
 		{}
 
 		public void K(VDV view, double width, double height)
@@ -334,7 +334,7 @@ namespace A {
 		private static void OnRowHeaderWidthChanged(
 			DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			((LKV)d).OnRowHeaderWidthChanged((double) e.OldValue, (double) e.NewValue);
+			((RowColumnHeadersCanvas)d).OnRowHeaderWidthChanged((double) e.OldValue, (double) e.NewValue);
 		}
 
 		private void OnRowHeaderWidthChanged(double oldWidth, double newWidth)
