@@ -7,7 +7,7 @@ namespace A
     /// This is a snapshot of a Run's character formatting. A null property means the attribute is
     /// not set.
     /// </summary>
-    internal class SQF
+    internal class RunFormatSnapshot
     {
         private string fontName;
         private double? fontSize;
@@ -19,14 +19,14 @@ namespace A
         private bool? subscript;
         private System.Windows.Media.Brush brush;
 
-        public SQF()
+        public RunFormatSnapshot()
         {
         }
 
         /// <summary>
         /// All nine attributes are copied, so FF can restore the run exactly.
         /// </summary>
-        public SQF(Run run)
+        public RunFormatSnapshot(Run run)
         {
             this.FontName = run.FontName;
             this.FontSize = run.FontSize;
@@ -57,9 +57,9 @@ namespace A
 
         public override bool Equals(object obj)
         {
-            if (!(obj is SQF))
+            if (!(obj is RunFormatSnapshot))
                 return false;
-            SQF sqf = (SQF)obj;
+            RunFormatSnapshot sqf = (RunFormatSnapshot)obj;
             // Set-ness is compared alongside the value, so an unset attribute never equals an
             // explicit false or 0. The Brush is compared by reference.
             if ((this.FontName == sqf.FontName && this.FontSize.GetValueOrDefault() == sqf.FontSize.GetValueOrDefault() && this.FontSize.HasValue == sqf.FontSize.HasValue && this.FontBold.GetValueOrDefault() == sqf.FontBold.GetValueOrDefault() && this.FontBold.HasValue == sqf.FontBold.HasValue && this.FontItalic.GetValueOrDefault() == sqf.FontItalic.GetValueOrDefault() && this.FontItalic.HasValue == sqf.FontItalic.HasValue && this.FontUnderlined.GetValueOrDefault() == sqf.FontUnderlined.GetValueOrDefault() && this.FontUnderlined.HasValue == sqf.FontUnderlined.HasValue && this.FontStrikeout.GetValueOrDefault() == sqf.FontStrikeout.GetValueOrDefault() && this.FontStrikeout.HasValue == sqf.FontStrikeout.HasValue && this.Superscript.GetValueOrDefault() == sqf.Superscript.GetValueOrDefault() && this.Superscript.HasValue == sqf.Superscript.HasValue && this.Subscript.GetValueOrDefault() == sqf.Subscript.GetValueOrDefault() && (this.Subscript.HasValue == sqf.Subscript.HasValue && this.Brush == sqf.Brush)))
