@@ -9,13 +9,13 @@ namespace A
     /// Walks a parse tree and builds the matching expression tree. The parent of the current node
     /// is kept on a stack.
     /// </summary>
-    class WBV : CWV<ParseTreeNode>
+    class ExpressionNodeTreeBuilder : CWV<ParseTreeNode>
     {
         private Stack<ExpressionTreeNode> treeNodeStack_;
         private ExpressionTreeNode treeNode_;
         private IFormatProvider format_;
 
-        public WBV(IFormatProvider formater)
+        public ExpressionNodeTreeBuilder(IFormatProvider formater)
         {
             treeNodeStack_ = new Stack<ExpressionTreeNode>();
             format_ = formater;
