@@ -4,7 +4,7 @@ namespace A
 	using IxvoTran.Spreadsheet.Wpf;
 
 	/// <summary>Contains information about a cell push operation.</summary>
-	internal class QSY : KSY
+	internal class CellPushEventArgs : KSY
 	{
 		/// <summary>The reference of the first element that will be shifted.</summary>
 		private IxvoTran.Spreadsheet.Wpf.CellRef cellRef;
@@ -39,9 +39,9 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.QSY" /> class for this event raiser with the provided arguments.
+		/// Initializes a new instance of the <see cref="T:A.CellPushEventArgs" /> class for this event raiser with the provided arguments.
 		/// </summary>
-		public QSY(IxvoTran.Spreadsheet.Wpf.CellRef cellRef, IxvoTran.Spreadsheet.Wpf.PushDirection direction, IEnumerable<SKY> oldCellRegions, IEnumerable<SKY> newCellRegions, IEnumerable<SKY> oldColumnRegions, IEnumerable<SKY> newColumnRegions, IEnumerable<SKY> oldRowRegions, IEnumerable<SKY> newRowRegions)
+		public CellPushEventArgs(IxvoTran.Spreadsheet.Wpf.CellRef cellRef, IxvoTran.Spreadsheet.Wpf.PushDirection direction, IEnumerable<SKY> oldCellRegions, IEnumerable<SKY> newCellRegions, IEnumerable<SKY> oldColumnRegions, IEnumerable<SKY> newColumnRegions, IEnumerable<SKY> oldRowRegions, IEnumerable<SKY> newRowRegions)
 			: base(oldCellRegions, newCellRegions, oldColumnRegions, newColumnRegions, oldRowRegions, newRowRegions)
 		{
 			// This marks the first element that moves. The regions passed to the base constructor
