@@ -4,7 +4,7 @@ namespace A
 	using IxvoTran.Spreadsheet.Wpf;
 
 	/// <summary>Contains information about a copy operation.</summary>
-	internal class YSY : KSY
+	internal class CopyOperationEventArgs : KSY
 	{
 		/// <summary>The column of the first cell of the copied range.</summary>
 		private int sourceColumn;
@@ -215,9 +215,9 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.YSY" /> class for this event raiser with the provided arguments.
+		/// Initializes a new instance of the <see cref="T:A.CopyOperationEventArgs" /> class for this event raiser with the provided arguments.
 		/// </summary>
-		public YSY(int sourceColumn, int sourceRow, int width, int height, int targetColumn, int targetRow, List<IxvoTran.Spreadsheet.Wpf.Pair<ZAC, object>> originalCellData, IEnumerable<ZAC> deletedCells, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.InteractiveObject, object>> originalObjectData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.CellRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<int, IxvoTran.Spreadsheet.Wpf.CellRange>> deletedMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.NamedRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalNamedRangeData, HashSet<SKY> oldCellRegions, HashSet<SKY> newCellRegions, List<IxvoTran.Spreadsheet.Wpf.CellAnnotation> oldAnnotations)
+		public CopyOperationEventArgs(int sourceColumn, int sourceRow, int width, int height, int targetColumn, int targetRow, List<IxvoTran.Spreadsheet.Wpf.Pair<ZAC, object>> originalCellData, IEnumerable<ZAC> deletedCells, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.InteractiveObject, object>> originalObjectData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.CellRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<int, IxvoTran.Spreadsheet.Wpf.CellRange>> deletedMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.NamedRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalNamedRangeData, HashSet<SKY> oldCellRegions, HashSet<SKY> newCellRegions, List<IxvoTran.Spreadsheet.Wpf.CellAnnotation> oldAnnotations)
 			: base(oldCellRegions, newCellRegions, null, null, null, null)
 		{
 			// This is the top-left column of the copied block. The block spans SourceColumn to
