@@ -4,7 +4,7 @@ namespace A
 	using System;
 
 	/// <summary>Contains information about the <see cref="E:IxvoTran.Spreadsheet.Wpf.Worksheet.CellPushed" /> and <see cref="E:IxvoTran.Spreadsheet.Wpf.Worksheet.CellPulled" /> events.</summary>
-	internal class SSY : EventArgs
+	internal class CellPushedEventArgs : EventArgs
 	{
 		/// <summary>The cell reference of the pushed or pulled cell.</summary>
 		private IxvoTran.Spreadsheet.Wpf.CellRef cellRef;
@@ -23,9 +23,9 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.SSY" /> class for this event raiser.
+		/// Initializes a new instance of the <see cref="T:A.CellPushedEventArgs" /> class for this event raiser.
 		/// </summary>
-		public SSY(IxvoTran.Spreadsheet.Wpf.CellRef cellRef)
+		public CellPushedEventArgs(IxvoTran.Spreadsheet.Wpf.CellRef cellRef)
 		{
 			// One event argument type serves both pushed and pulled cells. It carries only the
 			// reference, not the direction.
