@@ -4,7 +4,7 @@ namespace A
 	using IxvoTran.Spreadsheet.Wpf;
 
 	/// <summary>Contains information about a delete operation.</summary>
-	internal class OYY : EYY
+	internal class DeleteOperationEventArgs : EYY
 	{
 		/// <summary>The list of deleted cells.</summary>
 		private IEnumerable<ZAC> deletedCells;
@@ -137,9 +137,9 @@ namespace A
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="T:A.OYY" /> class for this event raiser.
+		/// Initializes a new instance of the <see cref="T:A.DeleteOperationEventArgs" /> class for this event raiser.
 		/// </summary>
-		public OYY(int sourceColumn, int sourceRow, IEnumerable<ZAC> deletedCells, IEnumerable<XKY> deletedRows, List<IxvoTran.Spreadsheet.Wpf.Pair<ZAC, object>> originalCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.InteractiveObject, object>> originalObjectData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.CellRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<int, IxvoTran.Spreadsheet.Wpf.CellRange>> deletedCellRangeData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.NamedRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalNamedRangeData, IEnumerable<SKY> oldCellRegions, IEnumerable<SKY> newCellRegions, IEnumerable<SKY> oldColumnRegions, IEnumerable<SKY> newColumnRegions, List<IxvoTran.Spreadsheet.Wpf.CellAnnotation> oldAnnotations, object source)
+		public DeleteOperationEventArgs(int sourceColumn, int sourceRow, IEnumerable<ZAC> deletedCells, IEnumerable<XKY> deletedRows, List<IxvoTran.Spreadsheet.Wpf.Pair<ZAC, object>> originalCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.InteractiveObject, object>> originalObjectData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.CellRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalMergedCellData, List<IxvoTran.Spreadsheet.Wpf.Pair<int, IxvoTran.Spreadsheet.Wpf.CellRange>> deletedCellRangeData, List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.NamedRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalNamedRangeData, IEnumerable<SKY> oldCellRegions, IEnumerable<SKY> newCellRegions, IEnumerable<SKY> oldColumnRegions, IEnumerable<SKY> newColumnRegions, List<IxvoTran.Spreadsheet.Wpf.CellAnnotation> oldAnnotations, object source)
 			: base(sourceColumn, sourceRow, oldCellRegions, newCellRegions, oldColumnRegions, newColumnRegions, source)
 		{
 			// The reference is stored as given, with no copy and no null check. Later changes to
