@@ -10,11 +10,11 @@ namespace A
     /// <summary>
     /// A value with its display text, sorted by type and then by value.
     /// </summary>
-    internal class KSV : IComparable<KSV>, IEquatable<KSV>
+    internal class AutoFilterValue : IComparable<AutoFilterValue>, IEquatable<AutoFilterValue>
     {
         private Localization loc;
 
-        public KSV(object value, string displayValue, int type, Localization loc)
+        public AutoFilterValue(object value, string displayValue, int type, Localization loc)
         {
             this.loc = loc;
 
@@ -56,7 +56,7 @@ namespace A
         }
         public override bool Equals(object obj)
         {
-            KSV other = obj as KSV;
+            AutoFilterValue other = obj as AutoFilterValue;
 
             if (other == null)
                 return false;
@@ -68,7 +68,7 @@ namespace A
         /// Entries sort by Type first, so all entries of a lower type come before any entry of a
         /// higher type. Within a type a null Value sorts first, and two nulls compare equal.
         /// </summary>
-        public int CompareTo(KSV other)
+        public int CompareTo(AutoFilterValue other)
         {
             if (this.Type != other.Type)
             {
@@ -83,7 +83,7 @@ namespace A
             return ((IComparable)this.Value).CompareTo(other.Value);
         }
 
-        public bool Equals(KSV other)
+        public bool Equals(AutoFilterValue other)
         {
             if (other == null)
                 return false;
