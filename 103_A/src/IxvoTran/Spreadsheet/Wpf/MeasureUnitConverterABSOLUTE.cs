@@ -19,12 +19,12 @@ namespace IxvoTran.Spreadsheet.Wpf
 		}
 
 		public double ConvertTo(MeasureUnit source, MeasureUnit destination, double amount, 
-			VCV helper, object context)
+			ConversionAxis helper, object context)
 		{
 			if (destination.Type != QCV.V)
 				throw new InvalidOperationException(AMV.K(34197));
 
-			double dpi = (helper == VCV.ToHorizontal) ? dpiX(context) : dpiY(context);
+			double dpi = (helper == ConversionAxis.ToHorizontal) ? dpiX(context) : dpiY(context);
 			return (source.Amount / dpi) * amount / destination.Amount;
 		}
 
@@ -34,12 +34,12 @@ namespace IxvoTran.Spreadsheet.Wpf
 		}
 
 		public double ConvertFrom(MeasureUnit source, MeasureUnit destination, double amount,
-			VCV helper, object context)
+			ConversionAxis helper, object context)
 		{
 			if (destination.Type != QCV.V)
 				throw new InvalidOperationException(AMV.K(34197));
 
-			double dpi = (helper == VCV.ToHorizontal) ? dpiX(context) : dpiY(context);
+			double dpi = (helper == ConversionAxis.ToHorizontal) ? dpiX(context) : dpiY(context);
 			return amount * dpi * destination.Amount / source.Amount;
 		}
 

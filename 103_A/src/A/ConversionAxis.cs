@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Internal enumeration with two members that selects the IMeasureConverter conversion mode.
 /// </summary>
-internal enum VCV
+internal enum ConversionAxis
 {
     V,
     K
