@@ -15,13 +15,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 		public bool CanConvertTo(MeasureUnit source, MeasureUnit destination)
 		{
-			return destination.Type == QCV.V;
+			return destination.Type == MeasureUnitKind.V;
 		}
 
 		public double ConvertTo(MeasureUnit source, MeasureUnit destination, double amount, 
 			ConversionAxis helper, object context)
 		{
-			if (destination.Type != QCV.V)
+			if (destination.Type != MeasureUnitKind.V)
 				throw new InvalidOperationException(AMV.K(34197));
 
 			double dpi = (helper == ConversionAxis.ToHorizontal) ? dpiX(context) : dpiY(context);
@@ -30,13 +30,13 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 		public bool CanConvertFrom(MeasureUnit source, MeasureUnit destination)
 		{
-			return destination.Type == QCV.V;
+			return destination.Type == MeasureUnitKind.V;
 		}
 
 		public double ConvertFrom(MeasureUnit source, MeasureUnit destination, double amount,
 			ConversionAxis helper, object context)
 		{
-			if (destination.Type != QCV.V)
+			if (destination.Type != MeasureUnitKind.V)
 				throw new InvalidOperationException(AMV.K(34197));
 
 			double dpi = (helper == ConversionAxis.ToHorizontal) ? dpiX(context) : dpiY(context);
