@@ -4,9 +4,9 @@ using IxvoTran.Spreadsheet.Wpf;
 
 namespace A
 {
-	internal class KEV : OEV
+	internal class AbsoluteMeasureUnitConverter : OEV
 	{
-		public KEV()
+		public AbsoluteMeasureUnitConverter()
 		{
 		}
 
