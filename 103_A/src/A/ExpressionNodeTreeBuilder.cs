@@ -146,20 +146,20 @@ namespace A
                     // Plus is handled the same way below.
                     case FormulaTokenType.NEGATE:
                         if (ptn.Children.Count == 1)
-                            node = new UnaryExpressionNode(JBV.NEGATE);
+                            node = new UnaryExpressionNode(UnaryOperatorKind.NEGATE);
                         else
                             node = new BinaryOperationTreeNode(ZBV.Subtraction);
                         break;
 
                     case FormulaTokenType.PLUS:
                         if (ptn.Children.Count == 1)
-                            node = new UnaryExpressionNode(JBV.UNARY_PLUS);
+                            node = new UnaryExpressionNode(UnaryOperatorKind.UNARY_PLUS);
                         else
                             node = new BinaryOperationTreeNode(ZBV.Addition);
                         break;
 
                     case FormulaTokenType.PERCENT_OP:
-                        node = new UnaryExpressionNode(JBV.POSTFIX);
+                        node = new UnaryExpressionNode(UnaryOperatorKind.POSTFIX);
                         break;
 
                     // The number of rows is the child count, and the number of columns is taken

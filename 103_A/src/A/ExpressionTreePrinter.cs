@@ -160,15 +160,15 @@ namespace A
 
             switch (expr.Op)
             {
-                case JBV.NEGATE:
+                case UnaryOperatorKind.NEGATE:
                     builder_.Append(AMV.K(50624));
                     break;
 
-                case JBV.POSTFIX:
+                case UnaryOperatorKind.POSTFIX:
                     builder_.Append(AMV.K(31342));
                     break;
 
-                case JBV.UNARY_PLUS:
+                case UnaryOperatorKind.UNARY_PLUS:
                     builder_.Append(AMV.K(4654));
                     break;
             }

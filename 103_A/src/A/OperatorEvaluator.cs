@@ -32,7 +32,7 @@ namespace A
         /// unchanged. Unsupported combinations return an error naming the operator and the value's
         /// type.
         /// </summary>
-        public static object Evaluate(object value, JBV op, EvaluationContext context)
+        public static object Evaluate(object value, UnaryOperatorKind op, EvaluationContext context)
         {
             if (value == null)
                 return null;
@@ -51,7 +51,7 @@ namespace A
             }
 
             // Blank counts as zero for every unary operator handled here.
-            if (op == JBV.K)
+            if (op == UnaryOperatorKind.K)
             {
                 if (value is Blank)
                     return new Number(0d);
@@ -69,15 +69,15 @@ namespace A
                 if (value is Logical)
                     return Numeric.EV((Logical)value);
             }
-            else if (op == default(JBV))
+            else if (op == default(UnaryOperatorKind))
             {
                 if (value is Blank)
                     return new Number(0d);
 
-                // Any other value is returned unchanged, including types the JBV.K branch rejects.
+                // Any other value is returned unchanged, including types the UnaryOperatorKind.K branch rejects.
                 return value;
             }
-            else if (op == JBV.J)
+            else if (op == UnaryOperatorKind.J)
             {
                 if (value is Blank)
                     return new Number(0d);

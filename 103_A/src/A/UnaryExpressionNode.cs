@@ -9,9 +9,9 @@ namespace A
     /// </summary>
     class UnaryExpressionNode : ExpressionTreeNode
     {
-        private JBV op_;
+        private UnaryOperatorKind op_;
 
-        public UnaryExpressionNode(JBV op)
+        public UnaryExpressionNode(UnaryOperatorKind op)
         {
             op_ = op;
         }
@@ -62,7 +62,7 @@ namespace A
         /// A matrix operand is mapped element by element into a new matrix of the same size. A
         /// scalar is evaluated directly.
         /// </summary>
-        private object EvaluateMatrix(object operand, JBV op, EvaluationContext context)
+        private object EvaluateMatrix(object operand, UnaryOperatorKind op, EvaluationContext context)
         {
             if (operand is TWV)
             {
@@ -82,7 +82,7 @@ namespace A
                 return HDV.DoEvaluate(operand, op, context);
         }
 
-        public JBV Op
+        public UnaryOperatorKind Op
         {
             get { return op_; }
         }
@@ -93,7 +93,7 @@ namespace A
         /// </summary>
         public bool IsPostfix
         {
-            get { return op_ == JBV.POSTFIX; }
+            get { return op_ == UnaryOperatorKind.POSTFIX; }
         }
     }
 }

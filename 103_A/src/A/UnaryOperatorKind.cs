@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Internal enumeration with three members.
 /// </summary>
-internal enum JBV
+internal enum UnaryOperatorKind
 {
     V,
     K,
