@@ -11,9 +11,9 @@ namespace A
     /// </summary>
     class BinaryOperationTreeNode : ExpressionTreeNode
     {
-        private ZBV op_;
+        private BinaryOperatorKind op_;
 
-        public BinaryOperationTreeNode(ZBV op)
+        public BinaryOperationTreeNode(BinaryOperatorKind op)
         {
             op_ = op;
         }
@@ -69,7 +69,7 @@ namespace A
         /// Broadcasts the operator across arrays. A scalar side is paired with every element, and
         /// two arrays produce a result as large as the larger of them in each dimension.
         /// </summary>
-        private object EvaluateMatrices(object left, object right, ZBV op, EvaluationContext context)
+        private object EvaluateMatrices(object left, object right, BinaryOperatorKind op, EvaluationContext context)
         {
             if (left is TWV)
             {
@@ -170,7 +170,7 @@ namespace A
             return matrix.Value[ix, iy];
         }
 
-        public ZBV Op
+        public BinaryOperatorKind Op
         {
             get { return op_; }
         }

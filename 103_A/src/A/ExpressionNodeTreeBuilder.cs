@@ -99,47 +99,47 @@ namespace A
                         break;
 
                     case FormulaTokenType.EQUAL:
-                        node = new BinaryOperationTreeNode(ZBV.Equal);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.Equal);
                         break;
 
                     case FormulaTokenType.NOT_EQUAL:
-                        node = new BinaryOperationTreeNode(ZBV.NotEqual);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.NotEqual);
                         break;
 
                     case FormulaTokenType.GREATER:
-                        node = new BinaryOperationTreeNode(ZBV.Greater);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.Greater);
                         break;
 
                     case FormulaTokenType.GREATER_EQUAL:
-                        node = new BinaryOperationTreeNode(ZBV.GreaterEqual);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.GreaterEqual);
                         break;
 
                     case FormulaTokenType.LESS:
-                        node = new BinaryOperationTreeNode(ZBV.Less);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.Less);
                         break;
 
                     case FormulaTokenType.LESS_EQUAL:
-                        node = new BinaryOperationTreeNode(ZBV.LessEqual);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.LessEqual);
                         break;
 
                     case FormulaTokenType.MULTIPLY:
-                        node = new BinaryOperationTreeNode(ZBV.Multiplication);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.Multiplication);
                         break;
 
                     case FormulaTokenType.DIVIDE:
-                        node = new BinaryOperationTreeNode(ZBV.Division);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.Division);
                         break;
 
                     case FormulaTokenType.POWER:
-                        node = new BinaryOperationTreeNode(ZBV.Powering);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.Powering);
                         break;
 
                     case FormulaTokenType.CONCATENATION:
-                        node = new BinaryOperationTreeNode(ZBV.Concatenation);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.Concatenation);
                         break;
 
                     case FormulaTokenType.INTERSECTION:
-                        node = new BinaryOperationTreeNode(ZBV.Intersection);
+                        node = new BinaryOperationTreeNode(BinaryOperatorKind.Intersection);
                         break;
 
                     // A minus sign with one child is negation, and with two it is subtraction.
@@ -148,14 +148,14 @@ namespace A
                         if (ptn.Children.Count == 1)
                             node = new UnaryExpressionNode(UnaryOperatorKind.NEGATE);
                         else
-                            node = new BinaryOperationTreeNode(ZBV.Subtraction);
+                            node = new BinaryOperationTreeNode(BinaryOperatorKind.Subtraction);
                         break;
 
                     case FormulaTokenType.PLUS:
                         if (ptn.Children.Count == 1)
                             node = new UnaryExpressionNode(UnaryOperatorKind.UNARY_PLUS);
                         else
-                            node = new BinaryOperationTreeNode(ZBV.Addition);
+                            node = new BinaryOperationTreeNode(BinaryOperatorKind.Addition);
                         break;
 
                     case FormulaTokenType.PERCENT_OP:

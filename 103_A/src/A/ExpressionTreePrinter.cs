@@ -92,55 +92,55 @@ namespace A
 
             switch (expr.Op)
             {
-                case ZBV.Equal:
+                case BinaryOperatorKind.Equal:
                     builder_.Append(AMV.K(24681));
                     break;
 
-                case ZBV.NotEqual:
+                case BinaryOperatorKind.NotEqual:
                     builder_.Append(AMV.K(3259));
                     break;
 
-                case ZBV.Greater:
+                case BinaryOperatorKind.Greater:
                     builder_.Append(AMV.K(752));
                     break;
 
-                case ZBV.GreaterEqual:
+                case BinaryOperatorKind.GreaterEqual:
                     builder_.Append(AMV.K(808));
                     break;
 
-                case ZBV.Less:
+                case BinaryOperatorKind.Less:
                     builder_.Append(AMV.K(848));
                     break;
 
-                case ZBV.LessEqual:
+                case BinaryOperatorKind.LessEqual:
                     builder_.Append(AMV.K(870));
                     break;
 
-                case ZBV.Addition:
+                case BinaryOperatorKind.Addition:
                     builder_.Append(AMV.K(4654));
                     break;
 
-                case ZBV.Subtraction:
+                case BinaryOperatorKind.Subtraction:
                     builder_.Append(AMV.K(50624));
                     break;
 
-                case ZBV.Multiplication:
+                case BinaryOperatorKind.Multiplication:
                     builder_.Append(AMV.K(904));
                     break;
 
-                case ZBV.Division:
+                case BinaryOperatorKind.Division:
                     builder_.Append(AMV.K(1975));
                     break;
 
-                case ZBV.Concatenation:
+                case BinaryOperatorKind.Concatenation:
                     builder_.Append(AMV.K(16642));
                     break;
 
-                case ZBV.Powering:
+                case BinaryOperatorKind.Powering:
                     builder_.Append(AMV.K(780));
                     break;
 
-                case ZBV.Intersection:
+                case BinaryOperatorKind.Intersection:
                     builder_.Append(AMV.K(50627));
                     break;
             }

@@ -90,7 +90,7 @@ namespace A
             return Error.CQ.AN(AMV.K(45442), new object[] { op, Explain(value.GetType()) });
         }
 
-        public static object Evaluate(object left, object right, ZBV op, EvaluationContext context)
+        public static object Evaluate(object left, object right, BinaryOperatorKind op, EvaluationContext context)
         {
             // Both operands must be non-null; unlike the unary overload, there is no null check
             // here.
@@ -107,7 +107,7 @@ namespace A
 
             // Joining text converts both sides to string and skips the type ranks. Both sides are
             // checked for WWV.QQ first, so that value is returned unchanged.
-            if (op == ZBV.NQ)
+            if (op == BinaryOperatorKind.NQ)
             {
                 string x, c;
                 if (!MWV.U<string>(left, context, out x))
@@ -125,12 +125,12 @@ namespace A
             if (!typeRanks.TryGetValue(leftType, out leftRank) || !typeRanks.TryGetValue(rightType, out rightRank))
                 return Error.CQ.AN(AMV.K(45563), new object[] { op, Explain(leftType), Explain(rightType) });
 
-            if (op == ZBV.J ||
-                op == ZBV.W ||
-                op == ZBV.U ||
-                op == ZBV.O ||
-                op == ZBV.I ||
-                op == ZBV.SQ)
+            if (op == BinaryOperatorKind.J ||
+                op == BinaryOperatorKind.W ||
+                op == BinaryOperatorKind.U ||
+                op == BinaryOperatorKind.O ||
+                op == BinaryOperatorKind.I ||
+                op == BinaryOperatorKind.SQ)
             {
                 // Comparisons ignore typeRanks and use a fixed order instead: Blank 0, Numeric 1,
                 // Text 2, Logical 3. Logical is tested before Numeric, so a value that is both
@@ -158,7 +158,7 @@ namespace A
                     return Error.CQ;
 
                 // Operands of different groups never reach CompareTo; the group numbers decide the
-                // result. For example, Numeric (1) < Text (2) yields true for ZBV.O.
+                // result. For example, Numeric (1) < Text (2) yields true for BinaryOperatorKind.O.
                 if (leftRank != rightRank)
                     return Compare(leftRank, rightRank, op);
 
@@ -186,8 +186,8 @@ namespace A
             {
                 targetType = WWV.J;
             }
-            else if (op != ZBV.QQ &&
-                op != ZBV.VQ)
+            else if (op != BinaryOperatorKind.QQ &&
+                op != BinaryOperatorKind.VQ)
             {
                 if (leftType == WWV.W ||
                     leftType == WWV.U)
@@ -228,16 +228,16 @@ namespace A
 
                 switch (op)
                 {
-                    case ZBV.QQ: return Numeric.RV(leftNumber, rightNumber);
-                    case ZBV.VQ: return Numeric.PV(leftNumber, rightNumber);
-                    case ZBV.P: return Numeric.SN(leftNumber, rightNumber);
-                    case ZBV.V:
+                    case BinaryOperatorKind.QQ: return Numeric.RV(leftNumber, rightNumber);
+                    case BinaryOperatorKind.VQ: return Numeric.PV(leftNumber, rightNumber);
+                    case BinaryOperatorKind.P: return Numeric.SN(leftNumber, rightNumber);
+                    case BinaryOperatorKind.V:
                         // Division by zero gives Error.JQ instead of calling Numeric.QN.
                         if (rightNumber.IsZero)
                             return Error.JQ.AN(AMV.K(45707));
 
                         return Numeric.QN(leftNumber, rightNumber);
-                    case ZBV.HQ:
+                    case BinaryOperatorKind.HQ:
                         // Numeric.NN can give NaN; that result is reported as Error.ZQ, not
                         // returned as a number.
                         var result = Numeric.NN(leftNumber, rightNumber);
@@ -246,12 +246,12 @@ namespace A
 
                         return result;
 
-                    case ZBV.J:
-                    case ZBV.W:
-                    case ZBV.U:
-                    case ZBV.O:
-                    case ZBV.I:
-                    case ZBV.SQ:
+                    case BinaryOperatorKind.J:
+                    case BinaryOperatorKind.W:
+                    case BinaryOperatorKind.U:
+                    case BinaryOperatorKind.O:
+                    case BinaryOperatorKind.I:
+                    case BinaryOperatorKind.SQ:
                         return Compare(leftNumber, rightNumber, op);
 
                     default:
@@ -265,23 +265,23 @@ namespace A
 
                 switch (op)
                 {
-                    case ZBV.QQ: return Date.RV(leftDate, rightDate);
-                    case ZBV.VQ: return Date.PV(leftDate, rightDate);
-                    case ZBV.P: return Numeric.SN(leftDate, rightDate);
-                    case ZBV.V:
+                    case BinaryOperatorKind.QQ: return Date.RV(leftDate, rightDate);
+                    case BinaryOperatorKind.VQ: return Date.PV(leftDate, rightDate);
+                    case BinaryOperatorKind.P: return Numeric.SN(leftDate, rightDate);
+                    case BinaryOperatorKind.V:
                         if (XWV.V(rightDate.Value))
                             return Error.JQ.AN(AMV.K(45707));
 
                         return Numeric.QN(leftDate, rightDate);
                     // Unlike the WWV.J branch, this result is returned without a NaN check.
-                    case ZBV.HQ: return Numeric.NN(leftDate, rightDate);
+                    case BinaryOperatorKind.HQ: return Numeric.NN(leftDate, rightDate);
 
-                    case ZBV.J:
-                    case ZBV.W:
-                    case ZBV.U:
-                    case ZBV.O:
-                    case ZBV.I:
-                    case ZBV.SQ:
+                    case BinaryOperatorKind.J:
+                    case BinaryOperatorKind.W:
+                    case BinaryOperatorKind.U:
+                    case BinaryOperatorKind.O:
+                    case BinaryOperatorKind.I:
+                    case BinaryOperatorKind.SQ:
                         return Compare(leftDate, rightDate, op);
 
                     default:
@@ -295,22 +295,22 @@ namespace A
 
                 switch (op)
                 {
-                    case ZBV.QQ: return Time.RV(leftTime, rightTime);
-                    case ZBV.VQ: return Time.PV(leftTime, rightTime);
-                    case ZBV.P: return Numeric.SN(leftTime, rightTime);
-                    case ZBV.V:
+                    case BinaryOperatorKind.QQ: return Time.RV(leftTime, rightTime);
+                    case BinaryOperatorKind.VQ: return Time.PV(leftTime, rightTime);
+                    case BinaryOperatorKind.P: return Numeric.SN(leftTime, rightTime);
+                    case BinaryOperatorKind.V:
                         if (XWV.V(rightTime.Value))
                             return Error.JQ.AN(AMV.K(45707));
 
                         return Numeric.QN(leftTime, rightTime);
-                    case ZBV.HQ: return Numeric.NN(leftTime, rightTime);
+                    case BinaryOperatorKind.HQ: return Numeric.NN(leftTime, rightTime);
 
-                    case ZBV.J:
-                    case ZBV.W:
-                    case ZBV.U:
-                    case ZBV.O:
-                    case ZBV.I:
-                    case ZBV.SQ:
+                    case BinaryOperatorKind.J:
+                    case BinaryOperatorKind.W:
+                    case BinaryOperatorKind.U:
+                    case BinaryOperatorKind.O:
+                    case BinaryOperatorKind.I:
+                    case BinaryOperatorKind.SQ:
                         return Compare(leftTime, rightTime, op);
 
                     default:
@@ -324,22 +324,22 @@ namespace A
 
                 switch (op)
                 {
-                    case ZBV.QQ: return Percent.RV(leftPercent, rightPercent);
-                    case ZBV.VQ: return Percent.PV(leftPercent, rightPercent);
-                    case ZBV.P: return Numeric.SN(leftPercent, rightPercent);
-                    case ZBV.V:
+                    case BinaryOperatorKind.QQ: return Percent.RV(leftPercent, rightPercent);
+                    case BinaryOperatorKind.VQ: return Percent.PV(leftPercent, rightPercent);
+                    case BinaryOperatorKind.P: return Numeric.SN(leftPercent, rightPercent);
+                    case BinaryOperatorKind.V:
                         if (XWV.V(rightPercent.Value))
                             return Error.JQ.AN(AMV.K(45707));
 
                         return Numeric.QN(leftPercent, rightPercent);
-                    case ZBV.HQ: return Numeric.NN(leftPercent, rightPercent);
+                    case BinaryOperatorKind.HQ: return Numeric.NN(leftPercent, rightPercent);
 
-                    case ZBV.J:
-                    case ZBV.W:
-                    case ZBV.U:
-                    case ZBV.O:
-                    case ZBV.I:
-                    case ZBV.SQ:
+                    case BinaryOperatorKind.J:
+                    case BinaryOperatorKind.W:
+                    case BinaryOperatorKind.U:
+                    case BinaryOperatorKind.O:
+                    case BinaryOperatorKind.I:
+                    case BinaryOperatorKind.SQ:
                         return Compare(leftPercent, rightPercent, op);
 
                     default:
@@ -353,22 +353,22 @@ namespace A
 
                 switch (op)
                 {
-                    case ZBV.QQ: return Currency.RV(leftCurrency, rightCurrency);
-                    case ZBV.VQ: return Currency.PV(leftCurrency, rightCurrency);
-                    case ZBV.P: return Currency.SN(leftCurrency, rightCurrency);
-                    case ZBV.V:
+                    case BinaryOperatorKind.QQ: return Currency.RV(leftCurrency, rightCurrency);
+                    case BinaryOperatorKind.VQ: return Currency.PV(leftCurrency, rightCurrency);
+                    case BinaryOperatorKind.P: return Currency.SN(leftCurrency, rightCurrency);
+                    case BinaryOperatorKind.V:
                         if (XWV.V(rightCurrency.Value))
                             return Error.JQ.AN(AMV.K(45707));
 
                         return Currency.QN(leftCurrency, rightCurrency);
-                    case ZBV.HQ: return Numeric.NN(leftCurrency, rightCurrency);
+                    case BinaryOperatorKind.HQ: return Numeric.NN(leftCurrency, rightCurrency);
 
-                    case ZBV.J:
-                    case ZBV.W:
-                    case ZBV.U:
-                    case ZBV.O:
-                    case ZBV.I:
-                    case ZBV.SQ:
+                    case BinaryOperatorKind.J:
+                    case BinaryOperatorKind.W:
+                    case BinaryOperatorKind.U:
+                    case BinaryOperatorKind.O:
+                    case BinaryOperatorKind.I:
+                    case BinaryOperatorKind.SQ:
                         return Compare(leftCurrency, rightCurrency, op);
 
                     default:
@@ -382,10 +382,10 @@ namespace A
 
                 switch (op)
                 {
-                    // Text only supports ZBV.J and ZBV.SQ, compared by string ==, which is ordinal
+                    // Text only supports BinaryOperatorKind.J and BinaryOperatorKind.SQ, compared by string ==, which is ordinal
                     // and case-sensitive. Any other operator falls through to the type error.
-                    case ZBV.J: return new Logical(leftText.Value == rightText.Value);
-                    case ZBV.SQ: return new Logical(leftText.Value != rightText.Value);
+                    case BinaryOperatorKind.J: return new Logical(leftText.Value == rightText.Value);
+                    case BinaryOperatorKind.SQ: return new Logical(leftText.Value != rightText.Value);
                     default:
                         break;
                 }
@@ -400,16 +400,16 @@ namespace A
         /// Maps CompareTo's sign to a Logical result. Only the six comparison operators are valid
         /// here; any other falls through to the type error.
         /// </summary>
-        private static object Compare(IComparable left, IComparable right, ZBV op)
+        private static object Compare(IComparable left, IComparable right, BinaryOperatorKind op)
         {
             switch (op)
             {
-                case ZBV.O: return new Logical(left.CompareTo(right) < 0);
-                case ZBV.I: return new Logical(left.CompareTo(right) <= 0);
-                case ZBV.W: return new Logical(left.CompareTo(right) > 0);
-                case ZBV.U: return new Logical(left.CompareTo(right) >= 0);
-                case ZBV.J: return new Logical(left.CompareTo(right) == 0);
-                case ZBV.SQ: return new Logical(left.CompareTo(right) != 0);
+                case BinaryOperatorKind.O: return new Logical(left.CompareTo(right) < 0);
+                case BinaryOperatorKind.I: return new Logical(left.CompareTo(right) <= 0);
+                case BinaryOperatorKind.W: return new Logical(left.CompareTo(right) > 0);
+                case BinaryOperatorKind.U: return new Logical(left.CompareTo(right) >= 0);
+                case BinaryOperatorKind.J: return new Logical(left.CompareTo(right) == 0);
+                case BinaryOperatorKind.SQ: return new Logical(left.CompareTo(right) != 0);
                 default:
                     break;
             }

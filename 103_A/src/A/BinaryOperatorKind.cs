@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Internal enumeration with thirteen members.
 /// </summary>
-internal enum ZBV
+internal enum BinaryOperatorKind
 {
     V,
     K,
