@@ -11,7 +11,7 @@ namespace A
         /// </summary>
         public static bool IsMarked(this Vertex vertex)
         {
-            return vertex.Traits.ContainsKey(ZDV.V);
+            return vertex.Traits.ContainsKey(VertexTraitKey.V);
         }
 
         /// <summary>
@@ -19,8 +19,8 @@ namespace A
         /// </summary>
         public static void SetMarked(this Vertex vertex, bool marked)
         {
-            if (marked) vertex.Traits[ZDV.V] = true;
-            else vertex.Traits.Remove(ZDV.V);
+            if (marked) vertex.Traits[VertexTraitKey.V] = true;
+            else vertex.Traits.Remove(VertexTraitKey.V);
         }
 
         /// <summary>

@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Internal enumeration with a single member.
 /// </summary>
-internal enum ZDV
+internal enum VertexTraitKey
 {
     V
 }
