@@ -7,11 +7,11 @@ namespace A
         /// case with no lower case gives J. A single capital at the start followed by lower case
         /// gives W. Any other mix gives U. Null or empty text gives V.
         /// </summary>
-        public static YZV V(this string text)
+        public static LetterCasing V(this string text)
         {
             if (string.IsNullOrEmpty(text))
             {
-                return YZV.V;
+                return LetterCasing.V;
             }
             bool startsUpper = char.IsUpper(text[0]);
             int lowerCount = 0;
@@ -34,22 +34,22 @@ namespace A
             {
                 if (lowerCount == 0)
                 {
-                    return YZV.J;
+                    return LetterCasing.J;
                 }
                 if (startsUpper && upperCount == 1)
                 {
-                    return YZV.W;
+                    return LetterCasing.W;
                 }
-                return YZV.U;
+                return LetterCasing.U;
             }
-            return YZV.K;
+            return LetterCasing.K;
         }
 
         /// <summary>
         /// Applies a casing class back onto text. U is lowered like K, so mixed casing is not kept.
         /// V and any unknown value return the text unchanged.
         /// </summary>
-        public static string K(this string text, YZV casing)
+        public static string K(this string text, LetterCasing casing)
         {
             if (string.IsNullOrEmpty(text))
             {
@@ -59,12 +59,12 @@ namespace A
             {
             default:
                 return text;
-            case YZV.K:
-            case YZV.U:
+            case LetterCasing.K:
+            case LetterCasing.U:
                 return text.ToLowerInvariant();
-            case YZV.J:
+            case LetterCasing.J:
                 return text.ToUpperInvariant();
-            case YZV.W:
+            case LetterCasing.W:
                 // The first character is uppercased using the current culture, while the rest is
                 // lowered invariantly.
                 return char.ToUpper(text[0]) + text.Substring(1).ToLowerInvariant();

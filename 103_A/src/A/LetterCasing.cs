@@ -3,7 +3,7 @@ namespace A;
 /// <summary>
 /// Internal enumeration with five members.
 /// </summary>
-internal enum YZV
+internal enum LetterCasing
 {
     V,
     K,
