@@ -7,7 +7,7 @@ using IxvoTran.Spreadsheet.Wpf;
 namespace A
 {
     // Represents default action within the Worksheet.
-    class DefaultCellInteraction : NZV
+    class DefaultCellInteraction : SelectionBaseInteraction
     {
         #region Event listeners
 

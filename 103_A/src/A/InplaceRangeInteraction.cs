@@ -4,7 +4,7 @@ namespace A {
 	using F;
 	
 	// Modifies (drag) the range referenced while editing a formula.
-	internal class InplaceRangeInteraction : NZV
+	internal class InplaceRangeInteraction : SelectionBaseInteraction
 	{
 		protected internal InplaceRangeInteraction(IxvoTran.Spreadsheet.Wpf.WorkbookView view, VDV worksheetView, 
 			IxvoTran.Spreadsheet.Wpf.Cell cell) : base(view, worksheetView, cell)

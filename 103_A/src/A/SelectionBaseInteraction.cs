@@ -6,9 +6,9 @@ using IxvoTran.Spreadsheet.Wpf;
 namespace A
 {
     // Represents default action within the Worksheet.
-    internal abstract class NZV : RKV
+    internal abstract class SelectionBaseInteraction : RKV
     {
-        protected NZV(WorkbookView workbookView, VDV view, Cell origin) : 
+        protected SelectionBaseInteraction(WorkbookView workbookView, VDV view, Cell origin) : 
             base(workbookView, view)
         {
             this.mouseDownCell = origin;
