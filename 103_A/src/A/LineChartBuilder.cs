@@ -11,9 +11,9 @@ namespace A;
 /// Line-chart series builder that adds scatter markers to line series for chart types that carry
 /// marks.
 /// </summary>
-internal class JMV : YWV
+internal class LineChartBuilder : YWV
 {
-    public JMV(Chart V) : base(V)
+    public LineChartBuilder(Chart V) : base(V)
     {
     }
 
