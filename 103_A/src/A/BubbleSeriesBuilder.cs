@@ -5,9 +5,9 @@ using System.Windows.Documents;
 
 namespace         A
 {
-    internal class VIP : CIP
+    internal class BubbleSeriesBuilder : CIP
     {
-        public VIP(Chart chart) : base(chart)
+        public BubbleSeriesBuilder(Chart chart) : base(chart)
         {
         }
 
