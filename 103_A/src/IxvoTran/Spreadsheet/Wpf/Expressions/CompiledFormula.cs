@@ -20,7 +20,7 @@ namespace IxvoTran.Spreadsheet.Wpf.Expressions
 
         public CompiledFormula(TUD syntax, IFormatProvider formatProvider)
         {
-            MUD builder = new MUD(formatProvider);
+            ParseTreeExtractor builder = new ParseTreeExtractor(formatProvider);
             syntax.U(builder);
 
             this.tree = builder.Tree;

@@ -8,14 +8,14 @@ namespace A
     /// <summary>
     /// Visits parse tree nodes and builds the corresponding object tree.
     /// </summary>
-    internal class MUD : WLD<TUD>
+    internal class ParseTreeExtractor : WLD<TUD>
     {
         #region Constructors
         /// <summary>
         /// Constructs a ParseTreeExtractor instance.
         /// </summary>
         /// <param name="formatProvider">Format provider to use when parsing the expression.</param>
-        public MUD(IFormatProvider formatProvider)
+        public ParseTreeExtractor(IFormatProvider formatProvider)
         {
             this.parents = new Stack<FormulaTreeNode>();
             this.formatProvider = formatProvider;
