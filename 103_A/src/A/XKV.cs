@@ -12,7 +12,7 @@ namespace A
         #region Fields
 
         private IEnumerable<QQV> deletedCells;
-        private IEnumerable<QZV> deletedRows;
+        private IEnumerable<RowColumnHeaderInfo> deletedRows;
         /// <summary>
         /// The lists are stored by reference, not copied, so the code that raises the event must
         /// not clear or reuse them afterwards. Later changes to them would alter what an undo
@@ -38,7 +38,7 @@ namespace A
         public RowsDeletedEventArgs(int oldModifiedRow, 
             int oldModifiedColumn, 
             IEnumerable<QQV> deletedCells, 
-            IEnumerable<QZV> deletedRows,
+            IEnumerable<RowColumnHeaderInfo> deletedRows,
             List<IxvoTran.Spreadsheet.Wpf.Pair<QQV, object>> originalCellData,
             List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.InteractiveObject, object>> originalObjectData,
             List<IxvoTran.Spreadsheet.Wpf.Pair<IxvoTran.Spreadsheet.Wpf.CellRange, IxvoTran.Spreadsheet.Wpf.CellRef>> originalMergedCellData,
@@ -74,7 +74,7 @@ namespace A
             }
         }
 
-        public IEnumerable<QZV> DeletedRows
+        public IEnumerable<RowColumnHeaderInfo> DeletedRows
         {
             get 
             {

@@ -7,14 +7,14 @@ namespace A
     /// Ordering compares Index only, so two items with the same Index sort as equal even if their
     /// other values differ.
     /// </summary>
-    internal class QZV : IComparable<QZV>
+    internal class RowColumnHeaderInfo : IComparable<RowColumnHeaderInfo>
     {
-        public QZV(int sheetIndex)
+        public RowColumnHeaderInfo(int sheetIndex)
         {
             this.Index = sheetIndex;
         }
 
-        public int CompareTo(QZV other)
+        public int CompareTo(RowColumnHeaderInfo other)
         {
             return Index.CompareTo(other.Index);
         }
