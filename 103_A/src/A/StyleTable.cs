@@ -10,7 +10,7 @@ namespace A
 	/// <summary>
 	/// Defines a style table.
 	/// </summary>
-	internal class LFZ
+	internal class StyleTable
 	{
 		private Worksheet worksheet;
 		private KOZ cells;
@@ -21,7 +21,7 @@ namespace A
 		/// Constructs a style table.
 		/// </summary>
 		/// <param name="worksheet">The worksheet owning the styles.</param>
-		public LFZ(Worksheet worksheet)
+		public StyleTable(Worksheet worksheet)
 		{
 			this.worksheet = worksheet;
 			cells = new KOZ(50);
@@ -1815,7 +1815,7 @@ namespace A
 		/// </summary>
 		private abstract class ConditionalFormatCollectionBase : IConditionalFormatCollection
 		{
-			private LFZ styles;
+			private StyleTable styles;
 			private StyleBase owner;
 			private LGZ rect;
 
@@ -1871,7 +1871,7 @@ namespace A
 			/// <param name="styles">The style table.</param>
 			/// <param name="owner">The range.</param>
 			/// <param name="rect">The rectangle of the range.</param>
-			protected ConditionalFormatCollectionBase(LFZ styles, StyleBase owner, LGZ rect)
+			protected ConditionalFormatCollectionBase(StyleTable styles, StyleBase owner, LGZ rect)
 			{
 				this.styles = styles;
 				this.owner = owner;
@@ -2074,7 +2074,7 @@ namespace A
 			/// <summary>
 			/// Gets the style table.
 			/// </summary>
-			protected LFZ Styles
+			protected StyleTable Styles
 			{
 				get { return styles; }
 			}
@@ -2093,7 +2093,7 @@ namespace A
 		/// </summary>
 		private class RangeConditionalFormats : ConditionalFormatCollectionBase
 		{
-			public RangeConditionalFormats(LFZ styles, StyleBase range, LGZ rect)
+			public RangeConditionalFormats(StyleTable styles, StyleBase range, LGZ rect)
 				: base(styles, range, rect)
 			{
 			}
@@ -2146,7 +2146,7 @@ namespace A
 		/// </summary>
 		private class RowConditionalFormats : ConditionalFormatCollectionBase
 		{
-			public RowConditionalFormats(LFZ styles, StyleBase range, LGZ rect)
+			public RowConditionalFormats(StyleTable styles, StyleBase range, LGZ rect)
 				: base(styles, range, rect)
 			{
 			}
@@ -2196,7 +2196,7 @@ namespace A
 		/// </summary>
 		private class ColumnConditionalFormats : ConditionalFormatCollectionBase
 		{
-			public ColumnConditionalFormats(LFZ styles, StyleBase range, LGZ rect)
+			public ColumnConditionalFormats(StyleTable styles, StyleBase range, LGZ rect)
 				: base(styles, range, rect)
 			{
 			}
@@ -2248,7 +2248,7 @@ namespace A
 		/// </summary>
 		private abstract class StyleBase : IStyle
 		{
-			private LFZ styles;
+			private StyleTable styles;
 			private LGZ rect;
 			private int id;
 			private int index;
@@ -2307,7 +2307,7 @@ namespace A
 			/// </summary>
 			protected abstract TCA DefaultStyle { get; }
 
-			protected StyleBase(LFZ styles, LGZ rect)
+			protected StyleBase(StyleTable styles, LGZ rect)
 			{
 				this.styles = styles;
 				this.rect = rect;
@@ -2694,7 +2694,7 @@ namespace A
 			/// <summary>
 			/// Gets the style table.
 			/// </summary>
-			protected LFZ Styles
+			protected StyleTable Styles
 			{
 				get { return styles; }
 			}
@@ -2713,7 +2713,7 @@ namespace A
 		/// </summary>
 		private class RangeStyle : StyleBase
 		{
-			public RangeStyle(LFZ styles, LGZ rect)
+			public RangeStyle(StyleTable styles, LGZ rect)
 				: base(styles, rect)
 			{
 			}
@@ -2794,7 +2794,7 @@ namespace A
 			/// <param name="styles">The style table.</param>
 			/// <param name="row">The row index.</param>
 			public RowStyle(
-				LFZ styles,
+				StyleTable styles,
 				int row) :
 				base(styles, LGZ.W(row, 0, row + 1, 1))
 			{
@@ -2807,7 +2807,7 @@ namespace A
 			/// <param name="row">The beginning of the row range.</param>
 			/// <param name="endRow">The end of the row range.</param>
 			public RowStyle(
-				LFZ styles,
+				StyleTable styles,
 				int row,
 				int endRow) :
 				base(styles, LGZ.W(row, 0, endRow + 1, 1))
@@ -2977,7 +2977,7 @@ namespace A
 			/// <param name="styles">The style table.</param>
 			/// <param name="column">The column index.</param>
 			public ColumnStyle(
-				LFZ styles,
+				StyleTable styles,
 				int column) :
 				base(styles, LGZ.W(column, 0, column + 1, 1))
 			{
@@ -2990,7 +2990,7 @@ namespace A
 			/// <param name="column">The column index.</param>
 			/// <param name="endColumn">The end of the column range.</param>
 			public ColumnStyle(
-				LFZ styles,
+				StyleTable styles,
 				int column,
 				int endColumn) :
 				base(styles, LGZ.W(column, 0, endColumn + 1, 1))
@@ -3158,7 +3158,7 @@ namespace A
 		/// </summary>
 		private abstract class ValidationBase : IValidation
 		{
-			private LFZ styles;
+			private StyleTable styles;
 			private StyleBase owner;
 			private LGZ rect;
 
@@ -3197,7 +3197,7 @@ namespace A
 			/// <param name="owner">The style of the validated range.</param>
 			/// <param name="rect">The range of the validation.</param>
 			protected ValidationBase(
-				LFZ styles,
+				StyleTable styles,
 				StyleBase owner,
 				LGZ rect
 			)
@@ -3594,7 +3594,7 @@ namespace A
 			/// <summary>
 			/// Gets the style table.
 			/// </summary>
-			protected LFZ Styles
+			protected StyleTable Styles
 			{
 				get { return styles; }
 			}
@@ -3614,7 +3614,7 @@ namespace A
 		private class RangeValidation : ValidationBase
 		{
 			public RangeValidation(
-				LFZ styles,
+				StyleTable styles,
 				StyleBase range,
 				LGZ rect)
 				: base(styles, range, rect)
@@ -3653,7 +3653,7 @@ namespace A
 		private class RowValidation : ValidationBase
 		{
 			public RowValidation(
-				LFZ styles,
+				StyleTable styles,
 				StyleBase range,
 				LGZ rect)
 				: base(styles, range, rect)
@@ -3692,7 +3692,7 @@ namespace A
 		private class ColumnValidation : ValidationBase
 		{
 			public ColumnValidation(
-				LFZ styles,
+				StyleTable styles,
 				StyleBase range,
 				LGZ rect)
 				: base(styles, range, rect)
