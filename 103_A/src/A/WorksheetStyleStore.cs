@@ -12,7 +12,7 @@ namespace A
     /// column styles. Every edit can report the spans it takes out and puts in through the removed
     /// and added sets, so that undo can restore them.
     /// </summary>
-    class OTV
+    class WorksheetStyleStore
     {
         Worksheet worksheet;
         /// <summary>
@@ -21,7 +21,7 @@ namespace A
         /// </summary>
         CoarseSpatialGrid cellStyles, rowStyles, columnStyles;
 
-        public OTV(Worksheet worksheet)
+        public WorksheetStyleStore(Worksheet worksheet)
         {
             this.worksheet = worksheet;
             this.cellStyles = new CoarseSpatialGrid(50);
@@ -1236,7 +1236,7 @@ namespace A
         abstract class ConditionalFormatsBase
             : IConditionalFormatCollection
         {
-            OTV styles;
+            WorksheetStyleStore styles;
             StyleBase owner;
             YCV rect;
 
@@ -1250,7 +1250,7 @@ namespace A
             protected abstract void RecordUndo(HashSet<WCV> removed, HashSet<WCV> added);
             protected abstract void OnChanged();
 
-            protected ConditionalFormatsBase(OTV styles, StyleBase owner, YCV rect)
+            protected ConditionalFormatsBase(WorksheetStyleStore styles, StyleBase owner, YCV rect)
             {
                 this.styles = styles;
                 this.owner = owner;
@@ -1425,7 +1425,7 @@ namespace A
                 }
             }
 
-            protected OTV Styles
+            protected WorksheetStyleStore Styles
             {
                 get
                 {
@@ -1445,7 +1445,7 @@ namespace A
         class CellConditionalFormats
             : ConditionalFormatsBase
         {
-            public CellConditionalFormats(OTV styles, StyleBase owner, YCV rect)
+            public CellConditionalFormats(WorksheetStyleStore styles, StyleBase owner, YCV rect)
                 : base(styles, owner, rect)
             {
             }
@@ -1483,7 +1483,7 @@ namespace A
         class RowConditionalFormats
             : ConditionalFormatsBase
         {
-            public RowConditionalFormats(OTV styles, StyleBase owner, YCV rect)
+            public RowConditionalFormats(WorksheetStyleStore styles, StyleBase owner, YCV rect)
                 : base(styles, owner, rect)
             {
             }
@@ -1522,7 +1522,7 @@ namespace A
         class ColumnConditionalFormats
             : ConditionalFormatsBase
         {
-            public ColumnConditionalFormats(OTV styles, StyleBase owner, YCV rect)
+            public ColumnConditionalFormats(WorksheetStyleStore styles, StyleBase owner, YCV rect)
                 : base(styles, owner, rect)
             {
             }
@@ -1566,7 +1566,7 @@ namespace A
         abstract class StyleBase : IStyle
         {
             int id, index;
-            OTV styles;
+            WorksheetStyleStore styles;
             YCV rect;
 
             protected abstract void Update(Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added);
@@ -1592,7 +1592,7 @@ namespace A
 
             protected abstract Style DefaultStyle { get; }
 
-            protected StyleBase(OTV styles, YCV rect)
+            protected StyleBase(WorksheetStyleStore styles, YCV rect)
             {
                 this.styles = styles;
                 this.rect = rect;
@@ -2189,7 +2189,7 @@ namespace A
                 }
             }
 
-            protected OTV Styles
+            protected WorksheetStyleStore Styles
             {
                 get
                 {
@@ -2209,7 +2209,7 @@ namespace A
         class CellStyle
             : StyleBase
         {
-            public CellStyle(OTV styles, YCV rect)
+            public CellStyle(WorksheetStyleStore styles, YCV rect)
                 : base(styles, rect)
             {
             }
@@ -2298,12 +2298,12 @@ namespace A
             /// <summary>
             /// A single row is stored as the one-wide band row..row+1 on X.
             /// </summary>
-            public RowStyle(OTV styles, int row)
+            public RowStyle(WorksheetStyleStore styles, int row)
                 : base(styles, YCV.O(row, 0, row + 1, 1))
             {
             }
 
-            public RowStyle(OTV styles, int firstRow, int lastRow)
+            public RowStyle(WorksheetStyleStore styles, int firstRow, int lastRow)
                 : base(styles, YCV.O(firstRow, 0, lastRow + 1, 1))
             {
             }
@@ -2455,12 +2455,12 @@ namespace A
             : StyleBase
             , IColumnStyle
         {
-            public ColumnStyle(OTV styles, int column)
+            public ColumnStyle(WorksheetStyleStore styles, int column)
                 : base(styles, YCV.O(column, 0, column + 1, 1))
             {
             }
 
-            public ColumnStyle(OTV styles, int firstColumn, int lastColumn)
+            public ColumnStyle(WorksheetStyleStore styles, int firstColumn, int lastColumn)
                 : base(styles, YCV.O(firstColumn, 0, lastColumn + 1, 1))
             {
             }
@@ -2611,7 +2611,7 @@ namespace A
         /// </summary>
         abstract class ValidationBase : IValidation
         {
-            OTV styles;
+            WorksheetStyleStore styles;
             StyleBase owner;
             YCV rect;
 
@@ -2625,7 +2625,7 @@ namespace A
 
             protected abstract void RecordUndo(HashSet<WCV> removed, HashSet<WCV> added);
 
-            protected ValidationBase(OTV styles, StyleBase owner, YCV rect)
+            protected ValidationBase(WorksheetStyleStore styles, StyleBase owner, YCV rect)
             {
                 this.styles = styles;
                 this.owner = owner;
@@ -3038,7 +3038,7 @@ namespace A
                 }
             }
 
-            protected OTV Styles
+            protected WorksheetStyleStore Styles
             {
                 get
                 {
@@ -3059,7 +3059,7 @@ namespace A
         class CellValidation
             : ValidationBase
         {
-            public CellValidation(OTV styles, StyleBase owner, YCV rect)
+            public CellValidation(WorksheetStyleStore styles, StyleBase owner, YCV rect)
                 : base(styles, owner, rect)
             {
             }
@@ -3093,7 +3093,7 @@ namespace A
         class RowValidation
             : ValidationBase
         {
-            public RowValidation(OTV styles, StyleBase owner, YCV rect)
+            public RowValidation(WorksheetStyleStore styles, StyleBase owner, YCV rect)
                 : base(styles, owner, rect)
             {
             }
@@ -3127,7 +3127,7 @@ namespace A
         class ColumnValidation
             : ValidationBase
         {
-            public ColumnValidation(OTV styles, StyleBase owner, YCV rect)
+            public ColumnValidation(WorksheetStyleStore styles, StyleBase owner, YCV rect)
                 : base(styles, owner, rect)
             {
             }
