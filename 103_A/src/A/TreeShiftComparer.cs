@@ -7,9 +7,9 @@ using IxvoTran.Spreadsheet.Wpf.Expressions;
 
 namespace A
 {
-    internal class DIP
+    internal class TreeShiftComparer
     {
-        public DIP()
+        public TreeShiftComparer()
         {
         }
         /// <summary>
@@ -18,7 +18,7 @@ namespace A
         /// </summary>
         public bool P(NJP first, NJP second)
         {
-            OIP<int> offset = null;
+            TreeShift<int> offset = null;
             return Match(first, second, ref offset);
         }
         /// <summary>
@@ -26,9 +26,9 @@ namespace A
         /// the trees do not match, or that they matched without a reference pair that set the
         /// offset.
         /// </summary>
-        public OIP<int> O(NJP first, NJP second)
+        public TreeShift<int> O(NJP first, NJP second)
         {
-            OIP<int> result = null;
+            TreeShift<int> result = null;
             Match(first, second, ref result);
             return result;
         }
@@ -37,7 +37,7 @@ namespace A
         /// across the whole walk, so every reference pair must agree on one (dx, dy). On any
         /// mismatch it is set back to null and false is returned.
         /// </summary>
-        private bool Match(NJP first, NJP second, ref OIP<int> offset)
+        private bool Match(NJP first, NJP second, ref TreeShift<int> offset)
         {
             // Nodes of different runtime types never match, so the casts of second below are
             // always to the same type as first.
@@ -68,7 +68,7 @@ namespace A
                     int dx = secondRef.Left - firstRef.Left;
                     int dy = secondRef.Top - firstRef.Top;
                     if (offset == null)
-                        offset = new OIP<int>(dx, dy);
+                        offset = new TreeShift<int>(dx, dy);
                     else if (offset.DX != dx || offset.DY != dy)
                     {
                         offset = null;
@@ -159,14 +159,14 @@ namespace A
     /// <summary>
     /// A pair of horizontal and vertical deltas.
     /// </summary>
-    internal class OIP<T0>
+    internal class TreeShift<T0>
     {
         private T0 dx;
         private T0 dy;
-        public OIP()
+        public TreeShift()
         {
         }
-        public OIP(T0 dx, T0 dy)
+        public TreeShift(T0 dx, T0 dy)
         {
             DX = dx;
             DY = dy;
@@ -187,9 +187,9 @@ namespace A
     /// back to itself through node.LY(this) for the default walk. Subclasses override the overloads
     /// to act on specific node kinds.
     /// </summary>
-    internal abstract class KIP
+    internal abstract class TreeNodeVisitor
     {
-        protected KIP()
+        protected TreeNodeVisitor()
         {
         }
         protected virtual void OY(NJP node)
@@ -233,7 +233,7 @@ namespace A
     /// Collects the cell references and identifiers a formula uses, and flags whether any function
     /// in it is volatile, dynamic or custom.
     /// </summary>
-    internal class CIP : KIP
+    internal class TreeDependencyCollector : TreeNodeVisitor
     {
         private Stack<NJP> path;
         private HashSet<CellRef> dependencies;
@@ -241,7 +241,7 @@ namespace A
         private bool isVolatile;
         private bool isDynamic;
         private bool isCustom;
-        public CIP()
+        public TreeDependencyCollector()
         {
             path = new Stack<NJP>();
             dependencies = new HashSet<CellRef>();
@@ -323,12 +323,12 @@ namespace A
     /// Rewrites every cell reference through the given transform, in place, after visiting the
     /// node's children. It records the resulting references and whether any of them changed.
     /// </summary>
-    internal class LIP : KIP
+    internal class TreeReferenceTranslator : TreeNodeVisitor
     {
         private Func<CellRef, CellRef> transform;
         private HashSet<CellRef> dependencies;
         private bool causedChanges;
-        public LIP(Func<CellRef, CellRef> transform)
+        public TreeReferenceTranslator(Func<CellRef, CellRef> transform)
         {
             this.transform = transform;
             dependencies = new HashSet<CellRef>();
@@ -360,12 +360,12 @@ namespace A
     /// Turns an expression tree back into formula text, using the number format of the given
     /// provider.
     /// </summary>
-    internal class BIP : KIP
+    internal class TreeFormulaPrinter : TreeNodeVisitor
     {
         private StringBuilder builder;
         private IFormatProvider formatProvider;
         private string argumentSeparator;
-        public BIP(IFormatProvider formatProvider)
+        public TreeFormulaPrinter(IFormatProvider formatProvider)
         {
             this.formatProvider = formatProvider;
             builder = new StringBuilder();
