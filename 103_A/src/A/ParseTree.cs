@@ -11,20 +11,20 @@ namespace A
     /// Expression node for a binary operator; it evaluates its two children and applies the stored
     /// operator either to single values or element by element to arrays.
     /// </summary>
-    internal class ETF : IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode
+    internal class BinaryOperatorExpression : IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode
     {
         private QTF operation;
-        public ETF(QTF op)
+        public BinaryOperatorExpression(QTF op)
         {
             operation = op;
         }
 
         protected override IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode Create()
         {
-            return new ETF(operation);
+            return new BinaryOperatorExpression(operation);
         }
 
-        internal override void MM(CTF visitor)
+        internal override void MM(ExpressionVisitorBase visitor)
         {
             visitor.VM(this);
         }
@@ -159,20 +159,20 @@ namespace A
     /// Expression node for a unary operator; one operator kind is written after its operand, the
     /// others before it.
     /// </summary>
-    internal class BTF : IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode
+    internal class UnaryOperatorExpression : IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode
     {
         private PTF operation;
-        public BTF(PTF op)
+        public UnaryOperatorExpression(PTF op)
         {
             operation = op;
         }
 
         protected override IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode Create()
         {
-            return new BTF(operation);
+            return new UnaryOperatorExpression(operation);
         }
 
-        internal override void MM(CTF visitor)
+        internal override void MM(ExpressionVisitorBase visitor)
         {
             visitor.UM(this);
         }
@@ -243,18 +243,18 @@ namespace A
     /// <summary>
     /// Expression node for an empty argument; it evaluates to null and writes no text.
     /// </summary>
-    internal class VTF : IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode
+    internal class EmptyArgumentExpression : IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode
     {
-        public VTF()
+        public EmptyArgumentExpression()
         {
         }
 
         protected override IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode Create()
         {
-            return new VTF();
+            return new EmptyArgumentExpression();
         }
 
-        internal override void MM(CTF visitor)
+        internal override void MM(ExpressionVisitorBase visitor)
         {
             visitor.XM(this);
         }
@@ -269,11 +269,11 @@ namespace A
     /// Expression node for a function call. The name is kept both as written, for writing the
     /// formula back to text, and upper-cased, for lookup and comparison.
     /// </summary>
-    internal class UTF : IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode
+    internal class FunctionCallExpression : IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode
     {
         private string originalName;
         private string name;
-        public UTF(string text)
+        public FunctionCallExpression(string text)
         {
             originalName = text;
             name = text.ToUpper();
@@ -283,10 +283,10 @@ namespace A
         {
             // The copy is built from the upper-cased name, so a copied node's original spelling
             // becomes the upper-cased form.
-            return new UTF(name);
+            return new FunctionCallExpression(name);
         }
 
-        internal override void MM(CTF visitor)
+        internal override void MM(ExpressionVisitorBase visitor)
         {
             visitor.TM(this);
         }
@@ -346,12 +346,12 @@ namespace A
         }
     }
 
-    internal class XTF : EGF<IxvoTran.Spreadsheet.Wpf.Expressions.ParseTreeNode>
+    internal class ExpressionTreeWalker : EGF<IxvoTran.Spreadsheet.Wpf.Expressions.ParseTreeNode>
     {
         private System.Collections.Generic.Stack<IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode> parents;
         private IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode current;
         private System.IFormatProvider formatProvider;
-        public XTF(System.IFormatProvider provider)
+        public ExpressionTreeWalker(System.IFormatProvider provider)
         {
             parents = new System.Collections.Generic.Stack<IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode>();
             formatProvider = provider;
@@ -370,13 +370,13 @@ namespace A
             // A null parse node stands for an omitted argument and becomes an empty node with no
             // children.
             if (node == null) {
-                expression = new VTF();
+                expression = new EmptyArgumentExpression();
                 skipChildren = true;
             }
             else {
                 switch (node.Token.Type) {
                     case FGF.PM:
-                        expression = new UTF(node.Token.Text);
+                        expression = new FunctionCallExpression(node.Token.Text);
                         break;
                     case FGF.YM:
                         expression = new ATF(new IxvoTran.Spreadsheet.Wpf.CellRef(node.Token.Text));
@@ -420,58 +420,58 @@ namespace A
                         expression = new FTF(node.Token.Text);
                         break;
                     case FGF.IM:
-                        expression = new ETF(QTF.P);
+                        expression = new BinaryOperatorExpression(QTF.P);
                         break;
                     case FGF.DM:
-                        expression = new ETF(QTF.V);
+                        expression = new BinaryOperatorExpression(QTF.V);
                         break;
                     case FGF.OM:
-                        expression = new ETF(QTF.U);
+                        expression = new BinaryOperatorExpression(QTF.U);
                         break;
                     case FGF.NM:
-                        expression = new ETF(QTF.K);
+                        expression = new BinaryOperatorExpression(QTF.K);
                         break;
                     case FGF.JM:
-                        expression = new ETF(QTF.I);
+                        expression = new BinaryOperatorExpression(QTF.I);
                         break;
                     case FGF.ZM:
-                        expression = new ETF(QTF.O);
+                        expression = new BinaryOperatorExpression(QTF.O);
                         break;
                     case FGF.SM:
-                        expression = new ETF(QTF.W);
+                        expression = new BinaryOperatorExpression(QTF.W);
                         break;
                     case FGF.KM:
-                        expression = new ETF(QTF.J);
+                        expression = new BinaryOperatorExpression(QTF.J);
                         break;
                     case FGF.WM:
-                        expression = new ETF(QTF.AM);
+                        expression = new BinaryOperatorExpression(QTF.AM);
                         break;
                     case FGF.TM:
-                        expression = new ETF(QTF.YM);
+                        expression = new BinaryOperatorExpression(QTF.YM);
                         break;
                     case FGF.GM:
-                        expression = new ETF(QTF.EM);
+                        expression = new BinaryOperatorExpression(QTF.EM);
                         break;
                     // The same token means a unary operator when it has one child and a binary one
                     // when it has two.
                     case FGF.CM:
                         if (node.Children.Count == 1) {
-                            expression = new BTF(PTF.P);
+                            expression = new UnaryOperatorExpression(PTF.P);
                         }
                         else {
-                            expression = new ETF(QTF.MM);
+                            expression = new BinaryOperatorExpression(QTF.MM);
                         }
                         break;
                     case FGF.RM:
                         if (node.Children.Count == 1) {
-                            expression = new BTF(PTF.V);
+                            expression = new UnaryOperatorExpression(PTF.V);
                         }
                         else {
-                            expression = new ETF(QTF.FM);
+                            expression = new BinaryOperatorExpression(QTF.FM);
                         }
                         break;
                     case FGF.LM:
-                        expression = new BTF(PTF.U);
+                        expression = new UnaryOperatorExpression(PTF.U);
                         break;
                     // Array literal: each child is a row, and the width is taken from the first
                     // row; an empty literal gives 0x0.
@@ -530,15 +530,15 @@ namespace A
     /// Checks whether two expression trees are the same apart from a constant shift of every cell
     /// reference, as when a formula is copied to another cell.
     /// </summary>
-    internal class TTF
+    internal class ExpressionCopyComparer
     {
-        public TTF()
+        public ExpressionCopyComparer()
         {
         }
 
         public bool P(IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode first, IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode second)
         {
-            GTF<int> offset = null;
+            ExpressionShift<int> offset = null;
             return Compare(first, second, ref offset);
         }
 
@@ -546,14 +546,14 @@ namespace A
         /// Returns the common shift of references, or null when the trees differ or neither
         /// contains a reference that differs.
         /// </summary>
-        public GTF<int> V(IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode first, IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode second)
+        public ExpressionShift<int> V(IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode first, IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode second)
         {
-            GTF<int> offset = null;
+            ExpressionShift<int> offset = null;
             Compare(first, second, ref offset);
             return offset;
         }
 
-        private bool Compare(IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode first, IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode second, ref GTF<int> offset)
+        private bool Compare(IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode first, IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode second, ref ExpressionShift<int> offset)
         {
             // Any mismatch resets the offset to null, so a failed comparison never reports a
             // partial shift.
@@ -575,7 +575,7 @@ namespace A
                     int dx = secondRef.Left - firstRef.Left;
                     int dy = secondRef.Top - firstRef.Top;
                     if (offset == null) {
-                        offset = new GTF<int>(dx, dy);
+                        offset = new ExpressionShift<int>(dx, dy);
                     }
                     else if (offset.DX != dx || offset.DY != dy) {
                         offset = null;
@@ -601,27 +601,27 @@ namespace A
             }
             else if (first is YTF) {
             }
-            else if (first is ETF) {
-                ETF firstBinary = (ETF)first;
-                ETF secondBinary = (ETF)second;
+            else if (first is BinaryOperatorExpression) {
+                BinaryOperatorExpression firstBinary = (BinaryOperatorExpression)first;
+                BinaryOperatorExpression secondBinary = (BinaryOperatorExpression)second;
                 if (firstBinary.Op != secondBinary.Op) {
                     offset = null;
                     return false;
                 }
             }
-            else if (first is BTF) {
-                BTF firstUnary = (BTF)first;
-                BTF secondUnary = (BTF)second;
+            else if (first is UnaryOperatorExpression) {
+                UnaryOperatorExpression firstUnary = (UnaryOperatorExpression)first;
+                UnaryOperatorExpression secondUnary = (UnaryOperatorExpression)second;
                 if (firstUnary.Op != secondUnary.Op) {
                     offset = null;
                     return false;
                 }
             }
-            else if (first is VTF) {
+            else if (first is EmptyArgumentExpression) {
             }
-            else if (first is UTF) {
-                UTF firstFunction = (UTF)first;
-                UTF secondFunction = (UTF)second;
+            else if (first is FunctionCallExpression) {
+                FunctionCallExpression firstFunction = (FunctionCallExpression)first;
+                FunctionCallExpression secondFunction = (FunctionCallExpression)second;
                 // Names are compared in their upper-cased form, so a difference only in case still
                 // matches.
                 if (firstFunction.Name != secondFunction.Name) {
@@ -643,15 +643,15 @@ namespace A
         }
     }
 
-    internal class GTF<T0>
+    internal class ExpressionShift<T0>
     {
         private T0 dx;
         private T0 dy;
-        public GTF()
+        public ExpressionShift()
         {
         }
 
-        public GTF(T0 dx, T0 dy)
+        public ExpressionShift(T0 dx, T0 dy)
         {
             DX = dx;
             DY = dy;
@@ -686,9 +686,9 @@ namespace A
     /// Visitor over expression nodes. By default each visit method hands the node to FM, which is
     /// expected to walk its children with this visitor.
     /// </summary>
-    internal abstract class CTF
+    internal abstract class ExpressionVisitorBase
     {
-        protected CTF()
+        protected ExpressionVisitorBase()
         {
         }
 
@@ -717,22 +717,22 @@ namespace A
             YM(node);
         }
 
-        public virtual void VM(ETF node)
+        public virtual void VM(BinaryOperatorExpression node)
         {
             YM(node);
         }
 
-        public virtual void UM(BTF node)
+        public virtual void UM(UnaryOperatorExpression node)
         {
             YM(node);
         }
 
-        public virtual void XM(VTF node)
+        public virtual void XM(EmptyArgumentExpression node)
         {
             YM(node);
         }
 
-        public virtual void TM(UTF node)
+        public virtual void TM(FunctionCallExpression node)
         {
             YM(node);
         }
@@ -742,7 +742,7 @@ namespace A
     /// Gathers the cell references and names a formula depends on, and whether it calls volatile,
     /// dynamic or custom functions.
     /// </summary>
-    internal class RTF : CTF
+    internal class ExpressionDependencyCollector : ExpressionVisitorBase
     {
         private Stack<IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode> path;
         private HashSet<IxvoTran.Spreadsheet.Wpf.CellRef> dependencies;
@@ -750,7 +750,7 @@ namespace A
         private bool isVolatile;
         private bool isDynamic;
         private bool isCustom;
-        public RTF()
+        public ExpressionDependencyCollector()
         {
             path = new System.Collections.Generic.Stack<IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode>();
             dependencies = new System.Collections.Generic.HashSet<IxvoTran.Spreadsheet.Wpf.CellRef>();
@@ -776,7 +776,7 @@ namespace A
             base.EM(node);
             // A reference inside a function for which BM holds is not recorded as a dependency.
             foreach (IxvoTran.Spreadsheet.Wpf.Expressions.ExpressionTreeNode ancestor in path) {
-                UTF function = ancestor as UTF;
+                FunctionCallExpression function = ancestor as FunctionCallExpression;
                 if (function != null && function.BM()) {
                     return;
                 }
@@ -790,7 +790,7 @@ namespace A
             identifiers.Add(node.Identifier);
         }
 
-        public override void TM(UTF node)
+        public override void TM(FunctionCallExpression node)
         {
             base.TM(node);
             if (node.PM()) {
@@ -849,12 +849,12 @@ namespace A
     /// Rewrites every cell reference with the given function, records the rewritten references, and
     /// notes whether any of them changed.
     /// </summary>
-    internal class KTF : CTF
+    internal class ExpressionReferenceTranslator : ExpressionVisitorBase
     {
         private Func<IxvoTran.Spreadsheet.Wpf.CellRef, IxvoTran.Spreadsheet.Wpf.CellRef> transform;
         private HashSet<IxvoTran.Spreadsheet.Wpf.CellRef> dependencies;
         private bool causedChanges;
-        public KTF(Func<IxvoTran.Spreadsheet.Wpf.CellRef, IxvoTran.Spreadsheet.Wpf.CellRef> transform)
+        public ExpressionReferenceTranslator(Func<IxvoTran.Spreadsheet.Wpf.CellRef, IxvoTran.Spreadsheet.Wpf.CellRef> transform)
         {
             this.transform = transform;
             dependencies = new System.Collections.Generic.HashSet<IxvoTran.Spreadsheet.Wpf.CellRef>();
@@ -894,12 +894,12 @@ namespace A
     /// Writes an expression tree back to formula text, restoring parentheses from the Enclosed flag
     /// of each node.
     /// </summary>
-    internal class ITF : CTF
+    internal class ExpressionTextWriter : ExpressionVisitorBase
     {
         private System.Text.StringBuilder builder;
         private System.IFormatProvider formatProvider;
         private string separator;
-        public ITF(System.IFormatProvider provider)
+        public ExpressionTextWriter(System.IFormatProvider provider)
         {
             formatProvider = provider;
             builder = new System.Text.StringBuilder();
@@ -963,7 +963,7 @@ namespace A
             CloseParenthesis(node);
         }
 
-        public override void VM(ETF node)
+        public override void VM(BinaryOperatorExpression node)
         {
             OpenParenthesis(node);
             node.Children[0].MM(this);
@@ -1012,7 +1012,7 @@ namespace A
             CloseParenthesis(node);
         }
 
-        public override void UM(BTF node)
+        public override void UM(UnaryOperatorExpression node)
         {
             OpenParenthesis(node);
             // A postfix operator writes its operand first and then the symbol; prefix operators
@@ -1040,11 +1040,11 @@ namespace A
         /// <summary>
         /// An empty argument writes nothing, leaving only the separators around it.
         /// </summary>
-        public override void XM(VTF node)
+        public override void XM(EmptyArgumentExpression node)
         {
         }
 
-        public override void TM(UTF node)
+        public override void TM(FunctionCallExpression node)
         {
             OpenParenthesis(node);
             // The original spelling of the function name is written, not the upper-cased lookup
@@ -1088,10 +1088,10 @@ namespace A
     /// Supplies function help read from an XML resource embedded in this assembly and loaded once
     /// on construction.
     /// </summary>
-    internal class LTF : IxvoTran.Spreadsheet.Wpf.Expressions.IInformationProvider
+    internal class EmbeddedFunctionHelpProvider : IxvoTran.Spreadsheet.Wpf.Expressions.IInformationProvider
     {
         private IxvoTran.Spreadsheet.Wpf.Expressions.XmlInformationProvider provider;
-        public LTF()
+        public EmbeddedFunctionHelpProvider()
         {
             System.IO.Stream stream = GetType().Assembly.GetManifestResourceStream(LCF.V(50630));
             try {
@@ -1128,17 +1128,17 @@ namespace A
     /// Help entry for one function: its summary, an example, whether it aggregates, and its
     /// parameters in order.
     /// </summary>
-    internal class ZTF
+    internal class FunctionHelpEntry
     {
         private string name;
         private string summary;
         private string example;
         private bool isAggregate;
-        private IList<NTF> parameters;
-        public ZTF(string name)
+        private IList<FunctionParameterHelp> parameters;
+        public FunctionHelpEntry(string name)
         {
             Name = name;
-            Parameters = new List<NTF>();
+            Parameters = new List<FunctionParameterHelp>();
         }
 
         public string Name
@@ -1189,7 +1189,7 @@ namespace A
             }
         }
 
-        public IList<NTF> Parameters
+        public IList<FunctionParameterHelp> Parameters
         {
             get
             {
@@ -1206,13 +1206,13 @@ namespace A
     /// Help entry for one function parameter, including whether it is optional and whether it
     /// starts a repeating group.
     /// </summary>
-    internal class NTF
+    internal class FunctionParameterHelp
     {
         private string name;
         private string summary;
         private bool isOptional;
         private bool isSequenceStart;
-        public NTF(string name)
+        public FunctionParameterHelp(string name)
         {
             Name = name;
         }
