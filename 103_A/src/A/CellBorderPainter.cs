@@ -7,7 +7,7 @@ namespace A
 	using System.Windows;
 	using System.Windows.Media;
 
-	internal class LNG : SIH
+	internal class CellBorderPainter : SIH
 	{
 		private class BorderEdge
 		{
@@ -854,16 +854,16 @@ namespace A
 	/// Case-insensitive string comparer bound to one culture; with no culture given it uses the
 	/// invariant culture.
 	/// </summary>
-	internal class ENG : IEqualityComparer<string>
+	internal class CultureNoCaseComparer : IEqualityComparer<string>
 	{
 		private CultureInfo culture;
 
-		public ENG()
+		public CultureNoCaseComparer()
 			: this(CultureInfo.InvariantCulture)
 		{
 		}
 
-		public ENG(CultureInfo culture)
+		public CultureNoCaseComparer(CultureInfo culture)
 		{
 			this.culture = culture;
 		}
