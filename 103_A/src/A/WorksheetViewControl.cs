@@ -23,7 +23,7 @@ namespace A
 		private Spreadsheet.Wpf.WorkbookView workbookView;
 		private Spreadsheet.Wpf.Worksheet worksheet;
 		private Grid root;
-		private SKA worksheetView;
+		private WorksheetCanvas worksheetView;
 		private SPA worksheetRowHeaders;
 		private NPA worksheetColumnHeaders;
 		private QGZ headersView;
@@ -111,7 +111,7 @@ namespace A
 
 			this.worksheetRowHeaders = new SPA();
 			this.worksheetColumnHeaders = new NPA();
-			this.worksheetView = new SKA();
+			this.worksheetView = new WorksheetCanvas();
 			this.cellBorders = new HOZ();
 			this.cellTexts = new XGZ();
 			this.headersView = new QGZ();

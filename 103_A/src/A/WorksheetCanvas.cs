@@ -25,7 +25,7 @@ namespace A
 	/// inner canvas. Row visuals are reused between layouts, and cells of merged ranges spanning
 	/// several rows are drawn on one shared TWA overlay.
 	/// </summary>
-	internal class SKA : Canvas
+	internal class WorksheetCanvas : Canvas
 	{
 		/// <summary>
 		/// Shared result for text that splits into no lines, so no array is allocated for empty
@@ -50,7 +50,7 @@ namespace A
 		/// Row visuals go into _gridCanvas. The corner indicator is added later to this canvas,
 		/// after _gridCanvas, so multi-row merges paint on top of the rows.
 		/// </summary>
-		public SKA()
+		public WorksheetCanvas()
 		{
 			_cachedGlyphInfos = new Dictionary<Typeface, Pair<GlyphTypeface,Dictionary<ushort,double>>>();
 			_gridCanvas = new Canvas();
