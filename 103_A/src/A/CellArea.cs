@@ -17,7 +17,7 @@ namespace A {
 	/// </remarks>
 	internal class CellArea
 	{
-		private YCV bounds;
+		private IntRectangle bounds;
 		private List<ScanLine> scanLines = new List<ScanLine>();
 
 		/// <summary>
@@ -101,8 +101,8 @@ namespace A {
 		public void Normalize()
 		{
 			// Bounds is cleared and then rebuilt from the remaining lines. If no lines remain it
-			// stays YCV.V.
-			Bounds = YCV.V;
+			// stays IntRectangle.V.
+			Bounds = IntRectangle.V;
 
 			foreach (ScanLine l in scanLines)
 				l.Flatten();
@@ -141,7 +141,7 @@ namespace A {
 				if (Bounds.IsEmpty)
 					Bounds = l.GetBounds();
 				else
-					Bounds = YCV.BQ(Bounds, l.GetBounds());
+					Bounds = IntRectangle.BQ(Bounds, l.GetBounds());
 			}
 		}
 
@@ -171,14 +171,14 @@ namespace A {
 				}
 			}
 
-			YCV cr = area.Bounds;
+			IntRectangle cr = area.Bounds;
 			int t = cr.Top;
 			int b = cr.Bottom;
 			if (t >= row) t = Math.Min(t + delta, maxRow - 1);
 			foreach (ScanLine scan in area2.ScanLines) t = Math.Min(t, scan.Rows.Start);
 			if (b >= row) b = Math.Min(b + delta, maxRow);
 
-			area2.Bounds = YCV.O(cr.Left, t, cr.Right, b);
+			area2.Bounds = IntRectangle.O(cr.Left, t, cr.Right, b);
 			area2.Data = area.Data;
 			return area2;
 		}
@@ -215,13 +215,13 @@ namespace A {
 				}
 			}
 
-			YCV cr = area.Bounds;
+			IntRectangle cr = area.Bounds;
 			int left = cr.Left;
 			int right = cr.Right;
 			if (left >= column) left = Math.Min(left + delta, maxCol - 1);
 			if (right >= column) right = Math.Min(right + delta, maxCol);
 
-			area2.Bounds = YCV.O(left, cr.Top, right, cr.Bottom);
+			area2.Bounds = IntRectangle.O(left, cr.Top, right, cr.Bottom);
 			area2.Data = area.Data;
 			return area2;
 		}
@@ -275,7 +275,7 @@ namespace A {
 				area2.ScanLines.Add(scan2);
 			}
 
-			YCV cr = area.Bounds;
+			IntRectangle cr = area.Bounds;
 			int t = cr.Top;
 			int b = cr.Bottom;
 			if (t >= row)
@@ -298,7 +298,7 @@ namespace A {
 			//Bounds invalid now, all deleted
 			if (b <= t) return null;
 
-			area2.Bounds = YCV.O(cr.Left, t, cr.Right, b);
+			area2.Bounds = IntRectangle.O(cr.Left, t, cr.Right, b);
 			area2.Data = area.Data;
 			return area2;
 		}
@@ -362,7 +362,7 @@ namespace A {
 			}
 
 
-			YCV cr = area.Bounds;
+			IntRectangle cr = area.Bounds;
 			int left = cr.Left;
 			int right = cr.Right;
 			if (left >= column)
@@ -384,7 +384,7 @@ namespace A {
 			//Bounds invalid now, all deleted
 			if (right <= left) return null;
 
-			area2.Bounds = YCV.O(left, cr.Top, right, cr.Bottom);
+			area2.Bounds = IntRectangle.O(left, cr.Top, right, cr.Bottom);
 			area2.Data = area.Data;
 			return area2;
 		}
@@ -519,7 +519,7 @@ namespace A {
 				}
 			}
 
-			YCV cr = Bounds;
+			IntRectangle cr = Bounds;
 			cr.MQ(columns, rows);
 			Bounds = cr;
 		}
@@ -527,7 +527,7 @@ namespace A {
 		/// <summary>
 		/// Deep copy of instance, displaced with the given values.
 		/// </summary>
-		public static CellArea OffsetCopy(CellArea area, int columns, int rows, YCV? maxBounds)
+		public static CellArea OffsetCopy(CellArea area, int columns, int rows, IntRectangle? maxBounds)
 		{
 			CellArea result = new CellArea();
 
@@ -561,7 +561,7 @@ namespace A {
 			result.Tag = area.Tag;
 			result.Data = area.Data;
 
-			YCV odisp = area.Bounds;
+			IntRectangle odisp = area.Bounds;
 			odisp.MQ(columns, rows);
 			result.Bounds = odisp;
 
@@ -632,7 +632,7 @@ namespace A {
 			List<ScanLine> result = new List<ScanLine>();
 
 			//Add the scan line above the area, spanning all columns
-			ScanLine preTop = ScanLine.FromRectangle(YCV.O(Int32.MinValue, Int32.MinValue, Int32.MaxValue, scanLines[0].Rows.Start));
+			ScanLine preTop = ScanLine.FromRectangle(IntRectangle.O(Int32.MinValue, Int32.MinValue, Int32.MaxValue, scanLines[0].Rows.Start));
 			result.Add(preTop);
 
 			foreach (ScanLine scanLine in scanLines)
@@ -640,7 +640,7 @@ namespace A {
 				//If there is an empty space between two scan lines, fill it with a full scan line
 				if (result.Last().Rows.End != scanLine.Rows.Start)
 				{
-					ScanLine scan = ScanLine.FromRectangle(YCV.O(Int32.MinValue, result.Last().Rows.End, Int32.MaxValue, scanLine.Rows.Start));
+					ScanLine scan = ScanLine.FromRectangle(IntRectangle.O(Int32.MinValue, result.Last().Rows.End, Int32.MaxValue, scanLine.Rows.Start));
 					result.Add(scan);
 				}
 
@@ -649,7 +649,7 @@ namespace A {
 			}
 
 			//And then add the last scan line, filling everything below the area
-			ScanLine last = ScanLine.FromRectangle(YCV.O(Int32.MinValue, scanLines.Last().Rows.End, Int32.MaxValue, Int32.MaxValue));
+			ScanLine last = ScanLine.FromRectangle(IntRectangle.O(Int32.MinValue, scanLines.Last().Rows.End, Int32.MaxValue, Int32.MaxValue));
 			result.Add(last);
 
 			return new CellArea { scanLines = result };
@@ -661,8 +661,8 @@ namespace A {
 		public bool HasSameShape(CellArea other)
 		{
 			CellArea self = this;
-			YCV td = self.Bounds;
-			YCV od = other.Bounds;
+			IntRectangle td = self.Bounds;
+			IntRectangle od = other.Bounds;
 
 			//Inflate both bounds by one, so that touching bounds intersect
 			td.NQ(1, 1);
@@ -753,7 +753,7 @@ namespace A {
 			CellArea self = this;
 
 			//If there's no overlap in the bounds, early out
-			YCV bounds = self.Bounds;
+			IntRectangle bounds = self.Bounds;
 			if (!bounds.DQ(other.Bounds))
 				return false;
 
@@ -818,7 +818,7 @@ namespace A {
 		/// Initializes the area to a single rectangle.
 		/// </summary>
 		/// <remarks>Deletes everything else</remarks>
-		public void SetRectangle(YCV rect)
+		public void SetRectangle(IntRectangle rect)
 		{
 			Bounds = rect;
 			scanLines.Clear();
@@ -867,7 +867,7 @@ namespace A {
 		/// Gets or sets bounding rectangle of the area (upper-left and lower-right coordinates).
 		/// Left and top are inclusive, right and bottom are exclusive.
 		/// </summary>
-		public YCV Bounds
+		public IntRectangle Bounds
 		{
 			get { return bounds; }
 			set { bounds = value; }
@@ -1144,7 +1144,7 @@ namespace A {
 		/// <summary>
 		/// Constructs a scan line that consists of one section.
 		/// </summary>
-		public static ScanLine FromRectangle(YCV rect)
+		public static ScanLine FromRectangle(IntRectangle rect)
 		{
 			return new ScanLine
 			{
@@ -1311,10 +1311,10 @@ namespace A {
 		/// <summary>
 		/// Creates a rectangle out of the scan line
 		/// </summary>
-		public YCV GetBounds()
+		public IntRectangle GetBounds()
 		{
 			// Assumes Cuts is not empty and sorted; an empty line would throw here.
-			return YCV.O(Cuts[0].Column, Rows.Start, Cuts.Last().Column, Rows.End);
+			return IntRectangle.O(Cuts[0].Column, Rows.Start, Cuts.Last().Column, Rows.End);
 		}
 
 

@@ -154,7 +154,7 @@ namespace A
                     }
 
                     // The area's right and bottom values are one past the range's inclusive edges.
-                    YCV area = YCV.O(range.Left, range.Top, range.Right+1, range.Bottom+1);
+                    IntRectangle area = IntRectangle.O(range.Left, range.Top, range.Right+1, range.Bottom+1);
                     worksheet.Styles.LQ(area, options.Direction, newPositions, firstLine, addedStyles, removedStyles);
                     worksheet.HM(null, affectedCells, null);
 

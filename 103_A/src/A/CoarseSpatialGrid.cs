@@ -50,7 +50,7 @@ namespace A
             {
                 if (large != item)
                 {
-                    YCV bounds = large.Bounds;
+                    IntRectangle bounds = large.Bounds;
                     if (bounds.DQ(item.Bounds))
                     {
                         result.Add(large);
@@ -64,7 +64,7 @@ namespace A
         /// Returns every item in the cells touched by the area and every large item whose bounds
         /// pass DQ against the area.
         /// </summary>
-        public IEnumerable<WCV> O(YCV area)
+        public IEnumerable<WCV> O(IntRectangle area)
         {
             HashSet<WCV> result = new HashSet<WCV>();
             foreach (Cell cell in GetCells(area))
@@ -188,7 +188,7 @@ namespace A
         /// Yields only cells that already exist. The range uses Right and Bottom as they are, so it
         /// may also include the next cell along each edge.
         /// </summary>
-        private IEnumerable<Cell> GetCells(YCV area)
+        private IEnumerable<Cell> GetCells(IntRectangle area)
         {
             int left = area.Left / this.CellSize;
             int top = area.Top / this.CellSize;

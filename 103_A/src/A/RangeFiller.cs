@@ -583,7 +583,7 @@ namespace A
             }
 
             // Style ranges use exclusive right and bottom edges, hence the +1 on each.
-            YCV sourceCR = YCV.O(source.Left, source.Top, source.Right + 1, source.Bottom + 1);
+            IntRectangle sourceCR = IntRectangle.O(source.Left, source.Top, source.Right + 1, source.Bottom + 1);
             List<WCV> destBorders = worksheet.Styles.WQ(sourceCR);
             HashSet<WCV> destCustomLineDefs, destCustomLineNames;
             destCustomLineDefs = null;
@@ -596,7 +596,7 @@ namespace A
                 destCustomLineDefs = new HashSet<WCV>();
                 destCustomLineNames = new HashSet<WCV>();
             }
-            YCV targetInBounds = YCV.O(target.Left, target.Top, target.Right + 1, target.Bottom + 1);
+            IntRectangle targetInBounds = IntRectangle.O(target.Left, target.Top, target.Right + 1, target.Bottom + 1);
             worksheet.Styles.KV(targetInBounds, destCustomLineDefs, destCustomLineNames);
 
             int width = source.Width;
@@ -612,7 +612,7 @@ namespace A
             {
                 for (int j = y; j <= target.Bottom; j += height)
                 {
-                    YCV targetRange = new YCV(i, j, width, height);
+                    IntRectangle targetRange = new IntRectangle(i, j, width, height);
                     worksheet.Styles.YQ(sourceCR, targetRange, targetInBounds, destBorders, destCustomLineDefs, destCustomLineNames);
                 }
             }

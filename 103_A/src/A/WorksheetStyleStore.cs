@@ -17,7 +17,7 @@ namespace A
         Worksheet worksheet;
         /// <summary>
         /// Row and column stores put the row or column index on the X axis and use the band 0..1 on
-        /// Y. For example, row 5 is stored as YCV.O(5, 0, 6, 1).
+        /// Y. For example, row 5 is stored as IntRectangle.O(5, 0, 6, 1).
         /// </summary>
         CoarseSpatialGrid cellStyles, rowStyles, columnStyles;
 
@@ -36,7 +36,7 @@ namespace A
 
         /// <summary>
         /// lastRow is inclusive, so it is passed as lastRow + 1. For example, rows 3..7 become
-        /// YCV.O(3, 0, 8, 1).
+        /// IntRectangle.O(3, 0, 8, 1).
         /// </summary>
         public IRowStyle U(int firstRow, int lastRow)
         {
@@ -56,14 +56,14 @@ namespace A
         public IStyle I(int column, int row)
         {
             // The constructor takes a width and height of 1, so this covers exactly one cell.
-            return new CellStyle(this, new YCV(column, row, 1, 1));
+            return new CellStyle(this, new IntRectangle(column, row, 1, 1));
         }
 
         public IStyle I(CellRef cells)
         {
             // CellRef's Right and Bottom are inclusive, so one is added to each. A one-cell
             // reference then gives the same one-cell rectangle as I(column, row).
-            YCV rect = YCV.O(cells.Left, cells.Top, cells.Right + 1, cells.Bottom + 1);
+            IntRectangle rect = IntRectangle.O(cells.Left, cells.Top, cells.Right + 1, cells.Bottom + 1);
             return new CellStyle(this, rect);
         }
 
@@ -71,7 +71,7 @@ namespace A
         /// Yields the style of every stored span that shares cells with rect. A span that only
         /// touches rect is dropped by the CQ filter.
         /// </summary>
-        IEnumerable<Style> GetCellStyles(YCV rect)
+        IEnumerable<Style> GetCellStyles(IntRectangle rect)
         {
             WCV region = new WCV();
             region.BQ(rect);
@@ -80,7 +80,7 @@ namespace A
                 .Select(s => (Style)s.Data);
         }
 
-        IEnumerable<VZV> GetRowStyles(YCV rect)
+        IEnumerable<VZV> GetRowStyles(IntRectangle rect)
         {
             WCV region = new WCV();
             region.BQ(rect);
@@ -89,7 +89,7 @@ namespace A
                 .Select(s => (VZV)s.Data);
         }
 
-        IEnumerable<FVV> GetColumnStyles(YCV rect)
+        IEnumerable<FVV> GetColumnStyles(IntRectangle rect)
         {
             WCV region = new WCV();
             region.BQ(rect);
@@ -100,7 +100,7 @@ namespace A
 
         public IEnumerable<WCV> VQ(int left, int top, int right, int bottom)
         {
-            YCV rect = YCV.O(left, top, right + 1, bottom + 1);
+            IntRectangle rect = IntRectangle.O(left, top, right + 1, bottom + 1);
             return this.cellStyles.O(rect);
         }
 
@@ -110,7 +110,7 @@ namespace A
             if (last < first)
                 yield break;
 
-            YCV rect = YCV.O(first, 0, last + 1, 1);
+            IntRectangle rect = IntRectangle.O(first, 0, last + 1, 1);
             foreach (WCV span in this.rowStyles.O(rect))
             {
                 // Only spans that pass Bounds.DQ against the requested band are returned; other
@@ -125,7 +125,7 @@ namespace A
             if (last < first)
                 yield break;
 
-            YCV rect = YCV.O(first, 0, last + 1, 1);
+            IntRectangle rect = IntRectangle.O(first, 0, last + 1, 1);
             foreach (WCV span in this.columnStyles.O(rect))
             {
                 if (span.Bounds.DQ(rect))
@@ -162,32 +162,32 @@ namespace A
         /// This overload always merges equal neighbours afterwards. The other overload lets the
         /// caller turn merging off.
         /// </summary>
-        public void TQ(YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
+        public void TQ(IntRectangle rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
         {
             UpdateRange(this.cellStyles, rect, update, removed, added, true);
         }
 
-        public void TQ(YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
+        public void TQ(IntRectangle rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
         {
             UpdateRange(this.cellStyles, rect, update, removed, added, merge);
         }
 
-        public void JQ(YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
+        public void JQ(IntRectangle rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
         {
             UpdateRange(this.rowStyles, rect, update, removed, added, true);
         }
 
-        public void JQ(YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
+        public void JQ(IntRectangle rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
         {
             UpdateRange(this.rowStyles, rect, update, removed, added, merge);
         }
 
-        public void DQ(YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
+        public void DQ(IntRectangle rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added)
         {
             UpdateRange(this.columnStyles, rect, update, removed, added, true);
         }
 
-        public void DQ(YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
+        public void DQ(IntRectangle rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
         {
             UpdateRange(this.columnStyles, rect, update, removed, added, merge);
         }
@@ -197,7 +197,7 @@ namespace A
         /// it. update is applied to each inside part, and to any part of rect no span covered. The
         /// region is then optionally merged with neighbours that hold equal data.
         /// </summary>
-        static void UpdateRange(CoarseSpatialGrid tree, YCV rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
+        static void UpdateRange(CoarseSpatialGrid tree, IntRectangle rect, Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added, bool merge)
         {
             WCV remaining = new WCV();
             remaining.BQ(rect);
@@ -322,17 +322,17 @@ namespace A
             }
         }
 
-        public List<WCV> WQ(YCV rect)
+        public List<WCV> WQ(IntRectangle rect)
         {
             return CopyStyles(this.cellStyles, rect);
         }
 
-        public List<WCV> MQ(YCV rect)
+        public List<WCV> MQ(IntRectangle rect)
         {
             return CopyStyles(this.rowStyles, rect);
         }
 
-        public List<WCV> XQ(YCV rect)
+        public List<WCV> XQ(IntRectangle rect)
         {
             return CopyStyles(this.columnStyles, rect);
         }
@@ -341,7 +341,7 @@ namespace A
         /// Returns the parts of stored spans that lie inside rect, each with its own copy of the
         /// style.
         /// </summary>
-        List<WCV> CopyStyles(CoarseSpatialGrid tree, YCV rect)
+        List<WCV> CopyStyles(CoarseSpatialGrid tree, IntRectangle rect)
         {
             WCV remaining = new WCV();
             remaining.BQ(rect);
@@ -375,12 +375,12 @@ namespace A
             return result;
         }
 
-        public void YQ(YCV source, YCV target, YCV clip, List<WCV> spans, HashSet<WCV> removed, HashSet<WCV> added)
+        public void YQ(IntRectangle source, IntRectangle target, IntRectangle clip, List<WCV> spans, HashSet<WCV> removed, HashSet<WCV> added)
         {
             PasteStyles(this.cellStyles, source, target, clip, spans, removed, added);
         }
 
-        void PasteStyles(CoarseSpatialGrid tree, YCV source, YCV target, YCV clip, List<WCV> spans, HashSet<WCV> removed, HashSet<WCV> added)
+        void PasteStyles(CoarseSpatialGrid tree, IntRectangle source, IntRectangle target, IntRectangle clip, List<WCV> spans, HashSet<WCV> removed, HashSet<WCV> added)
         {
             // The paste offset comes from the difference between the two origins. For example,
             // source (2,3) and target (5,3) give dx = 3, dy = 0.
@@ -414,7 +414,7 @@ namespace A
         /// band's styles by its offset. order[i] is the old position, relative to start, of the
         /// item that now sits at start + i.
         /// </summary>
-        public void LQ(YCV range, SortDirection direction,
+        public void LQ(IntRectangle range, SortDirection direction,
             List<int> order, int start, HashSet<WCV> removed, HashSet<WCV> added)
 
         {
@@ -460,7 +460,7 @@ namespace A
         /// band starts at start. Each band moves by order[bandStart - start] - (bandStart - start)
         /// along the sort axis.
         /// </summary>
-        void ReorderCells(YCV range, bool vertical, List<int> bounds, List<int> order, int start, HashSet<WCV> removed, HashSet<WCV> added)
+        void ReorderCells(IntRectangle range, bool vertical, List<int> bounds, List<int> order, int start, HashSet<WCV> removed, HashSet<WCV> added)
         {
             WCV region = new WCV();
             region.BQ(range);
@@ -471,7 +471,7 @@ namespace A
                 {
                     bool detached = false;
 
-                    YCV spanBounds = span.Bounds;
+                    IntRectangle spanBounds = span.Bounds;
                     WCV rest = span;
                     int bandStart = start;
                     for (int i = 0; i < bounds.Count; i++)
@@ -480,14 +480,14 @@ namespace A
                         // whose bounds list starts with start itself.
                         if (bounds[i] != start)
                         {
-                            YCV band = YCV.V;
+                            IntRectangle band = IntRectangle.V;
                             if (vertical)
                             {
-                                band = YCV.O(range.Left, bandStart, range.Right, bounds[i]);
+                                band = IntRectangle.O(range.Left, bandStart, range.Right, bounds[i]);
                             }
                             else
                             {
-                                band = YCV.O(bandStart, range.Top, bounds[i], range.Bottom);
+                                band = IntRectangle.O(bandStart, range.Top, bounds[i], range.Bottom);
                             }
 
                             // The offset must be read before bandStart moves to the next band. In
@@ -554,10 +554,10 @@ namespace A
         /// Same band-wise move as ReorderCells, but for a header store, where indices run along X
         /// on the 0..1 band.
         /// </summary>
-        void ReorderHeaders(CoarseSpatialGrid tree, YCV range, List<int> bounds, List<int> order, int start, HashSet<WCV> removed, HashSet<WCV> added)
+        void ReorderHeaders(CoarseSpatialGrid tree, IntRectangle range, List<int> bounds, List<int> order, int start, HashSet<WCV> removed, HashSet<WCV> added)
         {
             WCV region = new WCV();
-            region.BQ(YCV.O(range.Top, 0, range.Bottom, 1));
+            region.BQ(IntRectangle.O(range.Top, 0, range.Bottom, 1));
 
             foreach (WCV span in tree.U(region))
             {
@@ -565,14 +565,14 @@ namespace A
                 {
                     bool detached = false;
 
-                    YCV spanBounds = span.Bounds;
+                    IntRectangle spanBounds = span.Bounds;
                     WCV rest = span;
                     int bandStart = start;
                     for (int i = 0; i < bounds.Count; i++)
                     {
                         if (bounds[i] != start)
                         {
-                            YCV band = YCV.O(bandStart, 0, bounds[i], 1);
+                            IntRectangle band = IntRectangle.O(bandStart, 0, bounds[i], 1);
 
                             int offset = order[bandStart - start] - (bandStart - start);
                             bandStart = bounds[i];
@@ -632,14 +632,14 @@ namespace A
             // and no merge. Shifting then cannot pull along cells outside the strip.
             if (!fullWidth)
             {
-                this.TQ(YCV.O(start, 0, end, Constants.MaxRow), null, removed, added, false);
+                this.TQ(IntRectangle.O(start, 0, end, Constants.MaxRow), null, removed, added, false);
             }
 
             // The query starts at index - 1, and the Bottom >= index test admits a span that ends
             // exactly at the insertion row.
-            foreach (WCV span in this.cellStyles.O(YCV.O(start, index - 1, end, Constants.MaxRow)))
+            foreach (WCV span in this.cellStyles.O(IntRectangle.O(start, index - 1, end, Constants.MaxRow)))
             {
-                YCV bounds = span.Bounds;
+                IntRectangle bounds = span.Bounds;
                 if (bounds.Right > start && bounds.Left < end && bounds.Bottom >= index)
                 {
                     bool affected = false;
@@ -680,7 +680,7 @@ namespace A
             {
                 // Row headers shift only when whole rows are inserted. A partial insert leaves row
                 // formatting in place.
-                foreach (WCV header in this.rowStyles.O(YCV.O(index - 1, 0, Constants.MaxRow, 1)))
+                foreach (WCV header in this.rowStyles.O(IntRectangle.O(index - 1, 0, Constants.MaxRow, 1)))
                 {
                     WCV shifted = WCV.SQ(header, 0, 1, index, count, Constants.MaxRow);
 
@@ -706,12 +706,12 @@ namespace A
             bool fullHeight = start == 0 && end == Constants.MaxRow;
             if (!fullHeight)
             {
-                this.TQ(YCV.O(0, start, Constants.MaxColumn, end), null, removed, added, false);
+                this.TQ(IntRectangle.O(0, start, Constants.MaxColumn, end), null, removed, added, false);
             }
 
-            foreach (WCV span in this.cellStyles.O(YCV.O(index - 1, start, Constants.MaxColumn, end)))
+            foreach (WCV span in this.cellStyles.O(IntRectangle.O(index - 1, start, Constants.MaxColumn, end)))
             {
-                YCV bounds = span.Bounds;
+                IntRectangle bounds = span.Bounds;
                 if (bounds.Bottom > start && bounds.Top < end && bounds.Right >= index)
                 {
                     bool affected = false;
@@ -745,7 +745,7 @@ namespace A
 
             if (fullHeight)
             {
-                foreach (WCV header in this.columnStyles.O(YCV.O(index - 1, 0, Constants.MaxColumn, 1)))
+                foreach (WCV header in this.columnStyles.O(IntRectangle.O(index - 1, 0, Constants.MaxColumn, 1)))
                 {
                     WCV shifted = WCV.SQ(header, 0, 1, index, count, Constants.MaxColumn);
 
@@ -771,13 +771,13 @@ namespace A
             bool fullWidth = start == 0 && end == Constants.MaxColumn;
             if (!fullWidth)
             {
-                this.TQ(YCV.O(start, 0, end, Constants.MaxRow), null, removed, added, false);
+                this.TQ(IntRectangle.O(start, 0, end, Constants.MaxRow), null, removed, added, false);
             }
 
             // Unlike insertion, only spans that reach past index (Bottom > index) can be affected.
-            foreach (WCV span in this.cellStyles.O(YCV.O(start, index, end, Constants.MaxRow)))
+            foreach (WCV span in this.cellStyles.O(IntRectangle.O(start, index, end, Constants.MaxRow)))
             {
-                YCV bounds = span.Bounds;
+                IntRectangle bounds = span.Bounds;
                 if (bounds.Right > start && bounds.Left < end && bounds.Bottom > index)
                 {
                     bool affected = false;
@@ -817,7 +817,7 @@ namespace A
 
             if (fullWidth)
             {
-                foreach (WCV header in this.rowStyles.O(YCV.O(index, 0, Constants.MaxRow, 1)))
+                foreach (WCV header in this.rowStyles.O(IntRectangle.O(index, 0, Constants.MaxRow, 1)))
                 {
                     WCV shifted = WCV.VQ(header, 0, 1, index, count, Constants.MaxRow);
 
@@ -847,12 +847,12 @@ namespace A
             bool fullHeight = start == 0 && end == Constants.MaxRow;
             if (!fullHeight)
             {
-                this.TQ(YCV.O(0, start, Constants.MaxColumn, end), null, removed, added, false);
+                this.TQ(IntRectangle.O(0, start, Constants.MaxColumn, end), null, removed, added, false);
             }
 
-            foreach (WCV span in this.cellStyles.O(YCV.O(index, start, Constants.MaxColumn, end)))
+            foreach (WCV span in this.cellStyles.O(IntRectangle.O(index, start, Constants.MaxColumn, end)))
             {
-                YCV bounds = span.Bounds;
+                IntRectangle bounds = span.Bounds;
                 if (bounds.Bottom > start && bounds.Top < end && bounds.Right > index)
                 {
                     bool affected = false;
@@ -890,7 +890,7 @@ namespace A
 
             if (fullHeight)
             {
-                foreach (WCV header in this.columnStyles.O(YCV.O(index, 0, Constants.MaxColumn, 1)))
+                foreach (WCV header in this.columnStyles.O(IntRectangle.O(index, 0, Constants.MaxColumn, 1)))
                 {
                     WCV shifted = WCV.VQ(header, 0, 1, index, count, Constants.MaxColumn);
 
@@ -919,8 +919,8 @@ namespace A
         public void FQ(int x, int y, int width, int height, int targetX, int targetY,
             HashSet<WCV> removed, HashSet<WCV> added)
         {
-            YCV source = new YCV(x, y, width, height);
-            YCV target = new YCV(targetX, targetY, width, height);
+            IntRectangle source = new IntRectangle(x, y, width, height);
+            IntRectangle target = new IntRectangle(targetX, targetY, width, height);
 
             HashSet<WCV> moved = new HashSet<WCV>();
 
@@ -971,8 +971,8 @@ namespace A
                 order.Add(i - split);
             }
 
-            ReorderCells(YCV.O(0, first, Constants.MaxColumn, last), true, bounds, order, first, removed, added);
-            ReorderHeaders(this.rowStyles, YCV.O(0, first, Constants.MaxColumn, last), bounds, order, first, headersRemoved, headersAdded);
+            ReorderCells(IntRectangle.O(0, first, Constants.MaxColumn, last), true, bounds, order, first, removed, added);
+            ReorderHeaders(this.rowStyles, IntRectangle.O(0, first, Constants.MaxColumn, last), bounds, order, first, headersRemoved, headersAdded);
         }
 
         /// <summary>
@@ -999,8 +999,8 @@ namespace A
                 order.Add(i - split);
             }
 
-            ReorderCells(YCV.O(first, 0, last, Constants.MaxRow), false, bounds, order, first, removed, added);
-            ReorderHeaders(this.columnStyles, YCV.O(0, first, Constants.MaxRow, last), bounds, order, first, headersRemoved, headersAdded);
+            ReorderCells(IntRectangle.O(first, 0, last, Constants.MaxRow), false, bounds, order, first, removed, added);
+            ReorderHeaders(this.columnStyles, IntRectangle.O(0, first, Constants.MaxRow, last), bounds, order, first, headersRemoved, headersAdded);
         }
 
         /// <summary>
@@ -1027,17 +1027,17 @@ namespace A
             this.columnStyles.I();
         }
 
-        public void KV(YCV rect, HashSet<WCV> removed, HashSet<WCV> added)
+        public void KV(IntRectangle rect, HashSet<WCV> removed, HashSet<WCV> added)
         {
             RemoveRange(this.cellStyles, rect, removed, added, null);
         }
 
-        public void CV(YCV rect, HashSet<WCV> removed, HashSet<WCV> added)
+        public void CV(IntRectangle rect, HashSet<WCV> removed, HashSet<WCV> added)
         {
             RemoveRange(this.rowStyles, rect, removed, added, null);
         }
 
-        public void ZV(YCV rect, HashSet<WCV> removed, HashSet<WCV> added)
+        public void ZV(IntRectangle rect, HashSet<WCV> removed, HashSet<WCV> added)
         {
             RemoveRange(this.columnStyles, rect, removed, added, null);
         }
@@ -1046,7 +1046,7 @@ namespace A
         /// Cuts rect out of every span that meets it and re-inserts the outside parts. When cut is
         /// given, it receives the inside parts so the caller can move them.
         /// </summary>
-        void RemoveRange(CoarseSpatialGrid tree, YCV rect, HashSet<WCV> removed, HashSet<WCV> added, HashSet<WCV> cut)
+        void RemoveRange(CoarseSpatialGrid tree, IntRectangle rect, HashSet<WCV> removed, HashSet<WCV> added, HashSet<WCV> cut)
         {
             WCV region = new WCV();
             region.BQ(rect);
@@ -1238,7 +1238,7 @@ namespace A
         {
             WorksheetStyleStore styles;
             StyleBase owner;
-            YCV rect;
+            IntRectangle rect;
 
             protected abstract void ApplyToRange(Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added);
 
@@ -1250,7 +1250,7 @@ namespace A
             protected abstract void RecordUndo(HashSet<WCV> removed, HashSet<WCV> added);
             protected abstract void OnChanged();
 
-            protected ConditionalFormatsBase(WorksheetStyleStore styles, StyleBase owner, YCV rect)
+            protected ConditionalFormatsBase(WorksheetStyleStore styles, StyleBase owner, IntRectangle rect)
             {
                 this.styles = styles;
                 this.owner = owner;
@@ -1433,7 +1433,7 @@ namespace A
                 }
             }
 
-            protected YCV Rect
+            protected IntRectangle Rect
             {
                 get
                 {
@@ -1445,7 +1445,7 @@ namespace A
         class CellConditionalFormats
             : ConditionalFormatsBase
         {
-            public CellConditionalFormats(WorksheetStyleStore styles, StyleBase owner, YCV rect)
+            public CellConditionalFormats(WorksheetStyleStore styles, StyleBase owner, IntRectangle rect)
                 : base(styles, owner, rect)
             {
             }
@@ -1483,7 +1483,7 @@ namespace A
         class RowConditionalFormats
             : ConditionalFormatsBase
         {
-            public RowConditionalFormats(WorksheetStyleStore styles, StyleBase owner, YCV rect)
+            public RowConditionalFormats(WorksheetStyleStore styles, StyleBase owner, IntRectangle rect)
                 : base(styles, owner, rect)
             {
             }
@@ -1522,7 +1522,7 @@ namespace A
         class ColumnConditionalFormats
             : ConditionalFormatsBase
         {
-            public ColumnConditionalFormats(WorksheetStyleStore styles, StyleBase owner, YCV rect)
+            public ColumnConditionalFormats(WorksheetStyleStore styles, StyleBase owner, IntRectangle rect)
                 : base(styles, owner, rect)
             {
             }
@@ -1567,7 +1567,7 @@ namespace A
         {
             int id, index;
             WorksheetStyleStore styles;
-            YCV rect;
+            IntRectangle rect;
 
             protected abstract void Update(Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added);
 
@@ -1592,7 +1592,7 @@ namespace A
 
             protected abstract Style DefaultStyle { get; }
 
-            protected StyleBase(WorksheetStyleStore styles, YCV rect)
+            protected StyleBase(WorksheetStyleStore styles, IntRectangle rect)
             {
                 this.styles = styles;
                 this.rect = rect;
@@ -2197,7 +2197,7 @@ namespace A
                 }
             }
 
-            protected YCV Rect
+            protected IntRectangle Rect
             {
                 get
                 {
@@ -2209,7 +2209,7 @@ namespace A
         class CellStyle
             : StyleBase
         {
-            public CellStyle(WorksheetStyleStore styles, YCV rect)
+            public CellStyle(WorksheetStyleStore styles, IntRectangle rect)
                 : base(styles, rect)
             {
             }
@@ -2299,12 +2299,12 @@ namespace A
             /// A single row is stored as the one-wide band row..row+1 on X.
             /// </summary>
             public RowStyle(WorksheetStyleStore styles, int row)
-                : base(styles, YCV.O(row, 0, row + 1, 1))
+                : base(styles, IntRectangle.O(row, 0, row + 1, 1))
             {
             }
 
             public RowStyle(WorksheetStyleStore styles, int firstRow, int lastRow)
-                : base(styles, YCV.O(firstRow, 0, lastRow + 1, 1))
+                : base(styles, IntRectangle.O(firstRow, 0, lastRow + 1, 1))
             {
             }
 
@@ -2456,12 +2456,12 @@ namespace A
             , IColumnStyle
         {
             public ColumnStyle(WorksheetStyleStore styles, int column)
-                : base(styles, YCV.O(column, 0, column + 1, 1))
+                : base(styles, IntRectangle.O(column, 0, column + 1, 1))
             {
             }
 
             public ColumnStyle(WorksheetStyleStore styles, int firstColumn, int lastColumn)
-                : base(styles, YCV.O(firstColumn, 0, lastColumn + 1, 1))
+                : base(styles, IntRectangle.O(firstColumn, 0, lastColumn + 1, 1))
             {
             }
 
@@ -2613,7 +2613,7 @@ namespace A
         {
             WorksheetStyleStore styles;
             StyleBase owner;
-            YCV rect;
+            IntRectangle rect;
 
             protected abstract void ApplyToRange(Func<WCV, bool> update, HashSet<WCV> removed, HashSet<WCV> added);
 
@@ -2625,7 +2625,7 @@ namespace A
 
             protected abstract void RecordUndo(HashSet<WCV> removed, HashSet<WCV> added);
 
-            protected ValidationBase(WorksheetStyleStore styles, StyleBase owner, YCV rect)
+            protected ValidationBase(WorksheetStyleStore styles, StyleBase owner, IntRectangle rect)
             {
                 this.styles = styles;
                 this.owner = owner;
@@ -3046,7 +3046,7 @@ namespace A
                 }
             }
 
-            protected YCV Rect
+            protected IntRectangle Rect
             {
                 get
                 {
@@ -3059,7 +3059,7 @@ namespace A
         class CellValidation
             : ValidationBase
         {
-            public CellValidation(WorksheetStyleStore styles, StyleBase owner, YCV rect)
+            public CellValidation(WorksheetStyleStore styles, StyleBase owner, IntRectangle rect)
                 : base(styles, owner, rect)
             {
             }
@@ -3093,7 +3093,7 @@ namespace A
         class RowValidation
             : ValidationBase
         {
-            public RowValidation(WorksheetStyleStore styles, StyleBase owner, YCV rect)
+            public RowValidation(WorksheetStyleStore styles, StyleBase owner, IntRectangle rect)
                 : base(styles, owner, rect)
             {
             }
@@ -3127,7 +3127,7 @@ namespace A
         class ColumnValidation
             : ValidationBase
         {
-            public ColumnValidation(WorksheetStyleStore styles, StyleBase owner, YCV rect)
+            public ColumnValidation(WorksheetStyleStore styles, StyleBase owner, IntRectangle rect)
                 : base(styles, owner, rect)
             {
             }

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Stores a set of four integers that represent the location and size of a rectangle.
     /// </summary>
-    internal struct YCV
+    internal struct IntRectangle
     {
         private int x;
         private int y;
@@ -20,7 +20,7 @@ namespace A
         /// <param name="y">x- and y-coordinates of the upper-left corner of the rectangle.</param>
         /// <param name="width">width and height of the rectangle.</param>
         /// <param name="height">width and height of the rectangle.</param>
-        public YCV(int x, int y, int width, int height)
+        public IntRectangle(int x, int y, int width, int height)
         {
             this.x = x;
             this.y = y;
@@ -32,7 +32,7 @@ namespace A
         /// Represents a rectangle that has a Left property equal to 0, a Top property
         /// equal to 0, a Right property equal to 0, and a Bottom property equal to 0.
         /// </summary>
-        public static readonly YCV Empty;
+        public static readonly IntRectangle Empty;
 
         /// <summary>
         /// Gets or sets the x-coordinate of the upper-left corner of the rectangle.
@@ -105,10 +105,10 @@ namespace A
         /// <returns>Returns True, if both rectangles are identical, otherwise False.</returns>
         public override bool Equals(object obj)
         {
-            if (!(obj is YCV))
+            if (!(obj is IntRectangle))
                 return false;
 
-            YCV comp = (YCV)obj;
+            IntRectangle comp = (IntRectangle)obj;
             return (comp.X == this.X) &&
                 (comp.Y == this.Y) &&
                 (comp.Width == this.Width) &&
@@ -149,21 +149,21 @@ namespace A
         /// <param name="y">The y-coordinate of the upper-left corner of the rectangle.</param>
         /// <param name="right">The x-coordinate of the right side of the rectangle.</param>
         /// <param name="bottom">The y-coordinate of the bottom of the rectangle.</param>
-        /// <returns>The new YCV that this method creates.</returns>
-        public static YCV FromLTRB(int x, int y, int right, int bottom)
+        /// <returns>The new IntRectangle that this method creates.</returns>
+        public static IntRectangle FromLTRB(int x, int y, int right, int bottom)
         {
             // Right and bottom are exclusive edges; FromLTRB(2,3,5,7) gives width 3 and height 4,
             // matching Right and Bottom.
-            return new YCV(x, y, right - x, bottom - y);
+            return new IntRectangle(x, y, right - x, bottom - y);
         }
 
         /// <summary>
-        /// Tests whether two YCV are exactly equal.
+        /// Tests whether two IntRectangle are exactly equal.
         /// </summary>
         /// <param name="left">Rectangle that is to the left of the equality operator.</param>
         /// <param name="right">Rectangle that is to the right of the equality operator.</param>
         /// <returns></returns>
-        public static bool operator ==(YCV left, YCV right)
+        public static bool operator ==(IntRectangle left, IntRectangle right)
         {
             return left.X == right.X &&
                    left.Y == right.Y &&
@@ -172,12 +172,12 @@ namespace A
         }
 
         /// <summary>
-        /// Tests whether two YCV are different.
+        /// Tests whether two IntRectangle are different.
         /// </summary>
         /// <param name="left">Rectangle that is to the left of the inequality operator.</param>
         /// <param name="right">Rectangle that is to the right of the inequality operator.</param>
         /// <returns></returns>
-        public static bool operator !=(YCV left, YCV right)
+        public static bool operator !=(IntRectangle left, IntRectangle right)
         {
             return !(left == right);
         }
@@ -186,9 +186,9 @@ namespace A
         /// Forces width and height of the rectangle to be positive.
         /// </summary>
         /// <returns>Returns asbolute rectangle.</returns>
-        public YCV Absolute()
+        public IntRectangle Absolute()
         {
-            YCV ret = new YCV();
+            IntRectangle ret = new IntRectangle();
             // Width may be negative, so the left edge is whichever of x and x + width is smaller;
             // e.g. x=10, width=-4 gives X=6, Width=4.
             ret.X = Math.Min(x, x + width);
@@ -239,7 +239,7 @@ namespace A
         /// <param name="rec">The rectanle to test.</param>
         /// <returns>This method returns true if the specified rectagle object is contained within this
         /// Rectangle; otherwise false.</returns>
-        public bool Contains(YCV rec)
+        public bool Contains(IntRectangle rec)
         {
             // Both far edges may coincide, so a rectangle contains itself.
             return this.x <= rec.X &&
@@ -271,24 +271,24 @@ namespace A
         /// <param name="x">The additional width of the rectangle.</param>
         /// <param name="y">The additional height of the rectangle.</param>
         /// <returns>Inflated rectangle.</returns>
-        public static YCV Inflate(YCV rec, int x, int y)
+        public static IntRectangle Inflate(IntRectangle rec, int x, int y)
         {
             // The struct is copied, so the argument is left unchanged.
-            YCV r = rec;
+            IntRectangle r = rec;
             r.Inflate(x, y);
             return r;
         }
 
         /// <summary>
-        /// Replaces this YCV with the intersection of itself and
+        /// Replaces this IntRectangle with the intersection of itself and
         /// the specified Rectangle.
         /// </summary>
         /// <param name="rect2"></param>
-        public void Intersect(YCV rect2)
+        public void Intersect(IntRectangle rect2)
         {
             // This is written back field by field because the static overload returns a new value
             // and does not change this instance.
-            YCV r = Intersect(rect2, this);
+            IntRectangle r = Intersect(rect2, this);
             X = r.X;
             Y = r.Y;
             Width = r.Width;
@@ -301,7 +301,7 @@ namespace A
         /// <param name="first">First rectangle.</param>
         /// <param name="second">Second rectangle.</param>
         /// <returns>The intersection of the two rectangles.</returns>
-        public static YCV Intersect(YCV first, YCV second)
+        public static IntRectangle Intersect(IntRectangle first, IntRectangle second)
         {
             int maxLeft = Math.Max(first.X, second.X);
             int minRight = Math.Min(first.X + first.Width, second.X + second.Width);
@@ -312,7 +312,7 @@ namespace A
             // strip instead of Empty; e.g. (0,0,5,5) and (5,0,5,5) give (5,0,0,5).
             if (minRight >= maxLeft && minBottom >= maxTop)
             {
-                return new YCV(maxLeft, maxTop, minRight - maxLeft, minBottom - maxTop);
+                return new IntRectangle(maxLeft, maxTop, minRight - maxLeft, minBottom - maxTop);
             }
 
             // Empty is the default all-zero value, which cannot be told apart from a real
@@ -366,10 +366,10 @@ namespace A
         /// Determines if this rectangle intersects with the specified rectangle,
         /// touching edges included.
         /// </summary>
-        /// <param name="rec">The YCV structure to test.</param>
+        /// <param name="rec">The IntRectangle structure to test.</param>
         /// <returns>This method returns true if the rectangles intersect or touch;
         /// otherwise false.</returns>
-        public bool IntersectsWith(YCV rec)
+        public bool IntersectsWith(IntRectangle rec)
         {
             // Edges are compared with <=, so rectangles that only share a border or a corner count
             // as intersecting.
@@ -383,10 +383,10 @@ namespace A
         /// Determines if this rectangle intersects with the specified rectangle,
         /// touching edges excluded.
         /// </summary>
-        /// <param name="rec">The YCV structure to test.</param>
+        /// <param name="rec">The IntRectangle structure to test.</param>
         /// <returns>This method returns true if the rectangles share a common area;
         /// otherwise false.</returns>
-        public bool IntersectsExactlyWith(YCV rec)
+        public bool IntersectsExactlyWith(IntRectangle rec)
         {
             // Strict comparisons mean a shared border alone is not enough; a zero-size rectangle
             // never passes this test.
@@ -402,7 +402,7 @@ namespace A
         /// <param name="first">The first Rectangle.</param>
         /// <param name="second">The second Rectangle.</param>
         /// <returns>Union of two YCVs.</returns>
-        public static YCV Union(YCV first, YCV second)
+        public static IntRectangle Union(IntRectangle first, IntRectangle second)
         {
             // This assumes both rectangles have non-negative size; call Absolute first on any that
             // might not.
@@ -411,7 +411,7 @@ namespace A
             int minTop = Math.Min(first.Y, second.Y);
             int maxBottom = Math.Max(first.Y + first.Height, second.Y + second.Height);
 
-            return new YCV(minLeft, minTop, maxRight - minLeft, maxBottom - minTop);
+            return new IntRectangle(minLeft, minTop, maxRight - minLeft, maxBottom - minTop);
         }
 
         /// <summary>
@@ -422,7 +422,7 @@ namespace A
         /// <param name="first">The first Rectangle.</param>
         /// <param name="second">The second Rectangle.</param>
         /// <returns></returns>
-        public static YCV CheckedUnion(YCV first, YCV second)
+        public static IntRectangle CheckedUnion(IntRectangle first, IntRectangle second)
         {
             // A zero-size first rectangle would otherwise pull the union toward its position,
             // often the origin when it is Empty. Only the first argument is checked in this way.
