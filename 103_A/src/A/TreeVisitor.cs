@@ -5,7 +5,7 @@ namespace         A
     /// <summary>
     /// Base class that leaves both visitor methods to subclasses.
     /// </summary>
-    internal abstract class LIP<W> : ITreeWalkVisitor<W>
+    internal abstract class TreeVisitor<W> : ITreeWalkVisitor<W>
     {
         #region ITreeWalkVisitor<W> Members
 
