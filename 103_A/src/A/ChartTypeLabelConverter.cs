@@ -6,7 +6,7 @@ using IxvoTran.Spreadsheet.Wpf.Charts;
 
 namespace         A
 {
-    internal class NLP : IValueConverter
+    internal class ChartTypeLabelConverter : IValueConverter
     {
         #region IValueConverter Members
 
