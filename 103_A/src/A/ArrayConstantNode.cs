@@ -26,7 +26,7 @@ namespace A
             visitor.XF(this);
         }
 
-        public override object LF(YOV evaluator)
+        public override object LF(FormulaEvaluationContext evaluator)
         {
             Base[,] values = new Base[this.columns, this.rows];
             for (int n = 0; n < Children.Count; n++)

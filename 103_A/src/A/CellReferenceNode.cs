@@ -24,7 +24,7 @@ namespace A
             visitor.LF(this);
         }
 
-        public override object LF(YOV evaluator)
+        public override object LF(FormulaEvaluationContext evaluator)
         {
             return this.reference;
         }

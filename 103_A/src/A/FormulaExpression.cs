@@ -105,7 +105,7 @@ namespace A
             return string.Format(VWV.V(9042), treeText.Text);
         }
 
-        public object Evaluate(YOV evaluator)
+        public object Evaluate(FormulaEvaluationContext evaluator)
         {
             try
             {
@@ -127,7 +127,7 @@ namespace A
             }
         }
 
-        public object EvaluateReference(YOV evaluator)
+        public object EvaluateReference(FormulaEvaluationContext evaluator)
         {
             try
             {
@@ -140,7 +140,7 @@ namespace A
             }
         }
 
-        public object EvaluateArray(YOV evaluator)
+        public object EvaluateArray(FormulaEvaluationContext evaluator)
         {
             try
             {

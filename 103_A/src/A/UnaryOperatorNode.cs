@@ -24,7 +24,7 @@ namespace A
             visitor.OF(this);
         }
 
-        public override object LF(YOV evaluator)
+        public override object LF(FormulaEvaluationContext evaluator)
         {
             object operand = evaluator.ToValueAll(Children[0]);
             try

@@ -27,7 +27,7 @@ namespace A
             CultureInfo culture = workbook.Locale;
             // Evaluation context is positioned at the edited cell so relative references resolve
             // from there.
-            YOV ctx = new YOV(workbook);
+            FormulaEvaluationContext ctx = new FormulaEvaluationContext(workbook);
             ctx.HF(cell.Worksheet,
                 cell.Column,
                 cell.Row);
@@ -199,13 +199,13 @@ namespace A
         /// comma-separated text; duplicates are dropped and first-seen order is kept unless sorting
         /// is on.
         /// </summary>
-        private static List<String> GetListEntries(IValidation v, Workbook workbook, Cell cell, YOV ctx)
+        private static List<String> GetListEntries(IValidation v, Workbook workbook, Cell cell, FormulaEvaluationContext ctx)
         {
             List<Pair<string, double>> values = new List<Pair<string, double>>();
 
             if (ctx == null)
             {
-                ctx = new YOV(workbook);
+                ctx = new FormulaEvaluationContext(workbook);
                 ctx.HF(cell.Worksheet,
                     cell.Column,
                     cell.Row);

@@ -11,7 +11,7 @@ namespace A
     /// Evaluation context for one formula at a time: a Begin overload sets the current sheet,
     /// column and row, and the dependency set is rebuilt on every call to Begin.
     /// </summary>
-    internal class YOV : IxvoTran.Spreadsheet.Wpf.Expressions.IExpressionEvaluatorContext, IFormatProvider, IxvoTran.Spreadsheet.Wpf.Expressions.IExpressionEvaluator
+    internal class FormulaEvaluationContext : IxvoTran.Spreadsheet.Wpf.Expressions.IExpressionEvaluatorContext, IFormatProvider, IxvoTran.Spreadsheet.Wpf.Expressions.IExpressionEvaluator
     {
         private IxvoTran.Spreadsheet.Wpf.Workbook workbook;
         private IxvoTran.Spreadsheet.Wpf.Worksheet worksheet;
@@ -21,7 +21,7 @@ namespace A
         private int evaluationMode;
         private XKV coreEvaluator;
 
-        public YOV(IxvoTran.Spreadsheet.Wpf.Workbook document)
+        public FormulaEvaluationContext(IxvoTran.Spreadsheet.Wpf.Workbook document)
         {
             this.workbook = document;
             this.coreEvaluator = new XKV();
@@ -60,7 +60,7 @@ namespace A
         {
             // Asking for this type hands back the context itself, so code that holds only an
             // IFormatProvider can reach the evaluator again.
-            if (formatType == typeof(YOV))
+            if (formatType == typeof(FormulaEvaluationContext))
                 return this;
 
             return workbook.Locale.GetFormat(formatType);
