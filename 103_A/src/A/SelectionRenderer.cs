@@ -8,9 +8,9 @@ namespace A
     /// <summary>
     /// Provides worksheet rendering capabilities.
     /// </summary>
-    internal class KZV : NJV
+    internal class SelectionRenderer : NJV
     {
-        public KZV()
+        public SelectionRenderer()
         {
         }
 
