@@ -15,13 +15,13 @@ namespace A
         /// <summary>
         /// Returns true when the trees match, references included up to one shared offset.
         /// </summary>
-        public bool P(OKV left, OKV right)
+        public bool Equal(OKV left, OKV right)
         {
             ReferenceOffset<int> delta = null;
             return Compare(left, right, ref delta);
         }
 
-        public ReferenceOffset<int> V(OKV left, OKV right)
+        public ReferenceOffset<int> GetDistance(OKV left, OKV right)
         {
             ReferenceOffset<int> delta = null;
             Compare(left, right, ref delta);

@@ -180,7 +180,7 @@ namespace A
         /// </summary>
         public ReferenceOffset<int> GetOffset(FormulaExpression another)
         {
-            return new EvaluationTreeComparer().V(this.node, another.node);
+            return new EvaluationTreeComparer().GetDistance(this.node, another.node);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace A
         /// Returns true when both trees have the same shape and differ only by one shared shift of
         /// their cell references. The offset starts unset, so the first matched reference fixes it.
         /// </summary>
-        public bool P(NJP first, NJP second)
+        public bool Equal(NJP first, NJP second)
         {
             TreeShift<int> offset = null;
             return Match(first, second, ref offset);
@@ -26,7 +26,7 @@ namespace A
         /// the trees do not match, or that they matched without a reference pair that set the
         /// offset.
         /// </summary>
-        public TreeShift<int> O(NJP first, NJP second)
+        public TreeShift<int> GetDistance(NJP first, NJP second)
         {
             TreeShift<int> result = null;
             Match(first, second, ref result);
