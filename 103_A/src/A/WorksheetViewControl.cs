@@ -25,7 +25,7 @@ namespace A
 		private Grid root;
 		private WorksheetCanvas worksheetView;
 		private SPA worksheetRowHeaders;
-		private NPA worksheetColumnHeaders;
+		private WorksheetBorderRenderer worksheetColumnHeaders;
 		private QGZ headersView;
 		private HLA inplaceElementsView;
 		private HOZ cellBorders;
@@ -110,7 +110,7 @@ namespace A
 			}
 
 			this.worksheetRowHeaders = new SPA();
-			this.worksheetColumnHeaders = new NPA();
+			this.worksheetColumnHeaders = new WorksheetBorderRenderer();
 			this.worksheetView = new WorksheetCanvas();
 			this.cellBorders = new HOZ();
 			this.cellTexts = new XGZ();

@@ -11,9 +11,9 @@ namespace A
 	/// Renders the visible worksheet area: resolves one border per cell edge, draws default grid
 	/// lines in a single pass, then draws styled borders as separate strokes, thinner ones first.
 	/// </summary>
-	internal class NPA : TWA
+	internal class WorksheetBorderRenderer : TWA
 	{
-		public NPA()
+		public WorksheetBorderRenderer()
 		{
 		}
 
