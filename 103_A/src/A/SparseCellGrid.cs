@@ -9,7 +9,7 @@ namespace A
     /// Sparse two-level store: a row index maps to a map of column index to item. Rows and Columns
     /// give one past the highest index ever set.
     /// </summary>
-    internal class SparseCellGrid<T0> : MKV<T0>, IEnumerable<T0>, IEnumerable where T0 : class
+    internal class SparseCellGrid<T0> : IGrid<T0>, IEnumerable<T0>, IEnumerable where T0 : class
 
     {
         public SparseCellGrid()

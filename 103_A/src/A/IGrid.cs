@@ -6,7 +6,7 @@ namespace A;
 /// <summary>
 /// Two-dimensional collection indexed by column then row.
 /// </summary>
-internal interface MKV<V> : IEnumerable<V>, IEnumerable
+internal interface IGrid<V> : IEnumerable<V>, IEnumerable
 {
     V this[int column, int row] { get; set; }
 
