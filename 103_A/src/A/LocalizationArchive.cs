@@ -29,7 +29,7 @@ namespace A
 
 		//*****************************************************
 
-		public void O(Stream stream)
+		public void Load(Stream stream)
 		{
 			// Unlike the path overload, this overload leaves the reader at its default settings
 			// and does not dispose it.
@@ -42,7 +42,7 @@ namespace A
 
 		//*****************************************************
 
-		public void O(String path)
+		public void Load(String path)
 		{
 			XmlReaderSettings settings = new XmlReaderSettings();
 			// DTDs are prohibited and external resolution is turned off, so loading the file
@@ -59,7 +59,7 @@ namespace A
 
 		//*****************************************************
 
-		public void K(Control control)
+		public void Localize(Control control)
 		{
 			control.Loaded += OnControlLoaded;
 		}
@@ -193,7 +193,7 @@ namespace A
 
 		//*****************************************************
 
-		public Boolean W(String key)
+		public Boolean ContainsKey(String key)
 		{
 			return root.Element(key)
 				!= null;
