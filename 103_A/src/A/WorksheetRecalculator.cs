@@ -66,23 +66,23 @@ namespace A
         /// Called after a worksheet is loaded.
         /// Recalculates all cell formulas.
         /// </summary>
-        public void RQ(Worksheet worksheet)
+        public void OnWorksheetLoaded(Worksheet worksheet)
         {
-            LQ(worksheet.CellStorage);
+            OnRangeChanged(worksheet.CellStorage);
         }
 
         /// <summary>
         /// Called after a formula is changed.
         /// Recalculates the corresponding cell.
         /// </summary>
-        public void CQ(VAQ cell)
+        public void OnFormulaChanged(VAQ cell)
         {
             if (cell.Data == null)
             {
-                LQ(new VAQ[] { cell }, new VAQ[] { cell });
+                OnRangeChanged(new VAQ[] { cell }, new VAQ[] { cell });
                 return;
             }
-            LQ(new VAQ[] { cell });
+            OnRangeChanged(new VAQ[] { cell });
         }
 
         /// <summary>
@@ -90,40 +90,40 @@ namespace A
         /// that has invalidated most of the cell graph.
         /// Recalculates the whole worksheet.
         /// </summary>
-        public void JQ(Worksheet worksheet)
+        public void OnWorksheetChanged(Worksheet worksheet)
         {
             var cells = worksheet.CellStorage;
-            LQ(cells, cells);
+            OnRangeChanged(cells, cells);
         }
 
         /// <summary>
         /// Called after changes in the table headers (e.g. autofilters).
         /// Recalculates all formulas that reference the header text.
         /// </summary>
-        public void NQ(params string[] headers)
+        public void OnHeadersChanged(params string[] headers)
         {
             var comparer = new YAQ(workbook.Locale);
             var cells = workbook.YY().Where((VAQ cell) =>
             {
                 return cell.PQ().Intersect(headers, comparer).Count() > 0;
             });
-            LQ(cells);
+            OnRangeChanged(cells);
         }
 
         /// <summary>
         /// Called after range changes - either propagates value
         /// to several cells or carries the time-of-change data.
         /// </summary>
-        public void LQ(IEnumerable<VAQ> dirtyCells)
+        public void OnRangeChanged(IEnumerable<VAQ> dirtyCells)
         {
-            LQ(dirtyCells, null);
+            OnRangeChanged(dirtyCells, null);
         }
 
         /// <summary>
         /// Called after range changes - either propagates value
         /// to several cells or carries the time-of-change data.
         /// </summary>
-        public void LQ(IEnumerable<VAQ> dirtyCells, IEnumerable<VAQ> clearedCells)
+        public void OnRangeChanged(IEnumerable<VAQ> dirtyCells, IEnumerable<VAQ> clearedCells)
         {
             // Pushed in reverse so Recalculate pops the dirty cells first; the cleared set may be
             // null.
@@ -425,7 +425,7 @@ namespace A
         /// edited, because keys change and a dictionary cannot be changed while it is being
         /// enumerated.
         /// </summary>
-        public void GQ(string oldName, string newName)
+        public void RenameSheet(string oldName, string newName)
         {
             foreach (var vertex in graph.Vertices)
             {
@@ -463,7 +463,7 @@ namespace A
         /// Drops the vertex for each listed reference; unknown references and a null list are
         /// ignored.
         /// </summary>
-        public void UQ(IEnumerable<CellRef> references)
+        public void RemoveReferences(IEnumerable<CellRef> references)
         {
             if (references == null)
                 return;
@@ -666,7 +666,7 @@ namespace A
         }
 
         // The range of the dropped array that contains the specified cell.
-        public CellRef WQ(CellRef reference)
+        public CellRef GetSpillRange(CellRef reference)
         {
             CellRef range;
             if (spillRanges.TryGetValue(reference, out range))
@@ -682,7 +682,7 @@ namespace A
 
         // The top-left cell for a reference to a cell that's part
         // of a dropped array.
-        public CellRef SQ(CellRef reference)
+        public CellRef GetSpillOrigin(CellRef reference)
         {
             CellRef origin;
             if (spillOrigins.TryGetValue(reference, out origin))
