@@ -22,18 +22,18 @@ namespace A {
         private static readonly System.Text.RegularExpressions.Regex placeholderRegex = new System.Text.RegularExpressions.Regex(WSH.I(24095));
         private static readonly System.Text.RegularExpressions.Regex currencyRegex = new System.Text.RegularExpressions.Regex(WSH.I(2579), System.Text.RegularExpressions.RegexOptions.IgnorePatternWhitespace);
 
-        public static string YE(object value, string format, System.Globalization.CultureInfo culture) {
-            return CellDisplayFormatter.YE(value, format, culture, false);
+        public static string Format(object value, string format, System.Globalization.CultureInfo culture) {
+            return CellDisplayFormatter.Format(value, format, culture, false);
         }
 
         /// <summary>
         /// Formats a cell value for display. Any exception during formatting is swallowed, and the
         /// value's own ToString() is returned instead. Null gives an empty string.
         /// </summary>
-        public static string YE(object value, string format, System.Globalization.CultureInfo culture, bool defaultFormat) {
+        public static string Format(object value, string format, System.Globalization.CultureInfo culture, bool defaultFormat) {
             if (null == value) return string.Empty;
             // A matrix-like value is shown by its top-left element only.
-            if (value is MLH) return CellDisplayFormatter.YE(((MLH)value).Value[0, 0], format, culture, defaultFormat);
+            if (value is MLH) return CellDisplayFormatter.Format(((MLH)value).Value[0, 0], format, culture, defaultFormat);
             
             try {
                 if (!string.IsNullOrEmpty(format)) {

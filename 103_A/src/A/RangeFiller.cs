@@ -39,7 +39,7 @@ namespace A
         /// <param name="step">Describes how a sequence is generated.</param>
         /// <param name="stopAt">Describes number that generated sequence should not exceed.</param>
         /// <param name="trend">True to fit a trend through the existing values; false to generate a series using <paramref name="step"/>.</param>
-        public void SQ(Worksheet worksheet, CellRef destination, FillType fillType, FillDirection fillDirection, FillDate fillDate, double step, double? stopAt, bool trend)
+        public void AutoFill(Worksheet worksheet, CellRef destination, FillType fillType, FillDirection fillDirection, FillDate fillDate, double step, double? stopAt, bool trend)
         {
             // An invalid destination leaves the worksheet untouched and opens no change batch.
             if (!destination.IsValid)

@@ -28,7 +28,7 @@ namespace         A
         /// Parses from the first token and returns the root, or null when no expression can be read
         /// at the start. Trailing tokens are left unread; callers check Done.
         /// </summary>
-        public SyntaxTreeNode U()
+        public SyntaxTreeNode Parse()
         {
             position = 0;
             return ParseExpression();
