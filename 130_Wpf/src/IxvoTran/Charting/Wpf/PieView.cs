@@ -72,7 +72,7 @@ namespace IxvoTran.Charting.Wpf
 		}
 		private static void ArrangeCrossed(List<Label> Lbls, float displ, float Rotation)
 		{
-			Lbls.Sort(new LableComparer());
+			Lbls.Sort(new LabelAngleComparer());
 			MoveLbl(Lbls, displ, Rotation);
 		}
 		private static void ReArrangeEnlarged(List<Label> Lbls, double stepW, double stepH, float lngth)
@@ -81,11 +81,11 @@ namespace IxvoTran.Charting.Wpf
 			// nudged to 0.001.
 			if (lngth == 0)
 				lngth = lngth + (float)0.001;
-			Lbls.Sort(new LableComparer());
-			LblsToCmprr lTc = new LblsToCmprr();
+			Lbls.Sort(new LabelAngleComparer());
+			LabelSectorLists lTc = new LabelSectorLists();
 			lTc.FillArrays(Lbls);
 
-			// Visits the eight 45 degree sectors that LblsToCmprr groups labels into: 45, 90, up
+			// Visits the eight 45 degree sectors that LabelSectorLists groups labels into: 45, 90, up
 			// to 360.
 			for (int i = 45; i <= 360; i = i + 45)
 			{
@@ -118,14 +118,14 @@ namespace IxvoTran.Charting.Wpf
 		/// </summary>
 		private static void BackLbl(List<Label> Lbls_ls, List<Label> Lbls, double stepW, double stepH, float lngth)
 		{
-			Lbls_ls.Sort(new LblLinkCmprr());
+			Lbls_ls.Sort(new LabelLinkLengthComparer());
 			// Stays 1 when the sector is empty, so the shortening loop below runs at most once.
 			float lngth_MAX = 1;
 			float bckAng = 1;
 			if (Lbls_ls.Count != 0)
 			{
 				Label l = Lbls_ls[0];
-				// The list was just sorted with LblLinkCmprr, and its first element gives the
+				// The list was just sorted with LabelLinkLengthComparer, and its first element gives the
 				// upper bound for the shortening loop.
 				lngth_MAX = l.Link.length;
 			}
@@ -147,7 +147,7 @@ namespace IxvoTran.Charting.Wpf
 			// Connector lengths change after the moves and must be recomputed before the
 			// descending sort.
 			ResetLinks(Lbls_ls);
-			Lbls_ls.Sort(new LblLinkCmprr(LblLinkCmprr.SortOrder.Descending));
+			Lbls_ls.Sort(new LabelLinkLengthComparer(LabelLinkLengthComparer.SortOrder.Descending));
 
 			// Each round tries to bring every connector longer than i down to length i. With lngth
 			// 5 and a longest connector of 23, the rounds use i = 5, 10, 15 and 20.
@@ -584,7 +584,7 @@ namespace IxvoTran.Charting.Wpf
 			int mvd;
 			int ctr = 0;
 			bool b = true;
-			LblsToCmprr lTc = new LblsToCmprr();
+			LabelSectorLists lTc = new LabelSectorLists();
 			lTc.FillArrays(Lbls);
 			List<Label> ls = new List<Label>();
 			MoveDrctn md = MoveDrctn.Y;
@@ -615,9 +615,9 @@ namespace IxvoTran.Charting.Wpf
 							ls = lTc.GetList(l);
 							ic = lTc.GetInfoCrossed(l);
 							if (l.eInfo.Rotation >= 0)
-								ls.Sort(new LableComparer(LableComparer.SortOrder.Asc));
+								ls.Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
 							else
-								ls.Sort(new LableComparer(LableComparer.SortOrder.Dsc));
+								ls.Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
 							if(! l.Detached)
 							if (IsCrossed(ic, l, ls))
 								MoveLable(md, l, dspl);
@@ -1041,11 +1041,11 @@ namespace IxvoTran.Charting.Wpf
 			{
 				if (pts.Count > 0)
 				{
-					pts.Sort(new ptsCmprr(ptsCmprr.SortOrder.AscendingX));
+					pts.Sort(new PointCoordinateComparer(PointCoordinateComparer.SortOrder.AscendingX));
 					p = pts[0];
 					v = pts[pts.Count - 1];
 					w = Math.Abs(p.X - v.X);
-					pts.Sort(new ptsCmprr(ptsCmprr.SortOrder.AscendingY));
+					pts.Sort(new PointCoordinateComparer(PointCoordinateComparer.SortOrder.AscendingY));
 					p = pts[0];
 					v = pts[pts.Count - 1];
 					h = Math.Abs(p.Y - v.Y);
@@ -1061,9 +1061,9 @@ namespace IxvoTran.Charting.Wpf
 
 		/// <summary>
 		/// Adjusts the labels on both sides of the 90 and 270 degree lines, where labels from
-		/// neighbouring sectors pile up. The sector keys are those used by LblsToCmprr.
+		/// neighbouring sectors pile up. The sector keys are those used by LabelSectorLists.
 		/// </summary>
-		private static void BorderCorrection(LblsToCmprr lTc, float Rotation)
+		private static void BorderCorrection(LabelSectorLists lTc, float Rotation)
 		{
 			LastMoveDown(Order.Right, lTc, 45, 90, Rotation);
 			FirstMoveDown(Order.Right, lTc, 90, 135, Rotation);
@@ -1074,17 +1074,17 @@ namespace IxvoTran.Charting.Wpf
 		}
 
 		/// <param name="Rotation">shift of fisrt label</param>
-		private static void LastMoveDown(Order o, LblsToCmprr lTc, int prvs, int nxt, float Rotation)
+		private static void LastMoveDown(Order o, LabelSectorLists lTc, int prvs, int nxt, float Rotation)
 		{
 			if (Rotation >= 0)
 			{
-				lTc.GetList(prvs).Sort(new LableComparer(LableComparer.SortOrder.Asc));
-				lTc.GetList(nxt).Sort(new LableComparer(LableComparer.SortOrder.Asc));
+				lTc.GetList(prvs).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
+				lTc.GetList(nxt).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
 			}
 			else
 			{
-				lTc.GetList(prvs).Sort(new LableComparer(LableComparer.SortOrder.Dsc));
-				lTc.GetList(nxt).Sort(new LableComparer(LableComparer.SortOrder.Dsc));
+				lTc.GetList(prvs).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
+				lTc.GetList(nxt).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
 			}
 
 			if ((lTc.GetList(prvs).Count != 0) && (lTc.GetList(nxt).Count != 0))
@@ -1117,17 +1117,17 @@ namespace IxvoTran.Charting.Wpf
 				}
 			}
 		}
-		private static void FirstMoveUp(LblsToCmprr lTc, int prvs, int nxt, float Rotation)
+		private static void FirstMoveUp(LabelSectorLists lTc, int prvs, int nxt, float Rotation)
 		{
 			if (Rotation >= 0)
 			{
-				lTc.GetList(prvs).Sort(new LableComparer(LableComparer.SortOrder.Asc));
-				lTc.GetList(nxt).Sort(new LableComparer(LableComparer.SortOrder.Asc));
+				lTc.GetList(prvs).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
+				lTc.GetList(nxt).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
 			}
 			else
 			{
-				lTc.GetList(prvs).Sort(new LableComparer(LableComparer.SortOrder.Dsc));
-				lTc.GetList(nxt).Sort(new LableComparer(LableComparer.SortOrder.Dsc));
+				lTc.GetList(prvs).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
+				lTc.GetList(nxt).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
 			}
 
 			if ((lTc.GetList(prvs).Count != 0) && (lTc.GetList(nxt).Count != 0))
@@ -1144,17 +1144,17 @@ namespace IxvoTran.Charting.Wpf
 					MoveUp(l2, l1);
 			}
 		}
-		private static void LastMoveUp(LblsToCmprr lTc, int prvs, int nxt, float Rotation)
+		private static void LastMoveUp(LabelSectorLists lTc, int prvs, int nxt, float Rotation)
 		{
 			if (Rotation >= 0)
 			{
-				lTc.GetList(prvs).Sort(new LableComparer(LableComparer.SortOrder.Asc));
-				lTc.GetList(nxt).Sort(new LableComparer(LableComparer.SortOrder.Asc));
+				lTc.GetList(prvs).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
+				lTc.GetList(nxt).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
 			}
 			else
 			{
-				lTc.GetList(prvs).Sort(new LableComparer(LableComparer.SortOrder.Dsc));
-				lTc.GetList(nxt).Sort(new LableComparer(LableComparer.SortOrder.Dsc));
+				lTc.GetList(prvs).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
+				lTc.GetList(nxt).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
 			}
 
 			if ((lTc.GetList(prvs).Count > 1) && (lTc.GetList(nxt).Count != 0))
@@ -1170,17 +1170,17 @@ namespace IxvoTran.Charting.Wpf
 			}
 		}
 
-		private static void FirstMoveDown(Order o, LblsToCmprr lTc, int prvs, int nxt, float Rotation)
+		private static void FirstMoveDown(Order o, LabelSectorLists lTc, int prvs, int nxt, float Rotation)
 		{
 			if (Rotation >= 0)
 			{
-				lTc.GetList(prvs).Sort(new LableComparer(LableComparer.SortOrder.Asc));
-				lTc.GetList(nxt).Sort(new LableComparer(LableComparer.SortOrder.Asc));
+				lTc.GetList(prvs).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
+				lTc.GetList(nxt).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Asc));
 			}
 			else
 			{
-				lTc.GetList(prvs).Sort(new LableComparer(LableComparer.SortOrder.Dsc));
-				lTc.GetList(nxt).Sort(new LableComparer(LableComparer.SortOrder.Dsc));
+				lTc.GetList(prvs).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
+				lTc.GetList(nxt).Sort(new LabelAngleComparer(LabelAngleComparer.SortOrder.Dsc));
 			}
 
 			if ((lTc.GetList(prvs).Count > 1) && (lTc.GetList(nxt).Count != 0))

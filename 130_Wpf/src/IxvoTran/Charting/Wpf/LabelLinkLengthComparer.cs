@@ -7,7 +7,7 @@ namespace IxvoTran.Charting.Wpf
     /// Orders labels by link length. The names are swapped: Ascending gives the longest link first,
     /// and Descending gives the shortest first.
     /// </summary>
-    internal class LblLinkCmprr : IComparer<Label>
+    internal class LabelLinkLengthComparer : IComparer<Label>
     {
         #region SortOrder
         public enum SortOrder
@@ -20,12 +20,12 @@ namespace IxvoTran.Charting.Wpf
         private SortOrder _sortOrder;
 
         #region Constructors
-        public LblLinkCmprr()
+        public LabelLinkLengthComparer()
         {
             _sortOrder = SortOrder.Ascending;
         }
 
-        public LblLinkCmprr(SortOrder sortOrder)
+        public LabelLinkLengthComparer(SortOrder sortOrder)
         {
             _sortOrder = sortOrder;
         }

@@ -7,7 +7,7 @@ namespace IxvoTran.Charting.Wpf
     /// Ascending and Descending order by the raw link angle, while Asc and Dsc order by the angle
     /// after rotation. Any value that is not defined acts as Dsc.
     /// </summary>
-    internal class LableComparer : IComparer<Label>
+    internal class LabelAngleComparer : IComparer<Label>
     {
         public enum SortOrder
         {
@@ -17,12 +17,12 @@ namespace IxvoTran.Charting.Wpf
             Dsc
         }
         private SortOrder _sortOrder;
-        public LableComparer()
+        public LabelAngleComparer()
         {
             _sortOrder = SortOrder.Ascending;
         }
 
-        public LableComparer(SortOrder sortOrder)
+        public LabelAngleComparer(SortOrder sortOrder)
         {
             _sortOrder = sortOrder;
         }

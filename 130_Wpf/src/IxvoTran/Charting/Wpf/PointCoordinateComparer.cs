@@ -7,7 +7,7 @@ namespace IxvoTran.Charting.Wpf
     /// Orders points by one coordinate; the other coordinate is ignored, so two points with the
     /// same X under an X order compare as equal.
     /// </summary>
-    internal class ptsCmprr : IComparer<Point>
+    internal class PointCoordinateComparer : IComparer<Point>
     {
         #region Types
         public enum SortOrder
@@ -24,12 +24,12 @@ namespace IxvoTran.Charting.Wpf
         #endregion
 
         #region Constructors
-        public ptsCmprr()
+        public PointCoordinateComparer()
         {
             _sortOrder = SortOrder.AscendingX;
         }
 
-        public ptsCmprr(SortOrder sortOrder)
+        public PointCoordinateComparer(SortOrder sortOrder)
         {
             _sortOrder = sortOrder;
         }

@@ -7,7 +7,7 @@ namespace IxvoTran.Charting.Wpf
     /// Groups labels into eight 45-degree zones by their angle after rotation, so only labels in
     /// the same zone need to be checked against each other for overlap.
     /// </summary>
-    internal class LblsToCmprr
+    internal class LabelSectorLists
     {
 
         private List<Label> Lbl_45_ls;
@@ -19,7 +19,7 @@ namespace IxvoTran.Charting.Wpf
         private List<Label> Lbl_315_ls;
         private List<Label> Lbl_360_ls;
 
-        public LblsToCmprr()
+        public LabelSectorLists()
         {
             Lbl_45_ls = new List<Label>();
             Lbl_90_ls = new List<Label>();
