@@ -1,1070 +1,812 @@
 using System;
-using System.Windows;
-using System.Windows.Media;
-using System.Windows.Media.Animation;
-using System.Windows.Media.Effects;
-using System.Windows.Media.Imaging;
-using System.Windows.Media.Media3D;
-using System.Windows.Controls;
-using System.Windows.Shapes;
-using System.Windows.Input;
-using System.Windows.Documents;
-using System.Globalization;
+using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-
-using IxvoTran.Charting.Wpf.Bindings;
-using Shapes = System.Windows.Shapes;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Shapes;
 
 namespace IxvoTran.Charting.Wpf
 {
-	#region ChartPropertyMetadata
-	internal class ChartPropertyMetadata : System.Windows.PropertyMetadata
-	{
-		#region Constructors
-		public ChartPropertyMetadata(object defaultValue, System.Windows.PropertyChangedCallback propertyChangedCallback, bool rebuild, string propertyName)
-			: base(defaultValue, propertyChangedCallback)
-		{
-			Rebuild = rebuild;
-            PropertyName = propertyName;
-		}
-		#endregion
-
-		#region Properties
-		private bool rebuild;
-		public bool Rebuild
-		{
-			get { return this.rebuild; }
-			set { this.rebuild = value; }
-		}
-        private string propertyName;
-        public string PropertyName
-        {
-            get { return this.propertyName; }
-            set { this.propertyName = value; }
-        }
-		#endregion
-	}
-	#endregion
-
-	#region MultiPoint3D
-	internal class MultiPoint3D
-	{
-		#region Properties
-		private int index;
-		public int Index
-		{
-			get { return this.index; }
-			set { this.index = value; }
-		}
-
-		private Point3D center;
-		public Point3D Center
-		{
-			get { return this.center; }
-			set { this.center = value; }
-		}
-
-		private Point3D point1;
-		public Point3D Point1
-		{
-			get { return this.point1; }
-			set { this.point1 = value; }
-		}
-
-		private Point3D point2;
-		public Point3D Point2
-		{
-			get { return this.point2; }
-			set { this.point2 = value; }
-		}
-
-		private Point3D point3;
-		public Point3D Point3
-		{
-			get { return this.point3; }
-			set { this.point3 = value; }
-		}
-
-		private Point3D point4;
-		public Point3D Point4
-		{
-			get { return this.point4; }
-			set { this.point4 = value; }
-		}
-
-		private string tag;
-		public string Tag
-		{
-			get { return this.tag; }
-			set { this.tag = value; }
-		}
-		#endregion
-
-		#region Constructors
-		public MultiPoint3D()
-		{
-		}
-		#endregion
-	}
-	#endregion
-
-	#region HitTest
-	internal class ChartHitTestResult
-	{
-		#region Private fields
-
-		private List<UIElement> elements = new List<UIElement>();
-		public List<UIElement> Elements
-		{
-			get { return this.elements; }
-			set { this.elements = value; }
-		}
-		#endregion
-	#region Constructors
-		public ChartHitTestResult()
-		{
-		}
-
-		#endregion
-	}
-	#endregion
-	
-	#region Dash Style converter
-	class DashStyleConverter
-	{
-		/// <summary>
-		/// The System.Windows.Media.DashStyle does not have type converter and
-		/// does not allow XAML serialization
-		/// </summary>
-		/// <param name="dashStyle">The style to convert to string</param>
-		/// <returns>String representation of dashStyle.</returns>
-		public static string ConvertToString(DashStyle dashStyle)
-		{
-			// Matching is by reference against the shared DashStyles instances, so a style with
-			// equal dashes that is a different object falls through to the numeric form below.
-			if (dashStyle == DashStyles.Solid)
-				return "Solid";
-			else if (dashStyle == DashStyles.Dash)
-				return "Dash";
-			else if (dashStyle == DashStyles.Dot)
-				return "Dot";
-			else if (dashStyle == DashStyles.DashDot)
-				return "DashDot";
-			else if (dashStyle == DashStyles.DashDotDot)
-				return "DashDotDot";
-
-			// Custom styles are written as "offset;dashes" in invariant culture, for example
-			// offset 0.5 with dashes 2,1 gives "0.5;2,1", which ConvertFromString reads back.
-			return dashStyle.Offset.ToString(CultureInfo.InvariantCulture) + ";" +
-				new DoubleCollectionConverter().ConvertToInvariantString(dashStyle.Dashes);
-		}
-
-		/// <summary>
-		/// Helper conversion function from string your custom dash style.
-		/// User to deserialize DashStyle value from XAML.
-		/// </summary>
-		/// <param name="stringVal">String to convert from. This should be the same
-		/// value as produced by ConvertToString.</param>
-		/// <returns>DashStyle with specified properties</returns>
-		public static DashStyle ConvertFromString(string stringVal)
-		{
-			// Named values are checked first so the five predefined styles come back as the shared
-			// DashStyles instances.
-			if (stringVal == "Solid")
-				return DashStyles.Solid;
-			else if (stringVal == "Dash")
-				return DashStyles.Dash;
-			else if (stringVal == "Dot")
-				return DashStyles.Dot;
-			else if (stringVal == "DashDot")
-				return DashStyles.DashDot;
-			else if (stringVal == "DashDotDot")
-				return DashStyles.DashDotDot;
-
-			// Anything without a ';' separator, including an unknown name, falls back to Solid
-			// rather than throwing.
-			string[] parts = stringVal.Split(new char[] {';'});
-			if (parts.Length > 1)
-			{
-				// The part before ';' is the offset and the part after it is the dash list,
-				// mirroring the order ConvertToString writes them in.
-				DashStyle res = new DashStyle(
-					(DoubleCollection)new DoubleCollectionConverter().ConvertFromInvariantString(parts[1]),
-					double.Parse(parts[0], CultureInfo.InvariantCulture));
-				return res;
-			}
-			else
-				return DashStyles.Solid;
-		}
-	}
-	#endregion
-	
-	#region XComparer
-	///<summary>
-	/// Class that implements the X coordinate comparer.
-	///</summary>
-	class XComparer : IComparer<Vertex>
-	{
-		///<summary>
-		/// Implements the ability to compare two objects by their X coordinate property.
-		///</summary>
-		public int Compare(Vertex x, Vertex y)
-		{
-			return x.X.CompareTo(y.X);
-		}
-
-	}
-	#endregion
-
-	#region IndexComparer
-	///<summary>
-	/// Class that implements index comparer
-	///</summary>
-	class IndexComparer : IComparer<Vertex>
-	{
-		public int Compare(Vertex x, Vertex y)
-		{
-			return x.Index.CompareTo(y.Index);
-		}
-
-	}
-	#endregion
-	
-	#region Behavior Classes
-
-	internal class BehaviorBase
-	{
-		AxesChart _chart = null;
-		protected MouseButton interactionStartButton;
-		protected Nullable<Point> interactionStartPoint = null;
-
-		public BehaviorBase(AxesChart chart)
-		{
-			_chart = chart;
-		}
-
-		protected internal virtual void OnMouseDown(Point mousePosition, MouseButton mouseButton)
-		{
-			// Only the first press of an interaction is recorded, so a second button pressed
-			// mid-drag does not move the start point or change the start button.
-			if (interactionStartPoint == null)
-			{
-				interactionStartPoint = mousePosition;
-				interactionStartButton = mouseButton;
-			}
-		}
-
-		protected internal virtual void OnMouseMove(Point mousePosition)
-		{
-		}
-
-		protected internal virtual void OnMouseUp(Point mousePosition, MouseButton mouseButton)
-		{
-			// Clearing the start point ends the interaction, and the next press starts a new one.
-			interactionStartPoint = null;
-		}
-
-		protected internal virtual void OnMouseEnter(MouseEventArgs e)
-		{
-		}
-
-		protected internal virtual void OnMouseLeave(MouseEventArgs e)
-		{
-		}
-		/// <summary>
-		/// Clears the start point so later moves and the mouse-up are ignored until a new press.
-		/// </summary>
-		internal void CancelDrag()
-		{
-			interactionStartPoint = null;
-		}
-
-
-		public AxesChart Chart
-		{
-			get { return _chart; }
-		}
-	}
-
-	internal class DragBehavior : BehaviorBase
-	{
-		string dragType = null;
-		public string DragType
-		{
-			get { return dragType; }
-			set { dragType = value; }
-		}
-
-		private Shapes.Polyline _poly = null;
-
-		public DragBehavior(AxesChart chart)
-			: base(chart)
-		{
-		}
-
-		/// <summary>
-		/// Only a left press inside the chart starts a drag; any other button cancels a drag in
-		/// progress.
-		/// </summary>
-		protected internal override void OnMouseDown(Point mousePosition, MouseButton mouseButton)
-		{
-			if (mouseButton != MouseButton.Left)
-			{
-				CancelDrag();
-				return;
-			}
-
-			if (!this.Chart.IsInPlotAreaRect(mousePosition)) return;
-
-			// The start point is set directly, so every left press inside the chart restarts the
-			// drag from the new position.
-			interactionStartPoint = mousePosition;
-			base.OnMouseDown(mousePosition, mouseButton);
-
-			// The preview polyline is created lazily with a semi-transparent red stroke and added
-			// to the plot canvas once.
-			if (_poly == null)
-			{
-				_poly = new Shapes.Polyline();
-				_poly.Stroke = new SolidColorBrush(Color.FromArgb(100, 255, 0, 0));
-			}
-
-			if(!this.Chart._plotAreaCanvas.Children.Contains(_poly))
-				this.Chart._plotAreaCanvas.Children.Add(_poly);
-
-			ChangeCursor();
-		}
-
-		protected internal override void OnMouseMove(Point mousePosition)
-		{
-			// With no drag in progress, moving only updates the cursor: it shows a resize cursor
-			// over the chart and is reset when outside.
-			if ( _poly == null || interactionStartPoint == null)
-            {
-                if (this.Chart.IsInPlotAreaRect(mousePosition))
-                    ChangeCursor();
-                else if (interactionStartPoint == null)
-                {
-                    this.Chart.Cursor = null;
-                }
-                return;
-            }
-
-			
-
-			base.OnMouseMove(mousePosition);
-
-			// The neighbours are looked up from the original press position, not the current mouse
-			// position, so the preview stays anchored to the dragged point's neighbours.
-			Nullable<Point> prevPoint = this.Chart.GetDataPoint(interactionStartPoint.Value);
-			Nullable<Point> nextPoint = this.Chart.GetOppositeScreenPoint(interactionStartPoint.Value);
-
-			_poly.Points = preparePoints(prevPoint, mousePosition, nextPoint);
-			_poly.UpdateLayout();
-		}
-
-		protected internal override void OnMouseUp(Point mousePosition, MouseButton mouseButton)
-		{
-			// A mouse-up without a started drag does nothing, so no data is changed.
-			if (interactionStartPoint == null || _poly == null) return;
-			if (this.Chart._plotAreaCanvas.Children.Contains(_poly))
-			{
-				// The polyline is dropped after removal, so the next drag builds a fresh one.
-				this.Chart._plotAreaCanvas.Children.Remove(_poly);
-				_poly = null;
-			}
-
-			// Data is updated from the start point to the release point before the chart is
-			// redrawn.
-			this.Chart.OnSetNewLineCoordinates(interactionStartPoint.Value, mousePosition);
-            this.Chart.UpdateChart();
-
-			interactionStartPoint = null;
-
-			base.OnMouseUp(mousePosition, mouseButton);
-		}
-
-		protected internal override void OnMouseEnter(MouseEventArgs e)
-		{
-			base.OnMouseEnter(e);
-		}
-
-		protected internal override void OnMouseLeave(MouseEventArgs e)
-		{
-			base.OnMouseLeave(e);
-			// Leaving the control resets the cursor and redraws the chart.
-			this.Chart.Cursor = null;
-            this.Chart.UpdateChart();
-		}
-
-		/// <summary>
-		/// Builds the preview shape for the drag. For lines it is the dragged point joined to its
-		/// neighbours; for bars it is the bar outline moved to the mouse. A disabled axis keeps the
-		/// start coordinate on that axis.
-		/// </summary>
-		private PointCollection preparePoints(Nullable<Point> prevPoint, Point position, Nullable<Point> nextPoint)
-		{
-			PointCollection points = new PointCollection(4);
-
-
-			if (dragType == "LineChart")
-			{
-				// When the previous and next points are the same, the preview is drawn as a
-				// flattened circle instead of a polyline.
-				if (nextPoint != null && prevPoint != null && nextPoint.Value == prevPoint.Value)
-                {
-                    Shapes.Path path = new Shapes.Path();
-
-                    EllipseGeometry myEllipseGeometry = new EllipseGeometry();
-					// With X drag off, X stays at the press position; with Y drag off, Y stays at
-					// the press position. The -5 shifts the circle's centre up and left of the
-					// point.
-					if ((this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowXDrag) == 0)
-						myEllipseGeometry.Center = new Point(interactionStartPoint.Value.X - 5, position.Y - 5);
-					else if ((this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowYDrag) == 0)
-						myEllipseGeometry.Center = new Point(position.X - 5, interactionStartPoint.Value.Y - 5);
-					else
-                        myEllipseGeometry.Center = new Point(position.X - 5, position.Y - 5);
-
-                    myEllipseGeometry.RadiusX = 10;
-                    myEllipseGeometry.RadiusY = 10;
-
-                    // Flattening with tolerance 1 turns the ellipse into a polyline whose points
-                    // are copied into the preview.
-                    PolyLineSegment seg = myEllipseGeometry.GetFlattenedPathGeometry(1, ToleranceType.Absolute).Figures[0].Segments[0] as PolyLineSegment;
-				    foreach (Point p in seg.Points)
-                        points.Add(p);
-
-                }
-				else
-				{
-					// A missing neighbour, as at the first or last point, is left out, so the
-					// preview has two points instead of three.
-					if (prevPoint != null)
-						points.Add(prevPoint.Value);
-
-					if ((this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowXDrag) == 0)
-						points.Add(new Point(interactionStartPoint.Value.X, position.Y));
-					else if ((this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowYDrag) == 0)
-						points.Add(new Point(position.X, interactionStartPoint.Value.Y));
-					else
-						points.Add(position);
-
-					if (nextPoint != null)
-						points.Add(nextPoint.Value);
-				}
-			}
-			else if (dragType == "BarChart")
-			{
-				// Bars only move along the value axis: vertically for vertical bars, horizontally
-				// for horizontal ones. If drag on that axis is off, no preview is drawn.
-				if ((this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowYDrag) == 0 && !this.Chart.Horizontal)
-					return points;
-				else if ((this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowXDrag) == 0 && this.Chart.Horizontal)
-					return points;
-
-
-				// A bar preview is drawn only when both neighbours exist. The four points trace
-				// prev, the two corners at the mouse's value, then next.
-				if (prevPoint != null && nextPoint != null)
-				{
-					points.Add(prevPoint.Value);
-					if (this.Chart.Horizontal)
-					{
-						points.Add(new Point(position.X, prevPoint.Value.Y));
-						points.Add(new Point(position.X, nextPoint.Value.Y));
-					}
-					else
-					{
-						points.Add(new Point(prevPoint.Value.X, position.Y));
-						points.Add(new Point(nextPoint.Value.X, position.Y));
-					}
-					points.Add(nextPoint.Value);
-				}
-			}
-
-			return points;
-		}
-
-		private void ChangeCursor()
-		{
-			// Both axes allowed gives SizeAll and Y only gives SizeNS. Every other case, including
-			// neither axis, gives SizeWE.
-			if ((this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowYDrag) > 0 &&
-				(this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowXDrag) > 0)
-				this.Chart.Cursor = System.Windows.Input.Cursors.SizeAll;
-			else if ((this.Chart.Behavior & IxvoTran.Charting.Wpf.Behavior.AllowYDrag) > 0)
-				this.Chart.Cursor = System.Windows.Input.Cursors.SizeNS;
-			else
-				this.Chart.Cursor = System.Windows.Input.Cursors.SizeWE;
-		}
-	}
-
-	internal class ZoomBehavior : BehaviorBase
-	{
-		public ZoomBehavior(AxesChart chart)
-			: base(chart)
-		{
-		}
-
-		/// <summary>
-		/// A press outside the plot rectangle is still passed to the base, so the start point may
-		/// be recorded even though no preview is shown.
-		/// </summary>
-		protected internal override void OnMouseDown(Point mousePosition, MouseButton mouseButton)
-		{
-			base.OnMouseDown(mousePosition, mouseButton);
-
-			Rect plotArea = this.Chart._plotAreaRect;
-			if (!plotArea.Contains(mousePosition.X, mousePosition.Y)) return;
-			base.OnMouseDown(mousePosition, mouseButton);
-
-			// Non-left presses cancel the selection and hide the preview.
-			if (mouseButton != MouseButton.Left)
-			{
-				CancelDrag();
-				this.Chart.rect.Visibility = Visibility.Collapsed;
-				return;
-			}
-
-			if (this.Chart.rect != null)
-				this.Chart.rect.Visibility = Visibility.Visible;
-		}
-
-		protected internal override void OnMouseMove(Point mousePosition)
-		{
-			base.OnMouseMove(mousePosition);
-
-			// Nothing is drawn unless a selection preview is visible.
-			if (this.Chart.rect == null || this.Chart.rect.Visibility == Visibility.Collapsed) return;
-
-			Rect plotArea = this.Chart._plotAreaRect;
-			Rect rect = Rect.Empty;
-
-			if (plotArea.Contains(mousePosition))
-				ChangeCursor();
-
-			if (interactionStartPoint != null)
-			{
-				double x = 0;
-				double width = 0;
-
-				// The selection is clamped to the plot area horizontally and always spans its full
-				// height. For example, start 100, mouse 50 and plot left 60 give x 60 and width
-				// 40.
-				if (interactionStartPoint.Value.X < mousePosition.X)
-				{
-					x = interactionStartPoint.Value.X;
-					width = Math.Abs(Math.Min(mousePosition.X, plotArea.Right) - x);
-				}
-				else
-				{
-					x = Math.Max(mousePosition.X, plotArea.X);
-					width = Math.Abs(interactionStartPoint.Value.X - x);
-				}
-
-				rect = new Rect(x, plotArea.Y, width, plotArea.Height);
-			}
-
-			// The preview is positioned through its margin, so its placement is relative to the
-			// container's top-left.
-			if (this.Chart.rect != null && this.Chart.rect.Visibility == Visibility.Visible)
-			{
-				Thickness margin = new Thickness();
-				margin.Left = rect.X;
-				margin.Top = rect.Y;
-
-				this.Chart.rect.Margin = margin;
-				this.Chart.rect.Width = rect.Width;
-				this.Chart.rect.Height = rect.Height;
-			}
-		}
-
-		protected internal override void OnMouseUp(Point mousePosition, MouseButton mouseButton)
-		{
-			if (interactionStartPoint == null) return;
-
-			// A release without a visible preview does not zoom.
-			if (this.Chart.rect == null || this.Chart.rect.Visibility == Visibility.Collapsed) return;
-
-			this.Chart.rect.Visibility = Visibility.Collapsed;
-
-
-			Rect plotArea = this.Chart._plotAreaRect;
-			// The release point is clamped into the plot area along the axis the zoom uses, then
-			// truncated to whole pixels before zooming.
-			if (this.Chart.Horizontal)
-			{
-				mousePosition.Y = (int)Math.Max(plotArea.Y, mousePosition.Y);
-				mousePosition.Y = (int)Math.Min(plotArea.Bottom, mousePosition.Y);
-			}
-			else
-			{
-				mousePosition.X = (int)Math.Max(plotArea.X, mousePosition.X);
-				mousePosition.X = (int)Math.Min(plotArea.Right, mousePosition.X);
-			}
-
-			this.Chart.Zoom(interactionStartPoint.Value, mousePosition);
-
-			// The start point is cleared before the base call so the next press starts a new
-			// selection.
-			interactionStartPoint = null;
-			base.OnMouseUp(mousePosition, mouseButton);
-		}
-
-		protected internal override void OnMouseEnter(MouseEventArgs e)
-		{
-			base.OnMouseEnter(e);
-		}
-
-		protected internal override void OnMouseLeave(MouseEventArgs e)
-		{
-			base.OnMouseLeave(e);
-		}
-
-		private void ChangeCursor()
-		{
-		}
-	}
-	#endregion
-
-	class LabelProperty
-	{
-		internal LabelProperty() { }
-
-	}
-
 	/// <summary>
-	/// A leader line for a pie label, from a begin point to an end point, with an angle and a
-	/// length.
+	/// Base of the charts drawn against X and Y axes (line, bar, bubble). Each layout reads the
+	/// series' data, works out the axes' ranges and the plot area, draws the grid and the axes,
+	/// then lets the chart type prepare and draw its series in steps it overrides.
 	/// </summary>
-	class Pointer
+	[TemplatePart(Name = "PART_GridCanvas", Type = typeof(Canvas))]
+	[TemplatePart(Name = "PART_PlotAreaCanvas", Type = typeof(Canvas))]
+	public partial class AxesChart : Chart
 	{
-		private Point _bgnPnt, _endPnt;
-		private List<Point> _linePts;
-		private double _angle;
-		private float _length;
+		public static readonly DependencyProperty LineTypeProperty = DependencyProperty.Register(
+			"LineType", typeof(LineType), typeof(AxesChart), new PropertyMetadata(LineType.Line, OnDataChanged));
+		public static readonly DependencyProperty BarTypeProperty = DependencyProperty.Register(
+			"BarType", typeof(BarType), typeof(AxesChart), new PropertyMetadata(BarType.Vertical, OnDataChanged));
+		public static readonly DependencyProperty BehaviorProperty = DependencyProperty.Register(
+			"Behavior", typeof(Behavior), typeof(AxesChart), new PropertyMetadata(Behavior.None, OnBehaviorChanged));
+		public static readonly DependencyProperty ChartEffectProperty = DependencyProperty.Register(
+			"ChartEffect", typeof(ChartEffect), typeof(AxesChart), new PropertyMetadata(ChartEffect.None, OnDataChanged));
+		public static readonly DependencyProperty ClipToPlotAreaProperty = DependencyProperty.Register(
+			"ClipToPlotArea", typeof(bool), typeof(AxesChart), new PropertyMetadata(false, OnDataChanged));
+		public static readonly DependencyProperty GridTypeProperty = DependencyProperty.Register(
+			"GridType", typeof(GridType), typeof(AxesChart), new PropertyMetadata(GridType.Horizontal, OnDataChanged));
+		public static readonly DependencyProperty GridStrokeThicknessProperty = DependencyProperty.Register(
+			"GridStrokeThickness", typeof(double), typeof(AxesChart), new PropertyMetadata(1.0, OnDataChanged));
 
-		public Pointer()
-		{ }
+		internal Canvas _plotAreaCanvas;
+		Canvas _gridCanvas;
 
-		public Pointer(double a, EllipseInfo ei, float lngth)
+		/// <summary>
+		/// The plot area within the plot canvas.
+		/// </summary>
+		internal Rect _plotAreaRect;
+
+		/// <summary>
+		/// Where the axes cross, in data values of the first X and Y axes.
+		/// </summary>
+		internal Point _axesCrossPoint;
+
+		/// <summary>
+		/// The rectangle shown while a zoom area is dragged.
+		/// </summary>
+		internal Rectangle rect;
+
+		AxesChartMouseHandler mouseHandler;
+		bool updating;
+
+		public AxesChart()
 		{
-			_bgnPnt = CommonMethod.CalcPntEnd(a, ei);
-			_endPnt = CommonMethod.CalcPntEnd(a, ei, lngth);
-			_linePts = new List<Point>();
-			_linePts.Add(_bgnPnt);
-			_linePts.Add(_endPnt);
-			_angle = a;
-			// The length is the straight distance from begin to end, for example begin (0,0) and
-			// end (3,4) give 5. It ignores any intermediate points.
-			_length = (float)Math.Sqrt(((_bgnPnt.X - _endPnt.X) * (_bgnPnt.X - _endPnt.X)) +
-					   ((_bgnPnt.Y - _endPnt.Y) * (_bgnPnt.Y - _endPnt.Y)));
+			XAxes = NewAxes();
+			YAxes = NewAxes();
+			X2Axes = NewAxes();
+			Y2Axes = NewAxes();
+			XAxes.Add(new Axis());
+			YAxes.Add(new Axis());
+			GridStrokes = new BrushCollection { Brushes.LightGray };
+			Template = CreateTemplate();
+			SizeChanged += (sender, e) => UpdateChart();
 		}
 
-		public Pointer(Point b, Point e)
+		#region Properties
+
+		public ObservableCollection<Axis> XAxes { get; private set; }
+		public ObservableCollection<Axis> YAxes { get; private set; }
+		public ObservableCollection<Axis> X2Axes { get; private set; }
+		public ObservableCollection<Axis> Y2Axes { get; private set; }
+
+		public LineType LineType
 		{
-			_bgnPnt = b;
-			_endPnt = e;
-			_linePts = new List<Point>();
-			_linePts.Add(b);
-			_linePts.Add(e);
-			_angle = 0;
-			_length = (float)Math.Sqrt(((_bgnPnt.X - _endPnt.X) * (_bgnPnt.X - _endPnt.X)) +
-					   ((_bgnPnt.Y - _endPnt.Y) * (_bgnPnt.Y - _endPnt.Y)));
+			get { return (LineType)GetValue(LineTypeProperty); }
+			set { SetValue(LineTypeProperty, value); }
+		}
+
+		public BarType BarType
+		{
+			get { return (BarType)GetValue(BarTypeProperty); }
+			set { SetValue(BarTypeProperty, value); }
 		}
 
 		/// <summary>
-		/// Begin and end are taken from the first and last entries, so the list must not be empty.
-		/// The list is stored as given, not copied.
+		/// Gets or sets what the mouse does on the chart: drag line points or zoom.
 		/// </summary>
-		public Pointer(List<Point> pts, double a)
+		public Behavior Behavior
 		{
-			_bgnPnt = pts[0];
-			_endPnt = pts[pts.Count - 1];
-			_linePts = pts;
-			_angle = a;
-			_length = (float)Math.Sqrt(((_bgnPnt.X - _endPnt.X) * (_bgnPnt.X - _endPnt.X)) +
-					   ((_bgnPnt.Y - _endPnt.Y) * (_bgnPnt.Y - _endPnt.Y)));
+			get { return (Behavior)GetValue(BehaviorProperty); }
+			set { SetValue(BehaviorProperty, value); }
 		}
 
-		public Pointer(Point b, float a, EllipseInfo ei)
+		public ChartEffect ChartEffect
 		{
-			_bgnPnt = b;
-			_angle = a;
-			_endPnt = CommonMethod.CalcPntEnd(a, ei);
-			List<Point> pts = new List<Point>();
-			pts.Add(_bgnPnt);
-			pts.Add(_endPnt);
-			_linePts = pts;
-			_length = (float)Math.Sqrt(((_bgnPnt.X - _endPnt.X) * (_bgnPnt.X - _endPnt.X)) +
-					   ((_bgnPnt.Y - _endPnt.Y) * (_bgnPnt.Y - _endPnt.Y)));
+			get { return (ChartEffect)GetValue(ChartEffectProperty); }
+			set { SetValue(ChartEffectProperty, value); }
 		}
 
-		public Pointer(Point b, float a, EllipseInfo ei, float l)
+		public bool ClipToPlotArea
 		{
-			_bgnPnt = b;
-			_angle = a;
-			_endPnt = CommonMethod.CalcPntEnd(a, ei, l);
-			List<Point> pts = new List<Point>();
-			pts.Add(_bgnPnt);
-			pts.Add(_endPnt);
-			_linePts = pts;
-			_length = (float)Math.Sqrt(((_bgnPnt.X - _endPnt.X) * (_bgnPnt.X - _endPnt.X)) +
-					   ((_bgnPnt.Y - _endPnt.Y) * (_bgnPnt.Y - _endPnt.Y)));
-		}
-		public float length
-		{
-			get { return _length; }
-			set { _length = value; }
-		}
-		public List<Point> SetPoints
-		{
-			set { _linePts = value; }
-		}
-		public List<Point> GetPoints
-		{
-			get { return _linePts; }
-
-		}
-		public double angle
-		{
-			get { return _angle; }
-			set { _angle = value; }
+			get { return (bool)GetValue(ClipToPlotAreaProperty); }
+			set { SetValue(ClipToPlotAreaProperty, value); }
 		}
 
-		public Point beginPnt
+		public GridType GridType
 		{
-			get { return _bgnPnt; }
-			set { _bgnPnt = value; }
+			get { return (GridType)GetValue(GridTypeProperty); }
+			set { SetValue(GridTypeProperty, value); }
 		}
 
-		public Point endPnt
+		public double GridStrokeThickness
 		{
-			get { return _endPnt; }
-			set { _endPnt = value; }
-		}
-	}
-
-	class Label
-	{
-		private double _surface;
-		private Rect _rctngl;
-		private Pointer _line;
-		private Pointer _lineB;
-		private Pointer _lineE;
-		private double _angleSgmnt;
-		private Cursor _c;
-		private LblPos _xlp, _ylp;
-		private MoveDrctn _md;
-		private EllipseInfo _ei;
-		private bool detached;
-
-		public Label(Rect rf, Pointer l)
-		{
-			// The surface is the rectangle area, for example 20 by 10 gives 200.
-			_surface = rf.Height * rf.Width;
-			_rctngl = rf;
-			_line = l;
-			_angleSgmnt = 0;
-			DefineLblPos(l);
-			_c = new Cursor();
-			detached = false;
-		}
-
-		public Label(Rect rf, Pointer l, float aSgmnt)
-		{
-			_surface = rf.Height * rf.Width;
-			_rctngl = rf;
-			_line = l;
-			_angleSgmnt = aSgmnt;
-			DefineLblPos(l);
-			_c = new Cursor();
-			detached = false;
-		}
-
-		public Label(Rect rf, Pointer l, double aSgmnt, EllipseInfo ei)
-		{
-			_ei = ei;
-			_surface = rf.Height * rf.Width;
-			_rctngl = rf;
-			_line = l;
-			_angleSgmnt = aSgmnt;
-			DefineLblPos(l);
-			_c = new Cursor();
-			detached = false;
+			get { return (double)GetValue(GridStrokeThicknessProperty); }
+			set { SetValue(GridStrokeThicknessProperty, value); }
 		}
 
 		/// <summary>
-		/// Picks the label's side from the slice's rotated angle. At 180 or below it goes right,
-		/// otherwise left. Below 90 or above 270 it goes up, otherwise down. Near 45 to 145 or 215
-		/// to 315 it moves along X, otherwise along Y.
+		/// Gets or sets the fills of the bands between grid lines, used in turn.
 		/// </summary>
-		private void DefineLblPos(Pointer l)
-		{
-			double a = CommonMethod.RealAngle(l.angle, _ei == null ? 0 : _ei.Rotation);
-			if (a <= 180)
-				_xlp = LblPos.Right;
-			else _xlp = LblPos.Left;
-			if (a < 90 || a > 270)
-				_ylp = LblPos.Up;
-			else _ylp = LblPos.Down;
+		public List<Brush> GridFills { get; set; }
 
-			if (((a >= 45 && a <= 145) || (a >= 215 && a <= 315)))
-				_md = MoveDrctn.X;
-			else _md = MoveDrctn.Y;
+		/// <summary>
+		/// Gets or sets the strokes of the grid lines, used in turn.
+		/// </summary>
+		public BrushCollection GridStrokes { get; set; }
+
+		/// <summary>
+		/// Gets whether the chart's values run along the X axis (horizontal bars).
+		/// </summary>
+		internal bool Horizontal => IsHorizontal();
+
+		/// <summary>
+		/// Gets the first X axis, or null.
+		/// </summary>
+		internal Axis HorizontalAxis => XAxes.Count > 0 ? XAxes[0] : null;
+
+		#endregion
+
+		#region Layout
+
+		/// <summary>
+		/// Reads the data, lays out the axes and draws the chart.
+		/// </summary>
+		public override void UpdateChart()
+		{
+			if (_plotAreaCanvas == null || updating)
+				return;
+			double width = _plotAreaCanvas.ActualWidth;
+			double height = _plotAreaCanvas.ActualHeight;
+			if (width <= 0 || height <= 0)
+				return;
+
+			updating = true;
+			try
+			{
+				_gridCanvas.Children.Clear();
+				_plotAreaCanvas.Children.Clear();
+				foreach (AxesSeries series in Series.OfType<AxesSeries>())
+				{
+					series.ResetSeriesData();
+					series.LoadData(this);
+				}
+				LoadSeriesProgress();
+				UpdateSeriesLabels();
+				CalculateAxes(width, height);
+				ArrangeAxesAndGrid();
+				DrawPlotArea();
+				ArrangeSeriesOrder();
+				RedrawBubbles();
+
+				if (rect == null)
+					rect = new Rectangle
+					{
+						Stroke = Brushes.SteelBlue,
+						Fill = new SolidColorBrush(Color.FromArgb(40, 70, 130, 180)),
+						Visibility = Visibility.Collapsed,
+						IsHitTestVisible = false
+					};
+				_plotAreaCanvas.Children.Add(rect);
+			}
+			finally
+			{
+				updating = false;
+			}
 		}
 
 		/// <summary>
-		/// A detached label is tested against this label's slice edges and the lines to the moved
-		/// label, not only rectangle overlap.
+		/// Reads per-bar data of the series (progress) from the data source.
 		/// </summary>
-		public bool IntersectWithLable(Label l)
+		internal virtual void LoadSeriesProgress()
 		{
-			bool res_xor = false;
-			PieView p;
-			if (!l.Detached)
-				res_xor = Bounds.IntersectsWith(l.Bounds);
+		}
+
+		/// <summary>
+		/// Reads the label texts of the line series: from the data source through LabelPath, or
+		/// from their Labels.
+		/// </summary>
+		internal virtual void UpdateSeriesLabels()
+		{
+			foreach (LineSeries series in Series.OfType<LineSeries>())
+			{
+				if (DataSource != null && !string.IsNullOrEmpty(series.LabelPath))
+					Utilities.ReadDataBoundLineLabels(this, series);
+				else
+					series.LoadLabelTexts();
+			}
+		}
+
+		/// <summary>
+		/// Draws the grid and the axes around the plot area.
+		/// </summary>
+		internal virtual void ArrangeAxesAndGrid()
+		{
+			DrawGrid();
+			foreach (Axis axis in XAxes)
+				DrawAxis(axis, true, _plotAreaRect.Bottom, 1);
+			foreach (Axis axis in X2Axes)
+				DrawAxis(axis, true, _plotAreaRect.Top, -1);
+			foreach (Axis axis in YAxes)
+				DrawAxis(axis, false, _plotAreaRect.Left, -1);
+			foreach (Axis axis in Y2Axes)
+				DrawAxis(axis, false, _plotAreaRect.Right, 1);
+		}
+
+		/// <summary>
+		/// Prepares the series' elements in data space, in the order they are layered.
+		/// </summary>
+		internal virtual void ArrangeSeriesOrder()
+		{
+		}
+
+		/// <summary>
+		/// Draws the series elements of the chart type; the line series are drawn by
+		/// <see cref="RedrawBubbles"/>.
+		/// </summary>
+		internal virtual void DrawSeries()
+		{
+		}
+
+		/// <summary>
+		/// Clears the series elements from the plot area.
+		/// </summary>
+		internal virtual void ResetLayout()
+		{
+			_plotAreaCanvas.Children.Clear();
+		}
+
+		/// <summary>
+		/// Draws the plot area's content: the series elements of the chart type, then the lines,
+		/// markers and labels of the line series.
+		/// </summary>
+		internal virtual void RedrawBubbles()
+		{
+			ResetLayout();
+			DrawSeries();
+			Utilities.PrepareLineElements(this);
+			Utilities.CreateLineSeriesElements(this);
+			Utilities.CreateLineSeriesScatters(this);
+			Utilities.CreateLineLabels(this);
+		}
+
+		/// <summary>
+		/// Gets the upper end of the values of an axis; values is sorted.
+		/// </summary>
+		internal virtual double GetMaximumValue(List<double> values, StackingMode axisType)
+		{
+			return values.Count == 0 ? 0 : values[values.Count - 1];
+		}
+
+		/// <summary>
+		/// Gets the lower end of the values of an axis; values is sorted.
+		/// </summary>
+		internal virtual double GetMinimumValue(List<double> values, StackingMode axisType)
+		{
+			return values.Count == 0 ? 0 : values[0];
+		}
+
+		internal virtual bool IsHorizontal()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Works out each axis' range, interval and labels, the plot area left inside the axes,
+		/// and the point where the axes cross.
+		/// </summary>
+		void CalculateAxes(double width, double height)
+		{
+			foreach (Axis axis in XAxes.Concat(X2Axes))
+				CalculateAxis(axis, true);
+			foreach (Axis axis in YAxes.Concat(Y2Axes))
+				CalculateAxis(axis, false);
+
+			double left = YAxes.Sum(a => a.LayoutSpace);
+			double right = Y2Axes.Sum(a => a.LayoutSpace);
+			double bottom = XAxes.Sum(a => a.LayoutSpace);
+			double top = X2Axes.Sum(a => a.LayoutSpace);
+			_plotAreaRect = new Rect(left, top, Math.Max(1, width - left - right), Math.Max(1, height - top - bottom));
+
+			_axesCrossPoint = new Point(
+				XAxes.Count > 0 ? CrossValue(XAxes[0], YAxes.Count > 0 ? YAxes[0].AxisCrossingPoint : double.NaN) : 0,
+				YAxes.Count > 0 ? CrossValue(YAxes[0], XAxes.Count > 0 ? XAxes[0].AxisCrossingPoint : double.NaN) : 0);
+		}
+
+		/// <summary>
+		/// The value of an axis at which the other axis crosses it: the crossing point that is set,
+		/// else zero, kept within the axis' range.
+		/// </summary>
+		static double CrossValue(Axis axis, double crossing)
+		{
+			double value = double.IsNaN(crossing) ? 0 : crossing;
+			return Math.Min(Math.Max(value, axis.calculatedMinValue), axis.calculatedMaxValue);
+		}
+
+		void CalculateAxis(Axis axis, bool horizontal)
+		{
+			List<double> values = new List<double>();
+			bool hasBars = false;
+			foreach (AxesSeries series in Series.OfType<AxesSeries>())
+			{
+				if (series.Visibility == Visibility.Collapsed)
+					continue;
+				if (horizontal ? series.ActualXAxis(this) != axis : series.ActualYAxis(this) != axis)
+					continue;
+				values.AddRange(horizontal ? series.xData : series.yData);
+				if (series is CandlestickSeries candles && !horizontal && candles.Values != null)
+					foreach (StockPrice price in candles.Values)
+					{
+						values.Add(price.Low);
+						values.Add(price.High);
+					}
+				hasBars |= series is BarSeries || series is CandlestickSeries;
+			}
+			values.Sort();
+
+			// Bars stand on categories numbered 1, 2, 3... along the category axis, each in the
+			// interval before its number; their values start at the crossing axis.
+			bool categoryAxis = hasBars && horizontal != Horizontal;
+			StackingMode mode = horizontal ? StackingMode.Horizontal : StackingMode.Vertical;
+			double min = GetMinimumValue(values, mode);
+			double max = GetMaximumValue(values, mode);
+			if (categoryAxis)
+				min -= 1;
+			else if (hasBars)
+			{
+				min = Math.Min(min, 0);
+				max = Math.Max(max, 0);
+			}
+			if (!double.IsNaN(axis.MinValue))
+				min = axis.MinValue;
+			if (!double.IsNaN(axis.MaxValue))
+				max = axis.MaxValue;
+			if (!(max > min))
+				max = min + 1;
+
+			double interval = axis.Interval;
+			if (double.IsNaN(interval) || interval <= 0)
+			{
+				int count = axis.IntervalCount > 0 ? axis.IntervalCount : 5;
+				interval = categoryAxis ? 1 : Utilities.CalculateBiggerRoundNumber((max - min) / count);
+				if (interval <= 0)
+					interval = (max - min) / count;
+			}
+			if (double.IsNaN(axis.MinValue))
+				min = Math.Floor(min / interval) * interval;
+			if (double.IsNaN(axis.MaxValue))
+				max = Math.Ceiling(max / interval) * interval;
+
+			axis.calculatedMinValue = min;
+			axis.calculatedMaxValue = max;
+			axis.calculatedInterval = interval;
+			axis.labelValues.Clear();
+			axis.labelTexts.Clear();
+			axis.labelTextBlocks.Clear();
+			IList labels = AxisLabels(axis);
+			for (int i = 0; min + i * interval <= max + interval / 1000 && i <= 1000; i++)
+			{
+				double value = min + i * interval;
+				axis.labelValues.Add(value);
+				string text;
+				if (labels != null)
+				{
+					int index = categoryAxis ? (int)Math.Round(value) - 1 : i;
+					text = index >= 0 && index < labels.Count ? Convert.ToString(labels[index], CultureInfo.CurrentCulture) : string.Empty;
+				}
+				else if (axis.LabelType == LabelType.Empty)
+					text = string.Empty;
+				else if (axis.ValueFormat == ValueFormat.DateTime)
+					text = Utilities.FormatDateTime(value, axis.LabelFormat);
+				else
+					text = string.Format(CultureInfo.CurrentCulture, axis.LabelFormat, value);
+				axis.labelTexts.Add(text);
+				axis.labelTextBlocks.Add(Utilities.CreateLabel(text, axis.LabelFontFamily, axis.LabelFontSize,
+					axis.LabelFontStyle, axis.LabelFontWeight, axis.LabelStroke));
+			}
+
+			double size = 0;
+			foreach (TextBlock block in axis.labelTextBlocks)
+			{
+				Size labelSize = Utilities.CalculateLabelSize(block);
+				size = Math.Max(size, horizontal ? labelSize.Height : labelSize.Width);
+			}
+			axis.LabelSize = new Size(size, size);
+			axis.LayoutSpace = axis.Visibility == Visibility.Visible ? size + axis.Tick + axis.LabelOffset + axis.AxisOffset : 0;
+		}
+
+		/// <summary>
+		/// The custom labels of an axis: read from the data source through LabelPath, or its
+		/// Labels; null when it shows values.
+		/// </summary>
+		IList AxisLabels(Axis axis)
+		{
+			if (DataSource != null && !string.IsNullOrEmpty(axis.LabelPath))
+			{
+				ArrayList labels = new ArrayList();
+				CollectionView view = CollectionViewSource.GetDefaultView(DataSource) as CollectionView;
+				if (view != null)
+					foreach (object item in view)
+						labels.Add(GetValue(item, axis.LabelPath));
+				return labels;
+			}
+			if (axis.LabelType == LabelType.CustomText && axis.Labels != null && axis.Labels.Count > 0)
+				return axis.Labels;
+			return null;
+		}
+
+		void DrawGrid()
+		{
+			Axis xAxis = HorizontalAxis;
+			Axis yAxis = YAxes.Count > 0 ? YAxes[0] : null;
+			if (xAxis == null || yAxis == null)
+				return;
+
+			if (GridFills != null && GridFills.Count > 0)
+			{
+				List<double> bands = Horizontal ? xAxis.labelValues : yAxis.labelValues;
+				for (int i = 0; i + 1 < bands.Count; i++)
+				{
+					Rect band = Horizontal
+						? new Rect(NormalizePoint(new Point(bands[i], yAxis.calculatedMaxValue), xAxis, yAxis), NormalizePoint(new Point(bands[i + 1], yAxis.calculatedMinValue), xAxis, yAxis))
+						: new Rect(NormalizePoint(new Point(xAxis.calculatedMinValue, bands[i + 1]), xAxis, yAxis), NormalizePoint(new Point(xAxis.calculatedMaxValue, bands[i]), xAxis, yAxis));
+					Rectangle fill = new Rectangle { Width = band.Width, Height = band.Height, Fill = GridFills[i % GridFills.Count] };
+					AddTo(_gridCanvas, fill, band.X, band.Y);
+				}
+			}
+
+			int index = 0;
+			if (GridType == GridType.Vertical || GridType == GridType.Both)
+				foreach (double value in xAxis.labelValues)
+				{
+					double x = _plotAreaRect.Left + NormalizeDouble(value, xAxis);
+					AddLine(_gridCanvas, x, _plotAreaRect.Top, x, _plotAreaRect.Bottom, Utilities.GetStroke(GridStrokes, index++), GridStrokeThickness);
+				}
+			index = 0;
+			if (GridType == GridType.Horizontal || GridType == GridType.Both)
+				foreach (double value in yAxis.labelValues)
+				{
+					double y = _plotAreaRect.Top + NormalizeDouble(value, yAxis);
+					AddLine(_gridCanvas, _plotAreaRect.Left, y, _plotAreaRect.Right, y, Utilities.GetStroke(GridStrokes, index++), GridStrokeThickness);
+				}
+		}
+
+		/// <summary>
+		/// Draws an axis line at <paramref name="position"/>, its ticks and labels on the side
+		/// given by <paramref name="side"/> (1: below or right, -1: above or left) and its title.
+		/// </summary>
+		void DrawAxis(Axis axis, bool horizontal, double position, int side)
+		{
+			if (axis.Visibility != Visibility.Visible || axis.labelValues.Count == 0)
+				return;
+			Brush stroke = axis.Stroke ?? Brushes.Black;
+			if (horizontal)
+				AddLine(_gridCanvas, _plotAreaRect.Left, position, _plotAreaRect.Right, position, stroke, axis.StrokeThickness);
 			else
+				AddLine(_gridCanvas, position, _plotAreaRect.Top, position, _plotAreaRect.Bottom, stroke, axis.StrokeThickness);
+
+			for (int i = 0; i < axis.labelValues.Count; i++)
 			{
-				p = new PieView();
-				res_xor = LblCrssdMvdPie(l);
+				double offset = NormalizeDouble(axis.labelValues[i], axis);
+				double along = horizontal ? _plotAreaRect.Left + offset : _plotAreaRect.Top + offset;
+				if (horizontal)
+					AddLine(_gridCanvas, along, position, along, position + side * axis.Tick, stroke, axis.StrokeThickness);
+				else
+					AddLine(_gridCanvas, position, along, position + side * axis.Tick, along, stroke, axis.StrokeThickness);
+
+				TextBlock label = axis.labelTextBlocks[i];
+				Size size = Utilities.CalculateLabelSize(label);
+				double distance = axis.Tick + axis.LabelOffset;
+				if (horizontal)
+					AddTo(_gridCanvas, label, along - size.Width / 2, side > 0 ? position + distance : position - distance - size.Height);
+				else
+					AddTo(_gridCanvas, label, side > 0 ? position + distance : position - distance - size.Width, along - size.Height / 2);
 			}
 
+			if (!string.IsNullOrEmpty(axis.Title))
+			{
+				TextBlock title = Utilities.CreateLabel(axis.Title, axis.TitleFontFamily, axis.TitleFontSize,
+					axis.TitleFontStyle, axis.TitleFontWeight, axis.TitleStroke);
+				Size size = Utilities.CalculateLabelSize(title);
+				if (horizontal)
+					AddTo(_gridCanvas, title, _plotAreaRect.Left + (_plotAreaRect.Width - size.Width) / 2,
+						side > 0 ? position + axis.LayoutSpace - size.Height : position - axis.LayoutSpace);
+				else
+				{
+					title.LayoutTransform = new RotateTransform(-90);
+					AddTo(_gridCanvas, title, side > 0 ? position + axis.LayoutSpace - size.Height : position - axis.LayoutSpace,
+						_plotAreaRect.Top + (_plotAreaRect.Height - size.Width) / 2);
+				}
+			}
+		}
 
-			return res_xor;
+		static void AddLine(Canvas canvas, double x1, double y1, double x2, double y2, Brush stroke, double thickness)
+		{
+			canvas.Children.Add(new System.Windows.Shapes.Line { X1 = x1, Y1 = y1, X2 = x2, Y2 = y2, Stroke = stroke, StrokeThickness = thickness });
+		}
+
+		static void AddTo(Canvas canvas, UIElement element, double x, double y)
+		{
+			Canvas.SetLeft(element, x);
+			Canvas.SetTop(element, y);
+			canvas.Children.Add(element);
 		}
 
 		/// <summary>
-		/// Same test as the overload without a list, but on a hit the crossing points of all four
-		/// lines with this label are appended to crssdPts.
+		/// Places an element of the series on the plot canvas.
 		/// </summary>
-		public bool LblCrssdMvdPie(Label mvdLbl, List<Point> crssdPts)
+		internal void AddFrameworkElement(FrameworkElement element, double x, double y)
 		{
-			double a = Link.angle - SegmentAngle / 2;
-			double b = Link.angle + SegmentAngle / 2;
-
-			// pB and pE are the slice's two edge points, at half the segment angle on either side
-			// of the link angle.
-			Point pB = CommonMethod.CalcPntEnd(Link.angle - SegmentAngle / 2, eInfo);
-			Point pE = CommonMethod.CalcPntEnd(Link.angle + SegmentAngle / 2, eInfo, 1);
-			Pointer pntrB = new Pointer(eInfo.Center, pB);
-			Pointer pntrMiddle;
-
-			Pointer pntrMvdB = new Pointer(pB, mvdLbl.Link.endPnt);
-			Pointer pntrMvdE = new Pointer(mvdLbl.Link.endPnt, pE);
-			pntrMiddle = new Pointer(eInfo.Center, pE);
-
-			// The first test only decides whether there is a hit; the points are collected
-			// afterwards so nothing is added on a miss.
-			if (LabelCrssdline(pntrB) || LabelCrssdline(pntrMvdB) ||
-				LabelCrssdline(pntrMiddle) || LabelCrssdline(pntrMvdE) ||
-				Bounds.IntersectsWith(mvdLbl.Bounds))
-			{
-				LabelCrssdline(pntrB, crssdPts);
-				LabelCrssdline(pntrMvdB, crssdPts);
-				LabelCrssdline(pntrMiddle, crssdPts);
-				LabelCrssdline(pntrMvdE, crssdPts);
-
-				return true;
-			}
-			else return false;
+			AddTo(_plotAreaCanvas, element, x, y);
 		}
 
-		public bool LblCrssdMvdPie(Label mvdLbl)
+		#endregion
+
+		#region Coordinates
+
+		bool IsHorizontalAxis(Axis axis)
 		{
-			double a = Link.angle - SegmentAngle / 2;
-			double b = Link.angle + SegmentAngle / 2;
-
-			Point pB = CommonMethod.CalcPntEnd(Link.angle - SegmentAngle / 2, eInfo);
-			Point pE = CommonMethod.CalcPntEnd(Link.angle + SegmentAngle / 2, eInfo, 1);
-			Pointer pntrB = new Pointer(eInfo.Center, pB);
-			Pointer pntrMiddle;
-
-			Pointer pntrMvdB = new Pointer(pB, mvdLbl.Link.endPnt);
-			Pointer pntrMvdE = new Pointer(mvdLbl.Link.endPnt, pE);
-			pntrMiddle = new Pointer(eInfo.Center, pE);
-
-			if (LabelCrssdline(pntrB) || LabelCrssdline(pntrMvdB) ||
-				LabelCrssdline(pntrMiddle) || LabelCrssdline(pntrMvdE) ||
-				Bounds.IntersectsWith(mvdLbl.Bounds))
-			{
-
-				return true;
-			}
-			else return false;
+			return XAxes.Contains(axis) || X2Axes.Contains(axis);
 		}
 
 		/// <summary>
-		/// Tests the line against the four edges of the label rectangle and appends every crossing
-		/// found. The list is left unchanged when there is no crossing.
+		/// Maps a value of an axis to its offset in the plot area: from the left for the X axes,
+		/// from the top for the Y axes.
 		/// </summary>
-		public bool LabelCrssdline(Pointer l, List<Point> crossingPoint_ls)
+		internal double NormalizeDouble(double value, Axis axis)
 		{
-			Point a = new Point(Bounds.X, Bounds.Bottom);
-			Point b = new Point(Bounds.X, Bounds.Y);
-			Point c = new Point(Bounds.Right, Bounds.Y);
-			Point d = new Point(Bounds.Right, Bounds.Bottom);
-			List<Point> ap = new List<Point>();
-			ap.Add(a);
-			ap.Add(b);
-			List<Point> bp = new List<Point>();
-			bp.Add(b);
-			bp.Add(c);
-			List<Point> cp = new List<Point>();
-			cp.Add(c);
-			cp.Add(d);
-			List<Point> dp = new List<Point>();
-			dp.Add(d);
-			dp.Add(a);
-
-			Pointer first;
-			Pointer second;
-			Pointer third;
-			Pointer fourth;
-
-			// The edges run left, top, right and bottom, with angle 0 for vertical edges and 90
-			// for horizontal ones.
-			first = new Pointer(ap, 0);
-			second = new Pointer(bp, 90);
-			third = new Pointer(cp, 0);
-			fourth = new Pointer(dp, 90);
-
-
-
-			Point res_xor;
-
-
-			if (CommonMethod.LinesCrossing(first, l) ||
-				CommonMethod.LinesCrossing(second, l) ||
-				CommonMethod.LinesCrossing(third, l) ||
-				CommonMethod.LinesCrossing(fourth, l))
-			{
-				res_xor = new Point(0, 0);
-				if (CommonMethod.LinesCrossing(first, l, out res_xor))
-					crossingPoint_ls.Add(res_xor);
-				if (CommonMethod.LinesCrossing(second, l, out res_xor))
-					crossingPoint_ls.Add(res_xor);
-				if (CommonMethod.LinesCrossing(third, l, out res_xor))
-					crossingPoint_ls.Add(res_xor);
-				if (CommonMethod.LinesCrossing(fourth, l, out res_xor))
-					crossingPoint_ls.Add(res_xor);
-
-				return true;
-			}
-			else return false;
+			double range = axis.calculatedMaxValue - axis.calculatedMinValue;
+			double share = range == 0 ? 0 : (value - axis.calculatedMinValue) / range;
+			return IsHorizontalAxis(axis) ? share * _plotAreaRect.Width : _plotAreaRect.Height - share * _plotAreaRect.Height;
 		}
 
-		public bool LabelCrssdline(Pointer l)
+		/// <summary>
+		/// Maps a point in data values to the plot canvas.
+		/// </summary>
+		internal Point NormalizePoint(Point value, Axis xAxis, Axis yAxis)
 		{
-			Point a = new Point(Bounds.X, Bounds.Bottom);
-			Point b = new Point(Bounds.X, Bounds.Y);
-			Point c = new Point(Bounds.Right, Bounds.Y);
-			Point d = new Point(Bounds.Right, Bounds.Bottom);
-			List<Point> ap = new List<Point>();
-			ap.Add(a);
-			ap.Add(b);
-			List<Point> bp = new List<Point>();
-			bp.Add(b);
-			bp.Add(c);
-			List<Point> cp = new List<Point>();
-			cp.Add(c);
-			cp.Add(d);
-			List<Point> dp = new List<Point>();
-			dp.Add(d);
-			dp.Add(a);
+			return new Point(_plotAreaRect.Left + NormalizeDouble(value.X, xAxis), _plotAreaRect.Top + NormalizeDouble(value.Y, yAxis));
+		}
 
-			Pointer first;
-			Pointer second;
-			Pointer third;
-			Pointer fourth;
+		/// <summary>
+		/// Gets the value of an X axis at a horizontal position of the plot canvas.
+		/// </summary>
+		internal double GetXValueForOffset(double x, Axis axis)
+		{
+			double share = (x - _plotAreaRect.Left) / _plotAreaRect.Width;
+			return axis.calculatedMinValue + share * (axis.calculatedMaxValue - axis.calculatedMinValue);
+		}
 
-			first = new Pointer(ap, 0);
-			second = new Pointer(bp, 90);
-			third = new Pointer(cp, 0);
-			fourth = new Pointer(dp, 90);
+		/// <summary>
+		/// Gets the value of a Y axis at a vertical position of the plot canvas.
+		/// </summary>
+		internal double GetYValueForOffset(double y, Axis axis)
+		{
+			double share = (_plotAreaRect.Bottom - y) / _plotAreaRect.Height;
+			return axis.calculatedMinValue + share * (axis.calculatedMaxValue - axis.calculatedMinValue);
+		}
 
+		internal double ValueFromX(double x, int xAxis, int yAxis)
+		{
+			return GetXValueForOffset(x, XAxes[xAxis]);
+		}
 
-			if (CommonMethod.LinesCrossing(first, l) ||
-				CommonMethod.LinesCrossing(second, l) ||
-				CommonMethod.LinesCrossing(third, l) ||
-				CommonMethod.LinesCrossing(fourth, l))
-				return true;
+		internal double ValueFromY(double y, int xAxis, int yAxis)
+		{
+			return GetYValueForOffset(y, YAxes[yAxis]);
+		}
+
+		internal bool IsInPlotAreaRect(Point point)
+		{
+			return _plotAreaRect.Contains(point);
+		}
+
+		/// <summary>
+		/// Gets the elements of the series under a point of the chart.
+		/// </summary>
+		internal List<ChartElement> HitTest(Point point)
+		{
+			List<ChartElement> elements = new List<ChartElement>();
+			if (_plotAreaCanvas == null)
+				return elements;
+			VisualTreeHelper.HitTest(_plotAreaCanvas, null, hit =>
+			{
+				if (hit.VisualHit is FrameworkElement element && element.Tag is ChartElement chartElement)
+					elements.Add(chartElement);
+				return HitTestResultBehavior.Continue;
+			}, new PointHitTestParameters(TranslatePoint(point, _plotAreaCanvas)));
+			return elements;
+		}
+
+		/// <summary>
+		/// Gets the value of a property of a data source item, as text.
+		/// </summary>
+		internal static string GetValue(object item, string path)
+		{
+			return Utilities.GetLineLabelPathValue(item, path);
+		}
+
+		#endregion
+
+		#region Mouse
+
+		static void OnBehaviorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			AxesChart chart = d as AxesChart;
+			Behavior behavior = (Behavior)e.NewValue;
+			if ((behavior & Behavior.ZoomChart) != 0)
+				chart.mouseHandler = new ZoomSelectionTool(chart);
+			else if ((behavior & (Behavior.AllowXDrag | Behavior.AllowYDrag)) != 0)
+				chart.mouseHandler = new ChartDragBehavior(chart);
 			else
-				return false;
+				chart.mouseHandler = null;
+			chart.UpdateChart();
 		}
 
-		public Pointer BeginSegmentLine
+		/// <summary>
+		/// The line point nearest to a point of the canvas: its series and index.
+		/// </summary>
+		LineSeries NearestLinePoint(Point location, out int index)
 		{
-			get { return _lineB; }
-			set { _lineB = value; }
+			LineSeries nearest = null;
+			index = -1;
+			double best = double.PositiveInfinity;
+			foreach (LineSeries series in Series.OfType<LineSeries>())
+			{
+				Axis xAxis = series.ActualXAxis(this);
+				Axis yAxis = series.ActualYAxis(this);
+				for (int i = 0; i < series.MinCountOfDataPairs; i++)
+				{
+					Vector distance = NormalizePoint(new Point(series.xData[i], series.yData[i]), xAxis, yAxis) - location;
+					if (distance.Length < best)
+					{
+						best = distance.Length;
+						nearest = series;
+						index = i;
+					}
+				}
+			}
+			return nearest;
 		}
 
-		public Pointer EndSegmentLine
+		Point? NeighbourPoint(Point location, int step)
 		{
-			get { return _lineE; }
-			set { _lineE = value; }
+			LineSeries series = NearestLinePoint(location, out int index);
+			if (series == null || index + step < 0 || index + step >= series.MinCountOfDataPairs)
+				return null;
+			return NormalizePoint(new Point(series.xData[index + step], series.yData[index + step]),
+				series.ActualXAxis(this), series.ActualYAxis(this));
 		}
 
-		public double SegmentAngle
+		/// <summary>
+		/// Gets, on the canvas, the line point before the one nearest to a location.
+		/// </summary>
+		internal Point? GetDataPoint(Point location)
 		{
-			get { return _angleSgmnt; }
-			set { _angleSgmnt = value; }
+			return NeighbourPoint(location, -1);
 		}
 
-		public EllipseInfo eInfo
+		/// <summary>
+		/// Gets, on the canvas, the line point after the one nearest to a location.
+		/// </summary>
+		internal Point? GetOppositeScreenPoint(Point location)
 		{
-			get { return _ei; }
-			set { _ei = value; }
+			return NeighbourPoint(location, 1);
 		}
 
-		public MoveDrctn Md
+		/// <summary>
+		/// Moves the line point nearest to <paramref name="from"/> to the values at
+		/// <paramref name="to"/>, along the directions the Behavior allows.
+		/// </summary>
+		internal void OnSetNewLineCoordinates(Point from, Point to)
 		{
-			get { return _md; }
-			set { _md = value; }
+			LineSeries series = NearestLinePoint(from, out int index);
+			if (series == null)
+				return;
+			if ((Behavior & Behavior.AllowXDrag) != 0 && series.XData != null && index < series.XData.Count)
+				series.XData[index] = GetXValueForOffset(to.X, series.ActualXAxis(this));
+			if ((Behavior & Behavior.AllowYDrag) != 0 && series.YData != null && index < series.YData.Count)
+				series.YData[index] = GetYValueForOffset(to.Y, series.ActualYAxis(this));
 		}
 
-		public LblPos xLp
+		/// <summary>
+		/// Shows the values within the rectangle between two points of the canvas.
+		/// </summary>
+		internal void Zoom(Point from, Point to)
 		{
-			get { return _xlp; }
-			set { _xlp = value; }
+			foreach (Axis axis in XAxes.Concat(X2Axes))
+			{
+				double a = GetXValueForOffset(from.X, axis), b = GetXValueForOffset(to.X, axis);
+				axis.MinValue = Math.Min(a, b);
+				axis.MaxValue = Math.Max(a, b);
+			}
+			foreach (Axis axis in YAxes.Concat(Y2Axes))
+			{
+				double a = GetYValueForOffset(from.Y, axis), b = GetYValueForOffset(to.Y, axis);
+				axis.MinValue = Math.Min(a, b);
+				axis.MaxValue = Math.Max(a, b);
+			}
+			UpdateChart();
 		}
 
-		public LblPos yLp
+		protected override void OnMouseDown(MouseButtonEventArgs e)
 		{
-			get { return _ylp; }
-			set { _ylp = value; }
+			base.OnMouseDown(e);
+			mouseHandler?.BeginDrag(e.GetPosition(_plotAreaCanvas), e.ChangedButton);
 		}
 
-		public double Surface
+		protected override void OnMouseMove(MouseEventArgs e)
 		{
-			get { return _surface; }
-			set { _surface = value; }
+			base.OnMouseMove(e);
+			if (mouseHandler != null)
+			{
+				mouseHandler.OnPointerMove(e.GetPosition(_plotAreaCanvas));
+				mouseHandler.HandleMouseMove(e);
+			}
 		}
 
-		public Rect Bounds
+		protected override void OnMouseUp(MouseButtonEventArgs e)
 		{
-			get { return _rctngl; }
-			set { _rctngl = value; }
+			base.OnMouseUp(e);
+			mouseHandler?.EndDrag(e.GetPosition(_plotAreaCanvas), e.ChangedButton);
 		}
 
-		public Cursor CrossInfo
+		protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
 		{
-			get { return _c; }
-			set { _c = value; }
+			base.OnMouseDoubleClick(e);
+			mouseHandler?.OnMouseDoubleClick(e);
 		}
 
-		public Pointer Link
+		protected override void OnMouseLeave(MouseEventArgs e)
 		{
-			get { return _line; }
-			set { _line = value; }
+			base.OnMouseLeave(e);
+			mouseHandler?.HandleMouseLeave(e);
 		}
 
-		public bool Detached
+		#endregion
+
+		#region Template
+
+		public override void OnApplyTemplate()
 		{
-			get { return this.detached; }
-			set { this.detached = value; }
+			base.OnApplyTemplate();
+			_gridCanvas = GetTemplateChild("PART_GridCanvas") as Canvas;
+			_plotAreaCanvas = GetTemplateChild("PART_PlotAreaCanvas") as Canvas;
+			UpdateChart();
 		}
+
+		/// <summary>
+		/// The chart's look: its frame (border and title) around the grid canvas, under the plot canvas.
+		/// </summary>
+		static ControlTemplate CreateTemplate()
+		{
+			FrameworkElementFactory grid = new FrameworkElementFactory(typeof(Grid));
+			grid.AppendChild(new FrameworkElementFactory(typeof(Canvas), "PART_GridCanvas"));
+			grid.AppendChild(new FrameworkElementFactory(typeof(Canvas), "PART_PlotAreaCanvas"));
+			return new ControlTemplate(typeof(AxesChart)) { VisualTree = CreateFrame(grid) };
+		}
+
+		ObservableCollection<Axis> NewAxes()
+		{
+			ObservableCollection<Axis> axes = new ObservableCollection<Axis>();
+			axes.CollectionChanged += (sender, e) =>
+			{
+				if (e.OldItems != null)
+					foreach (Axis axis in e.OldItems)
+						axis.InnerValueChanged -= OnAxisChanged;
+				if (e.NewItems != null)
+					foreach (Axis axis in e.NewItems)
+						axis.InnerValueChanged += OnAxisChanged;
+				UpdateChart();
+			};
+			return axes;
+		}
+
+		void OnAxisChanged(object sender, EventArgs e)
+		{
+			UpdateChart();
+		}
+
+		#endregion
 	}
 }

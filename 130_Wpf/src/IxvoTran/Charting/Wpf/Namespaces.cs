@@ -1,4 +1,4 @@
-// The assembly's binding, collection and data namespaces, imported by AxesChart.cs and
+// The assembly's binding, collection and data namespaces, imported by ChartSupport.cs and
 // EllipseInfo.cs; none of their types is used by the files here.
 namespace IxvoTran.Charting.Wpf.Bindings
 {
