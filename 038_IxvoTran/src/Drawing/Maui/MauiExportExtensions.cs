@@ -8,7 +8,7 @@ namespace IxvoTran.Drawing
 	/// Members of <see cref="IGraphicsPath"/>, <see cref="IMatrix"/> and <see cref="IxvoTran.Utilities"/>
 	/// that the Visio writer calls.
 	/// </summary>
-	public static class Export045Members
+	public static class MauiExportExtensions
 	{
 		extension(IGraphicsPath path)
 		{
