@@ -101,7 +101,7 @@ internal class FillBrushFactory
     }
 }
 
-internal class ShapeNode2
+internal class VisioShapeInfo
 {
     public bool IsHidden;
     public bool IsLocked;
@@ -111,7 +111,7 @@ internal class ShapeNode2
     public bool IsFlipped;
     public float Width = 40;
     public float Height = 40;
-    public List<ShapeNode2> Children;
+    public List<VisioShapeInfo> Children;
     public string Text = "";
     public string Name = "";
     public XmlElement Element = null;
@@ -120,11 +120,11 @@ internal class ShapeNode2
     /// Returns the first child whose name matches exactly, or null when there are no children or no
     /// match.
     /// </summary>
-    public ShapeNode2 FindChildByName(string name)
+    public VisioShapeInfo FindChildByName(string name)
     {
         if (this.Children != null)
         {
-            foreach(ShapeNode2 child in Children)
+            foreach(VisioShapeInfo child in Children)
             {
                 if (name == child.Name)
                     return child;

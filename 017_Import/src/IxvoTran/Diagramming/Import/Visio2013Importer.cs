@@ -26,7 +26,7 @@ namespace IxvoTran.Diagramming.Import
         /// Shared by all instances; maps master names to shape IDs used when creating nodes.
         /// </summary>
         private static Dictionary<string, string> masterShapes;
-        private Dictionary<string, ShapeNode2> masters;
+        private Dictionary<string, VisioShapeInfo> masters;
         private Color[] themeColors;
         private Color[] baseStyleColors;
         private Color[] secondStyleColors;
@@ -220,7 +220,7 @@ namespace IxvoTran.Diagramming.Import
 
         private void Import(string filePath, IPageImporter builder)
         {
-            masters = new Dictionary<string, ShapeNode2>();
+            masters = new Dictionary<string, VisioShapeInfo>();
             themeColors = null;
             baseStyleColors = null;
             masterStyles = null;
@@ -271,7 +271,7 @@ namespace IxvoTran.Diagramming.Import
                         XmlDocument pageDocument = new XmlDocument();
                         pageDocument.Load(pageStream);
                         XmlElement pageShapes = (XmlElement)pageDocument.SelectSingleNode("/a:PageContents/a:Shapes", nsmgr);
-                        ShapeNode2 pageInfo = pageShapes != null ? ParseMasterShape(pageShapes, pageName) : new ShapeNode2 { Text = pageName };
+                        VisioShapeInfo pageInfo = pageShapes != null ? ParseMasterShape(pageShapes, pageName) : new VisioShapeInfo { Text = pageName };
                         // Page contents are stored in the same master table under the page ID, so
                         // a shape whose Master attribute names that ID resolves to this page's
                         // info.
@@ -308,9 +308,9 @@ namespace IxvoTran.Diagramming.Import
             }
         }
 
-        private ShapeNode2 ParseMasterShape(XmlElement e, string name)
+        private VisioShapeInfo ParseMasterShape(XmlElement e, string name)
         {
-            ShapeNode2 info = new ShapeNode2();
+            VisioShapeInfo info = new VisioShapeInfo();
 
             info.Text = name;
             info.Element = e;
@@ -344,10 +344,10 @@ namespace IxvoTran.Diagramming.Import
             XmlAttribute isGroup = e.Attributes["Type"];
             if (isGroup != null && isGroup.Value == "Group")
             {
-                info.Children = new List<ShapeNode2>();
+                info.Children = new List<VisioShapeInfo>();
                 foreach (XmlElement subshape in e.SelectNodes("./a:Shapes/a:Shape", nsmgr))
                 {
-                    ShapeNode2 subshapeInfo = ParseMasterShape(subshape, "");
+                    VisioShapeInfo subshapeInfo = ParseMasterShape(subshape, "");
                     info.Children.Add(subshapeInfo);
                 }
             }
@@ -416,13 +416,13 @@ namespace IxvoTran.Diagramming.Import
 
         private void BuildShape(Diagram target,
                                 Dictionary<string, DiagramItem> shapesById, Dictionary<DiagramLink, LinkShape> linkShapes, Dictionary<DiagramLink, List<PointF>> pointLists,
-                                XmlNodeList shapeElems, DiagramNode parentNode, ShapeNode2 parentInfo)
+                                XmlNodeList shapeElems, DiagramNode parentNode, VisioShapeInfo parentInfo)
         {
             foreach (XmlElement shapeElem in shapeElems)
             {
                 DiagramItem newShape = null;
 
-                ShapeNode2 info = null;
+                VisioShapeInfo info = null;
 
                 if (shapeElem.Attributes["Master"] != null)
                 {
