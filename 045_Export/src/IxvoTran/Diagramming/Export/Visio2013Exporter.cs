@@ -1545,8 +1545,8 @@ public class Visio2013Exporter
 	static string HeadShape(Shape s)
 	{
 		string arrow = "0";
-		if (s != null && VisioExporter.shape_to_head_style.ContainsKey(s))
-			arrow = VisioExporter.shape_to_head_style[s];
+		if (s != null && VisioExporter.ShapeToHeadStyle.ContainsKey(s))
+			arrow = VisioExporter.ShapeToHeadStyle[s];
 		return arrow;
 	}
 

@@ -1273,7 +1273,7 @@ namespace IxvoTran.Diagramming.Export
 
             // Alignment is always set, whether the paragraph cell came from the master or was just
             // created.
-            parraghraphChild.Attributes[Strings.Lookup(11052)].Value = VisioExporter.lp(alignment);
+            parraghraphChild.Attributes[Strings.Lookup(11052)].Value = VisioExporter.AlignmentToXmlString(alignment);
             if (parraghraphChild.Attributes[Strings.Lookup(10495)] != null)
             {
                 parraghraphChild.Attributes[Strings.Lookup(10495)].Value = Strings.Lookup(10493);
@@ -1763,9 +1763,9 @@ namespace IxvoTran.Diagramming.Export
             string result = Strings.Lookup(24018);
             if (shape != null)
             {
-                if (VisioExporter.jz.ContainsKey(shape))
+                if (VisioExporter.ShapeToHeadStyle.ContainsKey(shape))
                 {
-                    result = VisioExporter.jz[shape];
+                    result = VisioExporter.ShapeToHeadStyle[shape];
                 }
             }
 

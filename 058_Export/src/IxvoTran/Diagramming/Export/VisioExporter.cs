@@ -11,18 +11,14 @@ namespace IxvoTran.Diagramming.Export
     /// <summary>
     /// Written from its caller (Visio2013Exporter), which stands nowhere else for this platform:
     /// the Visio cell values shared by the Visio exporters. Only the members the 2013 exporter
-    /// uses are here. The MAUI flavour's exporter (045) calls the same two members by other names.
+    /// uses are here. The MAUI flavour's exporter (045) calls the same two members.
     /// </summary>
     internal static class VisioExporter
     {
         /// <summary>
         /// Maps a text alignment to the value of a Visio HorzAlign cell: 0 left, 1 centre, 2 right.
         /// </summary>
-#if MAUI
         internal static string AlignmentToXmlString(StringAlignment alignment)
-#else
-        internal static string lp(StringAlignment alignment)
-#endif
         {
             switch (alignment)
             {
@@ -37,11 +33,7 @@ namespace IxvoTran.Diagramming.Export
         /// Maps arrowhead shapes to the Visio line-end codes of the BeginArrow / EndArrow cells; a
         /// shape missing here takes the exporter's default.
         /// </summary>
-#if MAUI
-        internal static readonly Dictionary<Shape, string> shape_to_head_style = new Dictionary<Shape, string>()
-#else
-        internal static readonly Dictionary<Shape, string> jz = new Dictionary<Shape, string>()
-#endif
+        internal static readonly Dictionary<Shape, string> ShapeToHeadStyle = new Dictionary<Shape, string>()
         {
             { ArrowHeads.BowArrow, "1" },
             { ArrowHeads.Arrow, "4" },
