@@ -15,7 +15,7 @@ namespace IxvoTran.Gauges
 		{
 			// The panel takes the whole constraint; each child is offered the square, e.g. 300x200
 			// gives 200x200.
-			DesiredSize = Utils.nw(Size, constraint);
+			DesiredSize = Utils.DesiredSizeOf(Size, constraint);
 			SizeF square = Square(DesiredSize);
 			foreach (VisualElement child in Children)
 				child.Measure(ComputeBounds(child, square).Size);

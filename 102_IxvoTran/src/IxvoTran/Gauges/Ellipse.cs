@@ -13,7 +13,7 @@ namespace IxvoTran.Gauges
 		{
 			GraphicsPath path = new GraphicsPath();
 			if (RelativeCoordinates && !relative)
-				path.AddEllipse(Utils.nl);
+				path.AddEllipse(Utils.UnitSquare);
 			else
 				path.AddEllipse(Utils.ToRectangleF(RenderSize));
 			return path;

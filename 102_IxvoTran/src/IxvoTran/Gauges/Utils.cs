@@ -16,7 +16,7 @@ namespace IxvoTran.Gauges
 		/// <summary>
 		/// The unit square: the brush bounds of a path drawn in relative coordinates.
 		/// </summary>
-		internal static readonly RectangleF nl = new RectangleF(0, 0, 1, 1);
+		internal static readonly RectangleF UnitSquare = new RectangleF(0, 0, 1, 1);
 
 		/// <summary>
 		/// The space an arc area lays itself out in when it uses relative coordinates.
@@ -27,7 +27,7 @@ namespace IxvoTran.Gauges
 		/// Returns the size an element asks for: its own width and height where they are set,
 		/// the constraint's where they are not (NaN).
 		/// </summary>
-		internal static SizeF nw(SizeF size, SizeF constraint)
+		internal static SizeF DesiredSizeOf(SizeF size, SizeF constraint)
 		{
 			return new SizeF(
 				float.IsNaN(size.Width) ? constraint.Width : size.Width,
@@ -37,7 +37,7 @@ namespace IxvoTran.Gauges
 		/// <summary>
 		/// Returns the point moved by dx and dy.
 		/// </summary>
-		internal static PointF nu(PointF point, float dx, float dy)
+		internal static PointF Offset(PointF point, float dx, float dy)
 		{
 			return new PointF(point.X + dx, point.Y + dy);
 		}
@@ -47,21 +47,21 @@ namespace IxvoTran.Gauges
 		/// </summary>
 		internal static PointF OffsetPoint(PointF point, float dx, float dy)
 		{
-			return nu(point, dx, dy);
+			return Offset(point, dx, dy);
 		}
 
 		/// <summary>
-		/// Returns a copy of the surface's current transform, to be given back to <see cref="oc"/>.
+		/// Returns a copy of the surface's current transform, to be given back to <see cref="RestoreTransform"/>.
 		/// </summary>
-		internal static Matrix ob(IGraphics graphics)
+		internal static Matrix SaveTransform(IGraphics graphics)
 		{
 			return graphics.Transform;
 		}
 
 		/// <summary>
-		/// Sets the surface's transform back to one saved by <see cref="ob"/>.
+		/// Sets the surface's transform back to one saved by <see cref="SaveTransform"/>.
 		/// </summary>
-		internal static void oc(IGraphics graphics, Matrix saved)
+		internal static void RestoreTransform(IGraphics graphics, Matrix saved)
 		{
 			graphics.Transform = saved;
 		}
@@ -71,7 +71,7 @@ namespace IxvoTran.Gauges
 		/// </summary>
 		internal static Matrix Translate(IGraphics graphics)
 		{
-			return ob(graphics);
+			return SaveTransform(graphics);
 		}
 
 		/// <summary>
@@ -79,7 +79,7 @@ namespace IxvoTran.Gauges
 		/// </summary>
 		internal static void Revert(IGraphics graphics, Matrix saved)
 		{
-			oc(graphics, saved);
+			RestoreTransform(graphics, saved);
 		}
 
 		/// <summary>

@@ -76,7 +76,7 @@ namespace IxvoTran.Gauges
 
         protected virtual SizeF MeasureOverride(SizeF constraint)
         {
-            DesiredSize = Utils.nw(Size, constraint);
+            DesiredSize = Utils.DesiredSizeOf(Size, constraint);
             return DesiredSize;
         }
 
@@ -89,14 +89,14 @@ namespace IxvoTran.Gauges
             IxvoTran.Drawing.Brush brush = Fill;
             if (brush != null)
             {
-                Matrix saved = Utils.ob(graphics);
+                Matrix saved = Utils.SaveTransform(graphics);
                 // With scaling on, a path in 0..1 units is stretched to RenderSize when
                 // RelativeCoordinates is set. For example, 0.5 becomes 100 at a width of 200.
                 graphics.Transform = ApplyTransform(graphics.Transform, true);
                 GraphicsPath path = filling ?? CreatePath(false, false);
-                // A relative path gets the brush bounds from Utils.nl. An absolute path uses the
+                // A relative path gets the brush bounds from Utils.UnitSquare. An absolute path uses the
                 // render rectangle.
-                RectangleF bounds = RelativeCoordinates ? Utils.nl : Utils.ToRectangleF(RenderSize);
+                RectangleF bounds = RelativeCoordinates ? Utils.UnitSquare : Utils.ToRectangleF(RenderSize);
                 using (System.Drawing.Brush gdiBrush = brush.CreateGdiBrush(bounds))
                 {
                     graphics.FillPath(gdiBrush, path);
@@ -104,7 +104,7 @@ namespace IxvoTran.Gauges
                 // Only a path built here is disposed. The cached filling path outlives the call.
                 if (filling == null)
                     path.Dispose();
-                Utils.oc(graphics, saved);
+                Utils.RestoreTransform(graphics, saved);
             }
         }
 
@@ -113,7 +113,7 @@ namespace IxvoTran.Gauges
             IxvoTran.Drawing.Pen pen = Stroke;
             if (pen != null)
             {
-                Matrix saved = Utils.ob(graphics);
+                Matrix saved = Utils.SaveTransform(graphics);
                 // When RelativeStroke is false, the path itself is built in absolute units, so the
                 // pen width is not stretched by the render-size scale.
                 graphics.Transform = ApplyTransform(graphics.Transform, RelativeStroke);
@@ -124,7 +124,7 @@ namespace IxvoTran.Gauges
                 }
                 if (outline == null)
                     path.Dispose();
-                Utils.oc(graphics, saved);
+                Utils.RestoreTransform(graphics, saved);
             }
         }
 
@@ -135,23 +135,23 @@ namespace IxvoTran.Gauges
         /// </summary>
         internal virtual void Paint(IGraphics graphics)
         {
-            Matrix saved = Utils.ob(graphics);
+            Matrix saved = Utils.SaveTransform(graphics);
             if (parent != null)
                 graphics.Transform = parent.ApplyTransform(graphics.Transform, false);
-            Matrix parentTransform = Utils.ob(graphics);
+            Matrix parentTransform = Utils.SaveTransform(graphics);
             graphics.Transform = ApplyTransform(graphics.Transform, false);
-            Matrix ownTransform = Utils.ob(graphics);
+            Matrix ownTransform = Utils.SaveTransform(graphics);
             // When the element is hidden or a Prepaint handler cancels, nothing is drawn and
             // Postpaint is not raised. The graphics transform is still restored.
             if (RaisePrepaint(graphics))
             {
-                Utils.oc(graphics, parentTransform);
+                Utils.RestoreTransform(graphics, parentTransform);
                 PaintFill(graphics);
                 PaintStroke(graphics);
-                Utils.oc(graphics, ownTransform);
+                Utils.RestoreTransform(graphics, ownTransform);
                 RaisePostpaint(graphics);
             }
-            Utils.oc(graphics, saved);
+            Utils.RestoreTransform(graphics, saved);
         }
 
         internal virtual GraphicsPath CreatePath(bool forOutline, bool absolute)
@@ -437,7 +437,7 @@ namespace IxvoTran.Gauges
                 return default(PointF);
             // Undoes the offset, then the element transform, then the relative scaling, which is
             // the reverse of the paint order.
-            PointF local = Utils.nu(point, -offsetX, -offsetY);
+            PointF local = Utils.Offset(point, -offsetX, -offsetY);
             if (Transform != null)
             {
                 using (Matrix inverse = Transform.Clone())

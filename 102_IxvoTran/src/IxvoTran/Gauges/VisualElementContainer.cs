@@ -70,7 +70,7 @@ namespace IxvoTran.Gauges
             // non-empty render size.
             if (!IsVisible || RenderSize.IsEmpty)
                 return;
-            Matrix saved = Utils.ob(graphics);
+            Matrix saved = Utils.SaveTransform(graphics);
             if (parent != null)
                 graphics.Transform = parent.ApplyTransform(graphics.Transform, false);
             Matrix current = graphics.Transform.Clone();
@@ -91,7 +91,7 @@ namespace IxvoTran.Gauges
                 graphics.Transform = ownTransform;
                 RaisePostpaint(graphics);
             }
-            Utils.oc(graphics, saved);
+            Utils.RestoreTransform(graphics, saved);
         }
 
         internal override void Invalidate()
