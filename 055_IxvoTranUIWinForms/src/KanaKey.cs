@@ -30,7 +30,7 @@ namespace IxvoTran.UI.WinForms
 		/// </summary>
 		public KanaKey(char character, char smallLetter) : this()
 		{
-			// Assigning the fields directly skips the property setters and their co notifications
+			// Assigning the fields directly skips the property setters and their SendPropertyChanged notifications
 			// during construction.
 			this.character = character;
 			this.smallLetter = smallLetter;
@@ -64,9 +64,9 @@ namespace IxvoTran.UI.WinForms
 			{
 				this.character = value;
 
-				this.co(StringLookup.GetString(23805));
-				this.co(StringLookup.GetString(22771));
-				this.co(StringLookup.GetString(22547));
+				this.SendPropertyChanged(StringLookup.GetString(23805));
+				this.SendPropertyChanged(StringLookup.GetString(22771));
+				this.SendPropertyChanged(StringLookup.GetString(22547));
 			}
 		}
 
@@ -82,9 +82,9 @@ namespace IxvoTran.UI.WinForms
 			{
 				this.smallLetter = value;
 
-				this.co(StringLookup.GetString(23199));
-				this.co(StringLookup.GetString(23173));
-				this.co(StringLookup.GetString(23219));
+				this.SendPropertyChanged(StringLookup.GetString(23199));
+				this.SendPropertyChanged(StringLookup.GetString(23173));
+				this.SendPropertyChanged(StringLookup.GetString(23219));
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace IxvoTran.UI.WinForms
 			{
 				this.repeat = value;
 
-				this.co(StringLookup.GetString(23201));
+				this.SendPropertyChanged(StringLookup.GetString(23201));
 			}
 		}
 
@@ -132,12 +132,12 @@ namespace IxvoTran.UI.WinForms
 			// Only Character is sent, never SmallLetter; with Repeat at zero or below nothing is
 			// typed, though modifiers are still released when asked.
 			for (int i = 0; i < Repeat; i++)
-				NativeMethods.hk(character);
+				NativeMethods.Send(character);
 
 			// Modifiers are released once, after every repeat, so all copies are typed with the
 			// same modifier state.
 			if (releaseModifiers)
-				NativeMethods.ht();
+				NativeMethods.ModKeyUp();
 		}
 
 		/// <summary>

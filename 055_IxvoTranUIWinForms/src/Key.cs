@@ -136,11 +136,6 @@ namespace IxvoTran.UI.WinForms
             RaisePropertyChanged(propertyName);
         }
 
-        /// <summary>Raises PropertyChanged; the name some keys use.</summary>
-        protected void co(string propertyName)
-        {
-            RaisePropertyChanged(propertyName);
-        }
 
         private double m_left;
         private double m_top;

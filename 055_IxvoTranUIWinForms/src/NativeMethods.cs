@@ -458,10 +458,6 @@ namespace IxvoTran.UI.WinForms
             ReleaseModifiers();
         }
 
-        public static void ht()
-        {
-            ReleaseModifiers();
-        }
 
         /// <summary>Lets go of the held modifiers and turns Caps Lock off.</summary>
         public static void UnlockKeys()
@@ -569,10 +565,6 @@ namespace IxvoTran.UI.WinForms
             SendUnicodeString(character.ToString());
         }
 
-        public static void hk(char character)
-        {
-            SendUnicodeString(character.ToString());
-        }
 
         /// <summary>Types a text into the target as characters, whatever the input language.</summary>
         public static void SendUnicodeString(string text)
