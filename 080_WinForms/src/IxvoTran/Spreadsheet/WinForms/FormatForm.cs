@@ -121,17 +121,17 @@ namespace IxvoTran.Spreadsheet.WinForms
 			// ResetForm restores it on reset.
 			this.selectLocale = currentLocale;
 
-			this.is_ = istyle;
+			this.originalStyle = istyle;
 			this.initStyle = new Style(istyle.Worksheet, Style.DefaultStyle);
-            // All edits go to ts, which is a new Style built from istyle. They reach a real style
+            // All edits go to editedStyle, which is a new Style built from istyle. They reach a real style
             // only through Apply.
-            this.ts = new Style(istyle.Worksheet, istyle);
+            this.editedStyle = new Style(istyle.Worksheet, istyle);
             // A separate list, so formats added in the dialog stay local until OnClosing merges
             // them into the workbook.
             this.customFormats = new List<NumericFormatInfo>(this.workbook.CustomNumericFormats);
 
             // Assigning DataSource and SelectedItem below raises the change events. The handlers
-            // check this flag and return early, so they do not write partial values into ts.
+            // check this flag and return early, so they do not write partial values into editedStyle.
             this.updatingControls = true;
 
 			// do not show the neutral cultures
@@ -151,15 +151,15 @@ namespace IxvoTran.Spreadsheet.WinForms
 
 			// The color is snapped to the nearest known color so that it can match an entry in the
 			// color lists. It is added to the list when no known color equals it.
-			Color fontColor = FormatHelpers.NearestKnownColor(this.ts.TextColor.HasValue ? ts.TextColor.Value : Color.Empty);
+			Color fontColor = FormatHelpers.NearestKnownColor(this.editedStyle.TextColor.HasValue ? editedStyle.TextColor.Value : Color.Empty);
 			if (!colors.Contains(fontColor))
 				colors = colors.Union(new Color[] { fontColor });
 
 			this.fontList.Initialize(
-                this.ts.FontName, this.ts.FontSize,
-                this.ts.FontBold, this.ts.FontItalic,
-                this.ts.FontUnderline, this.ts.FontStrikeout,
-                this.ts.TextColor);
+                this.editedStyle.FontName, this.editedStyle.FontSize,
+                this.editedStyle.FontBold, this.editedStyle.FontItalic,
+                this.editedStyle.FontUnderline, this.editedStyle.FontStrikeout,
+                this.editedStyle.TextColor);
 
 			// The handler is attached after Initialize, so the initial values do not come back
 			// through OnFontChanged.
@@ -179,7 +179,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			// 0xD0, 0xD7, 0xE5 is 208, 215, 229, the same gray that SetLineProperties writes as
 			// the default line color. That gray and a missing color both map to the empty entry.
 			// Choosing the empty entry writes null back into the style.
-			Color borderColor = this.ts.BorderLeftColor.HasValue ? ts.BorderLeftColor.Value : Color.Empty;
+			Color borderColor = this.editedStyle.BorderLeftColor.HasValue ? editedStyle.BorderLeftColor.Value : Color.Empty;
 			if ((borderColor == Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5)) || (borderColor == Color.Empty))
 				borderColor = default(Color);
 			borderColor = FormatHelpers.NearestKnownColor(borderColor);
@@ -200,7 +200,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 
             // The current brush colors are added to both lists. Otherwise the SelectedItem
             // assignments in ResetControls would find nothing to select.
-            Color[] bg = FormatHelpers.GetBrushColors(this.ts.Background);
+            Color[] bg = FormatHelpers.GetBrushColors(this.editedStyle.Background);
 
             this.cbColor0.DataSource = colors.Union(bg).ToList();
             this.cbColor1.DataSource = colors.Union(bg).ToList();
@@ -257,7 +257,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 					continue;
 
 				object oldValue = property.GetValue(target, null);
-				object newValue = property.GetValue(this.ts, null);
+				object newValue = property.GetValue(this.editedStyle, null);
 
 				// A property is written only when the value differs. Examples: null to a value, a
 				// value to null (Equals(null) is false), or two unequal values.
@@ -270,7 +270,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		}
 
 		/// <summary>
-		/// Loads every control from ts. Callers raise updatingControls around this call, so the
+		/// Loads every control from editedStyle. Callers raise updatingControls around this call, so the
 		/// change handlers stay quiet.
 		/// </summary>
 		private void ResetControls()
@@ -279,7 +279,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 
 			// A format that is not a currency code gives null. The currency list then falls back
 			// to the first default code whose LCID matches the current locale, or to nothing.
-			CurrencyCodeInfo currency = CurrencyCodes.InfoFromCode(this.ts.Format);
+			CurrencyCodeInfo currency = CurrencyCodes.InfoFromCode(this.editedStyle.Format);
 			this.cbFormat.SelectedItem = currency ?? CurrencyCodes.DefaultCodes
 				.Where(c => c.LCID == this.currentLocale.LCID).FirstOrDefault();
 
@@ -287,17 +287,17 @@ namespace IxvoTran.Spreadsheet.WinForms
 			// custom list; then a new NumericFormatInfo. A format string found nowhere always ends
 			// up in customFormats, and pressing OK then adds it to the workbook.
 			NumericFormatInfo format = null;
-			if (!string.IsNullOrEmpty(this.ts.Format))
+			if (!string.IsNullOrEmpty(this.editedStyle.Format))
 			{
 				format = currency != null
-					? this.workbook.DefaultNumericFormats.GetCurrencyFormats(currency).Where(t => t.Format == this.ts.Format).FirstOrDefault()
-					: this.workbook.DefaultNumericFormats.AllFormats.Where(t => t.Format == this.ts.Format).FirstOrDefault();
+					? this.workbook.DefaultNumericFormats.GetCurrencyFormats(currency).Where(t => t.Format == this.editedStyle.Format).FirstOrDefault()
+					: this.workbook.DefaultNumericFormats.AllFormats.Where(t => t.Format == this.editedStyle.Format).FirstOrDefault();
 
 				if (format == null)
 				{
-					format = this.customFormats.Where(t => t.Format == this.ts.Format).FirstOrDefault();
+					format = this.customFormats.Where(t => t.Format == this.editedStyle.Format).FirstOrDefault();
 					if (format == null)
-						format = new NumericFormatInfo(this.ts.Format);
+						format = new NumericFormatInfo(this.editedStyle.Format);
 
 					if (!this.customFormats.Contains(format))
 						this.customFormats.Add(format);
@@ -320,40 +320,40 @@ namespace IxvoTran.Spreadsheet.WinForms
 				this.lbLegalInputs.SelectedIndex = -1;
 			}
 
-			this.txtDateFormat.Text = this.ts.Format;
+			this.txtDateFormat.Text = this.editedStyle.Format;
 			this.cmdAddRemoveCustomFormat.Enabled = this.lbCategory.Text == ResourceStrings.GetString(15957);
-			this.numericPreview.Text = DefaultNumericFormats.Format(this.PreviewValue, this.ts.Format, this.currentLocale);
-			this.numericPreviewNeg.Text = DefaultNumericFormats.Format(-this.PreviewValue, this.ts.Format, this.currentLocale);
+			this.numericPreview.Text = DefaultNumericFormats.Format(this.PreviewValue, this.editedStyle.Format, this.currentLocale);
+			this.numericPreviewNeg.Text = DefaultNumericFormats.Format(-this.PreviewValue, this.editedStyle.Format, this.currentLocale);
 
-			this.cbHAlignment.SelectedItem = this.ts.HorizontalAlignment.HasValue ? this.ts.HorizontalAlignment.Value.ToString() : ResourceStrings.GetString(16122);
-			this.cbVAlignment.SelectedItem = this.ts.VerticalAlignment.HasValue ? this.ts.VerticalAlignment.Value.ToString() : ResourceStrings.GetString(16122);
-			this.txtIndent.Text = this.ts.Indent != null ? this.ts.Indent.ToString() : "";
-			this.wrapText.CheckState = FormatHelpers.ToCheckState(this.ts.WrapText);
+			this.cbHAlignment.SelectedItem = this.editedStyle.HorizontalAlignment.HasValue ? this.editedStyle.HorizontalAlignment.Value.ToString() : ResourceStrings.GetString(16122);
+			this.cbVAlignment.SelectedItem = this.editedStyle.VerticalAlignment.HasValue ? this.editedStyle.VerticalAlignment.Value.ToString() : ResourceStrings.GetString(16122);
+			this.txtIndent.Text = this.editedStyle.Indent != null ? this.editedStyle.Indent.ToString() : "";
+			this.wrapText.CheckState = FormatHelpers.ToCheckState(this.editedStyle.WrapText);
 
 			// Setting Checked here does not reach OnChangeBorderLinePreset, because
 			// updatingControls is set. So the matching bits are OR-ed into borders by hand.
 			this.borders = BorderFlag.None;
-			this.chBorderLeft.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Left, this.ts);
+			this.chBorderLeft.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Left, this.editedStyle);
 			if (this.chBorderLeft.Checked)
 				this.borders |= BorderFlag.Left;
 
-			this.chBorderTop.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Top, this.ts);
+			this.chBorderTop.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Top, this.editedStyle);
 			if (this.chBorderTop.Checked)
 				this.borders |= BorderFlag.Top;
 
-			this.chBorderRight.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Right, this.ts);
+			this.chBorderRight.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Right, this.editedStyle);
 			if (this.chBorderRight.Checked)
 				this.borders |= BorderFlag.Right;
 
-			this.chBorderBottom.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Bottom, this.ts);
+			this.chBorderBottom.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Bottom, this.editedStyle);
 			if (this.chBorderBottom.Checked)
 				this.borders |= BorderFlag.Bottom;
 
-			this.chBorderDown.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Down, this.ts);
+			this.chBorderDown.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Down, this.editedStyle);
 			if (this.chBorderDown.Checked)
 				this.borders |= BorderFlag.Down;
 
-			this.chBorderUp.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Up, this.ts);
+			this.chBorderUp.Checked = FormatHelpers.HasDefaultBorder(BorderFlag.Up, this.editedStyle);
 			if (this.chBorderUp.Checked)
 				this.borders |= BorderFlag.Up;
 
@@ -382,36 +382,36 @@ namespace IxvoTran.Spreadsheet.WinForms
 
 			// The fill tab has no texture option, so a texture background is replaced by plain
 			// white.
-			if (this.ts.Background is IxvoTran.Drawing.TextureBrush)
-				this.ts.Background = new IxvoTran.Drawing.SolidBrush(Color.White);
+			if (this.editedStyle.Background is IxvoTran.Drawing.TextureBrush)
+				this.editedStyle.Background = new IxvoTran.Drawing.SolidBrush(Color.White);
 
-            Color[] bg = FormatHelpers.GetBrushColors(this.ts.Background);
+            Color[] bg = FormatHelpers.GetBrushColors(this.editedStyle.Background);
 
             this.cbColor0.SelectedItem = bg.Length != 0 ? bg[0] : Color.White;
             // Example: a solid brush gives one color, so both lists show it. No brush selects
             // White and Navy.
             this.cbColor1.SelectedItem = bg.Length > 1 ? bg[1] : bg.Length == 1 ? bg[0] : Color.Navy;
 
-            if (this.ts.Background is IxvoTran.Drawing.HatchBrush)
-                this.ddbgPattern.SelectedItem = (this.ts.Background as IxvoTran.Drawing.HatchBrush).HatchStyle;
+            if (this.editedStyle.Background is IxvoTran.Drawing.HatchBrush)
+                this.ddbgPattern.SelectedItem = (this.editedStyle.Background as IxvoTran.Drawing.HatchBrush).HatchStyle;
 
             // lgbgAngle allows 0 to 359. An angle outside that range makes this assignment throw
             // ArgumentOutOfRangeException.
-            if (this.ts.Background is IxvoTran.Drawing.LinearGradientBrush)
-                this.lgbgAngle.Value = (decimal)(this.ts.Background as IxvoTran.Drawing.LinearGradientBrush).Angle;
+            if (this.editedStyle.Background is IxvoTran.Drawing.LinearGradientBrush)
+                this.lgbgAngle.Value = (decimal)(this.editedStyle.Background as IxvoTran.Drawing.LinearGradientBrush).Angle;
 
 			// These go last. Checking a fill radio runs FormatGroup_CheckedChanged, which has no
-			// updatingControls check and rebuilds ts.Background from the color, pattern and angle
+			// updatingControls check and rebuilds editedStyle.Background from the color, pattern and angle
 			// controls set above.
-			this.rbNoFill.Checked = this.ts.Background == null;
-			this.rbBgSolid.Checked = this.ts.Background is IxvoTran.Drawing.SolidBrush;
-			this.rbBgGradient.Checked = this.ts.Background is IxvoTran.Drawing.LinearGradientBrush;
-			this.rbBgPattern.Checked = this.ts.Background is IxvoTran.Drawing.HatchBrush;
-			this.rbBgRadial.Checked = this.ts.Background is IxvoTran.Drawing.PathGradientBrush;
+			this.rbNoFill.Checked = this.editedStyle.Background == null;
+			this.rbBgSolid.Checked = this.editedStyle.Background is IxvoTran.Drawing.SolidBrush;
+			this.rbBgGradient.Checked = this.editedStyle.Background is IxvoTran.Drawing.LinearGradientBrush;
+			this.rbBgPattern.Checked = this.editedStyle.Background is IxvoTran.Drawing.HatchBrush;
+			this.rbBgRadial.Checked = this.editedStyle.Background is IxvoTran.Drawing.PathGradientBrush;
 		}
 
 		/// <summary>
-		/// Copies one font setting into ts, matched by property name. Unknown names are ignored.
+		/// Copies one font setting into editedStyle, matched by property name. Unknown names are ignored.
 		/// Tag must hold the nullable type of that property, or the cast throws.
 		/// </summary>
 		private void OnFontChanged(object sender, PropertyChangedArgs ev)
@@ -424,19 +424,19 @@ namespace IxvoTran.Spreadsheet.WinForms
 				return;
 
 			if (name == ResourceStrings.GetString(9214))
-				ts.FontName = (string)ev.Tag;
+				editedStyle.FontName = (string)ev.Tag;
 			else if (name == ResourceStrings.GetString(9172))
-				ts.FontSize = (double?)ev.Tag;
+				editedStyle.FontSize = (double?)ev.Tag;
 			else if (name == ResourceStrings.GetString(9925))
-				ts.FontBold = (bool?)ev.Tag;
+				editedStyle.FontBold = (bool?)ev.Tag;
 			else if (name == ResourceStrings.GetString(9997))
-				ts.FontItalic = (bool?)ev.Tag;
+				editedStyle.FontItalic = (bool?)ev.Tag;
 			else if (name == ResourceStrings.GetString(10102))
-				ts.FontUnderline = (bool?)ev.Tag;
+				editedStyle.FontUnderline = (bool?)ev.Tag;
 			else if (name == ResourceStrings.GetString(10084))
-				ts.FontStrikeout = (bool?)ev.Tag;
+				editedStyle.FontStrikeout = (bool?)ev.Tag;
 			else if (name == ResourceStrings.GetString(10066))
-				ts.TextColor = (Color?)ev.Tag;
+				editedStyle.TextColor = (Color?)ev.Tag;
 		}
 
 		private void OnResetSettings(object sender, EventArgs ev)
@@ -484,13 +484,13 @@ namespace IxvoTran.Spreadsheet.WinForms
 
 			this.txtDateFormat.Text = this.lbLegalInputs.SelectedIndex != -1 ? this.lbLegalInputs.SelectedItem.ToString() : "";
 			// No selection clears the format to null, not to an empty string.
-			this.ts.Format = this.lbLegalInputs.SelectedIndex != -1 ? this.lbLegalInputs.SelectedItem.ToString() : null;
+			this.editedStyle.Format = this.lbLegalInputs.SelectedIndex != -1 ? this.lbLegalInputs.SelectedItem.ToString() : null;
 
 			this.settingStyle = false;
 
 			this.cmdAddRemoveCustomFormat.Enabled = this.lbCategory.Text == ResourceStrings.GetString(16301);
-			this.numericPreview.Text = DefaultNumericFormats.Format(this.PreviewValue, this.ts.Format, this.currentLocale);
-			this.numericPreviewNeg.Text = DefaultNumericFormats.Format(-this.PreviewValue, this.ts.Format, this.currentLocale);
+			this.numericPreview.Text = DefaultNumericFormats.Format(this.PreviewValue, this.editedStyle.Format, this.currentLocale);
+			this.numericPreviewNeg.Text = DefaultNumericFormats.Format(-this.PreviewValue, this.editedStyle.Format, this.currentLocale);
 		}
 
 		/// <summary>
@@ -526,7 +526,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			if (count == 0)
 			{
 				// This blocks OnChangeCurrentCulture while the selections below change, so it
-				// cannot overwrite ts.Format.
+				// cannot overwrite editedStyle.Format.
 				this.settingStyle = true;
 
 				// Empty text, or text that matches the given resource string without regard to
@@ -536,7 +536,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 					this.lbCategory.SelectedItem = ResourceStrings.GetString(8907);
 					this.RefreshLegalInputsList(ResourceStrings.GetString(8907));
 					this.lbLegalInputs.SelectedIndex = -1;
-                    this.ts.Format = null;
+                    this.editedStyle.Format = null;
 				}
 				else
 				{
@@ -551,7 +551,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 					// The new format was appended to customFormats, so it is the last item in the
 					// bound list.
 					this.lbLegalInputs.SelectedIndex = this.lbLegalInputs.Items.Count - 1;
-					this.ts.Format = this.lbLegalInputs.SelectedItem.ToString();
+					this.editedStyle.Format = this.lbLegalInputs.SelectedItem.ToString();
 				}
 
 				this.cmdAddRemoveCustomFormat.Enabled = this.lbCategory.Text == ResourceStrings.GetString(9010);
@@ -561,7 +561,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		}
 
 		/// <summary>
-		/// Attached to KeyUp. It previews the text being typed, not ts.Format.
+		/// Attached to KeyUp. It previews the text being typed, not editedStyle.Format.
 		/// </summary>
 		private void OnCurrentFormatTextChanged(object sender, KeyEventArgs ev)
 		{
@@ -803,13 +803,13 @@ namespace IxvoTran.Spreadsheet.WinForms
 			{
 				// Index 0 is the placeholder and clears the alignment. In a DropDownList, Text is
 				// the selected enum name.
-				this.ts.HorizontalAlignment = this.cbHAlignment.SelectedIndex == 0
+				this.editedStyle.HorizontalAlignment = this.cbHAlignment.SelectedIndex == 0
 					? default(HorizontalAlignment?)
 					: (HorizontalAlignment?)Enum.Parse(typeof(HorizontalAlignment), this.cbHAlignment.Text);
 			}
 			else if (sender == this.cbVAlignment)
 			{
-				this.ts.VerticalAlignment = this.cbVAlignment.SelectedIndex == 0
+				this.editedStyle.VerticalAlignment = this.cbVAlignment.SelectedIndex == 0
 					? default(VerticalAlignment?)
 					: (VerticalAlignment?)Enum.Parse(typeof(VerticalAlignment), this.cbVAlignment.Text);
 			}
@@ -821,7 +821,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 				return;
 
 			// Text that does not parse keeps the previous indent.
-			this.ts.Indent = FormatHelpers.ParseMeasureOrDefault(this.txtIndent.Text, this.ts.Indent, true);
+			this.editedStyle.Indent = FormatHelpers.ParseMeasureOrDefault(this.txtIndent.Text, this.editedStyle.Indent, true);
 		}
         
 		/// <summary>
@@ -831,7 +831,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		private void OnIndentGotFocus(object sender, EventArgs e)
 		{
             this.settingStyle = true;
-            this.txtIndent.Text = this.ts.Indent != null ? this.ts.Indent.ToString() : "";
+            this.txtIndent.Text = this.editedStyle.Indent != null ? this.editedStyle.Indent.ToString() : "";
             this.settingStyle = false;
 		}
 
@@ -840,7 +840,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			if (this.updatingControls)
 				return;
 
-			this.ts.WrapText = FormatHelpers.ToNullableBool(this.wrapText.CheckState);
+			this.editedStyle.WrapText = FormatHelpers.ToNullableBool(this.wrapText.CheckState);
 		}
 
 		/// <summary>
@@ -852,32 +852,32 @@ namespace IxvoTran.Spreadsheet.WinForms
 		{
 			if (this.IsLineSelected(BorderFlag.Left))
 			{
-				return this.ts.BorderLeftStyle.HasValue ? this.ts.BorderLeftStyle.Value.ToString() : ResourceStrings.GetString(10239);
+				return this.editedStyle.BorderLeftStyle.HasValue ? this.editedStyle.BorderLeftStyle.Value.ToString() : ResourceStrings.GetString(10239);
 			}
 
 			if (this.IsLineSelected(BorderFlag.Top))
 			{
-				return this.ts.BorderTopStyle.HasValue ? this.ts.BorderTopStyle.Value.ToString() : ResourceStrings.GetString(10239);
+				return this.editedStyle.BorderTopStyle.HasValue ? this.editedStyle.BorderTopStyle.Value.ToString() : ResourceStrings.GetString(10239);
 			}
 
 			if (this.IsLineSelected(BorderFlag.Right))
 			{
-				return this.ts.BorderRightStyle.HasValue ? this.ts.BorderRightStyle.Value.ToString() : ResourceStrings.GetString(10239);
+				return this.editedStyle.BorderRightStyle.HasValue ? this.editedStyle.BorderRightStyle.Value.ToString() : ResourceStrings.GetString(10239);
 			}
 
 			if (this.IsLineSelected(BorderFlag.Bottom))
 			{
-				return this.ts.BorderBottomStyle.HasValue ? this.ts.BorderBottomStyle.Value.ToString() : ResourceStrings.GetString(10239);
+				return this.editedStyle.BorderBottomStyle.HasValue ? this.editedStyle.BorderBottomStyle.Value.ToString() : ResourceStrings.GetString(10239);
 			}
 
 			if (this.IsLineSelected(BorderFlag.Down))
 			{
-				return this.ts.PrimaryDiagonalStyle.HasValue ? this.ts.PrimaryDiagonalStyle.Value.ToString() : ResourceStrings.GetString(10239);
+				return this.editedStyle.PrimaryDiagonalStyle.HasValue ? this.editedStyle.PrimaryDiagonalStyle.Value.ToString() : ResourceStrings.GetString(10239);
 			}
 
 			if (this.IsLineSelected(BorderFlag.Up))
 			{
-				return this.ts.SecondaryDiagonalStyle.HasValue ? this.ts.SecondaryDiagonalStyle.Value.ToString() : ResourceStrings.GetString(10239);
+				return this.editedStyle.SecondaryDiagonalStyle.HasValue ? this.editedStyle.SecondaryDiagonalStyle.Value.ToString() : ResourceStrings.GetString(10239);
 			}
 
 			return "";
@@ -891,32 +891,32 @@ namespace IxvoTran.Spreadsheet.WinForms
 		{
 			if (this.IsLineSelected(BorderFlag.Left))
 			{
-				return this.ts.BorderLeftSize;
+				return this.editedStyle.BorderLeftSize;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Top))
 			{
-				return this.ts.BorderTopSize;
+				return this.editedStyle.BorderTopSize;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Right))
 			{
-				return this.ts.BorderRightSize;
+				return this.editedStyle.BorderRightSize;
 			}
 
             if (this.IsLineSelected(BorderFlag.Bottom))
 			{
-				return this.ts.BorderBottomSize;
+				return this.editedStyle.BorderBottomSize;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Down))
 			{
-				return this.ts.PrimaryDiagonalSize;
+				return this.editedStyle.PrimaryDiagonalSize;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Up))
 			{
-				return this.ts.SecondaryDiagonalSize;
+				return this.editedStyle.SecondaryDiagonalSize;
 			}
 
 			return null;
@@ -930,32 +930,32 @@ namespace IxvoTran.Spreadsheet.WinForms
 		{
 			if (this.IsLineSelected(BorderFlag.Left))
 			{
-				return this.ts.BorderLeftColor;
+				return this.editedStyle.BorderLeftColor;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Top))
 			{
-				return this.ts.BorderTopColor;
+				return this.editedStyle.BorderTopColor;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Right))
 			{
-				return this.ts.BorderRightColor;
+				return this.editedStyle.BorderRightColor;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Bottom))
 			{
-				return this.ts.BorderBottomColor;
+				return this.editedStyle.BorderBottomColor;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Down))
 			{
-				return this.ts.PrimaryDiagonalColor;
+				return this.editedStyle.PrimaryDiagonalColor;
 			}
 
 			if (this.IsLineSelected(BorderFlag.Up))
 			{
-				return this.ts.SecondaryDiagonalColor;
+				return this.editedStyle.SecondaryDiagonalColor;
 			}
 
 			return default(Color?);
@@ -983,10 +983,10 @@ namespace IxvoTran.Spreadsheet.WinForms
 		/// </summary>
 		private void ResetPaddingFields(object sender, EventArgs e)
 		{
-			this.txtLeftPadding.Text = this.ts.PaddingLeft == null ? "" : this.ts.PaddingLeft.ToString();
-			this.txtTopPadding.Text = this.ts.PaddingTop == null ? "" : this.ts.PaddingTop.ToString();
-			this.txtBorderRightPadding.Text = this.ts.PaddingRight == null ? "" : this.ts.PaddingRight.ToString();
-			this.txtBottomPadding.Text = this.ts.PaddingBottom == null ? "" : this.ts.PaddingBottom.ToString();
+			this.txtLeftPadding.Text = this.editedStyle.PaddingLeft == null ? "" : this.editedStyle.PaddingLeft.ToString();
+			this.txtTopPadding.Text = this.editedStyle.PaddingTop == null ? "" : this.editedStyle.PaddingTop.ToString();
+			this.txtBorderRightPadding.Text = this.editedStyle.PaddingRight == null ? "" : this.editedStyle.PaddingRight.ToString();
+			this.txtBottomPadding.Text = this.editedStyle.PaddingBottom == null ? "" : this.editedStyle.PaddingBottom.ToString();
 		}
 
 		#endregion
@@ -1031,92 +1031,92 @@ namespace IxvoTran.Spreadsheet.WinForms
 			e.Graphics.DrawLine(pen, tlx+8, bry-8, brx-8, tly+8);
 
 			// draw border left
-			if (FormatHelpers.HasDefaultBorder(BorderFlag.Left, this.ts))
+			if (FormatHelpers.HasDefaultBorder(BorderFlag.Left, this.editedStyle))
 			{
 				// A missing color uses the default gray. A missing size gives 1 pixel. Any other
 				// size is converted to pixels.
 				using (Pen pen1 = new Pen(
-					this.ts.BorderLeftColor.HasValue ? this.ts.BorderLeftColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
-					this.ts.BorderLeftSize != null ? (float)this.ts.BorderLeftSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
+					this.editedStyle.BorderLeftColor.HasValue ? this.editedStyle.BorderLeftColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
+					this.editedStyle.BorderLeftSize != null ? (float)this.editedStyle.BorderLeftSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
 					pen1.StartCap = LineCap.Triangle;
 					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.ts.BorderLeftStyle.HasValue ? this.ts.BorderLeftStyle.Value : DashStyle.Solid;
+					pen1.DashStyle = this.editedStyle.BorderLeftStyle.HasValue ? this.editedStyle.BorderLeftStyle.Value : DashStyle.Solid;
 
 					e.Graphics.DrawLine(pen1, tlx+10, tly+10, tlx+10, bry-10);
 				}
 			}
 
 			// draw border top
-			if (FormatHelpers.HasDefaultBorder(BorderFlag.Top, this.ts))
+			if (FormatHelpers.HasDefaultBorder(BorderFlag.Top, this.editedStyle))
 			{
 				using (Pen pen1 = new Pen(
-					this.ts.BorderTopColor.HasValue ? this.ts.BorderTopColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
-					this.ts.BorderTopSize != null ? (float)this.ts.BorderTopSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
+					this.editedStyle.BorderTopColor.HasValue ? this.editedStyle.BorderTopColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
+					this.editedStyle.BorderTopSize != null ? (float)this.editedStyle.BorderTopSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
 					pen1.StartCap = LineCap.Triangle;
 					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.ts.BorderTopStyle.HasValue ? this.ts.BorderTopStyle.Value : DashStyle.Solid;
+					pen1.DashStyle = this.editedStyle.BorderTopStyle.HasValue ? this.editedStyle.BorderTopStyle.Value : DashStyle.Solid;
 
 					e.Graphics.DrawLine(pen1, tlx+10, tly+10, brx-10, tly+10);
 				}
 			}
 
 			// draw border right
-			if (FormatHelpers.HasDefaultBorder(BorderFlag.Right, this.ts))
+			if (FormatHelpers.HasDefaultBorder(BorderFlag.Right, this.editedStyle))
 			{
 				using (Pen pen1 = new Pen(
-					this.ts.BorderRightColor.HasValue ? this.ts.BorderRightColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
-					this.ts.BorderRightSize != null ? (float)this.ts.BorderRightSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
+					this.editedStyle.BorderRightColor.HasValue ? this.editedStyle.BorderRightColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
+					this.editedStyle.BorderRightSize != null ? (float)this.editedStyle.BorderRightSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
 					pen1.StartCap = LineCap.Triangle;
 					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.ts.BorderRightStyle.HasValue ? this.ts.BorderRightStyle.Value : DashStyle.Solid;
+					pen1.DashStyle = this.editedStyle.BorderRightStyle.HasValue ? this.editedStyle.BorderRightStyle.Value : DashStyle.Solid;
 
 					e.Graphics.DrawLine(pen1, brx-10, tly+10, brx-10, bry-10);
 				}
 			}
 
 			// draw border bottom
-			if (FormatHelpers.HasDefaultBorder(BorderFlag.Bottom, this.ts))
+			if (FormatHelpers.HasDefaultBorder(BorderFlag.Bottom, this.editedStyle))
 			{
 				using (Pen pen1 = new Pen(
-					this.ts.BorderBottomColor.HasValue ? this.ts.BorderBottomColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
-					this.ts.BorderBottomSize != null ? (float)this.ts.BorderBottomSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
+					this.editedStyle.BorderBottomColor.HasValue ? this.editedStyle.BorderBottomColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
+					this.editedStyle.BorderBottomSize != null ? (float)this.editedStyle.BorderBottomSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
 					pen1.StartCap = LineCap.Triangle;
 					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.ts.BorderBottomStyle.HasValue ? this.ts.BorderBottomStyle.Value : DashStyle.Solid;
+					pen1.DashStyle = this.editedStyle.BorderBottomStyle.HasValue ? this.editedStyle.BorderBottomStyle.Value : DashStyle.Solid;
 
 					e.Graphics.DrawLine(pen1, tlx+10, bry-10, brx-10, bry-10);
 				}
 			}
 
 			// draw border diag3
-			if (FormatHelpers.HasDefaultBorder(BorderFlag.Down, this.ts))
+			if (FormatHelpers.HasDefaultBorder(BorderFlag.Down, this.editedStyle))
 			{
 				using (Pen pen1 = new Pen(
-					this.ts.PrimaryDiagonalColor.HasValue ? this.ts.PrimaryDiagonalColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
-					this.ts.PrimaryDiagonalSize != null ? (float)this.ts.PrimaryDiagonalSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
+					this.editedStyle.PrimaryDiagonalColor.HasValue ? this.editedStyle.PrimaryDiagonalColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
+					this.editedStyle.PrimaryDiagonalSize != null ? (float)this.editedStyle.PrimaryDiagonalSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
 					pen1.StartCap = LineCap.Triangle;
 					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.ts.PrimaryDiagonalStyle.HasValue ? this.ts.PrimaryDiagonalStyle.Value : DashStyle.Solid;
+					pen1.DashStyle = this.editedStyle.PrimaryDiagonalStyle.HasValue ? this.editedStyle.PrimaryDiagonalStyle.Value : DashStyle.Solid;
 
 					e.Graphics.DrawLine(pen1, tlx+10, tly+10, brx-10, bry-10);
 				}
 			}
 
 			// draw border diag4
-			if (FormatHelpers.HasDefaultBorder(BorderFlag.Up, this.ts))
+			if (FormatHelpers.HasDefaultBorder(BorderFlag.Up, this.editedStyle))
 			{
 				using (Pen pen1 = new Pen(
-					this.ts.SecondaryDiagonalColor.HasValue ? this.ts.SecondaryDiagonalColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
-					this.ts.SecondaryDiagonalSize != null ? (float)this.ts.SecondaryDiagonalSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
+					this.editedStyle.SecondaryDiagonalColor.HasValue ? this.editedStyle.SecondaryDiagonalColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
+					this.editedStyle.SecondaryDiagonalSize != null ? (float)this.editedStyle.SecondaryDiagonalSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
 					pen1.StartCap = LineCap.Triangle;
 					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.ts.SecondaryDiagonalStyle.HasValue ? this.ts.SecondaryDiagonalStyle.Value : DashStyle.Solid;
+					pen1.DashStyle = this.editedStyle.SecondaryDiagonalStyle.HasValue ? this.editedStyle.SecondaryDiagonalStyle.Value : DashStyle.Solid;
 
 					e.Graphics.DrawLine(pen1, tlx+10, bry-10, brx-10, tly+10);
 				}
@@ -1128,7 +1128,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			// bytes, 0 starts a figure and 1 draws a line.
 			using (Pen pen1 = new Pen(Color.FromArgb(100, activeSelection.R, activeSelection.G, activeSelection.B), 0.1f))
 			{
-				if ((last_bp & BorderFlag.Left) == BorderFlag.Left)
+				if ((HighlightBorders & BorderFlag.Left) == BorderFlag.Left)
 				{
 					// These outlines must match the hit-test paths in CheckForLine.
 					using (GraphicsPath path = new GraphicsPath(
@@ -1147,7 +1147,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 					}
 				}
 
-				if ((last_bp & BorderFlag.Top) == BorderFlag.Top)
+				if ((HighlightBorders & BorderFlag.Top) == BorderFlag.Top)
 				{
 					using (GraphicsPath path = new GraphicsPath(
 						new Point[]
@@ -1165,7 +1165,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 					}
 				}
 
-				if ((last_bp & BorderFlag.Right) == BorderFlag.Right)
+				if ((HighlightBorders & BorderFlag.Right) == BorderFlag.Right)
 				{
 					using (GraphicsPath path = new GraphicsPath(
 						new Point[] 
@@ -1183,7 +1183,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 					}
 				}
 
-				if ((last_bp & BorderFlag.Bottom) == BorderFlag.Bottom)
+				if ((HighlightBorders & BorderFlag.Bottom) == BorderFlag.Bottom)
 				{
 					using (GraphicsPath path = new GraphicsPath(
 						new Point[]
@@ -1201,7 +1201,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 					}
 				}
 
-				if ((last_bp & BorderFlag.Down) == BorderFlag.Down)
+				if ((HighlightBorders & BorderFlag.Down) == BorderFlag.Down)
 				{
 					using (GraphicsPath path = new GraphicsPath(
 						new Point[]
@@ -1222,7 +1222,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 					}
 				}
 
-				if ((last_bp & BorderFlag.Up) == BorderFlag.Up)
+				if ((HighlightBorders & BorderFlag.Up) == BorderFlag.Up)
 				{
 					using (GraphicsPath path = new GraphicsPath(new Point[]
 						{
@@ -1326,10 +1326,10 @@ namespace IxvoTran.Spreadsheet.WinForms
 				{
 					// Thickness text that does not parse keeps the current size. An empty color
 					// gives null. The placeholder style gives null.
-					this.ts.BorderLeftSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.ts.BorderLeftSize, true);
+					this.editedStyle.BorderLeftSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.editedStyle.BorderLeftSize, true);
 					// Unboxing SelectedItem requires a color to be selected.
-					this.ts.BorderLeftColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
-					this.ts.BorderLeftStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
+					this.editedStyle.BorderLeftColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
+					this.editedStyle.BorderLeftStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
 				}
 				else
 				{
@@ -1341,9 +1341,9 @@ namespace IxvoTran.Spreadsheet.WinForms
 			{
 				if (setIfPresetNotSelected)
 				{
-					this.ts.BorderTopSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.ts.BorderTopSize, true);
-					this.ts.BorderTopColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
-					this.ts.BorderTopStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
+					this.editedStyle.BorderTopSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.editedStyle.BorderTopSize, true);
+					this.editedStyle.BorderTopColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
+					this.editedStyle.BorderTopStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
 				}
 				else
 				{
@@ -1355,9 +1355,9 @@ namespace IxvoTran.Spreadsheet.WinForms
 			{
 				if (setIfPresetNotSelected)
 				{
-					this.ts.BorderRightSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.ts.BorderRightSize, true);
-					this.ts.BorderRightColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
-					this.ts.BorderRightStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
+					this.editedStyle.BorderRightSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.editedStyle.BorderRightSize, true);
+					this.editedStyle.BorderRightColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
+					this.editedStyle.BorderRightStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
 				}
 				else
 				{
@@ -1369,9 +1369,9 @@ namespace IxvoTran.Spreadsheet.WinForms
 			{
 				if (setIfPresetNotSelected)
 				{
-					this.ts.BorderBottomSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.ts.BorderBottomSize, true);
-					this.ts.BorderBottomColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
-					this.ts.BorderBottomStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
+					this.editedStyle.BorderBottomSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.editedStyle.BorderBottomSize, true);
+					this.editedStyle.BorderBottomColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
+					this.editedStyle.BorderBottomStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
 				}
 				else
 				{
@@ -1383,9 +1383,9 @@ namespace IxvoTran.Spreadsheet.WinForms
             {
                 if (setIfPresetNotSelected)
                 {
-                    this.ts.PrimaryDiagonalSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.ts.PrimaryDiagonalSize, true);
-                    this.ts.PrimaryDiagonalColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
-                    this.ts.PrimaryDiagonalStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
+                    this.editedStyle.PrimaryDiagonalSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.editedStyle.PrimaryDiagonalSize, true);
+                    this.editedStyle.PrimaryDiagonalColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
+                    this.editedStyle.PrimaryDiagonalStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
                 }
                 else
                 {
@@ -1397,9 +1397,9 @@ namespace IxvoTran.Spreadsheet.WinForms
             {
                 if (setIfPresetNotSelected)
                 {
-                    this.ts.SecondaryDiagonalSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.ts.SecondaryDiagonalSize, true);
-                    this.ts.SecondaryDiagonalColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
-                    this.ts.SecondaryDiagonalStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
+                    this.editedStyle.SecondaryDiagonalSize = FormatHelpers.ParseMeasureOrDefault(this.txtThickness.Text, this.editedStyle.SecondaryDiagonalSize, true);
+                    this.editedStyle.SecondaryDiagonalColor = ((Color)this.cbColor.SelectedItem).IsEmpty ? default(Color?) : (Color)this.cbColor.SelectedItem;
+                    this.editedStyle.SecondaryDiagonalStyle = this.cbStyle.Text == ResourceStrings.GetString(9372) ? default(DashStyle?) : (DashStyle)Enum.Parse(typeof(DashStyle), this.cbStyle.Text);
                 }
                 else
                 {
@@ -1435,7 +1435,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 				}
 				else if (tag == ResourceStrings.GetString(9647))
 				{
-					this.bp = (cb.Checked ? borders | BorderFlag.Right : borders & ~BorderFlag.Right);
+					this.Borders = (cb.Checked ? borders | BorderFlag.Right : borders & ~BorderFlag.Right);
 					this.ApplyLineProperties(BorderFlag.Right, cb.Checked);
 				}
 				else if (tag == ResourceStrings.GetString(11150))
@@ -1470,77 +1470,77 @@ namespace IxvoTran.Spreadsheet.WinForms
 			if (IsLineSelected(BorderFlag.Left))
 			{
 				if (val is DashStyle?)
-					this.ts.BorderLeftStyle = (DashStyle?)val;
+					this.editedStyle.BorderLeftStyle = (DashStyle?)val;
 				else if (val is Measure)
-					this.ts.BorderLeftSize = (Measure)val;
+					this.editedStyle.BorderLeftSize = (Measure)val;
 				else if (val is Color?)
-					this.ts.BorderLeftColor = (Color?)val;
+					this.editedStyle.BorderLeftColor = (Color?)val;
 			}
 
 			if (IsLineSelected(BorderFlag.Top))
 			{
 				if (val is DashStyle?)
-					this.ts.BorderTopStyle = (DashStyle?)val;
+					this.editedStyle.BorderTopStyle = (DashStyle?)val;
 				else if (val is Measure)
-					this.ts.BorderTopSize = (Measure)val;
+					this.editedStyle.BorderTopSize = (Measure)val;
 				else if (val is Color?)
-					this.ts.BorderTopColor = (Color?)val;
+					this.editedStyle.BorderTopColor = (Color?)val;
 			}
 
 			if (IsLineSelected(BorderFlag.Right))
 			{
 				if (val is DashStyle?)
-					this.ts.BorderRightStyle = (DashStyle?)val;
+					this.editedStyle.BorderRightStyle = (DashStyle?)val;
 				else if (val is Measure)
-					this.ts.BorderRightSize = (Measure)val;
+					this.editedStyle.BorderRightSize = (Measure)val;
 				else if (val is Color?)
-					this.ts.BorderRightColor = (Color?)val;
+					this.editedStyle.BorderRightColor = (Color?)val;
 			}
 
 			if (IsLineSelected(BorderFlag.Bottom))
 			{
 				if (val is DashStyle?)
-					this.ts.BorderBottomStyle = (DashStyle?)val;
+					this.editedStyle.BorderBottomStyle = (DashStyle?)val;
 				else if (val is Measure)
-					this.ts.BorderBottomSize = (Measure)val;
+					this.editedStyle.BorderBottomSize = (Measure)val;
 				else if (val is Color?)
-					this.ts.BorderBottomColor = (Color?)val;
+					this.editedStyle.BorderBottomColor = (Color?)val;
 			}
 
             if (IsLineSelected(BorderFlag.Down))
             {
                 if (val is DashStyle?)
-                    this.ts.PrimaryDiagonalStyle = (DashStyle?)val;
+                    this.editedStyle.PrimaryDiagonalStyle = (DashStyle?)val;
                 else if (val is Measure)
-                    this.ts.PrimaryDiagonalSize = (Measure)val;
+                    this.editedStyle.PrimaryDiagonalSize = (Measure)val;
                 else if (val is Color?)
-                    this.ts.PrimaryDiagonalColor = (Color?)val;
+                    this.editedStyle.PrimaryDiagonalColor = (Color?)val;
             }
 
             if (IsLineSelected(BorderFlag.Up))
             {
                 if (val is DashStyle?)
-                    this.ts.SecondaryDiagonalStyle = (DashStyle?)val;
+                    this.editedStyle.SecondaryDiagonalStyle = (DashStyle?)val;
                 else if (val is Measure)
-                    this.ts.SecondaryDiagonalSize = (Measure)val;
+                    this.editedStyle.SecondaryDiagonalSize = (Measure)val;
                 else if (val is Color?)
-                    this.ts.SecondaryDiagonalColor = (Color?)val;
+                    this.editedStyle.SecondaryDiagonalColor = (Color?)val;
             }
 
 			this.fBorderPreview.Invalidate();
 		}
 
 		/// <summary>
-		/// When last_bp is None or All, every line in bp counts as selected. Otherwise a line must
-		/// be both clicked in the preview (last_bp) and enabled (bp). Example: bp = Left|Right and
-		/// last_bp = Right gives only Right.
+		/// When HighlightBorders is None or All, every line in Borders counts as selected. Otherwise a line must
+		/// be both clicked in the preview (HighlightBorders) and enabled (Borders). Example: Borders = Left|Right and
+		/// HighlightBorders = Right gives only Right.
 		/// </summary>
 		private bool IsLineSelected(BorderFlag flag)
 		{
-			if (this.last_bp == BorderFlag.None || this.last_bp == BorderFlag.All)
-				return (this.bp & flag) == flag;
+			if (this.HighlightBorders == BorderFlag.None || this.HighlightBorders == BorderFlag.All)
+				return (this.Borders & flag) == flag;
 
-            return (this.last_bp & flag) == flag && (this.bp & flag) == flag;
+            return (this.HighlightBorders & flag) == flag && (this.Borders & flag) == flag;
 		}
 
 		/// <summary>
@@ -1551,44 +1551,44 @@ namespace IxvoTran.Spreadsheet.WinForms
 		{
 			if ((bp & BorderFlag.Left) == BorderFlag.Left)
 			{
-				this.ts.BorderLeftColor = Color.FromArgb(255, 208, 215, 229);
-				this.ts.BorderLeftSize = (Measure)1.0;
-				this.ts.BorderLeftStyle = DashStyle.Solid;
+				this.editedStyle.BorderLeftColor = Color.FromArgb(255, 208, 215, 229);
+				this.editedStyle.BorderLeftSize = (Measure)1.0;
+				this.editedStyle.BorderLeftStyle = DashStyle.Solid;
 			}
 
 			if ((bp & BorderFlag.Top) == BorderFlag.Top)
 			{
-				this.ts.BorderTopColor = Color.FromArgb(255, 208, 215, 229);
-				this.ts.BorderTopSize = (Measure)1.0;
-				this.ts.BorderTopStyle = DashStyle.Solid;
+				this.editedStyle.BorderTopColor = Color.FromArgb(255, 208, 215, 229);
+				this.editedStyle.BorderTopSize = (Measure)1.0;
+				this.editedStyle.BorderTopStyle = DashStyle.Solid;
 			}
 
 			if ((bp & BorderFlag.Right) == BorderFlag.Right)
 			{
-				this.ts.BorderRightColor = Color.FromArgb(255, 208, 215, 229);
-				this.ts.BorderRightSize = (Measure)1.0;
-				this.ts.BorderRightStyle = DashStyle.Solid;
+				this.editedStyle.BorderRightColor = Color.FromArgb(255, 208, 215, 229);
+				this.editedStyle.BorderRightSize = (Measure)1.0;
+				this.editedStyle.BorderRightStyle = DashStyle.Solid;
 			}
 
 			if ((bp & BorderFlag.Bottom) == BorderFlag.Bottom)
 			{
-				this.ts.BorderBottomColor = Color.FromArgb(255, 208, 215, 229);
-				this.ts.BorderBottomSize = (Measure)1.0;
-				this.ts.BorderBottomStyle = DashStyle.Solid;
+				this.editedStyle.BorderBottomColor = Color.FromArgb(255, 208, 215, 229);
+				this.editedStyle.BorderBottomSize = (Measure)1.0;
+				this.editedStyle.BorderBottomStyle = DashStyle.Solid;
 			}
 
 			if ((bp & BorderFlag.Down) == BorderFlag.Down)
 			{
-                this.ts.PrimaryDiagonalColor = Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5);
-                this.ts.PrimaryDiagonalSize = (Measure)0.0;
-				this.ts.PrimaryDiagonalStyle = DashStyle.Solid;
+                this.editedStyle.PrimaryDiagonalColor = Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5);
+                this.editedStyle.PrimaryDiagonalSize = (Measure)0.0;
+				this.editedStyle.PrimaryDiagonalStyle = DashStyle.Solid;
 			}
 
 			if ((bp & BorderFlag.Up) == BorderFlag.Up)
 			{
-                this.ts.SecondaryDiagonalColor = Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5);
-                this.ts.SecondaryDiagonalSize = (Measure)0.0;
-				this.ts.SecondaryDiagonalStyle = DashStyle.Solid;
+                this.editedStyle.SecondaryDiagonalColor = Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5);
+                this.editedStyle.SecondaryDiagonalSize = (Measure)0.0;
+				this.editedStyle.SecondaryDiagonalStyle = DashStyle.Solid;
 			}
 		}
 
@@ -1638,7 +1638,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                     this.chBorderDown.Checked = this.chBorderUp.Checked =
                     false;
 
-                this.bp = BorderFlag.None;
+                this.Borders = BorderFlag.None;
             }
             else if (sender == this.rbBorderOutline)
             {
@@ -1649,7 +1649,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                 this.chBorderDown.Checked = this.chBorderUp.Checked = false;
 
                 this.ApplyLineProperties(BorderFlag.Outline, true);
-                this.bp = BorderFlag.Outline;
+                this.Borders = BorderFlag.Outline;
             }
             else if (sender == this.rbBorderLeftRight)
             {
@@ -1660,7 +1660,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                     this.chBorderDown.Checked = this.chBorderUp.Checked = false;
 
                 this.ApplyLineProperties(BorderFlag.Left | BorderFlag.Right, true);
-                this.bp = BorderFlag.Left | BorderFlag.Right;
+                this.Borders = BorderFlag.Left | BorderFlag.Right;
             }
             else if (sender == this.rbBorderTopBottom)
             {
@@ -1671,7 +1671,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                     this.chBorderDown.Checked = this.chBorderUp.Checked = false;
 
                 this.ApplyLineProperties(BorderFlag.Top | BorderFlag.Bottom, true);
-                this.bp = BorderFlag.Top | BorderFlag.Bottom;
+                this.Borders = BorderFlag.Top | BorderFlag.Bottom;
             }
             else if (sender == this.rbBorderDiags)
             {
@@ -1682,7 +1682,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                     this.chBorderTop.Checked = this.chBorderBottom.Checked = false;
 
                 this.ApplyLineProperties(BorderFlag.Diagonal, true);
-                this.bp = BorderFlag.Diagonal;
+                this.Borders = BorderFlag.Diagonal;
             }
             else if (sender == this.rbBorderAll)
             {
@@ -1692,7 +1692,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                     = true;
 
                 this.ApplyLineProperties(BorderFlag.All, true);
-                this.bp = BorderFlag.All;
+                this.Borders = BorderFlag.All;
             }
 
             this.updatingControls = false;
@@ -1715,28 +1715,28 @@ namespace IxvoTran.Spreadsheet.WinForms
 
 			if (linkedPadding == true)
 			{
-				this.ts.PaddingLeft = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.ts.PaddingLeft, true);
-				this.ts.PaddingTop = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.ts.PaddingTop, true);
-				this.ts.PaddingRight = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.ts.PaddingRight, true);
-				this.ts.PaddingBottom = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.ts.PaddingBottom, true);
+				this.editedStyle.PaddingLeft = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.editedStyle.PaddingLeft, true);
+				this.editedStyle.PaddingTop = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.editedStyle.PaddingTop, true);
+				this.editedStyle.PaddingRight = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.editedStyle.PaddingRight, true);
+				this.editedStyle.PaddingBottom = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.editedStyle.PaddingBottom, true);
 			}
 			else
 			{
 				if (tb == this.txtLeftPadding)
 				{
-					this.ts.PaddingLeft = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.ts.PaddingLeft, true);
+					this.editedStyle.PaddingLeft = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.editedStyle.PaddingLeft, true);
 				}
 				else if (tb == this.txtTopPadding)
 				{
-					this.ts.PaddingTop = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.ts.PaddingTop, true);
+					this.editedStyle.PaddingTop = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.editedStyle.PaddingTop, true);
 				}
 				else if (tb == this.txtBorderRightPadding)
 				{
-					this.ts.PaddingRight = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.ts.PaddingRight, true);
+					this.editedStyle.PaddingRight = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.editedStyle.PaddingRight, true);
 				}
 				else
 				{
-					this.ts.PaddingBottom = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.ts.PaddingBottom, true);
+					this.editedStyle.PaddingBottom = FormatHelpers.ParseMeasureOrDefault(tb.Text, this.editedStyle.PaddingBottom, true);
 				}
 			}
 		}
@@ -1761,19 +1761,19 @@ namespace IxvoTran.Spreadsheet.WinForms
         /// </summary>
         private void OnRadialImageMove(object sender, MouseEventArgs e)
         {
-            if (this.ts.Background is IxvoTran.Drawing.PathGradientBrush)
+            if (this.editedStyle.Background is IxvoTran.Drawing.PathGradientBrush)
 			{
-                (this.ts.Background as IxvoTran.Drawing.PathGradientBrush).CenterPoint = e.Location;
+                (this.editedStyle.Background as IxvoTran.Drawing.PathGradientBrush).CenterPoint = e.Location;
                 this.fBrush.Invalidate();
 			}
         }
 
         private void OnRadialDraw(object sender, PaintEventArgs e)
         {
-            if (this.ts.Background == null ) return;
+            if (this.editedStyle.Background == null ) return;
             
             // The GDI brush is made for the whole preview and is disposed after the fill.
-            using(Brush br = this.ts.Background.CreateGdiBrush(this.fBrush.ClientRectangle))
+            using(Brush br = this.editedStyle.Background.CreateGdiBrush(this.fBrush.ClientRectangle))
             {
 			    e.Graphics.FillRectangle(br, this.fBrush.ClientRectangle);
 
@@ -1927,7 +1927,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 				if (this.rbNoFill.Checked)
 				{
 					this.panelContainingImportantBGControls.Enabled = false;
-					this.ts.Background = null;
+					this.editedStyle.Background = null;
 				}
             }
             else
@@ -1946,10 +1946,10 @@ namespace IxvoTran.Spreadsheet.WinForms
                     this.lgbgAngle.Visible = this.ddbgPattern.Visible =
                     this.radialBgTip.Visible = false;
 
-                if (ts.Background is IxvoTran.Drawing.SolidBrush)
-                    (ts.Background as IxvoTran.Drawing.SolidBrush).Color = (Color)this.cbColor0.SelectedItem;
+                if (editedStyle.Background is IxvoTran.Drawing.SolidBrush)
+                    (editedStyle.Background as IxvoTran.Drawing.SolidBrush).Color = (Color)this.cbColor0.SelectedItem;
                 else
-                    ts.Background = new IxvoTran.Drawing.SolidBrush((Color)this.cbColor0.SelectedItem);
+                    editedStyle.Background = new IxvoTran.Drawing.SolidBrush((Color)this.cbColor0.SelectedItem);
 			}
             else if (sender == this.rbBgGradient && this.rbBgGradient.Checked)
 			{
@@ -1959,15 +1959,15 @@ namespace IxvoTran.Spreadsheet.WinForms
                 this.lblPattern.Visible = this.ddbgPattern.Visible =
                     this.radialBgTip.Visible = false;
 
-                if (ts.Background is IxvoTran.Drawing.LinearGradientBrush)
+                if (editedStyle.Background is IxvoTran.Drawing.LinearGradientBrush)
                 {
-                    (ts.Background as IxvoTran.Drawing.LinearGradientBrush).LinearColors =
+                    (editedStyle.Background as IxvoTran.Drawing.LinearGradientBrush).LinearColors =
                         new Color[] { (Color)this.cbColor0.SelectedItem, (Color)this.cbColor1.SelectedItem };
-                    (ts.Background as IxvoTran.Drawing.LinearGradientBrush).Angle =
+                    (editedStyle.Background as IxvoTran.Drawing.LinearGradientBrush).Angle =
                         (float)this.lgbgAngle.Value;
                 }
                 else
-				    ts.Background = new IxvoTran.Drawing.LinearGradientBrush((Color)this.cbColor0.SelectedItem, (Color)this.cbColor1.SelectedItem, (float)this.lgbgAngle.Value);
+				    editedStyle.Background = new IxvoTran.Drawing.LinearGradientBrush((Color)this.cbColor0.SelectedItem, (Color)this.cbColor1.SelectedItem, (float)this.lgbgAngle.Value);
 			}
             else if (sender == this.rbBgPattern && this.rbBgPattern.Checked)
     		{
@@ -1977,14 +1977,14 @@ namespace IxvoTran.Spreadsheet.WinForms
                 this.lblLGAngle.Visible = this.lgbgAngle.Visible = 
                     this.radialBgTip.Visible = false;
 
-                if (ts.Background is IxvoTran.Drawing.HatchBrush)
+                if (editedStyle.Background is IxvoTran.Drawing.HatchBrush)
                 {
-				    (ts.Background as IxvoTran.Drawing.HatchBrush).ForegroundColor = (Color)this.cbColor0.SelectedItem;
-                    (ts.Background as IxvoTran.Drawing.HatchBrush).BackgroundColor = (Color)this.cbColor1.SelectedItem;
-                    (ts.Background as IxvoTran.Drawing.HatchBrush).HatchStyle = (HatchStyle)ddbgPattern.SelectedItem;
+				    (editedStyle.Background as IxvoTran.Drawing.HatchBrush).ForegroundColor = (Color)this.cbColor0.SelectedItem;
+                    (editedStyle.Background as IxvoTran.Drawing.HatchBrush).BackgroundColor = (Color)this.cbColor1.SelectedItem;
+                    (editedStyle.Background as IxvoTran.Drawing.HatchBrush).HatchStyle = (HatchStyle)ddbgPattern.SelectedItem;
                 }
                 else
-                    ts.Background = new IxvoTran.Drawing.HatchBrush((HatchStyle)ddbgPattern.SelectedItem, (Color)this.cbColor0.SelectedItem, (Color)this.cbColor1.SelectedItem);
+                    editedStyle.Background = new IxvoTran.Drawing.HatchBrush((HatchStyle)ddbgPattern.SelectedItem, (Color)this.cbColor0.SelectedItem, (Color)this.cbColor1.SelectedItem);
 
                 this.ddbgPattern.Invalidate();
 			}
@@ -1996,15 +1996,15 @@ namespace IxvoTran.Spreadsheet.WinForms
                 this.lblLGAngle.Visible = this.lgbgAngle.Visible =
                     this.lblPattern.Visible = this.ddbgPattern.Visible = false;
 
-                if (ts.Background is IxvoTran.Drawing.PathGradientBrush)
+                if (editedStyle.Background is IxvoTran.Drawing.PathGradientBrush)
                 {
-                    (ts.Background as IxvoTran.Drawing.PathGradientBrush).CenterColor =
+                    (editedStyle.Background as IxvoTran.Drawing.PathGradientBrush).CenterColor =
                         (Color)this.cbColor0.SelectedItem;
-                    (ts.Background as IxvoTran.Drawing.PathGradientBrush).SurroundingColor =
+                    (editedStyle.Background as IxvoTran.Drawing.PathGradientBrush).SurroundingColor =
                         (Color)this.cbColor1.SelectedItem;
                 }
                 else
-				    ts.Background = new IxvoTran.Drawing.PathGradientBrush((Color)this.cbColor0.SelectedItem, (Color)this.cbColor1.SelectedItem);
+				    editedStyle.Background = new IxvoTran.Drawing.PathGradientBrush((Color)this.cbColor0.SelectedItem, (Color)this.cbColor1.SelectedItem);
 			}
             
             // With no fill selected, the labels keep their current text.
@@ -2050,7 +2050,7 @@ namespace IxvoTran.Spreadsheet.WinForms
         /// <summary>
         /// Wraps borders and repaints the preview only when the value changes.
         /// </summary>
-        private BorderFlag bp
+        private BorderFlag Borders
         {
             get { return this.borders; }
 
@@ -2060,7 +2060,7 @@ namespace IxvoTran.Spreadsheet.WinForms
                 {
                     BorderFlag oldvalue = this.borders;
                     this.borders = value;
-                    this.BpChanged(oldvalue, value);
+                    this.OnBordersChanged(oldvalue, value);
                 }
             }
         }
@@ -2068,7 +2068,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		/// <summary>
 		/// Wraps highlightBorders, which holds the lines clicked in the preview.
 		/// </summary>
-		private BorderFlag last_bp
+		private BorderFlag HighlightBorders
 		{
 			get { return this.highlightBorders; }
 
@@ -2088,7 +2088,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             this.fBorderPreview.Invalidate();
         }
 
-        private void BpChanged(BorderFlag oldValue, BorderFlag newValue)
+        private void OnBordersChanged(BorderFlag oldValue, BorderFlag newValue)
         {
             this.fBorderPreview.Invalidate();
         }
@@ -2104,13 +2104,13 @@ namespace IxvoTran.Spreadsheet.WinForms
                 this.chBorderDown.Checked = this.chBorderUp.Checked =
                 false;
 
-            this.bp = BorderFlag.None;
+            this.Borders = BorderFlag.None;
         }
 
         /// <summary>
         /// Hit-tests the click against the same regions that OnBorderPaint outlines. The first
         /// match wins, in the order Left, Top, Right, Bottom, Down, Up. Each hit flips that line's
-        /// bit in last_bp. Returns false when no region is hit.
+        /// bit in HighlightBorders. Returns false when no region is hit.
         /// </summary>
         private bool CheckForLine(Point location)
         {
@@ -2131,7 +2131,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             {
                 if (path.IsVisible(location))
                 {
-                    this.last_bp = (this.last_bp & BorderFlag.Left) != BorderFlag.Left ? this.last_bp = this.last_bp | BorderFlag.Left : this.last_bp ^ BorderFlag.Left;
+                    this.HighlightBorders = (this.HighlightBorders & BorderFlag.Left) != BorderFlag.Left ? this.HighlightBorders = this.HighlightBorders | BorderFlag.Left : this.HighlightBorders ^ BorderFlag.Left;
                     return true;
                 }
             }
@@ -2146,7 +2146,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             {
                 if (path.IsVisible(location))
                 {
-                    this.last_bp = (this.last_bp & BorderFlag.Top) != BorderFlag.Top ? this.last_bp = this.last_bp | BorderFlag.Top : this.last_bp ^ BorderFlag.Top;
+                    this.HighlightBorders = (this.HighlightBorders & BorderFlag.Top) != BorderFlag.Top ? this.HighlightBorders = this.HighlightBorders | BorderFlag.Top : this.HighlightBorders ^ BorderFlag.Top;
                     return true;
                 }
             }
@@ -2161,7 +2161,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             {
                 if (path.IsVisible(location))
                 {
-                    this.last_bp = (this.last_bp & BorderFlag.Right) != BorderFlag.Right ? this.last_bp = this.last_bp | BorderFlag.Right : this.last_bp ^ BorderFlag.Right;
+                    this.HighlightBorders = (this.HighlightBorders & BorderFlag.Right) != BorderFlag.Right ? this.HighlightBorders = this.HighlightBorders | BorderFlag.Right : this.HighlightBorders ^ BorderFlag.Right;
                     return true;
                 }
             }
@@ -2176,7 +2176,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             {
                 if (path.IsVisible(location))
                 {
-                    this.last_bp = (this.last_bp & BorderFlag.Bottom) != BorderFlag.Bottom ? this.last_bp = this.last_bp | BorderFlag.Bottom : this.last_bp ^ BorderFlag.Bottom;
+                    this.HighlightBorders = (this.HighlightBorders & BorderFlag.Bottom) != BorderFlag.Bottom ? this.HighlightBorders = this.HighlightBorders | BorderFlag.Bottom : this.HighlightBorders ^ BorderFlag.Bottom;
                     return true;
                 }
             }
@@ -2193,7 +2193,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             {
                 if (path.IsVisible(location))
                 {
-                    this.last_bp = (this.last_bp & BorderFlag.Down) != BorderFlag.Down ? this.last_bp = this.last_bp | BorderFlag.Down: this.last_bp ^ BorderFlag.Down;
+                    this.HighlightBorders = (this.HighlightBorders & BorderFlag.Down) != BorderFlag.Down ? this.HighlightBorders = this.HighlightBorders | BorderFlag.Down: this.HighlightBorders ^ BorderFlag.Down;
                     return true;
                 }
             }
@@ -2211,7 +2211,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             {
                 if (path.IsVisible(location))
                 {
-                    this.last_bp = (this.last_bp & BorderFlag.Up) != BorderFlag.Up ? this.last_bp = this.last_bp | BorderFlag.Up : this.last_bp ^ BorderFlag.Up;
+                    this.HighlightBorders = (this.HighlightBorders & BorderFlag.Up) != BorderFlag.Up ? this.HighlightBorders = this.HighlightBorders | BorderFlag.Up : this.HighlightBorders ^ BorderFlag.Up;
                     return true;
                 }
             }
@@ -2219,11 +2219,11 @@ namespace IxvoTran.Spreadsheet.WinForms
             return false;
         }
 
-        // Clear last_bp
+        // Clear HighlightBorders
         private void OnBorderApplyClick(object sender, EventArgs e)
         {
-            // With last_bp at None, IsLineSelected falls back to bp for every line.
-            this.last_bp = BorderFlag.None;
+            // With HighlightBorders at None, IsLineSelected falls back to Borders for every line.
+            this.HighlightBorders = BorderFlag.None;
         }
 
 		#endregion
@@ -2248,7 +2248,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		}
 
         /// <summary>
-        /// Discards every edit. The locale, ts and customFormats all come back to their state from
+        /// Discards every edit. The locale, editedStyle and customFormats all come back to their state from
         /// when the dialog opened.
         /// </summary>
         private void ResetForm()
@@ -2257,7 +2257,7 @@ namespace IxvoTran.Spreadsheet.WinForms
             this.workbook.DefaultNumericFormats.Locale = this.initNumericLocale;
 
             // do not modify the original object
-            this.ts = new Style(this.is_.Worksheet, is_);
+            this.editedStyle = new Style(this.originalStyle.Worksheet, originalStyle);
             // Custom formats added since the dialog opened are dropped.
             this.customFormats = new List<NumericFormatInfo>(this.workbook.CustomNumericFormats);
 
@@ -3514,7 +3514,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		private Workbook workbook;
 		private BorderFlag borders;
 		private BorderFlag highlightBorders;
-		private Style ts;
+		private Style editedStyle;
 		private readonly Style initStyle;
 		private CultureInfo currentLocale;
 		/// <summary>
@@ -3525,7 +3525,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		/// The workbook's number-format locale at opening.
 		/// </summary>
 		private CultureInfo initNumericLocale;
-		private IStyle is_;
+		private IStyle originalStyle;
 		/// <summary>
 		/// The dialog's own list of custom formats. It is merged into the workbook only on close
 		/// without Cancel.
@@ -3536,7 +3536,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 		/// </summary>
 		private bool settingStyle;
 		/// <summary>
-		/// While set, most change handlers return without touching ts.
+		/// While set, most change handlers return without touching editedStyle.
 		/// </summary>
 		private bool updatingControls;
 
