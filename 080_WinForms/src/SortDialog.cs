@@ -1,16 +1,16 @@
 using static IxvoTran.Spreadsheet.WinForms.SortForm;
 
 /// <summary>
-/// Dialog for selecting a <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/>.
+/// Dialog for selecting a <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.SortItem"/>.
 /// </summary>
 internal partial class SortDialog : System.Windows.Forms.Form
 {
 	private System.ComponentModel.BindingList<IxvoTran.Spreadsheet.WinForms.SortForm.SortItem> fieldList;
 
 	/// <summary>
-	/// Initializes a new instance showing the specified list of <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> objects.
+	/// Initializes a new instance showing the specified list of <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.SortItem"/> objects.
 	/// </summary>
-	/// <param name="parameters">A list of text / value pairs represented by <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> objects.</param>
+	/// <param name="parameters">A list of text / value pairs represented by <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.SortItem"/> objects.</param>
 	public SortDialog(System.Collections.Generic.IList<IxvoTran.Spreadsheet.WinForms.SortForm.SortItem> parameters)
 	{
 		InitializeComponent();
@@ -24,7 +24,7 @@ internal partial class SortDialog : System.Windows.Forms.Form
 	}
 
 	/// <summary>
-	/// Gets the selected <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> object.
+	/// Gets the selected <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.SortItem"/> object.
 	/// </summary>
 	public SortItem SelectedField
 	{

@@ -13,7 +13,7 @@ using System.Drawing.Design;
 internal class ParameterValueEditor : UITypeEditor
 {
 	private BooleanSelectorEditor state;
-	private TextValueEditor fx;
+	private TextValueEditor expression;
 	private DateTimeEditor dateTime;
 	private MultilineStringEditor multiline;
 
@@ -21,7 +21,7 @@ internal class ParameterValueEditor : UITypeEditor
 		: base()
 	{
 		this.state = new BooleanSelectorEditor();
-		this.fx = new TextValueEditor();
+		this.expression = new TextValueEditor();
 		this.dateTime = new DateTimeEditor();
 		this.multiline = new MultilineStringEditor();
 	}
@@ -67,7 +67,7 @@ internal class ParameterValueEditor : UITypeEditor
 		if (p.Type == ReportParameterType.DateTime)
 			return this.dateTime.GetEditStyle(context);
 		if (p.Type == ReportParameterType.Expression)
-			return this.fx.GetEditStyle(context);
+			return this.expression.GetEditStyle(context);
 
 		return UITypeEditorEditStyle.None;
 	}
@@ -86,7 +86,7 @@ internal class ParameterValueEditor : UITypeEditor
 		if (p.Type == ReportParameterType.DateTime)
 			return this.dateTime.EditValue(context, provider, value);
 		if (p.Type == ReportParameterType.Expression)
-			return this.fx.EditValue(context, provider, value);
+			return this.expression.EditValue(context, provider, value);
 
 		// A parameter of any other type keeps its value unchanged.
 		return value;
