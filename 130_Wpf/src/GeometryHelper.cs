@@ -165,7 +165,7 @@ internal class GeometryHelper
     /// right-hand axis to the top. Points whose rotated angle falls in [90, 270] are pushed down by
     /// Projection, which gives the 3D look of a tilted pie edge. The rect built here is not used.
     /// </summary>
-    internal static Point PointOnProjectedEllipse(double angle, EllipseGeometry2 ellipse)
+    internal static Point PointOnProjectedEllipse(double angle, ProjectedEllipse ellipse)
     {
         Rect rect = new Rect(ellipse.Center.X - ellipse.RadiusA, ellipse.Center.Y - ellipse.RadiusB, 2.0 * ellipse.RadiusA, 2.0 * ellipse.RadiusB);
         double projectedY;
@@ -205,9 +205,9 @@ internal class GeometryHelper
     /// edge. For example, radii 100 and 60 with offset 10 become 110 and 70. The source ellipse is
     /// not changed.
     /// </summary>
-    public static Point PointOnOffsetEllipse(double angle, EllipseGeometry2 ellipse, float offset)
+    public static Point PointOnOffsetEllipse(double angle, ProjectedEllipse ellipse, float offset)
     {
-        EllipseGeometry2 offsetEllipse = new EllipseGeometry2();
+        ProjectedEllipse offsetEllipse = new ProjectedEllipse();
         offsetEllipse.Center = ellipse.Center;
         offsetEllipse.RadiusA = ellipse.RadiusA + offset;
         offsetEllipse.RadiusB = ellipse.RadiusB + offset;

@@ -18,7 +18,7 @@ internal class LabelPlacement
    private LabelSide xLabelPosition;
    private LabelSide yLabelPosition;
    private AxisKind orientation;
-   private EllipseGeometry2 einfo;
+   private ProjectedEllipse einfo;
    private bool detached;
 
    public LabelPlacement(Rect rc, LeaderLine seg)
@@ -47,7 +47,7 @@ internal class LabelPlacement
    /// <summary>
    /// The only constructor that sets the ellipse before side detection runs.
    /// </summary>
-   public LabelPlacement(Rect rc, LeaderLine seg,double angle,EllipseGeometry2 e)
+   public LabelPlacement(Rect rc, LeaderLine seg,double angle,ProjectedEllipse e)
    {
       einfo = e;
       surface = rc.Height * rc.Width;
@@ -308,7 +308,7 @@ internal class LabelPlacement
       set { segmentAngle = value; }
    }
 
-   public EllipseGeometry2 eInfo
+   public ProjectedEllipse eInfo
    {
       get { return einfo; }
       set { einfo = value; }

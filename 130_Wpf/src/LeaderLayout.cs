@@ -42,7 +42,7 @@ internal class LeaderLayout
 
         // A new ellipse is built at the shifted center with the same radii, projection and
         // rotation. The LeaderLine is then rebuilt from it rather than translated point by point.
-        EllipseGeometry2 newEllipse = new EllipseGeometry2(
+        ProjectedEllipse newEllipse = new ProjectedEllipse(
             current.eInfo.RadiusA, current.eInfo.RadiusB, newCenPoint,
             current.eInfo.Projection, current.eInfo.Rotation);
 

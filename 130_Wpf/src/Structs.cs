@@ -8,7 +8,7 @@ using System.Windows;
 /// Ellipse with two radii, a centre, a projection factor and a rotation in degrees used to turn
 /// slice angles into screen angles.
 /// </summary>
-internal class EllipseGeometry2
+internal class ProjectedEllipse
 {
    private double radiusA;
    private double radiusB;
@@ -16,13 +16,13 @@ internal class EllipseGeometry2
    private double rotation;
    private Point center;
 
-   public EllipseGeometry2()
+   public ProjectedEllipse()
    {
    }
    /// <summary>
    /// Rotation starts at zero with this overload.
    /// </summary>
-   public EllipseGeometry2(double ra, double rb, Point center, float proj)
+   public ProjectedEllipse(double ra, double rb, Point center, float proj)
    {
       projection = proj;
       radiusA = ra;
@@ -30,7 +30,7 @@ internal class EllipseGeometry2
       rotation = 0;
       this.center = center;
    }
-   public EllipseGeometry2(double ra, double rb, Point center, double proj, double angle)
+   public ProjectedEllipse(double ra, double rb, Point center, double proj, double angle)
    {
       projection = proj;
       radiusA = ra;
@@ -41,7 +41,7 @@ internal class EllipseGeometry2
    /// <summary>
    /// Both projection and rotation are zero here.
    /// </summary>
-   public EllipseGeometry2(double ra, double rb, Point center)
+   public ProjectedEllipse(double ra, double rb, Point center)
    {
       projection = 0;
       radiusA = ra;
@@ -126,9 +126,9 @@ internal class LeaderLine
    /// create LeaderLine from the ellipse point at the angle to the offset point
    /// </summary>
    /// <param name="angleSeg">double - segment angle</param>
-   /// <param name="ellipse">EllipseGeometry2</param>
+   /// <param name="ellipse">ProjectedEllipse</param>
    /// <param name="offset">float - offset from the ellipse</param>
-   public LeaderLine(double angleSeg, EllipseGeometry2 ellipse, float offset)
+   public LeaderLine(double angleSeg, ProjectedEllipse ellipse, float offset)
    {
       // Starts on the projected rim and ends on the same angle pushed out by offset, so length is
       // about offset at this angle.
@@ -176,7 +176,7 @@ internal class LeaderLine
    /// <summary>
    /// Runs from the given point to the rim point at angleSeg.
    /// </summary>
-   public LeaderLine(Point p, float angleSeg, EllipseGeometry2 ellipse) 
+   public LeaderLine(Point p, float angleSeg, ProjectedEllipse ellipse) 
    {
       beginPnt = p;
       angle = angleSeg;
@@ -193,9 +193,9 @@ internal class LeaderLine
    /// </summary>
    /// <param name="Begin">Point - begin point</param>
    /// <param name="angleSeg">float - segment angle</param>
-   /// <param name="ellipse">EllipseGeometry2</param>
+   /// <param name="ellipse">ProjectedEllipse</param>
    /// <param name="len">float - offset from the ellipse</param>
-   public LeaderLine(Point Begin, float angleSeg, EllipseGeometry2 ellipse, float len)
+   public LeaderLine(Point Begin, float angleSeg, ProjectedEllipse ellipse, float len)
    {
       beginPnt = Begin;
       angle = angleSeg;
@@ -475,7 +475,7 @@ internal class LabelPositioner
    private float projection;
    private float rotation;
    private float length;
-   private EllipseGeometry2 einfo;
+   private ProjectedEllipse einfo;
    private List<LabelPlacement> labels;
 
    public LabelPositioner()
@@ -490,7 +490,7 @@ internal class LabelPositioner
       projection = 0f;
       rotation = 0f;
       length = 0f;
-      einfo = new EllipseGeometry2();
+      einfo = new ProjectedEllipse();
       labels = new List<LabelPlacement>();
    }
 
@@ -510,11 +510,11 @@ internal class LabelPositioner
        // chart draws it.
        rotation = startAngle + 90f;
        length = slength;
-       einfo = new EllipseGeometry2(sma, smb, this.center, (double)this.projection, (double)rotation);
+       einfo = new ProjectedEllipse(sma, smb, this.center, (double)this.projection, (double)rotation);
        this.labels = calculateSegmentLines(aangles, ddistance, length, einfo);
    }
    
-   private List<LabelPlacement> calculateSegmentLines(double[] angles, double[,] distance,float len, EllipseGeometry2 einfo)
+   private List<LabelPlacement> calculateSegmentLines(double[] angles, double[,] distance,float len, ProjectedEllipse einfo)
    {
 
    List<LabelPlacement> retList = new List<LabelPlacement>();
