@@ -401,8 +401,7 @@ namespace IxvoTran.Drawing
             // UnitScale 2 this adds 1.5.
             stringWidth += 3.0 / UnitScale;
 
-            var measured = new Size(stringWidth, stringHeight);
-            return measured;
+            return new Size(stringWidth, stringHeight);
         }
         
         /// <summary>

@@ -129,8 +129,7 @@ namespace IxvoTran.Spreadsheet.WinForms
         private ConditionalFormatRow GetEntry()
         {
             // This returns null when no row is selected, in which case Remove does nothing.
-            var cond = this.items.Where(i => i.Collapsed).FirstOrDefault();
-            return cond;
+            return this.items.Where(i => i.Collapsed).FirstOrDefault();
         }
 
         private void RefreshButtons()

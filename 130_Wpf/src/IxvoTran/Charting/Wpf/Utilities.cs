@@ -451,8 +451,7 @@ namespace IxvoTran.Charting.Wpf
 				yMaxValue = yAxis.labelValues[yAxis.labelValues.Count - 1];
 				//the value of the cross in relative to the series
 
-				double val = (yMaxValue - yMinValue) * percent + yMinValue;
-				return val;
+				return (yMaxValue - yMinValue) * percent + yMinValue;
 			}
 			return 0;
 		}
@@ -472,8 +471,7 @@ namespace IxvoTran.Charting.Wpf
 				xMinValue = xAxis.labelValues[0];
 				xMaxValue = xAxis.labelValues[xAxis.labelValues.Count - 1];
 
-				double val = (xMaxValue - xMinValue) * percent + xMinValue;
-				return val;
+				return (xMaxValue - xMinValue) * percent + xMinValue;
 			}
 			return 0;
 		}
@@ -2403,8 +2401,7 @@ namespace IxvoTran.Charting.Wpf
 			if (strokes == null || strokes.Count == 0)
 			{
 				var color = Color.FromArgb(255, 50, 50, 50);
-				SolidColorBrush b = new SolidColorBrush(Color.FromArgb(127, color.R, color.G, color.B));
-				return b;
+				return new SolidColorBrush(Color.FromArgb(127, color.R, color.G, color.B));
 			}
 			while (index >= strokes.Count)
 				index = index - strokes.Count;
@@ -2415,8 +2412,7 @@ namespace IxvoTran.Charting.Wpf
 			if (strokes == null || strokes.Count == 0)
 			{
 				var color = Color.FromArgb(255, 50, 50, 50);
-				SolidColorBrush b = new SolidColorBrush(Color.FromArgb(127, color.R, color.G, color.B));
-				return b;
+				return new SolidColorBrush(Color.FromArgb(127, color.R, color.G, color.B));
 			}
 			while (index >= strokes.Count)
 				index = index - strokes.Count;
