@@ -33,7 +33,7 @@ namespace BellaLin.View
             }
             set
             {
-                SetValue(SydadexSqlDataInputProperty, (object)value);
+                SetValue(SydadexSqlDataInputProperty, value);
             }
         }
         public ColumnDataInputType DataInputType

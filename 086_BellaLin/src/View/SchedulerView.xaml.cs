@@ -79,7 +79,7 @@ namespace BellaLin.View
       }
     }
     /// <summary>Identifica la propiedad de dependencia ViewType.</summary>
-    public static readonly DependencyProperty ViewTypeProperty = DependencyProperty.Register(nameof(ViewType), typeof(ValmeZo.SchedulerViewType), typeof(SchedulerView), new FrameworkPropertyMetadata(new PropertyChangedCallback((DependencyObject d, DependencyPropertyChangedEventArgs e) => { OnSchedulerViewPropertyChanged((SchedulerView)((object)d), e); }),null));
+    public static readonly DependencyProperty ViewTypeProperty = DependencyProperty.Register(nameof(ViewType), typeof(ValmeZo.SchedulerViewType), typeof(SchedulerView), new FrameworkPropertyMetadata(new PropertyChangedCallback((DependencyObject d, DependencyPropertyChangedEventArgs e) => { OnSchedulerViewPropertyChanged((SchedulerView)d, e); }),null));
 
     private static void OnSchedulerViewPropertyChanged(SchedulerView sv, DependencyPropertyChangedEventArgs e)
     {
@@ -101,7 +101,7 @@ namespace BellaLin.View
       }
     }
     /// <summary>Identifica la propiedad de dependencia SchedulerRepresentationMode.</summary>
-    public static readonly DependencyProperty SchedulerRepresentationModeProperty = DependencyProperty.Register(nameof(SchedulerRepresentationMode), typeof(SchedulerRepresentationMode), typeof(SchedulerView), new FrameworkPropertyMetadata(new PropertyChangedCallback((DependencyObject d, DependencyPropertyChangedEventArgs e) => { OnSchedulerRepresentationModePropertyChanged((SchedulerView)((object)d), e); }),null));
+    public static readonly DependencyProperty SchedulerRepresentationModeProperty = DependencyProperty.Register(nameof(SchedulerRepresentationMode), typeof(SchedulerRepresentationMode), typeof(SchedulerView), new FrameworkPropertyMetadata(new PropertyChangedCallback((DependencyObject d, DependencyPropertyChangedEventArgs e) => { OnSchedulerRepresentationModePropertyChanged((SchedulerView)d, e); }),null));
 
     private static void OnSchedulerRepresentationModePropertyChanged(SchedulerView sv, DependencyPropertyChangedEventArgs e)
     {

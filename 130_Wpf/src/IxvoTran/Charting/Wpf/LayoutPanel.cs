@@ -15,7 +15,7 @@ namespace IxvoTran.Charting.Wpf
         public static readonly DependencyProperty DockProperty = DependencyProperty.RegisterAttached(StringResources.GetResource(11699), typeof(Dock), typeof(LayoutPanel), new PropertyMetadata(new PropertyChangedCallback(LayoutPanel.OnDockChanged)));
 
         /// <summary>Identifies the DependencyProperty.PlotArea dependency property.</summary>
-        public static readonly DependencyProperty PlotAreaProperty = DependencyProperty.Register(StringResources.GetResource(11840), typeof(UIElement), typeof(LayoutPanel), new PropertyMetadata((object)null, new PropertyChangedCallback(LayoutPanel.OnPlotAreaChanged)));
+        public static readonly DependencyProperty PlotAreaProperty = DependencyProperty.Register(StringResources.GetResource(11840), typeof(UIElement), typeof(LayoutPanel), new PropertyMetadata(null, new PropertyChangedCallback(LayoutPanel.OnPlotAreaChanged)));
 
         private FrameworkElement plotArea;
 
