@@ -17,11 +17,11 @@ public static class Geometry
     /// </summary>
     public static void PolarToCartesian(Point coordCenter, double a, double r, ref Point point)
     {
-        double num = Math.Abs(r);
+        double absRadius = Math.Abs(r);
         // double.Epsilon is the smallest positive double, so only a radius of exactly zero (or
         // subnormal) returns the center.
-        double num2 = double.Epsilon;
-        if (num < num2)
+        double epsilon = double.Epsilon;
+        if (absRadius < epsilon)
         {
             point = coordCenter;
             return;
@@ -49,13 +49,13 @@ public static class Geometry
             return;
         }
 
-        double num = point.X - coordCenter.X;
-        double num2 = point.Y - coordCenter.Y;
-        r = Math.Sqrt(Math.Pow(num, 2.0) + Math.Pow(num2, 2.0));
+        double dx = point.X - coordCenter.X;
+        double dy = point.Y - coordCenter.Y;
+        r = Math.Sqrt(Math.Pow(dx, 2.0) + Math.Pow(dy, 2.0));
         // Atan covers only -90..90, so points left of the center get +180 added. The result ranges
         // from -90 to 270, not 0..360.
-        a = Math.Atan(-num2 / num) * 180.0 / Math.PI;
-        if (num < 0.0)
+        a = Math.Atan(-dy / dx) * 180.0 / Math.PI;
+        if (dx < 0.0)
         {
             a += 180;
         }
@@ -68,9 +68,9 @@ public static class Geometry
     /// <param name="p2">The second point.</param>
     public static double Distance(Point p1, Point p2)
     {
-        double a = p1.X - p2.X;
-        double a2 = p1.Y - p2.Y;
-        return Math.Sqrt(a * a + a2 * a2);
+        double dx = p1.X - p2.X;
+        double dy = p1.Y - p2.Y;
+        return Math.Sqrt(dx * dx + dy * dy);
     }
 
     /// <summary>
@@ -107,19 +107,19 @@ public static class Geometry
             return new Point(0.0, 0.0);
         }
 
-        double num = point.X - center.X;
-        double num2 = point.Y - center.Y;
-        double num3 = Distance(center, point);
-        // With num=0 the division gives ±infinity and Atan gives ±π/2, so straight up and down
+        double dx = point.X - center.X;
+        double dy = point.Y - center.Y;
+        double radius = Distance(center, point);
+        // With dx=0 the division gives ±infinity and Atan gives ±π/2, so straight up and down
         // still resolve.
-        double num4 = Math.Atan(-num2 / num);
-        if (num < 0.0)
+        double angle = Math.Atan(-dy / dx);
+        if (dx < 0.0)
         {
-            num4 += Math.PI;
+            angle += Math.PI;
         }
 
         // The result packs the angle in degrees into X and the radius into Y.
-        return new Point(Degrees(num4), num3);
+        return new Point(Degrees(angle), radius);
     }
 
     /// <summary>
@@ -149,16 +149,16 @@ public static class Geometry
             return new Point(0.0, 0.0);
         }
 
-        double num = point.X - center.X;
-        double num2 = point.Y - center.Y;
-        double num3 = Distance(center, point);
-        double num4 = Math.Atan(-num2 / num);
-        if (num < 0.0)
+        double dx = point.X - center.X;
+        double dy = point.Y - center.Y;
+        double radius = Distance(center, point);
+        double angle = Math.Atan(-dy / dx);
+        if (dx < 0.0)
         {
-            num4 += Math.PI;
+            angle += Math.PI;
         }
 
-        return new Point(num4, num3);
+        return new Point(angle, radius);
     }
 
     /// <summary>

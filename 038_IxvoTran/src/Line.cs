@@ -66,34 +66,34 @@ public class Line
         if (DoubleUtils.AreClose(A.X, B.X))
         {
             // Only this line is vertical: the other line's y = kx + m is evaluated at x = A.X.
-            double num = (a.Y - b.Y) / (a.X - b.X);
-            double num2 = ((a.X * b.Y) - (b.X * a.Y)) / (a.X - b.X);
+            double slope = (a.Y - b.Y) / (a.X - b.X);
+            double intercept = ((a.X * b.Y) - (b.X * a.Y)) / (a.X - b.X);
             result.X = A.X;
-            result.Y = (num * result.X) + num2;
+            result.Y = (slope * result.X) + intercept;
             return result;
         }
 
         if (DoubleUtils.AreClose(a.X, b.X))
         {
-            double num3 = (A.Y - B.Y) / (A.X - B.X);
-            double num4 = ((A.X * B.Y) - (B.X * A.Y)) / (A.X - B.X);
+            double slope = (A.Y - B.Y) / (A.X - B.X);
+            double intercept = ((A.X * B.Y) - (B.X * A.Y)) / (A.X - B.X);
             result.X = a.X;
-            result.Y = (num3 * result.X) + num4;
+            result.Y = (slope * result.X) + intercept;
             return result;
         }
 
         // Slope k and intercept m from the two-point form. Through (0,1) and (2,5): k=2 and
         // m=(0*5-2*1)/(0-2)=1.
-        double num5 = (A.Y - B.Y) / (A.X - B.X);
-        double num6 = ((A.X * B.Y) - (B.X * A.Y)) / (A.X - B.X);
-        double num7 = (a.Y - b.Y) / (a.X - b.X);
-        double num8 = ((a.X * b.Y) - (b.X * a.Y)) / (a.X - b.X);
+        double k1 = (A.Y - B.Y) / (A.X - B.X);
+        double m1 = ((A.X * B.Y) - (B.X * A.Y)) / (A.X - B.X);
+        double k2 = (a.Y - b.Y) / (a.X - b.X);
+        double m2 = ((a.X * b.Y) - (b.X * a.Y)) / (a.X - b.X);
         // Equal slopes mean parallel or coincident lines, and the result stays at infinity.
-        if (!DoubleUtils.AreClose(num5, num7))
+        if (!DoubleUtils.AreClose(k1, k2))
         {
             // Solving k1*x+m1 = k2*x+m2 gives x = (m2-m1)/(k1-k2).
-            result.X = (num8 - num6) / (num5 - num7);
-            result.Y = (num5 * (num8 - num6) / (num5 - num7)) + num6;
+            result.X = (m2 - m1) / (k1 - k2);
+            result.Y = (k1 * (m2 - m1) / (k1 - k2)) + m1;
         }
 
         return result;
@@ -186,18 +186,18 @@ public class Line
 
     private static bool RangeCheck(double coord, double m, double n, bool flag)
     {
-        double num = Math.Min(m, n);
-        double num2 = Math.Max(m, n);
+        double min = Math.Min(m, n);
+        double max = Math.Max(m, n);
         if (flag)
         {
             // The 0.0001 slack is absolute and is applied only on the axis the flag marks.
-            num -= 0.0001;
-            num2 += 0.0001;
+            min -= 0.0001;
+            max += 0.0001;
         }
 
-        if (num <= coord)
+        if (min <= coord)
         {
-            return coord <= num2;
+            return coord <= max;
         }
 
         return false;

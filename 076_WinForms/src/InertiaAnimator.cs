@@ -36,25 +36,25 @@ internal class InertiaAnimator
   private void OnTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
   {
     // Seconds since the previous tick, because DateTime ticks are 100 ns.
-    double num = (DateTime.Now.Ticks - lastTicks) / 10000000.0;
+    double seconds = (DateTime.Now.Ticks - lastTicks) / 10000000.0;
     lastTicks = DateTime.Now.Ticks;
     Vector step = velocity;
-    step *= num;
+    step *= seconds;
     target.Pan(step);
     // Deceleration is at least 200 per second squared, or three times the current speed. At speed
     // 1000 over 0.01 s, the speed drops by 30.
-    double val1 = Math.Max(200.0, 3.0 * velocity.Length);
-    double num1 = val1 * num;
+    double deceleration = Math.Max(200.0, 3.0 * velocity.Length);
+    double slowdown = deceleration * seconds;
     // Stops once this step's slowdown would take the speed to or below zero.
-    if (velocity.Length < num1)
+    if (velocity.Length < slowdown)
     {
       ((System.Timers.Timer)sender).Stop();
     }
     else
     {
-      double num2 = velocity.Length - num1;
+      double speed = velocity.Length - slowdown;
       velocity.Normalize();
-      velocity *= num2;
+      velocity *= speed;
     }
   }
 }

@@ -83,24 +83,24 @@ namespace IxvoTran.Pdf.Silverlight
         /// <returns>same mtx</returns>
         public static Matrix Rotate(this Matrix m, double radians)
         {
-            double num = Math.Sin(radians);
-            double num1 = Math.Cos(radians);
-            double num2 = m.M11;
-            double num3 = m.M12;
-            double num4 = m.M21;
-            double num5 = m.M22;
-            double num6 = m.OffsetX;
-            double num7 = m.OffsetY;
+            double sin = Math.Sin(radians);
+            double cos = Math.Cos(radians);
+            double m11 = m.M11;
+            double m12 = m.M12;
+            double m21 = m.M21;
+            double m22 = m.M22;
+            double offsetX = m.OffsetX;
+            double offsetY = m.OffsetY;
 
             // This is the original matrix multiplied by a rotation through the given angle, with
             // the offsets rotated about the origin as well. The old values are copied first
             // because every new entry depends on entries that are overwritten.
-            m.M11 = num2 * num1 - num3 * num;
-            m.M12 = num2 * num + num3 * num1;
-            m.M21 = num4 * num1 - num5 * num;
-            m.M22 = num4 * num + num5 * num1;
-            m.OffsetX = num6 * num1 - num7 * num;
-            m.OffsetY = num6 * num + num7 * num1;
+            m.M11 = m11 * cos - m12 * sin;
+            m.M12 = m11 * sin + m12 * cos;
+            m.M21 = m21 * cos - m22 * sin;
+            m.M22 = m21 * sin + m22 * cos;
+            m.OffsetX = offsetX * cos - offsetY * sin;
+            m.OffsetY = offsetX * sin + offsetY * cos;
             return m;
         }
 
