@@ -29,14 +29,14 @@ public static class DoubleUtils
             // The tolerance grows with magnitude, and the +10 keeps it from collapsing near zero.
             // For a=1, b=1.0000005: (1+1.0000005+10)*1E-07 ≈ 1.2E-06, so the values count as
             // close.
-            double num = (Math.Abs(a) + Math.Abs(b) + 10.0) * Epsilon;
+            double tolerance = (Math.Abs(a) + Math.Abs(b) + 10.0) * Epsilon;
 
-            double num2 = a - b;
-            // Both bounds are strict, so a difference of exactly ±num is not close. A NaN
+            double difference = a - b;
+            // Both bounds are strict, so a difference of exactly ±tolerance is not close. A NaN
             // difference fails every comparison and yields false.
-            if (-num < num2)
+            if (-tolerance < difference)
             {
-                return num > num2;
+                return tolerance > difference;
             }
 
             return false;

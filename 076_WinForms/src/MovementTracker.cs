@@ -58,10 +58,10 @@ internal class MovementTracker
       Vector first = sample.First;
       // Later samples weigh more. With three samples, the third keeps 3/3 of its length and the
       // first 1/3, each also scaled by its share of the total time.
-      double num1 = first.Length * (1.0 / samples.Count) * (index + 1) * sample.Second / totalTime;
-      double num2 = num1 / (sample.Second / 10000000.0);
+      double weightedLength = first.Length * (1.0 / samples.Count) * (index + 1) * sample.Second / totalTime;
+      double speed = weightedLength / (sample.Second / 10000000.0);
       first.Normalize();
-      first *= num2;
+      first *= speed;
       // Pair is a class, so this replaces the stored offset with a velocity.
       sample.First = first;
     }

@@ -75,23 +75,23 @@ internal class PointFConverter : TypeConverter
             // The culture's list separator splits the text, so text written under one culture may
             // not parse under another whose separator differs.
             char sep = culture.TextInfo.ListSeparator[0];
-            string?[] textArray1 = text.Split(sep);
-            float[]? numArray1 = new float[textArray1.Length];
+            string?[] parts = text.Split(sep);
+            float[]? values = new float[parts.Length];
             TypeConverter? converter = TypeDescriptor.GetConverter(typeof(float));
-            for (int num2 = 0; num2 < numArray1.Length; num2++)
+            for (int i = 0; i < values.Length; i++)
             {
                 // Each part is parsed before the count is checked, so a bad number raises a parse
                 // error even when the count is also wrong.
-                numArray1[num2] = (float)converter.ConvertFromString(context, culture, textArray1[num2]);
+                values[i] = (float)converter.ConvertFromString(context, culture, parts[i]);
             }
 
             // Exactly two values are required; "1;2;3" or a single value throws ArgumentException.
-            if (numArray1.Length != 2)
+            if (values.Length != 2)
             {
                 throw new ArgumentException();
             }
 
-            return new PointF(numArray1[0], numArray1[1]);
+            return new PointF(values[0], values[1]);
         }
 
         /// <summary>
@@ -128,11 +128,11 @@ internal class PointFConverter : TypeConverter
                     // as a float.
                     string? text = culture.TextInfo.ListSeparator + StringTable.Get(7839);
                     TypeConverter? converter = TypeDescriptor.GetConverter(typeof(float));
-                    string?[] textArray1 = new string[2];
-                    int num1 = 0;
-                    textArray1[num1++] = converter.ConvertToString(context, culture, point.X);
-                    textArray1[num1++] = converter.ConvertToString(context, culture, point.Y);
-                    return string.Join(text, textArray1);
+                    string?[] parts = new string[2];
+                    int index = 0;
+                    parts[index++] = converter.ConvertToString(context, culture, point.X);
+                    parts[index++] = converter.ConvertToString(context, culture, point.Y);
+                    return string.Join(text, parts);
                 }
 
                 if (destinationType == typeof(InstanceDescriptor))

@@ -40,8 +40,8 @@ using IxvoTran.Diagramming.Import;
             foreach (XmlElement selectNode in xmlNode.SelectNodes("a:gs", this.namespaceManager))
             {
               // Stop positions are stored scaled by 100000, so pos 50000 becomes 0.5.
-              double num = double.Parse(selectNode.Attributes["pos"].Value, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture) / 100000.0;
-              doubleList.Add(num);
+              double position = double.Parse(selectNode.Attributes["pos"].Value, System.Globalization.CultureInfo.InvariantCulture) / 100000.0;
+              doubleList.Add(position);
               Color stopColor = this.importer.ReadDrawingColor(selectNode, this.namespaceManager);
               colorList.Add(stopColor);
             }
