@@ -263,12 +263,12 @@ namespace IxvoTran.UI.WinForms
 			{
 				foreach (string code in codes)
 				{
-					string str2 = ReplaceSmallKana(code);
+					string normalizedCode = ReplaceSmallKana(code);
 
-					if (Entries.ContainsKey(str2))
+					if (Entries.ContainsKey(normalizedCode))
 					{
-						Entries[str2].Sort((a, b) => { return b.Cost - a.Cost; });
-						foreach (var e in Entries[str2])
+						Entries[normalizedCode].Sort((a, b) => { return b.Cost - a.Cost; });
+						foreach (var e in Entries[normalizedCode])
 						{
 							if (!ret.Contains(e.Value))
 							{
@@ -284,7 +284,7 @@ namespace IxvoTran.UI.WinForms
 						{
 							return ret;
 						}
-						BinarySearchFind(str2, ret);
+						BinarySearchFind(normalizedCode, ret);
 					}
 				}
 			}

@@ -838,7 +838,7 @@ namespace IxvoTran.Charting.WinForms
 				return;
 
 			// Both lists are checked against null here, but the lazy getters create empty lists.
-			// When both lists exist and are empty this check passes, num is 0, and no series are
+			// When both lists exist and are empty this check passes, seriesCount is 0, and no series are
 			// built.
 			if (xDataFields == null && yDataFields == null)
 				throw new InvalidOperationException(Strings.NoFieldNames);
@@ -853,14 +853,14 @@ namespace IxvoTran.Charting.WinForms
 				throw new InvalidOperationException(Strings.NoFieldNames);
 
 			// One series is built per index up to the longer list. For example, 1 X field and 3 Y
-			// fields give num = 3, and 0 X fields with 2 Y fields give num = 2.
-			int num = Math.Max(xFields, yFields);
+			// fields give seriesCount = 3, and 0 X fields with 2 Y fields give seriesCount = 2.
+			int seriesCount = Math.Max(xFields, yFields);
 
 			// An XmlDocument source gets XmlSeries. Any other object goes to DataBoundSeries,
 			// which receives the source object itself.
 			bool xml = DataSource is XmlDocument;
 
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < seriesCount; i++)
 			{
 				string xField = null;
 				string yField = null;
@@ -869,7 +869,7 @@ namespace IxvoTran.Charting.WinForms
 				// field stays null. The series then holds a single value column under the X slot.
 				if (xFields == 0)
 				{
-					// This index is in range because num equals yFields whenever xFields is 0.
+					// This index is in range because seriesCount equals yFields whenever xFields is 0.
 					xField = yDataFields[i];
 					yField = null;
 				}
@@ -878,7 +878,7 @@ namespace IxvoTran.Charting.WinForms
 					// Past the end of the X list, index 0 is reused. The check at 803 allows that
 					// only when there is exactly one X field, or when the Y list is empty.
 					xField = i < xFields ? xDataFields[i] : xDataFields[0];
-					// The Y field is null when the Y list is shorter than num, for example several
+					// The Y field is null when the Y list is shorter than seriesCount, for example several
 					// X fields and no Y fields.
 					yField = GetField(yDataFields, i);
 				}
@@ -886,7 +886,7 @@ namespace IxvoTran.Charting.WinForms
 				if (xml)
 				{
 					// Every optional field list is read through GetField, so a list shorter than
-					// num gives null for the remaining series instead of throwing.
+					// seriesCount gives null for the remaining series instead of throwing.
 					XmlSeries series = new XmlSeries(
 						(DataSource as XmlDocument), xField, yField,
 						GetField(zDataFields, i),

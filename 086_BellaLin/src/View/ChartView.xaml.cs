@@ -954,17 +954,17 @@ namespace BellaLin.View
         /// </summary>
         private static double EnsureNumber(object value)
         {
-            double num;
+            double number;
             if (value is DBNull)
             {
-                num = double.NaN;
+                number = double.NaN;
             }
             else
             {
-                num = Conversions.ToDouble(value);
+                number = Conversions.ToDouble(value);
             }
 
-            return num;
+            return number;
         }
 
         private static SeriesPoint NewSeriesPoint(object argument, object value, DataRow row)

@@ -2299,8 +2299,8 @@ namespace IxvoTran.Charting.WinForms.ChartWizard
 		{
 			if (this.lstType.SelectedIndices.Count > 0)
 			{
-				int num = this.lstType.SelectedIndices[0];
-				if (num > -1)
+				int selectedIndex = this.lstType.SelectedIndices[0];
+				if (selectedIndex > -1)
 				{
 					this.m_chart.BarType = this.m_labels.BarType;
 				}
