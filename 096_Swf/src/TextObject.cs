@@ -52,7 +52,7 @@ internal class TextObject : SwfObject
 	/// Readonly fields can still be assigned in the constructor. The three rectangles hold the
 	/// requested area, the measured area and the final area in twips.
 	/// </summary>
-	private readonly RectangleF un = RectangleF.Empty;
+	private readonly RectangleF twipsBounds = RectangleF.Empty;
 	private readonly RectangleF pixeldims = RectangleF.Empty;
 	private readonly RectangleF twipsdims = RectangleF.Empty;
 
@@ -97,7 +97,7 @@ internal class TextObject : SwfObject
 
 		// The offset area is converted to twips only after the shift, so the shift is applied in
 		// the input units.
-		un = Tools.Units.toTwips(new RectangleF(twipsdims.X, twipsdims.Y, twipsdims.Width, pixeldims.Height));
+		twipsBounds = Tools.Units.toTwips(new RectangleF(twipsdims.X, twipsdims.Y, twipsdims.Width, pixeldims.Height));
 
 		// The brush is cloned, so disposing the caller's brush does not affect this object.
 		color = (Brush)brush.Clone();
@@ -145,7 +145,7 @@ internal class TextObject : SwfObject
 		// The field order here defines the binary record layout. It begins with this object's id
 		// and bounds and ends with the bound variable name and the text, so reordering these
 		// arguments changes the file.
-		data = Tools.Bit.toBytes(ID, un, Tools.Bit.fromBinStr(flags),
+		data = Tools.Bit.toBytes(ID, twipsBounds, Tools.Bit.fromBinStr(flags),
 								TextFont.ID, TextFont.SizeInTwips, Tools.Drawing.toColor(color),
 								(ushort)flags.Length, Tools.Bit.toByte(format.Alignment), (ushort)0,
 								(ushort)0, (ushort)0, increment,

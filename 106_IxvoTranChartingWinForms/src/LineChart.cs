@@ -12,7 +12,7 @@ namespace IxvoTran.Charting.WinForms
         /// <summary>
         /// Holds whichever renderer matches LineType, and is replaced when LineType changes.
         /// </summary>
-        private Renderer2D lr;
+        private Renderer2D lineRenderer;
 
         /// <summary>
         /// Starts at the enum's zero value; the renderer created by the constructor is a
@@ -33,7 +33,7 @@ namespace IxvoTran.Charting.WinForms
         /// <param name="renderer"></param>
         private LineChart(LineRenderer renderer) : base(renderer) 
         {
-            lr = renderer;
+            lineRenderer = renderer;
         }
 
         /// <summary>
@@ -44,14 +44,14 @@ namespace IxvoTran.Charting.WinForms
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public override ObservableCollection<Series> Series
         {
-            get { return lr.Series; }
-            set { lr.Series = value; }
+            get { return lineRenderer.Series; }
+            set { lineRenderer.Series = value; }
         }
 
         [Browsable(false)]
         protected override SeriesRenderer SeriesRenderer
         {
-            get { return lr; }
+            get { return lineRenderer; }
         }
 
         /// <summary>
@@ -73,21 +73,21 @@ namespace IxvoTran.Charting.WinForms
                     // The series list is read before the old renderer is removed so the new
                     // renderer draws the same data.
                     var data = Series;
-                    if (lr != null)
-                        Plot.SeriesRenderers.Remove(lr);
+                    if (lineRenderer != null)
+                        Plot.SeriesRenderers.Remove(lineRenderer);
 
-                    // A LineType outside these three cases leaves lr as the renderer just removed,
+                    // A LineType outside these three cases leaves lineRenderer as the renderer just removed,
                     // which is then added back.
                     switch (lineType)
                     {
-                        case LineType.Polyline: lr = new LineRenderer(data); break;
-                        case LineType.Step: lr = new StepRenderer(data); break;
-                        case LineType.Curve: lr = new CurveRenderer(data); break;
+                        case LineType.Polyline: lineRenderer = new LineRenderer(data); break;
+                        case LineType.Step: lineRenderer = new StepRenderer(data); break;
+                        case LineType.Curve: lineRenderer = new CurveRenderer(data); break;
                     }
 
                     // The new renderer must be added to the plot to be drawn, since the base class
                     // was constructed with the original renderer.
-                    Plot.SeriesRenderers.Add(lr);
+                    Plot.SeriesRenderers.Add(lineRenderer);
                     Invalidate();
                 }
             }
