@@ -194,7 +194,7 @@ namespace IxvoTran.UI.WinForms
 						// ambiguous syllable and grows quickly for long input.
 						if (sl.Count > 1)
 						{
-							int pos = (int)codes.Count;
+							int pos = codes.Count;
 
 							for (int j = 0; j < (sl.Count - 1); j++)
 							{
