@@ -61,9 +61,7 @@ namespace Drarotro.Look.Domain
 
             // Convert the Color string to a Color object - inserting the # if it is missing
             string usableColorString = code.Color[0] == '#' ? code.Color : '#' + code.Color;
-            Color color;
-            color = (Color)ColorConverter.ConvertFromString(usableColorString);
-            return color;
+            return (Color)ColorConverter.ConvertFromString(usableColorString);
         }
 
         /// <summary>
@@ -128,9 +126,7 @@ namespace Drarotro.Look.Domain
             
             // Convert the Color string to a Brush object - inserting the # if it is missing
             string usableColorString = code.Color[0] == '#' ? code.Color : '#' + code.Color;
-            Brush brush;
-            brush = (Brush)(new BrushConverter()).ConvertFrom(usableColorString);
-            return brush; 
+            return (Brush)(new BrushConverter()).ConvertFrom(usableColorString);
         }
 
         /// <summary>
@@ -178,7 +174,6 @@ namespace Drarotro.Look.Domain
                 return null;
             }
             var percent = (double)values[2];
-            DateTime newDate;
 
             // Applying constraints
             if (values.Length == 5)
@@ -190,8 +185,7 @@ namespace Drarotro.Look.Domain
             }
 
             // Getting completion date from @percent %
-            newDate = start.AddSeconds((finish - start).TotalSeconds * percent / 100.0);
-            return newDate;
+            return start.AddSeconds((finish - start).TotalSeconds * percent / 100.0);
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
