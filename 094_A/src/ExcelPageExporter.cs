@@ -9,7 +9,7 @@ using System.Windows.Media.Imaging;
 using IxvoTran.Excel.Wpf;
 using IxvoTran.Scheduling.Reporting;
 
-class ExcelPageExporter : ReportPaginator2
+class ExcelPageExporter : ReportPageLayoutBase
 {
 	Report report;
 	double currentPageX;

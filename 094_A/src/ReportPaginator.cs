@@ -102,7 +102,7 @@ internal class ReportPaginator : System.Windows.Documents.DocumentPaginator
 	/// <summary>
 	/// Lays out the report pages on canvases.
 	/// </summary>
-	public class PageBuilder : ReportPaginator2
+	public class PageBuilder : ReportPageLayoutBase
 	{
 		/// <summary>
 		/// Refers to the report whose exported data we are trying to paginate.

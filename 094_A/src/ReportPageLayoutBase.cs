@@ -10,7 +10,7 @@ using IxvoTran.Scheduling.Reporting;
     /// Lays out one page per LayoutPage call, moving first across column bands and then down row
     /// bands; subclasses supply BeginPage, drawElement and EndPage.
     /// </summary>
-    abstract class ReportPaginator2
+    abstract class ReportPageLayoutBase
     {
         Report report;
         Size pageSize;
@@ -20,7 +20,7 @@ using IxvoTran.Scheduling.Reporting;
         int startAtRow;
         int startAtColumn;
 
-        public ReportPaginator2(Report r)
+        public ReportPageLayoutBase(Report r)
         {
             report = r;
 
