@@ -15,7 +15,7 @@ namespace A
     /// As the user enters more Hiragana symbols entries matching the input are found.
     /// At the end a list of replacement words is presented in order of ranking.
     /// </summary>
-    internal class TTE
+    internal class JapaneseWordPredictor
     {
         /// <summary>
         /// Gets or sets the dictionary entries.
@@ -23,9 +23,9 @@ namespace A
         private SortedDictionary<string, List<LTE>> Entries { get; set; }
 
         /// <summary>
-        /// Initializes a new instance of the TTE class.
+        /// Initializes a new instance of the JapaneseWordPredictor class.
         /// </summary>
-        public TTE()
+        public JapaneseWordPredictor()
         {
             // Order matters: the lookup tables must exist before GetWords runs. Entries stays
             // empty until a file is loaded.
