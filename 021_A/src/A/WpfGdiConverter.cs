@@ -24,10 +24,10 @@ namespace A
 {
 	/// <summary>
 	/// Static conversion state shared by all callers. The scale, the hatch replacement for
-	/// DrawingBrush, and the list of bitmaps made by LQ persist until they are changed or AQ is
+	/// DrawingBrush, and the list of bitmaps made by ConvertImage persist until they are changed or DisposeImages is
 	/// called.
 	/// </summary>
-	internal static class GJQ
+	internal static class WpfGdiConverter
 	{
 		private static double scaleValue;
 
@@ -66,10 +66,10 @@ namespace A
 			}
 		}
 
-		static GJQ()
+		static WpfGdiConverter()
 		{
 			createdImages = new List<Image>();
-			// Scale starts at 0, so pen widths from DQ are 0 until the scale setter is called.
+			// Scale starts at 0, so pen widths from PenMaker are 0 until the scale setter is called.
 			scaleValue = 0.0;
 			scaleTransformValue = Transform.Identity;
 		}
@@ -78,7 +78,7 @@ namespace A
 		/// Visuals that are not UIElements count as visible. For UIElements, both Hidden and
 		/// Collapsed return false.
 		/// </summary>
-		public static bool U(Visual visual)
+		public static bool IsVisible(Visual visual)
 		{
 			if (!(visual is UIElement))
 			{
@@ -106,11 +106,11 @@ namespace A
 			return text;
 		}
 
-		public static Image O(Image image, GraphicsPath clipPath, RectangleF bounds, Color transparentColor)
+		public static Image ClipImage(Image image, GraphicsPath clipPath, RectangleF bounds, Color transparentColor)
 		{
 			using (Region region = new Region(clipPath))
 			{
-				return O(image, region, bounds, transparentColor);
+				return ClipImage(image, region, bounds, transparentColor);
 			}
 		}
 
@@ -119,7 +119,7 @@ namespace A
 		/// the bitmap size is bounds scaled by twice the scale. Example: scale 1 and bounds
 		/// (10,20,50,30) give factor 2, rect (20,40,100,60), and a 100x60 bitmap.
 		/// </summary>
-		public static Image O(Image image, Region clipRegion, RectangleF bounds, Color transparentColor)
+		public static Image ClipImage(Image image, Region clipRegion, RectangleF bounds, Color transparentColor)
 		{
 			Bitmap bitmap = null;
 			RectangleF rectangleF = Rectangle.Empty;
@@ -132,15 +132,15 @@ namespace A
 			{
 				return image.Clone() as Image;
 			}
-			float num = (float)scale * 2f;
-			rectangleF = I(num, bounds);
+			float unitScale = (float)scale * 2f;
+			rectangleF = ConvertRect(unitScale, bounds);
 			bitmap = new Bitmap((int)rectangleF.Width, (int)rectangleF.Height, PixelFormat.Format32bppArgb);
 			bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			{
 				using (Matrix matrix = new Matrix())
 				{
-					matrix.Scale(num, num);
+					matrix.Scale(unitScale, unitScale);
 					// The caller's region is modified in place. Scaling must come before the
 					// translate so the offset is in bitmap pixels and the clip's top-left lands at
 					// (0,0).
@@ -172,7 +172,7 @@ namespace A
 		/// Both corners are scaled about the origin, so position and size scale together. Example:
 		/// factor 2 turns (10,20,50,30) into (20,40,100,60).
 		/// </summary>
-		public static RectangleF I(float scaleFactor, RectangleF rect)
+		public static RectangleF ConvertRect(float scaleFactor, RectangleF rect)
 		{
 			PointF[] array = null;
 			using (Matrix matrix = new Matrix())
@@ -192,7 +192,7 @@ namespace A
 		/// No clip, an infinite clip, or empty bounds returns a clone. Here black is always the
 		/// colour keyed out.
 		/// </summary>
-		public static Image O(Image image, RectangleF bounds, Graphics graphicsContext, float scaleFactor)
+		public static Image ClipImage(Image image, RectangleF bounds, Graphics graphicsContext, float scaleFactor)
 		{
 			Bitmap bitmap = null;
 			RectangleF rectangle = Rectangle.Empty;
@@ -210,7 +210,7 @@ namespace A
 			{
 				return image.Clone() as Image;
 			}
-			rectangle = I(scaleFactor, bounds);
+			rectangle = ConvertRect(scaleFactor, bounds);
 			bitmap = new Bitmap((int)rectangle.Width, (int)rectangle.Height, PixelFormat.Format32bppArgb);
 			bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 			using (Graphics graphics = Graphics.FromImage(bitmap))
@@ -241,19 +241,19 @@ namespace A
 		}
 
 		/// <summary>
-		/// The whole source is stretched to width2 x height2. The 24bpp target has no alpha, so any
+		/// The whole source is stretched to destWidth x destHeight. The 24bpp target has no alpha, so any
 		/// transparent source pixels show the red fill cleared beforehand.
 		/// </summary>
-		public static Image P(Image image, int width2, int height2)
+		public static Image ResizeImage(Image image, int destWidth, int destHeight)
 		{
 			int width = image.Width;
 			int height = image.Height;
-			Bitmap bitmap = new Bitmap(width2, height2, PixelFormat.Format24bppRgb);
+			Bitmap bitmap = new Bitmap(destWidth, destHeight, PixelFormat.Format24bppRgb);
 			bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 			Graphics graphics = Graphics.FromImage(bitmap);
 			graphics.Clear(Color.Red);
 			graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-			graphics.DrawImage(image, new Rectangle(0, 0, width2, height2), new Rectangle(0, 0, width, height), GraphicsUnit.Pixel);
+			graphics.DrawImage(image, new Rectangle(0, 0, destWidth, destHeight), new Rectangle(0, 0, width, height), GraphicsUnit.Pixel);
 			graphics.Dispose();
 			return bitmap;
 		}
@@ -262,16 +262,16 @@ namespace A
 		/// This treats the arc as a circle of radius radiusX. When radiusX is less than half the
 		/// chord, Math.Sqrt gets a negative value and the centre becomes NaN.
 		/// </summary>
-		public static void SQ(System.Windows.Point start, System.Windows.Point end, bool isLargeArc, bool counterclockwise, double radiusX, double radiusY, double rotationAngle, out System.Windows.Point center, out double startAngle, out double sweepAngle)
+		public static void GetArcParams(System.Windows.Point start, System.Windows.Point end, bool isLargeArc, bool counterclockwise, double radiusX, double radiusY, double rotationAngle, out System.Windows.Point center, out double startAngle, out double sweepAngle)
 		{
-			System.Windows.Point point = new System.Windows.Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
-			Vector vector = end - start;
-			double num = vector.Length / 2.0;
-			Vector vector2 = ((isLargeArc != counterclockwise) ? new Vector(0.0 - vector.Y, vector.X) : new Vector(vector.Y, 0.0 - vector.X));
-			vector2.Normalize();
-			double d = radiusX * radiusX - num * num;
-			double num2 = Math.Sqrt(d);
-			center = point + num2 * vector2;
+			System.Windows.Point midPoint = new System.Windows.Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
+			Vector chord = end - start;
+			double halfChord = chord.Length / 2.0;
+			Vector normal = ((isLargeArc != counterclockwise) ? new Vector(0.0 - chord.Y, chord.X) : new Vector(chord.Y, 0.0 - chord.X));
+			normal.Normalize();
+			double term = radiusX * radiusX - halfChord * halfChord;
+			double distance = Math.Sqrt(term);
+			center = midPoint + distance * normal;
 			startAngle = Math.Atan2(start.Y - center.Y, start.X - center.X);
 			sweepAngle = Math.Atan2(end.Y - center.Y, end.X - center.X);
 			if (isLargeArc)
@@ -288,54 +288,53 @@ namespace A
 		/// scaling x by radiusY/radiusX. Example: rx=4, ry=2 halves every x. The centre is found in
 		/// that space and mapped back at the end.
 		/// </summary>
-		public static void QQ(System.Windows.Point start, System.Windows.Point end, bool isLargeArc, bool counterclockwise, double radiusX, double radiusY, double rotationAngle, out System.Windows.Point center, out double startAngle, out double sweepAngle)
+		public static void GetArcParams2(System.Windows.Point start, System.Windows.Point end, bool isLargeArc, bool counterclockwise, double radiusX, double radiusY, double rotationAngle, out System.Windows.Point center, out double startAngle, out double sweepAngle)
 		{
 			System.Windows.Media.Matrix matrix = default(System.Windows.Media.Matrix);
 			matrix.Rotate(0.0 - rotationAngle);
 			matrix.Scale(radiusY / radiusX, 1.0);
 			start = matrix.Transform(start);
 			end = matrix.Transform(end);
-			System.Windows.Point point = new System.Windows.Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
-			Vector vector = end - start;
-			double num = vector.Length / 2.0;
-			Vector vector2;
+			System.Windows.Point midPoint = new System.Windows.Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
+			Vector chord = end - start;
+			double halfChord = chord.Length / 2.0;
+			Vector normal;
 			// The centre lies on the perpendicular through the chord midpoint. Which side it falls
 			// on depends on whether the large-arc and direction flags agree.
 			if (isLargeArc == counterclockwise)
 			{
-				Vector vector3 = new Vector(0.0 - vector.Y, vector.X);
-				vector2 = vector3;
+				normal = new Vector(0.0 - chord.Y, chord.X);
 			}
 			else
 			{
-				vector2 = new Vector(vector.Y, 0.0 - vector.X);
+				normal = new Vector(chord.Y, 0.0 - chord.X);
 			}
-			vector2.Normalize();
-			double num2 = radiusY * radiusY - num * num;
+			normal.Normalize();
+			double term = radiusY * radiusY - halfChord * halfChord;
 			// If the radius is too small for the chord, the offset is clamped to 0, so the centre
 			// is the chord midpoint rather than NaN.
-			double num3 = ((num2 > 0.0) ? Math.Sqrt(num2) : 0.0);
-			System.Windows.Point point2 = point + num3 * vector2;
-			double num4 = Math.Atan2(start.Y - point2.Y, start.X - point2.X);
-			double num5 = Math.Atan2(end.Y - point2.Y, end.X - point2.X);
+			double distance = ((term > 0.0) ? Math.Sqrt(term) : 0.0);
+			System.Windows.Point circleCenter = midPoint + distance * normal;
+			double startAngleRadians = Math.Atan2(start.Y - circleCenter.Y, start.X - circleCenter.X);
+			double endAngleRadians = Math.Atan2(end.Y - circleCenter.Y, end.X - circleCenter.X);
 			// If the raw angle gap does not match the requested arc size, 2π is added to the
 			// smaller angle so the sweep covers the other side of the circle.
-			if (isLargeArc == Math.Abs(num5 - num4) < Math.PI)
+			if (isLargeArc == Math.Abs(endAngleRadians - startAngleRadians) < Math.PI)
 			{
-				if (num4 < num5)
+				if (startAngleRadians < endAngleRadians)
 				{
-					num4 += Math.PI * 2.0;
+					startAngleRadians += Math.PI * 2.0;
 				}
 				else
 				{
-					num5 += Math.PI * 2.0;
+					endAngleRadians += Math.PI * 2.0;
 				}
 			}
 			// Angles are converted to degrees. The sign of the sweep is then forced by direction:
 			// positive for clockwise and negative for counterclockwise, which is GDI+'s
 			// convention.
-			startAngle = num4 * 180.0 / Math.PI % 360.0;
-			sweepAngle = (num5 - num4) * 180.0 / Math.PI % 360.0;
+			startAngle = startAngleRadians * 180.0 / Math.PI % 360.0;
+			sweepAngle = (endAngleRadians - startAngleRadians) * 180.0 / Math.PI % 360.0;
 			if (!counterclockwise && sweepAngle < 0.0)
 			{
 				sweepAngle = 0.0 - sweepAngle;
@@ -347,74 +346,74 @@ namespace A
 			// Matrix.Invert throws if the matrix is singular, for example when radiusY is 0 and
 			// the x scale becomes 0.
 			matrix.Invert();
-			center = matrix.Transform(point2);
+			center = matrix.Transform(circleCenter);
 		}
 
 		/// <summary>
 		/// Only TopLeft and BottomRight are mapped. Under a rotation the result spans those two
 		/// points, not the full extent of the rotated rectangle.
 		/// </summary>
-		public static RectangleF VQ(Rect rect, Transform transform)
+		public static RectangleF TransformedRect(Rect rect, Transform transform)
 		{
 			if (transform != null)
 			{
 				rect = new Rect(transform.Transform(rect.TopLeft), transform.Transform(rect.BottomRight));
 			}
-			return NQ(rect);
+			return RectFMaker(rect);
 		}
 
-		public static RectangleF NQ(Rect rect)
+		public static RectangleF RectFMaker(Rect rect)
 		{
 			// Values are rounded to 15 digits in double precision before the narrowing cast to
 			// float.
 			return new RectangleF((float)Math.Round(rect.Left, 15), (float)Math.Round(rect.Top, 15), (float)Math.Round(rect.Width, 15), (float)Math.Round(rect.Height, 15));
 		}
 
-		public static Color HQ(System.Windows.Media.Color color)
+		public static Color ColorMaker(System.Windows.Media.Color color)
 		{
 			return Color.FromArgb(color.A, color.R, color.G, color.B);
 		}
 
-		public static Point KQ(System.Windows.Point point)
+		public static Point PointMaker(System.Windows.Point point)
 		{
 			// The cast truncates toward zero: 2.7 becomes 2 and -2.7 becomes -2.
 			return new Point((int)point.X, (int)point.Y);
 		}
 
-		public static PointF CQ(System.Windows.Point point)
+		public static PointF PointFMaker(System.Windows.Point point)
 		{
 			return new PointF((float)Math.Round(point.X, 15), (float)Math.Round(point.Y, 15));
 		}
 
-		public static Point[] ZQ(System.Windows.Point[] points)
+		public static Point[] PointMakerA(System.Windows.Point[] points)
 		{
 			ArrayList arrayList = new ArrayList();
 			foreach (System.Windows.Point point in points)
 			{
-				arrayList.Add(KQ(point));
+				arrayList.Add(PointMaker(point));
 			}
 			return arrayList.ToArray(typeof(Point)) as Point[];
 		}
 
-		public static PointF[] TQ(System.Windows.Point[] points)
+		public static PointF[] PointFMakerA(System.Windows.Point[] points)
 		{
 			ArrayList arrayList = new ArrayList();
 			foreach (System.Windows.Point point in points)
 			{
-				arrayList.Add(CQ(point));
+				arrayList.Add(PointFMaker(point));
 			}
 			return arrayList.ToArray(typeof(PointF)) as PointF[];
 		}
 
-		public static Brush JQ(System.Windows.Media.Brush brush)
+		public static Brush BrushMaker(System.Windows.Media.Brush brush)
 		{
-			return JQ(brush, Rect.Empty, Transform.Identity);
+			return BrushMaker(brush, Rect.Empty, Transform.Identity);
 		}
 
 		/// <summary>
 		/// A null brush returns null. Brush types not handled below throw.
 		/// </summary>
-		public static Brush JQ(System.Windows.Media.Brush brush, Rect bounds, Transform transform)
+		public static Brush BrushMaker(System.Windows.Media.Brush brush, Rect bounds, Transform transform)
 		{
 			if (brush == null)
 			{
@@ -423,14 +422,14 @@ namespace A
 			SolidColorBrush solidColorBrush = brush as SolidColorBrush;
 			if (solidColorBrush != null)
 			{
-				return new SolidBrush(HQ(solidColorBrush.Color));
+				return new SolidBrush(ColorMaker(solidColorBrush.Color));
 			}
 			ImageBrush imageBrush = brush as ImageBrush;
 			if (imageBrush != null)
 			{
 				// The bitmap is registered in createdImages. It stays alive for the TextureBrush
-				// until AQ disposes it.
-				Bitmap bitmap = LQ((BitmapSource)imageBrush.ImageSource);
+				// until DisposeImages disposes it.
+				Bitmap bitmap = ConvertImage((BitmapSource)imageBrush.ImageSource);
 				return new TextureBrush(bitmap);
 			}
 			System.Windows.Media.LinearGradientBrush linearGradientBrush = brush as System.Windows.Media.LinearGradientBrush;
@@ -449,9 +448,9 @@ namespace A
 				GradientStopCollection gradientStops = linearGradientBrush.GradientStops;
 				// Only the first and last stop colours are used. An empty stop collection throws
 				// here.
-				Color startColor = HQ(gradientStops[0].Color);
-				Color endColor = HQ(gradientStops[gradientStops.Count - 1].Color);
-				System.Drawing.Drawing2D.LinearGradientBrush result = new System.Drawing.Drawing2D.LinearGradientBrush(CQ(startPoint), CQ(endPoint), startColor, endColor);
+				Color startColor = ColorMaker(gradientStops[0].Color);
+				Color endColor = ColorMaker(gradientStops[gradientStops.Count - 1].Color);
+				System.Drawing.Drawing2D.LinearGradientBrush result = new System.Drawing.Drawing2D.LinearGradientBrush(PointFMaker(startPoint), PointFMaker(endPoint), startColor, endColor);
 				result.Blend = new Blend(2) { Factors = new float[] { 0f, 1f }, Positions = new float[] { 0f, 1f } };
 				return result;
 			}
@@ -468,12 +467,12 @@ namespace A
 				}
 				rect.Transform(transform.Value);
 				GraphicsPath graphicsPath = new GraphicsPath();
-				graphicsPath.AddEllipse(NQ(rect));
+				graphicsPath.AddEllipse(RectFMaker(rect));
 				PathGradientBrush pathGradientBrush = new PathGradientBrush(graphicsPath);
 				graphicsPath.Dispose();
-				pathGradientBrush.CenterColor = HQ(gradientStops[0].Color);
-				pathGradientBrush.SurroundColors = new Color[1] { HQ(gradientStops[count - 1].Color) };
-				pathGradientBrush.CenterPoint = CQ((radialGradientBrush.MappingMode == BrushMappingMode.Absolute) ? radialGradientBrush.Center : new System.Windows.Point(rect.X + radialGradientBrush.Center.X * rect.Width, rect.Y + radialGradientBrush.Center.Y * rect.Height));
+				pathGradientBrush.CenterColor = ColorMaker(gradientStops[0].Color);
+				pathGradientBrush.SurroundColors = new Color[1] { ColorMaker(gradientStops[count - 1].Color) };
+				pathGradientBrush.CenterPoint = PointFMaker((radialGradientBrush.MappingMode == BrushMappingMode.Absolute) ? radialGradientBrush.Center : new System.Windows.Point(rect.X + radialGradientBrush.Center.X * rect.Width, rect.Y + radialGradientBrush.Center.Y * rect.Height));
 				// InterpolationColors takes the stops in reverse order, since blend position 0 is the
 				// boundary. GDI+ rejects blends whose first position is not 0 or whose last is not 1,
 				// so the end positions are pinned.
@@ -484,7 +483,7 @@ namespace A
 					colorBlend.Positions = new float[count];
 					for (int i = 0; i < count; i++)
 					{
-						colorBlend.Colors[i] = HQ(gradientStops[count - 1 - i].Color);
+						colorBlend.Colors[i] = ColorMaker(gradientStops[count - 1 - i].Color);
 						colorBlend.Positions[i] = (float)(1 - gradientStops[count - 1 - i].Offset);
 					}
 					colorBlend.Positions[0] = 0f;
@@ -508,7 +507,7 @@ namespace A
 					System.Windows.Media.Pen pen = (drawingBrush.Drawing as GeometryDrawing).Pen;
 					if (pen != null)
 					{
-						color = DQ(pen).Color;
+						color = PenMaker(pen).Color;
 					}
 				}
 				else if (drawingBrush.Drawing is DrawingGroup)
@@ -518,7 +517,7 @@ namespace A
 						GeometryDrawing geometryDrawing = drawing as GeometryDrawing;
 						if (geometryDrawing != null && geometryDrawing.Pen != null)
 						{
-							color = DQ(geometryDrawing.Pen).Color;
+							color = PenMaker(geometryDrawing.Pen).Color;
 							break;
 						}
 					}
@@ -535,13 +534,13 @@ namespace A
 			throw new Exception(string.Format(PJQ.K(187), brush.GetType()));
 		}
 
-		public static Pen DQ(System.Windows.Media.Pen wpfPen)
+		public static Pen PenMaker(System.Windows.Media.Pen wpfPen)
 		{
 			if (wpfPen == null)
 			{
 				return null;
 			}
-			Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(JQ(wpfPen.Brush)) : new Pen(HQ((wpfPen.Brush as SolidColorBrush).Color))));
+			Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(BrushMaker(wpfPen.Brush)) : new Pen(ColorMaker((wpfPen.Brush as SolidColorBrush).Color))));
 			// Width is the WPF thickness times the global scale. With scale still at 0, the width
 			// is 0.
 			pen.Width = (float)(wpfPen.Thickness * scale);
@@ -549,13 +548,13 @@ namespace A
 			return pen;
 		}
 
-		public static Pen DQ(System.Windows.Media.Pen wpfPen, Rect bounds, Transform transform)
+		public static Pen PenMaker(System.Windows.Media.Pen wpfPen, Rect bounds, Transform transform)
 		{
 			if (wpfPen == null)
 			{
 				return null;
 			}
-			Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(JQ(wpfPen.Brush, bounds, transform)) : new Pen(HQ((wpfPen.Brush as SolidColorBrush).Color))));
+			Pen pen = ((wpfPen.Brush == null) ? new Pen(Color.Transparent) : ((!(wpfPen.Brush is SolidColorBrush)) ? new Pen(BrushMaker(wpfPen.Brush, bounds, transform)) : new Pen(ColorMaker((wpfPen.Brush as SolidColorBrush).Color))));
 			// This also multiplies by the transform's length for the unit y vector. Example:
 			// ScaleTransform(3,2), thickness 1.5 and scale 2 give 1.5·2·2 = 6.
 			pen.Width = (float)(wpfPen.Thickness * scale * GetScaleFactor(transform));
@@ -656,31 +655,31 @@ namespace A
 		/// </summary>
 		private static double GetScaleFactor(Transform transform)
 		{
-			System.Windows.Point point = transform.Transform(new System.Windows.Point(0.0, 0.0));
-			System.Windows.Point point2 = transform.Transform(new System.Windows.Point(0.0, 1.0));
-			double num = point.X - point2.X;
-			double num2 = point.Y - point2.Y;
-			return Math.Sqrt(num * num + num2 * num2);
+			System.Windows.Point origin = transform.Transform(new System.Windows.Point(0.0, 0.0));
+			System.Windows.Point unitPoint = transform.Transform(new System.Windows.Point(0.0, 1.0));
+			double dx = origin.X - unitPoint.X;
+			double dy = origin.Y - unitPoint.Y;
+			return Math.Sqrt(dx * dx + dy * dy);
 		}
 
-		public static Matrix UQ(System.Windows.Media.Matrix matrix)
+		public static Matrix MatrixMaker(System.Windows.Media.Matrix matrix)
 		{
 			return new Matrix((float)matrix.M11, (float)matrix.M12, (float)matrix.M21, (float)matrix.M22, (float)matrix.OffsetX, (float)matrix.OffsetY);
 		}
 
-		public static Matrix UQ(Transform transform)
+		public static Matrix MatrixMaker(Transform transform)
 		{
 			// A null transform is treated as identity.
 			System.Windows.Media.Matrix matrix = ((transform == null) ? System.Windows.Media.Matrix.Identity : transform.Value);
-			return UQ(matrix);
+			return MatrixMaker(matrix);
 		}
 
-		public static GraphicsPath YQ(GeometryDrawing drawing, Transform transform)
+		public static GraphicsPath PathMaker(GeometryDrawing drawing, Transform transform)
 		{
-			return YQ(drawing.Geometry, transform);
+			return PathMaker(drawing.Geometry, transform);
 		}
 
-		public static GraphicsPath YQ(Geometry geometry, Transform transform)
+		public static GraphicsPath PathMaker(Geometry geometry, Transform transform)
 		{
 			GraphicsPath graphicsPath = new GraphicsPath();
 			System.Windows.Point point = new System.Windows.Point(0.0, 0.0);
@@ -695,12 +694,12 @@ namespace A
 			if (geometry is EllipseGeometry)
 			{
 				EllipseGeometry ellipseGeometry = (EllipseGeometry)geometry;
-				graphicsPath.AddEllipse(NQ(ellipseGeometry.Bounds));
+				graphicsPath.AddEllipse(RectFMaker(ellipseGeometry.Bounds));
 			}
 			else if (geometry is LineGeometry)
 			{
 				LineGeometry lineGeometry = (LineGeometry)geometry;
-				graphicsPath.AddLine(CQ(lineGeometry.StartPoint), CQ(lineGeometry.EndPoint));
+				graphicsPath.AddLine(PointFMaker(lineGeometry.StartPoint), PointFMaker(lineGeometry.EndPoint));
 			}
 			else if (geometry is PathGeometry || geometry is StreamGeometry)
 			{
@@ -743,7 +742,7 @@ namespace A
 						if (segment is LineSegment)
 						{
 							point2 = ((LineSegment)segment).Point;
-							graphicsPath.AddLine(CQ(point), CQ(point2));
+							graphicsPath.AddLine(PointFMaker(point), PointFMaker(point2));
 							point = point2;
 						}
 						else if (segment is PolyLineSegment)
@@ -752,7 +751,7 @@ namespace A
 							ArrayList arrayList = new ArrayList();
 							arrayList.Add(point);
 							arrayList.AddRange(polyLineSegment.Points);
-							PointF[] points = TQ(arrayList.ToArray(typeof(System.Windows.Point)) as System.Windows.Point[]);
+							PointF[] points = PointFMakerA(arrayList.ToArray(typeof(System.Windows.Point)) as System.Windows.Point[]);
 							graphicsPath.AddLines(points);
 							// The last polyline point becomes the start of the next segment. An
 							// empty Points collection throws here.
@@ -764,16 +763,16 @@ namespace A
 							System.Windows.Point center = new System.Windows.Point(0.0, 0.0);
 							double startAngle = 0.0;
 							double sweepAngle = 0.0;
-							QQ(point, arcSegment.Point, arcSegment.IsLargeArc, arcSegment.SweepDirection == SweepDirection.Counterclockwise, arcSegment.Size.Width, arcSegment.Size.Height, arcSegment.RotationAngle, out center, out startAngle, out sweepAngle);
+							GetArcParams2(point, arcSegment.Point, arcSegment.IsLargeArc, arcSegment.SweepDirection == SweepDirection.Counterclockwise, arcSegment.Size.Width, arcSegment.Size.Height, arcSegment.RotationAngle, out center, out startAngle, out sweepAngle);
 							// The arc box uses the unrotated radii around the computed centre.
 							Rect arcBounds = new Rect(center.X - arcSegment.Size.Width, center.Y - arcSegment.Size.Height, arcSegment.Size.Width * 2.0, arcSegment.Size.Height * 2.0);
-							graphicsPath.AddArc(NQ(arcBounds), (float)startAngle, (float)sweepAngle);
+							graphicsPath.AddArc(RectFMaker(arcBounds), (float)startAngle, (float)sweepAngle);
 							point = arcSegment.Point;
 						}
 						else if (segment is BezierSegment)
 						{
 							BezierSegment bezierSegment = (BezierSegment)segment;
-							graphicsPath.AddBezier(CQ(point), CQ(bezierSegment.Point1), CQ(bezierSegment.Point2), CQ(bezierSegment.Point3));
+							graphicsPath.AddBezier(PointFMaker(point), PointFMaker(bezierSegment.Point1), PointFMaker(bezierSegment.Point2), PointFMaker(bezierSegment.Point3));
 							point = bezierSegment.Point3;
 						}
 						else if (segment is PolyBezierSegment)
@@ -783,7 +782,7 @@ namespace A
 							// end point. A trailing incomplete group is ignored.
 							for (int i = 0; i < points2.Count - 2; i += 3)
 							{
-								graphicsPath.AddBezier(CQ(point), CQ(points2[i]), CQ(points2[i + 1]), CQ(points2[i + 2]));
+								graphicsPath.AddBezier(PointFMaker(point), PointFMaker(points2[i]), PointFMaker(points2[i + 1]), PointFMaker(points2[i + 2]));
 								point = points2[i + 2];
 							}
 						}
@@ -808,7 +807,7 @@ namespace A
 			// stays in geometry space.
 			if (transform != null)
 			{
-				using (Matrix matrix = UQ(transform))
+				using (Matrix matrix = MatrixMaker(transform))
 				{
 					graphicsPath.Transform(matrix);
 				}
@@ -849,7 +848,7 @@ namespace A
 		/// Encodes to PNG and decodes into a GDI+ Bitmap. The stream stays open because GDI+ needs
 		/// it for the bitmap's lifetime.
 		/// </summary>
-		public static Bitmap LQ(BitmapSource source)
+		public static Bitmap ConvertImage(BitmapSource source)
 		{
 			PngBitmapEncoder pngBitmapEncoder = new PngBitmapEncoder();
 			pngBitmapEncoder.Frames.Add(BitmapFrame.Create(source));
@@ -861,10 +860,10 @@ namespace A
 		}
 
 		/// <summary>
-		/// Disposes every bitmap made by LQ. Any TextureBrush built on one of them must not be used
+		/// Disposes every bitmap made by ConvertImage. Any TextureBrush built on one of them must not be used
 		/// afterwards.
 		/// </summary>
-		public static void AQ()
+		public static void DisposeImages()
 		{
 			foreach (Image item in createdImages)
 			{
