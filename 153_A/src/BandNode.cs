@@ -17,7 +17,7 @@ internal class BandNode : LayoutNode
     return isHeader ? "Header" : "Footer";
   }
 
-  public override void Render(RenderContext2 renderTarget)
+  public override void Render(RenderTargetContext renderTarget)
   {
     (Item as ReportItem).Render(Bounds, renderTarget);
   }

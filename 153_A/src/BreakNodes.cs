@@ -62,7 +62,7 @@ internal class PageLayout : LayoutNode
     return "Page";
   }
 
-  public override void Render(RenderContext2 renderTarget)
+  public override void Render(RenderTargetContext renderTarget)
   {
     // Example: 800 by 1000 design bounds, 50 margins on each side, a 40 header and a 30 footer
     // give a 700 by 830 content area.
@@ -296,7 +296,7 @@ internal class ReportNode : LayoutNode
   /// <summary>
   /// The report itself draws nothing.
   /// </summary>
-  public override void Render(RenderContext2 renderTarget)
+  public override void Render(RenderTargetContext renderTarget)
   { }
 
   public override string ToString()

@@ -24,7 +24,7 @@ internal class ItemContainerLayoutNode : ReportItemLayoutNode
 		return "BlockItemInfo";
 	}
 
-	public override void Render(RenderContext2 ctx)
+	public override void Render(RenderTargetContext ctx)
 	{
 		base.Render(ctx);
 	}

@@ -62,7 +62,7 @@ internal abstract class LayoutNode
 
 	#region Rendering
 
-	public virtual void Render(RenderContext2 context)
+	public virtual void Render(RenderTargetContext context)
 	{
 	}
 

@@ -13,7 +13,7 @@ internal class ReportItemLayoutNode : LayoutNode
 		return base.Item.GetType().Name;
 	}
 
-	public override void Render(RenderContext2 ctx)
+	public override void Render(RenderTargetContext ctx)
 	{
 		(this.Item as ReportItem).Render(this.UntransformedBounds, ctx);
 	}

@@ -13,7 +13,7 @@ internal class SectionNode : ReportItemLayoutNode
     return "Row";
   }
 
-  public override void Render(RenderContext2 renderTarget)
+  public override void Render(RenderTargetContext renderTarget)
   {
     SideBySideContainer container = Item as SideBySideContainer;
 

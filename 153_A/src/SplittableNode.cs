@@ -30,7 +30,7 @@ internal class SplittableNode : ReportItemLayoutNode
 		return "RBox";
 	}
 
-	public override void Render(RenderContext2 context)
+	public override void Render(RenderTargetContext context)
 	{
 	}
 

@@ -28,7 +28,7 @@ namespace IxvoTran.Reporting.Wpf
             this.TopLabels = other.TopLabels;
         }
 
-        internal override void Render(Rect location, RenderContext2 context)
+        internal override void Render(Rect location, RenderTargetContext context)
         {
             System.Windows.Data.CollectionView view = System.Windows.Data.CollectionViewSource.GetDefaultView(this.DataContext) as System.Windows.Data.CollectionView;
             if (view == null)

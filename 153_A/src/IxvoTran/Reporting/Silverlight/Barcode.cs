@@ -48,7 +48,7 @@ namespace IxvoTran.Reporting.Wpf
             this.QRCorrectionLevel = other.QRCorrectionLevel;
         }
 
-        internal override void Render(Rect location, RenderContext2 context)
+        internal override void Render(Rect location, RenderTargetContext context)
         {
             EnsureBarcode();
             var border = new System.Windows.Controls.Border()

@@ -41,7 +41,7 @@ namespace IxvoTran.Reporting.Wpf
 		/// The range draws nothing itself; its row instances, header and footer are drawn as
 		/// child nodes.
 		/// </summary>
-		internal override void Render(Rect bounds, RenderContext2 context)
+		internal override void Render(Rect bounds, RenderTargetContext context)
 		{
 		}
 

@@ -36,7 +36,7 @@ namespace IxvoTran.Reporting.Wpf
 		}
 		public override bool CanSplit => true;
 		public override bool WrapChildren => true;
-		public override void Render(RenderContext2 ctx)
+		public override void Render(RenderTargetContext ctx)
 		{
 		}
 		protected override void OnBeforeArrange(LayoutCursor ctx)

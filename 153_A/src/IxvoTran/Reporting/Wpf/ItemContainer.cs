@@ -43,7 +43,7 @@ namespace IxvoTran.Reporting.Wpf
 
 		#region IReportRenderItem Members
 
-		internal override void Render(Rect rcLayout, RenderContext2 ctx)
+		internal override void Render(Rect rcLayout, RenderTargetContext ctx)
 		{
 			Border rtnBorder = new Border();
 			rtnBorder.Width = rcLayout.Width;

@@ -100,7 +100,7 @@ namespace IxvoTran.Reporting.Wpf
         /// </summary>
         /// <param name="bounds">Item's bounds.</param>
         /// <param name="context">Render context.</param>
-        internal override void Render(Rect bounds, RenderContext2 context)
+        internal override void Render(Rect bounds, RenderTargetContext context)
         {
             // Content is rebuilt on every render and sized to the given bounds.
             var content = CreateContent();

@@ -363,7 +363,7 @@ namespace IxvoTran.Reporting.Wpf
 		/// <remarks>
 		/// The method renders the line chart within the specified bounds aka rectangle in the Report screen.
 		/// </remarks>
-		internal override void Render(Rect bounds, RenderContext2 context)
+		internal override void Render(Rect bounds, RenderTargetContext context)
 		{
 			// Only a CollectionView is accepted here. A data context whose default view is not a
 			// CollectionView leaves items null, and the element draws nothing.

@@ -40,13 +40,13 @@ namespace IxvoTran.Reporting.Wpf
 		}
 		#endregion
 
-		#region void Render (Rect rect, RenderContext2 device)
+		#region void Render (Rect rect, RenderTargetContext device)
 		/// <summary>
 		/// Renders the report element on a specified device, within the specified rectangle.
 		/// </summary>
 		/// <param name="rect">Rectangle, relative to its parent, where the report element is rendered.</param>
 		/// <param name="device">Device on which the report element is rendered.</param>
-		internal override void Render(Rect rect, RenderContext2 device)
+		internal override void Render(Rect rect, RenderTargetContext device)
 		{
 			// The page is drawn as a Border sized to the given rectangle, so rect must already be
 			// in the target's coordinate units.

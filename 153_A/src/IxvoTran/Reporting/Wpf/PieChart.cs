@@ -146,7 +146,7 @@ namespace IxvoTran.Reporting.Wpf
             DependencyProperty.Register("OuterLabelOffset", typeof(double), typeof(PieChart),
             new PropertyMetadata(5.0));
 
-        internal override void Render(Rect r, RenderContext2 p)
+        internal override void Render(Rect r, RenderTargetContext p)
         {
             // Draws only when DataContext yields a CollectionView. With a null DataContext or any
             // other view type, nothing is rendered.

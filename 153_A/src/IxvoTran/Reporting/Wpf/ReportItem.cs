@@ -272,7 +272,7 @@ namespace IxvoTran.Reporting.Wpf
         /// <summary>
         /// Each derived item sets its own layout inside the given rectangle.
         /// </summary>
-        internal abstract void Render(Rect size, RenderContext2 context);
+        internal abstract void Render(Rect size, RenderTargetContext context);
 
         internal virtual void InitializeFrom(ReportItem target, RenderContext context)
         {

@@ -182,11 +182,11 @@ namespace IxvoTran.Reporting.Wpf
         /// <param name="renderTarget">The render target.</param>
         public void RenderPage(int pageIndex, IRenderTarget renderTarget)
         {
-            this.DrawPage(pageIndex, new RenderContext2(renderTarget));
+            this.DrawPage(pageIndex, new RenderTargetContext(renderTarget));
         }
 
         // Performs the render transformation.
-        internal void DrawPage(int pageIndex, RenderContext2 renderer)
+        internal void DrawPage(int pageIndex, RenderTargetContext renderer)
         {
             // This applies the same ReportRun rule as the public accessors.
             if (supportsUpdate == false)

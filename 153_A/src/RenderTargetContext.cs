@@ -4,7 +4,7 @@ using IxvoTran.Reporting.Wpf;
 /// <summary>
 /// Keeps data related with real-time rendering of reports.
 /// </summary>
-internal class RenderContext2
+internal class RenderTargetContext
 {
 	bool designMode;
 	bool drawChildren;
@@ -14,7 +14,7 @@ internal class RenderContext2
 	/// </summary>
 	IRenderTarget renderTarget;
 
-	public RenderContext2(IRenderTarget renderTarget)
+	public RenderTargetContext(IRenderTarget renderTarget)
 	{
 		// A new context starts outside design mode and draws child items.
 		this.designMode = false;
