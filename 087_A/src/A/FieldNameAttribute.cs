@@ -6,9 +6,9 @@ namespace A
     /// Only fields can carry this, such as enumeration values.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
-    class EIC : Attribute
+    class FieldNameAttribute : Attribute
     {
-        public EIC(string name)
+        public FieldNameAttribute(string name)
         {
             Name = name;
         }
