@@ -83,7 +83,7 @@ namespace A
                     {
                         this.handles = new ArrayList();
                     }
-                    int num = this.handles.Add(this.handle);
+                    this.handles.Add(this.handle);
                 }
                 return this.handle;
             }
@@ -154,26 +154,26 @@ namespace A
                 }
                 // Stays 0.0 if the unboxing below throws, so a failed conversion prints as zero
                 // rather than aborting the export.
-                double num3 = 0.0;
+                double number = 0.0;
                 if (IsNumeric(argToBeFormatted.GetType()))
                 {
                     try
                     {
                         if (argToBeFormatted is float)
                         {
-                            num3 = (float) argToBeFormatted;
+                            number = (float) argToBeFormatted;
                         }
                         else if (argToBeFormatted is double)
                         {
-                            num3 = (double) argToBeFormatted;
+                            number = (double) argToBeFormatted;
                         }
                         else if (argToBeFormatted is long)
                         {
-                            num3 = (long) argToBeFormatted;
+                            number = (long) argToBeFormatted;
                         }
                         else
                         {
-                            num3 = (int) argToBeFormatted;
+                            number = (int) argToBeFormatted;
                         }
                     }
                     catch (Exception)
@@ -185,12 +185,12 @@ namespace A
                         // written unscaled.
                         if (formatString.Trim().StartsWith(ZOA.U(6565)))
                         {
-                            num3 *= this.scale;
+                            number *= this.scale;
                         }
                     }
                     // The formatter's own NumberFormatInfo is used so the decimal separator does
                     // not depend on the current culture.
-                    return string.Format(this.numberFormat, ZOA.U(6568), num3);
+                    return string.Format(this.numberFormat, ZOA.U(6568), number);
                 }
                 if (argToBeFormatted is System.Windows.Media.Color)
                 {
@@ -241,41 +241,41 @@ namespace A
                         {
                             return ZOA.U(6642);
                         }
-                        IxvoTran.Diagramming.Wpf.StringAlignment left = (argToBeFormatted as IxvoTran.Diagramming.Wpf.StringFormat).Alignment;
-                        IxvoTran.Diagramming.Wpf.StringAlignment alignment2 = (argToBeFormatted as IxvoTran.Diagramming.Wpf.StringFormat).LineAlignment;
-                        long num2 = 0L;
+                        IxvoTran.Diagramming.Wpf.StringAlignment horizontal = (argToBeFormatted as IxvoTran.Diagramming.Wpf.StringFormat).Alignment;
+                        IxvoTran.Diagramming.Wpf.StringAlignment vertical = (argToBeFormatted as IxvoTran.Diagramming.Wpf.StringFormat).LineAlignment;
+                        long alignmentCode = 0L;
                         // Vertical alignment picks the row of a 3x3 grid: Near → 1, Center → 4,
                         // Far → 7.
-                        switch (alignment2)
+                        switch (vertical)
                         {
                             case IxvoTran.Diagramming.Wpf.StringAlignment.Near:
-                                num2 = 1L;
+                                alignmentCode = 1L;
                                 break;
 
                             case IxvoTran.Diagramming.Wpf.StringAlignment.Center:
-                                num2 = 4L;
+                                alignmentCode = 4L;
                                 break;
 
                             case IxvoTran.Diagramming.Wpf.StringAlignment.Far:
-                                num2 = 7L;
+                                alignmentCode = 7L;
                                 break;
                         }
                         // Only Center adds 1 to that base. Near and Far both leave it unchanged.
                         // For example, Center/Center gives 4 + 1 = 5, and Far horizontal with Near
                         // vertical stays 1.
-                        switch (left)
+                        switch (horizontal)
                         {
                             case IxvoTran.Diagramming.Wpf.StringAlignment.Near:
                                 break;
 
                             case IxvoTran.Diagramming.Wpf.StringAlignment.Center:
-                                num2 += (long)1;
+                                alignmentCode += 1;
                                 break;
 
                             case IxvoTran.Diagramming.Wpf.StringAlignment.Far:
                                 break;
                         }
-                        return num2.ToString();
+                        return alignmentCode.ToString();
                     }
                 }
                 if (argToBeFormatted is System.IFormattable)
@@ -534,9 +534,9 @@ namespace A
             // get the matching pair.
             IntPtr hWnd = NativeMethods.GetActiveWindow();
             IntPtr hdc = NativeMethods.GetDC(hWnd);
-            long num2 = NativeMethods.GetDeviceCaps(hdc, 0x58);
-            int num = NativeMethods.ReleaseDC(hWnd, hdc);
-            return num2;
+            long dpi = NativeMethods.GetDeviceCaps(hdc, 0x58);
+            NativeMethods.ReleaseDC(hWnd, hdc);
+            return dpi;
         }
 
         /// <summary>
@@ -1884,8 +1884,8 @@ namespace A
                 points = IxvoTran.Utilities.Flatten(figure);
                 // Points and figure are transformed separately: points feed the fallback outline,
                 // and the figure goes back to the caller for hatches and bounds.
-                bool flag = this.TransformPoints(angle, center, flip, ref points);
-                bool flag2 = this.TransformFigure(angle, center, flip, ref figure);
+                this.TransformPoints(angle, center, flip, ref points);
+                this.TransformFigure(angle, center, flip, ref figure);
                 if (!noContent)
                 {
                     if (content == "")
@@ -1910,7 +1910,7 @@ namespace A
         /// </summary>
         public bool TransformPoints(double angle, System.Windows.Point center, bool flip, ref System.Windows.Point[] points)
         {
-            bool flag;
+            bool result;
             try
             {
                 System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
@@ -1924,18 +1924,18 @@ namespace A
                     matrix.RotateAtPrepend(-angle, center.X, center.Y);
                 }
                 matrix.Transform(points);
-                flag = true;
+                result = true;
             }
             catch (Exception)
             {
-                flag = false;
+                result = false;
             }
-            return flag;
+            return result;
         }
 
         private bool TransformFigure(double angle, System.Windows.Point center, bool flip, ref PathFigure figure)
         {
-            bool flag;
+            bool result;
             try
             {
                 System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
@@ -1958,13 +1958,13 @@ namespace A
                 {
                     figure = flattenedPathGeometry.Figures[0];
                 }
-                flag = true;
+                result = true;
             }
             catch (Exception)
             {
-                flag = false;
+                result = false;
             }
-            return flag;
+            return result;
         }
 
         public System.Windows.Point[] GetTransformedPoints(double angle, System.Windows.Point center, PathFigure figure)
@@ -1975,7 +1975,7 @@ namespace A
                 pointArray = IxvoTran.Utilities.Flatten(figure);
                 // Always flips, so segment points come out in output coordinates whatever flip the
                 // caller of BuildPath passed.
-                bool flag = this.TransformPoints(angle, center, true, ref pointArray);
+                this.TransformPoints(angle, center, true, ref pointArray);
             }
             catch (Exception)
             {
@@ -1995,28 +1995,28 @@ namespace A
             try
             {
                 string xml;
-                double num;
-                double num2;
-                double num3;
-                double num4;
+                double width;
+                double height;
+                double x;
+                double y;
                 // Disabled export and null images both count as success, so callers need no
                 // special case for them.
                 if (!this.exportImages)
                 {
                     return true;
                 }
-                num = num2 = num3 = num4 = 0.0;
+                width = height = x = y = 0.0;
                 if (null == image)
                 {
                     return true;
                 }
                 System.Windows.Rect bounds = new System.Windows.Rect(rect.X, rect.Y, rect.Width, rect.Height);
-                if (this.GetImageBounds(image, bounds, align, ref num, ref num2, ref num3, ref num4))
+                if (this.GetImageBounds(image, bounds, align, ref width, ref height, ref x, ref y))
                 {
-                    bounds.Width = num;
-                    bounds.Height = num2;
-                    bounds.X = num3;
-                    bounds.Y = num4;
+                    bounds.Width = width;
+                    bounds.Height = height;
+                    bounds.X = x;
+                    bounds.Y = y;
                 }
                 // The handle id is part of the file name, so each exported picture gets its own
                 // file.
@@ -2063,7 +2063,7 @@ namespace A
         /// </summary>
         private bool ExportRect(Rect rect, long id, CoreColor frame, CoreColor fill, DashStyle dashStyle)
         {
-            bool flag;
+            bool result;
             string str;
             PathFigure figure = null;
             try
@@ -2083,13 +2083,13 @@ namespace A
                         this.AddEntity(string.Format(ZOA.U(5422), id), str);
                     }
                 }
-                flag = true;
+                result = true;
             }
             catch (Exception)
             {
-                flag = false;
+                result = false;
             }
-            return flag;
+            return result;
         }
 
         /// <summary>
@@ -2115,20 +2115,20 @@ namespace A
         /// </summary>
         public static System.Windows.Point[] RemoveDuplicates(System.Windows.Point[] points)
         {
-            System.Windows.Point point = new System.Windows.Point();
+            System.Windows.Point previous = new System.Windows.Point();
             ArrayList list = new ArrayList();
-            foreach (System.Windows.Point point2 in points)
+            foreach (System.Windows.Point current in points)
             {
-                bool flag = true;
-                if (point2 == point)
+                bool isNew = true;
+                if (current == previous)
                 {
-                    flag = false;
+                    isNew = false;
                 }
-                if (flag)
+                if (isNew)
                 {
-                    int num = list.Add(point2);
+                    list.Add(current);
                 }
-                point = point2;
+                previous = current;
             }
             if (((System.Windows.Point) list[0]) == ((System.Windows.Point) list[list.Count - 1]))
             {
@@ -2145,7 +2145,7 @@ namespace A
 
         public bool GetImageBounds(System.Windows.Media.ImageSource image, Rect rect, ImageAlign align, ref double width, ref double height, ref double x, ref double y)
         {
-            bool flag;
+            bool result;
             try
             {
                 Rect imageRect;
@@ -2257,13 +2257,13 @@ namespace A
                     default:
                         return false;
                 }
-                flag = true;
+                result = true;
             }
             catch (Exception)
             {
-                flag = false;
+                result = false;
             }
-            return flag;
+            return result;
         }
 
         private void FlipRect(ref Rect rect)
@@ -2302,7 +2302,7 @@ namespace A
         {
             for (int i = 0; i < link.SegmentCount; i++)
             {
-                bool flag = this.ExportLinkShape(link, i);
+                this.ExportLinkShape(link, i);
             }
         }
 
@@ -2315,10 +2315,10 @@ namespace A
         {
             IxvoTran.Diagramming.Wpf.Shape baseShape = null;
             System.Windows.Media.Brush stroke = null;
-            System.Windows.Media.Brush brush2 = null;
+            System.Windows.Media.Brush penBrush = null;
             System.Windows.Size decorationsSize = System.Windows.Size.Empty;
             System.Windows.Point to = new System.Windows.Point();
-            int num = 0;
+            int anchorIndex = 0;
             int index = 0;
             if (segment == -2)
             {
@@ -2328,11 +2328,11 @@ namespace A
                 }
                 baseShape = link.HeadShape;
                 stroke = link.HeadStroke ?? ((DiagramItem)link).Stroke;
-                brush2 = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
+                penBrush = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
                 decorationsSize = new System.Windows.Size((double)link.HeadShapeSize, (double)link.HeadShapeSize);
-                num = link.ControlPoints.Count - 1;
+                anchorIndex = link.ControlPoints.Count - 1;
                 index = link.ControlPoints.Count - 2;
-                to = new System.Windows.Point((double)link.ControlPoints[num].X, (double)link.ControlPoints[num].Y);
+                to = new System.Windows.Point((double)link.ControlPoints[anchorIndex].X, (double)link.ControlPoints[anchorIndex].Y);
             }
             else if (segment == -1)
             {
@@ -2343,11 +2343,11 @@ namespace A
                 baseShape = link.BaseShape;
                 // Base shapes use the head stroke and pen as well.
                 stroke = link.HeadStroke ?? ((DiagramItem)link).Stroke;
-                brush2 = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
+                penBrush = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
                 decorationsSize = new System.Windows.Size((double)link.BaseShapeSize, (double)link.BaseShapeSize);
-                num = 0;
+                anchorIndex = 0;
                 index = 1;
-                to = new System.Windows.Point((double)link.ControlPoints[num].X, (double)link.ControlPoints[num].Y);
+                to = new System.Windows.Point((double)link.ControlPoints[anchorIndex].X, (double)link.ControlPoints[anchorIndex].Y);
             }
             else
             {
@@ -2357,38 +2357,38 @@ namespace A
                 }
                 baseShape = link.IntermediateShape;
                 stroke = ((DiagramItem)link).Brush;
-                brush2 = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
+                penBrush = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
                 decorationsSize = new System.Windows.Size((double)link.IntermediateShapeSize, (double)link.IntermediateShapeSize);
-                num = segment + 1;
+                anchorIndex = segment + 1;
                 index = segment;
-                to = MidPoint(link.ControlPoints[index], link.ControlPoints[num]);
+                to = MidPoint(link.ControlPoints[index], link.ControlPoints[anchorIndex]);
             }
             Rect rect = new Rect((double)to.X, (double)to.Y, decorationsSize.Width, decorationsSize.Height);
             // Centres the shape horizontally on the anchor, with its top edge at the anchor point.
             rect.Offset((-1.0 * decorationsSize.Width) / 2.0, 0.0);
-            double num2 = 0.0;
-            double num3 = 0.0;
+            double rotation = 0.0;
+            double distance = 0.0;
             string polylineData = string.Empty;
             string xml = string.Empty;
-            bool flag = false;
+            bool result = false;
             PathFigure figure = new PathFigure();
-            CoreColor fillC = this.GetBrushColor(stroke, this.GetBrushColor(brush2, System.Windows.Media.Colors.Black));
-            Conv.CartesianToPolar(link.ControlPoints[index], link.ControlPoints[num], ref num2, ref num3);
+            CoreColor fillC = this.GetBrushColor(stroke, this.GetBrushColor(penBrush, System.Windows.Media.Colors.Black));
+            Conv.CartesianToPolar(link.ControlPoints[index], link.ControlPoints[anchorIndex], ref rotation, ref distance);
             // Subtracting 90 turns the segment direction into the shape's rotation, since shape
             // templates point along the Y axis.
-            num2 -= 90.0;
+            rotation -= 90.0;
             if (null != baseShape.Decorations)
             {
                 figure = new PathFigure();
                 polylineData = string.Empty;
-                flag = this.BuildPath(rect, false, baseShape.Decorations, fillC, num2, ((DiagramItem)link).StrokeDashStyle, ((DiagramItem)link).StrokeThickness, 0.0, true, ref figure, ref polylineData, DxfWriter.LinkLayer, to);
+                result = this.BuildPath(rect, false, baseShape.Decorations, fillC, rotation, ((DiagramItem)link).StrokeDashStyle, ((DiagramItem)link).StrokeThickness, 0.0, true, ref figure, ref polylineData, DxfWriter.LinkLayer, to);
                 bool flag2 = this.AddEntity(string.Format(ZOA.U(5445), ((DiagramItem)link).RuntimeIndex, segment), polylineData);
             }
             if (null != baseShape.Outline)
             {
                 figure = new PathFigure();
                 polylineData = string.Empty;
-                flag = this.BuildPath(rect, false, baseShape.Outline, fillC, num2, ((DiagramItem)link).StrokeDashStyle, ((DiagramItem)link).StrokeThickness, 0.0, true, ref figure, ref polylineData, DxfWriter.LinkLayer, to);
+                result = this.BuildPath(rect, false, baseShape.Outline, fillC, rotation, ((DiagramItem)link).StrokeDashStyle, ((DiagramItem)link).StrokeThickness, 0.0, true, ref figure, ref polylineData, DxfWriter.LinkLayer, to);
                 bool flag3 = this.AddEntity(string.Format(ZOA.U(5482), ((DiagramItem)link).RuntimeIndex, segment), polylineData);
                 polylineData = string.Empty;
                 // The fill boundary comes from the rotated, flipped figure with repeats removed,
@@ -2401,7 +2401,7 @@ namespace A
                     this.AddEntity(string.Format(ZOA.U(5519), ((DiagramItem)link).RuntimeIndex, segment), str4);
                 }
             }
-            return flag;
+            return result;
         }
 
         public void SetCurrentId(int id)
