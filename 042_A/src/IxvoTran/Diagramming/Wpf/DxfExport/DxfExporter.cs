@@ -41,13 +41,13 @@ namespace IxvoTran.Diagramming.Wpf.DxfExport
             }
             diagram.UpdateRuntimeIndices();
 
-            // s1 is the text after the last separator with the final four characters dropped;
-            // s2 is everything before the separator.
-            int id1 = filePath.LastIndexOf(ZOA.U(35078));
-            int boo = filePath.Length;
-            string s1 = filePath.Substring(id1 + 1, boo - (id1 + 5));
-            string s2 = id1 < 0 ? string.Empty : filePath.Substring(0, id1);
-            DxfWriter conv = new DxfWriter(filePath, diagram, exportTextAsMultiline, exportImages, s1, s2);
+            // baseName is the text after the last separator with the final four characters dropped;
+            // directory is everything before the separator.
+            int separatorIndex = filePath.LastIndexOf(ZOA.U(35078));
+            int pathLength = filePath.Length;
+            string baseName = filePath.Substring(separatorIndex + 1, pathLength - (separatorIndex + 5));
+            string directory = separatorIndex < 0 ? string.Empty : filePath.Substring(0, separatorIndex);
+            DxfWriter conv = new DxfWriter(filePath, diagram, exportTextAsMultiline, exportImages, baseName, directory);
 
             if (!conv.IsInitialized())
             {
@@ -56,12 +56,12 @@ namespace IxvoTran.Diagramming.Wpf.DxfExport
 
             // If the diagram has no items, the maximum stays at Int32.MinValue and ids start
             // at MinValue+1.
-            int num1 = Int32.MinValue;
+            int maxIndex = Int32.MinValue;
             foreach (DiagramItem currItem in diagram.Items)
             {
-                num1 = Math.Max(num1, currItem.RuntimeIndex);
+                maxIndex = Math.Max(maxIndex, currItem.RuntimeIndex);
             }
-            conv.SetCurrentId(num1 + 1);
+            conv.SetCurrentId(maxIndex + 1);
             foreach (DiagramItem currItem in diagram.Items)
             {
                 conv.ExportItem(currItem);
