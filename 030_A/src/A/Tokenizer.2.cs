@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 namespace A
 {
     /// <summary>
-    /// Splits expression text into GAY tokens in one pass, done entirely in the constructor. The
+    /// Splits expression text into TokenizerToken tokens in one pass, done entirely in the constructor. The
     /// fixed order of the checks in the loop decides which rule wins when several could match at
     /// the same position.
     /// </summary>
@@ -20,7 +20,7 @@ namespace A
         static Regex skipRegex;
         #endregion
 
-        List<GAY> tokens;
+        List<TokenizerToken> tokens;
         int index;
         IxvoTran.Scripting.CompileOptions options;
         string curExpression;
@@ -59,7 +59,7 @@ namespace A
             currentIsRef = false;
             strSearch = false;
 
-            tokens = new List<GAY>();
+            tokens = new List<TokenizerToken>();
 
             // Each check either consumes at least one char and returns true, or leaves index
             // alone. A char no rule accepts throws with the char, its position and the whole
@@ -166,7 +166,7 @@ namespace A
         {
             if (IsChar('('))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.K));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.K));
                 index++;
                 return true;
             }
@@ -178,7 +178,7 @@ namespace A
         {
             if (IsChar(')'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.J));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.J));
                 index++;
                 return true;
             }
@@ -194,7 +194,7 @@ namespace A
             if (plusRegion == false)
                 if (IsChar('['))
                 {
-                    tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.U));
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.U));
                     index++;
                     plusRegion = true;
                     return true;
@@ -210,7 +210,7 @@ namespace A
             if (plusRegion)
                 if (IsChar(']'))
                 {
-                    tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.W));
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.W));
                     index++;
                     plusRegion = false;
                     currentIsRef = false;
@@ -225,7 +225,7 @@ namespace A
         {
             if (IsChar('+'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.HY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.HY));
                 index++;
                 return true;
             }
@@ -237,7 +237,7 @@ namespace A
         {
             if (IsChar('-'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.BY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.BY));
                 index++;
                 return true;
             }
@@ -250,7 +250,7 @@ namespace A
         {
             if (IsChar('*'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.GY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.GY));
                 index++;
                 return true;
             }
@@ -262,7 +262,7 @@ namespace A
         {
             if (IsChar('/'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.LY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.LY));
                 index++;
                 return true;
             }
@@ -274,7 +274,7 @@ namespace A
         {
             if (IsChar('%'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.UY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.UY));
                 index++;
                 return true;
             }
@@ -286,7 +286,7 @@ namespace A
         {
             if (IsChar('<'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.WY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.WY));
                 index++;
                 return true;
             }
@@ -298,7 +298,7 @@ namespace A
         {
             if (IsChar('>'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.EY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.EY));
                 index++;
                 return true;
             }
@@ -310,7 +310,7 @@ namespace A
         {
             if (IsChar('='))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.IQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.IQ));
                 index++;
                 return true;
             }
@@ -326,7 +326,7 @@ namespace A
         {
             if (IsChar(StringTable.Get(372)))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 2), LAY.ZY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.ZY));
                 index += 2;
                 return true;
             }
@@ -338,7 +338,7 @@ namespace A
         {
             if (IsChar(StringTable.Get(377)))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 2), LAY.KY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.KY));
                 index += 2;
                 return true;
             }
@@ -350,7 +350,7 @@ namespace A
         {
             if (IsChar(StringTable.Get(382)))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 2), LAY.SY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.SY));
                 index += 2;
                 return true;
             }
@@ -362,7 +362,7 @@ namespace A
         {
             if (IsChar(StringTable.Get(387)))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 2), LAY.AY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.AY));
                 index += 2;
                 return true;
             }
@@ -380,7 +380,7 @@ namespace A
 
             if (IsChar('!'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.TY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.TY));
                 index++;
                 return true;
             }
@@ -392,7 +392,7 @@ namespace A
         {
             if (IsChar(StringTable.Get(392)))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 2), LAY.YQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.YQ));
                 index += 2;
                 return true;
             }
@@ -404,7 +404,7 @@ namespace A
         {
             if (IsChar(StringTable.Get(397)))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 2), LAY.QQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.QQ));
                 index += 2;
                 return true;
             }
@@ -416,7 +416,7 @@ namespace A
         {
             if (IsChar('!'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.DQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.DQ));
                 index++;
                 return true;
             }
@@ -428,7 +428,7 @@ namespace A
         {
             if (IsChar('&'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.JY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.JY));
                 index++;
                 return true;
             }
@@ -440,7 +440,7 @@ namespace A
         {
             if (IsChar('|'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.PQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.PQ));
                 index++;
                 return true;
             }
@@ -452,7 +452,7 @@ namespace A
         {
             if (IsChar('^'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.OY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.OY));
                 index++;
                 return true;
             }
@@ -464,7 +464,7 @@ namespace A
         {
             if (IsChar('^'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.MY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.MY));
                 index++;
                 return true;
             }
@@ -476,7 +476,7 @@ namespace A
         {
             if (IsChar('.'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.NQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.NQ));
                 index++;
                 return true;
             }
@@ -488,7 +488,7 @@ namespace A
         {
             if (IsChar('@'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.HQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.HQ));
                 index++;
                 currentIsRef = true;
                 return true;
@@ -507,7 +507,7 @@ namespace A
             {
                 if (IsChar(':'))
                 {
-                    tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.LQ));
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.LQ));
                     index++;
                     strSearch = true;
                     return true;
@@ -523,7 +523,7 @@ namespace A
             // char long.
             if (IsChar(';') || IsChar(StringTable.Get(402)))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.FQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.FQ));
                 index++;
                 return true;
             }
@@ -534,7 +534,7 @@ namespace A
         {
             if (IsChar(','))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.VQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.VQ));
                 index++;
                 return true;
             }
@@ -555,7 +555,7 @@ namespace A
             if (IsRegex(numberRegex, out matched))
             {
                 // Found "a number"
-                tokens.Add(new GAY(curExpression.Substring(index, matched), LAY.P));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), TokenizerTokenKind.P));
                 index += matched;
                 return true;
             }
@@ -567,7 +567,7 @@ namespace A
             int matched;
             if (IsRegex(idRegex, out matched))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, matched), LAY.O));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), TokenizerTokenKind.O));
                 index += matched;
                 return true;
             }
@@ -579,10 +579,10 @@ namespace A
         {
             bool prevIsMemberId = false;
             // An id right after '.' is tagged as a member access rather than a plain context id.
-            GAY plt = tokens.Count > 0 ? tokens[tokens.Count - 1] : null;
+            TokenizerToken plt = tokens.Count > 0 ? tokens[tokens.Count - 1] : null;
             if (plt != null)
             {
-                if (plt.Type == LAY.NQ)
+                if (plt.Type == TokenizerTokenKind.NQ)
                 {
                     prevIsMemberId = true;
                 }
@@ -591,7 +591,7 @@ namespace A
             int matched;
             if (IsRegex(idIndexerRegex, out matched))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, matched), (prevIsMemberId) ? LAY.QY : LAY.VY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), (prevIsMemberId) ? TokenizerTokenKind.QY : TokenizerTokenKind.VY));
                 index += matched;
                 return true;
             }
@@ -608,7 +608,7 @@ namespace A
             {
                 if (curExpression.Length == index + len || char.IsLetter(curExpression[index + len]) == false)
                 {
-                    tokens.Add(new GAY(curExpression.Substring(index, len), LAY.I));
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, len), TokenizerTokenKind.I));
                     index += len;
                     return true;
                 }
@@ -641,7 +641,7 @@ namespace A
 
                 if (curExpression[i] == '"')
                 {
-                    tokens.Add(new GAY(curExpression.Substring(index + 1, i - 1 - index), LAY.IY));
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index + 1, i - 1 - index), TokenizerTokenKind.IY));
                     index = i + 1;
                     return true;
                 }
@@ -654,18 +654,18 @@ namespace A
         {
             // After an identifier or '.', region ids are not tried, so the later rules handle that
             // text.
-            GAY plt = tokens.Count > 0 ? tokens[tokens.Count - 1] : null;
+            TokenizerToken plt = tokens.Count > 0 ? tokens[tokens.Count - 1] : null;
             if (plt != null)
             {
-                if (plt.Type == LAY.O ||
-                    plt.Type == LAY.NQ)
+                if (plt.Type == TokenizerTokenKind.O ||
+                    plt.Type == TokenizerTokenKind.NQ)
                     return false;
             }
 
             int matched;
             if (IsRegex(regionIdRegex, out matched))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, matched), LAY.QY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), TokenizerTokenKind.QY));
                 index += matched;
                 return true;
             }
@@ -678,7 +678,7 @@ namespace A
             int matched = 0;
             if (IsRegex(regionTokenRegex, out matched))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, matched), LAY.VY));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), TokenizerTokenKind.VY));
                 index += matched;
                 return true;
             }
@@ -707,7 +707,7 @@ namespace A
 
                 if (curExpression[i] == '"')
                 {
-                    tokens.Add(new GAY(curExpression.Substring(index, i + 1 - index), LAY.BQ));
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, i + 1 - index), TokenizerTokenKind.BQ));
                     index = i + 1;
                     return true;
                 }
@@ -723,7 +723,7 @@ namespace A
 
             if (IsChar('!'))
             {
-                tokens.Add(new GAY(curExpression.Substring(index, 1), LAY.GQ));
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.GQ));
                 index++;
                 return true;
             }
@@ -752,7 +752,7 @@ namespace A
 
                 if (curExpression[i] == '"')
                 {
-                    tokens.Add(new GAY(curExpression.Substring(index, i + 1 - index), LAY.UQ));
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, i + 1 - index), TokenizerTokenKind.UQ));
                     index = i + 1;
                     return true;
                 }
@@ -761,7 +761,7 @@ namespace A
             }
         }
         #region Properties
-        public List<GAY> Tokens
+        public List<TokenizerToken> Tokens
         {
             get { return tokens; }
         }

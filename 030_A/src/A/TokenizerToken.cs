@@ -4,12 +4,12 @@ namespace A
     /// A token read by A.Tokenizer: its text and kind. The kind is settable, as for the other
     /// tokens of this part.
     /// </summary>
-    internal class GAY
+    internal class TokenizerToken
     {
         string text;
-        LAY type;
+        TokenizerTokenKind type;
 
-        public GAY(string text, LAY type)
+        public TokenizerToken(string text, TokenizerTokenKind type)
         {
             this.text = text;
             this.type = type;
@@ -20,7 +20,7 @@ namespace A
             get { return text; }
         }
 
-        public LAY Type
+        public TokenizerTokenKind Type
         {
             get { return type; }
             set { type = value; }

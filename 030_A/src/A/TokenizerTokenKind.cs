@@ -1,9 +1,9 @@
 namespace A
 {
     /// <summary>
-    /// Kind of a GAY token, as the A.Tokenizer reads it; one member for each kind it produces.
+    /// Kind of a TokenizerToken, as the A.Tokenizer reads it; one member for each kind it produces.
     /// </summary>
-    internal enum LAY
+    internal enum TokenizerTokenKind
     {
         K,
         J,
