@@ -6,9 +6,9 @@ namespace A
     /// <summary>
     /// A barcode whose Draw and Measure overrides do nothing, so it never produces output.
     /// </summary>
-    internal class HAP : Barcode
+    internal class BlankBarcode : Barcode
     {
-        public HAP()
+        public BlankBarcode()
         {
         }
 
