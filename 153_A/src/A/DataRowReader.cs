@@ -6,11 +6,11 @@ namespace A
     /// <summary>
     /// Reads DataRow fields by column name.
     /// </summary>
-    internal class JAP : KIP
+    internal class DataRowReader : KIP
     {
         private DataRow row;
 
-        public JAP(DataRow dataRow)
+        public DataRowReader(DataRow dataRow)
         {
             this.row = dataRow;
         }
