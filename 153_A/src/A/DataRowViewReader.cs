@@ -6,11 +6,11 @@ namespace A
     /// <summary>
     /// Reads DataRowView fields through type descriptor properties.
     /// </summary>
-    internal class CAP : KIP
+    internal class DataRowViewReader : KIP
     {
         private DataRowView row;
 
-        public CAP(DataRowView dataRowView)
+        public DataRowViewReader(DataRowView dataRowView)
         {
             this.row = dataRowView;
         }
