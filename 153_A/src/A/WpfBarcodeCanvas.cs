@@ -9,11 +9,11 @@ namespace A
     /// A barcode canvas that draws into a WPF DrawingContext with the report barcode's foreground
     /// and font. Coordinates are in the barcode's report measure unit.
     /// </summary>
-    internal class VAP : BarcodeCanvas
+    internal class WpfBarcodeCanvas : BarcodeCanvas
     {
         private static Pen transparentPen;
 
-        static VAP()
+        static WpfBarcodeCanvas()
         {
             transparentPen = new Pen(Brushes.Transparent, 0);
             transparentPen.Freeze();
@@ -29,7 +29,7 @@ namespace A
         private double pixelsInPoint;
         private double pixelsInMillimeter;
 
-        public VAP(DrawingContext dc, IxvoTran.Reporting.Wpf.Barcode barcode)
+        public WpfBarcodeCanvas(DrawingContext dc, IxvoTran.Reporting.Wpf.Barcode barcode)
         {
             this.drawingContext = dc;
             this.barcode = barcode;
