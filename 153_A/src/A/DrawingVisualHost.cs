@@ -6,11 +6,11 @@ namespace A
     /// <summary>
     /// Puts a single DrawingVisual into the WPF element tree as this element's only child.
     /// </summary>
-    internal class LAP : FrameworkElement
+    internal class DrawingVisualHost : FrameworkElement
     {
         private DrawingVisual visual;
 
-        public LAP(DrawingVisual visual)
+        public DrawingVisualHost(DrawingVisual visual)
         {
             this.visual = visual;
             this.AddVisualChild(visual);
