@@ -11,7 +11,7 @@ namespace A
     /// Converts a Dimension to and from "width unit, height unit" text split by the culture's list
     /// separator. It also supplies InstanceDescriptors for serialization.
     /// </summary>
-    internal class AAP : TypeConverter
+    internal class DimensionTypeConverter : TypeConverter
     {
         /// <summary>
         /// Used to locate the last digit, where the number ends and the unit suffix begins.
@@ -20,7 +20,7 @@ namespace A
 			'3', '4', '5', '6', '7', '8',
 			'9' };
 
-        public AAP()
+        public DimensionTypeConverter()
         {
         }
 
