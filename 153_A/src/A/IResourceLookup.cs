@@ -3,7 +3,7 @@ namespace A
     /// <summary>
     /// Lookup contract for resources found by name.
     /// </summary>
-    internal interface MDN
+    internal interface IResourceLookup
     {
         bool J(string name);
 
