@@ -37,7 +37,7 @@ namespace A
 
 		private double growth;
 
-		public abstract EIP GP(MOP context,EIP parent);
+		public abstract EIP GP(PaginationState context,EIP parent);
 
 		static EIP()
 		{
@@ -116,10 +116,10 @@ namespace A
 		public virtual void BP(IAP target)
 		{
 		}
-		protected virtual void PM(MOP context)
+		protected virtual void PM(PaginationState context)
 		{
 		}
-		protected virtual void MM(MOP context)
+		protected virtual void MM(PaginationState context)
 		{
 		}
 
@@ -127,7 +127,7 @@ namespace A
 		/// Lays this node onto the current page, creating an instance under context.CurrentParent.
 		/// Returns false when part of the subtree is left for a later page.
 		/// </summary>
-		public virtual bool XM(MOP context,ref bool newPage)
+		public virtual bool XM(PaginationState context,ref bool newPage)
 		{
 			// Finished on an earlier page, so nothing is emitted again.
 			if (processed)
@@ -419,7 +419,7 @@ namespace A
 		{
 		}
 
-		public virtual void SM(MOP context,EIP node)
+		public virtual void SM(PaginationState context,EIP node)
 		{
 			if (context.CurrentParent!=null)
 			{
@@ -427,7 +427,7 @@ namespace A
 			}
 		}
 
-		public virtual void RP(MOP context)
+		public virtual void RP(PaginationState context)
 		{
 		}
 

@@ -70,7 +70,7 @@ namespace A
 			layout.Offset=offset;
 		}
 
-		protected override void PM(MOP context)
+		protected override void PM(PaginationState context)
 		{
 			// Content height leaves out margins, header and footer; e.g. page 1000, margins 50+50,
 			// header 40, footer 60 leave 800.
@@ -80,7 +80,7 @@ namespace A
 			base.PM(context);
 		}
 
-		protected override void MM(MOP context)
+		protected override void MM(PaginationState context)
 		{
 			Point offset=context.Offset;
 			offset.Y=Bounds.Bottom;
@@ -88,7 +88,7 @@ namespace A
 			base.MM(context);
 		}
 
-		public override bool XM(MOP context,ref bool newPage)
+		public override bool XM(PaginationState context,ref bool newPage)
 		{
 			bool complete=base.XM(context,ref newPage);
 			if (!complete)
@@ -148,7 +148,7 @@ namespace A
 			}
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			POP copy=new POP(Item as Page,parent,pageMargin,orientation);
 			copy.VM(this);
@@ -167,7 +167,7 @@ namespace A
 			return copy;
 		}
 
-		public override void SM(MOP context,EIP node)
+		public override void SM(PaginationState context,EIP node)
 		{
 			base.SM(context,node);
 			instanceCount--;

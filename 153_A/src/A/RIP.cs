@@ -23,7 +23,7 @@ namespace A
 			}
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			RIP copy=new RIP(Item as ReportItem,parent);
 			copy.VM(this);

@@ -52,7 +52,7 @@ namespace A
 			this.QM(new FIP<object>(PositionChild),null,true);
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			ReportItem source=Item as ReportItem;
 			// Each page gets a separate copy of the header or footer item, built under a scope

@@ -55,7 +55,7 @@ namespace A
 			HM(false);
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			WOP copy=new WOP(Item as ReportItem,parent,keepOffset);
 			copy.VM(this);

@@ -37,7 +37,7 @@ namespace A
 			HM(true);
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			XOP copy=new XOP(Item as Report);
 			copy.VM(this);

@@ -10,7 +10,7 @@ namespace A
 		{
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			YOP copy=new YOP(Item as PageBreak,parent);
 			copy.VM(this);
@@ -21,7 +21,7 @@ namespace A
 		/// A page break reports itself unfinished once and requests a new page; the next call sees
 		/// Processed and returns true.
 		/// </summary>
-		public override bool XM(MOP context,ref bool newPage)
+		public override bool XM(PaginationState context,ref bool newPage)
 		{
 			if (Processed)
 			{

@@ -10,7 +10,7 @@ namespace A
 	/// State for one pagination run: current offset, content size, current parent, the instance
 	/// root and lookups from items to nodes.
 	/// </summary>
-	internal class MOP
+	internal class PaginationState
 	{
 		private VIP renderContext;
 
@@ -28,7 +28,7 @@ namespace A
 
 		private Dictionary<DependencyObject,EIP> instanceNodes;
 
-		public MOP(EIP designRoot)
+		public PaginationState(EIP designRoot)
 		{
 			this.designRoot=designRoot;
 			offset=default(Point);
