@@ -113,7 +113,7 @@ namespace A
 			}
 		}
 
-		public virtual void BP(IAP target)
+		public virtual void BP(RenderTargetOptions target)
 		{
 		}
 		protected virtual void PM(PaginationState context)

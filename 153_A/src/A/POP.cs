@@ -38,7 +38,7 @@ namespace A
 			return LOP.W(4769);
 		}
 
-		public override void BP(IAP target)
+		public override void BP(RenderTargetOptions target)
 		{
 			// Content area inside the page margin and between header and footer, moved to the
 			// origin for rendering.

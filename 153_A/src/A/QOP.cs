@@ -18,7 +18,7 @@ namespace A
 			return LOP.W(4778);
 		}
 
-		public override void BP(IAP target)
+		public override void BP(RenderTargetOptions target)
 		{
 			SideBySideContainer container=Item as SideBySideContainer;
 			target.RenderTarget.Render(new Border()

@@ -28,7 +28,7 @@ namespace A
 			return LOP.W(2031);
 		}
 
-		public override void BP(IAP target)
+		public override void BP(RenderTargetOptions target)
 		{
 			(Item as ReportItem).QP(Bounds,target);
 		}

@@ -27,7 +27,7 @@ namespace A
 			return LOP.W(4823);
 		}
 
-		public override void BP(IAP target)
+		public override void BP(RenderTargetOptions target)
 		{
 		}
 

@@ -13,7 +13,7 @@ namespace A
 		{
 		}
 
-		public override void BP(IAP target)
+		public override void BP(RenderTargetOptions target)
 		{
 		}
 

@@ -6,13 +6,13 @@ namespace A
     /// Render options that travel with the target. A new instance starts outside design mode and
     /// draws children. The target cannot be replaced.
     /// </summary>
-    internal class IAP
+    internal class RenderTargetOptions
     {
         private bool designMode;
         private bool drawChildren;
         private IRenderTarget renderTarget;
 
-        public IAP(IRenderTarget target)
+        public RenderTargetOptions(IRenderTarget target)
         {
             this.designMode = false;
             this.drawChildren = true;
