@@ -472,7 +472,7 @@ namespace A
 					else
 					{
 						if (useUnionHack)
-							actualChildClosure = DZF.V(actualChildClosure, nodeRect);
+							actualChildClosure = DataExtensions.V(actualChildClosure, nodeRect);
 						else
 							actualChildClosure.Union(nodeRect);
 					}

@@ -10,7 +10,7 @@ namespace A
     /// <summary>
     /// Extension helpers. P wraps a row of any supported kind in a uniform field accessor.
     /// </summary>
-    static class DZF
+    static class DataExtensions
     {
         /// <summary>
         /// XML nodes, data row views and data rows each get a dedicated accessor. Any other object,
