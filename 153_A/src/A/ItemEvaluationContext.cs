@@ -14,9 +14,9 @@ namespace A
     /// first, then from named labels, then from the base context; parameters are reached as members
     /// of the report or parameters object.
     /// </summary>
-    class AZF : EvaluationContext
+    class ItemEvaluationContext : EvaluationContext
     {
-        public AZF(DependencyObject element)
+        public ItemEvaluationContext(DependencyObject element)
             : base(element)
         {
             this.element = element;
@@ -504,7 +504,7 @@ namespace A
 
         private class ParameterProxy
         {
-            public ParameterProxy(ReportParameter parameter, AZF context)
+            public ParameterProxy(ReportParameter parameter, ItemEvaluationContext context)
             {
                 this.parameter = parameter;
                 this.context = context;
@@ -543,7 +543,7 @@ namespace A
             }
 
             private ReportParameter parameter;
-            private AZF context;
+            private ItemEvaluationContext context;
         }
     }
 }
