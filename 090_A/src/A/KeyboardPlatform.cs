@@ -41,7 +41,7 @@ namespace A {
 
         /// <summary>
         /// Created lazily on first access and then reused for the process. UXQ is used on Win32NT,
-        /// CXQ on every other platform ID.
+        /// GenericKeyboardPlatform on every other platform ID.
         /// </summary>
         public static KeyboardPlatform CurrentPlatform {
             get {
@@ -50,7 +50,7 @@ namespace A {
                     {
                         currentPlatform = new UXQ();
                     } else {
-                        currentPlatform = new CXQ();
+                        currentPlatform = new GenericKeyboardPlatform();
                     }
                 }
 

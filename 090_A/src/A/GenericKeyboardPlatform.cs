@@ -11,7 +11,7 @@ namespace A
     using System.Windows.Input;
     using System.Windows.Media;
 
-    internal class CXQ : EMQ
+    internal class GenericKeyboardPlatform : EMQ
     {
         private CultureInfo activeCulture = new CultureInfo("en-US");
         private long activeKeyboardLayout = 67699721L;
@@ -20,7 +20,7 @@ namespace A
         /// </summary>
         public Dictionary<CultureInfo, Dictionary<int, KeyLabels>> TQ = new Dictionary<CultureInfo, Dictionary<int, KeyLabels>>();
 
-        public CXQ()
+        public GenericKeyboardPlatform()
         {
         }
 
@@ -191,7 +191,7 @@ namespace A
         /// </summary>
         public void XH(string V)
         {
-            IInputElement inputElement = CXQ.GetFocusedElement();
+            IInputElement inputElement = GenericKeyboardPlatform.GetFocusedElement();
             if (inputElement == null)
                 return;
             TextComposition textComposition = new TextComposition(InputManager.Current, inputElement, V);
@@ -231,7 +231,7 @@ namespace A
             }
             else
             {
-                IInputElement focusedElement = CXQ.GetFocusedElement();
+                IInputElement focusedElement = GenericKeyboardPlatform.GetFocusedElement();
                 if (focusedElement == null)
                     return;
                 Visual visual = focusedElement as Visual;
@@ -253,7 +253,7 @@ namespace A
         {
             if (this.GetKeyLabels(this.Culture).ContainsKey((int)V) || (int)V == 32)
                 return;
-            IInputElement focusedElement = CXQ.GetFocusedElement();
+            IInputElement focusedElement = GenericKeyboardPlatform.GetFocusedElement();
             if (focusedElement == null)
                 return;
             Visual visual = focusedElement as Visual;
@@ -325,7 +325,7 @@ namespace A
         /// </summary>
         internal override void PN()
         {
-            IInputElement inputElement = CXQ.GetFocusedElement();
+            IInputElement inputElement = GenericKeyboardPlatform.GetFocusedElement();
             if (inputElement == null)
                 return;
             TextBox textBox = inputElement as TextBox;
