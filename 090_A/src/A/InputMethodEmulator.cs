@@ -11,7 +11,7 @@ namespace A
     /// <summary>
     /// Emulates Japanese and Korean input methods.
     /// </summary>
-    internal class MKQ
+    internal class InputMethodEmulator
     {
         private const long KoreanLayout = 0x04120412;
         private const long JapaneseLayout = 0x04110411;
@@ -25,9 +25,9 @@ namespace A
         private SortedDictionary<string, List<OKQ>> entries;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="MKQ"/> class.
+        /// Initializes a new instance of the <see cref="InputMethodEmulator"/> class.
         /// </summary>
-        public MKQ()
+        public InputMethodEmulator()
         {
             // Entries must exist before any dictionary is loaded, and the lookup tables must exist
             // before FindStrings or ChangeColl are called.
