@@ -11,7 +11,7 @@ namespace A
     /// This class is responsible for answering suggestion queries based on a
     /// prepared suggestion dictionary.
     /// </summary>
-    class BBA
+    class SuggestionDictionary
     {
         #region Attributes
 
@@ -35,7 +35,7 @@ namespace A
         /// The three lookup tables have to be built here because Suggest reads alternatives, the
         /// jamo maps and smallKana on every call, and nothing else fills them.
         /// </summary>
-        public BBA()
+        public SuggestionDictionary()
         {
             entries = new System.Collections.Generic.SortedDictionary<System.String, System.Collections.Generic.List<JBA>>();
             InitializeAlternatives();
