@@ -22,7 +22,7 @@ using LinearGradientBrush = System.Windows.Media.LinearGradientBrush;
 
 namespace A
 {
-    static class ECY
+    static class WpfDrawingConverter
     {
         /// <summary>
         /// Only UIElements can be hidden this way. Hidden and Collapsed both count as not visible,
