@@ -22,7 +22,7 @@ namespace A
     /// hooks shift the placement origin, and each page top is kept as a row boundary that gets a
     /// page break on export.
     /// </summary>
-    internal class MCJ : LCJ
+    internal class ExcelPageExporter : LCJ
     {
         private Report report;
 
@@ -36,7 +36,7 @@ namespace A
 
         private List<double> pageBreaks;
 
-        public MCJ(Report report) : base(report)
+        public ExcelPageExporter(Report report) : base(report)
         {
             this.report = report;
             offsetX = 0;
