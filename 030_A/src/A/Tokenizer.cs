@@ -1,653 +1,770 @@
-namespace A {
-    using System.Collections.Generic;
-    using System.Text.RegularExpressions;
-    using IxvoTran.Scripting;
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
+namespace A
+{
     /// <summary>
-    /// Splits formula text into tokens. The regexes are built once per type, and the instance state
-    /// tracks whether scanning is inside brackets and after '@' or ':'.
+    /// Splits expression text into TokenizerToken tokens in one pass, done entirely in the constructor. The
+    /// fixed order of the checks in the loop decides which rule wins when several could match at
+    /// the same position.
     /// </summary>
-    internal class Tokenizer
+    class Tokenizer
     {
+        #region Patterns
+        static Regex idRegex;
+        static Regex numberRegex;
+        static Regex idIndexerRegex;
+        static Regex regionIdRegex;
+        static Regex regionTokenRegex;
+        static Regex skipRegex;
+        #endregion
+
+        List<TokenizerToken> tokens;
+        int index;
+        IxvoTran.Scripting.CompileOptions options;
+        string curExpression;
+        /// <summary>
+        /// plusRegion is true between '[' and ']'. currentIsRef is set by '@', and strSearch by ':'
+        /// after '@'. All three are cleared at ']'.
+        /// </summary>
+        bool plusRegion;
+        bool currentIsRef;
+        bool strSearch;
+
+        #region Construction
+        /// <summary>
+        /// Patterns come from the string table and are compiled once for all instances.
+        /// </summary>
         static Tokenizer()
         {
-            var regexOptions = RegexOptions.Compiled;
-            referencePattern = new Regex(AFQ.K(149), regexOptions);
-            unbracketedPattern = new Regex(AFQ.K(194), regexOptions);
-            identifierPattern = new Regex(AFQ.K(207), regexOptions);
-            numberPattern = new Regex(AFQ.K(220), regexOptions);
-            literalPattern = new Regex(AFQ.K(287), regexOptions);
-            skipPattern = new Regex(AFQ.K(314), regexOptions);
+            RegexOptions opts = RegexOptions.None;
+            opts |= RegexOptions.Compiled;
+            idRegex = new Regex(StringTable.Get(414), opts);
+            numberRegex = new Regex(StringTable.Get(459), opts);
+            idIndexerRegex = new Regex(StringTable.Get(472), opts);
+            regionIdRegex = new Regex(StringTable.Get(485), opts);
+            regionTokenRegex = new Regex(StringTable.Get(552), opts);
+
+            skipRegex = new Regex(StringTable.Get(579), opts);
         }
 
-        public Tokenizer(string text, CompileOptions options)
+        public Tokenizer(string expression, IxvoTran.Scripting.CompileOptions options)
         {
             this.options = options;
-            position = 0;
-            this.text = text;
-            inBrackets = false;
-            afterAt = false;
-            afterColon = false;
-            tokens = new List<UFQ>();
-            while (position < text.Length) {
-                // Order matters: multi-character operators are tried before their single-character
-                // prefixes, and keyword and reference come before number and identifier so longer
-                // forms win.
-                if (ReadUnbracketedPattern() || SkipWhitespace() || ReadOpenBracket() || ReadCloseBracket() ||
-                    ReadOpenParenthesis() || ReadCloseParenthesis() || ReadKeyword() || ReadReference() ||
-                    ReadNumber() || ReadIdentifier() || ReadLiteral() || ReadBracketText() ||
-                    ReadPlus() || ReadMinus() || ReadMultiply() || ReadDivide() || ReadModulo() ||
-                    ReadComparisonOperator3() || ReadComparisonOperator4() || ReadComparisonOperator2() ||
-                    ReadLess() || ReadGreater() || ReadComparisonOperator1()) {
-                    continue;
-                }
-                // With exclamation-as-reference enabled, '!' is never a not operator and is read
-                // later as a reference separator.
-                if (!options.InterpretExclamationAsReference && ReadNot()) {
-                    continue;
-                }
-                if (ReadLogicalOperator1() || ReadAmpersand() || ReadLogicalOperator2() || ReadPipe()) {
-                    continue;
-                }
-                // The option decides whether '^' becomes a power or a xor token; the other reading
-                // is never attempted.
-                if (options.InterpretCircumflexAsPower ? ReadPower() : ReadXor()) {
-                    continue;
-                }
-                if (options.InterpretExclamationAsReference && ReadReferenceExclamation()) {
-                    continue;
-                }
-                if (ReadDot() || ReadEquals() || ReadComma() || ReadAt() || ReadAtExclamation() ||
-                    ReadAtQuoted() || ReadColon() || ReadColonQuoted() || ReadSeparator()) {
-                    continue;
-                }
-                // Any character no reader accepts aborts tokenizing, with the character, its index
-                // and the full text in the message.
-                throw new System.Exception(string.Format(AFQ.K(325), text[position], position, text));
+            index = 0;
+            curExpression = expression;
+
+            plusRegion = false;
+            currentIsRef = false;
+            strSearch = false;
+
+            tokens = new List<TokenizerToken>();
+
+            // Each check either consumes at least one char and returns true, or leaves index
+            // alone. A char no rule accepts throws with the char, its position and the whole
+            // expression.
+            while (index < expression.Length)
+            {
+                // parse token
+                if (IsNumber()) ;
+                else if (IsSkipped()) ;
+                else if (IsArr()) ;
+                else if (IsCloseArr()) ;
+                else if (IsOpenBrace()) ;
+                else if (IsCloseBrace()) ;
+                else if (IsMixedId()) ;
+                else if (IsId()) ;
+                else if (IsIdTokenRegion()) ;
+                else if (IsContextId()) ;
+                else if (IsRegionToken()) ;
+                else if (IsStringTokenArr()) ;
+                else if (IsPlus()) ;
+                else if (IsMinus()) ;
+                else if (IsMul()) ;
+                else if (IsDiv()) ;
+                else if (IsMod()) ;
+                else if (IsGe()) ;
+                else if (IsNot()) ;
+                else if (IsLe()) ;
+                else if (IsLt()) ;
+                else if (IsGt()) ;
+                else if (IsNe()) ;
+                else if (options.InterpretExclamationAsReference == false && IsRef()) ;
+                else if (IsPointer()) ;
+                else if (IsAnd()) ;
+                else if (IsIndexerPointer()) ;
+                else if (IsOr()) ;
+                else if (options.InterpretCircumflexAsPower == false && IsXor()) ;
+                else if (options.InterpretCircumflexAsPower && IsLXor()) ;
+                else if (options.InterpretExclamationAsReference && IsPower()) ;
+                else if (IsComa()) ;
+                else if (IsEq()) ;
+                else if (IsArgSep()) ;
+                else if (IsRefId()) ;
+                else if (IsStringLiteralWithBraces()) ;
+                else if (IsStringLiteralTokenArr()) ;
+                else if (IsRefTableId()) ;
+                else if (IsStringTokenValue()) ;
+                else if (IsSemicolon()) ;
+                else
+                    throw new Exception(String.Format(StringTable.Get(590), expression[index], index, expression));
             }
         }
+        #endregion
 
-        private bool Matches(char value)
+        #region Char handling
+        bool IsChar(char ch)
         {
-            return text[position] == value;
+            return curExpression[index] == ch;
+        }
+
+        bool IsChar(string s)
+        {
+            // Allocates a substring on every call; it is only used for short operator prefixes.
+            return curExpression.Substring(index).StartsWith(s);
         }
 
         /// <summary>
-        /// Copies the rest of the text on every call, so each check costs time proportional to the
-        /// remaining length.
+        /// A match counts only if it starts exactly at index and is non-empty. Regex.Match alone
+        /// may find a match further on.
         /// </summary>
-        private bool Matches(string value)
+        bool IsRegex(Regex regex, out int matchLen)
         {
-            var rest = text.Substring(position);
-            return rest.StartsWith(value);
-        }
+            matchLen = 0;
+            Match m = regex.Match(curExpression, index);
+            if (m == null)
+                return false;
 
-        /// <summary>
-        /// Succeeds only for a non-empty match starting exactly at the current position; a later
-        /// match is rejected.
-        /// </summary>
-        private bool Matches(Regex pattern, out int length)
-        {
-            length = 0;
-            var match = pattern.Match(text, position);
-            if (match == null) {
+            if (m.Length == 0)
                 return false;
-            }
-            if (match.Length == 0) {
+
+            if (m.Index != index)
                 return false;
-            }
-            if (match.Index != position) {
-                return false;
-            }
-            length = match.Length;
+
+            matchLen = m.Length;
             return true;
         }
+        #endregion
 
-        private bool SkipWhitespace()
+        #region Is..
+        bool IsSkipped()
         {
-            var length = 0;
-            // Advances one character even when the match is longer; the loop simply calls it
-            // again.
-            if (Matches(skipPattern, out length)) {
-                position++;
+            int len;
+            if (IsRegex(skipRegex, out len))
+            {
+                // Advances one char even if the skip pattern matched more; the loop calls again
+                // for the rest.
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadOpenParenthesis()
+        bool IsOpenBrace()
         {
-            if (Matches('(')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.O));
-                position++;
+            if (IsChar('('))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.K));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadCloseParenthesis()
+        bool IsCloseBrace()
         {
-            if (Matches(')')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.I));
-                position++;
+            if (IsChar(')'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.J));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadOpenBracket()
+        /// <summary>
+        /// '[' opens a region only when none is open, so regions do not nest.
+        /// </summary>
+        bool IsArr()
         {
-            if (!inBrackets) {
-                if (Matches('[')) {
-                    tokens.Add(new UFQ(text.Substring(position, 1), YFQ.W));
-                    position++;
-                    inBrackets = true;
+            if (plusRegion == false)
+                if (IsChar('['))
+                {
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.U));
+                    index++;
+                    plusRegion = true;
                     return true;
                 }
-            }
+
             return false;
         }
 
-        private bool ReadCloseBracket()
+        bool IsCloseArr()
         {
-            if (inBrackets) {
-                if (Matches(']')) {
-                    tokens.Add(new UFQ(text.Substring(position, 1), YFQ.U));
-                    position++;
-                    inBrackets = false;
-                    // Closing a bracket also resets the '@' and ':' states, so they never outlive
-                    // one bracketed reference.
-                    afterAt = false;
-                    afterColon = false;
+            // ']' is only a closing token inside a region, and closing also ends any reference and
+            // string search started in it.
+            if (plusRegion)
+                if (IsChar(']'))
+                {
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.W));
+                    index++;
+                    plusRegion = false;
+                    currentIsRef = false;
+                    strSearch = false;
                     return true;
                 }
-            }
+
             return false;
         }
 
-        private bool ReadPlus()
+        bool IsPlus()
         {
-            if (Matches('+')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.CQ));
-                position++;
+            if (IsChar('+'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.HY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadMinus()
+        bool IsMinus()
         {
-            if (Matches('-')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.ZQ));
-                position++;
+            if (IsChar('-'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.BY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadMultiply()
+
+        bool IsMul()
         {
-            if (Matches('*')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.TQ));
-                position++;
+            if (IsChar('*'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.GY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadDivide()
+        bool IsDiv()
         {
-            if (Matches('/')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.JQ));
-                position++;
+            if (IsChar('/'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.LY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadModulo()
+        bool IsMod()
         {
-            if (Matches('%')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.DQ));
-                position++;
+            if (IsChar('%'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.UY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadLess()
+        bool IsLt()
         {
-            if (Matches('<')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.BQ));
-                position++;
+            if (IsChar('<'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.WY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadGreater()
+        bool IsGt()
         {
-            if (Matches('>')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.WQ));
-                position++;
+            if (IsChar('>'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.EY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadEquals()
+        bool IsEq()
         {
-            if (Matches('=')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.SV));
-                position++;
+            if (IsChar('='))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.IQ));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadComparisonOperator1()
+        /// <summary>
+        /// These two-char operators must be tested before their one-char prefixes; the constructor
+        /// orders IsGe, IsNot and IsLe ahead of IsLt and IsGt.
+        /// </summary>
+        bool IsNe()
         {
-            if (Matches(AFQ.K(107))) {
-                tokens.Add(new UFQ(text.Substring(position, 2), YFQ.MQ));
-                position += 2;
+            if (IsChar(StringTable.Get(372)))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.ZY));
+                index += 2;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadComparisonOperator2()
+        bool IsLe()
         {
-            if (Matches(AFQ.K(112))) {
-                tokens.Add(new UFQ(text.Substring(position, 2), YFQ.XQ));
-                position += 2;
+            if (IsChar(StringTable.Get(377)))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.KY));
+                index += 2;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadComparisonOperator3()
+        bool IsGe()
         {
-            if (Matches(AFQ.K(117))) {
-                tokens.Add(new UFQ(text.Substring(position, 2), YFQ.UQ));
-                position += 2;
+            if (IsChar(StringTable.Get(382)))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.SY));
+                index += 2;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadComparisonOperator4()
+        bool IsNot()
         {
-            if (Matches(AFQ.K(122))) {
-                tokens.Add(new UFQ(text.Substring(position, 2), YFQ.YQ));
-                position += 2;
+            if (IsChar(StringTable.Get(387)))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.AY));
+                index += 2;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadNot()
+        /// <summary>
+        /// While a reference is active, '!' is left for IsStringLiteralWithBraces instead.
+        /// </summary>
+        bool IsRef()
         {
-            // After '@' the '!' belongs to the reference and is left for ReadAtExclamation.
-            if (afterAt) {
+            if (currentIsRef)
                 return false;
-            }
-            if (Matches('!')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.OQ));
-                position++;
+
+            if (IsChar('!'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.TY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadAmpersand()
+        bool IsPointer()
         {
-            if (Matches('&')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.LQ));
-                position++;
+            if (IsChar(StringTable.Get(392)))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.YQ));
+                index += 2;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadPipe()
+        bool IsIndexerPointer()
         {
-            if (Matches('|')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.RQ));
-                position++;
+            if (IsChar(StringTable.Get(397)))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 2), TokenizerTokenKind.QQ));
+                index += 2;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadXor()
+        bool IsPower()
         {
-            if (Matches('^')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.AQ));
-                position++;
+            if (IsChar('!'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.DQ));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadPower()
+        bool IsAnd()
         {
-            if (Matches('^')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.IQ));
-                position++;
+            if (IsChar('&'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.JY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadLogicalOperator1()
+        bool IsOr()
         {
-            if (Matches(AFQ.K(127))) {
-                tokens.Add(new UFQ(text.Substring(position, 2), YFQ.GQ));
-                position += 2;
+            if (IsChar('|'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.PQ));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadLogicalOperator2()
+        bool IsXor()
         {
-            if (Matches(AFQ.K(132))) {
-                tokens.Add(new UFQ(text.Substring(position, 2), YFQ.EQ));
-                position += 2;
+            if (IsChar('^'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.OY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadReferenceExclamation()
+        bool IsLXor()
         {
-            if (Matches('!')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.FQ));
-                position++;
+            if (IsChar('^'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.MY));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadDot()
+        bool IsComa()
         {
-            if (Matches('.')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.PQ));
-                position++;
+            if (IsChar('.'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.NQ));
+                index++;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadAt()
+        bool IsRefId()
         {
-            if (Matches('@')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.VV));
-                position++;
-                afterAt = true;
+            if (IsChar('@'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.HQ));
+                index++;
+                currentIsRef = true;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadColon()
+        /// <summary>
+        /// ':' is only a token after '@'; it switches the following quoted text to
+        /// IsStringTokenValue.
+        /// </summary>
+        bool IsRefTableId()
         {
-            if (afterAt) {
-                if (Matches(':')) {
-                    tokens.Add(new UFQ(text.Substring(position, 1), YFQ.KV));
-                    position++;
-                    afterColon = true;
+            if (currentIsRef)
+            {
+                if (IsChar(':'))
+                {
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.LQ));
+                    index++;
+                    strSearch = true;
                     return true;
                 }
             }
+
             return false;
         }
 
-        private bool ReadSeparator()
+        bool IsSemicolon()
         {
-            // Only one character is consumed, so the second separator form is assumed to be one
-            // character long.
-            if (Matches(';') || Matches(AFQ.K(137))) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.ZV));
-                position++;
+            // Either form is emitted as one char, so the second table string is expected to be one
+            // char long.
+            if (IsChar(';') || IsChar(StringTable.Get(402)))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.FQ));
+                index++;
                 return true;
             }
             return false;
         }
 
-        private bool ReadComma()
+        bool IsArgSep()
         {
-            if (Matches(',')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.QV));
-                position++;
+            if (IsChar(','))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.VQ));
+                index++;
                 return true;
             }
             return false;
         }
+        #endregion
 
-        private bool ReadUnbracketedPattern()
+        /// <summary>
+        /// Numbers are not recognised inside '[' ']', so digits there fall through to the region
+        /// rules.
+        /// </summary>
+        bool IsNumber()
         {
-            if (inBrackets) {
+            if (plusRegion)
                 return false;
-            }
-            int length;
-            if (Matches(unbracketedPattern, out length)) {
-                tokens.Add(new UFQ(text.Substring(position, length), YFQ.V));
-                position += length;
+
+            int matched;
+            if (IsRegex(numberRegex, out matched))
+            {
+                // Found "a number"
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), TokenizerTokenKind.P));
+                index += matched;
                 return true;
             }
             return false;
         }
 
-        private bool ReadReference()
+        bool IsId()
         {
-            int length;
-            if (Matches(referencePattern, out length)) {
-                tokens.Add(new UFQ(text.Substring(position, length), YFQ.P));
-                position += length;
+            int matched;
+            if (IsRegex(idRegex, out matched))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), TokenizerTokenKind.O));
+                index += matched;
                 return true;
+            }
+
+            return false;
+        }
+
+        bool IsContextId()
+        {
+            bool prevIsMemberId = false;
+            // An id right after '.' is tagged as a member access rather than a plain context id.
+            TokenizerToken plt = tokens.Count > 0 ? tokens[tokens.Count - 1] : null;
+            if (plt != null)
+            {
+                if (plt.Type == TokenizerTokenKind.NQ)
+                {
+                    prevIsMemberId = true;
+                }
+            }
+
+            int matched;
+            if (IsRegex(idIndexerRegex, out matched))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), (prevIsMemberId) ? TokenizerTokenKind.QY : TokenizerTokenKind.VY));
+                index += matched;
+                return true;
+            }
+
+            return false;
+        }
+
+        bool IsMixedId()
+        {
+            // The length 4 must match the table string at 405. A match followed by a letter is
+            // rejected, so a longer identifier with that prefix stays an identifier.
+            int len = 4;
+            if (curExpression.Substring(index).StartsWith(StringTable.Get(405)))
+            {
+                if (curExpression.Length == index + len || char.IsLetter(curExpression[index + len]) == false)
+                {
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, len), TokenizerTokenKind.I));
+                    index += len;
+                    return true;
+                }
             }
             return false;
         }
 
         /// <summary>
-        /// A name right after a dot becomes a member reference token instead of a plain identifier.
+        /// Used only inside a region with no reference active. The token text excludes the quotes,
+        /// e.g. ["ab"] yields ab. An unterminated quote fails the rule and can end in the
+        /// constructor's exception.
         /// </summary>
-        private bool ReadIdentifier()
+        bool IsStringTokenArr()
         {
-            var afterDot = false;
-            var lastToken = tokens.Count > 0 ? tokens[tokens.Count - 1] : null;
-            if (lastToken != null) {
-                if (lastToken.Type == YFQ.PQ) {
-                    afterDot = true;
-                }
-            }
-            int length;
-            if (Matches(identifierPattern, out length)) {
-                tokens.Add(new UFQ(text.Substring(position, length), afterDot ? YFQ.P : YFQ.NQ));
-                position += length;
-                return true;
-            }
-            return false;
-        }
+            if (plusRegion == false || currentIsRef || strSearch)
+                return false;
 
-        /// <summary>
-        /// Matches a fixed four-character keyword only when the next character is not a letter, so
-        /// a longer name starting with it stays an identifier.
-        /// </summary>
-        private bool ReadKeyword()
-        {
-            var length = 4;
-            if (text.Substring(position).StartsWith(AFQ.K(140))) {
-                if (text.Length == position + length || !char.IsLetter(text[position + length])) {
-                    tokens.Add(new UFQ(text.Substring(position, length), YFQ.K));
-                    position += length;
-                    return true;
-                }
-            }
-            return false;
-        }
+            // A lone quote as the last char can never be closed.
+            if (index == curExpression.Length - 1)
+                return false;
 
-        /// <summary>
-        /// Inside brackets, outside '@' states, reads quoted text up to the next quote; the token
-        /// holds the text without quotes. An unclosed quote returns false and leaves the position
-        /// unchanged.
-        /// </summary>
-        private bool ReadBracketText()
-        {
-            if (!inBrackets || (afterAt || afterColon)) {
+            if (curExpression[index] != '"')
                 return false;
-            }
-            // A quote as the last character cannot start a quoted text.
-            if (position == text.Length - 1) {
-                return false;
-            }
-            if (text[position] != '"') {
-                return false;
-            }
-            var next = position + 1;
-            while (true) {
-                if (next == text.Length) {
+
+            int i = index + 1;
+            while (true)
+            {
+                if (i == curExpression.Length)
                     return false;
-                }
-                if (text[next] == '"') {
-                    tokens.Add(new UFQ(text.Substring(position + 1, next - 1 - position), YFQ.HQ));
-                    position = next + 1;
+
+                if (curExpression[i] == '"')
+                {
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index + 1, i - 1 - index), TokenizerTokenKind.IY));
+                    index = i + 1;
                     return true;
                 }
-                next++;
+
+                ++i;
             }
         }
 
-        private bool ReadNumber()
+        bool IsIdTokenRegion()
         {
-            // A digit sequence right after a reference or dot is not taken as a number, so member
-            // names like ".1" go to other readers.
-            var lastToken = tokens.Count > 0 ? tokens[tokens.Count - 1] : null;
-            if (lastToken != null) {
-                if (lastToken.Type == YFQ.P || lastToken.Type == YFQ.PQ) {
+            // After an identifier or '.', region ids are not tried, so the later rules handle that
+            // text.
+            TokenizerToken plt = tokens.Count > 0 ? tokens[tokens.Count - 1] : null;
+            if (plt != null)
+            {
+                if (plt.Type == TokenizerTokenKind.O ||
+                    plt.Type == TokenizerTokenKind.NQ)
                     return false;
-                }
             }
-            int length;
-            if (Matches(numberPattern, out length)) {
-                tokens.Add(new UFQ(text.Substring(position, length), YFQ.VQ));
-                position += length;
+
+            int matched;
+            if (IsRegex(regionIdRegex, out matched))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), TokenizerTokenKind.QY));
+                index += matched;
                 return true;
             }
+
             return false;
         }
 
-        private bool ReadLiteral()
+        bool IsRegionToken()
         {
-            int length;
-            if (Matches(literalPattern, out length)) {
-                tokens.Add(new UFQ(text.Substring(position, length), YFQ.KQ));
-                position += length;
-                return true;
-            }
-            return false;
-        }
-
-        /// <summary>
-        /// After '@', reads a quoted name and keeps the quotes in the token text, unlike
-        /// ReadBracketText.
-        /// </summary>
-        private bool ReadAtQuoted()
-        {
-            if (!afterAt || afterColon) {
-                return false;
-            }
-            if (position == text.Length - 1) {
-                return false;
-            }
-            if (text[position] != '"') {
-                return false;
-            }
-            var next = position + 1;
-            while (true) {
-                if (next == text.Length) {
-                    return false;
-                }
-                if (text[next] == '"') {
-                    tokens.Add(new UFQ(text.Substring(position, next + 1 - position), YFQ.NV));
-                    position = next + 1;
-                    return true;
-                }
-                next++;
-            }
-        }
-
-        private bool ReadAtExclamation()
-        {
-            if (!afterAt || afterColon) {
-                return false;
-            }
-            if (Matches('!')) {
-                tokens.Add(new UFQ(text.Substring(position, 1), YFQ.HV));
-                position++;
+            int matched = 0;
+            if (IsRegex(regionTokenRegex, out matched))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, matched), TokenizerTokenKind.VY));
+                index += matched;
                 return true;
             }
             return false;
         }
 
         /// <summary>
-        /// After ':', reads a quoted part with its quotes kept; an unclosed quote returns false.
+        /// Used only after '@' and before ':'. Unlike IsStringTokenArr, the token keeps its quotes.
         /// </summary>
-        private bool ReadColonQuoted()
+        bool IsStringLiteralTokenArr()
         {
-            if (!afterColon) {
+            if (currentIsRef == false || strSearch)
                 return false;
-            }
-            if (position == text.Length - 1) {
+
+            if (index == curExpression.Length - 1)
                 return false;
-            }
-            if (text[position] != '"') {
+
+            if (curExpression[index] != '"')
                 return false;
-            }
-            var next = position + 1;
-            while (true) {
-                if (next == text.Length) {
+
+            int i = index + 1;
+            while (true)
+            {
+                if (i == curExpression.Length)
                     return false;
-                }
-                if (text[next] == '"') {
-                    tokens.Add(new UFQ(text.Substring(position, next + 1 - position), YFQ.CV));
-                    position = next + 1;
+
+                if (curExpression[i] == '"')
+                {
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, i + 1 - index), TokenizerTokenKind.BQ));
+                    index = i + 1;
                     return true;
                 }
-                next++;
+
+                ++i;
             }
         }
 
-        public List<UFQ> Tokens
+        bool IsStringLiteralWithBraces()
         {
-            get => tokens;
+            if (currentIsRef == false || strSearch)
+                return false;
+
+            if (IsChar('!'))
+            {
+                tokens.Add(new TokenizerToken(curExpression.Substring(index, 1), TokenizerTokenKind.GQ));
+                index++;
+                return true;
+            }
+            return false;
         }
 
-        private static Regex referencePattern;
+        /// <summary>
+        /// Used only after "@...:". The quotes stay in the token text.
+        /// </summary>
+        bool IsStringTokenValue()
+        {
+            if (strSearch == false)
+                return false;
 
-        private static Regex unbracketedPattern;
+            if (index == curExpression.Length - 1)
+                return false;
 
-        private static Regex identifierPattern;
+            if (curExpression[index] != '"')
+                return false;
 
-        private static Regex numberPattern;
+            int i = index + 1;
+            while (true)
+            {
+                if (i == curExpression.Length)
+                    return false;
 
-        private static Regex literalPattern;
+                if (curExpression[i] == '"')
+                {
+                    tokens.Add(new TokenizerToken(curExpression.Substring(index, i + 1 - index), TokenizerTokenKind.UQ));
+                    index = i + 1;
+                    return true;
+                }
 
-        private static Regex skipPattern;
-
-        private List<UFQ> tokens;
-
-        private int position;
-
-        private CompileOptions options;
-
-        private string text;
-
-        private bool inBrackets;
-
-        private bool afterAt;
-
-        private bool afterColon;
+                ++i;
+            }
+        }
+        #region Properties
+        public List<TokenizerToken> Tokens
+        {
+            get { return tokens; }
+        }
+        #endregion 
     }
 }
