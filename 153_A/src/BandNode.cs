@@ -17,9 +17,9 @@ internal class BandNode : LayoutNode
     return isHeader ? "Header" : "Footer";
   }
 
-  public override void Render(RenderTargetContext renderTarget)
+  public override void Render(RenderTargetContext context)
   {
-    (Item as ReportItem).Render(Bounds, renderTarget);
+    (Item as ReportItem).Render(Bounds, context);
   }
 
   public override void Measure(Size available, LayoutContext context)

@@ -62,7 +62,7 @@ internal class PageLayout : LayoutNode
     return "Page";
   }
 
-  public override void Render(RenderTargetContext renderTarget)
+  public override void Render(RenderTargetContext context)
   {
     // Example: 800 by 1000 design bounds, 50 margins on each side, a 40 header and a 30 footer
     // give a 700 by 830 content area.
@@ -74,7 +74,7 @@ internal class PageLayout : LayoutNode
     bounds.X = 0f;
     bounds.Y = 0f;
 
-    (Item as ReportItem).Render(bounds, renderTarget);
+    (Item as ReportItem).Render(bounds, context);
   }
 
   protected override void OnBeforeArrange(LayoutCursor context)
@@ -296,7 +296,7 @@ internal class ReportNode : LayoutNode
   /// <summary>
   /// The report itself draws nothing.
   /// </summary>
-  public override void Render(RenderTargetContext renderTarget)
+  public override void Render(RenderTargetContext context)
   { }
 
   public override string ToString()

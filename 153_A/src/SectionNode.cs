@@ -13,7 +13,7 @@ internal class SectionNode : ReportItemLayoutNode
     return "Row";
   }
 
-  public override void Render(RenderTargetContext renderTarget)
+  public override void Render(RenderTargetContext context)
   {
     SideBySideContainer container = Item as SideBySideContainer;
 
@@ -25,7 +25,7 @@ internal class SectionNode : ReportItemLayoutNode
     border.BorderBrush = container.BorderBrush;
     border.BorderThickness = container.BorderThickness;
 
-    renderTarget.RenderTarget.Render(border, Bounds.X, Bounds.Y);
+    context.RenderTarget.Render(border, Bounds.X, Bounds.Y);
   }
 
   protected override void OnBeforeArrange(LayoutCursor context)
