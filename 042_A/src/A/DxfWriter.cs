@@ -1916,7 +1916,7 @@ namespace A
                 System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
                 if (flip)
                 {
-                    matrix.TranslatePrepend(0.0, (double)this.diagram.Bounds.Height);
+                    matrix.TranslatePrepend(0.0, this.diagram.Bounds.Height);
                     matrix.ScalePrepend(1.0, -1.0);
                 }
                 if (angle != 0.0)
@@ -1941,7 +1941,7 @@ namespace A
                 System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
                 if (flip)
                 {
-                    matrix.TranslatePrepend(0.0, (double)this.diagram.Bounds.Height);
+                    matrix.TranslatePrepend(0.0, this.diagram.Bounds.Height);
                     matrix.ScalePrepend(1.0, -1.0);
                 }
                 if (angle != 0.0)
@@ -2269,7 +2269,7 @@ namespace A
         private void FlipRect(ref Rect rect)
         {
             System.Windows.Media.Matrix matrix = new System.Windows.Media.Matrix();
-            matrix.TranslatePrepend(0.0, (double)this.diagram.Bounds.Height);
+            matrix.TranslatePrepend(0.0, this.diagram.Bounds.Height);
             matrix.ScalePrepend(1.0, -1.0);
             System.Windows.Point[] pts = new System.Windows.Point[] { new System.Windows.Point(rect.Left, rect.Top), new System.Windows.Point(rect.Right, rect.Bottom) };
             matrix.Transform(pts);
@@ -2329,10 +2329,10 @@ namespace A
                 baseShape = link.HeadShape;
                 stroke = link.HeadStroke ?? ((DiagramItem)link).Stroke;
                 penBrush = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
-                decorationsSize = new System.Windows.Size((double)link.HeadShapeSize, (double)link.HeadShapeSize);
+                decorationsSize = new System.Windows.Size(link.HeadShapeSize, link.HeadShapeSize);
                 anchorIndex = link.ControlPoints.Count - 1;
                 index = link.ControlPoints.Count - 2;
-                to = new System.Windows.Point((double)link.ControlPoints[anchorIndex].X, (double)link.ControlPoints[anchorIndex].Y);
+                to = new System.Windows.Point(link.ControlPoints[anchorIndex].X, link.ControlPoints[anchorIndex].Y);
             }
             else if (segment == -1)
             {
@@ -2344,10 +2344,10 @@ namespace A
                 // Base shapes use the head stroke and pen as well.
                 stroke = link.HeadStroke ?? ((DiagramItem)link).Stroke;
                 penBrush = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
-                decorationsSize = new System.Windows.Size((double)link.BaseShapeSize, (double)link.BaseShapeSize);
+                decorationsSize = new System.Windows.Size(link.BaseShapeSize, link.BaseShapeSize);
                 anchorIndex = 0;
                 index = 1;
-                to = new System.Windows.Point((double)link.ControlPoints[anchorIndex].X, (double)link.ControlPoints[anchorIndex].Y);
+                to = new System.Windows.Point(link.ControlPoints[anchorIndex].X, link.ControlPoints[anchorIndex].Y);
             }
             else
             {
@@ -2358,12 +2358,12 @@ namespace A
                 baseShape = link.IntermediateShape;
                 stroke = ((DiagramItem)link).Brush;
                 penBrush = ((null != link.HeadPen) ? link.HeadPen.Brush : ((DiagramItem)link).Stroke);
-                decorationsSize = new System.Windows.Size((double)link.IntermediateShapeSize, (double)link.IntermediateShapeSize);
+                decorationsSize = new System.Windows.Size(link.IntermediateShapeSize, link.IntermediateShapeSize);
                 anchorIndex = segment + 1;
                 index = segment;
                 to = MidPoint(link.ControlPoints[index], link.ControlPoints[anchorIndex]);
             }
-            Rect rect = new Rect((double)to.X, (double)to.Y, decorationsSize.Width, decorationsSize.Height);
+            Rect rect = new Rect(to.X, to.Y, decorationsSize.Width, decorationsSize.Height);
             // Centres the shape horizontally on the anchor, with its top edge at the anchor point.
             rect.Offset((-1.0 * decorationsSize.Width) / 2.0, 0.0);
             double rotation = 0.0;
