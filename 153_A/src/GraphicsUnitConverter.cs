@@ -26,8 +26,7 @@ class GraphicsUnitConverter : TypeConverter
         FieldInfo fi = typeof(GraphicsUnit).GetField(value.ToString());
         if (fi == null)
             throw new FormatException("'" + s + "' is not a valid GraphicsUnit name.");
-        object unit = fi.GetValue(null);
-        return unit;
+        return fi.GetValue(null);
     }
 
     public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture,

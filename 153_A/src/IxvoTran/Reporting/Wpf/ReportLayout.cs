@@ -271,8 +271,7 @@ namespace IxvoTran.Reporting.Wpf
 
             // Page size comes from the page node's DesignBounds, not from the bounds reset during
             // layout.
-            Size pageSize = RectExtensions.GetSize(this.renderedRoot.Nodes[pageIndex].DesignBounds);
-            return pageSize;
+            return RectExtensions.GetSize(this.renderedRoot.Nodes[pageIndex].DesignBounds);
         }
 
         /// <summary>
