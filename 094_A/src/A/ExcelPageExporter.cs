@@ -22,7 +22,7 @@ namespace A
     /// hooks shift the placement origin, and each page top is kept as a row boundary that gets a
     /// page break on export.
     /// </summary>
-    internal class ExcelPageExporter : LCJ
+    internal class ExcelPageExporter : ReportPageBuilder
     {
         private Report report;
 
@@ -52,7 +52,7 @@ namespace A
         /// Called at the start of each page. The previous page's full height is added only from the
         /// second page on, so the first page starts at zero.
         /// </summary>
-        protected override void NJ(Size pageSize)
+        protected override void BeginPage(Size pageSize)
         {
             if (lastPageHeight != 0)
             {
@@ -77,7 +77,7 @@ namespace A
         /// Only the left margin is undone here. The vertical offset keeps growing and is reset from
         /// the page height at the next page start.
         /// </summary>
-        protected override void GJ()
+        protected override void EndPage()
         {
             offsetX -= report.Options.PageMargins.Left;
         }
@@ -86,12 +86,12 @@ namespace A
         /// Converts element coordinates from page-relative to report-wide by adding the running
         /// page offsets.
         /// </summary>
-        protected override void RJ(UIElement element, double x, double y)
+        protected override void AddElement(UIElement element, double x, double y)
         {
             grid.U(element, offsetX + x, offsetY + y);
         }
 
-        public void VJ()
+        public void ClearGrid()
         {
             grid.IJ();
         }
@@ -100,7 +100,7 @@ namespace A
         /// The first recorded top is the start of the document, which needs no break, so it is
         /// dropped before the grid is finished.
         /// </summary>
-        public void DJ()
+        public void RemoveFirstPageBreak()
         {
             if (pageBreaks.Count > 0)
             {
@@ -132,7 +132,7 @@ namespace A
             return Math.Abs(first - second) <= grid.MinCellSize;
         }
 
-        public void XJ(string fileName)
+        public void SaveToExcel(string fileName)
         {
             Document document = new Document();
             Worksheet sheet = document.Workbook.Worksheets.Add(CCJ.J(1));
