@@ -3,11 +3,11 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms.Workarounds {
 	/// <summary>
 	/// All four fields start null, and the setters store any string without checking it.
 	/// </summary>
-	class IMC {
+	class CellInfo {
 
 		string _book, _sheet, _cell, _value;
 
-		public IMC() {}
+		public CellInfo() {}
 
 		public string Book {
 			get { return _book; }
