@@ -4,9 +4,9 @@ namespace A
     /// Every property starts as null, and the setters store any string, including null or empty,
     /// without checking it.
     /// </summary>
-    internal class ITP
+    internal class CellValueInfo
     {
-        public ITP() { }
+        public CellValueInfo() { }
 
         private string book;
 
