@@ -3,9 +3,9 @@ using System.Runtime.CompilerServices;
 
 namespace A
 {
-    internal class PVM
+    internal class HslColor
     {
-        public PVM()
+        public HslColor()
         {
         }
 
@@ -13,7 +13,7 @@ namespace A
         /// The incoming hue is divided by 1.5 before being stored on the 0-240 scale. For example,
         /// 360 becomes 240.
         /// </summary>
-        public PVM(double hue, double saturation, double luminosity)
+        public HslColor(double hue, double saturation, double luminosity)
         {
             this.Hue = hue / 1.5;
             this.Saturation = saturation;
@@ -25,7 +25,7 @@ namespace A
         /// black, and zero saturation gives gray.
         /// </summary>
         [SpecialName]
-        public static Color J(PVM color)
+        public static Color J(HslColor color)
         {
             double red = 0.0;
             double green = 0.0;
@@ -41,11 +41,11 @@ namespace A
                 }
                 else
                 {
-                    double temp2 = PVM.ComputeTemp2(color);
+                    double temp2 = HslColor.ComputeTemp2(color);
                     double temp1 = 2.0 * color.luminosity - temp2;
-                    red = PVM.HueToComponent(temp1, temp2, color.hue + 0.3333333333333333);
-                    green = PVM.HueToComponent(temp1, temp2, color.hue);
-                    blue = PVM.HueToComponent(temp1, temp2, color.hue - 0.3333333333333333);
+                    red = HslColor.HueToComponent(temp1, temp2, color.hue + 0.3333333333333333);
+                    green = HslColor.HueToComponent(temp1, temp2, color.hue);
+                    blue = HslColor.HueToComponent(temp1, temp2, color.hue - 0.3333333333333333);
                 }
             }
             // The (int) cast truncates, so 0.999 maps to 254, not 255.
@@ -71,7 +71,7 @@ namespace A
         /// </summary>
         private static double HueToComponent(double temp1, double temp2, double hue)
         {
-            hue = PVM.WrapHue(hue);
+            hue = HslColor.WrapHue(hue);
             if (hue < 0.16666666666666666)
             {
                 return temp1 + (temp2 - temp1) * 6.0 * hue;
@@ -104,7 +104,7 @@ namespace A
             return hue;
         }
 
-        private static double ComputeTemp2(PVM color)
+        private static double ComputeTemp2(HslColor color)
         {
             double result;
             if (color.luminosity < 0.5)
