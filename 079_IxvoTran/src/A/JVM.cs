@@ -87,9 +87,9 @@ namespace A
 			this.processedTexts.Add(svgText);
 			foreach (object spanElement in svgText.SpanElements)
 			{
-				if (spanElement is DVM)
+				if (spanElement is PositionedText)
 				{
-					DVM dVM = (DVM)spanElement;
+					PositionedText dVM = (PositionedText)spanElement;
 					string text = dVM.Text;
 					SizeF sizeF = g.MeasureString(text, svgText.Font);
 					StringFormat stringFormat = new StringFormat(StringFormat.GenericDefault);
@@ -249,9 +249,9 @@ namespace A
 			SvgText svgText = element as SvgText;
 			foreach (object spanElement in svgText.SpanElements)
 			{
-				if (spanElement is DVM)
+				if (spanElement is PositionedText)
 				{
-					DVM dVM = (DVM)spanElement;
+					PositionedText dVM = (PositionedText)spanElement;
 					if (svgText.Path != null)
 					{
 						foreach (GraphicsPath graphicsPath in dVM.Paths)

@@ -43,7 +43,7 @@ namespace A
 
 		private PointF startPoint;
 
-		private DVM span;
+		private PositionedText span;
 
 		public OVM()
 		{
@@ -52,7 +52,7 @@ namespace A
 		//
 		// Summary:
 		//     Flattens the path for text.
-		public void QE(IGraphics g, string text, DVM span, Font font, Pen pen, Brush brush, float angle, GraphicsPath path, PointF lastPoint, float indent, float dy)
+		public void QE(IGraphics g, string text, PositionedText span, Font font, Pen pen, Brush brush, float angle, GraphicsPath path, PointF lastPoint, float indent, float dy)
 		{
 			this.span = span;
 			this.text = text;

@@ -7,7 +7,7 @@ namespace A{
 	/// <summary>
 	/// Layout data for one text run.
 	/// </summary>
-	class DVM
+	class PositionedText
 	{
 		#region fields
 
@@ -31,12 +31,12 @@ namespace A{
 		/// <summary>
 		/// This constructor leaves Paths null.
 		/// </summary>
-		public DVM(){}
+		public PositionedText(){}
 
 		/// <summary>
 		/// Clears the set flags and starts an empty Paths list.
 		/// </summary>
-		public DVM(string text){
+		public PositionedText(string text){
 			this.Text = text;
 			this.PositionIsSet = false;
 			this.SizeIsSet = false;
