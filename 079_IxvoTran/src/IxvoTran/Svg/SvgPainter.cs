@@ -12,7 +12,7 @@ namespace IxvoTran.Svg
 	internal class SvgPainter
 	{
 		Svg svg;
-		JVM textPainter;
+		TextPainter textPainter;
 
 		public SvgPainter(Svg svg)
 		{
@@ -24,7 +24,7 @@ namespace IxvoTran.Svg
 			graphics.SmoothingMode = SmoothingMode.AntiAlias;
 			graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
 
-			textPainter = new JVM(this.svg);
+			textPainter = new TextPainter(this.svg);
 			foreach (SvgElement element in this.svg.VisibleElements)
 				if (element.Visible)
 				{

@@ -12,7 +12,7 @@ namespace A
 	/// accumulated DX/DY offsets, the point last reached on a text path, and the last non-identity
 	/// transform. Nothing here is reset between calls.
 	/// </summary>
-	internal class JVM
+	internal class TextPainter
 	{
 		private PointF lastPathPoint;
 
@@ -28,7 +28,7 @@ namespace A
 
 		private Matrix transform;
 
-		public JVM(Svg svg)
+		public TextPainter(Svg svg)
 		{
 			this.processedTexts = new ArrayList();
 			this.lastPathPoint = PointF.Empty;
