@@ -11,7 +11,7 @@ namespace A
 	/// Lays text along a path one letter at a time, adding each rotated letter outline to the
 	/// span's Paths and Bounds.
 	/// </summary>
-	internal class OVM
+	internal class PathTextPlacer
 	{
 		private PathData pathData;
 
@@ -45,7 +45,7 @@ namespace A
 
 		private PositionedText span;
 
-		public OVM()
+		public PathTextPlacer()
 		{
 		}
 
