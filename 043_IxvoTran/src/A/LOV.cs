@@ -17,7 +17,7 @@ namespace A
             parentWindow.BQ();
         }
         
-        public AOV ParentWindow
+        public FloatWindow ParentWindow
         {
             get
             {
@@ -46,6 +46,6 @@ namespace A
             (element as LOV).ParentWindow = ParentWindow;
         }
 
-        AOV parentWindow;
+        FloatWindow parentWindow;
     }
 }

@@ -13,19 +13,19 @@ namespace A
 	/// Borderless, transparent tool window hosting one LOV. Resizing, moving, maximizing and
 	/// closing are handled here instead of by system chrome.
 	/// </summary>
-	internal class AOV : Window
+	internal class FloatWindow : Window
 	{
         /// <summary>
         /// Starts Collapsed; BQ switches it from the container's layout.
         /// </summary>
-        public static readonly DependencyProperty HeaderVisibilityProperty = DependencyProperty.Register(KLV.K(5474), typeof(Visibility), typeof(AOV), new PropertyMetadata(Visibility.Collapsed, null, null));
+        public static readonly DependencyProperty HeaderVisibilityProperty = DependencyProperty.Register(KLV.K(5474), typeof(Visibility), typeof(FloatWindow), new PropertyMetadata(Visibility.Collapsed, null, null));
         /// <summary>
         /// Width of the edge hit bands in GetMouseCursor. The default of 3 is overridden by the
         /// binding set in the constructor.
         /// </summary>
-        public static readonly DependencyProperty ContentOffsetProperty = DependencyProperty.Register(KLV.K(5507), typeof(double), typeof(AOV), new PropertyMetadata(3.0, null, null));
+        public static readonly DependencyProperty ContentOffsetProperty = DependencyProperty.Register(KLV.K(5507), typeof(double), typeof(FloatWindow), new PropertyMetadata(3.0, null, null));
 
-        public AOV(DockControl dockControl)
+        public FloatWindow(DockControl dockControl)
         {
             DockControl = dockControl;
             FloatContainer = new LOV();
