@@ -10,7 +10,7 @@ using IxvoTran.UI.Wpf;
 namespace A
 {
 	/// <summary>
-	/// Borderless, transparent tool window hosting one LOV. Resizing, moving, maximizing and
+	/// Borderless, transparent tool window hosting one FloatDockContainer. Resizing, moving, maximizing and
 	/// closing are handled here instead of by system chrome.
 	/// </summary>
 	internal class FloatWindow : Window
@@ -28,7 +28,7 @@ namespace A
         public FloatWindow(DockControl dockControl)
         {
             DockControl = dockControl;
-            FloatContainer = new LOV();
+            FloatContainer = new FloatDockContainer();
             FloatContainer.Style = DockControl.DockContainerStyle;
             FloatContainer.CurrentInstance = DockControl;
             FloatContainer.ParentWindow = this;
@@ -435,7 +435,7 @@ namespace A
             }
         }
 
-        internal LOV FloatContainer
+        internal FloatDockContainer FloatContainer
         {
             get
             {
@@ -507,7 +507,7 @@ namespace A
             }
         }
 
-        LOV floatContainer;
+        FloatDockContainer floatContainer;
 		DockControl dockControl;
 		FrameworkElement rootElement;
 		Point downPoint;

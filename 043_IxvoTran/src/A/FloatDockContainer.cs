@@ -3,9 +3,9 @@ using System.Collections.Specialized;
 using IxvoTran.UI.Wpf;
 namespace A
 {
-    internal class LOV : DockContainer
+    internal class FloatDockContainer : DockContainer
     {
-        public LOV()
+        public FloatDockContainer()
         { ; }
         /// <summary>
         /// Every item change refreshes the parent window's header, so ParentWindow must be set
@@ -35,7 +35,7 @@ namespace A
         /// </summary>
         internal override DockElement EQ()
         {
-            LOV panel = new LOV();
+            FloatDockContainer panel = new FloatDockContainer();
             PQ(panel);
             return panel;
         }
@@ -43,7 +43,7 @@ namespace A
         internal override void PQ(DockElement element)
         {
             base.PQ(element);
-            (element as LOV).ParentWindow = ParentWindow;
+            (element as FloatDockContainer).ParentWindow = ParentWindow;
         }
 
         FloatWindow parentWindow;
