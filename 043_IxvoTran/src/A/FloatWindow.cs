@@ -59,7 +59,7 @@ namespace A
             // except while DockControl.CQ is true.
             DockControl.PropertyChanged += OnVisualChildrenPropertyChanged;
         }
-		void OnVisualChildrenPropertyChanged(object sender, OOV e)
+		void OnVisualChildrenPropertyChanged(object sender, PropertyChangeEventArgs e)
 		{
 			if (DockControl.CQ)
 				return;

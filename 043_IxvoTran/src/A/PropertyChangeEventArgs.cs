@@ -6,9 +6,9 @@ namespace A
     /// Event data naming a property and its new value. Sender is held apart from the event's own
     /// sender argument, and handlers can overwrite all three values.
     /// </summary>
-    internal class OOV : EventArgs
+    internal class PropertyChangeEventArgs : EventArgs
     {
-        public OOV(object sender, string propertyName, object propertyValue)
+        public PropertyChangeEventArgs(object sender, string propertyName, object propertyValue)
         {
             this.propertyName = propertyName;
             this.propertyValue = propertyValue;
