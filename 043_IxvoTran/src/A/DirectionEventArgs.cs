@@ -6,9 +6,9 @@ namespace A
 	/// <summary>
 	/// Event data carrying a TOV direction, which handlers may change.
 	/// </summary>
-	internal class XOV : EventArgs
+	internal class DirectionEventArgs : EventArgs
 	{
-		public XOV(TOV direction)
+		public DirectionEventArgs(TOV direction)
 		{
 			this.direction = direction;
 		}
