@@ -24,7 +24,7 @@ namespace A
 
         public IZX()
         {
-            // NaN marks "no start point yet". FZX.O tests for it, so the first drawing command can
+            // NaN marks "no start point yet". GeometryHelper.IsNaNPoint tests for it, so the first drawing command can
             // take the current point as the figure start.
             startPoint = new Point(Double.NaN, Double.NaN);
             ControlPoint = new Point(Double.NaN, Double.NaN);
@@ -335,7 +335,7 @@ namespace A
         {
             data = data.Remove(0, 1);
             Point point = CreatePoint(data.Split(new Char[] { ',' })[0], data.Split(new Char[] { ',' })[1]);
-            if (FZX.O(LastPoint) || absolute)
+            if (GeometryHelper.IsNaNPoint(LastPoint) || absolute)
             {
                 LastPoint = point;
             }
@@ -409,7 +409,7 @@ namespace A
             }
             Figure.Segments.Add(new LineSegment(target, true));
             // The first drawing command fixes the figure start when no move set it.
-            if (FZX.O(startPoint))
+            if (GeometryHelper.IsNaNPoint(startPoint))
             {
                 startPoint = LastPoint;
             }
@@ -447,7 +447,7 @@ namespace A
                 Figure.StartPoint = LastPoint;
             }
             Figure.Segments.Add(new LineSegment(target, true));
-            if (FZX.O(startPoint))
+            if (GeometryHelper.IsNaNPoint(startPoint))
             {
                 startPoint = LastPoint;
             }
@@ -476,7 +476,7 @@ namespace A
                 Figure.StartPoint = LastPoint;
             }
             Figure.Segments.Add(new QuadraticBezierSegment(controlPoint, target, true));
-            if (FZX.O(startPoint))
+            if (GeometryHelper.IsNaNPoint(startPoint))
             {
                 startPoint = LastPoint;
             }
@@ -496,14 +496,14 @@ namespace A
             target = absolute ? CreatePoint(x, y) : Offset(CreatePoint(x, y), LastPoint);
             // With no earlier control point, the control point is the current point. Otherwise the
             // previous one is mirrored through the current point.
-            control = FZX.O(ControlPoint) ? LastPoint : ReflectControlPoint();
+            control = GeometryHelper.IsNaNPoint(ControlPoint) ? LastPoint : ReflectControlPoint();
             if (Figure == null)
             {
                 Figure = new PathFigure();
                 Figure.StartPoint = LastPoint;
             }
             Figure.Segments.Add(new QuadraticBezierSegment(control, target, true));
-            if (FZX.O(startPoint))
+            if (GeometryHelper.IsNaNPoint(startPoint))
             {
                 startPoint = LastPoint;
             }
@@ -549,7 +549,7 @@ namespace A
                 Figure.StartPoint = LastPoint;
             }
             Figure.Segments.Add(new BezierSegment(controlPoint, secondControl, target, true));
-            if (FZX.O(startPoint))
+            if (GeometryHelper.IsNaNPoint(startPoint))
             {
                 startPoint = LastPoint;
             }
@@ -581,14 +581,14 @@ namespace A
             secondControl = absolute ? CreatePoint(secondX, secondY) : Offset(CreatePoint(secondX, secondY), LastPoint);
             // With no earlier control point, the first control point falls on the current point.
             // Otherwise it is the reflection of the previous second control point.
-            firstControl = FZX.O(ControlPoint) ? LastPoint : ReflectControlPoint();
+            firstControl = GeometryHelper.IsNaNPoint(ControlPoint) ? LastPoint : ReflectControlPoint();
             if (Figure == null)
             {
                 Figure = new PathFigure();
                 Figure.StartPoint = LastPoint;
             }
             Figure.Segments.Add(new BezierSegment(firstControl, secondControl, target, true));
-            if (FZX.O(startPoint))
+            if (GeometryHelper.IsNaNPoint(startPoint))
             {
                 startPoint = LastPoint;
             }
@@ -649,7 +649,7 @@ namespace A
                     Figure.StartPoint = LastPoint;
                 }
                 Figure.Segments.Add(new LineSegment(new Point(endX, endY), true));
-                if (FZX.O(startPoint))
+                if (GeometryHelper.IsNaNPoint(startPoint))
                 {
                     startPoint = LastPoint;
                 }
@@ -664,7 +664,7 @@ namespace A
                     Figure.StartPoint = LastPoint;
                 }
                 Figure.Segments.Add(new LineSegment(new Point(endX, endY), true));
-                if (FZX.O(startPoint))
+                if (GeometryHelper.IsNaNPoint(startPoint))
                 {
                     startPoint = LastPoint;
                 }
@@ -745,7 +745,7 @@ namespace A
                 // both blocks run and it is recorded twice.
                 if (segment == 0)
                 {
-                    if (FZX.O(startPoint))
+                    if (GeometryHelper.IsNaNPoint(startPoint))
                     {
                         startPoint = LastPoint;
                     }

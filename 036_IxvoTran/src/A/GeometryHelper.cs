@@ -5,12 +5,12 @@ using System.Windows.Media.Imaging;
 
 namespace A
 {
-    internal static class FZX
+    internal static class GeometryHelper
     {
         /// <summary>
         /// A point counts as unset when either coordinate is NaN.
         /// </summary>
-        internal static Boolean O(Point point)
+        internal static Boolean IsNaNPoint(Point point)
         {
             if (double.IsNaN(point.X) || double.IsNaN(point.Y))
             {
@@ -23,7 +23,7 @@ namespace A
         /// Gives the length in drawing units and the direction in degrees, measured with y pointing
         /// up. For example, going from (0,0) to (1,-1) gives 45 degrees and length about 1.414.
         /// </summary>
-        internal static void I(Point from, Point to, ref Double angle, ref Double length)
+        internal static void ComputeAngleAndLength(Point from, Point to, ref Double angle, ref Double length)
         {
             // Equal points return zero for both values before any division.
             if (from == to)
@@ -46,7 +46,7 @@ namespace A
             }
         }
         
-        internal static Color V(BitmapSource bitmap, Int32 x, Int32 y)
+        internal static Color GetPixelColor(BitmapSource bitmap, Int32 x, Int32 y)
         {
             Color color;
             // Rounds up to whole bytes. A one-pixel row needs exactly this many bytes, so it also
