@@ -10,7 +10,7 @@ namespace A
 {
     /// <summary>
     /// Turns split path commands into a PathGeometry, keeping the current point, the figure start
-    /// and the last control point between commands. It also fills a descriptor list of RZX entries:
+    /// and the last control point between commands. It also fills a descriptor list of PathDecriptorData entries:
     /// type 1 for on-curve points and type 0 for control points.
     /// </summary>
     internal class IZX
@@ -368,8 +368,8 @@ namespace A
         /// </summary>
         private void ClosePath()
         {
-            descriptor.Add(new RZX(LastPoint, 1));
-            descriptor.Add(new RZX(startPoint, 1));
+            descriptor.Add(new PathDecriptorData(LastPoint, 1));
+            descriptor.Add(new PathDecriptorData(startPoint, 1));
             if (LastPoint != startPoint)
             {
                 Figure.Segments.Add(new LineSegment(startPoint, true));
@@ -413,8 +413,8 @@ namespace A
             {
                 startPoint = LastPoint;
             }
-            descriptor.Add(new RZX(lastPoint, 1));
-            descriptor.Add(new RZX(target, 1));
+            descriptor.Add(new PathDecriptorData(lastPoint, 1));
+            descriptor.Add(new PathDecriptorData(target, 1));
             LastPoint = target;
         }
 
@@ -451,8 +451,8 @@ namespace A
             {
                 startPoint = LastPoint;
             }
-            descriptor.Add(new RZX(LastPoint, 1));
-            descriptor.Add(new RZX(target, 1));
+            descriptor.Add(new PathDecriptorData(LastPoint, 1));
+            descriptor.Add(new PathDecriptorData(target, 1));
             LastPoint = target;
         }
 
@@ -480,9 +480,9 @@ namespace A
             {
                 startPoint = LastPoint;
             }
-            descriptor.Add(new RZX(LastPoint, 1));
-            descriptor.Add(new RZX(ControlPoint, 0));
-            descriptor.Add(new RZX(target, 1));
+            descriptor.Add(new PathDecriptorData(LastPoint, 1));
+            descriptor.Add(new PathDecriptorData(ControlPoint, 0));
+            descriptor.Add(new PathDecriptorData(target, 1));
             LastPoint = target;
         }
 
@@ -507,9 +507,9 @@ namespace A
             {
                 startPoint = LastPoint;
             }
-            descriptor.Add(new RZX(LastPoint, 1));
-            descriptor.Add(new RZX(control, 0));
-            descriptor.Add(new RZX(target, 1));
+            descriptor.Add(new PathDecriptorData(LastPoint, 1));
+            descriptor.Add(new PathDecriptorData(control, 0));
+            descriptor.Add(new PathDecriptorData(target, 1));
             // The control point is saved in turn so that chained smooth quadratics keep
             // reflecting.
             ControlPoint = control;
@@ -553,10 +553,10 @@ namespace A
             {
                 startPoint = LastPoint;
             }
-            descriptor.Add(new RZX(lastPoint, 1));
-            descriptor.Add(new RZX(ControlPoint, 0));
-            descriptor.Add(new RZX(secondControl, 0));
-            descriptor.Add(new RZX(target, 1));
+            descriptor.Add(new PathDecriptorData(lastPoint, 1));
+            descriptor.Add(new PathDecriptorData(ControlPoint, 0));
+            descriptor.Add(new PathDecriptorData(secondControl, 0));
+            descriptor.Add(new PathDecriptorData(target, 1));
             // The second control point is the one a following smooth cubic reflects.
             ControlPoint = secondControl;
             LastPoint = target;
@@ -592,10 +592,10 @@ namespace A
             {
                 startPoint = LastPoint;
             }
-            descriptor.Add(new RZX(lastPoint, 1));
-            descriptor.Add(new RZX(firstControl, 0));
-            descriptor.Add(new RZX(secondControl, 0));
-            descriptor.Add(new RZX(target, 1));
+            descriptor.Add(new PathDecriptorData(lastPoint, 1));
+            descriptor.Add(new PathDecriptorData(firstControl, 0));
+            descriptor.Add(new PathDecriptorData(secondControl, 0));
+            descriptor.Add(new PathDecriptorData(target, 1));
             ControlPoint = secondControl;
             LastPoint = target;
         }
@@ -668,8 +668,8 @@ namespace A
                 {
                     startPoint = LastPoint;
                 }
-                descriptor.Add(new RZX(LastPoint, 1));
-                descriptor.Add(new RZX(new Point(endX, endY), 1));
+                descriptor.Add(new PathDecriptorData(LastPoint, 1));
+                descriptor.Add(new PathDecriptorData(new Point(endX, endY), 1));
                 LastPoint = CreatePoint(endX, endY);
                 return;
             }
@@ -749,17 +749,17 @@ namespace A
                     {
                         startPoint = LastPoint;
                     }
-                    descriptor.Add(new RZX(LastPoint, 1));
-                    descriptor.Add(new RZX(new Point(currentX + firstDx, currentY + firstDy), 0));
-                    descriptor.Add(new RZX(new Point(pointX + secondDx, pointY + secondDy), 0));
-                    descriptor.Add(new RZX(new Point(pointX, pointY), 0));
+                    descriptor.Add(new PathDecriptorData(LastPoint, 1));
+                    descriptor.Add(new PathDecriptorData(new Point(currentX + firstDx, currentY + firstDy), 0));
+                    descriptor.Add(new PathDecriptorData(new Point(pointX + secondDx, pointY + secondDy), 0));
+                    descriptor.Add(new PathDecriptorData(new Point(pointX, pointY), 0));
                 }
                 if (segment == segmentCount - 1)
                 {
-                    descriptor.Add(new RZX(LastPoint, 0));
-                    descriptor.Add(new RZX(new Point(currentX + firstDx, currentY + firstDy), 0));
-                    descriptor.Add(new RZX(new Point(pointX + secondDx, pointY + secondDy), 0));
-                    descriptor.Add(new RZX(new Point(pointX, pointY), 1));
+                    descriptor.Add(new PathDecriptorData(LastPoint, 0));
+                    descriptor.Add(new PathDecriptorData(new Point(currentX + firstDx, currentY + firstDy), 0));
+                    descriptor.Add(new PathDecriptorData(new Point(pointX + secondDx, pointY + secondDy), 0));
+                    descriptor.Add(new PathDecriptorData(new Point(pointX, pointY), 1));
                 }
                 // AddBezier moves LastPoint forward, so the next piece starts where this one
                 // ended.

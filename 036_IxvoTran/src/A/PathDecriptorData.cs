@@ -7,12 +7,12 @@ namespace A
     /// One descriptor entry: a point and its kind byte. The path builder writes 1 for on-curve
     /// points and 0 for control points.
     /// </summary>
-    internal class RZX
+    internal class PathDecriptorData
     {
         private Point point;
         private byte type;
 
-        public RZX(Point point, byte type)
+        public PathDecriptorData(Point point, byte type)
         {
             this.point = point;
             this.type = type;
