@@ -128,7 +128,7 @@ namespace IxvoTran.Mapping
 			// One read-only property per column, named as the column.
 			PropertyDescriptor[] properties = new PropertyDescriptor[database.ColumnCount];
 			for (int i = 0; i < properties.Length; i++)
-				properties[i] = new DUQ(database[i].Name, attributes);
+				properties[i] = new RowFieldDescriptor(database[i].Name, attributes);
 			return new PropertyDescriptorCollection(properties);
 		}
 

@@ -8,12 +8,12 @@ namespace A
     /// <summary>
     /// Describes a read-only data field of a Row.
     /// </summary>
-    internal class DUQ : PropertyDescriptor
+    internal class RowFieldDescriptor : PropertyDescriptor
     {
         /// <summary>
         /// Exposes a Row field by name so data binding can show it as a string column.
         /// </summary>
-        public DUQ(string name, Attribute[] attrs)
+        public RowFieldDescriptor(string name, Attribute[] attrs)
           : base(name, attrs)
         {
         }
