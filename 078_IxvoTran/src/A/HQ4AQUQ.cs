@@ -131,7 +131,7 @@ namespace A {
 		public override ShapeType Type => ShapeType.PointZ;
 	}
 
-	internal class PolygonShape : ZUQ {
+	internal class PolygonShape : PolyLineShape {
 		private bool[] exteriorParts;
 		private List<IList<Point>> holes;
 		private Point labelPoint;

@@ -9,7 +9,7 @@ namespace A
     /// Represents a lineal geometry with 3D coordinates;
     /// can have several parts.
     /// </summary>
-    internal class JUQ : ZUQ
+    internal class JUQ : PolyLineShape
     {
         public double Zmin;
         public double Zmax;

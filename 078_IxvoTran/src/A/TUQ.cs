@@ -9,7 +9,7 @@ namespace A
     /// Represents a lineal geometry with measures;
     /// can have several parts.
     /// </summary>
-    internal class TUQ : ZUQ
+    internal class TUQ : PolyLineShape
     {
         public double Mmin;
         public double Mmax;

@@ -10,7 +10,7 @@ namespace A
     /// <summary>
     /// Represents a lineal geometry; can have several parts.
     /// </summary>
-    internal class ZUQ : Shape
+    internal class PolyLineShape : Shape
     {
         protected List<IList<Point>> linePoints;
         private List<IList<Point>> cachedPoints;
@@ -26,7 +26,7 @@ namespace A
         /// Fields are read in file order: box, part count, point count, part start indices, then
         /// points.
         /// </summary>
-        public ZUQ(int id, BinaryReader reader)
+        public PolyLineShape(int id, BinaryReader reader)
           : base(id)
         {
             Box = new Rect(reader);
