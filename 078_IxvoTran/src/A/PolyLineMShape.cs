@@ -9,7 +9,7 @@ namespace A
     /// Represents a lineal geometry with measures;
     /// can have several parts.
     /// </summary>
-    internal class TUQ : PolyLineShape
+    internal class PolyLineMShape : PolyLineShape
     {
         public double Mmin;
         public double Mmax;
@@ -18,7 +18,7 @@ namespace A
         /// <summary>
         /// The measure block follows the base polyline record: min, max, then NumPoints values.
         /// </summary>
-        public TUQ(int id, BinaryReader reader)
+        public PolyLineMShape(int id, BinaryReader reader)
           : base(id, reader)
         {
             Mmin = reader.ReadDouble();
