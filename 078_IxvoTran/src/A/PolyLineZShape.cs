@@ -9,7 +9,7 @@ namespace A
     /// Represents a lineal geometry with 3D coordinates;
     /// can have several parts.
     /// </summary>
-    internal class JUQ : PolyLineShape
+    internal class PolyLineZShape : PolyLineShape
     {
         public double Zmin;
         public double Zmax;
@@ -22,7 +22,7 @@ namespace A
         /// <summary>
         /// Z values are read before measures; both arrays have NumPoints entries.
         /// </summary>
-        public JUQ(int id, BinaryReader reader)
+        public PolyLineZShape(int id, BinaryReader reader)
           : base(id, reader)
         {
             Zmin = reader.ReadDouble();
