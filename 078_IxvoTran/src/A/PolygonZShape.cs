@@ -8,7 +8,7 @@ namespace A
     /// <summary>
     /// Represents a polygon with Z coordinates and measures.
     /// </summary>
-    internal class CUQ : HUQ
+    internal class PolygonZShape : HUQ
     {
         public double Zmin;
         public double Zmax;
@@ -22,7 +22,7 @@ namespace A
         /// The Z block, then the M block, follow the base record; each array holds NumPoints values
         /// read after its min and max.
         /// </summary>
-        public CUQ(int id, BinaryReader reader)
+        public PolygonZShape(int id, BinaryReader reader)
           : base(id, reader)
         {
             Zmin = reader.ReadDouble();
