@@ -393,14 +393,14 @@ namespace A {
 			MMin = reader.ReadDouble();
 			MMax = reader.ReadDouble();
 			// MValues holds U entries.
-			MValues = BUQ.J(U, reader);
+			MValues = BinaryArrayIO.J(U, reader);
 		}
 
 		public override void SaveTo(BinaryWriter writer) {
 			base.SaveTo(writer);
 			writer.Write(MMin);
 			writer.Write(MMax);
-			BUQ.O(MValues, writer);
+			BinaryArrayIO.O(MValues, writer);
 		}
 
 		public override ShapeType Type => ShapeType.PolygonM;

@@ -58,7 +58,7 @@ namespace A {
 			// bytes, before Points is allocated. Comparing against bytes makes this only a loose
 			// bound.
 			CheckPointCount(NumPoints, reader);
-			Points = BUQ.V(NumPoints, reader);
+			Points = BinaryArrayIO.V(NumPoints, reader);
 		}
 
 		private static void CheckPointCount(int count, BinaryReader reader) {
@@ -76,7 +76,7 @@ namespace A {
 			Box.SaveTo(writer);
 			// NumPoints is written rather than Points.Length, so the two must agree.
 			writer.Write(NumPoints);
-			BUQ.W(Points, writer);
+			BinaryArrayIO.W(Points, writer);
 		}
 
 		protected internal override void

@@ -14,14 +14,14 @@ namespace A {
 			// holds NumPoints entries.
 			MMin = reader.ReadDouble();
 			MMax = reader.ReadDouble();
-			MValues = BUQ.J(NumPoints, reader);
+			MValues = BinaryArrayIO.J(NumPoints, reader);
 		}
 
 		public override void SaveTo(BinaryWriter writer) {
 			base.SaveTo(writer);
 			writer.Write(MMin);
 			writer.Write(MMax);
-			BUQ.O(MValues, writer);
+			BinaryArrayIO.O(MValues, writer);
 		}
 
 		public override ShapeType Type => ShapeType.MultiPointM;
@@ -42,20 +42,20 @@ namespace A {
 			// together.
 			ZMin = reader.ReadDouble();
 			ZMax = reader.ReadDouble();
-			ZValues = BUQ.J(NumPoints, reader);
+			ZValues = BinaryArrayIO.J(NumPoints, reader);
 			MMin = reader.ReadDouble();
 			MMax = reader.ReadDouble();
-			MValues = BUQ.J(NumPoints, reader);
+			MValues = BinaryArrayIO.J(NumPoints, reader);
 		}
 
 		public override void SaveTo(BinaryWriter writer) {
 			base.SaveTo(writer);
 			writer.Write(ZMin);
 			writer.Write(ZMax);
-			BUQ.O(ZValues, writer);
+			BinaryArrayIO.O(ZValues, writer);
 			writer.Write(MMin);
 			writer.Write(MMax);
-			BUQ.O(MValues, writer);
+			BinaryArrayIO.O(MValues, writer);
 		}
 
 		public override ShapeType Type => ShapeType.MultiPointZ;

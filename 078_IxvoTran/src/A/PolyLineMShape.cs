@@ -23,7 +23,7 @@ namespace A
         {
             Mmin = reader.ReadDouble();
             Mmax = reader.ReadDouble();
-            M = BUQ.ReadDoubles(NumPoints, reader);
+            M = BinaryArrayIO.ReadDoubles(NumPoints, reader);
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace A
 
             writer.Write(Mmin);
             writer.Write(Mmax);
-            BUQ.WriteDoubles(M, writer);
+            BinaryArrayIO.WriteDoubles(M, writer);
         }
 
         public override ShapeType Type

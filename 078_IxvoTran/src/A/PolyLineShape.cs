@@ -34,8 +34,8 @@ namespace A
             NumParts = reader.ReadInt32();
             NumPoints = reader.ReadInt32();
 
-            Parts = BUQ.ReadInts(NumParts, reader);
-            Points = BUQ.ReadPoints(NumPoints, reader);
+            Parts = BinaryArrayIO.ReadInts(NumParts, reader);
+            Points = BinaryArrayIO.ReadPoints(NumPoints, reader);
 
             // Part starts must be non-decreasing and within NumPoints, so each part slice in
             // ExtractVertices has a non-negative length; for example parts {0, 3} with 5 points
@@ -59,8 +59,8 @@ namespace A
             writer.Write(NumParts);
             writer.Write(NumPoints);
 
-            BUQ.WriteInts(Parts, writer);
-            BUQ.WritePoints(Points, writer);
+            BinaryArrayIO.WriteInts(Parts, writer);
+            BinaryArrayIO.WritePoints(Points, writer);
         }
 
         protected internal override void Draw(ICanvas canvas)

@@ -27,11 +27,11 @@ namespace A
         {
             Zmin = reader.ReadDouble();
             Zmax = reader.ReadDouble();
-            Z = BUQ.ReadDoubles(NumPoints, reader);
+            Z = BinaryArrayIO.ReadDoubles(NumPoints, reader);
 
             Mmin = reader.ReadDouble();
             Mmax = reader.ReadDouble();
-            M = BUQ.ReadDoubles(NumPoints, reader);
+            M = BinaryArrayIO.ReadDoubles(NumPoints, reader);
         }
 
         /// <summary>
@@ -43,11 +43,11 @@ namespace A
 
             writer.Write(Zmin);
             writer.Write(Zmax);
-            BUQ.WriteDoubles(Z, writer);
+            BinaryArrayIO.WriteDoubles(Z, writer);
 
             writer.Write(Mmin);
             writer.Write(Mmax);
-            BUQ.WriteDoubles(M, writer);
+            BinaryArrayIO.WriteDoubles(M, writer);
         }
 
         public override ShapeType Type

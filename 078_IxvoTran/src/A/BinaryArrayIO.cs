@@ -7,7 +7,7 @@ namespace A
     /// <summary>
     /// Reads and writes arrays of fixed-size values in shape records.
     /// </summary>
-    internal class BUQ
+    internal class BinaryArrayIO
     {
         public static Point[] ReadPoints(int count, BinaryReader reader)
         {
