@@ -2,17 +2,17 @@ using System.ComponentModel;
 
 namespace A
 {
-    internal class QMY : PropertyChangedEventArgs
+    internal class GaugePropertyChangedEventArgs : PropertyChangedEventArgs
     {
         /// <summary>
         /// Asks for a redraw by default.
         /// </summary>
-        public QMY(string propertyName)
+        public GaugePropertyChangedEventArgs(string propertyName)
             : this(propertyName, true)
         {
         }
 
-        public QMY(string propertyName, bool requiresUpdate)
+        public GaugePropertyChangedEventArgs(string propertyName, bool requiresUpdate)
             : base(propertyName)
         {
             this.requiresUpdate = requiresUpdate;
