@@ -41,7 +41,7 @@ namespace A
 		//
 		// Summary:
 		//     Converts the text spans into flattened outline paths.
-		internal void K(IGraphics g, SvgElement element)
+		internal void PreDrawText(IGraphics g, SvgElement element)
 		{
 			SvgText svgText = element as SvgText;
 			// Each SvgText is converted once per instance, so a repeated call or a nested text
@@ -235,7 +235,7 @@ namespace A
 				if (spanElement is SvgText)
 				{
 					// Nested texts share and advance the same running state.
-					this.K(g, (SvgElement)spanElement);
+					this.PreDrawText(g, (SvgElement)spanElement);
 				}
 			}
 		}
@@ -243,9 +243,9 @@ namespace A
 		//
 		// Summary:
 		//     Draws the element text.
-		internal void YE(IGraphics g, SvgElement element)
+		internal void DrawText(IGraphics g, SvgElement element)
 		{
-			// Draws only what K stored on the spans; each outline is stroked, then filled.
+			// Draws only what PreDrawText stored on the spans; each outline is stroked, then filled.
 			SvgText svgText = element as SvgText;
 			foreach (object spanElement in svgText.SpanElements)
 			{
@@ -290,7 +290,7 @@ namespace A
 				}
 				if (spanElement is SvgText)
 				{
-					this.YE(g, (SvgElement)spanElement);
+					this.DrawText(g, (SvgElement)spanElement);
 				}
 			}
 		}

@@ -36,7 +36,7 @@ namespace IxvoTran.Svg
         {
 			if (element is SvgText)
 			{
-				this.textPainter.YE(graphics, element);
+				this.textPainter.DrawText(graphics, element);
 				return;
 			}
 
