@@ -89,8 +89,8 @@ namespace A
 			{
 				if (spanElement is PositionedText)
 				{
-					PositionedText dVM = (PositionedText)spanElement;
-					string text = dVM.Text;
+					PositionedText positionedText = (PositionedText)spanElement;
+					string text = positionedText.Text;
 					SizeF sizeF = g.MeasureString(text, svgText.Font);
 					StringFormat stringFormat = new StringFormat(StringFormat.GenericDefault);
 					CharacterRange[] ranges = new CharacterRange[1]
@@ -108,9 +108,9 @@ namespace A
 						textSize = new SizeF(regions[0].Width + regions[0].X, regions[0].Height + regions[0].Y);
 					}
 					// Size, Indent and Position already set on the span are kept, not overwritten.
-					if (!dVM.SizeIsSet)
+					if (!positionedText.SizeIsSet)
 					{
-						dVM.Size = textSize;
+						positionedText.Size = textSize;
 					}
 					GraphicsPath graphicsPath = new GraphicsPath();
 					float indent = 0f;
@@ -126,9 +126,9 @@ namespace A
 					// The first character's region X is the gap GDI+ leaves before the first
 					// glyph.
 					indent = regions[0].X;
-					if (!dVM.IndentIsSet)
+					if (!positionedText.IndentIsSet)
 					{
-						dVM.Indent = indent;
+						positionedText.Indent = indent;
 					}
 					PointF point = this.currentPosition;
 					SvgText svgText2 = SvgHelper.NE(svgText);
@@ -164,14 +164,14 @@ namespace A
 						}
 						// The returned point is where this span ended on the path; the next span
 						// resumes from it.
-						this.lastPathPoint = SvgHelper.ZE(g, text, dVM, svgText.Font, svgText.Pen, svgText.Brush, svgText.Rotate, svgText.Path, this.lastPathPoint, this.offsetX, this.offsetY - this.lineHeight);
+						this.lastPathPoint = SvgHelper.ZE(g, text, positionedText, svgText.Font, svgText.Pen, svgText.Brush, svgText.Rotate, svgText.Path, this.lastPathPoint, this.offsetX, this.offsetY - this.lineHeight);
 						graphicsPath.Dispose();
 					}
 					else
 					{
-						if (!dVM.PositionIsSet)
+						if (!positionedText.PositionIsSet)
 						{
-							dVM.Position = new PointF(point.X, point.Y);
+							positionedText.Position = new PointF(point.X, point.Y);
 						}
 						SvgTextDecoration svgTextDecoration = null;
 						PointF bottomLineOrigin = PointF.Empty;
@@ -179,13 +179,13 @@ namespace A
 						if (svgText.Decoration != null)
 						{
 							svgTextDecoration = svgText.Decoration;
-							PointF position = dVM.Position;
+							PointF position = positionedText.Position;
 							// Bars start at the span's indented position: underline at Y + font
 							// size, strike line at Y + half of it. E.g. Y 10, size 12, offset 0
 							// give 22 and 16.
-							bottomLineOrigin = new PointF(position.X + this.offsetX + dVM.Indent, dVM.Position.Y + svgText.Font.Size + this.offsetY);
-							position = dVM.Position;
-							middleLineOrigin = new PointF(position.X + this.offsetX + dVM.Indent, dVM.Position.Y + svgText.Font.Size / 2f + this.offsetY);
+							bottomLineOrigin = new PointF(position.X + this.offsetX + positionedText.Indent, positionedText.Position.Y + svgText.Font.Size + this.offsetY);
+							position = positionedText.Position;
+							middleLineOrigin = new PointF(position.X + this.offsetX + positionedText.Indent, positionedText.Position.Y + svgText.Font.Size / 2f + this.offsetY);
 						}
 						if (svgTextDecoration != null && svgTextDecoration.TextDecoration == YQM.U(3298))
 						{
@@ -193,40 +193,40 @@ namespace A
 							// Bar thickness is 5% of the font size (size 20 gives 1). This bar
 							// spans the stored Size, which may be preset; the front bar uses the
 							// measured width.
-							graphicsPath2.AddRectangle(new RectangleF(bottomLineOrigin, new SizeF(dVM.Size.Width + dVM.Indent, svgText.Font.Size * 0.05f)));
-							dVM.DecorBack = (GraphicsPath)graphicsPath2.Clone();
+							graphicsPath2.AddRectangle(new RectangleF(bottomLineOrigin, new SizeF(positionedText.Size.Width + positionedText.Indent, svgText.Font.Size * 0.05f)));
+							positionedText.DecorBack = (GraphicsPath)graphicsPath2.Clone();
 							graphicsPath2.Dispose();
 						}
-						graphicsPath.AddString(text, svgText.FontFamily, (int)svgText.FontStyleGDI, svgText.Font.Size, new PointF(dVM.Position.X + this.offsetX, dVM.Position.Y + this.offsetY), stringFormat);
+						graphicsPath.AddString(text, svgText.FontFamily, (int)svgText.FontStyleGDI, svgText.Font.Size, new PointF(positionedText.Position.X + this.offsetX, positionedText.Position.Y + this.offsetY), stringFormat);
 						// The element transform comes first, then the rotate about the span's
 						// position lowered by the font size, without the offsets.
 						graphicsPath.Transform(this.transform);
 						Matrix matrix2 = new Matrix();
-						matrix2.RotateAt(svgText.Rotate, new PointF(dVM.Position.X, dVM.Position.Y + svgText.Font.Size));
+						matrix2.RotateAt(svgText.Rotate, new PointF(positionedText.Position.X, positionedText.Position.Y + svgText.Font.Size));
 						graphicsPath.Transform(matrix2);
 						matrix2.Dispose();
 						// Flattened so bounds and stored outlines are built from line segments.
 						graphicsPath.Flatten();
 						RectangleF bounds = graphicsPath.GetBounds();
 						// Bounds union with any earlier result on the same span.
-						if (dVM.Bounds.IsEmpty)
+						if (positionedText.Bounds.IsEmpty)
 						{
-							dVM.Bounds = bounds;
+							positionedText.Bounds = bounds;
 						}
 						else
 						{
-							dVM.Bounds = RectangleF.Union(dVM.Bounds, bounds);
+							positionedText.Bounds = RectangleF.Union(positionedText.Bounds, bounds);
 						}
 						// A clone is stored because the working path is disposed next.
-						dVM.Paths.Add(graphicsPath.Clone());
+						positionedText.Paths.Add(graphicsPath.Clone());
 						graphicsPath.Dispose();
 						// The next span starts after this one's measured, untransformed width.
 						this.currentPosition = new PointF(point.X + textSize.Width, point.Y);
 						if (svgTextDecoration != null && svgTextDecoration.TextDecoration == YQM.U(5655))
 						{
 							GraphicsPath graphicsPath3 = new GraphicsPath();
-							graphicsPath3.AddRectangle(new RectangleF(middleLineOrigin, new SizeF(textSize.Width + dVM.Indent, svgText.Font.Size * 0.05f)));
-							dVM.DecorFront = (GraphicsPath)graphicsPath3.Clone();
+							graphicsPath3.AddRectangle(new RectangleF(middleLineOrigin, new SizeF(textSize.Width + positionedText.Indent, svgText.Font.Size * 0.05f)));
+							positionedText.DecorFront = (GraphicsPath)graphicsPath3.Clone();
 							graphicsPath3.Dispose();
 						}
 					}
@@ -251,10 +251,10 @@ namespace A
 			{
 				if (spanElement is PositionedText)
 				{
-					PositionedText dVM = (PositionedText)spanElement;
+					PositionedText positionedText = (PositionedText)spanElement;
 					if (svgText.Path != null)
 					{
-						foreach (GraphicsPath graphicsPath in dVM.Paths)
+						foreach (GraphicsPath graphicsPath in positionedText.Paths)
 						{
 							// Paths with no points, e.g. from whitespace, are skipped.
 							if (graphicsPath.PathData.Points.Length > 0)
@@ -268,12 +268,12 @@ namespace A
 					{
 						// The back bar is drawn before the glyphs and the front bar after them, so
 						// strike lines sit on top.
-						if (svgText.Decoration != null && dVM.DecorBack != null)
+						if (svgText.Decoration != null && positionedText.DecorBack != null)
 						{
-							g.DrawPath(svgText.Decoration.Pen, dVM.DecorBack);
-							g.FillPath(svgText.Decoration.Brush, dVM.DecorBack);
+							g.DrawPath(svgText.Decoration.Pen, positionedText.DecorBack);
+							g.FillPath(svgText.Decoration.Brush, positionedText.DecorBack);
 						}
-						foreach (GraphicsPath graphicsPath2 in dVM.Paths)
+						foreach (GraphicsPath graphicsPath2 in positionedText.Paths)
 						{
 							if (graphicsPath2.PathData.Points.Length > 0)
 							{
@@ -281,10 +281,10 @@ namespace A
 								g.FillPath(svgText.Brush, graphicsPath2);
 							}
 						}
-						if (svgText.Decoration != null && dVM.DecorFront != null)
+						if (svgText.Decoration != null && positionedText.DecorFront != null)
 						{
-							g.DrawPath(svgText.Decoration.Pen, dVM.DecorFront);
-							g.FillPath(svgText.Decoration.Brush, dVM.DecorFront);
+							g.DrawPath(svgText.Decoration.Pen, positionedText.DecorFront);
+							g.FillPath(svgText.Decoration.Brush, positionedText.DecorFront);
 						}
 					}
 				}
