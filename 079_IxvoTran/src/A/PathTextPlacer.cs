@@ -52,7 +52,7 @@ namespace A
 		//
 		// Summary:
 		//     Flattens the path for text.
-		public void QE(IGraphics g, string text, PositionedText span, Font font, Pen pen, Brush brush, float angle, GraphicsPath path, PointF lastPoint, float indent, float dy)
+		public void LayoutText(IGraphics g, string text, PositionedText span, Font font, Pen pen, Brush brush, float angle, GraphicsPath path, PointF lastPoint, float indent, float dy)
 		{
 			this.span = span;
 			this.text = text;
@@ -87,14 +87,14 @@ namespace A
 				// figure start adds only its first point. The next copy overwrites the rest.
 				if (graphicsPath.PathTypes[i + 1] == 0 || (graphicsPath.PathTypes[i] & 0x80) == 128)
 				{
-					segment = ZE(graphicsPath.PathPoints[i], figureStart, 1);
+					segment = GetLinePoints(graphicsPath.PathPoints[i], figureStart, 1);
 					Array.ConstrainedCopy(segment, 0, points, count, segment.Length);
 					count++;
 					figureStart = graphicsPath.PathPoints[i + 1];
 				}
 				else
 				{
-					segment = ZE(graphicsPath.PathPoints[i], graphicsPath.PathPoints[i + 1], 1);
+					segment = GetLinePoints(graphicsPath.PathPoints[i], graphicsPath.PathPoints[i + 1], 1);
 					Array.ConstrainedCopy(segment, 0, points, count, segment.Length);
 					// Advancing by Length - 1 lets the next segment overwrite the end point that
 					// both segments share.
@@ -307,7 +307,7 @@ namespace A
 		//
 		// Summary:
 		//     Calculates the points of a line with the Bresenham algorithm.
-		public PointF[] ZE(PointF start, PointF end, int interval)
+		public PointF[] GetLinePoints(PointF start, PointF end, int interval)
 		{
 			// Integer Bresenham walk: endpoints are truncated and one point is recorded for each
 			// step along the longer axis, both ends included. (0,0) to (3,1) yields (0,0), (1,0),
