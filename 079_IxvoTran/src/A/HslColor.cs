@@ -25,7 +25,7 @@ namespace A
         /// black, and zero saturation gives gray.
         /// </summary>
         [SpecialName]
-        public static Color J(HslColor color)
+        public static Color ToColor(HslColor color)
         {
             double red = 0.0;
             double green = 0.0;
