@@ -14,7 +14,7 @@ namespace A
         protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
         {
             base.OnItemsChanged(e);
-            parentWindow.BQ();
+            parentWindow.UpdateHeaderVisibility();
         }
         
         public FloatWindow ParentWindow

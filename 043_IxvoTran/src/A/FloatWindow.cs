@@ -16,7 +16,7 @@ namespace A
 	internal class FloatWindow : Window
 	{
         /// <summary>
-        /// Starts Collapsed; BQ switches it from the container's layout.
+        /// Starts Collapsed; UpdateHeaderVisibility switches it from the container's layout.
         /// </summary>
         public static readonly DependencyProperty HeaderVisibilityProperty = DependencyProperty.Register(KLV.K(5474), typeof(Visibility), typeof(FloatWindow), new PropertyMetadata(Visibility.Collapsed, null, null));
         /// <summary>
@@ -63,7 +63,7 @@ namespace A
 		{
 			if (DockControl.CQ)
 				return;
-			BQ();
+			UpdateHeaderVisibility();
 		}
         protected override void OnClosed(EventArgs e)
         {
@@ -231,7 +231,7 @@ namespace A
 		/// Saves each generated container's arranged size as its DockSize. Items without a
 		/// DockElement container are skipped.
 		/// </summary>
-		internal void TQ()
+		internal void UpdateItemSizes()
 		{
 			foreach (object current in FloatContainer.Items)
 			{
@@ -357,10 +357,10 @@ namespace A
             if (AnimationInProgress)
                 return;
 
-            DQ();
+            CloseWindow();
         }
 
-        internal void DQ()
+        internal void CloseWindow()
         {
             VLV.KQ(this);
         }
@@ -378,7 +378,7 @@ namespace A
         /// <summary>
         /// The header shows only when FQ returns more than 1 for either orientation.
         /// </summary>
-        internal void BQ()
+        internal void UpdateHeaderVisibility()
         {
             if (Math.Max(FloatContainer.FQ(System.Windows.Controls.Orientation.Horizontal), FloatContainer.FQ(System.Windows.Controls.Orientation.Vertical)) > 1)
             {
@@ -395,7 +395,7 @@ namespace A
 		/// <summary>
 		/// Raises the event with this window as sender; with no subscribers nothing happens.
 		/// </summary>
-		internal void WQ(System.EventArgs e)
+		internal void RaiseWindowClosed(System.EventArgs e)
 		{
 			if (WindowClosed != null)
 			{
@@ -403,7 +403,7 @@ namespace A
 			}
 		}
 
-		internal void MQ(System.EventArgs e)
+		internal void RaiseWindowShow(System.EventArgs e)
 		{
 			if (WindowShow != null)
 			{
