@@ -184,9 +184,9 @@ namespace IxvoTran.Svg
             matrix = null;
 
             RectangleF bounds2 = path.GetBounds();
-            // The ellipse is scaled about its own center by a factor from ZVM.W so it can cover
+            // The ellipse is scaled about its own center by a factor from GeometryHelper.ComputeFitScale so it can cover
             // the element bounds; CreateSpreadBlend then remaps the stops to the larger radius.
-            float scale = ZVM.W(path, bounds);
+            float scale = GeometryHelper.ComputeFitScale(path, bounds);
             matrix = new Matrix();
             // Translating by (-w/2 - x) * (s - 1) before the scale keeps the center fixed. For x =
             // 0, w = 10, s = 2 the shift is -5, and the center at 5 maps to 2 * 5 - 5 = 5.
@@ -268,7 +268,7 @@ namespace IxvoTran.Svg
             matrix2 = null;
 
             RectangleF bounds2 = path.GetBounds();
-            float scale = ZVM.W(path, bounds);
+            float scale = GeometryHelper.ComputeFitScale(path, bounds);
             matrix = new Matrix();
             matrix.Translate((((-bounds2.Width / 2f) - bounds2.X) * (scale - 1f)), (((-bounds2.Height / 2f) - bounds2.Y) * (scale - 1f)));
             matrix.Scale(scale, scale);
@@ -336,8 +336,8 @@ namespace IxvoTran.Svg
             PointF scaledEdge = new PointF(scaledX + scaledWidth / 2f, scaledY + scaledHeight);
             PointF[] originalPoints = { center, edge }, newPoints = { scaledCenter, scaledEdge };
 
-            float newRadius = (float)ZVM.J(newPoints[0], newPoints[1]);
-            float radius = (float)ZVM.J(originalPoints[0], originalPoints[1]);
+            float newRadius = (float)GeometryHelper.Distance(newPoints[0], newPoints[1]);
+            float radius = (float)GeometryHelper.Distance(originalPoints[0], originalPoints[1]);
             // Ratio of the widened ellipse radius to the gradient's own radius. Repeat and reflect
             // use it to decide how many copies of the stops are laid out before GDI+ clamps at the
             // edge.
@@ -352,7 +352,7 @@ namespace IxvoTran.Svg
                     for (int k = 0; k < positions.Length; k++)
                     {
                         PointF point = new PointF(line[0].X, line[0].Y + ((height / 2f) * positions[k]));
-                        double distance = ZVM.J(newPoints[0], point);
+                        double distance = GeometryHelper.Distance(newPoints[0], point);
                         double offset = distance / ((double)newRadius);
                         // Offsets are relative to the widened radius, so only stops inside the
                         // ellipse are kept; a SortedList key collision keeps the first color for a
@@ -429,13 +429,13 @@ namespace IxvoTran.Svg
                     // The points are built from a new, zeroed array, so this is the vertical gap
                     // between the first two stops measured from the origin: (height / 2) *
                     // (stops[1] - stops[0]).
-                    float stopDistance = (float)ZVM.J(new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[0])), new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[1])));
+                    float stopDistance = (float)GeometryHelper.Distance(new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[0])), new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[1])));
                     line[0] = new PointF(originalPoints[0].X, originalPoints[0].Y + ((radius * step) + ((step * stopDistance) * stops[1])));
                     step++;
                     for (int s = 0; s < stops.Length; s++)
                     {
                         PointF point = new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[s]));
-                        double distance = ZVM.J(newPoints[0], point);
+                        double distance = GeometryHelper.Distance(newPoints[0], point);
                         double offset = Math.Round(distance / ((double)newRadius), 4);
                         if ((offset >= 0.0) && (offset <= 1.0))
                         {
@@ -464,7 +464,7 @@ namespace IxvoTran.Svg
                 for (int i = 0; i < positions.Length; i++)
                 {
                     PointF point = new PointF(originalPoints[0].X, originalPoints[0].Y + ((height / 2f) * positions[i]));
-                    double distance = ZVM.J(newPoints[0], point);
+                    double distance = GeometryHelper.Distance(newPoints[0], point);
                     double offset = distance / ((double)newRadius);
                     if ((offset >= 0.0) && (offset <= 1.0))
                     {
@@ -594,10 +594,10 @@ namespace IxvoTran.Svg
 				float length = 0.0f;
 				// With pad, the angle is rounded to whole degrees and the end point rebuilt from
 				// it, so near-axis vectors become exact before the intersections are found.
-				ZVM.K(new PointF(x1, y1), new PointF(x2, y2), ref angle, ref length);
+				GeometryHelper.ToPolar(new PointF(x1, y1), new PointF(x2, y2), ref angle, ref length);
 				angle = (float)Math.Round(angle);
 				PointF end = PointF.Empty;
-				ZVM.YE(new PointF(x1, y1), angle, length, ref end);
+				GeometryHelper.FromPolar(new PointF(x1, y1), angle, length, ref end);
 				x2 = end.X;
 				y2 = end.Y;
 
@@ -624,7 +624,7 @@ namespace IxvoTran.Svg
 				PointF[] intersections = new PointF[corners.Length];
 				for (int i = 0; i < intersections.Length; i++)
 				{
-					intersections[i] = ZVM.EE(corners[i], corners[(i + 1) % corners.Length], origin, destination);
+					intersections[i] = GeometryHelper.LineIntersection(corners[i], corners[(i + 1) % corners.Length], origin, destination);
 				}
 				List<PointF> list = new List<PointF>(intersections);
 				if (intersections[0].X == intersections[1].X)
@@ -668,9 +668,9 @@ namespace IxvoTran.Svg
 						first = f;
 					}
 				}
-				float startOffset = (float)ZVM.J(first, origin);
-				float lineLength = (float)ZVM.J(origin, destination);
-				float endOffset = (float)ZVM.J(destination, second);
+				float startOffset = (float)GeometryHelper.Distance(first, origin);
+				float lineLength = (float)GeometryHelper.Distance(origin, destination);
+				float endOffset = (float)GeometryHelper.Distance(destination, second);
 				float totalLength = (startOffset + lineLength) + endOffset;
 
 				//new Colorblend
@@ -753,10 +753,10 @@ namespace IxvoTran.Svg
 
 				float angle = 0.0f;
 				float length = 0.0f;
-				ZVM.K(new PointF(x1, y1), new PointF(x2, y2), ref angle, ref length);
+				GeometryHelper.ToPolar(new PointF(x1, y1), new PointF(x2, y2), ref angle, ref length);
 				angle = (float)Math.Round(angle);
 				PointF end = PointF.Empty;
-				ZVM.YE(new PointF(x1, y1), angle, length, ref end);
+				GeometryHelper.FromPolar(new PointF(x1, y1), angle, length, ref end);
 				x2 = end.X;
 				y2 = end.Y;
 
@@ -782,7 +782,7 @@ namespace IxvoTran.Svg
 				PointF[] intersections = new PointF[corners.Length];
 				for (int i = 0; i < intersections.Length; i++)
 				{
-					intersections[i] = ZVM.EE(corners[i], corners[(i + 1) % corners.Length], origin, destination);
+					intersections[i] = GeometryHelper.LineIntersection(corners[i], corners[(i + 1) % corners.Length], origin, destination);
 				}
 				List<PointF> list = new List<PointF>(intersections);
 				if (intersections[0].X == intersections[1].X)
@@ -821,9 +821,9 @@ namespace IxvoTran.Svg
 						first = f;
 					}
 				}
-				float startOffset = (float)ZVM.J(first, origin);
-				float lineLength = (float)ZVM.J(origin, destination);
-				float endOffset = (float)ZVM.J(destination, second);
+				float startOffset = (float)GeometryHelper.Distance(first, origin);
+				float lineLength = (float)GeometryHelper.Distance(origin, destination);
+				float endOffset = (float)GeometryHelper.Distance(destination, second);
 				float totalLength = (startOffset + lineLength) + endOffset;
 
 				//new Colorblend

@@ -3,22 +3,22 @@ using System.Collections;
 
 namespace A
 {
-    internal class ZVM
+    internal class GeometryHelper
     {
-        public ZVM()
+        public GeometryHelper()
         {
         }
 
         /// <summary>
         /// Converts degrees to radians. For example, 180 gives about 3.14159.
         /// </summary>
-        public static double V(double degrees)
+        public static double DegreesToRadians(double degrees)
         {
             double result = 0.017453292519943295 * degrees;
             return result;
         }
 
-        public void U(System.Drawing.Drawing2D.GraphicsPath path, System.Drawing.PointF start, System.Drawing.PointF end, System.Drawing.PointF radius, float rotation, int largeArc, int sweep)
+        public void AppendArc(System.Drawing.Drawing2D.GraphicsPath path, System.Drawing.PointF start, System.Drawing.PointF end, System.Drawing.PointF radius, float rotation, int largeArc, int sweep)
         {
             float x1 = start.X;
             float y1 = start.Y;
@@ -109,7 +109,7 @@ namespace A
         /// <summary>
         /// Euclidean distance between two points, computed in double.
         /// </summary>
-        public static double J(System.Drawing.PointF first, System.Drawing.PointF second)
+        public static double Distance(System.Drawing.PointF first, System.Drawing.PointF second)
         {
             double dx = (double)(second.X - first.X);
             double dy = (double)(second.Y - first.Y);
@@ -120,7 +120,7 @@ namespace A
         /// Direction from one point to another, in degrees, using screen orientation (y grows
         /// downward). Atan2 gives a range of -180 to 180.
         /// </summary>
-        internal static float O(System.Drawing.PointF from, System.Drawing.PointF to)
+        internal static float AngleBetween(System.Drawing.PointF from, System.Drawing.PointF to)
         {
             double x = (double)(to.X - from.X);
             double y = (double)(to.Y - from.Y);
@@ -132,7 +132,7 @@ namespace A
         /// Returns a scale factor relating the path bounds to how far the rectangle's farthest
         /// corner sits from the path centre, plus a fixed 2.
         /// </summary>
-        public static float W(System.Drawing.Drawing2D.GraphicsPath path, System.Drawing.RectangleF rect)
+        public static float ComputeFitScale(System.Drawing.Drawing2D.GraphicsPath path, System.Drawing.RectangleF rect)
         {
             System.Drawing.RectangleF bounds = path.GetBounds();
             System.Drawing.PointF center = new System.Drawing.PointF(bounds.X + bounds.Width / 2f, bounds.Y + bounds.Height / 2f);
@@ -142,10 +142,10 @@ namespace A
             System.Drawing.PointF topRight = new System.Drawing.PointF(rect.Right, rect.Top);
             System.Drawing.PointF bottomLeft = new System.Drawing.PointF(rect.Left, rect.Bottom);
             System.Drawing.PointF bottomRight = new System.Drawing.PointF(rect.Right, rect.Bottom);
-            double distTopLeft = J(topLeft, center);
-            double distTopRight = J(topRight, center);
-            double distBottomLeft = J(bottomLeft, center);
-            double distBottomRight = J(bottomRight, center);
+            double distTopLeft = Distance(topLeft, center);
+            double distTopRight = Distance(topRight, center);
+            double distBottomLeft = Distance(bottomLeft, center);
+            double distBottomRight = Distance(bottomRight, center);
             // SortedList is keyed by distance, so a corner at an equal distance replaces the
             // earlier one. The farthest corner is taken from the last index.
             SortedList sortedList = new SortedList();
@@ -157,9 +157,9 @@ namespace A
             System.Drawing.PointF intersection = System.Drawing.PointF.Empty;
             // The point where the line from the centre to that corner crosses the ellipse
             // inscribed in the bounds. The ratio of the two distances scales the size.
-            ME(bounds, center, farthest, ref intersection);
-            float farDistance = (float)J(center, farthest);
-            float nearDistance = (float)J(center, intersection);
+            IntersectEllipseLine(bounds, center, farthest, ref intersection);
+            float farDistance = (float)Distance(center, farthest);
+            float nearDistance = (float)Distance(center, intersection);
             float scaledWidth = width * (farDistance / nearDistance);
             float scaledHeight = height * (farDistance / nearDistance);
             System.Drawing.RectangleF rectangleF = new System.Drawing.RectangleF(new System.Drawing.PointF(center.X - scaledWidth / 2f, center.Y - scaledHeight / 2f), new System.Drawing.SizeF(scaledWidth, scaledHeight));
@@ -170,7 +170,7 @@ namespace A
         /// Polar form of a segment. The angle is counter-clockwise with y up, because dy is
         /// negated. A zero-length segment yields angle 0 and length 0, not NaN.
         /// </summary>
-        public static void K(System.Drawing.PointF from, System.Drawing.PointF to, ref float angle, ref float length)
+        public static void ToPolar(System.Drawing.PointF from, System.Drawing.PointF to, ref float angle, ref float length)
         {
             if (from == to)
             {
@@ -191,10 +191,10 @@ namespace A
         }
 
         /// <summary>
-        /// Inverse of K: moves from the origin by the given distance at an angle that is
+        /// Inverse of ToPolar: moves from the origin by the given distance at an angle that is
         /// counter-clockwise with y up, which is why Sin is subtracted.
         /// </summary>
-        public static void YE(System.Drawing.PointF origin, float angle, float distance, ref System.Drawing.PointF result)
+        public static void FromPolar(System.Drawing.PointF origin, float angle, float distance, ref System.Drawing.PointF result)
         {
             if (Math.Abs(distance) < float.Epsilon)
             {
@@ -210,7 +210,7 @@ namespace A
         /// coordinates means there is no single intersection, either because both lines are
         /// vertical or because they are parallel.
         /// </summary>
-        public static System.Drawing.PointF EE(System.Drawing.PointF a1, System.Drawing.PointF a2, System.Drawing.PointF b1, System.Drawing.PointF b2)
+        public static System.Drawing.PointF LineIntersection(System.Drawing.PointF a1, System.Drawing.PointF a2, System.Drawing.PointF b1, System.Drawing.PointF b2)
         {
             System.Drawing.PointF result = new System.Drawing.PointF(-3.40282347E+38f, -3.40282347E+38f);
             if (a1.X == a2.X && b1.X == b2.X)
@@ -250,7 +250,7 @@ namespace A
         /// Intersects the segment lineStart-lineEnd with the ellipse inscribed in the rectangle.
         /// The first root lying within the segment's bounding box wins.
         /// </summary>
-        public static void ME(System.Drawing.RectangleF ellipse, System.Drawing.PointF lineStart, System.Drawing.PointF lineEnd, ref System.Drawing.PointF result)
+        public static void IntersectEllipseLine(System.Drawing.RectangleF ellipse, System.Drawing.PointF lineStart, System.Drawing.PointF lineEnd, ref System.Drawing.PointF result)
         {
             System.Drawing.RectangleF rectangleF = System.Drawing.RectangleF.FromLTRB(Math.Min(lineStart.X, lineEnd.X), Math.Min(lineStart.Y, lineEnd.Y), Math.Max(lineStart.X, lineEnd.X), Math.Max(lineStart.Y, lineEnd.Y));
             float x = lineStart.X;
@@ -317,7 +317,7 @@ namespace A
         /// end position expects the point list already reversed, so that index 0 is the last
         /// vertex.
         /// </summary>
-        internal static void TE(IxvoTran.Drawing.IGraphics graphics, IxvoTran.Svg.SvgElement element, IxvoTran.Svg.SvgMarker marker, ArrayList points, string position)
+        internal static void PlaceMarkers(IxvoTran.Drawing.IGraphics graphics, IxvoTran.Svg.SvgElement element, IxvoTran.Svg.SvgMarker marker, ArrayList points, string position)
         {
             if (points.Count == 0)
             {
@@ -388,8 +388,8 @@ namespace A
                             float angle = 0f;
                             if (marker.Orient == YQM.U(164))
                             {
-                                float outAngle = O(point, next);
-                                float inAngle = O(previous, point);
+                                float outAngle = AngleBetween(point, next);
+                                float inAngle = AngleBetween(previous, point);
                                 // The average of the in and out angles, taken along the
                                 // shorter turn.
                                 float delta = outAngle - inAngle;
@@ -457,19 +457,19 @@ namespace A
                 {
                     if (position == YQM.U(173))
                     {
-                        markerAngle = O(first, second);
+                        markerAngle = AngleBetween(first, second);
                     }
                     else
                     {
                         // Reversed list order puts the last vertex first. The direction
                         // second-to-first then points along the path's original travel direction.
-                        markerAngle = O(second, first);
+                        markerAngle = AngleBetween(second, first);
                     }
                 }
                 else
                 {
-                    float outAngle2 = O(first, second);
-                    float inAngle2 = O(closingPoint, first);
+                    float outAngle2 = AngleBetween(first, second);
+                    float inAngle2 = AngleBetween(closingPoint, first);
                     markerAngle = (outAngle2 + inAngle2) / 2f;
                 }
             }
@@ -494,7 +494,7 @@ namespace A
         /// A missing position-specific marker falls back to the general Marker for start, mid and
         /// end alike.
         /// </summary>
-        internal static void HE(IxvoTran.Drawing.IGraphics graphics, IxvoTran.Svg.SvgElement element)
+        internal static void DrawMarkers(IxvoTran.Drawing.IGraphics graphics, IxvoTran.Svg.SvgElement element)
         {
             IxvoTran.Svg.SvgMarker markerStart = null;
             IxvoTran.Svg.SvgMarker markerMid = null;
@@ -526,18 +526,18 @@ namespace A
             }
             if (markerStart != null)
             {
-                ZVM.TE(graphics, element, markerStart, pathDescriptor, YQM.U(173));
+                GeometryHelper.PlaceMarkers(graphics, element, markerStart, pathDescriptor, YQM.U(173));
             }
             if (markerMid != null)
             {
-                ZVM.TE(graphics, element, markerMid, pathDescriptor, YQM.U(157));
+                GeometryHelper.PlaceMarkers(graphics, element, markerMid, pathDescriptor, YQM.U(157));
             }
             if (markerEnd != null)
             {
                 // Reverse mutates element.PathDescriptor in place, so this call must come after
                 // the start and mid passes.
                 pathDescriptor.Reverse();
-                ZVM.TE(graphics, element, markerEnd, pathDescriptor, YQM.U(184));
+                GeometryHelper.PlaceMarkers(graphics, element, markerEnd, pathDescriptor, YQM.U(184));
             }
         }
     }
