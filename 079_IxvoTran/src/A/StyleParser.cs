@@ -8,7 +8,7 @@ namespace A {
 	/// <summary>
 	/// Class is used to add attributes inherited from parent element
 	/// </summary>
-	class RVM {
+	class StyleParser {
 		#region Fields
 
 		private SvgElement element;
@@ -18,7 +18,7 @@ namespace A {
 
 		#region Constructor
 
-		public RVM(SvgElement element) {
+		public StyleParser(SvgElement element) {
 			this.element = element;
 		}
 
@@ -31,7 +31,7 @@ namespace A {
 		/// attribute, then the parent's attribute, then a fixed default. Only SvgText can turn off
 		/// copying inherited attributes; every other element forces inherit on.
 		/// </summary>
-		public void I(SvgElement parentElement, bool inherit) {
+		public void ParseStyle(SvgElement parentElement, bool inherit) {
 			
 			if (! (this.element is SvgText)) {
 				inherit = true;
@@ -470,7 +470,7 @@ namespace A {
 		/// then this element has empty attributes
 		/// </summary>
 		/// <param name="element"></param>
-		public void O(SvgElement element) {
+		public void ParseCloneAttributes(SvgElement element) {
 
 			if (element.CloneAttributes["opacity"] != null)
 				element.Opacity = SvgHelper.I((string)element.CloneAttributes["opacity"], 1f);
