@@ -7,7 +7,7 @@ namespace A {
     /// <summary>
     /// Provides accessor methods for element attributes.
     /// </summary>
-    internal class WRH {
+    internal class ElementStyler {
         /// <summary>
         /// The element whose attributes are retrieved/set.
         /// </summary>
@@ -17,10 +17,10 @@ namespace A {
         /// </summary>
         private string style;
         /// <summary>
-        /// Initializes a new instance of the <see cref="WRH"/> class and sets the element whose attributes will be retrieved/set.
+        /// Initializes a new instance of the <see cref="ElementStyler"/> class and sets the element whose attributes will be retrieved/set.
         /// </summary>
         /// <param name="element">The element whose attributes will be retrieved/set.</param>
-        public WRH(SvgElement element) {
+        public ElementStyler(SvgElement element) {
             this.target = element;
         }
         /// <summary>
@@ -28,7 +28,7 @@ namespace A {
         /// </summary>
         /// <param name="element">The element whose attribute values are inherited; the container is used when null.</param>
         /// <param name="presentationAttr">Indicates whether inherited attribute values are copied into the element's attributes.</param>
-        public void I(SvgElement element, bool presentationAttr) {
+        public void ApplyStyles(SvgElement element, bool presentationAttr) {
             // Only text elements honour the caller's flag. Every other element always copies
             // inherited values into its own attribute table, so its children see them as set
             // attributes.
@@ -380,7 +380,7 @@ namespace A {
         /// Coppies the <see cref="SvgElement"/> attributes.
         /// </summary>
         /// <param name="node">SvgElement.</param>
-        public void W(SvgElement node) {
+        public void ApplyCloneAttributes(SvgElement node) {
             // Only the properties present in CloneAttributes are overwritten; the others keep
             // their current values. Font and visibility settings are not touched here.
             if (node.CloneAttributes[MRH.U(5382)] != null)
