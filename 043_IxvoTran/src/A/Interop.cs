@@ -9,21 +9,21 @@ namespace A
     /// <summary>
     /// Helpers for grid placement, tags, gradients and animations.
     /// </summary>
-    internal static class WOV
+    internal static class Interop
     {
         /// <summary>
         /// Backs SetTag/GetTag on any DependencyObject. No default is given, so it reads null until
         /// set.
         /// </summary>
-        public static DependencyProperty V = DependencyProperty.RegisterAttached(KLV.K(2949), typeof(object), typeof(WOV), new PropertyMetadata((PropertyChangedCallback)null));
+        public static DependencyProperty TagProperty = DependencyProperty.RegisterAttached(KLV.K(2949), typeof(object), typeof(Interop), new PropertyMetadata((PropertyChangedCallback)null));
         /// <summary>
         /// Bounds of element in relativeTo's coordinates: its top-left translated, with its actual
         /// size from the last layout.
         /// </summary>
-        public static Rect K(this FrameworkElement element, UIElement relativeTo)
+        public static Rect GetRelativeBounds(this FrameworkElement element, UIElement relativeTo)
         { return new Rect(element.TranslatePoint(new Point(0.0, 0.0), relativeTo), new Size(element.ActualWidth, element.ActualHeight)); }
         /// <summary>
-        /// The ColumnDefinition and RowDefinition overloads use the built-in Tag, not V.
+        /// The ColumnDefinition and RowDefinition overloads use the built-in Tag, not TagProperty.
         /// </summary>
         public static void SetTag(ColumnDefinition columnDefinition, object tag)
         {
@@ -113,7 +113,7 @@ namespace A
         /// Two stops, startColor at 0 and endColor at 1. The angle is in degrees; 0 runs left to
         /// right.
         /// </summary>
-        public static LinearGradientBrush J(Color startColor, Color endColor, double angle)
+        public static LinearGradientBrush CreateLinearGradientBrush(Color startColor, Color endColor, double angle)
         {
             return new LinearGradientBrush(new GradientStopCollection()
             {
@@ -134,7 +134,7 @@ namespace A
         /// <summary>
         /// Start and end points use the default relative mapping: 0 to 1 across the painted bounds.
         /// </summary>
-        public static LinearGradientBrush J(GradientStopCollection stops, Point startPoint, Point endPoint)
+        public static LinearGradientBrush CreateLinearGradientBrush(GradientStopCollection stops, Point startPoint, Point endPoint)
         {
             return new LinearGradientBrush
             {
@@ -148,7 +148,7 @@ namespace A
         /// Both From and To are set, so the animation always starts at from, whatever the current
         /// value is.
         /// </summary>
-        public static DoubleAnimation W(Duration duration, double from, double to)
+        public static DoubleAnimation CreateDoubleAnimation(Duration duration, double from, double to)
         {
             return new DoubleAnimation
             {
@@ -162,7 +162,7 @@ namespace A
         /// Only wires the timeline into the storyboard and its target; nothing runs until the
         /// storyboard is begun.
         /// </summary>
-        public static void U(Storyboard storyboard, Timeline timeline, DependencyObject target, PropertyPath path)
+        public static void AddStoryboardChild(Storyboard storyboard, Timeline timeline, DependencyObject target, PropertyPath path)
         {
             storyboard.Children.Add(timeline);
             Storyboard.SetTarget(timeline, target);
@@ -173,7 +173,7 @@ namespace A
         /// One stop per color. offsets needs at least as many entries as colors, or indexing
         /// throws; extra offsets are ignored.
         /// </summary>
-        public static Brush O(Point startPoint, Point endPoint, double[] offsets, Color[] colors)
+        public static Brush CreateGradient(Point startPoint, Point endPoint, double[] offsets, Color[] colors)
         {
             LinearGradientBrush random = new LinearGradientBrush
             {
@@ -193,16 +193,16 @@ namespace A
         }
         
         /// <summary>
-        /// These overloads store the value in the attached property V.
+        /// These overloads store the value in the attached property TagProperty.
         /// </summary>
         public static void SetTag(DependencyObject target, object value)
         {
-            target.SetValue(V, value);
+            target.SetValue(TagProperty, value);
         }
 
         public static object GetTag(DependencyObject target)
         {
-            return target.GetValue(V);
+            return target.GetValue(TagProperty);
         }
     }
 }
