@@ -15,7 +15,7 @@ namespace A
     /// top, 4 right, 8 bottom, 16 descending diagonal, 32 ascending diagonal. Selected holds the
     /// regions the user has clicked on. Border holds the regions that have a border to draw.
     /// </summary>
-    class IAT : Control
+    class BorderPreview : Control
     {
         Path borderRectPath, containedRectPath, rightLinePath,
             bottomLinePath, descendingLinePath, ascendingLinePath;
@@ -26,22 +26,22 @@ namespace A
         /// </summary>
         public static readonly DependencyProperty SelectedProperty =
             DependencyProperty.Register("Selected", typeof(int),
-            typeof(IAT), new FrameworkPropertyMetadata((int)0,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((int)0,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty LeftBorderBrushProperty =
             DependencyProperty.Register("LeftBorderBrush", typeof(Brush),
-            typeof(IAT), new FrameworkPropertyMetadata((Brush)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Brush)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty TopBorderBrushProperty =
             DependencyProperty.Register("TopBorderBrush", typeof(Brush),
-            typeof(IAT), new FrameworkPropertyMetadata((Brush)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Brush)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty RightBorderBrushProperty =
             DependencyProperty.Register("RightBorderBrush", typeof(Brush),
-            typeof(IAT), new FrameworkPropertyMetadata((Brush)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Brush)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -50,47 +50,47 @@ namespace A
         /// </summary>
         public static readonly DependencyProperty BottomBorderBrushProperty =
             DependencyProperty.Register("BottomBorderBrush", typeof(Brush),
-            typeof(IAT), new FrameworkPropertyMetadata(new SolidColorBrush(Colors.Black),
+            typeof(BorderPreview), new FrameworkPropertyMetadata(new SolidColorBrush(Colors.Black),
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty PrimaryDiagonalBorderBrushProperty =
             DependencyProperty.Register("PrimaryDiagonalBorderBrush", typeof(Brush),
-            typeof(IAT), new FrameworkPropertyMetadata((Brush)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Brush)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty SecondaryDiagonalBorderBrushProperty =
             DependencyProperty.Register("SecondaryDiagonalBorderBrush", typeof(Brush),
-            typeof(IAT), new FrameworkPropertyMetadata((Brush)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Brush)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty LeftBorderDashStyleProperty =
             DependencyProperty.Register("LeftBorderDashStyle", typeof(DashStyle),
-            typeof(IAT), new FrameworkPropertyMetadata((DashStyle)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((DashStyle)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty TopBorderDashStyleProperty =
             DependencyProperty.Register("TopBorderDashStyle", typeof(DashStyle),
-            typeof(IAT), new FrameworkPropertyMetadata((DashStyle)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((DashStyle)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty RightBorderDashStyleProperty =
             DependencyProperty.Register("RightBorderDashStyle", typeof(DashStyle),
-            typeof(IAT), new FrameworkPropertyMetadata((DashStyle)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((DashStyle)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty BottomBorderDashStyleProperty =
             DependencyProperty.Register("BottomBorderDashStyle", typeof(DashStyle),
-            typeof(IAT), new FrameworkPropertyMetadata((DashStyle)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((DashStyle)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty PrimaryDiagonalBorderDashStyleProperty =
             DependencyProperty.Register("PrimaryDiagonalBorderDashStyle", typeof(DashStyle),
-            typeof(IAT), new FrameworkPropertyMetadata((DashStyle)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((DashStyle)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty SecondaryDiagonalBorderDashStyleProperty =
             DependencyProperty.Register("SecondaryDiagonalBorderDashStyle", typeof(DashStyle),
-            typeof(IAT), new FrameworkPropertyMetadata((DashStyle)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((DashStyle)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -99,32 +99,32 @@ namespace A
         /// </summary>
         public static readonly DependencyProperty LeftBorderThicknessProperty =
             DependencyProperty.Register("LeftBorderThickness", typeof(Measure),
-            typeof(IAT), new FrameworkPropertyMetadata((Measure)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Measure)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty TopBorderThicknessProperty =
             DependencyProperty.Register("TopBorderThickness", typeof(Measure),
-            typeof(IAT), new FrameworkPropertyMetadata((Measure)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Measure)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty RightBorderThicknessProperty =
             DependencyProperty.Register("RightBorderThickness", typeof(Measure),
-            typeof(IAT), new FrameworkPropertyMetadata((Measure)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Measure)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty BottomBorderThicknessProperty =
             DependencyProperty.Register("BottomBorderThickness", typeof(Measure),
-            typeof(IAT), new FrameworkPropertyMetadata((Measure)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Measure)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty PrimaryDiagonalBorderThicknessProperty =
             DependencyProperty.Register("PrimaryDiagonalBorderThickness", typeof(Measure),
-            typeof(IAT), new FrameworkPropertyMetadata((Measure)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Measure)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty SecondaryDiagonalBorderThicknessProperty =
             DependencyProperty.Register("SecondaryDiagonalBorderThickness", typeof(Measure),
-            typeof(IAT), new FrameworkPropertyMetadata((Measure)null,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((Measure)null,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
         /// <summary>
@@ -133,10 +133,10 @@ namespace A
         /// </summary>
         public static readonly DependencyProperty BorderProperty =
             DependencyProperty.Register("Border", typeof(int),
-            typeof(IAT), new FrameworkPropertyMetadata((int)0,
+            typeof(BorderPreview), new FrameworkPropertyMetadata((int)0,
                 FrameworkPropertyMetadataOptions.AffectsRender));
 
-        public IAT()
+        public BorderPreview()
             : this(200, 200)
         {
 
@@ -146,7 +146,7 @@ namespace A
         /// Width and Height must be assigned before CreatePath, because every path coordinate is
         /// derived from them.
         /// </summary>
-        public IAT(int width, int height)
+        public BorderPreview(int width, int height)
         {
             this.Width = width;
             this.Height = height;
