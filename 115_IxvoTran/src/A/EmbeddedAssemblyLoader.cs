@@ -4,22 +4,22 @@ using System.IO;
 
 namespace A
 {
-    internal class AVB
+    internal class EmbeddedAssemblyLoader
     {
         /// <summary>
         /// The handlers are registered before the Assembly.Load below. That load asks for this
         /// assembly's simple name plus "&amp;", and only ResolveAssembly can supply it.
         /// </summary>
-        static AVB()
+        static EmbeddedAssemblyLoader()
         {
             AppDomain.CurrentDomain.ResourceResolve +=
-                new ResolveEventHandler(AVB.ResolveResource);
+                new ResolveEventHandler(EmbeddedAssemblyLoader.ResolveResource);
             AppDomain.CurrentDomain.AssemblyResolve +=
-                new ResolveEventHandler(AVB.ResolveAssembly);
+                new ResolveEventHandler(EmbeddedAssemblyLoader.ResolveAssembly);
 
             Assembly current_assembly = Assembly.GetExecutingAssembly();
-            string internal_name = AVB.GetInternalName(current_assembly);
-            AVB.embeddedAssembly = Assembly.Load(internal_name);
+            string internal_name = EmbeddedAssemblyLoader.GetInternalName(current_assembly);
+            EmbeddedAssemblyLoader.embeddedAssembly = Assembly.Load(internal_name);
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace A
         private static Assembly ResolveAssembly(object sender, ResolveEventArgs args)
         {
             Assembly current_assembly = Assembly.GetExecutingAssembly();
-            string internal_name = AVB.GetInternalName(current_assembly);
+            string internal_name = EmbeddedAssemblyLoader.GetInternalName(current_assembly);
             // Only names starting with the "&" name are answered here. Returning null leaves every
             // other request to the remaining resolvers and normal probing.
             if (args.Name.StartsWith(internal_name))
@@ -62,20 +62,20 @@ namespace A
         {
             // A resource is served from the loaded assembly only when its exact name is listed
             // there.
-            if (AVB.embeddedAssembly != null)
+            if (EmbeddedAssemblyLoader.embeddedAssembly != null)
             {
-                string[] manifestResourceNames = AVB.embeddedAssembly.GetManifestResourceNames();
+                string[] manifestResourceNames = EmbeddedAssemblyLoader.embeddedAssembly.GetManifestResourceNames();
                 foreach (string text in manifestResourceNames)
                 {
                     if (text == args.Name)
                     {
-                        return AVB.embeddedAssembly;
+                        return EmbeddedAssemblyLoader.embeddedAssembly;
                     }
                 }
                 return null;
             }
             // Reached only when embeddedAssembly is null, so this returns null.
-            return AVB.embeddedAssembly;
+            return EmbeddedAssemblyLoader.embeddedAssembly;
         }
 
         private static readonly Assembly embeddedAssembly;
