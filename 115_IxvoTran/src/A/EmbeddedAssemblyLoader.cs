@@ -26,7 +26,7 @@ namespace A
         /// Has an empty body. Calling it only forces the static constructor to run, which installs
         /// the resolve handlers.
         /// </summary>
-        internal static void P()
+        internal static void Initialize()
         {
         }
 
