@@ -32,11 +32,11 @@ namespace A
             PathDescriptor = new ArrayList();
         }
 
-        public PathGeometry W(string[] commands, SvgElement element)
+        public PathGeometry Parse(string[] commands, SvgElement element)
         {
             // Each command must carry exactly one argument group before dispatch. The handlers
             // below read only the first group of a command string.
-            commands = U(commands);
+            commands = Normalize(commands);
             for (int index = 0; index < commands.Length; index++)
             {
                 // Letters not listed in the switch are skipped without error. The case of the
@@ -112,7 +112,7 @@ namespace A
         /// Normalises raw path text through a fixed series of string replacements. The order
         /// matters because later replacements act on the output of earlier ones.
         /// </summary>
-        internal static String U(String data)
+        internal static String Normalize(String data)
         {
             // Repeats until no match is left, because a single Replace pass can leave new matches
             // where replaced runs meet.
@@ -134,7 +134,7 @@ namespace A
         /// well-formed input, each entry of the result has the form letter followed by
         /// comma-separated numbers.
         /// </summary>
-        internal static String[] U(String[] commands)
+        internal static String[] Normalize(String[] commands)
         {
             String arguments;
             int index;
