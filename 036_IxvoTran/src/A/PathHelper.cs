@@ -534,7 +534,7 @@ namespace A
                             path.Transform = new MatrixTransform(transform);
 
                             Pen pen = marker.Pen.Clone();
-                            YYV.W(transform, pen);
+                            SvgTransformHandler.ResolvePenWithMatrix(transform, pen);
 
                             GdiMarker gdiMarker = new GdiMarker(marker, path.Clone(), pen, marker.Brush, transform);
 
@@ -613,11 +613,11 @@ namespace A
                 // not.
                 Matrix pathTransform = path.Transform.Value;
                 pathTransform.Prepend(transform);
-                pathTransform.Prepend(YYV.K(element, true, false));
+                pathTransform.Prepend(SvgTransformHandler.ComputeMatrix(element, true, false));
 
                 path.Transform = new MatrixTransform(pathTransform);
                 Pen pen = marker.Pen.Clone();
-                YYV.W(transform, pen);
+                SvgTransformHandler.ResolvePenWithMatrix(transform, pen);
 
                 GdiMarker gdiMarker = new GdiMarker(marker, path.Clone(), pen, marker.Brush, transform);
 

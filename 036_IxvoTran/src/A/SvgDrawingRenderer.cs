@@ -112,7 +112,7 @@ namespace A
         /// </summary>
         public Matrix GetCloneTransform(SvgElement element)
         {
-            Matrix transform = YYV.K(element, true, false);
+            Matrix transform = SvgTransformHandler.ComputeMatrix(element, true, false);
 
             Matrix offset = Matrix.Identity;
             if (element.CloneAttributes != null)
@@ -193,8 +193,8 @@ namespace A
         {
             // Gradient transform first, then the element transform, since Append applies the
             // second after the first.
-            Matrix elementTransform = YYV.K(element, true, false);
-            Matrix transform = YYV.K(gradient, true, false);
+            Matrix elementTransform = SvgTransformHandler.ComputeMatrix(element, true, false);
+            Matrix transform = SvgTransformHandler.ComputeMatrix(gradient, true, false);
             transform.Append(elementTransform);
 
             RadialGradientBrush brush = new RadialGradientBrush();
@@ -243,7 +243,7 @@ namespace A
         {
             // Only the gradient transform is used; with bounding box mapping the brush already
             // follows the shape's box.
-            Matrix transform = YYV.K(gradient, true, false);
+            Matrix transform = SvgTransformHandler.ComputeMatrix(gradient, true, false);
             RadialGradientBrush brush = new RadialGradientBrush();
             // In this mode center and radii are read as fractions of the shape's bounding box, 0
             // to 1.
@@ -324,7 +324,7 @@ namespace A
             // Only the gradient transform applies; the start and end points are fractions of the
             // shape's box.
             Matrix transform =
-                YYV.K(gradient, true, false);
+                SvgTransformHandler.ComputeMatrix(gradient, true, false);
 
             return new LinearGradientBrush
             {
@@ -347,8 +347,8 @@ namespace A
         {
             // User space coordinates pass through the gradient transform, then the element
             // transform.
-            Matrix elementTransform = YYV.K(element, true, false);
-            Matrix transform = YYV.K(gradient, true, false);
+            Matrix elementTransform = SvgTransformHandler.ComputeMatrix(element, true, false);
+            Matrix transform = SvgTransformHandler.ComputeMatrix(gradient, true, false);
             transform.Append(elementTransform);
 
             return new LinearGradientBrush

@@ -15,7 +15,7 @@ namespace A
     /// <summary>
     /// Creates and parses the transformation commands
     /// </summary>
-    class YYV
+    class SvgTransformHandler
     {
         private IxvoTran.Svg.SvgElement myElement;
 
@@ -23,7 +23,7 @@ namespace A
         /// Building a new instance replaces the element's step list, so steps parsed earlier for
         /// this element are dropped.
         /// </summary>
-        public YYV(IxvoTran.Svg.SvgElement elem)
+        public SvgTransformHandler(IxvoTran.Svg.SvgElement elem)
         {
             this.myElement = elem;
             this.myElement.TransformCommands = new ArrayList();
@@ -33,9 +33,9 @@ namespace A
         /// Combines every step, from the element and its containers, and puts the result on the
         /// drawn path.
         /// </summary>
-        public void J()
+        public void ApplyTransformCommands()
         {
-            System.Windows.Media.Matrix matrix = K(myElement, true, false);
+            System.Windows.Media.Matrix matrix = ComputeMatrix(myElement, true, false);
             if (matrix != System.Windows.Media.Matrix.Identity)
             {
                 System.Console.WriteLine(LYV.K(3022));
@@ -54,7 +54,7 @@ namespace A
         /// with includeContainers true, only those are kept. Both together keep nothing and return
         /// identity.
         /// </summary>
-        public static Matrix K(IxvoTran.Svg.SvgElement element, bool isDrawn, bool includeContainers)
+        public static Matrix ComputeMatrix(IxvoTran.Svg.SvgElement element, bool isDrawn, bool includeContainers)
         {
             // A default Matrix is identity, so an empty step list gives identity.
             System.Windows.Media.Matrix matrix = new Matrix();
@@ -126,7 +126,7 @@ namespace A
         /// Puts an already combined matrix on the element's path and does nothing when there is no
         /// path.
         /// </summary>
-        public static void J(System.Windows.Media.Matrix matrix, IxvoTran.Svg.SvgElement element)
+        public static void ApplyMatrixToPath(System.Windows.Media.Matrix matrix, IxvoTran.Svg.SvgElement element)
         {
             if (null != element.Path)
             {
@@ -138,14 +138,14 @@ namespace A
         /// <summary>
         /// The pen is returned unchanged; the element does not affect it.
         /// </summary>
-        public static Pen W(IxvoTran.Svg.SvgElement element, Pen strokePen)
+        public static Pen ResolvePen(IxvoTran.Svg.SvgElement element, Pen strokePen)
         {
             return strokePen;
         }
         /// <summary>
         /// The pen is returned unchanged; the matrix does not affect it.
         /// </summary>
-        public static Pen W(Matrix matrix, Pen strokePen)
+        public static Pen ResolvePenWithMatrix(Matrix matrix, Pen strokePen)
         {
             return strokePen;
         }
@@ -153,7 +153,7 @@ namespace A
         /// Parses a transform attribute into steps. A container's steps are always copied in front
         /// of the element's own steps.
         /// </summary>
-        public void U(string commands)
+        public void ParseTransformCommands(string commands)
         {
             if (null != myElement.Attributes)
             {
@@ -207,7 +207,7 @@ namespace A
         /// Same as the other overload, but container steps are copied only on request and never
         /// from the root Svg element.
         /// </summary>
-        public void U(string commands, bool includeContainer)
+        public void ParseInheritedTransforms(string commands, bool includeContainer)
         {
             if (null != myElement.Attributes)
             {
