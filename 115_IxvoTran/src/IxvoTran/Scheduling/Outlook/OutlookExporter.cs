@@ -129,7 +129,7 @@ namespace IxvoTran.Scheduling.Outlook
 				{
 					if (this.RaiseTaskExporting (item))
 					{
-						var target = taskManager.U (item) as TaskItem;
+						var target = taskManager.ToOutlook (item) as TaskItem;
 						target.Save ();
 					}
 				}

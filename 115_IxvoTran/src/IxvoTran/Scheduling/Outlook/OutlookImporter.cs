@@ -220,7 +220,7 @@ namespace IxvoTran.Scheduling.Outlook
 				for (int i = 0; i < items.Count; i++)
 				{
 					var item = items[i + 1] as TaskItem;
-					var target = taskManager.P (item) as Task;
+					var target = taskManager.FromOutlook (item) as Task;
 					if (this.RaiseTaskImporting (target))
 						this.schedule.Tasks.Add (target);
 				}

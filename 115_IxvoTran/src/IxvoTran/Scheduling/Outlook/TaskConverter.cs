@@ -20,7 +20,7 @@ namespace IxvoTran.Scheduling.Outlook
 		/// <summary>
 		/// Converts an Outlook task into a new schedule task with an exact-time reminder.
 		/// </summary>
-		public object P (object obj)
+		public object FromOutlook (object obj)
 		{
 			var olTask = obj as TaskItem;
 
@@ -47,7 +47,7 @@ namespace IxvoTran.Scheduling.Outlook
 			return task;
 		}
 
-		public object U (object left)
+		public object ToOutlook (object left)
 		{
 			var source = left as IxvoTran.Scheduling.Task;
 			var target = this.olApp.CreateItem (OlItemType.olTaskItem) as TaskItem;
