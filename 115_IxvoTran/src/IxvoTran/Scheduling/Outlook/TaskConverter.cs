@@ -20,9 +20,9 @@ namespace IxvoTran.Scheduling.Outlook
 		/// <summary>
 		/// Converts an Outlook task into a new schedule task with an exact-time reminder.
 		/// </summary>
-		public object FromOutlook (object obj)
+		public object FromOutlook (object outlookItem)
 		{
-			var olTask = obj as TaskItem;
+			var olTask = outlookItem as TaskItem;
 
 			var task = new IxvoTran.Scheduling.Task ()
 			{
@@ -47,9 +47,9 @@ namespace IxvoTran.Scheduling.Outlook
 			return task;
 		}
 
-		public object ToOutlook (object left)
+		public object ToOutlook (object schedulingItem)
 		{
-			var source = left as IxvoTran.Scheduling.Task;
+			var source = schedulingItem as IxvoTran.Scheduling.Task;
 			var target = this.olApp.CreateItem (OlItemType.olTaskItem) as TaskItem;
 
 			target.SchedulePlusPriority = this.ToOutlookPriority (source.Priority);
