@@ -14,7 +14,7 @@ namespace A
     /// <summary>
     /// Conversion and other static functions.
     /// </summary>
-    internal sealed class QSI : ICustomFormatter, IFormatProvider
+    internal sealed class UnitFormatter : ICustomFormatter, IFormatProvider
     {
         [DllImport("gdi32.dll", EntryPoint = "GetDeviceCaps", ExactSpelling = true, SetLastError = true)]
         public static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
@@ -32,7 +32,7 @@ namespace A
         /// Scale between the page unit and output units. It defaults to 1/12 and is replaced by the
         /// constructor's dpi argument.
         /// </summary>
-        public float V = 0.083333336f;
+        public float UnitScale = 0.083333336f;
         float fontScaleFactor = 1.0f;
         /// <summary>
         /// Ids start above 256, so the first generated id is 257.
@@ -40,29 +40,29 @@ namespace A
         long lastId = 256;
         GraphicsUnit unit = GraphicsUnit.Millimeter;
 
-        public static float W = 5f;
+        public static float PatternSize = 5f;
 
         /// <summary>
         /// The scale is how many pixels one page unit spans, times PageScale. For example,
         /// Millimeter at 96 dpi with PageScale 1 gives 96 / 25.4 ≈ 3.78.
         /// </summary>
-        public QSI(Graphics graphics, GraphicsUnit graphicsUnit)
-            : this(CK(graphicsUnit, GraphicsUnit.Pixel) * graphics.PageScale,
+        public UnitFormatter(Graphics graphics, GraphicsUnit graphicsUnit)
+            : this(GetUnitsScale(graphicsUnit, GraphicsUnit.Pixel) * graphics.PageScale,
             GSI.K(1), graphicsUnit, 1f)
         {
         }
 
-        public QSI(float dpi, string decimalSeparator,
+        public UnitFormatter(float dpi, string decimalSeparator,
             GraphicsUnit graphicsUnit, float fontScale)
         {
-            V = dpi;
+            UnitScale = dpi;
             unit = graphicsUnit;
             fontScaleFactor = fontScale;
 
             // A private NumberFormatInfo is used, so numbers use the caller's separator no matter
             // what the thread culture is.
-            I = new NumberFormatInfo();
-            I.NumberDecimalSeparator = decimalSeparator;
+            NumberFormat = new NumberFormatInfo();
+            NumberFormat.NumberDecimalSeparator = decimalSeparator;
         }
 
         internal float FontScale
@@ -70,11 +70,11 @@ namespace A
             get
             {
                 float fScale = fontScaleFactor;
-                // For units that have an SVG suffix, font sizes are multiplied by V on top of the
+                // For units that have an SVG suffix, font sizes are multiplied by UnitScale on top of the
                 // font scale.
-                if (AK(unit))
+                if (IsUnitAccepted(unit))
                 {
-                    fScale *= V;
+                    fScale *= UnitScale;
                 }
 
                 return fScale;
@@ -84,7 +84,7 @@ namespace A
         /// <summary>
         /// Measures the spacing between characters for the given font.
         /// </summary>
-        public static float IK(IxvoTran.Drawing.GdiGraphics graphics, Font font)
+        public static float GetLetterSpacing(IxvoTran.Drawing.GdiGraphics graphics, Font font)
         {
             string longText = "";
             string shortText = "";
@@ -121,7 +121,7 @@ namespace A
         /// <summary>
         /// Measures half the width of a sample string for the given font.
         /// </summary>
-        public static float XK(IxvoTran.Drawing.GdiGraphics graphics, Font font)
+        public static float GetWordSpacing(IxvoTran.Drawing.GdiGraphics graphics, Font font)
         {
             float width;
 
@@ -144,9 +144,9 @@ namespace A
         /// </summary>
         /// <param name="u">The unit for which to return string represntation.</param>
         /// <returns>The unit's string representation.</returns>
-        public static string OK(GraphicsUnit u)
+        public static string UnitName2Css(GraphicsUnit u)
         {
-            // Display, Document, World and any unlisted unit map to an empty string. AK relies on
+            // Display, Document, World and any unlisted unit map to an empty string. IsUnitAccepted relies on
             // this to mean "no SVG unit suffix".
             var uc = "";
             switch (u)
@@ -171,10 +171,10 @@ namespace A
         /// <param name="toUnit">To units.</param>
         /// <param name="defaultUnit">The unit to which Unit.World units are converted.</param>
         /// <returns>The given value in specified units.</returns>
-        public static double FK(double @from, GraphicsUnit fromUnit, GraphicsUnit toUnit, GraphicsUnit defaultUnit)
+        public static double Unit2Unit(double @from, GraphicsUnit fromUnit, GraphicsUnit toUnit, GraphicsUnit defaultUnit)
         {
             // This overload asks the active screen for its dpi on every call.
-            return FK(@from, fromUnit, toUnit, defaultUnit, QK());
+            return Unit2Unit(@from, fromUnit, toUnit, defaultUnit, GetPPI());
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace A
         /// <param name="defaultUnit">The unit to which Unit.World units are converted.</param>
         /// <param name="dpi">The dots per inut to be used in the conversion process.</param>
         /// <returns>The given value in specified units.</returns>
-        public static double FK(double @from, GraphicsUnit fromUnit, GraphicsUnit toUnit,
+        public static double Unit2Unit(double @from, GraphicsUnit fromUnit, GraphicsUnit toUnit,
             GraphicsUnit defaultUnit, float dpi)
         {
             double v = 0.0;
@@ -243,7 +243,7 @@ namespace A
         /// </summary>
         /// <param name="t">The color for which to return representation.</param>
         /// <returns>Hexadecimal string representation of the given color.</returns>
-        public static string MK(Color t)
+        public static string Color2Str(Color t)
         {
             string E = GSI.K(3833);
             try
@@ -283,7 +283,7 @@ namespace A
         /// </summary>
         /// <param name="a">The alignment option.</param>
         /// <returns>SVG-compatible string.</returns>
-        public static string EK(StringAlignment a)
+        public static string Align2Str(StringAlignment a)
         {
             string c = "";
             switch (a)
@@ -304,7 +304,7 @@ namespace A
         /// <param name="doc">The XmlDocument instance. Used to create the node that defined the hatch brush.</param>
         /// <param name="parentNode">The parent XmlNode instance - could be a definition node (svg defs) or the actual out-of-brush node</param>
         /// <returns>An XmlNode instance that holds the hatch pattern definition.</returns>
-        public static XmlNode ZK(HatchStyle style, float size,
+        public static XmlNode HatchStyle2String(HatchStyle style, float size,
             ref XmlNode fg, XmlDocument doc, string parentNode)
         {
             // This default pattern applies to styles that set no path of their own. Coordinates
@@ -469,14 +469,14 @@ namespace A
         /// <param name="graphicsUnit">The source units.</param>
         /// <param name="metafileUnit">The metafile units.</param>
         /// <returns>The conversion factor.</returns>
-        public static float CK(GraphicsUnit graphicsUnit, GraphicsUnit metafileUnit)
+        public static float GetUnitsScale(GraphicsUnit graphicsUnit, GraphicsUnit metafileUnit)
         {
             // For equal units the factor is exactly 1, with no dpi query. Otherwise it is the size
             // of one graphicsUnit in metafileUnit, with World treated as Pixel.
             if (graphicsUnit != metafileUnit)
             {
-                return (float)FK(1,
-                    graphicsUnit, metafileUnit, GraphicsUnit.Pixel, QK());
+                return (float)Unit2Unit(1,
+                    graphicsUnit, metafileUnit, GraphicsUnit.Pixel, GetPPI());
             }
             else
             {
@@ -487,16 +487,16 @@ namespace A
         /// <summary>
         /// True only for units that have an SVG suffix: Inch, Millimeter, Pixel and Point.
         /// </summary>
-        public static bool AK(GraphicsUnit g)
+        public static bool IsUnitAccepted(GraphicsUnit g)
         {
-            return OK(g) != "";
+            return UnitName2Css(g) != "";
         }
 
         /// <summary>
         /// Returns the resolution of active graphics context.
         /// </summary>
         /// <returns>The resolution of the current screen in dpi.</returns>
-        public static float QK()
+        public static float GetPPI()
         {
             var wnd = GetActiveWindow();
             var hdc = GetDC(wnd);
@@ -513,7 +513,7 @@ namespace A
         /// Computes where and at what size image i is drawn inside r for the given alignment. It
         /// returns false for an empty rectangle, an unknown alignment or an error.
         /// </summary>
-        public static bool JK(Image i, RectangleF r, ImageAlign align,
+        public static bool GetImageDim(Image i, RectangleF r, ImageAlign align,
             ref float w, ref float h, ref float x, ref float y)
         {
             bool result;
@@ -532,7 +532,7 @@ namespace A
                 y = 0f;
 
                 g = Graphics.FromHwnd(GetActiveWindow());
-                GK(g);
+                setTransforms(g);
 
                 // The natural size is converted from the image's own resolution to the screen's
                 // resolution and page scale. For example, 300 px at 300 dpi becomes 96 px on a 96
@@ -543,7 +543,7 @@ namespace A
                     i.Size.Width / i.HorizontalResolution * g.DpiX * g.PageScale,
                     i.Size.Height / i.VerticalResolution * g.DpiY * g.PageScale);
 
-                RectangleF dst = HK(g, source);
+                RectangleF dst = deviceToDoc(g, source);
                 w = dst.Width;
                 h = dst.Height;
 
@@ -663,11 +663,11 @@ namespace A
             return result;
         }
 
-        public static void GK(Graphics g)
+        public static void setTransforms(Graphics g)
         {
         }
 
-        public static RectangleF HK(Graphics g, RectangleF r)
+        public static RectangleF deviceToDoc(Graphics g, RectangleF r)
         {
             PointF[] points = new PointF[4];
             points[0].X = r.Left;
@@ -691,7 +691,7 @@ namespace A
         /// <summary>
         /// Returns the image as base64 PNG, or null for a null image or if saving fails.
         /// </summary>
-        public static string SK(Image i)
+        public static string Image2String(Image i)
         {
             if (i == null)
             {
@@ -713,7 +713,7 @@ namespace A
             return null;
         }
 
-        public static Point[] BK(PointF[] h)
+        public static Point[] PtFromPtF(PointF[] h)
         {
             ArrayList p = new ArrayList();
             foreach (PointF e in h)
@@ -726,7 +726,7 @@ namespace A
             return p.ToArray(typeof(Point)) as Point[];
         }
 
-        public static PointF[] WK(Point[] h)
+        public static PointF[] PtFFromPt(Point[] h)
         {
             ArrayList p = new ArrayList();
             foreach (Point e in h)
@@ -741,7 +741,7 @@ namespace A
         /// Decimal is not in this list, so decimals are formatted through the IFormattable path and
         /// not as numbers.
         /// </summary>
-        public static bool DK(Type t)
+        public static bool IsNumericType(Type t)
         {
             if (t == typeof(int) ||
                 t == typeof(uint) ||
@@ -761,7 +761,7 @@ namespace A
             return false;
         }
 
-        public static Color YK(Pen p)
+        public static Color ColorFromPen(Pen p)
         {
             Color fillColor = Color.Transparent;
 
@@ -771,7 +771,7 @@ namespace A
                 {
                     // A pen with a brush takes its colour from that brush, so an unsupported brush
                     // type gives Transparent.
-                    fillColor = p.Brush != null ? RK(p.Brush) : p.Color;
+                    fillColor = p.Brush != null ? ColorFromBrush(p.Brush) : p.Color;
                 }
             }
             catch (Exception ex)
@@ -783,7 +783,7 @@ namespace A
             return fillColor;
         }
 
-        public static Color RK(Brush b)
+        public static Color ColorFromBrush(Brush b)
         {
             Color fillColor;
 
@@ -836,16 +836,16 @@ namespace A
             return fillColor;
         }
 
-        public static bool TK(GraphicsPath p)
+        public static bool IsPathClosed(GraphicsPath p)
         {
             // True when the last point ends a closed figure. An empty path makes the index -1,
             // which throws.
             return (p.PathTypes[p.PathTypes.Length - 1] & (byte)PathPointType.CloseSubpath) != 0;
         }
 
-        public NumberFormatInfo I;
+        public NumberFormatInfo NumberFormat;
 
-        public long NK()
+        public long NextID()
         {
             // The id is incremented before it is returned, so each call gives a new, strictly
             // increasing value.
@@ -887,7 +887,7 @@ namespace A
             {
                 if (formatString.Trim() == GSI.K(4655))
                 {
-                    if (DK(argToBeFormatted.GetType()))
+                    if (IsNumericType(argToBeFormatted.GetType()))
                     {
                         return String.Format(GSI.K(4660), argToBeFormatted);
                     }
@@ -901,7 +901,7 @@ namespace A
                 {
                     if (argToBeFormatted is StringAlignment)
                     {
-                        return String.Format(GSI.K(1119), EK((StringAlignment)argToBeFormatted));
+                        return String.Format(GSI.K(1119), Align2Str((StringAlignment)argToBeFormatted));
                     }
                     else
                     {
@@ -913,7 +913,7 @@ namespace A
                 {
                     if (argToBeFormatted is Color)
                     {
-                        return String.Format(GSI.K(1119), MK((Color)argToBeFormatted));
+                        return String.Format(GSI.K(1119), Color2Str((Color)argToBeFormatted));
                     }
                     else
                     {
@@ -925,7 +925,7 @@ namespace A
                 {
                     if (argToBeFormatted is Pen)
                     {
-                        return String.Format(GSI.K(1119), MK(YK(argToBeFormatted as Pen)));
+                        return String.Format(GSI.K(1119), Color2Str(ColorFromPen(argToBeFormatted as Pen)));
                     }
                     else
                     {
@@ -937,7 +937,7 @@ namespace A
                 {
                     if (argToBeFormatted is Brush)
                     {
-                        return String.Format(GSI.K(1119), MK(RK(argToBeFormatted as Brush)));
+                        return String.Format(GSI.K(1119), Color2Str(ColorFromBrush(argToBeFormatted as Brush)));
                     }
                     else
                     {
@@ -951,10 +951,10 @@ namespace A
                     if (p != null)
                     {
                         // A zero-width pen is drawn 1 unit wide. For units with a suffix, this is
-                        // divided by V and the font scale. Other widths are divided by V, so with
-                        // V 2, a width of 4 gives 2.
+                        // divided by UnitScale and the font scale. Other widths are divided by UnitScale, so with
+                        // UnitScale 2, a width of 4 gives 2.
                         return String.Format(CultureInfo.InvariantCulture, GSI.K(1119),
-                            p.Width == 0 ? (AK(unit) ? 1 / V / fontScaleFactor : 1) : ((p.Width) / V));
+                            p.Width == 0 ? (IsUnitAccepted(unit) ? 1 / UnitScale / fontScaleFactor : 1) : ((p.Width) / UnitScale));
                     }
                     else
                     {
@@ -964,7 +964,7 @@ namespace A
             }
 
             double d = 0.0;
-            if (DK(argToBeFormatted.GetType()))
+            if (IsNumericType(argToBeFormatted.GetType()))
             {
                 try
                 {
@@ -995,21 +995,21 @@ namespace A
                 {
                     if (formatString.Trim() == GSI.K(4714))
                     {
-                        // V is applied only for units without a suffix. With a suffix, the value
+                        // UnitScale is applied only for units without a suffix. With a suffix, the value
                         // already carries its own unit.
-                        return String.Format(I, GSI.K(1119), d * (AK(unit) ? 1 : V));
+                        return String.Format(NumberFormat, GSI.K(1119), d * (IsUnitAccepted(unit) ? 1 : UnitScale));
                     }
 
                     if (formatString.Trim() == GSI.K(4717))
                     {
                         // For font sizes, the font scale is always applied and the unit suffix is
                         // added when there is one.
-                        return String.Format(I, GSI.K(4722),
-                            (d * fontScaleFactor * (AK(unit) ? 1 : V)), AK(unit) ? OK(unit) : "");
+                        return String.Format(NumberFormat, GSI.K(4722),
+                            (d * fontScaleFactor * (IsUnitAccepted(unit) ? 1 : UnitScale)), IsUnitAccepted(unit) ? UnitName2Css(unit) : "");
                     }
                 }
 
-                return String.Format(I, GSI.K(1119), d);
+                return String.Format(NumberFormat, GSI.K(1119), d);
             }
             else
             {
