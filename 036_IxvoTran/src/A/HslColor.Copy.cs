@@ -6,18 +6,18 @@ namespace A
     /// An HSL colour whose properties use a 0 to 240 scale. Internally each component is kept as a
     /// 0 to 1 fraction, clamped.
     /// </summary>
-    internal class AZX
+    internal class HslColor
     {
         private const double Scale = 240;
         private double hue = 1;
         private double saturation = 1;
         private double luminosity = 1;
 
-        public AZX()
+        public HslColor()
         {
         }
 
-        public AZX(double hue, double saturation, double luminosity)
+        public HslColor(double hue, double saturation, double luminosity)
         {
             // Hue is divided by 1.5 so that a 0 to 360 degree input fits the 240 scale. For
             // example, 180 gives 120, which is stored as 0.5.
@@ -25,7 +25,7 @@ namespace A
             Saturation = saturation;
             Luminosity = luminosity;
         }
-        public static Color K(AZX color)
+        public static Color ToColor(HslColor color)
         {
             double red = 0, green = 0, blue = 0;
             // Zero luminosity gives black whatever the hue and saturation.
@@ -37,13 +37,13 @@ namespace A
                 }
                 else
                 {
-                    double upper = AZX.Upper(color);
+                    double upper = HslColor.Upper(color);
                     double lower = 2 * color.luminosity - upper;
                     // The red and blue channels sample the hue one third of a turn ahead and
                     // behind.
-                    red = AZX.HueToChannel(lower, upper, color.hue + (1.0 / 3.0));
-                    green = AZX.HueToChannel(lower, upper, color.hue);
-                    blue = AZX.HueToChannel(lower, upper, color.hue - (1.0 / 3.0));
+                    red = HslColor.HueToChannel(lower, upper, color.hue + (1.0 / 3.0));
+                    green = HslColor.HueToChannel(lower, upper, color.hue);
+                    blue = HslColor.HueToChannel(lower, upper, color.hue - (1.0 / 3.0));
                 }
             }
             // Channels are fractions from 0 to 1 and are scaled to bytes. Alpha is always fully
@@ -97,7 +97,7 @@ namespace A
             return value;
         }
 
-        private static double Upper(AZX color)
+        private static double Upper(HslColor color)
         {
             double result;
             // Standard HSL upper bound. For example, luminosity 0.25 and saturation 1 give 0.5.
