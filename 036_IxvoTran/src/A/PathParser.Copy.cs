@@ -13,7 +13,7 @@ namespace A
     /// and the last control point between commands. It also fills a descriptor list of PathDecriptorData entries:
     /// type 1 for on-curve points and type 0 for control points.
     /// </summary>
-    internal class IZX
+    internal class PathParser
     {
         private Point startPoint;
         private Point lastPoint;
@@ -22,7 +22,7 @@ namespace A
         private PathGeometry path;
         private ArrayList descriptor;
 
-        public IZX()
+        public PathParser()
         {
             // NaN marks "no start point yet". GeometryHelper.IsNaNPoint tests for it, so the first drawing command can
             // take the current point as the figure start.
