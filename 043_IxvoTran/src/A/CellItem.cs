@@ -4,12 +4,12 @@ using System.Windows.Controls;
 
 namespace A
 {
-  internal class WBF : ContentControl
+  internal class CellItem : ContentControl
   {
     private DateTime _itemDate;
     private FBF _cellItemType;
 
-    public WBF()
+    public CellItem()
     {
       // Keyboard focus and Tab navigation both skip the cell.
       this.Focusable = false;

@@ -9,9 +9,9 @@ namespace A
     /// Content host that never takes keyboard focus or a tab stop and stretches its content both
     /// ways.
     /// </summary>
-    internal class DOV : ContentControl
+    internal class CellItem : ContentControl
     {
-        public DOV()
+        public CellItem()
         {
             Focusable = false;
             IsTabStop = false;
