@@ -654,7 +654,7 @@ namespace A
         /// A top-level font creates its descendant with isDescendant true, which stops the
         /// recursion. Only the top-level font loads a CMap.
         /// </summary>
-        public CompositeFont(Font font, YYQ page, bool isDescendant, Encoding encoding) : base(font, page, encoding)
+        public CompositeFont(Font font, PdfPage page, bool isDescendant, Encoding encoding) : base(font, page, encoding)
         {
             this.IsDescendant = isDescendant;
             // Enc must be set before the GlyphWidth line below, because its setter hands
@@ -1074,7 +1074,7 @@ namespace A
             }
         }
 
-        public YYQ ActivePage
+        public PdfPage ActivePage
         {
             get
             {
@@ -1110,7 +1110,7 @@ namespace A
 
         public void Reset()
         {
-            this.Pages = new OYQ();
+            this.Pages = new PdfPageCollection();
             PdfGlobals.SetupTransform(PdfGlobals.PageBounds, PdfGlobals.FormatContext.Scale);
             this.Objects = new UYQ();
             this.cmap = null;
@@ -1126,20 +1126,20 @@ namespace A
         public int AddPage(RectangleF bounds, PageOrientation orientation)
         {
             // Landscape swaps width and height but keeps the top-left corner.
-            YYQ item = new YYQ(this, (orientation == PageOrientation.Landscape) ? new RectangleF(new PointF(bounds.Left, bounds.Top), new SizeF(bounds.Height, bounds.Width)) : bounds);
+            PdfPage item = new PdfPage(this, (orientation == PageOrientation.Landscape) ? new RectangleF(new PointF(bounds.Left, bounds.Top), new SizeF(bounds.Height, bounds.Width)) : bounds);
             this.PageId = this.Pages.V(item);
             return this.PageId;
         }
 
         public int AddPage(RectangleF bounds)
         {
-            this.PageId = this.Pages.V(new YYQ(this, bounds));
+            this.PageId = this.Pages.V(new PdfPage(this, bounds));
             return this.PageId;
         }
 
         public int AddPage()
         {
-            this.PageId = this.Pages.V(new YYQ(this));
+            this.PageId = this.Pages.V(new PdfPage(this));
             return this.PageId;
         }
 
@@ -1203,7 +1203,7 @@ namespace A
             writer.P((PYQ)this[2L]);
             foreach (object page in this.Pages)
             {
-                ((YYQ)page).IH(writer);
+                ((PdfPage)page).IH(writer);
             }
             using (Dictionary<string, QYQ>.ValueCollection.Enumerator enumerator = this.fontsByHash.Values.GetEnumerator())
             {
@@ -1248,7 +1248,7 @@ namespace A
 
         private IGraphics graphics;
 
-        public OYQ Pages;
+        public PdfPageCollection Pages;
 
         public UYQ Objects;
 

@@ -376,7 +376,7 @@ namespace A
          return _bytes.ToArray( typeof( byte ) ) as byte[];
       }
 
-      public static string FormatResources( YYQ resources, string itemFormat, string listFormat, PdfObjectTypeEnum objectType )
+      public static string FormatResources( PdfPage resources, string itemFormat, string listFormat, PdfObjectTypeEnum objectType )
       {
          string _content = "";
 

@@ -9,7 +9,7 @@ namespace A
     using System.Text;
     using IxvoTran.Pdf;
 
-    internal class YYQ : MYQ
+    internal class PdfPage : MYQ
     {
         public readonly RectangleF FV;
         public readonly RectangleF SN;
@@ -19,7 +19,7 @@ namespace A
         public XYQ QN;
         private Matrix pageTransform;
 
-        public YYQ(SYQ owner, RectangleF bounds) : base(PdfObjectTypeEnum.Page, owner)
+        public PdfPage(SYQ owner, RectangleF bounds) : base(PdfObjectTypeEnum.Page, owner)
         {
             this.FV = new RectangleF();
             this.SN = new RectangleF();
@@ -41,11 +41,11 @@ namespace A
             this.PageTransform = GUQ.IV.Clone();
         }
 
-        public YYQ(SYQ owner) : this(owner, GUQ.WV)
+        public PdfPage(SYQ owner) : this(owner, GUQ.WV)
         {
         }
 
-        ~YYQ()
+        ~PdfPage()
         {
             this.VN.Clear();
             this.NN.Clear();
@@ -75,7 +75,7 @@ namespace A
 
         public int AK(GraphicsPath path, Brush brush)
         {
-            return this.QN.W(new LYQ(path, brush, this, true));
+            return this.QN.W(new PdfPath(path, brush, this, true));
         }
 
         public int LK(GraphicsPath path, Brush brush)
@@ -86,12 +86,12 @@ namespace A
             {
                 return 0;
             }
-            return this.QN.W(new LYQ(path, brush, this));
+            return this.QN.W(new PdfPath(path, brush, this));
         }
 
         public int AK(GraphicsPath path, Pen pen)
         {
-            return this.QN.W(new LYQ(path, pen, this, true));
+            return this.QN.W(new PdfPath(path, pen, this, true));
         }
 
         public int LK(GraphicsPath path, Pen pen)
@@ -100,7 +100,7 @@ namespace A
             {
                 return 0;
             }
-            return this.QN.W(new LYQ(path, pen, this));
+            return this.QN.W(new PdfPath(path, pen, this));
         }
 
         public void IH(FYQ writer)
@@ -167,16 +167,16 @@ namespace A
         }
     }
 
-    internal class OYQ : CollectionBase
+    internal class PdfPageCollection : CollectionBase
     {
-        public OYQ()
+        public PdfPageCollection()
         {
         }
-        public YYQ this[int index]
+        public PdfPage this[int index]
         {
             get
             {
-                return (YYQ) base.List[index];
+                return (PdfPage) base.List[index];
             }
             set
             {
@@ -184,27 +184,27 @@ namespace A
             }
         }
 
-        public int V(YYQ page)
+        public int V(PdfPage page)
         {
             return base.List.Add(page);
         }
 
-        public int K(YYQ page)
+        public int K(PdfPage page)
         {
             return base.List.IndexOf(page);
         }
 
-        public void J(int index, YYQ page)
+        public void J(int index, PdfPage page)
         {
             base.List.Insert(index, page);
         }
 
-        public void W(YYQ page)
+        public void W(PdfPage page)
         {
             base.List.Remove(page);
         }
 
-        public bool U(YYQ page)
+        public bool U(PdfPage page)
         {
             return base.List.Contains(page);
         }
@@ -214,9 +214,9 @@ namespace A
         /// </summary>
         protected override void OnInsert(int index, object value)
         {
-            if (value is YYQ)
+            if (value is PdfPage)
             {
-                (value as YYQ).CollectionID = index;
+                (value as PdfPage).CollectionID = index;
             }
         }
 
@@ -228,23 +228,23 @@ namespace A
 
         protected override void OnSet(int index, object oldValue, object newValue)
         {
-            if (newValue is YYQ)
+            if (newValue is PdfPage)
             {
-                (newValue as YYQ).CollectionID = index;
+                (newValue as PdfPage).CollectionID = index;
             }
         }
 
         protected override void OnValidate(object value)
         {
-            // The exact type is required, so subclasses of YYQ are rejected as well.
-            if (value.GetType() != typeof(A.YYQ))
+            // The exact type is required, so subclasses of PdfPage are rejected as well.
+            if (value.GetType() != typeof(A.PdfPage))
             {
                 throw new ArgumentException(EOQ.K(0x3F91), EOQ.K(0x3FCE));
             }
         }
     }
 
-    internal class LYQ : MYQ
+    internal class PdfPath : MYQ
     {
         public readonly DYQ CN;
         private GraphicsPath sourcePath;
@@ -254,7 +254,7 @@ namespace A
         public Color[] MN;
         public PointF DN;
         public PointF BN;
-        private AYQ pattern;
+        private PdfPattern pattern;
         private CYQ graphicsState;
         private bool directlyFromPath;
         private BrushTypeEnum brushType;
@@ -268,11 +268,11 @@ namespace A
         private Color penColor;
         private RectangleF bounds;
 
-        public LYQ(GraphicsPath path, Brush brush, YYQ page) : this(path, brush, page, false)
+        public PdfPath(GraphicsPath path, Brush brush, PdfPage page) : this(path, brush, page, false)
         {
         }
 
-        public LYQ(GraphicsPath path, Brush brush, YYQ page, bool fromPath) : base(PdfObjectTypeEnum.Path, page)
+        public PdfPath(GraphicsPath path, Brush brush, PdfPage page, bool fromPath) : base(PdfObjectTypeEnum.Path, page)
         {
             this.DN = PointF.Empty;
             this.BN = PointF.Empty;
@@ -294,14 +294,14 @@ namespace A
                 case (BrushTypeEnum.Gradient | BrushTypeEnum.RadialGradient):
                 {
                     this.RK(brush);
-                    this.pattern = new AYQ(this, brush, path);
+                    this.pattern = new PdfPattern(this, brush, path);
                     base.Page.LK(this.Pattern);
                     break;
                 }
                 case BrushTypeEnum.Texture:
                 {
                     this.RK(brush);
-                    this.pattern = new AYQ(this, (brush as TextureBrush).Image, path);
+                    this.pattern = new PdfPattern(this, (brush as TextureBrush).Image, path);
                     base.Page.LK(this.Pattern);
                     break;
                 }
@@ -316,11 +316,11 @@ namespace A
             this.GK();
         }
 
-        public LYQ(GraphicsPath path, Pen pen, YYQ page) : this(path, pen, page, false)
+        public PdfPath(GraphicsPath path, Pen pen, PdfPage page) : this(path, pen, page, false)
         {
         }
 
-        public LYQ(GraphicsPath path, Pen pen, YYQ page, bool fromPath) : base(PdfObjectTypeEnum.Path, page)
+        public PdfPath(GraphicsPath path, Pen pen, PdfPage page, bool fromPath) : base(PdfObjectTypeEnum.Path, page)
         {
             this.DN = PointF.Empty;
             this.BN = PointF.Empty;
@@ -410,7 +410,7 @@ namespace A
             }
         }
 
-        public AYQ Pattern
+        public PdfPattern Pattern
         {
             get
             {
@@ -637,9 +637,9 @@ namespace A
         }
     }
 
-    internal class AYQ : MYQ
+    internal class PdfPattern : MYQ
     {
-        private readonly RYQ shading;
+        private readonly PdfShading shading;
         private string patternContent;
         private string patternResources;
         private BYQ patternImage;
@@ -648,16 +648,16 @@ namespace A
         /// The chained constructor runs first with a null brush, so shading registration happens
         /// before the texture image content is built.
         /// </summary>
-        public AYQ(MYQ owner, Image image, GraphicsPath path) : this(owner, (Brush) null, path)
+        public PdfPattern(MYQ owner, Image image, GraphicsPath path) : this(owner, (Brush) null, path)
         {
-            if ((base.OV as LYQ).bType == BrushTypeEnum.Texture)
+            if ((base.OV as PdfPath).bType == BrushTypeEnum.Texture)
             {
-                this.patternContent = this.PK((base.OV as LYQ).PathBounds, image);
+                this.patternContent = this.PK((base.OV as PdfPath).PathBounds, image);
                 this.patternResources = string.Format(EOQ.K(0x4119), this.patternImage.Name, this.patternImage.ID);
             }
         }
 
-        public AYQ(MYQ owner, Brush brush, GraphicsPath path) : base(PdfObjectTypeEnum.Pattern, owner.Page)
+        public PdfPattern(MYQ owner, Brush brush, GraphicsPath path) : base(PdfObjectTypeEnum.Pattern, owner.Page)
         {
             this.patternContent = string.Empty;
             this.patternResources = string.Empty;
@@ -666,9 +666,9 @@ namespace A
                 throw new ArgumentException(EOQ.K(0x414E));
             }
             base.OV = owner;
-            if ((base.OV as LYQ).IsGradient)
+            if ((base.OV as PdfPath).IsGradient)
             {
-                this.shading = new RYQ(this);
+                this.shading = new PdfShading(this);
                 owner.Page.LK(this.shading);
             }
             HatchBrush hatchBrush = brush as HatchBrush;
@@ -719,7 +719,7 @@ namespace A
         {
             byte[] buffer = null;
             string s = "";
-            LYQ owner = (LYQ) base.OV;
+            PdfPath owner = (PdfPath) base.OV;
             if (owner.IsGradient)
             {
                 buffer = OOQ.QV(new object[] { string.Format(GUQ.DQ, this.shading.ID, this.Name, EOQ.K(0x248A)) });
@@ -744,11 +744,11 @@ namespace A
         }
     }
 
-    internal class IYQ : MYQ
+    internal class PdfOperator : MYQ
     {
         private string operatorText;
 
-        public IYQ(string text, YYQ page) : base(PdfObjectTypeEnum.Operator, page)
+        public PdfOperator(string text, PdfPage page) : base(PdfObjectTypeEnum.Operator, page)
         {
             this.operatorText = text;
         }
@@ -759,21 +759,21 @@ namespace A
         }
     }
 
-    internal class RYQ : MYQ
+    internal class PdfShading : MYQ
     {
         public readonly KYQ CH;
         public readonly Color[] ZH;
         public readonly PointF[] TH;
         private PointF[] transformedPoints;
 
-        public RYQ(MYQ owner, Color[] colors, PointF[] points) : this(owner)
+        public PdfShading(MYQ owner, Color[] colors, PointF[] points) : this(owner)
         {
             this.ZH = colors;
             this.TH = points;
             this.transformedPoints = GUQ.WN(new PointF[] { this.TH[0], this.TH[1] });
         }
 
-        public RYQ(MYQ owner) : base(PdfObjectTypeEnum.Shading, owner.Page)
+        public PdfShading(MYQ owner) : base(PdfObjectTypeEnum.Shading, owner.Page)
         {
             if (owner == null)
             {
@@ -782,8 +782,8 @@ namespace A
             base.OV = owner;
             this.CH = new KYQ(this);
             base.OV.OV.Page.LK(this.CH);
-            this.ZH = (base.OV.OV as LYQ).MN;
-            this.TH = new PointF[] { (base.OV.OV as LYQ).DN, (base.OV.OV as LYQ).BN };
+            this.ZH = (base.OV.OV as PdfPath).MN;
+            this.TH = new PointF[] { (base.OV.OV as PdfPath).DN, (base.OV.OV as PdfPath).BN };
             // The end points are transformed once, at construction, with the state current at that
             // time. Later transform changes do not affect this shading.
             this.transformedPoints = GUQ.WN(new PointF[] { this.TH[0], this.TH[1], new PointF(this.TH[0].X + this.TH[1].Y, this.TH[0].Y) });
@@ -792,7 +792,7 @@ namespace A
         public override byte[] AH()
         {
             string str = string.Empty;
-            if ((base.OV.OV as LYQ).IsRadial)
+            if ((base.OV.OV as PdfPath).IsRadial)
             {
                 // The radial shading starts at radius 0 at the center and ends at BN.Y, the radius
                 // set in RK.
@@ -804,7 +804,7 @@ namespace A
         }
     }
 
-    internal class EYQ : MYQ
+    internal class PdfText : MYQ
     {
         private readonly VYQ pdfFont;
         private readonly StringFormat textFormat;
@@ -817,15 +817,15 @@ namespace A
         private readonly string[] lines;
         private readonly DYQ link;
 
-        public EYQ(YYQ page, Font font, Brush brush, string text, StringFormat format, PointF location) : this(page, font, brush, text, SC(format), GUQ.EV.GetTextRect(location.X, location.Y, text, font, format))
+        public PdfText(PdfPage page, Font font, Brush brush, string text, StringFormat format, PointF location) : this(page, font, brush, text, SC(format), GUQ.EV.GetTextRect(location.X, location.Y, text, font, format))
         {
         }
 
-        public EYQ(YYQ page, Font font, Brush brush, string text, StringFormat format, float x, float y) : this(page, font, brush, text, SC(format), GUQ.EV.GetTextRect(x, y, text, font, format))
+        public PdfText(PdfPage page, Font font, Brush brush, string text, StringFormat format, float x, float y) : this(page, font, brush, text, SC(format), GUQ.EV.GetTextRect(x, y, text, font, format))
         {
         }
 
-        public EYQ(YYQ page, Font font, Brush brush, string text, StringFormat format, RectangleF bounds) : base(PdfObjectTypeEnum.Text, page)
+        public PdfText(PdfPage page, Font font, Brush brush, string text, StringFormat format, RectangleF bounds) : base(PdfObjectTypeEnum.Text, page)
         {
             // Text output is built per line. Each line is translated to its top-left corner and
             // the y axis is flipped by the unit scale, so glyphs render upright on the page.
