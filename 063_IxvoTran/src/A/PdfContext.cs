@@ -85,7 +85,7 @@ namespace A
 		[ThreadStatic]
 		public static Matrix UserMatrix;
 		[ThreadStatic]
-		public static EUY CurrentItem;
+		public static PdfFormatter CurrentItem;
 		[ThreadStatic]
 		public static PdfGraphics Graphics;
 		[ThreadStatic]

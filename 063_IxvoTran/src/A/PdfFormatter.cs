@@ -12,9 +12,9 @@ namespace A
 	/// Formats drawing values as PDF syntax. Passing it as the provider to string.Format sends
 	/// every placeholder through Format below.
 	/// </summary>
-	internal class EUY : ICustomFormatter, IFormatProvider
+	internal class PdfFormatter : ICustomFormatter, IFormatProvider
 	{
-		public EUY(IGraphics graphics)
+		public PdfFormatter(IGraphics graphics)
 		{
 			if (graphics == null)
 			{
@@ -285,13 +285,13 @@ namespace A
 				text = ((arg is YUY) ? MLY.NY : "");
 				break;
 			case 6:
-				text = ((!CFY.PQ(arg)) ? arg.ToString() : EUY.TrimZeros(string.Format(this.numberFormat, MFY.I(14867), new object[]
+				text = ((!CFY.PQ(arg)) ? arg.ToString() : PdfFormatter.TrimZeros(string.Format(this.numberFormat, MFY.I(14867), new object[]
 				{
 					Convert.ToDouble(arg)
 				})));
 				break;
 			case 28:
-				text = ((!CFY.PQ(arg)) ? arg.ToString() : EUY.TrimZeros(string.Format(this.numberFormat, "{0:0.##}", new object[]
+				text = ((!CFY.PQ(arg)) ? arg.ToString() : PdfFormatter.TrimZeros(string.Format(this.numberFormat, "{0:0.##}", new object[]
 				{
 					Convert.ToDouble(arg)
 				})));
