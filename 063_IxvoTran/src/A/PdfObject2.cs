@@ -620,7 +620,7 @@ namespace A
             return pdfFont;
         }
 
-        public void MG(XSA writer)
+        public void MG(PDFWriter writer)
         {
             // Sort before recording the offset and writing, so the children follow the page header
             // in comparer order.

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace A
 {
-	internal class XSA : TextWriter, IDisposable
+	internal class PDFWriter : TextWriter, IDisposable
 	{
 		private Stream stream;
 		private bool externalStream;
@@ -14,17 +14,17 @@ namespace A
 		private long position;
 		private bool skipComments;
 
-		private XSA()
+		private PDFWriter()
 		{
 		}
 
-		public XSA(Stream stream) : this(stream, Encoding.ASCII)
+		public PDFWriter(Stream stream) : this(stream, Encoding.ASCII)
 		{ }
 
-		public XSA(string path) : this(path, Encoding.ASCII)
+		public PDFWriter(string path) : this(path, Encoding.ASCII)
 		{ }
 
-		public XSA(Stream stream, Encoding encoding)
+		public PDFWriter(Stream stream, Encoding encoding)
 			: this()
 		{
 			if (stream == null)
@@ -50,7 +50,7 @@ namespace A
 			this.externalStream = true;
 		}
 
-		public XSA(string path, Encoding encoding)
+		public PDFWriter(string path, Encoding encoding)
 			: this()
 		{
 			if (path == null)
