@@ -30,19 +30,19 @@ namespace A
         }
 
         /// <summary>
-        /// New panels get this container's ParentWindow through PQ, so nested containers report to
+        /// New panels get this container's ParentWindow through CopyFrom, so nested containers report to
         /// the same window.
         /// </summary>
-        internal override DockElement EQ()
+        internal override DockElement CreateClone()
         {
             FloatDockContainer panel = new FloatDockContainer();
-            PQ(panel);
+            CopyFrom(panel);
             return panel;
         }
 
-        internal override void PQ(DockElement element)
+        internal override void CopyFrom(DockElement element)
         {
-            base.PQ(element);
+            base.CopyFrom(element);
             (element as FloatDockContainer).ParentWindow = ParentWindow;
         }
 
