@@ -56,12 +56,12 @@ namespace A
             var be=SetBinding(ContentOffsetProperty, b);
 
             // This subscription keeps every dock control property change refreshing the header,
-            // except while DockControl.CQ is true.
+            // except while DockControl.locked is true.
             DockControl.PropertyChanged += OnVisualChildrenPropertyChanged;
         }
 		void OnVisualChildrenPropertyChanged(object sender, PropertyChangeEventArgs e)
 		{
-			if (DockControl.CQ)
+			if (DockControl.locked)
 				return;
 			UpdateHeaderVisibility();
 		}
@@ -104,7 +104,7 @@ namespace A
 
         /// <summary>
         /// Arrow means an ordinary click, which goes to the dock control. SizeAll (title area)
-        /// hands the move to DockControl.ZV without capture. A resize cursor captures the mouse and
+        /// hands the move to DockControl.BeginMoving without capture. A resize cursor captures the mouse and
         /// records the press point and bounds for OnPreviewMouseMove.
         /// </summary>
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
@@ -120,7 +120,7 @@ namespace A
                 if (c == Cursors.SizeAll)
                 {
                     ShowHandlers = false;
-                    DockControl.ZV(this);
+                    DockControl.BeginMoving(this);
                     return;
                 }
                 Cursor = c;
@@ -129,7 +129,7 @@ namespace A
                 bool b=CaptureMouse();
             }
             else
-                DockControl.SV(e, Content as ItemsControl);
+                DockControl.HandlePreviewMouseDown(e, Content as ItemsControl);
         }
 
         protected override void OnPreviewMouseMove(MouseEventArgs e)
@@ -207,9 +207,9 @@ namespace A
             }
             // Without capture, the dock control may supply a cursor for the element under the
             // pointer; otherwise the edge or title cursor is shown.
-            DockElement d = DockControl.LV(pt, this);
+            DockElement d = DockControl.GetDockWindowAt(pt, this);
             if (d != null)
-                Cursor = DockControl.OV(d);
+                Cursor = DockControl.GetIndicatorCursor(d);
             else
                 Cursor = GetMouseCursor();
             return;
@@ -376,11 +376,11 @@ namespace A
         }
 
         /// <summary>
-        /// The header shows only when FQ returns more than 1 for either orientation.
+        /// The header shows only when GetItemCount returns more than 1 for either orientation.
         /// </summary>
         internal void UpdateHeaderVisibility()
         {
-            if (Math.Max(FloatContainer.FQ(System.Windows.Controls.Orientation.Horizontal), FloatContainer.FQ(System.Windows.Controls.Orientation.Vertical)) > 1)
+            if (Math.Max(FloatContainer.GetItemCount(System.Windows.Controls.Orientation.Horizontal), FloatContainer.GetItemCount(System.Windows.Controls.Orientation.Vertical)) > 1)
             {
                 HeaderVisibility = Visibility.Visible;
                 return;
