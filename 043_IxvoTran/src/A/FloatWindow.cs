@@ -41,7 +41,7 @@ namespace A
 			AllowsTransparency = true;
 			WindowStyle = WindowStyle.None;
 			ShowInTaskbar = false;
-			Owner = VLV.TQ(dockControl);
+			Owner = DockHelpers.GetOwnerWindow(dockControl);
 
             // 20 px beyond the minimum dock size, e.g. a 100x80 minimum gives a 120x100 window.
             MinWidth = 20 + DockControl.MinDockSize.Width;
@@ -86,7 +86,7 @@ namespace A
         }
 
         /// <summary>
-        /// After base handling, activates the window VLV.TQ returns for this one, unless an
+        /// After base handling, activates the window DockHelpers.GetOwnerWindow returns for this one, unless an
         /// animation is running.
         /// </summary>
         protected override void OnMouseDown(MouseButtonEventArgs e)
@@ -94,7 +94,7 @@ namespace A
             base.OnMouseDown(e);
             if (AnimationInProgress)
                 return;
-            Window window = VLV.TQ(this);
+            Window window = DockHelpers.GetOwnerWindow(this);
             if (window != null)
             {
                 bool a = window.Activate();
@@ -264,8 +264,8 @@ namespace A
             double offset = -1;
 
             // A missing button gets a 1x1 rect at -2,-2, outside the window, so it never matches.
-            Rect rtRestore = RestoreButton!=null?VLV.SQ(RestoreButton, this):new Rect(-2, -2, 1, 1);
-            Rect rtClose = CloseButton!=null?VLV.SQ(CloseButton, this):new Rect(-2, -2, 1, 1);
+            Rect rtRestore = RestoreButton!=null?DockHelpers.GetBoundsFrom(RestoreButton, this):new Rect(-2, -2, 1, 1);
+            Rect rtClose = CloseButton!=null?DockHelpers.GetBoundsFrom(CloseButton, this):new Rect(-2, -2, 1, 1);
             Rect rtTabClose = new Rect(-2, -2, 1, 1);
             Rect rtItemArea = new Rect(-2, -2, 1, 1);
             Rect rtTabDockWindow = new Rect(-2, -2, 1, 1);
@@ -275,15 +275,15 @@ namespace A
             if (HeaderVisibility == Visibility.Collapsed)
             {
                 List<DockWindowBase> switchList = new List<DockWindowBase>();
-                VLV.J(FloatContainer, switchList, false);
+                DockHelpers.CollectExpandedWindows(FloatContainer, switchList, false);
                 if(switchList.Count>0)
                 {
                     var dwin = switchList[0] as DockWindow;
                     if (dwin!=null)
                     {
-                        rtTabClose = VLV.SQ(dwin.K, this);
-                        rtItemArea = VLV.SQ(dwin.J, this);
-                        rtTabDockWindow = VLV.SQ(dwin.W, this);
+                        rtTabClose = DockHelpers.GetBoundsFrom(dwin.K, this);
+                        rtItemArea = DockHelpers.GetBoundsFrom(dwin.J, this);
+                        rtTabDockWindow = DockHelpers.GetBoundsFrom(dwin.W, this);
                     }
                 }
             }
@@ -362,7 +362,7 @@ namespace A
 
         internal void CloseWindow()
         {
-            VLV.KQ(this);
+            DockHelpers.AnimateFloatHide(this);
         }
 
         private void OnRestoreButtonClick(object sender, RoutedEventArgs e)
@@ -525,7 +525,7 @@ namespace A
         
         /// <summary>
         /// The stored element is returned only while it is not collapsed and still hosted in this
-        /// window. Otherwise this falls back to the first dock window VLV.J collects, or null.
+        /// window. Otherwise this falls back to the first dock window DockHelpers.CollectExpandedWindows collects, or null.
         /// </summary>
         internal DockElement ActiveElement
         {
@@ -536,7 +536,7 @@ namespace A
 					return activeElement;
 				}
 				List<DockWindowBase> list = new List<DockWindowBase>();
-				VLV.J(FloatContainer, list, false);
+				DockHelpers.CollectExpandedWindows(FloatContainer, list, false);
 				if (list.Count > 0)
 				{
 					return list[0];
