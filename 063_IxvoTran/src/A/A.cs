@@ -666,7 +666,7 @@ namespace A
                 this.Subtype = StringTable.Get(8116);
                 this.Descendant = new CompositeFont(font, page, true, encoding);
                 base.Page.HN.V(this.Descendant);
-                base.Page.LK(this.Descendant);
+                base.Page.AddObject(this.Descendant);
                 base.CMap = base.EV.GetCMap(encoding);
             }
             else
@@ -675,7 +675,7 @@ namespace A
                 // 1252.
                 this.Subtype = ((encoding.WindowsCodePage == 1252) ? StringTable.Get(8163) : StringTable.Get(8138));
                 this.TQ = new CompositeFontDescriptor(this);
-                base.EV.ActivePage.LK(this.TQ);
+                base.EV.ActivePage.AddObject(this.TQ);
             }
             this.chineseEncoder = new ChineseEncoder(font);
             this.GlyphWidth = string.Format(base.EV.Context, StringTable.Get(8188), new object[]
@@ -1239,7 +1239,7 @@ namespace A
             if (this.cmap == null)
             {
                 this.cmap = new CMapObject(encoding, this);
-                this.ActivePage.LK(this.cmap);
+                this.ActivePage.AddObject(this.cmap);
             }
             return this.cmap;
         }

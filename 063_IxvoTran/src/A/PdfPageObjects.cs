@@ -52,33 +52,33 @@ namespace A
             this.HN.Clear();
         }
 
-        public int OK(Image image, PointF location)
+        public int AddImage(Image image, PointF location)
         {
             RectangleF bounds = RectangleF.FromLTRB(location.X, location.Y, location.X + ((float) OOQ.YQ((double) image.Width, GraphicsUnit.Pixel, GUQ.EV.PageUnit, GraphicsUnit.Millimeter)), location.Y + ((float) OOQ.YQ((double) image.Height, GraphicsUnit.Pixel, GUQ.EV.PageUnit, GraphicsUnit.Millimeter)));
             return this.QN.W(new WYQ(this, image, bounds));
         }
 
-        public int OK(Image image, RectangleF bounds)
+        public int AddImage(Image image, RectangleF bounds)
         {
             return this.QN.W(new WYQ(this, image, bounds));
         }
 
-        public int LK(MYQ item)
+        public int AddObject(MYQ item)
         {
             return this.QN.W(item);
         }
 
-        public int LK(PdfObjectTypeEnum type)
+        public int AddObject(PdfObjectTypeEnum type)
         {
             return this.QN.W(new MYQ(type, this));
         }
 
-        public int AK(GraphicsPath path, Brush brush)
+        public int AddDirectObject(GraphicsPath path, Brush brush)
         {
             return this.QN.W(new PdfPath(path, brush, this, true));
         }
 
-        public int LK(GraphicsPath path, Brush brush)
+        public int AddObject(GraphicsPath path, Brush brush)
         {
             // An empty path adds nothing and returns 0 instead of an index. AK does not make this
             // check.
@@ -89,12 +89,12 @@ namespace A
             return this.QN.W(new PdfPath(path, brush, this));
         }
 
-        public int AK(GraphicsPath path, Pen pen)
+        public int AddDirectObject(GraphicsPath path, Pen pen)
         {
             return this.QN.W(new PdfPath(path, pen, this, true));
         }
 
-        public int LK(GraphicsPath path, Pen pen)
+        public int AddObject(GraphicsPath path, Pen pen)
         {
             if (path.PointCount == 0)
             {
@@ -136,12 +136,12 @@ namespace A
             }
         }
 
-        public VYQ IK(Font font)
+        public VYQ AddFont(Font font)
         {
-            return this.IK(font, "");
+            return this.AddFont(font, "");
         }
 
-        public VYQ IK(Font font, string text)
+        public VYQ AddFont(Font font, string text)
         {
             VYQ pdfFont;
             Encoding encoding = OOQ.WH(text, font);
@@ -161,7 +161,7 @@ namespace A
                 }
                 pdfFont.FontName = fontName;
                 this.HN.V(pdfFont);
-                this.LK(pdfFont);
+                this.AddObject(pdfFont);
             }
             return pdfFont;
         }
@@ -295,21 +295,21 @@ namespace A
                 {
                     this.RK(brush);
                     this.pattern = new PdfPattern(this, brush, path);
-                    base.Page.LK(this.Pattern);
+                    base.Page.AddObject(this.Pattern);
                     break;
                 }
                 case BrushTypeEnum.Texture:
                 {
                     this.RK(brush);
                     this.pattern = new PdfPattern(this, (brush as TextureBrush).Image, path);
-                    base.Page.LK(this.Pattern);
+                    base.Page.AddObject(this.Pattern);
                     break;
                 }
             }
             if (GUQ.EV.HasHyperlink)
             {
                 this.CN = new DYQ(this, GUQ.EV.Url);
-                page.LK(this.CN);
+                page.AddObject(this.CN);
             }
             // Content must be built last, because it reads the graphics state, pattern and brush
             // data set by EK and RK.
@@ -615,7 +615,7 @@ namespace A
             if (this.IsAlphaApplicable)
             {
                 this.graphicsState = new CYQ(this);
-                base.Page.LK(this.GraphicsState);
+                base.Page.AddObject(this.GraphicsState);
             }
             if (path != null)
             {
@@ -669,7 +669,7 @@ namespace A
             if ((base.OV as PdfPath).IsGradient)
             {
                 this.shading = new PdfShading(this);
-                owner.Page.LK(this.shading);
+                owner.Page.AddObject(this.shading);
             }
             HatchBrush hatchBrush = brush as HatchBrush;
             if (hatchBrush != null)
@@ -781,7 +781,7 @@ namespace A
             }
             base.OV = owner;
             this.CH = new KYQ(this);
-            base.OV.OV.Page.LK(this.CH);
+            base.OV.OV.Page.AddObject(this.CH);
             this.ZH = (base.OV.OV as PdfPath).MN;
             this.TH = new PointF[] { (base.OV.OV as PdfPath).DN, (base.OV.OV as PdfPath).BN };
             // The end points are transformed once, at construction, with the state current at that
@@ -835,7 +835,7 @@ namespace A
             this.content = new ArrayList();
             PointF offset = PointF.Empty;
             string str = "";
-            this.pdfFont = base.Page.IK(font, text);
+            this.pdfFont = base.Page.AddFont(font, text);
             this.sourceText = text;
             this.textFormat = format;
             this.XH = bounds;
@@ -892,7 +892,7 @@ namespace A
             if (GUQ.EV.HasHyperlink)
             {
                 this.link = new DYQ(this, GUQ.EV.Url);
-                page.LK(this.link);
+                page.AddObject(this.link);
             }
         }
 
