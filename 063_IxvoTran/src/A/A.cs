@@ -1127,19 +1127,19 @@ namespace A
         {
             // Landscape swaps width and height but keeps the top-left corner.
             PdfPage item = new PdfPage(this, (orientation == PageOrientation.Landscape) ? new RectangleF(new PointF(bounds.Left, bounds.Top), new SizeF(bounds.Height, bounds.Width)) : bounds);
-            this.PageId = this.Pages.V(item);
+            this.PageId = this.Pages.Add(item);
             return this.PageId;
         }
 
         public int AddPage(RectangleF bounds)
         {
-            this.PageId = this.Pages.V(new PdfPage(this, bounds));
+            this.PageId = this.Pages.Add(new PdfPage(this, bounds));
             return this.PageId;
         }
 
         public int AddPage()
         {
-            this.PageId = this.Pages.V(new PdfPage(this));
+            this.PageId = this.Pages.Add(new PdfPage(this));
             return this.PageId;
         }
 

@@ -184,27 +184,27 @@ namespace A
             }
         }
 
-        public int V(PdfPage page)
+        public int Add(PdfPage page)
         {
             return base.List.Add(page);
         }
 
-        public int K(PdfPage page)
+        public int IndexOf(PdfPage page)
         {
             return base.List.IndexOf(page);
         }
 
-        public void J(int index, PdfPage page)
+        public void Insert(int index, PdfPage page)
         {
             base.List.Insert(index, page);
         }
 
-        public void W(PdfPage page)
+        public void Remove(PdfPage page)
         {
             base.List.Remove(page);
         }
 
-        public bool U(PdfPage page)
+        public bool Contains(PdfPage page)
         {
             return base.List.Contains(page);
         }
