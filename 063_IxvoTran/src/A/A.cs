@@ -1203,7 +1203,7 @@ namespace A
             writer.P((PYQ)this[2L]);
             foreach (object page in this.Pages)
             {
-                ((PdfPage)page).IH(writer);
+                ((PdfPage)page).Save(writer);
             }
             using (Dictionary<string, QYQ>.ValueCollection.Enumerator enumerator = this.fontsByHash.Values.GetEnumerator())
             {
@@ -1212,7 +1212,7 @@ namespace A
                     QYQ qyq = enumerator.Current;
                     if (qyq != null)
                     {
-                        qyq.IH(writer);
+                        qyq.Save(writer);
                     }
                 }
             }

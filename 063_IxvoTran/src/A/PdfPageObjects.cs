@@ -103,7 +103,7 @@ namespace A
             return this.QN.W(new PdfPath(path, pen, this));
         }
 
-        public void IH(FYQ writer)
+        public void Save(FYQ writer)
         {
             // Calls J on the object list before writing, then records the page's byte offset
             // before any of its text, so the offset points to this page object's start.
@@ -112,7 +112,7 @@ namespace A
             writer.P(string.Format(EV.U, EOQ.K(0x3EE7), this));
             foreach (MYQ item in this.QN)
             {
-                item.IH(writer);
+                item.Save(writer);
             }
         }
 
