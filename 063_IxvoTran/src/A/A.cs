@@ -665,7 +665,7 @@ namespace A
             {
                 this.Subtype = StringTable.Get(8116);
                 this.Descendant = new CompositeFont(font, page, true, encoding);
-                base.Page.HN.V(this.Descendant);
+                base.Page._fonts.V(this.Descendant);
                 base.Page.AddObject(this.Descendant);
                 base.CMap = base.EV.GetCMap(encoding);
             }

@@ -11,33 +11,33 @@ namespace A
 
     internal class PdfPage : MYQ
     {
-        public readonly RectangleF FV;
-        public readonly RectangleF SN;
-        public Hashtable VN;
-        public Hashtable NN;
-        public HYQ HN;
-        public XYQ QN;
+        public readonly RectangleF _layoutRect;
+        public readonly RectangleF _cropRect;
+        public Hashtable ImageHash;
+        public Hashtable HatchHash;
+        public HYQ _fonts;
+        public XYQ _objects;
         private Matrix pageTransform;
 
         public PdfPage(SYQ owner, RectangleF bounds) : base(PdfObjectTypeEnum.Page, owner)
         {
-            this.FV = new RectangleF();
-            this.SN = new RectangleF();
-            this.VN = new Hashtable();
-            this.NN = new Hashtable();
-            this.HN = new HYQ();
+            this._layoutRect = new RectangleF();
+            this._cropRect = new RectangleF();
+            this.ImageHash = new Hashtable();
+            this.HatchHash = new Hashtable();
+            this._fonts = new HYQ();
             this.pageTransform = GUQ.IV;
             if (owner == null)
             {
                 throw new ArgumentNullException(EOQ.K(0x3EF4), EOQ.K(0x3F05));
             }
-            this.QN = new XYQ(this);
-            this.FV = bounds;
+            this._objects = new XYQ(this);
+            this._layoutRect = bounds;
             // The outer rectangle grows by the margins. For example, bounds 0,0,100,200 with every
             // margin set to 10 gives -10,-10,120,220. Left is shifted left and top is shifted
             // up.
-            this.SN = new RectangleF(bounds.Left - GUQ.EV.MarginLeft, bounds.Top - GUQ.EV.MarginTop, bounds.Width + (GUQ.EV.MarginRight + GUQ.EV.MarginLeft), bounds.Height + (GUQ.EV.MarginTop + GUQ.EV.MarginBottom));
-            GUQ.DN(this.FV, GUQ.GV.Scale);
+            this._cropRect = new RectangleF(bounds.Left - GUQ.EV.MarginLeft, bounds.Top - GUQ.EV.MarginTop, bounds.Width + (GUQ.EV.MarginRight + GUQ.EV.MarginLeft), bounds.Height + (GUQ.EV.MarginTop + GUQ.EV.MarginBottom));
+            GUQ.DN(this._layoutRect, GUQ.GV.Scale);
             this.PageTransform = GUQ.IV.Clone();
         }
 
@@ -47,35 +47,35 @@ namespace A
 
         ~PdfPage()
         {
-            this.VN.Clear();
-            this.NN.Clear();
-            this.HN.Clear();
+            this.ImageHash.Clear();
+            this.HatchHash.Clear();
+            this._fonts.Clear();
         }
 
         public int AddImage(Image image, PointF location)
         {
             RectangleF bounds = RectangleF.FromLTRB(location.X, location.Y, location.X + ((float) OOQ.YQ((double) image.Width, GraphicsUnit.Pixel, GUQ.EV.PageUnit, GraphicsUnit.Millimeter)), location.Y + ((float) OOQ.YQ((double) image.Height, GraphicsUnit.Pixel, GUQ.EV.PageUnit, GraphicsUnit.Millimeter)));
-            return this.QN.W(new WYQ(this, image, bounds));
+            return this._objects.W(new WYQ(this, image, bounds));
         }
 
         public int AddImage(Image image, RectangleF bounds)
         {
-            return this.QN.W(new WYQ(this, image, bounds));
+            return this._objects.W(new WYQ(this, image, bounds));
         }
 
         public int AddObject(MYQ item)
         {
-            return this.QN.W(item);
+            return this._objects.W(item);
         }
 
         public int AddObject(PdfObjectTypeEnum type)
         {
-            return this.QN.W(new MYQ(type, this));
+            return this._objects.W(new MYQ(type, this));
         }
 
         public int AddDirectObject(GraphicsPath path, Brush brush)
         {
-            return this.QN.W(new PdfPath(path, brush, this, true));
+            return this._objects.W(new PdfPath(path, brush, this, true));
         }
 
         public int AddObject(GraphicsPath path, Brush brush)
@@ -86,12 +86,12 @@ namespace A
             {
                 return 0;
             }
-            return this.QN.W(new PdfPath(path, brush, this));
+            return this._objects.W(new PdfPath(path, brush, this));
         }
 
         public int AddDirectObject(GraphicsPath path, Pen pen)
         {
-            return this.QN.W(new PdfPath(path, pen, this, true));
+            return this._objects.W(new PdfPath(path, pen, this, true));
         }
 
         public int AddObject(GraphicsPath path, Pen pen)
@@ -100,17 +100,17 @@ namespace A
             {
                 return 0;
             }
-            return this.QN.W(new PdfPath(path, pen, this));
+            return this._objects.W(new PdfPath(path, pen, this));
         }
 
         public void Save(FYQ writer)
         {
             // Calls J on the object list before writing, then records the page's byte offset
             // before any of its text, so the offset points to this page object's start.
-            this.QN.J();
+            this._objects.J();
             base.Offset = writer.Position;
             writer.P(string.Format(EV.U, EOQ.K(0x3EE7), this));
-            foreach (MYQ item in this.QN)
+            foreach (MYQ item in this._objects)
             {
                 item.Save(writer);
             }
@@ -132,7 +132,7 @@ namespace A
         {
             get
             {
-                return string.Format(GUQ.GV.NumberFi, EOQ.K(0x3EB6), new object[] { GUQ.EV.MarginLeft, GUQ.EV.MarginTop, this.FV.Width, this.FV.Height });
+                return string.Format(GUQ.GV.NumberFi, EOQ.K(0x3EB6), new object[] { GUQ.EV.MarginLeft, GUQ.EV.MarginTop, this._layoutRect.Width, this._layoutRect.Height });
             }
         }
 
@@ -148,7 +148,7 @@ namespace A
             string fontName = VYQ.HK(font, encoding, true, IxvoTran.Pdf.PdfGraphics.OverrideFontFamily);
             // A cached font is reused only while GUQ.JV is set. Otherwise every call creates and
             // registers a new font object under the same name.
-            if (((pdfFont = this.HN[fontName]) == null) || !GUQ.JV)
+            if (((pdfFont = this._fonts[fontName]) == null) || !GUQ.JV)
             {
                 // Encodings accepted by VYQ.DK get an EUQ font; all others get a plain VYQ.
                 if (VYQ.DK(encoding))
@@ -160,7 +160,7 @@ namespace A
                     pdfFont = new VYQ(font, this, encoding);
                 }
                 pdfFont.FontName = fontName;
-                this.HN.V(pdfFont);
+                this._fonts.V(pdfFont);
                 this.AddObject(pdfFont);
             }
             return pdfFont;
@@ -700,14 +700,14 @@ namespace A
             key = OOQ.CH(brush);
             // Hatch images are cached per page by the key from OOQ.CH, so equal hatches share one
             // bitmap instead of rendering again.
-            if (base.Page.NN.ContainsKey(key))
+            if (base.Page.HatchHash.ContainsKey(key))
             {
-                image = base.Page.NN[key] as Image;
+                image = base.Page.HatchHash[key] as Image;
             }
             else
             {
                 image = OOQ.KH(brush, path, GUQ.UnitScale, (float) size);
-                base.Page.NN.Add(key, image);
+                base.Page.HatchHash.Add(key, image);
             }
             this.patternImage = WYQ.UK(base.Page, image, path.GetBounds());
             Matrix matrix = new Matrix();
