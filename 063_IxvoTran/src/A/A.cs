@@ -785,7 +785,7 @@ namespace A
         /// GlyphWidth is non-empty. An empty FontEncoding is replaced by a default, and the CMap
         /// reference appears only when HasCMap is true.
         /// </summary>
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             StringBuilder stringBuilder = new StringBuilder();
             string text = string.Empty;
@@ -862,7 +862,7 @@ namespace A
             this.BaseFontName = font.SystemFont.Name;
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             string text = "";
             // The font-file reference is written only when a font was embedded for this system
@@ -917,7 +917,7 @@ namespace A
             }
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             return OOQ.QV(new object[]
             {

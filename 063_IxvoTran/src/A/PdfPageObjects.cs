@@ -250,10 +250,10 @@ namespace A
         private GraphicsPath sourcePath;
         private byte[] content;
         private PointF[] translatedPoints;
-        public float[] WN;
-        public Color[] MN;
-        public PointF DN;
-        public PointF BN;
+        public float[] Positions;
+        public Color[] Colors;
+        public PointF GradientPtStart;
+        public PointF GradientPtEnd;
         private PdfPattern pattern;
         private CYQ graphicsState;
         private bool directlyFromPath;
@@ -274,8 +274,8 @@ namespace A
 
         public PdfPath(GraphicsPath path, Brush brush, PdfPage page, bool fromPath) : base(PdfObjectTypeEnum.Path, page)
         {
-            this.DN = PointF.Empty;
-            this.BN = PointF.Empty;
+            this.GradientPtStart = PointF.Empty;
+            this.GradientPtEnd = PointF.Empty;
             this.pathFillMode = FillMode.Winding;
             this.penWidth = 1f;
             this.brushColor = Color.Empty;
@@ -322,8 +322,8 @@ namespace A
 
         public PdfPath(GraphicsPath path, Pen pen, PdfPage page, bool fromPath) : base(PdfObjectTypeEnum.Path, page)
         {
-            this.DN = PointF.Empty;
-            this.BN = PointF.Empty;
+            this.GradientPtStart = PointF.Empty;
+            this.GradientPtEnd = PointF.Empty;
             this.pathFillMode = FillMode.Winding;
             this.penWidth = 1f;
             this.brushColor = Color.Empty;
@@ -485,16 +485,16 @@ namespace A
                 }
                 if (hasInterpolation)
                 {
-                    this.MN = linearBrush.InterpolationColors.Colors;
-                    this.WN = linearBrush.InterpolationColors.Positions;
+                    this.Colors = linearBrush.InterpolationColors.Colors;
+                    this.Positions = linearBrush.InterpolationColors.Positions;
                 }
                 else
                 {
-                    this.MN = new Color[] { linearBrush.LinearColors[0], linearBrush.LinearColors[linearBrush.LinearColors.Length - 1] };
+                    this.Colors = new Color[] { linearBrush.LinearColors[0], linearBrush.LinearColors[linearBrush.LinearColors.Length - 1] };
                     // Without interpolation colors, only the first and last linear colors are
                     // used, at stops 0.05 and 0.95. These stops also feed the end-point length
                     // computed below.
-                    this.WN = new float[] { 0.05f, 0.95f };
+                    this.Positions = new float[] { 0.05f, 0.95f };
                 }
                 transform = linearBrush.Transform;
                 if (transform != null)
@@ -541,11 +541,11 @@ namespace A
                             fromTopLeft = true;
                             break;
                     }
-                    this.DN = fromTopLeft ? new PointF(rect.Left, rect.Top) : new PointF(rect.Right, rect.Bottom);
+                    this.GradientPtStart = fromTopLeft ? new PointF(rect.Left, rect.Top) : new PointF(rect.Right, rect.Bottom);
                     // The end point lies along the snapped angle from the start corner. Its length
                     // is the rectangle's height or width, scaled by the last gradient stop. With
                     // two default stops and a height of 100, the length is 95.
-                    IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(this.DN, angle, fromTopLeft ? (rect.Height * this.WN[this.WN.Length - 1]) : (rect.Width * this.WN[this.WN.Length - 1]), ref this.BN);
+                    IxvoTran.Geometry.Geometry2D.Convert.PolarToCartesian(this.GradientPtStart, angle, fromTopLeft ? (rect.Height * this.Positions[this.Positions.Length - 1]) : (rect.Width * this.Positions[this.Positions.Length - 1]), ref this.GradientPtEnd);
                 }
             }
             PathGradientBrush pathBrush = brush as PathGradientBrush;
@@ -553,12 +553,12 @@ namespace A
             {
                 // A path gradient uses only its center color and the first surround color.
                 // SurroundColors must be non-empty or this throws. The radius is the larger side
-                // of the path bounds, carried in BN.Y.
-                this.MN = new Color[] { pathBrush.CenterColor, pathBrush.SurroundColors[0] };
-                this.WN = new float[] { 0f, 1f };
-                this.DN = pathBrush.CenterPoint;
+                // of the path bounds, carried in GradientPtEnd.Y.
+                this.Colors = new Color[] { pathBrush.CenterColor, pathBrush.SurroundColors[0] };
+                this.Positions = new float[] { 0f, 1f };
+                this.GradientPtStart = pathBrush.CenterPoint;
                 float width = (float) Math.Max(this.PathBounds.Width, this.PathBounds.Height);
-                this.BN = new PointF(0f, width);
+                this.GradientPtEnd = new PointF(0f, width);
             }
         }
 
@@ -623,7 +623,7 @@ namespace A
             }
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             return OOQ.NV(this.content);
         }
@@ -675,7 +675,7 @@ namespace A
             if (hatchBrush != null)
             {
                 // Hatches are either rendered to a cached image or drawn as pattern operators at a
-                // fixed cell size of 10. The cell size in AH must match this choice.
+                // fixed cell size of 10. The cell size in GetContent must match this choice.
                 this.patternContent = GUQ.EV.HatchAsImage ? this.FK(path, hatchBrush, GUQ.EV.HatchSize) : OOQ.EN(hatchBrush, 10f);
                 this.patternResources = GUQ.EV.HatchAsImage ? string.Format(EOQ.K(0x4119), this.patternImage.Name, this.patternImage.ID) : string.Empty;
             }
@@ -715,7 +715,7 @@ namespace A
             return string.Format(GUQ.GV, GUQ.VV, this.patternImage.Name, matrix);
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             byte[] buffer = null;
             string s = "";
@@ -753,7 +753,7 @@ namespace A
             this.operatorText = text;
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             return OOQ.NV(OOQ.QV(new object[] { this.operatorText }));
         }
@@ -782,19 +782,19 @@ namespace A
             base.OV = owner;
             this.CH = new KYQ(this);
             base.OV.OV.Page.AddObject(this.CH);
-            this.ZH = (base.OV.OV as PdfPath).MN;
-            this.TH = new PointF[] { (base.OV.OV as PdfPath).DN, (base.OV.OV as PdfPath).BN };
+            this.ZH = (base.OV.OV as PdfPath).Colors;
+            this.TH = new PointF[] { (base.OV.OV as PdfPath).GradientPtStart, (base.OV.OV as PdfPath).GradientPtEnd };
             // The end points are transformed once, at construction, with the state current at that
             // time. Later transform changes do not affect this shading.
             this.transformedPoints = GUQ.WN(new PointF[] { this.TH[0], this.TH[1], new PointF(this.TH[0].X + this.TH[1].Y, this.TH[0].Y) });
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             string str = string.Empty;
             if ((base.OV.OV as PdfPath).IsRadial)
             {
-                // The radial shading starts at radius 0 at the center and ends at BN.Y, the radius
+                // The radial shading starts at radius 0 at the center and ends at GradientPtEnd.Y, the radius
                 // set in RK.
                 str = string.Format(GUQ.GV, EOQ.K(0x41A5), new object[] { this.transformedPoints[0].X, this.transformedPoints[0].Y, 0, this.transformedPoints[0].X, this.transformedPoints[0].Y, (float)Math.Sqrt((this.transformedPoints[2].X - this.transformedPoints[0].X) * (this.transformedPoints[2].X - this.transformedPoints[0].X) + (this.transformedPoints[2].Y - this.transformedPoints[0].Y) * (this.transformedPoints[2].Y - this.transformedPoints[0].Y)) });
                 return OOQ.QV(new object[] { string.Format(GUQ.XQ, EOQ.K(0x2425), str, this.CH.ID) });
@@ -896,7 +896,7 @@ namespace A
             }
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             string format;
             byte[] bytes;
