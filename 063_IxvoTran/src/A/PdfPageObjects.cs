@@ -281,9 +281,9 @@ namespace A
             this.brushColor = Color.Empty;
             this.penColor = Color.Empty;
             this.directlyFromPath = fromPath;
-            this.EK(path, brush);
+            this.InitObject(path, brush);
             // Gradient, pattern and texture brushes need a pattern object registered on the page
-            // before content is built. GK reads Pattern.Name when the fill is a gradient.
+            // before content is built. InitContent reads Pattern.Name when the fill is a gradient.
             switch (this.bType)
             {
                 case BrushTypeEnum.Gradient:
@@ -293,14 +293,14 @@ namespace A
                 // from both bits also get a pattern.
                 case (BrushTypeEnum.Gradient | BrushTypeEnum.RadialGradient):
                 {
-                    this.RK(brush);
+                    this.InitBrush(brush);
                     this.pattern = new PdfPattern(this, brush, path);
                     base.Page.AddObject(this.Pattern);
                     break;
                 }
                 case BrushTypeEnum.Texture:
                 {
-                    this.RK(brush);
+                    this.InitBrush(brush);
                     this.pattern = new PdfPattern(this, (brush as TextureBrush).Image, path);
                     base.Page.AddObject(this.Pattern);
                     break;
@@ -312,8 +312,8 @@ namespace A
                 page.AddObject(this.CN);
             }
             // Content must be built last, because it reads the graphics state, pattern and brush
-            // data set by EK and RK.
-            this.GK();
+            // data set by InitObject and InitBrush.
+            this.InitContent();
         }
 
         public PdfPath(GraphicsPath path, Pen pen, PdfPage page) : this(path, pen, page, false)
@@ -331,7 +331,7 @@ namespace A
             this.directlyFromPath = fromPath;
             this.penWidth = pen.Width;
             // The pen width is divided by GUQ.LV here. It is multiplied by UserScale only when the
-            // stroke operator is written in GK.
+            // stroke operator is written in InitContent.
             this.penWidth /= GUQ.LV;
             this.penColor = OOQ.IV(pen);
             this.dashStyle = pen.DashStyle;
@@ -342,8 +342,8 @@ namespace A
                 this.dashPattern = pen.DashPattern;
                 this.dashOffset = pen.DashOffset;
             }
-            this.EK(path, null);
-            this.GK();
+            this.InitObject(path, null);
+            this.InitContent();
         }
 
         public PointF[] TranslatedPoints
@@ -466,7 +466,7 @@ namespace A
             }
         }
 
-        public void RK(Brush brush)
+        public void InitBrush(Brush brush)
         {
             bool hasInterpolation = false;
             Matrix transform = null;
@@ -562,7 +562,7 @@ namespace A
             }
         }
 
-        private void GK()
+        private void InitContent()
         {
             try
             {
@@ -592,7 +592,7 @@ namespace A
         /// path. A second clone is kept unflattened in sourcePath for the non-flattened output
         /// branch.
         /// </summary>
-        private void EK(GraphicsPath path, Brush brush)
+        private void InitObject(GraphicsPath path, Brush brush)
         {
             // A null path is not guarded beyond this point. GetBounds below would throw on it.
             if (path != null)
@@ -652,7 +652,7 @@ namespace A
         {
             if ((base.OV as PdfPath).bType == BrushTypeEnum.Texture)
             {
-                this.patternContent = this.PK((base.OV as PdfPath).PathBounds, image);
+                this.patternContent = this.Texture2String((base.OV as PdfPath).PathBounds, image);
                 this.patternResources = string.Format(EOQ.K(0x4119), this.patternImage.Name, this.patternImage.ID);
             }
         }
@@ -676,12 +676,12 @@ namespace A
             {
                 // Hatches are either rendered to a cached image or drawn as pattern operators at a
                 // fixed cell size of 10. The cell size in GetContent must match this choice.
-                this.patternContent = GUQ.EV.HatchAsImage ? this.FK(path, hatchBrush, GUQ.EV.HatchSize) : OOQ.EN(hatchBrush, 10f);
+                this.patternContent = GUQ.EV.HatchAsImage ? this.HatchAsImage2String(path, hatchBrush, GUQ.EV.HatchSize) : OOQ.EN(hatchBrush, 10f);
                 this.patternResources = GUQ.EV.HatchAsImage ? string.Format(EOQ.K(0x4119), this.patternImage.Name, this.patternImage.ID) : string.Empty;
             }
         }
 
-        public string PK(RectangleF bounds, Image image)
+        public string Texture2String(RectangleF bounds, Image image)
         {
             this.patternImage = WYQ.UK(base.Page, image, bounds);
             Matrix matrix = new Matrix();
@@ -689,7 +689,7 @@ namespace A
             return string.Format(GUQ.GV, GUQ.VV, this.patternImage.Name, matrix);
         }
 
-        public string FK(GraphicsPath path, Brush brush, int size)
+        public string HatchAsImage2String(GraphicsPath path, Brush brush, int size)
         {
             Image image;
             string key = string.Empty;
@@ -795,7 +795,7 @@ namespace A
             if ((base.OV.OV as PdfPath).IsRadial)
             {
                 // The radial shading starts at radius 0 at the center and ends at GradientPtEnd.Y, the radius
-                // set in RK.
+                // set in InitBrush.
                 str = string.Format(GUQ.GV, EOQ.K(0x41A5), new object[] { this.transformedPoints[0].X, this.transformedPoints[0].Y, 0, this.transformedPoints[0].X, this.transformedPoints[0].Y, (float)Math.Sqrt((this.transformedPoints[2].X - this.transformedPoints[0].X) * (this.transformedPoints[2].X - this.transformedPoints[0].X) + (this.transformedPoints[2].Y - this.transformedPoints[0].Y) * (this.transformedPoints[2].Y - this.transformedPoints[0].Y)) });
                 return OOQ.QV(new object[] { string.Format(GUQ.XQ, EOQ.K(0x2425), str, this.CH.ID) });
             }
