@@ -761,16 +761,16 @@ namespace A
 
     internal class PdfShading : MYQ
     {
-        public readonly KYQ CH;
-        public readonly Color[] ZH;
-        public readonly PointF[] TH;
+        public readonly KYQ Function;
+        public readonly Color[] ShadingColors;
+        public readonly PointF[] ShadingPositions;
         private PointF[] transformedPoints;
 
         public PdfShading(MYQ owner, Color[] colors, PointF[] points) : this(owner)
         {
-            this.ZH = colors;
-            this.TH = points;
-            this.transformedPoints = GUQ.WN(new PointF[] { this.TH[0], this.TH[1] });
+            this.ShadingColors = colors;
+            this.ShadingPositions = points;
+            this.transformedPoints = GUQ.WN(new PointF[] { this.ShadingPositions[0], this.ShadingPositions[1] });
         }
 
         public PdfShading(MYQ owner) : base(PdfObjectTypeEnum.Shading, owner.Page)
@@ -780,13 +780,13 @@ namespace A
                 throw new ArgumentException(EOQ.K(0x41F0));
             }
             base.OV = owner;
-            this.CH = new KYQ(this);
-            base.OV.OV.Page.AddObject(this.CH);
-            this.ZH = (base.OV.OV as PdfPath).Colors;
-            this.TH = new PointF[] { (base.OV.OV as PdfPath).GradientPtStart, (base.OV.OV as PdfPath).GradientPtEnd };
+            this.Function = new KYQ(this);
+            base.OV.OV.Page.AddObject(this.Function);
+            this.ShadingColors = (base.OV.OV as PdfPath).Colors;
+            this.ShadingPositions = new PointF[] { (base.OV.OV as PdfPath).GradientPtStart, (base.OV.OV as PdfPath).GradientPtEnd };
             // The end points are transformed once, at construction, with the state current at that
             // time. Later transform changes do not affect this shading.
-            this.transformedPoints = GUQ.WN(new PointF[] { this.TH[0], this.TH[1], new PointF(this.TH[0].X + this.TH[1].Y, this.TH[0].Y) });
+            this.transformedPoints = GUQ.WN(new PointF[] { this.ShadingPositions[0], this.ShadingPositions[1], new PointF(this.ShadingPositions[0].X + this.ShadingPositions[1].Y, this.ShadingPositions[0].Y) });
         }
 
         public override byte[] GetContent()
@@ -797,10 +797,10 @@ namespace A
                 // The radial shading starts at radius 0 at the center and ends at GradientPtEnd.Y, the radius
                 // set in InitBrush.
                 str = string.Format(GUQ.GV, EOQ.K(0x41A5), new object[] { this.transformedPoints[0].X, this.transformedPoints[0].Y, 0, this.transformedPoints[0].X, this.transformedPoints[0].Y, (float)Math.Sqrt((this.transformedPoints[2].X - this.transformedPoints[0].X) * (this.transformedPoints[2].X - this.transformedPoints[0].X) + (this.transformedPoints[2].Y - this.transformedPoints[0].Y) * (this.transformedPoints[2].Y - this.transformedPoints[0].Y)) });
-                return OOQ.QV(new object[] { string.Format(GUQ.XQ, EOQ.K(0x2425), str, this.CH.ID) });
+                return OOQ.QV(new object[] { string.Format(GUQ.XQ, EOQ.K(0x2425), str, this.Function.ID) });
             }
             str = string.Format(GUQ.GV, EOQ.K(0x8B0), new object[] { this.transformedPoints[0].X, this.transformedPoints[0].Y, this.transformedPoints[1].X, this.transformedPoints[1].Y });
-            return OOQ.QV(new object[] { string.Format(GUQ.MQ, EOQ.K(0x248A), str, this.CH.ID) });
+            return OOQ.QV(new object[] { string.Format(GUQ.MQ, EOQ.K(0x248A), str, this.Function.ID) });
         }
     }
 
@@ -809,7 +809,7 @@ namespace A
         private readonly VYQ pdfFont;
         private readonly StringFormat textFormat;
         private readonly string sourceText;
-        internal readonly RectangleF XH;
+        internal readonly RectangleF layoutRect;
         private bool noClip;
         private ArrayList content;
         private readonly Brush textBrush;
@@ -817,11 +817,11 @@ namespace A
         private readonly string[] lines;
         private readonly DYQ link;
 
-        public PdfText(PdfPage page, Font font, Brush brush, string text, StringFormat format, PointF location) : this(page, font, brush, text, SC(format), GUQ.EV.GetTextRect(location.X, location.Y, text, font, format))
+        public PdfText(PdfPage page, Font font, Brush brush, string text, StringFormat format, PointF location) : this(page, font, brush, text, CloneNoWrap(format), GUQ.EV.GetTextRect(location.X, location.Y, text, font, format))
         {
         }
 
-        public PdfText(PdfPage page, Font font, Brush brush, string text, StringFormat format, float x, float y) : this(page, font, brush, text, SC(format), GUQ.EV.GetTextRect(x, y, text, font, format))
+        public PdfText(PdfPage page, Font font, Brush brush, string text, StringFormat format, float x, float y) : this(page, font, brush, text, CloneNoWrap(format), GUQ.EV.GetTextRect(x, y, text, font, format))
         {
         }
 
@@ -831,16 +831,16 @@ namespace A
             // the y axis is flipped by the unit scale, so glyphs render upright on the page.
             this.textFormat = StringFormat.GenericDefault;
             this.sourceText = "";
-            this.XH = RectangleF.Empty;
+            this.layoutRect = RectangleF.Empty;
             this.content = new ArrayList();
             PointF offset = PointF.Empty;
             string str = "";
             this.pdfFont = base.Page.AddFont(font, text);
             this.sourceText = text;
             this.textFormat = format;
-            this.XH = bounds;
+            this.layoutRect = bounds;
             this.textBrush = brush;
-            (EV.Graphics as IxvoTran.Pdf.PdfGraphics).ParseText(font, brush, text, format, this.XH, ref this.lineBounds, ref this.lines);
+            (EV.Graphics as IxvoTran.Pdf.PdfGraphics).ParseText(font, brush, text, format, this.layoutRect, ref this.lineBounds, ref this.lines);
             for (int i = 0; i < this.lines.Length; i++)
             {
                 Matrix matrix = new Matrix();
@@ -858,7 +858,7 @@ namespace A
                 }
                 else
                 {
-                    clipPathString = string.Format(GUQ.GV.NumberFi, EOQ.K(0x3EB6), new object[] { this.XH.X, this.XH.Y, this.XH.Width, this.XH.Height });
+                    clipPathString = string.Format(GUQ.GV.NumberFi, EOQ.K(0x3EB6), new object[] { this.layoutRect.X, this.layoutRect.Y, this.layoutRect.Width, this.layoutRect.Height });
                     str = string.Format(GUQ.GV, GUQ.YQ, new object[] { this.pdfFont.Name, this.pdfFont.Size, offset.X, offset.Y, this.textBrush, OOQ.NH(this.lines[i]), matrix, EOQ.K(0x3FD9), EOQ.K(0x40A6), pageMatrix, clipPathString, VYQ.BK(this.pdfFont.Enc) ? EOQ.K(0x4259) : EOQ.K(0x4256) });
                 }
                 this.content.AddRange(Encoding.ASCII.GetBytes(str));
@@ -919,7 +919,7 @@ namespace A
             return OOQ.QV(new object[] { string.Format(GUQ.GV, EOQ.K(0x207D), bytes), bytes, string.Format(GUQ.GV, EOQ.K(0x208A), bytes) });
         }
 
-        private static StringFormat SC(StringFormat format)
+        private static StringFormat CloneNoWrap(StringFormat format)
         {
             // Creates a copy so the caller's format is left unchanged while the no-wrap flag is
             // added for point-located text.
