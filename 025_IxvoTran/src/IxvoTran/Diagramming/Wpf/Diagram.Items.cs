@@ -14,8 +14,8 @@ namespace IxvoTran.Diagramming.Wpf
 {
 	// The core of the diagram document: its construction, item collections, adding and removing
 	// items, the selection and active item, the settings the items and views read, the z-order,
-	// the spatial queries, and the methods that raise its events. Diagram.cs, Diagram.2.cs,
-	// Diagram.3.cs, Diagram.Persistence.cs and DiagramView.cs hold the rest of the class and
+	// the spatial queries, and the methods that raise its events. Diagram.cs, Diagram.Rendering.cs,
+	// Diagram.HitTesting.cs, Diagram.Persistence.cs and DiagramView.cs hold the rest of the class and
 	// call these members; they stand in no part and are written from those callers.
 	public partial class Diagram
 	{
@@ -455,7 +455,7 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
-		/// The index the queries of Diagram.3.cs use: a SpatialIndex of the items' repaint
+		/// The index the queries of Diagram.HitTesting.cs use: a SpatialIndex of the items' repaint
 		/// rectangles, rebuilt on demand after changes.
 		/// </summary>
 		private class DiagramSpatialIndex

@@ -4,7 +4,7 @@ namespace IxvoTran.Diagramming.Wpf
 {
 	/// <summary>
 	/// Orders items as the diagram draws them: by layer, then by z-index. Written from its
-	/// caller (the hit-test queries of Diagram.3.cs).
+	/// caller (the hit-test queries of Diagram.HitTesting.cs).
 	/// </summary>
 	internal class DiagramItemComparer : IComparer<DiagramItem>
 	{
