@@ -25,9 +25,3 @@ global using TreeLayoutOptions2 = IxvoTran.Layout.TreeLayoutInfo;
 global using TreeOperation = IxvoTran.Layout.MethodCallVisitor;
 global using TreeOperationCallback = IxvoTran.Layout.VisitOperation;
 global using LayoutDirection = IxvoTran.Layout.TreeLayoutDirections;
-// A/TreeLayoutHelper's names for the tree engine's types.
-global using EE = IxvoTran.Layout.INode;
-global using RC = IxvoTran.Layout.Tree;
-global using XC = IxvoTran.Layout.TreeNode;
-global using ZC = IxvoTran.Layout.MethodCallVisitor;
-global using WL = IxvoTran.Layout.LayoutProgress;

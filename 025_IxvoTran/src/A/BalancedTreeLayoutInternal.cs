@@ -9,7 +9,7 @@ using IxvoTran.Scripting;
 namespace A
 {
 	[BU(RU.O)]
-	internal class BalancedTreeLayoutInternal : NZA
+	internal class BalancedTreeLayoutInternal : ITreeLayoutEngine
 	{
 		/// <summary>
 		/// Key of the horizontal offset value.
@@ -22,7 +22,7 @@ namespace A
 		private const int OffsetYKey = 1;
 
 		private RC tree;
-		private HZA settings;
+		private TreeLayoutRequest settings;
 
 
 		/// <summary>
@@ -40,7 +40,7 @@ namespace A
 		/// <returns>true on success, false otherwise.</returns>
 		public bool Arrange(
 			EE diagram,
-			HZA settings)
+			TreeLayoutRequest settings)
 		{
 			return Arrange(diagram, settings, null);
 		}
@@ -54,7 +54,7 @@ namespace A
 		/// <returns>true on success, false otherwise.</returns>
 		public bool Arrange(
 			EE diagram,
-			HZA settings,
+			TreeLayoutRequest settings,
 			WL progress)
 		{
 			Rect firstNodeBounds = diagram.Bounds;
@@ -77,12 +77,12 @@ namespace A
 			bool joinFirstChildren = true;
 			switch (settings.Balance)
 			{
-				case SZA.J:
+				case TreeLayoutBalance.J:
 					reverseBallancing = false;
 					joinFirstChildren = false;
 					break;
 
-				case SZA.I:
+				case TreeLayoutBalance.I:
 					reverseBallancing = true;
 					joinFirstChildren = false;
 					break;
@@ -129,11 +129,11 @@ namespace A
 			bool joinFirstChildren)
 		{
 			double levelDistance = settings.LevelDistance;
-			if ((settings.Direction & IZA.I) == IZA.I)
+			if ((settings.Direction & TreeLayoutDirections.RightToLeft) == TreeLayoutDirections.RightToLeft)
 				levelDistance = -levelDistance;
 
 			double siblingDistance = settings.LevelDistance;
-			if ((settings.Direction & IZA.U) == IZA.U)
+			if ((settings.Direction & TreeLayoutDirections.BottomToTop) == TreeLayoutDirections.BottomToTop)
 				siblingDistance = -siblingDistance;
 
 			node.Center = position;

@@ -6,7 +6,7 @@ using System.Windows;
 namespace A
 {
     [BU(RU.O)]
-    class DZA : NZA
+    class DZA : ITreeLayoutEngine
     {
         const int OffsetXKey = 0;
         const int OffsetYKey = 1;
@@ -16,11 +16,11 @@ namespace A
         {
         }
 
-        public bool RA(EE root, HZA layout)
+        public bool RA(EE root, TreeLayoutRequest layout)
         {
             return RA(root, layout, null);
         }
-        public bool RA(EE root, HZA layout, WL progress)
+        public bool RA(EE root, TreeLayoutRequest layout, WL progress)
         {
             // The root bounds are captured before anything runs, so KeepRootPosition can restore
             // the root to where it was before layout.
@@ -352,7 +352,7 @@ namespace A
             int first, end, increment;
             // Direction picks the order in which levels are stacked along the main axis. Reversed
             // directions stack from the deepest level back to the root.
-            if (layout.Direction == IZA.J || layout.Direction == IZA.O)
+            if (layout.Direction == TreeLayoutDirections.LeftToRight || layout.Direction == TreeLayoutDirections.TopToBottom)
             {
                 first = 0;
                 end = this.tree.TreeLevels.Count;
@@ -389,7 +389,7 @@ namespace A
                         // In this direction, nodes narrower than their level are pushed to the far
                         // edge of the level band sized by levelSizes. For example, a level size of
                         // 80 and a node width of 50 give a shift of 30.
-                        if (layout.Direction == IZA.I)
+                        if (layout.Direction == TreeLayoutDirections.RightToLeft)
                             shift = levelSizes[level] - size;
 
                         // Margins are added to both axes of every node, so the whole layout starts
@@ -400,7 +400,7 @@ namespace A
                     {
                         size = levelNode.Bounds.Height;
                         double shift = 0;
-                        if (layout.Direction == IZA.U)
+                        if (layout.Direction == TreeLayoutDirections.BottomToTop)
                             shift = levelSizes[level] - size;
                         levelNode.Bounds = new Rect(levelNode.Bounds.Left + layout.Margins.Width, levelPosition + shift + layout.Margins.Height, levelNode.Bounds.Width, levelNode.Bounds.Height);
                     }
@@ -458,7 +458,7 @@ namespace A
         /// farthest edge with the second subtree's nearest edge. A negative result means the
         /// subtrees overlap.
         /// </summary>
-        double GetGap(HZA layout, XC first, XC second)
+        double GetGap(TreeLayoutRequest layout, XC first, XC second)
         {
             double gap = 0;
             if (layout.IsHorizontal)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using IxvoTran.Diagramming.Wpf.Layout;
+using IxvoTran.Layout;
 
 namespace A
 {
@@ -10,9 +10,9 @@ namespace A
 	/// This class is used for tree layout parameterization.
 	/// </summary>
 	[BU(RU.O)]
-    class HZA
+    class TreeLayoutRequest
 	{
-		public HZA()
+		public TreeLayoutRequest()
 		{
 		}
 
@@ -24,22 +24,22 @@ namespace A
 		/// <param name="nodeDistance">Sets the distance between sibling nodes.</param>
 		/// <param name="keepRootPosition">Indicates whether root node should remain at the same position.</param>
 		/// <param name="margins">Sets the size of the area left empty at the top and left of the layout.</param>
-		public HZA(IZA direction, double levelDistance, double nodeDistance, bool keepRootPosition, Size margins)
+		public TreeLayoutRequest(TreeLayoutDirections direction, double levelDistance, double nodeDistance, bool keepRootPosition, Size margins)
 		{
 			direction_ = direction;
 			levelDistance_ = levelDistance;
 			nodeDistance_ = nodeDistance;
 			keepRootPosition_ = keepRootPosition;
 			margins_ = margins;
-			// Only this constructor sets the balance to SZA.O. The parameterless one leaves the
+			// Only this constructor sets the balance to TreeLayoutBalance.Original. The parameterless one leaves the
 			// field at its default value.
-			balance_ = SZA.O;
+			balance_ = TreeLayoutBalance.Original;
 		}
 
 		/// <summary>
 		/// Sets or gets the growth direction of the tree.
 		/// </summary>
-		public IZA Direction 
+		public TreeLayoutDirections Direction 
         { 
             get { return direction_; }
             set { direction_ = value; } 
@@ -48,12 +48,12 @@ namespace A
 		/// <summary>
 		/// Gets a value indicating whether the direction is horizontal.
 		/// </summary>
-		public bool IsHorizontal { get { return direction_ == IZA.J || direction_ == IZA.I; } }
+		public bool IsHorizontal { get { return direction_ == TreeLayoutDirections.LeftToRight || direction_ == TreeLayoutDirections.RightToLeft; } }
 
 		/// <summary>
 		/// Gets a value indicating whether the direction is vertical.
 		/// </summary>
-		public bool IsVertical { get { return direction_ == IZA.O || direction_ == IZA.U; } }
+		public bool IsVertical { get { return direction_ == TreeLayoutDirections.TopToBottom || direction_ == TreeLayoutDirections.BottomToTop; } }
 		
 		/// <summary>
 		/// Sets or gets the distance between any two levels in the tree.
@@ -104,7 +104,7 @@ namespace A
 		/// <summary>
 		/// Sets or gets the child balancing mode.
 		/// </summary>
-		public SZA Balance 
+		public TreeLayoutBalance Balance 
 		{ 
 			get { return balance_; } 
 			set { balance_ = value; } 
@@ -113,7 +113,7 @@ namespace A
 		/// <summary>
 		/// Sets or gets the balancing function.
 		/// </summary>
-		public System.Comparison<EE> BalanceFunction { get; set; }
+		public System.Comparison<INode> BalanceFunction { get; set; }
 
 		/// <summary>
 		/// Sets or gets a value indicating whether to display
@@ -148,13 +148,13 @@ namespace A
 			set { bendals_ = value; } 
 		}
 
-		private IZA					direction_ = IZA.O;
+		private TreeLayoutDirections					direction_ = TreeLayoutDirections.TopToBottom;
 		private double				levelDistance_ = 10;
 		private double				nodeDistance_ = 10;
 		private bool				keepRootPosition_;
 		private Size				margins_ = new Size(5, 5);
 		private double				stretchFactor_ = 1;
-		private SZA					balance_;
+		private TreeLayoutBalance					balance_;
 		private bool				bendals_ = true;
 	}
 
@@ -162,32 +162,32 @@ namespace A
 	/// Arranges the nodes of a tree level by level.
 	/// </summary>
 	[BU(RU.O)]
-    class TZA : NZA
+    class CascadingTreeLayout : ITreeLayoutEngine
 	{
 		private double left = 0;
 		private double top = 0;
-		private RC tree;
-		private WL progressCallback;
+		private Tree tree;
+		private LayoutProgress progressCallback;
 		private int layoutNodeCount = 0;
 		private int layoutNodeIterator = 0;
 		private int layoutPeriod = 1;
 		
-		public TZA()
+		public CascadingTreeLayout()
 		{
 		}
 		
-		public bool RA(EE node, HZA arguments)
+		public bool Arrange(INode node, TreeLayoutRequest arguments)
 		{
-			return RA(node, arguments, null);
+			return Arrange(node, arguments, null);
 		}
 
-        public bool RA(EE node, HZA arguments, WL doOnMainThread)
+        public bool Arrange(INode node, TreeLayoutRequest arguments, LayoutProgress doOnMainThread)
 		{
 			Rect nb = node.Bounds;
 
 			// When the tree cannot be built from the node, false is returned and no node is moved.
-			tree = new RC(arguments.Balance, arguments.BalanceFunction);
-			if (!tree.QA(node))
+			tree = new Tree(arguments.Balance, arguments.BalanceFunction);
+			if (!tree.Build(node))
 				return false;
 
 			// The start point is either the root's current corner or the margins.
@@ -207,7 +207,7 @@ namespace A
 
 			progressCallback = doOnMainThread;
 
-			tree.K(tree.Root, new ZC(CountLayoutNodes));
+			tree.WalkTree(tree.Root, new MethodCallVisitor(CountLayoutNodes));
 			// Integer division happens before the conversion to double. For 250 nodes this gives
 			// 2, so progress is reported every 2 nodes against a total of 250 / 2 + 1 = 126. Trees
 			// of up to 199 nodes keep a period of 1.
@@ -230,7 +230,7 @@ namespace A
 			// calculate width of each level
 			for (int t = 0; t < tree.TreeLevels.Count; t++)
 			{
-				List<XC> level = tree.TreeLevels[t];
+				List<TreeNode> level = tree.TreeLevels[t];
 
 				double width = 0;
 				for (int n = 0; n < level.Count; n++)
@@ -247,11 +247,11 @@ namespace A
             if (arguments.KeepRootPosition)
             {
                 // grow direction is up
-                if (arguments.Direction == IZA.U)
+                if (arguments.Direction == TreeLayoutDirections.BottomToTop)
 					levelOffset = nb.Top;
 
                 // grow direction is left
-                if (arguments.Direction == IZA.I)
+                if (arguments.Direction == TreeLayoutDirections.RightToLeft)
 					levelOffset = nb.Left;
             }
             else
@@ -271,14 +271,14 @@ namespace A
                 else
                     growth += arguments.Margins.Height;
 
-                if (arguments.Direction == IZA.I || arguments.Direction == IZA.U)
+                if (arguments.Direction == TreeLayoutDirections.RightToLeft || arguments.Direction == TreeLayoutDirections.BottomToTop)
 					levelOffset = growth;
             }
 
 			// offset nodes by level
 			for (int t = 0; t < tree.TreeLevels.Count; t++)
 			{
-				List<XC> level = tree.TreeLevels[t];
+				List<TreeNode> level = tree.TreeLevels[t];
  				for (int n = 0; n < level.Count; n++)
 				{
 					Rect rc = level[n].Bounds;
@@ -294,12 +294,12 @@ namespace A
                 {
                     // Down and right growth advance the offset forward; up and left growth move it
                     // backward.
-                    case IZA.O:
-                    case IZA.J:
+                    case TreeLayoutDirections.TopToBottom:
+                    case TreeLayoutDirections.LeftToRight:
 						levelOffset += arguments.LevelDistance + levelWidths[t];
 						break;
-                    case IZA.U:
-                    case IZA.I:
+                    case TreeLayoutDirections.BottomToTop:
+                    case TreeLayoutDirections.RightToLeft:
 						levelOffset += -(arguments.LevelDistance + levelWidths[t]);
 						break;
                 }
@@ -307,7 +307,7 @@ namespace A
 			
 			// The computed bounds are copied to the real nodes only after all levels have been
 			// offset.
-			tree.K(tree.Root, new ZC(ApplyNodePosition));
+			tree.WalkTree(tree.Root, new MethodCallVisitor(ApplyNodePosition));
 
 
             
@@ -320,7 +320,7 @@ namespace A
 		/// <summary>
 		/// Counts the nodes of the tree.
 		/// </summary>
-		private void CountLayoutNodes(XC treeNode, ZC parent)
+		private void CountLayoutNodes(TreeNode treeNode, MethodCallVisitor parent)
 		{
 			++layoutNodeCount;
         }
@@ -328,7 +328,7 @@ namespace A
 		/// <summary>
 		/// Traverses the subtree and sets the node positions.
 		/// </summary>
-		private void SetNodePosition(XC sourceNode, HZA args)
+		private void SetNodePosition(TreeNode sourceNode, TreeLayoutRequest args)
 		{
 			// Progress is reported on every layoutPeriod-th node, scaled down to match the reduced
 			// total.
@@ -340,13 +340,13 @@ namespace A
 			}
 			Rect rc = new Rect(left, top, sourceNode.Bounds.Width, sourceNode.Bounds.Height);
 			// Left and up growth align each node to the right or bottom edge of the root's bounds.
-			if (args.Direction == IZA.I)
+			if (args.Direction == TreeLayoutDirections.RightToLeft)
 			{
 				Rect r = tree.Root.Bounds;
 				double w = rc.Width;
 				rc = new Rect(r.Right - w, rc.Top, rc.Width, rc.Height);
 			}
-			if (args.Direction == IZA.U)
+			if (args.Direction == TreeLayoutDirections.BottomToTop)
 			{
 				Rect r = tree.Root.Bounds;
 				double h = rc.Height;
@@ -357,20 +357,20 @@ namespace A
 			// advances with every node visited depth-first, so no two nodes share a slot.
 			switch (args.Direction)
 			{
-				case IZA.O:
-				case IZA.U:					
+				case TreeLayoutDirections.TopToBottom:
+				case TreeLayoutDirections.BottomToTop:					
                     left += rc.Width + args.NodeDistance;
 					break;
-				case IZA.J:
-				case IZA.I:
+				case TreeLayoutDirections.LeftToRight:
+				case TreeLayoutDirections.RightToLeft:
 					top += rc.Height + args.NodeDistance;
 					break;
 			}
-			foreach (XC childNode in sourceNode.Children)
+			foreach (TreeNode childNode in sourceNode.Children)
 				SetNodePosition(childNode, args);
 		}
 
-		private void ApplyNodePosition(XC sourceNode, ZC parent)
+		private void ApplyNodePosition(TreeNode sourceNode, MethodCallVisitor parent)
 		{
 			sourceNode.Node.Bounds = sourceNode.Bounds;
 		}

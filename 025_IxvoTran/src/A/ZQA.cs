@@ -49,12 +49,12 @@ namespace A
 		{
 			if (baseLayout == IxvoTran.Layout.BaseLayout.Cascading)
 			{
-				TZA cascadingLayout = new TZA();
-				HZA cascadingSettings = new HZA();
+				CascadingTreeLayout cascadingLayout = new CascadingTreeLayout();
+				TreeLayoutRequest cascadingSettings = new TreeLayoutRequest();
 				cascadingSettings.LevelDistance = settings.LayerDistance;
 				cascadingSettings.NodeDistance = settings.NodeDistance;
 				EE root = graph.Nodes[0];
-				cascadingLayout.RA(root, cascadingSettings);
+				cascadingLayout.Arrange(root, cascadingSettings);
 			}
 			if (baseLayout == IxvoTran.Layout.BaseLayout.Grid)
 			{

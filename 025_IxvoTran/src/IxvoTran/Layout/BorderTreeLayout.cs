@@ -3,8 +3,8 @@ using A;
 namespace IxvoTran.Layout
 {
 	// Stands in no WPF file (OrthogonalRouter's cascading base layout and the public TreeLayout's
-	// Cascading type call it): the cascade is A/TreeLayoutHelper's TZA, given the TreeLayoutInfo
-	// as its HZA.
+	// Cascading type call it): the cascade is A/TreeLayoutHelper's CascadingTreeLayout, given the
+	// TreeLayoutInfo as its TreeLayoutRequest.
 	/// <summary>
 	/// Arranges a tree as a cascade: the nodes follow one another in preorder along the axis
 	/// across the growth direction, and each level is moved into its own band.
@@ -22,11 +22,11 @@ namespace IxvoTran.Layout
 		/// </summary>
 		public bool Arrange(INode rootNode, TreeLayoutInfo info, LayoutProgress progress)
 		{
-			HZA arguments = new HZA((IZA)info.Direction, info.LevelDistance, info.NodeDistance,
+			TreeLayoutRequest arguments = new TreeLayoutRequest(info.Direction, info.LevelDistance, info.NodeDistance,
 				info.KeepRootPosition, info.Margins);
-			arguments.Balance = (SZA)info.Balance;
+			arguments.Balance = info.Balance;
 			arguments.BalanceFunction = info.BalanceFunction;
-			return new TZA().RA(rootNode, arguments, progress);
+			return new CascadingTreeLayout().Arrange(rootNode, arguments, progress);
 		}
 	}
 }

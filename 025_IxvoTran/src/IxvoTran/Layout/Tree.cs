@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace IxvoTran.Layout
 {
-	// Stands in no WPF file (HvTreeLayout, SolarTreeLayout, A/TreeLayoutHelper's TZA and the root
-	// TreeArranger build on it); ported from 099's UWP Tree (LayeredLayoutUtils.cs) onto this
+	// Stands in no WPF file (HvTreeLayout, SolarTreeLayout, A/TreeLayoutHelper's
+	// CascadingTreeLayout and the root TreeArranger build on it); ported from 099's UWP Tree (LayeredLayoutUtils.cs) onto this
 	// part's TreeNode, MethodCallVisitor and TreeLayoutBalance, under the member names its callers
 	// here use.
 	/// <summary>
@@ -22,11 +22,6 @@ namespace IxvoTran.Layout
 		{
 			this.balance = balance;
 			this.comparison = comparison;
-		}
-
-		public Tree(A.SZA balance, Comparison<INode> comparison)
-			: this((TreeLayoutBalance)balance, comparison)
-		{
 		}
 
 		public TreeNode Root
@@ -65,17 +60,6 @@ namespace IxvoTran.Layout
 		public bool Build(INode rootNode)
 		{
 			return Build(rootNode, false, false, true);
-		}
-
-		// TreeLayoutHelper's TZA calls Build and WalkTree by these names.
-		public bool QA(INode rootNode)
-		{
-			return Build(rootNode);
-		}
-
-		public void K(TreeNode node, ITreeNodeVisitor visitor)
-		{
-			WalkTree(node, visitor);
 		}
 
 		/// <summary>
