@@ -31,10 +31,10 @@ namespace A
         private int zIndexCounter = -1;
 
         /// <summary>
-        /// Keyed by RuntimeIndex through DQQ, so group members come out in runtime order. Two items
+        /// Keyed by RuntimeIndex through ItemRuntimeIndexComparer, so group members come out in runtime order. Two items
         /// with equal RuntimeIndex count as one key.
         /// </summary>
-        private SortedList groupItems = new SortedList(new DQQ());
+        private SortedList groupItems = new SortedList(new ItemRuntimeIndexComparer());
 
         private ArrayList visuals = new ArrayList();
 
@@ -201,7 +201,7 @@ namespace A
 
         internal void JQ()
         {
-            // Runtime indices must be current before z-indices are rebuilt, because DQQ ordering
+            // Runtime indices must be current before z-indices are rebuilt, because ItemRuntimeIndexComparer ordering
             // depends on them.
             diagram.UpdateRuntimeIndices();
             UpdateZIndices();

@@ -2,9 +2,9 @@ using IxvoTran.Diagramming.Wpf;
 
 namespace A
 {
-    internal class DQQ : System.Collections.IComparer
+    internal class ItemRuntimeIndexComparer : System.Collections.IComparer
     {
-        public DQQ()
+        public ItemRuntimeIndexComparer()
         {
         }
         public int Compare(object x, object y)
