@@ -2,13 +2,13 @@ using System.Windows;
 
 namespace A
 {
-	internal static class HBO
+	internal static class LocalValueHelper
 	{
 		/// <summary>
 		/// Reads local values only, so inherited or styled values come back as
 		/// DependencyProperty.UnsetValue.
 		/// </summary>
-		public static object[] O(DependencyObject one, DependencyProperty[] properties)
+		public static object[] GetLocalValues(DependencyObject one, DependencyProperty[] properties)
 		{
 			object[] values = new object[properties.Length];
 			for (int i = 0, ln = properties.Length; i < ln; i++)
@@ -19,17 +19,17 @@ namespace A
 			return values;
 		}
 
-		public static void I(DependencyObject one, DependencyProperty[] properties, object[] values)
+		public static void SetValues(DependencyObject one, DependencyProperty[] properties, object[] values)
 		{
 			for (int i = 0, ln = properties.Length; i < ln; i++)
 			{
-				// values must be at least as long as properties and in the same order, as O
+				// values must be at least as long as properties and in the same order, as GetLocalValues
 				// returns them.
 				one.SetValue(properties[i], values[i]);
 			}
 		}
 
-		public static void V(DependencyObject one, DependencyObject two, DependencyProperty[] properties)
+		public static void CopyLocalValues(DependencyObject one, DependencyObject two, DependencyProperty[] properties)
 		{
 			for (int i = 0, ln = properties.Length; i < ln; i++)
 			{
@@ -38,7 +38,7 @@ namespace A
 			}
 		}
 
-		public static void V(DependencyObject one, DependencyObject two, DependencyProperty property)
+		public static void CopyLocalValues(DependencyObject one, DependencyObject two, DependencyProperty property)
 		{
 			two.SetValue(property, one.ReadLocalValue(property));
 		}
@@ -47,7 +47,7 @@ namespace A
 		/// True only when the property holds its plain default: no expression, coercion or
 		/// animation.
 		/// </summary>
-		public static bool J(DependencyObject one, DependencyProperty property)
+		public static bool IsDefaultValue(DependencyObject one, DependencyProperty property)
 		{
 			ValueSource source = DependencyPropertyHelper.GetValueSource(one, property);
 
