@@ -6,7 +6,7 @@ namespace A
 	/// <summary>
 	/// Dictionary from keys to bool flags, with no added members.
 	/// </summary>
-	internal class PBO<O> : Dictionary<O, bool>
+	internal class FlagDictionary<TKey> : Dictionary<TKey, bool>
 	{
 	}
 }
