@@ -74,9 +74,9 @@ namespace A
 
         private void RouteStraight(RL link, YV orientation)
         {
-            Point start = SBO.O(link.Origin, orientation);
-            Point finish = SBO.I(link.Destination, orientation);
-            SBO.P(link, start, finish);
+            Point start = AxisGeometry.O(link.Origin, orientation);
+            Point finish = AxisGeometry.I(link.Destination, orientation);
+            AxisGeometry.P(link, start, finish);
         }
 
         internal override double CO(double center, double depth, double layerDistance, YV orientation)
@@ -133,8 +133,8 @@ namespace A
                     RL link = pattern.V.IncomingLink;
                     IL origin = link.Origin;
                     IL destination = link.Destination;
-                    Point start = SBO.J(origin, orientation);
-                    Point finish = SBO.J(destination, orientation);
+                    Point start = AxisGeometry.J(origin, orientation);
+                    Point finish = AxisGeometry.J(destination, orientation);
                     // The first direct link of the pattern is routed around the right edge of the
                     // content, the second around the left.
                     double side = center + this.O / 2;
@@ -151,7 +151,7 @@ namespace A
                         secondBend = new Point(finish.X, side);
                     }
 
-                    SBO.P(link, start, firstBend, secondBend, finish);
+                    AxisGeometry.P(link, start, firstBend, secondBend, finish);
                 }
 
                 if (pattern.I != null)
@@ -159,8 +159,8 @@ namespace A
                     RL link = pattern.I.IncomingLink;
                     IL origin = link.Origin;
                     IL destination = link.Destination;
-                    Point start = SBO.V(origin, orientation);
-                    Point finish = SBO.V(destination, orientation);
+                    Point start = AxisGeometry.V(origin, orientation);
+                    Point finish = AxisGeometry.V(destination, orientation);
                     double side = center - this.O / 2;
                     Point firstBend;
                     Point secondBend;
@@ -175,7 +175,7 @@ namespace A
                         secondBend = new Point(finish.X, side);
                     }
 
-                    SBO.P(link, start, firstBend, secondBend, finish);
+                    AxisGeometry.P(link, start, firstBend, secondBend, finish);
                 }
             }
             else if (ordered.Count == 2)
@@ -184,16 +184,16 @@ namespace A
                 RL secondLink = ordered[1].IncomingLink;
                 IL firstTarget = firstLink.Destination;
                 IL secondTarget = secondLink.Destination;
-                Point firstEnd = SBO.I(firstTarget, orientation);
-                Point secondEnd = SBO.I(secondTarget, orientation);
+                Point firstEnd = AxisGeometry.I(firstTarget, orientation);
+                Point secondEnd = AxisGeometry.I(secondTarget, orientation);
                 IL rootNode = root.Node;
                 bool firstMerges = mergeNodes.Contains(P.VO(firstLink.Destination));
                 // A branch whose end lies left of the root leaves from the root's side with one
                 // bend; otherwise it drops to half depth and crosses over. A branch that goes
                 // straight to a merge node keeps its path and only moves its start point.
-                if (SBO.QO(firstEnd, orientation) < SBO.RO(rootNode, orientation))
+                if (AxisGeometry.QO(firstEnd, orientation) < AxisGeometry.RO(rootNode, orientation))
                 {
-                    Point start = SBO.V(rootNode, orientation);
+                    Point start = AxisGeometry.V(rootNode, orientation);
                     Point bend = default(Point);
                     if (orientation == YV.O)
                     {
@@ -204,32 +204,32 @@ namespace A
                         bend = new Point(start.X, firstEnd.Y);
                     }
 
-                    SBO.P(firstLink, start, bend, firstEnd);
+                    AxisGeometry.P(firstLink, start, bend, firstEnd);
                 }
                 else if (!firstMerges)
                 {
-                    Point start = SBO.O(rootNode, orientation);
-                    double middle = (SBO.EO(start, orientation) + SBO.EO(firstEnd, orientation)) / 2;
+                    Point start = AxisGeometry.O(rootNode, orientation);
+                    double middle = (AxisGeometry.EO(start, orientation) + AxisGeometry.EO(firstEnd, orientation)) / 2;
                     if (orientation == YV.O)
                     {
-                        SBO.P(firstLink, start, new Point(start.X, middle), new Point(firstEnd.X, middle), firstEnd);
+                        AxisGeometry.P(firstLink, start, new Point(start.X, middle), new Point(firstEnd.X, middle), firstEnd);
                     }
                     else
                     {
-                        SBO.P(firstLink, start, new Point(middle, start.Y), new Point(middle, firstEnd.Y), firstEnd);
+                        AxisGeometry.P(firstLink, start, new Point(middle, start.Y), new Point(middle, firstEnd.Y), firstEnd);
                     }
                 }
                 else if (firstMerges)
                 {
-                    GH points = SBO.W(firstLink);
-                    points[0] = SBO.V(rootNode, orientation);
+                    GH points = AxisGeometry.W(firstLink);
+                    points[0] = AxisGeometry.V(rootNode, orientation);
                 }
 
                 bool secondMerges = mergeNodes.Contains(P.VO(secondLink.Destination));
                 // Mirror of the first branch for the right side.
-                if (SBO.QO(secondEnd, orientation) > SBO.FO(rootNode, orientation))
+                if (AxisGeometry.QO(secondEnd, orientation) > AxisGeometry.FO(rootNode, orientation))
                 {
-                    Point start = SBO.J(rootNode, orientation);
+                    Point start = AxisGeometry.J(rootNode, orientation);
                     Point bend = default(Point);
                     if (orientation == YV.O)
                     {
@@ -240,25 +240,25 @@ namespace A
                         bend = new Point(start.X, secondEnd.Y);
                     }
 
-                    SBO.P(secondLink, start, bend, secondEnd);
+                    AxisGeometry.P(secondLink, start, bend, secondEnd);
                 }
                 else if (!secondMerges)
                 {
-                    Point start = SBO.O(rootNode, orientation);
-                    double middle = (SBO.EO(start, orientation) + SBO.EO(secondEnd, orientation)) / 2;
+                    Point start = AxisGeometry.O(rootNode, orientation);
+                    double middle = (AxisGeometry.EO(start, orientation) + AxisGeometry.EO(secondEnd, orientation)) / 2;
                     if (orientation == YV.O)
                     {
-                        SBO.P(secondLink, start, new Point(start.X, middle), new Point(secondEnd.X, middle), secondEnd);
+                        AxisGeometry.P(secondLink, start, new Point(start.X, middle), new Point(secondEnd.X, middle), secondEnd);
                     }
                     else
                     {
-                        SBO.P(secondLink, start, new Point(middle, start.Y), new Point(middle, secondEnd.Y), secondEnd);
+                        AxisGeometry.P(secondLink, start, new Point(middle, start.Y), new Point(middle, secondEnd.Y), secondEnd);
                     }
                 }
                 else if (secondMerges)
                 {
-                    GH points = SBO.W(secondLink);
-                    points[0] = SBO.J(rootNode, orientation);
+                    GH points = AxisGeometry.W(secondLink);
+                    points[0] = AxisGeometry.J(rootNode, orientation);
                 }
             }
             else
@@ -269,16 +269,16 @@ namespace A
                     IL origin = link.Origin;
                     IL destination = link.Destination;
                     // Start points are spread evenly across the root's breadth.
-                    double offset = (index + 1) * SBO.BO(origin, orientation) / (ordered.Count + 1) + SBO.RO(origin, orientation);
+                    double offset = (index + 1) * AxisGeometry.BO(origin, orientation) / (ordered.Count + 1) + AxisGeometry.RO(origin, orientation);
                     // Outer branches bend at the shallowest level and inner ones deeper, so their
                     // horizontal runs do not overlap. Example: 4 branches give levels 1, 2, 2, 1
                     // and level spacing layerDistance / 3.
                     int level = index < ordered.Count / 2 ? index + 1 : ordered.Count - index;
-                    double bendDepth = SBO.VO(origin, orientation) + level * layerDistance / (ordered.Count / 2 + 1);
-                    Point finish = SBO.I(destination, orientation);
+                    double bendDepth = AxisGeometry.VO(origin, orientation) + level * layerDistance / (ordered.Count / 2 + 1);
+                    Point finish = AxisGeometry.I(destination, orientation);
                     if (orientation == YV.O)
                     {
-                        SBO.P(
+                        AxisGeometry.P(
                             link,
                             new Point(offset, origin.Bounds.Bottom),
                             new Point(offset, bendDepth),
@@ -287,7 +287,7 @@ namespace A
                     }
                     else
                     {
-                        SBO.P(
+                        AxisGeometry.P(
                             link,
                             new Point(origin.Bounds.Right, offset),
                             new Point(bendDepth, offset),
@@ -329,19 +329,19 @@ namespace A
                             // node, one LinkPadding clear.
                             double minSide = GetMinEdge(root, mergeNodes[0], orientation) - P.LinkPadding;
                             double maxSide = GetMaxEdge(root, mergeNodes[0], orientation) + P.LinkPadding;
-                            Point rootStart = SBO.V(root.Node, orientation);
-                            Point rootEnd = SBO.J(root.Node, orientation);
-                            Point mergeStart = SBO.V(mergeNodes[0].Node, orientation);
-                            Point mergeEnd = SBO.J(mergeNodes[0].Node, orientation);
+                            Point rootStart = AxisGeometry.V(root.Node, orientation);
+                            Point rootEnd = AxisGeometry.J(root.Node, orientation);
+                            Point mergeStart = AxisGeometry.V(mergeNodes[0].Node, orientation);
+                            Point mergeEnd = AxisGeometry.J(mergeNodes[0].Node, orientation);
                             if (orientation == YV.O)
                             {
-                                SBO.P(
+                                AxisGeometry.P(
                                     firstLink,
                                     rootStart,
                                     new Point(minSide, rootStart.Y),
                                     new Point(minSide, mergeStart.Y),
                                     mergeStart);
-                                SBO.P(
+                                AxisGeometry.P(
                                     secondLink,
                                     rootEnd,
                                     new Point(maxSide, rootEnd.Y),
@@ -350,13 +350,13 @@ namespace A
                             }
                             else
                             {
-                                SBO.P(
+                                AxisGeometry.P(
                                     firstLink,
                                     rootStart,
                                     new Point(rootStart.X, minSide),
                                     new Point(mergeStart.X, minSide),
                                     mergeStart);
-                                SBO.P(
+                                AxisGeometry.P(
                                     secondLink,
                                     rootEnd,
                                     new Point(rootEnd.X, maxSide),
@@ -368,12 +368,12 @@ namespace A
                         {
                             IL firstOrigin = firstLink.Origin;
                             IL secondOrigin = secondLink.Origin;
-                            Point firstStart = SBO.O(firstOrigin, orientation);
-                            Point secondStart = SBO.O(secondOrigin, orientation);
+                            Point firstStart = AxisGeometry.O(firstOrigin, orientation);
+                            Point secondStart = AxisGeometry.O(secondOrigin, orientation);
                             IL rootNode = root.Node;
-                            if (SBO.QO(firstStart, orientation) < SBO.RO(mergeNode.Node, orientation))
+                            if (AxisGeometry.QO(firstStart, orientation) < AxisGeometry.RO(mergeNode.Node, orientation))
                             {
-                                Point finish = SBO.V(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.V(mergeNode.Node, orientation);
                                 Point bend = default(Point);
                                 if (orientation == YV.O)
                                 {
@@ -384,12 +384,12 @@ namespace A
                                     bend = new Point(finish.X, firstStart.Y);
                                 }
 
-                                SBO.P(firstLink, firstStart, bend, finish);
+                                AxisGeometry.P(firstLink, firstStart, bend, finish);
                             }
                             else if (firstLink.Origin == rootNode)
                             {
-                                Point finish = SBO.V(mergeNode.Node, orientation);
-                                GH points = SBO.W(firstLink);
+                                Point finish = AxisGeometry.V(mergeNode.Node, orientation);
+                                GH points = AxisGeometry.W(firstLink);
                                 // A link that came straight from the root keeps its earlier path;
                                 // only the last bend and the end point are moved onto the merge
                                 // node's side.
@@ -408,7 +408,7 @@ namespace A
                             }
                             else if (firstLink.Origin != rootNode)
                             {
-                                Point finish = SBO.I(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.I(mergeNode.Node, orientation);
                                 double middle = 0;
                                 if (orientation == YV.O)
                                 {
@@ -421,17 +421,17 @@ namespace A
 
                                 if (orientation == YV.O)
                                 {
-                                    SBO.P(firstLink, firstStart, new Point(firstStart.X, middle), new Point(finish.X, middle), finish);
+                                    AxisGeometry.P(firstLink, firstStart, new Point(firstStart.X, middle), new Point(finish.X, middle), finish);
                                 }
                                 else
                                 {
-                                    SBO.P(firstLink, firstStart, new Point(middle, firstStart.Y), new Point(middle, finish.Y), finish);
+                                    AxisGeometry.P(firstLink, firstStart, new Point(middle, firstStart.Y), new Point(middle, finish.Y), finish);
                                 }
                             }
 
-                            if (SBO.QO(secondStart, orientation) > SBO.FO(mergeNode.Node, orientation))
+                            if (AxisGeometry.QO(secondStart, orientation) > AxisGeometry.FO(mergeNode.Node, orientation))
                             {
-                                Point finish = SBO.J(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.J(mergeNode.Node, orientation);
                                 Point bend = default(Point);
                                 if (orientation == YV.O)
                                 {
@@ -442,13 +442,13 @@ namespace A
                                     bend = new Point(finish.X, secondStart.Y);
                                 }
 
-                                SBO.P(secondLink, secondStart, bend, finish);
+                                AxisGeometry.P(secondLink, secondStart, bend, finish);
                             }
                             else if (secondLink.Origin == rootNode)
                             {
-                                GH points = SBO.W(secondLink);
+                                GH points = AxisGeometry.W(secondLink);
                                 Point bend = points[points.Count - 2];
-                                Point finish = SBO.QO(bend, orientation) < SBO.RO(mergeNode.Node, orientation) ? SBO.V(mergeNode.Node, orientation) : SBO.J(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.QO(bend, orientation) < AxisGeometry.RO(mergeNode.Node, orientation) ? AxisGeometry.V(mergeNode.Node, orientation) : AxisGeometry.J(mergeNode.Node, orientation);
                                 if (orientation == YV.O)
                                 {
                                     bend.Y = finish.Y;
@@ -463,7 +463,7 @@ namespace A
                             }
                             else if (secondLink.Origin != rootNode)
                             {
-                                Point finish = SBO.I(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.I(mergeNode.Node, orientation);
                                 double middle = 0;
                                 if (orientation == YV.O)
                                 {
@@ -476,11 +476,11 @@ namespace A
 
                                 if (orientation == YV.O)
                                 {
-                                    SBO.P(secondLink, secondStart, new Point(secondStart.X, middle), new Point(finish.X, middle), finish);
+                                    AxisGeometry.P(secondLink, secondStart, new Point(secondStart.X, middle), new Point(finish.X, middle), finish);
                                 }
                                 else
                                 {
-                                    SBO.P(secondLink, secondStart, new Point(middle, secondStart.Y), new Point(middle, finish.Y), finish);
+                                    AxisGeometry.P(secondLink, secondStart, new Point(middle, secondStart.Y), new Point(middle, finish.Y), finish);
                                 }
                             }
                         }
@@ -492,15 +492,15 @@ namespace A
                             RL link = incoming[index];
                             IL origin = link.Origin;
                             IL destination = link.Destination;
-                            double offset = (index + 1) * SBO.BO(destination, orientation) / (incoming.Count + 1) + SBO.RO(destination, orientation);
+                            double offset = (index + 1) * AxisGeometry.BO(destination, orientation) / (incoming.Count + 1) + AxisGeometry.RO(destination, orientation);
                             int level = index < incoming.Count / 2 ? index + 1 : incoming.Count - index;
                             // Mirror of the fan-out: the bend levels rise above the merge node,
                             // with end points spread across its breadth.
-                            double bendDepth = SBO.AO(destination, orientation) - level * layerDistance / (incoming.Count / 2 + 1);
-                            Point start = SBO.O(origin, orientation);
+                            double bendDepth = AxisGeometry.AO(destination, orientation) - level * layerDistance / (incoming.Count / 2 + 1);
+                            Point start = AxisGeometry.O(origin, orientation);
                             if (orientation == YV.O)
                             {
-                                SBO.P(
+                                AxisGeometry.P(
                                     link,
                                     start,
                                     new Point(start.X, bendDepth),
@@ -509,7 +509,7 @@ namespace A
                             }
                             else
                             {
-                                SBO.P(
+                                AxisGeometry.P(
                                     link,
                                     start,
                                     new Point(bendDepth, start.Y),
@@ -528,18 +528,18 @@ namespace A
                 RL loop = loops[index];
                 Rect originBounds = loop.Origin.Bounds;
                 Rect destinationBounds = loop.Destination.Bounds;
-                double offset = SBO.OO(loop.Origin, orientation);
-                double endSide = SBO.IO(loop.Destination, orientation);
+                double offset = AxisGeometry.OO(loop.Origin, orientation);
+                double endSide = AxisGeometry.IO(loop.Destination, orientation);
                 // Root loops first drop half a layer below the origin, then run out past the full
                 // breadth, each later loop one LinkPadding further out.
                 double side = center - ContentBreadth / 2 + FullBreadth + (((root.LoopDepth - 1) + index) * P.LinkPadding);
                 if (orientation == YV.O)
                 {
-                    SBO.P(loop, new Point(offset, originBounds.Bottom), new Point(offset, originBounds.Bottom + layerDistance / 2), new Point(side, originBounds.Bottom + layerDistance / 2), new Point(side, endSide), new Point(destinationBounds.Right, endSide));
+                    AxisGeometry.P(loop, new Point(offset, originBounds.Bottom), new Point(offset, originBounds.Bottom + layerDistance / 2), new Point(side, originBounds.Bottom + layerDistance / 2), new Point(side, endSide), new Point(destinationBounds.Right, endSide));
                 }
                 else
                 {
-                    SBO.P(loop, new Point(originBounds.Right, offset), new Point(originBounds.Right + layerDistance / 2, offset), new Point(originBounds.Right + layerDistance / 2, side), new Point(endSide, side), new Point(endSide, destinationBounds.Bottom));
+                    AxisGeometry.P(loop, new Point(originBounds.Right, offset), new Point(originBounds.Right + layerDistance / 2, offset), new Point(originBounds.Right + layerDistance / 2, side), new Point(endSide, side), new Point(endSide, destinationBounds.Bottom));
                 }
             }
 

@@ -7,7 +7,7 @@ namespace A
 	/// Converts bounds, points and sizes between screen axes and layout axes. When orientation is
 	/// YV.I, X is the sibling axis and Y the level axis; otherwise they swap.
 	/// </summary>
-	internal static class SBO
+	internal static class AxisGeometry
 	{
 		/// <summary>
 		/// Returns the midpoint of the side where links leave toward the next level: the bottom for
