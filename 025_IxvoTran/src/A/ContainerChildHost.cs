@@ -9,14 +9,14 @@ namespace A
 	/// Hosts a container node's child visuals. O is the only store of children, so add and remove
 	/// through J and K to keep it in step with the visual tree.
 	/// </summary>
-	class DBO : FrameworkElement
+	class ContainerChildHost : FrameworkElement
 	{
 		private ContainerNode container;
 		private bool suppressChildLayout;
 
 		internal List<Visual> O = new List<Visual>();
 
-		internal DBO(ContainerNode container, bool suppressChildLayout)
+		internal ContainerChildHost(ContainerNode container, bool suppressChildLayout)
 		{
 			this.container = container;
 			this.suppressChildLayout = suppressChildLayout;
@@ -55,7 +55,7 @@ namespace A
 		{
 			try
 			{
-				typeof(DBO).InvokeMember(YXO.I(27428),
+				typeof(ContainerChildHost).InvokeMember(YXO.I(27428),
 					System.Reflection.BindingFlags.InvokeMethod |
 					System.Reflection.BindingFlags.NonPublic |
 					System.Reflection.BindingFlags.Instance,
