@@ -11,12 +11,12 @@ namespace A
 	/// Manipulator used only for hit-testing a container's scrollbar; it draws nothing and takes no
 	/// clicks.
 	/// </summary>
-	internal class NBO : Manipulator
+	internal class ScrollBarHitTestManipulator : Manipulator
 	{
 		private ScrollBar scrollBar;
 		private bool isVertical;
 
-		public NBO(DiagramItem item, ScrollBar scrollBar, bool isVertical) :
+		public ScrollBarHitTestManipulator(DiagramItem item, ScrollBar scrollBar, bool isVertical) :
 			base(item)
 		{
 			this.scrollBar = scrollBar;
