@@ -6,25 +6,25 @@ namespace A
 	using IxvoTran.Graphs;
 
 	/// <summary>
-	/// Option set for a partitioned layout. The UBO slots stay null until a caller assigns them.
+	/// Option set for a partitioned layout. The PartitionLayoutCallback slots stay null until a caller assigns them.
 	/// </summary>
 	[RZ(IZ.O)]
-	class GBO
+	class CompositeLayoutOptions
 	{
 		private PartitionMethod partitionMethod;
 		private int desiredSubgraphSize;
 		private double tolerance;
 		private bool emphasizeTrees;
-		private UBO masterLayout;
-		private UBO subtreeLayout;
-		private UBO midtreeLayout;
-		private UBO subgraphLayout;
-		private UBO customLayout;
+		private PartitionLayoutCallback masterLayout;
+		private PartitionLayoutCallback subtreeLayout;
+		private PartitionLayoutCallback midtreeLayout;
+		private PartitionLayoutCallback subgraphLayout;
+		private PartitionLayoutCallback customLayout;
 		private bool rotateSubgraphs;
 		private bool useAdditionalPartitioning;
 		private double unitsPerPixel = 1;
 
-		public GBO()
+		public CompositeLayoutOptions()
 		{
 			// Defaults: split by biconnected components, aim for 32 nodes per subgraph, tolerance
 			// 0.2, emphasize trees and rotate subgraphs, with no extra partitioning.
@@ -67,31 +67,31 @@ namespace A
 			set { emphasizeTrees = value; }
 		}
 
-		public UBO MasterLayout
+		public PartitionLayoutCallback MasterLayout
 		{
 			get { return masterLayout; }
 			set { masterLayout = value; }
 		}
 
-		public UBO SubtreeLayout
+		public PartitionLayoutCallback SubtreeLayout
 		{
 			get { return subtreeLayout; }
 			set { subtreeLayout = value; }
 		}
 
-		public UBO MidtreeLayout
+		public PartitionLayoutCallback MidtreeLayout
 		{
 			get { return midtreeLayout; }
 			set { midtreeLayout = value; }
 		}
 
-		public UBO SubgraphLayout
+		public PartitionLayoutCallback SubgraphLayout
 		{
 			get { return subgraphLayout; }
 			set { subgraphLayout = value; }
 		}
 
-		public UBO CustomLayout
+		public PartitionLayoutCallback CustomLayout
 		{
 			get { return customLayout; }
 			set { customLayout = value; }

@@ -9,5 +9,5 @@ namespace A
 	/// Callback that lays out items in a graph and reports success.
 	/// </summary>
 	[RZ(IZ.O)]
-	delegate bool UBO(MH graph, BL items);
+	delegate bool PartitionLayoutCallback(MH graph, BL items);
 }
