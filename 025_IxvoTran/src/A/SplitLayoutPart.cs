@@ -9,7 +9,7 @@ namespace A
     /// <summary>
     /// A split: a root node whose branches fan out and meet again at one or more merge nodes.
     /// </summary>
-    internal class ZBO : RBO
+    internal class SplitLayoutPart : RBO
     {
         private VBO root;
         private List<RBO> branches;
@@ -18,7 +18,7 @@ namespace A
         private Dictionary<RL, VBO> mergeLinks;
         private EBO pattern;
 
-        internal ZBO(IBO layout, VBO node)
+        internal SplitLayoutPart(IBO layout, VBO node)
             : base(layout)
         {
             root = node;
@@ -710,7 +710,7 @@ namespace A
         /// </summary>
         internal override bool DO(RBO other)
         {
-            ZBO split = other as ZBO;
+            SplitLayoutPart split = other as SplitLayoutPart;
             if (split != null)
             {
                 if (mergeNodes.Contains(split.root))
@@ -724,7 +724,7 @@ namespace A
 
         /// <summary>
         /// Records the current link U as reaching mergeNode. The first split to claim a merge node
-        /// becomes its owner, and a link that ends right at the merge node becomes a direct CBO
+        /// becomes its owner, and a link that ends right at the merge node becomes a direct ChildLinkLayoutPart
         /// branch.
         /// </summary>
         internal void LO(VBO mergeNode)
@@ -742,7 +742,7 @@ namespace A
 
             if (U.Destination == mergeNode.Node)
             {
-                branches.Add(new CBO(P, U));
+                branches.Add(new ChildLinkLayoutPart(P, U));
             }
         }
 
@@ -753,7 +753,7 @@ namespace A
         {
             if (branches.Count == 2)
             {
-                if (branches[0] is CBO && branches[1] is CBO)
+                if (branches[0] is ChildLinkLayoutPart && branches[1] is ChildLinkLayoutPart)
                 {
                     return mergeNodes.Count == 1;
                 }
@@ -773,7 +773,7 @@ namespace A
             int otherCount = 0;
             foreach (RBO branch in branches)
             {
-                if (branch is CBO)
+                if (branch is ChildLinkLayoutPart)
                 {
                     directCount++;
                 }
@@ -793,7 +793,7 @@ namespace A
             EBO result = new EBO();
             foreach (RBO branch in branches)
             {
-                if (branch is CBO)
+                if (branch is ChildLinkLayoutPart)
                 {
                     if (result.V == null)
                     {

@@ -9,17 +9,17 @@ namespace A
     /// Lays out its parts one after another along the depth axis, as a sequence; its breadth is
     /// that of the widest part plus room for side loops.
     /// </summary>
-    internal class QBO : RBO
+    internal class SequenceLayoutPart : RBO
     {
         private List<RBO> parts;
 
-        internal QBO(IBO layout)
+        internal SequenceLayoutPart(IBO layout)
             : base(layout)
         {
             parts = new List<RBO>();
         }
 
-        internal QBO(IBO layout, VBO node)
+        internal SequenceLayoutPart(IBO layout, VBO node)
             : this(layout)
         {
             parts.Add(node);
@@ -74,7 +74,7 @@ namespace A
 
                 if (previous != null)
                 {
-                    // When DO returns false, as ZBO does when the next part's root is one of its
+                    // When DO returns false, as SplitLayoutPart does when the next part's root is one of its
                     // merge nodes, the previous part's own routing is kept and these links are not
                     // redrawn.
                     if (previous.DO(part))

@@ -7,13 +7,13 @@ namespace A
 	/// <summary>
 	/// Layout algorithm that calculates rectilinear link shape to a child node.
 	/// </summary>
-	class CBO : RBO
+	class ChildLinkLayoutPart : RBO
 	{
 		/// <summary>
 		/// The link passed in is stored as IncomingLink; from this node's side it is the link
 		/// arriving at the child, so its shape is what gets routed.
 		/// </summary>
-		internal CBO(IBO layout, RL outgoingLink) :
+		internal ChildLinkLayoutPart(IBO layout, RL outgoingLink) :
 			base(layout)
 		{
 			IncomingLink = outgoingLink;
