@@ -2,13 +2,13 @@ using System.Windows;
 
 namespace A
 {
-	internal class XXO
+	internal class TextDecorationNames
 	{
 		/// <summary>
 		/// Only the four shared TextDecorations instances match, because == compares references;
 		/// any other collection maps to the fallback name.
 		/// </summary>
-		public static string O(TextDecorationCollection decoration)
+		public static string ToName(TextDecorationCollection decoration)
 		{
 			if (decoration == TextDecorations.Underline)
 				return YXO.I(1487);
@@ -25,7 +25,7 @@ namespace A
 		/// <summary>
 		/// Unknown names return null.
 		/// </summary>
-		public static TextDecorationCollection I(string decoration)
+		public static TextDecorationCollection FromName(string decoration)
 		{
 			if (decoration == YXO.I(1487))
 				return TextDecorations.Underline;
