@@ -7,7 +7,7 @@ namespace A
 	/// <summary>
 	/// Grid data with row and column counts.
 	/// </summary>
-	internal interface TPY
+	internal interface IGridData
 	{	
 		byte[,] J();
 
