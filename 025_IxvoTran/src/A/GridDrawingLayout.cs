@@ -7,7 +7,7 @@ using IxvoTran.Layout;
 
 namespace A
 {
-	class OXO
+	class GridDrawingLayout
 	{
 		private IxvoTran.Graphs.Graph graph;
 		private Dictionary<Vertex, LH> nodes;
@@ -16,12 +16,12 @@ namespace A
 		/// <summary>
 		/// Same as the three-argument overload with no events.
 		/// </summary>
-		public bool J(MH graph, BXO options)
+		public bool Arrange(MH graph, BXO options)
 		{
-			return J(graph, options, null);
+			return Arrange(graph, options, null);
 		}
 
-		public bool J(MH graph, BXO options, CZ events)
+		public bool Arrange(MH graph, BXO options, CZ events)
 		{
 			this.nodes = new Dictionary<Vertex, LH>();
 			this.links = new Dictionary<IxvoTran.Graphs.Edge, UH>();
