@@ -4,13 +4,13 @@ using IxvoTran.Diagramming.Wpf;
 
 namespace A
 {
-    internal class BQQ : IComparer
+    internal class VisualDrawOrderComparer : IComparer
     {
         private IxvoTran.Diagramming.Wpf.Diagram diagram;
 
         internal bool K;
 
-        internal BQQ(Diagram diagram)
+        internal VisualDrawOrderComparer(Diagram diagram)
         {
             this.diagram = diagram;
         }
