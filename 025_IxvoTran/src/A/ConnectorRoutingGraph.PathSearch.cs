@@ -6,7 +6,7 @@ using System.Windows;
 
 namespace A
 {
-	internal partial class QSQ
+	internal partial class ConnectorRoutingGraph
 	{
 		public PF NearestCell(BSQ point)
 		{
@@ -774,6 +774,6 @@ namespace A
 			segments.Add(new KSQ(to.K != from.K ? shift : -shift, false, to.V, cell.DRect));
 		}
 
-	} // class QSQ
+	} // class ConnectorRoutingGraph
 
 } // namespace

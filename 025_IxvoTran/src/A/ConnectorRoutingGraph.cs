@@ -12,7 +12,7 @@ namespace A
 	/*
 	 * Represents a connector routing graph.
 	 */
-	internal partial class QSQ
+	internal partial class ConnectorRoutingGraph
 	{
 		private PF mainCell;
 		private double px;
@@ -28,7 +28,7 @@ namespace A
 		/// Builds the cell grid over the given bounds; the granularity picks both the step cost and
 		/// the estimate used by the path search, so the two always match.
 		/// </summary>
-		public QSQ(DSQ bounds, double pixelsMm, Granularity granularity, double spacing, double halfSpacing)
+		public ConnectorRoutingGraph(DSQ bounds, double pixelsMm, Granularity granularity, double spacing, double halfSpacing)
 		{
 			mainCell = new PF(bounds);
 
@@ -62,14 +62,14 @@ namespace A
 			mainCell.QQ(r);
 		}
 
-		public static QSQ Create(Diagram diagram, Granularity granularity, double gridSpacing, double gridHalfSpacing)
+		public static ConnectorRoutingGraph Create(Diagram diagram, Granularity granularity, double gridSpacing, double gridHalfSpacing)
 		{
 			// The grid covers the union of the content bounds and the diagram bounds, so nodes
 			// lying outside the diagram area still get cells.
 			DSQ bounds = new DSQ(diagram.GetContentBounds(false, false));
 			bounds = DSQ.VQ(new DSQ(diagram.Bounds), bounds);
 
-			QSQ graph = new QSQ(bounds, Constants.GetMillimeter(diagram.MeasureUnit), granularity, gridSpacing, gridHalfSpacing);
+			ConnectorRoutingGraph graph = new ConnectorRoutingGraph(bounds, Constants.GetMillimeter(diagram.MeasureUnit), granularity, gridSpacing, gridHalfSpacing);
 
 			foreach (DiagramNode node in diagram.Nodes)
 			{
@@ -205,6 +205,6 @@ namespace A
 			}
 		}
 
-	} // class QSQ
+	} // class ConnectorRoutingGraph
 
 } // namespace

@@ -6,7 +6,7 @@ using System.Windows;
 
 namespace A
 {
-	internal partial class QSQ
+	internal partial class ConnectorRoutingGraph
 	{
 		private delegate double PenaltyFunc(PF previous, PF current, PF next);
 
