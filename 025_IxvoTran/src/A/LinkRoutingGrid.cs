@@ -8,7 +8,7 @@ namespace A
     /// <summary>
     /// Wpf version of the link routing algorithm.
     /// </summary>
-    class IKO
+    class LinkRoutingGrid
     {
         private FKO root;
         private double unit;
@@ -25,7 +25,7 @@ namespace A
         /// other granularity pairs the Manhattan step cost, which penalises bends, with the
         /// distance-to-end heuristic.
         /// </summary>
-        public IKO(GOO bounds, double unit, Granularity granularity, double bendCost, double segmentOffset)
+        public LinkRoutingGrid(GOO bounds, double unit, Granularity granularity, double bendCost, double segmentOffset)
         {
             this.root = new FKO(bounds);
             this.unit = unit;
@@ -70,13 +70,13 @@ namespace A
         /// <param name="granularity">The precision for processing the diagram nodes.</param>
         /// <param name="bendCost">The cost added for each bend of a path.</param>
         /// <param name="segmentOffset">The distance used to offset path segments.</param>
-        public static IKO CO(Diagram diagram, Granularity granularity, double bendCost, double segmentOffset)
+        public static LinkRoutingGrid CO(Diagram diagram, Granularity granularity, double bendCost, double segmentOffset)
         {
             // The grid covers the union of the diagram bounds and the content bounds, so nodes
             // placed outside the diagram bounds still fall inside the grid.
             GOO bounds = new GOO(diagram.GetContentBounds(false, false));
             bounds = GOO.PO(new GOO(diagram.Bounds), bounds);
-            IKO grid = new IKO(bounds, Constants.GetMillimeter(diagram.MeasureUnit), granularity, bendCost, segmentOffset);
+            LinkRoutingGrid grid = new LinkRoutingGrid(bounds, Constants.GetMillimeter(diagram.MeasureUnit), granularity, bendCost, segmentOffset);
             foreach (DiagramNode diagramNode in diagram.Nodes)
             {
                 // Only visible obstacle nodes block routing, and an expanded container is skipped
