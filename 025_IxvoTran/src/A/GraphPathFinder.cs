@@ -9,7 +9,7 @@ namespace A
 	/// </summary>
 	/// 
 	[BH(HH.P)]
-	class ZPY
+	class GraphPathFinder
 	{
 		private static Stack<JC> stack = null;
 		private static List<JC> path = null;
