@@ -6,7 +6,7 @@ using System.Windows;
 
 namespace A
 {
-	internal class ZQA
+	internal class OrthogonalRouterEngine
 	{
 		private bool splitOnly;
 		private Random random;
@@ -38,7 +38,7 @@ namespace A
 			}
 		}
 
-		public ZQA()
+		public OrthogonalRouterEngine()
 		{
 			random = new Random();
 			nodes = new WM();
