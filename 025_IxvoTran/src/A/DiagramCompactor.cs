@@ -6,16 +6,16 @@ using IxvoTran.Graphs;
 
 namespace A
 {
-  internal class OEE
+  internal class DiagramCompactor
   {
     private Diagram diagram;
 
-    internal OEE(Diagram diagram)
+    internal DiagramCompactor(Diagram diagram)
     {
       this.diagram = diagram;
     }
 
-    public void I(Orientation orientation, double spacing, bool compact)
+    public void Compact(Orientation orientation, double spacing, bool compact)
     {
       Dictionary<DiagramLink, PointCollection> dictionary = new Dictionary<DiagramLink, PointCollection>();
       foreach (DiagramLink link in this.diagram.Links)
@@ -35,11 +35,11 @@ namespace A
       }
       if (orientation == Orientation.Horizontal)
       {
-        list.Sort(new OEE.HorizontalComparer());
+        list.Sort(new DiagramCompactor.HorizontalComparer());
       }
       else
       {
-        list.Sort(new OEE.VerticalComparer());
+        list.Sort(new DiagramCompactor.VerticalComparer());
       }
       Graph graph = new Graph();
       Dictionary<DiagramNode, Vertex> dictionary2 = new Dictionary<DiagramNode, Vertex>();
