@@ -6,9 +6,9 @@ namespace A
     /// <summary>
     /// Virtual edge with origin and destination swapped to reverse direction.
     /// </summary>
-    internal class YNQ : GNQ
+    internal class ReversedVirtualLinkEdge : VirtualLinkEdge
     {
-        public YNQ()
+        public ReversedVirtualLinkEdge()
         {
         }
 

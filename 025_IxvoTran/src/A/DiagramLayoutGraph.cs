@@ -13,7 +13,7 @@ namespace A
     /// Wraps a diagram's nodes and links as layout graph vertices and edges built by a factory, and
     /// writes layout results back to the diagram.
     /// </summary>
-    internal class UNQ : PT
+    internal class DiagramLayoutGraph : PT
     {
         private Point offset;
         private MJQ factory;
@@ -28,7 +28,7 @@ namespace A
         private VT links;
         private bool directed;
 
-        public UNQ(Diagram diagram)
+        public DiagramLayoutGraph(Diagram diagram)
         {
             this.diagram = diagram;
             this.directed = true;
@@ -36,33 +36,33 @@ namespace A
             this.links = new VT();
             // A null diagram gives the factory no item collection, so helper items created later
             // are not registered with it.
-            this.factory = this.FQ(diagram == null ? null : diagram.Items);
+            this.factory = this.CreateFactory(diagram == null ? null : diagram.Items);
         }
 
         /// <summary>
-        /// Builds an empty graph with no diagram; members that reach the diagram (UQ, TQ, YQ, KQ,
-        /// PQ) need one, and DocRect returns Rect.Empty.
+        /// Builds an empty graph with no diagram; members that reach the diagram (GetNodes,
+        /// CreateNode, CreateLink, RemoveNode, RemoveLink) need one, and DocRect returns Rect.Empty.
         /// </summary>
-        public UNQ(bool directed)
+        public DiagramLayoutGraph(bool directed)
         {
             this.directed = directed;
             this.nodes = new IT();
             this.links = new VT();
-            this.factory = this.FQ(null);
+            this.factory = this.CreateFactory(null);
         }
 
         /// <summary>
         /// Shorter overloads default to honoring link direction, skipping reflexive links and
         /// treating containers as single nodes.
         /// </summary>
-        public UNQ(Diagram diagram, IEnumerable items, bool keepGroups)
+        public DiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups)
         {
             this.diagram = diagram;
             this.directed = true;
             this.Build(items, keepGroups, false, true, true, false, false);
         }
 
-        public UNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection)
+        public DiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection)
         {
             this.diagram = diagram;
             // Ignoring link direction makes the graph undirected, so Directed is always the
@@ -71,28 +71,28 @@ namespace A
             this.Build(items, keepGroups, ignoreLinkDirection, true, true, false, false);
         }
 
-        public UNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks)
+        public DiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks)
         {
             this.diagram = diagram;
             this.directed = !ignoreLinkDirection;
             this.Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, true, false, false);
         }
 
-        public UNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes)
+        public DiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes)
         {
             this.diagram = diagram;
             this.directed = !ignoreLinkDirection;
             this.Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, false, false);
         }
 
-        public UNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks)
+        public DiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks)
         {
             this.diagram = diagram;
             this.directed = !ignoreLinkDirection;
             this.Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, false);
         }
 
-        public UNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool factoryOption)
+        public DiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool factoryOption)
         {
             this.diagram = diagram;
             this.directed = !ignoreLinkDirection;
@@ -105,22 +105,22 @@ namespace A
         /// </summary>
         private void Build(IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool factoryOption)
         {
-            // The factory is created before any field is set, so an override of FQ cannot rely on
-            // the stored options.
-            this.factory = this.FQ(items);
+            // The factory is created before any field is set, so an override of CreateFactory
+            // cannot rely on the stored options.
+            this.factory = this.CreateFactory(items);
             this.keepGroups = keepGroups;
             this.ignoreLinkDirection = ignoreLinkDirection;
             this.ignoreReflexiveLinks = ignoreReflexiveLinks;
             this.containersAsSingleNodes = containersAsSingleNodes;
             this.ignoreRepeatingLinks = ignoreRepeatingLinks;
             this.factoryOption = factoryOption;
-            foreach (object node in this.UQ())
+            foreach (object node in this.GetNodes())
             {
                 this.factory.BQ(node, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
             }
-            // The base DQ returns null, so only subclasses that supply a link source feed links
+            // The base GetLinks returns null, so only subclasses that supply a link source feed links
             // here; a null result is skipped.
-            IEnumerable linkItems = this.DQ();
+            IEnumerable linkItems = this.GetLinks();
             if (linkItems != null)
             {
                 foreach (object link in linkItems)
@@ -135,12 +135,12 @@ namespace A
             this.links = this.factory.Links;
         }
 
-        protected virtual IEnumerable UQ()
+        protected virtual IEnumerable GetNodes()
         {
             return this.diagram.Nodes;
         }
 
-        protected virtual IEnumerable DQ()
+        protected virtual IEnumerable GetLinks()
         {
             return null;
         }
@@ -149,9 +149,9 @@ namespace A
         /// Adds one diagram node after construction; the factory is finalized again and both
         /// collections are re-read, so any earlier Nodes or Links reference may be stale.
         /// </summary>
-        public JNQ VQ(DiagramNode node)
+        public DiagramNodeVertex VQ(DiagramNode node)
         {
-            JNQ result = this.factory.BQ(node, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as JNQ;
+            DiagramNodeVertex result = this.factory.BQ(node, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as DiagramNodeVertex;
             this.factory.RQ(this.factoryOption);
             this.nodes = this.factory.Nodes;
             this.links = this.factory.Links;
@@ -172,7 +172,7 @@ namespace A
         /// </summary>
         public TT NQ(Rect bounds)
         {
-            object item = this.TQ(bounds);
+            object item = this.CreateNode(bounds);
             TT node = this.factory.BQ(item, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks);
             // Helper items finalize the factory with false, whatever factoryOption was given at
             // construction.
@@ -182,7 +182,7 @@ namespace A
             return node;
         }
 
-        protected virtual object TQ(Rect bounds)
+        protected virtual object CreateNode(Rect bounds)
         {
             ShapeNode shapeNode = this.diagram.Factory.CreateShapeNode(bounds);
             // The helper shape is transparent so it stays invisible while it is in the diagram.
@@ -196,16 +196,16 @@ namespace A
 
         public void LQ(TT node)
         {
-            this.KQ(node);
+            this.RemoveNode(node);
         }
 
         /// <summary>
         /// Removes the backing diagram node only if the diagram still contains it, so removing
         /// twice leaves the diagram unchanged.
         /// </summary>
-        protected virtual void KQ(TT node)
+        protected virtual void RemoveNode(TT node)
         {
-            DiagramNode diagramNode = ((RNQ)node).Owner as DiagramNode;
+            DiagramNode diagramNode = ((LayoutVertexBase)node).Owner as DiagramNode;
             if (diagramNode != null && this.diagram.Nodes.Contains(diagramNode))
             {
                 this.diagram.Nodes.Remove(diagramNode);
@@ -219,7 +219,7 @@ namespace A
         /// </summary>
         public virtual YT XQ(TT origin, TT destination)
         {
-            object item = this.YQ(origin, destination);
+            object item = this.CreateLink(origin, destination);
             YT link = this.factory.QQ(item, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks);
             this.factory.RQ(false);
             link.IsVirtual = true;
@@ -227,11 +227,11 @@ namespace A
             return link;
         }
 
-        protected virtual object YQ(TT origin, TT destination)
+        protected virtual object CreateLink(TT origin, TT destination)
         {
-            // The casts assume both vertices are JNQ wrappers of diagram nodes; other vertex types
+            // The casts assume both vertices are DiagramNodeVertex wrappers of diagram nodes; other vertex types
             // throw.
-            DiagramLink DiagramLink = this.diagram.Factory.CreateDiagramLink(((JNQ)origin).Node, ((JNQ)destination).Node);
+            DiagramLink DiagramLink = this.diagram.Factory.CreateDiagramLink(((DiagramNodeVertex)origin).Node, ((DiagramNodeVertex)destination).Node);
             // Brush and stroke are transparent so the helper link does not render.
             DiagramLink.Brush = Brushes.Transparent;
             DiagramLink.Stroke = Brushes.Transparent;
@@ -244,12 +244,12 @@ namespace A
 
         public virtual void GQ(YT link)
         {
-            this.PQ(link);
+            this.RemoveLink(link);
         }
 
-        protected virtual void PQ(YT link)
+        protected virtual void RemoveLink(YT link)
         {
-            DiagramLink DiagramLink = ((LNQ)link).Owner as DiagramLink;
+            DiagramLink DiagramLink = ((LayoutEdgeBase)link).Owner as DiagramLink;
             if (DiagramLink != null)
             {
                 if (this.diagram.Links.Contains(DiagramLink))
@@ -270,11 +270,11 @@ namespace A
         /// </summary>
         public void ZQ(bool option)
         {
-            foreach (RNQ node in this.nodes)
+            foreach (LayoutVertexBase node in this.nodes)
             {
                 node.ACQ(option, this.Offset.X, this.Offset.Y);
             }
-            foreach (LNQ link in this.links)
+            foreach (LayoutEdgeBase link in this.links)
             {
                 link.ACQ(this.Offset.X, this.Offset.Y);
             }
@@ -285,7 +285,7 @@ namespace A
         /// </summary>
         public void ZQ(bool option, AnimationOptions animationOptions, System.Collections.Generic.List<Animation> animations)
         {
-            foreach (RNQ node in this.nodes)
+            foreach (LayoutVertexBase node in this.nodes)
             {
                 node.ACQ(option, this.Offset.X, this.Offset.Y, animationOptions, animations);
             }
@@ -369,13 +369,13 @@ namespace A
         public virtual System.Windows.Rect JQ(bool includeLinks)
         {
             Rect result = new Rect(0.0, 0.0, 0.0, 0.0);
-            foreach (JNQ jnq in this.nodes)
+            foreach (DiagramNodeVertex jnq in this.nodes)
             {
                 result = InternalUtils.UnionNonEmptyRects(result, jnq.Bounds);
             }
             if (includeLinks)
             {
-                foreach (XNQ xnq in this.links)
+                foreach (DiagramLinkEdge xnq in this.links)
                 {
                     if (xnq.Link != null)
                     {
@@ -409,7 +409,7 @@ namespace A
         /// <summary>
         /// Subclasses override this to choose the vertex and edge types the graph is built from.
         /// </summary>
-        protected virtual MJQ FQ(System.Collections.IEnumerable items)
+        protected virtual MJQ CreateFactory(System.Collections.IEnumerable items)
         {
             return new AJQ(items);
         }
@@ -474,37 +474,37 @@ namespace A
     /// <summary>
     /// The same graph built with the BNQ factory.
     /// </summary>
-    internal class PNQ : UNQ
+    internal class ReversedDiagramLayoutGraph : DiagramLayoutGraph
     {
-        public PNQ(Diagram diagram) : base(diagram)
+        public ReversedDiagramLayoutGraph(Diagram diagram) : base(diagram)
         {
         }
 
-        public PNQ(Diagram diagram, IEnumerable items, bool keepGroups) : base(diagram, items, keepGroups)
+        public ReversedDiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups) : base(diagram, items, keepGroups)
         {
         }
 
-        public PNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection) : base(diagram, items, keepGroups, ignoreLinkDirection)
+        public ReversedDiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection) : base(diagram, items, keepGroups, ignoreLinkDirection)
         {
         }
 
-        public PNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks)
+        public ReversedDiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks)
         {
         }
 
-        public PNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes)
+        public ReversedDiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes)
         {
         }
 
-        public PNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks)
+        public ReversedDiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks)
         {
         }
 
-        public PNQ(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool factoryOption) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, factoryOption)
+        public ReversedDiagramLayoutGraph(Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool factoryOption) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, factoryOption)
         {
         }
 
-        protected override MJQ FQ(IEnumerable items)
+        protected override MJQ CreateFactory(IEnumerable items)
         {
             return new BNQ(items);
         }

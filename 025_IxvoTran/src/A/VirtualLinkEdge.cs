@@ -9,7 +9,7 @@ namespace A
     /// Edge backed by a virtual GS link; its points are only the two end centers and it writes
     /// nothing back.
     /// </summary>
-    internal class GNQ : LNQ
+    internal class VirtualLinkEdge : LayoutEdgeBase
     {
         private GS link;
 
@@ -23,9 +23,9 @@ namespace A
 
         private bool ignoreRepeatingLinks;
 
-        private NNQ origin;
+        private VirtualNodeVertex origin;
 
-        private NNQ destination;
+        private VirtualNodeVertex destination;
 
         private Dictionary<object, object> traits;
 
@@ -33,7 +33,7 @@ namespace A
 
         private double weight;
 
-        public GNQ()
+        public VirtualLinkEdge()
         {
             this.traits = new Dictionary<object, object>();
             this.runtimeData = new Dictionary<object, object>();
@@ -52,15 +52,15 @@ namespace A
 
         public override void PGQ(MJQ factory)
         {
-            this.origin = factory.BQ(this.link.Origin, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as NNQ;
-            this.destination = factory.BQ(this.link.Destination, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as NNQ;
+            this.origin = factory.BQ(this.link.Origin, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as VirtualNodeVertex;
+            this.destination = factory.BQ(this.link.Destination, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as VirtualNodeVertex;
             bool ignore = false;
             YT duplicate = null;
             if (this.ignoreRepeatingLinks)
             {
                 foreach (YT outLink in this.origin.OutLinks)
                 {
-                    GNQ other = (GNQ)outLink;
+                    VirtualLinkEdge other = (VirtualLinkEdge)outLink;
                     if (other != this && other.Destination == this.destination)
                     {
                         ignore = true;
@@ -72,7 +72,7 @@ namespace A
                 {
                     foreach (YT inLink in this.origin.InLinks)
                     {
-                        GNQ other = (GNQ)inLink;
+                        VirtualLinkEdge other = (VirtualLinkEdge)inLink;
                         if (other != this && other.Origin == this.destination)
                         {
                             ignore = true;
@@ -82,7 +82,7 @@ namespace A
                     }
                 }
             }
-            // Unlike XNQ, this edge also drops links whose two ends are the same item.
+            // Unlike DiagramLinkEdge, this edge also drops links whose two ends are the same item.
             if (this.ignoreReflexiveLinks)
             {
                 if (this.link.Origin == this.link.Destination)

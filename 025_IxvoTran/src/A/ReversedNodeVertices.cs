@@ -6,9 +6,9 @@ namespace A
     /// <summary>
     /// Vertex with in- and out-links swapped, so layouts see every edge reversed.
     /// </summary>
-    internal class DNQ : JNQ
+    internal class ReversedDiagramNodeVertex : DiagramNodeVertex
     {
-        public DNQ()
+        public ReversedDiagramNodeVertex()
         {
         }
 
@@ -30,11 +30,11 @@ namespace A
     }
 
     /// <summary>
-    /// Reversed-direction counterpart for NNQ vertices; in- and out-links are swapped.
+    /// Reversed-direction counterpart for VirtualNodeVertex vertices; in- and out-links are swapped.
     /// </summary>
-    internal class TNQ : NNQ
+    internal class ReversedVirtualNodeVertex : VirtualNodeVertex
     {
-        public TNQ()
+        public ReversedVirtualNodeVertex()
         {
         }
 

@@ -7,9 +7,9 @@ namespace A
     /// Edge with ends swapped, including the anchoring flags, so layouts treat the link as
     /// reversed.
     /// </summary>
-    internal class KNQ : XNQ
+    internal class ReversedDiagramLinkEdge : DiagramLinkEdge
     {
-        public KNQ()
+        public ReversedDiagramLinkEdge()
         {
         }
 

@@ -11,7 +11,7 @@ namespace A
     /// holds the optional 3D position and the virtual flag, and gives no-op defaults for applying
     /// results and refreshing bounds.
     /// </summary>
-    internal abstract class RNQ : TT, DT, IComparable<TT>, OJQ
+    internal abstract class LayoutVertexBase : TT, DT, IComparable<TT>, OJQ
     {
         public abstract void PGQ(MJQ graph);
 
@@ -90,11 +90,11 @@ namespace A
         public abstract int CompareTo(TT other);
     }
 
-    internal class JNQ : RNQ
+    internal class DiagramNodeVertex : LayoutVertexBase
     {
         private IxvoTran.Diagramming.Wpf.DiagramNode node;
 
-        public JNQ()
+        public DiagramNodeVertex()
         {
         }
 
@@ -745,11 +745,11 @@ namespace A
 
         /// <summary>
         /// Orders node vertices by the diagram's RuntimeIndex. Any side without a node compares
-        /// equal. Other must be a JNQ, or the cast throws.
+        /// equal. Other must be a DiagramNodeVertex, or the cast throws.
         /// </summary>
         public override int CompareTo(TT other)
         {
-            JNQ otherVertex = (JNQ)other;
+            DiagramNodeVertex otherVertex = (DiagramNodeVertex)other;
             if (node == null || otherVertex.node == null)
                 return 0;
             int runtimeIndex = node.RuntimeIndex;
@@ -776,7 +776,7 @@ namespace A
             public double ToWidth;
             public double FromHeight;
             public double ToHeight;
-            public JNQ Owner;
+            public DiagramNodeVertex Owner;
 
             /// <summary>
             /// Interpolates position and size together. At progress 0.5 from 100x50 to 200x50, the
@@ -801,9 +801,9 @@ namespace A
     /// private dictionaries, and weight is fixed at 1. It is never frozen or ignored and has no
     /// master or subordinates.
     /// </summary>
-    internal class NNQ : RNQ
+    internal class VirtualNodeVertex : LayoutVertexBase
     {
-        public NNQ()
+        public VirtualNodeVertex()
         {
             inLinks = new VT();
             outLinks = new VT();
@@ -982,7 +982,7 @@ namespace A
         /// </summary>
         public override int CompareTo(TT other)
         {
-            NNQ otherVertex = (NNQ)other;
+            VirtualNodeVertex otherVertex = (VirtualNodeVertex)other;
             if (item == null || otherVertex.item == null)
                 return 0;
             System.IComparable thisData = item.DataItem as System.IComparable;
@@ -998,7 +998,7 @@ namespace A
     /// Base edge of the layout graph. It carries the virtual and modified flags, a use counter and
     /// a mark for algorithms, and it is anchored at neither end by default.
     /// </summary>
-    internal abstract class LNQ : YT, UP, DT, OJQ
+    internal abstract class LayoutEdgeBase : YT, UP, DT, OJQ
     {
         private int useCounter;
         private object mark;

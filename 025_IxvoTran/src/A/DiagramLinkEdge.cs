@@ -11,7 +11,7 @@ namespace A
     /// Layout edge backed by a DiagramLink; it either wraps a whole link or, with a pointIndex, a
     /// single segment between two vertices.
     /// </summary>
-    internal class XNQ : LNQ
+    internal class DiagramLinkEdge : LayoutEdgeBase
     {
         /// <summary>
         /// Static and shared by all instances: when set, ACQ leaves anchoring of unmodified links
@@ -25,12 +25,12 @@ namespace A
         private bool ignoreReflexiveLinks;
         private bool containersAsSingleNodes;
         private bool ignoreRepeatingLinks;
-        private JNQ origin;
-        private JNQ destination;
+        private DiagramNodeVertex origin;
+        private DiagramNodeVertex destination;
         private KT points;
         private int pointIndex;
 
-        public XNQ()
+        public DiagramLinkEdge()
         {
             // -1 means the edge wraps a whole link rather than one segment.
             this.pointIndex = -1;
@@ -51,7 +51,7 @@ namespace A
         /// Segment form: the points are just the two vertex centers and the edge registers itself
         /// on both ends at once, without duplicate checks.
         /// </summary>
-        public void LFR(DiagramLink link, int pointIndex, double weight, JNQ origin, JNQ destination)
+        public void LFR(DiagramLink link, int pointIndex, double weight, DiagramNodeVertex origin, DiagramNodeVertex destination)
         {
             this.link = link;
             this.pointIndex = pointIndex;
@@ -71,15 +71,15 @@ namespace A
         /// </summary>
         public override void PGQ(MJQ factory)
         {
-            this.origin = (factory.BQ(this.link.Origin, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as JNQ);
-            this.destination = (factory.BQ(this.link.Destination, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as JNQ);
+            this.origin = (factory.BQ(this.link.Origin, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as DiagramNodeVertex);
+            this.destination = (factory.BQ(this.link.Destination, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as DiagramNodeVertex);
             bool flag = false;
             YT duplicate = null;
             if (this.ignoreRepeatingLinks)
             {
                 foreach (YT outLink in this.origin.OutLinks)
                 {
-                    XNQ other = (XNQ)outLink;
+                    DiagramLinkEdge other = (DiagramLinkEdge)outLink;
                     if (other != this)
                     {
                         if (other.Destination == this.destination)
@@ -96,7 +96,7 @@ namespace A
                 {
                     foreach (YT inLink in this.origin.InLinks)
                     {
-                        XNQ other2 = (XNQ)inLink;
+                        DiagramLinkEdge other2 = (DiagramLinkEdge)inLink;
                         if (other2 != this)
                         {
                             if (other2.Origin == this.destination)
@@ -193,7 +193,7 @@ namespace A
                 }
                 this.link.UpdateFromPoints(false);
             }
-            else if (!XNQ.VRQ)
+            else if (!DiagramLinkEdge.VRQ)
             {
                 this.link.ONR(Anchoring.Ignore);
             }
