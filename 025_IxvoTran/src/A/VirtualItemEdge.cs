@@ -11,7 +11,7 @@ namespace A {
 	/// Graph link wrapping a GT item. It has no geometry of its own and writes nothing back to the
 	/// diagram.
 	/// </summary>
-	internal class VHF : PHF {
+	internal class VirtualItemEdge : LayoutItemEdgeBase {
 
 		private GT link;
 		private bool keepGroups;
@@ -19,13 +19,13 @@ namespace A {
 		private bool ignoreReflexiveLinks;
 		private bool containersAsSingleNodes;
 		private bool ignoreRepeatingLinks;
-		private QEF origin;
-		private QEF destination;
+		private VirtualItemVertex origin;
+		private VirtualItemVertex destination;
 		private System.Collections.Generic.Dictionary<object, object> traits;
 		private System.Collections.Generic.Dictionary<object, object> runtimeData;
 		private double weight;
 
-		public VHF() {
+		public VirtualItemEdge() {
 			traits = new Dictionary<object, object>();
 			runtimeData = new Dictionary<object, object>();
 			weight = 1;
@@ -47,14 +47,14 @@ namespace A {
 		/// link.
 		/// </summary>
 		public override void OXF(MEF factory) {
-			origin = factory.PF(link.Origin, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks) as QEF;
-			destination = factory.PF(link.Destination, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks) as QEF;
+			origin = factory.PF(link.Origin, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks) as VirtualItemVertex;
+			destination = factory.PF(link.Destination, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks) as VirtualItemVertex;
 
 			bool repeat = false;
 			UI otherLink = null;
 
 			if (ignoreRepeatingLinks) {
-				foreach (VHF i in origin.OutLinks) {
+				foreach (VirtualItemEdge i in origin.OutLinks) {
 					if (i != this) {
 						if (i.Destination == destination) {
 							repeat = true;
@@ -64,7 +64,7 @@ namespace A {
 					}
 				}
 				if (ignoreLinkDirection) {
-					foreach (VHF i in origin.InLinks) {
+					foreach (VirtualItemEdge i in origin.InLinks) {
 						if (i != this) {
 							if (i.Origin == destination) {
 								repeat = true;

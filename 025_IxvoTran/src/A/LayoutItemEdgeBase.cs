@@ -8,7 +8,7 @@ namespace A {
 	/// Base for graph links; adds layout bookkeeping such as the virtual flag, modified flag, use
 	/// counter and mark.
 	/// </summary>
-	internal abstract class PHF : UI, HR, JI, ZEF {
+	internal abstract class LayoutItemEdgeBase : UI, HR, JI, ZEF {
 
 		int useCounter;
 		object mark;

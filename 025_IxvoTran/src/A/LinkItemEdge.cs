@@ -10,7 +10,7 @@ namespace A {
 	/// Graph link wrapping a DiagramLink. It can also stand for one leg of a split link, selected
 	/// by pointIndex.
 	/// </summary>
-	internal class FHF : PHF {
+	internal class LinkItemEdge : LayoutItemEdgeBase {
 
 		/// <summary>
 		/// When set, unmodified links are not re-routed in AVF.
@@ -33,7 +33,7 @@ namespace A {
 		private int pointIndex = -1;
 
 
-		public FHF() {
+		public LinkItemEdge() {
 			
 		}
 
@@ -85,7 +85,7 @@ namespace A {
 			// A repeat is another link already leaving origin for the same destination. With
 			// direction ignored, a link from destination back into origin also counts.
 			if (ignoreRepeatingLinks) {
-				foreach (FHF i in origin.OutLinks) {
+				foreach (LinkItemEdge i in origin.OutLinks) {
 					if (i != this) {
 						if (i.Destination == destination) {
 							repeat = true;
@@ -95,7 +95,7 @@ namespace A {
 					}
 				}
 				if (ignoreLinkDirection) {
-					foreach (FHF i in origin.InLinks) {
+					foreach (LinkItemEdge i in origin.InLinks) {
 						if (i != this) {
 							if (i.Origin == destination) {
 								repeat = true;

@@ -2,9 +2,9 @@ namespace A {
 	/// <summary>
 	/// Reversed link: ends are swapped, and the anchor flags are swapped to match.
 	/// </summary>
-	internal class HHF : FHF {
+	internal class ReversedLinkItemEdge : LinkItemEdge {
 
-		public HHF() {
+		public ReversedLinkItemEdge() {
 			
 		}
 

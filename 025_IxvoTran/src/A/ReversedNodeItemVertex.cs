@@ -1,10 +1,10 @@
 namespace A {
 	/// <summary>
-	/// Reversed-direction QEF: in-links and out-links are swapped.
+	/// Node with reversed direction: in-links and out-links are swapped.
 	/// </summary>
-	internal class EHF : QEF {
+	internal class ReversedNodeItemVertex : DEF {
 
-		public EHF() {
+		public ReversedNodeItemVertex() {
 			
 		}
 

@@ -2,9 +2,9 @@ namespace A {
 	/// <summary>
 	/// Reversed GT link: origin and destination are swapped.
 	/// </summary>
-	internal class XHF : VHF {
+	internal class ReversedVirtualItemEdge : VirtualItemEdge {
 
-		public XHF() {
+		public ReversedVirtualItemEdge() {
 			
 		}
 

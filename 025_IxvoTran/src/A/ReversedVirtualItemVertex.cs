@@ -1,10 +1,10 @@
 namespace A {
 	/// <summary>
-	/// Node with reversed direction: in-links and out-links are swapped.
+	/// Reversed-direction VirtualItemVertex: in-links and out-links are swapped.
 	/// </summary>
-	internal class LHF : DEF {
+	internal class ReversedVirtualItemVertex : VirtualItemVertex {
 
-		public LHF() {
+		public ReversedVirtualItemVertex() {
 			
 		}
 

@@ -13,7 +13,7 @@ namespace A {
 	/// Graph node wrapping an XT item, with its own in, out and combined link lists, traits,
 	/// runtime data and a fixed weight of 1.
 	/// </summary>
-	internal class QEF : NEF 
+	internal class VirtualItemVertex : NEF 
 	{
 
 		private XT node;
@@ -29,7 +29,7 @@ namespace A {
 		private IDictionary runtimeData;
 		private double weight;
 
-		public QEF()
+		public VirtualItemVertex()
 		{
 			inLinks = new BI();
 			outLinks = new BI();
@@ -252,11 +252,11 @@ namespace A {
 
 		/// <summary>
 		/// Orders by the item's DataItem when both sides implement IComparable, otherwise by hash
-		/// code. Missing items compare as equal. Throws InvalidCastException if other is not a QEF.
+		/// code. Missing items compare as equal. Throws InvalidCastException if other is not a VirtualItemVertex.
 		/// </summary>
 		public override int CompareTo(WI other)
 		{
-			QEF eef = (QEF)other;
+			VirtualItemVertex eef = (VirtualItemVertex)other;
 
 			if (node == null || eef.node == null)
 			{

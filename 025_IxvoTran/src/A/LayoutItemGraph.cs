@@ -12,7 +12,7 @@ namespace A {
 	/// Graph over diagram items built for layout; it also adds and removes invisible helper nodes
 	/// and links and writes results back.
 	/// </summary>
-	internal class CHF : MI {
+	internal class LayoutItemGraph : MI {
 
 		private Point offset;
 		private MEF factory;
@@ -27,7 +27,7 @@ namespace A {
 		private BI links;
 		private bool directed;
 
-		public CHF(IxvoTran.Diagramming.Wpf.Diagram diagram) {
+		public LayoutItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram) {
 			this.diagram = diagram;
 			directed = true;
 			nodes = new YI();
@@ -36,7 +36,7 @@ namespace A {
 			factory = MF(diagram == null ? null : diagram.Items);
 		}
 
-		public CHF(bool directed) {
+		public LayoutItemGraph(bool directed) {
 			this.directed = directed;
 			nodes = new YI();
 			links = new BI();
@@ -47,37 +47,37 @@ namespace A {
 		/// Defaults: reflexive links ignored, containers treated as single nodes, repeating links
 		/// kept.
 		/// </summary>
-		public CHF(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups) {
+		public LayoutItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups) {
 			this.diagram = diagram;
 			directed = true;
 			Build(items, keepGroups, false, true, true, false, false);
 		}
 
-		public CHF(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection) {
+		public LayoutItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection) {
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
 			Build(items, keepGroups, ignoreLinkDirection, true, true, false, false);
 		}
 
-		public CHF(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) {
+		public LayoutItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) {
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
 			Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, true, false, false);
 		}
 
-		public CHF(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) {
+		public LayoutItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) {
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
 			Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, false, false);
 		}
 
-		public CHF(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) {
+		public LayoutItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) {
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
 			Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, false);
 		}
 
-		public CHF(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool completionFlag) {
+		public LayoutItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool completionFlag) {
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
 			Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, completionFlag);
@@ -200,7 +200,7 @@ namespace A {
 		}
 
 		protected virtual void RF(UI link) {
-			DiagramLink diagramLink = (link as PHF).Owner as DiagramLink;
+			DiagramLink diagramLink = (link as LayoutItemEdgeBase).Owner as DiagramLink;
 			if (diagramLink != null) {
 				if (diagram.Links.Contains(diagramLink)) {
 					bool d = diagram.Links.Remove(diagramLink);
@@ -222,7 +222,7 @@ namespace A {
 				((NEF)i).AVF(flag, Offset.X, Offset.Y);
 			}
 			foreach (UI i in links) {
-				((PHF)i).AVF(Offset.X, Offset.Y);
+				((LayoutItemEdgeBase)i).AVF(Offset.X, Offset.Y);
 			}
 		}
 
@@ -299,7 +299,7 @@ namespace A {
 			}
 			if (includeLinks) {
 				foreach (UI i in links) {
-					FHF item = (FHF)i;
+					LinkItemEdge item = (LinkItemEdge)i;
 					if (item.Link != null) {
 						if (item.IsModified) {
 							foreach (Point j in item.Points) {
