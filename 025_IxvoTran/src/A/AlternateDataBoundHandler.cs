@@ -43,12 +43,12 @@ namespace A
         }
 
         /// <summary>
-        /// Supplies the item source the base handler works from; here it is always a PKQ wrapping
+        /// Supplies the item source the base handler works from; here it is always a ReversedGraphItemElementFactory wrapping
         /// the given items.
         /// </summary>
         protected override AKQ UQ(IEnumerable items)
         {
-            return new PKQ(items);
+            return new ReversedGraphItemElementFactory(items);
         }
     }
 }

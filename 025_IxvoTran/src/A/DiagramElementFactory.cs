@@ -9,13 +9,13 @@ namespace A
     /// <summary>
     /// Cluster that contains nodes and links.
     /// </summary>
-    internal class GKQ : AKQ
+    internal class DiagramElementFactory : AKQ
     {
         /// <summary>
         /// Wraps diagram nodes and links. A null item set means the whole diagram; duplicates in
         /// the set make Add throw.
         /// </summary>
-        public GKQ(IEnumerable items)
+        public DiagramElementFactory(IEnumerable items)
         {
             if (items != null)
             {
@@ -78,7 +78,7 @@ namespace A
             }
 
             var layoutNode = SQ();
-            // Unlike RKQ, the node is registered before QWV runs. Re-entrant requests for the same
+            // Unlike GraphItemElementFactory, the node is registered before QWV runs. Re-entrant requests for the same
             // node during initialisation therefore get this wrapper back instead of creating a
             // duplicate.
             nodes.Add(layoutNode);
@@ -237,9 +237,9 @@ namespace A
     /// <summary>
     /// Swaps in ZCQ and JCQ as the node and link wrapper types.
     /// </summary>
-    internal class EKQ : GKQ
+    internal class ReversedDiagramElementFactory : DiagramElementFactory
     {
-        public EKQ(IEnumerable items) : base(items)
+        public ReversedDiagramElementFactory(IEnumerable items) : base(items)
         {
         }
 
@@ -257,9 +257,9 @@ namespace A
     /// <summary>
     /// Swaps in TCQ and DCQ as the node and link wrapper types.
     /// </summary>
-    internal class PKQ : RKQ
+    internal class ReversedGraphItemElementFactory : GraphItemElementFactory
     {
-        public PKQ(IEnumerable items) : base(items)
+        public ReversedGraphItemElementFactory(IEnumerable items) : base(items)
         {
         }
 

@@ -9,9 +9,9 @@ namespace A
     /// Wraps plain graph items into layout nodes and links. A null item set means every item
     /// qualifies; otherwise only items in the set are wrapped.
     /// </summary>
-    internal class RKQ : AKQ
+    internal class GraphItemElementFactory : AKQ
     {
-        public RKQ(IEnumerable items)
+        public GraphItemElementFactory(IEnumerable items)
         {
             if (items != null)
             {
