@@ -19,7 +19,7 @@ namespace A {
     /// A vertex holds either a node (diagramNode set) or one control point of a link (diagramLink
     /// set). Most members branch on diagramLink being non-null to tell the two kinds apart.
     /// </summary>
-    internal class WVX : GVX {
+    internal class DiagramItemVertex : GVX {
         private DiagramNode diagramNode;
         private Rect bounds;
         /// <summary>
@@ -48,7 +48,7 @@ namespace A {
         private SN master;
         private TN subordinates;
 
-        public WVX() {
+        public DiagramItemVertex() {
         }
 
         /// <summary>
@@ -654,7 +654,7 @@ namespace A {
         /// everything.
         /// </summary>
         public override int CompareTo(SN other) {
-            WVX otherVertex = (WVX) other;
+            DiagramItemVertex otherVertex = (DiagramItemVertex) other;
             if ((this.diagramNode == null) || (otherVertex.diagramNode == null)) {
                 return 0;
             }

@@ -13,7 +13,7 @@ namespace A {
     using System.Collections.Generic;
     using System.Windows;
 
-    internal class NVX : MVX {
+    internal class DiagramItemEdge : MVX {
         /// <summary>
         /// When set, SIX leaves a link whose route was not modified untouched instead of calling
         /// JHF(Anchoring.Ignore) on it.
@@ -31,15 +31,15 @@ namespace A {
         private bool ignoreSelfLoops;
         private bool keepContainersIntact;
         private bool ignoreDuplicates;
-        private WVX origin;
-        private WVX destination;
+        private DiagramItemVertex origin;
+        private DiagramItemVertex destination;
         /// <summary>
         /// The edge's route as it is now. It is read from the link in MIX, or set to the two
         /// endpoint centres for segment edges.
         /// </summary>
         private MN points;
 
-        public NVX() {
+        public DiagramItemEdge() {
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace A {
         /// Segment setup. The route is the straight line between the two vertex centres, and the
         /// edge registers itself with both vertices at once, so no VSX call is needed.
         /// </summary>
-        public void YQF(DiagramLink link, int index, double linkWeight, WVX originVertex, WVX destinationVertex) {
+        public void YQF(DiagramLink link, int index, double linkWeight, DiagramItemVertex originVertex, DiagramItemVertex destinationVertex) {
             this.diagramLink = link;
             this.pointIndex = index;
             this.origin = originVertex;
@@ -77,15 +77,15 @@ namespace A {
         /// returns some other vertex type.
         /// </summary>
         public override void VSX(EVX graph) {
-            this.origin = graph.EX(this.diagramLink.Origin, this.keepGroupsIntact, this.undirected, this.ignoreSelfLoops, this.keepContainersIntact, this.ignoreDuplicates) as WVX;
-            this.destination = graph.EX(this.diagramLink.Destination, this.keepGroupsIntact, this.undirected, this.ignoreSelfLoops, this.keepContainersIntact, this.ignoreDuplicates) as WVX;
+            this.origin = graph.EX(this.diagramLink.Origin, this.keepGroupsIntact, this.undirected, this.ignoreSelfLoops, this.keepContainersIntact, this.ignoreDuplicates) as DiagramItemVertex;
+            this.destination = graph.EX(this.diagramLink.Destination, this.keepGroupsIntact, this.undirected, this.ignoreSelfLoops, this.keepContainersIntact, this.ignoreDuplicates) as DiagramItemVertex;
             bool found = false;
             NN duplicate = null;
             // Only edges already registered on the origin are compared, so the first link
             // processed between two vertices is kept and later parallels are treated as its
             // duplicates. When undirected, B→A also counts as a duplicate of A→B.
             if (this.ignoreDuplicates) {
-                foreach (NVX other in this.origin.OutLinks) {
+                foreach (DiagramItemEdge other in this.origin.OutLinks) {
                     if ((other != this) && (other.Destination == this.destination)) {
                         found = true;
                         duplicate = other;
@@ -93,7 +93,7 @@ namespace A {
                     }
                 }
                 if (this.undirected) {
-                    foreach (NVX other in this.origin.InLinks) {
+                    foreach (DiagramItemEdge other in this.origin.InLinks) {
                         if ((other != this) && (other.Origin == this.destination)) {
                             found = true;
                             duplicate = other;
