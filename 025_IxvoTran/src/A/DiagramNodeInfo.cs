@@ -14,7 +14,7 @@ namespace A
     /// for each DiagramNode that is subject of the calculation or is attached
     /// to one that is. This allows easy bookkeeping of node positions and states.
     /// </summary>
-    class DiagramNodeInfo : FKQ
+    class DiagramNodeInfo : LayoutNodeInfo
     {
         /// <summary>
         /// Null when this entry stands for a link control point; link and pointIndex are set

@@ -8,7 +8,7 @@ namespace A
     /// <summary>
     /// Represents a table item in layout algorithms.
     /// </summary>
-    class TableNodeInfo : FKQ
+    class TableNodeInfo : LayoutNodeInfo
     {
         /// <summary>
         /// Bounds are read and written straight on the item, so there is no oldBounds and no

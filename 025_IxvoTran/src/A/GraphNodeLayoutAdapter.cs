@@ -14,7 +14,7 @@ namespace A
     /// <summary>
     /// Adapts a plain graph node for the layout.
     /// </summary>
-    class JKC : SKC
+    class GraphNodeLayoutAdapter : SKC
     {
         HE node;
 
@@ -31,7 +31,7 @@ namespace A
         IDictionary traits, runtimeData;
         double significance;
 
-        public JKC()
+        public GraphNodeLayoutAdapter()
         {
             inLinks = new XW();
             outLinks = new XW();
@@ -201,7 +201,7 @@ namespace A
         /// </summary>
         public override int CompareTo(DW other)
         {
-            JKC o = (JKC)other;
+            GraphNodeLayoutAdapter o = (GraphNodeLayoutAdapter)other;
             if (this.node == null || o.node == null) return 0;
 
             IComparable c1 = this.node.DataItem as IComparable;

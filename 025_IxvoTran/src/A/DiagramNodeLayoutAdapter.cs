@@ -13,7 +13,7 @@ namespace A
     /// <summary>
     /// Adapts a DiagramNode or a DiagramLink end point for the layout.
     /// </summary>
-    class KKC : SKC
+    class DiagramNodeLayoutAdapter : SKC
     {
         DiagramNode node;
         Rect bounds, oldBounds;
@@ -34,7 +34,7 @@ namespace A
         DW master;
         PW subordinates;
 
-        public KKC()
+        public DiagramNodeLayoutAdapter()
         {
         }
 
@@ -696,7 +696,7 @@ namespace A
         /// </summary>
         public override int CompareTo(DW other)
         {
-            KKC o = (KKC)other;
+            DiagramNodeLayoutAdapter o = (DiagramNodeLayoutAdapter)other;
             if (this.node == null || o.node == null) return 0;
             return this.node.RuntimeIndex.CompareTo(o.node.RuntimeIndex);
         }

@@ -12,14 +12,14 @@ namespace A
     /// <summary>
     /// Provides an abstract base for links processed by the layout.
     /// </summary>
-    abstract class HKC : VW, HV, WW, BFC
+    abstract class LayoutLinkAdapterBase : VW, HV, WW, BFC
     {
         bool isVirtual;
         bool isModified;
         object mark;
         int useCounter;
 
-        protected HKC()
+        protected LayoutLinkAdapterBase()
         {
         }
 

@@ -7,7 +7,7 @@ namespace A
     /// <summary>
     /// LayoutNode.
     /// </summary>
-    internal abstract class FKQ : CB, KB, IComparable<CB>, IKQ
+    internal abstract class LayoutNodeInfo : CB, KB, IComparable<CB>, IKQ
     {
         /// <summary>
         /// Called once per node while the cluster drains its pending queue. It may wrap further
