@@ -21,7 +21,7 @@ namespace A
 	using System.Windows.Controls;
 
 	[System.Runtime.InteropServices.ComVisible(true)]
-	internal class QNY
+	internal class LegacyDiagramDeserializer
 	{
 		/// <summary>
 		/// Diagram passed in at construction; nothing else in this class reads it.
@@ -43,7 +43,7 @@ namespace A
 		/// </summary>
 		private int version = 1;
 
-		public QNY(Diagram diagram)
+		public LegacyDiagramDeserializer(Diagram diagram)
 		{
 			this.diagram = diagram;
 			propertyNames = new Hashtable();
@@ -470,7 +470,7 @@ namespace A
 			{
 				bool keyRead = reader.Read();
 				int nameIndex = IxvoTran.Diagramming.Wpf.Converter.ToInt32(reader.GetAttribute(KNY.I(17633)));
-				string propertyName = QNY.constraintNames[nameIndex];
+				string propertyName = LegacyDiagramDeserializer.constraintNames[nameIndex];
 				// Looked up by name on the runtime type; a name with no matching public property
 				// gives null and throws at PropertyType.
 				PropertyInfo property = constraints.GetType().GetProperty(propertyName);
