@@ -6,7 +6,7 @@ using System.Windows.Media;
 
 namespace A
 {
-	internal class BBY
+	internal class ObstacleRoutingGrid
 	{
 		private JG rootCell;
 
@@ -26,7 +26,7 @@ namespace A
 
 		private double turnPenaltyFactor;
 
-		public BBY(PBY bounds, double unit, Granularity granularity, double obstaclePenaltyFactor, double turnPenaltyFactor)
+		public ObstacleRoutingGrid(PBY bounds, double unit, Granularity granularity, double obstaclePenaltyFactor, double turnPenaltyFactor)
 		{
 			rootCell = new JG(bounds);
 			this.unit = unit;
@@ -62,11 +62,11 @@ namespace A
 		/// visible obstacle nodes are marked, and expanded containers are left out so that links
 		/// can route inside them.
 		/// </summary>
-		public static BBY NY(Diagram diagram, Granularity granularity, double obstaclePenaltyFactor, double turnPenaltyFactor)
+		public static ObstacleRoutingGrid NY(Diagram diagram, Granularity granularity, double obstaclePenaltyFactor, double turnPenaltyFactor)
 		{
 			PBY bounds = new PBY(diagram.GetContentBounds(false, false));
 			bounds = PBY.LY(new PBY(diagram.Bounds), bounds);
-			BBY grid = new BBY(bounds, Constants.GetMillimeter(diagram.MeasureUnit), granularity, obstaclePenaltyFactor, turnPenaltyFactor);
+			ObstacleRoutingGrid grid = new ObstacleRoutingGrid(bounds, Constants.GetMillimeter(diagram.MeasureUnit), granularity, obstaclePenaltyFactor, turnPenaltyFactor);
 			foreach (DiagramNode node in diagram.Nodes)
 			{
 				if (node.Obstacle && node.Visible && !IsExpandedContainer(node))
