@@ -2,35 +2,36 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Windows;
+using IxvoTran.Layout;
 
 namespace A
 {
     [BU(RU.O)]
-    class DZA : ITreeLayoutEngine
+    class CenteredTreeLayout : ITreeLayoutEngine
     {
         const int OffsetXKey = 0;
         const int OffsetYKey = 1;
 
-        RC tree;
-        public DZA()
+        Tree tree;
+        public CenteredTreeLayout()
         {
         }
 
-        public bool RA(EE root, TreeLayoutRequest layout)
+        public bool Arrange(INode root, TreeLayoutRequest layout)
         {
-            return RA(root, layout, null);
+            return Arrange(root, layout, null);
         }
-        public bool RA(EE root, TreeLayoutRequest layout, WL progress)
+        public bool Arrange(INode root, TreeLayoutRequest layout, LayoutProgress progress)
         {
             // The root bounds are captured before anything runs, so KeepRootPosition can restore
             // the root to where it was before layout.
             Rect rootBounds = root.Bounds;
             
-            this.tree = new RC(layout.Balance, layout.BalanceFunction); 
+            this.tree = new Tree(layout.Balance, layout.BalanceFunction); 
 
             // If the tree cannot be built, the method returns false before any node is moved or
             // written back.
-            if (!this.tree.QA(root, layout.EnableAssistants, layout.CompactAssistants, true))
+            if (!this.tree.Build(root, layout.EnableAssistants, layout.CompactAssistants, true))
                 return false;
 
             int level, index;
@@ -41,7 +42,7 @@ namespace A
             // axis changes until the final stacking pass, so these sizes stay valid.
             for (level = 0; level < this.tree.TreeLevels.Count; level++)
             {
-                List<XC> nodes = this.tree.TreeLevels[level];
+                List<TreeNode> nodes = this.tree.TreeLevels[level];
                 levelSize = 0;
                 for (index = 0; index < nodes.Count; index++)
                     if (layout.IsHorizontal)
@@ -51,9 +52,9 @@ namespace A
                 levelSizes.Add(levelSize);
             }
 
-            List<XC> lastLevel = this.tree.TreeLevels[this.tree.TreeLevels.Count - 1];
+            List<TreeNode> lastLevel = this.tree.TreeLevels[this.tree.TreeLevels.Count - 1];
 
-            XC leaf;
+            TreeNode leaf;
             Rect leafRect;
 
             // Only nodes on the deepest level are placed in sequence here, NodeDistance apart
@@ -95,18 +96,18 @@ namespace A
                 if (progress != null)
                     progress(step++, levelCount);
 
-                List<XC> nodes = this.tree.TreeLevels[level];
+                List<TreeNode> nodes = this.tree.TreeLevels[level];
                 for (index = 0; index < nodes.Count; index++)
                 {
-                    XC current = nodes[index];
+                    TreeNode current = nodes[index];
                     if (current.Children.Count > 0)
                     {
                         if (current.HasAssistants)
                         {
                             if (layout.EnableAssistants)
                             {
-                                XC pre = null, post = null;
-                                foreach (XC child in current.Children)
+                                TreeNode pre = null, post = null;
+                                foreach (TreeNode child in current.Children)
                                     if (child.AssistantPosition == YZA.U)
                                         pre = child;
                                     else if (child.AssistantPosition == YZA.J)
@@ -157,7 +158,7 @@ namespace A
                         if (current.Children.Count > 0)
                         {
                             // align parent with children
-                            List<XC> children = current.Children;
+                            List<TreeNode> children = current.Children;
                             Rect childrenRect = children[0].Bounds;
                             for (int k = 1; k < children.Count; k++)
                                 childrenRect.Union(children[k].Bounds);
@@ -178,10 +179,10 @@ namespace A
                         {
                             // Siblings here are the parent's non-assistant children. The assistant
                             // is placed relative to the centre of their combined bounds.
-                            List<XC> siblings = new List<XC>();
+                            List<TreeNode> siblings = new List<TreeNode>();
                             if (current.Parent != null)
                             {
-                                foreach (XC sibling in current.Parent.Children)
+                                foreach (TreeNode sibling in current.Parent.Children)
                                     if (sibling.AssistantType == 0)
                                         siblings.Add(sibling);
                             }
@@ -218,8 +219,8 @@ namespace A
                                 // assistant of the same parent that was stored earlier. That
                                 // happens either earlier in this level's order or at a deeper
                                 // level.
-                                XC storedPre = preAssistants[current.Parent] as XC;
-                                XC storedPost = postAssistants[current.Parent] as XC;
+                                TreeNode storedPre = preAssistants[current.Parent] as TreeNode;
+                                TreeNode storedPost = postAssistants[current.Parent] as TreeNode;
 
                                 if (storedPre != null || storedPost != null)
                                 {
@@ -373,11 +374,11 @@ namespace A
             {
                 maxSize = 0;
 
-                List<XC> levelNodes = this.tree.TreeLevels[level];
+                List<TreeNode> levelNodes = this.tree.TreeLevels[level];
 
                 for (index = 0; index < levelNodes.Count; index++)
                 {
-                    XC levelNode = levelNodes[index];
+                    TreeNode levelNode = levelNodes[index];
 
                     double size = 0;
 
@@ -422,7 +423,7 @@ namespace A
 
             // All positioning so far has changed only the layout copies. Their bounds are written
             // to the real nodes in this single final pass.
-            this.tree.K(this.tree.Root, new ZC(new QC(ApplyBounds)));
+            this.tree.WalkTree(this.tree.Root, new MethodCallVisitor(new QC(ApplyBounds)));
 
             if (progress != null)
                 progress(levelCount, levelCount);
@@ -434,20 +435,20 @@ namespace A
         /// Returns the union of a node's bounds and the bounds of all its descendants, using an
         /// explicit stack rather than recursion.
         /// </summary>
-        Rect GetSubtreeBounds(XC node)
+        Rect GetSubtreeBounds(TreeNode node)
         {
-            Stack<XC> stack = new Stack<XC>();
+            Stack<TreeNode> stack = new Stack<TreeNode>();
             stack.Push(node);
             Rect result = Rect.Empty;
             while (stack.Count > 0)
             {
-                XC item = stack.Pop();
+                TreeNode item = stack.Pop();
                 if (result.IsEmpty)
                     result = item.Bounds;
                 else
                     result.Union(item.Bounds);
 
-                foreach (XC child in item.Children)
+                foreach (TreeNode child in item.Children)
                     stack.Push(child);
             }
             return result;
@@ -458,7 +459,7 @@ namespace A
         /// farthest edge with the second subtree's nearest edge. A negative result means the
         /// subtrees overlap.
         /// </summary>
-        double GetGap(TreeLayoutRequest layout, XC first, XC second)
+        double GetGap(TreeLayoutRequest layout, TreeNode first, TreeNode second)
         {
             double gap = 0;
             if (layout.IsHorizontal)
@@ -474,16 +475,16 @@ namespace A
 
             // Levels are keyed by each node's Level value, so only depths present in both subtrees
             // are compared.
-            Dictionary<int, List<XC>> firstLevels = new Dictionary<int, List<XC>>();
-            Dictionary<int, List<XC>> secondLevels = new Dictionary<int, List<XC>>();
+            Dictionary<int, List<TreeNode>> firstLevels = new Dictionary<int, List<TreeNode>>();
+            Dictionary<int, List<TreeNode>> secondLevels = new Dictionary<int, List<TreeNode>>();
             CollectByLevel(first, firstLevels);
             CollectByLevel(second, secondLevels);
 
             foreach (int key in firstLevels.Keys)
                 if (secondLevels.ContainsKey(key))
                 {
-                    List<XC> firstNodes = firstLevels[key];
-                    List<XC> secondNodes = secondLevels[key];
+                    List<TreeNode> firstNodes = firstLevels[key];
+                    List<TreeNode> secondNodes = secondLevels[key];
                     double maxEdge = double.MinValue;
                     for (int i = 0; i < firstNodes.Count; i++)
                         if (layout.IsHorizontal)
@@ -513,38 +514,38 @@ namespace A
         /// Appends the node and then its descendants, depth first, to the list for each node's
         /// level.
         /// </summary>
-        void CollectByLevel(XC node, Dictionary<int, List<XC>> levels)
+        void CollectByLevel(TreeNode node, Dictionary<int, List<TreeNode>> levels)
         {
             int level = node.Level;
-            List<XC> list = null;
+            List<TreeNode> list = null;
             if (levels.ContainsKey(level))
                 list = levels[level];
             else
             {
-                list = new List<XC>();
+                list = new List<TreeNode>();
                 levels[level] = list;
             }
             list.Add(node);
 
-            foreach (XC child in node.Children)
+            foreach (TreeNode child in node.Children)
                 CollectByLevel(child, levels);
         }
         /// <summary>
         /// The offsets travel as boxed doubles under fixed keys and are read back in OffsetNode.
         /// Every node reached by K from this node is moved by the same amount.
         /// </summary>
-        void OffsetSubtree(XC node, double dx, double dy)
+        void OffsetSubtree(TreeNode node, double dx, double dy)
         {
-            ZC args = new ZC(new QC(OffsetNode));
+            MethodCallVisitor args = new MethodCallVisitor(new QC(OffsetNode));
             args.W(OffsetXKey, dx);
             args.W(OffsetYKey, dy);
-            this.tree.K(node, args);
+            this.tree.WalkTree(node, args);
         }
-        void ApplyBounds(XC node, ZC args)
+        void ApplyBounds(TreeNode node, MethodCallVisitor args)
         {
             node.Node.Bounds = node.Bounds;
         }
-        void OffsetNode(XC node, ZC args)
+        void OffsetNode(TreeNode node, MethodCallVisitor args)
         {
             // The casts require that the values stored under these keys are doubles, as
             // OffsetSubtree stores them.
