@@ -7,9 +7,9 @@ using System.Windows;
 
 namespace A
 {
-	class KXE : EXE
+	class ItemGraphLink : EXE
 	{
-		public KXE()
+		public ItemGraphLink()
 		{
 		}
 
@@ -58,7 +58,7 @@ namespace A
 			HF duplicateOf = null;
 			if (ignoreRepeatingLinks)
 			{
-				foreach (KXE outLink in origin.OutLinks)
+				foreach (ItemGraphLink outLink in origin.OutLinks)
 				{
 					if (outLink == this)
 					{
@@ -73,7 +73,7 @@ namespace A
 				}
 				if (ignoreLinkDirection)
 				{
-					foreach (KXE inLink in origin.InLinks)
+					foreach (ItemGraphLink inLink in origin.InLinks)
 					{
 						if (inLink == this)
 						{
@@ -441,12 +441,12 @@ namespace A
 		private LF points;
 	}
 
-	class PXE : EXE
+	class VirtualItemGraphLink : EXE
 	{
 		/// <summary>
 		/// Each instance starts with its own traits and runtime data tables and a weight of 1.
 		/// </summary>
-		public PXE()
+		public VirtualItemGraphLink()
 		{
 			traits = new System.Collections.Generic.Dictionary<object, object>();
 			runtimeData = new System.Collections.Generic.Dictionary<object, object>();
@@ -472,7 +472,7 @@ namespace A
 			
 			if (ignoreRepeatingLinks)
 			{
-				foreach (PXE outLink in origin.OutLinks)
+				foreach (VirtualItemGraphLink outLink in origin.OutLinks)
 				{
 					if (outLink == this)
 					{
@@ -487,7 +487,7 @@ namespace A
 				}
 				if (ignoreLinkDirection)
 				{
-					foreach (PXE inLink in origin.InLinks)
+					foreach (VirtualItemGraphLink inLink in origin.InLinks)
 					{
 						if (inLink == this)
 						{
@@ -723,9 +723,9 @@ namespace A
 		private double weight;
 	}
 
-	class BXE : SF
+	class ItemGraph : SF
 	{
-		public BXE(IxvoTran.Diagramming.Wpf.Diagram diagram)
+		public ItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram)
 		{
 			this.diagram = diagram;
 			// A graph built from a diagram alone is always directed and starts empty.
@@ -735,7 +735,7 @@ namespace A
 			graphFactory = HE(diagram != null ? diagram.Items : null);
 		}
 
-		public BXE(bool directed)
+		public ItemGraph(bool directed)
 		{
 			this.directed = directed;
 			nodes = new RF();
@@ -743,14 +743,14 @@ namespace A
 			graphFactory = HE(null);
 		}
 
-		public BXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups)
+		public ItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups)
 		{
 			this.diagram = diagram;
 			directed = true;
 			Build(items, keepGroups, false, true, true, false, false);
 		}
 
-		public BXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection)
+		public ItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection)
 		{
 			this.diagram = diagram;
 			// Ignoring link direction makes the graph undirected.
@@ -758,28 +758,28 @@ namespace A
 			Build(items, keepGroups, ignoreLinkDirection, true, true, false, false);
 		}
 
-		public BXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks)
+		public ItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks)
 		{
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
 			Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, true, false, false);
 		}
 
-		public BXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes)
+		public ItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes)
 		{
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
 			Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, false, false);
 		}
 
-		public BXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks)
+		public ItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks)
 		{
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
 			Build(items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, false);
 		}
 
-		public BXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag)
+		public ItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag)
 		{
 			this.diagram = diagram;
 			directed = !ignoreLinkDirection;
@@ -1069,7 +1069,7 @@ namespace A
 			}
 			if (includeLinks)
 			{
-				foreach (KXE layoutLink in links)
+				foreach (ItemGraphLink layoutLink in links)
 				{
 					if (layoutLink.Link == null)
 					{
@@ -1188,9 +1188,9 @@ namespace A
 	/// <summary>
 	/// Swaps in-links and out-links so a layout walks the graph in reverse.
 	/// </summary>
-	class OXE : YOE
+	class ReversedItemGraphNode : YOE
 	{
-		public OXE()
+		public ReversedItemGraphNode()
 		{
 		}
 
@@ -1211,9 +1211,9 @@ namespace A
 		}
 	}
 
-	class XXE : NXE
+	class ReversedVirtualItemGraphNode : NXE
 	{
-		public XXE()
+		public ReversedVirtualItemGraphNode()
 		{
 		}
 
@@ -1237,9 +1237,9 @@ namespace A
 	/// <summary>
 	/// Swaps origin and destination, together with their anchoring, so the link reads in reverse.
 	/// </summary>
-	class MXE : KXE
+	class ReversedItemGraphLink : ItemGraphLink
 	{
-		public MXE()
+		public ReversedItemGraphLink()
 		{
 		}
 
@@ -1279,9 +1279,9 @@ namespace A
 	/// <summary>
 	/// Swaps origin and destination for links between lightweight nodes.
 	/// </summary>
-	class VXE : PXE
+	class ReversedVirtualItemGraphLink : VirtualItemGraphLink
 	{
-		public VXE()
+		public ReversedVirtualItemGraphLink()
 		{
 		}
 
@@ -1302,33 +1302,33 @@ namespace A
 		}
 	}
 
-	class DXE : BXE
+	class ReversedItemGraph : ItemGraph
 	{
-		public DXE(IxvoTran.Diagramming.Wpf.Diagram diagram) : base(diagram)
+		public ReversedItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram) : base(diagram)
 		{
 		}
 
-		public DXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups) : base(diagram, items, keepGroups)
+		public ReversedItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups) : base(diagram, items, keepGroups)
 		{
 		}
 
-		public DXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection) : base(diagram, items, keepGroups, ignoreLinkDirection)
+		public ReversedItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection) : base(diagram, items, keepGroups, ignoreLinkDirection)
 		{
 		}
 
-		public DXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks)
+		public ReversedItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks)
 		{
 		}
 
-		public DXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes)
+		public ReversedItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes)
 		{
 		}
 
-		public DXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks)
+		public ReversedItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks)
 		{
 		}
 
-		public DXE(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, finalizeFlag)
+		public ReversedItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, finalizeFlag)
 		{
 		}
 
@@ -1338,33 +1338,33 @@ namespace A
 		}
 	}
 
-	class IXE : BXE
+	class VirtualItemGraph : ItemGraph
 	{
-		public IXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram) : base(diagram)
+		public VirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram) : base(diagram)
 		{
 		}
 
-		public IXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups) : base(diagram, items, keepGroups)
+		public VirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups) : base(diagram, items, keepGroups)
 		{
 		}
 
-		public IXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection) : base(diagram, items, keepGroups, ignoreLinkDirection)
+		public VirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection) : base(diagram, items, keepGroups, ignoreLinkDirection)
 		{
 		}
 
-		public IXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks)
+		public VirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks)
 		{
 		}
 
-		public IXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes)
+		public VirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes)
 		{
 		}
 
-		public IXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks)
+		public VirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks)
 		{
 		}
 
-		public IXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, finalizeFlag)
+		public VirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, finalizeFlag)
 		{
 		}
 
@@ -1466,37 +1466,37 @@ namespace A
 		/// </summary>
 		protected override void LE(HF link)
 		{
-			(Diagram as IxvoTran.Diagramming.Wpf.VirtualizingDiagram).VirtualLinks.Remove((link as PXE).Owner as BJ);
+			(Diagram as IxvoTran.Diagramming.Wpf.VirtualizingDiagram).VirtualLinks.Remove((link as VirtualItemGraphLink).Owner as BJ);
 		}
 	}
 
-	class FXE : IXE
+	class ReversedVirtualItemGraph : VirtualItemGraph
 	{
-		public FXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram) : base(diagram)
+		public ReversedVirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram) : base(diagram)
 		{
 		}
 
-		public FXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups) : base(diagram, items, keepGroups)
+		public ReversedVirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups) : base(diagram, items, keepGroups)
 		{
 		}
 
-		public FXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection) : base(diagram, items, keepGroups, ignoreLinkDirection)
+		public ReversedVirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection) : base(diagram, items, keepGroups, ignoreLinkDirection)
 		{
 		}
 
-		public FXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks)
+		public ReversedVirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks)
 		{
 		}
 
-		public FXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes)
+		public ReversedVirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes)
 		{
 		}
 
-		public FXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks)
+		public ReversedVirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks)
 		{
 		}
 
-		public FXE(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, finalizeFlag)
+		public ReversedVirtualItemGraph(IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram, System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag) : base(diagram, items, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks, finalizeFlag)
 		{
 		}
 
