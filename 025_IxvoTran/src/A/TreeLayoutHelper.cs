@@ -181,7 +181,7 @@ namespace A
 			return Arrange(node, arguments, null);
 		}
 
-        public bool Arrange(INode node, TreeLayoutRequest arguments, LayoutProgress doOnMainThread)
+        public bool Arrange(INode node, TreeLayoutRequest arguments, LayoutProgress progress)
 		{
 			Rect nb = node.Bounds;
 
@@ -205,7 +205,7 @@ namespace A
 			layoutNodeIterator = 0;
 			layoutPeriod = 1;
 
-			progressCallback = doOnMainThread;
+			progressCallback = progress;
 
 			tree.WalkTree(tree.Root, new MethodCallVisitor(CountLayoutNodes));
 			// Integer division happens before the conversion to double. For 250 nodes this gives
