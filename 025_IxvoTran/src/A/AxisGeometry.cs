@@ -13,7 +13,7 @@ namespace A
 		/// Returns the midpoint of the side where links leave toward the next level: the bottom for
 		/// YV.I, otherwise the right.
 		/// </summary>
-		public static Point O(IL source, YV orientation)
+		public static Point GetExitPoint(IL source, YV orientation)
 		{
 			Rect rc = source.Bounds;
 
@@ -27,7 +27,7 @@ namespace A
 		/// Returns the midpoint of the side where links enter from the previous level: the top for
 		/// YV.I, otherwise the left.
 		/// </summary>
-		public static Point I(IL item, YV orientation)
+		public static Point GetEntryPoint(IL item, YV orientation)
 		{
 			Rect rc = item.Bounds;
 
@@ -37,7 +37,7 @@ namespace A
 				return new Point(rc.Left, rc.Y + rc.Height / 2);
 		}
 
-		public static Point V(IL item, YV orientation)
+		public static Point GetSiblingNearPoint(IL item, YV orientation)
 		{
 			Rect rc = item.Bounds;
 
@@ -47,7 +47,7 @@ namespace A
 				return new Point(rc.X + rc.Width / 2, rc.Top);
 		}
 
-		public static Point J(IL item, YV orientation)
+		public static Point GetSiblingFarPoint(IL item, YV orientation)
 		{
 			Rect rc = item.Bounds;
 
@@ -57,7 +57,7 @@ namespace A
 				return new Point(rc.X + rc.Width / 2, rc.Bottom);
 		}
 
-		public static void K(IL item, double x, double y)
+		public static void SetLocation(IL item, double x, double y)
 		{
 			Rect rc = item.Bounds;
 			// Rect is a struct, so the changed copy must be written back to Bounds.
@@ -65,7 +65,7 @@ namespace A
 			item.Bounds = rc;
 		}
 
-		public static void P(RL link, params Point[] points)
+		public static void SetPoints(RL link, params Point[] points)
 		{
 			link.W = new GH(points);
 		}
@@ -74,7 +74,7 @@ namespace A
 		/// Builds the chain from the link's current points only once and caches it in W; later
 		/// calls return the cached chain.
 		/// </summary>
-		public static GH W(RL link)
+		public static GH GetPointChain(RL link)
 		{
 			if (link.W != null)
 				return link.W as GH;
@@ -88,7 +88,7 @@ namespace A
 		/// Mirrors point across the diagonal through relativeTo. For example (5,2) about (1,1)
 		/// becomes (2,5).
 		/// </summary>
-		public static Point U(Point point, Point relativeTo)
+		public static Point MirrorAcrossDiagonal(Point point, Point relativeTo)
 		{
 			return new Point(relativeTo.X + point.Y - relativeTo.Y,
 				relativeTo.Y + point.X - relativeTo.X);
@@ -97,90 +97,90 @@ namespace A
 		/// <summary>
 		/// Extent across the level for YV.I; the pairing flips for the other orientation.
 		/// </summary>
-		public static double BO(IL source, YV linkOrientation)
+		public static double GetBreadth(IL source, YV linkOrientation)
 		{
 			return linkOrientation != YV.I ? source.Bounds.Height :
 				source.Bounds.Width;
 		}
 
-		public static double OO(IL item, YV orientation)
+		public static double GetSiblingCenter(IL item, YV orientation)
 		{
-			return OO(item.Bounds, orientation);
+			return GetSiblingCenter(item.Bounds, orientation);
 		}
 
-		public static double OO(Rect bounds, YV orientation)
+		public static double GetSiblingCenter(Rect bounds, YV orientation)
 		{
 			return orientation == YV.I ? bounds.X + bounds.Width / 2 :
 				bounds.Y + bounds.Height / 2;
 		}
 
-		public static double XO(IL source, YV linkOrientation)
+		public static double GetDepth(IL source, YV linkOrientation)
 		{
 			return linkOrientation != YV.I ? source.Bounds.Width :
 				source.Bounds.Height;
 		}
 
-		public static double IO(IL item, YV orientation)
+		public static double GetLevelCenter(IL item, YV orientation)
 		{
-			return IO(item.Bounds, orientation);
+			return GetLevelCenter(item.Bounds, orientation);
 		}
 
-		public static double IO(Rect bounds, YV orientation)
+		public static double GetLevelCenter(Rect bounds, YV orientation)
 		{
 			return orientation == YV.I ? bounds.Y + bounds.Height / 2 :
 				bounds.X + bounds.Width / 2;
 		}
 
-		public static double RO(IL item, YV orientation)
+		public static double GetSiblingNear(IL item, YV orientation)
 		{
-			return RO(item.Bounds, orientation);
+			return GetSiblingNear(item.Bounds, orientation);
 		}
 
-		public static double FO(IL item, YV orientation)
+		public static double GetSiblingFar(IL item, YV orientation)
 		{
-			return FO(item.Bounds, orientation);
+			return GetSiblingFar(item.Bounds, orientation);
 		}
 
-		public static double AO(IL item, YV orientation)
+		public static double GetLevelNear(IL item, YV orientation)
 		{
-			return AO(item.Bounds, orientation);
+			return GetLevelNear(item.Bounds, orientation);
 		}
 
-		public static double VO(IL item, YV orientation)
+		public static double GetLevelFar(IL item, YV orientation)
 		{
-			return VO(item.Bounds, orientation);
+			return GetLevelFar(item.Bounds, orientation);
 		}
 
 		/// <summary>
-		/// RO/FO give the near and far edges along the sibling axis; AO/VO give them along the
-		/// level axis.
+		/// GetSiblingNear/GetSiblingFar give the near and far edges along the sibling axis;
+		/// GetLevelNear/GetLevelFar give them along the level axis.
 		/// </summary>
-		public static double RO(Rect bounds, YV orientation)
+		public static double GetSiblingNear(Rect bounds, YV orientation)
 		{
 			return orientation == YV.I ? bounds.Left : bounds.Top;
 		}
 
-		public static double FO(Rect bounds, YV orientation)
+		public static double GetSiblingFar(Rect bounds, YV orientation)
 		{
 			return orientation == YV.I ? bounds.Right : bounds.Bottom;
 		}
 
-		public static double AO(Rect bounds, YV orientation)
+		public static double GetLevelNear(Rect bounds, YV orientation)
 		{
 			return orientation == YV.I ? bounds.Top : bounds.Left;
 		}
 
-		public static double VO(Rect bounds, YV orientation)
+		public static double GetLevelFar(Rect bounds, YV orientation)
 		{
 			return orientation == YV.I ? bounds.Bottom : bounds.Right;
 		}
 
-		public static double QO(Point point, YV orientation)
+		public static double GetSiblingCoordinate(Point point, YV orientation)
 		{
 			return orientation == YV.I ? point.X : point.Y;
 		}
 
-		public static double EO(Point point, YV orientation)
+		public static double GetLevelCoordinate(Point point, YV orientation)
 		{
 			return orientation == YV.I ? point.Y : point.X;
 		}

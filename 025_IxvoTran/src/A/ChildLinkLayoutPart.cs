@@ -47,26 +47,26 @@ namespace A
 		{
 			// Both ends take the side midpoint that faces the parent's axis, not the child's
 			// bounds centre, so the bends land on a side edge.
-			Point start = AxisGeometry.V(IncomingLink.Origin, orientation);
-			Point end = AxisGeometry.V(IncomingLink.Destination, orientation);
+			Point start = AxisGeometry.GetSiblingNearPoint(IncomingLink.Origin, orientation);
+			Point end = AxisGeometry.GetSiblingNearPoint(IncomingLink.Destination, orientation);
 
 			// Four points give three segments: out to nodeOffset, along it, and back to the end,
 			// so every segment is axis-aligned. For example start (0,10), end (0,50) and
 			// nodeOffset 30 give (0,10),(30,10),(30,50),(0,50).
 			if (orientation == YV.I)
 			{
-				AxisGeometry.P(IncomingLink, new Point[]	{ start, 
+				AxisGeometry.SetPoints(IncomingLink, new Point[]	{ start, 
 					new Point(nodeOffset, start.Y), new Point(nodeOffset, end.Y), end });
 			}
 			else
 			{
-				AxisGeometry.P(IncomingLink, new Point[]	{ start,
+				AxisGeometry.SetPoints(IncomingLink, new Point[]	{ start,
 					new Point(start.X, nodeOffset), new Point(end.X, nodeOffset), end });
 			}
 
 			// Returns the far edge of the link's origin along the level axis, for the caller to
 			// continue from.
-			return AxisGeometry.VO(IncomingLink.Origin, orientation);
+			return AxisGeometry.GetLevelFar(IncomingLink.Origin, orientation);
 		}
 
 		/// <summary>

@@ -62,7 +62,7 @@ namespace A
                 // centre can move from part to part.
                 if (part.IncomingLink != null)
                 {
-                    Point start = AxisGeometry.O(part.IncomingLink.Origin, orientation);
+                    Point start = AxisGeometry.GetExitPoint(part.IncomingLink.Origin, orientation);
                     center = orientation == YV.O ? start.X : start.Y;
                 }
 
@@ -89,8 +89,8 @@ namespace A
                                 IL destination = links[0].Destination;
                                 // Links are spread over the narrower of the two nodes so every
                                 // point lands on both of them.
-                                double width = Math.Min(AxisGeometry.BO(origin, orientation), AxisGeometry.BO(destination, orientation));
-                                double left = AxisGeometry.OO(origin, orientation) - width / 2;
+                                double width = Math.Min(AxisGeometry.GetBreadth(origin, orientation), AxisGeometry.GetBreadth(destination, orientation));
+                                double left = AxisGeometry.GetSiblingCenter(origin, orientation) - width / 2;
                                 for (int index = 0; index < links.Count; index++)
                                 {
                                     RL link = links[index];
@@ -100,12 +100,12 @@ namespace A
                                         // margin at each end. Example: width 60, 2 links gives
                                         // offsets 20 and 40 from the left.
                                         double position = left + ((index + 1) * width / (links.Count + 1));
-                                        AxisGeometry.P(link, new Point(position, origin.Bounds.Bottom), new Point(position, destination.Bounds.Top));
+                                        AxisGeometry.SetPoints(link, new Point(position, origin.Bounds.Bottom), new Point(position, destination.Bounds.Top));
                                     }
                                     else
                                     {
                                         double position = left + ((index + 1) * width / (links.Count + 1));
-                                        AxisGeometry.P(link, new Point(origin.Bounds.Right, position), new Point(destination.Bounds.Left, position));
+                                        AxisGeometry.SetPoints(link, new Point(origin.Bounds.Right, position), new Point(destination.Bounds.Left, position));
                                     }
                                 }
                             }
@@ -132,19 +132,19 @@ namespace A
                     RL loop = loops[index];
                     Rect originBounds = loop.Origin.Bounds;
                     Rect destinationBounds = loop.Destination.Bounds;
-                    double startSide = AxisGeometry.IO(loop.Origin, orientation);
-                    double endSide = AxisGeometry.IO(loop.Destination, orientation);
+                    double startSide = AxisGeometry.GetLevelCenter(loop.Origin, orientation);
+                    double endSide = AxisGeometry.GetLevelCenter(loop.Destination, orientation);
                     // Loop lanes sit beyond the content edge inside the loop allowance; the first
                     // sorted loop takes the innermost lane, each later one a LinkPadding further
                     // out.
                     double side = center - ContentBreadth / 2 + FullBreadth - (part.LoopDepth - 1 - index) * P.LinkPadding;
                     if (orientation == YV.O)
                     {
-                        AxisGeometry.P(loop, new Point(originBounds.Right, startSide), new Point(side, startSide), new Point(side, endSide), new Point(destinationBounds.Right, endSide));
+                        AxisGeometry.SetPoints(loop, new Point(originBounds.Right, startSide), new Point(side, startSide), new Point(side, endSide), new Point(destinationBounds.Right, endSide));
                     }
                     else
                     {
-                        AxisGeometry.P(loop, new Point(startSide, originBounds.Bottom), new Point(startSide, side), new Point(endSide, side), new Point(endSide, destinationBounds.Bottom));
+                        AxisGeometry.SetPoints(loop, new Point(startSide, originBounds.Bottom), new Point(startSide, side), new Point(endSide, side), new Point(endSide, destinationBounds.Bottom));
                     }
                 }
             }

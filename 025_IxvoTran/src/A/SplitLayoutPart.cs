@@ -74,9 +74,9 @@ namespace A
 
         private void RouteStraight(RL link, YV orientation)
         {
-            Point start = AxisGeometry.O(link.Origin, orientation);
-            Point finish = AxisGeometry.I(link.Destination, orientation);
-            AxisGeometry.P(link, start, finish);
+            Point start = AxisGeometry.GetExitPoint(link.Origin, orientation);
+            Point finish = AxisGeometry.GetEntryPoint(link.Destination, orientation);
+            AxisGeometry.SetPoints(link, start, finish);
         }
 
         internal override double CO(double center, double depth, double layerDistance, YV orientation)
@@ -133,8 +133,8 @@ namespace A
                     RL link = pattern.V.IncomingLink;
                     IL origin = link.Origin;
                     IL destination = link.Destination;
-                    Point start = AxisGeometry.J(origin, orientation);
-                    Point finish = AxisGeometry.J(destination, orientation);
+                    Point start = AxisGeometry.GetSiblingFarPoint(origin, orientation);
+                    Point finish = AxisGeometry.GetSiblingFarPoint(destination, orientation);
                     // The first direct link of the pattern is routed around the right edge of the
                     // content, the second around the left.
                     double side = center + this.O / 2;
@@ -151,7 +151,7 @@ namespace A
                         secondBend = new Point(finish.X, side);
                     }
 
-                    AxisGeometry.P(link, start, firstBend, secondBend, finish);
+                    AxisGeometry.SetPoints(link, start, firstBend, secondBend, finish);
                 }
 
                 if (pattern.I != null)
@@ -159,8 +159,8 @@ namespace A
                     RL link = pattern.I.IncomingLink;
                     IL origin = link.Origin;
                     IL destination = link.Destination;
-                    Point start = AxisGeometry.V(origin, orientation);
-                    Point finish = AxisGeometry.V(destination, orientation);
+                    Point start = AxisGeometry.GetSiblingNearPoint(origin, orientation);
+                    Point finish = AxisGeometry.GetSiblingNearPoint(destination, orientation);
                     double side = center - this.O / 2;
                     Point firstBend;
                     Point secondBend;
@@ -175,7 +175,7 @@ namespace A
                         secondBend = new Point(finish.X, side);
                     }
 
-                    AxisGeometry.P(link, start, firstBend, secondBend, finish);
+                    AxisGeometry.SetPoints(link, start, firstBend, secondBend, finish);
                 }
             }
             else if (ordered.Count == 2)
@@ -184,16 +184,16 @@ namespace A
                 RL secondLink = ordered[1].IncomingLink;
                 IL firstTarget = firstLink.Destination;
                 IL secondTarget = secondLink.Destination;
-                Point firstEnd = AxisGeometry.I(firstTarget, orientation);
-                Point secondEnd = AxisGeometry.I(secondTarget, orientation);
+                Point firstEnd = AxisGeometry.GetEntryPoint(firstTarget, orientation);
+                Point secondEnd = AxisGeometry.GetEntryPoint(secondTarget, orientation);
                 IL rootNode = root.Node;
                 bool firstMerges = mergeNodes.Contains(P.VO(firstLink.Destination));
                 // A branch whose end lies left of the root leaves from the root's side with one
                 // bend; otherwise it drops to half depth and crosses over. A branch that goes
                 // straight to a merge node keeps its path and only moves its start point.
-                if (AxisGeometry.QO(firstEnd, orientation) < AxisGeometry.RO(rootNode, orientation))
+                if (AxisGeometry.GetSiblingCoordinate(firstEnd, orientation) < AxisGeometry.GetSiblingNear(rootNode, orientation))
                 {
-                    Point start = AxisGeometry.V(rootNode, orientation);
+                    Point start = AxisGeometry.GetSiblingNearPoint(rootNode, orientation);
                     Point bend = default(Point);
                     if (orientation == YV.O)
                     {
@@ -204,32 +204,32 @@ namespace A
                         bend = new Point(start.X, firstEnd.Y);
                     }
 
-                    AxisGeometry.P(firstLink, start, bend, firstEnd);
+                    AxisGeometry.SetPoints(firstLink, start, bend, firstEnd);
                 }
                 else if (!firstMerges)
                 {
-                    Point start = AxisGeometry.O(rootNode, orientation);
-                    double middle = (AxisGeometry.EO(start, orientation) + AxisGeometry.EO(firstEnd, orientation)) / 2;
+                    Point start = AxisGeometry.GetExitPoint(rootNode, orientation);
+                    double middle = (AxisGeometry.GetLevelCoordinate(start, orientation) + AxisGeometry.GetLevelCoordinate(firstEnd, orientation)) / 2;
                     if (orientation == YV.O)
                     {
-                        AxisGeometry.P(firstLink, start, new Point(start.X, middle), new Point(firstEnd.X, middle), firstEnd);
+                        AxisGeometry.SetPoints(firstLink, start, new Point(start.X, middle), new Point(firstEnd.X, middle), firstEnd);
                     }
                     else
                     {
-                        AxisGeometry.P(firstLink, start, new Point(middle, start.Y), new Point(middle, firstEnd.Y), firstEnd);
+                        AxisGeometry.SetPoints(firstLink, start, new Point(middle, start.Y), new Point(middle, firstEnd.Y), firstEnd);
                     }
                 }
                 else if (firstMerges)
                 {
-                    GH points = AxisGeometry.W(firstLink);
-                    points[0] = AxisGeometry.V(rootNode, orientation);
+                    GH points = AxisGeometry.GetPointChain(firstLink);
+                    points[0] = AxisGeometry.GetSiblingNearPoint(rootNode, orientation);
                 }
 
                 bool secondMerges = mergeNodes.Contains(P.VO(secondLink.Destination));
                 // Mirror of the first branch for the right side.
-                if (AxisGeometry.QO(secondEnd, orientation) > AxisGeometry.FO(rootNode, orientation))
+                if (AxisGeometry.GetSiblingCoordinate(secondEnd, orientation) > AxisGeometry.GetSiblingFar(rootNode, orientation))
                 {
-                    Point start = AxisGeometry.J(rootNode, orientation);
+                    Point start = AxisGeometry.GetSiblingFarPoint(rootNode, orientation);
                     Point bend = default(Point);
                     if (orientation == YV.O)
                     {
@@ -240,25 +240,25 @@ namespace A
                         bend = new Point(start.X, secondEnd.Y);
                     }
 
-                    AxisGeometry.P(secondLink, start, bend, secondEnd);
+                    AxisGeometry.SetPoints(secondLink, start, bend, secondEnd);
                 }
                 else if (!secondMerges)
                 {
-                    Point start = AxisGeometry.O(rootNode, orientation);
-                    double middle = (AxisGeometry.EO(start, orientation) + AxisGeometry.EO(secondEnd, orientation)) / 2;
+                    Point start = AxisGeometry.GetExitPoint(rootNode, orientation);
+                    double middle = (AxisGeometry.GetLevelCoordinate(start, orientation) + AxisGeometry.GetLevelCoordinate(secondEnd, orientation)) / 2;
                     if (orientation == YV.O)
                     {
-                        AxisGeometry.P(secondLink, start, new Point(start.X, middle), new Point(secondEnd.X, middle), secondEnd);
+                        AxisGeometry.SetPoints(secondLink, start, new Point(start.X, middle), new Point(secondEnd.X, middle), secondEnd);
                     }
                     else
                     {
-                        AxisGeometry.P(secondLink, start, new Point(middle, start.Y), new Point(middle, secondEnd.Y), secondEnd);
+                        AxisGeometry.SetPoints(secondLink, start, new Point(middle, start.Y), new Point(middle, secondEnd.Y), secondEnd);
                     }
                 }
                 else if (secondMerges)
                 {
-                    GH points = AxisGeometry.W(secondLink);
-                    points[0] = AxisGeometry.J(rootNode, orientation);
+                    GH points = AxisGeometry.GetPointChain(secondLink);
+                    points[0] = AxisGeometry.GetSiblingFarPoint(rootNode, orientation);
                 }
             }
             else
@@ -269,16 +269,16 @@ namespace A
                     IL origin = link.Origin;
                     IL destination = link.Destination;
                     // Start points are spread evenly across the root's breadth.
-                    double offset = (index + 1) * AxisGeometry.BO(origin, orientation) / (ordered.Count + 1) + AxisGeometry.RO(origin, orientation);
+                    double offset = (index + 1) * AxisGeometry.GetBreadth(origin, orientation) / (ordered.Count + 1) + AxisGeometry.GetSiblingNear(origin, orientation);
                     // Outer branches bend at the shallowest level and inner ones deeper, so their
                     // horizontal runs do not overlap. Example: 4 branches give levels 1, 2, 2, 1
                     // and level spacing layerDistance / 3.
                     int level = index < ordered.Count / 2 ? index + 1 : ordered.Count - index;
-                    double bendDepth = AxisGeometry.VO(origin, orientation) + level * layerDistance / (ordered.Count / 2 + 1);
-                    Point finish = AxisGeometry.I(destination, orientation);
+                    double bendDepth = AxisGeometry.GetLevelFar(origin, orientation) + level * layerDistance / (ordered.Count / 2 + 1);
+                    Point finish = AxisGeometry.GetEntryPoint(destination, orientation);
                     if (orientation == YV.O)
                     {
-                        AxisGeometry.P(
+                        AxisGeometry.SetPoints(
                             link,
                             new Point(offset, origin.Bounds.Bottom),
                             new Point(offset, bendDepth),
@@ -287,7 +287,7 @@ namespace A
                     }
                     else
                     {
-                        AxisGeometry.P(
+                        AxisGeometry.SetPoints(
                             link,
                             new Point(origin.Bounds.Right, offset),
                             new Point(bendDepth, offset),
@@ -329,19 +329,19 @@ namespace A
                             // node, one LinkPadding clear.
                             double minSide = GetMinEdge(root, mergeNodes[0], orientation) - P.LinkPadding;
                             double maxSide = GetMaxEdge(root, mergeNodes[0], orientation) + P.LinkPadding;
-                            Point rootStart = AxisGeometry.V(root.Node, orientation);
-                            Point rootEnd = AxisGeometry.J(root.Node, orientation);
-                            Point mergeStart = AxisGeometry.V(mergeNodes[0].Node, orientation);
-                            Point mergeEnd = AxisGeometry.J(mergeNodes[0].Node, orientation);
+                            Point rootStart = AxisGeometry.GetSiblingNearPoint(root.Node, orientation);
+                            Point rootEnd = AxisGeometry.GetSiblingFarPoint(root.Node, orientation);
+                            Point mergeStart = AxisGeometry.GetSiblingNearPoint(mergeNodes[0].Node, orientation);
+                            Point mergeEnd = AxisGeometry.GetSiblingFarPoint(mergeNodes[0].Node, orientation);
                             if (orientation == YV.O)
                             {
-                                AxisGeometry.P(
+                                AxisGeometry.SetPoints(
                                     firstLink,
                                     rootStart,
                                     new Point(minSide, rootStart.Y),
                                     new Point(minSide, mergeStart.Y),
                                     mergeStart);
-                                AxisGeometry.P(
+                                AxisGeometry.SetPoints(
                                     secondLink,
                                     rootEnd,
                                     new Point(maxSide, rootEnd.Y),
@@ -350,13 +350,13 @@ namespace A
                             }
                             else
                             {
-                                AxisGeometry.P(
+                                AxisGeometry.SetPoints(
                                     firstLink,
                                     rootStart,
                                     new Point(rootStart.X, minSide),
                                     new Point(mergeStart.X, minSide),
                                     mergeStart);
-                                AxisGeometry.P(
+                                AxisGeometry.SetPoints(
                                     secondLink,
                                     rootEnd,
                                     new Point(rootEnd.X, maxSide),
@@ -368,12 +368,12 @@ namespace A
                         {
                             IL firstOrigin = firstLink.Origin;
                             IL secondOrigin = secondLink.Origin;
-                            Point firstStart = AxisGeometry.O(firstOrigin, orientation);
-                            Point secondStart = AxisGeometry.O(secondOrigin, orientation);
+                            Point firstStart = AxisGeometry.GetExitPoint(firstOrigin, orientation);
+                            Point secondStart = AxisGeometry.GetExitPoint(secondOrigin, orientation);
                             IL rootNode = root.Node;
-                            if (AxisGeometry.QO(firstStart, orientation) < AxisGeometry.RO(mergeNode.Node, orientation))
+                            if (AxisGeometry.GetSiblingCoordinate(firstStart, orientation) < AxisGeometry.GetSiblingNear(mergeNode.Node, orientation))
                             {
-                                Point finish = AxisGeometry.V(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.GetSiblingNearPoint(mergeNode.Node, orientation);
                                 Point bend = default(Point);
                                 if (orientation == YV.O)
                                 {
@@ -384,12 +384,12 @@ namespace A
                                     bend = new Point(finish.X, firstStart.Y);
                                 }
 
-                                AxisGeometry.P(firstLink, firstStart, bend, finish);
+                                AxisGeometry.SetPoints(firstLink, firstStart, bend, finish);
                             }
                             else if (firstLink.Origin == rootNode)
                             {
-                                Point finish = AxisGeometry.V(mergeNode.Node, orientation);
-                                GH points = AxisGeometry.W(firstLink);
+                                Point finish = AxisGeometry.GetSiblingNearPoint(mergeNode.Node, orientation);
+                                GH points = AxisGeometry.GetPointChain(firstLink);
                                 // A link that came straight from the root keeps its earlier path;
                                 // only the last bend and the end point are moved onto the merge
                                 // node's side.
@@ -408,7 +408,7 @@ namespace A
                             }
                             else if (firstLink.Origin != rootNode)
                             {
-                                Point finish = AxisGeometry.I(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.GetEntryPoint(mergeNode.Node, orientation);
                                 double middle = 0;
                                 if (orientation == YV.O)
                                 {
@@ -421,17 +421,17 @@ namespace A
 
                                 if (orientation == YV.O)
                                 {
-                                    AxisGeometry.P(firstLink, firstStart, new Point(firstStart.X, middle), new Point(finish.X, middle), finish);
+                                    AxisGeometry.SetPoints(firstLink, firstStart, new Point(firstStart.X, middle), new Point(finish.X, middle), finish);
                                 }
                                 else
                                 {
-                                    AxisGeometry.P(firstLink, firstStart, new Point(middle, firstStart.Y), new Point(middle, finish.Y), finish);
+                                    AxisGeometry.SetPoints(firstLink, firstStart, new Point(middle, firstStart.Y), new Point(middle, finish.Y), finish);
                                 }
                             }
 
-                            if (AxisGeometry.QO(secondStart, orientation) > AxisGeometry.FO(mergeNode.Node, orientation))
+                            if (AxisGeometry.GetSiblingCoordinate(secondStart, orientation) > AxisGeometry.GetSiblingFar(mergeNode.Node, orientation))
                             {
-                                Point finish = AxisGeometry.J(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.GetSiblingFarPoint(mergeNode.Node, orientation);
                                 Point bend = default(Point);
                                 if (orientation == YV.O)
                                 {
@@ -442,13 +442,13 @@ namespace A
                                     bend = new Point(finish.X, secondStart.Y);
                                 }
 
-                                AxisGeometry.P(secondLink, secondStart, bend, finish);
+                                AxisGeometry.SetPoints(secondLink, secondStart, bend, finish);
                             }
                             else if (secondLink.Origin == rootNode)
                             {
-                                GH points = AxisGeometry.W(secondLink);
+                                GH points = AxisGeometry.GetPointChain(secondLink);
                                 Point bend = points[points.Count - 2];
-                                Point finish = AxisGeometry.QO(bend, orientation) < AxisGeometry.RO(mergeNode.Node, orientation) ? AxisGeometry.V(mergeNode.Node, orientation) : AxisGeometry.J(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.GetSiblingCoordinate(bend, orientation) < AxisGeometry.GetSiblingNear(mergeNode.Node, orientation) ? AxisGeometry.GetSiblingNearPoint(mergeNode.Node, orientation) : AxisGeometry.GetSiblingFarPoint(mergeNode.Node, orientation);
                                 if (orientation == YV.O)
                                 {
                                     bend.Y = finish.Y;
@@ -463,7 +463,7 @@ namespace A
                             }
                             else if (secondLink.Origin != rootNode)
                             {
-                                Point finish = AxisGeometry.I(mergeNode.Node, orientation);
+                                Point finish = AxisGeometry.GetEntryPoint(mergeNode.Node, orientation);
                                 double middle = 0;
                                 if (orientation == YV.O)
                                 {
@@ -476,11 +476,11 @@ namespace A
 
                                 if (orientation == YV.O)
                                 {
-                                    AxisGeometry.P(secondLink, secondStart, new Point(secondStart.X, middle), new Point(finish.X, middle), finish);
+                                    AxisGeometry.SetPoints(secondLink, secondStart, new Point(secondStart.X, middle), new Point(finish.X, middle), finish);
                                 }
                                 else
                                 {
-                                    AxisGeometry.P(secondLink, secondStart, new Point(middle, secondStart.Y), new Point(middle, finish.Y), finish);
+                                    AxisGeometry.SetPoints(secondLink, secondStart, new Point(middle, secondStart.Y), new Point(middle, finish.Y), finish);
                                 }
                             }
                         }
@@ -492,15 +492,15 @@ namespace A
                             RL link = incoming[index];
                             IL origin = link.Origin;
                             IL destination = link.Destination;
-                            double offset = (index + 1) * AxisGeometry.BO(destination, orientation) / (incoming.Count + 1) + AxisGeometry.RO(destination, orientation);
+                            double offset = (index + 1) * AxisGeometry.GetBreadth(destination, orientation) / (incoming.Count + 1) + AxisGeometry.GetSiblingNear(destination, orientation);
                             int level = index < incoming.Count / 2 ? index + 1 : incoming.Count - index;
                             // Mirror of the fan-out: the bend levels rise above the merge node,
                             // with end points spread across its breadth.
-                            double bendDepth = AxisGeometry.AO(destination, orientation) - level * layerDistance / (incoming.Count / 2 + 1);
-                            Point start = AxisGeometry.O(origin, orientation);
+                            double bendDepth = AxisGeometry.GetLevelNear(destination, orientation) - level * layerDistance / (incoming.Count / 2 + 1);
+                            Point start = AxisGeometry.GetExitPoint(origin, orientation);
                             if (orientation == YV.O)
                             {
-                                AxisGeometry.P(
+                                AxisGeometry.SetPoints(
                                     link,
                                     start,
                                     new Point(start.X, bendDepth),
@@ -509,7 +509,7 @@ namespace A
                             }
                             else
                             {
-                                AxisGeometry.P(
+                                AxisGeometry.SetPoints(
                                     link,
                                     start,
                                     new Point(bendDepth, start.Y),
@@ -528,18 +528,18 @@ namespace A
                 RL loop = loops[index];
                 Rect originBounds = loop.Origin.Bounds;
                 Rect destinationBounds = loop.Destination.Bounds;
-                double offset = AxisGeometry.OO(loop.Origin, orientation);
-                double endSide = AxisGeometry.IO(loop.Destination, orientation);
+                double offset = AxisGeometry.GetSiblingCenter(loop.Origin, orientation);
+                double endSide = AxisGeometry.GetLevelCenter(loop.Destination, orientation);
                 // Root loops first drop half a layer below the origin, then run out past the full
                 // breadth, each later loop one LinkPadding further out.
                 double side = center - ContentBreadth / 2 + FullBreadth + (((root.LoopDepth - 1) + index) * P.LinkPadding);
                 if (orientation == YV.O)
                 {
-                    AxisGeometry.P(loop, new Point(offset, originBounds.Bottom), new Point(offset, originBounds.Bottom + layerDistance / 2), new Point(side, originBounds.Bottom + layerDistance / 2), new Point(side, endSide), new Point(destinationBounds.Right, endSide));
+                    AxisGeometry.SetPoints(loop, new Point(offset, originBounds.Bottom), new Point(offset, originBounds.Bottom + layerDistance / 2), new Point(side, originBounds.Bottom + layerDistance / 2), new Point(side, endSide), new Point(destinationBounds.Right, endSide));
                 }
                 else
                 {
-                    AxisGeometry.P(loop, new Point(originBounds.Right, offset), new Point(originBounds.Right + layerDistance / 2, offset), new Point(originBounds.Right + layerDistance / 2, side), new Point(endSide, side), new Point(endSide, destinationBounds.Bottom));
+                    AxisGeometry.SetPoints(loop, new Point(originBounds.Right, offset), new Point(originBounds.Right + layerDistance / 2, offset), new Point(originBounds.Right + layerDistance / 2, side), new Point(endSide, side), new Point(endSide, destinationBounds.Bottom));
                 }
             }
 
