@@ -3,6 +3,6 @@ namespace A
 	/// <summary>
 	/// Predicate on a node and a related item.
 	/// </summary>
-	internal delegate bool TBO(IxvoTran.Diagramming.Wpf.DiagramNode node,
+	internal delegate bool NodeRelationPredicate(IxvoTran.Diagramming.Wpf.DiagramNode node,
 		IxvoTran.Diagramming.Wpf.DiagramItem relatedItem);
 }
