@@ -1170,7 +1170,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 			double zoom = CoordinateMultiplier;
 
-			// #6084 - Fix for loosing precision when max size is set
+			// Fix for loosing precision when max size is set
 			// If we are at the edges of the diagram, we want the fit to be exact
 			if (ViewportWidth != 0 && HorizontalOffset != 0
 				&& HorizontalOffset + ViewportWidth + 1 >= ExtentWidth)
