@@ -578,8 +578,7 @@ namespace A
 				bits[linkIndices[itm]] = true;
 			}
 
-			LinkVector vector = new LinkVector(bits);
-			return vector;
+			return new LinkVector(bits);
 		}
 
 		/// <summary>

@@ -428,8 +428,7 @@ namespace A
 				reader.Read();
 
 			bool endRead = reader.Read();
-			AnchorPattern pattern = new AnchorPattern( points );
-			return pattern;
+			return new AnchorPattern( points );
 		}
 
 		/// <summary>

@@ -617,9 +617,7 @@ namespace IxvoTran.Diagramming.Wpf
 			double w = ViewportSize.Width / csc;
 			double h = ViewportSize.Height / csc;
 
-			Rect vp = new Rect(x, y, w, h);
-
-			return vp;
+			return new Rect(x, y, w, h);
 		}
 
 		/// <summary>

@@ -749,9 +749,7 @@ namespace IxvoTran.Diagramming.Wpf
 			double len = Vector3D.DotProduct(triangle[0] - rayParams.Origin, v1) / Vector3D.DotProduct(v2, v1);
 			// v2 is already unit length, so v2mag is 1 and this division leaves len unchanged.
 			Vector3D vec = v2 * (len / v2mag);
-			Point3D ret = rayParams.Origin + vec;
-
-			return ret;
+			return rayParams.Origin + vec;
 		}
 		private RayHitTestParameters RayFromViewportPoint(Viewport3D viewport, Point point)
 		{
@@ -760,8 +758,7 @@ namespace IxvoTran.Diagramming.Wpf
 			MethodInfo mi = typeof(Camera).GetMethod("RayFromViewportPoint", BindingFlags.Instance | BindingFlags.NonPublic);
 			double hitTestForwardDistance = 0;
 			object[] paramsArray = new object[] { point, new Size(viewport.ActualWidth, viewport.ActualHeight), null, hitTestForwardDistance };
-			RayHitTestParameters hitTestParams = (RayHitTestParameters)mi.Invoke(viewport.Camera, paramsArray);
-			return hitTestParams;
+			return (RayHitTestParameters)mi.Invoke(viewport.Camera, paramsArray);
 		}
 		private double Get3DDistance(Point3D p1, Point3D p2)
 		{
