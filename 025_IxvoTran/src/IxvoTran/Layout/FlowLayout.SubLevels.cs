@@ -595,17 +595,17 @@ namespace IxvoTran.Layout
             foreach (ILink inln in node.InLinks)
             {
                 // Neighbours already in the list are skipped, so they are not collected twice.
-                if (nonPrrtyNodes.Contains((object)inln.Origin))
+                if (nonPrrtyNodes.Contains(inln.Origin))
                     continue;
                 if (flssTblArry.Contains(inln.Origin.Traits[FlowLayoutTraits.LogicID]?.ToString()))
                 {
-                    subNodes.Add((object)inln.Origin);
+                    subNodes.Add(inln.Origin);
                 }
             }
 
             foreach (ILink inln in node.OutLinks)
             {
-                if (nonPrrtyNodes.Contains((object)inln.Destination))
+                if (nonPrrtyNodes.Contains(inln.Destination))
                     continue;
                 if (flssTblArry.Contains(inln.Destination.Traits[FlowLayoutTraits.LogicID]?.ToString()))
                 {
