@@ -45,7 +45,7 @@ namespace A
 			splitOnly = false;
 		}
 
-		public bool W(ZW graph, AQA settings, IxvoTran.Layout.BaseLayout baseLayout, WL layoutInfo, bool routeLinks)
+		public bool Arrange(ZW graph, AQA settings, IxvoTran.Layout.BaseLayout baseLayout, WL layoutInfo, bool routeLinks)
 		{
 			if (baseLayout == IxvoTran.Layout.BaseLayout.Cascading)
 			{
@@ -73,7 +73,7 @@ namespace A
 			return true;
 		}
 
-		public bool W(ZW graph, AQA settings, IxvoTran.Layout.BaseLayout baseLayout, bool anchored, IxvoTran.Layout.RoutingOptions routingOptions, JC beforeRoute)
+		public bool Arrange(ZW graph, AQA settings, IxvoTran.Layout.BaseLayout baseLayout, bool anchored, IxvoTran.Layout.RoutingOptions routingOptions, JC beforeRoute)
 		{
 			string[] runtimeKeys = new string[]
 			{
