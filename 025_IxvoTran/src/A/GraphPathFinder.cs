@@ -17,17 +17,17 @@ namespace A
 		private static Dictionary<JC, int> nodeIndices = null;
 		private static Dictionary<JC, Dictionary<JC, bool>> blockedMap = null;
 
-		public static VPY K(VA graph, JC from, JC to)
+		public static VPY FindAllPaths(VA graph, JC from, JC to)
 		{
 			return FindPaths(graph, from, to, false);
 		}
 
-		public static VPY K(VA graph, JC from, JC to, int maxCount)
+		public static VPY FindAllPaths(VA graph, JC from, JC to, int maxCount)
 		{
 			return FindPaths(graph, from, to, false, maxCount);
 		}
 
-		public static IPY J(VA graph, JC from, JC to)
+		public static IPY FindShortestPath(VA graph, JC from, JC to)
 		{
 			VPY paths = FindPaths(graph, from, to, true);
 
@@ -37,10 +37,10 @@ namespace A
 			return null;
 		}
 
-		public static IPY J(VA graph, JC from, JC to, bool sortFlag1, bool sortFlag2)
+		public static IPY FindShortestPath(VA graph, JC from, JC to, bool sortFlag1, bool sortFlag2)
 		{
 			if (!sortFlag1 && !sortFlag2)
-				return J(graph, from, to);
+				return FindShortestPath(graph, from, to);
 
 			VPY paths = FindPaths(graph, from, to, false);
 			if (paths.Count == 0)
@@ -55,7 +55,7 @@ namespace A
 			return sorted[sorted.GetKey(0)] as IPY;
 		}
 
-		public static IPY O(VA graph, JC from, JC to)
+		public static IPY FindLongestPath(VA graph, JC from, JC to)
 		{
 			VPY paths = FindPaths(graph, from, to, false);
 
@@ -65,9 +65,9 @@ namespace A
 			return null;
 		}
 
-		public static IPY O(VA graph)
+		public static IPY FindLongestPath(VA graph)
 		{
-			return O(graph, 0);
+			return FindLongestPath(graph, 0);
 		}
 
 		/// <summary>
@@ -77,7 +77,7 @@ namespace A
 		/// <param name="graph"></param>
 		/// <param name="timeout">time limit in milliseconds; 0 means no limit</param>
 		/// <returns></returns>
-		public static IPY O(VA graph, long timeout)
+		public static IPY FindLongestPath(VA graph, long timeout)
 		{
 			VPY grmDR = new VPY();
 
@@ -177,7 +177,7 @@ namespace A
 			return grmDR[0];
 		}
 
-		public static IPY PY(VA graph, JC node)
+		public static IPY FindCycle(VA graph, JC node)
 		{
 			VPY cycles = FindPaths(graph, node, node, false);
 
@@ -196,7 +196,7 @@ namespace A
 			return null;
 		}
 
-		public static IPY PY(VA graph)
+		public static IPY FindCycle(VA graph)
 		{
 			foreach (JC itm in graph.Nodes)
 			{
@@ -216,7 +216,7 @@ namespace A
 			return null;
 		}
 
-		internal static VPY YY(VA graph)
+		internal static VPY FindAllCyclesOld(VA graph)
 		{
 			VPY result = new VPY();
 
@@ -252,13 +252,13 @@ namespace A
 			return result;
 		}
 
-		internal static IEnumerable<IPY> QY(VA graph)
+		internal static IEnumerable<IPY> EnumAllCyclesOld(VA graph)
 		{
 			VPY found = new VPY();
 
 			foreach (JC nodeItm in graph.Nodes)
 			{
-				foreach (IPY dsItmItm in QQ(graph, nodeItm, nodeItm, false, 0))
+				foreach (IPY dsItmItm in EnumPaths(graph, nodeItm, nodeItm, false, 0))
 				{
 					// remove startup/end link duplication
 					dsItmItm.Nodes.RemoveAt(dsItmItm.Nodes.Count - 1);
@@ -281,10 +281,10 @@ namespace A
 			}
 		}
 
-		public static VPY NY(VA graph)
+		public static VPY FindAllCycles(VA graph)
 		{
 			VPY result = new VPY();
-			foreach (IPY dsItm in IY(graph))
+			foreach (IPY dsItm in EnumAllCycles(graph))
 			{
 				result.P(dsItm);
 			}
@@ -292,15 +292,15 @@ namespace A
 			return result;
 		}
 
-		public static IEnumerable<IPY> IY(VA graph)
+		public static IEnumerable<IPY> EnumAllCycles(VA graph)
 		{
-			return graph.Directed ? VY(graph) : LY(graph);
+			return graph.Directed ? EnumAllCyclesDirected(graph) : EnumAllCyclesUndirected(graph);
 		}
 
-		public static IEnumerable<IPY> VY(VA graph)
+		public static IEnumerable<IPY> EnumAllCyclesDirected(VA graph)
 		{
-			// The search state is kept in static fields, so two enumerations of VY running at the
-			// same time share and corrupt it.
+			// The search state is kept in static fields, so two enumerations of
+			// EnumAllCyclesDirected running at the same time share and corrupt it.
 			onStack = new Dictionary<JC, bool>();
 			stack = new Stack<JC>();
 			path = new List<JC>();
@@ -425,7 +425,7 @@ namespace A
 			return blocked;
 		}
 
-		public static IEnumerable<IPY> LY(VA graph)
+		public static IEnumerable<IPY> EnumAllCyclesUndirected(VA graph)
 		{
 			Dictionary<YA, int> linkIndices = GetLinkIndices(graph);
 			List<List<List<JC>>> components = FindFundamentalCycles(graph);
@@ -938,7 +938,7 @@ namespace A
 			return result;
 		}
 
-		internal static IEnumerable<IPY> QQ(VA graph, JC from,
+		internal static IEnumerable<IPY> EnumPaths(VA graph, JC from,
 			JC to, bool shortestOnly, int maxCount)
 		{
 			int count = 0;
