@@ -141,7 +141,7 @@ namespace A
 		/// Text that does not start with '&lt;' is treated as Base64 of gzip-compressed XML and is
 		/// decoded first; an empty string throws at xml[0].
 		/// </summary>
-		public void K(string xml)
+		public void LoadFromString(string xml)
 		{
 			if (xml[0] != '<')
 			{
@@ -165,10 +165,10 @@ namespace A
 			writer.Write(xml);
 			writer.Flush();
 			long position = stream.Seek(0L, System.IO.SeekOrigin.Begin);
-			J(stream);
+			LoadFromStream(stream);
 		}
 
-		public void J(Stream stream)
+		public void LoadFromStream(Stream stream)
 		{
 			// Whitespace nodes are dropped so the fixed Read() sequences below land on elements
 			// and text; a null resolver stops external entities and DTDs from being fetched.
@@ -176,21 +176,21 @@ namespace A
 			reader.WhitespaceHandling = WhitespaceHandling.None;
 			reader.XmlResolver = null;
 
-			J(reader);
+			LoadFromReader(reader);
 			reader.Close();
 		}
 
 		/// <summary>
 		/// The file stream is closed whether parsing succeeds or throws.
 		/// </summary>
-		public void J(string path)
+		public void LoadFromFile(string path)
 		{
 			Stream stream;
 
 			stream = File.OpenRead(path);
 			try
 			{
-				J(stream);
+				LoadFromStream(stream);
 			}
 			finally
 			{
@@ -198,7 +198,7 @@ namespace A
 			}
 		}
 
-		public void J(XmlReader reader)
+		public void LoadFromReader(XmlReader reader)
 		{
 			throw new InvalidOperationException(KNY.I(37515));
 		}
