@@ -521,9 +521,9 @@ namespace IxvoTran.Layout
 	{
 		private List<T> heap;
 		private int size;
-		private delegate bool D(int i, int j);
+		private delegate bool GreaterDelegate(int i, int j);
 		private IComparer<T> comparer;
-		private D More;
+		private GreaterDelegate More;
 
 		public PriorityQueue(int capacity)
 			: this(capacity, null)
