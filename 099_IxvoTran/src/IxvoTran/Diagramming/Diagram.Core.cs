@@ -155,7 +155,7 @@ namespace IxvoTran.Diagramming
 
 		/// <summary>
 		/// Converts the diagram's coordinates to the specified unit of measure and makes it the
-		/// diagram's MeasureUnit. Ported from the WPF copy (025 Diagram.2.cs), geometry only.
+		/// diagram's MeasureUnit. Ported from the WPF copy (025 Diagram.Rendering.cs), geometry only.
 		/// </summary>
 		public void ChangeUnit(MeasureUnit newUnit)
 		{

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace IxvoTran.Diagramming
 {
-	// Joined from 025_IxvoTran/src/IxvoTran/Diagramming/Wpf/Utilities2_8_0.cs (the WPF copy),
+	// Joined from 025_IxvoTran/src/IxvoTran/Diagramming/Wpf/RenderOptions.cs (the WPF copy),
 	// ported to GDI+; MeasureUnit, VisibleRect, PaintControls and InternalMsg are written from the
 	// WinForms callers (items, MapContent, the list views and DiagramView).
 	/// <summary>
