@@ -5,7 +5,7 @@ using System;
 
 using System.IO;
 
-using bvv = System.Windows;
+using SystemWindows = System.Windows;
 
 using System.Windows.Controls;
 
@@ -32,9 +32,9 @@ namespace IxvoTran.Diagramming.Wpf
 	{
 		static DiagramNodeAdapter()
 		{
-			bvv.FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(
+			SystemWindows.FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(
 				typeof(DiagramNodeAdapter),
-				new bvv.FrameworkPropertyMetadata(typeof(DiagramNodeAdapter)));
+				new SystemWindows.FrameworkPropertyMetadata(typeof(DiagramNodeAdapter)));
 		}
 
 		/// <summary>
@@ -50,12 +50,12 @@ namespace IxvoTran.Diagramming.Wpf
 			adapterCreated = true;
 		}
 
-		public DiagramNodeAdapter(Diagram parent, bvv.UIElement item) : base()
+		public DiagramNodeAdapter(Diagram parent, SystemWindows.UIElement item) : base()
 		{
 			control = item;
 
 			// Set the Diagram property of the UIElement of the node
-			bvv.UIElement elementUIElement = Control as bvv.UIElement;
+			SystemWindows.UIElement elementUIElement = Control as SystemWindows.UIElement;
 			Diagram.SetDiagramItem(elementUIElement, this);
 
 			handlesStyle = parent == null ? HandlesStyle.SquareHandles : parent.AdapterHandlesStyle;
@@ -65,7 +65,7 @@ namespace IxvoTran.Diagramming.Wpf
 			adapterCreated = true;
 		}
 
-		public DiagramNodeAdapter(bvv.UIElement item) : this((Diagram)null, item)
+		public DiagramNodeAdapter(SystemWindows.UIElement item) : this((Diagram)null, item)
 		{
 		}
 
@@ -81,7 +81,7 @@ namespace IxvoTran.Diagramming.Wpf
 			}
 		}
 
-		public DiagramNodeAdapter(DiagramNodeAdapter prototype, bvv.UIElement element) : base(prototype)
+		public DiagramNodeAdapter(DiagramNodeAdapter prototype, SystemWindows.UIElement element) : base(prototype)
 		{
 			sizeSyncMode = prototype.sizeSyncMode;
 			MouseInputMode = prototype.MouseInputMode;
@@ -92,7 +92,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 		internal override void initBaseSize()
 		{
-			baseSize = Diagram.wpfUnit.Convert(new bvv.Rect(0, 0, 20, 20), Diagram.defaultUnit).Size;
+			baseSize = Diagram.wpfUnit.Convert(new SystemWindows.Rect(0, 0, 20, 20), Diagram.defaultUnit).Size;
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			base.OnAdd();
 
-			var control = this.control as bvv.FrameworkElement;
+			var control = this.control as SystemWindows.FrameworkElement;
 			if (control != null)
 				control.SizeChanged += onAdapteeSizeChanged;
 		}
@@ -114,12 +114,12 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			base.OnRemove();
 
-			var control = this.control as bvv.FrameworkElement;
+			var control = this.control as SystemWindows.FrameworkElement;
 			if (control != null)
 				control.SizeChanged -= onAdapteeSizeChanged;
 		}
 
-		private void onAdapteeSizeChanged(object sender, bvv.SizeChangedEventArgs e)
+		private void onAdapteeSizeChanged(object sender, SystemWindows.SizeChangedEventArgs e)
 		{
 			switch (sizeSyncMode)
 			{
@@ -141,16 +141,16 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			base.OnSizeChanged();
 
-			bvv.FrameworkElement element = this.control as bvv.FrameworkElement;
+			SystemWindows.FrameworkElement element = this.control as SystemWindows.FrameworkElement;
 
 			if (element != null)
 			{
-				bvv.Size s = Utilities.ScaleSize(this.Size, element.DesiredSize);
+				SystemWindows.Size s = Utilities.ScaleSize(this.Size, element.DesiredSize);
 
 				if (sizeSyncMode == SizeSyncMode.Arrange)
 				{
 					element.Measure(s);
-					element.Arrange(new bvv.Rect(s));
+					element.Arrange(new SystemWindows.Rect(s));
 				}
 
 				if (sizeSyncMode == SizeSyncMode.SetSize)
@@ -164,7 +164,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Gets the item that is being adapted (decorated).
 		/// </summary>
-		internal static DiagramNode GetDecorated(bvv.UIElement element, Diagram owner)
+		internal static DiagramNode GetDecorated(SystemWindows.UIElement element, Diagram owner)
 		{
 			return DiagramNodeAdapter.GetDecorated(element) ?? new DiagramNodeAdapter(owner, element);
 		}
@@ -172,10 +172,10 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Gets the item that is being adapted (decorated).
 		/// </summary>
-		internal static DiagramNode GetDecorated(bvv.UIElement element)
+		internal static DiagramNode GetDecorated(SystemWindows.UIElement element)
 		{
 			return (element as DiagramNode) ??
-					Diagram.GetDiagramItem(element as bvv.UIElement) as DiagramNode;
+					Diagram.GetDiagramItem(element as SystemWindows.UIElement) as DiagramNode;
 		}
 
 		/// <summary>
@@ -208,7 +208,7 @@ namespace IxvoTran.Diagramming.Wpf
 			int cv = context.ClassVersion;
 			if (cv < 2)
 			{
-				control = (bvv.UIElement)context.ReadXaml("Control", xmlElement);
+				control = (SystemWindows.UIElement)context.ReadXaml("Control", xmlElement);
 				Diagram.SetDiagramItem(control, this);
 			}
 			else
@@ -216,7 +216,7 @@ namespace IxvoTran.Diagramming.Wpf
 				XmlElement elem = xmlElement.SelectSingleNode("ControlData") as XmlElement;
 				if ((elem != null) && !Parent.OnItemLoading(this, elem, context))
 				{
-					control = (bvv.UIElement)context.ReadXaml("ControlData", xmlElement);
+					control = (SystemWindows.UIElement)context.ReadXaml("ControlData", xmlElement);
 					Diagram.SetDiagramItem(control, this);
 				}
 			}
@@ -238,24 +238,24 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		#region Control Clone
-		private bvv.UIElement cloneControl(bvv.UIElement element)
+		private SystemWindows.UIElement cloneControl(SystemWindows.UIElement element)
 		{
 			ICloneable cloneable = element as ICloneable;
 
 			if (cloneable != null)
-				return (bvv.UIElement)cloneable.Clone();
+				return (SystemWindows.UIElement)cloneable.Clone();
 
 			try
 			{
 				string xaml = XamlWriter.Save(element);
 				var reader = XmlReader.Create(new System.IO.StringReader(xaml));
-				return (bvv.UIElement)XamlReader.Load(reader);
+				return (SystemWindows.UIElement)XamlReader.Load(reader);
 			}
 			catch (Exception) { }
 
 			var ctor = element.GetType().GetConstructor(Type.EmptyTypes);
 			if (ctor != null)
-				return (bvv.UIElement)ctor.Invoke(new object[0]);
+				return (SystemWindows.UIElement)ctor.Invoke(new object[0]);
 
 			return null;
 		}
@@ -268,7 +268,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// The available size that has been given by the parent. This is soft constraint.
 		/// May be infinity (when the parent will be sized to content).</param>
 		/// <returns>The desired size</returns>
-		protected override bvv.Size MeasureOverride(bvv.Size availableSize)
+		protected override SystemWindows.Size MeasureOverride(SystemWindows.Size availableSize)
 		{
 			if (control == null)
 				return base.MeasureOverride(availableSize);
@@ -297,7 +297,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Gets the UI element this diagram item represents.
 		/// </summary>
-		public override bvv.UIElement UIElement
+		public override SystemWindows.UIElement UIElement
 		{
 			get { return control; }
 		}
@@ -305,19 +305,19 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Gets or sets the UserControl held by the node.
 		/// </summary>
-		public bvv.UIElement Control
+		public SystemWindows.UIElement Control
 		{
 			get { return control; }
 			set
 			{
-				var oldElement = control as bvv.FrameworkElement;
+				var oldElement = control as SystemWindows.FrameworkElement;
 				if (oldElement != null)
 					oldElement.SizeChanged -= onAdapteeSizeChanged;
 
 				control = value;
 				Diagram.SetDiagramItem(control, this);
 
-				var newElement = control as bvv.FrameworkElement;
+				var newElement = control as SystemWindows.FrameworkElement;
 				if (newElement != null && Parent != null)
 					newElement.SizeChanged += onAdapteeSizeChanged;
 			}
@@ -360,7 +360,7 @@ namespace IxvoTran.Diagramming.Wpf
 		internal static bool adapterCreated;
 
 		private MouseInputMode mouseInputMode;
-		private bvv.UIElement control;
+		private SystemWindows.UIElement control;
 		private SizeSyncMode sizeSyncMode;
 	}
 }
