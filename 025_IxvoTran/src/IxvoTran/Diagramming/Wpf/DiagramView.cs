@@ -17,7 +17,6 @@ using System.Windows.Xps.Packaging;
 using System.Windows.Xps.Serialization;
 using System.Printing;
 
-using GC = IxvoTran.Diagramming.Wpf.DiagramNodeCollection;
 using IxvoTran.Common.Wpf;
 using IxvoTran.Licensing;
 
