@@ -75,27 +75,27 @@ namespace IxvoTran.Diagramming.Wpf
 		private EventHandler<SelectionValidationEventArgs> selectionModifyingHandler;
 		private EventHandler<SelectionValidationEventArgs> selectionStartModifyingHandler;
 		private EventHandler<SelectionEventArgs> selectionModifyCancelledHandler;
-		private EventHandler<UndoEventArgs> dme;
-		private EventHandler<UndoValidationEventArgs> dmf;
-		private EventHandler<UndoEventArgs> dmg;
-		private EventHandler<UndoEventArgs> dmh;
-		private EventHandler dmi;
-		private EventHandler dmj;
-		private EventHandler dmk;
-		private EventHandler<CellEventArgs> dml;
-		private EventHandler<CellEventArgs> dmm;
-		private EventHandler<EditCellTextEventArgs> dmn;
-		private EventHandler<CellValidationEventArgs> dmo;
-		private EventHandler<DiagramEventArgs> dmp;
-		private EventHandler<CancelEventArgs> dmq;
-		private EventHandler<ContainerChildEventArgs> dmr;
-		private EventHandler<ContainerChildEventArgs> dms;
-		private EventHandler<ContainerChildEventArgs> dmt;
-		private EventHandler<ContainerChildEventArgs> dmu;
-		private EventHandler<NodeEventArgs> dmv;
-		private EventHandler<NodeEventArgs> dmw;
-		private EventHandler<NodeEventArgs> dmx;
-		private EventHandler<CopyHostedControlEventArgs> dmy;
+		private EventHandler<UndoEventArgs> actionRecordedHandler;
+		private EventHandler<UndoValidationEventArgs> actionRecordingHandler;
+		private EventHandler<UndoEventArgs> actionRedoneHandler;
+		private EventHandler<UndoEventArgs> actionUndoneHandler;
+		private EventHandler arrangedHandler;
+		private EventHandler beginLoadHandler;
+		private EventHandler boundsChangedHandler;
+		private EventHandler<CellEventArgs> cellClickedHandler;
+		private EventHandler<CellEventArgs> cellDoubleClickedHandler;
+		private EventHandler<EditCellTextEventArgs> cellTextEditedHandler;
+		private EventHandler<CellValidationEventArgs> cellTextEditingHandler;
+		private EventHandler<DiagramEventArgs> clickedHandler;
+		private EventHandler<CancelEventArgs> contextMenuOpeningHandler;
+		private EventHandler<ContainerChildEventArgs> containerChildAddedHandler;
+		private EventHandler<ContainerChildEventArgs> containerChildRemovedHandler;
+		private EventHandler<ContainerChildEventArgs> containerChildAddingHandler;
+		private EventHandler<ContainerChildEventArgs> containerChildRemovingHandler;
+		private EventHandler<NodeEventArgs> containerFoldedHandler;
+		private EventHandler<NodeEventArgs> containerUnfoldedHandler;
+		private EventHandler<NodeEventArgs> containerPageChangedHandler;
+		private EventHandler<CopyHostedControlEventArgs> copyHostedControlHandler;
 
 		/// <summary>Raises the DefaultShapeChanged event.</summary>
 		protected virtual void OnDefaultShapeChanged(EventArgs e)
@@ -622,133 +622,133 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>Raises the ActionRecorded event.</summary>
 		protected virtual void OnActionRecorded(UndoEventArgs e)
 		{
-			dme?.Invoke(this, e);
+			actionRecordedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ActionRecording event.</summary>
 		protected virtual void OnActionRecording(UndoValidationEventArgs e)
 		{
-			dmf?.Invoke(this, e);
+			actionRecordingHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ActionRedone event.</summary>
 		protected virtual void OnActionRedone(UndoEventArgs e)
 		{
-			dmg?.Invoke(this, e);
+			actionRedoneHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ActionUndone event.</summary>
 		protected virtual void OnActionUndone(UndoEventArgs e)
 		{
-			dmh?.Invoke(this, e);
+			actionUndoneHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the Arranged event.</summary>
 		protected virtual void OnArranged(EventArgs e)
 		{
-			dmi?.Invoke(this, e);
+			arrangedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the BeginLoad event.</summary>
 		protected virtual void OnBeginLoad(EventArgs e)
 		{
-			dmj?.Invoke(this, e);
+			beginLoadHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the BoundsChanged event.</summary>
 		protected virtual void OnBoundsChanged(EventArgs e)
 		{
-			dmk?.Invoke(this, e);
+			boundsChangedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the CellClicked event.</summary>
 		protected virtual void OnCellClicked(CellEventArgs e)
 		{
-			dml?.Invoke(this, e);
+			cellClickedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the CellDoubleClicked event.</summary>
 		protected virtual void OnCellDoubleClicked(CellEventArgs e)
 		{
-			dmm?.Invoke(this, e);
+			cellDoubleClickedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Returns whether CellClicked, or CellDoubleClicked, has a handler.</summary>
 		internal bool HasCellClickedHandlers(bool doubleClick)
 		{
-			return (doubleClick ? dmm : dml) != null;
+			return (doubleClick ? cellDoubleClickedHandler : cellClickedHandler) != null;
 		}
 
 		/// <summary>Raises the CellTextEdited event.</summary>
 		protected virtual void OnCellTextEdited(EditCellTextEventArgs e)
 		{
-			dmn?.Invoke(this, e);
+			cellTextEditedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the CellTextEditing event.</summary>
 		protected virtual void OnCellTextEditing(CellValidationEventArgs e)
 		{
-			dmo?.Invoke(this, e);
+			cellTextEditingHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the Clicked event.</summary>
 		protected virtual void OnClicked(DiagramEventArgs e)
 		{
-			dmp?.Invoke(this, e);
+			clickedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ContextMenuOpening event.</summary>
 		protected virtual void OnContextMenuOpening(CancelEventArgs e)
 		{
-			dmq?.Invoke(this, e);
+			contextMenuOpeningHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ContainerChildAdded event.</summary>
 		protected virtual void OnContainerChildAdded(ContainerChildEventArgs e)
 		{
-			dmr?.Invoke(this, e);
+			containerChildAddedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ContainerChildRemoved event.</summary>
 		protected virtual void OnContainerChildRemoved(ContainerChildEventArgs e)
 		{
-			dms?.Invoke(this, e);
+			containerChildRemovedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ContainerChildAdding event.</summary>
 		protected virtual void OnContainerChildAdding(ContainerChildEventArgs e)
 		{
-			dmt?.Invoke(this, e);
+			containerChildAddingHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ContainerChildRemoving event.</summary>
 		protected virtual void OnContainerChildRemoving(ContainerChildEventArgs e)
 		{
-			dmu?.Invoke(this, e);
+			containerChildRemovingHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ContainerFolded event.</summary>
 		protected virtual void OnContainerFolded(NodeEventArgs e)
 		{
-			dmv?.Invoke(this, e);
+			containerFoldedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ContainerUnfolded event.</summary>
 		protected virtual void OnContainerUnfolded(NodeEventArgs e)
 		{
-			dmw?.Invoke(this, e);
+			containerUnfoldedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the ContainerPageChanged event.</summary>
 		protected virtual void OnContainerPageChanged(NodeEventArgs e)
 		{
-			dmx?.Invoke(this, e);
+			containerPageChangedHandler?.Invoke(this, e);
 		}
 
 		/// <summary>Raises the CopyHostedControl event.</summary>
 		protected virtual void OnCopyHostedControl(CopyHostedControlEventArgs e)
 		{
-			dmy?.Invoke(this, e);
+			copyHostedControlHandler?.Invoke(this, e);
 		}
 	}
 

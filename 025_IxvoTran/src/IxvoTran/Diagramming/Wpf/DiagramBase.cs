@@ -14,168 +14,168 @@ namespace IxvoTran.Diagramming.Wpf
         {
             // Every event here keeps its handlers in its own field and updates that field through
             // the atomic add and remove helpers rather than a compiler-generated field.
-            add { AddHandlerAtomic(ref dme, value); }
-            remove { RemoveHandlerAtomic(ref dme, value); }
+            add { AddHandlerAtomic(ref actionRecordedHandler, value); }
+            remove { RemoveHandlerAtomic(ref actionRecordedHandler, value); }
         }
 
         [Category("Undo"),
          Description("Raised when an action is about to be saved in undo history.")]
         public event EventHandler<UndoValidationEventArgs> ActionRecording
         {
-            add { AddHandlerAtomic(ref dmf, value); }
-            remove { RemoveHandlerAtomic(ref dmf, value); }
+            add { AddHandlerAtomic(ref actionRecordingHandler, value); }
+            remove { RemoveHandlerAtomic(ref actionRecordingHandler, value); }
         }
 
         [Category("Undo"),
          Description("Raised when an action is redone.")]
         public event EventHandler<UndoEventArgs> ActionRedone
         {
-            add { AddHandlerAtomic(ref dmg, value); }
-            remove { RemoveHandlerAtomic(ref dmg, value); }
+            add { AddHandlerAtomic(ref actionRedoneHandler, value); }
+            remove { RemoveHandlerAtomic(ref actionRedoneHandler, value); }
         }
 
         [Category("Undo"),
          Description("Raised when an action is undone.")]
         public event EventHandler<UndoEventArgs> ActionUndone
         {
-            add { AddHandlerAtomic(ref dmh, value); }
-            remove { RemoveHandlerAtomic(ref dmh, value); }
+            add { AddHandlerAtomic(ref actionUndoneHandler, value); }
+            remove { RemoveHandlerAtomic(ref actionUndoneHandler, value); }
         }
 
         [Category("Miscellaneous"),
          Description("Raised when the diagram's visual tree has been arranged.")]
         public event EventHandler Arranged
         {
-            add { AddHandlerAtomic(ref dmi, value); }
-            remove { RemoveHandlerAtomic(ref dmi, value); }
+            add { AddHandlerAtomic(ref arrangedHandler, value); }
+            remove { RemoveHandlerAtomic(ref arrangedHandler, value); }
         }
 
         [Category("Miscellaneous"),
          Description("Raised when the diagram starts loading data from a file.")]
         public event EventHandler BeginLoad
         {
-            add { AddHandlerAtomic(ref dmj, value); }
-            remove { RemoveHandlerAtomic(ref dmj, value); }
+            add { AddHandlerAtomic(ref beginLoadHandler, value); }
+            remove { RemoveHandlerAtomic(ref beginLoadHandler, value); }
         }
 
         [Category("Property Changed"),
          Description("Raised when the document size changes.")]
         public event EventHandler BoundsChanged
         {
-            add { AddHandlerAtomic(ref dmk, value); }
-            remove { RemoveHandlerAtomic(ref dmk, value); }
+            add { AddHandlerAtomic(ref boundsChangedHandler, value); }
+            remove { RemoveHandlerAtomic(ref boundsChangedHandler, value); }
         }
 
         [Category("Tables"),
         Description("Raised when a table cell is clicked.")]
         public event EventHandler<CellEventArgs> CellClicked
         {
-            add { AddHandlerAtomic(ref dml, value); }
-            remove { RemoveHandlerAtomic(ref dml, value); }
+            add { AddHandlerAtomic(ref cellClickedHandler, value); }
+            remove { RemoveHandlerAtomic(ref cellClickedHandler, value); }
         }
 
         [Category("Tables"),
          Description("Raised when a table cell is double-clicked.")]
         public event EventHandler<CellEventArgs> CellDoubleClicked
         {
-            add { AddHandlerAtomic(ref dmm, value); }
-            remove { RemoveHandlerAtomic(ref dmm, value); }
+            add { AddHandlerAtomic(ref cellDoubleClickedHandler, value); }
+            remove { RemoveHandlerAtomic(ref cellDoubleClickedHandler, value); }
         }
 
         [Category("In-place Edit"),
          Description("Raised when the text of a cell is edited in-place by a user.")]
         public event EventHandler<EditCellTextEventArgs> CellTextEdited
         {
-            add { AddHandlerAtomic(ref dmn, value); }
-            remove { RemoveHandlerAtomic(ref dmn, value); }
+            add { AddHandlerAtomic(ref cellTextEditedHandler, value); }
+            remove { RemoveHandlerAtomic(ref cellTextEditedHandler, value); }
         }
 
         [Category("In-place Edit"),
          Description("Lets you prevent users from editing the text of a cell.")]
         public event EventHandler<CellValidationEventArgs> CellTextEditing
         {
-            add { AddHandlerAtomic(ref dmo, value); }
-            remove { RemoveHandlerAtomic(ref dmo, value); }
+            add { AddHandlerAtomic(ref cellTextEditingHandler, value); }
+            remove { RemoveHandlerAtomic(ref cellTextEditingHandler, value); }
         }
 
         [Category("Mouse"),
          Description("Raised when a user clicks an unoccupied area inside the Diagram.")]
         public event EventHandler<DiagramEventArgs> Clicked
         {
-            add { AddHandlerAtomic(ref dmp, value); }
-            remove { RemoveHandlerAtomic(ref dmp, value); }
+            add { AddHandlerAtomic(ref clickedHandler, value); }
+            remove { RemoveHandlerAtomic(ref clickedHandler, value); }
         }
 
         [Category("Miscellaneous"),
          Description("Raised when the user opens diagram's ContextMenu.")]
         public event EventHandler<CancelEventArgs> ContextMenuOpening
         {
-            add { AddHandlerAtomic(ref dmq, value); }
-            remove { RemoveHandlerAtomic(ref dmq, value); }
+            add { AddHandlerAtomic(ref contextMenuOpeningHandler, value); }
+            remove { RemoveHandlerAtomic(ref contextMenuOpeningHandler, value); }
         }
 
         [Category("Nodes"),
          Description("Raised when a node is added to a ContainerNode, either programmatically or by the user.")]
         public event EventHandler<ContainerChildEventArgs> ContainerChildAdded
         {
-            add { AddHandlerAtomic(ref dmr, value); }
-            remove { RemoveHandlerAtomic(ref dmr, value); }
+            add { AddHandlerAtomic(ref containerChildAddedHandler, value); }
+            remove { RemoveHandlerAtomic(ref containerChildAddedHandler, value); }
         }
 
         [Category("Nodes"),
          Description("Raised when a node is removed from a ContainerNode, either programmatically or by the user.")]
         public event EventHandler<ContainerChildEventArgs> ContainerChildRemoved
         {
-            add { AddHandlerAtomic(ref dms, value); }
-            remove { RemoveHandlerAtomic(ref dms, value); }
+            add { AddHandlerAtomic(ref containerChildRemovedHandler, value); }
+            remove { RemoveHandlerAtomic(ref containerChildRemovedHandler, value); }
         }
 
         [Category("Nodes"),
          Description("A validation event raised to let you prevent users from adding child nodes to a container.")]
         public event EventHandler<ContainerChildEventArgs> ContainerChildAdding
         {
-            add { AddHandlerAtomic(ref dmt, value); }
-            remove { RemoveHandlerAtomic(ref dmt, value); }
+            add { AddHandlerAtomic(ref containerChildAddingHandler, value); }
+            remove { RemoveHandlerAtomic(ref containerChildAddingHandler, value); }
         }
 
         [Category("Nodes"),
          Description("A validation event raised to let you prevent users from removing child nodes from a container.")]
         public event EventHandler<ContainerChildEventArgs> ContainerChildRemoving
         {
-            add { AddHandlerAtomic(ref dmu, value); }
-            remove { RemoveHandlerAtomic(ref dmu, value); }
+            add { AddHandlerAtomic(ref containerChildRemovingHandler, value); }
+            remove { RemoveHandlerAtomic(ref containerChildRemovingHandler, value); }
         }
 
         [Category("Miscellaneous"),
          Description("Raised when the user folds a container by clicking the arrow-up button in the container's caption bar.")]
         public event EventHandler<NodeEventArgs> ContainerFolded
         {
-            add { AddHandlerAtomic(ref dmv, value); }
-            remove { RemoveHandlerAtomic(ref dmv, value); }
+            add { AddHandlerAtomic(ref containerFoldedHandler, value); }
+            remove { RemoveHandlerAtomic(ref containerFoldedHandler, value); }
         }
 
         [Category("Miscellaneous"),
          Description("Raised when the user unfolds a container by clicking the arrow-down button in the container's caption bar.")]
         public event EventHandler<NodeEventArgs> ContainerUnfolded
         {
-            add { AddHandlerAtomic(ref dmw, value); }
-            remove { RemoveHandlerAtomic(ref dmw, value); }
+            add { AddHandlerAtomic(ref containerUnfoldedHandler, value); }
+            remove { RemoveHandlerAtomic(ref containerUnfoldedHandler, value); }
         }
 
         [Category("Miscellaneous"),
          Description("Raised when the user changes current page of a PagedContainerNode.")]
         public event EventHandler<NodeEventArgs> ContainerPageChanged
         {
-            add { AddHandlerAtomic(ref dmx, value); }
-            remove { RemoveHandlerAtomic(ref dmx, value); }
+            add { AddHandlerAtomic(ref containerPageChangedHandler, value); }
+            remove { RemoveHandlerAtomic(ref containerPageChangedHandler, value); }
         }
 
         [Category("Miscellaneous"),
          Description("Raised when a ControlNode is cloned. Use this event to copy the hosted control's properties you need.")]
         public event EventHandler<CopyHostedControlEventArgs> CopyHostedControl
         {
-            add { AddHandlerAtomic(ref dmy, value); }
-            remove { RemoveHandlerAtomic(ref dmy, value); }
+            add { AddHandlerAtomic(ref copyHostedControlHandler, value); }
+            remove { RemoveHandlerAtomic(ref copyHostedControlHandler, value); }
         }
 
         /// <summary>
