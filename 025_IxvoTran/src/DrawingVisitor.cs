@@ -47,12 +47,12 @@ internal class DrawingVisitor
  {
   // Pushes the group's transform before visiting children and pops it on every return path,
   // keeping the group stack balanced.
-  IxvoTran.Utilities.bpq(transform, IxvoTran.Utilities.bpu(group.Transform));
+  IxvoTran.Utilities.Push(transform, IxvoTran.Utilities.GetMatrix(group.Transform));
   ShouldVisit(group, transform);
   foreach (Drawing child in group.Children)
    if (!VisitDrawing(child, transform))
-    return IxvoTran.Utilities.bps(transform, true);
-  return IxvoTran.Utilities.bps(transform, false);
+    return IxvoTran.Utilities.Pop(transform, true);
+  return IxvoTran.Utilities.Pop(transform, false);
  }
 
  public bool VisitGeometryDrawing(GeometryDrawing drawing, TransformGroup transform)

@@ -12,8 +12,7 @@ namespace IxvoTran
 	// Stands in no WPF copy (099 holds a GDI+ IxvoTran.Utilities); written from its WPF callers:
 	// the link shapes and routers (distances, Bezier math), the node drawing and persistence
 	// (rectangle helpers, percentages), the presenters (bindings, render invalidation) and the
-	// drawing visitors (transform stacks). Each member does what its call sites use it for; the
-	// obfuscated names (bpq, bps, bpu, bqw, bqx, brp, brq) are the ones the callers call.
+	// drawing visitors (transform stacks). Each member does what its call sites use it for.
 	/// <summary>
 	/// Geometry, drawing and binding helpers of the WPF diagram.
 	/// </summary>
@@ -362,12 +361,6 @@ namespace IxvoTran
 			return Center(rect);
 		}
 
-		/// <summary>Returns the center of the rectangle.</summary>
-		internal static Point brq(Rect rect)
-		{
-			return Center(rect);
-		}
-
 		public static Point TopCenter(Rect rect)
 		{
 			return new Point(rect.X + rect.Width / 2, rect.Top);
@@ -467,7 +460,7 @@ namespace IxvoTran
 		/// <summary>
 		/// Maps a rectangle given in percents of a size to that size.
 		/// </summary>
-		internal static Rect bqw(Rect percentRect, Size size)
+		internal static Rect PercentToRect(Rect percentRect, Size size)
 		{
 			return new Rect(percentRect.X * size.Width / 100, percentRect.Y * size.Height / 100,
 				percentRect.Width * size.Width / 100, percentRect.Height * size.Height / 100);
@@ -476,9 +469,9 @@ namespace IxvoTran
 		/// <summary>
 		/// Maps a rectangle given in percents of another rectangle to that rectangle.
 		/// </summary>
-		internal static Rect bqx(Rect percentRect, Rect mapTo)
+		internal static Rect PercentToRect(Rect percentRect, Rect mapTo)
 		{
-			Rect r = bqw(percentRect, mapTo.Size);
+			Rect r = PercentToRect(percentRect, mapTo.Size);
 			r.Offset(mapTo.X, mapTo.Y);
 			return r;
 		}
@@ -582,19 +575,19 @@ namespace IxvoTran
 		}
 
 		/// <summary>Returns the transform's matrix, or the identity for null.</summary>
-		internal static Matrix bpu(Transform transform)
+		internal static Matrix GetMatrix(Transform transform)
 		{
 			return transform != null ? transform.Value : Matrix.Identity;
 		}
 
 		/// <summary>Pushes a matrix on a transform stack kept in a transform group.</summary>
-		internal static void bpq(TransformGroup stack, Matrix matrix)
+		internal static void Push(TransformGroup stack, Matrix matrix)
 		{
 			stack.Children.Add(new MatrixTransform(matrix));
 		}
 
 		/// <summary>Pops the top of a transform stack and returns the specified result.</summary>
-		internal static bool bps(TransformGroup stack, bool result)
+		internal static bool Pop(TransformGroup stack, bool result)
 		{
 			if (stack.Children.Count > 0)
 				stack.Children.RemoveAt(stack.Children.Count - 1);
@@ -605,12 +598,6 @@ namespace IxvoTran
 		public static void Push(TransformGroup stack, Transform transform)
 		{
 			stack.Children.Add(transform);
-		}
-
-		/// <summary>Pops the top of a transform stack and returns the specified result.</summary>
-		public static bool Pop(TransformGroup stack, bool result)
-		{
-			return bps(stack, result);
 		}
 
 		/// <summary>

@@ -322,14 +322,14 @@ namespace IxvoTran.Diagramming.Wpf
 
         internal override void UpdatePath(PathFigure figure, Size size)
         {
-            Rect rcBounds = Utilities.bqw(new Rect(x, y, width, height), size);
+            Rect rcBounds = Utilities.PercentToRect(new Rect(x, y, width, height), size);
             Utilities.AddRoundRect(figure, rcBounds, radius, false);
         }
 
         /// <summary>Adds the outline of this template, mapped into an area, to a path figure.</summary>
         public override void UpdatePath(PathFigure figure, Rect mapTo)
         {
-            Rect rcBounds = Utilities.bqx(new Rect(x, y, width, height), mapTo);
+            Rect rcBounds = Utilities.PercentToRect(new Rect(x, y, width, height), mapTo);
             Utilities.AddRoundRect(figure, rcBounds, radius, false);
         }
 
