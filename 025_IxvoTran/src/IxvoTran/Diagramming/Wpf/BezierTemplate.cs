@@ -107,7 +107,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 		internal override Point GetStartPoint(Size hostSize)
 		{
-			return InternalUtils.fox(StartPoint, hostSize);
+			return InternalUtils.SizePtFromPercent(StartPoint, hostSize);
 		}
 
 		/// <summary>Maps the start point from percent to the area.</summary>

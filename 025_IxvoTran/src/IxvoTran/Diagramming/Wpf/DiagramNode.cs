@@ -259,7 +259,7 @@ namespace IxvoTran.Diagramming.Wpf
 			double left = double.MaxValue, top = double.MaxValue, right = double.MinValue, bottom = double.MinValue;
 			foreach (Point corner in corners)
 			{
-				Point p = InternalUtils.fnw(corner, center, angle);
+				Point p = InternalUtils.RotatePointAt(corner, center, angle);
 				left = Math.Min(left, p.X);
 				top = Math.Min(top, p.Y);
 				right = Math.Max(right, p.X);
@@ -273,7 +273,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		internal Point kj(Point point)
 		{
-			return rotationAngle == 0 ? point : InternalUtils.fnw(point, GetCenter(), -rotationAngle);
+			return rotationAngle == 0 ? point : InternalUtils.RotatePointAt(point, GetCenter(), -rotationAngle);
 		}
 
 		/// <summary>
@@ -281,7 +281,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		internal Point kk(Point point)
 		{
-			return rotationAngle == 0 ? point : InternalUtils.fnw(point, GetCenter(), rotationAngle);
+			return rotationAngle == 0 ? point : InternalUtils.RotatePointAt(point, GetCenter(), rotationAngle);
 		}
 
 		/// <inheritdoc/>

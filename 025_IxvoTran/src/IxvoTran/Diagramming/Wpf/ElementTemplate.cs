@@ -169,7 +169,7 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			Point pt = new Point(x, y);
 			if (angle != 0)
-				pt = InternalUtils.fnw(pt, new Point(50, 50), angle);
+				pt = InternalUtils.RotatePointAt(pt, new Point(50, 50), angle);
 			return InternalUtils.RectPtFromPercent(pt, bounds);
 		}
 

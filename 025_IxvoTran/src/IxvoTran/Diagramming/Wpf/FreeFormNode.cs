@@ -301,7 +301,7 @@ public class FreeFormNode : DiagramNode
 			// The pointer position is turned back into the unrotated space the points are stored
 			// in.
 			if (RotationAngle != 0)
-				current = InternalUtils.fnw(current, GetCenter(), -RotationAngle);
+				current = InternalUtils.RotatePointAt(current, GetCenter(), -RotationAngle);
 
 			points[index] = new StylusPoint(current.X, current.Y);
             
@@ -485,7 +485,7 @@ public class FreeFormNode : DiagramNode
     private int? HitTestPoint(Point point, double tolerance)
     {
         if (RotationAngle != 0)
-            point = InternalUtils.fnw(point, GetCenter(), -RotationAngle);
+            point = InternalUtils.RotatePointAt(point, GetCenter(), -RotationAngle);
 
         double minDist = double.MaxValue;
         int? result = null;

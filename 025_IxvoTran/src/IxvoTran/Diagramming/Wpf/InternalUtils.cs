@@ -6,10 +6,11 @@ using System.Windows.Media;
 namespace IxvoTran.Diagramming.Wpf
 {
 	// Stands in no WPF copy (099 holds a GDI+ one); written from its WPF callers: ConnectionPoint
-	// (fov, RectPtFromPercent), FreeFormNode and the templates (fnw, fnz, fox), the link router
-	// and distributor (fop, ConvertPolylineToBezier), BezierLinkShape (SymmetricPt, ApproxBezier),
-	// the controllers (MidPoint, GetCenter), the visitors (UnionRects), Expander (DrawExpandButton)
-	// and the type binders (GetLoadedType/Assembly). Each member does what its call sites use.
+	// (RectPtToPercent, RectPtFromPercent), FreeFormNode and the templates (RotatePointAt,
+	// RotatePoint, SizePtFromPercent), the link router and distributor (EnsureBezierPoints,
+	// ConvertPolylineToBezier), BezierLinkShape (SymmetricPt, ApproxBezier), the controllers
+	// (MidPoint, GetCenter), the visitors (UnionRects), Expander (DrawExpandButton) and the type
+	// binders (GetLoadedType/Assembly). Each member does what its call sites use.
 	/// <summary>
 	/// Geometry and type-loading helpers of the diagram items, links and controllers.
 	/// </summary>
@@ -68,7 +69,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns the position of a point in a rectangle as percentages of its size.
 		/// </summary>
-		internal static Point fov(Point point, Rect rect)
+		internal static Point RectPtToPercent(Point point, Rect rect)
 		{
 			return new Point(
 				rect.Width == 0 ? 0 : (point.X - rect.X) * 100 / rect.Width,
@@ -86,13 +87,13 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns the point of a size given as percentages of it.
 		/// </summary>
-		internal static Point fox(Point percent, Size size)
+		internal static Point SizePtFromPercent(Point percent, Size size)
 		{
 			return new Point(percent.X * size.Width / 100, percent.Y * size.Height / 100);
 		}
 
 		/// <summary>Rotates a point around a pivot by an angle in degrees.</summary>
-		internal static Point fnw(Point point, Point pivot, double angle)
+		internal static Point RotatePointAt(Point point, Point pivot, double angle)
 		{
 			if (angle == 0)
 				return point;
@@ -102,23 +103,17 @@ namespace IxvoTran.Diagramming.Wpf
 			return new Point(pivot.X + dx * cos - dy * sin, pivot.Y + dx * sin + dy * cos);
 		}
 
-		/// <summary>Rotates a point around a pivot by an angle in degrees.</summary>
-		internal static Point RotatePointAt(Point point, Point pivot, double angle)
-		{
-			return fnw(point, pivot, angle);
-		}
-
 		/// <summary>Rotates a point around the origin by an angle in degrees.</summary>
-		internal static Point fnz(Point point, double angle)
+		internal static Point RotatePoint(Point point, double angle)
 		{
-			return fnw(point, new Point(), angle);
+			return RotatePointAt(point, new Point(), angle);
 		}
 
 		/// <summary>
 		/// Returns Bezier control points for the points: unchanged when they already form a
 		/// poly-Bezier (3n + 1 points), else the curve through them.
 		/// </summary>
-		internal static PointCollection fop(PointCollection points)
+		internal static PointCollection EnsureBezierPoints(PointCollection points)
 		{
 			if (points.Count >= 4 && (points.Count - 1) % 3 == 0)
 				return points;

@@ -208,8 +208,8 @@ namespace IxvoTran.Diagramming.Wpf
             }
             if (link.Shape == LinkShape.Bezier)
             {
-                // Bezier points are passed through fop before they are applied.
-                points2 = InternalUtils.fop(points2);
+                // Bezier points are passed through EnsureBezierPoints before they are applied.
+                points2 = InternalUtils.EnsureBezierPoints(points2);
             }
             link.ehp(link.Shape, points2);
         }

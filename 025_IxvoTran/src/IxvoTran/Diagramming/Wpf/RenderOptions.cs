@@ -283,7 +283,7 @@ namespace IxvoTran.Diagramming.Wpf
             double w = width;
             double h = height;
 
-            pt = InternalUtils.fnz(pt, angle);
+            pt = InternalUtils.RotatePoint(pt, angle);
 
             if (angle == 90)
             {
@@ -351,7 +351,7 @@ namespace IxvoTran.Diagramming.Wpf
         internal override Point GetStartPoint(Size hostSize)
         {
             double l = Math.Min(2 * radius, Math.Min(hostSize.Width, hostSize.Height)) / 2;
-            Point ptStart = InternalUtils.fox(new Point(x, y), hostSize);
+            Point ptStart = InternalUtils.SizePtFromPercent(new Point(x, y), hostSize);
             ptStart.X += l;
             return ptStart;
         }
