@@ -494,7 +494,7 @@ internal class DiagramXmlReader
             pattern = null;
         }
         if (patternId != -1)
-            pattern = AnchorPattern.bxa(patternId);
+            pattern = AnchorPattern.GetRegisteredPattern(patternId);
 
         if (patternId == -1)
             pattern = ReadAnchorList(reader);

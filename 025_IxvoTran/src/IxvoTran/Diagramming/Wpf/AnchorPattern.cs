@@ -7,7 +7,7 @@ namespace IxvoTran.Diagramming.Wpf
 {
 	// AnchorPattern stands in no WPF copy (099 holds a GDI+ port); written from its WPF callers:
 	// the nodes and ConnectionPoint (Points), and the JSON, XML and legacy readers (FromId,
-	// forceId, GetRegisteredPattern and bxa by index, SaveToJson/LoadFromJson). The standard
+	// forceId, GetRegisteredPattern by index, SaveToJson/LoadFromJson). The standard
 	// patterns are the ones 099's port registers.
 	/// <summary>
 	/// A set of anchor points that can be assigned to nodes.
@@ -88,14 +88,6 @@ namespace IxvoTran.Diagramming.Wpf
 		{
 			EnsureStandard();
 			return index >= 0 && index < standard.Length ? standard[index] : null;
-		}
-
-		/// <summary>
-		/// Returns the standard pattern with the specified index, or null.
-		/// </summary>
-		internal static AnchorPattern bxa(int index)
-		{
-			return GetRegisteredPattern(index);
 		}
 
 		/// <summary>

@@ -6,8 +6,9 @@ using IxvoTran.Json.Wpf;
 namespace IxvoTran.Diagramming.Wpf
 {
 	// AnchorPoint stands in no WPF copy (099 holds a GDI+ port); written from its WPF callers:
-	// ConnectionPoint (bxt, bxu, AllowIncoming/AllowOutgoing, X/Y), the node's anchor drawing and
-	// the XML and JSON readers (the (x, y) constructor, SaveToJson/LoadFromJson).
+	// ConnectionPoint (GetPositionInRect, GetPositionOnNode, AllowIncoming/AllowOutgoing, X/Y),
+	// the node's anchor drawing and the XML and JSON readers (the (x, y) constructor,
+	// SaveToJson/LoadFromJson).
 	/// <summary>
 	/// A point of a node where links can be attached, given in percents of the node's size.
 	/// </summary>
@@ -78,7 +79,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns the point's position in the specified rectangle.
 		/// </summary>
-		internal Point bxt(Rect rect)
+		internal Point GetPositionInRect(Rect rect)
 		{
 			return new Point(rect.X + X * rect.Width / 100, rect.Y + Y * rect.Height / 100);
 		}
@@ -86,9 +87,9 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns the point's position on the specified node, in diagram coordinates.
 		/// </summary>
-		internal Point bxu(DiagramNode node)
+		internal Point GetPositionOnNode(DiagramNode node)
 		{
-			return node.TransformItemToDiagram(bxt(node.GetLocalBounds()));
+			return node.TransformItemToDiagram(GetPositionInRect(node.GetLocalBounds()));
 		}
 
 		/// <summary>

@@ -136,14 +136,6 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
-		/// Returns the container links to the node are drawn to instead of the node, or null.
-		/// </summary>
-		internal static ContainerNode chz(DiagramNode node, DiagramLink link)
-		{
-			return GetHidingContainer(node, link);
-		}
-
-		/// <summary>
 		/// Returns whether the node is a child of this container or of a container inside it.
 		/// </summary>
 		public bool IsAncestorOf(DiagramNode node)

@@ -269,7 +269,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Replaces the path shape and the points of the link, without arranging the points.
 		/// </summary>
-		internal void ehp(LinkShape newShape, PointCollection newPoints)
+		internal void ReplaceShapeAndPoints(LinkShape newShape, PointCollection newPoints)
 		{
 			shape = newShape;
 			points = newPoints;
@@ -282,7 +282,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		public void SetPoints(LinkShape newShape, PointCollection newPoints)
 		{
-			ehp(newShape, newPoints);
+			ReplaceShapeAndPoints(newShape, newPoints);
 		}
 
 		/// <summary>
@@ -317,7 +317,7 @@ namespace IxvoTran.Diagramming.Wpf
 			PointCollection route = link.points.Clone();
 			if (link.Origin == Destination && link.Destination == Origin && Origin != Destination)
 				route = Reversed(route);
-			ehp(link.shape, route);
+			ReplaceShapeAndPoints(link.shape, route);
 		}
 
 		/// <summary>

@@ -447,7 +447,7 @@ namespace IxvoTran.Diagramming.Wpf
 				double best = double.MaxValue;
 				foreach (AnchorPoint anchor in pattern.Points)
 				{
-					Point p = anchor.bxt(r);
+					Point p = anchor.GetPositionInRect(r);
 					double d = Utilities.Distance(p, point);
 					if (d < best)
 					{
@@ -664,7 +664,7 @@ namespace IxvoTran.Diagramming.Wpf
 				AnchorPoint anchor = pattern.Points[i];
 				if (incoming && !anchor.AllowIncoming || !incoming && !anchor.AllowOutgoing)
 					continue;
-				Point p = anchor.bxu(this);
+				Point p = anchor.GetPositionOnNode(this);
 				double d = Utilities.Distance(point, p);
 				if (d < best)
 				{
@@ -708,7 +708,7 @@ namespace IxvoTran.Diagramming.Wpf
 			Rect local = GetLocalBounds();
 			double size = Constants.GetMarkSize(MeasureUnit);
 			foreach (AnchorPoint anchor in pattern.Points)
-				anchor.Draw(graphics, anchor.bxt(local), size, MeasureUnit);
+				anchor.Draw(graphics, anchor.GetPositionInRect(local), size, MeasureUnit);
 		}
 
 		#endregion

@@ -211,7 +211,7 @@ namespace IxvoTran.Diagramming.Wpf
                 // Bezier points are passed through EnsureBezierPoints before they are applied.
                 points2 = InternalUtils.EnsureBezierPoints(points2);
             }
-            link.ehp(link.Shape, points2);
+            link.ReplaceShapeAndPoints(link.Shape, points2);
         }
 
         /// <summary>

@@ -28,20 +28,20 @@ namespace IxvoTran.Diagramming.Wpf
 			TreeViewNode tree = Item as TreeViewNode;
 			if (tree != null)
 			{
-				tree.htu().Contains(loc);
+				tree.GetVScrollBarRect().Contains(loc);
 			}
 		}
 
 		/// <summary>
-		/// Returns true only when Item is a TreeViewNode whose htu() region contains pos. Any other
-		/// item type yields false.
+		/// Returns true only when Item is a TreeViewNode whose GetVScrollBarRect() region contains
+		/// pos. Any other item type yields false.
 		/// </summary>
 		public override bool HitTest(System.Windows.Point pos)
 		{
 			TreeViewNode tree = Item as TreeViewNode;
 			if (tree != null)
 			{
-				if (tree.htu().Contains(pos))
+				if (tree.GetVScrollBarRect().Contains(pos))
 					return true;
 			}
 

@@ -199,12 +199,6 @@ namespace IxvoTran.Diagramming.Wpf
 			return GetVScrollBarRect();
 		}
 
-		/// <summary>Returns the scroll bar's place, in local coordinates.</summary>
-		internal Rect htu()
-		{
-			return GetVScrollBarRect();
-		}
-
 		internal event EventHandler RequestUpdateScrollLargeChange;
 		internal event EventHandler RequestUpdateScrollbar;
 		internal event EventHandler RequestUpdateScrollbarWidth;
