@@ -642,7 +642,7 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				int index = -1;
 				Point p = originConnection.Node.EffectiveAnchorPattern != null ?
-					originConnection.Node.aiv(points[0], true, this, false, ref index) : points[0];
+					originConnection.Node.GetNearestAnchorPoint(points[0], true, this, false, ref index) : points[0];
 				if (index >= 0)
 				{
 					originAnchor = index;
@@ -656,7 +656,7 @@ namespace IxvoTran.Diagramming.Wpf
 				int last = points.Count - 1;
 				int index = -1;
 				Point p = destinationConnection.Node.EffectiveAnchorPattern != null ?
-					destinationConnection.Node.aiv(points[last], true, this, true, ref index) : points[last];
+					destinationConnection.Node.GetNearestAnchorPoint(points[last], true, this, true, ref index) : points[last];
 				if (index >= 0)
 				{
 					destinationAnchor = index;
@@ -1632,7 +1632,7 @@ namespace IxvoTran.Diagramming.Wpf
 				if (!(end2 is DummyConnectionPoint))
 				{
 					int anchor = -1;
-					points[modifyIndex] = end2.Node.aiv(points[modifyIndex], true, this, incoming, ref anchor);
+					points[modifyIndex] = end2.Node.GetNearestAnchorPoint(points[modifyIndex], true, this, incoming, ref anchor);
 					if (anchor != (incoming ? destinationAnchor : originAnchor) && Parent != null)
 						Parent.RaiseAnchorChanged(this, end2.Node, anchor, incoming);
 					if (incoming)

@@ -9,10 +9,11 @@ namespace IxvoTran.Diagramming.Wpf
 {
 	// DiagramNode stands in no WPF copy (139 holds the Silverlight one, 099 the GDI+ port);
 	// written from its WPF callers and subclasses: ConnectionPoint and the link routers (the
-	// obfuscated members mb/mc/air/ais, hz/ia, aiu/aiv, mf, edp, ml are the ones ConnectionPoint
-	// calls), the controllers and InteractionState (creation, modification, handles), the
-	// presenters (drawing, anchors), FreeFormNode/DiagramNodeAdapter (the overridables) and the
-	// fluent extensions (the public properties). The geometry follows 099's GDI+ port.
+	// link lists, percent positions, anchor patterns and points, side midpoints and bounds tests
+	// that ConnectionPoint calls), the controllers and InteractionState (creation, modification,
+	// handles), the presenters (drawing, anchors), FreeFormNode/DiagramNodeAdapter (the
+	// overridables) and the fluent extensions (the public properties). The geometry follows
+	// 099's GDI+ port.
 	/// <summary>
 	/// The base class of the diagram nodes.
 	/// </summary>
@@ -271,7 +272,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Rotates a diagram point back by the node's angle around its center.
 		/// </summary>
-		internal Point kj(Point point)
+		internal Point UnrotateAroundCenter(Point point)
 		{
 			return rotationAngle == 0 ? point : InternalUtils.RotatePointAt(point, GetCenter(), -rotationAngle);
 		}
@@ -279,7 +280,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Rotates a diagram point by the node's angle around its center.
 		/// </summary>
-		internal Point kk(Point point)
+		internal Point RotateAroundCenter(Point point)
 		{
 			return rotationAngle == 0 ? point : InternalUtils.RotatePointAt(point, GetCenter(), rotationAngle);
 		}
@@ -287,21 +288,21 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <inheritdoc/>
 		public override Point TransformDiagramToItem(Point point)
 		{
-			point = kj(point);
+			point = UnrotateAroundCenter(point);
 			return new Point(point.X - bounds.X, point.Y - bounds.Y);
 		}
 
 		/// <inheritdoc/>
 		public override Point TransformItemToDiagram(Point point)
 		{
-			return kk(new Point(point.X + bounds.X, point.Y + bounds.Y));
+			return RotateAroundCenter(new Point(point.X + bounds.X, point.Y + bounds.Y));
 		}
 
 		/// <summary>
 		/// Converts a point in local coordinates to a position relative to the node's size, in
 		/// percents.
 		/// </summary>
-		internal Point hz(Point localPoint)
+		internal Point LocalToPercent(Point localPoint)
 		{
 			double x = bounds.Width == 0 ? 50 : localPoint.X * 100 / bounds.Width;
 			double y = bounds.Height == 0 ? 50 : localPoint.Y * 100 / bounds.Height;
@@ -311,7 +312,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Converts a position relative to the node's size, in percents, to diagram coordinates.
 		/// </summary>
-		internal Point ia(Point relative)
+		internal Point PercentToDiagram(Point relative)
 		{
 			return TransformItemToDiagram(new Point(
 				relative.X * bounds.Width / 100, relative.Y * bounds.Height / 100));
@@ -323,7 +324,7 @@ namespace IxvoTran.Diagramming.Wpf
 			Point local = TransformDiagramToItem(point);
 			if (!GetLocalBounds().Contains(local))
 				return false;
-			PointCollection outline = aij();
+			PointCollection outline = GetLocalOutline();
 			if (outline == null || outline.Count < 3)
 				return true;
 			return new IxvoTran.Geometry2D.Polygon(outline.GetArray()).Contains(local);
@@ -332,7 +333,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns the outline of the node, in local coordinates; null for a rectangle.
 		/// </summary>
-		internal virtual PointCollection aij()
+		internal virtual PointCollection GetLocalOutline()
 		{
 			Rect r = GetLocalBounds();
 			return new PointCollection(new Point[] { r.TopLeft, r.TopRight, r.BottomRight, r.BottomLeft });
@@ -343,7 +344,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		internal PointCollection GetAdjustedOutline()
 		{
-			PointCollection outline = aij();
+			PointCollection outline = GetLocalOutline();
 			PointCollection result = new PointCollection(outline.Count);
 			for (int i = 0; i < outline.Count; i++)
 				result[i] = TransformItemToDiagram(outline[i]);
@@ -356,7 +357,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		public virtual Point GetIntersection(Point segmentStart, Point segmentEnd)
 		{
-			PointCollection outline = aij();
+			PointCollection outline = GetLocalOutline();
 			Point best = segmentEnd;
 			double bestDistance = double.MaxValue;
 			for (int i = 0; i < outline.Count; i++)
@@ -418,7 +419,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns whether the bounds of two nodes intersect.
 		/// </summary>
-		internal static bool ml(DiagramNode first, DiagramNode second)
+		internal static bool BoundsIntersect(DiagramNode first, DiagramNode second)
 		{
 			if (first == null || second == null)
 				return false;
@@ -429,7 +430,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// Returns the middle of the specified side of the node, in local coordinates; with flag
 		/// set, the point is taken from the node's anchor pattern when one lies on that side.
 		/// </summary>
-		internal Point mf(LinkSide side, bool flag)
+		internal Point GetSideMidpoint(LinkSide side, bool flag)
 		{
 			Rect r = GetLocalBounds();
 			Point point;
@@ -498,27 +499,27 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>Adds an incoming link.</summary>
-		internal virtual void mb(DiagramLink link)
+		internal virtual void AddIncomingLink(DiagramLink link)
 		{
 			if (!incomingLinks.Contains(link))
 				incomingLinks.Add(link, false);
 		}
 
 		/// <summary>Adds an outgoing link.</summary>
-		internal virtual void mc(DiagramLink link)
+		internal virtual void AddOutgoingLink(DiagramLink link)
 		{
 			if (!outgoingLinks.Contains(link))
 				outgoingLinks.Add(link, false);
 		}
 
 		/// <summary>Removes an incoming link.</summary>
-		internal virtual void air(DiagramLink link)
+		internal virtual void RemoveIncomingLink(DiagramLink link)
 		{
 			incomingLinks.Remove(link, false);
 		}
 
 		/// <summary>Removes an outgoing link.</summary>
-		internal virtual void ais(DiagramLink link)
+		internal virtual void RemoveOutgoingLink(DiagramLink link)
 		{
 			outgoingLinks.Remove(link, false);
 		}
@@ -641,7 +642,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// Returns the anchor pattern with the specified index; nodes have one pattern, tables one
 		/// a row.
 		/// </summary>
-		internal virtual AnchorPattern aiu(int patternIndex)
+		internal virtual AnchorPattern GetAnchorPattern(int patternIndex)
 		{
 			return EffectiveAnchorPattern;
 		}
@@ -650,7 +651,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// Returns the anchor point nearest to a diagram point, in diagram coordinates, with its
 		/// index; the point itself (and -1) when no anchor point takes the link.
 		/// </summary>
-		internal virtual Point aiv(Point point, bool borderIfNone, DiagramLink link, bool incoming, ref int index)
+		internal virtual Point GetNearestAnchorPoint(Point point, bool borderIfNone, DiagramLink link, bool incoming, ref int index)
 		{
 			index = -1;
 			AnchorPattern pattern = EffectiveAnchorPattern;

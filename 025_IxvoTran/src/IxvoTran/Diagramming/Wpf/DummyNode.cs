@@ -63,7 +63,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns the point itself and no anchor.
 		/// </summary>
-		internal override Point aiv(Point point, bool borderIfNone, DiagramLink link, bool incoming, ref int index)
+		internal override Point GetNearestAnchorPoint(Point point, bool borderIfNone, DiagramLink link, bool incoming, ref int index)
 		{
 			index = -1;
 			return point;
@@ -72,14 +72,14 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Does nothing: the placeholder does not list the links attached to it.
 		/// </summary>
-		internal override void mb(DiagramLink link)
+		internal override void AddIncomingLink(DiagramLink link)
 		{
 		}
 
 		/// <summary>
 		/// Does nothing: the placeholder does not list the links attached to it.
 		/// </summary>
-		internal override void mc(DiagramLink link)
+		internal override void AddOutgoingLink(DiagramLink link)
 		{
 		}
 

@@ -515,7 +515,7 @@ public class FreeFormNode : DiagramNode
     /// Returns the points relative to the bounds' top-left, the same space MatchShape uses for
     /// shape outlines.
     /// </summary>
-    internal override PointCollection aij()
+    internal override PointCollection GetLocalOutline()
     {
         Rect bounds = Bounds;
         var result = new PointCollection(0);
@@ -547,7 +547,7 @@ public class FreeFormNode : DiagramNode
         foreach (var s in shapes)
         {
             shapeNode.Shape = s;
-            PointCollection points = shapeNode.aij();
+            PointCollection points = shapeNode.GetLocalOutline();
 
             double avgDist = 0;
             foreach (var point in Points)

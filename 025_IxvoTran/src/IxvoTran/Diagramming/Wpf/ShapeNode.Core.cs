@@ -283,11 +283,11 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns the outline of the shape as a polygon, in local coordinates.
 		/// </summary>
-		internal override PointCollection aij()
+		internal override PointCollection GetLocalOutline()
 		{
 			List<Point> points = FlattenLocal();
 			if (points.Count < 3)
-				return base.aij();
+				return base.GetLocalOutline();
 			return new PointCollection(points);
 		}
 

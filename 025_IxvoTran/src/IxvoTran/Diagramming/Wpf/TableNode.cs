@@ -1044,7 +1044,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Returns the anchor pattern of a row; the table's own pattern for -1.
 		/// </summary>
-		internal override AnchorPattern aiu(int patternIndex)
+		internal override AnchorPattern GetAnchorPattern(int patternIndex)
 		{
 			if (patternIndex >= 0 && patternIndex < rows.Count)
 				return rows[patternIndex].AnchorPattern ?? rowAnchorPattern ?? EffectiveAnchorPattern;
