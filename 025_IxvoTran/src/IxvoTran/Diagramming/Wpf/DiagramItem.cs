@@ -1030,7 +1030,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Cancels the modification, restoring the state saved when it started.
 		/// </summary>
-		internal virtual void ahw(InteractionState ist)
+		internal virtual void CancelModify(InteractionState ist)
 		{
 			modifying = false;
 			DiagramItemState state = ist != null ? ist.GetSavedState(this) : null;

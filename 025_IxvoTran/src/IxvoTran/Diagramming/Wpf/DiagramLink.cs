@@ -1651,7 +1651,7 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>Restores the link as it was before the modification started.</summary>
-		internal override void ahw(InteractionState ist)
+		internal override void CancelModify(InteractionState ist)
 		{
 			if (modifyPoints != null)
 			{
@@ -1664,7 +1664,7 @@ namespace IxvoTran.Diagramming.Wpf
 				modifyPoints = null;
 				UpdateFromPoints(true, true);
 			}
-			base.ahw(ist);
+			base.CancelModify(ist);
 		}
 
 		/// <summary>

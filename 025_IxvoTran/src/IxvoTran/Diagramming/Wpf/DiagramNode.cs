@@ -1147,7 +1147,7 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <inheritdoc/>
-		internal override void ahw(InteractionState ist)
+		internal override void CancelModify(InteractionState ist)
 		{
 			if (modifyHandle != null)
 			{
@@ -1155,7 +1155,7 @@ namespace IxvoTran.Diagramming.Wpf
 				SetBounds(modifyBounds, true, true);
 				modifyHandle = null;
 			}
-			base.ahw(ist);
+			base.CancelModify(ist);
 		}
 
 		#endregion

@@ -313,7 +313,7 @@ public class FreeFormNode : DiagramNode
         }
     }
 
-	internal override void ahw(InteractionState e)
+	internal override void CancelModify(InteractionState e)
 	{
 		if (e.AdjustmentHandle is FreeFormHandle)
         {     
@@ -327,7 +327,7 @@ public class FreeFormNode : DiagramNode
 			SetBoundsFromStroke(false);
 		}
 
-        base.ahw(e);
+        base.CancelModify(e);
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace IxvoTran.Diagramming.Wpf
 	// and ShouldCancelDrag; the diagram reads CurrentItem and calls SetItemDeleted; the link shapes
 	// read StartPoint, AdjustmentHandle, splitToChangeOrient and call SetHandleIndex. Unlike the
 	// GDI+ port, the WPF items do the work themselves (StartCreate/UpdateCreate/CompleteCreate,
-	// StartModify/UpdateModify/CompleteModify, ahw to cancel), as FreeFormNode's overrides show.
+	// StartModify/UpdateModify/CompleteModify, CancelModify), as FreeFormNode's overrides show.
 	/// <summary>
 	/// Keeps the state of one user interaction with a diagram item: drawing it or modifying it
 	/// through one of its handles.
@@ -252,7 +252,7 @@ namespace IxvoTran.Diagramming.Wpf
 			}
 			else
 			{
-				currentItem.ahw(this);
+				currentItem.CancelModify(this);
 				diagram.RaiseModifyCancelled(currentItem);
 			}
 			diagram.Invalidate();

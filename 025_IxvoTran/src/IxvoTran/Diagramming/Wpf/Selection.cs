@@ -379,10 +379,10 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Cancels moving the selected items.
 		/// </summary>
-		internal override void ahw(InteractionState ist)
+		internal override void CancelModify(InteractionState ist)
 		{
 			foreach (DiagramItem item in selectedItems)
-				item.ahw(ist);
+				item.CancelModify(ist);
 			RecalcRect();
 		}
 
