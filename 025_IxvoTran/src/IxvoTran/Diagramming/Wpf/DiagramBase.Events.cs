@@ -1041,7 +1041,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// The diagram the Forward* methods forward to first: the peer, else this diagram.
 		/// </summary>
-		internal DiagramBase drg
+		internal DiagramBase ForwardTarget
 		{
 			get { return peerDiagram ?? this; }
 		}

@@ -219,129 +219,129 @@ namespace IxvoTran.Diagramming.Wpf
         }
 
         /// <summary>
-        /// drg's handler runs before this instance's handler. When drg is this instance, the
-        /// handler runs only once. drg must not be null, or the first call throws before the local
-        /// handler runs.
+        /// ForwardTarget's handler runs before this instance's handler. When ForwardTarget is this
+        /// instance, the handler runs only once. ForwardTarget must not be null, or the first call
+        /// throws before the local handler runs.
         /// </summary>
         internal void ForwardTableRowResized(CellEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnTableRowResized(a);
+                ForwardTarget.OnTableRowResized(a);
             }
             OnTableRowResized(a);
         }
         /// <summary>
-        /// Both calls receive the same argument object. Anything drg's handlers set on it, such as
-        /// a validation result, is already visible when this instance's handlers run.
+        /// Both calls receive the same argument object. Anything ForwardTarget's handlers set on it,
+        /// such as a validation result, is already visible when this instance's handlers run.
         /// </summary>
         internal void ForwardTableColumnResizing(CellValidationEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnTableColumnResizing(a);
+                ForwardTarget.OnTableColumnResizing(a);
             }
             OnTableColumnResizing(a);
         }
         internal void ForwardTableColumnResized(CellEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnTableColumnResized(a);
+                ForwardTarget.OnTableColumnResized(a);
             }
             OnTableColumnResized(a);
         }
         internal void ForwardTreeCollapsed(NodeEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnTreeCollapsed(a);
+                ForwardTarget.OnTreeCollapsed(a);
             }
             OnTreeCollapsed(a);
         }
         internal void ForwardTreeExpanded(NodeEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnTreeExpanded(a);
+                ForwardTarget.OnTreeExpanded(a);
             }
             OnTreeExpanded(a);
         }
         /// <summary>
-        /// As with the other validation forwards, drg's handlers decide first on the shared
+        /// As with the other validation forwards, ForwardTarget's handlers decide first on the shared
         /// arguments, and this instance's handlers see their outcome.
         /// </summary>
         internal void ForwardTreeItemTextEditing(TreeItemValidationEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnTreeItemTextEditing(a);
+                ForwardTarget.OnTreeItemTextEditing(a);
             }
             OnTreeItemTextEditing(a);
         }
         /// <summary>
         /// The link validation arguments are shared the same way, so this instance's handlers can
-        /// read or override what drg's handlers decided.
+        /// read or override what ForwardTarget's handlers decided.
         /// </summary>
         internal void ForwardValidateAnchorPoint(LinkValidationEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnValidateAnchorPoint(a);
+                ForwardTarget.OnValidateAnchorPoint(a);
             }
             OnValidateAnchorPoint(a);
         }
         /// <summary>
-        /// This method forwards to OnZoomChanged on drg and then on this instance.
+        /// This method forwards to OnZoomChanged on ForwardTarget and then on this instance.
         /// </summary>
         internal void RelayGeneralNotification(EventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnZoomChanged(a);
+                ForwardTarget.OnZoomChanged(a);
             }
             OnZoomChanged(a);
         }
         internal void ForwardZoomFactorChanged(EventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnZoomFactorChanged(a);
+                ForwardTarget.OnZoomFactorChanged(a);
             }
             OnZoomFactorChanged(a);
         }
         /// <summary>
-        /// Whatever drg's handlers set on the arguments is kept for this instance's handlers, since
-        /// the same object is passed to both.
+        /// Whatever ForwardTarget's handlers set on the arguments is kept for this instance's
+        /// handlers, since the same object is passed to both.
         /// </summary>
         internal void ForwardInstantiateItem(InstantiateItemEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnInstantiateItem(a);
+                ForwardTarget.OnInstantiateItem(a);
             }
             OnInstantiateItem(a);
         }
         /// <summary>
-        /// This method forwards to OnItemDescriptionChanged on drg and then on this instance.
+        /// This method forwards to OnItemDescriptionChanged on ForwardTarget and then on this instance.
         /// </summary>
         internal void RelayGeneralEvent(EventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnItemDescriptionChanged(a);
+                ForwardTarget.OnItemDescriptionChanged(a);
             }
             OnItemDescriptionChanged(a);
         }
         /// <summary>
-        /// drg's handlers see the link shape arguments first, and this instance's handlers receive
-        /// the same object after them.
+        /// ForwardTarget's handlers see the link shape arguments first, and this instance's handlers
+        /// receive the same object after them.
         /// </summary>
         internal void ForwardSetSelfLoopShape(LinkShapeEventArgs a)
         {
-            if (drg != this)
+            if (ForwardTarget != this)
             {
-                drg.OnSetSelfLoopShape(a);
+                ForwardTarget.OnSetSelfLoopShape(a);
             }
             OnSetSelfLoopShape(a);
         }

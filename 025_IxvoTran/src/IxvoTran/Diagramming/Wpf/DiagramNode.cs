@@ -98,14 +98,6 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>
-		/// Gets the bounds of the node, in diagram coordinates.
-		/// </summary>
-		internal Rect edp
-		{
-			get { return bounds; }
-		}
-
-		/// <summary>
 		/// Sets the bounds of the node and updates its links.
 		/// </summary>
 		public void SetBounds(Rect newBounds)
