@@ -149,7 +149,7 @@ namespace A
         /// Adds one diagram node after construction; the factory is finalized again and both
         /// collections are re-read, so any earlier Nodes or Links reference may be stale.
         /// </summary>
-        public DiagramNodeVertex VQ(DiagramNode node)
+        public DiagramNodeVertex Add(DiagramNode node)
         {
             DiagramNodeVertex result = this.factory.BQ(node, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks) as DiagramNodeVertex;
             this.factory.RQ(this.factoryOption);
@@ -158,7 +158,7 @@ namespace A
             return result;
         }
 
-        public void VQ(DiagramLink link)
+        public void Add(DiagramLink link)
         {
             this.factory.QQ(link, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks);
             this.factory.RQ(this.factoryOption);
@@ -170,7 +170,7 @@ namespace A
         /// Adds a helper node for layout use; it is flagged virtual and appended directly, in
         /// addition to whatever the factory recorded.
         /// </summary>
-        public TT NQ(Rect bounds)
+        public TT CreateVirtualNode(Rect bounds)
         {
             object item = this.CreateNode(bounds);
             TT node = this.factory.BQ(item, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks);
@@ -194,7 +194,7 @@ namespace A
             return shapeNode;
         }
 
-        public void LQ(TT node)
+        public void RemoveVirtualNode(TT node)
         {
             this.RemoveNode(node);
         }
@@ -217,7 +217,7 @@ namespace A
         /// Adds a helper link between two vertices; it is flagged virtual, like NQ, and appended to
         /// the link list.
         /// </summary>
-        public virtual YT XQ(TT origin, TT destination)
+        public virtual YT CreateVirtualLink(TT origin, TT destination)
         {
             object item = this.CreateLink(origin, destination);
             YT link = this.factory.QQ(item, this.keepGroups, this.ignoreLinkDirection, this.ignoreReflexiveLinks, this.containersAsSingleNodes, this.ignoreRepeatingLinks);
@@ -242,7 +242,7 @@ namespace A
             return DiagramLink;
         }
 
-        public virtual void GQ(YT link)
+        public virtual void RemoveVirtualLink(YT link)
         {
             this.RemoveLink(link);
         }
@@ -260,15 +260,15 @@ namespace A
             this.links.Remove(link);
         }
 
-        public void ZQ()
+        public void Sync()
         {
-            this.ZQ(false);
+            this.Sync(false);
         }
 
         /// <summary>
         /// Writes computed positions back, shifted by Offset; nodes are applied before links.
         /// </summary>
-        public void ZQ(bool option)
+        public void Sync(bool option)
         {
             foreach (LayoutVertexBase node in this.nodes)
             {
@@ -283,7 +283,7 @@ namespace A
         /// <summary>
         /// The animated variant moves only nodes; links are not updated here.
         /// </summary>
-        public void ZQ(bool option, AnimationOptions animationOptions, System.Collections.Generic.List<Animation> animations)
+        public void Sync(bool option, AnimationOptions animationOptions, System.Collections.Generic.List<Animation> animations)
         {
             foreach (LayoutVertexBase node in this.nodes)
             {
@@ -366,7 +366,7 @@ namespace A
         /// Starts from a zero rect at the origin, so the result always includes (0,0); for example,
         /// one node at (10,10,5,5) gives (0,0,15,15).
         /// </summary>
-        public virtual System.Windows.Rect JQ(bool includeLinks)
+        public virtual System.Windows.Rect GetBounds(bool includeLinks)
         {
             Rect result = new Rect(0.0, 0.0, 0.0, 0.0);
             foreach (DiagramNodeVertex jnq in this.nodes)

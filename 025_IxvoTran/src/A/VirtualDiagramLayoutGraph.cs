@@ -67,7 +67,7 @@ namespace A
         /// Starts from Rect.Empty, so an empty graph gives Rect.Empty rather than a rect at the
         /// origin.
         /// </summary>
-        public override Rect JQ(bool includeLinks)
+        public override Rect GetBounds(bool includeLinks)
         {
             Rect result = Rect.Empty;
             foreach (LayoutVertexBase LayoutVertexBase in this.Nodes)
