@@ -732,7 +732,7 @@ namespace A
 			directed = true;
 			nodes = new RF();
 			links = new WF();
-			graphFactory = HE(diagram != null ? diagram.Items : null);
+			graphFactory = CreateFactory(diagram != null ? diagram.Items : null);
 		}
 
 		public ItemGraph(bool directed)
@@ -740,7 +740,7 @@ namespace A
 			this.directed = directed;
 			nodes = new RF();
 			links = new WF();
-			graphFactory = HE(null);
+			graphFactory = CreateFactory(null);
 		}
 
 		public ItemGraph(IxvoTran.Diagramming.Wpf.Diagram diagram, System.Collections.IEnumerable items, bool keepGroups)
@@ -793,7 +793,7 @@ namespace A
 		/// </summary>
 		private void Build(System.Collections.IEnumerable items, bool keepGroups, bool ignoreLinkDirection, bool ignoreReflexiveLinks, bool containersAsSingleNodes, bool ignoreRepeatingLinks, bool finalizeFlag)
 		{
-			graphFactory = HE(items);
+			graphFactory = CreateFactory(items);
 			this.keepGroups = keepGroups;
 			this.ignoreLinkDirection = ignoreLinkDirection;
 			this.ignoreReflexiveLinks = ignoreReflexiveLinks;
@@ -802,11 +802,11 @@ namespace A
 			this.finalizeFlag = finalizeFlag;
 			// The factory returns existing layout nodes for items it has already seen, so the
 			// returned value is not needed here.
-			foreach (object item in DE())
+			foreach (object item in GetNodes())
 			{
 				TF node = graphFactory.NE(item, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
 			}
-			System.Collections.IEnumerable extraLinks = IE();
+			System.Collections.IEnumerable extraLinks = GetLinks();
 			if (extraLinks != null)
 			{
 				foreach (object item in extraLinks)
@@ -821,12 +821,12 @@ namespace A
 			links = graphFactory.Links;
 		}
 
-		protected virtual System.Collections.IEnumerable DE()
+		protected virtual System.Collections.IEnumerable GetNodes()
 		{
 			return diagram.Nodes;
 		}
 
-		protected virtual System.Collections.IEnumerable IE()
+		protected virtual System.Collections.IEnumerable GetLinks()
 		{
 			return null;
 		}
@@ -835,7 +835,7 @@ namespace A
 		/// Adds one node after building and refreshes the node and link lists from the factory, so
 		/// any list obtained before this call may be out of date.
 		/// </summary>
-		public YOE GE(IxvoTran.Diagramming.Wpf.DiagramNode node)
+		public YOE Add(IxvoTran.Diagramming.Wpf.DiagramNode node)
 		{
 			YOE layoutNode = graphFactory.NE(node, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks) as YOE;
 			graphFactory.KE(finalizeFlag);
@@ -844,7 +844,7 @@ namespace A
 			return layoutNode;
 		}
 
-		public void GE(IxvoTran.Diagramming.Wpf.DiagramLink link)
+		public void Add(IxvoTran.Diagramming.Wpf.DiagramLink link)
 		{
 			HF layoutLink = graphFactory.EE(link, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
 			graphFactory.KE(finalizeFlag);
@@ -857,9 +857,9 @@ namespace A
 		/// items, and it is added to the node list directly because the factory lists are not
 		/// copied again here.
 		/// </summary>
-		public TF OE(Rect bounds)
+		public TF CreateVirtualNode(Rect bounds)
 		{
-			object item = FE(bounds);
+			object item = CreateNode(bounds);
 			TF node = graphFactory.NE(item, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
 			graphFactory.KE(false);
 			node.IsVirtual = true;
@@ -871,7 +871,7 @@ namespace A
 		/// The helper node is transparent and registered in the factory's item map, keyed by
 		/// itself, when the map exists.
 		/// </summary>
-		protected virtual object FE(Rect bounds)
+		protected virtual object CreateNode(Rect bounds)
 		{
 			IxvoTran.Diagramming.Wpf.ShapeNode shapeNode = diagram.Factory.CreateShapeNode(bounds);
 			shapeNode.Transparent = true;
@@ -882,16 +882,16 @@ namespace A
 			return shapeNode;
 		}
 
-		public void XE(TF node)
+		public void RemoveVirtualNode(TF node)
 		{
-			CE(node);
+			RemoveNode(node);
 		}
 
 		/// <summary>
 		/// Removes the item behind the node from the diagram when it is still there, then drops the
 		/// node from the layout.
 		/// </summary>
-		protected virtual void CE(TF node)
+		protected virtual void RemoveNode(TF node)
 		{
 			IxvoTran.Diagramming.Wpf.DiagramNode owner = (node as ZOE).Owner as IxvoTran.Diagramming.Wpf.DiagramNode;
 			if (owner != null)
@@ -908,9 +908,9 @@ namespace A
 		/// Adds an invisible helper link between two layout nodes, marked virtual and added to the
 		/// link list directly.
 		/// </summary>
-		public virtual HF ME(TF origin, TF destination)
+		public virtual HF CreateVirtualLink(TF origin, TF destination)
 		{
-			object item = TE(origin, destination);
+			object item = CreateLink(origin, destination);
 			HF link = graphFactory.EE(item, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
 			graphFactory.KE(false);
 			link.IsVirtual = true;
@@ -922,7 +922,7 @@ namespace A
 		/// Both ends must be nodes built from diagram nodes; the link is drawn with a transparent
 		/// stroke and brush.
 		/// </summary>
-		protected virtual object TE(TF origin, TF destination)
+		protected virtual object CreateLink(TF origin, TF destination)
 		{
 			IxvoTran.Diagramming.Wpf.DiagramLink diagramLink = diagram.Factory.CreateDiagramLink((origin as YOE).Node, (destination as YOE).Node);
 			diagramLink.Stroke = diagramLink.Brush = System.Windows.Media.Brushes.Transparent;
@@ -933,16 +933,16 @@ namespace A
 			return diagramLink;
 		}
 
-		public virtual void VE(HF link)
+		public virtual void RemoveVirtualLink(HF link)
 		{
-			LE(link);
+			RemoveLink(link);
 		}
 
 		/// <summary>
 		/// Removes the item behind the link from the diagram when it is still there, then drops the
 		/// link from the layout.
 		/// </summary>
-		protected virtual void LE(HF link)
+		protected virtual void RemoveLink(HF link)
 		{
 			IxvoTran.Diagramming.Wpf.DiagramLink owner = (link as EXE).Owner as IxvoTran.Diagramming.Wpf.DiagramLink;
 			if (owner != null)
@@ -955,15 +955,15 @@ namespace A
 			links.Remove(link);
 		}
 
-		public void RE()
+		public void Sync()
 		{
-			RE(false);
+			Sync(false);
 		}
 
 		/// <summary>
 		/// Writes node positions back first and links after, shifted by Offset.
 		/// </summary>
-		public void RE(bool option)
+		public void Sync(bool option)
 		{
 			nodes.ForEach((TF node) => (node as ZOE).RKE(option, Offset.X, Offset.Y));
 			using (System.Collections.Generic.List<HF>.Enumerator enumerator = links.GetEnumerator())
@@ -979,7 +979,7 @@ namespace A
 		/// This overload writes back only nodes, passing the animation settings along; links are
 		/// not updated.
 		/// </summary>
-		public void RE(bool option, common::IxvoTran.Animations.AnimationOptions animationOptions, System.Collections.Generic.List<common::IxvoTran.Animations.Animation> animations)
+		public void Sync(bool option, common::IxvoTran.Animations.AnimationOptions animationOptions, System.Collections.Generic.List<common::IxvoTran.Animations.Animation> animations)
 		{
 			nodes.ForEach((TF node) => (node as ZOE).RKE(option, Offset.X, Offset.Y, animationOptions, animations));
 		}
@@ -1060,7 +1060,7 @@ namespace A
 		/// Starts from a zero rectangle at the origin, so the result always includes (0,0). Link
 		/// points count only for links changed by the layout.
 		/// </summary>
-		public virtual Rect BE(bool includeLinks)
+		public virtual Rect GetBounds(bool includeLinks)
 		{
 			Rect rect = new Rect(0, 0, 0, 0);
 			foreach (YOE node in nodes)
@@ -1123,7 +1123,7 @@ namespace A
 
 		private bool directed;
 
-		protected virtual GOE HE(System.Collections.IEnumerable items)
+		protected virtual GOE CreateFactory(System.Collections.IEnumerable items)
 		{
 			return new UOE(items);
 		}
@@ -1332,7 +1332,7 @@ namespace A
 		{
 		}
 
-		protected override GOE HE(System.Collections.IEnumerable items)
+		protected override GOE CreateFactory(System.Collections.IEnumerable items)
 		{
 			return new JOE(items);
 		}
@@ -1368,7 +1368,7 @@ namespace A
 		{
 		}
 
-		protected override GOE HE(System.Collections.IEnumerable items)
+		protected override GOE CreateFactory(System.Collections.IEnumerable items)
 		{
 			return new WOE(items);
 		}
@@ -1376,22 +1376,22 @@ namespace A
 		/// <summary>
 		/// Falls back to the diagram's regular nodes when the diagram is not a virtualizing one.
 		/// </summary>
-		protected override System.Collections.IEnumerable DE()
+		protected override System.Collections.IEnumerable GetNodes()
 		{
 			IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram = Diagram as IxvoTran.Diagramming.Wpf.VirtualizingDiagram;
 			if (diagram == null)
 			{
-				return base.DE();
+				return base.GetNodes();
 			}
 			return diagram.VirtualNodes;
 		}
 
-		protected override System.Collections.IEnumerable IE()
+		protected override System.Collections.IEnumerable GetLinks()
 		{
 			IxvoTran.Diagramming.Wpf.VirtualizingDiagram diagram = Diagram as IxvoTran.Diagramming.Wpf.VirtualizingDiagram;
 			if (diagram == null)
 			{
-				return base.IE();
+				return base.GetLinks();
 			}
 			return diagram.VirtualLinks;
 		}
@@ -1400,7 +1400,7 @@ namespace A
 		/// Starts from an empty rectangle, so the result covers only nodes and links, and every
 		/// link's bounds count when links are included.
 		/// </summary>
-		public override Rect BE(bool includeLinks)
+		public override Rect GetBounds(bool includeLinks)
 		{
 			Rect rect = Rect.Empty;
 			foreach (ZOE node in Nodes)
@@ -1421,7 +1421,7 @@ namespace A
 		/// The helper node is added both to the factory's item map and to the diagram's lightweight
 		/// nodes.
 		/// </summary>
-		protected override object FE(Rect bounds)
+		protected override object CreateNode(Rect bounds)
 		{
 			PJ virtualNode = new PJ()
 			{
@@ -1438,7 +1438,7 @@ namespace A
 		/// <summary>
 		/// Only the lightweight node leaves the diagram; the layout node stays in the node list.
 		/// </summary>
-		protected override void CE(TF node)
+		protected override void RemoveNode(TF node)
 		{
 			(Diagram as IxvoTran.Diagramming.Wpf.VirtualizingDiagram).VirtualNodes.Remove((node as NXE).Owner as PJ);
 		}
@@ -1446,7 +1446,7 @@ namespace A
 		/// <summary>
 		/// Both ends must be layout nodes owned by lightweight nodes.
 		/// </summary>
-		protected override object TE(TF origin, TF destination)
+		protected override object CreateLink(TF origin, TF destination)
 		{
 			BJ virtualLink = new BJ()
 			{
@@ -1464,7 +1464,7 @@ namespace A
 		/// <summary>
 		/// Only the lightweight link leaves the diagram; the layout link stays in the link list.
 		/// </summary>
-		protected override void LE(HF link)
+		protected override void RemoveLink(HF link)
 		{
 			(Diagram as IxvoTran.Diagramming.Wpf.VirtualizingDiagram).VirtualLinks.Remove((link as VirtualItemGraphLink).Owner as BJ);
 		}
@@ -1500,7 +1500,7 @@ namespace A
 		{
 		}
 
-		protected override GOE HE(System.Collections.IEnumerable items)
+		protected override GOE CreateFactory(System.Collections.IEnumerable items)
 		{
 			return new AOE(items);
 		}
