@@ -32,7 +32,7 @@ namespace A {
 			directed = true;
 			nodes = new YI();
 			links = new BI();
-			// Without items, nodes and links stay empty until items are added through YF.
+			// Without items, nodes and links stay empty until items are added through Add.
 			factory = MF(diagram == null ? null : diagram.Items);
 		}
 
@@ -96,11 +96,11 @@ namespace A {
 			this.ignoreRepeatingLinks = ignoreRepeatingLinks;
 			this.completionFlag = completionFlag;
 			
-			foreach (object i in OF()) {
+			foreach (object i in GetNodes()) {
 				var node = factory.PF(i, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
 			}
 
-			IEnumerable enumerable = KF();
+			IEnumerable enumerable = GetLinks();
 			if (enumerable != null) {
 				foreach (object i in enumerable) {
 					factory.FF(i, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
@@ -112,15 +112,15 @@ namespace A {
 			links = factory.Links;
 		}
 
-		protected virtual IEnumerable OF() {
+		protected virtual IEnumerable GetNodes() {
 			return diagram.Nodes;
 		}
 
-		protected virtual IEnumerable KF() {
+		protected virtual IEnumerable GetLinks() {
 			return null;
 		}
 
-		public DEF YF(DiagramNode node) {
+		public DEF Add(DiagramNode node) {
 			DEF def = factory.PF(node, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks) as DEF;
 			factory.VF(completionFlag);
 			nodes = factory.Nodes;
@@ -128,7 +128,7 @@ namespace A {
 			return def;
 		}
 
-		public void YF(DiagramLink link) {
+		public void Add(DiagramLink link) {
 			factory.FF(link, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
 			factory.VF(completionFlag);
 			nodes = factory.Nodes;
@@ -139,8 +139,8 @@ namespace A {
 		/// Adds a transparent helper node marked virtual. It is added to the node list directly,
 		/// since VF(false) is not relied on to include it.
 		/// </summary>
-		public WI EF(Rect bounds) {
-			object item = IF(bounds);
+		public WI CreateVirtualNode(Rect bounds) {
+			object item = CreateNode(bounds);
 			WI i = factory.PF(item, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
 			factory.VF(false);
 			i.IsVirtual = true;
@@ -148,7 +148,7 @@ namespace A {
 			return i;
 		}
 
-		protected virtual object IF(Rect bounds) {
+		protected virtual object CreateNode(Rect bounds) {
 			var shapeNode = diagram.Factory.CreateShapeNode(bounds);
 			shapeNode.Transparent = true;
 			if (factory.Items != null) {
@@ -157,14 +157,14 @@ namespace A {
 			return shapeNode;
 		}
 
-		public void HF(WI node) {
-			JF(node);
+		public void RemoveVirtualNode(WI node) {
+			RemoveNode(node);
 		}
 
 		/// <summary>
 		/// Removes the helper's diagram node only if the diagram still holds it.
 		/// </summary>
-		protected virtual void JF(WI node) {
+		protected virtual void RemoveNode(WI node) {
 			DiagramNode diagramNode = (node as NEF).Owner as DiagramNode;
 			if (diagramNode != null) {
 				if (diagram.Nodes.Contains(diagramNode)) {
@@ -177,8 +177,8 @@ namespace A {
 		/// <summary>
 		/// Adds a transparent helper link between two DEF nodes, marked virtual.
 		/// </summary>
-		public virtual UI XF(WI origin, WI destination) {
-			object o = WF(origin, destination);
+		public virtual UI CreateVirtualLink(WI origin, WI destination) {
+			object o = CreateLink(origin, destination);
 			UI i = factory.FF(o, keepGroups, ignoreLinkDirection, ignoreReflexiveLinks, containersAsSingleNodes, ignoreRepeatingLinks);
 			factory.VF(false);
 			i.IsVirtual = true;
@@ -186,7 +186,7 @@ namespace A {
 			return i;
 		}
 
-		protected virtual object WF(WI origin, WI destination) {
+		protected virtual object CreateLink(WI origin, WI destination) {
 			DiagramLink diagramLink = diagram.Factory.CreateDiagramLink((origin as DEF).Node, (destination as DEF).Node);
 			diagramLink.Stroke = diagramLink.Brush = System.Windows.Media.Brushes.Transparent;
 			if (factory.Items != null) {
@@ -195,11 +195,11 @@ namespace A {
 			return diagramLink;
 		}
 
-		public virtual void GF(UI link) {
-			RF(link);
+		public virtual void RemoveVirtualLink(UI link) {
+			RemoveLink(link);
 		}
 
-		protected virtual void RF(UI link) {
+		protected virtual void RemoveLink(UI link) {
 			DiagramLink diagramLink = (link as LayoutItemEdgeBase).Owner as DiagramLink;
 			if (diagramLink != null) {
 				if (diagram.Links.Contains(diagramLink)) {
@@ -209,15 +209,15 @@ namespace A {
 			links.Remove(link);
 		}
         
-		public void BF() {
-			BF(false);
+		public void Sync() {
+			Sync(false);
 		}
 
 		/// <summary>
 		/// Nodes are applied before links, so links are written after their end nodes have been
 		/// positioned.
 		/// </summary>
-		public void BF(bool flag) {
+		public void Sync(bool flag) {
 			foreach (WI i in nodes) {
 				((NEF)i).AVF(flag, Offset.X, Offset.Y);
 			}
@@ -229,7 +229,7 @@ namespace A {
 		/// <summary>
 		/// The animated path only moves nodes; links are not applied here.
 		/// </summary>
-		public void BF(bool flag, AnimationOptions options, List<Animation> animations) {
+		public void Sync(bool flag, AnimationOptions options, List<Animation> animations) {
 			foreach (WI i in nodes) {
 				((NEF)i).AVF(flag, Offset.X, Offset.Y, options, animations);
 			}
@@ -291,7 +291,7 @@ namespace A {
 		/// Starts from an empty rectangle at the origin. When requested, only modified link points
 		/// widen the result.
 		/// </summary>
-		public virtual Rect LF(bool includeLinks) {
+		public virtual Rect GetBounds(bool includeLinks) {
 			Rect r = new Rect(0, 0, 0, 0);
 			foreach (WI i in nodes) {
 				DEF def = (DEF)i;
