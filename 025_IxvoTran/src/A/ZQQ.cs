@@ -20,7 +20,7 @@ namespace A
 
         private SF currentPass;
 
-        private VisualDrawOrderComparer visualComparer;
+        private BQQ visualComparer;
 
         private Diagram diagram;
 
@@ -43,7 +43,7 @@ namespace A
         internal ZQQ(Diagram diagram)
         {
             this.diagram = diagram;
-            visualComparer = new VisualDrawOrderComparer(diagram);
+            visualComparer = new BQQ(diagram);
             itemVisitor = new ZVQ(ProcessItem);
             // The notice visual P is added only when unlicensed and outside design mode.
             // MeasureOverride removes it once a license is present.

@@ -4,13 +4,13 @@ using IxvoTran.Diagramming.Wpf;
 
 namespace A
 {
-    internal class VisualDrawOrderComparer : IComparer
+    internal class BQQ : IComparer
     {
         private IxvoTran.Diagramming.Wpf.Diagram diagram;
 
         internal bool K;
 
-        internal VisualDrawOrderComparer(Diagram diagram)
+        internal BQQ(Diagram diagram)
         {
             this.diagram = diagram;
         }
