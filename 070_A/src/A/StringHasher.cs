@@ -7,19 +7,19 @@ namespace A
 	{
 		internal static uint ComputeHash(string text)
 		{
-			uint num = 0u;
+			uint hash = 0u;
 			if (text != null)
 			{
-				num = 2166136261u;
+				hash = 2166136261u;
 				for (int i = 0; i < text.Length; i++)
 				{
 					char c = text[i];
 					// Uint multiplication wraps modulo 2^32 in an unchecked context.
-					num = ((uint)c ^ num) * 16777619u;
+					hash = ((uint)c ^ hash) * 16777619u;
 				}
 			}
 			// Null yields 0, while an empty string yields the starting value, so the two differ.
-			return num;
+			return hash;
 		}
 	}
 }
