@@ -177,13 +177,13 @@ internal class Formula
 			}
 			else if (host is GeometryList)
 			{
-				var array = (GeometryList)host;
+				var geometries = (GeometryList)host;
 
 				// Same one-letter kind and one-based index scheme as for a single geometry;
 				// entries that are not storage are returned unchanged.
 				string kind = name.Substring(0, 1);
 				int index = int.Parse(name.Substring(1), CultureInfo) - 1;
-				object result = array[index];
+				object result = geometries[index];
 
 				if (result is GeometryStorage)
 				{
