@@ -53,11 +53,11 @@ namespace IxvoTran.Spreadsheet.Design
 		{
 			// Numbering starts at count + 1 and counts upward until the lower-cased candidate is
 			// not already present, so deleted gaps never produce a duplicate.
-			int num = this.EditedWorkbook.NamedRanges.Count + 1;
+			int number = this.EditedWorkbook.NamedRanges.Count + 1;
 			string result;
 			do
 			{
-				result = string.Format(ig.fkn(61564), num++);
+				result = string.Format(ig.fkn(61564), number++);
 			}
 			while (this.EditedWorkbook.NamedRanges.Contains(result.ToLower()));
 
