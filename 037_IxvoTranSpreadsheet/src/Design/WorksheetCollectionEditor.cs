@@ -53,11 +53,11 @@ namespace IxvoTran.Spreadsheet.Design
 		{
 			// Numbering starts at count + 1 and skips any name already taken, compared in lower
 			// case.
-			int num = this.EditedWorkbook.Worksheets.Count + 1;
+			int number = this.EditedWorkbook.Worksheets.Count + 1;
 			string result;
 			do
 			{
-				result = string.Format(ig.fkn(61746), num++);
+				result = string.Format(ig.fkn(61746), number++);
 			}
 			while (this.EditedWorkbook.Worksheets.Contains(result.ToLower()));
 
@@ -79,15 +79,15 @@ namespace IxvoTran.Spreadsheet.Design
 			if (editValue is WorksheetCollection worksheetCollection)
 			{
 				MethodInfo method = worksheetCollection.GetType().GetMethod(ig.fkn(61737), BindingFlags.Instance | BindingFlags.NonPublic);
-				Worksheet[] array = new Worksheet[value.Length];
-				value.CopyTo(array, 0);
+				Worksheet[] worksheets = new Worksheet[value.Length];
+				value.CopyTo(worksheets, 0);
 				if (method != null)
 				{
 					worksheetCollection.Clear();
 					method.Invoke(worksheetCollection, new object[2]
 					{
 						0,
-						array
+						worksheets
 					});
 				}
 			}
