@@ -175,12 +175,12 @@ namespace IxvoTran.Spreadsheet.Design
 			WorkbookActionList.EditorServiceContext context = new WorkbookActionList.EditorServiceContext(this.designer, property);
 			UITypeEditor uITypeEditor = property.GetEditor(typeof(UITypeEditor)) as UITypeEditor;
 			object value = property.GetValue(base.Component);
-			object obj = uITypeEditor.EditValue(context, context, value);
-			if (obj != value)
+			object newValue = uITypeEditor.EditValue(context, context, value);
+			if (newValue != value)
 			{
 				try
 				{
-					property.SetValue(base.Component, obj);
+					property.SetValue(base.Component, newValue);
 				}
 				catch (CheckoutException)
 				{
