@@ -239,14 +239,14 @@ namespace IxvoTran.Spreadsheet
 							// ABC widths. Each piece keeps at least one character.
 							if (l == off)
 							{
-								string str2 = wordarray[l];
-								while (str2.Length > 0)
+								string word = wordarray[l];
+								while (word.Length > 0)
 								{
 									width = 0;
 									int cch = 0;
-									while (cch < str2.Length)
+									while (cch < word.Length)
 									{
-										Interop.GetCharABCWidthsFloat(_hDC, str2[cch], str2[cch], floatSpace);
+										Interop.GetCharABCWidthsFloat(_hDC, word[cch], word[cch], floatSpace);
 										int w = (int)(floatSpace[0].abcfA + floatSpace[0].abcfB + floatSpace[0].abcfC);
 
 										width += w;
@@ -258,11 +258,11 @@ namespace IxvoTran.Spreadsheet
 										cch++;
 									}
 
-									lines.Insert(nextline, str2.Substring(0, cch));
+									lines.Insert(nextline, word.Substring(0, cch));
 									extents.Insert(nextline, new SIZE(width, lineCy));
 									nextline++;
 
-									str2 = str2.Substring(cch);
+									word = word.Substring(cch);
 								}
 
 								l++;
@@ -387,15 +387,15 @@ namespace IxvoTran.Spreadsheet
 
 							if (l == off)
 							{
-								string str2 = wordarray[l];
+								string word = wordarray[l];
 
-								while (str2.Length > 0)
+								while (word.Length > 0)
 								{
 									width = 0;
 									int cch = 0;
-									while (cch < str2.Length)
+									while (cch < word.Length)
 									{
-										Interop.GetCharABCWidthsFloat(_hDC, str2[cch], str2[cch], floatSpace);
+										Interop.GetCharABCWidthsFloat(_hDC, word[cch], word[cch], floatSpace);
 										int w = (int)(floatSpace[0].abcfA + floatSpace[0].abcfB + floatSpace[0].abcfC);
 
 										width += w;
@@ -412,13 +412,13 @@ namespace IxvoTran.Spreadsheet
 									// is never rejected.
 									if (cch != 0)
 									{
-										lines.Insert(nextline, str2.Substring(0, cch));
+										lines.Insert(nextline, word.Substring(0, cch));
 										extents.Insert(nextline, new SIZE(width, cy));
 										nextline++;
 										newlines++;
 									}
 
-									str2 = str2.Substring(cch);
+									word = word.Substring(cch);
 								}
 
 								l++;
@@ -694,20 +694,20 @@ namespace IxvoTran.Spreadsheet
 								{
 									// wordarray will not fit on a whole line, break it character-by-character
 
-									string str2 = wordarray[w];
+									string word = wordarray[w];
 
-									bool isWhiteSpace = StringUtilities.IsWhitespace(str2);
+									bool isWhiteSpace = StringUtilities.IsWhitespace(word);
 
-									while (str2.Length > 0)
+									while (word.Length > 0)
 									{
 										wordWidth = currentWidth;
 
 										int cch = 0;
 										fits = true;
 
-										while (cch < str2.Length)
+										while (cch < word.Length)
 										{
-											Interop.GetCharABCWidthsFloat(_hDC, str2[cch], str2[cch], floatSpace);
+											Interop.GetCharABCWidthsFloat(_hDC, word[cch], word[cch], floatSpace);
 											int w1 = (int)(floatSpace[0].abcfA + floatSpace[0].abcfB + floatSpace[0].abcfC);
 
 											wordWidth += w1;
@@ -727,7 +727,7 @@ namespace IxvoTran.Spreadsheet
 
 										if (cch != 0)
 										{
-											lines.Add(str2.Substring(0, cch));
+											lines.Add(word.Substring(0, cch));
 											extents.Add(new SIZE((int)(wordWidth - currentWidth), lineCy));
 											texts.Add(run);
 
@@ -761,8 +761,8 @@ namespace IxvoTran.Spreadsheet
 											currentWidth = 0;
 										}
 
-										str2 = str2.Substring(cch);
-										isWhiteSpace = StringUtilities.IsWhitespace(str2);
+										word = word.Substring(cch);
+										isWhiteSpace = StringUtilities.IsWhitespace(word);
 									}
 
 									w++;
@@ -1034,18 +1034,18 @@ namespace IxvoTran.Spreadsheet
 								{
 									// wordarray will not fit on a whole line, break it character-by-character
 
-									string str2 = wordarray[w];
-									bool isWhiteSpace = StringUtilities.IsWhitespace(str2);
+									string word = wordarray[w];
+									bool isWhiteSpace = StringUtilities.IsWhitespace(word);
 
-									while (str2.Length > 0)
+									while (word.Length > 0)
 									{
 										wordWidth = currentWidth;
 
 										int cch = 0;
 										fits = true;
-										while (cch < str2.Length)
+										while (cch < word.Length)
 										{
-											Interop.GetCharABCWidthsFloat(_hDC, str2[cch], str2[cch], floatSpace);
+											Interop.GetCharABCWidthsFloat(_hDC, word[cch], word[cch], floatSpace);
 											int w1 = (int)(floatSpace[0].abcfA + floatSpace[0].abcfB + floatSpace[0].abcfC);
 
 											wordWidth += w1;
@@ -1061,7 +1061,7 @@ namespace IxvoTran.Spreadsheet
 
 										if (cch != 0)
 										{
-											lines.Add(str2.Substring(0, cch));
+											lines.Add(word.Substring(0, cch));
 											extents.Add(new SIZE((int)(wordWidth - currentWidth), cy));
 											heights.Add(ascentOfLine);
 											textsOfLines.Add(run);
@@ -1093,8 +1093,8 @@ namespace IxvoTran.Spreadsheet
 											currentWidth = 0;
 										}
 
-										str2 = str2.Substring(cch);
-										isWhiteSpace = StringUtilities.IsWhitespace(str2);
+										word = word.Substring(cch);
+										isWhiteSpace = StringUtilities.IsWhitespace(word);
 									}
 
 									w++;
