@@ -298,13 +298,13 @@ namespace IxvoTran.Spreadsheet.Expressions
 					else if (formula is Matrix matrix)
 					{
 						 Base[,] block = matrix.Value;
-						 int num1 = block.GetUpperBound(0);
-						 int row = block.GetUpperBound(1);
+						 int lastRow = block.GetUpperBound(0);
+						 int lastColumn = block.GetUpperBound(1);
 						 int ii = block.GetLowerBound(0);
-						 while (ii <= num1)
+						 while (ii <= lastRow)
 						 {
 							  int jj = block.GetLowerBound(1);
-							  while (jj <= row)
+							  while (jj <= lastColumn)
 							  {
 									object dtva = block[ii, jj];
 									yield return dtva;
