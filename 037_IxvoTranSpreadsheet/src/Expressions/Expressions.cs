@@ -31,9 +31,9 @@ namespace IxvoTran.Spreadsheet.Expressions
 				return true;
 			}
 
-			var num = (Math.Abs(value1) + Math.Abs(value2) + 10d) * 1.1102230246251568E-16;
-			var num2 = value1 - value2;
-			return -num < num2 && num > num2;
+			var tolerance = (Math.Abs(value1) + Math.Abs(value2) + 10d) * 1.1102230246251568E-16;
+			var difference = value1 - value2;
+			return -tolerance < difference && tolerance > difference;
 		}
 
 		public static bool GreaterThan(double value1, double value2)
