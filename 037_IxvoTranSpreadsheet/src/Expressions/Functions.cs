@@ -1254,16 +1254,16 @@ namespace IxvoTran.Spreadsheet.Expressions
                     toAns[k] += fromMul[k] * valDigits[j];
 
                     int tmp = toAns[k];
-                    int num = 0;
+                    int carry = 0;
                     // Carry pass: keeps the digit at g below `to` and pushes the overflow upward
                     // until no carry is left or the array ends.
                     for (int g = k; ; )
                     {
-                        num = tmp / to;
-                        toAns[g++] = tmp - num * to;
+                        carry = tmp / to;
+                        toAns[g++] = tmp - carry * to;
                         if (g >= fromMulTemp)
                             break;
-                        toAns[g] += num;
+                        toAns[g] += carry;
                         tmp = toAns[g];
 
                         if (tmp < to)
@@ -1278,14 +1278,14 @@ namespace IxvoTran.Spreadsheet.Expressions
                 for (int k = 0; k < fromMulTemp; k++)
                 {
                     var tmp1 = fromMul[k];
-                    int num = 0;
+                    int carry = 0;
                     for (int g = k; ; )
                     {
-                        num = tmp1 / to;
-                        fromMul[g++] = tmp1 - num * to;
+                        carry = tmp1 / to;
+                        fromMul[g++] = tmp1 - carry * to;
                         if (g >= fromMulTemp)
                             break;
-                        fromMul[g] += num;
+                        fromMul[g] += carry;
                         tmp1 = fromMul[g];
 
                         if (tmp1 < to)
