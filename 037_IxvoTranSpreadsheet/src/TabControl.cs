@@ -225,13 +225,13 @@ namespace IxvoTran.Spreadsheet
 					tab.Bounds = Rectangle.Empty;
 					continue;
 				}
-				Size text = TextRenderer.MeasureText(g, tab.Title ?? string.Empty, Font);
-				int length = text.Width + 2 * TabPadding + (showCloseButtons ? CloseButtonSize + 4 : 0);
+				Size textSize = TextRenderer.MeasureText(g, tab.Title ?? string.Empty, Font);
+				int length = textSize.Width + 2 * TabPadding + (showCloseButtons ? CloseButtonSize + 4 : 0);
 				if (tab.Icon != null)
 					length += tab.Icon.Width + 2;
-				tab.DesiredSize = new Size(length, text.Height);
+				tab.DesiredSize = new Size(length, textSize.Height);
 				tab.Bounds = IsVertical
-					? new Rectangle(0, offset, Width, Math.Max(text.Height + 8, 20))
+					? new Rectangle(0, offset, Width, Math.Max(textSize.Height + 8, 20))
 					: new Rectangle(offset, 0, length, Height);
 				offset += IsVertical ? tab.Bounds.Height : tab.Bounds.Width;
 			}
@@ -300,9 +300,9 @@ namespace IxvoTran.Spreadsheet
 						g.DrawImage(tab.Icon, x, b.Top + (b.Height - tab.Icon.Height) / 2);
 						x += tab.Icon.Width + 2;
 					}
-					Rectangle text = Rectangle.FromLTRB(x, b.Top, b.Right - (showCloseButtons ? CloseButtonSize + 4 : 0), b.Bottom);
+					Rectangle textBounds = Rectangle.FromLTRB(x, b.Top, b.Right - (showCloseButtons ? CloseButtonSize + 4 : 0), b.Bottom);
 					var font = selected ? new Font(Font, FontStyle.Bold) : Font;
-					TextRenderer.DrawText(g, tab.Title ?? string.Empty, font, text, tab.TitleColor,
+					TextRenderer.DrawText(g, tab.Title ?? string.Empty, font, textBounds, tab.TitleColor,
 						TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis);
 					if (selected)
 						font.Dispose();
