@@ -7,16 +7,16 @@ namespace IxvoTran.Spreadsheet.WinForms
 		/// </summary>
 		internal static uint ComputeStringHash(string s)
 		{
-			uint num = 0U;
+			uint hash = 0U;
 			if (s != null)
 			{
-				num = 2166136261U;
+				hash = 2166136261U;
 				for (int i = 0; i < s.Length; i++)
 				{
-					num = ((uint)s[i] ^ num) * 16777619U;
+					hash = ((uint)s[i] ^ hash) * 16777619U;
 				}
 			}
-			return num;
+			return hash;
 		}
 	}
 }
