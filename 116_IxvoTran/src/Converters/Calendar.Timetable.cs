@@ -22,22 +22,22 @@ namespace Converters
 		/// </summary>
 		private void RenderDayGrid(HtmlTextWriter writer)
 		{
-			var now = DateTime.Today;
-			var flag =false;
+			var day = DateTime.Today;
+			var shadeWorkTime =false;
 			var workTimeStartHour = this.settings.WorkTimeStartHour;
-			var time = this.settings.WorkTimeEndHour;
-			var span = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime);
-			var time3 = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.RealEndTime);
-			var time2 = new TimeSpan(span.Ticks);
+			var workTimeEndHour = this.settings.WorkTimeEndHour;
+			var startTime = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime);
+			var endTime = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.RealEndTime);
+			var cellStart = new TimeSpan(startTime.Ticks);
 			var ticks = this.settings.CellTime.Ticks;
-			var pixel = Unit.Pixel(25);
+			var defaultCellSize = Unit.Pixel(25);
 			for (var i = 0; i < this.columnCount; i++)
 			{
 				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-				now = this.columns[i].Date;
+				day = this.columns[i].Date;
 				// Work-time shading applies only when ShowWorkTime is enabled, and on weekend days
 				// only if EnableWorkOnWeekends is also enabled.
-				flag = ((this.settings.ShowWorkTime == State.Enabled) && (!Calendar.IsWeekend(now) || (this.settings.EnableWorkOnWeekends == State.Enabled)));
+				shadeWorkTime = ((this.settings.ShowWorkTime == State.Enabled) && (!Calendar.IsWeekend(day) || (this.settings.EnableWorkOnWeekends == State.Enabled)));
 				writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(33164));
 				if (Calendar.IsDesignMode)
 				{
@@ -53,22 +53,22 @@ namespace Converters
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, StringTable.GetString(31137));
 				writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(33164));
 				writer.RenderBeginTag(HtmlTextWriterTag.Div);
-				var sb = new TimetableRenderer.CellCursor();
-				sb.TargetCellIndex = 0;
-				while (sb.TargetCellIndex < this.cellCount)
+				var cursor = new TimetableRenderer.CellCursor();
+				cursor.TargetCellIndex = 0;
+				while (cursor.TargetCellIndex < this.cellCount)
 				{
 					// The cell's time of day is computed from its index rather than accumulated,
 					// so rounding never drifts: with StartTime 480 minutes and 30-minute cells,
 					// index 3 starts at 09:30.
-					time2 = span.Add(new TimeSpan(ticks * ((long)sb.TargetCellIndex)));
+					cellStart = startTime.Add(new TimeSpan(ticks * ((long)cursor.TargetCellIndex)));
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42686));
 					// Earlier cells get a higher z-index (with 48 cells, cell 0 gets 48 and cell
 					// 47 gets 1), so content overflowing to the right stays above the following
 					// cells.
-					writer.AddStyleAttribute(HtmlTextWriterStyle.ZIndex, (this.cellCount - sb.TargetCellIndex).ToString());
+					writer.AddStyleAttribute(HtmlTextWriterStyle.ZIndex, (this.cellCount - cursor.TargetCellIndex).ToString());
 					// Width and bottom padding are written inline only when they differ from 25
 					// pixels and 5, the values the stylesheet class is expected to provide.
-					if (this.settings.CellSize != pixel)
+					if (this.settings.CellSize != defaultCellSize)
 					{
 						writer.AddStyleAttribute(HtmlTextWriterStyle.Width, this.settings.CellSize.ToString());
 					}
@@ -81,7 +81,7 @@ namespace Converters
 					// range, or, when start is after end (e.g. 22:00 to 06:00), when it is at or
 					// after start or before end. Equal start and end hours mark no cell as work
 					// time.
-					if (((flag && (workTimeStartHour.Ticks < time.Ticks)) && ((time2.Ticks >= workTimeStartHour.Ticks) && (time2.Ticks < time.Ticks))) || ((flag && (workTimeStartHour.Ticks > time.Ticks)) && ((time2.Ticks >= workTimeStartHour.Ticks) || (time2.Ticks < time.Ticks))))
+					if (((shadeWorkTime && (workTimeStartHour.Ticks < workTimeEndHour.Ticks)) && ((cellStart.Ticks >= workTimeStartHour.Ticks) && (cellStart.Ticks < workTimeEndHour.Ticks))) || ((shadeWorkTime && (workTimeStartHour.Ticks > workTimeEndHour.Ticks)) && ((cellStart.Ticks >= workTimeStartHour.Ticks) || (cellStart.Ticks < workTimeEndHour.Ticks))))
 					{
 						writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42709));
 						this.settings.WorkTimeCellStyle.RenderBrush(writer);
@@ -100,7 +100,7 @@ namespace Converters
 						// The items are filtered by the cursor's current TargetCellIndex, so the
 						// index must be updated before each filtering pass; the filter is run
 						// eagerly with ToList for that reason.
-						var list = Enumerable.ToList<HeaderItem>(Enumerable.Where(this.columns[i].Items, new Func<HeaderItem, bool>(sb.MatchesCellIndex)));
+						var list = Enumerable.ToList<HeaderItem>(Enumerable.Where(this.columns[i].Items, new Func<HeaderItem, bool>(cursor.MatchesCellIndex)));
 						// The item container is emitted only when at least one item falls in this
 						// cell, which keeps empty cells free of extra markup.
 						if (list.Count != 0)
@@ -115,7 +115,7 @@ namespace Converters
 						}
 					}
 					writer.RenderEndTag();
-					sb.TargetCellIndex++;
+					cursor.TargetCellIndex++;
 				}
 				// These close the inner div, the td and the tr opened for this day, in reverse
 				// order.
@@ -132,7 +132,7 @@ namespace Converters
 		/// </summary>
 		private void RenderTimeline(HtmlTextWriter writer)
 		{
-			var time3 = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.RealEndTime);
+			var endTime = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.RealEndTime);
 			if (this.settings.GroupHours == State.Enabled)
 			{
 				if (this.cellsAlignToHour)
@@ -145,20 +145,20 @@ namespace Converters
 					writer.AddAttribute(HtmlTextWriterAttribute.Cellspacing, StringTable.GetString(12302));
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42735));
 					writer.RenderBeginTag(HtmlTextWriterTag.Table);
-					var time2 = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime);
+					var tickTime = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime);
 					// The number of cells per hour, for example 4 for 15-minute cells. When cells
 					// are longer than an hour this truncates to 0, so no colspan is written and
 					// the time advances by one cell.
-					var num2 = (int)(60.0 / this.settings.CellTime.TotalMinutes);
-					var flag2 = false;
+					var cellsPerHour = (int)(60.0 / this.settings.CellTime.TotalMinutes);
+					var writeAmPmMark = false;
 					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-					while (time2 < time3)
+					while (tickTime < endTime)
 					{
-						flag2 = false;
-						var d = new DateTime(time2.Ticks);
-						if (num2 > 0)
+						writeAmPmMark = false;
+						var d = new DateTime(tickTime.Ticks);
+						if (cellsPerHour > 0)
 						{
-							writer.AddAttribute(HtmlTextWriterAttribute.Colspan, num2.ToString());
+							writer.AddAttribute(HtmlTextWriterAttribute.Colspan, cellsPerHour.ToString());
 						}
 						writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(13144));
 						if (!this.settings.TimelineTicksColor.IsEmpty)
@@ -181,35 +181,35 @@ namespace Converters
 							writer.Write(d.ToString(StringTable.GetString(42771), DateFormat).Trim());
 						}
 						writer.RenderEndTag();
-						if (num2 > 0)
+						if (cellsPerHour > 0)
 						{
-							var num3 = 0;
-							// The pre-increment condition runs the body exactly num2 times, so the
+							var step = 0;
+							// The pre-increment condition runs the body exactly cellsPerHour times, so the
 							// time moves ahead by one full hour of cells.
-							while ((num3 = num3 + 1) <= num2)
+							while ((step = step + 1) <= cellsPerHour)
 							{
-								time2 = time2.Add(this.settings.CellTime);
+								tickTime = tickTime.Add(this.settings.CellTime);
 							}
 						}
 						else
 						{
-							time2 = time2.Add(this.settings.CellTime);
+							tickTime = tickTime.Add(this.settings.CellTime);
 						}
 					}
 					writer.RenderEndTag();
 					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-					time2 = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime);
-					while (time2 < time3)
+					tickTime = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime);
+					while (tickTime < endTime)
 					{
-						flag2 = false;
-						var d = new DateTime(time2.Ticks);
+						writeAmPmMark = false;
+						var d = new DateTime(tickTime.Ticks);
 						this.settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, false, true, true);
 						// The AM/PM mark goes on the first cell of hour 0 or 12 in twelve-hour
 						// mode, found by checking that the previous cell fell in a different hour.
 						// It also goes on the very first cell when ShowAM is enabled.
-						if (((this.settings.TwelveHourFormat == State.Enabled) && (((time2 - this.settings.CellTime).Hours != time2.Hours) && ((time2.Hours == 0) || (time2.Hours == 12)))) || ((time2 == IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime)) && (this.settings.ShowAM == State.Enabled)))
+						if (((this.settings.TwelveHourFormat == State.Enabled) && (((tickTime - this.settings.CellTime).Hours != tickTime.Hours) && ((tickTime.Hours == 0) || (tickTime.Hours == 12)))) || ((tickTime == IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime)) && (this.settings.ShowAM == State.Enabled)))
 						{
-							flag2 = true;
+							writeAmPmMark = true;
 							writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42776));
 							if (!this.settings.TimelineTicksColor.IsEmpty)
 							{
@@ -234,7 +234,7 @@ namespace Converters
 						}
 						writer.AddStyleAttribute(HtmlTextWriterStyle.Width, this.settings.CellSize.ToString());
 						writer.RenderBeginTag(HtmlTextWriterTag.Td);
-						if (flag2)
+						if (writeAmPmMark)
 						{
 							// The mark is formatted with the invariant culture, so it does not
 							// depend on DateFormat.
@@ -245,12 +245,12 @@ namespace Converters
 							writer.Write(this.FormatTimeLabel(d));
 						}
 						writer.RenderEndTag();
-						time2 = time2.Add(this.settings.CellTime);
-						d = new DateTime(time2.Ticks);
+						tickTime = tickTime.Add(this.settings.CellTime);
+						d = new DateTime(tickTime.Ticks);
 						// The first cell of each hour was written above, so this fills the
-						// remaining num2 - 1 ticks. The outer loop does not check time3 here, so a
+						// remaining cellsPerHour - 1 ticks. The outer loop does not check endTime here, so a
 						// range that ends mid-hour still renders a whole hour of ticks.
-						for (var i = 1; i < num2; i++)
+						for (var i = 1; i < cellsPerHour; i++)
 						{
 							writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(13153));
 							if (!this.settings.TimelineTicksColor.IsEmpty)
@@ -260,20 +260,20 @@ namespace Converters
 							this.settings.TimelineStyle.AddAttributesToRender(writer, BorderSide.None, true, true, false, true, true);
 							if (this.Calendar.ShowToolTips)
 							{
-								writer.AddAttribute(HtmlTextWriterAttribute.Title, new DateTime().AddTicks(time2.Ticks).ToString(DateFormat.LongTimePattern, DateFormat));
+								writer.AddAttribute(HtmlTextWriterAttribute.Title, new DateTime().AddTicks(tickTime.Ticks).ToString(DateFormat.LongTimePattern, DateFormat));
 							}
 							writer.RenderBeginTag(HtmlTextWriterTag.Td);
 							if (this.settings.ShowMinutesInHourHeaders == State.Enabled)
 							{
-								writer.Write(this.FormatTimeLabel(new DateTime(time2.Ticks)));
+								writer.Write(this.FormatTimeLabel(new DateTime(tickTime.Ticks)));
 							}
 							else
 							{
 								writer.Write(StringTable.GetString(31540));
 							}
 							writer.RenderEndTag();
-							time2 = time2.Add(this.settings.CellTime);
-							d = new DateTime(time2.Ticks);
+							tickTime = tickTime.Add(this.settings.CellTime);
+							d = new DateTime(tickTime.Ticks);
 						}
 					}
 					writer.RenderEndTag();
@@ -293,9 +293,9 @@ namespace Converters
 			writer.RenderBeginTag(HtmlTextWriterTag.Table);
 			time = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime);
 			// The value computed here is not read in this branch.
-			var num = 60.0 / this.settings.CellTime.TotalMinutes;
+			var hourCellCount = 60.0 / this.settings.CellTime.TotalMinutes;
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-			while (time < time3)
+			while (time < endTime)
 			{
 				date = new DateTime(time.Ticks);
 				writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42790));
