@@ -132,8 +132,8 @@ namespace Converters
 				jSBuilder.Append("], ");
 			}
 			DayColumn column = null;
-			List<HeaderItem> list = new List<HeaderItem>();
-			List<HeaderItem> list2 = new List<HeaderItem>();
+			List<HeaderItem> items = new List<HeaderItem>();
+			List<HeaderItem> headerItems = new List<HeaderItem>();
 			// All-day header items and regular items from every column are merged into two flat
 			// lists, and each item is tagged with its column's resource.
 			for (int i = 0; i < columnCount; i++)
@@ -145,7 +145,7 @@ namespace Converters
 					{
 						foreach (HeaderItem item in column.HeaderItems)
 						{
-							MergeCell(item, list2, column.Resource);
+							MergeCell(item, headerItems, column.Resource);
 						}
 					}
 				}
@@ -155,16 +155,16 @@ namespace Converters
 					{
 						foreach (HeaderItem item in column.Items)
 						{
-							MergeCell(item, list, column.Resource);
+							MergeCell(item, items, column.Resource);
 						}
 					}
 				}
 			}
 			// The header items are appended before the regular items. A serializer that returns
 			// null or empty adds no key at all.
-			if (list2.Count > 0)
+			if (headerItems.Count > 0)
 			{
-				json = SerializeItems(list2);
+				json = SerializeItems(headerItems);
 				if (!string.IsNullOrEmpty(json))
 				{
 					jSBuilder.Append("headeritems: ");
@@ -172,9 +172,9 @@ namespace Converters
 					jSBuilder.Append(", ");
 				}
 			}
-			if (list.Count > 0)
+			if (items.Count > 0)
 			{
-				json = SerializeItems(list);
+				json = SerializeItems(items);
 				if (!string.IsNullOrEmpty(json))
 				{
 					jSBuilder.Append("items: ");
