@@ -114,8 +114,8 @@ namespace IxvoTran.Scheduling.WebForms {
             // retried.
             do {
                 comparand = handler;
-                EventHandler value2 = (EventHandler) Delegate.Combine(comparand, value);
-                handler = Interlocked.CompareExchange<EventHandler>(ref this.selectionChanged, value2, comparand);
+                EventHandler combined = (EventHandler) Delegate.Combine(comparand, value);
+                handler = Interlocked.CompareExchange<EventHandler>(ref this.selectionChanged, combined, comparand);
             }
             while (handler != comparand);
             }
@@ -124,8 +124,8 @@ namespace IxvoTran.Scheduling.WebForms {
             handler = this.selectionChanged;
             do {
                 comparand = handler;
-                EventHandler value2 = (EventHandler) Delegate.Remove(comparand, value);
-                handler = Interlocked.CompareExchange(ref this.selectionChanged, value2, comparand);
+                EventHandler remaining = (EventHandler) Delegate.Remove(comparand, value);
+                handler = Interlocked.CompareExchange(ref this.selectionChanged, remaining, comparand);
             }
             while (handler != comparand);
             }
