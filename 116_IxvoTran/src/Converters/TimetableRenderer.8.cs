@@ -163,10 +163,10 @@ namespace Converters
       if (result == null || result.Count == 0) { return null; }
 
       //remove items which are not visible
-      List<HeaderItem> result1 = result.Where(k => k.ItemVisibleInCell).ToList();
+      List<HeaderItem> visibleItems = result.Where(k => k.ItemVisibleInCell).ToList();
 
       // If no item is visible, the input is returned unchanged with no layout applied.
-      if (result1.Count == 0) { return result; }
+      if (visibleItems.Count == 0) { return result; }
 
       int maxCell = 0;
 
@@ -177,7 +177,7 @@ namespace Converters
         cells.Add(new List<string>());
       }
 
-      foreach (HeaderItem d in result1)
+      foreach (HeaderItem d in visibleItems)
       {
         // maxCell is inclusive, so an item covers CellIndex through CellIndex +
         // CellsLengthInternal. With CellIndex 2 and a length of 3, it occupies cells 2, 3, 4 and
@@ -307,7 +307,7 @@ namespace Converters
           {
             currentIDs.ForEach(id =>
             {
-              HeaderItem fd = result1.Find(k => k.Id == id);
+              HeaderItem fd = visibleItems.Find(k => k.Id == id);
               // With 3 lanes, frac is 33.33 and an item in lane 2 gets left 66.66. Rounding can
               // leave the sum just short of 100.
               double frac = Math.Round(((100 / (double)maxplaces)), 2);
@@ -341,9 +341,9 @@ namespace Converters
       if (result == null || result.Count == 0) { return null; }
 
       //remove items which are not visible
-      List<HeaderItem> result1 = result.Where(k => k.ItemVisibleInCell).ToList();
+      List<HeaderItem> visibleItems = result.Where(k => k.ItemVisibleInCell).ToList();
 
-      if (result1.Count == 0) { return result; }
+      if (visibleItems.Count == 0) { return result; }
 
       int maxCell = 0;
 
@@ -354,7 +354,7 @@ namespace Converters
         cells.Add(new List<string>());
       }
 
-      foreach (HeaderItem d in result1)
+      foreach (HeaderItem d in visibleItems)
       {
         maxCell = d.CellIndex + d.CellsLengthInternal;
         int place = 0;
@@ -468,7 +468,7 @@ namespace Converters
           {
             currentIDs.ForEach(id =>
             {
-              HeaderItem fd = result1.Find(k => k.Id == id);
+              HeaderItem fd = visibleItems.Find(k => k.Id == id);
               double frac = Math.Round(((100 / (double)maxplaces)), 2);
               double left = Math.Round((frac * (double)fd.intLeft), 2);
               if (allowEdit)
