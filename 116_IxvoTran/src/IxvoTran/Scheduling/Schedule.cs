@@ -243,7 +243,7 @@ namespace IxvoTran.Scheduling
 					for (int i = 0; i < types; i++)
 					{
 						string itemClass = br.ReadString();
-						int version1 = br.ReadInt32();
+						int itemClassVersion = br.ReadInt32();
 					}
 				}
 
@@ -1005,9 +1005,9 @@ namespace IxvoTran.Scheduling
 			// 9:00-10:00 and 11:00-13:00 and a duration of 90 minutes, the result is 11:00.
 			for (int i = 0; i < spans.Ranges.Count;)
 			{
-				DateTime from2 = spans.Ranges[i];
-				if (spans.Ranges[i+1] - from2 >= duration)
-					return from2;
+				DateTime spanStart = spans.Ranges[i];
+				if (spans.Ranges[i+1] - spanStart >= duration)
+					return spanStart;
 
 				i += 2;
 			}
