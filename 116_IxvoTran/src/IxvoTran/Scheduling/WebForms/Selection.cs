@@ -265,10 +265,10 @@ namespace IxvoTran.Scheduling.WebForms
          // against 10:00–11:00 returns false.
          for (int i = 0; i < changedRanges.Ranges.Count; i += 2)
          {
-            DateTime r1 = changedRanges.Ranges[i];
-            DateTime r2 = changedRanges.Ranges[i + 1];
+            DateTime rangeStart = changedRanges.Ranges[i];
+            DateTime rangeEnd = changedRanges.Ranges[i + 1];
 
-            if (r1 < end && start < r2)
+            if (rangeStart < end && start < rangeEnd)
                return true;
          }
 
@@ -364,17 +364,17 @@ namespace IxvoTran.Scheduling.WebForms
          DateRangeSet ranges = new DateRangeSet();
          for(int i = 0; i < rgDates.Count; i += 2)
          {
-            DateTime d1 = rgDates[i];
-            DateTime d2 = rgDates[i + 1];
+            DateTime rangeStart = rgDates[i];
+            DateTime rangeEnd = rgDates[i + 1];
  
             // Starts are widened down to midnight and ends up to the next midnight unless already
             // on one. For example, 11 Jan 01:30–02:30 becomes 11 Jan 00:00–12 Jan 00:00, while an
             // end of 12 Jan 00:00 stays as it is.
-            d1 = d1.Date;
-            if (d2 != d2.Date)
-               d2 = d2.Date + TimeSpans.Day;
+            rangeStart = rangeStart.Date;
+            if (rangeEnd != rangeEnd.Date)
+               rangeEnd = rangeEnd.Date + TimeSpans.Day;
 
-            ranges.Add(d1, d2);
+            ranges.Add(rangeStart, rangeEnd);
          }
 
          // The cache is an independent read-only copy, so callers of DayRanges cannot change the
