@@ -69,8 +69,8 @@ namespace IxvoTran.Pdf.Silverlight
     public void ReadXml(System.Xml.XmlReader reader)
     {
 
-      XmlSerializer serializer1 = new XmlSerializer(typeof(string));
-      XmlSerializer serializer2 = new XmlSerializer(typeof(PdfFont));
+      XmlSerializer keySerializer = new XmlSerializer(typeof(string));
+      XmlSerializer fontSerializer = new XmlSerializer(typeof(PdfFont));
 
       // An empty root element has no end tag, so it is noted before Read and the loop and final
       // ReadEndElement are skipped.
@@ -84,11 +84,11 @@ namespace IxvoTran.Pdf.Silverlight
         reader.ReadStartElement(App.Pdf.StringPool.ReadString(3887));
 
         reader.ReadStartElement(App.Pdf.StringPool.ReadString(3896));
-        string key = serializer1.Deserialize(reader) as string;
+        string key = keySerializer.Deserialize(reader) as string;
         reader.ReadEndElement();
 
         reader.ReadStartElement(App.Pdf.StringPool.ReadString(3903));
-        PdfFont value = serializer2.Deserialize(reader) as PdfFont;
+        PdfFont value = fontSerializer.Deserialize(reader) as PdfFont;
         reader.ReadEndElement();
 
         this.Add(key, value);
@@ -103,8 +103,8 @@ namespace IxvoTran.Pdf.Silverlight
 
     public void WriteXml(System.Xml.XmlWriter writer)
     {
-      XmlSerializer serializer1 = new XmlSerializer(typeof(string));
-      XmlSerializer serializer2 = new XmlSerializer(typeof(PdfFont));
+      XmlSerializer keySerializer = new XmlSerializer(typeof(string));
+      XmlSerializer fontSerializer = new XmlSerializer(typeof(PdfFont));
 
 
       // Writes only the items; the root element is written by the caller.
@@ -113,11 +113,11 @@ namespace IxvoTran.Pdf.Silverlight
         writer.WriteStartElement(App.Pdf.StringPool.ReadString(3887));
 
         writer.WriteStartElement(App.Pdf.StringPool.ReadString(3896));
-        serializer1.Serialize(writer, key);
+        keySerializer.Serialize(writer, key);
         writer.WriteEndElement();
 
         writer.WriteStartElement(App.Pdf.StringPool.ReadString(3903));
-        serializer2.Serialize(writer, base[key]);
+        fontSerializer.Serialize(writer, base[key]);
         writer.WriteEndElement();
 
         writer.WriteEndElement();
