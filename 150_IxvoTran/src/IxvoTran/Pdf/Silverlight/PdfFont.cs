@@ -287,21 +287,21 @@ namespace IxvoTran.Pdf.Silverlight
                 // The bits follow the PDF font descriptor flags. Exactly one of 4 and 32 is always
                 // set, since a font is either symbolic or not. For example, a non-symbolic serif
                 // italic font gives 2 | 32 | 64 = 98.
-                int flag = 0;
+                int flags = 0;
                 if (this.IsFixedPitch)
-                    flag |= 1;
+                    flags |= 1;
                 if (!this.IsSansSerif)
-                    flag |= 2;
+                    flags |= 2;
                 if (this.IsSymbolic)
-                    flag |= 4;
+                    flags |= 4;
                 else
-                    flag |= 32;
+                    flags |= 32;
                 if (this.IsScript)
-                    flag |= 8;
+                    flags |= 8;
                 if (this.Italic)
-                    flag |= 64;
+                    flags |= 64;
 
-                return flag;
+                return flags;
             }
         }
 
