@@ -1027,7 +1027,7 @@ namespace IxvoTran.Scheduling
 					return days;
 				}
 
-				int num = 1;
+				int matchingDay = 1;
 				// occ is zero-based (First = 0), so delta counts down the matching days still to
 				// pass. For example, Second makes delta 2, and the loop stops on the second
 				// matching day.
@@ -1042,10 +1042,10 @@ namespace IxvoTran.Scheduling
 					if (delta == 0)
 						break;
 
-					num++;
+					matchingDay++;
 					day = (DayOfWeek)((((int)day + 1) % (int)7));
 				}
-				return num;
+				return matchingDay;
 			}
 			else if (dayType == DayOfWeekType.Weekend)
 			{
@@ -1062,7 +1062,7 @@ namespace IxvoTran.Scheduling
 					return days;
 				}
 
-				int num = 1;
+				int matchingDay = 1;
 				int delta = 1 + (int)occ;
 				DateTime start = c.ToDateTime(year, month, 1, 0, 0, 0, 0);
 				DayOfWeek day = start.DayOfWeek;
@@ -1074,10 +1074,10 @@ namespace IxvoTran.Scheduling
 					if (delta == 0)
 						break;
 
-					num++;
+					matchingDay++;
 					day = (DayOfWeek)((((int)day + 1) % (int)7));
 				}
-				return num;
+				return matchingDay;
 			}
 			else // custom day of week type
 			{
@@ -1099,7 +1099,7 @@ namespace IxvoTran.Scheduling
 					return days;
 				}
 
-				int num = 1;
+				int matchingDay = 1;
 				int delta = 1 + (int)occ;
 				DateTime start = c.ToDateTime(year, month, 1, 0, 0, 0, 0);
 				DayOfWeek day = start.DayOfWeek;
@@ -1111,10 +1111,10 @@ namespace IxvoTran.Scheduling
 					if (delta == 0)
 						break;
 
-					num++;
+					matchingDay++;
 					day = (DayOfWeek)((((int)day + 1) % (int)7));
 				}
-				return num;
+				return matchingDay;
 			}
 		}
 
@@ -1417,22 +1417,22 @@ namespace IxvoTran.Scheduling
 						case DailyRecurrence.ByDayInterval:
 							break;
 						case DailyRecurrence.EveryWorkday:
-							DayOfWeek d1 = newDate.DayOfWeek;
-							if (d1 == DayOfWeek.Saturday || d1 == DayOfWeek.Sunday)
+							DayOfWeek workdayDayOfWeek = newDate.DayOfWeek;
+							if (workdayDayOfWeek == DayOfWeek.Saturday || workdayDayOfWeek == DayOfWeek.Sunday)
 							{
 								// Moves a weekend day forward to Monday. Saturday (6) gives (6 +
 								// 1) % 7 = 0, so delta = 2. Sunday (0) gives 1, so delta = 1.
-								int delta = (2 - ((int)d1 + 1) % 7);
+								int delta = (2 - ((int)workdayDayOfWeek + 1) % 7);
 								newDate = c.AddDays(newDate, delta);
 							}
 							break;
 						case DailyRecurrence.EveryWeekend:
-							DayOfWeek d2 = newDate.DayOfWeek;
-							if (d2 != DayOfWeek.Saturday && d2 != DayOfWeek.Sunday)
+							DayOfWeek weekendDayOfWeek = newDate.DayOfWeek;
+							if (weekendDayOfWeek != DayOfWeek.Saturday && weekendDayOfWeek != DayOfWeek.Sunday)
 							{
 								// Moves a weekday forward to Saturday. Monday (1) gives 7 - 1 - 1
 								// = 5 and Friday (5) gives 1.
-								int delta = ((7 - (int)d2) - 1);
+								int delta = ((7 - (int)weekendDayOfWeek) - 1);
 								newDate = c.AddDays(newDate, delta);
 							}
 							break;
@@ -1503,8 +1503,8 @@ namespace IxvoTran.Scheduling
 								// year later.
 								if (c.GetDayOfMonth(newDate) > dayToUse)
 								{
-									int num = daysInMonth - c.GetDayOfMonth(newDate) + 1;
-									newDate = c.AddDays(newDate, num);
+									int daysToNextMonth = daysInMonth - c.GetDayOfMonth(newDate) + 1;
+									newDate = c.AddDays(newDate, daysToNextMonth);
 								}
 								else
 								{
@@ -1551,11 +1551,11 @@ namespace IxvoTran.Scheduling
 								int numUpTo = c.GetDaysInMonth(c.GetYear(newDate), c.GetMonth(newDate));
 								newDate = c.AddDays(newDate, numUpTo - c.GetDayOfMonth(newDate) + 1);
 							}
-							int num1 = GetMonthlyByDayTypeValue(newDate, occurrence, dayType, c);
-							// The date sits on the 1st of the target month here, so adding num1 -
-							// 1 days reaches day num1.
-							if (num1 > 1)
-								newDate = c.AddDays(newDate, num1 - 1);
+							int matchingDay = GetMonthlyByDayTypeValue(newDate, occurrence, dayType, c);
+							// The date sits on the 1st of the target month here, so adding matchingDay -
+							// 1 days reaches day matchingDay.
+							if (matchingDay > 1)
+								newDate = c.AddDays(newDate, matchingDay - 1);
 							break;
 					}
 					break;
@@ -1706,12 +1706,12 @@ namespace IxvoTran.Scheduling
 				end = endDate;
 
 			// go on with regular approach to generate items
-			int num = 0;
+			int occurrenceIndex = 0;
 			Item item = null;
-			DateTime date = OffsetStartDate(startDate, c, out num);
+			DateTime date = OffsetStartDate(startDate, c, out occurrenceIndex);
 			while (date <= end)
 			{
-				if (recurrenceEnd == RecurrenceEnd.NumOccurrences && num >= numOccurrences)
+				if (recurrenceEnd == RecurrenceEnd.NumOccurrences && occurrenceIndex >= numOccurrences)
 					break;
 
 				Item newItem = CreateOccurrence(master, c, ref date);
@@ -1720,20 +1720,20 @@ namespace IxvoTran.Scheduling
 
 				// Only the occurrence whose running number equals index is built. A failed
 				// validation ends the search, and null is returned.
-				if (newItem != null && date >= terminal && num == index)
+				if (newItem != null && date >= terminal && occurrenceIndex == index)
 				{
 					newItem.SetMasterWeak(master);
-					if (!IsOccurrenceValid(newItem, num))
+					if (!IsOccurrenceValid(newItem, occurrenceIndex))
 						break;
 
-					newItem.SetOccurrence(this, num);
+					newItem.SetOccurrence(this, occurrenceIndex);
 					item = newItem;
 					break;
 				}
 				// The running number advances only on real matches, so indices stay in step with
 				// those used in GenerateItems and in the exceptions dictionary.
 				if (newItem != null)
-					num++;
+					occurrenceIndex++;
 
 				switch (pattern)
 				{
@@ -1751,7 +1751,7 @@ namespace IxvoTran.Scheduling
 						break;
 					case RecurrencePattern.Weekly:
 						int multiplier = weeks;
-						if (num == 0)
+						if (occurrenceIndex == 0)
 							multiplier = 1;
 						if (date.DayOfWeek == DayOfWeek.Saturday)
 							date = c.AddDays(date, 7 * (multiplier - 1) + 1);
@@ -2118,14 +2118,14 @@ namespace IxvoTran.Scheduling
             if (recurrenceEnd == RecurrenceEnd.EndDate && this.endDate < end)
                 end = this.endDate;
 
-            int num = 0;
-            // Jumps close to the range start, so that num already holds the index of the first
+            int occurrenceIndex = 0;
+            // Jumps close to the range start, so that occurrenceIndex already holds the index of the first
             // occurrence generated.
-            DateTime date = OffsetStartDate(terminal, c, out num);
+            DateTime date = OffsetStartDate(terminal, c, out occurrenceIndex);
             while (date <= end)
             {
                 // check for excess of occurrences
-                if (recurrenceEnd == RecurrenceEnd.NumOccurrences && num >= numOccurrences)
+                if (recurrenceEnd == RecurrenceEnd.NumOccurrences && occurrenceIndex >= numOccurrences)
                     break;
 
                 // check for date
@@ -2138,14 +2138,14 @@ namespace IxvoTran.Scheduling
                 if (item != null && date >= terminal)
                 {
                     item.SetMasterWeak(master);
-                    if (IsOccurrenceValid(item, num))
+                    if (IsOccurrenceValid(item, occurrenceIndex))
                     {
-                        item.SetOccurrence(this, num);
+                        item.SetOccurrence(this, occurrenceIndex);
                         items.Add(item);
                     }
                 }
                 if (item != null)
-                    num++;
+                    occurrenceIndex++;
 
                 // advance depending on the pattern
                 switch (pattern)
@@ -2164,7 +2164,7 @@ namespace IxvoTran.Scheduling
                         break;
                     case RecurrencePattern.Weekly:
                         int multiplier = weeks;
-                        if (num == 0)
+                        if (occurrenceIndex == 0)
                             multiplier = 1;
                         if (date.DayOfWeek == DayOfWeek.Saturday)
                             date = c.AddDays(date, 7 * (multiplier - 1) + 1);
@@ -2207,10 +2207,10 @@ namespace IxvoTran.Scheduling
             // the same slot.
             while (position < items.Count)
             {
-                num = items[position].OccurrenceIndex;
-                if (exceptions.ContainsKey(num))
+                occurrenceIndex = items[position].OccurrenceIndex;
+                if (exceptions.ContainsKey(occurrenceIndex))
                 {
-                    RecurrenceException exp = exceptions[num];
+                    RecurrenceException exp = exceptions[occurrenceIndex];
                     // Records each exception already matched, so the loop below does not add it a
                     // second time.
                     excluded.Add(exp, exp);
