@@ -27,31 +27,31 @@ sealed partial class BlackTheme : Theme
 		// The two Color.Empty end colours are placeholders. The three-stop InterpolationColors
 		// blend set below replaces them, so the gradient runs white, then MediumOrchid, then
 		// Violet.
-		LinearGradientBrush brush1 = new LinearGradientBrush(Color.Empty, Color.Empty);
+		LinearGradientBrush groupHeaderBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
 		// An angle of 90 runs the gradient vertically, from the top edge to the bottom edge of the
 		// header.
-		brush1.Angle = 90;
-		brush1.InterpolationColors = new Drawing2D.ColorBlend(3);
+		groupHeaderBrush.Angle = 90;
+		groupHeaderBrush.InterpolationColors = new Drawing2D.ColorBlend(3);
 		// The ColorBlend is sized for 3 entries, and Positions and Colors must each hold exactly
 		// that many. In GDI+ the positions must start at 0 and end at 1. Here the middle colour
 		// sits at 0.5, halfway across the fill.
-		brush1.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
-		brush1.InterpolationColors.Colors = new Color[3] {Color.White, Color.MediumOrchid, Color.Violet};
-		LinearGradientBrush brush2 = new LinearGradientBrush(Color.Empty, Color.Empty);
-		// An angle of 0 runs this gradient horizontally, unlike brush1.
-		brush2.Angle = 0;
-		brush2.InterpolationColors = new Drawing2D.ColorBlend(3);
-		brush2.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
+		groupHeaderBrush.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
+		groupHeaderBrush.InterpolationColors.Colors = new Color[3] {Color.White, Color.MediumOrchid, Color.Violet};
+		LinearGradientBrush cellHeaderBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+		// An angle of 0 runs this gradient horizontally, unlike groupHeaderBrush.
+		cellHeaderBrush.Angle = 0;
+		cellHeaderBrush.InterpolationColors = new Drawing2D.ColorBlend(3);
+		cellHeaderBrush.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
 		// The transparent ends let the fill underneath show at both edges, so only the centre of
 		// the header carries a violet band.
-		brush2.InterpolationColors.Colors = new Color[3] {Color.Transparent, Color.Violet, Color.Transparent};
-		// These colours and stops are the same as brush1, but the angle is 0 instead of 90. This
+		cellHeaderBrush.InterpolationColors.Colors = new Color[3] {Color.Transparent, Color.Violet, Color.Transparent};
+		// These colours and stops are the same as groupHeaderBrush, but the angle is 0 instead of 90. This
 		// brush is horizontal while the group header brush is vertical.
-		LinearGradientBrush brush3 = new LinearGradientBrush(Color.Empty, Color.Empty);
-		brush3.Angle = 0;
-		brush3.InterpolationColors = new Drawing2D.ColorBlend(3);
-		brush3.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
-		brush3.InterpolationColors.Colors = new Color[3] {Color.White, Color.MediumOrchid, Color.Violet};
+		LinearGradientBrush headerBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+		headerBrush.Angle = 0;
+		headerBrush.InterpolationColors = new Drawing2D.ColorBlend(3);
+		headerBrush.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
+		headerBrush.InterpolationColors.Colors = new Color[3] {Color.White, Color.MediumOrchid, Color.Violet};
 		// The settings object must be created before any nested setting is assigned, because every
 		// following line writes through instance2.listViewConfig.
 		instance2.listViewConfig = new ListViewSettings(null);
@@ -112,7 +112,7 @@ sealed partial class BlackTheme : Theme
 		// The header brush is cloned rather than shared, so each style owns its own brush. A later
 		// change to one style's gradient then cannot show up in another style that was built from
 		// the same source brush.
-		instance2.listViewConfig.CellSettings.Style.HeaderBrush = ((GraphicObject)brush2).Clone() as global::IxvoTran.Drawing.Brush;
+		instance2.listViewConfig.CellSettings.Style.HeaderBrush = ((GraphicObject)cellHeaderBrush).Clone() as global::IxvoTran.Drawing.Brush;
 		instance2.listViewConfig.CellSettings.Style.Image = null;
 		// The image index and the null Image are set together. Both keep this style from drawing a
 		// picture.
@@ -175,7 +175,7 @@ sealed partial class BlackTheme : Theme
 		instance2.listViewConfig.GroupHeaderStyle.HeaderBorderRightColor = Color.MediumOrchid;
 		instance2.listViewConfig.GroupHeaderStyle.HeaderBorderRightWidth = 1;
 		instance2.listViewConfig.GroupHeaderStyle.HeaderTextAlignment = TextAlignment.MiddleCenter;
-		instance2.listViewConfig.GroupHeaderStyle.HeaderBrush = ((GraphicObject)brush1).Clone() as global::IxvoTran.Drawing.Brush;
+		instance2.listViewConfig.GroupHeaderStyle.HeaderBrush = ((GraphicObject)groupHeaderBrush).Clone() as global::IxvoTran.Drawing.Brush;
 		instance2.listViewConfig.GroupHeaderStyle.Image = null;
 		instance2.listViewConfig.GroupHeaderStyle.ImageIndex = -2;
 		instance2.listViewConfig.GroupHeaderStyle.ImageAlignment = ImageAlignment.Center;
@@ -248,7 +248,7 @@ sealed partial class BlackTheme : Theme
 		instance2.listViewConfig.Style.HeaderBorderRightColor = Color.MediumOrchid;
 		instance2.listViewConfig.Style.HeaderBorderRightWidth = 1;
 		instance2.listViewConfig.Style.HeaderTextAlignment = TextAlignment.MiddleCenter;
-		instance2.listViewConfig.Style.HeaderBrush = ((GraphicObject)brush3).Clone() as global::IxvoTran.Drawing.Brush;
+		instance2.listViewConfig.Style.HeaderBrush = ((GraphicObject)headerBrush).Clone() as global::IxvoTran.Drawing.Brush;
 		instance2.listViewConfig.Style.Image = null;
 		instance2.listViewConfig.Style.ImageIndex = -2;
 		instance2.listViewConfig.Style.ImageAlignment = ImageAlignment.Center;
@@ -271,18 +271,18 @@ sealed partial class BlackTheme : Theme
     static void BuildWeekRangeSettings2()
 	{
 		#region Settings code
-		LinearGradientBrush brush1 = new LinearGradientBrush(Color.Empty, Color.Empty);
-		brush1.Angle = 90;
-		brush1.InterpolationColors = new Drawing2D.ColorBlend(3);
-		brush1.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
-		brush1.InterpolationColors.Colors = new Color[3] {Color.White, Color.MediumOrchid, Color.Violet};
-		LinearGradientBrush brush2 = new LinearGradientBrush(Color.Empty, Color.Empty);
-		// Unlike the list view's brush2, this transparent-violet-transparent band runs vertically,
+		LinearGradientBrush headerBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+		headerBrush.Angle = 90;
+		headerBrush.InterpolationColors = new Drawing2D.ColorBlend(3);
+		headerBrush.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
+		headerBrush.InterpolationColors.Colors = new Color[3] {Color.White, Color.MediumOrchid, Color.Violet};
+		LinearGradientBrush dayHeaderBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+		// Unlike the list view's cellHeaderBrush, this transparent-violet-transparent band runs vertically,
 		// at angle 90, across the day headers.
-		brush2.Angle = 90;
-		brush2.InterpolationColors = new Drawing2D.ColorBlend(3);
-		brush2.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
-		brush2.InterpolationColors.Colors = new Color[3] {Color.Transparent, Color.Violet, Color.Transparent};
+		dayHeaderBrush.Angle = 90;
+		dayHeaderBrush.InterpolationColors = new Drawing2D.ColorBlend(3);
+		dayHeaderBrush.InterpolationColors.Positions = new float[3] {0, 0.5f, 1};
+		dayHeaderBrush.InterpolationColors.Colors = new Color[3] {Color.Transparent, Color.Violet, Color.Transparent};
 		// The settings object is created first because every following line writes into
 		// instance2.weekRangeConfig and its nested DaySettings and Style.
 		instance2.weekRangeConfig = new WeekRangeSettings(null);
@@ -341,7 +341,7 @@ sealed partial class BlackTheme : Theme
 		instance2.weekRangeConfig.DaySettings.Style.HeaderTextAlignment = TextAlignment.TopRight;
 		// The header brush is cloned for the same reason as in the list view: the day style must
 		// not share a brush instance with any other style.
-		instance2.weekRangeConfig.DaySettings.Style.HeaderBrush = ((GraphicObject)brush2).Clone() as global::IxvoTran.Drawing.Brush;
+		instance2.weekRangeConfig.DaySettings.Style.HeaderBrush = ((GraphicObject)dayHeaderBrush).Clone() as global::IxvoTran.Drawing.Brush;
 		instance2.weekRangeConfig.DaySettings.Style.Image = null;
 		instance2.weekRangeConfig.DaySettings.Style.ImageIndex = -2;
 		instance2.weekRangeConfig.DaySettings.Style.ImageAlignment = ImageAlignment.Center;
@@ -409,7 +409,7 @@ sealed partial class BlackTheme : Theme
 		instance2.weekRangeConfig.Style.HeaderBorderRightColor = Color.MediumOrchid;
 		instance2.weekRangeConfig.Style.HeaderBorderRightWidth = 1;
 		instance2.weekRangeConfig.Style.HeaderTextAlignment = TextAlignment.MiddleCenter;
-		instance2.weekRangeConfig.Style.HeaderBrush = ((GraphicObject)brush1).Clone() as global::IxvoTran.Drawing.Brush;
+		instance2.weekRangeConfig.Style.HeaderBrush = ((GraphicObject)headerBrush).Clone() as global::IxvoTran.Drawing.Brush;
 		instance2.weekRangeConfig.Style.Image = null;
 		instance2.weekRangeConfig.Style.ImageIndex = -2;
 		instance2.weekRangeConfig.Style.ImageAlignment = ImageAlignment.Center;
