@@ -20,28 +20,28 @@ internal sealed partial class BlackTheme : Theme
 
 		// Both gradient brushes start with Color.Empty end colors. The visible colors come
 		// entirely from the three-stop InterpolationColors blend set below.
-		LinearGradientBrush brush0 =
+		LinearGradientBrush headerBrush =
 			new LinearGradientBrush(Color.Empty, Color.Empty);
 		// An angle of 90 runs the blend vertically: white at 0, MediumOrchid at the midpoint 0.5,
 		// Violet at 1. This brush is used only for the main Style header.
-		brush0.Angle = 90;
+		headerBrush.Angle = 90;
 		// ColorBlend(3) sizes the blend for exactly three stops. The Positions and Colors arrays
 		// assigned next must both keep three entries, with positions rising from 0 to 1.
-		brush0.InterpolationColors = new ColorBlend(3);
-		brush0.InterpolationColors.Positions = new float[]
+		headerBrush.InterpolationColors = new ColorBlend(3);
+		headerBrush.InterpolationColors.Positions = new float[]
 			{ 0, 0.5f, 1 };
-		brush0.InterpolationColors.Colors = new Color[]
+		headerBrush.InterpolationColors.Colors = new Color[]
 			{ Color.White, Color.MediumOrchid, Color.Violet };
 
-		LinearGradientBrush brush1 =
+		LinearGradientBrush timelineHeaderBrush =
 			new LinearGradientBrush(Color.Empty, Color.Empty);
 		// An angle of 0 runs the same white, MediumOrchid and Violet blend horizontally. This
 		// brush is used for the timeline header.
-		brush1.Angle = 0;
-		brush1.InterpolationColors = new ColorBlend(3);
-		brush1.InterpolationColors.Positions = new float[]
+		timelineHeaderBrush.Angle = 0;
+		timelineHeaderBrush.InterpolationColors = new ColorBlend(3);
+		timelineHeaderBrush.InterpolationColors.Positions = new float[]
 			{ 0, 0.5f, 1 };
-		brush1.InterpolationColors.Colors = new Color[]
+		timelineHeaderBrush.InterpolationColors.Colors = new Color[]
 			{ Color.White, Color.MediumOrchid, Color.Violet };
 
 		instance2.timetableSettings = new TimetableSettings(null);
@@ -220,10 +220,10 @@ internal sealed partial class BlackTheme : Theme
 		instance2.timetableSettings.Style.HeaderBorderRightWidth = 1;
 		instance2.timetableSettings.Style.HeaderTextAlignment =
 			TextAlignment.MiddleCenter;
-		// The header brush is a clone of brush0, not brush0 itself. The style then holds its own
+		// The header brush is a clone of headerBrush, not headerBrush itself. The style then holds its own
 		// brush object, and changing one gradient later does not alter the other.
 		instance2.timetableSettings.Style.HeaderBrush =
-			((GraphicObject)brush0).Clone() as IxvoTran.Drawing.Brush;
+			((GraphicObject)headerBrush).Clone() as IxvoTran.Drawing.Brush;
 		instance2.timetableSettings.Style.Image = null;
 		instance2.timetableSettings.Style.ImageIndex = -2;
 		instance2.timetableSettings.Style.ImageAlignment =
@@ -281,10 +281,10 @@ internal sealed partial class BlackTheme : Theme
 		instance2.timetableSettings.TimelineStyle.HeaderBorderRightWidth = 1;
 		instance2.timetableSettings.TimelineStyle.HeaderTextAlignment =
 			TextAlignment.MiddleCenter;
-		// The timeline header also gets its own clone, this time of the horizontal brush1. The
+		// The timeline header also gets its own clone, this time of the horizontal timelineHeaderBrush. The
 		// timeline header and the cell-area header differ only in gradient direction.
 		instance2.timetableSettings.TimelineStyle.HeaderBrush =
-			((GraphicObject)brush1).Clone() as IxvoTran.Drawing.Brush;
+			((GraphicObject)timelineHeaderBrush).Clone() as IxvoTran.Drawing.Brush;
 		instance2.timetableSettings.TimelineStyle.Image = null;
 		instance2.timetableSettings.TimelineStyle.ImageIndex = -2;
 		instance2.timetableSettings.TimelineStyle.ImageAlignment =
