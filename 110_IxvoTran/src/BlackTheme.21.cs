@@ -18,37 +18,37 @@ sealed partial class BlackTheme : Theme
     /// </summary>
     private static void ApplyItemSettings()
     {
-        // Every brush in this method is a template: no style receives brush1..brush4 itself, only
+        // Every brush in this method is a template: no style receives one of the four brushes itself, only
         // a Clone(), so each style owns a separate brush and changing one later does not alter the
         // others.
-        LinearGradientBrush brush1 = new LinearGradientBrush(Color.Empty, Color.Empty);
+        LinearGradientBrush normalBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
         // An angle of 90 makes the blend run vertically across the item, from White at the start
         // through CornflowerBlue at the midpoint to LightSteelBlue at the end.
-        brush1.Angle = 90;
+        normalBrush.Angle = 90;
         // The blend holds three stops, and the Positions and Colors arrays below must keep exactly
         // three entries each, matching one colour to each position. Positions run from 0 at the
         // start of the gradient, through 0.5 in the middle, to 1 at the end.
-        brush1.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush1.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush1.InterpolationColors.Colors = new Color[] { Color.White, Color.CornflowerBlue, Color.LightSteelBlue };
-        // brush2 feeds the pointed style, brush3 the selected style and brush4 the
+        normalBrush.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        normalBrush.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        normalBrush.InterpolationColors.Colors = new Color[] { Color.White, Color.CornflowerBlue, Color.LightSteelBlue };
+        // pointedBrush feeds the pointed style, selectedBrush the selected style and pointedSelectedBrush the
         // pointed-and-selected style, so the three interaction states stay visually distinct from
-        // the normal style's brush1.
-        LinearGradientBrush brush2 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush2.Angle = 90;
-        brush2.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush2.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush2.InterpolationColors.Colors = new Color[] { Color.White, Color.FromArgb(0x6e, 0xa3, 0xff), Color.FromArgb(0xc1, 0xd7, 0xf4) };
-        LinearGradientBrush brush3 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush3.Angle = 90;
-        brush3.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush3.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush3.InterpolationColors.Colors = new Color[] { Color.White, Color.LightSteelBlue, Color.PaleTurquoise };
-        LinearGradientBrush brush4 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush4.Angle = 90;
-        brush4.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush4.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush4.InterpolationColors.Colors = new Color[] { Color.White, Color.FromArgb(0xc1, 0xd7, 0xf4), Color.FromArgb(0xc0, 0xff, 0xff) };
+        // the normal style's normalBrush.
+        LinearGradientBrush pointedBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+        pointedBrush.Angle = 90;
+        pointedBrush.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        pointedBrush.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        pointedBrush.InterpolationColors.Colors = new Color[] { Color.White, Color.FromArgb(0x6e, 0xa3, 0xff), Color.FromArgb(0xc1, 0xd7, 0xf4) };
+        LinearGradientBrush selectedBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+        selectedBrush.Angle = 90;
+        selectedBrush.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        selectedBrush.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        selectedBrush.InterpolationColors.Colors = new Color[] { Color.White, Color.LightSteelBlue, Color.PaleTurquoise };
+        LinearGradientBrush pointedSelectedBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+        pointedSelectedBrush.Angle = 90;
+        pointedSelectedBrush.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        pointedSelectedBrush.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        pointedSelectedBrush.InterpolationColors.Colors = new Color[] { Color.White, Color.FromArgb(0xc1, 0xd7, 0xf4), Color.FromArgb(0xc0, 0xff, 0xff) };
 
         // The settings object is rebuilt from scratch, so any item settings produced by the
         // earlier steps in CreateBlackTheme are replaced by the values set here.
@@ -90,7 +90,7 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.PointedItemStyle.FillColor = Color.FromArgb(0xc1, 0xd7, 0xf4);
         // The fill and the header share one gradient, but each receives its own clone, so they are
         // separate brush objects.
-        instance2.itemSettings.PointedItemStyle.Brush = brush2.Clone() as Brush;
+        instance2.itemSettings.PointedItemStyle.Brush = pointedBrush.Clone() as Brush;
         instance2.itemSettings.PointedItemStyle.HeaderFont = new System.Drawing.Font(StringResources.GetString(46094), 8f, FontStyle.Bold);
         instance2.itemSettings.PointedItemStyle.HeaderTextColor = Color.Black;
         instance2.itemSettings.PointedItemStyle.HeaderTextShadowStyle = ShadowStyle.None;
@@ -111,7 +111,7 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.PointedItemStyle.HeaderBorderRightColor = Color.SteelBlue;
         instance2.itemSettings.PointedItemStyle.HeaderBorderRightWidth = 0;
         instance2.itemSettings.PointedItemStyle.HeaderTextAlignment = TextAlignment.MiddleCenter;
-        instance2.itemSettings.PointedItemStyle.HeaderBrush = brush2.Clone() as Brush;
+        instance2.itemSettings.PointedItemStyle.HeaderBrush = pointedBrush.Clone() as Brush;
         instance2.itemSettings.PointedItemStyle.Image = null;
         // The image index is -2 and Image is null in every item state; keep both values matching
         // across the four styles.
@@ -140,9 +140,9 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.PointedSelectedItemStyle.BorderRightWidth = 1;
         instance2.itemSettings.PointedSelectedItemStyle.LineColor = Color.FromArgb(0x6e, 0x9c, 0xff);
         instance2.itemSettings.PointedSelectedItemStyle.FillColor = Color.FromArgb(0xc1, 0xd7, 0xf4);
-        // The pointed-and-selected state uses brush4, whose colours differ from both the
-        // pointed-only (brush2) and selected-only (brush3) fills.
-        instance2.itemSettings.PointedSelectedItemStyle.Brush = brush4.Clone() as Brush;
+        // The pointed-and-selected state uses pointedSelectedBrush, whose colours differ from both the
+        // pointed-only (pointedBrush) and selected-only (selectedBrush) fills.
+        instance2.itemSettings.PointedSelectedItemStyle.Brush = pointedSelectedBrush.Clone() as Brush;
         instance2.itemSettings.PointedSelectedItemStyle.HeaderFont = new System.Drawing.Font(StringResources.GetString(46094), 8f, FontStyle.Bold);
         instance2.itemSettings.PointedSelectedItemStyle.HeaderTextColor = Color.Black;
         instance2.itemSettings.PointedSelectedItemStyle.HeaderTextShadowStyle = ShadowStyle.None;
@@ -161,7 +161,7 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.PointedSelectedItemStyle.HeaderBorderRightColor = Color.CornflowerBlue;
         instance2.itemSettings.PointedSelectedItemStyle.HeaderBorderRightWidth = 0;
         instance2.itemSettings.PointedSelectedItemStyle.HeaderTextAlignment = TextAlignment.MiddleCenter;
-        instance2.itemSettings.PointedSelectedItemStyle.HeaderBrush = brush4.Clone() as Brush;
+        instance2.itemSettings.PointedSelectedItemStyle.HeaderBrush = pointedSelectedBrush.Clone() as Brush;
         instance2.itemSettings.PointedSelectedItemStyle.Image = null;
         instance2.itemSettings.PointedSelectedItemStyle.ImageIndex = -2;
         instance2.itemSettings.PointedSelectedItemStyle.ImageAlignment = ImageAlignment.Center;
@@ -188,7 +188,7 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.SelectedItemStyle.BorderRightWidth = 1;
         instance2.itemSettings.SelectedItemStyle.LineColor = Color.CornflowerBlue;
         instance2.itemSettings.SelectedItemStyle.FillColor = Color.LightSteelBlue;
-        instance2.itemSettings.SelectedItemStyle.Brush = brush3.Clone() as Brush;
+        instance2.itemSettings.SelectedItemStyle.Brush = selectedBrush.Clone() as Brush;
         instance2.itemSettings.SelectedItemStyle.HeaderFont = new System.Drawing.Font(StringResources.GetString(46094), 8f, FontStyle.Bold);
         instance2.itemSettings.SelectedItemStyle.HeaderTextColor = Color.Black;
         instance2.itemSettings.SelectedItemStyle.HeaderTextShadowStyle = ShadowStyle.None;
@@ -207,7 +207,7 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.SelectedItemStyle.HeaderBorderRightColor = Color.CornflowerBlue;
         instance2.itemSettings.SelectedItemStyle.HeaderBorderRightWidth = 0;
         instance2.itemSettings.SelectedItemStyle.HeaderTextAlignment = TextAlignment.MiddleCenter;
-        instance2.itemSettings.SelectedItemStyle.HeaderBrush = brush3.Clone() as Brush;
+        instance2.itemSettings.SelectedItemStyle.HeaderBrush = selectedBrush.Clone() as Brush;
         instance2.itemSettings.SelectedItemStyle.Image = null;
         instance2.itemSettings.SelectedItemStyle.ImageIndex = -2;
         instance2.itemSettings.SelectedItemStyle.ImageAlignment = ImageAlignment.Center;
@@ -222,7 +222,7 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.Size = 16;
         instance2.itemSettings.Spacing = 2;
         // This is the normal, unselected and unpointed item look, and it is the only item state
-        // filled with brush1.
+        // filled with normalBrush.
         instance2.itemSettings.Style.Font = new System.Drawing.Font(StringResources.GetString(46094), 8f);
         instance2.itemSettings.Style.TextColor = Color.Black;
         instance2.itemSettings.Style.TextShadowStyle = ShadowStyle.None;
@@ -243,7 +243,7 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.Style.BorderRightWidth = 1;
         instance2.itemSettings.Style.LineColor = Color.SteelBlue;
         instance2.itemSettings.Style.FillColor = Color.LightSteelBlue;
-        instance2.itemSettings.Style.Brush = brush1.Clone() as Brush;
+        instance2.itemSettings.Style.Brush = normalBrush.Clone() as Brush;
         instance2.itemSettings.Style.HeaderFont = new System.Drawing.Font(StringResources.GetString(46094), 8f, FontStyle.Bold);
         instance2.itemSettings.Style.HeaderTextColor = Color.Black;
         instance2.itemSettings.Style.HeaderTextShadowStyle = ShadowStyle.None;
@@ -262,7 +262,7 @@ sealed partial class BlackTheme : Theme
         instance2.itemSettings.Style.HeaderBorderRightColor = Color.SteelBlue;
         instance2.itemSettings.Style.HeaderBorderRightWidth = 0;
         instance2.itemSettings.Style.HeaderTextAlignment = TextAlignment.MiddleCenter;
-        instance2.itemSettings.Style.HeaderBrush = brush1.Clone() as Brush;
+        instance2.itemSettings.Style.HeaderBrush = normalBrush.Clone() as Brush;
         instance2.itemSettings.Style.Image = null;
         instance2.itemSettings.Style.ImageIndex = -2;
         instance2.itemSettings.Style.ImageAlignment = ImageAlignment.Center;
@@ -327,60 +327,60 @@ sealed partial class BlackTheme : Theme
     {
         // Brushes 1 to 3 use an angle of 90 and serve the buttons and the horizontal scroll bar.
         // Brushes 4 to 6 hold the same colours at an angle of 0, for the vertical scroll bar.
-        LinearGradientBrush brush1 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush1.Angle = 90;
-        brush1.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush1.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush1.InterpolationColors.Colors = new Color[] { Color.White, Color.MediumOrchid, Color.Violet };
-        LinearGradientBrush brush2 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush2.Angle = 90;
-        brush2.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush2.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush2.InterpolationColors.Colors = new Color[] { Color.White, Color.Violet, Color.LightPink };
-        LinearGradientBrush brush3 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush3.Angle = 90;
-        brush3.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush3.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        LinearGradientBrush buttonFillBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+        buttonFillBrush.Angle = 90;
+        buttonFillBrush.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        buttonFillBrush.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        buttonFillBrush.InterpolationColors.Colors = new Color[] { Color.White, Color.MediumOrchid, Color.Violet };
+        LinearGradientBrush buttonFillBrushOver = new LinearGradientBrush(Color.Empty, Color.Empty);
+        buttonFillBrushOver.Angle = 90;
+        buttonFillBrushOver.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        buttonFillBrushOver.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        buttonFillBrushOver.InterpolationColors.Colors = new Color[] { Color.White, Color.Violet, Color.LightPink };
+        LinearGradientBrush buttonFillBrushDown = new LinearGradientBrush(Color.Empty, Color.Empty);
+        buttonFillBrushDown.Angle = 90;
+        buttonFillBrushDown.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        buttonFillBrushDown.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
         // The first two stops are both MediumOrchid, so the pressed fill stays flat through its
         // first half and only then shades toward Violet.
-        brush3.InterpolationColors.Colors = new Color[] { Color.MediumOrchid, Color.MediumOrchid, Color.Violet };
-        LinearGradientBrush brush4 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush4.Angle = 0;
-        brush4.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush4.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush4.InterpolationColors.Colors = new Color[] { Color.White, Color.MediumOrchid, Color.Violet };
-        LinearGradientBrush brush5 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush5.Angle = 0;
-        brush5.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush5.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush5.InterpolationColors.Colors = new Color[] { Color.White, Color.Violet, Color.LightPink };
-        LinearGradientBrush brush6 = new LinearGradientBrush(Color.Empty, Color.Empty);
-        brush6.Angle = 0;
-        brush6.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
-        brush6.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
-        brush6.InterpolationColors.Colors = new Color[] { Color.MediumOrchid, Color.MediumOrchid, Color.Violet };
+        buttonFillBrushDown.InterpolationColors.Colors = new Color[] { Color.MediumOrchid, Color.MediumOrchid, Color.Violet };
+        LinearGradientBrush vScrollBarFillBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
+        vScrollBarFillBrush.Angle = 0;
+        vScrollBarFillBrush.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        vScrollBarFillBrush.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        vScrollBarFillBrush.InterpolationColors.Colors = new Color[] { Color.White, Color.MediumOrchid, Color.Violet };
+        LinearGradientBrush vScrollBarFillBrushOver = new LinearGradientBrush(Color.Empty, Color.Empty);
+        vScrollBarFillBrushOver.Angle = 0;
+        vScrollBarFillBrushOver.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        vScrollBarFillBrushOver.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        vScrollBarFillBrushOver.InterpolationColors.Colors = new Color[] { Color.White, Color.Violet, Color.LightPink };
+        LinearGradientBrush vScrollBarFillBrushDown = new LinearGradientBrush(Color.Empty, Color.Empty);
+        vScrollBarFillBrushDown.Angle = 0;
+        vScrollBarFillBrushDown.InterpolationColors = new System.Drawing.Drawing2D.ColorBlend(3);
+        vScrollBarFillBrushDown.InterpolationColors.Positions = new float[] { 0f, 0.5f, 1f };
+        vScrollBarFillBrushDown.InterpolationColors.Colors = new Color[] { Color.MediumOrchid, Color.MediumOrchid, Color.Violet };
 
         // The appearance is set to Custom alongside a new ControlStyle, so the brushes assigned
         // below are the ones in effect for this theme.
         instance2.controlAppearance = ControlAppearance.Custom;
         instance2.controlStyle = new ControlStyle(null);
-        instance2.controlStyle.ButtonFillBrush = brush1.Clone() as Brush;
-        instance2.controlStyle.ButtonFillBrushOver = brush2.Clone() as Brush;
-        instance2.controlStyle.ButtonFillBrushDown = brush3.Clone() as Brush;
+        instance2.controlStyle.ButtonFillBrush = buttonFillBrush.Clone() as Brush;
+        instance2.controlStyle.ButtonFillBrushOver = buttonFillBrushOver.Clone() as Brush;
+        instance2.controlStyle.ButtonFillBrushDown = buttonFillBrushDown.Clone() as Brush;
         instance2.controlStyle.ButtonBorderColor = Color.Purple;
-        // The horizontal bar reuses the button templates brush1 to brush3, each through its own
+        // The horizontal bar reuses the three button templates, each through its own
         // clone, so buttons and the bar never share a brush object.
-        instance2.controlStyle.HScrollBarFillBrush = brush1.Clone() as Brush;
-        instance2.controlStyle.HScrollBarFillBrushOver = brush2.Clone() as Brush;
-        instance2.controlStyle.HScrollBarFillBrushDown = brush3.Clone() as Brush;
+        instance2.controlStyle.HScrollBarFillBrush = buttonFillBrush.Clone() as Brush;
+        instance2.controlStyle.HScrollBarFillBrushOver = buttonFillBrushOver.Clone() as Brush;
+        instance2.controlStyle.HScrollBarFillBrushDown = buttonFillBrushDown.Clone() as Brush;
         instance2.controlStyle.HScrollBarBackBrush = new SolidBrush(Color.FromArgb(241, 242, 249));
         instance2.controlStyle.HScrollBarBackBrushDark = new SolidBrush(Color.FromArgb(182, 183, 198));
         instance2.controlStyle.HScrollBarBorderColor = Color.Purple;
         // These clones come from the angle-0 templates, so the vertical bar's gradient runs at a
         // right angle to the horizontal bar's.
-        instance2.controlStyle.VScrollBarFillBrush = brush4.Clone() as Brush;
-        instance2.controlStyle.VScrollBarFillBrushOver = brush5.Clone() as Brush;
-        instance2.controlStyle.VScrollBarFillBrushDown = brush6.Clone() as Brush;
+        instance2.controlStyle.VScrollBarFillBrush = vScrollBarFillBrush.Clone() as Brush;
+        instance2.controlStyle.VScrollBarFillBrushOver = vScrollBarFillBrushOver.Clone() as Brush;
+        instance2.controlStyle.VScrollBarFillBrushDown = vScrollBarFillBrushDown.Clone() as Brush;
         instance2.controlStyle.VScrollBarBackBrush = new SolidBrush(Color.FromArgb(241, 242, 249));
         instance2.controlStyle.VScrollBarBackBrushDark = new SolidBrush(Color.FromArgb(182, 183, 198));
         instance2.controlStyle.VScrollBarBorderColor = Color.Purple;
