@@ -74,13 +74,13 @@ internal sealed class CalendarDragSelector : CalendarTool
       {
         // With multiple ranges enabled, the range stretches from the anchor to the current mouse
         // date in either direction. Otherwise only the date under the mouse is used.
-        DateTime p1 = lastMouseDateStart;
-        if (sel.AllowMultiple == State.Enabled && p1 > lastSelectionStart)
-          p1 = lastSelectionStart;
+        DateTime rangeStart = lastMouseDateStart;
+        if (sel.AllowMultiple == State.Enabled && rangeStart > lastSelectionStart)
+          rangeStart = lastSelectionStart;
 
-        DateTime p2 = lastMouseDateEnd;
-        if (sel.AllowMultiple == State.Enabled && p2 < lastSelectionEnd)
-          p2 = lastSelectionEnd;
+        DateTime rangeEnd = lastMouseDateEnd;
+        if (sel.AllowMultiple == State.Enabled && rangeEnd < lastSelectionEnd)
+          rangeEnd = lastSelectionEnd;
 
         // use union selection from now on
         if (sel.AllowMultiple == State.Enabled)
@@ -91,32 +91,32 @@ internal sealed class CalendarDragSelector : CalendarTool
           {
             // select
             if (select)
-              sel.AddResourceChain(p1, p2, resourcePath);
+              sel.AddResourceChain(rangeStart, rangeEnd, resourcePath);
 
             // deselect
             else
-              sel.Remove(p1, p2);
+              sel.Remove(rangeStart, rangeEnd);
           }
           else
           {
             // select
             if (select)
-              sel.SetResourceChain(p1, p2, resourcePath);
+              sel.SetResourceChain(rangeStart, rangeEnd, resourcePath);
 
             // deselect
             else
-              sel.Remove(p1, p2);
+              sel.Remove(rangeStart, rangeEnd);
           }
         }
         else
         {
           // select
           if (select)
-            sel.SetResourceChain(p1, p2, resourcePath);
+            sel.SetResourceChain(rangeStart, rangeEnd, resourcePath);
 
           // deselect
           else
-            sel.Remove(p1, p2);
+            sel.Remove(rangeStart, rangeEnd);
         }
       }
 
