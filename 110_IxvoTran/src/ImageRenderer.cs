@@ -108,24 +108,24 @@ internal sealed class ImageRenderer
             float w = bounds.Width;
             float h = bounds.Height;
 
-            float ar1 = w / h;
-            float ar2 = maxImageWidth / maxImageHeight;
+            float boundsAspect = w / h;
+            float imageAspect = maxImageWidth / maxImageHeight;
 
-            if ((ar1 == 0) || (ar2 == 0))
+            if ((boundsAspect == 0) || (imageAspect == 0))
                 return;
 
             // A box wider than the image aspect fits by height; 200x100 bounds and a 100x100 image
             // give a 100x100 draw size.
-            if (ar1 > ar2)
+            if (boundsAspect > imageAspect)
             {
-                imageDrawWidth = ar2 * h;
+                imageDrawWidth = imageAspect * h;
                 imageDrawHeight = h;
                 imageTop = 0;
             }
             else
             {
                 imageDrawWidth = w;
-                imageDrawHeight = w / ar2;
+                imageDrawHeight = w / imageAspect;
                 imageLeft = 0;
             }
         }
