@@ -29,25 +29,25 @@ internal class ItemOrderComparer : IComparer, IComparer<Item>
 	/// </summary>
 	public int Compare(Item x, Item y)
 	{
-		Item a1 = x;
-		Item b1 = y;
+		Item first = x;
+		Item second = y;
 
-		int forcePrior = calendar.GetTimetable(a1).ForcePriority;
-		int forcePosto = calendar.GetTimetable(b1).ForcePriority;
+		int forcePrior = calendar.GetTimetable(first).ForcePriority;
+		int forcePosto = calendar.GetTimetable(second).ForcePriority;
 
 		if (forcePrior != forcePosto)
 			return forcePrior.CompareTo(forcePosto);
 
-		int idresult = a1.Id.CompareTo(b1.Id);
+		int idresult = first.Id.CompareTo(second.Id);
 		if (idresult != 0)
 			return idresult;
 
-		int schresult = a1.OccurrenceIndex.CompareTo(b1.OccurrenceIndex);
+		int schresult = first.OccurrenceIndex.CompareTo(second.OccurrenceIndex);
 		if (schresult != 0)
 			return schresult;
 
-		int ac = a1.GetHashCode();
-		int bc = b1.GetHashCode();
+		int ac = first.GetHashCode();
+		int bc = second.GetHashCode();
 		return ac.CompareTo(bc);
 	}
 }
