@@ -302,22 +302,22 @@ namespace IxvoTran.Scheduling.WinForms
 				else if (overTimeline)
 				{
 					// The bottom timeline is the fallback when no single timeline flag is found.
-					CalendarElement location2 = CalendarElement.ResourceViewBottomTimeline;
+					CalendarElement timelineElement = CalendarElement.ResourceViewBottomTimeline;
 					if ((info.Result & HitTestResult.BottomTimeline) != 0)
 					{
-						location2 = CalendarElement.ResourceViewBottomTimeline;
+						timelineElement = CalendarElement.ResourceViewBottomTimeline;
 					}
 					else if ((info.Result & HitTestResult.MiddleTimeline) != 0)
 					{
-						location2 = CalendarElement.ResourceViewMiddleTimeline;
+						timelineElement = CalendarElement.ResourceViewMiddleTimeline;
 					}
 					else if ((info.Result & HitTestResult.TopTimeline) != 0)
 					{
-						location2 = CalendarElement.ResourceViewTopTimeline;
+						timelineElement = CalendarElement.ResourceViewTopTimeline;
 					}
 
 					// Call Event: TooltipDisplaying
-					TooltipEventArgs ea = new TooltipEventArgs(location2,
+					TooltipEventArgs ea = new TooltipEventArgs(timelineElement,
 						info.Text, info.Resource, info.Date);
 					OnTooltipDisplaying(ea);
 					SetHintText(ea.Tooltip);
