@@ -1357,22 +1357,22 @@ namespace IxvoTran.Scheduling.WinForms
 			// FilterListByResources.
 			if (res.Length == 1)
 			{
-				Resource res0 = res[0];
-				Contact ca = res0 as Contact;
+				Resource resource = res[0];
+				Contact ca = resource as Contact;
 				if (ca != null)
 					return ItemQueries.FilterListByContact(
 						source, start, end, ca, cal);
-				Location l = res0 as Location;
+				Location l = resource as Location;
 				if (l != null)
 					return ItemQueries.FilterListByLocation(
 						source, start, end, l, cal);
-                Task t = res0 as Task;
+                Task t = resource as Task;
 				if (t != null)
 					return ItemQueries.FilterListByTask(
 						source, start, end, t, cal);
 
 				return ItemQueries.FilterListByResource(
-					source, start, end, res0, cal);
+					source, start, end, resource, cal);
 
 			}
 			else
