@@ -969,25 +969,25 @@ namespace IxvoTran.Scheduling.WinForms
 			if (modifiedItems == null)
 				return;
 
-			ModifiedItemInfo list = null;
+			ModifiedItemInfo info = null;
 			if (!modifiedItems.ContainsKey(item))
 			{
-				list = new ModifiedItemInfo(item);
-				modifiedItems.Add(item, list);
+				info = new ModifiedItemInfo(item);
+				modifiedItems.Add(item, info);
 			}
 			else
-				list = modifiedItems[item];
+				info = modifiedItems[item];
 
 			// Start and end times are captured only on the first record for an item in the current
 			// scope, so they keep the state from before the first change, while the list lane is
 			// overwritten on each call.
-			if (!list.IsOldStartTimeSet)
-				list.OldStartTime = item.StartTime;
+			if (!info.IsOldStartTimeSet)
+				info.OldStartTime = item.StartTime;
 
-			if (!list.IsOldEndTimeSet)
-				list.OldEndTime = item.EndTime;
+			if (!info.IsOldEndTimeSet)
+				info.OldEndTime = item.EndTime;
 
-			list.OldListLane = oldListLane;
+			info.OldListLane = oldListLane;
 		}
 
 		/// <summary>
