@@ -720,11 +720,11 @@ internal class ItemListLaneComparer : System.Collections.IComparer, IComparer<It
 	}
 
 	public int Compare(Item x, Item y) {
-		int li1 = calendar.GetItemListLane(x);
-		int li2 = calendar.GetItemListLane(y);
+		int xLane = calendar.GetItemListLane(x);
+		int yLane = calendar.GetItemListLane(y);
 
 		// Descending order is produced by negating the lane comparison.
-		return (ascending ? 1 : -1) * Comparer.Default.Compare(li1, li2);
+		return (ascending ? 1 : -1) * Comparer.Default.Compare(xLane, yLane);
 	}
 
 	public int Compare(object x, object y) {
