@@ -62,49 +62,49 @@ namespace IxvoTran.Drawing
                 if (parts.Length == 2)
                 {
                     // first is for left/right
-                    double lengthValue1 = 0.0;
-                    double lengthValue2 = 0.0;
+                    double horizontal = 0.0;
+                    double vertical = 0.0;
                     if (double.TryParse(parts[0],
                         System.Globalization.NumberStyles.Float,
                         System.Globalization.CultureInfo.InvariantCulture,
-                        out lengthValue1) &&
+                        out horizontal) &&
                         double.TryParse(parts[1],
                         System.Globalization.NumberStyles.Float,
                         System.Globalization.CultureInfo.InvariantCulture,
-                        out lengthValue2))
+                        out vertical))
                     {
                         // Two values mean left and right equal the first and top and bottom equal
                         // the second; "4,8" gives 4, 8, 4, 8.
-                        return new Thickness(lengthValue1, lengthValue2, lengthValue1, lengthValue2);
+                        return new Thickness(horizontal, vertical, horizontal, vertical);
                     }
                 }
 
                 // Four lengths
                 else if (parts.Length == 4)
                 {
-                    double lengthValue1 = 0.0;
-                    double lengthValue2 = 0.0;
-                    double lengthValue3 = 0.0;
-                    double lengthValue4 = 0.0;
+                    double left = 0.0;
+                    double top = 0.0;
+                    double right = 0.0;
+                    double bottom = 0.0;
                     if (double.TryParse(parts[0],
                         System.Globalization.NumberStyles.Float,
                         System.Globalization.CultureInfo.InvariantCulture,
-                        out lengthValue1) &&
+                        out left) &&
                         double.TryParse(parts[1],
                         System.Globalization.NumberStyles.Float,
                         System.Globalization.CultureInfo.InvariantCulture,
-                        out lengthValue2) &&
+                        out top) &&
                         double.TryParse(parts[2],
                         System.Globalization.NumberStyles.Float,
                         System.Globalization.CultureInfo.InvariantCulture,
-                        out lengthValue3) &&
+                        out right) &&
                         double.TryParse(parts[3],
                         System.Globalization.NumberStyles.Float,
                         System.Globalization.CultureInfo.InvariantCulture,
-                        out lengthValue4))
+                        out bottom))
                     {
                         // Four values are read as left, top, right, bottom.
-                        return new Thickness(lengthValue1, lengthValue2, lengthValue3, lengthValue4);
+                        return new Thickness(left, top, right, bottom);
                     }
                 }
             }
