@@ -49,9 +49,9 @@ namespace IxvoTran.Text
 				string comparison = "^" + word + "^";
 				sformat.SetMeasurableCharacterRanges(new CharacterRange[] { new CharacterRange(0, comparison.Length) });
 				RectangleF rectWithSpace = graphics.MeasureCharacterRanges(comparison, font, rect, sformat)[0];
-				string comparison1 = "^^";
-				sformat.SetMeasurableCharacterRanges(new CharacterRange[] { new CharacterRange(0, comparison1.Length) });
-				RectangleF rectNoSpace = graphics.MeasureCharacterRanges(comparison1, font, rect, sformat)[0];
+				string markersOnly = "^^";
+				sformat.SetMeasurableCharacterRanges(new CharacterRange[] { new CharacterRange(0, markersOnly.Length) });
+				RectangleF rectNoSpace = graphics.MeasureCharacterRanges(markersOnly, font, rect, sformat)[0];
 				// Example: if "^  ^" measures 20 and "^^" measures 12, the width is 8.
 				width = (rectWithSpace.Width - rectNoSpace.Width);
 				origin = new SizeF(rectWithSpace.X + rectNoSpace.X, rectWithSpace.Y);
@@ -59,9 +59,9 @@ namespace IxvoTran.Text
 			else
 			{
 				sformat.SetMeasurableCharacterRanges(new CharacterRange[] { new CharacterRange(0, word.Length) });
-				RectangleF r1 = graphics.MeasureCharacterRanges(word, font, rect, sformat)[0];
-				width = r1.Width;
-				origin = new SizeF(r1.X, r1.Y);
+				RectangleF wordBounds = graphics.MeasureCharacterRanges(word, font, rect, sformat)[0];
+				width = wordBounds.Width;
+				origin = new SizeF(wordBounds.X, wordBounds.Y);
 			}
 
 			float sum = 0;
