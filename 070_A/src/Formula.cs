@@ -253,18 +253,18 @@ internal class Formula
 
 			if (lower == ResourceStrings.GetString(28944))
 			{
-				bool b = Convert.ToBoolean(args[0], CultureInfo);
+				bool anyTrue = Convert.ToBoolean(args[0], CultureInfo);
 				for (int i = 1; i < args.Length; i++)
-					b = b || Convert.ToBoolean(args[i], CultureInfo);
-				return b;
+					anyTrue = anyTrue || Convert.ToBoolean(args[i], CultureInfo);
+				return anyTrue;
 			}
 
 			if (lower == ResourceStrings.GetString(29006))
 			{
-				bool b1 = Convert.ToBoolean(args[0], CultureInfo);
+				bool allTrue = Convert.ToBoolean(args[0], CultureInfo);
 				for (int i = 1; i < args.Length; i++)
-					b1 = b1 && Convert.ToBoolean(args[i], CultureInfo);
-				return b1;
+					allTrue = allTrue && Convert.ToBoolean(args[i], CultureInfo);
+				return allTrue;
 			}
 
 			if (lower == ResourceStrings.GetString(29157))
@@ -327,20 +327,20 @@ internal class Formula
 			if (lower == ResourceStrings.GetString(29018))
 			{
 				// The cast throws if the argument is not the shape's colour type.
-				T0 t0 = (T0)args[0];
-				return Shape.PlatformHelper.GetR(t0);
+				T0 color = (T0)args[0];
+				return Shape.PlatformHelper.GetR(color);
 			}
 
 			if (lower == ResourceStrings.GetString(29170))
 			{
-				T0 t1 = (T0)args[0];
-				return Shape.PlatformHelper.GetG(t1);
+				T0 color = (T0)args[0];
+				return Shape.PlatformHelper.GetG(color);
 			}
 
 			if (lower == ResourceStrings.GetString(30579))
 			{
-				T0 t2 = (T0)args[0];
-				return Shape.PlatformHelper.GetB(t2);
+				T0 color = (T0)args[0];
+				return Shape.PlatformHelper.GetB(color);
 			}
 
 			if (lower == ResourceStrings.GetString(31336))
@@ -363,9 +363,9 @@ internal class Formula
 
 			if (lower == ResourceStrings.GetString(29120))
 			{
-				double b0 = Convert.ToDouble(args[0], CultureInfo);
-				double a0 = Convert.ToDouble(args[1], CultureInfo);
-				return Math.Atan2(b0, a0);
+				double dy = Convert.ToDouble(args[0], CultureInfo);
+				double dx = Convert.ToDouble(args[1], CultureInfo);
+				return Math.Atan2(dy, dx);
 			}
 
 			if (lower == ResourceStrings.GetString(31332))
