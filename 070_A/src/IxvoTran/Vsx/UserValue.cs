@@ -80,14 +80,14 @@ namespace IxvoTran.Vsx
         /// </summary>
         internal void LoadFromXml(XmlElement element, XmlNamespaceManager nsMan)
         {
-            XmlAttribute a = element.Attributes["name"];
-            if (a != null)
-                this.Name = a.Value;
+            XmlAttribute nameAttribute = element.Attributes["name"];
+            if (nameAttribute != null)
+                this.Name = nameAttribute.Value;
 
-            XmlAttribute a1 = element.Attributes["uid"];
+            XmlAttribute uidAttribute = element.Attributes["uid"];
             int id;
             // A uid that does not parse leaves Id null.
-            if (a1 != null && int.TryParse(a1.Value, NumberStyles.Any, CultureInfo.InvariantCulture, out id))
+            if (uidAttribute != null && int.TryParse(uidAttribute.Value, NumberStyles.Any, CultureInfo.InvariantCulture, out id))
                 this.Id = id;
 
             XmlNode node = element.SelectSingleNode("pf:Value", nsMan);
