@@ -140,31 +140,31 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				System.EventHandler<ColumnRangeEventArgs> handler = bvw;
-				System.EventHandler<ColumnRangeEventArgs> handler2;
+				System.EventHandler<ColumnRangeEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<ColumnRangeEventArgs> value2 = (System.EventHandler<ColumnRangeEventArgs>)(object)System.Delegate.Combine(handler2, (System.EventHandler<ColumnRangeEventArgs>)value);
+					expected = handler;
+					System.EventHandler<ColumnRangeEventArgs> combined = (System.EventHandler<ColumnRangeEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<ColumnRangeEventArgs>)value);
 					// Lock-free subscribe: if another thread swapped the handler field between the
 					// read and this exchange, CompareExchange returns that newer value and the
 					// loop combines again on top of it, so no concurrent subscription is lost.
-					handler = System.Threading.Interlocked.CompareExchange(ref bvw, value2, handler2);
+					handler = System.Threading.Interlocked.CompareExchange(ref bvw, combined, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 			remove
 			{
 				System.EventHandler<ColumnRangeEventArgs> handler = bvw;
-				System.EventHandler<ColumnRangeEventArgs> handler2;
+				System.EventHandler<ColumnRangeEventArgs> expected;
 				do
 				{
-					handler2 = handler;
+					expected = handler;
 					// Same retry loop as add, so a concurrent add or remove is never overwritten
 					// by a stale delegate.
-					System.EventHandler<ColumnRangeEventArgs> value2 = (System.EventHandler<ColumnRangeEventArgs>)(object)System.Delegate.Remove(handler2, (System.EventHandler<ColumnRangeEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvw, value2, handler2);
+					System.EventHandler<ColumnRangeEventArgs> remaining = (System.EventHandler<ColumnRangeEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<ColumnRangeEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bvw, remaining, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 		}
 
@@ -176,26 +176,26 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				System.EventHandler<RowRangeEventArgs> handler = bvx;
-				System.EventHandler<RowRangeEventArgs> handler2;
+				System.EventHandler<RowRangeEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<RowRangeEventArgs> value2 = (System.EventHandler<RowRangeEventArgs>)(object)System.Delegate.Combine(handler2, (System.EventHandler<RowRangeEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvx, value2, handler2);
+					expected = handler;
+					System.EventHandler<RowRangeEventArgs> combined = (System.EventHandler<RowRangeEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<RowRangeEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bvx, combined, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 			remove
 			{
 				System.EventHandler<RowRangeEventArgs> handler = bvx;
-				System.EventHandler<RowRangeEventArgs> handler2;
+				System.EventHandler<RowRangeEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<RowRangeEventArgs> value2 = (System.EventHandler<RowRangeEventArgs>)(object)System.Delegate.Remove(handler2, (System.EventHandler<RowRangeEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvx, value2, handler2);
+					expected = handler;
+					System.EventHandler<RowRangeEventArgs> remaining = (System.EventHandler<RowRangeEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<RowRangeEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bvx, remaining, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 		}
 
@@ -207,26 +207,26 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				System.EventHandler<ColumnRangeMovingEventArgs> handler = bvy;
-				System.EventHandler<ColumnRangeMovingEventArgs> handler2;
+				System.EventHandler<ColumnRangeMovingEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<ColumnRangeMovingEventArgs> value2 = (System.EventHandler<ColumnRangeMovingEventArgs>)(object)System.Delegate.Combine(handler2, (System.EventHandler<ColumnRangeMovingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvy, value2, handler2);
+					expected = handler;
+					System.EventHandler<ColumnRangeMovingEventArgs> combined = (System.EventHandler<ColumnRangeMovingEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<ColumnRangeMovingEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bvy, combined, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 			remove
 			{
 				System.EventHandler<ColumnRangeMovingEventArgs> handler = bvy;
-				System.EventHandler<ColumnRangeMovingEventArgs> handler2;
+				System.EventHandler<ColumnRangeMovingEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<ColumnRangeMovingEventArgs> value2 = (System.EventHandler<ColumnRangeMovingEventArgs>)(object)System.Delegate.Remove(handler2, (System.EventHandler<ColumnRangeMovingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvy, value2, handler2);
+					expected = handler;
+					System.EventHandler<ColumnRangeMovingEventArgs> remaining = (System.EventHandler<ColumnRangeMovingEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<ColumnRangeMovingEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bvy, remaining, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 		}
 
@@ -238,26 +238,26 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				System.EventHandler<RowRangeMovingEventArgs> handler = bvz;
-				System.EventHandler<RowRangeMovingEventArgs> handler2;
+				System.EventHandler<RowRangeMovingEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<RowRangeMovingEventArgs> value2 = (System.EventHandler<RowRangeMovingEventArgs>)(object)System.Delegate.Combine(handler2, (System.EventHandler<RowRangeMovingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvz, value2, handler2);
+					expected = handler;
+					System.EventHandler<RowRangeMovingEventArgs> combined = (System.EventHandler<RowRangeMovingEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<RowRangeMovingEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bvz, combined, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 			remove
 			{
 				System.EventHandler<RowRangeMovingEventArgs> handler = bvz;
-				System.EventHandler<RowRangeMovingEventArgs> handler2;
+				System.EventHandler<RowRangeMovingEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<RowRangeMovingEventArgs> value2 = (System.EventHandler<RowRangeMovingEventArgs>)(object)System.Delegate.Remove(handler2, (System.EventHandler<RowRangeMovingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvz, value2, handler2);
+					expected = handler;
+					System.EventHandler<RowRangeMovingEventArgs> remaining = (System.EventHandler<RowRangeMovingEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<RowRangeMovingEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bvz, remaining, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 		}
 
@@ -269,26 +269,26 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				System.EventHandler<ColumnRangeResizingEventArgs> handler = bwa;
-				System.EventHandler<ColumnRangeResizingEventArgs> handler2;
+				System.EventHandler<ColumnRangeResizingEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<ColumnRangeResizingEventArgs> value2 = (System.EventHandler<ColumnRangeResizingEventArgs>)(object)System.Delegate.Combine(handler2, (System.EventHandler<ColumnRangeResizingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bwa, value2, handler2);
+					expected = handler;
+					System.EventHandler<ColumnRangeResizingEventArgs> combined = (System.EventHandler<ColumnRangeResizingEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<ColumnRangeResizingEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bwa, combined, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 			remove
 			{
 				System.EventHandler<ColumnRangeResizingEventArgs> handler = bwa;
-				System.EventHandler<ColumnRangeResizingEventArgs> handler2;
+				System.EventHandler<ColumnRangeResizingEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<ColumnRangeResizingEventArgs> value2 = (System.EventHandler<ColumnRangeResizingEventArgs>)(object)System.Delegate.Remove(handler2, (System.EventHandler<ColumnRangeResizingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bwa, value2, handler2);
+					expected = handler;
+					System.EventHandler<ColumnRangeResizingEventArgs> remaining = (System.EventHandler<ColumnRangeResizingEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<ColumnRangeResizingEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bwa, remaining, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 		}
 
@@ -300,26 +300,26 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				System.EventHandler<RowRangeResizingEventArgs> handler = bwb;
-				System.EventHandler<RowRangeResizingEventArgs> handler2;
+				System.EventHandler<RowRangeResizingEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<RowRangeResizingEventArgs> value2 = (System.EventHandler<RowRangeResizingEventArgs>)(object)System.Delegate.Combine(handler2, (System.EventHandler<RowRangeResizingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bwb, value2, handler2);
+					expected = handler;
+					System.EventHandler<RowRangeResizingEventArgs> combined = (System.EventHandler<RowRangeResizingEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<RowRangeResizingEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bwb, combined, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 			remove
 			{
 				System.EventHandler<RowRangeResizingEventArgs> handler = bwb;
-				System.EventHandler<RowRangeResizingEventArgs> handler2;
+				System.EventHandler<RowRangeResizingEventArgs> expected;
 				do
 				{
-					handler2 = handler;
-					System.EventHandler<RowRangeResizingEventArgs> value2 = (System.EventHandler<RowRangeResizingEventArgs>)(object)System.Delegate.Remove(handler2, (System.EventHandler<RowRangeResizingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bwb, value2, handler2);
+					expected = handler;
+					System.EventHandler<RowRangeResizingEventArgs> remaining = (System.EventHandler<RowRangeResizingEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<RowRangeResizingEventArgs>)value);
+					handler = System.Threading.Interlocked.CompareExchange(ref bwb, remaining, expected);
 				}
-				while (handler != handler2);
+				while (handler != expected);
 			}
 		}
 
