@@ -873,8 +873,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler value2 = (EventHandler)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.bup, value2, handler);
+					EventHandler combined = (EventHandler)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.bup, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -887,8 +887,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler value2 = (EventHandler)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.bup, value2, handler);
+					EventHandler remaining = (EventHandler)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.bup, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -904,8 +904,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler value2 = (EventHandler)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.buq, value2, handler);
+					EventHandler combined = (EventHandler)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.buq, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -918,8 +918,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler value2 = (EventHandler)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.buq, value2, handler);
+					EventHandler remaining = (EventHandler)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.buq, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -935,8 +935,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<GenericMouseEventArgs<Cell>> value2 = (EventHandler<GenericMouseEventArgs<Cell>>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.bur, value2, handler);
+					EventHandler<GenericMouseEventArgs<Cell>> combined = (EventHandler<GenericMouseEventArgs<Cell>>)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.bur, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -949,8 +949,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<GenericMouseEventArgs<Cell>> value2 = (EventHandler<GenericMouseEventArgs<Cell>>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.bur, value2, handler);
+					EventHandler<GenericMouseEventArgs<Cell>> remaining = (EventHandler<GenericMouseEventArgs<Cell>>)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.bur, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -966,8 +966,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<GenericMouseEventArgs<InteractiveObject>> value2 = (EventHandler<GenericMouseEventArgs<InteractiveObject>>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.bus, value2, handler);
+					EventHandler<GenericMouseEventArgs<InteractiveObject>> combined = (EventHandler<GenericMouseEventArgs<InteractiveObject>>)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.bus, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -980,8 +980,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<GenericMouseEventArgs<InteractiveObject>> value2 = (EventHandler<GenericMouseEventArgs<InteractiveObject>>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.bus, value2, handler);
+					EventHandler<GenericMouseEventArgs<InteractiveObject>> remaining = (EventHandler<GenericMouseEventArgs<InteractiveObject>>)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.bus, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -997,8 +997,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<IndexMouseEventArgs> value2 = (EventHandler<IndexMouseEventArgs>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.but, value2, handler);
+					EventHandler<IndexMouseEventArgs> combined = (EventHandler<IndexMouseEventArgs>)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.but, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1011,8 +1011,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<IndexMouseEventArgs> value2 = (EventHandler<IndexMouseEventArgs>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.but, value2, handler);
+					EventHandler<IndexMouseEventArgs> remaining = (EventHandler<IndexMouseEventArgs>)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.but, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -1028,8 +1028,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<IndexMouseEventArgs> value2 = (EventHandler<IndexMouseEventArgs>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.buu, value2, handler);
+					EventHandler<IndexMouseEventArgs> combined = (EventHandler<IndexMouseEventArgs>)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.buu, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1042,8 +1042,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<IndexMouseEventArgs> value2 = (EventHandler<IndexMouseEventArgs>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.buu, value2, handler);
+					EventHandler<IndexMouseEventArgs> remaining = (EventHandler<IndexMouseEventArgs>)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.buu, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -1059,8 +1059,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler value2 = (EventHandler)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.buv, value2, handler);
+					EventHandler combined = (EventHandler)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.buv, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1073,8 +1073,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler value2 = (EventHandler)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.buv, value2, handler);
+					EventHandler remaining = (EventHandler)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.buv, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -1090,8 +1090,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler value2 = (EventHandler)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.buw, value2, handler);
+					EventHandler combined = (EventHandler)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.buw, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1104,8 +1104,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler value2 = (EventHandler)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.buw, value2, handler);
+					EventHandler remaining = (EventHandler)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.buw, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -1121,8 +1121,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<InplaceEditValidationEventArgs> value2 = (EventHandler<InplaceEditValidationEventArgs>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.bux, value2, handler);
+					EventHandler<InplaceEditValidationEventArgs> combined = (EventHandler<InplaceEditValidationEventArgs>)Delegate.Combine(handler, value);
+					current = Interlocked.CompareExchange(ref this.bux, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1135,8 +1135,8 @@ namespace IxvoTran.Spreadsheet
 				do
 				{
 					handler = current;
-					EventHandler<InplaceEditValidationEventArgs> value2 = (EventHandler<InplaceEditValidationEventArgs>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.bux, value2, handler);
+					EventHandler<InplaceEditValidationEventArgs> remaining = (EventHandler<InplaceEditValidationEventArgs>)Delegate.Remove(handler, value);
+					current = Interlocked.CompareExchange(ref this.bux, remaining, handler);
 				}
 				while (current != handler);
 			}
