@@ -23,37 +23,37 @@ namespace IxvoTran.Spreadsheet.Design
 				if (!string.IsNullOrEmpty(name))
 				{
 					Type type = workbook.GetType();
-					PropertyInfo property = type.GetProperty(ig.fkn(64905));
-					WorksheetCollection worksheetCollection = property.GetValue(workbook, null) as WorksheetCollection;
+					PropertyInfo worksheetsProperty = type.GetProperty(ig.fkn(64905));
+					WorksheetCollection worksheetCollection = worksheetsProperty.GetValue(workbook, null) as WorksheetCollection;
 					if (worksheetCollection != null)
 					{
 						int sheetIndex = 0;
 						// Each worksheet becomes a call on the workbook field's collection
 						// property, passing only the sheet name, in collection order.
-						foreach (Worksheet item in worksheetCollection)
+						foreach (Worksheet worksheet in worksheetCollection)
 						{
 							CodeExpression[] codePrimitiveExpression = {
-							new CodePrimitiveExpression(item.Name)
+							new CodePrimitiveExpression(worksheet.Name)
 							};
 
-							codeStatementCollection.Add(new CodeMethodInvokeExpression(new CodeMethodReferenceExpression(new CodePropertyReferenceExpression(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), name), property.Name), ig.fkn(64863)), codePrimitiveExpression));
+							codeStatementCollection.Add(new CodeMethodInvokeExpression(new CodeMethodReferenceExpression(new CodePropertyReferenceExpression(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), name), worksheetsProperty.Name), ig.fkn(64863)), codePrimitiveExpression));
 							sheetIndex++;
 						}
 					}
 
-					PropertyInfo property2 = type.GetProperty(ig.fkn(64859));
-					NamedRangeCollection namedRangeCollection = property2.GetValue(workbook, null) as NamedRangeCollection;
+					PropertyInfo namedRangesProperty = type.GetProperty(ig.fkn(64859));
+					NamedRangeCollection namedRangeCollection = namedRangesProperty.GetValue(workbook, null) as NamedRangeCollection;
 					if (namedRangeCollection != null)
 					{
 						// Each named range is emitted as a new NamedRange built from its name and
 						// cell-range text, and added through the same method name.
-						foreach (NamedRange item2 in namedRangeCollection)
+						foreach (NamedRange namedRange in namedRangeCollection)
 						{
 							CodeExpression[] codeExpressions = {
-							new CodeObjectCreateExpression(new CodeTypeReference(typeof(NamedRange)), new CodePrimitiveExpression(item2.Name), new CodePrimitiveExpression(item2.CellRange))
+							new CodeObjectCreateExpression(new CodeTypeReference(typeof(NamedRange)), new CodePrimitiveExpression(namedRange.Name), new CodePrimitiveExpression(namedRange.CellRange))
 						};
 
-							codeStatementCollection.Add(new CodeExpressionStatement(new CodeMethodInvokeExpression(new CodeMethodReferenceExpression(new CodePropertyReferenceExpression(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), name), property2.Name), ig.fkn(64863)), codeExpressions)));
+							codeStatementCollection.Add(new CodeExpressionStatement(new CodeMethodInvokeExpression(new CodeMethodReferenceExpression(new CodePropertyReferenceExpression(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), name), namedRangesProperty.Name), ig.fkn(64863)), codeExpressions)));
 						}
 					}
 				}
