@@ -86,45 +86,45 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 			NumberFormatInfo instance = NumberFormatInfo.GetInstance(locale);
 			// A trailing percent symbol scales the value, so "12.5%" becomes 0.125.
-			if (input.EndsWith(instance.PercentSymbol) && double.TryParse(input.Substring(0, input.Length - instance.PercentSymbol.Length), NumberStyles.Any, locale, out var result))
+			if (input.EndsWith(instance.PercentSymbol) && double.TryParse(input.Substring(0, input.Length - instance.PercentSymbol.Length), NumberStyles.Any, locale, out var number))
 			{
-				return new Percent(result / 100d);
+				return new Percent(number / 100d);
 			}
 
 			// Plain numbers are tried before currency so that an unadorned "12" becomes a Number
 			// and not a Currency.
-			if (NumberUtilities.TryParseDouble(input, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, locale, out result))
+			if (NumberUtilities.TryParseDouble(input, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, locale, out number))
 			{
-				return new Number(result);
+				return new Number(number);
 			}
 
 			// Under the invariant culture, text with this prefix is parsed against the custom
 			// currency symbol configured in the static constructor.
-			if (input.StartsWith(ig.fkn(65030)) && locale == CultureInfo.InvariantCulture && NumberUtilities.TryParseDouble(input, NumberStyles.Currency, ValueParser.currencyCulture, out result))
+			if (input.StartsWith(ig.fkn(65030)) && locale == CultureInfo.InvariantCulture && NumberUtilities.TryParseDouble(input, NumberStyles.Currency, ValueParser.currencyCulture, out number))
 			{
-				return new Currency(result);
+				return new Currency(number);
 			}
 
-			if (NumberUtilities.TryParseDouble(input, NumberStyles.Currency, locale, out result))
+			if (NumberUtilities.TryParseDouble(input, NumberStyles.Currency, locale, out number))
 			{
-				return new Currency(result);
+				return new Currency(number);
 			}
 
-			if (TimeSpanUtilities.TryParse(input, locale, out var result2))
+			if (TimeSpanUtilities.TryParse(input, locale, out var time))
 			{
-				return new Time(result2);
+				return new Time(time);
 			}
 
 			// NoCurrentDateDefault leaves the date at its minimum when the text holds only a time,
 			// which is how a time-only entry is detected below.
-			if (DateTimeUtilities.TryParse(input, DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AllowInnerWhite | DateTimeStyles.NoCurrentDateDefault, locale, out var result3))
+			if (DateTimeUtilities.TryParse(input, DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite | DateTimeStyles.AllowInnerWhite | DateTimeStyles.NoCurrentDateDefault, locale, out var dateTime))
 			{
-				if (result3.Date == DateTime.MinValue)
+				if (dateTime.Date == DateTime.MinValue)
 				{
-					return new Time(result3.TimeOfDay);
+					return new Time(dateTime.TimeOfDay);
 				}
 
-				return new Date(result3);
+				return new Date(dateTime);
 			}
 
 			return null;
