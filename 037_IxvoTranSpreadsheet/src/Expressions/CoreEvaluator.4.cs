@@ -536,10 +536,10 @@ namespace IxvoTran.Spreadsheet.Expressions
 						return Error.Num.WithMessage("Invalid call of '{0}'({1}, {2},...), start date is greater than the end date.", funcName, startDate.ToString(), endDate.ToString());
 					}
 
-					DateTime dateTime1 = startDate.ToDateTime();
-					DateTime dateTime2 = endDate.ToDateTime();
+					DateTime startDateTime = startDate.ToDateTime();
+					DateTime endDateTime = endDate.ToDateTime();
 					// Whether the end date has reached the start's month and day in its own year.
-					bool anniversaryReached = dateTime2.Month > dateTime1.Month || (dateTime2.Month == dateTime1.Month && dateTime2.Day >= dateTime1.Day);
+					bool anniversaryReached = endDateTime.Month > startDateTime.Month || (endDateTime.Month == startDateTime.Month && endDateTime.Day >= startDateTime.Day);
 
 					switch (unit.Value.ToLowerInvariant())
 					{
@@ -547,33 +547,33 @@ namespace IxvoTran.Spreadsheet.Expressions
 							// Whole years are counted once the end date has reached the start's
 							// month and day; before that anniversary one is subtracted.
 							if (anniversaryReached)
-								return new Number(dateTime2.Year - dateTime1.Year);
+								return new Number(endDateTime.Year - startDateTime.Year);
 							else
-								return new Number(dateTime2.Year - dateTime1.Year - 1);
+								return new Number(endDateTime.Year - startDateTime.Year - 1);
 						case "m":
 							// One month is subtracted when the end day falls before the start day,
 							// as 31 January to 28 February is 0 months.
-							if (dateTime1.Day <= dateTime2.Day)
-								return new Number((dateTime2.Year - dateTime1.Year) * 12 + dateTime2.Month - dateTime1.Month);
+							if (startDateTime.Day <= endDateTime.Day)
+								return new Number((endDateTime.Year - startDateTime.Year) * 12 + endDateTime.Month - startDateTime.Month);
 							else
-								return new Number((dateTime2.Year - dateTime1.Year) * 12 + dateTime2.Month - dateTime1.Month - 1);
+								return new Number((endDateTime.Year - startDateTime.Year) * 12 + endDateTime.Month - startDateTime.Month - 1);
 						case "d":
-							TimeSpan fstY = (dateTime2 - dateTime1);
+							TimeSpan fstY = (endDateTime - startDateTime);
 							return new Number(Math.Floor(fstY.TotalDays));
 						case "md":
-							return dateTime2.Day >= dateTime1.Day
-								? new Number(dateTime2.Day - dateTime1.Day)
-								: new Number(31 - dateTime1.Day + dateTime2.Day);
+							return endDateTime.Day >= startDateTime.Day
+								? new Number(endDateTime.Day - startDateTime.Day)
+								: new Number(31 - startDateTime.Day + endDateTime.Day);
 						case "ym":
 							int fstResM;
-							if (dateTime2.Month >= dateTime1.Month)
-								fstResM = dateTime2.Month - dateTime1.Month;
+							if (endDateTime.Month >= startDateTime.Month)
+								fstResM = endDateTime.Month - startDateTime.Month;
 							else
-								fstResM = 12 - dateTime1.Month + dateTime2.Month;
+								fstResM = 12 - startDateTime.Month + endDateTime.Month;
 
 							// When the end day is earlier than the start day, one month is
 							// subtracted and the result wraps back into 0 to 11.
-							if (dateTime2.Day < dateTime1.Day)
+							if (endDateTime.Day < startDateTime.Day)
 							{
 								--fstResM;
 								if (fstResM < 0)
@@ -582,24 +582,24 @@ namespace IxvoTran.Spreadsheet.Expressions
 
 							return new Number(fstResM);
 						case "yd":
-							if (dateTime2.Day == dateTime1.Day && dateTime2.Month == dateTime1.Month)
+							if (endDateTime.Day == startDateTime.Day && endDateTime.Month == startDateTime.Month)
 							{
 								return Number.Zero;
 							}
 
-							if (dateTime2.Year == dateTime1.Year)
+							if (endDateTime.Year == startDateTime.Year)
 							{
-								TimeSpan fstY2 = (dateTime2 - dateTime1);
-								return new Number(Math.Floor(fstY2.TotalDays));
+								TimeSpan elapsed = (endDateTime - startDateTime);
+								return new Number(Math.Floor(elapsed.TotalDays));
 							}
 							else
 							{
 								// The start date is moved to its last anniversary on or before the
 								// end date, so only the part since then counts.
-								int ydYear = anniversaryReached ? dateTime2.Year : dateTime2.Year - 1;
-								DateTime dateTime1Custom = new DateTime(ydYear, dateTime1.Month, Math.Min(dateTime1.Day, DateTime.DaysInMonth(ydYear, dateTime1.Month)));
-								TimeSpan fstY2 = (dateTime2 - dateTime1Custom);
-								return new Number(Math.Floor(fstY2.TotalDays));
+								int ydYear = anniversaryReached ? endDateTime.Year : endDateTime.Year - 1;
+								DateTime lastAnniversary = new DateTime(ydYear, startDateTime.Month, Math.Min(startDateTime.Day, DateTime.DaysInMonth(ydYear, startDateTime.Month)));
+								TimeSpan elapsed = (endDateTime - lastAnniversary);
+								return new Number(Math.Floor(elapsed.TotalDays));
 							}
 						default:
 							return Error.Num.WithMessage("Invalid call of '{0}'({1},...", funcName, unit.Value, "");
