@@ -1191,13 +1191,13 @@ namespace IxvoTran.Charting.Wpf
 				if (lTc.GetList(nxt).Count > 0)
 				{
 					Label l = lTc.GetList(nxt)[0];
-					bool flag;
+					bool moved;
 					if (o == Order.Right)
-						flag = MoveDown(l1, l2, l);
+						moved = MoveDown(l1, l2, l);
 					else
-						flag = MoveDown(l, l2, l1);
+						moved = MoveDown(l, l2, l1);
 
-					if ((lTc.GetList(prvs).Count > 1) && !flag)
+					if ((lTc.GetList(prvs).Count > 1) && !moved)
 					{
 						l1 = lTc.GetList(prvs)[0];
 						l2 = lTc.GetList(nxt)[lTc.GetList(nxt).Count - 1];
