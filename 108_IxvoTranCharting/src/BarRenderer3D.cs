@@ -19,7 +19,7 @@ namespace IxvoTran.Charting
 		public virtual void BuildModels(Scene3D scene, RenderContext context)
 		{
 			EnumVisibleBars(context,
-				(series, dataIndex, bounds, flag) =>
+				(series, dataIndex, bounds, oppositeDirection) =>
 				{
 					// The bar rectangle becomes a box with depth 0 to 20; corners 0 and 1 give its
 					// opposite corners.
@@ -34,7 +34,7 @@ namespace IxvoTran.Charting
 						{
 							// Each label draw makes a new text renderer and never disposes it.
 							TextRenderer renderer = CreateTextRenderer(context);
-							DrawBarLabels(context, series, dataIndex, boundaries, renderer, flag);
+							DrawBarLabels(context, series, dataIndex, boundaries, renderer, oppositeDirection);
 						};
 					label3d.TopRight = new Point3D(corners[0].X, corners[0].Y, offset);
 					scene.Models.Add(label3d);
