@@ -151,16 +151,16 @@ internal static class ChartGeometry
 	{
 		PointF pointOnEllipse = new PointF(relativeWith, relativeWith);
 
-		PointF point1 = PointOnCircle(pointOnEllipse, relativeWith, startAngle);
-		PointF point2 = PointOnCircle(pointOnEllipse, relativeWith, sweepAngle);
-		RectangleF rectangle1 = new RectangleF(point1.X - ArrorwWidth, point1.Y, point1.X, point1.Y + 10);
-		RectangleF rectangle2 = new RectangleF(point2.X, point2.Y, point2.X + ArrowHeight, point2.Y + 10);
+		PointF startPoint = PointOnCircle(pointOnEllipse, relativeWith, startAngle);
+		PointF sweepPoint = PointOnCircle(pointOnEllipse, relativeWith, sweepAngle);
+		RectangleF startRect = new RectangleF(startPoint.X - ArrorwWidth, startPoint.Y, startPoint.X, startPoint.Y + 10);
+		RectangleF sweepRect = new RectangleF(sweepPoint.X, sweepPoint.Y, sweepPoint.X + ArrowHeight, sweepPoint.Y + 10);
 
 
 		RectangleF boundsRect = new RectangleF(0, 0, 2 * relativeWith, 2 * relativeWith);
 
-		boundsRect = RectangleF.Union(boundsRect, rectangle1);
-		boundsRect = RectangleF.Union(boundsRect, rectangle2);
+		boundsRect = RectangleF.Union(boundsRect, startRect);
+		boundsRect = RectangleF.Union(boundsRect, sweepRect);
 		// Only the size of the union is kept; the origin is reset to 0,0.
 		return new RectangleF(0, 0, boundsRect.Width, boundsRect.Height);
 
