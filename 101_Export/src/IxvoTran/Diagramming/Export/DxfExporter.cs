@@ -55,12 +55,12 @@ namespace IxvoTran.Diagramming.Export
 
                 // If the diagram has no items, the maximum stays at Int32.MinValue and ids start
                 // at MinValue+1.
-                int num1 = Int32.MinValue;
+                int maxRuntimeIndex = Int32.MinValue;
                 foreach (DiagramItem currItem in diagram.Items)
                 {
-                    num1 = Math.Max(num1, currItem.RuntimeIndex);
+                    maxRuntimeIndex = Math.Max(maxRuntimeIndex, currItem.RuntimeIndex);
                 }
-                conv.SetCurrentId(num1 + 1);
+                conv.SetCurrentId(maxRuntimeIndex + 1);
                 foreach (DiagramItem currItem in diagram.Items)
                 {
                     conv.ExportItem(currItem);
