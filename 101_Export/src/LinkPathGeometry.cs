@@ -37,24 +37,24 @@ internal class LinkPathGeometry
             // The curve is sampled into a polyline and the sampled pieces are summed, so the
             // length is approximate.
             case LinkShape.Bezier:
-                int num = i * 3;
-                PointCollection pointf = new PointCollection(Utilities.ApproxBezier(new PointF[]
+                int firstPoint = i * 3;
+                PointCollection samples = new PointCollection(Utilities.ApproxBezier(new PointF[]
                 {
-                    this.points[num++],
-                    this.points[num++],
-                    this.points[num++],
-                    this.points[num]
+                    this.points[firstPoint++],
+                    this.points[firstPoint++],
+                    this.points[firstPoint++],
+                    this.points[firstPoint]
                 }, 0, 30));
-                double num2 = 0.0;
-                for (int j = 0; j < pointf.Count - 1; j++)
+                double length = 0.0;
+                for (int j = 0; j < samples.Count - 1; j++)
                 {
-                    PointF pointF = pointf[j];
-                    PointF pointF2 = pointf[j + 1];
-                    float num3 = pointF.X - pointF2.X;
-                    float num4 = pointF.Y - pointF2.Y;
-                    num2 += Math.Sqrt((double)(num3 * num3 + num4 * num4));
+                    PointF current = samples[j];
+                    PointF next = samples[j + 1];
+                    float dx = current.X - next.X;
+                    float dy = current.Y - next.Y;
+                    length += Math.Sqrt(dx * dx + dy * dy);
                 }
-                return (float)num2;
+                return (float)length;
         }
         // Shapes other than the three handled above always report zero length.
         return 0f;
@@ -67,13 +67,13 @@ internal class LinkPathGeometry
     public int LongestSegmentIndex()
     {
         int result = 0;
-        float num = 0f;
+        float longest = 0f;
         for (int i = 0; i < this.segmentCount; i++)
         {
-            float num2 = this.SegmentLength(i);
-            if (num2 > num)
+            float length = this.SegmentLength(i);
+            if (length > longest)
             {
-                num = num2;
+                longest = length;
                 result = i;
             }
         }
@@ -86,27 +86,27 @@ internal class LinkPathGeometry
         // 1/8.
         if (this.shape == LinkShape.Bezier)
         {
-            int num = i * 3;
-            float x = this.points[num].X;
-            float y = this.points[num].Y;
-            float x2 = this.points[1 + num].X;
-            float y2 = this.points[1 + num].Y;
-            float x3 = this.points[2 + num].X;
-            float y3 = this.points[2 + num].Y;
-            float x4 = this.points[3 + num].X;
-            float y4 = this.points[3 + num].Y;
-            double num2 = 0.5;
-            double num3 = (1.0 - num2) * (1.0 - num2) * (1.0 - num2);
-            double num4 = 3.0 * num2 * (1.0 - num2) * (1.0 - num2);
-            double num5 = 3.0 * num2 * num2 * (1.0 - num2);
-            double num6 = num2 * num2 * num2;
-            double x5 = num3 * (double)x + num4 * (double)x2 + num5 * (double)x3 + num6 * (double)x4;
-            double y5 = num3 * (double)y + num4 * (double)y2 + num5 * (double)y3 + num6 * (double)y4;
-            return new PointF((float)x5, (float)y5);
+            int firstPoint = i * 3;
+            float x = this.points[firstPoint].X;
+            float y = this.points[firstPoint].Y;
+            float x2 = this.points[1 + firstPoint].X;
+            float y2 = this.points[1 + firstPoint].Y;
+            float x3 = this.points[2 + firstPoint].X;
+            float y3 = this.points[2 + firstPoint].Y;
+            float x4 = this.points[3 + firstPoint].X;
+            float y4 = this.points[3 + firstPoint].Y;
+            double t = 0.5;
+            double w0 = (1.0 - t) * (1.0 - t) * (1.0 - t);
+            double w1 = 3.0 * t * (1.0 - t) * (1.0 - t);
+            double w2 = 3.0 * t * t * (1.0 - t);
+            double w3 = t * t * t;
+            double midX = w0 * x + w1 * x2 + w2 * x3 + w3 * x4;
+            double midY = w0 * y + w1 * y2 + w2 * y3 + w3 * y4;
+            return new PointF((float)midX, (float)midY);
         }
-        PointF pointF = this.points[i];
-        PointF pointF2 = this.points[i + 1];
-        return new PointF((pointF.X + pointF2.X) / 2f, (pointF.Y + pointF2.Y) / 2f);
+        PointF start = this.points[i];
+        PointF end = this.points[i + 1];
+        return new PointF((start.X + end.X) / 2f, (start.Y + end.Y) / 2f);
     }
 
     /// <summary>
