@@ -65,8 +65,8 @@ namespace IxvoTran.Reporting.Design
             {
                 if (obj is IntelliSenseListBoxItem)
                 {
-                    IntelliSenseListBoxItem item2 = (IntelliSenseListBoxItem)obj;
-                    return this.Text.CompareTo(item2.Text);
+                    IntelliSenseListBoxItem other = (IntelliSenseListBoxItem)obj;
+                    return this.Text.CompareTo(other.Text);
                 }
                 return 0;
             }
