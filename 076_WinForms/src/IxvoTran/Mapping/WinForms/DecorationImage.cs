@@ -49,22 +49,22 @@ namespace IxvoTran.Mapping.WinForms
       if (img == null || !(canvas is GdiCanvas gdiCanvas))
         return;
       // World space puts longitude on X and latitude on Y.
-      System.Drawing.PointF point1 = new System.Drawing.PointF((float) Longitude, (float) Latitude);
+      System.Drawing.PointF worldPoint = new System.Drawing.PointF((float) Longitude, (float) Latitude);
       System.Drawing.PointF[] points = new System.Drawing.PointF[1]
       {
-        point1
+        worldPoint
       };
       // The map transform is applied first, then the Graphics world-to-device transform, which
       // yields pixel coordinates.
       gdiCanvas.Transform.TransformPoints(points);
       Graphics graphics = gdiCanvas.Graphics;
       graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, points);
-      System.Drawing.PointF point2 = points[0];
+      System.Drawing.PointF pixelPoint = points[0];
       GraphicsState gstate = graphics.Save();
       // With the transform reset, the image draws at its pixel size at any zoom. Restore brings
       // the map transform back.
       graphics.ResetTransform();
-      graphics.DrawImageUnscaled(img, (int) point2.X - PivotX, (int) point2.Y - PivotY);
+      graphics.DrawImageUnscaled(img, (int) pixelPoint.X - PivotX, (int) pixelPoint.Y - PivotY);
       graphics.Restore(gstate);
     }
 
@@ -72,19 +72,19 @@ namespace IxvoTran.Mapping.WinForms
     {
       if (!(canvas is GdiCanvas gcanvas))
         return;
-      System.Drawing.PointF point1 = new System.Drawing.PointF((float) Longitude, (float) Latitude);
+      System.Drawing.PointF worldPoint = new System.Drawing.PointF((float) Longitude, (float) Latitude);
       System.Drawing.PointF[] points = new System.Drawing.PointF[1]
       {
-        point1
+        worldPoint
       };
       gcanvas.Transform.TransformPoints(points);
       Graphics graphics = gcanvas.Graphics;
       graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, points);
-      System.Drawing.PointF point2 = points[0];
+      System.Drawing.PointF pixelPoint = points[0];
       GraphicsState gstate = graphics.Save();
       graphics.ResetTransform();
       // The caption is centred horizontally under the image, two pixels below its bottom edge.
-      System.Drawing.Point p = new System.Drawing.Point((int) point2.X - PivotX + Image.Width / 2, (int) point2.Y - PivotY + Image.Height + 2);
+      System.Drawing.Point p = new System.Drawing.Point((int) pixelPoint.X - PivotX + Image.Width / 2, (int) pixelPoint.Y - PivotY + Image.Height + 2);
       System.Drawing.Font font = new System.Drawing.Font(Label.FontName, (float) Label.FontSize);
       StringFormat format = new StringFormat()
       {
