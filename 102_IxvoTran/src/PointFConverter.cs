@@ -108,7 +108,7 @@ internal class PointFConverter : TypeConverter
         /// <returns></returns>
         public override object? ConvertTo(ITypeDescriptorContext? context, CultureInfo? culture, object? value, System.Type destinationType)
         {
-            if (destinationType == (Type?)null)
+            if (destinationType == null)
             {
                 throw new System.ArgumentNullException(StringTable.Get(7504));
             }
@@ -137,13 +137,13 @@ internal class PointFConverter : TypeConverter
 
                 if (destinationType == typeof(InstanceDescriptor))
                 {
-                    PointF point1 = (PointF)value;
-                    ConstructorInfo? ctor1 = typeof(PointF).GetConstructor(new Type[] { typeof(float), typeof(float) });
+                    PointF point = (PointF)value;
+                    ConstructorInfo? ctor = typeof(PointF).GetConstructor(new Type[] { typeof(float), typeof(float) });
                     // If no (float, float) constructor is found, control falls through to the base
                     // converter.
-                    if (ctor1 != null)
+                    if (ctor != null)
                     {
-                        return new InstanceDescriptor(ctor1, new object[] { point1.X, point1.Y });
+                        return new InstanceDescriptor(ctor, new object[] { point.X, point.Y });
                     }
                 }
             }
