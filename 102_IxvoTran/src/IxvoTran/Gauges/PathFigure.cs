@@ -125,14 +125,14 @@ namespace IxvoTran.Gauges
 
                 // The point is moved into local space to match the path, which is built here
                 // without relativizing.
-                var point2 = ToLocalPoint(point);
+                var localPoint = ToLocalPoint(point);
 
 				unscale.Scale(1000, 1000);
 
 				using (GraphicsPath path = CreatePath(false, false))
 				{
 					path.Transform(unscale);
-					return path.IsVisible(Utils.Transform(unscale, point2));
+					return path.IsVisible(Utils.Transform(unscale, localPoint));
 				}
 			}
         }
