@@ -50,24 +50,24 @@ namespace Layout
 				double[] slopes = new double[numOfSlopes];
 				for (int i = 0; i < points.Count - 2; i++)
 				{
-					Point point0 = points[i];
-					Point point1 = points[(i + 1) % points.Count];
-					Point point2 = points[(i + 2) % points.Count];
+					Point before = points[i];
+					Point bend = points[(i + 1) % points.Count];
+					Point after = points[(i + 2) % points.Count];
 
-					if (point0.X > point2.X)
+					if (before.X > after.X)
 					{
-						if (point0.Y == point2.Y)
+						if (before.Y == after.Y)
 							slopes[i] = Math.PI;
-						else if (point0.Y < point2.Y)
+						else if (before.Y < after.Y)
 							slopes[i] = Math.PI * 0.5;
 						else
 							slopes[i] = Math.PI * 1.5;
 					}
-					else if (point0.X < point2.X)
+					else if (before.X < after.X)
 					{
-						if (point0.Y == point2.Y)
+						if (before.Y == after.Y)
 							slopes[i] = 0;
-						else if (point0.Y < point2.Y)
+						else if (before.Y < after.Y)
 							slopes[i] = Math.PI * 1.5;
 						else
 							slopes[i] = Math.PI * 0.5;
@@ -75,9 +75,9 @@ namespace Layout
 					else
 					{
 						// With equal X, Y increasing maps to 0 and Y decreasing maps to PI.
-						if (point0.Y == point2.Y)
+						if (before.Y == after.Y)
 							slopes[i] = 0;
-						else if (point0.Y < point2.Y)
+						else if (before.Y < after.Y)
 							slopes[i] = 0;
 						else
 							slopes[i] = Math.PI;
