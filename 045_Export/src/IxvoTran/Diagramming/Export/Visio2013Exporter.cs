@@ -896,17 +896,17 @@ public class Visio2013Exporter
 			geometry.Transform(transform);
 
 		sb.AppendFormat(Invariant, ExportShape.FormulaShapeXml
-		, id++, parentId, VISIO, width, height, locx, locy, pinx, piny, GraphicsExtensions.PathToSvg(geometry, null, (v, flag) =>
+		, id++, parentId, VISIO, width, height, locx, locy, pinx, piny, GraphicsExtensions.PathToSvg(geometry, null, (v, relative) =>
 		{
-			if (!flag)
+			if (!relative)
 				return Scale(v);
 
 			return Scale(v) / Scale(parentRect.Width);
 		}
-		, (v, flag) =>
+		, (v, relative) =>
 		{
 
-			if (!flag)
+			if (!relative)
 				return parentHeightInVisio - Scale(v);
 
 			return (parentHeightInVisio - Scale(v)) / parentHeightInVisio;
