@@ -1238,11 +1238,11 @@ namespace IxvoTran.Diagramming.Mvc
         /// <returns>The converted value.</returns>
         public int DiagramToView(float value)
         {
-            var rect1 = new Rect(
+            var docRect = new Rect(
                 new Point(0.0, 0.0),
                 new Microsoft.Maui.Graphics.Size(value, value));
 
-            return (int)this.DiagramToView(rect1).Width;
+            return (int)this.DiagramToView(docRect).Width;
         }
 
         /// <summary>
@@ -1289,11 +1289,11 @@ namespace IxvoTran.Diagramming.Mvc
         /// <returns>The converted value.</returns>
         public double ViewToDiagram(int value)
         {
-            var rect1 = new Rect(
+            var viewRect = new Rect(
                 new Point(0.0, 0.0),
                 new Microsoft.Maui.Graphics.Size(value, value));
 
-            return this.ViewToDiagram(rect1).Width;
+            return this.ViewToDiagram(viewRect).Width;
         }
 
         /// <summary>
