@@ -337,8 +337,8 @@ namespace BellaLin.View
 		{
 			if (e.Column?.DataContext is HierarchicalColumnCombinationViewModel)
 			{
-				var item1 = (HierarchyItem)e.Node1.Content;
-				var item2 = (HierarchyItem)e.Node2.Content;
+				var firstItem = (HierarchyItem)e.Node1.Content;
+				var secondItem = (HierarchyItem)e.Node2.Content;
 
 				// Combination columns sort by node id, keeping the order in which nodes were built
 				// instead of comparing values.
