@@ -10,17 +10,17 @@ namespace IxvoTran.UI.Wpf
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var flag = (bool)value;
+            var visible = (bool)value;
 
             // Only an exact match with this resource string inverts the mapping. A null parameter
             // or any other string gives the plain mapping, and a non-string parameter throws on
             // the cast.
             if (parameter != null && (string)parameter == ResourceStrings.GetString(25908))
             {
-                return flag ? Visibility.Collapsed : Visibility.Visible;
+                return visible ? Visibility.Collapsed : Visibility.Visible;
             }
 
-            return flag ? Visibility.Visible : Visibility.Collapsed;
+            return visible ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
