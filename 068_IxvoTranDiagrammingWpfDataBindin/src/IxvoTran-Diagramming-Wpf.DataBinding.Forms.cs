@@ -70,8 +70,7 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 				{
 					if (!this.nodeProperties.Contains(item.Source))
 					{
-						Hashtable hashtable = this.nodeProperties;
-						hashtable.Add(item.Source, item.Destination);
+						this.nodeProperties.Add(item.Source, item.Destination);
 					}
 				}
 			}
@@ -81,12 +80,11 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 			}
 			if (this.LinkDataDictionary != null)
 			{
-				foreach (BoundProperty item2 in this.LinkDataDictionary)
+				foreach (BoundProperty item in this.LinkDataDictionary)
 				{
-					if (!this.linkProperties.Contains(item2.Source))
+					if (!this.linkProperties.Contains(item.Source))
 					{
-						Hashtable hashtable2 = this.linkProperties;
-						hashtable2.Add(item2.Source, item2.Destination);
+						this.linkProperties.Add(item.Source, item.Destination);
 					}
 				}
 			}
@@ -577,15 +575,15 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 				PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(data);
 				// The origin and destination values are compared to node ids as strings, in the
 				// same way node ids are stored.
-				string text = properties[this.parent.LinkOriginIdField].GetValue(data).ToString();
-				string text2 = properties[this.parent.LinkDestionationIdField].GetValue(data).ToString();
-				DiagramNode diagramNode = (DiagramNode)this.parent.Nodes[text];
-				DiagramNode diagramNode2 = (DiagramNode)this.parent.Nodes[text2];
-				if (diagramNode == null || diagramNode2 == null)
+				string originId = properties[this.parent.LinkOriginIdField].GetValue(data).ToString();
+				string destinationId = properties[this.parent.LinkDestionationIdField].GetValue(data).ToString();
+				DiagramNode origin = (DiagramNode)this.parent.Nodes[originId];
+				DiagramNode destination = (DiagramNode)this.parent.Nodes[destinationId];
+				if (origin == null || destination == null)
 				{
 					throw new Exception("Missing nodes in current context");
 				}
-				DiagramLink diagramLink = new DiagramLink(base.diagram, diagramNode, diagramNode2);
+				DiagramLink diagramLink = new DiagramLink(base.diagram, origin, destination);
 				Hashtable linkProperties = this.parent.LinkProperties;
 				foreach (DictionaryEntry dictionaryEntry in linkProperties)
 				{
@@ -593,23 +591,23 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 					// because a missing one leaves properties[key] null.
 					object key = dictionaryEntry.Key;
 					object value = dictionaryEntry.Value;
-					object value2 = properties[(string)key].GetValue(data);
+					object fieldValue = properties[(string)key].GetValue(data);
 					PropertyInfo property = typeof(DiagramLink).GetProperty((string)value);
 					if (property != null)
 					{
-						PropertyValueSetter.SetValue(diagramLink, property, value2);
+						PropertyValueSetter.SetValue(diagramLink, property, fieldValue);
 						continue;
 					}
 					throw new Exception((string)value + " is not a valid property name");
 				}
-				string text3 = properties[this.parent.LinkIdField].GetValue(data).ToString();
-				if (!this.parent.Links.ContainsKey(text3))
+				string linkId = properties[this.parent.LinkIdField].GetValue(data).ToString();
+				if (!this.parent.Links.ContainsKey(linkId))
 				{
-					this.parent.Links.Add(text3, diagramLink);
+					this.parent.Links.Add(linkId, diagramLink);
 				}
 				else
 				{
-					throw new Exception(text3 + " is already a child of the current context");
+					throw new Exception(linkId + " is already a child of the current context");
 				}
 				base.diagram.Links.Add(diagramLink);
 			}
