@@ -105,10 +105,10 @@ class ZipEntryHeader
 	/// </remarks>
 	public void ReadHeader(BinaryReader br, bool local)
 	{
-		int flag = br.ReadInt32();
+		int signature = br.ReadInt32();
 		// A wrong signature, such as a central record read as local, stops parsing before any
 		// field is assigned.
-		if (!local && flag != CentralHeaderSignature || local && flag != LocalHeaderSignature)
+		if (!local && signature != CentralHeaderSignature || local && signature != LocalHeaderSignature)
 			throw new FormatException(Resources.GetString(28401));
 
 		if (!local)
