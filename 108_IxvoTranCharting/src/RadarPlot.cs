@@ -159,21 +159,21 @@ namespace IxvoTran.Charting
 			}
 
 			// setup brushes for the background colors:
-			Brush color1 = null,
-					color2 = null;
+			Brush gridBrush1 = null,
+					gridBrush2 = null;
 #if MAUI
 			if (GridColor1 != null)
 			{
-				color1 = new SolidBrush(GridColor1);
+				gridBrush1 = new SolidBrush(GridColor1);
 				if (GridColor2 != null)
-					color2 = new SolidBrush(GridColor2);
+					gridBrush2 = new SolidBrush(GridColor2);
 			}
 #else
 			if (GridColor1.HasValue)
 			{
-				color1 = new SolidBrush(GridColor1.Value);
+				gridBrush1 = new SolidBrush(GridColor1.Value);
 				if (GridColor2.HasValue)
-					color2 = new SolidBrush(GridColor2.Value);
+					gridBrush2 = new SolidBrush(GridColor2.Value);
 			}
 #endif
 
@@ -185,7 +185,7 @@ namespace IxvoTran.Charting
 				List<PointF> divisionLine = divisionLines[i];
 				// Rings alternate between the two colors from the outside in; with no GridColor1
 				// both brushes stay null and nothing is filled.
-				Brush brush = i % 2 == 0 ? color1 : color2;
+				Brush brush = i % 2 == 0 ? gridBrush1 : gridBrush2;
 
 				if (GridType == RadarGridType.Radar)
 				{
@@ -229,10 +229,10 @@ namespace IxvoTran.Charting
 
 			// cleanup
 			axisPen.Dispose();
-			if (color1 != null)
-				color1.Dispose();
-			if (color2 != null)
-				color2.Dispose();
+			if (gridBrush1 != null)
+				gridBrush1.Dispose();
+			if (gridBrush2 != null)
+				gridBrush2.Dispose();
 
 			if (ShowCoordinates == false)
 				return;
@@ -262,12 +262,12 @@ namespace IxvoTran.Charting
 
 
 						Font labelFont = AxisOptions.EffectiveLabelFont(context);
-						SizeF size2 = context.Graphics.MeasureString(text, labelFont, int.MaxValue, StringFormat.GenericTypographic);	
+						SizeF labelSize = context.Graphics.MeasureString(text, labelFont, int.MaxValue, StringFormat.GenericTypographic);	
 
 						// offset labels so they show up on the center of the division gridlines:
 						PointF point = pointsList[axisIndex];
-						point.X -= size2.Width / 2f;
-						point.Y -= size2.Height / 2f;
+						point.X -= labelSize.Width / 2f;
+						point.Y -= labelSize.Height / 2f;
 
 #if MAUI || XAMARIN
 						Brush brush = AxisOptions.EffectiveLabelBrush(context);
