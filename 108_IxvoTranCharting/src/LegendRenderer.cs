@@ -219,11 +219,11 @@ namespace IxvoTran.Charting
                         context.Graphics.FillRectangle(fillBrush, rectangle);
                         context.Graphics.DrawRectangle(new Pen(strokeBrush, strokeThickness), rectangle);
 #else
-                        using (var brush2 = fillBrush.CreateGdiBrush(rectangle))
-                            context.Graphics.FillRectangle(brush2, rectangle);
+                        using (var gdiFill = fillBrush.CreateGdiBrush(rectangle))
+                            context.Graphics.FillRectangle(gdiFill, rectangle);
 
-                        using (var pen2 = new System.Drawing.Pen(strokeBrush.CreateGdiBrush(rectangle), (float)strokeThickness)) 
-                            context.Graphics.DrawRectangle(pen2, rectangle);
+                        using (var gdiStroke = new System.Drawing.Pen(strokeBrush.CreateGdiBrush(rectangle), (float)strokeThickness)) 
+                            context.Graphics.DrawRectangle(gdiStroke, rectangle);
 #endif
 
                         context.Graphics.DrawString(
