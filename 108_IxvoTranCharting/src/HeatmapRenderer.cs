@@ -486,12 +486,12 @@ namespace IxvoTran.Charting
 
             double t = (normalizedValue - segmentStart) / segmentLength;
 
-            Color color1 = colors.Colors[segmentIndex];
-            Color color2 = colors.Colors[segmentIndex + 1];
+            Color startColor = colors.Colors[segmentIndex];
+            Color endColor = colors.Colors[segmentIndex + 1];
 
-            int r = (int)(color1.R + (color2.R - color1.R) * t);
-            int g = (int)(color1.G + (color2.G - color1.G) * t);
-            int b = (int)(color1.B + (color2.B - color1.B) * t);
+            int r = (int)(startColor.R + (endColor.R - startColor.R) * t);
+            int g = (int)(startColor.G + (endColor.G - startColor.G) * t);
+            int b = (int)(startColor.B + (endColor.B - startColor.B) * t);
 
             r = Math.Max(0, Math.Min(255, r));
             g = Math.Max(0, Math.Min(255, g));
