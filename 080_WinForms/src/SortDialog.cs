@@ -45,30 +45,30 @@ internal partial class SortDialog : System.Windows.Forms.Form
 		e.DrawBackground();
 		e.DrawFocusRectangle();
 		System.Drawing.Brush brush;
-		System.Drawing.Brush brush2;
+		System.Drawing.Brush textBrush;
 		// Disabled is tested before Selected, so a disabled entry keeps the grey colours even
 		// while selected.
 		if ((e.State & System.Windows.Forms.DrawItemState.Disabled) == System.Windows.Forms.DrawItemState.Disabled)
 		{
 			brush = new System.Drawing.SolidBrush(System.Drawing.SystemColors.Control);
-			brush2 = new System.Drawing.SolidBrush(System.Drawing.SystemColors.ControlDark);
+			textBrush = new System.Drawing.SolidBrush(System.Drawing.SystemColors.ControlDark);
 		}
 		else if ((e.State & System.Windows.Forms.DrawItemState.Selected) == System.Windows.Forms.DrawItemState.Selected)
 		{
 			brush = new System.Drawing.SolidBrush(System.Drawing.SystemColors.Highlight);
-			brush2 = new System.Drawing.SolidBrush(System.Drawing.SystemColors.HighlightText);
+			textBrush = new System.Drawing.SolidBrush(System.Drawing.SystemColors.HighlightText);
 		}
 		else
 		{
 			brush = new System.Drawing.SolidBrush(comboBox.BackColor);
-			brush2 = new System.Drawing.SolidBrush(comboBox.ForeColor);
+			textBrush = new System.Drawing.SolidBrush(comboBox.ForeColor);
 		}
 		e.Graphics.FillRectangle(brush, e.Bounds);
 		SortItem field = comboBox.Items[e.Index] as SortItem;
 		// Draws with the form's font, not the combo box font.
-		e.Graphics.DrawString(field.Text, this.Font, brush2, e.Bounds);
+		e.Graphics.DrawString(field.Text, this.Font, textBrush, e.Bounds);
 		// Brushes are created per draw call, so both are disposed here.
-		brush2.Dispose();
+		textBrush.Dispose();
 		brush.Dispose();
 	}
 }
