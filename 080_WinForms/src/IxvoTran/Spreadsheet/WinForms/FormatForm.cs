@@ -1035,90 +1035,90 @@ namespace IxvoTran.Spreadsheet.WinForms
 			{
 				// A missing color uses the default gray. A missing size gives 1 pixel. Any other
 				// size is converted to pixels.
-				using (Pen pen1 = new Pen(
+				using (Pen borderPen = new Pen(
 					this.editedStyle.BorderLeftColor.HasValue ? this.editedStyle.BorderLeftColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
 					this.editedStyle.BorderLeftSize != null ? (float)this.editedStyle.BorderLeftSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
-					pen1.StartCap = LineCap.Triangle;
-					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.editedStyle.BorderLeftStyle.HasValue ? this.editedStyle.BorderLeftStyle.Value : DashStyle.Solid;
+					borderPen.StartCap = LineCap.Triangle;
+					borderPen.EndCap = LineCap.Triangle;
+					borderPen.DashStyle = this.editedStyle.BorderLeftStyle.HasValue ? this.editedStyle.BorderLeftStyle.Value : DashStyle.Solid;
 
-					e.Graphics.DrawLine(pen1, tlx+10, tly+10, tlx+10, bry-10);
+					e.Graphics.DrawLine(borderPen, tlx+10, tly+10, tlx+10, bry-10);
 				}
 			}
 
 			// draw border top
 			if (FormatHelpers.HasDefaultBorder(BorderFlag.Top, this.editedStyle))
 			{
-				using (Pen pen1 = new Pen(
+				using (Pen borderPen = new Pen(
 					this.editedStyle.BorderTopColor.HasValue ? this.editedStyle.BorderTopColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
 					this.editedStyle.BorderTopSize != null ? (float)this.editedStyle.BorderTopSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
-					pen1.StartCap = LineCap.Triangle;
-					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.editedStyle.BorderTopStyle.HasValue ? this.editedStyle.BorderTopStyle.Value : DashStyle.Solid;
+					borderPen.StartCap = LineCap.Triangle;
+					borderPen.EndCap = LineCap.Triangle;
+					borderPen.DashStyle = this.editedStyle.BorderTopStyle.HasValue ? this.editedStyle.BorderTopStyle.Value : DashStyle.Solid;
 
-					e.Graphics.DrawLine(pen1, tlx+10, tly+10, brx-10, tly+10);
+					e.Graphics.DrawLine(borderPen, tlx+10, tly+10, brx-10, tly+10);
 				}
 			}
 
 			// draw border right
 			if (FormatHelpers.HasDefaultBorder(BorderFlag.Right, this.editedStyle))
 			{
-				using (Pen pen1 = new Pen(
+				using (Pen borderPen = new Pen(
 					this.editedStyle.BorderRightColor.HasValue ? this.editedStyle.BorderRightColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
 					this.editedStyle.BorderRightSize != null ? (float)this.editedStyle.BorderRightSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
-					pen1.StartCap = LineCap.Triangle;
-					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.editedStyle.BorderRightStyle.HasValue ? this.editedStyle.BorderRightStyle.Value : DashStyle.Solid;
+					borderPen.StartCap = LineCap.Triangle;
+					borderPen.EndCap = LineCap.Triangle;
+					borderPen.DashStyle = this.editedStyle.BorderRightStyle.HasValue ? this.editedStyle.BorderRightStyle.Value : DashStyle.Solid;
 
-					e.Graphics.DrawLine(pen1, brx-10, tly+10, brx-10, bry-10);
+					e.Graphics.DrawLine(borderPen, brx-10, tly+10, brx-10, bry-10);
 				}
 			}
 
 			// draw border bottom
 			if (FormatHelpers.HasDefaultBorder(BorderFlag.Bottom, this.editedStyle))
 			{
-				using (Pen pen1 = new Pen(
+				using (Pen borderPen = new Pen(
 					this.editedStyle.BorderBottomColor.HasValue ? this.editedStyle.BorderBottomColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
 					this.editedStyle.BorderBottomSize != null ? (float)this.editedStyle.BorderBottomSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
-					pen1.StartCap = LineCap.Triangle;
-					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.editedStyle.BorderBottomStyle.HasValue ? this.editedStyle.BorderBottomStyle.Value : DashStyle.Solid;
+					borderPen.StartCap = LineCap.Triangle;
+					borderPen.EndCap = LineCap.Triangle;
+					borderPen.DashStyle = this.editedStyle.BorderBottomStyle.HasValue ? this.editedStyle.BorderBottomStyle.Value : DashStyle.Solid;
 
-					e.Graphics.DrawLine(pen1, tlx+10, bry-10, brx-10, bry-10);
+					e.Graphics.DrawLine(borderPen, tlx+10, bry-10, brx-10, bry-10);
 				}
 			}
 
 			// draw border diag3
 			if (FormatHelpers.HasDefaultBorder(BorderFlag.Down, this.editedStyle))
 			{
-				using (Pen pen1 = new Pen(
+				using (Pen borderPen = new Pen(
 					this.editedStyle.PrimaryDiagonalColor.HasValue ? this.editedStyle.PrimaryDiagonalColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
 					this.editedStyle.PrimaryDiagonalSize != null ? (float)this.editedStyle.PrimaryDiagonalSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
-					pen1.StartCap = LineCap.Triangle;
-					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.editedStyle.PrimaryDiagonalStyle.HasValue ? this.editedStyle.PrimaryDiagonalStyle.Value : DashStyle.Solid;
+					borderPen.StartCap = LineCap.Triangle;
+					borderPen.EndCap = LineCap.Triangle;
+					borderPen.DashStyle = this.editedStyle.PrimaryDiagonalStyle.HasValue ? this.editedStyle.PrimaryDiagonalStyle.Value : DashStyle.Solid;
 
-					e.Graphics.DrawLine(pen1, tlx+10, tly+10, brx-10, bry-10);
+					e.Graphics.DrawLine(borderPen, tlx+10, tly+10, brx-10, bry-10);
 				}
 			}
 
 			// draw border diag4
 			if (FormatHelpers.HasDefaultBorder(BorderFlag.Up, this.editedStyle))
 			{
-				using (Pen pen1 = new Pen(
+				using (Pen borderPen = new Pen(
 					this.editedStyle.SecondaryDiagonalColor.HasValue ? this.editedStyle.SecondaryDiagonalColor.Value : Color.FromArgb(0xFF, 0xD0, 0xD7, 0xE5),
 					this.editedStyle.SecondaryDiagonalSize != null ? (float)this.editedStyle.SecondaryDiagonalSize.ConvertTo(MeasureUnit.Pixel, null).Amount : 1))
 				{
-					pen1.StartCap = LineCap.Triangle;
-					pen1.EndCap = LineCap.Triangle;
-					pen1.DashStyle = this.editedStyle.SecondaryDiagonalStyle.HasValue ? this.editedStyle.SecondaryDiagonalStyle.Value : DashStyle.Solid;
+					borderPen.StartCap = LineCap.Triangle;
+					borderPen.EndCap = LineCap.Triangle;
+					borderPen.DashStyle = this.editedStyle.SecondaryDiagonalStyle.HasValue ? this.editedStyle.SecondaryDiagonalStyle.Value : DashStyle.Solid;
 
-					e.Graphics.DrawLine(pen1, tlx+10, bry-10, brx-10, tly+10);
+					e.Graphics.DrawLine(borderPen, tlx+10, bry-10, brx-10, tly+10);
 				}
 			}
 
@@ -1126,7 +1126,7 @@ namespace IxvoTran.Spreadsheet.WinForms
 			Color activeSelection = Color.FromKnownColor(KnownColor.Highlight);
 			// Marks clicked lines with a translucent highlight color (alpha 100). In the path type
 			// bytes, 0 starts a figure and 1 draws a line.
-			using (Pen pen1 = new Pen(Color.FromArgb(100, activeSelection.R, activeSelection.G, activeSelection.B), 0.1f))
+			using (Pen selectionPen = new Pen(Color.FromArgb(100, activeSelection.R, activeSelection.G, activeSelection.B), 0.1f))
 			{
 				if ((HighlightBorders & BorderFlag.Left) == BorderFlag.Left)
 				{
@@ -1142,8 +1142,8 @@ namespace IxvoTran.Spreadsheet.WinForms
 						},
 						new byte[] { 0, 1, 1, 1, 1}))
 					{
-						pen1.DashStyle = DashStyle.Dash;
-						e.Graphics.DrawPath(pen1, path);
+						selectionPen.DashStyle = DashStyle.Dash;
+						e.Graphics.DrawPath(selectionPen, path);
 					}
 				}
 
@@ -1160,8 +1160,8 @@ namespace IxvoTran.Spreadsheet.WinForms
 						},
 						new byte[] { 0, 1, 1, 1, 1 }))
 					{
-						pen1.DashStyle = DashStyle.Dash;
-						e.Graphics.DrawPath(pen1, path);
+						selectionPen.DashStyle = DashStyle.Dash;
+						e.Graphics.DrawPath(selectionPen, path);
 					}
 				}
 
@@ -1178,8 +1178,8 @@ namespace IxvoTran.Spreadsheet.WinForms
 						},
 						new byte[] { 0, 1, 1, 1, 1 }))
 					{
-						pen1.DashStyle = DashStyle.Dash;
-						e.Graphics.DrawPath(pen1, path);
+						selectionPen.DashStyle = DashStyle.Dash;
+						e.Graphics.DrawPath(selectionPen, path);
 					}
 				}
 
@@ -1196,8 +1196,8 @@ namespace IxvoTran.Spreadsheet.WinForms
 						},
 						new byte[] { 0, 1, 1, 1, 1 }))
 					{
-						pen1.DashStyle = DashStyle.Dash;
-						e.Graphics.DrawPath(pen1, path);
+						selectionPen.DashStyle = DashStyle.Dash;
+						e.Graphics.DrawPath(selectionPen, path);
 					}
 				}
 
@@ -1217,8 +1217,8 @@ namespace IxvoTran.Spreadsheet.WinForms
 						},
 						new byte[] { 0, 1, 1, 1, 1, 1, 1 }))
 					{
-						pen1.DashStyle = DashStyle.Dash;
-						e.Graphics.DrawPath(pen1, path);
+						selectionPen.DashStyle = DashStyle.Dash;
+						e.Graphics.DrawPath(selectionPen, path);
 					}
 				}
 
@@ -1236,8 +1236,8 @@ namespace IxvoTran.Spreadsheet.WinForms
 						},
 						new byte[] { 0, 1, 1, 1, 1, 1, 1 }))
 					{
-						pen1.DashStyle = DashStyle.Dash;
-						e.Graphics.DrawPath(pen1, path);
+						selectionPen.DashStyle = DashStyle.Dash;
+						e.Graphics.DrawPath(selectionPen, path);
 					}
 				}
 			}
