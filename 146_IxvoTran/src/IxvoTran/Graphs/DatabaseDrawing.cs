@@ -447,17 +447,17 @@ namespace IxvoTran.Graphs
 			else
 			{
 				// Figure out the first link in subedge vertex sequence
-				Vertex link1 = Utilities.CommonElement(
+				Vertex current = Utilities.CommonElement(
 					Utilities.MapList(link.GetEnds(), planarGraph.vertexOrigToCopyMap),
 					planarSequence[0].GetEnds()
 				);
-				vertices.Add(link1);
+				vertices.Add(current);
 
 				// Create vertex sequence
 				foreach (Edge edge in planarSequence)
 				{
-					link1 = edge.GetOtherEnd(link1);
-					vertices.Add(link1);
+					current = edge.GetOtherEnd(current);
+					vertices.Add(current);
 				}
 			}
 
