@@ -1032,14 +1032,14 @@ public class Visio2013Exporter
 			row_ixO.Attributes.Append(doc.CreateAttribute("IX"));
 			row_ixO.Attributes["IX"].Value = "0";
 
-			XmlNode colorElem2 = row_ixO.AppendChild(doc.CreateElement("Cell", VISIO));
-			colorElem2.Attributes.Append(doc.CreateAttribute("N"));
-			colorElem2.Attributes.Append(doc.CreateAttribute("V"));
-			colorElem2.Attributes["N"].Value = "Color";
+			XmlNode colorElem = row_ixO.AppendChild(doc.CreateElement("Cell", VISIO));
+			colorElem.Attributes.Append(doc.CreateAttribute("N"));
+			colorElem.Attributes.Append(doc.CreateAttribute("V"));
+			colorElem.Attributes["N"].Value = "Color";
 
-			SolidBrush color2 = color as SolidBrush;
-			if (color2 != null)
-				colorElem2.Attributes["V"].Value = ConvertGdiColorToString(color2.Color);
+			SolidBrush brush = color as SolidBrush;
+			if (brush != null)
+				colorElem.Attributes["V"].Value = ConvertGdiColorToString(brush.Color);
 
 		}
 		else
