@@ -43,8 +43,8 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
             do
             {
                 eventHandler = handler;
-                EventHandler value2 = (EventHandler)System.Delegate.Combine(eventHandler, value);
-                handler = System.Threading.Interlocked.CompareExchange(ref CerrarArchivoEvent, value2, eventHandler);
+                EventHandler combined = (EventHandler)System.Delegate.Combine(eventHandler, value);
+                handler = System.Threading.Interlocked.CompareExchange(ref CerrarArchivoEvent, combined, eventHandler);
             }
             while ((object)handler != eventHandler);
         }
@@ -55,8 +55,8 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
             do
             {
                 eventHandler = handler;
-                EventHandler value2 = (EventHandler)System.Delegate.Remove(eventHandler, value);
-                handler = System.Threading.Interlocked.CompareExchange(ref CerrarArchivoEvent, value2, eventHandler);
+                EventHandler remaining = (EventHandler)System.Delegate.Remove(eventHandler, value);
+                handler = System.Threading.Interlocked.CompareExchange(ref CerrarArchivoEvent, remaining, eventHandler);
             }
             while ((object)handler != eventHandler);
         }
