@@ -30,17 +30,17 @@ public class NodeReport : NodeReportBase, INodeContainer<Sheet>, INodeContainerC
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            var value2 = new PropertyChangedEventHandler(OnReportViewModelPropertyChanged);
+            var propertyChangedHandler = new PropertyChangedEventHandler(OnReportViewModelPropertyChanged);
             var reportViewModel = _ReportViewModel;
             if (reportViewModel != null)
             {
-                reportViewModel.PropertyChanged -= value2;
+                reportViewModel.PropertyChanged -= propertyChangedHandler;
             }
             _ReportViewModel = value;
             reportViewModel = _ReportViewModel;
             if (reportViewModel != null)
             {
-                reportViewModel.PropertyChanged += value2;
+                reportViewModel.PropertyChanged += propertyChangedHandler;
             }
         }
     }
