@@ -32,17 +32,17 @@ public class NodesReportCatalog : NodoSydadexObjetosExtendido
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            var value2 = new EventHandler(OnDashboardCatalogUpdated);
+            var catalogUpdatedHandler = new EventHandler(OnDashboardCatalogUpdated);
             var dashboard = _Dashboard;
             if (dashboard != null)
             {
-                dashboard.CatalogUpdated -= value2;
+                dashboard.CatalogUpdated -= catalogUpdatedHandler;
             }
             _Dashboard = value;
             dashboard = _Dashboard;
             if (dashboard != null)
             {
-                dashboard.CatalogUpdated += value2;
+                dashboard.CatalogUpdated += catalogUpdatedHandler;
             }
         }
     }
