@@ -524,19 +524,19 @@ namespace IxvoTran.UI.Wpf
 			Grid.SetColumn(tb, 1);
 			grid.Children.Add(tb);
 
-			Button b1 = new Button() { Content = "OK", Margin = new Thickness(4.0) };
-			Grid.SetColumn(b1, 0);
-			Grid.SetRow(b1, 1);
-			grid.Children.Add(b1);
-			b1.Click += delegate (object s, RoutedEventArgs re)
+			Button okButton = new Button() { Content = "OK", Margin = new Thickness(4.0) };
+			Grid.SetColumn(okButton, 0);
+			Grid.SetRow(okButton, 1);
+			grid.Children.Add(okButton);
+			okButton.Click += delegate (object s, RoutedEventArgs re)
 			{
 				(grid.Parent as Window).DialogResult = true;
 			};
-			Button b2 = new Button() { Content = "Cancel", Margin = new Thickness(4.0) };
-			Grid.SetColumn(b2, 1);
-			Grid.SetRow(b2, 1);
-			grid.Children.Add(b2);
-			b2.Click += delegate (object s, RoutedEventArgs re)
+			Button cancelButton = new Button() { Content = "Cancel", Margin = new Thickness(4.0) };
+			Grid.SetColumn(cancelButton, 1);
+			Grid.SetRow(cancelButton, 1);
+			grid.Children.Add(cancelButton);
+			cancelButton.Click += delegate (object s, RoutedEventArgs re)
 			{
 				(grid.Parent as Window).DialogResult = false;
 			};
