@@ -389,11 +389,11 @@ namespace IxvoTran.Diagramming.Wpf.DataBinding
 					// that is not a property of the node type throws instead.
 					if (properties[(string)key] != null)
 					{
-						object value2 = properties[(string)key].GetValue(data);
+						object fieldValue = properties[(string)key].GetValue(data);
 						PropertyInfo property = type.GetProperty((string)value);
 						if (property != null)
 						{
-							PropertyValueSetter.SetValue(diagramNode, property, value2);
+							PropertyValueSetter.SetValue(diagramNode, property, fieldValue);
 							continue;
 						}
 						throw new Exception((string)value + " is not a valid property name");
