@@ -189,49 +189,49 @@ internal class DockHandler : Control
             // to 26 and y 9 to 21.
             if (dockStyle != DockStyle.None)
             {
-                System.Drawing.Drawing2D.GraphicsPath gp1 = new System.Drawing.Drawing2D.GraphicsPath();
-                SolidBrush br1 = new SolidBrush(Color.FromArgb(255, 131, 145, 196));
-                Pen pen1 = new Pen(Color.FromArgb(255, 254, 254, 254));
+                System.Drawing.Drawing2D.GraphicsPath arrowPath = new System.Drawing.Drawing2D.GraphicsPath();
+                SolidBrush arrowFill = new SolidBrush(Color.FromArgb(255, 131, 145, 196));
+                Pen arrowOutline = new Pen(Color.FromArgb(255, 254, 254, 254));
                 // Outset alignment pushes the light outline outward from the triangle, so it
                 // doesn't shrink the filled area.
-                pen1.Alignment = System.Drawing.Drawing2D.PenAlignment.Outset;
+                arrowOutline.Alignment = System.Drawing.Drawing2D.PenAlignment.Outset;
 
                 // None draws no arrow. Fill is handled in the branch above, so only these four
                 // styles reach this point.
                 if (dockStyle == DockStyle.Right)
                 {
-                    gp1.AddLine(new PointF(Width / 2 + 11, Height / 2 - 6), new PointF(Width / 2 + 5, Height / 2));
-                    gp1.AddLine(new PointF(Width / 2 + 5, Height / 2), new PointF(Width / 2 + 11, Height / 2 + 6));
-                    gp1.AddLine(new PointF(Width / 2 + 11, Height / 2 + 6), new PointF(Width / 2 + 11, Height / 2 - 6));
+                    arrowPath.AddLine(new PointF(Width / 2 + 11, Height / 2 - 6), new PointF(Width / 2 + 5, Height / 2));
+                    arrowPath.AddLine(new PointF(Width / 2 + 5, Height / 2), new PointF(Width / 2 + 11, Height / 2 + 6));
+                    arrowPath.AddLine(new PointF(Width / 2 + 11, Height / 2 + 6), new PointF(Width / 2 + 11, Height / 2 - 6));
                 }
 
                 if (dockStyle == DockStyle.Top)
                 {
-                    gp1.AddLine(new PointF(Width / 2 - 6, Height / 2 + 11), new PointF(Width / 2, Height / 2 + 5));
-                    gp1.AddLine(new PointF(Width / 2, Height / 2 + 5), new PointF(Width / 2 + 6, Height / 2 + 11));
-                    gp1.AddLine(new PointF(Width / 2 + 6, Height / 2 + 11), new PointF(Width / 2 - 6, Height / 2 + 11));
+                    arrowPath.AddLine(new PointF(Width / 2 - 6, Height / 2 + 11), new PointF(Width / 2, Height / 2 + 5));
+                    arrowPath.AddLine(new PointF(Width / 2, Height / 2 + 5), new PointF(Width / 2 + 6, Height / 2 + 11));
+                    arrowPath.AddLine(new PointF(Width / 2 + 6, Height / 2 + 11), new PointF(Width / 2 - 6, Height / 2 + 11));
                 }
 
                 if (dockStyle == DockStyle.Left)
                 {
-                    gp1.AddLine(new PointF(Width / 2 - 11, Height / 2 - 6), new PointF(Width / 2 - 5, Height / 2));
-                    gp1.AddLine(new PointF(Width / 2 - 5, Height / 2), new PointF(Width / 2 - 11, Height / 2 + 6));
-                    gp1.AddLine(new PointF(Width / 2 - 11, Height / 2 + 6), new PointF(Width / 2 - 11, Height / 2 - 6));
+                    arrowPath.AddLine(new PointF(Width / 2 - 11, Height / 2 - 6), new PointF(Width / 2 - 5, Height / 2));
+                    arrowPath.AddLine(new PointF(Width / 2 - 5, Height / 2), new PointF(Width / 2 - 11, Height / 2 + 6));
+                    arrowPath.AddLine(new PointF(Width / 2 - 11, Height / 2 + 6), new PointF(Width / 2 - 11, Height / 2 - 6));
                 }
 
                 if (dockStyle == DockStyle.Bottom)
                 {
-                    gp1.AddLine(new PointF(Width / 2 - 6, Height / 2 - 11), new PointF(Width / 2, Height / 2 - 5));
-                    gp1.AddLine(new PointF(Width / 2, Height / 2 - 5), new PointF(Width / 2 + 6, Height / 2 - 11));
-                    gp1.AddLine(new PointF(Width / 2 + 6, Height / 2 - 11), new PointF(Width / 2 - 6, Height / 2 - 11));
+                    arrowPath.AddLine(new PointF(Width / 2 - 6, Height / 2 - 11), new PointF(Width / 2, Height / 2 - 5));
+                    arrowPath.AddLine(new PointF(Width / 2, Height / 2 - 5), new PointF(Width / 2 + 6, Height / 2 - 11));
+                    arrowPath.AddLine(new PointF(Width / 2 + 6, Height / 2 - 11), new PointF(Width / 2 - 6, Height / 2 - 11));
                 }
 
-                g.FillPath(br1, gp1);
-                g.DrawPath(pen1, gp1);
+                g.FillPath(arrowFill, arrowPath);
+                g.DrawPath(arrowOutline, arrowPath);
 
-                gp1.Dispose();
-                br1.Dispose();
-                pen1.Dispose();
+                arrowPath.Dispose();
+                arrowFill.Dispose();
+                arrowOutline.Dispose();
             }
         }
 
