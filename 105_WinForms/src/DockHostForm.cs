@@ -156,19 +156,19 @@ class DockHostForm : Form
             p2 = new Point(autoHideSplitter.Width - 1, z - 2);
         }
 
-        Pen pen1 = (autoHideSplitter.Dock == DockStyle.Left || autoHideSplitter.Dock == DockStyle.Top) ?
+        Pen edgePen = (autoHideSplitter.Dock == DockStyle.Left || autoHideSplitter.Dock == DockStyle.Top) ?
             new Pen(Color.FromArgb(255, 255, 255, 255), 1) : new Pen(Color.FromArgb(255, 160, 160, 160),1);
-        Pen pen2 = new Pen(Color.FromArgb(255, 30, 30, 30), 1);
+        Pen shadowPen = new Pen(Color.FromArgb(255, 30, 30, 30), 1);
         Brush brush = new SolidBrush(Color.FromArgb(255, 240, 240, 240));
 
         e.Graphics.FillRectangle(brush, new Rectangle(0, 0, autoHideSplitter.Width, autoHideSplitter.Height));
-        e.Graphics.DrawLine(pen1, p1, p2);
+        e.Graphics.DrawLine(edgePen, p1, p2);
         if(autoHideSplitter.Dock == DockStyle.Right)
-            e.Graphics.DrawLine(pen2, new Point(z-1,0), new Point(z-1, autoHideSplitter.Height-1));
+            e.Graphics.DrawLine(shadowPen, new Point(z-1,0), new Point(z-1, autoHideSplitter.Height-1));
         if (autoHideSplitter.Dock == DockStyle.Bottom)
-            e.Graphics.DrawLine(pen2, new Point(0, z - 1), new Point(autoHideSplitter.Width - 1, z - 1));
-        pen1.Dispose();
-        pen2.Dispose();
+            e.Graphics.DrawLine(shadowPen, new Point(0, z - 1), new Point(autoHideSplitter.Width - 1, z - 1));
+        edgePen.Dispose();
+        shadowPen.Dispose();
         brush.Dispose();
     }
 
