@@ -1684,26 +1684,26 @@ namespace IxvoTran.Charting.Wpf
 						// Inner anchor at the bar centre. Top minus half the height is the middle
 						// because Top is the upper value.
 						Point p = new Point(r.Left + r.Width / 2, r.Top - r.Height / 2);
-						var tb = CreateLabel(theSeries.innerLabelTexts[i],
+						var innerLabel = CreateLabel(theSeries.innerLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 						theSeries.LabelForeground);
-						tb.Tag = p;
+						innerLabel.Tag = p;
 
-						theSeries.innerLabelBlocks.Add(tb);
+						theSeries.innerLabelBlocks.Add(innerLabel);
 
-						Size size = Utilities.CalculateLabelSize(tb);
+						Size size = Utilities.CalculateLabelSize(innerLabel);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
 						location = LocateInnerBarLabel(chart.Horizontal, location, size);
-						Rect r1;
+						Rect innerBounds;
 						if (chart.Horizontal)
-							r1 = new Rect(location, size);
+							innerBounds = new Rect(location, size);
 						else
-							r1 = new Rect(location, new Size(size.Height, size.Width));
+							innerBounds = new Rect(location, new Size(size.Height, size.Width));
 
-						labelsBBox = Rect.Union(r1, labelsBBox);
+						labelsBBox = Rect.Union(innerBounds, labelsBBox);
 					}
 
 					if (theSeries.topLabelTexts.Count > i)
@@ -1734,20 +1734,20 @@ namespace IxvoTran.Charting.Wpf
 							else
 								p = new Point(r.Left + r.Width / 2, r.BottomRight.Y);
 						}
-						var tb2 = CreateLabel(theSeries.topLabelTexts[i],
+						var topLabel = CreateLabel(theSeries.topLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 							theSeries.LabelForeground);
-						tb2.Tag = p;
-						theSeries.topLabelBlocks.Add(tb2);
+						topLabel.Tag = p;
+						theSeries.topLabelBlocks.Add(topLabel);
 
-						Size size = Utilities.CalculateLabelSize(tb2);
+						Size size = Utilities.CalculateLabelSize(topLabel);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
 						location = LocateTopBarLabel(chart.Horizontal, positiveValue, theSeries.TopLabelOffset, location, size);
-						Rect r2 = new Rect(location, size);
-						labelsBBox = Rect.Union(r2, labelsBBox);
+						Rect topBounds = new Rect(location, size);
+						labelsBBox = Rect.Union(topBounds, labelsBBox);
 					}
 				}
 			}
@@ -2170,27 +2170,27 @@ namespace IxvoTran.Charting.Wpf
 						CandleRect r = theSeries.candleElements[i];
 						// Inner label anchor midway between open and close.
 						Point p = new Point(r.Position, r.Open + (r.Close - r.Open) / 2);
-						var tb = CreateLabel(theSeries.innerLabelTexts[i],
+						var innerLabel = CreateLabel(theSeries.innerLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 							theSeries.LabelForeground);
 
-						tb.Tag = p;
+						innerLabel.Tag = p;
 
-						theSeries.innerLabelBlocks.Add(tb);
+						theSeries.innerLabelBlocks.Add(innerLabel);
 
-						Size size = Utilities.CalculateLabelSize(tb);
+						Size size = Utilities.CalculateLabelSize(innerLabel);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
 						location = LocateInnerBarLabel(chart.Horizontal, location, size);
-						Rect r1;
+						Rect innerBounds;
 						if (chart.Horizontal)
-							r1 = new Rect(location, size);
+							innerBounds = new Rect(location, size);
 						else
-							r1 = new Rect(location, new Size(size.Height, size.Width));
+							innerBounds = new Rect(location, new Size(size.Height, size.Width));
 
-						labelsBBox = Rect.Union(r1, labelsBBox);
+						labelsBBox = Rect.Union(innerBounds, labelsBBox);
 					}
 
 					if (theSeries.topLabelTexts.Count > i)
@@ -2198,22 +2198,22 @@ namespace IxvoTran.Charting.Wpf
 						CandleRect r = theSeries.candleElements[i];
 						Point p = new Point(r.Position, r.High);
 
-						var tb2 = CreateLabel(theSeries.topLabelTexts[i],
+						var topLabel = CreateLabel(theSeries.topLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 						theSeries.LabelForeground);
 
-						tb2.Tag = p;
-						theSeries.topLabelBlocks.Add(tb2);
+						topLabel.Tag = p;
+						theSeries.topLabelBlocks.Add(topLabel);
 
-						Size size = Utilities.CalculateLabelSize(tb2);
+						Size size = Utilities.CalculateLabelSize(topLabel);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
 						// Top labels always sit above the high, whatever the chart's orientation.
 						location = LocateTopBarLabel(true, true, theSeries.TopLabelOffset, location, size);
-						Rect r2 = new Rect(location, size);
-						labelsBBox = Rect.Union(r2, labelsBBox);
+						Rect topBounds = new Rect(location, size);
+						labelsBBox = Rect.Union(topBounds, labelsBBox);
 					}
 				}
 			}
