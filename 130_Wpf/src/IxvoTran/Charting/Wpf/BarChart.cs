@@ -27,7 +27,7 @@ namespace IxvoTran.Charting.Wpf
 		{
 			// Defaults to 0.8 of the available space; a change goes through the chart's
 			// data-changed callback, so the layout is rebuilt.
-			PropertyMetadata metadata1 = new PropertyMetadata (
+			PropertyMetadata metadata = new PropertyMetadata (
 				0.8,
 				new PropertyChangedCallback (Chart.OnDataChanged));
 
@@ -35,7 +35,7 @@ namespace IxvoTran.Charting.Wpf
 				"\u0053\u0065\u0072\u0069\u0065\u0073\u0057\u0069\u0064\u0074\u0068",
 				typeof (double),
 				typeof (BarChart),
-				metadata1);
+				metadata);
 		}
 
 		#endregion
