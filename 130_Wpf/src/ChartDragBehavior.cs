@@ -91,9 +91,9 @@ internal class ChartDragBehavior : AxesChartMouseHandler
 		{
 			base.OnPointerMove(dataPoint);
 
-			Point? lastPoint1 = Chart.GetDataPoint(DragStartPoint.Value);
-			Point? lastPoint = Chart.GetOppositeScreenPoint(DragStartPoint.Value);
-			selectedLine.Points = GetDragLinePoints(lastPoint1, dataPoint, lastPoint);
+			Point? startPoint = Chart.GetDataPoint(DragStartPoint.Value);
+			Point? oppositePoint = Chart.GetOppositeScreenPoint(DragStartPoint.Value);
+			selectedLine.Points = GetDragLinePoints(startPoint, dataPoint, oppositePoint);
 			selectedLine.UpdateLayout();
 		}
 	}
