@@ -2898,8 +2898,8 @@ namespace IxvoTran.Charting.Wpf
 		internal Point3D RotatePointByAngleToPlane(Point3D p, Point3D axis, Point3D p2, double angle)
 		{
 			Vector3D normal = new Vector3D(p2.X - axis.X, p2.Y - axis.Y, p2.Z - axis.Z);
-			Vector3D vector1 = new Vector3D(p.X - axis.X, p.Y - axis.Y, p.Z - axis.Z);
-			Vector3D vector = Vector3D.CrossProduct(normal, vector1);
+			Vector3D toPoint = new Vector3D(p.X - axis.X, p.Y - axis.Y, p.Z - axis.Z);
+			Vector3D vector = Vector3D.CrossProduct(normal, toPoint);
 
 			// A zero cross product means the two directions are collinear, so there is no unique
 			// axis. The point is returned unchanged.
@@ -2908,7 +2908,7 @@ namespace IxvoTran.Charting.Wpf
 
 			// A NaN angle means the point is turned by the full angle between the two directions,
 			// onto the line from axis to p2.
-			double _angle = double.IsNaN(angle) ? -Vector3D.AngleBetween(normal, vector1) : angle;
+			double _angle = double.IsNaN(angle) ? -Vector3D.AngleBetween(normal, toPoint) : angle;
 			var q = new Quaternion(vector, _angle);
 			matrix = new Matrix3D();
 			matrix.RotateAt(q, axis);
