@@ -1236,10 +1236,10 @@ namespace IxvoTran.Reporting.Design
                             PropertyDescriptor itemsProp = GetProperty(tPage, "Items");
                             if (itemsProp != null)
                             {
-                                List<ReportItem> items2 = itemsProp.GetValue(tPage) as List<ReportItem>;
-                                if (items2 != null)
+                                List<ReportItem> pageItems = itemsProp.GetValue(tPage) as List<ReportItem>;
+                                if (pageItems != null)
                                 {
-                                    foreach (ReportItem item in items2)
+                                    foreach (ReportItem item in pageItems)
                                         items.Add(item);
 
                                     // The items are added to the existing selection rather than
@@ -1393,18 +1393,18 @@ namespace IxvoTran.Reporting.Design
                     // is aligned to the bounds it had before the loop started.
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             // Each item gets its own nested transaction inside the outer one, so
                             // the whole command undoes as a single step while each item's change
                             // is still recorded separately.
                             using (DesignerTransaction ndt = designerHost.CreateTransaction("Align : " + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2, new RectangleF(primaryBounds.X, comBounds2.Y, comBounds2.Width,
-                                        comBounds2.Height));
+                                    itemDesigner, new RectangleF(primaryBounds.X, itemBounds.Y, itemBounds.Width,
+                                        itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -1446,15 +1446,15 @@ namespace IxvoTran.Reporting.Design
                 {
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction("Align : " + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2, new RectangleF(comBounds2.X, primaryBounds.Y, comBounds2.Width,
-                                        comBounds2.Height));
+                                    itemDesigner, new RectangleF(itemBounds.X, primaryBounds.Y, itemBounds.Width,
+                                        itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -1496,16 +1496,16 @@ namespace IxvoTran.Reporting.Design
                 {
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction("Align : " + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2,
-                                    new RectangleF(primaryBounds.Right - comBounds2.Width, comBounds2.Y, comBounds2.Width,
-                                        comBounds2.Height));
+                                    itemDesigner,
+                                    new RectangleF(primaryBounds.Right - itemBounds.Width, itemBounds.Y, itemBounds.Width,
+                                        itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -1547,15 +1547,15 @@ namespace IxvoTran.Reporting.Design
                 {
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction("Align : " + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2, new RectangleF(comBounds2.X, primaryBounds.Bottom - comBounds2.Height,
-                                        comBounds2.Width, comBounds2.Height));
+                                    itemDesigner, new RectangleF(itemBounds.X, primaryBounds.Bottom - itemBounds.Height,
+                                        itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -1597,15 +1597,15 @@ namespace IxvoTran.Reporting.Design
                 {
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction("Align : " + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2, new RectangleF(comBounds2.X, primaryBounds.Y + primaryBounds.Height / 2 - comBounds2.Height / 2,
-                                        comBounds2.Width, comBounds2.Height));
+                                    itemDesigner, new RectangleF(itemBounds.X, primaryBounds.Y + primaryBounds.Height / 2 - itemBounds.Height / 2,
+                                        itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -1647,15 +1647,15 @@ namespace IxvoTran.Reporting.Design
                 {
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction("Align : " + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2, new RectangleF(primaryBounds.X + primaryBounds.Width / 2 - comBounds2.Width / 2, comBounds2.Y,
-                                        comBounds2.Width, comBounds2.Height));
+                                    itemDesigner, new RectangleF(primaryBounds.X + primaryBounds.Width / 2 - itemBounds.Width / 2, itemBounds.Y,
+                                        itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -1695,10 +1695,10 @@ namespace IxvoTran.Reporting.Design
             {
                 foreach (IComponent component in selectionService.GetSelectedComponents())
                 {
-                    ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                    if (designer2 != null)
+                    ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                    if (itemDesigner != null)
                     {
-                        RectangleF comBounds2 = designer2.DocumentBounds;
+                        RectangleF itemBounds = itemDesigner.DocumentBounds;
                         using (DesignerTransaction ndt = designerHost.CreateTransaction("Align : " + component.Site.Name))
                         {
                             // The grid size is stored in millimetres and converted into the
@@ -1711,10 +1711,10 @@ namespace IxvoTran.Reporting.Design
 
                             // Only the position is snapped; the size is kept.
                             SetBounds(
-                                designer2, new RectangleF(
-                                    DrawingHelpers.RoundToGrid(comBounds2.X, dy),
-                                    DrawingHelpers.RoundToGrid(comBounds2.Y, dx),
-                                    comBounds2.Width, comBounds2.Height));
+                                itemDesigner, new RectangleF(
+                                    DrawingHelpers.RoundToGrid(itemBounds.X, dy),
+                                    DrawingHelpers.RoundToGrid(itemBounds.Y, dx),
+                                    itemBounds.Width, itemBounds.Height));
                             ndt.Commit();
                         }
                     }
@@ -1755,16 +1755,16 @@ namespace IxvoTran.Reporting.Design
                 {
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt =
                                    designerHost.CreateTransaction("Size : " + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2, new RectangleF(comBounds2.X, comBounds2.Y, primaryBounds.Width,
-                                        comBounds2.Height));
+                                    itemDesigner, new RectangleF(itemBounds.X, itemBounds.Y, primaryBounds.Width,
+                                        itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -1806,15 +1806,15 @@ namespace IxvoTran.Reporting.Design
                 {
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt =
                                    designerHost.CreateTransaction("Size : " + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2, new RectangleF(comBounds2.X, comBounds2.Y, comBounds2.Width,
+                                    itemDesigner, new RectangleF(itemBounds.X, itemBounds.Y, itemBounds.Width,
                                         primaryBounds.Height));
                                 ndt.Commit();
                             }
@@ -1857,15 +1857,15 @@ namespace IxvoTran.Reporting.Design
                 {
                     if (component != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF comBounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt =
                                    designerHost.CreateTransaction("SizeToControl_" + component.Site.Name))
                             {
                                 SetBounds(
-                                    designer2, new RectangleF(comBounds2.X, comBounds2.Y, primaryBounds.Width,
+                                    itemDesigner, new RectangleF(itemBounds.X, itemBounds.Y, primaryBounds.Width,
                                         primaryBounds.Height));
                                 ndt.Commit();
                             }
@@ -1906,10 +1906,10 @@ namespace IxvoTran.Reporting.Design
             {
                 foreach (IComponent component in selectionService.GetSelectedComponents())
                 {
-                    ReportItemDesigner designer2 = designerHost.GetDesigner(component) as ReportItemDesigner;
-                    if (designer2 != null)
+                    ReportItemDesigner itemDesigner = designerHost.GetDesigner(component) as ReportItemDesigner;
+                    if (itemDesigner != null)
                     {
-                        RectangleF comBounds2 = designer2.DocumentBounds;
+                        RectangleF itemBounds = itemDesigner.DocumentBounds;
                         using (DesignerTransaction ndt = designerHost.CreateTransaction("Size : " + component.Site.Name))
                         {
                             float dy = UnitConverter.ConvertSingle(
@@ -1920,12 +1920,12 @@ namespace IxvoTran.Reporting.Design
                             // Both position and size are rounded to the grid, with grid Width used
                             // for X and width and grid Height used for Y and height.
                             SetBounds(
-                                designer2,
+                                itemDesigner,
                                 new RectangleF(
-                                    DrawingHelpers.RoundToGrid(comBounds2.X, dy),
-                                    DrawingHelpers.RoundToGrid(comBounds2.Y, dx),
-                                    DrawingHelpers.RoundToGrid(comBounds2.Width, dy),
-                                    DrawingHelpers.RoundToGrid(comBounds2.Height, dx)));
+                                    DrawingHelpers.RoundToGrid(itemBounds.X, dy),
+                                    DrawingHelpers.RoundToGrid(itemBounds.Y, dx),
+                                    DrawingHelpers.RoundToGrid(itemBounds.Width, dy),
+                                    DrawingHelpers.RoundToGrid(itemBounds.Height, dx)));
                             ndt.Commit();
                         }
                     }
@@ -1972,28 +1972,28 @@ namespace IxvoTran.Reporting.Design
 
             for (int i = 0; i < items.Keys.Count - 1; ++i)
             {
-                ReportItemDesigner designer1 = designerHost.GetDesigner(items.Keys[i]) as ReportItemDesigner;
-                ReportItemDesigner designer2 = designerHost.GetDesigner(items.Keys[i + 1]) as ReportItemDesigner;
+                ReportItemDesigner leftDesigner = designerHost.GetDesigner(items.Keys[i]) as ReportItemDesigner;
+                ReportItemDesigner rightDesigner = designerHost.GetDesigner(items.Keys[i + 1]) as ReportItemDesigner;
                 // Pairs without designers add nothing to the total gap but are still counted in
                 // the divisor.
-                if (designer1 == null || designer2 == null)
+                if (leftDesigner == null || rightDesigner == null)
                     continue;
 
-                RectangleF bounds1 = designer1.DocumentBounds;
-                RectangleF bounds2 = designer2.DocumentBounds;
+                RectangleF leftBounds = leftDesigner.DocumentBounds;
+                RectangleF rightBounds = rightDesigner.DocumentBounds;
 
                 // The run starts at the left edge of the leftmost item, and that item stays in
                 // place.
                 if (i == 0)
-                    startX = bounds1.Left;
+                    startX = leftBounds.Left;
 
-                totalDistance += bounds2.Left - bounds1.Right;
+                totalDistance += rightBounds.Left - leftBounds.Right;
             }
 
             // The average gap is the sum of the gaps between neighbours divided by the number of
             // gaps, which is one less than the number of items. With lefts 0, 30 and 80 and widths
             // 10, 20 and 10, the gaps are 20 and 30, so each gap becomes 25.
-            float distance = (float) totalDistance / (items.Count - 1);
+            float distance = totalDistance / (items.Count - 1);
 
             using (DesignerTransaction dt =
                    designerHost.CreateTransaction("MakeHorizSpaceEqualComponent_" + count.ToString() + "_items"))
@@ -2001,21 +2001,21 @@ namespace IxvoTran.Reporting.Design
                 for (int i = 0; i < items.Keys.Count; ++i)
                 {
                     IComponent item = items.Keys[i];
-                    ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                    if (designer2 != null)
+                    ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                    if (itemDesigner != null)
                     {
-                        RectangleF bounds2 = designer2.DocumentBounds;
+                        RectangleF itemBounds = itemDesigner.DocumentBounds;
                         using (DesignerTransaction ndt = designerHost.CreateTransaction("MakeHorizSpaceEqualComponent_" + item.Site.Name))
                         {
                             SetBounds(
-                                designer2,
-                                new RectangleF(startX, bounds2.Top, bounds2.Width, bounds2.Height));
+                                itemDesigner,
+                                new RectangleF(startX, itemBounds.Top, itemBounds.Width, itemBounds.Height));
 
                             // Each item is placed where the previous one ended plus the shared
                             // gap. The first item keeps its left edge, and the total span changes
                             // only by rounding.
                             startX +=
-                                bounds2.Width +
+                                itemBounds.Width +
                                 distance;
                             
                             ndt.Commit();
@@ -2068,10 +2068,10 @@ namespace IxvoTran.Reporting.Design
                     IComponent item = sorted[i];
                     if (item != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF bounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction(
                                        "IncreaseHorizSpace_" + item.Site.Name))
                             {
@@ -2084,18 +2084,18 @@ namespace IxvoTran.Reporting.Design
                                 // Items at or to the right of the primary move further right, and
                                 // items to its left move further left. With a 2 mm grid, the item
                                 // two places right of the primary moves 4 mm right.
-                                if (bounds2.X >= primaryBounds.X)
+                                if (itemBounds.X >= primaryBounds.X)
                                     SetBounds(
-                                        designer2,
+                                        itemDesigner,
                                         new RectangleF(
-                                            bounds2.X + sx * System.Math.Abs(dat - i), bounds2.Y,
-                                            bounds2.Width, bounds2.Height));
+                                            itemBounds.X + sx * System.Math.Abs(dat - i), itemBounds.Y,
+                                            itemBounds.Width, itemBounds.Height));
                                 else
                                     SetBounds(
-                                        designer2,
+                                        itemDesigner,
                                         new RectangleF(
-                                            bounds2.X - sx * System.Math.Abs(dat - i), bounds2.Y,
-                                            bounds2.Width, bounds2.Height));
+                                            itemBounds.X - sx * System.Math.Abs(dat - i), itemBounds.Y,
+                                            itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -2144,10 +2144,10 @@ namespace IxvoTran.Reporting.Design
                     IComponent item = sorted[i];
                     if (item != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF bounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction(
                                        "DecreaseHorizSpace_" + item.Site.Name))
                             {
@@ -2157,19 +2157,19 @@ namespace IxvoTran.Reporting.Design
                                 // Items move toward the primary by one grid step per position away
                                 // from it. They are clamped at the primary's left edge so that a
                                 // shrinking gap never carries an item past the primary.
-                                if (bounds2.X >= primaryBounds.X)
+                                if (itemBounds.X >= primaryBounds.X)
                                     SetBounds(
-                                        designer2,
+                                        itemDesigner,
                                         new RectangleF(
-                                            System.Math.Max(primaryBounds.X, bounds2.X - sx * System.Math.Abs(dat - i)),
-                                            bounds2.Y, bounds2.Width, bounds2.Height));
+                                            System.Math.Max(primaryBounds.X, itemBounds.X - sx * System.Math.Abs(dat - i)),
+                                            itemBounds.Y, itemBounds.Width, itemBounds.Height));
 
                                 else
                                     SetBounds(
-                                        designer2,
+                                        itemDesigner,
                                         new RectangleF(
-                                            System.Math.Min(primaryBounds.X, bounds2.X + sx * System.Math.Abs(dat - i)),
-                                            bounds2.Y, bounds2.Width, bounds2.Height));
+                                            System.Math.Min(primaryBounds.X, itemBounds.X + sx * System.Math.Abs(dat - i)),
+                                            itemBounds.Y, itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -2219,20 +2219,20 @@ namespace IxvoTran.Reporting.Design
                 for (int i = dat + 1; i < sorted.Count; ++i)
                 {
                     IComponent item = sorted[i];
-                    ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                    if (designer2 != null)
+                    ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                    if (itemDesigner != null)
                     {
-                        RectangleF bounds2 = designer2.DocumentBounds;
+                        RectangleF itemBounds = itemDesigner.DocumentBounds;
                         ReportItemDesigner previousHost = designerHost.GetDesigner(sorted[i - 1]) as ReportItemDesigner;
                         if (previousHost != null)
                         {
-                            RectangleF bounds3 = previousHost.DocumentBounds;
+                            RectangleF neighbourBounds = previousHost.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction(
                                        "ConcatHorizSpace_" + item.Site.Name))
                             {
                                 SetBounds(
-                                    designer2,
-                                    new RectangleF(bounds3.Right, bounds2.Y, bounds2.Width, bounds2.Height));
+                                    itemDesigner,
+                                    new RectangleF(neighbourBounds.Right, itemBounds.Y, itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -2245,20 +2245,20 @@ namespace IxvoTran.Reporting.Design
                 for (int i = dat - 1; i >= 0; --i)
                 {
                     IComponent item = sorted[i];
-                    ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                    if (designer2 != null)
+                    ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                    if (itemDesigner != null)
                     {
-                        RectangleF bounds2 = designer2.DocumentBounds;
+                        RectangleF itemBounds = itemDesigner.DocumentBounds;
                         ReportItemDesigner previousHost = designerHost.GetDesigner(sorted[i + 1]) as ReportItemDesigner;
                         if (previousHost != null)
                         {
-                            RectangleF bounds3 = previousHost.DocumentBounds;
+                            RectangleF neighbourBounds = previousHost.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction(
                                        "ConcatHorizSpace_" + item.Site.Name))
                             {
                                 SetBounds(
-                                    designer2,
-                                    new RectangleF(bounds3.Left - bounds2.Width, bounds2.Y, bounds2.Width, bounds2.Height));
+                                    itemDesigner,
+                                    new RectangleF(neighbourBounds.Left - itemBounds.Width, itemBounds.Y, itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -2303,26 +2303,26 @@ namespace IxvoTran.Reporting.Design
 
             for (int i = 0; i < sorted.Count - 1; ++i)
             {
-                ReportItemDesigner designer1 = designerHost.GetDesigner(sorted[i]) as ReportItemDesigner;
-                ReportItemDesigner designer2 = designerHost.GetDesigner(sorted[i + 1]) as ReportItemDesigner;
+                ReportItemDesigner topDesigner = designerHost.GetDesigner(sorted[i]) as ReportItemDesigner;
+                ReportItemDesigner bottomDesigner = designerHost.GetDesigner(sorted[i + 1]) as ReportItemDesigner;
 
-                if (designer1 != null && designer2 != null)
+                if (topDesigner != null && bottomDesigner != null)
                 {
-                    RectangleF bounds1 = designer1.DocumentBounds;
-                    RectangleF bounds2 = designer2.DocumentBounds;
+                    RectangleF topBounds = topDesigner.DocumentBounds;
+                    RectangleF bottomBounds = bottomDesigner.DocumentBounds;
 
                     // The run starts at the top of the topmost item, and that item stays in place.
                     if (i == 0)
-                        startY = bounds1.Top;
+                        startY = topBounds.Top;
 
-                    totalDistance += bounds2.Top - bounds1.Bottom;
+                    totalDistance += bottomBounds.Top - topBounds.Bottom;
                 }
             }
 
             // The average gap is the sum of the gaps between vertical neighbours divided by the
             // number of gaps. With tops 0, 40 and 70 and heights 10, 10 and 20, the gaps are 30
             // and 20, so each gap becomes 25.
-            float distance = (float) totalDistance / (sorted.Count - 1);
+            float distance = totalDistance / (sorted.Count - 1);
 
             using (DesignerTransaction dt =
                    designerHost.CreateTransaction("MakeVertSpaceEqualComponent_" + count.ToString() + "_items"))
@@ -2330,21 +2330,21 @@ namespace IxvoTran.Reporting.Design
                 for (int i = 0; i < sorted.Count; ++i)
                 {
                     IComponent item = sorted[i];
-                    ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                    if (designer2 != null)
+                    ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                    if (itemDesigner != null)
                     {
-                        RectangleF bounds2 = designer2.DocumentBounds;
+                        RectangleF itemBounds = itemDesigner.DocumentBounds;
                         using (DesignerTransaction ndt = designerHost.CreateTransaction(
                                    "MakeVertSpaceEqualComponent_" + item.Site.Name))
                         {
                             SetBounds(
-                                designer2,
-                                new RectangleF(bounds2.Left, startY, bounds2.Width, bounds2.Height));
+                                itemDesigner,
+                                new RectangleF(itemBounds.Left, startY, itemBounds.Width, itemBounds.Height));
 
                             // Each item is placed where the previous one ended plus the shared
                             // gap. The first item keeps its top edge.
                             startY +=
-                                bounds2.Height +
+                                itemBounds.Height +
                                 distance;
 
                             ndt.Commit();
@@ -2394,10 +2394,10 @@ namespace IxvoTran.Reporting.Design
                     IComponent item = sorted[i];
                     if (item != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF bounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction(
                                        "IncreaseVertSpace_" + item.Site.Name))
                             {
@@ -2408,18 +2408,18 @@ namespace IxvoTran.Reporting.Design
                                 // Items at or below the primary move down and items above it move
                                 // up, by one grid step per position away from the primary, which
                                 // widens each gap by one step.
-                                if (bounds2.Y >= primaryBounds.Y)
+                                if (itemBounds.Y >= primaryBounds.Y)
                                     SetBounds(
-                                        designer2,
+                                        itemDesigner,
                                         new RectangleF(
-                                            bounds2.X, bounds2.Y + sy * System.Math.Abs(dat - i),
-                                            bounds2.Width, bounds2.Height));
+                                            itemBounds.X, itemBounds.Y + sy * System.Math.Abs(dat - i),
+                                            itemBounds.Width, itemBounds.Height));
                                 else
                                     SetBounds(
-                                        designer2,
+                                        itemDesigner,
                                         new RectangleF(
-                                            bounds2.X, bounds2.Y - sy * System.Math.Abs(dat - i),
-                                            bounds2.Width, bounds2.Height));
+                                            itemBounds.X, itemBounds.Y - sy * System.Math.Abs(dat - i),
+                                            itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -2468,10 +2468,10 @@ namespace IxvoTran.Reporting.Design
                     IComponent item = sorted[i];
                     if (item != primaryComponent)
                     {
-                        ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                        if (designer2 != null)
+                        ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                        if (itemDesigner != null)
                         {
-                            RectangleF bounds2 = designer2.DocumentBounds;
+                            RectangleF itemBounds = itemDesigner.DocumentBounds;
                             using (DesignerTransaction ndt = designerHost.CreateTransaction(
                                        "DecreaseVertSpace_" + item.Site.Name))
                             {
@@ -2482,19 +2482,19 @@ namespace IxvoTran.Reporting.Design
                                 // Items move toward the primary's top by one grid step per
                                 // position away from it. They are clamped at the primary's top
                                 // edge so that no item crosses it.
-                                if (bounds2.Y >= primaryBounds.Y)
+                                if (itemBounds.Y >= primaryBounds.Y)
                                     SetBounds(
-                                        designer2,
+                                        itemDesigner,
                                         new RectangleF(
-                                            bounds2.X, System.Math.Max(primaryBounds.Y, bounds2.Y - sy * System.Math.Abs(dat - i)),
-                                            bounds2.Width, bounds2.Height));
+                                            itemBounds.X, System.Math.Max(primaryBounds.Y, itemBounds.Y - sy * System.Math.Abs(dat - i)),
+                                            itemBounds.Width, itemBounds.Height));
 
                                 else
                                     SetBounds(
-                                        designer2,
+                                        itemDesigner,
                                         new RectangleF(
-                                            bounds2.X, System.Math.Min(primaryBounds.Y, bounds2.Y + sy * System.Math.Abs(dat - i)),
-                                            bounds2.Width, bounds2.Height));
+                                            itemBounds.X, System.Math.Min(primaryBounds.Y, itemBounds.Y + sy * System.Math.Abs(dat - i)),
+                                            itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -2543,20 +2543,20 @@ namespace IxvoTran.Reporting.Design
                 for (int i = dat + 1; i < sorted.Count; ++i)
                 {
                     IComponent item = sorted[i];
-                    ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                    if (designer2 != null)
+                    ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                    if (itemDesigner != null)
                     {
-                        RectangleF bounds2 = designer2.DocumentBounds;
+                        RectangleF itemBounds = itemDesigner.DocumentBounds;
                         ReportItemDesigner previousHost = designerHost.GetDesigner(sorted[i - 1]) as ReportItemDesigner;
                         if (previousHost != null)
                         {
-                            RectangleF bounds3 = previousHost.DocumentBounds;
+                            RectangleF neighbourBounds = previousHost.DocumentBounds;
                             using (DesignerTransaction ndt =
                                    designerHost.CreateTransaction("ConcatVertSpace_" + item.Site.Name))
                             {
                                 SetBounds(
-                                    designer2,
-                                    new RectangleF(bounds2.X, bounds3.Bottom, bounds2.Width, bounds2.Height));
+                                    itemDesigner,
+                                    new RectangleF(itemBounds.X, neighbourBounds.Bottom, itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
@@ -2568,20 +2568,20 @@ namespace IxvoTran.Reporting.Design
                 for (int i = dat - 1; i >= 0; --i)
                 {
                     IComponent item = sorted[i];
-                    ReportItemDesigner designer2 = designerHost.GetDesigner(item) as ReportItemDesigner;
-                    if (designer2 != null)
+                    ReportItemDesigner itemDesigner = designerHost.GetDesigner(item) as ReportItemDesigner;
+                    if (itemDesigner != null)
                     {
-                        RectangleF bounds2 = designer2.DocumentBounds;
+                        RectangleF itemBounds = itemDesigner.DocumentBounds;
                         ReportItemDesigner previousHost = designerHost.GetDesigner(sorted[i + 1]) as ReportItemDesigner;
                         if (previousHost != null)
                         {
-                            RectangleF bounds3 = previousHost.DocumentBounds;
+                            RectangleF neighbourBounds = previousHost.DocumentBounds;
                             using (DesignerTransaction ndt =
                                    designerHost.CreateTransaction("ConcatVertSpace_" + item.Site.Name))
                             {
                                 SetBounds(
-                                    designer2,
-                                    new RectangleF(bounds2.X, bounds3.Top - bounds2.Height, bounds2.Width, bounds2.Height));
+                                    itemDesigner,
+                                    new RectangleF(itemBounds.X, neighbourBounds.Top - itemBounds.Height, itemBounds.Width, itemBounds.Height));
                                 ndt.Commit();
                             }
                         }
