@@ -201,12 +201,12 @@ namespace IxvoTran.Reporting.Design
 			IDesignerHost host = DesignerHost;
 			if (host != null)
 			{
-				PropertyDescriptor prop1 = GetProperty(Component, "Items");
-				if (prop1 != null)
+				PropertyDescriptor itemsProp = GetProperty(Component, "Items");
+				if (itemsProp != null)
 				{
 					// Unlike hit testing this cast needs a List, and a null result would throw in
 					// the foreach.
-					List<ReportItem> items = prop1.GetValue(Component) as List<ReportItem>;
+					List<ReportItem> items = itemsProp.GetValue(Component) as List<ReportItem>;
 
 					foreach (ReportItem item in items)
 					{
@@ -232,10 +232,10 @@ namespace IxvoTran.Reporting.Design
 
 			// Border visualization
 			{
-				PropertyDescriptor prop2 = GetProperty(Component, "Border");
+				PropertyDescriptor borderProp = GetProperty(Component, "Border");
 				IxvoTran.Reporting.Border border = null;
-				if (prop2 != null)
-					border = prop2.GetValue(Component) as Reporting.Border;
+				if (borderProp != null)
+					border = borderProp.GetValue(Component) as Reporting.Border;
 
 				if ((border != null) && !border.IsEmpty)
 					Painter.DrawBorder(border, graphics, rect);
@@ -260,10 +260,10 @@ namespace IxvoTran.Reporting.Design
 			IDesignerHost host = DesignerHost;
 			if (host != null)
 			{
-				PropertyDescriptor prop1 = GetProperty(Component, "Items");
-				if (prop1 != null)
+				PropertyDescriptor itemsProp = GetProperty(Component, "Items");
+				if (itemsProp != null)
 				{
-					IList<ReportItem> items =prop1.GetValue(Component) as IList<ReportItem>;
+					IList<ReportItem> items =itemsProp.GetValue(Component) as IList<ReportItem>;
 					if (items != null)
 					{
 						foreach (ReportItem item in items)
