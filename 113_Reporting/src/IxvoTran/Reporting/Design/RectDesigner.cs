@@ -265,8 +265,7 @@ namespace IxvoTran.Reporting.Design
             {
                 float hw = info.ClientToDocument(ReportItemDesigner.RotateHandleDimensions.Width / 2);
                 float hhw = info.ClientToDocument(ReportItemDesigner.RotateHandleDimensions.Width);
-                ITransformService ts1 = TransformService;
-                float mrg = ts1.ClientToDocument(16f);
+                float mrg = TransformService.ClientToDocument(16f);
 
                 RectangleF hrc = new RectangleF(
                     tw.X + tw.Width / 2 - hw,
