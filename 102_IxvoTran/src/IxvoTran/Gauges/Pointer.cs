@@ -42,10 +42,10 @@ namespace IxvoTran.Gauges
                     cont.Children.Add(customMarker);
                     break;
                 case PointerShape.Needle:
-                    Ellipse response = new Ellipse();
-                    response.Margin = new Thickness(0, 0, 0.75f, 0);
-                    response.RelativeCoordinates = true;
-                    cont.Children.Add(response);
+                    Ellipse needleHub = new Ellipse();
+                    needleHub.Margin = new Thickness(0, 0, 0.75f, 0);
+                    needleHub.RelativeCoordinates = true;
+                    cont.Children.Add(needleHub);
 
                     PathFigure needleNeedle = new PathFigure("M 0,0.5 L 6,1 6,0 Z");
                     needleNeedle.RelativeCoordinates = true;
@@ -53,10 +53,10 @@ namespace IxvoTran.Gauges
                     cont.Children.Add(needleNeedle);
                     break;
                 case PointerShape.Needle2:
-                    Ellipse response2 = new Ellipse();
-                    response2.Margin = new Thickness(0, 0, 0.75f, 0);
-                    response2.RelativeCoordinates = true;
-                    cont.Children.Add(response2);
+                    Ellipse needle2Hub = new Ellipse();
+                    needle2Hub.Margin = new Thickness(0, 0, 0.75f, 0);
+                    needle2Hub.RelativeCoordinates = true;
+                    cont.Children.Add(needle2Hub);
 
                     PathFigure needle2Needle = new PathFigure("M 0,0.5 L 6,1.5 6,1 7,1 7,0 6,0 6,-0.5 Z");
                     needle2Needle.RelativeCoordinates = true;
