@@ -640,15 +640,15 @@ internal partial class FontPicker : UserControl
 
             // Starts as Regular (0); adds the current flags so the same style stays selected in
             // the new family when that family has it.
-            var fontStyle2 = new FontStyle();
+            var currentStyle = new FontStyle();
             if (styleClone.Bold == true)
-                fontStyle2 |= FontStyle.Bold;
+                currentStyle |= FontStyle.Bold;
             if (styleClone.Italic == true)
-                fontStyle2 |= FontStyle.Italic;
+                currentStyle |= FontStyle.Italic;
 
 
-            if (this.fontStyleListBox.Items.Contains(fontStyle2))
-                this.fontStyleListBox.SelectedItem = fontStyle2;
+            if (this.fontStyleListBox.Items.Contains(currentStyle))
+                this.fontStyleListBox.SelectedItem = currentStyle;
             else
                 this.fontStyleListBox.SelectedIndex = -1;
 
