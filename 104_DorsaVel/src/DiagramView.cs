@@ -133,20 +133,20 @@ using IxvoTran.Diagramming.Wpf;using ValmeZo;using Sydadex.Sql;using Microsoft.V
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
-                var add = new System.EventHandler(this.OnSelectionChanged);
-                var add2 = new MouseEventHandler(this.Diagrama_PreviewMouseMoveChanged);
+                var selectionChangedHandler = new System.EventHandler(this.OnSelectionChanged);
+                var previewMouseMoveHandler = new MouseEventHandler(this.Diagrama_PreviewMouseMoveChanged);
                 var val = this.__DiagramControl;
                 if (val != null)
                 {
-                    val.SelectionChanged -= add;
-                    val.PreviewMouseMove -= add2;
+                    val.SelectionChanged -= selectionChangedHandler;
+                    val.PreviewMouseMove -= previewMouseMoveHandler;
                 }
                 this.__DiagramControl = value;
                 val = this.__DiagramControl;
                 if (val != null)
                 {
-                    val.SelectionChanged += add;
-                    val.PreviewMouseMove += add2;
+                    val.SelectionChanged += selectionChangedHandler;
+                    val.PreviewMouseMove += previewMouseMoveHandler;
                 }
             }
         }
