@@ -776,16 +776,16 @@ namespace DorsaVel
                         // does not open it again.
                         n.AutoExpandir = false;
                     }
-                    List<Nodo> subNodos2 = nodoTemp.SubNodos().ToList();
+                    List<Nodo> subNodosTemp = nodoTemp.SubNodos().ToList();
                     if (n.Inicializado)
                     {
-                        Nodo.ExpandirNodosComoAnteriorMente(n, subNodos2);
+                        Nodo.ExpandirNodosComoAnteriorMente(n, subNodosTemp);
                     }
                     else
                     {
                         // A node that is not initialized has no children yet. Its saved state
                         // waits for Inicialiazar.
-                        n.NodosPendientesDeAbrirAlInicializar = subNodos2;
+                        n.NodosPendientesDeAbrirAlInicializar = subNodosTemp;
                     }
                 }
             }
