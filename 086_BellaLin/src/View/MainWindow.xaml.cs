@@ -152,8 +152,7 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
             // The source is the view model captured now. A later DataContext change is not
             // followed.
             binding.Source = DataContext;
-            Binding binding2 = binding;
-            item.SetBinding(GalleryItem.IsCheckedProperty, binding2);
+            item.SetBinding(GalleryItem.IsCheckedProperty, binding);
         }
     }
 
