@@ -287,19 +287,19 @@ namespace BellaLin.View
                 // The handlers are created again on every set. Unsubscribing still works because
                 // delegates compare equal by target and method.
                 GridSelectionChangedEventHandler handler = new GridSelectionChangedEventHandler(SelectionChanged);
-                RoutedEventHandler handler2 = new RoutedEventHandler(OnDataGridFilterChanged);
+                RoutedEventHandler filterChangedHandler = new RoutedEventHandler(OnDataGridFilterChanged);
 
                 if (__DataGridView != null)
                 {
                     __DataGridView.SelectionChanged -= handler;
-                    __DataGridView.FilterChanged -= handler2;
+                    __DataGridView.FilterChanged -= filterChangedHandler;
                 }
 
                 __DataGridView = value;
                 if (__DataGridView != null)
                 {
                     __DataGridView.SelectionChanged += handler;
-                    __DataGridView.FilterChanged += handler2;
+                    __DataGridView.FilterChanged += filterChangedHandler;
                 }
             }
         }
