@@ -77,11 +77,11 @@ public class AnalysisGridViewHelper : GridViewHelperForQueries
 			bbSel = new BarButtonItem { Content = string.Format(Literals.SelectParameterInThisReport, preview), Command = new Comando(_ => Panel.ParentReport.Predicados.FilterColumn(c, value, OperatorType.Igual)) };
 			menu.Items.Insert(3, bbSel);
 
-			BarButtonItem bbSel2 = new BarButtonItem { Content = string.Format(Literals.ExcludeParameterInThisSheet, preview), Command = new Comando(_ => Panel.ParentReport.Predicados.FilterColumnInSheet(c, value, OperatorType.Distinto, dataPanel.Sheet.Guid)) };
-			menu.Items.Insert(6, bbSel2);
+			BarButtonItem bbExcludeInSheet = new BarButtonItem { Content = string.Format(Literals.ExcludeParameterInThisSheet, preview), Command = new Comando(_ => Panel.ParentReport.Predicados.FilterColumnInSheet(c, value, OperatorType.Distinto, dataPanel.Sheet.Guid)) };
+			menu.Items.Insert(6, bbExcludeInSheet);
 
-			BarButtonItem bbSel21 = new BarButtonItem { Content = string.Format(Literals.ExcludeParameterInThisReport, preview), Command = new Comando(_ => Panel.ParentReport.Predicados.FilterColumn(c, value, OperatorType.Distinto)) };
-			menu.Items.Insert(7, bbSel21);
+			BarButtonItem bbExcludeInReport = new BarButtonItem { Content = string.Format(Literals.ExcludeParameterInThisReport, preview), Command = new Comando(_ => Panel.ParentReport.Predicados.FilterColumn(c, value, OperatorType.Distinto)) };
+			menu.Items.Insert(7, bbExcludeInReport);
 		}
 	}
 
