@@ -182,35 +182,35 @@ namespace IxvoTran.Excel
 			System.Xml.Linq.XElement content = new System.Xml.Linq.XElement(
 				XmlNamespaces.Drawing + StringResources.Lookup(19221));
 
-			System.Xml.Linq.XElement child = new System.Xml.Linq.XElement(
+			System.Xml.Linq.XElement nvPicPr = new System.Xml.Linq.XElement(
 				XmlNamespaces.Drawing + "nvPicPr");
 
-			System.Xml.Linq.XElement child1 = new System.Xml.Linq.XElement(
+			System.Xml.Linq.XElement cNvPr = new System.Xml.Linq.XElement(
 				XmlNamespaces.Drawing + "cNvPr");
 			// The relation id doubles as the shape id, so each picture draws a fresh number from
 			// the context.
 			int index = xmlns.NextRelationId();
-			child1.Add(new System.Xml.Linq.XAttribute("id", index));
+			cNvPr.Add(new System.Xml.Linq.XAttribute("id", index));
 			string name = Name;
 			if (string.IsNullOrEmpty(name))
 			{
 				// With no name set, a default such as "Picture 3" is built from that id.
 				name = string.Format("Picture {0}", index);
 			}
-			child1.Add(new System.Xml.Linq.XAttribute("name", name));
+			cNvPr.Add(new System.Xml.Linq.XAttribute("name", name));
 			if (!string.IsNullOrEmpty(Description))
 			{
-				child1.Add(new System.Xml.Linq.XAttribute("descr", Description));
+				cNvPr.Add(new System.Xml.Linq.XAttribute("descr", Description));
 			}
 			if (Hidden != null)
 			{
-				child1.Add(new System.Xml.Linq.XAttribute("hidden", (bool)Hidden));
+				cNvPr.Add(new System.Xml.Linq.XAttribute("hidden", (bool)Hidden));
 			}
-			child.Add(child1);
+			nvPicPr.Add(cNvPr);
 
-			child.Add(new System.Xml.Linq.XElement(XmlNamespaces.Drawing + "cNvPicPr"));
+			nvPicPr.Add(new System.Xml.Linq.XElement(XmlNamespaces.Drawing + "cNvPicPr"));
 
-			content.Add(child);
+			content.Add(nvPicPr);
 
 			// The image must already be registered in the package and related from the drawing
 			// part; the embed attribute takes the id of that relationship, found by the image path
