@@ -355,9 +355,7 @@ namespace IxvoTran.UI.Wpf
 				{
 					// The key is the text typed in the prompt. Using the indexer replaces the
 					// value of an existing key instead of throwing, and cancelling adds nothing.
-					TextBox textBox1 = new System.Windows.Controls.TextBox() { Margin = new Thickness(4.0) };
-
-					TextBox tb = textBox1;
+					TextBox tb = new System.Windows.Controls.TextBox() { Margin = new Thickness(4.0) };
 					if (PromptForName(tb).ShowDialog() == true)
 					{
 						if (t == typeof(bool))
@@ -464,9 +462,7 @@ namespace IxvoTran.UI.Wpf
 
 				if (interfaces.Contains(typeof(IDictionary)))
 				{
-					TextBox textBox1 = new System.Windows.Controls.TextBox() { Margin = new Thickness(4.0) };
-
-					TextBox tb = textBox1;
+					TextBox tb = new System.Windows.Controls.TextBox() { Margin = new Thickness(4.0) };
 					if (PromptForName(tb).ShowDialog() == true)
 					{
 						try
