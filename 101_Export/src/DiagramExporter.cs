@@ -1323,7 +1323,7 @@ internal sealed class DiagramExporter
 				// In polygon mode, the caption is laid out inside the shape's text area (or the
 				// cell, caption or link rectangle) and each line is written separately through
 				// OnDrawText.
-				var out00 = new IxvoTran.Text.Layout();
+				var layout = new IxvoTran.Text.Layout();
 				sb = new System.Drawing.SolidBrush(color);
 				va = new IxvoTran.Text.LayoutOptions();
 
@@ -1357,12 +1357,12 @@ internal sealed class DiagramExporter
 				txt = new IxvoTran.Text.PlainText();
 				((IxvoTran.Text.Text)txt).Setup(text, graphics, font);
 
-				out00.LayoutInPolygon(
+				layout.LayoutInPolygon(
 					txt,
 					ShiftTo(ptPath, bounds),
 					va, graphics, font);
 
-				out00.Draw(0f, 0f, new IxvoTran.Text.RenderTextCallback(OnDrawText), hint);
+				layout.Draw(0f, 0f, new IxvoTran.Text.RenderTextCallback(OnDrawText), hint);
 
 				((IDisposable)graphics).Dispose();
 				sb.Dispose();
