@@ -410,18 +410,18 @@ namespace IxvoTran.Graphs
 		internal void ContractVertexSet(Set<Vertex> set, Vertex target)
 		{
 			// The blocks are gathered as vertices of the original graph so that one new subgraph
-			// of the original graph can be built over them; set2 stores each vertex once, so the
+			// of the original graph can be built over them; blockVertices stores each vertex once, so the
 			// cutpoints the blocks share appear once.
-			Set<Vertex> set2 = new Set<Vertex>();
+			Set<Vertex> blockVertices = new Set<Vertex>();
 			foreach (Vertex blockNode in set)
 			{
 				Graph block = GetBlock(blockNode);
-				set2.Add(ConvertToBlockVertices(
+				blockVertices.Add(ConvertToBlockVertices(
 					block.Vertices, block.vertexCopyToOrigMap));
 			}
 
 			Graph result = new Graph(
-				graph, set2.Keys, true);
+				graph, blockVertices.Keys, true);
 
 			// This is needed when Block-cutpoint graph is
 			// transformed by block tree converter
