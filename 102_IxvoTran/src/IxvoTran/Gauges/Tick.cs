@@ -166,9 +166,9 @@ namespace IxvoTran.Gauges
                 {
                     if (font != null)
                     {
-                        SizeF text = BaseScale.MeasureString(ValueAsString, font);
-                        Width = text.Width;
-                        Height = text.Height;
+                        SizeF textSize = BaseScale.MeasureString(ValueAsString, font);
+                        Width = textSize.Width;
+                        Height = textSize.Height;
                     }
                     else
                     {
