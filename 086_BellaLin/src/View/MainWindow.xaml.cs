@@ -137,10 +137,10 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
 
     private void InitializeGalleryPallete()
     {
-        GalleryDropDownPopupMenu obj = (GalleryDropDownPopupMenu)btnColorPalette.PopupControl;
-        obj.Opening += OnColorPalletePopupOpening;
+        GalleryDropDownPopupMenu galleryMenu = (GalleryDropDownPopupMenu)btnColorPalette.PopupControl;
+        galleryMenu.Opening += OnColorPalletePopupOpening;
         // Only gallery items that exist at this point get the binding.
-        foreach (GalleryItem item in obj.Gallery.Groups.SelectMany((GalleryItemGroup g) => g.Items))
+        foreach (GalleryItem item in galleryMenu.Gallery.Groups.SelectMany((GalleryItemGroup g) => g.Items))
         {
             Binding binding = new();
             // This yields "SelectedReportViewModel.SelectedPanelViewModel.PredefinedPalette". An
