@@ -308,21 +308,21 @@ namespace IxvoTran.UI.Wpf
 				}
 
 				// Create a new property item
-				PropertyItem obj = new PropertyItem();
+				PropertyItem propertyItem = new PropertyItem();
 
 				// Set the item data
-				obj.IsMainItem = true;
-				obj.Level = 0;
-				obj.Info = null;
-				obj.Component = SelectedObject;
-				obj.PropertySortType = PropertySortType;
-				obj.PropertyDisplayType = PropertyDisplayType;
-				obj.ShowReadOnlyProperties = ShowReadOnlyProperties;
-                obj.FilterTypeList = FilterTypeList;
-                obj.FilterNameList = FilterNameList;
+				propertyItem.IsMainItem = true;
+				propertyItem.Level = 0;
+				propertyItem.Info = null;
+				propertyItem.Component = SelectedObject;
+				propertyItem.PropertySortType = PropertySortType;
+				propertyItem.PropertyDisplayType = PropertyDisplayType;
+				propertyItem.ShowReadOnlyProperties = ShowReadOnlyProperties;
+                propertyItem.FilterTypeList = FilterTypeList;
+                propertyItem.FilterNameList = FilterNameList;
 
 				// Add an event handler for the item events if there is any
-				obj.Active += new EventHandler((a, b) =>
+				propertyItem.Active += new EventHandler((a, b) =>
 				{
 					PropertyItem item = a as PropertyItem;
 					// Selecting an item shows its description in the panel. Items built without a
@@ -330,8 +330,8 @@ namespace IxvoTran.UI.Wpf
 					Description = item.PropertyDescription;
 				});
 
-				obj.ValueBoxLostFocus += new EventHandler<LostFocusEventArgs>((a, b) => OnValueBoxLostFocus(a, b));
-                obj.CollectionEditorClosed += new EventHandler((a, b) => OnCollectionEditorClosed(b));
+				propertyItem.ValueBoxLostFocus += new EventHandler<LostFocusEventArgs>((a, b) => OnValueBoxLostFocus(a, b));
+                propertyItem.CollectionEditorClosed += new EventHandler((a, b) => OnCollectionEditorClosed(b));
 
                 // Create a binding to bind the item width to the main grid first column width
                 Binding splitBinding = new Binding("ActualWidth");
@@ -341,10 +341,10 @@ namespace IxvoTran.UI.Wpf
 				splitBinding.Source = gridRoot.ColumnDefinitions[0];
 				splitBinding.Mode = BindingMode.TwoWay;
 
-				obj.SplitBinding = splitBinding;
+				propertyItem.SplitBinding = splitBinding;
 
 				// Add the control to the stack panel
-				propertyHolder.Children.Add(obj);
+				propertyHolder.Children.Add(propertyItem);
 			}
 			else
 			{
@@ -452,30 +452,30 @@ namespace IxvoTran.UI.Wpf
 						}
 
 						// Create a property item	
-						PropertyItem obj = new PropertyItem();
+						PropertyItem propertyItem = new PropertyItem();
 
 						// Set the property item data
-						obj.IsMainItem = true;
-						obj.Level = 0;
-						obj.Info = info;
-						obj.Component = SelectedObject;
-						obj.PropertyDisplayType = PropertyDisplayType;
-						obj.PropertySortType = PropertySortType;
-						obj.PropertyDescription = description;
-						obj.PropertyCategory = category;
+						propertyItem.IsMainItem = true;
+						propertyItem.Level = 0;
+						propertyItem.Info = info;
+						propertyItem.Component = SelectedObject;
+						propertyItem.PropertyDisplayType = PropertyDisplayType;
+						propertyItem.PropertySortType = PropertySortType;
+						propertyItem.PropertyDescription = description;
+						propertyItem.PropertyCategory = category;
 
-						obj.ShowReadOnlyProperties = ShowReadOnlyProperties;
-                        obj.FilterTypeList = FilterTypeList;
-                        obj.FilterNameList = FilterNameList;
+						propertyItem.ShowReadOnlyProperties = ShowReadOnlyProperties;
+                        propertyItem.FilterTypeList = FilterTypeList;
+                        propertyItem.FilterNameList = FilterNameList;
 
 						// Add a handler to the item events if there is any
-						obj.Active += new EventHandler((a, b) =>
+						propertyItem.Active += new EventHandler((a, b) =>
 						{
 							PropertyItem item = a as PropertyItem;
 							Description = item.PropertyDescription;
 						});
-						obj.ValueBoxLostFocus += new EventHandler<LostFocusEventArgs>((a, b) => OnValueBoxLostFocus(a, b));
-                        obj.CollectionEditorClosed += new EventHandler((a, b) => OnCollectionEditorClosed(b));
+						propertyItem.ValueBoxLostFocus += new EventHandler<LostFocusEventArgs>((a, b) => OnValueBoxLostFocus(a, b));
+                        propertyItem.CollectionEditorClosed += new EventHandler((a, b) => OnCollectionEditorClosed(b));
 
 						// Create a binding to connect the value box 
 						// with the correct property
@@ -499,17 +499,17 @@ namespace IxvoTran.UI.Wpf
 						// edited text back to that type.
 						objectBinding.ConverterParameter = info.PropertyType;
 
-						obj.Binding = objectBinding;
+						propertyItem.Binding = objectBinding;
 
 						// Create a binding to bind the item width to the main grid first column width
 						Binding splitBinding = new Binding("ActualWidth");
 						splitBinding.Source = gridRoot.ColumnDefinitions[0];
 						splitBinding.Mode = BindingMode.TwoWay;
 
-						obj.SplitBinding = splitBinding;
+						propertyItem.SplitBinding = splitBinding;
 
 						// Add the control to the stack panel
-						propertyHolder.Children.Add(obj);
+						propertyHolder.Children.Add(propertyItem);
 					}
 				}
 				else
