@@ -546,10 +546,10 @@ namespace IxvoTran.UI.WinForms
             // Each handle is 10 pixels wide, centred on the selection edge, and half the track
             // height tall, centred vertically.
             int scrsz = selRect.Height / 2;
-            Rectangle sr1 = new Rectangle(selRect.Left - 5, selRect.Height / 2 - scrsz / 2, 10, scrsz);
-            DrawSelector(g, sr1);
-            Rectangle sr2 = new Rectangle(selRect.Right - 5, selRect.Height / 2 - scrsz / 2, 10, scrsz);
-            DrawSelector(g, sr2);
+            Rectangle leftHandle = new Rectangle(selRect.Left - 5, selRect.Height / 2 - scrsz / 2, 10, scrsz);
+            DrawSelector(g, leftHandle);
+            Rectangle rightHandle = new Rectangle(selRect.Right - 5, selRect.Height / 2 - scrsz / 2, 10, scrsz);
+            DrawSelector(g, rightHandle);
 
             g.Restore(state);
         }
