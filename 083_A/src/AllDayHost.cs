@@ -183,18 +183,18 @@ using IxvoTran.Scheduling.Wpf;
     public override DateTime SelectedDate()
     {
       TimetableSettings timetableSettings = this.Calendar.TimetableSettings;
-      int num = 0;
+      int visibleCellCount = 0;
       // The scroll viewer's size is divided by the cell size and truncated to find how many whole
       // cells fit in view.
       FrameworkElement frameworkElement = ((TimetablePresenter) this.Parent).GetScrollViewer();
       if (this.Orientation == Orientation.Vertical)
-        num = (int) (frameworkElement.ActualHeight / timetableSettings.CellSize);
+        visibleCellCount = (int) (frameworkElement.ActualHeight / timetableSettings.CellSize);
       else
-        num = (int) (frameworkElement.ActualWidth / timetableSettings.CellSize);
+        visibleCellCount = (int) (frameworkElement.ActualWidth / timetableSettings.CellSize);
       TimeSpan timeSpan = TimeSpan.Zero;
       // The end is the start time plus the scroll offset plus the visible cell count, all in cell
       // lengths.
-      timeSpan = !timetableSettings.IsVertical ? new TimeSpan((long) ((double) timetableSettings.CellTime.Ticks * (this.ScrollPosition.X + (double) num))) : new TimeSpan((long) ((double) timetableSettings.CellTime.Ticks * (this.ScrollPosition.Y + (double) num)));
+      timeSpan = !timetableSettings.IsVertical ? new TimeSpan((long) (timetableSettings.CellTime.Ticks * (this.ScrollPosition.X + visibleCellCount))) : new TimeSpan((long) (timetableSettings.CellTime.Ticks * (this.ScrollPosition.Y + visibleCellCount)));
       return this.date + TimeSpanFactory.FromMinutes(timetableSettings.StartTime) + timeSpan;
     }
 
