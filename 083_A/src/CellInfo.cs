@@ -70,13 +70,13 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 						break;
 
 					case TimeUnit.Week:
-						// num is moved back in step with date until the day of week matches the
+						// weekStartTicks is moved back in step with date until the day of week matches the
 						// culture's first day of week.
-						long num = date.Date.Ticks;
+						long weekStartTicks = date.Date.Ticks;
 						while (date.Date.DayOfWeek != Calendar.GetFormatInfo().FirstDayOfWeek)
 						{
-							num -= TimeSpanFactory.OneDay.Ticks;
-							// Stops before date would fall below DateTime.MinValue; num may then
+							weekStartTicks -= TimeSpanFactory.OneDay.Ticks;
+							// Stops before date would fall below DateTime.MinValue; weekStartTicks may then
 							// have been decremented past the range, and the Max below clamps it.
 							if (date.Date.Ticks - TimeSpanFactory.OneDay.Ticks < DateTime.MinValue.Ticks)
 							{
@@ -84,7 +84,7 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 							}
 							date -= TimeSpanFactory.OneDay;
 						}
-						cellStart = new DateTime(Math.Max(num, DateTime.MinValue.Ticks));
+						cellStart = new DateTime(Math.Max(weekStartTicks, DateTime.MinValue.Ticks));
 						cellEnd = new DateTime(Math.Min(cellStart.Ticks + TimeSpanFactory.FromDays(7L).Ticks, DateTime.MaxValue.Ticks));
 						break;
 
@@ -121,10 +121,10 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 				byte a = color.A;
 				// Halves each channel while keeping alpha, e.g. R 200 gives 100 and R 255 gives
 				// 128.
-				int num = Math.Max(color.R - (color.R / 2), 0);
-				int num2 = Math.Max(color.G - (color.G / 2), 0);
-				int num3 = Math.Max(color.B - (color.B / 2), 0);
-				baseColor = Color.FromArgb(a, (byte)num, (byte)num2, (byte)num3);
+				int red = Math.Max(color.R - (color.R / 2), 0);
+				int green = Math.Max(color.G - (color.G / 2), 0);
+				int blue = Math.Max(color.B - (color.B / 2), 0);
+				baseColor = Color.FromArgb(a, (byte)red, (byte)green, (byte)blue);
 			}
 			verticalBrush = ControlExtensions.CreateTwoColorBrush(baseColor, transparent, 0.0);
 			// With Absolute mapping and Repeat spread, a 2-unit gradient repeats across the whole
