@@ -47,14 +47,14 @@ namespace IxvoTran.Scheduling.Wpf
 			// Tick count is the range divided by TickSpan, truncated: 08:00-09:45 with 30-minute
 			// ticks gives 3, so a trailing partial tick gets no presenter. A zero TickSpan makes
 			// this integer division throw.
-			long num = (Time[1] - Time[0]).Ticks / TickSpan.Ticks;
+			long tickCount = (Time[1] - Time[0]).Ticks / TickSpan.Ticks;
 
 			// host selects the work: 0 rebuilds presenters and the "now" marker, 1 only
 			// presenters, 2 only the marker.
 			if (host == 0 || host == 1)
 			{
 				DateTime before = Time[0];
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < tickCount; i++)
 				{
 					TimelinePresenter presenter = null;
 					// Existing presenters are reused by index and new ones appended only past the
@@ -85,7 +85,7 @@ namespace IxvoTran.Scheduling.Wpf
 					// Presenters at or beyond the new tick count are removed from the end
 					// backwards so the remaining indexes stay valid; a negative count clears
 					// everything.
-					long positionNeeded = Math.Max(num, 0);
+					long positionNeeded = Math.Max(tickCount, 0);
 					for (int i = Items.Count - 1; i >= positionNeeded; i--)
 						Items.Remove(Items[i]);
 				}
@@ -102,7 +102,7 @@ namespace IxvoTran.Scheduling.Wpf
 					// Pixels per tick of time: with 4 ticks of 25 the length is 100; for a 2-hour
 					// range, 45 minutes past the start gives 37.5, so the leading margin is 17.5
 					// and the trailing one 62.5.
-					double totalsize = num * TickSize;
+					double totalsize = tickCount * TickSize;
 					double tspan = (Time[1] - Time[0]).Ticks;
 					double ratio = totalsize / tspan;
 					double sizeneeded = (now - Time[0]).Ticks * ratio;
