@@ -69,9 +69,9 @@ class ResourceWeekRow : CalendarViewBase
 
 		// Only ItemPresenter entries are checked; the foreach cast assumes ItemCollection holds
 		// nothing else.
-		foreach (ItemPresenter item1 in presenter.ItemCollection)
-			if (item1.Item == item)
-				items.Add(item1);
+		foreach (ItemPresenter itemPresenter in presenter.ItemCollection)
+			if (itemPresenter.Item == item)
+				items.Add(itemPresenter);
 
 		return items;
 	}
