@@ -204,12 +204,12 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 		private bool IsInSelection()
 		{
 			bool result = false;
-			bool result2;
+			bool inSelection;
 			// Outside the List view every cell counts as selected; in the List view the resource
 			// must match the selection of its kind.
 			if (Calendar.CurrentView != CalendarView.List)
 			{
-				result2 = true;
+				inSelection = true;
 			}
 			else
 			{
@@ -217,46 +217,46 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 				{
 					if (cellResource == Calendar.Selection.Contact)
 					{
-						result2 = true;
-						return result2;
+						inSelection = true;
+						return inSelection;
 					}
 				}
 				if (cellResource is Location)
 				{
 					if (cellResource == Calendar.Selection.Location)
 					{
-						result2 = true;
-						return result2;
+						inSelection = true;
+						return inSelection;
 					}
 				}
 				if (cellResource is Task)
 				{
 					if (cellResource == Calendar.Selection.Task)
 					{
-						result2 = true;
-						return result2;
+						inSelection = true;
+						return inSelection;
 					}
 				}
 				if (cellResource != null)
 				{
 					if (cellResource == Calendar.Selection.Resource)
 					{
-						result2 = true;
-						return result2;
+						inSelection = true;
+						return inSelection;
 					}
 				}
 				// With no grouping a List cell counts as selected even when its resource matches
 				// nothing.
 				if (Calendar.RealGroupType == GroupType.None)
 				{
-					result2 = true;
+					inSelection = true;
 				}
 				else
 				{
-					result2 = result;
+					inSelection = result;
 				}
 			}
-			return result2;
+			return inSelection;
 		}
 
 		public override FrameworkElement ContentElement()
