@@ -34,23 +34,23 @@ internal sealed class ItemDates
 	{
 		// subhour items with end times before midnight and start
 		// date before current date are visible for current date only
-		var end1 = end;
+		var effectiveEnd = end;
 		if (allDay)
 		{
 			// An all-day item whose end has a time part is rounded up to the next midnight, then
 			// treated like one ending at midnight.
-			if (end1.Hour != 0 || end1.Minute != 0)
-				end1 = end.Date + TimeSpanFactory.OneDay;
+			if (effectiveEnd.Hour != 0 || effectiveEnd.Minute != 0)
+				effectiveEnd = end.Date + TimeSpanFactory.OneDay;
 			else
-				end1 = end.Date;
+				effectiveEnd = end.Date;
 		}
 
-		if (end1.Hour != 0 || end1.Minute != 0)
-			return end1.Date;
-		else if (end1.Date > start.Date)
-			return end1.Date - TimeSpanFactory.OneDay;
+		if (effectiveEnd.Hour != 0 || effectiveEnd.Minute != 0)
+			return effectiveEnd.Date;
+		else if (effectiveEnd.Date > start.Date)
+			return effectiveEnd.Date - TimeSpanFactory.OneDay;
 		else
-			return end1.Date;
+			return effectiveEnd.Date;
 	}
 
 	public static ScaleMode GetGroupVisibility(Item item, GroupType groupType, DateTime date, DateTime endOfTheMonth, Resource groupId)
