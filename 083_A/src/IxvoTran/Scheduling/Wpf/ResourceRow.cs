@@ -24,31 +24,31 @@ namespace IxvoTran.Scheduling.Wpf
             // lost.
             add
             {
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler previous;
                 PropertyChangedEventHandler PropertyChanged__temp;
                 PropertyChanged__temp = this.PropertyChanged__;
                 do
                 {
-                    handler2 = PropertyChanged__temp;
-                    PropertyChangedEventHandler a = (PropertyChangedEventHandler)System.Delegate.Combine(handler2, value);
-                    PropertyChanged__temp = System.Threading.Interlocked.CompareExchange(ref this.PropertyChanged__, a, handler2);
+                    previous = PropertyChanged__temp;
+                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)System.Delegate.Combine(previous, value);
+                    PropertyChanged__temp = System.Threading.Interlocked.CompareExchange(ref this.PropertyChanged__, combined, previous);
                 }
-                while ((PropertyChanged__temp != handler2));
+                while ((PropertyChanged__temp != previous));
             }
             // Same compare-and-retry loop as add, so a concurrent add or remove is not
             // overwritten.
             remove
             {
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler previous;
                 PropertyChangedEventHandler PropertyChanged__temp;
                 PropertyChanged__temp = this.PropertyChanged__;
                 do
                 {
-                    handler2 = PropertyChanged__temp;
-                    PropertyChangedEventHandler a = (PropertyChangedEventHandler)System.Delegate.Remove(handler2, value);
-                    PropertyChanged__temp = System.Threading.Interlocked.CompareExchange(ref this.PropertyChanged__, a, handler2);
+                    previous = PropertyChanged__temp;
+                    PropertyChangedEventHandler remaining = (PropertyChangedEventHandler)System.Delegate.Remove(previous, value);
+                    PropertyChanged__temp = System.Threading.Interlocked.CompareExchange(ref this.PropertyChanged__, remaining, previous);
                 }
-                while ((PropertyChanged__temp != handler2));
+                while ((PropertyChanged__temp != previous));
             }
         }
         
