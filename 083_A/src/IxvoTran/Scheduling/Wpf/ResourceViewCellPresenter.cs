@@ -388,14 +388,14 @@ namespace IxvoTran.Scheduling.Wpf
         {
             if (BottomTimeline != null)
             {
-                TimelineSettings settings2 = Calendar.ResourceViewSettings.BottomTimelineSettings;
+                TimelineSettings bottomSettings = Calendar.ResourceViewSettings.BottomTimelineSettings;
                 DateTime display = Calendar.Date;
                 // display becomes the start of the bottom-timeline unit that contains
                 // Calendar.Date. The date is rounded up, then stepped back one unit if rounding
                 // moved it. For example, 10:20 with 15-minute units gives 10:30, then 10:15.
-                display = TimelineScaling.RoundUpToUnit(display, settings2.Unit, settings2.UnitCount);
+                display = TimelineScaling.RoundUpToUnit(display, bottomSettings.Unit, bottomSettings.UnitCount);
                 if (display > Calendar.Date)
-                    display = TimelineScaling.SubtractUnits(display, settings2.Unit, settings2.UnitCount);
+                    display = TimelineScaling.SubtractUnits(display, bottomSettings.Unit, bottomSettings.UnitCount);
                 BottomTimeline.RefreshCells(display);
                 // All three timelines start from the bottom timeline's aligned date. Only
                 // BottomTimeline is checked for null.
