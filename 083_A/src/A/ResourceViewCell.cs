@@ -113,8 +113,8 @@ namespace A
 			List<FrameworkElement> list = new List<FrameworkElement>();
 			for (int i = 0; i < rows.Count; i++)
 			{
-				List<FrameworkElement> list2 = rows[i].LZ(item);
-				foreach (FrameworkElement frameworkElement in list2)
+				List<FrameworkElement> rowElements = rows[i].LZ(item);
+				foreach (FrameworkElement frameworkElement in rowElements)
 				{
 					list.Add(frameworkElement);
 				}
@@ -127,8 +127,8 @@ namespace A
 			List<FrameworkElement> list = new List<FrameworkElement>();
 			for (int i = 0; i < rows.Count; i++)
 			{
-				List<FrameworkElement> list2 = rows[i].QX();
-				foreach (FrameworkElement frameworkElement in list2)
+				List<FrameworkElement> rowElements = rows[i].QX();
+				foreach (FrameworkElement frameworkElement in rowElements)
 				{
 					list.Add(frameworkElement);
 				}
@@ -223,12 +223,12 @@ namespace A
 			DateTime dateTime = YZ();
 			// P gives a zero span for Month and Year, so ticks is zero here for those units.
 			long ticks = ResourceViewHelper.P(resourceViewSettings.BottomTimelineSettings.Unit, resourceViewSettings.BottomTimelineSettings.UnitCount).Ticks;
-			long num = date.Ticks - dateTime.Ticks;
+			long elapsedTicks = date.Ticks - dateTime.Ticks;
 			// Number of whole cells from the view start, rounded to the nearest cell; for example
 			// 2.6 hours with a 1-hour unit gives 3.
-			float num2 = (float)Math.Round((double)((float)num / (float)ticks));
+			float cellOffset = (float)Math.Round((double)((float)elapsedTicks / (float)ticks));
 			// Only the horizontal scroll position changes; the vertical position is kept.
-			ScrollPosition = new Point((int)num2, ScrollPosition.Y);
+			ScrollPosition = new Point((int)cellOffset, ScrollPosition.Y);
 			return true;
 		}
 
@@ -279,7 +279,7 @@ namespace A
 				{
 					return 0;
 				}
-				int num = 0;
+				int laneCount = 0;
 				if (Children != null)
 				{
 					if (Children.Count > 0)
@@ -288,11 +288,11 @@ namespace A
 						{
 							// MaxLane is zero-based, so each row adds one more than its highest
 							// lane.
-							num += hda.MaxLane + 1;
+							laneCount += hda.MaxLane + 1;
 						}
 					}
 				}
-				return num;
+				return laneCount;
 			}
 		}
 
