@@ -85,26 +85,26 @@ namespace A
 			{
 				return USJ.I;
 			}
-			bool flag = true;
+			bool inGroup = true;
 			if (compare != null)
 			{
 				switch (type)
 				{
 				case GroupType.GroupByContacts:
-					flag = item.Contacts.Contains(compare as Contact);
+					inGroup = item.Contacts.Contains(compare as Contact);
 					break;
 				case GroupType.GroupByResources:
-					flag = item.Resources.Contains(compare);
+					inGroup = item.Resources.Contains(compare);
 					break;
 				case GroupType.GroupByLocations:
-					flag = (item.Location == compare);
+					inGroup = (item.Location == compare);
 					break;
 				case GroupType.GroupByTasks:
-					flag = (item.Task == compare);
+					inGroup = (item.Task == compare);
 					break;
 				}
 			}
-			if (!flag)
+			if (!inGroup)
 			{
 				return USJ.I;
 			}
