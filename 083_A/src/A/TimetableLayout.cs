@@ -39,16 +39,16 @@ namespace A
 
     internal bool HasResourceGroups()
     {
-      bool flag = false;
+      bool hasGroups = false;
       if (this.Calendar.GroupType == GroupType.GroupByContacts || this.Calendar.GroupType == GroupType.GroupByLocations || this.Calendar.GroupType == GroupType.GroupByResources || this.Calendar.GroupType == GroupType.GroupByTasks)
       {
         if (this.Calendar.GV() != null)
         {
           if (this.Calendar.GV().Count > 0)
-            flag = true;
+            hasGroups = true;
         }
       }
-      return flag;
+      return hasGroups;
     }
 
     public override void NotifyChanged(LayoutChangeKind change, object value)
@@ -84,11 +84,11 @@ namespace A
       {
         // A null resource collection counts as one resource, so the date count alone decides the
         // column count.
-        int num = 1;
+        int resourceCount = 1;
         ICollection resources = this.Calendar.GV();
         if (resources != null)
-          num = resources.Count;
-        return num;
+          resourceCount = resources.Count;
+        return resourceCount;
       }
     }
 
@@ -264,14 +264,14 @@ namespace A
     {
       if (this.columns == null || this.columns.Count == 0)
         return DateTime.MinValue;
-      int num;
+      int columnIndex;
       // Vertical layout scrolls columns along X and horizontal layout scrolls along Y. The scroll
       // position is used as a column index, so it has to be less than the column count.
       if (this.Calendar.TimetableSettings.IsVertical)
-        num = (int) this.ScrollPosition.X;
+        columnIndex = (int) this.ScrollPosition.X;
       else
-        num = (int) this.ScrollPosition.Y;
-      return this.columns[num].TodayDate();
+        columnIndex = (int) this.ScrollPosition.Y;
+      return this.columns[columnIndex].TodayDate();
     }
 
     public override DateTime SelectedDate()
