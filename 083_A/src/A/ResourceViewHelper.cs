@@ -43,7 +43,7 @@ namespace A
 			{
 				resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Second;
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
-				int num = ResourceViewHelper.RoundUpToStep(span.TotalSeconds / divisor, new int[]
+				int unitCount = ResourceViewHelper.RoundUpToStep(span.TotalSeconds / divisor, new int[]
 				{
 					1,
 					5,
@@ -52,7 +52,7 @@ namespace A
 					20,
 					30
 				});
-				bottomSettings.UnitCount = num;
+				bottomSettings.UnitCount = unitCount;
 				resourceViewSettings.BottomTimelineSettings.Format = DVA.U(12036);
 				resourceViewSettings.MiddleTimelineSettings.Unit = TimeUnit.Minute;
 				resourceViewSettings.MiddleTimelineSettings.UnitCount = 1;
@@ -66,7 +66,7 @@ namespace A
 			{
 				resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Minute;
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
-				int num = ResourceViewHelper.RoundUpToStep(span.TotalMinutes / divisor, new int[]
+				int unitCount = ResourceViewHelper.RoundUpToStep(span.TotalMinutes / divisor, new int[]
 				{
 					1,
 					5,
@@ -75,7 +75,7 @@ namespace A
 					20,
 					30
 				});
-				bottomSettings.UnitCount = num;
+				bottomSettings.UnitCount = unitCount;
 				resourceViewSettings.BottomTimelineSettings.Format = DVA.U(12041);
 				resourceViewSettings.MiddleTimelineSettings.Unit = TimeUnit.Hour;
 				resourceViewSettings.MiddleTimelineSettings.UnitCount = 1;
@@ -89,7 +89,7 @@ namespace A
 			{
 				resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Hour;
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
-				int num = ResourceViewHelper.RoundUpToStep(span.TotalHours / divisor, new int[]
+				int unitCount = ResourceViewHelper.RoundUpToStep(span.TotalHours / divisor, new int[]
 				{
 					1,
 					2,
@@ -98,7 +98,7 @@ namespace A
 					6,
 					12
 				});
-				bottomSettings.UnitCount = num;
+				bottomSettings.UnitCount = unitCount;
 				resourceViewSettings.BottomTimelineSettings.Format = DVA.U(12059);
 				resourceViewSettings.MiddleTimelineSettings.Unit = TimeUnit.Day;
 				resourceViewSettings.MiddleTimelineSettings.UnitCount = 1;
@@ -112,12 +112,12 @@ namespace A
 			{
 				resourceViewSettings.BottomTimelineSettings.Unit = TimeUnit.Day;
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
-				int num = ResourceViewHelper.RoundUpToStep(span.TotalDays / divisor, new int[]
+				int unitCount = ResourceViewHelper.RoundUpToStep(span.TotalDays / divisor, new int[]
 				{
 					1,
 					2
 				});
-				bottomSettings.UnitCount = num;
+				bottomSettings.UnitCount = unitCount;
 				resourceViewSettings.BottomTimelineSettings.Format = DVA.U(12064);
 				resourceViewSettings.MiddleTimelineSettings.Unit = TimeUnit.Month;
 				resourceViewSettings.MiddleTimelineSettings.UnitCount = 1;
@@ -146,7 +146,7 @@ namespace A
 				TimelineSettings bottomSettings = resourceViewSettings.BottomTimelineSettings;
 				// Months are counted as 30 days here; 120 days over divisor 1 is 4.0, which rounds
 				// up to 6.
-				int num = ResourceViewHelper.RoundUpToStep(span.TotalDays / 30.0 / divisor, new int[]
+				int unitCount = ResourceViewHelper.RoundUpToStep(span.TotalDays / 30.0 / divisor, new int[]
 				{
 					1,
 					2,
@@ -155,7 +155,7 @@ namespace A
 					6,
 					12
 				});
-				bottomSettings.UnitCount = num;
+				bottomSettings.UnitCount = unitCount;
 				resourceViewSettings.BottomTimelineSettings.Format = DVA.U(12069);
 				resourceViewSettings.MiddleTimelineSettings.Unit = TimeUnit.Year;
 				resourceViewSettings.MiddleTimelineSettings.UnitCount = 1;
@@ -183,11 +183,11 @@ namespace A
 		/// </summary>
 		private static int RoundUpToStep(double value, params int[] steps)
 		{
-			foreach (int num in steps)
+			foreach (int step in steps)
 			{
-				if (value < (double)num)
+				if (value < (double)step)
 				{
-					return num;
+					return step;
 				}
 			}
 			return steps[steps.Length - 1];
@@ -200,61 +200,61 @@ namespace A
 		public static DateTime I(DateTime date, TimeUnit unit, int unitCount)
 		{
 			long ticks = date.Ticks;
-			long num = 0L;
+			long unitTicks = 0L;
 			switch (unit)
 			{
 			case TimeUnit.Second:
-				num = (long)unitCount * 10000000L;
+				unitTicks = (long)unitCount * 10000000L;
 				break;
 			case TimeUnit.Minute:
-				num = (long)unitCount * 600000000L;
+				unitTicks = (long)unitCount * 600000000L;
 				break;
 			case TimeUnit.Hour:
-				num = (long)unitCount * 36000000000L;
+				unitTicks = (long)unitCount * 36000000000L;
 				break;
 			case TimeUnit.Day:
-				num = (long)unitCount * 864000000000L;
+				unitTicks = (long)unitCount * 864000000000L;
 				break;
 			case TimeUnit.Week:
 				// Weeks are counted from tick zero, not from a fixed day of the week.
-				num = (long)unitCount * 864000000000L * 7L;
+				unitTicks = (long)unitCount * 864000000000L * 7L;
 				break;
 			case TimeUnit.Month:
 			{
 				// Months counted from year 0; for example March 2024 with unitCount 3 is 24290,
 				// which gives index 8096.
-				int num2 = date.Year * 12 + date.Month - 1;
-				int num3 = num2 / unitCount;
+				int monthIndex = date.Year * 12 + date.Month - 1;
+				int blockIndex = monthIndex / unitCount;
 				// If date is not exactly the first of its block's month at midnight, move to the
 				// next block.
-				if (date.Ticks != new DateTime(num3 * unitCount / 12, num3 * unitCount % 12 + 1, 1, 0, 0, 0, 0).Ticks)
+				if (date.Ticks != new DateTime(blockIndex * unitCount / 12, blockIndex * unitCount % 12 + 1, 1, 0, 0, 0, 0).Ticks)
 				{
-					num3++;
+					blockIndex++;
 				}
-				int num4 = num3 * unitCount;
-				return new DateTime(num4 / 12, num4 % 12 + 1, 1, 0, 0, 0);
+				int blockStartMonth = blockIndex * unitCount;
+				return new DateTime(blockStartMonth / 12, blockStartMonth % 12 + 1, 1, 0, 0, 0);
 			}
 			case TimeUnit.Year:
 			{
 				// Years are grouped from year 0, so with unitCount 5, 2023 rounds up to 2025.
-				int num5 = date.Year / unitCount;
-				if (date.Ticks != new DateTime(num5 * unitCount, 1, 1, 0, 0, 0, 0).Ticks)
+				int yearBlock = date.Year / unitCount;
+				if (date.Ticks != new DateTime(yearBlock * unitCount, 1, 1, 0, 0, 0, 0).Ticks)
 				{
-					num5++;
+					yearBlock++;
 				}
-				return new DateTime(num5 * unitCount, 1, 1, 0, 0, 0, 0);
+				return new DateTime(yearBlock * unitCount, 1, 1, 0, 0, 0, 0);
 			}
 			}
-			if (num == 0L)
+			if (unitTicks == 0L)
 			{
 				return date;
 			}
-			long num6 = ticks / num;
-			if (ticks % num > 0L)
+			long unitsFromZero = ticks / unitTicks;
+			if (ticks % unitTicks > 0L)
 			{
-				num6 += 1L;
+				unitsFromZero += 1L;
 			}
-			return new DateTime(num6 * num);
+			return new DateTime(unitsFromZero * unitTicks);
 		}
 
 		public static DateTime V(DateTime date, TimeUnit unit, int unitCount)
@@ -280,13 +280,13 @@ namespace A
 				while (unitCount > 0)
 				{
 					int year = result.Year;
-					int num = result.Month - 1;
-					if (num == 0)
+					int previousMonth = result.Month - 1;
+					if (previousMonth == 0)
 					{
 						year--;
-						num = 12;
+						previousMonth = 12;
 					}
-					int span = DateTime.DaysInMonth(year, num);
+					int span = DateTime.DaysInMonth(year, previousMonth);
 					result -= GVA.XA((long)span);
 					unitCount--;
 				}
@@ -294,16 +294,16 @@ namespace A
 			}
 			case TimeUnit.Year:
 			{
-				int num2 = date.Year - unitCount;
+				int targetYear = date.Year - unitCount;
 				int month = date.Month;
-				int num3 = date.Day;
-				int num4 = DateTime.DaysInMonth(num2, month);
+				int day = date.Day;
+				int daysInMonth = DateTime.DaysInMonth(targetYear, month);
 				// Day 29 February becomes 28 February when the target year is not a leap year.
-				if (num3 > num4)
+				if (day > daysInMonth)
 				{
-					num3 = num4;
+					day = daysInMonth;
 				}
-				return new DateTime(num2, month, num3, date.Hour, date.Minute, date.Second, date.Millisecond);
+				return new DateTime(targetYear, month, day, date.Hour, date.Minute, date.Second, date.Millisecond);
 			}
 			default:
 				return date;
@@ -335,15 +335,15 @@ namespace A
 			}
 			case TimeUnit.Year:
 			{
-				int num = date.Year + unitCount;
+				int targetYear = date.Year + unitCount;
 				int month = date.Month;
-				int num2 = date.Day;
-				int num3 = DateTime.DaysInMonth(num, month);
-				if (num2 > num3)
+				int day = date.Day;
+				int daysInMonth = DateTime.DaysInMonth(targetYear, month);
+				if (day > daysInMonth)
 				{
-					num2 = num3;
+					day = daysInMonth;
 				}
-				return new DateTime(num, month, num2, date.Hour, date.Minute, date.Second, date.Millisecond);
+				return new DateTime(targetYear, month, day, date.Hour, date.Minute, date.Second, date.Millisecond);
 			}
 			default:
 				return date;
@@ -356,26 +356,26 @@ namespace A
 		/// </summary>
 		public static TimeSpan P(TimeUnit unit, float unitCount)
 		{
-			long num = 0L;
+			long unitTicks = 0L;
 			switch (unit)
 			{
 			case TimeUnit.Second:
-				num = GVA.QA(1L).Ticks;
+				unitTicks = GVA.QA(1L).Ticks;
 				break;
 			case TimeUnit.Minute:
-				num = GVA.AA(1L).Ticks;
+				unitTicks = GVA.AA(1L).Ticks;
 				break;
 			case TimeUnit.Hour:
-				num = GVA.ZA(1L).Ticks;
+				unitTicks = GVA.ZA(1L).Ticks;
 				break;
 			case TimeUnit.Day:
-				num = GVA.XA(1L).Ticks;
+				unitTicks = GVA.XA(1L).Ticks;
 				break;
 			case TimeUnit.Week:
-				num = GVA.XA(7L).Ticks;
+				unitTicks = GVA.XA(7L).Ticks;
 				break;
 			}
-			return TimeSpan.FromTicks((long)((float)num * unitCount));
+			return TimeSpan.FromTicks((long)((float)unitTicks * unitCount));
 		}
 
         /// <summary>
