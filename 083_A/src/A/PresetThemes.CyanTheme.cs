@@ -21,56 +21,56 @@ namespace A
 			// cyanTheme would throw NullReferenceException at the first of those stores.
 			cyanTheme = new PresetThemes();
 			// The four font sizes used throughout. In WPF units of 1/96 inch they are 12 → 9 pt,
-			// 13 → 9.75 pt, 16 → 12 pt and 18 → 13.5 pt. num4 (18) is used by one style only, the
+			// 13 → 9.75 pt, 16 → 12 pt and 18 → 13.5 pt. titleFontSize (18) is used by one style only, the
 			// one stored in cyanTheme.monthRangeHeaderStyle.
-			double num = 12.0;
-			double num2 = 13.0;
-			double num3 = 16.0;
-			double num4 = 18.0;
+			double normalFontSize = 12.0;
+			double headerFontSize = 13.0;
+			double largeFontSize = 16.0;
+			double titleFontSize = 18.0;
 			// One FontFamily object is shared by every CalendarStyle built below, so changing this
 			// line changes the typeface of all of them.
 			FontFamily fontFamily = new FontFamily(LZJ.J(22653));
-			// Palette shared by all styles. brush is near-white (250,250,250) and is the usual
-			// background and fill. brush2 is dark grey (33,33,33) and is the usual text colour.
-			// brush3 is blue (0,0,205) and is used with white text (brush4) for the strong header
+			// Palette shared by all styles. backgroundBrush is near-white (250,250,250) and is the usual
+			// background and fill. textBrush is dark grey (33,33,33) and is the usual text colour.
+			// blueBrush is blue (0,0,205) and is used with white text (whiteBrush) for the strong header
 			// blocks.
-			Brush brush = CreateSolidBrush(Color.FromRgb(250, 250, 250));
-			Brush brush2 = CreateSolidBrush(Color.FromRgb(33, 33, 33));
-			Brush brush3 = CreateSolidBrush(Color.FromRgb(0, 0, 205));
-			Brush brush4 = CreateSolidBrush(Color.FromRgb(255, 255, 255));
-			// brush5 (139,0,139) is used only as the background and fill of the style stored in
-			// cyanTheme.itemStyle. brush9 (255,0,255) is used only for the borders and lines of the styles
+			Brush backgroundBrush = CreateSolidBrush(Color.FromRgb(250, 250, 250));
+			Brush textBrush = CreateSolidBrush(Color.FromRgb(33, 33, 33));
+			Brush blueBrush = CreateSolidBrush(Color.FromRgb(0, 0, 205));
+			Brush whiteBrush = CreateSolidBrush(Color.FromRgb(255, 255, 255));
+			// darkMagentaBrush (139,0,139) is used only as the background and fill of the style stored in
+			// cyanTheme.itemStyle. magentaBrush (255,0,255) is used only for the borders and lines of the styles
 			// stored in cyanTheme.itemPointedItemStyle and cyanTheme.itemPointedSelectedItemStyle.
-			Brush brush5 = CreateSolidBrush(Color.FromRgb(139, 0, 139));
-			// brush6 (0,255,255) is the cyan used for highlighted blocks. Lines 36, 968 and 1214
+			Brush darkMagentaBrush = CreateSolidBrush(Color.FromRgb(139, 0, 139));
+			// cyanBrush (0,255,255) is the cyan used for highlighted blocks. Lines 36, 968 and 1214
 			// also depend on it: line 36 takes the same object, and lines 968 and 1214 cast it to
 			// SolidColorBrush and read its colour.
-			Brush brush6 = CreateSolidBrush(Color.FromRgb(0, 255, 255));
-			// brush7 (26,26,26) is the text colour for the cyan blocks. brush8 (0,128,128) is the
+			Brush cyanBrush = CreateSolidBrush(Color.FromRgb(0, 255, 255));
+			// nearBlackBrush (26,26,26) is the text colour for the cyan blocks. tealBrush (0,128,128) is the
 			// teal text colour of the 13-size blocks and the border colour of the styles stored in
 			// cyanTheme.itemStyle and cyanTheme.itemSelectedItemStyle.
-			Brush brush7 = CreateSolidBrush(Color.FromRgb(26, 26, 26));
-			Brush brush8 = CreateSolidBrush(Color.FromRgb(0, 128, 128));
-			Brush brush9 = CreateSolidBrush(Color.FromRgb(255, 0, 255));
-			// brush10 (211,211,211) is the light grey used for nearly every border and line. Every
+			Brush nearBlackBrush = CreateSolidBrush(Color.FromRgb(26, 26, 26));
+			Brush tealBrush = CreateSolidBrush(Color.FromRgb(0, 128, 128));
+			Brush magentaBrush = CreateSolidBrush(Color.FromRgb(255, 0, 255));
+			// lightGrayBrush (211,211,211) is the light grey used for nearly every border and line. Every
 			// style holds this same object, so any change made to it reaches all of them at once.
-			// brush11 (169,169,169) is a mid grey used only as text colour in the styles stored in
+			// darkGrayBrush (169,169,169) is a mid grey used only as text colour in the styles stored in
 			// cyanTheme.monthPaddingDaysStyle and cyanTheme.monthPaddingDaysHeaderStyle.
-			Brush brush10 = CreateSolidBrush(Color.FromRgb(211, 211, 211));
-			Brush brush11 = CreateSolidBrush(Color.FromRgb(169, 169, 169));
-			// This Color repeats brush6's RGB by value rather than reading it from brush6. If the
+			Brush lightGrayBrush = CreateSolidBrush(Color.FromRgb(211, 211, 211));
+			Brush darkGrayBrush = CreateSolidBrush(Color.FromRgb(169, 169, 169));
+			// This Color repeats cyanBrush's RGB by value rather than reading it from cyanBrush. If the
 			// colour on line 28 is changed, this line must be changed with it, or the "now"
 			// brushes will drift from the cyan blocks.
-			Color color = Color.FromRgb(0, 255, 255);
+			Color cyanColor = Color.FromRgb(0, 255, 255);
 			// Both colours passed here share cyan's RGB and differ only in alpha. The first is 0
 			// (fully transparent) and the second is 130 of 255, about 51% opaque.
-			Brush targetBackground = Utilities.CreateGradient(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
-			// This is the same object as brush6, not a copy, because brushes are reference types.
-			Brush targetBackground2 = brush6;
-			// Built with the same arguments as targetBackground on line 35, but it is a separate
+			Brush timetableNowFillBrush = Utilities.CreateGradient(Color.FromArgb(0, cyanColor.R, cyanColor.G, cyanColor.B), Color.FromArgb(130, cyanColor.R, cyanColor.G, cyanColor.B), 0.0);
+			// This is the same object as cyanBrush, not a copy, because brushes are reference types.
+			Brush nowBrush = cyanBrush;
+			// Built with the same arguments as timetableNowFillBrush on line 35, but it is a separate
 			// object. The timetable style uses the first object and the three timeline styles use
 			// this one.
-			Brush targetBackground3 = Utilities.CreateGradient(Color.FromArgb(0, color.R, color.G, color.B), Color.FromArgb(130, color.R, color.G, color.B), 0.0);
+			Brush timelineNowFillBrush = Utilities.CreateGradient(Color.FromArgb(0, cyanColor.R, cyanColor.G, cyanColor.B), Color.FromArgb(130, cyanColor.R, cyanColor.G, cyanColor.B), 0.0);
 			// Month view settings, stored in cyanTheme.month.
 			Style style = new Style(typeof(MonthSettings));
 			// The two header flags are combined with bitwise OR, so the title and the month
@@ -105,11 +105,11 @@ namespace A
 			// right and bottom only.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
@@ -118,14 +118,14 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0, 0.0, 1.0, 1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.monthStyle = style;
 			// Stored in cyanTheme.monthHeaderStyle: 16-size white text on blue, with no margin, no content margin and
@@ -133,27 +133,27 @@ namespace A
 			// cyanTheme.resourceViewHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			// Background and fill both use brush3, so the whole block is blue. The grey border
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			// Background and fill both use blueBrush, so the whole block is blue. The grey border
 			// brushes have no visible effect here because the border thickness on line 90 is 0.
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.monthHeaderStyle = style;
 			// Stored in cyanTheme.monthSubHeaderStyle: 13-size teal text on near-white with no border. Foreground is added
@@ -161,7 +161,7 @@ namespace A
 			// different property.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
@@ -171,15 +171,15 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, tealBrush));
 			style.Seal();
 			cyanTheme.monthSubHeaderStyle = style;
 			// Cell settings stored in cyanTheme.monthDaySettings. The block at line 350 (cyanTheme.weekRangeCellSettings) has identical values
@@ -202,11 +202,11 @@ namespace A
 			// Stored in cyanTheme.monthDaySettingsStyle: 12-size grid cell with a 1-unit border on every side.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
@@ -217,24 +217,24 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.monthDaySettingsStyle = style;
 			// Stored in cyanTheme.monthDaySettingsHeaderStyle: 13-size header row with only a bottom line.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
@@ -243,37 +243,37 @@ namespace A
 			// A Thickness is left, top, right, bottom, so 0,0,0,1 draws only a 1-unit bottom edge.
 			// The four side brushes still apply, but only the bottom one is visible.
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.monthDaySettingsHeaderStyle = style;
 			// Stored in cyanTheme.monthPaddingDaysStyle: the same overlapping 1-unit grid cell as cyanTheme.monthDaySettingsStyle, but with mid-grey
 			// text and transparent lines and fill.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush11));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, darkGrayBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
 			// Brushes.Transparent is a shared, frozen WPF brush, so it can sit in a sealed style
 			// alongside the other brushes. Line and fill are transparent here while the background
 			// stays near-white.
@@ -285,11 +285,11 @@ namespace A
 			// margin.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush11));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, darkGrayBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
@@ -298,12 +298,12 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 2.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, Brushes.Transparent));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, Brushes.Transparent));
 			style.Seal();
@@ -312,51 +312,51 @@ namespace A
 			// and near-black text.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			// Background, line and fill are all the brush6 object, so every part of the block is
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			// Background, line and fill are all the cyanBrush object, so every part of the block is
 			// the same cyan.
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
 			style.Seal();
 			cyanTheme.monthSelectedElementsStyle = style;
 			// Stored in cyanTheme.monthSelectedElementsHeaderStyle: cyan 13-size header with only a bottom border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
 			style.Seal();
 			cyanTheme.monthSelectedElementsHeaderStyle = style;
 			// Month-range settings, stored in cyanTheme.monthRange.
@@ -380,50 +380,50 @@ namespace A
 			// side.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.monthRangeStyle = style;
 			// Stored in cyanTheme.monthRangeHeaderStyle: white text on blue at size 18, the largest in the method, with a
 			// 1-unit margin.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, titleFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.monthRangeHeaderStyle = style;
 			// Week-range settings, stored in cyanTheme.weekRange.
@@ -470,194 +470,194 @@ namespace A
 			// and bottom overlap.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.weekRangeCellSettingsStyle = style;
 			// Stored in cyanTheme.weekRangeCellSettingsHeaderStyle: the same values as cyanTheme.monthDaySettingsHeaderStyle, a 13-size row with only a bottom border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.weekRangeCellSettingsHeaderStyle = style;
 			// Stored in cyanTheme.weekRangeStyle: like cyanTheme.monthStyle but with no outer margin. It keeps the 0,0,1,1 content
 			// margin and has no border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0, 0.0, 1.0, 1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.weekRangeStyle = style;
 			// Stored in cyanTheme.weekRangeHeaderStyle: 16-size white on blue, like cyanTheme.monthHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.weekRangeHeaderStyle = style;
 			// Stored in cyanTheme.weekRangeSubHeaderStyle. The block at line 475 (cyanTheme.weekRangeWeekHeaderStyle) sets exactly the same values into a
 			// separate Style object. Changing one does not change the other.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, tealBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.weekRangeSubHeaderStyle = style;
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, tealBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.weekRangeWeekHeaderStyle = style;
 			// Stored in cyanTheme.weekRangeSelectedElementsStyle: cyan grid cell with the -1 right and bottom overlap, like cyanTheme.monthSelectedElementsStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
 			style.Seal();
 			cyanTheme.weekRangeSelectedElementsStyle = style;
 			// Stored in cyanTheme.weekRangeSelectedElementsHeaderStyle: cyan 13-size header with only a bottom border, like cyanTheme.monthSelectedElementsHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
 			style.Seal();
 			cyanTheme.weekRangeSelectedElementsHeaderStyle = style;
 			// List view settings, stored in cyanTheme.listView.
@@ -710,11 +710,11 @@ namespace A
 			// Stored in cyanTheme.listViewCellSettingsStyle: a 1-unit border on all sides, with only the right margin at -1.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
@@ -723,183 +723,183 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, 0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.listViewCellSettingsStyle = style;
 			// Stored in cyanTheme.listViewCellSettingsHeaderStyle: 13-size row with only a bottom border, like cyanTheme.monthDaySettingsHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.listViewCellSettingsHeaderStyle = style;
 			// Stored in cyanTheme.listViewStyle: a full 1-unit border with no outer margin, so neighbouring borders
 			// do not overlap. The content is inset one unit on the right and bottom.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0, 0.0, 1.0, 1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.listViewStyle = style;
 			// Stored in cyanTheme.listViewHeaderStyle: 16-size white on blue, like cyanTheme.monthHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.listViewHeaderStyle = style;
 			// Stored in cyanTheme.listViewSubHeaderStyle: 13-size teal text on near-white with no border, like cyanTheme.monthSubHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, tealBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.listViewSubHeaderStyle = style;
 			// Stored in cyanTheme.listViewGroupHeaderStyle: 16-size white on blue, like cyanTheme.monthHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.listViewGroupHeaderStyle = style;
 			// Stored in cyanTheme.listViewSelectedElementsStyle: cyan grid cell with the -1 right and bottom overlap, like cyanTheme.monthSelectedElementsStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
 			style.Seal();
 			cyanTheme.listViewSelectedElementsStyle = style;
 			// Stored in cyanTheme.listViewSelectedElementsHeaderStyle: cyan 13-size header with only a bottom border, like cyanTheme.monthSelectedElementsHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
 			style.Seal();
 			cyanTheme.listViewSelectedElementsHeaderStyle = style;
 			// Timetable settings, stored in cyanTheme.timetable.
@@ -922,11 +922,11 @@ namespace A
 			// line 1099.
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.MinItemSizeProperty, 15));
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.MinuteFormatProperty, MinuteFormat.LeadingZero));
-			// NowBrush is the brush6 object itself, while NowFillBrush is the brush built from
+			// NowBrush is the cyanBrush object itself, while NowFillBrush is the brush built from
 			// alpha 0 to 130 on line 35. Both follow the cyan of line 28 only if line 34 is kept
 			// equal to it.
-			style.Setters.Add(new System.Windows.Setter(TimetableSettings.NowBrushProperty, targetBackground2));
-			style.Setters.Add(new System.Windows.Setter(TimetableSettings.NowFillBrushProperty, targetBackground));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.NowBrushProperty, nowBrush));
+			style.Setters.Add(new System.Windows.Setter(TimetableSettings.NowFillBrushProperty, timetableNowFillBrush));
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.OrientationProperty, Orientation.Vertical));
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.ReverseGroupingProperty, false));
 			style.Setters.Add(new System.Windows.Setter(TimetableSettings.RotateHeaderTextsProperty, true));
@@ -974,177 +974,177 @@ namespace A
 			// stored in cyanTheme.timetableWorkTimeCellStyle at line 904 has the same values.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.timetableCellStyle = style;
 			// Stored in cyanTheme.timetableStyle: a full 1-unit border with a 2-unit content margin, so the content
 			// sits 2 units in from every edge.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(2.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.timetableStyle = style;
 			// Stored in cyanTheme.timetableHeaderStyle: 16-size white on blue with a 2-unit content margin.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(2.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.timetableHeaderStyle = style;
 			// Stored in cyanTheme.timetableSubHeaderStyle: 13-size teal with a 2-unit content margin and no border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, headerFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, tealBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(2.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.timetableSubHeaderStyle = style;
 			// Stored in cyanTheme.timetableWorkTimeCellStyle: the same values as cyanTheme.timetableCellStyle, but a separate Style object.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.timetableWorkTimeCellStyle = style;
 			// Stored in cyanTheme.timetableTimelineStyle: 16-size white on blue with a 2-unit content margin, like cyanTheme.timetableHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(2.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.timetableTimelineStyle = style;
 			// Stored in cyanTheme.timetableSelectedElementsStyle: grid cell with the -1 right and bottom overlap and a translucent
 			// cyan body.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0, 0.0, -1.0, -1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			// The explicit cast throws InvalidCastException if brush6 is not a SolidColorBrush.
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			// The explicit cast throws InvalidCastException if cyanBrush is not a SolidColorBrush.
 			// Line 28 must therefore keep producing a solid brush. Reading the colour back from
-			// brush6 lets the tint follow line 28 without repeating its RGB.
-			SolidColorBrush solidColorBrush = (SolidColorBrush)brush6;
-			// Alpha 150 of 255 is about 59% opaque, with brush6's RGB. Background, line and fill
+			// cyanBrush lets the tint follow line 28 without repeating its RGB.
+			SolidColorBrush timetableSelectionCyan = (SolidColorBrush)cyanBrush;
+			// Alpha 150 of 255 is about 59% opaque, with cyanBrush's RGB. Background, line and fill
 			// each get their own new brush object with the same colour.
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush.Color.R, solidColorBrush.Color.G, solidColorBrush.Color.B))));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush.Color.R, solidColorBrush.Color.G, solidColorBrush.Color.B))));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush.Color.R, solidColorBrush.Color.G, solidColorBrush.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(150, timetableSelectionCyan.Color.R, timetableSelectionCyan.Color.G, timetableSelectionCyan.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, timetableSelectionCyan.Color.R, timetableSelectionCyan.Color.G, timetableSelectionCyan.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, timetableSelectionCyan.Color.R, timetableSelectionCyan.Color.G, timetableSelectionCyan.Color.B))));
 			style.Seal();
 			cyanTheme.timetableSelectedElementsStyle = style;
 			// Item settings, stored in cyanTheme.item.
@@ -1173,105 +1173,105 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(ItemSettings.J, true));
 			style.Seal();
 			cyanTheme.item = style;
-			// Stored in cyanTheme.itemStyle: white text on the 139,0,139 background with teal (brush8) borders
-			// and line. This is the only use of brush5.
+			// Stored in cyanTheme.itemStyle: white text on the 139,0,139 background with teal (tealBrush) borders
+			// and line. This is the only use of darkMagentaBrush.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, tealBrush));
 			// Fill and line are added in a different order from the other blocks. That has no
 			// effect because each setter targets its own property.
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush5));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush5));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, darkMagentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, darkMagentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, tealBrush));
 			style.Seal();
 			cyanTheme.itemStyle = style;
 			// Stored in cyanTheme.itemSelectedItemStyle: near-black text on cyan with teal borders and line, and a 1-unit
 			// margin all round.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush8));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush8));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, tealBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, tealBrush));
 			style.Seal();
 			cyanTheme.itemSelectedItemStyle = style;
 			// Stored in cyanTheme.itemPointedItemStyle: white text on cyan with 255,0,255 borders and line. The style
 			// stored in cyanTheme.itemPointedSelectedItemStyle at line 1063 uses the same colours but near-black text.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, magentaBrush));
 			style.Seal();
 			cyanTheme.itemPointedItemStyle = style;
-			// Stored in cyanTheme.itemPointedSelectedItemStyle: like cyanTheme.itemPointedItemStyle but with brush7 text.
+			// Stored in cyanTheme.itemPointedSelectedItemStyle: like cyanTheme.itemPointedItemStyle but with nearBlackBrush text.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(1.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush9));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush6));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush9));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, magentaBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, cyanBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, magentaBrush));
 			style.Seal();
 			cyanTheme.itemPointedSelectedItemStyle = style;
 			// Resource view settings, stored in cyanTheme.resourceView.
@@ -1304,60 +1304,60 @@ namespace A
 			// Stored in cyanTheme.resourceViewCalendarStyle: a full 1-unit border with no margin and no content margin.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.resourceViewCalendarStyle = style;
 			// Stored in cyanTheme.resourceViewHeaderStyle: 16-size white on blue, like cyanTheme.monthHeaderStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.resourceViewHeaderStyle = style;
 			// Stored in cyanTheme.resourceViewCellStyle: left and bottom borders only (1,0,0,1). The style stored in cyanTheme.resourceViewWeekendStyle
 			// at line 1173 has the same values as a separate object.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
@@ -1366,77 +1366,77 @@ namespace A
 			// Left and bottom edges only. A row of these shows a line between neighbours without a
 			// right edge on the last cell, and a bottom line under each row.
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.resourceViewCellStyle = style;
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush2));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, textBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(1.0, 0.0, 0.0, 1.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, backgroundBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, backgroundBrush));
 			style.Seal();
 			cyanTheme.resourceViewWeekendStyle = style;
 			// Stored in cyanTheme.resourceViewSelectedElementsStyle: no border and a translucent cyan body, like cyanTheme.timetableSelectedElementsStyle without the -1
 			// overlap and the border.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, normalFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush7));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, nearBlackBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			// Same cast and rule as line 968: brush6 must stay a SolidColorBrush, or this throws
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			// Same cast and rule as line 968: cyanBrush must stay a SolidColorBrush, or this throws
 			// InvalidCastException.
-			SolidColorBrush solidColorBrush2 = (SolidColorBrush)brush6;
+			SolidColorBrush resourceViewSelectionCyan = (SolidColorBrush)cyanBrush;
 			// Alpha 150 of 255, about 59%. Three separate brush objects are created, all with the
 			// same colour.
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush2.Color.R, solidColorBrush2.Color.G, solidColorBrush2.Color.B))));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush2.Color.R, solidColorBrush2.Color.G, solidColorBrush2.Color.B))));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, solidColorBrush2.Color.R, solidColorBrush2.Color.G, solidColorBrush2.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, new SolidColorBrush(Color.FromArgb(150, resourceViewSelectionCyan.Color.R, resourceViewSelectionCyan.Color.G, resourceViewSelectionCyan.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, new SolidColorBrush(Color.FromArgb(150, resourceViewSelectionCyan.Color.R, resourceViewSelectionCyan.Color.G, resourceViewSelectionCyan.Color.B))));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, new SolidColorBrush(Color.FromArgb(150, resourceViewSelectionCyan.Color.R, resourceViewSelectionCyan.Color.G, resourceViewSelectionCyan.Color.B))));
 			style.Seal();
 			cyanTheme.resourceViewSelectedElementsStyle = style;
 			// Timeline settings with a unit of one year, stored in cyanTheme.resourceViewTopTimelineSettings. The blocks at lines 1253
 			// and 1286 repeat this with month and day units and their own format ids.
 			style = new Style(typeof(TimelineSettings));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(20798)));
-			// All three timeline styles share the brush6 object and the targetBackground3 object,
+			// All three timeline styles share the cyanBrush object and the timelineNowFillBrush object,
 			// so a change to either object shows in all three.
-			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, targetBackground2));
-			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, targetBackground3));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, nowBrush));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, timelineNowFillBrush));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.ShowCurrentTimeProperty, true));
 			// Every timeline band is 24 high, the same as the other main headers in this method.
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.SizeProperty, 24));
@@ -1448,11 +1448,11 @@ namespace A
 			// and no border. Line, fill and background are all blue.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			// Left alignment sets these header styles apart from every other style in the method,
@@ -1462,21 +1462,21 @@ namespace A
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(3.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.resourceViewTopTimelineSettingsStyle = style;
 			// Timeline settings with a unit of one month, stored in cyanTheme.resourceViewMiddleTimelineSettings.
 			style = new Style(typeof(TimelineSettings));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(22780)));
-			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, targetBackground2));
-			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, targetBackground3));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, nowBrush));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, timelineNowFillBrush));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.ShowCurrentTimeProperty, true));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.SizeProperty, 24));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitProperty, TimeUnit.Month));
@@ -1486,61 +1486,61 @@ namespace A
 			// Stored in cyanTheme.resourceViewMiddleTimelineSettingsStyle: the same values as cyanTheme.resourceViewTopTimelineSettingsStyle.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(3.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.resourceViewMiddleTimelineSettingsStyle = style;
 			// Timeline settings with a unit of one day, stored in cyanTheme.resourceViewBottomTimelineSettings.
 			style = new Style(typeof(TimelineSettings));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.FormatProperty, LZJ.J(14052)));
-			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, targetBackground2));
-			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, targetBackground3));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowBrushProperty, nowBrush));
+			style.Setters.Add(new System.Windows.Setter(TimelineSettings.NowFillBrushProperty, timelineNowFillBrush));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.ShowCurrentTimeProperty, true));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.SizeProperty, 24));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitProperty, TimeUnit.Day));
 			style.Setters.Add(new System.Windows.Setter(TimelineSettings.UnitCountProperty, 1));
 			style.Seal();
 			cyanTheme.resourceViewBottomTimelineSettings = style;
-			// Stored in cyanTheme.resourceViewBottomTimelineSettingsStyle: like cyanTheme.resourceViewTopTimelineSettingsStyle and cyanTheme.resourceViewMiddleTimelineSettingsStyle except that the line brush is the grey brush10
+			// Stored in cyanTheme.resourceViewBottomTimelineSettingsStyle: like cyanTheme.resourceViewTopTimelineSettingsStyle and cyanTheme.resourceViewMiddleTimelineSettingsStyle except that the line brush is the grey lightGrayBrush
 			// rather than blue.
 			style = new Style(typeof(CalendarStyle));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontFamilyProperty, fontFamily));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, num3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontSizeProperty, largeFontSize));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStretchProperty, FontStretches.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontStyleProperty, FontStyles.Normal));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FontWeightProperty, FontWeights.Normal));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, brush4));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ForegroundProperty, whiteBrush));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TextAlignmentProperty, TextAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.VerticalAlignmentProperty, VerticalAlignment.Center));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.HorizontalAlignmentProperty, HorizontalAlignment.Left));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.MarginProperty, new Thickness(0.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.ContentMarginProperty, new Thickness(3.0)));
 			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderThicknessProperty, new Thickness(0.0)));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, brush3));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, brush10));
-			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, brush3));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LeftBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.TopBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.RightBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BottomBorderBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.BackgroundProperty, blueBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.LineBrushProperty, lightGrayBrush));
+			style.Setters.Add(new System.Windows.Setter(CalendarStyle.FillBrushProperty, blueBrush));
 			style.Seal();
 			cyanTheme.resourceViewBottomTimelineSettingsStyle = style;
 		}
