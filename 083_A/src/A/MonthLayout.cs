@@ -210,11 +210,11 @@ namespace A
 			DateTime date = monthStart;
 			// Steps back from one week after the 1st until a week start is reached; day counts how
 			// many padding days come before the 1st.
-			DateTime date2 = date + TimeSpan.FromDays(7);
+			DateTime weekStart = date + TimeSpan.FromDays(7);
 			int day = 0;
-			while (date2.DayOfWeek != format.FirstDayOfWeek)
+			while (weekStart.DayOfWeek != format.FirstDayOfWeek)
 			{
-				date2 -= TimeSpanFactory.OneDay;
+				weekStart -= TimeSpanFactory.OneDay;
 				// Clamped at DateTime.MinValue so January of year 1 cannot underflow.
 				date = new DateTime(Math.Max(date.Ticks - TimeSpanFactory.OneDay.Ticks, DateTime.MinValue.Ticks));
 				day++;
@@ -224,7 +224,7 @@ namespace A
 			for (int i = 0; i < LeadingWeeks; i++)
 			{
 				day += 7;
-				date2 -= TimeSpanFactory.FromDays(7L);
+				weekStart -= TimeSpanFactory.FromDays(7L);
 				date = new DateTime(Math.Max(date.Ticks - TimeSpanFactory.FromDays(7L).Ticks, DateTime.MinValue.Ticks));
 			}
 
