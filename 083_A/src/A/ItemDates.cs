@@ -16,11 +16,11 @@ namespace A
 		/// </summary>
 		public static bool I(DateTime start, DateTime end, Item item)
 		{
-			DateTime date = item.StartTime.Date;
-			DateTime date2 = ItemDates.J(item);
-			if (date <= end.Date)
+			DateTime firstDay = item.StartTime.Date;
+			DateTime lastDay = ItemDates.J(item);
+			if (firstDay <= end.Date)
 			{
-				return start.Date <= date2;
+				return start.Date <= lastDay;
 			}
 			return false;
 		}
