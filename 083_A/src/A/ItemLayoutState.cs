@@ -44,9 +44,9 @@ namespace A
         /// </summary>
         public void O(System.Xml.XmlElement element, XmlSerializationContext context)
         {
-            System.Xml.XmlElement element1 = context.WriteInt(this.listLane, "listLane", element);
-            System.Xml.XmlElement element2 = context.WriteInt(this.forcePriority, "forcePriority", element);
-			System.Xml.XmlElement element3 = context.WriteInt(0, "actualListLane", element);
+            context.WriteInt(this.listLane, "listLane", element);
+            context.WriteInt(this.forcePriority, "forcePriority", element);
+			context.WriteInt(0, "actualListLane", element);
 		}
         
         public void IJ(System.Xml.XmlElement element, XmlSerializationContext context)
