@@ -56,25 +56,25 @@ namespace A
 			offset.Y += base.DesignBounds.Height - (this.Padding.Top + this.Padding.Bottom);
 			// Makes the current row at least as tall as this container, margins included.
 			context.ExpandRow(base.Bounds.Height + (this.Margin.Top + this.Margin.Bottom));
-			bool flag = true;
+			bool startNewRow = true;
 			if (base.ParentNode != null)
 			{
 				if (base.ParentNode.IsHorizontal)
 				{
-					Point offset2 = offset;
-					offset2.X += base.Bounds.Width + (this.Margin.Left + this.Margin.Right);
-					offset2.Y = context.TopRowOffset.Y;
+					Point besideOffset = offset;
+					besideOffset.X += base.Bounds.Width + (this.Margin.Left + this.Margin.Right);
+					besideOffset.Y = context.TopRowOffset.Y;
 					// In a horizontal parent, the next container sits to the right on the same row
 					// when it fits within the parent's space. Otherwise the row is closed and a
 					// new one starts below.
-					if (offset2.X + base.Bounds.Width <= context.ParentAvailableSpace.Right)
+					if (besideOffset.X + base.Bounds.Width <= context.ParentAvailableSpace.Right)
 					{
-						offset = offset2;
-						flag = false;
+						offset = besideOffset;
+						startNewRow = false;
 					}
 				}
 			}
-			if (flag)
+			if (startNewRow)
 			{
 				context.PopRow();
 				offset = context.Offset;
