@@ -61,20 +61,20 @@ namespace A
 			Rect bounds = base.Bounds;
 			if (base.HeaderNode != null)
 			{
-				Rect bounds2 = bounds;
-				bounds2.Y -= base.HeaderNode.DesignBounds.Height;
-				bounds2.Height = base.HeaderNode.DesignBounds.Height;
-				base.HeaderNode.Bounds = bounds2;
-				base.HeaderNode.DesignBounds = bounds2;
+				Rect headerBounds = bounds;
+				headerBounds.Y -= base.HeaderNode.DesignBounds.Height;
+				headerBounds.Height = base.HeaderNode.DesignBounds.Height;
+				base.HeaderNode.Bounds = headerBounds;
+				base.HeaderNode.DesignBounds = headerBounds;
 				base.HeaderNode.ZQ(data);
 			}
 			if (base.FooterNode != null)
 			{
-				Rect rect = bounds;
-				rect.Y = bounds.Bottom;
-				rect.Height = base.FooterNode.DesignBounds.Height;
-				base.FooterNode.Bounds = rect;
-				base.FooterNode.DesignBounds = rect;
+				Rect footerBounds = bounds;
+				footerBounds.Y = bounds.Bottom;
+				footerBounds.Height = base.FooterNode.DesignBounds.Height;
+				base.FooterNode.Bounds = footerBounds;
+				base.FooterNode.DesignBounds = footerBounds;
 				base.FooterNode.ZQ(data);
 			}
 		}
