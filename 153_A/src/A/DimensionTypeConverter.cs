@@ -146,23 +146,23 @@ namespace A
                     if (dim.WidthUnit != MeasureUnit.Pixel ||
                         dim.HeightUnit != MeasureUnit.Pixel)
                     {
-                        ConstructorInfo ci2 = typeof(Dimension).GetConstructor(
+                        ConstructorInfo unitConstructor = typeof(Dimension).GetConstructor(
                             new Type[] {
 							typeof(double), typeof(MeasureUnit),
 							typeof(double), typeof(MeasureUnit)});
-                        if (ci2 != null)
+                        if (unitConstructor != null)
                         {
-                            return new InstanceDescriptor(ci2, new object[] {
+                            return new InstanceDescriptor(unitConstructor, new object[] {
 								dim.Width, dim.WidthUnit, dim.Height, dim.HeightUnit });
                         }
                     }
                     else
                     {
-                        ConstructorInfo ci = typeof(Dimension).GetConstructor(
+                        ConstructorInfo pixelConstructor = typeof(Dimension).GetConstructor(
                             new Type[] { typeof(double), typeof(double) });
-                        if (ci != null)
+                        if (pixelConstructor != null)
                         {
-                            return new InstanceDescriptor(ci, new object[] {
+                            return new InstanceDescriptor(pixelConstructor, new object[] {
 								dim.Width, dim.Height });
                         }
                     }
