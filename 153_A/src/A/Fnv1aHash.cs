@@ -4,23 +4,22 @@ namespace A
 	{
 		internal static uint Compute(string text)
 		{
-			uint num = 0u;
-			bool flag = text != null;
-			if (flag)
+			uint hash = 0u;
+			if (text != null)
 			{
 				// Standard 32-bit FNV-1a offset basis and prime; null text hashes to 0, empty text
 				// to the basis.
-				num = 2166136261u;
+				hash = 2166136261u;
 				int index = 0;
 				while (index < text.Length)
 				{
 					// Hashes UTF-16 code units, not bytes; multiplication wraps modulo 2^32
 					// unchecked.
-					num = ((uint)text[index] ^ num) * 16777619u;
+					hash = ((uint)text[index] ^ hash) * 16777619u;
 					index++;
 				}
 			}
-			return num;
+			return hash;
 		}
 	}
 	internal delegate bool NodePredicate<TParam>(EIP node, TParam param);
