@@ -33,7 +33,7 @@ namespace A
 			rect.Y += margin.Top;
 			// Layout size before content growth. Both the rotation center and the growth baseline
 			// are taken from this.
-			Rect rect2 = rect;
+			Rect originalRect = rect;
 			Size? size = reportItem.WY(rect);
 			if (size.HasValue)
 			{
@@ -42,31 +42,31 @@ namespace A
 					rect.Height = size.Value.Height;
 				}
 			}
-			Rect rect3 = this.Transform(rect2, YZY.O(rect2));
+			Rect originalTransformed = this.Transform(originalRect, YZY.O(originalRect));
 			if (this.HasTransform)
 			{
 				// Rotates the grown rectangle's corners around the original center, then shifts
 				// them so they do not start left of or above the rotated original box.
-				Point[] array = YZY.PY(rect);
-				this.Transform(array, YZY.O(rect2));
-				rect = YZY.YY(array);
-				if (rect.X < rect3.X)
+				Point[] corners = YZY.PY(rect);
+				this.Transform(corners, YZY.O(originalRect));
+				rect = YZY.YY(corners);
+				if (rect.X < originalTransformed.X)
 				{
-					YZY.QY(array, rect3.X - rect.X, 0.0);
-					rect.X += rect3.X - rect.X;
+					YZY.QY(corners, originalTransformed.X - rect.X, 0.0);
+					rect.X += originalTransformed.X - rect.X;
 				}
-				if (rect.Y < rect3.Y)
+				if (rect.Y < originalTransformed.Y)
 				{
-					YZY.QY(array, 0.0, rect3.Y - rect.Y);
-					rect.Y += rect3.Y - rect.Y;
+					YZY.QY(corners, 0.0, originalTransformed.Y - rect.Y);
+					rect.Y += originalTransformed.Y - rect.Y;
 				}
 				// Rotates back around the new center to get the untransformed box that is drawn.
-				this.InverseTransform(array, YZY.O(rect));
-				this.UntransformedDesignBounds = YZY.YY(array);
+				this.InverseTransform(corners, YZY.O(rect));
+				this.UntransformedDesignBounds = YZY.YY(corners);
 			}
 			// Growth is how far the grown bottom goes past the original bottom. Example: bottom 50
 			// growing to 80 gives 30.
-			this.Growth = rect.Bottom - rect3.Bottom;
+			this.Growth = rect.Bottom - originalTransformed.Bottom;
 			this.DesignBounds = rect;
 			Size childSize = RWY.P(this.DesignBounds);
 			// Children get an unbounded height so they can grow freely.
