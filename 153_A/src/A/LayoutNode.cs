@@ -90,14 +90,14 @@ namespace A
 				}
 				else
 				{
-					int num = this.parent.Nodes.IndexOf(this);
-					if (num <= 0)
+					int index = this.parent.Nodes.IndexOf(this);
+					if (index <= 0)
 					{
 						result = null;
 					}
 					else
 					{
-						result = this.parent.Nodes[num - 1];
+						result = this.parent.Nodes[index - 1];
 					}
 				}
 				return result;
@@ -115,14 +115,14 @@ namespace A
 				}
 				else
 				{
-					int num = this.parent.nodes.IndexOf(this);
-					if (num < 0 || num >= this.parent.Nodes.Count - 1)
+					int index = this.parent.nodes.IndexOf(this);
+					if (index < 0 || index >= this.parent.Nodes.Count - 1)
 					{
 						result = null;
 					}
 					else
 					{
-						result = this.parent.Nodes[num + 1];
+						result = this.parent.Nodes[index + 1];
 					}
 				}
 				return result;
@@ -308,34 +308,34 @@ namespace A
 				{
 					// Union of the children's design bounds, stretched to include each child's
 					// header and footer bands.
-					Rect empty = Rect.Empty;
+					Rect childBounds = Rect.Empty;
 					foreach (LayoutNode current in this.nodes)
 					{
 						Rect designBounds = current.DesignBounds;
 						designBounds.Y -= current.HeaderHeight;
 						designBounds.Height += current.HeaderHeight + current.FooterHeight;
-						if (empty.IsEmpty)
+						if (childBounds.IsEmpty)
 						{
-							empty = designBounds;
+							childBounds = designBounds;
 						}
 						else
 						{
-							empty.Union(designBounds);
+							childBounds.Union(designBounds);
 						}
 					}
-					Rect designBounds2 = this.DesignBounds;
+					Rect ownBounds = this.DesignBounds;
 					// Moves this node's own rectangle to the origin, so child positions are
 					// compared as local coordinates.
-					designBounds2.X -= designBounds2.Left;
-					designBounds2.Y -= designBounds2.Top;
+					ownBounds.X -= ownBounds.Left;
+					ownBounds.Y -= ownBounds.Top;
 					// Each side is the gap between the children and this node's edge, clamped to
 					// zero. Example: width 200 with children spanning 10..180 gives Left 10 and
 					// Right 20.
-					double num = Math.Max(empty.Left - designBounds2.Left, 0.0);
-					double num2 = Math.Max(empty.Top - designBounds2.Top, 0.0);
-					double num3 = Math.Max(designBounds2.Right - empty.Right, 0.0);
-					double num4 = Math.Max(designBounds2.Bottom - empty.Bottom, 0.0);
-					result = new Thickness(num, num2, num3, num4);
+					double left = Math.Max(childBounds.Left - ownBounds.Left, 0.0);
+					double top = Math.Max(childBounds.Top - ownBounds.Top, 0.0);
+					double right = Math.Max(ownBounds.Right - childBounds.Right, 0.0);
+					double bottom = Math.Max(ownBounds.Bottom - childBounds.Bottom, 0.0);
+					result = new Thickness(left, top, right, bottom);
 				}
 				return result;
 			}
@@ -350,17 +350,17 @@ namespace A
 			get
 			{
 				Thickness padding = this.Padding;
-				double num = padding.Top + this.HeaderHeight;
+				double head = padding.Top + this.HeaderHeight;
 				if (this.UseMargin)
 				{
-					num += this.Margin.Top;
+					head += this.Margin.Top;
 				}
 				LayoutNode parentNode = this.ParentNode;
 				if (parentNode != null)
 				{
-					num += parentNode.RequiredHead;
+					head += parentNode.RequiredHead;
 				}
-				return num;
+				return head;
 			}
 		}
 
@@ -372,13 +372,13 @@ namespace A
 		{
 			get
 			{
-				double num = this.Padding.Bottom + this.FooterHeight;
+				double tail = this.Padding.Bottom + this.FooterHeight;
 				LayoutNode parentNode = this.ParentNode;
 				if (parentNode != null)
 				{
-					num += parentNode.RequiredTail;
+					tail += parentNode.RequiredTail;
 				}
-				return num;
+				return tail;
 			}
 		}
 
@@ -401,10 +401,10 @@ namespace A
 				}
 				else
 				{
-					int num = this.parent.Nodes.IndexOf(this);
+					int index = this.parent.Nodes.IndexOf(this);
 					// A node missing from its parent's list counts as first, and IsLast treats it
 					// as last as well.
-					result = (num == -1 || num == 0);
+					result = (index == -1 || index == 0);
 				}
 				return result;
 			}
@@ -421,14 +421,14 @@ namespace A
 				}
 				else
 				{
-					int num = this.parent.Nodes.IndexOf(this);
-					if (num == -1)
+					int index = this.parent.Nodes.IndexOf(this);
+					if (index == -1)
 					{
 						result = true;
 					}
 					else
 					{
-						result = (num == this.parent.Nodes.Count - 1);
+						result = (index == this.parent.Nodes.Count - 1);
 					}
 				}
 				return result;
@@ -605,13 +605,13 @@ namespace A
 					{
 						context.Root = instance;
 					}
-					bool flag = true;
+					bool allChildrenDone = true;
 					if (this.nodes.Count > 0)
 					{
 						foreach (LayoutNode current in this.nodes)
 						{
-							bool flag2 = current.Paginate(context, ref pageFull);
-							flag = (flag && flag2);
+							bool childDone = current.Paginate(context, ref pageFull);
+							allChildrenDone = (allChildrenDone && childDone);
 							// Stops at the first child that fills the page, so later siblings wait
 							// for the next page. FEY nodes keep going through all their children.
 							if (pageFull && !(this is FEY))
@@ -629,7 +629,7 @@ namespace A
 					// Restores the parent that was current before this node, so siblings attach to
 					// the right instance.
 					context.CurrentParent = context.CurrentParent.ParentNode;
-					if (flag)
+					if (allChildrenDone)
 					{
 						this.processed = true;
 					}
@@ -640,7 +640,7 @@ namespace A
 						this.RemoveInstance(context, instance);
 					}
 					instance.OnEndPaginate(context);
-					result = flag;
+					result = allChildrenDone;
 				}
 			}
 			return result;
@@ -727,7 +727,7 @@ namespace A
 		/// </summary>
 		public void UpdateVerticalBounds(bool includeMargins)
 		{
-			Rect a = Rect.Empty;
+			Rect childBounds = Rect.Empty;
 			foreach (LayoutNode child in this.nodes)
 			{
 				Rect bounds = child.Bounds;
@@ -741,23 +741,23 @@ namespace A
 					}
 					bounds.Y -= child.HeaderHeight;
 					bounds.Height += child.HeaderHeight + child.FooterHeight;
-					if (a.IsEmpty)
+					if (childBounds.IsEmpty)
 					{
-						a = bounds;
+						childBounds = bounds;
 					}
 					else
 					{
-						a.Union(bounds);
+						childBounds.Union(bounds);
 					}
 				}
 			}
-			Rect bounds2 = this.bounds;
-			if (!a.IsEmpty)
+			Rect newBounds = this.bounds;
+			if (!childBounds.IsEmpty)
 			{
-				bounds2 = YZY.P(a, this.Padding);
+				newBounds = YZY.P(childBounds, this.Padding);
 			}
-			this.bounds.Y = bounds2.Y;
-			this.bounds.Height = bounds2.Height;
+			this.bounds.Y = newBounds.Y;
+			this.bounds.Height = newBounds.Height;
 		}
 
 		public void UpdateBounds(bool includeMargins)
