@@ -73,31 +73,31 @@ namespace A
 			}
 			// Splits on the first character of the culture's list separator; a null culture means
 			// invariant. The same culture parses the numbers.
-			char c = culture.TextInfo.ListSeparator[0];
-			string[] array = text.Split(new char[]
+			char separator = culture.TextInfo.ListSeparator[0];
+			string[] parts = text.Split(new char[]
 			{
-				c
+				separator
 			});
-			double[] array2 = new double[array.Length];
-			MeasureUnit[] array3 = new MeasureUnit[array.Length];
-			for (int i = 0; i < array2.Length; i++)
+			double[] values = new double[parts.Length];
+			MeasureUnit[] units = new MeasureUnit[parts.Length];
+			for (int i = 0; i < values.Length; i++)
 			{
-				string text2 = array[i].Trim();
-				int num = text2.LastIndexOfAny(LocationConverter.Digits);
-				string text3 = "";
-				if (num != text2.Length - 1)
+				string part = parts[i].Trim();
+				int lastDigit = part.LastIndexOfAny(LocationConverter.Digits);
+				string unitText = "";
+				if (lastDigit != part.Length - 1)
 				{
-					text3 = text2.Substring(num + 1).Trim();
-					text2 = text2.Substring(0, num + 1).Trim();
+					unitText = part.Substring(lastDigit + 1).Trim();
+					part = part.Substring(0, lastDigit + 1).Trim();
 				}
-				array2[i] = Convert.ToDouble(text2, culture);
-				array3[i] = LocationConverter.ParseUnit(text3);
+				values[i] = Convert.ToDouble(part, culture);
+				units[i] = LocationConverter.ParseUnit(unitText);
 			}
-			if (array2.Length != 2 && array3.Length != 2)
+			if (values.Length != 2 && units.Length != 2)
 			{
 				throw new ArgumentException(HZY.I(2791));
 			}
-			return new Location(array2[0], array3[0], array2[1], array3[1]);
+			return new Location(values[0], units[0], values[1], units[1]);
 		}
 
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
@@ -125,43 +125,43 @@ namespace A
 				}
 				if (destinationType == typeof(InstanceDescriptor))
 				{
-					Location location2 = (Location)value;
+					Location location = (Location)value;
 					// Pixel on both axes uses the two-argument constructor; any other unit needs
 					// the four-argument one. If neither constructor is found, the base converter
 					// decides.
-					if (location2.XUnit != MeasureUnit.Pixel || location2.YUnit != MeasureUnit.Pixel)
+					if (location.XUnit != MeasureUnit.Pixel || location.YUnit != MeasureUnit.Pixel)
 					{
-						ConstructorInfo constructor = typeof(Location).GetConstructor(new Type[]
+						ConstructorInfo unitConstructor = typeof(Location).GetConstructor(new Type[]
 						{
 							typeof(double),
 							typeof(MeasureUnit),
 							typeof(double),
 							typeof(MeasureUnit)
 						});
-						if (constructor != null)
+						if (unitConstructor != null)
 						{
-							return new InstanceDescriptor(constructor, new object[]
+							return new InstanceDescriptor(unitConstructor, new object[]
 							{
-								location2.X,
-								location2.XUnit,
-								location2.Y,
-								location2.YUnit
+								location.X,
+								location.XUnit,
+								location.Y,
+								location.YUnit
 							});
 						}
 					}
 					else
 					{
-						ConstructorInfo constructor2 = typeof(Location).GetConstructor(new Type[]
+						ConstructorInfo pixelConstructor = typeof(Location).GetConstructor(new Type[]
 						{
 							typeof(double),
 							typeof(double)
 						});
-						if (constructor2 != null)
+						if (pixelConstructor != null)
 						{
-							return new InstanceDescriptor(constructor2, new object[]
+							return new InstanceDescriptor(pixelConstructor, new object[]
 							{
-								location2.X,
-								location2.Y
+								location.X,
+								location.Y
 							});
 						}
 					}
@@ -218,10 +218,10 @@ namespace A
 					dictionary.Add(HZY.I(1540), 6);
 					unitNames = dictionary;
 				}
-				int num;
-				if (unitNames.TryGetValue(text, out num))
+				int unitIndex;
+				if (unitNames.TryGetValue(text, out unitIndex))
 				{
-					switch (num)
+					switch (unitIndex)
 					{
 					case 0:
 						return MeasureUnit.Pixel;
