@@ -28,15 +28,15 @@ namespace A
 				// Once the break is placed, it marks the page full and reports itself as not
 				// finished, so its ancestors stay unprocessed and pagination goes on to the next
 				// page.
-				bool flag = base.Paginate(context, ref pageFull);
-				if (flag)
+				bool placed = base.Paginate(context, ref pageFull);
+				if (placed)
 				{
 					pageFull = true;
 					result = false;
 				}
 				else
 				{
-					result = flag;
+					result = placed;
 				}
 			}
 			return result;
