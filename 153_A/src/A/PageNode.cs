@@ -118,13 +118,13 @@ namespace A
 		/// </summary>
 		public override void Draw(FWY target)
 		{
-			Rect rect = YZY.V(base.DesignBounds, this.pageMargin);
-			rect.Y += this.HeaderHeight;
-			rect.Height -= this.HeaderHeight + this.FooterHeight;
-			rect.X -= rect.X;
-			rect.Y -= rect.Y;
+			Rect contentRect = YZY.V(base.DesignBounds, this.pageMargin);
+			contentRect.Y += this.HeaderHeight;
+			contentRect.Height -= this.HeaderHeight + this.FooterHeight;
+			contentRect.X -= contentRect.X;
+			contentRect.Y -= contentRect.Y;
 			ReportItem reportItem = this.Item as ReportItem;
-			reportItem.VY(rect, target);
+			reportItem.VY(contentRect, target);
 		}
 
 		protected override void OnBeginArrange(ArrangeContext context)
@@ -165,12 +165,12 @@ namespace A
 		public override bool Paginate(GEY context, ref bool pageFull)
 		{
 			// A page that did not finish forces a page break.
-			bool flag = base.Paginate(context, ref pageFull);
-			if (!flag)
+			bool finished = base.Paginate(context, ref pageFull);
+			if (!finished)
 			{
 				pageFull = true;
 			}
-			return flag;
+			return finished;
 		}
 
 		public override void Measure(Size available, TEY data)
@@ -194,28 +194,28 @@ namespace A
 
 		public override void ArrangeHeaderFooter(TEY data)
 		{
-			Rect rect = base.DesignBounds;
-			rect.Width -= this.pageMargin.Left + this.pageMargin.Right;
-			rect.Height -= this.pageMargin.Top + this.pageMargin.Bottom;
+			Rect contentRect = base.DesignBounds;
+			contentRect.Width -= this.pageMargin.Left + this.pageMargin.Right;
+			contentRect.Height -= this.pageMargin.Top + this.pageMargin.Bottom;
 			// The header goes directly above this content rectangle and the footer directly below
 			// it.
-			rect.Height -= this.HeaderHeight + this.FooterHeight;
+			contentRect.Height -= this.HeaderHeight + this.FooterHeight;
 			if (base.HeaderNode != null)
 			{
-				Rect bounds = rect;
-				bounds.Y -= base.HeaderNode.DesignBounds.Height;
-				bounds.Height = base.HeaderNode.DesignBounds.Height;
-				base.HeaderNode.Bounds = bounds;
-				base.HeaderNode.DesignBounds = bounds;
+				Rect headerBounds = contentRect;
+				headerBounds.Y -= base.HeaderNode.DesignBounds.Height;
+				headerBounds.Height = base.HeaderNode.DesignBounds.Height;
+				base.HeaderNode.Bounds = headerBounds;
+				base.HeaderNode.DesignBounds = headerBounds;
 				base.HeaderNode.ZQ(data);
 			}
 			if (base.FooterNode != null)
 			{
-				Rect rect2 = rect;
-				rect2.Y = rect.Bottom;
-				rect2.Height = base.FooterNode.DesignBounds.Height;
-				base.FooterNode.Bounds = rect2;
-				base.FooterNode.DesignBounds = rect2;
+				Rect footerBounds = contentRect;
+				footerBounds.Y = contentRect.Bottom;
+				footerBounds.Height = base.FooterNode.DesignBounds.Height;
+				base.FooterNode.Bounds = footerBounds;
+				base.FooterNode.DesignBounds = footerBounds;
 				base.FooterNode.ZQ(data);
 			}
 		}
