@@ -56,11 +56,11 @@ namespace A
 		{
 			base.CN(layout);
 
-			System.Windows.Point point = layout.Offset;
+			System.Windows.Point offset = layout.Offset;
 			// Advances by the content height only: design height minus vertical padding, e.g. 100
 			// high with 10 top and 10 bottom moves 80.
-			point.Y += this.DesignBounds.Height - (this.Padding.Top + this.Padding.Bottom);
-			layout.Offset = point;
+			offset.Y += this.DesignBounds.Height - (this.Padding.Top + this.Padding.Bottom);
+			layout.Offset = offset;
 			// MaxOffset still grows even if the offset is rewound below.
 			layout.MaxOffset = new System.Windows.Point(Math.Max(layout.MaxOffset.X, layout.Offset.X), Math.Max(layout.MaxOffset.Y, layout.Offset.Y));
 
