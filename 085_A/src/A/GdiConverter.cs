@@ -67,8 +67,8 @@ namespace A
             }
             // The clip bitmap is rendered at twice the export scale, so bounds of 10,20,50,40 with
             // scale 1 give a 100 by 80 bitmap whose origin is at 20,40.
-            float num = (float)scale * 2f;
-            rectangle = GdiConverter.ScaleRectangle(num, bounds);
+            float clipScale = (float)scale * 2f;
+            rectangle = GdiConverter.ScaleRectangle(clipScale, bounds);
             // Width and height are truncated to whole pixels. A bounds rectangle that scales to
             // under one pixel makes the Bitmap constructor throw.
             bitmap = new Bitmap((int)rectangle.Width, (int)rectangle.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
@@ -77,7 +77,7 @@ namespace A
             {
                 using (System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix())
                 {
-                    matrix.Scale(num, num);
+                    matrix.Scale(clipScale, clipScale);
                     // The region is scaled first and then shifted by the scaled origin, so the
                     // clip lines up with a bitmap whose top-left corner is the scaled bounds
                     // corner. Swapping the two steps would shift by unscaled amounts. This mutates
@@ -180,14 +180,14 @@ namespace A
             System.Drawing.RectangleF rectangle = System.Drawing.Rectangle.Empty;
             // Graphics.Clip returns a copy, so transforming it below leaves the target's clip
             // unchanged.
-            using Region value = target.Clip;
-            System.Drawing.Color value2 = System.Drawing.Color.Empty;
-            if (value == null)
+            using Region clip = target.Clip;
+            System.Drawing.Color pixel = System.Drawing.Color.Empty;
+            if (clip == null)
             {
                 return image.Clone() as System.Drawing.Image;
             }
             // An unbounded clip would clip nothing, so the image is copied unchanged.
-            if (value.IsInfinite(target))
+            if (clip.IsInfinite(target))
             {
                 return image.Clone() as System.Drawing.Image;
             }
@@ -202,9 +202,9 @@ namespace A
             {
                 using System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
                 matrix.Scale(factor, factor);
-                value.Transform(matrix);
-                value.Translate(-rectangle.Left, -rectangle.Top);
-                graphics.SetClip(value, CombineMode.Intersect);
+                clip.Transform(matrix);
+                clip.Translate(-rectangle.Left, -rectangle.Top);
+                graphics.SetClip(clip, CombineMode.Intersect);
                 graphics.DrawImage(image, 0f, 0f, rectangle.Width, rectangle.Height);
             }
             bitmap.MakeTransparent(System.Drawing.Color.Black);
@@ -213,12 +213,12 @@ namespace A
                 int j = 0;
                 while (j < bitmap.Height)
                 {
-                    value2 = bitmap.GetPixel(i, j);
-                    if (value2.A < 255)
+                    pixel = bitmap.GetPixel(i, j);
+                    if (pixel.A < 255)
                     {
-                        if (value2.R == 0 && value2.G == 0)
+                        if (pixel.R == 0 && pixel.G == 0)
                         {
-                            if (value2.B == 0)
+                            if (pixel.B == 0)
                             {
                                 bitmap.SetPixel(i, j, System.Drawing.Color.Transparent);
                             }
@@ -249,24 +249,24 @@ namespace A
         /// </summary>
         public static void CalculateArc(Point start, Point end, bool isLargeArc, bool isCounterclockwise, double radiusX, double radiusY, double rotationAngle, out Point center, out double startAngle, out double sweepAngle)
         {
-            Point point = new Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
-            Vector vector = end - start;
-            double length = vector.Length / 2.0;
-            Vector vector2 = (isLargeArc == !isCounterclockwise) ? new Vector(-vector.Y, vector.X) : new Vector(vector.Y, -vector.X);
-            vector2.Normalize();
+            Point midPoint = new Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
+            Vector chord = end - start;
+            double length = chord.Length / 2.0;
+            Vector normal = (isLargeArc == !isCounterclockwise) ? new Vector(-chord.Y, chord.X) : new Vector(chord.Y, -chord.X);
+            normal.Normalize();
             // This yields NaN when the half chord is longer than radiusX.
-            double num = Math.Sqrt(radiusX * radiusX - length * length);
-            center = point + num * vector2;
+            double centerDistance = Math.Sqrt(radiusX * radiusX - length * length);
+            center = midPoint + centerDistance * normal;
             startAngle = Math.Atan2(start.Y - center.Y, start.X - center.X);
             sweepAngle = Math.Atan2(end.Y - center.Y, end.X - center.X);
             if (isLargeArc)
             {
-                startAngle = 6.2831853071795862 - startAngle;
-                sweepAngle = 6.2831853071795862 - sweepAngle;
+                startAngle = Math.PI * 2 - startAngle;
+                sweepAngle = Math.PI * 2 - sweepAngle;
             }
             // Radians are converted to degrees.
-            startAngle = startAngle * 180.0 / 3.1415926535897931;
-            sweepAngle = Math.Abs(sweepAngle * 180.0 / 3.1415926535897931) - Math.Abs(startAngle);
+            startAngle = startAngle * 180.0 / Math.PI;
+            sweepAngle = Math.Abs(sweepAngle * 180.0 / Math.PI) - Math.Abs(startAngle);
         }
         public static void CalculateEllipticalArc(Point start, Point end, bool isLargeArc, bool isCounterclockwise, double radiusX, double radiusY, double rotationAngle, out Point center, out double startAngle, out double sweepAngle)
         {
@@ -278,64 +278,63 @@ namespace A
             matrix.Scale(radiusY / radiusX, 1.0);
             start = matrix.Transform(start);
             end = matrix.Transform(end);
-            Point point = new Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
-            Vector vector = end - start;
-            double length = vector.Length / 2.0;
-            Vector vector2;
+            Point midPoint = new Point((start.X + end.X) / 2.0, (start.Y + end.Y) / 2.0);
+            Vector chord = end - start;
+            double length = chord.Length / 2.0;
+            Vector normal;
             if (isLargeArc == isCounterclockwise)
             {
-                vector2 = new Vector(-vector.Y, vector.X);
+                normal = new Vector(-chord.Y, chord.X);
             }
             else
             {
-                vector2 = new Vector(vector.Y, -vector.X);
+                normal = new Vector(chord.Y, -chord.X);
             }
-            vector2.Normalize();
-            double num = radiusY * radiusY - length * length;
-            double num2;
+            normal.Normalize();
+            double distanceSquared = radiusY * radiusY - length * length;
+            double centerDistance;
             // If the chord is longer than the diameter, the distance to the center is clamped to
             // zero, so the center sits at the chord midpoint.
-            if (num > 0.0)
+            if (distanceSquared > 0.0)
             {
-                num2 = Math.Sqrt(num);
+                centerDistance = Math.Sqrt(distanceSquared);
             }
             else
             {
-                num2 = 0.0;
+                centerDistance = 0.0;
             }
-            double num3 = num2;
-            Point point2 = point + num3 * vector2;
-            double num4 = Math.Atan2(start.Y - point2.Y, start.X - point2.X);
-            double num5 = Math.Atan2(end.Y - point2.Y, end.X - point2.X);
+            Point circleCenter = midPoint + centerDistance * normal;
+            double startRadians = Math.Atan2(start.Y - circleCenter.Y, start.X - circleCenter.X);
+            double endRadians = Math.Atan2(end.Y - circleCenter.Y, end.X - circleCenter.X);
             // When the raw angle difference disagrees with the large-arc flag, one angle is moved
             // by a full turn so the sweep covers the other side.
-            if (isLargeArc == (Math.Abs(num5 - num4) < 3.1415926535897931))
+            if (isLargeArc == (Math.Abs(endRadians - startRadians) < Math.PI))
             {
-                if (num4 < num5)
+                if (startRadians < endRadians)
                 {
-                    num4 += 6.2831853071795862;
+                    startRadians += Math.PI * 2;
                 }
                 else
                 {
-                    num5 += 6.2831853071795862;
+                    endRadians += Math.PI * 2;
                 }
             }
             // The start angle is taken before the counterclockwise wrap, then normalized to 0..360
             // below.
-            startAngle = (num4 * 180.0 / 3.1415926535897931 % 360.0);
+            startAngle = (startRadians * 180.0 / Math.PI % 360.0);
             if (isCounterclockwise)
             {
-                num4 = ((num4 < 0.0) ? (6.2831853071795862 - Math.Abs(num4)) : num4);
-                num5 = ((num5 < 0.0) ? (6.2831853071795862 - Math.Abs(num5)) : num5);
+                startRadians = ((startRadians < 0.0) ? (Math.PI * 2 - Math.Abs(startRadians)) : startRadians);
+                endRadians = ((endRadians < 0.0) ? (Math.PI * 2 - Math.Abs(endRadians)) : endRadians);
             }
-            sweepAngle = ((num5 - num4) * 180.0 / 3.1415926535897931 % 360.0);
+            sweepAngle = ((endRadians - startRadians) * 180.0 / Math.PI % 360.0);
             startAngle = ((startAngle < 0.0) ? (360.0 - Math.Abs(startAngle)) : startAngle);
             if (!isCounterclockwise)
             {
                 sweepAngle = ((sweepAngle < 0.0) ? (360.0 - Math.Abs(sweepAngle)) : sweepAngle);
             }
             matrix.Invert();
-            center = matrix.Transform(point2);
+            center = matrix.Transform(circleCenter);
         }
         public static System.Drawing.RectangleF ToRectangleF(Rect rect)
         {
@@ -587,11 +586,11 @@ namespace A
         }
         private static double GetScaleFactor(Transform transform)
         {
-            Point point = transform.Transform(new Point(0.0, 0.0));
-            Point point2 = transform.Transform(new Point(0.0, 1.0));
-            double num = point.X - point2.X;
-            double num2 = point.Y - point2.Y;
-            return Math.Sqrt(num * num + num2 * num2);
+            Point origin = transform.Transform(new Point(0.0, 0.0));
+            Point unitY = transform.Transform(new Point(0.0, 1.0));
+            double dx = origin.X - unitY.X;
+            double dy = origin.Y - unitY.Y;
+            return Math.Sqrt(dx * dx + dy * dy);
         }
         public static System.Drawing.Drawing2D.Matrix ToDrawingMatrix(System.Windows.Media.Matrix matrix)
         {
@@ -608,9 +607,9 @@ namespace A
         public static GraphicsPath[] ToGraphicsPaths(Geometry geometry, Transform transform)
         {
             GraphicsPath path = new GraphicsPath();
-            Point point = new Point(0.0, 0.0);
-            Point point2 = new Point(0.0, 0.0);
-            ArrayList arrayList = new ArrayList();
+            Point currentPoint = new Point(0.0, 0.0);
+            Point lineEnd = new Point(0.0, 0.0);
+            ArrayList paths = new ArrayList();
             if (geometry is RectangleGeometry)
             {
                 // Rectangles are flattened and then match none of the branches below, so they
@@ -628,7 +627,7 @@ namespace A
                         path.Transform(gdiMatrix);
                     }
                 }
-                arrayList.Add(path);
+                paths.Add(path);
             }
             else if (geometry is LineGeometry)
             {
@@ -641,7 +640,7 @@ namespace A
                         path.Transform(gdiMatrix);
                     }
                 }
-                arrayList.Add(path);
+                paths.Add(path);
             }
             else if (geometry is PathGeometry || geometry is StreamGeometry)
             {
@@ -650,26 +649,26 @@ namespace A
                 PathFigureCollection figures = (geometry is PathGeometry) ? (geometry as PathGeometry).Figures : PathFigureCollection.Parse(geometry.ToString(CultureInfo.InvariantCulture));
                 foreach (PathFigure figure in figures)
                 {
-                    point = figure.StartPoint;
+                    currentPoint = figure.StartPoint;
                     foreach (PathSegment segment in figure.Segments)
                     {
                         if (segment is LineSegment)
                         {
-                            point2 = (segment as LineSegment).Point;
-                            path.AddLine(GdiConverter.ToPointF(point), GdiConverter.ToPointF(point2));
-                            point = point2;
+                            lineEnd = (segment as LineSegment).Point;
+                            path.AddLine(GdiConverter.ToPointF(currentPoint), GdiConverter.ToPointF(lineEnd));
+                            currentPoint = lineEnd;
                         }
                         else if (segment is PolyLineSegment)
                         {
                             PolyLineSegment polyLineSegment = segment as PolyLineSegment;
-                            ArrayList arrayList2 = new ArrayList();
-                            arrayList2.Add(point);
-                            arrayList2.AddRange(polyLineSegment.Points);
-                            System.Drawing.PointF[] points = GdiConverter.ToPointFArray(arrayList2.ToArray(typeof(Point)) as Point[]);
+                            ArrayList polyLinePoints = new ArrayList();
+                            polyLinePoints.Add(currentPoint);
+                            polyLinePoints.AddRange(polyLineSegment.Points);
+                            System.Drawing.PointF[] points = GdiConverter.ToPointFArray(polyLinePoints.ToArray(typeof(Point)) as Point[]);
                             // The current point is prepended and the points are added as open
                             // lines that continue the current figure.
                             path.AddLines(points);
-                            point = polyLineSegment.Points[polyLineSegment.Points.Count - 1];
+                            currentPoint = polyLineSegment.Points[polyLineSegment.Points.Count - 1];
                         }
                         else if (segment is ArcSegment)
                         {
@@ -677,27 +676,27 @@ namespace A
                             Point center = new Point(0.0, 0.0);
                             double startAngle = 0.0;
                             double sweepAngle = 0.0;
-                            GdiConverter.CalculateEllipticalArc(point, arcSegment.Point, arcSegment.IsLargeArc, arcSegment.SweepDirection == SweepDirection.Counterclockwise, arcSegment.Size.Width, arcSegment.Size.Height, arcSegment.RotationAngle, out center, out startAngle, out sweepAngle);
+                            GdiConverter.CalculateEllipticalArc(currentPoint, arcSegment.Point, arcSegment.IsLargeArc, arcSegment.SweepDirection == SweepDirection.Counterclockwise, arcSegment.Size.Width, arcSegment.Size.Height, arcSegment.RotationAngle, out center, out startAngle, out sweepAngle);
                             Rect arcBounds = new Rect(center.X - arcSegment.Size.Width, center.Y - arcSegment.Size.Height, arcSegment.Size.Width * 2.0, arcSegment.Size.Height * 2.0);
                             path.AddArc(GdiConverter.ToRectangleF(arcBounds), (float)startAngle, (float)sweepAngle);
-                            point = arcSegment.Point;
+                            currentPoint = arcSegment.Point;
                         }
                         else if (segment is BezierSegment)
                         {
                             BezierSegment bezierSegment = segment as BezierSegment;
-                            path.AddBezier(GdiConverter.ToPointF(point), GdiConverter.ToPointF(bezierSegment.Point1), GdiConverter.ToPointF(bezierSegment.Point2), GdiConverter.ToPointF(bezierSegment.Point3));
-                            point = bezierSegment.Point3;
+                            path.AddBezier(GdiConverter.ToPointF(currentPoint), GdiConverter.ToPointF(bezierSegment.Point1), GdiConverter.ToPointF(bezierSegment.Point2), GdiConverter.ToPointF(bezierSegment.Point3));
+                            currentPoint = bezierSegment.Point3;
                         }
                         else if (segment is PolyBezierSegment)
                         {
-                            PointCollection points2 = (segment as PolyBezierSegment).Points;
+                            PointCollection bezierPoints = (segment as PolyBezierSegment).Points;
                             int index = 0;
                             // Points are consumed in groups of three. Any remaining one or two
                             // points are ignored.
-                            while (index < points2.Count - 2)
+                            while (index < bezierPoints.Count - 2)
                             {
-                                path.AddBezier(GdiConverter.ToPointF(point), GdiConverter.ToPointF(points2[index]), GdiConverter.ToPointF(points2[index + 1]), GdiConverter.ToPointF(points2[index + 2]));
-                                point = points2[index + 2];
+                                path.AddBezier(GdiConverter.ToPointF(currentPoint), GdiConverter.ToPointF(bezierPoints[index]), GdiConverter.ToPointF(bezierPoints[index + 1]), GdiConverter.ToPointF(bezierPoints[index + 2]));
+                                currentPoint = bezierPoints[index + 2];
                                 index += 3;
                             }
                         }
@@ -719,7 +718,7 @@ namespace A
                             path.Transform(gdiMatrix);
                         }
                     }
-                    arrayList.Add(path);
+                    paths.Add(path);
                     path = new GraphicsPath();
                 }
             }
@@ -727,7 +726,7 @@ namespace A
             {
                 throw new Exception(string.Format(SBQ.K(262), geometry.GetType()));
             }
-            return (GraphicsPath[])arrayList.ToArray(typeof(GraphicsPath));
+            return (GraphicsPath[])paths.ToArray(typeof(GraphicsPath));
         }
     }
 }
