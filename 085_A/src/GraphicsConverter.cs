@@ -190,24 +190,24 @@ internal static class GraphicsConverter
 		// which puts the centre at the chord midpoint.
 		halfChordHeight = halfChordHeight > 0 ? Math.Sqrt(halfChordHeight) : 0;
 		Point point = pMidstart + halfChordHeight * centerDir;
-		double tan1 = Math.Atan2(startPoint.Y - point.Y, startPoint.X - point.X);
-		double tan2 = Math.Atan2(endPoint.Y - point.Y, endPoint.X - point.X);
+		double startRadians = Math.Atan2(startPoint.Y - point.Y, startPoint.X - point.X);
+		double endRadians = Math.Atan2(endPoint.Y - point.Y, endPoint.X - point.X);
 		// When the span between the two angles disagrees with the large-arc flag, one angle is
 		// pushed a full turn on. The sweep then covers the required side.
-		if (isLargeArc == (Math.Abs(tan2 - tan1) < Math.PI))
+		if (isLargeArc == (Math.Abs(endRadians - startRadians) < Math.PI))
 		{
-			if (tan1 < tan2) tan1 += Math.PI * 2;
-			else tan2 += Math.PI * 2;
+			if (startRadians < endRadians) startRadians += Math.PI * 2;
+			else endRadians += Math.PI * 2;
 		}
-		startAngle = (((tan1 * 180 / Math.PI) % 360));
+		startAngle = (((startRadians * 180 / Math.PI) % 360));
 		if (isCounterClock)
 		{
 			// In counter-clockwise mode, negative Atan2 results are moved into 0..2π before the
 			// sweep is taken.
-			tan1 = (tan1 < 0 ? Math.PI * 2 - Math.Abs(tan1) : tan1);
-			tan2 = (tan2 < 0 ? Math.PI * 2 - Math.Abs(tan2) : tan2);
+			startRadians = (startRadians < 0 ? Math.PI * 2 - Math.Abs(startRadians) : startRadians);
+			endRadians = (endRadians < 0 ? Math.PI * 2 - Math.Abs(endRadians) : endRadians);
 		}
-		sweepAngle = (((tan2 - tan1) * 180 / Math.PI) % 360);
+		sweepAngle = (((endRadians - startRadians) * 180 / Math.PI) % 360);
 
 		// The start angle is normalized into 0..360. For example, -90 becomes 270.
 		startAngle = startAngle < 0 ? 360 - Math.Abs(startAngle) : startAngle;
@@ -395,11 +395,11 @@ internal static class GraphicsConverter
 			System.Windows.Media.Matrix tempTf = tf.Value;
 			gradientRect.Transform(tempTf);
 
-			GraphicsPath path2 = new GraphicsPath();
-			path2.AddEllipse(ToRectangleF(gradientRect));
+			GraphicsPath ellipsePath = new GraphicsPath();
+			ellipsePath.AddEllipse(ToRectangleF(gradientRect));
 
-			PathGradientBrush pathGradBrush = new PathGradientBrush(path2);
-			path2.Dispose();
+			PathGradientBrush pathGradBrush = new PathGradientBrush(ellipsePath);
+			ellipsePath.Dispose();
 			pathGradBrush.CenterColor = ToDrawingColor(rgbrush.GradientStops[0].Color);
 			pathGradBrush.SurroundColors = new Color[] { ToDrawingColor(rgbrush.GradientStops[stopCount - 1].Color) };
 			pathGradBrush.CenterPoint = ToDrawingPointF(rgbrush.MappingMode == BrushMappingMode.Absolute ? rgbrush.Center : new Point(gradientRect.X + rgbrush.Center.X * gradientRect.Width, gradientRect.Y + rgbrush.Center.Y * gradientRect.Height));
@@ -534,10 +534,10 @@ internal static class GraphicsConverter
 	private static double GetScale(System.Windows.Media.Transform tf)
 	{
 		// Only the linear part counts here, because the translation cancels in the difference.
-		Point temp = tf.Transform(new Point(0, 0));
-		Point temp2 = tf.Transform(new Point(0, 1));
-		double xComp = (temp.X - temp2.X);
-		double yComp = (temp.Y - temp2.Y);
+		Point origin = tf.Transform(new Point(0, 0));
+		Point unitY = tf.Transform(new Point(0, 1));
+		double xComp = (origin.X - unitY.X);
+		double yComp = (origin.Y - unitY.Y);
 		return Math.Sqrt(xComp * xComp + yComp * yComp);
 	}
 
