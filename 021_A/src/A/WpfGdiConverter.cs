@@ -682,8 +682,8 @@ namespace A
 		public static GraphicsPath PathMaker(Geometry geometry, Transform transform)
 		{
 			GraphicsPath graphicsPath = new GraphicsPath();
-			System.Windows.Point point = new System.Windows.Point(0.0, 0.0);
-			System.Windows.Point point2 = new System.Windows.Point(0.0, 0.0);
+			System.Windows.Point currentPoint = new System.Windows.Point(0.0, 0.0);
+			System.Windows.Point lineEnd = new System.Windows.Point(0.0, 0.0);
 			PathFigureCollection pathFigureCollection = null;
 			if (geometry is RectangleGeometry)
 			{
@@ -722,9 +722,9 @@ namespace A
 				}
 				else
 				{
-					PathGeometry pathGeometry2 = (PathGeometry)geometry;
-					pathFigureCollection = pathGeometry2.Figures;
-					if (pathGeometry2.FillRule == FillRule.EvenOdd)
+					PathGeometry pathGeometry = (PathGeometry)geometry;
+					pathFigureCollection = pathGeometry.Figures;
+					if (pathGeometry.FillRule == FillRule.EvenOdd)
 					{
 						graphicsPath.FillMode = FillMode.Alternate;
 					}
@@ -736,26 +736,26 @@ namespace A
 				foreach (PathFigure figure in pathFigureCollection)
 				{
 					graphicsPath.StartFigure();
-					point = figure.StartPoint;
+					currentPoint = figure.StartPoint;
 					foreach (PathSegment segment in figure.Segments)
 					{
 						if (segment is LineSegment)
 						{
-							point2 = ((LineSegment)segment).Point;
-							graphicsPath.AddLine(PointFMaker(point), PointFMaker(point2));
-							point = point2;
+							lineEnd = ((LineSegment)segment).Point;
+							graphicsPath.AddLine(PointFMaker(currentPoint), PointFMaker(lineEnd));
+							currentPoint = lineEnd;
 						}
 						else if (segment is PolyLineSegment)
 						{
 							PolyLineSegment polyLineSegment = (PolyLineSegment)segment;
 							ArrayList arrayList = new ArrayList();
-							arrayList.Add(point);
+							arrayList.Add(currentPoint);
 							arrayList.AddRange(polyLineSegment.Points);
 							PointF[] points = PointFMakerA(arrayList.ToArray(typeof(System.Windows.Point)) as System.Windows.Point[]);
 							graphicsPath.AddLines(points);
 							// The last polyline point becomes the start of the next segment. An
 							// empty Points collection throws here.
-							point = polyLineSegment.Points[polyLineSegment.Points.Count - 1];
+							currentPoint = polyLineSegment.Points[polyLineSegment.Points.Count - 1];
 						}
 						else if (segment is ArcSegment)
 						{
@@ -763,27 +763,27 @@ namespace A
 							System.Windows.Point center = new System.Windows.Point(0.0, 0.0);
 							double startAngle = 0.0;
 							double sweepAngle = 0.0;
-							GetArcParams2(point, arcSegment.Point, arcSegment.IsLargeArc, arcSegment.SweepDirection == SweepDirection.Counterclockwise, arcSegment.Size.Width, arcSegment.Size.Height, arcSegment.RotationAngle, out center, out startAngle, out sweepAngle);
+							GetArcParams2(currentPoint, arcSegment.Point, arcSegment.IsLargeArc, arcSegment.SweepDirection == SweepDirection.Counterclockwise, arcSegment.Size.Width, arcSegment.Size.Height, arcSegment.RotationAngle, out center, out startAngle, out sweepAngle);
 							// The arc box uses the unrotated radii around the computed centre.
 							Rect arcBounds = new Rect(center.X - arcSegment.Size.Width, center.Y - arcSegment.Size.Height, arcSegment.Size.Width * 2.0, arcSegment.Size.Height * 2.0);
 							graphicsPath.AddArc(RectFMaker(arcBounds), (float)startAngle, (float)sweepAngle);
-							point = arcSegment.Point;
+							currentPoint = arcSegment.Point;
 						}
 						else if (segment is BezierSegment)
 						{
 							BezierSegment bezierSegment = (BezierSegment)segment;
-							graphicsPath.AddBezier(PointFMaker(point), PointFMaker(bezierSegment.Point1), PointFMaker(bezierSegment.Point2), PointFMaker(bezierSegment.Point3));
-							point = bezierSegment.Point3;
+							graphicsPath.AddBezier(PointFMaker(currentPoint), PointFMaker(bezierSegment.Point1), PointFMaker(bezierSegment.Point2), PointFMaker(bezierSegment.Point3));
+							currentPoint = bezierSegment.Point3;
 						}
 						else if (segment is PolyBezierSegment)
 						{
-							System.Windows.Media.PointCollection points2 = ((PolyBezierSegment)segment).Points;
+							System.Windows.Media.PointCollection bezierPoints = ((PolyBezierSegment)segment).Points;
 							// Points are consumed in groups of three: two control points and an
 							// end point. A trailing incomplete group is ignored.
-							for (int i = 0; i < points2.Count - 2; i += 3)
+							for (int i = 0; i < bezierPoints.Count - 2; i += 3)
 							{
-								graphicsPath.AddBezier(PointFMaker(point), PointFMaker(points2[i]), PointFMaker(points2[i + 1]), PointFMaker(points2[i + 2]));
-								point = points2[i + 2];
+								graphicsPath.AddBezier(PointFMaker(currentPoint), PointFMaker(bezierPoints[i]), PointFMaker(bezierPoints[i + 1]), PointFMaker(bezierPoints[i + 2]));
+								currentPoint = bezierPoints[i + 2];
 							}
 						}
 						else
