@@ -563,11 +563,11 @@ namespace IxvoTran.Diagramming.Wpf.Export
     /// </summary>
     private static double ScaleFromTransform(Transform transform)
     {
-      WpfPoint p = transform.Transform(new WpfPoint(0, 0));
-      WpfPoint p1 = transform.Transform(new WpfPoint(0, 1));
+      WpfPoint origin = transform.Transform(new WpfPoint(0, 0));
+      WpfPoint unitY = transform.Transform(new WpfPoint(0, 1));
 
-      double dX = p.X - p1.X;
-      double dY = p.Y - p1.Y;
+      double dX = origin.X - unitY.X;
+      double dY = origin.Y - unitY.Y;
 
       return Math.Sqrt(dX * dX + dY * dY);
 
