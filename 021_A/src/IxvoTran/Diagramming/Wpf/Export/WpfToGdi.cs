@@ -187,7 +187,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
 
             result = new Bitmap((int)rect.Width, (int)rect.Height, PixelFormat.Format32bppArgb);
             result.SetResolution(srcImage.HorizontalResolution, srcImage.VerticalResolution);
-            using (Graphics g2 = Graphics.FromImage(result))
+            using (Graphics clippedGraphics = Graphics.FromImage(result))
             {
                 Matrix transform = new Matrix();
                 transform.Scale(scale, scale);
@@ -195,8 +195,8 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 transform.Dispose();
 
                 clipRegion.Translate(-rect.Left, -rect.Top);
-                g2.SetClip(clipRegion, CombineMode.Intersect);
-                g2.DrawImage(srcImage, 0, 0, rect.Width, rect.Height);
+                clippedGraphics.SetClip(clipRegion, CombineMode.Intersect);
+                clippedGraphics.DrawImage(srcImage, 0, 0, rect.Width, rect.Height);
 
             }
 
@@ -691,11 +691,11 @@ namespace IxvoTran.Diagramming.Wpf.Export
         /// </summary>
         private static double ScaleFromTransform(Transform transform)
         {
-            Point op1 = transform.Transform(new Point(0,0));
-            Point op2 = transform.Transform(new Point(0, 1));
-            Vector op3 = op1 - op2;
+            Point origin = transform.Transform(new Point(0,0));
+            Point unitY = transform.Transform(new Point(0, 1));
+            Vector difference = origin - unitY;
 
-            return Math.Sqrt(op3.X * op3.X + op3.Y * op3.Y); 
+            return Math.Sqrt(difference.X * difference.X + difference.Y * difference.Y); 
         }
 
         public static System.Drawing.Drawing2D.Matrix MatrixMaker(System.Windows.Media.Matrix wpfMatrix)
@@ -726,7 +726,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
         {
             System.Drawing.Drawing2D.GraphicsPath gdipath = new System.Drawing.Drawing2D.GraphicsPath();
             System.Windows.Point StartPoint = new System.Windows.Point(0, 0);
-            System.Windows.Point tp2 = new System.Windows.Point(0, 0);
+            System.Windows.Point lineEnd = new System.Windows.Point(0, 0);
             PathFigureCollection pfc = null;
 
             if (geo is RectangleGeometry)
@@ -763,9 +763,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
                 }
                 else
                 {
-                    var pge2 = (PathGeometry)geo;
-                    pfc = pge2.Figures;
-                    if (pge2.FillRule == System.Windows.Media.FillRule.EvenOdd)
+                    var pathGeometry = (PathGeometry)geo;
+                    pfc = pathGeometry.Figures;
+                    if (pathGeometry.FillRule == System.Windows.Media.FillRule.EvenOdd)
                         gdipath.FillMode = System.Drawing.Drawing2D.FillMode.Alternate;
                     else
                         gdipath.FillMode = System.Drawing.Drawing2D.FillMode.Winding;
@@ -783,9 +783,9 @@ namespace IxvoTran.Diagramming.Wpf.Export
                     {
                         if (ps is LineSegment)
                         {
-                            tp2 = (ps as LineSegment).Point;
-                            gdipath.AddLine(PointFMaker(StartPoint), PointFMaker(tp2));
-                            StartPoint = tp2;
+                            lineEnd = (ps as LineSegment).Point;
+                            gdipath.AddLine(PointFMaker(StartPoint), PointFMaker(lineEnd));
+                            StartPoint = lineEnd;
                         }
                         else if (ps is PolyLineSegment)
                         {
