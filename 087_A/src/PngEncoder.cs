@@ -151,15 +151,15 @@ class PngEncoder
 	private static void writeBigEndian(Stream png, byte[] b)
 	{
 		int len = b.Length;
-		byte[] b1 = new byte[len];
+		byte[] reversed = new byte[len];
 
 		for (int i = 0; i < len; i++)
 		{
-			b1[i] = b[len - i - 1];
+			reversed[i] = b[len - i - 1];
 		}
 
 		/* Write it */
-		png.Write(b1, 0, len);
+		png.Write(reversed, 0, len);
 	}
 
 	private static void WriteChunk(Stream png, byte[] chunkType, byte[] data)
