@@ -419,28 +419,28 @@ namespace A
         /// </summary>
         internal override void HH()
         {
-            bool flag = false;
+            bool changed = false;
             if (this.J)
             {
                 this.J = false;
-                flag = true;
+                changed = true;
             }
             if (this.W)
             {
                 this.W = false;
-                flag = true;
+                changed = true;
             }
             if (this.O)
             {
                 this.O = false;
-                flag = true;
+                changed = true;
             }
             if (this.U)
             {
                 this.U = false;
-                flag = true;
+                changed = true;
             }
-            if (!flag)
+            if (!changed)
                 return;
             this.WH();
         }
@@ -454,40 +454,40 @@ namespace A
             // The resource name comes from the culture name in lower case with '-' replaced by
             // '_'. For example, "en-US" becomes
             // "IxvoTran.Keyboard.Wpf.Resources.KeyboardLayout.en_us.txt".
-            string str = "KeyboardLayout." + culture.Name.ToLower().Replace('-', '_') + ".txt";
-            string manifestResourceName = "IxvoTran.Keyboard.Wpf.Resources." + str;
+            string fileName = "KeyboardLayout." + culture.Name.ToLower().Replace('-', '_') + ".txt";
+            string manifestResourceName = "IxvoTran.Keyboard.Wpf.Resources." + fileName;
             using (Stream manifestResourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(manifestResourceName))
             {
                 Dictionary<int, KeyLabels> dictionary = new Dictionary<int, KeyLabels>();
                 StreamReader streamReader = new StreamReader(manifestResourceStream);
                 while (!streamReader.EndOfStream)
                 {
-                    string str2 = streamReader.ReadLine();
-                    if (!string.IsNullOrEmpty(str2))
+                    string line = streamReader.ReadLine();
+                    if (!string.IsNullOrEmpty(line))
                     {
                         // Each non-empty line has the form "code:chars". The text before the first
                         // ':' is the virtual-key code, read with int.Parse.
-                        int length = str2.IndexOf(':');
-                        string numberString = str2.Substring(0, length);
-                        string str3 = str2.Substring(length + 1);
-                        int num1 = int.Parse(numberString);
+                        int colonIndex = line.IndexOf(':');
+                        string numberString = line.Substring(0, colonIndex);
+                        string chars = line.Substring(colonIndex + 1);
+                        int virtualKey = int.Parse(numberString);
                         KeyLabels keyLabels = new KeyLabels();
                         // In the character part, position 0 is the lower label, 1 the shift label,
                         // 2 the caps label and the optional 3 the Alt label. For example, "65:aAA"
                         // gives lower "a", shift "A", caps "A" and no Alt label.
-                        keyLabels.Lower = str3[0].ToString();
+                        keyLabels.Lower = chars[0].ToString();
                         // A space in the shift position leaves Shift unset rather than storing a
                         // space label.
-                        if (str3[1] != ' ')
+                        if (chars[1] != ' ')
                         {
-                            keyLabels.Shift = str3[1].ToString();
+                            keyLabels.Shift = chars[1].ToString();
                         }
-                        keyLabels.Caps = str3[2].ToString();
-                        if (str3.Length > 3)
-                            keyLabels.Alt = str3[3].ToString();
-                        keyLabels.VirtualKey = num1;
+                        keyLabels.Caps = chars[2].ToString();
+                        if (chars.Length > 3)
+                            keyLabels.Alt = chars[3].ToString();
+                        keyLabels.VirtualKey = virtualKey;
                         // If a code appears twice in a table, the later line wins.
-                        dictionary[num1] = keyLabels;
+                        dictionary[virtualKey] = keyLabels;
                     }
                 }
                 this.TQ[culture] = dictionary;
