@@ -294,11 +294,11 @@ namespace A
                 foreach (string s in altStrings)
                 {
                     string alt = s;
-                    string alt2 = NormalizeSmallKana(alt);
-                    if (entries.ContainsKey(alt2))
+                    string normalizedAlt = NormalizeSmallKana(alt);
+                    if (entries.ContainsKey(normalizedAlt))
                     {
-                        entries[alt2].Sort(CompareAlternativeEntries);
-                        foreach (JBA entry in entries[alt2])
+                        entries[normalizedAlt].Sort(CompareAlternativeEntries);
+                        foreach (JBA entry in entries[normalizedAlt])
                         {
                             if (!results.Contains(entry.Value))
                                 results.Add(entry.Value);
@@ -310,7 +310,7 @@ namespace A
                     }
                     else
                     {
-                        SuggestSubstrings(alt2, results);
+                        SuggestSubstrings(normalizedAlt, results);
                     }
                 }
             }
