@@ -63,45 +63,45 @@ namespace A
 
             // Each row holds 4 bytes per RGBA pixel plus one leading filter byte, so a 10-pixel
             // row is 41 bytes.
-            int numberOfChunls = width * 4 + 1;
-            uint num = (uint)numberOfChunls * (uint)height;
+            int rowLength = width * 4 + 1;
+            uint totalBytes = (uint)rowLength * (uint)height;
             var adler32Value = CalcAdler32CheckSum(data);
             var memStream = new System.IO.MemoryStream();
             // Stored deflate blocks hold at most 65535 bytes, so each block carries as many whole
             // rows as fit; with 41-byte rows that is 1598 rows, or 65518 bytes.
-            uint num2 = 0xffff / (uint)numberOfChunls;
-            uint num3 = num2 * (uint)numberOfChunls;
-            uint num4 = num;
+            uint rowsPerBlock = 0xffff / (uint)rowLength;
+            uint blockSize = rowsPerBlock * (uint)rowLength;
+            uint remaining = totalBytes;
 
-            uint num5;
+            uint blockCount;
             // Rounds the block count up so that a final partial block carries the remaining rows.
-            if ((num % num3) == 0)
+            if ((totalBytes % blockSize) == 0)
             {
-                num5 = num / num3;
+                blockCount = totalBytes / blockSize;
             }
             else
             {
-                num5 = (num / num3) + 1;
+                blockCount = (totalBytes / blockSize) + 1;
             }
             // Zlib header bytes 0x78 0xDA; the pair must be a multiple of 31 when read as a
             // big-endian 16-bit number.
             memStream.WriteByte(120);
             memStream.WriteByte(218);
-            for (uint i = 0; i < num5; i++)
+            for (uint i = 0; i < blockCount; i++)
             {
-                ushort num7 = (ushort)((num4 < num3) ? num4 : num3);
+                ushort blockLength = (ushort)((remaining < blockSize) ? remaining : blockSize);
                 // The BFINAL bit is set only on the block that takes the last of the remaining
                 // bytes.
-                if (num7 == num4)
+                if (blockLength == remaining)
                     memStream.WriteByte(1);
                 else
                     memStream.WriteByte(0);
                 // Stored block LEN and its ones' complement NLEN are little-endian, which
                 // BitConverter gives on little-endian hosts.
-                memStream.Write(BitConverter.GetBytes(num7), 0, 2);
-                memStream.Write(BitConverter.GetBytes((ushort)~num7), 0, 2);
-                memStream.Write(data, (int)(i * num3), (int)num7);
-                num4 -= num3;
+                memStream.Write(BitConverter.GetBytes(blockLength), 0, 2);
+                memStream.Write(BitConverter.GetBytes((ushort)~blockLength), 0, 2);
+                memStream.Write(data, (int)(i * blockSize), (int)blockLength);
+                remaining -= blockSize;
             }
             // The zlib trailer holds the Adler-32 of the uncompressed rows in big-endian order,
             // hence the reversal.
@@ -125,12 +125,12 @@ namespace A
         private static void WriteCheckSum(Stream stream, byte[] adler32)
         {
             int arrLength = adler32.Length;
-            byte[] adler321 = new byte[arrLength];
+            byte[] reversed = new byte[arrLength];
             for (int i = 0; i < arrLength; i++)
             {
-                adler321[i] = adler32[arrLength - i - 1];//reverse
+                reversed[i] = adler32[arrLength - i - 1];//reverse
             }
-            stream.Write(adler321, 0, arrLength);
+            stream.Write(reversed, 0, arrLength);
         }
 
         /// <summary>
