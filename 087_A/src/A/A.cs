@@ -803,8 +803,8 @@ namespace A
         public void Save(string file)
         {
             // FileMode.Create overwrites any existing file at the path.
-            using (FileStream file2 = new FileStream(file, FileMode.Create))
-                Save(file2);
+            using (FileStream stream = new FileStream(file, FileMode.Create))
+                Save(stream);
         }
 
         /// <summary>
