@@ -31,27 +31,27 @@ internal class DifferentialFormatRecord {
 	internal XElement Save (XElement parent, XName elementName, VHY context) {
 		XElement result = new XElement (elementName);
 		if (Font != null) {
-			XElement child = Font.BY (result, context);
+			Font.BY (result, context);
 		}
 
 		if (NumberFormat != null) {
-			XElement child2 = NumberFormat.V (result, context);
+			NumberFormat.V (result, context);
 		}
 
 		if (Fill != null) {
-			XElement child3 = Fill.V (result, context);
+			Fill.V (result, context);
 		}
 
 		if (Alignment != null) {
-			XElement child4 = Alignment.YY (result, context);
+			Alignment.YY (result, context);
 		}
 
 		if (Border != null) {
-			XElement child5 = Border.QY (result, context);
+			Border.QY (result, context);
 		}
 
 		if (ProtectionProperties != null) {
-			XElement child6 = ProtectionProperties.V (result, context);
+			ProtectionProperties.V (result, context);
 		}
 
 		parent.Add (result);
