@@ -24,14 +24,14 @@ namespace A
         public IndexedColorList()
         {
             //preload the first indexes
-            int index = this.Add(0x000000);
+            this.Add(0x000000);
             this.Add(0xFFFFFF);
             this.Add(0xFF0000); 
             this.Add(0x00FF00);
-            var index1 = this.Add(0x0000FF);
+            this.Add(0x0000FF);
             this.Add(0xFFFF00);
-            var index2 = this.Add(0xFF00FF);
-            var index3 = this.Add(0x00FFFF);
+            this.Add(0xFF00FF);
+            this.Add(0x00FFFF);
         }
 
         #region Interface
