@@ -344,10 +344,10 @@ namespace A
             double halfChord = chord.Length / 2;
             Vector normal = ((isLargeArc == counterClockwise) ? new Vector(0 - chord.Y, chord.X) : new Vector(chord.Y, 0 - chord.X));
             normal.Normalize();
-            double num = radiusX * radiusX - halfChord * halfChord;
+            double distanceSquared = radiusX * radiusX - halfChord * halfChord;
             // When the chord exceeds the diameter, the distance is clamped to 0 so Math.Sqrt never
             // sees a negative value.
-            double distance = ((num > 0) ? Math.Sqrt(num) : 0);
+            double distance = ((distanceSquared > 0) ? Math.Sqrt(distanceSquared) : 0);
             center = middle + distance * normal;
             startAngle = Math.Atan2(start.Y - center.Y, start.X - center.X);
             sweepAngle = Math.Atan2(end.Y - center.Y, end.X - center.X);
@@ -403,30 +403,30 @@ namespace A
                 normal = new Vector(chord.Y, 0 - chord.X);
             }
             normal.Normalize();
-            double num = radiusY * radiusY - halfChord * halfChord;
+            double distanceSquared = radiusY * radiusY - halfChord * halfChord;
             // The centre lies sqrt(r² − (chord/2)²) from the chord's midpoint. For example, r=5
             // and chord=8 give 3. When the chord is longer than the diameter, this is clamped to 0
             // and the centre sits at the midpoint.
-            double distance = ((num > 0) ? Math.Sqrt(num) : 0);
-            Point point = pt + distance * normal;
-            double angle1 = Math.Atan2(start.Y - point.Y, start.X - point.X);
-            double angle2 = Math.Atan2(end.Y - point.Y, end.X - point.X);
+            double distance = ((distanceSquared > 0) ? Math.Sqrt(distanceSquared) : 0);
+            Point circleCenter = pt + distance * normal;
+            double startRadians = Math.Atan2(start.Y - circleCenter.Y, start.X - circleCenter.X);
+            double endRadians = Math.Atan2(end.Y - circleCenter.Y, end.X - circleCenter.X);
             // If the angle gap does not match the requested arc size, one angle is moved by a full
             // turn so that the difference covers the other way round the circle.
-            if (isLargeArc == (Math.Abs(angle2 - angle1) < Math.PI))
+            if (isLargeArc == (Math.Abs(endRadians - startRadians) < Math.PI))
             {
-                if (angle1 < angle2)
+                if (startRadians < endRadians)
                 {
-                    angle1 += Math.PI * 2;
+                    startRadians += Math.PI * 2;
                 }
                 else
                 {
-                    angle2 += Math.PI * 2;
+                    endRadians += Math.PI * 2;
                 }
             }
 
-            startAngle = angle1 * 180 / Math.PI % 360;
-            sweepAngle = (angle2 - angle1) * 180.0 / Math.PI % 360.0;
+            startAngle = startRadians * 180 / Math.PI % 360;
+            sweepAngle = (endRadians - startRadians) * 180.0 / Math.PI % 360.0;
             // The sign of the sweep encodes the direction for AddArc: positive for clockwise,
             // negative for counterclockwise.
             if (!counterClockwise && sweepAngle < 0)
@@ -441,7 +441,7 @@ namespace A
             // The inverse matrix maps the centre from circle space back to the original
             // coordinates. The angles are still those measured in circle space.
             m.Invert();
-            center = m.Transform(point);
+            center = m.Transform(circleCenter);
         }
 
         /// <summary>
@@ -466,8 +466,7 @@ namespace A
 
         public static System.Drawing.Point[] ToDrawingPoints(Point[] points) {
             ArrayList list = new ArrayList();
-            Point[] array = points;
-            foreach (Point point in array)
+            foreach (Point point in points)
             {
                 list.Add(ToDrawingPoint(point));
             }
@@ -477,8 +476,7 @@ namespace A
 
         public static PointF[] ToPointFArray(Point[] points) {
             ArrayList list = new ArrayList();
-            Point[] array = points;
-            foreach (Point point in array)
+            foreach (Point point in points)
             {
                 list.Add(ToPointF(point));
             }
@@ -811,10 +809,10 @@ namespace A
         /// gives 3.
         /// </summary>
         private static double GetTransformScale(Transform transform) {
-            Point point = transform.Transform(new Point(0.0, 0.0));
-            Point point2 = transform.Transform(new Point(0.0, 1.0));
-            double dx = point.X - point2.X;
-            double dy = point.Y - point2.Y;
+            Point origin = transform.Transform(new Point(0.0, 0.0));
+            Point unitY = transform.Transform(new Point(0.0, 1.0));
+            double dx = origin.X - unitY.X;
+            double dy = origin.Y - unitY.Y;
             return Math.Sqrt(dx * dx + dy * dy);
         }
 
@@ -886,22 +884,22 @@ namespace A
                     }
                 }
 
-                PathFigureCollection.Enumerator enumerator = pathFigureCollection.GetEnumerator();
+                PathFigureCollection.Enumerator figureEnumerator = pathFigureCollection.GetEnumerator();
                 try
                 {
-                    while (enumerator.MoveNext())
+                    while (figureEnumerator.MoveNext())
                     {
-                        PathFigure figure = enumerator.Current;
+                        PathFigure figure = figureEnumerator.Current;
                         // Each figure starts a new GDI+ figure so that consecutive figures are not
                         // joined by a connecting line.
                         path.StartFigure();
                         Point currentPoint = figure.StartPoint;
-                        PathSegmentCollection.Enumerator enumerator2 = figure.Segments.GetEnumerator();
+                        PathSegmentCollection.Enumerator segmentEnumerator = figure.Segments.GetEnumerator();
                         try
                         {
-                            while (enumerator2.MoveNext())
+                            while (segmentEnumerator.MoveNext())
                             {
-                                PathSegment segment = enumerator2.Current;
+                                PathSegment segment = segmentEnumerator.Current;
                                 if (segment is LineSegment)
                                 {
                                     Point nextPoint = (segment as LineSegment).Point;
@@ -960,7 +958,7 @@ namespace A
                         }
                         finally
                         {
-                            ((IDisposable)enumerator2).Dispose();
+                            ((IDisposable)segmentEnumerator).Dispose();
                         }
 
                         // Only figures marked closed get a closing line back to their start point.
@@ -972,7 +970,7 @@ namespace A
                 }
                 finally
                 {
-                    ((IDisposable)enumerator).Dispose();
+                    ((IDisposable)figureEnumerator).Dispose();
                 }
             }
             else
