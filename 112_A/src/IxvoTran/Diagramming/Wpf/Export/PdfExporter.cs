@@ -562,15 +562,15 @@ namespace IxvoTran.Diagramming.Wpf.Export
 		/// </summary>
 		private static System.Windows.Media.Transform combineTransforms(System.Windows.Media.Transform baseTransform, System.Windows.Media.Transform parentTransform)
 		{
-			System.Windows.Media.Transform factor1 = baseTransform;
+			System.Windows.Media.Transform baseOrIdentity = baseTransform;
 			if (baseTransform == null)
-				factor1 = System.Windows.Media.Transform.Identity;
+				baseOrIdentity = System.Windows.Media.Transform.Identity;
 
-			System.Windows.Media.Transform factor2 = parentTransform;
+			System.Windows.Media.Transform parentOrIdentity = parentTransform;
 			if (parentTransform == null)
-				factor2 = System.Windows.Media.Transform.Identity;
+				parentOrIdentity = System.Windows.Media.Transform.Identity;
 
-			Matrix mx = System.Windows.Media.Matrix.Multiply(factor1.Value, factor2.Value);
+			Matrix mx = System.Windows.Media.Matrix.Multiply(baseOrIdentity.Value, parentOrIdentity.Value);
 			return new MatrixTransform(mx);
 		}
 
