@@ -118,8 +118,7 @@ internal partial class GenericKeyboardPlatform : KeyboardPlatform
         if (labels.ContainsKey(key))
         {
             var l = labels[key];
-            string str = GetActiveLabel(l);
-            EmitText(str);
+            EmitText(GetActiveLabel(l));
             return;
         }
 
@@ -157,8 +156,7 @@ internal partial class GenericKeyboardPlatform : KeyboardPlatform
         if (labels.ContainsKey(key))
         {
             var l = labels[key];
-            string str = GetActiveLabel(l);
-            EmitText(str);
+            EmitText(GetActiveLabel(l));
         }
 
         if (key == 32)
@@ -436,18 +434,18 @@ internal partial class GenericKeyboardPlatform : KeyboardPlatform
     private string GetActiveLabel(KeyLabels k)
     {
         // get active string
-        string str = k.Lower;
+        string label = k.Lower;
         if (StateFlagI)
         {
             if (!StateFlagE)
-                str = k.Caps;
+                label = k.Caps;
         }
         if (StateFlagE && !StateFlagI)
-            str = k.Shift;
+            label = k.Shift;
         if (StateFlagG)
-            str = k.Alt;
+            label = k.Alt;
 
-        return str;
+        return label;
     }
 
     private Key AssociateKey(int keyByte)
