@@ -63,25 +63,25 @@ namespace A
 
             DateTime cts = start;
             // The start is snapped to a unit boundary before stepping, so the first unit can begin
-            // before start. That is why t3 below is clamped up to start.
+            // before start. That is why cellStart below is clamped up to start.
             cts = TimelineScaling.W(cts, timeline.Unit, timeline.UnitCount);
             cts = TimelineScaling.K(cts, timeline.Unit, timeline.UnitCount);
 
             // A do-while builds at least one unit even when start is not before end.
             do
             {
-                DateTime t2 = TimelineScaling.P(cts, timeline.Unit, timeline.UnitCount);
-                DateTime t3 = cts;
-                if (t3 < start)
-                    t3 = start;
-                DateTime t4 = t2;
-                if (t4 > end)
-                    t4 = end;
+                DateTime unitEnd = TimelineScaling.P(cts, timeline.Unit, timeline.UnitCount);
+                DateTime cellStart = cts;
+                if (cellStart < start)
+                    cellStart = start;
+                DateTime cellEnd = unitEnd;
+                if (cellEnd > end)
+                    cellEnd = end;
 
                 // The span is clipped to the requested range. A unit that is zero long after
                 // clipping gets no cells, and a non-positive scale also skips every unit.
-                long i = t4.Ticks - t3.Ticks;
-                if (i / scale > 0)
+                long spanTicks = cellEnd.Ticks - cellStart.Ticks;
+                if (spanTicks / scale > 0)
                 {
                     Border borderMajor = new Border()
                     {
@@ -97,14 +97,14 @@ namespace A
                     Border rectMajor = new Border()
                     {
                         Child = borderMajor,
-                        Tag = t3,
+                        Tag = cellStart,
                         Width = 1,
                         Background = Brushes.Transparent
                     };
 
                     rectMajor.MouseLeftButtonDown +=
                             new MouseButtonEventHandler(OnCellMouseDown);
-                    int c1 = Children.Add(rectMajor);
+                    Children.Add(rectMajor);
 
                     TextBlock text = new TextBlock()
                     {
@@ -116,8 +116,8 @@ namespace A
                     Border border = new Border()
                     {
                         Child = text,
-                        Width = i / scale,
-                        Tag = new Pair<DateTime, DateTime>(t3, t4),
+                        Width = spanTicks / scale,
+                        Tag = new Pair<DateTime, DateTime>(cellStart, cellEnd),
                         Background = Brushes.Transparent,
                     };
 
@@ -125,10 +125,10 @@ namespace A
                             new MouseButtonEventHandler(OnCellMouseDown);
 
                     headerBorders.Add(border);
-                    int col = Children.Add(border);
+                    Children.Add(border);
                 }
 
-                cts = t2;
+                cts = unitEnd;
             } while (cts < end);
         }
 
