@@ -162,19 +162,19 @@ internal sealed class DateRangeSet
 			List<DateTime> inverted = new List<DateTime>();
 			for (int i = 0; i < browse.Count; i += 2)
 			{
-				DateTime sel1 = browse[i];
-				DateTime sel2 = browse[i + 1];
+				DateTime gapStart = browse[i];
+				DateTime gapEnd = browse[i + 1];
 
-				if (sel2 <= start || sel1 >= end)
+				if (gapEnd <= start || gapStart >= end)
 					continue;
 
-				if (sel1 < start)
-					sel1 = start;
-				if (sel2 > end)
-					sel2 = end;
+				if (gapStart < start)
+					gapStart = start;
+				if (gapEnd > end)
+					gapEnd = end;
 
-				inverted.Add(sel1);
-				inverted.Add(sel2);
+				inverted.Add(gapStart);
+				inverted.Add(gapEnd);
 			}
 
 			// The list is assigned directly, so the Add merge logic does not run; the clipped gaps
