@@ -173,19 +173,19 @@ internal static class ItemVisibility
 		{
 			// W and K apply the same rule; W tests a given view while K uses the calendar's
 			// current view.
-			GroupType a = calendar.RealGroupType;
+			GroupType groupType = calendar.RealGroupType;
 
 			// Month and week-range views and ungrouped calendars show every resource.
 			if (view == CalendarView.SingleMonth ||
 				view == CalendarView.MonthRange ||
 				view == CalendarView.WeekRange ||
-				a == GroupType.None)
+				groupType == GroupType.None)
 				return true;
 
 			// When grouping, a resource is shown only if it equals the current selection of its
 			// own kind or the selected Resource.
-			if (a == GroupType.GroupByContacts || a == GroupType.GroupByLocations ||
-				a == GroupType.GroupByResources || a == GroupType.GroupByTasks)
+			if (groupType == GroupType.GroupByContacts || groupType == GroupType.GroupByLocations ||
+				groupType == GroupType.GroupByResources || groupType == GroupType.GroupByTasks)
 			{
 				if (resource is Contact)
 				{
@@ -205,8 +205,8 @@ internal static class ItemVisibility
 				if (resource != null && resource == calendar.Selection.Resource)
 					return true;
 			}
-			else if (a == GroupType.FilterByContacts || a == GroupType.FilterByLocations ||
-				a == GroupType.FilterByResources || a == GroupType.FilterByTasks)
+			else if (groupType == GroupType.FilterByContacts || groupType == GroupType.FilterByLocations ||
+				groupType == GroupType.FilterByResources || groupType == GroupType.FilterByTasks)
 			{
 				return true;
 			}
