@@ -39,13 +39,13 @@ namespace IxvoTran.Scheduling.Wpf
 
         public override bool Equals(object obj)
         {
-            UniqueItem b = obj as UniqueItem;
-            if (b == null)
+            UniqueItem other = obj as UniqueItem;
+            if (other == null)
                 return false;
-            if (this == b)
+            if (this == other)
                 return true;
 
-            return Represents(b.TrueItem);
+            return Represents(other.TrueItem);
         }
 
         public bool Represents(Item item)
