@@ -232,13 +232,13 @@ class ResourceWeekRow : CalendarViewBase
 			if (dayCount > children.Count - 1)
 				dayCount = children.Count - 1;
 
-			DateTime value = children[dayCount].FirstVisibleDate() +
+			DateTime selectedDate = children[dayCount].FirstVisibleDate() +
 				TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
 			// The result never goes past the start of the last cell, even when the scroll offset
 			// pushes it further.
-			if (value > children[children.Count - 1].FirstVisibleDate())
-				value = children[children.Count - 1].FirstVisibleDate();
-			return value;
+			if (selectedDate > children[children.Count - 1].FirstVisibleDate())
+				selectedDate = children[children.Count - 1].FirstVisibleDate();
+			return selectedDate;
 		}
 		else
 		{
