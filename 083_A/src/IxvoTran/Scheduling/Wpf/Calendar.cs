@@ -583,9 +583,9 @@ namespace IxvoTran.Scheduling.Wpf
                             // Month lengths vary, so no fixed tick span is used: the cell is cut
                             // to a day boundary relative to start and then moved back to day 1 of
                             // its month.
-                            System.DateTime d = new System.DateTime(cell.Ticks - (cell.Ticks - start.Ticks) % 864000000000L);
-                            d -= TimeSpanFactory.FromDays(d.Day - 1);
-                            date = d;
+                            System.DateTime monthStart = new System.DateTime(cell.Ticks - (cell.Ticks - start.Ticks) % TimeSpan.TicksPerDay);
+                            monthStart -= TimeSpanFactory.FromDays(monthStart.Day - 1);
+                            date = monthStart;
 
                             if (mode == DragMode.End)
                                 date = date.AddMonths(count);
