@@ -112,19 +112,19 @@ namespace IxvoTran.Excel.Wpf
             // Equality compares every setting by value, and a null on one side matches only a null
             // on the other. Keep this in step with GetHashCode: two alignments that are equal here
             // must give the same hash, or shared styles will be duplicated.
-            Alignment a = obj as Alignment;
-            if (a == (Alignment)null)
+            Alignment other = obj as Alignment;
+            if (other == (Alignment)null)
                 return false;
 
-            return (HorizontalAlignment == a.HorizontalAlignment) &&
-                (VerticalAlignment == a.VerticalAlignment) &&
-                (Indent == a.Indent) &&
-                (JustifyLastLine == a.JustifyLastLine) &&
-                (ReadingOrder == a.ReadingOrder) &&
-                (RelativeIndent == a.RelativeIndent) &&
-                (ShrinkToFit == a.ShrinkToFit) &&
-                (TextRotation == a.TextRotation) &&
-                (WrapText == a.WrapText);
+            return (HorizontalAlignment == other.HorizontalAlignment) &&
+                (VerticalAlignment == other.VerticalAlignment) &&
+                (Indent == other.Indent) &&
+                (JustifyLastLine == other.JustifyLastLine) &&
+                (ReadingOrder == other.ReadingOrder) &&
+                (RelativeIndent == other.RelativeIndent) &&
+                (ShrinkToFit == other.ShrinkToFit) &&
+                (TextRotation == other.TextRotation) &&
+                (WrapText == other.WrapText);
         }
 
         #endregion
