@@ -68,12 +68,12 @@ namespace IxvoTran.Excel.Wpf
         /// <param name="obj">The object to compare with the current object.</param>
         public override bool Equals(object obj)
         {
-            BorderSide a = obj as BorderSide;
-            if (a == (BorderSide)null)
+            BorderSide other = obj as BorderSide;
+            if (other == (BorderSide)null)
                 return false;
 
-            return Object.Equals(Color, a.Color) &&
-                (LineStyle == a.LineStyle);
+            return Object.Equals(Color, other.Color) &&
+                (LineStyle == other.LineStyle);
         }
 
         #endregion
