@@ -104,15 +104,15 @@ namespace IxvoTran.Excel.Wpf
         /// <param name="obj">The object to compare with the current object.</param>
         public override bool Equals(object obj)
         {
-            Color a = obj as Color;
-            if (a == (Color)null)
+            Color other = obj as Color;
+            if (other == (Color)null)
                 return false;
 
-            return (Auto == a.Auto) &&
-                (Index == a.Index) &&
-                (Rgb == a.Rgb) &&
-                (ThemeColor == a.ThemeColor) &&
-                (Tint == a.Tint);
+            return (Auto == other.Auto) &&
+                (Index == other.Index) &&
+                (Rgb == other.Rgb) &&
+                (ThemeColor == other.ThemeColor) &&
+                (Tint == other.Tint);
         }
 
         /// <summary>
