@@ -66,11 +66,11 @@ namespace A
             year = date.Year;
             daysInMonth = DateTime.DaysInMonth(year, month);
             start = new DateTime(year, month, 1);
-            long a = start.Ticks + GVA.XA(daysInMonth).Ticks;
+            long endTicks = start.Ticks + GVA.XA(daysInMonth).Ticks;
 
             // The tick sum is capped at DateTime.MaxValue.Ticks so that new DateTime(valid) never
             // receives an out-of-range count.
-            long valid; { DateTime c = DateTime.MaxValue; valid = Math.Min(a, c.Ticks); }
+            long valid = Math.Min(endTicks, DateTime.MaxValue.Ticks);
 
             end = new DateTime(valid);
         }
@@ -120,9 +120,9 @@ namespace A
             year = date.Year;
             daysInMonth = DateTime.DaysInMonth(year, month);
             start = new DateTime(year, month, 1);
-            long a = start.Ticks + GVA.XA(daysInMonth).Ticks;
+            long endTicks = start.Ticks + GVA.XA(daysInMonth).Ticks;
 
-            long valid; { DateTime c = DateTime.MaxValue; valid = Math.Min(a, c.Ticks); }
+            long valid = Math.Min(endTicks, DateTime.MaxValue.Ticks);
             end = new DateTime(valid);
         }
 
@@ -310,10 +310,9 @@ namespace A
 
                       while (end < RowCount * ColumnCount)
                       {
-                          long a = start.Ticks + GVA.XA(end - firstCell).Ticks;
+                          long cellTicks = start.Ticks + GVA.XA(end - firstCell).Ticks;
                           {
-                              DateTime c = DateTime.MaxValue;
-                              if (a < c.Ticks)
+                              if (cellTicks < DateTime.MaxValue.Ticks)
                               {
                                   BDA cd = new BDA(Calendar, this, start + GVA.XA(end - firstCell));
                                   cells.Add(cd);
