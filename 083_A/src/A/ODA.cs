@@ -110,7 +110,7 @@ namespace A
                         {
                             cellPresenter.ChildrenGrid.Children.Remove(ip);
 
-                            bool b = cellPresenter.ItemCollection.Remove(ip);
+                            cellPresenter.ItemCollection.Remove(ip);
                             Calendar.Tool = null;
                         }
                     }
