@@ -191,7 +191,7 @@ class ResourceRow  : CalendarViewBase, INotifyPropertyChanged {
                 	{
                     	_presenter.ChildrenGrid.Children.Remove(itemPresenter.Projection);
                     	_presenter.ChildrenGrid.Children.Remove(_presenter.ItemCollection[i]);
-                    	bool b = _presenter.ItemCollection.Remove(_presenter.ItemCollection[i]);
+                    	_presenter.ItemCollection.Remove(_presenter.ItemCollection[i]);
                     	Calendar.Tool = null;
                 	}
             	}
