@@ -168,8 +168,8 @@ namespace A {
         	if (item == null)
         	{
             	TimelineSettings timelineSettings = Calendar.ResourceViewSettings.BottomTimelineSettings;
-            	DateTime d = TimelineScaling.P(date, timelineSettings.Unit, timelineSettings.UnitCount);
-            	_presenter.AJ(d, r);
+            	DateTime unitEnd = TimelineScaling.P(date, timelineSettings.Unit, timelineSettings.UnitCount);
+            	_presenter.AJ(unitEnd, r);
         	}
         	else
         	{
