@@ -36,18 +36,18 @@ namespace A {
         	DateTime startTime = TodayDate();
         	DateTime endTime = SelectedDate();
 
-        	string str = "";
+        	string title = "";
         	if (startTime != endTime)
         	{
-            	str = startTime.ToString(settings.TitleFormat, format).Trim() +
+            	title = startTime.ToString(settings.TitleFormat, format).Trim() +
 				settings.TitleSeparator + 
 				endTime.ToString(settings.TitleFormat, format).Trim();
         	}
         	else
         	{
-            	str = startTime.ToString(settings.TitleFormat, format).Trim();
+            	title = startTime.ToString(settings.TitleFormat, format).Trim();
         	}
-        	return str;
+        	return title;
     	}
 		/// <summary>
 		/// A column counts as visible when its index lies between the horizontal scroll position
