@@ -26,13 +26,13 @@ namespace A
 
 		private static void OnOffsetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			ScrollOffsetMediator value = d as ScrollOffsetMediator;
+			ScrollOffsetMediator mediator = d as ScrollOffsetMediator;
 
 			// Only one axis is driven, chosen at construction.
-			if (value.horizontal)
-				value.scrollViewer.ScrollToHorizontalOffset((double)e.NewValue);
+			if (mediator.horizontal)
+				mediator.scrollViewer.ScrollToHorizontalOffset((double)e.NewValue);
 			else
-				value.scrollViewer.ScrollToVerticalOffset((double)e.NewValue);
+				mediator.scrollViewer.ScrollToVerticalOffset((double)e.NewValue);
 		}
 
 		public double Offset
