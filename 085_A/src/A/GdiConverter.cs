@@ -32,16 +32,16 @@ namespace A
         public static string GetXaml(Visual visual)
         {
             // Any serialization failure gives an empty string rather than an exception.
-            string str = "";
+            string xaml = "";
             try
             {
-                str = XamlWriter.Save(VisualTreeHelper.GetDrawing(visual));
+                xaml = XamlWriter.Save(VisualTreeHelper.GetDrawing(visual));
             }
             catch (Exception)
             {
-                str = "";
+                xaml = "";
             }
-            return str;
+            return xaml;
         }
         public static System.Drawing.Image ClipImage(System.Drawing.Image image, GraphicsPath clipPath, System.Drawing.RectangleF bounds, System.Drawing.Color transparentColor)
         {
@@ -54,7 +54,7 @@ namespace A
         {
             Bitmap bitmap = null;
             System.Drawing.RectangleF rectangle = System.Drawing.Rectangle.Empty;
-            System.Drawing.Color value = System.Drawing.Color.Empty;
+            System.Drawing.Color pixel = System.Drawing.Color.Empty;
             // A null region or empty bounds returns an unclipped copy, so the caller always owns
             // and disposes the result.
             if (clipRegion == null)
@@ -97,10 +97,10 @@ namespace A
                 int j = 0;
                 while (j < bitmap.Height)
                 {
-                    value = bitmap.GetPixel(i, j);
-                    if (value.A < 255)
+                    pixel = bitmap.GetPixel(i, j);
+                    if (pixel.A < 255)
                     {
-                        if (value.R == 0 && value.G == 0 && value.B == 0)
+                        if (pixel.R == 0 && pixel.G == 0 && pixel.B == 0)
                         {
                             bitmap.SetPixel(i, j, System.Drawing.Color.Transparent);
                         }
