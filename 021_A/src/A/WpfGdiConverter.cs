@@ -174,18 +174,18 @@ namespace A
 		/// </summary>
 		public static RectangleF ConvertRect(float scaleFactor, RectangleF rect)
 		{
-			PointF[] array = null;
+			PointF[] corners = null;
 			using (Matrix matrix = new Matrix())
 			{
 				matrix.Scale(scaleFactor, scaleFactor);
-				array = new PointF[2]
+				corners = new PointF[2]
 				{
 					new PointF(rect.Left, rect.Top),
 					new PointF(rect.Right, rect.Bottom)
 				};
-				matrix.TransformPoints(array);
+				matrix.TransformPoints(corners);
 			}
-			return RectangleF.FromLTRB(array[0].X, array[0].Y, array[1].X, array[1].Y);
+			return RectangleF.FromLTRB(corners[0].X, corners[0].Y, corners[1].X, corners[1].Y);
 		}
 
 		/// <summary>
