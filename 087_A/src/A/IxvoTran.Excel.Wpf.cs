@@ -645,27 +645,27 @@ namespace A {
 		/// append, so a new colour's index equals its list position.
 		/// </summary>
 		public int Add(uint color) {
-			int value = -1;
-			if (this.indices.TryGetValue(color, out value)) {
-				return value;
+			int index = -1;
+			if (this.indices.TryGetValue(color, out index)) {
+				return index;
 			}
-			value = this.colors.Count;
-			this.colors.Insert(value, color);
-			this.indices.Add(color, value);
-			return value;
+			index = this.colors.Count;
+			this.colors.Insert(index, color);
+			this.indices.Add(color, index);
+			return index;
 		}
 
 		public bool Remove(uint color) {
-			int value = -1;
-			if (!this.indices.TryGetValue(color, out value)) {
+			int index = -1;
+			if (!this.indices.TryGetValue(color, out index)) {
 				return false;
 			}
 			// Later colours move down one place, and their indices are rewritten so that
 			// indices[colors[i]] == i still holds. Any index held elsewhere above the removed one
 			// becomes stale.
 			if (this.indices.Remove(color)) {
-				this.colors.RemoveAt(value);
-				for (int i = value; i < this.colors.Count; i++) {
+				this.colors.RemoveAt(index);
+				for (int i = index; i < this.colors.Count; i++) {
 					this.indices[this.colors[i]] = i;
 				}
 			}
