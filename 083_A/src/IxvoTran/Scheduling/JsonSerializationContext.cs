@@ -58,9 +58,9 @@ namespace IxvoTran.Scheduling
 			// own factory is used only when none exists or the instance is not an Item.
 			if (Schedule.itemTypes.ContainsKey(mappedTag))
 			{
-				ConstructorInfo c = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
-				if (c != null)
-					deserializedItem = c.Invoke(new object[] { }) as Item;
+				ConstructorInfo constructor = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
+				if (constructor != null)
+					deserializedItem = constructor.Invoke(new object[] { }) as Item;
 			}
 
 			if (deserializedItem == null)
@@ -99,9 +99,9 @@ namespace IxvoTran.Scheduling
 			// own factory is used only when none exists or the instance is not a Resource.
 			if (Schedule.itemTypes.ContainsKey(mappedTag))
 			{
-				ConstructorInfo c = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
-				if (c != null)
-					deserializedItem = c.Invoke(new object[] { }) as Resource;
+				ConstructorInfo constructor = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
+				if (constructor != null)
+					deserializedItem = constructor.Invoke(new object[] { }) as Resource;
 			}
 
 			if (deserializedItem == null)
