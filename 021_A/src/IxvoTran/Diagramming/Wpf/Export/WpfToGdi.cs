@@ -67,8 +67,7 @@ namespace IxvoTran.Diagramming.Wpf.Export
             string result = "";
             try
             {
-                Drawing d = VisualTreeHelper.GetDrawing(visual);
-                result = System.Windows.Markup.XamlWriter.Save(d);
+                result = System.Windows.Markup.XamlWriter.Save(VisualTreeHelper.GetDrawing(visual));
             }
             catch (Exception)
             {
