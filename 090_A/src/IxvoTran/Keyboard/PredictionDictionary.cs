@@ -63,8 +63,7 @@ namespace IxvoTran.Keyboard
         {
             if (HangulAssembleMap.ContainsKey(key))
             {
-                var hangul = HangulAssembleMap[key];
-                return hangul;
+                return HangulAssembleMap[key];
             }
             else
                 return "";
