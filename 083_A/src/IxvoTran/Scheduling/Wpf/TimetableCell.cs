@@ -151,10 +151,9 @@ namespace IxvoTran.Scheduling.Wpf
                         ticks = Math.Max(ticks, DateTime.MinValue.Ticks);
 
 						this.start = new DateTime(ticks);
-                        long tmp1 = this.start.Ticks + new TimeSpan(Durations.Days(7).Ticks).Ticks;
-                        long max1 = DateTime.MaxValue.Ticks;
+                        long weekEndTicks = this.start.Ticks + new TimeSpan(Durations.Days(7).Ticks).Ticks;
 
-                        ticks = Math.Min(tmp1, max1);
+                        ticks = Math.Min(weekEndTicks, DateTime.MaxValue.Ticks);
 
                         this.end = new DateTime(ticks);
                         					
@@ -205,8 +204,8 @@ namespace IxvoTran.Scheduling.Wpf
         /// </summary>
         private void CreateBrushes()
         {
-            Color c1 = Colors.Black;
-            Color c2 = Colors.Transparent;
+            Color baseColor = Colors.Black;
+            Color transparent = Colors.Transparent;
 
             if (Calendar.ResourceViewSettings.CellStyle.BorderBrush is SolidColorBrush)
             {
@@ -217,10 +216,10 @@ namespace IxvoTran.Scheduling.Wpf
                 int g = Math.Max(c.G - c.G / 2, 0);
                 int b = Math.Max(c.B - c.B / 2, 0);
 
-                c1 = Color.FromArgb((byte)a, (byte)r, (byte)g, (byte)b);
+                baseColor = Color.FromArgb((byte)a, (byte)r, (byte)g, (byte)b);
             }
  
-            topBrush = DrawBlockBuilder.GetGradientBrush(c1, c2, 0.0);
+            topBrush = DrawBlockBuilder.GetGradientBrush(baseColor, transparent, 0.0);
             topBrush.SpreadMethod = GradientSpreadMethod.Repeat;
             // Absolute mapping with a 2-pixel repeat gives a striped line one pixel on and one
             // off.
@@ -228,7 +227,7 @@ namespace IxvoTran.Scheduling.Wpf
             topBrush.StartPoint = new Point( 0, 0);
             topBrush.EndPoint = new Point( 0, 2 );
 
-            rightBrush = DrawBlockBuilder.GetGradientBrush(c1, c2, 0.0);
+            rightBrush = DrawBlockBuilder.GetGradientBrush(baseColor, transparent, 0.0);
             rightBrush.SpreadMethod = GradientSpreadMethod.Repeat;
             rightBrush.MappingMode = BrushMappingMode.Absolute;
             rightBrush.StartPoint = new Point(0, 0);
