@@ -43,7 +43,7 @@ namespace IxvoTran.Scheduling.Wpf
             this.unit = timeUnit;
 
             long ticks = 0;
-            long tmp;
+            long endTicks;
             long max;
 
 			if (owner.CurrentView == CalendarView.Timetable)
@@ -52,11 +52,11 @@ namespace IxvoTran.Scheduling.Wpf
 				{
                     this.start = day.Date;
 
-                    tmp =
+                    endTicks =
                         (this.start.Ticks + new TimeSpan(Durations.Day.Ticks).Ticks);
                     max = DateTime.MaxValue.Ticks;
         
-                    ticks = Math.Min(tmp, max);
+                    ticks = Math.Min(endTicks, max);
 
                     this.end = new DateTime( ticks );
 				}
@@ -67,9 +67,9 @@ namespace IxvoTran.Scheduling.Wpf
 					this.start = new DateTime( day.Ticks - day.Ticks % TimeSpan.TicksPerSecond );
                     max = DateTime.MaxValue.Ticks;
 
-                    tmp = this.start.Ticks + owner.TimetableSettings.CellTime.Ticks; 
+                    endTicks = this.start.Ticks + owner.TimetableSettings.CellTime.Ticks; 
 
-                    this.end = new DateTime(Math.Min(tmp, max));
+                    this.end = new DateTime(Math.Min(endTicks, max));
 				}
 			}
 			else
@@ -80,10 +80,10 @@ namespace IxvoTran.Scheduling.Wpf
 
                         this.start = new DateTime(day.Ticks - day.Ticks % TimeSpan.TicksPerSecond);
 
-                        tmp = this.start.Ticks + new TimeSpan(Durations.Second.Ticks).Ticks;
+                        endTicks = this.start.Ticks + new TimeSpan(Durations.Second.Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime( ticks );
 
@@ -93,10 +93,10 @@ namespace IxvoTran.Scheduling.Wpf
 
                         this.start = new DateTime(day.Ticks - day.Ticks % TimeSpan.TicksPerMinute);
 
-                        tmp = this.start.Ticks + new TimeSpan(Durations.Minute.Ticks).Ticks;
+                        endTicks = this.start.Ticks + new TimeSpan(Durations.Minute.Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime( ticks );
 
@@ -106,10 +106,10 @@ namespace IxvoTran.Scheduling.Wpf
 
                         this.start = new DateTime(day.Ticks - day.Ticks % TimeSpan.TicksPerHour);
 
-                        tmp = this.start.Ticks + new TimeSpan(Durations.Hour.Ticks).Ticks;
+                        endTicks = this.start.Ticks + new TimeSpan(Durations.Hour.Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime( ticks );
 
@@ -119,10 +119,10 @@ namespace IxvoTran.Scheduling.Wpf
 
 						this.start = day.Date;
 
-                        tmp = (this.start.Ticks + new TimeSpan(Durations.Day.Ticks).Ticks);
+                        endTicks = (this.start.Ticks + new TimeSpan(Durations.Day.Ticks).Ticks);
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime( ticks );                      
 
@@ -166,11 +166,11 @@ namespace IxvoTran.Scheduling.Wpf
 						this.start = new DateTime(day.Date.Year, day.Date.Month, 1);
 						this.end = this.start;
 
-                        tmp = this.start.Ticks + new TimeSpan(Durations.Days(
+                        endTicks = this.start.Ticks + new TimeSpan(Durations.Days(
                             DateTime.DaysInMonth( this.end.Year, this.end.Month ) ).Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime(ticks);
 						
