@@ -1045,10 +1045,10 @@ internal class LaneLayout
 
         foreach (Item source in itemTable.Keys)
         {
-            ItemCollection source2 = new ItemCollection();  // for resource and time point recurrences
+            ItemCollection occurrences = new ItemCollection();  // for resource and time point recurrences
             if (source.Recurrence == null)
             {
-                source2.Add(source);
+                occurrences.Add(source);
             }
             else
             {
@@ -1056,10 +1056,10 @@ internal class LaneLayout
                 DateTime start = (minTime > source.StartTime) ? source.StartTime : minTime;
                 DateTime end = (maxTime < source.EndTime) ? source.EndTime : maxTime;
 
-                source2 = source.Recurrence.GenerateItems(start, end);
+                occurrences = source.Recurrence.GenerateItems(start, end);
             }
 
-            foreach (Item drag in source2)
+            foreach (Item drag in occurrences)
             {
                 if (drag.EndTime < minTime || drag.StartTime > maxTime ||
                     !ItemVisibility.ConnectedItem(calendar, currentView, enableGroupTypeBehavior, groupType, drag, resource))
