@@ -496,26 +496,26 @@ namespace IxvoTran.Excel.Wpf
             // is added for each folder the target has left, and the rest of the
             // source path is then appended. For example, source "/xl/media/a.png" with target
             // "/xl/drawings/d1.xml" gives "../media/a.png".
-            var folders1 = source.ToString().Split(new[] { '/' });
-            var folders2 = target.ToString().Split(new[] { '/' });
+            var sourceFolders = source.ToString().Split(new[] { '/' });
+            var targetFolders = target.ToString().Split(new[] { '/' });
 
             int i = 0;
-            while (i < folders1.Length && i < folders2.Length)
+            while (i < sourceFolders.Length && i < targetFolders.Length)
             {
-                if (folders1[i] != folders2[i])
+                if (sourceFolders[i] != targetFolders[i])
                     break;
                 i++;
             }
 
             StringBuilder relativePath = new StringBuilder();
 
-            for (int k = i; k < folders2.Length - 1; k++)
+            for (int k = i; k < targetFolders.Length - 1; k++)
                 relativePath.Append("../");
 
-            for (int j = i; j < folders1.Length; j++)
+            for (int j = i; j < sourceFolders.Length; j++)
             {
-                relativePath.Append(folders1[j]);
-                if (j != folders1.Length - 1)
+                relativePath.Append(sourceFolders[j]);
+                if (j != sourceFolders.Length - 1)
                     relativePath.Append('/');
             }
 
