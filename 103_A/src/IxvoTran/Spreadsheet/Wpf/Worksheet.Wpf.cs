@@ -1,7 +1,7 @@
 namespace IxvoTran.Spreadsheet.Wpf
 {
 	/// <summary>
-	/// The WPF part of the worksheet (the rest is 037's Worksheet.2.cs, built as its WPF twin).
+	/// The WPF part of the worksheet (the rest is 037's Worksheet.cs, built as its WPF twin).
 	/// </summary>
 	public partial class Worksheet
 	{
