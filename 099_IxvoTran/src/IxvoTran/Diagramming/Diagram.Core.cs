@@ -9,7 +9,7 @@ namespace IxvoTran.Diagramming
 	// file adds the properties its callers read and write (the item model, the persistence code,
 	// the WinForms view, Fluent/DiagramExtensions) over the fields Diagram.cs declares, and the
 	// members the item model calls to repaint and to keep the drawing order. Written from those
-	// callers; the rest of Diagram's surface is still to be written (see the notes of issue 4).
+	// callers; the rest of Diagram's surface is still to be written.
 	public partial class Diagram
 	{
 		#region Items
