@@ -6,7 +6,7 @@ namespace IxvoTran.Diagramming
 	public abstract partial class DiagramBase
 	{
 		// The delegate fields behind DiagramBase's events. Each event's explicit add/remove
-		// accessors (DiagramBase.cs, DiagramBase.2.cs, DiagramBase.3.cs) combine into the field
+		// accessors (DiagramBase.cs, DiagramBase.LinkAndNodeEvents.cs, DiagramBase.NodeAndSelectionEvents.cs) combine into the field
 		// named here; code that raises an event reads its field. Written from those accessors.
 		internal EventHandler<DrawNodeEventArgs> drawNodeHandler; // DrawNode
 		internal EventHandler endLoadHandler; // EndLoad
