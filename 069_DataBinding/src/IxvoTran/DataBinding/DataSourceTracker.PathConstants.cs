@@ -12,7 +12,7 @@ namespace IxvoTran.DataBinding
 		/// The member holding an item's child collection; as a source member it stands for the
 		/// source item itself.
 		/// </summary>
-		private const string big = "Items";
+		private const string itemsMember = "Items";
 
 		/// <summary>
 		/// Member names with no property behind them: the item's 1-based position, and the item

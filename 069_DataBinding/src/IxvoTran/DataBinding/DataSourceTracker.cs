@@ -209,7 +209,7 @@ namespace IxvoTran.DataBinding
 					continue;
 
 				if (bp.SourceMember == "")
-					bp.SourceMember = big + bp.TargetMember;
+					bp.SourceMember = itemsMember + bp.TargetMember;
 
 				if (!sourceProps.ContainsKey(bp.SourceMember))
 					sourceProps.Add(bp.SourceMember, new List<BoundProperty>());
@@ -632,7 +632,7 @@ namespace IxvoTran.DataBinding
 							{
 								IList collection = current as IList;
 								if (collection == null)
-									collection = GetPropertyDescriptor(current, big).GetValue(current) as IList;
+									collection = GetPropertyDescriptor(current, itemsMember).GetValue(current) as IList;
 								current = collection[idx];
 							}
 							else
@@ -759,7 +759,7 @@ namespace IxvoTran.DataBinding
 										// tracker's targets of the source item's related rows, and
 										// the target learns those rows as its data.
 										IList related = sourceProp.GetValue(source) as IList;
-										IList targetItems = GetPropertyDescriptor(current, big).GetValue(current) as IList;
+										IList targetItems = GetPropertyDescriptor(current, itemsMember).GetValue(current) as IList;
 										if (related == null || targetItems == null)
 											throw new InvalidCastException(sourceProp.Name + " does not represent a collection");
 
@@ -792,7 +792,7 @@ namespace IxvoTran.DataBinding
 										object collectionSource = null;
 										// This member name means the source item itself is the
 										// collection.
-										if (sm == big)
+										if (sm == itemsMember)
 											collectionSource = source;
 										else if (sourceProp != null)
 											collectionSource = sourceProp.GetValue(source);
