@@ -16,7 +16,7 @@ namespace IxvoTran.Scheduling
 			innerOutlineColor = global::Xamarin.Forms.Color.White;
 		}
 
-		internal override void __nbd7333b06d436e7cae2560e0(global::IxvoTran.Scheduling.Item item, ItemRenderContext context, global::ae state)
+		internal override void __nbd7333b06d436e7cae2560e0(global::IxvoTran.Scheduling.Item item, ItemRenderContext context, global::ItemDrawState state)
 		{
 			if (!context.ApplyStyles)
 			{
@@ -29,7 +29,7 @@ namespace IxvoTran.Scheduling
 
 			// Fills are faded only in the normal state and only when opacity differs from 1; at
 			// exactly 1 the brush colours are left as they are.
-			if (state == global::ae.Normal && global::System.Math.Abs(opacity - 1) > double.Epsilon)
+			if (state == global::ItemDrawState.Normal && global::System.Math.Abs(opacity - 1) > double.Epsilon)
 			{
 				global::IxvoTran.Drawing.Brush brush = context.Brush;
 				if (brush is global::IxvoTran.Drawing.SolidBrush solidBrush)
@@ -57,7 +57,7 @@ namespace IxvoTran.Scheduling
 				}
 			}
 
-			if (state != global::ae.Highlighted)
+			if (state != global::ItemDrawState.Highlighted)
 			{
 				return;
 			}

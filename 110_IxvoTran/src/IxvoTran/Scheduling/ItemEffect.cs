@@ -29,7 +29,7 @@ namespace IxvoTran.Scheduling
         /// Hook called with the state the item is drawn in; the base does nothing.
         /// </summary>
         internal virtual void __nbd7333b06d436e7cae2560e0(Item item, ItemRenderContext context,
-            global::ae state)
+            global::ItemDrawState state)
         {
         }
 

@@ -7,7 +7,7 @@ namespace IxvoTran.Scheduling
     /// </summary>
     internal sealed class ItemParams
     {
-        internal ItemParams(ItemPartFlag part, global::ae state)
+        internal ItemParams(ItemPartFlag part, global::ItemDrawState state)
         {
             Part = part;
             State = state;
@@ -15,7 +15,7 @@ namespace IxvoTran.Scheduling
 
         internal ItemPartFlag Part { get; }
 
-        internal global::ae State { get; }
+        internal global::ItemDrawState State { get; }
     }
 }
 #endif

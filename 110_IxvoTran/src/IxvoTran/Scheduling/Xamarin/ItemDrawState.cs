@@ -2,7 +2,7 @@
 /// <summary>
 /// The state an item is drawn in, handed to the item effects.
 /// </summary>
-internal enum ae
+internal enum ItemDrawState
 {
     Normal,
     Highlighted
