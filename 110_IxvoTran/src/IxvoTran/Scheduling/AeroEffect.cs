@@ -16,7 +16,7 @@ namespace IxvoTran.Scheduling
 			innerOutlineColor = global::Xamarin.Forms.Color.White;
 		}
 
-		internal override void __nbd7333b06d436e7cae2560e0(global::IxvoTran.Scheduling.Item item, ItemRenderContext context, global::ItemDrawState state)
+		internal override void ApplyDrawState(global::IxvoTran.Scheduling.Item item, ItemRenderContext context, global::ItemDrawState state)
 		{
 			if (!context.ApplyStyles)
 			{

@@ -28,7 +28,7 @@ namespace IxvoTran.Scheduling
         /// <summary>
         /// Hook called with the state the item is drawn in; the base does nothing.
         /// </summary>
-        internal virtual void __nbd7333b06d436e7cae2560e0(Item item, ItemRenderContext context,
+        internal virtual void ApplyDrawState(Item item, ItemRenderContext context,
             global::ItemDrawState state)
         {
         }
@@ -37,7 +37,7 @@ namespace IxvoTran.Scheduling
         internal void RenderItem(Item item, ItemParams p, ItemRenderContext context)
         {
             StyleChanged(item, context, p.Part);
-            __nbd7333b06d436e7cae2560e0(item, context, p.State);
+            ApplyDrawState(item, context, p.State);
         }
 
         internal void NotifyPropertyChanged(string property)
