@@ -473,11 +473,11 @@ public abstract class Theme
 
 	public abstract State SelectionAllowMultiple { get; }
 
-	public static Theme Standard => ca.djz;
+	public static Theme Standard => BuiltInThemes.Standard;
 
-	public static Theme Dark => ca.dka;
+	public static Theme Dark => BuiltInThemes.Dark;
 
-	public static Theme Light => ca.dkb;
+	public static Theme Light => BuiltInThemes.Light;
 
 	protected Theme()
 	{
@@ -487,15 +487,15 @@ public abstract class Theme
 	{
 		// Malformed XML throws from XDocument.Load before any theme is built.
 		XDocument doc = XDocument.Load(stream);
-		cb theme = new cb();
-		theme.cdc(doc);
+		DefaultSettingsTheme theme = new DefaultSettingsTheme();
+		theme.LoadSettingsFromXml(doc);
 		return theme;
 	}
 
 	public static Theme LoadFromXml(XDocument document)
 	{
-		cb theme = new cb();
-		theme.cdc(document);
+		DefaultSettingsTheme theme = new DefaultSettingsTheme();
+		theme.LoadSettingsFromXml(document);
 		return theme;
 	}
 

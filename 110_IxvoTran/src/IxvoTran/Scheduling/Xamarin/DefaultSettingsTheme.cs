@@ -6,12 +6,12 @@ using System.Xml.Linq;
 using IxvoTran.Scheduling;
 
 /// <summary>
-/// A theme that holds its own settings objects, made with the settings' defaults; cdc reads
+/// A theme that holds its own settings objects, made with the settings' defaults; LoadSettingsFromXml reads
 /// setting values from an XML document (Theme.LoadFromXml): each element under the root names
 /// one of the theme's settings (MonthSettings, TimetableSettings…), each of its attributes one
 /// of that settings' properties, in invariant text.
 /// </summary>
-internal sealed class cb : Theme
+internal sealed class DefaultSettingsTheme : Theme
 {
     private readonly MonthSettings monthSettings;
     private readonly ListViewSettings listViewSettings;
@@ -21,7 +21,7 @@ internal sealed class cb : Theme
     private readonly ItemSettings itemSettings;
     private readonly Style selectedElementsStyle = new Style();
 
-    internal cb()
+    internal DefaultSettingsTheme()
     {
         monthSettings = CreateMonthSettings();
         listViewSettings = CreateListViewSettings();
@@ -49,7 +49,7 @@ internal sealed class cb : Theme
 
     public override State SelectionAllowMultiple => State.Enabled;
 
-    internal void cdc(XDocument document)
+    internal void LoadSettingsFromXml(XDocument document)
     {
         foreach (XElement element in document.Root.Elements())
         {
