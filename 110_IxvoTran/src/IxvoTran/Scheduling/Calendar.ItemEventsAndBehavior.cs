@@ -188,7 +188,7 @@ namespace IxvoTran.Scheduling
 
         internal global::k cvt => hg;
        
-        internal global::ck cvu => hi;
+        internal global::ItemSelectionEntry cvu => hi;
 
         public DateTime CurrentTime
         {

@@ -7,14 +7,14 @@ namespace IxvoTran.Scheduling
 		private global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> selectionChanged;
 
 		/// <summary>
-		/// Holds ck wrappers rather than items. Lookups therefore go through ck.Equals, and Items
-		/// projects each wrapper back through dlt.
+		/// Holds ItemSelectionEntry wrappers rather than items. Lookups therefore go through ItemSelectionEntry.Equals, and Items
+		/// projects each wrapper back through ReportedItem.
 		/// </summary>
-		private readonly global::System.Collections.Generic.List<global::ck> entries;
+		private readonly global::System.Collections.Generic.List<global::ItemSelectionEntry> entries;
 
 		internal ItemSelection()
 		{
-			entries = new global::System.Collections.Generic.List<global::ck>();
+			entries = new global::System.Collections.Generic.List<global::ItemSelectionEntry>();
 		}
 
 		public void Add(global::IxvoTran.Scheduling.Item item)
@@ -24,14 +24,14 @@ namespace IxvoTran.Scheduling
 			{
 				return;
 			}
-			entries.Add(new global::ck(item));
+			entries.Add(new global::ItemSelectionEntry(item));
 			global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e = new global::System.Collections.Specialized.NotifyCollectionChangedEventArgs(global::System.Collections.Specialized.NotifyCollectionChangedAction.Add, new global::IxvoTran.Scheduling.Item[] { item });
 			OnSelectionChanged(e);
 		}
 
 		public void Remove(global::IxvoTran.Scheduling.Item item)
 		{
-			foreach (global::ck entry in entries)
+			foreach (global::ItemSelectionEntry entry in entries)
 			{
 				if (!entry.Equals(item))
 				{
@@ -47,17 +47,17 @@ namespace IxvoTran.Scheduling
 		}
 
 		/// <summary>
-		/// Removes every entry whose dls is the given item and reports the matching dlt values
+		/// Removes every entry whose SelectedItem is the given item and reports the matching ReportedItem values
 		/// together in one Remove event. No event is raised when nothing matches.
 		/// </summary>
-		internal void afz(global::IxvoTran.Scheduling.Item item)
+		internal void RemoveItemEntries(global::IxvoTran.Scheduling.Item item)
 		{
 			global::System.Collections.Generic.List<global::IxvoTran.Scheduling.Item> removed = new global::System.Collections.Generic.List<global::IxvoTran.Scheduling.Item>();
 			int index = 0;
 			while (index < entries.Count)
 			{
-				global::ck entry = entries[index];
-				if (entry.dls != item)
+				global::ItemSelectionEntry entry = entries[index];
+				if (entry.SelectedItem != item)
 				{
 					index++;
 					continue;
@@ -65,7 +65,7 @@ namespace IxvoTran.Scheduling
 				// The index is not advanced after a removal, because the next entry shifts into
 				// the same slot.
 				entries.RemoveAt(index);
-				removed.Add(entry.dlt);
+				removed.Add(entry.ReportedItem);
 			}
 			if (removed.Count > 0)
 			{
@@ -76,7 +76,7 @@ namespace IxvoTran.Scheduling
 
 		public bool Contains(global::IxvoTran.Scheduling.Item item)
 		{
-			foreach (global::ck entry in entries)
+			foreach (global::ItemSelectionEntry entry in entries)
 			{
 				if (entry.Equals(item))
 				{
@@ -93,9 +93,9 @@ namespace IxvoTran.Scheduling
 		public void Clear()
 		{
 			global::System.Collections.Generic.List<global::IxvoTran.Scheduling.Item> removed = new global::System.Collections.Generic.List<global::IxvoTran.Scheduling.Item>();
-			foreach (global::ck entry in entries)
+			foreach (global::ItemSelectionEntry entry in entries)
 			{
-				removed.Add(entry.dlt);
+				removed.Add(entry.ReportedItem);
 			}
 			entries.Clear();
 			global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e = new global::System.Collections.Specialized.NotifyCollectionChangedEventArgs(global::System.Collections.Specialized.NotifyCollectionChangedAction.Remove, removed.ToArray());
@@ -118,7 +118,7 @@ namespace IxvoTran.Scheduling
 			{
 				// Returns a new array on each call, so later changes to the selection do not
 				// affect an array already returned.
-				return entries.Select<global::ck, global::IxvoTran.Scheduling.Item>(entry => entry.dlt).ToArray();
+				return entries.Select<global::ItemSelectionEntry, global::IxvoTran.Scheduling.Item>(entry => entry.ReportedItem).ToArray();
 			}
 		}
 

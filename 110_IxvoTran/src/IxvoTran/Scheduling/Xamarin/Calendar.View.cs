@@ -35,7 +35,7 @@ namespace IxvoTran.Scheduling
         bool allowInplaceEdit;
         bool allowContextMenu;
         global::k hg;
-        global::ck hi;
+        global::ItemSelectionEntry hi;
         bool ho;
         IDateRangeListener dateRangeListener;
         static DateTime prevTick = DateTime.Now;
