@@ -137,7 +137,7 @@ namespace IxvoTran.Scheduling
             remove { itemCreated -= value; }
         }
 
-        internal bool cvs
+        internal bool IsGrouped
         {
             get
             {
@@ -213,7 +213,7 @@ namespace IxvoTran.Scheduling
             set { dragItemsOnDisabledAreas = value; }
         }
 
-        internal bool cvv
+        internal bool IsVirtualListView
         {
             get
             {
