@@ -124,13 +124,13 @@ namespace IxvoTran.Scheduling
                 // A key missing from the saved state leaves the current field value unchanged.
                 object savedValue;
 
-                savedValue = ViewState[R.isDeleted];
+                savedValue = ViewState[ViewStateKeys.isDeleted];
                 if (savedValue != null) isDeleted = (bool)savedValue;
 
-                savedValue = ViewState[R.index];
+                savedValue = ViewState[ViewStateKeys.index];
                 if (savedValue != null) index = (int)savedValue;
 
-                savedValue = ViewState[R.item];
+                savedValue = ViewState[ViewStateKeys.item];
                 if (savedValue != null)
                 {
                     // A Pair holds the registered class id and the item's state, so the item is
@@ -180,10 +180,10 @@ namespace IxvoTran.Scheduling
             // fresh instance not deleted.
             if (isDeleted)
             {
-                ViewState[R.isDeleted] = isDeleted;
+                ViewState[ViewStateKeys.isDeleted] = isDeleted;
             }
 
-            ViewState[R.index] = index;
+            ViewState[ViewStateKeys.index] = index;
 
             IStateManager savingItem = _item;
             if (savingItem != null)
@@ -195,10 +195,10 @@ namespace IxvoTran.Scheduling
                 if (Schedule.classesByType.ContainsKey(savingItemType))
                 {
                     ClassEntry info = Schedule.classesByType[savingItemType];
-                    ViewState[R.item] = new Pair(info.ClassId, savingItem.SaveViewState());
+                    ViewState[ViewStateKeys.item] = new Pair(info.ClassId, savingItem.SaveViewState());
                 }
                 else
-                    ViewState[R.item] = savingItem.SaveViewState();
+                    ViewState[ViewStateKeys.item] = savingItem.SaveViewState();
             }
 
             if (_viewState != null)

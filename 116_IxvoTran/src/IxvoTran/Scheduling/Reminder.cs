@@ -284,16 +284,16 @@ namespace IxvoTran.Scheduling
 
                 // Times and intervals come back as ticks. Keys left out because they held defaults
                 // leave the current values unchanged.
-                savedValue = ViewState[R.message];
+                savedValue = ViewState[ViewStateKeys.message];
                 if (savedValue != null) message = (string)savedValue;
 
-                savedValue = ViewState[R.exactTime];
+                savedValue = ViewState[ViewStateKeys.exactTime];
                 if (savedValue != null) exactTime = new DateTime((long)savedValue);
 
-                savedValue = ViewState[R.timeInterval];
+                savedValue = ViewState[ViewStateKeys.timeInterval];
                 if (savedValue != null) timeInterval = new TimeSpan((long)savedValue);
 
-                savedValue = ViewState[R.rType];
+                savedValue = ViewState[ViewStateKeys.rType];
                 if (savedValue != null) reminderType = (ReminderType)savedValue;
             }
         }
@@ -309,13 +309,13 @@ namespace IxvoTran.Scheduling
             // Only non-default values are written. When all four are defaults no bag is created
             // and null is returned, which LoadViewState ignores.
             if (!string.IsNullOrEmpty(message))
-                ViewState[R.message] = message;
+                ViewState[ViewStateKeys.message] = message;
             if (exactTime != DateTime.MinValue)
-                ViewState[R.exactTime] = exactTime.Ticks;
+                ViewState[ViewStateKeys.exactTime] = exactTime.Ticks;
             if (timeInterval != TimeSpan.Zero)
-                ViewState[R.timeInterval] = timeInterval.Ticks;
+                ViewState[ViewStateKeys.timeInterval] = timeInterval.Ticks;
             if (reminderType != ReminderType.Leading)
-                ViewState[R.rType] = reminderType;
+                ViewState[ViewStateKeys.rType] = reminderType;
 
             if (_viewState != null)
                 return ((IStateManager)_viewState).SaveViewState();

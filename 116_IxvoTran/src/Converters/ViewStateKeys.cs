@@ -3,7 +3,7 @@ namespace Converters
 	/// <summary>
 	/// The view state keys of the reminder and recurrence exception fields.
 	/// </summary>
-	internal static class R
+	internal static class ViewStateKeys
 	{
 		internal const string message = "message";
 		internal const string exactTime = "exactTime";
