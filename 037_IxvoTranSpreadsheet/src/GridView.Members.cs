@@ -25,7 +25,7 @@ namespace IxvoTran.Spreadsheet
 			get
 			{
 				if (dpiContext == null)
-					dpiContext = new dm(this);
+					dpiContext = new ControlResolution(this);
 				return dpiContext;
 			}
 		}

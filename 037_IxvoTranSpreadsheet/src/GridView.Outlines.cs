@@ -98,12 +98,12 @@ namespace IxvoTran.Spreadsheet
 		/// Reads the screen DPI from the control once, at construction. If the control is already
 		/// disposed, DpiX and DpiY stay at 0.
 		/// </summary>
-		private class dm : IResolution
+		private class ControlResolution : IResolution
 		{
 			double dpiX;
 			double dpiY;
 
-			public dm(System.Windows.Forms.Control control)
+			public ControlResolution(System.Windows.Forms.Control control)
 			{
 				if (control.IsDisposed)
 				{
@@ -323,21 +323,21 @@ namespace IxvoTran.Spreadsheet
 			}
 		}
 
-		sealed partial class dp
+		sealed partial class DrawingLayerPainter
 		{
-			GridView cgt;
+			GridView gridView;
 
 			/// <summary>
 			/// Holds the view whose client area the parameterless-rectangle overload repaints.
 			/// </summary>
-			public dp(GridView view)
+			public DrawingLayerPainter(GridView view)
 			{
-				cgt = view;
+				gridView = view;
 			}
 
 			public void Repaint(System.Drawing.Graphics graphics)
 			{
-				Paint(graphics, cgt.ClientRectangle);
+				Paint(graphics, gridView.ClientRectangle);
 			}
 
 			public void Repaint(
@@ -348,7 +348,7 @@ namespace IxvoTran.Spreadsheet
 			}
 		}
 
-		class dn
+		class OutlinePainter
 		{
 			GridView gridView;
 			Worksheet worksheet;
@@ -366,7 +366,7 @@ namespace IxvoTran.Spreadsheet
 			int endCoordinate;
 			List<VisibleOutline> outlines;
 
-			public dn(GridView view, System.Drawing.Graphics g,
+			public OutlinePainter(GridView view, System.Drawing.Graphics g,
 				System.Drawing.Pen pen, System.Drawing.Pen pen2, System.Drawing.Brush penBrush, System.Drawing.Font font)
 			{
 				gridView = view;

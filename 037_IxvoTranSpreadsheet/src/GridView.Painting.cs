@@ -299,7 +299,7 @@ namespace IxvoTran.Spreadsheet
                 g.DrawLine(gridPen, fixedColWidth, 0, fixedColWidth, groupColHeight - 1);
                 g.DrawLine(gridPen, r.Right, 0, r.Right, groupColHeight - 1);
 
-                var outlinePainter = new dn(this, g, gridPen, fixedColPen, fixedColBrush, bzj);
+                var outlinePainter = new OutlinePainter(this, g, gridPen, fixedColPen, fixedColBrush, bzj);
 				outlinePainter.PaintColumnOutlines(firstVisibleCol, lastVisibleCol, colWidths);
 
 				r = Rectangle.FromLTRB(0, groupColHeight, groupRowWidth, Math.Min(curY, clientBnd.Bottom));
@@ -697,7 +697,7 @@ namespace IxvoTran.Spreadsheet
             // Tables are drawn antialiased. The previous smoothing mode is restored afterwards so
             // later grid lines stay crisp.
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            bzg.Repaint(g, pe.ClipRectangle);
+            drawingLayerPainter.Repaint(g, pe.ClipRectangle);
             g.SmoothingMode = sm;
 
 			Rectangle topLeft;

@@ -10,37 +10,37 @@ namespace IxvoTran.Spreadsheet
 	partial class GridView : Control
 	{
 		#region Painting
-		private sealed partial class dp
+		private sealed partial class DrawingLayerPainter
 		{
 			private void Paint(Graphics g, Rectangle clipRectangle)
 			{
 				Stopwatch timer = new Stopwatch();
 				timer.Start();
-				Worksheet worksheet = cgt.Worksheet;
-				int rowHeaderWidth = cgt.EffectiveRowHeaderWidth;
-				int columnHeaderHeight = cgt.EffectiveColumnHeaderHeight;
-				int frozenColumns = cgt.Worksheet != null ? worksheet.FrozenColumnCount : 0;
-				int frozenRows = cgt.Worksheet != null ? worksheet.FrozenRowCount : 0;
-				int frozenLeft = cgt.GetFrozenColumnWidth();
-				int frozenTop = cgt.GetFrozenRowHeight();
+				Worksheet worksheet = gridView.Worksheet;
+				int rowHeaderWidth = gridView.EffectiveRowHeaderWidth;
+				int columnHeaderHeight = gridView.EffectiveColumnHeaderHeight;
+				int frozenColumns = gridView.Worksheet != null ? worksheet.FrozenColumnCount : 0;
+				int frozenRows = gridView.Worksheet != null ? worksheet.FrozenRowCount : 0;
+				int frozenLeft = gridView.GetFrozenColumnWidth();
+				int frozenTop = gridView.GetFrozenRowHeight();
 				
 				RenderContext context = new RenderContext();
-				context.DpiX = cgt.DpiContext.DpiX;
-				context.DpiY = cgt.DpiContext.DpiY;
-				context.FirstColumn = cgt.FirstColumn;
-				context.FirstRow = cgt.FirstRow;
-				context.LastColumn = cgt.FirstColumn + cgt.VisibleColumns - 1;
-				context.LastRow = cgt.FirstRow + cgt.VisibleRows - 1;
-				context.HyperlinkTextColor = cgt.HyperlinkTextColor;
-				context.ErrorTextColor = cgt.ErrorTextColor;
+				context.DpiX = gridView.DpiContext.DpiX;
+				context.DpiY = gridView.DpiContext.DpiY;
+				context.FirstColumn = gridView.FirstColumn;
+				context.FirstRow = gridView.FirstRow;
+				context.LastColumn = gridView.FirstColumn + gridView.VisibleColumns - 1;
+				context.LastRow = gridView.FirstRow + gridView.VisibleRows - 1;
+				context.HyperlinkTextColor = gridView.HyperlinkTextColor;
+				context.ErrorTextColor = gridView.ErrorTextColor;
 				if (worksheet != null)
 					context.ZoomFactor = worksheet.ZoomFactor;
-				DrawingPainter painter = new DrawingPainter(cgt.Worksheet, context);
+				DrawingPainter painter = new DrawingPainter(gridView.Worksheet, context);
 				GraphicsRenderTarget renderTarget = new GraphicsRenderTarget(g);
 					
 				// Drawings are painted in client coordinates, so the scrolling bounds here include
 				// the header offsets, unlike the buffer coordinates used by RepaintQueue.
-				Rectangle bounds = new Rectangle(frozenLeft + rowHeaderWidth, frozenTop + columnHeaderHeight, cgt.ClientRectangle.Width - (frozenLeft + rowHeaderWidth), cgt.ClientRectangle.Height - (frozenTop + columnHeaderHeight));
+				Rectangle bounds = new Rectangle(frozenLeft + rowHeaderWidth, frozenTop + columnHeaderHeight, gridView.ClientRectangle.Width - (frozenLeft + rowHeaderWidth), gridView.ClientRectangle.Height - (frozenTop + columnHeaderHeight));
 				painter.Paint(renderTarget, bounds, clipRectangle);
 				
 				// Paint non scrolling area
@@ -53,36 +53,36 @@ namespace IxvoTran.Spreadsheet
 					context.LastRow = frozenRows - 1;
 					painter.Paint(renderTarget, bounds, clipRectangle);
 					
-					bounds = new Rectangle(rowHeaderWidth + frozenLeft, columnHeaderHeight, Math.Max(0, cgt.ClientRectangle.Width - rowHeaderWidth - frozenLeft), Math.Max(0, Math.Min(frozenTop, cgt.ClientRectangle.Height - columnHeaderHeight)));
-					context.FirstColumn = cgt.FirstColumn;
+					bounds = new Rectangle(rowHeaderWidth + frozenLeft, columnHeaderHeight, Math.Max(0, gridView.ClientRectangle.Width - rowHeaderWidth - frozenLeft), Math.Max(0, Math.Min(frozenTop, gridView.ClientRectangle.Height - columnHeaderHeight)));
+					context.FirstColumn = gridView.FirstColumn;
 					context.FirstRow = 0;
-					context.LastColumn = cgt.FirstColumn + cgt.VisibleColumns - 1;
+					context.LastColumn = gridView.FirstColumn + gridView.VisibleColumns - 1;
 					context.LastRow = frozenRows - 1;
 					painter.Paint(renderTarget, bounds, clipRectangle);
 					
-					bounds = new Rectangle(rowHeaderWidth, columnHeaderHeight + frozenTop, Math.Max(0, Math.Min(frozenLeft, cgt.ClientRectangle.Width - rowHeaderWidth)), Math.Max(0, cgt.ClientRectangle.Height - columnHeaderHeight - frozenTop));
+					bounds = new Rectangle(rowHeaderWidth, columnHeaderHeight + frozenTop, Math.Max(0, Math.Min(frozenLeft, gridView.ClientRectangle.Width - rowHeaderWidth)), Math.Max(0, gridView.ClientRectangle.Height - columnHeaderHeight - frozenTop));
 					context.FirstColumn = 0;
-					context.FirstRow = cgt.FirstRow;
+					context.FirstRow = gridView.FirstRow;
 					context.LastColumn = frozenColumns - 1;
-					context.LastRow = cgt.FirstRow + cgt.VisibleRows - 1;
+					context.LastRow = gridView.FirstRow + gridView.VisibleRows - 1;
 					painter.Paint(renderTarget, bounds, clipRectangle);
 				}
 				else if (frozenRows > 0)
 				{
-					bounds = new Rectangle(rowHeaderWidth, columnHeaderHeight, Math.Max(0, cgt.ClientRectangle.Width - rowHeaderWidth), Math.Max(0, Math.Min(frozenTop, cgt.ClientRectangle.Height - columnHeaderHeight)));
-					context.FirstColumn = cgt.FirstColumn;
+					bounds = new Rectangle(rowHeaderWidth, columnHeaderHeight, Math.Max(0, gridView.ClientRectangle.Width - rowHeaderWidth), Math.Max(0, Math.Min(frozenTop, gridView.ClientRectangle.Height - columnHeaderHeight)));
+					context.FirstColumn = gridView.FirstColumn;
 					context.FirstRow = 0;
-					context.LastColumn = cgt.FirstColumn + cgt.VisibleColumns - 1;
+					context.LastColumn = gridView.FirstColumn + gridView.VisibleColumns - 1;
 					context.LastRow = frozenRows;
 					painter.Paint(renderTarget, bounds, clipRectangle);
 				}
 				else if (frozenColumns > 0)
 				{
-					bounds = new Rectangle(rowHeaderWidth, columnHeaderHeight, Math.Max(0, Math.Min(frozenLeft, cgt.ClientRectangle.Width - rowHeaderWidth)), Math.Max(0, cgt.ClientRectangle.Height - columnHeaderHeight));
+					bounds = new Rectangle(rowHeaderWidth, columnHeaderHeight, Math.Max(0, Math.Min(frozenLeft, gridView.ClientRectangle.Width - rowHeaderWidth)), Math.Max(0, gridView.ClientRectangle.Height - columnHeaderHeight));
 					context.FirstColumn = 0;
-					context.FirstRow = cgt.FirstRow;
+					context.FirstRow = gridView.FirstRow;
 					context.LastColumn = frozenColumns;
-					context.LastRow = cgt.FirstRow + cgt.VisibleRows - 1;
+					context.LastRow = gridView.FirstRow + gridView.VisibleRows - 1;
 					painter.Paint(renderTarget, bounds, clipRectangle);
 				}
 			}

@@ -134,7 +134,7 @@ namespace IxvoTran.Spreadsheet
 		Point bzd;
 		Timer bze;
 		RepaintQueue bzf;
-		dp bzg;
+		DrawingLayerPainter drawingLayerPainter;
 		bool bzh;
 		bool bzi;
 		Font bzj;
@@ -275,7 +275,7 @@ namespace IxvoTran.Spreadsheet
 
 			this.bzf = new RepaintQueue(this);
 			this.bzf.Completed += cfs;
-			this.bzg = new dp(this);
+			this.drawingLayerPainter = new DrawingLayerPainter(this);
 
 			// Assigning through the Selection property happens before the handlers are attached,
 			// so creating the buk raises no Changed or Updating callbacks here.
