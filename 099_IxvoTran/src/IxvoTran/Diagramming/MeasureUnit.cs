@@ -202,7 +202,7 @@ namespace IxvoTran.Diagramming
         {
             // Zero or negative scales are rejected, since Amount feeds divisions in Convert.
             if (scale <= 0)
-                throw new ArgumentException(mspec.RM.GetString("NegativeScale"));
+                throw new ArgumentException(MeasureUnitResources.RM.GetString("NegativeScale"));
 
             // Derived units get id -1 and are not registered. Equality for them compares type and
             // Amount instead of id.
@@ -235,7 +235,7 @@ namespace IxvoTran.Diagramming
         {
             // Zero or negative values are rejected before 1 / unitsPerInch is computed.
             if (unitsPerInch <= 0)
-                throw new ArgumentException(mspec.RM.GetString("NegativeCoefficient"));
+                throw new ArgumentException(MeasureUnitResources.RM.GetString("NegativeCoefficient"));
 
             _id = -1;
             _name = name;
@@ -597,7 +597,7 @@ namespace IxvoTran.Diagramming
             Axis axis, object context)
         {
             if (b.Type != MeasureUnitType.Logical)
-                throw new InvalidOperationException(mspec.RM.GetString("WrongConvert"));
+                throw new InvalidOperationException(MeasureUnitResources.RM.GetString("WrongConvert"));
 
             // Pixels to logical: a.Amount / dpi gives inches per pixel. For example, 96 px at 96
             // dpi to Inch is 1 / 96 × 96 / 1 = 1.
@@ -614,7 +614,7 @@ namespace IxvoTran.Diagramming
             Axis axis, object context)
         {
             if (b.Type != MeasureUnitType.Logical)
-                throw new InvalidOperationException(mspec.RM.GetString("WrongConvert"));
+                throw new InvalidOperationException(MeasureUnitResources.RM.GetString("WrongConvert"));
 
             double dpi = (axis == Axis.X) ? GetDpiX(context) : GetDpiY(context);
             // The inverse of ConvertTo. For example, 1 Inch at 96 dpi gives 96 px.
@@ -669,7 +669,7 @@ namespace IxvoTran.Diagramming
 
             if (b.Type == MeasureUnitType.Special)
                 throw new InvalidOperationException(
-                    mspec.RM.GetString("WrongConvert"));
+                    MeasureUnitResources.RM.GetString("WrongConvert"));
 
             Diagram diagram = view.Diagram;
             MeasureUnit units = diagram.MeasureUnit;
@@ -711,7 +711,7 @@ namespace IxvoTran.Diagramming
 
             if (b.Type == MeasureUnitType.Special)
                 throw new InvalidOperationException(
-                    mspec.RM.GetString("WrongConvert"));
+                    MeasureUnitResources.RM.GetString("WrongConvert"));
 
             Diagram diagram = view.Diagram;
             MeasureUnit units = diagram.MeasureUnit;

@@ -4,10 +4,10 @@ namespace IxvoTran.Diagramming
 {
 	/// <summary>
 	/// The messages <see cref="MeasureUnit"/> throws with, looked up by key through
-	/// <c>mspec.RM.GetString</c>. The resource file behind that call is not part of the sources,
+	/// <c>MeasureUnitResources.RM.GetString</c>. The resource file behind that call is not part of the sources,
 	/// so the texts are written here from what each check rejects.
 	/// </summary>
-	internal static class mspec
+	internal static class MeasureUnitResources
 	{
 		private static readonly MessageTable rm = new MessageTable();
 
