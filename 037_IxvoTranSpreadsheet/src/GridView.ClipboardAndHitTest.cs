@@ -841,8 +841,8 @@ namespace IxvoTran.Spreadsheet
 			if ( result == HeaderHitTestResult.Inside )
 			{
 				// A click inside a header yields a header interaction only when that column is
-				// already selected and bxl is set; otherwise the click falls through to selection.
-				if ( Selection.IsColumnSelected( index ) && bxl )
+				// already selected and allowMoveHeaders is set; otherwise the click falls through to selection.
+				if ( Selection.IsColumnSelected( index ) && allowMoveHeaders )
 				{
 					return new HeaderInteraction( this, index, false, headerRect, false );
 				}
@@ -856,7 +856,7 @@ namespace IxvoTran.Spreadsheet
 			}
 
 			if ( result == HeaderHitTestResult.Inside &&
-				Selection.IsRowSelected( index ) && bxl )
+				Selection.IsRowSelected( index ) && allowMoveHeaders )
 			{
 				return new HeaderInteraction( this, index, true, headerRect, false );
 			}
@@ -911,7 +911,7 @@ namespace IxvoTran.Spreadsheet
 
 		AutoFillInteraction HitTestAutoFill( Point p )
 		{
-			if ( !bxk )
+			if ( !allowAutoFill )
 				return null;
 
 			if ( Selection.IsMultiple )
@@ -977,7 +977,7 @@ namespace IxvoTran.Spreadsheet
 
 		CellMoveInteraction HitTestCellMove( Point p )
 		{
-			if ( !bxm )
+			if ( !allowMoveCells )
 				return null;
 
 			if ( Selection.IsMultiple )

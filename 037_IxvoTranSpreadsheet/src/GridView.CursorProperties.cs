@@ -17,15 +17,15 @@ namespace IxvoTran.Spreadsheet
 		Description("The format of the tooltip that is displayed when a row is resized interactively.")]
 		public string ResizeRowToolTipFormat
 		{
-			get	{ return this.bxx; }
+			get	{ return this.resizeRowToolTipFormat; }
 			set
 			{
 				// Only the text of the format is stored; {0} receives the height when the tooltip
 				// is built.
-				if (this.bxx == value)
+				if (this.resizeRowToolTipFormat == value)
 					return;
 
-				this.bxx = value;
+				this.resizeRowToolTipFormat = value;
 			}
 		}
 
@@ -34,14 +34,14 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				return this.bxc;	
+				return this.showHeaders;	
 			}
 			set
 			{
-				if (this.bxc == value)
+				if (this.showHeaders == value)
 					return;
 
-				this.bxc = value;
+				this.showHeaders = value;
 				// The header size has changed here, so the layout is refreshed before the repaint.
 				this.ClearIntCache();
 				this.bzf.RepaintFromScroll();
@@ -53,14 +53,14 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				return this.bxd;
+				return this.showHiddenHeaderIndicators;
 			}
 			set
 			{
-				if (this.bxd == value)
+				if (this.showHiddenHeaderIndicators == value)
 					return;
 
-				this.bxd = value;
+				this.showHiddenHeaderIndicators = value;
 				this.Invalidate();
 			}
 		}
@@ -96,7 +96,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (this.bxc == false)
+				if (this.showHeaders == false)
 					return 0;
 
 				if (this.bwd == null)
@@ -166,7 +166,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (this.bxc == false)
+				if (this.showHeaders == false)
 					return 0;
 
 				if (this.bwd == null)
@@ -190,7 +190,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			get 
 			{ 
-				if (this.bxc == false)
+				if (this.showHeaders == false)
 					return 0;
 
 				if (this.bwd == null)
@@ -201,7 +201,7 @@ namespace IxvoTran.Spreadsheet
 					int max = this.MaxRowOutlineLevel;
 
 					if (max > 0)
-						this.bxg = max * this.bys + this.byt * 2;
+						this.bxg = max * this.outlineLaneSize + this.outlinePadding * 2;
 					else
 						this.bxg = 0;
 				}
@@ -217,7 +217,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (this.bxc == false)
+				if (this.showHeaders == false)
 					return 0;
 
 				if (this.bwd == null)
@@ -228,7 +228,7 @@ namespace IxvoTran.Spreadsheet
 					int max = this.MaxColumnOutlineLevel;
 
 					if (max > 0)
-						this.bxh = max * this.bys + this.byt * 2;
+						this.bxh = max * this.outlineLaneSize + this.outlinePadding * 2;
 					else
 						this.bxh = 0;
 				}
@@ -246,7 +246,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			get 
 			{
-				if (this.bxc == false)
+				if (this.showHeaders == false)
 					return 0;
 
 				if (this.bwd == null)
@@ -281,7 +281,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (this.bxc == false)
+				if (this.showHeaders == false)
 					return 0;
 
 				if (this.bwd == null)
@@ -316,14 +316,14 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				return this.bwp;
+				return this.showSelection;
 			}
 			set
 			{
-				if (this.bwp == value)
+				if (this.showSelection == value)
 					return;
 
-				this.bwp = value;
+				this.showSelection = value;
 				this.Invalidate();
 			}
 		}
@@ -334,14 +334,14 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				return this.byy;
+				return this.autoScroll;
 			}
 			set
 			{
-				if (this.byy == value)
+				if (this.autoScroll == value)
 					return;
 
-				this.byy = value;
+				this.autoScroll = value;
 
 				// Turning the option off or on stops any running auto-scroll timer and drops it,
 				// so a drag in progress stops scrolling.
@@ -365,13 +365,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Specifies whether to draw the grid lines.")]
 		public bool DrawGridLines
 		{
-			get { return this.bzh; }
+			get { return this.drawGridLines; }
 			set
 			{
-				if (this.bzh == value)
+				if (this.drawGridLines == value)
 					return;
 
-				this.bzh = value;
+				this.drawGridLines = value;
 				this.bzf.Repaint();
 			}
 		}
@@ -380,33 +380,33 @@ namespace IxvoTran.Spreadsheet
 		Description("Specifies whether to draw the grid lines of cells with set background.")]
 		public bool DrawFilledCellBorders
 		{
-			get { return this.bzi; }
+			get { return this.drawFilledCellBorders; }
 			set
 			{
-				if (this.bzi == value)
+				if (this.drawFilledCellBorders == value)
 					return;
 
-				this.bzi = value;
+				this.drawFilledCellBorders = value;
 				this.bzf.Repaint();
 			}
 		}
         
 		public bool IsEditing
 		{
-			get { return this.bwz; }
+			get { return this.isEditing; }
 		}
 
 		[Category("Behavior"), DefaultValue(true),
 		Description("Specifies whether to display the auto-fill handle at the bottom-right side of the selection.")]
 		public bool AllowAutoFill
 		{
-			get { return this.bxk; }
+			get { return this.allowAutoFill; }
 			set
 			{
-				if (this.bxk == value)
+				if (this.allowAutoFill == value)
 					return;
 
-				this.bxk = value;
+				this.allowAutoFill = value;
 				this.Invalidate();
 			}
 		}
@@ -423,13 +423,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Specifies whether the user can interactively move the worksheet headers, by selecting the entire olumn or row and dragging.")]
 		public bool AllowMoveHeaders
 		{
-			get { return this.bxl; }
+			get { return this.allowMoveHeaders; }
 			set
 			{
-				if (this.bxl == value)
+				if (this.allowMoveHeaders == value)
 					return;
 
-				this.bxl = value;
+				this.allowMoveHeaders = value;
 				this.Invalidate();
 			}
 		}
@@ -438,13 +438,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Specifies whether the user can interactively move cells around the worksheet, by pressing the left mouse button near the edge of the currently selected cells and dragging.")]
 		public bool AllowMoveCells
 		{
-			get { return this.bxm; }
+			get { return this.allowMoveCells; }
 			set
 			{
-				if (this.bxm == value)
+				if (this.allowMoveCells == value)
 					return;
 
-				this.bxm = value;
+				this.allowMoveCells = value;
 				this.Invalidate();
 			}
 		}
@@ -453,8 +453,8 @@ namespace IxvoTran.Spreadsheet
 		Description("Cursor displayed when the mouse pointer is over empty document area.")]
 		public Cursor PointerCursor
 		{
-			get { return this.byd; }
-			set { this.byd = value; }
+			get { return this.pointerCursor; }
+			set { this.pointerCursor = value; }
 		}
 
 		/// <summary>
@@ -464,7 +464,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private bool HasCustomPointerCursor()
 		{
-			return this.byd != Cursors.Arrow;
+			return this.pointerCursor != Cursors.Arrow;
 		}
 
 		private void RestoreDefaultPointerCursor()
@@ -476,13 +476,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Cursor displayed when an object cannot be created.")]
 		public Cursor DisallowCursor
 		{
-			get { return this.bye; }
-			set { this.bye = value; }
+			get { return this.disallowCursor; }
+			set { this.disallowCursor = value; }
 		}
 		
 		private bool HasCustomDisallowCursor()
 		{
-			return this.bye != Cursors.No;
+			return this.disallowCursor != Cursors.No;
 		}
 
 		private void RestoreDefaultDisallowCursor()
@@ -494,13 +494,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Cursor displayed when an object can be modified.")]
 		public Cursor MoveCursor
 		{
-			get { return this.byf; }
-			set { this.byf = value; }
+			get { return this.moveCursor; }
+			set { this.moveCursor = value; }
 		}
 
 		private bool HasCustomMoveCursor()
 		{
-			return this.byf != Cursors.SizeAll;
+			return this.moveCursor != Cursors.SizeAll;
 		}
 
 		private void RestoreDefaultMoveCursor()
@@ -512,13 +512,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Indicates that an object would be resized horizontally.")]
 		public Cursor HorizontalResizeCursor
 		{
-			get { return this.byg; }
-			set { this.byg = value; }
+			get { return this.horizontalResizeCursor; }
+			set { this.horizontalResizeCursor = value; }
 		}
 
 		private bool HasCustomHorizontalResizeCursor()
 		{
-			return this.byg != Cursors.SizeWE;
+			return this.horizontalResizeCursor != Cursors.SizeWE;
 		}
 
 		private void RestoreDefaultHorizontalResizeCursor()
@@ -530,13 +530,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Indicates that an object would be resized vertically.")]
 		public Cursor VerticalResizeCursor
 		{
-			get { return this.byh; }
-			set { this.byh = value; }
+			get { return this.verticalResizeCursor; }
+			set { this.verticalResizeCursor = value; }
 		}
 
 		private bool HasCustomVerticalResizeCursor()
 		{
-			return this.byh != Cursors.SizeNS;
+			return this.verticalResizeCursor != Cursors.SizeNS;
 		}
 
 		private void RestoreDefaultVerticalResizeCursor()
@@ -548,13 +548,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Indicates that a row would be resized.")]
 		public Cursor HorizontalSplitCursor
 		{
-			get { return this.byi; }
-			set { this.byi = value; }
+			get { return this.horizontalSplitCursor; }
+			set { this.horizontalSplitCursor = value; }
 		}
 		
 		private bool HasCustomHorizontalSplitCursor()
 		{
-			return this.byi != Cursors.HSplit;
+			return this.horizontalSplitCursor != Cursors.HSplit;
 		}
 
 		private void RestoreDefaultHorizontalSplitCursor()
@@ -566,13 +566,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Indicates that a column would be resized.")]
 		public Cursor VerticalSplitCursor
 		{
-			get { return this.byj; }
-			set { this.byj = value; }
+			get { return this.verticalSplitCursor; }
+			set { this.verticalSplitCursor = value; }
 		}
 
 		private bool HasCustomVerticalSplitCursor()
 		{
-			return this.byj != Cursors.VSplit;
+			return this.verticalSplitCursor != Cursors.VSplit;
 		}
 
 		private void RestoreDefaultVerticalSplitCursor()
@@ -584,13 +584,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Indicates that an object would be resized in both directions.")]
 		public Cursor DiagonalResizeCursor
 		{
-			get { return this.byk; }
-			set { this.byk = value; }
+			get { return this.diagonalResizeCursor; }
+			set { this.diagonalResizeCursor = value; }
 		}
 
 		private bool HasCustomDiagonalResizeCursor()
 		{
-			return this.byk != Cursors.SizeNWSE;
+			return this.diagonalResizeCursor != Cursors.SizeNWSE;
 		}
 
 		private void RestoreDefaultDiagonalResizeCursor()
@@ -602,13 +602,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Indicates that an object would be resized in both directions.")]
 		public Cursor CounterDiagonalResizeCursor
 		{
-			get { return this.byl; }
-			set { this.byl = value; }
+			get { return this.counterDiagonalResizeCursor; }
+			set { this.counterDiagonalResizeCursor = value; }
 		}
 
 		private bool HasCustomCounterDiagonalResizeCursor()
 		{
-			return this.byl != Cursors.SizeNESW;
+			return this.counterDiagonalResizeCursor != Cursors.SizeNESW;
 		}
 
 		private void RestoreDefaultCounterDiagonalResizeCursor()
@@ -620,13 +620,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Indicates that the mouse is over the auto fill handle.")]
 		public Cursor AutoFillCursor
 		{
-			get { return this.bym; }
-			set { this.bym = value; }
+			get { return this.autoFillCursor; }
+			set { this.autoFillCursor = value; }
 		}
 
 		private bool HasCustomAutoFillCursor()
 		{
-			return this.bym != Cursors.Cross;
+			return this.autoFillCursor != Cursors.Cross;
 		}
 
 		private void RestoreDefaultAutoFillCursor()
@@ -638,13 +638,13 @@ namespace IxvoTran.Spreadsheet
 		Description("Indicates that the mouse is over a hyperlink.")]
 		public Cursor HyperlinkCursor
 		{
-			get { return this.byn; }
-			set { this.byn = value; }
+			get { return this.hyperlinkCursor; }
+			set { this.hyperlinkCursor = value; }
 		}
 
 		private bool HasCustomHyperlinkCursor()
 		{
-			return this.byn != Cursors.Hand;
+			return this.hyperlinkCursor != Cursors.Hand;
 		}
 
 		private void RestoreDefaultHyperlinkCursor()
@@ -656,14 +656,14 @@ namespace IxvoTran.Spreadsheet
 		Description("The size of the handles, which appear around selected objects.")]
 		public int AdjustmentHandlesSize
 		{
-			get { return this.byo; }
+			get { return this.adjustmentHandlesSize; }
 			set
 			{
 				// Zero and negative sizes are ignored, so the handle always keeps a positive size.
-				if (value <= 0 || this.byo == value)
+				if (value <= 0 || this.adjustmentHandlesSize == value)
 					return;
 
-				this.byo = value;
+				this.adjustmentHandlesSize = value;
 				this.Invalidate();
 			}
 		}
@@ -671,19 +671,19 @@ namespace IxvoTran.Spreadsheet
 		public int AdjustmentHandlesHalfSize
 		{
 			// Rounded up, so an odd size of 7 gives a half size of 4 rather than 3.
-			get { return (int)Math.Ceiling(this.byo / 2.0); }
+			get { return (int)Math.Ceiling(this.adjustmentHandlesSize / 2.0); }
 		}
 
 		[Category("Appearance"), DefaultValue(13)] 
 		public int OutlineLaneSize
 		{
-			get { return this.bys; }
+			get { return this.outlineLaneSize; }
 			set
 			{
-				if (this.bys == value)
+				if (this.outlineLaneSize == value)
 					return;
 
-				this.bys = value;
+				this.outlineLaneSize = value;
 				this.Invalidate();
 			}
 		}
@@ -691,13 +691,13 @@ namespace IxvoTran.Spreadsheet
 		[Category("Appearance"), DefaultValue(2)]
 		public int OutlinePadding
 		{
-			get { return this.byt; }
+			get { return this.outlinePadding; }
 			set
 			{
-				if (this.byt == value)
+				if (this.outlinePadding == value)
 					return;
 
-				this.byt = value;
+				this.outlinePadding = value;
 				this.Invalidate();
 			}
 		}
@@ -706,7 +706,7 @@ namespace IxvoTran.Spreadsheet
 		Description("The brush used to fill the adjustment handles.")]
 		public IxvoTran.Drawing.Brush AdjustmentHandleBrush
 		{										
-			get { return this.byp; }
+			get { return this.adjustmentHandleBrush; }
 			set
 			{
 				// The handle brush may never be null; the painting code can rely on a value being
@@ -714,10 +714,10 @@ namespace IxvoTran.Spreadsheet
 				if (value == null)
 					throw new ArgumentNullException(global::ig.fkn(15561));
 
-				if (object.Equals(this.byp, value))
+				if (object.Equals(this.adjustmentHandleBrush, value))
 					return;
 
-				this.byp = value;
+				this.adjustmentHandleBrush = value;
 				this.Invalidate();
 			}
 		}
@@ -728,7 +728,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private bool HasCustomAdjustmentHandleBrush()
 		{
-			return !object.Equals(this.byp, GridView.byq);
+			return !object.Equals(this.adjustmentHandleBrush, GridView.byq);
 		}
 
 		private void RestoreDefaultAdjustmentHandleBrush()
@@ -740,13 +740,13 @@ namespace IxvoTran.Spreadsheet
 		Description("The line color of the adjustment handles.")]
 		public Color AdjustmentHandleLineColor
 		{
-			get { return this.byr; }
+			get { return this.adjustmentHandleLineColor; }
 			set
 			{
-				if (this.byr.Equals(value))
+				if (this.adjustmentHandleLineColor.Equals(value))
 					return;
 
-				this.byr = value;
+				this.adjustmentHandleLineColor = value;
 				this.Invalidate();
 			}
 		}
@@ -767,13 +767,13 @@ namespace IxvoTran.Spreadsheet
 		Description("The color of the frozen lines.")]
 		public Color FrozenLineColor
 		{
-			get { return this.byu; }
+			get { return this.frozenLineColor; }
 			set
 			{
-				if (this.byu.Equals(value))
+				if (this.frozenLineColor.Equals(value))
 					return;
 
-				this.byu = value;
+				this.frozenLineColor = value;
 				this.Invalidate();
 			}
 		}		
@@ -782,13 +782,13 @@ namespace IxvoTran.Spreadsheet
 		Description("The default color of hyperlinks.")]
 		public Color HyperlinkTextColor
 		{
-			get { return this.byv; }
+			get { return this.hyperlinkTextColor; }
 			set
 			{
-				if (this.byv.Equals(value))
+				if (this.hyperlinkTextColor.Equals(value))
 					return;
 
-				this.byv = value;
+				this.hyperlinkTextColor = value;
 				this.bzf.Repaint();
 			}
 		}
@@ -797,20 +797,20 @@ namespace IxvoTran.Spreadsheet
 		Description("The text color of cells containing error values.")]
 		public Color ErrorTextColor
 		{
-			get { return this.byw; }
+			get { return this.errorTextColor; }
 			set
 			{
-				if (this.byw.Equals(value))
+				if (this.errorTextColor.Equals(value))
 					return;
 
-				this.byw = value;
+				this.errorTextColor = value;
 				this.bzf.Repaint();
 			}
 		}
 
 		public List<VisibleOutline> VisibleOutlines
 		{
-			get { return this.bzk; }
+			get { return this.visibleOutlines; }
 		}
         
 		/// <summary>

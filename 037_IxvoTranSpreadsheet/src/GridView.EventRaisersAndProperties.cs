@@ -113,27 +113,27 @@ namespace IxvoTran.Spreadsheet
 			switch (hint)
 			{
 				case CursorHint.CounterDiagonalResize:
-					return byl;
+					return counterDiagonalResizeCursor;
 				case CursorHint.DiagonalResize:
-					return byk;
+					return diagonalResizeCursor;
 				case CursorHint.Disallow:
-					return bye;
+					return disallowCursor;
 				case CursorHint.HorizontalResize:
-					return byg;
+					return horizontalResizeCursor;
 				case CursorHint.HorizontalSplit:
-					return byi;
+					return horizontalSplitCursor;
 				case CursorHint.Move:
-					return byf;
+					return moveCursor;
 				case CursorHint.Pointer:
-					return byd;
+					return pointerCursor;
 				case CursorHint.VerticalResize:
-					return byh;
+					return verticalResizeCursor;
 				case CursorHint.VerticalSplit:
-					return byj;
+					return verticalSplitCursor;
 				case CursorHint.AutoFill:
-					return bym;
+					return autoFillCursor;
 				case CursorHint.Hyperlink:
-					return byn;
+					return hyperlinkCursor;
 				default:
 					// Unknown hints fall back to the control's current cursor.
 					return Cursor;
@@ -1109,12 +1109,12 @@ namespace IxvoTran.Spreadsheet
 		[Browsable(false)]
 		public CultureInfo Locale
 		{
-			get { return bwf; }
+			get { return locale; }
 			set
 			{
-				if (bwf == value)
+				if (locale == value)
 					return;
-				bwf = value;
+				locale = value;
 				bzf.Repaint();
 			}
 		}
@@ -1270,24 +1270,24 @@ namespace IxvoTran.Spreadsheet
 
 		public bool ShowActiveCell
 		{
-			get { return bwo; }
+			get { return showActiveCell; }
 			set
 			{
-				if (bwo == value)
+				if (showActiveCell == value)
 					return;
-				bwo = value;
+				showActiveCell = value;
 				Invalidate(GetActiveCellInvalidateBounds());
 			}
 		}
 
 		public bool ShowAutoFilterRange
 		{
-			get { return bwq; }
+			get { return showAutoFilterRange; }
 			set
 			{
-				if (bwq == value)
+				if (showAutoFilterRange == value)
 					return;
-				bwq = value;
+				showAutoFilterRange = value;
 				Invalidate();
 			}
 		}
@@ -1303,12 +1303,12 @@ namespace IxvoTran.Spreadsheet
 
 		internal Cell InplaceRangeOriginCell
 		{
-			get { return bwv; }
+			get { return inplaceRangeOriginCell; }
 		}
 
 		internal CellRef InplaceRangeCurrent
 		{
-			get { return bww; }
+			get { return inplaceRangeCurrent; }
 		}
 
 		[Category("Tooltips")]
@@ -1316,14 +1316,14 @@ namespace IxvoTran.Spreadsheet
 		[Description("Specifies if tooltips are displayed when mouse hovers over a cell.")]
 		public bool ShowToolTips
 		{
-			get { return bxr; }
+			get { return showToolTips; }
 			set
 			{
-				bxr = value;
+				showToolTips = value;
 				// The tooltip component is not touched during disposal, since it may already be
 				// released.
 				if (!Disposing)
-					bxs.Active = bxr;
+					toolTipControl.Active = showToolTips;
 			}
 		}
 
@@ -1332,15 +1332,15 @@ namespace IxvoTran.Spreadsheet
 		[Description("Gets or sets the delay for tooltips in milliseconds.")]
 		public int ToolTipDelay
 		{
-			get { return bxs.AutomaticDelay; }
-			set { bxs.AutomaticDelay = value; }
+			get { return toolTipControl.AutomaticDelay; }
+			set { toolTipControl.AutomaticDelay = value; }
 		}
 
 		[Category("Tooltips")]
 		[Description("The ToolTip control used to display tool tips.")]
 		public System.Windows.Forms.ToolTip ToolTipControl
 		{
-			get { return bxs; }
+			get { return toolTipControl; }
 		}
 
 		[Category("Behavior")]
@@ -1348,12 +1348,12 @@ namespace IxvoTran.Spreadsheet
 		[DefaultValue(true)]
 		public bool ShowResizeHeaderToolTips
 		{
-			get { return bxv; }
+			get { return showResizeHeaderToolTips; }
 			set
 			{
-				bxv = value;
+				showResizeHeaderToolTips = value;
 				if (!Disposing)
-					bxt.Active = bxv;
+					bxt.Active = showResizeHeaderToolTips;
 			}
 		}
 
@@ -1362,12 +1362,12 @@ namespace IxvoTran.Spreadsheet
 		[DefaultValue("Width: {0}")]
 		public string ResizeColumnToolTipFormat
 		{
-			get { return bxw; }
+			get { return resizeColumnToolTipFormat; }
 			set
 			{
-				if (bxw == value)
+				if (resizeColumnToolTipFormat == value)
 					return;
-				bxw = value;
+				resizeColumnToolTipFormat = value;
 			}
 		}
 		#endregion

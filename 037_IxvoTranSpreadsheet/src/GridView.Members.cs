@@ -183,7 +183,7 @@ namespace IxvoTran.Spreadsheet
 				if (obj.Worksheet != bwd)
 					continue;
 				Rectangle rect = GetObjectRect(obj);
-				rect.Inflate(byo + 2, byo + 2);
+				rect.Inflate(adjustmentHandlesSize + 2, adjustmentHandlesSize + 2);
 				result = result.IsEmpty ? rect : Rectangle.Union(result, rect);
 			}
 			return result;

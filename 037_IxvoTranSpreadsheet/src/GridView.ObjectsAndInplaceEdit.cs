@@ -772,7 +772,7 @@ namespace IxvoTran.Spreadsheet
 				return null;
 
 			// commit pending edit
-			if (bwz)
+			if (isEditing)
 				EndEdit(true);
 
 			// A cell may resolve to a different edit target before the start event is raised.
@@ -785,7 +785,7 @@ namespace IxvoTran.Spreadsheet
 				return null;
 
 			// get the edited item
-			bwz = true;
+			isEditing = true;
 			bwr = item;
 
 			// cells need visibility for edit
@@ -849,8 +849,8 @@ namespace IxvoTran.Spreadsheet
 				bws.Text = text;
 
 			// Each edit starts out of range-picking mode.
-			bwv = null;
-			bww = null;
+			inplaceRangeOriginCell = null;
+			inplaceRangeCurrent = null;
 
 			OnInplaceEditStarted(new InplaceEditEventArgs(bwr, bws));
 
@@ -859,7 +859,7 @@ namespace IxvoTran.Spreadsheet
 
 		public void UpdateEdit(string text)
 		{
-			if (!bwz)
+			if (!isEditing)
 				return;
 			bws.Text = text;
 		}
@@ -874,7 +874,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			// bxa guards against re-entry. Focus loss, message boxes and the ended event can all
 			// call EndEdit again while it is still running.
-			if (!bwz || bxa)
+			if (!isEditing || bxa)
 				return;
 
 			if (acceptChanges)
@@ -966,7 +966,7 @@ namespace IxvoTran.Spreadsheet
 				ownedFont.Dispose();
 			ownedInplaceEditor = null;
 
-			bwz = false;
+			isEditing = false;
 			bws = null;
 			bwu = null;
 
@@ -1084,7 +1084,7 @@ namespace IxvoTran.Spreadsheet
 
 				// While picking a range, arrow moves continue from the cell last picked instead of
 				// from the cell being edited.
-				Cell currentCell = bwv;
+				Cell currentCell = inplaceRangeOriginCell;
 				if (currentCell == null)
 					currentCell = bwn;
 
@@ -1118,13 +1118,13 @@ namespace IxvoTran.Spreadsheet
 						// is committed and the arrow moves the active cell.
 						if (bwd.EnableFormulaEvaluation && (
 							input == "=" ||
-							bwv != null ||
+							inplaceRangeOriginCell != null ||
 							Utilities.IsFormula(input) &&
-							Utilities.CreateExpression(input, bwf) == null))
+							Utilities.CreateExpression(input, locale) == null))
 						{
 							Cell target = null;
 
-							CellRef targetRange = bww;
+							CellRef targetRange = inplaceRangeCurrent;
 							if (targetRange == null)
 								targetRange = currentCell.CellRef;
 
@@ -1245,7 +1245,7 @@ namespace IxvoTran.Spreadsheet
 			newRange = newRange.ToRelativeAndLocal();
 
 			// Repeating the same pick does nothing, so the text is not rewritten.
-			if (object.Equals(bwv, newActiveCell) && object.Equals(bww, newRange))
+			if (object.Equals(inplaceRangeOriginCell, newActiveCell) && object.Equals(inplaceRangeCurrent, newRange))
 				return;
 
 			var ftb = bwt as FormulaTextBox;
@@ -1255,7 +1255,7 @@ namespace IxvoTran.Spreadsheet
 			// The first pick saves the caret position as the insertion point. Later picks reselect
 			// the text inserted before (bwx, bwy) and replace it, so each arrow press swaps the
 			// reference instead of adding another.
-			if (bwv == null)
+			if (inplaceRangeOriginCell == null)
 			{
 				// this is the first target selection
 				bwx = bwt.SelectionStart;
@@ -1271,8 +1271,8 @@ namespace IxvoTran.Spreadsheet
 			bwt.SelectedText = rangeText;
 			bwy = rangeText.Length;
 
-			bwv = newActiveCell;
-			bww = newRange;
+			inplaceRangeOriginCell = newActiveCell;
+			inplaceRangeCurrent = newRange;
 
 			if (ftb != null)
 				ftb.ResumeRepaint();
@@ -1281,8 +1281,8 @@ namespace IxvoTran.Spreadsheet
 		private void OnInputControlKeyPress(object sender, KeyPressEventArgs e)
 		{
 			// user typed in the editor, must reset target selection mode
-			bwv = null;
-			bww = null;
+			inplaceRangeOriginCell = null;
+			inplaceRangeCurrent = null;
 		}
 
 		private void OnInputControlLost(object sender, EventArgs e)

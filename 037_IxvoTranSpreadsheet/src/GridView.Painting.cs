@@ -41,7 +41,7 @@ namespace IxvoTran.Spreadsheet
 
 			// The header strips are cleared to the back colour first so cells painted earlier
 			// never show through gaps.
-			if (bxc)
+			if (showHeaders)
 			{
 				using (var backBrush = new SolidBrush(BackColor))
 				{
@@ -72,7 +72,7 @@ namespace IxvoTran.Spreadsheet
 			int x = FirstColumn + VisibleColumns;
 			int y = FirstRow + VisibleRows;
 
-			if (bxc)
+			if (showHeaders)
 			{
 				// With frozen columns the header loop starts at column 0 so the frozen columns
 				// come first. Without them it starts at the first scrolled column.
@@ -154,7 +154,7 @@ namespace IxvoTran.Spreadsheet
 						}
 						OnDrawColumn(new DrawColumnEventArgs(column, g, r));
 
-						if (bxd)
+						if (showHiddenHeaderIndicators)
 						{
                             // Small corner triangles mark that the neighbouring column on that
                             // side is hidden.
@@ -248,7 +248,7 @@ namespace IxvoTran.Spreadsheet
 
 						OnDrawRow(new DrawRowEventArgs(row, g, r));
 
-						if (bxd)
+						if (showHiddenHeaderIndicators)
 						{
                             if (Worksheet.Rows.IsHidden(i - 1))
 							{
@@ -312,8 +312,8 @@ namespace IxvoTran.Spreadsheet
 
                 outlinePainter.PaintRowOutlines(firstVisibleRow, lastVisibleRow, rowHeights);
 
-				// The outline hit areas found while painting are kept in bzk for later use.
-				bzk = outlinePainter.Outlines;
+				// The outline hit areas found while painting are kept in visibleOutlines for later use.
+				visibleOutlines = outlinePainter.Outlines;
 				r = new Rectangle(0, 0, groupRowWidth, groupColHeight);
                 g.FillRectangle(fBrush, r);
 			}
@@ -356,7 +356,7 @@ namespace IxvoTran.Spreadsheet
 
 			g.SetClip(clipRect, CombineMode.Intersect);
 
-			if (bwz && bws != null && bws is FormulaTextBox)
+			if (isEditing && bws != null && bws is FormulaTextBox)
 			{
 				var refs = ((FormulaTextBox)bws).CellRefs;
 				if (refs != null && refs.Count > 0)
@@ -444,7 +444,7 @@ namespace IxvoTran.Spreadsheet
 
             // Draw selection zones
             var zones = GetSelectionZones();
-            if (bwp)
+            if (showSelection)
             {
                 Region selection = null;
                 if (zones.Length > 0)
@@ -565,7 +565,7 @@ namespace IxvoTran.Spreadsheet
             }
 
             // Draw current cell selection
-            if (bwo)
+            if (showActiveCell)
             {
                 using (var pen = new Pen(Color.Black, allowResize ? 1 : 2))
                 {
@@ -620,7 +620,7 @@ namespace IxvoTran.Spreadsheet
 
                     g.EndContainer(stt);
 
-                    if (bxk && !allowResize)
+                    if (allowAutoFill && !allowResize)
                     {
                         var drag = Rectangle.Empty;
                         if (zones.Length == 0)
@@ -665,7 +665,7 @@ namespace IxvoTran.Spreadsheet
             }
 
             // Draw AutoFilter bounds
-            if (bwq && Worksheet.AutoFilter != null)
+            if (showAutoFilterRange && Worksheet.AutoFilter != null)
             {
                 var ar = Worksheet.AutoFilter.GetActualRange();
 
@@ -745,7 +745,7 @@ namespace IxvoTran.Spreadsheet
 
 			if (frozenColCount > 0 || frozenRowCount > 0)
 			{
-				Pen freezePen = new Pen(byu);
+				Pen freezePen = new Pen(frozenLineColor);
 				if (frozenColCount > 0)
 				{
 					g.DrawLine(freezePen,
@@ -795,7 +795,7 @@ namespace IxvoTran.Spreadsheet
 			using var ostate = g.Clip;
 			g.SetClip(clipBounds, CombineMode.Intersect);
 
-			Pen grip = new Pen(byr);
+			Pen grip = new Pen(adjustmentHandleLineColor);
 			int gh = AdjustmentHandlesHalfSize;
 			foreach (var o in this.Selection.Objects)
 			{
@@ -804,13 +804,13 @@ namespace IxvoTran.Spreadsheet
 					var bnd = GetAdjustedInteractiveObjectRect(o, frozenColWidth, frozenRowHeight, c, r);
 					if (!bnd.IsEmpty)
 					{
-						var gb = byp.CreateGdiBrush(bnd);
+						var gb = adjustmentHandleBrush.CreateGdiBrush(bnd);
 						foreach (var p in GetAdjustmentHandles(bnd))
 						{
 							// Each handle is a square centred on the handle point, offset by the
 							// half size on both axes.
-							g.FillRectangle(gb, p.X - gh, p.Y - gh, byo, byo);
-							g.DrawRectangle(grip, p.X - gh, p.Y - gh, byo, byo);
+							g.FillRectangle(gb, p.X - gh, p.Y - gh, adjustmentHandlesSize, adjustmentHandlesSize);
+							g.DrawRectangle(grip, p.X - gh, p.Y - gh, adjustmentHandlesSize, adjustmentHandlesSize);
 						}
 						gb.Dispose();
 					}

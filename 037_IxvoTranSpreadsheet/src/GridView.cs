@@ -56,7 +56,7 @@ namespace IxvoTran.Spreadsheet
 		EventHandler<RowRangeResizingEventArgs> bwb;
 		Worksheet bwd;
 		WorksheetMeasurer bwe;
-		CultureInfo bwf;
+		CultureInfo locale;
 		int bwg;
 		int bwh;
 		int? bwi;
@@ -65,68 +65,68 @@ namespace IxvoTran.Spreadsheet
 		int? bwl;
 		int? bwm;
 		Cell bwn;
-		bool bwo;
-		bool bwp;
-		bool bwq;
+		bool showActiveCell;
+		bool showSelection;
+		bool showAutoFilterRange;
 		IInplaceEditable bwr;
 		Control bws;
 		TextBoxBase bwt;
 		Panel bwu;
-		Cell bwv;
-		CellRef bww;
+		Cell inplaceRangeOriginCell;
+		CellRef inplaceRangeCurrent;
 		int bwx;
 		int bwy;
-		bool bwz;
+		bool isEditing;
 		bool bxa;
 		bool bxb;
-		bool bxc;
-		bool bxd;
+		bool showHeaders;
+		bool showHiddenHeaderIndicators;
 		int bxe;
 		int bxf;
 		int? bxg;
 		int? bxh;
 		int? bxi;
 		int? bxj;
-		bool bxk;
-		bool bxl;
-		bool bxm;
+		bool allowAutoFill;
+		bool allowMoveHeaders;
+		bool allowMoveCells;
 		StateButton bxn;
 		Region bxo;
 		ListBox bxp;
 		List<AutoFilterButton> bxq;
-		bool bxr;
-		ToolTip bxs;
+		bool showToolTips;
+		ToolTip toolTipControl;
 		ToolTip bxt;
 		ToolTip bxu;
-		bool bxv;
-		string bxw;
-		string bxx;
+		bool showResizeHeaderToolTips;
+		string resizeColumnToolTipFormat;
+		string resizeRowToolTipFormat;
 		bool bxy;
 		Interaction bxz;
 		int bya;
 		Point byb;
 		Worksheet byc;
-		Cursor byd;
-		Cursor bye;
-		Cursor byf;
-		Cursor byg;
-		Cursor byh;
-		Cursor byi;
-		Cursor byj;
-		Cursor byk;
-		Cursor byl;
-		Cursor bym;
-		Cursor byn;
-		int byo;
-		IxvoTran.Drawing.Brush byp;
-		Color byr;
-		int bys;
-		int byt;
-		Color byu;
-		Color byv;
-		Color byw;
+		Cursor pointerCursor;
+		Cursor disallowCursor;
+		Cursor moveCursor;
+		Cursor horizontalResizeCursor;
+		Cursor verticalResizeCursor;
+		Cursor horizontalSplitCursor;
+		Cursor verticalSplitCursor;
+		Cursor diagonalResizeCursor;
+		Cursor counterDiagonalResizeCursor;
+		Cursor autoFillCursor;
+		Cursor hyperlinkCursor;
+		int adjustmentHandlesSize;
+		IxvoTran.Drawing.Brush adjustmentHandleBrush;
+		Color adjustmentHandleLineColor;
+		int outlineLaneSize;
+		int outlinePadding;
+		Color frozenLineColor;
+		Color hyperlinkTextColor;
+		Color errorTextColor;
 		Scroller byx;
-		bool byy;
+		bool autoScroll;
 		int byz;
 		int bza;
 		Timer bzb;
@@ -135,10 +135,10 @@ namespace IxvoTran.Spreadsheet
 		Timer bze;
 		RepaintQueue bzf;
 		DrawingLayerPainter drawingLayerPainter;
-		bool bzh;
-		bool bzi;
+		bool drawGridLines;
+		bool drawFilledCellBorders;
 		Font bzj;
-		List<VisibleOutline> bzk;
+		List<VisibleOutline> visibleOutlines;
 		bool bzl;
 		bool bzm;
 		string bzo;
@@ -204,18 +204,18 @@ namespace IxvoTran.Spreadsheet
 			bxp.KeyDown += cfr;
 			Controls.Add(bxp);
 
-			bxr = true;
-			bxs = new ToolTip();
+			showToolTips = true;
+			toolTipControl = new ToolTip();
 			// Each tooltip's Active flag mirrors its show flag, so the stored setting and the
 			// tooltip start out consistent.
-			bxs.Active = bxr;
+			toolTipControl.Active = showToolTips;
 
-			bxv = true;
+			showResizeHeaderToolTips = true;
 			bxt = new ToolTip();
 			// Fading is turned off so validation messages appear and disappear immediately while
 			// editing.
 			bxt.UseFading = false;
-			bxt.Active = bxv;
+			bxt.Active = showResizeHeaderToolTips;
 
 			// An alpha of 100 out of 255 gives roughly 39% opacity, so the cells stay visible
 			// under the resize and move indicators.
@@ -225,53 +225,53 @@ namespace IxvoTran.Spreadsheet
 			bxu = new ToolTip();
 			bxu.UseFading = false;
 
-			this.bxw = "Double-click or hit Enter to edit the text.";
+			this.resizeColumnToolTipFormat = "Double-click or hit Enter to edit the text.";
 			// The {0} placeholder is filled in with the action word by string formatting before
 			// display.
-			this.bxx = "Double-click or hit Enter to {0} the range.";
+			this.resizeRowToolTipFormat = "Double-click or hit Enter to {0} the range.";
 
 			// apply default cursors
 
-			this.byd = Cursors.Arrow;
-			this.bye = Cursors.No;
-			this.byf = Cursors.SizeAll;
-			this.byg = Cursors.SizeWE;
-			this.byh = Cursors.SizeNS;
-			this.byi = Cursors.HSplit;
-			this.byj = Cursors.VSplit;
-			this.byk = Cursors.SizeNWSE;
-			this.byl = Cursors.SizeNESW;
-			this.bym = Cursors.Cross;
-			this.byn = Cursors.Hand;
+			this.pointerCursor = Cursors.Arrow;
+			this.disallowCursor = Cursors.No;
+			this.moveCursor = Cursors.SizeAll;
+			this.horizontalResizeCursor = Cursors.SizeWE;
+			this.verticalResizeCursor = Cursors.SizeNS;
+			this.horizontalSplitCursor = Cursors.HSplit;
+			this.verticalSplitCursor = Cursors.VSplit;
+			this.diagonalResizeCursor = Cursors.SizeNWSE;
+			this.counterDiagonalResizeCursor = Cursors.SizeNESW;
+			this.autoFillCursor = Cursors.Cross;
+			this.hyperlinkCursor = Cursors.Hand;
 
 			// apply default appearance attributes
 
-			this.byo = 7;
-			this.byp = GridView.byq;
-			this.byr = Color.Black;
-			this.bys = 13;
-			this.byt = 2;
-			this.byu = Color.Black;
-			this.byv = Color.Blue;
-			this.byw = Color.Gray;
+			this.adjustmentHandlesSize = 7;
+			this.adjustmentHandleBrush = GridView.byq;
+			this.adjustmentHandleLineColor = Color.Black;
+			this.outlineLaneSize = 13;
+			this.outlinePadding = 2;
+			this.frozenLineColor = Color.Black;
+			this.hyperlinkTextColor = Color.Blue;
+			this.errorTextColor = Color.Gray;
 
-			this.bxc = true;
-			this.bxd = true;
+			this.showHeaders = true;
+			this.showHiddenHeaderIndicators = true;
 			this.bxe = 0;
 			this.bxf = 0;
-			this.bxk = true;
-			this.bxl = true;
-			this.bxm = true;
-			this.bwo = true;
-			this.bwp = true;
-			this.bwq = true;
+			this.allowAutoFill = true;
+			this.allowMoveHeaders = true;
+			this.allowMoveCells = true;
+			this.showActiveCell = true;
+			this.showSelection = true;
+			this.showAutoFilterRange = true;
 
 			this.byx = new Scroller(this);
 
-			this.byy = true;
+			this.autoScroll = true;
 			this.ScrollZoneSize = 8;
-			this.bzh = true;
-			this.bzi = false;
+			this.drawGridLines = true;
+			this.drawFilledCellBorders = false;
 
 			this.bzf = new RepaintQueue(this);
 			this.bzf.Completed += cfs;
@@ -294,7 +294,7 @@ namespace IxvoTran.Spreadsheet
 					bzf.Dispose();
 					bxt.Dispose();
 					bxu.Dispose();
-					bxs.Dispose();
+					toolTipControl.Dispose();
 
 					// The clip region may never have been created, so it is disposed only when
 					// present and then nulled to prevent a second dispose.
