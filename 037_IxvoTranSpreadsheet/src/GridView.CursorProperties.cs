@@ -868,13 +868,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler handler;
-				EventHandler current = this.bup;
+				EventHandler current = this.activeCellChangedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler combined = (EventHandler)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.bup, combined, handler);
+					current = Interlocked.CompareExchange(ref this.activeCellChangedHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -882,13 +882,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler handler;
-				EventHandler current = this.bup;
+				EventHandler current = this.activeCellChangedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler remaining = (EventHandler)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.bup, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.activeCellChangedHandler, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -899,13 +899,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler handler;
-				EventHandler current = this.buq;
+				EventHandler current = this.cellSelectionChangedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler combined = (EventHandler)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.buq, combined, handler);
+					current = Interlocked.CompareExchange(ref this.cellSelectionChangedHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -913,13 +913,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler handler;
-				EventHandler current = this.buq;
+				EventHandler current = this.cellSelectionChangedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler remaining = (EventHandler)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.buq, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.cellSelectionChangedHandler, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -930,13 +930,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler<GenericMouseEventArgs<Cell>> handler;
-				EventHandler<GenericMouseEventArgs<Cell>> current = this.bur;
+				EventHandler<GenericMouseEventArgs<Cell>> current = this.cellClickedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<GenericMouseEventArgs<Cell>> combined = (EventHandler<GenericMouseEventArgs<Cell>>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.bur, combined, handler);
+					current = Interlocked.CompareExchange(ref this.cellClickedHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -944,13 +944,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler<GenericMouseEventArgs<Cell>> handler;
-				EventHandler<GenericMouseEventArgs<Cell>> current = this.bur;
+				EventHandler<GenericMouseEventArgs<Cell>> current = this.cellClickedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<GenericMouseEventArgs<Cell>> remaining = (EventHandler<GenericMouseEventArgs<Cell>>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.bur, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.cellClickedHandler, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -961,13 +961,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler<GenericMouseEventArgs<InteractiveObject>> handler;
-				EventHandler<GenericMouseEventArgs<InteractiveObject>> current = this.bus;
+				EventHandler<GenericMouseEventArgs<InteractiveObject>> current = this.objectClickedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<GenericMouseEventArgs<InteractiveObject>> combined = (EventHandler<GenericMouseEventArgs<InteractiveObject>>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.bus, combined, handler);
+					current = Interlocked.CompareExchange(ref this.objectClickedHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -975,13 +975,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler<GenericMouseEventArgs<InteractiveObject>> handler;
-				EventHandler<GenericMouseEventArgs<InteractiveObject>> current = this.bus;
+				EventHandler<GenericMouseEventArgs<InteractiveObject>> current = this.objectClickedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<GenericMouseEventArgs<InteractiveObject>> remaining = (EventHandler<GenericMouseEventArgs<InteractiveObject>>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.bus, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.objectClickedHandler, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -992,13 +992,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler<IndexMouseEventArgs> handler;
-				EventHandler<IndexMouseEventArgs> current = this.but;
+				EventHandler<IndexMouseEventArgs> current = this.columnClickedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<IndexMouseEventArgs> combined = (EventHandler<IndexMouseEventArgs>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.but, combined, handler);
+					current = Interlocked.CompareExchange(ref this.columnClickedHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1006,13 +1006,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler<IndexMouseEventArgs> handler;
-				EventHandler<IndexMouseEventArgs> current = this.but;
+				EventHandler<IndexMouseEventArgs> current = this.columnClickedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<IndexMouseEventArgs> remaining = (EventHandler<IndexMouseEventArgs>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.but, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.columnClickedHandler, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -1023,13 +1023,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler<IndexMouseEventArgs> handler;
-				EventHandler<IndexMouseEventArgs> current = this.buu;
+				EventHandler<IndexMouseEventArgs> current = this.rowClickedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<IndexMouseEventArgs> combined = (EventHandler<IndexMouseEventArgs>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.buu, combined, handler);
+					current = Interlocked.CompareExchange(ref this.rowClickedHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1037,13 +1037,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler<IndexMouseEventArgs> handler;
-				EventHandler<IndexMouseEventArgs> current = this.buu;
+				EventHandler<IndexMouseEventArgs> current = this.rowClickedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<IndexMouseEventArgs> remaining = (EventHandler<IndexMouseEventArgs>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.buu, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.rowClickedHandler, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -1054,13 +1054,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler handler;
-				EventHandler current = this.buv;
+				EventHandler current = this.scrollXChangedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler combined = (EventHandler)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.buv, combined, handler);
+					current = Interlocked.CompareExchange(ref this.scrollXChangedHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1068,13 +1068,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler handler;
-				EventHandler current = this.buv;
+				EventHandler current = this.scrollXChangedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler remaining = (EventHandler)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.buv, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.scrollXChangedHandler, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -1085,13 +1085,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler handler;
-				EventHandler current = this.buw;
+				EventHandler current = this.scrollYChangedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler combined = (EventHandler)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.buw, combined, handler);
+					current = Interlocked.CompareExchange(ref this.scrollYChangedHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1099,13 +1099,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler handler;
-				EventHandler current = this.buw;
+				EventHandler current = this.scrollYChangedHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler remaining = (EventHandler)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.buw, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.scrollYChangedHandler, remaining, handler);
 				}
 				while (current != handler);
 			}
@@ -1116,13 +1116,13 @@ namespace IxvoTran.Spreadsheet
 			add
 			{
 				EventHandler<InplaceEditValidationEventArgs> handler;
-				EventHandler<InplaceEditValidationEventArgs> current = this.bux;
+				EventHandler<InplaceEditValidationEventArgs> current = this.inplaceEditStartingHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<InplaceEditValidationEventArgs> combined = (EventHandler<InplaceEditValidationEventArgs>)Delegate.Combine(handler, value);
-					current = Interlocked.CompareExchange(ref this.bux, combined, handler);
+					current = Interlocked.CompareExchange(ref this.inplaceEditStartingHandler, combined, handler);
 				}
 				while (current != handler);
 			}
@@ -1130,13 +1130,13 @@ namespace IxvoTran.Spreadsheet
 			remove
 			{
 				EventHandler<InplaceEditValidationEventArgs> handler;
-				EventHandler<InplaceEditValidationEventArgs> current = this.bux;
+				EventHandler<InplaceEditValidationEventArgs> current = this.inplaceEditStartingHandler;
 
 				do
 				{
 					handler = current;
 					EventHandler<InplaceEditValidationEventArgs> remaining = (EventHandler<InplaceEditValidationEventArgs>)Delegate.Remove(handler, value);
-					current = Interlocked.CompareExchange(ref this.bux, remaining, handler);
+					current = Interlocked.CompareExchange(ref this.inplaceEditStartingHandler, remaining, handler);
 				}
 				while (current != handler);
 			}

@@ -264,14 +264,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnActiveCellChanged(EventArgs e)
 		{
-			if (bup != null)
-				bup(this, e);
+			if (activeCellChangedHandler != null)
+				activeCellChangedHandler(this, e);
 		}
 
 		protected virtual void OnCellSelectionChanged(EventArgs e)
 		{
-			if (buq != null)
-				buq(this, e);
+			if (cellSelectionChangedHandler != null)
+				cellSelectionChangedHandler(this, e);
 		}
 
 		internal void RaiseCellSelectionChanged()
@@ -281,44 +281,44 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnCellClicked(GenericMouseEventArgs<Cell> e)
 		{
-			if (bur != null)
-				bur(this, e);
+			if (cellClickedHandler != null)
+				cellClickedHandler(this, e);
 		}
 
 		protected virtual void OnObjectClicked(GenericMouseEventArgs<InteractiveObject> e)
 		{
-			if (bus != null)
-				bus(this, e);
+			if (objectClickedHandler != null)
+				objectClickedHandler(this, e);
 		}
 
 		protected virtual void OnColumnClicked(IndexMouseEventArgs e)
 		{
-			if (but != null)
-				but(this, e);
+			if (columnClickedHandler != null)
+				columnClickedHandler(this, e);
 		}
 
 		protected virtual void OnRowClicked(IndexMouseEventArgs e)
 		{
-			if (buu != null)
-				buu(this, e);
+			if (rowClickedHandler != null)
+				rowClickedHandler(this, e);
 		}
 
 		protected virtual void OnScrollXChanged(EventArgs e)
 		{
-			if (buv != null)
-				buv(this, e);
+			if (scrollXChangedHandler != null)
+				scrollXChangedHandler(this, e);
 		}
 
 		protected virtual void OnScrollYChanged(EventArgs e)
 		{
-			if (buw != null)
-				buw(this, e);
+			if (scrollYChangedHandler != null)
+				scrollYChangedHandler(this, e);
 		}
 
 		protected virtual void OnInplaceEditStarting(InplaceEditValidationEventArgs e)
 		{
-			if (bux != null)
-				bux(this, e);
+			if (inplaceEditStartingHandler != null)
+				inplaceEditStartingHandler(this, e);
 		}
 
 		public bool ConfirmInplaceEditStarting(IInplaceEditable item, out Control control)
@@ -333,14 +333,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnInplaceEditStarted(InplaceEditEventArgs e)
 		{
-			if (buy != null)
-				buy(this, e);
+			if (inplaceEditStartedHandler != null)
+				inplaceEditStartedHandler(this, e);
 		}
 
 		protected virtual void OnInplaceEditEnding(InplaceEditValidationEventArgs e)
 		{
-			if (buz != null)
-				buz(this, e);
+			if (inplaceEditEndingHandler != null)
+				inplaceEditEndingHandler(this, e);
 		}
 
 		public bool ConfirmInplaceEditEnding(IInplaceEditable item, Control editControl, bool accepted)
@@ -352,14 +352,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnInplaceEditEnded(InplaceEditEventArgs e)
 		{
-			if (bva != null)
-				bva(this, e);
+			if (inplaceEditEndedHandler != null)
+				inplaceEditEndedHandler(this, e);
 		}
 
 		protected virtual void OnRequestWorksheet(RequestWorksheetEventArgs e)
 		{
-			if (bvb != null)
-				bvb(this, e);
+			if (requestWorksheetHandler != null)
+				requestWorksheetHandler(this, e);
 		}
 
 		public void RaiseRequestWorksheet(Worksheet worksheet)
@@ -374,14 +374,14 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectStartModifying(ObjectInteractionValidationEventArgs e)
 		{
-			if (bvc != null)
-				bvc(this, e);
+			if (objectStartModifyingHandler != null)
+				objectStartModifyingHandler(this, e);
 		}
 
 		protected virtual void OnObjectModifying(ObjectInteractionValidationEventArgs e)
 		{
-			if (bvd != null)
-				bvd(this, e);
+			if (objectModifyingHandler != null)
+				objectModifyingHandler(this, e);
 		}
 
 		public bool RaiseObjectModifying(InteractiveObject obj, InteractionState state, bool starting)
@@ -407,8 +407,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectModified(ObjectInteractionEventArgs e)
 		{
-			if (bve != null)
-				bve(this, e);
+			if (objectModifiedHandler != null)
+				objectModifiedHandler(this, e);
 		}
 
 		public void RaiseObjectModified(InteractiveObject obj, Point mousePosition, AdjustmentHandles adjustmentHandle)
@@ -418,8 +418,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectModifyCancelled(ObjectInteractionEventArgs e)
 		{
-			if (bvf != null)
-				bvf(this, e);
+			if (objectModifyCancelledHandler != null)
+				objectModifyCancelledHandler(this, e);
 		}
 
 		public void RaiseObjectModifyCancelled(InteractiveObject obj, InteractionState state)
@@ -429,8 +429,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectSelecting(ObjectInteractionValidationEventArgs e)
 		{
-			if (bvg != null)
-				bvg(this, e);
+			if (objectSelectingHandler != null)
+				objectSelectingHandler(this, e);
 		}
 
 		public bool RaiseObjectSelecting(InteractiveObject obj, Point mousePosition)
@@ -442,8 +442,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectSelected(ObjectEventArgs e)
 		{
-			if (bvh != null)
-				bvh(this, e);
+			if (objectSelectedHandler != null)
+				objectSelectedHandler(this, e);
 		}
 
 		public void RaiseObjectSelected(InteractiveObject obj)
@@ -453,8 +453,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectDeselected(ObjectEventArgs e)
 		{
-			if (bvi != null)
-				bvi(this, e);
+			if (objectDeselectedHandler != null)
+				objectDeselectedHandler(this, e);
 		}
 
 		public void RaiseObjectDeselected(InteractiveObject obj)
@@ -464,8 +464,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectDeleting(ObjectValidationEventArgs e)
 		{
-			if (bvj != null)
-				bvj(this, e);
+			if (objectDeletingHandler != null)
+				objectDeletingHandler(this, e);
 		}
 
 		public bool ConfirmObjectDeleting(InteractiveObject obj)
@@ -477,8 +477,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnObjectDeleted(ObjectEventArgs e)
 		{
-			if (bvk != null)
-				bvk(this, e);
+			if (objectDeletedHandler != null)
+				objectDeletedHandler(this, e);
 		}
 
 		public void RaiseObjectDeleted(InteractiveObject obj)
@@ -488,8 +488,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnHyperlinkClicked(CellEventArgs e)
 		{
-			if (bvl != null)
-				bvl(this, e);
+			if (hyperlinkClickedHandler != null)
+				hyperlinkClickedHandler(this, e);
 		}
 
 		internal void RaiseHyperlinkClicked(Cell cell)
@@ -499,8 +499,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnGroupExpanded(ColumnEventArgs e)
 		{
-			if (bvo != null)
-				bvo(this, e);
+			if (columnGroupExpandedHandler != null)
+				columnGroupExpandedHandler(this, e);
 		}
 
 		internal void RaiseColumnGroupExpanded(int column)
@@ -510,8 +510,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnGroupCollapsed(ColumnEventArgs e)
 		{
-			if (bvp != null)
-				bvp(this, e);
+			if (columnGroupCollapsedHandler != null)
+				columnGroupCollapsedHandler(this, e);
 		}
 
 		internal void RaiseColumnGroupCollapsed(int column)
@@ -521,8 +521,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowGroupCollapsed(RowEventArgs e)
 		{
-			if (bvr != null)
-				bvr(this, e);
+			if (rowGroupCollapsedHandler != null)
+				rowGroupCollapsedHandler(this, e);
 		}
 
 		internal void RaiseRowGroupCollapsed(int row)
@@ -532,8 +532,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowGroupExpanded(RowEventArgs e)
 		{
-			if (bvq != null)
-				bvq(this, e);
+			if (rowGroupExpandedHandler != null)
+				rowGroupExpandedHandler(this, e);
 		}
 
 		internal void RaiseRowGroupExpanded(int row)
@@ -543,32 +543,32 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnOutlineLevelToggled(OutlineEventArgs e)
 		{
-			if (bvm != null)
-				bvm(this, e);
+			if (columnOutlineLevelToggledHandler != null)
+				columnOutlineLevelToggledHandler(this, e);
 		}
 
 		protected virtual void OnRowOutlineLevelToggled(OutlineEventArgs e)
 		{
-			if (bvn != null)
-				bvn(this, e);
+			if (rowOutlineLevelToggledHandler != null)
+				rowOutlineLevelToggledHandler(this, e);
 		}
 
 		protected virtual void OnDrawColumn(DrawColumnEventArgs e)
 		{
-			if (bvs != null)
-				bvs(this, e);
+			if (drawColumnHandler != null)
+				drawColumnHandler(this, e);
 		}
 
 		protected virtual void OnDrawRow(DrawRowEventArgs e)
 		{
-			if (bvt != null)
-				bvt(this, e);
+			if (drawRowHandler != null)
+				drawRowHandler(this, e);
 		}
 
 		protected virtual void OnColumnsResized(ColumnRangeEventArgs e)
 		{
-			if (bvu != null)
-				bvu(this, e);
+			if (columnsResizedHandler != null)
+				columnsResizedHandler(this, e);
 		}
 
 		internal void RaiseColumnsResized(ColumnRange columnRange)
@@ -578,8 +578,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowsResized(RowRangeEventArgs e)
 		{
-			if (bvv != null)
-				bvv(this, e);
+			if (rowsResizedHandler != null)
+				rowsResizedHandler(this, e);
 		}
 
 		internal void RaiseRowsResized(RowRange rowRange)
@@ -589,8 +589,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnsMoved(ColumnRangeEventArgs e)
 		{
-			if (bvw != null)
-				bvw(this, e);
+			if (columnsMovedHandler != null)
+				columnsMovedHandler(this, e);
 		}
 
 		internal void RaiseColumnsMoved(ColumnRange columnRange)
@@ -600,8 +600,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowsMoved(RowRangeEventArgs e)
 		{
-			if (bvx != null)
-				bvx(this, e);
+			if (rowsMovedHandler != null)
+				rowsMovedHandler(this, e);
 		}
 
 		internal void RaiseRowsMoved(RowRange rowRange)
@@ -611,8 +611,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnsMoving(ColumnRangeMovingEventArgs e)
 		{
-			if (bvy != null)
-				bvy(this, e);
+			if (columnsMovingHandler != null)
+				columnsMovingHandler(this, e);
 		}
 
 		internal bool RaiseColumnsMoving(ColumnRange columnRange, bool initial, out bool abort)
@@ -626,8 +626,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowsMoving(RowRangeMovingEventArgs e)
 		{
-			if (bvz != null)
-				bvz(this, e);
+			if (rowsMovingHandler != null)
+				rowsMovingHandler(this, e);
 		}
 
 		internal bool RaiseRowsMoving(RowRange rowRange, bool initial, out bool abort)
@@ -640,8 +640,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnColumnsResizing(ColumnRangeResizingEventArgs e)
 		{
-			if (bwa != null)
-				bwa(this, e);
+			if (columnsResizingHandler != null)
+				columnsResizingHandler(this, e);
 		}
 
 		internal bool RaiseColumnsResizing(ColumnRange columnRange, bool initial, out bool abort, ref Measure width)
@@ -657,8 +657,8 @@ namespace IxvoTran.Spreadsheet
 
 		protected virtual void OnRowsResizing(RowRangeResizingEventArgs e)
 		{
-			if (bwb != null)
-				bwb(this, e);
+			if (rowsResizingHandler != null)
+				rowsResizingHandler(this, e);
 		}
 
 		internal bool RaiseRowsResizing(RowRange rowRange, bool initial, out bool abort, ref Measure height)

@@ -13,8 +13,8 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public event EventHandler<InplaceEditEventArgs> InplaceEditStarted
         {
-            add { buy += value; }
-            remove { buy -= value; }
+            add { inplaceEditStartedHandler += value; }
+            remove { inplaceEditStartedHandler -= value; }
         }
 
         /// <summary>
@@ -23,20 +23,20 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public event EventHandler<InplaceEditValidationEventArgs> InplaceEditEnding
         {
-            add { buz += value; }
-            remove { buz -= value; }
+            add { inplaceEditEndingHandler += value; }
+            remove { inplaceEditEndingHandler -= value; }
         }
 
         public event EventHandler<InplaceEditEventArgs> InplaceEditEnded
         {
-            add { bva += value; }
-            remove { bva -= value; }
+            add { inplaceEditEndedHandler += value; }
+            remove { inplaceEditEndedHandler -= value; }
         }
 
         public event EventHandler<RequestWorksheetEventArgs> RequestWorksheet
         {
-            add { bvb += value; }
-            remove { bvb -= value; }
+            add { requestWorksheetHandler += value; }
+            remove { requestWorksheetHandler -= value; }
         }
 
         /// <summary>
@@ -46,20 +46,20 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public event EventHandler<ObjectInteractionValidationEventArgs> ObjectStartModifying
         {
-            add { bvc += value; }
-            remove { bvc -= value; }
+            add { objectStartModifyingHandler += value; }
+            remove { objectStartModifyingHandler -= value; }
         }
 
         public event EventHandler<ObjectInteractionValidationEventArgs> ObjectModifying
         {
-            add { bvd += value; }
-            remove { bvd -= value; }
+            add { objectModifyingHandler += value; }
+            remove { objectModifyingHandler -= value; }
         }
 
         public event EventHandler<ObjectInteractionEventArgs> ObjectModified
         {
-            add { bve += value; }
-            remove { bve -= value; }
+            add { objectModifiedHandler += value; }
+            remove { objectModifiedHandler -= value; }
         }
 
         /// <summary>
@@ -68,80 +68,80 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public event EventHandler<ObjectInteractionEventArgs> ObjectModifyCancelled
         {
-            add { bvf += value; }
-            remove { bvf -= value; }
+            add { objectModifyCancelledHandler += value; }
+            remove { objectModifyCancelledHandler -= value; }
         }
 
         public event EventHandler<ObjectInteractionValidationEventArgs> ObjectSelecting
         {
-            add { bvg += value; }
-            remove { bvg -= value; }
+            add { objectSelectingHandler += value; }
+            remove { objectSelectingHandler -= value; }
         }
 
         public event EventHandler<ObjectEventArgs> ObjectSelected
         {
-            add { bvh += value; }
-            remove { bvh -= value; }
+            add { objectSelectedHandler += value; }
+            remove { objectSelectedHandler -= value; }
         }
 
         public event EventHandler<ObjectEventArgs> ObjectDeselected
         {
-            add { bvi += value; }
-            remove { bvi -= value; }
+            add { objectDeselectedHandler += value; }
+            remove { objectDeselectedHandler -= value; }
         }
 
         public event EventHandler<ObjectValidationEventArgs> ObjectDeleting
         {
-            add { bvj += value; }
-            remove { bvj -= value; }
+            add { objectDeletingHandler += value; }
+            remove { objectDeletingHandler -= value; }
         }
 
         public event EventHandler<ObjectEventArgs> ObjectDeleted
         {
-            add { bvk += value; }
-            remove { bvk -= value; }
+            add { objectDeletedHandler += value; }
+            remove { objectDeletedHandler -= value; }
         }
 
         public event EventHandler<CellEventArgs> HyperlinkClicked
         {
-            add { bvl += value; }
-            remove { bvl -= value; }
+            add { hyperlinkClickedHandler += value; }
+            remove { hyperlinkClickedHandler -= value; }
         }
 
         public event EventHandler<OutlineEventArgs> ColumnOutlineLevelToggled
         {
-            add { bvm += value; }
-            remove { bvm -= value; }
+            add { columnOutlineLevelToggledHandler += value; }
+            remove { columnOutlineLevelToggledHandler -= value; }
         }
 
         public event EventHandler<OutlineEventArgs> RowOutlineLevelToggled
         {
-            add { bvn += value; }
-            remove { bvn -= value; }
+            add { rowOutlineLevelToggledHandler += value; }
+            remove { rowOutlineLevelToggledHandler -= value; }
         }
 
         public event EventHandler<ColumnEventArgs> ColumnGroupExpanded
         {
-            add { bvo += value; }
-            remove { bvo -= value; }
+            add { columnGroupExpandedHandler += value; }
+            remove { columnGroupExpandedHandler -= value; }
         }
 
         public event EventHandler<ColumnEventArgs> ColumnGroupCollapsed
         {
-            add { bvp += value; }
-            remove { bvp -= value; }
+            add { columnGroupCollapsedHandler += value; }
+            remove { columnGroupCollapsedHandler -= value; }
         }
 
         public event EventHandler<RowEventArgs> RowGroupExpanded
         {
-            add { bvq += value; }
-            remove { bvq -= value; }
+            add { rowGroupExpandedHandler += value; }
+            remove { rowGroupExpandedHandler -= value; }
         }
 
         public event EventHandler<RowEventArgs> RowGroupCollapsed
         {
-            add { bvr += value; }
-            remove { bvr -= value; }
+            add { rowGroupCollapsedHandler += value; }
+            remove { rowGroupCollapsedHandler -= value; }
         }
 
         /// <summary>
@@ -150,14 +150,14 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public event EventHandler<DrawColumnEventArgs> DrawColumn
         {
-            add { bvs += value; }
-            remove { bvs -= value; }
+            add { drawColumnHandler += value; }
+            remove { drawColumnHandler -= value; }
         }
 
         public event EventHandler<DrawRowEventArgs> DrawRow
         {
-            add { bvt += value; }
-            remove { bvt -= value; }
+            add { drawRowHandler += value; }
+            remove { drawRowHandler -= value; }
         }
 
         /// <summary>
@@ -166,14 +166,14 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public event EventHandler<ColumnRangeEventArgs> ColumnsResized
         {
-            add { bvu += value; }
-            remove { bvu -= value; }
+            add { columnsResizedHandler += value; }
+            remove { columnsResizedHandler -= value; }
         }
 
         public event EventHandler<RowRangeEventArgs> RowsResized
         {
-            add { bvv += value; }
-            remove { bvv -= value; }
+            add { rowsResizedHandler += value; }
+            remove { rowsResizedHandler -= value; }
         }
     }
 }

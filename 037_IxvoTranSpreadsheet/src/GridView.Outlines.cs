@@ -139,7 +139,7 @@ namespace IxvoTran.Spreadsheet
 		{ 
 			add
 			{
-				System.EventHandler<ColumnRangeEventArgs> handler = bvw;
+				System.EventHandler<ColumnRangeEventArgs> handler = columnsMovedHandler;
 				System.EventHandler<ColumnRangeEventArgs> expected;
 				do
 				{
@@ -148,13 +148,13 @@ namespace IxvoTran.Spreadsheet
 					// Lock-free subscribe: if another thread swapped the handler field between the
 					// read and this exchange, CompareExchange returns that newer value and the
 					// loop combines again on top of it, so no concurrent subscription is lost.
-					handler = System.Threading.Interlocked.CompareExchange(ref bvw, combined, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref columnsMovedHandler, combined, expected);
 				}
 				while (handler != expected);
 			}
 			remove
 			{
-				System.EventHandler<ColumnRangeEventArgs> handler = bvw;
+				System.EventHandler<ColumnRangeEventArgs> handler = columnsMovedHandler;
 				System.EventHandler<ColumnRangeEventArgs> expected;
 				do
 				{
@@ -162,7 +162,7 @@ namespace IxvoTran.Spreadsheet
 					// Same retry loop as add, so a concurrent add or remove is never overwritten
 					// by a stale delegate.
 					System.EventHandler<ColumnRangeEventArgs> remaining = (System.EventHandler<ColumnRangeEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<ColumnRangeEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvw, remaining, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref columnsMovedHandler, remaining, expected);
 				}
 				while (handler != expected);
 			}
@@ -175,25 +175,25 @@ namespace IxvoTran.Spreadsheet
 		{ 
 			add
 			{
-				System.EventHandler<RowRangeEventArgs> handler = bvx;
+				System.EventHandler<RowRangeEventArgs> handler = rowsMovedHandler;
 				System.EventHandler<RowRangeEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<RowRangeEventArgs> combined = (System.EventHandler<RowRangeEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<RowRangeEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvx, combined, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref rowsMovedHandler, combined, expected);
 				}
 				while (handler != expected);
 			}
 			remove
 			{
-				System.EventHandler<RowRangeEventArgs> handler = bvx;
+				System.EventHandler<RowRangeEventArgs> handler = rowsMovedHandler;
 				System.EventHandler<RowRangeEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<RowRangeEventArgs> remaining = (System.EventHandler<RowRangeEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<RowRangeEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvx, remaining, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref rowsMovedHandler, remaining, expected);
 				}
 				while (handler != expected);
 			}
@@ -206,25 +206,25 @@ namespace IxvoTran.Spreadsheet
 		{ 
 			add
 			{
-				System.EventHandler<ColumnRangeMovingEventArgs> handler = bvy;
+				System.EventHandler<ColumnRangeMovingEventArgs> handler = columnsMovingHandler;
 				System.EventHandler<ColumnRangeMovingEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<ColumnRangeMovingEventArgs> combined = (System.EventHandler<ColumnRangeMovingEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<ColumnRangeMovingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvy, combined, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref columnsMovingHandler, combined, expected);
 				}
 				while (handler != expected);
 			}
 			remove
 			{
-				System.EventHandler<ColumnRangeMovingEventArgs> handler = bvy;
+				System.EventHandler<ColumnRangeMovingEventArgs> handler = columnsMovingHandler;
 				System.EventHandler<ColumnRangeMovingEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<ColumnRangeMovingEventArgs> remaining = (System.EventHandler<ColumnRangeMovingEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<ColumnRangeMovingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvy, remaining, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref columnsMovingHandler, remaining, expected);
 				}
 				while (handler != expected);
 			}
@@ -237,25 +237,25 @@ namespace IxvoTran.Spreadsheet
 		{ 
 			add
 			{
-				System.EventHandler<RowRangeMovingEventArgs> handler = bvz;
+				System.EventHandler<RowRangeMovingEventArgs> handler = rowsMovingHandler;
 				System.EventHandler<RowRangeMovingEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<RowRangeMovingEventArgs> combined = (System.EventHandler<RowRangeMovingEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<RowRangeMovingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvz, combined, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref rowsMovingHandler, combined, expected);
 				}
 				while (handler != expected);
 			}
 			remove
 			{
-				System.EventHandler<RowRangeMovingEventArgs> handler = bvz;
+				System.EventHandler<RowRangeMovingEventArgs> handler = rowsMovingHandler;
 				System.EventHandler<RowRangeMovingEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<RowRangeMovingEventArgs> remaining = (System.EventHandler<RowRangeMovingEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<RowRangeMovingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bvz, remaining, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref rowsMovingHandler, remaining, expected);
 				}
 				while (handler != expected);
 			}
@@ -268,25 +268,25 @@ namespace IxvoTran.Spreadsheet
 		{ 
 			add
 			{
-				System.EventHandler<ColumnRangeResizingEventArgs> handler = bwa;
+				System.EventHandler<ColumnRangeResizingEventArgs> handler = columnsResizingHandler;
 				System.EventHandler<ColumnRangeResizingEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<ColumnRangeResizingEventArgs> combined = (System.EventHandler<ColumnRangeResizingEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<ColumnRangeResizingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bwa, combined, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref columnsResizingHandler, combined, expected);
 				}
 				while (handler != expected);
 			}
 			remove
 			{
-				System.EventHandler<ColumnRangeResizingEventArgs> handler = bwa;
+				System.EventHandler<ColumnRangeResizingEventArgs> handler = columnsResizingHandler;
 				System.EventHandler<ColumnRangeResizingEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<ColumnRangeResizingEventArgs> remaining = (System.EventHandler<ColumnRangeResizingEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<ColumnRangeResizingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bwa, remaining, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref columnsResizingHandler, remaining, expected);
 				}
 				while (handler != expected);
 			}
@@ -299,25 +299,25 @@ namespace IxvoTran.Spreadsheet
 		{ 
 			add
 			{
-				System.EventHandler<RowRangeResizingEventArgs> handler = bwb;
+				System.EventHandler<RowRangeResizingEventArgs> handler = rowsResizingHandler;
 				System.EventHandler<RowRangeResizingEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<RowRangeResizingEventArgs> combined = (System.EventHandler<RowRangeResizingEventArgs>)(object)System.Delegate.Combine(expected, (System.EventHandler<RowRangeResizingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bwb, combined, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref rowsResizingHandler, combined, expected);
 				}
 				while (handler != expected);
 			}
 			remove
 			{
-				System.EventHandler<RowRangeResizingEventArgs> handler = bwb;
+				System.EventHandler<RowRangeResizingEventArgs> handler = rowsResizingHandler;
 				System.EventHandler<RowRangeResizingEventArgs> expected;
 				do
 				{
 					expected = handler;
 					System.EventHandler<RowRangeResizingEventArgs> remaining = (System.EventHandler<RowRangeResizingEventArgs>)(object)System.Delegate.Remove(expected, (System.EventHandler<RowRangeResizingEventArgs>)value);
-					handler = System.Threading.Interlocked.CompareExchange(ref bwb, remaining, expected);
+					handler = System.Threading.Interlocked.CompareExchange(ref rowsResizingHandler, remaining, expected);
 				}
 				while (handler != expected);
 			}
