@@ -326,12 +326,12 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         private void RemoveFilterButtons()
         {
-            foreach (AutoFilterButton button in this.bxq)
+            foreach (AutoFilterButton button in this.autoFilterButtons)
             {
                 this.Controls.Remove(button);
                 button.Dispose();
             }
-            this.bxq.Clear();
+            this.autoFilterButtons.Clear();
         }
 
         /// <summary>
@@ -346,14 +346,14 @@ namespace IxvoTran.Spreadsheet
                 return;
             }
 
-            if (forceUpdate || this.bxq.Count != this.bwd.AutoFilter.Filters.Count)
+            if (forceUpdate || this.autoFilterButtons.Count != this.bwd.AutoFilter.Filters.Count)
             {
                 RemoveFilterButtons();
 
                 for (int i = 0; i < this.bwd.AutoFilter.Filters.Count; i++)
                 {
                     AutoFilterButton button = new AutoFilterButton(this.bwd, i);
-                    this.bxq.Add(button);
+                    this.autoFilterButtons.Add(button);
                     this.Controls.Add(button);
 
                 }
@@ -364,7 +364,7 @@ namespace IxvoTran.Spreadsheet
                 Filter filter = this.bwd.AutoFilter.Filters[i];
                 int row = this.bwd.AutoFilter.Range.Top;
                 int column = this.bwd.AutoFilter.Range.Left + i;
-                AutoFilterButton button = this.bxq[i];
+                AutoFilterButton button = this.autoFilterButtons[i];
 
                 Rectangle bounds = GetCellRect(column, row);
                 bounds.X += 2;
@@ -475,7 +475,7 @@ namespace IxvoTran.Spreadsheet
             int i = firstCol;
             while (i != this.bwd.Columns.Count)
             {
-                int width = bwe.GetColumnWidth(i);
+                int width = worksheetMeasurer.GetColumnWidth(i);
                 if (left <= x && x <= left + width)
                 {
                     col = i;
@@ -525,7 +525,7 @@ namespace IxvoTran.Spreadsheet
             int i = firstRow;
             while (i != this.bwd.Rows.Count)
             {
-                int height = bwe.GetRowHeight(i);
+                int height = worksheetMeasurer.GetRowHeight(i);
                 if (top <= y && y <= top + height)
                 {
                     row = i;
@@ -556,7 +556,7 @@ namespace IxvoTran.Spreadsheet
                     HashSet<int> rows = GetDataRows(start, end);
                     foreach (int row in rows)
                     {
-                        MeasureUnit unit = bwe.GetRowHeightUnit(row);
+                        MeasureUnit unit = worksheetMeasurer.GetRowHeightUnit(row);
                         Measure height = GetUnits(GetRowContentHeight(row), unit);
                         if (height.Amount != 0)
                             this.bwd.Rows[row].Height = height;
@@ -583,7 +583,7 @@ namespace IxvoTran.Spreadsheet
                     HashSet<int> columns = GetDataColumns(start, end);
                     foreach (int column in columns)
                     {
-                        MeasureUnit unit = bwe.GetColumnWidthUnit(column);
+                        MeasureUnit unit = worksheetMeasurer.GetColumnWidthUnit(column);
                         Measure width = GetUnits(GetColContentWidth(column), unit);
                         if (width.Amount != 0)
                             this.bwd.Columns[column].Width = width;
@@ -716,7 +716,7 @@ namespace IxvoTran.Spreadsheet
                         col != this.bwd.Columns.Count;
                         col = this.bwd.Columns.GetNext(col, false))
                 {
-                    int width = bwe.GetColumnWidth(col);
+                    int width = worksheetMeasurer.GetColumnWidth(col);
                     if (left <= x && x <= left + width)
                         return col;
 
@@ -728,7 +728,7 @@ namespace IxvoTran.Spreadsheet
                 int col = this.bwd.Columns.GetPrevious(FirstColumn, false);
                 while (col >= 0)
                 {
-                    int width = bwe.GetColumnWidth(col);
+                    int width = worksheetMeasurer.GetColumnWidth(col);
                     if (left - width <= x && x <= left)
                         return col;
 
@@ -760,7 +760,7 @@ namespace IxvoTran.Spreadsheet
                         c != this.bwd.Columns.Count;
                         c = this.bwd.Columns.GetNext(c, false))
                 {
-                    int width = bwe.GetColumnWidth(c);
+                    int width = worksheetMeasurer.GetColumnWidth(c);
                     x -= width;
                     if (x <= 0)
                     {
@@ -774,7 +774,7 @@ namespace IxvoTran.Spreadsheet
                 int c = this.bwd.Columns.GetPrevious(col);
                 while (c >= 0)
                 {
-                    int width = bwe.GetColumnWidth(c);
+                    int width = worksheetMeasurer.GetColumnWidth(c);
                     x += width;
                     if (x >= 0)
                     {
@@ -804,7 +804,7 @@ namespace IxvoTran.Spreadsheet
                     row != this.bwd.Rows.Count;
                     row = this.bwd.Rows.GetNext(row, false))
                 {
-                    int height = bwe.GetRowHeight(row);
+                    int height = worksheetMeasurer.GetRowHeight(row);
                     if (top <= y && y <= top + height)
                         return row;
 
@@ -816,7 +816,7 @@ namespace IxvoTran.Spreadsheet
                 int row = this.bwd.Rows.GetPrevious(FirstRow, false);
                 while (row >= 0)
                 {
-                    int height = bwe.GetRowHeight(row);
+                    int height = worksheetMeasurer.GetRowHeight(row);
                     if (top - height <= y && y <= top)
                         return row;
 
@@ -852,7 +852,7 @@ namespace IxvoTran.Spreadsheet
                         r != this.bwd.Rows.Count;
                         r = this.bwd.Rows.GetNext(r, false))
                 {
-                    int height = bwe.GetRowHeight(r);
+                    int height = worksheetMeasurer.GetRowHeight(r);
                     y -= height;
                     if (y <= 0)
                     {
@@ -866,7 +866,7 @@ namespace IxvoTran.Spreadsheet
                 int r = this.bwd.Rows.GetPrevious(row);
                 while (r >= 0)
                 {
-                    int height = bwe.GetRowHeight(r);
+                    int height = worksheetMeasurer.GetRowHeight(r);
                     y += height;
                     if (y >= 0)
                     {
@@ -1072,7 +1072,7 @@ namespace IxvoTran.Spreadsheet
             if (this.bwd.FrozenColumnCount == 0)
                 return 0;
 
-            return bwe.GetRangeRect(0, 0, this.bwd.FrozenColumnCount - 1, 0).Width;
+            return worksheetMeasurer.GetRangeRect(0, 0, this.bwd.FrozenColumnCount - 1, 0).Width;
         }
 
         public int GetFrozenRowHeight()
@@ -1083,7 +1083,7 @@ namespace IxvoTran.Spreadsheet
             if (this.bwd.FrozenRowCount == 0)
                 return 0;
 
-            return bwe.GetRangeRect(0, 0, 0, this.bwd.FrozenRowCount - 1).Height;
+            return worksheetMeasurer.GetRangeRect(0, 0, 0, this.bwd.FrozenRowCount - 1).Height;
         }
 
         private void ClearIntCache()
@@ -1308,11 +1308,11 @@ namespace IxvoTran.Spreadsheet
         }
 
         /// <summary>
-        /// Converts to pixels using byx and rounds to the nearest whole pixel.
+        /// Converts to pixels using scroller and rounds to the nearest whole pixel.
         /// </summary>
         public int GetPixels(Measure measure)
         {
-            return (int)Math.Round(measure.ConvertTo(MeasureUnit.Pixel, this.byx).Amount);
+            return (int)Math.Round(measure.ConvertTo(MeasureUnit.Pixel, this.scroller).Amount);
         }
 
     }

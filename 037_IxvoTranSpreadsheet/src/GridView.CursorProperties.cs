@@ -44,7 +44,7 @@ namespace IxvoTran.Spreadsheet
 				this.showHeaders = value;
 				// The header size has changed here, so the layout is refreshed before the repaint.
 				this.ClearIntCache();
-				this.bzf.RepaintFromScroll();
+				this.repaintQueue.RepaintFromScroll();
 			}
 		}
 
@@ -82,7 +82,7 @@ namespace IxvoTran.Spreadsheet
 
 				this.bxe = value;
 				this.ClearIntCache();
-				this.bzf.RepaintFromScroll();
+				this.repaintQueue.RepaintFromScroll();
 			}
 		}
 
@@ -153,7 +153,7 @@ namespace IxvoTran.Spreadsheet
 
 				this.bxf = value;
 				this.ClearIntCache();
-				this.bzf.RepaintFromScroll();
+				this.repaintQueue.RepaintFromScroll();
 			}
 		}
 
@@ -372,7 +372,7 @@ namespace IxvoTran.Spreadsheet
 					return;
 
 				this.drawGridLines = value;
-				this.bzf.Repaint();
+				this.repaintQueue.Repaint();
 			}
 		}
 
@@ -387,7 +387,7 @@ namespace IxvoTran.Spreadsheet
 					return;
 
 				this.drawFilledCellBorders = value;
-				this.bzf.Repaint();
+				this.repaintQueue.Repaint();
 			}
 		}
         
@@ -789,7 +789,7 @@ namespace IxvoTran.Spreadsheet
 					return;
 
 				this.hyperlinkTextColor = value;
-				this.bzf.Repaint();
+				this.repaintQueue.Repaint();
 			}
 		}
 
@@ -804,7 +804,7 @@ namespace IxvoTran.Spreadsheet
 					return;
 
 				this.errorTextColor = value;
-				this.bzf.Repaint();
+				this.repaintQueue.Repaint();
 			}
 		}
 

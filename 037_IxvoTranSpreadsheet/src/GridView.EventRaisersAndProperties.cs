@@ -741,14 +741,14 @@ namespace IxvoTran.Spreadsheet
 					bwd.AutoFilterChanged -= spreadsheet_AutoFilterChanged;
 					// The measurer is bound to a specific worksheet, so it is disposed with the
 					// old sheet and recreated for the new one.
-					bwe.Dispose();
+					worksheetMeasurer.Dispose();
 				}
 
 				bwd = value;
 
 				if (bwd != null)
 				{
-					bwe = new WorksheetMeasurer(bwd, DpiContext, null);
+					worksheetMeasurer = new WorksheetMeasurer(bwd, DpiContext, null);
 					bwd.CellsClearing += spreadsheet_CellsClearing;
 					bwd.CellUpdated += spreadsheet_CellUpdated;
 					bwd.ObjectUpdated += spreadsheet_ObjectUpdated;
@@ -794,7 +794,7 @@ namespace IxvoTran.Spreadsheet
 				AdjustScrollBars(false);
 				ValidateViewport(true);
 				AdjustEditor();
-				bzf.Repaint();
+				repaintQueue.Repaint();
 			}
 		}
 
@@ -815,7 +815,7 @@ namespace IxvoTran.Spreadsheet
 			if (e.CellStorage == null)
 				return;
 
-			bzf.Repaint();
+			repaintQueue.Repaint();
 		}
 
 		void spreadsheet_ObjectUpdated(object sender, ObjectEventArgs e)
@@ -827,7 +827,7 @@ namespace IxvoTran.Spreadsheet
 
 		void spreadsheet_InitializationCompleted(object sender, EventArgs e)
 		{
-			foreach (var button in bxq)
+			foreach (var button in autoFilterButtons)
 				button.Invalidate();
 			ClearIntCache();
 			ValidateScrollX();
@@ -841,7 +841,7 @@ namespace IxvoTran.Spreadsheet
 				SetScrollX(bwd.ColumnCount - 1);
 			if (bwh >= bwd.RowCount)
 				SetScrollY(bwd.RowCount - 1);
-			bzf.Repaint();
+			repaintQueue.Repaint();
 		}
 
 		private void spreadsheet_CellRangeEdited(object sender, CellRangeEventArgs e)
@@ -849,7 +849,7 @@ namespace IxvoTran.Spreadsheet
 			if (bwd.IsInitializing)
 				return;
 
-			bzf.Repaint(e.CellRef.Left, e.CellRef.Top, e.CellRef.Right, e.CellRef.Bottom);
+			repaintQueue.Repaint(e.CellRef.Left, e.CellRef.Top, e.CellRef.Right, e.CellRef.Bottom);
 		}
 
 		private void spreadsheet_CellRangeMerged(object sender, CellRangeEventArgs e)
@@ -868,14 +868,14 @@ namespace IxvoTran.Spreadsheet
 		{
 			if (bwd.IsInitializing)
 				return;
-			bzf.Repaint();
+			repaintQueue.Repaint();
 		}
 
 		private void spreadsheet_CellsRemoved(object sender, CellsRemovedEventArgs e)
 		{
 			if (bwd.IsInitializing)
 				return;
-			bzf.Repaint();
+			repaintQueue.Repaint();
 		}
 
 		/// <summary>
@@ -890,7 +890,7 @@ namespace IxvoTran.Spreadsheet
 
 			AdjustScrollBars(true);
 			LayoutDockedControls();
-			bzf.Repaint();
+			repaintQueue.Repaint();
 		}
 
 		/// <summary>
@@ -908,7 +908,7 @@ namespace IxvoTran.Spreadsheet
 			ValidateEffectiveActiveCell();
 			LayoutDockedControls();
 			ClearIntCache();
-			bzf.Repaint();
+			repaintQueue.Repaint();
 		}
 
 		/// <summary>
@@ -926,7 +926,7 @@ namespace IxvoTran.Spreadsheet
 			ValidateEffectiveActiveCell();
 			LayoutDockedControls();
 			ClearIntCache();
-			bzf.Repaint();
+			repaintQueue.Repaint();
 		}
 
 		/// <summary>
@@ -975,7 +975,7 @@ namespace IxvoTran.Spreadsheet
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
 			if (!bwd.IsInitializing)
-				bzf.Repaint();
+				repaintQueue.Repaint();
 		}
 
 		/// <summary>
@@ -992,7 +992,7 @@ namespace IxvoTran.Spreadsheet
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
 			if (!bwd.IsInitializing)
-				bzf.Repaint();
+				repaintQueue.Repaint();
 		}
 
 		/// <summary>
@@ -1009,7 +1009,7 @@ namespace IxvoTran.Spreadsheet
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
 			if (!bwd.IsInitializing)
-				bzf.Repaint();
+				repaintQueue.Repaint();
 		}
 
 		/// <summary>
@@ -1026,7 +1026,7 @@ namespace IxvoTran.Spreadsheet
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
 			if (!bwd.IsInitializing)
-				bzf.Repaint();
+				repaintQueue.Repaint();
 		}
 
 		/// <summary>
@@ -1049,7 +1049,7 @@ namespace IxvoTran.Spreadsheet
 				ValidateEffectiveActiveCell();
 				AdjustEditor();
 				if (!bwd.IsInitializing)
-					bzf.Repaint();
+					repaintQueue.Repaint();
 			}
 			else if (e.PropertyName == Worksheet.ImagesPropertyName)
 			{
@@ -1058,7 +1058,7 @@ namespace IxvoTran.Spreadsheet
 			else if (e.PropertyName == Worksheet.ConditionalFormatsPropertyName || e.PropertyName == Worksheet.DataBindingsPropertyName)
 			{
 				if (!bwd.IsInitializing)
-					bzf.Repaint();
+					repaintQueue.Repaint();
 			}
 		}
 
@@ -1075,7 +1075,7 @@ namespace IxvoTran.Spreadsheet
 				// Only a boolean Tag of true requests a tooltip refresh. A null or non-boolean Tag
 				// skips it.
 				if (e.Tag is bool && ((bool)e.Tag))
-					this.bzf.Repaint();
+					this.repaintQueue.Repaint();
 			}
 		}
 
@@ -1090,7 +1090,7 @@ namespace IxvoTran.Spreadsheet
 		private void spreadsheet_AutoFilterChanged(object sender, AutoFilterChangedEventArgs e)
 		{
 			ValidateEffectiveActiveCell();
-			foreach (var button in bxq)
+			foreach (var button in autoFilterButtons)
 				button.Invalidate();
 			Invalidate();
 		}
@@ -1115,7 +1115,7 @@ namespace IxvoTran.Spreadsheet
 				if (locale == value)
 					return;
 				locale = value;
-				bzf.Repaint();
+				repaintQueue.Repaint();
 			}
 		}
 
@@ -1142,7 +1142,7 @@ namespace IxvoTran.Spreadsheet
 				AdjustScrollBars(false);
 				ValidateEffectiveActiveCell();
 				AdjustEditor();
-				bzf.RepaintFromScroll();
+				repaintQueue.RepaintFromScroll();
 				// Repaints synchronously so the scrolled content appears at once rather than on
 				// the next paint message.
 				Update();
@@ -1169,7 +1169,7 @@ namespace IxvoTran.Spreadsheet
 				AdjustScrollBars(false);
 				ValidateEffectiveActiveCell();
 				AdjustEditor();
-				bzf.RepaintFromScroll();
+				repaintQueue.RepaintFromScroll();
 				Update();
 			}
 		}

@@ -38,14 +38,14 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		internal Rectangle GetCellRect(int column, int row, int deltaLeft, int deltaTop, int firstColumn, int firstRow)
 		{
-			Rectangle rect = bwe.GetCellRectRelativeTo(column, row, firstColumn, firstRow);
+			Rectangle rect = worksheetMeasurer.GetCellRectRelativeTo(column, row, firstColumn, firstRow);
 			rect.Offset(EffectiveRowHeaderWidth + deltaLeft, EffectiveColumnHeaderHeight + deltaTop);
 			return rect;
 		}
 
 		internal RectangleF GetCellRectF(int column, int row, int deltaLeft, int deltaTop, int firstColumn, int firstRow)
 		{
-			RectangleF rect = bwe.GetCellRectRelativeToF(column, row, firstColumn, firstRow);
+			RectangleF rect = worksheetMeasurer.GetCellRectRelativeToF(column, row, firstColumn, firstRow);
 			rect.Offset(EffectiveRowHeaderWidth + deltaLeft, EffectiveColumnHeaderHeight + deltaTop);
 			return rect;
 		}
@@ -83,7 +83,7 @@ namespace IxvoTran.Spreadsheet
 		internal Rectangle GetRangeRect(int left, int top, int right, int bottom,
 			int deltaLeft, int deltaTop, int firstColumn, int firstRow)
 		{
-			Rectangle rect = bwe.GetRangeRectRelativeTo(left, top, right, bottom, firstColumn, firstRow);
+			Rectangle rect = worksheetMeasurer.GetRangeRectRelativeTo(left, top, right, bottom, firstColumn, firstRow);
 			rect.Offset(EffectiveRowHeaderWidth + deltaLeft, EffectiveColumnHeaderHeight + deltaTop);
 			return rect;
 		}
@@ -424,25 +424,25 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public Measure ToGlobalX(Measure x, int column, int row)
 		{
-			int origin = bwe.GetCellRectRelativeTo(column, row, 0, 0).Left;
+			int origin = worksheetMeasurer.GetCellRectRelativeTo(column, row, 0, 0).Left;
 			return GetUnits(Unscale(GetPixels(x) + origin), x.Unit);
 		}
 
 		public Measure ToGlobalY(Measure y, int column, int row)
 		{
-			int origin = bwe.GetCellRectRelativeTo(column, row, 0, 0).Top;
+			int origin = worksheetMeasurer.GetCellRectRelativeTo(column, row, 0, 0).Top;
 			return GetUnits(Unscale(GetPixels(y) + origin), y.Unit);
 		}
 
 		public Measure ToLocalX(Measure x, int column, int row)
 		{
-			int origin = bwe.GetCellRectRelativeTo(column, row, 0, 0).Left;
+			int origin = worksheetMeasurer.GetCellRectRelativeTo(column, row, 0, 0).Left;
 			return GetUnits(Unscale(GetPixels(x) - origin), x.Unit);
 		}
 
 		public Measure ToLocalY(Measure y, int column, int row)
 		{
-			int origin = bwe.GetCellRectRelativeTo(column, row, 0, 0).Top;
+			int origin = worksheetMeasurer.GetCellRectRelativeTo(column, row, 0, 0).Top;
 			return GetUnits(Unscale(GetPixels(y) - origin), y.Unit);
 		}
 
@@ -611,7 +611,7 @@ namespace IxvoTran.Spreadsheet
 				int previous = bwd.Columns.GetPrevious(current);
 				if (previous < 0 || previous < bwd.FrozenColumnCount)
 					return current == column ? previous : bwd.Columns.GetPrevious(current);
-				int width = bwe.GetColumnWidth(previous);
+				int width = worksheetMeasurer.GetColumnWidth(previous);
 				if (width > space)
 					return previous;
 				space -= width;
@@ -628,7 +628,7 @@ namespace IxvoTran.Spreadsheet
 				int previous = bwd.Rows.GetPrevious(current);
 				if (previous < 0 || previous < bwd.FrozenRowCount)
 					return current == row ? previous : bwd.Rows.GetPrevious(current);
-				int height = bwe.GetRowHeight(previous);
+				int height = worksheetMeasurer.GetRowHeight(previous);
 				if (height > space)
 					return previous;
 				space -= height;
@@ -757,7 +757,7 @@ namespace IxvoTran.Spreadsheet
 			string fontName = string.IsNullOrEmpty(style.FontName) ? Font.Name : style.FontName;
 			float fontSize = (float)(style.FontSize ?? Font.SizeInPoints);
 			bool wrap = forHeight && style.WrapText == true;
-			int maxWidth = wrap ? Math.Max(1, bwe.GetColumnWidth(storage.Column) - 4) : int.MaxValue;
+			int maxWidth = wrap ? Math.Max(1, worksheetMeasurer.GetColumnWidth(storage.Column) - 4) : int.MaxValue;
 			Size size = ctx.MeasureString(text, fontName, Scale(fontSize), style.FontStyle, maxWidth, wrap);
 			return new Size(size.Width + 6, size.Height + 4);
 		}

@@ -978,7 +978,7 @@ namespace IxvoTran.Spreadsheet
 
 		private void cfn()
 		{
-			bzp = new System.ComponentModel.Container();
+			components = new System.ComponentModel.Container();
 		}
 
 		void cfr(object sender, KeyEventArgs e)
@@ -1031,7 +1031,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		void cfs(object sender, EventArgs e)
 		{
-			Rectangle invalid = bzf.RepaintRect;
+			Rectangle invalid = repaintQueue.RepaintRect;
 			invalid.Inflate(2, 2);
 			invalid.Width += 4;
 			invalid.Height += 4;

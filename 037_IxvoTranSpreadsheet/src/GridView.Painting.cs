@@ -36,8 +36,8 @@ namespace IxvoTran.Spreadsheet
             int frozenRowHeight = GetFrozenRowHeight();
 			Rectangle clientBnd = ClientRectangle;
 
-			if (bzf.IsReady)
-				bzf.Paint(g);
+			if (repaintQueue.IsReady)
+				repaintQueue.Paint(g);
 
 			// The header strips are cleared to the back colour first so cells painted earlier
 			// never show through gaps.
@@ -120,7 +120,7 @@ namespace IxvoTran.Spreadsheet
 					}
 					else
 					{
-						int width = bwe.GetColumnWidth(i);
+						int width = worksheetMeasurer.GetColumnWidth(i);
 						r = new Rectangle(curX, groupColHeight, width, fixedRowHeight - groupColHeight);
 
 						Column column = Worksheet.Columns[i];
@@ -220,7 +220,7 @@ namespace IxvoTran.Spreadsheet
 					}
 					else
 					{
-						int height = bwe.GetRowHeight(i);
+						int height = worksheetMeasurer.GetRowHeight(i);
 						r = new Rectangle(groupRowWidth, curY, fixedColWidth - groupRowWidth, height);
 
 						if (Selection.InRow(i))

@@ -55,7 +55,7 @@ namespace IxvoTran.Spreadsheet
 		EventHandler<ColumnRangeResizingEventArgs> columnsResizingHandler;
 		EventHandler<RowRangeResizingEventArgs> rowsResizingHandler;
 		Worksheet bwd;
-		WorksheetMeasurer bwe;
+		WorksheetMeasurer worksheetMeasurer;
 		CultureInfo locale;
 		int bwg;
 		int bwh;
@@ -93,7 +93,7 @@ namespace IxvoTran.Spreadsheet
 		StateButton bxn;
 		Region bxo;
 		ListBox bxp;
-		List<AutoFilterButton> bxq;
+		List<AutoFilterButton> autoFilterButtons;
 		bool showToolTips;
 		ToolTip toolTipControl;
 		ToolTip bxt;
@@ -125,7 +125,7 @@ namespace IxvoTran.Spreadsheet
 		Color frozenLineColor;
 		Color hyperlinkTextColor;
 		Color errorTextColor;
-		Scroller byx;
+		Scroller scroller;
 		bool autoScroll;
 		int byz;
 		int bza;
@@ -133,7 +133,7 @@ namespace IxvoTran.Spreadsheet
 		CellAnnotation bzc;
 		Point bzd;
 		Timer bze;
-		RepaintQueue bzf;
+		RepaintQueue repaintQueue;
 		DrawingLayerPainter drawingLayerPainter;
 		bool drawGridLines;
 		bool drawFilledCellBorders;
@@ -142,7 +142,7 @@ namespace IxvoTran.Spreadsheet
 		bool bzl;
 		bool bzm;
 		string bzo;
-		IContainer bzp;
+		IContainer components;
 
 		internal Color[] CellRangeColors = new Color[] {
 			Color.DarkOrange,
@@ -194,7 +194,7 @@ namespace IxvoTran.Spreadsheet
 			bxn.StateChanged += cfo;
 			Controls.Add(bxn);
 
-			bxq = new List<AutoFilterButton>();
+			autoFilterButtons = new List<AutoFilterButton>();
 			bxp = new ListBox();
 			bxp.Visible = false;
 			// The filter list reacts to losing focus, mouse release and keys, which covers every
@@ -266,15 +266,15 @@ namespace IxvoTran.Spreadsheet
 			this.showSelection = true;
 			this.showAutoFilterRange = true;
 
-			this.byx = new Scroller(this);
+			this.scroller = new Scroller(this);
 
 			this.autoScroll = true;
 			this.ScrollZoneSize = 8;
 			this.drawGridLines = true;
 			this.drawFilledCellBorders = false;
 
-			this.bzf = new RepaintQueue(this);
-			this.bzf.Completed += cfs;
+			this.repaintQueue = new RepaintQueue(this);
+			this.repaintQueue.Completed += cfs;
 			this.drawingLayerPainter = new DrawingLayerPainter(this);
 
 			// Assigning through the Selection property happens before the handlers are attached,
@@ -288,10 +288,10 @@ namespace IxvoTran.Spreadsheet
 		{
 			if (disposing)
 			{
-				if (bzp != null)
+				if (components != null)
 				{
-					bzp.Dispose();
-					bzf.Dispose();
+					components.Dispose();
+					repaintQueue.Dispose();
 					bxt.Dispose();
 					bxu.Dispose();
 					toolTipControl.Dispose();
@@ -320,10 +320,10 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			base.OnSizeChanged(e);
-			// The viewport must reflect the new size before the repaint, otherwise the bzf
+			// The viewport must reflect the new size before the repaint, otherwise the repaintQueue
 			// renders with the previous bounds.
 			UpdateViewport();
-			bzf.RepaintFromScroll();
+			repaintQueue.RepaintFromScroll();
 		}
 
 		protected override void OnFontChanged(EventArgs e)
