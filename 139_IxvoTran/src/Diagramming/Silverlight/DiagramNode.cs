@@ -663,7 +663,7 @@ namespace IxvoTran.Diagramming.Silverlight
 					// then treats it as a body drag rather than handle 8.
 					if (handlesStyle == HandlesStyle.EasyMove && i == 8)
 					{
-						rc = Utilities.NewRect(positions[i], (double)(1.5 * this.Diagram.AdjustmentHandlesSize));
+						rc = Utilities.NewRect(positions[i], 1.5 * this.Diagram.AdjustmentHandlesSize);
 						handle = new Ellipse() { Tag = new AdjustmentHandle(this, -1) };
 					}
 					else
