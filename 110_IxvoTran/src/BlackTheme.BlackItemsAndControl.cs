@@ -9,7 +9,7 @@ internal sealed partial class BlackTheme : Theme
 	/// selected, pointed (hovered) and pointed-selected. Each state sets the full list of
 	/// properties, so any one state can be edited without reading the others.
 	/// </summary>
-	private static void InitializeItemSettings()
+	private static void InitializeBlackItemSettings()
 	{
 
 		//
@@ -267,7 +267,7 @@ internal sealed partial class BlackTheme : Theme
 	/// <summary>
 	/// Sets the state flags and the style kept in instance5.defaultStyle, then sets selectionStyle.
 	/// </summary>
-	private static void InitializeSelectionStyle()
+	private static void InitializeBlackStyles()
 	{
 
 		//
@@ -339,7 +339,7 @@ internal sealed partial class BlackTheme : Theme
 	/// Sets the appearance of the control's buttons and both scroll bars, with normal, hover and
 	/// pressed brushes for each.
 	/// </summary>
-	private static void InitializeControlStyle()
+	private static void InitializeBlackControlStyle()
 	{
 
 		//
@@ -380,7 +380,7 @@ internal sealed partial class BlackTheme : Theme
 	/// <summary>
 	/// Creates the one BlackTheme instance and fills in each group of settings in turn.
 	/// </summary>
-	private static void InitializeDefaults()
+	private static void InitializeBlackTheme()
 	{
 		// Every initializer below writes through instance5, so it has to be assigned first;
 		// calling any of them earlier would dereference a null field.
@@ -388,15 +388,15 @@ internal sealed partial class BlackTheme : Theme
 		// The initializers each fill in their own part of instance5 and none reads what another
 		// wrote in the code shown here, so their order affects only which assignment wins if two
 		// of them ever set the same member.
-		InitializeMonthSettings();
-		InitializeMonthRangeSettings();
-		BuildListViewSettings();
-		BuildWeekRangeSettings();
-		InitializeSettings2();
-		ApplyDarkStyle();
-		InitializeItemSettings();
-		InitializeSelectionStyle();
-		InitializeControlStyle();
+		InitializeBlackMonthSettings();
+		InitializeBlackMonthRangeSettings();
+		InitializeBlackListViewSettings();
+		InitializeBlackWeekRangeSettings();
+		InitializeBlackTimetableSettings();
+		InitializeBlackResourceViewSettings();
+		InitializeBlackItemSettings();
+		InitializeBlackStyles();
+		InitializeBlackControlStyle();
 	}
 
 	#endregion

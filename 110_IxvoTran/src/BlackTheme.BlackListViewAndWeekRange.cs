@@ -10,7 +10,7 @@ internal sealed partial class BlackTheme : Theme
 	/// Fills instance5.listViewConfig with the dark theme's list view values. The values fall into
 	/// four groups: per-cell style, view style, group header style, then layout and behaviour.
 	/// </summary>
-	private static void BuildListViewSettings()
+	private static void InitializeBlackListViewSettings()
 	{
 		// The settings object is rebuilt from scratch. Every later line writes into this new
 		// instance, so calling the method again discards any earlier changes to listViewConfig.
@@ -228,7 +228,7 @@ internal sealed partial class BlackTheme : Theme
 	/// Fills instance5.weekRangeConfig with the dark theme's week range values. The values fall
 	/// into three groups: per-day style, view style, then layout and formats.
 	/// </summary>
-	private static void BuildWeekRangeSettings()
+	private static void InitializeBlackWeekRangeSettings()
 	{
 		// The settings object is rebuilt from scratch. Every later line writes into this new
 		// instance, so calling the method again discards any earlier changes to weekRangeConfig.

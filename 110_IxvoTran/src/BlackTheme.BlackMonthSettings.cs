@@ -7,7 +7,7 @@ using IxvoTran.Scheduling.WinForms;
 
 internal sealed partial class BlackTheme : Theme
 {
-	private static void InitializeMonthSettings()
+	private static void InitializeBlackMonthSettings()
 	{
 		// Each initializer assigns a new settings object to the shared instance5, so a second call
 		// replaces what the first one built instead of editing it.
@@ -214,7 +214,7 @@ internal sealed partial class BlackTheme : Theme
 		instance5.monthSettings.ShowPaddingItems = State.Enabled;
 		instance5.monthSettings.FilterWeekends = State.Disabled;
 	}
-	private static void InitializeMonthRangeSettings()
+	private static void InitializeBlackMonthRangeSettings()
 	{
 		// The month range settings follow the same pattern as the month settings, starting from a
 		// new object built with a null argument.

@@ -12,7 +12,7 @@ internal sealed partial class BlackTheme: Theme
 	/// palette. There are no guards: a failed resource lookup, deserialization or parse throws
 	/// partway through and leaves the settings only partly applied.
 	/// </summary>
-	private static void ApplyDarkStyle(){
+	private static void InitializeBlackResourceViewSettings(){
 		// Assigns a fresh settings object, discarding whatever the theme held before. Every later
 		// line writes into this object, so this assignment has to stay first or the values would
 		// land on the old object and then be thrown away.

@@ -11,7 +11,7 @@ using Brush = IxvoTran.Drawing.Brush;
 /// </summary>
 internal sealed partial class BlackTheme : Theme
 {
-	private static void InitializeSettings2()
+	private static void InitializeBlackTimetableSettings()
 	{
 		// A fresh settings object is built here, and every property below is assigned explicitly,
 		// so the theme's look does not depend on whatever defaults the constructor leaves in

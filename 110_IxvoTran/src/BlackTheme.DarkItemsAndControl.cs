@@ -11,7 +11,7 @@ internal sealed partial class BlackTheme : Theme
     /// from a previous ItemSettings, a property left out here takes whatever ItemSettings gives by
     /// default rather than an earlier theme value.
     /// </summary>
-    static void ConfigureItemSettings2()
+    static void InitializeDarkItemSettings()
     {
         // The ItemSettings is created with a null argument and so is not tied to any control when
         // the theme is built.
@@ -261,7 +261,7 @@ internal sealed partial class BlackTheme : Theme
     /// Sets the secondary, items-visible and tertiary states and replaces the default style used
     /// for cells that have no more specific style.
     /// </summary>
-    static void ConfigureDefaultStyles()
+    static void InitializeDarkStyles()
     {
         instance6.secondaryState = State.Enabled;
         instance6.itemsVisibleState = State.Enabled;
@@ -329,7 +329,7 @@ internal sealed partial class BlackTheme : Theme
     /// scroll bars. The appearance is set before the style is built, and the brushes in the new
     /// ControlStyle apply because the appearance is Custom.
     /// </summary>
-    static void ConfigureControlStyle()
+    static void InitializeDarkControlStyle()
     {
         instance6.controlAppearance = ControlAppearance.Custom;
         instance6.controlStyle = new ControlStyle(null);
@@ -367,19 +367,19 @@ internal sealed partial class BlackTheme : Theme
     /// default-style and control-style steps run last and each replaces its whole settings object,
     /// so anything an earlier step wrote into those same objects would be discarded.
     /// </summary>
-    static void InitializeInstance()
+    static void InitializeDarkTheme()
     {
         // The field is overwritten on every call, so a second call leaves any caller still holding
         // the previous instance with a theme that is no longer the one being configured.
         instance6 = new BlackTheme();
-        BuildMonthSettings();
-        BuildMonthRangeSettings();
-        ConfigureListView();
-        ConfigureWeekRange();
-        InitializeSettings3();
-        InitializeSettings4();
-        ConfigureItemSettings2();
-        ConfigureDefaultStyles();
-        ConfigureControlStyle();
+        InitializeDarkMonthSettings();
+        InitializeDarkMonthRangeSettings();
+        InitializeDarkListViewSettings();
+        InitializeDarkWeekRangeSettings();
+        InitializeDarkTimetableSettings();
+        InitializeDarkResourceViewSettings();
+        InitializeDarkItemSettings();
+        InitializeDarkStyles();
+        InitializeDarkControlStyle();
     }
 }

@@ -8,7 +8,7 @@ sealed partial class BlackTheme : Theme
 	/// Fills instance6.listViewConfig with every list-view setting of this theme; each call
 	/// replaces the whole settings object, so nothing set earlier on that field survives.
 	/// </summary>
-	static void ConfigureListView()
+	static void InitializeDarkListViewSettings()
 	{
 		// The settings are built with a null argument, so they stand alone and are assigned as a
 		// whole to the theme field rather than edited on a live view.
@@ -255,7 +255,7 @@ sealed partial class BlackTheme : Theme
 	/// Fills instance6.weekRangeConfig with every week-range setting of this theme; each call
 	/// replaces the whole settings object, so nothing set earlier on that field survives.
 	/// </summary>
-	static void ConfigureWeekRange()
+	static void InitializeDarkWeekRangeSettings()
 	{
 		// The settings are built with a null argument, so they stand alone and are assigned as a
 		// whole to the theme field rather than edited on a live view.

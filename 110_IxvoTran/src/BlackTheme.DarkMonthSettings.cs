@@ -5,7 +5,7 @@ using Brush = IxvoTran.Drawing.Brush;
 
 sealed partial class BlackTheme : Theme
 {
-	static void BuildMonthSettings()
+	static void InitializeDarkMonthSettings()
 	{
 		// Creates the settings object before any property is set. Every later line reads
 		// instance6.monthSettings, so moving this down would hit a null reference. The null
@@ -216,9 +216,9 @@ sealed partial class BlackTheme : Theme
 		instance6.monthSettings.ShowPaddingItems = State.Enabled;
 		instance6.monthSettings.FilterWeekends = State.Disabled;
 	}
-	static void BuildMonthRangeSettings()
+	static void InitializeDarkMonthRangeSettings()
 	{
-		// Same ordering rule as in BuildMonthSettings: this must run before any monthRangeSettings
+		// Same ordering rule as in InitializeDarkMonthSettings: this must run before any monthRangeSettings
 		// property is set.
 		instance6.monthRangeSettings = new MonthRangeSettings(null);
 		// The range view takes its font family from resource 37575, not 37830, so the month and
@@ -282,7 +282,7 @@ sealed partial class BlackTheme : Theme
 		instance6.monthRangeSettings.MonthSpacing = 0;
 		instance6.monthRangeSettings.HeaderStyle = MonthRangeHeaderStyles.Title | MonthRangeHeaderStyles.Buttons;
 		instance6.monthRangeSettings.HeaderHeight = 28;
-		// HeaderSpacing is -1 here, while BuildMonthSettings uses 0. The two values are not
+		// HeaderSpacing is -1 here, while InitializeDarkMonthSettings uses 0. The two values are not
 		// interchangeable.
 		instance6.monthRangeSettings.HeaderSpacing = -1;
 		instance6.monthRangeSettings.TitleFormat = StringResources.GetString(37515);

@@ -12,7 +12,7 @@ using IxvoTran.Scheduling.WinForms;
 		/// the first line, so that line must stay first, or the later writes would go to an object
 		/// that is then replaced.
 		/// </summary>
-		private static void InitializeSettings4()
+		private static void InitializeDarkResourceViewSettings()
 		{
 		// A new ResourceViewSettings replaces any earlier one on instance6, so nothing set on the
 		// old object before this call carries over.

@@ -3,7 +3,7 @@ using IxvoTran.Scheduling.WinForms;
 
 			internal sealed partial class BlackTheme : Theme
 			{
-				private static void InitializeSettings3()
+				private static void InitializeDarkTimetableSettings()
 				{
 					// This must stay first. Every later line writes through timetableSettings, so
 					// moving any assignment above it would hit a null reference or write into an

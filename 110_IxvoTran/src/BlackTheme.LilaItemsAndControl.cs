@@ -16,7 +16,7 @@ sealed partial class BlackTheme : Theme
     /// <summary>
     /// Initializes the item settings in this theme.
     /// </summary>
-    private static void ApplyItemSettings()
+    private static void InitializeLilaItemSettings()
     {
         // Every brush in this method is a template: no style receives one of the four brushes itself, only
         // a Clone(), so each style owns a separate brush and changing one later does not alter the
@@ -51,7 +51,7 @@ sealed partial class BlackTheme : Theme
         pointedSelectedBrush.InterpolationColors.Colors = new Color[] { Color.White, Color.FromArgb(0xc1, 0xd7, 0xf4), Color.FromArgb(0xc0, 0xff, 0xff) };
 
         // The settings object is rebuilt from scratch, so any item settings produced by the
-        // earlier steps in CreateBlackTheme are replaced by the values set here.
+        // earlier steps in InitializeLilaTheme are replaced by the values set here.
         instance2.itemSettings = new ItemSettings(null);
         instance2.itemSettings.CapIncompleteSegments = State.Enabled;
         instance2.itemSettings.EnableDefaultRendering = State.Enabled;
@@ -278,7 +278,7 @@ sealed partial class BlackTheme : Theme
     /// <summary>
     /// Initializes the selection style for this theme.
     /// </summary>
-    private static void ApplySelectionStyle()
+    private static void InitializeLilaStyles()
     {
         // Both ends of this blend are Transparent, with MediumOrchid only at the 0.5 midpoint, so
         // a header drawn with it shows colour just across its middle band.
@@ -323,7 +323,7 @@ sealed partial class BlackTheme : Theme
     /// <summary>
     /// Initializes the control appearance in this theme.
     /// </summary>
-    private static void ApplyControlStyle()
+    private static void InitializeLilaControlStyle()
     {
         // Brushes 1 to 3 use an angle of 90 and serve the buttons and the horizontal scroll bar.
         // Brushes 4 to 6 hold the same colours at an angle of 0, for the vertical scroll bar.
@@ -393,32 +393,32 @@ sealed partial class BlackTheme : Theme
     /// <summary>
     /// Initializes the theme.
     /// </summary>
-    private static void CreateBlackTheme()
+    private static void InitializeLilaTheme()
     {
         // The instance must exist before any step runs, because every step writes into instance2.
         instance2 = new BlackTheme();
 
-        // The steps run in a fixed order. ApplyItemSettings replaces itemSettings and
-        // ApplySelectionStyle replaces defaultStyle, so any step that set those fields earlier in
+        // The steps run in a fixed order. InitializeLilaItemSettings replaces itemSettings and
+        // InitializeLilaStyles replaces defaultStyle, so any step that set those fields earlier in
         // the sequence is overridden by these later ones.
-        ConfigureMonthSettings();
+        InitializeLilaMonthSettings();
 
-        ConfigureMonthRangeSettings();
+        InitializeLilaMonthRangeSettings();
 
-        BuildListViewSettings2();
+        InitializeLilaListViewSettings();
 
-        BuildWeekRangeSettings2();
+        InitializeLilaWeekRangeSettings();
 
-        BuildBlackTheme2();
+        InitializeLilaTimetableSettings();
 
-        InitializeSettings5();
+        InitializeLilaResourceViewSettings();
 
-        ApplyItemSettings();
+        InitializeLilaItemSettings();
 
-        ApplySelectionStyle();
+        InitializeLilaStyles();
 
         // Control styling comes last; it assigns controlStyle and controlAppearance afresh, so it
         // does not depend on the values from the earlier steps.
-        ApplyControlStyle();
+        InitializeLilaControlStyle();
     }
 }

@@ -21,7 +21,7 @@ sealed partial class BlackTheme : Theme
     /// styles, header layout, and formats. Each call replaces instance2.listViewConfig with a new
     /// object.
     /// </summary>
-    static void BuildListViewSettings2()
+    static void InitializeLilaListViewSettings()
 	{
 		#region Settings code
 		// The two Color.Empty end colours are placeholders. The three-stop InterpolationColors
@@ -268,7 +268,7 @@ sealed partial class BlackTheme : Theme
     /// styles, weekend grouping, and title formats. Each call replaces instance2.weekRangeConfig
     /// with a new object.
     /// </summary>
-    static void BuildWeekRangeSettings2()
+    static void InitializeLilaWeekRangeSettings()
 	{
 		#region Settings code
 		LinearGradientBrush headerBrush = new LinearGradientBrush(Color.Empty, Color.Empty);

@@ -18,7 +18,7 @@ internal sealed partial class BlackTheme : Theme
 	/// fresh MonthSettings each call, so any earlier changes to instance2.monthSettings are lost
 	/// rather than merged.
 	/// </summary>
-	private static void ConfigureMonthSettings()
+	private static void InitializeLilaMonthSettings()
 	{
 		// The two end colours stay empty because InterpolationColors below supplies every colour.
 		// An angle of 90 runs the blend vertically, so headers fade from white through medium
@@ -183,7 +183,7 @@ internal sealed partial class BlackTheme : Theme
 	/// Fills the multi-month settings of instance2 with the same scheme. The header gradient is
 	/// built again here, so the two views never share a brush object.
 	/// </summary>
-	private static void ConfigureMonthRangeSettings()
+	private static void InitializeLilaMonthRangeSettings()
 	{
 		LinearGradientBrush headerBrush = new LinearGradientBrush(Color.Empty, Color.Empty);
 		headerBrush.Angle = (float)(90);

@@ -11,7 +11,7 @@ internal sealed partial class BlackTheme : Theme {
         /// sizing, the normal and weekend cell styles, and the three stacked timelines (years on
         /// top, months in the middle, days at the bottom).
         /// </summary>
-        private static void InitializeSettings5() {
+        private static void InitializeLilaResourceViewSettings() {
             // This brush serves only as a template. Each header style below gets its own Clone()
             // of it, so no style holds this instance.
             var headerBrush = new IxvoTran.Drawing.LinearGradientBrush(Color.Empty, Color.Empty);

@@ -15,7 +15,7 @@ internal sealed partial class BlackTheme : Theme
 	/// made with a null argument. No value is read from another theme, so each property shown here
 	/// is the whole definition of this preset's timetable look.
 	/// </summary>
-	static void BuildBlackTheme2()
+	static void InitializeLilaTimetableSettings()
 	{
 
 		// Both gradient brushes start with Color.Empty end colors. The visible colors come

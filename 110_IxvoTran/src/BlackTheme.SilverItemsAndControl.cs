@@ -13,7 +13,7 @@ using System.Windows.Forms.Design;
 		/// pointed-selected. The blocks repeat most values, so a change meant for every state has
 		/// to be made in all four.
 		/// </summary>
-		private static void ConfigureItemSettings3()
+		private static void InitializeSilverItemSettings()
 		{
 			// The ItemSettings is built with a null argument and replaces whatever was there
 			// before. Every property the theme relies on is therefore set explicitly below.
@@ -248,7 +248,7 @@ using System.Windows.Forms.Design;
 		/// tertiary states on instance3. The default style is a fresh Style, so nothing earlier
 		/// survives on it.
 		/// </summary>
-		private static void ConfigureSelectionAndStyles()
+		private static void InitializeSilverStyles()
 		{
 			instance3.selectionStyle = SelectionStyle.None;
 			instance3.itemsVisibleState = State.Enabled;
@@ -287,7 +287,7 @@ using System.Windows.Forms.Design;
 		/// Sets controlAppearance to Custom and gives instance3 a new ControlStyle for buttons and
 		/// scroll bars.
 		/// </summary>
-		private static void ConfigureControlStyle2()
+		private static void InitializeSilverControlStyle()
 		{
 			instance3.controlAppearance = ControlAppearance.Custom;
 			instance3.controlStyle = new ControlStyle(null);
@@ -322,30 +322,30 @@ using System.Windows.Forms.Design;
 		/// created first, because every helper below writes through instance3 and would throw a
 		/// NullReferenceException if it were still null.
 		/// </summary>
-		private static void InitializeThemes()
+		private static void InitializeSilverTheme()
 		{
 			instance3 = new BlackTheme();
-			InitMonthSettings();
-			InitMonthRangeSettings();
-			ApplyListViewDefaults2();
-			ApplyWeekRangeDefaults();
-			InitializeSettings6();
-			InitializeSettings7();
-			// ConfigureItemSettings3 assigns a fresh ItemSettings, so any item setting made on
+			InitializeSilverMonthSettings();
+			InitializeSilverMonthRangeSettings();
+			InitializeSilverListViewSettings();
+			InitializeSilverWeekRangeSettings();
+			InitializeSilverTimetableSettings();
+			InitializeSilverResourceViewSettings();
+			// InitializeSilverItemSettings assigns a fresh ItemSettings, so any item setting made on
 			// instance3 by an earlier helper is discarded. Item tweaks belong inside that method
 			// or in a step placed after this call.
-			ConfigureItemSettings3();
-			ConfigureSelectionAndStyles();
-			// ConfigureControlStyle2 likewise replaces controlStyle outright. Keep it after
+			InitializeSilverItemSettings();
+			InitializeSilverStyles();
+			// InitializeSilverControlStyle likewise replaces controlStyle outright. Keep it after
 			// anything else that might touch control styling.
-			ConfigureControlStyle2();
+			InitializeSilverControlStyle();
 		}
 
 		/// <summary>
 		/// Writes through instance4, so instance4 must already be assigned before this runs. The
 		/// method never creates it.
 		/// </summary>
-		private static void ConfigureAlternateControlStyle()
+		private static void InitializeVistaControlStyle()
 		{
 			instance4.controlAppearance = ControlAppearance.Custom;
 			instance4.controlStyle = new ControlStyle(null);

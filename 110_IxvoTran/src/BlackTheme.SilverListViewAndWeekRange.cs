@@ -11,7 +11,7 @@ using IxvoTran.Scheduling.WinForms;
 		/// writes only to the shared static instance3, so calling it again rebuilds the same
 		/// settings from scratch.
 		/// </summary>
-		private static void ApplyListViewDefaults2()
+		private static void InitializeSilverListViewSettings()
 		{
 			// A fresh ListViewSettings replaces whatever instance3 held before, so this line must
 			// come first. Any value set on listViewConfig before it would be lost. Every line
@@ -232,7 +232,7 @@ using IxvoTran.Scheduling.WinForms;
 		/// This fills the black theme's week-range settings. It has the same static target and the
 		/// same rebuild-from-scratch behaviour as the list view defaults.
 		/// </summary>
-		private static void ApplyWeekRangeDefaults()
+		private static void InitializeSilverWeekRangeSettings()
 		{
 			// As in the list view defaults, the settings object is replaced before being filled,
 			// so this line has to stay ahead of the assignments that follow. The earlier

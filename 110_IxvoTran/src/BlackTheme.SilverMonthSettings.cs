@@ -10,7 +10,7 @@ using IxvoTran.Drawing;
         /// property is set explicitly rather than left to the constructor defaults, so the result
         /// does not depend on what MonthSettings starts with.
         /// </summary>
-        private static void InitMonthSettings()
+        private static void InitializeSilverMonthSettings()
         {
             // This must run before any of the writes below, because they all go through
             // instance3.monthSettings. Each call replaces the previous MonthSettings object
@@ -189,9 +189,9 @@ using IxvoTran.Drawing;
 
         /// <summary>
         /// Fills the multi-month range settings of instance3 in the same way. This is independent
-        /// of InitMonthSettings, and each call builds a fresh MonthRangeSettings.
+        /// of InitializeSilverMonthSettings, and each call builds a fresh MonthRangeSettings.
         /// </summary>
-        private static void InitMonthRangeSettings()
+        private static void InitializeSilverMonthRangeSettings()
         {
             // Must come first, since every later line writes into this new object.
             BlackTheme.instance3.monthRangeSettings = new MonthRangeSettings(null);

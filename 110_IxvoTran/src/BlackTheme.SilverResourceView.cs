@@ -13,7 +13,7 @@ sealed partial class BlackTheme : Theme
 {
 	#region Settings
 
-	private static void InitializeSettings7()
+	private static void InitializeSilverResourceViewSettings()
 	{
 		// This method only dereferences instance3, so instance3 must already be assigned before
 		// the call or it throws a NullReferenceException. A new ResourceViewSettings object is

@@ -15,7 +15,7 @@ internal sealed partial class BlackTheme : Theme
     /// created new on each call, so calling it again replaces the whole timetable settings object
     /// rather than merging into the previous one.
     /// </summary>
-    private static void InitializeSettings6()
+    private static void InitializeSilverTimetableSettings()
     {
         // The nested blocks such as CellStyle = { ... } have no "new", so they assign into the
         // style objects the constructor already created instead of replacing them; turning one

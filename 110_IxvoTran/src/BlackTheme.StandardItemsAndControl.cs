@@ -17,7 +17,7 @@ internal sealed partial class BlackTheme : Theme
     /// <summary>
     /// Sets up the default settings of the Calendar's items.
     /// </summary>
-    private static void ConfigureItemSettings()
+    private static void InitializeStandardItemSettings()
     {
         // A fresh ItemSettings is built with a null argument, so the item defaults here stand
         // alone rather than copying another settings object, and anything the theme held before is
@@ -252,7 +252,7 @@ internal sealed partial class BlackTheme : Theme
     /// <summary>
     /// Sets up the selection style and the related states and style.
     /// </summary>
-    private static void ConfigureSelection()
+    private static void InitializeStandardStyles()
     {
         // A focus frame marks the selection, and defaultStyle gives selected regions the system
         // Highlight colours. Using HighlightText for the text keeps it readable against whatever
@@ -278,7 +278,7 @@ internal sealed partial class BlackTheme : Theme
     /// <summary>
     /// Sets up the appearance and style of the Calendar's built-in controls.
     /// </summary>
-    private static void ConfigureControl()
+    private static void InitializeStandardControlStyle()
     {
         // ControlAppearance.System, with the SystemColors brushes below, makes the built-in
         // buttons and scroll bars follow the Windows colour scheme that is current when the theme
@@ -318,24 +318,24 @@ internal sealed partial class BlackTheme : Theme
     /// <summary>
     /// Creates the singleton instance of the theme and applies all its settings.
     /// </summary>
-    private static void Initialize()
+    private static void InitializeStandardTheme()
     {
-        // Initialize replaces the shared instance; every Configure and Apply step below writes
+        // InitializeStandardTheme replaces the shared instance; every step below writes
         // through Instance, so this assignment must come first or those writes land on a null or
         // stale object.
         Instance = new BlackTheme();
         // The remaining steps each set fields on the new instance and read nothing back from one
         // another in the code shown here, so their order only matters if a later step overwrites a
         // field set by an earlier one.
-        ApplyMonthDefaults();
-        ApplyMonthRangeDefaults();
-        ApplyListViewDefaults();
-        ConfigureWeekRangeSettings();
-        ConfigureTimetableSettings();
-        InitializeSettings();
-        ConfigureItemSettings();
-        ConfigureSelection();
-        ConfigureControl();
+        InitializeStandardMonthSettings();
+        InitializeStandardMonthRangeSettings();
+        InitializeStandardListViewSettings();
+        InitializeStandardWeekRangeSettings();
+        InitializeStandardTimetableSettings();
+        InitializeStandardResourceViewSettings();
+        InitializeStandardItemSettings();
+        InitializeStandardStyles();
+        InitializeStandardControlStyle();
 
     }
 

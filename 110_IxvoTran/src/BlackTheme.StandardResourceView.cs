@@ -10,7 +10,7 @@ using SolidBrush = IxvoTran.Drawing.SolidBrush;
 		/// Builds a complete resource-view configuration in a local object and publishes it only at
 		/// the end, so the theme instance never holds a half-filled settings object.
 		/// </summary>
-		private static void InitializeSettings()
+		private static void InitializeStandardResourceViewSettings()
 		{
 			ResourceViewSettings rvSettings = new ResourceViewSettings(null);
             // These locals hold values that are shared across several styles. Editing one changes

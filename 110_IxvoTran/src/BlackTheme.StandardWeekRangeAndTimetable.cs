@@ -11,7 +11,7 @@ internal sealed partial class BlackTheme : Theme
 	/// Fills the week-range settings on the shared Instance. Instance must already exist when this
 	/// runs. Any week-range object set on it before this call is replaced.
 	/// </summary>
-	private static void ConfigureWeekRangeSettings()
+	private static void InitializeStandardWeekRangeSettings()
 	{
 		// The settings object is created first because every following line writes into it. Moving
 		// an assignment above this line would write into the old object that is about to be
@@ -171,7 +171,7 @@ internal sealed partial class BlackTheme : Theme
 	/// Fills the timetable settings on the shared Instance. As with the week-range settings,
 	/// Instance must already exist, and any earlier timetable object is replaced.
 	/// </summary>
-	private static void ConfigureTimetableSettings()
+	private static void InitializeStandardTimetableSettings()
 	{
 		// This must stay first, because every later assignment goes into this new object.
 		BlackTheme.Instance.timetableSettings = new TimetableSettings(null);

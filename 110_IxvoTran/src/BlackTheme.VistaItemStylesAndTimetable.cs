@@ -10,7 +10,7 @@ internal sealed partial class BlackTheme : Theme
 	/// instance4, so this must run after that instance exists and before any control reads the
 	/// theme.
 	/// </summary>
-	private static void ApplyItemStyles()
+	private static void InitializeVistaStyles()
 	{
 		instance4.secondaryState = State.Enabled;
 		instance4.itemsVisibleState = State.Enabled;
@@ -78,7 +78,7 @@ internal sealed partial class BlackTheme : Theme
 	/// Builds a new TimetableSettings object and fills in every style and behaviour value. Any
 	/// earlier settings on the instance are replaced, not merged.
 	/// </summary>
-	private static void ApplyTimetableSettings()
+	private static void InitializeVistaTimetableSettings()
 	{
 		instance4.timetableSettings = new TimetableSettings(null);
 		// Fonts created here are held by the static theme for its whole lifetime, so they are

@@ -8,7 +8,7 @@ using System.ComponentModel;
 
   #region Initializers
 
-  static void InitItemSettings2 ()
+  static void InitializeVistaItemSettings ()
   {
    // ItemSettings is built with a null argument here, so this object stands on its own and is not
    // attached to a calendar when the theme is created.
@@ -376,7 +376,7 @@ using System.ComponentModel;
    }
   }
 
-  static void InitMonthRangeSettings2 ()
+  static void InitializeVistaMonthRangeSettings ()
   {
    // MonthRangeSettings is created with a null argument, in the same way as ItemSettings.
    instance4.monthRangeSettings = new MonthRangeSettings ( null );

@@ -9,7 +9,7 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 	/// so nothing is inherited from the control's defaults, and changing one look means editing the
 	/// matching line here.
 	/// </summary>
-	private static void BuildListViewSettings3()
+	private static void InitializeVistaListViewSettings()
 	{
 		// A fresh settings object is created first because every following line writes into it;
 		// moving any assignment above this one would write into the previous object and then be

@@ -10,7 +10,7 @@ using IxvoTran.Scheduling.WinForms;
 
 internal sealed partial class BlackTheme : Theme
 {
-	private static void InitializeMonthSettings2()
+	private static void InitializeVistaMonthSettings()
 	{
 		// This replaces any MonthSettings the instance already held. It must run before every
 		// assignment below, because they all write into this new object.

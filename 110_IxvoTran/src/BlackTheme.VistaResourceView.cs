@@ -13,7 +13,7 @@ using IxvoTran.Drawing;
     {
         #region Construction
 
-        private static void ApplyDefaults()
+        private static void InitializeVistaResourceViewSettings()
         {
             // A fresh settings object replaces any earlier one, so every value below starts from
             // the constructor's defaults. This line must stay first, because each later line

@@ -4,11 +4,11 @@ using IxvoTran.Scheduling.WinForms;
 
 sealed partial class BlackTheme : Theme
 {
-    static void ApplyVistaWeekRangeSettings()
+    static void InitializeVistaWeekRangeSettings()
     {
         // This replaces any earlier week-range settings on instance4 with a fresh object, so every
         // property below starts from the constructor's defaults. It reads instance4, so it must
-        // run after InitializePresets has assigned it.
+        // run after InitializeVistaTheme has assigned it.
         instance4.weekRangeConfig = new WeekRangeSettings(null);
         // Each Font here is its own System.Drawing object even though it uses the same family
         // resource and size 8.
@@ -170,19 +170,19 @@ sealed partial class BlackTheme : Theme
     /// stored fields, so reading a settings group before its step has run gives whatever the field
     /// held beforehand.
     /// </summary>
-    static void InitializePresets()
+    static void InitializeVistaTheme()
     {
         // This must stay first; each Apply, Init and Build call below dereferences instance4.
         instance4 = new BlackTheme();
-        InitializeMonthSettings2();
-        InitMonthRangeSettings2();
-        BuildListViewSettings3();
-        ApplyVistaWeekRangeSettings();
-        ApplyTimetableSettings();
-        ApplyDefaults();
-        InitItemSettings2();
-        ApplyItemStyles();
-        ConfigureAlternateControlStyle();
+        InitializeVistaMonthSettings();
+        InitializeVistaMonthRangeSettings();
+        InitializeVistaListViewSettings();
+        InitializeVistaWeekRangeSettings();
+        InitializeVistaTimetableSettings();
+        InitializeVistaResourceViewSettings();
+        InitializeVistaItemSettings();
+        InitializeVistaStyles();
+        InitializeVistaControlStyle();
     }
 
     static void InitializeLightTheme()
@@ -248,7 +248,7 @@ sealed partial class BlackTheme : Theme
     /// </summary>
     public static Theme Vista
     {
-        // This returns the object that InitializePresets fills in.
+        // This returns the object that InitializeVistaTheme fills in.
         get { return instance4; }
     }
 

@@ -12,7 +12,7 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 	/// This sets the size, spacing, padding and icon options of items, plus the four appearance
 	/// states: normal, hovered, selected, and hovered while selected.
 	/// </summary>
-	private static void InitItemSettings()
+	private static void InitializeWindows2003ItemSettings()
 	{
 		// Assigning a fresh ItemSettings drops whatever the field held before. Every property this
 		// theme relies on is therefore set explicitly below rather than inherited.
@@ -175,7 +175,7 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 		instance.itemSettings.SelectedItemStyle.HeaderBorderRightWidth = 0;
 		instance.itemSettings.SelectedItemStyle.HeaderTextAlignment = TextAlignment.MiddleCenter;
 		// The header brush repeats the body brush so a selected item's header and body blend
-		// together. These are also the pressed-button colours in InitControlStyles.
+		// together. These are also the pressed-button colours in InitializeWindows2003ControlStyle.
 		instance.itemSettings.SelectedItemStyle.HeaderBrush = new IxvoTran.Drawing.LinearGradientBrush(System.Drawing.Color.FromArgb( 254,141,75 ), System.Drawing.Color.FromArgb( 255,198,130 ), 90.0f );
 		instance.itemSettings.SelectedItemStyle.Image = null;
 		instance.itemSettings.SelectedItemStyle.ImageIndex = -2;
@@ -251,10 +251,10 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 	/// This sets the selection mode and the fallback default style, whose white text and
 	/// translucent blue fill differ from the item styles.
 	/// </summary>
-	private static void InitSelectionStyles()
+	private static void InitializeWindows2003Styles()
 	{
 		// Selection drawing is set to None here, while the selected-item look comes from
-		// SelectedItemStyle in InitItemSettings.
+		// SelectedItemStyle in InitializeWindows2003ItemSettings.
 		instance.selectionStyle = SelectionStyle.None;
 		instance.itemsVisibleState = State.Enabled;
 		// A new Style replaces any earlier default style, so only the properties assigned here
@@ -293,7 +293,7 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 	/// This sets button and scroll bar brushes for the normal, hovered and pressed states, plus the
 	/// scroll bar sizes.
 	/// </summary>
-	private static void InitControlStyles()
+	private static void InitializeWindows2003ControlStyle()
 	{
 		// The appearance is set to Custom together with the ControlStyle below, so the brushes
 		// defined here are the ones the theme supplies.
@@ -340,22 +340,22 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 	/// This builds the singleton theme in a fixed order. Earlier steps may configure other parts of
 	/// the theme, and the final three reset item, selection and control styles.
 	/// </summary>
-	private static void Initialize2()
+	private static void InitializeWindows2003Theme()
 	{
 		// Every Init method below writes through instance, so the theme object has to exist before
 		// any of them runs.
 		instance = new BlackTheme();
-		BuildBlackTheme();
-		BuildMonthRangeSettings2();
-		InitListViewDefaults();
-		InitWeekRangeDefaults();
-		InitializeBlackTheme();
-		ConfigureResourceView();
+		InitializeWindows2003MonthSettings();
+		InitializeWindows2003MonthRangeSettings();
+		InitializeWindows2003ListViewSettings();
+		InitializeWindows2003WeekRangeSettings();
+		InitializeWindows2003TimetableSettings();
+		InitializeWindows2003ResourceViewSettings();
 		// These last three calls replace itemSettings, defaultStyle and controlStyle with new
 		// objects. Anything an earlier Build or Init step wrote into those objects is discarded,
 		// so these calls must stay at the end.
-		InitItemSettings();
-		InitSelectionStyles();
-		InitControlStyles();
+		InitializeWindows2003ItemSettings();
+		InitializeWindows2003Styles();
+		InitializeWindows2003ControlStyle();
 	}
 }

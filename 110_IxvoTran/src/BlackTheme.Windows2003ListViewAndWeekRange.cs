@@ -14,7 +14,7 @@
         /// <summary>
         /// Initializes the list view settings of the theme.
         /// </summary>
-        static void InitListViewDefaults()
+        static void InitializeWindows2003ListViewSettings()
         {
             // Replaces any earlier list view settings on the shared instance, so instance must
             // already exist before this method runs. Every value below is written onto this one
@@ -274,7 +274,7 @@
         /// <summary>
         /// Initializes the week range settings of the theme.
         /// </summary>
-        static void InitWeekRangeDefaults()
+        static void InitializeWindows2003WeekRangeSettings()
         {
             // Replaces any earlier week range settings on the shared instance, so instance must
             // already exist before this method runs. The rest of the method fills in this one

@@ -7,9 +7,9 @@ using System.Resources;
 
 internal sealed partial class BlackTheme : Theme
 {
-	private static void BuildBlackTheme()
+	private static void InitializeWindows2003MonthSettings()
 	{
-		// Every later assignment, including those in BuildMonthRangeSettings2, goes through this
+		// Every later assignment, including those in InitializeWindows2003MonthRangeSettings, goes through this
 		// shared instance, so it has to be created before anything else is set.
 		instance = new BlackTheme();
 
@@ -172,9 +172,9 @@ internal sealed partial class BlackTheme : Theme
 
 	/// <summary>
 	/// This reads and writes the shared instance without creating it, so it must run after
-	/// BuildBlackTheme; called first, the first assignment throws a NullReferenceException.
+	/// InitializeWindows2003MonthSettings; called first, the first assignment throws a NullReferenceException.
 	/// </summary>
-	private static void BuildMonthRangeSettings2()
+	private static void InitializeWindows2003MonthRangeSettings()
 	{
 		instance.monthRangeSettings = new MonthRangeSettings(null);
 		instance.monthRangeSettings.ContentsMargin = 0;

@@ -4,7 +4,7 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 {
     #region Settings
 
-    private static void ConfigureResourceView()
+    private static void InitializeWindows2003ResourceViewSettings()
     {
         // Every assignment below writes into this newly created object, so this line has to run
         // first. Moving it further down would throw away the values set before it. It also

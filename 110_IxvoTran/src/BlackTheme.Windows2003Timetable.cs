@@ -13,7 +13,7 @@ internal sealed partial class BlackTheme : Theme
     /// static field and never assigns it, so that field must already hold a theme object before
     /// this runs.
     /// </summary>
-    private static void InitializeBlackTheme()
+    private static void InitializeWindows2003TimetableSettings()
     {
         // Every later line writes through this object, so it has to be created first; moving any
         // assignment above this line dereferences a settings object that does not exist yet.

@@ -59,19 +59,19 @@ internal sealed partial class BlackTheme : Theme
 
 	/// <summary>
 	/// Runs once, before the first use of any static member, and the order of these calls matters.
-	/// The Apply*Defaults methods write through Instance, so whichever step assigns Instance must
+	/// The InitializeStandard* methods write through Instance, so whichever step assigns Instance must
 	/// come before any of them, or they throw NullReferenceException. An exception thrown anywhere
 	/// in this chain surfaces as TypeInitializationException and leaves the type unusable for the
 	/// life of the process, so each step must not fail.
 	/// </summary>
 	static BlackTheme() {
-		Initialize();
-		Initialize2();
-		CreateBlackTheme();
-		InitializeThemes();
-		InitializePresets();
-		InitializeDefaults();
-		InitializeInstance();
+		InitializeStandardTheme();
+		InitializeWindows2003Theme();
+		InitializeLilaTheme();
+		InitializeSilverTheme();
+		InitializeVistaTheme();
+		InitializeBlackTheme();
+		InitializeDarkTheme();
 		InitializeLightTheme();
 	}
 
@@ -88,7 +88,7 @@ internal sealed partial class BlackTheme : Theme
 	/// rather than relying on the constructor's values. Precondition: Instance is non-null. Calling
 	/// it again discards the previous settings object along with the Font objects it holds.
 	/// </summary>
-	private static void ApplyMonthDefaults()
+	private static void InitializeStandardMonthSettings()
 	{
 		// The null argument means the settings start with no owner. Everything below configures
 		// this standalone object.
@@ -240,7 +240,7 @@ internal sealed partial class BlackTheme : Theme
 	/// <summary>
 	/// Replaces Instance.monthRangeSettings and fills it in. Precondition: Instance is non-null.
 	/// </summary>
-	private static void ApplyMonthRangeDefaults()
+	private static void InitializeStandardMonthRangeSettings()
 	{
 		Instance.monthRangeSettings = new MonthRangeSettings(null);
 		Instance.monthRangeSettings.ContentsMargin = 0;
@@ -308,7 +308,7 @@ internal sealed partial class BlackTheme : Theme
 	/// <summary>
 	/// Replaces Instance.listViewConfig and fills it in. Precondition: Instance is non-null.
 	/// </summary>
-	private static void ApplyListViewDefaults()
+	private static void InitializeStandardListViewSettings()
 	{
 		Instance.listViewConfig = new ListViewSettings(null);
 		Instance.listViewConfig.ContentsMargin = 1;
