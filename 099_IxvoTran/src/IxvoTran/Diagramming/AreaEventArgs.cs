@@ -3,7 +3,7 @@ using System;
 namespace IxvoTran.Diagramming
 {
 	// Joined from 139_IxvoTran/src/Diagramming/AreaEventArgs.cs (Silverlight copy): the arguments
-	// of AreaEventHandler (Events.2.cs).
+	// of AreaEventHandler (EventHandlers.cs).
 	/// <summary>
 	/// Provides data for events raised for an area of an item, such as a cell of a table node
 	/// or a part of a node identified by a tag.

@@ -15,8 +15,8 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Saving and loading of the whole diagram: the binary format through PersistContext
 	/// (SaveToStream, LoadFromStream, their file and async forms in Diagram.cs), XML through
-	/// XmlPersistContext and JSON through JsonPersistContext (the forms Diagram.3.cs's workers
-	/// and Diagram.4.cs's async methods call), and the helpers Diagram.2.cs's SaveToJson and
+	/// XmlPersistContext and JSON through JsonPersistContext (the forms Diagram.WorkersAndEnumerators.cs's workers
+	/// and Diagram.AsyncPersistence.cs's async methods call), and the helpers Diagram.Json.cs's SaveToJson and
 	/// LoadFromJson call. Written from those callers and the item model's own persistence.
 	/// </summary>
 	public partial class Diagram

@@ -11,7 +11,7 @@ namespace IxvoTran.Scheduling.WebForms
 	/// <summary>
 	/// Postbacks: the client script posts its commands in the hidden field that OnPreRender
 	/// registers (<see cref="PostDataField"/>), as a JSON object or an array of them, each with an
-	/// "action" and the values its handler in Calendar.3.cs reads ("appointment" holds the item
+	/// "action" and the values its handler in Calendar.Appointments.cs reads ("appointment" holds the item
 	/// as a JSON string). The changes are reported by the item events once all controls have
 	/// loaded their data.
 	/// </summary>
