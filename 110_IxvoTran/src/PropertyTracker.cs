@@ -1,5 +1,5 @@
 // PropertyTracker stands in no part; written from its callers (the data binding of the Calendar,
-// Calendar.10.cs, .9.cs, .Data.cs): one binding between a member of the data source and a
+// Calendar.DataBindings.cs, .EventsAndDataSource.cs, .Data.cs): one binding between a member of the data source and a
 // collection of schedule objects, over the DataSourceTracker of IxvoTran.DataBinding that moves
 // the data.
 using System;

@@ -1,4 +1,4 @@
-// DataBinder of the Calendar stands in no part; written from its callers (Calendar.10.cs, .9.cs,
+// DataBinder of the Calendar stands in no part; written from its callers (Calendar.DataBindings.cs, .EventsAndDataSource.cs,
 // .Data.cs): the set of bindings between the data source and the schedule, over the DataBinder of
 // IxvoTran.DataBinding.
 using System.Collections.Generic;
