@@ -764,7 +764,7 @@ namespace IxvoTran.Spreadsheet
 
 		/// <summary>
 		/// Marks the view as running without a licence: the evaluation notice is drawn and
-		/// in-place editing shows the evaluation message (GridView.4 BeginEdit).
+		/// in-place editing shows the evaluation message (GridView.ObjectsAndInplaceEdit BeginEdit).
 		/// </summary>
 		private void Log()
 		{

@@ -12,7 +12,7 @@ namespace IxvoTran.Diagramming
 	/// Written from those callers (Diagram.cs's handlers of the layer, lane and effect
 	/// collections; ContainerNode, TableNode, TreeViewNode; the Cmd classes' cyw and cyx;
 	/// TableRowToggleManipulator's cyh; ColumnResizeManipulator; the async save and load
-	/// workers of Diagram.3.cs).
+	/// workers of Diagram.WorkersAndEnumerators.cs).
 	/// </summary>
 	public partial class Diagram
 	{

@@ -8,7 +8,7 @@ namespace IxvoTran.Diagramming
 	public partial class Diagram
 	{
 		/// <summary>
-		/// The members of Diagram.3.cs's LinkRectEnumerable that stand nowhere: the current link,
+		/// The members of Diagram.WorkersAndEnumerators.cs's LinkRectEnumerable that stand nowhere: the current link,
 		/// Reset, GetEnumerator and the disposal of the links enumerator, written after the same
 		/// members of the other enumerators beside it (ItemsAtPointEnumerator and its kin).
 		/// </summary>

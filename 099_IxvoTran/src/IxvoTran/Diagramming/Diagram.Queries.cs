@@ -6,7 +6,7 @@ using IxvoTran.Diagramming.Commands;
 namespace IxvoTran.Diagramming
 {
 	/// <summary>
-	/// The spatial index and the item queries built on Diagram.3.cs's enumerators, geometry
+	/// The spatial index and the item queries built on Diagram.WorkersAndEnumerators.cs's enumerators, geometry
 	/// helpers, link routing control, commands and the other operations the core and the view
 	/// call on the diagram (DeleteNode, ResizeToFitItem, AlignPointToGrid, AllowNodeBounds...).
 	/// Written from those callers.
