@@ -20,18 +20,18 @@ namespace IxvoTran.Spreadsheet
         {
             int lastVisible = FirstColumn + this.VisibleColumns;
             // When the last column is already in view, the view is not scrolled any further.
-            bool isLastPane = (lastVisible >= this.bwd.ColumnCount);
+            bool isLastPane = (lastVisible >= this.worksheet.ColumnCount);
             if (GetColNextEdge(selection, activeCell) == -1)
             {
-                // bwg is taken away here to give the distance from the first column. It is clamped
+                // scrollX is taken away here to give the distance from the first column. It is clamped
                 // at 0 so SetFirstColumn never gets a value that would move past the edge.
-                int firstScroll = Math.Max(0, GetScrollFromColumn(selection.Right) - this.bwg);
+                int firstScroll = Math.Max(0, GetScrollFromColumn(selection.Right) - this.scrollX);
                 bool wasVisible = FirstColumn <= selection.Right && selection.Right <= lastVisible;
 
                 int effAnchor = this.GetCellRelPosX(selection.Right, true);
                 // -1 means no column was found past a full view width, so the selection runs to
                 // the last column.
-                if (effAnchor == -1) effAnchor = this.bwd.ColumnCount - 1;
+                if (effAnchor == -1) effAnchor = this.worksheet.ColumnCount - 1;
                 selection = this.UnionMergedCells(selection.Left, selection.Top, effAnchor, selection.Bottom);
                 if (!isLastPane)
                 {
@@ -43,11 +43,11 @@ namespace IxvoTran.Spreadsheet
             }
             else
             {
-                int firstScroll = Math.Max(0, GetScrollFromColumn(selection.Left) - this.bwg);
+                int firstScroll = Math.Max(0, GetScrollFromColumn(selection.Left) - this.scrollX);
                 bool wasVisible = FirstColumn <= selection.Left && selection.Left <= lastVisible;
 
                 int effAnchor = this.GetCellRelPosX(selection.Left, true);
-                if (effAnchor == -1) effAnchor = this.bwd.ColumnCount - 1;
+                if (effAnchor == -1) effAnchor = this.worksheet.ColumnCount - 1;
 
                 // The selection has moved past the active cell, so it is rebuilt from the active
                 // column to the new edge. Otherwise it grows to the left and keeps its right edge.
@@ -172,33 +172,33 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         private void UpdateActiveCell()
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return;
 
             if (this.bwn == null)
                 return;
 
             int col = bwn.Column;
-            if (this.bwd.Columns.IsHidden(col))
+            if (this.worksheet.Columns.IsHidden(col))
             {
-                col = this.bwd.Columns.GetNext(col, false);
+                col = this.worksheet.Columns.GetNext(col, false);
                 if (col == Constants.MaxColumn)
-                    col = this.bwd.Columns.GetPrevious(col, false);
+                    col = this.worksheet.Columns.GetPrevious(col, false);
             }
 
             int row = this.bwn.Row;
-            if (this.bwd.Rows.IsHidden(row))
+            if (this.worksheet.Rows.IsHidden(row))
             {
-                row = this.bwd.Rows.GetNext(row, false);
+                row = this.worksheet.Rows.GetNext(row, false);
                 if (row == Constants.MaxRow)
-                    row = this.bwd.Rows.GetPrevious(row, false);
+                    row = this.worksheet.Rows.GetPrevious(row, false);
             }
 
             if (row == Constants.MaxRow || col == Constants.MaxColumn)
                 return;
 
             if (col != this.bwn.Column || row != this.bwn.Row)
-                this.ActiveCell = this.bwd.Cells[col, row];
+                this.ActiveCell = this.worksheet.Cells[col, row];
         }
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         private void UpdateSelection()
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return;
 
             if (this.bwn == null)
@@ -229,15 +229,15 @@ namespace IxvoTran.Spreadsheet
                         int right = range.Right;
                         int bottom = range.Bottom;
 
-                        if (this.bwd.Rows.IsHidden(top))
-                            top = this.bwd.Rows.GetNext(top);
-                        if (this.bwd.Rows.IsHidden(bottom))
-                            bottom = this.bwd.Rows.GetPrevious(bottom);
+                        if (this.worksheet.Rows.IsHidden(top))
+                            top = this.worksheet.Rows.GetNext(top);
+                        if (this.worksheet.Rows.IsHidden(bottom))
+                            bottom = this.worksheet.Rows.GetPrevious(bottom);
 
-                        if (this.bwd.Columns.IsHidden(left))
-                            left = this.bwd.Columns.GetNext(left);
-                        if (this.bwd.Columns.IsHidden(right))
-                            right = this.bwd.Columns.GetPrevious(right);
+                        if (this.worksheet.Columns.IsHidden(left))
+                            left = this.worksheet.Columns.GetNext(left);
+                        if (this.worksheet.Columns.IsHidden(right))
+                            right = this.worksheet.Columns.GetPrevious(right);
 
                         if (left <= right && top <= bottom)
                             range = CellRef.MakeAbsolute(left, top, right, bottom, Worksheet.Name);
@@ -256,7 +256,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         private void UpdateComboBoxes(bool forceSource)
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return;
 
             Cell cell = this.EffectiveActiveCell;
@@ -279,11 +279,11 @@ namespace IxvoTran.Spreadsheet
                 // Frozen cells are not offset by the frozen pane, so the clip region lets their
                 // button draw over it. Scrolling cells are clipped at the frozen area's edge.
                 int expandedOffsetX = fixedPartWidth;
-                if (cell.Column >= bwd.FrozenColumnCount)
+                if (cell.Column >= worksheet.FrozenColumnCount)
                     expandedOffsetX += GetFrozenColumnWidth();
 
                 int expandedOffsetY = fixedPartHeight;
-                if (cell.Row >= bwd.FrozenRowCount)
+                if (cell.Row >= worksheet.FrozenRowCount)
                     expandedOffsetY += GetFrozenRowHeight();
 
                 // The region is in the button's own coordinates, so its origin is moved back by
@@ -303,7 +303,7 @@ namespace IxvoTran.Spreadsheet
                 if (forceSource)
                 {
                     this.bxp.Items.Clear();
-                    foreach (string item in Validator.GetValidationList(inputValidation, this.bwd.Workbook, cell))
+                    foreach (string item in Validator.GetValidationList(inputValidation, this.worksheet.Workbook, cell))
                         this.bxp.Items.Add(item);
                     // Height fits every item plus the 3D border top and bottom, so no scrolling is
                     // needed, for example 5 items of 16 pixels give 80 plus the borders.
@@ -340,30 +340,30 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         private void UpdateFilterButtons(bool forceUpdate)
         {
-            if (this.bwd == null || !this.bwd.AutoFilterMode)
+            if (this.worksheet == null || !this.worksheet.AutoFilterMode)
             {
                 RemoveFilterButtons();
                 return;
             }
 
-            if (forceUpdate || this.autoFilterButtons.Count != this.bwd.AutoFilter.Filters.Count)
+            if (forceUpdate || this.autoFilterButtons.Count != this.worksheet.AutoFilter.Filters.Count)
             {
                 RemoveFilterButtons();
 
-                for (int i = 0; i < this.bwd.AutoFilter.Filters.Count; i++)
+                for (int i = 0; i < this.worksheet.AutoFilter.Filters.Count; i++)
                 {
-                    AutoFilterButton button = new AutoFilterButton(this.bwd, i);
+                    AutoFilterButton button = new AutoFilterButton(this.worksheet, i);
                     this.autoFilterButtons.Add(button);
                     this.Controls.Add(button);
 
                 }
             }
 
-            for (int i = 0; i < this.bwd.AutoFilter.Filters.Count; i++)
+            for (int i = 0; i < this.worksheet.AutoFilter.Filters.Count; i++)
             {
-                Filter filter = this.bwd.AutoFilter.Filters[i];
-                int row = this.bwd.AutoFilter.Range.Top;
-                int column = this.bwd.AutoFilter.Range.Left + i;
+                Filter filter = this.worksheet.AutoFilter.Filters[i];
+                int row = this.worksheet.AutoFilter.Range.Top;
+                int column = this.worksheet.AutoFilter.Range.Left + i;
                 AutoFilterButton button = this.autoFilterButtons[i];
 
                 Rectangle bounds = GetCellRect(column, row);
@@ -379,10 +379,10 @@ namespace IxvoTran.Spreadsheet
 
                 // Hides buttons on unfrozen columns or rows scrolled out of view. bwj is taken
                 // here as the first visible row.
-                if ((column >= this.bwd.FrozenColumnCount) && (column < this.FirstColumn))
+                if ((column >= this.worksheet.FrozenColumnCount) && (column < this.FirstColumn))
                     button.Visible = false;
 
-                if ((row >= this.bwd.FrozenRowCount) && (row < this.bwj))
+                if ((row >= this.worksheet.FrozenRowCount) && (row < this.bwj))
                     button.Visible = false;
 
                 if (!filter.ShowButton)
@@ -397,7 +397,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         private void UpdateResizeToolTip()
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return;
 
             Cell cell = this.EffectiveActiveCell;
@@ -423,7 +423,7 @@ namespace IxvoTran.Spreadsheet
 
         private TrackChangesCommand TrackChangesIfPossible()
         {
-            return this.bwd.TrackChanges();
+            return this.worksheet.TrackChanges();
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace IxvoTran.Spreadsheet
         {
             colRect = Rectangle.Empty;
 
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return -1;
 
             int col = -1;
@@ -473,7 +473,7 @@ namespace IxvoTran.Spreadsheet
             int colTop = this.GroupColumnHeaderHeight;
 
             int i = firstCol;
-            while (i != this.bwd.Columns.Count)
+            while (i != this.worksheet.Columns.Count)
             {
                 int width = worksheetMeasurer.GetColumnWidth(i);
                 if (left <= x && x <= left + width)
@@ -484,10 +484,10 @@ namespace IxvoTran.Spreadsheet
                 }
                 left += width;
                 int prev = i;
-                i = this.bwd.Columns.GetNext(i, false);
+                i = this.worksheet.Columns.GetNext(i, false);
                 // The jump happens only when leaving the frozen area, so scrolled-off columns are
                 // skipped.
-                if (frozenCols > 0 && i >= this.bwd.FrozenColumnCount && prev < this.bwd.FrozenColumnCount)
+                if (frozenCols > 0 && i >= this.worksheet.FrozenColumnCount && prev < this.worksheet.FrozenColumnCount)
                     i = FirstColumn;
             }
             return col;
@@ -506,7 +506,7 @@ namespace IxvoTran.Spreadsheet
         {
             rowRect = Rectangle.Empty;
 
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return -1;
 
             int row = -1;
@@ -523,7 +523,7 @@ namespace IxvoTran.Spreadsheet
             int rowLeft = this.GroupRowHeaderWidth;
 
             int i = firstRow;
-            while (i != this.bwd.Rows.Count)
+            while (i != this.worksheet.Rows.Count)
             {
                 int height = worksheetMeasurer.GetRowHeight(i);
                 if (top <= y && y <= top + height)
@@ -534,8 +534,8 @@ namespace IxvoTran.Spreadsheet
                 }
                 top += height;
                 int prev = i;
-                i = this.bwd.Rows.GetNext(i, false);
-                if (frozenRows > 0 && i >= this.bwd.FrozenRowCount && prev < this.bwd.FrozenRowCount)
+                i = this.worksheet.Rows.GetNext(i, false);
+                if (frozenRows > 0 && i >= this.worksheet.FrozenRowCount && prev < this.worksheet.FrozenRowCount)
                     i = FirstRow;
             }
             return row;
@@ -548,7 +548,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public void ResizeRowsToFit(int start, int end)
         {
-            this.bwd.BeginInit();
+            this.worksheet.BeginInit();
             using(TrackChangesCommand command = this.TrackChangesIfPossible())
             { 
                 try
@@ -559,7 +559,7 @@ namespace IxvoTran.Spreadsheet
                         MeasureUnit unit = worksheetMeasurer.GetRowHeightUnit(row);
                         Measure height = GetUnits(GetRowContentHeight(row), unit);
                         if (height.Amount != 0)
-                            this.bwd.Rows[row].Height = height;
+                            this.worksheet.Rows[row].Height = height;
                     }
                 }
                 catch
@@ -568,7 +568,7 @@ namespace IxvoTran.Spreadsheet
                         command.Undo();
                 }
             }
-            this.bwd.EndInit();
+            this.worksheet.EndInit();
         }
 
         /// <summary>
@@ -576,7 +576,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public void ResizeColumnsToFit(int start, int end)
         {
-            this.bwd.BeginInit();
+            this.worksheet.BeginInit();
             using (TrackChangesCommand command = this.TrackChangesIfPossible())
                 try
                 {
@@ -586,7 +586,7 @@ namespace IxvoTran.Spreadsheet
                         MeasureUnit unit = worksheetMeasurer.GetColumnWidthUnit(column);
                         Measure width = GetUnits(GetColContentWidth(column), unit);
                         if (width.Amount != 0)
-                            this.bwd.Columns[column].Width = width;
+                            this.worksheet.Columns[column].Width = width;
                     }
                 }
                 catch
@@ -594,7 +594,7 @@ namespace IxvoTran.Spreadsheet
                     if (command != null)
                         command.Undo();
                 }
-            this.bwd.EndInit();
+            this.worksheet.EndInit();
         }
 
         public HashSet<int> GetDataRows()
@@ -610,10 +610,10 @@ namespace IxvoTran.Spreadsheet
         {
             HashSet<int> indices = new HashSet<int>();
 
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return indices;
 
-            foreach (CellStorage cell in this.bwd.CellStorage)
+            foreach (CellStorage cell in this.worksheet.CellStorage)
                 if (top <= cell.Row && cell.Row <= bottom)
                     indices.Add(cell.Row);
             return indices;
@@ -628,10 +628,10 @@ namespace IxvoTran.Spreadsheet
         {
             HashSet<int> indices = new HashSet<int>();
 
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return indices;
 
-            foreach (CellStorage cell in this.bwd.CellStorage)
+            foreach (CellStorage cell in this.worksheet.CellStorage)
                 if (left <= cell.Column && cell.Column <= right)
                     indices.Add(cell.Column);
             return indices;
@@ -645,18 +645,18 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         private int GetColContentWidth(int column)
         { 
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return -1;
 
             int colWidth = 0;
-            var cells = from cell in this.bwd.CellStorage where cell.Column == column select cell;
+            var cells = from cell in this.worksheet.CellStorage where cell.Column == column select cell;
             if (cells != null)
             {
                 using (DeviceContext ctx = new DeviceContext())
                 {
                     foreach (CellStorage cell in cells)
                     {
-                        if (this.bwd.GetMergedCell(cell.Column, cell.Row) != null)
+                        if (this.worksheet.GetMergedCell(cell.Column, cell.Row) != null)
                             continue;
                         if (cell == null || cell.Data == null)
                             continue;
@@ -674,18 +674,18 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         private int GetRowContentHeight(int row)
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return -1;
 
             int rowHeight = 0;
-            var cells = from cell in this.bwd.CellStorage where cell.Row == row select cell;
+            var cells = from cell in this.worksheet.CellStorage where cell.Row == row select cell;
             if (cells != null)
             {
                 using (DeviceContext ctx = new DeviceContext())
                 {
                     foreach (CellStorage cell in cells)
                     {
-                        if (this.bwd.GetMergedCell(cell.Column, cell.Row) != null)
+                        if (this.worksheet.GetMergedCell(cell.Column, cell.Row) != null)
                             continue;
                         if (cell == null || cell.Data == null)
                             continue;
@@ -704,7 +704,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public int GetColumnAt(int x)
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return -1;
 
             int left = this.EffectiveRowHeaderWidth;
@@ -713,8 +713,8 @@ namespace IxvoTran.Spreadsheet
             if (x > left)
             {
                 for (int col = FirstColumn;
-                        col != this.bwd.Columns.Count;
-                        col = this.bwd.Columns.GetNext(col, false))
+                        col != this.worksheet.Columns.Count;
+                        col = this.worksheet.Columns.GetNext(col, false))
                 {
                     int width = worksheetMeasurer.GetColumnWidth(col);
                     if (left <= x && x <= left + width)
@@ -725,7 +725,7 @@ namespace IxvoTran.Spreadsheet
             }
             else
             {
-                int col = this.bwd.Columns.GetPrevious(FirstColumn, false);
+                int col = this.worksheet.Columns.GetPrevious(FirstColumn, false);
                 while (col >= 0)
                 {
                     int width = worksheetMeasurer.GetColumnWidth(col);
@@ -733,7 +733,7 @@ namespace IxvoTran.Spreadsheet
                         return col;
 
                     left -= width;
-                    col = this.bwd.Columns.GetPrevious(col, false);
+                    col = this.worksheet.Columns.GetPrevious(col, false);
                 }
             }
             return -1;
@@ -748,7 +748,7 @@ namespace IxvoTran.Spreadsheet
         private int GetColumnAt(int col, float x, out float rem)
         {
             rem = 0;
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return -1;
 
             if (x == 0)
@@ -756,9 +756,9 @@ namespace IxvoTran.Spreadsheet
 
             if (x > 0)
             {
-                for (int c = this.bwd.Columns.GetNext(col);
-                        c != this.bwd.Columns.Count;
-                        c = this.bwd.Columns.GetNext(c, false))
+                for (int c = this.worksheet.Columns.GetNext(col);
+                        c != this.worksheet.Columns.Count;
+                        c = this.worksheet.Columns.GetNext(c, false))
                 {
                     int width = worksheetMeasurer.GetColumnWidth(c);
                     x -= width;
@@ -771,7 +771,7 @@ namespace IxvoTran.Spreadsheet
             }
             else
             {
-                int c = this.bwd.Columns.GetPrevious(col);
+                int c = this.worksheet.Columns.GetPrevious(col);
                 while (c >= 0)
                 {
                     int width = worksheetMeasurer.GetColumnWidth(c);
@@ -781,7 +781,7 @@ namespace IxvoTran.Spreadsheet
                         rem = -x;
                         return c;
                     }
-                    c = this.bwd.Columns.GetPrevious(c, false);
+                    c = this.worksheet.Columns.GetPrevious(c, false);
                 }
             }
             return -1;
@@ -792,7 +792,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public int GetRowAt(int y)
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return -1;
 
             int top = this.EffectiveColumnHeaderHeight;
@@ -801,8 +801,8 @@ namespace IxvoTran.Spreadsheet
             if (y > top)
             {
                 for (int row = FirstRow;
-                    row != this.bwd.Rows.Count;
-                    row = this.bwd.Rows.GetNext(row, false))
+                    row != this.worksheet.Rows.Count;
+                    row = this.worksheet.Rows.GetNext(row, false))
                 {
                     int height = worksheetMeasurer.GetRowHeight(row);
                     if (top <= y && y <= top + height)
@@ -813,7 +813,7 @@ namespace IxvoTran.Spreadsheet
             }
             else
             {
-                int row = this.bwd.Rows.GetPrevious(FirstRow, false);
+                int row = this.worksheet.Rows.GetPrevious(FirstRow, false);
                 while (row >= 0)
                 {
                     int height = worksheetMeasurer.GetRowHeight(row);
@@ -821,7 +821,7 @@ namespace IxvoTran.Spreadsheet
                         return row;
 
                     top -= height;
-                    row = this.bwd.Rows.GetPrevious(row, false);
+                    row = this.worksheet.Rows.GetPrevious(row, false);
                 }
             }
             return -1;
@@ -840,7 +840,7 @@ namespace IxvoTran.Spreadsheet
         private int GetRowAt(int row, float y, out float rem)
         {
             rem = 0;
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return -1;
 
             if (y == 0)
@@ -848,9 +848,9 @@ namespace IxvoTran.Spreadsheet
 
             if (y > 0)
             {
-                for (int r = this.bwd.Rows.GetNext(row);
-                        r != this.bwd.Rows.Count;
-                        r = this.bwd.Rows.GetNext(r, false))
+                for (int r = this.worksheet.Rows.GetNext(row);
+                        r != this.worksheet.Rows.Count;
+                        r = this.worksheet.Rows.GetNext(r, false))
                 {
                     int height = worksheetMeasurer.GetRowHeight(r);
                     y -= height;
@@ -863,7 +863,7 @@ namespace IxvoTran.Spreadsheet
             }
             else
             {
-                int r = this.bwd.Rows.GetPrevious(row);
+                int r = this.worksheet.Rows.GetPrevious(row);
                 while (r >= 0)
                 {
                     int height = worksheetMeasurer.GetRowHeight(r);
@@ -873,7 +873,7 @@ namespace IxvoTran.Spreadsheet
                         rem = -y;
                         return r;
                     }
-                    r = this.bwd.Rows.GetPrevious(r, false);
+                    r = this.worksheet.Rows.GetPrevious(r, false);
                 }
             }
             return -1;
@@ -882,13 +882,13 @@ namespace IxvoTran.Spreadsheet
         public int GetColumnFromScroll(int x) => GetColumnFromScroll(x, true);
         public int GetColumnFromScroll(int x, bool checkBounds)
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return 0;
 
             // With no hidden runs, scroll position x maps to column x plus the frozen count, since
             // the frozen columns are not part of the scroll range.
-            if (this.bwd.Columns.SegmentCount == 0)
-                return x + this.bwd.FrozenColumnCount;
+            if (this.worksheet.Columns.SegmentCount == 0)
+                return x + this.worksheet.FrozenColumnCount;
 
             // First pass: count the visible columns inside the frozen area so they can be added to
             // x, because the scroll position counts only unfrozen visible columns. Segments is
@@ -897,21 +897,21 @@ namespace IxvoTran.Spreadsheet
             int overflow = 0;
             int index = 0;
             int i = 0;
-            for (; index < this.bwd.FrozenColumnCount &&
-                    i < this.bwd.Columns.Segments.Count; )
+            for (; index < this.worksheet.FrozenColumnCount &&
+                    i < this.worksheet.Columns.Segments.Count; )
             {
-                if (this.bwd.Columns.Segments[i].Pos >= this.bwd.FrozenColumnCount)
+                if (this.worksheet.Columns.Segments[i].Pos >= this.worksheet.FrozenColumnCount)
                     break;
 
                 // Visible columns between the end of the last hidden run and the start of this
                 // one, for example index 0 and a run starting at 2 adds 2.
-                overflow += this.bwd.Columns.Segments[i].Pos - index;
-                index = this.bwd.Columns.Segments[i + 1].Pos;
+                overflow += this.worksheet.Columns.Segments[i].Pos - index;
+                index = this.worksheet.Columns.Segments[i + 1].Pos;
                 i += 2;
             }
             // Visible frozen columns after the last hidden run inside the frozen area.
-            if (index < this.bwd.FrozenColumnCount)
-                overflow += this.bwd.FrozenColumnCount - index;
+            if (index < this.worksheet.FrozenColumnCount)
+                overflow += this.worksheet.FrozenColumnCount - index;
 
             x += overflow;
             index = 0;
@@ -926,13 +926,13 @@ namespace IxvoTran.Spreadsheet
             {
                 // After the last hidden run, every column is visible, so the rest of x maps
                 // straight onto column indexes.
-                if (i == this.bwd.Columns.Segments.Count)
+                if (i == this.worksheet.Columns.Segments.Count)
                 {
                     ret = index + (x - sum);
                     break;
                 }
 
-                int next = this.bwd.Columns.Segments[i++].Pos;
+                int next = this.worksheet.Columns.Segments[i++].Pos;
                 if (sum + (next - index) > x)
                 {
                     ret = index + (x - sum);
@@ -940,13 +940,13 @@ namespace IxvoTran.Spreadsheet
                 }
 
                 sum += next - index;
-                index = this.bwd.Columns.Segments[i++].Pos;
+                index = this.worksheet.Columns.Segments[i++].Pos;
             }
 
             // With checkBounds the result is clamped to the last column index. Without it the
             // result can go past Columns.Count.
             if (checkBounds)
-                ret = Math.Min(this.bwd.Columns.Count - 1, ret);
+                ret = Math.Min(this.worksheet.Columns.Count - 1, ret);
 
             return ret;
         }
@@ -954,30 +954,30 @@ namespace IxvoTran.Spreadsheet
         public int GetRowFromScroll(int y) => GetRowFromScroll(y, true);
         public int GetRowFromScroll(int y, bool checkBounds)
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return 0;
 
             // With no hidden runs, scroll position y maps to row y plus the frozen count.
-            if (this.bwd.Rows.SegmentCount == 0)
-                return y + this.bwd.FrozenRowCount;
+            if (this.worksheet.Rows.SegmentCount == 0)
+                return y + this.worksheet.FrozenRowCount;
 
             // Same two-pass walk as GetColumnFromScroll, over hidden row runs, so frozen visible
             // rows are added before y is walked across the visible stretches.
             int overflow = 0;
             int index = 0;
             int i = 0;
-            for (; index < this.bwd.FrozenRowCount &&
-                    i < this.bwd.Rows.Segments.Count; )
+            for (; index < this.worksheet.FrozenRowCount &&
+                    i < this.worksheet.Rows.Segments.Count; )
             {
-                if (this.bwd.Rows.Segments[i].Pos >= this.bwd.FrozenRowCount)
+                if (this.worksheet.Rows.Segments[i].Pos >= this.worksheet.FrozenRowCount)
                     break;
 
-                overflow += this.bwd.Rows.Segments[i].Pos - index;
-                index = this.bwd.Rows.Segments[i + 1].Pos;
+                overflow += this.worksheet.Rows.Segments[i].Pos - index;
+                index = this.worksheet.Rows.Segments[i + 1].Pos;
                 i += 2;
             }
-            if (index < this.bwd.FrozenRowCount)
-                overflow += this.bwd.FrozenRowCount - index;
+            if (index < this.worksheet.FrozenRowCount)
+                overflow += this.worksheet.FrozenRowCount - index;
 
             y += overflow;
             index = 0;
@@ -986,13 +986,13 @@ namespace IxvoTran.Spreadsheet
             int ret = 0;
             while (true)
             {
-                if (i == this.bwd.Rows.Segments.Count)
+                if (i == this.worksheet.Rows.Segments.Count)
                 {
                     ret = index + (y - sum);
                     break;
                 }
 
-                int next = this.bwd.Rows.Segments[i++].Pos;
+                int next = this.worksheet.Rows.Segments[i++].Pos;
                 if (sum + (next - index) > y)
                 {
                     ret = index + (y - sum);
@@ -1000,12 +1000,12 @@ namespace IxvoTran.Spreadsheet
                 }
 
                 sum += next - index;
-                index = this.bwd.Rows.Segments[i++].Pos;
+                index = this.worksheet.Rows.Segments[i++].Pos;
             }
 
             // Without checkBounds the row can go past Rows.Count.
             if (checkBounds)
-                ret = Math.Min(this.bwd.Rows.Count - 1, ret);
+                ret = Math.Min(this.worksheet.Rows.Count - 1, ret);
 
             return ret;
         }
@@ -1033,18 +1033,18 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public int GetFrozenColumnCount()
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return 0;
 
-            return this.bwd.FrozenColumnCount - GetHiddenColumnsCount(0, this.bwd.FrozenColumnCount -1);
+            return this.worksheet.FrozenColumnCount - GetHiddenColumnsCount(0, this.worksheet.FrozenColumnCount -1);
         }
 
         public int GetFrozenRowCount()
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return 0;
 
-            return this.bwd.FrozenRowCount - GetHiddenRowsCount(0, this.bwd.FrozenRowCount - 1);
+            return this.worksheet.FrozenRowCount - GetHiddenRowsCount(0, this.worksheet.FrozenRowCount - 1);
         }
 
         /// <summary>
@@ -1054,36 +1054,36 @@ namespace IxvoTran.Spreadsheet
         {
             if (end < start)
                 return 0;
-            return this.bwd.Columns.GetSegmentLength(start, end);
+            return this.worksheet.Columns.GetSegmentLength(start, end);
         }
 
         private int GetHiddenRowsCount(int start, int end)
         {
             if (end < start)
                 return 0;
-            return this.bwd.Rows.GetSegmentLength(start, end);
+            return this.worksheet.Rows.GetSegmentLength(start, end);
         }
 
         public int GetFrozenColumnWidth()
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return 0;
 
-            if (this.bwd.FrozenColumnCount == 0)
+            if (this.worksheet.FrozenColumnCount == 0)
                 return 0;
 
-            return worksheetMeasurer.GetRangeRect(0, 0, this.bwd.FrozenColumnCount - 1, 0).Width;
+            return worksheetMeasurer.GetRangeRect(0, 0, this.worksheet.FrozenColumnCount - 1, 0).Width;
         }
 
         public int GetFrozenRowHeight()
         {
-            if (this.bwd == null)
+            if (this.worksheet == null)
                 return 0;
 
-            if (this.bwd.FrozenRowCount == 0)
+            if (this.worksheet.FrozenRowCount == 0)
                 return 0;
 
-            return worksheetMeasurer.GetRangeRect(0, 0, 0, this.bwd.FrozenRowCount - 1).Height;
+            return worksheetMeasurer.GetRangeRect(0, 0, 0, this.worksheet.FrozenRowCount - 1).Height;
         }
 
         private void ClearIntCache()
@@ -1107,7 +1107,7 @@ namespace IxvoTran.Spreadsheet
         {
             if (cell.IsPoint)
                 return true;
-            CellRange range = this.bwd.GetMergedCell(this.bwd.Cells[cell.Left,cell.Top]);
+            CellRange range = this.worksheet.GetMergedCell(this.worksheet.Cells[cell.Left,cell.Top]);
             if (range == null)
                 return false;
             return (range.Left == cell.Left && range.Top == cell.Top && range.Right == cell.Right && range.Bottom == cell.Bottom);
@@ -1123,8 +1123,8 @@ namespace IxvoTran.Spreadsheet
         {
             if (IsMergedCell(cellRef) || cellRef.Left == active.Column)
                 return -1;
-            int noMergedStart = this.bwd.Columns.GetNext(cellRef.Left);
-            var merged = this.bwd.MergedCells.Where((m) => { return (m.Top == cellRef.Top && cellRef.Left <= m.Left); }).OrderBy((m) => { return m.Left; });
+            int noMergedStart = this.worksheet.Columns.GetNext(cellRef.Left);
+            var merged = this.worksheet.MergedCells.Where((m) => { return (m.Top == cellRef.Top && cellRef.Left <= m.Left); }).OrderBy((m) => { return m.Left; });
             List<int> mergedEdges = new List<int>();
             foreach (CellRange range in merged)
             {
@@ -1141,7 +1141,7 @@ namespace IxvoTran.Spreadsheet
             {
                 if (mergedEdges[i] < nextEdge && nextEdge <= mergedEdges[i + 1])
                 {
-                    nextEdge = this.bwd.Columns.GetNext(mergedEdges[i + 1]);
+                    nextEdge = this.worksheet.Columns.GetNext(mergedEdges[i + 1]);
                     break;
                 }
             }
@@ -1157,8 +1157,8 @@ namespace IxvoTran.Spreadsheet
         {
             if (IsMergedCell(cellRef) || cellRef.Top == active.Row)
                 return -1;
-            int noMergedStart = this.bwd.Rows.GetNext(cellRef.Top);
-            var merged = this.bwd.MergedCells.Where((m) => { return (m.Left == cellRef.Left && cellRef.Top <= m.Top); }).OrderBy((m) => { return m.Top; });
+            int noMergedStart = this.worksheet.Rows.GetNext(cellRef.Top);
+            var merged = this.worksheet.MergedCells.Where((m) => { return (m.Left == cellRef.Left && cellRef.Top <= m.Top); }).OrderBy((m) => { return m.Top; });
             List<int> mergedEdges = new List<int>();
             foreach (CellRange range in merged)
             {
@@ -1175,7 +1175,7 @@ namespace IxvoTran.Spreadsheet
             {
                 if (mergedEdges[i] < nextEdge && nextEdge <= mergedEdges[i + 1])
                 {
-                    nextEdge = this.bwd.Rows.GetNext(mergedEdges[i + 1]);
+                    nextEdge = this.worksheet.Rows.GetNext(mergedEdges[i + 1]);
                     break;
                 }
             }
@@ -1192,8 +1192,8 @@ namespace IxvoTran.Spreadsheet
         {
             if (IsMergedCell(cellRef) || cellRef.Right == active.Column)
                 return -1;
-            int noMergedStart = this.bwd.Columns.GetPrevious(cellRef.Right);
-            var merged = this.bwd.MergedCells.Where((m) => { return (m.Top == cellRef.Top && m.Right <= cellRef.Right); }).OrderByDescending((m) => { return m.Right; });
+            int noMergedStart = this.worksheet.Columns.GetPrevious(cellRef.Right);
+            var merged = this.worksheet.MergedCells.Where((m) => { return (m.Top == cellRef.Top && m.Right <= cellRef.Right); }).OrderByDescending((m) => { return m.Right; });
             List<int> mergedEdges = new List<int>();
             foreach (CellRange range in merged)
             {
@@ -1210,7 +1210,7 @@ namespace IxvoTran.Spreadsheet
             {
                 if (mergedEdges[i + 1] <= prevEdge && prevEdge < mergedEdges[i])
                 {
-                    prevEdge = this.bwd.Columns.GetPrevious(mergedEdges[i + 1]);
+                    prevEdge = this.worksheet.Columns.GetPrevious(mergedEdges[i + 1]);
                     break;
                 }
             }
@@ -1226,8 +1226,8 @@ namespace IxvoTran.Spreadsheet
         {
             if (IsMergedCell(cellRef) || cellRef.Bottom == active.Row)
                 return -1;
-            int noMergedStart = this.bwd.Rows.GetPrevious(cellRef.Bottom);
-            var merged = this.bwd.MergedCells.Where((m) => { return (m.Left == cellRef.Left && m.Bottom <= cellRef.Bottom); }).OrderByDescending((m) => { return m.Bottom; });
+            int noMergedStart = this.worksheet.Rows.GetPrevious(cellRef.Bottom);
+            var merged = this.worksheet.MergedCells.Where((m) => { return (m.Left == cellRef.Left && m.Bottom <= cellRef.Bottom); }).OrderByDescending((m) => { return m.Bottom; });
             List<int> mergedEdges = new List<int>();
             foreach (CellRange range in merged)
             {
@@ -1244,7 +1244,7 @@ namespace IxvoTran.Spreadsheet
             {
                 if (mergedEdges[i + 1] <= prevEdge && prevEdge < mergedEdges[i])
                 {
-                    prevEdge = this.bwd.Rows.GetPrevious(mergedEdges[i + 1]);
+                    prevEdge = this.worksheet.Rows.GetPrevious(mergedEdges[i + 1]);
                     break;
                 }
             }
@@ -1255,25 +1255,25 @@ namespace IxvoTran.Spreadsheet
 
         private CellRef GetEffectiveColPrevSelection(CellRef cellRef)
         {
-            int prev = this.bwd.Columns.GetPrevious(cellRef.Left);
+            int prev = this.worksheet.Columns.GetPrevious(cellRef.Left);
             return UnionMergedCells(prev, cellRef.Top, cellRef.Right, cellRef.Bottom);
         }
 
         private CellRef GetEffectiveRowPrevSelection(CellRef cellRef)
         {
-            int prev = this.bwd.Rows.GetPrevious(cellRef.Top);
+            int prev = this.worksheet.Rows.GetPrevious(cellRef.Top);
             return UnionMergedCells(cellRef.Left, prev, cellRef.Right, cellRef.Bottom);
         }
 
         private CellRef GetEffectiveColNextSelection(CellRef cellRef)
         {
-            int next = this.bwd.Columns.GetNext(cellRef.Right);
+            int next = this.worksheet.Columns.GetNext(cellRef.Right);
             return UnionMergedCells(cellRef.Left, cellRef.Top, next, cellRef.Bottom);
         }
 
         private CellRef GetEffectiveRowNextSelection(CellRef cellRef)
         {
-            int next = this.bwd.Rows.GetNext(cellRef.Bottom);
+            int next = this.worksheet.Rows.GetNext(cellRef.Bottom);
             return UnionMergedCells(cellRef.Left, cellRef.Top, cellRef.Right, next);
         }
 
@@ -1297,7 +1297,7 @@ namespace IxvoTran.Spreadsheet
             int bottom = b;
             // A merged range that fully encloses the rectangle, with no edge inside it, does not
             // match this test and is not added.
-            foreach (CellRange range in this.bwd.MergedCells.Where((m) => { return ((left <= m.Left && m.Left <= right) || (left <= m.Right && m.Right <= right)) && ((top <= m.Top && m.Top <= bottom) || (top <= m.Bottom && m.Bottom <= bottom)); }))
+            foreach (CellRange range in this.worksheet.MergedCells.Where((m) => { return ((left <= m.Left && m.Left <= right) || (left <= m.Right && m.Right <= right)) && ((top <= m.Top && m.Top <= bottom) || (top <= m.Bottom && m.Bottom <= bottom)); }))
             {
                 left = Math.Min(left, range.Left);
                 top = Math.Min(top, range.Top);

@@ -21,7 +21,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			base.OnKeyDown( e );
 
-			if ( bwd == null )
+			if ( worksheet == null )
 				return;
 
 
@@ -112,13 +112,13 @@ namespace IxvoTran.Spreadsheet
 					{
 						// All removals share one composite command, so they undo together,
 						// including the rollback in the catch.
-						using ( CompositeCommand command = bwd.Workbook.StartCompositeOperation() )
+						using ( CompositeCommand command = worksheet.Workbook.StartCompositeOperation() )
 						{
 							try
 							{
 								foreach ( InteractiveObject obj in objects )
 								{
-									bwd.Drawing.Remove( obj );
+									worksheet.Drawing.Remove( obj );
 								}
 
 								// Deleted events are raised only after all removals have
@@ -142,20 +142,20 @@ namespace IxvoTran.Spreadsheet
 					if ( !Selection.IsEmpty )
 					{
 						CellRef cr = Selection.Ranges[ 0 ];
-						range = bwd.CellRanges[ cr.Left, cr.Top, cr.Right, cr.Bottom ];
+						range = worksheet.CellRanges[ cr.Left, cr.Top, cr.Right, cr.Bottom ];
 					}
 					else
-						range = bwd.CellRanges[ bwn.Column, bwn.Row, bwn.Column, bwn.Row ];
+						range = worksheet.CellRanges[ bwn.Column, bwn.Row, bwn.Column, bwn.Row ];
 
 					// check permission to change
 					bool canChange = true;
 					// The per-cell confirmation loop runs only when someone handles the changing
 					// event.
-					if ( bwd.ShouldRaiseCellChanging() )
+					if ( worksheet.ShouldRaiseCellChanging() )
 					{
 						foreach ( CellStorage cell in range.GetCells() )
 						{
-							if ( !bwd.ConfirmCellChanging( cell, null ) )
+							if ( !worksheet.ConfirmCellChanging( cell, null ) )
 							{
 								canChange = false;
 								break;
@@ -221,11 +221,11 @@ namespace IxvoTran.Spreadsheet
 					// check permission to change
 					bool canChange = true;
 					CellRange range = Selection.Range;
-					if ( bwd.ShouldRaiseCellChanging() )
+					if ( worksheet.ShouldRaiseCellChanging() )
 					{
 						foreach ( CellStorage cell in range.GetCells() )
 						{
-							if ( !bwd.ConfirmCellChanging( cell, null ) )
+							if ( !worksheet.ConfirmCellChanging( cell, null ) )
 							{
 								canChange = false;
 								break;
@@ -383,7 +383,7 @@ namespace IxvoTran.Spreadsheet
 
 				// The end is clamped to the sheet limits and then made inclusive. Left 3 with 6
 				// columns gives right = 3 + 6 - 1 = 8.
-				pasteRange = bwd.CellRanges[ 
+				pasteRange = worksheet.CellRanges[ 
 					selLeft, selTop, 
 					Math.Min( selLeft + selCols, Constants.MaxColumn ) - 1, 
 					Math.Min( selTop + selRows, Constants.MaxRow ) - 1 ];
@@ -393,7 +393,7 @@ namespace IxvoTran.Spreadsheet
 				pasteCols = dataCols;
 				pasteRows = dataRows;
 
-				pasteRange = bwd.CellRanges[ 
+				pasteRange = worksheet.CellRanges[ 
 					selLeft, selTop, 
 					selLeft + dataCols - 1, 
 					selTop + dataRows - 1 ];
@@ -402,7 +402,7 @@ namespace IxvoTran.Spreadsheet
 
 			// check permission to change
 			bool canChange = true;
-			if ( bwd.ShouldRaiseCellChanging() )
+			if ( worksheet.ShouldRaiseCellChanging() )
 			{
 				// Every cell is confirmed before any is written, so a refusal leaves the sheet
 				// untouched.
@@ -417,11 +417,11 @@ namespace IxvoTran.Spreadsheet
 						object val = null;
 						if ( cells.TryGetValue( cellId, out val ) )
 						{
-							Cell c = bwd.Cells[ iColumn, iRow ];
+							Cell c = worksheet.Cells[ iColumn, iRow ];
 							// Cells whose data would not change skip the confirmation. The break
 							// only leaves the row loop, but canChange stays false and the paste is
 							// aborted.
-							if ( c.Data != val && !bwd.ConfirmCellChanging( c, val ) )
+							if ( c.Data != val && !worksheet.ConfirmCellChanging( c, val ) )
 							{
 								canChange = false;
 								break;
@@ -438,7 +438,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				// BeginInit and EndInit bracket the bulk write. The catch swallows the failure
 				// after undoing it, so EndInit is still reached.
-				bwd.BeginInit();
+				worksheet.BeginInit();
 
 				try
 				{
@@ -468,7 +468,7 @@ namespace IxvoTran.Spreadsheet
 										if ( val is string && string.IsNullOrEmpty( (string)val ) )
 											val = null;
 
-										Cell destCell = bwd.Cells[ c, r ];
+										Cell destCell = worksheet.Cells[ c, r ];
 										// Source-based pastes pass the offset from the copied
 										// block to the paste origin, so SetData can shift what it
 										// needs to; text pastes have no source position and pass
@@ -489,7 +489,7 @@ namespace IxvoTran.Spreadsheet
 						command.Undo();
 				}
 
-				bwd.EndInit();
+				worksheet.EndInit();
 			}
 		}
 
@@ -572,14 +572,14 @@ namespace IxvoTran.Spreadsheet
 
 		private void ScrollByZoneOffset()
 		{
-			int column = bwg + byz;
+			int column = scrollX + byz;
 			// The first visible column and row are kept at or below the values that show the last
 			// column and row.
 			int maxColumn = GetScrollFromColumn( Constants.MaxColumn - 1 );
 			if ( column > maxColumn )
 				column = maxColumn;
 
-			int row = bwh + bza;
+			int row = scrollY + bza;
 			int maxRow = GetScrollFromRow( Constants.MaxRow - 1 );
 			if ( row > maxRow )
 				row = maxRow;
@@ -625,7 +625,7 @@ namespace IxvoTran.Spreadsheet
 			StringBuilder cfText = new StringBuilder();
 			// The bounds come from the cells the range actually yields, not from its nominal
 			// corners.
-			Cell end = bwd.Cells[ range.Max( c => c.Column ), range.Max( c => c.Row ) ];
+			Cell end = worksheet.Cells[ range.Max( c => c.Column ), range.Max( c => c.Row ) ];
 
 			int startRow = range.Top;
 			int endRow = end.Row;
@@ -636,7 +636,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				for ( int col = startCol; col <= endCol; ++col )
 				{
-					Cell cell = bwd.Cells[ col, row ];
+					Cell cell = worksheet.Cells[ col, row ];
 					if ( cell != null )
 					{
 						// Values containing line breaks are quoted, so the break is not read back
@@ -696,7 +696,7 @@ namespace IxvoTran.Spreadsheet
 			bool result = true;
 
 			#region Horizontal
-			if ( column.HasValue && bwd.FrozenColumnCount <= 0 || column >= bwd.FrozenColumnCount )
+			if ( column.HasValue && worksheet.FrozenColumnCount <= 0 || column >= worksheet.FrozenColumnCount )
 			{
 				if ( column < FirstColumn || VisibleColumns <= 1 )
 					SetFirstVisibleColumn( GetScrollFromColumn( column.Value ) );
@@ -715,7 +715,7 @@ namespace IxvoTran.Spreadsheet
 						if ( widthDifference < 0 )
 						{
 							lastColumn = TrySubtractWidthFromColumn( lastColumn, widthDifference );
-							lastColumn = bwd.Columns.GetNext( lastColumn );
+							lastColumn = worksheet.Columns.GetNext( lastColumn );
 						}
 
 						if ( lastColumn != -1 )
@@ -729,7 +729,7 @@ namespace IxvoTran.Spreadsheet
 			#endregion
 
 			#region Vertical
-			if ( row.HasValue && bwd.FrozenRowCount <= 0 || row >= bwd.FrozenRowCount )
+			if ( row.HasValue && worksheet.FrozenRowCount <= 0 || row >= worksheet.FrozenRowCount )
 			{
 				if ( row < FirstRow || bwl <= 1 )
 					SetFirstVisibleRow( GetScrollFromRow( row.Value ) );
@@ -746,7 +746,7 @@ namespace IxvoTran.Spreadsheet
 						if ( heightDifference < 0 )
 						{
 							lastRow = TrySubtractHeightFromRow( lastRow, heightDifference );
-							lastRow = bwd.Rows.GetNext( lastRow );
+							lastRow = worksheet.Rows.GetNext( lastRow );
 						}
 
 						if ( lastRow != -1 )
@@ -764,7 +764,7 @@ namespace IxvoTran.Spreadsheet
 
 		Interaction HitTest( Point p )
 		{
-			if ( bwd == null )
+			if ( worksheet == null )
 				return null;
 
 			if ( !Enabled )
@@ -922,7 +922,7 @@ namespace IxvoTran.Spreadsheet
 			int selectionRight = sel.Column;
 			int selectionBottom = sel.Row;
 
-			CellRange mergedRange = bwd.GetMergedCell( sel );
+			CellRange mergedRange = worksheet.GetMergedCell( sel );
 			CellRef selectedRange = null;
 			if ( mergedRange != null )
 			{
@@ -964,8 +964,8 @@ namespace IxvoTran.Spreadsheet
 			// is scrolled out of view.
 			if ( !autoFillPoint.IsEmpty && autoFillPoint.Top >= ( EffectiveColumnHeaderHeight + 2 ) && autoFillPoint.Left >= ( EffectiveRowHeaderWidth + 2 ) )
 			{
-				if ( ( selectionRight >= FirstColumn || selectionRight < bwd.FrozenColumnCount ) &&
-					( selectionBottom >= FirstRow || selectionBottom < bwd.FrozenRowCount ) &&
+				if ( ( selectionRight >= FirstColumn || selectionRight < worksheet.FrozenColumnCount ) &&
+					( selectionBottom >= FirstRow || selectionBottom < worksheet.FrozenRowCount ) &&
 					( autoFillPoint.Contains( p ) ) )
 				{
 					return new AutoFillInteraction( this, selectedRange, GetQuadrant( selectionRight, selectionBottom ) ){AutoFillCopyOnly = AutoFillCopyOnly};
@@ -1023,10 +1023,10 @@ namespace IxvoTran.Spreadsheet
 		{
 			int quadrant = 0;
 
-			if ( column >= bwd.FrozenColumnCount )
+			if ( column >= worksheet.FrozenColumnCount )
 				quadrant = 1;
 
-			if ( row >= bwd.FrozenRowCount )
+			if ( row >= worksheet.FrozenRowCount )
 				quadrant += 2;
 
 			return quadrant;
@@ -1068,11 +1068,11 @@ namespace IxvoTran.Spreadsheet
 			{
 				if ( point.X <= EffectiveRowHeaderWidth )
 				{
-					column = bwd.Columns.GetNext( FirstColumn - 1 );
+					column = worksheet.Columns.GetNext( FirstColumn - 1 );
 				}
 				else
 				{
-					column = bwd.Columns.GetPrevious( Constants.MaxColumn );
+					column = worksheet.Columns.GetPrevious( Constants.MaxColumn );
 				}
 			}
 
@@ -1080,16 +1080,16 @@ namespace IxvoTran.Spreadsheet
 			{
 				if ( point.Y <= EffectiveColumnHeaderHeight )
 				{
-					row = bwd.Rows.GetNext( FirstRow - 1 );
+					row = worksheet.Rows.GetNext( FirstRow - 1 );
 				}
 				else
 				{
-					row = bwd.Rows.GetLast();
+					row = worksheet.Rows.GetLast();
 				}
 			}
 
 			if ( column != -1 && row != -1 )
-				return bwd.Cells[ column, row ];
+				return worksheet.Cells[ column, row ];
 
 			return null;
 		}
@@ -1098,7 +1098,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			base.OnKeyPress( e );
 
-			if ( bwd == null )
+			if ( worksheet == null )
 				return;
 
 			// Control characters (below 32) never start editing; only printable input does.

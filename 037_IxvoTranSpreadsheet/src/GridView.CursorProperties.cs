@@ -74,13 +74,13 @@ namespace IxvoTran.Spreadsheet
 
 		public int RowHeaderWidth
 		{
-			get { return this.bxe; }
+			get { return this.rowHeaderWidth; }
 			set
 			{
-				if (this.bxe == value)
+				if (this.rowHeaderWidth == value)
 					return;
 
-				this.bxe = value;
+				this.rowHeaderWidth = value;
 				this.ClearIntCache();
 				this.repaintQueue.RepaintFromScroll();
 			}
@@ -99,13 +99,13 @@ namespace IxvoTran.Spreadsheet
 				if (this.showHeaders == false)
 					return 0;
 
-				if (this.bwd == null)
+				if (this.worksheet == null)
 					return Constants.DefaultRowHeaderWidth;
                 
 				int groupWidth = this.GroupRowHeaderWidth;
 
-				if (this.bxe != 0)
-					return this.bxe + groupWidth;
+				if (this.rowHeaderWidth != 0)
+					return this.rowHeaderWidth + groupWidth;
 
 				if (this.bwm == null)
 				{
@@ -120,10 +120,10 @@ namespace IxvoTran.Spreadsheet
 
 					// A hidden last row has no header of its own, so the nearest row above it is
 					// measured instead.
-					if (this.bwd.Rows.IsHidden(lastRow))
-						lastRow = this.bwd.Rows.GetPrevious(lastRow);
+					if (this.worksheet.Rows.IsHidden(lastRow))
+						lastRow = this.worksheet.Rows.GetPrevious(lastRow);
 
-					var visible = this.bwd.RowStorage.Where(rs => rs.Index >= firstRow && rs.Index <= lastRow);
+					var visible = this.worksheet.RowStorage.Where(rs => rs.Index >= firstRow && rs.Index <= lastRow);
 
 					// The row number text is measured first as a floor, then any custom row title
 					// in range can widen it.
@@ -145,13 +145,13 @@ namespace IxvoTran.Spreadsheet
 
 		public int ColumnHeaderHeight
 		{
-			get { return this.bxf; }
+			get { return this.columnHeaderHeight; }
 			set
 			{
-				if (this.bxf == value)
+				if (this.columnHeaderHeight == value)
 					return;
 
-				this.bxf = value;
+				this.columnHeaderHeight = value;
 				this.ClearIntCache();
 				this.repaintQueue.RepaintFromScroll();
 			}
@@ -169,13 +169,13 @@ namespace IxvoTran.Spreadsheet
 				if (this.showHeaders == false)
 					return 0;
 
-				if (this.bwd == null)
+				if (this.worksheet == null)
 					return Constants.DefaultColumnHeaderHeight;
 
 				int groupHeight = this.GroupColumnHeaderHeight;
 
-				if (this.bxf != 0)
-					return this.bxf + groupHeight;
+				if (this.columnHeaderHeight != 0)
+					return this.columnHeaderHeight + groupHeight;
 
 				return Constants.DefaultColumnHeaderHeight + groupHeight;
 			}
@@ -193,7 +193,7 @@ namespace IxvoTran.Spreadsheet
 				if (this.showHeaders == false)
 					return 0;
 
-				if (this.bwd == null)
+				if (this.worksheet == null)
 					return 0;
 
 				if (this.bxg == null)
@@ -220,7 +220,7 @@ namespace IxvoTran.Spreadsheet
 				if (this.showHeaders == false)
 					return 0;
 
-				if (this.bwd == null)
+				if (this.worksheet == null)
 					return 0;
 
 				if (this.bxh == null)
@@ -249,12 +249,12 @@ namespace IxvoTran.Spreadsheet
 				if (this.showHeaders == false)
 					return 0;
 
-				if (this.bwd == null)
+				if (this.worksheet == null)
 					return 0;
 
 				if (this.bxi == null)
 				{
-					this.bxi = this.bwd.Styles.GetRowRegions().DefaultIfEmpty().Max(r =>
+					this.bxi = this.worksheet.Styles.GetRowRegions().DefaultIfEmpty().Max(r =>
 						{
 							if (r == null)
 								return 0;
@@ -284,12 +284,12 @@ namespace IxvoTran.Spreadsheet
 				if (this.showHeaders == false)
 					return 0;
 
-				if (this.bwd == null)
+				if (this.worksheet == null)
 					return 0;
 
 				if (this.bxj == null)
 				{
-					this.bxj = this.bwd.Styles.GetColumnRegions().DefaultIfEmpty().Max(r =>
+					this.bxj = this.worksheet.Styles.GetColumnRegions().DefaultIfEmpty().Max(r =>
 						{
 							if (r == null)
 								return 0;

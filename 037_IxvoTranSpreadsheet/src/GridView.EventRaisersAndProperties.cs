@@ -44,11 +44,11 @@ namespace IxvoTran.Spreadsheet
 		/// <returns></returns>
 		public int Scale(int value)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return value;
 			// Truncates toward zero. With zoom 1.5, a value of 7 gives 10. With zoom 0.5, a value
 			// of 1 gives 0.
-			return (int)(value * bwd.ZoomFactor);
+			return (int)(value * worksheet.ZoomFactor);
 		}
 
 		/// <summary>
@@ -58,11 +58,11 @@ namespace IxvoTran.Spreadsheet
 		/// <returns></returns>
 		public float Scale(float value)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return value;
 			// The product is truncated to an integer although the result is float. With zoom 1.5,
 			// a value of 7 gives 10, not 10.5.
-			return (int)(value * bwd.ZoomFactor);
+			return (int)(value * worksheet.ZoomFactor);
 		}
 
 		/// <summary>
@@ -72,18 +72,18 @@ namespace IxvoTran.Spreadsheet
 		/// <returns></returns>
 		public float Unscale(float value)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return value;
 			// Unscale(Scale(x)) can differ from x because Scale truncates. With zoom 1.5, 7 scales
 			// to 10 and unscales to about 6.67.
-			return value / bwd.ZoomFactor;
+			return value / worksheet.ZoomFactor;
 		}
 
 		private void SetScrollX(int value)
 		{
 			// Negative values are ignored rather than clamped, and no event is raised. Values
 			// above the upper bound still reach ScrollX, which clamps them.
-			if (bwg == value)
+			if (scrollX == value)
 				return;
 			if (value < 0)
 				return;
@@ -95,7 +95,7 @@ namespace IxvoTran.Spreadsheet
 
 		private void SetScrollY(int value)
 		{
-			if (bwh == value)
+			if (scrollY == value)
 				return;
 			if (value < 0)
 				return;
@@ -175,9 +175,9 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="level">The level.</param>
 		public void ToggleColumnOutline(int level)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return;
-			IEnumerable<Outline> outlines = bwd.GetColumnRootOutlines();
+			IEnumerable<Outline> outlines = worksheet.GetColumnRootOutlines();
 
 			// Repaint is suspended while the recursion changes many columns, so the view repaints
 			// once. The event is raised only after the suspension ends.
@@ -199,19 +199,19 @@ namespace IxvoTran.Spreadsheet
 					// The column right after the group is the one flagged as collapsed or
 					// expanded. A group that ends at the last column has no such column, so the
 					// flag is skipped.
-					if (outline.End < bwd.Columns.Count - 1)
-						bwd.Columns[outline.End + 1].IsCollapsedInternal = false;
-					bwd.ExpandColumnOutline(outline);
+					if (outline.End < worksheet.Columns.Count - 1)
+						worksheet.Columns[outline.End + 1].IsCollapsedInternal = false;
+					worksheet.ExpandColumnOutline(outline);
 					ToggleColumnOutline(level, outline.SubOutlines);
 				}
 				else
 				{
-					if (outline.End < bwd.Columns.Count - 1)
-						bwd.Columns[outline.End + 1].IsCollapsedInternal = true;
+					if (outline.End < worksheet.Columns.Count - 1)
+						worksheet.Columns[outline.End + 1].IsCollapsedInternal = true;
 
 					// The whole Start..End span is hidden in one range operation, including any
 					// nested sub-outlines.
-					bwd.Columns[outline.Start, outline.End].IsHidden = true;
+					worksheet.Columns[outline.Start, outline.End].IsHidden = true;
 				}
 			}
 		}
@@ -222,9 +222,9 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="level">The level.</param>
 		public void ToggleRowOutline(int level)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return;
-			IEnumerable<Outline> outlines = bwd.GetRowRootOutlines();
+			IEnumerable<Outline> outlines = worksheet.GetRowRootOutlines();
 
 			// Suspends repaint so that hiding or expanding many rows produces a single refresh.
 			using (SuspendRepaint())
@@ -243,17 +243,17 @@ namespace IxvoTran.Spreadsheet
 				{
 					// The flag lives on the row after the group. A group ending at the last row
 					// has none, and the index would be out of range.
-					if (outline.End < bwd.Rows.Count - 1)
-						bwd.Rows[outline.End + 1].IsCollapsedInternal = false;
-					bwd.ExpandRowOutline(outline);
+					if (outline.End < worksheet.Rows.Count - 1)
+						worksheet.Rows[outline.End + 1].IsCollapsedInternal = false;
+					worksheet.ExpandRowOutline(outline);
 					ToggleRowOutline(level, outline.SubOutlines);
 				}
 				else
 				{
-					if (outline.End < bwd.Rows.Count - 1)
-						bwd.Rows[outline.End + 1].IsCollapsedInternal = true;
+					if (outline.End < worksheet.Rows.Count - 1)
+						worksheet.Rows[outline.End + 1].IsCollapsedInternal = true;
 
-					bwd.Rows[outline.Start, outline.End].IsHidden = true;
+					worksheet.Rows[outline.Start, outline.End].IsHidden = true;
 				}
 			}
 		}
@@ -505,7 +505,7 @@ namespace IxvoTran.Spreadsheet
 
 		internal void RaiseColumnGroupExpanded(int column)
 		{
-			OnColumnGroupExpanded(new ColumnEventArgs(bwd.Columns[column]));
+			OnColumnGroupExpanded(new ColumnEventArgs(worksheet.Columns[column]));
 		}
 
 		protected virtual void OnColumnGroupCollapsed(ColumnEventArgs e)
@@ -516,7 +516,7 @@ namespace IxvoTran.Spreadsheet
 
 		internal void RaiseColumnGroupCollapsed(int column)
 		{
-			OnColumnGroupCollapsed(new ColumnEventArgs(bwd.Columns[column]));
+			OnColumnGroupCollapsed(new ColumnEventArgs(worksheet.Columns[column]));
 		}
 
 		protected virtual void OnRowGroupCollapsed(RowEventArgs e)
@@ -527,7 +527,7 @@ namespace IxvoTran.Spreadsheet
 
 		internal void RaiseRowGroupCollapsed(int row)
 		{
-			OnRowGroupCollapsed(new RowEventArgs(bwd.Rows[row]));
+			OnRowGroupCollapsed(new RowEventArgs(worksheet.Rows[row]));
 		}
 
 		protected virtual void OnRowGroupExpanded(RowEventArgs e)
@@ -538,7 +538,7 @@ namespace IxvoTran.Spreadsheet
 
 		internal void RaiseRowGroupExpanded(int row)
 		{
-			OnRowGroupExpanded(new RowEventArgs(bwd.Rows[row]));
+			OnRowGroupExpanded(new RowEventArgs(worksheet.Rows[row]));
 		}
 
 		protected virtual void OnColumnOutlineLevelToggled(OutlineEventArgs e)
@@ -702,11 +702,11 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				return bwd;
+				return worksheet;
 			}
 			set
 			{
-				if (bwd == value)
+				if (worksheet == value)
 					return;
 
 				// Any open in-place editor is closed without accepting its value before the
@@ -715,69 +715,69 @@ namespace IxvoTran.Spreadsheet
 
 				// Every handler must be detached from the old worksheet. Otherwise it would keep
 				// calling into this view and keep the view alive.
-				if (bwd != null)
+				if (worksheet != null)
 				{
-					bwd.CellsClearing -= spreadsheet_CellsClearing;
-					bwd.CellUpdated -= spreadsheet_CellUpdated;
-					bwd.ObjectUpdated -= spreadsheet_ObjectUpdated;
-					bwd.InitializationCompleted -= spreadsheet_InitializationCompleted;
-					bwd.CellsUpdated -= spreadsheet_CellRangeEdited;
-					bwd.CellsMerged -= spreadsheet_CellRangeMerged;
-					bwd.CellsInserted -= spreadsheet_CellsInserted;
-					bwd.CellsRemoved -= spreadsheet_CellsRemoved;
-					bwd.CellStyleChanged -= spreadsheet_CellStyleChanged;
-					bwd.NotifyRowStyleChanged -= spreadsheet_NotifyRowStyleChanged;
-					bwd.NotifyColumnStyleChanged -= spreadsheet_NotifyColumnStyleChanged;
-					bwd.ColumnChanged -= spreadsheet_ColumnChanged;
-					bwd.RowChanged -= spreadsheet_RowChanged;
-					bwd.ColumnsInserted -= spreadsheet_ColumnsInserted;
-					bwd.ColumnsRemoved -= spreadsheet_ColumnsRemoved;
-					bwd.RowsInserted -= spreadsheet_RowsInserted;
-					bwd.RowsRemoved -= spreadsheet_RowsRemoved;
-					bwd.PropertyValueChanged -= spreadsheet_ChangePropertyValued;
-					bwd.ObjectAdded -= spreadsheet_ObjectAdded;
-					bwd.ObjectChanged -= spreadsheet_ObjectChanged;
-					bwd.ObjectRemoved -= spreadsheet_ObjectRemoved;
-					bwd.AutoFilterChanged -= spreadsheet_AutoFilterChanged;
+					worksheet.CellsClearing -= spreadsheet_CellsClearing;
+					worksheet.CellUpdated -= spreadsheet_CellUpdated;
+					worksheet.ObjectUpdated -= spreadsheet_ObjectUpdated;
+					worksheet.InitializationCompleted -= spreadsheet_InitializationCompleted;
+					worksheet.CellsUpdated -= spreadsheet_CellRangeEdited;
+					worksheet.CellsMerged -= spreadsheet_CellRangeMerged;
+					worksheet.CellsInserted -= spreadsheet_CellsInserted;
+					worksheet.CellsRemoved -= spreadsheet_CellsRemoved;
+					worksheet.CellStyleChanged -= spreadsheet_CellStyleChanged;
+					worksheet.NotifyRowStyleChanged -= spreadsheet_NotifyRowStyleChanged;
+					worksheet.NotifyColumnStyleChanged -= spreadsheet_NotifyColumnStyleChanged;
+					worksheet.ColumnChanged -= spreadsheet_ColumnChanged;
+					worksheet.RowChanged -= spreadsheet_RowChanged;
+					worksheet.ColumnsInserted -= spreadsheet_ColumnsInserted;
+					worksheet.ColumnsRemoved -= spreadsheet_ColumnsRemoved;
+					worksheet.RowsInserted -= spreadsheet_RowsInserted;
+					worksheet.RowsRemoved -= spreadsheet_RowsRemoved;
+					worksheet.PropertyValueChanged -= spreadsheet_ChangePropertyValued;
+					worksheet.ObjectAdded -= spreadsheet_ObjectAdded;
+					worksheet.ObjectChanged -= spreadsheet_ObjectChanged;
+					worksheet.ObjectRemoved -= spreadsheet_ObjectRemoved;
+					worksheet.AutoFilterChanged -= spreadsheet_AutoFilterChanged;
 					// The measurer is bound to a specific worksheet, so it is disposed with the
 					// old sheet and recreated for the new one.
 					worksheetMeasurer.Dispose();
 				}
 
-				bwd = value;
+				worksheet = value;
 
-				if (bwd != null)
+				if (worksheet != null)
 				{
-					worksheetMeasurer = new WorksheetMeasurer(bwd, DpiContext, null);
-					bwd.CellsClearing += spreadsheet_CellsClearing;
-					bwd.CellUpdated += spreadsheet_CellUpdated;
-					bwd.ObjectUpdated += spreadsheet_ObjectUpdated;
-					bwd.InitializationCompleted += spreadsheet_InitializationCompleted;
-					bwd.CellsUpdated += spreadsheet_CellRangeEdited;
-					bwd.CellsMerged += spreadsheet_CellRangeMerged;
-					bwd.CellsInserted += spreadsheet_CellsInserted;
-					bwd.CellsRemoved += spreadsheet_CellsRemoved;
-					bwd.CellStyleChanged += spreadsheet_CellStyleChanged;
-					bwd.NotifyRowStyleChanged += spreadsheet_NotifyRowStyleChanged;
-					bwd.NotifyColumnStyleChanged += spreadsheet_NotifyColumnStyleChanged;
-					bwd.ColumnChanged += spreadsheet_ColumnChanged;
-					bwd.RowChanged += spreadsheet_RowChanged;
-					bwd.ColumnsInserted += spreadsheet_ColumnsInserted;
-					bwd.ColumnsRemoved += spreadsheet_ColumnsRemoved;
-					bwd.RowsInserted += spreadsheet_RowsInserted;
-					bwd.RowsRemoved += spreadsheet_RowsRemoved;
-					bwd.PropertyValueChanged += spreadsheet_ChangePropertyValued;
-					bwd.ObjectAdded += spreadsheet_ObjectAdded;
-					bwd.ObjectChanged += spreadsheet_ObjectChanged;
-					bwd.ObjectRemoved += spreadsheet_ObjectRemoved;
-					bwd.AutoFilterChanged += spreadsheet_AutoFilterChanged;
+					worksheetMeasurer = new WorksheetMeasurer(worksheet, DpiContext, null);
+					worksheet.CellsClearing += spreadsheet_CellsClearing;
+					worksheet.CellUpdated += spreadsheet_CellUpdated;
+					worksheet.ObjectUpdated += spreadsheet_ObjectUpdated;
+					worksheet.InitializationCompleted += spreadsheet_InitializationCompleted;
+					worksheet.CellsUpdated += spreadsheet_CellRangeEdited;
+					worksheet.CellsMerged += spreadsheet_CellRangeMerged;
+					worksheet.CellsInserted += spreadsheet_CellsInserted;
+					worksheet.CellsRemoved += spreadsheet_CellsRemoved;
+					worksheet.CellStyleChanged += spreadsheet_CellStyleChanged;
+					worksheet.NotifyRowStyleChanged += spreadsheet_NotifyRowStyleChanged;
+					worksheet.NotifyColumnStyleChanged += spreadsheet_NotifyColumnStyleChanged;
+					worksheet.ColumnChanged += spreadsheet_ColumnChanged;
+					worksheet.RowChanged += spreadsheet_RowChanged;
+					worksheet.ColumnsInserted += spreadsheet_ColumnsInserted;
+					worksheet.ColumnsRemoved += spreadsheet_ColumnsRemoved;
+					worksheet.RowsInserted += spreadsheet_RowsInserted;
+					worksheet.RowsRemoved += spreadsheet_RowsRemoved;
+					worksheet.PropertyValueChanged += spreadsheet_ChangePropertyValued;
+					worksheet.ObjectAdded += spreadsheet_ObjectAdded;
+					worksheet.ObjectChanged += spreadsheet_ObjectChanged;
+					worksheet.ObjectRemoved += spreadsheet_ObjectRemoved;
+					worksheet.AutoFilterChanged += spreadsheet_AutoFilterChanged;
 				}
 
-				if (bwd != null)
+				if (worksheet != null)
 				{
 					// The active cell resets to the top-left cell of the new sheet. A selection is
 					// created only if none exists.
-					bwn = bwd.Cells[0, 0];
+					bwn = worksheet.Cells[0, 0];
 					if (Selection.IsEmpty)
 						SetCellSelection(bwn);
 				}
@@ -801,13 +801,13 @@ namespace IxvoTran.Spreadsheet
 		private void spreadsheet_CellsClearing(object sender, CellsEventArgs e)
 		{
 			// This handler has no effect beyond its guard.
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 		}
 
 		void spreadsheet_CellUpdated(object sender, CellStorageEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 
 			// A null storage means there is no cell content to refresh, so the tooltip update is
@@ -820,7 +820,7 @@ namespace IxvoTran.Spreadsheet
 
 		void spreadsheet_ObjectUpdated(object sender, ObjectEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 			Invalidate();
 		}
@@ -837,16 +837,16 @@ namespace IxvoTran.Spreadsheet
 			AdjustEditor();
 			// Scroll offsets are pulled back in range after loading, in case the sheet now has
 			// fewer columns or rows than the current offset.
-			if (bwg >= bwd.ColumnCount)
-				SetScrollX(bwd.ColumnCount - 1);
-			if (bwh >= bwd.RowCount)
-				SetScrollY(bwd.RowCount - 1);
+			if (scrollX >= worksheet.ColumnCount)
+				SetScrollX(worksheet.ColumnCount - 1);
+			if (scrollY >= worksheet.RowCount)
+				SetScrollY(worksheet.RowCount - 1);
 			repaintQueue.Repaint();
 		}
 
 		private void spreadsheet_CellRangeEdited(object sender, CellRangeEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 
 			repaintQueue.Repaint(e.CellRef.Left, e.CellRef.Top, e.CellRef.Right, e.CellRef.Bottom);
@@ -854,7 +854,7 @@ namespace IxvoTran.Spreadsheet
 
 		private void spreadsheet_CellRangeMerged(object sender, CellRangeEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 
 			// A merge can swallow the active cell. Storing the validated cell keeps ActiveCell
@@ -866,14 +866,14 @@ namespace IxvoTran.Spreadsheet
 
 		private void spreadsheet_CellsInserted(object sender, CellsInsertedEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 			repaintQueue.Repaint();
 		}
 
 		private void spreadsheet_CellsRemoved(object sender, CellsRemovedEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 			repaintQueue.Repaint();
 		}
@@ -885,7 +885,7 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">The event arguments</param>
 		private void spreadsheet_CellStyleChanged(object sender, StyleChangedEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 
 			AdjustScrollBars(true);
@@ -900,7 +900,7 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">the event arguments</param>
 		private void spreadsheet_NotifyRowStyleChanged(object sender, EventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 			ValidateScrollX();
 			ValidateScrollY();
@@ -918,7 +918,7 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">The event arguments</param>
 		private void spreadsheet_NotifyColumnStyleChanged(object sender, EventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 			ValidateScrollX();
 			ValidateScrollY();
@@ -936,7 +936,7 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">The event describing how the column was changed</param>
 		private void spreadsheet_ColumnChanged(object sender, ColumnChangedEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 			ClearIntCache();
 			AdjustScrollBars(false);
@@ -951,7 +951,7 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="e">Describes how the row was changed</param>
 		private void spreadsheet_RowChanged(object sender, RowChangedEventArgs e)
 		{
-			if (bwd.IsInitializing)
+			if (worksheet.IsInitializing)
 				return;
 			ClearIntCache();
 			AdjustScrollBars(false);
@@ -974,7 +974,7 @@ namespace IxvoTran.Spreadsheet
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
-			if (!bwd.IsInitializing)
+			if (!worksheet.IsInitializing)
 				repaintQueue.Repaint();
 		}
 
@@ -991,7 +991,7 @@ namespace IxvoTran.Spreadsheet
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
-			if (!bwd.IsInitializing)
+			if (!worksheet.IsInitializing)
 				repaintQueue.Repaint();
 		}
 
@@ -1008,7 +1008,7 @@ namespace IxvoTran.Spreadsheet
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
-			if (!bwd.IsInitializing)
+			if (!worksheet.IsInitializing)
 				repaintQueue.Repaint();
 		}
 
@@ -1025,7 +1025,7 @@ namespace IxvoTran.Spreadsheet
 			AdjustScrollBars(false);
 			ValidateEffectiveActiveCell();
 			AdjustEditor();
-			if (!bwd.IsInitializing)
+			if (!worksheet.IsInitializing)
 				repaintQueue.Repaint();
 		}
 
@@ -1048,7 +1048,7 @@ namespace IxvoTran.Spreadsheet
 				AdjustScrollBars(false);
 				ValidateEffectiveActiveCell();
 				AdjustEditor();
-				if (!bwd.IsInitializing)
+				if (!worksheet.IsInitializing)
 					repaintQueue.Repaint();
 			}
 			else if (e.PropertyName == Worksheet.ImagesPropertyName)
@@ -1057,7 +1057,7 @@ namespace IxvoTran.Spreadsheet
 			}
 			else if (e.PropertyName == Worksheet.ConditionalFormatsPropertyName || e.PropertyName == Worksheet.DataBindingsPropertyName)
 			{
-				if (!bwd.IsInitializing)
+				if (!worksheet.IsInitializing)
 					repaintQueue.Repaint();
 			}
 		}
@@ -1070,7 +1070,7 @@ namespace IxvoTran.Spreadsheet
 		private void spreadsheet_ObjectChanged(object sender, ObjectChangedEventArgs e)
 		{
 			Invalidate();
-			if (!bwd.IsInitializing)
+			if (!worksheet.IsInitializing)
 			{
 				// Only a boolean Tag of true requests a tooltip refresh. A null or non-boolean Tag
 				// skips it.
@@ -1126,18 +1126,18 @@ namespace IxvoTran.Spreadsheet
 		[DefaultValue(0)]
 		public int ScrollX
 		{
-			get { return bwg; }
+			get { return scrollX; }
 			set
 			{
 				// Clamps to [0, ColumnCount - 1], so callers may pass any value. With 20 columns,
 				// 25 becomes 19 and -3 becomes 0. Reading ColumnCount requires a worksheet to be
 				// assigned.
-				value = Math.Min(bwd.ColumnCount - 1, Math.Max(0, value));
+				value = Math.Min(worksheet.ColumnCount - 1, Math.Max(0, value));
 				// The comparison happens after clamping, so a request that clamps to the current
 				// offset causes no cache invalidation, relayout or repaint.
-				if (bwg == value)
+				if (scrollX == value)
 					return;
-				bwg = value;
+				scrollX = value;
 				ClearIntCache();
 				AdjustScrollBars(false);
 				ValidateEffectiveActiveCell();
@@ -1156,15 +1156,15 @@ namespace IxvoTran.Spreadsheet
 		[DefaultValue(0)]
 		public int ScrollY
 		{
-			get { return bwh; }
+			get { return scrollY; }
 			set
 			{
 				// Clamps to [0, RowCount - 1]. With 100 rows, 150 becomes 99. Reading RowCount
 				// requires a worksheet to be assigned.
-				value = Math.Min(bwd.RowCount - 1, Math.Max(0, value));
-				if (bwh == value)
+				value = Math.Min(worksheet.RowCount - 1, Math.Max(0, value));
+				if (scrollY == value)
 					return;
-				bwh = value;
+				scrollY = value;
 				ClearIntCache();
 				AdjustScrollBars(false);
 				ValidateEffectiveActiveCell();
@@ -1185,7 +1185,7 @@ namespace IxvoTran.Spreadsheet
 				// The value is computed lazily from scrollX and cached. InvalidateCaches must
 				// clear it whenever the scroll position or the layout changes.
 				if (bwi == null)
-					bwi = GetColumnFromScroll(bwg);
+					bwi = GetColumnFromScroll(scrollX);
 				return bwi.Value;
 			}
 		}
@@ -1199,7 +1199,7 @@ namespace IxvoTran.Spreadsheet
 			get
 			{
 				if (bwj == null)
-					bwj = GetRowFromScroll(bwh);
+					bwj = GetRowFromScroll(scrollY);
 				return bwj.Value;
 			}
 		}
@@ -1213,8 +1213,8 @@ namespace IxvoTran.Spreadsheet
 					// GetColumnAt returning -1 is taken to mean the sheet ends before the right
 					// edge, so every remaining column counts as visible.
 					int lastColumnIndex = GetColumnAt(ClientRectangle.Right);
-					if (lastColumnIndex == -1 && bwd != null)
-						bwk = bwd.Columns.Count - FirstColumn;
+					if (lastColumnIndex == -1 && worksheet != null)
+						bwk = worksheet.Columns.Count - FirstColumn;
 					else
 						bwk = (lastColumnIndex - FirstColumn) + 1;
 				}
@@ -1231,8 +1231,8 @@ namespace IxvoTran.Spreadsheet
 					// A result of -1 means the rows run out before the bottom edge. In that case
 					// the count becomes all rows from FirstRow onward.
 					int lastRowIndex = GetRowAt(ClientRectangle.Bottom);
-					if (lastRowIndex == -1 && bwd != null)
-						bwl = bwd.Rows.Count - FirstRow;
+					if (lastRowIndex == -1 && worksheet != null)
+						bwl = worksheet.Rows.Count - FirstRow;
 					else
 						bwl = (lastRowIndex - FirstRow) + 1;
 				}

@@ -139,15 +139,15 @@ namespace IxvoTran.Spreadsheet
 		internal Rectangle GetActiveCellBounds()
 		{
 			Cell cell = bwn;
-			if (bwd == null || cell == null)
+			if (worksheet == null || cell == null)
 				return Rectangle.Empty;
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			return merged != null ? GetCellRangeRect(merged) : GetCellRect(cell);
 		}
 
 		internal Rectangle GetCurrentCellRect()
 		{
-			if (bwd == null || bwn == null)
+			if (worksheet == null || bwn == null)
 				return Rectangle.Empty;
 			return GetCellRect(bwn);
 		}
@@ -155,9 +155,9 @@ namespace IxvoTran.Spreadsheet
 		internal Rectangle GetEditorCellRect()
 		{
 			Cell cell = EffectiveActiveCell;
-			if (bwd == null || cell == null)
+			if (worksheet == null || cell == null)
 				return Rectangle.Empty;
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			return merged != null ? GetCellRangeRect(merged) : GetCellRect(cell);
 		}
 
@@ -180,7 +180,7 @@ namespace IxvoTran.Spreadsheet
 			Rectangle result = Rectangle.Empty;
 			foreach (var obj in Selection.Objects)
 			{
-				if (obj.Worksheet != bwd)
+				if (obj.Worksheet != worksheet)
 					continue;
 				Rectangle rect = GetObjectRect(obj);
 				rect.Inflate(adjustmentHandlesSize + 2, adjustmentHandlesSize + 2);
@@ -300,9 +300,9 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private bool MergedCellAtCell(CellRef range)
 		{
-			if (range == null || bwd == null)
+			if (range == null || worksheet == null)
 				return false;
-			CellRange merged = bwd.GetMergedCell(range.Left, range.Top);
+			CellRange merged = worksheet.GetMergedCell(range.Left, range.Top);
 			return merged != null &&
 				merged.Left == range.Left && merged.Top == range.Top &&
 				merged.Right == range.Right && merged.Bottom == range.Bottom;
@@ -314,13 +314,13 @@ namespace IxvoTran.Spreadsheet
 
 		public Cell GetCellAt(Point point)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return null;
 			int column = ColumnFromPoint(point.X);
 			int row = RowFromPoint(point.Y);
 			if (column == -1 || row == -1)
 				return null;
-			return bwd.Cells[column, row];
+			return worksheet.Cells[column, row];
 		}
 
 		public Cell GetCellAt(int x, int y)
@@ -351,7 +351,7 @@ namespace IxvoTran.Spreadsheet
 
 			if (point.X - headerRect.Left <= 3)
 			{
-				int previous = bwd.Columns.GetPrevious(index);
+				int previous = worksheet.Columns.GetPrevious(index);
 				if (previous >= 0)
 				{
 					Rectangle previousRect;
@@ -381,7 +381,7 @@ namespace IxvoTran.Spreadsheet
 
 			if (point.Y - headerRect.Top <= 3)
 			{
-				int previous = bwd.Rows.GetPrevious(index);
+				int previous = worksheet.Rows.GetPrevious(index);
 				if (previous >= 0)
 				{
 					Rectangle previousRect;
@@ -452,7 +452,7 @@ namespace IxvoTran.Spreadsheet
 
 		public void SetCellSelection(int left, int top, int right, int bottom)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return;
 			CellRef range = UnionMergedCells(Math.Min(left, right), Math.Min(top, bottom), Math.Max(left, right), Math.Max(top, bottom));
 			Selection.Set(range.Left, range.Top, range.Right, range.Bottom);
@@ -505,13 +505,13 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private Cell CheckRangeDelimiter(Cell cell)
 		{
-			if (cell == null || bwd == null)
+			if (cell == null || worksheet == null)
 				return cell;
-			int column = Math.Max(0, Math.Min(cell.Column, bwd.ColumnCount - 1));
-			int row = Math.Max(0, Math.Min(cell.Row, bwd.RowCount - 1));
+			int column = Math.Max(0, Math.Min(cell.Column, worksheet.ColumnCount - 1));
+			int row = Math.Max(0, Math.Min(cell.Row, worksheet.RowCount - 1));
 			if (column == cell.Column && row == cell.Row)
 				return cell;
-			return bwd.Cells[column, row];
+			return worksheet.Cells[column, row];
 		}
 
 		/// <summary>
@@ -520,36 +520,36 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private Cell GetValidActiveCell(Cell cell)
 		{
-			if (cell == null || bwd == null)
+			if (cell == null || worksheet == null)
 				return cell;
 			int column = cell.Column;
 			int row = cell.Row;
-			CellRange merged = bwd.GetMergedCell(column, row);
+			CellRange merged = worksheet.GetMergedCell(column, row);
 			if (merged != null)
 			{
 				column = merged.Left;
 				row = merged.Top;
 			}
-			if (bwd.Columns.IsHidden(column))
+			if (worksheet.Columns.IsHidden(column))
 			{
-				int next = bwd.Columns.GetNext(column);
-				column = next >= 0 && next < bwd.ColumnCount ? next : bwd.Columns.GetPrevious(column);
+				int next = worksheet.Columns.GetNext(column);
+				column = next >= 0 && next < worksheet.ColumnCount ? next : worksheet.Columns.GetPrevious(column);
 			}
-			if (bwd.Rows.IsHidden(row))
+			if (worksheet.Rows.IsHidden(row))
 			{
-				int next = bwd.Rows.GetNext(row);
-				row = next >= 0 && next < bwd.RowCount ? next : bwd.Rows.GetPrevious(row);
+				int next = worksheet.Rows.GetNext(row);
+				row = next >= 0 && next < worksheet.RowCount ? next : worksheet.Rows.GetPrevious(row);
 			}
 			if (column < 0 || row < 0)
 				return cell;
 			if (column == cell.Column && row == cell.Row)
 				return cell;
-			return bwd.Cells[column, row];
+			return worksheet.Cells[column, row];
 		}
 
 		private void ValidateEffectiveActiveCell()
 		{
-			if (bwd == null || bwn == null)
+			if (worksheet == null || bwn == null)
 				return;
 			Cell cell = GetValidActiveCell(bwn);
 			if (cell != bwn && (cell.Column != bwn.Column || cell.Row != bwn.Row))
@@ -561,11 +561,11 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private IInplaceEditable ResolveEditItem(Cell cell)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return cell;
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			if (merged != null)
-				return bwd.Cells[merged.Left, merged.Top];
+				return worksheet.Cells[merged.Left, merged.Top];
 			return cell;
 		}
 
@@ -608,9 +608,9 @@ namespace IxvoTran.Spreadsheet
 			int current = column;
 			while (true)
 			{
-				int previous = bwd.Columns.GetPrevious(current);
-				if (previous < 0 || previous < bwd.FrozenColumnCount)
-					return current == column ? previous : bwd.Columns.GetPrevious(current);
+				int previous = worksheet.Columns.GetPrevious(current);
+				if (previous < 0 || previous < worksheet.FrozenColumnCount)
+					return current == column ? previous : worksheet.Columns.GetPrevious(current);
 				int width = worksheetMeasurer.GetColumnWidth(previous);
 				if (width > space)
 					return previous;
@@ -625,9 +625,9 @@ namespace IxvoTran.Spreadsheet
 			int current = row;
 			while (true)
 			{
-				int previous = bwd.Rows.GetPrevious(current);
-				if (previous < 0 || previous < bwd.FrozenRowCount)
-					return current == row ? previous : bwd.Rows.GetPrevious(current);
+				int previous = worksheet.Rows.GetPrevious(current);
+				if (previous < 0 || previous < worksheet.FrozenRowCount)
+					return current == row ? previous : worksheet.Rows.GetPrevious(current);
 				int height = worksheetMeasurer.GetRowHeight(previous);
 				if (height > space)
 					return previous;
@@ -638,24 +638,24 @@ namespace IxvoTran.Spreadsheet
 
 		private void ValidateScrollX()
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return;
-			int max = Math.Max(0, bwd.ColumnCount - 1);
-			if (bwg > max)
+			int max = Math.Max(0, worksheet.ColumnCount - 1);
+			if (scrollX > max)
 			{
-				bwg = max;
+				scrollX = max;
 				ClearIntCache();
 			}
 		}
 
 		private void ValidateScrollY()
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return;
-			int max = Math.Max(0, bwd.RowCount - 1);
-			if (bwh > max)
+			int max = Math.Max(0, worksheet.RowCount - 1);
+			if (scrollY > max)
 			{
-				bwh = max;
+				scrollY = max;
 				ClearIntCache();
 			}
 		}
@@ -666,7 +666,7 @@ namespace IxvoTran.Spreadsheet
 		private void AdjustScrollBars(bool keepPosition)
 		{
 			var host = Parent as WorksheetView;
-			if (host != null && bwd != null)
+			if (host != null && worksheet != null)
 				host.AdjustScrollBars();
 		}
 
@@ -696,7 +696,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private void AdjustEditor()
 		{
-			if (bwr == null || bwu == null || bwd == null)
+			if (bwr == null || bwu == null || worksheet == null)
 				return;
 			Rectangle bounds = GetEditBounds(bwr);
 			if (!bounds.IsEmpty)
@@ -708,7 +708,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private void LayoutDockedControls()
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return;
 			UpdateFilterButtons();
 			UpdateComboBoxes(false);
@@ -729,14 +729,14 @@ namespace IxvoTran.Spreadsheet
 			public RepaintSuspension(GridView view)
 			{
 				this.view = view;
-				if (view.bwd != null)
-					view.bwd.BeginInit();
+				if (view.worksheet != null)
+					view.worksheet.BeginInit();
 			}
 
 			public void Dispose()
 			{
-				if (view.bwd != null)
-					view.bwd.EndInit();
+				if (view.worksheet != null)
+					view.worksheet.EndInit();
 				view.ClearIntCache();
 				view.AdjustScrollBars(false);
 				view.Invalidate();
@@ -751,7 +751,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private Size GetCellLayout(DeviceContext ctx, CellStorage storage, bool forHeight)
 		{
-			Cell cell = bwd.Cells[storage.Column, storage.Row];
+			Cell cell = worksheet.Cells[storage.Column, storage.Row];
 			var style = cell.GetStyle();
 			string text = cell.GetDisplayValue() ?? string.Empty;
 			string fontName = string.IsNullOrEmpty(style.FontName) ? Font.Name : style.FontName;

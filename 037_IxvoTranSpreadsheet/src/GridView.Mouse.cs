@@ -17,7 +17,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			base.OnMouseDown(e);
 			lastInputTime = DateTime.Now;
-			if (bwd == null || !Enabled)
+			if (worksheet == null || !Enabled)
 				return;
 
 			if (!Focused && !(bws != null && bws.ContainsFocus))
@@ -41,7 +41,7 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
-			if (bwd == null)
+			if (worksheet == null)
 				return;
 
 			if (bxz != null && bxz.IsInteracting)
@@ -58,7 +58,7 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
-			if (bwd == null)
+			if (worksheet == null)
 				return;
 
 			Interaction interaction = bxz;
@@ -107,7 +107,7 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnMouseDoubleClick(MouseEventArgs e)
 		{
 			base.OnMouseDoubleClick(e);
-			if (bwd == null || e.Button != MouseButtons.Left)
+			if (worksheet == null || e.Button != MouseButtons.Left)
 				return;
 			if (e.X <= EffectiveRowHeaderWidth || e.Y <= EffectiveColumnHeaderHeight)
 				return;
@@ -129,13 +129,13 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnMouseWheel(MouseEventArgs e)
 		{
 			base.OnMouseWheel(e);
-			if (bwd == null)
+			if (worksheet == null)
 				return;
 			int rows = -Math.Sign(e.Delta) * 3;
 			if ((ModifierKeys & Keys.Shift) != 0)
-				SetScrollX(Math.Max(0, bwg + rows));
+				SetScrollX(Math.Max(0, scrollX + rows));
 			else
-				SetScrollY(Math.Max(0, bwh + rows));
+				SetScrollY(Math.Max(0, scrollY + rows));
 		}
 
 		protected override void OnMouseLeave(EventArgs e)

@@ -16,7 +16,7 @@ namespace IxvoTran.Spreadsheet
 					object value = bxp.SelectedItem;
 					// The change is applied only when the workbook confirms it. A null selection
 					// or active cell closes the list without change.
-					if (bwd.ConfirmCellChanging(cell, value))
+					if (worksheet.ConfirmCellChanging(cell, value))
 					{
 						// The assignment runs inside a change-tracking command. If setting Data
 						// throws, the command is undone so partial changes are rolled back, and
@@ -55,7 +55,7 @@ namespace IxvoTran.Spreadsheet
 	
 		IxvoTran.Spreadsheet.Cell FindDataCellLeft(IxvoTran.Spreadsheet.Cell cell)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return null;
 			}
@@ -66,12 +66,12 @@ namespace IxvoTran.Spreadsheet
 			int cellColumn = cell.Column;
 			// For a merged cell the search starts from the merge's outer edge, so the merge's own
 			// columns are never taken as the jump target.
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			if (merged != null)
 			{
 				cellColumn = merged.Left;
 			}
-			var dataCells = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(System.Linq.Enumerable.Where(bwd.CellStorage, c => {
+			var dataCells = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(System.Linq.Enumerable.Where(worksheet.CellStorage, c => {
 				return c.Row == cell.Row && c.Column < cellColumn && c.Data != null;
 			}), c => {
 				return c.Column;
@@ -82,7 +82,7 @@ namespace IxvoTran.Spreadsheet
 			// sheet when there is none.
 			if (cell.Data != null)
 			{
-				inBlock = bwd.CellStorage[bwd.Columns.GetPrevious(cellColumn), cell.Row] != null;
+				inBlock = worksheet.CellStorage[worksheet.Columns.GetPrevious(cellColumn), cell.Row] != null;
 			}
 			CellStorage target = null;
 			if (inBlock)
@@ -94,7 +94,7 @@ namespace IxvoTran.Spreadsheet
 				// the result is 7.
 				foreach (CellStorage storage in dataCells)
 				{
-					if (bwd.Columns.IsHidden(storage.Column))
+					if (worksheet.Columns.IsHidden(storage.Column))
 					{
 						last = storage.Column;
 						continue;
@@ -119,21 +119,21 @@ namespace IxvoTran.Spreadsheet
 			if (!inBlock)
 			{
 				target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => {
-					return !bwd.Columns.IsHidden(c.Column);
+					return !worksheet.Columns.IsHidden(c.Column);
 				}));
 			}
 			if (target != null)
 			{
-				return bwd.Cells[target.Column, target.Row];
+				return worksheet.Cells[target.Column, target.Row];
 			}
 			// No filled cell was found, so the jump lands on the first column of the row, as
 			// Ctrl+Left does on an empty row.
-			return bwd.Cells[bwd.Columns.GetFirst(), cell.Row];
+			return worksheet.Cells[worksheet.Columns.GetFirst(), cell.Row];
 		}
 	
 		IxvoTran.Spreadsheet.Cell FindDataCellRight(IxvoTran.Spreadsheet.Cell cell)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return null;
 			}
@@ -142,12 +142,12 @@ namespace IxvoTran.Spreadsheet
 				return null;
 			}
 			int cellColumn = cell.Column;
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			if (merged != null)
 			{
 				cellColumn = merged.Right;
 			}
-			var dataCells = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Where(bwd.CellStorage, c => {
+			var dataCells = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Where(worksheet.CellStorage, c => {
 				return c.Row == cell.Row && c.Column > cellColumn && c.Data != null;
 			}), c => {
 				return c.Column;
@@ -155,7 +155,7 @@ namespace IxvoTran.Spreadsheet
 			bool inBlock = false;
 			if (cell.Data != null)
 			{
-				inBlock = bwd.CellStorage[bwd.Columns.GetNext(cellColumn), cell.Row] != null;
+				inBlock = worksheet.CellStorage[worksheet.Columns.GetNext(cellColumn), cell.Row] != null;
 			}
 			CellStorage target = null;
 			if (inBlock)
@@ -165,7 +165,7 @@ namespace IxvoTran.Spreadsheet
 				// than one column from the last filled cell ends the block.
 				foreach (CellStorage storage in dataCells)
 				{
-					if (bwd.Columns.IsHidden(storage.Column))
+					if (worksheet.Columns.IsHidden(storage.Column))
 					{
 						last = storage.Column;
 						continue;
@@ -185,20 +185,20 @@ namespace IxvoTran.Spreadsheet
 			if (!inBlock)
 			{
 				target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => {
-					return !bwd.Columns.IsHidden(c.Column);
+					return !worksheet.Columns.IsHidden(c.Column);
 				}));
 			}
 			if (target != null)
 			{
-				return bwd.Cells[target.Column, target.Row];
+				return worksheet.Cells[target.Column, target.Row];
 			}
 			// With no filled cell to the right, the jump goes to the last column.
-			return bwd.Cells[bwd.Columns.GetLast(), cell.Row];
+			return worksheet.Cells[worksheet.Columns.GetLast(), cell.Row];
 		}
 	
 		IxvoTran.Spreadsheet.Cell FindDataCellUp(IxvoTran.Spreadsheet.Cell cell)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return null;
 			}
@@ -207,12 +207,12 @@ namespace IxvoTran.Spreadsheet
 				return null;
 			}
 			int cellRow = cell.Row;
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			if (merged != null)
 			{
 				cellRow = merged.Top;
 			}
-			var dataCells = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(System.Linq.Enumerable.Where(bwd.CellStorage, c => {
+			var dataCells = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(System.Linq.Enumerable.Where(worksheet.CellStorage, c => {
 				return c.Column == cell.Column && c.Row < cellRow && c.Data != null;
 			}), c => {
 				return c.Row;
@@ -220,7 +220,7 @@ namespace IxvoTran.Spreadsheet
 			bool inBlock = false;
 			if (cell.Data != null)
 			{
-				inBlock = bwd.CellStorage[cell.Column, bwd.Rows.GetPrevious(cellRow)] != null;
+				inBlock = worksheet.CellStorage[cell.Column, worksheet.Rows.GetPrevious(cellRow)] != null;
 			}
 			CellStorage target = null;
 			if (inBlock)
@@ -230,7 +230,7 @@ namespace IxvoTran.Spreadsheet
 				// advance the gap marker.
 				foreach (CellStorage storage in dataCells)
 				{
-					if (bwd.Rows.IsHidden(storage.Row))
+					if (worksheet.Rows.IsHidden(storage.Row))
 					{
 						last = storage.Row;
 						continue;
@@ -250,19 +250,19 @@ namespace IxvoTran.Spreadsheet
 			if (!inBlock)
 			{
 				target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => {
-					return !bwd.Rows.IsHidden(c.Row);
+					return !worksheet.Rows.IsHidden(c.Row);
 				}));
 			}
 			if (target != null)
 			{
-				return bwd.Cells[target.Column, target.Row];
+				return worksheet.Cells[target.Column, target.Row];
 			}
-			return bwd.Cells[cell.Column, bwd.Rows.GetFirst()];
+			return worksheet.Cells[cell.Column, worksheet.Rows.GetFirst()];
 		}
 	
 		IxvoTran.Spreadsheet.Cell FindDataCellDown(IxvoTran.Spreadsheet.Cell cell)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return null;
 			}
@@ -271,12 +271,12 @@ namespace IxvoTran.Spreadsheet
 				return null;
 			}
 			int cellRow = cell.Row;
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			if (merged != null)
 			{
 				cellRow = merged.Bottom;
 			}
-			var dataCells = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Where(bwd.CellStorage, c => {
+			var dataCells = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Where(worksheet.CellStorage, c => {
 				return c.Column == cell.Column && c.Row > cellRow && c.Data != null;
 			}), c => {
 				return c.Row;
@@ -284,7 +284,7 @@ namespace IxvoTran.Spreadsheet
 			bool inBlock = false;
 			if (cell.Data != null)
 			{
-				inBlock = bwd.CellStorage[cell.Column, bwd.Rows.GetNext(cellRow)] != null;
+				inBlock = worksheet.CellStorage[cell.Column, worksheet.Rows.GetNext(cellRow)] != null;
 			}
 			CellStorage target = null;
 			if (inBlock)
@@ -294,7 +294,7 @@ namespace IxvoTran.Spreadsheet
 				// step was taken the search falls back to the next visible filled row.
 				foreach (CellStorage storage in dataCells)
 				{
-					if (bwd.Rows.IsHidden(storage.Row))
+					if (worksheet.Rows.IsHidden(storage.Row))
 					{
 						last = storage.Row;
 						continue;
@@ -314,14 +314,14 @@ namespace IxvoTran.Spreadsheet
 			if (!inBlock)
 			{
 				target = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Where(dataCells, c => {
-					return !bwd.Rows.IsHidden(c.Row);
+					return !worksheet.Rows.IsHidden(c.Row);
 				}));
 			}
 			if (target != null)
 			{
-				return bwd.Cells[target.Column, target.Row];
+				return worksheet.Cells[target.Column, target.Row];
 			}
-			return bwd.Cells[cell.Column, bwd.Rows.GetLast()];
+			return worksheet.Cells[cell.Column, worksheet.Rows.GetLast()];
 		}
 	
 		/// <summary>
@@ -464,17 +464,17 @@ namespace IxvoTran.Spreadsheet
 				else
 				{
 					int column = activeCell.Column;
-					CellRange merged = bwd.GetMergedCell(activeCell);
+					CellRange merged = worksheet.GetMergedCell(activeCell);
 					if (merged != null)
 					{
 						column = merged.Left;
 					}
 					// GetPrevious returns -1 when nothing is left of the column, so at the first
 					// column the active cell stays where it is.
-					int previous = bwd.Columns.GetPrevious(column, false);
+					int previous = worksheet.Columns.GetPrevious(column, false);
 					if (previous != -1)
 					{
-						target = bwd.Cells[previous, activeCell.Row];
+						target = worksheet.Cells[previous, activeCell.Row];
 					}
 				}
 				if (target != null)
@@ -491,12 +491,12 @@ namespace IxvoTran.Spreadsheet
 				// the active cell and may cross it.
 				if (this.GetColPrevEdge(selection, activeCell) == -1)
 				{
-					Cell found = this.FindDataCellLeft(bwd.Cells[selection.Left, activeCell.Row]);
+					Cell found = this.FindDataCellLeft(worksheet.Cells[selection.Left, activeCell.Row]);
 					selection = this.UnionMergedCells(System.Math.Min(found.Column, selection.Left), selection.Top, System.Math.Max(found.Column, selection.Right), selection.Bottom);
 				}
 				else
 				{
-					Cell found = this.FindDataCellLeft(bwd.Cells[selection.Right, activeCell.Row]);
+					Cell found = this.FindDataCellLeft(worksheet.Cells[selection.Right, activeCell.Row]);
 					selection = this.UnionMergedCells(System.Math.Min(found.Column, activeCell.Column), selection.Top, System.Math.Max(found.Column, activeCell.Column), selection.Bottom);
 					// The found cell lies at or right of the active cell, so the selection is
 					// still only shrinking. The view then tracks the right edge instead of the
@@ -570,17 +570,17 @@ namespace IxvoTran.Spreadsheet
 				else
 				{
 					int column = activeCell.Column;
-					CellRange merged = bwd.GetMergedCell(activeCell);
+					CellRange merged = worksheet.GetMergedCell(activeCell);
 					if (merged != null)
 					{
 						column = merged.Right;
 					}
-					int next = bwd.Columns.GetNext(column, false);
+					int next = worksheet.Columns.GetNext(column, false);
 					// Constants.MaxColumn is the "no next column" sentinel from GetNext, so at the
 					// last column the move is ignored.
 					if (next != Constants.MaxColumn)
 					{
-						target = bwd.Cells[next, activeCell.Row];
+						target = worksheet.Cells[next, activeCell.Row];
 					}
 				}
 				if (target != null)
@@ -594,12 +594,12 @@ namespace IxvoTran.Spreadsheet
 			{
 				if (this.GetColNextEdge(selection, activeCell) == -1)
 				{
-					Cell found = this.FindDataCellRight(bwd.Cells[selection.Right, activeCell.Row]);
+					Cell found = this.FindDataCellRight(worksheet.Cells[selection.Right, activeCell.Row]);
 					selection = this.UnionMergedCells(System.Math.Min(found.Column, selection.Left), selection.Top, System.Math.Max(found.Column, selection.Right), selection.Bottom);
 				}
 				else
 				{
-					Cell found = this.FindDataCellRight(bwd.Cells[selection.Left, activeCell.Row]);
+					Cell found = this.FindDataCellRight(worksheet.Cells[selection.Left, activeCell.Row]);
 					selection = this.UnionMergedCells(System.Math.Min(found.Column, activeCell.Column), selection.Top, System.Math.Max(found.Column, activeCell.Column), selection.Bottom);
 					// When the jump lands at or left of the active cell, the selection only
 					// shrank, so the left edge is kept in view.
@@ -668,15 +668,15 @@ namespace IxvoTran.Spreadsheet
 				else
 				{
 					int row = activeCell.Row;
-					CellRange merged = bwd.GetMergedCell(activeCell);
+					CellRange merged = worksheet.GetMergedCell(activeCell);
 					if (merged != null)
 					{
 						row = merged.Top;
 					}
-					int previous = bwd.Rows.GetPrevious(row, false);
+					int previous = worksheet.Rows.GetPrevious(row, false);
 					if (previous != -1)
 					{
-						target = bwd.Cells[activeCell.Column, previous];
+						target = worksheet.Cells[activeCell.Column, previous];
 					}
 				}
 				if (target != null)
@@ -690,12 +690,12 @@ namespace IxvoTran.Spreadsheet
 			{
 				if (this.GetRowPrevEdge(selection, activeCell) == -1)
 				{
-					Cell found = this.FindDataCellUp(bwd.Cells[activeCell.Column, selection.Top]);
+					Cell found = this.FindDataCellUp(worksheet.Cells[activeCell.Column, selection.Top]);
 					selection = this.UnionMergedCells(selection.Left, System.Math.Min(selection.Top, found.Row), selection.Right, System.Math.Max(selection.Bottom, found.Row));
 				}
 				else
 				{
-					Cell found = this.FindDataCellUp(bwd.Cells[activeCell.Column, selection.Bottom]);
+					Cell found = this.FindDataCellUp(worksheet.Cells[activeCell.Column, selection.Bottom]);
 					selection = this.UnionMergedCells(selection.Left, System.Math.Min(found.Row, activeCell.Row), selection.Right, System.Math.Max(found.Row, activeCell.Row));
 					if (found.Row >= activeCell.Row)
 					{
@@ -764,17 +764,17 @@ namespace IxvoTran.Spreadsheet
 				else
 				{
 					int row = activeCell.Row;
-					CellRange merged = bwd.GetMergedCell(activeCell);
+					CellRange merged = worksheet.GetMergedCell(activeCell);
 					if (merged != null)
 					{
 						row = merged.Bottom;
 					}
-					int next = bwd.Rows.GetNext(row, false);
+					int next = worksheet.Rows.GetNext(row, false);
 					// Constants.MaxRow marks "no next row", so at the bottom the active cell does
 					// not change.
 					if (next != Constants.MaxRow)
 					{
-						target = bwd.Cells[activeCell.Column, next];
+						target = worksheet.Cells[activeCell.Column, next];
 					}
 				}
 				if (target != null)
@@ -788,12 +788,12 @@ namespace IxvoTran.Spreadsheet
 			{
 				if (this.GetRowNextEdge(selection, activeCell) == -1)
 				{
-					Cell found = this.FindDataCellDown(bwd.Cells[activeCell.Column, selection.Bottom]);
+					Cell found = this.FindDataCellDown(worksheet.Cells[activeCell.Column, selection.Bottom]);
 					selection = this.UnionMergedCells(selection.Left, System.Math.Min(found.Row, selection.Top), selection.Right, System.Math.Max(found.Row, selection.Bottom));
 				}
 				else
 				{
-					Cell found = this.FindDataCellDown(bwd.Cells[activeCell.Column, selection.Top]);
+					Cell found = this.FindDataCellDown(worksheet.Cells[activeCell.Column, selection.Top]);
 					selection = this.UnionMergedCells(selection.Left, System.Math.Min(found.Row, activeCell.Row), selection.Right, System.Math.Max(found.Row, activeCell.Row));
 					if (found.Row <= activeCell.Row)
 					{
@@ -859,19 +859,19 @@ namespace IxvoTran.Spreadsheet
 				Cell target;
 				if (jump)
 				{
-					target = bwd.Cells[bwd.Columns.GetFirst(), bwd.Rows.GetFirst()];
+					target = worksheet.Cells[worksheet.Columns.GetFirst(), worksheet.Rows.GetFirst()];
 				}
 				else
 				{
-					target = bwd.Cells[bwd.Columns.GetFirst(), activeCell.Row];
+					target = worksheet.Cells[worksheet.Columns.GetFirst(), activeCell.Row];
 				}
 				newActiveCell = target;
 				selection = target.CellRef;
 			}
 			else
 			{
-				int left = bwd.Columns.GetFirst();
-				int top = jump ? bwd.Rows.GetFirst() : selection.Top;
+				int left = worksheet.Columns.GetFirst();
+				int top = jump ? worksheet.Rows.GetFirst() : selection.Top;
 				int right = selection.Right;
 				int bottom = selection.Bottom;
 				selection = this.UnionMergedCells(left, top, right, bottom);
@@ -888,11 +888,11 @@ namespace IxvoTran.Spreadsheet
 			this.EnsureVisible(scrollColumn, new int?(selection.Top));
 			// When the target is inside the frozen area, scrolling is reset to zero so the
 			// unfrozen part starts at its origin.
-			if (selection.Left < bwd.FrozenColumnCount)
+			if (selection.Left < worksheet.FrozenColumnCount)
 			{
 				this.SetScrollX(0);
 			}
-			if (selection.Top < bwd.FrozenRowCount)
+			if (selection.Top < worksheet.FrozenRowCount)
 			{
 				this.SetScrollY(0);
 			}
@@ -904,11 +904,11 @@ namespace IxvoTran.Spreadsheet
 			newActiveCell = activeCell;
 			// The last used column and row are taken as the visible index before the storage
 			// extent. Without Ctrl, the row stays the active row.
-			int lastColumn = bwd.Columns.GetPrevious(bwd.CellStorage.Columns);
-			int lastRow = jump ? bwd.Rows.GetPrevious(bwd.CellStorage.Rows) : activeCell.Row;
+			int lastColumn = worksheet.Columns.GetPrevious(worksheet.CellStorage.Columns);
+			int lastRow = jump ? worksheet.Rows.GetPrevious(worksheet.CellStorage.Rows) : activeCell.Row;
 			if (!extend)
 			{
-				Cell target = bwd.Cells[lastColumn, lastRow];
+				Cell target = worksheet.Cells[lastColumn, lastRow];
 				newActiveCell = target;
 				selection = target.CellRef;
 			}
@@ -931,7 +931,7 @@ namespace IxvoTran.Spreadsheet
 	
 		public void PageUp(bool adjustActiveCell, bool scrollToEnd)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return;
 			}
@@ -947,18 +947,18 @@ namespace IxvoTran.Spreadsheet
 		CellRef PageUpCore(IxvoTran.Spreadsheet.Cell activeCell, bool scrollToEnd, out IxvoTran.Spreadsheet.Cell newActiveCell)
 		{
 			int row = activeCell.Row;
-			// When already scrolled to the top (bwh is 0), Page Up jumps straight to the first row
+			// When already scrolled to the top (scrollY is 0), Page Up jumps straight to the first row
 			// instead of scrolling.
-			if (bwh == 0 && !scrollToEnd)
+			if (scrollY == 0 && !scrollToEnd)
 			{
-				row = bwd.Rows.GetFirst();
+				row = worksheet.Rows.GetFirst();
 			}
 			else
 			{
 				// offset keeps the active cell's distance from the top of the view, so after the
 				// page scroll the new active row is at the same screen position. Example: active
-				// row at 300 px with bwh 200 keeps 100 px below the new scroll.
-				int offset = this.GetScrollFromRow(this.GetVisibleRowInRange(activeCell.Row)) - bwh;
+				// row at 300 px with scrollY 200 keeps 100 px below the new scroll.
+				int offset = this.GetScrollFromRow(this.GetVisibleRowInRange(activeCell.Row)) - scrollY;
 				int scroll = 0;
 				int top = this.EffectiveColumnHeaderHeight + this.GetFrozenRowHeight();
 				// The row one client height above the scrollable top becomes the new top. A result
@@ -973,16 +973,16 @@ namespace IxvoTran.Spreadsheet
 					scroll = 0;
 				}
 				this.SetScrollY(scroll);
-				row = this.GetRowFromScroll(bwh + offset);
+				row = this.GetRowFromScroll(scrollY + offset);
 			}
 			row = this.GetVisibleRowInRange(row);
-			newActiveCell = bwd.Cells[activeCell.Column, row];
+			newActiveCell = worksheet.Cells[activeCell.Column, row];
 			return newActiveCell.CellRef;
 		}
 	
 		public void PageDown(bool adjustActiveCell, bool scrollToEnd)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return;
 			}
@@ -1000,27 +1000,27 @@ namespace IxvoTran.Spreadsheet
 			int endRow = this.FirstRow + this.VisibleRows;
 			// At the last page, Page Down moves to the last visible row, clamped to RowCount,
 			// instead of scrolling.
-			bool atEnd = endRow >= bwd.Rows.Count;
+			bool atEnd = endRow >= worksheet.Rows.Count;
 			int row = activeCell.Row;
 			if (atEnd && !scrollToEnd)
 			{
-				row = System.Math.Min(bwd.RowCount, endRow) - 1;
+				row = System.Math.Min(worksheet.RowCount, endRow) - 1;
 			}
 			else
 			{
-				int offset = this.GetScrollFromRow(this.GetVisibleRowInRange(activeCell.Row)) - bwh;
-				this.SetScrollY(this.GetScrollFromRow(System.Math.Min(bwd.RowCount, endRow) - 1));
+				int offset = this.GetScrollFromRow(this.GetVisibleRowInRange(activeCell.Row)) - scrollY;
+				this.SetScrollY(this.GetScrollFromRow(System.Math.Min(worksheet.RowCount, endRow) - 1));
 				// Clamps to the last row so the kept offset cannot point past the sheet.
-				row = System.Math.Min(bwd.RowCount - 1, this.GetRowFromScroll(bwh + offset));
+				row = System.Math.Min(worksheet.RowCount - 1, this.GetRowFromScroll(scrollY + offset));
 			}
 			row = this.GetVisibleRowInRange(row);
-			newActiveCell = bwd.Cells[activeCell.Column, row];
+			newActiveCell = worksheet.Cells[activeCell.Column, row];
 			return newActiveCell.CellRef;
 		}
 	
 		public void PageLeft(bool adjustActiveCell, bool scrollToEnd)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return;
 			}
@@ -1038,13 +1038,13 @@ namespace IxvoTran.Spreadsheet
 			int column = activeCell.Column;
 			// Same as Page Up, but horizontally: with no horizontal scroll, go to the first
 			// column.
-			if (bwg == 0 && !scrollToEnd)
+			if (scrollX == 0 && !scrollToEnd)
 			{
-				column = bwd.Columns.GetFirst();
+				column = worksheet.Columns.GetFirst();
 			}
 			else
 			{
-				int offset = this.GetScrollFromColumn(this.GetVisibleColumnInRange(activeCell.Column)) - bwg;
+				int offset = this.GetScrollFromColumn(this.GetVisibleColumnInRange(activeCell.Column)) - scrollX;
 				int scroll = 0;
 				int left = this.EffectiveRowHeaderWidth + this.GetFrozenColumnWidth();
 				int pageColumn = this.GetColumnAt(left - (base.ClientRectangle.Width - left));
@@ -1057,16 +1057,16 @@ namespace IxvoTran.Spreadsheet
 					scroll = 0;
 				}
 				this.SetScrollX(scroll);
-				column = this.GetColumnFromScroll(bwg + offset);
+				column = this.GetColumnFromScroll(scrollX + offset);
 			}
 			column = this.GetVisibleColumnInRange(column);
-			newActiveCell = bwd.Cells[column, activeCell.Row];
+			newActiveCell = worksheet.Cells[column, activeCell.Row];
 			return newActiveCell.CellRef;
 		}
 	
 		public void PageRight(bool adjustActiveCell, bool scrollToEnd)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return;
 			}
@@ -1082,20 +1082,20 @@ namespace IxvoTran.Spreadsheet
 		CellRef PageRightCore(IxvoTran.Spreadsheet.Cell activeCell, bool scrollToEnd, out IxvoTran.Spreadsheet.Cell newActiveCell)
 		{
 			int endColumn = this.FirstColumn + this.VisibleColumns;
-			bool atEnd = endColumn >= bwd.Columns.Count;
+			bool atEnd = endColumn >= worksheet.Columns.Count;
 			int column = activeCell.Column;
 			if (atEnd && !scrollToEnd)
 			{
-				column = System.Math.Min(bwd.ColumnCount, endColumn) - 1;
+				column = System.Math.Min(worksheet.ColumnCount, endColumn) - 1;
 			}
 			else
 			{
-				int offset = this.GetScrollFromColumn(this.GetVisibleColumnInRange(activeCell.Column)) - bwg;
-				this.SetScrollX(this.GetScrollFromColumn(System.Math.Min(bwd.ColumnCount, endColumn) - 1));
-				column = System.Math.Min(bwd.ColumnCount - 1, this.GetColumnFromScroll(bwg + offset));
+				int offset = this.GetScrollFromColumn(this.GetVisibleColumnInRange(activeCell.Column)) - scrollX;
+				this.SetScrollX(this.GetScrollFromColumn(System.Math.Min(worksheet.ColumnCount, endColumn) - 1));
+				column = System.Math.Min(worksheet.ColumnCount - 1, this.GetColumnFromScroll(scrollX + offset));
 			}
 			column = this.GetVisibleColumnInRange(column);
-			newActiveCell = bwd.Cells[column, activeCell.Row];
+			newActiveCell = worksheet.Cells[column, activeCell.Row];
 			return newActiveCell.CellRef;
 		}
 	
@@ -1110,7 +1110,7 @@ namespace IxvoTran.Spreadsheet
 				// offset records how far the moving edge is from the scroll position. If that edge
 				// was visible, the new scroll keeps it at the same screen place. Otherwise the
 				// view snaps to it.
-				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Top) - bwh);
+				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Top) - scrollY);
 				bool visible = this.FirstRow <= selection.Top && !(selection.Top > endRow);
 				int top = System.Math.Max(0, this.GetCellRelPos(selection.Top, false));
 				selection = this.UnionMergedCells(selection.Left, top, selection.Right, selection.Bottom);
@@ -1128,7 +1128,7 @@ namespace IxvoTran.Spreadsheet
 			}
 			else
 			{
-				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Bottom) - bwh);
+				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Bottom) - scrollY);
 				bool visible = this.FirstRow <= selection.Bottom && !(selection.Bottom > endRow);
 				int bottom = System.Math.Max(0, this.GetCellRelPos(selection.Bottom, false));
 				// The moving edge is the bottom. If a page up carries it above the active row, the
@@ -1170,17 +1170,17 @@ namespace IxvoTran.Spreadsheet
 		CellRef ExtendSelectionPageDown(IxvoTran.Spreadsheet.Cell activeCell, CellRef selection)
 		{
 			int endRow = this.FirstRow + this.VisibleRows;
-			bool atEnd = endRow >= bwd.RowCount;
+			bool atEnd = endRow >= worksheet.RowCount;
 			if (this.GetRowNextEdge(selection, activeCell) == -1)
 			{
-				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Bottom) - bwh);
+				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Bottom) - scrollY);
 				bool visible = this.FirstRow <= selection.Bottom && !(selection.Bottom > endRow);
 				int bottom = this.GetCellRelPos(selection.Bottom, true);
 				// A -1 from cci means there is no page boundary below, so the edge clamps to the
 				// last row.
 				if (bottom == -1)
 				{
-					bottom = bwd.RowCount - 1;
+					bottom = worksheet.RowCount - 1;
 				}
 				selection = this.UnionMergedCells(selection.Left, selection.Top, selection.Right, bottom);
 				if (!atEnd)
@@ -1197,12 +1197,12 @@ namespace IxvoTran.Spreadsheet
 			}
 			else
 			{
-				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Top) - bwh);
+				int offset = System.Math.Max(0, this.GetScrollFromRow(selection.Top) - scrollY);
 				bool visible = this.FirstRow <= selection.Top && !(selection.Top > endRow);
 				int top = this.GetCellRelPos(selection.Top, true);
 				if (top == -1)
 				{
-					top = bwd.RowCount - 1;
+					top = worksheet.RowCount - 1;
 				}
 				// The moving top edge passed the active row, so the selection now spans from the
 				// active row down to the new edge.
@@ -1246,7 +1246,7 @@ namespace IxvoTran.Spreadsheet
 			bool atStart = this.FirstColumn == 0;
 			if (this.GetColPrevEdge(selection, activeCell) == -1)
 			{
-				int offset = System.Math.Max(0, this.GetScrollFromColumn(selection.Left) - bwg);
+				int offset = System.Math.Max(0, this.GetScrollFromColumn(selection.Left) - scrollX);
 				bool visible = this.FirstColumn <= selection.Left && !(selection.Left > endColumn);
 				int left = System.Math.Max(0, this.GetCellRelPosX(selection.Left, false));
 				selection = this.UnionMergedCells(left, selection.Top, selection.Right, selection.Bottom);
@@ -1264,7 +1264,7 @@ namespace IxvoTran.Spreadsheet
 			}
 			else
 			{
-				int offset = System.Math.Max(0, this.GetScrollFromColumn(selection.Right) - bwg);
+				int offset = System.Math.Max(0, this.GetScrollFromColumn(selection.Right) - scrollX);
 				bool visible = this.FirstColumn <= selection.Right && !(selection.Right > endColumn);
 				int right = System.Math.Max(0, this.GetCellRelPosX(selection.Right, false));
 				// The moving right edge crossed left of the active column, so the range is rebuilt

@@ -30,7 +30,7 @@ namespace IxvoTran.Spreadsheet
 		{
 			// Walks the objects from last to first so the topmost drawn object wins when several
 			// overlap the point.
-			foreach (InteractiveObject obj in bwd.Drawing.Objects.Reverse())
+			foreach (InteractiveObject obj in worksheet.Drawing.Objects.Reverse())
 				if (HitTestObjectHandle(obj, point, out handle))
 					return true;
 
@@ -213,7 +213,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				// merged cells anchor their annotations 
 				// if annotations are set to regard it
-				CellRange merged = bwd.GetMergedCell(column, row);
+				CellRange merged = worksheet.GetMergedCell(column, row);
 				if (merged != null && obj.RegardsMergedCells)
 					cellRect = GetRangeRect(
 						merged.Left,
@@ -277,7 +277,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				// merged cells anchor their annotations 
 				// if annotations are set to regard it
-				CellRange merged = bwd.GetMergedCell(column, row);
+				CellRange merged = worksheet.GetMergedCell(column, row);
 				if (merged != null && obj.RegardsMergedCells)
 					cellRect = GetRangeRect(
 						merged.Left,
@@ -321,7 +321,7 @@ namespace IxvoTran.Spreadsheet
 		/// <returns>The top visible object at (x, y), or null.</returns>
 		public InteractiveObject GetObjectAt(int x, int y)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 				return null;
 
 			// Additional offset needed to take frozen columns/rows
@@ -357,7 +357,7 @@ namespace IxvoTran.Spreadsheet
 			// Objects are scanned topmost first. The hit area is grown by the handle half size,
 			// matching HitTestObjectHandle, so a click on a selected object's handle also finds
 			// the object.
-			foreach (InteractiveObject obj in bwd.Drawing.Objects.Reverse())
+			foreach (InteractiveObject obj in worksheet.Drawing.Objects.Reverse())
 			{
 				if (obj.HitTestVisible)
 				{
@@ -392,7 +392,7 @@ namespace IxvoTran.Spreadsheet
 			// Style regions cover only columns that have a style. Hidden columns add no width.
 			// Columns with an explicit width add width × length. Every column counted so far is
 			// excluded from the default-width term that follows.
-			var colRegions = bwd.Styles.GetColumnRegions(0, firstColumn);
+			var colRegions = worksheet.Styles.GetColumnRegions(0, firstColumn);
 			int count = 0;
 
 			foreach (var region in colRegions)
@@ -420,9 +420,9 @@ namespace IxvoTran.Spreadsheet
 
 			// Columns with no region, or with a style but no width, use the default width. For
 			// example, firstColumn = 10 with 3 counted columns adds 7 × default width.
-			offX += GetPixels(bwd.DefaultColumnWidth) * (firstColumn - count);
+			offX += GetPixels(worksheet.DefaultColumnWidth) * (firstColumn - count);
 
-			var rowRegions = bwd.Styles.GetRowRegions(0, firstRow);
+			var rowRegions = worksheet.Styles.GetRowRegions(0, firstRow);
 			count = 0;
 			foreach (var region in rowRegions)
 			{
@@ -447,7 +447,7 @@ namespace IxvoTran.Spreadsheet
 
 			// Rows follow the same rule: uncounted rows above firstRow are charged the default row
 			// height.
-			offY += GetPixels(bwd.DefaultRowHeight) * (firstRow - count);
+			offY += GetPixels(worksheet.DefaultRowHeight) * (firstRow - count);
 
 			return new Size(offX, offY);
 		}
@@ -529,7 +529,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private Cell GetAdvanced(Cell cell, bool forward, bool inner)
 		{
-			if (bwd == null || Selection == null)
+			if (worksheet == null || Selection == null)
 				return null;
 
 			int i = Selection.ActiveRange;
@@ -544,7 +544,7 @@ namespace IxvoTran.Spreadsheet
 
 			// stay on the current cell if it is on the last 
 			// row/column for the given advance direction
-			var edge = forward ? bwd.Columns.GetLast() : 0;
+			var edge = forward ? worksheet.Columns.GetLast() : 0;
 			if (inner)
 			{
 				if (cell.Column == edge)
@@ -552,7 +552,7 @@ namespace IxvoTran.Spreadsheet
 			}
 			else
 			{
-				edge = forward ? bwd.Rows.GetLast() : 0;
+				edge = forward ? worksheet.Rows.GetLast() : 0;
 				if (cell.Row == edge)
 					return cell;
 			}
@@ -561,7 +561,7 @@ namespace IxvoTran.Spreadsheet
 			int row = cell.Row;
 			// Stepping out of a merged cell starts from its far edge in the direction of travel,
 			// so the move does not land back inside the same merge.
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			if (merged != null)
 			{
 				if (inner)
@@ -576,11 +576,11 @@ namespace IxvoTran.Spreadsheet
 
 			return inner
 				? (forward
-					? bwd.Cells[bwd.Columns.GetNext(col), row]
-					: bwd.Cells[bwd.Columns.GetPrevious(col), row])
+					? worksheet.Cells[worksheet.Columns.GetNext(col), row]
+					: worksheet.Cells[worksheet.Columns.GetPrevious(col), row])
 				: (forward
-					? bwd.Cells[col, bwd.Rows.GetNext(row)]
-					: bwd.Cells[col, bwd.Rows.GetPrevious(row)]);
+					? worksheet.Cells[col, worksheet.Rows.GetNext(row)]
+					: worksheet.Cells[col, worksheet.Rows.GetPrevious(row)]);
 		}
 
 		/// <summary>
@@ -599,7 +599,7 @@ namespace IxvoTran.Spreadsheet
 
 			int col = cell.Column;
 			int row = cell.Row;
-			if (bwd == null ||
+			if (worksheet == null ||
 				Selection.IsEmpty ||
 				!Selection.Contains(col, row))
 				return null;
@@ -616,7 +616,7 @@ namespace IxvoTran.Spreadsheet
 			// Inside a merge, the position jumps to the merge's far edge. When the merge spans the
 			// whole range width (or height, for vertical moves), it also jumps to the far row or
 			// column, so the next step leaves the merge instead of stopping at a cell inside it.
-			CellRange merged = bwd.GetMergedCell(cell);
+			CellRange merged = worksheet.GetMergedCell(cell);
 			if (merged != null)
 			{
 				if (inner)
@@ -684,8 +684,8 @@ namespace IxvoTran.Spreadsheet
 			{
 				newCol = forward ? left : right;
 				newRow = forward
-					? bwd.Rows.GetNext(row)
-					: bwd.Rows.GetPrevious(row);
+					? worksheet.Rows.GetNext(row)
+					: worksheet.Rows.GetPrevious(row);
 			}
 			else if (
 				!inner &&
@@ -693,28 +693,28 @@ namespace IxvoTran.Spreadsheet
 				(forward ? row >= bottom : row <= top))
 			{
 				newCol = forward
-					? bwd.Columns.GetNext(col)
-					: bwd.Columns.GetPrevious(col);
+					? worksheet.Columns.GetNext(col)
+					: worksheet.Columns.GetPrevious(col);
 				newRow = forward ? top : bottom;
 			}
 			else
 			{
 				newCol = inner
 					? (forward
-						? bwd.Columns.GetNext(col)
-						: bwd.Columns.GetPrevious(col))
+						? worksheet.Columns.GetNext(col)
+						: worksheet.Columns.GetPrevious(col))
 					: col;
 				newRow = inner
 					? row
 					: (forward
-						? bwd.Rows.GetNext(row)
-						: bwd.Rows.GetPrevious(row));
+						? worksheet.Rows.GetNext(row)
+						: worksheet.Rows.GetPrevious(row));
 			}
 
 			// If the target lies inside a merge but is not its leading row or column within the
 			// range, move again from there. This skips covered cells of the merge, so the active
 			// cell never lands inside one.
-			merged = bwd.GetMergedCell(newCol, newRow);
+			merged = worksheet.GetMergedCell(newCol, newRow);
 			if (merged != null)
 			{
 				CellRef intersection = merged.CellRef.Intersect(range);
@@ -722,11 +722,11 @@ namespace IxvoTran.Spreadsheet
 					((inner && intersection.Top != newRow) ||
 					(!inner && intersection.Left != newCol)))
 				{
-					return GetAdvanced(bwd.Cells[newCol, newRow], forward, inner, ref i);
+					return GetAdvanced(worksheet.Cells[newCol, newRow], forward, inner, ref i);
 				}
 			}
 
-			return bwd.Cells[newCol, newRow];
+			return worksheet.Cells[newCol, newRow];
 		}
 
 		#endregion
@@ -994,7 +994,7 @@ namespace IxvoTran.Spreadsheet
 					// run strict validation
 					IValidation v = cell.GetValidation();
 					if (v != null &&
-						!Validator.Validate(v, bwd.Workbook, cell, changed))
+						!Validator.Validate(v, worksheet.Workbook, cell, changed))
 					{
 						if (v.ShowError)
 						{
@@ -1019,7 +1019,7 @@ namespace IxvoTran.Spreadsheet
 									base.Focus();
 									break;
 								case ValidationErrorAction.RaiseEvent:
-									confirmed = bwd.ConfirmValidationFailed(changed, cell);
+									confirmed = worksheet.ConfirmValidationFailed(changed, cell);
 									break;
 							}
 						}
@@ -1116,7 +1116,7 @@ namespace IxvoTran.Spreadsheet
 						// of these holds: the text is just "=", a pick is already in progress, or
 						// the formula does not yet parse, for example "=A1+". Otherwise the edit
 						// is committed and the arrow moves the active cell.
-						if (bwd.EnableFormulaEvaluation && (
+						if (worksheet.EnableFormulaEvaluation && (
 							input == "=" ||
 							inplaceRangeOriginCell != null ||
 							Utilities.IsFormula(input) &&
@@ -1328,7 +1328,7 @@ namespace IxvoTran.Spreadsheet
 			if (item is Cell)
 			{
 				Cell cell = item as Cell;
-				CellRange merged = bwd.GetMergedCell(cell);
+				CellRange merged = worksheet.GetMergedCell(cell);
 				if (merged != null)
 				{
 					bounds = GetRangeRect(merged);
@@ -1358,7 +1358,7 @@ namespace IxvoTran.Spreadsheet
 		private TextBoxBase GetEditorControl(IInplaceEditable item)
 		{
 			FormulaTextBox box =
-				new FormulaTextBox(bwd.Workbook, CellRangeColors);
+				new FormulaTextBox(worksheet.Workbook, CellRangeColors);
 			// Arrow navigation inside the text box is turned off while range picking, so arrow
 			// keys reach the grid handler.
 			box.AllowArrowNavigation = !bxb;
@@ -1388,7 +1388,7 @@ namespace IxvoTran.Spreadsheet
 							IxvoTran.Spreadsheet.Expressions.Types.Text);
 				box.WordWrap = (bool)style.WrapText.Value;
 				box.AcceptsTab = false;
-				box.EnableAutoFormatting = bwd.EnableFormulaEvaluation;
+				box.EnableAutoFormatting = worksheet.EnableFormulaEvaluation;
 			}
 			else if (item is Annotation)
 			{

@@ -1043,11 +1043,11 @@ namespace IxvoTran.Spreadsheet
 		}
 
 		/// <summary>
-		/// Runs after a selection change. It does nothing until a worksheet (bwd) is attached.
+		/// Runs after a selection change. It does nothing until a worksheet (worksheet) is attached.
 		/// </summary>
 		void cft(object sender, SelectionChangedEventArgs e)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return;
 			}
@@ -1061,14 +1061,14 @@ namespace IxvoTran.Spreadsheet
 					Cell cell;
 					// If the first range's top-left cell lies in a merged area, the merged area's
 					// own top-left cell becomes active.
-					CellRange range = bwd.GetMergedCell(Selection.Ranges[0].Left, Selection.Ranges[0].Top);
+					CellRange range = worksheet.GetMergedCell(Selection.Ranges[0].Left, Selection.Ranges[0].Top);
 					if (range != null)
 					{
-						cell = bwd.Cells[range.Left, range.Top];
+						cell = worksheet.Cells[range.Left, range.Top];
 					}
 					else
 					{
-						cell = bwd.Cells[Selection.Ranges[0].Left, Selection.Ranges[0].Top];
+						cell = worksheet.Cells[Selection.Ranges[0].Left, Selection.Ranges[0].Top];
 					}
 					SetActiveCell(cell);
 
@@ -1095,7 +1095,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		void cfu(object sender, SelectionUpdatingEventArgs e)
 		{
-			if (bwd == null)
+			if (worksheet == null)
 			{
 				return;
 			}

@@ -50,8 +50,8 @@ namespace IxvoTran.Spreadsheet
 				}
 			}
 
-			// Without bwd, only the header background is painted and the rest is skipped.
-			if (bwd == null)
+			// Without worksheet, only the header background is painted and the rest is skipped.
+			if (worksheet == null)
 				return;
 
             using var textBrush = new SolidBrush(Color.DarkGray);

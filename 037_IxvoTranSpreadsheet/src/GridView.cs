@@ -54,11 +54,11 @@ namespace IxvoTran.Spreadsheet
 		EventHandler<RowRangeMovingEventArgs> rowsMovingHandler;
 		EventHandler<ColumnRangeResizingEventArgs> columnsResizingHandler;
 		EventHandler<RowRangeResizingEventArgs> rowsResizingHandler;
-		Worksheet bwd;
+		Worksheet worksheet;
 		WorksheetMeasurer worksheetMeasurer;
 		CultureInfo locale;
-		int bwg;
-		int bwh;
+		int scrollX;
+		int scrollY;
 		int? bwi;
 		int? bwj;
 		int? bwk;
@@ -81,8 +81,8 @@ namespace IxvoTran.Spreadsheet
 		bool bxb;
 		bool showHeaders;
 		bool showHiddenHeaderIndicators;
-		int bxe;
-		int bxf;
+		int rowHeaderWidth;
+		int columnHeaderHeight;
 		int? bxg;
 		int? bxh;
 		int? bxi;
@@ -257,8 +257,8 @@ namespace IxvoTran.Spreadsheet
 
 			this.showHeaders = true;
 			this.showHiddenHeaderIndicators = true;
-			this.bxe = 0;
-			this.bxf = 0;
+			this.rowHeaderWidth = 0;
+			this.columnHeaderHeight = 0;
 			this.allowAutoFill = true;
 			this.allowMoveHeaders = true;
 			this.allowMoveCells = true;
