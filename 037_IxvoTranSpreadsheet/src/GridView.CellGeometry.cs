@@ -143,7 +143,7 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public void SetActiveCell(Cell cell)
         {
-            if (Equals(this.bwn, cell))
+            if (Equals(this.activeCell, cell))
                 return;
 
             this.ActiveCell = cell;
@@ -156,10 +156,10 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public void SetActiveCellDirect(Cell cell)
         {
-            if (Equals(this.bwn, cell))
+            if (Equals(this.activeCell, cell))
                 return;
 
-            this.bwn = cell;
+            this.activeCell = cell;
             UpdateComboBoxes(true);
             UpdateResizeToolTip();
             OnActiveCellChanged(EventArgs.Empty);
@@ -175,10 +175,10 @@ namespace IxvoTran.Spreadsheet
             if (this.worksheet == null)
                 return;
 
-            if (this.bwn == null)
+            if (this.activeCell == null)
                 return;
 
-            int col = bwn.Column;
+            int col = activeCell.Column;
             if (this.worksheet.Columns.IsHidden(col))
             {
                 col = this.worksheet.Columns.GetNext(col, false);
@@ -186,7 +186,7 @@ namespace IxvoTran.Spreadsheet
                     col = this.worksheet.Columns.GetPrevious(col, false);
             }
 
-            int row = this.bwn.Row;
+            int row = this.activeCell.Row;
             if (this.worksheet.Rows.IsHidden(row))
             {
                 row = this.worksheet.Rows.GetNext(row, false);
@@ -197,7 +197,7 @@ namespace IxvoTran.Spreadsheet
             if (row == Constants.MaxRow || col == Constants.MaxColumn)
                 return;
 
-            if (col != this.bwn.Column || row != this.bwn.Row)
+            if (col != this.activeCell.Column || row != this.activeCell.Row)
                 this.ActiveCell = this.worksheet.Cells[col, row];
         }
 
@@ -212,13 +212,13 @@ namespace IxvoTran.Spreadsheet
             if (this.worksheet == null)
                 return;
 
-            if (this.bwn == null)
+            if (this.activeCell == null)
                 return;
 
             if (!this.Selection.IsEmpty)
             {
-                if (!this.Selection.Contains(bwn.Column, bwn.Row))
-                    SetCellSelection(bwn);
+                if (!this.Selection.Contains(activeCell.Column, activeCell.Row))
+                    SetCellSelection(activeCell);
                 else
                 {
                     for (int i = 0; i < this.Selection.Ranges.Count; i++)
@@ -241,7 +241,7 @@ namespace IxvoTran.Spreadsheet
 
                         if (left <= right && top <= bottom)
                             range = CellRef.MakeAbsolute(left, top, right, bottom, Worksheet.Name);
-                        else range = this.UpdateCellSelection(new CellIndex(this.bwn.Column, this.bwn.Row));
+                        else range = this.UpdateCellSelection(new CellIndex(this.activeCell.Column, this.activeCell.Row));
                         this.Selection.Ranges[i] = range;
                     }
 

@@ -39,7 +39,7 @@ namespace IxvoTran.Spreadsheet
 
 				// Shift reverses the direction of travel, and Tab moves along the row instead of
 				// down the column.
-				Cell next = GetAdvanced( bwn, !e.Shift, e.KeyCode == Keys.Tab );
+				Cell next = GetAdvanced( activeCell, !e.Shift, e.KeyCode == Keys.Tab );
 
 				if ( next != null )
 				{
@@ -62,7 +62,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				bxb = false;
 
-				BeginEdit( bwn );
+				BeginEdit( activeCell );
 
 				if ( bws != null )
 				{
@@ -145,7 +145,7 @@ namespace IxvoTran.Spreadsheet
 						range = worksheet.CellRanges[ cr.Left, cr.Top, cr.Right, cr.Bottom ];
 					}
 					else
-						range = worksheet.CellRanges[ bwn.Column, bwn.Row, bwn.Column, bwn.Row ];
+						range = worksheet.CellRanges[ activeCell.Column, activeCell.Row, activeCell.Column, activeCell.Row ];
 
 					// check permission to change
 					bool canChange = true;
@@ -917,7 +917,7 @@ namespace IxvoTran.Spreadsheet
 			if ( Selection.IsMultiple )
 				return null;
 
-			Cell sel = bwn;
+			Cell sel = activeCell;
 			var originalSelectionLocation = GetActiveCellBounds();
 			int selectionRight = sel.Column;
 			int selectionBottom = sel.Row;
@@ -1107,7 +1107,7 @@ namespace IxvoTran.Spreadsheet
 
 			bxb = true;
 
-			BeginEdit( bwn );
+			BeginEdit( activeCell );
 			if ( bws != null )
 			{
 				// The editor's text is replaced by the pressed character, as when typing over a

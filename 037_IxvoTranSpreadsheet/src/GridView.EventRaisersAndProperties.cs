@@ -777,13 +777,13 @@ namespace IxvoTran.Spreadsheet
 				{
 					// The active cell resets to the top-left cell of the new sheet. A selection is
 					// created only if none exists.
-					bwn = worksheet.Cells[0, 0];
+					activeCell = worksheet.Cells[0, 0];
 					if (Selection.IsEmpty)
-						SetCellSelection(bwn);
+						SetCellSelection(activeCell);
 				}
 				else
 				{
-					bwn = null;
+					activeCell = null;
 					Selection.Clear();
 					Selection.ClearObjects();
 				}
@@ -859,7 +859,7 @@ namespace IxvoTran.Spreadsheet
 
 			// A merge can swallow the active cell. Storing the validated cell keeps ActiveCell
 			// pointing at the merged range's anchor.
-			bwn = EffectiveActiveCell;
+			activeCell = EffectiveActiveCell;
 			AdjustScrollBars(true);
 			AdjustEditor();
 		}
@@ -1243,18 +1243,18 @@ namespace IxvoTran.Spreadsheet
 		[Browsable(false)]
 		public Cell ActiveCell
 		{
-			get { return bwn; }
+			get { return activeCell; }
 			set
 			{
-				if (bwn != null)
+				if (activeCell != null)
 				{
 					// Both the old and the new active-cell bounds are invalidated, so the
 					// highlight is erased from one cell and drawn on the other.
 					Invalidate(GetActiveCellInvalidateBounds());
 				}
-				bwn = value;
+				activeCell = value;
 
-				if (bwn != null)
+				if (activeCell != null)
 				{
 					Invalidate(GetActiveCellInvalidateBounds());
 				}
@@ -1298,7 +1298,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public Cell EffectiveActiveCell
 		{
-			get { return GetValidActiveCell(bwn); }
+			get { return GetValidActiveCell(activeCell); }
 		}
 
 		internal Cell InplaceRangeOriginCell

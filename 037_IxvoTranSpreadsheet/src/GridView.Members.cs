@@ -138,7 +138,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		internal Rectangle GetActiveCellBounds()
 		{
-			Cell cell = bwn;
+			Cell cell = activeCell;
 			if (worksheet == null || cell == null)
 				return Rectangle.Empty;
 			CellRange merged = worksheet.GetMergedCell(cell);
@@ -147,9 +147,9 @@ namespace IxvoTran.Spreadsheet
 
 		internal Rectangle GetCurrentCellRect()
 		{
-			if (worksheet == null || bwn == null)
+			if (worksheet == null || activeCell == null)
 				return Rectangle.Empty;
-			return GetCellRect(bwn);
+			return GetCellRect(activeCell);
 		}
 
 		internal Rectangle GetEditorCellRect()
@@ -549,11 +549,11 @@ namespace IxvoTran.Spreadsheet
 
 		private void ValidateEffectiveActiveCell()
 		{
-			if (worksheet == null || bwn == null)
+			if (worksheet == null || activeCell == null)
 				return;
-			Cell cell = GetValidActiveCell(bwn);
-			if (cell != bwn && (cell.Column != bwn.Column || cell.Row != bwn.Row))
-				bwn = cell;
+			Cell cell = GetValidActiveCell(activeCell);
+			if (cell != activeCell && (cell.Column != activeCell.Column || cell.Row != activeCell.Row))
+				activeCell = cell;
 		}
 
 		/// <summary>

@@ -335,7 +335,7 @@ namespace IxvoTran.Spreadsheet
 			CellRef selection;
 			if (key == System.Windows.Forms.Keys.Left)
 			{
-				selection = this.MoveLeft(shift, control, bwn, this.Selection.Ranges[0], out newActiveCell);
+				selection = this.MoveLeft(shift, control, activeCell, this.Selection.Ranges[0], out newActiveCell);
 				this.SetActiveCell(newActiveCell);
 				this.SetCellSelection(selection);
 				return true;
@@ -343,7 +343,7 @@ namespace IxvoTran.Spreadsheet
 			else
 			if (key == System.Windows.Forms.Keys.Right)
 			{
-				selection = this.MoveRight(shift, control, bwn, this.Selection.Ranges[0], out newActiveCell);
+				selection = this.MoveRight(shift, control, activeCell, this.Selection.Ranges[0], out newActiveCell);
 				this.SetActiveCell(newActiveCell);
 				this.SetCellSelection(selection);
 				return true;
@@ -351,7 +351,7 @@ namespace IxvoTran.Spreadsheet
 			else
 			if (key == System.Windows.Forms.Keys.Up)
 			{
-				selection = this.MoveUp(shift, control, bwn, this.Selection.Ranges[0], out newActiveCell);
+				selection = this.MoveUp(shift, control, activeCell, this.Selection.Ranges[0], out newActiveCell);
 				this.SetActiveCell(newActiveCell);
 				this.SetCellSelection(selection);
 				return true;
@@ -359,7 +359,7 @@ namespace IxvoTran.Spreadsheet
 			else
 			if (key == System.Windows.Forms.Keys.Down)
 			{
-				selection = this.MoveDown(shift, control, bwn, this.Selection.Ranges[0], out newActiveCell);
+				selection = this.MoveDown(shift, control, activeCell, this.Selection.Ranges[0], out newActiveCell);
 				this.SetActiveCell(newActiveCell);
 				this.SetCellSelection(selection);
 				return true;
@@ -367,7 +367,7 @@ namespace IxvoTran.Spreadsheet
 			else
 			if (key == System.Windows.Forms.Keys.Home)
 			{
-				selection = this.MoveHome(shift, control, bwn, this.Selection.Ranges[0], out newActiveCell);
+				selection = this.MoveHome(shift, control, activeCell, this.Selection.Ranges[0], out newActiveCell);
 				this.SetActiveCell(newActiveCell);
 				this.SetCellSelection(selection);
 				return true;
@@ -375,7 +375,7 @@ namespace IxvoTran.Spreadsheet
 			else
 			if (key == System.Windows.Forms.Keys.End)
 			{
-				selection = this.MoveEnd(shift, control, bwn, this.Selection.Ranges[0], out newActiveCell);
+				selection = this.MoveEnd(shift, control, activeCell, this.Selection.Ranges[0], out newActiveCell);
 				this.SetActiveCell(newActiveCell);
 				this.SetCellSelection(selection);
 				return true;
@@ -392,11 +392,11 @@ namespace IxvoTran.Spreadsheet
 				{
 					if (alt)
 					{
-						selection = this.ExtendSelectionPageLeft(bwn, this.Selection.Ranges[0]);
+						selection = this.ExtendSelectionPageLeft(activeCell, this.Selection.Ranges[0]);
 					}
 					else
 					{
-						selection = this.ExtendSelectionPageUp(bwn, this.Selection.Ranges[0]);
+						selection = this.ExtendSelectionPageUp(activeCell, this.Selection.Ranges[0]);
 					}
 					this.SetCellSelection(selection);
 				}
@@ -423,11 +423,11 @@ namespace IxvoTran.Spreadsheet
 				{
 					if (alt)
 					{
-						selection = this.GetCellColumnRefInRange(bwn, this.Selection.Ranges[0]);
+						selection = this.GetCellColumnRefInRange(activeCell, this.Selection.Ranges[0]);
 					}
 					else
 					{
-						selection = this.ExtendSelectionPageDown(bwn, this.Selection.Ranges[0]);
+						selection = this.ExtendSelectionPageDown(activeCell, this.Selection.Ranges[0]);
 					}
 					this.SetCellSelection(selection);
 				}
@@ -936,7 +936,7 @@ namespace IxvoTran.Spreadsheet
 				return;
 			}
 			Cell newActiveCell;
-			CellRef selection = this.PageUpCore(bwn, scrollToEnd, out newActiveCell);
+			CellRef selection = this.PageUpCore(activeCell, scrollToEnd, out newActiveCell);
 			if (adjustActiveCell)
 			{
 				this.SetActiveCell(newActiveCell);
@@ -987,7 +987,7 @@ namespace IxvoTran.Spreadsheet
 				return;
 			}
 			Cell newActiveCell;
-			CellRef selection = this.PageDownCore(bwn, scrollToEnd, out newActiveCell);
+			CellRef selection = this.PageDownCore(activeCell, scrollToEnd, out newActiveCell);
 			if (adjustActiveCell)
 			{
 				this.SetActiveCell(newActiveCell);
@@ -1025,7 +1025,7 @@ namespace IxvoTran.Spreadsheet
 				return;
 			}
 			Cell newActiveCell;
-			CellRef selection = this.PageLeftCore(bwn, scrollToEnd, out newActiveCell);
+			CellRef selection = this.PageLeftCore(activeCell, scrollToEnd, out newActiveCell);
 			if (adjustActiveCell)
 			{
 				this.SetActiveCell(newActiveCell);
@@ -1071,7 +1071,7 @@ namespace IxvoTran.Spreadsheet
 				return;
 			}
 			Cell newActiveCell;
-			CellRef selection = this.PageRightCore(bwn, scrollToEnd, out newActiveCell);
+			CellRef selection = this.PageRightCore(activeCell, scrollToEnd, out newActiveCell);
 			if (adjustActiveCell)
 			{
 				this.SetActiveCell(newActiveCell);

@@ -1068,7 +1068,7 @@ namespace IxvoTran.Spreadsheet
 					// advance the selection, take into account Enter and Shift modifiers
 					EndEdit(true);
 					Cell newSelection = GetAdvanced(
-						bwn,
+						activeCell,
 						!e.Shift,
 						(e.KeyCode == Keys.Tab));
 					if (newSelection != null)
@@ -1086,7 +1086,7 @@ namespace IxvoTran.Spreadsheet
 				// from the cell being edited.
 				Cell currentCell = inplaceRangeOriginCell;
 				if (currentCell == null)
-					currentCell = bwn;
+					currentCell = activeCell;
 
 				bool targetMove = e.KeyCode == Keys.Left && bxb;
 				bool targetMoveUp = e.KeyCode == Keys.Up && bxb;

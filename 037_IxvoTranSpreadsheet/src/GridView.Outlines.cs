@@ -1055,7 +1055,7 @@ namespace IxvoTran.Spreadsheet
 			if (e.CellsChanged)
 			{
 				// special behaviour when selected cell does not change but is covered by merge
-				if (!bxy && !Selection.IsEmpty && !Selection.Contains(bwn.Column, bwn.Row))
+				if (!bxy && !Selection.IsEmpty && !Selection.Contains(activeCell.Column, activeCell.Row))
 				{
 					// set the active cell to the first merged cell
 					Cell cell;

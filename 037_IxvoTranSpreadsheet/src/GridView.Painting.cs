@@ -541,9 +541,9 @@ namespace IxvoTran.Spreadsheet
             }
 
             // Show array range
-            if (bwn != null)
+            if (activeCell != null)
             {
-                var rr = Worksheet.Workbook.GetSpillRange(bwn.CellRef);
+                var rr = Worksheet.Workbook.GetSpillRange(activeCell.CellRef);
                 if (rr != null)
                 {
                     Rectangle cross = GetCellRangeRect(rr.Left, rr.Top, rr.Right, rr.Bottom);
@@ -555,7 +555,7 @@ namespace IxvoTran.Spreadsheet
                         {
                             // A dashed border marks a spill range whose formula currently yields
                             // the spill error. A solid border marks a normal spilled result.
-                            if ((object)Error.Spill == bwn.Value)
+                            if ((object)Error.Spill == activeCell.Value)
                                 pen.DashStyle = DashStyle.Dash;
 
                             g.DrawRectangle(pen, cross);
@@ -569,7 +569,7 @@ namespace IxvoTran.Spreadsheet
             {
                 using (var pen = new Pen(Color.Black, allowResize ? 1 : 2))
                 {
-                    var cell = bwn;
+                    var cell = activeCell;
                     var pcell = cell;
                     CellRange br = Worksheet.GetMergedCell(cell);
                     if (br != null)

@@ -64,7 +64,7 @@ namespace IxvoTran.Spreadsheet
 		int? bwk;
 		int? bwl;
 		int? bwm;
-		Cell bwn;
+		Cell activeCell;
 		bool showActiveCell;
 		bool showSelection;
 		bool showAutoFilterRange;
