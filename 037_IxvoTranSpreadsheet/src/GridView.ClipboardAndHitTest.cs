@@ -64,11 +64,11 @@ namespace IxvoTran.Spreadsheet
 
 				BeginEdit( activeCell );
 
-				if ( bws != null )
+				if ( inputControl != null )
 				{
-					if ( bwt != null )
-						bwt.SelectionStart = bwt.Text.Length;
-					bws.Focus();
+					if ( inputTextBox != null )
+						inputTextBox.SelectionStart = inputTextBox.Text.Length;
+					inputControl.Focus();
 				}
 			}
 
@@ -1108,18 +1108,18 @@ namespace IxvoTran.Spreadsheet
 			bxb = true;
 
 			BeginEdit( activeCell );
-			if ( bws != null )
+			if ( inputControl != null )
 			{
 				// The editor's text is replaced by the pressed character, as when typing over a
 				// cell.
-				bws.Text = e.KeyChar.ToString();
-				if ( bwt != null )
+				inputControl.Text = e.KeyChar.ToString();
+				if ( inputTextBox != null )
 				{
 					// The caret is placed after the typed character so typing continues from
 					// there.
-					bwt.SelectionStart = 1;
+					inputTextBox.SelectionStart = 1;
 				}
-				bws.Focus();
+				inputControl.Focus();
 			}
 		}
 	}

@@ -696,11 +696,11 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private void AdjustEditor()
 		{
-			if (bwr == null || bwu == null || worksheet == null)
+			if (editedItem == null || editPanel == null || worksheet == null)
 				return;
-			Rectangle bounds = GetEditBounds(bwr);
+			Rectangle bounds = GetEditBounds(editedItem);
 			if (!bounds.IsEmpty)
-				bwu.Bounds = bounds;
+				editPanel.Bounds = bounds;
 		}
 
 		/// <summary>

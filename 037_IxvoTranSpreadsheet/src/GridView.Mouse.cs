@@ -20,7 +20,7 @@ namespace IxvoTran.Spreadsheet
 			if (worksheet == null || !Enabled)
 				return;
 
-			if (!Focused && !(bws != null && bws.ContainsFocus))
+			if (!Focused && !(inputControl != null && inputControl.ContainsFocus))
 				Focus();
 
 			if (bxz != null && bxz.IsInteracting)
@@ -118,11 +118,11 @@ namespace IxvoTran.Spreadsheet
 
 			bxb = false;
 			BeginEdit(EffectiveActiveCell);
-			if (bws != null)
+			if (inputControl != null)
 			{
-				if (bwt != null)
-					bwt.SelectionStart = bwt.Text.Length;
-				bws.Focus();
+				if (inputTextBox != null)
+					inputTextBox.SelectionStart = inputTextBox.Text.Length;
+				inputControl.Focus();
 			}
 		}
 

@@ -786,82 +786,82 @@ namespace IxvoTran.Spreadsheet
 
 			// get the edited item
 			isEditing = true;
-			bwr = item;
+			editedItem = item;
 
 			// cells need visibility for edit
-			if (bwr is Cell)
-				EnsureVisible(bwr as Cell);
+			if (editedItem is Cell)
+				EnsureVisible(editedItem as Cell);
 
 			// calculate the container bounds
 			Rectangle ctlBounds = GetEditBounds(item);
 
 			// the container that includes the edit control and a label for annotations
-			bwu = new Panel();
-			bwu.Padding = new Padding(2);
+			editPanel = new Panel();
+			editPanel.Padding = new Padding(2);
 			// Annotation containers size themselves to their content. MinimumSize keeps them at
 			// least as large as the annotation's bounds.
-			if (!(bwr is Cell))
+			if (!(editedItem is Cell))
 			{
 				// workaround since setting ctlBounds.Height ignores the property value
-				bwu.AutoSize = true;
-				bwu.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+				editPanel.AutoSize = true;
+				editPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			}
-			bwu.Bounds = ctlBounds;
-			bwu.MinimumSize = ctlBounds.Size;
-			bwu.BackColor = Color.SteelBlue;
+			editPanel.Bounds = ctlBounds;
+			editPanel.MinimumSize = ctlBounds.Size;
+			editPanel.BackColor = Color.SteelBlue;
 
 			if (editor != null)
-				bws = editor;
+				inputControl = editor;
 			else
 				// create the inplace editor control
-				bws = ownedInplaceEditor = GetEditorControl(bwr);
+				inputControl = ownedInplaceEditor = GetEditorControl(editedItem);
 
-			// bwt is null for editors that are not text boxes. Keyboard range picking through
+			// inputTextBox is null for editors that are not text boxes. Keyboard range picking through
 			// SetInplaceRange then does nothing.
-			bwt = bws as TextBoxBase;
+			inputTextBox = inputControl as TextBoxBase;
 
 			// subscribe for events
-			bws.Leave += OnInputControlLost;
-			bws.KeyDown += OnInputControlKeyDown;
-			bws.KeyPress += OnInputControlKeyPress;
-			if (bws is FormulaTextBox)
-				(bws as FormulaTextBox).Changed += OnFormulaTextChanged;
+			inputControl.Leave += OnInputControlLost;
+			inputControl.KeyDown += OnInputControlKeyDown;
+			inputControl.KeyPress += OnInputControlKeyPress;
+			if (inputControl is FormulaTextBox)
+				(inputControl as FormulaTextBox).Changed += OnFormulaTextChanged;
 
 			// Only cell editors treat Enter and Tab as input keys and grow with their text.
 			// Annotations keep the fixed handlers.
-			if (bwr is Cell)
+			if (editedItem is Cell)
 			{
-				bws.PreviewKeyDown += OnInputControlPreviewKeyDown;
-				bws.TextChanged += OnInputControlTextChanged;
+				inputControl.PreviewKeyDown += OnInputControlPreviewKeyDown;
+				inputControl.TextChanged += OnInputControlTextChanged;
 			}
 
 			// setup controls
-			bwu.Controls.Add(bws);
-			Controls.Add(bwu);
+			editPanel.Controls.Add(inputControl);
+			Controls.Add(editPanel);
 
 			// show the text to be edited
 			string text = item.GetTextToEdit();
 			// Custom editors that implement IInplaceEditor get the raw cell value. Every other
 			// editor gets the text form.
-			if (bws is IInplaceEditor && bwr is Cell)
-				(bws as IInplaceEditor).Value = (bwr as Cell).Data;
+			if (inputControl is IInplaceEditor && editedItem is Cell)
+				(inputControl as IInplaceEditor).Value = (editedItem as Cell).Data;
 			else
-				bws.Text = text;
+				inputControl.Text = text;
 
 			// Each edit starts out of range-picking mode.
 			inplaceRangeOriginCell = null;
 			inplaceRangeCurrent = null;
 
-			OnInplaceEditStarted(new InplaceEditEventArgs(bwr, bws));
+			OnInplaceEditStarted(new InplaceEditEventArgs(editedItem, inputControl));
 
-			return bws;
+			return inputControl;
 		}
 
 		public void UpdateEdit(string text)
 		{
 			if (!isEditing)
 				return;
-			bws.Text = text;
+			inputControl.Text = text;
 		}
 
 		/// <summary>
@@ -881,9 +881,9 @@ namespace IxvoTran.Spreadsheet
 			{
 				// If a start-of-end handler rejects the commit, the editor stays open and gets
 				// focus back.
-				if (!ConfirmInplaceEditEnding(bwr, bws, acceptChanges))
+				if (!ConfirmInplaceEditEnding(editedItem, inputControl, acceptChanges))
 				{
-					bws.Focus();
+					inputControl.Focus();
 					return;
 				}
 			}
@@ -892,9 +892,9 @@ namespace IxvoTran.Spreadsheet
 
 			if (!acceptChanges)
 			{
-				if (bws is FormulaTextBox)
+				if (inputControl is FormulaTextBox)
 				{
-					var ftb = (FormulaTextBox)bws;
+					var ftb = (FormulaTextBox)inputControl;
 					if (ftb.CellRefs != null && ftb.CellRefs.Count > 0)
 					{
 						ftb.CellRefs.Clear();
@@ -905,10 +905,10 @@ namespace IxvoTran.Spreadsheet
 
 			bool validationRequired = true;
 
-			// Old and new values are read before the editor is torn down, because bws and bwr are
+			// Old and new values are read before the editor is torn down, because inputControl and editedItem are
 			// cleared further below.
-			string original = bwr.GetTextToEdit();
-			string changed = bws.Text;
+			string original = editedItem.GetTextToEdit();
+			string changed = inputControl.Text;
 
 			// check for effectively empty old and new values first
 			bool wasNull = string.IsNullOrEmpty(original);
@@ -917,63 +917,63 @@ namespace IxvoTran.Spreadsheet
 			object originalObj = original;
 			// For cells, emptiness is judged by the stored data rather than its text. A cell
 			// holding an empty string is therefore not "was null".
-			if (bwr is Cell)
+			if (editedItem is Cell)
 			{
-				originalObj = ((Cell)bwr).Data;
+				originalObj = ((Cell)editedItem).Data;
 				wasNull = originalObj == null;
 			}
 
 			// then check contents for strict equality
 			object changedObj = changed;
 			// Values from custom editors skip the text validation rules.
-			if (bws is IInplaceEditor)
+			if (inputControl is IInplaceEditor)
 			{
-				changedObj = (bws as IInplaceEditor).Value;
+				changedObj = (inputControl as IInplaceEditor).Value;
 				isNull = changedObj == null;
 				validationRequired = false;
 			}
 
 			// The editor is disabled and unhooked before it is removed, so the Leave raised during
 			// removal cannot call EndEdit again.
-			bws.Enabled = false;
-			bws.Leave -= OnInputControlLost;
-			bws.KeyDown -= OnInputControlKeyDown;
-			bws.KeyPress -= OnInputControlKeyPress;
-			if (bws is FormulaTextBox)
-				(bws as FormulaTextBox).Changed -= OnFormulaTextChanged;
+			inputControl.Enabled = false;
+			inputControl.Leave -= OnInputControlLost;
+			inputControl.KeyDown -= OnInputControlKeyDown;
+			inputControl.KeyPress -= OnInputControlKeyPress;
+			if (inputControl is FormulaTextBox)
+				(inputControl as FormulaTextBox).Changed -= OnFormulaTextChanged;
 
-			if (bwr is Cell)
+			if (editedItem is Cell)
 			{
-				bws.PreviewKeyDown -= OnInputControlPreviewKeyDown;
-				bws.TextChanged -= OnInputControlTextChanged;
+				inputControl.PreviewKeyDown -= OnInputControlPreviewKeyDown;
+				inputControl.TextChanged -= OnInputControlTextChanged;
 			}
 
-			Controls.Remove(bwu);
+			Controls.Remove(editPanel);
 
-			if (bws is FormulaTextBox)
-				((FormulaTextBox)bws).Done();
+			if (inputControl is FormulaTextBox)
+				((FormulaTextBox)inputControl).Done();
 
 			Font ownedFont = null;
-			if (bws == ownedInplaceEditor)
+			if (inputControl == ownedInplaceEditor)
 			{
-				if (!object.ReferenceEquals(bws.Font, bwu.Font))
-					ownedFont = bws.Font;
+				if (!object.ReferenceEquals(inputControl.Font, editPanel.Font))
+					ownedFont = inputControl.Font;
 			}
 			else
-				bwu.Controls.Remove(bws);
-			bwu.Dispose();
+				editPanel.Controls.Remove(inputControl);
+			editPanel.Dispose();
 			if (ownedFont != null)
 				ownedFont.Dispose();
 			ownedInplaceEditor = null;
 
 			isEditing = false;
-			bws = null;
-			bwu = null;
+			inputControl = null;
+			editPanel = null;
 
 			// always keep a reference to the proxy object,
 			// even if an exception occurs in the following code
-			var editedProxy = bwr;
-			bwr = null;
+			var editedProxy = editedItem;
+			editedItem = null;
 
 			// test if validation is required
 			bool pairsDiffer = !object.Equals(changedObj, originalObj);
@@ -1059,7 +1059,7 @@ namespace IxvoTran.Spreadsheet
 			if (e.KeyCode == Keys.Escape)
 				EndEdit(false);
 
-			if (bwr is Cell)
+			if (editedItem is Cell)
 			{
 				// Enter and Tab commit the edit and advance; Shift reverses the direction.
 				// Ctrl+Enter is left to the text box.
@@ -1108,9 +1108,9 @@ namespace IxvoTran.Spreadsheet
 					targetPageDown || targetPageDown2)
 				{
 					bool inputHandled = false;
-					if (bws != null)
+					if (inputControl != null)
 					{
-						string input = bws.Text;
+						string input = inputControl.Text;
 
 						// Arrow keys insert a reference only when formula evaluation is on and one
 						// of these holds: the text is just "=", a pick is already in progress, or
@@ -1227,7 +1227,7 @@ namespace IxvoTran.Spreadsheet
 					return;
 				}
 			}
-			else if (bwr is Annotation)
+			else if (editedItem is Annotation)
 			{
 				if (e.KeyCode == Keys.Enter && !e.Control)
 				{
@@ -1238,7 +1238,7 @@ namespace IxvoTran.Spreadsheet
 
 		public void SetInplaceRange(CellRef newRange, Cell newActiveCell)
 		{
-			if (bwt == null)
+			if (inputTextBox == null)
 				return;
 			// References typed in are stored in relative, sheet-local form, so the inserted text
 			// has no sheet prefix or $ signs.
@@ -1248,7 +1248,7 @@ namespace IxvoTran.Spreadsheet
 			if (object.Equals(inplaceRangeOriginCell, newActiveCell) && object.Equals(inplaceRangeCurrent, newRange))
 				return;
 
-			var ftb = bwt as FormulaTextBox;
+			var ftb = inputTextBox as FormulaTextBox;
 			if (ftb != null)
 				ftb.SuspendRepaint();
 
@@ -1258,17 +1258,17 @@ namespace IxvoTran.Spreadsheet
 			if (inplaceRangeOriginCell == null)
 			{
 				// this is the first target selection
-				bwx = bwt.SelectionStart;
+				bwx = inputTextBox.SelectionStart;
 			}
 			else
 			{
-				bwt.SelectionStart = bwx;
-				bwt.SelectionLength = bwy;
+				inputTextBox.SelectionStart = bwx;
+				inputTextBox.SelectionLength = bwy;
 			}
 
 			string rangeText = newRange.ToString();
 
-			bwt.SelectedText = rangeText;
+			inputTextBox.SelectedText = rangeText;
 			bwy = rangeText.Length;
 
 			inplaceRangeOriginCell = newActiveCell;
@@ -1307,18 +1307,18 @@ namespace IxvoTran.Spreadsheet
 			if (box == null)
 				return;
 
-			int hMargin = bwu.Padding.Left + bwu.Padding.Right;
+			int hMargin = editPanel.Padding.Left + editPanel.Padding.Right;
 			// The vertical margin is taken from the left and right padding. With the uniform
 			// padding of 2 set in BeginEdit this equals top plus bottom.
-			int vMargin = bwu.Padding.Left + bwu.Padding.Right;
+			int vMargin = editPanel.Padding.Left + editPanel.Padding.Right;
 			// Measured within the current width, the editor grows to fit the text, and wrapped
 			// text grows taller. The extra 2 pixels leave room for the caret.
 			Size prefSize = TextRenderer.MeasureText(
-				box.Text, box.Font, new Size(bwu.Width - (hMargin + 2), bwu.Height - vMargin),
+				box.Text, box.Font, new Size(editPanel.Width - (hMargin + 2), editPanel.Height - vMargin),
 				box.WordWrap ? TextFormatFlags.WordBreak : TextFormatFlags.Default);
 
-			bwu.Width = prefSize.Width + hMargin + 2;
-			bwu.Height = prefSize.Height + vMargin;
+			editPanel.Width = prefSize.Width + hMargin + 2;
+			editPanel.Height = prefSize.Height + vMargin;
 		}
 
 		private Rectangle GetEditBounds(IInplaceEditable item)

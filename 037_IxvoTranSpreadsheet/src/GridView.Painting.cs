@@ -356,9 +356,9 @@ namespace IxvoTran.Spreadsheet
 
 			g.SetClip(clipRect, CombineMode.Intersect);
 
-			if (isEditing && bws != null && bws is FormulaTextBox)
+			if (isEditing && inputControl != null && inputControl is FormulaTextBox)
 			{
-				var refs = ((FormulaTextBox)bws).CellRefs;
+				var refs = ((FormulaTextBox)inputControl).CellRefs;
 				if (refs != null && refs.Count > 0)
 				{
 					foreach (var cr in refs.Keys)

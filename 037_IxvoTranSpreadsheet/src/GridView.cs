@@ -68,10 +68,10 @@ namespace IxvoTran.Spreadsheet
 		bool showActiveCell;
 		bool showSelection;
 		bool showAutoFilterRange;
-		IInplaceEditable bwr;
-		Control bws;
-		TextBoxBase bwt;
-		Panel bwu;
+		IInplaceEditable editedItem;
+		Control inputControl;
+		TextBoxBase inputTextBox;
+		Panel editPanel;
 		Cell inplaceRangeOriginCell;
 		CellRef inplaceRangeCurrent;
 		int bwx;
