@@ -270,8 +270,8 @@ namespace IxvoTran.Spreadsheet
                 // than 19 pixels.
                 Rectangle expandButtonRect = new Rectangle(cellRect.Right + 1, cellRect.Top + 1, 18, Math.Min(18, (cellRect.Height - 1)));
 
-                if (this.bxo != null)
-                    this.bxo.Dispose();
+                if (this.dropDownButtonRegion != null)
+                    this.dropDownButtonRegion.Dispose();
 
                 int fixedPartWidth = this.EffectiveRowHeaderWidth;
                 int fixedPartHeight = this.EffectiveColumnHeaderHeight;
@@ -288,31 +288,31 @@ namespace IxvoTran.Spreadsheet
 
                 // The region is in the button's own coordinates, so its origin is moved back by
                 // the button's position. Any previous Region is disposed before it is replaced.
-                this.bxo = new Region(new Rectangle(expandedOffsetX + 1 - expandButtonRect.Left, expandedOffsetY + 1 - expandButtonRect.Top, ClientRectangle.Width - fixedPartWidth - 1, ClientRectangle.Height - fixedPartHeight - 1));
+                this.dropDownButtonRegion = new Region(new Rectangle(expandedOffsetX + 1 - expandButtonRect.Left, expandedOffsetY + 1 - expandButtonRect.Top, ClientRectangle.Width - fixedPartWidth - 1, ClientRectangle.Height - fixedPartHeight - 1));
 
-                bxn.Region = this.bxo;
-                bxn.Bounds = expandButtonRect;
+                dropDownButton.Region = this.dropDownButtonRegion;
+                dropDownButton.Bounds = expandButtonRect;
 
 
-                bxp.Visible = false;
-                bxp.Width = cellRect.Width + 18 + 1;
-                bxp.Location = new Point(cellRect.Left, cellRect.Top + bxn.Height + 1);
+                dropDownList.Visible = false;
+                dropDownList.Width = cellRect.Width + 18 + 1;
+                dropDownList.Location = new Point(cellRect.Left, cellRect.Top + dropDownButton.Height + 1);
 
-                this.bxn.Visible = true;
+                this.dropDownButton.Visible = true;
 
                 if (forceSource)
                 {
-                    this.bxp.Items.Clear();
+                    this.dropDownList.Items.Clear();
                     foreach (string item in Validator.GetValidationList(inputValidation, this.worksheet.Workbook, cell))
-                        this.bxp.Items.Add(item);
+                        this.dropDownList.Items.Add(item);
                     // Height fits every item plus the 3D border top and bottom, so no scrolling is
                     // needed, for example 5 items of 16 pixels give 80 plus the borders.
-                    this.bxp.Height = (this.bxp.Items.Count * this.bxp.ItemHeight) + 2 * SystemInformation.Border3DSize.Height;
+                    this.dropDownList.Height = (this.dropDownList.Items.Count * this.dropDownList.ItemHeight) + 2 * SystemInformation.Border3DSize.Height;
                 }
             }
             else
             {
-                this.bxn.Visible = false;
+                this.dropDownButton.Visible = false;
             }
         }
 
@@ -432,13 +432,13 @@ namespace IxvoTran.Spreadsheet
         /// </summary>
         public void ShowResizeToolTip(int x, int y, string tooltip)
         {
-            if (this.bxt.GetToolTip(this) != tooltip)
-                this.bxt.Show(tooltip, this, x, y);
+            if (this.resizeToolTip.GetToolTip(this) != tooltip)
+                this.resizeToolTip.Show(tooltip, this, x, y);
         }
 
         public void HideResizeToolTip()
         {
-            this.bxt.Hide(this);
+            this.resizeToolTip.Hide(this);
         }
 
         public int ColumnFromPoint(int x)

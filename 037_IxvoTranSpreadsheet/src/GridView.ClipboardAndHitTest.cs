@@ -524,42 +524,42 @@ namespace IxvoTran.Spreadsheet
 			if ( outside )
 			{
 				int step = 1;
-				byz = 0;
-				bza = 0;
+				scrollZoneOffsetX = 0;
+				scrollZoneOffsetY = 0;
 
 				if ( horizontal )
 				{
 					if ( point.X < zoneRect.Left )
-						byz = -step;
+						scrollZoneOffsetX = -step;
 					if ( point.X > zoneRect.Right )
-						byz = step;
+						scrollZoneOffsetX = step;
 				}
 
 				if ( vertical )
 				{
 					if ( point.Y < zoneRect.Top )
-						bza = -step;
+						scrollZoneOffsetY = -step;
 					if ( point.Y > zoneRect.Bottom )
-						bza = step;
+						scrollZoneOffsetY = step;
 				}
 
-				if ( bzb == null )
+				if ( scrollTimer == null )
 				{
-					bzb = new System.Windows.Forms.Timer();
-					bzb.Interval = 100;
-					bzb.Tick += OnScrollTimerTick;
-					bzb.Enabled = true;
+					scrollTimer = new System.Windows.Forms.Timer();
+					scrollTimer.Interval = 100;
+					scrollTimer.Tick += OnScrollTimerTick;
+					scrollTimer.Enabled = true;
 					// The first step runs at once so scrolling starts without waiting for the
 					// first tick.
 					ScrollByZoneOffset();
 				}
 			}
-			else if ( bzb != null )
+			else if ( scrollTimer != null )
 			{
 				// Back inside the zone, the timer is stopped and released so scrolling ends.
-				bzb.Enabled = false;
-				bzb.Dispose();
-				bzb = null;
+				scrollTimer.Enabled = false;
+				scrollTimer.Dispose();
+				scrollTimer = null;
 			}
 
 			return outside;
@@ -572,14 +572,14 @@ namespace IxvoTran.Spreadsheet
 
 		private void ScrollByZoneOffset()
 		{
-			int column = scrollX + byz;
+			int column = scrollX + scrollZoneOffsetX;
 			// The first visible column and row are kept at or below the values that show the last
 			// column and row.
 			int maxColumn = GetScrollFromColumn( Constants.MaxColumn - 1 );
 			if ( column > maxColumn )
 				column = maxColumn;
 
-			int row = scrollY + bza;
+			int row = scrollY + scrollZoneOffsetY;
 			int maxRow = GetScrollFromRow( Constants.MaxRow - 1 );
 			if ( row > maxRow )
 				row = maxRow;

@@ -345,10 +345,10 @@ namespace IxvoTran.Spreadsheet
 
 				// Turning the option off or on stops any running auto-scroll timer and drops it,
 				// so a drag in progress stops scrolling.
-				if (this.bzb != null)
+				if (this.scrollTimer != null)
 				{
-					this.bzb.Enabled = false;
-					this.bzb = null;
+					this.scrollTimer.Enabled = false;
+					this.scrollTimer = null;
 				}
 			}
 		}

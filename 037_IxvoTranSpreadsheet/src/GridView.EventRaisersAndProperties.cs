@@ -160,12 +160,12 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public void StopAutoScroll()
 		{
-			if (bzb != null)
+			if (scrollTimer != null)
 			{
 				// The timer is disabled before the reference is dropped, so a pending tick cannot
 				// keep scrolling.
-				bzb.Enabled = false;
-				bzb = null;
+				scrollTimer.Enabled = false;
+				scrollTimer = null;
 			}
 		}
 
@@ -1353,7 +1353,7 @@ namespace IxvoTran.Spreadsheet
 			{
 				showResizeHeaderToolTips = value;
 				if (!Disposing)
-					bxt.Active = showResizeHeaderToolTips;
+					resizeToolTip.Active = showResizeHeaderToolTips;
 			}
 		}
 

@@ -408,7 +408,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		internal void UpdateInteractionCursor(Point point)
 		{
-			Interaction interaction = bxz != null && bxz.IsInteracting ? bxz : HitTest(point);
+			Interaction interaction = currentInteraction != null && currentInteraction.IsInteracting ? currentInteraction : HitTest(point);
 			CursorHint hint = interaction != null ? interaction.DecideCursor(point) : CursorHint.Pointer;
 			if (hint == CursorHint.DontChange)
 				hint = CursorHint.Pointer;
@@ -574,9 +574,9 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		private void ToggleEditing()
 		{
-			if (bxn == null)
+			if (dropDownButton == null)
 				return;
-			bxn.Selected = !bxn.Selected;
+			dropDownButton.Selected = !dropDownButton.Selected;
 		}
 
 		#endregion

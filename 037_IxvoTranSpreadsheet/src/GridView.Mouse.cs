@@ -23,17 +23,17 @@ namespace IxvoTran.Spreadsheet
 			if (!Focused && !(inputControl != null && inputControl.ContainsFocus))
 				Focus();
 
-			if (bxz != null && bxz.IsInteracting)
+			if (currentInteraction != null && currentInteraction.IsInteracting)
 				return;
 
 			bya = e.Clicks;
 			byb = e.Location;
-			bxz = HitTest(e.Location);
-			if (bxz != null)
+			currentInteraction = HitTest(e.Location);
+			if (currentInteraction != null)
 			{
-				bxz.OnMouseDown(e.Location, e.Button);
-				if (!bxz.IsInteracting)
-					bxz = null;
+				currentInteraction.OnMouseDown(e.Location, e.Button);
+				if (!currentInteraction.IsInteracting)
+					currentInteraction = null;
 			}
 			Invalidate();
 		}
@@ -44,11 +44,11 @@ namespace IxvoTran.Spreadsheet
 			if (worksheet == null)
 				return;
 
-			if (bxz != null && bxz.IsInteracting)
+			if (currentInteraction != null && currentInteraction.IsInteracting)
 			{
-				bxz.OnMouseMove(e.Location);
-				if (bxz != null && bxz.SupportsAutoScroll())
-					UpdateScrollZone(e.Location, bxz.SupportsHorizontalAutoScroll(), bxz.SupportsVerticalAutoScroll());
+				currentInteraction.OnMouseMove(e.Location);
+				if (currentInteraction != null && currentInteraction.SupportsAutoScroll())
+					UpdateScrollZone(e.Location, currentInteraction.SupportsHorizontalAutoScroll(), currentInteraction.SupportsVerticalAutoScroll());
 				Invalidate();
 			}
 
@@ -61,8 +61,8 @@ namespace IxvoTran.Spreadsheet
 			if (worksheet == null)
 				return;
 
-			Interaction interaction = bxz;
-			bxz = null;
+			Interaction interaction = currentInteraction;
+			currentInteraction = null;
 			if (interaction != null && interaction.IsInteracting)
 				interaction.OnMouseUp(e.Location, e.Button);
 			StopAutoScroll();
@@ -141,7 +141,7 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnMouseLeave(EventArgs e)
 		{
 			base.OnMouseLeave(e);
-			if (bxz == null || !bxz.IsInteracting)
+			if (currentInteraction == null || !currentInteraction.IsInteracting)
 				Cursor = GetCursor(CursorHint.Pointer);
 		}
 	}

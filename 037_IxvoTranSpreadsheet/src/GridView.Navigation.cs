@@ -6,14 +6,14 @@ namespace IxvoTran.Spreadsheet
 		{
 			// The list is hidden before the commit so an exception thrown while setting the data
 			// cannot leave it open.
-			bxn.Selected = false;
-			bxp.Visible = false;
+			dropDownButton.Selected = false;
+			dropDownList.Visible = false;
 			if (commit)
 			{
 				IxvoTran.Spreadsheet.Cell cell = this.EffectiveActiveCell;
-				if (cell != null && bxp.SelectedItem != null)
+				if (cell != null && dropDownList.SelectedItem != null)
 				{
-					object value = bxp.SelectedItem;
+					object value = dropDownList.SelectedItem;
 					// The change is applied only when the workbook confirms it. A null selection
 					// or active cell closes the list without change.
 					if (worksheet.ConfirmCellChanging(cell, value))

@@ -737,12 +737,12 @@ namespace IxvoTran.Spreadsheet
 
 			// A drag or resize in progress is cancelled when focus is lost, so it cannot finish
 			// against stale mouse state.
-			if (bxz != null)
+			if (currentInteraction != null)
 			{
-				if (bxz.IsInteracting)
+				if (currentInteraction.IsInteracting)
 				{
-					bxz.CancelInteraction();
-					bxz = null;
+					currentInteraction.CancelInteraction();
+					currentInteraction = null;
 				}
 			}
 
@@ -1423,15 +1423,15 @@ namespace IxvoTran.Spreadsheet
 			// Closing first keeps a single list open when this is called repeatedly.
 			CloseDropDown(false);
 
-			bxn.Selected = true;
-			bxp.Visible = true;
-			bxp.Focus();
+			dropDownButton.Selected = true;
+			dropDownList.Visible = true;
+			dropDownList.Focus();
 
 			Cell eActiveCell = EffectiveActiveCell;
 			if (eActiveCell != null)
 			{
 				string text = eActiveCell.GetEditValue();
-				bxp.SelectedItem = text;
+				dropDownList.SelectedItem = text;
 			}
 		}
 

@@ -1003,8 +1003,8 @@ namespace IxvoTran.Spreadsheet
 
 		void cfo(object sender, EventArgs e)
 		{
-			// Depends on bxn.Selected: when it is set, cbl runs; otherwise CloseDropDown(false) is called.
-			if (bxn.Selected)
+			// Depends on dropDownButton.Selected: when it is set, cbl runs; otherwise CloseDropDown(false) is called.
+			if (dropDownButton.Selected)
 			{
 				OpenItemListBox();
 			}

@@ -20,9 +20,9 @@ namespace IxvoTran.Spreadsheet
 
 			// The smaller font, 80 percent of the control font (for example 10pt becomes 8pt), is
 			// created once and reused on later paints.
-			if (bzj == null)
+			if (smallFont == null)
 			{
-				bzj = new System.Drawing.Font(Font.Name, Font.Size * 0.8F, Font.Style);
+				smallFont = new System.Drawing.Font(Font.Name, Font.Size * 0.8F, Font.Style);
 			}
 
             Graphics g = pe.Graphics;
@@ -299,7 +299,7 @@ namespace IxvoTran.Spreadsheet
                 g.DrawLine(gridPen, fixedColWidth, 0, fixedColWidth, groupColHeight - 1);
                 g.DrawLine(gridPen, r.Right, 0, r.Right, groupColHeight - 1);
 
-                var outlinePainter = new OutlinePainter(this, g, gridPen, fixedColPen, fixedColBrush, bzj);
+                var outlinePainter = new OutlinePainter(this, g, gridPen, fixedColPen, fixedColBrush, smallFont);
 				outlinePainter.PaintColumnOutlines(firstVisibleCol, lastVisibleCol, colWidths);
 
 				r = Rectangle.FromLTRB(0, groupColHeight, groupRowWidth, Math.Min(curY, clientBnd.Bottom));
@@ -763,8 +763,8 @@ namespace IxvoTran.Spreadsheet
 				freezePen.Dispose();
 			}
 
-            if (bxz != null)
-				bxz.DrawExtraGraphics(g, clipRect);
+            if (currentInteraction != null)
+				currentInteraction.DrawExtraGraphics(g, clipRect);
 
 			if (!IsLicensed && !bzl)
 			{

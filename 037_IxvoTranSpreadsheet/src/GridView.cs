@@ -90,19 +90,19 @@ namespace IxvoTran.Spreadsheet
 		bool allowAutoFill;
 		bool allowMoveHeaders;
 		bool allowMoveCells;
-		StateButton bxn;
-		Region bxo;
-		ListBox bxp;
+		StateButton dropDownButton;
+		Region dropDownButtonRegion;
+		ListBox dropDownList;
 		List<AutoFilterButton> autoFilterButtons;
 		bool showToolTips;
 		ToolTip toolTipControl;
-		ToolTip bxt;
+		ToolTip resizeToolTip;
 		ToolTip bxu;
 		bool showResizeHeaderToolTips;
 		string resizeColumnToolTipFormat;
 		string resizeRowToolTipFormat;
 		bool bxy;
-		Interaction bxz;
+		Interaction currentInteraction;
 		int bya;
 		Point byb;
 		Worksheet byc;
@@ -127,9 +127,9 @@ namespace IxvoTran.Spreadsheet
 		Color errorTextColor;
 		Scroller scroller;
 		bool autoScroll;
-		int byz;
-		int bza;
-		Timer bzb;
+		int scrollZoneOffsetX;
+		int scrollZoneOffsetY;
+		Timer scrollTimer;
 		CellAnnotation bzc;
 		Point bzd;
 		Timer bze;
@@ -137,7 +137,7 @@ namespace IxvoTran.Spreadsheet
 		DrawingLayerPainter drawingLayerPainter;
 		bool drawGridLines;
 		bool drawFilledCellBorders;
-		Font bzj;
+		Font smallFont;
 		List<VisibleOutline> visibleOutlines;
 		bool bzl;
 		bool bzm;
@@ -189,20 +189,20 @@ namespace IxvoTran.Spreadsheet
 			// The state button and the auto-filter list are created once and kept hidden. They are
 			// added as child controls so they can be shown and positioned on demand without being
 			// rebuilt.
-			bxn = new StateButton();
-			bxn.Visible = false;
-			bxn.StateChanged += cfo;
-			Controls.Add(bxn);
+			dropDownButton = new StateButton();
+			dropDownButton.Visible = false;
+			dropDownButton.StateChanged += cfo;
+			Controls.Add(dropDownButton);
 
 			autoFilterButtons = new List<AutoFilterButton>();
-			bxp = new ListBox();
-			bxp.Visible = false;
+			dropDownList = new ListBox();
+			dropDownList.Visible = false;
 			// The filter list reacts to losing focus, mouse release and keys, which covers every
 			// way a user can leave or pick from the drop-down.
-			bxp.LostFocus += cfp;
-			bxp.MouseUp += cfq;
-			bxp.KeyDown += cfr;
-			Controls.Add(bxp);
+			dropDownList.LostFocus += cfp;
+			dropDownList.MouseUp += cfq;
+			dropDownList.KeyDown += cfr;
+			Controls.Add(dropDownList);
 
 			showToolTips = true;
 			toolTipControl = new ToolTip();
@@ -211,11 +211,11 @@ namespace IxvoTran.Spreadsheet
 			toolTipControl.Active = showToolTips;
 
 			showResizeHeaderToolTips = true;
-			bxt = new ToolTip();
+			resizeToolTip = new ToolTip();
 			// Fading is turned off so validation messages appear and disappear immediately while
 			// editing.
-			bxt.UseFading = false;
-			bxt.Active = showResizeHeaderToolTips;
+			resizeToolTip.UseFading = false;
+			resizeToolTip.Active = showResizeHeaderToolTips;
 
 			// An alpha of 100 out of 255 gives roughly 39% opacity, so the cells stay visible
 			// under the resize and move indicators.
@@ -292,24 +292,24 @@ namespace IxvoTran.Spreadsheet
 				{
 					components.Dispose();
 					repaintQueue.Dispose();
-					bxt.Dispose();
+					resizeToolTip.Dispose();
 					bxu.Dispose();
 					toolTipControl.Dispose();
 
 					// The clip region may never have been created, so it is disposed only when
 					// present and then nulled to prevent a second dispose.
-					if (bxo != null)
+					if (dropDownButtonRegion != null)
 					{
-						bxo.Dispose();
-						bxo = null;
+						dropDownButtonRegion.Dispose();
+						dropDownButtonRegion = null;
 					}
 
 					// The header font is also optional. It is cleared after disposal for the same
 					// reason.
-					if (bzj != null)
+					if (smallFont != null)
 					{
-						bzj.Dispose();
-						bzj = null;
+						smallFont.Dispose();
+						smallFont = null;
 					}
 				}
 			}
@@ -332,10 +332,10 @@ namespace IxvoTran.Spreadsheet
 
 			// The header font is disposed and cleared whenever Font changes, so nothing keeps
 			// drawing with a font built from the old value.
-			if (this.bzj != null)
+			if (this.smallFont != null)
 			{
-				this.bzj.Dispose();
-				this.bzj = null;
+				this.smallFont.Dispose();
+				this.smallFont = null;
 			}
 		}
 	}
